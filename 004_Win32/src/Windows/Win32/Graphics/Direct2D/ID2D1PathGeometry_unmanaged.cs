@@ -1,0 +1,86 @@
+using System;
+using System.Numerics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.Marshalling;
+using System.Runtime.Versioning;
+using Windows.Win32.Foundation;
+
+namespace Windows.Win32.Graphics.Direct2D;
+
+[global::System.Runtime.InteropServices.Guid("2CD906A5-12E2-11DC-9FED-001143A055F9")]
+[SupportedOSPlatform("windows6.1")]
+[global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
+public partial struct ID2D1PathGeometry_unmanaged : IComIID
+{
+    /// <summary>
+    /// Points at the native object's function table; the struct is only ever used by pointer, so
+    /// its layout must stay exactly this one field.
+    /// </summary>
+    private unsafe void** lpVtbl;
+
+    /// <summary>
+    /// Asks the native object for interface T by T's Guid attribute and hands back a managed
+    /// wrapper for it.
+    /// </summary>
+    public unsafe HRESULT QueryInterface<T>(out T ppvObject) where T : class
+    {
+        void* pInterface = null;
+        try
+        {
+            Guid iid = typeof(T).GUID;
+            HRESULT hr = QueryInterface(&iid, &pInterface);
+            // Runs even when hr is a failure code, in which case pInterface may still be null and
+            // the wrapper is whatever the marshaller makes of null.
+            ppvObject = ComInterfaceMarshaller<T>.ConvertToManaged(pInterface);
+            return hr;
+        }
+        finally
+        {
+            // Drops the raw pointer's reference in all cases, including when conversion throws;
+            // the managed wrapper keeps its own reference.
+            ComInterfaceMarshaller<T>.Free(pInterface);
+        }
+    }
+
+    /// <summary>
+    /// Must match the Guid attribute on this struct; the two are kept separately and are not
+    /// checked against each other.
+    /// </summary>
+    public static readonly Guid IID_Guid = new Guid(0x2CD906A5u, 0x12E2, 0x11DC, 0x9F, 0xED, 0x00, 0x11, 0x43, 0xA0, 0x55, 0xF9);
+
+    /// <summary>
+    /// Slot order is fixed by the native interface: IUnknown first, then the geometry methods, then
+    /// the path methods from Open.
+    /// </summary>
+    public struct Vtbl
+    {
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, Guid*, void**, HRESULT> QueryInterface_1;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, uint> AddRef_2;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, uint> Release_3;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, ID2D1Factory_unmanaged**, void> GetFactory_4;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, Common.D2D_MATRIX_3X2_F*, Common.D2D_RECT_F*, HRESULT> GetBounds_5;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, float, ID2D1StrokeStyle_unmanaged*, Common.D2D_MATRIX_3X2_F*, float, Common.D2D_RECT_F*, HRESULT> GetWidenedBounds_6;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, Common.D2D_POINT_2F, float, ID2D1StrokeStyle_unmanaged*, Common.D2D_MATRIX_3X2_F*, float, BOOL*, HRESULT> StrokeContainsPoint_7;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, Common.D2D_POINT_2F, Common.D2D_MATRIX_3X2_F*, float, BOOL*, HRESULT> FillContainsPoint_8;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, ID2D1Geometry_unmanaged*, Common.D2D_MATRIX_3X2_F*, float, D2D1_GEOMETRY_RELATION*, HRESULT> CompareWithGeometry_9;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, D2D1_GEOMETRY_SIMPLIFICATION_OPTION, Common.D2D_MATRIX_3X2_F*, float, Common.ID2D1SimplifiedGeometrySink_unmanaged*, HRESULT> Simplify_10;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, Common.D2D_MATRIX_3X2_F*, float, ID2D1TessellationSink_unmanaged*, HRESULT> Tessellate_11;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, ID2D1Geometry_unmanaged*, D2D1_COMBINE_MODE, Common.D2D_MATRIX_3X2_F*, float, Common.ID2D1SimplifiedGeometrySink_unmanaged*, HRESULT> CombineWithGeometry_12;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, Common.D2D_MATRIX_3X2_F*, float, Common.ID2D1SimplifiedGeometrySink_unmanaged*, HRESULT> Outline_13;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, Common.D2D_MATRIX_3X2_F*, float, float*, HRESULT> ComputeArea_14;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, Common.D2D_MATRIX_3X2_F*, float, float*, HRESULT> ComputeLength_15;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, float, Common.D2D_MATRIX_3X2_F*, float, Common.D2D_POINT_2F*, Common.D2D_POINT_2F*, HRESULT> ComputePointAtLength_16;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, float, ID2D1StrokeStyle_unmanaged*, Common.D2D_MATRIX_3X2_F*, float, Common.ID2D1SimplifiedGeometrySink_unmanaged*, HRESULT> Widen_17;
+        /// <summary>
+        /// Gives back a new sink the caller owns and must Close and release.
+        /// </summary>
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, ID2D1GeometrySink_unmanaged**, HRESULT> Open_18;
+        /// <summary>
+        /// Takes a sink from the caller and writes this path's contents into it.
+        /// </summary>
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, ID2D1GeometrySink_unmanaged*, HRESULT> Stream_19;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, uint*, HRESULT> GetSegmentCount_20;
+        internal unsafe delegate* unmanaged[Stdcall]<ID2D1PathGeometry_unmanaged*, uint*, HRESULT> GetFigureCount_21;
+    }
+}

@@ -1,0 +1,29 @@
+using System.CodeDom.Compiler;
+using System.Runtime.CompilerServices;
+
+namespace Windows.Win32;
+
+/// <summary>
+/// <para>Paints an area with a radial gradient.</para>
+/// </summary>
+[GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
+public static class Graphics_Direct2D_ID2D1RadialGradientBrush_Extensions
+{
+    /// <inheritdoc cref="Windows.Win32.Graphics.Direct2D.ID2D1RadialGradientBrush.SetTransform(Windows.Win32.Graphics.Direct2D.Common.D2D_MATRIX_3X2_F*)" />
+    public static unsafe void SetTransform(this Windows.Win32.Graphics.Direct2D.ID2D1RadialGradientBrush @this, in Windows.Win32.Graphics.Direct2D.Common.D2D_MATRIX_3X2_F transform)
+    {
+        fixed (Windows.Win32.Graphics.Direct2D.Common.D2D_MATRIX_3X2_F* pTransform = &transform)
+        {
+            @this.SetTransform(pTransform);
+        }
+    }
+
+    /// <inheritdoc cref="Windows.Win32.Graphics.Direct2D.ID2D1RadialGradientBrush.GetTransform(Windows.Win32.Graphics.Direct2D.Common.D2D_MATRIX_3X2_F*)" />
+    public static unsafe void GetTransform(this Windows.Win32.Graphics.Direct2D.ID2D1RadialGradientBrush @this, out Windows.Win32.Graphics.Direct2D.Common.D2D_MATRIX_3X2_F transform)
+    {
+        fixed (Windows.Win32.Graphics.Direct2D.Common.D2D_MATRIX_3X2_F* pTransform = &transform)
+        {
+            @this.GetTransform(pTransform);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Text.Json.Serialization;
+
+#nullable disable
+namespace RenriVel.Protocols.Teams
+{
+    [JsonSerializable(typeof(MessageTextFormatter.MessageReference))]
+    internal partial class JsonSourceGenerationContext : JsonSerializerContext
+    {
+    }
+}
+#nullable restore

@@ -1,0 +1,252 @@
+using RenriVel.Accounts;
+using RenriVel.Commands;
+using RenriVel.Contact;
+using RenriVel.IM;
+using RenriVel.IO;
+using RenriVel.LiveDataItems;
+using RenriVel.LiveDataItems.Management;
+using RenriVel.LiveDataItems.Management.Events;
+using RenriVel.Protocols.Common;
+using RenriVel.Protocols.Teams.Resources;
+using RenriVel.Protocols.Teams.ViewModels;
+using RenriVel.Protocols.WPF;
+using RenriVel.Storage;
+using RenriVel.Storage.Application.Collections;
+using RenriVel.Storage.Application.Contact;
+using RenriVel.Sync;
+using Microsoft.Graph;
+using Microsoft.Graph.Beta;
+using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Beta.Models.ODataErrors;
+using Microsoft.Graph.Beta.Teams.Item.Channels.Item.Members;
+using Microsoft.Graph.Beta.Teams.Item.Channels.Item.Messages.Item.SetReaction;
+using Microsoft.Kiota.Abstractions.Authentication;
+using Microsoft.Kiota.Abstractions.Serialization;
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Web;
+using ChatSetReactionPostRequestBody = Microsoft.Graph.Beta.Chats.Item.Messages.Item.SetReaction.SetReactionPostRequestBody;
+using Team = Microsoft.Graph.Beta.Models.Team;
+using User = Microsoft.Graph.Beta.Models.User;
+
+namespace RenriVel.Protocols.Teams;
+
+public sealed partial class TeamsAccount : SynchronizableAccount, IIMAccount, IChatAccountWithSearch
+{
+    private async Task ApplyReactionAsync(IMMessageReaction reaction, ContactIM user, CancellationToken ct)
+    {
+        var message = ChatFolder.ChatMessageItems.FindItemByUniqueId(reaction.MessageId, false);
+
+        if (message is null)
+        {
+            return;
+        }
+
+        var contact = ContactsFolder.ContactItems.FindItemByUniqueId(user.Uin);
+
+        // Drops skin-tone modifiers U+1F3FB to U+1F3FF, so U+1F44D U+1F3FD is sent as U+1F44D
+        // alone. A null emoji code stays null.
+        var reactionType = reaction.EmojiCode is null
+            ? null
+            : string.Concat(reaction.EmojiCode
+                .EnumerateRunes()
+                .Where(r => r.Value < 0x1F3FB || r.Value > 0x1F3FF)
+                .Select(r => r.ToString()));
+
+        ChatMessage? updatedMessage;
+
+        try
+        {
+            if (user.ContactType == IMContactType.Channel)
+            {
+                var teamId = FindTeamId(contact.ComponentUid);
+
+                await GraphClient.Teams[teamId].Channels[user.Uin].Messages[reaction.MessageId].SetReaction
+                    .PostAsync(new SetReactionPostRequestBody { ReactionType = reactionType }, null, ct)
+                    .ConfigureAwait(false);
+
+                // A reply is read back through its parent's Replies, with Thread as the parent id;
+                // a top-level message is read directly.
+                if (message.MessageType.HasFlag(MessageType.Reply))
+                {
+                    updatedMessage = await GraphClient.Teams[teamId].Channels[user.Uin].Messages[message.Thread].Replies[reaction.MessageId]
+                        .GetAsync(null, ct)
+                        .ConfigureAwait(false);
+                }
+                else
+                {
+                    updatedMessage = await GraphClient.Teams[teamId].Channels[user.Uin].Messages[reaction.MessageId]
+                        .GetAsync(null, ct)
+                        .ConfigureAwait(false);
+                }
+            }
+            else
+            {
+                await GraphClient.Chats[user.Uin].Messages[reaction.MessageId].SetReaction
+                    .PostAsync(new ChatSetReactionPostRequestBody { ReactionType = reactionType }, null, ct)
+                    .ConfigureAwait(false);
+
+                updatedMessage = await GraphClient.Chats[user.Uin].Messages[reaction.MessageId]
+                    .GetAsync(null, ct)
+                    .ConfigureAwait(false);
+            }
+        }
+        catch (ODataError error) when (error.ResponseStatusCode == 400 && error.Error?.Message != null)
+        {
+            if (error.Error.Message.EndsWith($"Unicode '{reactionType}' in the payload is not supported\""))
+            {
+                Controller.ShowErrorMessage(string.Format(Teams_base.ReactionNotSupported, reactionType));
+                return;
+            }
+
+            throw;
+        }
+
+        // A null read-back leaves the stored message as it was.
+        if (updatedMessage is not null)
+        {
+            await messageSynchronizer.UpdateMessage(message, updatedMessage, contact, ct).ConfigureAwait(false);
+        }
+    }
+
+    /// <summary>
+    /// Returns false with no request sent when the team, its first channel or the member's contact
+    /// is not stored, or the member is not in the first channel's URIs. Returns true once the POST
+    /// succeeds, even if no membership id is found.
+    /// </summary>
+    private async Task<bool> AddChannelMemberAsync(ContactIM member, ContactItem channel, ConversationMember body, CancellationToken ct)
+    {
+        var teamId = FindTeamId(channel.ComponentUid);
+        var channelIM = channel.PrimaryIM;
+
+        var team = ContactsFolder.ContactItems.FindItemByUniqueId(teamId);
+
+        if (team is null)
+        {
+            return false;
+        }
+
+        var firstChannel = FindFirstTeamChannel(team);
+
+        if (firstChannel is null)
+        {
+            return false;
+        }
+
+        var contact = ContactsFolder.ContactItems.FindItemByUniqueId(member.Uin);
+
+        if (contact is null)
+        {
+            return false;
+        }
+
+        if (!firstChannel.URIs.Any(h => h.ComponentUid == contact.ComponentUid))
+        {
+            return false;
+        }
+
+        await GraphClient.Teams[teamId].Channels[channelIM.Uin].Members.PostAsync(body, null, ct).ConfigureAwait(false);
+
+        // The membership id comes from a fresh member list, matched by UserId to member.Uin; the
+        // POST result is not used.
+        var members = await GraphClient.Teams[teamId].Channels[channelIM.Uin].Members.GetAsync(null, ct).ConfigureAwait(false);
+
+        var addedMember = members?.Value?.FirstOrDefault(m => m is AadUserConversationMember aadMember && aadMember.UserId == member.Uin);
+
+        if (addedMember?.Id != null)
+        {
+            channel.URIs.Add(new ContactHomepage(contact.ComponentUid, "MEMBER", addedMember.Id));
+        }
+
+        return true;
+    }
+
+    /// <summary>
+    /// A single user with a stored user-type contact under SpecificUin is returned without any
+    /// request; otherwise a chat is created.
+    /// </summary>
+    private async Task<IContact> OpenChatInternalAsync(ContactIM[] users)
+    {
+        var chat = users.Length == 1 ? ContactsFolder.ContactItems.FindItemByUniqueId(users[0].SpecificUin) : null;
+
+        if (chat?.PrimaryIM?.ContactType == IMContactType.User)
+        {
+            return chat;
+        }
+
+        var newChat = await ExecuteCommandAsync<ContactItem>(async (_, ct) =>
+        {
+            var request = new
+            {
+#pragma warning disable IDE1006
+                chatType = users.Length switch
+#pragma warning restore IDE1006
+                {
+                    1 => "oneOnOne",
+                    _ => "group"
+                },
+                members = users
+                    .Select((member, index) => new
+                    {
+                        @odata_type = "#microsoft.graph.aadUserConversationMember",
+                        roles = index == 0
+                            ? new[] { "owner" }
+                            : new string[0],
+                        userId = member.SpecificUin,
+                    })
+                    .ToArray()
+            };
+
+            var body = new MemoryStream();
+
+            await JsonSerializer.SerializeAsync(body, request, cancellationToken: ct).ConfigureAwait(false);
+
+            // SerializeAsync leaves the stream at its end; without rewinding, StreamContent would
+            // send an empty body.
+            body.Position = 0;
+
+            var response = await _httpClient!.SendAsync(new HttpRequestMessage(HttpMethod.Post, "https://graph.microsoft.com/beta/chats")
+            {
+                Content = new StreamContent(body)
+                {
+                    Headers =
+                    {
+                        ContentType = new MediaTypeHeaderValue("application/json")
+                    }
+                }
+            }, ct).ConfigureAwait(false);
+
+            response.EnsureSuccessStatusCode();
+
+            // The new chat id is read from the Location path, whose first segment must be "chats",
+            // and then looked up in local contacts.
+            var path = response.Headers.Location!.AbsolutePath;
+
+            var data = ParseGraphPath(path);
+
+            if (data is null || data.Length == 0 || data[0] != "chats")
+            {
+                throw new InvalidOperationException("Invalid response");
+            }
+
+            return ContactsFolder.ContactItems.FindItemByUniqueId(data[1]);
+        }, CancellationToken, throwOnError: false, writeAccess: true).ConfigureAwait(false);
+
+        // A null result, such as the new chat not yet being stored locally, ends in
+        // InvalidOperationException.
+        if (newChat is null)
+        {
+            throw new InvalidOperationException();
+        }
+
+        return newChat;
+    }
+}
+
+public record Membership(string MemberId, string UserId, string DisplayName);

@@ -1,0 +1,49 @@
+using Microsoft.Kiota.Abstractions;
+using Microsoft.Kiota.Abstractions.Serialization;
+using System;
+using System.Collections.Generic;
+namespace RenriVel.Licensing.Client.Generated.SmarterMail.Models {
+    /// <summary>
+    /// This is the error body used in the partner-license namespace. Code and message are exposed
+    /// through the exception.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.19.0")]
+    public class ErrorDto : ApiException, IParsable {
+        /// <summary>The code property</summary>
+        public int? Code { get; private set; }
+        /// <summary>The general Message of the error. Meant to be shown to the user.</summary>
+        public override string? Message { get => MessageEscaped ?? string.Empty; }
+        /// <summary>The messageEscaped property</summary>
+        public string? MessageEscaped { get; private set; }
+        /// <summary>
+        /// Creates a new instance of the appropriate class based on discriminator value
+        /// </summary>
+        /// <returns>A <see cref="ErrorDto"/></returns>
+        /// <param name="parseNode">The parse node to use to read the discriminator value and create the object</param>
+        public static global::RenriVel.Licensing.Client.Generated.SmarterMail.Models.ErrorDto CreateFromDiscriminatorValue(IParseNode parseNode) {
+            // A null node throws. Otherwise a blank error is returned for the mapping to fill.
+            if(parseNode == null) throw new ArgumentNullException(nameof(parseNode));
+            return new global::RenriVel.Licensing.Client.Generated.SmarterMail.Models.ErrorDto();
+        }
+        /// <summary>
+        /// The deserialization information for the current model
+        /// </summary>
+        /// <returns>A IDictionary&lt;string, Action&lt;IParseNode&gt;&gt;</returns>
+        public virtual IDictionary<string, Action<IParseNode>> GetFieldDeserializers() {
+            // "message" is stored in MessageEscaped, and Message returns that value or an empty
+            // string when it is absent.
+            return new Dictionary<string, Action<IParseNode>>{
+                {"code", n => { Code = n.GetIntValue(); } },
+                {"message", n => { MessageEscaped = n.GetStringValue(); } },
+            };
+        }
+        /// <summary>
+        /// Serializes information the current object
+        /// </summary>
+        /// <param name="writer">Serialization writer to use to serialize this model</param>
+        public virtual void Serialize(ISerializationWriter writer) {
+            // Nothing is written here, because this error is only ever read from a reply.
+            if(writer == null) throw new ArgumentNullException(nameof(writer));
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace RenriVel.Storage.Category;
+
+using System;
+
+[Flags]
+[Serializable]
+public enum CategoryObjectFlags : int
+{
+  /// <summary>
+  /// Bit 0 is unused. The type bits from 0x20000 match CategoryTypeQuery's type &lt;&lt; 16.
+  /// </summary>
+  Localize = 0x1 << 1,
+  System = 0x1 << 2,
+  NeverUsed = 0x1 << 3,
+  Deleted = 0x1 << 4,
+  Unsynchronized = 0x1 << 5,
+  WithoutColor = 0x1 << 6,
+  Mail = 0x20000,
+  Contact = 0x40000,
+  Event = 0x80000,
+  Task = 0x100000,
+  Note = 0x200000
+}

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.CodeDom.Compiler;
+using Microsoft.Kiota.Abstractions.Extensions;
+using Microsoft.Kiota.Abstractions.Serialization;
+namespace Google.Apis.Kiota.People.Models {
+    /// <summary>
+    /// The response to a ListOtherContacts request.
+    /// </summary>
+    [GeneratedCode("Kiota", "1.0.0")]
+    public class ListOtherContactsResponse : IAdditionalDataHolder, IParsable 
+    {
+        /// <summary>Stores additional data not described in the OpenAPI description found when deserializing. Can be used for serialization as well.</summary>
+        public IDictionary<string, object> AdditionalData { get; set; }
+        /// <summary>
+        /// A token, which can be sent as `pageToken` to retrieve the next page. If this field is omitted, there are no subsequent pages. Corresponds to JSON field "nextPageToken"
+        /// </summary>
+        public string NextPageToken { get; set; }
+        /// <summary>
+        /// A token, which can be sent as `sync_token` to retrieve changes since the last request. Request must set `request_sync_token` to `true` to receive the `next_sync_token` value. When the response is the last page of results, this token can be used in the next sync request. When the response is not the last page of results, this field is not included; instead, `next_page_token` is included to retrieve the next page of results in the current sync request. Corresponds to JSON field "nextSyncToken"
+        /// </summary>
+        public string NextSyncToken { get; set; }
+        /// <summary>
+        /// The list of "Other contacts" that have been modified since the last sync. Only fields with the metadata marked as `read_only` will be returned. Note that read-only fields are subject to change and not guaranteed to be complete.
+        /// </summary>
+        public List<Google.Apis.Kiota.People.Models.Person> OtherContacts { get; set; }
+        /// <summary>
+        /// The total number of other contacts.
+        /// </summary>
+        public int? TotalSize { get; set; }
+        /// <summary>
+        /// Instantiates a new <see cref="Google.Apis.Kiota.People.Models.ListOtherContactsResponse"/> and sets the default values.
+        /// </summary>
+        public ListOtherContactsResponse() 
+        {
+            this.AdditionalData = new Dictionary<string, object>();
+        }
+        /// <summary>
+        /// Creates a new instance of the appropriate class based on discriminator value
+        /// </summary>
+        /// <param name="parseNode">The parse node to use to read the discriminator value and create the object</param>
+        /// <returns>A <see cref="Google.Apis.Kiota.People.Models.ListOtherContactsResponse"/></returns>
+        public static ListOtherContactsResponse CreateFromDiscriminatorValue(IParseNode parseNode)
+        {
+            _ = parseNode ?? throw new ArgumentNullException(nameof(parseNode));
+            return new ListOtherContactsResponse();
+        }
+        /// <summary>
+        /// The deserialization information for the current model
+        /// </summary>
+        public virtual IDictionary<string, Action<IParseNode>> GetFieldDeserializers()
+        {
+            return new Dictionary<string, Action<IParseNode>> {
+                {"nextPageToken", n => { NextPageToken = n.GetStringValue(); } },
+                {"nextSyncToken", n => { NextSyncToken = n.GetStringValue(); } },
+                {"otherContacts", n => { OtherContacts = n.GetCollectionOfObjectValues<Person>(Person.CreateFromDiscriminatorValue)?.AsList(); } },
+                {"totalSize", n => { TotalSize = n.GetIntValue(); } },
+            };
+        }
+        /// <summary>
+        /// Serializes information the current object
+        /// </summary>
+        /// <param name="writer">Serialization writer to use to serialize this model</param>
+        public virtual void Serialize(ISerializationWriter writer)
+        {
+            _ = writer ?? throw new ArgumentNullException(nameof(writer));
+            writer.WriteStringValue("nextPageToken", NextPageToken);
+            writer.WriteStringValue("nextSyncToken", NextSyncToken);
+            writer.WriteCollectionOfObjectValues<Person>("otherContacts", OtherContacts);
+            writer.WriteIntValue("totalSize", TotalSize);
+            writer.WriteAdditionalData(AdditionalData);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Runtime.Serialization;
+namespace Google.Apis.Kiota.People.V1.PeopleListDirectoryPeople
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Kiota", "1.0.0")]
+    public enum GetXgafvQueryParameterType
+    {
+        [EnumMember(Value = "1")]
+        One,
+        [EnumMember(Value = "2")]
+        Two,
+    }
+}

@@ -1,0 +1,36 @@
+using RenriVel.Schedule;
+using Microsoft.Graph.Beta.Models;
+
+namespace RenriVel.Protocols.MSGraph
+{
+    /// <summary>
+    /// Maps server task states to local schedule states.
+    /// </summary>
+    internal static class FromMSGraphTaskConversion
+    {
+
+        public static ScheduleStatus ConvertStatus(TaskStatus? taskStatus)
+        {
+            if(taskStatus != null)
+            {
+                switch(taskStatus)
+                {
+                    case TaskStatus.Completed:
+                        return ScheduleStatus.Completed;
+                    case TaskStatus.Deferred:
+                        return ScheduleStatus.Deferred;
+                    case TaskStatus.InProgress:
+                        return ScheduleStatus.InProgress;
+                    case TaskStatus.WaitingOnOthers:
+                        return ScheduleStatus.WaitingOnOthers;
+                    
+
+                }
+            }
+
+            // Null and NotStarted, plus any unlisted state, end up here as NotStarted.
+            return ScheduleStatus.NotStarted;
+        }
+
+    }
+}

@@ -1,0 +1,428 @@
+namespace RenriVel.Protocols.MSGraph;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+
+using RenriVel.Accounts;
+using RenriVel.Contact;
+using RenriVel.IO;
+using RenriVel.Mail;
+using RenriVel.Mail.Classification;
+using RenriVel.Mail.Parser.Mime;
+using RenriVel.Protocols.Common;
+using RenriVel.Protocols.Resources.Protocols;
+using RenriVel.Protocols.Utils;
+using RenriVel.Storage.Application.Contact;
+using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Contact.Data;
+using RenriVel.Storage.Data;
+using RenriVel.Storage.Mail.Data;
+using RenriVel.Storage.Mail.Query;
+using RenriVel.Storage.Query;
+using RenriVel.Storage.Schedule.Data;
+using RenriVel.Storage.Synchronization;
+
+using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Beta.Users.Item.MailFolders.Item.Messages;
+using Microsoft.Graph.Beta.Users.Item.MailFolders.Item.Messages.Delta;
+using Microsoft.Kiota.Abstractions.Serialization;
+
+internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<MailItem, IMailRepositoryItem, Message>, IMailItemSynchronizer, ISyncPriorityItemSynchronizer, IMailSearchSynchronizer, IOnlineSearchSynchronizer<MailItem>
+{
+    private const string LimitedSyncTokenProperty = "limitedSyncToken";
+
+    private readonly ExtendedProperty lastVerbExecuted = new(PropertyType.Integer, 0x1081);
+    private readonly ExtendedProperty lastVerbExecutionTime = new(PropertyType.SystemTime, 0x1082);
+
+    private readonly ExtendedProperty messageFlagsProperty = new(PropertyType.Integer, 0x0E07);
+
+    private readonly ExtendedProperty watchForReplyNotifyWhenRepliedProperty = new(PropertyType.SystemTime, MSGraphAccount.renriVelPropertyGuid, "WatchForReplyNotifyWhenReplied");
+    private readonly ExtendedProperty watchForReplyNotifyWhenNotRepliedProperty = new(PropertyType.SystemTime, MSGraphAccount.renriVelPropertyGuid, "WatchForReplyNotifyWhenNotReplied");
+    private readonly ExtendedProperty snoozeProperty = new(PropertyType.SystemTime, MSGraphAccount.renriVelPropertyGuid, "Snooze");
+    private readonly ExtendedProperty notesProperty = new(PropertyType.String, MSGraphAccount.renriVelPropertyGuid, "Notes");
+    private readonly ExtendedProperty pinnedRenewTimeProperty = new(PropertyType.SystemTime, 0x0F01);
+    private readonly ExtendedProperty pinnedRenewTime2Property = new(PropertyType.SystemTime, 0x0F02);
+    private readonly ExtendedProperty pinnedChangeTrackingProperty = new(PropertyType.Boolean, MSGraphAccount.renriVelPropertyGuid, "Pinned");
+
+    private const string attachmentsExpand = $"attachments($select=microsoft.graph.fileAttachment/contentId,microsoft.graph.fileAttachment/contentLocation,id,isInline,contentType,name,size)";
+
+    public MSGraphMailItemSynchronizer(MSGraphAccount account) : base(account) { }
+
+    internal IMailClassifier MailClassifier => MSGraphAccount.MailClassifier;
+
+    protected override void Synchronize(IItemSynchronizeContext<MailItem> synchronizeContext, Storage.Application.Folder folder, CancellationToken cancellationToken)
+    {
+        DeltaTokenInfo deltaTokenInfo = GetDeltaTokenInfo(synchronizeContext.ContentVersionId);
+
+        LimitedSyncState limitedSyncState = PrepareLimitedSync(folder, synchronizeContext, ref deltaTokenInfo, cancellationToken);
+
+        // The folder's unique id is sent as its unsigned decimal string.
+        var request = UserItemRequestBuilder.MailFolders[((ulong)folder.dataObject.UniqueId).ToString()].Messages.Delta.ToGetRequestInformation(config =>
+        {
+            config.QueryParameters.Select = ["id", "isRead", "receivedDateTime"];
+        });
+
+        InitializeMailSyncProgress(synchronizeContext, folder, deltaTokenInfo, cancellationToken);
+        BackfillLimitedSyncRange(synchronizeContext, folder, limitedSyncState, cancellationToken);
+        // This runs only after every backfill batch has succeeded. If backfill throws, the stored
+        // token keeps the saved progress.
+        CompleteLimitedSyncBackfill(folder, limitedSyncState);
+
+        ParsableFactory<DeltaGetResponse> parsableFactory = DeltaGetResponse.CreateFromDiscriminatorValue;
+
+        IterateDeltaPages(synchronizeContext, folder, request, deltaTokenInfo, parsableFactory, page => page.Value, (context, currentFolder, synchronizationType, messages, token) =>
+        {
+            Synchronize(context, currentFolder, synchronizationType, messages, limitedSyncState.StartDate, token);
+        }, cancellationToken);
+
+        // StartDate is null when the feature is off or all mail is kept. So the ready flag is set
+        // only for a bounded window, and only after delta sync has finished.
+        if (limitedSyncState.StartDate.HasValue)
+        {
+            folder.LimitedSyncReady = true;
+        }
+    }
+
+    protected override void SaveDeltaToken(IItemSynchronizeContext<MailItem> synchronizeContext, string link, DeltaTokenInfo deltaTokenInfo, bool isSyncComplete)
+    {
+        // The format is link#estimate#progress. A completed sync stores zero progress so the next
+        // run counts from the start.
+        int progress = isSyncComplete ? 0 : synchronizeContext.Progress;
+        synchronizeContext.ContentVersionId = $"{link}#{deltaTokenInfo.ItemsCountEstimate}#{progress}";
+    }
+
+    private void InitializeMailSyncProgress(IItemSynchronizeContext<MailItem> synchronizeContext, Storage.Application.Folder folder, DeltaTokenInfo deltaTokenInfo, CancellationToken cancellationToken)
+    {
+        // No estimate means a fresh token, so the folder is counted on the server and a null count
+        // is treated as 0. Otherwise the saved progress is restored.
+        if (!deltaTokenInfo.ItemsCountEstimate.HasValue)
+        {
+            var countResponse = UserItemRequestBuilder.MailFolders[((ulong)folder.dataObject.UniqueId).ToString()].Messages.Count.GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+            deltaTokenInfo.ItemsCountEstimate = countResponse ?? 0;
+            synchronizeContext.ItemCountEstimate = deltaTokenInfo.ItemsCountEstimate.Value;
+            synchronizeContext.FlushProgress();
+        }
+        else
+        {
+            synchronizeContext.ItemCountEstimate = deltaTokenInfo.ItemsCountEstimate.Value;
+            synchronizeContext.Progress = deltaTokenInfo.ProcessedItems;
+            synchronizeContext.FlushProgress();
+        }
+    }
+
+    internal Task<(int syncedFolderCount, DateTime? limitedSyncStartDate, DateTime? limitedSyncEndDate)> LimitedSyncEndRangeCheckAsync(Storage.Application.Folder folder, CancellationToken cancellationToken)
+    {
+        var context = new EndRangeCheckContext();
+        context.folder = folder;
+        context.synchronizer = this;
+
+        // -1 tells the caller that no end range check applies.
+        if (context.folder.LimitedSyncTargetDateUtc is not DateTime || !MSGraphAccount.LimitedTimeSyncEnabled)
+        {
+            return Task.FromResult((-1, default(DateTime?), default(DateTime?)));
+        }
+
+        return RunRequest<(int, DateTime?, DateTime?)>(context.CheckEndRangeAsync, cancellationToken, OperationPriority.Interactive, Protocols.Resources.Protocols.Common.SearchError);
+    }
+
+    private LimitedSyncState PrepareLimitedSync(
+        Storage.Application.Folder folder,
+        IItemSynchronizeContext<MailItem> synchronizeContext,
+        ref DeltaTokenInfo deltaTokenInfo,
+        CancellationToken cancellationToken)
+    {
+        // If limited time sync is disabled, a token left from a previous run is cleared when it holds no
+        // end date; otherwise its end date is returned so the remaining range can still be backfilled.
+        if (!MSGraphAccount.LimitedTimeSyncEnabled)
+        {
+            long? disabledToken = GetLimitedSyncToken(folder);
+
+            if (disabledToken.HasValue)
+            {
+                // A stored long.MinValue (keep everything) has no end date and is dropped. Any
+                // other token keeps its end date, so the older range is backfilled with a null
+                // start date. CompleteLimitedSyncBackfill then removes the token, because the
+                // completed token here is null.
+                DateTime? disabledEndDate = GetBackfillEndDate(disabledToken.Value);
+
+                if (!disabledEndDate.HasValue)
+                {
+                    SetLimitedSyncToken(folder, null);
+                    return new LimitedSyncState(null, null, null, null);
+                }
+
+                return new LimitedSyncState(null, null, disabledEndDate, null);
+            }
+
+            return new LimitedSyncState(null, null, null, null);
+        }
+
+        // Mark the folder as not ready until backfill/delta sync completes.
+        folder.LimitedSyncReady = false;
+
+        DateTime? target = folder.LimitedSyncTargetDateUtc;
+        // This is midnight UTC today minus the sync window. With a 30-day window, it is midnight
+        // 30 days before today.
+        DateTime max = DateTime.UtcNow.Date.Add(MSGraphAccount.LimitedSyncWindow.Negate());
+
+        // A target of DateTime.MinValue keeps all messages.
+        DateTime? minDate = target == DateTime.MinValue ? null :
+                            target.HasValue && target.Value.Date < max.Date ? target.Value.Date : RemoveOldMails(folder, max, cancellationToken);
+
+        DateTime? deletedMessagesMinDate = minDate;
+
+        // Convert to a tick-based token for persistence.
+        long token = target == DateTime.MinValue ? long.MinValue :
+                     target.HasValue && target.Value.Date < max.Date ? target.Value.Date.Ticks : max.Ticks;
+
+        long? existingToken = GetLimitedSyncToken(folder);
+        LimitedSyncTransition transition = GetLimitedSyncTransition(existingToken, token);
+
+        // This must happen before InitializeMailSyncProgress. With the estimate gone, that method
+        // counts the folder again.
+        if (transition.ResetDeltaToken)
+        {
+            synchronizeContext.ContentVersionId = null;
+            deltaTokenInfo = new DeltaTokenInfo(null);
+        }
+
+        // While a backfill is pending, the stored token keeps its older, later value.
+        // SaveBackfillProgress lowers it batch by batch and CompleteLimitedSyncBackfill writes the
+        // final one, so an interrupted run resumes where it stopped.
+        if (!transition.CompletedLimitedSyncToken.HasValue && token != existingToken)
+        {
+            SetLimitedSyncToken(folder, token);
+        }
+
+        return new LimitedSyncState(deletedMessagesMinDate, transition.BackfillStartDate, transition.BackfillEndDate,
+            transition.CompletedLimitedSyncToken);
+    }
+
+    /// <summary>
+    /// If no token is stored, a full delta resync is forced. An earlier new token means the kept
+    /// period grew: the range from the new token to the stored one is backfilled, and the new token
+    /// is stored once that is done. A later or equal token needs nothing.
+    /// </summary>
+    internal static LimitedSyncTransition GetLimitedSyncTransition(long? existingToken, long newToken)
+    {
+        if (existingToken == null)
+        {
+            return new LimitedSyncTransition(true, null, null, null);
+        }
+
+        if (newToken < existingToken.Value)
+        {
+            return new LimitedSyncTransition(false, GetBackfillStartDate(newToken), GetBackfillEndDate(existingToken.Value), newToken);
+        }
+
+        return new LimitedSyncTransition(false, null, null, null);
+    }
+
+    private static DateTime? GetBackfillStartDate(long token)
+    {
+        if (token == long.MinValue)
+        {
+            return null;
+        }
+
+        return new DateTime(token, DateTimeKind.Utc);
+    }
+
+    private static DateTime? GetBackfillEndDate(long token)
+    {
+        if (token == long.MinValue)
+        {
+            return null;
+        }
+
+        return new DateTime(token, DateTimeKind.Utc);
+    }
+
+    private static long? GetLimitedSyncToken(Storage.Application.Folder folder)
+    {
+        if (folder.dataObject.Properties.TryGetValue(LimitedSyncTokenProperty, out object? value) &&
+            value is long token)
+        {
+            return token;
+        }
+
+        return null;
+    }
+
+    /// <summary>
+    /// The folder is written back only when the stored value changes. Passing null removes the key.
+    /// </summary>
+    private static void SetLimitedSyncToken(Storage.Application.Folder folder, long? token)
+    {
+        IDictionary<string, object> properties = folder.dataObject.Properties;
+
+        if (token is long current)
+        {
+            if (properties.TryGetValue(LimitedSyncTokenProperty, out object? previous) &&
+                previous is long previousToken &&
+                previousToken == current)
+            {
+                return;
+            }
+
+            properties[LimitedSyncTokenProperty] = current;
+        }
+        else if (!properties.Remove(LimitedSyncTokenProperty))
+        {
+            return;
+        }
+
+        folder.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "properties");
+    }
+
+    private static void SaveBackfillProgress(Storage.Application.Folder folder, IReadOnlyCollection<Message> synchronizedMessages)
+    {
+        // Min over nullable dates skips nulls. An empty batch, or one with no dates, leaves the
+        // token unchanged.
+        DateTimeOffset? oldestSynchronizedMessageDate = synchronizedMessages.Min(message => message.ReceivedDateTime);
+
+        if (oldestSynchronizedMessageDate == null || GetLimitedSyncToken(folder) is not long currentToken)
+        {
+            return;
+        }
+
+        SetLimitedSyncToken(folder, GetBackfillProgressToken(currentToken, oldestSynchronizedMessageDate.Value.UtcDateTime));
+    }
+
+    internal static long GetBackfillProgressToken(long currentToken, DateTime oldestSynchronizedReceivedDate)
+    {
+        // Math.Min only ever moves the token earlier. For example, if the oldest message in a
+        // batch was received at 08:15:30.4, the token becomes 08:15:31.4, unless the stored token
+        // is already earlier.
+        return Math.Min(currentToken, oldestSynchronizedReceivedDate.AddSeconds(1).Ticks);
+    }
+
+    private static void CompleteLimitedSyncBackfill(Storage.Application.Folder folder, LimitedSyncState limitedSyncState)
+    {
+        if (!limitedSyncState.BackfillEndDate.HasValue)
+        {
+            return;
+        }
+
+        SetLimitedSyncToken(folder, limitedSyncState.CompletedLimitedSyncToken);
+    }
+
+    ///<summary>Removes mails older than the given date from the folder, within the limits of the
+    ///limited sync settings, and returns the date before which mails are removed.</summary>
+    private DateTime RemoveOldMails(Storage.Application.Folder folder, DateTime max, CancellationToken cancellationToken)
+    {
+        var limitation = account.Controller.GetLimitedSyncMinNumberOfMessagesToKeepInFolderAsync(folder, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+
+        // An override of int.MaxValue keeps all messages, so nothing is deleted and max is
+        // returned unchanged.
+        if (limitation != null &&
+            limitation.Any(l => l.minNumOfMessagesToKeepInFolderOverride == int.MaxValue))
+        {
+            return max;
+        }
+
+        if (limitation == null ||
+            limitation.Length == 0)
+        {
+            return account.Controller.ConversationsEnabled ? RemoveOldConversationsByDate(folder, max, cancellationToken) : RemoveOldMailsByDate(folder, max);
+        }
+
+        // First throws if every entry carries an override query.
+        var generalCriteria = limitation.First(l => l.expirationOverrideQuery == null);
+
+        return account.Controller.ConversationsEnabled
+            ? RemoveOldConversationsByDate(folder, max, cancellationToken, generalCriteria.minNumOfMessagesToKeepInFolderOverride, generalCriteria.expirationOverrideQuery)
+            : RemoveOldMailsByDate(folder, max, generalCriteria.minNumOfMessagesToKeepInFolderOverride, generalCriteria.expirationOverrideQuery);
+    }
+
+    private DateTime RemoveOldMailsByDate(Storage.Application.Folder folder, DateTime max, int keepItemsCount = 0, QueryCondition? query = null)
+    {
+        var orderingProperty = new SortField("receivedDate", SortField.SortOrder.Descending);
+
+        QueryCondition folderFilter = new FolderIdQuery(folder.Oid);
+        folderFilter = query == null ? folderFilter : BooleanQuery.MatchAll(folderFilter, query);
+
+        // int.MaxValue means no limit, since adding 1 would overflow. One item more than the count
+        // to keep is fetched, so the count check below can tell whether anything lies beyond it.
+        var limit = keepItemsCount >= int.MaxValue ? (int?)null : keepItemsCount + 1;
+        var items = folder.ItemRepositories.MailRepository.Find(folderFilter, new OrderModifier(orderingProperty), limit);
+
+        var minDate = items.Any() ? items.Min(i => i.ReceivedDate) : max;
+
+        // The cutoff moves back to the oldest fetched message when that message is older, so
+        // messages newer than it are not removed. For example, with 100 to keep, if the 101st
+        // newest is older than max, the cutoff becomes its received date.
+        max = minDate < max ? minDate : max;
+
+        // With keepItemsCount messages or fewer, nothing is deleted, but the possibly lowered date
+        // is still returned.
+        if (items.Count() > keepItemsCount)
+        {
+            var messagesToDelete = folder.ItemRepositories.MailRepository.Find(new FolderIdAndReceivedDateQuery(folder.Oid, null, max));
+            folder.ItemRepositories.MailRepository.Remove(messagesToDelete);
+        }
+
+        return max;
+    }
+
+    private DateTime RemoveOldConversationsByDate(Storage.Application.Folder folder, DateTime max, CancellationToken cancellationToken, int keepItemsCount = 0, QueryCondition? query = null)
+    {
+        var orderingProperty = new SortField("receivedDate", SortField.SortOrder.Descending);
+
+        QueryCondition folderFilter = new FolderIdQuery(folder.Oid);
+        folderFilter = query == null ? folderFilter : BooleanQuery.MatchAll(folderFilter, query);
+
+        var limit = keepItemsCount >= int.MaxValue ? (int?)null : keepItemsCount + 1;
+        var conversations = folder.ItemRepositories.ConversationRepository.Find(folderFilter, new OrderModifier(orderingProperty), limit);
+        cancellationToken.ThrowIfCancellationRequested();
+
+        var minDate = conversations.Any() ? conversations.Min(i => i.ReceivedDate) : max;
+
+        max = minDate < max ? minDate : max;
+
+        // The same count rule and cutoff as RemoveOldMailsByDate apply, counted in conversations.
+        if (conversations.Count() > keepItemsCount)
+        {
+            // this deletes all if asked to delete because of keepItemsCount also, hence the check above for count
+            foreach (var conversation in folder.ItemRepositories.ConversationRepository.Find(BooleanQuery.MatchAll(new FolderIdQuery(folder.Oid), new ReceivedDateQuery(default(DateTime), max))))
+            {
+                var messages = folder.ItemRepositories.MailRepository.Find(new ConversationIdQuery(conversation.ConversationId));
+                folder.ItemRepositories.MailRepository.Remove(messages);
+                // If cancelled between conversations, those already processed stay removed.
+                cancellationToken.ThrowIfCancellationRequested();
+            }
+        }
+
+        return max;
+    }
+
+    private void BackfillLimitedSyncRange(
+        IItemSynchronizeContext<MailItem> synchronizeContext,
+        Storage.Application.Folder folder,
+        LimitedSyncState limitedSyncState,
+        CancellationToken cancellationToken)
+    {
+        var context = new BackfillContext();
+        context.synchronizer = this;
+        context.cancellationToken = cancellationToken;
+        context.synchronizeContext = synchronizeContext;
+        context.folder = folder;
+
+        if (!limitedSyncState.BackfillEndDate.HasValue)
+        {
+            return;
+        }
+
+        foreach (IReadOnlyList<Message> messageBatch in GetBackfillMessageStubs(context.folder, limitedSyncState.BackfillStartDate, limitedSyncState.BackfillEndDate.Value, context.cancellationToken)
+            .Where(message => !message.Id.IsNullOrEmpty())
+            .Chunk(20))
+        {
+            context.cancellationToken.ThrowIfCancellationRequested();
+            context.SynchronizeBatch(messageBatch);
+            SaveBackfillProgress(context.folder, messageBatch);
+        }
+    }
+}

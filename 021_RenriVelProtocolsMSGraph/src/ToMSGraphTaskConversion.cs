@@ -1,0 +1,23 @@
+using RenriVel.Schedule;
+using Graph = Microsoft.Graph.Beta.Models;
+
+namespace RenriVel.Protocols.MSGraph;
+
+internal static class ToMSGraphTaskConversion
+{
+    /// <summary>
+    /// Maps every schedule state to a task status; any state not listed, including future ones,
+    /// becomes NotStarted.
+    /// </summary>
+    public static Graph.TaskStatus ConvertStatus(ScheduleStatus scheduleStatus)
+    {
+        return scheduleStatus switch
+        {
+            ScheduleStatus.InProcess => Graph.TaskStatus.InProgress,
+            ScheduleStatus.Completed => Graph.TaskStatus.Completed,
+            ScheduleStatus.Failed => Graph.TaskStatus.Deferred,
+            ScheduleStatus.NeedsAction => Graph.TaskStatus.WaitingOnOthers,
+            _ => Graph.TaskStatus.NotStarted,
+        };
+    }
+}

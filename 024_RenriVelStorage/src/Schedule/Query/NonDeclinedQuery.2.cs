@@ -1,0 +1,11 @@
+using RenriVel.Storage.Query;
+
+namespace RenriVel.Storage.Schedule.Query
+{
+    /// <summary>
+    ///     Query for items that are not declined.
+    /// </summary>
+    public class NonDeclinedQuery() : NotQuery(new ItemFlagsQuery(ItemFlags.Declined))
+    {
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Text.Json.Serialization;
+
+
+namespace RenriVel.Schedule.Event {
+    /// <summary>
+    /// Bit flags serialised as names by JsonStringEnumConverter, so renaming a member changes the
+    /// stored JSON.
+    /// </summary>
+    [Flags]
+    [JsonConverter(typeof(JsonStringEnumConverter<UnsupportedFields>))]
+    public enum UnsupportedFields : ulong {
+        Attachments = 1,
+        PrivateEvent = 2,
+        Reminder = 4,
+        InsertImage = 8,
+        AttachmentsReadOnly = 16,
+        Attendees = 32,
+        Category = 64,
+        OverridesCrossingNearbyOccurrences = 128,
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+namespace RenriVel.Schedule.Itip
+{
+    /// <summary>
+    /// Itip context flags.
+    /// </summary>
+    [Flags]
+    public enum ItipContextFlags
+    {
+        /// <summary>
+        /// Do not update the store.
+        /// </summary>
+        NoStoreUpdate = 1
+    }
+    }

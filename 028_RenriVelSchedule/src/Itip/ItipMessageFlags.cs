@@ -1,0 +1,15 @@
+using System;
+namespace RenriVel.Schedule.Itip
+{
+    /// <summary>
+    /// ITIP message flags.
+    /// </summary>
+    [Flags]
+    public enum ItipMessageFlags
+    {
+        /// <summary>
+        /// The counter update applies to dtstart/dtend only.
+        /// </summary>
+        CounterUpdateStartEndOnly = 1
+    }
+    }

@@ -1,0 +1,25 @@
+namespace RenriVel.Schedule.Recurrence
+{
+    /// <summary>
+    /// Recurring item type.
+    /// </summary>
+    public enum RecurringItemType
+    {
+        /// <summary>
+        /// Single scheduling object.
+        /// </summary>
+        Single,
+        /// <summary>
+        /// Recurring scheduling object.
+        /// </summary>
+        Recurring,
+        /// <summary>
+        /// Occurrence of a recurring scheduling object.
+        /// </summary>
+        Occurrence,
+        /// <summary>
+        /// Modified story of a recurring scheduling object.
+        /// </summary>
+        Overridden
+    }
+    }

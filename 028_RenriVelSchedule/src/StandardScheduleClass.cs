@@ -1,0 +1,13 @@
+namespace RenriVel.Schedule
+{
+    /// <summary>
+    /// None is zero, so default(StandardScheduleClass) means no class is set.
+    /// </summary>
+    public enum StandardScheduleClass
+    {
+        None,
+        Public,
+        Private,
+        Confidential,
+    }
+}

@@ -1,0 +1,34 @@
+using RenriVel.Attachments;
+using System.Text.Json.Serialization;
+
+namespace RenriVel.Mail
+{
+    /// <summary>
+    /// An attachment received as a shared link to a cloud-stored file rather than as message
+    /// content, so it cannot be uploaded to the cloud again.
+    /// </summary>
+    public class ReceivedCloudAttachment : Attachment
+    {
+        #region Properties
+
+        public override string RawFileName => SharedLink.Filename;
+
+        public override bool CanBeUploadedToCloud => false;
+
+        /// <summary>
+        /// Included in JSON so the link survives serialization.
+        /// </summary>
+        [JsonInclude] public CloudAttachment.SentSharedLink SharedLink { get; set; }
+
+        #endregion
+
+        #region Constructors
+
+        public ReceivedCloudAttachment(CloudAttachment.SentSharedLink sharedLink)
+        {
+            SharedLink = sharedLink;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using RenriVel.Protocols.IceWarp.Chat;
+
+namespace RenriVel.Protocols.IceWarp;
+
+// Every type passed to or returned from the serializer through this context must be listed here; a
+// type left out has no generated metadata, so serializing it through the context fails at run time
+// instead of compiling. The real-time event types are listed one by one, including RtmEventBase,
+// so each concrete event can be read as itself. Web defaults mean camelCase property names,
+// case-insensitive matching on read and numbers accepted as quoted strings. The two converters
+// apply to every listed type that holds a user or channel member, not just to top-level values.
+[JsonSerializable(typeof(IceWarpErrorResponse))]
+[JsonSerializable(typeof(IceWarpUserPresenceResponse))]
+[JsonSerializable(typeof(IceWarpUserInfo))]
+[JsonSerializable(typeof(IceWarpChatLogin))]
+[JsonSerializable(typeof(IceWarpChatLogout))]
+[JsonSerializable(typeof(IceWarpApiTest))]
+[JsonSerializable(typeof(IceWarpLogonUserInfo))]
+[JsonSerializable(typeof(IceWarpUsersList))]
+[JsonSerializable(typeof(IceWarpChannelsList))]
+[JsonSerializable(typeof(IceWarpChannelHistory))]
+[JsonSerializable(typeof(IceWarpItemInfo))]
+[JsonSerializable(typeof(IceWarpThreadHistory))]
+[JsonSerializable(typeof(IceWarpPostMessage))]
+[JsonSerializable(typeof(IceWarpPostFile))]
+[JsonSerializable(typeof(IceWarpDeleteMessage))]
+[JsonSerializable(typeof(IceWarpCreateChannel))]
+[JsonSerializable(typeof(IceWarpLeaveChannel))]
+[JsonSerializable(typeof(IceWarpChannelInfo))]
+[JsonSerializable(typeof(Thumbnail))]
+[JsonSerializable(typeof(IceWarpRtmConnect))]
+[JsonSerializable(typeof(IceWarpConversations))]
+[JsonSerializable(typeof(IceWarpConversationInfo))]
+[JsonSerializable(typeof(CreateConversationResponse))]
+[JsonSerializable(typeof(IceWarpChatRoot))]
+[JsonSerializable(typeof(Dictionary<string, string>))]
+[JsonSerializable(typeof(RtmHelloEvent))]
+[JsonSerializable(typeof(RtmStatusChangeEvent))]
+[JsonSerializable(typeof(RtmMessageEvent))]
+[JsonSerializable(typeof(RtmThreadStartEvent))]
+[JsonSerializable(typeof(RtmThreadFollowEvent))]
+[JsonSerializable(typeof(RtmReactionEvent))]
+[JsonSerializable(typeof(RtmChannelNotificationsEvent))]
+[JsonSerializable(typeof(RtmAccesedEvent))]
+[JsonSerializable(typeof(RtmThumbnailEvent))]
+[JsonSerializable(typeof(RtmChannelInviteEvent))]
+[JsonSerializable(typeof(RtmChannelKickEvent))]
+[JsonSerializable(typeof(RtmPermissionsChangeEvent))]
+[JsonSerializable(typeof(RtmChannelAutofollowEvent))]
+[JsonSerializable(typeof(RtmChannelCreatedEvent))]
+[JsonSerializable(typeof(RtmChannelDeletedEvent))]
+[JsonSerializable(typeof(RtmChannelRenamedEvent))]
+[JsonSerializable(typeof(RtmSubscriptionEvent))]
+[JsonSerializable(typeof(RtmRecordingGeneratedEvent))]
+[JsonSerializable(typeof(RtmEventBase))]
+[JsonSerializable(typeof(RtmNotifyEvent))]
+[JsonSerializable(typeof(RtmTypingEvent))]
+[JsonSerializable(typeof(RtmRosterEvent))]
+[JsonSerializable(typeof(RtmMessageStateEvent))]
+[JsonSourceGenerationOptions(JsonSerializerDefaults.Web,
+    Converters = [typeof(UserConverter), typeof(ChannelMemberConverter)])]
+internal partial class JsonSourceGenerationContext : JsonSerializerContext;

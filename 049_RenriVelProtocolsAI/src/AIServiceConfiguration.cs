@@ -1,0 +1,16 @@
+namespace RenriVel.Protocols.AI;
+
+public enum AIServiceConfigurationError
+{
+    IncompleteThirdPartyConfiguration,
+    PromptCatalogUnavailable,
+    InvalidThirdPartyConfiguration,
+}
+
+/// <summary>
+/// In the factory a set Error takes precedence over ThirdPartyOptions.
+/// </summary>
+public sealed record AIServiceConfiguration(
+    AIServiceKind Kind,
+    ThirdPartyAIProviderOptions? ThirdPartyOptions = null,
+    AIServiceConfigurationError? Error = null);

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using RenriVel.AI.Prompting;
+using RenriVel.Protocols.AI.zaltaVikService;
+using static RenriVel.Protocols.AI.PromptCatalogProvider;
+
+namespace RenriVel.Protocols.AI;
+
+[JsonSerializable(typeof(EmailReplyRequest))]
+[JsonSerializable(typeof(TransformRequest))]
+[JsonSerializable(typeof(AIPersonalization))]
+[JsonSerializable(typeof(GenerateUserSummaryRequest))]
+[JsonSerializable(typeof(AnalyzeWritingStyleRequest))]
+[JsonSerializable(typeof(QuotaExceededProblemDetails))]
+[JsonSerializable(typeof(ResponsibleAIPolicyViolationProblemDetails))]
+[JsonSerializable(typeof(ValidationProblemDetails))]
+[JsonSerializable(typeof(ConvertSearchQueryRequest))]
+[JsonSerializable(typeof(ConvertSearchQueryResponse))]
+[JsonSerializable(typeof(ComposeReplyFromSuggestionRequest))]
+[JsonSerializable(typeof(RulePromptToUiRuleRequest))]
+[JsonSerializable(typeof(RulePromptToUiRuleResponse))]
+[JsonSerializable(typeof(RulePromptEntityLookupRequest))]
+[JsonSerializable(typeof(RulePromptEntityLookupResult))]
+[JsonSerializable(typeof(RulePromptEntityLookupMatch))]
+[JsonSerializable(typeof(List<RulePromptEntityLookupRequest>))]
+[JsonSerializable(typeof(List<RulePromptEntityLookupResult>))]
+[JsonSerializable(typeof(AnalyzeEmailRequest))]
+[JsonSerializable(typeof(AnalyzeEmailResponse))]
+[JsonSerializable(typeof(EventDetection))]
+[JsonSerializable(typeof(TaskDetection))]
+[JsonSerializable(typeof(EmailAnalysisType[]))]
+[JsonSerializable(typeof(Model[]))]
+[JsonSerializable(typeof(ChatCompletionRequest))]
+[JsonSerializable(typeof(ChatCompletionResponse))]
+[JsonSerializable(typeof(ChatCompletionChunk))]
+[JsonSerializable(typeof(ChatErrorResponse))]
+[JsonSerializable(typeof(PromptCatalogMetadata))]
+[JsonSerializable(typeof(PromptCatalogNegotiationRequest))]
+[JsonSerializable(typeof(TransformTextPromptInput))]
+[JsonSerializable(typeof(EmailReplyPromptInput))]
+[JsonSerializable(typeof(SearchQueryPromptInput))]
+[JsonSerializable(typeof(SuggestionReplyPromptInput))]
+[JsonSerializable(typeof(UserSummaryPromptInput))]
+[JsonSerializable(typeof(WritingStylePromptInput))]
+[JsonSerializable(typeof(RulePromptInput))]
+[JsonSerializable(typeof(AnalyzeEmailPromptInput))]
+[JsonSourceGenerationOptions(JsonSerializerDefaults.Web)]
+internal partial class JsonSourceGenerationContext : JsonSerializerContext;

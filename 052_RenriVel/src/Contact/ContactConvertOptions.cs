@@ -1,0 +1,17 @@
+using System;
+
+namespace RenriVel.Contact
+{
+	/// <summary>
+	/// Bit flags that may be combined; there is no zero member for no options.
+	/// </summary>
+	[Flags]
+	public enum ContactConvertOptions
+	{
+		PreserveOptions = 1,
+		IceWarpGroups = 2,
+		IceWarpTypes = 4,
+		ICloudTypes = 8,
+		OnlyJpegPhotos = 0x10
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace RenriVel.Contact
+{
+	/// <summary>
+	/// Bit flags, so one contact can be several kinds at once; there is no zero member.
+	/// </summary>
+	[Flags]
+	public enum IMContactType
+	{
+		Contact = 1,
+		Multichat = 2,
+		Room = 4,
+		IM = 8,
+		Bot = 0x10,
+		Team = 0x20,
+		TeamChannel = 0x40
+	}
+}

@@ -1,0 +1,14 @@
+namespace RenriVel.Contact
+{
+	/// <summary>
+	/// None is the zero default; keep the numbering stable.
+	/// </summary>
+	public enum StandardContactClass
+	{
+		None = 0,
+		Public = 1,
+		Private = 2,
+		Confidential = 3,
+		Disabled = 4
+	}
+}

@@ -1,0 +1,46 @@
+namespace RenriVel.Attachments.CloudAttachment;
+
+/// <summary>
+/// Mutable state of one share link for a configured storage service, including the last error seen.
+/// </summary>
+public class SharedLink
+{
+    public string ConfigurationUid { get; set; }
+    public string ItemUniqueId { get; set; }
+    public Uri Link { get; set; }
+    public string Filename { get; set; }
+    public string FullFilePath { get; set; }
+    public bool PasswordProtected { get; set; }
+    public bool CanEdit { get; set; }
+    public DateTime? ExpirationDate { get; set; }
+
+    //used for file sharing services that do not have an option to check if a link already exists
+    public bool? IsNew { get; set; }
+
+    public string LastErrorMessage { get; set; }
+
+
+    public SharedLink(string configurationUid, string itemUniqueId, Uri link, string filename)
+    {
+        ConfigurationUid = configurationUid;
+        ItemUniqueId = itemUniqueId;
+        Link = link;
+        Filename = filename;
+    }
+
+    /// <summary>
+    /// Copies every property; Link is shared by reference.
+    /// </summary>
+    public SharedLink Clone()
+    {
+        return new SharedLink(ConfigurationUid, ItemUniqueId, Link, Filename)
+        {
+            FullFilePath = FullFilePath,
+            PasswordProtected = PasswordProtected,
+            ExpirationDate = ExpirationDate,
+            IsNew = IsNew,
+            LastErrorMessage = LastErrorMessage,
+            CanEdit = CanEdit
+        };
+    }
+}

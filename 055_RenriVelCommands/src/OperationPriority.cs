@@ -1,0 +1,13 @@
+namespace RenriVel.Commands
+{
+    /// <summary>
+    /// Ordered from most to least urgent; Foreground comes first.
+    /// </summary>
+    public enum OperationPriority
+    {
+        Foreground,
+        ForegroundLow,
+        Normal,
+        Background
+    }
+}

@@ -1,0 +1,134 @@
+using RenriVel.Attachments;
+using RenriVel.Protocols.RocketChat.Client.Markdown;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.Json.Serialization;
+
+namespace RenriVel.Protocols.RocketChat.Client;
+
+// Metadata is generated only for the types listed here and the types their declared members reach
+// statically, so the concrete markup classes must stay listed: a member typed as IMarkup does not
+// make them reachable, and passing an unlisted type to this context fails at run time instead of
+// falling back to reflection. The converters apply to every type in this context. For each type,
+// the first converter in this list whose CanConvert accepts it is used, so reordering entries can
+// change which converter handles a type. A converter attribute on a property or type still takes
+// precedence over this list. TypeInfoPropertyName sets the name of the generated JsonTypeInfo
+// property, for example Default.MarkdownTimestamp rather than Default.Timestamp, so renaming
+// either value breaks callers that use that property.
+[JsonSourceGenerationOptions(
+    Converters =
+    [
+        typeof(MarkupConverter),
+        typeof(MarkdownCoverter),
+        typeof(InlineConverter),
+        typeof(TimestampJsonConverter),
+        typeof(SingleOrArrayMarkupConverter),
+        typeof(DictionaryJsonConverter)
+    ]
+)]
+[JsonSerializable(typeof(Data))]
+[JsonSerializable(typeof(Settings))]
+[JsonSerializable(typeof(Profile))]
+[JsonSerializable(typeof(Preferences))]
+[JsonSerializable(typeof(Featurespreview))]
+[JsonSerializable(typeof(Email))]
+[JsonSerializable(typeof(Room))]
+[JsonSerializable(typeof(UserRef))]
+[JsonSerializable(typeof(RoomRef))]
+[JsonSerializable(typeof(FileRef))]
+[JsonSerializable(typeof(UserMention))]
+[JsonSerializable(typeof(ChannelMention))]
+[JsonSerializable(typeof(UserInfo))]
+[JsonSerializable(typeof(RocketChatMessageReaction))]
+[JsonSerializable(typeof(MessageUrl))]
+[JsonSerializable(typeof(MessageAttachment))]
+[JsonSerializable(typeof(ChatMessage))]
+[JsonSerializable(typeof(RocketChatResponse))]
+[JsonSerializable(typeof(RocketChatResponseWithPage))]
+[JsonSerializable(typeof(LoginResponse))]
+[JsonSerializable(typeof(RoomsResponse))]
+[JsonSerializable(typeof(RoomInfoResponse))]
+[JsonSerializable(typeof(UserInfoResponse))]
+[JsonSerializable(typeof(ChannelHistoryResponse))]
+[JsonSerializable(typeof(ChannelMessagesResponse))]
+[JsonSerializable(typeof(ThreadRepliesResponse))]
+[JsonSerializable(typeof(SubscriptionsResponse))]
+[JsonSerializable(typeof(RoomSubscriptionResponse))]
+[JsonSerializable(typeof(CustomEmojiListResponse))]
+[JsonSerializable(typeof(ChannelsResponse))]
+[JsonSerializable(typeof(UploadFileResponse))]
+[JsonSerializable(typeof(RoomMembersResponse))]
+[JsonSerializable(typeof(UsersPresenceResponse))]
+[JsonSerializable(typeof(UsersListResponse))]
+[JsonSerializable(typeof(CreateChatResponse))]
+[JsonSerializable(typeof(CreateChannelResponse))]
+[JsonSerializable(typeof(CreateGroupResponse))]
+[JsonSerializable(typeof(ChannelThreadsListResponse))]
+[JsonSerializable(typeof(StarredMessagesResponse))]
+[JsonSerializable(typeof(MentionsMessagesResponse))]
+[JsonSerializable(typeof(SearchMessagesResponse))]
+[JsonSerializable(typeof(ListPermissionsResponse))]
+[JsonSerializable(typeof(ChatMessageResponse))]
+[JsonSerializable(typeof(RoomRolesResponse))]
+[JsonSerializable(typeof(RoomsDirectoryResponse))]
+[JsonSerializable(typeof(DirectoryUsersResponse))]
+[JsonSerializable(typeof(RocketChatInfoResponse))]
+[JsonSerializable(typeof(RocketChatEncryptionKeysResponse))]
+[JsonSerializable(typeof(MarkdownNode))]
+[JsonSerializable(typeof(IMarkup[]), TypeInfoPropertyName = "IMarkupArray")]
+[JsonSerializable(typeof(Blockquote))]
+[JsonSerializable(typeof(OrderedList))]
+[JsonSerializable(typeof(UnorderedList))]
+[JsonSerializable(typeof(ListItem))]
+[JsonSerializable(typeof(Tasks))]
+[JsonSerializable(typeof(Markdown.Task))]
+[JsonSerializable(typeof(CodeLine))]
+[JsonSerializable(typeof(Color))]
+[JsonSerializable(typeof(BigEmoji))]
+[JsonSerializable(typeof(Markdown.Emoji))]
+[JsonSerializable(typeof(Code))]
+[JsonSerializable(typeof(InlineCode))]
+[JsonSerializable(typeof(Heading))]
+[JsonSerializable(typeof(Quote))]
+[JsonSerializable(typeof(Bold))]
+[JsonSerializable(typeof(Italic))]
+[JsonSerializable(typeof(Strike))]
+[JsonSerializable(typeof(Plain))]
+[JsonSerializable(typeof(LineBreak))]
+[JsonSerializable(typeof(KaTeX))]
+[JsonSerializable(typeof(InlineKaTeX))]
+[JsonSerializable(typeof(Paragraph))]
+[JsonSerializable(typeof(Image))]
+[JsonSerializable(typeof(Link))]
+[JsonSerializable(typeof(UserMentionInfo))]
+[JsonSerializable(typeof(ChannelMentionInfo))]
+[JsonSerializable(typeof(Timestamp), TypeInfoPropertyName = "MarkdownTimestamp")]
+[JsonSerializable(typeof(Dictionary<string, string>))]
+// RTM types.
+[JsonSerializable(typeof(RtmEvent))]
+[JsonSerializable(typeof(RtmConnect))]
+[JsonSerializable(typeof(RtmPong))]
+[JsonSerializable(typeof(RtmLogin))]
+[JsonSerializable(typeof(RtmSubscription))]
+[JsonSerializable(typeof(TimestampObject))]
+[JsonSerializable(typeof(RtmCollectionEvent))]
+[JsonSerializable(typeof(RtmMethod))]
+[JsonSerializable(typeof(RtmResultEvent))]
+[JsonSerializable(typeof(RoomSubscription))]
+[JsonSerializable(typeof(MessageReactionRequest))]
+[JsonSerializable(typeof(CustomEmoji))]
+[JsonSerializable(typeof(CustomEmojiListResponse.EmojiLists))]
+[JsonSerializable(typeof(RoomRemovedEvent))]
+[JsonSerializable(typeof(UserPresence))]
+[JsonSerializable(typeof(RoomRole))]
+[JsonSerializable(typeof(MessageContent))]
+[JsonSerializable(typeof(MessagesResponse))]
+[JsonSerializable(typeof(SettingResponse))]
+[JsonSerializable(typeof(SettingsPublicResponse))]
+[JsonSerializable(typeof(RoomsMediaUploadResponse))]
+[JsonSerializable(typeof(UploadedFileInfo))]
+internal partial class JsonSourceGenerationContext : JsonSerializerContext
+{
+}

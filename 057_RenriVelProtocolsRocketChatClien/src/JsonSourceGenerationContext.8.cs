@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Text.Json.Serialization;
+
+using RenriVel.Protocols.RocketChat.Client.Markdown;
+
+namespace RenriVel.Protocols.RocketChat.Client;
+
+// The generator emits type info only for the types listed here, so any shape read or written
+// through this context must be registered, nested and collection types included; an unlisted type
+// fails at run time rather than falling back to reflection. The converters in the options apply to
+// every type in the context, and for a given type the first converter in this list that reports it
+// can convert that type is the one used, so reordering them can change which converter handles a
+// type. TypeInfoPropertyName sets the name of the generated property that callers use to reach
+// that type's metadata, here "IMarkupArray" and "MarkdownTimestamp" instead of the defaults.
+// Renaming either breaks code that refers to the old name. The partial class must stay partial and
+// derive from JsonSerializerContext so the generator can add its members.
+[JsonSourceGenerationOptions(Converters = new[]
+{
+    typeof(MarkupConverter),
+    typeof(MarkdownCoverter),
+    typeof(InlineConverter),
+    typeof(TimestampJsonConverter),
+    typeof(SingleOrArrayMarkupConverter),
+    typeof(DictionaryJsonConverter)
+})]
+[JsonSerializable(typeof(Data))]
+[JsonSerializable(typeof(Settings))]
+[JsonSerializable(typeof(Profile))]
+[JsonSerializable(typeof(Preferences))]
+[JsonSerializable(typeof(Featurespreview))]
+[JsonSerializable(typeof(Email))]
+[JsonSerializable(typeof(Room))]
+[JsonSerializable(typeof(UserRef))]
+[JsonSerializable(typeof(RoomRef))]
+[JsonSerializable(typeof(FileRef))]
+[JsonSerializable(typeof(UserMention))]
+[JsonSerializable(typeof(ChannelMention))]
+[JsonSerializable(typeof(UserInfo))]
+[JsonSerializable(typeof(RocketChatMessageReaction))]
+[JsonSerializable(typeof(MessageUrl))]
+[JsonSerializable(typeof(MessageAttachment))]
+[JsonSerializable(typeof(ChatMessage))]
+[JsonSerializable(typeof(RocketChatResponse))]
+[JsonSerializable(typeof(RocketChatResponseWithPage))]
+[JsonSerializable(typeof(LoginResponse))]
+[JsonSerializable(typeof(RoomsResponse))]
+[JsonSerializable(typeof(RoomInfoResponse))]
+[JsonSerializable(typeof(UserInfoResponse))]
+[JsonSerializable(typeof(ChannelHistoryResponse))]
+[JsonSerializable(typeof(ChannelMessagesResponse))]
+[JsonSerializable(typeof(ThreadRepliesResponse))]
+[JsonSerializable(typeof(SubscriptionsResponse))]
+[JsonSerializable(typeof(RoomSubscriptionResponse))]
+[JsonSerializable(typeof(CustomEmojiListResponse))]
+[JsonSerializable(typeof(ChannelsResponse))]
+[JsonSerializable(typeof(UploadFileResponse))]
+[JsonSerializable(typeof(RoomMembersResponse))]
+[JsonSerializable(typeof(UsersPresenceResponse))]
+[JsonSerializable(typeof(UsersListResponse))]
+[JsonSerializable(typeof(CreateChatResponse))]
+[JsonSerializable(typeof(CreateChannelResponse))]
+[JsonSerializable(typeof(CreateGroupResponse))]
+[JsonSerializable(typeof(ChannelThreadsListResponse))]
+[JsonSerializable(typeof(StarredMessagesResponse))]
+[JsonSerializable(typeof(MentionsMessagesResponse))]
+[JsonSerializable(typeof(SearchMessagesResponse))]
+[JsonSerializable(typeof(ListPermissionsResponse))]
+[JsonSerializable(typeof(ChatMessageResponse))]
+[JsonSerializable(typeof(RoomRolesResponse))]
+[JsonSerializable(typeof(RoomsDirectoryResponse))]
+[JsonSerializable(typeof(DirectoryUsersResponse))]
+[JsonSerializable(typeof(RocketChatInfoResponse))]
+[JsonSerializable(typeof(RocketChatEncryptionKeysResponse))]
+[JsonSerializable(typeof(MarkdownNode))]
+[JsonSerializable(typeof(IMarkup[]), TypeInfoPropertyName = "IMarkupArray")]
+[JsonSerializable(typeof(Blockquote))]
+[JsonSerializable(typeof(OrderedList))]
+[JsonSerializable(typeof(UnorderedList))]
+[JsonSerializable(typeof(ListItem))]
+[JsonSerializable(typeof(Tasks))]
+[JsonSerializable(typeof(Task))]
+[JsonSerializable(typeof(CodeLine))]
+[JsonSerializable(typeof(Color))]
+[JsonSerializable(typeof(BigEmoji))]
+[JsonSerializable(typeof(Emoji))]
+[JsonSerializable(typeof(Code))]
+[JsonSerializable(typeof(InlineCode))]
+[JsonSerializable(typeof(Heading))]
+[JsonSerializable(typeof(Quote))]
+[JsonSerializable(typeof(Bold))]
+[JsonSerializable(typeof(Italic))]
+[JsonSerializable(typeof(Strike))]
+[JsonSerializable(typeof(Plain))]
+[JsonSerializable(typeof(LineBreak))]
+[JsonSerializable(typeof(KaTeX))]
+[JsonSerializable(typeof(InlineKaTeX))]
+[JsonSerializable(typeof(Paragraph))]
+[JsonSerializable(typeof(Image))]
+[JsonSerializable(typeof(Link))]
+[JsonSerializable(typeof(UserMentionInfo))]
+[JsonSerializable(typeof(ChannelMentionInfo))]
+[JsonSerializable(typeof(Timestamp), TypeInfoPropertyName = "MarkdownTimestamp")]
+[JsonSerializable(typeof(Dictionary<string, string>))]
+[JsonSerializable(typeof(RtmEvent))]
+[JsonSerializable(typeof(RtmConnect))]
+[JsonSerializable(typeof(RtmPong))]
+[JsonSerializable(typeof(RtmLogin))]
+[JsonSerializable(typeof(RtmSubscription))]
+[JsonSerializable(typeof(TimestampObject))]
+[JsonSerializable(typeof(RtmCollectionEvent))]
+[JsonSerializable(typeof(RtmMethod))]
+[JsonSerializable(typeof(RtmResultEvent))]
+[JsonSerializable(typeof(RoomSubscription))]
+[JsonSerializable(typeof(MessageReactionRequest))]
+[JsonSerializable(typeof(CustomEmoji))]
+[JsonSerializable(typeof(CustomEmojiListResponse.EmojiLists))]
+[JsonSerializable(typeof(RoomRemovedEvent))]
+[JsonSerializable(typeof(UserPresence))]
+[JsonSerializable(typeof(RoomRole))]
+[JsonSerializable(typeof(MessageContent))]
+[JsonSerializable(typeof(MessagesResponse))]
+[JsonSerializable(typeof(SettingResponse))]
+[JsonSerializable(typeof(SettingsPublicResponse))]
+[JsonSerializable(typeof(RoomsMediaUploadResponse))]
+[JsonSerializable(typeof(UploadedFileInfo))]
+partial class JsonSourceGenerationContext: JsonSerializerContext { }

@@ -1,0 +1,20 @@
+using System.Text.Json.Serialization;
+using RenriVel.Protocols.SmarterMail.Objects;
+
+namespace RenriVel.Protocols.SmarterMail;
+
+[JsonSourceGenerationOptions(PropertyNameCaseInsensitive = true)]
+[JsonSerializable(typeof(BaseRequest))]
+[JsonSerializable(typeof(DeleteSignatureRequest))]
+[JsonSerializable(typeof(GetAliasesResponse))]
+[JsonSerializable(typeof(GetAutomaticRepliesResponse))]
+[JsonSerializable(typeof(GetCategoriesResponse))]
+[JsonSerializable(typeof(GetSignaturesResponse))]
+[JsonSerializable(typeof(SetAutomaticRepliesRequest))]
+[JsonSerializable(typeof(SetCategoriesRequest))]
+[JsonSerializable(typeof(SetSignatureRequest))]
+[JsonSerializable(typeof(VersionResponse))]
+[JsonSerializable(typeof(BlackAndWhiteList))]
+partial class JsonSourceGenerationContext : JsonSerializerContext
+{
+}

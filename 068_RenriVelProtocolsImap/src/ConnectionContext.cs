@@ -1,0 +1,275 @@
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Runtime.CompilerServices;
+using RenriVel.Imap.Base;
+using RenriVel.Imap.Base.Command;
+using RenriVel.Storage.Application;
+
+namespace RenriVel.Protocols.Imap
+{
+    /// <summary>
+    /// Encapsulates a pooled connection and exposes convenience properties for IMAP operations.
+    /// </summary>
+    internal class ConnectionContext : IDisposable
+    {
+        /// <summary>
+        /// This is null once the context has been released and non-null from a successful
+        /// CreateContextAsync until then.
+        /// </summary>
+        private ConnectionPoolEntry? connection;
+        private readonly ConnectionPool connectionPool;
+        private readonly Folder? folder;
+
+        /// <summary>
+        /// Gets the information about the folder associated with this context.
+        /// </summary>
+        public FolderInfo FolderInfo => (connection ?? throw new ObjectDisposedException(nameof(ConnectionContext))).ActiveFolderInfo;
+        
+        /// <summary>
+        /// Gets the account configuration this context was created for.
+        /// </summary>
+        public ImapAccount Account { get; }
+        
+        
+        /// <summary>
+        /// Gets a value indicating whether the server supports custom flags (keywords).
+        /// </summary>
+        public bool SupportsUnlimitedCustomFlags => Account.SupportsUnlimitedCustomFlags;
+        
+        /// <summary>
+        /// Gets a value indicating whether custom flags are treated as tags instead of flags on Gmail accounts.
+        /// </summary>
+        public bool SupportsCustomFlagsAsTags => Account.SupportsCustomFlagsAsTags;
+        
+        /// <summary>
+        /// Gets a value indicating whether custom keywords are serialized in the simple tags format.
+        /// </summary>
+        internal bool UseSimpleCustomTags => Account.UseSimpleCustomTags;
+        
+        
+        /// <summary>
+        /// Gets the underlying IMAP connection.
+        /// </summary>
+        public Connection Connection => (connection ?? throw new ObjectDisposedException(nameof(ConnectionContext))).Connection ?? throw new ObjectDisposedException(nameof(ConnectionContext));
+        
+        /// <summary>
+        /// Gets a value indicating whether IMAP IDLE should be used for this connection.
+        /// </summary>
+        public bool UseIdle => (connection ?? throw new ObjectDisposedException(nameof(ConnectionContext))).UseIdle;
+        
+        /// <summary>
+        /// Gets the IMAP server capabilities associated with the current connection.
+        /// </summary>
+        public IImapCapabilities Capabilities => (connection ?? throw new ObjectDisposedException(nameof(ConnectionContext))).Capabilities ?? throw new ObjectDisposedException(nameof(ConnectionContext));
+        
+        /// <summary>
+        /// Gets the detected IMAP server type.
+        /// </summary>
+        public ImapServerType ServerType => (connection ?? throw new ObjectDisposedException(nameof(ConnectionContext))).ServerType;
+        
+        /// <summary>
+        /// Gets a value indicating whether the folder associated with this context is currently selected.
+        /// </summary>
+        public bool IsFolderSelected => folder != null && Equals((connection ?? throw new ObjectDisposedException(nameof(ConnectionContext))).ActiveFolder, folder);
+
+        /// <summary>
+        /// Gets a value indicating whether silent store operations are enabled.
+        /// </summary>
+        public bool SilentStoreEnabled { get; private set; }
+        
+        /// <summary>
+        /// Gets a value indicating whether UID-only mode is active (RFC 9586 UIDONLY).
+        /// </summary>
+        public bool UidOnlyEnabled => connection?.UidOnlyEnabled == true;
+
+        /// <summary>
+        /// Gets a value indicating whether QRESYNC was activated for the selected folder.
+        /// </summary>
+        public bool QResyncActive => connection?.QResyncActive == true;
+
+        /// <summary>
+        /// Gets a value indicating whether the standard <c>THREADID</c> capability should be used.
+        /// <para>
+        /// Resolves to <see langword="true"/> when the server advertises <c>THREADID</c>,
+        /// the account configuration enables it and the server is not Gmail.
+        /// </para>
+        /// </summary>
+        public bool UseThreadId
+        {
+            get
+            {
+                // Capabilities throws ObjectDisposedException once the context is released, so
+                // UseThreadId does too.
+                var caps = Capabilities;
+                // HasCapability takes its argument by ref, so the static value is copied into a
+                // local first.
+                var thread = ImapCapabilities.THREADID;
+                bool hasThreadId =
+                    caps.HasCapability(ref thread) &&
+                    Account.IMAPConfiguration.UseThreadId &&
+                    !ServerType.IsGmail();
+                return hasThreadId;
+            }
+        }
+
+        private ConnectionContext(ImapAccount account)
+        {
+            // Checking here fails before any connection is acquired, so a failed construction
+            // never has to return anything to the pool.
+            if (account.ConnectionPool == null)
+            {
+                throw new InvalidOperationException("ImapAccount was not properly initialized");
+            }
+            
+            Account = account;
+            connectionPool = account.ConnectionPool;
+            
+            // This is read once per context. The silent and non-silent item names below depend on
+            // it for the context's whole lifetime.
+            SilentStoreEnabled = !account.AdvancedParameters.DisableSilentStore;
+        }
+
+        private ConnectionContext(ImapAccount account, Folder? folder) : this(account)
+        {
+            this.folder = folder;
+        }
+
+        /// <summary>
+        /// Creates a connection context for work that does not require a specific folder.
+        /// </summary>
+        /// <param name="account">The account producing the connection.</param>
+        /// <returns>An initialized <see cref="ConnectionContext"/>.</returns>
+        public static async Task<ConnectionContext> CreateContextAsync(ImapAccount account)
+        {
+            var context = new ConnectionContext(account);
+
+            try
+            {
+                // No folder is stored and noSelect is true, so IsFolderSelected is always false
+                // for this context.
+                context.connection = await context.connectionPool.AcquireConnectionAsync(account.AccountFolder, true).ConfigureAwait(false);
+            }
+            catch
+            {
+                // The acquisition failed, so the context holds no connection and is thrown away.
+                // Suppressing finalization keeps the finalizer from running for an object with
+                // nothing to release.
+                GC.SuppressFinalize(context);
+                throw;
+            }
+            
+            return context;
+        }
+        
+        /// <summary>
+        /// Creates a connection context bound to the supplied folder.
+        /// </summary>
+        /// <param name="account">The account producing the connection.</param>
+        /// <param name="folder">The folder that should be selected for subsequent operations.</param>
+        /// <param name="noSelect">When <see langword="true"/>, avoids re-selecting the folder because it is already active.</param>
+        /// <returns>An initialized <see cref="ConnectionContext"/>.</returns>
+        public static async Task<ConnectionContext> CreateContextAsync(ImapAccount account, Folder? folder, bool noSelect = false)
+        {
+            var context = new ConnectionContext(account, folder);
+
+            try
+            {
+                // A null folder falls back to the account folder for the acquisition. The folder
+                // field stays null, so IsFolderSelected is then false.
+                context.connection = await context.connectionPool.AcquireConnectionAsync(folder ?? account.AccountFolder, noSelect).ConfigureAwait(false);
+            }
+            catch
+            {
+                // The acquisition failed, so the context holds no connection and is thrown away.
+                // Suppressing finalization keeps the finalizer from running for an object with
+                // nothing to release.
+                GC.SuppressFinalize(context);
+                throw;
+            }
+            
+            return context;
+        }
+        
+        /// <summary>
+        /// Releases the underlying connection back to the pool.
+        /// </summary>
+        public void Dispose()
+        {
+            // Swapping the field to null atomically means only one of Dispose, DisposeAsync or the
+            // finalizer ever releases the connection, even when they race or run repeatedly. From
+            // then on most properties throw ObjectDisposedException, while UidOnlyEnabled and
+            // QResyncActive return false.
+            var conn = Interlocked.Exchange(ref connection, null);
+            if (conn != null)
+            {
+                // This blocks until the pool finishes the release, because a synchronous Dispose
+                // cannot await. The finalizer also reaches this call on the finalizer thread.
+                connectionPool.ReleaseConnectionAsync(conn).GetAwaiter().GetResult();
+            }
+            // Suppression runs on every call, even when the connection was already taken, so the
+            // finalizer never repeats the work.
+            GC.SuppressFinalize(this);
+        }
+        
+        /// <summary>
+        /// Asynchronously releases the underlying connection back to the pool using the configured capture context.
+        /// </summary>
+        /// <param name="continueOncapturedContext">
+        /// <para> 
+        ///   If <c>true</c>, attempt to marshal the continuation back to the original captured context;otherwise, <c>false</c>.
+        /// </para>
+        /// <para>
+        ///   The default is <c>false</c>.
+        /// </para>
+        /// </param>
+        /// <returns>A <see cref="T:System.Runtime.CompilerServices.ConfiguredValueTaskAwaitable" />.</returns>
+        public ConfiguredValueTaskAwaitable DisposeAsync(bool continueOncapturedContext = false)
+        {
+            // The default of false lets the release resume without returning to the caller's
+            // synchronization context.
+            return DisposeInternalAsync().ConfigureAwait(continueOncapturedContext);
+        }
+
+        /// <summary>
+        /// The finalizer returns the connection to the pool when a caller never disposes the
+        /// context.
+        /// </summary>
+        ~ConnectionContext()
+        {
+            Dispose();
+        }
+
+        /// <summary>
+        /// Gets the command item used to add flags, with silent variant support.
+        /// </summary>
+        public ItemName PlusFlagsSilent => SilentStoreEnabled ? ItemName.PLUSFLAGSSILENT : ItemName.PLUSFLAGS;
+        
+        /// <summary>
+        /// Gets the command item used to remove flags, with silent variant support.
+        /// </summary>
+        public ItemName MinusFlagsSilent => SilentStoreEnabled ? ItemName.MINUSFLAGSSILENT : ItemName.MINUSFLAGS;
+        
+        /// <summary>
+        /// Gets the command item used to add Gmail labels, with silent variant support.
+        /// </summary>
+        public ItemName XGmlabelsPlusSilent => SilentStoreEnabled ? ItemName.XGMLABELSPLUSSILENT : ItemName.XGMLABELSPLUS;
+        
+        /// <summary>
+        /// Gets the command item used to remove Gmail labels, with silent variant support.
+        /// </summary>
+        public ItemName XGmlabelsMinusSilent => SilentStoreEnabled ? ItemName.XGMLABELSMINUSSILENT : ItemName.XGMLABELSMINUS;
+
+        private async ValueTask DisposeInternalAsync()
+        {
+            var conn = Interlocked.Exchange(ref connection, null);
+            if (conn != null)
+            {
+                await connectionPool.ReleaseConnectionAsync(conn).ConfigureAwait(false);
+            }
+            // Suppression runs on every call, even when the connection was already taken, so the
+            // finalizer never repeats the work.
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using Microsoft.Kiota.Abstractions;
+using Microsoft.Kiota.Abstractions.Authentication;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace RenriVel.Protocols.Gdata;
+
+/// <summary>
+/// Microsoft Kiota authentication provider for OAuth 2.0 bearer tokens.
+/// </summary>
+internal class OAuth2Authenticator : IAuthenticationProvider
+{
+    private readonly Accounts.Credentials credential;
+
+    public OAuth2Authenticator(Accounts.Credentials credential)
+    {
+        this.credential = credential;
+    }
+
+    /// <summary>
+    /// Authenticates the outgoing request by adding the Authorization header.
+    /// </summary>
+    public Task AuthenticateRequestAsync(RequestInformation request,
+        Dictionary<string, object> additionalAuthenticationContext = null,
+        CancellationToken cancellationToken = default)
+    {
+        // An absent credential or password yields an empty token, and the header is then still
+        // sent as "Bearer " with nothing after it.
+        string token = credential.GetClientCredential()?.Password ?? string.Empty;
+        // The credential is read on every request, so a password changed between requests is used
+        // by the next one.
+        request.Headers.Add("Authorization", new[] { $"Bearer {token}" });
+        return Task.CompletedTask;
+    }
+}

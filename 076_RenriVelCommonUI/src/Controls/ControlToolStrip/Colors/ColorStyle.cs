@@ -1,0 +1,12 @@
+namespace RenriVel.Common.UI.Controls.ControlToolStrip.Colors
+{
+	/// <summary>
+	/// Chooses whether a control takes its colours from the current theme or from the values set on
+	/// it.
+	/// </summary>
+	public enum ColorStyle
+	{
+		UseThemeColors,
+		UseColorsSpecified
+	}
+}

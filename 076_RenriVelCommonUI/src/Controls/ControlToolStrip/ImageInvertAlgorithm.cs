@@ -1,0 +1,20 @@
+namespace RenriVel.Common.UI.Controls.ControlToolStrip
+{
+	/// <summary>
+	/// Method used to recolour a button image when one of the invert flags applies.
+	/// </summary>
+	public enum ImageInvertAlgorithm
+	{
+		/// <summary>
+		/// Mixes a black and white image 50% with a specified colour.
+		/// This will look good on colour otherwise mono images.
+		/// </summary>
+		Tint,
+		/// <summary>
+		/// When an image is neutral, i.e. it only contains shades of black and white.
+		/// The image is sharpened and the neutral colours converted to the specified
+		/// colour tint and white.
+		/// </summary>
+		DarkNeutralToTint
+	}
+}

@@ -1,0 +1,23 @@
+namespace RenriVel.Import.Pst.Rule;
+
+/// <summary>
+/// Alert pst rule action or condition element data container
+/// </summary>
+public class AlertRuleElementData : ExtendedRuleElementData, IConditionRule
+{
+	/// <summary>
+	/// Instantiates a new instance of the Alert pst rule action or condition element data container
+	/// </summary>
+	/// <param name="identifier">The element identifier</param>
+	/// <param name="name">The name</param>
+	public AlertRuleElementData(uint identifier, string name) : base(identifier)
+	{
+		// The name is stored exactly as supplied, with no check for null or empty.
+		Name = name;
+	}
+
+	/// <summary>
+	/// The name
+	/// </summary>
+	public string Name { get; set; }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace RenriVel.Storage.Rule
+{
+    /// <summary>
+    /// Values are single bits and may be combined; OnReceive | Manual is 0x05.
+    /// </summary>
+    [Flags]
+    public enum RuleInvocation
+    {
+        OnReceive = 0x01,
+        OnSend = 0x02,
+        Manual = 0x04,
+        OnArchive = 0x08,
+        Every10Minutes = 0x10
+    }
+}

@@ -1,0 +1,12 @@
+namespace RenriVel.Security;
+
+/// <summary>
+/// Member order sets the underlying values, so reordering changes stored values.
+/// </summary>
+public enum PassphraseStoragePolicy
+{
+    SingleRun,
+    FiveMinutes,
+    Never,
+    Forever,
+}

@@ -1,0 +1,36 @@
+using System;
+
+namespace RenriVel.VObject.Values
+{
+    /// <summary>
+    /// Holds a full DateTime; only the time of day carries meaning, whatever the date part holds.
+    /// </summary>
+    public class Time
+        : Value
+    {
+        readonly DateTime value;
+
+        public Time(DateTime value)
+        {
+            this.value = value;
+        }
+
+        public virtual DateTime Value => value;
+
+        #region Overrides
+
+        public override int GetHashCode()
+        {
+            return value.GetHashCode();
+        }
+
+        public override bool Equals(object obj)
+        {
+            Time rhs = obj as Time;
+            // DateTime equality compares ticks only, so equal ticks with different Kind are still
+            // equal.
+            return rhs != null && rhs.value == this.value;
+        }
+        #endregion
+    }
+}

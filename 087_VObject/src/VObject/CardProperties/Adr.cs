@@ -1,0 +1,28 @@
+using Values= VObject.Values;
+
+namespace VObject.CardProperties {
+    /// <summary>
+    /// Represents a vCard address property.
+    /// </summary>
+    public class Adr : Properties.StructuredTextProperty {
+
+        #region Initialization
+
+        /// <summary>
+        /// Each inner array holds one structured component; its layout is left to
+        /// StructuredTextProperty.
+        /// </summary>
+        public Adr(string[][] value)
+            : base("ADR", value) {
+        }
+
+        public Adr(ParameterCollection parameters, string[][] value)
+            : base("ADR", parameters, value) {
+        }
+
+        public Adr(ParameterCollection parameters, Values.Value[] values)
+            : base("ADR", parameters, values) {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,20 @@
+using Values = VObject.Values;
+
+namespace VObject.CardProperties {
+    /// <summary>
+    /// A text property stored under the name X-ALT-NOTE.
+    /// </summary>
+    public class AlternateNote : Properties.TextProperty {
+        public AlternateNote(string value)
+            : base("X-ALT-NOTE", value) {
+        }
+
+        public AlternateNote(ParameterCollection parameters, string value)
+            : base("X-ALT-NOTE", parameters, value) {
+        }
+
+        public AlternateNote(ParameterCollection parameters, Values.Value value)
+            : base("X-ALT-NOTE", parameters, value) {
+        }
+    }
+}

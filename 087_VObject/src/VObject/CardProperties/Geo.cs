@@ -1,0 +1,38 @@
+using System;
+
+using Values = VObject.Values;
+
+namespace VObject.CardProperties {
+
+    /// <summary>
+    /// Represents a vCard geographic position property.
+    /// </summary>
+    public class Geo : Properties.UrlProperty {
+
+        #region Initialization
+
+        /// <summary>
+        /// Instantiates a new geographic position property, based on given uri.
+        /// </summary>
+        public Geo(Uri value)
+            : base("GEO", value) {
+        }
+
+        /// <summary>
+        /// Instantiates a new geographic position property, based on given
+        /// parameters and uri.
+        /// </summary>
+        public Geo(ParameterCollection parameters, Uri value)
+            : base("GEO", parameters, value) {
+        }
+
+        /// <summary>
+        /// Instantiates a new geographic position property, based on given
+        /// parameters and value.
+        /// </summary>
+        public Geo(ParameterCollection parameters, Values.Value value)
+            : base("GEO", parameters, value) {
+        }
+        #endregion
+    }
+}

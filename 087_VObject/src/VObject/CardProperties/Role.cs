@@ -1,0 +1,34 @@
+using Values = VObject.Values;
+
+namespace VObject.CardProperties {
+    /// <summary>
+    /// Represents a vCard role property.
+    /// </summary>
+    public class Role : Properties.TextProperty {
+
+        #region Initialization
+
+        /// <summary>
+        /// Instantiates a new role property, based on given value.
+        /// </summary>
+        public Role(string value) : base("ROLE", value) {
+        }
+
+        /// <summary>
+        /// Instantiates a new role property, based on given parameters
+        /// and value.
+        /// </summary>
+        public Role(ParameterCollection parameters, string value)
+            : base("ROLE", parameters, value) {
+        }
+
+        /// <summary>
+        /// Instantiates a new role property, based on given parameters
+        /// and value.
+        /// </summary>
+        public Role(ParameterCollection parameters, Values.Value value)
+            : base("ROLE", parameters, value) {
+        }
+        #endregion
+    }
+}

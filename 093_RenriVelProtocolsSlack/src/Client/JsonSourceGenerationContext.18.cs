@@ -1,0 +1,81 @@
+using RenriVel.Protocols.Slack.Client.Models;
+using RenriVel.Protocols.Slack.Client.Responses;
+using System.Text.Json.Serialization;
+using System.Numerics;
+
+namespace RenriVel.Protocols.Slack.Client;
+
+// The converter listed here applies to every type this context generates metadata for, so
+// timestamp handling stays the same across all the API models and events below. Only the listed
+// types, and the types reachable through their members, get generated metadata; a new response or
+// event type must be added here before it can be read or written through this context. Many models
+// share the nested name Rootobject, so each needs its own TypeInfoPropertyName; otherwise the
+// generated property names would clash and the generator would not emit metadata for every one of
+// them. SlackCompleteUploadFile is registered as an array, which gives the array type its own
+// top-level metadata.
+[JsonSourceGenerationOptions(Converters = [typeof(TimestampJsonConverter)])]
+[JsonSerializable(typeof(EmptyResponse))]
+[JsonSerializable(typeof(SlackBotInfo.Icons), TypeInfoPropertyName = "BotInfoIcons")]
+[JsonSerializable(typeof(SlackBotInfo.Rootobject), TypeInfoPropertyName = "BotInfoRootobject")]
+[JsonSerializable(typeof(SlackChannel.Rootobject), TypeInfoPropertyName = "ChannelRootobject")]
+[JsonSerializable(typeof(SlackChannelInfo.Rootobject), TypeInfoPropertyName = "ChannelInfoRootobject")]
+[JsonSerializable(typeof(SlackCommunicationHistory.Rootobject), TypeInfoPropertyName = "CommunicationHistoryRootobject")]
+[JsonSerializable(typeof(SlackConversationMembers.Rootobject), TypeInfoPropertyName = "ConversationMembersRootobject")]
+[JsonSerializable(typeof(SlackCreateChannel.Rootobject), TypeInfoPropertyName = "CreateChannelRootobject")]
+[JsonSerializable(typeof(SlackCustomEmojis.Rootobject), TypeInfoPropertyName = "CustomEmojisRootobject")]
+[JsonSerializable(typeof(SlackFileInfo.Rootobject), TypeInfoPropertyName = "FileInfoRootobject")]
+[JsonSerializable(typeof(SlackLogonUserInfo.Rootobject), TypeInfoPropertyName = "LogonUserInfoRootobject")]
+[JsonSerializable(typeof(SlackMentions.Rootobject), TypeInfoPropertyName = "MentionsRootobject")]
+[JsonSerializable(typeof(SlackMessageDelete.Rootobject), TypeInfoPropertyName = "MessageDeleteRootobject")]
+[JsonSerializable(typeof(SlackCompleteUploadFile[]), TypeInfoPropertyName = "SlackCompleteUploadFileArray")]
+[JsonSerializable(typeof(SlackReactions.Rootobject), TypeInfoPropertyName = "ReactionsRootobject")]
+[JsonSerializable(typeof(SlackRtmConnect.Rootobject), TypeInfoPropertyName = "RtmConnectRootobject")]
+[JsonSerializable(typeof(SlackSearchMessages.Rootobject), TypeInfoPropertyName = "SearchMessagesRootobject")]
+[JsonSerializable(typeof(SlackSnoozeInfo.Rootobject), TypeInfoPropertyName = "SnoozeInfoRootobject")]
+[JsonSerializable(typeof(SlackStars.Rootobject), TypeInfoPropertyName = "StarsRootobject")]
+[JsonSerializable(typeof(SlackThreadHistory.Rootobject), TypeInfoPropertyName = "ThreadHistoryRootobject")]
+[JsonSerializable(typeof(SlackUploadFile.Rootobject), TypeInfoPropertyName = "UploadFileRootobject")]
+[JsonSerializable(typeof(SlackUser.Rootobject), TypeInfoPropertyName = "UserRootobject")]
+[JsonSerializable(typeof(SlackUserInfo.Rootobject), TypeInfoPropertyName = "UserInfoRootobject")]
+[JsonSerializable(typeof(SlackUserPrefs.Channel), TypeInfoPropertyName = "UserPrefsChannel")]
+[JsonSerializable(typeof(SlackUserPrefs.Rootobject), TypeInfoPropertyName = "UserPrefsRootobject")]
+[JsonSerializable(typeof(SlackUserStatusProfile))]
+[JsonSerializable(typeof(SlackUserPresence.Rootobject), TypeInfoPropertyName = "UserPresenceRootobject")]
+[JsonSerializable(typeof(SlackUserProfile.Rootobject), TypeInfoPropertyName = "UserProfileRootobject")]
+[JsonSerializable(typeof(SlackUsersSnoozeInfo.Rootobject), TypeInfoPropertyName = "UsersSnoozeInfoRootobject")]
+[JsonSerializable(typeof(ChannelArchivedEvent))]
+[JsonSerializable(typeof(ChannelUnarchivedEvent))]
+[JsonSerializable(typeof(ChannelCreatedEvent))]
+[JsonSerializable(typeof(ChannelDeletedEvent))]
+[JsonSerializable(typeof(ChannelRenamedEvent))]
+[JsonSerializable(typeof(ChannelJoinedEvent))]
+[JsonSerializable(typeof(ChannelLeftEvent))]
+[JsonSerializable(typeof(ChannelMemberEvent))]
+[JsonSerializable(typeof(ChannelUpdatedEvent))]
+[JsonSerializable(typeof(ReconnectEvent))]
+[JsonSerializable(typeof(PresenceSubscription))]
+[JsonSerializable(typeof(ReactionChange))]
+[JsonSerializable(typeof(SlackChannelMarkedEvent))]
+[JsonSerializable(typeof(SlackDndEvent))]
+[JsonSerializable(typeof(SlackEvent))]
+[JsonSerializable(typeof(SlackMessageEvent))]
+[JsonSerializable(typeof(SlackPrefChangeEvent))]
+[JsonSerializable(typeof(SlackStarAddedEvent))]
+[JsonSerializable(typeof(SlackStarRemovedEvent))]
+[JsonSerializable(typeof(SlackTypingEvent))]
+[JsonSerializable(typeof(SlackUserChangeEvent))]
+[JsonSerializable(typeof(ThreadSubscriptionEvent))]
+[JsonSerializable(typeof(UpdateThreadEvent))]
+[JsonSerializable(typeof(UpdateGlobalThreadStateEvent))]
+[JsonSerializable(typeof(TeamJoinEvent))]
+[JsonSerializable(typeof(FileEvent))]
+[JsonSerializable(typeof(FileSharedEvent))]
+[JsonSerializable(typeof(FileCreatedEvent))]
+[JsonSerializable(typeof(FilePublicEvent))]
+[JsonSerializable(typeof(UserPresenceChange))]
+[JsonSerializable(typeof(UserStatusChange))]
+[JsonSerializable(typeof(SlackMessageSend))]
+[JsonSerializable(typeof(ClientCountsResponse))]
+internal partial class JsonSourceGenerationContext : JsonSerializerContext
+{
+}

@@ -1,0 +1,7 @@
+namespace RenriVel.Storage;
+
+/// <summary>
+/// A marker that carries no data, allowed once on a parameter or return value.
+/// </summary>
+[AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue, AllowMultiple = false)]
+sealed class LocalAttribute : Attribute;

@@ -1,0 +1,22 @@
+using System.Text.Json.Serialization;
+
+namespace RenriVel.Protocols.RalroVan.Folder.Objects;
+
+/// <summary>
+/// Written as member names; renaming a member changes the JSON value.
+/// </summary>
+[JsonConverter(typeof(JsonStringEnumConverter<CalendarPermission>))]
+public enum CalendarPermission
+{
+    None,
+
+    AvailabilityOnly,
+
+    LimitedDetails,
+
+    FullDetails,
+
+    Author,
+
+    Editor
+}

@@ -1,0 +1,13 @@
+using System.Text.Json.Serialization;
+
+namespace RenriVel.Protocols.RalroVan.Mail.Objects;
+
+/// <summary>
+/// Lowercase names are the JSON values, so the casing must be kept.
+/// </summary>
+[JsonConverter(typeof(JsonStringEnumConverter<ConditionType>))]
+public enum ConditionType
+{
+    or,
+    and
+}

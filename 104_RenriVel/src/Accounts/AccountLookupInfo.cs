@@ -1,0 +1,8 @@
+namespace RenriVel.Accounts
+{
+    public class AccountLookupInfo
+    {
+        public string ServiceName { get; set; }
+        public string MailAddress { get; set; }
+    }
+}

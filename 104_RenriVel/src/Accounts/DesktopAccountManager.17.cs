@@ -1,0 +1,68 @@
+using RenriVel.Accounts;
+using RenriVel.Accounts.AutoDiscover;
+using RenriVel.Common;
+using RenriVel.ErrorReporter;
+using RenriVel.Logging;
+using System.Buffers;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Threading.Tasks;
+using RenriVel.Attachments;
+using RenriVel.Security;
+
+#nullable enable
+
+namespace RenriVel.Accounts;
+
+/// <summary>
+///  The local account manager that loads and saves the account configurations from/to the local data file.
+/// </summary>
+public sealed partial class DesktopAccountManager : AccountManager
+{
+    #region SerializerContext Attributes
+    /// <summary>
+    /// Source-generated System.Text.Json context: only the types listed here get generated
+    /// metadata, so any account settings type that is saved to or read from the data file must
+    /// appear in this list. A type left out has no generated metadata in this context and cannot be
+    /// written or read back through it.
+    /// </summary>
+    [JsonSerializable(typeof(IAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.EmSync.EmSyncAccountConfiguration))]
+    [JsonSerializable(typeof(Mail.MailAccountConfiguration))]
+    [JsonSerializable(typeof(DataFileAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.AirSync.AirSyncAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.CalDav.CalDavAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Exchange.ExchangeAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Gdata.GdataCalendarAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Gdata.GdataContactsAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Gdata.GdataSettingsAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.IceWarp.Settings.IceWarpSettingsAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.IceWarp.Chat.IceWarpChatAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.ImageWay.ImageWaySettingsAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Imap.IceWarpArchiveImapAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Imap.IceWarpDelegatedImapAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Imap.IceWarpPublicFolderImapAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Imap.DelegatedImapAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Imap.PublicFolderImapAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Imap.ImapAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Jabber.JabberAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.MDaemon.MDaemonSettingsAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.MSGraph.MSGraphAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.OfflineAddressBook.OabAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Pop3.Pop3AccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.RocketChat.RocketChatAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Slack.SlackAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.SmarterMail.SmarterMailSettingsAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Smtp.SmtpAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Teams.TeamsAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.WebCal.WebCalAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.OnlineMeeting.SmarterMail.SmarterMailAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Protocols.Matrix.MatrixAccountConfiguration))]
+    [JsonSerializable(typeof(RenriVel.Contact.UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
+    [JsonSerializable(typeof(RenriVel.Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
+    [JsonSerializable(typeof(RenriVel.Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
+    private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext;
+    #endregion
+}

@@ -1,0 +1,71 @@
+using CommunityToolkit.HighPerformance;
+using RenriVel.Accounts._Json;
+using RenriVel.Accounts.AutoDiscover;
+using RenriVel.Accounts.Events;
+using RenriVel.Protocols;
+using RenriVel.Protocols.Examine;
+using RenriVel.Protocols.Updates;
+using RenriVel.Security;
+using RenriVel.Settings;
+using RenriVel.Settings.Client;
+using RenriVel.Settings.Client.Groupware.ImageWay;
+using RenriVel.Settings.Client.Groupware.MDaemon;
+using RenriVel.Settings.Client.Groupware.SmarterMail;
+using RenriVel.Settings.Client.Groupware.SmarterMail.Xml;
+using RenriVel.Utils;
+using RenriVel.Utils.Extensions;
+using RenriVel.Utils.Extensions.Text;
+using RenriVel.Utils.Text;
+using System.Buffers;
+using System.Buffers.Text;
+using System.Diagnostics.CodeAnalysis;
+using System.Net.Http;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Text.Json.Serialization.Metadata;
+using System.Threading.Tasks;
+using System.Timers;
+using System.Xml.Serialization;
+
+namespace RenriVel.Accounts
+{
+	public sealed partial class DesktopAccountManager : AccountManager
+	{
+		[JsonSerializable(typeof(IAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.DravaNor.DravaNorAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Accounts.Mail.MailAccountConfiguration))]
+		[JsonSerializable(typeof(DataFileAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.AirSync.AirSyncAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.CalDav.CalDavAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Exchange.ExchangeAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Gdata.GdataCalendarAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Gdata.GdataContactsAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Gdata.GdataSettingsAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.IceWarp.Settings.IceWarpSettingsAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.IceWarp.Chat.IceWarpChatAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.ImageWay.ImageWaySettingsAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Imap.IceWarpArchiveImapAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Imap.IceWarpDelegatedImapAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Imap.IceWarpPublicFolderImapAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Imap.DelegatedImapAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Imap.PublicFolderImapAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Imap.ImapAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Jabber.JabberAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.MDaemon.MDaemonSettingsAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.MSGraph.MSGraphAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.OfflineAddressBook.OabAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Pop3.Pop3AccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.RocketChat.RocketChatAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Slack.SlackAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.SmarterMail.SmarterMailSettingsAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Smtp.SmtpAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Teams.TeamsAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.WebCal.WebCalAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.OnlineMeeting.SmarterMail.SmarterMailAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Protocols.Matrix.MatrixAccountConfiguration))]
+		[JsonSerializable(typeof(RenriVel.Contact.UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
+		[JsonSerializable(typeof(RenriVel.Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
+		[JsonSerializable(typeof(RenriVel.Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
+		private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext;
+	}
+}

@@ -1,0 +1,82 @@
+using System.Collections.Immutable;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using RenriVel.Protocols.AirSync;
+using RenriVel.Protocols.CalDav;
+using RenriVel.Protocols.Exchange;
+using RenriVel.Protocols.Gdata;
+using RenriVel.Protocols.ImageWay;
+using RenriVel.Protocols.Imap;
+using RenriVel.Protocols.Jabber;
+using RenriVel.Protocols.Matrix;
+using RenriVel.Protocols.MDaemon;
+using RenriVel.Protocols.MSGraph;
+using RenriVel.Protocols.OfflineAddressBook;
+using RenriVel.Protocols.OnlineMeeting.SmarterMail;
+using RenriVel.Protocols.Pop3;
+using RenriVel.Protocols.RocketChat;
+using RenriVel.Protocols.Slack;
+using RenriVel.Protocols.SmarterMail;
+using RenriVel.Protocols.Smtp;
+using RenriVel.Protocols.Teams;
+using RenriVel.Protocols.WebCal;
+using Microsoft.Exchange.WebServices.Data;
+using RenriVel.Protocols.EmSync;
+using RenriVel.Accounts.Mail;
+using RenriVel.Mail;
+using RenriVel.Mail.Classification;
+using RenriVel.Json;
+using RenriVel.Protocols.IceWarp.Settings;
+using RenriVel.Protocols.IceWarp.Chat;
+using RenriVel.Schedule;
+
+namespace RenriVel.Accounts
+{
+    /// <summary>
+    /// Provides account manager with capabilities designed for Desktop OSes.
+    /// </summary>
+    public sealed partial class DesktopAccountManager : AccountManager
+    {
+        /// <summary>
+        /// JSON serialization context.
+        /// </summary>
+        [JsonSerializable(typeof(IAccountConfiguration))]
+        [JsonSerializable(typeof(EmSyncAccountConfiguration))]
+        [JsonSerializable(typeof(MailAccountConfiguration))]
+        [JsonSerializable(typeof(DataFileAccountConfiguration))]
+        [JsonSerializable(typeof(AirSyncAccountConfiguration))]
+        [JsonSerializable(typeof(CalDavAccountConfiguration))]
+        [JsonSerializable(typeof(ExchangeAccountConfiguration))]
+        [JsonSerializable(typeof(GdataCalendarAccountConfiguration))]
+        [JsonSerializable(typeof(GdataContactsAccountConfiguration))]
+        [JsonSerializable(typeof(GdataSettingsAccountConfiguration))]
+        [JsonSerializable(typeof(IceWarpSettingsAccountConfiguration))]
+        [JsonSerializable(typeof(IceWarpChatAccountConfiguration))]
+        [JsonSerializable(typeof(ImageWaySettingsAccountConfiguration))]
+        [JsonSerializable(typeof(IceWarpArchiveImapAccountConfiguration))]
+        [JsonSerializable(typeof(IceWarpDelegatedImapAccountConfiguration))]
+        [JsonSerializable(typeof(IceWarpPublicFolderImapAccountConfiguration))]
+        [JsonSerializable(typeof(DelegatedImapAccountConfiguration))]
+        [JsonSerializable(typeof(PublicFolderImapAccountConfiguration))]
+        [JsonSerializable(typeof(ImapAccountConfiguration))]
+        [JsonSerializable(typeof(JabberAccountConfiguration))]
+        [JsonSerializable(typeof(MDaemonSettingsAccountConfiguration))]
+        [JsonSerializable(typeof(MSGraphAccountConfiguration))]
+        [JsonSerializable(typeof(OabAccountConfiguration))]
+        [JsonSerializable(typeof(Pop3AccountConfiguration))]
+        [JsonSerializable(typeof(RocketChatAccountConfiguration))]
+        [JsonSerializable(typeof(SlackAccountConfiguration))]
+        [JsonSerializable(typeof(SmarterMailSettingsAccountConfiguration))]
+        [JsonSerializable(typeof(SmtpAccountConfiguration))]
+        [JsonSerializable(typeof(TeamsAccountConfiguration))]
+        [JsonSerializable(typeof(WebCalAccountConfiguration))]
+        [JsonSerializable(typeof(SmarterMailAccountConfiguration))]
+        [JsonSerializable(typeof(MatrixAccountConfiguration))]
+        [JsonSerializable(typeof(RenriVel.Contact.UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
+        [JsonSerializable(typeof(RenriVel.Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
+        [JsonSerializable(typeof(RenriVel.Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
+        private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext
+        {
+        }
+    }
+}

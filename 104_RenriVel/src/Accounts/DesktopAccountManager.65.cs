@@ -1,0 +1,84 @@
+namespace RenriVel.Accounts;
+
+using System.Diagnostics.CodeAnalysis;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Text.Json.Serialization.Metadata;
+using RenriVel.Accounts.Mail;
+using RenriVel.Contact;
+using RenriVel.Protocols.AirSync;
+using RenriVel.Protocols.CalDav;
+using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.Exchange;
+using RenriVel.Protocols.Gdata;
+using RenriVel.Protocols.IceWarp.Chat;
+using RenriVel.Protocols.IceWarp.Settings;
+using RenriVel.Protocols.ImageWay;
+using RenriVel.Protocols.Imap;
+using RenriVel.Protocols.Jabber;
+using RenriVel.Protocols.MDaemon;
+using RenriVel.Protocols.Matrix;
+using RenriVel.Protocols.MSGraph;
+using RenriVel.Protocols.OfflineAddressBook;
+using RenriVel.Protocols.OnlineMeeting.SmarterMail;
+using RenriVel.Protocols.Pop3;
+using RenriVel.Protocols.RocketChat;
+using RenriVel.Protocols.Slack;
+using RenriVel.Protocols.SmarterMail;
+using RenriVel.Protocols.Smtp;
+using RenriVel.Protocols.Teams;
+using RenriVel.Protocols.WebCal;
+using Schedule = RenriVel.Schedule;
+
+/// <summary>
+/// Desktop account manager.
+/// </summary>
+public sealed partial class DesktopAccountManager : AccountManager
+{
+    /// <summary>
+    /// Source generated JSON serializer context, optimized for serializing
+    /// RenriVel objects in an AOT compiled environment.
+    /// </summary>
+    [JsonSerializable(typeof(IAccountConfiguration))]
+#pragma warning disable IL2026
+#pragma warning disable IL3050
+    [JsonSerializable(typeof(EmSyncAccountConfiguration))]
+    [JsonSerializable(typeof(MailAccountConfiguration))]
+    [JsonSerializable(typeof(DataFileAccountConfiguration))]
+    [JsonSerializable(typeof(AirSyncAccountConfiguration))]
+    [JsonSerializable(typeof(CalDavAccountConfiguration))]
+    [JsonSerializable(typeof(ExchangeAccountConfiguration))]
+    [JsonSerializable(typeof(GdataCalendarAccountConfiguration))]
+    [JsonSerializable(typeof(GdataContactsAccountConfiguration))]
+    [JsonSerializable(typeof(GdataSettingsAccountConfiguration))]
+    [JsonSerializable(typeof(IceWarpSettingsAccountConfiguration))]
+    [JsonSerializable(typeof(IceWarpChatAccountConfiguration))]
+    [JsonSerializable(typeof(ImageWaySettingsAccountConfiguration))]
+    [JsonSerializable(typeof(IceWarpArchiveImapAccountConfiguration))]
+    [JsonSerializable(typeof(IceWarpDelegatedImapAccountConfiguration))]
+    [JsonSerializable(typeof(IceWarpPublicFolderImapAccountConfiguration))]
+    [JsonSerializable(typeof(DelegatedImapAccountConfiguration))]
+    [JsonSerializable(typeof(PublicFolderImapAccountConfiguration))]
+    [JsonSerializable(typeof(ImapAccountConfiguration))]
+    [JsonSerializable(typeof(JabberAccountConfiguration))]
+    [JsonSerializable(typeof(MDaemonSettingsAccountConfiguration))]
+    [JsonSerializable(typeof(MSGraphAccountConfiguration))]
+    [JsonSerializable(typeof(OabAccountConfiguration))]
+    [JsonSerializable(typeof(Pop3AccountConfiguration))]
+    [JsonSerializable(typeof(RocketChatAccountConfiguration))]
+    [JsonSerializable(typeof(SlackAccountConfiguration))]
+    [JsonSerializable(typeof(SmarterMailSettingsAccountConfiguration))]
+    [JsonSerializable(typeof(SmtpAccountConfiguration))]
+    [JsonSerializable(typeof(TeamsAccountConfiguration))]
+    [JsonSerializable(typeof(WebCalAccountConfiguration))]
+    [JsonSerializable(typeof(SmarterMailAccountConfiguration))]
+    [JsonSerializable(typeof(MatrixAccountConfiguration))]
+    [JsonSerializable(typeof(UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
+    [JsonSerializable(typeof(Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
+    [JsonSerializable(typeof(Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
+#pragma warning restore IL2026
+#pragma warning restore IL3050
+    private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext
+    {
+    }
+}

@@ -1,0 +1,91 @@
+using System.CodeDom.Compiler;
+using RenriVel.Accounts.AutoDiscover;
+using RenriVel.Contact.Collections;
+using RenriVel.Export;
+using RenriVel.Import;
+using RenriVel.IM.Collections;
+using RenriVel.Logging;
+using RenriVel.Mail.Collections;
+using RenriVel.Protocols.AirSync;
+using RenriVel.Protocols.CalDav;
+using RenriVel.Protocols.CloudStorage;
+using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.Exchange;
+using RenriVel.Protocols.Gdata;
+using RenriVel.Protocols.IceWarp.Chat;
+using RenriVel.Protocols.IceWarp.Settings;
+using RenriVel.Protocols.ImageWay;
+using RenriVel.Protocols.Imap;
+using RenriVel.Protocols.Jabber;
+using RenriVel.Protocols.MDaemon;
+using RenriVel.Protocols.MSGraph;
+using RenriVel.Protocols.OfflineAddressBook;
+using RenriVel.Protocols.OnlineMeeting;
+using RenriVel.Protocols.OnlineMeeting.SmarterMail;
+using RenriVel.Protocols.Pop3;
+using RenriVel.Protocols.RocketChat;
+using RenriVel.Protocols.Slack;
+using RenriVel.Protocols.SmarterMail;
+using RenriVel.Protocols.Smtp;
+using RenriVel.Protocols.Teams;
+using RenriVel.Protocols.Matrix;
+using RenriVel.Protocols.WebCal;
+using RenriVel.Storage;
+using RenriVel.Storage.Cache;
+using RenriVel.Tasks;
+using RenriVel.Threading;
+using RenriVel.IceWarp;
+using ThreadState = System.Threading.ThreadState;
+using System.Text.Json.Serialization;
+using static RenriVel.Accounts.Mail.MailAccountConfiguration;
+using RenriVel.Accounts.Mail;
+#if !CLI
+using RenriVel.Common.UI.QuickActions;
+using RenriVel.Widget;
+#endif
+
+namespace RenriVel.Accounts;
+
+public sealed partial class DesktopAccountManager : AccountManager
+{
+	#region JSON serializable types.
+
+	[JsonSerializable(typeof(IAccountConfiguration))]
+	[JsonSerializable(typeof(EmSyncAccountConfiguration))]
+	[JsonSerializable(typeof(MailAccountConfiguration))]
+	[JsonSerializable(typeof(DataFileAccountConfiguration))]
+	[JsonSerializable(typeof(AirSyncAccountConfiguration))]
+	[JsonSerializable(typeof(CalDavAccountConfiguration))]
+	[JsonSerializable(typeof(ExchangeAccountConfiguration))]
+	[JsonSerializable(typeof(GdataCalendarAccountConfiguration))]
+	[JsonSerializable(typeof(GdataContactsAccountConfiguration))]
+	[JsonSerializable(typeof(GdataSettingsAccountConfiguration))]
+	[JsonSerializable(typeof(IceWarpSettingsAccountConfiguration))]
+	[JsonSerializable(typeof(IceWarpChatAccountConfiguration))]
+	[JsonSerializable(typeof(ImageWaySettingsAccountConfiguration))]
+	[JsonSerializable(typeof(IceWarpArchiveImapAccountConfiguration))]
+	[JsonSerializable(typeof(IceWarpDelegatedImapAccountConfiguration))]
+	[JsonSerializable(typeof(IceWarpPublicFolderImapAccountConfiguration))]
+	[JsonSerializable(typeof(DelegatedImapAccountConfiguration))]
+	[JsonSerializable(typeof(PublicFolderImapAccountConfiguration))]
+	[JsonSerializable(typeof(ImapAccountConfiguration))]
+	[JsonSerializable(typeof(JabberAccountConfiguration))]
+	[JsonSerializable(typeof(MDaemonSettingsAccountConfiguration))]
+	[JsonSerializable(typeof(MSGraphAccountConfiguration))]
+	[JsonSerializable(typeof(OabAccountConfiguration))]
+	[JsonSerializable(typeof(Pop3AccountConfiguration))]
+	[JsonSerializable(typeof(RocketChatAccountConfiguration))]
+	[JsonSerializable(typeof(SlackAccountConfiguration))]
+	[JsonSerializable(typeof(SmarterMailSettingsAccountConfiguration))]
+	[JsonSerializable(typeof(SmtpAccountConfiguration))]
+	[JsonSerializable(typeof(TeamsAccountConfiguration))]
+	[JsonSerializable(typeof(WebCalAccountConfiguration))]
+	[JsonSerializable(typeof(SmarterMailAccountConfiguration))]
+	[JsonSerializable(typeof(MatrixAccountConfiguration))]
+	[JsonSerializable(typeof(RenriVel.Contact.UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
+	[JsonSerializable(typeof(RenriVel.Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
+	[JsonSerializable(typeof(RenriVel.Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
+	[GeneratedCode("System.Text.Json.SourceGeneration", "10.0.15.3008")]
+	private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext;
+	#endregion
+}

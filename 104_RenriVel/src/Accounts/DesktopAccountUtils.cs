@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Drawing;
+using RenriVel.Protocols.Calendar;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Data;
+using RenriVel.UI.Calendar;
+using Resources = RenriVel.Resources.Accounts_base;
+
+namespace RenriVel.Accounts;
+
+/// <summary>
+/// Extension helpers that turn account data into avatars and readable labels for the desktop
+/// interface.
+/// </summary>
+public static class DesktopAccountUtils
+{
+    public static Image? GetAccountAvatar<TItem, TStorageItem>(this Item<TItem,TStorageItem> item, Size imageSize)
+        where TItem : Item<TItem, TStorageItem>, Storage.Application.IItemCreation<TItem, TStorageItem>, new()
+        where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
+    {
+        // Items in a dummy account get no avatar, before any lookup by account ID.
+        if (item.Folder?.Account is DummyAccount) return null;
+
+        string? accountId = item.AccountId;
+        if (string.IsNullOrEmpty(accountId)) return null;
+
+        // A stale ID whose account was removed yields null rather than an error.
+        IAccount? account = Program.AccountManager.GetAccountById(accountId);
+        if (account is null) return null;
+
+        return UI.AccountAvatarCache.GetAccountImage(account, imageSize);
+    }
+
+    /// <summary>
+    /// Joins one label per set flag in a fixed order, so Mail | Calendar gives "Mail, Calendar"; no
+    /// flags give an empty string.
+    /// </summary>
+    public static string AccountTypeToString(AccountType accountType)
+    {
+        List<string> list = [];
+
+        if ((accountType & AccountType.Mail) > 0)
+            list.Add(Resources.MailAccountName);
+
+        if ((accountType & AccountType.Calendar) > 0)
+            list.Add(Resources.CalendarAccountName);
+
+        if ((accountType & AccountType.Contacts) > 0)
+            list.Add(Resources.ContactsAccountName);
+
+        if ((accountType & AccountType.Chat) > 0)
+            list.Add(Resources.ChatAccountName);
+
+        if ((accountType & AccountType.Note) > 0)
+            list.Add(Resources.NoteAccountName);
+
+        if (accountType.HasFlag(AccountType.OnlineMeeting))
+            list.Add(Resources.OnlineMeetingAccountName);
+
+        return list.JoinFast(", ");
+    }
+}

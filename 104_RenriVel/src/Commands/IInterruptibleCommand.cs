@@ -1,0 +1,12 @@
+namespace RenriVel.Commands
+{
+	using RenriVel.Data;
+	
+	public interface IInterruptibleCommand
+	{
+		/// <summary>
+		/// Command that continues the interrupted work.
+		/// </summary>
+		Command GetContinuation();
+	}
+}

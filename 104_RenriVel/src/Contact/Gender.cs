@@ -1,0 +1,9 @@
+namespace RenriVel.Contact
+{
+    public enum Gender
+    {
+        Male,
+        Female,
+        Unknown
+    }
+}

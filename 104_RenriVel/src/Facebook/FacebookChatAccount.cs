@@ -1,0 +1,65 @@
+using System.Net.Sockets;
+using System.Xml.XPath;
+
+using RenriVel.SimpleDebugging;
+using RenriVel.Accounts;
+using RenriVel.Jabber;
+
+using jabber;
+using jabber.protocol.client;
+using jabber.client;
+using jabber.protocol.rsm;
+using jabber.protocol.oauth;
+using jabber.protocol.iq;
+
+namespace RenriVel.Facebook
+{
+	/// <summary>
+	/// Facebook chat account class for Jabber server access
+	/// </summary>
+	public class FacebookChatAccount : Jabber.JabberAccount
+	{
+		/// <summary>
+		/// Used to initialize the account from the derived class constructor
+		/// </summary>
+		internal FacebookChatAccount(IFacebookChatAccountConfiguration config) : base(config) { }
+
+		/// <summary>
+		/// Returns null when the underlying Jabber configuration does not implement
+		/// IFacebookChatAccountConfiguration, so callers cast-check the result.
+		/// </summary>
+		public IFacebookChatAccountConfiguration FacebookConfiguration
+		{
+			get
+			{
+				return JabberConfiguration as IFacebookChatAccountConfiguration;
+			}
+		}
+
+		public override Accounts.OptionsControl CreateOptionsControl()
+		{
+			return new OptionsControl(this);
+		}
+
+		/// <summary>
+		/// Only the contact list capability is advertised; other IM features are not offered for
+		/// this account type.
+		/// </summary>
+		public override IMAccountCapabilities Capabilities
+		{
+			get
+			{
+				return IMAccountCapabilities.ContactList;
+			}
+		}
+
+		/// <summary>
+		/// Credentials are never prompted for; the account relies on the stored access token
+		/// instead.
+		/// </summary>
+		public override bool AskForCredentials
+		{
+			get { return false; }
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace RenriVel.IM
+{
+    public enum FileTransferType
+    {
+        OutOfBand,
+        InBand,
+        SocksProxy
+    }
+}

@@ -1,0 +1,20 @@
+using RenriVel.Accounts;
+using RenriVel.Localization;
+
+namespace RenriVel.IM
+{
+	/// <summary>
+	/// Class used to pass information to a form that pair another account up with an IM account.
+	/// </summary>
+	public class IMPairingInfo
+	{
+		/// <summary>
+		/// The IM account the form should pair with.
+		/// </summary>
+		public IIMAccount Account
+		{
+			get;
+			set;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace RenriVel.IM
+{
+    public enum MessageType
+    {
+        Message,
+        ChatMessage
+    }
+}

@@ -1,0 +1,9 @@
+namespace RenriVel.Imap.Base
+{
+	public class NamespaceCommand : Command
+	{
+		public NamespaceCommand() : base("NAMESPACE") 
+		{
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace RenriVel.Importers.Version6.Accounts
+{
+    public enum ArchivingScope
+    {
+        /// <summary>
+        /// Implicit numbering from 0; inserting a member renumbers those after it.
+        /// </summary>
+        None,
+        Inbox,
+        InboxAndSubfolders,
+        AllFolders,
+    }
+}

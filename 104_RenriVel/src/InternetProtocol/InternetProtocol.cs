@@ -1,0 +1,511 @@
+namespace InternetProtocol { using RenriVel; using RenriVel.Accounts; using RenriVel.Accounts.AutoDiscover; using RenriVel.BackupRestore; using RenriVel.Boxes; using RenriVel.Categories; using RenriVel.Checkups; using RenriVel.Drawing; using RenriVel.Exporters.Settings; using RenriVel.Filters.Sieve; using RenriVel.Import.Pst; using RenriVel.Jabber; using RenriVel.Licensing; using RenriVel.Logging; using RenriVel.Mail; using RenriVel.Reminders; using RenriVel.Schedule; using RenriVel.Security; using RenriVel.Security.CertificateStorage; using RenriVel.Settings; using RenriVel.Storage.AttachmentIndexer.ItemIndexer; using RenriVel.Storage.Query.TextConversion; using RenriVel.UI; using RenriVel.UI.Commands; using RenriVel.UI.Mail; using Microsoft.Win32; using System; using System.Collections; using System.Collections.Generic; using System.ComponentModel; using System.Diagnostics.CodeAnalysis; using System.Drawing; using System.IO; using System.Security.Cryptography; using System.Text; using System.Threading; using System.Threading.Tasks; 
+ public interface IMailInfo
+{
+    public RenriVel.Mail.MailView View{ get; }
+    public RenriVel.Mail.IMail Mail{ get; }
+}
+}
+
+namespace RenriVel { using System; 
+/// <summary>
+/// Each member is a distinct bit so several import parts can be combined, for example Settings |
+/// Accounts = 33.
+/// </summary>
+[Flags]
+public enum SettingImport
+{
+    Settings = 1, 
+Signatures = 2, 
+Templates = 4, 
+QuickTexts = 8, 
+Restrictions = 16, 
+Accounts = 32, 
+Rules = 64, 
+Categories = 128, 
+InternetCalendars = 256
+}
+}
+
+
+namespace RenriVel.Accounts.AutoDiscover { 
+/// <summary>
+/// Values mirror HTTP status codes where one exists (200, 302, 303, 401, 404, 405, 449); the 9xx
+/// values are outside the HTTP range and signal client-side outcomes, so they never collide with a
+/// server status.
+/// </summary>
+public enum AutoDiscoverStatus
+{
+    OK = 200, 
+    Unauthorized = 401, 
+    NotFound = 404, 
+    NotSupported = 405, 
+    Redirect = 302, 
+    SeeOther = 303, 
+    Retry = 449, 
+    UserAborted =  907, 
+    DomainNotFound =  904
+}
+}
+
+namespace RenriVel.Categories { using System.Drawing; 
+public interface ICategory
+{
+    public string Name{ get; }
+    public string DisplayName{ get; }
+    public Color Color{ get; }
+}
+}
+
+
+namespace RenriVel.Exporters.Settings { 
+internal enum SignatureTemplateType
+{
+    New, 
+    Reply, 
+    Forward
+}
+}
+
+namespace RenriVel.Filters.Sieve { using System; using System.Collections; 
+/// <summary>
+/// Interface defining the requirements of a sieve action.
+/// </summary>
+public interface ISieveAction
+{
+    public void Perform();
+    public string ToString();
+}
+internal interface ISieveComparator
+{
+    public int Compare(string value, string key);
+    public bool Matches(string value, string key);
+    public bool Contains(string value, string key);
+}
+/// <summary>
+/// Each capability is its own bit so a server's advertised set fits in one value; the highest,
+/// SpamTest, is bit 17 (131072), well within int.
+/// </summary>
+[Flags]
+public enum SieveCapabilities
+{
+    FileInto = 1, 
+ComparatorAsciiNumeric = 2, 
+Relational = 4, 
+Copy = 8, 
+Body = 16, 
+Mime = 32, 
+Environment = 64, 
+IHave = 128, 
+ExtList = 256, 
+Imap4Flags = 512, 
+IceWarpExtensions = 1024, 
+Envelope = 2048, 
+Regex = 4096, 
+Enotify = 8192, 
+EReject = 16384, 
+EditHeader = 32768, 
+VirusTest = 65536, 
+SpamTest = 131072
+}
+}
+
+namespace RenriVel.Import.Pst { using RenriVel; using RenriVel.Import; using RenriVel.Schedule; using System; using System.Collections.Generic; using System.Globalization; using System.IO; using System.Linq; 
+public enum BusyStatus
+{
+    Free, 
+Tentative, 
+Busy, 
+OutOfOffice
+}
+public enum EndType
+{
+    EndAfterDate = 0, 
+EndAfterNOccurrence = 1, 
+NeverEnd = 2
+}
+public enum MeetingType
+{
+    Meeting = 0, 
+Received = 1, 
+Canceled = 2
+}
+/// <summary>
+/// Bits mark which fields of a recurring item's exception differ from the series; combine them,
+/// e.g. Subject | Location = 17.
+/// </summary>
+[Flags]
+public enum ModifiedItemType
+{
+    Subject = 1, 
+MeetingType = 2, 
+ReminderDelta = 4, 
+Reminder = 8, 
+Location = 16, 
+BusyStatus = 32, 
+Attachment = 64, 
+SubType = 128, 
+AppointmentColor = 256, 
+ExceptionalBody = 512
+}
+public enum OccurrenceType
+{
+    /// <summary>
+    /// Starts at 1 so the value equals the ordinal position; Last (5) stands for the final
+    /// occurrence in the period rather than a fifth one.
+    /// </summary>
+    First = 1, 
+Second = 2, 
+Third = 3, 
+Fourth = 4, 
+Last = 5
+}
+public enum PatternType
+{
+    Day = 0, 
+Week = 1, 
+Month = 2, 
+MonthEnd = 3, 
+MonthNth = 4, 
+HjMonth = 5, 
+HjMonthNth = 6, 
+HjMonthEnd = 7
+}
+public enum RecurFrequency
+{
+    Daily = 0, 
+Weekly = 1, 
+Monthly = 2, 
+Yearly = 3
+}
+}
+
+namespace RenriVel.Licensing { using System; 
+public interface IForcedOfflineController
+{
+    public bool ForcedOffline{ get; set; }
+}
+}
+
+
+namespace RenriVel.Security { using System; using System.Collections.Generic; 
+public enum CertificateFindType
+{
+    SMime, 
+PGP, 
+Both
+}
+public enum CertificateRejectReason
+{
+    Accepted, 
+PrivateKeyMissingForSigning, 
+ValidationFailed, 
+NoPublicKey, 
+NoSuitablePublicKey, 
+AllSuitablePublicKeysExpired, 
+NoPrivateKey, 
+NoSuitablePrivateKey, 
+AllSuitablePrivateKeysExpired
+}
+/// <summary>
+/// Unknown is zero, so it cannot be tested with HasFlag; a key usable for both purposes is Signing
+/// | Encryption = 3.
+/// </summary>
+[Flags]
+public enum CertificateUseIntent
+{
+    Unknown = 0x00000000,
+    Signing = 0x00000001,
+    Encryption = 0x00000002
+}
+public enum CertificateValidationOptions
+{
+    FullValidation, 
+FastValidation, 
+NoValidation
+}
+public interface ICertificateSource
+{
+    public IEnumerable<Certificate> FindCertificatesByEmail(string email);
+}
+public enum PgpCertificateFindOptions
+{
+    WithSecretKeyList, 
+WithPublicKeyList, 
+Any
+}
+public enum SmimeCertificateFindOptions
+{
+    WithSecretKeyList, 
+WithPublicKeyList, 
+Any
+}
+public enum ValidationErrorType
+{
+    Untrusted, 
+Revoked, 
+DateExpired, 
+DateNotValidYet, 
+KeySigningCredentials, 
+InvalidCertificate, 
+ValidationError, 
+MissingReferencedCertificate, 
+NoError, 
+Unknown
+}
+}
+
+
+namespace RenriVel.Security.CertificateStorage { using System; using System.Collections.Generic; using System.Globalization; using System.IO; using System.Linq; using System.Text; using System.Threading; using System.Threading.Tasks; using RenriVel.Storage.Application.Mail; using RenriVel.Security; using RenriVel.Utilities.Core;
+/// <summary>
+/// NotFound is zero and is the state when no other bit is set; the kind bits SMIME and PGP can be
+/// combined with Found, Searched and Downloaded, e.g. Found | Downloaded | PGP = 21.
+/// </summary>
+[Flags]
+public enum CertificatePresenceStatus
+{
+    NotFound = 0,
+    Found = 1,
+    Searched = 2,
+    Downloaded = 4,
+    SMIME = 8,
+    PGP = 16
+}
+public interface ICertificateStorageClient
+{
+    /// <summary>
+    /// Returns a list of certificates for one address, since one address can have more than one
+    /// stored certificate; cancelling through the token ends the wait.
+    /// </summary>
+    public Task<List<Certificate>> DownloadCertificateToCertificateStoreInternalAsync(string emailAddress, CancellationToken cancellationToken);
+    public Task<VerifyPublicKeyResult> UploadCertificateToCertificateStoreAsync(Certificate certificate, CultureInfo culture, CancellationToken cancellationToken);
+    /// <summary>
+    /// The certificate id and the verification id must belong together; the result tells whether
+    /// the store accepted the pair.
+    /// </summary>
+    public Task<bool> VerifyCertificateWithVerificationIdAsync(Guid certificateId, Guid verificationId, CancellationToken cancellationToken);
+    /// <summary>
+    /// The fingerprint is passed as a long and identifies which certificate of the address to
+    /// remove.
+    /// </summary>
+    public Task<bool> DeleteCertificateFromCertificateStoreAsync(string emailAddress, long fingerprint, CultureInfo culture, CancellationToken cancellationToken);
+    public Task<bool> VerifyCertificateDeleteWithVerificationIdAsync(Guid certificateId, Guid verificationId, CancellationToken cancellationToken);
+}
+public interface ICertificateStorageService : IDisposable
+{
+    public bool IsWaitingForVerificationMail{ get; }
+    public bool IsEnabled{ get; }
+    public void DeleteCertificateFromCertificateStore(Certificate certificate);
+    public void Initialize();
+    /// <summary>
+    /// With ignoreOnlineStatus left false, the online status is taken into account before
+    /// uploading.
+    /// </summary>
+    public void UploadCertificateToCertificateStore(Certificate certificate, string password, bool ignoreOnlineStatus = false);
+    public Task<List<Certificate>> SearchForCertificatesAsync(string emailAddress, CancellationToken cancellationToken);
+    public bool IsVerificationMail(MailItem mailItem);
+    public string CreateHTMLUserInterface(MailItem mailItem, string emailMessageId);
+    public Task<VerificationResult> ProcessReceivedMessage(MailItem mail, Certificate certificate, CancellationToken cancellationToken);
+    public bool IsDeleteVerificationMail(MailItem mailItem);
+    public string CreateDeleteHTMLUserInterface(MailItem mailItem, string emailMessageId);
+    public Task<bool> ProcessReceivedDeleteMessage(MailItem mail, Certificate certificate, CancellationToken cancellationToken);
+}
+public enum VerificationResult
+{
+    VerificationFailed, 
+VerificationCancelled, 
+VerificationSuccessful
+}
+public enum VerifyPublicKeyResult
+{
+    SentVerificationMail, 
+AlreadyVerified, 
+Failed
+}
+}
+
+
+namespace RenriVel.Settings { using RenriVel.UI.Security.PassphraseSource; using System; 
+public enum CloudStorageAttachmentPasteAction
+{
+    AlwaysAsk, 
+AddAsShareableLink, 
+AddAsRegularAttachment
+}
+public interface ILanguageSettings
+{
+    public string Culture{ get; set; }
+}
+public interface ISecuritySettingsReader
+{
+    public event EventHandler PGPPassphraseRememberChanged;
+    public PassphraseStoragePolicy PGPPassphraseRemember{ get; }
+}
+public enum SendLaterOption
+{
+    /// <summary>
+    /// Negative so it sorts before every delay; the positive values are the delay in minutes, so
+    /// the number can be used directly as a minute count.
+    /// </summary>
+    SendImmediately = -1, 
+/// <summary>
+/// Zero is not a delay here: it means the user picks an explicit date and time instead.
+/// </summary>
+SelectedDateAndTime = 0, 
+In1Minute = 1, 
+In2Minutes = 2, 
+In3Minutes = 3, 
+In5Minutes = 5, 
+In10Minutes = 10
+}
+}
+
+
+namespace RenriVel.Storage.AttachmentIndexer.ItemIndexer { using System; using System.IO; using System.Collections.Generic; 
+public interface IItemIndexer
+{
+    public string ExtractText(string extension, Func<Stream> s, IndexingItem indexingItem);
+}
+}
+
+namespace RenriVel.Storage.Query.TextConversion { using System; using System.Collections.Generic; using RenriVel.Storage.Application; using RenriVel.Storage.Schema; using RenriVel.Utilities.Core; 
+public enum ConditionValueType
+{
+    None = 0, 
+Text = 1, 
+Date = 2, 
+Size = 3, 
+Category = 4, 
+Flag = 5, 
+Importance = 6
+}
+public enum DateConditionValueSubType
+{
+    Greater = 0, 
+GreaterDayOfYear = 1, 
+Smaller = 2, 
+SmallerDayOfYear = 3
+}
+/// <summary>
+/// Carries modifiers for a date condition; only Inclusive is defined, so None means the boundary
+/// date itself is excluded.
+/// </summary>
+[Flags]
+public enum DateConditionValueTag
+{
+    None = 0, 
+Inclusive = 1
+}
+
+public enum FolderRestrictionType
+{
+    AllFolders = 0, 
+CurrentFolder = 1, 
+CurrentFolderWithSubfolders = 2, 
+Custom = 3
+}
+public interface IComposedConditionItem: IEnumerable<ConditionItem> 
+{
+    public ulong Flag{ get; }
+    public string Name{ get; }
+    public string Description{ get; }
+    public ItemType ItemType{ get; }
+    public bool IsDefault{ get; }
+    public ConditionValueType ValueType{ get; }
+    public IEnumerable<string> KeysDB{ get; }
+    public IEnumerable<string> Keys{ get; }
+
+    public bool EqualsConditions(IComposedConditionItem item);
+}
+[Flags]
+public enum TextConditionValueSubType
+{
+    Text = 1, 
+/// <summary>
+/// MailFrom (258) is Text (1) plus bit 257's 256; each address field adds one bit above Text, so
+/// MailFrom = 256 + 2, MailTo = 256 + 16.
+/// </summary>
+MailFrom = 258, 
+MailSender = 260, 
+MailReplyTo = 264, 
+MailTo = 272, 
+MailCc = 288, 
+MailBcc = 320, 
+/// <summary>
+/// MailAny (382) is the bitwise OR of MailFrom through MailBcc (258|260|264|272|288|320 = 382);
+/// adding a new address field means widening this value too.
+/// </summary>
+MailAny = 382
+}
+
+/// <summary>
+/// Token kinds are single bits so a parser can accept several kinds at once, e.g. Value |
+/// QuotedValue = 6.
+/// </summary>
+[Flags]
+public enum TokenType
+{
+    None = 0x0000,
+    Name = 0x0001,
+    Value = 0x0002,
+    QuotedValue = 0x0004,
+    NameValueSeparator = 0x0008,
+    ValueSeparator = 0x0010,
+    NameSeparator = 0x0020,
+    Whitespace = 0x0040,
+}
+}
+
+namespace RenriVel.UI { using System.IO; 
+public interface ITranslation
+{
+    public bool Show{ get; set; }
+    public string From{ get; }
+    public string To{ get; }
+    public bool IsPlain{ get; }
+
+    public Stream GetContentStream();
+}
+}
+
+namespace RenriVel.UI.Commands { 
+
+public interface ICommandWithUndo
+{
+    public bool CanUndo{ get; }
+
+    /// <summary>
+    /// Creates the undo record for this command; CanUndo tells whether this is possible.
+    /// </summary>
+    public RenriVel.UI.UndoManager.IUndoOperation CreateUndo();
+    public void Execute();
+    /// <summary>
+    /// Records undo only when it can be done, then runs the command either way.
+    /// </summary>
+    public void SetUndoIfPossibleAndExecute();
+}
+}
+
+namespace RenriVel.UI.Mail { using RenriVel.Mail; using RenriVel.UI.Security.PassphraseSource; using System; using System.Collections.Generic; using System.IO; using System.Linq; using System.Web; 
+/// <summary>
+/// A decoded view that is itself an IMail; OriginalMail keeps the message as received, before
+/// decoding.
+/// </summary>
+public interface ICryptographicDecoder: IMail
+{
+    public IMail OriginalMail{ get; }
+    public CryptographicInfo Info{ get; }
+}
+public interface IDisplayHandler
+{
+    /// <summary>
+    /// With makePlain set, the caller asks for a plain form of the part's content.
+    /// </summary>
+    public IDisplayInformation GetDisplayInformation(IMimePart part, bool makePlain = false);
+}
+
+public interface IDisplayInformation
+{
+    public string ContentType{ get; }
+    public Stream ContentStream{ get; }
+}
+}

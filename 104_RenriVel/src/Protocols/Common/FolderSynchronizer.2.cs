@@ -1,0 +1,97 @@
+using System;
+using RenriVel.Commands;
+using RenriVel.Storage;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Data;
+using RenriVel.Storage.Query;
+
+namespace RenriVel.Protocols.Common
+{
+    internal class FolderDeleteContext : IDisposable
+    {
+        private readonly FolderSynchronizer folderSynchronizer;
+        private Folder folder;
+
+        public FolderDeleteContext(FolderSynchronizer folderSynchronizer, Folder folder)
+        {
+            this.folderSynchronizer = folderSynchronizer;
+            this.folder = folder;
+
+            // A folder without a server uniqueId has nothing to delete on the server, so the
+            // command is aborted.
+            if (folder.dataObject.UniqueId == null)
+            {
+                throw new CommandAbortedException();
+            }
+        }
+
+        public void Commit()
+        {
+            this.folderSynchronizer.RemoveFolderFromDb(this.folder.dataObject, RenriVel.Accounts.AccountUtils.RemoveFolderFlags.Default);
+            // Clearing the folder marks the context as finished; a second Commit or Revert would
+            // throw.
+            this.folder = null;
+        }
+
+        public void Revert()
+        {
+            // Revert keeps the local folder and clears its pending-delete mark.
+            this.folder.dataObject.Flags &= ~FolderFlags.SynchronizedItemWasDeleted;
+            RepositoryFactory.FolderRepository.ModifyItem(this.folder.dataObject, "flags");
+
+            this.folder = null;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    internal class FolderUploadContext : IDisposable
+    {
+        private Folder folder;
+
+        public FolderUploadContext(Folder folder)
+        {
+            this.folder = folder;
+
+            // Prevent modification by another account:
+            folder.dataObject.SynchronizationFlags &= ~SynchronizationFlags.ItemIsOutdated;
+        }
+
+        public void Commit()
+        {
+            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, new[] { "uniqueId", "versionId", "syncFlags" });
+            this.folder = null;
+        }
+
+        /// <summary>
+        /// Server state wins: the local folder is overwritten from the server folder and only the
+        /// sync flags are persisted.
+        /// </summary>
+        public void RevertTo(Folder serverFolder)
+        {
+            if (serverFolder == null)
+            {
+                throw new ArgumentNullException(nameof(serverFolder));
+            }
+
+            FolderSynchronizer.UpdateFolder(folder, serverFolder);
+
+            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "syncFlags");
+            this.folder = null;
+        }
+
+        public void Dispose()
+        {
+            // Reached uncommitted only when neither Commit nor RevertTo ran; the outdated flag is
+            // restored in memory so other accounts may modify the folder again, but it is not
+            // persisted here.
+            if (folder != null && folder.dataObject.UniqueId != null)
+            {
+                // Set the flags in a way modification by another account is allowed:
+                folder.dataObject.SynchronizationFlags |= SynchronizationFlags.ItemIsOutdated;
+            }
+        }
+    }
+}

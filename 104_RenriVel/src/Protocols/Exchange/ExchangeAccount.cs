@@ -1,0 +1,817 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Exchange.WebServices.Data;
+using System.Configuration;
+using System.Reflection;
+using RenriVel.Schedule;
+using RenriVel.Schedule.Freebusy;
+using RenriVel.Accounts;
+using RenriVel.UI.Schedule;
+using RenriVel.Schedule.Itip;
+using System.Threading;
+using RenriVel.Storage;
+using RenriVel.Storage.Synchronization;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Contact;
+using RenriVel.Collections;
+using RenriVel.Commands;
+using RenriVel.Storage.Application.Feed;
+using RenriVel.Storage.Tables;
+using RenriVel.Storage.Application.Calendar;
+using RenriVel.Storage.Application.Event;
+using RenriVel.Storage.Application.Note;
+using System.Globalization;
+using System.Windows.Forms;
+using RenriVel.Storage.Application.Mail;
+using RenriVel.Data;
+using RenriVel.Protocols.Common;
+using Folder = RenriVel.Storage.Application.Folder;
+
+namespace RenriVel.Protocols.Exchange
+{
+	class ExchangeAccount : SynchronizableAccount, ISendAccount<MailItem>, IReceiveAccount<MailItem>, ISchedulingEmailAccount, ISchedulingAccount, IAccountWithFolder, IAddressLookupAccount, IBindingAccount, IAccount
+	{
+		private readonly ExchangeAccountConfiguration configuration;
+		private readonly ExchangeFolderSynchronizer folderSynchronizer;
+		private ExchangeContactSynchronizer contactSynchronizer;
+		private ExchangeMailSynchronizer mailSynchronizer;
+		private ExchangeCalendarSynchronizer calendarSynchronizer;
+		private ExchangeTaskSynchronizer taskSynchronizer;
+		private ExchangeInboxWatcher inboxWatcher;
+		private ExchangeAddressResolver addressResolver;
+		internal ExchangeFreeBusyResolver freeBusyResolver;
+
+		internal ExchangeServerInfo serverInfo;
+		internal ExchangeService exchangeService;
+
+		private AccountList accounts;
+
+		public ExchangeAccount(ExchangeAccountConfiguration configuration)
+		{
+			this.configuration = configuration;
+			accounts = new AccountList(this);
+			this.folderSynchronizer = new ExchangeFolderSynchronizer(this);
+		}
+
+		public override IFolderSynchronizer GetFolderSynchronizer(Folder folder)
+		{
+			return folderSynchronizer;
+		}
+
+		public override IItemSynchronizer<T> GetItemSynchronizer<T>(Folder folder, FolderType resourceType)
+		{
+			if (resourceType == FolderType.Contact)
+			{
+				return contactSynchronizer as IItemSynchronizer<T>;
+			}
+			else if (resourceType == FolderType.Mail)
+			{
+				return mailSynchronizer as IItemSynchronizer<T>;
+			}
+			else if (resourceType == FolderType.Event)
+			{
+				return calendarSynchronizer as IItemSynchronizer<T>;
+			}
+			else if (resourceType == FolderType.Task)
+			{
+				return taskSynchronizer as IItemSynchronizer<T>;
+			}
+
+			return null;
+		}
+
+		public override IEnumerable<Folder> GetHomeSet(FolderType folderType)
+		{
+			if (AccountFolder != null)
+			{
+				yield return AccountFolder;
+			}
+		}
+
+		private string GetSpecialFolderAccountPath(SpecialFolderType type)
+		{
+			switch (type)
+			{
+				case SpecialFolderType.Inbox:
+					return this.ExchangeConfiguration.InboxPath;
+				case SpecialFolderType.Sent: 
+					return this.ExchangeConfiguration.SentPath;
+				case SpecialFolderType.Draft:
+					return this.ExchangeConfiguration.DraftsPath;
+				case SpecialFolderType.Trash:
+					return this.ExchangeConfiguration.TrashPath;
+				case SpecialFolderType.Spam:
+					return this.ExchangeConfiguration.SpamPath;
+				case SpecialFolderType.DefaultContacts:
+					return this.ExchangeConfiguration.ContactsPath;
+				case SpecialFolderType.DefaultCalendar:
+					return this.ExchangeConfiguration.CalendarPath;
+				case SpecialFolderType.DefaultTasks:
+					return this.ExchangeConfiguration.TasksPath;
+				default:
+					return null;
+			}
+		}
+
+		public override string GetSpecialFolderPath(SpecialFolderType type)
+		{
+			if (((AccountConfiguration)Configuration).Deleted || AccountFolder == null)
+			{
+				return null;
+			}
+
+			// Special folder paths are stored relative to the account folder and joined to it with
+			// the folder delimiter.
+			string accountPath = AccountFolder.Path + AccountFolder.Delimiter;
+			string spec = GetSpecialFolderAccountPath(type);
+			if (spec == null)
+			{
+				return null;
+			}
+
+			return accountPath + spec;
+		}
+
+		public override Folder GetSpecialFolder(SpecialFolderType type, bool create)
+		{
+			string specPath = GetSpecialFolderPath(type);
+			if (specPath == null)
+			{
+				return null;
+			}
+
+			Folder specFolder = Folder.GetFolder(specPath);
+			switch (type)
+			{
+				case SpecialFolderType.Inbox:
+				case SpecialFolderType.Sent:
+				case SpecialFolderType.Trash:
+				case SpecialFolderType.Draft:
+				case SpecialFolderType.Spam:
+					// A folder found at the path counts only when its type includes the expected
+					// kind; otherwise it is created when create is true, and null is returned when
+					// it is false.
+					if (specFolder != null && (specFolder.Type & FolderType.Mail) != 0)
+					{
+						return specFolder;
+					}
+					else if (create)
+					{
+						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Mail);
+					}
+					break;
+				case SpecialFolderType.DefaultContacts:
+					if (specFolder != null && (specFolder.Type & FolderType.Contact) != 0)
+					{
+						return specFolder;
+					}
+					else if (create)
+					{
+						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Contact);
+					}
+					break;
+				case SpecialFolderType.DefaultCalendar:
+					if (specFolder != null && (specFolder.Type & FolderType.Event) != 0)
+					{
+						return specFolder;
+					}
+					else if (create)
+					{
+						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Event);
+					}
+					break;
+				case SpecialFolderType.DefaultTasks:
+					if (specFolder != null && (specFolder.Type & FolderType.Task) != 0)
+					{
+						return specFolder;
+					}
+					else if (create)
+					{
+						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Task);
+					}
+					break;
+			}
+
+			return null;
+		}
+
+		public override SpecialFolderType GetSpecialFolderType(Folder folder)
+		{
+			if (((AccountConfiguration)Configuration).Deleted || AccountFolder == null)
+			{
+				return SpecialFolderType.Undefined;
+			}
+
+			string folderPath = folder.Path;
+			string accountPath = AccountFolder.Path + AccountFolder.Delimiter;
+			// Folders outside this account's tree are never special; the remaining relative path
+			// is compared without regard to case.
+			if (!folderPath.StartsWith(accountPath))
+			{
+				return SpecialFolderType.Undefined;
+			}
+
+			folderPath = folderPath.Substring(accountPath.Length);
+
+			foreach (SpecialFolderType type in new[] { SpecialFolderType.Inbox, SpecialFolderType.Sent, SpecialFolderType.Draft, SpecialFolderType.Trash, SpecialFolderType.Spam, SpecialFolderType.DefaultContacts, SpecialFolderType.DefaultCalendar, SpecialFolderType.DefaultTasks })
+			{
+				string spec = GetSpecialFolderAccountPath(type);
+				if (folderPath.Equals(spec, StringComparison.OrdinalIgnoreCase))
+				{
+					return type;
+				}
+			}
+
+			return SpecialFolderType.Undefined;
+		}
+
+		internal void ChangeSpecialFolder(SpecialFolderType type, string newPath)
+		{
+			string oldPath = GetSpecialFolderAccountPath(type);
+			// Returns early when the path is unchanged, so OnSpecialFolderPathChanged is raised
+			// only for a real change.
+			if (newPath.Equals(oldPath))
+			{
+				return;
+			}
+
+			switch (type)
+			{
+				case SpecialFolderType.Inbox:
+					ExchangeConfiguration.InboxPath = newPath;
+					break;
+				case SpecialFolderType.Sent:
+					ExchangeConfiguration.SentPath = newPath;
+					break;
+				case SpecialFolderType.Draft:
+					ExchangeConfiguration.DraftsPath = newPath;
+					break;
+				case SpecialFolderType.Trash:
+					ExchangeConfiguration.TrashPath = newPath;
+					break;
+				case SpecialFolderType.Spam:
+					ExchangeConfiguration.SpamPath = newPath;
+					break;
+				case SpecialFolderType.DefaultContacts:
+					ExchangeConfiguration.ContactsPath = newPath;
+					break;
+				case SpecialFolderType.DefaultCalendar:
+					ExchangeConfiguration.CalendarPath = newPath;
+					break;
+				case SpecialFolderType.DefaultTasks:
+					ExchangeConfiguration.TasksPath = newPath;
+					break;
+			}
+
+			string accountPath = AccountFolder.Path + AccountFolder.Delimiter;
+			OnSpecialFolderPathChanged(type, accountPath + oldPath, accountPath + newPath);
+		}
+
+		public override IAccountConfiguration Configuration
+		{
+			get { return configuration; }
+		}
+
+		public ExchangeAccountConfiguration ExchangeConfiguration
+		{
+			get { return configuration; }
+		}
+
+		protected override void LoadInt()
+		{
+			contactSynchronizer = new ExchangeContactSynchronizer(this);
+			calendarSynchronizer = new ExchangeCalendarSynchronizer(this);
+			taskSynchronizer = new ExchangeTaskSynchronizer(this);
+			mailSynchronizer = new ExchangeMailSynchronizer(this);
+
+			// An account bound to another Exchange account gets no inbox watcher of its own, so
+			// inboxWatcher stays null and every use of it is guarded.
+			if (!(BindingAccount is ExchangeAccount))
+			{
+				inboxWatcher = new ExchangeInboxWatcher(this);
+			}
+			addressResolver = new ExchangeAddressResolver(this);
+			freeBusyResolver = new ExchangeFreeBusyResolver(this);
+
+			accounts.Clear();
+
+			RenriVel.Accounts.Db.AccountCollection coll = AccountManager.Instance.LocalAccounts;
+			// Each stored ID is looked up and cast to IBindableAccount; adding through AccountList
+			// sets its BindingAccount to this account.
+			foreach (string id in ExchangeConfiguration.AccountIds)
+			{
+				accounts.Add((IBindableAccount)coll.GetAccountById(id));
+			}
+
+			// load accounts
+			foreach (RenriVel.Accounts.IAccount acc in this.Accounts)
+			{
+				acc.Load();
+			}
+		}
+
+		protected override void UnloadInt()
+		{
+			bool deleted = ExchangeConfiguration.Deleted;
+
+			// unload accounts
+			foreach (RenriVel.Accounts.IAccount acc in this.Accounts)
+			{
+				// For a deleted account, each bound account is marked deleted and disallowed
+				// before it unloads, and dropped from the local list after.
+				if (deleted)
+				{
+					((AccountConfiguration)acc.Configuration).Deleted = true;
+					AccountManager.Instance.RemoveAllowedAccount(acc);
+				}
+				acc.Unload();
+				if (deleted)
+				{
+					AccountManager.Instance.LocalAccounts.Remove(acc);
+				}
+			}
+		}
+
+		protected override void GoOnlineInt()
+		{
+			// Clearing the cached service makes the ExchangeService property build a new one from
+			// the current serverInfo and configuration on the next use.
+			exchangeService = null;
+			// Folder sync is split around the item synchronizers: its pre step runs before they go
+			// online and its post step after, so the per-type synchronizers start between the two.
+			folderSynchronizer.GoOnlinePre();
+
+			contactSynchronizer.GoOnline();
+			mailSynchronizer.GoOnline();
+			calendarSynchronizer.GoOnline();
+			taskSynchronizer.GoOnline();
+
+			folderSynchronizer.GoOnlinePost();
+
+			if (inboxWatcher != null)
+			{
+				inboxWatcher.GoOnline();
+			}
+
+			// A receive pass is started right after connecting, before the bound accounts are
+			// brought online.
+			ReceiveAsync(null);
+
+			// notify accounts
+			foreach (RenriVel.Accounts.IAccount acc in this.Accounts)
+			{
+				// Bound accounts take this account's logging setting each time it goes online.
+				acc.Configuration.EnableLog = Configuration.EnableLog;
+
+				acc.GoOnline();
+			}
+		}
+
+		protected override void GoOfflineInt(OfflineReason reason)
+		{
+			// notify accounts
+			foreach (RenriVel.Accounts.IAccount acc in this.Accounts)
+			{
+				acc.GoOffline(reason);
+			}
+
+			if (inboxWatcher != null)
+			{
+				inboxWatcher.GoOffline();
+			}
+
+			// Going offline runs in the reverse order of GoOnlineInt: bound accounts first, then
+			// the watcher, then the item synchronizers, and the folder synchronizer last.
+			taskSynchronizer.GoOffline();
+			calendarSynchronizer.GoOffline();
+			mailSynchronizer.GoOffline();
+			contactSynchronizer.GoOffline();
+			folderSynchronizer.GoOffline();
+		}
+
+		public override string ProtocolName
+		{
+			get { return "Exchange Web Services"; }
+		}
+
+		public override AccountType AccountType
+		{
+			get { return AccountType.Mail | AccountType.Contact | AccountType.Calendar; }
+		}
+
+		public override OptionsControl CreateOptionsControl()
+		{
+			return new ExchangeOptionsControl(this);
+		}
+
+		public void Send(IEnumerable<MailItem> items, EventHandler<ItemEventArgs<MailItem>> sentItem)
+		{
+			// Blocks the caller until the asynchronous send reports completion; if the completion
+			// callback never runs, this wait never returns.
+			AutoResetEvent waitEvent = new AutoResetEvent(false);
+			mailSynchronizer.SendAsync(items, sentItem, c =>
+			{
+				waitEvent.Set();
+			});
+			waitEvent.WaitOne();
+		}
+
+		public void SendAsync(IEnumerable<MailItem> items, EventHandler<ItemEventArgs<MailItem>> sentItem)
+		{
+			mailSynchronizer.SendAsync(items, sentItem, null);
+		}
+
+		public void Receive(EventHandler<ItemEventArgs<MailItem>> receivedItem)
+		{
+			ReceiveAsync(receivedItem);
+		}
+
+		private IEnumerable<Folder> AllFolders(Folder topFolder)
+		{
+			// Direct children are yielded before any deeper level, then each subtree is walked in
+			// turn.
+			foreach (Folder f in topFolder.Subfolders)
+			{
+				yield return f;
+			}
+			foreach (Folder f in topFolder.Subfolders)
+			{
+				foreach (Folder ff in AllFolders(f))
+				{
+					yield return ff;
+				}
+			}
+		}
+
+		public void ReceiveAsync(EventHandler<ItemEventArgs<MailItem>> receivedItem)
+		{
+			RunIfOnline(() =>
+			{
+				// The folder list is refreshed first, so per-folder sync runs only when that step
+				// ran to completion; the inbox goes first and may be queued a second time by the
+				// walk.
+				folderSynchronizer.SynchronizeSubfolders(AccountFolder, SynchronizationPriority.BackgroundForced, e =>
+				{
+					if (e.CompletionStatus == CompletionStatus.RanToCompletion)
+					{
+						Folder inbox = GetSpecialFolder(SpecialFolderType.Inbox, false);
+						if (inbox != null)
+						{
+							inbox.Synchronize(SynchronizationPriority.BackgroundForced);
+						}
+						foreach (Folder f in AllFolders(AccountFolder))
+						{
+							f.Synchronize(SynchronizationPriority.BackgroundForced);
+						}
+					}
+				});
+			}, null);
+		}
+
+		public string UserDisplayName
+		{
+			get
+			{
+				return ((ISchedulingAccount)this.BindingAccount).UserDisplayName;
+			}
+		}
+
+		public Uri[] UserAddresses
+		{
+			get
+			{
+				MailAccount bindingAcc = AccountUtils.GetBindingMailAccount(this);
+				// Throws if this account has no binding mail account, because the address is read
+				// from it.
+				return new[] { new Uri("mailto:" + bindingAcc.MailConfiguration.EmailAddress.Address) };
+			}
+		}
+
+		public Uri SentByAddress
+		{
+			get { return null; }
+		}
+
+		public bool SupportsInvites { get { return true; } }
+
+		public bool SupportsCounterProposal { get { return false; } }
+
+		public bool SupportsAttachments(FolderType itemType) { return false; }
+
+		public bool SupportsTaskDelegation { get { return false; } }
+
+		public IFreebusyInfo GetFreebusyInfo(params Uri[] attendees)
+		{
+			return new ExchangeFreeBusyInfo(this, attendees);
+		}
+
+		public bool CanSchedule(IScheduleObject scheduleObject, bool newObject, ItipAction action)
+		{
+			return true;
+		}
+
+		public void PerformScheduling(IScheduleObject scheduleObject, bool newObject, ItipAction action, ItipContext context, bool showUI)
+		{
+			EventItem eventItem = scheduleObject as EventItem;
+			// Only events stored under this account's own folder tree are scheduled here; for any
+			// other object the call does nothing.
+			if (eventItem != null && eventItem.Folder != null && eventItem.Folder.AccountFolder != null && eventItem.Folder.AccountFolder.Account == this)
+			{
+				if (showUI)
+				{
+					if (!CommonOperations.ShowImipActionChoiceDialog(scheduleObject, action))
+					{
+						// Bit value 2 in SynchronizationFlags marks the event for scheduling by
+						// the server; declining the dialog clears it, and accepting it or passing
+						// showUI false sets it.
+						eventItem.SynchronizationFlags &= ~2UL;
+						return;
+					}
+				}
+				eventItem.SynchronizationFlags |= 2UL;
+			}
+		}
+
+		public Uri GetPrimaryUserAddress(IScheduleObject scheduleObject)
+		{
+			// Always the single address from UserAddresses, whatever object or folder is given.
+			return this.UserAddresses.FirstOrDefault();
+		}
+
+		public Uri GetPrimaryUserAddress(Folder folder)
+		{
+			return this.UserAddresses.FirstOrDefault();
+		}
+
+		public void PerformImport(ItipMessage result, ItipAction action, MailItem mail)
+		{
+			calendarSynchronizer.PerformImportAsync(result, action, mail, c => { });
+		}
+
+		public void LookupAddressesAsync(AddressType addressType, string searchText, CancellationToken cancellationToken, Action<CompletionEventArgs, AddressLookup[]> completed)
+		{
+			// A delegated account, or one that is offline, reports Aborted at once with a null
+			// result instead of querying the server.
+			if (ExchangeConfiguration.Delegator != null || !this.IsOnline)
+			{
+				completed(new CompletionEventArgs(CompletionStatus.Aborted), null);
+				return;
+			}
+
+			RunIfOnline(() =>
+			{
+				addressResolver.LookupAddressesAsync(addressType, searchText, cancellationToken, completed);
+			},
+			() =>
+			{
+				completed(new CompletionEventArgs(CompletionStatus.Aborted), null);
+			});
+		}
+
+
+		#region Exchange Integration
+
+		internal ExchangeService GetExchangeService(ExchangeVersion version)
+		{
+			Uri serverUri = null;
+			if (!Uri.TryCreate(ExchangeConfiguration.Server, UriKind.Absolute, out serverUri))
+			{
+				throw new MailExceptions.ConnectionException(this, RenriVel.Resources.Protocols.CalDav.Synchronizer.InvalidHostOrPath);
+			}
+
+			// Times are exchanged in UTC so that no local time zone conversion happens on the
+			// client side.
+			ExchangeService service = new ExchangeService(version, TimeZoneInfo.Utc);
+			UpdateCredentials(service);
+			service.Url = serverUri;
+			service.PreAuthenticate = true;
+			service.UserAgent = Application.ProductName + "/" + Application.ProductVersion;
+
+			if (ExchangeConfiguration.EnableLog)
+			{
+				service.TraceListener = new EwsTraceListener(LoggingStream);
+				service.TraceEnablePrettyPrinting = true;
+				service.TraceEnabled = true;
+			}
+
+			// The request factory is a non-public property, so it is set by reflection; if the
+			// library renames or removes it, GetProperty returns null and this line throws a
+			// NullReferenceException.
+			typeof(ExchangeService).GetProperty("HttpWebRequestFactory", BindingFlags.NonPublic | BindingFlags.Instance)
+				.SetValue(service, new ExchangeHttpWebRequestFactory(), null);
+
+			return service;
+		}
+
+		private void UpdateCredentials(ExchangeService exchangeService)
+		{
+			exchangeService.Credentials = Credentials.ToNetworkCredential();
+		}
+
+		internal void UpdateCredentials()
+		{
+			if (exchangeService != null)
+			{
+				UpdateCredentials(exchangeService);
+			}
+		}
+
+		internal ExchangeService ExchangeService
+		{
+			get
+			{
+				if (exchangeService == null)
+				{
+					// Without serverInfo the version cannot be chosen, so the first access throws
+					// instead of guessing.
+					if (serverInfo == null)
+					{
+						throw new MailExceptions.ConnectionException(this, "Couldn't get server version.");
+					}
+					#region version switch
+					// The service version comes from serverInfo.VersionString: null or
+					// "Exchange2007_SP1" maps to 2007 SP1, any "Exchange2010_" prefix such as
+					// "Exchange2010_SP2" to 2010 SP1, plain "Exchange2010" to 2010, and every
+					// other string to 2013.
+					if (serverInfo.VersionString == null || serverInfo.VersionString == "Exchange2007_SP1")
+					{
+						exchangeService = GetExchangeService(ExchangeVersion.Exchange2007_SP1);
+					}
+					else if (serverInfo.VersionString.StartsWith("Exchange2010_"))
+					{
+						exchangeService = GetExchangeService(ExchangeVersion.Exchange2010_SP1);
+					}
+					else if (serverInfo.VersionString == "Exchange2010")
+					{
+						exchangeService = GetExchangeService(ExchangeVersion.Exchange2010);
+					}
+					else
+					{
+						exchangeService = GetExchangeService(ExchangeVersion.Exchange2013);
+					}
+					#endregion
+				}
+				return exchangeService;
+			}
+		}
+
+		private class EwsTraceListener : Microsoft.Exchange.WebServices.Data.ITraceListener
+		{
+			private System.IO.TextWriter writer;
+
+			internal EwsTraceListener() : this(Console.Out) { }
+			internal EwsTraceListener(System.IO.TextWriter writer)
+				{ this.writer = writer; }
+
+			public void Trace(string traceType, string traceMessage)
+			{
+				try
+				{
+					// Writes after the log stream is disposed are dropped silently so that tracing
+					// never breaks a request.
+					writer.Write(traceMessage);
+					writer.Flush();
+				}
+				catch (ObjectDisposedException) { }
+			}
+		}
+
+		#endregion
+
+		public IBindableList<IBindableAccount> Accounts
+		{
+			get { return accounts; }
+		}
+
+		public void Save()
+		{
+			ExchangeConfiguration.AccountIds = this.Accounts.Select(a => ((AccountConfiguration)a.Configuration).ConfigurationUID).ToArray();
+		}
+
+		private class AccountList : BindableList<IBindableAccount>
+		{
+			ExchangeAccount account;
+
+			public AccountList(ExchangeAccount account)
+			{
+				this.account = account;
+			}
+
+			/// <summary>
+			/// Only accounts with a local AccountConfiguration are accepted, and each one is bound
+			/// to the owning account on insert.
+			/// </summary>
+			protected override void InsertItem(int index, IBindableAccount item)
+			{
+				AccountConfiguration config = item.Configuration as AccountConfiguration;
+				if (config == null)
+				{
+					throw new ArgumentException(RenriVel.Resources.Accounts.Mail.Db.TheAddedAccountIsNotLocal);
+				}
+				item.BindingAccount = account;
+
+				base.InsertItem(index, item);
+			}
+
+			protected override void RemoveItem(int index)
+			{
+				// Unbinds the account before removing it from the list.
+				base[index].BindingAccount = null;
+
+				base.RemoveItem(index);
+			}
+
+			protected override void SetItem(int index, IBindableAccount item)
+			{
+				// Replacing an entry in place would skip the bind and unbind steps, so it is
+				// rejected.
+				throw new NotSupportedException();
+			}
+		}
+
+		public event EventHandler<StateChangeEventArgs> OnlineChanging
+		{
+			// The handlers are ignored, so subscribers to this event are never called.
+			add { }
+			remove { }
+		}
+
+		public bool SupportsPublicFolders
+		{
+			get { return this.BindingAccount is MailAccount; }
+		}
+
+		public void GetPublicFoldersAsync(ExchangePublicFolder parentFolder, CancellationToken cancellationToken, Action<CompletionEventArgs, ExchangePublicFolder[]> completed)
+		{
+			folderSynchronizer.GetPublicFoldersAsync(parentFolder, cancellationToken, completed);
+		}
+
+		public void SubscribeAsync(ExchangePublicFolder publicFolder, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
+		{
+			// Public folder subscriptions live in the first bound Exchange account without a
+			// delegator; one is created on the first subscription.
+			ExchangeAccount acc = Accounts.OfType<ExchangeAccount>().Where(a => a.ExchangeConfiguration.Delegator == null).FirstOrDefault();
+			if (acc == null)
+			{
+				acc = (ExchangeAccount)new ExchangeAccountConfiguration("Public Folders", "", "", false, true, ExchangeConfiguration.Server, 0)
+				{
+					// The new account uses the credentials of the account it is bound to.
+					AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount,
+					Delegator = null,
+				}.Account;
+				Accounts.Add(acc);
+				AccountManager.Instance.LocalAccounts.Add(acc);
+				acc.Load();
+				if (this.IsOnline)
+				{
+					acc.GoOnline();
+				}
+				// Save writes the bound account IDs so the new account is loaded again at the next
+				// start.
+				Save();
+			}
+
+			// Union already removes duplicates, so subscribing to the same folder twice leaves a
+			// single entry.
+			acc.ExchangeConfiguration.PublicFolderIds = acc.ExchangeConfiguration.PublicFolderIds.Union(new[] { publicFolder.UniqueId }).Distinct().ToArray();
+			acc.ReceiveAsync(null);
+
+			if (completed != null)
+			{
+				// The completion callback runs at once, with RanToCompletion, while the receive
+				// pass it started goes on in the background.
+				completed(new CompletionEventArgs(CompletionStatus.RanToCompletion));
+			}
+		}
+
+		public void UnsubscribeAsync(ExchangePublicFolder publicFolder, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
+		{
+			ExchangeAccount acc = Accounts.OfType<ExchangeAccount>().Where(a => a.ExchangeConfiguration.Delegator == null).FirstOrDefault();
+			if (acc != null)
+			{
+				acc.ExchangeConfiguration.PublicFolderIds = acc.ExchangeConfiguration.PublicFolderIds.Except(new[] { publicFolder.UniqueId }).ToArray();
+				// When the last subscription is removed, the helper account goes offline, is
+				// marked deleted, unloaded and dropped from both lists, and the ID list is saved.
+				if (acc.ExchangeConfiguration.PublicFolderIds.Length == 0)
+				{
+					acc.GoOffline(OfflineReason.ConfigurationChanged);
+					((AccountConfiguration)acc.Configuration).Deleted = true;
+					acc.Unload();
+					Accounts.Remove(acc);
+					AccountManager.Instance.LocalAccounts.Remove(acc);
+					Save();
+				}
+				else
+				{
+					acc.ReceiveAsync(null);
+				}
+			}
+
+			if (completed != null)
+			{
+				completed(new CompletionEventArgs(CompletionStatus.RanToCompletion));
+			}
+		}
+	}
+}

@@ -1,0 +1,35 @@
+namespace Sasl
+{
+	/// <summary>
+	/// User name and password supplied to a client-side mechanism.
+	/// </summary>
+	public interface IClientCredential
+	{
+		string UserName { get; }
+
+		string Password { get; }
+	}
+
+	public interface IServerAuthorizer
+	{
+		/// <summary>
+		/// Decides whether the authenticated identity may act as the requested authorization
+		/// identity.
+		/// </summary>
+		bool Authorize(string authId, string authzId);
+
+		string LookupPassword(string authcid);
+	}
+
+	/// <summary>
+	/// Factory for client and server exchanges of one named mechanism.
+	/// </summary>
+	public abstract class SaslMechanism
+	{
+		public abstract SaslClient CreateClient(IClientCredential credential, string serviceType);
+
+		public abstract SaslServer CreateServer(IServerAuthorizer authorizer);
+
+		public abstract string Name { get; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace RenriVel.Security
+{
+	using RenriVel.Storage.Application.Certificate;
+	using RenriVel.Storage.Data;
+	using RenriVel.Storage;
+
+	using System.Security.Cryptography.X509Certificates;
+}

@@ -1,0 +1,58 @@
+using System;
+using RenriVel.Security.Cryptography;
+using RenriVel.Contact;
+using RenriVel.IM;
+
+namespace RenriVel.Storage.Data
+{
+	/// <summary>
+	/// Represents the logged information about an instant message object.
+	/// </summary>
+	public interface IIMMessageRepositoryItem : IRepositoryItemWithAccount
+	{
+		/// <summary>
+		/// Gets the unique id of the associated instant message contact associated with this message.
+		/// </summary>
+		ulong UserIMId { get;}
+
+		/// <summary>
+		/// Gets the type of the associated instant message protocol.
+		/// </summary>
+		IMType IMType { get;}
+
+		/// <summary>
+		/// Gets the user unique identifer the message was logged for or from.
+		/// </summary>
+		string UserUIN { get; }
+
+		/// <summary>
+		/// Gets the flags that determines the state of the item.
+		/// </summary>
+		IMFlags Flags { get;}
+		
+		/// <summary>
+		/// Messsage type (normal,groupchat,headline,error).
+		/// </summary>
+		MessageType Type { get;}
+		
+		/// <summary>
+		/// Sending time.
+		/// </summary>
+		DateTime Time { get; }
+		
+		/// <summary>
+		/// Message thread ID.
+		/// </summary>
+		string Thread { get;}
+
+		/// <summary>
+		/// Subject of the message, where the protocol has one.
+		/// </summary>
+		string Subject { get;}
+
+		/// <summary>
+		/// Text of message.
+		/// </summary>
+		string Message { get;}
+	}
+}

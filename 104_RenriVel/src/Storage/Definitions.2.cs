@@ -1,0 +1,110 @@
+namespace RenriVel.Storage
+{
+	using System;
+
+	/// <summary>
+	/// Defines types of items that can hold attachments.
+	/// </summary>
+	public enum AttachmentsItemType
+	{
+		/// <summary>
+		/// Explicit numbers because the values are persisted.
+		/// </summary>
+		Contact = 0,
+		Event = 1,
+		Task = 2,
+	}
+
+	/// <summary>
+	/// Bit enumeration of flags that are stored in attendee object.
+	/// </summary>
+	[Serializable]
+	[Flags]
+	public enum AttendeeObjectFlags
+	{
+		/// <summary>
+		/// Bit 0x0004 marks that a reply is requested; the value is persisted.
+		/// </summary>
+		Rsvp = 0x0004,
+	}
+
+	/// <summary>
+	/// Bit enumeration of flags that are stored in category object.
+	/// </summary>
+	[Serializable]
+	[Flags]
+	public enum CategoryObjectFlags
+	{
+		Default = 0x0000,
+		Label = 0x0001,
+		Localize = 0x0002,
+		System = 0x0004,
+		NeverUsed = 0x0008,
+		/// <summary>
+		/// The high bits 0x1000 to 0x8000 mark the item kinds a category applies to; the low bits
+		/// are category attributes.
+		/// </summary>
+		Email = 0x1000,
+		Task = 0x2000,
+		Calednar = 0x4000,
+		Contact = 0x8000,
+	}
+
+	/// <summary>
+	/// Bit enumeration of flags that are stored in category relationship.
+	/// </summary>
+	[Serializable]
+	[Flags]
+	public enum CategoryRelationshipFlags
+	{
+		Default = 0x0000,
+		Label = 0x0001,
+		Category = 0x0002,
+	}
+
+	/// <summary>
+	/// Bit enumeration of flags that are stored in contact object.
+	/// </summary>
+	[Serializable]
+	[Flags]
+	public enum ContactObjectFlags
+	{
+		/// <summary>
+		/// Shares bit values with ItemFlags, so common checks apply to contacts.
+		/// </summary>
+		Deleted = 0x00010000,
+		HasAttachments = 0x00020000,
+		Private = 0x00040000,
+	}
+
+	/// <summary>
+	/// Bit enumeration of flags common to stored items.
+	/// </summary>
+	[Flags]
+	public enum ItemFlags
+	{
+		/// <summary>
+		/// Common item bits start at 0x10000, above each type's own flags, so both fit in one
+		/// stored value.
+		/// </summary>
+		Deleted = 0x00010000,
+		HasAttachments = 0x00020000,
+		Private = 0x00040000,
+	}
+
+	/// <summary>
+	/// Bit enumeration of flags that are stored in security profile object.
+	/// </summary>
+	[Serializable]
+	[Flags]
+	public enum SecurityProfileObjectFlags
+	{
+		/// <summary>
+		/// Persisted bits matching the ISecurityProfile boolean settings.
+		/// </summary>
+		DefaultProfile = 0x0001,
+		SignOutgoingMessage = 0x0002,
+		EncryptOutgoingMessage = 0x0004,
+		SendCertificatesWithSignedMessage = 0x0008,
+	}
+}

@@ -1,0 +1,127 @@
+namespace RenriVel.Storage
+{
+	using System;
+
+	/// <summary>
+	/// Defines flags of mail address.
+	/// </summary>
+	[Flags]
+	public enum MailAddressType
+	{
+		/// <summary>
+		/// Email is flagged "From"
+		/// </summary>
+		From = 0x0002,
+		/// <summary>
+		/// Email is flagged "Sender"
+		/// </summary>
+		Sender = 0x0004,
+		/// <summary>
+		/// Email is flagged "ReplyTo"
+		/// </summary>
+		ReplyTo = 0x0008,
+		/// <summary>
+		/// Email is flagged "To"
+		/// </summary>
+		To = 0x0010,
+		/// <summary>
+		/// Email is flagged "Cc"
+		/// </summary>
+		Cc = 0x0020,
+		/// <summary>
+		/// Email is flagged "Bcc"
+		/// </summary>
+		Bcc = 0x0040,
+	}
+
+	/// <summary>
+	/// Describes download state of emails.
+	/// </summary>
+	public enum MailDownloadState : int
+	{
+		/// <summary>
+		/// State is not set.
+		/// </summary>
+		Unspecified = 0,
+		/// <summary>
+		/// Only headers are downloaded
+		/// </summary>
+		NotDownloaded = 1,
+		/// <summary>
+		/// Body is downloaded
+		/// </summary>
+		BodyDownloaded = 2,
+		/// <summary>
+		/// Full mail source is downloaded
+		/// </summary>
+		FullyDownloaded = 3,
+	}
+
+	/// <summary>
+	/// Stored per message; values from 0x10000 up line up with ItemFlags Deleted and
+	/// HasAttachments, so these bits must not be reused.
+	/// </summary>
+	[Flags]
+	public enum MailFlags : int
+	{
+		HasBeenRead = 0x00000002,
+		Flagged = 0x00000004,
+		Forwarded = 0x00000008,
+		RepliedTo = 0x00000010,
+		DispositionNotified = 0x00000020,
+		Delivered = 0x00000080,
+		DisplayUnsafeContent = 0x00000100,
+		/// <summary>
+		/// A marker bit used by sync; it must not be given another meaning, as it is persisted.
+		/// </summary>
+		SyncHack = 0x00000200,
+		DontSend = 0x00000400,
+		DontMoveToSent = 0x00000800,
+		SchedulingProcessed = 0x00001000,
+		MarkForDownload = 0x00002000,
+		RequestDsn = 0x00004000,
+		SieveRedirectedMessage = 0x00008000,
+		/// <summary>
+		/// Same bit value as ItemFlags.Deleted, so flag checks common to all items work.
+		/// </summary>
+		Deleted = 0x00010000,
+		HasAttachments = 0x00020000,
+		MapiCreatedMail = 0x00080000,
+		SendingFailed = 0x00100000,
+	}
+
+	/// <summary>
+	/// Describes different message types.
+	/// </summary>
+	public enum MailType : int
+	{
+		/// <summary>
+		/// Message type is not known.
+		/// </summary>
+		Undefined = 0,
+		/// <summary>
+		/// This message is inbox message.
+		/// </summary>
+		Received = 1,
+		/// <summary>
+		/// This message is sent message.
+		/// </summary>
+		Sent = 2,
+		/// <summary>
+		/// Message is in outbox awaiting sending.
+		/// </summary>
+		Outbox = 3,
+		/// <summary>
+		/// Message is in trash folder.
+		/// </summary>
+		Deleted = 4,
+		/// <summary>
+		/// Message is a draft message.
+		/// </summary>
+		Draft = 5,
+		/// <summary>
+		/// Message is a receipt message.
+		/// </summary>
+		Receipt = 6
+	}
+}

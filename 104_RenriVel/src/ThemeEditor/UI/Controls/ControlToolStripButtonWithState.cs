@@ -1,0 +1,38 @@
+using RenriVel.Common.UI.Controls.ControlToolStrip;
+
+namespace RenriVel.ThemeEditor.UI.Controls
+{
+	/// <summary>
+	/// Changing state by itself does not repaint, so each change invalidates to show the new look
+	/// at once.
+	/// </summary>
+	public class ControlToolStripButtonWithState : ControlToolStripButton
+	{
+		public void AddState(ButtonState state)
+		{
+			addState(state);
+			Invalidate();
+		}
+
+		public void RemoveState(ButtonState state)
+		{
+			removeState(state);
+			Invalidate();
+		}
+	}
+
+	public class ControlToolStripUnderlinedButtonWithState : ControlToolStripUnderlinedButton
+	{
+		public void AddState(ButtonState state)
+		{
+			addState(state);
+			Invalidate();
+		}
+
+		public void RemoveState(ButtonState state)
+		{
+			removeState(state);
+			Invalidate();
+		}
+	}
+}

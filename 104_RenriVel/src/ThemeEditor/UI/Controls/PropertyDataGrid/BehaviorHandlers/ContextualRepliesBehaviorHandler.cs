@@ -1,0 +1,31 @@
+using RenriVel.Common.UI.Controls.ControlDataGrid;
+using RenriVel.ThemeEditor.UI.Controls.PropertyDataGrid.BehaviorHandlers;
+using System.Collections.Generic;
+using RenriVel.ThemeEditor.Model;
+
+namespace RenriVel.ThemeEditor.UI.Controls.PropertyDataGrid.BehaviorHandlers
+{
+    /// <summary>
+    /// Handles behavior of "Replies" editor
+    /// </summary>
+    public class ContextualRepliesBehaviorHandler : CommonBehaviorHandler
+    {
+        #region Methods
+
+        /// <summary>
+        /// Automatically groups the properties by their names
+        /// </summary>
+        /// <param name="dataGrid">Data grid</param>
+        /// <param name="properties">Properties</param>
+        public override void DefineDataGrid(ControlDataGrid dataGrid, List<ThemeProperty> properties)
+        {
+            dataGrid.UseGroups = true;
+            dataGrid.SortGroups = false;
+            // Grouping relies on Tag values that are already set, because this handler assigns
+            // none. Groups keep their order of appearance.
+            dataGrid.SetGroupBinding((property) => property.Tag);
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,22 @@
+using RenriVel.Settings.Serialization.Maildb.Cache;
+using RenriVel.Settings.Serialization.Maildb.Config;
+using RenriVel.Settings.Serialization.Maildb.Overlay;
+using System.Collections.Generic;
+
+namespace RenriVel.UI.Backup
+{
+    /// <summary>
+    /// Reads and writes backup settings during migration.
+    /// </summary>
+    internal interface IBackupMigrationSettingsStore
+    {
+        /// <summary>
+        /// Effective settings after all sources are merged.
+        /// </summary>
+        IReadOnlyList<BackupMigrationSetting> ReadEffectiveBackupSettings();
+        /// <summary>
+        /// Returns false when the setting could not be written.
+        /// </summary>
+        bool WritePackageBackupSetting(BackupMigrationSetting setting);
+    }
+}

@@ -1,0 +1,17 @@
+using RenriVel.Common.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid.Columns;
+using System.Windows.Forms;
+
+namespace RenriVel.UI.BalloonDetail
+{
+    /// <summary>
+    /// Side on which the balloon sits.
+    /// </summary>
+    public enum BalloonAlignment
+    {
+        Top,
+        Left,
+        Bottom,
+        Right
+    }
+}

@@ -1,0 +1,116 @@
+namespace RenriVel.UI.CommandPalette
+{
+    /// <summary>
+    /// Stable identifiers for palette commands; renaming one breaks any stored or bound reference
+    /// to it.
+    /// </summary>
+    internal static class CommandPaletteCommandIds
+    {
+        public const string Exit = "exit";
+        public const string OpenSettings = "open_settings";
+        public const string OpenAccounts = "open_accounts";
+        public const string OpenContacts = "open_contacts";
+        public const string OpenQuickActions = "open_quick_actions";
+        public const string OpenReminders = "open_reminders";
+        public const string OpenRules = "open_rules";
+        public const string CreateRuleFromLibrary = "create_rule_from_library";
+        public const string CreateRuleFromNaturalLanguagePrompt = "create_rule_from_natural_language_prompt";
+        public const string CreateCustomRule = "create_custom_rule";
+        public const string NewCalendarEvent = "new_calendar_event";
+        public const string NewAllDayCalendarEvent = "new_all_day_calendar_event";
+        public const string NewOnlineMeeting = "new_online_meeting";
+        public const string GoToToday = "go_to_today";
+        public const string ChangeView = "change_view";
+        public const string EditCalendarEvent = "edit_calendar_event";
+        public const string ShowCalendarEventProperties = "show_calendar_event_properties";
+        public const string SetEventStatus = "set_event_status";
+        public const string SetEventReminder = "set_event_reminder";
+        public const string SetEventShowAs = "set_event_show_as";
+        public const string NewContact = "new_contact";
+        public const string NewDistributionList = "new_distribution_list";
+        public const string ShowContactCommunicationHistory = "show_contact_communication_history";
+        public const string ShowContactAttachmentHistory = "show_contact_attachment_history";
+        public const string EditContact = "edit_contact";
+        public const string ShowContactProperties = "show_contact_properties";
+        public const string SendContact = "send_contact";
+        public const string SendMessageToContact = "send_message_to_contact";
+        public const string SendEventInvitationToContact = "send_event_invitation_to_contact";
+        public const string NewTask = "new_task";
+        public const string SetTaskStatus = "set_task_status";
+        public const string SetTaskDue = "set_task_due";
+        public const string SetTaskReminder = "set_task_reminder";
+        public const string EditTask = "edit_task";
+        public const string ShowTaskProperties = "show_task_properties";
+        public const string NewNote = "new_note";
+        public const string ForwardSelectedNote = "forward_selected_note";
+        public const string ForwardSelectedNoteAsAttachment = "forward_selected_note_as_attachment";
+        public const string EditSelectedNote = "edit_selected_note";
+        public const string ShowNoteProperties = "show_note_properties";
+        public const string CreateNewItem = "create_new_item";
+        public const string OpenDeduplicator = "open_deduplicator";
+        public const string OpenAutomaticReplies = "open_automatic_replies";
+        public const string OpenThemeEditor = "open_theme_editor";
+        public const string OpenQRExport = "open_qr_export";
+        public const string OpenMailForwarder = "open_mail_forwarder";
+        public const string SubscribeToInternetCalendar = "subscribe_to_internet_calendar";
+        public const string OpenOperations = "open_operations";
+        public const string CheckForUpdates = "check_for_updates";
+        public const string OpenDataFiles = "open_data_files";
+        public const string StartBackup = "start_backup";
+        public const string OpenImport = "open_import";
+        public const string OpenExport = "open_export";
+        public const string LaunchProfile = "launch_profile";
+        public const string ExecuteRule = "execute_rule";
+        public const string FocusSearch = "focus_search";
+        public const string PinSelectedMail = "pin_selected_mail";
+        public const string UnpinSelectedMail = "unpin_selected_mail";
+        public const string ReplySelectedMail = "reply_selected_mail";
+        public const string ReplyAllSelectedMail = "reply_all_selected_mail";
+        public const string ReplyWithAiSelectedMail = "reply_with_ai_selected_mail";
+        public const string ReplyAllWithAiSelectedMail = "reply_all_with_ai_selected_mail";
+        public const string ForwardSelectedMail = "forward_selected_mail";
+        public const string ForwardSelectedMailAsAttachment = "forward_selected_mail_as_attachment";
+        public const string ForwardSelectedMailAsOriginal = "forward_selected_mail_as_original";
+        public const string ResendSelectedMail = "resend_selected_mail";
+        public const string ArchiveSelectedMail = "archive_selected_mail";
+        public const string MoveSelectedMailToFolder = "move_selected_mail_to_folder";
+        public const string CopySelectedMailToFolder = "copy_selected_mail_to_folder";
+        public const string MarkAllMailAsRead = "mark_all_mail_as_read";
+        public const string MarkSelectedMailAsRead = "mark_selected_mail_as_read";
+        public const string MarkSelectedMailAsUnread = "mark_selected_mail_as_unread";
+        public const string FlagSelectedMail = "flag_selected_mail";
+        public const string UnflagSelectedMail = "unflag_selected_mail";
+        public const string DeleteSelectedMail = "delete_selected_mail";
+        public const string CutSelectedMail = "cut_selected_mail";
+        public const string CopySelectedMail = "copy_selected_mail";
+        public const string PasteMailFromClipboard = "paste_mail_from_clipboard";
+        public const string PrintSelectedMail = "print_selected_mail";
+        public const string SelectAllMail = "select_all_mail";
+        public const string MoveSelectedMailToJunk = "move_selected_mail_to_junk";
+        public const string MoveSelectedMailToInbox = "move_selected_mail_to_inbox";
+        public const string CreateTaskFromMessage = "create_task_from_message";
+        public const string CreateEventFromMessage = "create_event_from_message";
+        public const string DownloadSelectedMail = "download_selected_mail";
+        public const string SaveSelectedMailAsFile = "save_selected_mail_as_file";
+        public const string SaveSelectedAttachments = "save_selected_attachments";
+        public const string OpenMessageDetailSearchDialog = "open_message_detail_search_dialog";
+        public const string ShowMailColumnsConfig = "show_mail_columns_config";
+        public const string SetConversationsMode = "set_conversations_mode";
+        public const string EditNote = "edit_note";
+        public const string TagSelectedItem = "tag_selected_item";
+        public const string UntagSelectedItem = "untag_selected_item";
+        public const string SnoozeSelectedMail = "snooze_selected_mail";
+        public const string WatchSelectedMailForReply = "watch_selected_mail_for_reply";
+        public const string StopWatchingSelectedMail = "stop_watching_selected_mail";
+        public const string NewMail = "new_mail";
+        public const string NewMailWithTemplate = "new_mail_with_template";
+        public const string ReplyWithQuickTextSelectedMail = "reply_with_quick_text_selected_mail";
+        public const string ReplyAllWithQuickTextSelectedMail = "reply_all_with_quick_text_selected_mail";
+        public const string ViewSelectedMailHeader = "view_selected_mail_header";
+        public const string ViewSelectedMailSource = "view_selected_mail_source";
+        public const string ShowSelectedMailProperties = "show_selected_mail_properties";
+        public const string RunQuickAction = "run_quick_action";
+        public const string RemoveAllTagsFromSelectedMail = "remove_all_tags_from_selected_mail";
+        public const string SummarizeSelectedMail = "summarize_selected_mail";
+    }
+}

@@ -1,0 +1,11 @@
+namespace RenriVel.UI.CommandPalette
+{
+    /// <summary>
+    /// Where the shortcut text comes from.
+    /// </summary>
+    enum CommandPaletteShortcutSource
+    {
+        MenuItemResource,
+        LogicalName
+    }
+}

@@ -1,0 +1,20 @@
+namespace RenriVel.UI.CommandPalette.Entries.MultiStep;
+
+/// <summary>
+/// Order 700 and 701 keep tag and untag adjacent in the palette.
+/// </summary>
+internal sealed class TagSelectedItemEntry : CommandPaletteTagOrUntagEntry
+{
+	public TagSelectedItemEntry(ICommandPaletteShortcutResolver shortcutResolver)
+		: base(shortcutResolver, 700, "tag_selected_item", "Command_TagSelectedItem_Title", "Command_TagSelectedItem_Description", "Command_TagSelectedItem_Keywords", MultiResImageResources.TagOutline, tag: true)
+	{
+	}
+}
+
+internal sealed class UntagSelectedItemEntry : CommandPaletteTagOrUntagEntry
+{
+	public UntagSelectedItemEntry(ICommandPaletteShortcutResolver shortcutResolver)
+		: base(shortcutResolver, 701, "untag_selected_item", "Command_UntagSelectedItem_Title", "Command_UntagSelectedItem_Description", "Command_UntagSelectedItem_Keywords", MultiResImageResources.TagOutlineRemove, tag: false)
+	{
+	}
+}

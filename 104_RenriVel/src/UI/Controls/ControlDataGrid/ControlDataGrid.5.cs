@@ -1,0 +1,88 @@
+using System;
+using System.Windows.Forms;
+using RenriVel.Collections;
+using RenriVel.UI.Controls.ToolTip;
+using RenriVel.Storage;
+using RenriVel.Storage.Base;
+using System.Drawing.Design;
+
+namespace RenriVel.UI.Controls.ControlDataGrid
+{
+    public partial class ControlDataGrid : UserControl
+    {
+        #region Enums
+
+        /// <summary>
+        /// Public enums are nested in ControlDataGrid, so callers refer to them as
+        /// ControlDataGrid.EditableModeType and so on.
+        /// </summary>
+        public enum EditableModeType
+        {
+            All,
+            Nothing,
+            BoolValuesOnly
+        }
+
+        /// <summary>
+        /// Decides when a cell shows a tooltip; UseCallback leaves the choice to a handler instead
+        /// of a fixed rule.
+        /// </summary>
+        public enum ToolTipMode
+        {
+            Always,
+            ForLongTextsOnly,
+            UseCallback,
+            Never
+        }
+
+        public enum GridStyleFormat
+        {
+            None,
+            Rows,
+            RowsAndColumns
+        }
+
+        /// <summary>
+        /// HTMLFragment sits apart from HTML, so the two values must stay distinct when export
+        /// output is chosen.
+        /// </summary>
+        public enum ExportFormat
+        {
+            CSV,
+            HTML,
+            HTMLFragment
+        }
+
+        /// <summary>
+        /// Private enums describe internal state only and can change without affecting code outside
+        /// the grid.
+        /// </summary>
+        private enum EditControlType
+        {
+            Text,
+            ReadOnlyText,
+            DateTime,
+            Number,
+            MasterDetail,
+            Custom
+        }
+
+        private enum DataGridOperation
+        {
+            Browsing,
+            ColumnResizing,
+            ColumnReordering,
+            CellSelected,
+            CellEditing,
+            RowScrolling
+        }
+
+        private enum MouseClickSource
+        {
+            MouseDown,
+            MouseUp
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,143 @@
+using RenriVel.Common.UI;
+using RenriVel.Common.UI.Controls;
+using RenriVel.Common.UI.Forms;
+using RenriVel.Common.UI.Themes;
+using RenriVel.Emoticons;
+using RenriVel.Security.Certificates;
+using RenriVel.Settings;
+using RenriVel.UI.Controls.Html;
+using RenriVel.UI.ExternalResources;
+using RenriVel.UI.Forms;
+using RenriVel.UI.Properties;
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Security.Cryptography.X509Certificates;
+using System.Windows.Forms;
+using static RenriVel.Common.UI.Controls.ControlToolStrip;
+using static RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton;
+
+namespace RenriVel.UI.Controls;
+
+public partial class ControlHtmlEditor : UserControl, IRoundedCornersControl, IInputControl
+{
+    private void resetTextColors(Color textClr, Color backClr)
+    {
+        // The dialog is shown through BeginInvoke, so it opens after the current event handler
+        // returns instead of blocking inside it; backClr is not used here.
+        BeginInvoke(new MethodInvoker(() =>
+        {
+            Color clr = textClr;
+            // clr starts as the current text colour and the font colour changes only when the user
+            // confirms with OK; cancelling leaves the text unchanged.
+            if (CommonUIUtils.ShowColorDialog(this, ref clr) == DialogResult.OK)
+            {
+                htmlEditorBrowser.SetFontColor(clr);
+            }
+        }
+        ));
+    }
+
+    internal static void setToolStripButtonVisibility(ControlToolStripButton stripButton, bool visible)
+    {
+        // Never hides the button outright, while Always keeps it shown regardless of other
+        // visibility rules.
+        stripButton.Visibility = visible ? ToolStripItemVisibility.Always : ToolStripItemVisibility.Never;
+    }
+
+    void setTranslateToolStripMenuItemVisibility(string text)
+    {
+        // Translation is offered only when the text has at least one non-whitespace character, so
+        // null, empty or blank selections disable the item.
+        menuItem_Context_Translate.Enabled = !text.IsNullOrEmptyOrWhitespace();
+    }
+
+    public class EmoticonInsertEventArgs : EventArgs
+    {
+        Emoticons.Emoticons.Emoticon emoticon;
+
+        /// <summary>
+        /// Value to be inserted to HTML document. <see cref="String.Empty"/> will cause insertion to be canceled.
+        /// </summary>
+        public string InsertText
+        {
+            get { return insertText; }
+            set { insertText = value; }
+        }
+
+        string insertText = string.Empty;
+
+        public Emoticons.Emoticons.Emoticon Emoticon => emoticon;
+
+        public EmoticonInsertEventArgs(Emoticons.Emoticons.Emoticon emoticon)
+        {
+            this.emoticon = emoticon;
+            // The first string representation becomes the default insert text, HTML-escaped so
+            // that characters such as < or & appear literally; this requires at least one
+            // representation.
+            insertText = HtmlConversion.HtmlConversion.HtmlEscape(emoticon.StringRepresentations[0]);
+        }
+    }
+
+    public class HtmlControlAddToDictionaryEventArgs : EventArgs
+    {
+        public readonly string Word;
+
+        public HtmlControlAddToDictionaryEventArgs(string word)
+        {
+            Word = word;
+        }
+    }
+
+    public class HtmlControlSuggestionsCheckEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Starts as an empty array rather than null, so handlers that set nothing still yield a
+        /// usable list.
+        /// </summary>
+        string[] suggestions = Array.Empty<string>();
+        bool wordInDictionary;
+
+        public readonly string Word;
+
+        /// <summary>
+        /// Possible suggestions - relevant only when <see cref="WordInDictionary"/> is false.
+        /// </summary>
+        public string[] Suggestions
+        {
+            get { return suggestions; }
+            set { suggestions = value; }
+        }
+
+        /// <summary>
+        /// Flag indicating if passed word is spelled correctly.
+        /// </summary>
+        public bool WordInDictionary
+        {
+            get { return wordInDictionary; }
+            set { wordInDictionary = value; }
+        }
+
+        public bool IsCustomWord { get; set; }
+
+        public HtmlControlSuggestionsCheckEventArgs(string word)
+        {
+            Word = word;
+        }
+    }
+
+    public class ToolBarEditContextMenuOpeningEventArgs : EventArgs
+    {
+        public ControlToolStrip.ToolStripItem ToolStripItem { get; }
+
+        /// <summary>
+        /// Defaults to true, so the remove option stays enabled unless a handler turns it off.
+        /// </summary>
+        public bool RemoveButtonEnabled { get; set; } = true;
+
+        public ToolBarEditContextMenuOpeningEventArgs(ControlToolStrip.ToolStripItem item)
+        {
+            ToolStripItem = item;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace RenriVel.UI.Controls.ControlSidebar
+{
+    using System.Windows.Forms;
+
+    using Mail;
+
+    public class ControlSidebarBoxTeamChat : LeftSpineSidebarBox
+    {
+        /// <summary>
+        /// Passing null makes the box non-expandable with no inner control.
+        /// </summary>
+        public ControlSidebarBoxTeamChat() : base(null)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace RenriVel.UI.Controls.ControlSidebar.ControlSidebarWithAdditionalInfo
+{
+    /// <summary>
+    /// Carries the name of the property that changed, as passed to OnChanged.
+    /// </summary>
+    public class PropertyChangedEventArgs : EventArgs
+    {
+        public string Property { get; }
+
+        public PropertyChangedEventArgs(string property)
+        {
+            Property = property;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace RenriVel.UI.Controls.ControlTreeView
+{
+    /// <summary>
+    /// Unknown is 0, so it is the default value.
+    /// </summary>
+    public enum TreeViewActionMethod
+    {
+        Unknown,
+        ByKeyboard,
+        ByMouse,
+    }
+}

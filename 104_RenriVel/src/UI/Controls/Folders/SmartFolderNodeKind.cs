@@ -1,0 +1,11 @@
+namespace RenriVel.UI.Controls.Folders
+{
+    /// <summary>
+    /// Kind of smart folder node.
+    /// </summary>
+    internal enum SmartFolderNodeKind
+    {
+        GlobalFolder,
+        FavoriteFolder
+    }
+}

@@ -1,0 +1,27 @@
+using System.Drawing;
+using System.Windows.Forms;
+using RenriVel.Common.UI.Controls;
+
+namespace RenriVel.UI.Controls.OperationsControls;
+
+public class OperationSwitchPanel : ControlPanelSwitcher.SwitchPanel
+{
+  protected override void DoContentPanelLayout()
+  {
+    // Visible, undocked children are stacked top to bottom at full content width, each keeping its
+    // own height.
+    int y = contentPanel.Padding.Top;
+    foreach (Control? control in Controls)
+    {
+      if (control.Visible && control.Dock == DockStyle.None)
+      {
+        control.Bounds = new Rectangle(contentPanel.Padding.Left, y,
+          contentPanel.Width - contentPanel.Padding.Horizontal,
+          control.Height);
+        y += control.Height;
+      }
+    }
+    // Runs after the stacking so the base layout sees the final bounds.
+    base.DoContentPanelLayout();
+  }
+}

@@ -1,0 +1,21 @@
+using RenriVel.Common.UI.Controls.ControlToolStrip;
+using System.ComponentModel;
+
+namespace RenriVel.UI.Controls.ToolStripControls
+{
+	/// <summary>
+	/// Underlined main-window tool strip button that carries the command it triggers.
+	/// </summary>
+	public class ControlMainToolStripUnderlinedButton : ControlToolStripUnderlinedButton
+	{
+		///<summary>
+		/// Gets or sets the command associated with this tool strip button.
+		///</summary>
+		[DefaultValue(FormMainCommand.None)]
+		public FormMainCommand Command { get; set; }
+
+		public ControlMainToolStripUnderlinedButton()
+			: base()
+		{ }
+	}
+}

@@ -1,0 +1,31 @@
+using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
+
+namespace RenriVel.UI.Controls.ToolStripControls
+{
+  public class DropDownPanel : Panel
+  {
+    public DropDownPanel(Control control)
+    {
+      // Not selectable, so the panel does not take focus away from the hosted control.
+      this.SetStyle(ControlStyles.ResizeRedraw, true);
+      this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+      this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+      this.SetStyle(ControlStyles.Selectable, false);
+
+      // The one-pixel offset leaves a frame of panel around the control; AutoSize lets the panel
+      // grow to fit it.
+      control.Margin = new Padding(1, 1, 1, 1);
+      control.Left = 1;
+      control.Top = 1;
+
+      this.SuspendLayout();
+      this.BorderStyle = BorderStyle.None;
+      this.Margin = Padding.Empty;
+      this.Dock = DockStyle.Fill;
+      this.AutoSize = true;
+      this.Controls.Add(control);
+      this.ResumeLayout();
+    }
+  }
+}

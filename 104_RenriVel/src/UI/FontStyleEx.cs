@@ -1,0 +1,46 @@
+#region Usings
+
+using System;
+
+#endregion
+
+
+namespace RenriVel.UI {
+
+    /// <summary>
+    /// Specifies style information applied to text, including semibold weight.
+    /// </summary>
+    [Flags]
+    public enum FontStyleEx {
+
+        /// <summary>
+        /// Normal text.
+        /// </summary>
+        Regular = 0,
+
+        /// <summary>
+        /// Bold text.
+        /// </summary>
+        Bold = 1,
+
+        /// <summary>
+        /// Italic text.
+        /// </summary>
+        Italic = 2,
+
+        /// <summary>
+        /// Underlined text.
+        /// </summary>
+        Underline = 4,
+
+        /// <summary>
+        /// Text with a line through the middle.
+        /// </summary>
+        Strikeout = 8,
+
+        /// <summary>
+        /// Semibold text.
+        /// </summary>
+        Semibold = 16,
+    }
+}

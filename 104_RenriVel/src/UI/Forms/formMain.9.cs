@@ -1,0 +1,874 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing.Printing;
+using System.Linq;
+using System.Runtime.Versioning;
+using System.Windows.Forms;
+using System.Threading.Tasks;
+using RenriVel.Accounts;
+using RenriVel.Accounts.BlackAndWhitelist;
+using RenriVel.Accounts.Mail;
+using RenriVel.Accounts.Twitter;
+using RenriVel.Attachments;
+using RenriVel.Attachments.New;
+using RenriVel.Common.Controls.DataGridView;
+using RenriVel.Common.Controls.Toolbar;
+using RenriVel.Common.UI;
+using RenriVel.Contact;
+using RenriVel.Contact.Query;
+using RenriVel.Drawing;
+using RenriVel.HtmlOperations;
+using RenriVel.Interop;
+using RenriVel.Logging;
+
+using RenriVel.Mail.Message;
+using RenriVel.Services;
+using RenriVel.Settings.Extensions;
+using RenriVel.Storage.Abstractions;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Conversation;
+using RenriVel.Storage.Application.Paging;
+using RenriVel.Storage.Application.Search;
+using RenriVel.Storage.Blocking.Sender;
+using RenriVel.Storage.Mail.Data;
+using RenriVel.Storage.Query;
+using RenriVel.Storage.Schedule.Query;
+using RenriVel.UI.Attachments;
+using RenriVel.UI.Attachments.New;
+using RenriVel.UI.C;
+using RenriVel.UI.Controls;
+using RenriVel.UI.Controls.Folders;
+using RenriVel.UI.Controls.Items;
+using RenriVel.UI.Controls.MainViewControls;
+using RenriVel.UI.Controls.Paging;
+using RenriVel.UI.Mail;
+using RenriVel.UI.Mail.Classification;
+using RenriVel.UI.Mail.Entities;
+using RenriVel.UI.Mail.Javascript;
+using RenriVel.UI.Properties;
+using RenriVel.UI.Widget.Content;
+using RenriVel.UI.Widget.Content.Search;
+using RenriVel.UI.Widget.Content.Select;
+using RenriVel.UI.Widget.Controls;
+
+using RenriVel.Utils.Text;
+using RenriVel.Utils.Threading;
+using BindingList = RenriVel.Common.Collections.BindingList<System.Windows.Forms.ToolStripMenuItem>;
+using Folder = RenriVel.Storage.Application.Folder;
+using IAccount = RenriVel.Accounts.IAccount;
+using IMailAccount = RenriVel.Accounts.Mail.IMailAccount;
+using Marshalling = RenriVel.Common.UI.Marshalling;
+using Message = RenriVel.Mail.Message.Message;
+using MessagePriority = RenriVel.Storage.Mail.Data.MessagePriority;
+using Queries = RenriVel.Storage.Query.Queries;
+using TwitterAccount = RenriVel.Accounts.Twitter.TwitterAccount;
+using TwitterProvider = RenriVel.Accounts.Twitter.TwitterProvider;
+using Account = RenriVel.Accounts.Account;
+using RenriVel.Resources;
+using RenriVel.Resources.java;
+using RenriVel.Share;
+using RenriVel.Utils;
+using Microsoft.Extensions.DependencyInjection;
+using RenriVel.Filters;
+using RenriVel.Widget;
+using System.Text.Json;
+using System.IO;
+using RenriVel.ComponentModel;
+using RenriVel.Accounts.CloudStorage;
+using RenriVel.Mail.Classification;
+using RenriVel.Mail.Classification.Query;
+using RenriVel.Schedule.Recurrence;
+using RenriVel.Security;
+using RenriVel.Storage.Blocking;
+using RenriVel.Storage.Classification;
+using RenriVel.Widget.Serialization;
+using RenriVel.UI.Mail.Classification.Folder;
+using RenriVel.Memory;
+using RenriVel.Storage.Synchronization;
+using RenriVel.Storage.Mail;
+using RenriVel.UI.Settings.Account;
+using RenriVel.UI.Windows.Settings;
+using RenriVel.UI.Settings.Classification;
+using RenriVel.Accounts.AI;
+using RenriVel.IM;
+using RenriVel.Storage.Application.Presentation;
+using RenriVel.Storage.Notification;
+using MimeKit;
+using RenriVel.Mail.Atmosphere;
+using RenriVel.Mail.Flags;
+using RenriVel.Mail.Templating;
+using RenriVel.Security.DataTypes;
+using RenriVel.Settings.Client;
+using RenriVel.Storage;
+using RenriVel.QuickActions;
+using RenriVel.UI.Widget;
+using RenriVel.Widget.Content.QuickActions.Actions.Attachment.OCR;
+using static RenriVel.UI.Controls.MainViewControls.ControlItemsViewBase;
+using RenriVel.UI.Forms.Wizard;
+using RenriVel.Accounts.OnlineMeeting;
+using RenriVel.File;
+
+namespace RenriVel.UI.Forms
+{
+	/// <summary>
+	/// Main application form.
+	/// </summary>
+    public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditable
+    {
+	    private partial class MailFolderSelectHandler : FolderSelectHandler
+	    {
+		    private void Folder_MailClassificationChanged(object sender, EventArgs e)
+		    {
+				// The event can arrive from any thread, so the check is marshalled to the form. It
+				// is skipped while a filter folder is active, because the notice bar then belongs
+				// to the filter.
+				Marshalling.SafeBeginInvoke(formMain, () =>
+				{
+					if (formMain.activeFilterFolder == null)
+					{
+						CheckMissingMailClassifications(sender as Folder);
+					}
+				});
+		    }
+
+		    protected override void FoldersResetInternal(ControlFoldersBase sender, EventArgs e)
+		    {
+				base.FoldersResetInternal(sender, e);
+			    
+				var selectedFolder = sender.SelectedFolder;
+
+			    // Only a folder matching this handler's folder type is shown and remembered. A
+			    // folder of another type is cleared, but only once the GUI is initialized.
+			    if (selectedFolder != null && (selectedFolder.Type & FolderType) != 0)
+				{
+					SetFolders(sender, selectedFolder, selectedFolder);
+
+					// The selection is remembered under the mail key, to be restored on the next
+					// start.
+					Program.Settings.SetDynamicKeyStringValue(lastSelectedFolderSettingsKeys[DisplayItemType.Mail], selectedFolder.Path);
+				}
+			    else if (formMain.guiInitialized)
+			    {
+				    // do not set a folder which the view does not support, instead, clear it
+				    SetFolders(sender, null, null);
+			    }
+		    }
+
+		    public override void AfterPanelActivated(DisplayItemView type)
+		    {
+			    ClearMailClassificationChangedSubscribedFolders();
+
+			    if (type == DisplayItemView.Mail && formMain.activeFilterFolder == null)
+			    {
+				    // A reset display time means the next empty result clears the bar at once,
+				    // without the 10-second wait.
+				    controlInformationBar3DisplayedAt = null;
+
+					// check missing mail classifications
+				    if (currentFolder?.AreMailClassificationsEnabled() == true)
+				    {
+					    mailClassificationEnabled = true;
+						CheckMissingMailClassifications(null);
+						// The classification check handles the bar itself, so the clearing below
+						// is skipped.
+						return;
+				    }
+			    }
+			    else
+			    {
+				    // In other views, or with a filter, the mail notice is hidden.
+				    formMain.controlInformationBar3.SetQuestionBar(null);
+			    }
+		    }
+
+		    public void SetFilter(AggregatedFolderHelper? filterFolderHelper)
+		    {
+			    ClearMailClassificationChangedSubscribedFolders();
+
+				if (filterFolderHelper == null)
+				{
+					controlInformationBar3DisplayedAt = null;
+
+					// check missing mail classifications
+					if (currentFolder?.AreMailClassificationsEnabled() == true)
+					{
+						mailClassificationEnabled = true;
+						CheckMissingMailClassifications(null);
+						return;
+					}
+				}
+				else
+				{
+					formMain.controlInformationBar3.SetQuestionBar(null);
+				}
+			}
+
+		    public override void Synchronize()
+		    {
+			    // The assignment sets the account manager online and passes the same true value to
+			    // the send-and-receive call.
+			    var userOnline = Program.AccountManager.UserOnline = true;
+			    Program.AccountManager.SendAndReceiveAll(userOnline);
+		    }
+
+			public override Folder? OverrideFolder(Folder? folder)
+			{
+				// A system special folder is shown as its account's All Mail folder. The false
+				// argument is passed as is. Any other folder goes to the base rule.
+				if (folder is { SpecialType: SpecialFolderType.System, Account: not null })
+				{
+					// return all mails special folder
+					return folder.Account.GetSpecialFolder(SpecialFolderType.AllMail, false);
+				}
+
+				return base.OverrideFolder(folder);
+			}
+
+			void CheckMissingMailClassifications(Folder? fromFolder)
+			{
+				// These values are captured before dispatching, so the queued work can tell
+				// whether the user switched folder or filter in the meantime and drop a stale
+				// result.
+				var _currentFolder = currentFolder;
+				var _controlInformationBar3DisplayedAt = controlInformationBar3DisplayedAt;
+				var activeFilterFolder = formMain.activeFilterFolder;
+
+				Marshalling.SafeClassBeginInvoke(formMain, () =>
+				{
+					// A newer folder selection replaced this one before the work ran, so its
+					// result would describe the wrong folder.
+					if (_currentFolder != currentFolder)
+					{
+						return;
+					}
+					
+					var query = new MailClassificationQuery(MailClassificationDefinitions.NoMailClassifications);
+
+					var any = false;
+					// Old subscriptions are dropped first. Only folders that still hold
+					// unclassified mail are subscribed again below, so a folder that finished
+					// classifying stops raising checks.
+					ClearMailClassificationChangedSubscribedFolders();
+
+					if (_currentFolder.QueryTextAndFolders is { } textAndFolders)
+					{
+						var unclassifiedFolders = new HashSet<Folder>();
+						any = QueryInTextAndFolders(textAndFolders, query, unclassifiedFolders);
+						if (unclassifiedFolders.Count > 0)
+						{
+							// The subscribed-folder set is read and changed under its own lock in
+							// every place shown here, including the clearing path that runs from
+							// delayed continuations.
+							lock (mailClassificationChangedSubscribedFolders)
+							{
+								foreach (var folder in unclassifiedFolders)
+								{
+									mailClassificationChangedSubscribedFolders.Add(folder);
+								}
+							}
+						}
+					}
+					else
+					{
+						any = _currentFolder.ConversationItems.HasAny(query);
+						if (any)
+						{
+							lock (mailClassificationChangedSubscribedFolders)
+							{
+								mailClassificationChangedSubscribedFolders.Add(_currentFolder);
+							}
+						}
+					}
+
+					// With nothing left unclassified the bar is cleared. If the bar was shown less
+					// than 10 seconds ago, clearing waits for the rest of that time so a short
+					// flash is avoided. For example, if it was shown 3.5 s ago, the delay is 6500
+					// ms.
+					if (!any)
+					{
+						// wait for a while to let new messages classified
+						if (_controlInformationBar3DisplayedAt != null)
+						{
+							var elapsed = DateTime.Now - _controlInformationBar3DisplayedAt.Value;
+							if (elapsed.TotalSeconds < 10)
+							{
+								// The continuation runs on a pool thread, so ClearResults marshals
+								// back to the form and checks the state again.
+								Task.Delay(10000 - (int)elapsed.TotalMilliseconds).ContinueWith(a => ClearResults());
+								return;
+							}
+						}
+
+						ClearResults();
+						return;
+					}
+
+					void ClearResults()
+					{
+						Marshalling.SafeBeginInvoke(formMain, () =>
+						{
+							// The folder or filter may have changed while the delay ran, or the
+							// bar may already be hidden. In either case the current bar is left
+							// alone.
+							if ((currentFolder != _currentFolder ||
+							     formMain.activeFilterFolder != activeFilterFolder)
+							    || !formMain.controlInformationBar3.Visible)
+							{
+								return;
+							}
+
+							formMain.controlInformationBar3.SetQuestionBar(null);
+							controlInformationBar3DisplayedAt = null;
+							ClearMailClassificationChangedSubscribedFolders();
+						});
+					}
+
+					lock (mailClassificationChangedSubscribedFolders)
+					{
+						foreach (var folder in mailClassificationChangedSubscribedFolders)
+						{
+							// Every folder with unclassified mail is subscribed, including the one
+							// that raised this check, so any further change triggers another
+							// check.
+							folder.MailClassificationChanged += Folder_MailClassificationChanged;
+
+							// The folder that raised the change is not sent for classification
+							// again; restarting its run from its own change event would loop.
+							if (folder == fromFolder)
+							{
+								continue;
+							}
+
+							// Only physical folders are classified; virtual or aggregate folders
+							// are reached through the physical folders they contain.
+							if (!folder.IsPhysical)
+							{
+								continue;
+							}
+
+							var account = folder.Account.GetBindingAccount<MailAccount>();
+							
+							if (account != null)
+							{
+								// Accounts sharing the folder tree only classify here when they
+								// are synchronizable and set to classify offline. Separate-tree
+								// accounts are always classified.
+								if (!account.MailConfiguration.UseSeparateFolderTree)
+								{
+									if (folder.Account is not ISynchronizableMailAccount synchronizableMailAccount
+									    || !synchronizableMailAccount.ClassifyOffline)
+									{
+										continue;
+									}
+								}
+
+								account.ClassifyMailsAsync(folder);
+							}
+						}
+					}
+
+					Marshalling.SafeBeginInvoke(formMain,
+						() =>
+						{
+							if (currentFolder == _currentFolder && formMain.activeFilterFolder == activeFilterFolder)
+							{
+								// The bar is shown only in the mail view, and only for physical
+								// folders, Gmail all-mail or label folders, or the All Mail
+								// special folder. In every other case it is cleared below.
+								if (any && formMain.activatedItemView == DisplayItemView.Mail &&
+								    (currentFolder.IsPhysical || currentFolder.IsGmailAllOrLabelFolder() ||
+								     currentFolder.SpecialType == SpecialFolderType.AllMail))
+								{
+									var visibleTabs = currentFolder.GetVisibleTabs().VisibleTabs;
+
+									// Without visible tab information no message can be picked, so
+									// execution falls through to clearing the bar.
+									if (visibleTabs != null)
+									{
+										string message;
+
+										// The wording depends on which of the "all" and "primary"
+										// tabs are visible. When neither is visible, the combined
+										// all-and-primary wording is used.
+										if (visibleTabs.Contains("all"))
+										{
+											if (!visibleTabs.Contains("primary"))
+											{
+												message = Classification_base.SomeUnclassifiedMessagesInfobarAll;
+											}
+											else
+											{
+												message = Classification_base.SomeUnclassifiedMessagesInfobarAllPrimary;
+											}
+										}
+										else if (visibleTabs.Contains("primary"))
+										{
+											message = Classification_base.SomeUnclassifiedMessagesInfobarPrimary;
+										}
+										else
+										{
+											message = Classification_base.SomeUnclassifiedMessagesInfobarAllPrimary;
+										}
+
+										formMain.controlInformationBar3.SetQuestionBar(string.Empty,
+											message, MultiResImageResources.Info);
+										// The display time starts the 10-second minimum used when
+										// the unclassified mail runs out.
+										controlInformationBar3DisplayedAt = DateTime.Now;
+										return;
+									}
+								}
+
+								formMain.controlInformationBar3.SetQuestionBar(null);
+								controlInformationBar3DisplayedAt = null;
+								ClearMailClassificationChangedSubscribedFolders();
+							}
+						});
+				});
+			}
+
+		    /// <summary>
+		    /// Collects every mail folder under a query folder that still matches the query, and
+		    /// returns whether any did. Nested query folders are walked recursively. A query with
+		    /// no folder list falls back to the global mail folders' list, then to an empty list.
+		    /// </summary>
+		    internal static bool QueryInTextAndFolders(QueryTextAndFolders textAndFolders, QueryCondition query, HashSet<Folder> unclassifiedFolders)
+		    {
+				var any = false;
+
+				foreach (var folder in textAndFolders.Folders
+				                         ?? Program.AccountManager.GlobalFolders[ItemType.Mail].QueryTextAndFolders?.Folders
+				                         ?? [])
+				{
+					if (folder.QueryTextAndFolders is not null)
+					{
+						any |= QueryInTextAndFolders(folder.QueryTextAndFolders, query, unclassifiedFolders);
+					}
+					else if (folder.Type.HasFlag(FolderType.Mail))
+					{
+						var hasAny = folder.ConversationItems.HasAny(query);
+						any |= hasAny;
+						if (hasAny)
+						{
+							unclassifiedFolders.Add(folder);
+						}
+					}
+				}
+
+				return any;
+			}
+	    }
+        
+	    /// <summary>
+	    /// Keeps two aggregated views over the same selected calendar folders. The selected helper
+	    /// feeds the main items list and the date selector. The agenda helper adds its own filter
+	    /// conditions for the agenda list.
+	    /// </summary>
+	    internal class EventFolderSelectHandler : FolderSelectHandler
+        {
+            private AggregatedFolderHelper? filteredEventFolderHelper;
+            private readonly AggregatedFolderHelper selectedEventFolderHelper = new AggregatedFolderHelper(Program.AccountManager);
+            private readonly AggregatedFolderHelper agendaEventFolderHelper = new AggregatedFolderHelper(Program.AccountManager);
+
+            public EventFolderSelectHandler(formMain formMain)
+	            : base(formMain, FolderType.Appointment, DisplayItemType.Event)
+            {
+            }
+	        
+	        public AggregatedFolderHelper SelectedEventFolderHelper => selectedEventFolderHelper;
+	        
+	        public AggregatedFolderHelper AgendaEventFolderHelper => agendaEventFolderHelper;
+
+	        public override void Dispose()
+	        {
+		        selectedEventFolderHelper.Dispose();
+		        agendaEventFolderHelper.Dispose();
+		        
+		        base.Dispose();
+	        }
+
+	        public override void FolderSelecting(ControlFoldersBase sender, FolderChangeEventArgs e)
+	        {
+		        base.FolderSelecting(sender, e);
+		        // Both helpers are told a selection is starting before the base selection
+		        // proceeds, so their later Select calls form one change.
+		        selectedEventFolderHelper.StartSelect();
+		        agendaEventFolderHelper.StartSelect();
+	        }
+
+	        protected override void SetFolders(ControlFoldersBase sender, IViewProvider? provider, Folder? folder)
+	        {
+		        base.SetFolders(sender, provider, folder);
+		        selectedEventFolderHelper.Select(folder, false, Enumerable.Empty<Folder>());
+		        agendaEventFolderHelper.Select(folder, false, Enumerable.Empty<Folder>());
+	        }
+	        
+            protected override void FolderSelectInternal(ControlFoldersBase sender, FolderChangeEventArgs e)
+            {
+	            base.FolderSelectInternal(sender, e);
+	            var itemsControl = formMain.getMainViewControlByControlFolders(sender);
+                ((itemsControl as IItemsViewControl))?.SetFolder(null, "agenda");
+                
+                selectedEventFolderHelper.Select(e.Folder, e.Checked, sender.CheckedFolders);
+                agendaEventFolderHelper.Select(e.Folder, e.Checked, sender.CheckedFolders);
+                
+                Program.Settings.SetDynamicKeyStringValue(lastSelectedFolderSettingsKeys[DisplayItemType.Event], e.Folder.Path);
+                // base.SetFolders is called directly because this class's override reselects both
+                // helpers with a single folder, which would discard the checked folders just
+                // selected above.
+                base.SetFolders(sender, selectedEventFolderHelper, sender.SelectedFolder);
+                ((itemsControl as IItemsViewControl))?.SetFolder(agendaEventFolderHelper, "agenda");
+                (itemsControl as IMainViewControl)?.RefreshData();
+
+	            if (sender.Parent is CalendarCompositePanel panel)
+	            {
+		            panel.DateSelector.Folder = selectedEventFolderHelper;
+	            }
+            }
+
+            public override void FolderCheck(ControlFoldersBase sender, FolderChangeEventArgs e)
+            {
+	            base.FolderCheck(sender, e);
+	            var itemsControl = formMain.getMainViewControlByControlFolders(sender);
+
+	            if (e.Folder != null)
+	            {
+		            if ((e.Folder.Type & FolderType) != 0)
+		            {
+			            itemsControl?.BeginUpdate();
+                        selectedEventFolderHelper.Check(e.Folder, e.Checked);
+                        agendaEventFolderHelper.Check(e.Folder, e.Checked);
+
+			            // The form filter is rebuilt only when this view is the active one and a
+			            // filter is applied.
+			            if (formMain.activatedItemType == DisplayItemType && formMain.IsFiltered)
+			            {
+				            formMain.RefreshFilter();
+			            }
+                        
+			            itemsControl?.EndUpdate();
+		            }
+	            }
+
+	            // This runs even when the checked folder is of another type, so the active view
+	            // always follows the selected folder.
+	            if (formMain.activatedItemType == DisplayItemType && formMain.guiInitialized)
+	            {
+					// note: refresh active view first, then change filters
+
+		            formMain.RefreshActiveViewByFolder(sender.SelectedFolder);
+
+		            (itemsControl as IItemsViewControl)?.SetFolderColumns(sender.SelectedFolder);
+		            (itemsControl as IItemsViewControl)?.SetFolder(agendaEventFolderHelper, "agenda");
+		            (itemsControl as IItemsViewControl)?.SetFolder(selectedEventFolderHelper, null);
+	            }
+            }
+
+            protected override void FoldersResetInternal(ControlFoldersBase sender, EventArgs e)
+            {
+				base.FoldersResetInternal(sender, e);
+
+				selectedEventFolderHelper.Select(sender.SelectedFolder, false, sender.CheckedFolders, true);
+                agendaEventFolderHelper.Select(sender.SelectedFolder, false, sender.CheckedFolders, true);
+			    // A missing folder or path is saved as an empty string, so the stored value is
+			    // never null.
+			    if (sender.SelectedFolder == null || (sender.SelectedFolder.Path == null))
+			    {
+					Program.Settings.SetDynamicKeyStringValue(lastSelectedFolderSettingsKeys[DisplayItemType.Event], string.Empty);
+			    }
+			    else
+			    {
+					Program.Settings.SetDynamicKeyStringValue(lastSelectedFolderSettingsKeys[DisplayItemType.Event], sender.SelectedFolder.Path);
+				}
+				formMain.getMainViewControlByControlFolders(sender)?.RefreshData();
+			}
+
+	        public override void Synchronize()
+	        {
+		        selectedEventFolderHelper.Synchronize(SynchronizationPriority.Highest);
+	        }
+
+	        public void SetFilter(AggregatedFolderHelper? filterFolderHelper)
+	        {
+		        filteredEventFolderHelper = filterFolderHelper;
+	        }
+
+	        public void RefreshFiltering()
+	        {
+		        var conditions = new List<QueryCondition>();
+
+		        if (!formMain.menuItem_View_ShowDeclined.Checked)
+		        {
+			        var query = new NonDeclinedQuery();
+			        conditions.Add(query);
+			        selectedEventFolderHelper.Query = query;
+		        }
+				else
+		        {
+			        selectedEventFolderHelper.Query = null;
+				}
+
+		        // This condition is always part of the agenda filter, whatever the toggles say.
+		        conditions.Add(new RecurringItemTypeQuery(default(RecurringItemType), RecurringItemType.Occurrence));
+		        
+		        if (formMain.stripButton_HidePast.Checked)
+		        {
+			        var now = DateTime.Now;
+			        // Seconds are cut off so that repeated refreshes within the same minute build
+			        // an equal query, which lets the equality check below skip the update.
+			        var futureDate = new DateTime(now.Year, now.Month, now.Day, now.Hour, now.Minute, 0, DateTimeKind.Local);
+			        var query = new TimeRangeQuery(futureDate, DateTime.MaxValue);
+			        conditions.Add(query);
+		        }
+		        
+		        var agendaFilter = BooleanQuery.MatchAll(conditions.ToArray());
+
+		        // Setting an unchanged query would only make the helper query again, so it is
+		        // skipped.
+		        if (agendaFilter.Equals(agendaEventFolderHelper.Query))
+		        {
+			        return;
+		        }
+		        
+		        agendaEventFolderHelper.Query = agendaFilter;
+
+		        if (filteredEventFolderHelper != null)
+		        {
+			        // The filter view combines the agenda conditions with the form's filter query,
+			        // so both apply while filtering.
+			        filteredEventFolderHelper.Query = BooleanQuery.MatchAll(agendaEventFolderHelper.Query, formMain.filterQuery);
+		        }
+	        }
+        }
+        
+        /// <summary>
+        /// Tasks use a single aggregated helper. When a filter is active, the filter helper gets
+        /// the completed-task condition together with the form filter.
+        /// </summary>
+        private class TaskFolderSelectHandler : FolderSelectHandler
+        {
+	        private AggregatedFolderHelper? filteredTaskFoldersHelper;
+	        
+	        private readonly AggregatedFolderHelper selectedTaskFoldersHelper = new AggregatedFolderHelper(Program.AccountManager);
+
+			public TaskFolderSelectHandler(formMain formMain) : base(formMain, FolderType.Task, DisplayItemType.Task)
+	        {
+	        }
+	        
+	        public AggregatedFolderHelper SelectedTaskFolderHelper => selectedTaskFoldersHelper;
+	        
+	        public override void Dispose()
+	        {
+		        selectedTaskFoldersHelper.Dispose();
+		        base.Dispose();
+	        }
+
+	        public override void FolderSelecting(ControlFoldersBase sender, FolderChangeEventArgs e)
+	        {
+		        base.FolderSelecting(sender, e);
+		        selectedTaskFoldersHelper.StartSelect();
+	        }
+	        
+	        protected override void FolderSelectInternal(ControlFoldersBase sender, FolderChangeEventArgs e)
+	        {
+		        base.FolderSelectInternal(sender, e);
+		        (formMain.getMainViewControlByControlFolders(sender) as IItemsViewControl)?.SetFolder(null, null);
+		        selectedTaskFoldersHelper.Select(e.Folder, e.Checked, sender.CheckedFolders);
+		        Program.Settings.SetDynamicKeyStringValue(lastSelectedFolderSettingsKeys[DisplayItemType.Task], e.Folder.Path);
+		        SetFolders(sender, selectedTaskFoldersHelper, sender.SelectedFolder);
+	        }
+
+	        public override void FolderCheck(ControlFoldersBase sender, FolderChangeEventArgs e)
+	        {
+		        base.FolderCheck(sender, e);
+		        
+		        var itemsControl = formMain.getMainViewControlByControlFolders(sender);
+
+		        if (e.Folder != null)
+		        {
+			        if ((e.Folder.Type & FolderType) != 0)
+			        {
+				        itemsControl?.BeginUpdate();
+
+				        // The form filter is refreshed only when checking the folder actually
+				        // changed the helper's selection.
+				        if (selectedTaskFoldersHelper.Check(e.Folder, e.Checked) && formMain.activatedItemType == DisplayItemType && formMain.IsFiltered)
+				        {
+					        formMain.RefreshFilter();
+				        }
+
+				        itemsControl?.EndUpdate();
+			        }
+		        }
+
+		        if (formMain.activatedItemType == DisplayItemType && formMain.guiInitialized)
+		        {
+					// note: refresh active view first, then change filters
+
+			        var selectableControl = itemsControl as IItemsViewControl;
+			        
+			        formMain.RefreshActiveViewByFolder(sender.SelectedFolder);
+
+			        // New items go only to a selected folder that can create items; otherwise
+			        // creation gets no target folder.
+			        selectableControl?.SetFolderNew(sender.SelectedFolder is { CanCreateItems: true } ? sender.SelectedFolder : null);
+			        
+			        (itemsControl as IItemsViewControl)?.SetFolderColumns(sender.SelectedFolder);
+			        (itemsControl as IItemsViewControl)?.SetFolder(selectedTaskFoldersHelper, null);
+		        }
+	        }
+
+	        protected override void FoldersResetInternal(ControlFoldersBase sender, EventArgs e)
+	        {
+		        base.FoldersResetInternal(sender, e);
+
+                selectedTaskFoldersHelper.Select(sender.SelectedFolder, false, sender.CheckedFolders, true);
+	        }
+	        
+	        public override void Synchronize()
+	        {
+		        selectedTaskFoldersHelper.Synchronize(SynchronizationPriority.AboveNormal);
+	        }
+
+	        public void SetFilter(AggregatedFolderHelper? filterFolderHelper)
+	        {
+		        filteredTaskFoldersHelper = filterFolderHelper;
+	        }
+
+	        public void RefreshFiltering()
+	        {
+		        QueryCondition? filter = null;
+		        // With the toggle checked, completed tasks are hidden; unchecked, no condition is
+		        // applied.
+		        if (formMain.stripButton_MarkAsCompleted.Checked)
+		        {
+			        filter = new NotQuery(new ItemFlagsQuery(ItemFlags.Completed));
+		        }
+		        
+		        // object.Equals is used because both the new filter and the current query may be
+		        // null.
+		        if (object.Equals(filter, selectedTaskFoldersHelper.Query))
+		        {
+			        return;
+		        }
+		        
+		        selectedTaskFoldersHelper.Query = filter;
+
+		        if (filteredTaskFoldersHelper != null)
+		        {
+			        filteredTaskFoldersHelper.Query = BooleanQuery.MatchAll(filter, formMain.filterQuery);
+		        }
+	        }
+        }
+        
+        /// <summary>
+        /// Contacts use one aggregated helper for the selected and checked contact folders.
+        /// </summary>
+        private class ContactFolderSelectHandler : FolderSelectHandler
+        {
+	        private readonly AggregatedFolderHelper selectedContactFolderHelper = new AggregatedFolderHelper(Program.AccountManager);
+
+			public ContactFolderSelectHandler(formMain formMain) : base(formMain, FolderType.Contact, DisplayItemType.Contact)
+	        {
+	        }
+	        
+	        public override void Dispose()
+	        {
+		        selectedContactFolderHelper.Dispose();
+		        base.Dispose();
+	        }
+
+	        public override void FolderSelecting(ControlFoldersBase sender, FolderChangeEventArgs e)
+	        {
+		        base.FolderSelecting(sender, e);
+		        selectedContactFolderHelper.StartSelect();
+	        }
+	        
+	        protected override void FolderSelectInternal(ControlFoldersBase sender, FolderChangeEventArgs e)
+	        {
+		        base.FolderSelectInternal(sender, e);
+		        (formMain.getMainViewControlByControlFolders(sender) as IItemsViewControl)?.SetFolder(null, null);
+		        selectedContactFolderHelper.Select(e.Folder, e.Checked, sender.CheckedFolders);
+		        Program.Settings.SetDynamicKeyStringValue(lastSelectedFolderSettingsKeys[DisplayItemType.Contact], e.Folder.Path);
+		        SetFolders(sender, selectedContactFolderHelper, sender.SelectedFolder);
+	        }
+
+	        public override void FolderCheck(ControlFoldersBase sender, FolderChangeEventArgs e)
+	        {
+		        base.FolderCheck(sender, e);
+
+		        var itemsControl = formMain.getMainViewControlByControlFolders(sender);
+
+		        if (e.Folder != null)
+		        {
+			        if ((e.Folder.Type & FolderType) != 0)
+			        {
+				        itemsControl?.BeginUpdate();
+
+				        if (selectedContactFolderHelper.Check(e.Folder, e.Checked) && formMain.activatedItemType == DisplayItemType && formMain.IsFiltered)
+				        {
+					        formMain.RefreshFilter();
+				        }
+
+				        itemsControl?.EndUpdate();
+			        }
+		        }
+
+		        if (formMain.activatedItemType == DisplayItemType && formMain.guiInitialized)
+		        {
+					// note: refresh active view first, then change filters
+					
+			        var selectableControl = itemsControl as IItemsViewControl;
+			        
+			        formMain.RefreshActiveViewByFolder(sender.SelectedFolder);
+
+			        // As with tasks, creation is offered only for a selected folder that allows
+			        // new items.
+			        selectableControl?.SetFolderNew(sender.SelectedFolder is { CanCreateItems: true } ? sender.SelectedFolder : null);
+			        
+			        (itemsControl as IItemsViewControl)?.SetFolderColumns(sender.SelectedFolder);
+			        (itemsControl as IItemsViewControl)?.SetFolder(selectedContactFolderHelper, null);
+		        }
+	        }
+
+	        protected override void FoldersResetInternal(ControlFoldersBase sender, EventArgs e)
+	        {
+		        base.FoldersResetInternal(sender, e);
+
+                selectedContactFolderHelper.Select(sender.SelectedFolder, false, sender.CheckedFolders, true);
+	        }
+	        
+	        public override void Synchronize()
+	        {
+		        selectedContactFolderHelper.Synchronize(SynchronizationPriority.Highest);
+	        }
+        }
+
+        private partial class NoteFolderSelectHandler : FolderSelectHandler
+        {
+	        /// <summary>
+	        /// Notes keep a single aggregated helper, which this handler disposes of together with
+	        /// the base handler.
+	        /// </summary>
+	        private readonly AggregatedFolderHelper selectedNoteFolderHelper = new AggregatedFolderHelper(Program.AccountManager);
+
+	        public NoteFolderSelectHandler(formMain formMain) : base(formMain, FolderType.Note, DisplayItemType.Note)
+	        {
+	        }
+	        
+	        public override void Dispose()
+	        {
+		        selectedNoteFolderHelper.Dispose();
+		        base.Dispose();
+	        }
+
+	        public override void FolderSelecting(ControlFoldersBase sender, FolderChangeEventArgs e)
+	        {
+		        base.FolderSelecting(sender, e);
+		        selectedNoteFolderHelper.StartSelect();
+	        }
+        }
+    }
+}

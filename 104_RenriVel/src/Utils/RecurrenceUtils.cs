@@ -1,0 +1,48 @@
+using RenriVel.Resources.UI;
+using RenriVel.Schedule.Recurrence;
+
+namespace RenriVel.Utils
+{
+    /// <summary>
+    /// Builds phrases such as "Occurs every 3 Weeks" from a frequency and a repeat count.
+    /// </summary>
+    public static class RecurrenceUtils
+    {
+        public static string RecurrenceText(RecurrenceFrequency freq, int count)
+        {
+            string recurrence = "";
+            recurrence += Forms.OccursEvery; //Occurs every
+            recurrence += " ";
+            recurrence += count.ToString();
+            recurrence += " ";
+            // Singular unit only when count is exactly 1; 0 and negatives take the plural. A
+            // frequency not listed leaves the text ending after the count and a space.
+            switch (freq)
+            {
+                case RecurrenceFrequency.Second:
+                    recurrence += count == 1 ? Forms.Second : Forms.Seconds;
+                    break;
+                case RecurrenceFrequency.Minute:
+                    recurrence += count == 1 ? Forms.Minute : Forms.Minutes;
+                    break;
+                case RecurrenceFrequency.Hour:
+                    recurrence += count == 1 ? Forms.Hour : Forms.Hours;
+                    break;
+                case RecurrenceFrequency.Day:
+                    recurrence += count == 1 ? Forms.Day : Forms.Days;
+                    break;
+                case RecurrenceFrequency.Week:
+                    recurrence += count == 1 ? Forms.Week : Forms.Weeks;
+                    break;
+                case RecurrenceFrequency.Month:
+                    recurrence += count == 1 ? Forms.Month : Forms.Months;
+                    break;
+                case RecurrenceFrequency.Year:
+                    recurrence += count == 1 ? Forms.Year : Forms.Years;
+                    break;
+
+            }
+            return recurrence;
+        }
+    }
+}

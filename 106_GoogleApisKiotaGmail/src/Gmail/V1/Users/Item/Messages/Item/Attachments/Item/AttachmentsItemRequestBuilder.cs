@@ -1,0 +1,120 @@
+using Google.Apis.Kiota.Gmail.Models;
+using Microsoft.Kiota.Abstractions;
+using Microsoft.Kiota.Abstractions.Serialization;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Messages.Item.Attachments.Item {
+    /// <summary>
+    /// Builds and executes requests for operations under \gmail\v1\users\{userId}\messages\{id}\attachments\{id}
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+    public class AttachmentsItemRequestBuilder : BaseRequestBuilder {
+        /// <summary>
+        /// Instantiates a new <see cref="global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Messages.Item.Attachments.Item.AttachmentsItemRequestBuilder"/> and sets the default values.
+        /// </summary>
+        /// <param name="pathParameters">Path parameters for the request</param>
+        /// <param name="requestAdapter">The request adapter to use to execute the requests.</param>
+        public AttachmentsItemRequestBuilder(Dictionary<string, object> pathParameters, IRequestAdapter requestAdapter) : base(requestAdapter, "{+baseurl}/gmail/v1/users/{userId}/messages/{%2Did}/attachments/{id}{?%24%2Exgafv*,access_token*,alt*,callback*,fields*,key*,oauth_token*,prettyPrint*,quotaUser*,uploadType*,upload_protocol*}", pathParameters) {
+        }
+        /// <summary>
+        /// Instantiates a new <see cref="global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Messages.Item.Attachments.Item.AttachmentsItemRequestBuilder"/> and sets the default values.
+        /// </summary>
+        /// <param name="rawUrl">The raw URL to use for the request builder.</param>
+        /// <param name="requestAdapter">The request adapter to use to execute the requests.</param>
+        public AttachmentsItemRequestBuilder(string rawUrl, IRequestAdapter requestAdapter) : base(requestAdapter, "{+baseurl}/gmail/v1/users/{userId}/messages/{%2Did}/attachments/{id}{?%24%2Exgafv*,access_token*,alt*,callback*,fields*,key*,oauth_token*,prettyPrint*,quotaUser*,uploadType*,upload_protocol*}", rawUrl) {
+        }
+        /// <summary>Gets the specified message attachment.</summary>
+        /// <param name="cancellationToken">Cancellation token to use when cancelling requests</param>
+        /// <param name="requestConfiguration">Configuration for the request such as headers, query parameters, and middleware options.</param>
+        /// <returns>A <see cref="MessagePartBody"/></returns>
+        public async Task<MessagePartBody> GetAsync(Action<RequestConfiguration<AttachmentsItemRequestBuilder.AttachmentsItemRequestBuilderGetQueryParameters>>? requestConfiguration = default, CancellationToken cancellationToken = default) {
+            var requestInfo = ToGetRequestInformation(requestConfiguration);
+            var errorMapping = new Dictionary<string, ParsableFactory<IParsable>> {
+                {"XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue},
+            };
+            return await this.RequestAdapter.SendAsync<MessagePartBody>(requestInfo, MessagePartBody.CreateFromDiscriminatorValue, errorMapping, cancellationToken).ConfigureAwait(false);
+        }
+        /// <summary>
+        /// Gets the specified message attachment.
+        /// </summary>
+        /// <param name="requestConfiguration">Configuration for the request such as headers, query parameters, and middleware options.</param>
+        /// <returns>A <see cref="RequestInformation"/></returns>
+        public RequestInformation ToGetRequestInformation(Action<RequestConfiguration<AttachmentsItemRequestBuilder.AttachmentsItemRequestBuilderGetQueryParameters>>? requestConfiguration = default) {
+            var requestInfo = new RequestInformation(Method.GET, UrlTemplate, PathParameters);
+            requestInfo.Configure(requestConfiguration);
+            requestInfo.Headers.TryAdd("Accept", "application/json");
+            return requestInfo;
+        }
+        /// <summary>
+        /// Returns a request builder with the provided arbitrary URL. Using this method means any other path or query parameters are ignored.
+        /// </summary>
+        /// <returns>A <see cref="global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Messages.Item.Attachments.Item.AttachmentsItemRequestBuilder"/></returns>
+        /// <param name="rawUrl">The raw URL to use for the request builder.</param>
+        public AttachmentsItemRequestBuilder WithUrl(string rawUrl) {
+            return new global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Messages.Item.Attachments.Item.AttachmentsItemRequestBuilder(rawUrl, RequestAdapter);
+        }
+        /// <summary>
+        /// Gets the specified message attachment.
+        /// </summary>
+        [System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+        public class AttachmentsItemRequestBuilderGetQueryParameters {
+            /// <summary>OAuth access token.</summary>
+            [QueryParameter("access_token")]
+            public string? AccessToken { get; set; }
+            /// <summary>Data format for response.
+            /// <br/>Default value: json</summary>
+#pragma warning disable CS0618
+            [Obsolete("This property is deprecated, use AltAsGetAltQueryParameterType instead")]
+            [QueryParameter("alt")]
+            public string? Alt { get; set; }
+#pragma warning restore CS0618
+            /// <summary>Data format for response.
+            /// <br/>Default value: json</summary>
+            [QueryParameter("alt")]
+            public GetAltQueryParameterType? AltAsGetAltQueryParameterType { get; set; }
+            /// <summary>JSONP</summary>
+            [QueryParameter("callback")]
+            public string? Callback { get; set; }
+            /// <summary>Selector specifying which fields to include in a partial response.</summary>
+            [QueryParameter("fields")]
+            public string? Fields { get; set; }
+            /// <summary>API key. Your API key identifies your project and provides you with API access, quota, and reports. Required unless you provide an OAuth 2.0 token.</summary>
+            [QueryParameter("key")]
+            public string? Key { get; set; }
+            /// <summary>OAuth 2.0 token for the current user.</summary>
+            [QueryParameter("oauth_token")]
+            public string? OauthToken { get; set; }
+            /// <summary>Returns response with indentations and line breaks.
+            /// <br/>Default value: true</summary>
+            [QueryParameter("prettyPrint")]
+            public bool? PrettyPrint { get; set; }
+            /// <summary>Available to use for quota purposes for server-side applications. Can be any arbitrary string assigned to a user, but should not exceed 40 characters.</summary>
+            [QueryParameter("quotaUser")]
+            public string? QuotaUser { get; set; }
+            /// <summary>Upload protocol for media (e.g. "raw", "multipart").</summary>
+            [QueryParameter("upload_protocol")]
+            public string? UploadProtocol { get; set; }
+            /// <summary>Legacy upload protocol for media (e.g. "media", "multipart").</summary>
+            [QueryParameter("uploadType")]
+            public string? UploadType { get; set; }
+            /// <summary>V1 error format.</summary>
+#pragma warning disable CS0618
+            [Obsolete("This property is deprecated, use XgafvAsGetXgafvQueryParameterType instead")]
+            [QueryParameter("%24%2Exgafv")]
+            public string? Xgafv { get; set; }
+#pragma warning restore CS0618
+            /// <summary>V1 error format.</summary>
+            [QueryParameter("%24%2Exgafv")]
+            public GetXgafvQueryParameterType? XgafvAsGetXgafvQueryParameterType { get; set; }
+        }
+        /// <summary>
+        /// Configuration for the request such as headers, query parameters, and middleware options.
+        /// </summary>
+        [System.Obsolete("This class is deprecated. Please use the generic RequestConfiguration class generated by the generator.")]
+        [System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+        public class AttachmentsItemRequestBuilderGetRequestConfiguration : RequestConfiguration<AttachmentsItemRequestBuilder.AttachmentsItemRequestBuilderGetQueryParameters> {
+        }
+    }
+}

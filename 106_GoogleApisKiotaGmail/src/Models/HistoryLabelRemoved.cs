@@ -1,0 +1,71 @@
+using Microsoft.Kiota.Abstractions.Extensions;
+using System;
+using System.Collections.Generic;
+using System.CodeDom.Compiler;
+using Microsoft.Kiota.Abstractions.Serialization;
+using Microsoft.Kiota.Abstractions;
+namespace Google.Apis.Kiota.Gmail.Models {
+    /// <summary>
+    /// Labels removed from one message. Same shape as HistoryLabelAdded, so the two are kept in
+    /// step with each other by hand.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+    public class HistoryLabelRemoved : IAdditionalDataHolder, IParsable 
+    {
+#nullable enable
+        /// <summary>Stores additional data not described in the OpenAPI description found when deserializing. Can be used for serialization as well.</summary>
+        public IDictionary<string, object> AdditionalData { get; set; }
+#nullable restore
+        /// <summary>
+        /// Gets or sets LabelIds
+        /// </summary>
+        public List<string>? LabelIds { get; set; }
+        /// <summary>
+        /// Gets or sets Message
+        /// </summary>
+        public global::Google.Apis.Kiota.Gmail.Models.Message? Message { get; set; }
+        /// <summary>
+        /// Instantiates a new <see cref="global::Google.Apis.Kiota.Gmail.Models.HistoryLabelRemoved"/> and sets the default values.
+        /// </summary>
+        public HistoryLabelRemoved()
+        {
+            // Starts as an empty dictionary so unknown members have somewhere to go.
+            AdditionalData = new Dictionary<string, object>();
+        }
+        /// <summary>
+        /// Creates a new instance of the appropriate class based on discriminator value
+        /// </summary>
+        /// <returns>A <see cref="global::Google.Apis.Kiota.Gmail.Models.HistoryLabelRemoved"/></returns>
+        /// <param name="parseNode">The parse node to use to read the discriminator value and create the object</param>
+        public static global::Google.Apis.Kiota.Gmail.Models.HistoryLabelRemoved CreateFromDiscriminatorValue(IParseNode parseNode)
+        {
+            // The node is checked only for null; this model has no subtypes.
+            _ = parseNode ?? throw new ArgumentNullException(nameof(parseNode));
+            return new global::Google.Apis.Kiota.Gmail.Models.HistoryLabelRemoved();
+        }
+        /// <summary>
+        /// The deserialization information for the current model
+        /// </summary>
+        /// <returns>A IDictionary&lt;string, Action&lt;IParseNode&gt;&gt;</returns>
+        public virtual IDictionary<string, Action<IParseNode>> GetFieldDeserializers()
+        {
+            return new Dictionary<string, Action<IParseNode>>
+            {
+                {"labelIds", n => { LabelIds = n.GetCollectionOfPrimitiveValues<string>()?.AsList(); } },
+                {"message", n => { Message = n.GetObjectValue<global::Google.Apis.Kiota.Gmail.Models.Message>(global::Google.Apis.Kiota.Gmail.Models.Message.CreateFromDiscriminatorValue); } },
+            };
+        }
+        /// <summary>
+        /// Serializes information the current object
+        /// </summary>
+        /// <param name="writer">Serialization writer to use to serialize this model</param>
+        public virtual void Serialize(ISerializationWriter writer)
+        {
+            // Fails fast on a null writer; additional data is written after the declared members.
+            _ = writer ?? throw new ArgumentNullException(nameof(writer));
+            writer.WriteCollectionOfPrimitiveValues<string>("labelIds", LabelIds);
+            writer.WriteObjectValue<global::Google.Apis.Kiota.Gmail.Models.Message>("message", Message);
+            writer.WriteAdditionalData(AdditionalData);
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using Microsoft.Kiota.Abstractions.Extensions;
+using Microsoft.Kiota.Abstractions.Serialization;
+using System;
+using System.Collections.Generic;
+using System.CodeDom.Compiler;
+
+namespace Google.Apis.Kiota.Gmail.Models {
+    [GeneratedCode("Kiota", "1.0.0")]
+    #pragma warning disable CS1591
+    public class ListThreadsResponse : IAdditionalDataHolder, IParsable 
+    #pragma warning restore CS1591
+    {
+        /// <summary>Gets or sets Stores additional data not described in the OpenAPI description found when deserializing. Can be used for serialization as well.</summary>
+        public IDictionary<string, object> AdditionalData { get; set; }
+        /// <summary>The nextPageToken property</summary>
+        public string? NextPageToken { get; set; }
+        /// <summary>The resultSizeEstimate property</summary>
+        public int? ResultSizeEstimate { get; set; }
+        /// <summary>The threads property</summary>
+        public List<ThreadObject>? Threads { get; set; }
+        /// <summary>
+        /// Instantiates a new <see cref="ListThreadsResponse"/> and sets the default values.
+        /// </summary>
+        public ListThreadsResponse() {
+            AdditionalData = new Dictionary<string, object>();
+        }
+        /// <summary>
+        /// Creates a new instance of the appropriate class based on discriminator value
+        /// </summary>
+        /// <returns>A <see cref="ListThreadsResponse"/></returns>
+        /// <param name="parseNode">The parse node to use to read the discriminator value and create the object</param>
+        public static ListThreadsResponse CreateFromDiscriminatorValue(IParseNode parseNode) {
+            _ = parseNode ?? throw new ArgumentNullException(nameof(parseNode));
+            return new ListThreadsResponse();
+        }
+        /// <summary>
+        /// The deserialization information for the current model
+        /// </summary>
+        /// <returns>A IDictionary&lt;string, Action&lt;IParseNode&gt;&gt;</returns>
+        public virtual IDictionary<string, Action<IParseNode>> GetFieldDeserializers() {
+            return new Dictionary<string, Action<IParseNode>> {
+                {"nextPageToken", n => { NextPageToken = n.GetStringValue(); } },
+                {"resultSizeEstimate", n => { ResultSizeEstimate = n.GetIntValue(); } },
+                {"threads", n => { Threads = n.GetCollectionOfObjectValues<Google.Apis.Kiota.Gmail.Models.ThreadObject>(Google.Apis.Kiota.Gmail.Models.ThreadObject.CreateFromDiscriminatorValue)?.AsList(); } },
+            };
+        }
+        /// <summary>
+        /// Serializes information the current object
+        /// </summary>
+        /// <param name="writer">Serialization writer to use to serialize this model</param>
+        public virtual void Serialize(ISerializationWriter writer) {
+            _ = writer ?? throw new ArgumentNullException(nameof(writer));
+            writer.WriteStringValue("nextPageToken", NextPageToken);
+            writer.WriteIntValue("resultSizeEstimate", ResultSizeEstimate);
+            writer.WriteCollectionOfObjectValues<Google.Apis.Kiota.Gmail.Models.ThreadObject>("threads", Threads);
+            writer.WriteAdditionalData(AdditionalData);
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using RenriVel.Commands;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Data;
+using RenriVel.Storage.Serialization;
+
+namespace RenriVel.Protocols.Common;
+
+internal partial class ItemDeleteContext<TItem, TStorageItem>(WorkerStatus workerStatus, Folder folder, IRepository<TStorageItem> repository) : ItemContext(folder), IItemDeleteContext<TItem>
+    where TItem : Item<TItem, TStorageItem>, IItemCreation<TItem, TStorageItem>, new()
+    where TStorageItem : IRepositoryItemWithFolder, ICategorizableRepositoryItem
+{
+    private readonly WorkerStatus workerStatus = workerStatus;
+    private readonly IRepository<TStorageItem> repository = repository;
+    private readonly List<TStorageItem> itemsToRemove = [];
+    private readonly List<TStorageItem> itemsToRevert = [];
+
+    private static readonly string[] MODIFIED_FLAGS_ISDELETED = ["flags", "isDeleted"];
+    private static readonly string[] MODIFIED_FLAGS_ISDELETED_CONVERSATIONID = ["flags", "isDeleted", "conversationId"];
+
+    /// <summary>
+    /// Queues the stored item for removal and advances progress by one, capped at the maximum.
+    /// </summary>
+    public void Commit(TItem item)
+    {
+        if (item is null)
+        {
+            throw new ArgumentNullException(nameof(item));
+        }
+
+        itemsToRemove.Add(item.DataObject);
+        workerStatus.Progress = Math.Min(workerStatus.ProgressMaximum, workerStatus.Progress + 1);
+    }
+
+    public void Error(TItem item, string message, bool transient)
+    {
+        if (item is null)
+        {
+            throw new ArgumentNullException(nameof(item));
+        }
+
+        if (message is null)
+        {
+            throw new ArgumentNullException(nameof(message));
+        }
+
+        // A permanent failure reverts the item; a transient one leaves it as is for a later
+        // attempt.
+        if (!transient)
+        {
+            Revert(item);
+        }
+
+        // Failed items still count toward progress so the bar reaches its end.
+        workerStatus.Progress = Math.Min(workerStatus.ProgressMaximum, workerStatus.Progress + 1);
+        // The error is reported with the item's persistent id for the log.
+        workerStatus.ReportException(new ItemOperationException(Folder.Account, message, item, item.GetPersistentId()));
+    }
+}

@@ -1,0 +1,10 @@
+namespace RenriVel.Protocols.Common;
+
+/// <summary>
+/// Slow is declared first, so it is the default value of this enum.
+/// </summary>
+public enum SynchronizationType
+{
+    Slow,
+    Incremental
+}

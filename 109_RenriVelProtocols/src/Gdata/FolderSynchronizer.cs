@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Synchronization;
+using System.Threading;
+using Google.GData.Client;
+using RenriVel.Protocols.Resources;
+using RenriVel.Protocols.Resources.Protocols.CalDav;
+
+namespace RenriVel.Protocols.Gdata
+{
+	/// <summary>
+	/// Refuses structural changes to folders. The only exceptions are folders whose names are in
+	/// the allowed list, which Create and Remove accept.
+	/// </summary>
+	internal class FolderSynchronizer : IFolderSynchronizer
+	{
+
+        readonly string[] allowedNames;
+
+        /// <summary>
+        /// With no names given, every Create and Remove is refused or rejected.
+        /// </summary>
+        public FolderSynchronizer(params string[] allowedNames)
+        {
+            this.allowedNames = allowedNames;
+        }
+
+        /// <summary>
+        /// Subfolders are never fetched here, so success is reported at once and callers waiting on
+        /// the callback can continue.
+        /// </summary>
+        public void SynchronizeSubfolders(Folder folder, SynchronizationPriority priority, Action<RenriVel.Commands.CompletionEventArgs> completed)
+		{
+			if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.Success));
+		}
+
+        public Folder Create(Folder folder)
+        {
+            // An allowed name is returned as it is, without going to the server.
+            if (allowedNames.Contains(folder.Name)) return folder;
+
+            if (folder.Type == FolderType.Contacts)
+                throw new OperationException(Synchronizer.NoMkcol);
+
+            // Any folder with the calendar or tasks flag set, alone or together, gets this
+            // message.
+            if ((folder.Type & (FolderType.Calendar | FolderType.Tasks)) != 0)
+                throw new OperationException(Synchronizer.NoMkcalendar);    
+            
+            ThrowNotSupportedException();
+            return null;
+        }
+
+		public RemoveResult Remove(Folder folder)
+		{
+            // If the folder's in the list, we may remove it from synchronization list
+            // Otherwise we don't really do anything
+            if (allowedNames.Contains(folder.Name))
+            {
+                // Clears the folder and its subfolders from the local database, fetch cache and
+                // synchronization settings. The callbacks passed here do nothing.
+                AccountUtils.RemoveFolderFromDb(folder.ItemRepositories, folder.dataObject
+                    , subfolder => false
+                    , serverFolder => { }
+                    , folderId => { }
+                    , AccountUtils.RemoveFolderFlags.RemoveFromServerFetchCache
+                      | AccountUtils.RemoveFolderFlags.RemoveFromServerSynchronize
+                      | AccountUtils.RemoveFolderFlags.RemoveSubfolders
+                      | AccountUtils.RemoveFolderFlags.RemoveSynchronizationSettings);
+
+                return RemoveResult.CouldBeEmpty;
+            }
+
+            ThrowNotSupportedException();
+
+			return RemoveResult.CouldBeEmpty;
+		}
+
+        public void Copy(Folder folder, Folder targetFolder, CancellationToken cancellationToken)
+        {
+            
+        }
+
+        public MoveResult Move(Folder folder, Folder targetFolder)
+        {
+            // A move within one account is refused. A move to another account returns without
+            // throwing here.
+            if (Equals(folder.Account, targetFolder.Account))
+            {
+                ThrowNotSupportedException();
+            }
+
+            return MoveResult.CouldBeEmpty;
+        }
+
+		public bool Rename(Folder folder, string newName)
+		{
+            ThrowNotSupportedException();
+
+			return false;
+		}
+
+		public void UpdateProperties(Folder folder)
+		{
+            ThrowNotSupportedException();
+		}
+
+        /// <summary>
+        /// Every refused operation reaches callers as an OperationException carrying the
+        /// framework's "not supported" message.
+        /// </summary>
+        private static void ThrowNotSupportedException()
+        {
+            throw new OperationException((new NotSupportedException()).Message);
+        }
+
+    }
+}

@@ -1,0 +1,13 @@
+namespace RenriVel.Storage.Contact.Query
+{
+    using RenriVel.Storage.Query;
+
+    public class PhoneQuery : FieldQuery<string>
+    {
+        /// <summary>
+        /// Matches against "telephoneNumber".
+        /// </summary>
+        public PhoneQuery(string phone, bool phrase) : base("telephoneNumber", phone, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        { }
+    }
+}

@@ -1,0 +1,91 @@
+using System;
+
+namespace RenriVel.Storage
+{
+	/// <summary>
+	/// Defines meta information for a folder.
+	/// </summary>
+	[Flags]
+	public enum FolderFlags
+	{
+		/// <summary>
+		/// The folder can not contain sub folders.
+		/// </summary>
+		NoInferiors=1,
+
+		/// <summary>
+		/// The folder can not contain sub folders that aren't of the same type. The inferiors attribute still needs to be checked for <see cref="NoInferiors"/> flag.
+		/// </summary>
+		UniqueInferiorType=2,
+
+		/// <summary>
+		/// The folder can't be selected.
+		/// </summary>
+		NoSelect=4,
+
+		/// <summary>
+		/// Internal folder that is used by the application for system purposes.
+		/// </summary>
+		Internal=8,
+
+		/// <summary>
+		/// The folder has unseen items.
+		/// </summary>
+		HasUnseen=16,
+
+		/// <summary>
+		/// The folder creation failed.
+		/// </summary>
+		FailedToCreate=32,
+
+		/// <summary>
+		/// The folder should be excluded from history.
+		/// </summary>
+		ExcludeFromHistory=64,
+
+		/// <summary>
+		/// The folder should be excluded from to do lists.
+		/// </summary>
+		ExcludeFromToDo=128,
+
+		/// <summary>
+		/// The folder should be excluded from reminders.
+		/// </summary>
+		ExcludeFromReminders=256,
+
+		/// <summary>
+		/// The folder should be excluded from all contact lists.
+		/// </summary>
+		ExcludeFromAllContacts=512,
+
+		/// <summary>
+		/// The folder should be excluded from calendar tasks.
+		/// </summary>
+		ExcludeFromCalendarTasks=1024,
+
+		/// <summary>
+		/// The folder should be excluded from invites.
+		/// </summary>
+		ExcludeFromInvites=4096,
+
+		/// <summary>
+		/// The folder should be excluded from the calendar in the sidebar.
+		/// </summary>
+		ExcludeFromSidebarCalendar=8192,
+
+		/// <summary>
+		/// The folder is online only.
+		/// </summary>
+		OnlineOnly=16384,
+
+		/// <summary>
+		/// The folder is read only.
+		/// </summary>
+		ReadOnly=32768,
+
+		/// <summary>
+		/// The folder has been deleted by the server since last synchronization.
+		/// </summary>
+		Deleted=65536
+	}
+}

@@ -1,0 +1,431 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Linq;
+
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Contact;
+using RenriVel.Storage.Application.Event;
+using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Application.Note;
+using RenriVel.Storage.Application.Task;
+using RenriVel.Accounts.Mail;
+
+namespace RenriVel.Accounts
+{
+    public static class AccountUtils
+    {
+
+        /// <summary>
+        /// Climbs the binding chain from the account until it reaches one of type T. The chain
+        /// stops at an account that cannot be bound further, and the result is then null.
+        /// </summary>
+        public static T GetBindingAccount<T>(IAccount account) where T : class
+        {
+            T accountAsInstance;
+            while ((accountAsInstance = account as T) == null && account is IBindableAccount bindableAccount)
+            {
+                account = bindableAccount.BindingAccount;
+            }
+
+            // The account manager acting as a binding account is never returned as a binding
+            // account, even when it matches T.
+            if (accountAsInstance is IAccountManagerAsBindingAccount) // hack!
+                return default;
+
+            return accountAsInstance;
+        }
+
+        /// <summary>
+        /// Follows the binding chain to its top. This gives null when the top of the chain is not
+        /// an AccountManager.
+        /// </summary>
+        private static AccountManager GetAccountManager(this IItemWithFolder item)
+        {
+            IAccount account = item.Folder.Account;
+            while (account is IBindableAccount bindableAccount)
+            {
+                account = bindableAccount.BindingAccount;
+            }
+
+            return account as AccountManager;
+        }
+
+        public static MailAccount GetMailAccount(this MailItem mailItem)
+        {
+            MailAccount account = null;
+
+            if (mailItem != null)
+            {
+                account = GetBindingAccount<MailAccount>(mailItem.Account);
+                // Falls back to the folder's account when the item's own account has no mail
+                // account in its binding chain.
+                if (account == null)
+                    account = mailItem.Folder.Account as MailAccount;
+            }
+
+            return account;
+        }
+
+        public static MailAccount GetMailAccount(this ContactItem contact)
+        {
+            MailAccount account = null;
+
+            if (contact != null)
+                account = GetBindingAccount<MailAccount>(contact.Folder.Account);
+
+            return account;
+        }
+
+        public static MailAccount GetMailAccount(this NoteItem note)
+        {
+            MailAccount account = null;
+
+            if (note != null)
+                account = GetBindingAccount<MailAccount>(note.Folder.Account);
+
+            return account;
+        }
+
+        public static MailAccount GetMailAccount(this EventItem eventitem)
+        {
+            MailAccount account = null;
+
+            if (eventitem != null)
+                account = GetBindingAccount<MailAccount>(eventitem.Folder.Account);
+
+            return account;
+        }
+
+        public static MailAccount GetMailAccount(this TaskItem task)
+        {
+            MailAccount account = null;
+
+            if (task != null)
+                account = GetBindingAccount<MailAccount>(task.Folder.Account);
+
+            return account;
+        }
+
+        public static string GetAccountName<TItem, TStorageItem>(this Item<TItem, TStorageItem> item)
+            where TItem : Item<TItem, TStorageItem>, new()
+            where TStorageItem : class, Storage.Data.IRepositoryItemWithFolder, Storage.Data.ICategorizableRepositoryItem
+        {
+            // Items that belong to a DummyAccount have no account name and give an empty string.
+            if (item.Folder?.Account is DummyAccount)
+            {
+                return string.Empty;
+            }
+
+            if (string.IsNullOrEmpty(item.AccountId))
+            {
+                return string.Empty;
+            }
+
+            IAccount account = GetAccountManager(item)?.GetAccountById(item.AccountId);
+            if (account == null)
+            {
+                return "";
+            }
+
+            return account.Configuration.AccountName;
+        }
+
+        public static ISchedulingAccount GetSchedulingAccount<TItem, TStorageItem>(this Item<TItem, TStorageItem> item)
+            where TItem : Item<TItem, TStorageItem>, new()
+            where TStorageItem : class, Storage.Data.IRepositoryItemWithFolder, Storage.Data.ICategorizableRepositoryItem
+        {
+            if (string.IsNullOrEmpty(item.AccountId))
+            {
+                return null;
+            }
+
+            IAccount account = GetAccountManager(item)?.GetAccountById(item.AccountId);
+            // Returns the first scheduling account found on the way from the item's account up the
+            // binding chain, or null if the chain ends without one.
+            while (account != null)
+            {
+                if (account is ISchedulingAccount schedulingAccount)
+                {
+                    return schedulingAccount;
+                }
+
+                if (account is IBindableAccount bindableAccount)
+                {
+                    account = bindableAccount.BindingAccount;
+                }
+                else
+                {
+                    break;
+                }
+            }
+
+            return null;
+        }
+
+        public static MailAccount GetMailAccountByAddress(this AccountManager accountManager, IEnumerable<RenriVel.Mail.MailAddress> addresses, AccountFilter filter)
+        {
+            foreach (IAccount account in accountManager.Accounts)
+            {
+                if (account is MailAccount mailAccount)
+                {
+                    // With no CanSend flag in the filter, accounts are matched by address alone.
+                    // Otherwise only accounts that can send are considered. The first match in
+                    // collection order wins.
+                    if ((filter & AccountFilter.CanSend) == 0 || mailAccount.CanSend)
+                    {
+                        if (mailAccount.MailAddresses.Any(accountAddress => addresses.Any(lookupAddress => lookupAddress.CompareAddress(accountAddress) == 0)))
+                        {
+                            return mailAccount;
+                        }
+                    }
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Returns the nearest binding account above the given account. If the walk is stopped
+        /// first by a null parent, the manager, or a parent without a configuration, the original
+        /// account is returned rather than the last one reached.
+        /// </summary>
+        public static IAccount GetBindingAccount(IAccount account)
+        {
+            IAccount parent = account;
+            IBindingAccount bindingAccount;
+            IBindableAccount bindableAccount;
+            while ((bindingAccount = account as IBindingAccount) == null && (bindableAccount = account as IBindableAccount) != null)
+            {
+                // Parents with these conditions end the walk, which keeps the account manager and
+                // any unconfigured parent out of the result.
+                if (bindableAccount.BindingAccount == null || bindableAccount.BindingAccount is IAccountManagerAsBindingAccount || bindableAccount.BindingAccount.Configuration == null)
+                    break;
+
+                account = bindableAccount.BindingAccount;
+            }
+
+            return bindingAccount ?? parent;
+        }
+
+        /// <summary>
+        /// Like GetBindingAccount, but it returns the highest account reached, whether or not that
+        /// account is a binding account.
+        /// </summary>
+        public static IAccount GetRootAccount(IAccount account)
+        {
+            IBindableAccount bindableAccount;
+            while ((bindableAccount = account as IBindableAccount) != null)
+            {
+                if (bindableAccount.BindingAccount == null || bindableAccount.BindingAccount is IAccountManagerAsBindingAccount || bindableAccount.BindingAccount.Configuration == null)
+                    break;
+
+                account = bindableAccount.BindingAccount;
+            }
+
+            return account;
+        }
+
+        public static IEnumerable<RenriVel.Mail.MailAddress> GetMailUserAddresses(ISchedulingAccount schedulingAccount)
+        {
+            return
+                schedulingAccount.UserAddresses
+                .Where(userAddress => userAddress.IsAbsoluteUri && userAddress.Scheme == "mailto")
+                .Select(userAddress => RenriVel.Mail.MailAddress.Create(userAddress.OriginalString.Substring(7)));
+        }
+
+        public static bool IsCalendaringAccount(MailAccount account)
+        {
+            return TryGetCalendaringAccount(account, out _);
+        }
+
+        public static bool TryGetCalendaringAccount(MailAccount account, [NotNullWhen(true)] out IAccountWithFolder calendaringAccount)
+        {
+            calendaringAccount = null;
+
+            // The local folders account counts as its own calendaring account. For any other
+            // account, the first child with calendar access is used.
+            if (account.Configuration.ConfigurationUID == "Local Folders")
+            {
+                calendaringAccount = account;
+                return true;
+            }
+            else
+            {
+                foreach (IAccount childAccount in account.Accounts)
+                {
+                    if (childAccount is IAccountWithFolder accountWithFolder && (accountWithFolder.AccountType & AccountTypes.CanAccessCalendar) != 0)
+                    {
+                        calendaringAccount = accountWithFolder;
+                        return true;
+                    }
+                }
+
+                return false;
+            }
+        }
+
+        public static bool TryGetSpecialSettingAccount<T>(MailAccount account, [NotNullWhen(true)] out T specialSettingAccount) where T : class
+        {
+            specialSettingAccount = null;
+
+            foreach (IAccount childAccount in account.Accounts)
+            {
+                // Returns the first direct child of type T. Only one level of children is
+                // searched.
+                specialSettingAccount = childAccount as T;
+                if (specialSettingAccount != null)
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        public static bool IsSomeSpecialSettingAccount<T>(this AccountManager accountManager) where T : class
+        {
+            foreach (IAccount account in accountManager.Accounts)
+            {
+                if (account is T)
+                    return true;
+
+                // Searches the top-level accounts and one level of their children, but goes no
+                // deeper.
+                if (account is IBindingAccount bindingAccount)
+                {
+                    foreach (IAccount childAccount in bindingAccount.Accounts)
+                    {
+                        if (childAccount is T)
+                            return true;
+                    }
+                }
+            }
+
+            return false;
+        }
+
+        public static Folder GetSubstituteFolder(Folder folder, FolderType folderType)
+        {
+            // Only unspecified folders on an account that is set up get swapped. The first folder
+            // in the account's home set of the requested type is used, and the original folder is
+            // kept if that set is empty.
+            if (folder.SpecialType == FolderType.Unspecified && folder.Account.IsSet())
+            {
+                foreach (Folder substituteFolder in folder.Account.GetHomeSet(folderType))
+                    return substituteFolder;
+            }
+
+            return folder;
+        }
+
+        public static bool SupportsItemType(this IAccount account, ItemType itemType)
+        {
+            if (itemType == ItemType.All)
+                return true;
+
+            // always allow sync & archive settings
+            if ((itemType & ItemType.Mail) != 0 && (account.AccountType & (AccountTypes.CanSendMail | AccountTypes.CanArchive)) != 0)
+                return true;
+
+            // Contacts, events and tasks all depend on calendar access.
+            if ((itemType & (ItemType.Contact | ItemType.Event | ItemType.Task)) != 0 && (account.AccountType & AccountTypes.CanAccessCalendar) != 0)
+                return true;
+
+            if ((itemType & ItemType.Rule) != 0 && (account.AccountType & AccountTypes.CanHandleRule) != 0)
+                return true;
+
+            if ((itemType & ItemType.Signature) != 0 && (account.AccountType & AccountTypes.CanHaveSignature) != 0)
+                return true;
+
+            return false;
+        }
+
+        /// <summary>
+        /// Groups children that use individual credentials by username together with the secret, if
+        /// it is saved. The largest group then becomes the parent's shared credentials. Returns
+        /// false if any child already shares credentials or if no child has individual ones.
+        /// </summary>
+        public static bool UnifyCredentialsModel(this BindingAccountConfiguration bindingAccountConfiguration)
+        {
+            List<IBindableAccountConfiguration> bestCredentials = null;
+            Dictionary<string, List<IBindableAccountConfiguration>> credentials = new Dictionary<string, List<IBindableAccountConfiguration>>();
+            foreach (IBindableAccountConfiguration child in bindingAccountConfiguration.AccountConfigurations)
+            {
+                if (child.AccountCredentialsModel == CredentialsModelTypes.Individual)
+                {
+                    // When the secret is not saved, the second part of the key is a newline, so
+                    // accounts with the same username and no stored secret are grouped together.
+                    string key = string.Format("{0}\n{1}", child.Credentials.Username, child.Credentials.SaveSecret ? child.Credentials.Secret.Reveal() : "\n");
+                    if (!credentials.TryGetValue(key, out List<IBindableAccountConfiguration> credential))
+                    {
+                        credential = new List<IBindableAccountConfiguration>();
+                        credentials.Add(key, credential);
+                    }
+
+                    credential.Add(child);
+                    // The strict comparison means that on a tie, the group that reached the top
+                    // size first is kept.
+                    if (bestCredentials == null || credential.Count > bestCredentials.Count)
+                        bestCredentials = credential;
+                }
+                else if (child.AccountCredentialsModel == CredentialsModelTypes.Shared)
+                {
+                    return false;
+                }
+            }
+
+            if (bestCredentials == null)
+                return false;
+
+            // Only children in the winning group are switched to the shared model. The other
+            // children keep their individual credentials.
+            bindingAccountConfiguration.Credentials = bestCredentials[0].Credentials;
+            foreach (IBindableAccountConfiguration bindableAccountConfiguration in bestCredentials)
+            {
+                bindableAccountConfiguration.AccountCredentialsModel = CredentialsModelTypes.Shared;
+            }
+
+            return true;
+        }
+
+        public static bool RestoreBrokenConnection(this IAccount account)
+        {
+            // A reconnect is tried only when the account is offline because it was disconnected;
+            // other offline reasons are left as they are. The result is whether the account is
+            // online afterwards.
+            if (!account.GetOnlineState(out OfflineReason onlineState) && onlineState == OfflineReason.Disconnected)
+            {
+                account.GoOnline();
+                return account.IsOnline;
+            }
+
+            return false;
+        }
+
+        public static bool IsDefault(this IAccountConfiguration configuration, AccountManager accountManager)
+        {
+            string defaultAccountUID = accountManager.DefaultLocalAccount.Configuration.ConfigurationUID;
+
+            if (defaultAccountUID == configuration.ConfigurationUID)
+                return true;
+
+            // A configuration also counts as default when it is bound to the default local
+            // account.
+            if (configuration is IBindableAccountConfiguration bindableAccountConfiguration
+                && bindableAccountConfiguration.BindingConfigurationUID == defaultAccountUID)
+            {
+                return true;
+            }
+
+            return false;
+        }
+
+        [Flags]
+        public enum AccountFilter
+        {
+            CanSend = 0x02,
+        }
+    }
+
+}

@@ -1,0 +1,13 @@
+using RenriVel.Accounts.Mail;
+using RenriVel.Common;
+using RenriVel.Settings.Client;
+namespace RenriVel.Accounts;
+
+public interface IManagedConfigurationService
+{
+    IManagedConfiguration Configuration { get; }
+    /// <summary>
+    /// Set when the managed configuration could not be loaded.
+    /// </summary>
+    ManagedConfigurationException? Exception { get; }
+}

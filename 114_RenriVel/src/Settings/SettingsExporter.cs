@@ -1,0 +1,1079 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml;
+using RenriVel.Attachments;
+using RenriVel.Categories;
+using RenriVel.Common.UI.FormsCompat;
+using RenriVel.Filters;
+using RenriVel.Filters.UserRules;
+using RenriVel.Mail;
+using RenriVel.Protocols.Gdata;
+using RenriVel.Security;
+using RenriVel.Settings.Client;
+using RenriVel.Storage.Application.Snippet;
+using RenriVel.Streams;
+using RenriVel.UI.Mail;
+using RenriVel.Utils;
+using RenriVel.Storage.Rule;
+using RenriVel.Storage.Application;
+using RenriVel.Protocols.Imap;
+using RenriVel.Protocols.Pop3;
+using RenriVel.Protocols.Smtp;
+using RenriVel.Protocols.AirSync;
+using RenriVel.Protocols.Exchange;
+using RenriVel.Protocols.OfflineAddressBook;
+using RenriVel.Accounts;
+using RenriVel.Accounts.Mail;
+using System.Drawing;
+
+using Snippet = RenriVel.Storage.Application.Snippet.Snippet;
+using Template = RenriVel.UI.Mail.Template;
+
+namespace RenriVel.Settings
+{
+    /// <summary>
+    /// Base for exporters that write the client configuration as one XML document. Subclasses
+    /// supply the brand name, the handling of web calendar accounts and the text encryption. Call
+    /// Export once per writer, because it writes the document start and end itself.
+    /// </summary>
+    public abstract class SettingsExporter
+    {
+        public enum Stage
+        {
+            Settings,
+            Categoroies,
+            Rules,
+            Accounts,
+        }
+
+        #region Configuration flags
+
+        public bool ExportSettings { get; set; }
+        public bool ExportRestrictions { get; set; }
+
+        public ExportSet ExportSignaturesAndTemplates { get; set; }
+        public bool IncludeAvatars { get; set; } = true;
+        public bool IncludeTemplates { get; set; } = true;
+        public bool IncludeSignatures { get; set; } = true;
+        public bool IncludeSignatureUses { get; set; } = true;
+        public bool IncludeTemplateUses { get; set; } = true;
+
+        public ExportSet ExportCertificates { get; set; }
+        public bool ExportPrivateKeys { get; set; }
+
+        public bool ExportQuickTexts { get; set; }
+
+        public bool ExportCategories { get; set; }
+
+        public bool ExportRules { get; set; }
+
+        public bool ExportAccounts { get; set; }
+        public List<IAccountConfiguration> ExplicitAccounts { get; set; }
+        public List<Certificate> ExplicitCertificates { get; set; }
+        public List<Snippet> ExplicitSnippets { get; set; }
+        public List<Template> ExplicitTemplates { get; set; }
+
+        public PasswordExport IncludePassword { get; set; }
+        public bool IncludeOAuthRefreshToken { get; set; }
+        public string Password { get; set; }
+
+        #endregion
+
+        private readonly Settings settings;
+        private readonly RenriVel.Settings.Client.ServerSettingsBase serverSettings;
+        private readonly AccountManager accountManager;
+        private readonly CategoryManager categoryManager;
+        private readonly MailFilterManager mailFilterManager;
+        private readonly RenriVel.UI.Mail.BaseSnippetList snippets;
+        private readonly RenriVel.UI.Mail.TemplateList templates;
+        private readonly SecurityManager securityManager;
+        private KeysConverter keysConverter;
+
+        protected abstract string BrandName { get; }
+
+        protected abstract bool IsWebCalAccount(IAccountConfiguration accountConfiguration);
+
+        protected abstract void WriteInternetCalendars(XmlWriter xml);
+
+        protected abstract string EncryptText(string toEncrypt);
+
+        public SettingsExporter(Settings settings,
+            ServerSettingsBase serverSettings,
+            AccountManager accountManager,
+            CategoryManager categoryManager,
+            MailFilterManager mailFilterManager,
+            BaseSnippetList snippets,
+            TemplateList templates,
+            SecurityManager securityManager)
+        {
+            this.settings = settings;
+            this.serverSettings = serverSettings;
+            this.accountManager = accountManager;
+            this.categoryManager = categoryManager;
+            this.mailFilterManager = mailFilterManager;
+            this.snippets = snippets;
+            this.templates = templates;
+            this.securityManager = securityManager;
+        }
+
+        public void Export(XmlWriter xml)
+        {
+            WriteHeader(xml);
+
+            // The settings element is written only when at least one section is enabled. Otherwise
+            // the document holds just the header comment.
+            if (ExportSettings || ExportRestrictions || (ExportSignaturesAndTemplates != ExportSet.None && (IncludeSignatures || IncludeTemplates)) || ExportQuickTexts || ExportCategories || ExportRules || ExportAccounts || ExportCertificates != ExportSet.None)
+            {
+                WriteSettings(xml);
+            }
+
+            WriteFooter(xml);
+        }
+
+        /// <summary>
+        /// Records that the snippet with this id is used by the address for the given message type.
+        /// A Guid.Empty id means nothing is assigned and adds no entry. The primary address is
+        /// stored only when it differs from the address, compared case-insensitively. For example,
+        /// alias "a@x" under primary "b@x" stores "b@x", while "b@x" itself stores null.
+        /// </summary>
+        private void AddAssignmentToMappingDictionary(Dictionary<Guid, List<SignatureTemplateAssignment>> mapping, Guid id, string emailAddress, string primaryAddress, SignatureTemplateType signatureTemplateType)
+        {
+            // Signature or template is not assigned
+            if (id == Guid.Empty)
+                return;
+
+            if (!mapping.ContainsKey(id))
+                mapping[id] = new List<SignatureTemplateAssignment>();
+
+            mapping[id].Add(new SignatureTemplateAssignment
+            {
+                EmailAddress = emailAddress,
+                SignatureTemplateType = signatureTemplateType,
+                PrimaryEmailAddress = emailAddress.Equals(primaryAddress, StringComparison.OrdinalIgnoreCase) ? null : primaryAddress,
+            });
+        }
+
+        private void WriteHeader(XmlWriter xml)
+        {
+            xml.WriteStartDocument();
+            xml.WriteComment($@"<app name=""{BrandName}"" version=""9.0.1763+c3c2a6884a"" />");
+        }
+
+        private void WriteFooter(XmlWriter xml)
+        {
+            xml.WriteEndDocument();
+            xml.Flush();
+        }
+
+        private void WriteSettings(XmlWriter xml)
+        {
+            xml.WriteStartElement("settings");
+
+            xml.WriteStartElement("format-version");
+            xml.WriteValue(Transformation.CurrentFormatVersion);
+            xml.WriteEndElement();
+
+            if (ExportSettings)
+            {
+                xml.WriteStartElement("general-settings");
+                var index = 0;
+                var wds = serverSettings.GetAllChangedSettings();
+                foreach (var point in wds)
+                {
+                    // Both wizard flags are left out of the export.
+                    if (point.SettingName == nameof(serverSettings.ShowInitialWizard) ||
+                        point.SettingName == nameof(serverSettings.ShowInitialWizardThemeSelect))
+                        continue;
+
+                    xml.WriteStartElement(point.SettingName);
+                    // A null edit flag means no restriction, so the allow-edit attribute appears
+                    // only when editing is explicitly forbidden.
+                    if(point.SettingIsAllowedToEdit != null && !point.SettingIsAllowedToEdit.Value)
+                    {
+                        xml.WriteAttributeString("allow-edit", "false");
+                    }
+                    xml.WriteValue(point.SettingValue);
+                    xml.WriteEndElement();
+                    index++;
+                    this.ReportProgress(index, wds.Count, Stage.Settings);
+                }
+                xml.WriteEndElement();
+
+                // Restrictions are written only inside the ExportSettings branch, so
+                // ExportRestrictions alone produces no restrictions element.
+                WriteRestrictions(xml);
+            }
+
+            // Explicitly chosen signatures cannot be combined with ReferencedByAccountsOnly,
+            // because the reference filter would drop them. The check runs after general settings
+            // have already been written, so the writer may hold a partial document when it throws.
+            var newExportData = ExplicitSnippets?.Count(s => s.Type == Storage.Snippet.Data.SnippetType.Signature) > 0;
+            if (newExportData == true && ExportSignaturesAndTemplates == ExportSet.ReferencedByAccountsOnly)
+                throw new NotSupportedException("Invalid Export settings combination");
+
+            if (IncludeSignatures && ExportSignaturesAndTemplates != ExportSet.None)
+            {
+                WriteSignatures(xml);
+            }
+
+            if (ExportQuickTexts)
+            {
+                WriteQuickTexts(xml);
+            }
+
+            // The same rule applies to explicit templates.
+            if (ExplicitTemplates?.Count > 0 && ExportSignaturesAndTemplates == ExportSet.ReferencedByAccountsOnly)
+                throw new NotSupportedException("Invalid Export settings combination");
+
+            if (IncludeTemplates && ExportSignaturesAndTemplates != ExportSet.None)
+            {
+                WriteTemplates(xml);
+            }
+
+            if (ExportCategories)
+                WriteCategories(xml);
+
+            if (ExportRules)
+                WriteRules(xml);
+
+            // The same rule applies to explicit certificates. This check happens before any
+            // account is written.
+            if (ExplicitCertificates?.Count > 0 && ExportCertificates == ExportSet.ReferencedByAccountsOnly)
+                throw new NotSupportedException("Invalid Export settings combination");
+
+            List<Certificate> referencedCertificates = null;
+            if (ExportAccounts)
+            {
+                WriteAccounts(xml, out referencedCertificates);
+                WriteInternetCalendars(xml);
+            }
+            else if (ExportCertificates == ExportSet.ReferencedByAccountsOnly)
+            {
+                // Perform dummy account export to get all certificates referenced by accounts
+                using (var xmlTextWriter = new XmlTextWriter(Stream.Null, System.Text.Encoding.Default))
+                {
+                    // The dummy writer discards its output, so this call only fills
+                    // referencedCertificates. Its progress reports still fire with Stage.Accounts
+                    // even though no accounts appear in the result.
+                    WriteAccounts(xmlTextWriter, out referencedCertificates);
+                }
+            }
+
+            // Certificates are written when accounts referenced some, or when all were requested.
+            // ExportCertificates may still be None here, so the inner check is needed. With
+            // ExportSet.All, WriteAccounts passes out null, so WriteCertificates falls back to the
+            // explicit list or to every certificate.
+            if (referencedCertificates?.Count > 0 || ExportCertificates == ExportSet.All)
+            {
+                if (ExportCertificates != ExportSet.None)
+                    WriteCertificates(xml, referencedCertificates);
+            }
+
+            xml.WriteEndElement();
+        }
+
+        private void WriteCategories(XmlWriter xml)
+        {
+            xml.WriteStartElement("categories");
+
+            var index = 0;
+            var categories = categoryManager.GetInstanceList();
+            foreach (var category in categories)
+            {
+                // The converter is created lazily and then reused for later categories and
+                // exports.
+                if (keysConverter == null)
+                    keysConverter = new KeysConverter();
+
+                xml.WriteStartElement("category");
+                xml.WriteElementString("name", category.Name ?? string.Empty);
+                xml.WriteElementString("color", category.GetDrawingColor().ToHtml());
+                xml.WriteElementString("priority", category.Priority.ToString());
+                xml.WriteElementString("shortcut", keysConverter.ConvertToInvariantString((Keys)category.Shortcut) ?? string.Empty);
+                xml.WriteElementString("isSystemCategory", category.IsSystemCategory ? "true" : "false");
+                xml.WriteElementString("isLocalizable", category.IsLocalizable ? "true" : "false");
+                xml.WriteElementString("isUsedFirstTime", category.IsUsedFirstTime ? "true" : "false");
+                xml.WriteElementString("parentTypes", GetParentType(category.ParentTypes) ?? string.Empty);
+                xml.WriteEndElement();
+
+                index++;
+                this.ReportProgress(index, categories.Count, Stage.Categoroies);
+            }
+
+            xml.WriteEndElement();
+        }
+    
+        private void WriteRules(XmlWriter xml)
+        {
+            xml.WriteStartElement("rules");
+            var index = 0;
+            var rules = new List<LocalRule>(mailFilterManager.UserRules.GetRules());
+            foreach (var rule in rules)
+            {
+                xml.WriteStartElement("rule");
+                xml.WriteElementString("name", rule.Name ?? string.Empty);
+                xml.WriteElementString("active", rule.Active ? "true" : "false");
+                xml.WriteElementString("invocation", rule.Invocation == RuleInvocation.OnReceive ? "OnReceive" : "OnSend");
+                xml.WriteElementString("scope", GetRuleScope(rule.Scope));
+                xml.WriteElementString("type", GetRuleType(rule.Type));
+
+                // if rule is global -> export string empty  
+                xml.WriteElementString("account", rule.AccountId != null ? accountManager.GetAccountById(rule.AccountId)?.Configuration.AccountName ?? string.Empty : string.Empty);
+
+                // Rules without composer XML are written as raw sieve code.
+                if (string.IsNullOrEmpty(rule.ComposeRuleXml))
+                {
+                    xml.WriteElementString("sieve", rule.SieveCode);
+                }
+                else
+                {
+                    var deserialized = UIRule.Deserialize(rule.ComposeRuleXml);
+                    // Account ids are replaced with the account's e-mail address so the rule can
+                    // be matched on another machine. If the account is not a mail account, the id
+                    // stays as it is.
+                    if (deserialized.usingAccount)
+                    {
+                        if (accountManager.GetAccountById(deserialized.usingAccountData) is MailAccount mailAccount)
+                            deserialized.usingAccountData = mailAccount.MailConfiguration.EmailAddress.Address;
+                    }
+
+                    if (deserialized.moveToFolder &&
+                        !string.IsNullOrWhiteSpace(deserialized.moveToFolderData))
+                    {
+                        // Folder ids are replaced with folder paths when the folder resolves.
+                        // Otherwise the stored id is kept.
+                        var folder = accountManager.GetFolder(deserialized.moveToFolderData);
+                        if (folder?.Path is var path && path != null) deserialized.moveToFolderData = path;
+                    }
+
+                    if (deserialized.moveCopyToFolder &&
+                        !string.IsNullOrWhiteSpace(deserialized.moveCopyToFolderData))
+                    {
+                        var folder = accountManager.GetFolder(deserialized.moveCopyToFolderData);
+                        if (folder?.Path is var path && path != null) deserialized.moveCopyToFolderData = path;
+                    }
+
+                    xml.WriteElementString("composeXml", deserialized.Serialize());
+                }
+
+                xml.WriteEndElement();
+
+                index++;
+                this.ReportProgress(index, rules.Count, Stage.Rules);
+            }
+
+            xml.WriteEndElement();
+        }
+    
+        private void WriteAccounts(XmlWriter xml, out List<Certificate> referencedCertificates)
+        {
+            // A set is built only in ReferencedByAccountsOnly mode, so a certificate shared by
+            // several addresses or accounts is collected once. Otherwise it stays null, and the
+            // caller receives null rather than an empty list.
+            var exportedCertificates =  ExportCertificates == ExportSet.ReferencedByAccountsOnly ? new HashSet<Certificate>() : null;
+            xml.WriteStartElement("accounts");
+            var index = 0;
+            xml.WriteElementString("crypted", GetEncryption());
+
+            // Progress uses the total of all accounts even when ExplicitAccounts is set or web
+            // calendar accounts are skipped. Because skipped accounts are not counted, the
+            // reported index can finish below the total.
+            var accountCount = accountManager.Accounts.Count();
+            var accounts = ExplicitAccounts ?? accountManager.AccountConfigurations.OrderBy(c => c.Priority).ToList();
+
+            foreach (var account in accounts)
+            {
+                // Web calendar accounts are left out here. They are presumably written by
+                // WriteInternetCalendars, whose implementation is not shown.
+                if (IsWebCalAccount(account))
+                    continue;
+
+                xml.WriteStartElement("account");
+                xml.WriteElementString("AccountName", account.AccountName);
+
+                if (account is MailAccountConfiguration mailAccount)
+                {
+                    // Get referenced certificates
+                    if (exportedCertificates != null)
+                    {
+                        // One timestamp is taken for every lookup, so all addresses of the account
+                        // are queried against the same moment.
+                        var requestTime = DateTime.UtcNow;
+                        // The primary address is searched first, then each alias.
+                        foreach (var mailAddress in mailAccount.Aliases.Prepend(mailAccount.EmailAddress))
+                        {
+                            foreach (var c in this.securityManager.FindCertificatesByEmail(mailAddress, 
+                                CertificateValidationOptions.NoValidation, 
+                                CertificateFindType.Both, 
+                                CertificateUseIntent.Unknown,
+                                requestTime))
+                            {
+                                exportedCertificates.Add(c);
+                            }
+                        }
+                    }
+
+                    xml.WriteStartElement("Account");
+                    xml.WriteElementString("PersonName", mailAccount.EmailAddress.Name);
+                    if (!string.IsNullOrWhiteSpace(mailAccount.ProviderName))
+                        xml.WriteElementString("ProviderName", mailAccount.ProviderName);
+                    xml.WriteElementString("LoginName", mailAccount.Credentials.Username);
+                    // A password is written only if a secret is stored. Plain mode writes clear
+                    // text, and any other non-No mode uses EncryptText.
+                    if (IncludePassword != PasswordExport.No && mailAccount.HasPasswordSecretSet())
+                    {
+                        if (IncludePassword == PasswordExport.Plain)
+                        {
+                            xml.WriteElementString("Password", mailAccount.Credentials.RevealPassword());
+                        }
+                        else
+                        {
+                            xml.WriteElementString("Password", EncryptText(mailAccount.Credentials.RevealPassword()));
+                        }
+                    }
+                    xml.WriteElementString("IncludeInGlobalOperations", mailAccount.IncludeInGlobalOperations ? "true" : "false");
+                    xml.WriteElementString("UseAliasesFromSubaccounts", mailAccount.UseAliasesFromSubaccounts ? "true" : "false");
+                    xml.WriteElementString("UseSeparateFolderTree", mailAccount.UseSeparateFolderTree ? "true" : "false");
+
+                    xml.WriteElementString("Authentication", mailAccount.Authentication == AuthenticationSource.Sso ? "SSO" : "Stored");
+
+                    var isOAuth = OAuthHelperBase.CanCreate(mailAccount.ProviderName);
+
+                    // The token follows the same rule as the password: plain text only in Plain
+                    // mode, otherwise it goes through EncryptText. The element keeps the name
+                    // CryptedOAuthRefreshToken in both cases.
+                    if (IncludeOAuthRefreshToken && isOAuth && mailAccount.HasOAuthSecretSet())
+                    {
+                        if (IncludePassword == PasswordExport.Plain)
+                            xml.WriteElementString("CryptedOAuthRefreshToken", mailAccount.Credentials.RevealOAuthRefreshToken());
+                        else
+                            xml.WriteElementString("CryptedOAuthRefreshToken", EncryptText(mailAccount.Credentials.RevealOAuthRefreshToken()));
+                    }
+
+                    if (!string.IsNullOrWhiteSpace(mailAccount.AdvancedParameters))
+                    {
+                        xml.WriteElementString("AdvancedParameters", mailAccount.AdvancedParameters);
+                    }
+
+                    xml.WriteElementString("SaveSentMessageToSentFolder", mailAccount.SaveToSent ? "true" : "false");
+                    WriteMailAddresses(xml, mailAccount);
+                    WriteSigningEncryptionPresets(xml, mailAccount);
+                    WriteAutoBCC(xml, mailAccount);
+                    WriteAvatar(xml, string.Empty, mailAccount);
+
+                    // Only the first Gdata sub-configuration becomes a Protocol element. Any later
+                    // Gdata entries of the same account are skipped.
+                    bool wroteGdata = false;
+                    foreach (var accountConfiguration in mailAccount.AccountConfigurations)
+                    {
+                        if (accountConfiguration is GdataAccountConfiguration)
+                        {
+                            if (wroteGdata)
+                            {
+                                continue;
+                            }
+
+                            wroteGdata = true;
+                        }
+                        WriteProtocol(xml, accountConfiguration);
+                    }
+
+                    xml.WriteEndElement();
+                }
+                else
+                    WriteProtocol(xml, account);
+
+                xml.WriteEndElement();
+
+                index++;
+                ReportProgress(index, accountCount, Stage.Accounts);
+            }
+
+            xml.WriteEndElement();
+            referencedCertificates = exportedCertificates?.ToList();
+        }
+
+        private void WriteCertificates(XmlWriter xml, List<Certificate> referencedCertificates)
+        {
+            // ExplicitCertificates takes priority over the referenced set. When both are null, the
+            // store's full certificate list is used.
+            var certificates = ExplicitCertificates ?? referencedCertificates ?? securityManager.AllCertificates.ToList();
+
+            xml.WriteStartElement("certificates");
+            foreach (var certificate in certificates)
+            {
+                byte[] data;
+
+                if (!certificate.IsPgpCertificate)
+                {
+                    // S/MIME entries that have no X509 certificate object are skipped silently.
+                    if (certificate.X509Certificate == null)
+                    {
+                        continue;
+                    }
+
+                    if (!ExportPrivateKeys)
+                    {
+                        data = certificate.X509Certificate.Export(System.Security.Cryptography.X509Certificates.X509ContentType.Cert);
+                    }
+                    else
+                    {
+                        // With ExportPrivateKeys set, the data is exported as PFX. It is protected
+                        // by Password when one is given and left unprotected when Password is
+                        // empty.
+                        data = string.IsNullOrEmpty(Password) switch
+                        {
+                            true => certificate.X509Certificate.Export(System.Security.Cryptography.X509Certificates.X509ContentType.Pfx),
+                            _ => certificate.X509Certificate.Export(System.Security.Cryptography.X509Certificates.X509ContentType.Pfx, Password),
+                        };
+                    }
+                }
+                else
+                {
+                    if (!ExportPrivateKeys)
+                    {
+                        // PGP certificates that cannot provide an armored public key are skipped
+                        // when private keys are not requested.
+                        if (!certificate.TryGetPublicKeyArmoredStream(out _, out var s))
+                        {
+                            continue;
+                        }
+                        using var m = new ScatteredMemoryStream();
+                        s.CopyTo(m);
+                        m.Position = 0;
+                        data = m.ToArray();
+                    }
+                    else
+                    {
+                        // With private keys requested, the stored serialized certificate is
+                        // written as it is.
+                        data = certificate.dataObject.SerializedCertificate;
+                    }
+                }
+
+                xml.WriteStartElement("certificate");
+                xml.WriteAttributeString("type", certificate.IsPgpCertificate ? "pgp" : "smime");
+                xml.WriteBase64(data, 0, data.Length);
+                xml.WriteEndElement();
+            }
+            xml.WriteEndElement();
+        }
+
+        private void WriteSigningEncryptionPresets(XmlWriter xml, MailAccountConfiguration config)
+        {
+            xml.WriteStartElement("SigningEncryptionPresets");
+            foreach (var (email, preset) in config.SigningEncryptionPresets)
+            {
+                xml.WriteStartElement("SigningEncryptionPreset");
+                xml.WriteElementString("Email", email);
+                xml.WriteElementString("SignMessages", preset.SignMessages.ToString().ToLowerInvariant());
+                xml.WriteElementString("EncryptMessages", preset.EncryptMessages.ToString().ToLowerInvariant());
+                xml.WriteElementString("IncludeCertificates", preset.IncludeCertificates.ToString().ToLowerInvariant());
+                xml.WriteEndElement();
+            }
+            xml.WriteEndElement();
+        }
+
+        private void WriteSignatures(XmlWriter xml)
+        {
+            var mapping = new Dictionary<Guid, List<SignatureTemplateAssignment>>();
+            var accounts = (ExplicitAccounts?.OfType<MailAccount>().ToList() ?? accountManager.Accounts.OfType<MailAccount>().ToList());
+            foreach (var account in accounts)
+            {
+                // First() throws if an account has no identities.
+                var primaryAddress = account.Identities.First().Address;
+                foreach (var mailAddress in account.MailAddresses.Select(x => x.Address))
+                {
+                    var signaturePreset = account.MailConfiguration.GetSignaturePresetForEmailAddress(mailAddress);
+                    AddAssignmentToMappingDictionary(mapping, signaturePreset.New, mailAddress, primaryAddress, SignatureTemplateType.New);
+                    AddAssignmentToMappingDictionary(mapping, signaturePreset.Reply, mailAddress, primaryAddress, SignatureTemplateType.Reply);
+                    AddAssignmentToMappingDictionary(mapping, signaturePreset.Forward, mailAddress, primaryAddress, SignatureTemplateType.Forward);
+                }
+            }
+            bool headerSigWritten = false;
+
+            IEnumerable<Snippet> explicitSnippets = ExplicitSnippets;
+
+            // Only global signatures are considered. Signatures bound to a specific account are
+            // skipped.
+            foreach (var signature in explicitSnippets ?? snippets)
+            {
+                if (signature.Type != Storage.Snippet.Data.SnippetType.Signature || signature.Account != null)
+                    continue;
+
+                var used = mapping.TryGetValue(signature.UniqueId, out var uses);
+                if (!used && ExportSignaturesAndTemplates == ExportSet.ReferencedByAccountsOnly)
+                {
+                    continue;
+                }
+
+                // The signatures wrapper is opened lazily, so it is omitted entirely when nothing
+                // qualifies.
+                if (!headerSigWritten)
+                {
+                    headerSigWritten = true;
+                    xml.WriteStartElement("signatures");
+                }
+
+                xml.WriteStartElement("signature");
+                xml.WriteAttributeString("name", signature.Name);
+                xml.WriteAttributeString("allow-edit", signature.AllowEdit ? "true" : "false");
+                // Imported signatures are always marked not to overwrite existing ones.
+                xml.WriteAttributeString("overwrite", "false");
+
+                if (IncludeSignatureUses && used)
+                {
+                    foreach (var u in uses)
+                    {
+                        xml.WriteStartElement("UseFor");
+                        xml.WriteAttributeString("type", u.SignatureTemplateType.ToString());
+                        if (u.PrimaryEmailAddress != null)
+                            xml.WriteAttributeString("primaryEmailAddress", u.PrimaryEmailAddress);
+                        xml.WriteString(u.EmailAddress);
+                        xml.WriteEndElement();
+                    }
+                }
+
+                if (!string.IsNullOrWhiteSpace(signature.Styles))
+                    xml.WriteElementString("styles", signature.Styles);
+                xml.WriteElementString("content", signature.Body);
+                xml.WriteEndElement();
+            }
+
+            if (headerSigWritten)
+                xml.WriteEndElement();
+        }
+
+        private void WriteQuickTexts(XmlWriter xml)
+        {
+            bool headerQWritten = false;
+
+            IEnumerable<Snippet> explicitSnippets = ExplicitSnippets;
+
+            foreach (var quicktext in explicitSnippets ?? snippets)
+            {
+                if (quicktext.Type != Storage.Snippet.Data.SnippetType.QuickText)
+                    continue;
+
+                if (!headerQWritten)
+                {
+                    headerQWritten = true;
+                    xml.WriteStartElement("quicktexts");
+                }
+
+                xml.WriteStartElement("quicktext");
+                xml.WriteAttributeString("name", quicktext.Name);
+                xml.WriteAttributeString("allow-edit", quicktext.AllowEdit ? "true" : "false");
+                xml.WriteAttributeString("overwrite", "false");
+                if (!string.IsNullOrWhiteSpace(quicktext.Styles))
+                    xml.WriteElementString("styles", quicktext.Styles);
+                xml.WriteString(quicktext.Body);
+                xml.WriteEndElement();
+            }
+
+            if (headerQWritten)
+                xml.WriteEndElement();
+        }
+
+        private void WriteTemplates(XmlWriter xml)
+        {
+            var mapping = new Dictionary<Guid, List<SignatureTemplateAssignment>>();
+            var accounts = (ExplicitAccounts?.OfType<MailAccount>().ToList() ?? accountManager.Accounts.OfType<MailAccount>().ToList());
+            foreach (var account in accounts)
+            {
+                var primaryAddress = account.Identities.First().Address;
+                foreach (var mailAddress in account.MailAddresses.Select(x => x.Address))
+                {
+                    var templatePreset = account.MailConfiguration.GetTemplatePresetForEmailAddress(mailAddress);
+                    AddAssignmentToMappingDictionary(mapping, templatePreset.New, mailAddress, primaryAddress, SignatureTemplateType.New);
+                    AddAssignmentToMappingDictionary(mapping, templatePreset.Reply, mailAddress, primaryAddress, SignatureTemplateType.Reply);
+                    AddAssignmentToMappingDictionary(mapping, templatePreset.Forward, mailAddress, primaryAddress, SignatureTemplateType.Forward);
+                }
+            }
+
+            // Unlike signatures, the templates wrapper is always written, even when it ends up
+            // empty.
+            xml.WriteStartElement("templates");
+
+            IEnumerable<Template> explicitTemplates = ExplicitTemplates;
+
+            foreach (var template in explicitTemplates ?? templates)
+            {
+                var used = mapping.TryGetValue(template.UniqueId, out var uses);
+                if (!used && ExportSignaturesAndTemplates == ExportSet.ReferencedByAccountsOnly)
+                {
+                    continue;
+                }
+
+                xml.WriteStartElement("template");
+                xml.WriteAttributeString("name", template.Name);
+                xml.WriteAttributeString("allow-edit", template.AllowEdit ? "true" : "false");
+                xml.WriteAttributeString("overwrite", "false");
+                if (!string.IsNullOrEmpty(template.To))
+                    xml.WriteElementString("to", template.To);
+                if (!string.IsNullOrEmpty(template.Cc))
+                    xml.WriteElementString("cc", template.Cc);
+                if (!string.IsNullOrEmpty(template.Bcc))
+                    xml.WriteElementString("bcc", template.Bcc);
+                if (!string.IsNullOrEmpty(template.Subject))
+                    xml.WriteElementString("subject", template.Subject);
+                if (!string.IsNullOrEmpty(template.Body))
+                    xml.WriteElementString("content", template.Body);
+
+                if (!string.IsNullOrEmpty(template.Styles))
+                    xml.WriteElementString("styles", template.Styles);
+
+                xml.WriteElementString("fontFamily", template.FontFamily);
+                xml.WriteElementString("fontIsBold", template.FontIsBold ? "true" : "false");
+                xml.WriteElementString("fontIsItalic", template.FontIsItalic ? "true" : "false");
+                xml.WriteElementString("fontSize", template.FontSize.ToString());
+                if (template.TextColor != null)
+                    xml.WriteElementString("textColor", template.TextColor.Value.ColorToHexCode());
+                if (template.BackgroundColor != null)
+                    xml.WriteElementString("backgroundColor", template.BackgroundColor.Value.ColorToHexCode());
+                if (!string.IsNullOrWhiteSpace(template.BackgroundImage))
+                {
+                    // The image reference is normalized to an absolute URI. The constructor throws
+                    // if the string is a relative path.
+                    var backgroundImageUri = new Uri(template.BackgroundImage);
+                    xml.WriteElementString("backgroundImage", backgroundImageUri.AbsoluteUri);
+                }
+
+                if (IncludeTemplateUses && used)
+                {
+                    xml.WriteStartElement("addresses");
+                    foreach (var u in uses)
+                    {
+                        xml.WriteStartElement("UseFor");
+                        xml.WriteAttributeString("type", u.SignatureTemplateType.ToString());
+                        if (u.PrimaryEmailAddress != null)
+                            xml.WriteAttributeString("primaryEmailAddress", u.PrimaryEmailAddress);
+                        xml.WriteString(u.EmailAddress);
+                        xml.WriteEndElement();
+                    }
+                    xml.WriteEndElement();
+                }
+
+                var attachments = template.AllAttachments.ToList();
+                if (attachments.Any())
+                {
+                    xml.WriteStartElement("attachments");
+                    foreach (var a in attachments)
+                    {
+                        // Each attachment is copied into memory in full before it is
+                        // base64-encoded.
+                        using var stream = new ScatteredMemoryStream();
+                        a.ContentStream.CopyTo(stream);
+                        stream.Position = 0;
+
+                        xml.WriteStartElement("attachment");
+                        xml.WriteElementString("filename", a.Filename);
+                        if (!string.IsNullOrWhiteSpace(a.ContentType))
+                            xml.WriteElementString("contentType", a.ContentType);
+                        if (a?.ContentId is var ns && ns != null) xml.WriteElementString("contentId", ns);
+                        xml.WriteStartElement("attachmentData");
+                        xml.WriteBase64(stream.ToArray(), 0, (int)stream.Length);
+                        xml.WriteEndElement();
+                        xml.WriteEndElement();
+                    }
+                    xml.WriteEndElement();
+                }
+
+                xml.WriteEndElement();
+            }
+
+            xml.WriteEndElement();
+        }
+
+        private void WriteRestrictions(XmlWriter xml)
+        {
+            var data = settings.RestrictionsCustomUserInfo;
+            xml.WriteStartElement("restrictions");
+            if (!string.IsNullOrWhiteSpace(data))
+            {
+                // The restriction data is inserted as raw XML with no escaping, so it must already
+                // be well-formed.
+                xml.WriteRaw(data);
+            }
+            xml.WriteEndElement();
+        }
+
+        private void WriteMailAddresses(XmlWriter xml, MailAccountConfiguration accountConfiguration)
+        {
+            xml.WriteStartElement("Addresses");
+            xml.WriteElementString("Address", accountConfiguration.EmailAddress.Address);
+
+            foreach (var address in accountConfiguration.Aliases)
+            {
+                if (address != null) xml.WriteElementString("Address", address.ToString());
+            }
+            xml.WriteEndElement();
+        }
+
+        private void WriteAutoBCC(XmlWriter xml, MailAccountConfiguration accountConfiguration)
+        {
+            if (accountConfiguration.AutoBcc.Length > 0)
+            {
+                xml.WriteStartElement("AutoBCC");
+                foreach (var address in accountConfiguration.AutoBcc)
+                    xml.WriteElementString("Address", address.Address);
+                xml.WriteEndElement();
+            }
+        }
+
+        /// <summary>
+        /// Avatar bytes are written only for the Custom type. Other avatar types record just their
+        /// type.
+        /// </summary>
+        private void WriteAvatar(XmlWriter xml, string ns, IAccountConfigurationWithAvatar accountConfiguration)
+        {
+            if (IncludeAvatars && accountConfiguration.AvatarType is AvatarType avatarType)
+            {
+                xml.WriteElementString("AvatarType", ns, avatarType.ToString());
+                if (avatarType == AvatarType.Custom && accountConfiguration.Avatar != null)
+                {
+                    xml.WriteStartElement("Avatar", ns);
+                    xml.WriteBase64(accountConfiguration.Avatar, 0, accountConfiguration.Avatar.Length);
+                    xml.WriteEndElement();
+                }
+            }
+        }
+
+        protected virtual void WriteAccountConfiguration(XmlWriter xml, IAccountConfiguration accountConfiguration)
+        {
+            if (accountConfiguration is ImapAccountConfiguration imapAccountConfiguration)
+            {
+                xml.WriteElementString("Type", "IMAP");
+                xml.WriteElementString("Server", imapAccountConfiguration.Host);
+                xml.WriteElementString("Port", imapAccountConfiguration.Port.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                xml.WriteElementString("Encryption", GetEncryption(imapAccountConfiguration.SSL));
+                // DomainRequired is "on" when the login name equals the account name. The
+                // comparison is ordinal and case-sensitive.
+                xml.WriteElementString("DomainRequired", imapAccountConfiguration.Credentials.Username.Equals(imapAccountConfiguration.AccountName) ? "on" : "off");
+
+                if (imapAccountConfiguration.ServerType.IsGmail())
+                {
+                    xml.WriteElementString("ServerType", "http://licensing.zaltavik.com/XSD/accounts", "Gmail");
+                    if (imapAccountConfiguration.GmailSpecialTags.HideTagImportant ||
+                        imapAccountConfiguration.GmailSpecialTags.HideTagImportantManualMode)
+                    {
+                        xml.WriteStartElement("GmailSpecialTags", "http://licensing.zaltavik.com/XSD/accounts");
+                        if (imapAccountConfiguration.GmailSpecialTags.HideTagImportant)
+                            xml.WriteElementString("HideTagImportant", "true");
+                        if (imapAccountConfiguration.GmailSpecialTags.HideTagImportantManualMode)
+                            xml.WriteElementString("HideTagImportantManualMode", "true");
+                        xml.WriteEndElement();
+                    }
+                }
+
+                if (imapAccountConfiguration.ServerSupportsTags)
+                {
+                    xml.WriteElementString("ServerSupportsTags", "http://licensing.zaltavik.com/XSD/accounts", "true");
+                    if (imapAccountConfiguration.ShowLocalTagsOnly)
+                        xml.WriteElementString("ShowLocalTagsOnly", "http://licensing.zaltavik.com/XSD/accounts", "true");
+                }
+
+                if (imapAccountConfiguration.LimitedSyncEnabled)
+                {
+                    xml.WriteElementString("LimitedSyncEnabled", "http://licensing.zaltavik.com/XSD/accounts", "true");
+                    xml.WriteElementString("LimitedSyncWindow", "http://licensing.zaltavik.com/XSD/accounts", imapAccountConfiguration.LimitedSyncWindow.Ticks.ToString());
+                }
+
+                if (!imapAccountConfiguration.AutodetectFolderNames)
+                {
+                    xml.WriteElementString("AutodetectFolderNames", "http://licensing.zaltavik.com/XSD/accounts", "false");
+                    xml.WriteElementString("AllPath", "http://licensing.zaltavik.com/XSD/accounts", imapAccountConfiguration.AllPath);
+                    xml.WriteElementString("SentPath", "http://licensing.zaltavik.com/XSD/accounts", imapAccountConfiguration.SentPath);
+                    xml.WriteElementString("DraftsPath", "http://licensing.zaltavik.com/XSD/accounts", imapAccountConfiguration.DraftsPath);
+                    xml.WriteElementString("TrashPath", "http://licensing.zaltavik.com/XSD/accounts", imapAccountConfiguration.TrashPath);
+                    xml.WriteElementString("SpamPath", "http://licensing.zaltavik.com/XSD/accounts", imapAccountConfiguration.SpamPath);
+                    xml.WriteElementString("ArchivePath", "http://licensing.zaltavik.com/XSD/accounts", imapAccountConfiguration.ArchivePath);                    
+                }
+            }
+            else if (accountConfiguration is Pop3AccountConfiguration pop3AccountConfiguration)
+            {
+                xml.WriteElementString("Type", "POP3");
+                xml.WriteElementString("Server", pop3AccountConfiguration.Host);
+                xml.WriteElementString("Port", pop3AccountConfiguration.Port.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                xml.WriteElementString("Encryption", GetEncryption(pop3AccountConfiguration.SSL));
+                xml.WriteElementString("LeaveMessagesOnServer", pop3AccountConfiguration.LeaveMessagesOnServer.ToString().ToLowerInvariant());
+                xml.WriteElementString("DeleteMessageInDays", pop3AccountConfiguration.DeleteMessageInDays.ToString());
+                xml.WriteElementString("RemoveWhenDeleted", pop3AccountConfiguration.RemoveWhenDeleted.ToString().ToLowerInvariant());
+            }
+            else if (accountConfiguration is SmtpAccountConfiguration smtpAccountConfiguration)
+            {
+                xml.WriteElementString("Type", "SMTP");
+                xml.WriteElementString("Server", smtpAccountConfiguration.Host);
+                xml.WriteElementString("Port", smtpAccountConfiguration.Port.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                xml.WriteElementString("Encryption", GetEncryption(smtpAccountConfiguration.SSL));
+
+                xml.WriteElementString("DomainRequired", smtpAccountConfiguration.Credentials.Username.Equals(smtpAccountConfiguration.AccountName) ? "on" : "off");
+            }
+            else if (accountConfiguration is GdataAccountConfiguration gdataAccountConfiguration)
+            {
+                xml.WriteElementString("Type", "GDATA");
+                xml.WriteElementString("DomainRequired", gdataAccountConfiguration.Credentials.Username.Equals(gdataAccountConfiguration.AccountName) ? "on" : "off");
+                if (gdataAccountConfiguration is GdataSettingsAccountConfiguration gdataGroupwareAccountConfiguration)
+                {
+                    xml.WriteElementString("ShowRandomColorForLabelsWithoutColor", "http://licensing.zaltavik.com/XSD/accounts", gdataGroupwareAccountConfiguration.ShowRandomColorForLabelsWithoutColor ? "true" : "false");
+                }
+            }
+            else if (accountConfiguration is AirSyncAccountConfiguration airsyncAccountConfiguration)
+            {
+                xml.WriteElementString("Type", "DeltaSync");
+                xml.WriteElementString("Server", airsyncAccountConfiguration.Server);
+                xml.WriteElementString("DomainRequired", airsyncAccountConfiguration.Credentials.Username.Equals(airsyncAccountConfiguration.AccountName) ? "on" : "off");
+            }
+            else if (accountConfiguration is ExchangeAccountConfiguration exchangeAccountConfiguration)
+            {
+                xml.WriteElementString("Type", "EXCH");
+                xml.WriteElementString("Server", exchangeAccountConfiguration.Server);
+                xml.WriteElementString("DomainRequired", exchangeAccountConfiguration.Credentials.Username.Equals(exchangeAccountConfiguration.AccountName) ? "on" : "off");
+                
+                if (exchangeAccountConfiguration.LimitedSyncEnabled)
+                {
+                    xml.WriteElementString("LimitedSyncEnabled", "http://licensing.zaltavik.com/XSD/accounts", "true");
+                    xml.WriteElementString("LimitedSyncWindow", "http://licensing.zaltavik.com/XSD/accounts", exchangeAccountConfiguration.LimitedSyncWindow.Ticks.ToString());
+                }
+            }
+            else if (accountConfiguration is OabAccountConfiguration oabAccountConfiguration)
+            {
+                xml.WriteElementString("Type", "EXCH-OAB");
+                xml.WriteElementString("Server", oabAccountConfiguration.Server);
+                xml.WriteElementString("DomainRequired", oabAccountConfiguration.Credentials.Username.Equals(oabAccountConfiguration.AccountName) ? "on" : "off");
+            }
+        }
+
+        private void WriteProtocol(XmlWriter xml, IAccountConfiguration accountConfiguration)
+        {
+            // The Protocol element uses the autodiscover response namespace. Client-specific
+            // fields use the accounts namespace.
+            xml.WriteStartElement("Protocol", "http://schemas.microsoft.com/exchange/autodiscover/outlook/responseschema/2006a");
+
+            WriteAccountConfiguration(xml, accountConfiguration);
+
+            // Credential models other than the two handled below are written as
+            // UseAccountDefaults.
+            var credentialsMode = "UseAccountDefaults";
+            if (accountConfiguration is IBindableAccountConfiguration bindableAccount)
+            {
+                switch (bindableAccount.AccountCredentialsModel)
+                {
+                    case CredentialsModelTypes.UseBindingAccount:
+                        credentialsMode = "UseBindingAccount";
+                        break;
+                    case CredentialsModelTypes.Anonymous:
+                        credentialsMode = "Anonymous";
+                        break;
+                }
+            }
+            xml.WriteElementString("CredentialsMode", "http://licensing.zaltavik.com/XSD/accounts", credentialsMode);
+
+            // Login name and password are written only when the configuration uses its own
+            // credentials, meaning it is not bindable or it uses account defaults.
+            if (!(accountConfiguration is IBindableAccountConfiguration acc) || acc.AccountCredentialsModel == CredentialsModelTypes.UseAccountDefaults)
+            {
+                xml.WriteElementString("LoginName", accountConfiguration.Credentials.Username);
+                if (IncludePassword != PasswordExport.No && accountConfiguration.HasPasswordSecretSet())
+                {
+                    if (IncludePassword == PasswordExport.Plain)
+                    {
+                        xml.WriteElementString("Password", "http://licensing.zaltavik.com/XSD/accounts", accountConfiguration.Credentials.RevealPassword());
+                    }
+                    else
+                    {
+                        xml.WriteElementString("Password", "http://licensing.zaltavik.com/XSD/accounts", EncryptText(accountConfiguration.Credentials.RevealPassword()));
+                    }
+                }
+            }
+
+            xml.WriteElementString("Enabled", "http://licensing.zaltavik.com/XSD/accounts", accountConfiguration.Enabled ? "true" : "false");
+
+            if (accountConfiguration is IAccountConfigurationWithAvatar withAvatar)
+                WriteAvatar(xml, "http://licensing.zaltavik.com/XSD/accounts", withAvatar);
+
+            xml.WriteEndElement();
+        }
+
+        /// <summary>
+        /// Unknown TLS values are written as AUTO.
+        /// </summary>
+        private string GetEncryption(TlsType type)
+        {
+            return type switch
+            {
+                TlsType.None => "NONE",
+                TlsType.Auto => "AUTO",
+                TlsType.Tls => "TLS",
+                TlsType.Ssl => "SSL",
+                _ => "AUTO",
+            };
+        }
+
+        private string GetRuleScope(RuleScope scope)
+        {
+            return scope switch
+            {
+                RuleScope.SpecifiedAccount => "SpecifiedAccount",
+                RuleScope.AllAccounts => "AllAccounts",
+                _ => "AllLocalAccounts",
+            };
+        }
+
+        private string GetParentType(Storage.Application.ItemType type)
+        {
+            return type switch
+            {
+                Storage.Application.ItemType.All => "All",
+                Storage.Application.ItemType.Contact => "Contact",
+                Storage.Application.ItemType.Event => "Event",
+                Storage.Application.ItemType.Mail => "Mail",
+                Storage.Application.ItemType.Task => "Task",
+                Storage.Application.ItemType.Note => "Note",
+                Storage.Application.ItemType.None => "None",
+                _ => type.ToString(),
+            };
+        }
+
+        private string GetRuleType(RuleType type)
+        {
+            return type switch
+            {
+                RuleType.RuleOnly => "Composed",
+                RuleType.BlackList => "Blacklist",
+                RuleType.WhiteList => "Whitelist",
+                _ => "None",
+            };
+        }
+
+        /// <summary>
+        /// Gives the value of the accounts crypted element. EncryptedByCustomPassword gives
+        /// "custom" when a password is set and "yes" when it is empty. Every mode other than Plain
+        /// or EncryptedByCustomPassword gives "no".
+        /// </summary>
+        private string GetEncryption()
+        {
+            if (IncludePassword == PasswordExport.Plain)
+                return "plain";
+            else if (IncludePassword == PasswordExport.EncryptedByCustomPassword)
+            {
+                if (!string.IsNullOrEmpty(Password))
+                    return "custom";
+                else
+                    return "yes";
+            }
+            else
+                return "no";
+        }
+
+        /// <summary>
+        /// Called after each exported item with a 1-based count. The default implementation does
+        /// nothing.
+        /// </summary>
+        protected virtual void ReportProgress(int exported, int totalCount, SettingsExporter.Stage stage)
+        {
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using RenriVel.Security;
+using System;
+
+namespace RenriVel.UI.Mail
+{
+    public class BaseDecoderFactory
+    {
+        public static bool IsDecoderNeeded(RenriVel.Mail.IMail mail)
+        {
+            return PgpMimeDecoder.IsPgpMime(mail);
+        }
+
+        public static ICryptographicDecoder? CreateDecoder(RenriVel.Mail.IMail mail, SecurityManager securityManager,
+            EventHandler<PassphraseEventArgs>? passphraseNeeded = null, EventHandler<PassphraseEventArgs>? passphraseValidated = null, bool synchronous = false)
+        {
+            if (!PgpMimeDecoder.IsPgpMime(mail))
+                return null;
+
+            var decoder = new PgpMimeDecoder(mail, securityManager);
+            if (passphraseNeeded != null)
+                decoder.PassphraseNeeded += passphraseNeeded;
+            if (passphraseValidated != null)
+                decoder.PassphraseValidated += passphraseValidated;
+
+            decoder.Decode();
+
+            if (passphraseNeeded != null)
+                decoder.PassphraseNeeded -= passphraseNeeded;
+            if (passphraseValidated != null)
+                decoder.PassphraseValidated -= passphraseValidated;
+
+            return decoder;
+        }
+    }
+}

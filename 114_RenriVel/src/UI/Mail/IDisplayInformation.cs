@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+
+namespace RenriVel.UI.Mail;
+
+/// <summary>
+/// Describes a body part to display. IsPlain compares the media type ignoring case, so "Text/Plain"
+/// also counts as plain.
+/// </summary>
+public interface IDisplayInformation
+{
+    /// <summary>
+    /// Returns the content type.
+    /// </summary>
+    string ContentType { get; }
+
+    /// <summary>
+    /// Returns the media type.
+    /// </summary>
+    string MediaType { get; }
+
+    /// <summary>
+    /// Returns whether or not the information is plain text.
+    /// </summary>
+    bool IsPlain { get => MediaType.Equals("text/plain",
+        StringComparison.OrdinalIgnoreCase); }
+
+    /// <summary>
+    /// Returns the character set.
+    /// </summary>
+    string CharSet { get; }
+
+    /// <summary>
+    /// Returns the content stream.
+    /// </summary>
+    Stream ContentStream { get; }
+}

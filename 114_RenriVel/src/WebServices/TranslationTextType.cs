@@ -1,0 +1,9 @@
+namespace RenriVel.WebServices;
+
+/// <summary>
+/// Format of text sent for translation.
+/// </summary>
+public enum TranslationTextType
+{
+    HTML, Plain
+}

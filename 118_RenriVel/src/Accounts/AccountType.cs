@@ -1,0 +1,23 @@
+using System.Text.Json.Serialization;
+
+namespace RenriVel.Accounts;
+
+/// <summary>
+/// Each value is a single bit, so types combine. The JSON form uses member names, comma-separated
+/// when combined.
+/// </summary>
+[Flags, JsonConverter(typeof(JsonStringEnumConverter<AccountType>))]
+public enum AccountType
+{
+    Mail = 1 << 1,
+    Contact = 1 << 2,
+    Calendar = 1 << 3,
+    Note = 1 << 5,
+    Chat = 1 << 16,
+    Category = 1 << 17,
+    Search = 1 << 18,
+    CloudStorage = 1 << 19,
+    OnlineMeeting = 1 << 20,
+    Rules = 1 << 21,
+    Sync = 1 << 22
+}

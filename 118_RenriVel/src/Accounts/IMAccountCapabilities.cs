@@ -1,0 +1,35 @@
+namespace RenriVel.Accounts;
+
+/// <summary>
+/// Represents IM account capabilities.
+/// </summary>
+[Flags]
+public enum IMAccountCapabilities
+{
+    /// <summary>
+    /// Bits 0 to 17 are used in order. None is 0, so no capability is set.
+    /// </summary>
+    None = 0,
+    ServiceDiscovery = 1 << 0,
+    FileTransfer = 1 << 1,
+    ProfileInfo = 1 << 2,
+    MessageArchive = 1 << 3,
+    ContactListUpdate = 1 << 4,
+    UserMentions = 1 << 5,
+    ChannelMentions = 1 << 6,
+    FormatedMessageText = 1 << 7,
+    SupportsChannels = 1 << 8,
+    StatusChange = 1 << 9,
+    StatusEmoji = 1 << 10,
+    SingleFileTransfer = 1 << 11,
+    SupportsPrivateChannels = 1 << 12,
+    SupportsPublicChannels = 1 << 13,
+    OpenChat = 1 << 14,
+    /// <summary>
+    /// This is a bit of its own, separate from UserMentions and ChannelMentions, so each must be
+    /// tested on its own.
+    /// </summary>
+    UserChannelMentions = 1 << 15,  // '@' mentions valid users OR channels ( and shows clickable 'chips' )
+    ShowUserIds = 1 << 16,          // shows account ID instead of nickname
+    HideUserStatus = 1 << 17,       // for example does not report host status
+}

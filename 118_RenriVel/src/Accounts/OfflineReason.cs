@@ -1,0 +1,15 @@
+namespace RenriVel.Accounts;
+
+/// <summary>
+/// Why an account went offline.
+/// </summary>
+public enum OfflineReason
+{
+    User,
+    NetworkAvailability,
+    ApplicationShutdown,
+    Restriction,
+    ConfigurationChanged,
+    BrokenConnection,
+    LoginCanceled,
+}

@@ -1,0 +1,31 @@
+namespace RenriVel;
+
+[Flags]
+public enum ChatSpecialFolderType
+{
+    None = 0,
+    DirectMessages = 1,
+    Multichat = 1 << 1,
+    Channels = 1 << 2,
+    Threads = 1 << 3,
+    MentionsReactions = 1 << 4,
+    Drafts = 1 << 5,
+    Stars = 1 << 6,
+    External = 1 << 7,
+    Team = 1 << 8,
+    Groups = 1 << 9,
+    TeamChannel = 1 << 10,
+    StarredMessages = 1 << 11,
+    Mentions = 1 << 12,
+    Invited = 1 << 13,
+    /// <summary>
+    /// FolderCategories leaves out Threads, MentionsReactions, Drafts, TeamChannel,
+    /// StarredMessages, Mentions and Invited.
+    /// </summary>
+    FolderCategories = DirectMessages | Multichat | Channels | Stars | External | Team | Groups,
+    /// <summary>
+    /// TeamChannel, Mentions and Invited belong to neither composite.
+    /// </summary>
+    SpecialFolders = Threads | MentionsReactions | Drafts | StarredMessages,
+
+}

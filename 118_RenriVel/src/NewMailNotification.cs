@@ -1,0 +1,13 @@
+namespace RenriVel;
+
+public enum NewMailNotification
+{
+    /// <summary>
+    /// Unset is 0, the default value of an uninitialized field.
+    /// </summary>
+    Unset,
+    Manual,
+    Foreground,
+    Background,
+    Push
+}

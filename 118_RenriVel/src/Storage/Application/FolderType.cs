@@ -1,0 +1,20 @@
+using System;
+using System.Text.Json.Serialization;
+
+namespace RenriVel.Storage.Application;
+
+/// <summary>
+/// Bit flags; a folder can hold several types, for example Mail | Event = 10.
+/// </summary>
+[Flags]
+public enum FolderType
+{
+    Root = 1,
+    Mail = 2,
+    Contact = 4,
+    Event = 8,
+    Task = 16,
+    Note = 32,
+    IndexedAttachment = 64,
+    Chat = 128
+}

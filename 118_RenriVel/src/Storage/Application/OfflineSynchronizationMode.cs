@@ -1,0 +1,18 @@
+namespace RenriVel.Storage.Application;
+
+public enum OfflineSynchronizationScope
+{
+    Folder,
+    FolderAndSubfolders
+}
+
+/// <summary>
+/// How much of each item is kept offline, from none up to body and attachments.
+/// </summary>
+public enum OfflineSynchronizationMode
+{
+    None,
+    Headers,
+    Body,
+    BodyAndAttachments
+}

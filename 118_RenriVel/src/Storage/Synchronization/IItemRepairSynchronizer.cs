@@ -1,0 +1,11 @@
+namespace RenriVel.Storage.Synchronization;
+
+public interface IItemRepairSynchronizer
+{
+	/// <summary>
+	/// Repair is reported as supported unless an implementer overrides this.
+	/// </summary>
+	public bool SupportsRepair => true;
+
+	Task<int?> RepairItemsAsync(IEnumerable<object> items);
+}

@@ -1,0 +1,15 @@
+#pragma warning disable CS0618
+using System.Runtime.Serialization;
+using System.CodeDom.Compiler;
+namespace Google.Apis.Kiota.Calendar.Calendars.Item.Acl.Item {
+    /// <summary>
+    /// Allowed values for the alt query parameter on a rule read; only JSON exists.
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+    public enum GetAltQueryParameterType
+    {
+        [EnumMember(Value = "json")]
+        Json,
+    }
+}
+#pragma warning restore CS0618

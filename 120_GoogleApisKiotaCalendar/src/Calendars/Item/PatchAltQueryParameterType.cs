@@ -1,0 +1,15 @@
+#pragma warning disable CS0618
+using System.Runtime.Serialization;
+using System.CodeDom.Compiler;
+namespace Google.Apis.Kiota.Calendar.Calendars.Item {
+    [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+    public enum PatchAltQueryParameterType
+    {
+        /// <summary>
+        /// The EnumMember value "json" is the text sent as alt, not the member name.
+        /// </summary>
+        [EnumMember(Value = "json")]
+        Json,
+    }
+}
+#pragma warning restore CS0618

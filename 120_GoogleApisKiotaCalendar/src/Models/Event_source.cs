@@ -1,0 +1,54 @@
+#pragma warning disable CS0618
+using Microsoft.Kiota.Abstractions.Serialization;
+using System;
+using System.Collections.Generic;
+using Google.Apis.Kiota.Calendar.Models;
+namespace Google.Apis.Kiota.Calendar.Models {
+    [System.CodeDom.Compiler.GeneratedCode("Kiota", "1.0.0")]
+    #pragma warning disable CS1591
+    public partial class Event_source : IAdditionalDataHolder, IParsable 
+    #pragma warning restore CS1591
+    {
+        /// <summary>Additional data that is not already defined.</summary>
+        public IDictionary<string, object> AdditionalData { get; set; }
+        /// <summary>Title of the source; for example a title of a web page or an email subject.</summary>
+        public string? Title { get; set; }
+        /// <summary>URL of the source pointing to a resource. The URL scheme must be HTTP or HTTPS.</summary>
+        public string? Url { get; set; }
+        /// <summary>
+        /// Instantiates a new <see cref="Event_source"/> and sets the default values.
+        /// </summary>
+        public Event_source() {
+            AdditionalData = new Dictionary<string, object>();
+        }
+        /// <summary>
+        /// Creates a new instance of the appropriate class based on discriminator value
+        /// </summary>
+        /// <returns>A <see cref="Event_source"/></returns>
+        /// <param name="parseNode">The parse node to use to read the discriminator value and create the object</param>
+        public static new Event_source CreateFromDiscriminatorValue(IParseNode parseNode) {
+            _ = parseNode ?? throw new ArgumentNullException(nameof(parseNode));
+            return new Event_source();
+        }
+        /// <summary>
+        /// The deserialization information for the current model
+        /// </summary>
+        public virtual IDictionary<string, Action<IParseNode>> GetFieldDeserializers() {
+            return new Dictionary<string, Action<IParseNode>> {
+                {"title", n => { Title = n.GetStringValue(); } },
+                {"url", n => { Url = n.GetStringValue(); } },
+            };
+        }
+        /// <summary>
+        /// Serializes information the current object
+        /// </summary>
+        /// <param name="writer">Serialization writer to use to serialize this model</param>
+        public virtual void Serialize(ISerializationWriter writer) {
+            _ = writer ?? throw new ArgumentNullException(nameof(writer));
+            writer.WriteStringValue("title", Title);
+            writer.WriteStringValue("url", Url);
+            writer.WriteAdditionalData(AdditionalData);
+        }
+    }
+}
+#pragma warning restore CS0618
