@@ -327,6 +327,7 @@ public sealed class SieveTokenizer
         {
             // Exclude text: from value
             token.Remove(0, token.Length);
+            SkipChar(); // Skip ":"
             SkipWhitespace(true, false, false); // Skip whitespace and hash comment on the same line
 
             string s;
