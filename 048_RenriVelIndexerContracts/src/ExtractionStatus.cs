@@ -9,5 +9,12 @@ public enum ExtractionStatus
     Processing = 1,
     Extracted = 2,
     Invalid = 3,
-    Failed = 4
+    Failed = 4,
+
+    // Names the server and the client use for the same values.
+    Running = Processing,
+    Done = Extracted,
+    Completed = Extracted,
+    Error = Failed,
+    NotFound = Invalid,
 }

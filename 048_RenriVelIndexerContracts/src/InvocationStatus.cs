@@ -34,4 +34,16 @@ public enum InvocationStatus
 
     // Failure: some arguments required for remote operation were invalid, client has bug - code needs to be fixed or client is not compatible with indexer executable
     ClientInvalid = 8,
+
+    // Failure: the pipe broke and the retries were used up
+    IoFailure = 9,
+
+    // Names the client uses for the same values.
+    Success = Ok,
+    ServerStarted = OkServerStarted,
+    ServerProcessFailure = ServerStartingError,
+    Timeout = ServerNotResponding,
+    OtherFailure = ServerUnexpectedError,
+    ServerUnavailable = ServerClosed,
+    NoClientInitialized = ClientInvalid,
 }

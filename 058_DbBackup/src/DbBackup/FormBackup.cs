@@ -19,7 +19,7 @@ using RenriVel.Storage.Data;
 using RenriVel.Utils;
 using Replace;
 using Cursors = System.Windows.Forms.Cursors;
-using Environment = Replace.Environment;
+using Environment = System.Environment;
 using Thread = System.Threading.Thread;
 namespace DbBackup
 {

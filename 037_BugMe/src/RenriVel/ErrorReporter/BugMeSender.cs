@@ -6,7 +6,7 @@ using RenriVel.Streams;
 using System;
 namespace RenriVel.ErrorReporter;
 
-public static class BugMeSender
+public static partial class BugMeSender
 {
     public static void SendReport(CrashReport report, ReportEnvelope envelope)
     {

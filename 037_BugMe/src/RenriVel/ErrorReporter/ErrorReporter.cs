@@ -108,6 +108,8 @@ namespace RenriVel.ErrorReporter
         }
 
         /// <inheritdoc />
+        public bool ReportException(Exception e, ReporterMode mode) => this.ReportException(e, false, mode);
+
         public bool ReportException(Exception e, bool showRestart, ReporterMode mode)
         {
             StackTrace stackTrace = this.GetStackTrace(e);
