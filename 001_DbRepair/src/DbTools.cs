@@ -99,7 +99,7 @@ namespace DbRepair
                     }
                     catch (SQLiteException ex)
                     {
-                        if (ex.ReturnCode == SQLiteErrorCode.Corrupt)
+                        if (ex.ResultCode == SQLiteErrorCode.Corrupt)
                         {
                             try
                             {
@@ -111,7 +111,7 @@ namespace DbRepair
                             {
                                 // A second corruption error ends this table quietly, keeping
                                 // whatever rows were copied.
-                                if (ex2.ReturnCode != SQLiteErrorCode.Corrupt)
+                                if (ex2.ResultCode != SQLiteErrorCode.Corrupt)
                                 {
                                     throw;
                                 }
@@ -219,7 +219,7 @@ namespace DbRepair
                             catch (SQLiteException ex)
                             {
                                 // Ignore Constraint errors (unique key, not null, etc)
-                                if (ex.ReturnCode != SQLiteErrorCode.Constraint)
+                                if (ex.ResultCode != SQLiteErrorCode.Constraint)
                                 {
                                     throw;
                                 }
@@ -294,12 +294,12 @@ namespace DbRepair
         /// Check Database integrity
         /// </summary>
         /// <param name="path">Path to sqlite info file.</param>
-        /// <param name="checkMode">CorruptionCheckMode.Full is slow but thorough, while Quick is fast but checks less.</param>
+        /// <param name="checkMode">CorruptionCheckMode.Normal is slow but thorough, while Quick is fast but checks less.</param>
         /// <returns>True if integrity check fails</returns>
         public static bool IsCorrupted(string path, IDbConnection connection, CorruptionCheckMode checkMode)
         {
             // Any other mode falls through to the header and freelist walk below.
-            if (checkMode == CorruptionCheckMode.Full || checkMode == CorruptionCheckMode.Quick)
+            if (checkMode == CorruptionCheckMode.Normal || checkMode == CorruptionCheckMode.Quick)
             {
                 using (IDbCommand cmd = connection.CreateCommand())
                 {

@@ -31,8 +31,7 @@ public class Program
     private static InterProcessIdProvider ids = null!;
 
     /// <summary>
-    /// Must be supplied through InjectDependencies before any item is indexed, otherwise the
-    /// BeforeFilter handler throws on a null reference.
+    /// Supplied through InjectDependencies in Main, before the host starts indexing.
     /// </summary>
     private static IExternalSettingsService? interactionController;
     private static IExternalSettingsService InteractionController
@@ -72,6 +71,7 @@ public class Program
                 return;
             }
 
+            InjectDependencies(new RegistryExternalSettingsService());
             using IHost host = CreateHostBuilder(args, rootLogger)
                 .Build();
 

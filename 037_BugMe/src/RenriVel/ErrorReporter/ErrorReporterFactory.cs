@@ -33,7 +33,7 @@ namespace RenriVel.ErrorReporter
 
         public IErrorReporter Create()
         {
-            return new ErrorReporter(this.brandName, this.productVersion, this.bugReportingUrl, this.applicationGuid,
+            return new global::RenriVel.ErrorReporter.ErrorReporter(this.brandName, this.productVersion, this.bugReportingUrl, this.applicationGuid,
                 this.hwGuid, this.reflectedType, this.reporterUI, this.defaultEmailAddress);
         }
     }

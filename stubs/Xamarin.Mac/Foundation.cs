@@ -1,0 +1,84 @@
+// Stand-in for the Foundation part of Xamarin.Mac (the macOS API), which cannot run here: only the
+// members that the macOS wrappers of the backup and repair tools call (023, 065). User defaults are
+// kept in memory for the life of the process.
+using System.Collections.Generic;
+using System.Diagnostics;
+
+namespace Foundation
+{
+    public class NSObject
+    {
+    }
+
+    public class NSString : NSObject
+    {
+        private readonly string value;
+
+        public NSString(string value)
+        {
+            this.value = value;
+        }
+
+        public static explicit operator NSString(string value) => new NSString(value);
+
+        public override string ToString() => this.value;
+
+        public override bool Equals(object obj) => obj is NSString other && other.value == this.value;
+
+        public override int GetHashCode() => this.value.GetHashCode();
+    }
+
+    public class NSNumber : NSObject
+    {
+        public int Int32Value { get; }
+
+        private NSNumber(int value)
+        {
+            this.Int32Value = value;
+        }
+
+        public static NSNumber FromInt32(int value) => new NSNumber(value);
+    }
+
+    public class NSArray : NSObject
+    {
+        public string[] Items { get; }
+
+        private NSArray(string[] items)
+        {
+            this.Items = items;
+        }
+
+        public static NSArray FromStrings(params string[] items) => new NSArray((string[])items.Clone());
+    }
+
+    public class NSUserDefaults : NSObject
+    {
+        private readonly Dictionary<NSString, NSObject> values = new Dictionary<NSString, NSObject>();
+
+        public static NSUserDefaults StandardUserDefaults { get; } = new NSUserDefaults();
+
+        public void SetValueForKey(NSObject value, NSString key)
+        {
+            lock (this.values)
+            {
+                this.values[key] = value;
+            }
+        }
+
+        public NSObject ValueForKey(NSString key)
+        {
+            lock (this.values)
+            {
+                return this.values.TryGetValue(key, out var value) ? value : null;
+            }
+        }
+    }
+
+    public class NSProcessInfo : NSObject
+    {
+        public static NSProcessInfo ProcessInfo { get; } = new NSProcessInfo();
+
+        public int ProcessIdentifier => Process.GetCurrentProcess().Id;
+    }
+}
