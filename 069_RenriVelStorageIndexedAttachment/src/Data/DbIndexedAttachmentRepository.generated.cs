@@ -273,14 +273,14 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 				string value = contentQuery.Value;
 				switch (contentQuery.Match)
 				{
-					case RenriVel.Storage.Query.QueryMatchType.Contains:
-					case RenriVel.Storage.Query.QueryMatchType.Regex:
-						// Contains and Regex search tokens anywhere; StartsWith and EndsWith use a
+					case RenriVel.Storage.Query.QueryMatchType.MatchExact:
+					case RenriVel.Storage.Query.QueryMatchType.MatchStartsWith:
+						// MatchExact and MatchStartsWith search the phrase; MatchContains and MatchNotContains use a
 						// different first ProcessFulltext argument. Other match types throw.
 						value = ProcessFulltext(value, true, true);
 						break;
-					case RenriVel.Storage.Query.QueryMatchType.StartsWith:
-					case RenriVel.Storage.Query.QueryMatchType.EndsWith:
+					case RenriVel.Storage.Query.QueryMatchType.MatchContains:
+					case RenriVel.Storage.Query.QueryMatchType.MatchNotContains:
 						value = ProcessFulltext(value, false, true);
 						break;
 					default: throw new NotImplementedException();
@@ -300,12 +300,12 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 				string value = senderReceiverDisplayNameQuery.Value;
 				switch (senderReceiverDisplayNameQuery.Match)
 				{
-					case RenriVel.Storage.Query.QueryMatchType.Contains:
-					case RenriVel.Storage.Query.QueryMatchType.Regex:
+					case RenriVel.Storage.Query.QueryMatchType.MatchExact:
+					case RenriVel.Storage.Query.QueryMatchType.MatchStartsWith:
 						value = ProcessFulltext(value, true, true);
 						break;
-					case RenriVel.Storage.Query.QueryMatchType.StartsWith:
-					case RenriVel.Storage.Query.QueryMatchType.EndsWith:
+					case RenriVel.Storage.Query.QueryMatchType.MatchContains:
+					case RenriVel.Storage.Query.QueryMatchType.MatchNotContains:
 						value = ProcessFulltext(value, false, true);
 						break;
 					default: throw new NotImplementedException();
@@ -322,12 +322,12 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 				string value = senderReceiverEmailAddressQuery.Value;
 				switch (senderReceiverEmailAddressQuery.Match)
 				{
-					case RenriVel.Storage.Query.QueryMatchType.Contains:
-					case RenriVel.Storage.Query.QueryMatchType.Regex:
+					case RenriVel.Storage.Query.QueryMatchType.MatchExact:
+					case RenriVel.Storage.Query.QueryMatchType.MatchStartsWith:
 						value = ProcessFulltext(value, true, true);
 						break;
-					case RenriVel.Storage.Query.QueryMatchType.StartsWith:
-					case RenriVel.Storage.Query.QueryMatchType.EndsWith:
+					case RenriVel.Storage.Query.QueryMatchType.MatchContains:
+					case RenriVel.Storage.Query.QueryMatchType.MatchNotContains:
 						value = ProcessFulltext(value, false, true);
 						break;
 					default: throw new NotImplementedException();
@@ -343,12 +343,12 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 				string value = itemSubjectQuery.Value;
 				switch (itemSubjectQuery.Match)
 				{
-					case RenriVel.Storage.Query.QueryMatchType.Contains:
-					case RenriVel.Storage.Query.QueryMatchType.Regex:
+					case RenriVel.Storage.Query.QueryMatchType.MatchExact:
+					case RenriVel.Storage.Query.QueryMatchType.MatchStartsWith:
 						value = ProcessFulltext(value, true, true);
 						break;
-					case RenriVel.Storage.Query.QueryMatchType.StartsWith:
-					case RenriVel.Storage.Query.QueryMatchType.EndsWith:
+					case RenriVel.Storage.Query.QueryMatchType.MatchContains:
+					case RenriVel.Storage.Query.QueryMatchType.MatchNotContains:
 						value = ProcessFulltext(value, false, true);
 						break;
 					default: throw new NotImplementedException();
@@ -364,12 +364,12 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 				string value = filenameQuery.Value;
 				switch (filenameQuery.Match)
 				{
-					case RenriVel.Storage.Query.QueryMatchType.Contains:
-					case RenriVel.Storage.Query.QueryMatchType.Regex:
+					case RenriVel.Storage.Query.QueryMatchType.MatchExact:
+					case RenriVel.Storage.Query.QueryMatchType.MatchStartsWith:
 						value = ProcessFulltext(value, true, true);
 						break;
-					case RenriVel.Storage.Query.QueryMatchType.StartsWith:
-					case RenriVel.Storage.Query.QueryMatchType.EndsWith:
+					case RenriVel.Storage.Query.QueryMatchType.MatchContains:
+					case RenriVel.Storage.Query.QueryMatchType.MatchNotContains:
 						value = ProcessFulltext(value, false, true);
 						break;
 					default: throw new NotImplementedException();

@@ -7,8 +7,8 @@ namespace RenriVel.Storage.IndexedAttachment.Query
         /// <summary>
         /// When phrase is true the text matches as a phrase; otherwise Anywhere in content.
         /// </summary>
-        public ContentQuery(string body, bool phrase) : base("content", body, phrase ? QueryMatchType.Phrase : 
-            QueryMatchType.Anywhere)
+        public ContentQuery(string body, bool phrase) : base("content", body, phrase ? QueryMatchType.MatchExact : 
+            QueryMatchType.MatchContains)
         {
         }
     }

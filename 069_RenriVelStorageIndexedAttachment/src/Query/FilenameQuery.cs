@@ -7,8 +7,8 @@ namespace RenriVel.Storage.IndexedAttachment.Query
         /// <summary>
         /// Searches the name field; phrase picks Phrase matching, otherwise Anywhere.
         /// </summary>
-        public FilenameQuery(string body, bool phrase) : base("name", body, phrase ? QueryMatchType.Phrase :
-            QueryMatchType.Anywhere)
+        public FilenameQuery(string body, bool phrase) : base("name", body, phrase ? QueryMatchType.MatchExact :
+            QueryMatchType.MatchContains)
         {
         }
     }

@@ -9,7 +9,7 @@ namespace RenriVel.Storage.IndexedAttachment.Query
         /// itself.
         /// </summary>
         public ItemSubjectQuery(string body, bool phrase) : base("parentItemSubject", body,
-            phrase ? QueryMatchType.Phrase : QueryMatchType.Anywhere)
+            phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

@@ -8,7 +8,7 @@ namespace RenriVel.Storage.IndexedAttachment.Query
         /// A single field holds sender or recipient; phrase selects Phrase over Anywhere matching.
         /// </summary>
         public SenderReceiverDisplayNameQuery(string body, bool phrase) : base("senderReceiverDisplayName",
-            body, phrase ? QueryMatchType.Phrase : QueryMatchType.Anywhere)
+            body, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

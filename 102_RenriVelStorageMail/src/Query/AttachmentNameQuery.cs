@@ -16,6 +16,6 @@ namespace RenriVel.Storage.Mail.Query;
 /// <see langword="false"/> to match any terms, otherwise <see langword="true"/>
 /// to match the content exactly.
 /// </param>
-public class AttachmentNameQuery(string body, bool phrase) : FieldQuery<string>("name", body, phrase ? QueryMatchType.MatchPhrase : QueryMatchType.MatchSimple)
+public class AttachmentNameQuery(string body, bool phrase) : FieldQuery<string>("name", body, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
 {
 }

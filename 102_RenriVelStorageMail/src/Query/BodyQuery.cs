@@ -13,6 +13,6 @@ namespace RenriVel.Storage.Mail.Query;
 /// <see langword="false"/> to match any terms, otherwise <see langword="true"/>
 /// to match the content exactly.
 /// </param>
-public class BodyQuery(string body, bool phrase) : FieldQuery<string>("body", body, phrase ? QueryMatchType.MatchPhrase : QueryMatchType.MatchSimple)
+public class BodyQuery(string body, bool phrase) : FieldQuery<string>("body", body, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
 {
 }

@@ -8,11 +8,11 @@ namespace RenriVel.Storage.Mail.Query;
 public class FolderIdAndUniqueIdQuery : BooleanQuery
 {
     public FolderIdAndUniqueIdQuery(ulong folderId,
-        IReadOnlyList<string> uniqueIds) : base(true, false, new FolderIdQuery(folderId), new UniqueIdQuery<string>(uniqueIds))
+        IReadOnlyList<string> uniqueIds) : base(true, new FolderIdQuery(folderId), new UniqueIdQuery<string>(uniqueIds))
     {
     }
     public FolderIdAndUniqueIdQuery(ulong folderId,
-        IReadOnlyList<ulong> uniqueIds) : base(true, false, new FolderIdQuery(folderId), new UniqueIdQuery<ulong>(uniqueIds))
+        IReadOnlyList<ulong> uniqueIds) : base(true, new FolderIdQuery(folderId), new UniqueIdQuery<ulong>(uniqueIds))
     {
     }
 }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Mail.Query
         /// <summary>
         /// phrase selects phrase matching; otherwise full-text matching is used on the notes.
         /// </summary>
-        public NotesQuery(string notes, bool phrase) : base("notes", notes, phrase ? QueryMatchType.Phrase : QueryMatchType.FullText)
+        public NotesQuery(string notes, bool phrase) : base("notes", notes, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Mail.Query
         /// <summary>
         /// phrase selects phrase matching; otherwise full-text matching is used on the subject.
         /// </summary>
-        public SubjectQuery(string subject, bool phrase) : base("subject", subject, phrase ? QueryMatchType.Phrase : QueryMatchType.FullText)
+        public SubjectQuery(string subject, bool phrase) : base("subject", subject, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

@@ -70,4 +70,24 @@ public enum QueryMatchType
     /// Daha büyük veya eşit.
     /// </summary>
     GreaterOrEqual,
+
+    /// <summary>
+    /// Tam metin dizininde birebir ifade uyumu.
+    /// </summary>
+    MatchExact,
+
+    /// <summary>
+    /// Tam metin dizininde ifade ile başlar.
+    /// </summary>
+    MatchStartsWith,
+
+    /// <summary>
+    /// Tam metin dizininde kelimeleri içerir.
+    /// </summary>
+    MatchContains,
+
+    /// <summary>
+    /// Tam metin dizininde kelimeleri içermez.
+    /// </summary>
+    MatchNotContains,
 }

@@ -18,9 +18,9 @@ public class FolderPathQuery : FieldQuery<string>
     /// Initializes a new instance of the <see cref="FolderPathQuery"/> class.
     /// </summary>
     /// <param name="path">The path.</param>
-    /// <param name="startsWith"><see langword="true"/> if using <see cref="QueryMatchType.StartsWith"/>, otherwise <see langword="false"/> for <see cref="QueryMatchType.Wildcarded"/>.</param>
+    /// <param name="startsWith"><see langword="true"/> if using <see cref="QueryMatchType.StartsWith"/>, otherwise <see langword="false"/> for <see cref="QueryMatchType.WildcardContains"/>.</param>
     public FolderPathQuery(string path, bool startsWith)
-        : base("path", path, startsWith ? QueryMatchType.StartsWith : QueryMatchType.Wildcarded)
+        : base("path", path, startsWith ? QueryMatchType.StartsWith : QueryMatchType.WildcardContains)
     {
     }
 }

@@ -952,12 +952,12 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
             var value = summaryQuery.Value;
             switch (query.Match)
             {
-                case QueryMatchType.EndsWith:
-                case QueryMatchType.IEndsWith:
+                case QueryMatchType.MatchExact:
+                case QueryMatchType.MatchStartsWith:
                     value = ProcessFulltext(value, true, true);
                     break;
-                case QueryMatchType.StartsWith:
-                case QueryMatchType.IStartsWith:
+                case QueryMatchType.MatchContains:
+                case QueryMatchType.MatchNotContains:
                     value = ProcessFulltext(value, false, true);
                     break;
                 default:
@@ -979,12 +979,12 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
             var value = descriptionQuery.Value;
             switch (query.Match)
             {
-                case QueryMatchType.EndsWith:
-                case QueryMatchType.IEndsWith:
+                case QueryMatchType.MatchExact:
+                case QueryMatchType.MatchStartsWith:
                     value = ProcessFulltext(value, true, true);
                     break;
-                case QueryMatchType.StartsWith:
-                case QueryMatchType.IStartsWith:
+                case QueryMatchType.MatchContains:
+                case QueryMatchType.MatchNotContains:
                     value = ProcessFulltext(value, false, true);
                     break;
                 default:

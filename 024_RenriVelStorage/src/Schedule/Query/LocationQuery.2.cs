@@ -15,7 +15,7 @@ namespace RenriVel.Storage.Schedule.Query
         : FieldQuery<string>(
             "location",
             location,
-            phrase ? QueryMatchType.Substring : QueryMatchType.Any)
+            phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
     {
     }
 }

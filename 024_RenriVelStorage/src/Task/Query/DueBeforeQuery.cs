@@ -23,7 +23,7 @@ namespace RenriVel.Storage.Task.Query
         /// DateTime.MaxValue.
         /// </summary>
         public DueBeforeQuery(DateTime endLocal)
-            : base(not: false, new QueryCondition[]
+            : base(false, new QueryCondition[]
             {
                 MatchAll(
                     new FloatingEndQuery(),

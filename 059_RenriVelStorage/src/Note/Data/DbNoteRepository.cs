@@ -350,13 +350,13 @@ namespace RenriVel.Storage.Note.Data
 				string value = titleQuery.Value;
 				switch (titleQuery.Match)
 				{
-					case QueryMatchType.AllWord:
-					case QueryMatchType.AnyWord:
+					case QueryMatchType.MatchExact:
+					case QueryMatchType.MatchStartsWith:
 						value = ProcessFulltext(value, true, true);
 						break;
 
-					case QueryMatchType.Contains:
-					case QueryMatchType.NotContains:
+					case QueryMatchType.MatchContains:
+					case QueryMatchType.MatchNotContains:
 						value = ProcessFulltext(value, false, true);
 						break;
 
@@ -383,13 +383,13 @@ namespace RenriVel.Storage.Note.Data
 				string value = bodyQuery.Value;
 				switch (bodyQuery.Match)
 				{
-					case QueryMatchType.AllWord:
-					case QueryMatchType.AnyWord:
+					case QueryMatchType.MatchExact:
+					case QueryMatchType.MatchStartsWith:
 						value = ProcessFulltext(value, true, true);
 						break;
 
-					case QueryMatchType.Contains:
-					case QueryMatchType.NotContains:
+					case QueryMatchType.MatchContains:
+					case QueryMatchType.MatchNotContains:
 						value = ProcessFulltext(value, false, true);
 						break;
 

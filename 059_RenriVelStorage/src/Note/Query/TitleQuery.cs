@@ -7,7 +7,7 @@ public class TitleQuery : FieldQuery<string>
 	/// <summary>
 	/// Despite its name, body is matched against the title field.
 	/// </summary>
-	public TitleQuery(string body, bool phrase) : base("title", body, phrase ? QueryMatchType.PhraseMatch : QueryMatchType.Match)
+	public TitleQuery(string body, bool phrase) : base("title", body, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
 	{
 	}
 }

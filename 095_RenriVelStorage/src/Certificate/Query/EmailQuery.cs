@@ -8,7 +8,7 @@ public class EmailQuery : FieldQuery<string>
     /// The match type is set explicitly to exact here, unlike the issuer and subject queries.
     /// </summary>
     public EmailQuery(string address)
-        : base("email", address, QueryMatchType.Exact)
+        : base("email", address, QueryMatchType.Equal)
     {
     }
 }

@@ -8,7 +8,7 @@ public class SerialNumberQuery : FieldQuery<string>
     /// Prefix match, so a partial serial number finds every certificate that starts with it.
     /// </summary>
     public SerialNumberQuery(string serialNumber)
-        : base("serialNumber", serialNumber, QueryMatchType.Prefix)
+        : base("serialNumber", serialNumber, QueryMatchType.StartsWith)
     {
     }
 }

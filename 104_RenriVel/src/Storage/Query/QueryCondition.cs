@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace RenriVel.Storage.Query
 {
@@ -14,6 +15,55 @@ namespace RenriVel.Storage.Query
         protected QueryCondition()
         {
 
+        }
+
+        /// <summary>
+        /// Gets the names of the item properties the condition reads; a condition that reads none
+        /// yields nothing.
+        /// </summary>
+        protected virtual IEnumerable<string> GetUsedPropertyNames()
+        {
+            yield break;
+        }
+
+        /// <summary>
+        /// Determines whether the text holds an unescaped wildcard ('*' or '?'); a backslash
+        /// escapes the next character.
+        /// </summary>
+        public static bool IsWildCardExpression(string? text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return false;
+            }
+
+            bool escaped = false;
+            foreach (char c in text)
+            {
+                if (c == '\\')
+                {
+                    escaped = !escaped;
+                    continue;
+                }
+
+                if ((c == '*' || c == '?') && !escaped)
+                {
+                    return true;
+                }
+
+                escaped = false;
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// Gets the match type to use for a value: a value with wildcards is matched with
+        /// <see cref="QueryMatchType.WildcardContains"/>, any other with the given type.
+        /// </summary>
+        public static QueryMatchType GetActualMatchType(QueryMatchType match, string? value)
+        {
+            return IsWildCardExpression(value) ? QueryMatchType.WildcardContains : match;
         }
     }
 }

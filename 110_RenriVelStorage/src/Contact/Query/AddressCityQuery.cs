@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query {
         /// <summary>
         /// Matches the "city" field; phrase selects Text, otherwise AllText.
         /// </summary>
-        public AddressCityQuery(string city, bool phrase) : base("city", city, phrase ? QueryMatchType.Text : QueryMatchType.AllText)
+        public AddressCityQuery(string city, bool phrase) : base("city", city, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

@@ -6,7 +6,7 @@ namespace RenriVel.Storage.Contact.Query {
         /// <summary>
         /// Matches the "country" field; phrase selects Text, otherwise AllText.
         /// </summary>
-        public AddressCountryQuery(string country, bool phrase) : base("country", country, phrase ? QueryMatchType.Text : QueryMatchType.AllText)
+        public AddressCountryQuery(string country, bool phrase) : base("country", country, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

@@ -6,7 +6,7 @@ namespace RenriVel.Storage.Contact.Query {
         /// <summary>
         /// Matches the "county" field; phrase selects Text, otherwise AllText.
         /// </summary>
-        public AddressCountyQuery(string county, bool phrase) : base("county", county, phrase ? QueryMatchType.Text : QueryMatchType.AllText)
+        public AddressCountyQuery(string county, bool phrase) : base("county", county, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

@@ -19,7 +19,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Searches the same text in street, county, country, zip and city.
         /// </summary>
-        public AddressQuery(string address, bool phrase) : base(false, false, 
+        public AddressQuery(string address, bool phrase) : base(false, 
             new AddressStreetQuery(address, phrase), 
             new AddressCountyQuery(address, phrase), 
             new AddressCountryQuery(address, phrase), 
@@ -37,6 +37,6 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Picks Text or AllText as each child does, then refines it through GetActualMatchType.
         /// </summary>
-        public QueryMatchType Match => QueryCondition.GetActualMatchType(Phrase ? QueryMatchType.Text : QueryMatchType.AllText, Address);
+        public QueryMatchType Match => QueryCondition.GetActualMatchType(Phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains, Address);
     }
 }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query {
         /// <summary>
         /// Matches the "street" field; phrase selects Text, otherwise AllText.
         /// </summary>
-        public AddressStreetQuery(string street, bool phrase) : base("street", street, phrase ? QueryMatchType.Text : QueryMatchType.AllText)
+        public AddressStreetQuery(string street, bool phrase) : base("street", street, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query {
         /// <summary>
         /// Matches the "zip" field; phrase selects Text, otherwise AllText.
         /// </summary>
-        public AddressZipQuery(string zip, bool phrase) : base("zip", zip, phrase ? QueryMatchType.Text : QueryMatchType.AllText)
+        public AddressZipQuery(string zip, bool phrase) : base("zip", zip, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

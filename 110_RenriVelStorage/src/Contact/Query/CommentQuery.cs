@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query {
         /// <summary>
         /// Matches the "comment" field; phrase selects Text, otherwise AllText.
         /// </summary>
-        public CommentQuery(string comment, bool phrase) : base("comment", comment, phrase ? QueryMatchType.Text : QueryMatchType.AllText)
+        public CommentQuery(string comment, bool phrase) : base("comment", comment, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
         }
     }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Wildcard matching unless phrase is set.
         /// </summary>
-        public DepartmentQuery(string department, bool phrase) : base("department", department, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public DepartmentQuery(string department, bool phrase) : base("department", department, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

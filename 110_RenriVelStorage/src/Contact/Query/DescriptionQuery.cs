@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Wildcard matching unless phrase is set.
         /// </summary>
-        public DescriptionQuery(string description, bool phrase) : base("description", description, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public DescriptionQuery(string description, bool phrase) : base("description", description, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

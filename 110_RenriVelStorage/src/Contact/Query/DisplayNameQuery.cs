@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Wildcard matching unless phrase is set.
         /// </summary>
-        public DisplayNameQuery(string displayName, bool phrase) : base("displayName", displayName, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public DisplayNameQuery(string displayName, bool phrase) : base("displayName", displayName, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Wildcard matching unless phrase is set.
         /// </summary>
-        public FileAsQuery(string fileAs, bool phrase) : base("fileAs", fileAs, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public FileAsQuery(string fileAs, bool phrase) : base("fileAs", fileAs, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

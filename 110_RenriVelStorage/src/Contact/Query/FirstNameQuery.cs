@@ -8,8 +8,8 @@ namespace RenriVel.Storage.Contact.Query
         /// The single-argument overload matches exactly; the two-argument one uses wildcard or
         /// phrase matching.
         /// </summary>
-        public FirstNameQuery(string firstName) : base("firstName", firstName, QueryMatchType.Exact) { }
-        public FirstNameQuery(string firstName, bool phrase) : base("firstName", firstName, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public FirstNameQuery(string firstName) : base("firstName", firstName, QueryMatchType.Equal) { }
+        public FirstNameQuery(string firstName, bool phrase) : base("firstName", firstName, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

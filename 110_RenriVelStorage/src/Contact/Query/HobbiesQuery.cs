@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Wildcard matching unless phrase is set.
         /// </summary>
-        public HobbiesQuery(string hobbies, bool phrase) : base("hobbies", hobbies, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public HobbiesQuery(string hobbies, bool phrase) : base("hobbies", hobbies, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -12,7 +12,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// The url is what gets matched against "homePages".
         /// </summary>
-        public HomepageQuery(string purpose, string url, bool phrase) : base("homePages", url, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public HomepageQuery(string purpose, string url, bool phrase) : base("homePages", url, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         {
             Purpose = purpose;
         }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Targets the same "displayName" property name as DisplayNameQuery.
         /// </summary>
-        public ImNameQuery(string imName, bool phrase) : base("displayName", imName, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public ImNameQuery(string imName, bool phrase) : base("displayName", imName, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -7,6 +7,6 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Matches only values that start with the given text.
         /// </summary>
-        public ImSpecificUinQuery(string specificUin) : base("specificUin", specificUin, QueryMatchType.Prefix) { }
+        public ImSpecificUinQuery(string specificUin) : base("specificUin", specificUin, QueryMatchType.StartsWith) { }
     }
 }

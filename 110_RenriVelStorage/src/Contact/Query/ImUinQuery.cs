@@ -7,8 +7,8 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// The single-argument overload is exact; the other uses wildcard or phrase.
         /// </summary>
-        public ImUinQuery(string imUin) : base("imUin", imUin, QueryMatchType.Exact) { }
-        public ImUinQuery(string imUin, bool phrase) : base("imUin", imUin, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public ImUinQuery(string imUin) : base("imUin", imUin, QueryMatchType.Equal) { }
+        public ImUinQuery(string imUin, bool phrase) : base("imUin", imUin, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -7,8 +7,8 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// The single-argument overload is exact; the other uses wildcard or phrase.
         /// </summary>
-        public LastNameQuery(string lastName) : base("lastName", lastName, QueryMatchType.Exact) { }
-        public LastNameQuery(string lastName, bool phrase) : base("lastName", lastName, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public LastNameQuery(string lastName) : base("lastName", lastName, QueryMatchType.Equal) { }
+        public LastNameQuery(string lastName, bool phrase) : base("lastName", lastName, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

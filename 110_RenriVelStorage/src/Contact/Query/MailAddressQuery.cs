@@ -7,8 +7,8 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// The exact overload is for whole addresses; the other allows wildcard or phrase search.
         /// </summary>
-        public MailAddressQuery(string emailAddress) : base("email", emailAddress, QueryMatchType.Exact) { }
-        public MailAddressQuery(string emailAddress, bool phrase) : base("email", emailAddress, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public MailAddressQuery(string emailAddress) : base("email", emailAddress, QueryMatchType.Equal) { }
+        public MailAddressQuery(string emailAddress, bool phrase) : base("email", emailAddress, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Targets the same "displayName" property name as DisplayNameQuery.
         /// </summary>
-        public MailNameQuery(string emailName, bool phrase) : base("displayName", emailName, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public MailNameQuery(string emailName, bool phrase) : base("displayName", emailName, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -11,7 +11,7 @@ namespace RenriVel.Storage.Contact.Query
         public string Name { get; }
         public bool Phrase { get; }
 
-        public MailQuery(string name, bool phrase) : base(false, false, new MailAddressQuery(name, phrase), new MailNameQuery(name, phrase))
+        public MailQuery(string name, bool phrase) : base(false, new MailAddressQuery(name, phrase), new MailNameQuery(name, phrase))
         {
             Name = name;
             Phrase = phrase;
@@ -20,8 +20,8 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// The effective match type can depend on the text itself, not only on the phrase flag.
         /// </summary>
-        public QueryMatchType Match => QueryCondition.GetActualMatchType(Phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard, Name);
-        public bool IsWildcardText => Match == QueryMatchType.Phrase || Match == QueryMatchType.Wildcard;
+        public QueryMatchType Match => QueryCondition.GetActualMatchType(Phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains, Name);
+        public bool IsWildcardText => Match == QueryMatchType.MatchExact || Match == QueryMatchType.MatchContains;
 
         public override int GetHashCode()
         {

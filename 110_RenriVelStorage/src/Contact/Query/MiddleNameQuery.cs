@@ -4,7 +4,7 @@ namespace RenriVel.Storage.Contact.Query
 
     public class MiddleNameQuery : FieldQuery<string>
     {
-        public MiddleNameQuery(string middleName, bool phrase) : base("middleName", middleName, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public MiddleNameQuery(string middleName, bool phrase) : base("middleName", middleName, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -13,7 +13,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// SuffixQuery is not among these subqueries.
         /// </summary>
-        public NameQuery(string name, bool phrase) : base(false, false, new FirstNameQuery(name, phrase), new MiddleNameQuery(name, phrase), new LastNameQuery(name, phrase),
+        public NameQuery(string name, bool phrase) : base(false, new FirstNameQuery(name, phrase), new MiddleNameQuery(name, phrase), new LastNameQuery(name, phrase),
             new FileAsQuery(name, phrase), new DisplayNameQuery(name, phrase), new NickNameQuery(name, phrase),
             new PrefixQuery(name, phrase), new TitleQuery(name, phrase), new OrganizationQuery(name, phrase))
         {
@@ -38,6 +38,6 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Same derivation as MailQuery.Match.
         /// </summary>
-        public QueryMatchType Match => QueryCondition.GetActualMatchType(Phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard, Name);
+        public QueryMatchType Match => QueryCondition.GetActualMatchType(Phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains, Name);
     }
 }

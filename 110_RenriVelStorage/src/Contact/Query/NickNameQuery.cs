@@ -7,8 +7,8 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// The single-argument overload is exact; the other uses wildcard or phrase.
         /// </summary>
-        public NickNameQuery(string nickName) : base("nickName", nickName, QueryMatchType.Exact) { }
-        public NickNameQuery(string nickName, bool phrase) : base("nickName", nickName, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public NickNameQuery(string nickName) : base("nickName", nickName, QueryMatchType.Equal) { }
+        public NickNameQuery(string nickName, bool phrase) : base("nickName", nickName, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Wildcard matching unless phrase is set.
         /// </summary>
-        public OfficeQuery(string office, bool phrase) : base("office", office, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public OfficeQuery(string office, bool phrase) : base("office", office, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Wildcard matching unless phrase is set.
         /// </summary>
-        public OrganizationQuery(string organization, bool phrase) : base("organization", organization, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public OrganizationQuery(string organization, bool phrase) : base("organization", organization, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

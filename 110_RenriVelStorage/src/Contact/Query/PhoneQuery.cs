@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Matches against "telephoneNumber".
         /// </summary>
-        public PhoneQuery(string phone, bool phrase) : base("telephoneNumber", phone, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public PhoneQuery(string phone, bool phrase) : base("telephoneNumber", phone, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Name prefix field, not a prefix match.
         /// </summary>
-        public PrefixQuery(string prefix, bool phrase) : base("prefix", prefix, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public PrefixQuery(string prefix, bool phrase) : base("prefix", prefix, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

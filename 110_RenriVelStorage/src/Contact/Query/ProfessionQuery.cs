@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Wildcard matching unless phrase is set.
         /// </summary>
-        public ProfessionQuery(string profession, bool phrase) : base("profession", profession, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public ProfessionQuery(string profession, bool phrase) : base("profession", profession, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

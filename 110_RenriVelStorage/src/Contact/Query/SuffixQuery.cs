@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Wildcard matching unless phrase is set.
         /// </summary>
-        public SuffixQuery(string suffix, bool phrase) : base("suffix", suffix, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public SuffixQuery(string suffix, bool phrase) : base("suffix", suffix, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

@@ -7,7 +7,7 @@ namespace RenriVel.Storage.Contact.Query
         /// <summary>
         /// Also one of NameQuery's subqueries.
         /// </summary>
-        public TitleQuery(string title, bool phrase) : base("title", title, phrase ? QueryMatchType.Phrase : QueryMatchType.Wildcard)
+        public TitleQuery(string title, bool phrase) : base("title", title, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)
         { }
     }
 }

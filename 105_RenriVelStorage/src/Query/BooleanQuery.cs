@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace RenriVel.Storage.Query;
+
+/// <summary>
+/// Combines conditions: all must match (AND) when <see cref="IsMatchAll"/> is true, any (OR) otherwise.
+/// </summary>
+public class BooleanQuery : QueryCondition
+{
+    /// <summary>
+    /// Gets a value indicating whether all conditions must match.
+    /// </summary>
+    public bool IsMatchAll { get; }
+
+    /// <summary>
+    /// Gets the combined conditions.
+    /// </summary>
+    public IReadOnlyList<QueryCondition> Conditions { get; }
+
+    public BooleanQuery(bool isMatchAll, params QueryCondition[] conditions)
+    {
+        IsMatchAll = isMatchAll;
+        Conditions = conditions;
+    }
+
+    /// <summary>
+    /// A query that matches when all of the conditions match.
+    /// </summary>
+    public static BooleanQuery MatchAll(params QueryCondition[] conditions) => new BooleanQuery(true, conditions);
+
+    /// <summary>
+    /// A query that matches when any of the conditions matches.
+    /// </summary>
+    public static BooleanQuery MatchAny(params QueryCondition[] conditions) => new BooleanQuery(false, conditions);
+
+    /// <inheritdoc />
+    public override int GetHashCode()
+    {
+        int hashCode = IsMatchAll.GetHashCode();
+        foreach (var condition in Conditions)
+        {
+            hashCode ^= condition.GetHashCode();
+        }
+
+        return hashCode;
+    }
+
+    /// <inheritdoc />
+    public override bool Equals(object? obj)
+    {
+        return obj is BooleanQuery other && IsMatchAll == other.IsMatchAll && Conditions.SequenceEqual(other.Conditions);
+    }
+}
