@@ -1,3 +1,4 @@
+using Tracing = RenriVel.Logging.TraceSwitches;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -12,7 +12,7 @@ using System.Text;
 using Microsoft.Data.Sqlite;
 using SQLitePCL;
 using System.Threading;
-using Tracing;
+using static RenriVel.Logging.TraceSwitches;
 
 namespace RenriVel.Storage.Data
 {

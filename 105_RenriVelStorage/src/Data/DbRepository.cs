@@ -1,6 +1,7 @@
 #nullable disable
 namespace RenriVel.Storage.Data
 {
+   using Tracing = RenriVel.Logging.TraceSwitches;
    using System;
    using System.Data;
    using System.Collections;
@@ -2600,9 +2601,8 @@ namespace RenriVel.Storage.Data
          }
       }
       
-      [GeneratedRegex(@"^(([^\\])|(\\\\))*$")]
-      [SuppressMessage("ReSharper", "VariableHidesOuterVariable")]
-      private static partial Regex AllJustEscapesRegex();
+      private static readonly Regex allJustEscapesRegex = new Regex(@"^(([^\\])|(\\\\))*$");
+      private static Regex AllJustEscapesRegex() => allJustEscapesRegex;
       
       /// <summary>
       /// When every backslash belongs to a doubled pair, the pairs are collapsed and no ESCAPE

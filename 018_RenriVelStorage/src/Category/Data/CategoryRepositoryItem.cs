@@ -32,6 +32,8 @@ public class CategoryRepositoryItem(ulong oid, string? uniqueId, CategoryObjectF
   }
 
   public CategoryObjectFlags Flags { get; set; } = flags;
+  public bool WithoutColor => Flags.HasFlag(CategoryObjectFlags.WithoutColor);
+  public bool HasColor => !Flags.HasFlag(CategoryObjectFlags.WithoutColor);
   public ulong SynchronizationFlags { get; set; }
   public string? UniqueId { get; set; } = uniqueId;
   public string Name { get; set; } = name;

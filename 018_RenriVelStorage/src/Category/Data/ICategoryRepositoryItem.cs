@@ -19,6 +19,6 @@ public interface ICategoryRepositoryItem : IRepositoryItem
   /// <summary>
   /// Both are derived from Flags and are always opposite.
   /// </summary>
-  public bool WithoutColor => Flags.HasFlag(CategoryObjectFlags.WithoutColor);
-  public bool HasColor => !Flags.HasFlag(CategoryObjectFlags.WithoutColor);
+  bool WithoutColor { get; }
+  bool HasColor { get; }
 }
