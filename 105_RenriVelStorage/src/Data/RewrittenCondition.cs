@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace RenriVel.Storage.Query;
+namespace RenriVel.Storage.Data;
 
 /// <summary>
 /// A query condition translated to SQL: the joins it needs and its WHERE expression. A plain
