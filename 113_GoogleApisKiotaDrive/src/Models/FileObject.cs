@@ -1,4 +1,5 @@
 using Google.Apis.Kiota.Drive.Models;
+using Microsoft.Kiota.Abstractions.Extensions;
 using Microsoft.Kiota.Abstractions.Serialization;
 using System;
 using System.Collections.Generic;

@@ -54,7 +54,7 @@ namespace Google.Apis.Kiota.Drive.Operations {
             // "XXX" maps every error status to GoogleApiException, including an unsupported-method
             // answer, so a failed list throws instead of returning an empty list.
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>> {
-                { "XXX", GoogleApiException.CreateFromDiscriminatorValue },
+                { "XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue },
             };
             // The reply is read as ListOperationsResponse; ConfigureAwait(false) keeps the
             // continuation off the caller's synchronization context.

@@ -56,7 +56,7 @@ namespace Google.Apis.Kiota.Drive.Drives.Item
             var requestInfo = ToDeleteRequestInformation(requestConfiguration);
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>>
             {
-                {"XXX", GoogleApiException.CreateFromDiscriminatorValue},
+                {"XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue},
             };
             await this.RequestAdapter.SendNoContentAsync(requestInfo, errorMapping, cancellationToken).ConfigureAwait(false);
         }
@@ -70,7 +70,7 @@ namespace Google.Apis.Kiota.Drive.Drives.Item
             var requestInfo = ToGetRequestInformation(requestConfiguration);
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>>
             {
-                {"XXX", GoogleApiException.CreateFromDiscriminatorValue},
+                {"XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue},
             };
             return await this.RequestAdapter.SendAsync<global::Google.Apis.Kiota.Drive.Models.Drive>(requestInfo, global::Google.Apis.Kiota.Drive.Models.Drive.CreateFromDiscriminatorValue, errorMapping, cancellationToken).ConfigureAwait(false);
         }
@@ -86,7 +86,7 @@ namespace Google.Apis.Kiota.Drive.Drives.Item
             var requestInfo = ToPatchRequestInformation(body, requestConfiguration);
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>>
             {
-                {"XXX", GoogleApiException.CreateFromDiscriminatorValue},
+                {"XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue},
             };
             return await this.RequestAdapter.SendAsync<global::Google.Apis.Kiota.Drive.Models.Drive>(requestInfo, global::Google.Apis.Kiota.Drive.Models.Drive.CreateFromDiscriminatorValue, errorMapping, cancellationToken).ConfigureAwait(false);
         }

@@ -41,7 +41,7 @@ namespace Google.Apis.Kiota.Drive.Teamdrives.Item {
             // parsed as a GoogleApiException and thrown, so callers only need to catch that one
             // type.
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>> {
-                { "XXX", GoogleApiException.CreateFromDiscriminatorValue },
+                { "XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue },
             };
             // A successful delete has no body to read, so the no-content send is used; the task
             // completes only after the server has answered, and any error status surfaces here as
@@ -60,7 +60,7 @@ namespace Google.Apis.Kiota.Drive.Teamdrives.Item {
             // Every error status maps to GoogleApiException through the "XXX" pattern, so a
             // missing drive or a refused request throws rather than returning null.
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>> {
-                { "XXX", GoogleApiException.CreateFromDiscriminatorValue },
+                { "XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue },
             };
             // The response body is read through TeamDrive's factory; ConfigureAwait(false) keeps
             // the continuation off the caller's synchronization context, so blocking on this task
@@ -84,7 +84,7 @@ namespace Google.Apis.Kiota.Drive.Teamdrives.Item {
             // As with the other calls, "XXX" sends every error status to GoogleApiException, so a
             // rejected update throws instead of returning the unchanged drive.
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>> {
-                { "XXX", GoogleApiException.CreateFromDiscriminatorValue },
+                { "XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue },
             };
             // The server answers with the updated TeamDrive, which is returned in place of the
             // body that was sent.

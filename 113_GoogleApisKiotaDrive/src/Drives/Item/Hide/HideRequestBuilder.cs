@@ -45,7 +45,7 @@ namespace Google.Apis.Kiota.Drive.Drives.Item.Hide
             var requestInfo = ToPostRequestInformation(requestConfiguration);
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>>
             {
-                {"XXX", GoogleApiException.CreateFromDiscriminatorValue},
+                {"XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue},
             };
             return await this.RequestAdapter.SendAsync<global::Google.Apis.Kiota.Drive.Models.Drive>(requestInfo, global::Google.Apis.Kiota.Drive.Models.Drive.CreateFromDiscriminatorValue, errorMapping, cancellationToken).ConfigureAwait(false);
         }

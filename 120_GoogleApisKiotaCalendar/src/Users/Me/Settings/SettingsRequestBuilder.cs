@@ -71,7 +71,7 @@ namespace Google.Apis.Kiota.Calendar.Users.Me.Settings
             // raised as that one exception type.
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>>
             {
-                {"XXX", GoogleApiException.CreateFromDiscriminatorValue},
+                {"XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue},
             };
             // The result is nullable because an empty response body yields null rather than a
             // Settings instance.

@@ -45,7 +45,7 @@ namespace Google.Apis.Kiota.Calendar.Users.Me.Settings.Item
             // Any 4xx or 5xx status ("XXX") is deserialized into GoogleApiException and thrown.
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>>
             {
-                {"XXX", GoogleApiException.CreateFromDiscriminatorValue},
+                {"XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue},
             };
             // This returns null when the response body is empty.
             return await RequestAdapter.SendAsync<global::Google.Apis.Kiota.Calendar.Models.Setting>(requestInfo, global::Google.Apis.Kiota.Calendar.Models.Setting.CreateFromDiscriminatorValue, errorMapping, cancellationToken).ConfigureAwait(false);

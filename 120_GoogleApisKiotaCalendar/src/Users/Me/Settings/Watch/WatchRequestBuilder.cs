@@ -49,7 +49,7 @@ namespace Google.Apis.Kiota.Calendar.Users.Me.Settings.Watch
             // "XXX" catches every 4xx and 5xx status and raises it as GoogleApiException.
             var errorMapping = new Dictionary<string, ParsableFactory<IParsable>>
             {
-                {"XXX", GoogleApiException.CreateFromDiscriminatorValue},
+                {"XXX", global::Google.Apis.Kiota.Models.GoogleApiException.CreateFromDiscriminatorValue},
             };
             // The reply is read as a Channel, which describes the subscription the server created.
             return await RequestAdapter.SendAsync<global::Google.Apis.Kiota.Calendar.Models.Channel>(requestInfo, global::Google.Apis.Kiota.Calendar.Models.Channel.CreateFromDiscriminatorValue, errorMapping, cancellationToken).ConfigureAwait(false);

@@ -146,7 +146,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities
             public string? Alt { get; set; }
             /// <summary>Data format for response.</summary>
             [QueryParameter("alt")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.IdentitiesRequestBuilder.IdentitiesRequestBuilderGetQueryParameters.GetAltQueryParameterType? AltAsGetAltQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.GetAltQueryParameterType? AltAsGetAltQueryParameterType { get; set; }
             /// <summary>JSONP</summary>
             [QueryParameter("callback")]
             public string? Callback { get; set; }
@@ -183,7 +183,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities
             public string? Xgafv { get; set; }
             /// <summary>V1 error format.</summary>
             [QueryParameter("%24%2Exgafv")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.IdentitiesRequestBuilder.IdentitiesRequestBuilderGetQueryParameters.GetXgafvQueryParameterType? XgafvAsGetXgafvQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.GetXgafvQueryParameterType? XgafvAsGetXgafvQueryParameterType { get; set; }
         }
         /// <summary>
         /// Creates a client-side encryption identity.
@@ -200,7 +200,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities
             public string? Alt { get; set; }
             /// <summary>Data format for response.</summary>
             [QueryParameter("alt")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.IdentitiesRequestBuilder.IdentitiesRequestBuilderPostQueryParameters.PostAltQueryParameterType? AltAsPostAltQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.PostAltQueryParameterType? AltAsPostAltQueryParameterType { get; set; }
             /// <summary>JSONP</summary>
             [QueryParameter("callback")]
             public string? Callback { get; set; }
@@ -231,7 +231,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities
             public string? Xgafv { get; set; }
             /// <summary>V1 error format.</summary>
             [QueryParameter("%24%2Exgafv")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.IdentitiesRequestBuilder.IdentitiesRequestBuilderPostQueryParameters.PostXgafvQueryParameterType? XgafvAsPostXgafvQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.PostXgafvQueryParameterType? XgafvAsPostXgafvQueryParameterType { get; set; }
         }
     }
 }

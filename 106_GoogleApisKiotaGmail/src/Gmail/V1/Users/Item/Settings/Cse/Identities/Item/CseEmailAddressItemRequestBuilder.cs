@@ -176,7 +176,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.It
             public string? Alt { get; set; }
             /// <summary>Data format for response.</summary>
             [QueryParameter("alt")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.CseEmailAddressItemRequestBuilder.CseEmailAddressItemRequestBuilderDeleteQueryParameters.DeleteAltQueryParameterType? AltAsDeleteAltQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.DeleteAltQueryParameterType? AltAsDeleteAltQueryParameterType { get; set; }
             /// <summary>JSONP</summary>
             [QueryParameter("callback")]
             public string? Callback { get; set; }
@@ -207,7 +207,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.It
             public string? Xgafv { get; set; }
             /// <summary>V1 error format.</summary>
             [QueryParameter("%24%2Exgafv")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.CseEmailAddressItemRequestBuilder.CseEmailAddressItemRequestBuilderDeleteQueryParameters.DeleteXgafvQueryParameterType? XgafvAsDeleteXgafvQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.DeleteXgafvQueryParameterType? XgafvAsDeleteXgafvQueryParameterType { get; set; }
         }
         /// <summary>
         /// Retrieves a client-side encryption identity configuration.
@@ -224,7 +224,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.It
             public string? Alt { get; set; }
             /// <summary>Data format for response.</summary>
             [QueryParameter("alt")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.CseEmailAddressItemRequestBuilder.CseEmailAddressItemRequestBuilderGetQueryParameters.GetAltQueryParameterType? AltAsGetAltQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.GetAltQueryParameterType? AltAsGetAltQueryParameterType { get; set; }
             /// <summary>JSONP</summary>
             [QueryParameter("callback")]
             public string? Callback { get; set; }
@@ -255,7 +255,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.It
             public string? Xgafv { get; set; }
             /// <summary>V1 error format.</summary>
             [QueryParameter("%24%2Exgafv")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.CseEmailAddressItemRequestBuilder.CseEmailAddressItemRequestBuilderGetQueryParameters.GetXgafvQueryParameterType? XgafvAsGetXgafvQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.GetXgafvQueryParameterType? XgafvAsGetXgafvQueryParameterType { get; set; }
         }
         /// <summary>
         /// Updates an existing client-side encryption identity.
@@ -272,7 +272,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.It
             public string? Alt { get; set; }
             /// <summary>Data format for response.</summary>
             [QueryParameter("alt")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.CseEmailAddressItemRequestBuilder.CseEmailAddressItemRequestBuilderPatchQueryParameters.PatchAltQueryParameterType? AltAsPatchAltQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.PatchAltQueryParameterType? AltAsPatchAltQueryParameterType { get; set; }
             /// <summary>JSONP</summary>
             [QueryParameter("callback")]
             public string? Callback { get; set; }
@@ -303,7 +303,7 @@ namespace Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.It
             public string? Xgafv { get; set; }
             /// <summary>V1 error format.</summary>
             [QueryParameter("%24%2Exgafv")]
-            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.CseEmailAddressItemRequestBuilder.CseEmailAddressItemRequestBuilderPatchQueryParameters.PatchXgafvQueryParameterType? XgafvAsPatchXgafvQueryParameterType { get; set; }
+            public global::Google.Apis.Kiota.Gmail.Gmail.V1.Users.Item.Settings.Cse.Identities.Item.PatchXgafvQueryParameterType? XgafvAsPatchXgafvQueryParameterType { get; set; }
         }
     }
 }
