@@ -68,28 +68,6 @@ namespace RenriVel.Protocols.Discovery
 
 namespace RenriVel.Commands
 {
-    /// <summary>
-    /// Both overrides are empty, so exceptions and custom log entries reported during a test run
-    /// are discarded.
-    /// </summary>
-    public class TestWorkerStatus ( IAccountConfiguration accountConfiguration ) : WorkerStatus ( accountConfiguration )
-    {
-        //===============================================================================================================================================
-        #region Methods
-        //===============================================================================================================================================
-
-        public override void ReportException ( Exception e )
-        {
-        }
-
-        public override void AddCustomLogEntry ( string caption , string detail )
-        {
-        }
-
-        //---------------------------------------------------------------------------------------------------------------------------------------------
-        #endregion //===========================================================================================================================
-        //===============================================================================================================================================
-    }
 }
 
 namespace RenriVel.Protocols.Discovery

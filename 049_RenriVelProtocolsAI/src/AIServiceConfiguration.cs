@@ -1,11 +1,5 @@
 namespace RenriVel.Protocols.AI;
 
-public enum AIServiceConfigurationError
-{
-    IncompleteThirdPartyConfiguration,
-    PromptCatalogUnavailable,
-    InvalidThirdPartyConfiguration,
-}
 
 /// <summary>
 /// In the factory a set Error takes precedence over ThirdPartyOptions.

@@ -28,23 +28,6 @@ InternetCalendars = 256
 
 
 namespace RenriVel.Accounts.AutoDiscover { 
-/// <summary>
-/// Values mirror HTTP status codes where one exists (200, 302, 303, 401, 404, 405, 449); the 9xx
-/// values are outside the HTTP range and signal client-side outcomes, so they never collide with a
-/// server status.
-/// </summary>
-public enum AutoDiscoverStatus
-{
-    OK = 200, 
-    Unauthorized = 401, 
-    NotFound = 404, 
-    NotSupported = 405, 
-    Redirect = 302, 
-    SeeOther = 303, 
-    Retry = 449, 
-    UserAborted =  907, 
-    DomainNotFound =  904
-}
 }
 
 namespace RenriVel.Categories { using System.Drawing; 
@@ -67,45 +50,11 @@ internal enum SignatureTemplateType
 }
 
 namespace RenriVel.Filters.Sieve { using System; using System.Collections; 
-/// <summary>
-/// Interface defining the requirements of a sieve action.
-/// </summary>
-public interface ISieveAction
-{
-    public void Perform();
-    public string ToString();
-}
 internal interface ISieveComparator
 {
     public int Compare(string value, string key);
     public bool Matches(string value, string key);
     public bool Contains(string value, string key);
-}
-/// <summary>
-/// Each capability is its own bit so a server's advertised set fits in one value; the highest,
-/// SpamTest, is bit 17 (131072), well within int.
-/// </summary>
-[Flags]
-public enum SieveCapabilities
-{
-    FileInto = 1, 
-ComparatorAsciiNumeric = 2, 
-Relational = 4, 
-Copy = 8, 
-Body = 16, 
-Mime = 32, 
-Environment = 64, 
-IHave = 128, 
-ExtList = 256, 
-Imap4Flags = 512, 
-IceWarpExtensions = 1024, 
-Envelope = 2048, 
-Regex = 4096, 
-Enotify = 8192, 
-EReject = 16384, 
-EditHeader = 32768, 
-VirusTest = 65536, 
-SpamTest = 131072
 }
 }
 
@@ -194,50 +143,9 @@ public enum CertificateFindType
 PGP, 
 Both
 }
-public enum CertificateRejectReason
-{
-    Accepted, 
-PrivateKeyMissingForSigning, 
-ValidationFailed, 
-NoPublicKey, 
-NoSuitablePublicKey, 
-AllSuitablePublicKeysExpired, 
-NoPrivateKey, 
-NoSuitablePrivateKey, 
-AllSuitablePrivateKeysExpired
-}
-/// <summary>
-/// Unknown is zero, so it cannot be tested with HasFlag; a key usable for both purposes is Signing
-/// | Encryption = 3.
-/// </summary>
-[Flags]
-public enum CertificateUseIntent
-{
-    Unknown = 0x00000000,
-    Signing = 0x00000001,
-    Encryption = 0x00000002
-}
-public enum CertificateValidationOptions
-{
-    FullValidation, 
-FastValidation, 
-NoValidation
-}
 public interface ICertificateSource
 {
     public IEnumerable<Certificate> FindCertificatesByEmail(string email);
-}
-public enum PgpCertificateFindOptions
-{
-    WithSecretKeyList, 
-WithPublicKeyList, 
-Any
-}
-public enum SmimeCertificateFindOptions
-{
-    WithSecretKeyList, 
-WithPublicKeyList, 
-Any
 }
 public enum ValidationErrorType
 {
@@ -256,20 +164,6 @@ Unknown
 
 
 namespace RenriVel.Security.CertificateStorage { using System; using System.Collections.Generic; using System.Globalization; using System.IO; using System.Linq; using System.Text; using System.Threading; using System.Threading.Tasks; using RenriVel.Storage.Application.Mail; using RenriVel.Security; using RenriVel.Utilities.Core;
-/// <summary>
-/// NotFound is zero and is the state when no other bit is set; the kind bits SMIME and PGP can be
-/// combined with Found, Searched and Downloaded, e.g. Found | Downloaded | PGP = 21.
-/// </summary>
-[Flags]
-public enum CertificatePresenceStatus
-{
-    NotFound = 0,
-    Found = 1,
-    Searched = 2,
-    Downloaded = 4,
-    SMIME = 8,
-    PGP = 16
-}
 public interface ICertificateStorageClient
 {
     /// <summary>
@@ -331,15 +225,6 @@ public enum CloudStorageAttachmentPasteAction
 AddAsShareableLink, 
 AddAsRegularAttachment
 }
-public interface ILanguageSettings
-{
-    public string Culture{ get; set; }
-}
-public interface ISecuritySettingsReader
-{
-    public event EventHandler PGPPassphraseRememberChanged;
-    public PassphraseStoragePolicy PGPPassphraseRemember{ get; }
-}
 public enum SendLaterOption
 {
     /// <summary>
@@ -368,91 +253,8 @@ public interface IItemIndexer
 }
 
 namespace RenriVel.Storage.Query.TextConversion { using System; using System.Collections.Generic; using RenriVel.Storage.Application; using RenriVel.Storage.Schema; using RenriVel.Utilities.Core; 
-public enum ConditionValueType
-{
-    None = 0, 
-Text = 1, 
-Date = 2, 
-Size = 3, 
-Category = 4, 
-Flag = 5, 
-Importance = 6
-}
-public enum DateConditionValueSubType
-{
-    Greater = 0, 
-GreaterDayOfYear = 1, 
-Smaller = 2, 
-SmallerDayOfYear = 3
-}
-/// <summary>
-/// Carries modifiers for a date condition; only Inclusive is defined, so None means the boundary
-/// date itself is excluded.
-/// </summary>
-[Flags]
-public enum DateConditionValueTag
-{
-    None = 0, 
-Inclusive = 1
-}
 
-public enum FolderRestrictionType
-{
-    AllFolders = 0, 
-CurrentFolder = 1, 
-CurrentFolderWithSubfolders = 2, 
-Custom = 3
-}
-public interface IComposedConditionItem: IEnumerable<ConditionItem> 
-{
-    public ulong Flag{ get; }
-    public string Name{ get; }
-    public string Description{ get; }
-    public ItemType ItemType{ get; }
-    public bool IsDefault{ get; }
-    public ConditionValueType ValueType{ get; }
-    public IEnumerable<string> KeysDB{ get; }
-    public IEnumerable<string> Keys{ get; }
 
-    public bool EqualsConditions(IComposedConditionItem item);
-}
-[Flags]
-public enum TextConditionValueSubType
-{
-    Text = 1, 
-/// <summary>
-/// MailFrom (258) is Text (1) plus bit 257's 256; each address field adds one bit above Text, so
-/// MailFrom = 256 + 2, MailTo = 256 + 16.
-/// </summary>
-MailFrom = 258, 
-MailSender = 260, 
-MailReplyTo = 264, 
-MailTo = 272, 
-MailCc = 288, 
-MailBcc = 320, 
-/// <summary>
-/// MailAny (382) is the bitwise OR of MailFrom through MailBcc (258|260|264|272|288|320 = 382);
-/// adding a new address field means widening this value too.
-/// </summary>
-MailAny = 382
-}
-
-/// <summary>
-/// Token kinds are single bits so a parser can accept several kinds at once, e.g. Value |
-/// QuotedValue = 6.
-/// </summary>
-[Flags]
-public enum TokenType
-{
-    None = 0x0000,
-    Name = 0x0001,
-    Value = 0x0002,
-    QuotedValue = 0x0004,
-    NameValueSeparator = 0x0008,
-    ValueSeparator = 0x0010,
-    NameSeparator = 0x0020,
-    Whitespace = 0x0040,
-}
 }
 
 namespace RenriVel.UI { using System.IO; 
@@ -486,15 +288,6 @@ public interface ICommandWithUndo
 }
 
 namespace RenriVel.UI.Mail { using RenriVel.Mail; using RenriVel.UI.Security.PassphraseSource; using System; using System.Collections.Generic; using System.IO; using System.Linq; using System.Web; 
-/// <summary>
-/// A decoded view that is itself an IMail; OriginalMail keeps the message as received, before
-/// decoding.
-/// </summary>
-public interface ICryptographicDecoder: IMail
-{
-    public IMail OriginalMail{ get; }
-    public CryptographicInfo Info{ get; }
-}
 public interface IDisplayHandler
 {
     /// <summary>
@@ -503,9 +296,4 @@ public interface IDisplayHandler
     public IDisplayInformation GetDisplayInformation(IMimePart part, bool makePlain = false);
 }
 
-public interface IDisplayInformation
-{
-    public string ContentType{ get; }
-    public Stream ContentStream{ get; }
-}
 }

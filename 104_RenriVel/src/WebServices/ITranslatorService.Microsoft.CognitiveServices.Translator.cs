@@ -8,22 +8,6 @@ using RenriVel.Logging;
 
 namespace RenriVel.WebServices
 {
-    public interface ITranslatorService
-    {
-        Task<Dictionary<string, LanguageTranslation>?> GetLanguagesAsync(string locale, CancellationToken cancellationToken = default);
-        Task<IReadOnlyList<string>?> TranslateAsync(string fromLanguage, string toLanguage, IEnumerable<string> textToTranslate, TranslationTextType textType = TranslationTextType.HTML, CancellationToken cancellationToken = default);
-        
-        /// <summary>
-        /// Default interface method wraps the single text in a one-element list and returns the
-        /// first result, or null when every service failed.
-        /// </summary>
-        public async Task<string?> TranslateAsync(string fromLanguage, string toLanguage, string textToTranslate, TranslationTextType textType = TranslationTextType.HTML, CancellationToken cancellationToken = default)
-        {
-            IReadOnlyList<string>? data = await this.TranslateAsync(fromLanguage, toLanguage, new string[] { textToTranslate }, textType, cancellationToken).ConfigureAwait(false);
-
-            return data?.FirstOrDefault();
-        }
-    }
 
     public class TranslatorServiceFacade : ITranslatorService
     {

@@ -8,58 +8,8 @@ namespace RenriVel.Protocols.Common
 	// Interfaces defining context for item synchronization.
 	//
 
-	/// <summary>
-	/// Base item context.
-	/// </summary>
-	internal interface IItemContext
-	{
-		/// <summary>
-		/// Opaque server version marker for the item being processed, such as a change key or etag.
-		/// </summary>
-		object ContentVersionId { get; set; }
-	}
 
-	/// <summary>
-	/// Item context for deleting server side items.
-	/// </summary>
-	internal interface IItemDeleteContext<in TItem> : IItemContext
-	{
-		/// <summary>
-		/// Commits item deletion.
-		/// </summary>
-		/// <param name="item"></param>
-		void Commit(TItem item);
 
-		/// <summary>
-		/// Resets item deletion state.
-		/// </summary>
-		/// <param name="item"></param>
-		void Revert(TItem item);
-	}
-
-	/// <summary>
-	/// Item context for moving server side items to different folders.
-	/// </summary>
-	internal interface IItemMoveContext<in TItem> : IItemContext
-	{
-		/// <summary>
-		/// Commits item move.
-		/// </summary>
-		/// <param name="item"></param>
-		void Commit(TItem item);
-
-		/// <summary>
-		/// Resets item move state.
-		/// </summary>
-		/// <param name="item"></param>
-		void Revert(TItem item);
-
-		/// <summary>
-		/// Uploads item to server.
-		/// </summary>
-		/// <param name="item"></param>
-		void Upload(TItem item);
-	}
 
 	/// <summary>
 	/// Item context for synchronizing.

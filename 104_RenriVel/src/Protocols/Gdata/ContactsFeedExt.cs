@@ -19,24 +19,6 @@ namespace RenriVel.Protocols.Gdata
         }
     }
 
-    class ContactsServiceExt : ContactsService
-    {
-        public ContactsServiceExt(string applicationName) : base(applicationName)
-        {
-        }
-
-        /// <summary>
-        /// Only contact feeds are swapped. Group and other feeds keep the base type.
-        /// </summary>
-        protected override AtomFeed CreateFeed(Uri uriToUse)
-        {
-            var feed = base.CreateFeed(uriToUse);
-            if (feed is ContactsFeed) 
-                return new  ContactsFeedExt(uriToUse, this);
-            else
-                return feed;
-        }
-    }
 
     class ContactsFeedExt : ContactsFeed
     {

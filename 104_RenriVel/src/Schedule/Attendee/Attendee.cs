@@ -69,16 +69,4 @@ namespace RenriVel.Schedule.Attendee
 		OptionalParticipant,
 		NonParticipant
 	}
-	/// <summary>
-	/// None and Unknown are separate members, kept as two distinct values.
-	/// </summary>
-	public enum StandardAttendeeType
-	{
-		None,
-		Individual,
-		Group,
-		Resource,
-		Room,
-		Unknown
-	}
 }

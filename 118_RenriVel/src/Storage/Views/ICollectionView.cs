@@ -17,15 +17,6 @@ namespace RenriVel.Storage.Views
         int Count { get; }
     }
 
-    /// <summary>
-    /// CheckAccess reports whether the caller is already on the UI thread; Dispatch marshals the
-    /// delegate and its parameters onto it.
-    /// </summary>
-    public interface IUIDispatcher
-    {
-        void Dispatch(Delegate methodDelegate, params Object[] parameters);
-        bool CheckAccess();
-    }
 
     /// <summary>
     /// Combines several child views into one; UnorderedEnumerable yields their items without
