@@ -2,15 +2,6 @@ using System;
 
 namespace RenriVel
 {
-    public sealed class Settings : Storage.Data.KeyValueStore
-    {
-        public  Settings(Storage.Data.DataStore dataStore) : base(dataStore, "settings.dat", "GeneralSettings") { }
-
-        public static string DefaultDBLocation
-        {
-            get { return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), BrandingUtils.BrandName + " Preview"); }
-        }
-    }
 
 }
 namespace RenriVel.Utils

@@ -18,7 +18,7 @@ namespace RenriVel.Protocols.CloudStorage.CloudStorageManager;
 /// Stores cloud storage account settings in SQLite, keyed by account name. It creates the storage
 /// provider that matches each account's service id.
 /// </summary>
-public class CloudStorageManager : ICloudStorageManager, IDisposable
+public partial class CloudStorageManager : ICloudStorageManager, IDisposable
 {
     [JsonSerializable(typeof(ICloudStorageAccountConfiguration))]
     [JsonSerializable(typeof(DropboxAccountConfiguration))]

@@ -36,10 +36,6 @@ namespace RenriVel.Protocols.Slack.Client
 		public bool snooze_enabled { get; set; }
 	}
 
-	public class ResponseMetadata
-	{
-		public string next_cursor { get; set; }
-	}
 	
 	/// <summary>
 	/// Container for nested shapes only. Its Icons is a separate type from
@@ -1047,28 +1043,6 @@ namespace RenriVel.Protocols.Slack.Client
 		}
 	}
 
-	public class SlackUserPrefs
-	{
-		public class Rootobject
-		{
-			public bool ok { get; set; }
-	
-			public string requestId { get; set; }
-
-			public Dictionary<string, Channel> channels { get; set; }
-	
-			public Dictionary<string, string> mutedchannels { get; set; }
-		}
-
-		public class Channel
-		{
-			/// <summary>
-			/// Values stay as raw JsonElement, so any JSON type is accepted. Callers must check
-			/// ValueKind before reading a value as a specific type.
-			/// </summary>
-			public Dictionary<string, JsonElement> preferences { get; set; }
-		}
-	}
 
 	public class SlackUserPresence
 	{
@@ -1142,12 +1116,6 @@ namespace RenriVel.Protocols.Slack.Client
 		public string team_domain { get; set; }
 	}
 
-	/// <summary>
-	/// Has no members, so it accepts any JSON object and discards all of its content.
-	/// </summary>
-	public class EmptyResponse
-	{
-	}
 
 	/// <summary>
 	/// Outgoing body. Because no ignore condition is set, unset members such as thread_ts,

@@ -110,7 +110,7 @@ namespace RenriVel.AI.Tools
 		[JsonDerivedType(typeof(EmailSearchNotQueryDto))]
 		[JsonDerivedType(typeof(EmailSearchPropertiesQueryDto))]
 		[JsonConverter(typeof(EmailSearchQueryJsonConverter))]
-		private abstract class EmailSearchQueryDto
+		private abstract partial class EmailSearchQueryDto
 		{
 			public abstract QueryCondition? ToQuery(ValidationUtils utils);
 			public abstract void Validate();

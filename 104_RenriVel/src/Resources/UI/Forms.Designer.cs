@@ -12,7 +12,7 @@ namespace RenriVel.Resources.UI {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "18.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Forms {
+    internal partial class Forms {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -6,7 +6,7 @@ using RenriVel.Streams;
 
 namespace RenriVel.UI.Mail;
 
-public class TiffImageHandler : IDisplayHandler
+public partial class TiffImageHandler : IDisplayHandler
 {
     private class DisplayInformation : IDisplayInformation
     {

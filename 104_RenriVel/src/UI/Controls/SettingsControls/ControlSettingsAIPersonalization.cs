@@ -22,7 +22,7 @@ using System.Windows.Forms;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {
-    public class ControlSettingsAIPersonalization : ControlSettingsBase
+    public partial class ControlSettingsAIPersonalization : ControlSettingsBase
     {
         private const int SentEmailsToAnalyze = 150;
         private const int MaxAnalyzedEmailLength = 6000;

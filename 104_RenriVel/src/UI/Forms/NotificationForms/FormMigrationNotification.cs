@@ -6,7 +6,7 @@ using RenriVel.UI.Forms.Controls;
 
 namespace RenriVel.UI.Forms.NotificationForms
 {
-    public class FormMigrationNotification : FormGenericNotification
+    public partial class FormMigrationNotification : FormGenericNotification
     {
         /// <summary>
         /// Set last in the constructor, so OnLayout leaves contentRect alone during
