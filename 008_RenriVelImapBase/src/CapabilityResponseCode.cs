@@ -1,4 +1,5 @@
-using Buffers;
+using System.Buffers;
+using System.Diagnostics.CodeAnalysis;
 
 namespace RenriVel.Imap.Base;
 

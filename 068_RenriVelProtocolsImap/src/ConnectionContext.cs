@@ -104,7 +104,7 @@ namespace RenriVel.Protocols.Imap
                 var caps = Capabilities;
                 // HasCapability takes its argument by ref, so the static value is copied into a
                 // local first.
-                var thread = ImapCapabilities.THREADID;
+                var thread = ImapCapabilities.ThreadId;
                 bool hasThreadId =
                     caps.HasCapability(ref thread) &&
                     Account.IMAPConfiguration.UseThreadId &&

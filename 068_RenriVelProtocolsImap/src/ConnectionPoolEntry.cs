@@ -1046,12 +1046,12 @@ internal class ConnectionPoolEntry
                 // ENABLE QRESYNC also implies CONDSTORE. A failed ENABLE drops both. When neither
                 // is confirmed both are dropped, and when only CONDSTORE is confirmed QRESYNC is
                 // dropped. ImapServerType.iCloud keeps them whenever the ENABLE itself succeeded.
-                if (capabilities.HasCapability(ImapCapabilities.Qresync))
+                if (capabilities.HasCapability(ImapCapabilities.QResync))
                 {
                     var (result, enabledResult) = await Connection.RunCommandAsync<EnabledNotification>(Command.EnableQRESYNC, true).ConfigureAwait(false);
 
-                    var hasQresync = enabledResult?.EnabledCapabilities.HasFlag(ImapCapabilities.Qresync) == true;
-                    var hasQresyncOrCondstore = (enabledResult?.EnabledCapabilities.HasFlag(ImapCapabilities.Condstore) == true)
+                    var hasQresync = enabledResult?.EnabledCapabilities.HasFlag(ImapCapabilities.QResync) == true;
+                    var hasQresyncOrCondstore = (enabledResult?.EnabledCapabilities.HasFlag(ImapCapabilities.CondStore) == true)
                         || hasQresync;
 
                     if (!result)
@@ -1073,10 +1073,10 @@ internal class ConnectionPoolEntry
                         capabilities = capabilities.WithOverride([], ["QRESYNC"]);
                     }
                 }
-                else if (capabilities.HasCapability(ImapCapabilities.Condstore))
+                else if (capabilities.HasCapability(ImapCapabilities.CondStore))
                 {
                     // Server does not advertise QRESYNC but does CONDSTORE
-                    if (capabilities.HasCapability(ImapCapabilities.Esearch))
+                    if (capabilities.HasCapability(ImapCapabilities.ESearch))
                     {
                         // Server advertises support for CONDSTORE and ESEARCH, let's try to enable
                         var (result, enabledResult) = await Connection.RunCommandAsync<EnabledNotification>(Command.Enable("CONDSTORE"), true).ConfigureAwait(false);
@@ -1085,7 +1085,7 @@ internal class ConnectionPoolEntry
                             TraceLog($"Server advertised CONDSTORE capability but it is NOT ENABLED");
                             capabilities = capabilities.WithOverride([], ["CONDSTORE"]);
                         }
-                        else if (enabledResult?.EnabledCapabilities.HasFlag(ImapCapabilities.Condstore) != true)
+                        else if (enabledResult?.EnabledCapabilities.HasFlag(ImapCapabilities.CondStore) != true)
                         {
                             if (serverType != ImapServerType.iCloud)
                             {
@@ -1096,13 +1096,13 @@ internal class ConnectionPoolEntry
                     }
                 }
 
-                if (capabilities.HasCapability(ImapCapabilities.Uidonly))
+                if (capabilities.HasCapability(ImapCapabilities.UidOnly))
                 {
                     var (result, enabledResult) = await Connection.RunCommandAsync<EnabledNotification>(Command.Enable("UIDONLY"), true).ConfigureAwait(false);
 
                     // UIDONLY counts only when the server confirms it in ENABLED. Otherwise it is
                     // removed from the capabilities.
-                    if (result && enabledResult?.EnabledCapabilities.HasFlag(ImapCapabilities.Uidonly) == true)
+                    if (result && enabledResult?.EnabledCapabilities.HasFlag(ImapCapabilities.UidOnly) == true)
                     {
                         UidOnlyEnabled = true;
                     }
@@ -1208,7 +1208,7 @@ internal class ConnectionPoolEntry
             }
 
             QResyncSelectParameter? qresync = null;
-            if (Capabilities.HasCapability(ImapCapabilities.Qresync))
+            if (Capabilities.HasCapability(ImapCapabilities.QResync))
             {
                 var uidValidity = newActiveFolderInfo.CommandProperties.CachedUidValidity;
                 // QRESYNC parameters need both a cached UIDVALIDITY and a known MODSEQ above 0.

@@ -121,8 +121,8 @@ namespace RenriVel.Protocols.Imap {
                 var isDisabled = cachedServerType switch {
                     ImapServerType.Cyrus => false,
                     ImapServerType.MDaemon => false,
-                    ImapServerType.SurgeMail => !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SURGEMAIL),
-                    ImapServerType.SmarterMail => !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SMARTERMAIL_1_9),
+                    ImapServerType.SurgeMail => !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SurgeMail),
+                    ImapServerType.SmarterMail => !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SmarterMail19),
                     _ => true,
                 };
 
@@ -144,7 +144,7 @@ namespace RenriVel.Protocols.Imap {
                     ImapServerType.Cyrus or
                     ImapServerType.SurgeMail or
                     ImapServerType.Idea => true,
-                    ImapServerType.SmarterMail when cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SMARTERMAIL_1_9) => true,
+                    ImapServerType.SmarterMail when cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SmarterMail19) => true,
                     _ => false,
                 };
 
@@ -1639,7 +1639,7 @@ namespace RenriVel.Protocols.Imap {
 
             // Thread ids are only ever switched off here, when the server doesn't announce
             // EMAILTHREADID.
-            if (config.UseThreadId && !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.EMAILTHREADID)) {
+            if (config.UseThreadId && !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.ThreadId)) {
                 config.UseThreadId = false;
             }
 
@@ -1702,7 +1702,7 @@ namespace RenriVel.Protocols.Imap {
         /// stores null.
         /// </summary>
         private void UpdateMaximumSendingSize() {
-            if (cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.MULTIAPPEND)) {
+            if (cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.MultiAppend)) {
                 // These servers might limit max upload size for individual folders
                 if (cachedServerType.IsGmail()) {
                     var allMailFolder = GetSpecialFolder(SpecialFolderType.AllMail, false);

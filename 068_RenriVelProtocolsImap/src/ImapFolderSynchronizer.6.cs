@@ -187,7 +187,7 @@ namespace RenriVel.Protocols.Imap
 
                 // On a server without the ACL capability, nothing is changed and no error is
                 // raised.
-                if (context.Capabilities.HasCapability(ImapCapabilities.ACL))
+                if (context.Capabilities.HasCapability(ImapCapabilities.Acl))
                 {
                     var (acl, info) = await GetAclAsync(folder, cancellationToken).ConfigureAwait(false);
 

@@ -52,7 +52,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
             limitReachedReported = false;
             result = null;
 
-            ImapCapabilities capability = ImapCapabilities.MULTISEARCH;
+            ImapCapabilities capability = ImapCapabilities.MultiSearch;
 
             // With multi-folder search, one command covers every folder. Without it, each folder
             // is searched separately further down.

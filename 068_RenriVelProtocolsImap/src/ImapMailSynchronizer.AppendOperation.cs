@@ -106,7 +106,7 @@ internal partial class ImapMailSynchronizer
             if (ImapAccount.cachedServerType == ImapServerType.Unknown || ImapAccount.cachedServerType.IsGmail())
                 noSelect = false;
 
-            if (!ImapAccount.cachedCapabilities.HasCapability(ImapCapabilities.Condstore))
+            if (!ImapAccount.cachedCapabilities.HasCapability(ImapCapabilities.CondStore))
                 noSelect = false;
 
             if (ImapAccount.IMAPConfiguration.UseThreadId)

@@ -73,7 +73,7 @@ internal partial class ImapMailSynchronizer
                     // The ID-to-UID table is refreshed only when needed. That is when there is no
                     // QRESYNC, since then expunges arrive as sequence numbers that need the table,
                     // when UID-only mode is off, and when there are UIDs left to map.
-                    if (!context.Capabilities.HasCapability(ImapCapabilities.QRESYNC) && nonExpungedUids.Count > 0 && !context.UidOnlyEnabled)
+                    if (!context.Capabilities.HasCapability(ImapCapabilities.QResync) && nonExpungedUids.Count > 0 && !context.UidOnlyEnabled)
                     {
                         if (loggingEnabled)
                         {
@@ -154,7 +154,7 @@ internal partial class ImapMailSynchronizer
                         if (searchResults != null && !searchResults.IsEmpty && searchResults.Intersect(nonExpungedUids).Any()) // some successfuly expunged message(s) have not been removed!?
                         {
                             sourceFolderInfo.SynchronizationProperties.Reset();
-                            throw new ImapException(context.Account, string.Format(Resources.Imap.InvalidExpungeNotification, context.Capabilities.HasCapability(ImapCapabilities.QRESYNC) ? "VANISHED" : "EXPUNGE", "MOVE"));
+                            throw new ImapException(context.Account, string.Format(Resources.Imap.InvalidExpungeNotification, context.Capabilities.HasCapability(ImapCapabilities.QResync) ? "VANISHED" : "EXPUNGE", "MOVE"));
                         }
 
                         // The server may cap how many UIDs one SEARCH processes. The loop narrows
