@@ -1,5 +1,6 @@
 using System.Buffers;
 using System.Diagnostics.CodeAnalysis;
+using System.Collections;
 
 namespace RenriVel.Imap.Base;
 
