@@ -1,3 +1,5 @@
+using RenriVel.Streams;
+
 namespace RenriVel.Mail.Streams
 {
     public class SharedScatteredMemoryStream : ScatteredMemoryStream, ISharedInputStream
