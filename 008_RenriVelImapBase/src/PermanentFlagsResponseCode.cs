@@ -1,4 +1,6 @@
-using Buffers;
+using System.Buffers;
+using System.Diagnostics.CodeAnalysis;
+using System.Collections;
 
 namespace RenriVel.Imap.Base;
 
