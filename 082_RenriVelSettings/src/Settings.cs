@@ -480,5 +480,66 @@ namespace RenriVel.Settings
         /// Reports no size, so this store adds nothing to the progress total.
         /// </summary>
         public long TotalSize => 0;
+
+        /// <summary>
+        /// Reads a setting by key; a missing value, or one that does not convert to
+        /// <typeparamref name="T"/>, gives <paramref name="defaultValue"/>.
+        /// </summary>
+        public T GetValue<T>(string key, T defaultValue) => this.store.GetValue(key, defaultValue);
+
+        /// <summary>
+        /// Writes a setting by key; a null value deletes it.
+        /// </summary>
+        public void SetValue<T>(string key, T value) => this.store.SetValue(key, value);
+
+        public bool TryGetValue<T>(string key, out T value) => this.store.TryGetValue(key, out value);
+
+        public bool AddMessageId
+        {
+            get => this.store.GetValue("AddMessageId", true);
+            set => this.store.SetValue("AddMessageId", value);
+        }
+
+        public bool AttachBelvaRex
+        {
+            get => this.store.GetValue("AttachBelvaRex", false);
+            set => this.store.SetValue("AttachBelvaRex", value);
+        }
+
+        public bool CloseComposeWindowDialog
+        {
+            get => this.store.GetValue("CloseComposeWindowDialog", true);
+            set => this.store.SetValue("CloseComposeWindowDialog", value);
+        }
+
+        public string ForwardHeaderCustomStyle
+        {
+            get => this.store.GetValue("ForwardHeaderCustomStyle", string.Empty);
+            set => this.store.SetValue("ForwardHeaderCustomStyle", value);
+        }
+
+        public bool LogIceWarpAPI
+        {
+            get => this.store.GetValue("LogIceWarpAPI", false);
+            set => this.store.SetValue("LogIceWarpAPI", value);
+        }
+
+        public bool PositionCursorNearTopLinesBelowBody
+        {
+            get => this.store.GetValue("PositionCursorNearTopLinesBelowBody", true);
+            set => this.store.SetValue("PositionCursorNearTopLinesBelowBody", value);
+        }
+
+        public string ReplyHeaderCustomStyle
+        {
+            get => this.store.GetValue("ReplyHeaderCustomStyle", string.Empty);
+            set => this.store.SetValue("ReplyHeaderCustomStyle", value);
+        }
+
+        public bool SendUnicodeString
+        {
+            get => this.store.GetValue("SendUnicodeString", true);
+            set => this.store.SetValue("SendUnicodeString", value);
+        }
     }
 }
