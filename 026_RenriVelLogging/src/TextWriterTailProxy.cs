@@ -87,11 +87,11 @@ public class TextWriterTailProxy(TextWriter writer, Tail tail) : TextWriter
 
     public override Task FlushAsync() => this.writer?.FlushAsync() ?? Task.CompletedTask;
 
-    public override void Write(ReadOnlySpan<char> buffer) => this.writer?.Write(buffer);
+    public void Write(ReadOnlySpan<char> buffer) => this.writer?.Write(buffer);
 
-    public override void WriteLine(ReadOnlySpan<char> value) => this.writer?.WriteLine(value);
+    public void WriteLine(ReadOnlySpan<char> value) => this.writer?.WriteLine(value);
 
-    public override Task WriteAsync(ReadOnlyMemory<char> buffer, CancellationToken cancellationToken = default) => this.writer?.WriteAsync(buffer, cancellationToken) ?? Task.CompletedTask;
+    public Task WriteAsync(ReadOnlyMemory<char> buffer, CancellationToken cancellationToken = default) => this.writer?.WriteAsync(buffer, cancellationToken) ?? Task.CompletedTask;
 
-    public override Task WriteLineAsync(ReadOnlyMemory<char> buffer, CancellationToken cancellationToken = default) => this.writer?.WriteLineAsync(buffer, cancellationToken) ?? Task.CompletedTask;
+    public Task WriteLineAsync(ReadOnlyMemory<char> buffer, CancellationToken cancellationToken = default) => this.writer?.WriteLineAsync(buffer, cancellationToken) ?? Task.CompletedTask;
 }

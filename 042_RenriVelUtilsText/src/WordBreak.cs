@@ -104,8 +104,8 @@ public static partial class WordBreak
         }
     }
 
-    [GeneratedRegex(@"\b(\w+)\b")]
-    private static partial Regex WordRegex();
+    private static readonly Regex wordRegex = new Regex(@"\b(\w+)\b");
+    private static Regex WordRegex() => wordRegex;
 
     internal class Interop
     {

@@ -48,7 +48,7 @@ public class WrappingWriter : TextWriter
         baseWriter.Write(value);
         CurrentLineLength++;
     }
-    public override void Write(ReadOnlySpan<char> buffer)
+    public void Write(ReadOnlySpan<char> buffer)
     {
         if (buffer.IsEmpty) return;
         else if (buffer.SequenceEqual(NewLine.AsSpan()))

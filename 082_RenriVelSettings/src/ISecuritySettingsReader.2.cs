@@ -6,14 +6,12 @@ namespace RenriVel.Settings;
 /// <summary>
 /// Read-only view; each property has a matching change event to subscribe to.
 /// </summary>
-public interface ISecuritySettingsReader
+public partial interface ISecuritySettingsReader
 {
     event EventHandler PGPPassphraseRememberChanged;
-    PassphraseStoragePolicy PGPPassphraseRemember { get; }
 
     /// <summary>
     /// Raised when the biometric requirement for password access changes.
     /// </summary>
     event EventHandler BiometricsRequiredForPasswordsAccessChanged;
-    bool BiometricsRequiredForPasswordsAccess { get; }
 }

@@ -5,7 +5,7 @@ namespace RenriVel.Settings
     /// <summary>
     /// Represents settings related to safety of application
     /// </summary>
-    public interface ISecuritySettingsReader
+    public partial interface ISecuritySettingsReader
     {
         /// <summary>
         /// Gets a policy about how the PGP passphrase should be stored

@@ -5,16 +5,6 @@ namespace RenriVel.Streams
     /// </summary>
     public interface ISeekBackStream
     {
-        /// <summary>
-        /// Default implementation, seen only via ISeekBackStream references unless a class
-        /// overrides it.
-        /// </summary>
-        bool CanSeekBack
-        {
-            get
-            {
-                return true;
-            }
-        }
+        bool CanSeekBack { get; }
     }
 }
