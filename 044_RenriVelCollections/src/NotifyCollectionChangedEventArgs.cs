@@ -26,6 +26,14 @@ namespace RenriVel.Collections
         }
 
         /// <summary>
+        /// One item added (new items) or removed (old items), at an unknown position.
+        /// </summary>
+        public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, TItem changedItem)
+            : this(action, new[] { changedItem }, -1)
+        {
+        }
+
+        /// <summary>
         /// Items added (new items) or removed (old items), starting at <paramref name="startingIndex"/>.
         /// </summary>
         public NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction action, IList<TItem> changedItems, int startingIndex)
