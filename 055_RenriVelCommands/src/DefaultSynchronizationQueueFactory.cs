@@ -5,6 +5,12 @@ namespace RenriVel.Commands;
 /// <summary> Default implementation of the Synchronization Queue Factory interface. </summary>
 public class DefaultSynchronizationQueueFactory : ISynchronizationQueueFactory
 {
+    /// <summary> Every queue of this factory runs on its own worker thread, so there is no shared
+    /// execution order to change: the priorities are not used. </summary>
+    public void SetPriorities(string? id = null, string? groupId = null, int flags = 0)
+    {
+    }
+
     /// <summary> Creates a queue. </summary>
     /// <param name="id">          The identifier. </param>
     /// <param name="groupId">     Identifier for the group. </param>
