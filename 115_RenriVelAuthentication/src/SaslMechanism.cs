@@ -1,6 +1,7 @@
 namespace RenriVel.Authentication {
     using System;
     using System.Net;
+    using Sasl;
 
     /// <summary>
     ///   An abstract class for implementing custom SASL mechanisms.

@@ -1,5 +1,6 @@
 namespace RenriVel.Authentication {
     using System.IO;
+    using Sasl;
 
     /// <summary>
     ///   An abstract class for implementing a SASL server.
