@@ -39,7 +39,7 @@ public class NameIdStorage
         // A null propertySet matches any set. Names compare case-insensitively, and the first
         // match in dictionary order wins.
         return this.nameTable.Values.FirstOrDefault(nameEntry =>
-            nameEntry.Kind == MapiPropertyNameKind.StringName
+            nameEntry.Kind == MapiPropertyNameKind.String
             && (!propertySet.HasValue || nameEntry.PropertySet == propertySet)
             && nameEntry.Value is string nameValue
             && nameValue.Equals(name, StringComparison.OrdinalIgnoreCase));
@@ -49,7 +49,7 @@ public class NameIdStorage
     {
         // A null propertySet matches any set, and the first match in dictionary order wins.
         return this.nameTable.Values.FirstOrDefault(nameEntry =>
-            nameEntry.Kind == MapiPropertyNameKind.NumericName
+            nameEntry.Kind == MapiPropertyNameKind.Numeric
             && (!propertySet.HasValue || nameEntry.PropertySet == propertySet)
             && nameEntry.Value is uint entryValue
             && entryValue.Equals(lid));
@@ -166,7 +166,7 @@ public class NameIdStorage
             }
             Guid propertySet = guidIndex >= 0 ? this.guidTable[guidIndex] : Guid.Empty;
 
-            MapiPropertyName name = kind == MapiPropertyNameKind.StringName
+            MapiPropertyName name = kind == MapiPropertyNameKind.String
                 ? new MapiPropertyName(propertySet, this.stringTable[nameIdOrOffset])
                 : new MapiPropertyName(propertySet, nameIdOrOffset);
 

@@ -1,4 +1,5 @@
 using RenriVel.Mail;
+using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 using System;
 

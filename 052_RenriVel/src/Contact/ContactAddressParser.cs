@@ -218,8 +218,8 @@ public sealed partial class ContactAddressParser
   /// <summary>
   /// Splits "City, County" on the comma, or "City XX" where the last word is two letters.
   /// </summary>
-  [GeneratedRegex(@"^(?<city>.*?)((,\s*(?<county>.*?))|(\s+(?<county>[a-zA-Z]{2}?))),?$")]
-  private static partial Regex CountyRegex();
+  private static readonly Regex countyRegexInstance = new Regex(@"^(?<city>.*?)((,\s*(?<county>.*?))|(\s+(?<county>[a-zA-Z]{2}?))),?$", RegexOptions.Compiled);
+  private static Regex CountyRegex() => countyRegexInstance;
 
   /// <summary>
   ///   Parses the data inside of the parser and produces a formatted

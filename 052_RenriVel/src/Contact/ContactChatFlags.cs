@@ -3,11 +3,12 @@ using System;
 namespace RenriVel.Contact
 {
 	/// <summary>
-	/// Bit flags; there is no zero member, so an empty set has no name.
+	/// Bit flags.
 	/// </summary>
 	[Flags]
 	public enum ContactChatFlags
 	{
+		None = 0,
 		IsShared = 1,
 		Muted = 2,
 		Starred = 4,

@@ -20,7 +20,7 @@ public static class MapiContactConvert
 
         // Only the first property with the expected ID and type is used, and other copies are
         // ignored.
-        var objectType = properties.Where(p => p.Id == 0x0FFE && p.Type == MapiPropertyDataType.Integer32).FirstOrDefault();
+        var objectType = properties.Where(p => p.Id == 0x0FFE && p.Type == MapiPropertyDataType.Long).FirstOrDefault();
         var entryIdProperty = properties.Where(p => p.Id == 0x0FFF && p.Type == MapiPropertyDataType.Binary).FirstOrDefault();
 
         if (objectType == null)
@@ -71,8 +71,8 @@ public static class MapiContactConvert
         {
             // Unicode and String8 properties are handled the same way, and either is expected to
             // carry a string value.
-            var type2 = property.Type == MapiPropertyDataType.Unicode ? MapiPropertyDataType.String8 : property.Type;
-            if (type2 == MapiPropertyDataType.String8)
+            var type2 = property.Type == MapiPropertyDataType.UnicodeString ? MapiPropertyDataType.AnsiString : property.Type;
+            if (type2 == MapiPropertyDataType.AnsiString)
             {
                 var value = (string) property.Value;
 
@@ -243,7 +243,7 @@ public static class MapiContactConvert
                 }
             }
 
-            else if (property.Type == MapiPropertyDataType.BinaryArray)
+            else if (property.Type == MapiPropertyDataType.MvBinary)
             {
                 switch ((PidTag) property.Id)
                 {

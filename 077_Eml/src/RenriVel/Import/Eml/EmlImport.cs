@@ -9,6 +9,7 @@ using RenriVel.Accounts;
 using RenriVel.Import;
 using RenriVel.Import.Eml.Resources;
 using RenriVel.Mail;
+using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;

@@ -1,6 +1,6 @@
 namespace RenriVel.Import.Wab;
 
-using Mapi.Base;
+using RenriVel.Mapi.Base;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -92,9 +92,9 @@ internal class WabReader : IDisposable
 	private MapiProperty ReadProperty (MapiPropertyDataType type, ushort id)
 	{
 		object value;
-		MapiPropertyDataType realType = type & ~MapiPropertyDataType.Multivalue;
+		MapiPropertyDataType realType = type & ~MapiPropertyDataType.Mv;
 
-		if (type.HasFlag (MapiPropertyDataType.Multivalue)) {
+		if (type.HasFlag (MapiPropertyDataType.Mv)) {
 			uint numValues = inputReader.ReadUInt32 ();
 			inputReader.ReadUInt32 (); // Always 0
 
@@ -119,7 +119,7 @@ internal class WabReader : IDisposable
 		switch (propertyType) {
 		case MapiPropertyDataType.Short:
 			return inputReader.ReadUInt16 ();
-		case MapiPropertyDataType.Integer:
+		case MapiPropertyDataType.Long:
 			return inputReader.ReadUInt32 ();
 		case MapiPropertyDataType.Float:
 			return inputReader.ReadSingle ();
@@ -137,21 +137,21 @@ internal class WabReader : IDisposable
 			break;
 		case MapiPropertyDataType.LongLong:
 			return inputReader.ReadUInt64 ();
-		case MapiPropertyDataType.String8: {
+		case MapiPropertyDataType.AnsiString: {
 			EnsureAvailable (size);
 			byte[] bytes = new byte[size];
 			inputReader.Read (bytes, 0, size);
 			// The length includes a one-byte terminator, which is dropped.
 			return Encoding.GetEncoding (0).GetString (bytes, 0, size - 1);
 		}
-		case MapiPropertyDataType.String: {
+		case MapiPropertyDataType.UnicodeString: {
 			EnsureAvailable (size);
 			byte[] bytes = new byte[size];
 			inputReader.Read (bytes, 0, size);
 			// Here the terminator is two bytes.
 			return Encoding.Unicode.GetString (bytes, 0, size - 2);
 		}
-		case MapiPropertyDataType.SysTime:
+		case MapiPropertyDataType.SystemTime:
 			return DateTime.FromFileTimeUtc (inputReader.ReadInt64 ());
 		}
 
