@@ -51,7 +51,7 @@ namespace RenriVel.Import.TheBat
       {
         string str1 = directories[index1];
         string fileName = Path.GetFileName(str1);
-        Folder folder1 = target.GetTargetFolder(FolderType.Mailbox).CreateFolder(FolderType.Mailbox, fileName);
+        Folder folder1 = target.GetTargetFolder(FolderType.Mail).CreateFolder(FolderType.Mail, fileName);
         ImportTargetFolder target1 = new ImportTargetFolder(folder1);
         int merged = this.ImportFolder(cancellationToken, progress, str1, ((IEnumerable<string>) path).Union<string>((IEnumerable<string>) new string[1]
         {
@@ -67,7 +67,7 @@ namespace RenriVel.Import.TheBat
       string[] files = Directory.GetFiles(folder, "*.tbb");
       if (!((IEnumerable<string>) files).Any<string>())
         return num;
-      using (ImportQueue importQueue = target.GetImportQueue(FolderType.Mailbox))
+      using (ImportQueue importQueue = target.GetImportQueue(FolderType.Mail))
       {
         foreach (string path1 in files)
         {

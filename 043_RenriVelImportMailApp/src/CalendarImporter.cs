@@ -111,7 +111,7 @@ namespace RenriVel.Import.MailApp
 												rootCalendars.Add(new MailAppImportFolder(
 													title.ToString(),
 													Path.Combine(directory, "Events"),
-													FolderType.Appointment
+													FolderType.Event
 												));
 												
 												stream.Close();
@@ -139,7 +139,7 @@ namespace RenriVel.Import.MailApp
 				"dummy",
 				"dummy",
 				rootCalendars,
-				FolderType.Appointment
+				FolderType.Event
 			);
 			return dummyRootImportFolder;
 		}
@@ -179,7 +179,7 @@ namespace RenriVel.Import.MailApp
 				totalCount = CalculateTotalCount(importFolder);
 			}
 			
-			var rootDestinationFolder = target.GetTargetFolder(FolderType.Appointment);
+			var rootDestinationFolder = target.GetTargetFolder(FolderType.Event);
 			
 			// With no appointment target folder, nothing is imported and no error is raised.
 			if (rootDestinationFolder != null)
@@ -222,7 +222,7 @@ namespace RenriVel.Import.MailApp
 				if (ContainsSomeSelectedFolders(subFolder))
 				{
 					var subDestinationFolder = destinationFolder.CreateFolder(
-						FolderType.Appointment, 
+						FolderType.Event, 
 						subFolder.DisplayName
 					);
 					

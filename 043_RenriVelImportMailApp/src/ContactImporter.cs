@@ -169,7 +169,7 @@ namespace RenriVel.Import.MailApp
 			{
 				Trace.WriteLineIf (TraceSwitches.Import.TraceVerbose, "Importing folder " + importFolder.DisplayName, "MAILAPP");
 				// Items go through the queue, which is disposed once this group's rows are read.
-				using (ImportQueue queue = new ImportTargetFolder(destinationFolder).GetImportQueue(FolderType.Unknown))
+				using (ImportQueue queue = new ImportTargetFolder(destinationFolder).GetImportQueue(FolderType.Contact))
 				{
 					using (SqliteCommand command = new SqliteCommand("SELECT * FROM zabcdrecord JOIN z_22parentgroups ON zabcdrecord.z_pk = z_22parentgroups.z_22contacts WHERE z_22parentgroups.z_18parentgroups1 == @folderid", connection))
 					{

@@ -258,7 +258,7 @@ namespace RenriVel.Import.MailApp
         /// </summary>
         public static AccountType GetSupportedData(MailAppAccountData accountData)
         {
-            AccountType supportedData = AccountType.None;
+            AccountType supportedData = 0;
             if (accountData.AccountType == MailAppAccountType.Local)
             {
                 supportedData = AccountType.Mail | AccountType.Calendar | AccountType.Contact;

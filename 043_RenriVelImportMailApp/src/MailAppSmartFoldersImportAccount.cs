@@ -40,7 +40,7 @@ namespace RenriVel.Import.MailApp
         public AccountType SupportedData
         {
             // Reports Mail as well as SmartFolders.
-            get { return AccountType.SmartFolders | AccountType.Mail; }
+            get { return AccountType.Search | AccountType.Mail; }
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace RenriVel.Import.MailApp
         public IEnumerable<Importer> GetImporters(AccountType importData)
         {
             // Yields nothing unless the SmartFolders bit is requested.
-            if ((importData & AccountType.SmartFolders) == AccountType.SmartFolders)
+            if ((importData & AccountType.Search) == AccountType.Search)
             {
                 // Created once and then handed out again on every later call.
                 if (sysaRixboxesImporter == null)

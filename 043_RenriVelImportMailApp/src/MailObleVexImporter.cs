@@ -87,7 +87,7 @@ namespace RenriVel.Import.MailApp
                     using (var connection = new SqliteConnection("Data Source=" + filePath))
                     {
                         connection.Open();
-                        var destinationFolder = target.GetTargetFolder(FolderType.Inbox);
+                        var destinationFolder = target.GetTargetFolder(SpecialFolderType.Inbox);
                         if (destinationFolder != null)
                         {
                             ImportFolder(cancellationToken, progress, importFolder, destinationFolder, connection);
@@ -97,7 +97,7 @@ namespace RenriVel.Import.MailApp
                 catch (Exception ex)
                 {
                     Trace.WriteLineIf(TraceSwitches.Import.TraceVerbose, ex.ToString(), "MAILAPP");
-                    var destinationFolder = target.GetTargetFolder(FolderType.Inbox);
+                    var destinationFolder = target.GetTargetFolder(SpecialFolderType.Inbox);
                     if (destinationFolder != null)
                     {
                         ImportFolder(cancellationToken, progress, importFolder, destinationFolder, null);
@@ -106,7 +106,7 @@ namespace RenriVel.Import.MailApp
             }
             else
             {
-                var destinationFolder = target.GetTargetFolder(FolderType.Inbox);
+                var destinationFolder = target.GetTargetFolder(SpecialFolderType.Inbox);
                 if (destinationFolder != null)
                 {
                     ImportFolder(cancellationToken, progress, importFolder, destinationFolder, null);
@@ -167,7 +167,7 @@ namespace RenriVel.Import.MailApp
                 Trace.WriteLineIf(TraceSwitches.Import.TraceVerbose, "After reading folders", "MAILAPP");
 
                 // A virtual root folder that contain the real top level folders.
-                dummyRootImportFolder = new MailAppImportFolder("dummy", rootFolder, folders ?? new List<IImportFolder>(), FolderType.Inbox);
+                dummyRootImportFolder = new MailAppImportFolder("dummy", rootFolder, folders ?? new List<IImportFolder>(), FolderType.Mail);
             }
 
             return dummyRootImportFolder;
@@ -205,12 +205,12 @@ namespace RenriVel.Import.MailApp
                         var subfolders = ReadFoldersFromCache(children, path);
                         // A folder with children is named by its path component, while a leaf is
                         // named by its dictionary key.
-                        folders.Add(new MailAppImportFolder(pathComponent, path, subfolders, FolderType.Inbox));
+                        folders.Add(new MailAppImportFolder(pathComponent, path, subfolders, FolderType.Mail));
                     }
                     else
                     {
                         // For id could be used 'RemoteAccountGUID'.
-                        folders.Add(new MailAppImportFolder(key.ToString(), path, FolderType.Inbox));
+                        folders.Add(new MailAppImportFolder(key.ToString(), path, FolderType.Mail));
                     }
                 }
             }
@@ -314,7 +314,7 @@ namespace RenriVel.Import.MailApp
                 // descendant. An unselected branch creates no target folder.
                 if (ContainsSomeSelectedFolders(subfolder))
                 {
-                    var destinationSubfolder = destinationFolder.CreateFolder(FolderType.Inbox, subfolder.DisplayName);
+                    var destinationSubfolder = destinationFolder.CreateFolder(FolderType.Mail, subfolder.DisplayName);
                     ImportFolder(cancellationToken, progress, (MailAppImportFolder)subfolder, destinationSubfolder, conn);
                     if (cancellationToken.IsCancellationRequested)
                     {

@@ -60,7 +60,7 @@ namespace RenriVel.Import.MailApp
 						{							
 							// ToList runs the lazy iterator once, so the folder objects are built
 							// a single time.
-							dummyRootSmartImportFolder = new MailAppImportFolder("dummy", "", ReadMailboxes(obj as NSArray).Cast<IImportFolder>().ToList(), FolderType.Search);
+							dummyRootSmartImportFolder = new MailAppImportFolder("dummy", "", ReadMailboxes(obj as NSArray).Cast<IImportFolder>().ToList(), FolderType.Mail);
 						}
 					}
 					inputStream.Close();
@@ -347,7 +347,7 @@ namespace RenriVel.Import.MailApp
 		/// </summary>
 		public bool Import { get; set; }
 
-		public FolderType FolderType => FolderType.Search;
+		public FolderType FolderType => FolderType.Mail;
 
 		public IEnumerable<IImportFolder> GetSubfolders()
 		{

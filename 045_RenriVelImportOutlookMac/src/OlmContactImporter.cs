@@ -59,7 +59,7 @@ namespace RenriVel.Import.OutlookMac
         {
             long itemCount = 0;
 
-            using var itemQueue = importTarget.GetImportQueue(RenriVel.Storage.Application.FolderType.Contacts);
+            using var itemQueue = importTarget.GetImportQueue(RenriVel.Storage.Application.FolderType.Contact);
 
             if (itemQueue == null)
             {

@@ -129,7 +129,7 @@ namespace RenriVel.Import.OutlookMac
             }
             // A folder that is not selected is still walked, because selected folders may sit
             // below it.
-            if (folder.Import && folder.FolderType != FolderType.None)
+            if (folder.Import && folder.FolderType != 0)
             {
                 Trace.WriteLineIf(TraceSwitches.Import.TraceVerbose, "Before import folder " + folder.DisplayName, "OUTLOOK_MAC");
                 var importFolder = target.GetTargetFolder(folder.FolderType, basePath);

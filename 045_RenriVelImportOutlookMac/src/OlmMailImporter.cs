@@ -46,7 +46,7 @@ namespace RenriVel.Import.OutlookMac
 
             // The queue is disposed when the loop ends, so every queue.Add call has to happen
             // inside this using block.
-            using (var queue = importTarget.GetImportQueue(FolderType.Inbox))
+            using (var queue = importTarget.GetImportQueue(SpecialFolderType.Inbox))
             {
                 // Without a queue nothing can be stored, so the import ends after one warning
                 // rather than failing on each entry.

@@ -83,7 +83,7 @@ namespace RenriVel.Import.OutlookMac
         {
             long count = 0;
 
-            using (var queue = importTarget.GetImportQueue(FolderType.Notes))
+            using (var queue = importTarget.GetImportQueue(FolderType.Note))
             {
                 if (queue == null)
                 {

@@ -87,7 +87,7 @@ namespace RenriVel.Import.OutlookMac
         {
             long count = 0;
 
-            using (var queue = importTarget.GetImportQueue(FolderType.Tasks))
+            using (var queue = importTarget.GetImportQueue(FolderType.Task))
             {
                 if (queue == null)
                 {

@@ -252,7 +252,7 @@ namespace RenriVel.Import.Csv
                 return;
             }
             int step = 0;
-            using (ImportQueue importQueue = target.GetImportQueue(FolderType.Contacts))
+            using (ImportQueue importQueue = target.GetImportQueue(FolderType.Contact))
             {
                 if (importQueue == null)
                 {

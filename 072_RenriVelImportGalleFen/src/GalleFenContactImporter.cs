@@ -24,7 +24,7 @@ sealed class GalleFenContactImporter: Importer {
 	public override void Import(System.Threading.CancellationToken cancellationToken, IImportTarget target, IImportProgress progress) {
 		using var db = new GalleFenDatabase(databasePath);
 		var contacts = db.GetLocalContacts(localContactAccountId);
-		using var queue = target.GetImportQueue(RenriVel.Storage.Application.FolderType.ContactFolder);
+		using var queue = target.GetImportQueue(RenriVel.Storage.Application.FolderType.Contact);
 		// Without a contact-folder queue, nothing is imported and no progress is reported.
 		if( queue == null )
 			return;

@@ -650,19 +650,19 @@ namespace RenriVel.Import.Pst
             }
             if (pstRootFolder.AppointmentFolder?.Equals(folder) ?? false)
             {
-                return SpecialFolderType.Calendar;
+                return SpecialFolderType.DefaultCalendar;
             }
             if (pstRootFolder.ContactFolder?.Equals(folder) ?? false)
             {
-                return SpecialFolderType.Contacts;
+                return SpecialFolderType.DefaultContacts;
             }
             if (pstRootFolder.TaskFolder?.Equals(folder) ?? false)
             {
-                return SpecialFolderType.Tasks;
+                return SpecialFolderType.DefaultTasks;
             }
             if (pstRootFolder.DraftsFolder?.Equals(folder) ?? false)
             {
-                return SpecialFolderType.Drafts;
+                return SpecialFolderType.Draft;
             }
             if (pstRootFolder.OutboxFolder?.Equals(folder) ?? false)
             {
@@ -674,7 +674,7 @@ namespace RenriVel.Import.Pst
             }
             if (pstRootFolder.SentMailFolder?.Equals(folder) ?? false)
             {
-                return SpecialFolderType.SentItems;
+                return SpecialFolderType.Sent;
             }
 
             return null;

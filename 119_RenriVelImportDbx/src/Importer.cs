@@ -132,9 +132,9 @@ public class Importer : Import.Importer, IImporterWithFolders
     {
         // InternalPath ends with '/', so "Local Folders/Work/" splits into "Local Folders", "Work"
         // and a trailing empty segment.
-        return dbxFolder.SpecialType != SpecialFolderType.Ignored
+        return dbxFolder.SpecialType != SpecialFolderType.Undefined
             ? target.GetImportQueue(dbxFolder.SpecialType)
-            : target.GetImportQueue(FolderType.Regular, dbxFolder.InternalPath.Split('/'));
+            : target.GetImportQueue(FolderType.Mail, dbxFolder.InternalPath.Split('/'));
     }
 
     public override void Import(CancellationToken cancellationToken, IImportTarget target, IImportProgress progress)

@@ -65,15 +65,15 @@ internal class MailFolder : IImportFolder
                 case 2: // outbox
                     return SpecialFolderType.Outbox;
                 case 3: // sent items
-                    return SpecialFolderType.SentItems;
+                    return SpecialFolderType.Sent;
                 case 4: // deleted items
-                    return SpecialFolderType.DeletedItems;
+                    return SpecialFolderType.Trash;
                 case 5: // drafts
-                    return SpecialFolderType.Drafts;
+                    return SpecialFolderType.Draft;
                 default:
                     // Any other code, including an absent one read as uint.MaxValue, becomes
-                    // Ignored and is imported as a regular folder.
-                    return SpecialFolderType.Ignored;
+                    // Undefined and is imported as a regular folder.
+                    return SpecialFolderType.Undefined;
             }
         }
     }
@@ -117,7 +117,7 @@ internal class MailFolder : IImportFolder
     {
         get
         {
-            return FolderType.Regular;
+            return FolderType.Mail;
         }
     }
 

@@ -91,7 +91,7 @@ public class MboxImport(string file) : Importer
             reader.BaseStream.Position = this.expungedBytes;
         }
 
-        using (ImportQueue? importQueue = target.GetImportQueue(FolderType.Inbox))
+        using (ImportQueue? importQueue = target.GetImportQueue(SpecialFolderType.Inbox))
         {
             if (importQueue is null)
             {

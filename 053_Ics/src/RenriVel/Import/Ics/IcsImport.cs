@@ -275,7 +275,7 @@ public class IcsImport : Importer
 		setProgressAction(string.Format(Ics.ActionImportSimple, 0, todo), 0.5f, true);
 		// Without a queue nothing from this source can be stored; a warning is logged and false
 		// returned.
-		using (var queue = target.GetImportQueue(FolderType.Calendar))
+		using (var queue = target.GetImportQueue(FolderType.Event))
 		{
 			if (queue == null)
 			{

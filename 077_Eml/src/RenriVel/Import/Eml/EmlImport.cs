@@ -102,7 +102,7 @@ namespace RenriVel.Import.Eml
                 // A list of files goes into the Inbox itself, with no subfolder path. The folder
                 // shown in the progress text stays empty.
                 ImportQueue importQueue = target.GetImportQueue(
-                    FolderType.Inbox);
+                    SpecialFolderType.Inbox);
 
                 if (importQueue == null)
                 {
@@ -284,7 +284,7 @@ namespace RenriVel.Import.Eml
             // When it is null, only this folder's files are skipped, because its subfolders have
             // already been imported.
             ImportQueue importQueue = target.GetImportQueue(
-                FolderType.Inbox, path);
+                FolderType.Mail, path);
 
             if (importQueue == null)
             {

@@ -59,7 +59,7 @@ public class DataFileImport : Importer, IImporterWithFolders, IDisposable {
 		List<string> folderPathList = [..folderPath, folder.DisplayName];
 		// Custom and deselected folders copy nothing, but their subfolders are still visited
 		// below.
-		if( folder.FolderType != FolderType.Custom && folder.Import ) {
+		if( folder.FolderType != FolderType.Root && folder.Import ) {
 			Folder? targetFolder = rootTarget.GetTargetFolder( folder.FolderType, folderPathList.ToArray() );
 			// A folder with no target is skipped together with its whole subtree.
 			if( targetFolder == null ) {
