@@ -1,4 +1,3 @@
-using Polyfill;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.Accounts;
