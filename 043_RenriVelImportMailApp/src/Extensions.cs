@@ -22,5 +22,10 @@ namespace RenriVel.Import.MailApp
             }
             return null;
         }
+
+        public static T GetNSObject<T>(this SqliteDataReader reader, int index) where T : NSObject
+        {
+            return reader.GetNSObject(index) as T;
+        }
     }
 }

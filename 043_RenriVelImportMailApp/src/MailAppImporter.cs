@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using AppKit;
 using Foundation;
 using RenriVel.Import.MailApp.Resources;
 using RenriVel.Logging;

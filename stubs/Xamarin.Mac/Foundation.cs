@@ -1,8 +1,12 @@
 // Stand-in for the Foundation part of Xamarin.Mac (the macOS API), which cannot run here: only the
-// members that the macOS wrappers of the backup and repair tools call (023, 065). User defaults are
-// kept in memory for the life of the process.
+// members that the macOS wrappers of the backup and repair tools call (023, 065) and the Apple Mail
+// importer calls (043). User defaults are kept in memory for the life of the process. Property lists
+// are read in FoundationPropertyList.cs.
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
 
 namespace Foundation
 {
@@ -30,24 +34,50 @@ namespace Foundation
 
     public class NSNumber : NSObject
     {
-        public int Int32Value { get; }
+        private readonly IConvertible value;
 
         private NSNumber(int value)
         {
-            this.Int32Value = value;
+            this.value = value;
         }
+
+        internal NSNumber(IConvertible value)
+        {
+            this.value = value;
+        }
+
+        public int Int32Value => unchecked((int)this.value.ToInt64(CultureInfo.InvariantCulture));
+
+        public ushort UInt16Value => unchecked((ushort)this.value.ToInt64(CultureInfo.InvariantCulture));
+
+        public bool BoolValue => this.value.ToBoolean(CultureInfo.InvariantCulture);
+
+        public override string ToString() => this.value.ToString(CultureInfo.InvariantCulture);
 
         public static NSNumber FromInt32(int value) => new NSNumber(value);
     }
 
     public class NSArray : NSObject
     {
+        private readonly NSObject[] objects;
+
         public string[] Items { get; }
 
         private NSArray(string[] items)
         {
             this.Items = items;
+            this.objects = items.Select(i => (NSObject)new NSString(i)).ToArray();
         }
+
+        internal NSArray(NSObject[] objects)
+        {
+            this.objects = objects;
+            this.Items = objects.Select(o => o?.ToString()).ToArray();
+        }
+
+        public nuint Count => (nuint)this.objects.Length;
+
+        public T GetItem<T>(nuint index) where T : NSObject => (T)this.objects[(int)index];
 
         public static NSArray FromStrings(params string[] items) => new NSArray((string[])items.Clone());
     }
