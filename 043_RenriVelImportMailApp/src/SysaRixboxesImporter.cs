@@ -1,5 +1,4 @@
 using Foundation;
-using Polyfill;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
 using System;
