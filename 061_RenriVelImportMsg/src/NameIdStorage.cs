@@ -65,7 +65,7 @@ public class NameIdStorage
         while (guidStream.Position <= guidStream.Length - GuidSize)
         {
             guidStream.ReadExactly(buffer);
-            guidTable[index++] = new Guid(buffer);
+            guidTable[index++] = new Guid(buffer.ToArray());
         }
 
         return guidTable;
