@@ -1,5 +1,4 @@
 using Foundation;
-using Polyfill;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
 using System;
@@ -60,7 +59,7 @@ namespace RenriVel.Import.MailApp
 						{							
 							// ToList runs the lazy iterator once, so the folder objects are built
 							// a single time.
-							dummyRootSmartImportFolder = new MailAppImportFolder("dummy", "", ReadMailboxes(obj as NSArray).Cast<IImportFolder>().ToList(), FolderType.Search);
+							dummyRootSmartImportFolder = new MailAppImportFolder("dummy", "", ReadMailboxes(obj as NSArray).Cast<IImportFolder>().ToList(), FolderType.Mail);
 						}
 					}
 					inputStream.Close();
@@ -347,7 +346,7 @@ namespace RenriVel.Import.MailApp
 		/// </summary>
 		public bool Import { get; set; }
 
-		public FolderType FolderType => FolderType.Search;
+		public FolderType FolderType => FolderType.Mail;
 
 		public IEnumerable<IImportFolder> GetSubfolders()
 		{

@@ -9,6 +9,7 @@ using RenriVel.Accounts;
 using RenriVel.Import;
 using RenriVel.Import.Eml.Resources;
 using RenriVel.Mail;
+using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
@@ -101,7 +102,7 @@ namespace RenriVel.Import.Eml
                 // A list of files goes into the Inbox itself, with no subfolder path. The folder
                 // shown in the progress text stays empty.
                 ImportQueue importQueue = target.GetImportQueue(
-                    FolderType.Inbox);
+                    SpecialFolderType.Inbox);
 
                 if (importQueue == null)
                 {
@@ -283,7 +284,7 @@ namespace RenriVel.Import.Eml
             // When it is null, only this folder's files are skipped, because its subfolders have
             // already been imported.
             ImportQueue importQueue = target.GetImportQueue(
-                FolderType.Inbox, path);
+                FolderType.Mail, path);
 
             if (importQueue == null)
             {
