@@ -15,6 +15,7 @@ using RenriVel.Accounts.IM;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Commands;
 using RenriVel.Contact;
+using RenriVel.IM;
 using RenriVel.Mail.Classification;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Itip;
@@ -123,7 +124,7 @@ namespace RenriVel.Protocols.Discovery
 		/// <summary>
 		/// Resolves at once with Cancel and no result, so an OAuth login never waits for the user.
 		/// </summary>
-		public Task<(UIResult UIResult, OAuthResult Result)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri,
+		public Task<(UIResult, OAuthResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri,
 			Uri redirectUri, CancellationToken cancellationToken)
 		{
 			return Task.FromResult((UIResult.Cancel, (OAuthResult) null));
@@ -133,7 +134,7 @@ namespace RenriVel.Protocols.Discovery
 		/// Resolves at once with Cancel and empty credentials, so no login dialog is shown while
 		/// testing.
 		/// </summary>
-		public Task<(UIResult UIResult, string Username, string Password, bool SavePassword, AccountManager BatchOperator)> RequestLogin(string accountName, string username, string password, bool savePassword, string serverMessage, bool hasParentAccount, CancellationToken cancellationToken)
+		public Task<(UIResult, string, string, bool, AccountManager)> RequestLogin(string accountName, string username, string password, bool savePassword, string serverMessage, bool hasParentAccount, CancellationToken cancellationToken)
 		{
 			return Task.FromResult((UIResult.Cancel, string.Empty, string.Empty, false, (AccountManager) null));
 		}
