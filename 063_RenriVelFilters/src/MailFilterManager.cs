@@ -56,7 +56,7 @@ namespace RenriVel.Filters
 
 		private static readonly TimeSpan PeriodicProcessingInterval = TimeSpan.FromMinutes(10);
 
-		private Timer? periodicProcessingTimer;
+		private System.Threading.Timer? periodicProcessingTimer;
 
 		private int periodicProcessingInProgress;
 
@@ -70,7 +70,7 @@ namespace RenriVel.Filters
 		/// </summary>
 		public bool MailClassificationFeatureEnabled { get; set; } = true;
 
-		public event EventHandler<ItemWithAccountEventArgs<MailItemWithNotificationData>>? FilteredReceivedMessages;
+		public event EventHandler<Accounts.ItemWithAccountEventArgs<MailItemWithNotificationData>>? FilteredReceivedMessages;
 
 		/// <summary>
 		/// Raised when message filters designated a folder to expand in the folders
@@ -104,7 +104,7 @@ namespace RenriVel.Filters
 			accountManager.ReceivedMessages += AccountManager_ReceivedMessages;
 			accountManager.SentMessages += AccountManager_SentMessages;
 			accountManager.ArchivedMessages += AccountManager_ArchivedMessages;
-			periodicProcessingTimer = new Timer(PeriodicProcessingTick, null, PeriodicProcessingStartDelay, PeriodicProcessingInterval);
+			periodicProcessingTimer = new System.Threading.Timer(PeriodicProcessingTick, null, PeriodicProcessingStartDelay, PeriodicProcessingInterval);
 		}
 
 		public void Dispose()
@@ -233,7 +233,7 @@ namespace RenriVel.Filters
 		/// </summary>
 		/// <param name="sender" />
 		/// <param name="e">Event arguments.</param>
-		private void AccountManager_ArchivedMessages(object? sender, ItemWithAccountEventArgs<MailItem> e)
+		private void AccountManager_ArchivedMessages(object? sender, Accounts.ItemWithAccountEventArgs<MailItem> e)
 		{
 			bool trace = TraceSwitches.FiltersTrace.TraceInfo;
 			foreach (MailItem item in e.Items)
@@ -480,7 +480,7 @@ namespace RenriVel.Filters
 		/// </summary>
 		/// <param name="sender" />
 		/// <param name="e">Event arguments.</param>
-		private void AccountManager_SentMessages(object? sender, ItemWithAccountEventArgs<MailItemActionPair> e)
+		private void AccountManager_SentMessages(object? sender, Accounts.ItemWithAccountEventArgs<MailItemActionPair> e)
 		{
 			// The sent-copy settings come from the bound mail account; without one, copyToSent
 			// defaults to true and no provider special case applies.
@@ -591,7 +591,7 @@ namespace RenriVel.Filters
 		/// </summary>
 		/// <param name="sender" />
 		/// <param name="e">Event arguments.</param>
-		private void AccountManager_ReceivedMessages(object? sender, ItemWithAccountEventArgs<MailItem> e)
+		private void AccountManager_ReceivedMessages(object? sender, Accounts.ItemWithAccountEventArgs<MailItem> e)
 		{
 			List<MailItemWithNotificationData> itemsToNotify = new List<MailItemWithNotificationData>();
 			Folder? inboxFolder = null;
@@ -677,7 +677,7 @@ namespace RenriVel.Filters
 			if (itemsToNotify.Count > 0)
 			{
 				// One event per batch, raised only when at least one message survived filtering.
-				FilteredReceivedMessages?.Invoke(this, new ItemWithAccountEventArgs<MailItemWithNotificationData>(e.Account, itemsToNotify));
+				FilteredReceivedMessages?.Invoke(this, new Accounts.ItemWithAccountEventArgs<MailItemWithNotificationData>(e.Account, itemsToNotify));
 			}
 		}
 	}

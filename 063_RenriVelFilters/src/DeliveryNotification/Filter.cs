@@ -4,7 +4,6 @@ using System.IO;
 using RenriVel.Accounts;
 using RenriVel.Logging;
 using RenriVel.Mail;
-using RenriVel.Properties;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;

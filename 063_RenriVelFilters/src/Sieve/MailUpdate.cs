@@ -1,6 +1,7 @@
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
+using MailFlags = RenriVel.Storage.MailFlags;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -20,6 +20,7 @@ namespace RenriVel.Filters.Sieve
     using System.Runtime.ExceptionServices;
     using System.Threading;
     using Texts = RenriVel.Resources.Filters;
+    using MailFlags = RenriVel.Storage.MailFlags;
 
     /// <summary>
     /// Interprets sieve code.

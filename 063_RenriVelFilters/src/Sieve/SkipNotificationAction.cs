@@ -1,7 +1,6 @@
 using System;
 
 using RenriVel.Mail;
-using RenriVel.Properties;
 using RenriVel.Storage.Mail;
 
 using RenriVel.Mail;

@@ -1,7 +1,6 @@
 #nullable enable
 
 using RenriVel.Mail;
-using RenriVel.Properties;
 using RenriVel.Storage.Mail;
 
 using RenriVel.Storage.Application;

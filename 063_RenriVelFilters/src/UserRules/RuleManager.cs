@@ -28,6 +28,7 @@ using RenriVel.Protocols.Gdata;
 using RenriVel.Protocols.Common;
 using RenriVel.Accounts.Mail;
 using RenriVel.Protocols.Pop3;
+using Lock = System.Threading.Lock;
 
 // Local rules - how mail should be sorted when received or when sending
 
@@ -206,7 +207,7 @@ namespace RenriVel.Filters.UserRules
 
                 // The sieve code is regenerated only after every folder and tag reference has been
                 // replaced, so the code and the XML describe the same rule.
-                rule.SetSieveCode(uiRule.ToSieve(SieveConversionOptions.AddCategoryFlags), UIRule.SieveCodeVersion);
+                rule.SetSieveCode(uiRule.ToSieve(SieveConversionOptions.EmExtensions), UIRule.SieveCodeVersion);
                 rule.ComposeRuleXml = uiRule.Serialize();
             }
         }
@@ -455,7 +456,7 @@ namespace RenriVel.Filters.UserRules
                 rule.ComposeRuleXml = uiRule.Serialize();
             }
 
-            rule.SetSieveCode(uiRule.ToSieve(SieveConversionOptions.AddCategoryFlags), UIRule.SieveCodeVersion);
+            rule.SetSieveCode(uiRule.ToSieve(SieveConversionOptions.EmExtensions), UIRule.SieveCodeVersion);
         }
 
         /// <summary>
@@ -889,7 +890,7 @@ namespace RenriVel.Filters.UserRules
                     rule.Name = GetDefaultRuleName(uiRule, null);
                 }
 
-                rule.SetSieveCode(uiRule.ToSieve(SieveConversionOptions.AddCategoryFlags), UIRule.SieveCodeVersion);
+                rule.SetSieveCode(uiRule.ToSieve(SieveConversionOptions.EmExtensions), UIRule.SieveCodeVersion);
                 rule.ComposeRuleXml = uiRule.Serialize();
             }
         }

@@ -26,6 +26,7 @@ using RenriVel.Storage.Rule;
 using RenriVel.HtmlConversion;
 using RenriVel.Protocols.Gdata.Functions;
 using RenriVel.Storage.Application;
+using MatchType = RenriVel.Filters.UI.MatchType;
 
 namespace RenriVel.Filters.UserRules
 {
@@ -2288,7 +2289,7 @@ namespace RenriVel.Filters.UserRules
         /// Returns a complete script: the "require" line built from the capabilities actually used,
         /// followed by the rule body.
         /// </summary>
-        public string ToSieve(SieveConversionOptions options = SieveConversionOptions.AllowEmExtensions)
+        public string ToSieve(SieveConversionOptions options = SieveConversionOptions.EmExtensions)
         {
             string sieveCode = ToSieveWithRequiredCapabilities(
                 options,
@@ -2307,7 +2308,7 @@ namespace RenriVel.Filters.UserRules
         {
             // The compatibility check runs before the unparsable-code shortcut. Even a rule that
             // is not editable throws when it uses fields the extension set cannot express.
-            if (options.HasFlag(SieveConversionOptions.AllowIceWarpExtensions))
+            if (options.HasFlag(SieveConversionOptions.UseIceWarpExtensions))
             {
                 CheckIceWarpCompatibility();
             }
@@ -2363,7 +2364,7 @@ namespace RenriVel.Filters.UserRules
                 // With AvoidNestedTests the two tests are added as siblings in the outer list and
                 // not grouped in allof. This keeps the meaning only when the outer operator is
                 // allof.
-                if (options.HasFlag(SieveConversionOptions.AvoidNestedTests))
+                if (options.HasFlag(SieveConversionOptions.NoNestedTests))
                 {
                     conditionsPart.Append(address);
                 }
@@ -2414,7 +2415,7 @@ namespace RenriVel.Filters.UserRules
 
                 // The extension allows a header list in one address test. The standard form needs
                 // an anyof of two tests.
-                if (options.HasFlag(SieveConversionOptions.AllowIceWarpExtensions))
+                if (options.HasFlag(SieveConversionOptions.UseIceWarpExtensions))
                 {
                     conditionsPart.Append("address :is :all :list [\"to\", \"cc\"] \"aliases\"");
                 }
@@ -2706,7 +2707,7 @@ namespace RenriVel.Filters.UserRules
             {
                 // CreateSizeRangeTest returns null when both limits are unset. Then nothing is
                 // appended and needSeparator stays as it was.
-                string sizeTest = CreateSizeRangeTest(withSizeMin, withSizeMax, options.HasFlag(SieveConversionOptions.AvoidNestedTests));
+                string sizeTest = CreateSizeRangeTest(withSizeMin, withSizeMax, options.HasFlag(SieveConversionOptions.NoNestedTests));
 
                 if (sizeTest != null)
                 {
@@ -2772,7 +2773,7 @@ namespace RenriVel.Filters.UserRules
 
             if (withAgeInDays)
             {
-                string ageCondition = CreateAgeInDaysCondition(options.HasFlag(SieveConversionOptions.AvoidNestedTests));
+                string ageCondition = CreateAgeInDaysCondition(options.HasFlag(SieveConversionOptions.NoNestedTests));
                 if (ageCondition != null)
                 {
                     capabilities |= SieveCapabilities.EmExtensions;
@@ -2797,7 +2798,7 @@ namespace RenriVel.Filters.UserRules
                 // The extension has its own attachment test. The standard form looks for a MIME
                 // part with a name parameter on Content-Type or a Content-Disposition starting
                 // with "attachment".
-                if (options.HasFlag(SieveConversionOptions.AllowIceWarpExtensions))
+                if (options.HasFlag(SieveConversionOptions.UseIceWarpExtensions))
                 {
                     capabilities |= SieveCapabilities.IceWarpExtensions;
                     conditionsPart.Append("attachment \"\"");
@@ -2818,7 +2819,7 @@ namespace RenriVel.Filters.UserRules
                     conditionsPart.Append(",\r\n");
                 }
 
-                if (options.HasFlag(SieveConversionOptions.AllowIceWarpExtensions))
+                if (options.HasFlag(SieveConversionOptions.UseIceWarpExtensions))
                 {
                     capabilities |= SieveCapabilities.IceWarpExtensions;
                     conditionsPart.Append("not attachment \"\"");
@@ -2841,7 +2842,7 @@ namespace RenriVel.Filters.UserRules
 
                 // This check comes after the separator has been appended. A throw here leaves the
                 // buffers half built, but they are local and dropped.
-                if (!options.HasFlag(SieveConversionOptions.AllowIceWarpExtensions))
+                if (!options.HasFlag(SieveConversionOptions.UseIceWarpExtensions))
                 {
                     throw new ArgumentOutOfRangeException("fromMemberOfGroup requires IceWarpExtensions");
                 }
@@ -2860,7 +2861,7 @@ namespace RenriVel.Filters.UserRules
                     conditionsPart.Append(",\r\n");
                 }
 
-                if (!options.HasFlag(SieveConversionOptions.AllowIceWarpExtensions))
+                if (!options.HasFlag(SieveConversionOptions.UseIceWarpExtensions))
                 {
                     throw new ArgumentOutOfRangeException("toMemberOfGroup requires IceWarpExtensions");
                 }
@@ -2878,7 +2879,7 @@ namespace RenriVel.Filters.UserRules
                     conditionsPart.Append(",\r\n");
                 }
 
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("hasCategory requires EmExtensions");
                 }
@@ -2896,7 +2897,7 @@ namespace RenriVel.Filters.UserRules
                     conditionsPart.Append(",\r\n");
                 }
 
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("hasClassification requires EmExtensions");
                 }
@@ -2933,7 +2934,7 @@ namespace RenriVel.Filters.UserRules
                     conditionsPart.Append(",\r\n");
                 }
 
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("isInvitation requires EmExtensions");
                 }
@@ -2951,7 +2952,7 @@ namespace RenriVel.Filters.UserRules
                     conditionsPart.Append(",\r\n");
                 }
 
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("isNotInvitation requires EmExtensions");
                 }
@@ -2969,7 +2970,7 @@ namespace RenriVel.Filters.UserRules
                     conditionsPart.Append(",\r\n");
                 }
 
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("isImportant requires EmExtensions");
                 }
@@ -2987,7 +2988,7 @@ namespace RenriVel.Filters.UserRules
                     conditionsPart.Append(",\r\n");
                 }
 
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("isLowImportance requires EmExtensions");
                 }
@@ -3230,7 +3231,7 @@ namespace RenriVel.Filters.UserRules
             // Under the extension, flags and categories are joined into one addflag list.
             // Categories become plain IMAP keywords, and these are added even when addCategories
             // is false, as long as addCategoriesData holds values.
-            if (options.HasFlag(SieveConversionOptions.AllowIceWarpExtensions))
+            if (options.HasFlag(SieveConversionOptions.UseIceWarpExtensions))
             {
                 List<string> flagsToSet = new List<string>();
 
@@ -3287,7 +3288,7 @@ namespace RenriVel.Filters.UserRules
 
             if (pin)
             {
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("pin requires EmExtensions");
                 }
@@ -3298,7 +3299,7 @@ namespace RenriVel.Filters.UserRules
 
             if (removeCategories)
             {
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("removeCategory requires EmExtensions");
                 }
@@ -3313,7 +3314,7 @@ namespace RenriVel.Filters.UserRules
 
             if (hideCategories)
             {
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("hideCategory requires EmExtensions");
                 }
@@ -3328,7 +3329,7 @@ namespace RenriVel.Filters.UserRules
 
             if (addNote && addNoteData != null)
             {
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("addNote requires EmExtensions");
                 }
@@ -3340,7 +3341,7 @@ namespace RenriVel.Filters.UserRules
 
             if (playSound && playSoundData != null)
             {
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("playSound requires EmExtensions");
                 }
@@ -3352,7 +3353,7 @@ namespace RenriVel.Filters.UserRules
 
             if (prefixSubject && prefixSubjectData != null)
             {
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("prefixSubject requires EmExtensions");
                 }
@@ -3364,7 +3365,7 @@ namespace RenriVel.Filters.UserRules
 
             if (postfixSubject && postfixSubjectData != null)
             {
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("postfixSubject requires EmExtensions");
                 }
@@ -3384,7 +3385,7 @@ namespace RenriVel.Filters.UserRules
                 // StripAccountFolder drops the leading "/<account>/" part. For "/abc/Inbox/Work",
                 // IndexOf("/", 1) is 4 and the result is "Inbox/Work". A path with no second slash
                 // gives -1 + 1 = 0 and is kept whole.
-                if (options.HasFlag(SieveConversionOptions.StripAccountFolder))
+                if (options.HasFlag(SieveConversionOptions.RemoveAccountIdFromFolderPath))
                 {
                     moveToFolderSieveData = moveToFolderSieveData.Substring(moveToFolderSieveData.IndexOf("/", 1, StringComparison.Ordinal) + 1);
                 }
@@ -3398,7 +3399,7 @@ namespace RenriVel.Filters.UserRules
                 capabilities |= SieveCapabilities.FileInto | SieveCapabilities.Copy;
                 string moveCopyToFolderSieveData = escapeStr(moveCopyToFolderData);
 
-                if (options.HasFlag(SieveConversionOptions.StripAccountFolder))
+                if (options.HasFlag(SieveConversionOptions.RemoveAccountIdFromFolderPath))
                 {
                     moveCopyToFolderSieveData = moveCopyToFolderSieveData.Substring(moveCopyToFolderSieveData.IndexOf("/", 1, StringComparison.Ordinal) + 1);
                 }
@@ -3423,7 +3424,7 @@ namespace RenriVel.Filters.UserRules
 
             if (archive)
             {
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("archive requires EmExtensions");
                 }
@@ -3434,7 +3435,7 @@ namespace RenriVel.Filters.UserRules
 
             if (moveToJunk)
             {
-                if (!options.HasFlag(SieveConversionOptions.AllowEmExtensions))
+                if (!options.HasFlag(SieveConversionOptions.EmExtensions))
                 {
                     throw new ArgumentOutOfRangeException("moveToJunk requires EmExtensions");
                 }
@@ -3498,7 +3499,7 @@ namespace RenriVel.Filters.UserRules
                 {
                     // Conditions with exceptions need nested tests, which this mode forbids, so it
                     // throws rather than emit a different meaning.
-                    if (options.HasFlag(SieveConversionOptions.AvoidNestedTests))
+                    if (options.HasFlag(SieveConversionOptions.NoNestedTests))
                     {
                         throw new ArgumentException("Cannot have conditions and exceptions and not nested tests");
                     }
@@ -3741,7 +3742,7 @@ namespace RenriVel.Filters.UserRules
 
             // AvoidNestedTests forbids the anyof wrapper, so a mixed list falls back to one match
             // test over all entries, domains included.
-            if ((options & SieveConversionOptions.AvoidNestedTests) > 0 && domain.Length > 0 && match.Length > 0)
+            if ((options & SieveConversionOptions.NoNestedTests) > 0 && domain.Length > 0 && match.Length > 0)
             {
                 domain = Array.Empty<string>();
                 match = addressesAndMatchOps;
@@ -3967,7 +3968,7 @@ namespace RenriVel.Filters.UserRules
                 return CreateAddressTestWithOperator(headers, values, options, matchType);
             }
 
-            if (allowIceWarp && options.HasFlag(SieveConversionOptions.AllowIceWarpExtensions))
+            if (allowIceWarp && options.HasFlag(SieveConversionOptions.UseIceWarpExtensions))
             {
                 return CreateIceWarpFromAddress(addresses);
             }

@@ -1,9 +1,7 @@
 using System.Formats.Nrbf;
 using RenriVel.Accounts;
-using RenriVel.BinaryAccountConfiguration.Serialization;
 using RenriVel.Protocols.CalDav;
 using RenriVel.Schedule.Event;
-using RenriVel.Serialization;
 
 namespace RenriVel.BinaryAccountConfiguration.Dto;
 

@@ -1,8 +1,6 @@
 using System.Formats.Nrbf;
 using RenriVel.Accounts;
-using RenriVel.BinaryAccountConfiguration.Serialization;
 using RenriVel.Collections;
-using RenriVel.Serialization;
 
 namespace RenriVel.BinaryAccountConfiguration.Dto;
 

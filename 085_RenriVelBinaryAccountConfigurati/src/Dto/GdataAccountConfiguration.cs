@@ -1,6 +1,5 @@
 using System.Formats.Nrbf;
 using RenriVel.Accounts;
-using RenriVel.BinaryAccountConfiguration.Serialization;
 
 namespace RenriVel.BinaryAccountConfiguration.Dto;
 

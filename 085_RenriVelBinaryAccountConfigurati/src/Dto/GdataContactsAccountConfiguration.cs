@@ -1,5 +1,4 @@
 using System.Formats.Nrbf;
-using RenriVel.BinaryAccountConfiguration.Serialization;
 
 namespace RenriVel.BinaryAccountConfiguration.Dto;
 

@@ -1,6 +1,4 @@
 using System.Formats.Nrbf;
-using RenriVel.BinaryAccountConfiguration.Serialization;
-using RenriVel.Serialization;
 
 namespace RenriVel.BinaryAccountConfiguration.Dto;
 
