@@ -15,7 +15,6 @@ using RenriVel.Accounts.IM;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Commands;
 using RenriVel.Contact;
-using RenriVel.IM;
 using RenriVel.Mail.Classification;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Itip;
@@ -259,12 +258,12 @@ namespace RenriVel.Protocols.Discovery
 			throw new NotImplementedException();
 		}
 
-		public void OnIncomingTransferRequested(FileTransferRequestEventArgs e)
+		public void OnIncomingTransferRequested(RenriVel.IM.FileTransferRequestEventArgs e)
 		{
 			throw new NotImplementedException();
 		}
 
-		public IMFileTransfer AddIMFileTransfer(IIMAccount account, string name, string fileName,
+		public RenriVel.IM.IMFileTransfer AddIMFileTransfer(IIMAccount account, string name, string fileName,
 			long size, FileTransferDirection direction, string transferId, string description, string to,
 			string thread)
 		{
