@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using RenriVel.Storage.Data;
+using RenriVel.DbRepair;
 using System.IO;
 
 namespace DbRepair
