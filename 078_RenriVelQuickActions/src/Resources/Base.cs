@@ -1,7 +1,7 @@
 namespace RenriVel.QuickActions.Resources
 {
 	/// <summary>
-	/// The quick actions' texts, in their plain English form (the first commit has no .resx).
+	/// The quick actions' texts (also the mail notification actions' titles), in their plain English form (the first commit has no .resx).
 	/// </summary>
 	internal static class Base
 	{
@@ -21,6 +21,8 @@ namespace RenriVel.QuickActions.Resources
 		internal static string ActionAddAttachment => "Add attachment";
 		internal static string ActionMoveToFolder => "Move to folder";
 		internal static string ActionMoveToJunk => "Move to junk";
+		internal static string ActionMoveToJunkBlacklistEmail => "Move to junk and block the sender";
+		internal static string ActionMoveToJunkBlacklistDomain => "Move to junk and block the sender's domain";
 		internal static string ActionCopyToFolder => "Copy to folder";
 		internal static string ActionArchive => "Archive";
 		internal static string ActionDelete => "Delete";
@@ -61,5 +63,11 @@ namespace RenriVel.QuickActions.Resources
 
 		internal static string ClassificationLookupAllSimilar => "apply to all similar messages";
 		internal static string ClassificationDoNotAddToCustomRules => "do not add to custom rules";
+
+		/// <summary>{0}: the folder's display name.</summary>
+		internal static string MoveTo => "Move to {0}";
+
+		/// <summary>{0}: the folder's display name.</summary>
+		internal static string CopyTo => "Copy to {0}";
 	}
 }
