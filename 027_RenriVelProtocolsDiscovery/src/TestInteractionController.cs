@@ -123,7 +123,7 @@ namespace RenriVel.Protocols.Discovery
 		/// <summary>
 		/// Resolves at once with Cancel and no result, so an OAuth login never waits for the user.
 		/// </summary>
-		public Task<(UIResult UIResult, OAuthResult Result)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri,
+		public Task<(UIResult, OAuthResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri,
 			Uri redirectUri, CancellationToken cancellationToken)
 		{
 			return Task.FromResult((UIResult.Cancel, (OAuthResult) null));
@@ -133,7 +133,7 @@ namespace RenriVel.Protocols.Discovery
 		/// Resolves at once with Cancel and empty credentials, so no login dialog is shown while
 		/// testing.
 		/// </summary>
-		public Task<(UIResult UIResult, string Username, string Password, bool SavePassword, AccountManager BatchOperator)> RequestLogin(string accountName, string username, string password, bool savePassword, string serverMessage, bool hasParentAccount, CancellationToken cancellationToken)
+		public Task<(UIResult, string, string, bool, AccountManager)> RequestLogin(string accountName, string username, string password, bool savePassword, string serverMessage, bool hasParentAccount, CancellationToken cancellationToken)
 		{
 			return Task.FromResult((UIResult.Cancel, string.Empty, string.Empty, false, (AccountManager) null));
 		}
@@ -258,12 +258,12 @@ namespace RenriVel.Protocols.Discovery
 			throw new NotImplementedException();
 		}
 
-		public void OnIncomingTransferRequested(FileTransferRequestEventArgs e)
+		public void OnIncomingTransferRequested(RenriVel.IM.FileTransferRequestEventArgs e)
 		{
 			throw new NotImplementedException();
 		}
 
-		public IMFileTransfer AddIMFileTransfer(IIMAccount account, string name, string fileName,
+		public RenriVel.IM.IMFileTransfer AddIMFileTransfer(IIMAccount account, string name, string fileName,
 			long size, FileTransferDirection direction, string transferId, string description, string to,
 			string thread)
 		{
