@@ -1,4 +1,3 @@
-using VConstants = RenriVel.VObject.Constants;
 
 namespace RenriVel.VObject.CalendarComponents;
 

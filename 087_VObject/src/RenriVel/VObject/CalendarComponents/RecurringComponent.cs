@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VConstants = RenriVel.VObject.Constants;
 
 namespace RenriVel.VObject.CalendarComponents;
 

@@ -1,4 +1,3 @@
-using VConstants = RenriVel.VObject.Constants;
 using System.Diagnostics.CodeAnalysis;
 
 namespace RenriVel.VObject.CalendarParameters;

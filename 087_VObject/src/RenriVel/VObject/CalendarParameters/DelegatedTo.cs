@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using VConstants = RenriVel.VObject.Constants;
 
 namespace RenriVel.VObject.CalendarParameters;
 

@@ -1,4 +1,3 @@
-using VConstants = RenriVel.VObject.Constants;
 using System;
 using System.Diagnostics.CodeAnalysis;
 

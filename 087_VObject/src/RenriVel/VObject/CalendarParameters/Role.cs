@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using VConstants = RenriVel.VObject.Constants;
 
 namespace RenriVel.VObject.CalendarParameters;
 

@@ -1,5 +1,4 @@
 using RenriVel.VObject.CalendarParameters;
-using RenriVel.VObject.Collections;
 using RenriVel.VObject.Properties;
 using RenriVel.VObject.SharedParameters;
 

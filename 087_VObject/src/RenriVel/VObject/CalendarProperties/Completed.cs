@@ -1,7 +1,6 @@
 using System;
 
 using RenriVel.VObject.CalendarParameters;
-using RenriVel.VObject.Collections;
 using RenriVel.VObject.Properties;
 using RenriVel.VObject.SharedParameters;
 

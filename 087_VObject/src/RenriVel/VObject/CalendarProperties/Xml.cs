@@ -1,4 +1,3 @@
-using VConstants = RenriVel.VObject.Constants;
 using RenriVel.VObject.Properties;
 
 namespace RenriVel.VObject.CalendarProperties;

@@ -1,7 +1,6 @@
 using System;
 
 using RenriVel.VObject.Values;
-using RenriVel.VObject.Utility;
 using Uri = System.Uri;
 
 namespace RenriVel.VObject.CardProperties

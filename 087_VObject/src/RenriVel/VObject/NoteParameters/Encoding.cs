@@ -1,4 +1,3 @@
-using RenriVel.VObject.Parameters;
 
 namespace RenriVel.VObject.NoteParameters;
 

@@ -1,7 +1,6 @@
 using System;
 using RenriVel.VObject.CalendarParameters;
 using RenriVel.VObject.Values;
-using RenriVel.VObject.Utility;
 
 namespace RenriVel.VObject.Properties
 {

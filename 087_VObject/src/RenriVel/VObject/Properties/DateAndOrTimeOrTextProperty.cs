@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
-using RenriVel.VObject.Utility;
 using RenriVel.VObject.Values;
 
 namespace RenriVel.VObject.Properties;

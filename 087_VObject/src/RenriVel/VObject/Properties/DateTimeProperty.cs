@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using RenriVel.VObject.CalendarComponents;
 using RenriVel.VObject.CalendarParameters;
-using RenriVel.VObject.Utility;
 using RenriVel.VObject.Values;
 using Time = RenriVel.VObject.Values.Time;
 using TimeZone = RenriVel.VObject.CalendarComponents.TimeZone;

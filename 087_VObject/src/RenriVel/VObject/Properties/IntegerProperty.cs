@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using RenriVel.VObject.Utility;
 using RenriVel.VObject.Values;
 using Integer = RenriVel.VObject.Values.Integer;
 

@@ -1,5 +1,4 @@
 using System;
-using RenriVel.VObject.Utility;
 
 namespace RenriVel.VObject.Properties
 {

@@ -1,4 +1,3 @@
-using RenriVel.VObject.Utility;
 
 namespace RenriVel.VObject.SharedParameters
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Security.Permissions;
-using RenriVel.VObject.Utility;
 
 namespace RenriVel.VObject.Values
 {
