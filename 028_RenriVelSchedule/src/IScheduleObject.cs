@@ -55,10 +55,10 @@ namespace RenriVel.Schedule
         /// </summary>
         void UpdateObject(Calendar calendarObject, ScheduleComponent updatingComponent, Action updateCallback = null, ScheduleConvertOptions options = ScheduleConvertOptions.None);
         /// <summary>
-        /// Default member that builds the calendar with instance scope and no convert options on
+        /// Member that builds the calendar with instance scope and no convert options on
         /// every read, so each access may return a new object.
         /// </summary>
-        Calendar Calendar => GetCalendar();
+        Calendar Calendar { get; }
         Calendar GetCalendar(CalendarScope scope = CalendarScope.Instance, ScheduleConvertOptions convertOptions = ScheduleConvertOptions.None);
         bool HasAttachments { get; }
         bool PreviouslyScheduled { get; set; }
@@ -69,8 +69,8 @@ namespace RenriVel.Schedule
         ISynchronizedSet<string> CategoryNames { get; }
 
         /// <summary>
-        /// No-op by default so implementers only override it when reminder changes need a reaction.
+        /// Lets implementers react to reminder changes; those that need no reaction leave it empty.
         /// </summary>
-        void OnScheduleRemindersChanged() { }
+        void OnScheduleRemindersChanged();
     }
 }

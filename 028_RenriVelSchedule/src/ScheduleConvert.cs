@@ -71,23 +71,17 @@ public partial class ScheduleConvert
     /// Each pattern captures the whole link as group 0; the excluded characters stop a match at
     /// whitespace, quotes and angle brackets so HTML markup around the link is not taken along.
     /// </summary>
-    [GeneratedRegex(@"https:\/\/([A-Za-z0-9\.-]*)zoom\.us\/j\/([^\s""><]*)", RegexOptions.IgnoreCase)]
-    private static partial Regex ZoomRegex { get; }
+    private static Regex ZoomRegex { get; } = new(@"https:\/\/([A-Za-z0-9\.-]*)zoom\.us\/j\/([^\s""><]*)", RegexOptions.IgnoreCase);
     /// <summary>
     /// Only the scheme, host suffix, path letter case and query name are case-insensitive; the
     /// backreference requires the path segment after the host to repeat the first captured
     /// subdomain.
     /// </summary>
-    [GeneratedRegex(@"(?i)https(?-i):\/\/([A-Za-z0-9\.-]*)(?i).webex.com(?-i)\/\1\/[Jj]\.(?i)php(?-i)\?(?i)MTID(?-i)=([^\s""><]*)")]
-    private static partial Regex WebexRegex { get; }
-    [GeneratedRegex(@"https?:\/\/meetn.com\/([^\s""><]*)", RegexOptions.IgnoreCase)]
-    private static partial Regex MeetnRegex { get; }
-    [GeneratedRegex(@"https?://([A-Za-z0-9\.-]*)/interface/meeting#/([^\s""><]*)", RegexOptions.IgnoreCase)]
-    private static partial Regex SmarterMailRegex { get; }
-    [GeneratedRegex(@"https?:\/\/([A-Za-z0-9\.-]*)\.conference\.istesuit\.com\/([^\s""><$]*)", RegexOptions.IgnoreCase)]
-    private static partial Regex SuitConferenceRegex { get; }
-    [GeneratedRegex(@"https?:\/\/kmeet\.infomaniak\.com\/([^\s""><]*)", RegexOptions.IgnoreCase)]
-    private static partial Regex KMeetRegEx { get; }
+    private static Regex WebexRegex { get; } = new(@"(?i)https(?-i):\/\/([A-Za-z0-9\.-]*)(?i).webex.com(?-i)\/\1\/[Jj]\.(?i)php(?-i)\?(?i)MTID(?-i)=([^\s""><]*)");
+    private static Regex MeetnRegex { get; } = new(@"https?:\/\/meetn.com\/([^\s""><]*)", RegexOptions.IgnoreCase);
+    private static Regex SmarterMailRegex { get; } = new(@"https?://([A-Za-z0-9\.-]*)/interface/meeting#/([^\s""><]*)", RegexOptions.IgnoreCase);
+    private static Regex SuitConferenceRegex { get; } = new(@"https?:\/\/([A-Za-z0-9\.-]*)\.conference\.istesuit\.com\/([^\s""><$]*)", RegexOptions.IgnoreCase);
+    private static Regex KMeetRegEx { get; } = new(@"https?:\/\/kmeet\.infomaniak\.com\/([^\s""><]*)", RegexOptions.IgnoreCase);
 
     /// <summary>
     /// Consulted only after the Google Meet, Teams/Lync and fixed-prefix checks fail; the first

@@ -8,11 +8,11 @@ using RenriVel.Schedule.Utils;
 using RenriVel.VObject;
 using RenriVel.VObject.CalendarComponents;
 using RenriVel.VObject.CalendarProperties;
-using RenriVel.VObject.Collections;
 using RenriVel.VObject.Properties;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Action = System.Action;
 
 namespace RenriVel.Schedule.Event
 {
@@ -953,6 +953,10 @@ namespace RenriVel.Schedule.Event
                 return calendar;
             }
         }
+
+        public Calendar Calendar => GetCalendar();
+
+        public void OnScheduleRemindersChanged() { }
 
         public Calendar GetCalendar(CalendarScope scope = CalendarScope.Instance, ScheduleConvertOptions convertOptions = ScheduleConvertOptions.None)
         {

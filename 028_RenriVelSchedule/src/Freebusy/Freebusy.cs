@@ -6,6 +6,8 @@ using RenriVel.VObject.CalendarProperties;
 using RenriVel.VObject.Properties;
 using RenriVel.VObject.Values;
 using VO=RenriVel.VObject;
+using DateTime = System.DateTime;
+using Uri = System.Uri;
 using System;
 using System.Collections.Generic;
 using System.Linq;

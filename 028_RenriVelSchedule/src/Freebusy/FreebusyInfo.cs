@@ -6,6 +6,7 @@ using RenriVel.VObject.CalendarComponents;
 using RenriVel.VObject.CalendarProperties;
 using RenriVel.VObject.Values;
 using VO=RenriVel.VObject;
+using DateTime = System.DateTime;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -15,6 +15,7 @@ using RenriVel.VObject.Properties;
 using RenriVel.VObject.SharedParameters;
 using RenriVel.VObject.Values;
 using System.Net.Mail;
+using Uri = System.Uri;
 
 namespace RenriVel.Schedule.Itip
 {

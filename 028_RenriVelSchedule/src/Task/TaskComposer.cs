@@ -11,6 +11,7 @@ using RenriVel.VObject.CalendarProperties;
 using RenriVel.VObject.Properties;
 using System;
 using System.Collections.Generic;
+using Action = System.Action;
 
 namespace RenriVel.Schedule.Task
 {
@@ -736,6 +737,10 @@ namespace RenriVel.Schedule.Task
 		{
 			get { return calendar; }
 		}
+
+		public Calendar Calendar => GetCalendar();
+
+		public void OnScheduleRemindersChanged() { }
 
 		public Calendar GetCalendar(CalendarScope scope = CalendarScope.Instance, ScheduleConvertOptions convertOptions = ScheduleConvertOptions.None)
 		{

@@ -4,6 +4,7 @@ using RenriVel.VObject.Properties;
 using RenriVel.VObject.Values;
 using System.Linq;
 using TimeZoneComponent = RenriVel.VObject.CalendarComponents.TimeZone;
+using DateTime = System.DateTime;
 
 namespace RenriVel.Schedule.TimeZone
 {

@@ -6,12 +6,12 @@ using RenriVel.Schedule.Recurrence;
 using RenriVel.VObject;
 using RenriVel.VObject.CalendarComponents;
 using RenriVel.VObject.CalendarProperties;
-using RenriVel.VObject.Extensions;
 using RenriVel.VObject.Properties;
 using RenriVel.VObject.Values;
 using TimeZoneConverter;
 using TransitionTime = System.TimeZoneInfo.TransitionTime;
 using AdjustmentRule = System.TimeZoneInfo.AdjustmentRule;
+using DateTime = System.DateTime;
 
 namespace RenriVel.Schedule.TimeZone;
 

@@ -1,10 +1,10 @@
 using System.IO;
 using System.Xml;
 
-using RenriVel.VObject.CalendarComponents;
-using RenriVel.VObject.CalendarProperties;
 
 namespace RenriVel.VObject;
+using RenriVel.VObject.CalendarComponents;
+using RenriVel.VObject.CalendarProperties;
 
 /// <summary>
 ///   Represents the "VCALENDAR" object.

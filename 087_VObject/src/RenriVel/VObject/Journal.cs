@@ -3,6 +3,7 @@ using RenriVel.VObject.Values;
 using System;
 using System.IO;
 using Uri = RenriVel.VObject.Values.Uri;
+using DateTime = System.DateTime;
 using Version = RenriVel.VObject.CalendarProperties.Version;
 
 namespace RenriVel.VObject

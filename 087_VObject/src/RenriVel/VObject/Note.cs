@@ -4,6 +4,7 @@ using RenriVel.VObject.Values;
 using System;
 using System.IO;
 using Uri = RenriVel.VObject.Values.Uri;
+using DateTime = System.DateTime;
 using Version = RenriVel.VObject.NoteProperties.Version;
 
 namespace RenriVel.VObject

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenriVel.VObject.CalendarProperties;
 using RenriVel.VObject.SharedParameters;
 
 namespace RenriVel.VObject.CalendarComponents
 {
+    using RenriVel.VObject.CalendarProperties;
     /// <summary>
     /// Base for components that carry scheduling fields; each property maps to one iCalendar
     /// property name, read by type and written by name.

@@ -4,10 +4,10 @@ using RenriVel.VObject.CalendarComponents;
 using RenriVel.VObject.CalendarParameters;
 using RenriVel.VObject.Values;
 using Time = RenriVel.VObject.Values.Time;
-using TimeZone = RenriVel.VObject.CalendarComponents.TimeZone;
 
 namespace RenriVel.VObject.Properties
 {
+    using TimeZone = RenriVel.VObject.CalendarComponents.TimeZone;
     /// <summary>
     /// Property holding a Date or DateTime with an optional time zone mirrored in the TZID
     /// parameter.

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using RenriVel.VObject.CalendarComponents;
 using RenriVel.VObject.CalendarParameters;
 using RenriVel.VObject.Values;
 using DateTime = System.DateTime;
 
 namespace RenriVel.VObject.Properties
 {
+    using RenriVel.VObject.CalendarComponents;
     /// <summary>
     /// Multi-valued property holding any mix of Date and DateTime values with one shared time zone.
     /// </summary>
