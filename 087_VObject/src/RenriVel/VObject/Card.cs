@@ -1,8 +1,8 @@
 using System.IO;
-using RenriVel.VObject.CardProperties;
 using RenriVel.VObject.SharedParameters;
 
 namespace RenriVel.VObject;
+using RenriVel.VObject.CardProperties;
 
 /// <summary>
 /// A vCard component whose typed accessors find and replace single properties by name.

@@ -1,8 +1,8 @@
-using RenriVel.VObject.CardParameters;
-using RenriVel.VObject.CardProperties;
 using RenriVel.VObject.Properties;
 
 namespace RenriVel.VObject;
+using RenriVel.VObject.CardParameters;
+using RenriVel.VObject.CardProperties;
 
 /// <summary>
 /// A property factory for card properties.

@@ -9,7 +9,7 @@ namespace RenriVel.VObject;
 public abstract class Property
 {
 	private readonly string name;
-	private readonly ParameterCollection parameters;
+	private ParameterCollection parameters;
 	private Value[] values;
 
 	protected Property(string name, Value value)
@@ -74,7 +74,15 @@ public abstract class Property
 
 	protected virtual bool IsImmutable => false;
 
-	public abstract Property Clone();
+	/// <summary>
+	/// Copies the property with its own parameter collection; the values are shared, being treated as unchanging.
+	/// </summary>
+	public virtual Property Clone()
+	{
+		var clone = (Property)MemberwiseClone();
+		clone.parameters = new ParameterCollection(parameters);
+		return clone;
+	}
 
 	private void CheckValues(Value[] values)
 	{

@@ -1,0 +1,28 @@
+// Ported from the older copy of this library (087_VObject/src/VObject/CardProperties/Gender.cs) onto RenriVel.VObject.
+using Values = RenriVel.VObject.Values;
+
+namespace RenriVel.VObject.CardProperties {
+    /// <summary>
+    /// Represents a vCard gender property.
+    /// </summary>
+    public class Gender : Properties.StructuredTextProperty {
+
+        #region Initialization
+
+        /// <summary>
+        /// Built on the same structured-text layout as ADR.
+        /// </summary>
+        public Gender(string[][] value)
+            : base("GENDER", value) {
+        }
+
+        public Gender(ParameterCollection parameters, string[][] value)
+            : base("GENDER", parameters, value) {
+        }
+
+        public Gender(ParameterCollection parameters, Value[] values)
+            : base("GENDER", parameters, values) {
+        }
+        #endregion
+    }
+}

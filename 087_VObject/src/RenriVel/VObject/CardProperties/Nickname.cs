@@ -1,0 +1,28 @@
+// Ported from the older copy of this library (087_VObject/src/VObject/CardProperties/Nickname.cs) onto RenriVel.VObject.
+using Values = RenriVel.VObject.Values;
+
+namespace RenriVel.VObject.CardProperties {
+    /// <summary>
+    /// Represents a vCard nickname property.
+    /// </summary>
+    public class Nickname : Properties.MultiTextProperty {
+
+        #region Initialization
+
+        /// <summary>
+        /// Each array element is one nickname.
+        /// </summary>
+        public Nickname(string[] value)
+            : base("NICKNAME", value) {
+        }
+
+        public Nickname(ParameterCollection parameters, string[] categories)
+            : base("NICKNAME", parameters, categories) {
+        }
+
+        public Nickname(ParameterCollection parameters, Value[] values)
+            : base("NICKNAME", parameters, values) {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,28 @@
+// Ported from the older copy of this library (087_VObject/src/VObject/CardProperties/Note.cs) onto RenriVel.VObject.
+using Values = RenriVel.VObject.Values;
+
+namespace RenriVel.VObject.CardProperties {
+    /// <summary>
+    /// Represents a vCard note property.
+    /// </summary>
+    public class Note : Properties.TextProperty {
+
+        #region Initialization
+
+        public Note(string value)
+            : base("NOTE", value) {
+        }
+
+        /// <summary>
+        /// The parameters are passed through unchanged.
+        /// </summary>
+        public Note(ParameterCollection parameters, string value)
+            : base("NOTE", parameters, value) {
+        }
+
+        public Note(ParameterCollection parameters, Value value)
+            : base("NOTE", parameters, value) {
+        }
+        #endregion
+    }
+}
