@@ -1,9 +1,9 @@
 using System.Linq;
-using RenriVel.VObject.CardParameters;
 using RenriVel.VObject.SharedParameters;
 
 namespace RenriVel.VObject
 {
+    using RenriVel.VObject.CardParameters;
     /// <summary>
     /// A parameter factory for card parameters.
     /// </summary>
