@@ -114,11 +114,11 @@ public class Card : Component
         }
     }
 
-    public Note Note
+    public CardProperties.Note Note
     {
         get
         {
-            return Properties.Find<Note>();
+            return Properties.Find<CardProperties.Note>();
         }
         set
         {

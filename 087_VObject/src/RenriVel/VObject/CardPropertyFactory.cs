@@ -248,7 +248,7 @@ public class CardPropertyFactory
                 return new Categories(parameters, values);
 
             case _Property.Note:
-                return new Note(parameters, value);
+                return new CardProperties.Note(parameters, value);
 
             case _Property.XAltNote:
                 return new AlternateNote(parameters, value);

@@ -8,6 +8,11 @@ namespace RenriVel.VObject.CalendarParameters;
 /// </summary>
 public class Cn(string value) : Parameter("CN")
 {
+	/// <summary>
+	/// Lets other code look up CN by name without repeating the literal.
+	/// </summary>
+	internal const string PropertyName = "CN";
+
 	#region Fields
 	private readonly string value = value;
 	#endregion

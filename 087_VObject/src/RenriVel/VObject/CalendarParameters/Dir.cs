@@ -9,6 +9,11 @@ namespace RenriVel.VObject.CalendarParameters;
 /// </summary>
 public class Dir(Uri uri) : Parameter("DIR")
 {
+	/// <summary>
+	/// Lets other code look up DIR by name without repeating the literal.
+	/// </summary>
+	internal const string PropertyName = "DIR";
+
 	#region Fields
 	private readonly Uri uri = uri;
 	#endregion

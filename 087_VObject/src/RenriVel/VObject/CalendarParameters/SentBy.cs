@@ -9,6 +9,11 @@ namespace RenriVel.VObject.CalendarParameters;
 /// </summary>
 public class SentBy(Uri uri) : AddressListParameter("SENT-BY", [uri])
 {
+	/// <summary>
+	/// Lets other code look up SENT-BY by name without repeating the literal.
+	/// </summary>
+	internal const string PropertyName = "SENT-BY";
+
 	public SentBy(string value)
 		: this(new Uri(value, UriKindEx.RelativeOrAbsolute))
 	{

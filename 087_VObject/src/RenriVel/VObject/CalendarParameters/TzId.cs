@@ -4,6 +4,11 @@ namespace RenriVel.VObject.CalendarParameters;
 
 public class TzId(string value) : Parameter("TZID")
 {
+	/// <summary>
+	/// Lets other code look up TZID by name without repeating the literal.
+	/// </summary>
+	internal const string PropertyName = "TZID";
+
 	#region Fields
 	private readonly string value = value;
 	#endregion

@@ -8,7 +8,7 @@ namespace RenriVel.VObject.Values
     {
 
         readonly RecurrenceFrequency frequency;
-        readonly DateTime? until;
+        readonly System.DateTime? until;
         readonly int? count;
         readonly int interval;
         readonly int[] bySecond;
@@ -28,7 +28,7 @@ namespace RenriVel.VObject.Values
         /// </summary>
         public Recur(
             RecurrenceFrequency frequency,
-            DateTime? until,
+            System.DateTime? until,
             int? count,
             int interval,
             int[] bySecond,
@@ -99,7 +99,7 @@ namespace RenriVel.VObject.Values
 
         public int Interval { get { return interval; } }
 
-        public DateTime? Until { get { return until; } }
+        public System.DateTime? Until { get { return until; } }
         
         public DayOfWeek WeekStart { get { return weekStart; } }
 

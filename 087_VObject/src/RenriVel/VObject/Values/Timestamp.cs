@@ -8,14 +8,14 @@ namespace RenriVel.VObject.Values
     public class Timestamp
         : Value
     {
-        readonly DateTime value;
+        readonly System.DateTime value;
 
-        public Timestamp(DateTime value)
+        public Timestamp(System.DateTime value)
         {
             this.value = value;
         }
 
-        public virtual DateTime Value => value;
+        public virtual System.DateTime Value => value;
 
         #region Overrides
 
