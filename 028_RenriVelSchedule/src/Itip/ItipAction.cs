@@ -1,0 +1,24 @@
+using System;
+
+namespace RenriVel.Schedule.Itip
+{
+	/// <summary>
+	/// A scheduling action to carry out, with the calendar user it concerns when it concerns one
+	/// (an attendee added, removed or answering).
+	/// </summary>
+	public class ItipAction
+	{
+		public ItipAction(ItipActionType type, string? calendarUserName = null, Uri? calendarUser = null)
+		{
+			Type = type;
+			CalendarUserName = calendarUserName;
+			CalendarUser = calendarUser;
+		}
+
+		public ItipActionType Type { get; }
+
+		public string? CalendarUserName { get; }
+
+		public Uri? CalendarUser { get; }
+	}
+}
