@@ -40,7 +40,7 @@ public class CalendarParameterFactory
         switch (name.ToUpperInvariant())
         {
             case "ALTREP":
-                return new AltRep(value);
+                return new AltRep(new Uri(value));
             case "CN":
                 return new Cn(value);
             case "CUTYPE":

@@ -10,6 +10,7 @@ using TimeZone = RenriVel.VObject.CalendarComponents.TimeZone;
 using TzId = RenriVel.VObject.CalendarProperties.TzId;
 using ValueType = RenriVel.VObject.CalendarParameters.ValueType;
 using Version = RenriVel.VObject.CalendarProperties.Version;
+using FreeBusy = RenriVel.VObject.CalendarProperties.FreeBusy;
 
 namespace RenriVel.VObject;
 

@@ -196,7 +196,7 @@ namespace RenriVel.VObject
 			// becomes mailto:a@b: the first 7 characters "mailto:" are kept and the quote at index
 			// 7 and the final quote are dropped.
 			if (encodedValue.StartsWith ("mailto:'", StringComparison.OrdinalIgnoreCase) && encodedValue.EndsWith("'")) {
-				encodedValue = string.Concat (encodedValue.AsSpan(0, 7), encodedValue.AsSpan(8, encodedValue.Length - 9));
+				encodedValue = string.Concat (encodedValue.AsSpan(0, 7).ToString(), encodedValue.AsSpan(8, encodedValue.Length - 9).ToString());
 			}
 			try {
 				System.Uri uri = new System.Uri(encodedValue, UriKindEx.RelativeOrAbsolute);
@@ -221,7 +221,7 @@ namespace RenriVel.VObject
 				// the value is parsed with no zone assumed.
 				var utc = value.EndsWith("Z".AsSpan());
 				return System.DateTime.ParseExact(
-							   utc ? value[..^1] : value,
+							   (utc ? value[..^1] : value).ToString(),
 							   dateTimeFormats,
 							   CultureInfo.InvariantCulture,
 							   utc ? DateTimeStyles.AssumeUniversal : DateTimeStyles.None);
@@ -384,13 +384,13 @@ namespace RenriVel.VObject
 				if (pos != -1) {
 					// checked makes a huge week count overflow, and the catch below turns that
 					// into the extreme TimeSpan.
-					days = checked(int.Parse(value[index..pos], NumberStyles.Integer) * 7);
+					days = checked(int.Parse(value[index..pos].ToString(), NumberStyles.Integer) * 7);
 					if (value.StartsWith("-")) return new TimeSpan(days, hours, minutes, seconds).Negate();
 					return new TimeSpan(days, hours, minutes, seconds);
 				}
 
 				if ((pos = value.IndexOf('D')) != -1) {
-					days = int.Parse(value[index..pos], NumberStyles.Integer);
+					days = int.Parse(value[index..pos].ToString(), NumberStyles.Integer);
 					index = pos + 1;
 
 					// Sec 3.8.2.4: dur-day is optional in dur-time — "-P2DT" is valid.
@@ -414,7 +414,7 @@ namespace RenriVel.VObject
 				// isn't mistaken for anything earlier.
 				if ((pos = value[index..].IndexOf('H')) != -1) {
 					pos += index;
-					hours = int.Parse(value[index..pos], NumberStyles.Integer);
+					hours = int.Parse(value[index..pos].ToString(), NumberStyles.Integer);
 					index = pos + 1;
 					if (index == value.Length) {
 						if (value.StartsWith("-")) return new TimeSpan(days, hours, minutes, seconds).Negate();
@@ -424,7 +424,7 @@ namespace RenriVel.VObject
 
 				if ((pos = value[index..].IndexOf('M')) != -1) {
 					pos += index;
-					minutes = int.Parse(value[index..pos], NumberStyles.Integer);
+					minutes = int.Parse(value[index..pos].ToString(), NumberStyles.Integer);
 					index = pos + 1;
 					if (index == value.Length) {
 						if (value.StartsWith("-")) return new TimeSpan(days, hours, minutes, seconds).Negate();
@@ -434,7 +434,7 @@ namespace RenriVel.VObject
 
 				if ((pos = value[index..].IndexOf('S')) != -1) {
 					pos += index;
-					seconds = int.Parse(value[index..pos], NumberStyles.Integer);
+					seconds = int.Parse(value[index..pos].ToString(), NumberStyles.Integer);
 					index = pos + 1;
 					if (index == value.Length) {
 						if (value.StartsWith("-")) return new TimeSpan(days, hours, minutes, seconds).Negate();
@@ -518,14 +518,14 @@ namespace RenriVel.VObject
 			// Offsets with a sign: +HHMM is 5 characters and +HHMMSS is 7. For example, -0500
 			// gives 5 hours, which the sign check below negates.
 			if (value.Length == 5) {
-				utcOffset = new TimeSpan(int.Parse (value.AsSpan(1, 2), NumberStyles.Integer), int.Parse (value.AsSpan(3, 2), NumberStyles.Integer), 0);
+				utcOffset = new TimeSpan(int.Parse (value.AsSpan(1, 2).ToString(), NumberStyles.Integer), int.Parse (value.AsSpan(3, 2).ToString(), NumberStyles.Integer), 0);
 			} else if (value.Length == 4) {
 				// Accepts an unsigned HHMM, and a single digit taken as hours.
-				utcOffset = new TimeSpan(int.Parse (value.AsSpan(0, 2), NumberStyles.Integer), int.Parse (value.AsSpan(2, 2), NumberStyles.Integer), 0);
+				utcOffset = new TimeSpan(int.Parse (value.AsSpan(0, 2).ToString(), NumberStyles.Integer), int.Parse (value.AsSpan(2, 2).ToString(), NumberStyles.Integer), 0);
 			} else if (value.Length == 7) {
-				utcOffset = new TimeSpan(int.Parse (value.AsSpan(1, 2), NumberStyles.Integer), int.Parse (value.AsSpan(3, 2), NumberStyles.Integer), int.Parse (value.AsSpan(5, 2), NumberStyles.Integer));
+				utcOffset = new TimeSpan(int.Parse (value.AsSpan(1, 2).ToString(), NumberStyles.Integer), int.Parse (value.AsSpan(3, 2).ToString(), NumberStyles.Integer), int.Parse (value.AsSpan(5, 2).ToString(), NumberStyles.Integer));
 			} else if (value.Length == 1) {
-				utcOffset = new TimeSpan(int.Parse (value.AsSpan(0, 1), NumberStyles.Integer), 0, 0);
+				utcOffset = new TimeSpan(int.Parse (value.AsSpan(0, 1).ToString(), NumberStyles.Integer), 0, 0);
 			} else {
 				throw new FormatException();
 			}

@@ -4,6 +4,7 @@ using RenriVel.Utils.Text;
 using RenriVel.VObject.CalendarParameters;
 using RenriVel.VObject.CalendarProperties;
 using RenriVel.VObject.Values;
+using Duration = RenriVel.VObject.Values.Duration;
 
 namespace RenriVel.VObject
 {

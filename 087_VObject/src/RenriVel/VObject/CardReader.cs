@@ -218,7 +218,7 @@ namespace RenriVel.VObject
                     offset = 2;
                     if (value.Length > offset && Char.IsDigit(value[offset]))
                     {
-                        seconds = Int32.Parse(value.AsSpan(offset, 2));
+                        seconds = Int32.Parse(value.AsSpan(offset, 2).ToString());
                         offset += 2;
                     }
 
@@ -233,7 +233,7 @@ namespace RenriVel.VObject
                     }
                     else
                     {
-                        hours = Int32.Parse(value.AsSpan(0, 2));
+                        hours = Int32.Parse(value.AsSpan(0, 2).ToString());
                         offset = 2;
                         if (offset < value.Length && value[offset] == ':')
                             ++offset;
@@ -241,13 +241,13 @@ namespace RenriVel.VObject
 
                     if (value.Length > offset && Char.IsDigit(value[offset]))
                     {
-                        minutes = Int32.Parse(value.AsSpan( offset, 2));
+                        minutes = Int32.Parse(value.AsSpan( offset, 2).ToString());
                         offset += 2;
                         if (offset < value.Length && value[offset] == ':')
                             ++offset;
                         if (value.Length > offset && Char.IsDigit(value[offset]))
                         {
-                            seconds = Int32.Parse(value.AsSpan(offset, 2));
+                            seconds = Int32.Parse(value.AsSpan(offset, 2).ToString());
                             offset += 2;
                             if (offset < value.Length && ((value[offset] == ',') | (value[offset] == '.')))
                                 ++offset;
@@ -256,7 +256,7 @@ namespace RenriVel.VObject
                                 // Exactly three fraction digits are read, taken as milliseconds;
                                 // fewer remaining digits make AsSpan throw, which is mapped to
                                 // FormatException.
-                                fractions = Int32.Parse(value.AsSpan(offset, 3));
+                                fractions = Int32.Parse(value.AsSpan(offset, 3).ToString());
                                 offset += 3;
                             }
                         }
@@ -304,7 +304,7 @@ namespace RenriVel.VObject
                 else
                     break;
             }
-            return Int32.Parse(value.AsSpan(start, offset - start));
+            return Int32.Parse(value.AsSpan(start, offset - start).ToString());
         }
 
         private static DateTime    StringToDate(string   value)
@@ -474,7 +474,7 @@ namespace RenriVel.VObject
             if (fractionText.Length > 7)
                 fractionText = fractionText.Slice(0, 7);
 
-            long fractionTicks = Int64.Parse(fractionText, CultureInfo.InvariantCulture);
+            long fractionTicks = Int64.Parse(fractionText.ToString(), CultureInfo.InvariantCulture);
             for (int i = fractionText.Length; i < 7; ++i)
                 fractionTicks *= 10;
 
@@ -689,19 +689,19 @@ namespace RenriVel.VObject
 
             // For a five character value the first character is taken as the sign and is skipped.
             if(encodedValue.Length == 5)
-                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(1, 2)), Int32.Parse(encodedValue.AsSpan(3, 2)), 0);
+                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(1, 2).ToString()), Int32.Parse(encodedValue.AsSpan(3, 2).ToString()), 0);
             else
             if (encodedValue.Length == 3)
-                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(1, 2)), 0, 0);
+                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(1, 2).ToString()), 0, 0);
             else
             if (encodedValue.Length == 4)
-                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(0, 2)), Int32.Parse(encodedValue.AsSpan(2, 2)), 0);
+                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(0, 2).ToString()), Int32.Parse(encodedValue.AsSpan(2, 2).ToString()), 0);
             else
             if(encodedValue.Length == 7)
-                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(1, 2)), Int32.Parse(encodedValue.AsSpan(3, 2)), Int32.Parse(encodedValue.AsSpan(5, 2)));
+                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(1, 2).ToString()), Int32.Parse(encodedValue.AsSpan(3, 2).ToString()), Int32.Parse(encodedValue.AsSpan(5, 2).ToString()));
             else
                 if(encodedValue.Length == 6 && encodedValue[3] == ':')
-                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(1, 2)), Int32.Parse(encodedValue.AsSpan(4, 2)), 0);
+                utcOffset = new TimeSpan(Int32.Parse(encodedValue.AsSpan(1, 2).ToString()), Int32.Parse(encodedValue.AsSpan(4, 2).ToString()), 0);
             else
                 throw new FormatException();
 

@@ -5,6 +5,9 @@ namespace RenriVel.VObject;
 internal static class Consts
 {
 	#region Public Fields
+	public const char COMMA_CHAR=',';
+	public const char SEMI_COLON_CHAR=';';
+	public const char BACK_SLASH_CHAR='\\';
 	/// <summary>
 	/// Characters that need a backslash escape in different value contexts, used as sets for
 	/// IndexOfAny.

@@ -154,7 +154,7 @@ public static class ExtensionMethods
 				if(z+2<qpString.Length)
 					try
 					{
-						var v=int.Parse(qpString.AsSpan(z+1, 2), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
+						var v=int.Parse(qpString.AsSpan(z+1, 2).ToString(), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
 						outBytes[outPos++]=(byte)v;
 						z+=3;
 						continue;

@@ -41,6 +41,18 @@ namespace RenriVel.VObject
         protected string ReadLine() => reader.ReadLine();
 
         /// <summary>
+        /// Reads the rest of the current physical line, re-decoded with the given character set
+        /// when one is given (see <see cref="ReadUnfoldedLine(Encoding)"/>); null at the end of input.
+        /// </summary>
+        protected string ReadLine(Encoding? encoding)
+        {
+            string line = reader.ReadLine();
+            if (line != null && encoding != null && reader is StreamReader streamReader && !Equals(streamReader.CurrentEncoding, encoding))
+                return encoding.GetString(streamReader.CurrentEncoding.GetBytes(line));
+            return line;
+        }
+
+        /// <summary>
         /// Reads the next content line up to and including the colon that ends its name and
         /// parameters (a colon inside a quoted parameter value does not count), unfolding as it
         /// goes. Blank lines are skipped. Returns null at the end of input; a line without a colon

@@ -1,4 +1,5 @@
 using RenriVel.VObject.Values;
+using Uri = RenriVel.VObject.Values.Uri;
 
 namespace RenriVel.VObject.NoteProperties;
 
