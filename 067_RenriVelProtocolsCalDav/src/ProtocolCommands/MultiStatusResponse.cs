@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http;
 using System.Diagnostics.CodeAnalysis;
 
 namespace RenriVel.Protocols.CalDav.ProtocolCommands

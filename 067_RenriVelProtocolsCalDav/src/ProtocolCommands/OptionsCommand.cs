@@ -1,3 +1,4 @@
+using System.Net.Http;
 using HttpMethod = System.Net.Http.HttpMethod;
 
 namespace RenriVel.Protocols.CalDav.ProtocolCommands

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http;
 namespace RenriVel.Protocols.CalDav.ProtocolCommands
 {
     /// <summary>

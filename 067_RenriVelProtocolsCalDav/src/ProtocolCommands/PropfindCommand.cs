@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.Globalization;
 using HttpMethod = System.Net.Http.HttpMethod;
 

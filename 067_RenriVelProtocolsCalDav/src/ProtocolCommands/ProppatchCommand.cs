@@ -1,3 +1,4 @@
+using System.Net.Http;
 namespace RenriVel.Protocols.CalDav.ProtocolCommands
 {
     internal class ProppatchCommand : XmlRequestCommand

@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.IO;
 using HttpMethod = System.Net.Http.HttpMethod;
 
