@@ -8,11 +8,11 @@ using System.Text;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using RenriVel.Mail;
-using RenriVel.UI.Controls.ControlScrollbar;
+using RenriVel.Common.UI.Controls.ControlScrollbar;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 
-namespace RenriVel.UI.Controls
+namespace RenriVel.Common.UI.Controls.ControlTextBox
 {
     /// <summary>
     /// Communication control containing rich text box with additional features.
@@ -6887,7 +6887,7 @@ namespace RenriVel.UI.Controls
             this.toolStripSeparatorIM = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripMenuItemSelectAll = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.toolStripSeparatorSelectAll = new System.Windows.Forms.ToolStripSeparator();
-            this.scrollbar = new RenriVel.UI.Controls.ControlScrollbar.ControlVScrollBar();
+            this.scrollbar = new RenriVel.Common.UI.Controls.ControlScrollbar.ControlVScrollBar();
             this.timerUndo = new System.Windows.Forms.Timer(this.components);
             this.contextMenu.SuspendLayout();
             this.SuspendLayout();

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace RenriVel.UI.Controls
+namespace RenriVel.Common.UI.Controls
 {
     public class PreferredSizeControl : UserControl
     {

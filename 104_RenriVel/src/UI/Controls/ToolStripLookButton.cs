@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Controls
 {
