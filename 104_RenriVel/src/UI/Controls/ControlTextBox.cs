@@ -6,6 +6,7 @@ using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using System.Windows.Forms.VisualStyles;
 using RenriVel.Mail;
 using RenriVel.Common.UI.Controls.ControlScrollbar;

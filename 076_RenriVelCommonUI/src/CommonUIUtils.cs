@@ -1,0 +1,420 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using RenriVel.Common.UI.Controls.Renderer;
+using RenriVel.Common.UI.Themes;
+
+namespace RenriVel.Common.UI
+{
+    /// <summary>
+    /// Small helpers shared by the forms and controls: geometry, window messages, zoom keys,
+    /// dialogs, the clipboard and control-tree walks.
+    /// </summary>
+    public static class CommonUIUtils
+    {
+        public static Keys ZoomInKeys => Keys.Control | Keys.Oemplus;
+
+        public static Keys ZoomOutKeys => Keys.Control | Keys.OemMinus;
+
+        public static Keys ZoomResetKeys => Keys.Control | Keys.D0;
+
+        public static Cursor HandCursor => Cursors.Hand;
+
+        /// <summary>
+        /// True while the forms are loaded by a designer.
+        /// </summary>
+        public static bool DesignMode => LicenseManager.UsageMode == LicenseUsageMode.Designtime;
+
+        /// <summary>
+        /// The unit the UI fonts are given in.
+        /// </summary>
+        public static GraphicsUnit UIFontUnit => GraphicsUnit.Point;
+
+        public static Size Mul(Size size, int factor)
+        {
+            return new Size(size.Width * factor, size.Height * factor);
+        }
+
+        public static Rectangle Inset(Rectangle rect, int dx, int dy)
+        {
+            return new Rectangle(rect.X + dx, rect.Y + dy, rect.Width - 2 * dx, rect.Height - 2 * dy);
+        }
+
+        public static Rectangle Move(Rectangle rect, int dx, int dy)
+        {
+            rect.Offset(dx, dy);
+            return rect;
+        }
+
+        public static RectangleF ToRectangleF(Rectangle rect)
+        {
+            return new RectangleF(rect.X, rect.Y, rect.Width, rect.Height);
+        }
+
+        public static Rectangle ToRectangle(RectangleF rect)
+        {
+            return Rectangle.Round(rect);
+        }
+
+        /// <summary>
+        /// <paramref name="rect"/> scaled, keeping its aspect ratio, to the largest size that fits
+        /// in <paramref name="bounds"/>.
+        /// </summary>
+        public static RectangleF ResizeToFit(RectangleF rect, RectangleF bounds)
+        {
+            if (rect.Width <= 0 || rect.Height <= 0)
+            {
+                return new RectangleF(rect.Location, SizeF.Empty);
+            }
+
+            float scale = Math.Min(bounds.Width / rect.Width, bounds.Height / rect.Height);
+            return new RectangleF(rect.X, rect.Y, rect.Width * scale, rect.Height * scale);
+        }
+
+        public static Rectangle ResizeToFit(Rectangle rect, Rectangle bounds)
+        {
+            return Rectangle.Round(ResizeToFit(ToRectangleF(rect), ToRectangleF(bounds)));
+        }
+
+        /// <summary>
+        /// <paramref name="rect"/> moved so that its centre is the centre of <paramref name="bounds"/>.
+        /// </summary>
+        public static RectangleF Center(RectangleF rect, RectangleF bounds)
+        {
+            return new RectangleF(bounds.X + (bounds.Width - rect.Width) / 2, bounds.Y + (bounds.Height - rect.Height) / 2, rect.Width, rect.Height);
+        }
+
+        public static Rectangle Center(Rectangle rect, Rectangle bounds)
+        {
+            return new Rectangle(bounds.X + (bounds.Width - rect.Width) / 2, bounds.Y + (bounds.Height - rect.Height) / 2, rect.Width, rect.Height);
+        }
+
+        /// <summary>
+        /// The size an icon of <paramref name="size"/> (at 96 DPI) takes on the device of
+        /// <paramref name="graphics"/>.
+        /// </summary>
+        public static Size GetSuitableImageSize(Graphics graphics, Size size)
+        {
+            float factor = graphics != null ? graphics.DpiX / 96f : ScaleUtils.OSScaleFactor.Width;
+            return new Size((int)Math.Round(size.Width * factor), (int)Math.Round(size.Height * factor));
+        }
+
+        public static int GetDeviceDpi(Control control)
+        {
+            return (int)Math.Round(96 * ScaleUtils.GetScaleFactor(control).Width);
+        }
+
+        /// <summary>
+        /// Scales a control made in code at 96 DPI to the DPI its parent shows at.
+        /// </summary>
+        public static void ScaleNewlyCreatedControl(Control control)
+        {
+            SizeF factor = ScaleUtils.GetScaleFactor(control);
+
+            if (factor.Width != 1f || factor.Height != 1f)
+            {
+                control.Scale(factor);
+            }
+        }
+
+        public static int SignedHiWord(IntPtr value)
+        {
+            return (short)(((long)value >> 16) & 0xFFFF);
+        }
+
+        public static int SignedLoWord(IntPtr value)
+        {
+            return (short)((long)value & 0xFFFF);
+        }
+
+        /// <summary>
+        /// The screen point packed in a mouse message's LParam.
+        /// </summary>
+        public static Point GetPointFromLParam(IntPtr lParam)
+        {
+            return new Point(SignedLoWord(lParam), SignedHiWord(lParam));
+        }
+
+        public static Point GetLocation(Message m)
+        {
+            return GetPointFromLParam(m.LParam);
+        }
+
+        public static void SetLocation(ref Message m, Point location)
+        {
+            m.LParam = (IntPtr)(((location.Y & 0xFFFF) << 16) | (location.X & 0xFFFF));
+        }
+
+        public static bool IsZoomIn(Keys keyData)
+        {
+            return keyData == ZoomInKeys || keyData == (Keys.Control | Keys.Add);
+        }
+
+        public static bool IsZoomOut(Keys keyData)
+        {
+            return keyData == ZoomOutKeys || keyData == (Keys.Control | Keys.Subtract);
+        }
+
+        public static bool IsZoomReset(Keys keyData)
+        {
+            return keyData == ZoomResetKeys || keyData == (Keys.Control | Keys.NumPad0);
+        }
+
+        /// <summary>
+        /// True when no modifier key is part of <paramref name="keyData"/>.
+        /// </summary>
+        public static bool IsPlain(Keys keyData)
+        {
+            return (keyData & Keys.Modifiers) == Keys.None;
+        }
+
+        /// <summary>
+        /// The language identifier (LANGID) of the current keyboard layout.
+        /// </summary>
+        public static short GetCurrentInputLanguage(int threadId)
+        {
+            return (short)(InputLanguage.CurrentInputLanguage.Culture.LCID & 0xFFFF);
+        }
+
+        public static void Restore(Form form)
+        {
+            if (form.WindowState == FormWindowState.Minimized)
+            {
+                form.WindowState = FormWindowState.Normal;
+            }
+
+            form.Show();
+            form.Activate();
+        }
+
+        public static void ClearAndDispose(ToolStripItemCollection items)
+        {
+            ToolStripItem[] copy = items.Cast<ToolStripItem>().ToArray();
+            items.Clear();
+
+            foreach (ToolStripItem item in copy)
+            {
+                item.Dispose();
+            }
+        }
+
+        public static void ClearAndDispose(Control.ControlCollection controls)
+        {
+            Control[] copy = controls.Cast<Control>().ToArray();
+            controls.Clear();
+
+            foreach (Control control in copy)
+            {
+                control.Dispose();
+            }
+        }
+
+        public static void RemoveAndDisposeWhere(Control.ControlCollection controls, Func<Control, bool> predicate)
+        {
+            foreach (Control control in controls.Cast<Control>().Where(predicate).ToList())
+            {
+                controls.Remove(control);
+                control.Dispose();
+            }
+        }
+
+        public static void SetTextToClipboard(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                Clipboard.Clear();
+                return;
+            }
+
+            Clipboard.SetText(text);
+        }
+
+        public static DialogResult ShowColorDialog(IWin32Window owner, ref Color color)
+        {
+            using ColorDialog dialog = new() { Color = color, FullOpen = true };
+            DialogResult result = dialog.ShowDialog(owner);
+
+            if (result == DialogResult.OK)
+            {
+                color = dialog.Color;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Shows the dialog once the current message has been handled, so that the caller's
+        /// event handler returns first; the task ends with the dialog's result.
+        /// </summary>
+        public static Task<DialogResult> ShowDialogAsync(CommonDialog dialog, IWin32Window owner)
+        {
+            if (owner is Control control && control.IsHandleCreated && !control.IsDisposed)
+            {
+                TaskCompletionSource<DialogResult> completion = new();
+                control.BeginInvoke(new Action(() =>
+                {
+                    try
+                    {
+                        completion.SetResult(dialog.ShowDialog(owner));
+                    }
+                    catch (Exception ex)
+                    {
+                        completion.SetException(ex);
+                    }
+                }));
+                return completion.Task;
+            }
+
+            return Task.FromResult(dialog.ShowDialog(owner));
+        }
+
+        /// <summary>
+        /// Shows a modal form brought to the front, even when the application is not active.
+        /// </summary>
+        public static DialogResult ShowDialogInForeground(Form dialog, IWin32Window owner)
+        {
+            dialog.TopMost = true;
+            dialog.Shown += (s, e) =>
+            {
+                dialog.Activate();
+                dialog.TopMost = false;
+            };
+
+            return dialog.ShowDialog(owner);
+        }
+
+        public static void BeginInvalidateSafe(Control control)
+        {
+            if (control != null && control.IsHandleCreated && !control.IsDisposed)
+            {
+                control.BeginInvoke(new Action(() =>
+                {
+                    if (!control.IsDisposed)
+                    {
+                        control.Invalidate();
+                    }
+                }));
+            }
+        }
+
+        /// <summary>
+        /// The focused control inside <paramref name="control"/>, following the active controls
+        /// of nested containers; null when none is focused.
+        /// </summary>
+        public static Control FindFocusedControl(Control control)
+        {
+            while (control != null)
+            {
+                if (control.Focused)
+                {
+                    return control;
+                }
+
+                if (control is ContainerControl container && container.ActiveControl != null)
+                {
+                    control = container.ActiveControl;
+                }
+                else
+                {
+                    return control.Controls.Cast<Control>().Select(FindFocusedControl).FirstOrDefault(c => c != null);
+                }
+            }
+
+            return null;
+        }
+
+        public static Control GetMostDeeplyNestedActiveControl(ContainerControl container)
+        {
+            Control control = container.ActiveControl;
+
+            while (control is ContainerControl inner && inner.ActiveControl != null)
+            {
+                control = inner.ActiveControl;
+            }
+
+            return control;
+        }
+
+        /// <summary>
+        /// True when <paramref name="control"/> (or, with <paramref name="recursive"/>, any
+        /// control inside it) takes text input.
+        /// </summary>
+        public static bool ContainsEditableControl(Control control, bool recursive)
+        {
+            if (control is TextBoxBase { ReadOnly: false } or ComboBox { DropDownStyle: not ComboBoxStyle.DropDownList } or Controls.IInputControl)
+            {
+                return true;
+            }
+
+            return recursive && control.Controls.Cast<Control>().Any(c => ContainsEditableControl(c, true));
+        }
+
+        public static bool IsThisFormUnderMousePointer(Form form)
+        {
+            return form.Visible && form.Bounds.Contains(Control.MousePosition);
+        }
+
+        /// <summary>
+        /// The location that centres <paramref name="form"/> on its owner's window, kept on
+        /// the owner's screen.
+        /// </summary>
+        public static Point DialogPosition(Form form, IWin32Window owner)
+        {
+            Control ownerControl = owner as Control ?? (owner != null ? Control.FromHandle(owner.Handle) : null);
+
+            if (ownerControl == null)
+            {
+                return DialogPositionOnScreen(form);
+            }
+
+            Rectangle ownerBounds = ownerControl.RectangleToScreen(ownerControl.ClientRectangle);
+            Rectangle area = Screen.FromControl(ownerControl).WorkingArea;
+            Point location = new(ownerBounds.X + (ownerBounds.Width - form.Width) / 2, ownerBounds.Y + (ownerBounds.Height - form.Height) / 2);
+
+            return KeepInside(location, form.Size, area);
+        }
+
+        public static Point DialogPositionOnScreen(Form form)
+        {
+            Rectangle area = Screen.FromPoint(Control.MousePosition).WorkingArea;
+            Point location = new(area.X + (area.Width - form.Width) / 2, area.Y + (area.Height - form.Height) / 2);
+
+            return KeepInside(location, form.Size, area);
+        }
+
+        /// <summary>
+        /// A check box glyph of <paramref name="size"/> in <paramref name="color"/>, as an image
+        /// for menus and lists.
+        /// </summary>
+        public static Image GetCheckBoxImage(Color color, Size size, CheckState checkState, bool withBackground)
+        {
+            Bitmap bitmap = new(size.Width, size.Height);
+
+            using Graphics g = Graphics.FromImage(bitmap);
+            System.Windows.Forms.VisualStyles.CheckBoxState state = checkState switch
+            {
+                CheckState.Checked => System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal,
+                CheckState.Indeterminate => System.Windows.Forms.VisualStyles.CheckBoxState.MixedNormal,
+                _ => System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal,
+            };
+            Color background = withBackground ? color : Color.Transparent;
+            Color tick = withBackground ? (color.GetBrightness() > 0.6f ? Color.Black : Color.White) : color;
+
+            CheckBoxRenderer.DrawCheckBox(g, new Rectangle(Point.Empty, size), state, background, tick, color);
+
+            return bitmap;
+        }
+
+        private static Point KeepInside(Point location, Size size, Rectangle area)
+        {
+            int x = Math.Max(area.Left, Math.Min(location.X, area.Right - size.Width));
+            int y = Math.Max(area.Top, Math.Min(location.Y, area.Bottom - size.Height));
+
+            return new Point(x, y);
+        }
+    }
+}
