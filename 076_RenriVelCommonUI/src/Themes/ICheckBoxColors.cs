@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace RenriVel.Common.UI.Themes
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Drawing;
 
 using RenriVel.Common.UI.Themes;
