@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using RenriVel.Collections;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.Common.UI.Controls
 {

@@ -7,6 +7,7 @@ using RenriVel.Common.UI.Themes.MonthCalendarColors;
 using RenriVel.Common.UI.Themes.TabColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
 using RenriVel.Common.UI.Themes.TreeViewColors;
+using RenriVel.UI.Themes;
 
 namespace RenriVel.Common.UI.Themes;
 

@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using RenriVel.Common.UI.Automation;
 using System.Windows.Automation;
 using System.Windows.Automation.Provider;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.Common.UI.Controls.Automation
 {

@@ -19,6 +19,7 @@ using ObjCRuntime;
 
 using RenriVel.Common;
 using RenriVel.Common.UI;
+using RenriVel.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {

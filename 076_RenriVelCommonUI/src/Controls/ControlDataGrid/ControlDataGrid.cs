@@ -8,6 +8,7 @@ using System.Runtime.Versioning;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.Renderer;
 using RenriVel.Utils;
+using RenriVel.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {

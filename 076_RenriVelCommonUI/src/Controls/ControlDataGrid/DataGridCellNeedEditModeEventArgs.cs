@@ -1,4 +1,5 @@
 using System;
+using RenriVel.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {

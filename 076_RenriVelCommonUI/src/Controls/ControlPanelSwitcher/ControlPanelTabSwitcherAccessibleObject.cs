@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using RenriVel.UI.Controls;
 namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using static RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox;
 namespace RenriVel.Common.UI.Controls.ControlTextBox
 {
     /// <summary>

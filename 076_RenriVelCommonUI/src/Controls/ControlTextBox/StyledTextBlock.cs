@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
+using static RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox;
 
 namespace RenriVel.Common.UI.Controls.ControlTextBox
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using static System.Environment;
 using static WinApi.Win32;
+using static RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox;
 
 namespace RenriVel.Common.UI.Controls.ControlTextBox
 {

@@ -1,4 +1,5 @@
 using System;
+using static RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox;
 
 namespace RenriVel.Common.UI.Controls.ControlTextBox
 {

@@ -6,6 +6,7 @@ using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Automation;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher.Automation;
 
