@@ -1,5 +1,6 @@
 using System.Drawing;
 using RenriVel.Common.UI.Controls.ControlToolStrip.Colors;
+using RenriVel.Common.UI.Themes.ToolStripColors;
 
 namespace RenriVel.Common.UI.Themes
 {
