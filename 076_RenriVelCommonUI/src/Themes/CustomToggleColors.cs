@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
+using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
 
 namespace RenriVel.Common.UI.Themes
 {

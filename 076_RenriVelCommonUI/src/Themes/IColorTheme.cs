@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
+using NonSerializable = RenriVel.UI.Themes.NonSerializable;
 
 namespace RenriVel.Common.UI.Themes;
 

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using RenriVel.Common.UI.Themes.ContextualRepliesColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
 using RenriVel.Common.UI.Themes.TreeViewColors;
+using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
 
 namespace RenriVel.Common.UI.Themes
 {

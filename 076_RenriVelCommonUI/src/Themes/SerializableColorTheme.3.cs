@@ -6,6 +6,7 @@ using RenriVel.Common.UI.Themes.ItemCardsColors;
 using RenriVel.Common.UI.Themes.MonthCalendarColors;
 using RenriVel.Common.UI.Themes.TabColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
+using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
 
 namespace RenriVel.Common.UI.Themes;
 

@@ -17,6 +17,7 @@ using RenriVel.Common.UI.Themes.MonthCalendarColors;
 using RenriVel.Common.UI.Themes.TabColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
 using RenriVel.Common.UI.Themes.TreeViewColors;
+using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
 
 namespace RenriVel.Common.UI.Themes
 {

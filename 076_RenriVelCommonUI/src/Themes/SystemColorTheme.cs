@@ -7,7 +7,9 @@ using RenriVel.Common.UI.Themes.MonthCalendarColors;
 using RenriVel.Common.UI.Themes.TabColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
 using RenriVel.Common.UI.Themes.TreeViewColors;
-using RenriVel.UI.Themes;
+using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
+using NonSerializable = RenriVel.UI.Themes.NonSerializable;
+using SerializePropertiesWithoutSet = RenriVel.UI.Themes.SerializePropertiesWithoutSet;
 
 namespace RenriVel.Common.UI.Themes;
 

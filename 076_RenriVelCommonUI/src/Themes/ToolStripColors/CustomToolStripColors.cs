@@ -1,3 +1,4 @@
+using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
 namespace RenriVel.Common.UI.Themes.ToolStripColors
 {
     using System.Drawing;
