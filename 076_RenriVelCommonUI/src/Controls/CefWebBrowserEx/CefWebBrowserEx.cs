@@ -1,0 +1,544 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Text;
+using System.Windows.Forms;
+using Xilium.CefGlue;
+using Xilium.CefGlue.WindowsForms;
+
+namespace RenriVel.Common.UI.Controls.CefWebBrowserEx;
+
+/// <summary>
+/// The application's HTML view: a Chromium browser control that talks to its page through process
+/// messages (see CefRenderProcessHandlerEx): scripts are run (ExecJS) or evaluated with a reply
+/// (EvalJSString, matched by a "__guid" argument), page functions are registered
+/// (RegisterFunctionHandler) and report back (FunctionCallback) to the delegates added with
+/// <see cref="AddMessageReceiveDelegate(string, Action{CefProcessMessage, CefFrame})"/>. Work asked
+/// for before the browser exists waits until it is created.
+/// </summary>
+public class CefWebBrowserEx : CefWebBrowser
+{
+    /// <summary>
+    /// What changed in the document, as reported by <see cref="DocumentChange"/>.
+    /// </summary>
+    public enum DocumentChangeType
+    {
+        LoadStart,
+        LoadEnd,
+        Loaded,
+        Committed,
+        Complete,
+        Content,
+        Body,
+        Document,
+        DocumentCreated,
+        DocumentChanged,
+        DocumentAvailableOnTopFrame,
+        DocumentOnTopOnHigherFrames,
+        NewDocument,
+        MainFrame,
+        InitializationDone,
+        Insert,
+        Write,
+        TextChange,
+        SpellcheckRequested,
+    }
+
+    public class DocumentChangeEventArgs : EventArgs
+    {
+        public DocumentChangeEventArgs(DocumentChangeType changeType, CefFrame frame)
+        {
+            ChangeType = changeType;
+            Frame = frame;
+        }
+
+        public DocumentChangeType ChangeType { get; }
+
+        public CefFrame Frame { get; }
+    }
+
+    /// <summary>
+    /// Receives HTML read from the page.
+    /// </summary>
+    public delegate void HtmlCallback(string html);
+
+    private readonly List<Action<CefFrame>> pendingFrameActions = new();
+    private readonly Dictionary<string, Action<CefProcessMessage>> evaluationCallbacks = new();
+    private readonly Dictionary<string, Action<CefProcessMessage, CefFrame>> messageDelegates = new();
+    private readonly Dictionary<string, string[]> registeredFunctions = new();
+    private Color defaultBackColor = SystemColors.Window;
+    private string pendingHtml;
+
+    public CefWebBrowserEx()
+    {
+        LoadEnd += (s, e) => RaiseDocumentChange(DocumentChangeType.LoadEnd, e.Frame);
+        LoadStarted += (s, e) => RaiseDocumentChange(DocumentChangeType.LoadStart, e.Frame);
+    }
+
+    public event EventHandler<BrowseEventArgs> BeforeBrowse;
+
+    public event EventHandler<ResourceLoadEventArgs> BeforeResourceLoad;
+
+    public event EventHandler<ResourceLoadCompleteEventArgs> ResourceLoadComplete;
+
+    public event EventHandler<ResourceHandlerEventArgs> ResourceHandler;
+
+    public event EventHandler<GetAuthCredentialsEventArgs> GetAuthCredentials;
+
+    public event EventHandler<ProtocolExecutionEventArgs> ProtocolExecution;
+
+    public event EventHandler<SpellCheckNeededEventArgs> SpellCheckNeeded;
+
+    public event EventHandler<BeforeContextMenuOpenEventArgs> BeforeContextMenuOpen;
+
+    public event EventHandler<CopyNeededEventArgs> CopyNeeded;
+
+    public event EventHandler<DocumentChangeEventArgs> DocumentChange;
+
+    public event EventHandler<ZoomChangingEventArgs> ZoomChanging;
+
+    public event EventHandler<EventArgs> ZoomChanged;
+
+    /// <summary>
+    /// Process messages that no registered delegate took.
+    /// </summary>
+    public event Action<CefProcessMessage> ProcessMessageReceived;
+
+    /// <summary>
+    /// The page background before the document sets its own.
+    /// </summary>
+    public new Color DefaultBackColor
+    {
+        get
+        {
+            return defaultBackColor;
+        }
+        set
+        {
+            defaultBackColor = value;
+            BackColor = value;
+        }
+    }
+
+    /// <summary>
+    /// Whether the page's colours are adapted when the background is dark.
+    /// </summary>
+    [DefaultValue(false)]
+    public bool ChangeColorsWhenDark { get; set; }
+
+    [DefaultValue(true)]
+    public bool Scrollable { get; set; } = true;
+
+    [DefaultValue(false)]
+    public bool UseStyledScrollbars { get; set; }
+
+    [DefaultValue(false)]
+    public bool UseNarrowScrollbars { get; set; }
+
+    [DefaultValue(null)]
+    public string SpellCheckLanguage { get; set; }
+
+    [DefaultValue(true)]
+    public bool ContinuousSpellCheckingEnabled { get; set; } = true;
+
+    [DefaultValue(false)]
+    public bool IgnoreConsoleMessages { get; set; }
+
+    [DefaultValue(false)]
+    public bool IgnoreJSExceptions { get; set; }
+
+    [DefaultValue(true)]
+    public bool HandleZoom { get; set; } = true;
+
+    [DefaultValue(300)]
+    public int MaxZoom { get; set; } = 300;
+
+    [DefaultValue(25)]
+    public int MinZoom { get; set; } = 25;
+
+    public Keys ZoomInKeys { get; set; } = Keys.Control | Keys.Oemplus;
+
+    public Keys ZoomOutKeys { get; set; } = Keys.Control | Keys.OemMinus;
+
+    public Keys ZoomOriginalKeys { get; set; } = Keys.Control | Keys.D0;
+
+    /// <summary>
+    /// The native window of the browser; zero while there is none.
+    /// </summary>
+    [Browsable(false)]
+    public IntPtr NativeBrowserWindowHandle => Browser?.GetHost()?.GetWindowHandle() ?? IntPtr.Zero;
+
+    public CefFrame GetMainFrame()
+    {
+        return Browser?.GetMainFrame();
+    }
+
+    /// <summary>
+    /// Runs a script in the main frame (once the browser exists).
+    /// </summary>
+    public void ExecuteJavaScript(string javaScript)
+    {
+        WithMainFrame(frame => frame.ExecuteJavaScript(javaScript, frame.Url, 0));
+    }
+
+    /// <summary>
+    /// Evaluates a script in the page; <paramref name="callback"/> gets the reply message, whose
+    /// argument 1 holds the result.
+    /// </summary>
+    public void EvaluateJavaScript(string javaScript, Action<CefProcessMessage> callback)
+    {
+        string guid = CefMessagesConstants.Guid + Guid.NewGuid().ToString("N");
+
+        lock (evaluationCallbacks)
+        {
+            evaluationCallbacks[guid] = callback;
+        }
+
+        WithMainFrame(frame =>
+        {
+            using var message = CefProcessMessage.Create(CefMessages.EvalJSString);
+            message.Arguments.SetString(0, guid);
+            message.Arguments.SetString(1, javaScript);
+            frame.SendProcessMessage(CefProcessId.Renderer, message);
+        });
+    }
+
+    /// <summary>
+    /// Makes a global function <paramref name="name"/> in every page; a call sends FunctionCallback
+    /// with the listed properties (dotted paths) of the calling element.
+    /// </summary>
+    public void RegisterFunctionCallback(string name, params string[] arguments)
+    {
+        registeredFunctions[name] = arguments;
+        WithMainFrame(frame => SendRegisterFunction(frame, name, arguments));
+    }
+
+    public void AddMessageReceiveDelegate(string name, Action<CefProcessMessage, CefFrame> handler)
+    {
+        messageDelegates[name] = handler;
+    }
+
+    public void AddMessageReceiveDelegate(string name, Action<CefProcessMessage> handler)
+    {
+        messageDelegates[name] = (message, frame) => handler(message);
+    }
+
+    /// <summary>
+    /// Shows <paramref name="html"/> as the whole document.
+    /// </summary>
+    public void SetDocumentHtml(string html)
+    {
+        string url = "data:text/html;charset=utf-8;base64," + Convert.ToBase64String(Encoding.UTF8.GetBytes(html ?? string.Empty));
+        CefFrame frame = GetMainFrame();
+
+        if (frame == null)
+        {
+            pendingHtml = html;
+            StartUrl = url;
+            return;
+        }
+
+        pendingHtml = null;
+        frame.LoadUrl(url);
+    }
+
+    /// <summary>
+    /// Replaces the content of the document body.
+    /// </summary>
+    public void SetInnerHtml(string html)
+    {
+        ExecuteJavaScript("document.body.innerHTML = " + ToJavaScriptString(html) + ";");
+    }
+
+    /// <summary>
+    /// Adds a style sheet to the document head; with an id an earlier sheet of that id is replaced.
+    /// </summary>
+    public void InsertStyle(string css, string id = null, CefFrame frame = null)
+    {
+        string script = "(function(){var s=" + (id != null ? "document.getElementById(" + ToJavaScriptString(id) + ")" : "null") + ";"
+            + "if(!s){s=document.createElement('style');" + (id != null ? "s.id=" + ToJavaScriptString(id) + ";" : string.Empty)
+            + "(document.head||document.documentElement).appendChild(s);}"
+            + "s.textContent=" + ToJavaScriptString(css) + ";})();";
+
+        if (frame != null)
+        {
+            frame.ExecuteJavaScript(script, frame.Url, 0);
+        }
+        else
+        {
+            ExecuteJavaScript(script);
+        }
+    }
+
+    public void Copy()
+    {
+        GetMainFrame()?.Copy();
+    }
+
+    public void ClearCookies()
+    {
+        CefCookieManager.GetGlobal(null)?.DeleteCookies(null, null, null);
+    }
+
+    protected override CefWebClient CreateWebClient()
+    {
+        return new CefWebClientEx(this);
+    }
+
+    protected override void OnBrowserAfterCreated(CefBrowser browser)
+    {
+        base.OnBrowserAfterCreated(browser);
+
+        if (pendingHtml != null)
+        {
+            SetDocumentHtml(pendingHtml);
+        }
+
+        RunPendingFrameActions();
+    }
+
+    protected virtual void OnBeforeDocumentChanged(DocumentChangeType changeType, CefFrame frame)
+    {
+    }
+
+    protected virtual void OnDocumentChange(DocumentChangeEventArgs e)
+    {
+        DocumentChange?.Invoke(this, e);
+    }
+
+    protected internal virtual void OnBeforeBrowse(BrowseEventArgs e)
+    {
+        BeforeBrowse?.Invoke(this, e);
+    }
+
+    protected internal virtual void OnBeforeResourceLoad(ResourceLoadEventArgs e)
+    {
+        BeforeResourceLoad?.Invoke(this, e);
+    }
+
+    protected internal virtual void OnResourceLoadComplete(ResourceLoadCompleteEventArgs e)
+    {
+        ResourceLoadComplete?.Invoke(this, e);
+    }
+
+    protected internal virtual void OnGetAuthCredentials(GetAuthCredentialsEventArgs e)
+    {
+        GetAuthCredentials?.Invoke(this, e);
+    }
+
+    protected internal virtual CefResourceHandler GetResourceHandler(CefBrowser browser, CefFrame frame, CefRequest request)
+    {
+        var e = new ResourceHandlerEventArgs(browser, frame, request);
+        ResourceHandler?.Invoke(this, e);
+        return e.Handler;
+    }
+
+    protected internal virtual void OnProtocolExecution(CefBrowser browser, string url, ref bool allowOsExecution)
+    {
+        var e = new ProtocolExecutionEventArgs(browser, url, allowOsExecution);
+        ProtocolExecution?.Invoke(this, e);
+        allowOsExecution = e.AllowOSExecution;
+    }
+
+    protected internal virtual void OnSpellCheckNeeded(SpellCheckNeededEventArgs e)
+    {
+        if (ContinuousSpellCheckingEnabled)
+        {
+            SpellCheckNeeded?.Invoke(this, e);
+        }
+    }
+
+    protected internal virtual void OnBeforeContextMenuOpen(BeforeContextMenuOpenEventArgs e)
+    {
+        BeforeContextMenuOpen?.Invoke(this, e);
+    }
+
+    protected virtual void OnCopyNeeded(CopyNeededEventArgs e)
+    {
+        CopyNeeded?.Invoke(this, e);
+    }
+
+    protected virtual void OnZoomChanging(ZoomChangingEventArgs e)
+    {
+        ZoomChanging?.Invoke(this, e);
+    }
+
+    protected virtual void OnZoomChanged(EventArgs e)
+    {
+        ZoomChanged?.Invoke(this, e);
+    }
+
+    /// <summary>
+    /// Handles a message from the page (called by CefWebClientEx on the browser's thread); the
+    /// work is done on this control's thread.
+    /// </summary>
+    protected internal virtual bool OnMessageReceived(CefFrame frame, CefProcessMessage message)
+    {
+        if (InvokeRequired)
+        {
+            CefProcessMessage copy = message.Copy();
+            BeginInvoke(new Action(() => HandleMessage(frame, copy)));
+            return true;
+        }
+
+        HandleMessage(frame, message);
+        return true;
+    }
+
+    private void HandleMessage(CefFrame frame, CefProcessMessage message)
+    {
+        switch (message.Name)
+        {
+            case CefMessages.EvalJSString:
+            {
+                string guid = message.Arguments.Count > 0 ? message.Arguments.GetString(0) : null;
+                Action<CefProcessMessage> callback = null;
+
+                lock (evaluationCallbacks)
+                {
+                    if (guid != null && evaluationCallbacks.TryGetValue(guid, out callback))
+                    {
+                        evaluationCallbacks.Remove(guid);
+                    }
+                }
+
+                callback?.Invoke(message);
+                return;
+            }
+
+            case CefMessages.ExecuteJavaScript:
+                return;
+
+            case CefMessages.FunctionCallback:
+            {
+                string name = message.Arguments.Count > 0 ? message.Arguments.GetString(0) : null;
+
+                if (name != null && messageDelegates.TryGetValue(name, out var handler))
+                {
+                    handler(message, frame);
+                    return;
+                }
+
+                break;
+            }
+
+            case "ContextCreated":
+                foreach (KeyValuePair<string, string[]> function in registeredFunctions)
+                {
+                    SendRegisterFunction(frame, function.Key, function.Value);
+                }
+
+                OnBeforeDocumentChanged(DocumentChangeType.DocumentCreated, frame);
+                RaiseDocumentChange(DocumentChangeType.DocumentCreated, frame);
+                return;
+
+            case "UncaughtJSException":
+                if (!IgnoreJSExceptions)
+                {
+                    CefExceptions.OnExceptionOccurred(new JavaScriptException(
+                        message.Arguments.GetString(0), message.Arguments.GetString(1), message.Arguments.GetString(4)));
+                }
+
+                return;
+        }
+
+        if (messageDelegates.TryGetValue(message.Name, out var namedHandler))
+        {
+            namedHandler(message, frame);
+            return;
+        }
+
+        ProcessMessageReceived?.Invoke(message);
+    }
+
+    private void RaiseDocumentChange(DocumentChangeType changeType, CefFrame frame)
+    {
+        OnDocumentChange(new DocumentChangeEventArgs(changeType, frame));
+    }
+
+    private static void SendRegisterFunction(CefFrame frame, string name, string[] arguments)
+    {
+        using var message = CefProcessMessage.Create(CefMessages.RegisterFunctionHandler);
+        message.Arguments.SetString(0, name);
+
+        for (int i = 0; i < arguments.Length; i++)
+        {
+            message.Arguments.SetString(i + 1, arguments[i]);
+        }
+
+        frame.SendProcessMessage(CefProcessId.Renderer, message);
+    }
+
+    private void WithMainFrame(Action<CefFrame> action)
+    {
+        CefFrame frame = GetMainFrame();
+
+        if (frame == null)
+        {
+            lock (pendingFrameActions)
+            {
+                pendingFrameActions.Add(action);
+            }
+
+            return;
+        }
+
+        action(frame);
+    }
+
+    private void RunPendingFrameActions()
+    {
+        CefFrame frame = GetMainFrame();
+
+        if (frame == null)
+        {
+            return;
+        }
+
+        List<Action<CefFrame>> actions;
+
+        lock (pendingFrameActions)
+        {
+            actions = new List<Action<CefFrame>>(pendingFrameActions);
+            pendingFrameActions.Clear();
+        }
+
+        foreach (Action<CefFrame> action in actions)
+        {
+            action(frame);
+        }
+    }
+
+    private static string ToJavaScriptString(string value)
+    {
+        StringBuilder sb = new("\"");
+
+        foreach (char c in value ?? string.Empty)
+        {
+            switch (c)
+            {
+                case '"': sb.Append("\\\""); break;
+                case '\\': sb.Append("\\\\"); break;
+                case '\n': sb.Append("\\n"); break;
+                case '\r': sb.Append("\\r"); break;
+                case '\t': sb.Append("\\t"); break;
+                case '\u2028': sb.Append("\\u2028"); break;
+                case '\u2029': sb.Append("\\u2029"); break;
+                default:
+                    if (c < ' ' || c == '<')
+                    {
+                        sb.Append("\\u").Append(((int)c).ToString("x4"));
+                    }
+                    else
+                    {
+                        sb.Append(c);
+                    }
+
+                    break;
+            }
+        }
+
+        return sb.Append('"').ToString();
+    }
+}
