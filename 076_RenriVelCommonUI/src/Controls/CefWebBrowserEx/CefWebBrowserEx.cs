@@ -128,7 +128,7 @@ public class CefWebBrowserEx : CefWebBrowser
     public bool ChangeColorsWhenDark { get; set; }
 
     [DefaultValue(true)]
-    public bool Scrollable { get; set; } = true;
+    public virtual bool Scrollable { get; set; } = true;
 
     [DefaultValue(false)]
     public bool UseStyledScrollbars { get; set; }

@@ -1,0 +1,19 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+using RenriVel.Common.UI.Automation;
+
+namespace RenriVel.Common.UI.Controls
+{
+    /// <summary>
+    /// The kit's flow layout panel: a <see cref="FlowLayoutPanel"/> that can be hidden from the UI
+    /// Automation control and content views (a pure layout container).
+    /// </summary>
+    public class FlowLayoutPanelEx : FlowLayoutPanel, IUiaViewControl
+    {
+        [DefaultValue(true)]
+        public bool ShowInAutomationControlView { get; set; } = true;
+
+        [DefaultValue(true)]
+        public bool ShowInAutomationContentView { get; set; } = true;
+    }
+}
