@@ -1,6 +1,7 @@
 using System.Drawing.Drawing2D;
 
 using RenriVel.Common.UI.Themes;
+using System.Windows.Forms.VisualStyles;
 
 namespace RenriVel.Common.UI.Controls.Renderer;
 

@@ -4,6 +4,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Automation;
 using RenriVel.Common.UI.Automation.Provider;
+using System.Windows.Automation.Provider;
+using System.Windows.Automation;
 
 namespace RenriVel.Common.UI.Controls.ControlDataGrid.Automation
 {
