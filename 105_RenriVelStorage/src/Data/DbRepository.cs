@@ -437,6 +437,7 @@ namespace RenriVel.Storage.Data
          {
             this.OnDisposing();
             this.OnDisposingGeneratedCode();
+            this.DisposeDbCommands();
          }
 
          // Only an owning repository closes the connection: a dependent one shares its creator's,
