@@ -6,7 +6,7 @@ namespace RenriVel.Storage.Data
 	/// Wraps a row count so it can be tested as a bool (true when above zero) and compared directly
 	/// against int literals.
 	/// </summary>
-	public readonly struct RowCount : IComparisonOperators<RowCount, int, bool>, IEqualityOperators<RowCount, int, bool>
+	public readonly struct RowCount
 	{
 		public int Value { get; }
 
