@@ -133,6 +133,10 @@ namespace RenriVel.Storage.Data
 
         internal bool NoSynchronization => (options & DataStoreOptions.NoSynchronization) == DataStoreOptions.NoSynchronization;
 
+        internal bool ForceDelete => (options & DataStoreOptions.ForceDelete) == DataStoreOptions.ForceDelete;
+
+        internal bool TruncateLog => (options & DataStoreOptions.TruncateLog) == DataStoreOptions.TruncateLog;
+
         internal string DataFilePath => dataFilePath;
         
         public bool MinimizeDbFileCount => options.HasFlag(DataStoreOptions.SingleFileDatabase);

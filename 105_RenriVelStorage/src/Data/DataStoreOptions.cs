@@ -9,6 +9,11 @@ namespace RenriVel.Storage.Data;
 public enum DataStoreOptions
 {
     /// <summary>
+    /// No option.
+    /// </summary>
+    None = 0,
+
+    /// <summary>
     /// Sıkıştırıcı kullanma seçeneği.
     /// </summary>
     NoCompactor = 1,
@@ -31,5 +36,25 @@ public enum DataStoreOptions
     /// <summary>
     /// Veri deposu tek bir dosyada oluşturulacak.
     /// </summary>
-    SingleFileDatabase = 16
+    SingleFileDatabase = 16,
+
+    /// <summary>
+    /// Deleted content is overwritten in the files (SQLite secure_delete), not left in free pages.
+    /// </summary>
+    ForceDelete = 32,
+
+    /// <summary>
+    /// The write-ahead log is truncated after each checkpoint instead of being kept up to its size limit.
+    /// </summary>
+    TruncateLog = 64,
+
+    /// <summary>
+    /// The store the repair tool opens: no compactor runs while it checks and repairs.
+    /// </summary>
+    Repair = NoCompactor,
+
+    /// <summary>
+    /// The store the backup tool reads while the program may still run: no compactor and no checkpoint on close.
+    /// </summary>
+    BackupMode = NoCompactor | NoCheckpointOnClose
 }

@@ -289,7 +289,7 @@ namespace RenriVel.Storage.Data
          }
       }
 
-      private static void AttachReadWriteDatabase(IDbConnection databaseConnection, string absoluteDbLocation, string databaseFileWithoutExtension, bool noSynchronization)
+      private static void AttachReadWriteDatabase(IDbConnection databaseConnection, string absoluteDbLocation, string databaseFileWithoutExtension, DataStore dataStore)
       {
          string format = "ATTACH DATABASE '{0}.dat' AS '{1}';" +
                          "PRAGMA {1}.synchronous=off;" +
@@ -301,8 +301,11 @@ namespace RenriVel.Storage.Data
                          "PRAGMA {1}.journal_mode=wal;" +
                          // Allows more pages to accumulate in WAL before it checkpoints automatically.
                          "PRAGMA {1}.wal_autocheckpoint=10240;" +
-                         // Limits the on-disk WAL size for cases where auto-checkpoint cannot finish.
-                         "PRAGMA {1}.journal_size_limit=10485760;" +
+                         // Limits the on-disk WAL size for cases where auto-checkpoint cannot finish
+                         // (TruncateLog: truncated to nothing after each checkpoint).
+                         "PRAGMA {1}.journal_size_limit={3};" +
+                         // ForceDelete: deleted content is overwritten rather than left in free pages.
+                         "PRAGMA {1}.secure_delete={4};" +
                          "PRAGMA {1}.synchronous={2};";
 
          // Single quotes in the path are doubled for the SQL literal, so it's\db becomes
@@ -310,7 +313,9 @@ namespace RenriVel.Storage.Data
          var sql = string.Format(format,
             Path.Combine(absoluteDbLocation, databaseFileWithoutExtension).Replace("'", "''"),
             databaseFileWithoutExtension.Equals(MainDbName) ? MainDbName + MainDbName : databaseFileWithoutExtension,
-            noSynchronization ? "off" : "normal");
+            dataStore.NoSynchronization ? "off" : "normal",
+            dataStore.TruncateLog ? 0 : 10485760,
+            dataStore.ForceDelete ? "on" : "off");
 
          using var command = databaseConnection.CreateCommand();
          command.CommandText = sql;
@@ -346,7 +351,7 @@ namespace RenriVel.Storage.Data
             }
             else
             {
-               DbRepository<T>.AttachReadWriteDatabase(dbConnection, absoluteDbLocation, databaseName, this.dataStore.NoSynchronization);
+               DbRepository<T>.AttachReadWriteDatabase(dbConnection, absoluteDbLocation, databaseName, this.dataStore);
             }
          }
       }
