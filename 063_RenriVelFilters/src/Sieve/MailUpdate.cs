@@ -1,5 +1,6 @@
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using System;
 using System.Collections.Generic;

@@ -15,6 +15,7 @@ using RenriVel.Settings;
 using RenriVel.Storage.Accounts;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Conversation;
+using RenriVel.Storage.Data;
 using RenriVel.Storage.Folders;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;

@@ -9,6 +9,7 @@ namespace RenriVel.UI.Forms
 	using System.Text;
     using System.Collections.Generic;
     using RenriVel.Common.UI;
+    using RenriVel.Storage.Data;
     using RenriVel.Utils;
     using RenriVel.Licensing;
     using RenriVel.Common.UI.Controls;

@@ -8,6 +8,7 @@ using RenriVel.Security;
 using RenriVel.Security.CertificateStorage;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using RenriVel.UI;
 using RenriVel.UI.Attachments;

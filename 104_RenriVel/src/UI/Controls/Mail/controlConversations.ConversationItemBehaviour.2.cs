@@ -9,6 +9,7 @@ using RenriVel.Settings.AppearencePreferences;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;

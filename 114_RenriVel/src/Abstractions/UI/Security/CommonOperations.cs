@@ -16,6 +16,7 @@ using RenriVel.Mail.Classification;
 using RenriVel.Mail.MailComposer;
 using RenriVel.Security;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
 using RenriVel.UI.Mail;
