@@ -3,6 +3,7 @@ namespace RenriVel.CalDav
     using RenriVel.Caching;
     using RenriVel.Categories;
     using RenriVel.Contact;
+    using RenriVel.Storage.Contact.Data;
     using RenriVel.iCalendar;
     using RenriVel.Net;
     using RenriVel.Storage.Application;

@@ -2,6 +2,7 @@ namespace RenriVel.CalDav
 {
     using RenriVel.Net;
     using RenriVel.Schedule;
+    using RenriVel.Storage.Schedule.Data;
     using RenriVel.iCalendar;
     using RenriVel.Storage.Data;
     using RenriVel.Storage.Application;

@@ -10,6 +10,7 @@ namespace RenriVel.CalDav
    using RenriVel.CalDav.ProtocolCommands;
    using RenriVel.Collections;
    using RenriVel.Commands;
+   using RenriVel.Storage.Schedule.Data;
    using RenriVel.iCalendar;
    using RenriVel.Protocols;
    using RenriVel.Schedule;

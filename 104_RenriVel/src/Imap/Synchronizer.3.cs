@@ -18,6 +18,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Database;
+using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Tasks;
 

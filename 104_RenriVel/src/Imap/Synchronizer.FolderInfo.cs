@@ -7,6 +7,7 @@ using RenriVel.Resources.Protocols.Imap;
 using RenriVel.Messages;
 using RenriVel.Storage;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Imap.Base;
 using RenriVel.Storage.Application;

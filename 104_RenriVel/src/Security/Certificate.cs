@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Diag = System.Diagnostics.Debug;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Certificate.Data;
 using RenriVel.Storage.Data;
 
 namespace RenriVel.Security

@@ -18,6 +18,7 @@ namespace RenriVel.Security
 	using RenriVel.Storage.Application.Certificate;
 	using RenriVel.Storage;
 	using RenriVel.Storage.Data;
+using RenriVel.Storage.Security.Data;
 
 	/// <summary>
 	/// Provides easy access to myriad of certificates and provides security settings

@@ -8,6 +8,7 @@ using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
+using RenriVel.Storage.Schedule.Data;
 using RenriVel.TimeZone;
 
 namespace RenriVel.Protocols.Common

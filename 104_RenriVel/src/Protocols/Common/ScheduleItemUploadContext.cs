@@ -7,6 +7,7 @@ using RenriVel.Storage.Query;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application.Schedule;
+using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Views;
 using RenriVel.TimeZone;
 using RenriVel.Storage.Data;

@@ -3,6 +3,7 @@ using System.Linq;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Schedule.Data;
 using RenriVel.TimeZone;
 using Microsoft.Exchange.WebServices.Data;
 

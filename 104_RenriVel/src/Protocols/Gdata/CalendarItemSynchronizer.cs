@@ -7,6 +7,7 @@ using RenriVel.Commands;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;
+using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Storage.Data;
 using RenriVel.Utils;

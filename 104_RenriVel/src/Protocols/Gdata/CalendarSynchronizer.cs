@@ -27,6 +27,7 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Configuration;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
+using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Synchronization;
 using RenriVel.TimeZone;
 using RenriVel.Utils;

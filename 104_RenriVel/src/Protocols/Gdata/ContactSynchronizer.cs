@@ -7,6 +7,7 @@ using RenriVel.Protocols.Common;
 using RenriVel.Resources.Protocols;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
+using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;

@@ -18,6 +18,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Schedule.Data;
 using Task = Google.Apis.Tasks.v1.Data.Task;
 
 namespace RenriVel.Protocols.Gdata

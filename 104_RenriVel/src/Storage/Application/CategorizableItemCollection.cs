@@ -3,6 +3,7 @@ namespace RenriVel.Storage.Application
     using System.Collections.Generic;
     using RenriVel.Categories;
     using RenriVel.Storage.Application.Categories;
+    using RenriVel.Storage.Category.Data;
     using RenriVel.Storage.Data;
     using RenriVel.Storage.Query;
 

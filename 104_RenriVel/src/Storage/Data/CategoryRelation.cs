@@ -4,6 +4,7 @@ using RenriVel.Collections;
 using RenriVel.Categories;
 
 using RenriVel.Storage.Application.Categories;
+using RenriVel.Storage.Category.Data;
 
 namespace RenriVel.Storage.Data
 {

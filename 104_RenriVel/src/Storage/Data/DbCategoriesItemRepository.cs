@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using RenriVel.Categories;
 using RenriVel.ErrorReporting;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data.SQLite;
 using RenriVel.Storage.Query;
 

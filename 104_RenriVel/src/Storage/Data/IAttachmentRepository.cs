@@ -5,6 +5,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Schedule;
+using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Sasl;
 using RenriVel.Security.Cryptography.X509Certificates;

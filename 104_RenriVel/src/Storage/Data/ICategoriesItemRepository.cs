@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using RenriVel.Storage.Category.Data;
 namespace RenriVel.Storage.Data
 {
 	/// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RenriVel.Categories;
+using RenriVel.Storage.Category.Data;
 namespace RenriVel.Storage.Data
 {
 	/// <summary>

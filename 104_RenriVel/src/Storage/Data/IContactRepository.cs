@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using RenriVel.Commands;
+using RenriVel.Contact;
 using RenriVel.Storage.Application.Contact;
+using RenriVel.Storage.Contact.Data;
 using RenriVel.iCalendar;
 using RenriVel.Storage.Application;
 

@@ -1,5 +1,6 @@
 using RenriVel.IM;
 using System.Collections.Generic;
+using RenriVel.Storage.IM.Data;
 using RenriVel.Storage.Views;
 
 namespace RenriVel.Storage.Data

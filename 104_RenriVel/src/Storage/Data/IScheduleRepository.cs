@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using RenriVel.Schedule.Attendee;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Views;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Application.Schedule;

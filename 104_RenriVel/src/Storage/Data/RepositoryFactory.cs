@@ -1,5 +1,8 @@
 using System;
+using RenriVel.Storage.Certificate.Data;
 using RenriVel.Storage.Data.SQLite;
+using RenriVel.Storage.Mail.Data;
+using RenriVel.Storage.TimeZone.Data;
 
 namespace RenriVel.Storage.Data
 {

@@ -5,6 +5,7 @@ using RenriVel.Mail.Streams;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Task;
+using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Utils;
 

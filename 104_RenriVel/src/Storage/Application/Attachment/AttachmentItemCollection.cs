@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RenriVel.Attachments;
+using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Data;
 

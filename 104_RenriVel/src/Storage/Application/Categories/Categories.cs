@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Linq;
 using System.Linq.Expressions;
 
+using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 

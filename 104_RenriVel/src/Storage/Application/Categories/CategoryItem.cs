@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Categories;
+using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data;
 
 namespace RenriVel.Storage.Application.Categories

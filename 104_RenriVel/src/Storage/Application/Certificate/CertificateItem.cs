@@ -12,6 +12,8 @@ namespace RenriVel.Storage.Application.Certificate {
     
     using RenriVel.ExceptionUtils;
     using RenriVel.Security;
+    using RenriVel.Storage.Certificate;
+    using RenriVel.Storage.Certificate.Data;
     using RenriVel.Storage.Data;
     using RenriVel.ErrorReporting;
     

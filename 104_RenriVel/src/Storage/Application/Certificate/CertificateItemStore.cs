@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using RenriVel.Security;
+using RenriVel.Storage.Certificate.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Resources.Storage;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using RenriVel.Contact;
+using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Data;
 
 namespace RenriVel.Storage.Application.Contact {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Data;
 
 namespace RenriVel.Storage.Application.Contact

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 
+using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Contact;
 using RenriVel.Attachments;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RenriVel.Contact;
 using RenriVel.Storage.Application.Attachment;
+using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 

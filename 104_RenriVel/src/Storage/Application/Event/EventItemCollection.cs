@@ -5,6 +5,7 @@ using RenriVel.Storage.Application.Schedule;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.Freebusy;
 using RenriVel.Schedule;
+using RenriVel.Storage.Schedule.Data;
 
 namespace RenriVel.Storage.Application.Event
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using RenriVel.Accounts;
 using RenriVel.IM;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.IM.Data;
 
 namespace RenriVel.Storage.Application.PrivacyList
 {

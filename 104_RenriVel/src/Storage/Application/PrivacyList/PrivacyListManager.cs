@@ -5,6 +5,7 @@ using RenriVel.Collections;
 using RenriVel.Accounts;
 using RenriVel.Storage;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.IM.Data;
 using RenriVel.Storage.Query;
 
 namespace RenriVel.Storage.Application.PrivacyList

@@ -4,6 +4,7 @@ namespace RenriVel.Storage.Application.Schedule
 {
     using RenriVel.Storage.Data;
     using RenriVel.Schedule.Attendee;
+    using RenriVel.Storage.Schedule.Data;
 
     public class AttendeeCollection<TItem> : DependentItemCollection<IAttendee, TItem, IScheduleRepositoryItem> where TItem : ScheduleItem<TItem>, new()
     {

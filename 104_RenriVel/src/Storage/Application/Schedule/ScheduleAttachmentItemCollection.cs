@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using RenriVel.Attachments;
 using RenriVel.Storage.Application.Attachment;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Schedule.Data;
 
 namespace RenriVel.Storage.Application.Schedule
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using RenriVel.Categories;
 using RenriVel.Storage.Application.Categories;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Schedule.Data;
 
 namespace RenriVel.Storage.Application.Schedule
 {

@@ -7,6 +7,7 @@ using RenriVel.Resources.Storage.Application;
 using RenriVel.Security;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
+using RenriVel.Storage.Security.Data;
 using MailExceptions;
 
 namespace RenriVel.Storage.Application.Security

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Data;
 using RenriVel.Schedule;
+using RenriVel.Storage.Schedule.Data;
 
 namespace RenriVel.Storage.Application.Task
 {

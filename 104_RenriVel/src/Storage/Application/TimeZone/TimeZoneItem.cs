@@ -1,5 +1,6 @@
 using System;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.TimeZone.Data;
 
 namespace RenriVel.Storage.Application.TimeZone
 {

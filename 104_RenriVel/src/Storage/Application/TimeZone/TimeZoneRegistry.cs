@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.TimeZone.Data;
 
 namespace RenriVel.Storage.Application.TimeZone
 {

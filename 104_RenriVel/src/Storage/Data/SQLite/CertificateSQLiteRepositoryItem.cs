@@ -4,6 +4,8 @@ using System.Linq;
 
 using RenriVel.ExceptionUtils;
 using RenriVel.Security;
+using RenriVel.Storage.Certificate;
+using RenriVel.Storage.Certificate.Data;
 
 
 namespace RenriVel.Storage.Data.SQLite

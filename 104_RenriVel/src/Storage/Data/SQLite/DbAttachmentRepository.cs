@@ -8,6 +8,7 @@ using System.Data.SQLite;
 using RenriVel.Db;
 using RenriVel.Mail.Streams;
 using RenriVel.Plugin.Tags.Data.SQLite;
+using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Query;
 
 namespace RenriVel.Storage.Data.SQLite

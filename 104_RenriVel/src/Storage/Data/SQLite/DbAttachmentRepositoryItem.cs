@@ -1,5 +1,6 @@
 using System.IO;
 using RenriVel.Mail.Streams;
+using RenriVel.Storage.Attachment.Data;
 
 namespace RenriVel.Storage.Data.SQLite
 {

@@ -1,4 +1,5 @@
 using System;
+using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Categories;
 

@@ -1,4 +1,5 @@
 using RenriVel.Contact;
+using RenriVel.Storage.Contact.Data;
 using RenriVel.iCalendar;
 using RenriVel.Mail.Streams;
 using RenriVel.Schedule;
