@@ -6,7 +6,6 @@ using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.TimeZone;
-using RenriVel.Storage.Collections;
 using RenriVel.Storage.Data;
 using RenriVel.Streams;
 

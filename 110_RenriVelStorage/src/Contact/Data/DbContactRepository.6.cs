@@ -1,4 +1,3 @@
-using RenriVel.Storage.Contact.Repository;
 using RenriVel.Storage.Data;
 using System.Collections.Generic;
 using System.Threading;

@@ -17,11 +17,6 @@ using static Help.HelpId;
 /// A <see cref="DbItemRepository{T}"/> of <see cref="IContactRepositoryItem"/>.
 /// </summary>
 public partial class DbContactRepository : DbItemRepository<IContactRepositoryItem> {
-	/// <summary>
-	/// Prepared command for loading the stored object ids; kept beside the generated fields because
-	/// it is declared outside the generated region.
-	/// </summary>
-	SqliteCommand loadOidsCommand;
     #region Generated Code
 
     #region Commands
