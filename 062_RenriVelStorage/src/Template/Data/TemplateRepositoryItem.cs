@@ -13,7 +13,7 @@ namespace RenriVel.Storage.Template.Data
 	{
 		public TemplateRepositoryItem(ulong oid, Guid uniqueId, string name, int priority, bool allowEdit, string? body, string? styles,
 			string subject, string fontFamily, int fontSize, bool fontIsBold, bool fontIsItalic, int? textColor, int? backgroundColor, string? backgroundImage,
-			string to, string cc, string bcc, VersionId version, IEnumerable<ITemplateAttachmentRepositoryItem> attachments, DataSource dataSource = DataSource.Client,
+			string to, string cc, string bcc, VersionId version, IEnumerable<ITemplateAttachmentRepositoryItem> attachments, DataSource dataSource = DataSource.Local,
 			int? emSyncPayloadFormatVersion = null) : base(oid)
 		{
 			UniqueId = uniqueId;
@@ -46,7 +46,7 @@ namespace RenriVel.Storage.Template.Data
 		/// </summary>
 		public TemplateRepositoryItem(Guid uniqueId, string name, int priority, bool allowEdit, string? body, string? styles,
 			string subject, string fontFamily, int fontSize, bool fontIsBold, bool fontIsItalic, int? textColor, int? backgroundColor, string? backgroundImage,
-			string to, string cc, string bcc, VersionId version, IEnumerable<ITemplateAttachmentRepositoryItem> attachments, DataSource dataSource = DataSource.Client,
+			string to, string cc, string bcc, VersionId version, IEnumerable<ITemplateAttachmentRepositoryItem> attachments, DataSource dataSource = DataSource.Local,
 			int? emSyncPayloadFormatVersion = null) : this(0, uniqueId, name, priority, allowEdit, body, styles, subject, fontFamily, fontSize, 
 			fontIsBold, fontIsItalic, textColor, backgroundColor, backgroundImage, to, cc, bcc, version, attachments, dataSource, emSyncPayloadFormatVersion)
 		{

@@ -32,7 +32,7 @@ namespace RenriVel.Storage.Snippet.Data
         /// </summary>
         public SnippetRepositoryItem(ulong oid, Guid uniqueId, SnippetType type, string name, int priority, bool allowEdit,
             string body, string styles, string account, string alias, string serverId, VersionId version,
-            DataSource dataSource = DataSource.User, int? emSyncPayloadFormatVersion = null) :
+            DataSource dataSource = DataSource.Local, int? emSyncPayloadFormatVersion = null) :
             base(oid)
         {
             UniqueId = uniqueId;
@@ -68,7 +68,7 @@ namespace RenriVel.Storage.Snippet.Data
         /// </summary>
         public SnippetRepositoryItem(Guid uniqueId, SnippetType type, string name, int priority, bool allowEdit,
             string body, string styles, string account, string alias, string serverId,VersionId version,
-            DataSource dataSource = DataSource.User, int? emSyncPayloadFormatVersion = null) : 
+            DataSource dataSource = DataSource.Local, int? emSyncPayloadFormatVersion = null) : 
             this(0, uniqueId, type, name, priority, allowEdit, body, styles, account, alias, serverId, version,
                 dataSource, emSyncPayloadFormatVersion)
         {
