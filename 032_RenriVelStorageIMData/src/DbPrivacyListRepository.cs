@@ -52,7 +52,49 @@ namespace RenriVel.Storage.IM.Data
             base.OnDisposing();
         }
 
-        protected override IPrivacyListRepositoryItem Load(IDataReader reader)
+        /// <summary>
+        /// The store keeps no schema version of its own: it opens with the constructor that skips
+        /// the schema check, so nothing asks for this.
+        /// </summary>
+        public override int HighestSupportedVersion => throw new NotSupportedException();
+
+        /// <summary>
+        /// Lists found in the cache are taken from there; the others are read by id and cached. An
+        /// id with no row leaves its slot null.
+        /// </summary>
+        public override void FindByOids(IList<ulong> oids, IPrivacyListRepositoryItem[] items)
+        {
+            this.ThrowIfDisposed();
+            using (this.databaseLock.ReadLock())
+            {
+                this.ThrowIfDisposed();
+                lock (this.objectCache)
+                {
+                    for (int i = 0; i < oids.Count; i++)
+                    {
+                        if (this.objectCache.TryGetValue(oids[i], out items[i]))
+                        {
+                            continue;
+                        }
+                        using (IDbCommand command = this.databaseConnection.CreateCommand())
+                        {
+                            command.CommandText = "SELECT \"id\", \"name\", \"flags\" FROM privacylists.privacyLists WHERE id=@id";
+                            AddParameter(command, "@id", oids[i]);
+                            using (IDataReader reader = command.ExecuteReader())
+                            {
+                                items[i] = reader.Read() ? this.Load(reader) : null;
+                            }
+                        }
+                        if (items[i] != null)
+                        {
+                            this.objectCache[oids[i]] = items[i];
+                        }
+                    }
+                }
+            }
+        }
+
+        private IPrivacyListRepositoryItem Load(IDataReader reader)
         {
             // SQLite gives integers back as long; the cast goes through long before ulong because
             // unboxing straight to ulong throws.
@@ -69,7 +111,7 @@ namespace RenriVel.Storage.IM.Data
             AddParameter(this.addCommand, "@name", privacyList.Name);
             AddParameter(this.addCommand, "@flags", (long)privacyList.Flags);
             var privacyListId = (long)this.addCommand.ExecuteScalar();
-            ClearParameters(this.addCommand);
+            this.addCommand.ClearParams();
             // Each entry is stored under the new list id, and the returned item carries the stored
             // entries, not the caller's collection.
             var items = ImmutableValueCollection<RenriVel.IM.PrivacyItem>.From(privacyList.Items, e => this.StorePrivacyItem((ulong)privacyListId, e));
@@ -90,7 +132,7 @@ namespace RenriVel.Storage.IM.Data
                             AddParameter(this.modifyFlagsCommand, "@id", privacyList.Oid);
                             AddParameter(this.modifyFlagsCommand, "@flags", privacyList.Flags);
                             this.modifyFlagsCommand.ExecuteNonQuery();
-                            ClearParameters(this.modifyFlagsCommand);
+                            this.modifyFlagsCommand.ClearParams();
                             break;
                         case "items":
                             // Items must be the ImmutableValueCollection built by Load or Store; a
@@ -123,7 +165,7 @@ namespace RenriVel.Storage.IM.Data
                 return (ulong)(long)id;
             }
             finally{
-                ClearParameters(this.addPrivacyItemCommand);
+                this.addPrivacyItemCommand.ClearParams();
             }
         }
 
@@ -152,7 +194,7 @@ namespace RenriVel.Storage.IM.Data
                 }
                 finally
                 {
-                    ClearParameters(this.loadPrivacyItemsCommand);
+                    this.loadPrivacyItemsCommand.ClearParams();
                 }
             }
             return items;

@@ -48,13 +48,13 @@ namespace RenriVel.Storage.Security.Data
 
 		}
 
-		protected override void Dispose(bool disposing)
+		protected override void OnDisposing()
 		{
 			// addCommand belongs to this repository and is disposed here before the base class
 			// releases its own resources.
 			if (this.addCommand != null) this.addCommand.Dispose();
 		    
-            base.Dispose(disposing);
+            base.OnDisposing();
 		}
 
 	    #region Methods
@@ -63,7 +63,50 @@ namespace RenriVel.Storage.Security.Data
 		/// narrowed. A NULL thumbprint becomes null, a NULL text column becomes an empty string,
 		/// and a NULL key length becomes 0.
 		/// </summary>
-		protected override ISecurityProfileRepositoryItem Load(IDataReader reader)
+		/// <summary>
+		/// The store keeps no schema version of its own: it opens with the constructor that skips
+		/// the schema check, so nothing asks for this.
+		/// </summary>
+		public override int HighestSupportedVersion => throw new NotSupportedException();
+
+		/// <summary>
+		/// Profiles found in the cache are taken from there; the others are read by id and cached.
+		/// An id with no row leaves its slot null.
+		/// </summary>
+		public override void FindByOids(IList<ulong> oids, ISecurityProfileRepositoryItem[] items)
+		{
+			this.ThrowIfDisposed();
+			using (this.databaseLock.ReadLock())
+			{
+				this.ThrowIfDisposed();
+				lock (this.objectCache)
+				{
+					for (int i = 0; i < oids.Count; i++)
+					{
+						if (this.objectCache.TryGetValue(oids[i], out items[i]))
+						{
+							continue;
+						}
+						using (IDbCommand command = this.databaseConnection.CreateCommand())
+						{
+							command.CommandText = "SELECT \"id\", \"uniqueId\", \"flags\", \"name\", \"encryptionAlgorithm\", \"encryptionAlgorithmKeyLength\", " +
+								"\"encryptionCertificateThumbprint\", \"signatureAlgorithm\", \"signatureCertificateThumbprint\" FROM security_profiles.SecurityProfileItems WHERE id=@id";
+							AddParameter(command, "@id", oids[i]);
+							using (IDataReader reader = command.ExecuteReader())
+							{
+								items[i] = reader.Read() ? this.Load(reader) : null;
+							}
+						}
+						if (items[i] != null)
+						{
+							this.objectCache[oids[i]] = items[i];
+						}
+					}
+				}
+			}
+		}
+
+		private ISecurityProfileRepositoryItem Load(IDataReader reader)
 		{
 			var item = new SecurityProfileRepositoryItem(
 				(ulong)(long)reader["id"],
@@ -138,7 +181,7 @@ namespace RenriVel.Storage.Security.Data
 
             // The prepared addCommand is shared across calls, so its parameters must be cleared
             // before the next Store binds them again.
-            ClearParameters(this.addCommand);
+            this.addCommand.ClearParams();
 
             return new SecurityProfileRepositoryItem(
                 (ulong)insertId,
