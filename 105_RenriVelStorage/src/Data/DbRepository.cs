@@ -2,6 +2,7 @@
 namespace RenriVel.Storage.Data
 {
    using Tracing = RenriVel.Logging.TraceSwitches;
+   using SortKey = RenriVel.Storage.SortKey;
    using System;
    using System.Data;
    using System.Collections;
