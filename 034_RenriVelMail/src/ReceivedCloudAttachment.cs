@@ -1,4 +1,5 @@
 using RenriVel.Attachments;
+using CloudAttachment = RenriVel.Attachments.CloudAttachment;
 using System.Text.Json.Serialization;
 
 namespace RenriVel.Mail

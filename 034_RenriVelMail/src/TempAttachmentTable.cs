@@ -9,7 +9,7 @@ namespace RenriVel.Mail;
 /// </summary>
 public static class TempAttachmentTable
 {
-    private static ConditionalWeakTable<Attachment, TempAttachmentData> Attachments { get; } = [];
+    private static ConditionalWeakTable<Attachment, TempAttachmentData> Attachments { get; } = new();
 
     /// <summary>
     /// Throws if the attachment already has an entry, since the table's Add rejects duplicate keys.

@@ -11,7 +11,7 @@ namespace RenriVel.Mail.Classification.Query
     {
         public MailClassification Classification { get; }
 
-        public MailClassificationQuery(MailClassification value) : base("classification", (long)value, QueryMatchType.Equals)
+        public MailClassificationQuery(MailClassification value) : base("classification", (long)value, QueryMatchType.Equal)
         {
             this.Classification = value;
         }

@@ -1,0 +1,54 @@
+namespace RenriVel.Mail;
+
+/// <summary>
+/// A file attached to a message. A subclass says where the file comes from (a MIME part, a link,
+/// a cloud share); this base gives the file name rules shared by all.
+/// </summary>
+public abstract class Attachment
+{
+    /// <summary>
+    /// The name as the sender gave it, which may hold characters no file system takes.
+    /// </summary>
+    public abstract string RawFileName { get; }
+
+    /// <summary>
+    /// The raw name made safe for saving: characters invalid in file names become '_', and a
+    /// missing name becomes "attachment.bin".
+    /// </summary>
+    public virtual string FileName
+    {
+        get
+        {
+            string filename = RawFileName;
+
+            if (string.IsNullOrEmpty(filename))
+                return "attachment.bin";
+
+            foreach (var invalidChar in Path.GetInvalidFileNameChars())
+                filename = filename.Replace(invalidChar, '_');
+
+            return filename;
+        }
+    }
+
+    public virtual string DisplayName => FileName;
+
+    /// <summary>
+    /// The size of the content held here; an attachment whose file lives elsewhere (a cloud
+    /// share) holds none.
+    /// </summary>
+    public virtual long Size => 0;
+
+    /// <summary>
+    /// The content; empty for an attachment whose file lives elsewhere.
+    /// </summary>
+    public virtual Stream ContentStream => Stream.Null;
+
+    public virtual bool CanBeUploadedToCloud => true;
+
+    public virtual void Save(Stream outputStream)
+    {
+        using Stream stream = ContentStream;
+        stream.CopyTo(outputStream);
+    }
+}
