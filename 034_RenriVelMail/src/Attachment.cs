@@ -44,6 +44,11 @@ public abstract class Attachment
     /// </summary>
     public virtual Stream ContentStream => Stream.Null;
 
+    /// <summary>
+    /// The media type ("type/subtype") of the content.
+    /// </summary>
+    public virtual string ContentType => "application/octet-stream";
+
     public virtual bool CanBeUploadedToCloud => true;
 
     public virtual void Save(Stream outputStream)
@@ -51,4 +56,10 @@ public abstract class Attachment
         using Stream stream = ContentStream;
         stream.CopyTo(outputStream);
     }
+
+    /// <summary>
+    /// The attachment that a MIME part of a message is; root is the message's top part and path
+    /// the part's dotted position in it.
+    /// </summary>
+    public static MimePartAttachment Create(IMimePart part, IMimePart? root = null, string? path = null) => new MimePartAttachment(part, root, path);
 }
