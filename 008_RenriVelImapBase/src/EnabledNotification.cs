@@ -1,7 +1,6 @@
 using System.Buffers;
 using System.Runtime.CompilerServices;
 
-using RenriVel.Imap.Base.Responses;
 using RenriVel.Utils.Text;
 
 namespace RenriVel.Imap.Base;

@@ -3,8 +3,6 @@ using System.Runtime.CompilerServices;
 using System.IO.Pipelines;
 
 using RenriVel.Utils.Text;
-using RenriVel.Imap.Base.Parsing;
-using RenriVel.Imap.Base.Responses;
 using RenriVel.Utils.Buffers;
 using RenriVel.Imap.Base.Notifications;
 

@@ -9,7 +9,7 @@ namespace RenriVel.Imap.Base
     /// <summary>
     ///     Scattered IMAP literal
     /// </summary>
-    public interface IImapLiteral : IDisposable
+    public interface IImapLiteral : IDisposable, IEnumerable<ReadOnlyMemory<byte>>
     {
         /// <summary>
         ///     The length of the total byte array consisting of the collection of memory instances

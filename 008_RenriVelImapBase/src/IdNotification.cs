@@ -2,8 +2,6 @@ using System.Buffers;
 using System.IO.Pipelines;
 using System.Runtime.CompilerServices;
 
-using RenriVel.Imap.Base.Parsing;
-using RenriVel.Imap.Base.Responses;
 using RenriVel.Utils.Text;
 
 namespace RenriVel.Imap.Base;

@@ -186,6 +186,8 @@ public sealed class LiteralParameter : SpecialParameter
 			foreach (var memory in stream.CreateSequence())
 				yield return memory;
 		}
+
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 	
 		public string AsString(Encoding? encoding = null)
 		{

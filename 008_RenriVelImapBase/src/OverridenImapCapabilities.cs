@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-using RenriVel.Imap.Base.Requests;
 
 namespace RenriVel.Imap.Base;
 

@@ -46,6 +46,8 @@ public ref struct SequenceReader<T> where T : unmanaged, IEquatable<T>
 
     public readonly ReadOnlySpan<T> UnreadSpan => CurrentSpan.Slice(CurrentSpanIndex);
 
+    public readonly ReadOnlySequence<T> UnreadSequence => Sequence.Slice(Position);
+
     public long Consumed { get; private set; }
 
     public readonly long Remaining => Length - Consumed;
@@ -213,6 +215,19 @@ public ref struct SequenceReader<T> where T : unmanaged, IEquatable<T>
         {
             Consumed -= count;
             throw new ArgumentOutOfRangeException(nameof(count));
+        }
+    }
+
+    public void AdvanceToEnd()
+    {
+        if (moreData)
+        {
+            Consumed = Length;
+            CurrentSpan = default;
+            CurrentSpanIndex = 0;
+            currentPosition = Sequence.End;
+            nextPosition = default;
+            moreData = false;
         }
     }
 
