@@ -5,4 +5,4 @@ namespace RenriVel.Imap.Base;
 /// <summary>
 /// Thrown when the connection to the mail server is lost; carries only a resource message.
 /// </summary>
-public class ConnectionLostException() : Exception(Resources.LostConnectionWithServer);
+public class ConnectionLostException() : Exception(Properties.Resources.LostConnectionWithServer);

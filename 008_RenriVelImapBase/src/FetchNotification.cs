@@ -119,7 +119,7 @@ public sealed class FetchNotification : MessageNumberNotification
 
         try
         {
-            var (list, remainder) = await ListParameter.ParseInputAsync(reader, line, cancellationToken, literal: true, context).ConfigureAwait(false);
+            var (list, remainder) = await ListParameter.ParseInputAsync(reader, line, cancellationToken, catchUid: true, context).ConfigureAwait(false);
             line = remainder;
 
             if (list is not null)

@@ -52,7 +52,7 @@ public sealed class IdNotification : Notification
 
         if (!wasNIL)
         {
-            var (list, remainder) = await ListParameter.ParseInputAsync(reader, line, cancellationToken, literal: false).ConfigureAwait(false);
+            var (list, remainder) = await ListParameter.ParseInputAsync(reader, line, cancellationToken, catchUid: false).ConfigureAwait(false);
             line = remainder;
 
             if (list is not null)

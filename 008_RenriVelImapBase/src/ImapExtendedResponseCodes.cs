@@ -1,6 +1,8 @@
 using System.Buffers;
 using System.Diagnostics.CodeAnalysis;
 
+using static RenriVel.Imap.Base.ImapSyntax;
+
 namespace RenriVel.Imap.Base;
 
 public class UidNextResponseCode : IResponseCode

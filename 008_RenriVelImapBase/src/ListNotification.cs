@@ -316,7 +316,7 @@ public sealed class ListNotification : Notification
                 _ = parser.TryRead(out delimiter);
             }
         }
-        else if (d is not 'N' and not 'n')
+        else if (d is not (byte)'N' and not (byte)'n')
         {
             throw new ImapFormatException("Invalid LIST delimiter", line);
         }

@@ -116,7 +116,7 @@ public sealed class LiteralParameter : SpecialParameter
 
 			// Sizes above int.MaxValue are rejected because every buffer below is indexed by int.
 			if (!slice.TryReadUnsignedInt(out var value) || value > int.MaxValue)
-				throw new FormatException(Resources.ParseError) { Data = { ["Input"] = input.Sequence.GetUtf8String() } };
+				throw new FormatException(Properties.Resources.ParseError) { Data = { ["Input"] = input.Sequence.GetUtf8String() } };
 
 			// Consume the header line before the handler or buffers read the data bytes.
 			reader.AdvanceTo(input);

@@ -2,6 +2,8 @@ using System.Buffers;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections;
 
+using static RenriVel.Imap.Base.ImapSyntax;
+
 namespace RenriVel.Imap.Base;
 
 public class PermanentFlagsResponseCode : IResponseCode, IEnumerable<string>

@@ -169,7 +169,7 @@ namespace RenriVel.Imap.Base
             // The fast path completes synchronously when the closing quote is on the first line,
             // avoiding an async state machine.
             if (ParseLine(ref input, builder, ref special, encoding))
-                return ValueTask.FromResult<ParseResult<string>>((Utils.Text.StringBuilderCache.GetStringAndRelease(builder), input));
+                return new ValueTask<ParseResult<string>>((Utils.Text.StringBuilderCache.GetStringAndRelease(builder), input));
 
             return ParseNextLinesAsync(reader, input, builder, special, encoding, cancellationToken);
         }

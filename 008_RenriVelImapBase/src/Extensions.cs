@@ -10,7 +10,7 @@ namespace RenriVel.Imap.Base;
 /// Reading and writing IMAP wire data (RFC 3501 / RFC 9051) over System.IO.Pipelines: response
 /// lines, literal bytes, numbers and strings in byte sequences, quoted strings going out.
 /// </summary>
-internal static class ImapParsingExtensions
+internal static class Extensions
 {
     private static readonly byte[] CRLF = { (byte)'\r', (byte)'\n' };
 
@@ -89,6 +89,116 @@ internal static class ImapParsingExtensions
 
         value = 0;
         return false;
+    }
+
+    /// <summary>
+    /// The index of the keyword the bytes are (see <see cref="EqualsTo"/>), -1 for none.
+    /// </summary>
+    public static int Switch(this SequenceComparable[] keywords, in ReadOnlySequence<byte> value)
+    {
+        for (int i = 0; i < keywords.Length; i++)
+        {
+            if (value.EqualsTo(keywords[i]))
+                return i;
+        }
+
+        return -1;
+    }
+
+    /// <summary>
+    /// Whether the bytes begin with the keyword, in any letter case.
+    /// </summary>
+    public static bool StartsWith(this in ReadOnlySequence<byte> sequence, SequenceComparable keyword)
+        => sequence.Length >= keyword.Length && sequence.Slice(0, keyword.Length).EqualsTo(keyword);
+
+    /// <summary>
+    /// The bytes without the spaces at the start.
+    /// </summary>
+    public static ReadOnlySequence<byte> TrimStart(this in ReadOnlySequence<byte> sequence)
+    {
+        var reader = new SequenceReader<byte>(sequence);
+        reader.AdvancePast((byte)' ');
+        return sequence.Slice(reader.Position);
+    }
+
+    /// <summary>
+    /// Whether the first byte is an ASCII character from first to last.
+    /// </summary>
+    public static bool FirstAsciiInRange(this in ReadOnlySequence<byte> sequence, char first, char last)
+    {
+        foreach (var segment in sequence)
+        {
+            if (!segment.IsEmpty)
+                return segment.Span[0] >= first && segment.Span[0] <= last;
+        }
+
+        return false;
+    }
+
+    /// <summary>
+    /// Words that come back in nearly every FETCH, LIST or BODYSTRUCTURE response: one string each
+    /// instead of a new one per response.
+    /// </summary>
+    private static readonly string[] KnownImapWords =
+    {
+        "UID", "FLAGS", "INTERNALDATE", "RFC822.SIZE", "ENVELOPE", "BODY", "BODYSTRUCTURE", "MODSEQ",
+        "\\Seen", "\\Answered", "\\Flagged", "\\Deleted", "\\Draft", "\\Recent",
+        "\\HasChildren", "\\HasNoChildren", "\\Noselect", "\\NonExistent", "\\Subscribed",
+        "TEXT", "PLAIN", "HTML", "CHARSET", "UTF-8", "7BIT", "8BIT", "BASE64", "QUOTED-PRINTABLE",
+        "MIXED", "ALTERNATIVE", "RELATED", "ATTACHMENT", "INLINE", "APPLICATION", "IMAGE", "MESSAGE",
+        "RFC822", "BOUNDARY", "NAME", "FILENAME",
+    };
+
+    private static readonly byte[][] KnownImapWordBytes = Array.ConvertAll(KnownImapWords, Encoding.ASCII.GetBytes);
+
+    /// <summary>
+    /// Gives the shared string when the bytes are exactly one of the common words.
+    /// </summary>
+    public static bool IsKnownImapWord(this in ReadOnlySequence<byte> sequence, out string? word)
+    {
+        if (sequence.Length <= 20)
+        {
+            Span<byte> bytes = stackalloc byte[(int)sequence.Length];
+            sequence.CopyTo(bytes);
+            for (int i = 0; i < KnownImapWordBytes.Length; i++)
+            {
+                if (bytes.SequenceEqual(KnownImapWordBytes[i]))
+                {
+                    word = KnownImapWords[i];
+                    return true;
+                }
+            }
+        }
+
+        word = null;
+        return false;
+    }
+
+    extension<T>(ReadOnlySequence<T> sequence)
+    {
+        /// <summary>
+        /// The first segment's span (ReadOnlySequence.FirstSpan of .NET Core).
+        /// </summary>
+        public ReadOnlySpan<T> FirstSpan => sequence.First.Span;
+    }
+
+    #endregion
+
+    #region Decoding
+
+    // Decoder's span overloads of .NET Core, over the pointer overloads net48 has.
+
+    public static unsafe int GetCharCount(this Decoder decoder, ReadOnlySpan<byte> bytes, bool flush)
+    {
+        fixed (byte* b = bytes)
+            return decoder.GetCharCount(b, bytes.Length, flush);
+    }
+
+    public static unsafe int GetChars(this Decoder decoder, ReadOnlySpan<byte> bytes, Span<char> chars, bool flush)
+    {
+        fixed (byte* b = bytes)
+        fixed (char* c = chars)
+            return decoder.GetChars(b, bytes.Length, c, chars.Length, flush);
     }
 
     #endregion
