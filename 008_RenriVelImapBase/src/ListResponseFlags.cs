@@ -34,4 +34,29 @@ public enum ListResponseFlags : long
     XTasks = 1L << 23,
     XJournal = 1L << 24,
     XNotes = 1L << 25,
+
+    // Used by the IMAP account (068); the LIST parser here does not set them (yet).
+    Subscribed = 1L << 26,
+    SubscribedListed = 1L << 27,
+    Sharable = 1L << 28,
+    SharedHasFlags = 1L << 29,
+    SharedIgnoreReferences = 1L << 30,
+    SharedIsDefaultView = 1L << 31,
+    SharedChildren = 1L << 32,
+    Store = 1L << 33,
+
+    /// <summary>
+    /// Not from the server: marks the folder the user chose as archive.
+    /// </summary>
+    CustomArchive = 1L << 34,
+
+    /// <summary>
+    /// The special-use attributes (RFC 6154, RFC 8457 \Important) and their XLIST forms.
+    /// </summary>
+    AllSpecialUse = Drafts | Trash | Sent | Spam | Starred | AllMail | Archive | Important,
+
+    /// <summary>
+    /// Attributes of a name that is no folder to synchronize.
+    /// </summary>
+    AllProblems = NonExistent,
 }

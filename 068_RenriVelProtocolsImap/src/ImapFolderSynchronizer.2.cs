@@ -506,15 +506,15 @@ namespace RenriVel.Protocols.Imap
 			/// </summary>
 			private int GetSpecialFlagRank(RenriVel.Imap.Base.ListResponseFlags flags)
 			{
-				if ((flags & (RenriVel.Imap.Base.ListResponseFlags.Junk | RenriVel.Imap.Base.ListResponseFlags.Store)) != 0 && (flags & RenriVel.Imap.Base.ListResponseFlags.Sent) != 0)
+				if ((flags & (RenriVel.Imap.Base.ListResponseFlags.Spam | RenriVel.Imap.Base.ListResponseFlags.Store)) != 0 && (flags & RenriVel.Imap.Base.ListResponseFlags.Sent) != 0)
 					return -3;
-				else if ((flags & (RenriVel.Imap.Base.ListResponseFlags.Junk | RenriVel.Imap.Base.ListResponseFlags.Store)) != 0)
+				else if ((flags & (RenriVel.Imap.Base.ListResponseFlags.Spam | RenriVel.Imap.Base.ListResponseFlags.Store)) != 0)
 					return -2;
 				else if ((flags & RenriVel.Imap.Base.ListResponseFlags.Sent) != 0)
 					return -1;
-				else if ((flags & RenriVel.Imap.Base.ListResponseFlags.All) != 0 && serverType == ImapServerType.Gmail)
+				else if ((flags & RenriVel.Imap.Base.ListResponseFlags.AllMail) != 0 && serverType == ImapServerType.Gmail)
 					return 5;
-				else if ((flags & RenriVel.Imap.Base.ListResponseFlags.Flagged) != 0)
+				else if ((flags & RenriVel.Imap.Base.ListResponseFlags.Starred) != 0)
 					return 4;
 				else if ((flags & RenriVel.Imap.Base.ListResponseFlags.Trash) != 0)
 					return 3;

@@ -25,19 +25,19 @@ namespace RenriVel.Protocols.Imap
                 // priority over the namespace-prefix tests and over the configured path lists.
                 // Returning true means the folder is not synced for this account; some branches
                 // also record it so it can be handled as a sub-account.
-                if (topLevelIwAccount && ((n.Flags & ListResponseFlags.IceWarpArchive) == ListResponseFlags.IceWarpArchive))
+                if (topLevelIwAccount && ((n.Flags & ListResponseFlags.Archive) == ListResponseFlags.Archive))
                 {
                     Log(() => $"IW \\Archive folder {n.Path} detected - ignored for this account");
                     (iwArchiveFolders ??= new List<ListNotification>()).Add(n);
                     return true;
                 }
-                else if (autodetectDelegatedSubaccounts && topLevelIwAccount && ((n.Flags & ListResponseFlags.IceWarpShared) == ListResponseFlags.IceWarpShared))
+                else if (autodetectDelegatedSubaccounts && topLevelIwAccount && ((n.Flags & ListResponseFlags.Shared) == ListResponseFlags.Shared))
                 {
                     Log(() => $"IW \\Shared folder {n.Path} auto-detected - ignored for this account");
                     (iwDelegatedAccountFolders ??= new List<ListNotification>()).Add(n);
                     return true;
                 }
-                else if (autodetectPublicFolderSubaccounts && topLevelIwAccount && ((n.Flags & ListResponseFlags.IceWarpPublic) == ListResponseFlags.IceWarpPublic))
+                else if (autodetectPublicFolderSubaccounts && topLevelIwAccount && ((n.Flags & ListResponseFlags.Public) == ListResponseFlags.Public))
                 {
                     Log(() => $"IW \\Public folder {n.Path} auto-detected - ignored for this account");
                     (iwPublicFolders ??= new List<ListNotification>()).Add(n);
@@ -391,12 +391,12 @@ namespace RenriVel.Protocols.Imap
                 }
 
                 if ((serverType == ImapServerType.Kerio && notification.Path.StartsWith("~", StringComparison.Ordinal)) ||
-                   ((topLevelIwAccount || boundIwArchiveAccount) && ((flags & (ListResponseFlags.IceWarpPublic | ListResponseFlags.IceWarpShared)) != ListResponseFlags.None)))
+                   ((topLevelIwAccount || boundIwArchiveAccount) && ((flags & (ListResponseFlags.Public | ListResponseFlags.Shared)) != ListResponseFlags.None)))
                 {
                     // Shared and public folders, and "~" paths on Kerio, lose their special-use
                     // and archive flags. This keeps them from being taken as this account's own
                     // special folders.
-                    flags &= ~(ListResponseFlags.AllSpecialUse | ListResponseFlags.IceWarpArchive);
+                    flags &= ~(ListResponseFlags.AllSpecialUse | ListResponseFlags.Archive);
                 }
 
                 var noNsPath = notification.Path;
@@ -420,7 +420,7 @@ namespace RenriVel.Protocols.Imap
 
                 // if the server marks this folder as the archive's INBOX,
                 // detect the inbox path from this LIST response
-                if ((notification.Flags & ListResponseFlags.IceWarpArchiveInbox) != ListResponseFlags.None
+                if ((notification.Flags & ListResponseFlags.IwArchiveInbox) != ListResponseFlags.None
                     && (ImapAccount.IMAPConfiguration is IceWarpArchiveImapAccountConfiguration iceWarpArchive))
                 {
                     receivedIwArchiveInboxFlag = true;

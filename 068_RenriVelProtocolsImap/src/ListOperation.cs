@@ -127,11 +127,11 @@ namespace RenriVel.Protocols.Imap
 				}
 
 				// Gmail category names are not set on All Mail, Spam and Trash.
-				if (serverType.IsGmail() && (flags & (ListResponseFlags.Gmail_AllMail | ListResponseFlags.Junk | ListResponseFlags.Trash)) == 0)
+				if (serverType.IsGmail() && (flags & (ListResponseFlags.AllMail | ListResponseFlags.Spam | ListResponseFlags.Trash)) == 0)
 				{
 					folder.dataObject.Properties["categoryName"] = notification.GetCategoryName();
 
-					if ((flags & ListResponseFlags.Gmail_Important) != 0)
+					if ((flags & ListResponseFlags.Important) != 0)
 					{
 						gotGmailImportant = true;
 					}
@@ -166,8 +166,8 @@ namespace RenriVel.Protocols.Imap
 							// For a top-level IceWarp account using XLIST, rights are not queried
 							// for All Mail or Important, nor for any folder once All Mail has been
 							// found.
-							if ((flags & (ListResponseFlags.Gmail_AllMail | ListResponseFlags.Gmail_Important)) == 0
-								&& (configuredSpecialFolders & ListResponseFlags.Gmail_AllMail) == 0)
+							if ((flags & (ListResponseFlags.AllMail | ListResponseFlags.Important)) == 0
+								&& (configuredSpecialFolders & ListResponseFlags.AllMail) == 0)
 							{
 								(myRightsCommands ??= new List<(ListNotification notification, Folder folder, string selectPath)>()).Add((notification, folder, selectPath));
 							}
@@ -273,12 +273,12 @@ namespace RenriVel.Protocols.Imap
 
 				if (ImapAccount.IMAPConfiguration.AutodetectFolderNames || string.IsNullOrWhiteSpace(ImapAccount.IMAPConfiguration.SpamPath))
 				{
-					if ((flags & ListResponseFlags.Junk) != 0 && (configuredSpecialFolders & ListResponseFlags.Junk) == 0)
+					if ((flags & ListResponseFlags.Spam) != 0 && (configuredSpecialFolders & ListResponseFlags.Spam) == 0)
 					{
 						gotSpam = true;
 						ImapAccount.ChangeSpecialFolder(SpecialFolderType.Spam, path);
 
-						configuredSpecialFolders |= ListResponseFlags.Junk;
+						configuredSpecialFolders |= ListResponseFlags.Spam;
 					}
 				}
 
@@ -288,15 +288,15 @@ namespace RenriVel.Protocols.Imap
 					{
 						// On Gmail, All Mail is always detected even without autodetection, and
 						// the same folder also becomes Archive unless Archive is already set.
-						if ((flags & ListResponseFlags.Gmail_AllMail) != 0 && (configuredSpecialFolders & ListResponseFlags.Gmail_AllMail) == 0)
+						if ((flags & ListResponseFlags.AllMail) != 0 && (configuredSpecialFolders & ListResponseFlags.AllMail) == 0)
 						{
 							gotAllMail = true;
 							ImapAccount.ChangeSpecialFolder(SpecialFolderType.AllMail, path);
 
-							configuredSpecialFolders |= ListResponseFlags.Gmail_AllMail;
+							configuredSpecialFolders |= ListResponseFlags.AllMail;
 						}
 
-						if ((flags & (ListResponseFlags.Archive | ListResponseFlags.Gmail_AllMail)) != 0
+						if ((flags & (ListResponseFlags.Archive | ListResponseFlags.AllMail)) != 0
 							&& (configuredSpecialFolders & ListResponseFlags.Archive) == 0 && !serverType.IsIceWarp())
 						{
 							ImapAccount.ChangeSpecialFolder(SpecialFolderType.Archive, path);

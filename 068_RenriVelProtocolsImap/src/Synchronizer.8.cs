@@ -243,7 +243,7 @@ namespace RenriVel.Protocols.Imap
 
                 ListResponseFlags flags = response.Flags;
 
-                if ((flags & ListResponseFlags.Flagged) != 0)
+                if ((flags & ListResponseFlags.Starred) != 0)
                     return;
                 
                 if ((flags & (ListResponseFlags.HasChildren | ListResponseFlags.HasNoChildren)) != 0)
@@ -256,8 +256,8 @@ namespace RenriVel.Protocols.Imap
                 if (serverType == ImapServerType.Kerio && response.Name.StartsWith("~", StringComparison.Ordinal)
                     || (flags & (ListResponseFlags.Shared | ListResponseFlags.Sharable)) != 0)
                 {
-                    flags &= ~(ListResponseFlags.Inbox | ListResponseFlags.Drafts | ListResponseFlags.Junk | ListResponseFlags.Sent
-                               | ListResponseFlags.Trash | ListResponseFlags.All | ListResponseFlags.Archive);
+                    flags &= ~(ListResponseFlags.Inbox | ListResponseFlags.Drafts | ListResponseFlags.Spam | ListResponseFlags.Sent
+                               | ListResponseFlags.Trash | ListResponseFlags.AllMail | ListResponseFlags.Archive);
                     correct = true;
                 }
 
@@ -269,7 +269,7 @@ namespace RenriVel.Protocols.Imap
                     if (serverType == ImapServerType.Gimap)
                         flags &= ~ListResponseFlags.Marked;
                     if (Account.personalNamespace.Prefix.Length > 0)
-                        flags &= ~(ListResponseFlags.Noselect | ListResponseFlags.NonExistent);
+                        flags &= ~(ListResponseFlags.NoSelect | ListResponseFlags.NonExistent);
 
                     if (!string.Equals(folderName, "INBOX", StringComparison.OrdinalIgnoreCase))
                         folderName = "INBOX";
@@ -296,7 +296,7 @@ namespace RenriVel.Protocols.Imap
                 FolderInfo fi;
                 oldLocalSubfolders.TryGetValue(folderName, out localFolder);
 
-                if ((flags & (ListResponseFlags.Noselect | ListResponseFlags.NonExistent)) == 0)
+                if ((flags & (ListResponseFlags.NoSelect | ListResponseFlags.NonExistent)) == 0)
                     statusPaths.Add(response.Name);
 
                 if ((flags & ListResponseFlags.Sharable) != 0 && response.MyRights.Contains("p"))
@@ -304,7 +304,7 @@ namespace RenriVel.Protocols.Imap
 
                 bool allMail;
                 if (serverType == ImapServerType.Gimap)
-                    allMail = (flags & (ListResponseFlags.All | ListResponseFlags.Junk | ListResponseFlags.Trash)) == 0;
+                    allMail = (flags & (ListResponseFlags.AllMail | ListResponseFlags.Spam | ListResponseFlags.Trash)) == 0;
                 else
                     allMail = false;
 
@@ -326,7 +326,7 @@ namespace RenriVel.Protocols.Imap
                         category = "\\Sent";
                     else if ((flags & ListResponseFlags.Drafts) != 0)
                         category = "\\Draft";
-                    else if ((flags & ListResponseFlags.Flagged) != 0)
+                    else if ((flags & ListResponseFlags.Starred) != 0)
                         category = "\\Starred";
                     else if ((flags & ListResponseFlags.Important) != 0)
                         category = "\\Important";
@@ -439,7 +439,7 @@ namespace RenriVel.Protocols.Imap
                     if ((flags & ListResponseFlags.Drafts) != 0)
                         Account.ChangeSpecialFolder(SpecialFolderType.Drafts, response.Name, true);
 
-                    if ((flags & ListResponseFlags.Junk) != 0)
+                    if ((flags & ListResponseFlags.Spam) != 0)
                         Account.ChangeSpecialFolder(SpecialFolderType.Spam, response.Name, true);
 
                     if ((flags & ListResponseFlags.Trash) != 0)
@@ -449,13 +449,13 @@ namespace RenriVel.Protocols.Imap
                 if (Account.IMAPConfiguration.AutodetectFolderNames
                     || serverType == ImapServerType.Gimap)
                 {
-                    if ((flags & ListResponseFlags.All) != 0)
+                    if ((flags & ListResponseFlags.AllMail) != 0)
                         Account.ChangeSpecialFolder(SpecialFolderType.All, response.Name, true);
 
-                    if ((flags & (ListResponseFlags.Archive | ListResponseFlags.All)) != 0 && serverType != ImapServerType.IceWarp)
+                    if ((flags & (ListResponseFlags.Archive | ListResponseFlags.AllMail)) != 0 && serverType != ImapServerType.IceWarp)
                         Account.ChangeSpecialFolder(SpecialFolderType.Archive, response.Name, true);
 
-                    this.hadAllMail |= (flags & ListResponseFlags.All) != 0;
+                    this.hadAllMail |= (flags & ListResponseFlags.AllMail) != 0;
                 }
 
                 Account.CheckWatchFolder(fi.Folder);
