@@ -32,7 +32,7 @@ namespace RenriVel.Imap.Base
 
             if (!reader.TryAdvanceTo((byte)']', advancePastDelimiter: true))
             {
-                throw new InvalidOperationException(Resources.IMAPProtocolError);
+                throw new InvalidOperationException(Properties.Resources.IMAPProtocolError);
             }
 
             // Skips to the last ']' so a code whose arguments themselves contain ']' is kept
