@@ -49,7 +49,16 @@ public class ContentType
     /// <summary>
     /// "type/subtype".
     /// </summary>
-    public string MediaType => type + "/" + subtype;
+    public string MediaType
+    {
+        get => type + "/" + subtype;
+        set
+        {
+            int slash = value.IndexOf('/');
+            type = (slash < 0 ? value : value.Substring(0, slash)).Trim().ToLowerInvariant();
+            subtype = (slash < 0 ? string.Empty : value.Substring(slash + 1)).Trim().ToLowerInvariant();
+        }
+    }
 
     public IDictionary<string, string> Parameters { get; }
 

@@ -218,8 +218,13 @@ public sealed class MailAddress : IEquatable<MailAddress>
             return address;
         if (address.Length == 0)
             return name;
-        return ToMailbox().ToString(false);
+        // The name is quoted only where it holds characters with a meaning in an address.
+        if (name.IndexOfAny(Specials) < 0)
+            return name + " <" + address + ">";
+        return "\"" + name.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\" <" + address + ">";
     }
+
+    private static readonly char[] Specials = "()<>[]:;@\\,.\"".ToCharArray();
 
     /// <summary>
     /// The header form, non-ASCII names as RFC 2047 encoded words.
