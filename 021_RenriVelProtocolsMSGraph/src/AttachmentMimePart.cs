@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using RenriVel.Mail;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using Microsoft.Graph.Beta.Models;
 using ContentType = RenriVel.Mail.ContentType;
 using MimePart = RenriVel.Mail.MailComposer.MimePart;

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using RenriVel.Mail;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using Microsoft.Graph.Beta.Models;
 using ContentType = RenriVel.Mail.ContentType;
 using MimePart = RenriVel.Mail.MailComposer.MimePart;

@@ -8,7 +8,7 @@ using RenriVel.Accounts.AutoDiscover;
 using RenriVel.Accounts.Test;
 using RenriVel.Commands;
 using RenriVel.Mail;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.Smtp.Db;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;

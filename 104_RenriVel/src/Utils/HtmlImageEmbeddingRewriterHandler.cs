@@ -6,7 +6,7 @@ using RenriVel.Common.UI;
 using RenriVel.Emoticons.Emoticons;
 using RenriVel.Emoticons.Stickers;
 using RenriVel.Mail;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.Streams;
 using RenriVel.Utils.Threading;
 using InternetProtocol;

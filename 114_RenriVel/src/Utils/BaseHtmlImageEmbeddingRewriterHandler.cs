@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using RenriVel.Utils.Buffers;
 using RenriVel.Mail;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.Streams;
 using RenriVel.UI;
 

@@ -6,7 +6,7 @@ using System.Text;
 using System.Linq;
 
 using RenriVel.Mail;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 
 using OutlookStorage;
 

@@ -7,7 +7,7 @@ using Microsoft.Exchange.WebServices.Data;
 using EWSMailAddressCollection = Microsoft.Exchange.WebServices.Data.EmailAddressCollection;
 using EWSMailAddress = Microsoft.Exchange.WebServices.Data.EmailAddress;
 using RenriVel.Mail;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.Storage.Data;
 
 namespace RenriVel.Protocols.Exchange

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Contact;
 using RenriVel.Mail;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
 using RenriVel.Resources.UI.Main;

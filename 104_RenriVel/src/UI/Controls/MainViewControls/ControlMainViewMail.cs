@@ -22,7 +22,7 @@ namespace RenriVel.UI.Controls.MainViewControls
     using RenriVel.Licensing.Restrictions;
     using RenriVel.Mail;
     using RenriVel.Mail.Classification;
-    using RenriVel.Mail.MailComposer;
+    using static RenriVel.Mail.MailComposer;
     using RenriVel.Protocols.AI;
     using RenriVel.QuickActions;
     using RenriVel.QuickActions.Classification;

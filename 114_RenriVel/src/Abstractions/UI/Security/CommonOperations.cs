@@ -13,7 +13,7 @@ using System.Threading.Tasks;
 using RenriVel.Accounts.Mail;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.Security;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Synchronization;

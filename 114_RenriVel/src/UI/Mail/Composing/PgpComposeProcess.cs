@@ -1,5 +1,5 @@
 using RenriVel.Mail;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.Security;
 using RenriVel.Storage.Security;
 using RenriVel.UI.Security;

@@ -9,7 +9,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using RenriVel.Mail;
 using RenriVel.Streams;
-using RenriVel.Mail.MailComposer;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.UI.Mail;
 using RenriVel.Security;
 using Microsoft.Extensions.Logging;
