@@ -123,8 +123,9 @@ public ref struct SequenceReader<T> where T : unmanaged, IEquatable<T>
         else
         {
             // Goes back to the start and forward again, as the segments only link forwards.
+            long target = Consumed;
             ResetReader();
-            Advance(Consumed);
+            Advance(target);
         }
     }
 
