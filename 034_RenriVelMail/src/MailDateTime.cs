@@ -177,9 +177,10 @@ public class MailDateTime
 			{
 				parser.SkipCommentAndWhitespace();
 				word = parser.ReadWord();
-				// When seconds are absent, the character read after the minutes may be the offset
-				// sign; it is put back in front of the zone word.
-				if (character == '+' || character == '-')
+				// When seconds are absent, the character read after the minutes is the first
+				// character of the zone (an offset sign or a letter); it is put back in front of the
+				// zone word.
+				if (character != ':' && character != -1)
 				{
 					word = ((char)character) + word;
 				}
