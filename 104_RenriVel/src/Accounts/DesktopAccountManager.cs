@@ -53,6 +53,18 @@ namespace RenriVel.Accounts
 
         private readonly Dictionary<IAccountConfiguration, DateTime?> oAuthNotified = new();
 
+        /// <summary>
+        /// Records when the user was last told that the account needs an OAuth sign-in; null
+        /// clears it, so the next failure notifies again.
+        /// </summary>
+        public override void SetOAuthNotified(IAccountConfiguration configuration, DateTime? notified)
+        {
+            lock (oAuthNotified)
+            {
+                oAuthNotified[configuration] = notified;
+            }
+        }
+
         public DesktopAccountManager(DataStore localDataStore, DataStore roamingDataStore, bool userOnline,
                                      IInteractionController interactionController,
                                      IMasterPasswordManager masterPasswordManager, Settings.Settings settings,

@@ -190,6 +190,24 @@ namespace RenriVel.Accounts
         /// first by a null parent, the manager, or a parent without a configuration, the original
         /// account is returned rather than the last one reached.
         /// </summary>
+        /// <summary>
+        /// Gets the configuration that decides whether the account is included in filtered global
+        /// folders: the nearest one up the binding chain that carries the choice, or the Local
+        /// Folders setting for the built-in local account.
+        /// </summary>
+        public static IAccountConfigurationWithFilteredGlobalFolders? GetFilteredGlobalFoldersConfiguration(IAccount account)
+        {
+            for (IAccount? current = account; current is not null and not AccountManager; current = (current as IBindableAccount)?.BindingAccount)
+            {
+                if (current.Configuration is IAccountConfigurationWithFilteredGlobalFolders configuration)
+                    return configuration;
+                if (current is IBindableAccount { BindingAccount: AccountManager accountManager } && ReferenceEquals(current, accountManager.FallbackMailAccount))
+                    return accountManager.LocalFoldersFilteredGlobalFoldersConfiguration;
+            }
+
+            return null;
+        }
+
         public static IAccount GetBindingAccount(IAccount account)
         {
             IAccount parent = account;

@@ -914,7 +914,7 @@ public partial class formAccounts : BorderlessBaseFormWithToolbar
 
         // The account is removed from the sync server only if it was ever synced, meaning
         // SyncServerVersion is above zero.
-        if (Program.AccountManager.DravaNorSynchronizer is DravaNorSynchronizer dravaNor && account.SyncServerVersion > 0 && dravaNor.ShouldDeleteAccountFromServer(account))
+        if (Program.AccountManager.EmSyncSynchronizer is { } dravaNor && account.SyncServerVersion > 0 && dravaNor.ShouldDeleteAccountFromServer(account))
         {
             dravaNor.DeleteOnServer(account);
         }
