@@ -24,10 +24,5 @@ public interface IAccountJsonSerializerContext : IJsonTypeInfoResolver
     object? DeserializeAccountConfiguration(
         string typeName,
         ref Utf8JsonReader reader,
-        JsonSerializerOptions options)
-    {
-        // Implementers that don't override this get null back and the reader is never advanced, so
-        // the payload yields no configuration.
-        return default;
-    }
+        JsonSerializerOptions options);
 }

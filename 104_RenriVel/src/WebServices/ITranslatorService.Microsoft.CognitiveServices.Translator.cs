@@ -80,6 +80,17 @@ namespace RenriVel.WebServices
             return new Dictionary<string, LanguageTranslation>();
         }
 
+        /// <summary>
+        /// Sends a one-item batch and returns its first result, or null when the batch result is
+        /// null or empty.
+        /// </summary>
+        public async Task<string?> TranslateAsync(string fromLanguage, string toLanguage, string textToTranslate, TranslationTextType textType = TranslationTextType.HTML, CancellationToken cancellationToken = default)
+        {
+            var result = await TranslateAsync(fromLanguage, toLanguage, [textToTranslate], textType, cancellationToken).ConfigureAwait(false);
+
+            return result?.FirstOrDefault();
+        }
+
         public async Task<IReadOnlyList<string>?> TranslateAsync(string fromLanguage, string toLanguage, IEnumerable<string> textToTranslate, TranslationTextType textType = TranslationTextType.HTML, CancellationToken cancellationToken = default)
         {
             // Materialised once so every service in the loop gets the same list, even if the

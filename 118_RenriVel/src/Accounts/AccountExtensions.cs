@@ -175,7 +175,7 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Will the account create contact provider to show outlook address book items as well
         /// </summary>
-        bool ContactProviderEnabled { get => false; set { } }
+        bool ContactProviderEnabled { get; set; }
 
         string AccountGroup { get; set; }
     }
@@ -210,7 +210,7 @@ namespace RenriVel.Accounts
         /// <summary>
         /// To prevent the category from being deleted, attached, etc.
         /// </summary>
-        bool ReadOnlyCategoryAccount => false;
+        bool ReadOnlyCategoryAccount;
     }
 
     /// <summary>
@@ -223,27 +223,20 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Gets a value indicating whether the access token gained using OAuth has fixed lifetime that can not be refreshed.
         /// </summary>
-        bool OAuthAccessTokenDoesNotExpire => false;
+        bool OAuthAccessTokenDoesNotExpire;
 
         /// <summary>
         /// Gets the OAuth login URI.
         /// </summary>
-        Uri? LoginUri => null;
+        Uri? LoginUri;
 
         /// <summary>
         /// Tries to refresh the OAuth access token.
         /// </summary>
         bool TryRefreshAccessToken(IDictionary<string, string> parameters, IInteractionController controller, CancellationToken cancellationToken,
-            [NotNullWhen(true)]out OAuthResult? oauthResult)
-        {
-            oauthResult = default;
-            return false;
-        }
+            [NotNullWhen(true)]out OAuthResult? oauthResult);
 
-        /// <summary>
-        /// Empty by default. The setter does nothing unless an implementation stores the scopes.
-        /// </summary>
-        public string[] GrantedScopes { get => []; set { } }
+        public string[] GrantedScopes { get; set; }
     }
 
     /// <summary>
@@ -284,10 +277,7 @@ namespace RenriVel.Accounts
         /// </summary>
         void LookupAddressesAsync(
             AddressType addressType, string searchText, CancellationToken cancellationToken, Action<CompletionEventArgs, AddressLookup[]> completed);
-        /// <summary>
-        /// Does nothing by default, for sources whose entries cannot be removed.
-        /// </summary>
-        Task RemoveAddressAsync(AddressLookup address, CancellationToken cancellationToken) => Task.CompletedTask;
+        Task RemoveAddressAsync(AddressLookup address, CancellationToken cancellationToken);
     }
 
     /// <summary>
@@ -316,7 +306,7 @@ namespace RenriVel.Accounts
         /// Throws InvalidCastException if Configuration does not implement
         /// IBindingAccountConfiguration.
         /// </summary>
-        public IBindingAccountConfiguration BindingConfiguration => (IBindingAccountConfiguration)Configuration;
+        public IBindingAccountConfiguration BindingConfiguration;
 
         /// <summary>
         /// Enables the protocol log.
@@ -342,7 +332,7 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Gets the maximum length of status text.
         /// </summary>
-        int MaxStatusTextLength => 0;
+        int MaxStatusTextLength;
 
         OnlineStatus[] SupportedStates { get; }
 
@@ -359,14 +349,14 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Gets the maximum supported Emoji Unicode version by this account (if implementor supports Emoji natively).
         /// </summary>
-        double? MaxEmojiVersion => null;
+        double? MaxEmojiVersion;
 
         /// <summary>
         /// Gets the supported reactions.
         /// </summary>
-        Dictionary<string, string> AllowedReactions => new();
+        Dictionary<string, string> AllowedReactions;
 
-        IReadOnlyDictionary<string, string> ForbiddenChannelNameCharacters => new Dictionary<string, string>();
+        IReadOnlyDictionary<string, string> ForbiddenChannelNameCharacters;
 
         /// <summary>
         /// Gets or sets the status of the current user
@@ -431,20 +421,20 @@ namespace RenriVel.Accounts
         /// unless the account overrides them. Check Capabilities or GetSupportedChannelActions
         /// before calling.
         /// </summary>
-        Task SaveMessage(string messageId, string channelId) => throw new NotSupportedException();
-        Task UnsaveMessage(string messageId, string channelId) => throw new NotSupportedException();
+        Task SaveMessage(string messageId, string channelId);
+        Task UnsaveMessage(string messageId, string channelId);
 
         /// <summary>
         /// Returns an encoded message which actually can be a part of a message content
         /// </summary>
-        string DecryptMessage(IIMMessage msg) => throw new NotSupportedException();
+        string DecryptMessage(IIMMessage msg);
 
         /// <summary>
         /// Warning: Once called, all operations involving the private key from this moment will require interaction from the user to <see cref="ReacquireCredentials"/> to gain access again.
         /// </summary>
-        void ClearPassphrase() { }
+        void ClearPassphrase();
 
-        ChatMessagesContext CreateEmptyMessagesContext() => new ChatMessagesContext();
+        ChatMessagesContext CreateEmptyMessagesContext();
 
         /// <summary>
         /// Returns a value indicating whether the account is connected to a service.
@@ -508,41 +498,29 @@ namespace RenriVel.Accounts
         event EventHandler<IMChannelMembersChangedEventArgs> ChannelMembersChanged;
         Task<IContact?> GetChannel(string channelId, CancellationToken cancellationToken);
 
-        Task<IContact?> OpenMultichat(ContactIM[] users) => throw new NotSupportedException();
-        Task<string?> CreateChannel(CreateChannelInfo channelInfo) => throw new NotSupportedException();
-        Task UpdateChannel(IContact oldChannel, ContactIM newChannel) => throw new NotSupportedException();
-        Task InviteChannelMembers(IEnumerable<ContactIM> users, string channelId) => throw new NotSupportedException();
-        Task KickChannelMember(ContactIM user, string channelId) => throw new NotSupportedException();
-        Task ArchiveChannel(string channelId) => throw new NotSupportedException();
-        Task UnarchiveChannel(string channelId) => throw new NotSupportedException();
-        Task LeaveChannel(string channelId) => throw new NotSupportedException();
-        Task DeleteChannel(string channelId) => throw new NotSupportedException();
-        Task JoinChannel(string channelId) => throw new NotSupportedException();
+        Task<IContact?> OpenMultichat(ContactIM[] users);
+        Task<string?> CreateChannel(CreateChannelInfo channelInfo);
+        Task UpdateChannel(IContact oldChannel, ContactIM newChannel);
+        Task InviteChannelMembers(IEnumerable<ContactIM> users, string channelId);
+        Task KickChannelMember(ContactIM user, string channelId);
+        Task ArchiveChannel(string channelId);
+        Task UnarchiveChannel(string channelId);
+        Task LeaveChannel(string channelId);
+        Task DeleteChannel(string channelId);
+        Task JoinChannel(string channelId);
         Task Snooze(bool enable,
             DateTime beginDate, DateTime endDate,
-            CancellationToken cancellationToken) => throw new NotSupportedException();
+            CancellationToken cancellationToken);
 
-        /// <summary>
-        /// Replies are off by default.
-        /// </summary>
-        bool CanReplyToMessage(ContactIM channel) =>
-            false;
+        bool CanReplyToMessage(ContactIM channel);
 
-        Task<ChatPage<IContact>> SearchUsers(string? searchText, object? nextPage, CancellationToken cancellationToken)
-            => Task.FromResult(ChatPage<IContact>.Empty);
+        Task<ChatPage<IContact>> SearchUsers(string? searchText, object? nextPage, CancellationToken cancellationToken);
 
-        /// <summary>
-        /// By default null, meaning no local copy of the resource exists.
-        /// </summary>
-        Task<string?> TransformUriToLocal(Uri uri) => Task.FromResult<string?>(null);
+        Task<string?> TransformUriToLocal(Uri uri);
 
-        bool IsThreadUnread(string channelId, string thread) => false;
+        bool IsThreadUnread(string channelId, string thread);
 
-        /// <summary>
-        /// By default counts the channel's URIs, which may not match the member count on the
-        /// server.
-        /// </summary>
-        Task<int> GetChannelMembersCount(IContact channel) => Task.FromResult(channel.URIs.Count);
+        Task<int> GetChannelMembersCount(IContact channel);
     }
 
     /// <summary>Interface for account's services that require a user interaction (e.g. account requires a password because one has not been specified previously)</summary>
@@ -634,16 +612,13 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Determines whether to use ReadInPlaintext feature for individual folders. Affects only locally downloaded data (e.g. <see cref="IMailFolder.FetchMailBodies"/>, <see cref="IMailFolder.PrefetchMailBodies(ISyncRange)"/>) for folders with <see cref="Folder.Features.SupportsReadInPlaintext"/>.
         /// </summary>
-        bool ReadInPlaintext => false;
-        /// <summary>
-        /// By default logs are discarded rather than the logger being null.
-        /// </summary>
-        ILogger? EmSyncLogger => NullLogger.Instance;
+        bool ReadInPlaintext;
+        ILogger? EmSyncLogger;
 
         /// <summary>
         /// Whether windows wants an application to size down - UWP implications for instance.
         /// </summary>
-        bool InBackground => false;
+        bool InBackground;
 
         /// <summary>
         /// Resume background work for the process.
@@ -651,25 +626,14 @@ namespace RenriVel.Accounts
         event EventHandler? ProcessResumed;
 
         bool IsNetworkAvailable { get; }
-        /// <summary>
-        /// The default shows nothing. It reports the notification as dismissed at once to accounts
-        /// that handle dismissals.
-        /// </summary>
-        void ShowInAppNotification(IAccount account, IAccountInAppNotification notification) {
-            if (account is IAccountWithInAppNotificationHandler handler) {
-                handler.InAppNotificationDismissed(notification);
-            }
-        }
+        void ShowInAppNotification(IAccount account, IAccountInAppNotification notification);
         void RefreshTags();
         event EventHandler<OnlineStatusEventArgs> NetworkAvailabilityChanged;
         event EventHandler? InBackgroundChanged;
 
-        void DisableServerSearch() { }
+        void DisableServerSearch();
 
-        /// <summary>
-        /// The default service does nothing.
-        /// </summary>
-        IChatInteractionService ChatInteractionService => ChatDummyInteractionService.Instance;
+        IChatInteractionService ChatInteractionService;
 
         /// <summary>
         /// Creates a new instance of <see cref="HttpClient" />, preconfigured to use <paramref name="credentials"/>, etc. and optionally [<c>writer</c> or <c>authLog</c>] in <see cref="HttpClient.DefaultRequestHeaders"/> collection, based on input parameters.
@@ -704,23 +668,20 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Determines whether email classification is available for the specified folder.
         /// </summary>
-        bool IsMailClassificationEnabled(Folder folder) => false;
+        bool IsMailClassificationEnabled(Folder folder);
 
         /// <summary>
         /// Requests a maximum number of messages that should be kept locally during limited sync by asking <see cref="LimitedSyncMinNumberOfMessagesToKeepInFolderRequested"/> delegate. The modal caller should add tasks that check what is the maximum number of messages for the specified folder and eventually return combined value.
         /// </summary>
-        Task<(int Count, QueryCondition? Condition)[]?> GetLimitedSyncMinNumberOfMessagesToKeepInFolderAsync(Folder folder, CancellationToken cancellationToken) => deafultNumberOfMessagesToKeep;
+        Task<(int Count, QueryCondition? Condition)[]?> GetLimitedSyncMinNumberOfMessagesToKeepInFolderAsync(Folder folder, CancellationToken cancellationToken);
         event EventHandler<LimitedSyncMinNumberOfMessagesToKeepInFolderEventArgs>? LimitedSyncMinNumberOfMessagesToKeepInFolderRequested;
 
-        /// <summary>
-        /// (0, 0) by default means the size is not known.
-        /// </summary>
-        public (int width, int height) GetImageSize(Stream stream) => (0, 0);
+        public (int width, int height) GetImageSize(Stream stream);
 
         /// <summary>
         ///  USER AGENT HEADER
         /// </summary>
-        ProductInfoHeaderValue UserAgentHeader { get => new(ApplicationName.Replace(" ", ""), ApplicationVersion.ToString()); }
+        ProductInfoHeaderValue UserAgentHeader { get; }
 
 
         bool GetZaltaVexLicenseKey { get; }

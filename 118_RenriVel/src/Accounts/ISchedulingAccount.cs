@@ -41,19 +41,16 @@ public interface ISchedulingAccount : IAccount, IDisposable
     /// <param name="newObject">Determines whether the item represents a new or modified ScheduleObject.</param>
     bool CanSchedule(IScheduleObject scheduleObject, bool newObject, RenriVel.Schedule.Itip.ItipAction action);
 
-	/// <summary>
-	/// By default counter proposals and delegation are allowed in responses.
-	/// </summary>
-	RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions SupportedResponseOptions => RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.AllowCounter | RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.Delegate;
+	RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions SupportedResponseOptions;
 
-	bool SearchForAttendeeInOtherAccounts => true;
+	bool SearchForAttendeeInOtherAccounts;
 
     /// <summary>
     /// int.MaxValue means the number of reminders is not limited.
     /// </summary>
-    int MaximumEventReminders => int.MaxValue;
+    int MaximumEventReminders;
 
-    int MaximumTaskReminders => int.MaxValue;
+    int MaximumTaskReminders;
 
     /// <summary>
     /// The string result may be null.
@@ -97,11 +94,11 @@ public interface ISchedulingAccount : IAccount, IDisposable
     /// <summary>
     /// null means no restriction on which transparency values can be used.
     /// </summary>
-    IEnumerable<ScheduleTransparency>? SupportedTransparency => null;
+    IEnumerable<ScheduleTransparency>? SupportedTransparency;
 
-    bool SupportsThisAndFutureChange => true;
-    bool SupportsMeetingInvitationForward(IScheduleObject item) => false;
-    bool SupportsMeetingCancellationForward(IScheduleObject item) => true;
+    bool SupportsThisAndFutureChange;
+    bool SupportsMeetingInvitationForward(IScheduleObject item);
+    bool SupportsMeetingCancellationForward(IScheduleObject item);
 
     RenriVel.Schedule.Task.TaskOccurrenceMode TaskOccurrenceMode { get; }
 }

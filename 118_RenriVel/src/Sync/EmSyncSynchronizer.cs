@@ -35,123 +35,60 @@ public interface IEmSyncSynchronizer : IEmSyncPullChanges, IEmSyncPushChanges, I
         CollectForSelection,
     }
 
-    event EventHandler<EmSyncInvalidSettingsIncidentEventArgs>? InvalidSettingsIncidentQueued
-    {
-        // Add and remove do nothing, so handlers attached through this default are never stored
-        // and never raised. The same holds for the other two incident events.
-        add { }
-        remove { }
-    }
+    event EventHandler<EmSyncInvalidSettingsIncidentEventArgs>? InvalidSettingsIncidentQueued;
 
-    void QueueExistingLocalContentForUpload()
-    {
-    }
+    void QueueExistingLocalContentForUpload();
 
-    void ResetEmSyncEntityBindings(IEnumerable<Guid> synchronizedAccountIds)
-    {
-    }
+    void ResetEmSyncEntityBindings(IEnumerable<Guid> synchronizedAccountIds);
 
-    /// <summary>
-    /// Dispose on the returned object does nothing, so callers can always wrap work in a using
-    /// block whether or not deferral is implemented.
-    /// </summary>
-    IDisposable DeferAccountActivationNotification() => new NoopDisposable();
+    IDisposable DeferAccountActivationNotification();
 
-    EmSyncInvalidSettingsIncident? GetPendingInvalidSettingsIncident() => null;
+    EmSyncInvalidSettingsIncident? GetPendingInvalidSettingsIncident();
 
-    void HandleInvalidSettingsIncident(EmSyncInvalidSettingsIncident incident, bool notify = true)
-    {
-    }
+    void HandleInvalidSettingsIncident(EmSyncInvalidSettingsIncident incident, bool notify = true);
 
-    event EventHandler<EmSyncInvalidEntityIncidentEventArgs>? InvalidEntityIncidentQueued
-    {
-        add { }
-        remove { }
-    }
+    event EventHandler<EmSyncInvalidEntityIncidentEventArgs>? InvalidEntityIncidentQueued;
 
-    event EventHandler<EmSyncUnsupportedEntityItemEventArgs>? UnsupportedEntityQueued
-    {
-        add { }
-        remove { }
-    }
+    event EventHandler<EmSyncUnsupportedEntityItemEventArgs>? UnsupportedEntityQueued;
 
-    IReadOnlyList<EmSyncInvalidEntityIncident> GetPendingInvalidEntityIncidents() =>
-        Array.Empty<EmSyncInvalidEntityIncident>();
+    IReadOnlyList<EmSyncInvalidEntityIncident> GetPendingInvalidEntityIncidents();
 
-    IReadOnlyList<EmSyncUnsupportedEntityItem> GetUnsupportedEntityItems() =>
-        Array.Empty<EmSyncUnsupportedEntityItem>();
+    IReadOnlyList<EmSyncUnsupportedEntityItem> GetUnsupportedEntityItems();
 
-    void HandleInvalidEntityIncident(EmSyncInvalidEntityIncident incident, bool notify = true)
-    {
-    }
+    void HandleInvalidEntityIncident(EmSyncInvalidEntityIncident incident, bool notify = true);
 
-    long GetLatestKnownServerVersion(EntityType entityType) => 0;
+    long GetLatestKnownServerVersion(EntityType entityType);
 
-    /// <summary>
-    /// The default result has no conflicts and null for the other three values, so callers must
-    /// accept nulls there.
-    /// </summary>
     EmSyncEntityCatchUpApplyResult ApplyEntityCatchUp(
         EntityType entityType,
-        IReadOnlyList<ChangedItem> items) =>
-        new(Array.Empty<EmSyncConflictInfo>(), null, null, null);
+        IReadOnlyList<ChangedItem> items);
 
-    IReadOnlyList<SyncOperation> CollectDirtyOperations(EntityType entityType) =>
-        Array.Empty<SyncOperation>();
+    IReadOnlyList<SyncOperation> CollectDirtyOperations(EntityType entityType);
 
-    /// <summary>
-    /// By default, re-enabling a section collects exactly the operations of a normal dirty scan for
-    /// that entity type.
-    /// </summary>
-    IReadOnlyList<SyncOperation> CollectOperationsForSectionReenable(EntityType entityType) =>
-        CollectDirtyOperations(entityType);
+    IReadOnlyList<SyncOperation> CollectOperationsForSectionReenable(EntityType entityType);
 
-    /// <summary>
-    /// The default plan has no operations, a count of zero and the flag false.
-    /// </summary>
-    EmSyncInvalidEntityRepairPlan BuildInvalidEntityRepairPlan(EntityType entityType) =>
-        new(entityType, Array.Empty<SyncOperation>(), 0, false);
+    EmSyncInvalidEntityRepairPlan BuildInvalidEntityRepairPlan(EntityType entityType);
 
     void ResolveInvalidEntityIncident(
         EntityType entityType,
         EmSyncInvalidEntityResolution resolution,
-        bool confirmDeletes = false)
-    {
-    }
+        bool confirmDeletes = false);
 
-    Task EnsurePayloadFormatBackfillAsync(CancellationToken cancellationToken = default) =>
-        Task.CompletedTask;
+    Task EnsurePayloadFormatBackfillAsync(CancellationToken cancellationToken = default);
 
-    /// <summary>
-    /// The default forwards to the overload without a revision. It never compares expectedRevision
-    /// and returns true whenever the forwarded call completes without throwing.
-    /// </summary>
-    async Task<bool> ResolvePendingAccountDecisionAsync(
+    Task<bool> ResolvePendingAccountDecisionAsync(
         Guid requestId,
         long expectedRevision,
         bool accepted,
-        CancellationToken cancellationToken = default)
-    {
-        // ConfigureAwait(false) means the forwarded result does not need the caller's
-        // synchronization context to resume.
-        await ResolvePendingAccountDecisionAsync(requestId, accepted, cancellationToken)
-            .ConfigureAwait(false);
-        return true;
-    }
+        CancellationToken cancellationToken = default);
 
     void ApplyAccountImportSelections(
         IReadOnlyList<CollectedAccountImport> accountImports,
-        IReadOnlySet<string> selectedAccountIds)
-    {
-        throw new NotSupportedException();
-    }
+        IReadOnlySet<string> selectedAccountIds);
 
     Task<IReadOnlyList<CollectedAccountImport>> GetServerAccountsAsync(
         IEmSyncAccount syncAccount,
-        CancellationToken cancellationToken = default)
-    {
-        throw new NotSupportedException();
-    }
+        CancellationToken cancellationToken = default);
 
     sealed record CollectedAccountImport(
         IAccountConfiguration Account,

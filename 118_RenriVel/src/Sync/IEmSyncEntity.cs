@@ -6,13 +6,5 @@ public interface IEmSyncEntity
     bool IsModifiedOnClient { get; set; }
     string SyncServerId { get; }
 
-    /// <summary>
-    /// The default getter always returns null and the setter discards the value, so entities that
-    /// do not override this never keep a format version.
-    /// </summary>
-    int? EmSyncPayloadFormatVersion
-    {
-        get => null;
-        set { }
-    }
+    int? EmSyncPayloadFormatVersion { get; set; }
 }

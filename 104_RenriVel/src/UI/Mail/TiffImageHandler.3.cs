@@ -28,6 +28,7 @@ public partial class TiffImageHandler : IDisplayHandler
         public string ContentType => "image/jpeg";
 
         public string MediaType => "image/jpeg";
+        public bool IsPlain => MediaType.Equals("text/plain", StringComparison.OrdinalIgnoreCase);
 
         public string CharSet => null;
 

@@ -22,6 +22,7 @@ namespace RenriVel.UI.Mail
         public string ContentType => text == null ? "application/octet-stream" : "text/plain; charset=utf-8";
 
         public string MediaType => text == null ? "application/octet-stream" : "text/plain";
+        public bool IsPlain => MediaType.Equals("text/plain", StringComparison.OrdinalIgnoreCase);
 
         public string CharSet => text == null ? null : "utf-8";
 

@@ -19,6 +19,7 @@ namespace RenriVel.UI.Mail
             public string ContentType => part.ContentType.ToString();
 
             public string MediaType => part.ContentType.MediaType;
+            public bool IsPlain => MediaType.Equals("text/plain", StringComparison.OrdinalIgnoreCase);
 
             public string CharSet
             {

@@ -22,8 +22,7 @@ public interface IDisplayInformation
     /// <summary>
     /// Returns whether or not the information is plain text.
     /// </summary>
-    bool IsPlain { get => MediaType.Equals("text/plain",
-        StringComparison.OrdinalIgnoreCase); }
+    bool IsPlain { get; }
 
     /// <summary>
     /// Returns the character set.

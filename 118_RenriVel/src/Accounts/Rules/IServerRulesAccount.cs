@@ -42,8 +42,5 @@ public interface IServerRulesAccount : IAccount, IDisposable
 
     void MovePriorityAsync(IRule rule, bool down, Action<CompletionEventArgs, RuleMoveResult> completed, CancellationToken cancellationToken);
 
-    /// <summary>
-    /// Default interface member: implementers report false unless they override it.
-    /// </summary>
-    public bool SupportsRuleExecution { get => false; }
+    public bool SupportsRuleExecution { get; }
 }

@@ -6,12 +6,6 @@ namespace RenriVel.Storage.Mail;
 
 public interface IMailMessageItem : ICategorizableItem, IPinnableItem
 {
-	/// <summary>
-	/// Default interface implementation: every mail item reports its category parent as Mail unless
-	/// an implementer overrides it explicitly.
-	/// </summary>
-	ItemType ICategorizableItem.CategoryParentType => ItemType.Mail;
-
 	string AccountId { get; }
 
 	/// <summary>

@@ -10,10 +10,7 @@ namespace RenriVel.Storage.Synchronization;
 /// </summary>
 public interface IAccessControlSynchronizer
 {
-	/// <summary>
-	/// By default every folder is treated as readable.
-	/// </summary>
-	public bool IsFolderReadable(Folder folder) => true;
+	public bool IsFolderReadable(Folder folder);
 
 	bool HasAcl(Folder folder);
 

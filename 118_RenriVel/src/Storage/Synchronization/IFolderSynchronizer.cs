@@ -29,7 +29,7 @@ public interface IFolderSynchronizer
 
 	void Deactivate(Folder folder);
 
-	public void Visible(Folder folder) { }
+	public void Visible(Folder folder);
 
-	public void Invisible(Folder folder) { }
+	public void Invisible(Folder folder);
 }

@@ -5,7 +5,7 @@ public interface IItemRepairSynchronizer
 	/// <summary>
 	/// Repair is reported as supported unless an implementer overrides this.
 	/// </summary>
-	public bool SupportsRepair => true;
+	public bool SupportsRepair;
 
 	Task<int?> RepairItemsAsync(IEnumerable<object> items);
 }

@@ -9,7 +9,7 @@ namespace RenriVel.Storage.Synchronization;
 /// </summary>
 public interface IQuotaSynchronizer
 {
-	public bool SupportsQuota(Folder folder) => true;
+	public bool SupportsQuota(Folder folder);
 
 	void GetQuotaInformationAsync(Folder folder, CancellationToken cancellationToken,
 		Action<CompletionEventArgs, QuotaInformation[]?> completed);
