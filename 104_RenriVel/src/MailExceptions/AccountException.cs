@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 using RenriVel.Accounts;
 
-namespace MailExceptions
+namespace RenriVel.Accounts
 {
     public class AccountException : Exception
     {

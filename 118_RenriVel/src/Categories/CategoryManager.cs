@@ -9,6 +9,7 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Task;
+using RenriVel.Storage;
 using RenriVel.Storage.Backup;
 using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data;
