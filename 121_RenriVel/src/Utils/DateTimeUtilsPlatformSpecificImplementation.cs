@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using Microsoft.Maui.ApplicationModel;
 
 namespace RenriVel.Utils;
 

@@ -1,5 +1,4 @@
 using System.Globalization;
-using CommunityToolkit.Maui.Core;
 
 namespace RenriVel.Mobile.UI;
 
