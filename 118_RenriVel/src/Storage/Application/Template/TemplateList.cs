@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Collections = System.Collections.Generic;
 using IO = System.IO;
 using Lng = System.Linq;
 using RenriVel.Collections;
@@ -20,6 +19,8 @@ using Path = System.IO.Path;
 
 namespace RenriVel.Storage.Application.Template
 {
+    using Collections = System.Collections.Generic;
+
     public class TemplateList : Collections.ICollection<Template>, IDisposable, ILiveBackupCapable, INotifyCollectionChanged<Template>, IUniquelyIdentified<Template>, IEmSyncCollection<Template>
     {
         public class NotifyTemplateListChangedEventArgs :
