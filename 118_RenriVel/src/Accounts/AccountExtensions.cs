@@ -210,7 +210,7 @@ namespace RenriVel.Accounts
         /// <summary>
         /// To prevent the category from being deleted, attached, etc.
         /// </summary>
-        bool ReadOnlyCategoryAccount;
+        bool ReadOnlyCategoryAccount { get; }
     }
 
     /// <summary>
@@ -223,12 +223,12 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Gets a value indicating whether the access token gained using OAuth has fixed lifetime that can not be refreshed.
         /// </summary>
-        bool OAuthAccessTokenDoesNotExpire;
+        bool OAuthAccessTokenDoesNotExpire { get; }
 
         /// <summary>
         /// Gets the OAuth login URI.
         /// </summary>
-        Uri? LoginUri;
+        Uri? LoginUri { get; }
 
         /// <summary>
         /// Tries to refresh the OAuth access token.
@@ -306,7 +306,7 @@ namespace RenriVel.Accounts
         /// Throws InvalidCastException if Configuration does not implement
         /// IBindingAccountConfiguration.
         /// </summary>
-        public IBindingAccountConfiguration BindingConfiguration;
+        public IBindingAccountConfiguration BindingConfiguration { get; }
 
         /// <summary>
         /// Enables the protocol log.
@@ -332,7 +332,7 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Gets the maximum length of status text.
         /// </summary>
-        int MaxStatusTextLength;
+        int MaxStatusTextLength { get; }
 
         OnlineStatus[] SupportedStates { get; }
 
@@ -349,14 +349,14 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Gets the maximum supported Emoji Unicode version by this account (if implementor supports Emoji natively).
         /// </summary>
-        double? MaxEmojiVersion;
+        double? MaxEmojiVersion { get; }
 
         /// <summary>
         /// Gets the supported reactions.
         /// </summary>
-        Dictionary<string, string> AllowedReactions;
+        Dictionary<string, string> AllowedReactions { get; }
 
-        IReadOnlyDictionary<string, string> ForbiddenChannelNameCharacters;
+        IReadOnlyDictionary<string, string> ForbiddenChannelNameCharacters { get; }
 
         /// <summary>
         /// Gets or sets the status of the current user
@@ -612,13 +612,13 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Determines whether to use ReadInPlaintext feature for individual folders. Affects only locally downloaded data (e.g. <see cref="IMailFolder.FetchMailBodies"/>, <see cref="IMailFolder.PrefetchMailBodies(ISyncRange)"/>) for folders with <see cref="Folder.Features.SupportsReadInPlaintext"/>.
         /// </summary>
-        bool ReadInPlaintext;
-        ILogger? EmSyncLogger;
+        bool ReadInPlaintext { get; }
+        ILogger? EmSyncLogger { get; }
 
         /// <summary>
         /// Whether windows wants an application to size down - UWP implications for instance.
         /// </summary>
-        bool InBackground;
+        bool InBackground { get; }
 
         /// <summary>
         /// Resume background work for the process.
@@ -633,7 +633,7 @@ namespace RenriVel.Accounts
 
         void DisableServerSearch();
 
-        IChatInteractionService ChatInteractionService;
+        IChatInteractionService ChatInteractionService { get; }
 
         /// <summary>
         /// Creates a new instance of <see cref="HttpClient" />, preconfigured to use <paramref name="credentials"/>, etc. and optionally [<c>writer</c> or <c>authLog</c>] in <see cref="HttpClient.DefaultRequestHeaders"/> collection, based on input parameters.

@@ -41,16 +41,16 @@ public interface ISchedulingAccount : IAccount, IDisposable
     /// <param name="newObject">Determines whether the item represents a new or modified ScheduleObject.</param>
     bool CanSchedule(IScheduleObject scheduleObject, bool newObject, RenriVel.Schedule.Itip.ItipAction action);
 
-	RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions SupportedResponseOptions;
+	RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions SupportedResponseOptions { get; }
 
-	bool SearchForAttendeeInOtherAccounts;
+	bool SearchForAttendeeInOtherAccounts { get; }
 
     /// <summary>
     /// int.MaxValue means the number of reminders is not limited.
     /// </summary>
-    int MaximumEventReminders;
+    int MaximumEventReminders { get; }
 
-    int MaximumTaskReminders;
+    int MaximumTaskReminders { get; }
 
     /// <summary>
     /// The string result may be null.
@@ -94,9 +94,9 @@ public interface ISchedulingAccount : IAccount, IDisposable
     /// <summary>
     /// null means no restriction on which transparency values can be used.
     /// </summary>
-    IEnumerable<ScheduleTransparency>? SupportedTransparency;
+    IEnumerable<ScheduleTransparency>? SupportedTransparency { get; }
 
-    bool SupportsThisAndFutureChange;
+    bool SupportsThisAndFutureChange { get; }
     bool SupportsMeetingInvitationForward(IScheduleObject item);
     bool SupportsMeetingCancellationForward(IScheduleObject item);
 
