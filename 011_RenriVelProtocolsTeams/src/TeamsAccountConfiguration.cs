@@ -21,6 +21,16 @@ namespace RenriVel.Protocols.Teams;
 /// </summary>
 public class TeamsAccountConfiguration : AccountConfiguration, IAccountConfigurationWithIM, IAccountConfigurationWithNotificationSettings, IAccountConfigurationWithOAuth
 {
+    string[] global::RenriVel.Accounts.IAccountConfigurationWithOAuth.GrantedScopes { get => []; set { } }
+    Uri? global::RenriVel.Accounts.IAccountConfigurationWithOAuth.LoginUri => null;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.OAuthAccessTokenDoesNotExpire => false;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.TryRefreshAccessToken(IDictionary<string, string> parameters, IInteractionController controller, CancellationToken cancellationToken,
+        [NotNullWhen(true)]out OAuthResult? oauthResult)
+    {
+        oauthResult = default;
+        return false;
+    }
+
     [JsonIgnore]
     public string TenantId { get; set; } = string.Empty;
 

@@ -31,6 +31,8 @@ namespace RenriVel.Protocols.MSGraph
     /// </summary>
     internal class MSGraphFolderSynchronizer : FolderSynchronizer, Storage.Synchronization.IAccessControlSynchronizer, Storage.Synchronization.ISharingSynchronizer
     {
+        bool global::RenriVel.Storage.Synchronization.IAccessControlSynchronizer.IsFolderReadable(Folder folder) => true;
+
         // Extended properties
         private readonly ExtendedProperty folderColorProperty = new(PropertyType.Integer, MSGraphAccount.renriVelPropertyGuid, "Color");
 

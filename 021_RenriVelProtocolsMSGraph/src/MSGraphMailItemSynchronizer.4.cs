@@ -39,6 +39,9 @@ namespace RenriVel.Protocols.MSGraph
         IMailSearchSynchronizer,
         IOnlineSearchSynchronizer<MailItem>
     {
+        bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.DeprioritizeSync(Folder folder) => false;
+        bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.PrioritizeSync(Folder folder) => false;
+
         public Task GetRulesAsync(
             WorkerStatus? status,
             Action<CompletionEventArgs, IEnumerable<IRule>> completed,

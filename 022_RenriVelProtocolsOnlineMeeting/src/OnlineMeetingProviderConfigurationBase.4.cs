@@ -10,6 +10,22 @@ namespace RenriVel.Protocols.OnlineMeeting;
 
 public abstract class OnlineMeetingProviderConfigurationBase : IOnlineMeetingAccountConfiguration
 {
+    bool global::RenriVel.Accounts.IAccountConfiguration.ContactProviderEnabled { get => false; set { } }
+    string[] global::RenriVel.Accounts.IAccountConfigurationWithOAuth.GrantedScopes { get => []; set { } }
+    Uri? global::RenriVel.Accounts.IAccountConfigurationWithOAuth.LoginUri => null;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.OAuthAccessTokenDoesNotExpire => false;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.TryRefreshAccessToken(IDictionary<string, string> parameters, IInteractionController controller, CancellationToken cancellationToken,
+        [NotNullWhen(true)]out OAuthResult? oauthResult)
+    {
+        oauthResult = default;
+        return false;
+    }
+    int? global::RenriVel.Sync.IEmSyncEntity.EmSyncPayloadFormatVersion
+    {
+        get => null;
+        set { }
+    }
+
     private CredentialsConfiguration credentials;
     [NonSerialized]
     private Dictionary<string, object> transientData;

@@ -28,6 +28,20 @@ namespace RenriVel.Protocols.Discovery
 	/// </summary>
 	internal class TestInteractionController : IInteractionController
 	{
+		IChatInteractionService global::RenriVel.Accounts.IInteractionController.ChatInteractionService => ChatDummyInteractionService.Instance;
+		void global::RenriVel.Accounts.IInteractionController.DisableServerSearch() { }
+		ILogger? global::RenriVel.Accounts.IInteractionController.EmSyncLogger => NullLogger.Instance;
+		Task<(int Count, QueryCondition? Condition)[]?> global::RenriVel.Accounts.IInteractionController.GetLimitedSyncMinNumberOfMessagesToKeepInFolderAsync(Folder folder, CancellationToken cancellationToken) => Task.FromResult<(int Count, QueryCondition? Condition)[]?>(null);
+		bool global::RenriVel.Accounts.IInteractionController.InBackground => false;
+		bool global::RenriVel.Accounts.IInteractionController.IsMailClassificationEnabled(Folder folder) => false;
+		bool global::RenriVel.Accounts.IInteractionController.ReadInPlaintext => false;
+		void global::RenriVel.Accounts.IInteractionController.ShowInAppNotification(IAccount account, IAccountInAppNotification notification) {
+		    if (account is IAccountWithInAppNotificationHandler handler) {
+		        handler.InAppNotificationDismissed(notification);
+		    }
+		}
+		ProductInfoHeaderValue global::RenriVel.Accounts.IInteractionController.UserAgentHeader { get => new(ApplicationName.Replace(" ", ""), ApplicationVersion.ToString()); }
+
 		/// <summary>
 		/// The wrapped controller that receives every delegated call; the constructor stores it
 		/// without a null check, so each delegating member needs it to be non-null.

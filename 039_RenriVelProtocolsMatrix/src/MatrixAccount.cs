@@ -50,6 +50,22 @@ namespace RenriVel.Protocols.Matrix;
 
 public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 {
+	Dictionary<string, string> global::RenriVel.Accounts.IIMAccount.AllowedReactions => new();
+	Task global::RenriVel.Accounts.IIMAccount.ArchiveChannel(string channelId) => throw new NotSupportedException();
+	void global::RenriVel.Accounts.IIMAccount.ClearPassphrase() { }
+	ChatMessagesContext global::RenriVel.Accounts.IIMAccount.CreateEmptyMessagesContext() => new ChatMessagesContext();
+	Task global::RenriVel.Accounts.IIMAccount.DeleteChannel(string channelId) => throw new NotSupportedException();
+	IReadOnlyDictionary<string, string> global::RenriVel.Accounts.IIMAccount.ForbiddenChannelNameCharacters => new Dictionary<string, string>();
+	bool global::RenriVel.Accounts.IIMAccount.IsThreadUnread(string channelId, string thread) => false;
+	double? global::RenriVel.Accounts.IIMAccount.MaxEmojiVersion => null;
+	int global::RenriVel.Accounts.IIMAccount.MaxStatusTextLength => 0;
+	Task global::RenriVel.Accounts.IIMAccount.SaveMessage(string messageId, string channelId) => throw new NotSupportedException();
+	Task global::RenriVel.Accounts.IIMAccount.Snooze(bool enable,
+	    DateTime beginDate, DateTime endDate,
+	    CancellationToken cancellationToken) => throw new NotSupportedException();
+	Task global::RenriVel.Accounts.IIMAccount.UnarchiveChannel(string channelId) => throw new NotSupportedException();
+	Task global::RenriVel.Accounts.IIMAccount.UnsaveMessage(string messageId, string channelId) => throw new NotSupportedException();
+
 	public string? UserUin => MatrixConfiguration.UserId;
 
 	public byte[]? OwnAvatar => MatrixConfiguration.Avatar;

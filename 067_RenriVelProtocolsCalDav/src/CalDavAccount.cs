@@ -46,6 +46,17 @@ namespace RenriVel.Protocols.CalDav
 
     public sealed class CalDavAccount : SynchronizableAccount, ISchedulingAccount, IAddressLookupAccount, IBindingAccount, IMailIdentityAccount, IContactAccount, IZaltaVexSharingAccount, IOnlineMeetingProvider, INoteAccount, IAccountWithTelemetryStatistics
     {
+        int global::RenriVel.Accounts.ISchedulingAccount.MaximumEventReminders => int.MaxValue;
+        int global::RenriVel.Accounts.ISchedulingAccount.MaximumTaskReminders => int.MaxValue;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SearchForAttendeeInOtherAccounts => true;
+        IEnumerable<ScheduleTransparency>? global::RenriVel.Accounts.ISchedulingAccount.SupportedTransparency => null;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsMeetingCancellationForward(IScheduleObject item) => true;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsThisAndFutureChange => true;
+
+        Task global::RenriVel.Accounts.IAddressLookupAccount.RemoveAddressAsync(AddressLookup address, CancellationToken cancellationToken) => Task.CompletedTask;
+
+        IBindingAccountConfiguration global::RenriVel.Accounts.IBindingAccount.BindingConfiguration => (IBindingAccountConfiguration)Configuration;
+
         internal FolderSynchronizer folderSynchronizer;
         private readonly Synchronizer synchronizer;
 

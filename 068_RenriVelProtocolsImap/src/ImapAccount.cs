@@ -37,6 +37,8 @@ using AccountConfiguration = RenriVel.Accounts.IAccountConfiguration;
 
 namespace RenriVel.Protocols.Imap {
     public sealed class ImapAccount : SynchronizableMailAccount, IImapAccount, ILimitedSyncAccount, IAccountWithTelemetryStatistics, UI.InAppNotifications.IAccountWithInAppNotificationHandler {
+        IBindingAccountConfiguration global::RenriVel.Accounts.IBindingAccount.BindingConfiguration => (IBindingAccountConfiguration)Configuration;
+
         /// <summary>
         /// A configuration stores the version that last migrated it. CheckForNewVersionUpdates runs
         /// each step whose threshold is above that stored version, then writes CURRENT_VERSION.

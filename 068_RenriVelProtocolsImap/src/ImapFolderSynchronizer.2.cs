@@ -17,6 +17,10 @@ namespace RenriVel.Protocols.Imap
 {
 	internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessControlSynchronizer, ISharingSynchronizer, IQuotaSynchronizer
 	{
+		bool global::RenriVel.Storage.Synchronization.IAccessControlSynchronizer.IsFolderReadable(Folder folder) => true;
+
+		bool global::RenriVel.Storage.Synchronization.IQuotaSynchronizer.SupportsQuota(Folder folder) => true;
+
 		private sealed partial class ListOperation
 		{
 			/// <summary>

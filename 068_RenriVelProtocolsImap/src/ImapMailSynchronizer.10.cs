@@ -24,6 +24,11 @@ namespace RenriVel.Protocols.Imap
 		Storage.Synchronization.IOnlineSearchSynchronizer<MailItem>,
 		Storage.Synchronization.IItemRepairSynchronizer
 	{
+		bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.DeprioritizeSync(Folder folder) => false;
+		bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.PrioritizeSync(Folder folder) => false;
+
+		bool global::RenriVel.Storage.Synchronization.IItemRepairSynchronizer.SupportsRepair => true;
+
 		/// <summary>
 		/// Counts the messages of the folder dated before its limited sync target date and determines the date range containing them
 		/// </summary>

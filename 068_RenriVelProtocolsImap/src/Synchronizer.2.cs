@@ -34,6 +34,16 @@ namespace RenriVel.Protocols.Imap
         IAccessControlSynchronizer,
         ISharingSynchronizer
     {
+        void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Invisible(Folder folder) { }
+        void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Visible(Folder folder) { }
+
+        bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.DeprioritizeSync(Folder folder) => false;
+        bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.PrioritizeSync(Folder folder) => false;
+
+        bool global::RenriVel.Storage.Synchronization.IQuotaSynchronizer.SupportsQuota(Folder folder) => true;
+
+        bool global::RenriVel.Storage.Synchronization.IAccessControlSynchronizer.IsFolderReadable(Folder folder) => true;
+
         #region IFolderSynchronizer
 
         public void Copy(Folder folder, Folder targetFolder, CancellationToken cancellationToken)

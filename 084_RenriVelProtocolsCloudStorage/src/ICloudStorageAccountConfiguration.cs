@@ -41,6 +41,13 @@ namespace RenriVel.Protocols.CloudStorage
 
     public abstract partial class CloudStorageProviderConfigurationBase : ICloudStorageAccountConfiguration
     {
+        bool global::RenriVel.Accounts.IAccountConfiguration.ContactProviderEnabled { get => false; set { } }
+        int? global::RenriVel.Sync.IEmSyncEntity.EmSyncPayloadFormatVersion
+        {
+            get => null;
+            set { }
+        }
+
         public Accounts.CredentialsConfiguration Credentials
         {
             get

@@ -8,6 +8,16 @@ namespace RenriVel.Protocols.CloudStorage.DropBox
     public class DropboxAccountConfiguration
         : CloudStorageProviderConfigurationBase, IAccountConfigurationWithOAuth
     {
+        string[] global::RenriVel.Accounts.IAccountConfigurationWithOAuth.GrantedScopes { get => []; set { } }
+        Uri? global::RenriVel.Accounts.IAccountConfigurationWithOAuth.LoginUri => null;
+        bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.OAuthAccessTokenDoesNotExpire => false;
+        bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.TryRefreshAccessToken(IDictionary<string, string> parameters, IInteractionController controller, CancellationToken cancellationToken,
+            [NotNullWhen(true)]out OAuthResult? oauthResult)
+        {
+            oauthResult = default;
+            return false;
+        }
+
         /// <summary>
         /// Fixed to the provider name and not serialized; the empty setter discards any assigned
         /// value, so a stored or user-entered name can never replace it.

@@ -11,6 +11,16 @@ namespace RenriVel.Protocols.CloudStorage.GoogleDrive;
 // Google Drive - API https://developers.google.com/workspace/drive
 public class GoogleDriveAccountConfiguration : CloudStorageProviderConfigurationBase, IAccountConfigurationWithOAuth
 {
+    string[] global::RenriVel.Accounts.IAccountConfigurationWithOAuth.GrantedScopes { get => []; set { } }
+    Uri? global::RenriVel.Accounts.IAccountConfigurationWithOAuth.LoginUri => null;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.OAuthAccessTokenDoesNotExpire => false;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.TryRefreshAccessToken(IDictionary<string, string> parameters, IInteractionController controller, CancellationToken cancellationToken,
+        [NotNullWhen(true)]out OAuthResult? oauthResult)
+    {
+        oauthResult = default;
+        return false;
+    }
+
     /// <summary>
     /// Kept out of JSON because the name is fixed; the empty setter drops any assigned value, so
     /// AccountName always reads "Google Drive".

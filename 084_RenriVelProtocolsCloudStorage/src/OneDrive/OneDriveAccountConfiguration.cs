@@ -8,6 +8,16 @@ namespace RenriVel.Protocols.CloudStorage.OneDrive;
 
 public partial class OneDriveAccountConfiguration : CloudStorageProviderConfigurationBase, IAccountConfigurationWithOAuth
 {
+    string[] global::RenriVel.Accounts.IAccountConfigurationWithOAuth.GrantedScopes { get => []; set { } }
+    Uri? global::RenriVel.Accounts.IAccountConfigurationWithOAuth.LoginUri => null;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.OAuthAccessTokenDoesNotExpire => false;
+    bool global::RenriVel.Accounts.IAccountConfigurationWithOAuth.TryRefreshAccessToken(IDictionary<string, string> parameters, IInteractionController controller, CancellationToken cancellationToken,
+        [NotNullWhen(true)]out OAuthResult? oauthResult)
+    {
+        oauthResult = default;
+        return false;
+    }
+
     #region Configuration properties
 
     /// <inheritdoc />

@@ -43,6 +43,11 @@ namespace RenriVel.CalDav
 {
   partial class Synchronizer : IFolderSynchronizer, IAccessControlSynchronizer
   {
+    void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Invisible(Folder folder) { }
+    void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Visible(Folder folder) { }
+
+    bool global::RenriVel.Storage.Synchronization.IAccessControlSynchronizer.IsFolderReadable(Folder folder) => true;
+
     private partial class PatchFolderPropertiesCommand : Command
     {
       public override void Execute(WorkerStatus status)

@@ -21,6 +21,32 @@ namespace RenriVel.Jabber
 {
     public class JabberAccount : IStandaloneAccount, IBindableAccount, IIMAccount, IAccountWithFolder, IAccount
     {
+        Dictionary<string, string> global::RenriVel.Accounts.IIMAccount.AllowedReactions => new();
+        Task global::RenriVel.Accounts.IIMAccount.ArchiveChannel(string channelId) => throw new NotSupportedException();
+        void global::RenriVel.Accounts.IIMAccount.ClearPassphrase() { }
+        Task<string?> global::RenriVel.Accounts.IIMAccount.CreateChannel(CreateChannelInfo channelInfo) => throw new NotSupportedException();
+        ChatMessagesContext global::RenriVel.Accounts.IIMAccount.CreateEmptyMessagesContext() => new ChatMessagesContext();
+        string global::RenriVel.Accounts.IIMAccount.DecryptMessage(IIMMessage msg) => throw new NotSupportedException();
+        Task global::RenriVel.Accounts.IIMAccount.DeleteChannel(string channelId) => throw new NotSupportedException();
+        IReadOnlyDictionary<string, string> global::RenriVel.Accounts.IIMAccount.ForbiddenChannelNameCharacters => new Dictionary<string, string>();
+        Task<int> global::RenriVel.Accounts.IIMAccount.GetChannelMembersCount(IContact channel) => Task.FromResult(channel.URIs.Count);
+        Task global::RenriVel.Accounts.IIMAccount.InviteChannelMembers(IEnumerable<ContactIM> users, string channelId) => throw new NotSupportedException();
+        bool global::RenriVel.Accounts.IIMAccount.IsThreadUnread(string channelId, string thread) => false;
+        Task global::RenriVel.Accounts.IIMAccount.JoinChannel(string channelId) => throw new NotSupportedException();
+        Task global::RenriVel.Accounts.IIMAccount.KickChannelMember(ContactIM user, string channelId) => throw new NotSupportedException();
+        Task global::RenriVel.Accounts.IIMAccount.LeaveChannel(string channelId) => throw new NotSupportedException();
+        double? global::RenriVel.Accounts.IIMAccount.MaxEmojiVersion => null;
+        int global::RenriVel.Accounts.IIMAccount.MaxStatusTextLength => 0;
+        Task global::RenriVel.Accounts.IIMAccount.SaveMessage(string messageId, string channelId) => throw new NotSupportedException();
+        Task<ChatPage<IContact>> global::RenriVel.Accounts.IIMAccount.SearchUsers(string? searchText, object? nextPage, CancellationToken cancellationToken)
+            => Task.FromResult(ChatPage<IContact>.Empty);
+        Task global::RenriVel.Accounts.IIMAccount.Snooze(bool enable,
+            DateTime beginDate, DateTime endDate,
+            CancellationToken cancellationToken) => throw new NotSupportedException();
+        Task<string?> global::RenriVel.Accounts.IIMAccount.TransformUriToLocal(Uri uri) => Task.FromResult<string?>(null);
+        Task global::RenriVel.Accounts.IIMAccount.UnarchiveChannel(string channelId) => throw new NotSupportedException();
+        Task global::RenriVel.Accounts.IIMAccount.UnsaveMessage(string messageId, string channelId) => throw new NotSupportedException();
+
         internal JabberAccount()
         {
         }

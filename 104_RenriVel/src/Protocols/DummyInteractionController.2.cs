@@ -25,6 +25,20 @@ using static Common.UI.Marshalling;
 
 internal partial class DummyInteractionController : IAppInteractionController, IInteractionController, IAutoDiscoverInteractionController, IDisposable
 {
+    IChatInteractionService global::RenriVel.Accounts.IInteractionController.ChatInteractionService => ChatDummyInteractionService.Instance;
+    void global::RenriVel.Accounts.IInteractionController.DisableServerSearch() { }
+    ILogger? global::RenriVel.Accounts.IInteractionController.EmSyncLogger => NullLogger.Instance;
+    Task<(int Count, QueryCondition? Condition)[]?> global::RenriVel.Accounts.IInteractionController.GetLimitedSyncMinNumberOfMessagesToKeepInFolderAsync(Folder folder, CancellationToken cancellationToken) => Task.FromResult<(int Count, QueryCondition? Condition)[]?>(null);
+    bool global::RenriVel.Accounts.IInteractionController.InBackground => false;
+    bool global::RenriVel.Accounts.IInteractionController.IsMailClassificationEnabled(Folder folder) => false;
+    bool global::RenriVel.Accounts.IInteractionController.ReadInPlaintext => false;
+    void global::RenriVel.Accounts.IInteractionController.ShowInAppNotification(IAccount account, IAccountInAppNotification notification) {
+        if (account is IAccountWithInAppNotificationHandler handler) {
+            handler.InAppNotificationDismissed(notification);
+        }
+    }
+    ProductInfoHeaderValue global::RenriVel.Accounts.IInteractionController.UserAgentHeader { get => new(ApplicationName.Replace(" ", ""), ApplicationVersion.ToString()); }
+
     public string ApplicationName => string.Empty;
     public string ApplicationVersion => string.Empty;
 

@@ -42,6 +42,11 @@ namespace RenriVel.Protocols.CalDav
 {
     public partial class Synchronizer : IFolderSynchronizer, IAccessControlSynchronizer
     {
+        void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Invisible(Folder folder) { }
+        void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Visible(Folder folder) { }
+
+        bool global::RenriVel.Storage.Synchronization.IAccessControlSynchronizer.IsFolderReadable(Folder folder) => true;
+
         /// <summary>
         /// Scope guard for online work. When the current thread is already running this
         /// synchronizer's own queue, it takes no lock and counts as online. Otherwise it holds
@@ -256,6 +261,9 @@ namespace RenriVel.Protocols.CalDav
         private abstract class ScheduleItemSynchronizer : ItemSynchronizer<IScheduleRepositoryItem>, IScheduleItemSynchronizer,
             IItemSynchronizer<IScheduleRepositoryItem>
         {
+            bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.DeprioritizeSync(Folder folder) => false;
+            bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.PrioritizeSync(Folder folder) => false;
+
             protected abstract VObject.Calendar GetPayload(Folder folder, IScheduleRepositoryItem item);
 
             internal abstract IEnumerable<IScheduleRepositoryItem> CreateItem(Folder folder, VObject.Component componentPayload,

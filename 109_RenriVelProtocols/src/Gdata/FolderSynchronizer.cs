@@ -15,6 +15,9 @@ namespace RenriVel.Protocols.Gdata
 	/// </summary>
 	internal class FolderSynchronizer : IFolderSynchronizer
 	{
+        void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Invisible(Folder folder) { }
+        void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Visible(Folder folder) { }
+
 
         readonly string[] allowedNames;
 

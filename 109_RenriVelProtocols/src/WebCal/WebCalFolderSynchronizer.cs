@@ -14,6 +14,9 @@ namespace RenriVel.Protocols.WebCal
 	/// </summary>
 	internal class WebCalFolderSynchronizer : RenriVel.Storage.Synchronization.IFolderSynchronizer
 	{
+		void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Invisible(Folder folder) { }
+		void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Visible(Folder folder) { }
+
 		public WebCalFolderSynchronizer(WebCalAccount account)
 		{
 		}

@@ -13,6 +13,20 @@ namespace RenriVel.Sync;
 
 public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChanges, IEmSyncPushChanges, IEmSyncPrepareChanges, IDisposable
 {
+    EmSyncEntityCatchUpApplyResult global::RenriVel.Sync.IEmSyncSynchronizer.ApplyEntityCatchUp(
+        EntityType entityType,
+        IReadOnlyList<ChangedItem> items) =>
+        new(Array.Empty<EmSyncConflictInfo>(), null, null, null);
+    EmSyncInvalidEntityRepairPlan global::RenriVel.Sync.IEmSyncSynchronizer.BuildInvalidEntityRepairPlan(EntityType entityType) =>
+        new(entityType, Array.Empty<SyncOperation>(), 0, false);
+    long global::RenriVel.Sync.IEmSyncSynchronizer.GetLatestKnownServerVersion(EntityType entityType) => 0;
+    void global::RenriVel.Sync.IEmSyncSynchronizer.ResolveInvalidEntityIncident(
+        EntityType entityType,
+        EmSyncInvalidEntityResolution resolution,
+        bool confirmDeletes)
+    {
+    }
+
     /// <summary>
     /// Accepts or declines one queued account decision. Returns true only when this call settled
     /// the decision. A missing sync account, a missing record, a non-pending state, a stale

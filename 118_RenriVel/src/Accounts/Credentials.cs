@@ -233,6 +233,8 @@ namespace RenriVel.Accounts
 
         private class DummyAccountConfiguration : IAccountConfiguration
         {
+            bool global::RenriVel.Accounts.IAccountConfiguration.ContactProviderEnabled { get => false; set { } }
+
             public string AccountName { get; set; } = "";
             public string ConfigurationUID { get; set; } = "";
 

@@ -22,6 +22,13 @@ namespace RenriVel.Accounts.Mail;
 [Serializable]
 public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAccountWithArchivingConfiguration, IOAuthConfiguration, IAccountConfigurationWithAdvancedParameters
 {
+    bool global::RenriVel.Accounts.IAccountConfiguration.ContactProviderEnabled { get => false; set { } }
+    int? global::RenriVel.Sync.IEmSyncEntity.EmSyncPayloadFormatVersion
+    {
+        get => null;
+        set { }
+    }
+
     #region Fields
 
     bool includeInGlobalOperations;

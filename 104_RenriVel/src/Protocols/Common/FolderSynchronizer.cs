@@ -20,6 +20,9 @@ namespace RenriVel.Protocols.Common
 {
     internal abstract class FolderSynchronizer : RequestIssuer, IFolderSynchronizer
     {
+        void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Invisible(Folder folder) { }
+        void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Visible(Folder folder) { }
+
         protected SynchronizableAccount account;
         private readonly FolderType homeFolderType;
         private volatile SynchronizationQueue queue;

@@ -29,6 +29,9 @@ namespace RenriVel.Protocols.Common
 		where TItem: Item<TItem, TStorageItem>, new()
 		where TStorageItem: IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem
 	{
+		void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Invisible(Folder folder) { }
+		void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Visible(Folder folder) { }
+
 		private FolderType homeFolderType;
 
 		/// <summary>

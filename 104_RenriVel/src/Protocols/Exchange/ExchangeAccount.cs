@@ -32,6 +32,19 @@ namespace RenriVel.Protocols.Exchange
 {
 	class ExchangeAccount : SynchronizableAccount, ISendAccount<MailItem>, IReceiveAccount<MailItem>, ISchedulingEmailAccount, ISchedulingAccount, IAccountWithFolder, IAddressLookupAccount, IBindingAccount, IAccount
 	{
+		int global::RenriVel.Accounts.ISchedulingAccount.MaximumEventReminders => int.MaxValue;
+		int global::RenriVel.Accounts.ISchedulingAccount.MaximumTaskReminders => int.MaxValue;
+		bool global::RenriVel.Accounts.ISchedulingAccount.SearchForAttendeeInOtherAccounts => true;
+		RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions global::RenriVel.Accounts.ISchedulingAccount.SupportedResponseOptions => RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.AllowCounter | RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.Delegate;
+		IEnumerable<ScheduleTransparency>? global::RenriVel.Accounts.ISchedulingAccount.SupportedTransparency => null;
+		bool global::RenriVel.Accounts.ISchedulingAccount.SupportsMeetingCancellationForward(IScheduleObject item) => true;
+		bool global::RenriVel.Accounts.ISchedulingAccount.SupportsMeetingInvitationForward(IScheduleObject item) => false;
+		bool global::RenriVel.Accounts.ISchedulingAccount.SupportsThisAndFutureChange => true;
+
+		Task global::RenriVel.Accounts.IAddressLookupAccount.RemoveAddressAsync(AddressLookup address, CancellationToken cancellationToken) => Task.CompletedTask;
+
+		IBindingAccountConfiguration global::RenriVel.Accounts.IBindingAccount.BindingConfiguration => (IBindingAccountConfiguration)Configuration;
+
 		private readonly ExchangeAccountConfiguration configuration;
 		private readonly ExchangeFolderSynchronizer folderSynchronizer;
 		private ExchangeContactSynchronizer contactSynchronizer;

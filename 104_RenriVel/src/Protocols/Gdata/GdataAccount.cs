@@ -36,6 +36,15 @@ namespace RenriVel.Protocols.Gdata
     /// </summary>
     class GdataAccount : SynchronizableAccount, IStandaloneAccount, ISchedulingAccount
     {
+        int global::RenriVel.Accounts.ISchedulingAccount.MaximumEventReminders => int.MaxValue;
+        int global::RenriVel.Accounts.ISchedulingAccount.MaximumTaskReminders => int.MaxValue;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SearchForAttendeeInOtherAccounts => true;
+        RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions global::RenriVel.Accounts.ISchedulingAccount.SupportedResponseOptions => RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.AllowCounter | RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.Delegate;
+        IEnumerable<ScheduleTransparency>? global::RenriVel.Accounts.ISchedulingAccount.SupportedTransparency => null;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsMeetingCancellationForward(IScheduleObject item) => true;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsMeetingInvitationForward(IScheduleObject item) => false;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsThisAndFutureChange => true;
+
         //Google API
         #region Google API
 

@@ -25,6 +25,9 @@ namespace RenriVel.Protocols.Gdata {
 	abstract class ItemAndFolderSynchronizer<TItem, TStorageItem> : ItemSynchronizer<TItem, TStorageItem>, IFolderSynchronizer
 		where TItem : Item<TItem, TStorageItem>, new()
 		where TStorageItem : IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem {
+		void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Invisible(Folder folder) { }
+		void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Visible(Folder folder) { }
+
 
 		private FolderType homeFolderType;
 

@@ -24,6 +24,8 @@ namespace RenriVel.Protocols.Exchange
 {
 	internal class ExchangeContactSynchronizer : ExchangeItemSynchronizer<ContactItem, IContactRepositoryItem>, IItemRepairSynchronizer
 	{
+		bool global::RenriVel.Storage.Synchronization.IItemRepairSynchronizer.SupportsRepair => true;
+
 		private readonly ExtendedPropertyDefinition PrefixProperty = new ExtendedPropertyDefinition(14917, MapiPropertyType.String);
 
 		private readonly ExtendedPropertyDefinition[] ExtendedEmailAddresses = new ExtendedPropertyDefinition[10]

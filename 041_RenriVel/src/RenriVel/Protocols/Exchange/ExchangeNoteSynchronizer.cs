@@ -19,6 +19,8 @@ namespace RenriVel.Protocols.Exchange;
 
 internal class ExchangeNoteSynchronizer : ExchangeItemSynchronizer<NoteItem, Storage.Note.Data.INoteRepositoryItem>, IItemRepairSynchronizer
 {
+	bool global::RenriVel.Storage.Synchronization.IItemRepairSynchronizer.SupportsRepair => true;
+
 	public ExchangeNoteSynchronizer(ExchangeAccount account)
 		: base(account) { }
 

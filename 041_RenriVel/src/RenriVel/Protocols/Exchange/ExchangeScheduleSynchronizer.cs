@@ -30,6 +30,8 @@ namespace RenriVel.Protocols.Exchange
     internal abstract class ExchangeScheduleSynchronizer<TItem> : ExchangeItemSynchronizer<TItem, IScheduleRepositoryItem>, IItemRepairSynchronizer
         where TItem : Item<TItem, IScheduleRepositoryItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
     {
+        bool global::RenriVel.Storage.Synchronization.IItemRepairSynchronizer.SupportsRepair => true;
+
         public ExchangeScheduleSynchronizer(ExchangeAccount account)
             : base(account)
         {

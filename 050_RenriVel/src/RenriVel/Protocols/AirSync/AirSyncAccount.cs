@@ -34,6 +34,13 @@ namespace RenriVel.Protocols.AirSync;
 public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, IContactAccount,
     ISendAccount<MailItem>
 {
+    bool global::RenriVel.Accounts.ISchedulingAccount.SearchForAttendeeInOtherAccounts => true;
+    RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions global::RenriVel.Accounts.ISchedulingAccount.SupportedResponseOptions => RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.AllowCounter | RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.Delegate;
+    IEnumerable<ScheduleTransparency>? global::RenriVel.Accounts.ISchedulingAccount.SupportedTransparency => null;
+    bool global::RenriVel.Accounts.ISchedulingAccount.SupportsMeetingCancellationForward(IScheduleObject item) => true;
+    bool global::RenriVel.Accounts.ISchedulingAccount.SupportsMeetingInvitationForward(IScheduleObject item) => false;
+    bool global::RenriVel.Accounts.ISchedulingAccount.SupportsThisAndFutureChange => true;
+
     private const ulong ReplyUploadFlag = 2ul;
 
     private readonly AirSyncFolderSynchronizer folderSynchronizer;
