@@ -27,7 +27,7 @@ internal partial class DummyInteractionController : IAppInteractionController, I
 {
     IChatInteractionService global::RenriVel.Accounts.IInteractionController.ChatInteractionService => ChatDummyInteractionService.Instance;
     void global::RenriVel.Accounts.IInteractionController.DisableServerSearch() { }
-    ILogger? global::RenriVel.Accounts.IInteractionController.EmSyncLogger => NullLogger.Instance;
+    Microsoft.Extensions.Logging.ILogger? global::RenriVel.Accounts.IInteractionController.EmSyncLogger => Microsoft.Extensions.Logging.Abstractions.NullLogger.Instance;
     Task<(int Count, QueryCondition? Condition)[]?> global::RenriVel.Accounts.IInteractionController.GetLimitedSyncMinNumberOfMessagesToKeepInFolderAsync(Folder folder, CancellationToken cancellationToken) => Task.FromResult<(int Count, QueryCondition? Condition)[]?>(null);
     bool global::RenriVel.Accounts.IInteractionController.InBackground => false;
     bool global::RenriVel.Accounts.IInteractionController.IsMailClassificationEnabled(Folder folder) => false;
@@ -37,7 +37,7 @@ internal partial class DummyInteractionController : IAppInteractionController, I
             handler.InAppNotificationDismissed(notification);
         }
     }
-    ProductInfoHeaderValue global::RenriVel.Accounts.IInteractionController.UserAgentHeader { get => new(ApplicationName.Replace(" ", ""), ApplicationVersion.ToString()); }
+    System.Net.Http.Headers.ProductInfoHeaderValue global::RenriVel.Accounts.IInteractionController.UserAgentHeader { get => new(ApplicationName.Replace(" ", ""), ApplicationVersion.ToString()); }
 
     public string ApplicationName => string.Empty;
     public string ApplicationVersion => string.Empty;
