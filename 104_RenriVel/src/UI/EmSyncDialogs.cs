@@ -3,7 +3,7 @@ using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.ErrorReporter;
-using RenriVel.Program;
+using static RenriVel.Program;
 using RenriVel.Protocols;
 using RenriVel.Protocols.EmSync;
 using RenriVel.Resources;

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Imap.Base;
 using RenriVel.Resources;
-using RenriVel.Program;
+using static RenriVel.Program;
 using RenriVel.Protocols.Imap.Resources;
 using RenriVel.UI.Mail.Imap;
 using RenriVel.Utils.Text;

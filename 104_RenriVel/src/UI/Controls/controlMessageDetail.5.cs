@@ -45,8 +45,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Contact;
 using RenriVel.Mail.MailTransformations;
 using RenriVel.Persistence;
-using RenriVel.Program.Mail.Outgoing;
-using RenriVel.Program.Mail.Outgoing.Sendings;
 using RenriVel.Schedule;
 using RenriVel.Storage.Template.Mail;
 using RenriVel.UI.Mail.ComposeMail;

@@ -5,7 +5,7 @@ using RenriVel.Common.UI.Themes;
 using RenriVel.HtmlConversion;
 using RenriVel.HtmlOperations;
 using RenriVel.Mail;
-using RenriVel.Program;
+using static RenriVel.Program;
 using RenriVel.Settings;
 using RenriVel.Streams;
 using RenriVel.UI.Mail;

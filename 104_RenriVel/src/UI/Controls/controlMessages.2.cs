@@ -17,7 +17,7 @@ using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Mail.Structure;
 using RenriVel.Net.WebClient;
-using RenriVel.Program;
+using static RenriVel.Program;
 using RenriVel.Protocols.Gdata;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.Jabber;

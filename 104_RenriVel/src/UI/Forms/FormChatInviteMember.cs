@@ -1,4 +1,4 @@
-using RenriVel.Program;
+using static RenriVel.Program;
 using Microsoft.Extensions.DependencyInjection;
 using RenriVel.Storage.Query;
 using RenriVel.Resources.UI;

@@ -12,7 +12,7 @@ using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
-using RenriVel.Program;
+using static RenriVel.Program;
 using RenriVel.Protocols.Imap;
 using RenriVel.Resources.UI;
 using RenriVel.Schedule.Recurrence;

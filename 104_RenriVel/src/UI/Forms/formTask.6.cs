@@ -9,7 +9,7 @@ using RenriVel.Exporters.Ics;
 using RenriVel.Mail;
 using RenriVel.Printing;
 using RenriVel.Printing.Task;
-using RenriVel.Program;
+using static RenriVel.Program;
 using RenriVel.Resources.UI;
 using RenriVel.Resources.UI.Forms;
 using RenriVel.Resources.UI.Schedule;

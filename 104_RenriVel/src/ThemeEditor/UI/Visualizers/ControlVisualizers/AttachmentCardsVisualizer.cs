@@ -1,4 +1,4 @@
-using RenriVel.Program;
+using static RenriVel.Program;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.IndexedAttachment.Query;
 using RenriVel.UI.Controls.IndexedAttachment;

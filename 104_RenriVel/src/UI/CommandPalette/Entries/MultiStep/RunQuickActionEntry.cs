@@ -1,5 +1,5 @@
 using RenriVel.ApplicationCommands;
-using RenriVel.Program;
+using static RenriVel.Program;
 using RenriVel.QuickActions;
 using RenriVel.UI.CommandPalette.Commands;
 using RenriVel.UI.Shortcuts;

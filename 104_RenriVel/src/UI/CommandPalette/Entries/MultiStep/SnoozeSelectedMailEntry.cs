@@ -1,6 +1,6 @@
 using RenriVel.Common.UI.ImageList;
 using RenriVel.ApplicationCommands;
-using RenriVel.Program;
+using static RenriVel.Program;
 using RenriVel.Reminders.Common;
 using RenriVel.UI.CommandPalette.Commands;
 using RenriVel.UI.Forms;
