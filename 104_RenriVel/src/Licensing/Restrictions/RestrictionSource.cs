@@ -7,5 +7,6 @@ namespace RenriVel.Licensing.Restrictions
     {
         License,
         CustomUserSettings,
+        MicrosoftStore,
     }
 }
