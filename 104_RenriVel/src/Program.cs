@@ -108,7 +108,7 @@ namespace RenriVel
 
         public static SnippetList Snippets { get; private set; }
 
-        public static TemplateList Templates { get; private set; }
+        public static global::RenriVel.Storage.Application.Template.TemplateList Templates { get; private set; }
 
         public static MailFilterManager MailFilterManager { get; private set; }
 

@@ -3,7 +3,7 @@ namespace RenriVel.Licensing.Restrictions
     /// <summary>
     /// Restriction on CalDav server.
     /// </summary>
-    public class CalDavServerRestriction : IRestriction
+    public class CalDavServerRestriction : Restriction
     {
         /// <summary>
         /// Holds a regular expression pattern as text. It is not compiled or validated here, so a

@@ -3,7 +3,7 @@ namespace RenriVel.Licensing.Restrictions
     /// <summary>
     /// Restriction on instant messaging server.
     /// </summary>
-    public class XMPPServerRestriction : IRestriction
+    public class XMPPServerRestriction : Restriction
     {
         /// <summary>
         /// Holds a regular expression pattern as text. It is not compiled or validated here, so a

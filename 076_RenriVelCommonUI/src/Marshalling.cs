@@ -1,0 +1,187 @@
+using System;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace RenriVel.Common.UI
+{
+    /// <summary>
+    /// Runs code on the UI thread of a control without failing when the control is gone: once it
+    /// is disposed, has no window yet, or the program shuts down, a call does nothing (a call that
+    /// returns a value returns the default).
+    /// </summary>
+    public static class Marshalling
+    {
+        /// <summary>
+        /// The hidden form of the UI thread that other threads invoke on; the program makes it
+        /// when it starts.
+        /// </summary>
+        public static Form InvokeForm { get; set; }
+
+        /// <summary>
+        /// Set when the program shuts down; from then on nothing is invoked any more.
+        /// </summary>
+        public static bool ShuttingDown { get; set; }
+
+        private static bool CanInvoke(Control control)
+        {
+            return control != null && !control.IsDisposed && !control.Disposing && control.IsHandleCreated && !ShuttingDown;
+        }
+
+        /// <summary>
+        /// True when the caller is not on the control's thread (and the control can take calls).
+        /// </summary>
+        public static bool SafeInvokeRequired(this Control control)
+        {
+            return CanInvoke(control) && control.InvokeRequired;
+        }
+
+        public static void SafeBeginInvoke(this Control control, Action method)
+        {
+            SafeBeginInvoke(control, (Delegate)method);
+        }
+
+        public static void SafeBeginInvoke<T>(this Control control, Func<T> method)
+        {
+            SafeBeginInvoke(control, (Delegate)method);
+        }
+
+        public static void SafeBeginInvoke(this Control control, Delegate method, params object[] args)
+        {
+            if (!CanInvoke(control))
+            {
+                return;
+            }
+
+            try
+            {
+                control.BeginInvoke(method, args);
+            }
+            catch (InvalidOperationException)
+            {
+                // The window went away between the check and the call.
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Queues the call even when the caller is on the control's thread already.
+        /// </summary>
+        public static void SafeBeginInvokeNoCheck(this Control control, Action method)
+        {
+            SafeBeginInvoke(control, method);
+        }
+
+        /// <summary>
+        /// For a class that is no control: queues the call on the UI thread of the program.
+        /// </summary>
+        public static void SafeClassBeginInvoke(Action method)
+        {
+            SafeBeginInvoke(InvokeForm, method);
+        }
+
+        public static void SafeInvoke(this Control control, Action method)
+        {
+            SafeInvoke(control, (Delegate)method);
+        }
+
+        public static T SafeInvoke<T>(this Control control, Func<T> method)
+        {
+            object result = SafeInvoke(control, (Delegate)method);
+            return result is T value ? value : default;
+        }
+
+        public static object SafeInvoke(this Control control, Delegate method, params object[] args)
+        {
+            if (!CanInvoke(control))
+            {
+                return null;
+            }
+
+            if (!control.InvokeRequired)
+            {
+                return method.DynamicInvoke(args);
+            }
+
+            try
+            {
+                return control.Invoke(method, args);
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
+            catch (ObjectDisposedException)
+            {
+                return null;
+            }
+        }
+
+        public static Task SafeInvokeAsync(this Control control, Func<Task> method)
+        {
+            return SafeInvokeAsync<object>(control, async () =>
+            {
+                await method().ConfigureAwait(false);
+                return null;
+            });
+        }
+
+        public static Task SafeInvokeAsync(this Control control, Action method)
+        {
+            return SafeInvokeAsync<object>(control, () =>
+            {
+                method();
+                return Task.FromResult<object>(null);
+            });
+        }
+
+        public static Task<T> SafeInvokeAsync<T>(this Control control, Func<T> method)
+        {
+            return SafeInvokeAsync(control, () => Task.FromResult(method()));
+        }
+
+        /// <summary>
+        /// Runs the method on the control's thread and completes with its result; with the
+        /// default result when the control cannot take the call.
+        /// </summary>
+        public static Task<T> SafeInvokeAsync<T>(this Control control, Func<Task<T>> method)
+        {
+            var completion = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
+            if (!CanInvoke(control))
+            {
+                completion.SetResult(default);
+                return completion.Task;
+            }
+
+            async void Run()
+            {
+                try
+                {
+                    completion.TrySetResult(await method());
+                }
+                catch (Exception e)
+                {
+                    completion.TrySetException(e);
+                }
+            }
+
+            if (!control.InvokeRequired)
+            {
+                Run();
+                return completion.Task;
+            }
+
+            try
+            {
+                control.BeginInvoke((Action)Run);
+            }
+            catch (Exception e) when (e is InvalidOperationException || e is ObjectDisposedException)
+            {
+                completion.TrySetResult(default);
+            }
+
+            return completion.Task;
+        }
+    }
+}
