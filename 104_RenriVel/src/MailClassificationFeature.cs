@@ -2,7 +2,6 @@ using System;
 using RenriVel.Accounts;
 using RenriVel.Filters;
 using RenriVel.Licensing.Restrictions;
-using RenriVel.Storage.Data;
 
 namespace RenriVel.Mail.Classification
 {
@@ -69,7 +68,7 @@ namespace RenriVel.Mail.Classification
             }
         }
 
-        private void Settings_ValueStored(object sender, KeyValueStore.ValueStoredEventArgs e)
+        private void Settings_ValueStored(object sender, global::RenriVel.Storage.Data.KeyValueStore.ValueStoredEventArgs e)
         {
             if (e.Key == ShowMailClassificationTabsKey)
             {

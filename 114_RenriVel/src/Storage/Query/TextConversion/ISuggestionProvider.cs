@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Threading;
+using RenriVel.Contact;
 using RenriVel.Storage.Application;
+using RenriVel.UI.Contacts;
 
 namespace RenriVel.Storage.Query.TextConversion;
 
@@ -17,7 +19,7 @@ public interface ISuggestionProvider
     /// <summary>
     /// The kind of contacts suggested, or null for every kind.
     /// </summary>
-    Contact.ContactType? SuggestionsContactType { get; }
+    ContactType? SuggestionsContactType { get; }
 
     IEnumerable<QuerySuggestion> GetSuggestions(string text, int limit, CancellationToken token = default);
 
