@@ -14,6 +14,7 @@ using RenriVel.QuickActions;
 using RenriVel.Reminders;
 using RenriVel.Security;
 using RenriVel.Security.CertificateStorage;
+using RenriVel.Storage.Application.Prompt;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.UI;
