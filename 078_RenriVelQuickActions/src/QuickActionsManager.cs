@@ -12,13 +12,13 @@ namespace RenriVel.QuickActions
     {
         private const string QuickActionsKey = "QuickActions";
 
-        private readonly KeyValueStore store;
+        private readonly global::RenriVel.Storage.Data.KeyValueStore store;
         private readonly List<QuickAction> quickActions = new List<QuickAction>();
         private readonly object quickActionsLock = new object();
 
         public QuickActionsManager(DataStore dataStore)
         {
-            this.store = new KeyValueStore(dataStore, "quickactions.dat", "QuickActions");
+            this.store = new global::RenriVel.Storage.Data.KeyValueStore(dataStore, "quickactions.dat", "QuickActions");
             Load();
         }
 
