@@ -63,6 +63,20 @@ namespace RenriVel.Storage.Query.TextConversion
         private readonly ItemTypeHistory textValueHistory;
 
         /// <summary>
+        /// Suggests from the categories, the addresses and the search history stored in the
+        /// settings.
+        /// </summary>
+        public QuerySuggestionProvider(CategoryManager categoryManager, EmailSuggestionProvider emailSuggestionProvider, RenriVel.Settings.Settings settings)
+        {
+            this.categoryManager = categoryManager;
+            this.emailSuggestionProvider = emailSuggestionProvider;
+            this.settings = settings;
+            this.queryHistory = new ItemTypeHistory(maxHistoryCount);
+            this.textValueHistory = new ItemTypeHistory(maxHistoryCount);
+            this.queryHistory.Deserialize(settings.SearchHistory);
+        }
+
+        /// <summary>
         /// Gets the condition suggestions for the specified item type.
         /// </summary>
         /// <param name="itemType">Type of the item.</param>
