@@ -21,6 +21,7 @@ using RenriVel.Commands;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Contact;
+using RenriVel.IM;
 using RenriVel.Mail.Classification;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Itip;
