@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+using RenriVel.Common.UI.Controls;
 using RenriVel.UI;
 
 using WindowsApp = System.Windows.Forms.Application;
