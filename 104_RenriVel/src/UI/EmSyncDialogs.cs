@@ -50,7 +50,7 @@ public static class EmSyncDialogs
 		IWin32Window? owner = null,
 		string? title = null)
 	{
-		ErrorReporterFactory.Create().ReportException(exception, ReporterMode.Silent);
+		Program.ErrorReporterFactory.Create().ReportException(exception, ReporterMode.Silent);
 		MessageBox.Show(owner, EmSyncException.GetUserFacingMessage(exception), title ?? Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 	}
 

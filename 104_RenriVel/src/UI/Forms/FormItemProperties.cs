@@ -300,7 +300,7 @@ namespace RenriVel.UI.Forms {
 					// Repairs only this one item and blocks the UI as a long operation until the
 					// task finishes. The result is logged only when a count comes back, and the
 					// form closes afterwards either way.
-					int? result = LongOperationService.AwaitTaskAsLongOperation(RenriVel.Resources.UI.Forms.RepairingMailOperationCaption, repairSynchronizer.RepairItemsAsync(new[] {
+					int? result = Program.LongOperationService.AwaitTaskAsLongOperation(RenriVel.Resources.UI.Forms.RepairingMailOperationCaption, repairSynchronizer.RepairItemsAsync(new[] {
 						item
 					}));
 

@@ -137,7 +137,7 @@ namespace RenriVel.UI.Controls.Mail
           else
           {//Avatar is currently hidden, so we need to show the column again.
             //We need long running operation feedback since DOM-External / IMAP requests could be invoked.
-            LongOperationService.InitOperation(Resources.UI.Controls_base.ShowAvatar,
+            Program.LongOperationService.InitOperation(Resources.UI.Controls_base.ShowAvatar,
                 delegate ()
                 {
                   //We must add the column before setting ShowAvatar so the handler does not update on each change.
@@ -156,7 +156,7 @@ namespace RenriVel.UI.Controls.Mail
         else if (answer == ButtonAllFolders)
         {//all folders --> all: add column and set handler 'ShowAvatar = true'.
           //this is a long running operation because we need to load from many folders.
-          LongOperationService.InitOperation(Resources.UI.Controls_base.ShowAvatar,
+          Program.LongOperationService.InitOperation(Resources.UI.Controls_base.ShowAvatar,
             delegate ()
             {
               // The enumerator is lazy. Folders, including the quick action and tag view folders
@@ -316,7 +316,7 @@ namespace RenriVel.UI.Controls.Mail
       }
 
       //Tag view folders.
-      foreach (var catItem in CategoryManager[searchType])
+      foreach (var catItem in Program.CategoryManager[searchType])
       {//enum through all tags
         var searchFolder = Program.AccountManager.GlobalFolders[searchType].CreateFilteredFolder(new CategoryNameQuery(catItem.Name), false);
         // Tag views are keyed by the tag name, for example "Tag_Work_", so renaming a tag

@@ -21,7 +21,7 @@ internal sealed class RunQuickActionEntry : CommandPaletteMultiStepEntry
 			// The list is rebuilt each time a session starts, so actions added or renamed since
 			// the last opening show up.
 			List<CommandPaletteStepOption> list = new List<CommandPaletteStepOption>();
-			foreach (IQuickAction quickAction in QuickActionsManager.GetQuickActions())
+			foreach (IQuickAction quickAction in Program.QuickActionsManager.GetQuickActions())
 			{
 				list.Add(CreateQuickActionOption(quickAction));
 			}
