@@ -92,7 +92,7 @@ namespace RenriVel
         /// </summary>
         public static GUITrayIcon? GuiTrayIcon { get; private set; }
 
-        public static DesktopLogger? Logger { get; private set; }
+        public static global::RenriVel.Utils.DesktopLogger? Logger { get; private set; }
 
         internal static global::RenriVel.Utils.Telemetry? Telemetry { get; private set; }
 
@@ -127,7 +127,10 @@ namespace RenriVel
 
         public static ISuggestionProvider EmailSuggestionProvider { get; private set; }
 
-        public static ContactSources ContactSources { get; private set; }
+        /// <summary>
+        /// Where an imported vCard's contact is looked for and put: the contacts of the accounts.
+        /// </summary>
+        public static global::RenriVel.Accounts.AccountManager? ContactSources => AccountManager;
 
         public static WidgetList WidgetList { get; private set; }
 
