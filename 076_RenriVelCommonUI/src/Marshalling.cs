@@ -58,10 +58,8 @@ namespace RenriVel.Common.UI
             }
             catch (InvalidOperationException)
             {
-                // The window went away between the check and the call.
-            }
-            catch (ObjectDisposedException)
-            {
+                // The window went away between the check and the call (ObjectDisposedException
+                // is one of these too).
             }
         }
 
@@ -109,10 +107,6 @@ namespace RenriVel.Common.UI
                 return control.Invoke(method, args);
             }
             catch (InvalidOperationException)
-            {
-                return null;
-            }
-            catch (ObjectDisposedException)
             {
                 return null;
             }
@@ -176,7 +170,7 @@ namespace RenriVel.Common.UI
             {
                 control.BeginInvoke((Action)Run);
             }
-            catch (Exception e) when (e is InvalidOperationException || e is ObjectDisposedException)
+            catch (InvalidOperationException)
             {
                 completion.TrySetResult(default);
             }
