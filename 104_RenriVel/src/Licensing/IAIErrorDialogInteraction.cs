@@ -12,6 +12,14 @@ namespace RenriVel.Licensing
 {
 	public interface IAIErrorDialogInteraction
 	{
+	}
+
+	/// <summary>
+	/// The AI error dialog of a licence source (net48 has no default interface members, so the
+	/// shared behaviour of <see cref="IAIErrorDialogInteraction"/> stands here).
+	/// </summary>
+	public static class AIErrorDialogInteraction
+	{
 		/// <summary>
 		/// Ids are returned by TaskDialog.Show and matched in HandleAIErrorDialogResult, so each
 		/// must stay unique and must not collide with standard dialog result values.
@@ -25,16 +33,16 @@ namespace RenriVel.Licensing
 			CloseButtonId = 105;
 	
 		/// <summary>
-		/// Default interface method: implementers get this behaviour without overriding it.
+		/// The dialog of a source that shows no AI error dialog of its own.
 		/// </summary>
-		public void ShowAIError(System.Windows.Forms.IWin32Window? owner, Protocols.AI.AIException exception)
+		public static void ShowAIError(this IAIErrorDialogInteraction interaction, System.Windows.Forms.IWin32Window? owner, Protocols.AI.AIException exception)
 		{
 			var title = GetAIErrorDialogTitle(exception);
 			TaskDialog dialog = new TaskDialog
 			{
 				WindowTitle = title,
 				MainInstruction = title,
-				Content = GetAIErrorMessage(exception),
+				Content = interaction.GetAIErrorMessage(exception),
 				MainIcon = MsgBoxIcon.Warning,
 				Buttons = GetAIErrorDialogButtons(exception),
 			};
@@ -54,7 +62,7 @@ namespace RenriVel.Licensing
 			HandleAIErrorDialogResult(result);
 		}
 		
-		public string GetAIErrorDialogTitle(Protocols.AI.AIException exception)
+		public static string GetAIErrorDialogTitle(Protocols.AI.AIException exception)
 		{
 			switch(exception.AIError)
 			{
@@ -69,7 +77,7 @@ namespace RenriVel.Licensing
 			}
 		}
 
-		public string GetAIErrorMessage(Protocols.AI.AIException exception)
+		public static string GetAIErrorMessage(this IAIErrorDialogInteraction interaction, Protocols.AI.AIException exception)
 		{
 			switch(exception.AIError)
 			{
@@ -90,7 +98,7 @@ namespace RenriVel.Licensing
 		/// Every id returned here needs a matching case in HandleAIErrorDialogResult, or clicking
 		/// it does nothing.
 		/// </summary>
-		TaskDialogButton[] GetAIErrorDialogButtons(Protocols.AI.AIException exception)
+		static TaskDialogButton[] GetAIErrorDialogButtons(Protocols.AI.AIException exception)
 		{
 			switch(exception.AIError)
 			{
@@ -120,7 +128,7 @@ namespace RenriVel.Licensing
 			}
 		}
 		
-		void HandleAIErrorDialogResult(int result)
+		static void HandleAIErrorDialogResult(int result)
 		{
 			switch(result)
 			{

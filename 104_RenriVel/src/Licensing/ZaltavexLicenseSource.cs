@@ -988,4 +988,6 @@ public class ZaltavexLicenseSource : ILicenseSource, IDisposable, IAIErrorDialog
     public void ShowAIError(IWin32Window owner, AIException exception)
     {
     }
+
+    public string GetAIErrorMessage(AIException exception) => AIErrorDialogInteraction.GetAIErrorMessage(this, exception);
 }
