@@ -124,7 +124,10 @@ namespace RenriVel
                         options.MainFormElement = UIElement.Chat;
                         break;
                     default:
-                        if (!arg.StartsWith("/", StringComparison.Ordinal) && !arg.StartsWith("-", StringComparison.Ordinal))
+                        // An unknown switch is skipped; a path that starts like a switch (an
+                        // absolute path on Unix) is taken when the file exists.
+                        if ((!arg.StartsWith("/", StringComparison.Ordinal) && !arg.StartsWith("-", StringComparison.Ordinal))
+                            || (arg.StartsWith("/", StringComparison.Ordinal) && System.IO.File.Exists(arg)))
                         {
                             options.Files.Add(arg);
                         }
