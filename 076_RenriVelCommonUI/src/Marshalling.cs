@@ -22,9 +22,25 @@ namespace RenriVel.Common.UI
         /// </summary>
         public static bool ShuttingDown { get; set; }
 
-        private static bool CanInvoke(Control control)
+        /// <summary>
+        /// The control that takes the call: the control itself once it has its window; before
+        /// that (a form not shown yet) the invoke form of the same UI thread; none when the control
+        /// is gone or the program shuts down.
+        /// </summary>
+        private static Control Target(Control control)
         {
-            return control != null && !control.IsDisposed && !control.Disposing && control.IsHandleCreated && !ShuttingDown;
+            if (control == null || control.IsDisposed || control.Disposing || ShuttingDown)
+            {
+                return null;
+            }
+
+            if (control.IsHandleCreated)
+            {
+                return control;
+            }
+
+            var invokeForm = InvokeForm;
+            return invokeForm != null && invokeForm != control && !invokeForm.IsDisposed && invokeForm.IsHandleCreated ? invokeForm : null;
         }
 
         /// <summary>
@@ -32,7 +48,7 @@ namespace RenriVel.Common.UI
         /// </summary>
         public static bool SafeInvokeRequired(this Control control)
         {
-            return CanInvoke(control) && control.InvokeRequired;
+            return Target(control)?.InvokeRequired ?? false;
         }
 
         public static void SafeBeginInvoke(this Control control, Action method)
@@ -47,14 +63,15 @@ namespace RenriVel.Common.UI
 
         public static void SafeBeginInvoke(this Control control, Delegate method, params object[] args)
         {
-            if (!CanInvoke(control))
+            var target = Target(control);
+            if (target == null)
             {
                 return;
             }
 
             try
             {
-                control.BeginInvoke(method, args);
+                target.BeginInvoke(method, args);
             }
             catch (InvalidOperationException)
             {
@@ -92,19 +109,20 @@ namespace RenriVel.Common.UI
 
         public static object SafeInvoke(this Control control, Delegate method, params object[] args)
         {
-            if (!CanInvoke(control))
+            var target = Target(control);
+            if (target == null)
             {
                 return null;
             }
 
-            if (!control.InvokeRequired)
+            if (!target.InvokeRequired)
             {
                 return method.DynamicInvoke(args);
             }
 
             try
             {
-                return control.Invoke(method, args);
+                return target.Invoke(method, args);
             }
             catch (InvalidOperationException)
             {
@@ -142,7 +160,8 @@ namespace RenriVel.Common.UI
         public static Task<T> SafeInvokeAsync<T>(this Control control, Func<Task<T>> method)
         {
             var completion = new TaskCompletionSource<T>(TaskCreationOptions.RunContinuationsAsynchronously);
-            if (!CanInvoke(control))
+            var target = Target(control);
+            if (target == null)
             {
                 completion.SetResult(default);
                 return completion.Task;
@@ -160,7 +179,7 @@ namespace RenriVel.Common.UI
                 }
             }
 
-            if (!control.InvokeRequired)
+            if (!target.InvokeRequired)
             {
                 Run();
                 return completion.Task;
@@ -168,7 +187,7 @@ namespace RenriVel.Common.UI
 
             try
             {
-                control.BeginInvoke((Action)Run);
+                target.BeginInvoke((Action)Run);
             }
             catch (InvalidOperationException)
             {
