@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 using RenriVel.Common.UI.Automation.Provider;
 using RenriVel.Common.UI.Controls.Automation;
 
-namespace RenriVel.Common.UI.Controls
+namespace RenriVel.Common.UI.Controls.ControlLinkLabel
 {
 	/// <summary>
 	/// Draws text with clickable links laid out from character ranges in Text; in multi-line mode
