@@ -4,7 +4,7 @@ using System.Text.Json.Serialization;
 namespace RenriVel.Protocols.Teams
 {
     [JsonSerializable(typeof(MessageTextFormatter.MessageReference))]
-    internal partial class JsonSourceGenerationContext : JsonSerializerContext
+    internal partial class TeamsJsonSourceGenerationContext : JsonSerializerContext
     {
     }
 }

@@ -541,7 +541,7 @@ class MessageTextFormatter
 		if (id is not null &&
 		    content is not null)
 		{
-			return JsonSerializer.Deserialize(content, JsonSourceGenerationContext.Default.MessageReference);
+			return JsonSerializer.Deserialize(content, TeamsJsonSourceGenerationContext.Default.MessageReference);
 		}
 
 		return null;

@@ -66,6 +66,6 @@ namespace RenriVel.Protocols.IceWarp;
 [JsonSerializable(typeof(RtmTypingEvent))]
 [JsonSerializable(typeof(RtmRosterEvent))]
 [JsonSerializable(typeof(RtmMessageStateEvent))]
-internal partial class JsonSourceGenerationContext : JsonSerializerContext
+internal partial class IceWarpJsonSourceGenerationContext : JsonSerializerContext
 {
 }

@@ -56,6 +56,6 @@ namespace RenriVel.Protocols.AI;
 [JsonSerializable(typeof(WritingStylePromptInput))]
 [JsonSerializable(typeof(RulePromptInput))]
 [JsonSerializable(typeof(AnalyzeEmailPromptInput))]
-internal partial class JsonSourceGenerationContext : JsonSerializerContext
+internal partial class AIJsonSourceGenerationContext : JsonSerializerContext
 {
 }

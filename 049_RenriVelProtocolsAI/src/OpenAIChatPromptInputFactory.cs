@@ -41,7 +41,7 @@ internal sealed class OpenAIChatPromptInputFactory
             }
         };
 
-        return CreateInput(input, JsonSourceGenerationContext.Default.TransformTextPromptInput);
+        return CreateInput(input, AIJsonSourceGenerationContext.Default.TransformTextPromptInput);
     }
 
     public JsonElement CreateEmailReplyInput(
@@ -69,7 +69,7 @@ internal sealed class OpenAIChatPromptInputFactory
             }
         };
 
-        return CreateInput(input, JsonSourceGenerationContext.Default.EmailReplyPromptInput);
+        return CreateInput(input, AIJsonSourceGenerationContext.Default.EmailReplyPromptInput);
     }
 
     public JsonElement CreateSearchQueryInput(
@@ -92,7 +92,7 @@ internal sealed class OpenAIChatPromptInputFactory
             }
         };
 
-        return CreateInput(input, JsonSourceGenerationContext.Default.SearchQueryPromptInput);
+        return CreateInput(input, AIJsonSourceGenerationContext.Default.SearchQueryPromptInput);
     }
 
     public JsonElement CreateSuggestionReplyInput(
@@ -119,7 +119,7 @@ internal sealed class OpenAIChatPromptInputFactory
             }
         };
 
-        return CreateInput(input, JsonSourceGenerationContext.Default.SuggestionReplyPromptInput);
+        return CreateInput(input, AIJsonSourceGenerationContext.Default.SuggestionReplyPromptInput);
     }
 
     public JsonElement CreateUserSummaryInput(string name, RenriVel.Mail.MailAddress emailAddress)
@@ -134,7 +134,7 @@ internal sealed class OpenAIChatPromptInputFactory
             }
         };
 
-        return CreateInput(input, JsonSourceGenerationContext.Default.UserSummaryPromptInput);
+        return CreateInput(input, AIJsonSourceGenerationContext.Default.UserSummaryPromptInput);
     }
 
     /// <summary>
@@ -160,7 +160,7 @@ internal sealed class OpenAIChatPromptInputFactory
             }
         };
 
-        return CreateInput(input, JsonSourceGenerationContext.Default.WritingStylePromptInput);
+        return CreateInput(input, AIJsonSourceGenerationContext.Default.WritingStylePromptInput);
     }
 
     public JsonElement CreateRuleInput(
@@ -177,7 +177,7 @@ internal sealed class OpenAIChatPromptInputFactory
             }
         };
 
-        return CreateInput(input, JsonSourceGenerationContext.Default.RulePromptInput);
+        return CreateInput(input, AIJsonSourceGenerationContext.Default.RulePromptInput);
     }
 
     public JsonElement CreateAnalyzeEmailInput(
@@ -216,12 +216,12 @@ internal sealed class OpenAIChatPromptInputFactory
             }
         };
 
-        return CreateInput(input, JsonSourceGenerationContext.Default.AnalyzeEmailPromptInput);
+        return CreateInput(input, AIJsonSourceGenerationContext.Default.AnalyzeEmailPromptInput);
     }
 
     /// <summary>
     /// Uses the source-generated type info, so every input type must be registered in
-    /// JsonSourceGenerationContext.
+    /// AIJsonSourceGenerationContext.
     /// </summary>
     private static JsonElement CreateInput<T>(T input, JsonTypeInfo<T> jsonTypeInfo)
     {

@@ -102,7 +102,7 @@ public sealed class OpenAIChatService : IChatAIService, IDisposable, IAssistantA
             input, cancellationToken).ConfigureAwait(false);
         // The null-forgiving operator assumes the validated JSON never deserialises to null.
         return JsonSerializer.Deserialize(output.GetRawText(),
-            JsonSourceGenerationContext.Default.ConvertSearchQueryResponse)!;
+            AIJsonSourceGenerationContext.Default.ConvertSearchQueryResponse)!;
     }
 
     public async IAsyncEnumerable<string> ComposeEmailReplyFromSuggestionAsync(string emailText,
@@ -149,7 +149,7 @@ public sealed class OpenAIChatService : IChatAIService, IDisposable, IAssistantA
         JsonElement output = await CompleteStructuredAsync(ActionIds.ConvertRuleToUiRule,
             input, cancellationToken).ConfigureAwait(false);
         return JsonSerializer.Deserialize(output.GetRawText(),
-            JsonSourceGenerationContext.Default.RulePromptToUiRuleResponse)!;
+            AIJsonSourceGenerationContext.Default.RulePromptToUiRuleResponse)!;
     }
 
     public async Task<AnalyzeEmailResponse> AnalyzeEmailAsync(string mailSubject,
@@ -167,7 +167,7 @@ public sealed class OpenAIChatService : IChatAIService, IDisposable, IAssistantA
         JsonElement output = await CompleteStructuredAsync(ActionIds.AnalyzeEmail,
             input, cancellationToken).ConfigureAwait(false);
         return JsonSerializer.Deserialize(output.GetRawText(),
-            JsonSourceGenerationContext.Default.AnalyzeEmailResponse)!;
+            AIJsonSourceGenerationContext.Default.AnalyzeEmailResponse)!;
     }
 
     /// <summary>
@@ -265,7 +265,7 @@ public sealed class OpenAIChatService : IChatAIService, IDisposable, IAssistantA
             try
             {
                 content = JsonSerializer.Deserialize(data,
-                    JsonSourceGenerationContext.Default.ChatCompletionChunk)?.Choices?
+                    AIJsonSourceGenerationContext.Default.ChatCompletionChunk)?.Choices?
                     .FirstOrDefault()?.Delta?.Content;
             }
             catch (JsonException)
@@ -297,7 +297,7 @@ public sealed class OpenAIChatService : IChatAIService, IDisposable, IAssistantA
             // counts as a failed attempt.
             return await JsonSerializer.DeserializeAsync(
                 await response.Content.ReadAsStreamAsync(cancellationToken).ConfigureAwait(false),
-                JsonSourceGenerationContext.Default.ChatCompletionResponse, cancellationToken)
+                AIJsonSourceGenerationContext.Default.ChatCompletionResponse, cancellationToken)
                 .ConfigureAwait(false) is { } result
                 ? result.Choices?.FirstOrDefault()?.Message?.Content
                 : null;
@@ -337,7 +337,7 @@ public sealed class OpenAIChatService : IChatAIService, IDisposable, IAssistantA
         };
         using HttpRequestMessage message = new(HttpMethod.Post, options.ChatCompletionsUri)
         {
-            Content = JsonContent.Create(request, JsonSourceGenerationContext.Default.ChatCompletionRequest)
+            Content = JsonContent.Create(request, AIJsonSourceGenerationContext.Default.ChatCompletionRequest)
         };
         // The Authorization header is sent only when a key is configured, so keyless endpoints
         // still work.
@@ -370,7 +370,7 @@ public sealed class OpenAIChatService : IChatAIService, IDisposable, IAssistantA
         try
         {
             ChatProviderError? error = JsonSerializer.Deserialize(body,
-                JsonSourceGenerationContext.Default.ChatErrorResponse)?.Error;
+                AIJsonSourceGenerationContext.Default.ChatErrorResponse)?.Error;
             return new OpenAIChatServiceException("The third-party AI provider returned an error.",
                 (int)response.StatusCode, error?.Code, requestId);
         }

@@ -116,6 +116,6 @@ namespace RenriVel.Protocols.RocketChat.Client;
 [JsonSerializable(typeof(SettingsPublicResponse))]
 [JsonSerializable(typeof(RoomsMediaUploadResponse))]
 [JsonSerializable(typeof(UploadedFileInfo))]
-internal partial class JsonSourceGenerationContext : JsonSerializerContext
+internal partial class RocketChatJsonSourceGenerationContext : JsonSerializerContext
 {
 }

@@ -71,7 +71,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 
 			socket = new ClientWebSocket();
 			await socket.ConnectAsync(new Uri(host), cancellationToken);
-			await SendAsync(socket, new RtmConnect(), JsonSourceGenerationContext.Default.RtmConnect, cancellationToken).ConfigureAwait(false);
+			await SendAsync(socket, new RtmConnect(), RocketChatJsonSourceGenerationContext.Default.RtmConnect, cancellationToken).ConfigureAwait(false);
 
 		}
 
@@ -88,7 +88,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 			RtmLogin rtm = new RtmLogin($"login-{Guid.NewGuid()}", username, "sha-256", passwordHash);
 			// Keyed by the request id. The dispatcher removes it when the matching result arrives.
 			resultCallbacks.AddOrUpdate(rtm.Id, callback, (key, c) => callback);
-			await SendAsync(client, rtm, JsonSourceGenerationContext.Default.RtmLogin, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, rtm, RocketChatJsonSourceGenerationContext.Default.RtmLogin, cancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task SubscribeChannelMessages(CancellationToken cancellationToken, Func<RtmCollectionEvent, CancellationToken, Task> callback)
@@ -101,7 +101,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 			// Keyed by event name, so subscribing again to the same stream replaces the earlier
 			// handler.
 			collectionCallbacks.AddOrUpdate(rtm.EventName, callback, (key, c) => callback);
-			await SendAsync(client, rtm, JsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, rtm, RocketChatJsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task SubscribeRoomsChanges(string userId, CancellationToken cancellationToken, Func<RtmCollectionEvent, CancellationToken, Task> callback)
@@ -114,7 +114,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 				userId,
 				StreamNotifyUserChanges);
 			collectionCallbacks.AddOrUpdate(rtm.EventName, callback, (key, c) => callback);
-			await SendAsync(client, rtm, JsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, rtm, RocketChatJsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task SubscribeRoomSubscriptions(string userId, CancellationToken cancellationToken, Func<RtmCollectionEvent, CancellationToken, Task> callback)
@@ -127,7 +127,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 				userId,
 				StreamNotifyUserChanges);
 			collectionCallbacks.AddOrUpdate(rtm.EventName, callback, (key, c) => callback);
-			await SendAsync(client, rtm, JsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, rtm, RocketChatJsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task SubscribeMessageDelete(string roomId, CancellationToken cancellationToken, Func<RtmCollectionEvent, CancellationToken, Task> callback)
@@ -140,7 +140,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 				roomId,
 				deleteEvent);
 			collectionCallbacks.AddOrUpdate(rtm.EventName, callback, (key, c) => callback);
-			await SendAsync(client, rtm, JsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, rtm, RocketChatJsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task SubscribeNotifyRoomTyping(string roomId, CancellationToken cancellationToken, Func<RtmCollectionEvent, CancellationToken, Task> callback)
@@ -160,7 +160,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 				return;
 			}
 			collectionCallbacks.AddOrUpdate(roomEvent, callback, (key, c) => callback);
-			await SendAsync(client, rtm, JsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, rtm, RocketChatJsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task SendRoomTyping(string roomId, string userName, string thread, bool isTyping, CancellationToken cancellationToken)
@@ -201,7 +201,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 				statusEvent);
 			string roomEvent = rtm.EventName;
 			collectionCallbacks.AddOrUpdate(roomEvent, callback, (key, c) => callback);
-			await SendAsync(client, rtm, JsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, rtm, RocketChatJsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task SubscribeUserNameChange(CancellationToken cancellationToken, Func<RtmCollectionEvent, CancellationToken, Task> callback)
@@ -215,7 +215,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 				changedNameEvent);
 			string roomEvent = rtm.EventName;
 			collectionCallbacks.AddOrUpdate(roomEvent, callback, (key, c) => callback);
-			await SendAsync(client, rtm, JsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, rtm, RocketChatJsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
 		}
 
 		public async Task SubscribeUserAvatarChange(CancellationToken cancellationToken, Func<RtmCollectionEvent, CancellationToken, Task> callback)
@@ -229,7 +229,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 				updateAvatarEvent);
 			string roomEvent = rtm.EventName;
 			collectionCallbacks.AddOrUpdate(roomEvent, callback, (key, c) => callback);
-			await SendAsync(client, rtm, JsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, rtm, RocketChatJsonSourceGenerationContext.Default.RtmSubscription, cancellationToken).ConfigureAwait(false);
 		}
 
 
@@ -250,7 +250,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 
 			RtmMethod method = RtmMethod.GetSubscriptions("GetSubscriptions-" + Guid.NewGuid().ToString());
 			resultCallbacks.AddOrUpdate(method.Id, callback, (key, c) => callback);
-			await SendAsync(client, method, JsonSourceGenerationContext.Default.RtmMethod, cancellationToken).ConfigureAwait(false);
+			await SendAsync(client, method, RocketChatJsonSourceGenerationContext.Default.RtmMethod, cancellationToken).ConfigureAwait(false);
 		}
 
 		private ClientWebSocket GetRtmConnection()
@@ -309,7 +309,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 						continue;
 					}
 
-					RtmEvent? evt = JsonSerializer.Deserialize<RtmEvent>(json, JsonSourceGenerationContext.Default.RtmEvent);
+					RtmEvent? evt = JsonSerializer.Deserialize<RtmEvent>(json, RocketChatJsonSourceGenerationContext.Default.RtmEvent);
 					if (evt == null)
 					{
 						continue;
@@ -320,7 +320,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 					evt.Json = json;
 					if (evt.EventType == "ping")
 					{
-						await SendAsync(client, new RtmPong(), JsonSourceGenerationContext.Default.RtmPong, ct).ConfigureAwait(false);
+						await SendAsync(client, new RtmPong(), RocketChatJsonSourceGenerationContext.Default.RtmPong, ct).ConfigureAwait(false);
 						continue;
 					}
 
@@ -377,7 +377,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 							continue;
 						}
 
-						RtmCollectionEvent? collectionEvent = JsonSerializer.Deserialize(root, JsonSourceGenerationContext.Default.RtmCollectionEvent);
+						RtmCollectionEvent? collectionEvent = JsonSerializer.Deserialize(root, RocketChatJsonSourceGenerationContext.Default.RtmCollectionEvent);
 						if (collectionEvent != null && collectionCallbacks.TryGetValue(eventName, out Func<RtmCollectionEvent, CancellationToken, Task>? callback))
 						{
 							collectionEvent.Json = evt.Json;
@@ -413,7 +413,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 							continue;
 						}
 
-						RtmResultEvent? resultEvent = JsonSerializer.Deserialize(root, JsonSourceGenerationContext.Default.RtmResultEvent);
+						RtmResultEvent? resultEvent = JsonSerializer.Deserialize(root, RocketChatJsonSourceGenerationContext.Default.RtmResultEvent);
 						if (resultEvent != null && resultCallbacks.TryGetValue(resultEvent.Id, out Action<RtmResultEvent>? callback))
 						{
 							resultEvent.Json = evt.Json;

@@ -39,7 +39,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 
 			if (reader.TokenType == JsonTokenType.StartObject)
 			{
-				TimestampObject? obj = JsonSerializer.Deserialize(ref reader, JsonSourceGenerationContext.Default.TimestampObject);
+				TimestampObject? obj = JsonSerializer.Deserialize(ref reader, RocketChatJsonSourceGenerationContext.Default.TimestampObject);
 				return ParseTimestamp(obj?.Seconds ?? 0);
 			}
 

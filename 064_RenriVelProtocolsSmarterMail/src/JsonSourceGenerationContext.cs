@@ -16,6 +16,6 @@ namespace RenriVel.Protocols.SmarterMail;
 [JsonSerializable(typeof(VersionResponse))]
 [JsonSerializable(typeof(BlackAndWhiteList))]
 [JsonSourceGenerationOptions(PropertyNameCaseInsensitive = true)]
-internal partial class JsonSourceGenerationContext : JsonSerializerContext
+internal partial class SmarterMailJsonSourceGenerationContext : JsonSerializerContext
 {
 }

@@ -79,6 +79,6 @@ namespace RenriVel.Protocols.RalroVan;
 [JsonSerializable(typeof(Objects.WebUrlResponse))]
 [JsonSerializable(typeof(List<Objects.Autocomplete>))]
 [JsonSerializable(typeof(List<Objects.BlackListEntry>))]
-partial class JsonSourceGenerationContext : JsonSerializerContext
+partial class RalroVanJsonSourceGenerationContext : JsonSerializerContext
 {
 }

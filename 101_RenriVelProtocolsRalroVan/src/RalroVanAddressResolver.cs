@@ -44,7 +44,7 @@ namespace RenriVel.Protocols.RalroVan
                     {
                         return;
                     }
-                    resolvedNames = httpResponse.Content.ReadFromJsonAsync<List<Autocomplete>>(JsonSourceGenerationContext.Default.ListAutocomplete, ct).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter().GetResult();
+                    resolvedNames = httpResponse.Content.ReadFromJsonAsync<List<Autocomplete>>(RalroVanJsonSourceGenerationContext.Default.ListAutocomplete, ct).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter().GetResult();
                 }),
                 cancellationToken,
                 OperationPriority.UserActivated,

@@ -171,7 +171,7 @@ namespace RenriVel.Protocols.RalroVan
             }
             try
             {
-                var serverSentEvent = JsonSerializer.Deserialize<ServerSentEvent>(e.Message.Data, JsonSourceGenerationContext.Default.ServerSentEvent) ?? throw new System.ArgumentException();
+                var serverSentEvent = JsonSerializer.Deserialize<ServerSentEvent>(e.Message.Data, RalroVanJsonSourceGenerationContext.Default.ServerSentEvent) ?? throw new System.ArgumentException();
                 // A message that parses proves the connection works, so the backoff starts over.
                 retryCount = 0;
                 if (serverSentEvent.EventType == EventType.CONNECTION)

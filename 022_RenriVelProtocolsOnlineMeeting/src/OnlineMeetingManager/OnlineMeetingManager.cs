@@ -60,7 +60,7 @@ public partial class OnlineMeetingManager : IOnlineMeetingManager, IDisposable
         configurations = new JsonConfigurationCollection<IOnlineMeetingAccountConfiguration>(
             dataStore, this.masterPasswordManager,
             "OnlineMeetingProviders",
-            AccountJsonSourceGenerationContext.Default
+            OnlineMeetingAccountJsonSourceGenerationContext.Default
         );
 
         // Subscribed after loading, so saved accounts go through AddProviders and are never asked
@@ -185,7 +185,7 @@ public partial class OnlineMeetingManager : IOnlineMeetingManager, IDisposable
     [JsonSerializable(typeof(ZoomAccountConfiguration))]
     [JsonSerializable(typeof(OnlineMeetingProperties))]
     [JsonSerializable(typeof(Secret<char>))]
-    private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext
+    private partial class OnlineMeetingAccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext
     {
         public JsonTypeInfo? GetAccountTypeInfo(string typeName, JsonSerializerOptions options)
         {

@@ -19,29 +19,29 @@ internal class InlineConverter : JsonConverter<IInline>
 
         return mdType.GetString() switch
         {
-            "COLOR" => Deserialize(JsonSourceGenerationContext.Default.Color, ref root),
-            "EMOJI" => Deserialize(JsonSourceGenerationContext.Default.Emoji, ref root),
-            "INLINE_CODE" => Deserialize(JsonSourceGenerationContext.Default.InlineCode, ref root),
-            "BOLD" => Deserialize(JsonSourceGenerationContext.Default.Bold, ref root),
-            "ITALIC" => Deserialize(JsonSourceGenerationContext.Default.Italic, ref root),
-            "STRIKE" => Deserialize(JsonSourceGenerationContext.Default.Strike, ref root),
-            "PLAIN_TEXT" => Deserialize(JsonSourceGenerationContext.Default.Plain, ref root),
+            "COLOR" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Color, ref root),
+            "EMOJI" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Emoji, ref root),
+            "INLINE_CODE" => Deserialize(RocketChatJsonSourceGenerationContext.Default.InlineCode, ref root),
+            "BOLD" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Bold, ref root),
+            "ITALIC" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Italic, ref root),
+            "STRIKE" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Strike, ref root),
+            "PLAIN_TEXT" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Plain, ref root),
             "INLINE_KATEX" => Deserialize(
-                JsonSourceGenerationContext.Default.InlineKaTeX,
+                RocketChatJsonSourceGenerationContext.Default.InlineKaTeX,
                 ref root
             ),
-            "IMAGE" => Deserialize(JsonSourceGenerationContext.Default.Image, ref root),
-            "LINK" => Deserialize(JsonSourceGenerationContext.Default.Link, ref root),
+            "IMAGE" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Image, ref root),
+            "LINK" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Link, ref root),
             "MENTION_USER" => Deserialize(
-                JsonSourceGenerationContext.Default.UserMention,
+                RocketChatJsonSourceGenerationContext.Default.UserMention,
                 ref root
             ),
             "MENTION_CHANNEL" => Deserialize(
-                JsonSourceGenerationContext.Default.ChannelMention,
+                RocketChatJsonSourceGenerationContext.Default.ChannelMention,
                 ref root
             ),
             "TIMESTAMP" => Deserialize(
-                JsonSourceGenerationContext.Default.MarkdownTimestamp,
+                RocketChatJsonSourceGenerationContext.Default.MarkdownTimestamp,
                 ref root
             ),
             _ => null
@@ -60,91 +60,91 @@ internal class InlineConverter : JsonConverter<IInline>
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Color
+                    RocketChatJsonSourceGenerationContext.Default.Color
                 );
                 break;
             case Emoji v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Emoji
+                    RocketChatJsonSourceGenerationContext.Default.Emoji
                 );
                 break;
             case InlineCode v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.InlineCode
+                    RocketChatJsonSourceGenerationContext.Default.InlineCode
                 );
                 break;
             case Bold v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Bold
+                    RocketChatJsonSourceGenerationContext.Default.Bold
                 );
                 break;
             case Italic v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Italic
+                    RocketChatJsonSourceGenerationContext.Default.Italic
                 );
                 break;
             case Strike v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Strike
+                    RocketChatJsonSourceGenerationContext.Default.Strike
                 );
                 break;
             case Plain v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Plain
+                    RocketChatJsonSourceGenerationContext.Default.Plain
                 );
                 break;
             case InlineKaTeX v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.InlineKaTeX
+                    RocketChatJsonSourceGenerationContext.Default.InlineKaTeX
                 );
                 break;
             case Image v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Image
+                    RocketChatJsonSourceGenerationContext.Default.Image
                 );
                 break;
             case Link v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Link
+                    RocketChatJsonSourceGenerationContext.Default.Link
                 );
                 break;
             case UserMention v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.UserMention
+                    RocketChatJsonSourceGenerationContext.Default.UserMention
                 );
                 break;
             case ChannelMention v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.ChannelMention
+                    RocketChatJsonSourceGenerationContext.Default.ChannelMention
                 );
                 break;
             case Timestamp v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.MarkdownTimestamp
+                    RocketChatJsonSourceGenerationContext.Default.MarkdownTimestamp
                 );
                 break;
         }

@@ -19,55 +19,55 @@ internal class MarkdownCoverter : JsonConverter<MarkdownNode>
 
         return mdType.GetString() switch
         {
-            "BLOCKQUOTE" => Deserialize(JsonSourceGenerationContext.Default.Blockquote, ref root),
+            "BLOCKQUOTE" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Blockquote, ref root),
             "ORDERED_LIST" => Deserialize(
-                JsonSourceGenerationContext.Default.OrderedList,
+                RocketChatJsonSourceGenerationContext.Default.OrderedList,
                 ref root
             ),
             "UNORDERED_LIST" => Deserialize(
-                JsonSourceGenerationContext.Default.UnorderedList,
+                RocketChatJsonSourceGenerationContext.Default.UnorderedList,
                 ref root
             ),
             "LIST_ITEM" => Deserialize(
-                JsonSourceGenerationContext.Default.ListItem,
+                RocketChatJsonSourceGenerationContext.Default.ListItem,
                 ref root
             ),
-            "TASKS" => Deserialize(JsonSourceGenerationContext.Default.Tasks, ref root),
-            "TASK" => Deserialize(JsonSourceGenerationContext.Default.Task, ref root),
-            "CODE_LINE" => Deserialize(JsonSourceGenerationContext.Default.CodeLine, ref root),
-            "COLOR" => Deserialize(JsonSourceGenerationContext.Default.Color, ref root),
-            "BIG_EMOJI" => Deserialize(JsonSourceGenerationContext.Default.BigEmoji, ref root),
-            "EMOJI" => Deserialize(JsonSourceGenerationContext.Default.Emoji, ref root),
-            "CODE" => Deserialize(JsonSourceGenerationContext.Default.Code, ref root),
+            "TASKS" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Tasks, ref root),
+            "TASK" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Task, ref root),
+            "CODE_LINE" => Deserialize(RocketChatJsonSourceGenerationContext.Default.CodeLine, ref root),
+            "COLOR" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Color, ref root),
+            "BIG_EMOJI" => Deserialize(RocketChatJsonSourceGenerationContext.Default.BigEmoji, ref root),
+            "EMOJI" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Emoji, ref root),
+            "CODE" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Code, ref root),
             "INLINE_CODE" => Deserialize(
-                JsonSourceGenerationContext.Default.InlineCode,
+                RocketChatJsonSourceGenerationContext.Default.InlineCode,
                 ref root
             ),
-            "HEADING" => Deserialize(JsonSourceGenerationContext.Default.Heading, ref root),
-            "QUOTE" => Deserialize(JsonSourceGenerationContext.Default.Quote, ref root),
-            "BOLD" => Deserialize(JsonSourceGenerationContext.Default.Bold, ref root),
-            "ITALIC" => Deserialize(JsonSourceGenerationContext.Default.Italic, ref root),
-            "STRIKE" => Deserialize(JsonSourceGenerationContext.Default.Strike, ref root),
-            "PLAIN_TEXT" => Deserialize(JsonSourceGenerationContext.Default.Plain, ref root),
-            "LINE_BREAK" => Deserialize(JsonSourceGenerationContext.Default.LineBreak, ref root),
-            "KATEX" => Deserialize(JsonSourceGenerationContext.Default.KaTeX, ref root),
+            "HEADING" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Heading, ref root),
+            "QUOTE" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Quote, ref root),
+            "BOLD" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Bold, ref root),
+            "ITALIC" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Italic, ref root),
+            "STRIKE" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Strike, ref root),
+            "PLAIN_TEXT" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Plain, ref root),
+            "LINE_BREAK" => Deserialize(RocketChatJsonSourceGenerationContext.Default.LineBreak, ref root),
+            "KATEX" => Deserialize(RocketChatJsonSourceGenerationContext.Default.KaTeX, ref root),
             "INLINE_KATEX" => Deserialize(
-                JsonSourceGenerationContext.Default.InlineKaTeX,
+                RocketChatJsonSourceGenerationContext.Default.InlineKaTeX,
                 ref root
             ),
-            "PARAGRAPH" => Deserialize(JsonSourceGenerationContext.Default.Paragraph, ref root),
-            "IMAGE" => Deserialize(JsonSourceGenerationContext.Default.Image, ref root),
-            "LINK" => Deserialize(JsonSourceGenerationContext.Default.Link, ref root),
+            "PARAGRAPH" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Paragraph, ref root),
+            "IMAGE" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Image, ref root),
+            "LINK" => Deserialize(RocketChatJsonSourceGenerationContext.Default.Link, ref root),
             "MENTION_USER" => Deserialize(
-                JsonSourceGenerationContext.Default.UserMention,
+                RocketChatJsonSourceGenerationContext.Default.UserMention,
                 ref root
             ),
             "MENTION_CHANNEL" => Deserialize(
-                JsonSourceGenerationContext.Default.ChannelMention,
+                RocketChatJsonSourceGenerationContext.Default.ChannelMention,
                 ref root
             ),
             "TIMESTAMP" => Deserialize(
-                JsonSourceGenerationContext.Default.MarkdownTimestamp,
+                RocketChatJsonSourceGenerationContext.Default.MarkdownTimestamp,
                 ref root
             ),
             _ => null
@@ -86,189 +86,189 @@ internal class MarkdownCoverter : JsonConverter<MarkdownNode>
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Blockquote
+                    RocketChatJsonSourceGenerationContext.Default.Blockquote
                 );
                 break;
             case OrderedList v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.OrderedList
+                    RocketChatJsonSourceGenerationContext.Default.OrderedList
                 );
                 break;
             case UnorderedList v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.UnorderedList
+                    RocketChatJsonSourceGenerationContext.Default.UnorderedList
                 );
                 break;
             case ListItem v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.ListItem
+                    RocketChatJsonSourceGenerationContext.Default.ListItem
                 );
                 break;
             case Tasks v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Tasks
+                    RocketChatJsonSourceGenerationContext.Default.Tasks
                 );
                 break;
             case Task v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Task
+                    RocketChatJsonSourceGenerationContext.Default.Task
                 );
                 break;
             case CodeLine v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.CodeLine
+                    RocketChatJsonSourceGenerationContext.Default.CodeLine
                 );
                 break;
             case Color v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Color
+                    RocketChatJsonSourceGenerationContext.Default.Color
                 );
                 break;
             case BigEmoji v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.BigEmoji
+                    RocketChatJsonSourceGenerationContext.Default.BigEmoji
                 );
                 break;
             case Emoji v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Emoji
+                    RocketChatJsonSourceGenerationContext.Default.Emoji
                 );
                 break;
             case Code v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Code
+                    RocketChatJsonSourceGenerationContext.Default.Code
                 );
                 break;
             case InlineCode v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.InlineCode
+                    RocketChatJsonSourceGenerationContext.Default.InlineCode
                 );
                 break;
             case Heading v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Heading
+                    RocketChatJsonSourceGenerationContext.Default.Heading
                 );
                 break;
             case Quote v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Quote
+                    RocketChatJsonSourceGenerationContext.Default.Quote
                 );
                 break;
             case Bold v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Bold
+                    RocketChatJsonSourceGenerationContext.Default.Bold
                 );
                 break;
             case Italic v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Italic
+                    RocketChatJsonSourceGenerationContext.Default.Italic
                 );
                 break;
             case Strike v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Strike
+                    RocketChatJsonSourceGenerationContext.Default.Strike
                 );
                 break;
             case Plain v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Plain
+                    RocketChatJsonSourceGenerationContext.Default.Plain
                 );
                 break;
             case LineBreak v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.LineBreak
+                    RocketChatJsonSourceGenerationContext.Default.LineBreak
                 );
                 break;
             case KaTeX v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.KaTeX
+                    RocketChatJsonSourceGenerationContext.Default.KaTeX
                 );
                 break;
             case InlineKaTeX v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.InlineKaTeX
+                    RocketChatJsonSourceGenerationContext.Default.InlineKaTeX
                 );
                 break;
             case Paragraph v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Paragraph
+                    RocketChatJsonSourceGenerationContext.Default.Paragraph
                 );
                 break;
             case Image v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Image
+                    RocketChatJsonSourceGenerationContext.Default.Image
                 );
                 break;
             case Link v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.Link
+                    RocketChatJsonSourceGenerationContext.Default.Link
                 );
                 break;
             case UserMention v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.UserMention
+                    RocketChatJsonSourceGenerationContext.Default.UserMention
                 );
                 break;
             case ChannelMention v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.ChannelMention
+                    RocketChatJsonSourceGenerationContext.Default.ChannelMention
                 );
                 break;
             case Timestamp v:
                 JsonSerializer.Serialize(
                     writer,
                     v,
-                    JsonSourceGenerationContext.Default.MarkdownTimestamp
+                    RocketChatJsonSourceGenerationContext.Default.MarkdownTimestamp
                 );
                 break;
         }

@@ -39,7 +39,7 @@ namespace RenriVel.Protocols.CloudStorage.CloudStorageManager
         [JsonSerializable(typeof(RenriVel.Protocols.CloudStorage.VBoxxCloud.VboxxCloudCloudStorageProvider))]
         [JsonSerializable(typeof(CloudStorageProviderBase))]
         [JsonSerializable(typeof(CloudStorageProviderConfigurationBase))]                        
-        private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext
+        private partial class CloudStorageAccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext
         {
         }
     }

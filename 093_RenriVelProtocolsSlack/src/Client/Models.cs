@@ -1601,7 +1601,7 @@ namespace RenriVel.Protocols.Slack.Client
 	[JsonSerializable(typeof(UserStatusChange))]
 	[JsonSerializable(typeof(SlackMessageSend))]
 	[JsonSerializable(typeof(ClientCountsResponse))]
-	internal partial class JsonSourceGenerationContext : JsonSerializerContext
+	internal partial class SlackJsonSourceGenerationContext : JsonSerializerContext
 	{
 	}
 }

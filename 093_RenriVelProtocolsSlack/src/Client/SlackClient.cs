@@ -51,19 +51,19 @@ namespace RenriVel.Protocols.Slack.Client
         }
 
         public Task<SlackLogonUserInfo.Rootobject> GetLogonUserInfoAsync(CancellationToken cancellationToken)
-            => ExecuteRequest("auth.test", JsonSourceGenerationContext.Default.LogonUserInfoRootobject,
+            => ExecuteRequest("auth.test", SlackJsonSourceGenerationContext.Default.LogonUserInfoRootobject,
                 cancellationToken);
 
         public Task<SlackCustomEmojis.Rootobject> GetCustomEmojiListAsync(
             CancellationToken cancellationToken)
-            => ExecuteRequest("emoji.list", JsonSourceGenerationContext.Default.CustomEmojisRootobject,
+            => ExecuteRequest("emoji.list", SlackJsonSourceGenerationContext.Default.CustomEmojisRootobject,
                 cancellationToken);
 
         public Task<SlackUser.Rootobject> GetUsersAsync(PageInfo pageInfo, CancellationToken cancellationToken)
         {
             var parameters = new Dictionary<string, string>();
             AddPageInfo(pageInfo, parameters);
-            return ExecuteRequest("users.list", JsonSourceGenerationContext.Default.UserRootobject, cancellationToken,
+            return ExecuteRequest("users.list", SlackJsonSourceGenerationContext.Default.UserRootobject, cancellationToken,
                 parameters);
         }
 
@@ -75,7 +75,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "types", "public_channel,private_channel,mpim,im" }
             };
             AddPageInfo(pageInfo, parameters);
-            return ExecuteRequest("conversations.list", JsonSourceGenerationContext.Default.ChannelRootobject,
+            return ExecuteRequest("conversations.list", SlackJsonSourceGenerationContext.Default.ChannelRootobject,
                 cancellationToken, parameters);
         }
 
@@ -86,7 +86,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "channel", channelId }
             };
-            return ExecuteRequest("conversations.info", JsonSourceGenerationContext.Default.ChannelInfoRootobject,
+            return ExecuteRequest("conversations.info", SlackJsonSourceGenerationContext.Default.ChannelInfoRootobject,
                 cancellationToken, parameters);
         }
 
@@ -98,7 +98,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "channel", channelId },
                 { "ts", timestamp }
             };
-            return ExecuteRequest("conversations.mark", JsonSourceGenerationContext.Default.EmptyResponse,
+            return ExecuteRequest("conversations.mark", SlackJsonSourceGenerationContext.Default.EmptyResponse,
                 cancellationToken, parameters);
         }
 
@@ -124,7 +124,7 @@ namespace RenriVel.Protocols.Slack.Client
 
             AddPageInfo(pageInfo, parameters);
             return ExecuteRequest("conversations.history",
-                JsonSourceGenerationContext.Default.CommunicationHistoryRootobject, cancellationToken, parameters);
+                SlackJsonSourceGenerationContext.Default.CommunicationHistoryRootobject, cancellationToken, parameters);
         }
 
         public Task<SlackThreadHistory.Rootobject> GetThreadHistoryAsync(string channelId, string thread,
@@ -137,7 +137,7 @@ namespace RenriVel.Protocols.Slack.Client
             };
             AddPageInfo(pageInfo, parameters);
             return ExecuteRequest("conversations.replies",
-                JsonSourceGenerationContext.Default.ThreadHistoryRootobject, cancellationToken, parameters);
+                SlackJsonSourceGenerationContext.Default.ThreadHistoryRootobject, cancellationToken, parameters);
         }
 
         public Task<SlackUserPresence.Rootobject> GetUserPresence(string userId, CancellationToken cancellationToken)
@@ -146,7 +146,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "user", userId }
             };
-            return ExecuteRequest("users.getPresence", JsonSourceGenerationContext.Default.UserPresenceRootobject,
+            return ExecuteRequest("users.getPresence", SlackJsonSourceGenerationContext.Default.UserPresenceRootobject,
                 cancellationToken, parameters, throwsException: false);
         }
 
@@ -156,7 +156,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "user", userId }
             };
-            return ExecuteRequest("users.info", JsonSourceGenerationContext.Default.UserInfoRootobject,
+            return ExecuteRequest("users.info", SlackJsonSourceGenerationContext.Default.UserInfoRootobject,
                 cancellationToken, parameters, throwsException: false);
         }
 
@@ -166,7 +166,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "bot", botId }
             };
-            return ExecuteRequest("bots.info", JsonSourceGenerationContext.Default.BotInfoRootobject, cancellationToken,
+            return ExecuteRequest("bots.info", SlackJsonSourceGenerationContext.Default.BotInfoRootobject, cancellationToken,
                 parameters, throwsException: false);
         }
 
@@ -179,7 +179,7 @@ namespace RenriVel.Protocols.Slack.Client
             };
             AddPageInfo(pageInfo, parameters);
             return ExecuteRequest("conversations.members",
-                JsonSourceGenerationContext.Default.ConversationMembersRootobject, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.ConversationMembersRootobject, cancellationToken, parameters,
                 throwsException: false);
         }
 
@@ -194,7 +194,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "thread_ts", thread }
             };
 
-            return ExecuteRequest("chat.postMessage", JsonSourceGenerationContext.Default.SlackMessageSend,
+            return ExecuteRequest("chat.postMessage", SlackJsonSourceGenerationContext.Default.SlackMessageSend,
                 cancellationToken, parameters, httpMethod: HttpMethod.Post);
         }
 
@@ -208,14 +208,14 @@ namespace RenriVel.Protocols.Slack.Client
             };
 
             return await ExecuteRequest("files.getUploadURLExternal",
-                JsonSourceGenerationContext.Default.UploadFileRootobject, cancellationToken, parameters)
+                SlackJsonSourceGenerationContext.Default.UploadFileRootobject, cancellationToken, parameters)
                 .ConfigureAwait(false);
         }
 
         public async Task<ClientCountsResponse> GetClientCounts(CancellationToken cancellationToken)
         {
             return await ExecuteRequest("client.counts",
-                    JsonSourceGenerationContext.Default.ClientCountsResponse, cancellationToken)
+                    SlackJsonSourceGenerationContext.Default.ClientCountsResponse, cancellationToken)
                 .ConfigureAwait(false);
         }
 
@@ -235,12 +235,12 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 {
                     "files", JsonSerializer.Serialize([new SlackCompleteUploadFile { id = fileId, title = fileName }],
-                        JsonSourceGenerationContext.Default.SlackCompleteUploadFileArray)
+                        SlackJsonSourceGenerationContext.Default.SlackCompleteUploadFileArray)
                 }
             };
 
             await ExecuteRequest("files.completeUploadExternal",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, completeParameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, completeParameters,
                 HttpMethod.Post).ConfigureAwait(false);
 
             return await GetFileInfoAsync(fileId, cancellationToken).ConfigureAwait(false);
@@ -265,7 +265,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "file", id }
             };
-            return ExecuteRequest("files.delete", JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken,
+            return ExecuteRequest("files.delete", SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken,
                 parameters);
         }
 
@@ -275,7 +275,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "file", fileId }
             };
-            return ExecuteRequest("files.info", JsonSourceGenerationContext.Default.FileInfoRootobject,
+            return ExecuteRequest("files.info", SlackJsonSourceGenerationContext.Default.FileInfoRootobject,
                 cancellationToken, parameters);
         }
 
@@ -288,7 +288,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "ts", ts },
                 { "as_user", "true" }
             };
-            return ExecuteRequest("chat.delete", JsonSourceGenerationContext.Default.MessageDeleteRootobject,
+            return ExecuteRequest("chat.delete", SlackJsonSourceGenerationContext.Default.MessageDeleteRootobject,
                 cancellationToken, parameters, HttpMethod.Post);
         }
 
@@ -303,7 +303,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "highlight", "false" },
                 { "sort", "timestamp" }
             };
-            return ExecuteRequest("search.messages", JsonSourceGenerationContext.Default.SearchMessagesRootobject,
+            return ExecuteRequest("search.messages", SlackJsonSourceGenerationContext.Default.SearchMessagesRootobject,
                 cancellationToken, parameters);
         }
 
@@ -355,7 +355,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "presence", away ? "away" : "auto" }
             };
-            return ExecuteRequest("users.setPresence", JsonSourceGenerationContext.Default.UserPresenceRootobject,
+            return ExecuteRequest("users.setPresence", SlackJsonSourceGenerationContext.Default.UserPresenceRootobject,
                 cancellationToken, parameters, HttpMethod.Post);
         }
 
@@ -372,11 +372,11 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 {
                     "profile",
-                    JsonSerializer.Serialize(status, JsonSourceGenerationContext.Default.SlackUserStatusProfile)
+                    JsonSerializer.Serialize(status, SlackJsonSourceGenerationContext.Default.SlackUserStatusProfile)
                 }
             };
 
-            return ExecuteRequest("users.profile.set", JsonSourceGenerationContext.Default.UserProfileRootobject,
+            return ExecuteRequest("users.profile.set", SlackJsonSourceGenerationContext.Default.UserProfileRootobject,
                 cancellationToken, parameters, HttpMethod.Post);
         }
 
@@ -386,7 +386,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "user", user }
             };
-            return ExecuteRequest("users.profile.get", JsonSourceGenerationContext.Default.UserProfileRootobject,
+            return ExecuteRequest("users.profile.get", SlackJsonSourceGenerationContext.Default.UserProfileRootobject,
                 cancellationToken, parameters, HttpMethod.Post);
         }
 
@@ -399,7 +399,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "reactions", "1" },
                 { "after_ts", nextPageCursor }
             };
-            return ExecuteRequest("activity.mentions", JsonSourceGenerationContext.Default.MentionsRootobject,
+            return ExecuteRequest("activity.mentions", SlackJsonSourceGenerationContext.Default.MentionsRootobject,
                 cancellationToken, parameters, HttpMethod.Post);
         }
 
@@ -412,7 +412,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "cursor", nextPageCursor }
             };
             return ExecuteRequest("stars.list",
-                JsonSourceGenerationContext.Default.StarsRootobject, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.StarsRootobject, cancellationToken, parameters,
                 httpMethod: HttpMethod.Get);
         }
 
@@ -424,7 +424,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "timestamp", messageId }
             };
             return ExecuteRequest("stars.add",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -436,7 +436,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "timestamp", messageId }
             };
             return ExecuteRequest("stars.remove",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -450,7 +450,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "return_im", null },
                 { "users", string.Join(",", users) }
             };
-            return ExecuteRequest("conversations.open", JsonSourceGenerationContext.Default.CreateChannelRootobject,
+            return ExecuteRequest("conversations.open", SlackJsonSourceGenerationContext.Default.CreateChannelRootobject,
                 cancellationToken,
                 parameters, HttpMethod.Post);
         }
@@ -460,7 +460,7 @@ namespace RenriVel.Protocols.Slack.Client
             // A missing all_notifications_prefs key becomes an empty string, which JsonSerializer
             // rejects with a JsonException.
             return JsonSerializer.Deserialize(
-                (await GetUserPrefs(cancellationToken).ConfigureAwait(false))["all_notifications_prefs"]?.ToString() ?? "", JsonSourceGenerationContext.Default.UserPrefsRootobject);
+                (await GetUserPrefs(cancellationToken).ConfigureAwait(false))["all_notifications_prefs"]?.ToString() ?? "", SlackJsonSourceGenerationContext.Default.UserPrefsRootobject);
         }
 
         public async Task<bool> ShouldDisplayRealNames(CancellationToken cancellationToken)
@@ -492,7 +492,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "full", "true" }
             };
             return ExecuteRequest("reactions.get",
-                JsonSourceGenerationContext.Default.ReactionsRootobject,
+                SlackJsonSourceGenerationContext.Default.ReactionsRootobject,
                 cancellationToken, parameters, HttpMethod.Post);
         }
 
@@ -505,7 +505,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "timestamp", messageId }
             };
             return ExecuteRequest("reactions.add",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -518,7 +518,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "timestamp", messageId }
             };
             return ExecuteRequest("reactions.remove",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -530,7 +530,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "time", ((int)time.TotalSeconds).ToString() }
             };
             return ExecuteRequest("reminders.add",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -542,7 +542,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "users", string.Join(',', users) }
             };
             return ExecuteRequest("conversations.invite",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -554,7 +554,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "user", user }
             };
             return ExecuteRequest("conversations.kick",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -565,7 +565,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "channel", channel }
             };
             return ExecuteRequest("conversations.archive",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -576,7 +576,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "channel", channel }
             };
             return ExecuteRequest("conversations.unarchive",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -587,7 +587,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "channel", channel }
             };
             return ExecuteRequest("conversations.leave",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -598,7 +598,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "channel", channel }
             };
             return ExecuteRequest("conversations.join",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -610,7 +610,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "name", name }
             };
             return ExecuteRequest("conversations.rename",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -622,7 +622,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "purpose", purpose }
             };
             return ExecuteRequest("conversations.setPurpose",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -634,7 +634,7 @@ namespace RenriVel.Protocols.Slack.Client
                 { "topic", topic }
             };
             return ExecuteRequest("conversations.setTopic",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
                 httpMethod: HttpMethod.Post);
         }
 
@@ -650,7 +650,7 @@ namespace RenriVel.Protocols.Slack.Client
                 parameters.Add("is_private", "true");
             }
 
-            return ExecuteRequest("conversations.create", JsonSourceGenerationContext.Default.CreateChannelRootobject,
+            return ExecuteRequest("conversations.create", SlackJsonSourceGenerationContext.Default.CreateChannelRootobject,
                 cancellationToken, parameters, HttpMethod.Post);
         }
 
@@ -661,13 +661,13 @@ namespace RenriVel.Protocols.Slack.Client
                 { "num_minutes", minutes.ToString() }
             };
             return ExecuteRequest("dnd.setSnooze",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters, HttpMethod.Post);
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters, HttpMethod.Post);
         }
 
         public Task EndSnooze(CancellationToken cancellationToken)
         {
             return ExecuteRequest("dnd.endSnooze",
-                JsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, httpMethod: HttpMethod.Post);
+                SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, httpMethod: HttpMethod.Post);
         }
 
         public Task<SlackSnoozeInfo.Rootobject> GetUserSnoozeInfo(string user, CancellationToken cancellationToken)
@@ -676,7 +676,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "user", user }
             };
-            return ExecuteRequest("dnd.info", JsonSourceGenerationContext.Default.SnoozeInfoRootobject,
+            return ExecuteRequest("dnd.info", SlackJsonSourceGenerationContext.Default.SnoozeInfoRootobject,
                 cancellationToken, parameters, HttpMethod.Post);
         }
 
@@ -694,7 +694,7 @@ namespace RenriVel.Protocols.Slack.Client
             {
                 { "users", string.Join<string>(',' ,users) }
             };
-            return ExecuteRequest("dnd.teamInfo", JsonSourceGenerationContext.Default.UsersSnoozeInfoRootobject,
+            return ExecuteRequest("dnd.teamInfo", SlackJsonSourceGenerationContext.Default.UsersSnoozeInfoRootobject,
                 cancellationToken, parameters, HttpMethod.Post);
         }
 
@@ -738,7 +738,7 @@ namespace RenriVel.Protocols.Slack.Client
                 {
                     ex.Data.Add("parameters",
                         JsonSerializer.Serialize(parameters,
-                            JsonSourceGenerationContext.Default.DictionaryStringString));
+                            SlackJsonSourceGenerationContext.Default.DictionaryStringString));
                 }
 
                 ex.Data.Add("response", json);
@@ -758,7 +758,7 @@ namespace RenriVel.Protocols.Slack.Client
                 {
                     slackEx.Data.Add("parameters", 
                         JsonSerializer.Serialize(parameters, 
-                            JsonSourceGenerationContext.Default.DictionaryStringString));
+                            SlackJsonSourceGenerationContext.Default.DictionaryStringString));
                 }
 
                 slackEx.Data.Add("response", json);
@@ -861,7 +861,7 @@ namespace RenriVel.Protocols.Slack.Client
         public async Task ListenAsync(string[] observedUsers, CancellationToken cancellationToken)
         {
             var response = await this.ExecuteRequest("rtm.connect",
-                    JsonSourceGenerationContext.Default.RtmConnectRootobject,
+                    SlackJsonSourceGenerationContext.Default.RtmConnectRootobject,
                     cancellationToken);
             await ListenAsync(response!.url, observedUsers, cancellationToken).ConfigureAwait(false);
         }
@@ -887,7 +887,7 @@ namespace RenriVel.Protocols.Slack.Client
                 {
                     using var stream = await ReceiveAsync(webSocket, cancellationToken).ConfigureAwait(false);
 
-                    var evt = Deserialize(stream, JsonSourceGenerationContext.Default.SlackEvent);
+                    var evt = Deserialize(stream, SlackJsonSourceGenerationContext.Default.SlackEvent);
                     // The event queue gets the first chance at every typed event. Only events it
                     // declines fall through to the switch below.
                     if (!string.IsNullOrEmpty(evt.type) && await eventQueue
@@ -906,12 +906,12 @@ namespace RenriVel.Protocols.Slack.Client
                         case "pref_change":
                         {
                             var evtPref =
-                                Deserialize(stream, JsonSourceGenerationContext.Default.SlackPrefChangeEvent);
+                                Deserialize(stream, SlackJsonSourceGenerationContext.Default.SlackPrefChangeEvent);
                             switch (evtPref.name)
                             {
                                 case "all_notifications_prefs":
                                     var preferences = JsonSerializer.Deserialize(evtPref.value.ToString() ?? string.Empty,
-                                        JsonSourceGenerationContext.Default.UserPrefsRootobject);
+                                        SlackJsonSourceGenerationContext.Default.UserPrefsRootobject);
                                     ChannelSubscriptionChanged?.Invoke(this, preferences);
                                     // continue and break both move on to the next message here,
                                     // since nothing follows the switch.
@@ -1010,7 +1010,7 @@ namespace RenriVel.Protocols.Slack.Client
             };
 
             string json =
-                JsonSerializer.Serialize(user, JsonSourceGenerationContext.Default.SlackTypingEvent);
+                JsonSerializer.Serialize(user, SlackJsonSourceGenerationContext.Default.SlackTypingEvent);
             await webSocket.SendAsync(Encoding.UTF8.GetBytes(json), WebSocketMessageType.Text,
                 true, cancellationToken);
         }
@@ -1023,7 +1023,7 @@ namespace RenriVel.Protocols.Slack.Client
                 type = "presence_sub",
                 ids = observedUsers
             };
-            await SendAsync(client, sub, JsonSourceGenerationContext.Default.PresenceSubscription, cancellationToken);
+            await SendAsync(client, sub, SlackJsonSourceGenerationContext.Default.PresenceSubscription, cancellationToken);
         }
 
         private async Task<Stream> ReceiveAsync(ClientWebSocket client, CancellationToken cancellationToken)

@@ -49,7 +49,7 @@ public class SlackEmojiParser
         // Try to read the emojis from the resources
         using (var jsonStream = ReadResource("emoji.json"))
         {
-            var emojis = JsonSerializer.Deserialize(jsonStream, JsonSourceGenerationContext.Default.SlackEmojiArray);
+            var emojis = JsonSerializer.Deserialize(jsonStream, EmojiJsonSourceGenerationContext.Default.SlackEmojiArray);
             // If deserialization yields null, the parser gets an empty array, so every lookup
             // returns null or false instead of throwing.
             return new SlackEmojiParser(emojis ?? Array.Empty<SlackEmoji>());

@@ -39,44 +39,10 @@ public sealed partial class MobileAccountManager : AccountManager, IAccountTypeP
     /// </summary>
     static JsonSerializerOptions options => new()
     {
-        TypeInfoResolver = AccountJsonSourceGenerationContext.Default,
+        TypeInfoResolver = MobileAccountJsonSourceGenerationContext.Default,
         NumberHandling = JsonNumberHandling.AllowReadingFromString,
     };
 
     #endregion
 
-    /// <summary>
-    /// Three types share the name UnsupportedFields, so each gets its own TypeInfoPropertyName to
-    /// keep the generated property names from clashing. A configuration type not listed here has no
-    /// generated metadata and cannot be read or written through this context.
-    /// </summary>
-    [JsonSerializable(typeof(IAccountConfiguration))]
-    [JsonSerializable(typeof(MailAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Accounts.Mail.DataFileAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.AirSync.AirSyncAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.CalDav.CalDavAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Exchange.ExchangeAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Gdata.GdataCalendarAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Gdata.GdataContactsAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Gdata.GdataSettingsAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.ImageWay.ImageWaySettingsAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Imap.IceWarpArchiveImapAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Imap.IceWarpDelegatedImapAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Imap.IceWarpPublicFolderImapAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Imap.DelegatedImapAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Imap.PublicFolderImapAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Imap.ImapAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Jabber.JabberAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.OfflineAddressBook.OabAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Pop3.Pop3AccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.SmarterMail.SmarterMailSettingsAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.Smtp.SmtpAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.RalroVan.RalroVanAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Protocols.OnlineMeeting.SmarterMail.SmarterMailAccountConfiguration))]
-    [JsonSerializable(typeof(RenriVel.Contact.UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
-    [JsonSerializable(typeof(RenriVel.Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
-    [JsonSerializable(typeof(RenriVel.Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
-    private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext
-    {
-    }
 }

@@ -111,6 +111,6 @@ namespace RenriVel.Accounts
         [JsonSerializable(typeof(Contact.UnsupportedFields), TypeInfoPropertyName = "ContactUnsupportedFields")]
         [JsonSerializable(typeof(Schedule.Event.UnsupportedFields), TypeInfoPropertyName = "EventUnsupportedFields")]
         [JsonSerializable(typeof(Schedule.Task.UnsupportedFields), TypeInfoPropertyName = "TaskUnsupportedFields")]
-        private partial class AccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext { }
+        private partial class MobileAccountJsonSourceGenerationContext : JsonSerializerContext, IAccountJsonSerializerContext { }
     }
 }

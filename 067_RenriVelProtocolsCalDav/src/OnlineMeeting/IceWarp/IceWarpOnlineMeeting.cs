@@ -40,7 +40,7 @@ namespace RenriVel.Protocols.CalDav.OnlineMeeting.IceWarp
                 });
                 using (var authResponse = await httpClient.PostAsync("iwauthentication.login.plain", authFormContent, cancellationToken).ConfigureAwait(false))
                 {
-                    var authObject = await authResponse.Content.ReadFromJsonAsync(JsonSourceGenerationContext.Default.AuthenticationResponse, cancellationToken: cancellationToken).ConfigureAwait(false);
+                    var authObject = await authResponse.Content.ReadFromJsonAsync(CalDavIceWarpJsonSourceGenerationContext.Default.AuthenticationResponse, cancellationToken: cancellationToken).ConfigureAwait(false);
                     if (authObject == null)
                     {
                         return new OnlineMeetingInfo("ERROR URL");
@@ -55,7 +55,7 @@ namespace RenriVel.Protocols.CalDav.OnlineMeeting.IceWarp
                             new KeyValuePair<string, string>("name", CalDav_base.IceWarpInstantMeetingName),
                         });
                         using var meetNowResponse = await httpClient.PostAsync("conferences.meetFree", meetFormContent, cancellationToken).ConfigureAwait(false);
-                        meetNow = await meetNowResponse.Content.ReadFromJsonAsync(JsonSourceGenerationContext.Default.MeetNowResponse, cancellationToken: cancellationToken).ConfigureAwait(false);
+                        meetNow = await meetNowResponse.Content.ReadFromJsonAsync(CalDavIceWarpJsonSourceGenerationContext.Default.MeetNowResponse, cancellationToken: cancellationToken).ConfigureAwait(false);
                     }
                     else
                     {
@@ -64,7 +64,7 @@ namespace RenriVel.Protocols.CalDav.OnlineMeeting.IceWarp
                             new KeyValuePair<string, string>("name", CalDav_base.IceWarpInstantMeetingName),
                         });
                         using var meetNowResponse = await httpClient.PostAsync("conferences.meetNow", meetFormContent, cancellationToken).ConfigureAwait(false);
-                        meetNow = await meetNowResponse.Content.ReadFromJsonAsync(JsonSourceGenerationContext.Default.MeetNowResponse, cancellationToken: cancellationToken).ConfigureAwait(false);
+                        meetNow = await meetNowResponse.Content.ReadFromJsonAsync(CalDavIceWarpJsonSourceGenerationContext.Default.MeetNowResponse, cancellationToken: cancellationToken).ConfigureAwait(false);
 
                         // The session token is logged out after the meeting is created, so no
                         // session is left open.

@@ -10,7 +10,7 @@ namespace RenriVel.Protocols.CalDav.OnlineMeeting.IceWarp
     [JsonSourceGenerationOptions(PropertyNameCaseInsensitive = true)]    
     [JsonSerializable(typeof(TAuthenticationResponse))]
     [JsonSerializable(typeof(TMeetNowResponse))]
-    internal partial class JsonSourceGenerationContext : JsonSerializerContext
+    internal partial class CalDavIceWarpJsonSourceGenerationContext : JsonSerializerContext
     {
     }
 }

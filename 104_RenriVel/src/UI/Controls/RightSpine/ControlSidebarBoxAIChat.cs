@@ -155,7 +155,7 @@ public partial class ControlSidebarBoxAIChat : ControlSidebarBox, IAIChatContext
                         return;
                     var serializedAvailableModels = JsonSerializer.Serialize(
                         newAvailableModels,
-                        JsonSourceGenerationContext.Default.AvailableModelArray);
+                        AIJsonSourceGenerationContext.Default.AvailableModelArray);
                     // The fetched list is saved immediately so ConfigureAgent can load it at the
                     // next start without waiting for the service.
                     RenriVel.Program.Settings.SetDynamicKeyStringValue(
@@ -232,7 +232,7 @@ public partial class ControlSidebarBoxAIChat : ControlSidebarBox, IAIChatContext
                 {
                     AvailableModel[]? savedAvailableModels = System.Text.Json.JsonSerializer.Deserialize(
                         availableModelsJson,
-                        JsonSourceGenerationContext.Default.AvailableModelArray);
+                        AIJsonSourceGenerationContext.Default.AvailableModelArray);
                     if (savedAvailableModels is { Length: > 0 })
                     {
                         availableModels.Clear();
