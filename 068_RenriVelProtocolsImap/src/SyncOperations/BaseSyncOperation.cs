@@ -352,7 +352,6 @@ internal abstract partial class BaseSyncOperation
         }
     }
 
-    public async Task ExecuteAsync(CancellationToken cancellationToken) => await ExecuteInternalAsync(cancellationToken);
     protected abstract Task ExecuteInternalAsync(CancellationToken cancellationToken);
 
     protected abstract void UpdatedItemWrittenToDB(in SyncItem t);

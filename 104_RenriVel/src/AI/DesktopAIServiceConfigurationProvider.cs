@@ -4,7 +4,7 @@ using RenriVel.AI.Chat;
 using RenriVel.Protocols.AI;
 using RenriVel.Security;
 using RenriVel.Settings;
-using RenriVel.Storage.Data.KeyValueStore;
+using static RenriVel.Storage.Data.KeyValueStore;
 
 namespace RenriVel.AI;
 

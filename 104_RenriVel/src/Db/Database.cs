@@ -18,7 +18,7 @@ using System.Windows.Forms;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Data;
 using RenriVel.UI.Forms;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 using Microsoft.Search.Interop;
 using Timer = System.Windows.Forms.Timer;
 

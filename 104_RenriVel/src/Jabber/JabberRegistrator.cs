@@ -15,7 +15,7 @@ using System.Diagnostics;
 using jabber.protocol.x;
 using RenriVel.UI;
 using RenriVel.Resources.Protocols;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Controls;
 

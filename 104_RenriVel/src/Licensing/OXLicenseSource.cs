@@ -11,7 +11,7 @@ using RenriVel.Common.UI;
 using RenriVel.Contact;
 using RenriVel.Licensing.Restrictions;
 using RenriVel.Utils;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 
 using Microsoft.Win32;
 

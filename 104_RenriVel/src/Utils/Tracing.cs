@@ -15,6 +15,8 @@ namespace RenriVel.Utils
     {
         internal static System.Diagnostics.TraceSwitch XMPPTrace = new("xmpptrace", "Trace XMPP");
 
+        internal static System.Diagnostics.TraceSwitch ImapTrace = new("imaptrace", "Trace imap");
+
         internal static System.Diagnostics.TraceSwitch SystemNetTrace = new("System.Net", "Trace network");
 
         internal static System.Diagnostics.TraceSwitch SystemNetSocketsTrace = new("System.Net.Sockets", "Trace net sockets");

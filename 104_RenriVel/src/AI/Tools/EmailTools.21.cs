@@ -202,39 +202,6 @@ static partial class EmailTools
         public required string FolderID { get; init; }
     }
 
-    [AIFunction, McpServerTool(UseStructuredContent = true, Title = nameof(CheckEmailFolderStatusTitle), Destructive = false, ReadOnly = true), LocalizedDescription<MCP>]
-    [return: LocalizedDescription<MCP>]
-    public static EmailFolderStatusDto CheckEmailFolderStatus(
-        ValidationUtils validationUtils,
-        [ValidationParameter, LocalizedDescription<MCP>] string folderID
-    )
-    {
-        validationUtils.ThrowIfInvalidFolderID(folderID);
-
-        IEmailFolder folder = validationUtils.FindFolderByID(folderID);
-
-        IMailboxManager accountManager;
-        try
-        {
-            accountManager = validationUtils.TryGetAccountManagerByAccountId(folder.GetAccount());
-        }
-        catch (MailboxManagerConnectionException)
-        {
-            return new()
-            {
-                IsAccessible = null,
-                FolderClosedState = EmailFolderClosedStateDto.ConnectionNotEstablished
-            };
-        }
-
-        return accountManager.CheckFolderStatus(
-            folder: folder,
-            openIfClosed: false
-        ).ToDTO(
-            validationUtils: validationUtils
-        );
-    }
-
     [AIFunction, McpServerTool(UseStructuredContent = true, Title = nameof(CopyConversationsTitle), Destructive = false, ReadOnly = false), LocalizedDescription<MCP>]
     [return: LocalizedDescription<MCP>]
     public static IEnumerable<string> CopyConversations(
@@ -774,54 +741,6 @@ static partial class EmailTools
             cancellationToken: cancellationToken,
             folderToDelete: folderToDelete,
             deleteStrategy: FolderDeleteStrategy.NonRecursive
-        );
-    }
-
-    [AIFunction, McpServerTool(UseStructuredContent = true, Title = nameof(DisplayConversationTitle), Destructive = false, ReadOnly = true), LocalizedDescription<MCP>]
-    [return: LocalizedDescription<MCP>]
-    public static void DisplayConversation(
-        ValidationUtils validationUtils,
-        [ValidationParameter, LocalizedDescription<MCP>] string conversationID
-    )
-    {
-        IEmailInformation emailInformation = validationUtils.FindEmailInformationByID(
-            emailID: conversationID
-        );
-
-        IEmailFolder emailFolder = emailInformation.GetFolder();
-
-        IMailDataFolder mailDataFolder = validationUtils.FindServerSideCopyMailDataFolder(
-            emailFolder: emailFolder,
-            messageId: emailInformation.MessageId
-        );
-
-        validationUtils.ShowConversationInForm(
-            folderMarker: mailDataFolder.Marker,
-            uniqueId: mailDataFolder.EntityID,
-            focusOnReadingPane: true
-        );
-    }
-
-    [AIFunction, McpServerTool(UseStructuredContent = true, Title = nameof(DisplayEmailTitle), Destructive = false, ReadOnly = true), LocalizedDescription<MCP>]
-    [return: LocalizedDescription<MCP>]
-    public static void DisplayEmail(
-        ValidationUtils validationUtils,
-        [ValidationParameter, LocalizedDescription<MCP>] string emailID
-    )
-    {
-        IEmailInformation emailInformation = validationUtils.FindEmailInformationByID(
-            emailID: emailID
-        );
-
-        IEmailFolder emailFolder = emailInformation.GetFolder();
-        IMailDataFolder mailDataFolder = validationUtils.FindServerSideCopyMailDataFolder(
-            emailFolder: emailInformation.GetFolder(),
-            messageId: emailInformation.MessageId!
-        );
-
-        validationUtils.ShowMessageInForm(
-            dataFolder: mailDataFolder,
-            mailMessageId: emailInformation.MessageId
         );
     }
 

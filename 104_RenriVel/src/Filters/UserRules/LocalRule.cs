@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RenriVel.Filters.Sieve;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 
 namespace RenriVel.Filters.UserRules
 {

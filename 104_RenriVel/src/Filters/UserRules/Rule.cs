@@ -7,7 +7,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Rule;
 using RenriVel.Storage.Rule.Data;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 using Folder = RenriVel.Storage.Application.Folder;
 using SieveException = RenriVel.Filters.Sieve.SieveException;
 

@@ -8,7 +8,7 @@ using System.Security.Authentication;
 using System.Net.Sockets;
 using System.Net.Security;
 using RenriVel.Resources.Protocols.Imap;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 using RenriVel.Utils;
 
 namespace RenriVel.Imap.Base

@@ -21,7 +21,7 @@ using RenriVel.UI.Themes;
 using RenriVel.Accounts;
 using RenriVel.Accounts.Db;
 using RenriVel.Mail;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 using RenriVel.ErrorReporting;
 using RenriVel.Utils;
 using RenriVel.Imap;

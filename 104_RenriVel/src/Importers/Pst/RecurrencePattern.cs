@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 using System.Globalization;
 
 namespace RenriVel.Importers.Pst

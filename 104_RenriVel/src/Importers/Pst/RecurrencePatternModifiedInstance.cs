@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Diagnostics;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 
 namespace RenriVel.Importers.Pst
 {

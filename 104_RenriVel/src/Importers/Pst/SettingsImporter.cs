@@ -12,7 +12,7 @@ using Microsoft.Win32;
 using RenriVel.UI;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 using RenriVel.Common.UI;
 using RenriVel.Storage.Snippet.Data;
 using PstResources = RenriVel.Resources.Importers.Pst;

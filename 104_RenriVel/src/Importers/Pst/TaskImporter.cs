@@ -12,7 +12,7 @@ using RenriVel.Storage.Application.Schedule;
 using VObject;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application.Task;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 
 namespace RenriVel.Importers.Pst
 {

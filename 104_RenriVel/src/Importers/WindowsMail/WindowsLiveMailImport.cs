@@ -1,5 +1,5 @@
 using Microsoft.Win32;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 using System;
 using System.Diagnostics;
 

@@ -198,7 +198,6 @@ namespace RenriVel.UI.Controls
 		}
 		//Delegate for performing all mail addresses asynchronously.
 		private delegate void PerformAllMailAddressesDelegate(ICollection<MailAddress> addresses);
-		private delegate string ScriptActionDelegate();
 
 	}
 }

@@ -54,20 +54,6 @@ namespace RenriVel.UI.Controls
 					yield return folder;
 			}
 		}
-
-		/// <summary>
-		/// Like ValidFolders, but yields only folders whose tree node is ticked; empty while the
-		/// map is null.
-		/// </summary>
-		IEnumerable<Folder> CheckedFolders {
-			get {
-				if (this.folderToNode == null)
-					yield break;
-				foreach (var kvp in this.folderToNode)
-					if (kvp.Value.Checked)
-						yield return kvp.Key;
-			}
-		}
 		#endregion
 		#region Node classes.
 

@@ -72,23 +72,6 @@ namespace RenriVel.UI.Controls
         }
 
         private delegate string ScriptActionDelegate();
-        private class MailInfo
-        {
-            public MailInfo(IMail mail, IMailItem mailItem, string containerId, FormType type)
-            {
-                Mail = mail;
-                MailItem = mailItem;
-                ContainerId = containerId;
-                Type = type;
-            }
-
-            public IMail Mail { get; private set; }
-            public IMailItem MailItem { get; private set; }
-            public string ContainerId { get; private set; }
-            public FormType Type { get; private set; }
-            public bool DisplayUnsafeContent { get; set; }
-            public HashSet<string> AttemptedURLs { get; } = new HashSet<string>();
-        }
                        
 
         #endregion

@@ -135,26 +135,7 @@ namespace RenriVel.UI.Forms
 
         private TimeZoneInfo oldStartTimeZone;
 
-        private enum FormMode
-        {
-            Simple,
-            Advanced
-        }
-
-        /// <summary>
-        /// Defined which part of the UI should be focused after the initial layout
-        /// </summary>
-        public enum FocusedUIItem
-        {
-            Subject,
-            Location,
-            Attendees,
-            Description,
-            Notes,
-            Unset
-        }
         private FormMode formMode = FormMode.Simple;
-        
         private FocusedUIItem focusedItem;
 
         private Action saveAction;

@@ -16,7 +16,7 @@ using RenriVel.Schedule.Task;
 using RenriVel.Schedule.TimeZone;
 using VObject;
 using System.Data.SQLite;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 
 namespace RenriVel.Importers.Thunderbird.Lightning
 {

@@ -5,7 +5,7 @@ using System.Text;
 using System.Threading;
 using RenriVel.Utils;
 using System.Data;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 using RenriVel.Db;
 using System.Diagnostics;
 using RenriVel.Storage.Query;

@@ -32,7 +32,7 @@ namespace RenriVel.UI.Controls.Chat
   using RenriVel.Storage.Application;
   using RenriVel.Storage.Application.Contact;
   using RenriVel.Storage.Application.IM;
-  using RenriVel.Storage.Data.KeyValueStore;
+  using static RenriVel.Storage.Data.KeyValueStore;
   using RenriVel.Storage.Query;
   using RenriVel.Storage.Query.TextConversion;
   using RenriVel.Storage.UI.ViewModels;
@@ -581,8 +581,6 @@ namespace RenriVel.UI.Controls.Chat
         this.StopScroll(false);
       }
     }
-
-    private int isAccountConnected;
 
     private void IMAccount_OnlineChanged(object sender, OnlineStatusEventArgs e)
     {

@@ -488,19 +488,6 @@ namespace RenriVel.UI.Controls.Mail
                 }
             }
 
-            public override bool UseCompactCategories
-            {
-                // In multi-line layout, categories are compact when there is no preview, no third
-                // text column, or the compact option places tags after the text; in single-line
-                // layout, only the single-line option decides.
-                get =>
-                    parentItemList.DataGrid.MultiLine ?
-                        PreviewMaxNumberOfLines == 0 ||
-                        thirdTextColumn is null ||
-                        Program.Settings.InlinedTagsInCompactOptions == ShowTagsOptionsCompact.AfterText :
-                        Program.Settings.InlinedTagsInSinglelineOptions == ShowTagsOptionsSingleline.AfterText;
-            }
-
             protected override bool IsTimeColumn(DataGridColumn column)
             {
                 return column == timeColumn;

@@ -10,7 +10,7 @@ using RenriVel.Common.UI.Controls.SplitterEx;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Filter;
-using RenriVel.Storage.Data.KeyValueStore;
+using static RenriVel.Storage.Data.KeyValueStore;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.UI.CommandPalette;
 using RenriVel.UI.Calendar.DataObjects;

@@ -24,7 +24,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Data.KeyValueStore;
+using static RenriVel.Storage.Data.KeyValueStore;
 using RenriVel.Storage.Note.Data;
 using RenriVel.Utils;
 using RenriVel.Utils.Extensions;

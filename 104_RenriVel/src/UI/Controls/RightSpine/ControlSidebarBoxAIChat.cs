@@ -44,7 +44,6 @@ public partial class ControlSidebarBoxAIChat : ControlSidebarBox, IAIChatContext
 
     private bool contextNearlyFullNoticeShown;
 
-    private readonly HashSet<string> chatOnlyNoticeModels;
     private readonly AvatarsTracker avatarsTracker;
 
 

@@ -9,7 +9,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Storage.Data.KeyValueStore;
+using static RenriVel.Storage.Data.KeyValueStore;
 using RenriVel.UI.Controls.SettingsControls.MCP;
 
 namespace RenriVel.UI.Controls.SettingsControls;

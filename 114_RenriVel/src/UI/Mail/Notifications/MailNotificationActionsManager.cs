@@ -8,7 +8,7 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Data.KeyValueStore;
+using static RenriVel.Storage.Data.KeyValueStore;
 using RenriVel.Categories;
 using System.Diagnostics.CodeAnalysis;
 

@@ -1,4 +1,4 @@
-using RenriVel.Storage.Data.KeyValueStore;
+using static RenriVel.Storage.Data.KeyValueStore;
 using RenriVel.Utils;
 using Sentry;
 using System;
