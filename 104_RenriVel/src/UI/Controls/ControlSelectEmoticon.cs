@@ -1,5 +1,5 @@
 using RenriVel.Common.UI.Themes;
-using RenriVel.IM.Emoticons;
+using RenriVel.Emoticons.Emoticons;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -29,7 +29,7 @@ using RenriVel.UI.BalloonDetail.Interfaces;
 using RenriVel.UI.Attachments;
 using RenriVel.UI.UIUtils;
 using RenriVel.Threading.Threading;
-using RenriVel.IM.Emoticons;
+using RenriVel.Emoticons.Emoticons;
 using RenriVel.Storage.Views;
 using RenriVel.Common.UI;
 using RenriVel.Mail.Outlook;
