@@ -9,7 +9,6 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.IndexedAttachment;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Task;
-using RenriVel.Storage.AttachmentIndexer.ItemIndexer;
 using RenriVel.Storage.IndexedAttachment;
 using RenriVel.Storage.IndexedAttachment.Data;
 using RenriVel.Storage.IndexedAttachment.Query;
