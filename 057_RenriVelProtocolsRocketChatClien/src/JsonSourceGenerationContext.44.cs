@@ -71,11 +71,11 @@ namespace RenriVel.Protocols.RocketChat.Client;
 [JsonSerializable(typeof(UnorderedList))]
 [JsonSerializable(typeof(ListItem))]
 [JsonSerializable(typeof(Tasks))]
-[JsonSerializable(typeof(Task))]
+[JsonSerializable(typeof(Markdown.Task))]
 [JsonSerializable(typeof(CodeLine))]
-[JsonSerializable(typeof(Color))]
+[JsonSerializable(typeof(Markdown.Color))]
 [JsonSerializable(typeof(BigEmoji))]
-[JsonSerializable(typeof(Emoji))]
+[JsonSerializable(typeof(Markdown.Emoji))]
 [JsonSerializable(typeof(Code))]
 [JsonSerializable(typeof(InlineCode))]
 [JsonSerializable(typeof(Heading))]
@@ -116,6 +116,6 @@ namespace RenriVel.Protocols.RocketChat.Client;
 [JsonSerializable(typeof(SettingsPublicResponse))]
 [JsonSerializable(typeof(RoomsMediaUploadResponse))]
 [JsonSerializable(typeof(UploadedFileInfo))]
-internal partial class JsonSourceGenerationContext : JsonSerializerContext
+internal partial class RocketChatJsonSourceGenerationContext : JsonSerializerContext
 {
 }
