@@ -5,8 +5,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Storable;
 using RenriVel.Accounts;
-using VObject.Reader;
-using VObject;
+using RenriVel.VObject;
 using RenriVel.Storage.Synchronization;
 
 namespace RenriVel.Protocols.WebCal

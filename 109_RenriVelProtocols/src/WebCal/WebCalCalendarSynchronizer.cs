@@ -1,10 +1,9 @@
 using System;
 using System.Linq;
 using System.Net;
-using VObject;
-using VObject.CalendarComponents;
-using VObject.Properties;
-using VObject.Reader;
+using RenriVel.VObject;
+using RenriVel.VObject.CalendarComponents;
+using RenriVel.VObject.Properties;
 using System.IO;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Event;
@@ -16,9 +15,8 @@ using RenriVel.Commands;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Application.Contact;
-using VObject.v3.Values;
 using System.Threading;
-using VObject.Values;
+using RenriVel.VObject.Values;
 
 namespace RenriVel.Protocols.WebCal
 {

@@ -14,11 +14,11 @@ using RenriVel.Storage.Application.Task;
 using RenriVel.Streams;
 using RenriVel.UI;
 using Microsoft.Experimental.IO;
-using VObject;
-using VObject.CalendarComponents;
-using VObject.CalendarProperties;
-using VObject.Parameters;
-using VObject.Properties;
+using RenriVel.VObject;
+using RenriVel.VObject.CalendarComponents;
+using RenriVel.VObject.CalendarProperties;
+using RenriVel.VObject.SharedParameters;
+using RenriVel.VObject.Properties;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.Importers.Ics

@@ -9,7 +9,7 @@ using RenriVel.Schedule;
 using RenriVel.Schedule.Task;
 using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application.Schedule;
-using VObject;
+using RenriVel.VObject;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Utils.Tracing;

@@ -14,7 +14,7 @@ using RenriVel.Attachments;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Task;
 using RenriVel.Schedule.TimeZone;
-using VObject;
+using RenriVel.VObject;
 using System.Data.SQLite;
 using RenriVel.Utils.Tracing;
 

@@ -11,7 +11,7 @@ using RenriVel.Storage.Schedule.TimeZone.Data;
 using RenriVel.Storage.Schedule.TimeZone;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Recurrence;
-using VObject;
+using RenriVel.VObject;
 using RenriVel.Streams;
 
 namespace RenriVel.Importers.Version6.Storage
