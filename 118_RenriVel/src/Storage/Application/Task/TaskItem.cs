@@ -1,0 +1,119 @@
+using System;
+using RenriVel.Accounts;
+using RenriVel.Schedule;
+using RenriVel.Schedule.Task;
+using RenriVel.Storage.Application.Schedule;
+using RenriVel.Storage.Schedule.Data;
+
+namespace RenriVel.Storage.Application.Task
+{
+	/// <summary>
+	/// A task stored in a folder: a schedule item that also keeps its completion time and how much
+	/// of it is done.
+	/// </summary>
+	public class TaskItem : ScheduleItem<TaskItem>, ITask, IItemCreation<TaskItem, IScheduleRepositoryItem>
+	{
+		/// <summary>Virtual occurrence of parentItem at recurrenceId.</summary>
+		internal TaskItem(TaskItem parentItem, DateTime recurrenceId, TimeZoneInfo recurrenceIdTimeZone)
+			: base(parentItem, recurrenceId, recurrenceIdTimeZone)
+		{
+		}
+
+		/// <summary>Wraps a stored task of folder.</summary>
+		internal TaskItem(Folder folder, IScheduleRepositoryItem storageItem)
+			: base(folder, storageItem)
+		{
+		}
+
+		/// <summary>A new, empty task.</summary>
+		public TaskItem()
+		{
+		}
+
+		/// <summary>A new task copied from item.</summary>
+		public TaskItem(ITask item)
+			: this(item, null!, null!)
+		{
+		}
+
+		/// <summary>A new task copied from item; makeSingleFromOccurrence detaches an occurrence into a single task.</summary>
+		public TaskItem(ITask item, bool makeSingleFromOccurrence)
+			: this(item, null!, null!, makeSingleFromOccurrence)
+		{
+		}
+
+		/// <summary>
+		/// A new task copied from item, carrying the server's unique and version ids. The schedule
+		/// copy leaves the task fields empty, so completion and progress are copied here.
+		/// </summary>
+		public TaskItem(ITask item, string uniqueId, string versionId, bool makeSingleFromOccurrence = false)
+			: base(item, uniqueId, versionId, makeSingleFromOccurrence)
+		{
+			dataObject.Completed = item.Completed;
+			dataObject.PercentComplete = (byte)item.PercentComplete;
+		}
+
+		/// <summary>
+		/// A new task copied from item for an account's server ids. The item takes its account from
+		/// the folder it is added to.
+		/// </summary>
+		public TaskItem(ITask item, IAccount account, string uniqueId, string versionId)
+			: this(item, uniqueId, versionId)
+		{
+		}
+
+		public static TaskItem Create(Folder folder, IScheduleRepositoryItem storageItem) => new TaskItem(folder, storageItem);
+
+		public static TaskItem CreatePlaceholder() => new TaskItem();
+
+		public override TaskItem CreateOccurrenceItem(DateTime recurrenceId)
+			=> new TaskItem(this, recurrenceId, StartTimeZone);
+
+		/// <summary>
+		/// When the task was completed; DateTime.MinValue while it is not. An occurrence without
+		/// its own value shows the master's.
+		/// </summary>
+		public DateTime Completed
+		{
+			get
+			{
+				if (parentItem != null && dataObject?.Completed is null or { Ticks: 0 })
+					return parentItem.dataObject.Completed;
+
+				return dataObject!.Completed;
+			}
+			set
+			{
+				if (Completed != value)
+				{
+					BeginUpdate();
+					dataObject!.Completed = value;
+					UpdateField("completed");
+					EndUpdate();
+				}
+			}
+		}
+
+		/// <summary>How much of the task is done, 0 to 100.</summary>
+		public int PercentComplete
+		{
+			get
+			{
+				if (parentItem != null && dataObject == null)
+					return parentItem.dataObject.PercentComplete;
+
+				return dataObject!.PercentComplete;
+			}
+			set
+			{
+				if (PercentComplete != value)
+				{
+					BeginUpdate();
+					dataObject!.PercentComplete = (byte)value;
+					UpdateField("percentComplete");
+					EndUpdate();
+				}
+			}
+		}
+	}
+}
