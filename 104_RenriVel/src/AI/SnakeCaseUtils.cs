@@ -1114,24 +1114,24 @@ internal static partial class SnakeCaseUtils
 	private static bool IsUpperSnakeCase(string value) => value.Any(char.IsLetter)
 		&& value.Where(char.IsLetter).All(char.IsUpper);
 
-	[GeneratedRegex(@"(?<!\w)\w+(?!\w)", RegexOptions.CultureInvariant)]
-	private static partial Regex WholeWordRegex();
+	private static Regex? wholeWordRegexInstance;
+	private static Regex WholeWordRegex() => wholeWordRegexInstance ??= new Regex(@"(?<!\w)\w+(?!\w)", RegexOptions.CultureInvariant);
 
 	/// <summary>
 	/// \w includes Unicode letters, digits and underscore, so "message_id" is one token. The
 	/// backticked branch is tried first at each position.
 	/// </summary>
-	[GeneratedRegex(@"`(?<quoted>\w+)`|(?<!\w)\w+(?!\w)", RegexOptions.CultureInvariant)]
-	private static partial Regex KnownNameTokenRegex();
+	private static Regex? knownNameTokenRegexInstance;
+	private static Regex KnownNameTokenRegex() => knownNameTokenRegexInstance ??= new Regex(@"`(?<quoted>\w+)`|(?<!\w)\w+(?!\w)", RegexOptions.CultureInvariant);
 
-	[GeneratedRegex("([A-Z]+)([A-Z][a-z])", RegexOptions.CultureInvariant)]
-	private static partial Regex PascalCaseAcronymBoundaryRegex();
+	private static Regex? pascalCaseAcronymBoundaryRegexInstance;
+	private static Regex PascalCaseAcronymBoundaryRegex() => pascalCaseAcronymBoundaryRegexInstance ??= new Regex("([A-Z]+)([A-Z][a-z])", RegexOptions.CultureInvariant);
 
-	[GeneratedRegex("([a-z0-9])([A-Z])", RegexOptions.CultureInvariant)]
-	private static partial Regex PascalCaseWordBoundaryRegex();
+	private static Regex? pascalCaseWordBoundaryRegexInstance;
+	private static Regex PascalCaseWordBoundaryRegex() => pascalCaseWordBoundaryRegexInstance ??= new Regex("([a-z0-9])([A-Z])", RegexOptions.CultureInvariant);
 
-	[GeneratedRegex("[^a-z0-9]+", RegexOptions.CultureInvariant)]
-	private static partial Regex InvalidEnumValueCharacterRegex();
+	private static Regex? invalidEnumValueCharacterRegexInstance;
+	private static Regex InvalidEnumValueCharacterRegex() => invalidEnumValueCharacterRegexInstance ??= new Regex("[^a-z0-9]+", RegexOptions.CultureInvariant);
 
 	// Microsoft.Extensions.AI.OpenAI falls back to raw text when incoming tool-call arguments
 	// aren't JSON. Azure OpenAI sometimes emits JSON-string text for array/object parameters, so

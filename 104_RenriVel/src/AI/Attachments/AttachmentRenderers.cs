@@ -204,8 +204,8 @@ namespace RenriVel.AI.Attachments
 			return mediaType.Length > 0 ? mediaType : AttachmentType.OctetStream;
 		}
 
-		[GeneratedRegex(@"(?:[ \t]*\r?\n){3,}")]
-		private static partial Regex BlankLinesRegex();
+		private static Regex? blankLinesRegexInstance;
+		private static Regex BlankLinesRegex() => blankLinesRegexInstance ??= new Regex(@"(?:[ \t]*\r?\n){3,}");
 
 		// Decodes the loosest of the certificate encodings that occur in messages: raw DER, PEM blocks,
 		// or a PKCS#7 structure (a *.p7b file, or a certificate attached to a signed message).

@@ -78,9 +78,9 @@ internal static partial class AIChatContextLimit
     /// Each alternative is one provider phrasing with its own group, e.g. "maximum context length
     /// is 8192" or "n_ctx: 4096".
     /// </summary>
-    [GeneratedRegex(@"maximum context length is (\d[\d,]*)|> ?(\d[\d,]*) maximum|context (?:length|window|size) of (?:only )?(\d[\d,]*)|n_ctx\W{0,5}(\d+)|limit of (\d[\d,]*) tokens", RegexOptions.IgnoreCase)]
-    private static partial Regex WindowPattern();
+    private static Regex? windowPatternInstance;
+    private static Regex WindowPattern() => windowPatternInstance ??= new Regex(@"maximum context length is (\d[\d,]*)|> ?(\d[\d,]*) maximum|context (?:length|window|size) of (?:only )?(\d[\d,]*)|n_ctx\W{0,5}(\d+)|limit of (\d[\d,]*) tokens", RegexOptions.IgnoreCase);
 
-    [GeneratedRegex(@"resulted in (\d[\d,]*) tokens|requested (\d[\d,]*) tokens|too long: (\d[\d,]*) tokens|n_prompt_tokens\W{0,5}(\d+)", RegexOptions.IgnoreCase)]
-    private static partial Regex RequestTokensPattern();
+    private static Regex? requestTokensPatternInstance;
+    private static Regex RequestTokensPattern() => requestTokensPatternInstance ??= new Regex(@"resulted in (\d[\d,]*) tokens|requested (\d[\d,]*) tokens|too long: (\d[\d,]*) tokens|n_prompt_tokens\W{0,5}(\d+)", RegexOptions.IgnoreCase);
 }

@@ -168,6 +168,6 @@ internal static partial class AIChatModelInfo
     /// <summary>
     /// Matches Modelfile context parameters without allowing "num_ctx" to match "pi_num_ctx".
     /// </summary>
-    [GeneratedRegex(@"(?m)^\s*num_ctx\s+(\d+)\s*$")]
-    private static partial Regex NumCtxRegex();
+    private static Regex? numCtxRegexInstance;
+    private static Regex NumCtxRegex() => numCtxRegexInstance ??= new Regex(@"(?m)^\s*num_ctx\s+(\d+)\s*$");
 }

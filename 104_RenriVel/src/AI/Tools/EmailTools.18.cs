@@ -10,7 +10,7 @@ using RenriVel.Abstractions;
 using RenriVel.Accounts;
 using RenriVel.QuickActions;
 using RenriVel.Contact;
-using RenriVel.Extensions;
+using static RenriVel.Extensions;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Mail.Conversations;

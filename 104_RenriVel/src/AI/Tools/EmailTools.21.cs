@@ -31,6 +31,7 @@ using System.Web;
 using static RenriVel.Resources.MCP;
 
 namespace RenriVel.AI.Tools;
+using MCP = RenriVel.Resources.MCP;
 
 [McpServerToolType]
 [AIFunctionsType]

@@ -15,6 +15,7 @@ using System.Text.Json.Serialization;
 
 namespace RenriVel.AI.Tools
 {
+    using MCP = RenriVel.Resources.MCP;
     /// <summary>
     /// Provides MCP server tools for email operations including account management, email searching, reading, and conversation retrieval.
     /// </summary>

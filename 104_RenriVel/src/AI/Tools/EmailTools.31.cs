@@ -1,7 +1,7 @@
 using RenriVel.AI.Output;
 using RenriVel.Collections;
 using RenriVel.Common.Mail.Output;
-using RenriVel.Extensions;
+using static RenriVel.Extensions;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Mail.Search;

@@ -18,6 +18,7 @@ using System.Text.Json.Serialization;
 
 namespace RenriVel.AI.Tools
 {
+    using MCP = RenriVel.Resources.MCP;
     [AIFunctionsType]
     [McpServerToolType]
     [McpLocalizationResource<MCP>]

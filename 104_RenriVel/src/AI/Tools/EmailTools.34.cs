@@ -1,6 +1,6 @@
 using RenriVel.Accounts;
 using RenriVel.Attachments;
-using RenriVel.Extensions;
+using static RenriVel.Extensions;
 using RenriVel.HtmlOperations;
 using RenriVel.HtmlOperations.Cleaners;
 using RenriVel.Mail;
@@ -36,6 +36,7 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace RenriVel.AI.Tools
 {
+    using MCP = RenriVel.Resources.MCP;
     [AIFunctionsType]
     [McpServerToolType]
     [McpLocalizationResource<MCP>]

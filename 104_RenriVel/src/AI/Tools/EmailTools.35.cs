@@ -2,7 +2,7 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.Accounts.Email.Settings;
 using RenriVel.Compose;
 using RenriVel.Contact;
-using RenriVel.Extensions;
+using static RenriVel.Extensions;
 using RenriVel.ExternalLink;
 using RenriVel.Interop.Crypto.Mime;
 using RenriVel.Mail;

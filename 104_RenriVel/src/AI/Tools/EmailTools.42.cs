@@ -29,7 +29,7 @@ using RenriVel.Storage.Mail.Mail;
 using RenriVel.Storage.Mail.Mail.Operations;
 using RenriVel.Storage.Mail.Mail.Query;
 using RenriVel.Storage.Query;
-using RenriVel.Storage.Query.SortField;
+using static RenriVel.Storage.Query.SortField;
 using RenriVel.Threading;
 using ModelContextProtocol.Server;
 
