@@ -1,9 +1,9 @@
 using System;
 
-using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace RenriVel.Importers.Outlook.ComWrappers
 {
+    using Outlook = Microsoft.Office.Interop.Outlook;
     /// <summary>
     /// Wraps an Outlook attachment and exposes its name, path, position and type for import, with
     /// release left to AutoReleaseComObject.

@@ -1,9 +1,6 @@
 using Microsoft.Office.Interop.Outlook;
-using RenriVel.IO;
 using RenriVel.UI;
 using System.Drawing;
-using RenriVel.UI.Outlook;
-using RenriVel.UI.HTML;
 
 namespace RenriVel.Importers.Outlook.ComWrappers
 {

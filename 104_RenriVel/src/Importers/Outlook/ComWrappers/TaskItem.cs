@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace RenriVel.Importers.Outlook.ComWrappers
 {
+    using Outlook = Microsoft.Office.Interop.Outlook;
     /// <summary>
     /// Wraps an Outlook task so the importer reads and writes its fields through ComObject, whose
     /// release is left to AutoReleaseComObject.
