@@ -11,6 +11,7 @@ using RenriVel.UI.Themes;
 using RenriVel.Utils;
 
 namespace RenriVel.ThemeEditor.UI.Controls;
+using Visualizers = RenriVel.ThemeEditor.Resources.Visualizers;
 
 /// <summary>
 /// Hosts two iframes, one in a light and one in a dark message view, and grows to fit the rendered
