@@ -3,7 +3,7 @@ using System.Reflection;
 
 namespace RenriVel.Utils
 {
-    public static class EventHandlerUtils
+    internal static class EventHandlerUtils
     {
         /// <summary>
         /// Wraps an instance-method handler so the event source no longer keeps the subscriber

@@ -30,7 +30,7 @@ namespace RenriVel.Utils
         /// </summary>
         public int StillHangingThreshold = -90;
         int counter;
-        Timer timer;
+        System.Threading.Timer timer;
 
         public HangDetector(bool start = false)
         {
@@ -48,7 +48,7 @@ namespace RenriVel.Utils
             // WatchDogInterval is read only here, so changing it after Start has no effect until
             // Stop and Start again; 0.5 gives 500 ms.
             var interval = (int)(1000 * WatchDogInterval);
-            timer = new Timer(OnTimer, null, interval, interval);
+            timer = new System.Threading.Timer(OnTimer, null, interval, interval);
         }
 
         public virtual void Stop()
