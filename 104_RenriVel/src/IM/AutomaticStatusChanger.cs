@@ -43,7 +43,7 @@ public class AutomaticStatusChanger : IDisposable
 
 	private int naStatusChangeInterval = 20;
 
-	private readonly Timer timer = new Timer();
+	private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 
 	private bool useAutoStatusChanging = true;
 

@@ -28,7 +28,7 @@ namespace Sasl
 	{
 		public abstract SaslClient CreateClient(IClientCredential credential, string serviceType);
 
-		public abstract SaslServer CreateServer(IServerAuthorizer authorizer);
+		public virtual SaslServer CreateServer(IServerAuthorizer authorizer) => throw new System.NotSupportedException();
 
 		public abstract string Name { get; }
 	}
