@@ -140,11 +140,11 @@ namespace RenriVel.Deduplicator
         /// therefore hash differently in hashed collections; the linear Contains used above does
         /// not rely on the hash.
         /// </summary>
-        private class ContactEmailEqualityComparer : IEqualityComparer<ContactEmail>
+        private class ContactEmailEqualityComparer : IEqualityComparer<IContactEmail>
         {
             #region Methods
 
-            public bool Equals(ContactEmail? x, ContactEmail? y)
+            public bool Equals(IContactEmail? x, IContactEmail? y)
             {
                 if (x is null && y is null)
                 {
@@ -159,7 +159,7 @@ namespace RenriVel.Deduplicator
                 return x.Email.EqualAddress(y.Email);
             }
 
-            public int GetHashCode(ContactEmail obj)
+            public int GetHashCode(IContactEmail obj)
             {
                 return obj.Email.Address.GetHashCode();
             }
@@ -171,11 +171,11 @@ namespace RenriVel.Deduplicator
         /// Two names match when their trimmed first and last names agree case-insensitively, or
         /// when their display names agree. A blank display name is replaced by the composed one.
         /// </summary>
-        private class ContactNameEqualityComparer : IEqualityComparer<ContactName>
+        private class ContactNameEqualityComparer : IEqualityComparer<IContactName>
         {
             #region Methods
 
-            public bool Equals(ContactName? x, ContactName? y)
+            public bool Equals(IContactName? x, IContactName? y)
             {
                 if (x is null && y is null)
                 {
@@ -228,7 +228,7 @@ namespace RenriVel.Deduplicator
             /// through display names can get different hashes here, and GroupBy then puts them in
             /// separate groups.
             /// </summary>
-            public int GetHashCode(ContactName obj)
+            public int GetHashCode(IContactName obj)
             {
                 if (string.IsNullOrEmpty(obj.FirstName.Trim())
                     && string.IsNullOrEmpty(obj.LastName.Trim()))
