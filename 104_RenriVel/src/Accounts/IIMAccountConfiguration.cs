@@ -5,7 +5,7 @@ namespace RenriVel.Accounts
     using System.Collections.Generic;
 
     using RenriVel.IM;
-    using RenriVel.Sasl;
+    using Sasl;
 
     public interface IIMAccountConfiguration : IAccountConfiguration, INotifyPropertyChanged
     {

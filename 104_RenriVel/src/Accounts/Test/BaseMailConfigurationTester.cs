@@ -1,6 +1,6 @@
 using RenriVel.Mail;
 using System.Diagnostics.CodeAnalysis;
-using RenriVel.Sasl;
+using Sasl;
 
 namespace RenriVel.Accounts.Test
 {

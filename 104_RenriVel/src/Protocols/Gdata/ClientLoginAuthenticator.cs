@@ -3,7 +3,7 @@ using System.Net;
 using System.Windows.Forms;
 using Google.Apis.Authentication;
 using Google.GData.Client;
-using SaslIClientCredential = RenriVel.Sasl.IClientCredential;
+using SaslIClientCredential = Sasl.IClientCredential;
 
 namespace RenriVel.Protocols.Gdata
 {

@@ -6,7 +6,7 @@ using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Query;
-using RenriVel.Sasl;
+using Sasl;
 using RenriVel.Security.Cryptography.X509Certificates;
 using RenriVel.Storage.Views;
 
