@@ -1,0 +1,58 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace RenriVel.Collections
+{
+    /// <summary>
+    /// A list for data binding: Windows Forms controls bind to it as a BindingList, and code
+    /// follows its changes through CollectionChanged. A list built over an existing IList edits
+    /// that list in place.
+    /// </summary>
+    public class BindableList<T> : BindingList<T>, IBindableList, INotifyCollectionChanged<T>
+    {
+        public BindableList()
+        {
+        }
+
+        public BindableList(IList<T> list)
+            : base(list)
+        {
+        }
+
+        public event System.EventHandler<NotifyCollectionChangedEventArgs<T>>? CollectionChanged;
+
+        public IList AsNonGeneric() => this;
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs<T>(NotifyCollectionChangedAction.Add, new[] { item }, index));
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            T item = this[index];
+            base.RemoveItem(index);
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs<T>(NotifyCollectionChangedAction.Remove, new[] { item }, index));
+        }
+
+        protected override void SetItem(int index, T item)
+        {
+            T oldItem = this[index];
+            base.SetItem(index, item);
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs<T>(NotifyCollectionChangedAction.Replace, new[] { item }, new[] { oldItem }, index));
+        }
+
+        protected override void ClearItems()
+        {
+            base.ClearItems();
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs<T>(NotifyCollectionChangedAction.Reset));
+        }
+
+        protected virtual void OnCollectionChanged(NotifyCollectionChangedEventArgs<T> e)
+        {
+            CollectionChanged?.Invoke(this, e);
+        }
+    }
+}
