@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace RenriVel.Protocols.Gdata;
 
-public partial class GDataCalendarOptionsControl : OptionsControl, IAccountConfigurationSource
+public partial class GDataCalendarOptionsControl : RenriVel.Common.UI.OptionsControl, IAccountConfigurationSource
 {
     private GdataCalendarAccountConfiguration accountConfiguration;
 

@@ -11,7 +11,7 @@ namespace RenriVel.Protocols.IceWarpChat {
     /// <summary>
     /// Implements an IceWarp Chat options control.
     /// </summary>
-    public partial class IceWarpChatOptionsControl : OptionsControl, IAccountConfigurationSource {
+    public partial class IceWarpChatOptionsControl : RenriVel.Common.UI.OptionsControl, IAccountConfigurationSource {
         private readonly IceWarpChatAccountConfiguration accountConfiguration;
         private readonly IceWarpChatAccount account;
 

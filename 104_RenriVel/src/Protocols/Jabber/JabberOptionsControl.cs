@@ -16,7 +16,7 @@ namespace RenriVel.Protocols.Jabber
 	/// <summary>
 	/// XMPP account options.
 	/// </summary>
-	partial class JabberOptionsControl : OptionsControl, IAccountConfigurationSource
+	partial class JabberOptionsControl : RenriVel.Common.UI.OptionsControl, IAccountConfigurationSource
 	{
 		#region Data members
 

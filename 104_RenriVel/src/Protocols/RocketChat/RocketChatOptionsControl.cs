@@ -12,7 +12,7 @@ using RenriVel.Security;
 
 namespace RenriVel.Protocols.RocketChat
 {
-    public partial class RocketChatOptionsControl : OptionsControl, IAccountConfigurationSource, IAccountNamePreviewSource
+    public partial class RocketChatOptionsControl : RenriVel.Common.UI.OptionsControl, IAccountConfigurationSource, IAccountNamePreviewSource
     {
         /// <summary>
         /// Settings panel for a Rocket.Chat account, covering account name, server address, login,

@@ -8,7 +8,7 @@ using RenriVel.UI.Forms;
 
 namespace RenriVel.Protocols.Slack
 {
-    public partial class SlackOptionsControl : OptionsControl, IAccountConfigurationSource, IAccountNamePreviewSource
+    public partial class SlackOptionsControl : RenriVel.Common.UI.OptionsControl, IAccountConfigurationSource, IAccountNamePreviewSource
     {
         /// <summary>
         /// Settings panel for a Slack account where only the account name can be edited; every

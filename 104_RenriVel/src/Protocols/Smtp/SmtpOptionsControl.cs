@@ -13,7 +13,7 @@ using RenriVel.UI.Controls;
 namespace RenriVel.Protocols.Smtp
 {
     internal class SmtpOptionsControl
-        : OptionsControl, IAccountConfigurationSource
+        : RenriVel.Common.UI.OptionsControl, IAccountConfigurationSource
     {
         #region Private Members
 
