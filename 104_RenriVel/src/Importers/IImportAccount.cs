@@ -1,5 +1,5 @@
 using RenriVel.Accounts;
-using RenriVel.Accounts.AutoDiscover.XmlProviderServices;
+using static RenriVel.Accounts.AutoDiscover.XmlProviderServices;
     
 namespace RenriVel.Importers
 {

@@ -218,7 +218,7 @@ Failed
 }
 
 
-namespace RenriVel.Settings { using RenriVel.UI.Security.PassphraseSource; using System; 
+namespace RenriVel.Settings { using static RenriVel.UI.Security.PassphraseSource; using System; 
 public enum CloudStorageAttachmentPasteAction
 {
     AlwaysAsk, 
@@ -287,7 +287,7 @@ public interface ICommandWithUndo
 }
 }
 
-namespace RenriVel.UI.Mail { using RenriVel.Mail; using RenriVel.UI.Security.PassphraseSource; using System; using System.Collections.Generic; using System.IO; using System.Linq; using System.Web; 
+namespace RenriVel.UI.Mail { using RenriVel.Mail; using static RenriVel.UI.Security.PassphraseSource; using System; using System.Collections.Generic; using System.IO; using System.Linq; using System.Web; 
 public interface IDisplayHandler
 {
     /// <summary>

@@ -12,7 +12,7 @@ using DialogResult = System.Windows.Forms.DialogResult;
 
 using RenriVel.Accounts.AutoDiscover;
 using RenriVel.Mail;
-using RenriVel.Accounts.AutoDiscover.XmlProvider;
+using static RenriVel.Accounts.AutoDiscover.XmlProvider;
 using StringComparison = System.StringComparison;
 using RenriVel.Storage.Application.Mail;
 
