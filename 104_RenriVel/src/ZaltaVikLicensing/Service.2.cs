@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.ComponentModel;
+using RenriVel.Remote;
 
 namespace RenriVel.ZaltaVikLicensing
 {

@@ -1,3 +1,4 @@
+using RenriVel.Remote;
 namespace RenriVel.ZaltaVikLicensing {
     using System;
     using System.Web.Services;
