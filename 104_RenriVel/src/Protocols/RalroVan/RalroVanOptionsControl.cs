@@ -8,6 +8,7 @@ using RenriVel.Resources.UI;
 using RenriVel.UI.Forms;
 
 namespace RenriVel.Protocols.RalroVan;
+using Common = RenriVel.Common;
 
 #nullable disable
 internal class RalroVanOptionsControl : OptionsControl
