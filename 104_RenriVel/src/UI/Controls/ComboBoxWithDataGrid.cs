@@ -7,10 +7,11 @@ using System.Timers;
 using System.Windows.Forms;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Controls.ControlTextBox;
+using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.ControlDataGrid;
 using Timer = System.Timers.Timer;
 
-namespace RenriVel.UI.Controls
+namespace RenriVel.Common.UI.Controls
 {
     public class ComboBoxWithDataGrid : ComboBoxControl
     {

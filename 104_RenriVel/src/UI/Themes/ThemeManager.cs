@@ -5,8 +5,9 @@ using System.Threading;
 using System.Windows.Forms;
 
 using RenriVel.UI.Controls;
+using RenriVel.Common.UI.Controls;
 using RenriVel.UI.Controls.ControlDataGrid;
-using RenriVel.UI.Controls.ControlTreeView;
+using RenriVel.Common.UI.Controls.ControlTreeView;
 
 using Microsoft.ConsultingServices.HtmlEditor;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 
-namespace RenriVel.UI.Controls.ControlTreeView
+namespace RenriVel.Common.UI.Controls.ControlTreeView
 {
 	/// <summary>
 	/// Node in a tree view

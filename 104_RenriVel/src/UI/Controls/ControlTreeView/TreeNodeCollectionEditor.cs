@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 
-namespace RenriVel.UI.Controls.ControlTreeView
+namespace RenriVel.Common.UI.Controls.ControlTreeView
 {
 	/// <summary>
 	/// Restricts the designer's collection editor so it only creates TreeNode items.

@@ -1,6 +1,6 @@
 using System;
 
-namespace RenriVel.UI.Controls.ControlTreeView
+namespace RenriVel.Common.UI.Controls.ControlTreeView
 {
 	/// <summary>
 	/// Event arguments for events concerning one tree node

@@ -1,5 +1,5 @@
 using System;
-namespace RenriVel.UI.Controls.ControlTreeView
+namespace RenriVel.Common.UI.Controls.ControlTreeView
 {
     /// <summary>
     /// The values are distinct bits, so states can be combined. Default is 1, not 0, so it also

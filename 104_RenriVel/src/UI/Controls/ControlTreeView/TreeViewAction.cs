@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace RenriVel.UI.Controls.ControlTreeView
+namespace RenriVel.Common.UI.Controls.ControlTreeView
 {
     /// <summary>
     /// The action descriptor for node editing.

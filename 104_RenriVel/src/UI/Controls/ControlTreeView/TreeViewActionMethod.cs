@@ -1,4 +1,4 @@
-namespace RenriVel.UI.Controls.ControlTreeView
+namespace RenriVel.Common.UI.Controls.ControlTreeView
 {
     /// <summary>
     /// Unknown is 0, so it is the default value.

@@ -1,4 +1,4 @@
-namespace RenriVel.UI.Controls.ControlTreeView
+namespace RenriVel.Common.UI.Controls.ControlTreeView
 {
 	/// <summary>
 	/// Event arguments for events that can be canceled

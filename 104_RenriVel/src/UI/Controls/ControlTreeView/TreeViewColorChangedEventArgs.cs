@@ -1,6 +1,6 @@
 using System;
 
-namespace RenriVel.UI.Controls.ControlTreeView
+namespace RenriVel.Common.UI.Controls.ControlTreeView
 {
     /// <summary>
     /// Event arguments for the TreeView color changed events.

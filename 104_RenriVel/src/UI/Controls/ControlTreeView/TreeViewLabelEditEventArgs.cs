@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-namespace RenriVel.UI.Controls.ControlTreeView
+namespace RenriVel.Common.UI.Controls.ControlTreeView
 {
 	public class TreeViewLabelEditEventArgs : TreeViewCancelEventArgs
 	{

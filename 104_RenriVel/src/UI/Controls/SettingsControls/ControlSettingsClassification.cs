@@ -1,6 +1,7 @@
 using RenriVel.Accounts;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
+using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Mail.Classification;
