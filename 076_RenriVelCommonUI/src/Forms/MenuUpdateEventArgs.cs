@@ -3,6 +3,7 @@ using RenriVel.Common.UI.Controls.ControlToolStrip;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.Common.UI.Forms
 {

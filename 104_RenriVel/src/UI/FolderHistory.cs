@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.UI
 {

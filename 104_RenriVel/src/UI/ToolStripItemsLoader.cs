@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
+using ToolStripItem = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem;
 
 namespace RenriVel.UI
 {

@@ -20,6 +20,7 @@ namespace RenriVel.UI.Controls
     using ControlToolStripItem = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem;
     using MessageBox = RenriVel.Common.UI.MessageBox;
     using UI = RenriVel.Resources.UI;
+    using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
     /// <summary>
     /// Represents control html editor.

@@ -4,6 +4,7 @@ using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Utils;
 using System.ComponentModel;
 using System.Drawing;
+using ToolStripItem = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem;
 
 namespace RenriVel.UI.Forms;
 

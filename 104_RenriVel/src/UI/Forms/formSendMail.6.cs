@@ -40,6 +40,7 @@ using RenriVel.WebBrowser;
 using RenriVel.UI.Categories;
 using RenriVel.Storage.Settings;
 using RenriVel.Utils.Text;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.UI.Forms
 {

@@ -46,6 +46,7 @@ namespace RenriVel.UI.Controls.Chat
   using InteropUI = RenriVel.Interop.UI.UI;
   using ChatTexts = RenriVel.Resources.UI.Chat;
   using ControlsBase = RenriVel.Resources.UI.Controls_base;
+  using ToolStripItem = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem;
 
   public partial class ControlChat : UserControl, IUIDispatcher
   {

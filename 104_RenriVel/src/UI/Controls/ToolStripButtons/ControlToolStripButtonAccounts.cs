@@ -14,6 +14,7 @@ using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 using RenriVel.UI.Mail;
 using ImageList = RenriVel.Common.UI.ImageList.ImageList;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.UI.Controls.ToolStripButtons;
 

@@ -22,6 +22,7 @@ using System.Linq;
 using System.Runtime;
 using System.Windows.Forms;
 using System.Windows.Forms.Layout;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.UI.Controls.ToolStripButtons
 {

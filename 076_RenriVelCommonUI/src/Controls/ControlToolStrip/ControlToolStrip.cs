@@ -1,0 +1,387 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace RenriVel.Common.UI.Controls.ControlToolStrip
+{
+	/// <summary>
+	/// A custom-drawn tool strip: it lays out its <see cref="Items"/> (controls of their own) in a row,
+	/// aligned by <see cref="ItemsAlignment"/> and <see cref="VerticalItemsAlignment"/>. Items that do not
+	/// fit, or whose <see cref="ToolStripItem.Position"/> says so, go into the drop-down of a "More"
+	/// button, shown as <see cref="MoreButtonKind"/> says.
+	/// </summary>
+	[Designer(typeof(ControlToolStripDesigner))]
+	public class ControlToolStrip : Control
+	{
+		private readonly ControlToolStripItemCollection items;
+		private ControlToolStripButton? moreButton;
+		private ToolStripAlignment itemsAlignment = ToolStripAlignment.LeftOrTop;
+		private ToolStripVerticalAlignment verticalItemsAlignment = ToolStripVerticalAlignment.Center;
+		private MoreButtonVisibility moreButtonKind = MoreButtonVisibility.AutoShow;
+		private Padding itemsMargin = new Padding(1);
+		private Padding itemsPadding = new Padding(4);
+		private Padding itemsWithoutTextMargin = new Padding(1);
+		private Padding itemsWithoutTextPadding = new Padding(4);
+		private bool centerItemsOnWholeToolbar;
+
+		public ControlToolStrip()
+		{
+			items = new ControlToolStripItemCollection(this);
+			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
+			TabStop = false;
+		}
+
+		public event EventHandler<BeforeContextMenuOpenEventArgs>? BeforeContextMenuOpen;
+
+		/// <summary>
+		/// Raised when one of the items is clicked; sender is the strip, the args name the item.
+		/// </summary>
+		public event EventHandler<ToolStripItemEventArgs>? ItemClicked;
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		[Editor(typeof(ToolStripItemCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		public ControlToolStripItemCollection Items => items;
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public List<ToolStripItemGroup> ItemGroups { get; } = new List<ToolStripItemGroup>();
+
+		[DefaultValue(ToolStripAlignment.LeftOrTop)]
+		public ToolStripAlignment ItemsAlignment
+		{
+			get => itemsAlignment;
+			set { itemsAlignment = value; PerformLayout(); }
+		}
+
+		[DefaultValue(ToolStripVerticalAlignment.Center)]
+		public ToolStripVerticalAlignment VerticalItemsAlignment
+		{
+			get => verticalItemsAlignment;
+			set { verticalItemsAlignment = value; PerformLayout(); }
+		}
+
+		[DefaultValue(MoreButtonVisibility.AutoShow)]
+		public MoreButtonVisibility MoreButtonKind
+		{
+			get => moreButtonKind;
+			set { moreButtonKind = value; PerformLayout(); }
+		}
+
+		public Padding ItemsMargin
+		{
+			get => itemsMargin;
+			set { itemsMargin = value; PerformLayout(); }
+		}
+
+		public Padding ItemsPadding
+		{
+			get => itemsPadding;
+			set { itemsPadding = value; ApplyItemPaddings(); }
+		}
+
+		public Padding ItemsWithoutTextMargin
+		{
+			get => itemsWithoutTextMargin;
+			set { itemsWithoutTextMargin = value; PerformLayout(); }
+		}
+
+		public Padding ItemsWithoutTextPadding
+		{
+			get => itemsWithoutTextPadding;
+			set { itemsWithoutTextPadding = value; ApplyItemPaddings(); }
+		}
+
+		/// <summary>
+		/// With <see cref="ToolStripAlignment.Center"/>, centres the items on the whole strip rather than
+		/// on the room left beside the "More" button.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool CenterItemsOnWholeToolbar
+		{
+			get => centerItemsOnWholeToolbar;
+			set { centerItemsOnWholeToolbar = value; PerformLayout(); }
+		}
+
+		protected override Size DefaultSize => new Size(200, 30);
+
+		#region More button
+
+		/// <summary>
+		/// Creates the "More" button; a derived strip may return a button of its own kind.
+		/// </summary>
+		protected virtual ControlToolStripButton CreateMoreButton()
+		{
+			return new ControlToolStripButton { Text = "»", Style = ButtonDisplayStyle.Text };
+		}
+
+		/// <summary>
+		/// Sets up the "More" button once it has been created.
+		/// </summary>
+		protected virtual void CustomizeMoreButton(ControlToolStripButton button)
+		{
+			button.DropDownArrowVisible = false;
+		}
+
+		private ControlToolStripButton GetMoreButton()
+		{
+			if (moreButton == null)
+			{
+				moreButton = CreateMoreButton();
+				CustomizeMoreButton(moreButton);
+				moreButton.Owner = this;
+				moreButton.DropDownOpening += MoreButton_DropDownOpening;
+				moreButton.DropDownItems.Add(new ToolStripSeparator());
+				moreButton.Visible = false;
+				Controls.Add(moreButton);
+			}
+
+			return moreButton;
+		}
+
+		private void MoreButton_DropDownOpening(object? sender, CancelEventArgs e)
+		{
+			var button = (ControlToolStripButton)sender!;
+			foreach (System.Windows.Forms.ToolStripItem old in button.DropDownItems.Cast<System.Windows.Forms.ToolStripItem>().ToList())
+			{
+				old.Dispose();
+			}
+			button.DropDownItems.Clear();
+
+			foreach (ToolStripItem item in items)
+			{
+				if (item is ControlToolStripButton itemButton && item.Visibility == ToolStripItemVisibility.Show && !item.Visible
+					&& item.Position != ToolStripItemPosition.ShowNowhere)
+				{
+					button.DropDownItems.Add(itemButton.GetDropDownMenuItem());
+				}
+				else if (item is ControlToolStripSeparator && !item.Visible && item.Position == ToolStripItemPosition.ShowUnderMore && button.DropDownItems.Count > 0)
+				{
+					button.DropDownItems.Add(new ToolStripSeparator());
+				}
+			}
+
+			e.Cancel = button.DropDownItems.Count == 0;
+		}
+
+		#endregion
+
+		#region Layout
+
+		private void ApplyItemPaddings()
+		{
+			foreach (ToolStripItem item in items)
+			{
+				item.Padding = string.IsNullOrEmpty(item.Text) ? itemsWithoutTextPadding : itemsPadding;
+			}
+			PerformLayout();
+		}
+
+		private Padding MarginOf(ToolStripItem item)
+		{
+			return string.IsNullOrEmpty(item.Text) ? itemsWithoutTextMargin : itemsMargin;
+		}
+
+		/// <summary>
+		/// The items in their shown order: by group (in <see cref="ItemGroups"/> order; items of no listed
+		/// group last), then in the order of <see cref="Items"/>.
+		/// </summary>
+		private List<ToolStripItem> OrderedItems()
+		{
+			if (ItemGroups.Count == 0)
+			{
+				return items.ToList();
+			}
+
+			return items.Select((item, index) => (item, index))
+				.OrderBy(x =>
+				{
+					int groupIndex = ItemGroups.FindIndex(g => g.GroupName == x.item.GroupKey);
+					return groupIndex < 0 ? int.MaxValue : groupIndex;
+				})
+				.ThenBy(x => x.index)
+				.Select(x => x.item)
+				.ToList();
+		}
+
+		public override Size GetPreferredSize(Size proposedSize)
+		{
+			int width = Padding.Horizontal, height = 0;
+			foreach (ToolStripItem item in items.Where(i => i.ShowsInToolStrip))
+			{
+				Size size = item.GetPreferredSize(Size.Empty);
+				Padding margin = MarginOf(item);
+				width += size.Width + margin.Horizontal;
+				height = Math.Max(height, size.Height + margin.Vertical);
+			}
+
+			return new Size(width, height + Padding.Vertical);
+		}
+
+		protected override void OnLayout(LayoutEventArgs levent)
+		{
+			base.OnLayout(levent);
+
+			Rectangle area = DisplayRectangle;
+			List<ToolStripItem> ordered = OrderedItems();
+			List<(ToolStripItem item, Size size, Padding margin)> shown = new();
+			int total = 0;
+
+			foreach (ToolStripItem item in ordered)
+			{
+				if (!item.ShowsInToolStrip)
+				{
+					item.Visible = false;
+					continue;
+				}
+
+				Size size = item.AutoSize ? item.GetPreferredSize(Size.Empty) : item.Size;
+				Padding margin = MarginOf(item);
+				shown.Add((item, size, margin));
+				total += size.Width + margin.Horizontal;
+			}
+
+			bool anyUnderMore = items.Any(i => i.Visibility == ToolStripItemVisibility.Show && i.Position == ToolStripItemPosition.ShowUnderMore);
+			bool needMore = moreButtonKind == MoreButtonVisibility.AlwaysShow
+				|| (moreButtonKind == MoreButtonVisibility.AutoShow && (anyUnderMore || total > area.Width));
+
+			int moreWidth = 0;
+			if (needMore)
+			{
+				ControlToolStripButton more = GetMoreButton();
+				Size moreSize = more.GetPreferredSize(Size.Empty);
+				moreWidth = moreSize.Width + itemsMargin.Horizontal;
+
+				// The items that do not fit beside the "More" button move under it, the last first.
+				while (shown.Count > 0 && total > area.Width - moreWidth)
+				{
+					var last = shown[shown.Count - 1];
+					shown.RemoveAt(shown.Count - 1);
+					last.item.Visible = false;
+					total -= last.size.Width + last.margin.Horizontal;
+				}
+
+				int moreHeight = verticalItemsAlignment == ToolStripVerticalAlignment.BotttomOrRight ? moreSize.Height : Math.Min(moreSize.Height, area.Height);
+				more.SetBounds(area.Right - moreSize.Width - itemsMargin.Right, VerticalPosition(area, moreHeight, itemsMargin), moreSize.Width, moreHeight);
+				more.Visible = true;
+			}
+			else if (moreButton != null)
+			{
+				moreButton.Visible = false;
+			}
+
+			int room = area.Width - moreWidth;
+			int x = itemsAlignment switch
+			{
+				ToolStripAlignment.RightOrBottom => area.Left + room - total,
+				ToolStripAlignment.Center => centerItemsOnWholeToolbar ? area.Left + (area.Width - total) / 2 : area.Left + (room - total) / 2,
+				_ => area.Left,
+			};
+			int extra = itemsAlignment == ToolStripAlignment.Stretch && shown.Count > 0 ? Math.Max(0, room - total) / shown.Count : 0;
+
+			foreach (var (item, size, margin) in shown)
+			{
+				int height = verticalItemsAlignment == ToolStripVerticalAlignment.Center || verticalItemsAlignment == ToolStripVerticalAlignment.TopOrLeft || verticalItemsAlignment == ToolStripVerticalAlignment.BotttomOrRight
+					? Math.Min(size.Height, area.Height - margin.Vertical)
+					: area.Height - margin.Vertical;
+				item.SetBounds(x + margin.Left, VerticalPosition(area, height, margin), size.Width + extra, height);
+				item.Visible = true;
+				x += size.Width + extra + margin.Horizontal;
+			}
+		}
+
+		private int VerticalPosition(Rectangle area, int height, Padding margin)
+		{
+			return verticalItemsAlignment switch
+			{
+				ToolStripVerticalAlignment.TopOrLeft => area.Top + margin.Top,
+				ToolStripVerticalAlignment.BotttomOrRight => area.Bottom - margin.Bottom - height,
+				_ => area.Top + (area.Height - height) / 2,
+			};
+		}
+
+		#endregion
+
+		#region Events of the items
+
+		protected override void OnControlAdded(ControlEventArgs e)
+		{
+			base.OnControlAdded(e);
+			if (e.Control is ToolStripItem item && item != moreButton)
+			{
+				item.Click += Item_Click;
+				if (!items.Contains(item))
+				{
+					items.Add(item);
+				}
+			}
+		}
+
+		protected override void OnControlRemoved(ControlEventArgs e)
+		{
+			base.OnControlRemoved(e);
+			if (e.Control is ToolStripItem item)
+			{
+				item.Click -= Item_Click;
+				if (items.Contains(item))
+				{
+					items.Remove(item);
+				}
+			}
+		}
+
+		private void Item_Click(object? sender, EventArgs e)
+		{
+			ItemClicked?.Invoke(this, new ToolStripItemEventArgs((ToolStripItem)sender!));
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			base.OnMouseUp(e);
+			if (e.Button == MouseButtons.Right && ContextMenuStrip != null)
+			{
+				// OnMouseUp on the strip itself: the click was not on an item.
+				var args = new BeforeContextMenuOpenEventArgs(ContextMenuStrip, null!);
+				BeforeContextMenuOpen?.Invoke(this, args);
+				if (!args.Cancel)
+				{
+					ContextMenuStrip.Show(this, e.Location);
+				}
+			}
+		}
+
+		protected override void WndProc(ref Message m)
+		{
+			const int WM_CONTEXTMENU = 0x007B;
+
+			// The context menu is opened by OnMouseUp, after BeforeContextMenuOpen had its say.
+			if (m.Msg == WM_CONTEXTMENU && ContextMenuStrip != null)
+			{
+				return;
+			}
+
+			base.WndProc(ref m);
+		}
+
+		#endregion
+
+		protected override AccessibleObject CreateAccessibilityInstance()
+		{
+			return new Accessibility.ControlToolStripAccessibleObject(this);
+		}
+	}
+
+	/// <summary>
+	/// Event arguments naming a tool strip item.
+	/// </summary>
+	public class ToolStripItemEventArgs : EventArgs
+	{
+		public ToolStripItemEventArgs(ToolStripItem item)
+		{
+			Item = item;
+		}
+
+		public ToolStripItem Item { get; }
+	}
+}
