@@ -190,7 +190,7 @@ public class ControlToolStripButtonDesigner : ControlDesigner
             {
                 // Taken from a copy because removing items while walking the live collection would
                 // invalidate the loop.
-                var temparry = new ToolStripItem[dropDown.Items.Count];
+                var temparry = new System.Windows.Forms.ToolStripItem[dropDown.Items.Count];
                 dropDown.Items.CopyTo(temparry, 0);
                 var toolStriptemparry = temparry;
                 var designerHostType = Type.GetType("System.Windows.Forms.Design.DesignerToolStripControlHost");
@@ -220,11 +220,11 @@ public class ControlToolStripButtonDesigner : ControlDesigner
 
     private bool isContextMenuSelected(ISelectionService selectionService)
     {
-        if (selectionService.PrimarySelection is ToolStripItem)
+        if (selectionService.PrimarySelection is System.Windows.Forms.ToolStripItem)
         {
             // Walks the OwnerItem chain so that nested submenu items still count as inside this
             // menu.
-            for (var item = (ToolStripItem)selectionService.PrimarySelection; item != null; item = item.OwnerItem)
+            for (var item = (System.Windows.Forms.ToolStripItem)selectionService.PrimarySelection; item != null; item = item.OwnerItem)
             {
                 if (item == menuItem)
                 {
