@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using RenriVel.Common.UI.Automation.Provider;
+using System.Windows.Automation.Provider;
 using RenriVel.Common.UI.Controls.Automation;
 
 namespace RenriVel.Common.UI.Controls

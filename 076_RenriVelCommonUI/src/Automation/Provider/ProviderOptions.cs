@@ -1,6 +1,6 @@
 using System;
 
-namespace RenriVel.Common.UI.Automation.Provider
+namespace System.Windows.Automation.Provider
 {
     /// <summary>
     /// Options that affect UI Automation message handling by a

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Automation;
-using RenriVel.Common.UI.Automation.Provider;
 using System.Windows.Automation.Provider;
 using System.Windows.Automation;
 

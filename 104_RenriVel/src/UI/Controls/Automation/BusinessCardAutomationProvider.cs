@@ -5,7 +5,8 @@ using System.Runtime.InteropServices;
 using RenriVel.Common.UI.Automation;
 using RenriVel.Collections;
 using System.Windows.Forms;
-using RenriVel.Common.UI.Automation.Provider;
+using System.Windows.Automation;
+using System.Windows.Automation.Provider;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.VObject;
 
