@@ -6,6 +6,7 @@ using RenriVel.Attachment;
 using RenriVel.Common.UI.Controls.ControlScrollbar;
 using RenriVel.Interfaces;
 
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 namespace RenriVel.UI.Controls.ControlDataGrid
 {
     /// <summary>

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using RenriVel.Common.UI;
 using RenriVel.Streams;
  
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 namespace RenriVel.UI.Controls.ControlDataGrid
 {
     public partial class ControlDataGrid : UserControl

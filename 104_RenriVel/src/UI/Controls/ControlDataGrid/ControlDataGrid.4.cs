@@ -1,3 +1,4 @@
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 namespace RenriVel.UI.Controls.ControlDataGrid
 {
     using Common.UI;

@@ -6,6 +6,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Base;
 using System.Drawing.Design;
 
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 namespace RenriVel.UI.Controls.ControlDataGrid
 {
     public partial class ControlDataGrid : UserControl

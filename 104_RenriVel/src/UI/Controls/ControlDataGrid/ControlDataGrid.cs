@@ -7,6 +7,7 @@ using System.Drawing.Text;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 namespace RenriVel.UI.Controls.ControlDataGrid
 {
     public partial class ControlDataGrid : UserControl

@@ -15,6 +15,7 @@ using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
 using Point = System.Drawing.Point;
 
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 namespace RenriVel.UI.Controls.ControlDataGrid {
     public partial class ControlDataGrid : System.Windows.Forms.UserControl {
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// RowIndex, Column and BoundObject are read-only; Value and IsColumnHovered are settable so a

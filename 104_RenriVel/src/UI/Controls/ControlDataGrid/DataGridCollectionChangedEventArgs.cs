@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
 	public class DataGridCollectionChangedEventArgs : EventArgs
 	{

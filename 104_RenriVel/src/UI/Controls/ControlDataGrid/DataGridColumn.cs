@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Query;
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// Handles the columns in the <see cref="ControlDataGrid" />

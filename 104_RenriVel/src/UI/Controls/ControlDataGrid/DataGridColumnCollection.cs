@@ -5,7 +5,7 @@ using System.Linq;
 using RenriVel.Resources.UI;
 
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// JA: Kolekce sloupců DataGridu<br />

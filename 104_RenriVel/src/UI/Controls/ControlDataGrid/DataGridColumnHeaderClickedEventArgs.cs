@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// JA: Argumenty události kliknutí na hlavičku sloupce<br />

@@ -1,7 +1,7 @@
 using System;
 
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// JA: Argumenty události změny pozice sloupce<br />

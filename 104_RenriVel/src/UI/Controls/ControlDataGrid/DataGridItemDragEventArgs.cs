@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// Both values are fixed at construction; listeners can read the button and item but not

@@ -1,4 +1,4 @@
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     using System;
     using System.Drawing;

@@ -1,6 +1,6 @@
 using System;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
   public class DataGridMasterDetailComboOwnerDrawNeedWidthEventArgs : EventArgs
   {

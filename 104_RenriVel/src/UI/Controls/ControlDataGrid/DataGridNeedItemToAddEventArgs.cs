@@ -1,6 +1,6 @@
 using System;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// Item starts null and stays null unless a handler sets it; the event only carries the new row

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using RenriVel.Storage;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// Both properties start null; the handler supplies the sort keys and the comparer that orders

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// Raised before a tooltip shows; the handler may replace Text and Action, while position,

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// Raised on a click in the grid area where no rows are drawn.

@@ -1,6 +1,6 @@
 using System;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// Layout values a handler uses to rebuild the multi-line content positions; all are fixed at

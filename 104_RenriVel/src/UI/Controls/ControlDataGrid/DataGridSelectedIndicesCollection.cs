@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using RenriVel.Utils;
 using RenriVel.Resources;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
 	public class DataGridSelectedIndicesCollection : IList<Int32>
 	{

@@ -6,7 +6,7 @@ using System.Linq;
 
 using RenriVel.Collections;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// JA: Kolekce vybraných řádků DataGrid<br />

@@ -1,6 +1,6 @@
 using System;
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// Carries the exception thrown while setting a bound property, so the handler can report it.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Collections;
 
-namespace RenriVel.UI.Controls.ControlDataGrid {
+namespace RenriVel.Common.UI.Controls.ControlDataGrid {
     /// <summary>
     /// Walks the group list by index; Current is valid only after MoveNext has returned true.
     /// </summary>

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// JA: Argumenty události vykreslování buňky<br />

@@ -1,7 +1,7 @@
 using System.Linq;
 
 
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// JA: Akce tooltipu vlastního přepsání datasourcového tooltipu<br />
