@@ -4,6 +4,7 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
 using RenriVel.Categories;
 using RenriVel.Common.UI.Controls.ControlTreeView;
+using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using RenriVel.Protocols.Pop3;
 using RenriVel.Storage.Application;
 

@@ -10,6 +10,7 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTreeView;
+using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using RenriVel.Contact;
 using RenriVel.Icons.Providers;
 using RenriVel.Importing;

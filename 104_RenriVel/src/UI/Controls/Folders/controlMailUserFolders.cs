@@ -13,6 +13,7 @@ using RenriVel.Commands;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTreeView;
+using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using RenriVel.Contact;
 using RenriVel.Json.Upgrade;
 using RenriVel.Licensing.Restrictions;
