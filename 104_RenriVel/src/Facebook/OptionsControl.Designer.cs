@@ -34,10 +34,10 @@ namespace RenriVel.Facebook
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OptionsControl));
 			this.group_Servers_OutgoingServer = new UI.Controls.SeparatorBox();
 			this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-			this.text_Port = new RenriVel.UI.Controls.TextBoxEx();
+			this.text_Port = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
 			this.label_Port = new System.Windows.Forms.Label();
 			this.label_Host = new System.Windows.Forms.Label();
-			this.text_Host = new RenriVel.UI.Controls.TextBoxEx();
+			this.text_Host = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
 			this.check_EnableService = new System.Windows.Forms.CheckBox();
 			this.group_Servers_OutgoingServer.SuspendLayout();
 			this.tableLayoutPanel1.SuspendLayout();
@@ -109,10 +109,10 @@ namespace RenriVel.Facebook
 
 		private UI.Controls.SeparatorBox group_Servers_OutgoingServer;
 		private TableLayoutPanel tableLayoutPanel1;
-		private RenriVel.UI.Controls.TextBoxEx text_Host;
+		private RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx text_Host;
 		private Label label_Host;
 		private Label label_Port;
-		private RenriVel.UI.Controls.TextBoxEx text_Port;
+		private RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx text_Port;
 		private CheckBox check_EnableService;
 	}
 }

@@ -29,13 +29,13 @@ namespace RenriVel.Live
         private System.ComponentModel.IContainer components;
         private RenriVel.UI.Controls.SeparatorBox group_Servers_OutgoingServer;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
-        private RenriVel.UI.Controls.TextBoxEx text_Host;
+        private RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx text_Host;
         private System.Windows.Forms.Label label_Host;
         private System.Windows.Forms.Label label_Port;
-        private RenriVel.UI.Controls.TextBoxEx text_Port;
+        private RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx text_Port;
         private System.Windows.Forms.CheckBox check_EnableService;
         private System.Windows.Forms.Label label_Domain;
-        private RenriVel.UI.Controls.TextBoxEx text_Domain;
+        private RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx text_Domain;
 
         #endregion
 
@@ -266,11 +266,11 @@ namespace RenriVel.Live
             this.group_Servers_OutgoingServer = new RenriVel.UI.Controls.SeparatorBox();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.label_Domain = new System.Windows.Forms.Label();
-            this.text_Port = new RenriVel.UI.Controls.TextBoxEx();
+            this.text_Port = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
             this.label_Port = new System.Windows.Forms.Label();
             this.label_Host = new System.Windows.Forms.Label();
-            this.text_Host = new RenriVel.UI.Controls.TextBoxEx();
-            this.text_Domain = new RenriVel.UI.Controls.TextBoxEx();
+            this.text_Host = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
+            this.text_Domain = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
             this.check_EnableService = new System.Windows.Forms.CheckBox();
             this.group_Servers_OutgoingServer.SuspendLayout();
             this.tableLayoutPanel1.SuspendLayout();

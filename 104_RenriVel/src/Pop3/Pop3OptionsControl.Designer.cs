@@ -73,12 +73,12 @@ namespace RenriVel.Pop3
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Pop3OptionsControl));
             this.group_Servers_OutgoingServer = new RenriVel.UI.Controls.SeparatorBox();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
-            this.text_Port = new RenriVel.UI.Controls.TextBoxEx();
+            this.text_Port = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
             this.combo_Security = new System.Windows.Forms.ComboBox();
             this.label_Security = new System.Windows.Forms.Label();
             this.label_Port = new System.Windows.Forms.Label();
             this.label_Host = new System.Windows.Forms.Label();
-            this.text_Host = new RenriVel.UI.Controls.TextBoxEx();
+            this.text_Host = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
             this.group_Advanced_POP3 = new RenriVel.UI.Controls.SeparatorBox();
             this.flowLayoutPanel_Advanced_RemoveFromServer = new System.Windows.Forms.FlowLayoutPanel();
             this.check_RemoveFromServer = new System.Windows.Forms.CheckBox();
@@ -90,8 +90,8 @@ namespace RenriVel.Pop3
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.label_LoginName = new System.Windows.Forms.Label();
             this.label_Password = new System.Windows.Forms.Label();
-            this.text_Password = new RenriVel.UI.Controls.TextBoxEx();
-            this.text_LoginName = new RenriVel.UI.Controls.TextBoxEx();
+            this.text_Password = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
+            this.text_LoginName = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.radio_UseIdentityCredentials = new System.Windows.Forms.RadioButton();
             this.radio_UseAccountCredentials = new System.Windows.Forms.RadioButton();

@@ -45,8 +45,8 @@ namespace RenriVel.Protocols.Gdata
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
             this.label_LoginName = new System.Windows.Forms.Label();
             this.label_Password = new System.Windows.Forms.Label();
-            this.text_Password = new RenriVel.UI.Controls.TextBoxEx();
-            this.text_LoginName = new RenriVel.UI.Controls.TextBoxEx();
+            this.text_Password = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
+            this.text_LoginName = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.radio_UseIdentityCredentials = new System.Windows.Forms.RadioButton();
             this.radio_UseAccountCredentials = new System.Windows.Forms.RadioButton();
