@@ -442,9 +442,9 @@ namespace RenriVel.UI.Controls {
 			// controlWaiting
 			// 
 			resources.ApplyResources(this.controlWaiting, "controlWaiting");
-			this.controlWaiting.ImageAlignment = RenriVel.UI.Controls.ControlWaiting.ImageAlignmentType.Center;
+			this.controlWaiting.ImageAlignment = RenriVel.Common.UI.Controls.ControlWaiting.ImageAlignmentType.Center;
 			this.controlWaiting.Name = "controlWaiting";
-			this.controlWaiting.Style = RenriVel.UI.Controls.ControlWaiting.WaitingStyle.Line;
+			this.controlWaiting.Style = RenriVel.Common.UI.Controls.ControlWaiting.WaitingStyle.Line;
 			this.controlWaiting.TabStop = false;
 			// 
 			// header

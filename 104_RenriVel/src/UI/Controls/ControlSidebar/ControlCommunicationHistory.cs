@@ -1850,7 +1850,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			this.menuItem_Options_IncludeEntireDomain = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Options_Separator4 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuItem_Options_ChooseFolders = new System.Windows.Forms.ToolStripMenuItem();
-			this.controlWaiting = new RenriVel.UI.Controls.ControlSidebar.ControlWaiting();
+			this.controlWaiting = new RenriVel.Common.UI.Controls.ControlWaiting();
 			this.menuItem_Context_Separator2 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuItem_Context_Reply = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Context_Print = new System.Windows.Forms.ToolStripMenuItem();
@@ -2078,7 +2078,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			// controlWaiting
 			// 
 			resources.ApplyResources(this.controlWaiting, "controlWaiting");
-			this.controlWaiting.ImageAlignment = RenriVel.UI.Controls.ControlSidebar.ControlWaiting.ImageAlignmentType.Center;
+			this.controlWaiting.ImageAlignment = RenriVel.Common.UI.Controls.ControlWaiting.ImageAlignmentType.Center;
 			this.controlWaiting.Name = "controlWaiting";
 			this.controlWaiting.TabStop = false;
 			// 

@@ -88,7 +88,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ControlSidebarBoxCommunicationHistory));
-            this.controlWaiting = new RenriVel.UI.Controls.ControlSidebar.ControlWaiting();
+            this.controlWaiting = new RenriVel.Common.UI.Controls.ControlWaiting();
             this.controlDataGrid = new RenriVel.UI.Controls.ControlDataGrid.ControlDataGrid();
             this.menuStripContext = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.menuItem_Context_Open = new System.Windows.Forms.ToolStripMenuItem();
@@ -137,7 +137,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             // 
             this.controlWaiting.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(this.controlWaiting, "controlWaiting");
-            this.controlWaiting.ImageAlignment = RenriVel.UI.Controls.ControlSidebar.ControlWaiting.ImageAlignmentType.Center;
+            this.controlWaiting.ImageAlignment = RenriVel.Common.UI.Controls.ControlWaiting.ImageAlignmentType.Center;
             this.controlWaiting.Name = "controlWaiting";
             // 
             // controlDataGrid

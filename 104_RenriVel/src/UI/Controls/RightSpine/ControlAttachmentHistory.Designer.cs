@@ -17,7 +17,7 @@ namespace RenriVel.UI.Controls.RightSpine
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ControlAttachmentHistory));
-            this.controlWaiting = new RenriVel.UI.Controls.RightSpine.ControlWaiting();
+            this.controlWaiting = new RenriVel.Common.UI.Controls.ControlWaiting();
             this.controlDataGrid = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid();
             this.menuItem_Context_Separator4 = new RenriVel.Common.UI.Controls.ContextMenuStripEx(this.components);
             this.menuItem_Context_ExpandAll = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
@@ -59,7 +59,7 @@ namespace RenriVel.UI.Controls.RightSpine
             // controlWaiting
             // 
             resources.ApplyResources(this.controlWaiting, "controlWaiting");
-            this.controlWaiting.ImageAlignment = RenriVel.UI.Controls.RightSpine.ControlWaiting.ImageAlignmentType.Center;
+            this.controlWaiting.ImageAlignment = RenriVel.Common.UI.Controls.ControlWaiting.ImageAlignmentType.Center;
             this.controlWaiting.Name = "controlWaiting";
             this.controlWaiting.ShowInAutomationContentView = false;
             this.controlWaiting.TabStop = false;
@@ -342,7 +342,7 @@ namespace RenriVel.UI.Controls.RightSpine
         
         #endregion
 
-        private RenriVel.UI.Controls.RightSpine.ControlWaiting controlWaiting;
+        private RenriVel.Common.UI.Controls.ControlWaiting controlWaiting;
         private System.Windows.Forms.Timer timerAttachmentDetailsShow;
         private RenriVel.UI.History.AttachmentHistory attachmentHistory;
         private RenriVel.Common.UI.Controls.ContextMenuStripEx menuStripContextNoSelectedItem;
