@@ -29,7 +29,7 @@ namespace RenriVel.Common.UI.Controls
 		}
 
 		private const int Steps = 12;
-		private readonly Timer timer = new Timer { Interval = 80 };
+		private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 80 };
 		private int step;
 		private ImageAlignmentType imageAlignment = ImageAlignmentType.Center;
 		private WaitingStyle style = WaitingStyle.Dots;
