@@ -350,7 +350,7 @@ namespace RenriVel.CalDav
 			this.dataGridPrincipals.GroupHeaderSpacing = new System.Windows.Forms.Padding(7, 8, 4, 2);
 			this.dataGridPrincipals.Name = "dataGridPrincipals";
 			this.dataGridPrincipals.ScrollBars = System.Windows.Forms.ScrollBars.Both;
-			this.dataGridPrincipals.CellClicked += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.dataGridPrincipals_CellClicked);
+			this.dataGridPrincipals.CellClicked += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.dataGridPrincipals_CellClicked);
 			this.dataGridPrincipals.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dataGridPrincipals_KeyDown);
 			// 
 			// FormDelegation

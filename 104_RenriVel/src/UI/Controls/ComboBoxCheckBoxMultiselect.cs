@@ -270,7 +270,7 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
     }
   }
 
-  private void DataGrid_CellClicked(object? sender, ControlDataGrid.DataGridCellClickedEventArgs e)
+  private void DataGrid_CellClicked(object? sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)
   {
     // Clicking the name toggles the item directly.
     if (e.Column?.Name == "item")

@@ -494,8 +494,8 @@ namespace RenriVel.UI.Controls
 			set { controlDataGrid.RowHeight = value; }
 		}
 
-		[Browsable(true), DefaultValue(ControlDataGrid.GridStyleFormat.Default)]
-		public ControlDataGrid.GridStyleFormat GridStyle
+		[Browsable(true), DefaultValue(RenriVel.Common.UI.Controls.ControlDataGrid.GridStyleFormat.Default)]
+		public RenriVel.Common.UI.Controls.ControlDataGrid.GridStyleFormat GridStyle
 		{
 			get { return controlDataGrid.GridStyle; }
 			set { controlDataGrid.GridStyle = value; }
@@ -2368,7 +2368,7 @@ namespace RenriVel.UI.Controls
             }
 		}
 
-		protected override void controlDataGrid_CellDoubleClicked(object sender, ControlDataGrid.DataGridCellClickedEventArgs e)
+		protected override void controlDataGrid_CellDoubleClicked(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)
 		{
 			behaviourHandler.OnOpen(this, EventArgs.Empty);
 		}
@@ -3135,7 +3135,7 @@ namespace RenriVel.UI.Controls
 
 		#region Export
 
-		public void ExportWithGUI(ControlDataGrid.ExportFormat format, bool exportHeaders)
+		public void ExportWithGUI(RenriVel.Common.UI.Controls.ControlDataGrid.ExportFormat format, bool exportHeaders)
 		{
 			using (SaveFileDialog saveFileDialog = new SaveFileDialog())
 			{

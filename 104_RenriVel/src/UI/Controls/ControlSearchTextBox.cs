@@ -991,7 +991,7 @@ namespace RenriVel.UI.Controls
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		protected override void dataGrid_CellClicked(object sender, ControlDataGrid.DataGridCellClickedEventArgs e)
+		protected override void dataGrid_CellClicked(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)
 		{
 			SearchSuggestion suggestion = (SearchSuggestion)e.BoundObject;
 			// Column 1 is the "Reset" image column. A click there deletes only suggestions that
@@ -1009,7 +1009,7 @@ namespace RenriVel.UI.Controls
 		}
 
 		//- draws caption and detail of the suggestion cell
-		private void dataGrid_DrawCell(object sender, ControlDataGrid.DrawDataGridCellEventArgs e)
+		private void dataGrid_DrawCell(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DrawDataGridCellEventArgs e)
 		{
 			if (e.Column.Index == 0)
 			{

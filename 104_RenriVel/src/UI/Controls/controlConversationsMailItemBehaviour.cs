@@ -50,7 +50,7 @@ namespace RenriVel.UI.Controls
             private Font messageCountFont;
             private RenriVel.Mail.MailAddress myAddress;
             private MeasureTextCache measureCache;
-            private ControlDataGrid.DataGridColumn firstTextColumn, timeColumn, secondTextColumn, categoryColumn, messageCountColumn, accountColumn;
+            private RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn firstTextColumn, timeColumn, secondTextColumn, categoryColumn, messageCountColumn, accountColumn;
 
             private bool useCompactLayoutForSmallWidth = Program.Settings.GetValue("UseCompactLayoutInMailViewForSmallWidth", true);
             private bool alwaysUseCompactLayout = Program.Settings.GetValue("AlwaysUseCompactLayoutInMailView", true);
@@ -92,7 +92,7 @@ namespace RenriVel.UI.Controls
                 this.measureCache = new MeasureTextCache(Size.Empty, TextFormatFlags.NoPadding, 1000);
             }
 
-            private void DataGrid_NeedAccessibilityItemText(object sender, ControlDataGrid.DataGridCellNeedValueEventArgs e)
+            private void DataGrid_NeedAccessibilityItemText(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
             {
                 if (e.BoundObject is not ConversationItem c)
                     return;
@@ -106,7 +106,7 @@ namespace RenriVel.UI.Controls
                 firstLineFont = firstLineFontHighlight = null;
             }
 
-            private void DataGrid_CellNeedToolTip(object sender, ControlDataGrid.DataGridNeedToolTipEventArgs e)
+            private void DataGrid_CellNeedToolTip(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridNeedToolTipEventArgs e)
             {
                 if (parentControl.DataGrid.MultiLine && e.Column.Name == "Category")
                 {
@@ -124,7 +124,7 @@ namespace RenriVel.UI.Controls
                 }
             }
 
-            private void DataGrid_CellNeedWidth(object sender, ControlDataGrid.DataGridMasterDetailComboOwnerDrawNeedWidthEventArgs e)
+            private void DataGrid_CellNeedWidth(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridMasterDetailComboOwnerDrawNeedWidthEventArgs e)
             {
                 if (e.Column.Name == "MessageCount")
                 {
@@ -152,7 +152,7 @@ namespace RenriVel.UI.Controls
                 }
             }
 
-            private void DataGrid_DrawCell(object sender, ControlDataGrid.DrawDataGridCellEventArgs e)
+            private void DataGrid_DrawCell(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DrawDataGridCellEventArgs e)
             {
                 if (e.Column.Name == "MessageCount")
                 {
@@ -256,7 +256,7 @@ namespace RenriVel.UI.Controls
                 return viewProvider.CreateConversationView(dispatcher, cancellationToken, parentControl.ViewModifiers, sortFields);
             }
 
-            private void DataGrid_CellNeedFont(object sender, ControlDataGrid.DataGridCellNeedFontEventArgs e)
+            private void DataGrid_CellNeedFont(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedFontEventArgs e)
             {
                 if (e.BoundObject is ConversationItem conv)
                 {
@@ -291,7 +291,7 @@ namespace RenriVel.UI.Controls
                 }
             }
 
-            private void DataGrid_CellNeedForegroundColor(object sender, ControlDataGrid.DataGridCellNeedColorEventArgs e)
+            private void DataGrid_CellNeedForegroundColor(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedColorEventArgs e)
             {
                 if (e.BoundObject is ConversationItem conv)
                 {
@@ -353,7 +353,7 @@ namespace RenriVel.UI.Controls
                 return null;
             }
 
-            private void DataGrid_CellNeedImage(object sender, ControlDataGrid.DataGridCellNeedValueEventArgs e)
+            private void DataGrid_CellNeedImage(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
             {
                 if (e.Column.Name == "Flag")
                 {
@@ -417,13 +417,13 @@ namespace RenriVel.UI.Controls
                 }
             }
 
-            private void DataGrid_HoveredRowChanged(object sender, ControlDataGrid.DataGridHoveredRowChangedEventArgs e)
+            private void DataGrid_HoveredRowChanged(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridHoveredRowChangedEventArgs e)
             {
                 parentControl.DataGrid.InvalidateWithCheck(e.OldHoveredRow);
                 parentControl.DataGrid.InvalidateWithCheck(e.HoveredRow);
             }
 
-            private void DataGrid_CellClicked(object sender, ControlDataGrid.DataGridCellClickedEventArgs e)
+            private void DataGrid_CellClicked(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)
             {
                 var conv = e.BoundObject as ConversationItem;
                 if (e.Column != null && e.MouseButtons == MouseButtons.Left && conv != null)

@@ -229,7 +229,7 @@ namespace RenriVel.UI.Controls
                 behaviourHandler.OnSelect(sender, e);
             OnSelectedItemsChanged(e);
         }
-        private void controlDataGrid_FocusedIndexChanged(object sender, ControlDataGrid.DataGridFocusedIndexChangedEventArgs e)
+        private void controlDataGrid_FocusedIndexChanged(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridFocusedIndexChangedEventArgs e)
         {
             // Only user-driven focus changes are remembered; focus set by SelectDefaultItem must
             // not overwrite the stored item.
@@ -238,15 +238,15 @@ namespace RenriVel.UI.Controls
                 FolderColumnsLastItem = controlDataGrid.FocusedItem as TBaseItem;
             }
         }
-        protected override void ControlDataGrid_CellNeedImage(object sender, ControlDataGrid.DataGridCellNeedValueEventArgs e)
+        protected override void ControlDataGrid_CellNeedImage(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
         {
             e.Value = behaviourHandler.GetCellImage(e.RowIndex, e.Column, (TBaseItem) e.BoundObject);
         }
-        private void controlDataGrid_CellNeedText(object sender, ControlDataGrid.DataGridCellNeedValueEventArgs e)
+        private void controlDataGrid_CellNeedText(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
         {
             e.Value = behaviourHandler.GetCellText(e.RowIndex, e.Column, (TBaseItem) e.BoundObject);
         }
-        private void controlDataGrid_NeedGroupTitle(object sender, ControlDataGrid.DataGridNeedGroupTitleEventArgs e)
+        private void controlDataGrid_NeedGroupTitle(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridNeedGroupTitleEventArgs e)
         {
             behaviourHandler.NeedGroupTitle(sender, e);
         }
@@ -254,7 +254,7 @@ namespace RenriVel.UI.Controls
         {
             behaviourHandler.SavingEditedValue(sender, e);
         }
-        private void controlDataGrid_LoadingValueForEdit(object sender, ControlDataGrid.DataGridLoadingValueForEditEventArgs e)
+        private void controlDataGrid_LoadingValueForEdit(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridLoadingValueForEditEventArgs e)
         {
             behaviourHandler.LoadingValueForEdit(sender, e);
         }
@@ -287,7 +287,7 @@ namespace RenriVel.UI.Controls
         /// <summary>
         /// Gets or sets the Datagrid's first column.
         /// </summary>
-        public ControlDataGrid.DataGridColumn FirstColumn
+        public RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn FirstColumn
         {
             get
             {
@@ -1850,12 +1850,12 @@ namespace RenriVel.UI.Controls
             /// <summary>
             /// Gets the text data source for a grid cell.
             /// </summary>
-            public abstract string GetCellText(int rowIndex, ControlDataGrid.DataGridColumn column, TBaseItem boundObject);
+            public abstract string GetCellText(int rowIndex, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn column, TBaseItem boundObject);
 
             /// <summary>
             /// Gets the image data source for a grid cell.
             /// </summary>
-            public abstract Image GetCellImage(int rowIndex, ControlDataGrid.DataGridColumn column, TBaseItem boundObject);
+            public abstract Image GetCellImage(int rowIndex, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn column, TBaseItem boundObject);
 
             /// <summary>
             /// Gets the font selection binding property
@@ -1867,7 +1867,7 @@ namespace RenriVel.UI.Controls
             /// </summary>
             public abstract ColumnConfig GetColumnConfig(ColumnConfigKind kind, bool multiline, bool all);
 
-            public abstract ControlDataGrid.DataGridColumn CreateDataGridColumn(string name);
+            public abstract RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn CreateDataGridColumn(string name);
 
             /// <summary>
             /// Gets the display data for drag and drop operations
@@ -1936,7 +1936,7 @@ namespace RenriVel.UI.Controls
             /// </summary>
             public virtual bool UseCustomLayout => false;
 
-            public virtual void OnNeedMasterDetailDataSource(object sender, ControlDataGrid.DataGridNeedMasterDetailDataSourceEventArgs e)
+            public virtual void OnNeedMasterDetailDataSource(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridNeedMasterDetailDataSourceEventArgs e)
             {
             }
 
@@ -1950,7 +1950,7 @@ namespace RenriVel.UI.Controls
 
             }
 
-            public virtual void NeedGroupTitle(object sender, ControlDataGrid.DataGridNeedGroupTitleEventArgs e)
+            public virtual void NeedGroupTitle(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridNeedGroupTitleEventArgs e)
             {
 
             }
@@ -2089,17 +2089,17 @@ namespace RenriVel.UI.Controls
                 SetMultiline();
             }
 
-            private void controlDataGrid_ValueChanging(object sender, ControlDataGrid.DataGridValueChangingEventArgs e)
+            private void controlDataGrid_ValueChanging(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridValueChangingEventArgs e)
             {
                 itemList.behaviourHandler.OnValueChanging(this, e);
             }
 
-            private void controlDataGrid_ValueChanged(object sender, ControlDataGrid.DataGridValueChangedEventArgs e)
+            private void controlDataGrid_ValueChanged(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridValueChangedEventArgs e)
             {
                 itemList.behaviourHandler.OnValueChanged(this, e);
             }
 
-            private void controlDataGrid_AddingNewItem(object sender, ControlDataGrid.DataGridAddingNewItemEventArgs e)
+            private void controlDataGrid_AddingNewItem(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridAddingNewItemEventArgs e)
             {
                 try
                 {
@@ -2112,7 +2112,7 @@ namespace RenriVel.UI.Controls
                 }
             }
 
-            private void controlDataGrid_NeedItemToAdd(object sender, ControlDataGrid.DataGridNeedItemToAddEventArgs e)
+            private void controlDataGrid_NeedItemToAdd(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridNeedItemToAddEventArgs e)
             {
                 e.Item = itemList.behaviourHandler.OnNeedItemToAdd();
             }
@@ -2122,7 +2122,7 @@ namespace RenriVel.UI.Controls
                 SortFieldChanging?.Invoke(this, EventArgs.Empty);
             }
 
-            private void controlDataGrid_SortChanged(object sender, ControlDataGrid.DataGridSortChangedEventArgs e)
+            private void controlDataGrid_SortChanged(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridSortChangedEventArgs e)
             {
                 ((ControlDataGrid.ControlDataGrid)sender).ResetHorizontalScrollbarOnDataSourceChange = false;
                 if (e.NewSortColumn != null)
@@ -2144,7 +2144,7 @@ namespace RenriVel.UI.Controls
                 }
             }
 
-            private void controlDataGrid_NeedSortOrder(object sender, ControlDataGrid.DataGridNeedSortOrderEventArgs e)
+            private void controlDataGrid_NeedSortOrder(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridNeedSortOrderEventArgs e)
             {
                 if (e.NewSortColumn != null)
                 {
@@ -2170,7 +2170,7 @@ namespace RenriVel.UI.Controls
                 }
             }
 
-            private void controlDataGrid_ColumnResized(object sender, ControlDataGrid.DataGridColumnResizedEventArgs e)
+            private void controlDataGrid_ColumnResized(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumnResizedEventArgs e)
             {
                 foreach (ControlDataGrid.DataGridColumn column in ((ControlDataGrid.ControlDataGrid)sender).Columns)
                 {
@@ -2198,7 +2198,7 @@ namespace RenriVel.UI.Controls
                 }
             }
 
-            private void controlDataGrid_ColumnReordered(object sender, ControlDataGrid.DataGridColumnReorderedEventArgs e)
+            private void controlDataGrid_ColumnReordered(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumnReorderedEventArgs e)
             {
                 // The pinned first column always snaps back to position 0.
                 if (Equals(e.Column, FirstColumn))
@@ -2294,11 +2294,11 @@ namespace RenriVel.UI.Controls
             private ColumnConfig defaultColumnConfig;
             private ColumnItem sortColumn;
             private SortOrder sortOrder;
-            private ControlDataGrid.DataGridColumn firstColumn;
+            private RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn firstColumn;
             private bool refreshingColumns;
             public event EventHandler<System.EventArgs> MultilineChanged;
 
-            public ControlDataGrid.DataGridColumn FirstColumn
+            public RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn FirstColumn
             {
                 get
                 {

@@ -20,7 +20,7 @@ namespace RenriVel.UI.Controls
         }
 
 
-        protected override void controlDataGrid_CreatingCustomEditControl(object sender, ControlDataGrid.DataGridCellCreatingCustomEditControlEventArgs e)
+        protected override void controlDataGrid_CreatingCustomEditControl(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellCreatingCustomEditControlEventArgs e)
         {
             // Only the Categories column gets a custom editor; other columns keep the grid's
             // default editing.
@@ -46,7 +46,7 @@ namespace RenriVel.UI.Controls
         }
 
 
-        protected override void controlDataGrid_CustomEditControlNeedValue(object sender, ControlDataGrid.DataGridCellCustomEditControlNeedValueEventArgs e)
+        protected override void controlDataGrid_CustomEditControlNeedValue(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellCustomEditControlNeedValueEventArgs e)
         {
             var ctrl = (ComboBoxCategory)e.EditControl;
             var cat = (ICategorizableItem)e.BoundObject;
@@ -56,7 +56,7 @@ namespace RenriVel.UI.Controls
             // category list.
             ctrl.ForceDropDown();
         }
-        protected override void controlDataGrid_SavingCustomEditControlValue(object sender, ControlDataGrid.DataGridCellSavingCustomEditControlValueEventArgs e)
+        protected override void controlDataGrid_SavingCustomEditControlValue(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellSavingCustomEditControlValueEventArgs e)
         {
             var ctrl = (ComboBoxCategory)e.EditControl;
 
@@ -85,7 +85,7 @@ namespace RenriVel.UI.Controls
             return false;
         }
 
-        protected override void controlDataGrid_DrawCell(object sender, ControlDataGrid.DrawDataGridCellEventArgs e)
+        protected override void controlDataGrid_DrawCell(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DrawDataGridCellEventArgs e)
         {
             if (e.Column.Binding == "Categories")
             {
@@ -148,7 +148,7 @@ namespace RenriVel.UI.Controls
             }
         }
 
-        protected override void controlDataGrid_CellNeedWidth(object sender, ControlDataGrid.DataGridMasterDetailComboOwnerDrawNeedWidthEventArgs e)
+        protected override void controlDataGrid_CellNeedWidth(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridMasterDetailComboOwnerDrawNeedWidthEventArgs e)
         {
             if (e.Column.Binding == "Categories")
             {

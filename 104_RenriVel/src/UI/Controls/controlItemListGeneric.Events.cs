@@ -43,12 +43,12 @@ namespace RenriVel.UI.Controls
             }
         }
 
-        protected override void controlDataGrid_CellDoubleClicked(object sender, ControlDataGrid.DataGridCellClickedEventArgs e)
+        protected override void controlDataGrid_CellDoubleClicked(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)
         {
             this.behaviourHandler.OnOpen(this, EventArgs.Empty);
         }
 
-        protected override void controlDataGrid_ItemDrag(object sender, ControlDataGrid.DataGridItemDragEventArgs e)
+        protected override void controlDataGrid_ItemDrag(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridItemDragEventArgs e)
         {
             BaseDataObject dataObject = GetDataObject();
             if (dataObject != null)
@@ -68,12 +68,12 @@ namespace RenriVel.UI.Controls
             this.behaviourHandler.OnNeedMasterDetailDataSource(this, e);
         }
 
-        protected override void controlDataGrid_SetPropertyError(object sender, ControlDataGrid.DataGridSetPropertyErrorHandlerEventArgs e)
+        protected override void controlDataGrid_SetPropertyError(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridSetPropertyErrorHandlerEventArgs e)
         {
             this.behaviourHandler.OnSetPropertyError(this, e);
         }
 
-        protected override void controlDataGrid_CellNeedToolTip(object sender, ControlDataGrid.DataGridNeedToolTipEventArgs e)
+        protected override void controlDataGrid_CellNeedToolTip(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridNeedToolTipEventArgs e)
         {
             if (e.Column.UseBindingImages)
             {

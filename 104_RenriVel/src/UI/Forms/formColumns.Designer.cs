@@ -75,9 +75,9 @@ namespace RenriVel.UI.Forms
       this.dataGridShowColumns.ShowColumnHeader = false;
       this.dataGridShowColumns.UseRoundCorners = false;
       this.dataGridShowColumns.SelectedIndicesChanged += new System.EventHandler<System.EventArgs>(this.dataGridShowColumns_SelectedIndicesChanged);
-      this.dataGridShowColumns.CellDoubleClicked += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.dataGridShowColumns_CellDoubleClicked);
-      this.dataGridShowColumns.DrawRow += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridOwnerDrawRowEventArgs>(this.dataGridShowColumns_DrawRow);
-      this.dataGridShowColumns.ItemDrag += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridItemDragEventArgs>(this.dataGrid_ItemDrag);
+      this.dataGridShowColumns.CellDoubleClicked += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.dataGridShowColumns_CellDoubleClicked);
+      this.dataGridShowColumns.DrawRow += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridOwnerDrawRowEventArgs>(this.dataGridShowColumns_DrawRow);
+      this.dataGridShowColumns.ItemDrag += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridItemDragEventArgs>(this.dataGrid_ItemDrag);
       this.dataGridShowColumns.DragDrop += new System.Windows.Forms.DragEventHandler(this.dataGridShowColumns_DragDrop);
       this.dataGridShowColumns.DragEnter += new System.Windows.Forms.DragEventHandler(this.dataGrid_DragEnter);
       this.dataGridShowColumns.DragOver += new System.Windows.Forms.DragEventHandler(this.dataGridShowColumns_DragOver);
@@ -100,8 +100,8 @@ namespace RenriVel.UI.Forms
       this.dataGridAvailableColumns.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
       this.dataGridAvailableColumns.ShowColumnHeader = false;
       this.dataGridAvailableColumns.UseRoundCorners = false;
-      this.dataGridAvailableColumns.CellDoubleClicked += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.dataGridAvailableColumns_CellDoubleClicked);
-      this.dataGridAvailableColumns.ItemDrag += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridItemDragEventArgs>(this.dataGrid_ItemDrag);
+      this.dataGridAvailableColumns.CellDoubleClicked += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.dataGridAvailableColumns_CellDoubleClicked);
+      this.dataGridAvailableColumns.ItemDrag += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridItemDragEventArgs>(this.dataGrid_ItemDrag);
       this.dataGridAvailableColumns.DragDrop += new System.Windows.Forms.DragEventHandler(this.dataGridAvailableColumns_DragDrop);
       this.dataGridAvailableColumns.DragEnter += new System.Windows.Forms.DragEventHandler(this.dataGrid_DragEnter);
       // 

@@ -178,9 +178,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
             this.controlDataGrid.TopItemIndex = 0;
             this.controlDataGrid.UseOddItemBackColor = true;
             this.controlDataGrid.UseSorting = true;
-            this.controlDataGrid.CellDoubleClicked += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.controlDataGrid_CellDoubleClicked);
-            this.controlDataGrid.ItemDrag += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridItemDragEventArgs>(this.controlDataGrid_ItemDrag);
-            this.controlDataGrid.RefreshMultilineContentPosition += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridRefreshMultilineContentPositionsEventArgs>(this.controlDataGrid_RefreshMultilineContentPosition);
+            this.controlDataGrid.CellDoubleClicked += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.controlDataGrid_CellDoubleClicked);
+            this.controlDataGrid.ItemDrag += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridItemDragEventArgs>(this.controlDataGrid_ItemDrag);
+            this.controlDataGrid.RefreshMultilineContentPosition += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridRefreshMultilineContentPositionsEventArgs>(this.controlDataGrid_RefreshMultilineContentPosition);
             this.controlDataGrid.Load += new System.EventHandler(this.controlDataGrid_Load);
             this.controlDataGrid.KeyDown += new System.Windows.Forms.KeyEventHandler(this.controlDataGrid_KeyDown);
             this.controlDataGrid.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.controlDataGrid_KeyPress);

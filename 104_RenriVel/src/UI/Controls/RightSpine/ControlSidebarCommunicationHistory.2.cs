@@ -78,7 +78,7 @@ public partial class ControlSidebarCommunicationHistory
     ISidebarDatagridContainer,
     RenriVel.UI.Categories.ICategoryGroupEditable
 {
-    private void controlDataGrid_CellNeedImage(object sender, ControlDataGrid.DataGridCellNeedValueEventArgs e)
+    private void controlDataGrid_CellNeedImage(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
     {
         if (e.Column?.Name == "Icon")
         {
@@ -123,7 +123,7 @@ public partial class ControlSidebarCommunicationHistory
         }
     }
 
-    private void controlDataGrid_CellNeedText(object sender, ControlDataGrid.DataGridCellNeedValueEventArgs e)
+    private void controlDataGrid_CellNeedText(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
     {
         if (e.Column?.Name == "From")
         {

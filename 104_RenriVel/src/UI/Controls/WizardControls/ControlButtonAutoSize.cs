@@ -5,7 +5,7 @@ using System.Drawing.Design;
 using System.Windows.Forms;
     
 
-namespace RenriVel.UI.Controls.WizardControls
+namespace RenriVel.UI.Controls
 {
     public class ControlButtonAutoSize : controlButton
     {
