@@ -128,7 +128,7 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		public string PathSeparator { get; set; } = "\\";
 
 		[DefaultValue(null)]
-		public ImageList? ImageList { get; set; }
+		public System.Windows.Forms.ImageList? ImageList { get; set; }
 
 		[DefaultValue(-1)]
 		public int DefaultImageIndex { get; set; } = -1;
