@@ -18,7 +18,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
     /// <summary>
     /// Communication control containing rich text box with additional features.
     /// </summary>
-    public class ControlTextBox : PreferredSizeControl
+    public partial class ControlTextBox : PreferredSizeControl
     {
         #region Constants
 
@@ -7009,6 +7009,8 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
         #endregion
 
+    }
+
         #region Nested types
 
         /// <summary>
@@ -7084,6 +7086,8 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
         #region Public members
 
+    partial class ControlTextBox
+    {
         protected const int PLAINTEXT_SPLIT_LENGTH = 255;
 
         private const int LINE_VERTICAL_SPACE = 2;
@@ -7092,6 +7096,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         private const int SELECTABLETEXTBLOCK_CLOSE_SIZE = 9;
         private const int MAX_UNDO_STEPS = 32;
         private const int SINGLELINE_ADDITION = 4;
+    }
 
         public struct TextPosition
         {
@@ -7644,5 +7649,4 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
         }
         #endregion
-    }
 }

@@ -1,6 +1,7 @@
 using RenriVel.Accounts.Mail;
 using RenriVel.Categories;
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using RenriVel.QuickActions;
 using RenriVel.Reminders.Common;
 using RenriVel.Resources;

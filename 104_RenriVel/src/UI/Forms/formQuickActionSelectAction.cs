@@ -4,6 +4,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using RenriVel.QuickActions;
 using RenriVel.Utils;
 using Action = RenriVel.QuickActions.Action;

@@ -1,6 +1,7 @@
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Forms;
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using RenriVel.UI.Controls.TextBox;
 using System;
 using System.Drawing;

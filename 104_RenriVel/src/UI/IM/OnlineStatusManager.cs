@@ -1,5 +1,6 @@
 using RenriVel.Accounts;
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Storage.Application.Contact;

@@ -1,4 +1,5 @@
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using RenriVel.UI.CommandPalette.Commands;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using RenriVel.Resources.UI.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.UI.CommandPalette.Commands;
