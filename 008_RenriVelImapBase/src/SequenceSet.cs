@@ -10,7 +10,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
-using RenriVel.Common.UI;
 using RenriVel.Utils.Text;
 
 namespace RenriVel.Imap.Base;
