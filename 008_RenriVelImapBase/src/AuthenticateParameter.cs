@@ -1,7 +1,10 @@
 using System;
-using System.IO;
+using System.Buffers;
+using System.IO.Pipelines;
 using System.Net;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using RenriVel.Authentication;
 
 namespace RenriVel.Imap.Base
@@ -9,15 +12,12 @@ namespace RenriVel.Imap.Base
     /// <summary>
     /// Represents an SASL authentication parameter.
     /// </summary>
-    public sealed class AuthenticateParameter : SpecialParameter
+    public sealed class AuthenticateParameter : SpecialParameter, IDisposable
     {
         private readonly SaslMechanism scheme;
         private readonly SaslClient client;
-        private byte[] challenge;
         private readonly bool useInitialResponse;
         private bool ignoreInitialResponse;
-        private bool commandCompleted;
-        private readonly object eventLiteral = new object();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="AuthenticateParameter"/> class.
@@ -44,28 +44,21 @@ namespace RenriVel.Imap.Base
             return scheme.Name;
         }
 
-        private void CommandCompleted(Command command, BasicResponse response)
+        /// <summary>
+        /// Writes the mechanism name (with the initial response when allowed) and answers each
+        /// challenge of the server until the command completes, which ends the wait for the next
+        /// challenge.
+        /// </summary>
+        internal override async Task OutputAsync(PipeWriter writer, ILiteralCompletion? literalCompletion = null, CancellationToken cancellationToken = default)
         {
-            lock (eventLiteral)
-            {
-                commandCompleted = true;
-                Monitor.PulseAll(eventLiteral);
-            }
-        }
+            if (literalCompletion == null) throw new ArgumentNullException(nameof(literalCompletion));
 
-        /// <inheritdoc />
-        public override bool Output(TextWriter wrStream, Command command)
-        {
             try
             {
-                // Subscribe before writing anything, so a completion that arrives right after the
-                // first line still wakes the loop below.
-                command.Completed += CommandCompleted;
                 if (useInitialResponse && client.HasInitialResponse)
                 {
                     string line = Convert.ToBase64String(client.EvaluateChallenge(new byte[0]));
-                    wrStream.Write(ToString() + " " + line + "\r\n");
-                    wrStream.Flush();
+                    WriteLine(writer, ToString() + " " + line);
                 }
                 else
                 {
@@ -74,85 +67,58 @@ namespace RenriVel.Imap.Base
                     if (client.HasInitialResponse)
                         ignoreInitialResponse = true;
 
-                    wrStream.Write(ToString());
-                    wrStream.Write("\r\n");
-                    wrStream.Flush();
+                    WriteLine(writer, ToString());
                 }
+                await writer.FlushAsync(cancellationToken).ConfigureAwait(false);
 
                 for (;;)
                 {
-                    lock (eventLiteral)
+                    await literalCompletion.AwaitAndResetAsync(cancellationToken).ConfigureAwait(false);
+
+                    var text = literalCompletion.ContinuationText.Trim();
+                    byte[] challenge;
+                    // "=" stands for an empty challenge.
+                    if (text == "=" || text.Length == 0 || ignoreInitialResponse)
                     {
-                        // Loop on the condition because a pulse alone does not prove a challenge
-                        // arrived or the command finished.
-                        while (!commandCompleted && challenge == null)
+                        challenge = new byte[0];
+                    }
+                    else
+                    {
+                        try
                         {
-                            Monitor.Wait(eventLiteral);
+                            challenge = Convert.FromBase64String(text);
+                        }
+                        catch (FormatException)
+                        {
+                            // Undecodable input is answered as an empty challenge instead of failing
+                            // here.
+                            challenge = new byte[0];
                         }
                     }
 
-                    // Completion wins over any challenge that arrived at the same time.
-                    if (commandCompleted)
-                        return false;
+                    WriteLine(writer, Convert.ToBase64String(client.EvaluateChallenge(challenge)));
+                    await writer.FlushAsync(cancellationToken).ConfigureAwait(false);
 
-                    if (challenge == null)
-                    {
-                        wrStream.Write("*\r\n");
-                        wrStream.Flush();
-                        return false;
-                    }
-                    string line = Convert.ToBase64String(client.EvaluateChallenge(challenge));
-                    wrStream.Write(line);
-                    wrStream.Write("\r\n");
-                    wrStream.Flush();
-
-                    // Only the first challenge is ignored. Clearing the challenge makes the next
-                    // pass wait for a new one.
+                    // Only the first challenge is ignored.
                     ignoreInitialResponse = false;
-                    challenge = null;
                 }
             }
             catch (SaslException)
             {
                 // In IMAP a line holding only "*" cancels the exchange, so the server can end the
                 // command.
-                wrStream.Write("*\r\n");
-                wrStream.Flush();
+                WriteLine(writer, "*");
+                await writer.FlushAsync(cancellationToken).ConfigureAwait(false);
+                await literalCompletion.AwaitAndResetAsync(cancellationToken).ConfigureAwait(false);
             }
-            finally
-            {
-                // Detach so the command no longer calls back into this finished parameter.
-                command.Completed -= CommandCompleted;
-            }
-
-            return false;
         }
 
-        /// <inheritdoc />
-        public override void Literal(TextWriter wrStream, string line)
+        private static void WriteLine(PipeWriter writer, string line)
         {
-            lock (eventLiteral)
-            {
-                // "=" stands for an empty challenge.
-                if (line == "=" || ignoreInitialResponse)
-                {
-                    challenge = new byte[0];
-                }
-                else
-                {
-                    try
-                    {
-                        challenge = Convert.FromBase64String(line);
-                    }
-                    catch (FormatException)
-                    {
-                        // Undecodable input is answered as an empty challenge instead of failing
-                        // here.
-                        challenge = new byte[0];
-                    }
-                }
-                Monitor.PulseAll(eventLiteral);
-            }
+            writer.Write(Encoding.ASCII.GetBytes(line));
+            writer.WriteNewLine();
         }
+
+        public void Dispose() => client.Dispose();
     }
 }

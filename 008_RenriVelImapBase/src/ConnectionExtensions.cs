@@ -12,7 +12,6 @@ namespace RenriVel.Imap.Base
     using RenriVel.Logging;
     using RenriVel.Utils;
     using RenriVel.Utils.Buffers;
-    using RenriVel.Utils.Extensions;
     using RenriVel.Utils.Text;
 
     public static class ConnectionExtensions

@@ -19,6 +19,11 @@ internal interface ILiteralCompletion
     /// Waits for the continuation request ("+ ...") and gets ready for the next one.
     /// </summary>
     Task AwaitAndResetAsync(CancellationToken cancellationToken);
+
+    /// <summary>
+    /// The text of the last continuation request (after "+ "), e.g. a SASL challenge.
+    /// </summary>
+    string ContinuationText { get; }
 }
 
 /// <summary>

@@ -1,70 +1,27 @@
 #region Using Directives
 
-using System.IO;
+using System.IO.Pipelines;
 using System.Threading;
+using System.Threading.Tasks;
 
 #endregion
 
 namespace RenriVel.Imap.Base
 {
     /// <summary>
-    /// Sends the line break that starts idling, then blocks until the server answers with a
+    /// Sends the line break that starts idling, then waits until the server answers with a
     /// continuation or the command completes.
     /// </summary>
     public sealed class IdleParameter : SpecialParameter
     {
-        private readonly object eventLiteral = new object();
-
-        private bool gotLiteralOrCommandCompleted;
-
-        private void CommandCompleted(Command command, BasicResponse response)
+        internal override async Task OutputAsync(PipeWriter writer, ILiteralCompletion? literalCompletion = null, CancellationToken cancellationToken = default)
         {
-            lock (eventLiteral)
-            {
-                gotLiteralOrCommandCompleted = true;
-                Monitor.PulseAll(eventLiteral);
-            }
-        }
+            writer.WriteNewLine();
+            await writer.FlushAsync(cancellationToken).ConfigureAwait(false);
 
-        public override bool Output(TextWriter wrStream, Command command)
-        {
-            try
-            {
-                // The handler is subscribed before the line break goes out, so a fast completion
-                // is not missed.
-                command.Completed += CommandCompleted;
-                wrStream.Write("\r\n");
-                wrStream.Flush();
-
-                lock (eventLiteral)
-                {
-                    // The loop guards against spurious wakeups; the flag is set under the same
-                    // lock.
-                    while (!gotLiteralOrCommandCompleted)
-                    {
-                        Monitor.Wait(eventLiteral);                        
-                    }
-                }
-                
-                // Returning false stops further parameter output.
-                return false;
-            }
-            finally
-            {
-                command.Completed -= CommandCompleted;
-            }
-        }
-
-        /// <summary>
-        /// Any continuation line from the server releases the waiting Output call.
-        /// </summary>
-        public override void Literal(TextWriter wrStream, string line)
-        {
-            lock (eventLiteral)
-            {
-                gotLiteralOrCommandCompleted = true;
-                Monitor.PulseAll(eventLiteral);
-            }
+            // Any continuation line from the server ends the wait; a completion ends it too.
+            if (literalCompletion != null)
+                await literalCompletion.AwaitAndResetAsync(cancellationToken).ConfigureAwait(false);
         }
     }
 }

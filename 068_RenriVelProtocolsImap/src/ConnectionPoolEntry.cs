@@ -794,7 +794,7 @@ internal class ConnectionPoolEntry
 
                 // Authentication is skipped when the server sent PREAUTH or it is forced by
                 // parameters.
-                if (Connection.AuthenticationState == AuthenticationState.NotAuthenticated
+                if (Connection.AuthenticationState == AuthenticationState.NonAuthenticated
                     && !advancedParameters.ForcePreauth)
                 {
                     if (capabilities.HasCapability(ImapCapabilities.ClientId) && unTlsify)
