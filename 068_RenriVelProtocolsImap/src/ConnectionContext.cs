@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Base.Command;
+using static RenriVel.Imap.Base.Command;
 using RenriVel.Storage.Application;
 
 namespace RenriVel.Protocols.Imap

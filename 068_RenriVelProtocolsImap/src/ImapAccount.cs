@@ -5,8 +5,6 @@ using RenriVel.Categories;
 using RenriVel.Collections;
 using RenriVel.Impl;
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Base.Authentication;
-using RenriVel.Imap.Base.Queries;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;

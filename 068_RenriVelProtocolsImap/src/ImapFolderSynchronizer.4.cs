@@ -15,7 +15,7 @@ using RenriVel.Attachments;
 using RenriVel.Authentication;
 using RenriVel.Commands;
 using RenriVel.Exceptions;
-using RenriVel.Extensions;
+using static RenriVel.Extensions;
 using RenriVel.Imap.Base;
 using RenriVel.Logging;
 using RenriVel.Mail;

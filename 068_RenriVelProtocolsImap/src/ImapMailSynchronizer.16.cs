@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using RenriVel.Authentication.OAuth2;
 using RenriVel.Collections;
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Base.Search;
 using RenriVel.Protocols.Imap.Authentication;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.Imap.SyncOperations;

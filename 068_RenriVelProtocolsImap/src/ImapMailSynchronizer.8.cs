@@ -3,7 +3,6 @@ using RenriVel.Application;
 using RenriVel.Utils.Text;
 using RenriVel.Utils.Threading;
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Base.Exceptions;
 using RenriVel.Imap.Base.Notifications;
 using RenriVel.Commands;
 using RenriVel.Storage.Application;

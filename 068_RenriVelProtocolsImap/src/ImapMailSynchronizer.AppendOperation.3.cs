@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using System.Runtime.ExceptionServices;
 using RenriVel.Authentication;
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Base.Authentication;
-using RenriVel.Imap.Collections;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Mail.Encoding;

@@ -1,6 +1,4 @@
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Extensions;
-using RenriVel.Imap.Internal;
 using RenriVel.Logging;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;

@@ -7,7 +7,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Text;
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Base.Naming;
 using RenriVel.Storage.Application;
 using RenriVel.Utils.Extensions;
 

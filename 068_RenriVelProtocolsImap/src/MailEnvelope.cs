@@ -1,4 +1,3 @@
-using RenriVel.Imap.Base.Data;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols.Common.Optimization;

@@ -9,7 +9,6 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.AccessControl;
 using RenriVel.Accounts.Quota;
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Commands;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Folders;
 using RenriVel.Storage.Application.Mail;

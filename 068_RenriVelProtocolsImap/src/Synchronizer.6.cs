@@ -17,7 +17,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Protocols.Resources.Protocols;
 using RenriVel.Collections;
 using RenriVel.Storage.Folders;
-using RenriVel.Imap.Base.Extended;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Storage.Acl;
 using RenriVel.Storage.Quota;

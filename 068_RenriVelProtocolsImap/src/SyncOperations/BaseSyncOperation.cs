@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Data;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Protocols.Common;

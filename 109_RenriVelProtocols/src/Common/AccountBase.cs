@@ -1,0 +1,211 @@
+using System;
+using System.IO;
+using System.Threading;
+using RenriVel.Accounts;
+using RenriVel.Commands;
+
+namespace RenriVel.Protocols.Common
+{
+    /// <summary>
+    /// The base of the accounts bound to a binding account that hold no folder tree of their own
+    /// (SMTP, POP3, settings accounts): the online state with its changes, the command queue the
+    /// account's work runs on while online, the credentials and the protocol log.
+    /// </summary>
+    public abstract class AccountBase : IAccount
+    {
+        private readonly object onlineLock = new object();
+        private bool online;
+        private OfflineReason offlineReason = OfflineReason.User;
+        private ISynchronizationQueue? queue;
+        private StreamWriter? loggingWriter;
+        private Credentials? credentials;
+        private bool disposed;
+
+        protected AccountBase(IBindingAccount bindingAccount, IAccountConfiguration configuration, IInteractionController controller)
+        {
+            BindingAccount = bindingAccount;
+            Configuration = configuration;
+            Controller = controller;
+        }
+
+        public event EventHandler<OnlineStatusEventArgs>? OnlineChanged;
+
+        public IAccountConfiguration Configuration { get; }
+
+        public IBindingAccount BindingAccount { get; }
+
+        public IInteractionController Controller { get; }
+
+        public abstract AccountType AccountType { get; }
+
+        /// <summary>The name the queue and the protocol log go by.</summary>
+        public virtual string ProtocolName => AccountType.ToString();
+
+        /// <summary>A disabled binding account disables this account too.</summary>
+        public virtual bool Enabled => (BindingAccount == null || BindingAccount.Enabled) && Configuration.Enabled;
+
+        /// <summary>
+        /// The credentials: those of the binding account when the configuration says to use them,
+        /// the account's own otherwise.
+        /// </summary>
+        public Credentials Credentials
+        {
+            get
+            {
+                lock (onlineLock)
+                {
+                    return credentials ??= new Credentials(
+                        Configuration is IBindableAccountConfiguration { AccountCredentialsModel: CredentialsModelTypes.UseBindingAccount } && BindingAccount != null
+                            ? BindingAccount.Configuration
+                            : Configuration,
+                        Controller);
+                }
+            }
+        }
+
+        public bool IsOnline
+        {
+            get
+            {
+                lock (onlineLock)
+                {
+                    return online;
+                }
+            }
+        }
+
+        /// <summary>The queue the account's commands run on; null while offline.</summary>
+        protected internal ISynchronizationQueue? Queue => queue;
+
+        /// <summary>The protocol log; null while offline or when logging is off for the account.</summary>
+        protected internal TextWriter? LoggingWriter => loggingWriter;
+
+        protected abstract void GoOnlineInt();
+
+        protected abstract void GoOfflineInt(OfflineReason reason);
+
+        public bool GetOnlineState(out OfflineReason offlineReason)
+        {
+            lock (onlineLock)
+            {
+                offlineReason = this.offlineReason;
+                return online;
+            }
+        }
+
+        public void GoOnline() => ChangeOnlineState(true, OfflineReason.User);
+
+        public void GoOffline(OfflineReason reason) => ChangeOnlineState(false, reason);
+
+        /// <summary>
+        /// Takes the new credentials (forgetting the ones in use) and goes back online if the
+        /// account was online.
+        /// </summary>
+        public void UpdateCredentialsAndRestoreOnlineState(IAccountConfiguration newConfiguration)
+        {
+            bool wasOnline;
+            lock (onlineLock)
+            {
+                wasOnline = online;
+                credentials = new Credentials(newConfiguration, Controller);
+            }
+
+            if (wasOnline)
+            {
+                GoOffline(OfflineReason.User);
+                GoOnline();
+            }
+        }
+
+        private void ChangeOnlineState(bool goOnline, OfflineReason reason)
+        {
+            OnlineStatusEventArgs args;
+            lock (onlineLock)
+            {
+                if (online == goOnline)
+                {
+                    // Only the reason changes.
+                    if (!goOnline && offlineReason != reason)
+                    {
+                        offlineReason = reason;
+                        OnlineChanged?.Invoke(this, new OnlineStatusEventArgs(reason));
+                    }
+                    return;
+                }
+
+                if (goOnline && !Enabled)
+                    return;
+
+                online = goOnline;
+                offlineReason = reason;
+
+                if (goOnline)
+                {
+                    queue = SynchronizationQueueSource.CreateQueue(Configuration.ConfigurationUID,
+                                                                   Configuration.ConfigurationUID,
+                                                                   (int)AccountType,
+                                                                   Controller.CreateWorkerStatus(this),
+                                                                   ProtocolName + " [" + Configuration.AccountName + "]",
+                                                                   Controller.CurrentCulture);
+                    loggingWriter = Configuration.EnableLog
+                        ? Utils.Tracing.GetProtocolLog(Configuration.AccountName, ProtocolName)
+                        : null;
+                    GoOnlineInt();
+                    args = new OnlineStatusEventArgs();
+                }
+                else
+                {
+                    queue?.Dispose();
+                    GoOfflineInt(reason);
+                    queue = null;
+                    loggingWriter?.Dispose();
+                    loggingWriter = null;
+                    args = new OnlineStatusEventArgs(reason);
+                }
+
+                OnlineChanged?.Invoke(this, args);
+            }
+        }
+
+        /// <summary>
+        /// Runs the first action when the account is online (going back online first after a
+        /// broken connection or a cancelled login), the second otherwise.
+        /// </summary>
+        protected internal void RunIfOnline(Action actionIfOnline, Action? actionIfOffline)
+        {
+            lock (onlineLock)
+            {
+                if (!online && (offlineReason == OfflineReason.BrokenConnection || offlineReason == OfflineReason.LoginCanceled))
+                    ChangeOnlineState(true, OfflineReason.User);
+
+                if (online)
+                    actionIfOnline();
+                else
+                    actionIfOffline?.Invoke();
+            }
+        }
+
+        /// <summary>Takes the account offline and disposes it.</summary>
+        public void DeleteAndDispose()
+        {
+            GoOffline(OfflineReason.User);
+            Dispose();
+        }
+
+        public virtual void Dispose()
+        {
+            if (disposed)
+                return;
+            disposed = true;
+            lock (onlineLock)
+            {
+                queue?.Dispose();
+                queue = null;
+                loggingWriter?.Dispose();
+                loggingWriter = null;
+                online = false;
+            }
+            GC.SuppressFinalize(this);
+        }
+    }
+}
