@@ -20,6 +20,7 @@ namespace RenriVel.Protocols.Common
         private StreamWriter? loggingWriter;
         private Credentials? credentials;
         private bool disposed;
+        private bool loaded;
 
         protected AccountBase(IBindingAccount bindingAccount, IAccountConfiguration configuration, IInteractionController controller)
         {
@@ -60,6 +61,44 @@ namespace RenriVel.Protocols.Common
                             : Configuration,
                         Controller);
                 }
+            }
+        }
+
+        public int Priority
+        {
+            get => Configuration.Priority;
+            set => Configuration.Priority = value;
+        }
+
+        /// <summary>
+        /// These accounts have no options page of their own: their settings are edited with the
+        /// binding account's.
+        /// </summary>
+        public virtual RenriVel.Settings.OptionsControl? CreateOptionsControl() => null;
+
+        /// <summary>Chooses the credentials the account works with; once until <see cref="Unload"/>.</summary>
+        public virtual void Load()
+        {
+            lock (onlineLock)
+            {
+                if (loaded)
+                    return;
+                loaded = true;
+                credentials = null;
+                _ = Credentials;
+            }
+        }
+
+        /// <summary>Takes the account offline and forgets its credentials.</summary>
+        public virtual void Unload()
+        {
+            if (!loaded)
+                return;
+            GoOffline(OfflineReason.User);
+            lock (onlineLock)
+            {
+                credentials = null;
+                loaded = false;
             }
         }
 
