@@ -50,7 +50,9 @@ namespace RenriVel.Imap.Base
             var code = line.Slice(start, end);
             ResponseCode = Base.ResponseCode.Parse(code);
 
-            // Drops the spaces between ']' and the text so MessageText does not start with blanks.
+            // Steps over the final ']' again, then drops the spaces between it and the text so
+            // MessageText does not start with blanks.
+            reader.Advance(1);
             reader.AdvancePast((byte)' ');
 
             var text = line.Slice(reader.Position);
