@@ -322,7 +322,7 @@ public partial class Connection : ILiteralCompletion, IDisposable
             awaiter.TrySetResult(currentResponse!);
             return currentResponse!;
         }
-        catch (Exception ex) when (ex is IOException or EndOfStreamException or ObjectDisposedException or TimeoutException or InvalidOperationException && Closing)
+        catch (Exception ex) when (ex is IOException or ObjectDisposedException or TimeoutException || ex is InvalidOperationException && Closing)
         {
             awaiter.TrySetException(ex);
             await LoseAsync(ex).ConfigureAwait(false);
@@ -593,7 +593,7 @@ public partial class Connection : ILiteralCompletion, IDisposable
 
             return done.Task.Result;
         }
-        catch (Exception ex) when (ex is IOException or EndOfStreamException or ObjectDisposedException or TimeoutException or InvalidOperationException && Closing)
+        catch (Exception ex) when (ex is IOException or ObjectDisposedException or TimeoutException || ex is InvalidOperationException && Closing)
         {
             done.TrySetException(ex);
             await LoseAsync(ex).ConfigureAwait(false);
