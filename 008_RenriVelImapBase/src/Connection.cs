@@ -492,7 +492,13 @@ public partial class Connection : ILiteralCompletion, IDisposable
             {
                 switch (keyword)
                 {
-                    case "OK": notification = new OkNotification(data.Sequence); break;
+                    case "OK":
+                        var ok = new OkNotification(data.Sequence);
+                        // "* OK [ALERT] text": the text is for the user to see.
+                        notification = ok.ResponseCode is AlertResponseCode alert
+                            ? new AlertNotification(string.IsNullOrEmpty(alert.AlertMessage) ? ok.MessageText : alert.AlertMessage)
+                            : ok;
+                        break;
                     case "NO": notification = new NoNotification(data.Sequence); break;
                     case "BAD": Log("Server reported an error: " + data.GetUtf8String()); break;
                     case "BYE":
