@@ -37,7 +37,7 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
     /// <summary>
     /// Synchronization object.
     /// </summary>
-    private readonly Lock connectionPoolLock = new();
+    private readonly System.Threading.Lock connectionPoolLock = new();
     
     /// <summary>
     /// Id for a new connection.

@@ -27,8 +27,8 @@ internal class ConnectionPoolEntry
 {
     private readonly ImapAccount account;
     private readonly IDisposable? notificationSourceRegistration;
-    private readonly Timer idleTimer;
-    private readonly Timer noopTimer;
+    private readonly System.Threading.Timer idleTimer;
+    private readonly System.Threading.Timer noopTimer;
     private readonly long keepaliveOverride;
     private volatile bool isDead;
     private int usageCount;
@@ -96,8 +96,8 @@ internal class ConnectionPoolEntry
 
         // Both timers start disarmed. They are armed through ResetTimers or the HeartbeatInterval
         // setter.
-        idleTimer = new Timer(IdleTimeout, this, Timeout.Infinite, Timeout.Infinite);
-        noopTimer = new Timer(NoopTimeout, this, Timeout.Infinite, Timeout.Infinite);
+        idleTimer = new System.Threading.Timer(IdleTimeout, this, Timeout.Infinite, Timeout.Infinite);
+        noopTimer = new System.Threading.Timer(NoopTimeout, this, Timeout.Infinite, Timeout.Infinite);
 
         // A first guess from the host name. It can be refined later from capabilities, greeting or
         // ID, unless a server type is forced.

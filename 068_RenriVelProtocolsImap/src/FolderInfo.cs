@@ -43,7 +43,7 @@ namespace RenriVel.Protocols.Imap
         private int synchronizedContent;
         private List<uint> expungeList;
 
-        private readonly Lock fetchNotificationsLock = new();
+        private readonly System.Threading.Lock fetchNotificationsLock = new();
         private List<FetchNotification> fetchNotifications;
 
         private long numberOfMessagesExpectedToAppear;

@@ -60,7 +60,7 @@ namespace RenriVel.Protocols.Imap {
         private readonly ConditionalWeakTable<Folder, FolderInfo> folderInfos = new();
 
         private bool gmailThrottlingReportPending;
-        private readonly Lock gmailThrottlingReportLock = new();
+        private readonly System.Threading.Lock gmailThrottlingReportLock = new();
         private DateTime gmailThrottlingLastReportConfirmedAt;
 
         internal INamespaceDescriptor? namespaces;
@@ -83,7 +83,7 @@ namespace RenriVel.Protocols.Imap {
 
         private Folder? watchFolder;
 
-        private readonly Lock useImapOutboxLock = new();
+        private readonly System.Threading.Lock useImapOutboxLock = new();
 
         internal ImapFolderSynchronizer FolderSynchronizer { get; private set; }
         internal ImapMailSynchronizer MailSynchronizer { get; private set; }

@@ -13,7 +13,7 @@ namespace RenriVel.Protocols.Imap;
 /// retried once unless the account is going offline, the app is shutting down or the failure
 /// carries Data["noretry"] = true.
 /// </summary>
-internal class ImapActionCommand : Command
+internal class ImapActionCommand : RenriVel.Commands.Command
 {
     public ImapActionCommand(ImapAccount account, Func<WorkerStatus, CancellationToken, Task> func, CancellationToken cancellationToken, bool interruptible, string errorFormat, params object[] errorParams)
         : base(cancellationToken)
