@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using RenriVel.Imap.Base;
 using RenriVel.Logging;
 using RenriVel.Storage.Application;
-using RenriVel.Utils.Extensions;
 using RenriVel.Utils.Threading;
 
 namespace RenriVel.Protocols.Imap;

@@ -4,8 +4,6 @@ using RenriVel.Collections;
 using RenriVel.Imap.Base;
 using RenriVel.Json;
 using RenriVel.Mail.Classification;
-using RenriVel.Protocols.Base.Automation;
-using RenriVel.Protocols.Base.Authentication;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using System;

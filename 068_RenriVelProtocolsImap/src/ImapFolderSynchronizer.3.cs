@@ -15,7 +15,6 @@ using RenriVel.Storage.Folders;
 using RenriVel.Accounts.AccessControl;
 using RenriVel.Utils.Threading;
 using RenriVel.Utils.Text;
-using RenriVel.Protocols.Base;
 
 namespace RenriVel.Protocols.Imap
 {

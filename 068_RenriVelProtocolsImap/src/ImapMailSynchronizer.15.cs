@@ -9,7 +9,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Synchronization;
-using RenriVel.Utils.Collections;
 using RenriVel.Utils.Text;
 using RenriVel.Imap;
 using RenriVel.Imap.Base;
@@ -18,7 +17,6 @@ using RenriVel.Storage.Application.Folders;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Bodies;
 using RenriVel.Streams.Base;
-using RenriVel.Utils.Extensions;
 using RenriVel.Utils.Text.Buffers;
 
 namespace RenriVel.Protocols.Imap

@@ -7,7 +7,6 @@ using RenriVel.Authentication;
 using RenriVel.Imap.Base;
 using RenriVel.Logging;
 using RenriVel.Mail;
-using RenriVel.Mail.Encoding;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;

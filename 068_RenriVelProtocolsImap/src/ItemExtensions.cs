@@ -8,7 +8,6 @@ using System.IO;
 using System.Text;
 using RenriVel.Imap.Base;
 using RenriVel.Storage.Application;
-using RenriVel.Utils.Extensions;
 
 namespace RenriVel.Protocols.Imap;
 

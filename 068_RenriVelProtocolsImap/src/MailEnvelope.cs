@@ -1,6 +1,5 @@
 using RenriVel.Logging;
 using RenriVel.Mail;
-using RenriVel.Protocols.Common.Optimization;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Data;
 using System;

@@ -12,7 +12,6 @@ using RenriVel.Accounts;
 using RenriVel.Cache;
 using RenriVel.Client.Application.Mail;
 using RenriVel.Commands;
-using RenriVel.Commands.Imap;
 using RenriVel.Data;
 using RenriVel.HtmlConversion;
 using RenriVel.Imap.Base;
