@@ -52,6 +52,12 @@ namespace RenriVel.Protocols.Imap
         /// Gets the underlying IMAP connection.
         /// </summary>
         public Connection Connection => (connection ?? throw new ObjectDisposedException(nameof(ConnectionContext))).Connection ?? throw new ObjectDisposedException(nameof(ConnectionContext));
+
+        /// <summary>
+        /// Runs the command on the context's connection; the notifications it brings go to the
+        /// connection's listeners (the folder info of the selected folder).
+        /// </summary>
+        public Task<BasicResponse> RunCommandAsync(Command command) => Connection.RunCommandAsync(command);
         
         /// <summary>
         /// Gets a value indicating whether IMAP IDLE should be used for this connection.

@@ -470,7 +470,7 @@ internal abstract partial class BaseSyncOperation
                         }
                     }
 
-                    await ConnectionExtensions.RunCommandAsync(context, Command.UidFetch(uids, partsSpecification, 0))
+                    await context.RunCommandAsync(Command.UidFetch(uids, partsSpecification, 0))
                         .ConfigureAwait(false);
                     cancellationToken.ThrowIfCancellationRequested();
                     await ProcessPriorityUpdatesAsync(cancellationToken).ConfigureAwait(false);
@@ -496,7 +496,7 @@ internal abstract partial class BaseSyncOperation
 
                 cancellationToken.ThrowIfCancellationRequested();
 
-                var cmdTask = ConnectionExtensions.RunCommandAsync(context,
+                var cmdTask = context.RunCommandAsync(
                     Command.UidFetch(new SequenceSet(uidSet), partsSpecification, 0));
                 // cts stops the background loop once the unbounded command finishes.
                 var cts = new CancellationTokenSource();
@@ -515,7 +515,7 @@ internal abstract partial class BaseSyncOperation
                             cancellationToken: cts.Token).ConfigureAwait(false);
 
                         uids.Remove(nextBatch);
-                        await ConnectionExtensions.RunCommandAsync(context,
+                        await context.RunCommandAsync(
                             Command.UidFetch(new SequenceSet(nextBatch), partsSpecification, 0));
                         await ProcessPriorityUpdatesAsync(cancellationToken).ConfigureAwait(false);
                     }
