@@ -495,9 +495,12 @@ public partial class Connection : ILiteralCompletion, IDisposable
                     case "OK":
                         var ok = new OkNotification(data.Sequence);
                         // "* OK [ALERT] text": the text is for the user to see.
-                        notification = ok.ResponseCode is AlertResponseCode alert
-                            ? new AlertNotification(string.IsNullOrEmpty(alert.AlertMessage) ? ok.MessageText : alert.AlertMessage)
-                            : ok;
+                        notification = ok.ResponseCode switch
+                        {
+                            AlertResponseCode alert => new AlertNotification(string.IsNullOrEmpty(alert.AlertMessage) ? ok.MessageText : alert.AlertMessage),
+                            UnknownResponseCode { ResponseText: var code } when code.Equals("ALERT", StringComparison.OrdinalIgnoreCase) => new AlertNotification(ok.MessageText),
+                            _ => ok,
+                        };
                         break;
                     case "NO": notification = new NoNotification(data.Sequence); break;
                     case "BAD": Log("Server reported an error: " + data.GetUtf8String()); break;
@@ -820,22 +823,25 @@ public partial class Connection : ILiteralCompletion, IDisposable
         {
             var timeout = owner.TimeOut;
             ReadResult result;
-            if (Timed && timeout > TimeSpan.Zero)
+            var read = inner.ReadAsync(cancellationToken);
+            if (Timed && timeout > TimeSpan.Zero && !read.IsCompleted)
             {
-                using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
-                cts.CancelAfter(timeout);
-                try
+                // A network stream's read does not end on cancellation here, so the wait is
+                // raced with the time-out; the connection is then closed, which ends the read.
+                var readTask = read.AsTask();
+                using var delayCancellation = new CancellationTokenSource();
+                if (await Task.WhenAny(readTask, Task.Delay(timeout, delayCancellation.Token)).ConfigureAwait(false) != readTask)
                 {
-                    result = await inner.ReadAsync(cts.Token).ConfigureAwait(false);
+                    _ = readTask.ContinueWith(t => t.Exception, TaskContinuationOptions.OnlyOnFaulted);
+                    throw new TimeoutException(string.Format(CultureInfo.CurrentCulture, Properties.Resources.NoServerResponseWithin, timeout));
                 }
-                catch (OperationCanceledException) when (!cancellationToken.IsCancellationRequested)
-                {
-                    throw new TimeoutException(string.Format(CultureInfo.CurrentCulture, Properties.Resources.NoServerResponseWithin, timeout.TotalSeconds));
-                }
+
+                delayCancellation.Cancel();
+                result = await readTask.ConfigureAwait(false);
             }
             else
             {
-                result = await inner.ReadAsync(cancellationToken).ConfigureAwait(false);
+                result = await read.ConfigureAwait(false);
             }
 
             owner.OnServerData();
