@@ -1,0 +1,24 @@
+namespace RenriVel.Protocols.Imap;
+
+internal partial class ImapMailSynchronizer
+{
+    /// <summary>
+    /// Arrays a synchronization reuses instead of allocating them again for every run.
+    /// </summary>
+    internal sealed class CacheContainer
+    {
+        private readonly string[]?[] partsSpecifications = new string[]?[8];
+
+        /// <summary>
+        /// The array of FETCH data items for new messages: two slots the caller fills (the
+        /// message items and the header items), then one for each option asked for (MODSEQ, the
+        /// Gmail or THREADID items, the annotations), in that order. One array per combination of
+        /// options, handed out again on the next call with the same options.
+        /// </summary>
+        public string[] GetPartsSpecification(bool modSeq, bool threadItems, bool annotate)
+        {
+            var index = (modSeq ? 1 : 0) | (threadItems ? 2 : 0) | (annotate ? 4 : 0);
+            return partsSpecifications[index] ??= new string[2 + (modSeq ? 1 : 0) + (threadItems ? 1 : 0) + (annotate ? 1 : 0)];
+        }
+    }
+}
