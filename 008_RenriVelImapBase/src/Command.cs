@@ -40,7 +40,7 @@ public class Command
         AppendLimit = 64,
         Size = 128,
         Deleted = 256,
-        /// <summary>Not a STATUS item: asks the LIST that carries the STATUS for the \NoInferiors attribute.</summary>
+        /// <summary>Callers ask for it with HIGHESTMODSEQ; STATUS has no data item of that name, so it is not sent.</summary>
         Noinferiors = 512,
     }
 
