@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using RenriVel.Imap.Base;
 using RenriVel.Logging;
 using RenriVel.Storage.Application;
-using RenriVel.Utils.Extensions;
 using RenriVel.Utils.Threading;
 
 namespace RenriVel.Protocols.Imap;
@@ -37,7 +36,7 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
     /// <summary>
     /// Synchronization object.
     /// </summary>
-    private readonly Lock connectionPoolLock = new();
+    private readonly System.Threading.Lock connectionPoolLock = new();
     
     /// <summary>
     /// Id for a new connection.

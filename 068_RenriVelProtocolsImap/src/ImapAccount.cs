@@ -3,10 +3,7 @@ using RenriVel.Attachments;
 using RenriVel.Authentication;
 using RenriVel.Categories;
 using RenriVel.Collections;
-using RenriVel.Impl;
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Base.Authentication;
-using RenriVel.Imap.Base.Queries;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
@@ -23,7 +20,6 @@ using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
 using RenriVel.Utils;
-using RenriVel.Utils.Collections;
 using RenriVel.Utils.Threading;
 using System;
 using System.Collections.Generic;
@@ -64,7 +60,7 @@ namespace RenriVel.Protocols.Imap {
         private readonly ConditionalWeakTable<Folder, FolderInfo> folderInfos = new();
 
         private bool gmailThrottlingReportPending;
-        private readonly Lock gmailThrottlingReportLock = new();
+        private readonly System.Threading.Lock gmailThrottlingReportLock = new();
         private DateTime gmailThrottlingLastReportConfirmedAt;
 
         internal INamespaceDescriptor? namespaces;
@@ -87,7 +83,7 @@ namespace RenriVel.Protocols.Imap {
 
         private Folder? watchFolder;
 
-        private readonly Lock useImapOutboxLock = new();
+        private readonly System.Threading.Lock useImapOutboxLock = new();
 
         internal ImapFolderSynchronizer FolderSynchronizer { get; private set; }
         internal ImapMailSynchronizer MailSynchronizer { get; private set; }

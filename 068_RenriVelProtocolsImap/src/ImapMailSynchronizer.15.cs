@@ -9,19 +9,14 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Synchronization;
-using RenriVel.Utils.Collections;
 using RenriVel.Utils.Text;
 using RenriVel.Imap;
 using RenriVel.Imap.Base;
-using RenriVel.Imap.Commands;
-using RenriVel.Imap.Responses.Data;
-using RenriVel.Imap.Responses.Fetch.Data;
 using RenriVel.Logging;
 using RenriVel.Storage.Application.Folders;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Bodies;
 using RenriVel.Streams.Base;
-using RenriVel.Utils.Extensions;
 using RenriVel.Utils.Text.Buffers;
 
 namespace RenriVel.Protocols.Imap
