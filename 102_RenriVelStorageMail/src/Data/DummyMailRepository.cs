@@ -1,6 +1,5 @@
 using System;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
 using RenriVel.Mail;
 using System.Collections.Generic;
 using RenriVel.HtmlConversion;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using RenriVel.Mail.Sender;
 using RenriVel.Storage.Query;
 
 namespace RenriVel.Storage.Mail.Query

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using RenriVel.Collections;
 using RenriVel.Mail;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Mail.Data;
 using Microsoft.Data.Sqlite;
 using SQLitePCL;
