@@ -102,13 +102,14 @@ namespace RenriVel.Storage.Data
         {
             var param = command.CreateParameter();
             param.ParameterName = name;
-            // UniqueId and VersionId are unwrapped to their stored value, a DateTime is stored as
-            // its ticks (as the readers read it back), and null becomes DBNull, since the provider
+            // UniqueId and VersionId are unwrapped to their stored value, a TimeSpan or DateTime is
+            // stored as its ticks (as the readers read it back), and null becomes DBNull, since the provider
             // rejects CLR null.
             param.Value = value switch
             {
                 UniqueId uniqueId => uniqueId.Value,
                 VersionId versionId => versionId.Value,
+                TimeSpan timeSpan => timeSpan.Ticks,
                 DateTime dateTime => dateTime.Ticks,
                 null => DBNull.Value,
                 _ => value
@@ -124,6 +125,7 @@ namespace RenriVel.Storage.Data
             {
                 UniqueId uniqueId => uniqueId.Value,
                 VersionId versionId => versionId.Value,
+                TimeSpan timeSpan => timeSpan.Ticks,
                 DateTime dateTime => dateTime.Ticks,
                 null => DBNull.Value,
                 _ => value
