@@ -799,7 +799,7 @@ namespace RenriVel.Storage.Data
                   // if it's not indented, we piggy back on the loop as we are already on a new command.
                   if (line.StartsWith("\t"))
                   {
-                     line = string.Concat("\r\n", line.AsSpan(1));
+                     line = string.Concat("\r\n", line.Substring(1));
                   }
                   else if (command.CommandText != string.Empty)
                   {
@@ -1138,7 +1138,7 @@ namespace RenriVel.Storage.Data
          }
 
          ItemEventArgs<T>? eventArgs = null;
-         foreach (var chunk in EnumerableExtensions.Chunk(oids, 10000).Cast<IReadOnlyList<ulong>>())
+         foreach (var chunk in oids.Chunk(10000).Cast<IReadOnlyList<ulong>>())
          {
             this.NotifyActivity();
 
@@ -1326,7 +1326,7 @@ namespace RenriVel.Storage.Data
          // sequence is removed in one transaction.
          if (items is FindEnumerable findEnumerable && findEnumerable.Repository == this)
          {
-            foreach (var chunk in EnumerableExtensions.Chunk(items, 10000).Cast<IReadOnlyList<ST>>())
+            foreach (var chunk in items.Chunk(10000).Cast<IReadOnlyList<ST>>())
             {
                this.RemoveByItems(senderContext, chunk);
             }
@@ -2166,7 +2166,7 @@ namespace RenriVel.Storage.Data
             sb.Append(" ORDER BY ");
             foreach (var field in order.Fields)
             {
-               sb.Append(field.Expression, " ", field.Sort == SortOrder.Ascending ? "ASC" : "DESC", ",");
+               sb.Append(field.Expression, " ", field.Sort == SortField.SortOrder.Ascending ? "ASC" : "DESC", ",");
             }
             sb.Remove(sb.Length - 1, 1);  // remove last ","
          }
@@ -2312,7 +2312,7 @@ namespace RenriVel.Storage.Data
                      // Skips the name plus six characters (two quotes and " in "). For the name
                      // tag, "tag" in (1,2) becomes "tag" not in (1,2).
                      return new RewrittenCondition(baseCondition.Joins,
-                        $"\"{baseListQuery.Name}\" not in {baseCondition.Where.AsSpan(baseListQuery.Name.Length + "\"\" in ".Length)}");
+                        $"\"{baseListQuery.Name}\" not in {baseCondition.Where.Substring(baseListQuery.Name.Length + "\"\" in ".Length)}");
                   }
 
                   return new RewrittenCondition(baseCondition.Joins, "NOT " + baseCondition.Where);
