@@ -168,7 +168,7 @@ public class Compactor : ICompactor, IDisposable
     /// <inheritdoc />
     public void NotifyActivity()
     {
-        Volatile.Write(ref this.lastActivityTicks, Environment.TickCount64);
+        Volatile.Write(ref this.lastActivityTicks, (Stopwatch.GetTimestamp() / (Stopwatch.Frequency / 1000)));
     }
 
     /// <inheritdoc />
@@ -224,7 +224,7 @@ public class Compactor : ICompactor, IDisposable
         while (WaitHandle.WaitAny(wakeupHandles, waitTimeout) != 0)
         {
             // Work loop is run on a wake-up call or when the wait times out.
-            long nowTicks = Environment.TickCount64;
+            long nowTicks = (Stopwatch.GetTimestamp() / (Stopwatch.Frequency / 1000));
             // Zero marks that no request is outstanding; the first wake starts the deferral clock.
             if (firstRequestTicks == 0)
             {

@@ -56,7 +56,7 @@ namespace RenriVel.Storage.Data
         {
             using (Lock.ReadLock())
             {
-                ObjectDisposedException.ThrowIf(isDisposed, this);
+                if (isDisposed) throw new ObjectDisposedException(GetType().FullName);
 
                 // pragma freelist_count returns the number of free pages in the database.
                 using var command = Connection.CreateCommand();
@@ -71,7 +71,7 @@ namespace RenriVel.Storage.Data
 
             using (Lock.ReadLock())
             {
-                ObjectDisposedException.ThrowIf(isDisposed, this);
+                if (isDisposed) throw new ObjectDisposedException(GetType().FullName);
 
                 // A failed vacuum leaves compactedPages at whatever was counted before the
                 // failure, not necessarily 0.
