@@ -508,7 +508,7 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 					((SqliteParameter)__AddCommand0.Parameters[9]).Value = parentItemType;
 					((SqliteParameter)__AddCommand0.Parameters[10]).Value = parentItemId;
 					((SqliteParameter)__AddCommand0.Parameters[11]).Value = parentItemSubject;
-					((SqliteParameter)__AddCommand0.Parameters[12]).Value = parentItemDate;
+					((SqliteParameter)__AddCommand0.Parameters[12]).Value = parentItemDate.Ticks;
 					((SqliteParameter)__AddCommand0.Parameters[13]).Value = parentItemFolderId;
 				}
 				else
@@ -528,7 +528,7 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 					__AddCommand0.Parameters.Add(new SqliteParameter("@parentItemType", parentItemType) {IsNullable = false});
 					__AddCommand0.Parameters.Add(new SqliteParameter("@parentItemId", parentItemId) {IsNullable = false});
 					__AddCommand0.Parameters.Add(new SqliteParameter("@parentItemSubject", parentItemSubject) {IsNullable = false});
-					__AddCommand0.Parameters.Add(new SqliteParameter("@parentItemDate", parentItemDate) {IsNullable = false});
+					__AddCommand0.Parameters.Add(new SqliteParameter("@parentItemDate", parentItemDate.Ticks) {IsNullable = false});
 					__AddCommand0.Parameters.Add(new SqliteParameter("@parentItemFolderId", parentItemFolderId) {IsNullable = false});
 					// The command runs in whatever transaction is active on the connection, such
 					// as the one opened by the public methods.
@@ -818,7 +818,7 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 					((SqliteParameter)__AddToQueueCommand0.Parameters[0]).Value = itemType;
 					((SqliteParameter)__AddToQueueCommand0.Parameters[1]).Value = itemId;
 					((SqliteParameter)__AddToQueueCommand0.Parameters[2]).Value = (int)action;
-					((SqliteParameter)__AddToQueueCommand0.Parameters[3]).Value = timestamp;
+					((SqliteParameter)__AddToQueueCommand0.Parameters[3]).Value = timestamp.Ticks;
 				}
 				else
 				{
@@ -828,7 +828,7 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 					__AddToQueueCommand0.Parameters.Add(new SqliteParameter("@itemType", itemType) {IsNullable = false});
 					__AddToQueueCommand0.Parameters.Add(new SqliteParameter("@itemId", itemId) {IsNullable = false});
 					__AddToQueueCommand0.Parameters.Add(new SqliteParameter("@action", (int)action) {IsNullable = false});
-					__AddToQueueCommand0.Parameters.Add(new SqliteParameter("@timestamp", timestamp) {IsNullable = false});
+					__AddToQueueCommand0.Parameters.Add(new SqliteParameter("@timestamp", timestamp.Ticks) {IsNullable = false});
 					__AddToQueueCommand0.Transaction = null;
 					__AddToQueueCommand0.Prepare();
 				}
@@ -922,7 +922,7 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 				{
 					((SqliteParameter)__UpdateFlagsAndParentItemDateCommand0.Parameters[0]).Value = oid;
 					((SqliteParameter)__UpdateFlagsAndParentItemDateCommand0.Parameters[1]).Value = (int)flags;
-					((SqliteParameter)__UpdateFlagsAndParentItemDateCommand0.Parameters[2]).Value = parentItemDate;
+					((SqliteParameter)__UpdateFlagsAndParentItemDateCommand0.Parameters[2]).Value = parentItemDate.Ticks;
 				}
 				else
 				{
@@ -931,7 +931,7 @@ namespace RenriVel.Storage.IndexedAttachment.Data
 						"UPDATE IndexedAttachmentItems SET flags = @flags, parentItemDate = @parentItemDate WHERE id = @oid";
 					__UpdateFlagsAndParentItemDateCommand0.Parameters.Add(new SqliteParameter("@oid", oid) {IsNullable = false});
 					__UpdateFlagsAndParentItemDateCommand0.Parameters.Add(new SqliteParameter("@flags", (int)flags) {IsNullable = false});
-					__UpdateFlagsAndParentItemDateCommand0.Parameters.Add(new SqliteParameter("@parentItemDate", parentItemDate) {IsNullable = false});
+					__UpdateFlagsAndParentItemDateCommand0.Parameters.Add(new SqliteParameter("@parentItemDate", parentItemDate.Ticks) {IsNullable = false});
 					__UpdateFlagsAndParentItemDateCommand0.Transaction = null;
 					__UpdateFlagsAndParentItemDateCommand0.Prepare();
 				}

@@ -909,7 +909,7 @@ namespace RenriVel.Storage.Note.Data
 				{
 					__UpdateNoteLastModifiedCommand0.Transaction = (global::Microsoft.Data.Sqlite.SqliteTransaction)transaction;
 					__UpdateNoteLastModifiedCommand0.Parameters[0].Value = (object)id;
-					__UpdateNoteLastModifiedCommand0.Parameters[1].Value = (object)lastModified;
+					__UpdateNoteLastModifiedCommand0.Parameters[1].Value = (object)lastModified.Ticks;
 				}
 				else
 				{
@@ -922,7 +922,7 @@ namespace RenriVel.Storage.Note.Data
 					{
 						IsNullable = false
 					});
-					cmd.Parameters.Add(new global::Microsoft.Data.Sqlite.SqliteParameter("@lastModified", (object)lastModified)
+					cmd.Parameters.Add(new global::Microsoft.Data.Sqlite.SqliteParameter("@lastModified", (object)lastModified.Ticks)
 					{
 						IsNullable = false
 					});
@@ -1032,7 +1032,7 @@ namespace RenriVel.Storage.Note.Data
 				{
 					__UpdateNoteCreatedCommand0.Transaction = (global::Microsoft.Data.Sqlite.SqliteTransaction)transaction;
 					__UpdateNoteCreatedCommand0.Parameters[0].Value = (object)id;
-					__UpdateNoteCreatedCommand0.Parameters[1].Value = (object)created;
+					__UpdateNoteCreatedCommand0.Parameters[1].Value = (object)created.Ticks;
 				}
 				else
 				{
@@ -1045,7 +1045,7 @@ namespace RenriVel.Storage.Note.Data
 					{
 						IsNullable = false
 					});
-					cmd.Parameters.Add(new global::Microsoft.Data.Sqlite.SqliteParameter("@created", (object)created)
+					cmd.Parameters.Add(new global::Microsoft.Data.Sqlite.SqliteParameter("@created", (object)created.Ticks)
 					{
 						IsNullable = false
 					});
@@ -1173,8 +1173,8 @@ INSERT INTO NoteIndex(""ROWID"", ""title"",
 					__AddCommand0.Parameters[7].Value = (object?)itemUid ?? global::System.DBNull.Value;
 					__AddCommand0.Parameters[8].Value = (object?)title ?? global::System.DBNull.Value;
 					__AddCommand0.Parameters[9].Value = (object?)@class ?? global::System.DBNull.Value;
-					__AddCommand0.Parameters[10].Value = (object)created;
-					__AddCommand0.Parameters[11].Value = (object)lastModified;
+					__AddCommand0.Parameters[10].Value = (object)created.Ticks;
+					__AddCommand0.Parameters[11].Value = (object)lastModified.Ticks;
 					__AddCommand0.Parameters[12].Value = (object)bodyPlain;
 				}
 				else
@@ -1230,11 +1230,11 @@ INSERT INTO NoteIndex(""ROWID"", ""title"",
 					{
 						IsNullable = true
 					});
-					cmd.Parameters.Add(new global::Microsoft.Data.Sqlite.SqliteParameter("@created", (object)created)
+					cmd.Parameters.Add(new global::Microsoft.Data.Sqlite.SqliteParameter("@created", (object)created.Ticks)
 					{
 						IsNullable = false
 					});
-					cmd.Parameters.Add(new global::Microsoft.Data.Sqlite.SqliteParameter("@lastModified", (object)lastModified)
+					cmd.Parameters.Add(new global::Microsoft.Data.Sqlite.SqliteParameter("@lastModified", (object)lastModified.Ticks)
 					{
 						IsNullable = false
 					});

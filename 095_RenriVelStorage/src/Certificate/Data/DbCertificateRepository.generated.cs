@@ -29,8 +29,8 @@ namespace RenriVel.Storage.Certificate.Data
                     ((SqliteParameter) __AddCommand0.Parameters[2]).Value = issuer;
                     ((SqliteParameter) __AddCommand0.Parameters[3]).Value = thumbprint;
                     ((SqliteParameter) __AddCommand0.Parameters[4]).Value = friendlyName;
-                    ((SqliteParameter) __AddCommand0.Parameters[5]).Value = notBefore;
-                    ((SqliteParameter) __AddCommand0.Parameters[6]).Value = notAfter;
+                    ((SqliteParameter) __AddCommand0.Parameters[5]).Value = notBefore.Ticks;
+                    ((SqliteParameter) __AddCommand0.Parameters[6]).Value = notAfter.Ticks;
                     ((SqliteParameter) __AddCommand0.Parameters[7]).Value = (int) flags;
                     ((SqliteParameter) __AddCommand0.Parameters[8]).Value = certificate;
                 }
@@ -43,8 +43,8 @@ namespace RenriVel.Storage.Certificate.Data
                     command.Parameters.Add(new SqliteParameter("@issuer", issuer) { IsNullable = false });
                     command.Parameters.Add(new SqliteParameter("@thumbprint", thumbprint) { IsNullable = false });
                     command.Parameters.Add(new SqliteParameter("@friendlyName", friendlyName) { IsNullable = false });
-                    command.Parameters.Add(new SqliteParameter("@notBefore", notBefore) { IsNullable = false });
-                    command.Parameters.Add(new SqliteParameter("@notAfter", notAfter) { IsNullable = false });
+                    command.Parameters.Add(new SqliteParameter("@notBefore", notBefore.Ticks) { IsNullable = false });
+                    command.Parameters.Add(new SqliteParameter("@notAfter", notAfter.Ticks) { IsNullable = false });
                     command.Parameters.Add(new SqliteParameter("@flags", (int) flags) { IsNullable = false });
                     command.Parameters.Add(new SqliteParameter("@certificate", certificate) { IsNullable = false });
                     command.Transaction = null;
@@ -168,8 +168,8 @@ namespace RenriVel.Storage.Certificate.Data
                 {
                     ((SqliteParameter) __AddUploadStatusCommand0.Parameters[0]).Value = parentId;
                     ((SqliteParameter) __AddUploadStatusCommand0.Parameters[1]).Value = provider;
-                    ((SqliteParameter) __AddUploadStatusCommand0.Parameters[2]).Value = uploaded;
-                    ((SqliteParameter) __AddUploadStatusCommand0.Parameters[3]).Value = (object) verified ?? DBNull.Value;
+                    ((SqliteParameter) __AddUploadStatusCommand0.Parameters[2]).Value = uploaded.Ticks;
+                    ((SqliteParameter) __AddUploadStatusCommand0.Parameters[3]).Value = (object) verified?.Ticks ?? DBNull.Value;
                 }
                 else
                 {
@@ -177,8 +177,8 @@ namespace RenriVel.Storage.Certificate.Data
                     command.CommandText = @"INSERT INTO UploadStatus (""parentId"", ""provider"", ""uploaded"", ""verified"") VALUES (@parentId, @provider, @uploaded, @verified); SELECT last_insert_rowid()";
                     command.Parameters.Add(new SqliteParameter("@parentId", parentId) { IsNullable = false });
                     command.Parameters.Add(new SqliteParameter("@provider", provider) { IsNullable = false });
-                    command.Parameters.Add(new SqliteParameter("@uploaded", uploaded) { IsNullable = false });
-                    command.Parameters.Add(new SqliteParameter("@verified", (object) verified ?? DBNull.Value) { IsNullable = true });
+                    command.Parameters.Add(new SqliteParameter("@uploaded", uploaded.Ticks) { IsNullable = false });
+                    command.Parameters.Add(new SqliteParameter("@verified", (object) verified?.Ticks ?? DBNull.Value) { IsNullable = true });
                     command.Transaction = null;
                     command.Prepare();
                     __AddUploadStatusCommand0 = command;
