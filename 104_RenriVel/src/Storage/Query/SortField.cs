@@ -14,7 +14,9 @@ namespace RenriVel.Storage.Query
         public enum SortOrder
         {
             Ascending,
-            Descending
+            Descending,
+            ASC = Ascending,
+            DESC = Descending
         }
 
         private string[] fields;
@@ -60,17 +62,19 @@ namespace RenriVel.Storage.Query
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="SortField"/> class based on the specified field name and expression.
+        /// Initializes a new instance of the <see cref="SortField"/> class based on the specified field name.
         /// </summary>
         /// <param name="field">The name of the field.</param>
         /// <param name="sort">The sort direction.</param>
-		public SortField(string field, SortOrder sort)
+        /// <param name="callback">The localization callback.</param>
+		public SortField(string field, SortOrder sort = SortOrder.Ascending, SortFieldCallback callback = null)
         {
 			this.fields = new string[] { field };
 			// The field name is put in double quotes as an identifier; quotes inside the name are
 			// not escaped.
 			this.expression = "\"" + field + "\"";
             this.sort = sort;
+            this.localizationCallback = callback;
         }
 
         /// <summary>
@@ -79,8 +83,9 @@ namespace RenriVel.Storage.Query
         /// <param name="field">The name of the field.</param>
         /// <param name="expression">The sort expression.</param>
         /// <param name="sort">The sort direction.</param>
-        public SortField(string field, string expression, SortOrder sort)
-            : this(new string[] { field }, expression, sort)
+        /// <param name="callback">The localization callback.</param>
+        public SortField(string field, string expression, SortOrder sort = SortOrder.Ascending, SortFieldCallback callback = null)
+            : this(new string[] { field }, expression, sort, callback)
         {
         }
 
@@ -90,47 +95,13 @@ namespace RenriVel.Storage.Query
         /// <param name="fields">The field names.</param>
         /// <param name="expression">The sort expression.</param>
         /// <param name="sort">The sort direction.</param>
-        public SortField(string[] fields, string expression, SortOrder sort)
+        /// <param name="callback">The localization callback.</param>
+        public SortField(string[] fields, string expression, SortOrder sort = SortOrder.Ascending, SortFieldCallback callback = null)
         {
             this.fields = fields;
             this.expression = expression;
             this.sort = sort;
-        }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="SortField"/> class.
-        /// </summary>
-        /// <param name="field">The name of the field.</param>
-        /// <param name="sort">The sort direction.</param>
-        /// <param name="localizationCallback">The localization callback.</param>
-        public SortField(string field, SortOrder sort, SortFieldCallback localizationCallback)
-            : this(field, sort)
-        {
-            this.localizationCallback = localizationCallback;
-        }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="SortField"/> class.
-        /// </summary>
-        /// <param name="field">The field.</param>
-        /// <param name="expression">The expression.</param>
-        /// <param name="sort">The sort.</param>
-        public SortField(string field, string expression, SortOrder sort, SortFieldCallback localizationCallback)
-            : this(field, expression, sort)
-        {
-            this.localizationCallback = localizationCallback;
-        }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="SortField"/> class.
-        /// </summary>
-        /// <param name="fields">The names of the fields.</param>
-        /// <param name="expression">The expression.</param>
-        /// <param name="sort">The sort direction.</param>
-        public SortField(string[] fields, string expression, SortOrder sort, SortFieldCallback localizationCallback)
-            : this(fields, expression, sort)
-        {
-            this.localizationCallback = localizationCallback;
+            this.localizationCallback = callback;
         }
 
         /// <summary>
