@@ -47,7 +47,7 @@ namespace RenriVel.Storage.Mail.Data
             if (part is IStoredMimePart storedMimePart) return storedMimePart.IsHeaderDownloaded;
             // A parsed MimePart from the mail library holds its full content in memory, so it
             // always counts as downloaded.
-            if (part is RenriVel.Mail.MimePart) return true;
+            if (part is RenriVel.Mail.MailComposer.MimePart) return true;
             // Any other part counts as downloaded when its stream is not Stream.Null; the stream
             // is disposed because it is only probed.
             using var headerStream = part.HeaderStream;
@@ -58,7 +58,7 @@ namespace RenriVel.Storage.Mail.Data
         public static bool IsContentDownloaded(this IMimePart part)
         {
             if (part is IStoredMimePart storedMimePart) return storedMimePart.IsContentDownloaded;
-            if (part is RenriVel.Mail.MimePart) return true;
+            if (part is RenriVel.Mail.MailComposer.MimePart) return true;
             using var contentStream = part.ContentStream;
             return !Equals(contentStream, Stream.Null);
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using RenriVel.Mail;
+using static RenriVel.Mail.MailComposer;
 
 namespace RenriVel.Storage.Mail.Data
 {

@@ -62,7 +62,7 @@ public class CategoryNameSet(Dictionary<string, ulong> valueMap) : ISynchronized
         {
             // A new name is stored with id 0, which marks it as unsaved until Commit assigns its
             // id.
-            return values.TryAdd(item, 0);
+            return values.TryAdd(item, 0UL);
         }
     }
     void ICollection<string>.Add(string item) => Add(item);
@@ -446,19 +446,19 @@ public class CategoryNameSet(Dictionary<string, ulong> valueMap) : ISynchronized
                 lock (set.values)
                 {
                     foreach (string name in set.values.Keys)
-                        values.TryAdd(name, 0);
+                        values.TryAdd(name, 0UL);
                     return;
                 }
             }
 
             if (other is ISynchronizedSet<string> syncSet)
             {
-                syncSet.ForEach(item => { values.TryAdd(item, 0); });
+                syncSet.ForEach(item => { values.TryAdd(item, 0UL); });
                 return;
             }
 
             foreach (string item in other)
-                values.TryAdd(item, 0);
+                values.TryAdd(item, 0UL);
         }
     }
     public HashSet<string> ToHashSet(IEqualityComparer<string>? comparer)
@@ -503,19 +503,19 @@ public class CategoryNameSet(Dictionary<string, ulong> valueMap) : ISynchronized
                 lock (set.values)
                 {
                     foreach (string name in set.values.Keys)
-                        values.TryAdd(name, 0);
+                        values.TryAdd(name, 0UL);
                     return;
                 }
             }
 
             if (other is ISynchronizedSet<string> syncSet)
             {
-                syncSet.ForEach(item => { values.TryAdd(item, 0); });
+                syncSet.ForEach(item => { values.TryAdd(item, 0UL); });
                 return;
             }
 
             foreach (string item in other)
-                values.TryAdd(item, 0);
+                values.TryAdd(item, 0UL);
         }
     }
     public bool All(Func<string, bool> predicate)
