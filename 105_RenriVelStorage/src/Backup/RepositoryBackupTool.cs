@@ -28,7 +28,7 @@ namespace RenriVel.Storage.Backup
                 foreach (var repository in repositoriesForBackup)
                 {
                     // One source connection is opened per repository before any lock is taken.
-                    backupSourceConnections.Add(targetDataStore.GetSQLiteConnection(null, preserveTemporaryFiles: false));
+                    backupSourceConnections.Add(targetDataStore.GetSQLiteConnection(null));
                 }
 
                 var reservedLocks = new List<IDisposable>();

@@ -5,96 +5,43 @@ namespace RenriVel.Storage.Query
     /// <summary>
     /// Query based on the day of the year and not the year. This includes on a leap year on February 29. Used for repeating events.
     /// </summary>
+    /// <summary>
+    /// Matches a date field by its day of the year, ignoring the year (birthdays, anniversaries).
+    /// The bounds are dates whose year does not matter; an open bound is DateTime.MinValue (lower)
+    /// or DateTime.MaxValue (upper). Day numbers run on a 366-day scale (see
+    /// DateTimeToDayOfTheYear), where -1 stands for an open bound.
+    /// </summary>
     [Serializable]
-    public class DayOfTheYearQuery : QueryCondition
+    public class DayOfTheYearQuery : DateQuery
     {
-        string fieldName;
-        long start;
-        long end;
-        bool inclusive;
-
         /// <summary>
-        /// Gets the name of the field to query.
+        /// Every constructor builds a day-of-the-year comparison, which the repositories match by
+        /// day number rather than by full date.
         /// </summary>
-        /// <value>The name of the field.</value>
-        public string FieldName
-        {
-            get { return fieldName; }
-        }
+        public bool IsDateOfTheYear { get; } = true;
 
-        /// <summary>
-        /// Gets the start value, starting with 0 on January 1 and ignoring the year.
-        /// </summary>
-        /// <value>The start.</value>
-        public long Start
-        {
-            get { return start; }
-        }
+        public long Start => this.Min == DateTime.MinValue ? -1 : DateTimeToDayOfTheYear(this.Min);
 
-        /// <summary>
-        /// Gets the end value, starting with 0 on January 1 and ignoring the year.
-        /// </summary>
-        /// <value>The end.</value>
-        public long End
-        {
-            get { return end; }
-        }
+        public long End => this.Max == DateTime.MaxValue ? -1 : DateTimeToDayOfTheYear(this.Max);
 
-        /// <summary>
-        /// Gets a value indicating whether this <see cref="DayOfTheYearQuery"/> is inclusive.
-        /// </summary>
-        /// <value><c>true</c> if inclusive; otherwise, <c>false</c>.</value>
-        public bool Inclusive
-        {
-            get { return inclusive; }
-        }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="DayOfTheYearQuery"/> class.
-        /// </summary>
-        /// <param name="fieldName">The name of the field to query.</param>
-        /// <param name="start">The start value, starting with 0 on January 1 and ignoring the year.</param>
-        /// <param name="end">The end value, starting with 0 on January 1 and ignoring the year.</param>
         public DayOfTheYearQuery(string fieldName, DateTime start, DateTime end)
-            : this(fieldName, DateTimeToDayOfTheYear(start), DateTimeToDayOfTheYear(end))
+            : this(fieldName, start, end, true)
         {
         }
 
-        /// <summary>
-        /// Initializes a new instance of the <see cref="DayOfTheYearQuery"/> class.
-        /// </summary>
-        /// <param name="fieldName">The name of the field to query.</param>
-        /// <param name="start">The start value, starting with 0 on January 1 and ignoring the year.</param>
-        /// <param name="end">The end value, starting with 0 on January 1 and ignoring the year.</param>
-        /// <param name="inclusive">If set to <c>true</c> if inclusive; otherwise, <c>false</c>.</param>
         public DayOfTheYearQuery(string fieldName, DateTime start, DateTime end, bool inclusive)
-            : this(fieldName, DateTimeToDayOfTheYear(start), DateTimeToDayOfTheYear(end), inclusive)
+            : base(fieldName, start, end, inclusive)
         {
         }
 
-        /// <summary>
-        /// Initializes a new instance of the <see cref="DayOfTheYearQuery"/> class.
-        /// </summary>
-        /// <param name="fieldName">The name of the field to query.</param>
-        /// <param name="start">The start value, starting with 0 on January 1 and ignoring the year.</param>
-        /// <param name="end">The end value, starting with 0 on January 1 and ignoring the year.</param>
         public DayOfTheYearQuery(string fieldName, long start, long end)
             : this(fieldName, start, end, true)
         {
         }
 
-        /// <summary>
-        /// Initializes a new instance of the <see cref="DayOfTheYearQuery"/> class.
-        /// </summary>
-        /// <param name="fieldName">The name of the field to query.</param>
-        /// <param name="start">The start value, starting with 0 on January 1 and ignoring the year.</param>
-        /// <param name="end">The end value, starting with 0 on January 1 and ignoring the year.</param>
         public DayOfTheYearQuery(string fieldName, long start, long end, bool inclusive)
+            : base(fieldName, DayOfYearToDateTime(start), end < 0 ? DateTime.MaxValue : DayOfYearToDateTime(end), inclusive)
         {
-            this.fieldName = fieldName;
-            this.start = start;
-            this.end = end;
-            this.inclusive = inclusive;
         }
 
         /// <summary>
@@ -151,32 +98,5 @@ namespace RenriVel.Storage.Query
         /// <returns>
         /// A hash code for the current <see cref="T:System.Object"/>.
         /// </returns>
-        public override int GetHashCode()
-        {
-            // XOR of the four field hashes; a null FieldName throws NullReferenceException.
-            return FieldName.GetHashCode() ^ Start.GetHashCode() ^ End.GetHashCode() ^ Inclusive.GetHashCode();
-        }
-
-        /// <summary>
-        /// Determines whether the specified <see cref="T:System.Object"/> is equal to the current <see cref="T:System.Object"/>.
-        /// </summary>
-        /// <param name="obj">The <see cref="T:System.Object"/> to compare with the current <see cref="T:System.Object"/>.</param>
-        /// <returns>
-        /// true if the specified <see cref="T:System.Object"/> is equal to the current <see cref="T:System.Object"/>; otherwise, false.
-        /// </returns>
-        /// <exception cref="T:System.NullReferenceException">The <paramref name="obj"/> parameter is null.</exception>
-        public override bool Equals(object obj)
-        {
-            // Objects of another type fall back to reference equality. A null FieldName on this
-            // instance throws.
-            DayOfTheYearQuery that = obj as DayOfTheYearQuery;
-            if (that == null) return base.Equals(obj);
-            if (this.FieldName.Equals(that.FieldName))
-                if (this.Start.Equals(that.Start))
-                    if (this.End.Equals(that.End))
-                        return this.Inclusive.Equals(that.Inclusive);
-
-            return false;
-        }
     }
 }
