@@ -1815,16 +1815,21 @@ namespace RenriVel.Storage.Data
             using var command = this.databaseConnection.CreateCommand();
             // incremental_vacuum frees up to the given number of pages and relies on
             // auto_vacuum=incremental, which is set when the file is attached read-write.
+            command.CommandText = $"pragma {databaseName}.freelist_count;";
+            long freePagesBefore = (long)command.ExecuteScalar();
             command.CommandText = $"pragma {databaseName}.incremental_vacuum({pages});";
             using var reader = command.ExecuteReader(CommandBehavior.SingleResult);
             while (reader.Read())
             {
                resultPages++;
             }
-            // If repository attempted vacuum but no steps were reported by reader, access step count of SQLite command anyway
-            if (resultPages == 0 && reader is SqliteDataReader sqliteDataReader)
+            // If repository attempted vacuum but no steps were reported by reader, count the pages
+            // that left the free list instead
+            if (resultPages == 0)
             {
-               resultPages = sqliteDataReader.StepCount;
+               reader.Close();
+               command.CommandText = $"pragma {databaseName}.freelist_count;";
+               resultPages = freePagesBefore - (long)command.ExecuteScalar();
             }
          }
          catch (DbException)

@@ -81,14 +81,19 @@ namespace RenriVel.Storage.Data
 
                     // incremental_vacuum(numPages) moves free pages in a database to end of the database file
                     // and truncates the database file by the same number of pages.
+                    command.CommandText = "pragma freelist_count;";
+                    long freePagesBefore = (long)command.ExecuteScalar();
                     command.CommandText = $"pragma incremental_vacuum({pages});";
                     using var reader = command.ExecuteReader(CommandBehavior.SingleResult);
                     // this is how you actually can get the number of compacted pages - the pragma above returns each compacted page as a seperate row in the result
                     while (reader.Read()) compactedPages++;
-                    // Falls back to the reader's step count when no rows came back.
+                    // Falls back to the pages that left the free list when no rows came back.
                     if (compactedPages == 0) // this is how you get the same if the statement actually didn't return any rows
-                        if (reader is SqliteDataReader sqliteReader)
-                            compactedPages = sqliteReader.StepCount;
+                    {
+                        reader.Close();
+                        command.CommandText = "pragma freelist_count;";
+                        compactedPages = freePagesBefore - (long)command.ExecuteScalar();
+                    }
                 }
                 catch (DbException)
                 {
