@@ -9,7 +9,7 @@ namespace RenriVel.Storage.Mail.Data
     /// A stored mail message: its envelope, its MIME structure and the state kept with it
     /// (flags, dates, download state, conversation, classification, categories).
     /// </summary>
-    public interface IMailRepositoryItem : IRepositoryItemWithFolder, ICategorizableRepositoryItem
+    public interface IMailRepositoryItem : IRepositoryItemWithFolder, ISynchronizableRepositoryItem, ICategorizableRepositoryItem
     {
         /// <summary>
         /// Gets the message envelope.
