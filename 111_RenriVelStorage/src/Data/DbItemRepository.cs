@@ -70,7 +70,7 @@ namespace RenriVel.Storage.Data
 			{
 				// Negating a sync folder filter of exactly the single value 0 becomes a plain
 				// comparison instead of a generic NOT.
-				if (notQuery.BaseQuery is SyncFolderIdQuery syncFolderIdQuery && syncFolderIdQuery.Values.SequenceEqual([0])) return "\"syncFolder\" > 0";
+				if (notQuery.BaseQuery is SyncFolderIdQuery syncFolderIdQuery && syncFolderIdQuery.Values.SequenceEqual(new ulong[] { 0 })) return "\"syncFolder\" > 0";
 			}
 
 			return base.FindCallback(query,context);

@@ -103,7 +103,7 @@ public partial class DbCategoryRepository(DataStore dataStore, string dbLocation
             = """SELECT "id", "uniqueId", "flags", "name", "color", "priority", "shortcut" FROM """
             + indexTable + """ WHERE id in (@id1, @id2, @id3, @id4, @id5, @id6, @id7, @id8, @id9, @id10, @id11, @id12, @id13, @id14, @id15, @id16, @id17, @id18, @id19, @id20)""";
         for (var i = 1; i <= 20; ++i)
-          _ = loadOidsCommand.AddParameter($"""@id{i}""", 0);
+          loadOidsCommand.AddParameter($"""@id{i}""", 0);
       }
       oidsToIndex.Clear();
       var resultCount = 0;

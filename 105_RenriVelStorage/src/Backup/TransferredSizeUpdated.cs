@@ -1,7 +1,0 @@
-namespace RenriVel.Storage.Backup
-{
-    /// <summary>
-    /// Reports the number of bytes a backup has written so far.
-    /// </summary>
-    public delegate void TransferredSizeUpdated(long transferredSize);
-}
