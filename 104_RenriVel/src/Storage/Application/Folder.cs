@@ -1,0 +1,729 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+
+using RenriVel.Accounts;
+using RenriVel.Storage.Data;
+using RenriVel.Storage.Query;
+using RenriVel.Storage.Synchronization;
+using RenriVel.Storage.Application.Contact;
+using RenriVel.Storage.Application.Event;
+using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Application.Task;
+
+namespace RenriVel.Storage.Application
+{
+	/// <summary>
+	/// An application folder: wraps a stored folder (<see cref="IFolder"/>) of an account, or, with no
+	/// physical data object, a query over other folders (see <see cref="SearchFolder"/>). Owns the item
+	/// collections of the folder and the task queue on which folder and item events are delivered.
+	/// </summary>
+	public partial class Folder : INotifyPropertyChanged
+	{
+		#region Task queue
+
+		/// <summary>
+		/// A single worker thread that runs queued delegates one by one, in order.
+		/// </summary>
+		internal sealed class TaskQueue
+		{
+			private readonly Queue<Action> tasks = new Queue<Action>();
+			internal readonly Thread thread;
+
+			internal TaskQueue()
+			{
+				thread = new Thread(Run) { IsBackground = true, Name = "Folder task queue" };
+				thread.Start();
+			}
+
+			public void Enqueue(Action task)
+			{
+				lock (tasks)
+				{
+					tasks.Enqueue(task);
+					Monitor.Pulse(tasks);
+				}
+			}
+
+			private void Run()
+			{
+				while (true)
+				{
+					Action task;
+					lock (tasks)
+					{
+						while (tasks.Count == 0)
+							Monitor.Wait(tasks);
+						task = tasks.Dequeue();
+					}
+					try
+					{
+						task();
+					}
+					catch (Exception ex)
+					{
+						System.Diagnostics.Trace.WriteLine("Folder task queue: " + ex);
+					}
+				}
+			}
+		}
+
+		internal static readonly TaskQueue taskQueue = new TaskQueue();
+
+		#endregion
+
+		#region Folder registry
+
+		private static readonly Dictionary<ulong, Folder> foldersByOid = new Dictionary<ulong, Folder>();
+		private static readonly object staticLock = new object();
+
+		/// <summary>Raised when a physical folder is registered.</summary>
+		public static event EventHandler<FolderEventArgs> NewFolder;
+		/// <summary>Raised when a folder is removed.</summary>
+		public static event EventHandler<FolderEventArgs> RemoveFolder;
+		/// <summary>Raised when a property of any folder changes.</summary>
+		public static event PropertyChangedEventHandler AnyFolderPropertyChanged;
+
+		/// <summary>
+		/// Gets the folder object of the stored folder with the given id, or null when none is loaded.
+		/// </summary>
+		public static Folder GetFolderObjectByOid(ulong oid)
+		{
+			lock (staticLock)
+			{
+				foldersByOid.TryGetValue(oid, out Folder folder);
+				return folder;
+			}
+		}
+
+		/// <summary>
+		/// Gets a folder by its full path ("/&lt;account&gt;/&lt;folder path&gt;").
+		/// </summary>
+		public static Folder GetFolder(string path)
+		{
+			return AccountManager.Instance.GetFolder(path);
+		}
+
+		/// <summary>The inbox of the local folders account.</summary>
+		public static Folder LocalFolders => AccountManager.Instance.LocalFolders;
+
+		internal static void Register(Folder folder)
+		{
+			if (!folder.HasPhysicalDataObject)
+				return;
+			lock (staticLock)
+			{
+				foldersByOid[folder.dataObject.Oid] = folder;
+			}
+			allItems?.AddMonitoredFolder(folder);
+			allEnabledItems?.AddMonitoredFolder(folder);
+			if (!folder.IsSpamOrTrashFolder())
+				allNonJunkItems?.AddMonitoredFolder(folder);
+			NewFolder?.Invoke(null, new FolderEventArgs(folder));
+		}
+
+		internal static void Unregister(Folder folder)
+		{
+			if (!folder.HasPhysicalDataObject)
+				return;
+			lock (staticLock)
+			{
+				if (foldersByOid.TryGetValue(folder.dataObject.Oid, out Folder registered) && registered == folder)
+					foldersByOid.Remove(folder.dataObject.Oid);
+			}
+			RemoveFolder?.Invoke(null, new FolderEventArgs(folder));
+		}
+
+		private static IEnumerable<Folder> RegisteredFolders()
+		{
+			lock (staticLock)
+			{
+				return foldersByOid.Values.ToList();
+			}
+		}
+
+		private static SearchFolder allItems, allEnabledItems, allNonJunkItems;
+
+		private static SearchFolder CreateAggregate(Func<Folder, bool> filter)
+		{
+			var folder = new SearchFolder(FolderType.Mail | FolderType.Contact | FolderType.Event | FolderType.Task | FolderType.Note);
+			foreach (var f in RegisteredFolders().Where(filter))
+				folder.AddMonitoredFolder(f);
+			return folder;
+		}
+
+		/// <summary>A search folder over every loaded folder.</summary>
+		public static Folder AllItems
+		{
+			get
+			{
+				if (allItems == null)
+					lock (staticLock)
+						allItems ??= CreateAggregate(f => true);
+				return allItems;
+			}
+		}
+
+		/// <summary>A search folder over every loaded folder; items fall back to it when they have no folder.</summary>
+		public static Folder AllEnabledItems
+		{
+			get
+			{
+				if (allEnabledItems == null)
+					lock (staticLock)
+						allEnabledItems ??= CreateAggregate(f => true);
+				return allEnabledItems;
+			}
+		}
+
+		/// <summary>A search folder over every loaded folder but the spam and trash folders.</summary>
+		public static Folder AllNonJunkItems
+		{
+			get
+			{
+				if (allNonJunkItems == null)
+					lock (staticLock)
+						allNonJunkItems ??= CreateAggregate(f => !f.IsSpamOrTrashFolder());
+				return allNonJunkItems;
+			}
+		}
+
+		/// <summary>
+		/// Checks a new folder name: it must not be empty nor hold the path delimiter.
+		/// </summary>
+		public static void ValidateName(string name, char delimiter)
+		{
+			if (string.IsNullOrEmpty(name) || name.Trim().Length == 0)
+				throw new ArgumentException("The folder name is empty.", nameof(name));
+			if (delimiter != '\0' && name.IndexOf(delimiter) >= 0)
+				throw new ArgumentException(string.Format("The folder name must not contain '{0}'.", delimiter), nameof(name));
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Event data of <see cref="QueryChanging"/> and <see cref="QueryChanged"/>.
+		/// </summary>
+		public class QueryChangeEventArgs : EventArgs
+		{
+			public QueryChangeEventArgs(QueryDefinition addQuery, QueryDefinition removeQuery, EventScope scope)
+			{
+				AddQuery = addQuery;
+				RemoveQuery = removeQuery;
+				Scope = scope;
+			}
+
+			/// <summary>Items that the change brings into the folder.</summary>
+			public QueryDefinition AddQuery { get; }
+			/// <summary>Items that the change takes out of the folder.</summary>
+			public QueryDefinition RemoveQuery { get; }
+			/// <summary>The event scope the change runs in.</summary>
+			public EventScope Scope { get; }
+		}
+
+		internal readonly object instanceLock = new object();
+		protected internal IFolder dataObject;
+		private IAccountWithFolder account;
+		private Folder parentFolder;
+		private QueryDefinition restrictionQuery;
+		private readonly Dictionary<Type, object> collections = new Dictionary<Type, object>();
+		private int activationCount;
+
+		public event PropertyChangedEventHandler PropertyChanged;
+		public event EventHandler<QueryChangeEventArgs> QueryChanging;
+		public event EventHandler<QueryChangeEventArgs> QueryChanged;
+
+		#region Constructors
+
+		/// <summary>
+		/// Wraps the given stored folder.
+		/// </summary>
+		public Folder(IFolder dataObject)
+		{
+			this.dataObject = dataObject ?? throw new ArgumentNullException(nameof(dataObject));
+		}
+
+		/// <summary>
+		/// Wraps the given stored folder of an account.
+		/// </summary>
+		public Folder(IAccountWithFolder account, IFolder dataObject)
+			: this(dataObject)
+		{
+			this.account = account;
+		}
+
+		/// <summary>
+		/// A new folder (not stored yet) of the given type and name.
+		/// </summary>
+		public Folder(FolderType type, string name, char delimiter = '/', FolderFlags flags = 0)
+			: this(new Data.Folder(0, name, delimiter, null, flags, null, null, 0, 0, null))
+		{
+			this.dataObject.Properties["type"] = (long)type;
+		}
+
+		/// <summary>
+		/// A new folder (not stored yet) of an account, of the given type and name.
+		/// </summary>
+		public Folder(IAccountWithFolder account, FolderType type, string name = null, char delimiter = '/', FolderFlags flags = 0)
+			: this(type, name ?? account?.Configuration?.ConfigurationUID, delimiter, flags)
+		{
+			this.account = account;
+		}
+
+		/// <summary>
+		/// A virtual folder of the given type bound to an account (no stored folder behind it).
+		/// </summary>
+		public Folder(FolderType type, IAccountWithFolder account)
+			: this(new Data.Folder(0, type.ToString(), '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null))
+		{
+			this.dataObject.Properties["type"] = (long)type;
+			this.account = account;
+			this.restrictionQuery = QueryDefinition.NoneMatch;
+		}
+
+		#endregion
+
+		#region Stored properties
+
+		public ulong Oid => dataObject.Oid;
+
+		public object UniqueId => dataObject.UniqueId;
+
+		public string Name
+		{
+			get => dataObject.Name;
+			set
+			{
+				dataObject.Name = value;
+				OnPropertyChanged(new PropertyChangedEventArgs(nameof(Name)));
+			}
+		}
+
+		public char Delimiter => dataObject.Delimiter;
+
+		/// <summary>The folder path within its account, with <see cref="Delimiter"/> as separator.</summary>
+		public string Path => dataObject.Path;
+
+		public FolderFlags Flags
+		{
+			get => dataObject.Flags;
+			set
+			{
+				dataObject.Flags = value;
+				OnPropertyChanged(new PropertyChangedEventArgs(nameof(Flags)));
+			}
+		}
+
+		private T GetProperty<T>(string key, T defaultValue)
+		{
+			if (dataObject.Properties != null && dataObject.Properties.TryGetValue(key, out object value) && value != null)
+			{
+				if (value is T t)
+					return t;
+				try
+				{
+					return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+				}
+				catch (Exception)
+				{
+					return defaultValue;
+				}
+			}
+			return defaultValue;
+		}
+
+		private void SetProperty(string key, object value, string propertyName)
+		{
+			if (value == null)
+				dataObject.Properties.Remove(key);
+			else
+				dataObject.Properties[key] = value;
+			OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
+		}
+
+		/// <summary>The kinds of items the folder holds.</summary>
+		public FolderType Type => (FolderType)GetProperty<long>("type", (long)FolderType.Mail);
+
+		public string DisplayName
+		{
+			get => GetProperty<string>("displayName", null) ?? Name;
+			set => SetProperty("displayName", value, nameof(DisplayName));
+		}
+
+		public int? Color
+		{
+			get => dataObject.Properties.ContainsKey("color") ? GetProperty<int>("color", 0) : (int?)null;
+			set => SetProperty("color", value, nameof(Color));
+		}
+
+		public string AssociatedCategoryName
+		{
+			get => GetProperty<string>("associatedCategoryName", null);
+			set => SetProperty("associatedCategoryName", value, nameof(AssociatedCategoryName));
+		}
+
+		public string ContainerClass
+		{
+			get => GetProperty<string>("containerClass", null);
+			set => SetProperty("containerClass", value, nameof(ContainerClass));
+		}
+
+		public FolderVisibility Visibility
+		{
+			get => (FolderVisibility)GetProperty<long>("visibility", 0);
+			set => SetProperty("visibility", (long)value, nameof(Visibility));
+		}
+
+		public TimeSpan DefaultReminderAdvance
+		{
+			get => new TimeSpan(GetProperty<long>("defaultReminderAdvance", TimeSpan.FromMinutes(15).Ticks));
+			set => SetProperty("defaultReminderAdvance", value.Ticks, nameof(DefaultReminderAdvance));
+		}
+
+		public OfflineSynchronizationMode OfflineSynchronizationMode
+		{
+			get => (OfflineSynchronizationMode)GetProperty<long>("offlineSynchronizationMode", (long)OfflineSynchronizationMode.Body);
+			set => SetProperty("offlineSynchronizationMode", (long)value, nameof(OfflineSynchronizationMode));
+		}
+
+		public bool ExcludeFromReminders
+		{
+			get => (Flags & FolderFlags.ExcludeFromReminders) != 0;
+			set => Flags = value ? Flags | FolderFlags.ExcludeFromReminders : Flags & ~FolderFlags.ExcludeFromReminders;
+		}
+
+		/// <summary>The search text and folders of a saved search folder, null for other folders.</summary>
+		public string QueryTextAndFolders
+		{
+			get => GetProperty<string>("queryTextAndFolders", null);
+			set => SetProperty("queryTextAndFolders", value, nameof(QueryTextAndFolders));
+		}
+
+		#endregion
+
+		#region Account and hierarchy
+
+		/// <summary>The account this folder belongs to.</summary>
+		public IAccountWithFolder Account
+		{
+			get => account ?? parentFolder?.Account;
+			internal set => account = value;
+		}
+
+		/// <summary>The repositories of the account this folder belongs to.</summary>
+		public IItemRepositories ItemRepositories => Account?.ItemRepositories;
+
+		/// <summary>The root folder of the account this folder belongs to.</summary>
+		public Folder AccountFolder => Account?.FolderCache?.AccountFolder ?? this;
+
+		public Folder ParentFolder
+		{
+			get
+			{
+				if (parentFolder != null)
+					return parentFolder;
+				if (HasPhysicalDataObject && dataObject.ParentFolderId != 0)
+					return GetFolderObjectByOid(dataObject.ParentFolderId);
+				return null;
+			}
+			internal set => parentFolder = value;
+		}
+
+		/// <summary>The loaded folders whose parent is this folder.</summary>
+		public IEnumerable<Folder> Subfolders
+		{
+			get
+			{
+				if (!HasPhysicalDataObject)
+					return Enumerable.Empty<Folder>();
+				return RegisteredFolders().Where(f => f.dataObject.ParentFolderId == dataObject.Oid && f != this).ToList();
+			}
+		}
+
+		/// <summary>The display path: the account folder's name followed by the folder path.</summary>
+		public string DisplayPath
+		{
+			get
+			{
+				var accountFolder = AccountFolder;
+				if (accountFolder == this || string.IsNullOrEmpty(Path))
+					return DisplayName;
+				return accountFolder.DisplayName + "/" + Path.TrimStart(Delimiter).Replace(Delimiter, '/');
+			}
+		}
+
+		public string DisplayPathWithoutRoot => string.IsNullOrEmpty(Path) ? DisplayName : Path.TrimStart(Delimiter).Replace(Delimiter, '/');
+
+		/// <summary>The special role of this folder within its account.</summary>
+		public SpecialFolderType SpecialType => Account?.GetSpecialFolderType(this) ?? SpecialFolderType.Undefined;
+
+		/// <summary>
+		/// The nearest folder, this or an ancestor, whose offline synchronization mode applies
+		/// to this one (the first one that has the mode set).
+		/// </summary>
+		public Folder OfflineSynchronizationRoot
+		{
+			get
+			{
+				for (var f = this; f != null; f = f.ParentFolder)
+				{
+					if (f.dataObject.Properties.ContainsKey("offlineSynchronizationMode"))
+						return f;
+				}
+				return this;
+			}
+		}
+
+		#endregion
+
+		#region State
+
+		/// <summary>True when a stored folder lies behind this folder.</summary>
+		public bool HasPhysicalDataObject => dataObject.Oid != 0;
+
+		/// <summary>True when the folder's items are those stored in it (not a query over other folders).</summary>
+		public virtual bool IsPhysical => HasPhysicalDataObject && restrictionQuery == null;
+
+		/// <summary>True when the stored folder has been deleted.</summary>
+		public bool IsGhost => (dataObject.Flags & FolderFlags.Deleted) != 0;
+
+		public bool IsReadOnly => (Account as ISynchronizableAccountWithoutFolder)?.IsReadOnly == true;
+
+		/// <summary>True while some view has activated the folder's items.</summary>
+		public bool IsActivated => activationCount > 0;
+
+		public bool IsVisible => IsActivated;
+
+		internal void Activate() => Interlocked.Increment(ref activationCount);
+
+		internal void Deactivate() => Interlocked.Decrement(ref activationCount);
+
+		public bool IsSpamOrTrashFolder()
+		{
+			var type = SpecialType;
+			return type == SpecialFolderType.Spam || type == SpecialFolderType.Trash;
+		}
+
+		#endregion
+
+		#region Query
+
+		/// <summary>
+		/// A query narrowing the folder to part of the items, or null when it holds its stored items.
+		/// </summary>
+		public QueryDefinition RestrictionQuery
+		{
+			get => restrictionQuery;
+			set
+			{
+				QueryDefinition oldQuery;
+				lock (instanceLock)
+				{
+					oldQuery = Query;
+					if (Equals(restrictionQuery, value))
+						return;
+				}
+
+				using (EventScope scope = new EventScope())
+				{
+					QueryDefinition newQuery;
+					lock (instanceLock)
+					{
+						restrictionQuery = value;
+						newQuery = Query;
+					}
+					var args = new QueryChangeEventArgs(newQuery, oldQuery, scope);
+					QueryChanging?.Invoke(this, args);
+					foreach (var collection in ActiveCollections())
+						collection.QueryUpdating(newQuery, oldQuery, scope);
+					foreach (var collection in ActiveCollections())
+						collection.QueryUpdated(newQuery, oldQuery, scope);
+					QueryChanged?.Invoke(this, args);
+				}
+				OnPropertyChanged(new PropertyChangedEventArgs(nameof(Query)));
+			}
+		}
+
+		/// <summary>
+		/// The query selecting the folder's items: the restriction query, else the folder's own id;
+		/// null when the folder selects every item.
+		/// </summary>
+		public QueryDefinition Query
+		{
+			get
+			{
+				if (restrictionQuery != null)
+					return restrictionQuery;
+				if (HasPhysicalDataObject)
+					return new QueryDefinition(new FolderIdQuery(dataObject.Oid));
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// A folder holding the items of this folder that match the query.
+		/// </summary>
+		public virtual Folder CreateFilteredFolder(QueryDefinition query)
+		{
+			var search = new SearchFolder(Type);
+			search.AddMonitoredFolder(this);
+			return search.CreateFilteredFolder(query);
+		}
+
+		/// <summary>
+		/// A folder holding the items of this folder, and with <paramref name="recursiveFilter"/> of
+		/// its subfolders, that match the condition.
+		/// </summary>
+		public Folder CreateFilteredFolder(QueryCondition condition, bool recursiveFilter = true)
+		{
+			var search = new SearchFolder(Type);
+			search.AddMonitoredFolder(this);
+			if (recursiveFilter)
+			{
+				var pending = new Stack<Folder>(Subfolders);
+				while (pending.Count > 0)
+				{
+					var sub = pending.Pop();
+					search.AddMonitoredFolder(sub);
+					foreach (var s in sub.Subfolders)
+						pending.Push(s);
+				}
+			}
+			return search.CreateFilteredFolder(new QueryDefinition(condition));
+		}
+
+		#endregion
+
+		#region Item collections
+
+		/// <summary>
+		/// A created item collection with the calls the folder makes on it whatever its item type.
+		/// </summary>
+		private sealed class CollectionEntry
+		{
+			public object Collection;
+			public Action<QueryDefinition, QueryDefinition, EventScope> QueryUpdating;
+			public Action<QueryDefinition, QueryDefinition, EventScope> QueryUpdated;
+			public Action<SynchronizationPriority, Action<CompletionEventArgs>> Synchronize;
+		}
+
+		private IEnumerable<CollectionEntry> ActiveCollections()
+		{
+			lock (collections)
+			{
+				return collections.Values.Cast<CollectionEntry>().ToList();
+			}
+		}
+
+		private TCollection GetCollection<TItem, TStorageItem, TCollection>(Func<TCollection> create)
+			where TItem : Item<TItem, TStorageItem>, new()
+			where TStorageItem : class, IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem
+			where TCollection : ItemCollection<TItem, TStorageItem>
+		{
+			lock (collections)
+			{
+				if (!collections.TryGetValue(typeof(TCollection), out object entry))
+				{
+					TCollection collection = create();
+					entry = new CollectionEntry
+					{
+						Collection = collection,
+						QueryUpdating = collection.FolderQueryUpdating,
+						QueryUpdated = collection.FolderQueryUpdated,
+						Synchronize = collection.Synchronize
+					};
+					collections.Add(typeof(TCollection), entry);
+				}
+				return (TCollection)((CollectionEntry)entry).Collection;
+			}
+		}
+
+		protected virtual MailItemCollection CreateMailItemsCollection() => new MailItemCollection(this);
+		protected virtual ContactItemCollection CreateContactItemsCollection() => new ContactItemCollection(this);
+		protected virtual EventItemCollection CreateEventItemsCollection() => new EventItemCollection(this);
+		protected virtual TaskItemCollection CreateTaskItemsCollection() => new TaskItemCollection(this);
+
+		public MailItemCollection MailItems => GetCollection<MailItem, IMailRepositoryItem, MailItemCollection>(CreateMailItemsCollection);
+		public ContactItemCollection ContactItems => GetCollection<ContactItem, IContactRepositoryItem, ContactItemCollection>(CreateContactItemsCollection);
+		public EventItemCollection EventItems => GetCollection<EventItem, IScheduleRepositoryItem, EventItemCollection>(CreateEventItemsCollection);
+		public TaskItemCollection TaskItems => GetCollection<TaskItem, IScheduleRepositoryItem, TaskItemCollection>(CreateTaskItemsCollection);
+
+		/// <summary>
+		/// The item collection of this folder for the given item type.
+		/// </summary>
+		public IItemCollection<TItem> GetItems<TItem>()
+		{
+			if (typeof(TItem) == typeof(MailItem)) return (IItemCollection<TItem>)(object)MailItems;
+			if (typeof(TItem) == typeof(ContactItem)) return (IItemCollection<TItem>)(object)ContactItems;
+			if (typeof(TItem) == typeof(EventItem)) return (IItemCollection<TItem>)(object)EventItems;
+			if (typeof(TItem) == typeof(TaskItem)) return (IItemCollection<TItem>)(object)TaskItems;
+			throw new NotSupportedException($"Folder {DisplayPath} has no collection of {typeof(TItem).Name}.");
+		}
+
+		/// <summary>
+		/// True when the folder's type admits items of the given type.
+		/// </summary>
+		public bool SupportsItems<TItem>()
+		{
+			var type = Type;
+			if (typeof(TItem) == typeof(MailItem)) return (type & FolderType.Mail) != 0;
+			if (typeof(TItem) == typeof(ContactItem)) return (type & FolderType.Contact) != 0;
+			if (typeof(TItem) == typeof(EventItem)) return (type & FolderType.Event) != 0;
+			if (typeof(TItem) == typeof(TaskItem)) return (type & FolderType.Task) != 0;
+			return false;
+		}
+
+		#endregion
+
+		#region Synchronization
+
+		/// <summary>Starts synchronizing the folder's activated item collections.</summary>
+		public void Synchronize()
+		{
+			foreach (var collection in ActiveCollections())
+				collection.Synchronize(SynchronizationPriority.Background, null);
+		}
+
+		/// <summary>Synchronizes the folder's item collections and completes when all have finished.</summary>
+		public Task SynchronizeAsync(bool forced, bool subfolders)
+		{
+			var priority = forced ? SynchronizationPriority.ForegroundForced : SynchronizationPriority.Background;
+			var tasks = new List<Task>();
+			foreach (var collection in ActiveCollections())
+			{
+				var tcs = new TaskCompletionSource<bool>();
+				Action<CompletionEventArgs> completed = e => tcs.TrySetResult(true);
+				collection.Synchronize(priority, completed);
+				tasks.Add(tcs.Task);
+			}
+			if (subfolders)
+				tasks.AddRange(Subfolders.Select(f => f.SynchronizeAsync(forced, true)));
+			return Task.WhenAll(tasks);
+		}
+
+		#endregion
+
+		protected void OnPropertyChanged(PropertyChangedEventArgs e)
+		{
+			PropertyChanged?.Invoke(this, e);
+			AnyFolderPropertyChanged?.Invoke(this, e);
+		}
+
+		public override bool Equals(object obj)
+		{
+			if (ReferenceEquals(this, obj))
+				return true;
+			return obj is Folder other && HasPhysicalDataObject && other.HasPhysicalDataObject
+				&& other.dataObject.Oid == dataObject.Oid && IsPhysical && other.IsPhysical;
+		}
+
+		public override int GetHashCode() => HasPhysicalDataObject && IsPhysical ? dataObject.Oid.GetHashCode() : base.GetHashCode();
+
+		public string ToLogString() => $"{DisplayPath} (id {Oid})";
+
+		public override string ToString() => DisplayName;
+	}
+}
