@@ -532,7 +532,7 @@ namespace RenriVel.Storage.Data
         private IFolder Load(ulong id, ulong parentFolderId, string name, char delimiter, string path, FolderFlags folderFlags,
             UniqueId? uniqueId, VersionId? versionId, ulong syncFlags, ulong syncFolder, object? contentVersionId, string? displayName, int? color)
         {
-            Folder folder = new Folder(id, parentFolderId, name, delimiter, path, folderFlags, uniqueId, versionId, syncFlags,
+            FolderRepositoryItem folder = new FolderRepositoryItem(id, parentFolderId, name, delimiter, path, folderFlags, uniqueId, versionId, syncFlags,
                 syncFolder, contentVersionId, displayName, color);
             // Attributes are keyed by the folder's oid and are copied into the folder before it is
             // returned.
@@ -556,7 +556,7 @@ namespace RenriVel.Storage.Data
             }
             // The returned folder carries the database oid and path instead of the values from the
             // incoming item.
-            Folder folder = new Folder(oid, item.ParentFolderId, item.Name, item.Delimiter, path, item.Flags, item.UniqueId,
+            FolderRepositoryItem folder = new FolderRepositoryItem(oid, item.ParentFolderId, item.Name, item.Delimiter, path, item.Flags, item.UniqueId,
                 item.VersionId, item.SynchronizationFlags, item.OldFolderId, item.ContentVersionId, item.DisplayName, item.Color);
             foreach ((string name, object? value) in item.Properties)
             {

@@ -6,7 +6,7 @@ namespace RenriVel.Storage.Data
 	/// <summary>
 	/// Folder.
 	/// </summary>
-	public class Folder : RepositoryItem,IFolder
+	public class FolderRepositoryItem : RepositoryItem,IFolder
 	{
 		#region Fields
 		private UniqueId uniqueId;
@@ -38,7 +38,7 @@ namespace RenriVel.Storage.Data
 		/// <param name="contentVersionId">Content version id.</param>
 		/// <param name="displayName">The way the folder is shown to the user.</param>
 		/// <param name="color">Folder color.</param>
-		public Folder(ulong parentFolderId,string name,char delimiter,string path,FolderFlags flags,UniqueId uniqueId,VersionId versionId,ulong synchronizationFlags,ulong oldFolderId,object contentVersionId,string displayName,int? color) : this(0,parentFolderId,name,delimiter,path,flags,uniqueId,versionId,synchronizationFlags,oldFolderId,contentVersionId,displayName,color)
+		public FolderRepositoryItem(ulong parentFolderId,string name,char delimiter,string path,FolderFlags flags,UniqueId uniqueId,VersionId versionId,ulong synchronizationFlags,ulong oldFolderId,object contentVersionId,string displayName,int? color) : this(0,parentFolderId,name,delimiter,path,flags,uniqueId,versionId,synchronizationFlags,oldFolderId,contentVersionId,displayName,color)
 		{
 		}
 
@@ -58,7 +58,7 @@ namespace RenriVel.Storage.Data
 		/// <param name="contentVersionId">Content version id.</param>
 		/// <param name="displayName">The way the folder is shown to the user.</param>
 		/// <param name="color">Folder color.</param>
-		public Folder(ulong oid,ulong parentFolderId,string name,char delimiter,string path,FolderFlags flags,UniqueId uniqueId,VersionId versionId,ulong synchronizationFlags,ulong oldFolderId,object contentVersionId,string displayName,int? color) : base(oid)
+		public FolderRepositoryItem(ulong oid,ulong parentFolderId,string name,char delimiter,string path,FolderFlags flags,UniqueId uniqueId,VersionId versionId,ulong synchronizationFlags,ulong oldFolderId,object contentVersionId,string displayName,int? color) : base(oid)
 		{
 			// Name, delimiter and path are stored as given; nothing here keeps path consistent
 			// with name or parent.
@@ -172,7 +172,7 @@ namespace RenriVel.Storage.Data
 
 		#region Methods
 		/// <inheritdoc />
-		public override IRepositoryItem Copy() => new Folder(Oid,parentFolderId,name,delimiter,path,flags,uniqueId,versionId,synchronizationFlags,oldFolderId,contentVersionId,DisplayName,Color);
+		public override IRepositoryItem Copy() => new FolderRepositoryItem(Oid,parentFolderId,name,delimiter,path,flags,uniqueId,versionId,synchronizationFlags,oldFolderId,contentVersionId,DisplayName,Color);
 		#endregion
 
 		#region Classes

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using RenriVel.Accounts;
+using RenriVel.Commands;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
@@ -259,7 +260,7 @@ namespace RenriVel.Storage.Application
 		/// A new folder (not stored yet) of the given type and name.
 		/// </summary>
 		public Folder(FolderType type, string name, char delimiter = '/', FolderFlags flags = 0)
-			: this(new Data.Folder(0, name, delimiter, null, flags, null, null, 0, 0, null))
+			: this(new Data.FolderRepositoryItem(0, name, delimiter, null, flags, null, null, 0, 0, null))
 		{
 			this.dataObject.Properties["type"] = (long)type;
 		}
@@ -277,7 +278,7 @@ namespace RenriVel.Storage.Application
 		/// A virtual folder of the given type bound to an account (no stored folder behind it).
 		/// </summary>
 		public Folder(FolderType type, IAccountWithFolder account)
-			: this(new Data.Folder(0, type.ToString(), '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null))
+			: this(new Data.FolderRepositoryItem(0, type.ToString(), '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null))
 		{
 			this.dataObject.Properties["type"] = (long)type;
 			this.account = account;
@@ -688,10 +689,10 @@ namespace RenriVel.Storage.Application
 		}
 
 		/// <summary>Synchronizes the folder's item collections and completes when all have finished.</summary>
-		public Task SynchronizeAsync(bool forced, bool subfolders)
+		public System.Threading.Tasks.Task SynchronizeAsync(bool forced, bool subfolders)
 		{
 			var priority = forced ? SynchronizationPriority.ForegroundForced : SynchronizationPriority.Background;
-			var tasks = new List<Task>();
+			var tasks = new List<System.Threading.Tasks.Task>();
 			foreach (var collection in ActiveCollections())
 			{
 				var tcs = new TaskCompletionSource<bool>();
@@ -701,7 +702,7 @@ namespace RenriVel.Storage.Application
 			}
 			if (subfolders)
 				tasks.AddRange(Subfolders.Select(f => f.SynchronizeAsync(forced, true)));
-			return Task.WhenAll(tasks);
+			return System.Threading.Tasks.Task.WhenAll(tasks);
 		}
 
 		#endregion

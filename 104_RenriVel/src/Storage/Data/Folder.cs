@@ -8,7 +8,7 @@ namespace RenriVel.Storage.Data
     /// <summary>
     /// Represents a folder in a mail account.
     /// </summary>
-    public class Folder: RepositoryItem, IFolder
+    public class FolderRepositoryItem: RepositoryItem, IFolder
     {
         /// <summary>
         /// The identity and sync fields are held as given and only passed back out or into a copy;
@@ -40,7 +40,7 @@ namespace RenriVel.Storage.Data
         /// <param name="synchronizationFlags">The synchronization flags.</param>
         /// <param name="oldFolderId">The old folder id.</param>
         /// <param name="contentVersionId">The content version id.</param>
-        public Folder(ulong parentFolderId, string name, char delimiter, string path, FolderFlags flags, object uniqueId, Object versionId, ulong synchronizationFlags, ulong oldFolderId, object contentVersionId)
+        public FolderRepositoryItem(ulong parentFolderId, string name, char delimiter, string path, FolderFlags flags, object uniqueId, Object versionId, ulong synchronizationFlags, ulong oldFolderId, object contentVersionId)
             : this(0, parentFolderId, name, delimiter, path, flags, uniqueId, versionId, synchronizationFlags, oldFolderId, contentVersionId)
         {
         }
@@ -58,7 +58,7 @@ namespace RenriVel.Storage.Data
         /// <param name="synchronizationFlags">The synchronization flags.</param>
         /// <param name="oldFolderId">The old folder id.</param>
         /// <param name="contentVersionId">The content version id.</param>
-        public Folder(ulong oid, ulong parentFolderId, string name, char delimiter, string path, FolderFlags flags, object uniqueId, Object versionId, ulong synchronizationFlags, ulong oldFolderId, object contentVersionId)
+        public FolderRepositoryItem(ulong oid, ulong parentFolderId, string name, char delimiter, string path, FolderFlags flags, object uniqueId, Object versionId, ulong synchronizationFlags, ulong oldFolderId, object contentVersionId)
             : base(oid)
         {
             // The constructor stores every argument as is and does no null or range checks.
@@ -220,7 +220,7 @@ namespace RenriVel.Storage.Data
         {
             // The copy gets no ItemQuery and starts with an empty property map, so neither value
             // is carried over.
-            return new Folder(Oid, this.parentFolderId, this.name, delimiter, this.path, this.flags, this.uniqueId, this.versionId, this.synchronizationFlags, this.oldFolderId, this.contentVersionId);
+            return new FolderRepositoryItem(Oid, this.parentFolderId, this.name, delimiter, this.path, this.flags, this.uniqueId, this.versionId, this.synchronizationFlags, this.oldFolderId, this.contentVersionId);
         }
 
         /// <summary>
@@ -233,7 +233,7 @@ namespace RenriVel.Storage.Data
             /// The folder is null only after deserialization; such an instance can be read but
             /// throws on any write.
             /// </summary>
-            private Folder folder;
+            private FolderRepositoryItem folder;
             private IDictionary<string, object> backingDictionary;
             private bool modified = false;
 
@@ -261,7 +261,7 @@ namespace RenriVel.Storage.Data
                 this.backingDictionary = new DeserializationDictionary(info, context);
             }
 
-            public PropertiesDictionary(Folder folder)
+            public PropertiesDictionary(FolderRepositoryItem folder)
             {
                 this.folder = folder;
                 // The wrapper starts by sharing the folder's current map, not copying it, so reads

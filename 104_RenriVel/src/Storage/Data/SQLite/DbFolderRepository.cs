@@ -61,7 +61,7 @@ namespace RenriVel.Storage.Data.SQLite
 		{
 			// Integer columns come back as long and are cast to the unsigned types; only the first
 			// character of the delimiter column is used.
-			Folder folder = new Folder((ulong)((long)reader["id"]), (ulong)((long)reader["parentFolderId"]), (string)reader["name"], ((string)reader["delimiter"])[0], reader["path"] as string, (FolderFlags)((int)((long)reader["flags"])), (reader["uniqueId"] is DBNull ? null : reader["uniqueId"]), (reader["versionId"] is DBNull ? null : reader["versionId"]), (ulong)((long)reader["syncFlags"]), (ulong)((long)reader["syncFolder"]), (reader["contentVersionId"] is DBNull ? null : reader["contentVersionId"]));
+			FolderRepositoryItem folder = new FolderRepositoryItem((ulong)((long)reader["id"]), (ulong)((long)reader["parentFolderId"]), (string)reader["name"], ((string)reader["delimiter"])[0], reader["path"] as string, (FolderFlags)((int)((long)reader["flags"])), (reader["uniqueId"] is DBNull ? null : reader["uniqueId"]), (reader["versionId"] is DBNull ? null : reader["versionId"]), (ulong)((long)reader["syncFlags"]), (ulong)((long)reader["syncFolder"]), (reader["contentVersionId"] is DBNull ? null : reader["contentVersionId"]));
 			// Attributes are read on the read connection, one query per loaded folder.
 			using (IDbCommand dbCommand = this.databaseReadConnection.CreateCommand())
 			{
@@ -112,7 +112,7 @@ namespace RenriVel.Storage.Data.SQLite
 				}
 				// The returned folder takes its id and path from the database, not from the input
 				// item.
-				Folder folder2 = new Folder((ulong)((long)dataReader["oid"]), item.ParentFolderId, item.Name, item.Delimiter, (string)dataReader["path"], item.Flags, item.UniqueId, item.VersionId, item.SynchronizationFlags, item.OldFolderId, item.ContentVersionId);
+				FolderRepositoryItem folder2 = new FolderRepositoryItem((ulong)((long)dataReader["oid"]), item.ParentFolderId, item.Name, item.Delimiter, (string)dataReader["path"], item.Flags, item.UniqueId, item.VersionId, item.SynchronizationFlags, item.OldFolderId, item.ContentVersionId);
 				foreach (KeyValuePair<string, object> current2 in item.Properties)
 				{
 					folder2.Properties.Add(current2);
