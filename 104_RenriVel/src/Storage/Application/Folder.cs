@@ -260,7 +260,7 @@ namespace RenriVel.Storage.Application
 		/// A new folder (not stored yet) of the given type and name.
 		/// </summary>
 		public Folder(FolderType type, string name, char delimiter = '/', FolderFlags flags = 0)
-			: this(new Data.FolderRepositoryItem(0, name, delimiter, null, flags, null, null, 0, 0, null))
+			: this(new Data.FolderRepositoryItem(0, name, delimiter, null, flags, null, null, 0, 0, null, null, null))
 		{
 			this.dataObject.Properties["type"] = (long)type;
 		}
@@ -278,7 +278,7 @@ namespace RenriVel.Storage.Application
 		/// A virtual folder of the given type bound to an account (no stored folder behind it).
 		/// </summary>
 		public Folder(FolderType type, IAccountWithFolder account)
-			: this(new Data.FolderRepositoryItem(0, type.ToString(), '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null))
+			: this(new Data.FolderRepositoryItem(0, type.ToString(), '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null, null, null))
 		{
 			this.dataObject.Properties["type"] = (long)type;
 			this.account = account;
@@ -350,14 +350,22 @@ namespace RenriVel.Storage.Application
 
 		public string DisplayName
 		{
-			get => GetProperty<string>("displayName", null) ?? Name;
-			set => SetProperty("displayName", value, nameof(DisplayName));
+			get => dataObject.DisplayName ?? Name;
+			set
+			{
+				dataObject.DisplayName = value;
+				OnPropertyChanged(new PropertyChangedEventArgs(nameof(DisplayName)));
+			}
 		}
 
 		public int? Color
 		{
-			get => dataObject.Properties.ContainsKey("color") ? GetProperty<int>("color", 0) : (int?)null;
-			set => SetProperty("color", value, nameof(Color));
+			get => dataObject.Color;
+			set
+			{
+				dataObject.Color = value;
+				OnPropertyChanged(new PropertyChangedEventArgs(nameof(Color)));
+			}
 		}
 
 		public string AssociatedCategoryName

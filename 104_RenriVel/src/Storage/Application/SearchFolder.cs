@@ -264,7 +264,7 @@ namespace RenriVel.Storage.Application
         /// </summary>
         /// <param name="type"></param>
         public SearchFolder(FolderType type)
-            : base(new RenriVel.Storage.Data.FolderRepositoryItem(0, "SearchFolder", '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null))
+            : base(new RenriVel.Storage.Data.FolderRepositoryItem(0, "SearchFolder", '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null, null, null))
         {
             // The data folder is created with no parent and marked NoInferiors, so a search folder
             // never has subfolders of its own; the type is stored as a long property.
@@ -288,7 +288,7 @@ namespace RenriVel.Storage.Application
         /// <param name="baseFolder"></param>
         /// <param name="query"></param>
         private SearchFolder(SearchFolder baseFolder, QueryDefinition query)
-            : base(new RenriVel.Storage.Data.FolderRepositoryItem(0, "FilteredSearchFolder", '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null))
+            : base(new RenriVel.Storage.Data.FolderRepositoryItem(0, "FilteredSearchFolder", '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null, null, null))
         {
             this.dataObject.Properties.Add("type", (long)baseFolder.Type);
 
