@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using RenriVel.Accounts;
+using RenriVel.Categories;
+using RenriVel.Mail;
+using RenriVel.Mail.Classification;
+using RenriVel.Storage.Data;
+using RenriVel.Storage.Mail;
+using RenriVel.Storage.Mail.Data;
+using RenriVel.Storage.Query;
+
+namespace RenriVel.Storage.Application.Mail
+{
+	/// <summary>
+	/// A mail message stored in a folder: wraps the stored message (<see cref="IMailRepositoryItem"/>)
+	/// with its envelope, MIME structure, flags, dates and categories.
+	/// </summary>
+	public class MailItem : Categories.CategorizableItem<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem
+	{
+		/// <summary>Wraps a stored message of folder.</summary>
+		public MailItem(Folder folder, IMailRepositoryItem dataObject)
+			: base(folder, dataObject)
+		{
+		}
+
+		/// <summary>An item not bound to a stored message yet.</summary>
+		public MailItem()
+		{
+		}
+
+		public static MailItem Create(Folder folder, IMailRepositoryItem storageItem) => new MailItem(folder, storageItem);
+
+		public static MailItem CreatePlaceholder() => new MailItem();
+
+		/// <summary>The account the message belongs to: the account of its folder.</summary>
+		public override IAccount Account => Folder?.Account;
+
+		/// <summary>The mail account the message belongs to, null when its account holds no mail.</summary>
+		public IAccountWithFolder GetMailAccount() => Folder?.Account;
+
+		public override CategoryParentTypes CategoryParentType => CategoryParentTypes.Email;
+
+		public ulong Oid => dataObject.Oid;
+
+		public string AccountId => dataObject.AccountId;
+
+		public IMailEnvelope Envelope => dataObject.Envelope;
+
+		public IMimePart Structure => dataObject.Structure;
+
+		public string Subject => Envelope?.Subject ?? string.Empty;
+
+		public MailAddress From => Envelope?.From;
+
+		public MessageId MessageId => Envelope?.MessageId;
+
+		public long Size => dataObject.Size;
+
+		public DateTime ReceivedDate => dataObject.ReceivedDate;
+
+		/// <summary>The origination date of the message, or its received date when the envelope has none.</summary>
+		public DateTime Date => Envelope != null && Envelope.OriginationDate != DateTime.MinValue ? Envelope.OriginationDate : ReceivedDate;
+
+		public MailDownloadState DownloadState
+		{
+			get => dataObject.DownloadState;
+			set
+			{
+				if (dataObject.DownloadState != value)
+				{
+					BeginUpdate();
+					dataObject.DownloadState = value;
+					UpdateField(this, "downloadState");
+					EndUpdate();
+				}
+			}
+		}
+
+		public MailFlags Flags
+		{
+			get => dataObject.Flags;
+			set
+			{
+				if (dataObject.Flags != value)
+				{
+					BeginUpdate();
+					dataObject.Flags = value;
+					UpdateField(this, "flags");
+					EndUpdate();
+				}
+			}
+		}
+
+		private void SetFlag(MailFlags flag, bool value)
+		{
+			Flags = value ? Flags | flag : Flags & ~flag;
+		}
+
+		public bool IsUnread
+		{
+			get => (Flags & MailFlags.HasBeenRead) == 0;
+			set => SetFlag(MailFlags.HasBeenRead, !value);
+		}
+
+		public bool Flagged
+		{
+			get => (Flags & MailFlags.Flagged) != 0;
+			set => SetFlag(MailFlags.Flagged, value);
+		}
+
+		public bool HasAttachments => (Flags & MailFlags.HasAttachments) != 0;
+
+		public bool HasSendingFailed => (Flags & MailFlags.SendingFailed) != 0;
+
+		public bool IsDraft => Folder?.SpecialType == SpecialFolderType.Draft;
+
+		/// <summary>True unless the message lies in the sent, outbox or draft folder.</summary>
+		public bool IsIncoming
+		{
+			get
+			{
+				var type = Folder?.SpecialType;
+				return type != SpecialFolderType.Sent && type != SpecialFolderType.Outbox && type != SpecialFolderType.Draft;
+			}
+		}
+
+		public string Summary => Subject;
+
+		public DateTime ReplyDate
+		{
+			get => dataObject.ReplyDate;
+			set
+			{
+				BeginUpdate();
+				dataObject.ReplyDate = value;
+				UpdateField(this, "replyDate");
+				EndUpdate();
+			}
+		}
+
+		public DateTime ForwardDate
+		{
+			get => dataObject.ForwardDate;
+			set
+			{
+				BeginUpdate();
+				dataObject.ForwardDate = value;
+				UpdateField(this, "forwardDate");
+				EndUpdate();
+			}
+		}
+
+		public DateTime SendAfter
+		{
+			get => dataObject.SendAfter;
+			set
+			{
+				BeginUpdate();
+				dataObject.SendAfter = value;
+				UpdateField(this, "sendAfter");
+				EndUpdate();
+			}
+		}
+
+		public DateTime ShowAfterDate
+		{
+			get => dataObject.ShowAfterDate;
+			set
+			{
+				BeginUpdate();
+				dataObject.ShowAfterDate = value;
+				UpdateField(this, "showAfterDate");
+				EndUpdate();
+			}
+		}
+
+		public bool IsSnoozed => ShowAfterDate > DateTime.UtcNow;
+
+		public MailClassification Classification
+		{
+			get => dataObject.Classification;
+			set
+			{
+				BeginUpdate();
+				dataObject.Classification = value;
+				UpdateField(this, "classification");
+				EndUpdate();
+			}
+		}
+
+		public ConversationId? ConversationId => dataObject.ConversationId;
+
+		public override IComparable GetKeyFromObject(SortField field)
+		{
+			if (field == null)
+				return (long)dataObject.Oid;
+			if (field.Expression == MailSort.Subject.Expression)
+				return Subject.ToLowerInvariant();
+			if (field.Expression == MailSort.Size.Expression)
+				return Size;
+			if (field.Expression == MailSort.ReceivedDate.Expression)
+				return ReceivedDate;
+			if (field.Expression == MailSort.OriginationDate.Expression)
+				return Date;
+			if (field.Expression == MailSort.HasAttachments.Expression)
+				return (long)(Flags & MailFlags.HasAttachments);
+			if (field.Expression == MailSort.Flagged.Expression)
+				return Flagged;
+			if (field.Expression == MailSort.HasBeenRead.Expression)
+				return IsUnread;
+			if (field.Expression == MailSort.ShowAfterDate.Expression)
+				return ShowAfterDate;
+			if (field.Expression == MailSort.SendAfterDate.Expression)
+				return SendAfter;
+			return (long)dataObject.Oid;
+		}
+
+		public override string ToString() => Subject;
+	}
+}
