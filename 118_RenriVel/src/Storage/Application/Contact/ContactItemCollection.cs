@@ -21,7 +21,7 @@ namespace RenriVel.Storage.Application.Contact;
 /// <summary>
 /// Represents a collection of contact items.
 /// </summary>
-public sealed class ContactItemCollection
+public class ContactItemCollection
     : ItemCollection<ContactItem, IContactRepositoryItem>
 {
     /// <summary>
