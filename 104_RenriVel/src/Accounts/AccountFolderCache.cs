@@ -23,6 +23,11 @@ namespace RenriVel.Storage.Application
 		public Folder Folder { get; }
 		public bool AlreadyExisted { get; }
 	}
+}
+
+namespace RenriVel.Accounts
+{
+	using RenriVel.Storage.Application;
 
 	/// <summary>
 	/// The folders of one account: loads the account's stored folders from its folder repository,
