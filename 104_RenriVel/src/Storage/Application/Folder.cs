@@ -404,6 +404,39 @@ namespace RenriVel.Storage.Application
 			set => Flags = value ? Flags | FolderFlags.ExcludeFromReminders : Flags & ~FolderFlags.ExcludeFromReminders;
 		}
 
+		public bool ExcludeFromHistory
+		{
+			get => (Flags & FolderFlags.ExcludeFromHistory) != 0;
+			set => Flags = value ? Flags | FolderFlags.ExcludeFromHistory : Flags & ~FolderFlags.ExcludeFromHistory;
+		}
+
+		public bool ExcludeFromToDo
+		{
+			get => (Flags & FolderFlags.ExcludeFromToDo) != 0;
+			set => Flags = value ? Flags | FolderFlags.ExcludeFromToDo : Flags & ~FolderFlags.ExcludeFromToDo;
+		}
+
+		/// <summary>The additional properties of the stored folder.</summary>
+		public IDictionary<string, object> Properties => dataObject.Properties;
+
+		public ulong ParentFolderId => dataObject.ParentFolderId;
+
+		public object VersionId => dataObject.VersionId;
+
+		public ulong SynchronizationFlags => dataObject.SynchronizationFlags;
+
+		public TimeSpan DefaultTaskReminderAdvance
+		{
+			get => new TimeSpan(GetProperty<long>("defaultTaskReminderAdvance", TimeSpan.FromMinutes(15).Ticks));
+			set => SetProperty("defaultTaskReminderAdvance", value.Ticks, nameof(DefaultTaskReminderAdvance));
+		}
+
+		public TimeSpan DefaultMeetingLength
+		{
+			get => new TimeSpan(GetProperty<long>("defaultMeetingLength", TimeSpan.FromMinutes(30).Ticks));
+			set => SetProperty("defaultMeetingLength", value.Ticks, nameof(DefaultMeetingLength));
+		}
+
 		/// <summary>The search text and folders of a saved search folder, null for other folders.</summary>
 		public string QueryTextAndFolders
 		{
@@ -451,6 +484,39 @@ namespace RenriVel.Storage.Application
 				return RegisteredFolders().Where(f => f.dataObject.ParentFolderId == dataObject.Oid && f != this).ToList();
 			}
 		}
+
+		public bool HasSubfolders => Subfolders.Any();
+
+		public List<Folder> GetSubfolders() => Subfolders.ToList();
+
+		private bool HasAncestorOfType(SpecialFolderType type)
+		{
+			for (var f = ParentFolder; f != null; f = f.ParentFolder)
+			{
+				if (f.SpecialType == type)
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>True when the folder lies below the account's trash folder.</summary>
+		public bool IsTrashSubfolder => HasAncestorOfType(SpecialFolderType.Trash);
+
+		/// <summary>True when the folder lies below the account's spam folder.</summary>
+		public bool IsSpamSubfolder => HasAncestorOfType(SpecialFolderType.Spam);
+
+		/// <summary>
+		/// Stores <paramref name="newFolder"/> as a subfolder of this folder in the account, or
+		/// returns the folder of that path when one exists already.
+		/// </summary>
+		public Folder CreateFolder(Folder newFolder)
+		{
+			var account = Account ?? throw new InvalidOperationException($"Folder {DisplayPath} has no account.");
+			return account.FolderCache.CreateFolder(this, newFolder, null).Folder;
+		}
+
+		/// <summary>Creates a subfolder of the given type and name.</summary>
+		public Folder CreateFolder(FolderType type, string name) => CreateFolder(new Folder(Account, type, name, Delimiter));
 
 		/// <summary>The display path: the account folder's name followed by the folder path.</summary>
 		public string DisplayPath
@@ -509,12 +575,6 @@ namespace RenriVel.Storage.Application
 		internal void Activate() => Interlocked.Increment(ref activationCount);
 
 		internal void Deactivate() => Interlocked.Decrement(ref activationCount);
-
-		public bool IsSpamOrTrashFolder()
-		{
-			var type = SpecialType;
-			return type == SpecialFolderType.Spam || type == SpecialFolderType.Trash;
-		}
 
 		#endregion
 
