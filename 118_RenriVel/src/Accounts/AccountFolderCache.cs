@@ -27,6 +27,7 @@ namespace RenriVel.Storage.Application
 
 namespace RenriVel.Accounts
 {
+	using RenriVel.Storage;
 	using RenriVel.Storage.Application;
 
 	/// <summary>

@@ -228,6 +228,8 @@ namespace RenriVel.Storage.Application
 		internal readonly object instanceLock = new object();
 		protected internal IFolder dataObject;
 		private IAccountWithFolder account;
+		private ISearchViewProvider searchViewProvider;
+		private QueryTextAndFolders queryTextAndFolders;
 		private Folder parentFolder;
 		private QueryDefinition restrictionQuery;
 		private readonly Dictionary<Type, object> collections = new Dictionary<Type, object>();
@@ -275,14 +277,23 @@ namespace RenriVel.Storage.Application
 		}
 
 		/// <summary>
-		/// A virtual folder of the given type bound to an account (no stored folder behind it).
+		/// A virtual (search) folder of the given type, with no stored folder behind it, whose items
+		/// are set through <see cref="QueryTextAndFolders"/>; it holds no items until then.
 		/// </summary>
-		public Folder(FolderType type, IAccountWithFolder account)
+		public Folder(FolderType type, ISearchViewProvider searchViewProvider)
 			: this(new Data.FolderRepositoryItem(0, type.ToString(), '/', null, FolderFlags.NoInferiors, null, null, 0, 0, null, null, null))
 		{
 			this.dataObject.Properties["type"] = (long)type;
-			this.account = account;
+			this.searchViewProvider = searchViewProvider;
 			this.restrictionQuery = QueryDefinition.NoneMatch;
+		}
+
+		/// <summary>
+		/// A virtual (search) folder of items of the given type (see <see cref="Folder(FolderType, ISearchViewProvider)"/>).
+		/// </summary>
+		public Folder(ItemType itemType, ISearchViewProvider searchViewProvider)
+			: this((FolderType)(int)itemType, searchViewProvider)
+		{
 		}
 
 		#endregion
@@ -437,11 +448,41 @@ namespace RenriVel.Storage.Application
 			set => SetProperty("defaultMeetingLength", value.Ticks, nameof(DefaultMeetingLength));
 		}
 
-		/// <summary>The search text and folders of a saved search folder, null for other folders.</summary>
-		public string QueryTextAndFolders
+		/// <summary>The search view provider of a virtual folder, null for other folders.</summary>
+		public ISearchViewProvider SearchViewProvider => searchViewProvider;
+
+		/// <summary>
+		/// The search text and folders of a search folder, null for other folders. Setting it makes
+		/// the folder hold the items of those folders that match the text.
+		/// </summary>
+		public QueryTextAndFolders QueryTextAndFolders
 		{
-			get => GetProperty<string>("queryTextAndFolders", null);
-			set => SetProperty("queryTextAndFolders", value, nameof(QueryTextAndFolders));
+			get => queryTextAndFolders;
+			set
+			{
+				queryTextAndFolders = value;
+				if (value != null)
+				{
+					QueryDefinition textQuery = string.IsNullOrEmpty(value.Text) ? null
+						: RenriVel.Storage.Query.TextConversion.QueryTextConverter.StringToQuery(value.Text, (ItemType)(int)Type);
+					QueryDefinition folderQuery = null;
+					if (value.Folders != null)
+					{
+						var conditions = new List<QueryCondition>();
+						bool all = false;
+						foreach (var folder in value.Folders)
+						{
+							if (folder?.Query == null) { all = true; break; }
+							conditions.Add(folder.Query.Condition);
+						}
+						folderQuery = all ? null : new QueryDefinition(new BooleanQuery(false, conditions));
+					}
+					RestrictionQuery = textQuery == null && folderQuery == null
+						? new QueryDefinition(new TrueQuery())
+						: QueryDefinition.Merge(textQuery, folderQuery);
+				}
+				OnPropertyChanged(new PropertyChangedEventArgs(nameof(QueryTextAndFolders)));
+			}
 		}
 
 		#endregion
