@@ -2,6 +2,7 @@ using RenriVel.Commands;
 using RenriVel.Storage.Application;
 
 namespace RenriVel.Storage.Synchronization;
+using Task = System.Threading.Tasks.Task;
 
 /// <summary>
 /// Wraps the callback-based subfolder sync as a Task.

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 
 namespace RenriVel.Storage.Synchronization
 {
+    using Task = System.Threading.Tasks.Task;
     /// <summary>
     /// Defines method for recovering email items.
     /// </summary>

@@ -4,6 +4,7 @@ using System.Threading;
 using RenriVel.Storage.Application;
 
 namespace RenriVel.Storage.Synchronization;
+using Task = System.Threading.Tasks.Task;
 
 /// <summary>
 /// Helpers for waiting on cancellable synchronizer callbacks.

@@ -24,6 +24,7 @@ using RenriVel.Resources;
 
 namespace RenriVel.Storage.Application.Mail
 {
+    using Task = System.Threading.Tasks.Task;
     public sealed class MailItemCollection : ItemCollection<MailItem, IMailRepositoryItem>
     {
 		internal MailItemCollection(Folder folder) : base(folder, FolderType.Mail,

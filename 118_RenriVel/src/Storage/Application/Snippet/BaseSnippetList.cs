@@ -13,6 +13,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 namespace RenriVel.Storage.Application.Snippet;
+using Task = System.Threading.Tasks.Task;
 
 /// <summary>
 /// Collection of signatures and quick texts backed by one snippet repository; every read builds new
