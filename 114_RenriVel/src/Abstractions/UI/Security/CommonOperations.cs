@@ -26,6 +26,7 @@ using Microsoft.Extensions.Logging;
 using Org.BouncyCastle.Bcpg.OpenPgp;
 using Org.BouncyCastle.Security;
 using RenriVel.Accounts;
+using SecurityManager = RenriVel.Security.SecurityManager;
 
 namespace RenriVel.Abstractions.UI.Security
 {
