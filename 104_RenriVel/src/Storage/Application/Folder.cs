@@ -728,23 +728,17 @@ namespace RenriVel.Storage.Application
 			}
 		}
 
-		private TCollection GetCollection<TItem, TStorageItem, TCollection>(Func<TCollection> create)
-			where TItem : Item<TItem, TStorageItem>, new()
-			where TStorageItem : class, IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem
-			where TCollection : ItemCollection<TItem, TStorageItem>
+		private TCollection GetCollection<TCollection>(Func<TCollection> create, Func<TCollection, CollectionEntry> describe)
+			where TCollection : class
 		{
 			lock (collections)
 			{
 				if (!collections.TryGetValue(typeof(TCollection), out object entry))
 				{
 					TCollection collection = create();
-					entry = new CollectionEntry
-					{
-						Collection = collection,
-						QueryUpdating = collection.FolderQueryUpdating,
-						QueryUpdated = collection.FolderQueryUpdated,
-						Synchronize = collection.Synchronize
-					};
+					var described = describe(collection);
+					described.Collection = collection;
+					entry = described;
 					collections.Add(typeof(TCollection), entry);
 				}
 				return (TCollection)((CollectionEntry)entry).Collection;
@@ -756,10 +750,10 @@ namespace RenriVel.Storage.Application
 		protected virtual EventItemCollection CreateEventItemsCollection() => new EventItemCollection(this);
 		protected virtual TaskItemCollection CreateTaskItemsCollection() => new TaskItemCollection(this);
 
-		public MailItemCollection MailItems => GetCollection<MailItem, IMailRepositoryItem, MailItemCollection>(CreateMailItemsCollection);
-		public ContactItemCollection ContactItems => GetCollection<ContactItem, IContactRepositoryItem, ContactItemCollection>(CreateContactItemsCollection);
-		public EventItemCollection EventItems => GetCollection<EventItem, IScheduleRepositoryItem, EventItemCollection>(CreateEventItemsCollection);
-		public TaskItemCollection TaskItems => GetCollection<TaskItem, IScheduleRepositoryItem, TaskItemCollection>(CreateTaskItemsCollection);
+		public MailItemCollection MailItems => GetCollection(CreateMailItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
+		public ContactItemCollection ContactItems => GetCollection(CreateContactItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
+		public EventItemCollection EventItems => GetCollection(CreateEventItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
+		public TaskItemCollection TaskItems => GetCollection(CreateTaskItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 
 		/// <summary>
 		/// The item collection of this folder for the given item type.
