@@ -1,5 +1,6 @@
 using System;
 using Sharp.Xmpp;
+using Im = Sharp.Xmpp.Im;
 using XeptExtensions = Sharp.Xmpp.Extensions;
 
 namespace RenriVel.Protocols.Jabber
