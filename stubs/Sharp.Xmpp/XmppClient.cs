@@ -219,7 +219,7 @@ namespace Sharp.Xmpp.Client
             Write(IqXml(type, to, id, body));
             try
             {
-                if (!tcs.Task.Wait(TimeSpan.FromSeconds(30), cancellationToken))
+                if (!tcs.Task.Wait(30000, cancellationToken))
                     throw new TimeoutException("No answer to the iq " + id);
             }
             finally { pending.TryRemove(id, out _); }
