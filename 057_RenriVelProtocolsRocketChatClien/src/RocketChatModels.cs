@@ -286,7 +286,8 @@ public class ChatMessage
     public string? Text { get; set; }
 
     [JsonPropertyName("md")]
-    public MarkdownNode[]? Markdown { get; set; }
+    [JsonInclude]
+    internal MarkdownNode[]? Markdown { get; set; }
 
     /// <summary>
     /// A system message's type ("uj" user joined, "rm" removed, ...); null for a user's message.
