@@ -134,6 +134,9 @@ public class PublicRoom
 
    [JsonPropertyName("canonical_alias")]
    public string? CanonicalAlias { get; set; }
+
+   [JsonPropertyName("room_type")]
+   public string? RoomType { get; set; }
 }
 
 /// <summary>
@@ -156,4 +159,118 @@ public class RedactionMessageContent : IMatrixContent
    [JsonPropertyName("reason")]
    [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
    public string? Reason { get; set; }
+}
+
+/// <summary>
+/// POST /publicRooms: a page of the directory, optionally filtered.
+/// </summary>
+public class PublicRoomsRequest
+{
+   [JsonPropertyName("limit")]
+   public int Limit { get; set; }
+
+   [JsonPropertyName("since")]
+   [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
+   public string? Since { get; set; }
+
+   [JsonPropertyName("filter")]
+   [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
+   public Filter? RequestFilter { get; set; }
+
+   public class Filter
+   {
+      [JsonPropertyName("generic_search_term")]
+      public string? GenericSearchTerm { get; set; }
+   }
+}
+
+/// <summary>
+/// POST /keys/query: the users whose devices are wanted (an empty list means all their devices).
+/// </summary>
+public class KeysQueryRequest
+{
+   [JsonPropertyName("device_keys")]
+   public Dictionary<string, string[]> DeviceKeys { get; set; } = [];
+}
+
+/// <summary>
+/// An error answer: errcode (M_FORBIDDEN, ...) and its text.
+/// </summary>
+public class MatrixErrorResponse
+{
+   [JsonPropertyName("errcode")]
+   public string? ErrorCode { get; set; }
+
+   [JsonPropertyName("error")]
+   public string? Error { get; set; }
+
+   [JsonPropertyName("retry_after_ms")]
+   public long? RetryAfterMs { get; set; }
+}
+
+/// <summary>
+/// GET /relations/{eventId}/m.annotation: the reactions to a message, a page at a time.
+/// </summary>
+public class MessageAnnotationsResponse : MatrixResponse
+{
+   [JsonPropertyName("chunk")]
+   public MessageEvent[] Chunk { get; set; } = [];
+
+   [JsonPropertyName("next_batch")]
+   public string? NextBatch { get; set; }
+}
+
+/// <summary>
+/// The aggregated relations in an event's unsigned data (m.relations): the thread summary and the latest edit.
+/// </summary>
+public class Relations
+{
+   [JsonPropertyName("m.thread")]
+   public ThreadInfo? ThreadInfo { get; set; }
+
+   [JsonPropertyName("m.replace")]
+   public MessageEvent? MessageReplace { get; set; }
+}
+
+/// <summary>
+/// A thread's summary: its latest event, the number of replies, and whether the user took part.
+/// </summary>
+public class ThreadInfo
+{
+   [JsonPropertyName("latest_event")]
+   public MessageEvent? LatestEvent { get; set; }
+
+   [JsonPropertyName("count")]
+   public int Count { get; set; }
+
+   [JsonPropertyName("current_user_participated")]
+   public bool CurrentUserParticipated { get; set; }
+}
+
+/// <summary>
+/// POST /login with a password and a user identifier.
+/// </summary>
+public class LoginRequest
+{
+   [JsonPropertyName("type")]
+   public string Type { get; set; } = "";
+
+   [JsonPropertyName("identifier")]
+   public LoginIdentifier? Identifier { get; set; }
+
+   [JsonPropertyName("password")]
+   public string? Password { get; set; }
+
+   [JsonPropertyName("initial_device_display_name")]
+   [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingNull)]
+   public string? InitialDeviceDisplayName { get; set; }
+}
+
+public class LoginIdentifier
+{
+   [JsonPropertyName("type")]
+   public string Type { get; set; } = "";
+
+   [JsonPropertyName("user")]
+   public string? User { get; set; }
 }

@@ -207,3 +207,12 @@ public class SenderDeviceKeys
    [JsonPropertyName("user_id")]
    public string UserId { get; set; } = "";
 }
+
+/// <summary>
+/// PUT /sendToDevice/m.room_key: a room key for each user and device.
+/// </summary>
+public class ToDeviceRoomKeysRequest
+{
+   [JsonPropertyName("messages")]
+   public Dictionary<string, Dictionary<string, RoomKeyContent>> Messages { get; set; } = [];
+}

@@ -5,6 +5,8 @@ namespace RenriVel.IM;
 [Flags]
 public enum IMFlags
 {
+    None = 0,
+
     /// <summary>
     /// Message received
     /// </summary>
@@ -14,6 +16,8 @@ public enum IMFlags
     /// Message sent
     /// </summary>
     Outgoing = 2,
+    From = Incoming,
+    To = Outgoing,
     HasAttachment = 4,
     IsStarred = 8,
     IsLocked = 16,
