@@ -9,6 +9,9 @@ namespace NSkype.Connector
 		/// <summary>API is attached to Skype and ready for use.</summary>
 		Attached = 0,
 
+		/// <summary>The state commands need: attached (the same value as Attached).</summary>
+		Initial = Attached,
+
 		/// <summary>User has not approved application to access the API yet.</summary>
 		PendingAuthorization = 1,
 
