@@ -279,84 +279,102 @@ public class ChatMessage
     [JsonPropertyName("_id")]
     public string Id { get; set; } = "";
 
+    /// <summary>
+    /// A system message's type ("uj" user joined, "rm" removed, ...); null for a user's message.
+    /// </summary>
+    [JsonPropertyName("t")]
+    public string? MessageType { get; set; }
+
     [JsonPropertyName("rid")]
     public string RoomId { get; set; } = "";
 
+    [JsonPropertyName("ts")]
+    public Timestamp CreatedAt { get; set; }
+
     [JsonPropertyName("msg")]
-    public string? Text { get; set; }
+    public string? MessageText { get; set; }
+
+    [JsonPropertyName("u")]
+    public UserRef? Sender { get; set; }
+
+    [JsonPropertyName("groupable")]
+    public bool? Groupable { get; set; }
+
+    [JsonPropertyName("_updatedAt")]
+    public Timestamp? UpdatedAt { get; set; }
+
+    [JsonPropertyName("editedAt")]
+    public Timestamp? EditedAt { get; set; }
 
     [JsonPropertyName("md")]
     [JsonInclude]
     internal MarkdownNode[]? Markdown { get; set; }
 
-    /// <summary>
-    /// A system message's type ("uj" user joined, "rm" removed, ...); null for a user's message.
-    /// </summary>
-    [JsonPropertyName("t")]
-    public string? Type { get; set; }
-
-    [JsonPropertyName("ts")]
-    public Timestamp Time { get; set; }
-
-    [JsonPropertyName("_updatedAt")]
-    public Timestamp Updated { get; set; }
-
-    [JsonPropertyName("editedAt")]
-    public Timestamp? Edited { get; set; }
-
-    [JsonPropertyName("u")]
-    public UserRef? User { get; set; }
-
-    [JsonPropertyName("alias")]
-    public string? Alias { get; set; }
-
-    [JsonPropertyName("tmid")]
-    public string? ThreadId { get; set; }
-
-    [JsonPropertyName("tcount")]
-    public int? ThreadCount { get; set; }
-
-    [JsonPropertyName("tlm")]
-    public Timestamp? ThreadLastMessage { get; set; }
-
-    [JsonPropertyName("replies")]
-    public string[]? Replies { get; set; }
-
     [JsonPropertyName("mentions")]
-    public UserMentionInfo[]? Mentions { get; set; }
+    public UserMentionInfo[]? UserMentions { get; set; }
 
     [JsonPropertyName("channels")]
-    public ChannelMentionInfo[]? Channels { get; set; }
-
-    [JsonPropertyName("attachments")]
-    public MessageAttachment[]? Attachments { get; set; }
-
-    [JsonPropertyName("file")]
-    public FileRef? File { get; set; }
+    public ChannelMentionInfo[]? ChannelMentions { get; set; }
 
     [JsonPropertyName("files")]
     public FileRef[]? Files { get; set; }
 
-    [JsonPropertyName("urls")]
-    public MessageUrl[]? Urls { get; set; }
-
     [JsonPropertyName("reactions")]
     public Dictionary<string, RocketChatMessageReaction>? Reactions { get; set; }
 
-    [JsonPropertyName("pinned")]
-    public bool Pinned { get; set; }
+    [JsonPropertyName("attachments")]
+    public MessageAttachment[]? Attachments { get; set; }
+
+    [JsonPropertyName("urls")]
+    public MessageUrl[]? Urls { get; set; }
+
+    [JsonPropertyName("role")]
+    public string? Role { get; set; }
 
     [JsonPropertyName("starred")]
-    public UserRef[]? Starred { get; set; }
+    public List<UserId>? StarredUsers { get; set; }
+
+    [JsonPropertyName("pinned")]
+    public bool? Pinned { get; set; }
+
+    [JsonPropertyName("pinnedAt")]
+    public Timestamp? PinnedAt { get; set; }
+
+    [JsonPropertyName("pinnedBy")]
+    public UserRef? PinnedBy { get; set; }
 
     /// <summary>
-    /// "pending" or "done" for an end-to-end encrypted message, whose text is in Content.
+    /// The encrypted text of an end-to-end encrypted message.
     /// </summary>
-    [JsonPropertyName("e2e")]
-    public string? E2E { get; set; }
-
     [JsonPropertyName("content")]
     public MessageContent? Content { get; set; }
+
+    [JsonPropertyName("tcount")]
+    public int? RepliesCount { get; set; }
+
+    [JsonPropertyName("tlm")]
+    public Timestamp? LastReplyTime { get; set; }
+
+    [JsonPropertyName("tmid")]
+    public string? ThreadId { get; set; }
+
+    /// <summary>
+    /// A thread reply also shown in the channel.
+    /// </summary>
+    [JsonPropertyName("tshow")]
+    public bool? ThreadShow { get; set; }
+
+    [JsonPropertyName("_hidden")]
+    public bool? Hidden { get; set; }
+
+    [JsonPropertyName("replies")]
+    public string[]? ReplyUsers { get; set; }
+}
+
+public class UserId
+{
+    [JsonPropertyName("_id")]
+    public string Id { get; set; } = "";
 }
 
 /// <summary>
@@ -631,6 +649,9 @@ public class CustomEmoji
 
     [JsonPropertyName("etag")]
     public string? ETag { get; set; }
+
+    [JsonPropertyName("_updatedAt")]
+    public Timestamp UpdatedAt { get; set; }
 }
 
 #endregion
@@ -727,10 +748,10 @@ public class RoomsResponse : RocketChatResponse
 public class SubscriptionsResponse : RocketChatResponse
 {
     [JsonPropertyName("update")]
-    public RoomSubscription[] Update { get; set; } = [];
+    public RoomSubscription[] Updates { get; set; } = [];
 
     [JsonPropertyName("remove")]
-    public RoomRemovedEvent[] Remove { get; set; } = [];
+    public object[] RemovedSubscriptions { get; set; } = [];
 }
 
 public class RoomSubscriptionResponse : RocketChatResponse
@@ -821,7 +842,7 @@ public class ThreadRepliesResponse : MessagesResponse
 public class ChannelThreadsListResponse : RocketChatResponseWithPage
 {
     [JsonPropertyName("threads")]
-    public ChatMessage[] Threads { get; set; } = [];
+    public ChatMessage[] Messages { get; set; } = [];
 }
 
 public class UploadFileResponse : RocketChatResponse
