@@ -480,7 +480,7 @@ namespace Sharp.Xmpp.Client
                 BDAY = Texts("BDAY"),
                 TEL = Items("TEL", e => new Tel { NUMBER = Sub(e, "NUMBER") }),
                 EMAIL = Items("EMAIL", e => new Email { USERID = Sub(e, "USERID") }),
-                ORG = Items("ORG", e => new Org { ORGNAME = Sub(e, "ORGNAME"), ORGUNIT = e.ChildNodes.OfType<XmlElement>().Where(c => c.LocalName == "ORGUNIT").Select(c => c.InnerText).ToList() }),
+                ORG = Items("ORG", e => new Extensions.Org { ORGNAME = Sub(e, "ORGNAME"), ORGUNIT = e.ChildNodes.OfType<XmlElement>().Where(c => c.LocalName == "ORGUNIT").Select(c => c.InnerText).ToList() }),
                 ADR = Items("ADR", e => new Address { STREET = Sub(e, "STREET"), LOCALITY = Sub(e, "LOCALITY"), REGION = Sub(e, "REGION"), CTRY = Sub(e, "CTRY"), PCODE = Sub(e, "PCODE") }),
                 PHOTO = Items("PHOTO", e => new Photo { TYPE = Sub(e, "TYPE"), BINVAL = Sub(e, "BINVAL")?.Replace("\n", "").Replace("\r", "") }),
             };
