@@ -3,8 +3,6 @@ using System.Runtime.CompilerServices;
 using System.IO.Pipelines;
 
 using RenriVel.Utils.Text;
-using RenriVel.Imap.Base.Parsing;
-using RenriVel.Imap.Base.Responses;
 using RenriVel.Utils.Buffers;
 using RenriVel.Imap.Base.Notifications;
 
@@ -121,7 +119,7 @@ public sealed class FetchNotification : MessageNumberNotification
 
         try
         {
-            var (list, remainder) = await ListParameter.ParseInputAsync(reader, line, cancellationToken, literal: true, context).ConfigureAwait(false);
+            var (list, remainder) = await ListParameter.ParseInputAsync(reader, line, cancellationToken, catchUid: true, context).ConfigureAwait(false);
             line = remainder;
 
             if (list is not null)

@@ -2,8 +2,6 @@ using System.Buffers;
 using System.IO.Pipelines;
 using System.Runtime.CompilerServices;
 
-using RenriVel.Imap.Base.Parsing;
-using RenriVel.Imap.Base.Responses;
 using RenriVel.Utils.Text;
 
 namespace RenriVel.Imap.Base;
@@ -54,7 +52,7 @@ public sealed class IdNotification : Notification
 
         if (!wasNIL)
         {
-            var (list, remainder) = await ListParameter.ParseInputAsync(reader, line, cancellationToken, literal: false).ConfigureAwait(false);
+            var (list, remainder) = await ListParameter.ParseInputAsync(reader, line, cancellationToken, catchUid: false).ConfigureAwait(false);
             line = remainder;
 
             if (list is not null)

@@ -4,10 +4,10 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using RenriVel.Common.UI.Automation.Provider;
+using System.Windows.Automation.Provider;
 using RenriVel.Common.UI.Controls.Automation;
 
-namespace RenriVel.Common.UI.Controls
+namespace RenriVel.Common.UI.Controls.ControlLinkLabel
 {
 	/// <summary>
 	/// Draws text with clickable links laid out from character ranges in Text; in multi-line mode

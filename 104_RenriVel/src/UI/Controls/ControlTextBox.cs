@@ -6,18 +6,19 @@ using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using System.Windows.Forms.VisualStyles;
 using RenriVel.Mail;
-using RenriVel.UI.Controls.ControlScrollbar;
+using RenriVel.Common.UI.Controls.ControlScrollbar;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 
-namespace RenriVel.UI.Controls
+namespace RenriVel.Common.UI.Controls.ControlTextBox
 {
     /// <summary>
     /// Communication control containing rich text box with additional features.
     /// </summary>
-    public class ControlTextBox : PreferredSizeControl
+    public partial class ControlTextBox : PreferredSizeControl
     {
         #region Constants
 
@@ -6887,7 +6888,7 @@ namespace RenriVel.UI.Controls
             this.toolStripSeparatorIM = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripMenuItemSelectAll = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.toolStripSeparatorSelectAll = new System.Windows.Forms.ToolStripSeparator();
-            this.scrollbar = new RenriVel.UI.Controls.ControlScrollbar.ControlVScrollBar();
+            this.scrollbar = new RenriVel.Common.UI.Controls.ControlScrollbar.ControlVScrollBar();
             this.timerUndo = new System.Windows.Forms.Timer(this.components);
             this.contextMenu.SuspendLayout();
             this.SuspendLayout();
@@ -7008,6 +7009,8 @@ namespace RenriVel.UI.Controls
 
         #endregion
 
+    }
+
         #region Nested types
 
         /// <summary>
@@ -7083,6 +7086,8 @@ namespace RenriVel.UI.Controls
 
         #region Public members
 
+    partial class ControlTextBox
+    {
         protected const int PLAINTEXT_SPLIT_LENGTH = 255;
 
         private const int LINE_VERTICAL_SPACE = 2;
@@ -7091,6 +7096,7 @@ namespace RenriVel.UI.Controls
         private const int SELECTABLETEXTBLOCK_CLOSE_SIZE = 9;
         private const int MAX_UNDO_STEPS = 32;
         private const int SINGLELINE_ADDITION = 4;
+    }
 
         public struct TextPosition
         {
@@ -7643,5 +7649,4 @@ namespace RenriVel.UI.Controls
             }
         }
         #endregion
-    }
 }

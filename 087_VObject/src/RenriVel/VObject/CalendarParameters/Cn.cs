@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using VConstants = RenriVel.VObject.Constants;
 
 namespace RenriVel.VObject.CalendarParameters;
 
@@ -9,6 +8,11 @@ namespace RenriVel.VObject.CalendarParameters;
 /// </summary>
 public class Cn(string value) : Parameter("CN")
 {
+	/// <summary>
+	/// Lets other code look up CN by name without repeating the literal.
+	/// </summary>
+	internal const string PropertyName = "CN";
+
 	#region Fields
 	private readonly string value = value;
 	#endregion

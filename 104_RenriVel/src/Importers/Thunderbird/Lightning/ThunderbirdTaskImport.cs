@@ -14,9 +14,9 @@ using RenriVel.Attachments;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Task;
 using RenriVel.Schedule.TimeZone;
-using VObject;
+using RenriVel.VObject;
 using System.Data.SQLite;
-using RenriVel.Utils.Tracing;
+using static RenriVel.Utils.Tracing;
 
 namespace RenriVel.Importers.Thunderbird.Lightning
 {

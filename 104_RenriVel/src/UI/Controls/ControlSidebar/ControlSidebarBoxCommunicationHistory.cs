@@ -88,7 +88,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ControlSidebarBoxCommunicationHistory));
-            this.controlWaiting = new RenriVel.UI.Controls.ControlSidebar.ControlWaiting();
+            this.controlWaiting = new RenriVel.Common.UI.Controls.ControlWaiting();
             this.controlDataGrid = new RenriVel.UI.Controls.ControlDataGrid.ControlDataGrid();
             this.menuStripContext = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.menuItem_Context_Open = new System.Windows.Forms.ToolStripMenuItem();
@@ -137,7 +137,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             // 
             this.controlWaiting.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(this.controlWaiting, "controlWaiting");
-            this.controlWaiting.ImageAlignment = RenriVel.UI.Controls.ControlSidebar.ControlWaiting.ImageAlignmentType.Center;
+            this.controlWaiting.ImageAlignment = RenriVel.Common.UI.Controls.ControlWaiting.ImageAlignmentType.Center;
             this.controlWaiting.Name = "controlWaiting";
             // 
             // controlDataGrid
@@ -178,9 +178,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
             this.controlDataGrid.TopItemIndex = 0;
             this.controlDataGrid.UseOddItemBackColor = true;
             this.controlDataGrid.UseSorting = true;
-            this.controlDataGrid.CellDoubleClicked += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.controlDataGrid_CellDoubleClicked);
-            this.controlDataGrid.ItemDrag += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridItemDragEventArgs>(this.controlDataGrid_ItemDrag);
-            this.controlDataGrid.RefreshMultilineContentPosition += new System.EventHandler<RenriVel.UI.Controls.ControlDataGrid.DataGridRefreshMultilineContentPositionsEventArgs>(this.controlDataGrid_RefreshMultilineContentPosition);
+            this.controlDataGrid.CellDoubleClicked += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs>(this.controlDataGrid_CellDoubleClicked);
+            this.controlDataGrid.ItemDrag += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridItemDragEventArgs>(this.controlDataGrid_ItemDrag);
+            this.controlDataGrid.RefreshMultilineContentPosition += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridRefreshMultilineContentPositionsEventArgs>(this.controlDataGrid_RefreshMultilineContentPosition);
             this.controlDataGrid.Load += new System.EventHandler(this.controlDataGrid_Load);
             this.controlDataGrid.KeyDown += new System.Windows.Forms.KeyEventHandler(this.controlDataGrid_KeyDown);
             this.controlDataGrid.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.controlDataGrid_KeyPress);
