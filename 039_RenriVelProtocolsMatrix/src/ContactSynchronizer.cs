@@ -196,7 +196,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
     private void ApplyPushRules(List<MatrixRoom> rooms, MatrixEvent? pushRules)
     {
-        var pushRulesContent = pushRules == null ? null : JsonSerializer.Deserialize(pushRules.Content, JsonSourceGenerationContext.Default.PushRulesContent);
+        var pushRulesContent = pushRules == null ? null : JsonSerializer.Deserialize(pushRules.Content, MatrixJsonSourceGenerationContext.Default.PushRulesContent);
 
         if (pushRulesContent == null)
         {
@@ -623,7 +623,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         {
             try
             {
-                var content = JsonSerializer.Deserialize(state.Content, JsonSourceGenerationContext.Default.RoomMemberContent);
+                var content = JsonSerializer.Deserialize(state.Content, MatrixJsonSourceGenerationContext.Default.RoomMemberContent);
 
                 if (content?.Membership != null && state.StateKey != null)
                 {

@@ -662,7 +662,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 			},
 			MessageType = isImage ? "m.image" : "m.file"
 		};
-		var contentJson = JsonSerializer.Serialize(content, JsonSourceGenerationContext.CanonicalDefault.MessageContent);
+		var contentJson = JsonSerializer.Serialize(content, MatrixJsonSourceGenerationContext.CanonicalDefault.MessageContent);
 		var contentObject = JsonDocument.Parse(contentJson).RootElement;
 
 		var eventJson = JsonSerializer.Serialize(new MessageEvent
@@ -671,7 +671,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 			Type = "m.room.message",
 			MatrixContent = content,
 			Content = contentObject
-		}, JsonSourceGenerationContext.CanonicalDefault.MessageEvent);
+		}, MatrixJsonSourceGenerationContext.CanonicalDefault.MessageEvent);
 
 		// This shares the room's stored Megolm state with text messages. Unlike
 		// SendEncryptedMessage, the advanced ratchet state is not written back here.
@@ -753,15 +753,15 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 					};
 				}
 
-				var contentJson = JsonSerializer.Serialize(content, JsonSourceGenerationContext.CanonicalDefault.MessageContent);
+				var contentJson = JsonSerializer.Serialize(content, MatrixJsonSourceGenerationContext.CanonicalDefault.MessageContent);
 
-				var contentObject = JsonSerializer.Deserialize<JsonElement>(contentJson, JsonSourceGenerationContext.CanonicalDefault.JsonElement);
+				var contentObject = JsonSerializer.Deserialize<JsonElement>(contentJson, MatrixJsonSourceGenerationContext.CanonicalDefault.JsonElement);
 				var eventJson = JsonSerializer.Serialize(new MessageEvent
 				{
 					RoomId = im.Uin!,
 					Type = "m.room.message",
 					Content = contentObject
-				}, JsonSourceGenerationContext.CanonicalDefault.MessageEvent);
+				}, MatrixJsonSourceGenerationContext.CanonicalDefault.MessageEvent);
 
 				var encrypted = megolmSession.Encrypt(eventJson);
 
@@ -1180,7 +1180,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 				return msg.Attachments.First().Filename;
 			}
 
-			var sessionMessage = JsonSerializer.Deserialize<EncryptedMessageContent>(msg.Message, JsonSourceGenerationContext.Default.EncryptedMessageContent);
+			var sessionMessage = JsonSerializer.Deserialize<EncryptedMessageContent>(msg.Message, MatrixJsonSourceGenerationContext.Default.EncryptedMessageContent);
 			if (sessionMessage is null || msg.Channel?.PrimaryIM?.Uin is null)
 			{
 				return null;
@@ -1897,7 +1897,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 					var extraData = messageEvent.Unsigned?.ExtraData;
 					RoomMemberContent? previousContent = null;
 					if (extraData is not null &&
-						ExtensionMethods.TryDeserializeValue(extraData, "prev_content", JsonSourceGenerationContext.Default.RoomMemberContent, out previousContent) &&
+						ExtensionMethods.TryDeserializeValue(extraData, "prev_content", MatrixJsonSourceGenerationContext.Default.RoomMemberContent, out previousContent) &&
 						(previousContent!.DisplayName != memberContent.DisplayName || previousContent.AvatarUrl != memberContent.AvatarUrl))
 					{
 						await contactSynchronizer.UpdateUser(messageEvent.StateKey, memberContent, cancellationToken);

@@ -52,7 +52,7 @@ namespace RenriVel.Protocols.Matrix
 			// stream is used as is.
 			if (msg.Flags.HasFlag(IMFlags.Encrypted) && msg.Channel?.PrimaryIM != null)
 			{
-				var encryptedContent = JsonSerializer.Deserialize(msg.Message, JsonSourceGenerationContext.Default.EncryptedMessageContent)!;
+				var encryptedContent = JsonSerializer.Deserialize(msg.Message, MatrixJsonSourceGenerationContext.Default.EncryptedMessageContent)!;
 				var decryptedContent = (await messageSynchronizer.DecryptMessageContent(encryptedContent, msg.Channel.PrimaryIM.Uin, cts.Token).ConfigureAwait(false))?.MatrixContent as MessageContent;
 				if (decryptedContent?.File != null)
 				{

@@ -49,36 +49,36 @@ namespace RenriVel.Protocols.Matrix
 
             using var request = new HttpRequestMessage(HttpMethod.Post, "_matrix/client/v3/login");
 
-            string json = JsonSerializer.Serialize(payload, JsonSourceGenerationContext.Default.LoginRequest);
+            string json = JsonSerializer.Serialize(payload, MatrixJsonSourceGenerationContext.Default.LoginRequest);
             request.Content = new StringContent(json);
             request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.LoginResponse, cancellationToken);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.LoginResponse, cancellationToken);
         }
 
         public async Task<WhoAmIResponse> WhoAmI(CancellationToken cancellationToken)
         {
-            return await SendAsync("_matrix/client/v3/account/whoami", HttpMethod.Get, JsonSourceGenerationContext.Default.WhoAmIResponse, cancellationToken);
+            return await SendAsync("_matrix/client/v3/account/whoami", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.WhoAmIResponse, cancellationToken);
         }
 
         public async Task<JoinedRoomsResponse> GetJoinedRooms(CancellationToken cancellationToken)
         {
-            return await SendAsync("_matrix/client/v3/joined_rooms", HttpMethod.Get, JsonSourceGenerationContext.Default.JoinedRoomsResponse, cancellationToken);
+            return await SendAsync("_matrix/client/v3/joined_rooms", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.JoinedRoomsResponse, cancellationToken);
         }
 
         public async Task<RoomStateEventsResponse> GetRoomState(string roomId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/state", HttpMethod.Get, JsonSourceGenerationContext.Default.RoomStateEventsResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/state", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.RoomStateEventsResponse, cancellationToken);
         }
 
         public async Task<RoomStateEventResponse> GetRoomState(string roomId, string eventType, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/state/{eventType}", HttpMethod.Get, JsonSourceGenerationContext.Default.RoomStateEventResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/state/{eventType}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.RoomStateEventResponse, cancellationToken);
         }
 
         public async Task<UserDirectChannelsResponse> GetDirectMessageChannels(string userId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/user/{userId}/account_data/m.direct", HttpMethod.Get, JsonSourceGenerationContext.Default.UserDirectChannelsResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/user/{userId}/account_data/m.direct", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.UserDirectChannelsResponse, cancellationToken);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace RenriVel.Protocols.Matrix
             };
             string parameterString = ParseUriQueryParameters(parameters);
 
-            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/messages?{parameterString}", HttpMethod.Get, JsonSourceGenerationContext.Default.RoomMessagesResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/messages?{parameterString}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.RoomMessagesResponse, cancellationToken);
         }
 
         public async Task<RoomMessageContextResponse> GetMessageContext(string roomId, string eventId, int limit, CancellationToken cancellationToken)
@@ -107,7 +107,7 @@ namespace RenriVel.Protocols.Matrix
             };
             string parameterString = ParseUriQueryParameters(parameters);
 
-            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/context/{eventId}?{parameterString}", HttpMethod.Get, JsonSourceGenerationContext.Default.RoomMessageContextResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/context/{eventId}?{parameterString}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.RoomMessageContextResponse, cancellationToken);
         }
 
         public async Task<ThreadRepliesResponse> GetThreadReplies(string roomId, string threadId, string? cursor, CancellationToken cancellationToken)
@@ -119,7 +119,7 @@ namespace RenriVel.Protocols.Matrix
             };
             string parameterString = ParseUriQueryParameters(parameters);
 
-            return await SendAsync($"_matrix/client/v1/rooms/{roomId}/relations/{threadId}?{parameterString}", HttpMethod.Get, JsonSourceGenerationContext.Default.ThreadRepliesResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v1/rooms/{roomId}/relations/{threadId}?{parameterString}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.ThreadRepliesResponse, cancellationToken);
         }
 
         public async Task<MessageAnnotationsResponse> GetMessageAnnotations(string roomId, string messageId, string? cursor, CancellationToken cancellationToken)
@@ -131,12 +131,12 @@ namespace RenriVel.Protocols.Matrix
             };
             string parameterString = ParseUriQueryParameters(parameters);
 
-            return await SendAsync($"_matrix/client/v1/rooms/{roomId}/relations/{messageId}/m.annotation?{parameterString}", HttpMethod.Get, JsonSourceGenerationContext.Default.MessageAnnotationsResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v1/rooms/{roomId}/relations/{messageId}/m.annotation?{parameterString}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.MessageAnnotationsResponse, cancellationToken);
         }
 
         public async Task<UserProfileResponse> GetUserProfile(string userId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/profile/{userId}", HttpMethod.Get, JsonSourceGenerationContext.Default.UserProfileResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/profile/{userId}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.UserProfileResponse, cancellationToken);
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace RenriVel.Protocols.Matrix
 
         public async Task<PostEventResponse> GetAnnotation(string roomId, string annotationId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v1/rooms/{roomId}/relations/{annotationId}/m.annotation", HttpMethod.Get, JsonSourceGenerationContext.Default.PostEventResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v1/rooms/{roomId}/relations/{annotationId}/m.annotation", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.PostEventResponse, cancellationToken);
         }
 
         public async Task<byte[]> GetData(string url, CancellationToken cancellationToken)
@@ -254,18 +254,18 @@ namespace RenriVel.Protocols.Matrix
         {
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/rooms/{roomId}/send/m.room.message");
 
-            request.Content = new StringContent(JsonSerializer.Serialize(content, JsonSourceGenerationContext.Default.MessageContent));
+            request.Content = new StringContent(JsonSerializer.Serialize(content, MatrixJsonSourceGenerationContext.Default.MessageContent));
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<EventCreatedResponse> SendEncryptedMessage(string roomId, EncryptedMessageContent content, CancellationToken cancellationToken)
         {
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/rooms/{roomId}/send/m.room.encrypted");
 
-            request.Content = new StringContent(JsonSerializer.Serialize(content, JsonSourceGenerationContext.Default.EncryptedMessageContent));
+            request.Content = new StringContent(JsonSerializer.Serialize(content, MatrixJsonSourceGenerationContext.Default.EncryptedMessageContent));
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -278,9 +278,9 @@ namespace RenriVel.Protocols.Matrix
 
             using var request = new HttpRequestMessage(HttpMethod.Put, $"_matrix/client/v3/rooms/{roomId}/send/m.room.encrypted/{transactionId}");
 
-            request.Content = new StringContent(JsonSerializer.Serialize(content, JsonSourceGenerationContext.Default.EncryptedMessageContent));
+            request.Content = new StringContent(JsonSerializer.Serialize(content, MatrixJsonSourceGenerationContext.Default.EncryptedMessageContent));
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace RenriVel.Protocols.Matrix
                     RelType = "m.replace"
                 },
                 Mentions = m,
-            }, JsonSourceGenerationContext.Default.MessageContent);
+            }, MatrixJsonSourceGenerationContext.Default.MessageContent);
 
             string transactionId = Guid.NewGuid().ToString("N");
 
@@ -330,7 +330,7 @@ namespace RenriVel.Protocols.Matrix
 
             request.Content = new StringContent(json);
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -343,9 +343,9 @@ namespace RenriVel.Protocols.Matrix
 
             using var request = new HttpRequestMessage(HttpMethod.Put, $"_matrix/client/v3/sendToDevice/m.room_key/{transactionId}");
 
-            request.Content = new StringContent(JsonSerializer.Serialize(content, JsonSourceGenerationContext.Default.ToDeviceRoomKeysRequest));
+            request.Content = new StringContent(JsonSerializer.Serialize(content, MatrixJsonSourceGenerationContext.Default.ToDeviceRoomKeysRequest));
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task SendToDeviceRoomEncryptedEvent(string json, CancellationToken cancellationToken)
@@ -356,7 +356,7 @@ namespace RenriVel.Protocols.Matrix
 
             request.Content = new StringContent(json);
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -365,7 +365,7 @@ namespace RenriVel.Protocols.Matrix
         /// </summary>
         public async Task SendToDeviceSecretRequest(SecretRequest secretRequest, string userId, string deviceId, CancellationToken cancellationToken)
         {
-            string content = JsonSerializer.Serialize(secretRequest, JsonSourceGenerationContext.Default.SecretRequest);
+            string content = JsonSerializer.Serialize(secretRequest, MatrixJsonSourceGenerationContext.Default.SecretRequest);
 
             string json =
             $$"""
@@ -382,16 +382,16 @@ namespace RenriVel.Protocols.Matrix
 
             request.Content = new StringContent(json);
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task<ClaimOneTimeKeyResponse> ClaimOneTimeKey(ClaimOneTimeKeyRequest content, CancellationToken cancellationToken)
         {
             using var request = new HttpRequestMessage(HttpMethod.Post, "_matrix/client/v3/keys/claim");
 
-            request.Content = new StringContent(JsonSerializer.Serialize(content, JsonSourceGenerationContext.Default.ClaimOneTimeKeyRequest));
+            request.Content = new StringContent(JsonSerializer.Serialize(content, MatrixJsonSourceGenerationContext.Default.ClaimOneTimeKeyRequest));
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.ClaimOneTimeKeyResponse, cancellationToken).ConfigureAwait(false);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.ClaimOneTimeKeyResponse, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -426,7 +426,7 @@ namespace RenriVel.Protocols.Matrix
 
             request.Content = new StringContent(json);
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -442,7 +442,7 @@ namespace RenriVel.Protocols.Matrix
             fileContent.Headers.ContentType = new MediaTypeHeaderValue(contentType);
             request.Content = fileContent;
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.UploadFileResponse, cancellationToken);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.UploadFileResponse, cancellationToken);
         }
 
         /// <summary>
@@ -488,9 +488,9 @@ namespace RenriVel.Protocols.Matrix
 
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/rooms/{roomId}/send/m.reaction");
 
-            request.Content = new StringContent(JsonSerializer.Serialize(content, JsonSourceGenerationContext.Default.MessageContent));
+            request.Content = new StringContent(JsonSerializer.Serialize(content, MatrixJsonSourceGenerationContext.Default.MessageContent));
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -502,7 +502,7 @@ namespace RenriVel.Protocols.Matrix
 
             request.Content = new StringContent("{ }");
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken);
         }
 
         /// <summary>
@@ -525,12 +525,12 @@ namespace RenriVel.Protocols.Matrix
                 throw CreateException(e, json);
             }
 
-            return Deserialize(json, JsonSourceGenerationContext.Default.MessageEvent);
+            return Deserialize(json, MatrixJsonSourceGenerationContext.Default.MessageEvent);
         }
 
         public async Task<RoomMembersResponse> GetChannelMembers(string roomId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/joined_members", HttpMethod.Get, JsonSourceGenerationContext.Default.RoomMembersResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/joined_members", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.RoomMembersResponse, cancellationToken);
         }
 
         public async Task SetChannelRead(string roomId, string lastReadEventId, CancellationToken cancellationToken)
@@ -538,7 +538,7 @@ namespace RenriVel.Protocols.Matrix
             string json = $$"""{ "m.read": "{{lastReadEventId}}" }""";
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/rooms/{roomId}/read_markers");
             request.Content = new StringContent(json);
-            await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken);
         }
 
         /// <summary>
@@ -550,47 +550,47 @@ namespace RenriVel.Protocols.Matrix
             string json = $$"""{ "typing": {{isTyping.ToJS()}}, "timeout": {{timeout}} }""";
             using var request = new HttpRequestMessage(HttpMethod.Put, $"_matrix/client/v3/rooms/{roomId}/typing/{userId}");
             request.Content = new StringContent(json);
-            await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken);
         }
 
         public async Task<RoomKeysVersionResponse> GetRoomKeysVersion(CancellationToken cancellationToken)
         {
-            return await SendAsync("_matrix/client/v3/room_keys/version", HttpMethod.Get, JsonSourceGenerationContext.Default.RoomKeysVersionResponse, cancellationToken);
+            return await SendAsync("_matrix/client/v3/room_keys/version", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.RoomKeysVersionResponse, cancellationToken);
         }
 
         public async Task<RoomKeysResponse> GetRoomsKeys(string version, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/room_keys/keys?version={version}", HttpMethod.Get, JsonSourceGenerationContext.Default.RoomKeysResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/room_keys/keys?version={version}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.RoomKeysResponse, cancellationToken);
         }
 
         public async Task<RoomSessionsResponse> GetRoomKeys(string version, string roomId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/room_keys/keys/{roomId}?version={version}", HttpMethod.Get, JsonSourceGenerationContext.Default.RoomSessionsResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/room_keys/keys/{roomId}?version={version}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.RoomSessionsResponse, cancellationToken);
         }
 
         public async Task<SecretStorageDefaultKeyResponse> GetSecretStorageDefaultKey(string userId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/user/{userId}/account_data/m.secret_storage.default_key", HttpMethod.Get, JsonSourceGenerationContext.Default.SecretStorageDefaultKeyResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/user/{userId}/account_data/m.secret_storage.default_key", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.SecretStorageDefaultKeyResponse, cancellationToken);
         }
 
         public async Task<SecretStorageKeysResponse> GetSecretStorageKeys(string userId, string storageKeyName, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/user/{userId}/account_data/{storageKeyName}", HttpMethod.Get, JsonSourceGenerationContext.Default.SecretStorageKeysResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/user/{userId}/account_data/{storageKeyName}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.SecretStorageKeysResponse, cancellationToken);
         }
 
         public async Task<SecretStorageKeyResponse> GetSecretStorageKey(string userId, string keyId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/user/{userId}/account_data/m.secret_storage.key.{keyId}", HttpMethod.Get, JsonSourceGenerationContext.Default.SecretStorageKeyResponse, cancellationToken);
+            return await SendAsync($"_matrix/client/v3/user/{userId}/account_data/m.secret_storage.key.{keyId}", HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.SecretStorageKeyResponse, cancellationToken);
         }
 
         public async Task<PostEventResponse> LeaveRoom(string roomId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/leave", HttpMethod.Post, JsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
+            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/leave", HttpMethod.Post, MatrixJsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
         }
 
         internal async Task<PostEventResponse> JoinRoom(string roomId, CancellationToken cancellationToken)
         {
-            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/join", HttpMethod.Post, JsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
+            return await SendAsync($"_matrix/client/v3/rooms/{roomId}/join", HttpMethod.Post, MatrixJsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task ChangeRoomName(string roomId, string roomName, CancellationToken cancellationToken)
@@ -600,7 +600,7 @@ namespace RenriVel.Protocols.Matrix
             using var request = new HttpRequestMessage(HttpMethod.Put, $"_matrix/client/v3/rooms/{roomId}/state/m.room.name");
             request.Content = new StringContent(json);
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task ChangeRoomTopic(string roomId, string topic, CancellationToken cancellationToken)
@@ -610,7 +610,7 @@ namespace RenriVel.Protocols.Matrix
             using var request = new HttpRequestMessage(HttpMethod.Put, $"_matrix/client/v3/rooms/{roomId}/state/m.room.topic");
             request.Content = new StringContent(json);
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task InviteUser(string roomId, string userId, CancellationToken cancellationToken)
@@ -620,7 +620,7 @@ namespace RenriVel.Protocols.Matrix
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/rooms/{roomId}/invite");
             request.Content = new StringContent(json);
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task KickUser(string roomId, string userId, CancellationToken cancellationToken)
@@ -630,7 +630,7 @@ namespace RenriVel.Protocols.Matrix
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/rooms/{roomId}/kick");
             request.Content = new StringContent(json);
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.PostEventResponse, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -675,7 +675,7 @@ namespace RenriVel.Protocols.Matrix
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/createRoom");
             request.Content = new StringContent(json);
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.CreateRoomResponse, cancellationToken);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.CreateRoomResponse, cancellationToken);
         }
 
         public async Task SetSpaceChild(string spaceId, string childId, CancellationToken cancellationToken)
@@ -688,14 +688,14 @@ namespace RenriVel.Protocols.Matrix
             using var request = new HttpRequestMessage(HttpMethod.Put, $"_matrix/client/v3/rooms/{spaceId}/state/m.space.child/{childId}");
             request.Content = new StringContent(json);
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.PostEventResponse, cancellationToken);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.PostEventResponse, cancellationToken);
         }
 
         public async Task<MediaConfigResponse> GetMediaConfig(CancellationToken cancellationToken)
         {
             using var request = new HttpRequestMessage(HttpMethod.Get, "_matrix/media/v3/config");
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.MediaConfigResponse, cancellationToken);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.MediaConfigResponse, cancellationToken);
         }
 
         public async Task<PublicRoomsResponse> GetPublicRooms(string? nextBatch, string? searchText, CancellationToken cancellationToken)
@@ -716,9 +716,9 @@ namespace RenriVel.Protocols.Matrix
 
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/publicRooms");
 
-            request.Content = new StringContent(JsonSerializer.Serialize(payload, JsonSourceGenerationContext.Default.PublicRoomsRequest));
+            request.Content = new StringContent(JsonSerializer.Serialize(payload, MatrixJsonSourceGenerationContext.Default.PublicRoomsRequest));
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.PublicRoomsResponse, cancellationToken);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.PublicRoomsResponse, cancellationToken);
         }
 
         public async Task<UserSearchResponse> SearchUsers(string searchText, int limit, CancellationToken cancellationToken)
@@ -734,16 +734,16 @@ namespace RenriVel.Protocols.Matrix
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/user_directory/search");
             request.Content = new StringContent(json);
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.UserSearchResponse, cancellationToken);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.UserSearchResponse, cancellationToken);
         }
 
         public async Task<UploadKeysResponse> UploadVerificationKeys(EncryptionKeys encryptionKeys, CancellationToken cancellationToken)
         {
             using var request = new HttpRequestMessage(HttpMethod.Post, "_matrix/client/v3/keys/upload");
 
-            request.Content = new StringContent(JsonSerializer.Serialize(encryptionKeys, JsonSourceGenerationContext.Default.EncryptionKeys));
+            request.Content = new StringContent(JsonSerializer.Serialize(encryptionKeys, MatrixJsonSourceGenerationContext.Default.EncryptionKeys));
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.UploadKeysResponse, cancellationToken);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.UploadKeysResponse, cancellationToken);
         }
 
         /// <summary>
@@ -752,7 +752,7 @@ namespace RenriVel.Protocols.Matrix
         /// </summary>
         public async Task<PostEventResponse> UploadSignatures(SenderDeviceKeys deviceKeys, string userUin, string deviceId, CancellationToken cancellationToken)
         {
-            string keys = JsonSerializer.Serialize(deviceKeys, JsonSourceGenerationContext.CanonicalDefault.SenderDeviceKeys);
+            string keys = JsonSerializer.Serialize(deviceKeys, MatrixJsonSourceGenerationContext.CanonicalDefault.SenderDeviceKeys);
 
             string json =
             $$"""
@@ -767,7 +767,7 @@ namespace RenriVel.Protocols.Matrix
 
             request.Content = new StringContent(json);
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.PostEventResponse, cancellationToken);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.PostEventResponse, cancellationToken);
         }
 
         /// <summary>
@@ -787,10 +787,10 @@ namespace RenriVel.Protocols.Matrix
 
             using var request = new HttpRequestMessage(HttpMethod.Post, $"_matrix/client/v3/keys/query");
 
-            request.Content = new StringContent(JsonSerializer.Serialize(payload, JsonSourceGenerationContext.Default.KeysQueryRequest));
+            request.Content = new StringContent(JsonSerializer.Serialize(payload, MatrixJsonSourceGenerationContext.Default.KeysQueryRequest));
             request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
-            return await SendAsync(request, JsonSourceGenerationContext.Default.KeysQueryResponse, cancellationToken);
+            return await SendAsync(request, MatrixJsonSourceGenerationContext.Default.KeysQueryResponse, cancellationToken);
         }
 
         /// <summary>
@@ -805,7 +805,7 @@ namespace RenriVel.Protocols.Matrix
             request.Content = new StringContent(JsonSerializer.Serialize(payload, jsonTypeInfo));
             request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         public async Task SendVerificationMessage<T>(string userId, string deviceId, string eventName, string transactionId, T payload, JsonTypeInfo<T> jsonTypeInfo, CancellationToken cancellationToken)
@@ -827,7 +827,7 @@ namespace RenriVel.Protocols.Matrix
             request.Content = new StringContent(json);
             request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
-            await SendAsync(request, JsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
+            await SendAsync(request, MatrixJsonSourceGenerationContext.Default.EventCreatedResponse, cancellationToken).ConfigureAwait(false);
         }
 
         private async Task<T> SendAsync<T>(string url, HttpMethod method, JsonTypeInfo<T> responseTypeInfo, CancellationToken cancellationToken) where T : MatrixResponse
@@ -887,7 +887,7 @@ namespace RenriVel.Protocols.Matrix
         {
             try
             {
-                return JsonSerializer.Deserialize(body, JsonSourceGenerationContext.Default.MatrixErrorResponse);
+                return JsonSerializer.Deserialize(body, MatrixJsonSourceGenerationContext.Default.MatrixErrorResponse);
             }
             catch (JsonException)
             {
@@ -899,7 +899,7 @@ namespace RenriVel.Protocols.Matrix
         /// A literal JSON "null" body deserializes to null. It is turned into a MatrixException
         /// with the text stored in Data["json"], so callers never receive a null result.
         /// </summary>
-        private static T Deserialize<[DynamicallyAccessedMembers(JsonSourceGenerationContext.RequiredByCode)] T>(string json, JsonTypeInfo<T> typeInfo)
+        private static T Deserialize<[DynamicallyAccessedMembers(MatrixJsonSourceGenerationContext.RequiredByCode)] T>(string json, JsonTypeInfo<T> typeInfo)
         {
             var value = JsonSerializer.Deserialize(json, typeInfo);
 
@@ -987,7 +987,7 @@ namespace RenriVel.Protocols.Matrix
             };
             string parameterString = ParseUriQueryParameters(parameters);
 
-            return await SendAsync("_matrix/client/v3/sync?" + parameterString, HttpMethod.Get, JsonSourceGenerationContext.Default.SyncResponse, cancellationToken).ConfigureAwait(false);
+            return await SendAsync("_matrix/client/v3/sync?" + parameterString, HttpMethod.Get, MatrixJsonSourceGenerationContext.Default.SyncResponse, cancellationToken).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -1037,13 +1037,13 @@ namespace RenriVel.Protocols.Matrix
                 {
                     if (item.Type == "m.push_rules")
                     {
-                        var rules = JsonSerializer.Deserialize(item.Content, JsonSourceGenerationContext.Default.PushRule);
+                        var rules = JsonSerializer.Deserialize(item.Content, MatrixJsonSourceGenerationContext.Default.PushRule);
                         if (rules is not null)
                             await ProcessEvent(ProcessPushRuleEvent, rules, string.Empty, ws, cancellationToken).ConfigureAwait(false);
                     }
                     else if (item.Type == "m.direct")
                     {
-                        var rooms = JsonSerializer.Deserialize(item.Content, JsonSourceGenerationContext.Default.UserDirectChannelsResponse);
+                        var rooms = JsonSerializer.Deserialize(item.Content, MatrixJsonSourceGenerationContext.Default.UserDirectChannelsResponse);
                         if (rooms is not null)
                             await ProcessEvent(ProcessDirectRoomsChanged, rooms, string.Empty, ws, cancellationToken).ConfigureAwait(false);
                     }

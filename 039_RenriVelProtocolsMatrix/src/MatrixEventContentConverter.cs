@@ -20,12 +20,12 @@ internal class MatrixEventContentConverter : JsonConverter<MessageEvent>
 		new Dictionary<string, JsonTypeInfo[]>(StringComparer.Ordinal)
 		{
 			// Key verification events (inside to_device encrypted events)
-			["m.key.verification.request"] = [JsonSourceGenerationContext.Default.VerificationRequestContent],
-			["m.key.verification.cancel"] = [JsonSourceGenerationContext.Default.VerificationCancelContent],
-			["m.key.verification.start"] = [JsonSourceGenerationContext.Default.VerificationStartContent],
-			["m.key.verification.key"] = [JsonSourceGenerationContext.Default.VerificationKeyContent],
-			["m.key.verification.mac"] = [JsonSourceGenerationContext.Default.VerificationMacContent],
-			["m.key.verification.done"] = [JsonSourceGenerationContext.Default.VerificationDoneContent],
+			["m.key.verification.request"] = [MatrixJsonSourceGenerationContext.Default.VerificationRequestContent],
+			["m.key.verification.cancel"] = [MatrixJsonSourceGenerationContext.Default.VerificationCancelContent],
+			["m.key.verification.start"] = [MatrixJsonSourceGenerationContext.Default.VerificationStartContent],
+			["m.key.verification.key"] = [MatrixJsonSourceGenerationContext.Default.VerificationKeyContent],
+			["m.key.verification.mac"] = [MatrixJsonSourceGenerationContext.Default.VerificationMacContent],
+			["m.key.verification.done"] = [MatrixJsonSourceGenerationContext.Default.VerificationDoneContent],
 		};
 
 	/// <summary>
@@ -35,46 +35,46 @@ internal class MatrixEventContentConverter : JsonConverter<MessageEvent>
 	private static readonly IReadOnlyDictionary<string, JsonTypeInfo[]> ContentTypeMappings =
 		new Dictionary<string, JsonTypeInfo[]>(StringComparer.Ordinal)
 		{
-			["m.room.message"] = [JsonSourceGenerationContext.Default.MessageContent],
-			["m.reaction"] = [JsonSourceGenerationContext.Default.MessageReactionContent],
-			["m.room.member"] = [JsonSourceGenerationContext.Default.RoomMemberContent],
-			["m.room.name"] = [JsonSourceGenerationContext.Default.RoomNameMessageContent],
-			["m.room.topic"] = [JsonSourceGenerationContext.Default.RoomTopicMessageContent],
-			["m.room.canonical_alias"] = [JsonSourceGenerationContext.Default.CanonicalAliasMessageContent],
-			["m.room.join_rules"] = [JsonSourceGenerationContext.Default.JoinRulesMessageContent],
-			["m.room.redaction"] = [JsonSourceGenerationContext.Default.RedactionMessageContent],
-			["m.room.create"] = [JsonSourceGenerationContext.Default.RoomCreateMessageContent],
-			["m.room.guest_access"] = [JsonSourceGenerationContext.Default.GuestAccessMessageContent],
+			["m.room.message"] = [MatrixJsonSourceGenerationContext.Default.MessageContent],
+			["m.reaction"] = [MatrixJsonSourceGenerationContext.Default.MessageReactionContent],
+			["m.room.member"] = [MatrixJsonSourceGenerationContext.Default.RoomMemberContent],
+			["m.room.name"] = [MatrixJsonSourceGenerationContext.Default.RoomNameMessageContent],
+			["m.room.topic"] = [MatrixJsonSourceGenerationContext.Default.RoomTopicMessageContent],
+			["m.room.canonical_alias"] = [MatrixJsonSourceGenerationContext.Default.CanonicalAliasMessageContent],
+			["m.room.join_rules"] = [MatrixJsonSourceGenerationContext.Default.JoinRulesMessageContent],
+			["m.room.redaction"] = [MatrixJsonSourceGenerationContext.Default.RedactionMessageContent],
+			["m.room.create"] = [MatrixJsonSourceGenerationContext.Default.RoomCreateMessageContent],
+			["m.room.guest_access"] = [MatrixJsonSourceGenerationContext.Default.GuestAccessMessageContent],
 			// m.room.encrypted content shape depends on the algorithm: megolm uses EncryptedMessageContent,
 			// m.olm.v1.curve25519-aes-sha2 (used inside to_device) uses ToDeviceEncryptedMessageContent
-			["m.room.encrypted"] = [JsonSourceGenerationContext.Default.EncryptedMessageContent, JsonSourceGenerationContext.Default.ToDeviceEncryptedMessageContent],
-			["m.room.power_levels"] = [JsonSourceGenerationContext.Default.RoomPermissionsContent],
-			["m.space.parent"] = [JsonSourceGenerationContext.Default.SpaceParentContent],
-			["m.room.history_visibility"] = [JsonSourceGenerationContext.Default.HistoryVisibilityContent],
-			["m.typing"] = [JsonSourceGenerationContext.Default.RoomTypingContent],
-			["m.receipt"] = [JsonSourceGenerationContext.Default.RoomsReceiptContent],
-			["m.room.encryption"] = [JsonSourceGenerationContext.Default.RoomEncryptionContent],
-			["m.space.child"] = [JsonSourceGenerationContext.Default.SpaceChildContent],
-			["m.marked_unread"] = [JsonSourceGenerationContext.Default.MarkedUnreadContent],
-			["m.fully_read"] = [JsonSourceGenerationContext.Default.FullyReadContent],
-			["m.room.bot.options"] = [JsonSourceGenerationContext.Default.BotOptionsContent],
-			["m.room.avatar"] = [JsonSourceGenerationContext.Default.RoomAvatarContent],
-			["m.room.related_groups"] = [JsonSourceGenerationContext.Default.RoomRelatedGroupsContent],
-			["m.room.server_acl"] = [JsonSourceGenerationContext.Default.ServerPermissionsContent],
+			["m.room.encrypted"] = [MatrixJsonSourceGenerationContext.Default.EncryptedMessageContent, MatrixJsonSourceGenerationContext.Default.ToDeviceEncryptedMessageContent],
+			["m.room.power_levels"] = [MatrixJsonSourceGenerationContext.Default.RoomPermissionsContent],
+			["m.space.parent"] = [MatrixJsonSourceGenerationContext.Default.SpaceParentContent],
+			["m.room.history_visibility"] = [MatrixJsonSourceGenerationContext.Default.HistoryVisibilityContent],
+			["m.typing"] = [MatrixJsonSourceGenerationContext.Default.RoomTypingContent],
+			["m.receipt"] = [MatrixJsonSourceGenerationContext.Default.RoomsReceiptContent],
+			["m.room.encryption"] = [MatrixJsonSourceGenerationContext.Default.RoomEncryptionContent],
+			["m.space.child"] = [MatrixJsonSourceGenerationContext.Default.SpaceChildContent],
+			["m.marked_unread"] = [MatrixJsonSourceGenerationContext.Default.MarkedUnreadContent],
+			["m.fully_read"] = [MatrixJsonSourceGenerationContext.Default.FullyReadContent],
+			["m.room.bot.options"] = [MatrixJsonSourceGenerationContext.Default.BotOptionsContent],
+			["m.room.avatar"] = [MatrixJsonSourceGenerationContext.Default.RoomAvatarContent],
+			["m.room.related_groups"] = [MatrixJsonSourceGenerationContext.Default.RoomRelatedGroupsContent],
+			["m.room.server_acl"] = [MatrixJsonSourceGenerationContext.Default.ServerPermissionsContent],
 
 			// Key verification events (inside to_device encrypted events)
-			["m.key.verification.request"] = [JsonSourceGenerationContext.Default.VerificationRequestContent],
-			["m.key.verification.ready"] = [JsonSourceGenerationContext.Default.VerificationReadyContent],
-			["m.key.verification.cancel"] = [JsonSourceGenerationContext.Default.VerificationCancelContent],
-			["m.key.verification.start"] = [JsonSourceGenerationContext.Default.VerificationStartContent],
-			["m.key.verification.key"] = [JsonSourceGenerationContext.Default.VerificationKeyContent],
-			["m.key.verification.mac"] = [JsonSourceGenerationContext.Default.VerificationMacContent],
-			["m.key.verification.done"] = [JsonSourceGenerationContext.Default.VerificationDoneContent],
+			["m.key.verification.request"] = [MatrixJsonSourceGenerationContext.Default.VerificationRequestContent],
+			["m.key.verification.ready"] = [MatrixJsonSourceGenerationContext.Default.VerificationReadyContent],
+			["m.key.verification.cancel"] = [MatrixJsonSourceGenerationContext.Default.VerificationCancelContent],
+			["m.key.verification.start"] = [MatrixJsonSourceGenerationContext.Default.VerificationStartContent],
+			["m.key.verification.key"] = [MatrixJsonSourceGenerationContext.Default.VerificationKeyContent],
+			["m.key.verification.mac"] = [MatrixJsonSourceGenerationContext.Default.VerificationMacContent],
+			["m.key.verification.done"] = [MatrixJsonSourceGenerationContext.Default.VerificationDoneContent],
 
 			// Key sharing events (inside to_device/decrypted events)
-			["m.room_key"] = [JsonSourceGenerationContext.Default.RoomKeyContent],
-			["m.forwarded_room_key"] = [JsonSourceGenerationContext.Default.ForwardedRoomKeyContent],
-			["m.secret.send"] = [JsonSourceGenerationContext.Default.SecretSendContent],
+			["m.room_key"] = [MatrixJsonSourceGenerationContext.Default.RoomKeyContent],
+			["m.forwarded_room_key"] = [MatrixJsonSourceGenerationContext.Default.ForwardedRoomKeyContent],
+			["m.secret.send"] = [MatrixJsonSourceGenerationContext.Default.SecretSendContent],
 		};
 
 	/// <summary>
@@ -83,7 +83,7 @@ internal class MatrixEventContentConverter : JsonConverter<MessageEvent>
 	public override MessageEvent Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
 	{
 		// Deserialize the base message event
-		var messageEvent = JsonSerializer.Deserialize(ref reader, JsonSourceGenerationContext.Default.MessageEventConverter);
+		var messageEvent = JsonSerializer.Deserialize(ref reader, MatrixJsonSourceGenerationContext.Default.MessageEventConverter);
 		// A JSON null event is returned without any content lookup.
 		if (messageEvent == null)
 			return messageEvent!;
@@ -169,6 +169,6 @@ internal class MatrixEventContentConverter : JsonConverter<MessageEvent>
 	public override void Write(Utf8JsonWriter writer, MessageEvent value, JsonSerializerOptions options)
 	{
 		// Serialize only the base part; MatrixContent is ignored because it's set in Read.
-		JsonSerializer.Serialize(writer, value, JsonSourceGenerationContext.Default.MessageEvent);
+		JsonSerializer.Serialize(writer, value, MatrixJsonSourceGenerationContext.Default.MessageEvent);
 	}
 }

@@ -550,7 +550,7 @@ namespace RenriVel.Protocols.Matrix
                 threadId = resolvedContent.RelatesTo.EventId;
             }
             else if ((matrixThreadInfo != null ||
-                      messageEvent.Unsigned?.ExtraData?.TryDeserializeValue("m.relations", JsonSourceGenerationContext.Default.Relations, out relations) == true) &&
+                      messageEvent.Unsigned?.ExtraData?.TryDeserializeValue("m.relations", MatrixJsonSourceGenerationContext.Default.Relations, out relations) == true) &&
                      (matrixThreadInfo ?? relations?.ThreadInfo) is { } unsignedThreadInfo)
             {
                 threadInfo = CreateThreadInfo(unsignedThreadInfo);
@@ -832,7 +832,7 @@ namespace RenriVel.Protocols.Matrix
         {
             var senderDevice = await GetAuthenticatedSenderDevice(senderUserId, senderCurve25519Key, cancellationToken).ConfigureAwait(false);
             ValidateDecryptedOlmPayload(plainText, senderUserId, senderDevice, recipientCurve25519Key);
-            var evt = JsonSerializer.Deserialize<MessageEvent>(plainText, JsonSourceGenerationContext.Default.MessageEvent);
+            var evt = JsonSerializer.Deserialize<MessageEvent>(plainText, MatrixJsonSourceGenerationContext.Default.MessageEvent);
             if (evt?.MatrixContent is RoomKeyContent roomKeyContent)
             {
                 HandleRoomKey(roomKeyContent);
@@ -983,7 +983,7 @@ namespace RenriVel.Protocols.Matrix
             var bodyBackup = decryptedContent.Body;
             
             decryptedContent.Format = "encrypted";
-            decryptedContent.Body = JsonSerializer.Serialize(encryptedContent, JsonSourceGenerationContext.Default.EncryptedMessageContent);
+            decryptedContent.Body = JsonSerializer.Serialize(encryptedContent, MatrixJsonSourceGenerationContext.Default.EncryptedMessageContent);
             
             var messageContent = new MessageContent
             {
@@ -1034,7 +1034,7 @@ namespace RenriVel.Protocols.Matrix
             if (messageEvent.Unsigned?.ExtraData?.TryGetValue("m.relations", out var relationsElement) != true)
                 return null;
 
-            var relations = JsonSerializer.Deserialize<Relations>(relationsElement, JsonSourceGenerationContext.Default.Relations);
+            var relations = JsonSerializer.Deserialize<Relations>(relationsElement, MatrixJsonSourceGenerationContext.Default.Relations);
             if (relations?.ThreadInfo != null)
             {
                 return relations.ThreadInfo;
@@ -1077,7 +1077,7 @@ namespace RenriVel.Protocols.Matrix
                 var inboundSession = MegolmSession.CreateInboundSession(sessionKey);
                 var cipherText = Encryption.Base64.AsArray(content.CipherText!)!;
                 var decrypted = inboundSession.Decrypt(cipherText);
-                return JsonSerializer.Deserialize<MessageEvent>(decrypted, JsonSourceGenerationContext.Default.MessageEvent);
+                return JsonSerializer.Deserialize<MessageEvent>(decrypted, MatrixJsonSourceGenerationContext.Default.MessageEvent);
             }
             catch (Exception ex)
             {

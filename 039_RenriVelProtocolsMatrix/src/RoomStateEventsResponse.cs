@@ -32,7 +32,7 @@ public class RoomStateEventsResponseConverter :
       {
          MessageEvent[]? events = JsonSerializer.Deserialize(
             ref reader,
-            JsonSourceGenerationContext.Default.RoomStateResponse);
+            MatrixJsonSourceGenerationContext.Default.RoomStateResponse);
          if (events is not null)
          {
             response.Events = events;
@@ -56,6 +56,6 @@ public class RoomStateEventsResponseConverter :
       JsonSerializer.Serialize(
          writer,
          value.Events,
-         JsonSourceGenerationContext.Default.RoomStateResponse);
+         MatrixJsonSourceGenerationContext.Default.RoomStateResponse);
    }
 }

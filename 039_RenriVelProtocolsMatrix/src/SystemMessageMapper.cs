@@ -39,7 +39,7 @@ internal sealed class SystemMessageMapper
         // leave. It is shown as a user-info change instead.
         if (messageEvent.Unsigned?.ExtraData?.TryGetValue("prev_content", out var unsignedCont) ?? false)
         {
-            var o = unsignedCont.Deserialize(JsonSourceGenerationContext.Default.RoomMemberContent);
+            var o = unsignedCont.Deserialize(MatrixJsonSourceGenerationContext.Default.RoomMemberContent);
             if (o?.Membership == content.Membership)
             {
                 string changedMessageText = string.Format(
@@ -74,7 +74,7 @@ internal sealed class SystemMessageMapper
         // Uses the display name from before the change. It falls back to the state key when
         // prev_content is absent.
         var prevContent = messageEvent.Unsigned?.ExtraData?.TryGetValue("prev_content", out var unsignedContent) ?? false
-            ? unsignedContent.Deserialize(JsonSourceGenerationContext.Default.RoomMemberContent)
+            ? unsignedContent.Deserialize(MatrixJsonSourceGenerationContext.Default.RoomMemberContent)
             : null;
 
         return string.Format(

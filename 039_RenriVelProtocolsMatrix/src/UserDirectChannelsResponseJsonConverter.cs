@@ -22,7 +22,7 @@ public sealed class UserDirectChannelsResponseJsonConverter :
         Dictionary<string, List<string>> directChannels =
             JsonSerializer.Deserialize(
                 ref reader,
-                JsonSourceGenerationContext.Default.DictionaryOfLists) ??
+                MatrixJsonSourceGenerationContext.Default.DictionaryOfLists) ??
             new Dictionary<string, List<string>>(StringComparer.Ordinal);
 
         return new UserDirectChannelsResponse
@@ -39,6 +39,6 @@ public sealed class UserDirectChannelsResponseJsonConverter :
         JsonSerializer.Serialize(
             writer,
             value.DirectChannels,
-            JsonSourceGenerationContext.Default.DictionaryOfLists);
+            MatrixJsonSourceGenerationContext.Default.DictionaryOfLists);
     }
 }

@@ -22,7 +22,7 @@ public static class KeyBackupRestorer
 		}
 
 		byte[] plaintextBytes = CryptoUtility.AesCbc(aesKey, ivBytes, ciphertext, false);
-		BackupSessionData data = JsonSerializer.Deserialize(plaintextBytes, JsonSourceGenerationContext.Default.BackupSessionData) ?? throw new InvalidOperationException("Failed to deserialize BackupSessionData");
+		BackupSessionData data = JsonSerializer.Deserialize(plaintextBytes, MatrixJsonSourceGenerationContext.Default.BackupSessionData) ?? throw new InvalidOperationException("Failed to deserialize BackupSessionData");
 		return data;
 	}
 
@@ -35,7 +35,7 @@ public static class KeyBackupRestorer
 		byte[] sharedSecret = CryptoUtility.ECDH(recoveryPrivKey32, ephemeralPriv);
 		var (aesKey, macKey, ivBytes) = DeriveKeys(sharedSecret, "");
 
-		byte[] plaintextBytes = JsonSerializer.SerializeToUtf8Bytes(sessionData, JsonSourceGenerationContext.Default.BackupSessionData);
+		byte[] plaintextBytes = JsonSerializer.SerializeToUtf8Bytes(sessionData, MatrixJsonSourceGenerationContext.Default.BackupSessionData);
 
 		byte[] ciphertext = CryptoUtility.AesCbc(aesKey, ivBytes, plaintextBytes, true);
 

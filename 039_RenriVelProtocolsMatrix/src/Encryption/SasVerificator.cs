@@ -103,7 +103,7 @@ internal class SasVerificator
         };
 
         await SendVerificationEvent(userId, deviceId, VerificationReadyEventName, content.TransactionId,
-            contentReady, JsonSourceGenerationContext.Default.VerificationReadyRequest, roomCtx, cancellationToken).ConfigureAwait(false);
+            contentReady, MatrixJsonSourceGenerationContext.Default.VerificationReadyRequest, roomCtx, cancellationToken).ConfigureAwait(false);
 
         // State is stored only after ready has been sent. A new ephemeral key pair is made for
         // each transaction, and later handlers find it by transaction id.
@@ -152,7 +152,7 @@ internal class SasVerificator
         var deviceId = content.FromDevice;
 
         await SendVerificationEvent(userId, deviceId, VerificationAcceptEventName, content.TransactionId,
-            contentAccept, JsonSourceGenerationContext.Default.VerificationAcceptRequest, roomCtx, cancellationToken).ConfigureAwait(false);
+            contentAccept, MatrixJsonSourceGenerationContext.Default.VerificationAcceptRequest, roomCtx, cancellationToken).ConfigureAwait(false);
     }
 
     string CreateCommitment(JsonElement jsonElement, string ephemeralPublicKey)
@@ -261,7 +261,7 @@ internal class SasVerificator
 
         await SendVerificationEvent(verification.TheirUserId, verification.TheirDeviceId, VerificationKeyEventName,
             txn, verificationKeyRequest, 
-            JsonSourceGenerationContext.Default.VerificationKeyRequest, roomCtx, cancellationToken).ConfigureAwait(false);
+            MatrixJsonSourceGenerationContext.Default.VerificationKeyRequest, roomCtx, cancellationToken).ConfigureAwait(false);
 
         var myPub = @keyContent.Key;
         var theirPub = keyToSend;
@@ -350,7 +350,7 @@ internal class SasVerificator
             verification.SentKeys = verificationMacContent.Keys;
         }
 
-        var jsonContext = JsonSourceGenerationContext.Default.VerificationMacRequest;
+        var jsonContext = MatrixJsonSourceGenerationContext.Default.VerificationMacRequest;
 
         string txn = Guid.NewGuid().ToString("N");
         await SendVerificationEvent(theirUserId, theirDeviceId, VerificationMacEventName,
@@ -394,7 +394,7 @@ internal class SasVerificator
             };
 
             string txn = Guid.NewGuid().ToString("N");
-            var jsonContext = JsonSourceGenerationContext.Default.VerificationDoneRequest;
+            var jsonContext = MatrixJsonSourceGenerationContext.Default.VerificationDoneRequest;
             await SendVerificationEvent(verification.TheirUserId, verification.TheirDeviceId, VerificationDoneEventName,
                 txn, doneContent, jsonContext, roomCtx, cancellationToken).ConfigureAwait(false);
         }
@@ -567,7 +567,7 @@ internal class SasVerificator
     async Task CancelVerification(string theirUserId, string? deviceId, string code, string reason, 
         string? transactionId, (string roomId, string transactionId)? room, CancellationToken cancellationToken)
     {
-        var jsonContext = JsonSourceGenerationContext.Default.VerificationCancelRequest;
+        var jsonContext = MatrixJsonSourceGenerationContext.Default.VerificationCancelRequest;
 
         var contentReady = new VerificationCancelRequest
         {

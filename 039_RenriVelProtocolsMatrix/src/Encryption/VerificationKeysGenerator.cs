@@ -145,7 +145,7 @@ internal class VerificationKeysGenerator
 
         // Signing happens before Signatures is assigned, so the signed canonical JSON does not
         // contain the signature itself.
-        var signature = GetDataSignature(deviceKeysData, JsonSourceGenerationContext.CanonicalDefault.DeviceKeys,
+        var signature = GetDataSignature(deviceKeysData, MatrixJsonSourceGenerationContext.CanonicalDefault.DeviceKeys,
             rawEd25519Key.GetPrivateKeyBytes());
         deviceKeysData.Signatures = CreateSignatures(userId, GetEd25519KeyId(deviceId), signature);
         return deviceKeysData;
@@ -172,7 +172,7 @@ internal class VerificationKeysGenerator
         // that id is used.
         keysStorage.StoreFallbackKey(keyId, fallbackKeyPair);
         
-        var signature = GetDataSignature(fallbackKey, JsonSourceGenerationContext.CanonicalDefault.FallbackKey,
+        var signature = GetDataSignature(fallbackKey, MatrixJsonSourceGenerationContext.CanonicalDefault.FallbackKey,
             rawEd25519PrivateKey);
         fallbackKey.Signatures = CreateSignatures(userId, GetEd25519KeyId(deviceId), signature);
         
@@ -226,7 +226,7 @@ internal class VerificationKeysGenerator
             var publicKey = ToBase64String(keyPair.GetPublicKeyBytes());
             var oneTimeKey = new OneTimeKey { Key = publicKey };
 
-            var signature = GetDataSignature(oneTimeKey, JsonSourceGenerationContext.CanonicalDefault.OneTimeKey, rawEd25519PrivateKey);
+            var signature = GetDataSignature(oneTimeKey, MatrixJsonSourceGenerationContext.CanonicalDefault.OneTimeKey, rawEd25519PrivateKey);
 
             var keyName = GetSignedCurve25519KeyId(keyId);
             
@@ -303,7 +303,7 @@ internal class VerificationKeysGenerator
             UserId = userUin
         };
 
-        var json = JsonSerializer.Serialize(deviceKeysData, JsonSourceGenerationContext.CanonicalDefault.SenderDeviceKeys);
+        var json = JsonSerializer.Serialize(deviceKeysData, MatrixJsonSourceGenerationContext.CanonicalDefault.SenderDeviceKeys);
         var signature = SignKeyByEd25519(ed25519PrivateKeyRaw, Encoding.UTF8.GetBytes(json));
         deviceKeysData.Signatures = CreateSignatures(userUin, GetEd25519KeyId(selfSigningPublicKey), signature);
 

@@ -104,7 +104,7 @@ namespace RenriVel.Protocols.Matrix;
 [JsonSerializable(typeof(JsonElement))]
 [JsonSerializable(typeof(Dictionary<string, List<string>>), TypeInfoPropertyName = "DictionaryOfLists")]
 [JsonSerializable(typeof(MessageEvent[]), TypeInfoPropertyName = "RoomStateResponse")]
-internal partial class JsonSourceGenerationContext : JsonSerializerContext
+internal partial class MatrixJsonSourceGenerationContext : JsonSerializerContext
 {
     /// <summary>
     /// What deserializing a type through this context needs kept by a trimmer.
@@ -112,13 +112,13 @@ internal partial class JsonSourceGenerationContext : JsonSerializerContext
     public const DynamicallyAccessedMemberTypes RequiredByCode =
         DynamicallyAccessedMemberTypes.PublicConstructors | DynamicallyAccessedMemberTypes.PublicProperties;
 
-    private static JsonSourceGenerationContext? canonicalDefault;
+    private static MatrixJsonSourceGenerationContext? canonicalDefault;
 
     /// <summary>
     /// For JSON that is signed or hashed (canonical JSON): compact, with characters left unescaped where JSON
     /// allows it, and absent values left out.
     /// </summary>
-    public static JsonSourceGenerationContext CanonicalDefault => canonicalDefault ??= new(new JsonSerializerOptions
+    public static MatrixJsonSourceGenerationContext CanonicalDefault => canonicalDefault ??= new(new JsonSerializerOptions
     {
         Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
         WriteIndented = false,
