@@ -88,7 +88,7 @@ namespace RenriVel.Protocols.RocketChat.Client;
 [JsonSerializable(typeof(KaTeX))]
 [JsonSerializable(typeof(InlineKaTeX))]
 [JsonSerializable(typeof(Paragraph))]
-[JsonSerializable(typeof(Image))]
+[JsonSerializable(typeof(Markdown.Image))]
 [JsonSerializable(typeof(Link))]
 [JsonSerializable(typeof(UserMentionInfo))]
 [JsonSerializable(typeof(ChannelMentionInfo))]
