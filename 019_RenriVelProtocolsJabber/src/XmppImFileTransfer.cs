@@ -12,13 +12,13 @@ namespace RenriVel.Protocols.Jabber
     /// </summary>
     internal class XmppImFileTransfer
     {
-        internal XmppImFileTransfer(Accounts.IM.IMFileTransfer imfiletransfer, System.Threading.Tasks.TaskCompletionSource<bool> tcs)
+        internal XmppImFileTransfer(RenriVel.IM.IMFileTransfer imfiletransfer, System.Threading.Tasks.TaskCompletionSource<bool> tcs)
         {
             IMFileTransfer = imfiletransfer;
             TaskCompletionSource = tcs;
         }
 
-        public Accounts.IM.IMFileTransfer IMFileTransfer { get; init; }
+        public RenriVel.IM.IMFileTransfer IMFileTransfer { get; init; }
         public System.Threading.Tasks.TaskCompletionSource<bool> TaskCompletionSource { get; init; }
     }
 }
