@@ -2,6 +2,7 @@ namespace RenriVel.Authentication.Mechanisms {
 	using System;
 	using System.Net;
 	using Ntlm;
+	using Sasl.Ntlm;
 
 	/// <summary>
 	/// Implements the NTLM authentication mechanism.

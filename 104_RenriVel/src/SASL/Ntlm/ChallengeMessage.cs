@@ -18,7 +18,7 @@ namespace Sasl.Ntlm
 		{
 			NtlmFlags flags = NtlmFlags.NegotiateNtlm;
 
-			flags |= (negotiateMessage.Flags & NtlmFlags.NegotiateUnicode) != 0 ? NtlmFlags.NegotiateUnicode : NtlmFlags.NegotiateOEM;
+			flags |= (negotiateMessage.Flags & NtlmFlags.NegotiateUnicode) != 0 ? NtlmFlags.NegotiateUnicode : NtlmFlags.NegotiateOem;
 
 			if ((negotiateMessage.Flags & NtlmFlags.RequestTarget) != 0 && targetName != null)
 			{
@@ -186,7 +186,7 @@ namespace Sasl.Ntlm
 			message[44] = (byte) targetInfoOffset;
 			message[45] = (byte) (targetInfoOffset >> 8);
 			message[46] = (byte) (targetInfoOffset >> 16);
-			message[46] = (byte) (targetInfoOffset >> 24);
+			message[47] = (byte) (targetInfoOffset >> 24);
 			
 			if (targetName != null)
 			{

@@ -5,6 +5,7 @@ namespace RenriVel.Authentication.Mechanisms.Ntlm {
 	using System.Security.Cryptography;
 
 	using Mono.Security.Cryptography;
+	using Sasl.Ntlm;
 
 	class AuthenticateMessage : NtlmMessage {
 		byte[] lmChallengeResponse;
