@@ -68,7 +68,7 @@ namespace RenriVel.Authentication.Mechanisms.Ntlm {
 						random.GetBytes (exportedSessionKey);
 
 						encryptedRandomSessionKey = new byte [16];
-						using (var rc4 = new RC4 ()) {
+						using (var rc4 = new ARC4Managed ()) {
 							rc4.Key = keyExchangeKey;
 							rc4.TransformBlock (exportedSessionKey, 0, 16, encryptedRandomSessionKey, 0);
 						}
@@ -179,7 +179,7 @@ namespace RenriVel.Authentication.Mechanisms.Ntlm {
 		/// </summary>
 		static byte[] ComputeResponseKey (string domain, string username, string password)
 		{
-			var md4 = new MD4 ();
+			var md4 = MD4.Create ();
 			var key = md4.ComputeHash (Encoding.Unicode.GetBytes (password));
 			var uppercase = username.ToUpperInvariant () + domain;
 
