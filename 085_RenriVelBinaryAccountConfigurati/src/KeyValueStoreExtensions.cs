@@ -10,7 +10,7 @@ namespace RenriVel.BinaryAccountConfiguration
         public static KeyValuePair<Guid, byte[]>[] FilterBinaryData(this KeyValueStore kvStore)
         {
             return kvStore
-                .GetAllValues(decrypt: false)
+                .GetAllValues()
                 .Select(kv =>
                 {
                     // Entries whose key is not a Guid or whose value is not a byte array become a

@@ -46,9 +46,9 @@ namespace RenriVel.Storage.Views
                 this.valuesIncluded.Add(k.Value, k);
             }
 
-            // Subscribers get a single Clear notification and are expected to read the whole list
+            // Subscribers get a single Reset notification and are expected to read the whole list
             // again.
-            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs<TItem>(NotifyCollectionChangedAction.Clear));
+            CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs<TItem>(NotifyCollectionChangedAction.Reset));
         }
 
         protected UIDispatcherQueue DispatcherQueue
