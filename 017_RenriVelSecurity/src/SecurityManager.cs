@@ -11,7 +11,6 @@ using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Security.Asn1;
 using RenriVel.Settings;
-using RenriVel.Settings.Client;
 using RenriVel.Storage;
 using RenriVel.Storage.Backup;
 using RenriVel.Storage.Certificate;

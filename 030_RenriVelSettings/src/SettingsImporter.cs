@@ -57,7 +57,6 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Rule;
 using RenriVel.Storage.Snippet.Data;
 using RenriVel.Streams;
-using RenriVel.Xml;
 using Microsoft.Extensions.Logging;
 
 namespace RenriVel.Settings;

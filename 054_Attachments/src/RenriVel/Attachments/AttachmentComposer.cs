@@ -1,4 +1,4 @@
-using RenriVel.Attachments.Resources;
+using RenriVel.Resources;
 using RenriVel.Streams;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
