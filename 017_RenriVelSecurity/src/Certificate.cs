@@ -59,7 +59,7 @@ namespace RenriVel.Security
             if (HasDigitalSignatureUsage(certificate))
                 flags |= CertificateObjectFlags.UseSignCertificates;
 
-            byte[] serialized = certificate.HasPrivateKey ? certificate.Export(X509ContentType.Pkcs12) : certificate.RawData;
+            byte[] serialized = certificate.HasPrivateKey ? certificate.Export(X509ContentType.Pkcs12, string.Empty) : certificate.RawData;
             dataObject = new CertificateRepositoryItem(
                 flags, serialized, emails, new List<string> { certificate.SerialNumber },
                 certificate.Subject, certificate.Issuer, certificate.Thumbprint, certificate.FriendlyName,
@@ -177,7 +177,7 @@ namespace RenriVel.Security
             else
             {
                 x509Certificate = HasPrivateKey
-                    ? new X509Certificate2(data, (string?)null, CERTIFICATE_FLAGS)
+                    ? new X509Certificate2(data, string.Empty, CERTIFICATE_FLAGS)
                     : new X509Certificate2(data);
             }
         }
