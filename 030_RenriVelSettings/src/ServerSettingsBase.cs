@@ -127,7 +127,7 @@ namespace RenriVel.Settings
             return ShouldBeImported(accountManager, sf, null, out _, out _, out _, out missingAccount, out _);
         }
 
-        public static bool ShouldBeImported(AccountManager accountManager, SettingsImporter.ImportSearchFolder sf, IReadOnlyList<IAccountConfiguration>? importedAccounts, out bool missingAccount, out IReadOnlySet<IAccountConfiguration>? accountsToImport)
+        public static bool ShouldBeImported(AccountManager accountManager, SettingsImporter.ImportSearchFolder sf, IReadOnlyList<IAccountConfiguration>? importedAccounts, out bool missingAccount, out ISet<IAccountConfiguration>? accountsToImport)
         {
             return ShouldBeImported(accountManager, sf, importedAccounts, out _, out _, out _, out missingAccount, out accountsToImport);
         }
@@ -137,7 +137,7 @@ namespace RenriVel.Settings
         /// this type already has the name. When a clash has different content, name holds the next
         /// free "Name N" and the result is false.
         /// </summary>
-        public static bool ShouldBeImported(AccountManager accountManager, SettingsImporter.ImportSearchFolder sf, IReadOnlyList<IAccountConfiguration>? importedAccounts, [NotNullWhen(true)] out (string? QueryText, IReadOnlyList<string> Folders, bool IncludeArchive, bool IncludeTrashAndSpam, bool IsSavedQuery, string? QueryAccountUid)? queryTextAndFolders, [NotNullWhen(true)] out string? name, out bool identicalQueryTextAndFoldersFound, out bool missingAccount, out IReadOnlySet<IAccountConfiguration>? accountsToImport)
+        public static bool ShouldBeImported(AccountManager accountManager, SettingsImporter.ImportSearchFolder sf, IReadOnlyList<IAccountConfiguration>? importedAccounts, [NotNullWhen(true)] out (string? QueryText, IReadOnlyList<string> Folders, bool IncludeArchive, bool IncludeTrashAndSpam, bool IsSavedQuery, string? QueryAccountUid)? queryTextAndFolders, [NotNullWhen(true)] out string? name, out bool identicalQueryTextAndFoldersFound, out bool missingAccount, out ISet<IAccountConfiguration>? accountsToImport)
         {
             identicalQueryTextAndFoldersFound = false;
             missingAccount = false;
