@@ -70,3 +70,4 @@ namespace RenriVel.QuickActions.Resources
 		/// <summary>{0}: the folder's display name.</summary>
 		internal static string CopyTo => "Copy to {0}";
 	}
+}
