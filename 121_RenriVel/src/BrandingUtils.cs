@@ -1,6 +1,5 @@
 using RenriVel.Commands;
 using RenriVel.Utils;
-using Microsoft.Maui.Devices;
 
 namespace RenriVel;
 
@@ -9,7 +8,7 @@ namespace RenriVel;
 /// each read returns the literal, while the properties with initializers are computed once at type
 /// initialization.
 /// </summary>
-public static class BrandingUtils
+public static partial class BrandingUtils
 {
     public static string BrandName => "Acme Mail Pocket";
     public static string ShortBrandName => "Acme Mail";
@@ -23,7 +22,7 @@ public static class BrandingUtils
     /// Computed once when the class is first used, so the platform query string is fixed for the
     /// process lifetime, e.g. "?os=Android".
     /// </summary>
-    public static string ReleaseHistoryUrl { get; } = $"https://www.acmemail.example/release-history?os={DeviceInfo.Platform}";
+    public static string ReleaseHistoryUrl { get; } = $"https://www.acmemail.example/release-history?os={Environment.OSVersion.Platform}";
     public static ApplicationFeatures Features => ApplicationFeatures.TranslationsSupport | ApplicationFeatures.KeybookSupport | ApplicationFeatures.Classification;
     public static string ExternalContentInfoUrl => "https://www.acmemail.example/application/settings/external-content";
     public static string EmailTrackingInfoUrl => "https://www.acmemail.example/application/settings/email-tracking";
