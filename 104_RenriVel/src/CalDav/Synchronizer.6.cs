@@ -15,7 +15,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
-using RenriVel.UI.TaskDialog;
+using RenriVel.Common.UI.TaskDialog;
 
 namespace RenriVel.CalDav
 {

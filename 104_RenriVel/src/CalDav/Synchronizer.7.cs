@@ -25,7 +25,7 @@ using RenriVel.Storage.Repository;
 using RenriVel.Storage.Repository.Events;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Threading;
-using RenriVel.UI.TaskDialog;
+using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Common;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Theme;

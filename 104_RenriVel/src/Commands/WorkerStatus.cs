@@ -3,7 +3,7 @@ using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.UI;
-using RenriVel.UI.TaskDialog;
+using RenriVel.Common.UI.TaskDialog;
 using RenriVel.UI.Shell;
 using RenriVel.Utils;
 

@@ -18,7 +18,7 @@ using RenriVel.Commands;
 using RenriVel.Imap.Base;
 using RenriVel.Ssl;
 using RenriVel.Common.UI;
-using RenriVel.UI.TaskDialog;
+using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Resources.Protocols.Imap;
 using RenriVel.Imap.Net;
 using RenriVel.Imap.Exceptions;

@@ -33,7 +33,7 @@ using RenriVel.Smtp.Db;
 using RenriVel.Pop3;
 using RenriVel.Pop3.Db;
 using RenriVel.OutlookAccountRetriever;
-using RenriVel.UI.TaskDialog;
+using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Event;
 using RenriVel.Schedule.Task;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using TaskDialog = RenriVel.UI.TaskDialog.TaskDialog;
-using TaskDialogButtonInfo = RenriVel.UI.TaskDialog.TaskDialogButton;
+using TaskDialog = RenriVel.Common.UI.TaskDialog.TaskDialog;
+using TaskDialogButtonInfo = RenriVel.Common.UI.TaskDialog.TaskDialogButton;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.iCalendar;
 using RenriVel.Storage.Application.Task;

@@ -4,7 +4,7 @@ using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Data;
-using RenriVel.UI.TaskDialog;
+using RenriVel.Common.UI.TaskDialog;
 
 using Resources = RenriVel.Resources.Protocols.Common;
 
