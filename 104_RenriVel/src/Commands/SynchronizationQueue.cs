@@ -405,7 +405,7 @@ namespace RenriVel.Commands
 			this.exceptions.Add(e);
 		}
 
-		public override int Ask(UI.TaskDialog.TaskDialog dialog)
+		public override int Ask(Common.UI.TaskDialog.TaskDialog dialog)
 		{
 			return 0;
 		}

@@ -84,7 +84,6 @@ using WinApi.Windows.ShellExtensions;
 
 using CefState = Xilium.CefGlue.CefState;
 
-using ApplicationBrands = RenriVel.BrandingUtils.ApplicationBrands;
 using MessageBox = System.Windows.Forms.MessageBox;
 using NewMailAnalysis = RenriVel.Protocols.OnlineMeeting.NewMailAnalysis;
 using TemplateVariableType = RenriVel.Storage.Application.Template.TemplateVariableType;
