@@ -1,0 +1,24 @@
+// Stand-in for the Microsoft Store (Windows.Services.Store / packaged app) API, which cannot run here:
+// the program is never a packaged Store app, its startup task is not registered, the Store licence is
+// unpaid and a purchase never completes.
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace RenriVel.Licensing.MicrosoftStore
+{
+	public static class MicrosoftStoreAPI
+	{
+		public static bool IsPackagedApp() => false;
+
+		public static Task<bool> IsRegisteredRunAtStartup() => Task.FromResult(false);
+
+		public static Task<bool> RegisterRunAtStartupAsync() => Task.FromResult(false);
+
+		public static Task<bool> UnregisterRunAtStartupAsync() => Task.FromResult(false);
+
+		public static Task<(bool isActive, bool isSubscriptionActive)> GetMicrosoftStoreLicenseAsync(CancellationToken cancellationToken) =>
+			Task.FromResult((false, false));
+
+		public static Task<bool> PurchaseSubscriptionAsync() => Task.FromResult(false);
+	}
+}
