@@ -11,6 +11,7 @@ using RenriVel.Logging;
 using RenriVel.ErrorReporter;
 using RenriVel.Resources.UI;
 using Microsoft.Win32.TaskScheduler;
+using Task = Microsoft.Win32.TaskScheduler.Task;
 using RenriVel.Common.UI;
 
 #pragma warning disable CA1416
