@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using wizardInitial = RenriVel.UI.Forms.FrmWizardInitial;
+using wizardInitial = RenriVel.UI.Forms.wizardInitial;
 
 namespace RenriVel.UI.Forms
 {
