@@ -10,6 +10,11 @@ namespace RenriVel.Licensing.MicrosoftStore
 	{
 		public static bool IsPackagedApp() => false;
 
+		/// <summary>
+		/// The execution alias a packaged app is started by; unpackaged, the executable's own name.
+		/// </summary>
+		public static string RegisteredAppAlias => "RenriVel.exe";
+
 		public static Task<bool> IsRegisteredRunAtStartup() => Task.FromResult(false);
 
 		public static Task<bool> RegisterRunAtStartupAsync() => Task.FromResult(false);

@@ -12,6 +12,8 @@ using RenriVel.ErrorReporter;
 using RenriVel.Resources.UI;
 using Microsoft.Win32.TaskScheduler;
 using Task = Microsoft.Win32.TaskScheduler.Task;
+using Log = RenriVel.Logging.Log;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Common.UI;
 
 #pragma warning disable CA1416
