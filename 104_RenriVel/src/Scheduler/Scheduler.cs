@@ -1,3 +1,4 @@
+using Microsoft.Win32;
 using RenriVel.Common.UI;
 using RenriVel.UI;
 using System;
