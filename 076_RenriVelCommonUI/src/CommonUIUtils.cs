@@ -180,7 +180,7 @@ namespace RenriVel.Common.UI
             return (short)(InputLanguage.CurrentInputLanguage.Culture.LCID & 0xFFFF);
         }
 
-        public static void Restore(Form form)
+        public static void Restore(this Form form)
         {
             if (form.WindowState == FormWindowState.Minimized)
             {
