@@ -1,0 +1,34 @@
+using RenriVel.Accounts.Mail;
+using RenriVel.Storage.Application;
+
+namespace RenriVel.UI
+{
+    public static partial class UIUtils
+    {
+        /// <summary>
+        /// The default contacts folder of the default account, or null when it has none.
+        /// </summary>
+        public static Folder GetDefaultFolderContact()
+        {
+            return GetDefaultFolderContact(Program.AccountManager.DefaultLocalAccount);
+        }
+
+        /// <summary>
+        /// The account's default contacts folder (the one its configuration names, else its
+        /// contacts folder), or null when the account has none or there is no account.
+        /// </summary>
+        public static Folder GetDefaultFolderContact(MailAccount account)
+        {
+            return account?.GetSpecialFolder(SpecialFolderType.DefaultContacts, false);
+        }
+
+        /// <summary>
+        /// The account's special folder of the type; when the account has none, the fallback
+        /// (local) account's, made when missing.
+        /// </summary>
+        public static Folder GetDefaultFolderWithFallback(MailAccount account, SpecialFolderType type)
+        {
+            return account?.GetSpecialFolder(type, false) ?? Program.AccountManager.FallbackMailAccount.GetSpecialFolder(type, true);
+        }
+    }
+}
