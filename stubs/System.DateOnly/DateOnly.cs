@@ -1,6 +1,10 @@
 // Replacement for System.DateOnly and System.TimeOnly (.NET 6+ BCL types that net48 lacks and no
 // package serves): a date without a time and a time of day, with the members the program calls.
-namespace System
+// Declared in the RenriVel namespace, where every user finds it: as System.DateOnly the System.Text.Json
+// source generator would take it for the .NET 6 type and name a converter net48's library lacks.
+using System;
+
+namespace RenriVel
 {
     public readonly struct DateOnly : IEquatable<DateOnly>, IComparable<DateOnly>
     {

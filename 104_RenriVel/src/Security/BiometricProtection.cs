@@ -40,7 +40,7 @@ namespace RenriVel.Security
             try
             {
                 var result = await UserConsentVerifierInterop.RequestVerificationForWindowAsync(
-                    owner?.Handle ?? 0,
+                    owner?.Handle ?? IntPtr.Zero,
                     message).AsTask().ConfigureAwait(false);
 
                 // Cancellation, a busy device and exhausted retries count as a failed check; a

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 namespace RenriVel.Weather.Objects;
 
@@ -26,6 +27,7 @@ public sealed record WeatherUnitsDto
 /// </summary>
 public sealed record WeatherForecastDayRecord
 {
+    [JsonConverter(typeof(DateOnlyJsonConverter))]
     public DateOnly Date { get; init; }
 
     public DateTime Sunrise { get; init; }
