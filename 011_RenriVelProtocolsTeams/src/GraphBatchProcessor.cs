@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Linq;
 using Microsoft.Graph;
-using Microsoft.Graph.Beta;
+using Microsoft.Graph;
 using Microsoft.Kiota.Abstractions;
 using Microsoft.Kiota.Abstractions.Serialization;
 using RenriVel.Protocols.Common;

@@ -6,12 +6,12 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.IO;
-using Microsoft.Graph.Beta.Drives.Item;
-using Microsoft.Graph.Beta.Models.ODataErrors;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Drives.Item;
+using Microsoft.Graph.Models.ODataErrors;
+using Microsoft.Graph.Models;
 using Microsoft.Kiota.Abstractions;
 using Microsoft.Kiota.Abstractions.Serialization;
-using Microsoft.Graph.Beta;
+using Microsoft.Graph;
 
 namespace RenriVel.Protocols.Teams;
 

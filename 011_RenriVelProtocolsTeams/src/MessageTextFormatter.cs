@@ -3,7 +3,7 @@ using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Xml;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Models;
 using Sgml;
 using RenriVel.Protocols.Teams.Resources;
 using RenriVel.Storage.Application.Contact;

@@ -8,8 +8,8 @@ using RenriVel.Commands;
 using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Protocols.Common;
-using Microsoft.Graph.Beta;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph;
+using Microsoft.Graph.Models;
 
 namespace RenriVel.Protocols.Teams
 {
@@ -23,9 +23,9 @@ namespace RenriVel.Protocols.Teams
 
                 if (contact.PrimaryIM.ContactType == IMContactType.Group || contact.PrimaryIM.ContactType == IMContactType.Meeting)
                 {
-                    var requestBody = new Microsoft.Graph.Beta.Chats.Item.HideForUser.HideForUserPostRequestBody
+                    var requestBody = new Microsoft.Graph.Chats.Item.HideForUser.HideForUserPostRequestBody
                     {
-                        User = new Microsoft.Graph.Beta.Models.TeamworkUserIdentity
+                        User = new Microsoft.Graph.Models.TeamworkUserIdentity
                         {
                             Id = nt.UserUin,
                             AdditionalData = new Dictionary<string, object>
@@ -97,7 +97,7 @@ namespace RenriVel.Protocols.Teams
                 // requested.
                 _ = int.TryParse(nextPageCursor, out startFrom);
 
-                var requestBody = new Microsoft.Graph.Beta.Search.Query.QueryPostRequestBody
+                var requestBody = new Microsoft.Graph.Search.Query.QueryPostRequestBody
                 {
                     Requests = new List<SearchRequest>
                     {

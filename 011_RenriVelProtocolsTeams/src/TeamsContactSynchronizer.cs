@@ -16,11 +16,11 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.IM;
 using RenriVel.Storage.Query;
 using RenriVel.Streams;
-using Microsoft.Graph.Beta;
-using Microsoft.Graph.Beta.Chats.Item.Messages;
-using Microsoft.Graph.Beta.Models;
-using Microsoft.Graph.Beta.Teams.Item.Channels;
-using Microsoft.Graph.Beta.Teams.Item.Members;
+using Microsoft.Graph;
+using Microsoft.Graph.Chats.Item.Messages;
+using Microsoft.Graph.Models;
+using Microsoft.Graph.Teams.Item.Channels;
+using Microsoft.Graph.Teams.Item.Members;
 using Microsoft.Kiota.Abstractions;
 using System;
 using System.Collections.Generic;
@@ -127,7 +127,7 @@ namespace RenriVel.Protocols.Teams
                     // Continue from a pending next page if there is one, otherwise from the stored
                     // delta token.
                     var nextLink = nextToken ?? TeamsConfiguration.UsersDeltaToken;
-                    var response = await ((nextLink == null ? Client.Users.Delta : new Microsoft.Graph.Beta.Users.Delta.DeltaRequestBuilder(nextLink, Client.RequestAdapter))
+                    var response = await ((nextLink == null ? Client.Users.Delta : new Microsoft.Graph.Users.Delta.DeltaRequestBuilder(nextLink, Client.RequestAdapter))
                         .ToGetRequestInformation())
                         .GetAsync(Client, ct).ConfigureAwait(false);
                     if (response.Value != null)
@@ -212,7 +212,7 @@ namespace RenriVel.Protocols.Teams
         /// hidden, updated when it is known, and added when it is new and not hidden. Returns null
         /// for a new hidden chat.
         /// </summary>
-        internal async Task<ContactItem> CreateOrUpdateChat(Microsoft.Graph.Beta.Models.Chat chat, CancellationToken cancellationToken)
+        internal async Task<ContactItem> CreateOrUpdateChat(Microsoft.Graph.Models.Chat chat, CancellationToken cancellationToken)
         {
             var contact = FindContact(chat.Id);
 
@@ -323,7 +323,7 @@ namespace RenriVel.Protocols.Teams
                 // Ids go to the presence endpoint in groups of at most 100 per request.
                 foreach (IReadOnlyList<IContactRepositoryItem> chunk in items.Chunk(100))
                 {
-                    var presences = await Client.Communications.GetPresencesByUserId.PostAsGetPresencesByUserIdPostResponseAsync(new Microsoft.Graph.Beta.Communications.GetPresencesByUserId.GetPresencesByUserIdPostRequestBody
+                    var presences = await Client.Communications.GetPresencesByUserId.PostAsGetPresencesByUserIdPostResponseAsync(new Microsoft.Graph.Communications.GetPresencesByUserId.GetPresencesByUserIdPostRequestBody
                     {
                         Ids = chunk.Where(u => u.UniqueId != null).Select(u => u.UniqueId.StringValue).ToList()
                     }).ConfigureAwait(false);
@@ -700,7 +700,7 @@ namespace RenriVel.Protocols.Teams
         /// </summary>
         private async Task<IEnumerable<TeamsUser>> GetTeamsUsers(IItemSynchronizeContext<ContactItem> synchronizeContext, CancellationToken cancellationToken)
         {
-            Microsoft.Graph.Beta.Users.Delta.DeltaGetResponse response = null;
+            Microsoft.Graph.Users.Delta.DeltaGetResponse response = null;
             string nextToken = null;
             bool invalidLink = false;
             var users = new List<TeamsUser>();
@@ -709,7 +709,7 @@ namespace RenriVel.Protocols.Teams
             {
                 try
                 {
-                    response = await ((nextToken == null ? Client.Users.Delta : new Microsoft.Graph.Beta.Users.Delta.DeltaRequestBuilder(nextToken, Client.RequestAdapter))
+                    response = await ((nextToken == null ? Client.Users.Delta : new Microsoft.Graph.Users.Delta.DeltaRequestBuilder(nextToken, Client.RequestAdapter))
                         .ToGetRequestInformation())
                         .GetAsync(Client, cancellationToken).ConfigureAwait(false);
 
@@ -739,7 +739,7 @@ namespace RenriVel.Protocols.Teams
                         synchronizeContext.FlushProgress();
                     }
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError e)
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError e)
                 when (e.Error?.Message == "Invalid deltaLink.")
                 {
                     // The delta link expired (usually lasts a few days).
@@ -996,7 +996,7 @@ namespace RenriVel.Protocols.Teams
             synchronizeContext.FlushProgress();
             do
             {
-                var response = await ((nextLink == null ? Client.Chats : new Microsoft.Graph.Beta.Chats.ChatsRequestBuilder(nextLink, Client.RequestAdapter))
+                var response = await ((nextLink == null ? Client.Chats : new Microsoft.Graph.Chats.ChatsRequestBuilder(nextLink, Client.RequestAdapter))
                                             .ToGetRequestInformation()
                                             .WithExpand("members", "lastMessagePreview")
                                             .WithFilter("chatType eq 'group' or chatType eq 'oneOnOne'"))
@@ -1043,7 +1043,7 @@ namespace RenriVel.Protocols.Teams
         /// Builds the chat model. The caption is the topic, or a name built from the members when
         /// the topic is empty, or else the last sender's name.
         /// </summary>
-        private async Task<TeamsChat> MapToTeamChat(Microsoft.Graph.Beta.Models.Chat chat, CancellationToken cancellationToken)
+        private async Task<TeamsChat> MapToTeamChat(Microsoft.Graph.Models.Chat chat, CancellationToken cancellationToken)
         {
             var name = chat.Topic;
             var lastMessageDate = chat.LastMessagePreview?.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc;
@@ -1103,7 +1103,7 @@ namespace RenriVel.Protocols.Teams
         /// Names a chat member. External member types are marked "(External)" after the sender name
         /// found in a message, or after the raw id. Types not listed here give "Unknown".
         /// </summary>
-        private async Task<string> GetMemberDisplayNameAsync(ConversationMember member, Microsoft.Graph.Beta.Models.Chat chat, CancellationToken cancellationToken)
+        private async Task<string> GetMemberDisplayNameAsync(ConversationMember member, Microsoft.Graph.Models.Chat chat, CancellationToken cancellationToken)
         {
             if (!member.DisplayName.IsNullOrEmpty())
                 return member.DisplayName;
@@ -1594,7 +1594,7 @@ namespace RenriVel.Protocols.Teams
         /// Channel entries take the team's members and get the default minimum time as Updated.
         /// RunTeamsRtm therefore compares their content instead of their dates.
         /// </summary>
-        internal TeamsChat MapToTeamChat(Microsoft.Graph.Beta.Models.Channel channel, List<ConversationMember> members, string parentId)
+        internal TeamsChat MapToTeamChat(Microsoft.Graph.Models.Channel channel, List<ConversationMember> members, string parentId)
         {
             var teamType = channel.MembershipType == ChannelMembershipType.Private ? StandardContactClass.Private : StandardContactClass.Personal;
             var item = new TeamsChat(channel.Id, channel.DisplayName, channel.Description, channel.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc, DefaultDateTimeUtc, null, IMContactType.TeamsChannel, teamType, DefaultDateTimeUtc, parentId);

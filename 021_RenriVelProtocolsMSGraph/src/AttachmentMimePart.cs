@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using RenriVel.Mail;
 using static RenriVel.Mail.MailComposer;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Models;
 using ContentType = RenriVel.Mail.ContentType;
 using MimePart = RenriVel.Mail.MailComposer.MimePart;
 
@@ -21,7 +21,7 @@ internal class AttachmentMimePart : IMimePart, IStoredMimePart
     /// Creates a mime part from a MS Graph attachment.
     /// </summary>
     /// <param name="attachment">MS Graph attachment metadata.</param>
-    public AttachmentMimePart(Microsoft.Graph.Beta.Models.Attachment attachment)
+    public AttachmentMimePart(Microsoft.Graph.Models.Attachment attachment)
     {
         // The part carries no content; Stream.Null stands in until the attachment is fetched later
         // by its X-Attachment-Id.

@@ -6,8 +6,8 @@ using System.Threading.Tasks;
 using RenriVel.Protocols.MSGraph;
 using RenriVel.Schedule.Freebusy;
 using RenriVel.Schedule.TimeZone;
-using Microsoft.Graph.Beta.Me.Calendar.GetSchedule;
-using MsBody = Microsoft.Graph.Beta.Me.Calendar.GetSchedule.GetSchedulePostRequestBody;
+using Microsoft.Graph.Me.Calendar.GetSchedule;
+using MsBody = Microsoft.Graph.Me.Calendar.GetSchedule.GetSchedulePostRequestBody;
 
 namespace RenriVel.Protocols.MSGraph
 {
@@ -105,11 +105,11 @@ namespace RenriVel.Protocols.MSGraph
 								// any status not listed becomes Undefined.
 								FreebusyType freebusyType = s.Status switch
 								{
-									Microsoft.Graph.Beta.Models.FreeBusyStatus.Free => new FreebusyType(StandardFreebusyType.Free),
-									Microsoft.Graph.Beta.Models.FreeBusyStatus.Tentative => new FreebusyType(StandardFreebusyType.Tentative),
-									Microsoft.Graph.Beta.Models.FreeBusyStatus.Busy => new FreebusyType(StandardFreebusyType.Busy),
-									Microsoft.Graph.Beta.Models.FreeBusyStatus.Oof => new FreebusyType(StandardFreebusyType.BusyUnavailable),
-									Microsoft.Graph.Beta.Models.FreeBusyStatus.WorkingElsewhere => new FreebusyType(StandardFreebusyType.BusyUnavailable),
+									Microsoft.Graph.Models.FreeBusyStatus.Free => new FreebusyType(StandardFreebusyType.Free),
+									Microsoft.Graph.Models.FreeBusyStatus.Tentative => new FreebusyType(StandardFreebusyType.Tentative),
+									Microsoft.Graph.Models.FreeBusyStatus.Busy => new FreebusyType(StandardFreebusyType.Busy),
+									Microsoft.Graph.Models.FreeBusyStatus.Oof => new FreebusyType(StandardFreebusyType.BusyUnavailable),
+									Microsoft.Graph.Models.FreeBusyStatus.WorkingElsewhere => new FreebusyType(StandardFreebusyType.BusyUnavailable),
 									_ => new FreebusyType(StandardFreebusyType.Undefined),
 								};
 								return new FreebusyPeriod(start, end, freebusyType);

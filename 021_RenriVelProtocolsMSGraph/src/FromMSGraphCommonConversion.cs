@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Models;
 using RenriVel.Mail;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;

@@ -1,4 +1,4 @@
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Models;
 using RenriVel.Contact;
 using RenriVel.Mail;
 
@@ -19,7 +19,7 @@ internal static class FromMSGraphContactConversion
         _ => Gender.Unknown
     };
 
-    internal static ContactName ConvertName(Microsoft.Graph.Beta.Models.Contact c)
+    internal static ContactName ConvertName(Microsoft.Graph.Models.Contact c)
     {
         // Missing name parts become empty strings, so ContactName never receives null.
         return new ContactName(c.Title ?? string.Empty,

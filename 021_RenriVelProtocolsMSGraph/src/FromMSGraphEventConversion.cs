@@ -3,7 +3,7 @@ using System.Linq;
 using RenriVel.Attachments;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Models;
 using Attendee = RenriVel.Schedule.Attendee.Attendee;
 using AttendeeType = RenriVel.Schedule.Attendee.AttendeeType;
 
@@ -17,9 +17,9 @@ internal static class FromMSGraphEventConversion
         // unlisted values become Public.
         return sensitivity switch
         {
-            Microsoft.Graph.Beta.Models.Sensitivity.Personal => new ScheduleClass("X-PERSONAL"),
-            Microsoft.Graph.Beta.Models.Sensitivity.Confidential => new ScheduleClass(StandardScheduleClass.Confidential),
-            Microsoft.Graph.Beta.Models.Sensitivity.Private => new ScheduleClass(StandardScheduleClass.Private),
+            Microsoft.Graph.Models.Sensitivity.Personal => new ScheduleClass("X-PERSONAL"),
+            Microsoft.Graph.Models.Sensitivity.Confidential => new ScheduleClass(StandardScheduleClass.Confidential),
+            Microsoft.Graph.Models.Sensitivity.Private => new ScheduleClass(StandardScheduleClass.Private),
             _ => new ScheduleClass(StandardScheduleClass.Public)
         };
     }
@@ -30,16 +30,16 @@ internal static class FromMSGraphEventConversion
         // afterwards; null or unknown yields None.
         return showAs switch
         {
-            Microsoft.Graph.Beta.Models.FreeBusyStatus.Free => ScheduleTransparency.Transparent,
-            Microsoft.Graph.Beta.Models.FreeBusyStatus.Tentative => ScheduleTransparency.Tentative,
-            Microsoft.Graph.Beta.Models.FreeBusyStatus.Busy => ScheduleTransparency.Opaque,
-            Microsoft.Graph.Beta.Models.FreeBusyStatus.Oof => ScheduleTransparency.Other,
-            Microsoft.Graph.Beta.Models.FreeBusyStatus.WorkingElsewhere => ScheduleTransparency.Other,
+            Microsoft.Graph.Models.FreeBusyStatus.Free => ScheduleTransparency.Transparent,
+            Microsoft.Graph.Models.FreeBusyStatus.Tentative => ScheduleTransparency.Tentative,
+            Microsoft.Graph.Models.FreeBusyStatus.Busy => ScheduleTransparency.Opaque,
+            Microsoft.Graph.Models.FreeBusyStatus.Oof => ScheduleTransparency.Other,
+            Microsoft.Graph.Models.FreeBusyStatus.WorkingElsewhere => ScheduleTransparency.Other,
             _ => ScheduleTransparency.None
         };
     }
 
-    public static List<Attendee> ConvertAttendees(IEnumerable<Microsoft.Graph.Beta.Models.Attendee?>? graphAttendees)
+    public static List<Attendee> ConvertAttendees(IEnumerable<Microsoft.Graph.Models.Attendee?>? graphAttendees)
     {
         var attendees = new List<Attendee>();
 
@@ -53,11 +53,11 @@ internal static class FromMSGraphEventConversion
             // The service's single attendee type drives both fields: only Resource gives a
             // resource type, and only Optional gives the optional role, so a resource is always
             // Required.
-            var type = graphAttendee.Type == Microsoft.Graph.Beta.Models.AttendeeType.Resource
+            var type = graphAttendee.Type == Microsoft.Graph.Models.AttendeeType.Resource
                 ? new AttendeeType(StandardAttendeeType.Resource)
                 : new AttendeeType(StandardAttendeeType.Individual);
 
-            var role = graphAttendee.Type == Microsoft.Graph.Beta.Models.AttendeeType.Optional
+            var role = graphAttendee.Type == Microsoft.Graph.Models.AttendeeType.Optional
                 ? new AttendeeRole(StandardAttendeeRole.OptionalParticipant)
                 : new AttendeeRole(StandardAttendeeRole.Required);
 
@@ -115,11 +115,11 @@ internal static class FromMSGraphEventConversion
     {
         return responseType switch
         {
-            Microsoft.Graph.Beta.Models.ResponseType.None => StandardAttendeePartStatus.None,
-            Microsoft.Graph.Beta.Models.ResponseType.Accepted => StandardAttendeePartStatus.Accepted,
-            Microsoft.Graph.Beta.Models.ResponseType.Declined => StandardAttendeePartStatus.Declined,
-            Microsoft.Graph.Beta.Models.ResponseType.TentativelyAccepted => StandardAttendeePartStatus.Tentative,
-            Microsoft.Graph.Beta.Models.ResponseType.NotResponded => StandardAttendeePartStatus.NeedsAction,
+            Microsoft.Graph.Models.ResponseType.None => StandardAttendeePartStatus.None,
+            Microsoft.Graph.Models.ResponseType.Accepted => StandardAttendeePartStatus.Accepted,
+            Microsoft.Graph.Models.ResponseType.Declined => StandardAttendeePartStatus.Declined,
+            Microsoft.Graph.Models.ResponseType.TentativelyAccepted => StandardAttendeePartStatus.Tentative,
+            Microsoft.Graph.Models.ResponseType.NotResponded => StandardAttendeePartStatus.NeedsAction,
             _ => StandardAttendeePartStatus.None,
         };
     }

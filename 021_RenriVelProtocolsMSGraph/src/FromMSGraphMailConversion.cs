@@ -5,7 +5,8 @@ using System.Linq;
 using System.Text;
 using RenriVel.Mail;
 using static RenriVel.Mail.MailComposer;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Models;
+using Message = Microsoft.Graph.Models.Message;
 using ContentType = RenriVel.Mail.ContentType;
 using MimePart = RenriVel.Mail.MailComposer.MimePart;
 
@@ -74,7 +75,7 @@ internal static class FromMSGraphMailConversion
             // Body text is always re-encoded as UTF-8, matching the CharSet set below.
             msgBody = new MimePart(Encoding.UTF8.GetBytes(m.Body.Content))
             {
-                MediaType = m.Body.ContentType == Microsoft.Graph.Beta.Models.BodyType.Html ? "text/html" : "text/plain",
+                MediaType = m.Body.ContentType == Microsoft.Graph.Models.BodyType.Html ? "text/html" : "text/plain",
                 CharSet = "utf-8",
                 ContentDisposition = new ContentDisposition("inline"),
                 ContentTransferEncoding = ContentTransferEncoding.QuotedPrintable
@@ -92,9 +93,9 @@ internal static class FromMSGraphMailConversion
         }
 
         // Reference attachments are links, not content, so they get no part.
-        IEnumerable<Microsoft.Graph.Beta.Models.Attachment> attachmentsRaw = m.Attachments?
+        IEnumerable<Microsoft.Graph.Models.Attachment> attachmentsRaw = m.Attachments?
             .Where(a => !(a is ReferenceAttachment))
-        ?? Enumerable.Empty<Microsoft.Graph.Beta.Models.Attachment>();
+        ?? Enumerable.Empty<Microsoft.Graph.Models.Attachment>();
 
         var inlineAttachments = attachmentsRaw.Where(a => a.IsInline ?? false).ToList();
 

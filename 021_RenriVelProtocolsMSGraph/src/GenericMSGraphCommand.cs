@@ -9,7 +9,7 @@ using RenriVel.Accounts;
 using RenriVel.Commands;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;
-using Microsoft.Graph.Beta.Models.ODataErrors;
+using Microsoft.Graph.Models.ODataErrors;
 using Microsoft.Kiota.Abstractions;
 
 namespace RenriVel.Protocols.MSGraph

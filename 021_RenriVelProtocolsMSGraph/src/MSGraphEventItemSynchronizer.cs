@@ -16,8 +16,9 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Schedule.Query;
-using Microsoft.Graph.Beta.Models;
-using Microsoft.Graph.Beta.Models.ODataErrors;
+using Microsoft.Graph.Models;
+using Folder = RenriVel.Storage.Application.Folder;
+using Microsoft.Graph.Models.ODataErrors;
 using Microsoft.Kiota.Abstractions;
 using Microsoft.Kiota.Abstractions.Serialization;
 using RenriVel.HtmlConversion;
@@ -112,7 +113,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         ItipActionType actionType,
         string? comment,
         bool sendResponse,
-        Microsoft.Graph.Beta.Models.TimeSlot? proposedNewTime,
+        Microsoft.Graph.Models.TimeSlot? proposedNewTime,
         CancellationToken cancellationToken)
     {
         if (actionType == ItipActionType.Accept)
@@ -120,7 +121,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
             await UserItemRequestBuilder
                 .Events[eventId]
                 .Accept
-                .PostAsync(new Microsoft.Graph.Beta.Users.Item.Events.Item.Accept.AcceptPostRequestBody
+                .PostAsync(new Microsoft.Graph.Users.Item.Events.Item.Accept.AcceptPostRequestBody
                 {
                     Comment = comment,
                     SendResponse = sendResponse
@@ -129,7 +130,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         }
         else if (actionType == ItipActionType.TentativelyAccept)
         {
-            var body = new Microsoft.Graph.Beta.Users.Item.Events.Item.TentativelyAccept.TentativelyAcceptPostRequestBody
+            var body = new Microsoft.Graph.Users.Item.Events.Item.TentativelyAccept.TentativelyAcceptPostRequestBody
             {
                 Comment = comment,
                 SendResponse = sendResponse
@@ -150,7 +151,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
             await UserItemRequestBuilder
                 .Events[eventId]
                 .Decline
-                .PostAsync(new Microsoft.Graph.Beta.Users.Item.Events.Item.Decline.DeclinePostRequestBody
+                .PostAsync(new Microsoft.Graph.Users.Item.Events.Item.Decline.DeclinePostRequestBody
                 {
                     Comment = comment,
                     SendResponse = sendResponse
@@ -213,7 +214,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
 
         var message = await UserItemRequestBuilder
             .Messages[messageId]
-            .GetAsync((RequestConfiguration<Microsoft.Graph.Beta.Users.Item.Messages.Item.MessageItemRequestBuilder.MessageItemRequestBuilderGetQueryParameters> config) => {
+            .GetAsync((RequestConfiguration<Microsoft.Graph.Users.Item.Messages.Item.MessageItemRequestBuilder.MessageItemRequestBuilderGetQueryParameters> config) => {
                 config.QueryParameters.Expand = ["microsoft.graph.eventMessage/event"];
             }, cancellationToken)
             .ConfigureAwait(false);
@@ -235,8 +236,8 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
             q.StartDateTime = default(DateTime).ToString("O");
         });
 
-        ParsableFactory<Microsoft.Graph.Beta.Users.Item.Calendars.Item.Events.Delta.DeltaGetResponse> parser =
-            Microsoft.Graph.Beta.Users.Item.Calendars.Item.Events.Delta.DeltaGetResponse.CreateFromDiscriminatorValue;
+        ParsableFactory<Microsoft.Graph.Users.Item.Calendars.Item.Events.Delta.DeltaGetResponse> parser =
+            Microsoft.Graph.Users.Item.Calendars.Item.Events.Delta.DeltaGetResponse.CreateFromDiscriminatorValue;
         try
         {
             IterateDeltaPages(synchronizeContext, folder, request, deltaTokenInfo, parser,
@@ -759,7 +760,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
             bool sendResponse = matchedAttendee.Rsvp;
             // A new time is proposed only when a response is being sent. A proposal always goes
             // out as a tentative accept.
-            Microsoft.Graph.Beta.Models.TimeSlot? proposedNewTime = sendResponse
+            Microsoft.Graph.Models.TimeSlot? proposedNewTime = sendResponse
                 ? await GetProposedNewTimeAsync(uniqueId, item, cancellationToken).ConfigureAwait(false)
                 : null;
             // Returning null means the part status has no matching reply, and nothing is posted.
@@ -795,7 +796,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         };
     }
 
-    private async Task<Microsoft.Graph.Beta.Models.TimeSlot?> GetProposedNewTimeAsync(string uniqueId, EventItem item,
+    private async Task<Microsoft.Graph.Models.TimeSlot?> GetProposedNewTimeAsync(string uniqueId, EventItem item,
         CancellationToken cancellationToken)
     {
         // Time proposals are not made for series masters.
@@ -816,7 +817,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
             return null;
 
         bool allDay = ScheduleUtils.IsAllDay(item);
-        var proposedTimeSlot = new Microsoft.Graph.Beta.Models.TimeSlot
+        var proposedTimeSlot = new Microsoft.Graph.Models.TimeSlot
         {
             Start = allDay
                 ? ToMSGraphCommonConversion.DateTimeWithTimeZoneToDateTimeTimeZone(item.Start, TimeZoneInfo.Utc)

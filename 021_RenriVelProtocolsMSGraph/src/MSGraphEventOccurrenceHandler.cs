@@ -10,9 +10,9 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Schedule;
-using Microsoft.Graph.Beta.Models;
-using Microsoft.Graph.Beta.Users.Item;
-using Microsoft.Graph.Beta.Users.Item.Events.Item;
+using Microsoft.Graph.Models;
+using Microsoft.Graph.Users.Item;
+using Microsoft.Graph.Users.Item.Events.Item;
 
 namespace RenriVel.Protocols.MSGraph;
 

@@ -4,8 +4,8 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using Microsoft.Graph;
-using Microsoft.Graph.Beta.Models;
-using Microsoft.Graph.Beta.Users.Item.MailFolders.Item.Move;
+using Microsoft.Graph.Models;
+using Microsoft.Graph.Users.Item.MailFolders.Item.Move;
 using Microsoft.Kiota.Abstractions;
 using System;
 using System.Collections.Generic;
@@ -13,14 +13,14 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using Calendar = Microsoft.Graph.Beta.Models.Calendar;
-using Contact = Microsoft.Graph.Beta.Models.Contact;
-using ContactFolder = Microsoft.Graph.Beta.Models.ContactFolder;
+using Calendar = Microsoft.Graph.Models.Calendar;
+using Contact = Microsoft.Graph.Models.Contact;
+using ContactFolder = Microsoft.Graph.Models.ContactFolder;
 using Folder = RenriVel.Storage.Application.Folder;
-using Group = Microsoft.Graph.Beta.Models.Group;
-using MailboxSettings = Microsoft.Graph.Beta.Models.MailboxSettings;
-using Message = Microsoft.Graph.Beta.Models.Message;
-using User = Microsoft.Graph.Beta.Models.User;
+using Group = Microsoft.Graph.Models.Group;
+using MailboxSettings = Microsoft.Graph.Models.MailboxSettings;
+using Message = Microsoft.Graph.Models.Message;
+using User = Microsoft.Graph.Models.User;
 
 namespace RenriVel.Protocols.MSGraph
 {
@@ -79,9 +79,9 @@ namespace RenriVel.Protocols.MSGraph
 
         public MSGraphAccount MSGraphAccount => (MSGraphAccount)account;
 
-        private Microsoft.Graph.Beta.GraphServiceClient GraphServiceClient => MSGraphAccount.GraphServiceClient;
+        private Microsoft.Graph.GraphServiceClient GraphServiceClient => MSGraphAccount.GraphServiceClient;
 
-        private Microsoft.Graph.Beta.Users.Item.UserItemRequestBuilder UserItemRequestBuilder => MSGraphAccount.UserItemRequestBuilder;
+        private Microsoft.Graph.Users.Item.UserItemRequestBuilder UserItemRequestBuilder => MSGraphAccount.UserItemRequestBuilder;
 
         public MSGraphFolderSynchronizer(MSGraphAccount account)
             : base(account, Storage.Application.FolderType.Mail | Storage.Application.FolderType.Calendar | Storage.Application.FolderType.Tasks | Storage.Application.FolderType.Contacts | Storage.Application.FolderType.Notes)
@@ -242,7 +242,7 @@ namespace RenriVel.Protocols.MSGraph
                         // proxyAddresses has to be selected explicitly next to "*" to be returned.
                         me = await GraphServiceClient.Users[MSGraphAccount.MSGraphConfiguration.MailboxId].GetAsync(rc => rc.QueryParameters.Select = ["*", "proxyAddresses"], ct);
                     }
-                    catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 404)
+                    catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 404)
                     {
                         // If the mailbox id is not found as a user, a minimal user is built whose
                         // principal name and id are both the mailbox id, so the profile update
@@ -439,7 +439,7 @@ namespace RenriVel.Protocols.MSGraph
                     return Array.Empty<Folder>();
                 }
             }
-            catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 404)
+            catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 404)
             {
                 return Array.Empty<Folder>();
             }
@@ -667,7 +667,7 @@ namespace RenriVel.Protocols.MSGraph
                         listedFolders.Add(f);
                     }
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 404)
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 404)
                 {
                     // Folder no longer exists. Continue with other folders.
                     obsoleteFolderIds.Add(listedFolderId);
@@ -747,7 +747,7 @@ namespace RenriVel.Protocols.MSGraph
                     await calendarGroupPageIterator.IterateAsync(cancellationToken);
                 }
             }
-            catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 400 || ode.ResponseStatusCode == 404)
+            catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 400 || ode.ResponseStatusCode == 404)
             {
                 // Resource not found - Occurs when trying to read CalendarGroups in public folder context.
                 calendarGroups.Clear();
@@ -766,7 +766,7 @@ namespace RenriVel.Protocols.MSGraph
                     return folders;
                 }
             }
-            catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 404)
+            catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 404)
             {
                 return Array.Empty<Folder>();
             }
@@ -857,7 +857,7 @@ namespace RenriVel.Protocols.MSGraph
                     return folders;
                 }
             }
-            catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 403)
+            catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 403)
             {
                 return Array.Empty<Folder>();
             }
@@ -908,7 +908,7 @@ namespace RenriVel.Protocols.MSGraph
                     config.QueryParameters.Expand = [ExtendedProperty.ExtendedPropertiesExpandString(folderColorProperty)];
                 }, cancellationToken);
             }
-            catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode is 403 or 404)
+            catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode is 403 or 404)
             {
                 return Array.Empty<Folder>();
             }
@@ -969,7 +969,7 @@ namespace RenriVel.Protocols.MSGraph
 
                 return folders;
             }
-            catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode)
+            catch (Microsoft.Graph.Models.ODataErrors.ODataError ode)
             {
                 var code = ode.Error?.Code;
                 return folders;
@@ -1444,7 +1444,7 @@ namespace RenriVel.Protocols.MSGraph
                     uploadContext.Commit();
                     return;
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 400)
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (ode.ResponseStatusCode == 400)
                 {
                     // 400 error when special characters are sent as single value properties.
                     var update2 = new MailFolder
@@ -1501,7 +1501,7 @@ namespace RenriVel.Protocols.MSGraph
 
                     uploadContext.Commit(false, ModifiedNameProperties);
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
                 {
                     uploadContext.FailedToCreate(ode.Message);
                 }
@@ -1551,7 +1551,7 @@ namespace RenriVel.Protocols.MSGraph
 
                     uploadContext.Commit();
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
                 {
                     // On a refusal the local folder reverts to the server state. When the calendar
                     // is gone (404), the upload is reported as failed instead.
@@ -1599,7 +1599,7 @@ namespace RenriVel.Protocols.MSGraph
 
                     uploadContext.Commit(false, ModifiedNameProperties);
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
                 {
                     uploadContext.FailedToCreate(ode.Message);
                 }
@@ -1653,7 +1653,7 @@ namespace RenriVel.Protocols.MSGraph
                     await UserItemRequestBuilder.Todo.Lists[(string)folder.dataObject.UniqueId].PatchAsync(folderList, cancellationToken: cancellationToken);
                     uploadContext.Commit();
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
                 {
                     TodoTaskList serverFolder = IsNotFound(ode)
                         ? null
@@ -1680,7 +1680,7 @@ namespace RenriVel.Protocols.MSGraph
                     SetFolderNameFromId(folder);
                     uploadContext.Commit(false, ModifiedNameProperties);
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
                 {
                     uploadContext.FailedToCreate(ode.Message);
                 }
@@ -1720,7 +1720,7 @@ namespace RenriVel.Protocols.MSGraph
                     await UserItemRequestBuilder.ContactFolders[(string)folder.dataObject.UniqueId].PatchAsync(attributes, cancellationToken: cancellationToken);
                     uploadContext.Commit();
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
                 {
                     ContactFolder serverFolder = IsNotFound(ode)
                         ? null
@@ -1770,7 +1770,7 @@ namespace RenriVel.Protocols.MSGraph
 
                     uploadContext.Commit(false, ModifiedNameProperties);
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
                 {
                     uploadContext.FailedToCreate(ode.Message);
                 }
@@ -1796,7 +1796,7 @@ namespace RenriVel.Protocols.MSGraph
                     uploadContext.Commit();
                     return;
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
                 {
                     var serverFolder = IsNotFound(ode) ? null : await UserItemRequestBuilder.Onenote.Sections[(string)folder.dataObject.UniqueId].GetAsync(cancellationToken: cancellationToken);
                     if (serverFolder != null)
@@ -1821,7 +1821,7 @@ namespace RenriVel.Protocols.MSGraph
 
                     uploadContext.Commit(false, ModifiedNameProperties);
                 }
-                catch (Microsoft.Graph.Beta.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
+                catch (Microsoft.Graph.Models.ODataErrors.ODataError ode) when (IsRefusedByServer(ode))
                 {
                     uploadContext.FailedToCreate(ode.Message);
                 }
@@ -1832,13 +1832,13 @@ namespace RenriVel.Protocols.MSGraph
         /// Any 4xx except 401 counts as a refusal. Example: 403 and 409 are refused, while 401 and
         /// 500 propagate.
         /// </summary>
-        private static bool IsRefusedByServer(Microsoft.Graph.Beta.Models.ODataErrors.ODataError e)
+        private static bool IsRefusedByServer(Microsoft.Graph.Models.ODataErrors.ODataError e)
         {
             var statusCode = e.ResponseStatusCode;
             return statusCode >= 400 && statusCode < 500 && statusCode != 401; // skipping "unauthorized" error code
         }
 
-        private static bool IsNotFound(Microsoft.Graph.Beta.Models.ODataErrors.ODataError e)
+        private static bool IsNotFound(Microsoft.Graph.Models.ODataErrors.ODataError e)
         {
             return e.ResponseStatusCode == 404;
         }

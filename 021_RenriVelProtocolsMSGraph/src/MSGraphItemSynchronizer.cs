@@ -4,9 +4,10 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;
 using Microsoft.Graph;
-using Microsoft.Graph.Beta;
-using Microsoft.Graph.Beta.Models;
-using Microsoft.Graph.Beta.Models.ODataErrors;
+using Microsoft.Graph;
+using Microsoft.Graph.Models;
+using Folder = RenriVel.Storage.Application.Folder;
+using Microsoft.Graph.Models.ODataErrors;
 using Microsoft.Kiota.Abstractions;
 using Microsoft.Kiota.Abstractions.Serialization;
 using System.Buffers;
@@ -38,7 +39,7 @@ internal abstract class MSGraphItemSynchronizer<TItem, TStorageItem, TGraphItem>
 
     protected virtual GraphServiceClient GraphServiceClient => MSGraphAccount.GraphServiceClient;
     protected virtual TextWriter? LoggingWriter => MSGraphAccount.LoggingWriter;
-    protected Microsoft.Graph.Beta.Users.Item.UserItemRequestBuilder UserItemRequestBuilder => MSGraphAccount.UserItemRequestBuilder;
+    protected Microsoft.Graph.Users.Item.UserItemRequestBuilder UserItemRequestBuilder => MSGraphAccount.UserItemRequestBuilder;
 
     protected MSGraphAccount MSGraphAccount => (MSGraphAccount)account;
 

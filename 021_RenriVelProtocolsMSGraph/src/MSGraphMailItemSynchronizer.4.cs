@@ -16,18 +16,17 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using Microsoft.Graph;
-using Microsoft.Graph.Beta;
-using Microsoft.Graph.Beta.Models;
-using Microsoft.Graph.Beta.Models.ODataErrors;
-using Microsoft.Graph.Beta.Users.Item.Mail;
-using Microsoft.Graph.Beta.Users.Item.MailFolders;
-using Microsoft.Graph.Beta.Users.Item.Messages;
+using Microsoft.Graph;
+using Microsoft.Graph.Models;
+using Message = Microsoft.Graph.Models.Message;
+using Microsoft.Graph.Models.ODataErrors;
+using Microsoft.Graph.Users.Item.MailFolders;
+using Microsoft.Graph.Users.Item.Messages;
 using Microsoft.Kiota.Abstractions;
 using Microsoft.Kiota.Abstractions.Serialization;
 using FileAttachment = RenriVel.Attachments.FileAttachment;
 using Folder = RenriVel.Storage.Application.Folder;
-using ItemCreator = System.Func<Microsoft.Graph.Beta.Models.Message, RenriVel.Storage.Application.Mail.MailItem>;
-using RecipientType = Microsoft.Graph.Beta.Models.RecipientType;
+using ItemCreator = System.Func<Microsoft.Graph.Models.Message, RenriVel.Storage.Application.Mail.MailItem>;
 
 namespace RenriVel.Protocols.MSGraph
 {
@@ -267,13 +266,13 @@ namespace RenriVel.Protocols.MSGraph
             CancellationToken cancellationToken,
             Func<IReadOnlyCollection<Message>, Task> handler)
         {
-            void DeltaRequestConfig(RequestConfiguration<Microsoft.Graph.Beta.Users.Item.MailFolders.Item.Messages.Delta.DeltaRequestBuilder.DeltaRequestBuilderGetQueryParameters> config)
+            void DeltaRequestConfig(RequestConfiguration<Microsoft.Graph.Users.Item.MailFolders.Item.Messages.Delta.DeltaRequestBuilder.DeltaRequestBuilderGetQueryParameters> config)
             {
                 config.QueryParameters.Select = ["receivedDateTime"];
                 config.QueryParameters.Orderby = ["receivedDateTime asc"];
             }
 
-            void MessagesRequestConfig(RequestConfiguration<Microsoft.Graph.Beta.Users.Item.MailFolders.Item.Messages.MessagesRequestBuilder.MessagesRequestBuilderGetQueryParameters> config)
+            void MessagesRequestConfig(RequestConfiguration<Microsoft.Graph.Users.Item.MailFolders.Item.Messages.MessagesRequestBuilder.MessagesRequestBuilderGetQueryParameters> config)
             {
                 config.QueryParameters.Select = ["receivedDateTime"];
                 config.QueryParameters.Top = 1;
@@ -798,12 +797,12 @@ namespace RenriVel.Protocols.MSGraph
             // item's ParentId.
             if (message.ParentFolderId != folder.dataObject.UniqueId.ToString())
             {
-                var targetFolder = new Microsoft.Graph.Beta.Models.MailFolder
+                var targetFolder = new Microsoft.Graph.Models.MailFolder
                 {
                     Id = item.ParentId,
                 };
 
-                await UserItemRequestBuilder.Messages[message.Id!].Move.PostAsync(new Microsoft.Graph.Beta.Users.Item.Messages.Item.Move.MovePostRequestBody
+                await UserItemRequestBuilder.Messages[message.Id!].Move.PostAsync(new Microsoft.Graph.Users.Item.Messages.Item.Move.MovePostRequestBody
                 {
                     DestinationId = targetFolder.Id,
                 }, cancellationToken: cancellationToken).ConfigureAwait(false);
@@ -831,7 +830,7 @@ namespace RenriVel.Protocols.MSGraph
         {
             var requestBuilder = UserItemRequestBuilder.Search.Query;
             
-            void MessagesRequestConfig(RequestConfiguration<Microsoft.Graph.Beta.Users.Item.Search.Query.QueryRequestBuilder.QueryRequestBuilderGetQueryParameters> config)
+            void MessagesRequestConfig(RequestConfiguration<Microsoft.Graph.Users.Item.Search.Query.QueryRequestBuilder.QueryRequestBuilderGetQueryParameters> config)
             {
                 config.QueryParameters.Select = ["receivedDateTime"];
                 // This uses the same clamp as the search: offset plus limit, kept within 1 to

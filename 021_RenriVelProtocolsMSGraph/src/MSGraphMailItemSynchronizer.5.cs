@@ -4,7 +4,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using Microsoft.Graph;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 namespace RenriVel.Protocols.MSGraph
 {
     internal partial class MSGraphMailItemSynchronizer
-        : MSGraphItemSynchronizer<RenriVel.Storage.Application.Mail.MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem, Microsoft.Graph.Beta.Models.Message>,
+        : MSGraphItemSynchronizer<RenriVel.Storage.Application.Mail.MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem, Microsoft.Graph.Models.Message>,
         RenriVel.Storage.Synchronization.IMailItemSynchronizer,
         RenriVel.Storage.Synchronization.IItemSynchronizer<RenriVel.Storage.Mail.Data.IMailRepositoryItem>,
         RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer,

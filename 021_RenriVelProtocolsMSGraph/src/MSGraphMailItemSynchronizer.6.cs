@@ -1,6 +1,7 @@
-using Microsoft.Graph.Beta;
-using Microsoft.Graph.Beta.Models;
-using Microsoft.Graph.Beta.Users.Item.MailFolders.Item.Messages;
+using Microsoft.Graph;
+using Microsoft.Graph.Models;
+using Message = Microsoft.Graph.Models.Message;
+using Microsoft.Graph.Users.Item.MailFolders.Item.Messages;
 using Microsoft.Kiota.Abstractions;
 using RenriVel.Common;
 using RenriVel.Storage.Application.Item;
@@ -84,7 +85,7 @@ namespace RenriVel.Protocols.MSGraph {
         private async Task<Message?> GetMessage(string? encodedMessageId, CancellationToken cancellationToken) {
             if (encodedMessageId == null)
                 return null;
-            Microsoft.Graph.Beta.Models.MessageCollectionResponse? res = await UserItemRequestBuilder.MailFolders["sentitems"].Messages.GetAsync((requestConfiguration) => {
+            Microsoft.Graph.Models.MessageCollectionResponse? res = await UserItemRequestBuilder.MailFolders["sentitems"].Messages.GetAsync((requestConfiguration) => {
                 requestConfiguration.QueryParameters.Select = new[] { "id" };
                 requestConfiguration.QueryParameters.Filter = "InternetMessageId eq '" + encodedMessageId + "'";
             }, cancellationToken);

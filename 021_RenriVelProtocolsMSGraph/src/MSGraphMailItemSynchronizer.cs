@@ -25,9 +25,9 @@ using RenriVel.Storage.Query;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Synchronization;
 
-using Microsoft.Graph.Beta.Models;
-using Microsoft.Graph.Beta.Users.Item.MailFolders.Item.Messages;
-using Microsoft.Graph.Beta.Users.Item.MailFolders.Item.Messages.Delta;
+using Microsoft.Graph.Models;
+using Microsoft.Graph.Users.Item.MailFolders.Item.Messages;
+using Microsoft.Graph.Users.Item.MailFolders.Item.Messages.Delta;
 using Microsoft.Kiota.Abstractions.Serialization;
 
 internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<MailItem, IMailRepositoryItem, Message>, IMailItemSynchronizer, ISyncPriorityItemSynchronizer, IMailSearchSynchronizer, IOnlineSearchSynchronizer<MailItem>

@@ -1,5 +1,5 @@
-using Microsoft.Graph.Beta;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph;
+using Microsoft.Graph.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -13,7 +13,7 @@ internal static class MSGraphUserSearch
     /// Searches the directory by display name or mail address; returns an empty list rather than
     /// null when the response has no values.
     /// </summary>
-    public static async Task<IList<Microsoft.Graph.Beta.Models.User>> SearchAsync(
+    public static async Task<IList<Microsoft.Graph.Models.User>> SearchAsync(
         GraphServiceClient graphServiceClient,
         string searchText,
         int maxResults,

@@ -7,7 +7,7 @@ using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.TimeZone;
 using Microsoft.Kiota.Abstractions;
-using Graph = Microsoft.Graph.Beta.Models;
+using Graph = Microsoft.Graph.Models;
 
 namespace RenriVel.Protocols.MSGraph;
 

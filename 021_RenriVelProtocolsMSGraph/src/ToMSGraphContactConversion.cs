@@ -1,5 +1,5 @@
 using RenriVel.Contact;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Models;
 
 namespace RenriVel.Protocols.MSGraph;
 

@@ -1,8 +1,8 @@
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
-using Microsoft.Graph.Beta.Models;
-using Attendee = Microsoft.Graph.Beta.Models.Attendee;
-using AttendeeType = Microsoft.Graph.Beta.Models.AttendeeType;
+using Microsoft.Graph.Models;
+using Attendee = Microsoft.Graph.Models.Attendee;
+using AttendeeType = Microsoft.Graph.Models.AttendeeType;
 
 namespace RenriVel.Protocols.MSGraph;
 

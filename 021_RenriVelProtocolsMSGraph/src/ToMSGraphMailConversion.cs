@@ -2,8 +2,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Net.Mail;
 using Address = RenriVel.Mail.MailAddress;
 using Microsoft.Kiota.Abstractions.Serialization;
-using Microsoft.Graph.Beta;
-using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph;
+using Microsoft.Graph.Models;
 using System.Collections.Concurrent;
 
 using RenriVel.Contact;
@@ -70,7 +70,7 @@ namespace RenriVel.Protocols.MSGraph {
         /// Reads the whole content into memory. With no content stream the attachment is sent with
         /// an empty byte array.
         /// </summary>
-        internal static Microsoft.Graph.Beta.Models.Attachment? ConvertAttachment(RenriVel.Mail.Attachment attachment) {
+        internal static Microsoft.Graph.Models.Attachment? ConvertAttachment(RenriVel.Mail.Attachment attachment) {
             using (MemoryStream ms = new MemoryStream()) {
                 attachment.ContentStream?.CopyTo(ms);
                 ms.Position = 0;

@@ -1,5 +1,5 @@
 using RenriVel.Schedule;
-using Graph = Microsoft.Graph.Beta.Models;
+using Graph = Microsoft.Graph.Models;
 
 namespace RenriVel.Protocols.MSGraph;
 

@@ -22,9 +22,9 @@ using RenriVel.Security;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Controls.Base;
 using RenriVel.UI.Forms;
-using MicrosoftGraphMessageRule = Microsoft.Graph.Beta.Models.MessageRule;
-using MicrosoftGraphMessageRulePredicates = Microsoft.Graph.Beta.Models.MessageRulePredicates;
-using MicrosoftGraphMessageRuleActions = Microsoft.Graph.Beta.Models.MessageRuleActions;
+using MicrosoftGraphMessageRule = Microsoft.Graph.Models.MessageRule;
+using MicrosoftGraphMessageRulePredicates = Microsoft.Graph.Models.MessageRulePredicates;
+using MicrosoftGraphMessageRuleActions = Microsoft.Graph.Models.MessageRuleActions;
 using Microsoft.Exchange.WebServices.Data;
 
 namespace RenriVel.UI.Rules
@@ -600,7 +600,7 @@ namespace RenriVel.UI.Rules
 			if (composedRule.withSize)
 			{
 				// MS Graph MessageRule server validation cannot handle range where Max - Min is more than Int32.MaxValue
-				predicates.WithinSizeRange = new Microsoft.Graph.Beta.Models.SizeRange
+				predicates.WithinSizeRange = new Microsoft.Graph.Models.SizeRange
 				{
 					MinimumSize = composedRule.withSizeMin > 0 ? composedRule.withSizeMin : 0,
 					MaximumSize = composedRule.withSizeMax > 0 ? composedRule.withSizeMax : 2097151
@@ -660,9 +660,9 @@ namespace RenriVel.UI.Rules
 				// There is no null fallback here, so forwardToPeopleData must be non-null whenever
 				// forwardToPeople is set.
 				actions.ForwardTo = composedRule.forwardToPeopleData
-					.Select(a => new Microsoft.Graph.Beta.Models.Recipient
+					.Select(a => new Microsoft.Graph.Models.Recipient
 					{
-						EmailAddress = new Microsoft.Graph.Beta.Models.EmailAddress
+						EmailAddress = new Microsoft.Graph.Models.EmailAddress
 						{
 							Address = MailAddress.CreateFromDisplay(a).Address
 						}
@@ -672,9 +672,9 @@ namespace RenriVel.UI.Rules
 			if (composedRule.forwardToPeopleAsAttachment)
 			{
 				actions.ForwardAsAttachmentTo = composedRule.forwardToPeopleAsAttachmentData
-					.Select(a => new Microsoft.Graph.Beta.Models.Recipient
+					.Select(a => new Microsoft.Graph.Models.Recipient
 					{
-						EmailAddress = new Microsoft.Graph.Beta.Models.EmailAddress
+						EmailAddress = new Microsoft.Graph.Models.EmailAddress
 						{
 							Address = MailAddress.CreateFromDisplay(a).Address
 						}
@@ -739,7 +739,7 @@ namespace RenriVel.UI.Rules
 			if (composedRule.unlessWithSize)
 			{
 				// MS Graph MessageRule server validation cannot handle range where Max - Min is more than Int32.MaxValue
-				exceptionPredicates.WithinSizeRange = new Microsoft.Graph.Beta.Models.SizeRange
+				exceptionPredicates.WithinSizeRange = new Microsoft.Graph.Models.SizeRange
 				{
 					MinimumSize = composedRule.unlessWithSizeMin > 0 ? composedRule.unlessWithSizeMin : 0,
 					MaximumSize = composedRule.unlessWithSizeMax > 0 ? composedRule.unlessWithSizeMax : 2097151
@@ -789,7 +789,7 @@ namespace RenriVel.UI.Rules
 		/// <summary>
 		/// Exactly one half of the returned pair is non-null, and callers assign only that half.
 		/// </summary>
-		internal static (List<Microsoft.Graph.Beta.Models.Recipient> addresses, List<string> contains) ConvertAddressListToMsGraphRecipientList(string[] addresses)
+		internal static (List<Microsoft.Graph.Models.Recipient> addresses, List<string> contains) ConvertAddressListToMsGraphRecipientList(string[] addresses)
 		{
 			AddressWithMatchType[] mailAddresses = addresses?.Select(a => new AddressWithMatchType(a)).ToArray() ?? Array.Empty<AddressWithMatchType>();
 
@@ -803,7 +803,7 @@ namespace RenriVel.UI.Rules
 			{
 				// Every list that is not entirely Contains returns only its Exact entries. The
 				// contains half is null, so the caller leaves the Contains predicate unset.
-				return (mailAddresses.Where(a => a.MatchType == Filters.UI.MatchType.Exact).Select(a => new Microsoft.Graph.Beta.Models.Recipient { EmailAddress = new Microsoft.Graph.Beta.Models.EmailAddress { Address = MailAddress.CreateFromDisplay(a.Address).Address } }).ToList(), null);
+				return (mailAddresses.Where(a => a.MatchType == Filters.UI.MatchType.Exact).Select(a => new Microsoft.Graph.Models.Recipient { EmailAddress = new Microsoft.Graph.Models.EmailAddress { Address = MailAddress.CreateFromDisplay(a.Address).Address } }).ToList(), null);
 			}
 		}
 	}
