@@ -38,6 +38,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public Attendee(string smtpAddress) : base(smtpAddress) { }
         public Attendee(string name, string smtpAddress) : base(name, smtpAddress) { }
         public Attendee(string name, string smtpAddress, string routingType) : base(name, smtpAddress, routingType) { }
+        public Attendee(EmailAddress mailbox) : base(mailbox.Name, mailbox.Address, mailbox.RoutingType) { }
         public MeetingResponseType? ResponseType { get; internal set; }
         public DateTime? LastResponseTime { get; internal set; }
     }

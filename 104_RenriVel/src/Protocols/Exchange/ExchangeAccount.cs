@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Exchange.WebServices.Data;
+using Task = System.Threading.Tasks.Task;
 using System.Configuration;
 using System.Reflection;
 using RenriVel.Schedule;

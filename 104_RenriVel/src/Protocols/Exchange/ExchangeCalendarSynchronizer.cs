@@ -13,6 +13,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.TimeZone;
 using RenriVel.Utils;
 using Microsoft.Exchange.WebServices.Data;
+using Attendee = Microsoft.Exchange.WebServices.Data.Attendee;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -18,7 +18,7 @@ using RenriVel.Storage.Mail.Query;
 
 namespace RenriVel.Protocols.Exchange
 {
-    public abstract class ExchangeItemSynchronizer<TItem, TStorageItem> : ItemSynchronizer<TItem, TStorageItem> where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem where TItem : Storage.Application.Item<TItem, TStorageItem>, Storage.Application.IItemCreation<TItem, TStorageItem>, new()
+    internal abstract class ExchangeItemSynchronizer<TItem, TStorageItem> : ItemSynchronizer<TItem, TStorageItem> where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem where TItem : Storage.Application.Item<TItem, TStorageItem>, Storage.Application.IItemCreation<TItem, TStorageItem>, new()
     {
         public ExchangeAccount ExchangeAccount
         {

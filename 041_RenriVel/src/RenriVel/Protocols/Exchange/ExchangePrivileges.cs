@@ -1,5 +1,4 @@
 using RenriVel.Accounts.AccessControl;
-using RenriVel.Protocols.Common.Synchronizers;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Synchronization;
 using Microsoft.Exchange.WebServices.Data;

@@ -1,7 +1,4 @@
-using RenriVel.Protocols.Microsoft;
 using RenriVel.Mail;
-using RenriVel.Protocols.Exchange.AssemblyInternal;
-using RenriVel.Protocols.Base;
 
 namespace RenriVel.Protocols.Exchange
 {

@@ -6,7 +6,7 @@ using System;
 
 namespace RenriVel.Protocols.Exchange;
 
-public class ExchangeRule : IRule, IEquatable<IRule>, IEquatable<ExchangeRule>
+internal class ExchangeRule : IRule, IEquatable<IRule>, IEquatable<ExchangeRule>
 {
 	public ExchangeAccount Account { get; private set; }
 
