@@ -9,6 +9,7 @@ using RenriVel.Storage.Application.Collections;
 using RenriVel.Sync;
 using RenriVel.IO;
 using System;
+using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Text.Json.Serialization;

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics.CodeAnalysis;
 using RenriVel.Accounts;
 using RenriVel.Storage.Data;
 using System.Text.Json.Serialization;

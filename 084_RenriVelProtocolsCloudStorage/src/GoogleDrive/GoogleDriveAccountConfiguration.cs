@@ -1,3 +1,4 @@
+using System.Diagnostics.CodeAnalysis;
 using System.Text.Json.Serialization;
 using RenriVel.Accounts;
 using RenriVel.Storage.Data;
