@@ -14,10 +14,11 @@ using RenriVel.Storage.Data;
 using Microsoft.Graph.Models;
 using Folder = RenriVel.Storage.Application.Folder;
 using Microsoft.Graph.Models.ODataErrors;
-using Microsoft.Graph.Users.Item.DistributionLists;
-using Microsoft.Graph.Users.Item.DistributionLists.Item;
-using Microsoft.Graph.Users.Item.DistributionLists.Item.AddMembers;
-using Microsoft.Graph.Users.Item.DistributionLists.Item.DeleteMembers;
+using Microsoft.Graph.Beta.Models;
+using Microsoft.Graph.Beta.Users.Item.DistributionLists;
+using Microsoft.Graph.Beta.Users.Item.DistributionLists.Item;
+using Microsoft.Graph.Beta.Users.Item.DistributionLists.Item.AddMembers;
+using Microsoft.Graph.Beta.Users.Item.DistributionLists.Item.DeleteMembers;
 using Microsoft.Kiota.Abstractions;
 using Microsoft.Kiota.Abstractions.Serialization;
 

@@ -81,7 +81,7 @@ namespace RenriVel.Protocols.MSGraph
 
         private Microsoft.Graph.GraphServiceClient GraphServiceClient => MSGraphAccount.GraphServiceClient;
 
-        private Microsoft.Graph.Users.Item.UserItemRequestBuilder UserItemRequestBuilder => MSGraphAccount.UserItemRequestBuilder;
+        private Microsoft.Graph.Beta.Users.Item.UserItemRequestBuilder UserItemRequestBuilder => MSGraphAccount.UserItemRequestBuilder;
 
         public MSGraphFolderSynchronizer(MSGraphAccount account)
             : base(account, Storage.Application.FolderType.Mail | Storage.Application.FolderType.Calendar | Storage.Application.FolderType.Tasks | Storage.Application.FolderType.Contacts | Storage.Application.FolderType.Notes)

@@ -39,7 +39,7 @@ internal abstract class MSGraphItemSynchronizer<TItem, TStorageItem, TGraphItem>
 
     protected virtual GraphServiceClient GraphServiceClient => MSGraphAccount.GraphServiceClient;
     protected virtual TextWriter? LoggingWriter => MSGraphAccount.LoggingWriter;
-    protected Microsoft.Graph.Users.Item.UserItemRequestBuilder UserItemRequestBuilder => MSGraphAccount.UserItemRequestBuilder;
+    protected Microsoft.Graph.Beta.Users.Item.UserItemRequestBuilder UserItemRequestBuilder => MSGraphAccount.UserItemRequestBuilder;
 
     protected MSGraphAccount MSGraphAccount => (MSGraphAccount)account;
 
