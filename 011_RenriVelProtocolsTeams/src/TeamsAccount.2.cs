@@ -15,7 +15,6 @@ using RenriVel.Storage.Application.Collections;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Sync;
 using Microsoft.Graph;
-using Microsoft.Graph;
 using Microsoft.Graph.Models;
 using Microsoft.Graph.Models.ODataErrors;
 using Microsoft.Graph.Teams.Item.Channels.Item.Members;

@@ -4,7 +4,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;
 using Microsoft.Graph;
-using Microsoft.Graph;
 using Microsoft.Graph.Models;
 using Folder = RenriVel.Storage.Application.Folder;
 using Microsoft.Graph.Models.ODataErrors;

@@ -16,7 +16,6 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using Microsoft.Graph;
-using Microsoft.Graph;
 using Microsoft.Graph.Models;
 using Message = Microsoft.Graph.Models.Message;
 using Microsoft.Graph.Models.ODataErrors;
