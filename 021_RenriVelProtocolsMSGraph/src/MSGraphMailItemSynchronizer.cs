@@ -26,6 +26,7 @@ using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Synchronization;
 
 using Microsoft.Graph.Models;
+using Storage = RenriVel.Storage;
 using Microsoft.Graph.Users.Item.MailFolders.Item.Messages;
 using Microsoft.Graph.Users.Item.MailFolders.Item.Messages.Delta;
 using Microsoft.Kiota.Abstractions.Serialization;

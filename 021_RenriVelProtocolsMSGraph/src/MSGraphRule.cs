@@ -4,7 +4,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Rule;
 using RenriVel.Storage.Rule.Data;
-using RenriVel.Storage.Schedule.Application.Schedule;
 using RenriVel.Utils;
 using System;
 using Microsoft.Graph.Models;
