@@ -15,11 +15,10 @@ using RenriVel.Storage.Application.Collections;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Sync;
 using Microsoft.Graph;
-using Microsoft.Graph.Beta;
-using Microsoft.Graph.Beta.Models;
-using Microsoft.Graph.Beta.Models.ODataErrors;
-using Microsoft.Graph.Beta.Teams.Item.Channels.Item.Members;
-using Microsoft.Graph.Beta.Teams.Item.Channels.Item.Messages.Item.SetReaction;
+using Microsoft.Graph.Models;
+using Microsoft.Graph.Models.ODataErrors;
+using Microsoft.Graph.Teams.Item.Channels.Item.Members;
+using Microsoft.Graph.Teams.Item.Channels.Item.Messages.Item.SetReaction;
 using Microsoft.Kiota.Abstractions.Authentication;
 using Microsoft.Kiota.Abstractions.Serialization;
 using System;
@@ -31,9 +30,9 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
-using ChatSetReactionPostRequestBody = Microsoft.Graph.Beta.Chats.Item.Messages.Item.SetReaction.SetReactionPostRequestBody;
-using Team = Microsoft.Graph.Beta.Models.Team;
-using User = Microsoft.Graph.Beta.Models.User;
+using ChatSetReactionPostRequestBody = Microsoft.Graph.Chats.Item.Messages.Item.SetReaction.SetReactionPostRequestBody;
+using Team = Microsoft.Graph.Models.Team;
+using User = Microsoft.Graph.Models.User;
 
 namespace RenriVel.Protocols.Teams;
 
