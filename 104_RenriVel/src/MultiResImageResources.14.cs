@@ -1,4 +1,5 @@
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 
 namespace RenriVel
 {

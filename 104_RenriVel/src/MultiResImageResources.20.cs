@@ -1,5 +1,6 @@
 using System;
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 
 namespace RenriVel;
 

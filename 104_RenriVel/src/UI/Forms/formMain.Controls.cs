@@ -253,7 +253,7 @@ namespace RenriVel.UI.Forms
         /// </summary>
         internal void SetUseConversations(ConversationsModeOptions mode, bool focusActiveView = false)
         {
-            bool value = mode == ConversationsModeOptions.ByFolder;
+            bool value = mode == ConversationsModeOptions.Everywhere;
 
             bool changed = false;
 
@@ -376,7 +376,7 @@ namespace RenriVel.UI.Forms
                 case SidebarState.Minimized:
                     rightSpine.Minimize();
                     break;
-                case SidebarState.Maximized:
+                case SidebarState.Expanded:
                     rightSpine.Expand(true);
                     break;
             }

@@ -1,0 +1,370 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using RenriVel.Common.UI;
+using RenriVel.Settings;
+using RenriVel.Storage.Application;
+using RenriVel.UI.Commands;
+using RenriVel.UI.Contacts;
+using RenriVel.UI.Controls.MainViewControls;
+
+namespace RenriVel.UI.Forms;
+
+/// <summary>
+/// The main window's menu handlers that the designer wires: view layout, sidebars and
+/// conversations (stored in the settings, which the views follow), the actions passed on to the
+/// active view, and the tools that open their windows.
+/// </summary>
+public partial class formMain
+{
+	#region View: sidebars
+
+	private void menuItem_View_Sidebar_DropDownOpening(object sender, EventArgs e)
+	{
+		var state = Program.Settings.SidebarStateOptions;
+		menuItem_View_Sidebar_Hidden.Checked = state == SidebarState.Hidden;
+		menuItem_View_Sidebar_Minimized.Checked = state == SidebarState.Minimized;
+		menuItem_View_Sidebar_RegularSized.Checked = state == SidebarState.Expanded;
+	}
+
+	private void menuItem_View_Sidebar_Hidden_Click(object sender, EventArgs e)
+	{
+		Program.Settings.SidebarStateOptions = SidebarState.Hidden;
+		UpdateRightSidebarState();
+	}
+
+	private void menuItem_View_Sidebar_Minimized_Click(object sender, EventArgs e)
+	{
+		Program.Settings.SidebarStateOptions = SidebarState.Minimized;
+		UpdateRightSidebarState();
+	}
+
+	private void menuItem_View_Sidebar_RegularSized_Click(object sender, EventArgs e)
+	{
+		Program.Settings.SidebarStateOptions = SidebarState.Expanded;
+		UpdateRightSidebarState();
+	}
+
+	private void leftSpine1_MinimizedChanged(object sender, EventArgs e)
+	{
+		// A forced minimization (narrow window) is not the user's choice and is not stored.
+		if (!LeftSidebarForceMinimized && settingSplitterPosition == 0)
+			SaveSidebarStateAndSize();
+	}
+
+	private void rightSpine_MinimizedChanged(object sender, EventArgs e)
+	{
+		if (!RightSidebarForceMinimized && settingSplitterPosition == 0)
+			SaveSidebarStateAndSize();
+	}
+
+	/// <summary>
+	/// Stores both sidebars' state and expanded width; widths are kept in 96-DPI units, as
+	/// UpdateLeftSidebarState reads them.
+	/// </summary>
+	private void SaveSidebarStateAndSize()
+	{
+		int dpi = CommonUIUtils.GetDeviceDpi(this);
+
+		if (!LeftSidebarForceMinimized)
+		{
+			Program.Settings.LeftSpineMinimized = leftSpine1.Minimized;
+			Program.Settings.SetLeftSpineWidth(leftSpine1.MaximizedWidth * 96 / dpi);
+		}
+
+		if (!RightSidebarForceMinimized && Program.Settings.SidebarStateOptions != SidebarState.Hidden)
+		{
+			Program.Settings.SidebarStateOptions = rightSpine.Minimized ? SidebarState.Minimized : SidebarState.Expanded;
+			Program.Settings.SetSidebarWidth(rightSpine.MaximizedWidth * 96 / dpi);
+		}
+	}
+
+	#endregion
+
+	#region View: layout, conversations, tag bar
+
+	private void MenuItem_View_Layout_DropDownOpening(object sender, EventArgs e)
+	{
+		var position = Program.Settings.MailPanelPositionOptions;
+		menuItem_View_Layout_MessagesOff.Checked = position == MailPanelPosition.Hidden;
+		menuItem_View_Layout_MessagesOnBottom.Checked = position == MailPanelPosition.Bottom;
+		menuItem_View_Layout_MessagesOnRight.Checked = position == MailPanelPosition.Right;
+	}
+
+	private void menuItem_View_Layout_MessagesOff_Click(object sender, EventArgs e)
+	{
+		SetMailPanelPosition(MailPanelPosition.Hidden);
+	}
+
+	private void menuItem_View_Layout_MessagesOnBottom_Click(object sender, EventArgs e)
+	{
+		SetMailPanelPosition(MailPanelPosition.Bottom);
+	}
+
+	private void menuItem_View_Layout_MessagesOnRight_Click(object sender, EventArgs e)
+	{
+		SetMailPanelPosition(MailPanelPosition.Right);
+	}
+
+	private void SetMailPanelPosition(MailPanelPosition position)
+	{
+		Program.Settings.MailPanelPositionOptions = position;
+
+		foreach (var control in displayItemViewToControl.Values.Select(v => v.Item2))
+		{
+			if (control is IMainViewControl mainViewControl)
+				mainViewControl.RefreshView();
+		}
+	}
+
+	private void menuItem_View_Conversations_DropDownOpening(object sender, EventArgs e)
+	{
+		var mode = Program.Settings.ConversationsModeOptions;
+		menuItem_View_Conversations_Disable.Checked = mode == ConversationsModeOptions.Disable;
+		menuItem_View_Conversations_InMessageDetailOnly.Checked = mode == ConversationsModeOptions.MessageDetail;
+		menuItem_View_Conversations_ShowInAllViews.Checked = mode == ConversationsModeOptions.Everywhere;
+		menuItem_View_Conversations_LatestOnTop.Checked = Program.Settings.ConversationsOrderLatestOnTop;
+		menuItem_View_Conversations_LatestOnBottom.Checked = !Program.Settings.ConversationsOrderLatestOnTop;
+		menuItem_View_Conversations_ShowMessagesFromOtherFolders.Checked = Program.Settings.ConversationsShowMessagesFromOtherFolders;
+		menuItem_View_Conversations_AlwaysExpandSelectedConversation.Checked = Program.Settings.ConversationsAlwaysExpandSelectedConversation;
+	}
+
+	private void menuItem_View_Conversations_Disable_Click(object sender, EventArgs e)
+	{
+		SetUseConversations(ConversationsModeOptions.Disable, true);
+	}
+
+	private void menuItem_View_Conversations_InMessageDetailOnly_Click(object sender, EventArgs e)
+	{
+		SetUseConversations(ConversationsModeOptions.MessageDetail, true);
+	}
+
+	private void menuItem_View_Conversations_ShowInAllViews_Click(object sender, EventArgs e)
+	{
+		SetUseConversations(ConversationsModeOptions.Everywhere, true);
+	}
+
+	private void menuItem_View_Conversations_LatestOnTop_Click(object sender, EventArgs e)
+	{
+		Program.Settings.ConversationsOrderLatestOnTop = true;
+	}
+
+	private void menuItem_View_Conversations_LatestOnBottom_Click(object sender, EventArgs e)
+	{
+		Program.Settings.ConversationsOrderLatestOnTop = false;
+	}
+
+	private void menuItem_View_Conversations_ShowMessagesFromOtherFolders_Click(object sender, EventArgs e)
+	{
+		Program.Settings.ConversationsShowMessagesFromOtherFolders = !Program.Settings.ConversationsShowMessagesFromOtherFolders;
+	}
+
+	private void menuItem_View_Conversations_AlwaysExpandSelectedConversation_Click(object sender, EventArgs e)
+	{
+		Program.Settings.ConversationsAlwaysExpandSelectedConversation = !Program.Settings.ConversationsAlwaysExpandSelectedConversation;
+	}
+
+	private void menuItem_View_ShowDeclined_CheckedChanged(object sender, EventArgs e)
+	{
+		Program.Settings.ShowDeclinedEvents = menuItem_View_ShowDeclined.Checked;
+	}
+
+	/// <summary>
+	/// The tag bar is kept per kind of item; the menu item sets the one of the active view.
+	/// </summary>
+	private void menuItem_View_ShowTagBar_CheckedChanged(object sender, EventArgs e)
+	{
+		bool show = menuItem_View_ShowTagBar.Checked;
+		switch (activatedItemType)
+		{
+			case DisplayItemType.Mail:
+				Program.Settings.ShowMailTagBar = show;
+				break;
+			case DisplayItemType.Contact:
+				Program.Settings.ShowContactTagBar = show;
+				break;
+			case DisplayItemType.Task:
+				Program.Settings.ShowTaskTagBar = show;
+				break;
+			case DisplayItemType.Note:
+				Program.Settings.ShowNoteTagBar = show;
+				break;
+		}
+	}
+
+	private void menuItem_View_Columns_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.ShowColumnsConfigForm);
+	}
+
+	#endregion
+
+	#region Actions passed on to the active view
+
+	private void menuItem_Actions_MarkAllAsRead_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.MarkAllAsRead);
+	}
+
+	private void menuItem_Actions_ForwardAppended_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.ForwardAppended, null);
+	}
+
+	private void menuItem_ForwardAppended_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.ForwardAppended, null);
+	}
+
+	private void menuItem_Actions_DownloadSelected_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.DownloadSelected);
+	}
+
+	private void menuItem_File_SaveAttachments_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.SaveAttachments);
+	}
+
+	private void menuItem_Edit_SelectAll_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.SelectAll);
+	}
+
+	private void menuItem_Edit_FindInBody_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Search);
+	}
+
+	private void menuItem_Actions_ChatAddContactToRoster_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.AddChatContact);
+	}
+
+	private void menuItem_Actions_ChatAuthorizationRequests_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.ChatAuthorizationRequests);
+	}
+
+	private void menuItem_Actions_ChatFileTransfers_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.ChatFileTransfers);
+	}
+
+	private void menuItem_Actions_ChatContactPairingAssistant_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.ChatContactPairing);
+	}
+
+	private void moveToInbox_Move_Click(object sender, EventArgs e)
+	{
+		menuItem_Inbox_MoveToInbox_Click(sender, e);
+	}
+
+	private void menuItem_Actions_MoveToInbox_MoveAndRemoveBlacklistedEmail_Click(object sender, EventArgs e)
+	{
+		menuItem_Inbox_MoveToInboxAndRemoveBlacklistedEmail_Click(sender, e);
+	}
+
+	private void menuItem_Actions_MoveToInbox_MoveAndRemoveBlacklistedDomain_Click(object sender, EventArgs e)
+	{
+		menuItem_Inbox_MoveToInboxAndRemoveBlacklistedDomain_Click(sender, e);
+	}
+
+	private void moveToSpam_ButtonClick(object sender, EventArgs e)
+	{
+		menuItem_Junk_MoveToJunk_Click(sender, e);
+	}
+
+	private void moveToSpam_Move_Click(object sender, EventArgs e)
+	{
+		menuItem_Junk_MoveToJunk_Click(sender, e);
+	}
+
+	private void stripButton_Refresh_Click(object sender, EventArgs e)
+	{
+		menuItem_SendAndReceiveAll_Click(sender, e);
+	}
+
+	#endregion
+
+	#region New items
+
+	private void menuItem_New_Mail_Click(object sender, EventArgs e)
+	{
+		formSendMail.CreateNew(string.Empty, GetCurrentlySelectedMailAccount()).Show();
+	}
+
+	private void menuItem_New_Event_Click(object sender, EventArgs e)
+	{
+		formEvent.ShowEventForm(this, GetCurrentlySelectedFolderOfType(FolderType.Event), DateTime.Now, false);
+	}
+
+	private void menuItem_File_New_Task_Click(object sender, EventArgs e)
+	{
+		formTask.ShowTaskForm(GetCurrentlySelectedFolderOfType(FolderType.Task), DateTime.Now);
+	}
+
+	private void menuItem_New_Contact_Click(object sender, EventArgs e)
+	{
+		CommonOperations.ShowNewContact(this, GetCurrentlySelectedFolderOfType(FolderType.Contact));
+	}
+
+	private void menuItem_New_DistributionList_Click(object sender, EventArgs e)
+	{
+		CommonOperations.ShowNewDistributionList(this, GetCurrentlySelectedFolderOfType(FolderType.Contact));
+	}
+
+	#endregion
+
+	#region Tools
+
+	private void menuItem_Tools_Accounts_Click(object sender, EventArgs e)
+	{
+		ShowAccounts();
+	}
+
+	private void menuItem_Tools_DataAccounts_Click(object sender, EventArgs e)
+	{
+		formDataAccounts.ShowAccountProperties(null);
+	}
+
+	private void menuItem_Tools_Preferences_Click(object sender, EventArgs e)
+	{
+		UISettingsManager.ShowSettings();
+	}
+
+	private void menuItem_Tools_CommandPalette_Click(object sender, EventArgs e)
+	{
+		openCommandPalette();
+	}
+
+	private void menuItem_Tools_Categories_Click(object sender, EventArgs e)
+	{
+		using (FormCategories form = new FormCategories())
+		{
+			form.ShowDialog(this);
+		}
+	}
+
+	private void menuItem_Tools_Contacts_Click(object sender, EventArgs e)
+	{
+		SetActivatedItemType(DisplayItemType.Contact);
+	}
+
+	#endregion
+
+	#region File
+
+	private void menuItem_File_Exit_Click(object sender, EventArgs e)
+	{
+		Close();
+	}
+
+	private void exitToolStripMenuItem_Click(object sender, EventArgs e)
+	{
+		menuItem_File_Exit_Click(sender, e);
+	}
+
+	#endregion
+}
