@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
+using RenriVel.Reminders;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Commands;
@@ -352,6 +354,71 @@ public partial class formMain
 		SetActivatedItemType(DisplayItemType.Contact);
 	}
 
+	private void menuItem_Tools_Operations_Click(object sender, EventArgs e)
+	{
+		GUIStatus.Instance.ShowOperations();
+	}
+
+	private void menuItem_Tools_Reminders_Click(object sender, EventArgs e)
+	{
+		DesktopReminderManager.ShowForm();
+	}
+
+	private void menuItem_Tools_QuickActions_Click(object sender, EventArgs e)
+	{
+		formQuickActionManager.ShowQuickActions();
+	}
+
+	private void menuItem_Tools_MailForwarder_Click(object sender, EventArgs e)
+	{
+		using (var form = new FormMailForwarder())
+		{
+			form.ShowDialog(this);
+		}
+	}
+
+	private void menuItem_Tools_AutomaticReplies_Click(object sender, EventArgs e)
+	{
+		using (var form = new FormAutomaticReplies())
+		{
+			form.ShowDialog(this);
+		}
+	}
+
+	/// <summary>
+	/// Looks for duplicates among the items of the active view, in its selected folder.
+	/// </summary>
+	private void menuItem_Tools_Deduplicator_Click(object sender, EventArgs e)
+	{
+		if (!displayItemTypeToItemType.TryGetValue(activatedItemType, out var itemType) ||
+			!itemTypeToFolderType.TryGetValue(itemType, out var folderType))
+			return;
+
+		using (var wizard = new wizardDeduplicator(itemType, GetCurrentlySelectedFolderOfType(folderType)))
+		{
+			wizard.ShowDialog(this);
+		}
+	}
+
+	/// <summary>
+	/// Asks for the address of an internet calendar and subscribes to it.
+	/// </summary>
+	private void menuItem_Tools_Subscribe_Click(object sender, EventArgs e)
+	{
+		string url = FormEditNote.GetText(this, string.Empty, Resources.UI.Forms.SubscribeTitle);
+		if (string.IsNullOrWhiteSpace(url))
+			return;
+
+		try
+		{
+			RenriVel.Accounts.InternetCalendars.Subscribe(Program.AccountManager, url.Trim());
+		}
+		catch (Exception ex)
+		{
+			MessageBox.Show(ex.ToString(), Resources.UI.Forms.SubscribeTitle);
+		}
+	}
+
 	#endregion
 
 	#region File
@@ -364,6 +431,115 @@ public partial class formMain
 	private void exitToolStripMenuItem_Click(object sender, EventArgs e)
 	{
 		menuItem_File_Exit_Click(sender, e);
+	}
+
+	/// <summary>
+	/// Starts a backup now, unless one is running.
+	/// </summary>
+	private void menuItem_File_Backup_Click(object sender, EventArgs e)
+	{
+		if (!Program.Scheduler.IsTaskTypeRunning<BackupTask>())
+		{
+			Program.Scheduler.ScheduleTask(new BackupTask(DateTime.MinValue, Program.BackupManager));
+		}
+	}
+
+	private void menuItem_File_Import_Click(object sender, EventArgs e)
+	{
+		using (var wizard = new wizardImport())
+		{
+			wizard.ShowDialog(this);
+		}
+	}
+
+	private void menuItem_File_Export_Click(object sender, EventArgs e)
+	{
+		using (var wizard = new wizardExport())
+		{
+			wizard.ShowDialog(this);
+		}
+	}
+
+	/// <summary>
+	/// Goes offline when online; otherwise goes online the way the offline button does.
+	/// </summary>
+	private void menuItem_File_WorkOffline_Click(object sender, EventArgs e)
+	{
+		if (Program.AccountManager.UserOnline)
+		{
+			Program.Settings.Online = false;
+			Program.AccountManager.UserOnline = false;
+		}
+		else
+		{
+			stripButton_Offline_Click(sender, e);
+		}
+	}
+
+	#endregion
+
+	#region Help
+
+	private void menuItem_Help_About_Click(object sender, EventArgs e)
+	{
+		formAbout.Present(this);
+	}
+
+	private void menuItem_Help_Content_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(UIUtils.AddStandardUrlQuery(BrandingUtils.WebHelpUrl));
+	}
+
+	private void menuItem_Help_Faq_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(UIUtils.AddStandardUrlQuery(BrandingUtils.FaqUrl));
+	}
+
+	private void menuItem_Help_GetSupport_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(UIUtils.AddStandardUrlQuery(BrandingUtils.SupportUrl));
+	}
+
+	private void menuItem_Help_PrivacyPolicy_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(UIUtils.AddStandardUrlQuery(BrandingUtils.PrivacyPolicyUrl));
+	}
+
+	private void menuItem_Help_TermsOfUse_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(UIUtils.AddStandardUrlQuery(BrandingUtils.TermsOfUseUrl));
+	}
+
+	private void menuItem_Help_ShareWithFriends_Click(object sender, EventArgs e)
+	{
+		FormShareWithFriends.ShowForm();
+	}
+
+	private void menuItem_Help_OpenLogDirectory_Click(object sender, EventArgs e)
+	{
+		System.Diagnostics.Process.Start(RenriVel.Utils.DesktopTracing.GetLogDirectory());
+	}
+
+	/// <summary>
+	/// Shows the licence window of the licence source in use.
+	/// </summary>
+	private void menuItem_Help_License_Click(object sender, EventArgs e)
+	{
+		switch (Program.LicensingManager.Source)
+		{
+			case RenriVel.Licensing.ZaltavexLicenseSource source:
+				source.ShowLicenseForm();
+				break;
+			case RenriVel.Licensing.DramezaLicenseSource source:
+				source.ShowLicenseForm();
+				break;
+			case RenriVel.Licensing.MicrosoftStore.MicrosoftStoreLicenseSource source:
+				source.ShowLicenseForm();
+				break;
+			case RenriVel.Licensing.OXLicenseSource source:
+				source.ShowLicenseForm();
+				break;
+		}
 	}
 
 	#endregion
