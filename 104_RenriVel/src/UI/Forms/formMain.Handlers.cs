@@ -6,7 +6,6 @@ using RenriVel.Reminders;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
-using RenriVel.UI.Commands;
 using RenriVel.UI.Contacts;
 using RenriVel.UI.Controls.MainViewControls;
 
