@@ -282,6 +282,163 @@ public partial class formMain
 		menuItem_Junk_MoveToJunk_Click(sender, e);
 	}
 
+	private void menuItem_Actions_Reply_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Reply, null);
+	}
+
+	private void menuItem_Actions_ReplyAll_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.ReplyAll, null);
+	}
+
+	private void menuItem_Actions_Forward_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Forward, null);
+	}
+
+	private void menuItem_Actions_ForwardAsAttachment_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.ForwardAsAttachment, null);
+	}
+
+	private void menuItem_Actions_ForwardAsOriginal_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.ForwardOriginal, null);
+	}
+
+	private void menuItem_Actions_Resend_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Resend, null);
+	}
+
+	private void menuItem_Actions_FollowUp_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.FollowUp);
+	}
+
+	private void menuItem_Actions_Pin_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Pin);
+	}
+
+	private void menuItem_Actions_MarkAsRead_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.MarkAsRead, null);
+	}
+
+	private void menuItem_Actions_MarkAsUnread_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.MarkAsUnread, null);
+	}
+
+	private void menuItem_Actions_MoveToArchive_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.MoveToArchive);
+	}
+
+	private void menuItem_Actions_MoveToInbox_Click(object sender, EventArgs e)
+	{
+		menuItem_Inbox_MoveToInbox_Click(sender, e);
+	}
+
+	private void menuItem_Actions_MoveToJunk_MoveAndBlacklistEmail_Click(object sender, EventArgs e)
+	{
+		menuItem_Junk_MoveToJunkAndBlacklistEmail_Click(sender, e);
+	}
+
+	private void menuItem_Actions_MoveToJunk_MoveAndBlacklistDomain_Click(object sender, EventArgs e)
+	{
+		menuItem_Junk_MoveToJunkAndBlacklistDomain_Click(sender, e);
+	}
+
+	private void menuItem_Actions_QuickAction_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.QuickAction);
+	}
+
+	private void menuItem_Actions_EditNote_Click(object sender, EventArgs e)
+	{
+		stripButton_EditNote_Click(sender, e);
+	}
+
+	private void menuItem_Actions_Task_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.CreateTaskFromMessage);
+	}
+
+	private void menuItem_Actions_Meeting_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.CreateEventFromMessage);
+	}
+
+	private void menuItem_Edit_Cut_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Cut);
+	}
+
+	private void menuItem_Edit_Copy_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Copy);
+	}
+
+	private void menuItem_Edit_Paste_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Paste);
+	}
+
+	private void menuItem_Edit_Delete_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Delete);
+	}
+
+	private void menuItem_Edit_MoveToFolder_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.MoveToFolder);
+	}
+
+	private void menuItem_Edit_CopyToFolder_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.CopyToFolder);
+	}
+
+	private void menuItem_Edit_Find_Click(object sender, EventArgs e)
+	{
+		if (CanFocusSearchHeader)
+			FocusSearchHeader();
+	}
+
+	private void menuItem_Edit_Undo_Click(object sender, EventArgs e)
+	{
+		UndoManager.UndoManager.Instance.Undo();
+	}
+
+	private void menuItem_Edit_Redo_Click(object sender, EventArgs e)
+	{
+		UndoManager.UndoManager.Instance.Redo();
+	}
+
+	private void UndoManager_UndoRedoStateChanged(object sender, EventArgs e)
+	{
+		menuItem_Edit_Undo.Enabled = UndoManager.UndoManager.Instance.CanUndo;
+		menuItem_Edit_Redo.Enabled = UndoManager.UndoManager.Instance.CanRedo;
+	}
+
+	private void menuItem_File_Open_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Open);
+	}
+
+	private void menuItem_File_SaveAs_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.SaveAs);
+	}
+
+	private void menuItem_File_Print_Click(object sender, EventArgs e)
+	{
+		activeViewControl?.PerformCommand(FormMainCommand.Print);
+	}
+
 	private void stripButton_Refresh_Click(object sender, EventArgs e)
 	{
 		menuItem_SendAndReceiveAll_Click(sender, e);
@@ -423,6 +580,11 @@ public partial class formMain
 	#region File
 
 	private void menuItem_File_Exit_Click(object sender, EventArgs e)
+	{
+		Close();
+	}
+
+	private void menuItem_File_Close_Click(object sender, EventArgs e)
 	{
 		Close();
 	}

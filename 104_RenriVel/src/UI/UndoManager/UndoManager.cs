@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace RenriVel.UI.UndoManager
@@ -24,6 +25,12 @@ namespace RenriVel.UI.UndoManager
                 }
             }
         }
+
+        /// <summary>
+        /// Raised when CanUndo or CanRedo may have changed: after an undo, a redo, a reset or a
+        /// new group.
+        /// </summary>
+        public event EventHandler UndoRedoStateChanged;
 
         public bool CanUndo
         {
@@ -69,6 +76,7 @@ namespace RenriVel.UI.UndoManager
 
             foreach (var op in currentUndoOperations)
                 op.Undo();
+            UndoRedoStateChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void Redo()
@@ -78,6 +86,7 @@ namespace RenriVel.UI.UndoManager
 
             foreach (var op in currentUndoOperations)
                 op.Redo();
+            UndoRedoStateChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void Reset()
@@ -90,6 +99,7 @@ namespace RenriVel.UI.UndoManager
                     op.OnReset();
 
                 currentUndoOperations = null;            
+                UndoRedoStateChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -98,12 +108,14 @@ namespace RenriVel.UI.UndoManager
             // The previous group is reset first, so its OnReset runs before it is replaced.
             Reset();
             currentUndoOperations = new List<IUndoOperation>() { operation };            
+            UndoRedoStateChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public void SetUndoOperations(List<IUndoOperation> operations)
         {
             Reset();
             currentUndoOperations = operations;
+            UndoRedoStateChanged?.Invoke(this, EventArgs.Empty);
         }
 
 

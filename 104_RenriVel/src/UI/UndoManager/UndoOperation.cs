@@ -100,5 +100,10 @@ namespace RenriVel.UI.UndoManager
         {
 
         }
+
+        /// <summary>
+        /// Leaving the undo group empties what the operation kept in the trash.
+        /// </summary>
+        public void OnReset() => ClearTrash();
     }
 }
