@@ -13,7 +13,7 @@ namespace RenriVel.Storage.Application
     /// </summary>
     public abstract class CategorizableItemCollection<TItem, TStorageItem> : ItemCollection<TItem, TStorageItem>, ICategorizableItemCollection<TItem>
         where TItem : Item<TItem, TStorageItem>, ICategorizableItem, new()
-        where TStorageItem : class, IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem, ICategorizableRepositoryItem
+        where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
     {
         internal CategorizableItemCollection(Folder folder, FolderType resourceType, IRepository<TStorageItem> repository) :
             base(folder, resourceType, repository)

@@ -13,7 +13,7 @@ namespace RenriVel.Storage.Application
     /// Collection of child items whose changes are sent through the parent item. Subclasses supply
     /// the count, the enumeration and the child wrappers.
     /// </summary>
-    public abstract class DependentItemCollection<TDependentItem, TItem, TStorageItem> : ICollection<TDependentItem> where TItem : Item<TItem, TStorageItem>, ICategorizableItem, new() where TStorageItem : class, IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem, ICategorizableRepositoryItem where TDependentItem : class
+    public abstract class DependentItemCollection<TDependentItem, TItem, TStorageItem> : ICollection<TDependentItem> where TItem : Item<TItem, TStorageItem>, ICategorizableItem, new() where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem where TDependentItem : class
     {
         /// <summary>
         /// Cache of child wrappers, keyed by their stored records, so that enumerating twice

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Timers;
 using RenriVel.Accounts;
+using RenriVel.Collections;
 using RenriVel.Resources.Storage.Application;
 using RenriVel.Storage.Query;
 
@@ -18,7 +19,7 @@ namespace RenriVel.Storage.Application
 	/// </summary>
 	public abstract class Item<TItem, TStorageItem> : IComparable<TItem>, IComparable
 		where TItem : Item<TItem, TStorageItem>, new()
-		where TStorageItem : class, IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem
+		where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
     {
         #region Private Fields: Behavioral
 
@@ -44,7 +45,28 @@ namespace RenriVel.Storage.Application
 		/// Gets the <see cref="MailAccount"/> this item is contained in.
 		/// </summary>
 		/// <value>Gets the <see cref="MailAccount"/> this item is contained in.</value>
-		public abstract IAccount Account { get; }
+		public virtual IAccount Account => Folder?.Account;
+
+		/// <summary>
+		/// Gets the configuration id of the account this item belongs to: the data object's own
+		/// account id where the record keeps one, else the id of the folder's account.
+		/// </summary>
+		public virtual string AccountId => (dataObject as IRepositoryItemWithAccount)?.AccountId ?? Account?.Configuration.ConfigurationUID;
+
+		/// <summary>
+		/// Gets the category names of the underlying data object.
+		/// </summary>
+		public virtual ISynchronizedSet<string> CategoryNames => (ISynchronizedSet<string>)dataObject.CategoryNames;
+
+		/// <summary>
+		/// Gets the id that identifies this item across folders and sessions (undo, indexes).
+		/// </summary>
+		public virtual string GetPersistentId() => dataObject.UniqueId?.ToString();
+
+		/// <summary>
+		/// Gets the title shown for this item in lists and notifications.
+		/// </summary>
+		public virtual string? ItemTitle => ToString();
 
 		#region Protected Constructors
 
@@ -340,7 +362,16 @@ namespace RenriVel.Storage.Application
 		/// <returns>Is true if EndUpdate actually called the validation method, else it is false.</returns>
 		/// <exception cref="InvalidOperationException">Is thrown if EndUpdate is called without corresponding BeginUpdate calls.</exception>
 		/// <remarks>Calls to this method may be nested, but each nested call must be mached by a corresponding call to EndUpdate.</remarks>
-		public virtual bool EndUpdate()
+		public bool EndUpdate()
+		{
+			return EndUpdate(false, true);
+		}
+
+		/// <summary>
+		/// Ends the current batch update operation; <paramref name="callSynchronizer"/> tells whether the
+		/// changes are passed on to the folder's synchronizer (not when they came from it).
+		/// </summary>
+		public virtual bool EndUpdate(bool fromSynchronizer, bool callSynchronizer)
 		{
             lock (instanceLock)
             {
@@ -417,7 +448,7 @@ namespace RenriVel.Storage.Application
                             // Items with oid 0 have not been stored yet, so there is nothing to
                             // sync. Sync runs only after every action and EndUpdateInternal have
                             // succeeded.
-                            if (dataObject.Oid != 0 && Items != null && Items.ItemSynchronizer != null)
+                            if (callSynchronizer && dataObject.Oid != 0 && Items != null && Items.ItemSynchronizer != null)
                             {
                                 RepositoryItemPair<TStorageItem> itempair = new RepositoryItemPair<TStorageItem>(this.dataObject, this.oldDataObject);
                                 Items.ItemSynchronizer.Modify(this.Folder, new RepositoryItemPair<TStorageItem>[] { itempair }, modifiedFields);
@@ -475,7 +506,12 @@ namespace RenriVel.Storage.Application
 
         protected virtual ItemUpdateAction CreateItemUpdateAction(object obj, ItemUpdateOperation operation, IEnumerable<string> fields)
         {
-            return new ItemUpdateAction(obj, operation, fields);
+            return obj is TItem && operation == ItemUpdateOperation.Update ? CreateItemUpdateAction(fields) : new ItemUpdateAction(obj, operation, fields);
+        }
+
+        protected virtual ItemUpdateAction CreateItemUpdateAction(IEnumerable<string> fields)
+        {
+            return new ItemUpdateAction(this, ItemUpdateOperation.Update, fields);
         }
 
         /// <summary>
@@ -593,7 +629,7 @@ namespace RenriVel.Storage.Application
                 // stored, so no Modify is sent to the repository.
                 if (dataObject.Oid != 0)
                 {
-                    Repository.Modify(new TStorageItem[] {dataObject}, action.Fields);
+                    Repository.Modify(null, new TStorageItem[] {dataObject}, action.Fields);
                 }
             }
 			else

@@ -9,7 +9,7 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Commands;
-using MailExceptions = RenriVel.ExceptionUtils.Exceptions;
+using MailExceptions = RenriVel.Storage.Application;
 
 namespace RenriVel.Storage.Application
 {
@@ -30,7 +30,7 @@ namespace RenriVel.Storage.Application
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
     public abstract class ItemCollection<TItem, TStorageItem> : IItemCollection<TItem>
 		where TItem : Item<TItem, TStorageItem>, new()
-		where TStorageItem : class, IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem
+		where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
 	{
 		/// <summary>
         /// Folder object that owns this collection
@@ -82,6 +82,11 @@ namespace RenriVel.Storage.Application
         protected internal abstract TItem CreateItemObject(TStorageItem storageItem);
 
         /// <summary>
+        /// Gets the type of the items this collection holds.
+        /// </summary>
+        public abstract ItemType ItemType { get; }
+
+        /// <summary>
         /// Gets strongly typed item's storage object.
         /// </summary>
         /// <param name="item">Strongly typed item.</param>
@@ -109,9 +114,9 @@ namespace RenriVel.Storage.Application
                 )
             {
                 // convert IDs
-                if (!destAccount.Configuration.ConfigurationUID.Equals(dataObject.AccountId))
+                if (dataObject is IRepositoryItemWithAccount withAccount && !destAccount.Configuration.ConfigurationUID.Equals(withAccount.AccountId))
                 {
-                    dataObject.AccountId = destAccount.Configuration.ConfigurationUID;
+                    withAccount.AccountId = destAccount.Configuration.ConfigurationUID;
                     // A new account must assign its own server ids, so the old unique and version
                     // ids are cleared.
                     dataObject.UniqueId = null;
@@ -241,7 +246,7 @@ namespace RenriVel.Storage.Application
         protected void ExecutePerFolder(IEnumerable<TItem> items, PerFolderAction action)
         {
             // This method is only used for loops, hence if items is an IList (and of length 1) we don't create a dictionary.
-            IList<TItem> itemsList = items as IList<TItem>;
+            IReadOnlyList<TItem> itemsList = items as IReadOnlyList<TItem>;
             // A single-item list skips the grouping dictionary and hands the list straight to the
             // action together with its own folder's synchronizer.
             if (itemsList != null && itemsList.Count == 1)
@@ -295,8 +300,17 @@ namespace RenriVel.Storage.Application
         /// Adds an item to the collection.
         /// </summary>
         /// <param name="item">Item to be added.</param>
-        public virtual void Add(TItem item)
+        public void Add(TItem item)
         {
+            Add(item, CancellationToken.None);
+        }
+
+        /// <summary>
+        /// Adds an item to the collection unless the operation has been cancelled.
+        /// </summary>
+        public virtual void Add(TItem item, CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
             AddInternal(item, null);
         }
 
@@ -343,8 +357,23 @@ namespace RenriVel.Storage.Application
         /// Adds a range of items to the collection.
         /// </summary>
         /// <param name="items">Items to be added.</param>
-        public virtual void AddRange(IEnumerable<TItem> items)
+        public void AddRange(IReadOnlyList<TItem> items)
         {
+            AddRange(items, null, CancellationToken.None);
+        }
+
+        public void AddRange(IReadOnlyList<TItem> items, CancellationToken cancellationToken)
+        {
+            AddRange(items, null, cancellationToken);
+        }
+
+        /// <summary>
+        /// Adds a range of items to the collection; <paramref name="uploadCompleted"/> is called when the
+        /// synchronizer has finished uploading them.
+        /// </summary>
+        public virtual void AddRange(IReadOnlyList<TItem> items, Action<CompletionEventArgs> uploadCompleted, CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
             using (EventScope eventScope = new EventScope())
             {
                 lock (this.folder.instanceLock)
@@ -428,7 +457,7 @@ namespace RenriVel.Storage.Application
                         {
                             try
                             {
-                                ItemSynchronizer.Add(item.Folder, addedItems);
+                                ItemSynchronizer.Add(item.Folder, addedItems, uploadCompleted, cancellationToken);
                             }
                             catch
                             {
@@ -452,9 +481,14 @@ namespace RenriVel.Storage.Application
         /// </summary>
         /// <param name="item">Item to be removed.</param>
         /// <returns>Value indicating whether the item has been removed.</returns>
-        public virtual bool Remove(TItem item)
+        public bool Remove(TItem item)
         {
-            return RemoveRange(new TItem[] { item });
+            return Remove(item, CancellationToken.None);
+        }
+
+        public virtual bool Remove(TItem item, CancellationToken cancellationToken)
+        {
+            return RemoveRange(new TItem[] { item }, cancellationToken);
         }
 
         /// <summary>
@@ -462,7 +496,12 @@ namespace RenriVel.Storage.Application
         /// </summary>
         /// <param name="itemsToRemove">Items to be removed.</param>
         /// <returns>Value indicating whether the items have been removed.</returns>
-        public virtual bool RemoveRange(IEnumerable<TItem> itemsToRemove)
+        public bool RemoveRange(IReadOnlyList<TItem> itemsToRemove)
+        {
+            return RemoveRange(itemsToRemove, CancellationToken.None);
+        }
+
+        public virtual bool RemoveRange(IReadOnlyList<TItem> itemsToRemove, CancellationToken cancellationToken)
         {
             using (EventScope eventScope = new EventScope())
             {
@@ -475,7 +514,8 @@ namespace RenriVel.Storage.Application
                         itemsToRemove,
                         (folder1, items, synchronizer, storageItems) =>
                         {
-                            if (synchronizer == null || synchronizer.Remove(folder1, storageItems) == SynchronizeResult.Synchronized)
+                            cancellationToken.ThrowIfCancellationRequested();
+                            if (synchronizer == null || synchronizer.Remove(folder1, storageItems, null) == RemoveResult.Removed)
                                 this.ItemRepository.Remove<TStorageItem>(eventScope, storageItems);
                         }
                         );
@@ -492,9 +532,19 @@ namespace RenriVel.Storage.Application
         /// </summary>
         /// <param name="item">Item to be copied.</param>
         /// <param name="destinationFolder">Destination folder.</param>
-        public void Copy(TItem item, Folder destinationFolder)
+        public TItem Copy(TItem item, Folder destinationFolder)
         {
-            CopyRange(new TItem[] { item }, destinationFolder);
+            return Copy(item, destinationFolder, CancellationToken.None);
+        }
+
+        public TItem Copy(TItem item, Folder destinationFolder, CancellationToken cancellationToken)
+        {
+            return CopyRange(new TItem[] { item }, destinationFolder, cancellationToken).FirstOrDefault();
+        }
+
+        public List<TItem> CopyRange(IReadOnlyList<TItem> itemsToCopy, Folder destinationFolder)
+        {
+            return CopyRange(itemsToCopy, destinationFolder, CancellationToken.None);
         }
 
         /// <summary>
@@ -502,8 +552,12 @@ namespace RenriVel.Storage.Application
         /// </summary>
         /// <param name="itemsToCopy">Items to be copied.</param>
         /// <param name="destinationFolder">Destination folder.</param>
-        public virtual void CopyRange(IEnumerable<TItem> itemsToCopy, Folder destinationFolder)
+        /// <param name="cancellationToken">Cancels the copy between batches.</param>
+        /// <param name="additionalCategoryNamesToRemove">Category names dropped from the copies; may be null.</param>
+        /// <returns>The copies, in the order of the items copied.</returns>
+        public virtual List<TItem> CopyRange(IReadOnlyList<TItem> itemsToCopy, Folder destinationFolder, CancellationToken cancellationToken, List<string> additionalCategoryNamesToRemove = null)
         {
+            var copies = new List<TItem>();
             if (this.folder.IsGhost)
                 throw new MailExceptions.OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted4);
             if (destinationFolder.IsGhost)
@@ -530,7 +584,7 @@ namespace RenriVel.Storage.Application
                                 {
                                     Exception prefetchException = null;
                                     // prefetch before we can copy
-                                    synchronizer.PrefetchItems(folder1, storageItems, PrefetchType.BodyAndAttachments, SynchronizationPriority.Foreground, 
+                                    synchronizer.PrefetchItems(folder1, storageItems, PrefetchType.BodyAndAttachments, SynchronizationPriority.Foreground, cancellationToken,
                                         e => { prefetchCompleted.Set(); prefetchException = e.Exception; }
                                         );
                                     prefetchCompleted.WaitOne();                                    
@@ -552,6 +606,8 @@ namespace RenriVel.Storage.Application
                                     if (pushEnumQueue)
                                     {
                                         var clonedItem = (TStorageItem)itemEnum.Current.DataObject.Copy();
+                                        if (additionalCategoryNamesToRemove != null)
+                                            clonedItem.CategoryNames.ExceptWith(additionalCategoryNamesToRemove);
 
                                         repositoryItems.Add(new RepositoryItemPair<TStorageItem>(clonedItem, itemEnum.Current.DataObject));
                                         itemClones.Add(new KeyValuePair<TItem, TItem>(itemEnum.Current, destinationFolderItems.CreateItemObject(clonedItem)));
@@ -562,6 +618,7 @@ namespace RenriVel.Storage.Application
                                     // so an empty group flushes nothing.
                                     if (!pushEnumQueue && repositoryItems.Count > 0 || repositoryItems.Count >= 50)
                                     {
+                                        cancellationToken.ThrowIfCancellationRequested();
                                         this.AdditionalPreCopyActions(folder1, itemClones, destinationFolder);
 
                                         if (synchronizer != null)
@@ -570,7 +627,8 @@ namespace RenriVel.Storage.Application
                                         }
 
                                         // this will add the items to the repository
-                                        destinationFolderItems.AddRange(itemClones.Select(i => i.Value));
+                                        destinationFolderItems.AddRange(itemClones.Select(i => i.Value).ToList());
+                                        copies.AddRange(itemClones.Select(i => i.Value));
 
                                         this.AdditionalPostCopyActions(itemClones, destinationFolder);
 
@@ -598,6 +656,8 @@ namespace RenriVel.Storage.Application
                 // passes through unchanged.
                 throw new MailExceptions.OperationException(String.Format(RenriVel.Resources.Storage.Application_base.UnableToCompleteMoveOperation0, ex.Message), ex);
             }
+
+            return copies;
         }
         
         /// <summary>
@@ -620,7 +680,8 @@ namespace RenriVel.Storage.Application
                 foreach (var item in itemClones.Select(i => i.Value))
                 {
                     // when stored, it is assigned a proper folder id
-                    item.DataObject.AccountId = accountId;
+                    if (item.DataObject is IRepositoryItemWithAccount withAccount)
+                        withAccount.AccountId = accountId;
                     item.DataObject.UniqueId = null;
                     item.DataObject.VersionId = null;
                 }
@@ -641,13 +702,88 @@ namespace RenriVel.Storage.Application
 
         #region Move
         /// <summary>
+        /// Additional actions to perform on the moved items of one source folder before their new
+        /// folder is written, in the move's event scope.
+        /// </summary>
+        /// <param name="eventScope">Event scope of the move.</param>
+        /// <param name="sourceFolder">Source folder.</param>
+        /// <param name="items">Items moved out of the source folder.</param>
+        /// <param name="destinationFolder">Destination folder.</param>
+        protected virtual void AdditionalPreMoveActions(EventScope eventScope, Folder sourceFolder, IReadOnlyList<TItem> items, Folder destinationFolder)
+        {
+        }
+
+        /// <summary>
+        /// Makes sure the whole item (body and attachments) is held locally.
+        /// </summary>
+        /// <param name="item">Item to download.</param>
+        /// <param name="cancellationToken">Cancellation token.</param>
+        protected virtual void EnsureDownloaded(TItem item, CancellationToken cancellationToken)
+        {
+            var synchronizer = ((ItemCollection<TItem, TStorageItem>)item.Folder.GetItems<TItem>()).ItemSynchronizer;
+            if (synchronizer == null)
+                return;
+
+            using (var prefetchCompleted = new System.Threading.ManualResetEvent(false))
+            {
+                Exception prefetchException = null;
+                synchronizer.PrefetchItems(item.Folder, new[] { item.DataObject }, PrefetchType.BodyAndAttachments, SynchronizationPriority.Foreground, cancellationToken,
+                    e => { prefetchException = e.Exception; prefetchCompleted.Set(); });
+                prefetchCompleted.WaitOne();
+                if (prefetchException != null)
+                    throw new MailExceptions.OperationException(Resources.Storage.Application_base.PrefetchFailed, prefetchException);
+            }
+        }
+
+        /// <summary>
+        /// Archives items: each is downloaded completely and then moved to the archive folder.
+        /// </summary>
+        /// <param name="itemsToMove">Items to archive.</param>
+        /// <param name="destinationFolder">Archive folder.</param>
+        /// <param name="cancellationToken">Cancellation token.</param>
+        public virtual void Archive(IReadOnlyList<TItem> itemsToMove, Folder destinationFolder, CancellationToken cancellationToken)
+        {
+            foreach (var item in itemsToMove)
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                EnsureDownloaded(item, cancellationToken);
+            }
+
+            MoveRange(itemsToMove, destinationFolder, cancellationToken);
+        }
+
+        /// <summary>
+        /// Moving within the same folder when only the categories change: updates only the categories.
+        /// </summary>
+        /// <param name="items">Items.</param>
+        /// <param name="categoriesToRemove">Category names to drop.</param>
+        /// <param name="categoryToAdd">Category name to add, or null.</param>
+        protected virtual void MoveRangeUpdateCategoriesOnly(IReadOnlyList<TItem> items, List<string> categoriesToRemove, string? categoryToAdd)
+        {
+            if (categoriesToRemove.Count > 0)
+                RemoveItemsCategories(items, categoriesToRemove);
+            if (categoryToAdd != null)
+                AddItemsCategories(items, new[] { categoryToAdd });
+        }
+
+        /// <summary>
         /// Moves an item to another folder.
         /// </summary>
         /// <param name="item">Item to be moved.</param>
         /// <param name="destinationFolder">Destination folder.</param>
-        public virtual void Move(TItem item, Folder destinationFolder)
+        public void Move(TItem item, Folder destinationFolder)
         {
-            MoveRange(new TItem[] { item }, destinationFolder);
+            Move(item, destinationFolder, CancellationToken.None);
+        }
+
+        public virtual void Move(TItem item, Folder destinationFolder, CancellationToken cancellationToken)
+        {
+            MoveRange(new TItem[] { item }, destinationFolder, cancellationToken);
+        }
+
+        public void MoveRange(IReadOnlyList<TItem> itemsToMove, Folder destinationFolder)
+        {
+            MoveRange(itemsToMove, destinationFolder, CancellationToken.None);
         }
 
         /// <summary>
@@ -655,11 +791,17 @@ namespace RenriVel.Storage.Application
         /// </summary>
         /// <param name="itemsToMove">Items to be moved.</param>
         /// <param name="destinationFolder">Destination folder.</param>
-        public virtual void MoveRange(IEnumerable<TItem> itemsToMove, Folder destinationFolder)
+        /// <param name="cancellationToken">Cancels the move between folders.</param>
+        /// <param name="additionalCategoryNamesToRemove">Category names dropped from the moved items; may be null.</param>
+        public virtual void MoveRange(IReadOnlyList<TItem> itemsToMove, Folder destinationFolder, CancellationToken cancellationToken, List<string> additionalCategoryNamesToRemove = null)
         {
-            // Moving into the same folder is a no-op and raises no events.
+            // Moving into the same folder only updates the categories to drop, and raises no move events.
             if (this.folder.Equals(destinationFolder))
+            {
+                if (additionalCategoryNamesToRemove != null)
+                    MoveRangeUpdateCategoriesOnly(itemsToMove, additionalCategoryNamesToRemove, null);
                 return;
+            }
 
             using (EventScope eventScope = new EventScope())
             {
@@ -684,12 +826,13 @@ namespace RenriVel.Storage.Application
                             // Items that already sit in the destination folder are left as they
                             // are.
                             if (folder1.Equals(destinationFolder)) return;
+                            cancellationToken.ThrowIfCancellationRequested();
                             if (synchronizer != null)
                             {
                                 MoveResult result;
                                 try
                                 {
-                                    result = synchronizer.Move(folder1, storageItems, destinationFolder);
+                                    result = synchronizer.PreMove(folder1, storageItems, destinationFolder);
                                 }
                                 catch (MailExceptions.OperationException ex)
                                 {
@@ -701,8 +844,8 @@ namespace RenriVel.Storage.Application
                                 // folder.
                                 if (result == MoveResult.DeleteAndCopy)
                                 {
-                                    this.CopyRange(items, destinationFolder);
-                                    RemoveRange(items);
+                                    this.CopyRange(items, destinationFolder, cancellationToken, additionalCategoryNamesToRemove);
+                                    RemoveRange(items, cancellationToken);
                                     return;
                                 }
                             }
@@ -716,7 +859,8 @@ namespace RenriVel.Storage.Application
                                 foreach (var item in storageItems)
                                 {
                                     // when stored, it is assigned a proper folder id
-                                    item.AccountId = accountId;
+                                    if (item is IRepositoryItemWithAccount withAccount)
+                                        withAccount.AccountId = accountId;
                                     item.UniqueId = null; // otherwise we will get a constraint failure on [oid, account, uniqueId]
                                     item.VersionId = null;
                                 }
@@ -729,16 +873,23 @@ namespace RenriVel.Storage.Application
                                 item.DataObject.MoveFolderId = item.DataObject.FolderId;
                                 item.DataObject.FolderId = destinationFolder.dataObject.Oid;
                                 item.Folder = destinationFolder;
+                                if (additionalCategoryNamesToRemove != null)
+                                    item.DataObject.CategoryNames.ExceptWith(additionalCategoryNamesToRemove);
                             }
+
+                            this.AdditionalPreMoveActions(eventScope, folder1, items, destinationFolder);
 
                             if (destinationFolder.AccountFolder != folder1.AccountFolder)
                             {
-                                this.ItemRepository.Modify(eventScope, storageItems, new string[] { "folder", "account", "uniqueId", "versionId" });
+                                this.ItemRepository.Modify(eventScope, storageItems, additionalCategoryNamesToRemove != null ? new string[] { "folder", "account", "uniqueId", "versionId", "categoryNames" } : new string[] { "folder", "account", "uniqueId", "versionId" });
                             }
                             else
                             {
-                                this.ItemRepository.Modify(eventScope, storageItems, "folder");
+                                this.ItemRepository.Modify(eventScope, storageItems, additionalCategoryNamesToRemove != null ? new string[] { "folder", "categoryNames" } : new string[] { "folder" });
                             }
+
+                            if (synchronizer != null)
+                                synchronizer.PostMove(folder1, storageItems, destinationFolder);
 
                             // The destination's synchronizer is told of the new items only when it
                             // differs from the source's, since the source synchronizer already
@@ -1044,13 +1195,17 @@ namespace RenriVel.Storage.Application
         /// When the first subscriber comes in, the event chain begins, and stops when the last subscriber leaves.
         /// This way no unneeded notifications are created.
         /// </summary>
-        public void Activate()
+        public void Activate(bool visual = false)
         {
             // get the parent folder when this is a virtual folder
             Folder theFolder = GetFolderToActivate();
 
             lock (theFolder.instanceLock)
             {
+                // A visual activation (the folder is shown) moves the folder ahead in the sync queue.
+                if (visual && ItemSynchronizer != null && theFolder.IsPhysical)
+                    ItemSynchronizer.PrioritizeSync(theFolder);
+
                 // Only the first activation subscribes to repository events and starts the
                 // synchronizer; later calls just count.
                 if (Interlocked.Increment(ref activationCount) != 1)
@@ -1062,11 +1217,6 @@ namespace RenriVel.Storage.Application
                 ItemRepository.ModifyingItems += new EventHandler<ItemPropertyChangedEventArgs<TStorageItem>>(repository_ModifyingItems);
                 ItemRepository.ModifiedItems += new EventHandler<ItemPropertyChangedEventArgs<TStorageItem>>(repository_ModifiedItems);
 
-                if (ItemSynchronizer != null && theFolder.IsPhysical)
-                {
-                    ItemSynchronizer.Activate(theFolder);
-                }
-
                 ActivateInternal();
             }
         }
@@ -1074,23 +1224,21 @@ namespace RenriVel.Storage.Application
         /// <summary>
         /// Unsubscribes the collection for all inbound events.
         /// </summary>
-        public void Deactivate()
+        public void Deactivate(bool visual = false)
         {
             Folder theFolder = GetFolderToActivate();
 
             lock (theFolder.instanceLock)
             {
+                if (visual && ItemSynchronizer != null && theFolder.IsPhysical)
+                    ItemSynchronizer.DeprioritizeSync(theFolder);
+
                 var count = Interlocked.Decrement(ref activationCount);
                 // Only the last deactivation unsubscribes and clears the pending event stacks, so
                 // stale entries cannot pair with later repository events.
                 if (count == 0)
                 {
                     DeactivateInternal();
-
-                    if (ItemSynchronizer != null && theFolder.IsPhysical)
-                    {
-                        ItemSynchronizer.Deactivate(theFolder);
-                    }
 
                     ItemRepository.AddedItems -= new EventHandler<ItemEventArgs<TStorageItem>>(repository_AddedItems);
                     ItemRepository.RemovedItems -= new EventHandler<ItemEventArgs<TStorageItem>>(repository_RemovedItems);
@@ -1535,6 +1683,61 @@ namespace RenriVel.Storage.Application
         }
         #endregion
 
+        #region Categories
+        public virtual void AddItemsCategories(IReadOnlyList<TItem> items, IReadOnlyList<string> categoryNames)
+        {
+            UpdateItemsCategories(items, names => names.UnionWith(categoryNames));
+        }
+
+        public virtual void SetItemsCategories(IReadOnlyList<TItem> items, IReadOnlyList<string> categoryNames)
+        {
+            UpdateItemsCategories(items, names => { names.Clear(); names.UnionWith(categoryNames); });
+        }
+
+        public virtual void RemoveItemsCategories(IReadOnlyList<TItem> items, IReadOnlyList<string> categoryNames)
+        {
+            UpdateItemsCategories(items, names => names.ExceptWith(categoryNames));
+        }
+
+        public virtual void ClearItemsCategories(IReadOnlyList<TItem> items)
+        {
+            UpdateItemsCategories(items, names => names.Clear());
+        }
+
+        public virtual void RenameItemsCategory(IReadOnlyList<TItem> items, string oldCategoryName, string categoryName)
+        {
+            UpdateItemsCategories(items, names => { if (names.Remove(oldCategoryName)) names.Add(categoryName); });
+        }
+
+        /// <summary>
+        /// Changes the category names of the items, stores them and passes the change to the synchronizers.
+        /// </summary>
+        private void UpdateItemsCategories(IReadOnlyList<TItem> items, Action<ISet<string>> change)
+        {
+            if (items.Count == 0)
+                return;
+
+            var fields = new[] { "categoryNames" };
+            var itemsToModify = new ItemsToModify(items);
+            using (EventScope eventScope = new EventScope())
+            {
+                foreach (var item in items)
+                    change(item.DataObject.CategoryNames);
+                ItemRepository.Modify(eventScope, itemsToModify.StorageItems, fields);
+            }
+            SynchronizeModify(itemsToModify, fields);
+        }
+
+        /// <summary>
+        /// Gets a query condition matching the items with the given persistent ids (see <see cref="Item{TItem, TStorageItem}.GetPersistentId"/>).
+        /// Collections whose items are found again by persistent id override this.
+        /// </summary>
+        public virtual QueryCondition GetItemsByPersistentIdsQuery(List<string> persistentItemIds)
+        {
+            throw new NotSupportedException();
+        }
+        #endregion
+
         #region Item Modification Support
         /// <summary>
         /// Provides a way of storing current and modified items for preparation of MIME writers and preparsers.
@@ -1644,6 +1847,6 @@ namespace RenriVel.Storage.Application
         /// <param name="items">items that are part of "folder"</param>
         /// <param name="synchronizer">synchronizer object of folder above</param>
         /// <param name="storageItems">storage items associated with items (see method ExecutePerFolder)</param>
-        protected delegate void PerFolderAction(Folder folder, IEnumerable<TItem> items, IItemSynchronizer<TStorageItem> synchronizer, IEnumerable<TStorageItem> storageItems);
+        protected delegate void PerFolderAction(Folder folder, IReadOnlyList<TItem> items, IItemSynchronizer<TStorageItem> synchronizer, IEnumerable<TStorageItem> storageItems);
     }
 }

@@ -11,7 +11,7 @@ namespace RenriVel.Storage.Application
 	/// <summary>
 	/// A read-only IItemCollection implementation that is a sorted view over an ItemCollection. Used to present data in the UI.
 	/// </summary>
-	public sealed class ItemCollectionView<TItem, TStorageItem> : IItemCollectionView<TItem> where TItem : Item<TItem, TStorageItem>, new() where TStorageItem : IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem
+	public sealed class ItemCollectionView<TItem, TStorageItem> : IItemCollectionView<TItem> where TItem : Item<TItem, TStorageItem>, new() where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
 	{
 		private readonly Folder folder;
 		private readonly ItemCollection<TItem, TStorageItem> items;

@@ -13,6 +13,11 @@ namespace RenriVel.Storage.Application
         public readonly ItemUpdateOperation Operation;
         public readonly List<string> Fields;
 
+        public ItemUpdateAction(IEnumerable<string> fields)
+            : this(null, ItemUpdateOperation.Update, fields)
+        {
+        }
+
         public ItemUpdateAction(object updatedObject, ItemUpdateOperation operation, IEnumerable<string> fields)
         {
             this.UpdatedObject = updatedObject;

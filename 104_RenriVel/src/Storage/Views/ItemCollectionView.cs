@@ -19,7 +19,7 @@ namespace RenriVel.Storage.Views
     /// <typeparam name="TStorageItem"></typeparam>
     public class ItemCollectionView<TItem, TStorageItem> : BaseCollectionView<TItem>
         where TItem : Item<TItem, TStorageItem>, new ()
-        where TStorageItem : class, IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem
+        where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
     {
         #region Private Fields
 

@@ -10,7 +10,7 @@ namespace RenriVel.Storage.Application.Categories
     /// </summary>
     public abstract class CategorizableItem<TItem, TStorageItem> : Item<TItem, TStorageItem>, ICategorizableItem
         where TItem : CategorizableItem<TItem, TStorageItem>, new()
-        where TStorageItem : class, IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem, ICategorizableRepositoryItem
+        where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
     {
         #region Private Fields: Behavioral
 

@@ -10,7 +10,7 @@ namespace RenriVel.Storage.Application.Categories
 	/// </summary>
 	public class CategoryRelationItem<TItem, TStorageItem> : ICategoryRelation
 		where TItem : Item<TItem, TStorageItem>, ICategorizableItem, new()
-		where TStorageItem : class, IRepositoryItemWithFolder, IRepositoryItemWithAccount, ISynchronizableRepositoryItem, ICategorizableRepositoryItem
+		where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
 	{
 		internal TItem parentItem;
 		internal CategoryRelation dataObject;

@@ -10,7 +10,7 @@ namespace RenriVel.Storage.Application.Categories
 	/// </summary>
 	public class ItemCategoryRelationsCollection<TItem, TStorageItem> : ICollection<ICategoryRelation>
 		where TItem : CategorizableItem<TItem, TStorageItem>, new()
-		where TStorageItem : class, Data.IRepositoryItemWithFolder, Data.IRepositoryItemWithAccount, Data.ISynchronizableRepositoryItem, Data.ICategorizableRepositoryItem
+		where TStorageItem : class, Data.IRepositoryItemWithFolder, Data.ICategorizableRepositoryItem
 	{
 		protected TItem parentItem;
 		internal Dictionary<Data.RepositoryItem, ICategoryRelation> items = new Dictionary<Data.RepositoryItem, ICategoryRelation>();
