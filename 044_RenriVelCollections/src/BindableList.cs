@@ -9,7 +9,7 @@ namespace RenriVel.Collections
     /// follows its changes through CollectionChanged. A list built over an existing IList edits
     /// that list in place.
     /// </summary>
-    public class BindableList<T> : BindingList<T>, IBindableList, INotifyCollectionChanged<T>
+    public class BindableList<T> : BindingList<T>, IBindableList<T>
     {
         public BindableList()
         {

@@ -17,7 +17,6 @@ using RenriVel.Utils.Data.Dumping;
 using RenriVel.Utils.Security;
 using RenriVel.Utils.Win32;
 using RenriVel.VObject;
-using Polyfill.Buffers.Secret;
 
 namespace RenriVel.Protocols.OnlineMeeting.OnlineMeetingManager;
 

@@ -15,7 +15,6 @@ using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 using RenriVel.Authentication;
-using Polyfill.Buffers.Secret;
 
 namespace RenriVel.Protocols.OnlineMeeting.OnlineMeetingManager
 {

@@ -19,7 +19,7 @@ namespace RenriVel.Storage.Application
 	/// </summary>
 	public abstract class Item<TItem, TStorageItem> : IComparable<TItem>, IComparable
 		where TItem : Item<TItem, TStorageItem>, new()
-		where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
+		where TStorageItem : IRepositoryItemWithFolder, ICategorizableRepositoryItem
     {
         #region Private Fields: Behavioral
 

@@ -30,7 +30,7 @@ namespace RenriVel.Storage.Application
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
     public abstract class ItemCollection<TItem, TStorageItem> : IItemCollection<TItem>
 		where TItem : Item<TItem, TStorageItem>, new()
-		where TStorageItem : class, IRepositoryItemWithFolder, ICategorizableRepositoryItem
+		where TStorageItem : IRepositoryItemWithFolder, ICategorizableRepositoryItem
 	{
 		/// <summary>
         /// Folder object that owns this collection
@@ -79,7 +79,15 @@ namespace RenriVel.Storage.Application
         /// </summary>
         /// <param name="storageItem">Storage item.</param>
         /// <returns>Strongly-typed item object.</returns>
-        protected internal abstract TItem CreateItemObject(TStorageItem storageItem);
+        protected internal virtual TItem CreateItemObject(TStorageItem storageItem)
+        {
+            // The parameterless constructor binds the item to AllEnabledItems; it is then bound to
+            // the storage item and the folder that holds it.
+            var item = new TItem();
+            item.DataObject = storageItem;
+            item.Folder = GetItemFolder(storageItem);
+            return item;
+        }
 
         /// <summary>
         /// Gets the type of the items this collection holds.

@@ -8,16 +8,13 @@ namespace RenriVel.Storage.Application {
     public interface IItemCreation<TItem, TStorageItem> : IItemPlaceholderCreation<TItem>
         where TItem : Item<TItem, TStorageItem>, IItemCreation<TItem, TStorageItem>, new()
         where TStorageItem : IRepositoryItemWithFolder, ICategorizableRepositoryItem {
-        /// <summary>
-        /// Wraps an existing storage item that lives in folder.
-        /// </summary>
-        static abstract TItem Create(Folder folder, TStorageItem storageItem);
+        // Each item type wraps an existing storage item that lives in folder with its own
+        // "public static TItem Create(Folder folder, TStorageItem storageItem)" (net48 has no
+        // static abstract interface members).
     }
 
     public interface IItemPlaceholderCreation<TItem> {
-        /// <summary>
-        /// Creates an item with no stored data behind it.
-        /// </summary>
-        static abstract TItem CreatePlaceholder();
+        // Each item type creates an item with no stored data behind it with its own
+        // "public static TItem CreatePlaceholder()".
     }
 }
