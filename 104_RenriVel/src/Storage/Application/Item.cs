@@ -134,7 +134,7 @@ namespace RenriVel.Storage.Application
 		/// Is the folder containing the items in memory.
 		/// </summary>
 		/// <value>Is the folder containing the items in memory.</value>
-		public Folder Folder
+		public virtual Folder Folder
 		{
 			get
 			{
