@@ -17,7 +17,7 @@ namespace RenriVel.Storage.Application
 	/// <summary>
 	/// Represents an application item that is stored in a specific <see cref="Folder"/>.
 	/// </summary>
-	public abstract class Item<TItem, TStorageItem> : IComparable<TItem>, IComparable
+	public abstract class Item<TItem, TStorageItem> : IComparable<TItem>, IComparable, ICategorizableItem
 		where TItem : Item<TItem, TStorageItem>, new()
 		where TStorageItem : IRepositoryItemWithFolder, ICategorizableRepositoryItem
     {
@@ -57,6 +57,16 @@ namespace RenriVel.Storage.Application
 		/// Gets the category names of the underlying data object.
 		/// </summary>
 		public virtual ISynchronizedSet<string> CategoryNames => (ISynchronizedSet<string>)dataObject.CategoryNames;
+
+		/// <summary>
+		/// Gets the item type the categories of this item belong to: the type of its folder's collection.
+		/// </summary>
+		public virtual ItemType CategoryParentType => Items.ItemType;
+
+		/// <summary>
+		/// Gets the account whose categories this item uses.
+		/// </summary>
+		public virtual IAccount CategoryAccount => Account;
 
 		/// <summary>
 		/// Gets the id that identifies this item across folders and sessions (undo, indexes).

@@ -17,7 +17,7 @@ namespace RenriVel.Storage.Application.Mail
 	/// A mail message stored in a folder: wraps the stored message (<see cref="IMailRepositoryItem"/>)
 	/// with its envelope, MIME structure, flags, dates and categories.
 	/// </summary>
-	public class MailItem : Categories.CategorizableItem<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem
+	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem
 	{
 		/// <summary>Wraps a stored message of folder.</summary>
 		public MailItem(Folder folder, IMailRepositoryItem dataObject)
@@ -40,11 +40,9 @@ namespace RenriVel.Storage.Application.Mail
 		/// <summary>The mail account the message belongs to, null when its account holds no mail.</summary>
 		public IAccountWithFolder GetMailAccount() => Folder?.Account;
 
-		public override CategoryParentTypes CategoryParentType => CategoryParentTypes.Email;
-
 		public ulong Oid => dataObject.Oid;
 
-		public string AccountId => dataObject.AccountId;
+		public override string AccountId => dataObject.AccountId;
 
 		public IMailEnvelope Envelope => dataObject.Envelope;
 
