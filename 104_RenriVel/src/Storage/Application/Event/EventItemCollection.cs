@@ -11,14 +11,17 @@ namespace RenriVel.Storage.Application.Event
 {
 	public class EventItemCollection : ScheduleItemCollection<EventItem>
 	{
-		internal EventItemCollection(Folder folder) : base(folder, FolderType.Event, RepositoryFactory.EventRepository) { }
+		internal EventItemCollection(Folder folder) : base(folder, FolderType.Event,
+			folder.ItemRepositories.EventRepository ?? throw new InvalidOperationException($"Folder {folder.DisplayPath} does not have events repository.")) { }
+
+		public override ItemType ItemType => ItemType.Event;
 
 		protected internal  override EventItem CreateItemObject(IScheduleRepositoryItem storageItem)
 		{
 			return new EventItem(Folder.GetFolderObjectByOid(storageItem.FolderId), storageItem);
 		}
 
-		protected internal override EventItem CreateVirtualObject(EventItem parentItem, DateTime recurrenceId)
+		protected internal EventItem CreateVirtualObject(EventItem parentItem, DateTime recurrenceId)
 		{
 			return new EventItem(parentItem, recurrenceId, parentItem.StartTimeZone);
 		}
@@ -50,7 +53,7 @@ namespace RenriVel.Storage.Application.Event
 			return e;
 		}
 
-		public override void RemoveScheduleObject(IEnumerable<IScheduleObject> items)
+		public override void RemoveScheduleObject(IEnumerable<IScheduleObject> items, bool addExceptions)
 		{
 			List<EventItem> itemsToRemove = new List<EventItem>();
 			foreach (IScheduleObject o in items)
@@ -59,13 +62,13 @@ namespace RenriVel.Storage.Application.Event
 				itemsToRemove.Add(o as EventItem);
 			}
 
-			RemoveRange(itemsToRemove, false, false);
+			RemoveRange(itemsToRemove, System.Threading.CancellationToken.None, false, addExceptions);
 		}
 
-		public override void RemoveScheduleObject(IScheduleObject item)
+		public void RemoveScheduleObject(IScheduleObject item)
 		{
 			// Wraps the single item in an array so both overloads share one removal path.
-			RemoveScheduleObject(new IScheduleObject[] { item });
+			RemoveScheduleObject(new IScheduleObject[] { item }, false);
 		}
 	}
 }
