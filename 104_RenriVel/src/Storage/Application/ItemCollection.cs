@@ -189,8 +189,18 @@ namespace RenriVel.Storage.Application
                 Synchronize();
                 // The count follows the folder query after a background synchronize start, so it
                 // can change on later reads.
-                return (int)this.ItemRepository.GetCount(this.folder.Query);
+                return (int)this.ItemRepository.GetCount(this.folder.Query?.Condition);
             }
+        }
+
+        /// <summary>
+        /// Gets the number of items in the collection that also match <paramref name="condition"/>.
+        /// </summary>
+        public int GetCount(QueryCondition? condition)
+        {
+            Synchronize();
+            QueryCondition? folderCondition = this.folder.Query?.Condition;
+            return (int)this.ItemRepository.GetCount(folderCondition == null ? condition : BooleanQuery.MatchAll(folderCondition, condition));
         }
 
 		/// <summary>
@@ -343,9 +353,9 @@ namespace RenriVel.Storage.Application
 
                     var added = ItemRepository.Add<TStorageItem>(
                         eventScope,
-                        new TStorageItem[] { this.CreateStorageObject(item) },
-                        storeCallback
+                        new TStorageItem[] { this.CreateStorageObject(item) }
                         );
+                    storeCallback?.Invoke(added);
 
                     foreach (var addedStorage in added)
                     {
