@@ -6,6 +6,7 @@ using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Query;
 using RenriVel.Storage.Schedule.Data;
 
 namespace RenriVel.Storage.Views;

@@ -5,7 +5,6 @@ using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Attachment;
 using RenriVel.Storage.Attachment.Data;
-using RenriVel.Storage.Attachment.Entities;
 using RenriVel.Storage.Data;
 using System;
 using System.IO;

@@ -17,8 +17,6 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
-using RenriVel.Threading;
-using RenriVel.Utils.Monads;
 using RenriVel.Utils.Text;
 using RenriVel.Resources;
 

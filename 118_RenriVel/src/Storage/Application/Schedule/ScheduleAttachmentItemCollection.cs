@@ -1,6 +1,5 @@
 using RenriVel.Attachments;
 using RenriVel.Storage.Application.Attachment;
-using RenriVel.Storage.Application.Folders;
 using RenriVel.Storage.Schedule.Data;
 
 namespace RenriVel.Storage.Application.Schedule;

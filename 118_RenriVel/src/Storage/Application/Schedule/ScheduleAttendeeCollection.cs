@@ -1,6 +1,5 @@
 using RenriVel.Schedule.Attendee;
 using System.Collections;
-using RenriVel.Storage.Application.Folders;
 using RenriVel.Storage.Schedule.Data;
 
 namespace RenriVel.Storage.Application.Schedule;

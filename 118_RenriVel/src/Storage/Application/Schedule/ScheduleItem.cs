@@ -1,6 +1,5 @@
 using RenriVel.Attachments;
 using RenriVel.Collections;
-using RenriVel.Resources.MailLib.Accounts;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Itip;
@@ -15,18 +14,14 @@ using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Schedule.Query;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Storage.Application.Task;
-using RenriVel.Storage.Query.Sorting;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
 using RenriVel.VObject;
-using RenriVel.VObject.CalendarData;
 using RenriVel.VObject.CalendarComponents;
-using RenriVel.VObject.Parameters;
 using RenriVel.Accounts;
 using System.Collections;
 using RenriVel.Storage;
 using System.Linq;
-using RenriVel.Accounts.Application;
 
 namespace RenriVel.Storage.Application.Schedule;
 
