@@ -12,6 +12,14 @@ namespace RenriVel.Schedule
         /// <summary>
         /// The maximum.
         /// </summary> 
-        Maximum
+        Maximum,
+        /// <summary>
+        /// The item's own calendar component.
+        /// </summary>
+        Component,
+        /// <summary>
+        /// The item's component merged with those of its other occurrences (the series).
+        /// </summary>
+        Graph
     }
 }
