@@ -805,7 +805,7 @@ namespace RenriVel.Storage.Application
         }
 
         /// <summary>
-        /// Moves one or more items to another folder using <see cref="IItemSynchronizer.Move(Folder, IEnumerable{TStorageItem}, Folder)"/>.
+        /// Moves one or more items to another folder using the synchronizer's PreMove and PostMove.
         /// </summary>
         /// <param name="itemsToMove">Items to be moved.</param>
         /// <param name="destinationFolder">Destination folder.</param>
@@ -951,7 +951,7 @@ namespace RenriVel.Storage.Application
                 foreach (var item in itemsListList)
                 {
                     var icol = (ItemCollection<TItem, TStorageItem>)item.Key.GetItems<TItem>();
-                    icol.ItemSynchronizer.PrefetchItems(item.Key, item.Value, prefetchType, priority, e =>
+                    icol.ItemSynchronizer.PrefetchItems(item.Key, item.Value, prefetchType, priority, CancellationToken.None, e =>
                     {
                         if (Interlocked.Decrement(ref completedCounter) == 0)
                         {
