@@ -17,7 +17,7 @@ namespace RenriVel.Storage.Application
 	/// <summary>
 	/// Represents an application item that is stored in a specific <see cref="Folder"/>.
 	/// </summary>
-	public abstract class Item<TItem, TStorageItem> : IComparable<TItem>, IComparable, ICategorizableItem
+	public abstract class Item<TItem, TStorageItem> : IComparable<TItem>, IComparable, ICategorizableItem, IInternalUpdatableItem
 		where TItem : Item<TItem, TStorageItem>, new()
 		where TStorageItem : IRepositoryItemWithFolder, ICategorizableRepositoryItem
     {
@@ -516,12 +516,20 @@ namespace RenriVel.Storage.Application
 
         protected virtual ItemUpdateAction CreateItemUpdateAction(object obj, ItemUpdateOperation operation, IEnumerable<string> fields)
         {
-            return obj is TItem && operation == ItemUpdateOperation.Update ? CreateItemUpdateAction(fields) : new ItemUpdateAction(obj, operation, fields);
+            return obj == (object)this && operation == ItemUpdateOperation.Update ? CreateItemUpdateAction(fields) : new ItemUpdateAction(obj, operation, fields);
         }
 
         protected virtual ItemUpdateAction CreateItemUpdateAction(IEnumerable<string> fields)
         {
-            return new ItemUpdateAction(this, ItemUpdateOperation.Update, fields);
+            return new ItemUpdateAction(fields);
+        }
+
+        /// <summary>
+        /// Records a set of <paramref name="fieldNames"/> of this item as modified.
+        /// </summary>
+        public void UpdateField(params string[] fieldNames)
+        {
+            UpdateField(this, fieldNames);
         }
 
         /// <summary>
@@ -633,7 +641,8 @@ namespace RenriVel.Storage.Application
 		/// <param name="action">The action to apply.</param>
 		protected virtual void Modify(ItemUpdateAction action)
 		{
-			if (action.UpdatedObject is TItem || ModifyThisObject(action))
+			// Field actions made by CreateItemUpdateAction(fields) name no object: they update this item.
+			if (action.UpdatedObject == null || action.UpdatedObject is TItem || ModifyThisObject(action))
 			{
                 // An unsaved object (oid 0) only changes in memory. It is written when first
                 // stored, so no Modify is sent to the repository.
