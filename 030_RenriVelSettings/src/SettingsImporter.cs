@@ -1,6 +1,6 @@
 using System;
 using System.Buffers;
-using System.Buffers.Secret;
+using static System.Buffers.Secret;
 using System.Collections.Generic;
 using System.Collections.Immutable;
 using System.ComponentModel;
