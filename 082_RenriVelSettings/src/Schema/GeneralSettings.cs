@@ -700,11 +700,17 @@ namespace RenriVel.Settings.Schema
         }
 
         /// <summary>
-        /// The schema value type of a key, e.g. "core:boolType"; an unknown key reads as a string.
+        /// The schema value type of a key, e.g. "core:boolType"; an unknown key throws, as in
+        /// XSDProvider.
         /// </summary>
         public static string GetSettingValueType(string key)
         {
-            return SettingValueTypes.TryGetValue(key, out string type) ? type : "core:stringType";
+            if (!SettingValueTypes.TryGetValue(key, out string type))
+            {
+                throw new ArgumentException($"Setting with name '{key}' not found ");
+            }
+
+            return type;
         }
 
         public static bool IsEmSyncSettingKey(string key)
