@@ -135,7 +135,7 @@ namespace RenriVel.Settings
             // disposes the store.
             if (userVersion > HeadUserVersion)
             {
-                throw new DatabaseHasNewerVersionException(HeadUserVersion, userVersion);
+                throw new DatabaseHasNewerVersionException(HeadUserVersion, userVersion, null);
             }
 
             // A new or unversioned store starts here and passes through every later step in turn.
@@ -335,7 +335,7 @@ namespace RenriVel.Settings
             {
                 this.EmailForRepliesAndForwardsOptions = useMainEmailAddressOfAccount
                     ? EmailForRepliesAndForwardsOption.MainEmailAddress
-                    : EmailForRepliesAndForwardsOption.EmailAddressMessageSentTo;
+                    : EmailForRepliesAndForwardsOption.RecipientEmailAddress;
                 this.store.DeleteValue("UseMainEmailAddressOfAccountForReplyAndForward");
             }
 
