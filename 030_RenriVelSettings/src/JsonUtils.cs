@@ -57,7 +57,7 @@ namespace RenriVel.Settings
                 (byte)'\r',
                 (byte)'\n'
             };
-            buffer = buffer.TrimStart(trimChars);
+            while (!buffer.IsEmpty && Array.IndexOf(trimChars, buffer[0]) >= 0) buffer = buffer.Slice(1);
 
             // Empty or whitespace-only input yields null rather than an empty list, so callers can
             // tell "nothing stored" apart from "[]".
@@ -94,7 +94,7 @@ namespace RenriVel.Settings
                 (byte)'\r',
                 (byte)'\n'
             };
-            buffer = buffer.TrimStart(trimChars);
+            while (!buffer.IsEmpty && Array.IndexOf(trimChars, buffer[0]) >= 0) buffer = buffer.Slice(1);
 
             if (buffer.IsEmpty)
             {
