@@ -1,4 +1,4 @@
-namespace InternetProtocol { using RenriVel; using RenriVel.Accounts; using RenriVel.Accounts.AutoDiscover; using RenriVel.BackupRestore; using RenriVel.Boxes; using RenriVel.Categories; using RenriVel.Checkups; using RenriVel.Drawing; using RenriVel.Exporters.Settings; using RenriVel.Filters.Sieve; using RenriVel.Import.Pst; using RenriVel.Jabber; using RenriVel.Licensing; using RenriVel.Logging; using RenriVel.Mail; using RenriVel.Reminders; using RenriVel.Schedule; using RenriVel.Security; using RenriVel.Security.CertificateStorage; using RenriVel.Settings; using RenriVel.Storage.Query.TextConversion; using RenriVel.UI; using RenriVel.UI.Commands; using RenriVel.UI.Mail; using Microsoft.Win32; using System; using System.Collections; using System.Collections.Generic; using System.ComponentModel; using System.Diagnostics.CodeAnalysis; using System.Drawing; using System.IO; using System.Security.Cryptography; using System.Text; using System.Threading; using System.Threading.Tasks; 
+namespace InternetProtocol { using RenriVel; using RenriVel.Accounts; using RenriVel.Accounts.AutoDiscover; using RenriVel.Categories; using RenriVel.Exporters.Settings; using RenriVel.Filters.Sieve; using RenriVel.Import.Pst; using RenriVel.Jabber; using RenriVel.Licensing; using RenriVel.Logging; using RenriVel.Mail; using RenriVel.Reminders; using RenriVel.Schedule; using RenriVel.Security; using RenriVel.Security.CertificateStorage; using RenriVel.Settings; using RenriVel.Storage.Query.TextConversion; using RenriVel.UI; using RenriVel.UI.Commands; using RenriVel.UI.Mail; using Microsoft.Win32; using System; using System.Collections; using System.Collections.Generic; using System.ComponentModel; using System.Diagnostics.CodeAnalysis; using System.Drawing; using System.IO; using System.Security.Cryptography; using System.Text; using System.Threading; using System.Threading.Tasks; 
  public interface IMailInfo
 {
     public RenriVel.Mail.MailView View{ get; }
@@ -163,7 +163,7 @@ Unknown
 }
 
 
-namespace RenriVel.Security.CertificateStorage { using System; using System.Collections.Generic; using System.Globalization; using System.IO; using System.Linq; using System.Text; using System.Threading; using System.Threading.Tasks; using RenriVel.Storage.Application.Mail; using RenriVel.Security; using RenriVel.Utilities.Core;
+namespace RenriVel.Security.CertificateStorage { using System; using System.Collections.Generic; using System.Globalization; using System.IO; using System.Linq; using System.Text; using System.Threading; using System.Threading.Tasks; using RenriVel.Storage.Application.Mail; using RenriVel.Security;
 public interface ICertificateStorageClient
 {
     /// <summary>
@@ -245,7 +245,7 @@ In10Minutes = 10
 }
 
 
-namespace RenriVel.Storage.Query.TextConversion { using System; using System.Collections.Generic; using RenriVel.Storage.Application; using RenriVel.Storage.Schema; using RenriVel.Utilities.Core; 
+namespace RenriVel.Storage.Query.TextConversion { using System; using System.Collections.Generic; using RenriVel.Storage.Application; 
 
 
 }
