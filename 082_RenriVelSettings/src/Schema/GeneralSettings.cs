@@ -675,6 +675,15 @@ namespace RenriVel.Settings.Schema
             ["toolStripItems_formSendMail"] = "core:stringType",        };
 
         /// <summary>
+        /// Keys that describe sync state itself (Settings never flags a change of them); they do
+        /// not sync.
+        /// </summary>
+        private static readonly HashSet<string> SyncStateKeys = new HashSet<string>(StringComparer.Ordinal)
+        {
+            "IsModifiedOnClient", "SyncServerVersion", "SyncServerId", "EmSyncPayloadFormatVersion",
+        };
+
+        /// <summary>
         /// Settings that are editable whatever their allow-edit flag says. The catalogue marks none.
         /// </summary>
         public static readonly HashSet<string> AlwaysEditableSettings = new HashSet<string>(StringComparer.Ordinal);
@@ -696,7 +705,7 @@ namespace RenriVel.Settings.Schema
 
         public static IEnumerable<string> GetEmSyncSettingKeys()
         {
-            return SettingValueTypes.Keys;
+            return SettingValueTypes.Keys.Where(IsEmSyncSettingKey);
         }
 
         /// <summary>
@@ -715,7 +724,7 @@ namespace RenriVel.Settings.Schema
 
         public static bool IsEmSyncSettingKey(string key)
         {
-            return SettingValueTypes.ContainsKey(key);
+            return SettingValueTypes.ContainsKey(key) && !SyncStateKeys.Contains(key);
         }
 
         public static bool IsDravaNorSettingKey(string key)
