@@ -84,6 +84,11 @@ namespace Sharp.Xmpp.Client
         public event EventHandler<FileTransferAbortedEventArgs> FileTransferAborted;
         public event EventHandler<FileTransferProgressEventArgs> FileTransferProgress;
         public event EventHandler<ChatStateChangedEventArgs> ChatStateChanged;
+        /// <summary>Every stanza read, before the client handles it (used by the stubs/jabber-net stand-in).</summary>
+        public event Action<XmlElement> StanzaReceived;
+
+        /// <summary>Writes a raw stanza to the stream (used by the stubs/jabber-net stand-in).</summary>
+        public void SendStanza(string xml) => Write(xml);
 
         /// <summary>Connects, secures and (unless skipAuthentication) signs in, binds the resource and loads the server's features.</summary>
         public void Connect(CancellationToken cancellationToken, string resource = null, bool skipAuthentication = false, bool skipExtensions = false)
@@ -257,6 +262,7 @@ namespace Sharp.Xmpp.Client
 
         void Dispatch(XmlElement e)
         {
+            StanzaReceived?.Invoke(e);
             switch (e.LocalName)
             {
                 case "iq":
