@@ -19,14 +19,21 @@ namespace bedrock.net
     }
 }
 
-namespace bedrock.util
-{
-}
-
 namespace stringprep.steps
 {
     public class ProhibitedCharacterException : ArgumentException
     {
         public ProhibitedCharacterException(string message) : base(message) { }
+    }
+}
+
+namespace bedrock.util
+{
+    /// <summary>Source-revision marker attribute; carries the string only.</summary>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
+    public class SVNAttribute : Attribute
+    {
+        public SVNAttribute(string id) { ID = id; }
+        public string ID { get; }
     }
 }

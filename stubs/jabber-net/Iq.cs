@@ -345,3 +345,25 @@ namespace jabber.protocol.x
         public Field AddField(string var) { var f = new Field(OwnerDocument) { Var = var }; AppendChild(f); return f; }
     }
 }
+
+namespace jabber.protocol.rsm
+{
+    /// <summary>Result set management (XEP-0059) paging element.</summary>
+    public class Set : Element
+    {
+        public const string NS = "http://jabber.org/protocol/rsm";
+        public Set(XmlDocument doc) : base("set", NS, doc) { }
+        public int Max { get => int.TryParse(GetElem("max"), out var m) ? m : -1; set => SetElem("max", value.ToString()); }
+        public string After { get => GetElem("after"); set => SetElem("after", value); }
+        public string Before { get => GetElem("before"); set => SetElem("before", value); }
+    }
+}
+
+namespace jabber.protocol.oauth
+{
+    /// <summary>The SASL mechanism names the client's OAuthAccessToken/OAuthApiKey sign-in uses.</summary>
+    public static class OAuthMechanisms
+    {
+        public const string FacebookPlatform = "X-FACEBOOK-PLATFORM", MessengerOAuth2 = "X-MESSENGER-OAUTH2";
+    }
+}

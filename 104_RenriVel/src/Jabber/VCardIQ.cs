@@ -1,4 +1,5 @@
 using jabber.protocol.client;
+using jabber.protocol.iq;
 using System.Xml;
 
 namespace RenriVel.Jabber

@@ -2,6 +2,7 @@ using System.Xml;
 using bedrock.util;
 using jabber;
 using jabber.protocol.client;
+using jabber.protocol.iq;
 
 namespace RenriVel.Protocols.Jabber
 {
