@@ -1,3 +1,5 @@
+using System.Buffers;
+
 namespace RenriVel.Protocols.Matrix.Encryption;
 
 /// <summary>
