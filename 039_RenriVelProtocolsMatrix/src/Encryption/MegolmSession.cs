@@ -34,7 +34,7 @@ public class MegolmSession
 		writer.WriteTag(2, 2);
 		writer.WriteLengthPrefixedBytes(cipherText);
 		byte[] body = [MessageVersion, .. writer.ToArray()];
-		byte[] withMac = [.. body, .. CryptoUtility.HmacSha256(macKey, body)[..MacLength]];
+		byte[] withMac = [.. body, .. CryptoUtility.HmacSha256(macKey, body).AsSpan(0, MacLength).ToArray()];
 
 		var signature = new byte[SignatureLength];
 		Ed25519.Sign(SessionKey.PrivateKey, 0, withMac, 0, withMac.Length, signature, 0);
@@ -46,12 +46,12 @@ public class MegolmSession
 	{
 		if (message.Length < 1 + MacLength + SignatureLength || message[0] != MessageVersion)
 			throw new FormatException("Not a Megolm message");
-		var withMac = message[..^SignatureLength];
+		var withMac = message.AsSpan()[..^SignatureLength].ToArray();
 		if (!Ed25519.Verify(message, message.Length - SignatureLength, SessionKey.PublicKey, 0, withMac, 0, withMac.Length))
 			throw new InvalidOperationException("Bad Megolm message signature");
-		var body = withMac[..^MacLength];
+		var body = withMac.AsSpan()[..^MacLength].ToArray();
 
-		var reader = new ProtobufReader(body[1..]);
+		var reader = new ProtobufReader(body.AsSpan()[1..].ToArray());
 		uint index = 0;
 		byte[] cipherText = [];
 		while (!reader.End)
@@ -69,7 +69,7 @@ public class MegolmSession
 			throw new InvalidOperationException($"Megolm message index {index} is before the session's first known index {SessionKey.Ratchet.CurrentIndex}");
 		SessionKey.Ratchet.AdvanceRatchetTo(index);
 		var (aesKey, macKey, iv) = DeriveKeys(SessionKey.Ratchet.Ratchets);
-		if (!CryptoUtility.HmacSha256(macKey, body)[..MacLength].AsSpan().SequenceEqual(withMac[^MacLength..]))
+		if (!CryptoUtility.HmacSha256(macKey, body).AsSpan(0, MacLength).SequenceEqual(withMac.AsSpan()[^MacLength..]))
 			throw new InvalidOperationException("Bad Megolm message MAC");
 		return Encoding.UTF8.GetString(CryptoUtility.AesCbc(aesKey, iv, cipherText, false));
 	}
@@ -78,6 +78,6 @@ public class MegolmSession
 	private static (byte[] AesKey, byte[] MacKey, byte[] Iv) DeriveKeys(byte[] ratchet)
 	{
 		var keys = CryptoUtility.HKDF(Array.Empty<byte>(), ratchet, Encoding.UTF8.GetBytes("MEGOLM_KEYS"), 80);
-		return (keys[..32], keys[32..64], keys[64..80]);
+		return (keys.AsSpan()[..32].ToArray(), keys.AsSpan()[32..64].ToArray(), keys.AsSpan()[64..80].ToArray());
 	}
 }

@@ -19,8 +19,8 @@ public class OlmMessage
 	{
 		if (data.Length < 1 + MacLength)
 			throw new FormatException("Olm message too short");
-		var body = data[..^MacLength];
-		var reader = new ProtobufReader(body[1..]);
+		var body = data.AsSpan()[..^MacLength].ToArray();
+		var reader = new ProtobufReader(body.AsSpan()[1..].ToArray());
 		byte[] ratchetKey = [], cipherText = [];
 		uint chainIndex = 0;
 		while (!reader.End)
@@ -40,7 +40,7 @@ public class OlmMessage
 			RatchetKey = ratchetKey,
 			ChainIndex = chainIndex,
 			CipherText = cipherText,
-			Mac = data[^MacLength..],
+			Mac = data.AsSpan()[^MacLength..].ToArray(),
 			RawMessageWithoutMac = body,
 		};
 	}
@@ -62,7 +62,7 @@ public class OlmPreKeyMessage
 	{
 		if (data.Length < 1)
 			throw new FormatException("Olm pre-key message too short");
-		var reader = new ProtobufReader(data[1..]);
+		var reader = new ProtobufReader(data.AsSpan()[1..].ToArray());
 		byte[] oneTimeKey = [], baseKey = [], identityKey = [], message = [];
 		while (!reader.End)
 		{

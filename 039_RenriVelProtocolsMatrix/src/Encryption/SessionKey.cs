@@ -79,9 +79,9 @@ public class SessionKey
         {
             // All four ratchet parts come from the same 32 random bytes, told apart only by their
             // index byte 0 to 3.
-            var ratchet = CryptoUtility.HmacSha256(secureRandom, [i]);
+            var part = CryptoUtility.HmacSha256(secureRandom, [i]);
             
-            ratchets[i] = ratchet;
+            ratchets[i] = part;
         }
         
         var keyPair = KeysGenerator.GenerateEd25519KeyPair();
