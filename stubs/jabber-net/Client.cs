@@ -148,6 +148,7 @@ namespace jabber.client
     public delegate void RosterItemHandler(object sender, Item ri);
     public delegate void SubscriptionHandler(RosterManager manager, Item ri, Presence pres);
     public delegate void UnsubscriptionHandler(RosterManager manager, Presence pres, ref bool remove);
+    public delegate bool RegisterInfoHandler(object sender, Register register);
 
     /// <summary>The user's credentials as the client signs in with them.</summary>
     public class ClientCredential
@@ -180,8 +181,8 @@ namespace jabber.client
         public event IQHandler OnIQ;
         public event ProtocolHandler OnAuthError;
         public event ObjectHandler OnLoginRequired;
-        public event IqCB OnRegisterInfo;
-        public event IqCB OnRegistered;
+        public event RegisterInfoHandler OnRegisterInfo;
+        public event IQHandler OnRegistered;
 
         public void SetDiagnosticLog(StringBuilder log) { diagnosticLog = log; }
 
@@ -291,11 +292,25 @@ namespace jabber.client
             Write(iq);
         }
 
-        /// <summary>Asks the server for its registration form (OnRegisterInfo gets the answer).</summary>
+        /// <summary>In-band registration (XEP-0077): fetches the form, lets OnRegisterInfo fill it in, and when
+        /// that answers true sends it back; OnRegistered gets the server's answer.</summary>
         public void Register(JID jid)
         {
             var iq = new RegisterIQ(Document) { Type = IQType.get, To = jid.Server };
-            Tracker.BeginIQ(iq, (s, answer, d) => OnRegisterInfo?.Invoke(this, answer, d), jid);
+            Tracker.BeginIQ(iq, (s, answer, d) =>
+            {
+                if (answer.Type != IQType.result || !(answer.Query is Register form))
+                {
+                    OnRegistered?.Invoke(this, answer);
+                    return;
+                }
+                if (OnRegisterInfo != null && !OnRegisterInfo(this, form)) return;
+                var set = new RegisterIQ(Document) { Type = IQType.set, To = jid.Server };
+                set.Instruction = form;
+                form.RemoveElem("instructions");
+                form.RemoveElem("registered");
+                Tracker.BeginIQ(set, (s2, result, d2) => OnRegistered?.Invoke(this, result), null);
+            }, jid);
         }
     }
 
@@ -305,7 +320,8 @@ namespace jabber.client
         JabberClient stream;
         readonly Dictionary<string, Item> items = new Dictionary<string, Item>();
 
-        public AutoSubscriptionHanding AutoSubscribe { get; set; }
+        /// <summary>When set, every subscription request is approved without asking.</summary>
+        public bool AutoSubscribe { get; set; }
 
         public event ObjectHandler OnRosterBegin;
         public event RosterItemHandler OnRosterItem;
@@ -349,10 +365,8 @@ namespace jabber.client
         {
             if (pres.Type == PresenceType.subscribe)
             {
-                if (AutoSubscribe == AutoSubscriptionHanding.AllowAll || (AutoSubscribe == AutoSubscriptionHanding.AllowIfSubscribed && this[pres.From] is Item i && (i.Subscription == Subscription.to || i.Subscription == Subscription.both)))
+                if (AutoSubscribe)
                     Reply(pres.From, PresenceType.subscribed);
-                else if (AutoSubscribe == AutoSubscriptionHanding.DenyAll)
-                    Reply(pres.From, PresenceType.unsubscribed);
                 else
                     OnSubscription?.Invoke(this, this[pres.From], pres);
             }
@@ -369,8 +383,6 @@ namespace jabber.client
 
         void Reply(JID to, PresenceType type) => stream.Write(new Presence(stream.Document) { To = to, Type = type });
     }
-
-    public enum AutoSubscriptionHanding { NONE, AllowAll, DenyAll, AllowIfSubscribed }
 
     /// <summary>Keeps the last presence of each resource.</summary>
     public class PresenceManager

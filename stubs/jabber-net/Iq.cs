@@ -59,7 +59,14 @@ namespace jabber.protocol.iq
         void Flag(string name, bool on) { if (on) { if (!Has(name)) AppendChild(OwnerDocument.CreateElement(name, URI.REGISTER)); } else RemoveElem(name); }
         public jabber.protocol.x.Data Form
         {
-            get => this["x", URI.XDATA] is XmlElement e ? e as jabber.protocol.x.Data ?? (jabber.protocol.x.Data)IQ.Wrap(e, new jabber.protocol.x.Data(OwnerDocument)) : null;
+            get
+            {
+                if (!(this["x", URI.XDATA] is XmlElement e)) return null;
+                if (e is jabber.protocol.x.Data d) return d;
+                d = (jabber.protocol.x.Data)IQ.Wrap(e, new jabber.protocol.x.Data(OwnerDocument));
+                ReplaceChild(d, e);
+                return d;
+            }
             set { var e = this["x", URI.XDATA]; if (e != null) RemoveChild(e); if (value != null) AddChild(value); }
         }
         public string Username { get => GetElem("username"); set => SetElem("username", value); }
