@@ -365,7 +365,7 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
                     }
                 }
 
-                if (connection.AuthenticationState == AuthenticationState.Unauthenticated)
+                if (connection.AuthenticationState == AuthenticationState.NonAuthenticated)
                 {
                     // IMAP ID
                     if (this.capabilities.HasCapability(ImapCapabilities.Id))

@@ -45,7 +45,7 @@ namespace RenriVel.Protocols.Imap
         /// caller fills in real values.
         /// </summary>
         public ImapAccountConfiguration()
-            : this(string.Empty, CredentialsConfiguration.None, true, 0, string.Empty, 0, TlsType.None, CredentialsModelTypes.Internal, new NotificationSettingCollection())
+            : this(string.Empty, CredentialsConfiguration.None, true, 0, string.Empty, 0, TlsType.None, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection())
         { }
 
         bool includeInFilteredGlobalFolders = true;
@@ -143,10 +143,10 @@ namespace RenriVel.Protocols.Imap
             }
         }
 
-        CredentialsModelTypes accountCredentialsModel = CredentialsModelTypes.Internal;
+        CredentialsModelTypes accountCredentialsModel = CredentialsModelTypes.UseAccountDefaults;
 
         [JsonIgnore(Condition = JsonIgnoreCondition.Never)]
-        [DefaultValue(CredentialsModelTypes.Internal)]
+        [DefaultValue(CredentialsModelTypes.UseAccountDefaults)]
         public CredentialsModelTypes AccountCredentialsModel
         {
             get

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using System.Text.Json;
-using RenriVel.Protocols.EmSync;
 using RenriVel.Accounts.Mail;
 using RenriVel.Protocols.AirSync;
 using RenriVel.Protocols.CalDav;
@@ -76,17 +75,17 @@ namespace RenriVel.Accounts
         /// This property is auto generated and cannot be changed.
         /// </summary>
         [JsonIgnore]
-        public string ConfigurationUID { get; } = Guid.NewGuid().ToString();
+        public string ConfigurationUID { get; set; } = Guid.NewGuid().ToString();
 
         /// <summary>
         /// Gets the date and time when configuration was created.
         /// </summary>
-        public DateTime CreationTime { get; set; } = RenriVel.Utils.ClientUtilities.GetCurrentTicksServerTime();
+        public DateTime CreationTime { get; set; } = DateTime.UtcNow;
 
         /// <summary>
         /// Gets the string representation of configuration version.
         /// </summary>
-        public string VersionString { get; set; } = Using.VersionString;
+        public string VersionString { get; set; } = typeof(AccountConfiguration).Assembly.GetName().Version.ToString();
 
         /// <summary>
         /// Gets the version of configuration.

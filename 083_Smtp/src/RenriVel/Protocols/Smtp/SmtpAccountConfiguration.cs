@@ -8,10 +8,10 @@ using System.ComponentModel;
 using System.Text.Json.Serialization;
 
 /// <summary>Contains all the necessary information in order to access a mail account via SMTP.</summary>
-public sealed class SmtpAccountConfiguration : AccountConfiguration, IBindableAccountConfiguration, IAccountConfigurationWithHost, IAccountConfigurationWithAdvancedParameters
+public sealed class SmtpAccountConfiguration : AccountConfiguration, IBindableAccountConfiguration, IAccountConfigurationWithHost, IAccountConfigurationWithAdvancedParameters, IClonableConfiguration
 {
     /// <summary>Initializes a new instance of the <see cref="SmtpAccountConfiguration"/> class.</summary>
-    public SmtpAccountConfiguration() : this(string.Empty, CredentialsConfiguration.None, true, 0, string.Empty, 0, TlsType.NoTLS, CredentialsModelTypes.Direct)
+    public SmtpAccountConfiguration() : this(string.Empty, CredentialsConfiguration.None, true, 0, string.Empty, 0, TlsType.NoTLS, CredentialsModelTypes.UseAccountDefaults)
     { }
 
     /// <summary>Initializes a new instance of the <see cref="SmtpAccountConfiguration"/> class.</summary>
@@ -22,7 +22,7 @@ public sealed class SmtpAccountConfiguration : AccountConfiguration, IBindableAc
     /// <param name="host">The payload host.</param>
     /// <param name="port">The SMTP port.</param>
     /// <param name="sSL">The SSL option.</param>
-    /// <param name="accountCredentialsModel">The account credentials model.<para/>If set to "Direct", the values for the properties <see cref="AccountConfiguration.Credentials"/> and <see cref="SmtpAccountConfiguration.BindingConfigurationUID"/> will be ignored.</param>
+    /// <param name="accountCredentialsModel">The account credentials model.<para/>If set to "UseAccountDefaults", the value of the property <see cref="SmtpAccountConfiguration.BindingConfigurationUID"/> will be ignored.</param>
     public SmtpAccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, int priority, string host, int port, TlsType sSL, CredentialsModelTypes accountCredentialsModel)
         : base(accountName, credentials, enabled, priority)
     {
@@ -112,10 +112,10 @@ public sealed class SmtpAccountConfiguration : AccountConfiguration, IBindableAc
 
     /// <see cref="IBindableAccountConfiguration"/>
     [JsonIgnore(Condition = JsonIgnoreCondition.Never)]
-    [DefaultValue(CredentialsModelTypes.Direct)]
+    [DefaultValue(CredentialsModelTypes.UseAccountDefaults)]
     public CredentialsModelTypes AccountCredentialsModel
     {
-        // The Never condition keeps this value in the JSON even when it equals Direct and default
+        // The Never condition keeps this value in the JSON even when it equals UseAccountDefaults and default
         // values are otherwise left out.
         get => this.accountCredentialsModel;
         set

@@ -261,8 +261,8 @@ namespace RenriVel.Protocols.Smtp
                     rdStream = new StreamReader(netStream);
                 }
 
-                // Under the SPA model no SMTP AUTH exchange is run.
-                if (accountConfiguration.AccountCredentialsModel != CredentialsModelTypes.TypeSPASecurePasswordAuthentication)
+                // Under the anonymous model no SMTP AUTH exchange is run.
+                if (accountConfiguration.AccountCredentialsModel != CredentialsModelTypes.Anonymous)
                 {
                     Authenticate(status);
                 }               
