@@ -2,29 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text.Json.Serialization;
 using System.Text.Json;
-using RenriVel.Accounts.Mail;
-using RenriVel.Protocols.AirSync;
-using RenriVel.Protocols.CalDav;
-using RenriVel.Protocols.Exchange;
-using RenriVel.Protocols.Gdata;
-using RenriVel.Protocols.IceWarp.Settings;
-using RenriVel.Protocols.IceWarp.Chat;
-using RenriVel.Protocols.ImageWay;
-using RenriVel.Protocols.Imap;
-using RenriVel.Protocols.Jabber;
-using RenriVel.Protocols.MDaemon;
-using RenriVel.Protocols.MSGraph;
-using RenriVel.Protocols.OfflineAddressBook;
-using RenriVel.Protocols.Pop3;
-using RenriVel.Protocols.RocketChat;
-using RenriVel.Protocols.Slack;
-using RenriVel.Protocols.SmarterMail;
-using RenriVel.Protocols.Smtp;
-using RenriVel.Protocols.Teams;
-using RenriVel.Protocols.WebCal;
-using RenriVel.Protocols.OnlineMeeting.SmarterMail;
-using RenriVel.Protocols.Matrix;
-using RenriVel.Protocols.IceWarp;
 
 namespace RenriVel.Accounts
 {
