@@ -276,7 +276,7 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
         private readonly ILogger? logger;
         private ImapConfigurationTester tester;
 
-        public TestImapConnection(ImapAccountConfiguration imapConfiguration,
+        internal TestImapConnection(ImapAccountConfiguration imapConfiguration,
             TestWorkerStatus workerStatus, int initialTimeout, ImapConfigurationTester tester)
         {
             this.imapConfiguration = imapConfiguration;

@@ -18,6 +18,8 @@ using RenriVel.Contact;
 using RenriVel.Mail.Classification;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Itip;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Query;
 
 namespace RenriVel.Protocols.Discovery
 {
@@ -157,7 +159,7 @@ namespace RenriVel.Protocols.Discovery
 			this.baseInteractionController.ReportSilentError(e);
 		}
 
-		public Task<(bool Success, string Error)> ShowImipActionChoiceDialog(IScheduleObject scheduleObject, ItipAction action)
+		public Task<(bool, string)> ShowImipActionChoiceDialog(IScheduleObject scheduleObject, ItipAction action)
 		{
 			throw new NotImplementedException();
 		}
@@ -285,6 +287,8 @@ namespace RenriVel.Protocols.Discovery
 		}
 
 		public string AutoAcceptIncomingFilesPath => null;
+
+		public (int width, int height) GetImageSize(Stream stream) => baseInteractionController.GetImageSize(stream);
 		
 		public IBindableAccountConfiguration CreateLicensingAccountConfiguration(string accountName, string server,
 			CredentialsConfiguration credentials, bool enabled, int priority)

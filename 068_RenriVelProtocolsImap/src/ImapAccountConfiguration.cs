@@ -20,7 +20,7 @@ using System.Threading.Tasks;
 
 namespace RenriVel.Protocols.Imap
 {
-    public class ImapAccountConfiguration : AccountConfiguration, IBindingAccountConfiguration, IAccountConfigurationWithFilteredGlobalFolders, IAccountConfigurationWithNotificationSettings, IAccountConfigurationWithMailNotificationSettings, IAccountConfigurationWithAdvancedParameters, IAccountConfigurationWithHost, IAccountConfigurationWithLimitedSync, IAccountConfigurationWithSendingSizeLimit, IClonableConfiguration
+    public class ImapAccountConfiguration : AccountConfiguration, IBindingAccountConfiguration, IBindableAccountConfiguration, IAccountConfigurationWithFilteredGlobalFolders, IAccountConfigurationWithNotificationSettings, IAccountConfigurationWithMailNotificationSettings, IAccountConfigurationWithAdvancedParameters, IAccountConfigurationWithHost, IAccountConfigurationWithLimitedSync, IAccountConfigurationWithSendingSizeLimit, IClonableConfiguration
     {
         public int DefaultPort => 143;
         public int DefaultSSLPort => 993;
