@@ -12,7 +12,7 @@ public interface IAccountConfigurationWithMailNotificationSettings : IAccountCon
 	/// <summary>
 	/// Set of classifications for which incoming new mail messages do not trigger notifications.
 	/// </summary>
-	ImmutableHashSet<Mail.Classification.MailClassification> NotificationsClassificationBlacklist { get; set; }
+	ImmutableHashSet<RenriVel.Mail.Classification.MailClassification> NotificationsClassificationBlacklist { get; set; }
 
     /// <summary>
     /// Gets or sets the collection of custom notification actions to display in notifications.
