@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using RenriVel.Imap.Base;
+using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Storage.Mail;
 
