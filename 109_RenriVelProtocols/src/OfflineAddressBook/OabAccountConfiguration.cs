@@ -86,8 +86,8 @@ namespace RenriVel.Protocols.OfflineAddressBook {
 		}
 		//Property ProtocolName
 
-		protected override IAccount CreateAccount(DataStore dataStore, IBindingAccount bindingAccount, IInteractionControllerFactory controllerFactory) {
-			return new OabAccount(dataStore, bindingAccount, this, controllerFactory.GetController(this));
+		public override IAccount CreateAccount(DataStore dataStore, DataStore? roamingDataStore, IBindingAccount bindingAccount, IInteractionController interactionController) {
+			return new OabAccount(dataStore, bindingAccount, this, interactionController);
 		}
 		//Function CreateAccount
 	}

@@ -245,11 +245,11 @@ namespace RenriVel.Protocols.Pop3
             get { return "POP3"; }
         }
 
-        protected override IAccount CreateAccount(DataStore dataStore,
+        public override IAccount CreateAccount(DataStore dataStore, DataStore? roamingDataStore,
             IBindingAccount bindingAccount,
-            IInteractionControllerFactory controllerFactory)
+            IInteractionController interactionController)
         {
-            return new Pop3Account(dataStore, bindingAccount, this, controllerFactory.GetController(this));
+            return new Pop3Account(dataStore, bindingAccount, this, interactionController);
         }
 
         /// <summary>

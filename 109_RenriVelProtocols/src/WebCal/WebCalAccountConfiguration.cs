@@ -51,9 +51,9 @@ namespace RenriVel.Protocols.WebCal
 			get { return "Web Calendar"; }
 		}
 
-		protected override IAccount CreateAccount(DataStore dataStore, RenriVel.Accounts.IBindingAccount bindingAccount, IInteractionControllerFactory controllerFactory)
+		public override IAccount CreateAccount(DataStore dataStore, DataStore? roamingDataStore, RenriVel.Accounts.IBindingAccount bindingAccount, IInteractionController interactionController)
 		{
-			return new WebCalAccount(dataStore, bindingAccount, this, controllerFactory.GetController(this));
+			return new WebCalAccount(dataStore, bindingAccount, this, interactionController);
 		}
 	}
 }
