@@ -91,13 +91,8 @@ namespace RenriVel.Protocols.Pop3
             RunIfOnline(delegate
             {
                 // Credentials come from this account or from the binding account, depending on the
-                // configured model. OAuth credentials are always rebuilt from this account's own
-                // configuration.
-                ICredentials credentials = Controller.CreateCredentials(((IBindableAccountConfiguration)Configuration).AccountCredentialsModel == CredentialsModelTypes.Account ? Configuration : BindingAccount.Configuration);
-                if (credentials.IsOAuth)
-                {
-                    credentials = Controller.CreateCredentials(Configuration);
-                }
+                // configured model (AccountBase.Credentials makes that choice).
+                Credentials credentials = Credentials;
 
                 Pop3ReceiveCommand receiveCommand = new Pop3ReceiveCommand(this, credentials);
 

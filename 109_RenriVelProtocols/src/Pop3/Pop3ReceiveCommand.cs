@@ -28,7 +28,7 @@ namespace RenriVel.Protocols.Pop3 {
 		private readonly Pop3Account account;
 		private readonly Pop3AccountConfiguration accountConfiguration;
 		private readonly IInteractionController interactionController;
-		private readonly ICredentials credentials;
+		private readonly Credentials credentials;
 		private TcpClient server;
 		private readonly int initialTimeout;
 		private Stream netStream;
@@ -39,11 +39,11 @@ namespace RenriVel.Protocols.Pop3 {
 		public event System.EventHandler Connected;
 		public event System.EventHandler<Storage.ItemEventArgs<MailItem>> ReceivedMails;
 
-		public Pop3ReceiveCommand(Pop3Account account, ICredentials credentials): this(account.POP3Configuration, account.Controller, credentials, 0) {
+		public Pop3ReceiveCommand(Pop3Account account, Credentials credentials): this(account.POP3Configuration, account.Controller, credentials, 0) {
 			this.account = account;
 		}
 
-		public Pop3ReceiveCommand(Pop3AccountConfiguration accountConfiguration, IInteractionController interactionController, ICredentials credentials, int initialTimeout) {
+		public Pop3ReceiveCommand(Pop3AccountConfiguration accountConfiguration, IInteractionController interactionController, Credentials credentials, int initialTimeout) {
 			this.accountConfiguration = accountConfiguration;
 			this.interactionController = interactionController;
 			this.credentials = credentials;
