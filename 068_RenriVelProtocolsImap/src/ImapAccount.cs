@@ -1767,7 +1767,7 @@ namespace RenriVel.Protocols.Imap {
             }
         }
 
-        internal Credentials Credentials {
+        public Credentials Credentials {
             get {
                 // Credentials are stored to binding account, so we need to lookup the binding account to make autodiscover work properly
                 if (BindingAccount is not ImapAccount assignedImapAccount) {
