@@ -12,7 +12,7 @@ namespace RenriVel.Protocols.Common
     /// <summary>
     /// Bazowa klasa dla kont synchronizujących dane (np. poczta elektroniczna, kalendarz) z serwerem.
     /// </summary>
-    internal abstract class SynchronizableAccount : ISynchronizableAccount
+    public abstract class SynchronizableAccount : ISynchronizableAccount
     {
         #region Fields
 
