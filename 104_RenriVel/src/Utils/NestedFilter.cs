@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using System.Xml;
+using RenriVel.HtmlConversion;
 
 namespace RenriVel.Utils
 {

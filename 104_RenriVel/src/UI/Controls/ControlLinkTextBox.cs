@@ -121,7 +121,7 @@ namespace RenriVel.UI.Controls
                     }
                     else
                     {
-                        Match uriMatch = HtmlConversion.HtmlConversion.LinkDetectionRegularExpression.Match(word);
+                        Match uriMatch = HtmlConversion.HtmlConversion.LinkDetectionRegex.Match(word);
                         if (uriMatch != null && uriMatch.Success)
                         {
                             // uriMatch.Index is relative to the word. Adding it to wordStart
