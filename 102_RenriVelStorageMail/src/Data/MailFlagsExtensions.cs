@@ -12,7 +12,7 @@ namespace RenriVel.Storage.Mail.Data
         /// </summary>
         public static bool IsReadOrSnoozed(this MailFlags mailFlags)
         {
-            return mailFlags.HasFlag(MailFlags.HasBeenRead) || mailFlags.HasFlag(MailFlags.IsSnoozed);
+            return mailFlags.HasFlag(MailFlags.HasBeenRead) || mailFlags.HasFlag(MailFlags.Snoozed);
         }
     }
 }

@@ -4,7 +4,7 @@ using RenriVel.Storage.Query;
 namespace RenriVel.Storage.Mail.Query
 {
     /// <summary>
-    /// Negates the Unread flag query and excludes snoozed items. Built once and shared.
+    /// Negates the Read flag query and excludes snoozed items. Built once and shared.
     /// </summary>
     public static class UnreadAndNotSnoozedQuery
     {
@@ -12,7 +12,7 @@ namespace RenriVel.Storage.Mail.Query
 
         static UnreadAndNotSnoozedQuery()
         {
-            Query = BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(ItemFlags.Unread)),
+            Query = BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(ItemFlags.Read)),
                 new NotQuery(new SnoozedQuery()));
         }
     }

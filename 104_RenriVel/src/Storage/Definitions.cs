@@ -88,6 +88,14 @@ namespace RenriVel.Storage
 		HasAttachments = 0x00020000,
 		MapiCreatedMail = 0x00080000,
 		SendingFailed = 0x00100000,
+		/// <summary>
+		/// Same bit value as ItemFlags.Snoozed: the message is hidden until its snooze time.
+		/// </summary>
+		Snoozed = 0x00200000,
+		/// <summary>
+		/// Same bit value as ItemFlags.Recent: the message is new since the user last looked.
+		/// </summary>
+		Recent = 0x00400000,
 	}
 
 	/// <summary>
