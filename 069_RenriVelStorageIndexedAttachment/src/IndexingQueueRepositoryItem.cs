@@ -46,6 +46,14 @@ namespace RenriVel.Storage.IndexedAttachment.Data
             public const string Timestamp = "timestamp";
         }
 
+        public IndexingQueueRepositoryItem(ulong itemOid, int itemType, QueueAction action, DateTime timestamp)
+        {
+            ItemOid = itemOid;
+            ItemType = itemType;
+            Action = action;
+            Timestamp = timestamp;
+        }
+
         public int ItemType { get; set; }
 
         public ulong ItemOid { get; set; }

@@ -102,7 +102,7 @@ namespace RenriVel.Storage.TimeZone.Data
                         // Add to the repository:
                         bool added = false;
                         // Only the first item yielded is used. Its oid becomes the id.
-                        foreach (var timeZoneAdded in timeZoneRepository.Add(timeZoneItem))
+                        foreach (var timeZoneAdded in timeZoneRepository.Add(timeZoneRepository, new[] { timeZoneItem }))
                         {
                             timeZoneId = (long)timeZoneAdded.Oid;
                             added = true;
