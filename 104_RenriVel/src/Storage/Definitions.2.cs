@@ -75,15 +75,6 @@ namespace RenriVel.Storage
 		Deleted = 0x00010000,
 		HasAttachments = 0x00020000,
 		Private = 0x00040000,
-		/// <summary>
-		/// Mail items: the same bits as MailFlags.Snoozed and MailFlags.Recent.
-		/// </summary>
-		Snoozed = 0x00200000,
-		Recent = 0x00400000,
-		/// <summary>
-		/// Mail items: the read bit, MailFlags.HasBeenRead.
-		/// </summary>
-		Read = 0x00000002,
 	}
 
 	/// <summary>
@@ -99,6 +90,15 @@ namespace RenriVel.Storage
 		Deleted = 0x00010000,
 		HasAttachments = 0x00020000,
 		Private = 0x00040000,
+		/// <summary>
+		/// Mail items: the same bits as MailFlags.Snoozed and MailFlags.Recent.
+		/// </summary>
+		Snoozed = 0x00200000,
+		Recent = 0x00400000,
+		/// <summary>
+		/// Mail items: the read bit, MailFlags.HasBeenRead.
+		/// </summary>
+		Read = 0x00000002,
 	}
 
 	/// <summary>
