@@ -47,7 +47,7 @@ namespace RenriVel
         public static void ModifyItem<T, ST>(this IRepository<T> repository, object senderContext, ST item, IEnumerable<string> propertyNames)
             where ST : T
         {
-            repository.Modify(senderContext, new ST[] { item }, propertyNames);
+            repository.Modify(senderContext, new ST[] { item }, propertyNames.ToList());
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace RenriVel
         public static void ModifyItem<T, ST>(this IRepository<T> repository, ST item, IEnumerable<string> propertyNames)
             where ST : T
         {
-            repository.Modify(repository, new ST[] { item }, propertyNames);
+            repository.Modify(repository, new ST[] { item }, propertyNames.ToList());
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace RenriVel
         public static void Modify<T, ST>(this IRepository<T> repository, IEnumerable<ST> items, IEnumerable<string> propertyNames)
             where ST : T
         {
-            repository.Modify(repository, items, propertyNames);
+            repository.Modify(repository, items, propertyNames.ToList());
         }
     }
 }
