@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using HtmlAgilityPack;
 using HtmlDocument = HtmlAgilityPack.HtmlDocument;
-using RenriVel.Utils;
 
 namespace RenriVel.HtmlConversion
 {
@@ -176,7 +175,45 @@ namespace RenriVel.HtmlConversion
         /// </summary>
         public static void MakeHtmlLinksInText(XmlWriter writer, string text)
         {
-            NestedFilter.Filter(text, writer, new INestedFilter[] { NestedFilter.HtmlLinksNestedFilter, NestedFilter.EmailsNestedFilter });
+            // Links first, then e-mail addresses in the text between them (the order of
+            // NestedFilter.HtmlLinksNestedFilter and EmailsNestedFilter).
+            MatchCollection links = text.Length < RegularExpressionTextLimit ? LinkDetectionRegex.Matches(text) : null;
+            int position = 0;
+            if (links != null)
+            {
+                foreach (Match match in links)
+                {
+                    WriteTextWithEmailLinks(writer, text.Substring(position, match.Index - position));
+                    string url = match.Value;
+                    if (!url.Contains("://"))
+                        url = (url.StartsWith("ftp", StringComparison.InvariantCultureIgnoreCase) ? "ftp://" : "http://") + url;
+                    writer.WriteStartElement("a");
+                    writer.WriteAttributeString("href", url);
+                    writer.WriteString(match.Value);
+                    writer.WriteEndElement();
+                    position = match.Index + match.Length;
+                }
+            }
+            WriteTextWithEmailLinks(writer, text.Substring(position));
+        }
+
+        private static void WriteTextWithEmailLinks(XmlWriter writer, string text)
+        {
+            MatchCollection addresses = text.Length < RegularExpressionTextLimit ? EmailOnlyWithoutStartAndEndRegex.Matches(text) : null;
+            int position = 0;
+            if (addresses != null)
+            {
+                foreach (Match match in addresses)
+                {
+                    writer.WriteString(text.Substring(position, match.Index - position));
+                    writer.WriteStartElement("a");
+                    writer.WriteAttributeString("href", "mailto:" + match.Value);
+                    writer.WriteString(match.Value);
+                    writer.WriteEndElement();
+                    position = match.Index + match.Length;
+                }
+            }
+            writer.WriteString(text.Substring(position));
         }
 
         /// <summary>
