@@ -10,6 +10,17 @@ namespace RenriVel.Utils.Text;
 public static class TextReaderExtensions
 {
 	/// <summary>
+	/// Reads a block into a span, as the span overload of newer frameworks does (net48 has only the array form).
+	/// </summary>
+	public static int ReadBlock(this TextReader reader, Span<char> buffer)
+	{
+		var array = new char[buffer.Length];
+		var read = reader.ReadBlock(array, 0, array.Length);
+		array.AsSpan(0, read).CopyTo(buffer);
+		return read;
+	}
+
+	/// <summary>
 	/// Returns up to maxLength characters, fewer if the reader ends first. The rented buffer may be
 	/// larger than requested, so each read is capped by remaining.
 	/// </summary>
@@ -29,7 +40,7 @@ public static class TextReaderExtensions
 			{
 				var toRead = Math.Min(buffer.Length, remaining);
 				// ReadBlockAsync returns 0 only at end of input, which ends the loop.
-				var read = await reader.ReadBlockAsync(buffer.AsMemory(0, toRead), cancellationToken).ConfigureAwait(false);
+				var read = await reader.ReadBlockAsync(buffer, 0, toRead).ConfigureAwait(false);
 
 				if (read == 0)
 					break;
