@@ -29,6 +29,11 @@ namespace RenriVel.Utils;
 public enum TelemetrySessionState
 {
     /// <summary>
+    /// No state decided yet (the default value); accounts have not been told anything.
+    /// </summary>
+    Off,
+
+    /// <summary>
     /// Customers participation in the telemetry program is disabled, and no data is collected.
     /// </summary>
     Disabled,
