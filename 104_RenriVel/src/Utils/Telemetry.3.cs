@@ -1,16 +1,12 @@
 using RenriVel.Accounts;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Imap;
-using RenriVel.Protocols.Pop;
 using RenriVel.Settings;
 using RenriVel.Storage.Backup;
-using RenriVel.Storage.Repositories;
-using RenriVel.UI.Controls.Settings;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text.Json.Serialization;
 
-using PingState = RenriVel.Settings.AngelusSettings.PingState;
 
 namespace RenriVel.Utils
 {

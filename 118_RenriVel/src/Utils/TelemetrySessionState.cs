@@ -1,23 +1,16 @@
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Commands;
-using RenriVel.Storage.Storage;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Utils;
 using RenriVel.Accounts;
-using RenriVel.Network;
 using RenriVel.Attachments;
-using RenriVel.Storage.Application.Notes;
 using RenriVel.Storage.Task;
-using RenriVel.Exceptions;
 using RenriVel.Storage.Views;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Proxy;
 using RenriVel.Utils.Threading;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
-using RenriVel.Storage.Client;
-using RenriVel.Storage.Tags;
 using RenriVel.Utils.Text;
 
 namespace RenriVel.Utils;
