@@ -35,7 +35,7 @@ namespace RenriVel.Avatar
 		{
 			// Each database gets its own cache folder, named from an MD5 hash of its location, so
 			// two databases never share cached avatars.
-			return Path.Combine(cacheLocation, $"Avatar Cache.{Utils.HashMD5(databaseLocation, true)}");
+			return Path.Combine(cacheLocation, $"Avatar Cache.{Utils.Utils.HashMD5(databaseLocation, true)}");
 		}
 
 		private AvatarCache cache;
@@ -159,7 +159,7 @@ namespace RenriVel.Avatar
 				// A PNG that is already square to within one pixel and at most 1.5 times the
 				// avatar size is saved again without scaling. With avatarSize 64, a 96x95 PNG is
 				// kept as is.
-				if (Utils.IsPng(imageStream, out int width, out int height) && Math.Abs(width - height) <= 1 && width <= this.avatarSize * 1.5)
+				if (Utils.Utils.IsPng(imageStream, out int width, out int height) && Math.Abs(width - height) <= 1 && width <= this.avatarSize * 1.5)
 				{
 					// Don't resize
 					using Image image = Image.FromStream(imageStream);
