@@ -13,7 +13,7 @@ namespace RenriVel.Protocols.Discovery;
 	/// </summary>
 	public static class Utils
 	{
-		public static async Task<string> GetIPv4AddressesHashAsync(string host, CancellationToken cancellationToken)
+		public static async Task<string> GetIPv4AddressesHashAsync(string host, CancellationToken cancellationToken = default)
 		{
 			IPAddress[] addresses = null;
 

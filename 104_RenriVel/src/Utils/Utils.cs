@@ -1,7 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Text;
@@ -66,43 +64,6 @@ namespace RenriVel.Utils
             {
                 stream.Position = position;
             }
-        }
-
-        /// <summary>
-        /// A hash of the host's IPv4 addresses (sorted, so the order DNS gives does not matter),
-        /// telling apart host names that lead to the same servers; null when the name does not
-        /// resolve to any IPv4 address.
-        /// </summary>
-        public static async System.Threading.Tasks.Task<string?> GetIPv4AddressesHashAsync(string host)
-        {
-            IPAddress[] addresses;
-            try
-            {
-                addresses = await Dns.GetHostAddressesAsync(host).ConfigureAwait(false);
-            }
-            catch (SocketException)
-            {
-                return null;
-            }
-            return HashIPv4Addresses(addresses);
-        }
-
-        public static string? GetIPv4AddressesHash(string host)
-        {
-            try
-            {
-                return HashIPv4Addresses(Dns.GetHostAddresses(host));
-            }
-            catch (SocketException)
-            {
-                return null;
-            }
-        }
-
-        private static string? HashIPv4Addresses(IPAddress[] addresses)
-        {
-            var ipv4 = addresses.Where(a => a.AddressFamily == AddressFamily.InterNetwork).Select(a => a.ToString()).OrderBy(a => a, StringComparer.Ordinal).ToList();
-            return ipv4.Count == 0 ? null : HashMD5(string.Join(",", ipv4), false);
         }
     }
 }
