@@ -465,7 +465,7 @@ internal static partial class EmailTools
                 }
                 else
                 {
-                    part.MediaType = RenriVel.Utils.Utils.MimeTypeFromFilename(att.Filename);
+                    part.MediaType = FileExtensionContentTypeMap.MapFileNameToContentType(att.Filename);
                 }
 
                 if (att is { ContentId: { } cid })
@@ -516,7 +516,7 @@ internal static partial class EmailTools
                 }
                 else
                 {
-                    attachmentPart.MediaType = RenriVel.Utils.Utils.MimeTypeFromFilename(attName);
+                    attachmentPart.MediaType = FileExtensionContentTypeMap.MapFileNameToContentType(attName);
                 }
 
                 attachmentPart.ContentDisposition = new RenriVel.Mail.ContentDisposition("attachment");
