@@ -22,7 +22,7 @@ static class Extensions
 		scoped ReadOnlySpan<byte> span = ReadOnlySpan<byte>.Empty;
 		if (buffer.IsSingleSegment)
 		{
-			span = buffer.FirstSpan;
+			span = buffer.First.Span;
 		}
 		else if (buffer.Length < 128)
 		{
