@@ -1,5 +1,9 @@
 using System.IO;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Security.Principal;
 using System.Text;
@@ -65,5 +69,80 @@ namespace RenriVel.Utils
                 stream.Position = position;
             }
         }
+
+        /// <summary>
+        /// The index of the highest set bit (0 for 1, 3 for 8), or -1 when no bit is set.
+        /// </summary>
+        public static int GetHighestBit(ulong value)
+        {
+            int index = -1;
+            while (value != 0)
+            {
+                value >>= 1;
+                index++;
+            }
+            return index;
+        }
+
+        /// <summary>
+        /// Reads a structure laid out as in the file (sequential, as its declaration gives).
+        /// </summary>
+        public static T ReadStruct<T>(BinaryReader reader) where T : struct
+        {
+            byte[] bytes = reader.ReadBytes(Marshal.SizeOf(typeof(T)));
+            if (bytes.Length < Marshal.SizeOf(typeof(T)))
+                throw new EndOfStreamException();
+            GCHandle handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
+            try
+            {
+                return (T)Marshal.PtrToStructure(handle.AddrOfPinnedObject(), typeof(T));
+            }
+            finally
+            {
+                handle.Free();
+            }
+        }
+
+        /// <summary>
+        /// The image encoded as JPEG, as contact photos are sent to servers.
+        /// </summary>
+        public static RenriVel.Streams.ScatteredMemoryStream GetStreamFromImage(Image image)
+        {
+            var stream = new RenriVel.Streams.ScatteredMemoryStream();
+            image.Save(stream, ImageFormat.Jpeg);
+            stream.Position = 0;
+            return stream;
+        }
+
+        /// <summary>
+        /// The user's downloads folder.
+        /// </summary>
+        public static string GetDownloadsPath()
+        {
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
+        }
+
+        /// <summary>
+        /// Shows the file in its folder: Explorer selects it; elsewhere the folder is opened.
+        /// </summary>
+        public static void OpenFolderWithFileSelect(string fileName)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                Process.Start("explorer.exe", "/select,\"" + fileName + "\"");
+            else
+                Process.Start(new ProcessStartInfo(Path.GetDirectoryName(fileName)) { UseShellExecute = true });
+        }
+
+        public static string ReplaceInvalidPathCharsWithUnderscore(string path)
+        {
+            foreach (char c in Path.GetInvalidPathChars())
+                path = path.Replace(c, '_');
+            return path;
+        }
+
+        /// <summary>
+        /// Whether one of the program's windows has the focus.
+        /// </summary>
+        public static bool IsApplicationActive => System.Windows.Forms.Form.ActiveForm != null;
     }
 }
