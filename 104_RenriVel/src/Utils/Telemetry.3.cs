@@ -1,34 +1,20 @@
 using RenriVel.Accounts;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Imap;
-using RenriVel.Protocols.Pop;
 using RenriVel.Settings;
 using RenriVel.Storage.Backup;
-using RenriVel.Storage.Repositories;
-using RenriVel.UI.Controls.Settings;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text.Json.Serialization;
 
-using PingState = RenriVel.Settings.AngelusSettings.PingState;
 
 namespace RenriVel.Utils
 {
     internal partial class Telemetry : ILiveBackupCapable
     {
-        [JsonSerializable(typeof(UsageAnalyticsDto))]
-        [JsonSerializable(typeof(AccountStatsDto))]
-        [JsonSerializable(typeof(AccountInfoDto))]
-        [JsonSerializable(typeof(LimitedSyncDto))]
-        [JsonSerializable(typeof(SigningEncryptionPresetDto))]
-        [JsonSerializable(typeof(SystemStatisticsDto))]
         [JsonSerializable(typeof(ScreenDto))]
-        [JsonSerializable(typeof(NetworkAdapterDto))]
         [JsonSerializable(typeof(Dictionary<string, string>))]
-        [JsonSerializable(typeof(List<AccountInfoDto>))]
-        [JsonSerializable(typeof(List<SigningEncryptionPresetDto>))]
         [JsonSerializable(typeof(List<ScreenDto>))]
-        [JsonSerializable(typeof(List<NetworkAdapterDto>))]
         [JsonSerializable(typeof(List<int>))]
         [JsonSerializable(typeof(List<string>))]
         private partial class TelemetryJsonSourceGenerationContext : JsonSerializerContext
