@@ -1,0 +1,69 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace RenriVel.Common.UI.Forms
+{
+	/// <summary>
+	/// Root of the application's forms: tracks the display scale factor (DPI / 96) and tells
+	/// derived forms when it changes.
+	/// </summary>
+	public class BaseForm : Form, IScaleForm
+	{
+		private SizeF scaleFactor = new SizeF(1f, 1f);
+		private bool isScaled;
+
+		public BaseForm()
+		{
+			this.AutoScaleMode = AutoScaleMode.Font;
+		}
+
+		/// <inheritdoc/>
+		public SizeF ScaleFactor
+		{
+			get { return scaleFactor; }
+		}
+
+		/// <inheritdoc/>
+		public bool IsScaled
+		{
+			get { return isScaled; }
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			updateScaleFactor();
+			base.OnLoad(e);
+		}
+
+		protected override void OnDpiChanged(DpiChangedEventArgs e)
+		{
+			base.OnDpiChanged(e);
+			updateScaleFactor();
+		}
+
+		/// <summary>
+		/// Called when the form's scale factor has changed.
+		/// </summary>
+		/// <param name="factor">New scale factor (1 at 96 DPI).</param>
+		protected virtual void OnScaleChanged(float factor)
+		{
+		}
+
+		private void updateScaleFactor()
+		{
+			float factor;
+			using (Graphics graphics = this.CreateGraphics())
+			{
+				factor = graphics.DpiX / 96f;
+			}
+
+			bool changed = !isScaled || scaleFactor.Width != factor;
+			scaleFactor = new SizeF(factor, factor);
+			isScaled = true;
+
+			if (changed)
+				OnScaleChanged(factor);
+		}
+	}
+}

@@ -1,0 +1,610 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using RenriVel.Common.UI.Controls;
+using RenriVel.Common.UI.Controls.ControlToolStrip;
+using RenriVel.Common.UI.Profiles;
+using RenriVel.Common.UI.Themes;
+
+namespace RenriVel.Common.UI.Forms
+{
+	/// <summary>
+	/// Themed form with an own caption band. The band (title, additional caption buttons, header
+	/// colours) is drawn in the client area when the form has no system border; with a border the
+	/// system caption is kept. Applies the active theme and touch sizing to all its controls.
+	/// </summary>
+	public class BorderlessForm : BaseForm
+	{
+		#region CaptionButtonInfo
+		/// <summary>
+		/// A button shown in the caption band next to the title.
+		/// </summary>
+		public class CaptionButtonInfo
+		{
+			private bool visible = true;
+			private bool isChecked;
+			private RenriVel.Common.UI.ImageList.ImageList imageList;
+
+			internal BorderlessForm Owner { get; set; }
+
+			public string Tag { get; set; }
+			public string ToolTipCaption { get; set; }
+			public Rectangle ButtonRect { get; internal set; }
+
+			public RenriVel.Common.UI.ImageList.ImageList ImageList
+			{
+				get { return imageList; }
+				set { imageList = value; Owner?.invalidateCaption(); }
+			}
+
+			public bool Checked
+			{
+				get { return isChecked; }
+				set { isChecked = value; Owner?.invalidateCaption(); }
+			}
+
+			public bool Visible
+			{
+				get { return visible; }
+				set { visible = value; Owner?.PerformLayout(); Owner?.invalidateCaption(); }
+			}
+
+			public event EventHandler Click;
+
+			internal void PerformClick()
+			{
+				Click?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		/// <summary>
+		/// Keeps the buttons' owner set so changes repaint the caption.
+		/// </summary>
+		public class CaptionButtonCollection : System.Collections.ObjectModel.Collection<CaptionButtonInfo>
+		{
+			private readonly BorderlessForm owner;
+
+			internal CaptionButtonCollection(BorderlessForm owner)
+			{
+				this.owner = owner;
+			}
+
+			protected override void InsertItem(int index, CaptionButtonInfo item)
+			{
+				item.Owner = owner;
+				base.InsertItem(index, item);
+				owner.PerformLayout();
+				owner.invalidateCaption();
+			}
+
+			protected override void SetItem(int index, CaptionButtonInfo item)
+			{
+				item.Owner = owner;
+				base.SetItem(index, item);
+				owner.invalidateCaption();
+			}
+
+			protected override void RemoveItem(int index)
+			{
+				this[index].Owner = null;
+				base.RemoveItem(index);
+				owner.PerformLayout();
+				owner.invalidateCaption();
+			}
+
+			protected override void ClearItems()
+			{
+				foreach (CaptionButtonInfo item in this)
+					item.Owner = null;
+				base.ClearItems();
+				owner.invalidateCaption();
+			}
+		}
+		#endregion
+
+		#region DrawCaptionEventArgs
+		/// <summary>
+		/// Passed to <see cref="OnDrawCaption"/>; setting Handled stops the default caption drawing.
+		/// </summary>
+		public class DrawCaptionEventArgs : EventArgs
+		{
+			public DrawCaptionEventArgs(Graphics graphics, Rectangle bounds)
+			{
+				Graphics = graphics;
+				Bounds = bounds;
+			}
+
+			public Graphics Graphics { get; }
+			public Rectangle Bounds { get; }
+			public bool Handled { get; set; }
+		}
+		#endregion
+
+		#region WindowStateChangingEventArgs
+		/// <summary>
+		/// Raised before the window state changes; Cancel keeps the current state.
+		/// </summary>
+		public class WindowStateChangingEventArgs : CancelEventArgs
+		{
+			public WindowStateChangingEventArgs(FormWindowState oldState, FormWindowState newState)
+			{
+				OldState = oldState;
+				NewState = newState;
+			}
+
+			public FormWindowState OldState { get; }
+			public FormWindowState NewState { get; }
+		}
+		#endregion
+
+		private const int captionButtonWidth = 40;
+
+		private readonly CaptionButtonCollection additionalButtons;
+		private readonly ToolTip captionToolTip = new ToolTip();
+		private CaptionButtonInfo hotButton;
+		private CaptionButtonInfo pressedButton;
+		private Point dragStart;
+		private bool dragging;
+		private FormWindowState lastWindowState;
+		private StartupProfile profile;
+
+		public BorderlessForm()
+		{
+			additionalButtons = new CaptionButtonCollection(this);
+			lastWindowState = WindowState;
+			DrawBorder = true;
+			AllowCaptionMouseEvents = true;
+			ActiveHeaderColor = SystemColors.ActiveCaption;
+			InactiveHeaderColor = SystemColors.InactiveCaption;
+			ActiveHeaderForeColor = SystemColors.ActiveCaptionText;
+			InactiveHeaderForeColor = SystemColors.InactiveCaptionText;
+			DarkButtonColor = Color.FromArgb(64, 64, 64);
+			LightButtonColor = Color.White;
+			SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint, true);
+		}
+
+		#region Properties
+		/// <summary>Buttons drawn in the caption band besides the title.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public CaptionButtonCollection AdditionalButtons
+		{
+			get { return additionalButtons; }
+		}
+
+		/// <summary>When false, the caption band ignores the mouse (no clicks, no dragging).</summary>
+		[DefaultValue(true)]
+		public bool AllowCaptionMouseEvents { get; set; }
+
+		/// <summary>Draws a one pixel frame around a form without system border.</summary>
+		[DefaultValue(true)]
+		public bool DrawBorder { get; set; }
+
+		/// <summary>When true, the active theme is not applied to the form's controls.</summary>
+		[DefaultValue(false)]
+		public bool IgnoreTheme { get; set; }
+
+		/// <summary>Tool strip shown in the caption; it gets the header colours.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public ControlToolStrip CaptionToolStrip { get; set; }
+
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Color ActiveHeaderColor { get; set; }
+
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Color InactiveHeaderColor { get; set; }
+
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Color ActiveHeaderForeColor { get; set; }
+
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Color InactiveHeaderForeColor { get; set; }
+
+		/// <summary>Caption button background under the mouse; null uses the theme's.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Color? MouseOverColor { get; set; }
+
+		/// <summary>Caption button background while pressed; null uses the theme's.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Color? MousePressColor { get; set; }
+
+		/// <summary>Background of a checked caption button; null uses the theme's.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Color? CheckedColor { get; set; }
+
+		/// <summary>Button glyph colour on light headers.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Color DarkButtonColor { get; set; }
+
+		/// <summary>Button glyph colour on dark headers.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Color LightButtonColor { get; set; }
+
+		/// <summary>The profile whose colours the header shows.</summary>
+		protected StartupProfile Profile
+		{
+			get { return profile; }
+		}
+
+		/// <summary>Height of the caption band drawn in the client area (0 with a system border).</summary>
+		protected int CaptionHeight
+		{
+			get { return FormBorderStyle == FormBorderStyle.None ? SystemInformation.CaptionHeight + 4 : 0; }
+		}
+		#endregion
+
+		public event EventHandler<WindowStateChangingEventArgs> WindowStateChanging;
+
+		/// <summary>
+		/// Makes the given buttons as wide as the widest of them.
+		/// </summary>
+		public static void EqualizeButtonWidths(params ControlButton[] buttons)
+		{
+			int width = 0;
+			foreach (ControlButton button in buttons)
+				width = Math.Max(width, Math.Max(button.Width, button.GetPreferredSize(Size.Empty).Width));
+
+			foreach (ControlButton button in buttons)
+				button.Width = width;
+		}
+
+		/// <summary>
+		/// Shows the form again in normal state if it was minimized and brings it to front.
+		/// </summary>
+		public void Restore()
+		{
+			if (WindowState == FormWindowState.Minimized)
+				WindowState = FormWindowState.Normal;
+			if (!Visible)
+				Show();
+			Activate();
+		}
+
+		#region Theme and touch
+		protected override void OnLoad(EventArgs e)
+		{
+			if (!CommonUIUtils.DesignMode)
+			{
+				ThemeManager.Instance.ThemeChanged += ThemeManager_ThemeChanged;
+				CommonTouchManager.TouchInputEnabledChanged += CommonTouchManager_TouchInputEnabledChanged;
+
+				if (ThemeManager.Instance.ProfilesProvider != null)
+				{
+					ThemeManager.Instance.ProfilesProvider.CurrentProfileChanged += ProfilesProvider_CurrentProfileChanged;
+					SetProfile(ThemeManager.Instance.ProfilesProvider.CurrentProfile);
+				}
+
+				setTheme(ThemeManager.Instance.GetActiveTheme(this));
+				setTouch(this);
+				setButtonToolTips();
+			}
+
+			base.OnLoad(e);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				ThemeManager.Instance.ThemeChanged -= ThemeManager_ThemeChanged;
+				CommonTouchManager.TouchInputEnabledChanged -= CommonTouchManager_TouchInputEnabledChanged;
+				if (ThemeManager.Instance.ProfilesProvider != null)
+					ThemeManager.Instance.ProfilesProvider.CurrentProfileChanged -= ProfilesProvider_CurrentProfileChanged;
+				captionToolTip.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		private void ThemeManager_ThemeChanged(object sender, EventArgs e)
+		{
+			setTheme(ThemeManager.Instance.GetActiveTheme(this));
+			Invalidate(true);
+		}
+
+		private void CommonTouchManager_TouchInputEnabledChanged(object sender, EventArgs e)
+		{
+			setTouch(this);
+			PerformLayout();
+		}
+
+		private void ProfilesProvider_CurrentProfileChanged(object sender, IProfilesProvider.StartupProfileEventArgs e)
+		{
+			SetProfile(e.Profile);
+			ApplyHeaderColors(ThemeManager.Instance.GetActiveTheme(this));
+			invalidateCaption();
+		}
+
+		/// <summary>
+		/// Applies the theme to the form, its header and every control it holds.
+		/// </summary>
+		protected virtual void setTheme(IColorTheme theme)
+		{
+			BackColor = theme.FormBackground;
+			ForeColor = theme.FormForeground;
+			ApplyHeaderColors(theme);
+			applyThemeRecursive(this, theme);
+			invalidateCaption();
+		}
+
+		private void applyThemeRecursive(Control control, IColorTheme theme)
+		{
+			foreach (Control child in control.Controls)
+			{
+				setThemeForControl(child, theme);
+				applyThemeRecursive(child, theme);
+			}
+		}
+
+		/// <summary>
+		/// Applies the theme to one control (children are visited by the caller).
+		/// </summary>
+		protected virtual void setThemeForControl(Control control, IColorTheme theme)
+		{
+			if (IgnoreTheme)
+				return;
+			control.BackColor = theme.FormBackground;
+			control.ForeColor = theme.FormForeground;
+		}
+
+		private void setTouch(Control control)
+		{
+			setTouchForControl(control);
+			foreach (Control child in control.Controls)
+				setTouch(child);
+		}
+
+		/// <summary>
+		/// Applies touch sizing to one control (children are visited by the caller).
+		/// </summary>
+		protected virtual void setTouchForControl(Control control)
+		{
+			CommonTouchManager.SetTouchForControl(control);
+		}
+
+		/// <summary>
+		/// Sets the profile whose colours the header shows.
+		/// </summary>
+		protected virtual void SetProfile(StartupProfile profile)
+		{
+			this.profile = profile;
+		}
+
+		/// <summary>
+		/// Sets the caption band colours from the theme.
+		/// </summary>
+		protected virtual void ApplyHeaderColors(IColorTheme theme)
+		{
+			ActiveHeaderColor = theme.FormHeaderActive;
+			InactiveHeaderColor = theme.FormHeader;
+			ActiveHeaderForeColor = theme.FormHeaderActiveForeground;
+			InactiveHeaderForeColor = theme.FormHeaderForeground;
+			MouseOverColor = null;
+			MousePressColor = null;
+			CheckedColor = null;
+		}
+
+		/// <summary>
+		/// Sets the tool tips of the caption buttons (called again when the UI language changes).
+		/// </summary>
+		protected virtual void setButtonToolTips()
+		{
+			captionToolTip.RemoveAll();
+			hotButton = null;
+		}
+		#endregion
+
+		#region Caption band
+		protected override void OnLayout(LayoutEventArgs levent)
+		{
+			layoutCaptionButtons();
+			base.OnLayout(levent);
+		}
+
+		private void layoutCaptionButtons()
+		{
+			int height = CaptionHeight;
+			int right = ClientSize.Width - (ControlBox ? 3 * captionButtonWidth : 0);
+			foreach (CaptionButtonInfo button in additionalButtons)
+			{
+				if (!button.Visible)
+				{
+					button.ButtonRect = Rectangle.Empty;
+					continue;
+				}
+				right -= captionButtonWidth;
+				button.ButtonRect = new Rectangle(right, 0, captionButtonWidth, height > 0 ? height : SystemInformation.CaptionHeight);
+			}
+		}
+
+		internal void invalidateCaption()
+		{
+			if (CaptionHeight > 0)
+				Invalidate(new Rectangle(0, 0, ClientSize.Width, CaptionHeight));
+		}
+
+		/// <summary>
+		/// Draws the caption band; a handler that sets Handled replaces the default drawing.
+		/// </summary>
+		protected virtual void OnDrawCaption(DrawCaptionEventArgs args)
+		{
+			if (args.Handled)
+				return;
+
+			bool active = ContainsFocus && ActiveHeaderColor.A > 0;
+			Color back = active ? ActiveHeaderColor : InactiveHeaderColor;
+			Color fore = active ? ActiveHeaderForeColor : InactiveHeaderForeColor;
+
+			if (back.A > 0)
+			{
+				using (SolidBrush brush = new SolidBrush(back))
+					args.Graphics.FillRectangle(brush, args.Bounds);
+			}
+
+			int textRight = args.Bounds.Right;
+			foreach (CaptionButtonInfo button in additionalButtons)
+			{
+				if (!button.Visible || button.ButtonRect.IsEmpty)
+					continue;
+				textRight = Math.Min(textRight, button.ButtonRect.Left);
+
+				Color? buttonBack = button == pressedButton ? MousePressColor ?? ControlPaint.Dark(back)
+					: button == hotButton ? MouseOverColor ?? ControlPaint.Light(back)
+					: button.Checked ? CheckedColor ?? ControlPaint.LightLight(back)
+					: (Color?)null;
+				if (buttonBack.HasValue)
+				{
+					using (SolidBrush brush = new SolidBrush(buttonBack.Value))
+						args.Graphics.FillRectangle(brush, button.ButtonRect);
+				}
+
+				if (button.ImageList != null)
+				{
+					int size = Math.Min(16 * (int)Math.Round(ScaleFactor.Width), button.ButtonRect.Height);
+					Image image = button.ImageList.GetSuitableImageForSize(new Size(size, size), false);
+					if (image != null)
+					{
+						args.Graphics.DrawImage(image, new Rectangle(button.ButtonRect.Left + (button.ButtonRect.Width - size) / 2,
+							button.ButtonRect.Top + (button.ButtonRect.Height - size) / 2, size, size));
+					}
+				}
+			}
+
+			Rectangle textBounds = new Rectangle(args.Bounds.Left + 8, args.Bounds.Top, Math.Max(0, textRight - args.Bounds.Left - 8), args.Bounds.Height);
+			TextRenderer.DrawText(args.Graphics, Text, SystemFonts.CaptionFont, textBounds, fore,
+				TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+
+			int height = CaptionHeight;
+			if (height > 0)
+				OnDrawCaption(new DrawCaptionEventArgs(e.Graphics, new Rectangle(0, 0, ClientSize.Width, height)));
+
+			if (DrawBorder && FormBorderStyle == FormBorderStyle.None)
+			{
+				using (Pen pen = new Pen(ContainsFocus ? ActiveHeaderColor : InactiveHeaderColor))
+					e.Graphics.DrawRectangle(pen, 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
+			}
+		}
+
+		protected override void OnActivated(EventArgs e)
+		{
+			base.OnActivated(e);
+			invalidateCaption();
+		}
+
+		protected override void OnDeactivate(EventArgs e)
+		{
+			base.OnDeactivate(e);
+			invalidateCaption();
+		}
+
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
+			invalidateCaption();
+		}
+
+		private CaptionButtonInfo buttonAt(Point point)
+		{
+			foreach (CaptionButtonInfo button in additionalButtons)
+			{
+				if (button.Visible && button.ButtonRect.Contains(point))
+					return button;
+			}
+			return null;
+		}
+
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			if (!AllowCaptionMouseEvents || e.Button != MouseButtons.Left || e.Y >= CaptionHeight)
+				return;
+
+			pressedButton = buttonAt(e.Location);
+			if (pressedButton == null && WindowState == FormWindowState.Normal)
+			{
+				dragging = true;
+				dragStart = e.Location;
+			}
+			invalidateCaption();
+		}
+
+		protected override void OnMouseMove(MouseEventArgs e)
+		{
+			base.OnMouseMove(e);
+			if (dragging)
+			{
+				Location = new Point(Location.X + e.X - dragStart.X, Location.Y + e.Y - dragStart.Y);
+				return;
+			}
+			if (!AllowCaptionMouseEvents)
+				return;
+
+			CaptionButtonInfo button = e.Y < CaptionHeight ? buttonAt(e.Location) : null;
+			if (button != hotButton)
+			{
+				hotButton = button;
+				if (button != null && !string.IsNullOrEmpty(button.ToolTipCaption))
+					captionToolTip.Show(button.ToolTipCaption, this, button.ButtonRect.Left, button.ButtonRect.Bottom);
+				else
+					captionToolTip.Hide(this);
+				invalidateCaption();
+			}
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			base.OnMouseUp(e);
+			dragging = false;
+			CaptionButtonInfo pressed = pressedButton;
+			pressedButton = null;
+			if (pressed != null)
+			{
+				invalidateCaption();
+				if (pressed.ButtonRect.Contains(e.Location))
+					pressed.PerformClick();
+			}
+		}
+
+		protected override void OnMouseLeave(EventArgs e)
+		{
+			base.OnMouseLeave(e);
+			if (hotButton != null)
+			{
+				hotButton = null;
+				captionToolTip.Hide(this);
+				invalidateCaption();
+			}
+		}
+
+		protected override void OnMouseDoubleClick(MouseEventArgs e)
+		{
+			base.OnMouseDoubleClick(e);
+			if (AllowCaptionMouseEvents && MaximizeBox && e.Y < CaptionHeight && buttonAt(e.Location) == null)
+				WindowState = WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
+		}
+		#endregion
+
+		#region Window state
+		protected override void OnResize(EventArgs e)
+		{
+			if (WindowState != lastWindowState)
+			{
+				WindowStateChangingEventArgs args = new WindowStateChangingEventArgs(lastWindowState, WindowState);
+				WindowStateChanging?.Invoke(this, args);
+				if (args.Cancel)
+				{
+					WindowState = lastWindowState;
+					return;
+				}
+				lastWindowState = WindowState;
+			}
+			base.OnResize(e);
+		}
+		#endregion
+	}
+}
