@@ -17,6 +17,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		private Image image;
 		private RenriVel.Common.UI.ImageList.ImageList imageList;
 		private bool isVisible = true;
+		private RenriVel.UI.Forms.formMain.DisplayItemType displayItemType;
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
@@ -72,6 +73,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			get { return imageList; }
 			set { imageList = value; OnPropertyChanged(nameof(ImageList)); }
+		}
+
+		/// <summary>Item type the main window shows when this box is activated.</summary>
+		public RenriVel.UI.Forms.formMain.DisplayItemType DisplayItemType
+		{
+			get { return displayItemType; }
+			set { displayItemType = value; OnPropertyChanged(nameof(DisplayItemType)); }
 		}
 
 		/// <summary>Whether the box is shown in the sidebar.</summary>
