@@ -10,7 +10,7 @@ namespace RenriVel.Common.UI.Controls
     /// Date picker whose height is computed from its font, system border size, display scaling and
     /// VerticalPadding rather than left to the base control.
     /// </summary>
-    public class DateTimePickerEx : DateTimePicker
+    public class DateTimePickerEx : System.Windows.Forms.DateTimePicker
     {
         private int verticalPadding = 2;
 
@@ -52,7 +52,7 @@ namespace RenriVel.Common.UI.Controls
 
             // The base class caches its preferred height in a private field; without overwriting
             // it, the base layout would restore its own height and undo this one.
-            var type = typeof (DateTimePicker);
+            var type = typeof (System.Windows.Forms.DateTimePicker);
             var prefHeightCache = type.GetField("prefHeightCache",
                 BindingFlags.Instance | BindingFlags.NonPublic);
             
