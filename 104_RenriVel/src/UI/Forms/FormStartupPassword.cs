@@ -10,6 +10,7 @@ namespace RenriVel.UI.Forms
 {
 	using System.Text;
 	using Controls;
+	using RenriVel.Common.UI.Forms;
 	using SystemColors = System.Drawing.SystemColors;
 	using Resources.UI;
 

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using TfInputProcessorProfilesInterop;
 using System.Security.Permissions;
+using RenriVel.Common.UI.Forms;
 
 namespace RenriVel.UI.Forms
 {

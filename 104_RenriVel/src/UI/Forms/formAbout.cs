@@ -5,7 +5,6 @@ using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.MainForm;
-using RenriVel.Common.UI.Forms.BorderlessForm;
 using RenriVel.Common.UI.Profiles;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Contacts;

@@ -26,8 +26,6 @@ using RenriVel.Common.UI.Controls.MenuBar;
 using RenriVel.Common.UI.Controls.LeftSpine;
 using RenriVel.Common.UI.Controls.SplitterEx;
 using RenriVel.Common.UI.Forms;
-using RenriVel.Common.UI.Forms.BorderlessForm;
-using RenriVel.Common.UI.Forms.BorderlessForm.BackButton;
 using RenriVel.Common.UI.Forms.ShellDialogs;
 using RenriVel.Common.UI.InAppNotifications;
 using RenriVel.Common.UI.Themes;

@@ -19,7 +19,6 @@ using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Accounts.Online;
 using RenriVel.Common.UI.Controls.BorderPanel;
-using RenriVel.Common.UI.Forms.BorderlessForm;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Common.UI.Controls;

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
+using RenriVel.Common.UI.Forms;
 
 namespace RenriVel.UI.Forms.NotificationForms
 {
