@@ -43,6 +43,22 @@ namespace RenriVel.Common.UI.Forms
 		}
 
 		/// <summary>
+		/// Scale factor of the display the form is on (1 at 96 DPI).
+		/// </summary>
+		public SizeF GetScaleFactor()
+		{
+			return ScaleUtils.GetScaleFactor(this);
+		}
+
+		/// <summary>
+		/// Scales a padding given at 96 DPI to the form's display.
+		/// </summary>
+		public Padding Scale(Padding padding)
+		{
+			return ScaleUtils.Scale(this, padding);
+		}
+
+		/// <summary>
 		/// Called when the form's scale factor has changed.
 		/// </summary>
 		/// <param name="factor">New scale factor (1 at 96 DPI).</param>

@@ -145,6 +145,8 @@ namespace RenriVel.Common.UI.Forms
 		private readonly ToolTip captionToolTip = new ToolTip();
 		private CaptionButtonInfo hotButton;
 		private CaptionButtonInfo pressedButton;
+		private SystemButton? hotSystemButton;
+		private SystemButton? pressedSystemButton;
 		private Point dragStart;
 		private bool dragging;
 		private FormWindowState lastWindowState;
@@ -221,6 +223,30 @@ namespace RenriVel.Common.UI.Forms
 		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public Color LightButtonColor { get; set; }
 
+		/// <summary>Icon shown in the caption on dark headers; null uses <see cref="Form.Icon"/>.</summary>
+		[DefaultValue(null)]
+		public Icon IconLight { get; set; }
+
+		/// <summary>Icon shown in the caption instead of the form icon; null uses the form icon.</summary>
+		[DefaultValue(null)]
+		public Icon TitlebarIcon { get; set; }
+
+		/// <summary>On dark headers without <see cref="IconLight"/>, the icon is drawn inverted.</summary>
+		[DefaultValue(true)]
+		public bool AllowIconInvert { get; set; } = true;
+
+		/// <summary>Shows the close button in the caption band.</summary>
+		[DefaultValue(true)]
+		public bool ShowCloseButton { get; set; } = true;
+
+		/// <summary>Draws a line between the caption band and the form's contents.</summary>
+		[DefaultValue(true)]
+		public bool DrawHorizontalLine { get; set; } = true;
+
+		/// <summary>Alignment of the title in the caption band.</summary>
+		[DefaultValue(HorizontalAlignment.Center)]
+		public HorizontalAlignment TextAlignment { get; set; } = HorizontalAlignment.Center;
+
 		/// <summary>The profile whose colours the header shows.</summary>
 		protected StartupProfile Profile
 		{
@@ -259,6 +285,16 @@ namespace RenriVel.Common.UI.Forms
 			if (!Visible)
 				Show();
 			Activate();
+		}
+
+		/// <summary>
+		/// Shows the form if it is hidden and brings it to front.
+		/// </summary>
+		public void ShowIfNotVisible()
+		{
+			if (!Visible)
+				Show();
+			Restore();
 		}
 
 		#region Theme and touch
@@ -404,7 +440,7 @@ namespace RenriVel.Common.UI.Forms
 		private void layoutCaptionButtons()
 		{
 			int height = CaptionHeight;
-			int right = ClientSize.Width - (ControlBox ? 3 * captionButtonWidth : 0);
+			int right = ClientSize.Width - systemButtonCount() * captionButtonWidth;
 			foreach (CaptionButtonInfo button in additionalButtons)
 			{
 				if (!button.Visible)
@@ -414,6 +450,96 @@ namespace RenriVel.Common.UI.Forms
 				}
 				right -= captionButtonWidth;
 				button.ButtonRect = new Rectangle(right, 0, captionButtonWidth, height > 0 ? height : SystemInformation.CaptionHeight);
+			}
+		}
+
+		private enum SystemButton { Close, Maximize, Minimize }
+
+		/// <summary>
+		/// Close, maximize and minimize are drawn in the band (right to left) when the form has no
+		/// system border.
+		/// </summary>
+		private int systemButtonCount()
+		{
+			if (CaptionHeight == 0 || !ControlBox)
+				return 0;
+			int count = ShowCloseButton ? 1 : 0;
+			if (MaximizeBox || MinimizeBox)
+				count += 2;
+			return count;
+		}
+
+		private Rectangle systemButtonRect(SystemButton button)
+		{
+			int index = (int)button - (ShowCloseButton ? 0 : 1);
+			return new Rectangle(ClientSize.Width - (index + 1) * captionButtonWidth, 0, captionButtonWidth, CaptionHeight);
+		}
+
+		private SystemButton? systemButtonAt(Point point)
+		{
+			int count = systemButtonCount();
+			if (count == 0 || point.Y >= CaptionHeight)
+				return null;
+			foreach (SystemButton button in new[] { SystemButton.Close, SystemButton.Maximize, SystemButton.Minimize })
+			{
+				if (button == SystemButton.Close && !ShowCloseButton)
+					continue;
+				if (button != SystemButton.Close && !(MaximizeBox || MinimizeBox))
+					continue;
+				if (systemButtonRect(button).Contains(point))
+					return button;
+			}
+			return null;
+		}
+
+		private void performSystemButton(SystemButton button)
+		{
+			switch (button)
+			{
+				case SystemButton.Close:
+					Close();
+					break;
+				case SystemButton.Maximize:
+					if (MaximizeBox)
+						WindowState = WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
+					break;
+				case SystemButton.Minimize:
+					if (MinimizeBox)
+						WindowState = FormWindowState.Minimized;
+					break;
+			}
+		}
+
+		private void drawIcon(Graphics graphics, Rectangle bounds, bool darkHeader)
+		{
+			Icon icon = TitlebarIcon ?? (darkHeader && IconLight != null ? IconLight : Icon);
+			if (!ShowIcon || icon == null)
+				return;
+
+			int size = Math.Min(bounds.Height - 4, (int)(16 * ScaleFactor.Height));
+			Rectangle iconRect = new Rectangle(bounds.Left + 6, bounds.Top + (bounds.Height - size) / 2, size, size);
+			using (Bitmap bitmap = new Icon(icon, size, size).ToBitmap())
+			{
+				if (darkHeader && IconLight == null && TitlebarIcon == null && AllowIconInvert)
+				{
+					var matrix = new System.Drawing.Imaging.ColorMatrix(new[]
+					{
+						new float[] { -1, 0, 0, 0, 0 },
+						new float[] { 0, -1, 0, 0, 0 },
+						new float[] { 0, 0, -1, 0, 0 },
+						new float[] { 0, 0, 0, 1, 0 },
+						new float[] { 1, 1, 1, 0, 1 }
+					});
+					using (var attributes = new System.Drawing.Imaging.ImageAttributes())
+					{
+						attributes.SetColorMatrix(matrix);
+						graphics.DrawImage(bitmap, iconRect, 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, attributes);
+					}
+				}
+				else
+				{
+					graphics.DrawImage(bitmap, iconRect);
+				}
 			}
 		}
 
@@ -470,9 +596,42 @@ namespace RenriVel.Common.UI.Forms
 				}
 			}
 
-			Rectangle textBounds = new Rectangle(args.Bounds.Left + 8, args.Bounds.Top, Math.Max(0, textRight - args.Bounds.Left - 8), args.Bounds.Height);
+			if (systemButtonCount() > 0)
+			{
+				textRight = Math.Min(textRight, ClientSize.Width - systemButtonCount() * captionButtonWidth);
+				foreach (SystemButton button in new[] { SystemButton.Close, SystemButton.Maximize, SystemButton.Minimize })
+				{
+					if (button == SystemButton.Close ? !ShowCloseButton : !(MaximizeBox || MinimizeBox))
+						continue;
+					Rectangle rect = systemButtonRect(button);
+					if (button == hotSystemButton)
+					{
+						using (SolidBrush brush = new SolidBrush(button == SystemButton.Close ? Color.FromArgb(232, 17, 35) : MouseOverColor ?? ControlPaint.Light(back)))
+							args.Graphics.FillRectangle(brush, rect);
+					}
+					string glyph = button == SystemButton.Close ? "\u2715" : button == SystemButton.Maximize ? (WindowState == FormWindowState.Maximized ? "\u2750" : "\u25A1") : "\u2013";
+					Color glyphColor = (button == SystemButton.Maximize && !MaximizeBox) || (button == SystemButton.Minimize && !MinimizeBox)
+						? Color.FromArgb(128, fore) : fore;
+					TextRenderer.DrawText(args.Graphics, glyph, SystemFonts.CaptionFont, rect, glyphColor,
+						TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
+				}
+			}
+
+			bool darkHeader = back.A > 0 && back.GetBrightness() < 0.5f;
+			drawIcon(args.Graphics, args.Bounds, darkHeader);
+
+			int textLeft = args.Bounds.Left + (ShowIcon && (TitlebarIcon ?? Icon) != null ? 10 + (int)(16 * ScaleFactor.Width) : 8);
+			Rectangle textBounds = new Rectangle(textLeft, args.Bounds.Top, Math.Max(0, textRight - textLeft), args.Bounds.Height);
+			TextFormatFlags alignment = TextAlignment == HorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter
+				: TextAlignment == HorizontalAlignment.Right ? TextFormatFlags.Right : TextFormatFlags.Left;
 			TextRenderer.DrawText(args.Graphics, Text, SystemFonts.CaptionFont, textBounds, fore,
-				TextFormatFlags.VerticalCenter | TextFormatFlags.Left | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
+				TextFormatFlags.VerticalCenter | alignment | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
+
+			if (DrawHorizontalLine)
+			{
+				using (Pen pen = new Pen(ControlPaint.Dark(back)))
+					args.Graphics.DrawLine(pen, args.Bounds.Left, args.Bounds.Bottom - 1, args.Bounds.Right, args.Bounds.Bottom - 1);
+			}
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
@@ -524,8 +683,9 @@ namespace RenriVel.Common.UI.Forms
 			if (!AllowCaptionMouseEvents || e.Button != MouseButtons.Left || e.Y >= CaptionHeight)
 				return;
 
-			pressedButton = buttonAt(e.Location);
-			if (pressedButton == null && WindowState == FormWindowState.Normal)
+			pressedSystemButton = systemButtonAt(e.Location);
+			pressedButton = pressedSystemButton == null ? buttonAt(e.Location) : null;
+			if (pressedButton == null && pressedSystemButton == null && WindowState == FormWindowState.Normal)
 			{
 				dragging = true;
 				dragStart = e.Location;
@@ -544,6 +704,13 @@ namespace RenriVel.Common.UI.Forms
 			if (!AllowCaptionMouseEvents)
 				return;
 
+			SystemButton? systemButton = systemButtonAt(e.Location);
+			if (systemButton != hotSystemButton)
+			{
+				hotSystemButton = systemButton;
+				invalidateCaption();
+			}
+
 			CaptionButtonInfo button = e.Y < CaptionHeight ? buttonAt(e.Location) : null;
 			if (button != hotButton)
 			{
@@ -560,6 +727,13 @@ namespace RenriVel.Common.UI.Forms
 		{
 			base.OnMouseUp(e);
 			dragging = false;
+			SystemButton? pressedSystem = pressedSystemButton;
+			pressedSystemButton = null;
+			if (pressedSystem != null && systemButtonAt(e.Location) == pressedSystem)
+			{
+				performSystemButton(pressedSystem.Value);
+				return;
+			}
 			CaptionButtonInfo pressed = pressedButton;
 			pressedButton = null;
 			if (pressed != null)
@@ -573,6 +747,7 @@ namespace RenriVel.Common.UI.Forms
 		protected override void OnMouseLeave(EventArgs e)
 		{
 			base.OnMouseLeave(e);
+			hotSystemButton = null;
 			if (hotButton != null)
 			{
 				hotButton = null;
@@ -584,7 +759,7 @@ namespace RenriVel.Common.UI.Forms
 		protected override void OnMouseDoubleClick(MouseEventArgs e)
 		{
 			base.OnMouseDoubleClick(e);
-			if (AllowCaptionMouseEvents && MaximizeBox && e.Y < CaptionHeight && buttonAt(e.Location) == null)
+			if (AllowCaptionMouseEvents && MaximizeBox && e.Y < CaptionHeight && buttonAt(e.Location) == null && systemButtonAt(e.Location) == null)
 				WindowState = WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
 		}
 		#endregion
