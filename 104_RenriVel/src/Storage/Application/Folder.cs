@@ -14,6 +14,8 @@ using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Task;
+using RenriVel.Storage.Application.Note;
+using RenriVel.Storage.Application.IndexedAttachment;
 
 namespace RenriVel.Storage.Application
 {
@@ -749,11 +751,15 @@ namespace RenriVel.Storage.Application
 		protected virtual ContactItemCollection CreateContactItemsCollection() => new ContactItemCollection(this);
 		protected virtual EventItemCollection CreateEventItemsCollection() => new EventItemCollection(this);
 		protected virtual TaskItemCollection CreateTaskItemsCollection() => new TaskItemCollection(this);
+		protected virtual NoteItemCollection CreateNoteItemsCollection() => new NoteItemCollection(this);
+		protected virtual IndexedAttachmentItemCollection CreateIndexedAttachmentItemsCollection() => new IndexedAttachmentItemCollection(this);
 
 		public MailItemCollection MailItems => GetCollection(CreateMailItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 		public ContactItemCollection ContactItems => GetCollection(CreateContactItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 		public EventItemCollection EventItems => GetCollection(CreateEventItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 		public TaskItemCollection TaskItems => GetCollection(CreateTaskItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
+		public NoteItemCollection NoteItems => GetCollection(CreateNoteItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
+		public IndexedAttachmentItemCollection IndexedAttachmentItems => GetCollection(CreateIndexedAttachmentItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 
 		/// <summary>
 		/// The item collection of this folder for the given item type.
@@ -764,6 +770,8 @@ namespace RenriVel.Storage.Application
 			if (typeof(TItem) == typeof(ContactItem)) return (IItemCollection<TItem>)(object)ContactItems;
 			if (typeof(TItem) == typeof(EventItem)) return (IItemCollection<TItem>)(object)EventItems;
 			if (typeof(TItem) == typeof(TaskItem)) return (IItemCollection<TItem>)(object)TaskItems;
+			if (typeof(TItem) == typeof(NoteItem)) return (IItemCollection<TItem>)(object)NoteItems;
+			if (typeof(TItem) == typeof(IndexedAttachmentItem)) return (IItemCollection<TItem>)(object)IndexedAttachmentItems;
 			throw new NotSupportedException($"Folder {DisplayPath} has no collection of {typeof(TItem).Name}.");
 		}
 
