@@ -30,6 +30,9 @@ namespace RenriVel.Storage.Application.IndexedAttachment
 
 		public ulong Oid => dataObject.Oid;
 
+		/// <summary>The repositories of the folder's account, which hold the record.</summary>
+		public RenriVel.Accounts.IItemRepositories ItemRepositories => Folder?.ItemRepositories;
+
 		public string Name => dataObject.Name;
 
 		public long Size => dataObject.Size;
