@@ -10,6 +10,7 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.Streams;
+using static RenriVel.Mail.MailComposer;
 
 namespace RenriVel.Storage.Mail.Data
 {
@@ -363,8 +364,9 @@ namespace RenriVel.Storage.Mail.Data
             }
             lock (objectCache)
             {
-                foreach (var item in objectCache.Values)
+                foreach (var pair in objectCache)
                 {
+                    var item = pair.Value;
                     (item.Structure as IDbMimePart)?.ClearContentAndHeader();
                     item.DownloadState = MailDownloadState.NotDownloaded;
                 }
@@ -428,7 +430,7 @@ namespace RenriVel.Storage.Mail.Data
         {
             foreach (var item in items)
             {
-                var classification = mailClassifier.Classify(item.Envelope, item.Structure.Headers, (item.Flags & MailFlags.Sent) != 0 || (item.Flags & MailFlags.Draft) != 0);
+                var classification = mailClassifier.Classify(item.Envelope, item.Structure.Headers, (item.Flags & (MailFlags.Sent | MailFlags.Draft)) != 0);
                 SaveClassification(item, classification);
             }
         }
@@ -463,8 +465,8 @@ namespace RenriVel.Storage.Mail.Data
 
             var last = items[items.Count - 1];
             var categories = new HashSet<string>(items.SelectMany(i => i.CategoryNames), StringComparer.OrdinalIgnoreCase);
-            var senders = items.Where(i => i.Envelope.From != null).Select(i => i.Envelope.From).Distinct().Select(a => new ConversationPerson(a)).ToList();
-            var recipients = items.SelectMany(i => i.Envelope.To).Distinct().Select(a => new ConversationPerson(a)).ToList();
+            var senders = items.Where(i => i.Envelope.From != null).GroupBy(i => i.Envelope.From).Select(g => new ConversationPerson(g.Key, g.Count())).ToList();
+            var recipients = items.SelectMany(i => i.Envelope.To).GroupBy(a => a).Select(g => new ConversationPerson(g.Key, g.Count())).ToList();
             return new ConversationRepositoryItem(last.Oid, conversationId, items.Any(i => (i.Flags & MailFlags.HasBeenRead) == 0),
                 items.Any(i => (i.Flags & MailFlags.Recent) != 0), items.Any(i => (i.Flags & MailFlags.Flagged) != 0),
                 items.Any(i => (i.Flags & MailFlags.HasAttachments) != 0), false, false, false, null, false,
@@ -484,7 +486,7 @@ namespace RenriVel.Storage.Mail.Data
             {
                 case SizeQuery sizeQuery:
                     return $"\"size\" BETWEEN {sizeQuery.Min} AND {sizeQuery.Max}";
-                case MailAddressQuery mailAddressQuery:
+                case RenriVel.Storage.Mail.Query.MailAddressQuery mailAddressQuery:
                     return ConvertAddressQuery(mailAddressQuery.Type, mailAddressQuery.Address ?? mailAddressQuery.DisplayName, false);
                 case FuzzyMailAddressQuery fuzzyQuery:
                     return ConvertAddressQuery(fuzzyQuery.Type, fuzzyQuery.DisplayNameOrAddress, fuzzyQuery.IsPhrase);
@@ -495,10 +497,10 @@ namespace RenriVel.Storage.Mail.Data
                 case HasReplyNotificationWithReplyDateQuery:
                     return "\"messageId\" IN (SELECT \"messageId\" FROM ReplyNotifications WHERE \"notifyWhenReplied\" IS NOT NULL)";
                 case BodyQuery bodyQuery:
-                    return ConvertQuery(new StringFieldQuery("content", bodyQuery.Value, bodyQuery.MatchType)) is RewrittenCondition body
+                    return ConvertQuery(new FieldQuery<string>("content", bodyQuery.Value, bodyQuery.Match)) is RewrittenCondition body
                         ? $"\"id\" IN (SELECT \"messageId\" FROM MimeParts WHERE {body.Where})" : base.FindCallback(query, context);
                 case AttachmentNameQuery nameQuery:
-                    return ConvertQuery(new StringFieldQuery("contentDisposition", nameQuery.Value, QueryMatchType.MatchContains)) is RewrittenCondition name
+                    return ConvertQuery(new FieldQuery<string>("contentDisposition", nameQuery.Value, QueryMatchType.MatchContains)) is RewrittenCondition name
                         ? $"\"id\" IN (SELECT \"messageId\" FROM MimeParts WHERE {name.Where})" : base.FindCallback(query, context);
             }
 
@@ -514,7 +516,7 @@ namespace RenriVel.Storage.Mail.Data
             if ((type & MailAddressType.To) != 0) columns.Add("to");
             if ((type & MailAddressType.Cc) != 0) columns.Add("cc");
             if ((type & MailAddressType.Bcc) != 0) columns.Add("bcc");
-            var conditions = columns.Select(c => ConvertQuery(new StringFieldQuery(c, value, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)).Where);
+            var conditions = columns.Select(c => ConvertQuery(new FieldQuery<string>(c, value, phrase ? QueryMatchType.MatchExact : QueryMatchType.MatchContains)).Where);
             return "(" + string.Join(" OR ", conditions) + ")";
         }
 

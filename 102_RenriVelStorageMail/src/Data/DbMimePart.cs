@@ -8,6 +8,8 @@ using RenriVel.Mail;
 using RenriVel.Mail.Streams;
 using RenriVel.Utils;
 using RenriVel.Storage.Data;
+using RenriVel.Streams;
+using static RenriVel.Mail.MailComposer;
 
 namespace RenriVel.Storage.Mail.Data
 {
@@ -255,7 +257,7 @@ namespace RenriVel.Storage.Mail.Data
 						repository.LoadMimePartContent(this);
 
 					if (content != null)
-					return new ScatteredMemoryStream(content);
+					return new ScatteredMemoryStream(content.ToArray());
 					else
 						return Stream.Null;
 				}
@@ -327,7 +329,7 @@ namespace RenriVel.Storage.Mail.Data
 						repository.LoadMimePartContent(this);
                     
 					if (content != null)
-						return new ScatteredMemoryStream(content);
+						return new ScatteredMemoryStream(content.ToArray());
 					else
 						return Stream.Null;
 				}
@@ -344,7 +346,7 @@ namespace RenriVel.Storage.Mail.Data
                     repository.LoadMimePartContent(this);
 
                 if (header != null)
-					return new ScatteredMemoryStream(header);
+					return new ScatteredMemoryStream(header.ToArray());
 				else
 					return Stream.Null;
 			}
