@@ -79,8 +79,6 @@ namespace RenriVel.Storage.Mail.Data
 
         private static DateTime GetDate(SqliteDataReader reader, int i) => new DateTime(reader.GetInt64(i), DateTimeKind.Utc);
 
-        private static object? IdValue(object? value) => value;
-
         #endregion
 
         #region Store / Update / Load
@@ -403,6 +401,17 @@ namespace RenriVel.Storage.Mail.Data
                 Execute("INSERT OR REPLACE INTO ReplyNotifications (\"messageId\", \"notifyWhenReplied\", \"notifyWhenNotReplied\") VALUES (@messageId, @replied, @notReplied)",
                     ("@messageId", messageId), ("@replied", notifyWhenReplied?.Ticks), ("@notReplied", notifyWhenNotReplied?.Ticks));
             }
+
+            var items = new List<IMailRepositoryItem>();
+            using (databaseLock.ReadLock())
+            {
+                using var command = CreateCommand("SELECT " + Columns + " FROM Mails WHERE \"messageId\"=@messageId AND \"conversationId\" IS NOT NULL", ("@messageId", messageId));
+                using var reader = command.ExecuteReader();
+                while (reader.Read())
+                    items.Add(Load(reader));
+            }
+            foreach (var item in items)
+                ReplyNotificationConversationUpdated?.Invoke(this, (item, item.ConversationId!));
         }
 
         public IEnumerable<MailAddress> FindMailAddresses(string part)
