@@ -56,8 +56,7 @@ public static partial class BaseTextHelpers
     /// The regex to match line endings used in text or html documents.
     /// </summary>
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "L10N Compatible")]
-    [GeneratedRegex("(\\r\\n|\\r|\\n)", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Compiled | System.Text.RegularExpressions.RegexOptions.CultureInvariant)]
-    public static partial System.Text.RegularExpressions.Regex LineEndingDetectionRegex { get; }
+    public static System.Text.RegularExpressions.Regex LineEndingDetectionRegex { get; } = new System.Text.RegularExpressions.Regex("(\\r\\n|\\r|\\n)", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Compiled | System.Text.RegularExpressions.RegexOptions.CultureInvariant);
     #endregion
     #region Methods
     #region Public Methods (22) 
