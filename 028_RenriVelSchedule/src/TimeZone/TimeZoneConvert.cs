@@ -12,10 +12,13 @@ using TimeZoneConverter;
 using TransitionTime = System.TimeZoneInfo.TransitionTime;
 using AdjustmentRule = System.TimeZoneInfo.AdjustmentRule;
 using DateTime = System.DateTime;
+using RecurrenceFrequency = RenriVel.VObject.Values.RecurrenceFrequency;
+using WeekDayNum = RenriVel.VObject.Values.WeekDayNum;
 
 namespace RenriVel.Schedule.TimeZone;
 
 using TimeZone = RenriVel.VObject.CalendarComponents.TimeZone;
+using Standard = RenriVel.VObject.CalendarComponents.Standard;
 
 public static class TimeZoneConvert
 {
@@ -614,7 +617,8 @@ public static class TimeZoneConvert
         }
 
         var rule = new Recur(RecurrenceFrequency.Yearly, untilDate,
-            byMonthDay: monthDays, byMonth: [transition.Month], byDay: weekDays);
+            byMonthDay: monthDays, byMonth: [transition.Month], byDay: weekDays,
+            count: null, interval: 1, bySecond: [], byMinute: [], byHour: [], byYearDay: [], byWeekNo: [], bySetpos: [], weekStart: DayOfWeek.Monday);
         observance.RecurrenceRule = new RRule(rule);
     }
 

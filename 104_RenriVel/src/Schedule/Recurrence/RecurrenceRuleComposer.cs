@@ -481,8 +481,27 @@ namespace RenriVel.Schedule.Recurrence
 
             // The next reminded occurrence starts at the current time in the item's start time
             // zone, so reminders are searched from now on; without an item it is MaxValue.
-            nextRemindedOccurrence = (item == null) ? DateTime.MaxValue : RenriVel.TimeZone.TimeZoneConvert.ConvertTimeFromUtc(item.StartTimeZone, DateTime.UtcNow);
+            nextRemindedOccurrence = (item == null) ? DateTime.MaxValue : RenriVel.Schedule.TimeZone.TimeZoneConvert.ConvertTimeFromUtc(item.StartTimeZone, DateTime.UtcNow);
         }
+
+		#endregion
+
+		#region RecurrenceRule(recur)
+
+		/// <summary>
+		/// Creates a new instance of RecurrenceRule from an iCalendar RRULE value; an absent UNTIL
+		/// is kept as MinValue and an absent COUNT as 0.
+		/// </summary>
+		public RecurrenceRuleComposer(IRecurringItem item, RenriVel.VObject.Values.Recur rule)
+			: this(item, (RecurrenceFrequency)Enum.Parse(typeof(RecurrenceFrequency), rule.Frequency.ToString()),
+			rule.Until ?? DateTime.MinValue, rule.Count ?? 0, rule.Interval,
+			rule.BySecond, rule.ByMinute, rule.ByHour, Array.ConvertAll(rule.ByDay, d => new WeekDayNum(d.OrderWeek, d.Day)),
+			rule.ByMonthDay, rule.ByYearDay, rule.ByWeekNo,
+			rule.ByMonth, rule.BySetpos, null,
+			null, (item == null) ? DateTime.MaxValue : RenriVel.Schedule.TimeZone.TimeZoneConvert.ConvertTimeFromUtc(item.StartTimeZone, DateTime.UtcNow),
+			rule.WeekStart)
+		{
+		}
 
 		#endregion
 
