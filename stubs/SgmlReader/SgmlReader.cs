@@ -270,7 +270,7 @@ namespace Sgml
 
         private void Load()
         {
-            HtmlDocument document = new();
+            HtmlAgilityPack.HtmlDocument document = new();
             document.OptionAutoCloseOnEnd = true;
             document.Load(InputStream ?? new StringReader(string.Empty));
             nodes = new List<Node>();

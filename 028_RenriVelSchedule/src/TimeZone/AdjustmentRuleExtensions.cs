@@ -6,11 +6,16 @@ namespace RenriVel.Schedule.TimeZone
 	public static class AdjustmentRuleExtensions
 	{
 		public static TimeSpan GetBaseUtcOffsetDelta(this TimeZoneInfo.AdjustmentRule rule) =>
-			rule.BaseUtcOffsetDelta;
+			// net48 keeps the base UTC offset delta of a rule internal.
+			(TimeSpan?)typeof(TimeZoneInfo.AdjustmentRule).GetProperty("BaseUtcOffsetDelta", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)?.GetValue(rule) ?? TimeSpan.Zero;
 
 		public static TimeZoneInfo.AdjustmentRule CreateAdjustmentRule (DateTime startDate, DateTime endDate, TimeSpan daylightDelta,
 			TimeZoneInfo.TransitionTime transitionStart, TimeZoneInfo.TransitionTime transitionEnd, TimeSpan baseUtcOffsetDelta) =>
-			TimeZoneInfo.AdjustmentRule.CreateAdjustmentRule(startDate, endDate, daylightDelta, transitionStart, transitionEnd, baseUtcOffsetDelta);
+			// net48 keeps the overload with a base UTC offset delta internal; without it the delta is dropped.
+			(TimeZoneInfo.AdjustmentRule?)typeof(TimeZoneInfo.AdjustmentRule).GetMethod("CreateAdjustmentRule", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null,
+				new[] { typeof(DateTime), typeof(DateTime), typeof(TimeSpan), typeof(TimeZoneInfo.TransitionTime), typeof(TimeZoneInfo.TransitionTime), typeof(TimeSpan) }, null)
+				?.Invoke(null, new object[] { startDate, endDate, daylightDelta, transitionStart, transitionEnd, baseUtcOffsetDelta })
+			?? TimeZoneInfo.AdjustmentRule.CreateAdjustmentRule(startDate, endDate, daylightDelta, transitionStart, transitionEnd);
 
 
 		/// <summary>

@@ -674,7 +674,7 @@ public static class TimeZoneConvert
     /// </summary>
     private static bool HasCompatibleRuleOffsets(AdjustmentRule ruleToCheck, AdjustmentRule recurringRule, AdjustmentRule nextRule)
     {
-        if (ruleToCheck.BaseUtcOffsetDelta != recurringRule.BaseUtcOffsetDelta
+        if (ruleToCheck.GetBaseUtcOffsetDelta() != recurringRule.GetBaseUtcOffsetDelta()
             || ruleToCheck.DaylightDelta != recurringRule.DaylightDelta)
         {
             return false;
@@ -802,9 +802,9 @@ public static class TimeZoneConvert
                             // i is index to startRule
                             var alteredRules = rules.Take(i);
                             newRules.AddRange(alteredRules);
-                            newRules.Add(AdjustmentRule.CreateAdjustmentRule(startRule.DateStart, lastNondaylightRule.DateEnd,
+                            newRules.Add(AdjustmentRuleExtensions.CreateAdjustmentRule(startRule.DateStart, lastNondaylightRule.DateEnd,
                                     lastNondaylightRule.DaylightDelta, lastNondaylightRule.DaylightTransitionStart,
-                                    lastNondaylightRule.DaylightTransitionEnd, lastNondaylightRule.BaseUtcOffsetDelta));
+                                    lastNondaylightRule.DaylightTransitionEnd, lastNondaylightRule.GetBaseUtcOffsetDelta()));
                             rules = newRules;
                         }
                     }
@@ -824,7 +824,7 @@ public static class TimeZoneConvert
                 if (rule.DateStart.Year > minYear && previousRule != null
                     && (rule.DateStart - previousRule.DateEnd).TotalDays > 1)
                 {
-                    yield return AdjustmentRule.CreateAdjustmentRule(previousRule.DateEnd.AddDays(1), rule.DateStart.AddDays(-1),
+                    yield return AdjustmentRuleExtensions.CreateAdjustmentRule(previousRule.DateEnd.AddDays(1), rule.DateStart.AddDays(-1),
                         TimeSpan.Zero, UnsetTransitionTimeStart, UnsetTransitionTimeEnd, TimeSpan.Zero);
                 }
 
@@ -861,7 +861,7 @@ public static class TimeZoneConvert
             }
             // A base offset delta on the last rule means the runtime base offset alone is not
             // enough, so it is written as an X property that FromiCalendar reads back.
-            if (rules.Length > 0 && rules.Last().BaseUtcOffsetDelta != TimeSpan.Zero)
+            if (rules.Length > 0 && rules.Last().GetBaseUtcOffsetDelta() != TimeSpan.Zero)
             {
                 calendarTimeZone.Properties.Add(new XProperty("X-EM-BASEUTCOFFSET", new UtcOffset(timeZoneInfo.BaseUtcOffset)));
             }
@@ -880,11 +880,11 @@ public static class TimeZoneConvert
 
                         standard.Properties.Add(new TzName(timeZoneInfo.StandardName ?? string.Empty));
                         standard.Properties.Add(new DtStart(dateStart));
-                        standard.Properties.Add(new TzOffsetFrom(defaultUtcOffset ?? baseUtcOffset + rule.BaseUtcOffsetDelta));
-                        standard.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.BaseUtcOffsetDelta));
+                        standard.Properties.Add(new TzOffsetFrom(defaultUtcOffset ?? baseUtcOffset + rule.GetBaseUtcOffsetDelta()));
+                        standard.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.GetBaseUtcOffsetDelta()));
                         // A standard block with no transitions gets an RRULE only when it changes
                         // the base offset.
-                        if (rule.BaseUtcOffsetDelta != TimeSpan.Zero)
+                        if (rule.GetBaseUtcOffsetDelta() != TimeSpan.Zero)
                         {
                             PopulateiCalTimeZoneInfo(standard, rule.DaylightTransitionEnd, rule.DateEnd);
                         }
@@ -899,8 +899,8 @@ public static class TimeZoneConvert
 
                         daylight.Properties.Add(new TzName(timeZoneInfo.DaylightName ?? string.Empty));
                         daylight.Properties.Add(new DtStart(dateStart));
-                        daylight.Properties.Add(new TzOffsetFrom(defaultUtcOffset ?? baseUtcOffset + rule.BaseUtcOffsetDelta + rule.DaylightDelta));
-                        daylight.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.BaseUtcOffsetDelta + rule.DaylightDelta));
+                        daylight.Properties.Add(new TzOffsetFrom(defaultUtcOffset ?? baseUtcOffset + rule.GetBaseUtcOffsetDelta() + rule.DaylightDelta));
+                        daylight.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.GetBaseUtcOffsetDelta() + rule.DaylightDelta));
                         PopulateiCalTimeZoneInfo(daylight, rule.DaylightTransitionStart, rule.DateEnd);
                     }
                 }
@@ -913,9 +913,9 @@ public static class TimeZoneConvert
                     standard = new Standard();
                     standard.Properties.Add(new TzName(timeZoneInfo.StandardName ?? string.Empty));
                     standard.Properties.Add(new DtStart(incompleteEnd ? TransitionPoint(rule.DaylightTransitionEnd, dateStart) : dateStart));
-                    standard.Properties.Add(new TzOffsetFrom(baseUtcOffset + rule.BaseUtcOffsetDelta));
-                    standard.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.BaseUtcOffsetDelta));
-                    if (rule.BaseUtcOffsetDelta == TimeSpan.Zero)
+                    standard.Properties.Add(new TzOffsetFrom(baseUtcOffset + rule.GetBaseUtcOffsetDelta()));
+                    standard.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.GetBaseUtcOffsetDelta()));
+                    if (rule.GetBaseUtcOffsetDelta() == TimeSpan.Zero)
                     {
                         addUtcIfDstNotSet = false;
                     }
@@ -927,8 +927,8 @@ public static class TimeZoneConvert
                         daylight = new Daylight();
                         daylight.Properties.Add(new TzName(timeZoneInfo.DaylightName ?? string.Empty));
                         daylight.Properties.Add(new DtStart(TransitionPoint(rule.DaylightTransitionStart, dateStart)));
-                        daylight.Properties.Add(new TzOffsetFrom(baseUtcOffset + rule.BaseUtcOffsetDelta));
-                        daylight.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.BaseUtcOffsetDelta + rule.DaylightDelta));
+                        daylight.Properties.Add(new TzOffsetFrom(baseUtcOffset + rule.GetBaseUtcOffsetDelta()));
+                        daylight.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.GetBaseUtcOffsetDelta() + rule.DaylightDelta));
                         PopulateiCalTimeZoneInfo(daylight, rule.DaylightTransitionStart, rule.DateEnd);
                     }
                     if (rule.DaylightTransitionEnd.IsSet())
@@ -936,11 +936,11 @@ public static class TimeZoneConvert
                         standard = new Standard();
                         standard.Properties.Add(new TzName(timeZoneInfo.StandardName ?? string.Empty));
                         standard.Properties.Add(new DtStart(TransitionPoint(rule.DaylightTransitionEnd, dateStart)));
-                        standard.Properties.Add(new TzOffsetFrom(baseUtcOffset + rule.BaseUtcOffsetDelta + rule.DaylightDelta));
-                        standard.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.BaseUtcOffsetDelta));
+                        standard.Properties.Add(new TzOffsetFrom(baseUtcOffset + rule.GetBaseUtcOffsetDelta() + rule.DaylightDelta));
+                        standard.Properties.Add(new TzOffsetTo(baseUtcOffset + rule.GetBaseUtcOffsetDelta()));
                         PopulateiCalTimeZoneInfo(standard, rule.DaylightTransitionEnd, rule.DateEnd);
 
-                        if (rule.BaseUtcOffsetDelta == TimeSpan.Zero)
+                        if (rule.GetBaseUtcOffsetDelta() == TimeSpan.Zero)
                         {
                             addUtcIfDstNotSet = false;
                         }
@@ -1102,12 +1102,12 @@ public static class TimeZoneConvert
         {
             // A name that already converts as IANA is returned unchanged, so IANA input is never
             // mapped again.
-            if (TimeZoneInfo.TryConvertIanaIdToWindowsId(windowsOrIanaTimeZoneId, out _))
+            if (TZConvert.TryIanaToWindows(windowsOrIanaTimeZoneId, out _))
             {
                 olsonName = windowsOrIanaTimeZoneId;
                 return true;
             }
-            return TimeZoneInfo.TryConvertWindowsIdToIanaId(windowsOrIanaTimeZoneId, out olsonName);
+            return TZConvert.TryWindowsToIana(windowsOrIanaTimeZoneId, out olsonName);
         }
     }
 
@@ -1125,7 +1125,7 @@ public static class TimeZoneConvert
         if (UseTZConvert)
             return TZConvert.TryIanaToWindows(olsonName, out windowsName);
         else
-            return TimeZoneInfo.TryConvertIanaIdToWindowsId(olsonName, out windowsName);
+            return TZConvert.TryIanaToWindows(olsonName, out windowsName);
     }
 
     /// <summary>
@@ -1147,7 +1147,7 @@ public static class TimeZoneConvert
             // On Windows an IANA id from the override list is resolved through its Windows id; if
             // that fails the normal lookup below still runs.
             if (ianaToWindowsOverrides.TryGetValue(windowsOrIanaTimeZoneId, out var windowsId) &&
-                TimeZoneInfo.TryFindSystemTimeZoneById(windowsId, out timeZoneInfo))
+                TZConvert.TryGetTimeZoneInfo(windowsId, out timeZoneInfo))
             {
                 return true;
             }
@@ -1166,7 +1166,7 @@ public static class TimeZoneConvert
         if (OperatingSystem.IsAndroid() && windowsOrIanaTimeZoneId.Equals("GMT Standard Time", StringComparison.OrdinalIgnoreCase))
             windowsOrIanaTimeZoneId = "Europe/London";
 
-        return TimeZoneInfo.TryFindSystemTimeZoneById(windowsOrIanaTimeZoneId, out timeZoneInfo);
+        return TZConvert.TryGetTimeZoneInfo(windowsOrIanaTimeZoneId, out timeZoneInfo);
     }
 
     /// <summary>
