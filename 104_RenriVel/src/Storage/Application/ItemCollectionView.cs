@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using RenriVel.Collections;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Views;
 
 namespace RenriVel.Storage.Application
 {
