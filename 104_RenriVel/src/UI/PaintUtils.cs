@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using RenriVel.Categories;
 using RenriVel.Common.UI;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.UI.Categories;
 using RenriVel.Utils;
 using Polyfill;

@@ -1,6 +1,7 @@
 using RenriVel.Accounts;
 using RenriVel.Categories;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.UI.Forms;
 using RenriVel.Resources.UI;
 using RenriVel.Resources.UI.Controls;

@@ -1,5 +1,6 @@
 using RenriVel.Categories;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using System.Collections.Generic;
 
 namespace RenriVel.UI.Categories

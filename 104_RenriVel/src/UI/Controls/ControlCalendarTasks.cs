@@ -20,6 +20,7 @@ using RenriVel.Printing.Task;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Forms.PrintingForms;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Accounts;

@@ -16,6 +16,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.ApplicationData;
 using RenriVel.Storage.Views;
 using RenriVel.Storage.Application.Contact;

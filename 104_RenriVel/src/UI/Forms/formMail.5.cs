@@ -10,6 +10,7 @@ using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Query;

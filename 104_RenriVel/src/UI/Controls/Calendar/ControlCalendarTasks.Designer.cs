@@ -24,6 +24,7 @@ using RenriVel.Schedule.Task;
 using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Schedule.Query;

@@ -27,6 +27,7 @@ using RenriVel.UI.Controls;
 using RenriVel.Schedule.Task;
 using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Utils;
 using RenriVel.Common.UI.Controls;

@@ -46,6 +46,7 @@ using RenriVel.Settings.Client.DynamicSettings.Profiles;
 using RenriVel.Sounds;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Filing;
 using RenriVel.Storage.Application.Mail;

@@ -15,6 +15,7 @@ using RenriVel.Printing;
 using RenriVel.Resources.UI;
 using RenriVel.Resources.UI.Controls;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Views;

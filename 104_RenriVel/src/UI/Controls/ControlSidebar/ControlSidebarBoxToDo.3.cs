@@ -14,6 +14,7 @@ using ToDoRes = RenriVel.Resources.UI.Controls.ControlSidebar_base;
 using RenriVel.Categories;
 using RenriVel.Collections;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Application.Mail;

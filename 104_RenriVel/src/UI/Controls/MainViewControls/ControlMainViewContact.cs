@@ -7,6 +7,7 @@ using RenriVel.Common.UI.Controls.UserControlEx;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Filter;
 using RenriVel.Storage.Query;

@@ -13,6 +13,7 @@ using RenriVel.Common.UI.Extensions;
 using RenriVel.Resources.UI.Controls.Calendar;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Filter;

@@ -31,6 +31,7 @@ namespace RenriVel.UI.Controls.MainViewControls
     using RenriVel.Settings;
     using RenriVel.Storage;
     using RenriVel.Storage.Application;
+    using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
     using RenriVel.Storage.Application.Conversation;
     using RenriVel.Storage.Application.Mail;
     using RenriVel.Storage.Application.Snippet;

@@ -7,6 +7,7 @@ using RenriVel.Common.UI.Controls.SplitterEx;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Filter;
 using RenriVel.UI.Attachments;

@@ -34,6 +34,7 @@ using RenriVel.Properties;
 using RenriVel.QuickActions;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.IM;
 using RenriVel.Storage.Application.Local;

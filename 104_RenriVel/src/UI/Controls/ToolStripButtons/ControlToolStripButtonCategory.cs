@@ -7,6 +7,7 @@ using RenriVel.Categories;
 using RenriVel.Protocols.Imap;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.IM;

@@ -3,6 +3,7 @@ using RenriVel.Categories;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using System.ComponentModel;
 
 namespace RenriVel.UI.Controls.ToolStripMenuItems;

@@ -4,6 +4,7 @@ using RenriVel.Mail;
 using RenriVel.Resources;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.UI.Categories;
 using System;
 using System.Collections.Generic;

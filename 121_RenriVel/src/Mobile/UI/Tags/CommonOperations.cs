@@ -2,6 +2,7 @@ using RenriVel.Accounts;
 using RenriVel.Categories;
 using RenriVel.Mobile.Resources.UI;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.UI.Categories;
 using System.Collections.Generic;
 using static RenriVel.UI.Categories.BaseCommonOperations;

@@ -4,6 +4,7 @@ using RenriVel.Accounts;
 using RenriVel.ApplicationCommands;
 using RenriVel.Categories;
 using RenriVel.Storage.Application;
+using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.UI.CommandPalette.Commands;
 using RenriVel.UI.Categories;
 using System;
