@@ -8,6 +8,7 @@ namespace RenriVel.Accounts
     using RenriVel.UI.Mail;
     using RenriVel.Storage;
     using RenriVel.Storage.Application;
+    using RenriVel.Storage.Application.Template;
 
     /// <summary>
     /// Settings for a mail account, including identity, default folders, signatures, templates,

@@ -29,7 +29,7 @@ using RenriVel.Accounts.Mail;
 using System.Drawing;
 
 using Snippet = RenriVel.Storage.Application.Snippet.Snippet;
-using Template = RenriVel.UI.Mail.Template;
+using Template = RenriVel.Storage.Application.Template.Template;
 
 namespace RenriVel.Settings
 {
@@ -87,7 +87,7 @@ namespace RenriVel.Settings
         private readonly CategoryManager categoryManager;
         private readonly MailFilterManager mailFilterManager;
         private readonly RenriVel.UI.Mail.BaseSnippetList snippets;
-        private readonly RenriVel.UI.Mail.TemplateList templates;
+        private readonly RenriVel.Storage.Application.Template.TemplateList templates;
         private readonly SecurityManager securityManager;
         private KeysConverter keysConverter;
 

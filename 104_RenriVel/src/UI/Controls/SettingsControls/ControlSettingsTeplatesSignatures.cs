@@ -45,18 +45,18 @@ namespace RenriVel.UI.Controls.SettingsControls
 		{
 			public RenriVel.Accounts.MailAccount account;
 
-			public RenriVel.UI.Mail.Template templateNew;
+			public RenriVel.Storage.Application.Template.Template templateNew;
 
-			public RenriVel.UI.Mail.Template templateReply;
+			public RenriVel.Storage.Application.Template.Template templateReply;
 
-			public RenriVel.UI.Mail.Template templateForward;
+			public RenriVel.Storage.Application.Template.Template templateForward;
 
 			public override string ToString()
 			{
 				return this.account.ToString();
 			}
 
-			public TemplatesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.UI.Mail.Template newtemplate, RenriVel.UI.Mail.Template replytemplate, RenriVel.UI.Mail.Template forwardtemplate)
+			public TemplatesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.Storage.Application.Template.Template newtemplate, RenriVel.Storage.Application.Template.Template replytemplate, RenriVel.Storage.Application.Template.Template forwardtemplate)
 			{
 				this.account = acc;
 				this.templateNew = newtemplate;
@@ -253,7 +253,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			this.combo_TemplatesSignatures_TemplateForNewMail.Items.Add(RenriVel.Resources.UI.Forms.NotSelected);
 			this.combo_TemplatesSignatures_TemplateForReplies.Items.Add(RenriVel.Resources.UI.Forms.NotSelected);
 			this.combo_TemplatesSignatures_TemplateForForwards.Items.Add(RenriVel.Resources.UI.Forms.NotSelected);
-			foreach (RenriVel.UI.Mail.Template current in RenriVel.Program.Templates.Sorted)
+			foreach (RenriVel.Storage.Application.Template.Template current in RenriVel.Program.Templates.Sorted)
 			{
 				this.combo_TemplatesSignatures_TemplateForNewMail.Items.Add(current);
 				this.combo_TemplatesSignatures_TemplateForReplies.Items.Add(current);
@@ -429,7 +429,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateNew = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateNew = (RenriVel.UI.Mail.Template)this.combo_TemplatesSignatures_TemplateForNewMail.SelectedItem;
+				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateNew = (RenriVel.Storage.Application.Template.Template)this.combo_TemplatesSignatures_TemplateForNewMail.SelectedItem;
 			}
 		}
 
@@ -442,7 +442,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateReply = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateReply = (RenriVel.UI.Mail.Template)this.combo_TemplatesSignatures_TemplateForReplies.SelectedItem;
+				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateReply = (RenriVel.Storage.Application.Template.Template)this.combo_TemplatesSignatures_TemplateForReplies.SelectedItem;
 			}
 		}
 
@@ -455,7 +455,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateForward = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateForward = (RenriVel.UI.Mail.Template)this.combo_TemplatesSignatures_TemplateForForwards.SelectedItem;
+				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateForward = (RenriVel.Storage.Application.Template.Template)this.combo_TemplatesSignatures_TemplateForForwards.SelectedItem;
 			}
 		}
 
@@ -533,7 +533,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			return null;
 		}
 
-		private RenriVel.UI.Mail.Template findLocalTemplateInstance(Guid uniqueId)
+		private RenriVel.Storage.Application.Template.Template findLocalTemplateInstance(Guid uniqueId)
 		{
 			if (uniqueId == Guid.Empty)
 			{
@@ -541,7 +541,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			}
 			for (int i = 1; i < this.combo_TemplatesSignatures_TemplateForNewMail.Items.Count; i++)
 			{
-				RenriVel.UI.Mail.Template template = (RenriVel.UI.Mail.Template)this.combo_TemplatesSignatures_TemplateForNewMail.Items[i];
+				RenriVel.Storage.Application.Template.Template template = (RenriVel.Storage.Application.Template.Template)this.combo_TemplatesSignatures_TemplateForNewMail.Items[i];
 				if (template.UniqueId == uniqueId)
 				{
 					return template;
