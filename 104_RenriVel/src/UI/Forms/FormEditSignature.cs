@@ -10,6 +10,7 @@ using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Dictionaries;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Snippet.Data;
+using RenriVel.Storage.Application.Snippet;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;

@@ -17,18 +17,18 @@ namespace RenriVel.UI.Controls.SettingsControls
 		{
 			public RenriVel.Accounts.MailAccount account;
 
-			public RenriVel.UI.Mail.Snippet signatureNew;
+			public RenriVel.Storage.Application.Snippet.Snippet signatureNew;
 
-			public RenriVel.UI.Mail.Snippet signatureReply;
+			public RenriVel.Storage.Application.Snippet.Snippet signatureReply;
 
-			public RenriVel.UI.Mail.Snippet signatureForward;
+			public RenriVel.Storage.Application.Snippet.Snippet signatureForward;
 
 			public override string ToString()
 			{
 				return this.account.ToString();
 			}
 
-			public SignaturesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.UI.Mail.Snippet newsignature, RenriVel.UI.Mail.Snippet replysignature, RenriVel.UI.Mail.Snippet forwardsignature)
+			public SignaturesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.Storage.Application.Snippet.Snippet newsignature, RenriVel.Storage.Application.Snippet.Snippet replysignature, RenriVel.Storage.Application.Snippet.Snippet forwardsignature)
 			{
 				this.account = acc;
 				this.signatureNew = newsignature;
@@ -237,7 +237,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			this.combo_TemplatesSignatures_SignatureForForwards.Items.Add(RenriVel.Resources.UI.Forms.NotSelected);
 			// The same Snippet instances are added to all three pickers, so one instance can be
 			// selected in each of them.
-			foreach (RenriVel.UI.Mail.Snippet current in RenriVel.Program.Snippets.SortedSignatures)
+			foreach (RenriVel.Storage.Application.Snippet.Snippet current in RenriVel.Program.Snippets.SortedSignatures)
 			{
 				this.combo_TemplatesSignatures_SignatureForNewMail.Items.Add(current);
 				this.combo_TemplatesSignatures_SignatureForReplies.Items.Add(current);
@@ -319,7 +319,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureNew = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureNew = (RenriVel.UI.Mail.Snippet)this.combo_TemplatesSignatures_SignatureForNewMail.SelectedItem;
+				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureNew = (RenriVel.Storage.Application.Snippet.Snippet)this.combo_TemplatesSignatures_SignatureForNewMail.SelectedItem;
 			}
 		}
 
@@ -332,7 +332,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureReply = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureReply = (RenriVel.UI.Mail.Snippet)this.combo_TemplatesSignatures_SignatureForReplies.SelectedItem;
+				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureReply = (RenriVel.Storage.Application.Snippet.Snippet)this.combo_TemplatesSignatures_SignatureForReplies.SelectedItem;
 			}
 		}
 
@@ -345,7 +345,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureForward = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureForward = (RenriVel.UI.Mail.Snippet)this.combo_TemplatesSignatures_SignatureForForwards.SelectedItem;
+				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureForward = (RenriVel.Storage.Application.Snippet.Snippet)this.combo_TemplatesSignatures_SignatureForForwards.SelectedItem;
 			}
 		}
 
@@ -512,7 +512,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 		/// with no matching signature, gives null, which the page shows as "not selected" and saves
 		/// back as Guid.Empty.
 		/// </summary>
-		private RenriVel.UI.Mail.Snippet findLocalSignatureInstance(Guid uniqueId)
+		private RenriVel.Storage.Application.Snippet.Snippet findLocalSignatureInstance(Guid uniqueId)
 		{
 			if (uniqueId == Guid.Empty)
 			{
@@ -524,7 +524,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			// found here can be selected in any of the three.
 			for (int i = 1; i < this.combo_TemplatesSignatures_SignatureForNewMail.Items.Count; i++)
 			{
-				RenriVel.UI.Mail.Snippet snippet = (RenriVel.UI.Mail.Snippet)this.combo_TemplatesSignatures_SignatureForNewMail.Items[i];
+				RenriVel.Storage.Application.Snippet.Snippet snippet = (RenriVel.Storage.Application.Snippet.Snippet)this.combo_TemplatesSignatures_SignatureForNewMail.Items[i];
 				if (snippet.UniqueId == uniqueId)
 				{
 					return snippet;
