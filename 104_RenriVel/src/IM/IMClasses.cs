@@ -5,6 +5,7 @@ using System.Threading;
 
 using RenriVel.Contact;
 using RenriVel.Accounts;
+using RenriVel.Accounts.IM;
 
 namespace RenriVel.IM
 {

@@ -447,7 +447,7 @@ namespace RenriVel.Protocols
             Marshalling.SafeBeginInvoke(InvokeControl, () => new FormIMIncomingFileTransfer(e.Info).Show(Owner));
         }
 
-        public IMFileTransfer AddIMFileTransfer(IIMAccount account, string name, string fileName, long size, global::RenriVel.IM.FileTransferDirection direction,
+        public IMFileTransfer AddIMFileTransfer(IIMAccount account, string name, string fileName, long size, global::RenriVel.Accounts.IM.FileTransferDirection direction,
             string transferId, string description, string to, string thread)
         {
             var transfer = new IMFileTransfer(name, fileName, (int)size, direction, transferId);
