@@ -17,18 +17,18 @@ namespace RenriVel.UI.Controls.SettingsControls
 		{
 			public RenriVel.Accounts.MailAccount account;
 
-			public RenriVel.UI.Mail.Snippet signatureNew;
+			public RenriVel.Storage.Application.Snippet.Snippet signatureNew;
 
-			public RenriVel.UI.Mail.Snippet signatureReply;
+			public RenriVel.Storage.Application.Snippet.Snippet signatureReply;
 
-			public RenriVel.UI.Mail.Snippet signatureForward;
+			public RenriVel.Storage.Application.Snippet.Snippet signatureForward;
 
 			public override string ToString()
 			{
 				return this.account.ToString();
 			}
 
-			public SignaturesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.UI.Mail.Snippet newsignature, RenriVel.UI.Mail.Snippet replysignature, RenriVel.UI.Mail.Snippet forwardsignature)
+			public SignaturesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.Storage.Application.Snippet.Snippet newsignature, RenriVel.Storage.Application.Snippet.Snippet replysignature, RenriVel.Storage.Application.Snippet.Snippet forwardsignature)
 			{
 				this.account = acc;
 				this.signatureNew = newsignature;
@@ -45,18 +45,18 @@ namespace RenriVel.UI.Controls.SettingsControls
 		{
 			public RenriVel.Accounts.MailAccount account;
 
-			public RenriVel.UI.Mail.Template templateNew;
+			public RenriVel.Storage.Application.Template.Template templateNew;
 
-			public RenriVel.UI.Mail.Template templateReply;
+			public RenriVel.Storage.Application.Template.Template templateReply;
 
-			public RenriVel.UI.Mail.Template templateForward;
+			public RenriVel.Storage.Application.Template.Template templateForward;
 
 			public override string ToString()
 			{
 				return this.account.ToString();
 			}
 
-			public TemplatesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.UI.Mail.Template newtemplate, RenriVel.UI.Mail.Template replytemplate, RenriVel.UI.Mail.Template forwardtemplate)
+			public TemplatesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.Storage.Application.Template.Template newtemplate, RenriVel.Storage.Application.Template.Template replytemplate, RenriVel.Storage.Application.Template.Template forwardtemplate)
 			{
 				this.account = acc;
 				this.templateNew = newtemplate;
@@ -237,7 +237,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			this.combo_TemplatesSignatures_SignatureForForwards.Items.Add(RenriVel.Resources.UI.Forms.NotSelected);
 			// The same Snippet instances are added to all three pickers, so one instance can be
 			// selected in each of them.
-			foreach (RenriVel.UI.Mail.Snippet current in RenriVel.Program.Snippets.SortedSignatures)
+			foreach (RenriVel.Storage.Application.Snippet.Snippet current in RenriVel.Program.Snippets.SortedSignatures)
 			{
 				this.combo_TemplatesSignatures_SignatureForNewMail.Items.Add(current);
 				this.combo_TemplatesSignatures_SignatureForReplies.Items.Add(current);
@@ -253,7 +253,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			this.combo_TemplatesSignatures_TemplateForNewMail.Items.Add(RenriVel.Resources.UI.Forms.NotSelected);
 			this.combo_TemplatesSignatures_TemplateForReplies.Items.Add(RenriVel.Resources.UI.Forms.NotSelected);
 			this.combo_TemplatesSignatures_TemplateForForwards.Items.Add(RenriVel.Resources.UI.Forms.NotSelected);
-			foreach (RenriVel.UI.Mail.Template current in RenriVel.Program.Templates.Sorted)
+			foreach (RenriVel.Storage.Application.Template.Template current in RenriVel.Program.Templates.Sorted)
 			{
 				this.combo_TemplatesSignatures_TemplateForNewMail.Items.Add(current);
 				this.combo_TemplatesSignatures_TemplateForReplies.Items.Add(current);
@@ -319,7 +319,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureNew = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureNew = (RenriVel.UI.Mail.Snippet)this.combo_TemplatesSignatures_SignatureForNewMail.SelectedItem;
+				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureNew = (RenriVel.Storage.Application.Snippet.Snippet)this.combo_TemplatesSignatures_SignatureForNewMail.SelectedItem;
 			}
 		}
 
@@ -332,7 +332,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureReply = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureReply = (RenriVel.UI.Mail.Snippet)this.combo_TemplatesSignatures_SignatureForReplies.SelectedItem;
+				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureReply = (RenriVel.Storage.Application.Snippet.Snippet)this.combo_TemplatesSignatures_SignatureForReplies.SelectedItem;
 			}
 		}
 
@@ -345,7 +345,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureForward = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureForward = (RenriVel.UI.Mail.Snippet)this.combo_TemplatesSignatures_SignatureForForwards.SelectedItem;
+				((ControlSettingsTeplatesSignatures.SignaturesForAccount)this.combo_TemplatesSignatures_SignatureAccount.SelectedItem).signatureForward = (RenriVel.Storage.Application.Snippet.Snippet)this.combo_TemplatesSignatures_SignatureForForwards.SelectedItem;
 			}
 		}
 
@@ -429,7 +429,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateNew = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateNew = (RenriVel.UI.Mail.Template)this.combo_TemplatesSignatures_TemplateForNewMail.SelectedItem;
+				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateNew = (RenriVel.Storage.Application.Template.Template)this.combo_TemplatesSignatures_TemplateForNewMail.SelectedItem;
 			}
 		}
 
@@ -442,7 +442,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateReply = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateReply = (RenriVel.UI.Mail.Template)this.combo_TemplatesSignatures_TemplateForReplies.SelectedItem;
+				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateReply = (RenriVel.Storage.Application.Template.Template)this.combo_TemplatesSignatures_TemplateForReplies.SelectedItem;
 			}
 		}
 
@@ -455,7 +455,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 					((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateForward = null;
 					return;
 				}
-				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateForward = (RenriVel.UI.Mail.Template)this.combo_TemplatesSignatures_TemplateForForwards.SelectedItem;
+				((ControlSettingsTeplatesSignatures.TemplatesForAccount)this.combo_TemplatesSignatures_TemplateAccount.SelectedItem).templateForward = (RenriVel.Storage.Application.Template.Template)this.combo_TemplatesSignatures_TemplateForForwards.SelectedItem;
 			}
 		}
 
@@ -512,7 +512,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 		/// with no matching signature, gives null, which the page shows as "not selected" and saves
 		/// back as Guid.Empty.
 		/// </summary>
-		private RenriVel.UI.Mail.Snippet findLocalSignatureInstance(Guid uniqueId)
+		private RenriVel.Storage.Application.Snippet.Snippet findLocalSignatureInstance(Guid uniqueId)
 		{
 			if (uniqueId == Guid.Empty)
 			{
@@ -524,7 +524,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			// found here can be selected in any of the three.
 			for (int i = 1; i < this.combo_TemplatesSignatures_SignatureForNewMail.Items.Count; i++)
 			{
-				RenriVel.UI.Mail.Snippet snippet = (RenriVel.UI.Mail.Snippet)this.combo_TemplatesSignatures_SignatureForNewMail.Items[i];
+				RenriVel.Storage.Application.Snippet.Snippet snippet = (RenriVel.Storage.Application.Snippet.Snippet)this.combo_TemplatesSignatures_SignatureForNewMail.Items[i];
 				if (snippet.UniqueId == uniqueId)
 				{
 					return snippet;
@@ -533,7 +533,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			return null;
 		}
 
-		private RenriVel.UI.Mail.Template findLocalTemplateInstance(Guid uniqueId)
+		private RenriVel.Storage.Application.Template.Template findLocalTemplateInstance(Guid uniqueId)
 		{
 			if (uniqueId == Guid.Empty)
 			{
@@ -541,7 +541,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			}
 			for (int i = 1; i < this.combo_TemplatesSignatures_TemplateForNewMail.Items.Count; i++)
 			{
-				RenriVel.UI.Mail.Template template = (RenriVel.UI.Mail.Template)this.combo_TemplatesSignatures_TemplateForNewMail.Items[i];
+				RenriVel.Storage.Application.Template.Template template = (RenriVel.Storage.Application.Template.Template)this.combo_TemplatesSignatures_TemplateForNewMail.Items[i];
 				if (template.UniqueId == uniqueId)
 				{
 					return template;
