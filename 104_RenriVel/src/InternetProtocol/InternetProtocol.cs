@@ -219,29 +219,6 @@ Failed
 
 
 namespace RenriVel.Settings { using static RenriVel.UI.Security.PassphraseSource; using System; 
-public enum CloudStorageAttachmentPasteAction
-{
-    AlwaysAsk, 
-AddAsShareableLink, 
-AddAsRegularAttachment
-}
-public enum SendLaterOption
-{
-    /// <summary>
-    /// Negative so it sorts before every delay; the positive values are the delay in minutes, so
-    /// the number can be used directly as a minute count.
-    /// </summary>
-    SendImmediately = -1, 
-/// <summary>
-/// Zero is not a delay here: it means the user picks an explicit date and time instead.
-/// </summary>
-SelectedDateAndTime = 0, 
-In1Minute = 1, 
-In2Minutes = 2, 
-In3Minutes = 3, 
-In5Minutes = 5, 
-In10Minutes = 10
-}
 }
 
 
