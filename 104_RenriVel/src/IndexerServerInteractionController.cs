@@ -11,6 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using RenriVel.Accounts;
 using RenriVel.Accounts.IM;
+using RenriVel.IM;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Commands;
 using RenriVel.Contact;

@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 using RenriVel.Accounts;
 using RenriVel.Accounts.AutoDiscover;
 using RenriVel.Accounts.IM;
+using RenriVel.IM;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Commands;
 using RenriVel.Common.UI;
