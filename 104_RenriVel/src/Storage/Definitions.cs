@@ -64,6 +64,10 @@ namespace RenriVel.Storage
 	[Flags]
 	public enum MailFlags : int
 	{
+		/// <summary>
+		/// A local bit outside 068's server-managed masks: the message was sent from here.
+		/// </summary>
+		Sent = 0x00000001,
 		HasBeenRead = 0x00000002,
 		Flagged = 0x00000004,
 		Forwarded = 0x00000008,
@@ -96,6 +100,10 @@ namespace RenriVel.Storage
 		/// Same bit value as ItemFlags.Recent: the message is new since the user last looked.
 		/// </summary>
 		Recent = 0x00400000,
+		/// <summary>
+		/// The IMAP \\Draft flag; inside 068's server-managed masks (0x8302102BE).
+		/// </summary>
+		Draft = 0x10000000,
 	}
 
 	/// <summary>
