@@ -101,7 +101,7 @@ namespace RenriVel.Storage
 		/// </summary>
 		Recent = 0x00400000,
 		/// <summary>
-		/// The IMAP \\Draft flag; inside 068's server-managed masks (0x8302102BE).
+		/// The IMAP \Draft flag; inside 068's server-managed masks (0x8302102BE).
 		/// </summary>
 		Draft = 0x10000000,
 	}
