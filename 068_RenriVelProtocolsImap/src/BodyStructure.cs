@@ -442,7 +442,7 @@ namespace RenriVel.Protocols.Imap
                     return new Base64DecodeStream(stream.CreateNewStream());
 
                 if (ContentTransferEncoding == ContentTransferEncoding.QuotedPrintable)
-                    return new QuotedPrintableDecodeStream(stream.CreateNewStream());
+                    return new QuotedPrintableStream(stream.CreateNewStream());
 
                 if (ContentTransferEncoding == ContentTransferEncoding.UUEncode)
                     return new UUDecodeStream(stream.CreateNewStream());

@@ -351,7 +351,7 @@ namespace RenriVel.Protocols.Imap
 					if (basePart.ContentTransferEncoding == ContentTransferEncoding.Base64)
 						return new Base64DecodeStream(stream);
 					if (basePart.ContentTransferEncoding == ContentTransferEncoding.QuotedPrintable)
-						return new QuotedPrintableDecodeStream(stream);
+						return new QuotedPrintableStream(stream);
 				}
 				return stream;
 			}

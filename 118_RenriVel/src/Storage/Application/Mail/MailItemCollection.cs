@@ -50,7 +50,7 @@ namespace RenriVel.Storage.Application.Mail
 							stream = bs64.BaseStream;
 							break;
 						}
-					case QuotedPrintableDecodeStream qps:
+					case QuotedPrintableStream qps:
 						{
 							stream = qps.BaseStream;
 							break;
