@@ -271,7 +271,7 @@ public class CalendarPropertyFactory
             case "CATEGORIES":
                 // Multi-valued and structured properties take the whole values array rather than
                 // only the first value.
-                return new Categories(parameters, values);
+                return new CalendarProperties.Categories(parameters, values);
             // 3.8.1.3
             case "CLASS":
                 return new Class(parameters, value);
@@ -298,7 +298,7 @@ public class CalendarPropertyFactory
                 return new Priority(parameters, value);
             // 3.8.1.10
             case "RESOURCES":
-                return new Resources(parameters, values);
+                return new CalendarProperties.Resources(parameters, values);
             // 3.8.1.11
             case "STATUS":
                 return new Status(parameters, value);
@@ -315,13 +315,13 @@ public class CalendarPropertyFactory
             case "DTEND":
                 // No timezone is resolved here; DTEND, DUE, DTSTART and RECURRENCE-ID always get a
                 // null TimeZone from this factory.
-                return new DtEnd(parameters, (TimeZone)null, value);
+                return new DtEnd(parameters, (CalendarComponents.TimeZone)null, value);
             // 3.8.2.3
             case "DUE":
-                return new Due(parameters, (TimeZone)null, value);
+                return new Due(parameters, (CalendarComponents.TimeZone)null, value);
             // 3.8.2.4
             case "DTSTART":
-                return new DtStart(parameters, (TimeZone)null, value);
+                return new DtStart(parameters, (CalendarComponents.TimeZone)null, value);
             // 3.8.2.5
             case "DURATION":
                 return new Duration(parameters, value);
@@ -357,13 +357,13 @@ public class CalendarPropertyFactory
                 return new Attendee(parameters, value);
             // 3.8.4.2
             case "CONTACT":
-                return new Contact(parameters, value);
+                return new CalendarProperties.Contact(parameters, value);
             // 3.8.4.3
             case "ORGANIZER":
                 return new Organizer(parameters, value);
             // 3.8.4.4
             case "RECURRENCE-ID":
-                return new RecurrenceId(parameters, (TimeZone)null, value);
+                return new RecurrenceId(parameters, (CalendarComponents.TimeZone)null, value);
             // 3.8.4.5
             case "RELATED-TO":
                 return new RelatedTo(parameters, value);

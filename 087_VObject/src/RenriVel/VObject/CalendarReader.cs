@@ -162,7 +162,7 @@ namespace RenriVel.VObject
 				return new Daylight ();
 			}
 			if (name.Equals ("STANDARD", StringComparison.OrdinalIgnoreCase)) {
-				return new Standard ();
+				return new CalendarComponents.Standard ();
 			}
 			if (name.Equals ("VJOURNAL", StringComparison.OrdinalIgnoreCase)) {
 				return new Journal ();
@@ -252,18 +252,18 @@ namespace RenriVel.VObject
 						// Extended: YYYY-MM-DD
 						if (value.Length >= 10 && value[4] == '-' && value[7] == '-') {
 							return new Values.Date(new System.DateTime(
-								                       int.Parse(value.Slice(0, 4), NumberStyles.Integer),
-								                       int.Parse(value.Slice(5, 2), NumberStyles.Integer),
-								                       int.Parse(value.Slice(8, 2), NumberStyles.Integer)
+								                       int.Parse(value.Slice(0, 4).ToString(), NumberStyles.Integer),
+								                       int.Parse(value.Slice(5, 2).ToString(), NumberStyles.Integer),
+								                       int.Parse(value.Slice(8, 2).ToString(), NumberStyles.Integer)
 							                       ));
 						}
 
 						// Basic: YYYYMMDD
 						if (value.Length >= 8) {
 							return new Values.Date(new System.DateTime(
-								                       int.Parse(value.Slice(0, 4), NumberStyles.Integer),
-								                       int.Parse(value.Slice(4, 2), NumberStyles.Integer),
-								                       int.Parse(value.Slice(6, 2), NumberStyles.Integer)
+								                       int.Parse(value.Slice(0, 4).ToString(), NumberStyles.Integer),
+								                       int.Parse(value.Slice(4, 2).ToString(), NumberStyles.Integer),
+								                       int.Parse(value.Slice(6, 2).ToString(), NumberStyles.Integer)
 							                       ));
 						}
 						throw new FormatException();
@@ -281,7 +281,7 @@ namespace RenriVel.VObject
 			// UTC, otherwise it is local. Empty items are kept, so "a,,b" fails on the empty one.
 			var values = StringExtensions.Split<Values.Time>(encodedValue.AsSpan(), ',', StringSplitOptions.None, (s, _, _) =>
 				new Values.Time(new System.DateTime(1, 1, 1,
-					int.Parse(s[..2], NumberStyles.Integer), int.Parse(s.Slice(2, 2), NumberStyles.Integer), int.Parse(s.Slice(4, 2), NumberStyles.Integer),
+					int.Parse(s[..2].ToString(), NumberStyles.Integer), int.Parse(s.Slice(2, 2).ToString(), NumberStyles.Integer), int.Parse(s.Slice(4, 2).ToString(), NumberStyles.Integer),
 					s.EndsWith("Z".AsSpan()) ? DateTimeKind.Utc : DateTimeKind.Local)));
 			return values;
 		}

@@ -79,8 +79,8 @@ namespace RenriVel.VObject
 
         public override string[] Categories
         {
-            get => Properties.Find<Categories>()?.Text;
-            set => Properties.Replace("CATEGORIES", value == null ? null : new Categories(value));
+            get => Properties.Find<CalendarProperties.Categories>()?.Text;
+            set => Properties.Replace("CATEGORIES", value == null ? null : new CalendarProperties.Categories(value));
         }
 
         public override string Uid

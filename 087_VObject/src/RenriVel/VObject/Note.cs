@@ -88,8 +88,8 @@ namespace RenriVel.VObject
 
         public override string[] Categories
         {
-            get => Properties.Find<Categories>()?.Text;
-            set => Properties.Replace("CATEGORIES", value == null ? null : new Categories(value));
+            get => Properties.Find<NoteProperties.Categories>()?.Text;
+            set => Properties.Replace("CATEGORIES", value == null ? null : new NoteProperties.Categories(value));
         }
 
         /// <summary>
