@@ -561,7 +561,7 @@ public static class TextWriterExtensions
 	/// <returns></returns>
 	internal static void WriteFormat(this TextWriter tw, string format, in ParamsArray args)
 	{
-		ArgumentNullException.ThrowIfNull(format);
+		if (format == null) throw new ArgumentNullException(nameof(format));
 
 		var pos = 0;
 		var len = format.Length;
