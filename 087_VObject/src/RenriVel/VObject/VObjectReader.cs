@@ -12,9 +12,14 @@ namespace RenriVel.VObject
     /// continuation lines (a line break followed by a space or a tab), and loads the value types
     /// both formats share.
     /// </summary>
-    public abstract class VObjectReader
+    public abstract class VObjectReader : IDisposable
     {
         private readonly TextReader reader;
+
+        /// <summary>
+        /// Closes the text source (callers read in a using block).
+        /// </summary>
+        public void Dispose() => reader.Dispose();
 
         protected VObjectReader(TextReader reader)
         {
