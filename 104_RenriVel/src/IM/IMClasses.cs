@@ -258,6 +258,8 @@ namespace RenriVel.IM
 
         public FileTransferDirection Direction { get; private set; }
 
+        public IIMAccount Account { get; private set; }
+
         #endregion
 
         /// <summary>
@@ -273,6 +275,22 @@ namespace RenriVel.IM
             Direction = direction;
             State = FileTransferState.Starting;
             doneEvent = new ManualResetEvent(false);
+        }
+
+        public IMFileTransfer(IIMAccount account, string name, string fileName, long size, FileTransferDirection direction,
+                              string id, string description, string to, string thread)
+            : this(name, fileName, (int)size, direction, id)
+        {
+            Account = account;
+        }
+
+        /// <summary>
+        /// An outgoing transfer of the given files to a contact; progress comes through ReportProgress.
+        /// </summary>
+        public IMFileTransfer(IIMAccount account, IContactIM user, string[] fileNames)
+            : this(user.DisplayName, string.Join(", ", fileNames), 0, FileTransferDirection.Outgoing, Guid.NewGuid().ToString())
+        {
+            Account = account;
         }
 
         public IMFileTransfer(string name, string fileName, int size, FileTransferDirection direction, string id,
@@ -350,6 +368,33 @@ namespace RenriVel.IM
             State = FileTransferState.Declined;
             if (Declined != null)
                 Declined(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Progress reported by a transfer that runs outside the worker.
+        /// </summary>
+        public void ReportProgress(long totalBytesToReceive, long bytesReceived)
+        {
+            State = FileTransferState.Active;
+            BytesReceived = bytesReceived;
+            TotalBytesToReceive = totalBytesToReceive;
+
+            if (ProgressChanged != null)
+                ProgressChanged(this, new FileTransferProgressEventArgs(bytesReceived, totalBytesToReceive,
+                                                                        totalBytesToReceive > 0 ? (int)(bytesReceived * 100 / totalBytesToReceive) : 0,
+                                                                        string.Empty, this));
+        }
+
+        /// <summary>
+        /// Completion of a transfer that runs outside the worker.
+        /// </summary>
+        public void Complete()
+        {
+            doneEvent.Set();
+            State = FileTransferState.Completed;
+            BytesReceived = TotalBytesToReceive;
+            if (Completed != null)
+                Completed(this, EventArgs.Empty);
         }
 
         #endregion
