@@ -287,7 +287,7 @@ namespace RenriVel.IM
         /// <summary>
         /// An outgoing transfer of the given files to a contact; progress comes through ReportProgress.
         /// </summary>
-        public IMFileTransfer(IIMAccount account, IContactIM user, string[] fileNames)
+        public IMFileTransfer(IIMAccount account, ContactIM user, string[] fileNames)
             : this(user.DisplayName, string.Join(", ", fileNames), 0, FileTransferDirection.Outgoing, Guid.NewGuid().ToString())
         {
             Account = account;
