@@ -243,7 +243,7 @@ namespace RenriVel.Schedule.Recurrence
 
         #region Methods
         /// <summary>
-        /// Occurrence generation is not done here: all three overloads return null, not an empty
+        /// Occurrence generation is not done here: every overload returns null, not an empty
         /// list, so callers must check for null before use.
         /// </summary>
         public List<DateTime> GenerateOccurrencesInternal(int maxElements)
@@ -262,6 +262,13 @@ namespace RenriVel.Schedule.Recurrence
             bool includeStartOverlapping)
         {
             return null;
+        }
+
+        public List<DateTime> GenerateOccurrences(TimeInterval[] boundaries,
+            DateTime[] exceptions, int maxElements,
+            bool includeStartOverlapping, bool respectExceptionDates)
+        {
+            return GenerateOccurrences(boundaries, exceptions, maxElements, includeStartOverlapping);
         }
         /// <summary>
         /// This has no effect, so any boundaries depend on the rule this snapshot was copied from.
