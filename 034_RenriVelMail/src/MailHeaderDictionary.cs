@@ -78,6 +78,16 @@ public class MailHeaderDictionary : IEnumerable<KeyValuePair<string, string>>
     /// </summary>
     public bool Remove(string name) => fields.RemoveAll(f => NameEquals(f.Key, name)) > 0;
 
+    /// <summary>
+    /// A copy holding the same fields in the same order.
+    /// </summary>
+    public object Clone()
+    {
+        var copy = new MailHeaderDictionary();
+        copy.fields.AddRange(fields);
+        return copy;
+    }
+
     public bool TryGetValue(string name, out string value)
     {
         foreach (var entry in fields)
