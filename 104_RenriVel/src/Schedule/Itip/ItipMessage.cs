@@ -1,5 +1,5 @@
 using System;
-using RenriVel.iCalendar;
+using RenriVel.VObject;
 using System.Collections.Generic;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
