@@ -567,7 +567,7 @@ public partial class ScheduleConvert
         scheduleObject.PreviouslyScheduled |= scheduleObject.Attendees.Count > 0;
         // Exception items are skipped, so only a master or a standalone item gets its recurrence
         // rule rebuilt.
-        if (scheduleObject.Type == RecurringItemType.NonRecurring || scheduleObject.Type == RecurringItemType.Recurring)
+        if (scheduleObject.Type == RecurringItemType.Single || scheduleObject.Type == RecurringItemType.Recurring)
         {
             UpdateRecurrence(scheduleObject, calendar, updatingComponent);
             scheduleObject.Recurrence.CalculateRuleBoundaries();
@@ -822,7 +822,7 @@ public partial class ScheduleConvert
                 labelToCategory.TryGetValue(t.Value, out categoryOfColor);
             }
         }
-        foreach (Categories category in updatingComponent.Properties.FindAll<Categories>())
+        foreach (VObject.CalendarProperties.Categories category in updatingComponent.Properties.FindAll<VObject.CalendarProperties.Categories>())
         {
             foreach (string s in category.Text)
             {
@@ -1237,7 +1237,7 @@ public partial class ScheduleConvert
                 scheduleObject.Recurrence.RecurrenceStart + scheduleObject.Recurrence.RecurrenceDuration,
                 scheduleObject.EndTimeZone).SpecifyKind(DateTimeKind.Unspecified);
         }
-        else if (type == RecurringItemType.NonRecurring && (object)updatingComponent.RecurrenceRule != null)
+        else if (type == RecurringItemType.Single && (object)updatingComponent.RecurrenceRule != null)
         {
             scheduleObject.Recurrence.RecurrenceStart = scheduleObject.Start.SpecifyKind(DateTimeKind.Unspecified);
             if (scheduleObject.End != DateTime.MinValue)
@@ -1495,7 +1495,7 @@ public partial class ScheduleConvert
         else
         {
             string[] categories = updatingObject.CategoryNames.ToArray();
-            component.Properties.Replace("CATEGORIES", categories.Length == 0 ? null : new Categories(categories));
+            component.Properties.Replace("CATEGORIES", categories.Length == 0 ? null : new VObject.CalendarProperties.Categories(categories));
             foreach (string category in categories)
             {
                 // Only the first category that has a colour label sets

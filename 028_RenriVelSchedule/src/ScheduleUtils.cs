@@ -258,17 +258,17 @@ public static class ScheduleUtils
 
 	public static bool IsAllDay(ScheduleComponent component)
 	{
-		if (component is not Event
+		if (component is not VObject.CalendarComponents.Event
 			|| component.Start is null
 			|| !component.Start!.IsDate
-			|| ((Event)component).End is null
-			|| !((Event)component).End!.IsDate)
+			|| ((VObject.CalendarComponents.Event)component).End is null
+			|| !((VObject.CalendarComponents.Event)component).End!.IsDate)
 		{
 			return false;
 		}
 
 		//Redmine #7104
-		if (((Event)component).Properties.Find<XProperty>("X-MICROSOFT-CDO-ALLDAYEVENT") is { } evType)
+		if (((VObject.CalendarComponents.Event)component).Properties.Find<XProperty>("X-MICROSOFT-CDO-ALLDAYEVENT") is { } evType)
 		{
 			// The vendor flag marks the event as all-day even if the zone checks below would
 			// reject it.
@@ -291,12 +291,12 @@ public static class ScheduleUtils
 			return false;
 		}
 
-		var endTimeZone = ScheduleConvert.GetTimeZone(((Event)component).End!);
+		var endTimeZone = ScheduleConvert.GetTimeZone(((VObject.CalendarComponents.Event)component).End!);
 		if (endTimeZone is null || endTimeZone != TimeZone.TimeZoneConvert.Floating)
 		{
 			return false;
 		}
-		var endDate = ((Event)component).End!.DateTime;
+		var endDate = ((VObject.CalendarComponents.Event)component).End!.DateTime;
 		if (endDate == default || endDate.TimeOfDay != TimeSpan.Zero)
 		{
 			return false;

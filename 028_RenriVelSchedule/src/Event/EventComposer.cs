@@ -212,7 +212,7 @@ namespace RenriVel.Schedule.Event
             get
             {
                 // Any recurrence frequency makes the item recurring, even if it also has a parent.
-                if (recurrence.Frequency != RecurrenceFrequency.None)
+                if (recurrence.Frequency != RecurrenceFrequency.NoRecurrence)
                 {
                     return RecurringItemType.Recurring;
                 }

@@ -56,7 +56,7 @@ namespace RenriVel.Schedule.Freebusy
 		{
 			// Falls back to a placeholder address when the component has no ATTENDEE, so Attendee
 			// is never null.
-			this.attendee = clonedComponent.Properties.Find<Attendee>()?.Address ?? new Uri("mailto:nobody@invalid.invalid");
+			this.attendee = clonedComponent.Properties.Find<VO.CalendarProperties.Attendee>()?.Address ?? new Uri("mailto:nobody@invalid.invalid");
 			// Both casts throw if the component lacks a start or end, so a VFREEBUSY without
 			// DTSTART or DTEND cannot be wrapped.
 			this.startUtc = (DateTime)clonedComponent.Start;

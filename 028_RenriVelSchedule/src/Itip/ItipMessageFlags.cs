@@ -10,6 +10,7 @@ namespace RenriVel.Schedule.Itip
         /// <summary>
         /// The counter update applies to dtstart/dtend only.
         /// </summary>
+        None = 0,
         CounterUpdateStartEndOnly = 1
     }
     }

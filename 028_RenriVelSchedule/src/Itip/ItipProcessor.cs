@@ -16,6 +16,7 @@ using RenriVel.VObject.SharedParameters;
 using RenriVel.VObject.Values;
 using System.Net.Mail;
 using Uri = System.Uri;
+using DateTime = System.DateTime;
 
 namespace RenriVel.Schedule.Itip
 {
