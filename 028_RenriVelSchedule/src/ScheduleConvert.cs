@@ -8,6 +8,7 @@ using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.Resources;
 using RenriVel.Schedule.Task;
 using RenriVel.Schedule.TimeZone;
+using RenriVel.Schedule.Utils;
 using RenriVel.VObject;
 using RenriVel.VObject.CalendarComponents;
 using RenriVel.VObject.CalendarParameters;

@@ -10,7 +10,9 @@ namespace RenriVel.Schedule.Utils
 		/// Subtracts the specified duration from this instance.
 		/// <returns>A date whose value is the difference or DateTime.MinValue if underflow occurs.</returns>
 		/// </summary>
-		public static DateTime DateTimeSafeSubtractTimeSpan(DateTime date, TimeSpan span)
+		public static DateTime SpecifyKind(this DateTime date, DateTimeKind kind) => DateTime.SpecifyKind(date, kind);
+
+		public static DateTime DateTimeSafeSubtractTimeSpan(this DateTime date, TimeSpan span)
 		{
 			try
 			{
@@ -29,7 +31,7 @@ namespace RenriVel.Schedule.Utils
 		/// Adds the specified duration to the given date.
 		/// <returns>A date whose value is the sum of the given duration or DateTime.MaxValue/DateTime.MinValue if overflow/underflow occurs.</returns>
 		/// </summary>
-		public static DateTime DateTimeSafeAddTimeSpan(DateTime date, TimeSpan span)
+		public static DateTime DateTimeSafeAddTimeSpan(this DateTime date, TimeSpan span)
 		{
 			try
 			{
