@@ -1,4 +1,3 @@
-// Ported from the older copy of this library (087_VObject/src/VObject/CardParameters/Charset.cs) onto RenriVel.VObject.
 namespace RenriVel.VObject.CardParameters {
     /// <summary>
     /// Represents the character set of vCard text value.

@@ -1,4 +1,3 @@
-// Ported from the older copy of this library (087_VObject/src/VObject/CardProperties/AlternateNote.cs) onto RenriVel.VObject.
 using Values = RenriVel.VObject.Values;
 
 namespace RenriVel.VObject.CardProperties {

@@ -1,4 +1,3 @@
-// Ported from the older copy of this library (087_VObject/src/VObject/CardProperties/Url.cs) onto RenriVel.VObject.
 using System;
 
 using Values = RenriVel.VObject.Values;

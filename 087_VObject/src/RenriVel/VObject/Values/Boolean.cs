@@ -1,4 +1,3 @@
-// Ported from the older copy of this library (087_VObject/src/VObject/Values/Boolean.cs) onto RenriVel.VObject.
 namespace RenriVel.VObject.Values
 {
     /// <summary>

@@ -1,4 +1,3 @@
-// Ported from the older copy of this library (087_VObject/src/VObject/Values/CalAddress.cs) onto RenriVel.VObject.
 using System;
 
 namespace RenriVel.VObject.Values
