@@ -67,9 +67,9 @@ public class PushApiClient : IDisposable
         this.clientCert = clientCert ?? throw new ArgumentNullException(nameof(clientCert), $"Failed to load client certificate {config.ClientCert.Name}.");
         this.serverCert = serverCert ?? throw new ArgumentNullException(nameof(serverCert), $"Failed to load server certificate {config.ServerCert.Name}.");
 
-        // Only the Passport kind builds a token generator; with any other kind no Authorization
+        // Only the Jwt kind builds a token generator; with any other kind no Authorization
         // header is ever added and EncryptAuthMetadata always throws.
-        if (config.Authentication == AuthenticationKind.Passport)
+        if (config.Authentication == AuthenticationKind.Jwt)
         {
             if (config.JwtOptions is null)
             {
@@ -199,7 +199,7 @@ public class PushApiClient : IDisposable
 
         if (alive)
         {
-            alive = (await GetHealthAsync(new CodeRequestOptions(instanceName: instanceName, firebaseToken: null, ignorePersistence: false, suppressErrorLog: true), cancellationToken)).HasValue;
+            alive = (await GetHealthAsync(new CodeRequestOptions(InstanceName: instanceName, FirebaseToken: null, IgnorePersistence: false, SuppressErrorLog: true), cancellationToken)).HasValue;
         }
 
         return alive;
@@ -212,7 +212,7 @@ public class PushApiClient : IDisposable
     /// <returns>Information about responding internal instance or null.</returns>
     public async Task<InstanceInfo?> GetLiveInstanceAsync(CancellationToken cancellationToken)
     {
-        return await GetHealthAsync(new CodeRequestOptions(instanceName: null, firebaseToken: null, ignorePersistence: false, suppressErrorLog: true), cancellationToken);
+        return await GetHealthAsync(new CodeRequestOptions(InstanceName: null, FirebaseToken: null, IgnorePersistence: false, SuppressErrorLog: true), cancellationToken);
     }
 
     /// <summary>
@@ -220,7 +220,7 @@ public class PushApiClient : IDisposable
     /// </summary>
     public async Task<InstanceInfo?> GetBalancerPovHealthAsync(string instanceName, CancellationToken cancellationToken)
     {
-        return await GetHealthAsync(new CodeRequestOptions(instanceName: instanceName, firebaseToken: null, ignorePersistence: true, suppressErrorLog: true), cancellationToken);
+        return await GetHealthAsync(new CodeRequestOptions(InstanceName: instanceName, FirebaseToken: null, IgnorePersistence: true, SuppressErrorLog: true), cancellationToken);
     }
 
     /// <summary>
@@ -257,7 +257,7 @@ public class PushApiClient : IDisposable
 
                 // Faulted, cancelled and null probes are dropped; the first probe seen for a name
                 // wins and later duplicates are ignored.
-                if (done is { IsCompletedSuccessfully: true, Result: { } probe })
+                if (done is { Status: TaskStatus.RanToCompletion, Result: { } probe })
                 {
                     result.TryAdd(probe.Name, probe);
                 }
@@ -455,7 +455,7 @@ public class PushApiClient : IDisposable
 
                 var responseStream = await httpResponse.Content.ReadAsStreamAsync(cancellationToken);
 
-                await using (responseStream)
+                using (responseStream)
                 {
                     // A JSON null body deserializes to null and is reported as a parse error
                     // rather than returned.

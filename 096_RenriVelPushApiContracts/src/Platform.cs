@@ -11,7 +11,7 @@ public class Platform(PlatformId id, Version version)
     /// <summary>
     /// Only Android and iOS count as mobile.
     /// </summary>
-    public bool IsMobile() => Id is PlatformId.Android or PlatformId.iOS;
+    public bool IsMobile() => Id is PlatformId.Android or PlatformId.Ios;
 
     public override string ToString() =>
         $"{Id}/{Version}";

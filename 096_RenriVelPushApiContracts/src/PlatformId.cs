@@ -7,5 +7,5 @@ namespace RenriVel.Push.Api.Contracts;
 /// </summary>
 [JsonConverter(typeof(JsonStringEnumConverter<PlatformId>))]
 public enum PlatformId {
-    Unknown , Android, Ios
+    Unknown , Android, Ios, Desktop
 }

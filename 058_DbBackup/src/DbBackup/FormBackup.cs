@@ -482,13 +482,13 @@ namespace DbBackup
 							using (var conn = dataStore.GetSQLiteConnection(name))
 							using (var copyConn = copyStore.GetSQLiteConnection(name))
 							{
-								new DatabaseCopyTool(conn, copyConn, true, this.cancellationTokenSource.Token)
+								new DatabaseCopyTool(conn, copyConn, true, this.cancellationTokenSource.Token, null)
 									.CopyDefaultSchema();
 							}
 
 							this.ReportProgress(lastPercent,
 								string.Format(Resources.Application.LogCompressingFile, name));
-							backupTool.AddFile(dbFile, name, this.cancellationTokenSource.Token);
+							backupTool.AddFile(dbFile, name, this.cancellationTokenSource.Token, null);
 						}
 						finally
 						{

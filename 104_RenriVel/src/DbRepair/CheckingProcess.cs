@@ -1,5 +1,4 @@
 using RenriVel.ErrorReporter;
-using RenriVel.Reporter;
 using RenriVel.Resources;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
@@ -67,10 +66,10 @@ namespace RenriVel.DbRepair
 
                 // Back-reference fixing always runs; full-text index rebuilding is added only on
                 // request.
-                repairMode = RepairMode.FixBackReferences;
+                repairMode = RepairMode.Consistency;
                 if ((repairOptions & RepairOptions.RebuildFulltextIndexes) != 0)
                 {
-                    repairMode |= RepairMode.RebuildAllFulltextIndexes;
+                    repairMode |= RepairMode.Reindex;
                 }
 
                 view.DisplayConsistencyCheckInProgress();

@@ -36,12 +36,12 @@ namespace RenriVel.DbRepair
             AccountType accountType = default;
             if (File.Exists(Path.Combine(accountDirectory, "mail_index.dat")))
             {
-                accountType |= AccountType.Email;
+                accountType |= AccountType.Mail;
             }
 
             if (File.Exists(Path.Combine(accountDirectory, "event_index.dat")))
             {
-                accountType |= AccountType.Event;
+                accountType |= AccountType.Calendar;
             }
 
             if (File.Exists(Path.Combine(accountDirectory, "contact_index.dat")))

@@ -49,7 +49,7 @@ namespace RenriVel.DbRepair
                 {
                     // Data text keeps priority. Example: a 30000-character exception with 5000 of
                     // data keeps its first 27000 characters, followed by "..." and a newline.
-                    exceptionString = String.Concat(exceptionString.AsSpan(0, Math.Min(exceptionString.Length, 32000 - dataBuilder.Length)), "...".AsSpan(), Environment.NewLine.AsSpan());
+                    exceptionString = String.Concat(exceptionString.Substring(0, Math.Min(exceptionString.Length, 32000 - dataBuilder.Length)), "...", Environment.NewLine);
                 }
 
                 dataBuilder.Insert(0, exceptionString);

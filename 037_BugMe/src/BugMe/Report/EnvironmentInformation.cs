@@ -39,6 +39,10 @@ namespace BugMe.Report
         public string FrameworkVersion { get; set; }
         public string CurrentUICulture { get; set; }
         public string CurrentCulture { get; set; }
+        /// <summary>
+        /// What the user did when the error occurred, as the user described it.
+        /// </summary>
+        public string UserAction { get; set; }
 
         private static string OSVersionString()
         {

@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
+using RenriVel.Storage.Backup;
 
 namespace DbBackup
 {
-    public class BackupVersionSelector : Form
+    public class FormBackupVersionSelector : Form
     {
         private System.ComponentModel.IContainer components;
         private Label label1;
@@ -30,22 +31,18 @@ namespace DbBackup
             get { return cmbFile.SelectedItem as BackupZipFile; }
         }
 
-        public BackupVersionSelector(string backupDir)
+        public FormBackupVersionSelector(BackupFilesCollection backups, FormStartPosition startPosition, Icon icon)
         {
             InitializeComponent();
-            InitDir = backupDir;
-            BindData(backupDir);
-        }
-
-        public BackupVersionSelector(List<BackupZipFile> files)
-        {
-            InitializeComponent();
-            BindData(files);
+            StartPosition = startPosition;
+            Icon = icon;
+            InitDir = backups.BackupPath;
+            BindData(backups.GetBackupFiles());
         }
 
         private void BindData(string backupDir)
         {
-            List<BackupZipFile> files = ZipManager.GetBackupFiles(backupDir);
+            List<BackupZipFile> files = new BackupFilesCollection(backupDir).GetBackupFiles();
             if (files.Count == 0)
             {
                 MessageBox.Show(Resources.Application.BackupFilesNotFound, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -82,7 +79,7 @@ namespace DbBackup
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BackupVersionSelector));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormBackupVersionSelector));
             this.label1 = new Label();
             this.cmbFile = new ComboBox();
             this.btnBrowse = new Button();
@@ -151,90 +148,5 @@ namespace DbBackup
             this.ResumeLayout(false);
             this.PerformLayout();
         }
-    }
-
-    public class BackupZipFile: IComparable<BackupZipFile>
-    {
-        #region constants
-
-        const double KB = 1024;
-        const double MB = KB * KB;
-
-        #endregion
-
-        #region properties
-
-        /// <summary>
-        /// Nama file
-        /// </summary>
-        public string FileName { get; set; }
-
-        /// <summary>
-        /// Tanggal pada saat zip file dibuat
-        /// </summary>
-        public DateTime Date { get; set; }
-
-        /// <summary>
-        /// Nama application pada saat zip file dibuat
-        /// </summary>
-        public string AppName { get; set; }
-
-        /// <summary>
-        /// Application Version pada saat zip file dibuat
-        /// </summary>
-        public string AppVersion { get; set; }
-
-        /// <summary>
-        /// Tool Version pada saat zip file dibuat
-        /// </summary>
-        public string ToolVersion { get; set; }
-
-        /// <summary>
-        /// Schema Version database saat zip file backup dibuat.
-        /// </summary>
-        public string DbVersion { get; set; }
-
-        /// <summary>
-        /// Besar Zip File dalam bytes
-        /// </summary>
-        public long Size { get; set; }
-
-        #endregion
-
-        #region Methods
-
-        public int CompareTo(BackupZipFile other)
-        {
-            if (this.Date < other.Date)
-                return -1;
-            else if (this.Date > other.Date)
-                return 1;
-            else
-                return 0;
-        }
-
-        public override string ToString()
-        {
-            if (Size > MB)
-            {
-                string stZip = string.Format("{0} - {1} [{2:0.##} MB]",
-                    this.Date.ToShortDateString(),
-                    System.IO.Path.GetFileName(this.FileName),
-                    Size / MB);
-                Debug.Print(stZip);
-                return stZip;
-            }
-            else
-            {
-                string stZip = string.Format("{0} - {1} [{2:0.##} KB]",
-                    this.Date.ToShortDateString(),
-                    System.IO.Path.GetFileName(this.FileName),
-                    Size / KB);
-                Debug.Print(stZip);
-                return stZip;
-            }
-        }
-
-        #endregion
     }
 }
