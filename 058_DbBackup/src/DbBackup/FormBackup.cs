@@ -488,7 +488,7 @@ namespace DbBackup
 
 							this.ReportProgress(lastPercent,
 								string.Format(Resources.Application.LogCompressingFile, name));
-							backupTool.AddFile(dbFile, name, this.cancellationTokenSource.Token, null);
+							backupTool.AddFile(new FileInfo(file), name, this.cancellationTokenSource.Token, null);
 						}
 						finally
 						{

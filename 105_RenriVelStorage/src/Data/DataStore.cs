@@ -208,7 +208,10 @@ namespace RenriVel.Storage.Data
             SqliteConnectionStringBuilder csb = new SqliteConnectionStringBuilder
             {
                 DataSource = filePath ?? ":memory:",
-                ForeignKeys = false
+                ForeignKeys = false,
+                // Closing a connection closes the file (and checkpoints its WAL unless NoCheckpointOnClose),
+                // as the backup, restore and repair of datafiles expect; the provider would keep it open in a pool.
+                Pooling = false
             };
 
             if (ReadOnly && filePath != null)
