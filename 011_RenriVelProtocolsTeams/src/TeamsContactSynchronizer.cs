@@ -7,7 +7,6 @@ using RenriVel.Protocols.Common;
 using RenriVel.Protocols.Teams.Resources;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Common;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Contact;
 using RenriVel.Storage.Contact.Data;

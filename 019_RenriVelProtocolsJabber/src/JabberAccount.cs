@@ -24,8 +24,6 @@ namespace RenriVel.Protocols.Jabber
 	using RenriVel.Storage.Application.Contact;
 	using RenriVel.Storage.Contact.Data;
 	using RenriVel.Storage.Synchronization;
-	using RenriVel.Storage.Application.Folders;
-	using RenriVel.Storage.Application.SyncState;
 	using RenriVel.Protocols.Jabber.Resources;
 	using RenriVel.Protocols.Common;
 	using RenriVel.Attachments;

@@ -8,13 +8,10 @@ using System.Threading.Tasks;
 
 using RenriVel.Accounts;
 using RenriVel.Contact;
-using RenriVel.IO;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
-using RenriVel.Mail.Parser.Mime;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.Resources.Protocols;
-using RenriVel.Protocols.Utils;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Contact.Data;

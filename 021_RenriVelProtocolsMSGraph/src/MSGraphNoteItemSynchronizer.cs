@@ -7,7 +7,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Mail.Mime.Data;
 using RenriVel.Storage.Note.Data;
 using RenriVel.Utils;
 using Microsoft.Graph;

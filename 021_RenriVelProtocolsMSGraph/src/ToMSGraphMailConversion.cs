@@ -7,35 +7,23 @@ using Microsoft.Graph.Models;
 using System.Collections.Concurrent;
 
 using RenriVel.Contact;
-using RenriVel.Schedule.Reminders;
 using RenriVel.Mail;
-using RenriVel.Mail.Body;
 using RenriVel.Mail.Classification;
-using RenriVel.Mail.Headers;
 using RenriVel.Net;
 using System.Net.Mime;
 using RenriVel.Attachments;
-using RenriVel.Storage.Mail.Rule;
 using RenriVel.Accounts;
 using RenriVel.Common;
-using RenriVel.HtmlConversion.MHtml;
 using RenriVel.Storage.Contact;
-using RenriVel.Storage.Application.Contact.Group;
-using RenriVel.Storage.Application.Contact.Person;
 using RenriVel.Storage.Classification;
 using RenriVel.Storage.Schedule;
-using RenriVel.Storage.Application.Schedule.Event;
 using RenriVel.Storage.Application.Item;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail.Data;
-using RenriVel.Storage.Mail.Category;
-using RenriVel.Storage.Classification.Category;
 using RenriVel.Storage.Synchronization;
-using RenriVel.Storage.MSGraph.Exceptions;
 using RenriVel.Streams;
-using RenriVel.VObject.DirectoryServices;
 using System.Runtime.CompilerServices;
 
 namespace RenriVel.Protocols.MSGraph {

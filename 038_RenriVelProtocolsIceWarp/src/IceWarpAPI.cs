@@ -15,7 +15,6 @@ using RenriVel.HtmlConversion;
 using RenriVel.HtmlOperations;
 using RenriVel.Mail;
 using RenriVel.Protocols.IceWarp.Classes;
-using RenriVel.Protocols.IceWarp.Resources;
 
 namespace RenriVel.Protocols.IceWarp
 {

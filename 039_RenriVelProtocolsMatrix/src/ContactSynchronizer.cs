@@ -8,7 +8,6 @@ using RenriVel.Protocols.Common;
 using RenriVel.Protocols.Matrix.Models;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.Storage.Core;
 using RenriVel.Storage.Data;
 using System.Security.Cryptography;
 using System.Text;

@@ -2,7 +2,6 @@ using RenriVel.Collections;
 using RenriVel.Contact;
 using RenriVel.Protocols.Matrix.Encryption;
 using RenriVel.Protocols.Matrix.Models;
-using RenriVel.Protocols.Matrix.Utils;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Contact.Query;
 using RenriVel.Storage.Query;

@@ -30,7 +30,6 @@ using RenriVel.Storage.Contact;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.IM;
 using RenriVel.Storage.IM.Data;
-using RenriVel.Storage.IM.Query;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
@@ -41,8 +40,6 @@ using OfflineReason = RenriVel.Accounts.OfflineReason;
 using RenriVel.Utils.Text;
 using ObservableDictionary = RenriVel.Collections.ObservableDictionary<string, System.Collections.Concurrent.ConcurrentDictionary<string, RenriVel.Protocols.Matrix.Models.RoomPublicKey>>;
 using RenriVel.Storage.Data;
-using RenriVel.Protocols.Matrix.Encryption.Verification;
-using RenriVel.Options;
 using RenriVel.Protocols.Matrix.Resources;
 using Microsoft.IdentityModel.Tokens;
 

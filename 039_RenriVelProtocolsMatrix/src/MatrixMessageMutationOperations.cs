@@ -1,7 +1,5 @@
 using RenriVel.Contact;
 using RenriVel.IM;
-using RenriVel.Protocols.Matrix.Events;
-using RenriVel.Resources.Application;
 using RenriVel.Storage.Application.IM;
 using System;
 using System.Collections.Generic;

@@ -5,14 +5,9 @@ using System.Threading.Tasks;
 using RenriVel.Commands;
 using RenriVel.Contact;
 using RenriVel.IM;
-using RenriVel.MatrixApi.Events;
-using RenriVel.MatrixApi;
-using RenriVel.Resources.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.IM;
-using RenriVel.Protocols.Matrix.Events;
 using RenriVel.Protocols.Matrix.Models;
-using RenriVel.Encryption;
 using System.Web;
 using RenriVel.Storage.Application;
 

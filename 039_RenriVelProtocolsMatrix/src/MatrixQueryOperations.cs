@@ -1,13 +1,7 @@
 using RenriVel.Commands;
 using RenriVel.Contact;
-using RenriVel.Emoji.Html;
-using RenriVel.Emoji.Matrix;
-using RenriVel.HtmlOperations.Matrix;
 using RenriVel.IM;
-using RenriVel.MatrixApi;
-using RenriVel.Protocols.Matrix.Events;
 using RenriVel.Protocols.Matrix.Models;
-using RenriVel.Resources.Application;
 using RenriVel.Storage.Application.IM;
 using System;
 using System.Collections.Generic;

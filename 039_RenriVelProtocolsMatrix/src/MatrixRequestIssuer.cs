@@ -3,10 +3,8 @@ using RenriVel.Commands;
 using RenriVel.Protocols.Common;
 using System.Threading;
 using System.Threading.Tasks;
-using RenriVel.Resources.Application;
 using RenriVel.Storage.Application;
 using System.Runtime.Versioning;
-using RenriVel.Protocols.Matrix.Events;
 using RenriVel.Protocols.Matrix.Models;
 using RenriVel.Storage.Application.Contact;
 

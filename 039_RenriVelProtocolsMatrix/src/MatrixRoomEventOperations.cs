@@ -1,9 +1,7 @@
 using RenriVel.Collections;
 using RenriVel.Contact;
 using RenriVel.IM;
-using RenriVel.Protocols.Matrix.Events;
 using RenriVel.Protocols.Matrix.Models;
-using RenriVel.Resources.Application;
 using RenriVel.Storage.Application.Contact;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,4 @@
 using RenriVel.Accounts;
-using RenriVel.MatrixApi;
-using RenriVel.Resources.Application;
 using System;
 
 namespace RenriVel.Protocols.Matrix

@@ -16,8 +16,6 @@ using System.Web;
 using System.Reflection;
 using RenriVel.Accounts.IM;
 using RenriVel.Storage.Contact.Data;
-using RenriVel.Storage.Application.Folders;
-using RenriVel.Storage.Folders.Data;
 using RenriVel.Protocols.Slack.Client;
 
 namespace RenriVel.Protocols.Slack;

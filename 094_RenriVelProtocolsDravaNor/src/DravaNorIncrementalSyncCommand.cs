@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Linq;
 using RenriVel.Accounts;
 using RenriVel.Commands;
-using RenriVel.Protocols.Generic;
 using RenriVel.Sync;
 using RenriVel.Sync.Client.Generated.Models;
 using Microsoft.Extensions.Logging;

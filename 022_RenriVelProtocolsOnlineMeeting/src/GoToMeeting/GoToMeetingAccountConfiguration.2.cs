@@ -1,12 +1,10 @@
 using RenriVel.Accounts;
 using RenriVel.Accounts.Authentication.OAuth2Authentication.Providers;
 using RenriVel.Accounts.OnlineMeeting;
-using RenriVel.Protocols.OnlineMeeting.GoToMeeting.Requests;
 using RenriVel.Protocols.OnlineMeeting.Resources;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Data;
-using RenriVel.Utils.Collections;
 using System.Net.Http.Json;
 using System.Text.Json.Serialization;
 

@@ -5,7 +5,6 @@ using RenriVel.Protocols.OnlineMeeting.Resources;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Data.Accounts;
 using System;
 using System.Text.Json.Serialization;
 using System.Threading;

@@ -4,7 +4,6 @@ using RenriVel.HtmlConversion;
 using RenriVel.Protocols.OnlineMeeting.MicrosoftTeams.Objects;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.OnlineMeeting.Resources;
-using RenriVel.PublicModules;
 using RenriVel.Schedule;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Schedule.Recurrence;

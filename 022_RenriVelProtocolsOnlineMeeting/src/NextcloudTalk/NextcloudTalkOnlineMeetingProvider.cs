@@ -2,7 +2,6 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Authentication;
 using RenriVel.Protocols.Common;
-using RenriVel.Protocols.OnlineMeeting.NextcloudTalk.Objects;
 using RenriVel.Protocols.OnlineMeeting.Resources;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.OnlineMeeting;

@@ -3,7 +3,6 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.OnlineMeeting.SmarterMail;
-using RenriVel.Protocols.OnlineMeeting.SmarterMail.Objects;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application.Event;

@@ -2,7 +2,6 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.HtmlConversion;
 using RenriVel.Protocols.Common;
-using RenriVel.Protocols.OnlineMeeting.Vivomeetings.Objects;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Storage.Application.Event;
 using System;

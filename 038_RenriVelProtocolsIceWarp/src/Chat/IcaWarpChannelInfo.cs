@@ -1,4 +1,3 @@
-using RenriVel.Protocols.IM;
 using System.Collections.Concurrent;
 using RenriVel.Protocols.IceWarp.Models;
 

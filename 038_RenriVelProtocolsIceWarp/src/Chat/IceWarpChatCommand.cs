@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using RenriVel.Commands;
-using RenriVel.Protocols.IceWarp.Resources;
 
 namespace RenriVel.Protocols.IceWarp.Chat
 {

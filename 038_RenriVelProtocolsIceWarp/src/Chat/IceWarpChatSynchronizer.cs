@@ -10,7 +10,6 @@ using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Contact.Query;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.IM.Query;
 using RenriVel.Storage.Query;
 
 namespace RenriVel.Protocols.IceWarp.Chat;

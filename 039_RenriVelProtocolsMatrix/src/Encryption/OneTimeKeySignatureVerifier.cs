@@ -1,5 +1,4 @@
 using System.Text;
-using RenriVel.Crypto;
 
 namespace RenriVel.Protocols.Matrix.Encryption;
 

@@ -1,8 +1,6 @@
 using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
 
-using RenriVel.Settings.Client;
-using RenriVel.Settings.Client.Storage;
 using System.Text.Json.Serialization;
 using RenriVel.Protocols.CloudStorage.DocFly;
 using RenriVel.Protocols.CloudStorage.IceWarp;

@@ -1,9 +1,3 @@
-using RenriVel.Input;
-using RenriVel.Protocols.AccessToken;
-using RenriVel.Protocols.HttpClientIntegration;
-using RenriVel.Protocols.HttpClientIntegration.LocalRequests;
-using RenriVel.Protocols.Input;
-using RenriVel.Protocols.Transfer.Data;
 using RenriVel.Schedule;
 using RenriVel.Storage.Schedule;
 using System;
