@@ -6,7 +6,7 @@ using RenriVel.Accounts;
 using RenriVel.Commands;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Common;
-using RenriVel.Storage.DravaNor.Data;
+using RenriVel.Storage.EmSync.Data;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Sync;
 using RenriVel.Sync.Client.Generated;
@@ -16,7 +16,7 @@ using Microsoft.Extensions.Logging;
 
 namespace RenriVel.Protocols.DravaNor;
 
-public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchronizableAccountWithoutFolder, Sync.IDravaNorAccount
+public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchronizableAccountWithoutFolder, Sync.IEmSyncAccount
 {
     public bool IsReadOnly => false;
 
@@ -30,11 +30,11 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         || SynchronizationQueueSource.IsThisQueueThread(Queue)
         || SynchronizationQueueSource.IsThisQueueThread();
 
-    internal ILogger Logger => Controller.DravaNorLogger;
+    internal ILogger Logger => Controller.EmSyncLogger;
 
     public DravaNorAccountConfiguration DravaNorConfiguration => (DravaNorAccountConfiguration)Configuration;
 
-    protected IDravaNorSynchronizer? Synchronizer => (BindingAccount as AccountManager)?.DravaNorSynchronizer;
+    protected IEmSyncSynchronizer? Synchronizer => (BindingAccount as AccountManager)?.EmSyncSynchronizer;
 
     private readonly GeneratedClient client;
     private DravaNorTokenProvider tokenProvider = null!;
@@ -209,7 +209,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
     internal IReadOnlyList<DravaNorQueueSnapshot> BeginPushOperations(int maximumCount, out long stateGeneration)
     {
         ArgumentOutOfRangeException.ThrowIfNegativeOrZero(maximumCount);
-        DravaNorThreadOwnership.AssertQueueThread(this, nameof(BeginPushOperations));
+        EmSyncThreadOwnership.AssertQueueThread(this, nameof(BeginPushOperations));
 
         lock (pushStateLock)
         {
@@ -240,7 +240,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
 
     internal bool TrySetLatestVersion(long stateGeneration, long version)
     {
-        DravaNorThreadOwnership.AssertQueueThread(this, nameof(TrySetLatestVersion));
+        EmSyncThreadOwnership.AssertQueueThread(this, nameof(TrySetLatestVersion));
         lock (pushStateLock)
         {
             if (stateGeneration != localSyncStateGeneration)
@@ -256,7 +256,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         DravaNorQueueSnapshot sentOperation,
         EntityChangeConfirmation confirmation)
     {
-        DravaNorThreadOwnership.AssertQueueThread(this, nameof(ProcessAcceptedOperation));
+        EmSyncThreadOwnership.AssertQueueThread(this, nameof(ProcessAcceptedOperation));
         if (dravaNorRepository is null)
             return false;
 
@@ -326,16 +326,16 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         }
     }
 
-    internal DravaNorConflictProcessingResult ProcessConflictOperation(
+    internal EmSyncConflictProcessingResult ProcessConflictOperation(
         long stateGeneration,
         DravaNorQueueSnapshot sentOperation,
         ConflictRecord conflict,
-        Func<DravaNorConflictProcessingResult> processConflict)
+        Func<EmSyncConflictProcessingResult> processConflict)
     {
         ArgumentNullException.ThrowIfNull(processConflict);
-        DravaNorThreadOwnership.AssertQueueThread(this, nameof(ProcessConflictOperation));
+        EmSyncThreadOwnership.AssertQueueThread(this, nameof(ProcessConflictOperation));
         if (dravaNorRepository is null)
-            return DravaNorConflictProcessingResult.Cancelled;
+            return EmSyncConflictProcessingResult.Cancelled;
 
         SyncOperation? localDecryptionOperation = null;
         EntityChangeConfirmation? pendingConfirmation = null;
@@ -344,13 +344,13 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
             lock (pushStateLock)
             {
                 if (stateGeneration != localSyncStateGeneration)
-                    return DravaNorConflictProcessingResult.Cancelled;
+                    return EmSyncConflictProcessingResult.Cancelled;
 
                 var currentOperation = FindSentOperation(sentOperation);
                 if (currentOperation is null)
                 {
                     CompleteCurrentPush(sentOperation);
-                    return DravaNorConflictProcessingResult.Resolved;
+                    return EmSyncConflictProcessingResult.Resolved;
                 }
 
                 // The row changed after it was sent. If the server deleted a signature, quick text
@@ -367,14 +367,14 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                     {
                         pendingConfirmation = UpdatePendingOperationForServerState(currentOperation, conflict);
                         CompleteCurrentPush(sentOperation);
-                        return DravaNorConflictProcessingResult.Resolved;
+                        return EmSyncConflictProcessingResult.Resolved;
                     }
                 }
                 else if (IsDivergentContentCreateConflict(sentOperation.Operation, conflict))
                 {
                     pendingConfirmation = UpdatePendingOperationForServerState(currentOperation, conflict);
                     CompleteCurrentPush(sentOperation);
-                    return DravaNorConflictProcessingResult.Resolved;
+                    return EmSyncConflictProcessingResult.Resolved;
                 }
             }
         }
@@ -392,7 +392,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 lock (pushStateLock)
                 {
                     if (stateGeneration != localSyncStateGeneration)
-                        return DravaNorConflictProcessingResult.Cancelled;
+                        return EmSyncConflictProcessingResult.Cancelled;
 
                     // Looked up by entity key rather than Oid, because ProcessConflict may have
                     // rewritten the queued row.
@@ -400,7 +400,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                     if (currentOperation is not null)
                         pendingConfirmation = UpdatePendingOperationForServerState(currentOperation, conflict);
                     CompleteCurrentPush(sentOperation);
-                    return DravaNorConflictProcessingResult.Resolved;
+                    return EmSyncConflictProcessingResult.Resolved;
                 }
             }
             finally
@@ -412,7 +412,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         // Runs outside the lock. A result other than Resolved leaves the queue and currentPush
         // untouched, so the snapshot can still be matched by a later resolution.
         var result = processConflict();
-        if (result != DravaNorConflictProcessingResult.Resolved)
+        if (result != EmSyncConflictProcessingResult.Resolved)
             return result;
 
         pendingConfirmation = null;
@@ -670,16 +670,16 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
             ProcessSyncOperations();
     }
 
-    private IDravaNorOperationItem? FindOperation(ulong oid)
+    private IEmSyncOperationItem? FindOperation(ulong oid)
         => dravaNorRepository?.Find().FirstOrDefault(operation => operation.Oid == oid);
 
-    private IDravaNorOperationItem? FindOperation(Guid id, EntityType entityType)
+    private IEmSyncOperationItem? FindOperation(Guid id, EntityType entityType)
         => dravaNorRepository?.Find().FirstOrDefault(operation => operation.Id == id && operation.EntityType == entityType);
 
     /// <summary>
     /// Tries the exact row first and falls back to the entity key when no row has that Oid.
     /// </summary>
-    private IDravaNorOperationItem? FindSentOperation(DravaNorQueueSnapshot sentOperation)
+    private IEmSyncOperationItem? FindSentOperation(DravaNorQueueSnapshot sentOperation)
         => FindOperation(sentOperation.Oid)
            ?? FindOperation(sentOperation.Operation.Id, sentOperation.Operation.EntityType);
 
@@ -699,7 +699,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
     }
 
     private EntityChangeConfirmation? UpdatePendingOperationForServerState(
-        IDravaNorOperationItem currentOperation,
+        IEmSyncOperationItem currentOperation,
         ConflictRecord conflict)
     {
         var state = GetServerEntityState(conflict);
@@ -724,7 +724,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
             : ServerEntityState.Active;
     }
 
-    private static bool IsStaleDeletedContentConflict(IDravaNorOperationItem currentOperation, ConflictRecord conflict)
+    private static bool IsStaleDeletedContentConflict(IEmSyncOperationItem currentOperation, ConflictRecord conflict)
     {
         return currentOperation.Operation != Operation.Delete
                && currentOperation.EntityType is EntityType.Signature or EntityType.QuickText or EntityType.Template
@@ -732,7 +732,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
     }
 
     private EntityChangeConfirmation? UpdatePendingOperationForServerState(
-        IDravaNorOperationItem currentOperation,
+        IEmSyncOperationItem currentOperation,
         ServerEntityState serverState,
         long serverVersion)
     {
@@ -759,7 +759,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 currentOperation.Id,
                 currentOperation.Version,
                 serverVersion,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
 
@@ -824,7 +824,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         };
     }
 
-    private SyncOperation ToSyncOperation(IDravaNorOperationItem operation)
+    private SyncOperation ToSyncOperation(IEmSyncOperationItem operation)
     {
         // Rows without a payload are stored unencrypted and pass through as they are.
         if (string.IsNullOrEmpty(operation.Value))
@@ -844,7 +844,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 operation.EntityType,
                 operation.Id,
                 operation.Version,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -853,13 +853,13 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
     /// Compares decrypted content, so a re-encrypted but unchanged row still counts as the sent
     /// one.
     /// </summary>
-    private bool IsSentOperation(IDravaNorOperationItem operation, DravaNorQueueSnapshot snapshot)
+    private bool IsSentOperation(IEmSyncOperationItem operation, DravaNorQueueSnapshot snapshot)
         => operation.Oid == snapshot.Oid && ToSyncOperation(operation) == snapshot.Operation;
 
     private void CompleteCurrentPush(DravaNorQueueSnapshot snapshot)
         => currentPush.Remove(snapshot);
 
-    private void RemoveOperation(IDravaNorOperationItem operation)
+    private void RemoveOperation(IEmSyncOperationItem operation)
     {
         try
         {
@@ -873,7 +873,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 operation.EntityType,
                 operation.Id,
                 operation.Version,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1251,7 +1251,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
             Logger.LogError(
                 "dravaNor: Pending payload re-encryption failed. Account={AccountId} Error={Error}",
                 Configuration.ConfigurationUID,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1304,7 +1304,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 operation.EntityType,
                 operation.Id,
                 operation.Version,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1353,7 +1353,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 Configuration.ConfigurationUID,
                 operation.EntityType,
                 operation.Id,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1442,7 +1442,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 "dravaNor: Section re-enable failed. Account={AccountId} Entity={Entity} Error={Error}",
                 Configuration.ConfigurationUID,
                 entityType,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1474,7 +1474,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 "dravaNor: Repair queue write failed. Account={AccountId} Count={Count} Error={Error}",
                 Configuration.ConfigurationUID,
                 operations.Count,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1485,7 +1485,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         return repository is not null && repository.Find().Any(IsOperationEligible);
     }
 
-    private bool IsOperationEligible(IDravaNorOperationItem operation)
+    private bool IsOperationEligible(IEmSyncOperationItem operation)
         => IsEntitySynchronizationEnabled(operation.EntityType) && !IsEntityQuarantined(operation.EntityType, operation.Id);
 
     private bool IsEntityQuarantined(EntityType entityType, Guid entityId)
@@ -1534,7 +1534,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         }
     }
 
-    public IReadOnlyList<Sync.DravaNorPendingAccountDecisionRecord> GetPendingAccountDecisions()
+    public IReadOnlyList<Sync.EmSyncPendingAccountDecisionRecord> GetPendingAccountDecisions()
     {
         using var scope = keyMaterialLock.EnterScope();
         var decisions = dravaNorRepository?.GetPendingAccountDecisions() ?? [];
@@ -1546,25 +1546,25 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         return decisions.Select(decision => UnprotectPendingAccountDecision(decision, symmetricKey)).ToList();
     }
 
-    public DravaNorPendingAccountDecisionRecord? GetPendingAccountDecision(Guid requestId)
+    public EmSyncPendingAccountDecisionRecord? GetPendingAccountDecision(Guid requestId)
     {
         using var scope = keyMaterialLock.EnterScope();
         return UnprotectPendingAccountDecision(dravaNorRepository?.GetPendingAccountDecision(requestId));
     }
 
-    public DravaNorPendingAccountDecisionRecord? GetPendingAccountDecisionByAccountId(string accountId)
+    public EmSyncPendingAccountDecisionRecord? GetPendingAccountDecisionByAccountId(string accountId)
     {
         using var scope = keyMaterialLock.EnterScope();
         return UnprotectPendingAccountDecision(dravaNorRepository?.GetPendingAccountDecisionByAccountId(accountId));
     }
 
-    public DravaNorPendingAccountDecisionRecord? GetLatestAccountDecisionByAccountId(string accountId)
+    public EmSyncPendingAccountDecisionRecord? GetLatestAccountDecisionByAccountId(string accountId)
     {
         using var scope = keyMaterialLock.EnterScope();
         return UnprotectPendingAccountDecision(dravaNorRepository?.GetLatestAccountDecisionByAccountId(accountId));
     }
 
-    public void StorePendingAccountDecision(Sync.DravaNorPendingAccountDecisionRecord decision)
+    public void StorePendingAccountDecision(Sync.EmSyncPendingAccountDecisionRecord decision)
     {
         try
         {
@@ -1579,7 +1579,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         }
         catch (Exception ex)
         {
-            Logger.LogError("dravaNor: Account decision write failed. Request={RequestId} Revision={Revision} Error={Error}", decision.RequestId, decision.Revision, DravaNorLog.FormatException(ex));
+            Logger.LogError("dravaNor: Account decision write failed. Request={RequestId} Revision={Revision} Error={Error}", decision.RequestId, decision.Revision, EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1592,12 +1592,12 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         }
         catch (Exception ex)
         {
-            Logger.LogError("dravaNor: Account decision claim failed. Request={RequestId} Revision={Revision} Error={Error}", requestId, expectedRevision, DravaNorLog.FormatException(ex));
+            Logger.LogError("dravaNor: Account decision claim failed. Request={RequestId} Revision={Revision} Error={Error}", requestId, expectedRevision, EmSyncLog.FormatException(ex));
             throw;
         }
     }
 
-    public bool TryUpdatePendingAccountDecision(Sync.DravaNorPendingAccountDecisionRecord decision, long expectedRevision, Sync.DravaNorPendingAccountDecisionState expectedState)
+    public bool TryUpdatePendingAccountDecision(Sync.EmSyncPendingAccountDecisionRecord decision, long expectedRevision, Sync.EmSyncPendingAccountDecisionState expectedState)
     {
         try
         {
@@ -1619,12 +1619,12 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 "dravaNor: Account decision update failed. Request={RequestId} Revision={Revision} Error={Error}",
                 decision.RequestId,
                 expectedRevision,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
 
-    public bool TryDeletePendingAccountDecision(Guid requestId, long expectedRevision, Sync.DravaNorPendingAccountDecisionState expectedState)
+    public bool TryDeletePendingAccountDecision(Guid requestId, long expectedRevision, Sync.EmSyncPendingAccountDecisionState expectedState)
     {
         try
         {
@@ -1636,7 +1636,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 "dravaNor: Account decision deletion failed. Request={RequestId} Revision={Revision} Error={Error}",
                 requestId,
                 expectedRevision,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1649,7 +1649,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         }
         catch (Exception ex)
         {
-            Logger.LogError("dravaNor: Clearing account decisions failed. Account={AccountId} Error={Error}", Configuration.ConfigurationUID, DravaNorLog.FormatException(ex));
+            Logger.LogError("dravaNor: Clearing account decisions failed. Account={AccountId} Error={Error}", Configuration.ConfigurationUID, EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1709,12 +1709,12 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
             Logger.LogError(
                 "dravaNor: Dirty-state hydration failed. Account={AccountId} Error={Error}",
                 Configuration.ConfigurationUID,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
 
-    private DravaNorOperation? CreatePersistentOperation(SyncOperation operation)
+    private EmSyncOperation? CreatePersistentOperation(SyncOperation operation)
     {
         if (string.IsNullOrEmpty(operation.Value))
             return CreatePersistentOperationWithoutPayload(operation);
@@ -1733,13 +1733,13 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         return CreatePersistentOperation(operation, symmetricKey);
     }
 
-    private DravaNorOperation CreatePersistentOperation(SyncOperation operation, UserSymmetricKey symmetricKey)
+    private EmSyncOperation CreatePersistentOperation(SyncOperation operation, UserSymmetricKey symmetricKey)
     {
         try
         {
             var protectedValue = payloadProtector.Protect(operation.Value!, operation.EntityType, symmetricKey);
 
-            return new DravaNorOperation(operation.Id, protectedValue, operation.Version, operation.Operation, operation.EntityType);
+            return new EmSyncOperation(operation.Id, protectedValue, operation.Version, operation.Operation, operation.EntityType);
         }
         catch (Exception ex)
         {
@@ -1748,25 +1748,25 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 Configuration.ConfigurationUID,
                 operation.EntityType,
                 operation.Id,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
 
-    private static DravaNorOperation CreatePersistentOperationWithoutPayload(SyncOperation operation) =>
+    private static EmSyncOperation CreatePersistentOperationWithoutPayload(SyncOperation operation) =>
         new(operation.Id, operation.Value, operation.Version, operation.Operation, operation.EntityType);
 
-    private DravaNorPendingAccountDecisionRecord ProtectPendingAccountDecision(DravaNorPendingAccountDecisionRecord decision)
+    private EmSyncPendingAccountDecisionRecord ProtectPendingAccountDecision(EmSyncPendingAccountDecisionRecord decision)
     {
         // Only decisions still in Pending state are encrypted. Others are stored as given.
-        if (decision.PayloadXml is null || decision.State != DravaNorPendingAccountDecisionState.Pending)
+        if (decision.PayloadXml is null || decision.State != EmSyncPendingAccountDecisionState.Pending)
             return decision;
 
         var symmetricKey = GetPersistenceSymmetricKey();
         return decision with { PayloadXml = payloadProtector.ProtectPendingAccountDecision(decision.PayloadXml, symmetricKey) };
     }
 
-    private DravaNorPendingAccountDecisionRecord? UnprotectPendingAccountDecision(DravaNorPendingAccountDecisionRecord? decision)
+    private EmSyncPendingAccountDecisionRecord? UnprotectPendingAccountDecision(EmSyncPendingAccountDecisionRecord? decision)
     {
         if (decision?.PayloadXml is null)
             return decision;
@@ -1775,7 +1775,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         return UnprotectPendingAccountDecision(decision, symmetricKey);
     }
 
-    private DravaNorPendingAccountDecisionRecord UnprotectPendingAccountDecision(DravaNorPendingAccountDecisionRecord decision, UserSymmetricKey symmetricKey)
+    private EmSyncPendingAccountDecisionRecord UnprotectPendingAccountDecision(EmSyncPendingAccountDecisionRecord decision, UserSymmetricKey symmetricKey)
     {
         try
         {
@@ -1792,7 +1792,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 decision.RequestId,
                 decision.Revision,
                 decision.Kind,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -1847,7 +1847,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 "dravaNor: Password reacquisition failed. Account={AccountId} Operation={OperationId} Error={Error}",
                 Configuration.ConfigurationUID,
                 operationId,
-                DravaNorLog.FormatException(ex));
+                EmSyncLog.FormatException(ex));
             throw;
         }
     }
@@ -2014,7 +2014,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                     Configuration.ConfigurationUID,
                     operationId,
                     endpoint,
-                    DravaNorLog.FormatException(ex));
+                    EmSyncLog.FormatException(ex));
                 throw;
             }
         }
@@ -2128,7 +2128,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         }
         catch (Exception ex) when (ex is System.Security.Cryptography.CryptographicException or ArgumentException)
         {
-            Logger.LogError("dravaNor: Symmetric key unwrap failed. Account={AccountId} Error={Error}", Configuration.ConfigurationUID, DravaNorLog.FormatException(ex));
+            Logger.LogError("dravaNor: Symmetric key unwrap failed. Account={AccountId} Error={Error}", Configuration.ConfigurationUID, EmSyncLog.FormatException(ex));
             throw CreateEncryptionKeyUnavailableException(ex);
         }
     }
@@ -2178,7 +2178,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
 
         using var symmetricKeyRaw = GetUserSymmetricKey();
         var decryptedItems = new List<DravaNorDecryptedChangedItem>();
-        var failures = new List<(EntityType Entity, DravaNorInvalidEntityItem Item)>();
+        var failures = new List<(EntityType Entity, EmSyncInvalidEntityItem Item)>();
 
         foreach (var changedItem in responseUser?.Items ?? [])
         {
@@ -2231,17 +2231,17 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                     changedItem.Version,
                     entityType != EntityType.Settings && changedItem.Id is not null ? "item" : "section",
                     ex is FormatException ? "invalid Base64" : "decryption/authentication failed",
-                    DravaNorLog.FormatException(ex));
-                failures.Add((entityType, new DravaNorInvalidEntityItem(
+                    EmSyncLog.FormatException(ex));
+                failures.Add((entityType, new EmSyncInvalidEntityItem(
                     changedItem.Id,
                     changedItem.Version,
-                    DravaNorInvalidEntityReason.Undecryptable)));
+                    EmSyncInvalidEntityReason.Undecryptable)));
             }
         }
 
         var successfulQuarantines = failures
             .GroupBy(failure => failure.Entity)
-            .Select(group => new DravaNorInvalidEntityIncident(
+            .Select(group => new EmSyncInvalidEntityIncident(
                 group.Key,
                 group.Min(failure => Math.Max(0, (failure.Item.ServerVersion ?? 0) - 1)),
                 group.Select(failure => failure.Item).ToList()))

@@ -47,9 +47,9 @@ public class DravaNorAccountConfiguration : AccountConfiguration
 	private bool syncSignatures = true;
 	private DravaNorAutomaticallyAddAccountsToServer addAccountsToServer = DravaNorAutomaticallyAddAccountsToServer.Always;
 	private DravaNorAutomaticallyImportAccountsFromServer importAccountsFromServer = DravaNorAutomaticallyImportAccountsFromServer.Ask;
-	private DravaNorInvalidSettingsIncident? pendingInvalidSettingsIncident;
-	private List<DravaNorInvalidEntityIncident> pendingInvalidEntityIncidents = new List<DravaNorInvalidEntityIncident>();
-	private List<DravaNorUnsupportedEntityItem> unsupportedEntityItems = new List<DravaNorUnsupportedEntityItem>();
+	private EmSyncInvalidSettingsIncident? pendingInvalidSettingsIncident;
+	private List<EmSyncInvalidEntityIncident> pendingInvalidEntityIncidents = new List<EmSyncInvalidEntityIncident>();
+	private List<EmSyncUnsupportedEntityItem> unsupportedEntityItems = new List<EmSyncUnsupportedEntityItem>();
 	private List<EntityType> payloadFormatBackfilledEntityTypes = new List<EntityType>();
 
 	public DravaNorAccountConfiguration(
@@ -259,7 +259,7 @@ public class DravaNorAccountConfiguration : AccountConfiguration
 		this.ProtectedAsymmetricKey = newProtectedAsymmetricKey;
 	}
 
-	public DravaNorInvalidSettingsIncident? PendingInvalidSettingsIncident
+	public EmSyncInvalidSettingsIncident? PendingInvalidSettingsIncident
 	{
 		get => this.pendingInvalidSettingsIncident;
 		set
@@ -271,7 +271,7 @@ public class DravaNorAccountConfiguration : AccountConfiguration
 		}
 	}
 
-	public List<DravaNorInvalidEntityIncident> PendingInvalidEntityIncidents
+	public List<EmSyncInvalidEntityIncident> PendingInvalidEntityIncidents
 	{
 		get => Volatile.Read(ref this.pendingInvalidEntityIncidents);
 		set
@@ -279,29 +279,29 @@ public class DravaNorAccountConfiguration : AccountConfiguration
 			if (this.pendingInvalidEntityIncidents == value)
 				return;
 			// Null becomes an empty list, so readers never get null.
-			this.pendingInvalidEntityIncidents = value ?? new List<DravaNorInvalidEntityIncident>();
+			this.pendingInvalidEntityIncidents = value ?? new List<EmSyncInvalidEntityIncident>();
 			this.OnPropertyChanged(nameof(this.PendingInvalidEntityIncidents));
 		}
 	}
 
-	public bool UpdatePendingInvalidEntityIncidents(Func<IReadOnlyList<DravaNorInvalidEntityIncident>, List<DravaNorInvalidEntityIncident>> update)
+	public bool UpdatePendingInvalidEntityIncidents(Func<IReadOnlyList<EmSyncInvalidEntityIncident>, List<EmSyncInvalidEntityIncident>> update)
 	{
 		return this.UpdateCollection(ref this.pendingInvalidEntityIncidents, update, nameof(this.PendingInvalidEntityIncidents));
 	}
 
-	public List<DravaNorUnsupportedEntityItem> UnsupportedEntityItems
+	public List<EmSyncUnsupportedEntityItem> UnsupportedEntityItems
 	{
 		get => Volatile.Read(ref this.unsupportedEntityItems);
 		set
 		{
 			if (this.unsupportedEntityItems == value)
 				return;
-			this.unsupportedEntityItems = value ?? new List<DravaNorUnsupportedEntityItem>();
+			this.unsupportedEntityItems = value ?? new List<EmSyncUnsupportedEntityItem>();
 			this.OnPropertyChanged(nameof(this.UnsupportedEntityItems));
 		}
 	}
 
-	public bool UpdateUnsupportedEntityItems(Func<IReadOnlyList<DravaNorUnsupportedEntityItem>, List<DravaNorUnsupportedEntityItem>> update)
+	public bool UpdateUnsupportedEntityItems(Func<IReadOnlyList<EmSyncUnsupportedEntityItem>, List<EmSyncUnsupportedEntityItem>> update)
 	{
 		return this.UpdateCollection(ref this.unsupportedEntityItems, update, nameof(this.UnsupportedEntityItems));
 	}

@@ -25,7 +25,7 @@ public abstract class DravaNorCommand : Command
 	/// Null when the binding account is not an AccountManager, so callers must use null-conditional
 	/// access.
 	/// </summary>
-	protected IDravaNorSynchronizer? Synchronizer => (account.BindingAccount as AccountManager)?.DravaNorSynchronizer;
+	protected IEmSyncSynchronizer? Synchronizer => (account.BindingAccount as AccountManager)?.EmSyncSynchronizer;
 
 	/// <summary>
 	/// Reloads keys only when they no longer match the credentials. After a reload, dirty

@@ -8,5 +8,5 @@ namespace RenriVel.Protocols.DravaNor;
 /// </summary>
 internal sealed record DravaNorDecryptedItemsResult(
 	IReadOnlyList<DravaNorDecryptedChangedItem> Items,
-	IReadOnlyList<DravaNorInvalidEntityIncident> Incidents
+	IReadOnlyList<EmSyncInvalidEntityIncident> Incidents
 );

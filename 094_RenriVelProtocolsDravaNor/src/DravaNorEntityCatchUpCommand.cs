@@ -116,7 +116,7 @@ internal sealed class DravaNorEntityCatchUpCommand : DravaNorCommand
 				"dravaNor: Catch-up failed. Account={AccountId} Operation={OperationId} Endpoint=sync/pull Error={Error}",
 				account.Configuration.ConfigurationUID,
 				operationId,
-				DravaNorLog.FormatException(ex));
+				EmSyncLog.FormatException(ex));
 			throw;
 		}
 		finally

@@ -11,16 +11,16 @@ namespace RenriVel.Protocols.DravaNor;
 /// </summary>
 internal static class DravaNorIncomingChangesProcessor
 {
-    public static DravaNorIncomingChangeDisposition UpdateClientData(IDravaNorSynchronizer? synchronizer,
+    public static EmSyncIncomingChangeDisposition UpdateClientData(IEmSyncSynchronizer? synchronizer,
         DravaNorAccountConfiguration accountConfig, List<ChangedItem> serverChanges,
         bool restoreSettingsDuringInitialSetup = false)
     {
         // With no synchronizer nothing can be applied, so the pull is allowed to continue as if
         // every change were handled.
         if (synchronizer == null)
-            return DravaNorIncomingChangeDisposition.Continue;
+            return EmSyncIncomingChangeDisposition.Continue;
 
-        var result = DravaNorIncomingChangeDisposition.Continue;
+        var result = EmSyncIncomingChangeDisposition.Continue;
         // Items with no entity fall into the default enum bucket; types with no case below are
         // skipped without error.
         var changesByEntity = serverChanges
@@ -49,7 +49,7 @@ internal static class DravaNorIncomingChangesProcessor
                         // Only a wait result is kept, so one entity type asking for conflict
                         // resolution is never reset to Continue by a later type.
                         var settingsResult = synchronizer.UpdateSettings(entityChanges, restoreSettingsDuringInitialSetup);
-                        if (settingsResult.Disposition == DravaNorIncomingChangeDisposition.WaitForConflictResolution)
+                        if (settingsResult.Disposition == EmSyncIncomingChangeDisposition.WaitForConflictResolution)
                             result = settingsResult.Disposition;
 
                         var invalidSettings = settingsResult.InvalidSettings;
@@ -66,7 +66,7 @@ internal static class DravaNorIncomingChangesProcessor
                     if (accountConfig.SyncAccounts)
                     {
                         var accountResult = synchronizer.UpdateAccounts(entityChanges);
-                        if (accountResult == DravaNorIncomingChangeDisposition.WaitForConflictResolution)
+                        if (accountResult == EmSyncIncomingChangeDisposition.WaitForConflictResolution)
                             result = accountResult;
                     }
                     break;

@@ -68,7 +68,7 @@ public class DravaNorIncrementalSyncCommand : DravaNorCommand
                     var disposition = UpdateClientData(serverChanges);
                     // While conflicts wait, the outcome says so instead of partial, even if
                     // decryption also failed.
-                    if (disposition != DravaNorIncomingChangeDisposition.Continue)
+                    if (disposition != EmSyncIncomingChangeDisposition.Continue)
                     {
                         outcome = "waiting for conflict resolution";
                     }
@@ -82,7 +82,7 @@ public class DravaNorIncrementalSyncCommand : DravaNorCommand
                     // The cursor advances only when nothing waits on conflict resolution, so the
                     // same changes are pulled again after the user decides. Decrypted user data
                     // always carries a version, defaulting to 0 when the server sent none.
-                    if (disposition == DravaNorIncomingChangeDisposition.Continue)
+                    if (disposition == EmSyncIncomingChangeDisposition.Continue)
                         account.DravaNorConfiguration.LatestVersion = decryptedResponse.User.GlobalVersion!.Value;
                 }
 
@@ -102,7 +102,7 @@ public class DravaNorIncrementalSyncCommand : DravaNorCommand
             outcome = "failed";
             account.Logger.LogError(
                 "dravaNor: Pull failed. Account={AccountId} Operation={OperationId} Endpoint=sync/pull Error={Error}",
-                account.Configuration.ConfigurationUID, operationId, DravaNorLog.FormatException(ex));
+                account.Configuration.ConfigurationUID, operationId, EmSyncLog.FormatException(ex));
             throw;
         }
         finally
@@ -128,9 +128,9 @@ public class DravaNorIncrementalSyncCommand : DravaNorCommand
     /// Incoming changes must be applied on the queue thread; the assertion catches calls from any
     /// other thread.
     /// </summary>
-    private DravaNorIncomingChangeDisposition UpdateClientData(List<ChangedItem> serverChanges)
+    private EmSyncIncomingChangeDisposition UpdateClientData(List<ChangedItem> serverChanges)
     {
-        DravaNorThreadOwnership.AssertQueueThread(account, nameof(UpdateClientData));
+        EmSyncThreadOwnership.AssertQueueThread(account, nameof(UpdateClientData));
         return DravaNorIncomingChangesProcessor.UpdateClientData(Synchronizer, account.DravaNorConfiguration, serverChanges, restoreSettingsDuringInitialSetup);
     }
 

@@ -98,7 +98,7 @@ public class DravaNorPushChangesCommand : DravaNorCommand
                 "dravaNor: Push failed. Account={AccountId} Operation={OperationId} Endpoint=sync/push Error={Error}",
                 account.Configuration.ConfigurationUID,
                 operationId,
-                RenriVel.Sync.DravaNorLog.FormatException(error));
+                RenriVel.Sync.EmSyncLog.FormatException(error));
             throw;
         }
         finally
@@ -171,13 +171,13 @@ public class DravaNorPushChangesCommand : DravaNorCommand
         // Continuing needs both conditions: incoming items applied without a pause, and every sent
         // change either accepted or its conflict fully processed. One missing acknowledgement
         // stops the loop for this round.
-        ShouldContinue = disposition == DravaNorIncomingChangeDisposition.Continue && accepted;
+        ShouldContinue = disposition == EmSyncIncomingChangeDisposition.Continue && accepted;
 
         if (ShouldContinue)
         {
             outcome = "success";
         }
-        else if (disposition != DravaNorIncomingChangeDisposition.Continue)
+        else if (disposition != EmSyncIncomingChangeDisposition.Continue)
         {
             outcome = "waiting for conflict resolution";
         }
@@ -198,7 +198,7 @@ public class DravaNorPushChangesCommand : DravaNorCommand
 
         // The cursor only moves forward when incoming changes were applied without waiting;
         // otherwise items not yet taken in could be skipped on the next pull.
-        if (disposition == DravaNorIncomingChangeDisposition.Continue)
+        if (disposition == EmSyncIncomingChangeDisposition.Continue)
         {
             // Example: GlobalVersion 40 with incoming item versions 38 and 42 moves the cursor to
             // 42; with no GlobalVersion the current cursor is the floor.
@@ -313,21 +313,21 @@ public class DravaNorPushChangesCommand : DravaNorCommand
                 change,
                 decryptedConflict,
                 () => Synchronizer?.ProcessConflict(decryptedConflict, operation)
-                      ?? DravaNorConflictProcessingResult.RetainedUnresolved);
+                      ?? EmSyncConflictProcessingResult.RetainedUnresolved);
             account.Logger.LogInformation(
                 "dravaNor: Push conflict processed. Operation={OperationId} Entity={Entity} Id={Id} Result={Result}",
                 operationId,
                 operation.EntityType,
                 operation.Id,
                 processed);
-            if (processed == DravaNorConflictProcessingResult.RetainedUnresolved)
+            if (processed == EmSyncConflictProcessingResult.RetainedUnresolved)
             {
                 outcome = "waiting for conflict resolution";
             }
 
             // Only a conflict reported as Processed counts as settled; any other result stops
             // continuation.
-            result &= processed == DravaNorConflictProcessingResult.Processed;
+            result &= processed == EmSyncConflictProcessingResult.Processed;
         }
 
         return result;

@@ -100,7 +100,7 @@ public class DravaNorTokenProvider(
 			account.Logger.LogWarning(
 				"dravaNor: Authentication credentials rejected. Account={AccountId} Endpoint=authentication/authenticate Error={Error}",
 				account.Configuration!.ConfigurationUID,
-				DravaNorLog.FormatException(e));
+				EmSyncLog.FormatException(e));
 			// Marks the exception for IsAuthenticationRejected. The rethrow keeps the original
 			// stack.
 			e.Data[AuthenticationRejectedDataKey] = true;
@@ -119,7 +119,7 @@ public class DravaNorTokenProvider(
 				account.Logger.LogError(
 					"dravaNor: Token acquisition failed. Account={AccountId} Endpoint=authentication/authenticate Error={Error}",
 					account.Configuration!.ConfigurationUID,
-					DravaNorLog.FormatException(e));
+					EmSyncLog.FormatException(e));
 			}
 
 			// Failures other than 401 are reported and swallowed, and the caller gets an empty

@@ -1,0 +1,43 @@
+// Model of the sync service's client (RenriVel.Sync.Client.Generated), whose generated code is not in the
+// first commit: written as the Kiota generator writes it, with the fields the sync code uses.
+#pragma warning disable CS0618
+using Microsoft.Kiota.Abstractions;
+using Microsoft.Kiota.Abstractions.Extensions;
+using Microsoft.Kiota.Abstractions.Serialization;
+using System;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+namespace RenriVel.Sync.Client.Generated.Models
+{
+    /// <summary>The answer of authentication/register and user/change-password.</summary>
+    [GeneratedCode("Kiota", "1.0.0")]
+    public partial class UserResponse : IAdditionalDataHolder, IParsable
+    {
+        /// <summary>Stores additional data not described in the OpenAPI description found when deserializing.</summary>
+        public IDictionary<string, object> AdditionalData { get; set; }
+        public Guid? UserId { get; set; }
+        public UserResponse()
+        {
+            AdditionalData = new Dictionary<string, object>();
+        }
+        public static global::RenriVel.Sync.Client.Generated.Models.UserResponse CreateFromDiscriminatorValue(IParseNode parseNode)
+        {
+            _ = parseNode ?? throw new ArgumentNullException(nameof(parseNode));
+            return new global::RenriVel.Sync.Client.Generated.Models.UserResponse();
+        }
+        public virtual IDictionary<string, Action<IParseNode>> GetFieldDeserializers()
+        {
+            return new Dictionary<string, Action<IParseNode>>
+            {
+                { "userId", n => { UserId = n.GetGuidValue(); } },
+            };
+        }
+        public virtual void Serialize(ISerializationWriter writer)
+        {
+            _ = writer ?? throw new ArgumentNullException(nameof(writer));
+            writer.WriteGuidValue("userId", UserId);
+            writer.WriteAdditionalData(AdditionalData);
+        }
+    }
+}
+#pragma warning restore CS0618
