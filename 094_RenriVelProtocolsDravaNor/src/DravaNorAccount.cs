@@ -12,6 +12,9 @@ using RenriVel.Sync;
 using RenriVel.Sync.Client.Generated;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.Sync.Crypto;
+using ProtectedSymmetricKeyWithHashDto = RenriVel.Sync.Crypto.ProtectedSymmetricKeyWithHashDto;
+using ProtectedAsymmetricKeyDto = RenriVel.Sync.Crypto.ProtectedAsymmetricKeyDto;
+using ProtectedSymmetricKeyDto = RenriVel.Sync.Crypto.ProtectedSymmetricKeyDto;
 using Microsoft.Extensions.Logging;
 
 namespace RenriVel.Protocols.DravaNor;
@@ -19,6 +22,8 @@ namespace RenriVel.Protocols.DravaNor;
 public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchronizableAccountWithoutFolder, Sync.IEmSyncAccount
 {
     public bool IsReadOnly => false;
+
+    public override AccountType AccountType => AccountType.DravaNor;
 
     /// <summary>
     /// Code not running under a synchronization queue counts as the queue thread, so
@@ -1089,8 +1094,8 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         }
 
         // A response missing either key is treated like no keys at all.
-        var protectedSymmetricKey = keys.EncryptedUserPrivateKey ?? throw new DravaNorException(Protocols.Resources.Protocols.DravaNor.LoadEncryptionKeysError) { ShowInOperationsLog = true };
-        var protectedAsymmetricKey = keys.EncryptedUserPublicKey ?? throw new DravaNorException(Protocols.Resources.Protocols.DravaNor.LoadEncryptionKeysError) { ShowInOperationsLog = true };
+        var protectedSymmetricKey = keys.EncryptedUserPrivateKey?.ToCryptoKey() ?? throw new DravaNorException(Protocols.Resources.Protocols.DravaNor.LoadEncryptionKeysError) { ShowInOperationsLog = true };
+        var protectedAsymmetricKey = keys.EncryptedUserPublicKey?.ToCryptoKey() ?? throw new DravaNorException(Protocols.Resources.Protocols.DravaNor.LoadEncryptionKeysError) { ShowInOperationsLog = true };
         UpdateEncryptionKeys(protectedSymmetricKey, protectedAsymmetricKey, previousPersistenceKey);
         return null;
     }

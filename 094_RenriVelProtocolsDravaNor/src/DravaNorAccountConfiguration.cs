@@ -4,6 +4,8 @@ using RenriVel.Storage.Data;
 using RenriVel.Sync;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.Sync.Crypto;
+using ProtectedSymmetricKeyWithHashDto = RenriVel.Sync.Crypto.ProtectedSymmetricKeyWithHashDto;
+using ProtectedAsymmetricKeyDto = RenriVel.Sync.Crypto.ProtectedAsymmetricKeyDto;
 using System;
 using System.Buffers;
 using System.Collections.Generic;
