@@ -44,7 +44,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
     private readonly GeneratedClient client;
     private DravaNorTokenProvider tokenProvider = null!;
     private readonly DravaNorPayloadProtector payloadProtector = new();
-    private readonly DbDravaNorRepository? dravaNorRepository;
+    private readonly DbEmSyncRepository? dravaNorRepository;
     private readonly object pushStateLock = new();
     private readonly System.Threading.Lock keyMaterialLock = new();
     private readonly DravaNorMasterKeyCache masterKeyCache = new();
@@ -65,7 +65,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
 
     public DravaNorAccount(DravaNorAccountConfiguration configuration, IInteractionController controller, IBindingAccount bindingAccount, Storage.Data.DataStore localDataStore) : base(bindingAccount, configuration, controller)
     {
-        dravaNorRepository = new DbDravaNorRepository(localDataStore, string.Empty);
+        dravaNorRepository = new DbEmSyncRepository(localDataStore, string.Empty);
         client = InitializeHttpClient();
     }
 
