@@ -2,7 +2,7 @@ using System.Globalization;
 using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
 using System.Linq;
-using static RenriVel.Protocols.AI.zaltaVikService;
+using RenriVel.Protocols.AI.zaltaVikService;
 
 namespace RenriVel.Protocols.AI;
 

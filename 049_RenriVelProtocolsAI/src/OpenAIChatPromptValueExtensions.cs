@@ -1,4 +1,4 @@
-using static RenriVel.Protocols.AI.zaltaVikService;
+using RenriVel.Protocols.AI.zaltaVikService;
 
 namespace RenriVel.Protocols.AI;
 

@@ -8,7 +8,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json;
-using static RenriVel.Protocols.AI.zaltaVikService;
+using RenriVel.Protocols.AI.zaltaVikService;
 
 namespace RenriVel.Protocols.AI;
 
