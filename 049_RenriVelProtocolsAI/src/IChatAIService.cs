@@ -1,5 +1,4 @@
 using System.ClientModel.Primitives;
-using RenriVel.AI.Prompting;
 using RenriVel.Mail;
 using RenriVel.Protocols.AI.zaltaVikService;
 

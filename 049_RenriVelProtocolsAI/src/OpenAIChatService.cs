@@ -1,4 +1,3 @@
-using RenriVel.AI.Prompting;
 using RenriVel.Accounts;
 using RenriVel.Mail;
 using Microsoft.Extensions.AI;

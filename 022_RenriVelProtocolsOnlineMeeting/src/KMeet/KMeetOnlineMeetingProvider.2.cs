@@ -1,5 +1,4 @@
 using RenriVel.Accounts;
-using RenriVel.Accounts.Authentication.OAuth2Authentication.Mail;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Protocols.OnlineMeeting.Resources;
 using RenriVel.Schedule.OnlineMeeting;

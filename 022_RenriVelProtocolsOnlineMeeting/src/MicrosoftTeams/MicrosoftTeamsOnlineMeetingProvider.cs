@@ -27,8 +27,8 @@ namespace RenriVel.Protocols.OnlineMeeting.MicrosoftTeams;
 
 public partial class MicrosoftTeamsOnlineMeetingProvider : OnlineMeetingProviderBase
 {
-    [GeneratedRegex(@"^data:(?<mediatype>[^;,]*)(;charset=(?<charset>[^;,]*))?(;base64)?,(?<data>.*)$", RegexOptions.IgnoreCase, "en-US")]
-    private static partial Regex DataTypeRegEx();
+    private static readonly Regex dataTypeRegEx = new(@"^data:(?<mediatype>[^;,]*)(;charset=(?<charset>[^;,]*))?(;base64)?,(?<data>.*)$", RegexOptions.IgnoreCase);
+    private static Regex DataTypeRegEx() => dataTypeRegEx;
 
     public override RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties OnlineMeetingProperties { get; } = RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Options
         | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.PreJoin
