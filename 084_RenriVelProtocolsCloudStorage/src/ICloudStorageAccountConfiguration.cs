@@ -4,8 +4,6 @@ using System.ComponentModel;
 using RenriVel.Protocols.CloudStorage.DropBox;
 using RenriVel.Protocols.CloudStorage.OneDrive;
 using RenriVel.Protocols.CloudStorage.GoogleDrive;
-using RenriVel.Protocols.CloudStorage.LeitzCloud;
-using RenriVel.Protocols.CloudStorage.NextCloud;
 using RenriVel.Protocols.CloudStorage.OwnCloud;
 using RenriVel.Protocols.CloudStorage.IceWarp;
 using System;

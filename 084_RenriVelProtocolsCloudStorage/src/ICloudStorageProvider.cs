@@ -1,7 +1,6 @@
 using RenriVel.Accounts;
 using RenriVel.Attachments.CloudAttachment;
 using RenriVel.Protocols.CloudStorage.Common;
-using RenriVel.Protocols.CloudStorage.DocFly;
 using RenriVel.Protocols.CloudStorage.Progress;
 using System;
 using System.Data.Common;
