@@ -2,7 +2,6 @@
 // first commit: written as the Kiota generator writes it, for the endpoints the sync code calls.
 #pragma warning disable CS0618
 using Microsoft.Kiota.Abstractions;
-using Microsoft.Kiota.Abstractions.Extensions;
 using Microsoft.Kiota.Serialization.Json;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
