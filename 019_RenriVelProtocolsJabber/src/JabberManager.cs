@@ -30,6 +30,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.PrivacyList;
 using ChatStateType = RenriVel.IM.ChatStateType;
+using Message = jabber.protocol.client.Message;
 
 namespace RenriVel.Protocols.Jabber
 {

@@ -15,6 +15,7 @@ using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Accounts;
 using RenriVel.Protocols.Common;
+using Message = jabber.protocol.client.Message;
 
 namespace RenriVel.Protocols.Jabber
 {
