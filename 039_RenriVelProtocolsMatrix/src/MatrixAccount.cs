@@ -34,7 +34,6 @@ using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
 using RenriVel.Utils.Threading;
-using XmlMimeWizard;
 using File = System.IO.File;
 using OfflineReason = RenriVel.Accounts.OfflineReason;
 using RenriVel.Utils.Text;
