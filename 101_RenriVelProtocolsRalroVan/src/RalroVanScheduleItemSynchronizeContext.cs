@@ -16,7 +16,7 @@ namespace RenriVel.Protocols.RalroVan
     /// </summary>
     internal class RalroVanScheduleItemSynchronizeContext<TItem> : ScheduleItemSynchronizeContext<TItem> where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
     {
-        public RalroVanScheduleItemSynchronizeContext(WorkerStatus workerStatus, Folder folder) : base(workerStatus, folder)
+        public RalroVanScheduleItemSynchronizeContext(WorkerStatus workerStatus, RenriVel.Storage.Application.Folder folder) : base(workerStatus, folder)
         {
         }
 
