@@ -177,7 +177,7 @@ namespace RenriVel.Protocols.Jabber
 			this.JabberClient.AcceptFileTransfer(filename, transfer, cts.Token);
 		}
 
-		public Task<bool> SendFiles(ContactIM user, string channelId, List<(Stream StreamToSend, string FilePath)> files, string description)
+		public Task<bool> SendFiles(ContactIM user, string channelId, List<(Stream stream, string fileName)> files, string description)
 		{
 			if (!this.IsConnected())
 			{
@@ -191,28 +191,28 @@ namespace RenriVel.Protocols.Jabber
 				var formattedDescription = this.FormatMessageText(description);
 				foreach (var file in files)
 				{
-					var filename = Path.GetFileName(file.FilePath);
+					var filename = Path.GetFileName(file.fileName);
 					var onlineStatus = this.GetUinOnlineStatus(user.Uin);
 					var iqIds = new HashSet<string>();
 					var transferDescription = string.IsNullOrEmpty(formattedDescription) ? Jabber_base.UserSentYouAFile : Jabber_base.UserSentYouAFileWithDescription;
-					var imTransfer = this.Controller.AddIMFileTransfer(this, filename, file.StreamToSend is FileStream fStream ? fStream.Name : file.FilePath, (int)file.StreamToSend.Length, FileTransferDirection.Outgoing, Guid.NewGuid().ToString(), description, user.Uin, null);
+					var imTransfer = this.Controller.AddIMFileTransfer(this, filename, file.stream is FileStream fStream ? fStream.Name : file.fileName, (int)file.stream.Length, FileTransferDirection.Outgoing, Guid.NewGuid().ToString(), description, user.Uin, null);
 					this.outgoingTransfers[iqIds] = new XmppImFileTransfer(imTransfer, source);
 
-					var fileInfo = new FileInfo(file.FilePath);
+					var fileInfo = new FileInfo(file.fileName);
 
 					if (onlineStatus.Status == OnlineStatus.Unknown ||
 						onlineStatus.Resources.Count == 0 ||
 						string.IsNullOrEmpty(onlineStatus.Resources[0]) ||
-						this.JabberClient.IsHttpFileTransfer(file.StreamToSend.Length))
+						this.JabberClient.IsHttpFileTransfer(file.stream.Length))
 					{
-						iqIds.Add(this.JabberClient.InitiateFileTransfer(user.Uin, file.StreamToSend, file.FilePath, formattedDescription, transferDescription, FileTransferInitiationResult));
+						iqIds.Add(this.JabberClient.InitiateFileTransfer(user.Uin, file.stream, file.fileName, formattedDescription, transferDescription, FileTransferInitiationResult));
 					}
 					else
 					{
 						foreach (var resource in onlineStatus.Resources)
 						{
 							var jid = new Jid(user.Uin + "/" + resource);
-							iqIds.Add(this.JabberClient.InitiateFileTransfer(jid, file.StreamToSend, file.FilePath, formattedDescription, transferDescription, FileTransferInitiationResult));
+							iqIds.Add(this.JabberClient.InitiateFileTransfer(jid, file.stream, file.fileName, formattedDescription, transferDescription, FileTransferInitiationResult));
 						}
 					}
 				}
