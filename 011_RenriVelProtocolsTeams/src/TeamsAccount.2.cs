@@ -61,7 +61,7 @@ public sealed partial class TeamsAccount : SynchronizableAccount, IIMAccount, IC
     Task global::RenriVel.Accounts.IIMAccount.UnsaveMessage(string messageId, string channelId) => throw new NotSupportedException();
     Task global::RenriVel.Accounts.IIMAccount.UpdateChannel(IContact oldChannel, ContactIM newChannel) => throw new NotSupportedException();
 
-    private async Task ApplyReactionAsync(IMMessageReaction reaction, ContactIM user, CancellationToken ct)
+    private async Task ApplyReactionAsync(MessageReaction reaction, ContactIM user, CancellationToken ct)
     {
         var message = ChatFolder.ChatMessageItems.FindItemByUniqueId(reaction.MessageId, false);
 
