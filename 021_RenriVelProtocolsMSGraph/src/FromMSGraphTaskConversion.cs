@@ -1,5 +1,6 @@
 using RenriVel.Schedule;
 using Microsoft.Graph.Models;
+using TaskStatus = Microsoft.Graph.Models.TaskStatus;
 
 namespace RenriVel.Protocols.MSGraph
 {

@@ -17,6 +17,7 @@ using RenriVel.Storage.Query;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Schedule.Query;
 using Microsoft.Graph.Models;
+using OnlineMeetingInfo = RenriVel.Accounts.OnlineMeeting.OnlineMeetingInfo;
 using Folder = RenriVel.Storage.Application.Folder;
 using Microsoft.Graph.Models.ODataErrors;
 using Microsoft.Kiota.Abstractions;
@@ -636,7 +637,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         }
     }
 
-    protected override async Task<(Event Event, string[] AdditionalUpdatedFields)> UploadItemAsync(Folder folder,
+    protected override async Task<(Event, string[])> UploadItemAsync(Folder folder,
         EventItem item,
         CancellationToken cancellationToken)
     {

@@ -89,7 +89,7 @@ namespace RenriVel.Protocols.MSGraph
 		/// Updates an existing message by PATCH and then re-reads it, or creates a new one; always
 		/// returns null for the added flags.
 		/// </summary>
-		protected override async Task<(Message item, string[] addedFlags)> UploadItemAsync(Storage.Application.Folder folder, MailItem item, CancellationToken cancellationToken)
+		protected override async Task<(Message, string[])> UploadItemAsync(Storage.Application.Folder folder, MailItem item, CancellationToken cancellationToken)
 		{
 			var messages = UserItemRequestBuilder.MailFolders[((UniqueId)folder.dataObject.UniqueId).ToString()].Messages;
 			Message storedGraphItem;
