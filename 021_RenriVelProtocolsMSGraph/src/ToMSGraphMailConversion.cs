@@ -17,7 +17,6 @@ using RenriVel.Common;
 using RenriVel.Storage.Contact;
 using RenriVel.Storage.Classification;
 using RenriVel.Storage.Schedule;
-using RenriVel.Storage.Application.Item;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Data;
