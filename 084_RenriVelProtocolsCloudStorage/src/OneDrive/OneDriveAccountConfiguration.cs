@@ -1,5 +1,4 @@
 using System.Buffers;
-using System.Buffers.Secret;
 using System.Diagnostics.CodeAnalysis;
 using System.Text.Json.Serialization;
 using RenriVel.Accounts;
