@@ -56,6 +56,8 @@ public sealed class Cryptography
         }
     }
 
+    public string GetMasterPasswordHash(string password, MasterKey masterKey) => GetMasterPasswordHash(password.AsSpan(), masterKey);
+
     /// <summary>The hash stored beside the protected symmetric key (hex SHA-256 of the master password hash).</summary>
     public string GetProtectedSymmetricKeyHash(string masterPasswordHash)
     {
