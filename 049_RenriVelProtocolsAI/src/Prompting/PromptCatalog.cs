@@ -1,11 +1,7 @@
 // RenriVel.AI.Prompting, which the third-party AI provider code names but the first commit does not hold: the
 // prompt composition contract (a request for an action and its input, the composed prompt, validation
-// errors) as PromptCatalogChatPromptComposer uses it, and the catalog provider. The catalog itself is served
-// by the vendor's cloud service, which cannot be reached here: the provider is a stand-in that reports the
-// catalog as unavailable, as the factory does when it has no provider.
+// errors) as PromptCatalogChatPromptComposer uses it. PromptCatalogProvider.cs provides the catalog.
 using System.Text.Json;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace RenriVel.AI.Prompting;
 
@@ -43,25 +39,4 @@ public sealed class PromptCatalogValidationException : Exception
     }
 
     public IReadOnlyDictionary<string, string[]> Errors { get; }
-}
-
-/// <summary>Stand-in for the provider of the vendor's prompt catalog (a cloud service).</summary>
-public sealed class PromptCatalogProvider
-{
-    /// <summary>What the catalog service tells of its catalog.</summary>
-    public sealed class PromptCatalogMetadata
-    {
-    }
-
-    /// <summary>What the client asks of the catalog service.</summary>
-    public sealed class PromptCatalogNegotiationRequest
-    {
-    }
-
-    /// <summary>The catalog cannot be had here, so this always fails.</summary>
-    public Task<IPromptComposer> GetCatalogAsync(CancellationToken cancellationToken)
-    {
-        cancellationToken.ThrowIfCancellationRequested();
-        return Task.FromException<IPromptComposer>(new InvalidOperationException("The prompt catalog service is not available."));
-    }
 }
