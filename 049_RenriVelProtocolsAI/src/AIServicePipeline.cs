@@ -78,7 +78,7 @@ namespace RenriVel.Protocols.AI
             {
                 // ClientModel.ClientResultException replaces the "response status code does not
                 // indicate success" exception that callers expect to catch. Unwrap it.
-                ExceptionDispatchInfo.Throw(innerException);
+                ExceptionDispatchInfo.Capture(innerException).Throw();
             }
 
             // Non-buffered responses with a non-success status code don't throw;
@@ -104,7 +104,7 @@ namespace RenriVel.Protocols.AI
         /// SendMessageAsync, so both paths are handled alike.
         /// </summary>
         public static HttpRequestException CreateStatusCodeException(this PipelineResponse response)
-            => new($"Response status code does not indicate success: {response.Status} ({response.ReasonPhrase}).", null, (HttpStatusCode)response.Status);
+            => new($"Response status code does not indicate success: {response.Status} ({response.ReasonPhrase}).", null);
 
         /// <summary>
         /// Needs buffered content; on a non-buffered success response the body has not been read

@@ -215,8 +215,8 @@ namespace RenriVel.Protocols.AI
             foreach (string unescaped in pointer[1..].Split('/', StringSplitOptions.RemoveEmptyEntries))
             {
                 string segment = Uri.UnescapeDataString(unescaped)
-                    .Replace("~1", "/", StringComparison.Ordinal)
-                    .Replace("~0", "~", StringComparison.Ordinal);
+                    .Replace("~1", "/")
+                    .Replace("~0", "~");
 
                 if (current.ValueKind != JsonValueKind.Object || current.TryGetProperty(segment, out current) == false)
                 {

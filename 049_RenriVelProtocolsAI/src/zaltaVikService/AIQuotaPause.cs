@@ -66,7 +66,7 @@ internal sealed class AIQuotaPause(TimeProvider timeProvider) {
 
             exception = _error is { } error
                 ? new AIException(error, _refillDate)
-                : new HttpRequestException("AI requests are paused because the AI quota is exhausted.", null, HttpStatusCode.PaymentRequired);
+                : new HttpRequestException("AI requests are paused because the AI quota is exhausted.", null);
             return true;
         }
     }

@@ -15,7 +15,8 @@ public sealed record EventDetection(
     [property: JsonPropertyName("end_date")] DateTime? EndDate,
     [property: JsonPropertyName("location")] string Location,
     [property: JsonPropertyName("is_online_meeting")] bool? IsOnlineMeeting,
-    [property: JsonPropertyName("description")] string? Description
+    [property: JsonPropertyName("description")] string? Description,
+    [property: JsonPropertyName("attendees")] DetectedAttendee[]? Attendees = null
 );
 
 /// <summary>

@@ -69,7 +69,7 @@ public class zaltaVikService : IChatAIService
                     ? string.Join(" ", errors.SelectMany(error => error.Value))
                     : validation?.Title ?? body);
             default:
-                throw new HttpRequestException($"The AI service answered {(int)response.StatusCode} ({response.ReasonPhrase}).", null, response.StatusCode);
+                throw new HttpRequestException($"The AI service answered {(int)response.StatusCode} ({response.ReasonPhrase}).", null);
         }
     }
 
