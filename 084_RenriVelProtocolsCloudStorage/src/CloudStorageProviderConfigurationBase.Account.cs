@@ -18,10 +18,10 @@ namespace RenriVel.Protocols.CloudStorage
 
         public abstract IAccount CreateAccount(DataStore localDataStore, DataStore roamingDataStore, IBindingAccount bindingAccount, IInteractionController interactionController);
 
-        public string ConfigurationUID { get; set; } = Guid.NewGuid().ToString();
+        public string ConfigurationUID { get; set; } = Guid.Empty.ToString();
 
         [JsonIgnore]
-        public DateTime CreationTime { get; set; } = DateTime.Now;
+        public DateTime CreationTime { get; set; }
 
         [JsonIgnore]
         public bool EnableLog { get; set; }
