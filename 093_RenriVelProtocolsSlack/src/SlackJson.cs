@@ -1,4 +1,4 @@
-using System.Runtime.CompilerServices;using System;using System.Collections.Generic;using System.Linq;using RenriVel.Collections;using System.Text;using System.Text.Json;using System.Text.Json.Serialization;using System.Text.RegularExpressions;using System.Xml.Linq;using RenriVel.Accounts.Contact;using RenriVel.Accounts.IM;using RenriVel.HtmlConversion;using RenriVel.Mail;using JavaScriptEncoder = System.Text.Encodings.Web.JavaScriptEncoder;namespace RenriVel.Protocols.Slack.Client;
+using System.Runtime.CompilerServices;using System;using System.Collections.Generic;using System.Linq;using RenriVel.Collections;using System.Text;using System.Text.Json;using System.Text.Json.Serialization;using System.Text.RegularExpressions;using System.Xml.Linq;using RenriVel.Accounts.IM;using RenriVel.HtmlConversion;using RenriVel.Mail;using JavaScriptEncoder = System.Text.Encodings.Web.JavaScriptEncoder;namespace RenriVel.Protocols.Slack.Client;
 /// <summary>
 /// the base class of all json structs
 /// </summary>
