@@ -203,5 +203,8 @@ public partial class OnlineMeetingManager : IOnlineMeetingManager, IDisposable
                 _ => null
             };
         }
+
+        public object? DeserializeAccountConfiguration(string typeName, ref Utf8JsonReader reader, JsonSerializerOptions options)
+            => GetAccountTypeInfo(typeName, options) is { } typeInfo ? JsonSerializer.Deserialize(ref reader, typeInfo) : null;
     }
 }
