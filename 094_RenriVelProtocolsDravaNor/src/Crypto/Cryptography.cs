@@ -7,6 +7,7 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Digests;
 using Org.BouncyCastle.Crypto.Engines;
 using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Modes;
@@ -32,8 +33,7 @@ public sealed class Cryptography
         try
         {
             byte[] salt = Encoding.UTF8.GetBytes((userName ?? string.Empty).Trim().ToLowerInvariant());
-            using var pbkdf2 = new Rfc2898DeriveBytes(passwordBytes, salt, MasterKeyIterations, HashAlgorithmName.SHA256);
-            return new MasterKey(pbkdf2.GetBytes(KeySize));
+            return new MasterKey(Pbkdf2Sha256(passwordBytes, salt, MasterKeyIterations));
         }
         finally
         {
@@ -47,8 +47,8 @@ public sealed class Cryptography
         byte[] passwordBytes = Encoding.UTF8.GetBytes(password.ToArray());
         try
         {
-            using var pbkdf2 = new Rfc2898DeriveBytes(masterKey.Key, passwordBytes, 1, HashAlgorithmName.SHA256);
-            return Convert.ToBase64String(pbkdf2.GetBytes(KeySize));
+            byte[] hash = Pbkdf2Sha256(masterKey.Key, passwordBytes, 1);
+            return Convert.ToBase64String(hash);
         }
         finally
         {
@@ -134,6 +134,14 @@ public sealed class Cryptography
     /// <summary>Decrypts what Encrypt made; throws CryptographicException when the data or its associated data was changed.</summary>
     public byte[] Decrypt(byte[] encrypted, UserSymmetricKey key, byte[] associatedData)
         => DecryptWithKey(encrypted, key.Key, associatedData);
+
+    /// <summary>PBKDF2 with HMAC-SHA256 (BouncyCastle's, which takes salts of any length, unlike Rfc2898DeriveBytes on .NET Framework).</summary>
+    private static byte[] Pbkdf2Sha256(byte[] password, byte[] salt, int iterations)
+    {
+        var generator = new Pkcs5S2ParametersGenerator(new Sha256Digest());
+        generator.Init(password, salt, iterations);
+        return ((KeyParameter)generator.GenerateDerivedMacParameters(KeySize * 8)).GetKey();
+    }
 
     private static byte[] GetSymmetricKeyAssociatedData(int version) => Encoding.UTF8.GetBytes("symmetric key v" + version);
 
