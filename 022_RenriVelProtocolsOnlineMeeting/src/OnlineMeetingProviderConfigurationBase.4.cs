@@ -26,10 +26,15 @@ public abstract class OnlineMeetingProviderConfigurationBase : IOnlineMeetingAcc
         get => null;
         set { }
     }
+    // Meeting provider configurations are not synchronized: the sync members read as never synchronized.
+    long global::RenriVel.Sync.IEmSyncEntity.SyncServerVersion { get => 0; set { } }
+    bool global::RenriVel.Sync.IEmSyncEntity.IsModifiedOnClient { get => false; set { } }
+    string global::RenriVel.Sync.IEmSyncEntity.SyncServerId => ConfigurationUID;
 
     private CredentialsConfiguration credentials;
     [NonSerialized]
     private Dictionary<string, object> transientData;
+    private RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties? lastUsedMeetingProperties;
 
     protected OnlineMeetingProviderConfigurationBase()
     {
@@ -153,6 +158,23 @@ public abstract class OnlineMeetingProviderConfigurationBase : IOnlineMeetingAcc
     {
         get { return null; }
         set { }
+    }
+
+    // Kept from the other copy of this class (OnlineMeetingProviderConfigurationBase.cs).
+    public RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties? LastUsedMeetingProperties
+    {
+        get
+        {
+            return lastUsedMeetingProperties;
+        }
+        set
+        {
+            if (lastUsedMeetingProperties == value)
+                return;
+
+            lastUsedMeetingProperties = value;
+            OnPropertyChanged(nameof(LastUsedMeetingProperties));
+        }
     }
 
     [JsonIgnore]
