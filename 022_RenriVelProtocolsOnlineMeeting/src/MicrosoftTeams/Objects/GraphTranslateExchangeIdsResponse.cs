@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Text.Json.Serialization;
-using RenriVel.Protocols.Office365;
 using RenriVel.Protocols.AirSync;
 using RenriVel.Protocols.OnlineMeeting.Zoom;
 
