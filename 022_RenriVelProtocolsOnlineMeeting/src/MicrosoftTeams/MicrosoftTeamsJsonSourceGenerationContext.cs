@@ -9,7 +9,7 @@ namespace RenriVel.Protocols.OnlineMeeting.MicrosoftTeams;
 [JsonSerializable(typeof(ErrorResponse))]
 [JsonSerializable(typeof(User))]
 // Online meetings
-[JsonSerializable(typeof(OnlineMeeting))]
+[JsonSerializable(typeof(Objects.OnlineMeeting))]
 [JsonSerializable(typeof(Calendar))]
 [JsonSerializable(typeof(DateTimeTimeZone))]
 [JsonSerializable(typeof(Event))]
