@@ -2,16 +2,9 @@ using RenriVel.Accounts;
 using RenriVel.Commands;
 using RenriVel.Contact;
 using RenriVel.IM;
-using RenriVel.IO;
-using RenriVel.LiveDataItems;
-using RenriVel.LiveDataItems.Management;
-using RenriVel.LiveDataItems.Management.Events;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.Teams.Resources;
-using RenriVel.Protocols.Teams.ViewModels;
-using RenriVel.Protocols.WPF;
 using RenriVel.Storage;
-using RenriVel.Storage.Application.Collections;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Sync;
 using Microsoft.Graph;
@@ -68,7 +61,7 @@ public sealed partial class TeamsAccount : SynchronizableAccount, IIMAccount, IC
     Task global::RenriVel.Accounts.IIMAccount.UnsaveMessage(string messageId, string channelId) => throw new NotSupportedException();
     Task global::RenriVel.Accounts.IIMAccount.UpdateChannel(IContact oldChannel, ContactIM newChannel) => throw new NotSupportedException();
 
-    private async Task ApplyReactionAsync(IMMessageReaction reaction, ContactIM user, CancellationToken ct)
+    private async Task ApplyReactionAsync(MessageReaction reaction, ContactIM user, CancellationToken ct)
     {
         var message = ChatFolder.ChatMessageItems.FindItemByUniqueId(reaction.MessageId, false);
 

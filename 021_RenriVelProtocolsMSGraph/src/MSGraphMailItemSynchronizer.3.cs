@@ -5,19 +5,13 @@ using RenriVel.Accounts.Rules;
 using RenriVel.Commands;
 using RenriVel.Contact;
 using RenriVel.Mail;
-using RenriVel.Mail.MDN;
 using RenriVel.Protocols.Common;
-using RenriVel.Protocols.Common.Resources.Backend;
-using RenriVel.Protocols.MIME;
-using RenriVel.Protocols.MSGraph.Resources.Updater;
-using RenriVel.Protocols.Resources.Backend;
 using RenriVel.Schedule;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Utils.Text;
 using Microsoft.Graph.Models;
@@ -95,7 +89,7 @@ namespace RenriVel.Protocols.MSGraph
 		/// Updates an existing message by PATCH and then re-reads it, or creates a new one; always
 		/// returns null for the added flags.
 		/// </summary>
-		protected override async Task<(Message item, string[] addedFlags)> UploadItemAsync(Storage.Application.Folder folder, MailItem item, CancellationToken cancellationToken)
+		protected override async Task<(Message, string[])> UploadItemAsync(Storage.Application.Folder folder, MailItem item, CancellationToken cancellationToken)
 		{
 			var messages = UserItemRequestBuilder.MailFolders[((UniqueId)folder.dataObject.UniqueId).ToString()].Messages;
 			Message storedGraphItem;

@@ -1,4 +1,3 @@
-using RenriVel.AI.Prompting;
 using RenriVel.Accounts;
 using RenriVel.Mail;
 using Microsoft.Extensions.AI;
@@ -8,7 +7,7 @@ using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json;
-using static RenriVel.Protocols.AI.zaltaVikService;
+using RenriVel.Protocols.AI.zaltaVikService;
 
 namespace RenriVel.Protocols.AI;
 

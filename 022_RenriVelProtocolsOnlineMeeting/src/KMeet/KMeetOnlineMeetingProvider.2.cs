@@ -1,11 +1,9 @@
 using RenriVel.Accounts;
-using RenriVel.Accounts.Authentication.OAuth2Authentication.Mail;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Protocols.OnlineMeeting.Resources;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Data.Accounts;
 using System;
 using System.Text.Json.Serialization;
 using System.Threading;

@@ -4,7 +4,6 @@ using RenriVel.HtmlConversion;
 using RenriVel.Protocols.OnlineMeeting.MicrosoftTeams.Objects;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.OnlineMeeting.Resources;
-using RenriVel.PublicModules;
 using RenriVel.Schedule;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Schedule.Recurrence;
@@ -28,8 +27,8 @@ namespace RenriVel.Protocols.OnlineMeeting.MicrosoftTeams;
 
 public partial class MicrosoftTeamsOnlineMeetingProvider : OnlineMeetingProviderBase
 {
-    [GeneratedRegex(@"^data:(?<mediatype>[^;,]*)(;charset=(?<charset>[^;,]*))?(;base64)?,(?<data>.*)$", RegexOptions.IgnoreCase, "en-US")]
-    private static partial Regex DataTypeRegEx();
+    private static readonly Regex dataTypeRegEx = new(@"^data:(?<mediatype>[^;,]*)(;charset=(?<charset>[^;,]*))?(;base64)?,(?<data>.*)$", RegexOptions.IgnoreCase);
+    private static Regex DataTypeRegEx() => dataTypeRegEx;
 
     public override RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties OnlineMeetingProperties { get; } = RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Options
         | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.PreJoin
