@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using RenriVel.Abstractions.Utils;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Forms;
 using RenriVel.Common.UI.Themes;

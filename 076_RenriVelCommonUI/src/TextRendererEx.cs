@@ -11,7 +11,6 @@ using RenriVel.Abstractions;
 using RenriVel.Collections;
 using RenriVel.Utils.Text;
 using System.Drawing;
-using RenriVel.Services;
 
 namespace RenriVel.Common.UI
 {

@@ -3,7 +3,6 @@ using System.Runtime.Versioning;
 using System.Windows.Automation;
 using System.Windows.Automation.Provider;
 using RenriVel.Common.UI.Controls.Automation;
-using RenriVel.Windows.Forms;
 using WinApi;
 
 namespace RenriVel.Common.UI.Automation;

@@ -2,16 +2,11 @@ using System.Drawing;
 
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Themes.CalendarColors;
-using RenriVel.Common.UI.Themes.ContactsSelectorColors;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.ContextualRepliesColors;
 using RenriVel.Common.UI.Themes.DataGridColors;
 using RenriVel.Common.UI.Themes.ItemCardsColors;
-using RenriVel.Common.UI.Themes.Layout;
 using RenriVel.Common.UI.Themes.MonthCalendarColors;
-using RenriVel.Common.UI.Themes.ProgressBarColors;
-using RenriVel.Common.UI.Themes.ScrollbarsColors;
-using RenriVel.Common.UI.Themes.SlidersColors;
 using RenriVel.Common.UI.Themes.TabColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
 using RenriVel.Common.UI.Themes.TreeViewColors;

@@ -2,13 +2,11 @@ using RenriVel.Common.UI.Themes;
 using RenriVel.Common.UI.Themes.CalendarColors;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.DataGridColors;
-using RenriVel.Common.UI.Themes.Enums;
 using RenriVel.Common.UI.Themes.ItemCardsColors;
 using RenriVel.Common.UI.Themes.MonthCalendarColors;
 using RenriVel.Common.UI.Themes.TabColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
 using RenriVel.Common.UI.Themes.TreeViewColors;
-using RenriVel.Common.UI.CheckBoxes;
 using RenriVel.Common.UI.Themes.ContextualRepliesColors;
 using System.Drawing;
 

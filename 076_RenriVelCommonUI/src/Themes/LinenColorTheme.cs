@@ -2,7 +2,6 @@ using System.Drawing;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Themes.CalendarColors;
 using RenriVel.Common.UI.Themes.MonthCalendarColors;
-using RenriVel.Common.UI.Themes.TextBox;
 using RenriVel.Common.UI.Themes.TreeViewColors;
 
 namespace RenriVel.Common.UI.Themes

@@ -1,37 +1,14 @@
 using System.Drawing;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Contacts.ContactSelector;
-using RenriVel.Common.UI.Controls.DataGrid;
-using RenriVel.Common.UI.Controls.ToolStripControls;
-using RenriVel.Common.UI.Controls.ToolStripControls.ToolStripItems;
-using RenriVel.Common.UI.Images;
-using RenriVel.Common.UI.Patterns;
-using RenriVel.Common.UI.Themes.AccountWizardColors;
 using RenriVel.Common.UI.Themes.CalendarColors;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.ContextualRepliesColors;
-using RenriVel.Common.UI.Themes.CustomDesign;
 using RenriVel.Common.UI.Themes.DataGridColors;
 using RenriVel.Common.UI.Themes.ItemCardsColors;
-using RenriVel.Common.UI.Themes.MailBodyColors;
 using RenriVel.Common.UI.Themes.MonthCalendarColors;
-using RenriVel.Common.UI.Themes.PopupColors;
-using RenriVel.Common.UI.Themes.ProgressBarsColors;
-using RenriVel.Common.UI.Themes.RadioButtonColors;
-using RenriVel.Common.UI.Themes.ScrollbarColors;
-using RenriVel.Common.UI.Themes.SliderColors;
-using RenriVel.Common.UI.Themes.SpinningWheelColors;
 using RenriVel.Common.UI.Themes.TabColors;
-using RenriVel.Common.UI.Themes.TabPageColors;
-using RenriVel.Common.UI.Themes.TimeSelectorColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
 using RenriVel.Common.UI.Themes.TreeViewColors;
-using RenriVel.Common.UI.Themes.WatermarkColors;
-using RenriVel.Common.UI.Themes.ChatComposeBoxColors;
-using RenriVel.Common.UI.Themes.CheckBoxColors;
-using RenriVel.Common.UI.Pickers.DateTimePickerControl;
-using RenriVel.Common.UI.Pickers.DateTimePickerControl.MonthCalendarControl;
-using RenriVel.Common.UI.Transparency;
 
 namespace RenriVel.Common.UI.Themes;
 

@@ -3,7 +3,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.ContextualRepliesColors;
 using RenriVel.Common.UI.Themes.DataGridColors;
-using RenriVel.Common.UI.Themes.ControlColors;
 using RenriVel.Common.UI.Themes.CalendarColors;
 using RenriVel.Common.UI.Themes.ItemCardsColors;
 using RenriVel.Common.UI.Themes.MonthCalendarColors;

@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 
 using RenriVel.Utils;
-using RenriVel.Common.Collections;
 
 namespace RenriVel.Common.UI.Themes
 {

@@ -6,7 +6,6 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Drawing.Imaging;
 using System.Runtime.CompilerServices;
-using RenriVel.Common.UI.Attributes.Themes;
 using RenriVel.Common.UI.Controls.ControlToolStrip.Colors;
 using RenriVel.Common.UI.Themes.CalendarColors;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;

@@ -1,4 +1,3 @@
-using RenriVel.Common.UI.RichTextBoxes;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.DataGridColors;
 using RenriVel.Common.UI.Themes.ItemCardsColors;

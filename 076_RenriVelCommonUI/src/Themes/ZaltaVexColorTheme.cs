@@ -1,6 +1,4 @@
 using System.Drawing;
-using RenriVel.Common.UI.EntityBox;
-using RenriVel.Common.UI.Rows;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
 using RenriVel.Common.UI.Resources;

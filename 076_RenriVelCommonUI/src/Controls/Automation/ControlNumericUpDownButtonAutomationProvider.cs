@@ -2,7 +2,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Automation;
 using System.Windows.Automation.Provider;
 using RenriVel.Common.UI.Automation;
-using RenriVel.Windows.Forms;
 
 namespace RenriVel.Common.UI.Controls.Automation;
 

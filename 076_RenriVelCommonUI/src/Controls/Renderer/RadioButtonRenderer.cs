@@ -1,7 +1,6 @@
 using System.Drawing.Drawing2D;
 using System.Windows.Forms.VisualStyles;
 
-using RenriVel.Common.Utils;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Utils;
 

@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing.Drawing2D;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 
 namespace RenriVel.Common.UI.Themes.ContextMenuStripColors;
 

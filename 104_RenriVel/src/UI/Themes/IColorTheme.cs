@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 using RenriVel.Collections;
-using RenriVel.TableViewControl;
 using RenriVel.UI.Controls;
 
 

@@ -1,6 +1,5 @@
 using RenriVel.Resources.UI;
 using RenriVel.Storage;
-using RenriVel.UI.MainWindow;
 using System;
 using System.Drawing;
 using System.IO;

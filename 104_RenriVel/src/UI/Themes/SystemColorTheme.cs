@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using RenriVel.Serialization;
 
 namespace RenriVel.UI.Themes
 {

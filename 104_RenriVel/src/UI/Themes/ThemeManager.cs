@@ -9,7 +9,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlTreeView;
 
-using Microsoft.ConsultingServices.HtmlEditor;
 
 
 namespace RenriVel.UI.Themes

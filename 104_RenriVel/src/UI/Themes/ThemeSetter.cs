@@ -1,5 +1,4 @@
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.CommandPalette;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlScrollbar;
 using RenriVel.Common.UI.Controls.ControlTextBox;
@@ -9,7 +8,6 @@ using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Common.UI.Themes.ItemCardsColors;
 using RenriVel.UI.Controls;
-using RenriVel.UI.Controls.Attachment;
 using RenriVel.UI.Controls.Calendar;
 using RenriVel.UI.Controls.Chat;
 using RenriVel.UI.Controls.Contact;

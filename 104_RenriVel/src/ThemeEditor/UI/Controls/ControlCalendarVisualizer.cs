@@ -7,7 +7,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common;
 using RenriVel.UI.Controls.Calendar;
-using RenriVel.Common.UI.Controls.MessageBoxes;
 
 namespace RenriVel.ThemeEditor.UI.Controls
 {
