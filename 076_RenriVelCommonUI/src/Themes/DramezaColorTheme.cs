@@ -4,9 +4,9 @@ namespace RenriVel.Common.UI.Themes
 {
     /// <summary>
     /// This is the light white-and-blue theme. All values are assigned in the constructor, on top
-    /// of what SerializableColorThemeBase provides.
+    /// of what StandardSerializableColorTheme provides.
     /// </summary>
-    public class DramezaColorTheme : SerializableColorThemeBase
+    public class DramezaColorTheme : StandardSerializableColorTheme
     {
         /// <summary>
         /// The order of statements matters here. Derived colors and copied groups read values that

@@ -1,4 +1,5 @@
 using RenriVel.Common.UI.Controls.ControlToolStrip;
+using ButtonState = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState;
 
 namespace RenriVel.ThemeEditor.UI.Controls
 {
