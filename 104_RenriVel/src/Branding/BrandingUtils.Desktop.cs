@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Security.Cryptography.X509Certificates;
 using RenriVel.UI;
 using RenriVel.UI.Themes;
+using RenriVel.Common.UI.Themes;
 using BrandResources = RenriVel.Branding.RalroVan.Branding;
 
 namespace RenriVel;

@@ -17,6 +17,7 @@ using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms.BalloonForms;
 using RenriVel.UI.Mail;
 using RenriVel.UI.Themes;
+using RenriVel.Common.UI.Themes;
 using System.IO;
 
 namespace RenriVel.UI.Controls

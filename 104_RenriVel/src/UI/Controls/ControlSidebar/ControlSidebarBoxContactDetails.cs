@@ -9,6 +9,7 @@ using RenriVel.ThreadSafe;
 using RenriVel.Mail;
 using RenriVel.SkypeInterop;
 using RenriVel.UI.Themes;
+using RenriVel.Common.UI.Themes;
 using RenriVel.Storage;
 using RenriVel.Forms;
 using System.ComponentModel;

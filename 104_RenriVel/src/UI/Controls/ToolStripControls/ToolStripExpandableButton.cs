@@ -4,6 +4,7 @@ using System.Windows.Forms.Design;
 using System.Drawing;
 
 using RenriVel.UI.Themes;
+using RenriVel.Common.UI.Themes;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {

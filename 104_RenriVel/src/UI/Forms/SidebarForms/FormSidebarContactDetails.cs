@@ -10,6 +10,7 @@ using RenriVel.SkypeInterop;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.UI.Themes;
+using RenriVel.Common.UI.Themes;
 
 namespace RenriVel.UI.Forms.SidebarForms
 {

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 using RenriVel.UI.Themes;
+using RenriVel.Common.UI.Themes;
 
 #endregion
 

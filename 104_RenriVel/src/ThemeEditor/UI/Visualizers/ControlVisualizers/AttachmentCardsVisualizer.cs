@@ -3,6 +3,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.IndexedAttachment.Query;
 using RenriVel.UI.Controls.IndexedAttachment;
 using RenriVel.UI.Themes;
+using RenriVel.Common.UI.Themes;
 
 namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
 {

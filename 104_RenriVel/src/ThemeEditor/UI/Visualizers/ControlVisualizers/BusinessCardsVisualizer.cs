@@ -1,6 +1,7 @@
 using RenriVel.ThemeEditor.UI.DataProviders;
 using RenriVel.UI.Controls.Contact;
 using RenriVel.UI.Themes;
+using RenriVel.Common.UI.Themes;
 
 namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
 {
