@@ -1,8 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
-using System.Runtime.CompilerServices;
+using System.Reflection;
 using Windows.Win32;
 using Windows.Win32.Foundation;
-using Windows.Win32.Graphics.Gdi;
 
 namespace RenriVel.Common.UI.Controls;
 /// <summary>
@@ -17,15 +16,17 @@ internal static class ToolStripDropDownMenuMouseWheelHelper
     /// Reads private members of ToolStripDropDownMenu by name, so they fail if the framework
     /// renames them.
     /// </summary>
-    [UnsafeAccessor(UnsafeAccessorKind.Method, Name = "get_RequiresScrollButtons")]
     [SuppressMessage("Style", "IDE1006:Naming Styles", Justification = "Reading the value for compatiblity reason.")]
-    private static extern bool GetRequiresScrollButtons(ToolStripDropDownMenu dropdown);
+    private static bool GetRequiresScrollButtons(ToolStripDropDownMenu dropdown)
+        => (bool)typeof(ToolStripDropDownMenu).GetMethod("get_RequiresScrollButtons", PrivateInstance).Invoke(dropdown, null);
 
-    [UnsafeAccessor(UnsafeAccessorKind.Method, Name = "ScrollInternal")]
-    private static extern void ScrollByDelta(ToolStripDropDownMenu dropdown, int delta);
+    private static void ScrollByDelta(ToolStripDropDownMenu dropdown, int delta)
+        => typeof(ToolStripDropDownMenu).GetMethod("ScrollInternal", PrivateInstance, null, new[] { typeof(int) }, null).Invoke(dropdown, new object[] { delta });
 
-    [UnsafeAccessor(UnsafeAccessorKind.Method, Name = "UpdateScrollButtonLocations")]
-    private static extern void UpdateScrollButtonLocations(ToolStripDropDownMenu dropdown);
+    private static void UpdateScrollButtonLocations(ToolStripDropDownMenu dropdown)
+        => typeof(ToolStripDropDownMenu).GetMethod("UpdateScrollButtonLocations", PrivateInstance, null, Type.EmptyTypes, null).Invoke(dropdown, null);
+
+    private const BindingFlags PrivateInstance = BindingFlags.Instance | BindingFlags.NonPublic;
 
     public static void ResetState(IToolStripDropDownMenuMouseWheelState stateHost)
     {

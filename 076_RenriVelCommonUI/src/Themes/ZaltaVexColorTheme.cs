@@ -1,7 +1,6 @@
 using System.Drawing;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
-using RenriVel.Common.UI.Resources;
 using System.Windows.Forms;
 
 namespace RenriVel.Common.UI.Themes
