@@ -7,6 +7,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common;
 using RenriVel.UI.Controls.Calendar;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.ThemeEditor.UI.Controls
 {
