@@ -1,20 +1,66 @@
 // The members of SerializableColorTheme that IColorTheme names and the other pieces read and write
 // (copy constructor, ReadXml, WriteXml) but that no piece declared: the theme's name and author,
 // the option selector, menu and summarize colour sets, the highlight colour and the chat colours,
-// and CheckAllColorsAssigned, which every built-in theme and LoadFromStream call last.
+// CheckAllColorsAssigned, which every built-in theme and LoadFromStream call last, and the
+// parameterless constructor that the copy constructor and the built-in themes chain to.
 using System;
 using System.Drawing;
 using System.Reflection;
 using System.Xml.Serialization;
 using RenriVel.Common.UI.Controls.ControlToolStrip.Colors;
+using RenriVel.Common.UI.Themes.CalendarColors;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
+using RenriVel.Common.UI.Themes.DataGridColors;
+using RenriVel.Common.UI.Themes.ItemCardsColors;
+using RenriVel.Common.UI.Themes.MonthCalendarColors;
+using RenriVel.Common.UI.Themes.TabColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
+using RenriVel.Common.UI.Themes.TreeViewColors;
 using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
 
 namespace RenriVel.Common.UI.Themes;
 
 public partial class SerializableColorTheme : IColorTheme, IXmlSerializable
 {
+    /// <summary>
+    /// Every colour group gets its own empty instance, so the copy constructor, ReadXml and the
+    /// built-in themes fill groups that already exist; all colours start as Color.Empty, which
+    /// CheckAllColorsAssigned treats as not assigned.
+    /// </summary>
+    public SerializableColorTheme()
+    {
+        _dataGridHeaderColors = new CustomDataGridHeaderColors();
+        _dataGridColors = new CustomDataGridColors();
+        _mainFormDataGridHeaderColors = new CustomDataGridHeaderColors();
+        _mainFormDataGridColors = new CustomDataGridColors();
+        _sidebarDataGridColors = new CustomDataGridColors();
+        _mainFormGridFolderHeaderButtonColors = new CustomButtonColors();
+        _contextualRepliesColors = new ContextualRepliesColors.ContextualRepliesColors();
+        _formCaptionButtonColors = new CustomButtonColors();
+        _radioButtonColors = new CustomRadioButtonColors();
+        _checkBoxColors = new CustomCheckBoxColors();
+        _toggleColors = new CustomToggleColors();
+        _treeViewColors = new CustomTreeViewColors();
+        _mainFormTreeViewColors = new CustomTreeViewColors();
+        _calendarColors = new CustomCalendarColors();
+        _sidebarCalendarColors = new CustomCalendarColors();
+        _dateTimePickerCalendarColors = new CustomMonthCalendarColors();
+        _sidebarDateSelectorColors = new CustomMonthCalendarColors();
+        _businessCardsColors = new CustomItemCardsColors();
+        _attachmentCardsColors = new CustomItemCardsColors();
+        _cardsColors = new CustomItemCardsColors();
+        _wizardCardsColors = new CustomItemCardsColors();
+        _tabColors = new CustomTabColors();
+        _sidebarTabColors = new CustomTabColors();
+        _toolStripColors = new CustomToolStripColors();
+        _sidebarSelectorButtonColors = new CustomUnderlinedButtonColors();
+        _buttonColors = new CustomButtonColors();
+        _highlightedButtonColors = new CustomButtonColors();
+        _optionSelectorButtonColors = new CustomButtonBaseColors();
+        _menuColors = new MenuColors();
+        _summarizeButtonColors = new CustomButtonColors();
+    }
+
     public string Name { get; set; }
 
     public string Author { get; set; }
