@@ -1,4 +1,11 @@
 using System.Drawing;
+using RenriVel.Common.UI.Themes.CalendarColors;
+using RenriVel.Common.UI.Themes.DataGridColors;
+using RenriVel.Common.UI.Themes.ItemCardsColors;
+using RenriVel.Common.UI.Themes.MonthCalendarColors;
+using RenriVel.Common.UI.Themes.TabColors;
+using RenriVel.Common.UI.Themes.ToolStripColors;
+using RenriVel.Common.UI.Themes.TreeViewColors;
 
 namespace RenriVel.Common.UI.Themes
 {
@@ -17,7 +24,7 @@ namespace RenriVel.Common.UI.Themes
 
             // The header set below has the same values as MainFormDataGridHeaderColors at line 90.
             // They are still separate objects, so a change to one does not affect the other.
-            DataGridHeaderColors = new()
+            DataGridHeaderColors = new CustomDataGridHeaderColors()
             {
                 GridHeaderBorder = Color.FromArgb(19, 22, 32),
 
@@ -43,7 +50,7 @@ namespace RenriVel.Common.UI.Themes
 
             // Each Start/End pair below holds the same colour, so these gradients draw as flat
             // fills.
-            DataGridColors = new()
+            DataGridColors = new CustomDataGridColors()
             {
                 GroupsBackgroundStart = Color.FromArgb(19, 22, 32),
                 GroupsBackgroundEnd = Color.FromArgb(19, 22, 32),
@@ -87,7 +94,7 @@ namespace RenriVel.Common.UI.Themes
                 FolderNameRSVPBorderColor = Color.FromArgb(51, 60, 86)
             };
 
-            MainFormDataGridHeaderColors = new()
+            MainFormDataGridHeaderColors = new CustomDataGridHeaderColors()
             {
                 GridHeaderBorder = Color.FromArgb(19, 22, 32),
 
@@ -113,7 +120,7 @@ namespace RenriVel.Common.UI.Themes
 
             // This set differs from DataGridColors in its group foreground, background, odd row,
             // selected border, grid colour and RSVP border. Every other value is the same.
-            MainFormDataGridColors = new()
+            MainFormDataGridColors = new CustomDataGridColors()
             {
                 GroupsBackgroundStart = Color.FromArgb(19, 22, 32),
                 GroupsBackgroundEnd = Color.FromArgb(19, 22, 32),
@@ -159,7 +166,7 @@ namespace RenriVel.Common.UI.Themes
 
             // The sidebar grid uses (27, 31, 45) for both its background and group background, one
             // step lighter than DataGridColors.
-            SidebarDataGridColors = new()
+            SidebarDataGridColors = new CustomDataGridColors()
             {
                 GroupsBackgroundStart = Color.FromArgb(27, 31, 45),
                 GroupsBackgroundEnd = Color.FromArgb(27, 31, 45),
@@ -327,7 +334,7 @@ namespace RenriVel.Common.UI.Themes
 
             // The caption buttons have Transparent borders in every state. Hover, checked and
             // pressed states are set apart by back colour alone.
-            FormCaptionButtonColors = new()
+            FormCaptionButtonColors = new CustomButtonColors()
             {
                 // button
                 ButtonDropDownSplitLineColor = Color.Transparent,
@@ -635,7 +642,7 @@ namespace RenriVel.Common.UI.Themes
 
             // This set and MainFormTreeViewColors at line 594 differ only in their background:
             // (27, 31, 45) here and (19, 22, 32) in the main form.
-            TreeViewColors = new()
+            TreeViewColors = new CustomTreeViewColors()
             {
                 FirstLevelForeground = Color.FromArgb(186, 205, 255),
                 Foreground = Color.FromArgb(242, 244, 248),
@@ -656,7 +663,7 @@ namespace RenriVel.Common.UI.Themes
                 SelectedInactiveItemImageColor = Color.FromArgb(137, 144, 164)
             };
 
-            MainFormTreeViewColors = new()
+            MainFormTreeViewColors = new CustomTreeViewColors()
             {
                 FirstLevelForeground = Color.FromArgb(186, 205, 255),
                 Foreground = Color.FromArgb(242, 244, 248),
@@ -769,7 +776,7 @@ namespace RenriVel.Common.UI.Themes
 
             // SidebarCalendarColors at line 738 repeats these values exactly as a separate object.
             // Editing one leaves the other as it is.
-            CalendarColors = new()
+            CalendarColors = new CustomCalendarColors()
             {
                 AllDayBackground = Color.FromArgb(27, 31, 45),
                 HeaderBackgroundStart = Color.FromArgb(19, 22, 32),
@@ -815,7 +822,7 @@ namespace RenriVel.Common.UI.Themes
                 AllAttendeesFreebusyFontColor = Color.FromArgb(242, 244, 248)
             };
 
-            SidebarCalendarColors = new()
+            SidebarCalendarColors = new CustomCalendarColors()
             {
                 AllDayBackground = Color.FromArgb(27, 31, 45),
                 HeaderBackgroundStart = Color.FromArgb(19, 22, 32),
@@ -863,7 +870,7 @@ namespace RenriVel.Common.UI.Themes
 
             // SidebarDateSelectorColors at line 801 differs from this set only in its background
             // (19, 22, 32) and its header foreground (182, 186, 198).
-            DateTimePickerCalendarColors = new()
+            DateTimePickerCalendarColors = new CustomMonthCalendarColors()
             {
                 Arrow = Color.FromArgb(182, 186, 198),
                 Background = Color.FromArgb(27, 31, 45),
@@ -880,7 +887,7 @@ namespace RenriVel.Common.UI.Themes
                 TodayLinkForeground = Color.FromArgb(186, 205, 255)
             };
 
-            SidebarDateSelectorColors = new()
+            SidebarDateSelectorColors = new CustomMonthCalendarColors()
             {
                 Arrow = Color.FromArgb(182, 186, 198),
                 Background = Color.FromArgb(19, 22, 32),
@@ -911,7 +918,7 @@ namespace RenriVel.Common.UI.Themes
             // gradient ends.
             UseRoundedCornersForDateSelector = true;
 
-            BusinessCardsColors = new()
+            BusinessCardsColors = new CustomItemCardsColors()
             {
                 CardsForeground = Color.FromArgb(242, 244, 248),
                 CardsBorder = Color.FromArgb(51, 60, 86),
@@ -923,7 +930,7 @@ namespace RenriVel.Common.UI.Themes
                 CardsHorizontalLine = Color.Transparent
             };
 
-            AttachmentCardsColors = new()
+            AttachmentCardsColors = new CustomItemCardsColors()
             {
                 CardsForeground = Color.FromArgb(242, 244, 248),
                 CardsBorder = Color.FromArgb(51, 60, 86),
@@ -937,7 +944,7 @@ namespace RenriVel.Common.UI.Themes
 
             // CardsColors and WizardCardsColors have no card border. The business and attachment
             // cards use (51, 60, 86).
-            CardsColors = new()
+            CardsColors = new CustomItemCardsColors()
             {
                 CardsForeground = Color.FromArgb(242, 244, 248),
                 CardsBorder = Color.Transparent,
@@ -951,7 +958,7 @@ namespace RenriVel.Common.UI.Themes
 
             // Wizard cards are Transparent over a (38, 45, 65) panel, so the panel colour shows as
             // the card fill.
-            WizardCardsColors = new()
+            WizardCardsColors = new CustomItemCardsColors()
             {
                 CardsForeground = Color.FromArgb(242, 244, 248),
                 CardsBorder = Color.Transparent,
@@ -987,7 +994,7 @@ namespace RenriVel.Common.UI.Themes
             TabPageForeColor = Color.FromArgb(242, 244, 248);
             TabPageBackColor = Color.FromArgb(27, 31, 45);
             // TabColors and SidebarTabColors at line 920 hold the same values as separate objects.
-            TabColors = new()
+            TabColors = new CustomTabColors()
             {
                 TabForeColor = Color.FromArgb(255, 255, 255),
 
@@ -1007,7 +1014,7 @@ namespace RenriVel.Common.UI.Themes
 
                 TabSpace = 6,
             };
-            SidebarTabColors = new()
+            SidebarTabColors = new CustomTabColors()
             {
                 TabForeColor = Color.FromArgb(255, 255, 255),
 
@@ -1184,7 +1191,7 @@ namespace RenriVel.Common.UI.Themes
 
             // This selector uses underlines like the tool strip underlined buttons, but it adds
             // its own hover, checked and pressed back colours.
-            SidebarSelectorButtonColors = new()
+            SidebarSelectorButtonColors = new CustomUnderlinedButtonColors()
             {
                 // underlined button
                 ButtonUnderline = Color.Transparent,
@@ -1233,7 +1240,7 @@ namespace RenriVel.Common.UI.Themes
             };
 
             // The normal border (57, 67, 98) is dropped to Transparent in every other state.
-            ButtonColors = new()
+            ButtonColors = new CustomButtonColors()
             {
                 // button
                 ButtonDropDownSplitLineColor = Color.Transparent,
@@ -1278,7 +1285,7 @@ namespace RenriVel.Common.UI.Themes
 
             // This matches the tool strip highlighted set above except for
             // ButtonDisabledInvertDropDownArrow, which is false here.
-            HighlightedButtonColors = new()
+            HighlightedButtonColors = new CustomButtonColors()
             {
                 // highlighted button
                 ButtonDropDownSplitLineColor = Color.FromArgb(43, 71, 141),
@@ -1323,7 +1330,7 @@ namespace RenriVel.Common.UI.Themes
 
             // Only this set also inverts the image when disabled. It leaves the drop-down split
             // line colours unset.
-            OptionSelectorButtonColors = new()
+            OptionSelectorButtonColors = new CustomButtonBaseColors()
             {
                 ButtonBackColor = Color.Transparent,
                 ButtonTextColor = Color.FromArgb(242, 244, 248),
@@ -1426,7 +1433,7 @@ namespace RenriVel.Common.UI.Themes
             ConversationSummaryErrorColor = Color.FromArgb(141, 146, 164);
             // This set uses light-style text on hover, checked and pressed, (18, 19, 22), while
             // its normal text is white. Images and arrows are never inverted in any state.
-            SummarizeButtonColors = new()
+            SummarizeButtonColors = new CustomButtonColors()
             {
                 ButtonDropDownSplitLineColor = Color.Transparent,
                 ButtonDropDownSplitLineHoverColor = Color.Transparent,

@@ -19,22 +19,30 @@ namespace RenriVel.Common.UI.Themes.ToolStripColors
         /// </summary>
         /// <value>The toolbar button colors used to paint normal and pressed button.</value>
         [SerializeAsType(typeof(CustomButtonColors))]
-        public virtual IButtonColors ButtonColors { get; set; } = new CustomButtonColors();
+        public virtual CustomButtonColors ButtonColors { get; set; } = new CustomButtonColors();
 
         /// <summary>
         /// Gets or sets the toolbar button colors used to paint checked button.
         /// </summary>
         /// <value>The toolbar button colors use to paint highlighted button.</value>
         [SerializeAsType(typeof(CustomButtonColors))]
-        public virtual IButtonColors HighlightedButtonColors { get; set; } = new CustomButtonColors();
+        public virtual CustomButtonColors HighlightedButtonColors { get; set; } = new CustomButtonColors();
 
         /// <summary>
         /// Gets or sets the toolbar button colors used to paint an underlined button.
         /// </summary>
         /// <value>The toolbar button colors use to paint an underlined button.</value>
         [SerializeAsType(typeof(CustomUnderlinedButtonColors))]
-        public virtual IButtonUnderlinedColors UnderlinedButtonColors { get; set; }
+        public virtual CustomUnderlinedButtonColors UnderlinedButtonColors { get; set; }
             = new CustomUnderlinedButtonColors();
+
+        // The groups are typed as the concrete Custom classes so that themes can fill them with
+        // nested object initializers; the interface sees them through these.
+        IButtonColors IToolStripColors.ButtonColors => ButtonColors;
+
+        IButtonColors IToolStripColors.HighlightedButtonColors => HighlightedButtonColors;
+
+        IButtonUnderlinedColors IToolStripColors.UnderlinedButtonColors => UnderlinedButtonColors;
 
         /// <summary>
         /// Gets or sets the color of the separator - vertical line between two neighbour buttons.
@@ -51,11 +59,11 @@ namespace RenriVel.Common.UI.Themes.ToolStripColors
             // The existing instance is reused when it is already a CustomButtonColors, and
             // otherwise replaced. That way the stored object is always one that WriteXml can
             // serialize directly. A shared instance held elsewhere sees the new values too.
-            var buttonColors = ButtonColors as CustomButtonColors ?? new CustomButtonColors();
+            var buttonColors = ButtonColors ?? new CustomButtonColors();
             buttonColors.ReadFrom(other.ButtonColors);
             ButtonColors = buttonColors;
 
-            var highlightedButtonColros = HighlightedButtonColors as CustomButtonColors ?? new CustomButtonColors();
+            var highlightedButtonColros = HighlightedButtonColors ?? new CustomButtonColors();
             highlightedButtonColros.ReadFrom(other.HighlightedButtonColors);
             HighlightedButtonColors = highlightedButtonColros;
 
@@ -118,7 +126,7 @@ namespace RenriVel.Common.UI.Themes.ToolStripColors
                             // The nested ReadXml consumes everything up to the matching end tag of
                             // ButtonColors. This outer loop then carries on with the next sibling,
                             // at the same depth it was reading before.
-                            var buttonColors = ButtonColors as CustomButtonColors ?? new CustomButtonColors();
+                            var buttonColors = ButtonColors ?? new CustomButtonColors();
                             buttonColors.ReadXml(reader);
                             ButtonColors = buttonColors;
                             break;
