@@ -1,8 +1,10 @@
 using RenriVel.Common.UI.ImageList;
-using RenriVel.Common.UI.Properties;
 
 namespace RenriVel.Common.UI
 {
+    // Inside the namespace, so that Resources names this part's resources and not the RenriVel.Resources namespace.
+    using RenriVel.Common.UI.Properties;
+
     /// <summary>
     /// Represents a collection of image resources for icons in several sizes.
     /// </summary>

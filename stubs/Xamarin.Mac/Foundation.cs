@@ -103,6 +103,17 @@ namespace Foundation
                 return this.values.TryGetValue(key, out var value) ? value : null;
             }
         }
+
+        public string StringForKey(string defaultName)
+        {
+            return this.ValueForKey(new NSString(defaultName))?.ToString();
+        }
+
+        public bool BoolForKey(string defaultName)
+        {
+            var value = this.ValueForKey(new NSString(defaultName));
+            return value is NSNumber number ? number.BoolValue : value != null && bool.TryParse(value.ToString(), out bool b) && b;
+        }
     }
 
     public class NSProcessInfo : NSObject
