@@ -4,9 +4,9 @@ namespace RenriVel.Common.UI.Themes
 {
     /// <summary>
     /// This is the light white-and-blue theme. All values are assigned in the constructor, on top
-    /// of what StandardSerializableColorTheme provides.
+    /// of what SerializableColorThemeBase provides.
     /// </summary>
-    public class DramezaColorTheme : StandardSerializableColorTheme
+    public class DramezaColorTheme : SerializableColorThemeBase
     {
         /// <summary>
         /// The order of statements matters here. Derived colors and copied groups read values that

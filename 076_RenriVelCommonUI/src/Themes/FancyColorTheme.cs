@@ -7,7 +7,7 @@ namespace RenriVel.Common.UI.Themes
     /// Soft pink theme. Colours are assigned in an order where later lines read values set by
     /// earlier ones, and the constructor ends by checking that every colour has been assigned.
     /// </summary>
-    public class FancyColorTheme : StandardSerializableColorTheme
+    public class FancyColorTheme : SerializableColorThemeBase
     {
         public FancyColorTheme()
         {

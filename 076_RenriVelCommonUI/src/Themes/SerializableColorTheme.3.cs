@@ -529,13 +529,9 @@ public partial class SerializableColorTheme : IColorTheme, IXmlSerializable
                 return;
             }
 
-            // This copy is shallow. The three nested button colour sets are assigned by reference,
-            // so after a copy the toolbar shares them with the source object. Only the outer
-            // instance is kept.
-            _toolStripColors.ButtonColors = value.ButtonColors;
-            _toolStripColors.HighlightedButtonColors = value.HighlightedButtonColors;
-            _toolStripColors.UnderlinedButtonColors = value.UnderlinedButtonColors;
-            _toolStripColors.SeparatorColor = value.SeparatorColor;
+            // The three nested button colour sets and the separator are copied into the instances
+            // already held (the nested sets are Custom classes). Only the outer instance is kept.
+            _toolStripColors.ReadFrom(value);
         }
     }
 
