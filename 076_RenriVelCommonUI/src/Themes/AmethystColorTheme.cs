@@ -277,7 +277,7 @@ namespace RenriVel.Common.UI.Themes
             // constructor already holds. They work only if ButtonColors, DarkButtonColors and
             // their Normal and Hover members are non-null after construction, otherwise this
             // throws a NullReferenceException.
-            ContextualRepliesColors = new ContextualRepliesColors()
+            ContextualRepliesColors = new ContextualRepliesColors.ContextualRepliesColors()
             {
                 ButtonColors =
                 {
@@ -621,7 +621,7 @@ namespace RenriVel.Common.UI.Themes
             // The toggle palette is filled from CheckBoxColors, so it must follow the
             // CheckBoxColors assignment. Toggles then follow the check box states, including the
             // override sets.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
             ShowMainFormVerticalSplitterLines = true;
             ShowMainFormHorizontalTopLine = true;

@@ -586,7 +586,7 @@ namespace RenriVel.Common.UI.Themes
                 // has set every state. Moving it earlier would give the toggles whatever
                 // CheckBoxColors held before this constructor set it. The braces only form a scope
                 // and are not an object initializer.
-                ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+                ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
             }
 
             ShowMainFormVerticalSplitterLines = true;

@@ -521,7 +521,7 @@ public class CacaoColorTheme : SerializableColorTheme
         ToggleColors = new CustomToggleColors();
         // The toggle colours are read from CheckBoxColors, so this call must follow the full check
         // box block above.
-        ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+        ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
         ShowMainFormVerticalSplitterLines = true;
         ShowMainFormHorizontalTopLine = true;

@@ -638,7 +638,7 @@ namespace RenriVel.Common.UI.Themes {
 			// Toggle colours are read from the check box colours, so every check box state above
 			// must be set first. Put any new or changed check box state above this line, or the
 			// toggles will not see it.
-			ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+			((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
 			// form vertical/horizontal splitter lines
 			ShowMainFormVerticalSplitterLines         = true;

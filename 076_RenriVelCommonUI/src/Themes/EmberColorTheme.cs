@@ -603,7 +603,7 @@ public class EmberColorTheme : SerializableColorTheme
 		// is assigned. Otherwise the toggles would be built from whatever CheckBoxColors held
 		// before.
 		ToggleColors = new CustomToggleColors();
-		ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+		((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
 		// These flags turn on the splitter and top lines on the main form. Their colours come from
 		// the line settings above.

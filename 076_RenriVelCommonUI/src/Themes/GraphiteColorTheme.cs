@@ -571,7 +571,7 @@ namespace RenriVel.Common.UI.Themes
             // every CheckBoxColors state above is assigned, or the toggles pick up incomplete
             // values.
             ToggleColors = new CustomToggleColors();
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
             ShowMainFormVerticalSplitterLines = true;
             ShowMainFormHorizontalTopLine = true;

@@ -651,7 +651,7 @@ namespace RenriVel.Common.UI.Themes
             // This reads CheckBoxColors, so it must run after that property is assigned above.
             // Moving it above the checkbox block would give the toggles the checkbox colours that
             // were in place before this theme set them.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
             // MainForm
             ShowMainFormVerticalSplitterLines = true;

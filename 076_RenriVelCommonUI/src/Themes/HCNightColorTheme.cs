@@ -534,7 +534,7 @@ namespace RenriVel.Common.UI.Themes
             // This derives the toggle colours from the check box states, so it must follow the
             // full CheckBoxColors block. A change to a check box colour also changes the matching
             // toggle.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
             ShowMainFormVerticalSplitterLines = true;
             ShowMainFormHorizontalTopLine = true;

@@ -735,7 +735,7 @@ namespace RenriVel.Common.UI.Themes
             // stay below the CheckBoxColors block. Moving it above would read the palette before
             // this theme's values are set. Changing CheckBoxColors later in the constructor would
             // not reach the toggles unless this call is repeated.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
 
             ShowMainFormVerticalSplitterLines = true;

@@ -605,7 +605,7 @@ namespace RenriVel.Common.UI.Themes
             // CheckBoxColors assignment. If CheckBoxColors is replaced after this point, the call
             // is not repeated. Edit CheckBoxColors above rather than setting toggle colours
             // separately.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
             ShowMainFormVerticalSplitterLines = true;
             ShowMainFormHorizontalTopLine = true;

@@ -643,7 +643,7 @@ namespace RenriVel.Common.UI.Themes
             ToggleColors = new CustomToggleColors();
             // Reads every check box state into the new toggle instance, so a change to the checked
             // or override check box colours also changes toggles.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors!);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors!);
 
             ShowMainFormVerticalSplitterLines = true;
             ShowMainFormHorizontalTopLine = true;

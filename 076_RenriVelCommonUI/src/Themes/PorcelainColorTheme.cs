@@ -606,7 +606,7 @@ namespace RenriVel.Common.UI.Themes
             // Toggle colours are filled from the check box colours, so this line must follow the
             // CheckBoxColors assignment. Any edit to a check box state also changes the matching
             // toggle.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
             ShowMainFormVerticalSplitterLines = true;
             ShowMainFormHorizontalTopLine = true;

@@ -202,7 +202,7 @@ namespace RenriVel.Common.UI.Themes
             SidebarBoxSettingsIconOverColor = red;
             SidebarBoxSettingsIconColor = Color.FromArgb(232, 90, 90);
 
-            SidebarBoxHeaderFontSizeFactor = 0f;
+            SidebarBoxHeaderFontSizeFactor = 0;
 
             // The sidebar grid text colors copy the message list values set on lines 72 to 74.
             // They must stay below those lines to match them.

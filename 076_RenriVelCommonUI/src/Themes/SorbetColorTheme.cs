@@ -1595,7 +1595,7 @@ public class SorbetColorTheme : StandardSerializableColorTheme
 
         #region Separator
 
-        ToolStripColors.SeparatorColor = Color.FromArgb(215, 219, 226);
+        ((CustomToolStripColors)ToolStripColors).SeparatorColor = Color.FromArgb(215, 219, 226);
 
         #endregion
 

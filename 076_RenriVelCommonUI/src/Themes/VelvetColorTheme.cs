@@ -585,7 +585,7 @@ namespace RenriVel.Common.UI.Themes
             };
 
             ToggleColors = new CustomToggleColors();
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
             ShowMainFormVerticalSplitterLines = true;
             ShowMainFormHorizontalTopLine = true;

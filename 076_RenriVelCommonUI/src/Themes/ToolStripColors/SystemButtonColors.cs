@@ -7,15 +7,16 @@ namespace RenriVel.Common.UI.Themes.ToolStripColors;
 /// <summary>
 /// Button colours of the system theme, taken from the system colours: a flat button with no
 /// background or border until it is hovered, pressed or checked; images are neither inverted nor
-/// tinted (an empty tint colour).
+/// tinted (an empty tint colour). The back colours can be set, as the system theme does for the
+/// sidebar buttons.
 /// </summary>
 public class SystemButtonColors : IButtonColors
 {
-    public virtual Color ButtonBackColor => Color.Transparent;
+    public virtual Color ButtonBackColor { get; set; } = Color.Transparent;
 
     public virtual Color ButtonTextColor => SystemColors.ControlText;
 
-    public virtual Color ButtonHoverBackColor => SystemColors.ControlLight;
+    public virtual Color ButtonHoverBackColor { get; set; } = SystemColors.ControlLight;
 
     public virtual Color ButtonHoverTextColor => SystemColors.ControlText;
 
@@ -29,11 +30,11 @@ public class SystemButtonColors : IButtonColors
 
     public virtual Color ButtonBorderDisabledColor => Color.Transparent;
 
-    public virtual Color ButtonCheckedBackColor => SystemColors.ControlLight;
+    public virtual Color ButtonCheckedBackColor { get; set; } = SystemColors.ControlLight;
 
     public virtual Color ButtonCheckedTextColor => SystemColors.ControlText;
 
-    public virtual Color ButtonPressedBackColor => SystemColors.ControlDark;
+    public virtual Color ButtonPressedBackColor { get; set; } = SystemColors.ControlDark;
 
     public virtual Color ButtonPressedTextColor => SystemColors.ControlText;
 
