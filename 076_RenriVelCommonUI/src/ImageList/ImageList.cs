@@ -129,6 +129,31 @@ namespace RenriVel.Common.UI.ImageList
         }
 
         /// <summary>
+        /// As <see cref="GetSuitableImageForSize(Graphics, Size, bool)"/>, for a graphics that may be
+        /// scaled by its transform: the image is picked for the size it will cover on the device, so
+        /// a scaled drawing stays sharp.
+        /// </summary>
+        public Image GetSuitableImageForSizeWithScale(Graphics graphics, Size size, bool invert)
+        {
+            if (graphics != null)
+            {
+                using (System.Drawing.Drawing2D.Matrix transform = graphics.Transform)
+                {
+                    float[] m = transform.Elements;
+                    float scaleX = (float)Math.Sqrt(m[0] * m[0] + m[1] * m[1]);
+                    float scaleY = (float)Math.Sqrt(m[2] * m[2] + m[3] * m[3]);
+
+                    if (scaleX > 0 && scaleY > 0)
+                    {
+                        size = new Size((int)Math.Round(size.Width * scaleX), (int)Math.Round(size.Height * scaleY));
+                    }
+                }
+            }
+
+            return GetSuitableImageForSize(graphics, size, invert);
+        }
+
+        /// <summary>
         /// The image for <paramref name="size"/> with every pixel of colour <paramref name="from"/>
         /// painted in <paramref name="to"/>, keeping each pixel's alpha.
         /// </summary>
