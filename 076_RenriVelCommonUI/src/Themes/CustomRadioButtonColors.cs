@@ -1,4 +1,8 @@
 using System.Drawing;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+using RenriVel.Utils;
 
 namespace RenriVel.Common.UI.Themes;
 
@@ -26,9 +30,11 @@ public class CustomRadioButtonStateColors : IRadioButtonStateColors
 
 /// <summary>
 /// Radio button colours of a theme. Every state object exists from construction, so a theme can
-/// fill the states in with nested object initializers.
+/// fill the states in with nested object initializers. In a theme file each state is an element
+/// named after its property, holding the four colours as HTML text (the form the check box
+/// colours use).
 /// </summary>
-public class CustomRadioButtonColors : IRadioButtonColors
+public class CustomRadioButtonColors : IRadioButtonColors, IXmlSerializable
 {
     public IRadioButtonStateColors CheckedColors { get; set; } = new CustomRadioButtonStateColors();
 
@@ -65,5 +71,112 @@ public class CustomRadioButtonColors : IRadioButtonColors
         }
 
         return copy;
+    }
+
+    public XmlSchema GetSchema() => null;
+
+    /// <summary>
+    /// Reads the states inside the current element; colours a state element leaves out keep their
+    /// present values, and unknown elements are skipped.
+    /// </summary>
+    public void ReadXml(XmlReader reader)
+    {
+        int initialDepth = reader.Depth;
+
+        while (reader.Read())
+        {
+            if (reader.Depth <= initialDepth)
+            {
+                return;
+            }
+
+            if (reader.NodeType == XmlNodeType.Element)
+            {
+                switch (reader.Name)
+                {
+                    case nameof(CheckedColors):
+                        CheckedColors = ReadState(reader, CheckedColors);
+                        break;
+                    case nameof(CheckedHoverColors):
+                        CheckedHoverColors = ReadState(reader, CheckedHoverColors);
+                        break;
+                    case nameof(UncheckedColors):
+                        UncheckedColors = ReadState(reader, UncheckedColors);
+                        break;
+                    case nameof(UncheckedHoverColors):
+                        UncheckedHoverColors = ReadState(reader, UncheckedHoverColors);
+                        break;
+                    case nameof(DisabledCheckedColors):
+                        DisabledCheckedColors = ReadState(reader, DisabledCheckedColors);
+                        break;
+                    case nameof(DisabledUncheckedColors):
+                        DisabledUncheckedColors = ReadState(reader, DisabledUncheckedColors);
+                        break;
+                }
+            }
+        }
+    }
+
+    public void WriteXml(XmlWriter writer)
+    {
+        WriteState(writer, nameof(CheckedColors), CheckedColors);
+        WriteState(writer, nameof(CheckedHoverColors), CheckedHoverColors);
+        WriteState(writer, nameof(UncheckedColors), UncheckedColors);
+        WriteState(writer, nameof(UncheckedHoverColors), UncheckedHoverColors);
+        WriteState(writer, nameof(DisabledCheckedColors), DisabledCheckedColors);
+        WriteState(writer, nameof(DisabledUncheckedColors), DisabledUncheckedColors);
+    }
+
+    private static IRadioButtonStateColors ReadState(XmlReader reader, IRadioButtonStateColors existing)
+    {
+        var state = (CustomRadioButtonStateColors)Copy(existing);
+        int depth = reader.Depth;
+
+        if (reader.IsEmptyElement)
+        {
+            return state;
+        }
+
+        // Ends on the state's end tag, which the caller's loop then steps past.
+        reader.Read();
+        while (!reader.EOF && reader.Depth > depth)
+        {
+            if (reader.NodeType != XmlNodeType.Element)
+            {
+                reader.Read();
+                continue;
+            }
+
+            switch (reader.Name)
+            {
+                case nameof(CustomRadioButtonStateColors.Background):
+                    state.Background = ColorExtensions.FromHtml(reader.ReadElementContentAsString().Trim());
+                    break;
+                case nameof(CustomRadioButtonStateColors.Border):
+                    state.Border = ColorExtensions.FromHtml(reader.ReadElementContentAsString().Trim());
+                    break;
+                case nameof(CustomRadioButtonStateColors.BorderShadow):
+                    state.BorderShadow = ColorExtensions.FromHtml(reader.ReadElementContentAsString().Trim());
+                    break;
+                case nameof(CustomRadioButtonStateColors.InnerBorder):
+                    state.InnerBorder = ColorExtensions.FromHtml(reader.ReadElementContentAsString().Trim());
+                    break;
+                default:
+                    reader.Skip();
+                    break;
+            }
+        }
+
+        return state;
+    }
+
+    private static void WriteState(XmlWriter writer, string name, IRadioButtonStateColors state)
+    {
+        writer.WriteStartElement(name);
+        writer.WriteElementString(nameof(IRadioButtonStateColors.Background), state.Background.ToHtml());
+        writer.WriteElementString(nameof(IRadioButtonStateColors.Border), state.Border.ToHtml());
+        writer.WriteElementString(nameof(IRadioButtonStateColors.BorderShadow), state.BorderShadow.ToHtml());
+        writer.WriteElementString(nameof(IRadioButtonStateColors.InnerBorder), state.InnerBorder.ToHtml());
+        writer.WriteEndElement();
     }
 }
