@@ -323,9 +323,9 @@ namespace RenriVel.Common.UI.Themes
 
 			this.TabPageForeColor = Color.FromArgb(0, 0, 0);
 			this.TabPageBackColor = Color.FromArgb(255, 255, 255);
-			this.TabInactiveForeColor = Color.FromArgb(0, 0, 0);
-			this.TabInactiveBackColor = Color.FromArgb(245, 245, 245);
-			this.TabHoverBackColor = Color.White;
+			tabColors.TabInactiveForeColor = Color.FromArgb(0, 0, 0);
+			tabColors.TabInactiveBackColor = Color.FromArgb(245, 245, 245);
+			tabColors.TabHoverBackColor = Color.White;
 
 			// The wizard cards copy the business card colours set just above and then override
 			// only the border and backgrounds. The business card lines must therefore come first.
