@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
+using RenriVel.Common.UI.Themes;
+
 namespace RenriVel.UI.Themes
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using RenriVel.Common.UI.Themes;
+using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
 
 namespace RenriVel.ThemeEditor.Model.Mapping
 {

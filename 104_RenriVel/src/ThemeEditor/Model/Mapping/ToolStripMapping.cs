@@ -1,4 +1,5 @@
 using RenriVel.Common.UI.Themes;
+using SerializeAsType = RenriVel.UI.Themes.SerializeAsType;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
