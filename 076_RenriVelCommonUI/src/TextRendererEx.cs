@@ -340,7 +340,7 @@ namespace RenriVel.Common.UI
 		{
 			// Only the segment is drawn. Segments come from a text already capped in length by the
 			// caller's layout, so no cap is applied here.
-			TextRenderer.DrawText(dc, new string(text), font, bounds, foreColor, backColor, flags);
+			TextRenderer.DrawText(dc, text.ToString(), font, bounds, foreColor, backColor, flags);
 		}
 
 		/// <summary>
@@ -663,7 +663,7 @@ namespace RenriVel.Common.UI
 			int endIndex, Rectangle boundz, TextFormatFlags lineFlags, Font font, Graphics g,
 			List<(int Index, int Length)>? highlightIndexes, Brush? highLightBrush, Color foreColor, Color backColor)
 		{
-			var bounds = boundz.ToRectangleF();
+			RectangleF bounds = boundz;
 			if (highlightIndexes != null)
 			{
 				foreach (var (wp, wl) in highlightIndexes)
@@ -721,6 +721,33 @@ namespace RenriVel.Common.UI
 			DrawTextLine(g, s, font, boundz, foreColor, backColor, lineFlags);
 		}
 
+		/// <summary>
+		/// CompareInfo.IndexOf with the length of the match (.NET Framework has no overload that
+		/// gives it): the shortest text from the match on that compares equal to the word.
+		/// </summary>
+		private static int IndexOf(CompareInfo comparer, ReadOnlySpan<char> span, string word, CompareOptions options, out int length)
+		{
+			string text = span.ToString();
+			int index = comparer.IndexOf(text, word, options);
+			length = 0;
+			if (index < 0)
+			{
+				return index;
+			}
+
+			for (int end = index + 1; end <= text.Length; end++)
+			{
+				if (comparer.Compare(text, index, end - index, word, 0, word.Length, options) == 0)
+				{
+					length = end - index;
+					return index;
+				}
+			}
+
+			length = word.Length;
+			return index;
+		}
+
 		private static void collectMatches(ReadOnlySpan<char> span, string word, int offset,
 			CompareInfo comparer, int limit, List<(int Index, int Length)> list)
 		{
@@ -732,7 +759,7 @@ namespace RenriVel.Common.UI
 					break;
 				}
 
-				var index = comparer.IndexOf(span, word.AsSpan(),
+				var index = IndexOf(comparer, span, word,
 					CompareOptions.IgnoreCase | CompareOptions.IgnoreNonSpace, out int length);
 				if (index < 0)
 				{
