@@ -337,7 +337,7 @@ namespace RenriVel.UI.Themes
             {
                 // Reached only when a neighbourhood is given and the base colour differs from it
                 // by 46 or less, so the fill would otherwise disappear into its surroundings.
-                Color frame = ThemeManager.Instance.ActiveTheme.Border;
+                Color frame = ThemeManager.Instance.ActiveTheme.UnfocusedInputControlBorder;
                 // If the theme border also blends into the neighbourhood, the extreme colour is
                 // used: black for bright bases, white otherwise.
                 if (GetYiqContrast(frame, neighbourhood) <= 32) 
