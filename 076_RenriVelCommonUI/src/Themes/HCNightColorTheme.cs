@@ -39,171 +39,171 @@ namespace RenriVel.Common.UI.Themes
             // (255, 194, 171) the warning and "recent" colour. Changing one role means changing
             // every occurrence of it.
             DataGridHeaderColors = new CustomDataGridHeaderColors();
-            DataGridHeaderColors.GridHeaderBorder = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderBorder = Color.FromArgb(185, 200, 214);
             // Start, middle and end get the same value, so the header gradient renders as a flat
             // fill. The same pattern holds for every Start/End pair in this theme.
-            DataGridHeaderColors.GridHeaderStart = Color.FromArgb(7, 30, 53);
-            DataGridHeaderColors.GridHeaderMiddle = Color.FromArgb(7, 30, 53);
-            DataGridHeaderColors.GridHeaderEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderMiddle = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderEnd = Color.FromArgb(7, 30, 53);
             // Hovered and pressed headers share (24, 47, 69), so the two states look the same.
-            DataGridHeaderColors.GridHeaderHoveredStart = Color.FromArgb(24, 47, 69);
-            DataGridHeaderColors.GridHeaderHoveredMiddle = Color.FromArgb(24, 47, 69);
-            DataGridHeaderColors.GridHeaderHoveredEnd = Color.FromArgb(24, 47, 69);
-            DataGridHeaderColors.GridHeaderPressedStart = Color.FromArgb(24, 47, 69);
-            DataGridHeaderColors.GridHeaderPressedMiddle = Color.FromArgb(24, 47, 69);
-            DataGridHeaderColors.GridHeaderPressedEnd = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderHoveredStart = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderHoveredMiddle = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderHoveredEnd = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderPressedStart = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderPressedMiddle = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderPressedEnd = Color.FromArgb(24, 47, 69);
             // Header text and all multiline sort/select variants use the main text colour; on this
             // theme, sorting and selection are not shown by text colour.
-            DataGridHeaderColors.GridHeaderFontColor = Color.FromArgb(255, 244, 176);
-            DataGridHeaderColors.GridMultilineHeaderSortFontColor = Color.FromArgb(255, 244, 176);
-            DataGridHeaderColors.GridMultilineHeaderSortHoveredFontColor = Color.FromArgb(255, 244, 176);
-            DataGridHeaderColors.GridMultilineHeaderSelectFontColor = Color.FromArgb(255, 244, 176);
-            DataGridHeaderColors.GridMultilineHeaderSelectHoveredFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridHeaderFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridMultilineHeaderSortFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridMultilineHeaderSortHoveredFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridMultilineHeaderSelectFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)DataGridHeaderColors).GridMultilineHeaderSelectHoveredFontColor = Color.FromArgb(255, 244, 176);
 
             DataGridColors = new CustomDataGridColors();
-            DataGridColors.GroupsBackgroundStart = Color.FromArgb(7, 30, 53);
-            DataGridColors.GroupsBackgroundEnd = Color.FromArgb(7, 30, 53);
-            DataGridColors.GroupsForeground = Color.FromArgb(255, 244, 176);
-            DataGridColors.GroupsBorder = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)DataGridColors).GroupsBackgroundStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)DataGridColors).GroupsBackgroundEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)DataGridColors).GroupsForeground = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)DataGridColors).GroupsBorder = Color.FromArgb(185, 200, 214);
             // The group item count uses the secondary text colour so it reads below the group
             // name.
-            DataGridColors.GroupsItemsCount = Color.FromArgb(232, 228, 199);
-            DataGridColors.GroupsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
-            DataGridColors.GroupsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            DataGridColors.GroupsSelectedForeground = Color.FromArgb(255, 244, 176);
-            DataGridColors.GroupsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
-            DataGridColors.GroupsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).GroupsItemsCount = Color.FromArgb(232, 228, 199);
+            ((CustomDataGridColors)DataGridColors).GroupsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).GroupsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).GroupsSelectedForeground = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)DataGridColors).GroupsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).GroupsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
             // The grid background and odd rows differ slightly, (0, 21, 43) against (7, 30, 53),
             // which is the only striping cue.
-            DataGridColors.Background = Color.FromArgb(0, 21, 43);
-            DataGridColors.FontColor = Color.FromArgb(255, 244, 176);
-            DataGridColors.OddItemBackground = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)DataGridColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomDataGridColors)DataGridColors).FontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)DataGridColors).OddItemBackground = Color.FromArgb(7, 30, 53);
             // Selected, inactive-selected and focused rows all use (38, 61, 84), so losing focus
             // does not change a selected row's fill. The accent border set below is what sets a
             // selected row apart.
-            DataGridColors.SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            DataGridColors.SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            DataGridColors.SelectedItemBackgroundInactiveStart = Color.FromArgb(38, 61, 84);
-            DataGridColors.SelectedItemBackgroundInactiveEnd = Color.FromArgb(38, 61, 84);
-            DataGridColors.SubItemsBackgroundStart = Color.FromArgb(7, 30, 53);
-            DataGridColors.SubItemsBackgroundEnd = Color.FromArgb(7, 30, 53);
-            DataGridColors.SubItemsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
-            DataGridColors.SubItemsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            DataGridColors.SubItemsBackgroundInactiveStart = Color.FromArgb(7, 30, 53);
-            DataGridColors.SubItemsBackgroundInactiveEnd = Color.FromArgb(7, 30, 53);
-            DataGridColors.SubItemsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
-            DataGridColors.SubItemsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            DataGridColors.FocusedItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            DataGridColors.FocusedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            DataGridColors.SelectedItemBorder = Color.FromArgb(158, 239, 255);
-            DataGridColors.DisabledItemBorder = Color.FromArgb(185, 200, 214);
-            DataGridColors.SelectedItemFontColor = Color.FromArgb(255, 244, 176);
-            DataGridColors.GridColor = Color.FromArgb(185, 200, 214);
-            DataGridColors.AddItemLineColor = Color.FromArgb(185, 200, 214);
-            DataGridColors.AddItemLineForeColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)DataGridColors).SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).SelectedItemBackgroundInactiveStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).SelectedItemBackgroundInactiveEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).SubItemsBackgroundStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)DataGridColors).SubItemsBackgroundEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)DataGridColors).SubItemsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).SubItemsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).SubItemsBackgroundInactiveStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)DataGridColors).SubItemsBackgroundInactiveEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)DataGridColors).SubItemsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).SubItemsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).FocusedItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).FocusedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).SelectedItemBorder = Color.FromArgb(158, 239, 255);
+            ((CustomDataGridColors)DataGridColors).DisabledItemBorder = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)DataGridColors).SelectedItemFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)DataGridColors).GridColor = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)DataGridColors).AddItemLineColor = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)DataGridColors).AddItemLineForeColor = Color.FromArgb(255, 244, 176);
             // Rounded selection is enabled for this grid and for the main form and sidebar grids
             // below.
-            DataGridColors.UseRoundedCornersForDatagridSelection = true;
-            DataGridColors.SelectedItemHighlightColor = Color.FromArgb(38, 61, 84);
-            DataGridColors.FolderNameRSVPBorderColor = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)DataGridColors).UseRoundedCornersForDatagridSelection = true;
+            ((CustomDataGridColors)DataGridColors).SelectedItemHighlightColor = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)DataGridColors).FolderNameRSVPBorderColor = Color.FromArgb(185, 200, 214);
 
             // The main form header block repeats the values of the general grid header on lines
             // 34–49. Keep the two in step when changing either.
             MainFormDataGridHeaderColors = new CustomDataGridHeaderColors();
-            MainFormDataGridHeaderColors.GridHeaderBorder = Color.FromArgb(185, 200, 214);
-            MainFormDataGridHeaderColors.GridHeaderStart = Color.FromArgb(7, 30, 53);
-            MainFormDataGridHeaderColors.GridHeaderMiddle = Color.FromArgb(7, 30, 53);
-            MainFormDataGridHeaderColors.GridHeaderEnd = Color.FromArgb(7, 30, 53);
-            MainFormDataGridHeaderColors.GridHeaderHoveredStart = Color.FromArgb(24, 47, 69);
-            MainFormDataGridHeaderColors.GridHeaderHoveredMiddle = Color.FromArgb(24, 47, 69);
-            MainFormDataGridHeaderColors.GridHeaderHoveredEnd = Color.FromArgb(24, 47, 69);
-            MainFormDataGridHeaderColors.GridHeaderPressedStart = Color.FromArgb(24, 47, 69);
-            MainFormDataGridHeaderColors.GridHeaderPressedMiddle = Color.FromArgb(24, 47, 69);
-            MainFormDataGridHeaderColors.GridHeaderPressedEnd = Color.FromArgb(24, 47, 69);
-            MainFormDataGridHeaderColors.GridHeaderFontColor = Color.FromArgb(255, 244, 176);
-            MainFormDataGridHeaderColors.GridMultilineHeaderSortFontColor = Color.FromArgb(255, 244, 176);
-            MainFormDataGridHeaderColors.GridMultilineHeaderSortHoveredFontColor = Color.FromArgb(255, 244, 176);
-            MainFormDataGridHeaderColors.GridMultilineHeaderSelectFontColor = Color.FromArgb(255, 244, 176);
-            MainFormDataGridHeaderColors.GridMultilineHeaderSelectHoveredFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderBorder = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderMiddle = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderHoveredStart = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderHoveredMiddle = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderHoveredEnd = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderPressedStart = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderPressedMiddle = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderPressedEnd = Color.FromArgb(24, 47, 69);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridHeaderFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridMultilineHeaderSortFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridMultilineHeaderSortHoveredFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridMultilineHeaderSelectFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridHeaderColors)MainFormDataGridHeaderColors).GridMultilineHeaderSelectHoveredFontColor = Color.FromArgb(255, 244, 176);
 
             // The main form grid repeats the general grid values on lines 51–87 exactly.
             MainFormDataGridColors = new CustomDataGridColors();
-            MainFormDataGridColors.GroupsBackgroundStart = Color.FromArgb(7, 30, 53);
-            MainFormDataGridColors.GroupsBackgroundEnd = Color.FromArgb(7, 30, 53);
-            MainFormDataGridColors.GroupsForeground = Color.FromArgb(255, 244, 176);
-            MainFormDataGridColors.GroupsBorder = Color.FromArgb(185, 200, 214);
-            MainFormDataGridColors.GroupsItemsCount = Color.FromArgb(232, 228, 199);
-            MainFormDataGridColors.GroupsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.GroupsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.GroupsSelectedForeground = Color.FromArgb(255, 244, 176);
-            MainFormDataGridColors.GroupsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.GroupsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.Background = Color.FromArgb(0, 21, 43);
-            MainFormDataGridColors.FontColor = Color.FromArgb(255, 244, 176);
-            MainFormDataGridColors.OddItemBackground = Color.FromArgb(7, 30, 53);
-            MainFormDataGridColors.SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.SelectedItemBackgroundInactiveStart = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.SelectedItemBackgroundInactiveEnd = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.SubItemsBackgroundStart = Color.FromArgb(7, 30, 53);
-            MainFormDataGridColors.SubItemsBackgroundEnd = Color.FromArgb(7, 30, 53);
-            MainFormDataGridColors.SubItemsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.SubItemsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.SubItemsBackgroundInactiveStart = Color.FromArgb(7, 30, 53);
-            MainFormDataGridColors.SubItemsBackgroundInactiveEnd = Color.FromArgb(7, 30, 53);
-            MainFormDataGridColors.SubItemsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.SubItemsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.FocusedItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.FocusedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.SelectedItemBorder = Color.FromArgb(158, 239, 255);
-            MainFormDataGridColors.DisabledItemBorder = Color.FromArgb(185, 200, 214);
-            MainFormDataGridColors.SelectedItemFontColor = Color.FromArgb(255, 244, 176);
-            MainFormDataGridColors.GridColor = Color.FromArgb(185, 200, 214);
-            MainFormDataGridColors.AddItemLineColor = Color.FromArgb(185, 200, 214);
-            MainFormDataGridColors.AddItemLineForeColor = Color.FromArgb(255, 244, 176);
-            MainFormDataGridColors.UseRoundedCornersForDatagridSelection = true;
-            MainFormDataGridColors.SelectedItemHighlightColor = Color.FromArgb(38, 61, 84);
-            MainFormDataGridColors.FolderNameRSVPBorderColor = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsBackgroundStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsBackgroundEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsForeground = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsBorder = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsItemsCount = Color.FromArgb(232, 228, 199);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsSelectedForeground = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).GroupsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomDataGridColors)MainFormDataGridColors).FontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)MainFormDataGridColors).OddItemBackground = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)MainFormDataGridColors).SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).SelectedItemBackgroundInactiveStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).SelectedItemBackgroundInactiveEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).SubItemsBackgroundStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)MainFormDataGridColors).SubItemsBackgroundEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)MainFormDataGridColors).SubItemsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).SubItemsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).SubItemsBackgroundInactiveStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)MainFormDataGridColors).SubItemsBackgroundInactiveEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)MainFormDataGridColors).SubItemsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).SubItemsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).FocusedItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).FocusedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).SelectedItemBorder = Color.FromArgb(158, 239, 255);
+            ((CustomDataGridColors)MainFormDataGridColors).DisabledItemBorder = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)MainFormDataGridColors).SelectedItemFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)MainFormDataGridColors).GridColor = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)MainFormDataGridColors).AddItemLineColor = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)MainFormDataGridColors).AddItemLineForeColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)MainFormDataGridColors).UseRoundedCornersForDatagridSelection = true;
+            ((CustomDataGridColors)MainFormDataGridColors).SelectedItemHighlightColor = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)MainFormDataGridColors).FolderNameRSVPBorderColor = Color.FromArgb(185, 200, 214);
 
             // The sidebar grid repeats the same values again; the three grid colour sets are
             // independent objects that happen to hold equal colours.
             SidebarDataGridColors = new CustomDataGridColors();
-            SidebarDataGridColors.GroupsBackgroundStart = Color.FromArgb(7, 30, 53);
-            SidebarDataGridColors.GroupsBackgroundEnd = Color.FromArgb(7, 30, 53);
-            SidebarDataGridColors.GroupsForeground = Color.FromArgb(255, 244, 176);
-            SidebarDataGridColors.GroupsBorder = Color.FromArgb(185, 200, 214);
-            SidebarDataGridColors.GroupsItemsCount = Color.FromArgb(232, 228, 199);
-            SidebarDataGridColors.GroupsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.GroupsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.GroupsSelectedForeground = Color.FromArgb(255, 244, 176);
-            SidebarDataGridColors.GroupsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.GroupsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.Background = Color.FromArgb(0, 21, 43);
-            SidebarDataGridColors.FontColor = Color.FromArgb(255, 244, 176);
-            SidebarDataGridColors.OddItemBackground = Color.FromArgb(7, 30, 53);
-            SidebarDataGridColors.SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.SelectedItemBackgroundInactiveStart = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.SelectedItemBackgroundInactiveEnd = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.SubItemsBackgroundStart = Color.FromArgb(7, 30, 53);
-            SidebarDataGridColors.SubItemsBackgroundEnd = Color.FromArgb(7, 30, 53);
-            SidebarDataGridColors.SubItemsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.SubItemsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.SubItemsBackgroundInactiveStart = Color.FromArgb(7, 30, 53);
-            SidebarDataGridColors.SubItemsBackgroundInactiveEnd = Color.FromArgb(7, 30, 53);
-            SidebarDataGridColors.SubItemsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.SubItemsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.FocusedItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.FocusedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.SelectedItemBorder = Color.FromArgb(158, 239, 255);
-            SidebarDataGridColors.DisabledItemBorder = Color.FromArgb(185, 200, 214);
-            SidebarDataGridColors.SelectedItemFontColor = Color.FromArgb(255, 244, 176);
-            SidebarDataGridColors.GridColor = Color.FromArgb(185, 200, 214);
-            SidebarDataGridColors.AddItemLineColor = Color.FromArgb(185, 200, 214);
-            SidebarDataGridColors.AddItemLineForeColor = Color.FromArgb(255, 244, 176);
-            SidebarDataGridColors.UseRoundedCornersForDatagridSelection = true;
-            SidebarDataGridColors.SelectedItemHighlightColor = Color.FromArgb(38, 61, 84);
-            SidebarDataGridColors.FolderNameRSVPBorderColor = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsBackgroundStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsBackgroundEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsForeground = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsBorder = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsItemsCount = Color.FromArgb(232, 228, 199);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsSelectedForeground = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).GroupsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomDataGridColors)SidebarDataGridColors).FontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)SidebarDataGridColors).OddItemBackground = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)SidebarDataGridColors).SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).SelectedItemBackgroundInactiveStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).SelectedItemBackgroundInactiveEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).SubItemsBackgroundStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)SidebarDataGridColors).SubItemsBackgroundEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)SidebarDataGridColors).SubItemsSelectedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).SubItemsSelectedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).SubItemsBackgroundInactiveStart = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)SidebarDataGridColors).SubItemsBackgroundInactiveEnd = Color.FromArgb(7, 30, 53);
+            ((CustomDataGridColors)SidebarDataGridColors).SubItemsFocusedBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).SubItemsFocusedBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).FocusedItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).FocusedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).SelectedItemBorder = Color.FromArgb(158, 239, 255);
+            ((CustomDataGridColors)SidebarDataGridColors).DisabledItemBorder = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)SidebarDataGridColors).SelectedItemFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)SidebarDataGridColors).GridColor = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)SidebarDataGridColors).AddItemLineColor = Color.FromArgb(185, 200, 214);
+            ((CustomDataGridColors)SidebarDataGridColors).AddItemLineForeColor = Color.FromArgb(255, 244, 176);
+            ((CustomDataGridColors)SidebarDataGridColors).UseRoundedCornersForDatagridSelection = true;
+            ((CustomDataGridColors)SidebarDataGridColors).SelectedItemHighlightColor = Color.FromArgb(38, 61, 84);
+            ((CustomDataGridColors)SidebarDataGridColors).FolderNameRSVPBorderColor = Color.FromArgb(185, 200, 214);
 
             NoItemsImageTintColor = Color.FromArgb(232, 228, 199);
             MainFormGridSnoozeFontColor = Color.FromArgb(158, 239, 255);
@@ -303,42 +303,42 @@ namespace RenriVel.Common.UI.Themes
             FormForeground = Color.FromArgb(255, 244, 176);
             // The caption buttons repeat the values of ButtonColors on lines 964–994.
             FormCaptionButtonColors = new CustomButtonColors();
-            FormCaptionButtonColors.ButtonDropDownSplitLineColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonDropDownSplitLineColor = Color.FromArgb(185, 200, 214);
             // Hover and checked split lines are pure white, brighter than the border grey, to mark
             // those states.
-            FormCaptionButtonColors.ButtonDropDownSplitLineHoverColor = Color.FromArgb(255, 255, 255);
-            FormCaptionButtonColors.ButtonDropDownSplitLinePressedColor = Color.FromArgb(158, 239, 255);
-            FormCaptionButtonColors.ButtonDropDownSplitLineCheckedColor = Color.FromArgb(255, 255, 255);
-            FormCaptionButtonColors.ButtonDropDownSplitLineDisabledColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonDropDownSplitLineHoverColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonDropDownSplitLinePressedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonDropDownSplitLineCheckedColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonDropDownSplitLineDisabledColor = Color.FromArgb(185, 200, 214);
             // Every invert flag is true because the button faces are dark in all states here; the
             // highlighted sets below clear some of them where the face is light.
-            FormCaptionButtonColors.ButtonInvertDropDownArrow = true;
-            FormCaptionButtonColors.ButtonCheckedInvertDropDownArrow = true;
-            FormCaptionButtonColors.ButtonPressedInvertDropDownArrow = true;
-            FormCaptionButtonColors.ButtonHoverInvertDropDownArrow = true;
-            FormCaptionButtonColors.ButtonDisabledInvertDropDownArrow = true;
-            FormCaptionButtonColors.ButtonBackColor = Color.FromArgb(7, 30, 53);
-            FormCaptionButtonColors.ButtonTextColor = Color.FromArgb(255, 244, 176);
-            FormCaptionButtonColors.ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
-            FormCaptionButtonColors.ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
-            FormCaptionButtonColors.ButtonBorderColor = Color.FromArgb(185, 200, 214);
-            FormCaptionButtonColors.ButtonBorderHoverColor = Color.FromArgb(158, 239, 255);
-            FormCaptionButtonColors.ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
-            FormCaptionButtonColors.ButtonBorderCheckedColor = Color.FromArgb(158, 239, 255);
-            FormCaptionButtonColors.ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
-            FormCaptionButtonColors.ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
-            FormCaptionButtonColors.ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
-            FormCaptionButtonColors.ButtonPressedBackColor = Color.FromArgb(38, 61, 84);
-            FormCaptionButtonColors.ButtonPressedTextColor = Color.FromArgb(255, 244, 176);
-            FormCaptionButtonColors.ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonInvertDropDownArrow = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonCheckedInvertDropDownArrow = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonPressedInvertDropDownArrow = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonHoverInvertDropDownArrow = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonDisabledInvertDropDownArrow = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonBackColor = Color.FromArgb(7, 30, 53);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonTextColor = Color.FromArgb(255, 244, 176);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonBorderColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonBorderHoverColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonBorderCheckedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonPressedBackColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonPressedTextColor = Color.FromArgb(255, 244, 176);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
             // (180, 179, 156) is the disabled text colour used across buttons, labels, text boxes,
             // menus and tree nodes.
-            FormCaptionButtonColors.ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
-            FormCaptionButtonColors.ButtonInvertImage = true;
-            FormCaptionButtonColors.ButtonCheckedInvertImage = true;
-            FormCaptionButtonColors.ButtonPressedInvertImage = true;
-            FormCaptionButtonColors.ButtonHoverInvertImage = true;
-            FormCaptionButtonColors.ButtonDisabledInvertImage = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonInvertImage = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonCheckedInvertImage = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonPressedInvertImage = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonHoverInvertImage = true;
+            ((CustomButtonColors)FormCaptionButtonColors).ButtonDisabledInvertImage = true;
             // These three caption backgrounds are separate properties from
             // FormCaptionButtonColors. Here, "over" gets the base background while pressed and
             // checked get the hover shade.
@@ -393,142 +393,142 @@ namespace RenriVel.Common.UI.Themes
             // transparent when unchecked.
             RadioButtonColors = new CustomRadioButtonColors();
 
-            RadioButtonColors.CheckedColors.Background = Color.FromArgb(7, 30, 53);
-            RadioButtonColors.CheckedColors.Border = Color.FromArgb(185, 200, 214);
-            RadioButtonColors.CheckedColors.BorderShadow = Color.Transparent;
-            RadioButtonColors.CheckedColors.InnerBorder = Color.FromArgb(158, 239, 255);
+            ((CustomRadioButtonColors)RadioButtonColors).CheckedColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomRadioButtonColors)RadioButtonColors).CheckedColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomRadioButtonColors)RadioButtonColors).CheckedColors.BorderShadow = Color.Transparent;
+            ((CustomRadioButtonColors)RadioButtonColors).CheckedColors.InnerBorder = Color.FromArgb(158, 239, 255);
 
             // (22, 51, 73) appears only for radio, check box and toggle hover backgrounds.
-            RadioButtonColors.CheckedHoverColors.Background = Color.FromArgb(22, 51, 73);
-            RadioButtonColors.CheckedHoverColors.Border = Color.FromArgb(158, 239, 255);
-            RadioButtonColors.CheckedHoverColors.BorderShadow = Color.Transparent;
-            RadioButtonColors.CheckedHoverColors.InnerBorder = Color.FromArgb(158, 239, 255);
+            ((CustomRadioButtonColors)RadioButtonColors).CheckedHoverColors.Background = Color.FromArgb(22, 51, 73);
+            ((CustomRadioButtonColors)RadioButtonColors).CheckedHoverColors.Border = Color.FromArgb(158, 239, 255);
+            ((CustomRadioButtonColors)RadioButtonColors).CheckedHoverColors.BorderShadow = Color.Transparent;
+            ((CustomRadioButtonColors)RadioButtonColors).CheckedHoverColors.InnerBorder = Color.FromArgb(158, 239, 255);
 
-            RadioButtonColors.UncheckedColors.Background = Color.FromArgb(7, 30, 53);
-            RadioButtonColors.UncheckedColors.Border = Color.FromArgb(185, 200, 214);
-            RadioButtonColors.UncheckedColors.BorderShadow = Color.Transparent;
-            RadioButtonColors.UncheckedColors.InnerBorder = Color.Transparent;
+            ((CustomRadioButtonColors)RadioButtonColors).UncheckedColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomRadioButtonColors)RadioButtonColors).UncheckedColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomRadioButtonColors)RadioButtonColors).UncheckedColors.BorderShadow = Color.Transparent;
+            ((CustomRadioButtonColors)RadioButtonColors).UncheckedColors.InnerBorder = Color.Transparent;
 
-            RadioButtonColors.UncheckedHoverColors.Background = Color.FromArgb(22, 51, 73);
-            RadioButtonColors.UncheckedHoverColors.Border = Color.FromArgb(158, 239, 255);
-            RadioButtonColors.UncheckedHoverColors.BorderShadow = Color.Transparent;
-            RadioButtonColors.UncheckedHoverColors.InnerBorder = Color.Transparent;
+            ((CustomRadioButtonColors)RadioButtonColors).UncheckedHoverColors.Background = Color.FromArgb(22, 51, 73);
+            ((CustomRadioButtonColors)RadioButtonColors).UncheckedHoverColors.Border = Color.FromArgb(158, 239, 255);
+            ((CustomRadioButtonColors)RadioButtonColors).UncheckedHoverColors.BorderShadow = Color.Transparent;
+            ((CustomRadioButtonColors)RadioButtonColors).UncheckedHoverColors.InnerBorder = Color.Transparent;
 
-            RadioButtonColors.DisabledCheckedColors.Background = Color.FromArgb(7, 30, 53);
-            RadioButtonColors.DisabledCheckedColors.Border = Color.FromArgb(185, 200, 214);
-            RadioButtonColors.DisabledCheckedColors.BorderShadow = Color.Transparent;
-            RadioButtonColors.DisabledCheckedColors.InnerBorder = Color.FromArgb(180, 179, 156);
+            ((CustomRadioButtonColors)RadioButtonColors).DisabledCheckedColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomRadioButtonColors)RadioButtonColors).DisabledCheckedColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomRadioButtonColors)RadioButtonColors).DisabledCheckedColors.BorderShadow = Color.Transparent;
+            ((CustomRadioButtonColors)RadioButtonColors).DisabledCheckedColors.InnerBorder = Color.FromArgb(180, 179, 156);
 
-            RadioButtonColors.DisabledUncheckedColors.Background = Color.FromArgb(7, 30, 53);
-            RadioButtonColors.DisabledUncheckedColors.Border = Color.FromArgb(185, 200, 214);
-            RadioButtonColors.DisabledUncheckedColors.BorderShadow = Color.Transparent;
-            RadioButtonColors.DisabledUncheckedColors.InnerBorder = Color.Transparent;
+            ((CustomRadioButtonColors)RadioButtonColors).DisabledUncheckedColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomRadioButtonColors)RadioButtonColors).DisabledUncheckedColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomRadioButtonColors)RadioButtonColors).DisabledUncheckedColors.BorderShadow = Color.Transparent;
+            ((CustomRadioButtonColors)RadioButtonColors).DisabledUncheckedColors.InnerBorder = Color.Transparent;
 
             // Checkmark transparency marks the unchecked states; checked and indeterminate states
             // use the accent, and their disabled forms use the disabled grey.
             CheckBoxColors = new CustomCheckBoxColors();
 
-            CheckBoxColors.CheckedColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.CheckedColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.CheckedColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedColors.Checkmark = Color.FromArgb(158, 239, 255);
 
-            CheckBoxColors.CheckedPressedColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.CheckedPressedColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.CheckedPressedColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedPressedColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedPressedColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedPressedColors.Checkmark = Color.FromArgb(158, 239, 255);
 
-            CheckBoxColors.CheckedHoverColors.Background = Color.FromArgb(22, 51, 73);
-            CheckBoxColors.CheckedHoverColors.Border = Color.FromArgb(158, 239, 255);
-            CheckBoxColors.CheckedHoverColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedHoverColors.Background = Color.FromArgb(22, 51, 73);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedHoverColors.Border = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedHoverColors.Checkmark = Color.FromArgb(158, 239, 255);
 
-            CheckBoxColors.CheckedDisabledColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.CheckedDisabledColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.CheckedDisabledColors.Checkmark = Color.FromArgb(180, 179, 156);
-
-
-            CheckBoxColors.UncheckedColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.UncheckedColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.UncheckedColors.Checkmark = Color.Transparent;
-
-            CheckBoxColors.UncheckedPressedColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.UncheckedPressedColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.UncheckedPressedColors.Checkmark = Color.Transparent;
-
-            CheckBoxColors.UncheckedHoverColors.Background = Color.FromArgb(22, 51, 73);
-            CheckBoxColors.UncheckedHoverColors.Border = Color.FromArgb(158, 239, 255);
-            CheckBoxColors.UncheckedHoverColors.Checkmark = Color.Transparent;
-
-            CheckBoxColors.UncheckedDisabledColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.UncheckedDisabledColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.UncheckedDisabledColors.Checkmark = Color.Transparent;
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedDisabledColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedDisabledColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedDisabledColors.Checkmark = Color.FromArgb(180, 179, 156);
 
 
-            CheckBoxColors.IndeterminateColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.IndeterminateColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.IndeterminateColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedColors.Checkmark = Color.Transparent;
 
-            CheckBoxColors.IndeterminatePressedColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.IndeterminatePressedColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.IndeterminatePressedColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedPressedColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedPressedColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedPressedColors.Checkmark = Color.Transparent;
 
-            CheckBoxColors.IndeterminateHoverColors.Background = Color.FromArgb(22, 51, 73);
-            CheckBoxColors.IndeterminateHoverColors.Border = Color.FromArgb(158, 239, 255);
-            CheckBoxColors.IndeterminateHoverColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedHoverColors.Background = Color.FromArgb(22, 51, 73);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedHoverColors.Border = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedHoverColors.Checkmark = Color.Transparent;
 
-            CheckBoxColors.IndeterminateDisabledColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.IndeterminateDisabledColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.IndeterminateDisabledColors.Checkmark = Color.FromArgb(180, 179, 156);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedDisabledColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedDisabledColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedDisabledColors.Checkmark = Color.Transparent;
+
+
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateColors.Checkmark = Color.FromArgb(158, 239, 255);
+
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminatePressedColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminatePressedColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminatePressedColors.Checkmark = Color.FromArgb(158, 239, 255);
+
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateHoverColors.Background = Color.FromArgb(22, 51, 73);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateHoverColors.Border = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateHoverColors.Checkmark = Color.FromArgb(158, 239, 255);
+
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateDisabledColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateDisabledColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateDisabledColors.Checkmark = Color.FromArgb(180, 179, 156);
 
 
             // The override states below repeat the plain states above value for value.
-            CheckBoxColors.CheckedOverrideColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.CheckedOverrideColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.CheckedOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedOverrideColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedOverrideColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
 
-            CheckBoxColors.CheckedPressedOverrideColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.CheckedPressedOverrideColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.CheckedPressedOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedPressedOverrideColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedPressedOverrideColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedPressedOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
 
-            CheckBoxColors.CheckedHoverOverrideColors.Background = Color.FromArgb(22, 51, 73);
-            CheckBoxColors.CheckedHoverOverrideColors.Border = Color.FromArgb(158, 239, 255);
-            CheckBoxColors.CheckedHoverOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedHoverOverrideColors.Background = Color.FromArgb(22, 51, 73);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedHoverOverrideColors.Border = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedHoverOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
 
-            CheckBoxColors.CheckedDisabledOverrideColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.CheckedDisabledOverrideColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.CheckedDisabledOverrideColors.Checkmark = Color.FromArgb(180, 179, 156);
-
-
-            CheckBoxColors.UncheckedOverrideColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.UncheckedOverrideColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.UncheckedOverrideColors.Checkmark = Color.Transparent;
-
-            CheckBoxColors.UncheckedPressedOverrideColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.UncheckedPressedOverrideColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.UncheckedPressedOverrideColors.Checkmark = Color.Transparent;
-
-            CheckBoxColors.UncheckedHoverOverrideColors.Background = Color.FromArgb(22, 51, 73);
-            CheckBoxColors.UncheckedHoverOverrideColors.Border = Color.FromArgb(158, 239, 255);
-            CheckBoxColors.UncheckedHoverOverrideColors.Checkmark = Color.Transparent;
-
-            CheckBoxColors.UncheckedDisabledOverrideColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.UncheckedDisabledOverrideColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.UncheckedDisabledOverrideColors.Checkmark = Color.Transparent;
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedDisabledOverrideColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedDisabledOverrideColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).CheckedDisabledOverrideColors.Checkmark = Color.FromArgb(180, 179, 156);
 
 
-            CheckBoxColors.IndeterminateOverrideColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.IndeterminateOverrideColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.IndeterminateOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedOverrideColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedOverrideColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedOverrideColors.Checkmark = Color.Transparent;
 
-            CheckBoxColors.IndeterminatePressedOverrideColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.IndeterminatePressedOverrideColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.IndeterminatePressedOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedPressedOverrideColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedPressedOverrideColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedPressedOverrideColors.Checkmark = Color.Transparent;
 
-            CheckBoxColors.IndeterminateHoverOverrideColors.Background = Color.FromArgb(22, 51, 73);
-            CheckBoxColors.IndeterminateHoverOverrideColors.Border = Color.FromArgb(158, 239, 255);
-            CheckBoxColors.IndeterminateHoverOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedHoverOverrideColors.Background = Color.FromArgb(22, 51, 73);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedHoverOverrideColors.Border = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedHoverOverrideColors.Checkmark = Color.Transparent;
 
-            CheckBoxColors.IndeterminateDisabledOverrideColors.Background = Color.FromArgb(7, 30, 53);
-            CheckBoxColors.IndeterminateDisabledOverrideColors.Border = Color.FromArgb(185, 200, 214);
-            CheckBoxColors.IndeterminateDisabledOverrideColors.Checkmark = Color.FromArgb(180, 179, 156);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedDisabledOverrideColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedDisabledOverrideColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).UncheckedDisabledOverrideColors.Checkmark = Color.Transparent;
+
+
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateOverrideColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateOverrideColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
+
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminatePressedOverrideColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminatePressedOverrideColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminatePressedOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
+
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateHoverOverrideColors.Background = Color.FromArgb(22, 51, 73);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateHoverOverrideColors.Border = Color.FromArgb(158, 239, 255);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateHoverOverrideColors.Checkmark = Color.FromArgb(158, 239, 255);
+
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateDisabledOverrideColors.Background = Color.FromArgb(7, 30, 53);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateDisabledOverrideColors.Border = Color.FromArgb(185, 200, 214);
+            ((CustomCheckBoxColors)CheckBoxColors).IndeterminateDisabledOverrideColors.Checkmark = Color.FromArgb(180, 179, 156);
 
             ToggleColors = new CustomToggleColors();
             // This derives the toggle colours from the check box states, so it must follow the
@@ -544,42 +544,42 @@ namespace RenriVel.Common.UI.Themes
             WizardHeaderForeground = Color.FromArgb(255, 244, 176);
 
             TreeViewColors = new CustomTreeViewColors();
-            TreeViewColors.FirstLevelForeground = Color.FromArgb(255, 244, 176);
-            TreeViewColors.Foreground = Color.FromArgb(255, 244, 176);
-            TreeViewColors.Background = Color.FromArgb(0, 21, 43);
-            TreeViewColors.SelectedInactiveItemForeground = Color.FromArgb(255, 244, 176);
-            TreeViewColors.SelectedItemForeground = Color.FromArgb(255, 244, 176);
-            TreeViewColors.SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            TreeViewColors.SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            TreeViewColors.SelectedItemBorder = Color.FromArgb(158, 239, 255);
-            TreeViewColors.SelectedInactiveItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            TreeViewColors.SelectedInactiveItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            TreeViewColors.SelectedInactiveItemBorder = Color.FromArgb(158, 239, 255);
-            TreeViewColors.UseRoundedCornersForSelection = true;
-            TreeViewColors.NodeShowMoreForeground = Color.FromArgb(255, 244, 176);
-            TreeViewColors.UnselectableNodeForeground = Color.FromArgb(180, 179, 156);
-            TreeViewColors.ItemImageColor = Color.FromArgb(158, 239, 255);
-            TreeViewColors.SelectedItemImageColor = Color.FromArgb(158, 239, 255);
-            TreeViewColors.SelectedInactiveItemImageColor = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)TreeViewColors).FirstLevelForeground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)TreeViewColors).Foreground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)TreeViewColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomTreeViewColors)TreeViewColors).SelectedInactiveItemForeground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)TreeViewColors).SelectedItemForeground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)TreeViewColors).SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomTreeViewColors)TreeViewColors).SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomTreeViewColors)TreeViewColors).SelectedItemBorder = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)TreeViewColors).SelectedInactiveItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomTreeViewColors)TreeViewColors).SelectedInactiveItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomTreeViewColors)TreeViewColors).SelectedInactiveItemBorder = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)TreeViewColors).UseRoundedCornersForSelection = true;
+            ((CustomTreeViewColors)TreeViewColors).NodeShowMoreForeground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)TreeViewColors).UnselectableNodeForeground = Color.FromArgb(180, 179, 156);
+            ((CustomTreeViewColors)TreeViewColors).ItemImageColor = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)TreeViewColors).SelectedItemImageColor = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)TreeViewColors).SelectedInactiveItemImageColor = Color.FromArgb(158, 239, 255);
 
             MainFormTreeViewColors = new CustomTreeViewColors();
-            MainFormTreeViewColors.FirstLevelForeground = Color.FromArgb(255, 244, 176);
-            MainFormTreeViewColors.Foreground = Color.FromArgb(255, 244, 176);
-            MainFormTreeViewColors.Background = Color.FromArgb(0, 21, 43);
-            MainFormTreeViewColors.SelectedInactiveItemForeground = Color.FromArgb(255, 244, 176);
-            MainFormTreeViewColors.SelectedItemForeground = Color.FromArgb(255, 244, 176);
-            MainFormTreeViewColors.SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            MainFormTreeViewColors.SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            MainFormTreeViewColors.SelectedItemBorder = Color.FromArgb(158, 239, 255);
-            MainFormTreeViewColors.SelectedInactiveItemBackgroundStart = Color.FromArgb(38, 61, 84);
-            MainFormTreeViewColors.SelectedInactiveItemBackgroundEnd = Color.FromArgb(38, 61, 84);
-            MainFormTreeViewColors.SelectedInactiveItemBorder = Color.FromArgb(158, 239, 255);
-            MainFormTreeViewColors.UseRoundedCornersForSelection = true;
-            MainFormTreeViewColors.NodeShowMoreForeground = Color.FromArgb(255, 244, 176);
-            MainFormTreeViewColors.UnselectableNodeForeground = Color.FromArgb(180, 179, 156);
-            MainFormTreeViewColors.ItemImageColor = Color.FromArgb(158, 239, 255);
-            MainFormTreeViewColors.SelectedItemImageColor = Color.FromArgb(158, 239, 255);
-            MainFormTreeViewColors.SelectedInactiveItemImageColor = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)MainFormTreeViewColors).FirstLevelForeground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)MainFormTreeViewColors).Foreground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)MainFormTreeViewColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedInactiveItemForeground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedItemForeground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedItemBorder = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedInactiveItemBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedInactiveItemBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedInactiveItemBorder = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)MainFormTreeViewColors).UseRoundedCornersForSelection = true;
+            ((CustomTreeViewColors)MainFormTreeViewColors).NodeShowMoreForeground = Color.FromArgb(255, 244, 176);
+            ((CustomTreeViewColors)MainFormTreeViewColors).UnselectableNodeForeground = Color.FromArgb(180, 179, 156);
+            ((CustomTreeViewColors)MainFormTreeViewColors).ItemImageColor = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedItemImageColor = Color.FromArgb(158, 239, 255);
+            ((CustomTreeViewColors)MainFormTreeViewColors).SelectedInactiveItemImageColor = Color.FromArgb(158, 239, 255);
 
             // A radius of 100 is used for attachments, message-detail attachments, categories and
             // dots. It is far above the other radii in this theme, such as 4, 8 and 16.
@@ -674,133 +674,133 @@ namespace RenriVel.Common.UI.Themes
             WidgetBorder = Color.FromArgb(185, 200, 214);
 
             CalendarColors = new CustomCalendarColors();
-            CalendarColors.AllDayBackground = Color.FromArgb(0, 21, 43);
-            CalendarColors.HeaderBackgroundStart = Color.FromArgb(7, 30, 53);
-            CalendarColors.HeaderBackgroundEnd = Color.FromArgb(7, 30, 53);
-            CalendarColors.TodayHeaderBackgroundStart = Color.FromArgb(38, 61, 84);
-            CalendarColors.TodayHeaderBackgroundEnd = Color.FromArgb(38, 61, 84);
-            CalendarColors.HoursBackground = Color.FromArgb(0, 21, 43);
-            CalendarColors.MainNavigationBackground = Color.FromArgb(0, 21, 43);
-            CalendarColors.MainNavigationForeground = Color.FromArgb(255, 244, 176);
-            CalendarColors.HeaderFontColor = Color.FromArgb(255, 244, 176);
-            CalendarColors.TodayHeaderFontColor = Color.FromArgb(255, 244, 176);
-            CalendarColors.SubheaderBackground = Color.FromArgb(0, 21, 43);
-            CalendarColors.Background = Color.FromArgb(0, 21, 43);
-            CalendarColors.WorkingHoursBackground = Color.FromArgb(0, 21, 43);
-            CalendarColors.NonWorkingHoursBackground = Color.FromArgb(0, 21, 43);
-            CalendarColors.AllDayFontColor = Color.FromArgb(255, 244, 176);
-            CalendarColors.HoursFontColor = Color.FromArgb(255, 244, 176);
-            CalendarColors.SelectedDayBackground = Color.FromArgb(38, 61, 84);
+            ((CustomCalendarColors)CalendarColors).AllDayBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)CalendarColors).HeaderBackgroundStart = Color.FromArgb(7, 30, 53);
+            ((CustomCalendarColors)CalendarColors).HeaderBackgroundEnd = Color.FromArgb(7, 30, 53);
+            ((CustomCalendarColors)CalendarColors).TodayHeaderBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomCalendarColors)CalendarColors).TodayHeaderBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomCalendarColors)CalendarColors).HoursBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)CalendarColors).MainNavigationBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)CalendarColors).MainNavigationForeground = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)CalendarColors).HeaderFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)CalendarColors).TodayHeaderFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)CalendarColors).SubheaderBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)CalendarColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)CalendarColors).WorkingHoursBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)CalendarColors).NonWorkingHoursBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)CalendarColors).AllDayFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)CalendarColors).HoursFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)CalendarColors).SelectedDayBackground = Color.FromArgb(38, 61, 84);
             // All four grid line strengths use one grey, so the calendar does not distinguish
             // strong from light lines.
-            CalendarColors.GridStrongLine = Color.FromArgb(185, 200, 214);
-            CalendarColors.GridLightLine = Color.FromArgb(185, 200, 214);
-            CalendarColors.GridVeryLightLine = Color.FromArgb(185, 200, 214);
-            CalendarColors.GridDarkLine = Color.FromArgb(185, 200, 214);
-            CalendarColors.MonthViewHeaderWeekNumbersColor = Color.FromArgb(232, 228, 199);
-            CalendarColors.MonthViewTodayBorder = Color.FromArgb(158, 239, 255);
-            CalendarColors.MonthViewDayHeaderFontColor = Color.FromArgb(255, 244, 176);
-            CalendarColors.MonthViewDayHeaderEvenFontColor = Color.FromArgb(255, 244, 176);
-            CalendarColors.MonthViewDayHeaderStart = Color.Transparent;
-            CalendarColors.MonthViewDayHeaderEnd = Color.Transparent;
-            CalendarColors.EvenMonthBackground = Color.FromArgb(0, 21, 43);
-            CalendarColors.HeaderBorder = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)CalendarColors).GridStrongLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)CalendarColors).GridLightLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)CalendarColors).GridVeryLightLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)CalendarColors).GridDarkLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)CalendarColors).MonthViewHeaderWeekNumbersColor = Color.FromArgb(232, 228, 199);
+            ((CustomCalendarColors)CalendarColors).MonthViewTodayBorder = Color.FromArgb(158, 239, 255);
+            ((CustomCalendarColors)CalendarColors).MonthViewDayHeaderFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)CalendarColors).MonthViewDayHeaderEvenFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)CalendarColors).MonthViewDayHeaderStart = Color.Transparent;
+            ((CustomCalendarColors)CalendarColors).MonthViewDayHeaderEnd = Color.Transparent;
+            ((CustomCalendarColors)CalendarColors).EvenMonthBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)CalendarColors).HeaderBorder = Color.FromArgb(185, 200, 214);
             // The current time line uses the border grey, not the accent.
-            CalendarColors.CurrentTimeLine = Color.FromArgb(185, 200, 214);
-            CalendarColors.SelectedEventBorder = Color.FromArgb(158, 239, 255);
-            CalendarColors.InvitationBorder = Color.FromArgb(185, 200, 214);
-            CalendarColors.RenderEventInvitationsBorders = true;
-            CalendarColors.RenderEventBorders = true;
-            CalendarColors.HeaderTodayCircleFontColor = Color.FromArgb(255, 255, 255);
-            CalendarColors.HeaderTodayCircleColor = Color.FromArgb(38, 61, 84);
-            CalendarColors.TodayLinkColor = Color.FromArgb(158, 239, 255);
-            CalendarColors.MoreEventsLinkColor = Color.FromArgb(158, 239, 255);
+            ((CustomCalendarColors)CalendarColors).CurrentTimeLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)CalendarColors).SelectedEventBorder = Color.FromArgb(158, 239, 255);
+            ((CustomCalendarColors)CalendarColors).InvitationBorder = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)CalendarColors).RenderEventInvitationsBorders = true;
+            ((CustomCalendarColors)CalendarColors).RenderEventBorders = true;
+            ((CustomCalendarColors)CalendarColors).HeaderTodayCircleFontColor = Color.FromArgb(255, 255, 255);
+            ((CustomCalendarColors)CalendarColors).HeaderTodayCircleColor = Color.FromArgb(38, 61, 84);
+            ((CustomCalendarColors)CalendarColors).TodayLinkColor = Color.FromArgb(158, 239, 255);
+            ((CustomCalendarColors)CalendarColors).MoreEventsLinkColor = Color.FromArgb(158, 239, 255);
             // With transparency and linear gradients both off, unselected and selected events
             // differ only by their border.
-            CalendarColors.UseTransparencyForUnselectedEvents = false;
-            CalendarColors.UseLinearGradientsForEvents = false;
-            CalendarColors.AllAttendeesFreebusyBackground = Color.FromArgb(0, 21, 43);
-            CalendarColors.AllAttendeesFreebusyFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)CalendarColors).UseTransparencyForUnselectedEvents = false;
+            ((CustomCalendarColors)CalendarColors).UseLinearGradientsForEvents = false;
+            ((CustomCalendarColors)CalendarColors).AllAttendeesFreebusyBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)CalendarColors).AllAttendeesFreebusyFontColor = Color.FromArgb(255, 244, 176);
 
             // The sidebar calendar repeats the values of CalendarColors above.
             SidebarCalendarColors = new CustomCalendarColors();
-            SidebarCalendarColors.AllDayBackground = Color.FromArgb(0, 21, 43);
-            SidebarCalendarColors.HeaderBackgroundStart = Color.FromArgb(7, 30, 53);
-            SidebarCalendarColors.HeaderBackgroundEnd = Color.FromArgb(7, 30, 53);
-            SidebarCalendarColors.TodayHeaderBackgroundStart = Color.FromArgb(38, 61, 84);
-            SidebarCalendarColors.TodayHeaderBackgroundEnd = Color.FromArgb(38, 61, 84);
-            SidebarCalendarColors.HoursBackground = Color.FromArgb(0, 21, 43);
-            SidebarCalendarColors.MainNavigationBackground = Color.FromArgb(0, 21, 43);
-            SidebarCalendarColors.MainNavigationForeground = Color.FromArgb(255, 244, 176);
-            SidebarCalendarColors.HeaderFontColor = Color.FromArgb(255, 244, 176);
-            SidebarCalendarColors.TodayHeaderFontColor = Color.FromArgb(255, 244, 176);
-            SidebarCalendarColors.SubheaderBackground = Color.FromArgb(0, 21, 43);
-            SidebarCalendarColors.Background = Color.FromArgb(0, 21, 43);
-            SidebarCalendarColors.WorkingHoursBackground = Color.FromArgb(0, 21, 43);
-            SidebarCalendarColors.NonWorkingHoursBackground = Color.FromArgb(0, 21, 43);
-            SidebarCalendarColors.AllDayFontColor = Color.FromArgb(255, 244, 176);
-            SidebarCalendarColors.HoursFontColor = Color.FromArgb(255, 244, 176);
-            SidebarCalendarColors.SelectedDayBackground = Color.FromArgb(38, 61, 84);
-            SidebarCalendarColors.GridStrongLine = Color.FromArgb(185, 200, 214);
-            SidebarCalendarColors.GridLightLine = Color.FromArgb(185, 200, 214);
-            SidebarCalendarColors.GridVeryLightLine = Color.FromArgb(185, 200, 214);
-            SidebarCalendarColors.GridDarkLine = Color.FromArgb(185, 200, 214);
-            SidebarCalendarColors.MonthViewHeaderWeekNumbersColor = Color.FromArgb(232, 228, 199);
-            SidebarCalendarColors.MonthViewTodayBorder = Color.FromArgb(158, 239, 255);
-            SidebarCalendarColors.MonthViewDayHeaderFontColor = Color.FromArgb(255, 244, 176);
-            SidebarCalendarColors.MonthViewDayHeaderEvenFontColor = Color.FromArgb(255, 244, 176);
-            SidebarCalendarColors.MonthViewDayHeaderStart = Color.Transparent;
-            SidebarCalendarColors.MonthViewDayHeaderEnd = Color.Transparent;
-            SidebarCalendarColors.EvenMonthBackground = Color.FromArgb(0, 21, 43);
-            SidebarCalendarColors.HeaderBorder = Color.FromArgb(185, 200, 214);
-            SidebarCalendarColors.CurrentTimeLine = Color.FromArgb(185, 200, 214);
-            SidebarCalendarColors.SelectedEventBorder = Color.FromArgb(158, 239, 255);
-            SidebarCalendarColors.InvitationBorder = Color.FromArgb(185, 200, 214);
-            SidebarCalendarColors.RenderEventInvitationsBorders = true;
-            SidebarCalendarColors.RenderEventBorders = true;
-            SidebarCalendarColors.HeaderTodayCircleFontColor = Color.FromArgb(255, 255, 255);
-            SidebarCalendarColors.HeaderTodayCircleColor = Color.FromArgb(38, 61, 84);
-            SidebarCalendarColors.TodayLinkColor = Color.FromArgb(158, 239, 255);
-            SidebarCalendarColors.MoreEventsLinkColor = Color.FromArgb(158, 239, 255);
-            SidebarCalendarColors.UseTransparencyForUnselectedEvents = false;
-            SidebarCalendarColors.UseLinearGradientsForEvents = false;
-            SidebarCalendarColors.AllAttendeesFreebusyBackground = Color.FromArgb(0, 21, 43);
-            SidebarCalendarColors.AllAttendeesFreebusyFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)SidebarCalendarColors).AllDayBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)SidebarCalendarColors).HeaderBackgroundStart = Color.FromArgb(7, 30, 53);
+            ((CustomCalendarColors)SidebarCalendarColors).HeaderBackgroundEnd = Color.FromArgb(7, 30, 53);
+            ((CustomCalendarColors)SidebarCalendarColors).TodayHeaderBackgroundStart = Color.FromArgb(38, 61, 84);
+            ((CustomCalendarColors)SidebarCalendarColors).TodayHeaderBackgroundEnd = Color.FromArgb(38, 61, 84);
+            ((CustomCalendarColors)SidebarCalendarColors).HoursBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)SidebarCalendarColors).MainNavigationBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)SidebarCalendarColors).MainNavigationForeground = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)SidebarCalendarColors).HeaderFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)SidebarCalendarColors).TodayHeaderFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)SidebarCalendarColors).SubheaderBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)SidebarCalendarColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)SidebarCalendarColors).WorkingHoursBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)SidebarCalendarColors).NonWorkingHoursBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)SidebarCalendarColors).AllDayFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)SidebarCalendarColors).HoursFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)SidebarCalendarColors).SelectedDayBackground = Color.FromArgb(38, 61, 84);
+            ((CustomCalendarColors)SidebarCalendarColors).GridStrongLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)SidebarCalendarColors).GridLightLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)SidebarCalendarColors).GridVeryLightLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)SidebarCalendarColors).GridDarkLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)SidebarCalendarColors).MonthViewHeaderWeekNumbersColor = Color.FromArgb(232, 228, 199);
+            ((CustomCalendarColors)SidebarCalendarColors).MonthViewTodayBorder = Color.FromArgb(158, 239, 255);
+            ((CustomCalendarColors)SidebarCalendarColors).MonthViewDayHeaderFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)SidebarCalendarColors).MonthViewDayHeaderEvenFontColor = Color.FromArgb(255, 244, 176);
+            ((CustomCalendarColors)SidebarCalendarColors).MonthViewDayHeaderStart = Color.Transparent;
+            ((CustomCalendarColors)SidebarCalendarColors).MonthViewDayHeaderEnd = Color.Transparent;
+            ((CustomCalendarColors)SidebarCalendarColors).EvenMonthBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)SidebarCalendarColors).HeaderBorder = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)SidebarCalendarColors).CurrentTimeLine = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)SidebarCalendarColors).SelectedEventBorder = Color.FromArgb(158, 239, 255);
+            ((CustomCalendarColors)SidebarCalendarColors).InvitationBorder = Color.FromArgb(185, 200, 214);
+            ((CustomCalendarColors)SidebarCalendarColors).RenderEventInvitationsBorders = true;
+            ((CustomCalendarColors)SidebarCalendarColors).RenderEventBorders = true;
+            ((CustomCalendarColors)SidebarCalendarColors).HeaderTodayCircleFontColor = Color.FromArgb(255, 255, 255);
+            ((CustomCalendarColors)SidebarCalendarColors).HeaderTodayCircleColor = Color.FromArgb(38, 61, 84);
+            ((CustomCalendarColors)SidebarCalendarColors).TodayLinkColor = Color.FromArgb(158, 239, 255);
+            ((CustomCalendarColors)SidebarCalendarColors).MoreEventsLinkColor = Color.FromArgb(158, 239, 255);
+            ((CustomCalendarColors)SidebarCalendarColors).UseTransparencyForUnselectedEvents = false;
+            ((CustomCalendarColors)SidebarCalendarColors).UseLinearGradientsForEvents = false;
+            ((CustomCalendarColors)SidebarCalendarColors).AllAttendeesFreebusyBackground = Color.FromArgb(0, 21, 43);
+            ((CustomCalendarColors)SidebarCalendarColors).AllAttendeesFreebusyFontColor = Color.FromArgb(255, 244, 176);
 
             DateTimePickerCalendarColors = new CustomMonthCalendarColors();
-            DateTimePickerCalendarColors.Arrow = Color.FromArgb(158, 239, 255);
-            DateTimePickerCalendarColors.Background = Color.FromArgb(0, 21, 43);
-            DateTimePickerCalendarColors.Foreground = Color.FromArgb(255, 244, 176);
-            DateTimePickerCalendarColors.HeaderForeground = Color.FromArgb(255, 244, 176);
-            DateTimePickerCalendarColors.HigherViewHeaderForeground = Color.FromArgb(255, 244, 176);
-            DateTimePickerCalendarColors.HoverBackground = Color.FromArgb(24, 47, 69);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).Arrow = Color.FromArgb(158, 239, 255);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).Foreground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).HeaderForeground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).HigherViewHeaderForeground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).HoverBackground = Color.FromArgb(24, 47, 69);
             // Inactive days get the same foreground as active ones in this picker and in the
             // sidebar date selector below.
-            DateTimePickerCalendarColors.InactiveForeground = Color.FromArgb(255, 244, 176);
-            DateTimePickerCalendarColors.SelectionBackground = Color.FromArgb(38, 61, 84);
-            DateTimePickerCalendarColors.SelectionBorder = Color.FromArgb(158, 239, 255);
-            DateTimePickerCalendarColors.SelectionForeground = Color.FromArgb(255, 244, 176);
-            DateTimePickerCalendarColors.TodayBackground = Color.FromArgb(38, 61, 84);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).InactiveForeground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).SelectionBackground = Color.FromArgb(38, 61, 84);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).SelectionBorder = Color.FromArgb(158, 239, 255);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).SelectionForeground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).TodayBackground = Color.FromArgb(38, 61, 84);
             // Today's number is pure white on the selection shade, which sets it apart from the
             // warm text colour of other days.
-            DateTimePickerCalendarColors.TodayForeground = Color.FromArgb(255, 255, 255);
-            DateTimePickerCalendarColors.TodayLinkForeground = Color.FromArgb(158, 239, 255);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).TodayForeground = Color.FromArgb(255, 255, 255);
+            ((CustomMonthCalendarColors)DateTimePickerCalendarColors).TodayLinkForeground = Color.FromArgb(158, 239, 255);
 
             // The sidebar date selector repeats DateTimePickerCalendarColors exactly.
             SidebarDateSelectorColors = new CustomMonthCalendarColors();
-            SidebarDateSelectorColors.Arrow = Color.FromArgb(158, 239, 255);
-            SidebarDateSelectorColors.Background = Color.FromArgb(0, 21, 43);
-            SidebarDateSelectorColors.Foreground = Color.FromArgb(255, 244, 176);
-            SidebarDateSelectorColors.HeaderForeground = Color.FromArgb(255, 244, 176);
-            SidebarDateSelectorColors.HigherViewHeaderForeground = Color.FromArgb(255, 244, 176);
-            SidebarDateSelectorColors.HoverBackground = Color.FromArgb(24, 47, 69);
-            SidebarDateSelectorColors.InactiveForeground = Color.FromArgb(255, 244, 176);
-            SidebarDateSelectorColors.SelectionBackground = Color.FromArgb(38, 61, 84);
-            SidebarDateSelectorColors.SelectionBorder = Color.FromArgb(158, 239, 255);
-            SidebarDateSelectorColors.SelectionForeground = Color.FromArgb(255, 244, 176);
-            SidebarDateSelectorColors.TodayBackground = Color.FromArgb(38, 61, 84);
-            SidebarDateSelectorColors.TodayForeground = Color.FromArgb(255, 255, 255);
-            SidebarDateSelectorColors.TodayLinkForeground = Color.FromArgb(158, 239, 255);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).Arrow = Color.FromArgb(158, 239, 255);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).Foreground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).HeaderForeground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).HigherViewHeaderForeground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).HoverBackground = Color.FromArgb(24, 47, 69);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).InactiveForeground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).SelectionBackground = Color.FromArgb(38, 61, 84);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).SelectionBorder = Color.FromArgb(158, 239, 255);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).SelectionForeground = Color.FromArgb(255, 244, 176);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).TodayBackground = Color.FromArgb(38, 61, 84);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).TodayForeground = Color.FromArgb(255, 255, 255);
+            ((CustomMonthCalendarColors)SidebarDateSelectorColors).TodayLinkForeground = Color.FromArgb(158, 239, 255);
 
             CalendarTasksHeaderBackground = Color.FromArgb(7, 30, 53);
             CalendarTasksDraggedTaskPointer = Color.FromArgb(255, 244, 176);
@@ -815,47 +815,47 @@ namespace RenriVel.Common.UI.Themes
             UseRoundedCornersForDateSelector = true;
 
             BusinessCardsColors = new CustomItemCardsColors();
-            BusinessCardsColors.CardsForeground = Color.FromArgb(255, 244, 176);
-            BusinessCardsColors.CardsBorder = Color.FromArgb(185, 200, 214);
-            BusinessCardsColors.CardsSelectedBorder = Color.FromArgb(158, 239, 255);
-            BusinessCardsColors.CardsSelectedBackground = Color.FromArgb(38, 61, 84);
-            BusinessCardsColors.CardsSelectedInactiveBackground = Color.FromArgb(38, 61, 84);
-            BusinessCardsColors.Background = Color.FromArgb(0, 21, 43);
-            BusinessCardsColors.CardsBackground = Color.FromArgb(0, 21, 43);
+            ((CustomItemCardsColors)BusinessCardsColors).CardsForeground = Color.FromArgb(255, 244, 176);
+            ((CustomItemCardsColors)BusinessCardsColors).CardsBorder = Color.FromArgb(185, 200, 214);
+            ((CustomItemCardsColors)BusinessCardsColors).CardsSelectedBorder = Color.FromArgb(158, 239, 255);
+            ((CustomItemCardsColors)BusinessCardsColors).CardsSelectedBackground = Color.FromArgb(38, 61, 84);
+            ((CustomItemCardsColors)BusinessCardsColors).CardsSelectedInactiveBackground = Color.FromArgb(38, 61, 84);
+            ((CustomItemCardsColors)BusinessCardsColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomItemCardsColors)BusinessCardsColors).CardsBackground = Color.FromArgb(0, 21, 43);
             // A transparent horizontal line removes the card divider in every card set here.
-            BusinessCardsColors.CardsHorizontalLine = Color.Transparent;
+            ((CustomItemCardsColors)BusinessCardsColors).CardsHorizontalLine = Color.Transparent;
 
             AttachmentCardsColors = new CustomItemCardsColors();
-            AttachmentCardsColors.CardsForeground = Color.FromArgb(255, 244, 176);
-            AttachmentCardsColors.CardsBorder = Color.FromArgb(185, 200, 214);
-            AttachmentCardsColors.CardsSelectedBorder = Color.FromArgb(158, 239, 255);
-            AttachmentCardsColors.CardsSelectedBackground = Color.FromArgb(38, 61, 84);
-            AttachmentCardsColors.CardsSelectedInactiveBackground = Color.FromArgb(38, 61, 84);
-            AttachmentCardsColors.Background = Color.FromArgb(0, 21, 43);
-            AttachmentCardsColors.CardsBackground = Color.FromArgb(0, 21, 43);
-            AttachmentCardsColors.CardsHorizontalLine = Color.Transparent;
+            ((CustomItemCardsColors)AttachmentCardsColors).CardsForeground = Color.FromArgb(255, 244, 176);
+            ((CustomItemCardsColors)AttachmentCardsColors).CardsBorder = Color.FromArgb(185, 200, 214);
+            ((CustomItemCardsColors)AttachmentCardsColors).CardsSelectedBorder = Color.FromArgb(158, 239, 255);
+            ((CustomItemCardsColors)AttachmentCardsColors).CardsSelectedBackground = Color.FromArgb(38, 61, 84);
+            ((CustomItemCardsColors)AttachmentCardsColors).CardsSelectedInactiveBackground = Color.FromArgb(38, 61, 84);
+            ((CustomItemCardsColors)AttachmentCardsColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomItemCardsColors)AttachmentCardsColors).CardsBackground = Color.FromArgb(0, 21, 43);
+            ((CustomItemCardsColors)AttachmentCardsColors).CardsHorizontalLine = Color.Transparent;
 
             CardsColors = new CustomItemCardsColors();
-            CardsColors.CardsForeground = Color.FromArgb(255, 244, 176);
-            CardsColors.CardsBorder = Color.FromArgb(185, 200, 214);
-            CardsColors.CardsSelectedBorder = Color.FromArgb(158, 239, 255);
-            CardsColors.CardsSelectedBackground = Color.FromArgb(38, 61, 84);
-            CardsColors.CardsSelectedInactiveBackground = Color.FromArgb(38, 61, 84);
-            CardsColors.Background = Color.FromArgb(0, 21, 43);
-            CardsColors.CardsBackground = Color.FromArgb(0, 21, 43);
-            CardsColors.CardsHorizontalLine = Color.Transparent;
+            ((CustomItemCardsColors)CardsColors).CardsForeground = Color.FromArgb(255, 244, 176);
+            ((CustomItemCardsColors)CardsColors).CardsBorder = Color.FromArgb(185, 200, 214);
+            ((CustomItemCardsColors)CardsColors).CardsSelectedBorder = Color.FromArgb(158, 239, 255);
+            ((CustomItemCardsColors)CardsColors).CardsSelectedBackground = Color.FromArgb(38, 61, 84);
+            ((CustomItemCardsColors)CardsColors).CardsSelectedInactiveBackground = Color.FromArgb(38, 61, 84);
+            ((CustomItemCardsColors)CardsColors).Background = Color.FromArgb(0, 21, 43);
+            ((CustomItemCardsColors)CardsColors).CardsBackground = Color.FromArgb(0, 21, 43);
+            ((CustomItemCardsColors)CardsColors).CardsHorizontalLine = Color.Transparent;
 
             WizardCardsColors = new CustomItemCardsColors();
-            WizardCardsColors.CardsForeground = Color.FromArgb(255, 244, 176);
-            WizardCardsColors.CardsBorder = Color.FromArgb(185, 200, 214);
-            WizardCardsColors.CardsSelectedBorder = Color.FromArgb(158, 239, 255);
-            WizardCardsColors.CardsSelectedBackground = Color.FromArgb(38, 61, 84);
-            WizardCardsColors.CardsSelectedInactiveBackground = Color.FromArgb(38, 61, 84);
-            WizardCardsColors.Background = Color.FromArgb(0, 21, 43);
+            ((CustomItemCardsColors)WizardCardsColors).CardsForeground = Color.FromArgb(255, 244, 176);
+            ((CustomItemCardsColors)WizardCardsColors).CardsBorder = Color.FromArgb(185, 200, 214);
+            ((CustomItemCardsColors)WizardCardsColors).CardsSelectedBorder = Color.FromArgb(158, 239, 255);
+            ((CustomItemCardsColors)WizardCardsColors).CardsSelectedBackground = Color.FromArgb(38, 61, 84);
+            ((CustomItemCardsColors)WizardCardsColors).CardsSelectedInactiveBackground = Color.FromArgb(38, 61, 84);
+            ((CustomItemCardsColors)WizardCardsColors).Background = Color.FromArgb(0, 21, 43);
             // Wizard cards are the only card set with transparent card backgrounds; the others use
             // the base background.
-            WizardCardsColors.CardsBackground = Color.Transparent;
-            WizardCardsColors.CardsHorizontalLine = Color.Transparent;
+            ((CustomItemCardsColors)WizardCardsColors).CardsBackground = Color.Transparent;
+            ((CustomItemCardsColors)WizardCardsColors).CardsHorizontalLine = Color.Transparent;
 
             ContactsSelectorItemBackground = Color.FromArgb(38, 61, 84);
             ContactsSelectorItemForeground = Color.FromArgb(255, 244, 176);
@@ -882,27 +882,27 @@ namespace RenriVel.Common.UI.Themes
             TabPageForeColor = Color.FromArgb(255, 244, 176);
             TabPageBackColor = Color.FromArgb(0, 21, 43);
             TabColors = new CustomTabColors();
-            TabColors.TabForeColor = Color.FromArgb(255, 244, 176);
-            TabColors.TabBackColor = Color.Transparent;
-            TabColors.TabInactiveForeColor = Color.FromArgb(255, 244, 176);
-            TabColors.TabInactiveBackColor = Color.Transparent;
-            TabColors.TabHoverForeColor = Color.FromArgb(255, 244, 176);
-            TabColors.TabHoverBackColor = Color.Transparent;
-            TabColors.TabUnderlineColor = Color.FromArgb(158, 239, 255);
-            TabColors.TabBorderColor = Color.FromArgb(185, 200, 214);
+            ((CustomTabColors)TabColors).TabForeColor = Color.FromArgb(255, 244, 176);
+            ((CustomTabColors)TabColors).TabBackColor = Color.Transparent;
+            ((CustomTabColors)TabColors).TabInactiveForeColor = Color.FromArgb(255, 244, 176);
+            ((CustomTabColors)TabColors).TabInactiveBackColor = Color.Transparent;
+            ((CustomTabColors)TabColors).TabHoverForeColor = Color.FromArgb(255, 244, 176);
+            ((CustomTabColors)TabColors).TabHoverBackColor = Color.Transparent;
+            ((CustomTabColors)TabColors).TabUnderlineColor = Color.FromArgb(158, 239, 255);
+            ((CustomTabColors)TabColors).TabBorderColor = Color.FromArgb(185, 200, 214);
             // TabSpace is a count, set to 6 here and for the sidebar tabs.
-            TabColors.TabSpace = 6;
+            ((CustomTabColors)TabColors).TabSpace = 6;
 
             SidebarTabColors = new CustomTabColors();
-            SidebarTabColors.TabForeColor = Color.FromArgb(255, 244, 176);
-            SidebarTabColors.TabBackColor = Color.Transparent;
-            SidebarTabColors.TabInactiveForeColor = Color.FromArgb(255, 244, 176);
-            SidebarTabColors.TabInactiveBackColor = Color.Transparent;
-            SidebarTabColors.TabHoverForeColor = Color.FromArgb(255, 244, 176);
-            SidebarTabColors.TabHoverBackColor = Color.Transparent;
-            SidebarTabColors.TabUnderlineColor = Color.FromArgb(158, 239, 255);
-            SidebarTabColors.TabBorderColor = Color.FromArgb(185, 200, 214);
-            SidebarTabColors.TabSpace = 6;
+            ((CustomTabColors)SidebarTabColors).TabForeColor = Color.FromArgb(255, 244, 176);
+            ((CustomTabColors)SidebarTabColors).TabBackColor = Color.Transparent;
+            ((CustomTabColors)SidebarTabColors).TabInactiveForeColor = Color.FromArgb(255, 244, 176);
+            ((CustomTabColors)SidebarTabColors).TabInactiveBackColor = Color.Transparent;
+            ((CustomTabColors)SidebarTabColors).TabHoverForeColor = Color.FromArgb(255, 244, 176);
+            ((CustomTabColors)SidebarTabColors).TabHoverBackColor = Color.Transparent;
+            ((CustomTabColors)SidebarTabColors).TabUnderlineColor = Color.FromArgb(158, 239, 255);
+            ((CustomTabColors)SidebarTabColors).TabBorderColor = Color.FromArgb(185, 200, 214);
+            ((CustomTabColors)SidebarTabColors).TabSpace = 6;
 
             AccountWizardBoxHeaderCollapsed = Color.FromArgb(7, 30, 53);
             AccountWizardBoxHeaderExpanded = Color.FromArgb(7, 30, 53);
@@ -1022,7 +1022,7 @@ namespace RenriVel.Common.UI.Themes
             ((CustomUnderlinedButtonColors)ToolStripColors.UnderlinedButtonColors).ButtonHoverInvertImage = true;
             ((CustomUnderlinedButtonColors)ToolStripColors.UnderlinedButtonColors).ButtonDisabledInvertImage = true;
 
-            ToolStripColors.SeparatorColor = Color.FromArgb(185, 200, 214);
+            ((CustomToolStripColors)ToolStripColors).SeparatorColor = Color.FromArgb(185, 200, 214);
 
             //Sidebar selector button
             SidebarSelectorButtonColors = new CustomUnderlinedButtonColors();
@@ -1064,97 +1064,97 @@ namespace RenriVel.Common.UI.Themes
             // The general button colours repeat the tool strip "Normal button" block and
             // FormCaptionButtonColors.
             ButtonColors = new CustomButtonColors();
-            ButtonColors.ButtonDropDownSplitLineColor = Color.FromArgb(185, 200, 214);
-            ButtonColors.ButtonDropDownSplitLineHoverColor = Color.FromArgb(255, 255, 255);
-            ButtonColors.ButtonDropDownSplitLinePressedColor = Color.FromArgb(158, 239, 255);
-            ButtonColors.ButtonDropDownSplitLineCheckedColor = Color.FromArgb(255, 255, 255);
-            ButtonColors.ButtonDropDownSplitLineDisabledColor = Color.FromArgb(185, 200, 214);
-            ButtonColors.ButtonInvertDropDownArrow = true;
-            ButtonColors.ButtonCheckedInvertDropDownArrow = true;
-            ButtonColors.ButtonPressedInvertDropDownArrow = true;
-            ButtonColors.ButtonHoverInvertDropDownArrow = true;
-            ButtonColors.ButtonDisabledInvertDropDownArrow = true;
-            ButtonColors.ButtonBackColor = Color.FromArgb(7, 30, 53);
-            ButtonColors.ButtonTextColor = Color.FromArgb(255, 244, 176);
-            ButtonColors.ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
-            ButtonColors.ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
-            ButtonColors.ButtonBorderColor = Color.FromArgb(185, 200, 214);
-            ButtonColors.ButtonBorderHoverColor = Color.FromArgb(158, 239, 255);
-            ButtonColors.ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
-            ButtonColors.ButtonBorderCheckedColor = Color.FromArgb(158, 239, 255);
-            ButtonColors.ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
-            ButtonColors.ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
-            ButtonColors.ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
-            ButtonColors.ButtonPressedBackColor = Color.FromArgb(38, 61, 84);
-            ButtonColors.ButtonPressedTextColor = Color.FromArgb(255, 244, 176);
-            ButtonColors.ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
-            ButtonColors.ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
-            ButtonColors.ButtonInvertImage = true;
-            ButtonColors.ButtonCheckedInvertImage = true;
-            ButtonColors.ButtonPressedInvertImage = true;
-            ButtonColors.ButtonHoverInvertImage = true;
-            ButtonColors.ButtonDisabledInvertImage = true;
+            ((CustomButtonColors)ButtonColors).ButtonDropDownSplitLineColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)ButtonColors).ButtonDropDownSplitLineHoverColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)ButtonColors).ButtonDropDownSplitLinePressedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)ButtonColors).ButtonDropDownSplitLineCheckedColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)ButtonColors).ButtonDropDownSplitLineDisabledColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)ButtonColors).ButtonInvertDropDownArrow = true;
+            ((CustomButtonColors)ButtonColors).ButtonCheckedInvertDropDownArrow = true;
+            ((CustomButtonColors)ButtonColors).ButtonPressedInvertDropDownArrow = true;
+            ((CustomButtonColors)ButtonColors).ButtonHoverInvertDropDownArrow = true;
+            ((CustomButtonColors)ButtonColors).ButtonDisabledInvertDropDownArrow = true;
+            ((CustomButtonColors)ButtonColors).ButtonBackColor = Color.FromArgb(7, 30, 53);
+            ((CustomButtonColors)ButtonColors).ButtonTextColor = Color.FromArgb(255, 244, 176);
+            ((CustomButtonColors)ButtonColors).ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
+            ((CustomButtonColors)ButtonColors).ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)ButtonColors).ButtonBorderColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)ButtonColors).ButtonBorderHoverColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)ButtonColors).ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)ButtonColors).ButtonBorderCheckedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)ButtonColors).ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)ButtonColors).ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonColors)ButtonColors).ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)ButtonColors).ButtonPressedBackColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonColors)ButtonColors).ButtonPressedTextColor = Color.FromArgb(255, 244, 176);
+            ((CustomButtonColors)ButtonColors).ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
+            ((CustomButtonColors)ButtonColors).ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
+            ((CustomButtonColors)ButtonColors).ButtonInvertImage = true;
+            ((CustomButtonColors)ButtonColors).ButtonCheckedInvertImage = true;
+            ((CustomButtonColors)ButtonColors).ButtonPressedInvertImage = true;
+            ((CustomButtonColors)ButtonColors).ButtonHoverInvertImage = true;
+            ((CustomButtonColors)ButtonColors).ButtonDisabledInvertImage = true;
 
             // The highlighted button has a light accent face with dark base-colour text. For that
             // reason, the normal and pressed invert flags are false, while hover and checked,
             // which use darker faces, stay true.
             HighlightedButtonColors = new CustomButtonColors();
-            HighlightedButtonColors.ButtonDropDownSplitLineColor = Color.FromArgb(0, 21, 43);
-            HighlightedButtonColors.ButtonDropDownSplitLineHoverColor = Color.FromArgb(255, 255, 255);
-            HighlightedButtonColors.ButtonDropDownSplitLinePressedColor = Color.FromArgb(0, 21, 43);
-            HighlightedButtonColors.ButtonDropDownSplitLineCheckedColor = Color.FromArgb(255, 255, 255);
-            HighlightedButtonColors.ButtonDropDownSplitLineDisabledColor = Color.FromArgb(185, 200, 214);
-            HighlightedButtonColors.ButtonInvertDropDownArrow = false;
-            HighlightedButtonColors.ButtonCheckedInvertDropDownArrow = true;
-            HighlightedButtonColors.ButtonPressedInvertDropDownArrow = false;
-            HighlightedButtonColors.ButtonHoverInvertDropDownArrow = true;
-            HighlightedButtonColors.ButtonDisabledInvertDropDownArrow = true;
-            HighlightedButtonColors.ButtonBackColor = Color.FromArgb(158, 239, 255);
-            HighlightedButtonColors.ButtonTextColor = Color.FromArgb(0, 21, 43);
-            HighlightedButtonColors.ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
-            HighlightedButtonColors.ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
-            HighlightedButtonColors.ButtonBorderColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonDropDownSplitLineColor = Color.FromArgb(0, 21, 43);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonDropDownSplitLineHoverColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonDropDownSplitLinePressedColor = Color.FromArgb(0, 21, 43);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonDropDownSplitLineCheckedColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonDropDownSplitLineDisabledColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonInvertDropDownArrow = false;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonCheckedInvertDropDownArrow = true;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonPressedInvertDropDownArrow = false;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonHoverInvertDropDownArrow = true;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonDisabledInvertDropDownArrow = true;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonBackColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonTextColor = Color.FromArgb(0, 21, 43);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonBorderColor = Color.FromArgb(158, 239, 255);
             // The highlighted hover border equals the hover background, (60, 80, 101), so no
             // separate border shows on hover.
-            HighlightedButtonColors.ButtonBorderHoverColor = Color.FromArgb(60, 80, 101);
-            HighlightedButtonColors.ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
-            HighlightedButtonColors.ButtonBorderCheckedColor = Color.FromArgb(38, 61, 84);
-            HighlightedButtonColors.ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
-            HighlightedButtonColors.ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
-            HighlightedButtonColors.ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
-            HighlightedButtonColors.ButtonPressedBackColor = Color.FromArgb(158, 239, 255);
-            HighlightedButtonColors.ButtonPressedTextColor = Color.FromArgb(0, 21, 43);
-            HighlightedButtonColors.ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
-            HighlightedButtonColors.ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
-            HighlightedButtonColors.ButtonInvertImage = false;
-            HighlightedButtonColors.ButtonCheckedInvertImage = true;
-            HighlightedButtonColors.ButtonPressedInvertImage = false;
-            HighlightedButtonColors.ButtonHoverInvertImage = true;
-            HighlightedButtonColors.ButtonDisabledInvertImage = true;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonBorderHoverColor = Color.FromArgb(60, 80, 101);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonBorderCheckedColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonPressedBackColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonPressedTextColor = Color.FromArgb(0, 21, 43);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
+            ((CustomButtonColors)HighlightedButtonColors).ButtonInvertImage = false;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonCheckedInvertImage = true;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonPressedInvertImage = false;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonHoverInvertImage = true;
+            ((CustomButtonColors)HighlightedButtonColors).ButtonDisabledInvertImage = true;
 
             // CustomButtonBaseColors has no drop-down split line or arrow properties, so only
             // face, border, text and image inversion are set.
             OptionSelectorButtonColors = new CustomButtonBaseColors();
-            OptionSelectorButtonColors.ButtonBackColor = Color.FromArgb(7, 30, 53);
-            OptionSelectorButtonColors.ButtonTextColor = Color.FromArgb(255, 244, 176);
-            OptionSelectorButtonColors.ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
-            OptionSelectorButtonColors.ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
-            OptionSelectorButtonColors.ButtonBorderColor = Color.FromArgb(185, 200, 214);
-            OptionSelectorButtonColors.ButtonBorderHoverColor = Color.FromArgb(158, 239, 255);
-            OptionSelectorButtonColors.ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
-            OptionSelectorButtonColors.ButtonBorderCheckedColor = Color.FromArgb(158, 239, 255);
-            OptionSelectorButtonColors.ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
-            OptionSelectorButtonColors.ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
-            OptionSelectorButtonColors.ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
-            OptionSelectorButtonColors.ButtonPressedBackColor = Color.FromArgb(38, 61, 84);
-            OptionSelectorButtonColors.ButtonPressedTextColor = Color.FromArgb(255, 244, 176);
-            OptionSelectorButtonColors.ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
-            OptionSelectorButtonColors.ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
-            OptionSelectorButtonColors.ButtonInvertImage = true;
-            OptionSelectorButtonColors.ButtonCheckedInvertImage = true;
-            OptionSelectorButtonColors.ButtonPressedInvertImage = true;
-            OptionSelectorButtonColors.ButtonHoverInvertImage = true;
-            OptionSelectorButtonColors.ButtonDisabledInvertImage = true;
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonBackColor = Color.FromArgb(7, 30, 53);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonTextColor = Color.FromArgb(255, 244, 176);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonBorderColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonBorderHoverColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonBorderCheckedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonPressedBackColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonPressedTextColor = Color.FromArgb(255, 244, 176);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonInvertImage = true;
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonCheckedInvertImage = true;
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonPressedInvertImage = true;
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonHoverInvertImage = true;
+            ((CustomButtonBaseColors)OptionSelectorButtonColors).ButtonDisabledInvertImage = true;
 
             // The renderer created on line 1142 is built from this object.
             MenuColors = new MenuColors();
@@ -1219,36 +1219,36 @@ namespace RenriVel.Common.UI.Themes
 
             // The summarize button repeats the general ButtonColors values.
             SummarizeButtonColors = new CustomButtonColors();
-            SummarizeButtonColors.ButtonDropDownSplitLineColor = Color.FromArgb(185, 200, 214);
-            SummarizeButtonColors.ButtonDropDownSplitLineHoverColor = Color.FromArgb(255, 255, 255);
-            SummarizeButtonColors.ButtonDropDownSplitLinePressedColor = Color.FromArgb(158, 239, 255);
-            SummarizeButtonColors.ButtonDropDownSplitLineCheckedColor = Color.FromArgb(255, 255, 255);
-            SummarizeButtonColors.ButtonDropDownSplitLineDisabledColor = Color.FromArgb(185, 200, 214);
-            SummarizeButtonColors.ButtonInvertDropDownArrow = true;
-            SummarizeButtonColors.ButtonCheckedInvertDropDownArrow = true;
-            SummarizeButtonColors.ButtonPressedInvertDropDownArrow = true;
-            SummarizeButtonColors.ButtonHoverInvertDropDownArrow = true;
-            SummarizeButtonColors.ButtonDisabledInvertDropDownArrow = true;
-            SummarizeButtonColors.ButtonBackColor = Color.FromArgb(7, 30, 53);
-            SummarizeButtonColors.ButtonTextColor = Color.FromArgb(255, 244, 176);
-            SummarizeButtonColors.ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
-            SummarizeButtonColors.ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
-            SummarizeButtonColors.ButtonBorderColor = Color.FromArgb(185, 200, 214);
-            SummarizeButtonColors.ButtonBorderHoverColor = Color.FromArgb(158, 239, 255);
-            SummarizeButtonColors.ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
-            SummarizeButtonColors.ButtonBorderCheckedColor = Color.FromArgb(158, 239, 255);
-            SummarizeButtonColors.ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
-            SummarizeButtonColors.ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
-            SummarizeButtonColors.ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
-            SummarizeButtonColors.ButtonPressedBackColor = Color.FromArgb(38, 61, 84);
-            SummarizeButtonColors.ButtonPressedTextColor = Color.FromArgb(255, 244, 176);
-            SummarizeButtonColors.ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
-            SummarizeButtonColors.ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
-            SummarizeButtonColors.ButtonInvertImage = true;
-            SummarizeButtonColors.ButtonCheckedInvertImage = true;
-            SummarizeButtonColors.ButtonPressedInvertImage = true;
-            SummarizeButtonColors.ButtonHoverInvertImage = true;
-            SummarizeButtonColors.ButtonDisabledInvertImage = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonDropDownSplitLineColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonDropDownSplitLineHoverColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonDropDownSplitLinePressedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonDropDownSplitLineCheckedColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonDropDownSplitLineDisabledColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonInvertDropDownArrow = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonCheckedInvertDropDownArrow = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonPressedInvertDropDownArrow = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonHoverInvertDropDownArrow = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonDisabledInvertDropDownArrow = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonBackColor = Color.FromArgb(7, 30, 53);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonTextColor = Color.FromArgb(255, 244, 176);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonHoverBackColor = Color.FromArgb(60, 80, 101);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonHoverTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonBorderColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonBorderHoverColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonBorderPressedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonBorderCheckedColor = Color.FromArgb(158, 239, 255);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonBorderDisabledColor = Color.FromArgb(185, 200, 214);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonCheckedBackColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonCheckedTextColor = Color.FromArgb(255, 255, 255);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonPressedBackColor = Color.FromArgb(38, 61, 84);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonPressedTextColor = Color.FromArgb(255, 244, 176);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonDisabledBackColor = Color.FromArgb(7, 30, 53);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonDisabledTextColor = Color.FromArgb(180, 179, 156);
+            ((CustomButtonColors)SummarizeButtonColors).ButtonInvertImage = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonCheckedInvertImage = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonPressedInvertImage = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonHoverInvertImage = true;
+            ((CustomButtonColors)SummarizeButtonColors).ButtonDisabledInvertImage = true;
 
             // The suggestion background uses the hover shade, while its hover state is taken from
             // the tool strip button hover on the next line.
