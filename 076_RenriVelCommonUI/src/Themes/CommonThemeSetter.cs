@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
+using RenriVel.Common.UI.Controls.ControlTreeView;
 using RenriVel.Common.UI.Themes.TreeViewColors;
 
 namespace RenriVel.Common.UI.Themes
