@@ -270,7 +270,7 @@ namespace RenriVel.Common.UI.Themes
 
             // The normal and "dark" button sets receive identical colours, and hover equals
             // normal, so contextual reply buttons look the same in every state.
-            ContextualRepliesColors = new ContextualRepliesColors();
+            ContextualRepliesColors = new ContextualRepliesColors.ContextualRepliesColors();
             ContextualRepliesColors.ButtonColors.Normal.Background = Color.FromArgb(0, 21, 43);
             ContextualRepliesColors.ButtonColors.Normal.Foreground = Color.FromArgb(255, 244, 176);
             ContextualRepliesColors.ButtonColors.Normal.Border = Color.FromArgb(185, 200, 214);

@@ -515,7 +515,7 @@ namespace RenriVel.Common.UI.Themes
             // This must run after every CheckBoxColors state has been filled in, because it reads
             // from that object. Moving it above the check box block would give the toggle whatever
             // values the states held before they were set here.
-            this.ToggleColors.ReadFromCheckBoxColors(this.CheckBoxColors);
+            ((CustomToggleColors)this.ToggleColors).ReadFromCheckBoxColors(this.CheckBoxColors);
 
             //Other colors
             this.ShowMainFormVerticalSplitterLines = true;
