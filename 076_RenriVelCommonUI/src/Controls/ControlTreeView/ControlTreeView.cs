@@ -383,6 +383,20 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 			return new Rectangle(0, node.Bounds.Top, ClientSize.Width, node.Bounds.Height);
 		}
 
+		/// <summary>
+		/// Whether <paramref name="node"/> is shown (its parents are expanded) and its row lies at
+		/// least partly in the visible client area.
+		/// </summary>
+		internal bool isNodeVisible(TreeNode node)
+		{
+			return visibleNodes.Contains(node) && RowBoundsForNode(node).IntersectsWith(ClientRectangle);
+		}
+
+		protected override System.Windows.Automation.Provider.IRawElementProviderSimple? GetUIAutomationProvider()
+		{
+			return new Automation.ControlTreeViewAutomationProvider(this);
+		}
+
 		public TreeNode? GetNodeAtPoint(Point point)
 		{
 			foreach (TreeNode node in visibleNodes)

@@ -22,7 +22,7 @@ public class TreeNodeAutomationProvider : IRawElementProviderFragment, IRawEleme
     {
         get
         {
-            Rectangle nodeBounds = root.Owner.getRowBoundsForNode(node);
+            Rectangle nodeBounds = root.Owner.RowBoundsForNode(node);
             // Until the control has a window handle, PointToScreen cannot be used, so an empty
             // rectangle is reported instead of client coordinates.
             return (!root.Owner.IsHandleCreated
