@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Windows.Automation;
 using System.Windows.Automation.Provider;
 using RenriVel.Common.UI.Automation;
 
