@@ -1,5 +1,4 @@
 namespace RenriVel.Emoji;
-using RenriVel.Emoji.Internal;
 using RenriVel.Utils.Text;
 using System;
 using System.Globalization;
