@@ -59,11 +59,11 @@ namespace RenriVel.Common.UI.Themes.ToolStripColors
             // The existing instance is reused when it is already a CustomButtonColors, and
             // otherwise replaced. That way the stored object is always one that WriteXml can
             // serialize directly. A shared instance held elsewhere sees the new values too.
-            var buttonColors = ButtonColors ?? new CustomButtonColors();
+            var buttonColors = ButtonColors as CustomButtonColors ?? new CustomButtonColors();
             buttonColors.ReadFrom(other.ButtonColors);
             ButtonColors = buttonColors;
 
-            var highlightedButtonColros = HighlightedButtonColors ?? new CustomButtonColors();
+            var highlightedButtonColros = HighlightedButtonColors as CustomButtonColors ?? new CustomButtonColors();
             highlightedButtonColros.ReadFrom(other.HighlightedButtonColors);
             HighlightedButtonColors = highlightedButtonColros;
 
@@ -126,7 +126,7 @@ namespace RenriVel.Common.UI.Themes.ToolStripColors
                             // The nested ReadXml consumes everything up to the matching end tag of
                             // ButtonColors. This outer loop then carries on with the next sibling,
                             // at the same depth it was reading before.
-                            var buttonColors = ButtonColors ?? new CustomButtonColors();
+                            var buttonColors = ButtonColors as CustomButtonColors ?? new CustomButtonColors();
                             buttonColors.ReadXml(reader);
                             ButtonColors = buttonColors;
                             break;
