@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
+{
+    /// <summary>
+    /// A container of <see cref="SwitchPanel"/>s that shows one of them at a time, filling the
+    /// switcher: the current panel. The first panel added becomes current; activating another
+    /// raises BeforePanelActivated (which can cancel) and AfterPanelActivated; removing the current
+    /// panel activates the first one left. Tab-style switchers derive from it and draw the panels'
+    /// headers.
+    /// </summary>
+    [Designer(typeof(ControlPanelSwitcherDesigner.ControlPanelSwitcherDesigner))]
+    public class ControlPanelSwitcher : UserControl
+    {
+        private SwitchPanel currentPanel;
+
+        public event EventHandler<PanelActivatingEventArgs> BeforePanelActivated;
+
+        public event EventHandler<PanelEventArgs> AfterPanelActivated;
+
+        public event EventHandler<PanelEventArgs> PanelAdded;
+
+        public event EventHandler<PanelEventArgs> PanelRemoved;
+
+        /// <summary>
+        /// The panels in the order they were added.
+        /// </summary>
+        [Browsable(false)]
+        public IEnumerable<SwitchPanel> Panels => Controls.OfType<SwitchPanel>();
+
+        /// <summary>
+        /// The panel shown; setting it activates that panel.
+        /// </summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public SwitchPanel CurrentPanel
+        {
+            get => currentPanel;
+            set => ActivatePanel(value);
+        }
+
+        /// <summary>
+        /// Shows <paramref name="panel"/> and hides the others, unless a BeforePanelActivated handler
+        /// cancels; returns whether the panel is now the current one.
+        /// </summary>
+        public bool ActivatePanel(SwitchPanel panel)
+        {
+            if (panel == currentPanel)
+                return true;
+
+            if (panel != null)
+            {
+                if (!Controls.Contains(panel))
+                    throw new ArgumentException("The panel is not in this switcher.", nameof(panel));
+
+                var activating = new PanelActivatingEventArgs(panel);
+                OnBeforePanelActivated(activating);
+                if (activating.Cancel)
+                    return false;
+            }
+
+            SuspendLayout();
+            try
+            {
+                currentPanel = panel;
+                foreach (SwitchPanel p in Panels)
+                {
+                    p.Visible = p == panel;
+                }
+            }
+            finally
+            {
+                ResumeLayout(true);
+            }
+
+            OnAfterPanelActivated(new PanelEventArgs(panel));
+            Invalidate();
+            return true;
+        }
+
+        public void AddPanel(SwitchPanel panel)
+        {
+            Controls.Add(panel);
+        }
+
+        public void RemovePanel(SwitchPanel panel)
+        {
+            Controls.Remove(panel);
+        }
+
+        protected virtual void OnBeforePanelActivated(PanelActivatingEventArgs e)
+        {
+            BeforePanelActivated?.Invoke(this, e);
+        }
+
+        protected virtual void OnAfterPanelActivated(PanelEventArgs e)
+        {
+            AfterPanelActivated?.Invoke(this, e);
+        }
+
+        protected virtual void OnPanelAdded(PanelEventArgs e)
+        {
+            PanelAdded?.Invoke(this, e);
+        }
+
+        protected virtual void OnPanelRemoved(PanelEventArgs e)
+        {
+            PanelRemoved?.Invoke(this, e);
+        }
+
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+
+            if (e.Control is SwitchPanel panel)
+            {
+                panel.Dock = DockStyle.Fill;
+                panel.Visible = currentPanel == null;
+                OnPanelAdded(new PanelEventArgs(panel));
+
+                if (currentPanel == null)
+                    ActivatePanel(panel);
+            }
+        }
+
+        protected override void OnControlRemoved(ControlEventArgs e)
+        {
+            base.OnControlRemoved(e);
+
+            if (e.Control is SwitchPanel panel)
+            {
+                if (panel == currentPanel)
+                {
+                    currentPanel = null;
+                    SwitchPanel next = Panels.FirstOrDefault();
+                    if (next != null)
+                        ActivatePanel(next);
+                    else
+                        OnAfterPanelActivated(new PanelEventArgs(null));
+                }
+
+                OnPanelRemoved(new PanelEventArgs(panel));
+            }
+        }
+    }
+}
