@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.Renderer;
+using CheckBoxRenderer = RenriVel.Common.UI.Controls.Renderer.CheckBoxRenderer;
 using RenriVel.Common.UI.Themes;
 
 namespace RenriVel.Common.UI

@@ -7,7 +7,7 @@ namespace RenriVel.Utils
     /// <summary>
     /// Colour helpers: the HTML form that theme files are written in (#RRGGBB, or #AARRGGBB when the
     /// colour is not opaque; an empty colour is an empty string) and read back from, ARGB comparison,
-    /// and dark/transparent tests.
+    /// dark/transparent tests and the YIQ contrast.
     /// </summary>
     public static class ColorExtensions
     {
@@ -50,6 +50,29 @@ namespace RenriVel.Utils
         public static bool IsDarkColor(this Color color)
         {
             return (color.R * 299 + color.G * 587 + color.B * 114) / 1000 < 128;
+        }
+
+        /// <summary>Fully transparent (alpha 0); an empty colour counts too.</summary>
+        public static bool IsTransparent(this Color color)
+        {
+            return color.A == 0;
+        }
+
+        /// <summary>
+        /// The YIQ brightness of the colour, 0 to 255 (weights 0.299, 0.587, 0.114).
+        /// </summary>
+        public static int GetYiqContrast(this Color color)
+        {
+            return (color.R * 299 + color.G * 587 + color.B * 114) / 1000;
+        }
+
+        /// <summary>
+        /// The YIQ-weighted distance of the colour from <paramref name="background"/>: 0 for the same
+        /// channels, 255 for black against white.
+        /// </summary>
+        public static int GetYiqContrast(this Color color, Color background)
+        {
+            return (Math.Abs(color.R - background.R) * 299 + Math.Abs(color.G - background.G) * 587 + Math.Abs(color.B - background.B) * 114) / 1000;
         }
 
         public static bool IsEmptyOrTransparent(this Color color)

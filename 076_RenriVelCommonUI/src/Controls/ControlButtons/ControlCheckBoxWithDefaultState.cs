@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using RenriVel.Common.UI.Themes;
 using RenriVel.Common.UI.Controls.Renderer;
+using CheckBoxRenderer = RenriVel.Common.UI.Controls.Renderer.CheckBoxRenderer;
 
 public class ControlCheckBoxWithDefaultState : ControlCheckBox
 {

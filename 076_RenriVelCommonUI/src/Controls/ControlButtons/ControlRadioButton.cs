@@ -8,6 +8,7 @@ using System.Windows.Forms.VisualStyles;
 
 using RenriVel.Common.UI.Themes;
 using RenriVel.Common.UI.Controls.Renderer;
+using RadioButtonRenderer = RenriVel.Common.UI.Controls.Renderer.RadioButtonRenderer;
 
 /// <summary>
 /// The kit's themed radio button: a <see cref="ControlButtonBase"/> that draws its glyph with

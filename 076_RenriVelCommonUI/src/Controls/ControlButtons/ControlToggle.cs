@@ -8,6 +8,7 @@ using System.Windows.Forms.VisualStyles;
 
 using RenriVel.Common.UI.Themes;
 using RenriVel.Common.UI.Controls.Renderer;
+using CheckBoxRenderer = RenriVel.Common.UI.Controls.Renderer.CheckBoxRenderer;
 
 /// <summary>
 /// The kit's themed on/off switch: a <see cref="ControlButtonBase"/> whose glyph is a rounded track
