@@ -43,16 +43,16 @@ public class TreeNodeAutomationProvider : IRawElementProviderFragment, IRawEleme
     [return: MarshalAs(UnmanagedType.IUnknown)]
     public object GetPatternProvider(int patternId)
     {
-        if (patternId == ExpandCollapsePatternIdentifiers.Pattern
-            || patternId == ScrollItemPatternIdentifiers.Pattern
-            || patternId == ValuePatternIdentifiers.Pattern
-            || patternId == SelectionItemPatternIdentifiers.Pattern)
+        if (patternId == ExpandCollapsePatternIdentifiers.Pattern.Id
+            || patternId == ScrollItemPatternIdentifiers.Pattern.Id
+            || patternId == ValuePatternIdentifiers.Pattern.Id
+            || patternId == SelectionItemPatternIdentifiers.Pattern.Id)
         {
             return this;
         }
         // Toggle is offered only when the control shows checkboxes, so clients do not see a check
         // state on a tree that has none.
-        if (root.Owner.ShowCheckboxes && patternId == TogglePatternIdentifiers.Pattern)
+        if (root.Owner.ShowCheckboxes && patternId == TogglePatternIdentifiers.Pattern.Id)
         {
             return this;
         }
@@ -69,7 +69,7 @@ public class TreeNodeAutomationProvider : IRawElementProviderFragment, IRawEleme
         {
             return node.Text;
         }
-        if (propertyId == AutomationElementIdentifiers.OutlineLevelProperty.Id)
+        if (propertyId == UiaElementPropertyIds.UIA_LevelPropertyId)
         {
             return node.Level;
         }
