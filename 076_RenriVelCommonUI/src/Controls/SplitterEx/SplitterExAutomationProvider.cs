@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using System.Windows.Automation;
 using System.Windows.Automation.Provider;
 
 using RenriVel.Common.UI.Automation;
@@ -13,7 +14,7 @@ public class SplitterExAutomationProvider(SplitterEx splitter) : UiaRootControlB
 	[return: MarshalAs(UnmanagedType.IUnknown)]
 	public override object? GetPatternProvider(int patternId)
 	{
-		if (patternId == UIA_ValuePatternId)
+		if (patternId == ValuePatternIdentifiers.Pattern.Id)
 		{
 			return this;
 		}

@@ -20,7 +20,7 @@ public class ContextMenuStripAutomationProvider : UiaSimpleControlBase<ContextMe
     }
 
     /// <inheritdoc />
-    public ContextMenuStripAutomationProvider(ContextMenuStrip contextMenu) : base(contextMenu, UIA_MenuControlTypeId) // 50009
+    public ContextMenuStripAutomationProvider(ContextMenuStrip contextMenu) : base(contextMenu, UiaControlTypeIds.UIA_MenuControlTypeId) // 50009
     {
     }
 }
