@@ -17,6 +17,52 @@ namespace RenriVel.Common.UI
     /// </summary>
     public static class CommonUIUtils
     {
+        /// <summary>The DPI of the display the control is on (96 at 100 %).</summary>
+        public static int GetDeviceDpi(this Control control) => control.DeviceDpi;
+
+        /// <summary>
+        /// Reads a ControlStyles flag of <paramref name="control"/> (GetStyle is protected).
+        /// </summary>
+        public static bool GetStyleUsingReflection(this Control control, ControlStyles flag)
+        {
+            var getStyle = typeof(Control).GetMethod("GetStyle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return (bool)getStyle.Invoke(control, new object[] { flag });
+        }
+
+        /// <summary>
+        /// The text without its mnemonic marks: a single '&amp;' is dropped, "&amp;&amp;" becomes
+        /// one '&amp;'.
+        /// </summary>
+        public static string RemoveMnemonic(this string text)
+        {
+            if (string.IsNullOrEmpty(text) || text.IndexOf('&') < 0)
+                return text;
+
+            var sb = new System.Text.StringBuilder(text.Length);
+            for (int i = 0; i < text.Length; i++)
+            {
+                if (text[i] == '&')
+                {
+                    if (i + 1 < text.Length && text[i + 1] == '&')
+                    {
+                        sb.Append('&');
+                        i++;
+                    }
+                    continue;
+                }
+
+                sb.Append(text[i]);
+            }
+
+            return sb.ToString();
+        }
+
+        /// <summary>Ctrl+C or Ctrl+Insert.</summary>
+        public static bool IsCopy(this Keys keyData) => keyData == (Keys.Control | Keys.C) || keyData == (Keys.Control | Keys.Insert);
+
+        /// <summary>Ctrl+A.</summary>
+        public static bool IsSelectAll(this Keys keyData) => keyData == (Keys.Control | Keys.A);
+
         public static Keys ZoomInKeys => Keys.Control | Keys.Oemplus;
 
         public static Keys ZoomOutKeys => Keys.Control | Keys.OemMinus;

@@ -25,7 +25,7 @@ public static class NetworkPathUtils
     if (IsUncPath(path))
     {
       var segments = path[2..].Split('\\');
-      return "file://" + segments[0] + "/" + EscapeSegments(segments[1..]);
+      return "file://" + segments[0] + "/" + EscapeSegments(segments.Skip(1).ToArray());
     }
     else if (path.StartsWith('/'))
     {
@@ -38,7 +38,7 @@ public static class NetworkPathUtils
       var segments = path.Split('\\');
       // The drive segment stays unescaped so "C:" keeps its colon; escaping would turn it into
       // C%3A.
-      return "file:///" + segments[0] + "/" + EscapeSegments(segments[1..]);
+      return "file:///" + segments[0] + "/" + EscapeSegments(segments.Skip(1).ToArray());
     }
   }
 }

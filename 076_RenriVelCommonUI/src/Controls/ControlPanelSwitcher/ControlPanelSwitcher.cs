@@ -81,6 +81,16 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
             return true;
         }
 
+        /// <summary>
+        /// Activates the panel named <paramref name="name"/>; false when there is none or the
+        /// activation is cancelled.
+        /// </summary>
+        public bool ActivatePanel(string name)
+        {
+            SwitchPanel panel = Panels.FirstOrDefault(p => p.Name == name);
+            return panel != null && ActivatePanel(panel);
+        }
+
         public void AddPanel(SwitchPanel panel)
         {
             Controls.Add(panel);
