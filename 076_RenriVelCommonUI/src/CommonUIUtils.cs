@@ -17,9 +17,6 @@ namespace RenriVel.Common.UI
     /// </summary>
     public static class CommonUIUtils
     {
-        /// <summary>The DPI of the display the control is on (96 at 100 %).</summary>
-        public static int GetDeviceDpi(this Control control) => control.DeviceDpi;
-
         /// <summary>
         /// Reads a ControlStyles flag of <paramref name="control"/> (GetStyle is protected).
         /// </summary>
@@ -150,7 +147,7 @@ namespace RenriVel.Common.UI
             return new Size((int)Math.Round(size.Width * factor), (int)Math.Round(size.Height * factor));
         }
 
-        public static int GetDeviceDpi(Control control)
+        public static int GetDeviceDpi(this Control control)
         {
             return (int)Math.Round(96 * ScaleUtils.GetScaleFactor(control).Width);
         }
