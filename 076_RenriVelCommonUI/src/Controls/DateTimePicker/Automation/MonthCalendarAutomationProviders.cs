@@ -49,7 +49,7 @@ namespace RenriVel.Common.UI.Controls.DateTimePicker.Automation
         {
             get
             {
-                return Utils.ToUiaRect(Month.Grid.GetCellBounds(cellIndex).ToScreenRectangle(root.Owner));
+                return RenriVel.Common.UI.Automation.Utils.ToUiaRect(Month.Grid.GetCellBounds(cellIndex).ToScreenRectangle(root.Owner));
             }
         }
 
@@ -248,7 +248,7 @@ namespace RenriVel.Common.UI.Controls.DateTimePicker.Automation
         {
             get
             {
-                return Utils.ToUiaRect(GetBounds().ToScreenRectangle(root.Owner));
+                return RenriVel.Common.UI.Automation.Utils.ToUiaRect(GetBounds().ToScreenRectangle(root.Owner));
             }
         }
 
