@@ -29,7 +29,6 @@ using MethodInvoker = System.Windows.Forms.MethodInvoker;
 
 namespace HtmlEditorControl
 {
-	using Resources;
 	using WinApi;
 
 	public class HtmlEditorBrowser : CefWebBrowserEx
