@@ -55,6 +55,8 @@ namespace HtmlEditorControl
         /// <summary>The size in <see cref="RealSizeUnit"/>; 0 when the page gave none.</summary>
         public float RealSize { get; }
         public GraphicsUnit RealSizeUnit { get; }
+        /// <summary>The size in points (a pixel size counted at 96 pixels per inch).</summary>
+        public float RealSizePoint => RealSizeUnit == GraphicsUnit.Pixel ? RealSize * 72 / 96 : RealSize;
         public HtmlTextAlignment TextAlignment { get; }
         public HtmlTextDirection TextDirection { get; }
     }
