@@ -2,16 +2,11 @@ using System.Drawing;
 
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Themes.CalendarColors;
-using RenriVel.Common.UI.Themes.ContactsSelectorColors;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.ContextualRepliesColors;
 using RenriVel.Common.UI.Themes.DataGridColors;
 using RenriVel.Common.UI.Themes.ItemCardsColors;
-using RenriVel.Common.UI.Themes.Layout;
 using RenriVel.Common.UI.Themes.MonthCalendarColors;
-using RenriVel.Common.UI.Themes.ProgressBarColors;
-using RenriVel.Common.UI.Themes.ScrollbarsColors;
-using RenriVel.Common.UI.Themes.SlidersColors;
 using RenriVel.Common.UI.Themes.TabColors;
 using RenriVel.Common.UI.Themes.ToolStripColors;
 using RenriVel.Common.UI.Themes.TreeViewColors;
@@ -282,7 +277,7 @@ namespace RenriVel.Common.UI.Themes
             // constructor already holds. They work only if ButtonColors, DarkButtonColors and
             // their Normal and Hover members are non-null after construction, otherwise this
             // throws a NullReferenceException.
-            ContextualRepliesColors = new ContextualRepliesColors()
+            ContextualRepliesColors = new ContextualRepliesColors.ContextualRepliesColors()
             {
                 ButtonColors =
                 {
@@ -626,7 +621,7 @@ namespace RenriVel.Common.UI.Themes
             // The toggle palette is filled from CheckBoxColors, so it must follow the
             // CheckBoxColors assignment. Toggles then follow the check box states, including the
             // override sets.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
             ShowMainFormVerticalSplitterLines = true;
             ShowMainFormHorizontalTopLine = true;

@@ -2,7 +2,6 @@ using System.Drawing;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Themes.CalendarColors;
 using RenriVel.Common.UI.Themes.MonthCalendarColors;
-using RenriVel.Common.UI.Themes.TextBox;
 using RenriVel.Common.UI.Themes.TreeViewColors;
 
 namespace RenriVel.Common.UI.Themes
@@ -736,7 +735,7 @@ namespace RenriVel.Common.UI.Themes
             // stay below the CheckBoxColors block. Moving it above would read the palette before
             // this theme's values are set. Changing CheckBoxColors later in the constructor would
             // not reach the toggles unless this call is repeated.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors);
 
 
             ShowMainFormVerticalSplitterLines = true;

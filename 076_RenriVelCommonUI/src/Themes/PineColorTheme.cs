@@ -3,7 +3,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.ContextualRepliesColors;
 using RenriVel.Common.UI.Themes.DataGridColors;
-using RenriVel.Common.UI.Themes.ControlColors;
 using RenriVel.Common.UI.Themes.CalendarColors;
 using RenriVel.Common.UI.Themes.ItemCardsColors;
 using RenriVel.Common.UI.Themes.MonthCalendarColors;
@@ -644,7 +643,7 @@ namespace RenriVel.Common.UI.Themes
             ToggleColors = new CustomToggleColors();
             // Reads every check box state into the new toggle instance, so a change to the checked
             // or override check box colours also changes toggles.
-            ToggleColors.ReadFromCheckBoxColors(CheckBoxColors!);
+            ((CustomToggleColors)ToggleColors).ReadFromCheckBoxColors(CheckBoxColors!);
 
             ShowMainFormVerticalSplitterLines = true;
             ShowMainFormHorizontalTopLine = true;

@@ -1,4 +1,3 @@
-using RenriVel.Common.UI.RichTextBoxes;
 using RenriVel.Common.UI.Themes.ContextMenuStripColors;
 using RenriVel.Common.UI.Themes.DataGridColors;
 using RenriVel.Common.UI.Themes.ItemCardsColors;
@@ -1596,7 +1595,7 @@ public class SorbetColorTheme : StandardSerializableColorTheme
 
         #region Separator
 
-        ToolStripColors.SeparatorColor = Color.FromArgb(215, 219, 226);
+        ((CustomToolStripColors)ToolStripColors).SeparatorColor = Color.FromArgb(215, 219, 226);
 
         #endregion
 

@@ -19,22 +19,30 @@ namespace RenriVel.Common.UI.Themes.ToolStripColors
         /// </summary>
         /// <value>The toolbar button colors used to paint normal and pressed button.</value>
         [SerializeAsType(typeof(CustomButtonColors))]
-        public virtual IButtonColors ButtonColors { get; set; } = new CustomButtonColors();
+        public virtual CustomButtonColors ButtonColors { get; set; } = new CustomButtonColors();
 
         /// <summary>
         /// Gets or sets the toolbar button colors used to paint checked button.
         /// </summary>
         /// <value>The toolbar button colors use to paint highlighted button.</value>
         [SerializeAsType(typeof(CustomButtonColors))]
-        public virtual IButtonColors HighlightedButtonColors { get; set; } = new CustomButtonColors();
+        public virtual CustomButtonColors HighlightedButtonColors { get; set; } = new CustomButtonColors();
 
         /// <summary>
         /// Gets or sets the toolbar button colors used to paint an underlined button.
         /// </summary>
         /// <value>The toolbar button colors use to paint an underlined button.</value>
         [SerializeAsType(typeof(CustomUnderlinedButtonColors))]
-        public virtual IButtonUnderlinedColors UnderlinedButtonColors { get; set; }
+        public virtual CustomUnderlinedButtonColors UnderlinedButtonColors { get; set; }
             = new CustomUnderlinedButtonColors();
+
+        // The groups are typed as the concrete Custom classes so that themes can fill them with
+        // nested object initializers; the interface sees them through these.
+        IButtonColors IToolStripColors.ButtonColors => ButtonColors;
+
+        IButtonColors IToolStripColors.HighlightedButtonColors => HighlightedButtonColors;
+
+        IButtonUnderlinedColors IToolStripColors.UnderlinedButtonColors => UnderlinedButtonColors;
 
         /// <summary>
         /// Gets or sets the color of the separator - vertical line between two neighbour buttons.
