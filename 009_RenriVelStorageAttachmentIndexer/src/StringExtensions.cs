@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UniformTypeIdentifiers;
 
 namespace RenriVel.Storage.AttachmentIndexer;
 

@@ -45,8 +45,6 @@ using RenriVel.Protocols.SmarterMail;
 using RenriVel.Protocols.Slack;
 using RenriVel.Protocols.Smtp;
 using RenriVel.Security;
-using RenriVel.Settings.Client;
-using RenriVel.Settings.Client.Models;
 using RenriVel.Settings.Schema;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;

@@ -21,10 +21,8 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using RenriVel.Protocols.MSGraph.Functions;
 using RenriVel.Storage.Rule;
 using RenriVel.HtmlConversion;
-using RenriVel.Protocols.Gdata.Functions;
 using RenriVel.Storage.Application;
 using MatchType = RenriVel.Filters.UI.MatchType;
 

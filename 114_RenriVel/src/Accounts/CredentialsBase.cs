@@ -17,7 +17,6 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Collections;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Common;
-using RenriVel.Settings.Client;
 
 namespace RenriVel.Accounts
 {

@@ -1,6 +1,5 @@
 using RenriVel.Accounts.Mail;
 using RenriVel.Common;
-using RenriVel.Settings.Client;
 namespace RenriVel.Accounts;
 
 public interface IManagedConfigurationService

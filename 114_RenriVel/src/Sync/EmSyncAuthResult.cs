@@ -1,5 +1,4 @@
 using System;
-using RenriVel.Sync.Crypto;
 
 namespace RenriVel.Sync;
 

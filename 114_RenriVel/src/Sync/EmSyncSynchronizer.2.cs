@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Xml;
 using RenriVel.Accounts;
-using RenriVel.Protocols.EmSync;
 using RenriVel.Storage.Data;
 using RenriVel.Sync.Client.Generated.Models;
 using Microsoft.Extensions.Logging;

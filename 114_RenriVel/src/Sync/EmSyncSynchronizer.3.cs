@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using RenriVel.Accounts;
-using RenriVel.Protocols.EmSync;
 using RenriVel.Settings.Schema;
 using RenriVel.Sync.Client.Generated.Models;
 using Microsoft.Extensions.Logging;

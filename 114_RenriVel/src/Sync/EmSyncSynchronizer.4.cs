@@ -1,15 +1,12 @@
 using RenriVel.Accounts;
 using RenriVel.Collections;
 using RenriVel.Contact;
-using RenriVel.Protocols.EmSync;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
-using RenriVel.Storage.Common;
 using RenriVel.Storage.Data;
 using RenriVel.Sync.Client.Generated;
 using RenriVel.Sync.Client.Generated.Models;
-using RenriVel.Utils.Encryption;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;

@@ -10,7 +10,6 @@ using System.Linq;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
-using RenriVel.Protocols.EmSync;
 
 namespace RenriVel.Sync
 {

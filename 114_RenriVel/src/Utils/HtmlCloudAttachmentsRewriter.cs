@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using RenriVel.Attachments;
 using RenriVel.HtmlOperations;
-using RenriVel.Protocols.CloudStorage.Resources;
 using Sgml;
 using System.Xml;
 

@@ -1,4 +1,3 @@
-using RenriVel.Contacts;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;

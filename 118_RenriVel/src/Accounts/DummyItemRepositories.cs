@@ -1,6 +1,5 @@
 using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Backup;
-using RenriVel.Storage.Classification.Data;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.IM.Data;
@@ -8,7 +7,6 @@ using RenriVel.Storage.IndexedAttachment.Data;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Note.Data;
 using RenriVel.Storage.Schedule.Data;
-using RenriVel.Storage.Settings.Data;
 using System.Threading;
 
 namespace RenriVel.Accounts;

@@ -1,9 +1,5 @@
 using RenriVel.Accounts;
-using RenriVel.Network;
-using RenriVel.Contacts;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Notes;
-using RenriVel.Tasks;
 using RenriVel.Utils;
 using RenriVel.Sync.Client.Generated.Models;
 

@@ -1,6 +1,4 @@
 using System;
-using RenriVel.Storage.Application.Notes;
-using RenriVel.Storage.Collections;
 
 namespace RenriVel.Sync
 {

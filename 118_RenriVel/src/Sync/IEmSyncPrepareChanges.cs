@@ -1,19 +1,12 @@
-using RenriVel.Storage.Application.Notes;
 using RenriVel.Utils.Text;
-using RenriVel.Storage.CoreConfig;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Accounts;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Synchronization.MisoSync;
 using RenriVel.Storage.Application.Template;
 using System.IO.Compression;
 using RenriVel.Utils;
-using RenriVel.Utils.Generators;
-using RenriVel.IO;
-using RenriVel.Storage.Proxy;
-using RenriVel.Accounts.Authentication;
 using RenriVel.Sync.Client.Generated.Models;
 
 namespace RenriVel.Sync

@@ -5,15 +5,10 @@ using RenriVel.Accounts;
 using RenriVel.Utils;
 using RenriVel.Storage.Application.IM;
 using RenriVel.Utils.Text;
-using RenriVel.Storage.Collections;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Settings;
-using RenriVel.Storage.Collections.Tags;
-using RenriVel.Storage.Proxy;
-using RenriVel.Storage.Tags;
 using System.Security.Cryptography;
-using RenriVel.Accounts.Authentication;
 using RenriVel.Sync.Client.Generated.Models;
 
 namespace RenriVel.Sync

@@ -3,16 +3,10 @@ using RenriVel.Accounts;
 using RenriVel.Utils.Text;
 using RenriVel.Utils;
 using RenriVel.Attachments;
-using RenriVel.Proxies;
-using RenriVel.Storage.CoreConfig;
 using RenriVel.Storage.Task;
-using RenriVel.Storage.Application.Notes;
-using RenriVel.Storage.Collections;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Settings;
-using RenriVel.Storage.Tags;
-using RenriVel.Storage.Proxy;
 using RenriVel.Commands;
 using RenriVel.Sync.Client.Generated.Models;
 

@@ -1,10 +1,7 @@
-using RenriVel.Abstractions.Contact;
 using RenriVel.Accounts;
-using RenriVel.Avatar.Providers;
 using RenriVel.Mobile.Utils;
 using RenriVel.Settings;
 using RenriVel.Utils;
-using SkiaSharp;
 using System.Diagnostics.CodeAnalysis;
 
 namespace RenriVel.Avatar;

@@ -6,7 +6,6 @@ using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Schedule.Query;
-using RenriVel.Storage.Text.Data;
 using RenriVel.Storage.TimeZone.Data;
 using RenriVel.Streams;
 using RenriVel.Utils.Text;

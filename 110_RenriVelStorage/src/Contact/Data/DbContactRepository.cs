@@ -2,13 +2,8 @@ namespace RenriVel.Storage.Contact.Data;
 
 using System.ComponentModel;
 using Collections;
-using HtmlConversion.Data;
 using Mail.Data;
 using Microsoft.Data.Sqlite;
-using MimeTypes.Data;
-using Protocols.Mail;
-using Protocols.Metadata;
-using Security.Mail.Data;
 using Storage.Data;
 using VObject;
 using static Help.HelpId;

@@ -1,9 +1,7 @@
 using System.Collections.Concurrent;
 using RenriVel.Accounts.Rules;
 using RenriVel.Filters.Sieve;
-using RenriVel.Protocols.Imap.Responses;
 using RenriVel.Storage.Application;
-using RenriVel.Utils.Tasks;
 
 namespace RenriVel.Filters.UserRules
 {

@@ -1,5 +1,4 @@
 using Foundation;
-using RenriVel.Abstractions.Utils;
 using RenriVel.Accounts;
 using RenriVel.Attachments;
 using RenriVel.Mail;

@@ -1,4 +1,3 @@
-using RenriVel.Cryptography;
 using RenriVel.Protocols.AI.zaltaVikService;
 using RenriVel.Security;
 using RenriVel.Settings;

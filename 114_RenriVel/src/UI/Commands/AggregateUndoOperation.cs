@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using RenriVel.UI.UndoManager;
-using RenriVel.Storage.Application.Contacts;
 
 namespace RenriVel.UI.Commands
 {

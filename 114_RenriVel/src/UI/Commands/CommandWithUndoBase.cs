@@ -1,9 +1,5 @@
-using RenriVel.Common.Data.Database;
 using RenriVel.UI.UndoManager;
 using System;
-using RenriVel.Contact.BusinessObjects;
-using RenriVel.Contact.BusinessObjects.Service;
-using RenriVel.Env.SQLite;
 using System.Threading;
 
 namespace RenriVel.UI.Commands

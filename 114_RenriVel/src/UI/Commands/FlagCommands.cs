@@ -1,7 +1,6 @@
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.UI.UI.Common;
 using RenriVel.UI.UndoManager;
 using System;
 using System.Collections.Generic;

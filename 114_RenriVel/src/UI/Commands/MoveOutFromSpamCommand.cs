@@ -1,5 +1,4 @@
 using RenriVel.UI.UndoManager;
-using RenriVel.UtilityClasses;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +8,6 @@ using System.Threading;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Accounts;
 using RenriVel.Accounts.Rules;
-using RenriVel.Storage.Application.Contacts;
 using RenriVel.Filters.UserRules;
 using RenriVel.Storage.Rule;
 

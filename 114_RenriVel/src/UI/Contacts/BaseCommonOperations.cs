@@ -5,14 +5,11 @@ using System.Linq;
 using System.Text;
 using RenriVel.Accounts;
 using RenriVel.Contact;
-using RenriVel.Contact.Converters;
 using RenriVel.Utils;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.Storage.Application.Folders;
 using RenriVel.Storage.Contact.Data;
-using RenriVel.UI.Collections;
 using System.Threading.Tasks;
 
 namespace RenriVel.UI.Contacts

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Application.Message.Im;
 
 namespace RenriVel.UI.MailDetail;
 

@@ -1,11 +1,8 @@
-using RenriVel.Accounts.ContactStorage;
 using RenriVel.Commands;
 using RenriVel.HtmlOperations;
 using RenriVel.Mail.Classification;
 using RenriVel.Mail.Classification.Query;
-using RenriVel.Mail.Threading;
 using RenriVel.Resources;
-using RenriVel.Resources.Classification;
 using RenriVel.Resources.Schedule;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Imip;

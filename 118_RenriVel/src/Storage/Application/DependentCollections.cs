@@ -3,7 +3,6 @@ namespace RenriVel.Storage.Application;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenriVel.Auxiliary.Extensions;
 using RenriVel.Collections;
 using RenriVel.Storage;
 

@@ -1,8 +1,6 @@
-using RenriVel.Mobile.Resources.UI;
 using RenriVel.Mobile.UI.Navigation;
 using RenriVel.Mobile.UI.Pages;
 using RenriVel.Resources;
-using RenriVel.UI.Accounts.AutoDiscover;
 
 namespace RenriVel.Accounts.AutoDiscover;
 

@@ -7,7 +7,6 @@ using RenriVel.Schedule.Itip;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.TimeZone;
-using RenriVel.Schedule.TimeZone.WindowsTimeZone;
 using RenriVel.Settings;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;

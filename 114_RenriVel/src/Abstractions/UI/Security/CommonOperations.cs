@@ -21,7 +21,6 @@ using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
 using RenriVel.UI.Mail;
 using RenriVel.UI.Security;
-using RenriVel.UI.Validation;
 using Microsoft.Extensions.Logging;
 using Org.BouncyCastle.Bcpg.OpenPgp;
 using Org.BouncyCastle.Security;

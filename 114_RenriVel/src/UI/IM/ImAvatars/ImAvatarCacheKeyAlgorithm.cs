@@ -4,7 +4,6 @@ using System.Text;
 using System.Text.Json;
 using System.Security.Cryptography;
 using BigInteger = System.Numerics.BigInteger;
-using RenriVel.UI.Avatars;
 
 namespace RenriVel.UI.IM.ImAvatars
 {

@@ -1,6 +1,5 @@
 using RenriVel.Security;
 using RenriVel.Settings;
-using RenriVel.UI.Avatars;
 using System;
 using System.Buffers;
 using System.Collections.Generic;

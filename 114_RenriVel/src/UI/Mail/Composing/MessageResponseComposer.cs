@@ -11,13 +11,11 @@ using RenriVel.HtmlOperations;
 using RenriVel.Mail;
 using RenriVel.Security;
 using RenriVel.Settings;
-using RenriVel.Storage.Application.Signature;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Streams;
 using RenriVel.UI.Security;
 using RenriVel.Utils;
-using RenriVel.Utils.Parallelization;
 using RenriVel.Utils.Text;
 
 #nullable enable

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using ConfigStorage.Crypto;
 using RenriVel.Settings;
 
 namespace RenriVel.UI.Mail.Composing

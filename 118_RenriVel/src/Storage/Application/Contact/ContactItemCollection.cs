@@ -1,16 +1,11 @@
 using RenriVel.Collections;
 using RenriVel.Contact;
 using RenriVel.Resources.Storage;
-using RenriVel.Settings.Contact;
 using RenriVel.Storage.Application.Attachment;
-using RenriVel.Storage.Application.Attachment.Exceptions;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Contact.Data;
-using RenriVel.Storage.Contact.Dto;
-using RenriVel.Storage.Contact.Entities;
 using RenriVel.Storage.Contact.Query;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Exceptions;
 using RenriVel.Storage.Query;
 using System;
 using System.Collections.Generic;

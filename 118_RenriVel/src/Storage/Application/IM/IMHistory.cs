@@ -8,7 +8,6 @@ using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.IM.Data;
-using RenriVel.Storage.IM.Query;
 using RenriVel.Storage.Query;
 
 namespace RenriVel.Storage.Application.IM;

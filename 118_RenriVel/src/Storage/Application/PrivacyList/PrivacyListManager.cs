@@ -5,7 +5,6 @@ namespace RenriVel.Storage.Application.PrivacyList
     using RenriVel.Storage;
     using RenriVel.Storage.Data;
     using RenriVel.Storage.IM.Data;
-    using RenriVel.Storage.IM.Query;
     using RenriVel.Storage.Query;
     using System;
     using System.Collections.Generic;

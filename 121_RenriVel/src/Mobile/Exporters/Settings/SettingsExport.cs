@@ -19,7 +19,6 @@ using RenriVel.Protocols.CalDav;
 using RenriVel.Protocols.IceWarp.Chat;
 
 using RenriVel.Mobile;
-using RenriVel.Common.UI.FormsCompat;
 
 namespace RenriVel.Mobile.Exporters.Settings;
 

@@ -1,6 +1,5 @@
 using RenriVel.Accounts;
 using RenriVel.Categories;
-using RenriVel.Mobile.Resources.UI;
 using RenriVel.Storage.Application;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.UI.Categories;
