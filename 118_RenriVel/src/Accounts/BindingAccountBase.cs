@@ -332,6 +332,8 @@ namespace RenriVel.Accounts
 
         public BindingAccountConfiguration BindingConfiguration => config;
 
+        IBindingAccountConfiguration IBindingAccount.BindingConfiguration => config;
+
         /// <summary>
         /// Repositories are closed before they are deleted. The marker files are deleted first and
         /// on a best-effort basis, so a failure there does not prevent the repository deletion.

@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using RenriVel.Collections;
+using RenriVel.Mail;
+
+namespace RenriVel.Accounts;
+
+/// <summary>
+/// Configuration of an account that owns a mail identity (address, aliases, automatic Bcc, default
+/// folders) and binds the configurations of its sub-accounts.
+/// </summary>
+public abstract class BindingAccountConfiguration : AccountConfiguration, IBindingAccountConfiguration
+{
+    private MailAddress emailAddress = new MailAddress(string.Empty, string.Empty);
+    private MailAddress[] aliases = Array.Empty<MailAddress>();
+    private bool useAliasesFromSubaccounts = true;
+    private MailAddress[] autoBcc = Array.Empty<MailAddress>();
+    private string? defaultSchedulingFolderPath;
+    private string? defaultTaskFolderPath;
+    private string? defaultContactFolderPath;
+    private AuthenticationSource authentication;
+    private readonly IBindableList<IAccountConfiguration> accountConfigurations = new BindableList<IAccountConfiguration>();
+
+    /// <summary>Used by the JSON serializer.</summary>
+    protected BindingAccountConfiguration()
+    { }
+
+    protected BindingAccountConfiguration(string accountName, string personName, string address, AuthenticationSource authentication, CredentialsConfiguration credentials, bool enabled, int priority)
+        : base(accountName, credentials, enabled, priority)
+    {
+        emailAddress = new MailAddress(personName, address);
+        this.authentication = authentication;
+    }
+
+    public MailAddress EmailAddress
+    {
+        get => emailAddress;
+        set { emailAddress = value; OnPropertyChanged(nameof(EmailAddress)); }
+    }
+
+    public MailAddress[] Aliases
+    {
+        get => aliases ?? Array.Empty<MailAddress>();
+        set { aliases = value; OnPropertyChanged(nameof(Aliases)); }
+    }
+
+    public bool UseAliasesFromSubaccounts
+    {
+        get => useAliasesFromSubaccounts;
+        set { useAliasesFromSubaccounts = value; OnPropertyChanged(nameof(UseAliasesFromSubaccounts)); }
+    }
+
+    public MailAddress[] AutoBcc
+    {
+        get => autoBcc ?? Array.Empty<MailAddress>();
+        set { autoBcc = value; OnPropertyChanged(nameof(AutoBcc)); }
+    }
+
+    public string? DefaultSchedulingFolderPath
+    {
+        get => defaultSchedulingFolderPath;
+        set { defaultSchedulingFolderPath = value; OnPropertyChanged(nameof(DefaultSchedulingFolderPath)); }
+    }
+
+    public string? DefaultTaskFolderPath
+    {
+        get => defaultTaskFolderPath;
+        set { defaultTaskFolderPath = value; OnPropertyChanged(nameof(DefaultTaskFolderPath)); }
+    }
+
+    public string? DefaultContactFolderPath
+    {
+        get => defaultContactFolderPath;
+        set { defaultContactFolderPath = value; OnPropertyChanged(nameof(DefaultContactFolderPath)); }
+    }
+
+    public AuthenticationSource Authentication
+    {
+        get => authentication;
+        set { authentication = value; OnPropertyChanged(nameof(Authentication)); }
+    }
+
+    /// <summary>
+    /// The configurations of the bound sub-accounts; they are added and removed through the list.
+    /// </summary>
+    public IBindableList<IAccountConfiguration> AccountConfigurations => accountConfigurations;
+
+    /// <summary>
+    /// A binding account offers what its sub-accounts offer together.
+    /// </summary>
+    public override AccountType AccountType => accountConfigurations.Aggregate((AccountType)0, (type, configuration) => type | configuration.AccountType);
+}
