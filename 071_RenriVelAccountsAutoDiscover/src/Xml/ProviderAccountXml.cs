@@ -3,6 +3,7 @@ using System.Xml;
 using System.Linq;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using static RenriVel.Accounts.AutoDiscover.XmlProvider;
 
 namespace RenriVel.Accounts.AutoDiscover.Xml
 {

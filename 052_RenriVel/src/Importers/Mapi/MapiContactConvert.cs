@@ -8,7 +8,7 @@ using Convert = System.Convert;
 
 namespace RenriVel.Importers.Mapi
 	{
-	public static class MapiContactConvert
+	internal static class MapiContactConvert
 		{
 		public static RenriVel.Contact.IContact ToContact(IEnumerable<MapiProperty> record)
 			{

@@ -6,7 +6,6 @@ using Mail.Data;
 using Microsoft.Data.Sqlite;
 using Storage.Data;
 using VObject;
-using static Help.HelpId;
 
 /// <summary>
 /// A <see cref="DbItemRepository{T}"/> of <see cref="IContactRepositoryItem"/>.
