@@ -13,7 +13,7 @@ public class CopyToFolderMailNotificationAction : FolderMailNotificationAction
 	{
 	}
 
-	public override ActionType? ActionType => QuickActions.ActionType.Copy;
+	public override ActionType? ActionType => QuickActions.ActionType.CopyToFolder;
 
 	public override string Name => "CopyToFolder";
 

@@ -13,7 +13,7 @@ public class MoveToFolderMailNotificationAction : FolderMailNotificationAction
 	{
 	}
 
-	public override ActionType? ActionType => QuickActions.ActionType.Move;
+	public override ActionType? ActionType => QuickActions.ActionType.MoveToFolder;
 
 	public override string Name => "MoveToFolder";
 
