@@ -28,7 +28,7 @@ using RenriVel.Storage.Data;
 
 namespace RenriVel.Accounts
 {
-    public class Credentials
+    public class Credentials : ICredentials
     {
         private readonly VolatileAccountData volatileData;
         private string username;

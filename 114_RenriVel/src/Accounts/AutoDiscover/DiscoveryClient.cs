@@ -12,7 +12,7 @@ namespace RenriVel.Accounts.AutoDiscover
     using System.Threading;
     using System.Threading.Tasks;
     using System.Xml.Serialization;
-    using XmlProviderAutodiscover;
+    using static XmlProviderAutodiscover;
 
     /// <summary>
     /// Sends one autodiscover request per call and maps every outcome, including transport

@@ -4,7 +4,7 @@ using System;
 using System.Net;
 
 using RenriVel.Mail;
-using XmlProviderAutodiscover;
+using static RenriVel.Accounts.AutoDiscover.XmlProviderAutodiscover;
 
 namespace RenriVel.Accounts.AutoDiscover
 {
