@@ -1,3 +1,5 @@
+using RenriVel.UI.Contacts;
+
 namespace RenriVel.Storage.Query.TextConversion;
 
 /// <summary>
@@ -6,7 +8,7 @@ namespace RenriVel.Storage.Query.TextConversion;
 public class DummySuggestionProvider : ISuggestionProvider
 {
     public Application.Folder? SuggestionFolder { get; }
-    public Contact.ContactType? SuggestionsContactType { get; }
+    public RenriVel.Contact.ContactType? SuggestionsContactType { get; }
 
     /// <summary>
     /// As an iterator, it returns an empty sequence and never inspects its arguments.
