@@ -51,7 +51,7 @@ public static partial class CommonOperations
 
         scheduleObject.SetStartAndEndLocal(DateTimeUtils.DateTimeSafeAddTimeSpan(scheduleObject.StartLocal, timeDiff), DateTimeUtils.DateTimeSafeAddTimeSpan(scheduleObject.EndLocal, timeDiff));
     }
-    public static Dictionary<IOnlineMeetingProvider, string> GetOnlineMeetingProvidersForFolder(OnlineMeetingManager.IOnlineMeetingManager onlineMeetingManager, Folder folder)
+    public static Dictionary<IOnlineMeetingProvider, string> GetOnlineMeetingProvidersForFolder(Protocols.OnlineMeeting.OnlineMeetingManager.IOnlineMeetingManager onlineMeetingManager, Folder folder)
     {
         var result = new Dictionary<IOnlineMeetingProvider, string>();
         if (folder == null)
@@ -319,7 +319,7 @@ public static partial class CommonOperations
             var removed = recurringItem.Folder.GetItems<TItem>().Remove(recurringItem);
         }
     }
-    public static ICommandWithUndo? CreateRemoveCommand<TItem>(Settings.Settings settings, ILongOperationService longOperationService, IList<TItem> toremove, Folder folder, out Action? removeAction) where TItem : Item<TItem, IScheduleRepositoryItem>, IItemCreation<TItem, IScheduleRepositoryItem>, IScheduleObject, IPersistentIdProviderForUndo, new()
+    public static RenriVel.UI.Commands.ICommandWithUndo? CreateRemoveCommand<TItem>(Settings.Settings settings, ILongOperationService longOperationService, IList<TItem> toremove, Folder folder, out Action? removeAction) where TItem : Item<TItem, IScheduleRepositoryItem>, IItemCreation<TItem, IScheduleRepositoryItem>, IScheduleObject, IPersistentIdProviderForUndo, new()
     {
         removeAction = null;
 
