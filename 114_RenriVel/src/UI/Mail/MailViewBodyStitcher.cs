@@ -144,7 +144,7 @@ internal static class MailViewBodyStitcher {
 		public override void Flush() {
 			throw new IOException();
 		}
-		public override int Read(Span<byte> buffer) {
+		public int Read(Span<byte> buffer) {
 			return GetContentStream().Read(buffer);
 		}
 		public override int Read(byte[] buffer, int offset, int count) {
@@ -155,7 +155,7 @@ internal static class MailViewBodyStitcher {
 			// Returns -1 at end of stream, as Stream.ReadByte requires.
 			return Read(buffer) == 0 ? -1 : buffer[0];
 		}
-		public override ValueTask<int> ReadAsync(Memory<byte> buffer, CancellationToken cancellationToken = default) {
+		public ValueTask<int> ReadAsync(Memory<byte> buffer, CancellationToken cancellationToken = default) {
 			// Once composed, the content is in memory and can be read synchronously without
 			// awaiting.
 			if (contentStream != null)
