@@ -8,6 +8,7 @@ using RenriVel.Utils.Buffers;
 using RenriVel.Mail;
 using static RenriVel.Mail.MailComposer;
 using RenriVel.Streams;
+using RenriVel.HtmlOperations;
 using RenriVel.UI;
 
 namespace RenriVel.Utils;

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using RenriVel.HtmlOperations;
 using RenriVel.UI;
 using RenriVel.Mail;
 

@@ -8,6 +8,8 @@ using System.Threading.Tasks;
 
 namespace RenriVel.UI.Attachments
 {
+    using Mail = RenriVel.Mail;
+
     /// <summary>
     /// Extension methods for loading a mail's attachments.
     /// </summary>

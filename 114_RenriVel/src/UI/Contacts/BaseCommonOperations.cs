@@ -84,7 +84,7 @@ namespace RenriVel.UI.Contacts
 		/// Builds the display name in the order set by ContactFileAsType; an unknown setting leaves
 		/// all parts empty and falls back to the company name, or an empty string if that is null.
 		/// </summary>
-		public static string ComposeAlias(ContactName name, string companyName, Settings.Settings settings)
+		public static string ComposeAlias(RenriVel.Contact.ContactName name, string companyName, Settings.Settings settings)
 		{
 			var fileAs = settings.ContactFileAsType;
 
