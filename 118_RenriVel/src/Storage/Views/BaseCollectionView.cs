@@ -819,6 +819,8 @@ namespace RenriVel.Storage.Views
 
         public bool IsReadOnly { get { return true; } }
 
+        public IList AsNonGeneric() => new NonGenericListAdapter<TItem>(this);
+
         public bool Remove(TItem item)
         {
             throw new NotSupportedException();

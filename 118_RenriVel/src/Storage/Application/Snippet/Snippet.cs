@@ -170,7 +170,7 @@ namespace RenriVel.Storage.Application.Snippet
 			string body, string styles,
 			string? account = null, string? alias = null, string? serverName = null, string? serverId = null,
 			long version = 0,
-			DataSource dataSource = DataSource.User)
+			DataSource dataSource = DataSource.Local)
 			: this(Guid.CreateVersion7(), type, name, priority, allowEdit, body, styles, account, alias,
 				serverName, serverId, version, dataSource)
 		{
@@ -189,7 +189,7 @@ namespace RenriVel.Storage.Application.Snippet
 			string? alias = null,
 			string? serverName = null, string? serverId = null,
 			long version = 0,
-			DataSource dataSource = DataSource.User)
+			DataSource dataSource = DataSource.Local)
 		{
 			DataObject = new SnippetRepositoryItem(
 				guid,

@@ -390,20 +390,20 @@ namespace RenriVel.Storage.Application.Template
 		}
 		public Template Clone()
 		{
-			// The clone gets a new UniqueId, priority 0, editing allowed and DataSource.None, and
+			// The clone gets a new UniqueId, priority 0, editing allowed and DataSource.Unknown, and
 			// keeps the version, so it becomes a separate entity and not a copy of the stored row.
-			return new Template(Name, 0, true, Body, Styles, To, Cc, Bcc, Subject, FontFamily, FontSize, FontIsBold, FontIsItalic, TextColor, BackgroundColor, BackgroundImage, ((long?)Version).GetValueOrDefault(), AllAttachments, DataSource.None);
+			return new Template(Name, 0, true, Body, Styles, To, Cc, Bcc, Subject, FontFamily, FontSize, FontIsBold, FontIsItalic, TextColor, BackgroundColor, BackgroundImage, ((long?)Version).GetValueOrDefault(), AllAttachments, DataSource.Unknown);
 		}
 
 		/// <summary>
 		/// Guid.CreateVersion7 yields time-ordered ids, so templates created later sort after
 		/// earlier ones by UniqueId.
 		/// </summary>
-		public Template(string name, int priority, bool allowEdit, string body, string styles, string to, string cc, string bcc, string subject, string fontFamily, int fontSize, bool fontIsBold, bool fontIsItalic, Color? textColor, Color? backgroundColor, string backgroundImage, long version, IEnumerable<IAttachment> attachments, DataSource dataSource = DataSource.None) : this(Guid.CreateVersion7(), name, priority, allowEdit, body, styles, to, cc, bcc, subject, fontFamily, fontSize, fontIsBold, fontIsItalic, textColor, backgroundColor, backgroundImage, version, attachments, dataSource)
+		public Template(string name, int priority, bool allowEdit, string body, string styles, string to, string cc, string bcc, string subject, string fontFamily, int fontSize, bool fontIsBold, bool fontIsItalic, Color? textColor, Color? backgroundColor, string backgroundImage, long version, IEnumerable<IAttachment> attachments, DataSource dataSource = DataSource.Unknown) : this(Guid.CreateVersion7(), name, priority, allowEdit, body, styles, to, cc, bcc, subject, fontFamily, fontSize, fontIsBold, fontIsItalic, textColor, backgroundColor, backgroundImage, version, attachments, dataSource)
 		{
 		}
 
-		public Template(Guid uniqueId, string name, int priority, bool allowEdit, string body, string styles, string to, string cc, string bcc, string subject, string fontFamily, int fontSize, bool fontIsBold, bool fontIsItalic, Color? textColor, Color? backgroundColor, string backgroundImage, long version, IEnumerable<IAttachment> attachments, DataSource dataSource = DataSource.None)
+		public Template(Guid uniqueId, string name, int priority, bool allowEdit, string body, string styles, string to, string cc, string bcc, string subject, string fontFamily, int fontSize, bool fontIsBold, bool fontIsItalic, Color? textColor, Color? backgroundColor, string backgroundImage, long version, IEnumerable<IAttachment> attachments, DataSource dataSource = DataSource.Unknown)
 		{
 			// Attachments are built without an Oid because none exists until the repository stores
 			// the item.
