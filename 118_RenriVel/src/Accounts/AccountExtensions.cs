@@ -527,11 +527,6 @@ namespace RenriVel.Accounts
     public interface IInteractionController
     {
         /// <summary>
-        /// A single completed task shared by every call, returning null to mean no limits.
-        /// </summary>
-        private static readonly Task<(int, QueryCondition?)[]?> deafultNumberOfMessagesToKeep = Task.FromResult<(int, QueryCondition?)[]?>((null));
-
-        /// <summary>
         /// Gets the name of the application. Application name has to be unique across other RenriVel SDK clients.
         /// </summary>
         string ApplicationName { get; }
