@@ -7,6 +7,7 @@ using RenriVel.Accounts;
 using RenriVel.Protocols.DravaNor;
 using RenriVel.Sync.Client.Generated;
 using RenriVel.Sync.Client.Generated.Models;
+using RenriVel.Sync.Crypto;
 using Microsoft.Kiota.Abstractions.Serialization;
 using Microsoft.Kiota.Http.HttpClientLibrary;
 using Microsoft.Extensions.Logging;

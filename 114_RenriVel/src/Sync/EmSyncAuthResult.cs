@@ -1,4 +1,5 @@
 using System;
+using RenriVel.Sync.Crypto;
 
 namespace RenriVel.Sync;
 

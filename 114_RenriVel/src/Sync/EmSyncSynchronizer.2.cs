@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Xml;
 using RenriVel.Accounts;
+using RenriVel.Protocols.EmSync;
 using RenriVel.Storage.Data;
 using RenriVel.Sync.Client.Generated.Models;
 using Microsoft.Extensions.Logging;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using RenriVel.Accounts;
+using RenriVel.Protocols.EmSync;
 using RenriVel.Settings.Schema;
 using RenriVel.Sync.Client.Generated.Models;
 using Microsoft.Extensions.Logging;

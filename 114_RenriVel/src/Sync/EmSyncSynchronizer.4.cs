@@ -1,6 +1,7 @@
 using RenriVel.Accounts;
 using RenriVel.Collections;
 using RenriVel.Contact;
+using RenriVel.Protocols.EmSync;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;

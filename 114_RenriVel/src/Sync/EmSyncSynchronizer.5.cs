@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using RenriVel.Accounts;
 using RenriVel.Collections;
+using RenriVel.Protocols.EmSync;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Snippet;

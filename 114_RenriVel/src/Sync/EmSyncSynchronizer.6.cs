@@ -11,6 +11,7 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Snippet.Data;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.VObject;
+using RenriVel.Protocols.EmSync;
 using SignatureType = RenriVel.Security.Certificates.SignatureType;
 using Timer = RenriVel.Commands.Timer;
 

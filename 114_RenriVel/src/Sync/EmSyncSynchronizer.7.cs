@@ -10,6 +10,7 @@ using System.Linq;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
+using RenriVel.Protocols.EmSync;
 
 namespace RenriVel.Sync
 {

@@ -10,6 +10,7 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Authentication;
 using RenriVel.HtmlConversion;
 using RenriVel.Settings;
+using RenriVel.Protocols.EmSync;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;

@@ -2,6 +2,7 @@ namespace RenriVel.Sync;
 
 using System.Xml;
 using System.Xml.Linq;
+using RenriVel.Protocols.EmSync;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.Settings;

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using RenriVel.Accounts;
 using RenriVel.Mail;
 using RenriVel.Settings;
+using RenriVel.Protocols.EmSync;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Sync.Client.Generated.Models;

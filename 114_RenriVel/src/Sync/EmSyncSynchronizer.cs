@@ -3,6 +3,8 @@ using RenriVel.Accounts;
 using RenriVel.Protocols.AirSync;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Snippet;
+using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.EmSync.Data;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Storage.Data;
 using RenriVel.Sync.Client;

@@ -1,5 +1,6 @@
 using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Backup;
+using RenriVel.Storage.Classification.Data;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.IM.Data;

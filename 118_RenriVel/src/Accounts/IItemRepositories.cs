@@ -7,6 +7,7 @@ using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Note.Data;
 using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.IndexedAttachment.Data;
+using RenriVel.Storage.Classification.Data;
 using RenriVel.Storage.IM.Data;
 
 namespace RenriVel.Accounts;

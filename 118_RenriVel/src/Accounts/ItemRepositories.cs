@@ -9,6 +9,7 @@ using RenriVel.Storage.Attachment;
 using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Backup;
 using RenriVel.Storage.Contact.Data;
+using RenriVel.Storage.Classification.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Event.Data;
 using RenriVel.Storage.IM.Data;

@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using RenriVel.Accounts;
 using RenriVel.Filters.UserRules;
+using RenriVel.Protocols.EmSync;
 using RenriVel.Utils.Text;
 
 namespace RenriVel.UI.Operations
