@@ -1,6 +1,6 @@
 using RenriVel.QuickActions;
 using RenriVel.QuickActions.Resources;
-using RenriVel.Reminders;
+using static RenriVel.Reminders.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
