@@ -80,11 +80,11 @@ namespace RenriVel.Settings
         #endregion
 
         private readonly Settings settings;
-        private readonly RenriVel.Settings.Client.ServerSettingsBase serverSettings;
+        private readonly RenriVel.Settings.ServerSettingsBase serverSettings;
         private readonly AccountManager accountManager;
         private readonly CategoryManager categoryManager;
         private readonly MailFilterManager mailFilterManager;
-        private readonly RenriVel.UI.Mail.BaseSnippetList snippets;
+        private readonly RenriVel.Storage.Application.Snippet.BaseSnippetList snippets;
         private readonly RenriVel.Storage.Application.Template.TemplateList templates;
         private readonly SecurityManager securityManager;
         private KeysConverter keysConverter;
@@ -103,7 +103,7 @@ namespace RenriVel.Settings
             CategoryManager categoryManager,
             MailFilterManager mailFilterManager,
             BaseSnippetList snippets,
-            TemplateList templates,
+            RenriVel.Storage.Application.Template.TemplateList templates,
             SecurityManager securityManager)
         {
             this.settings = settings;

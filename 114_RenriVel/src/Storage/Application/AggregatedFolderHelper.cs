@@ -153,5 +153,7 @@ namespace RenriVel.Storage.Application
         void ISearchViewProvider.UpdateViewProvider(IViewProvider viewProvider, Folder searchFolder) => ((AggregatedViewProvider)viewProvider).ClearAndAdd(searchFolder);
 
         Folder? ISearchViewProvider.ResolvePath(string folderPath) => accountManager.GetFolder(folderPath);
+
+        IAccountWithFolder? ISearchViewProvider.ResolveAccount(string accountId) => AccountUtils.GetAccountWithFolderById(accountManager, accountId);
     }
 }
