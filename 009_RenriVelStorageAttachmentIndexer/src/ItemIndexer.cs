@@ -5,12 +5,15 @@ using System.IO;
 using System.IO.MemoryMappedFiles;
 using System.Runtime.InteropServices;
 using System.Text;
+using CoreFoundation;
 using Foundation;
 using RenriVel.HtmlConversion;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.VObject;
 using RenriVel.VObject.Properties;
+using PdfKit;
+using UniformTypeIdentifiers;
 
 namespace RenriVel.Storage.AttachmentIndexer;
 

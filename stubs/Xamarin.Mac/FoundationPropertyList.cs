@@ -68,6 +68,13 @@ namespace Foundation
 
         public static NSData FromArray(byte[] buffer) => new NSData((byte[])buffer.Clone());
 
+        public static NSData FromStream(System.IO.Stream stream)
+        {
+            using var buffer = new System.IO.MemoryStream();
+            stream.CopyTo(buffer);
+            return new NSData(buffer.ToArray());
+        }
+
         public nuint Length => (nuint)this.bytes.Length;
 
         public byte[] ToArray() => (byte[])this.bytes.Clone();
