@@ -8,9 +8,9 @@ namespace RenriVel.BinaryAccountConfiguration
     public class AccountConfigurationDeserializationContext
     {
         private readonly SecurityProfiles securityProfiles;
-        private IDictionary<Guid, SigningEncryptionPreset> signingEncryptionPresets;
+        private IDictionary<Guid, Dto.SigningEncryptionPreset> signingEncryptionPresets;
 
-        public IDictionary<Guid, SigningEncryptionPreset> SigningEncryptionPresets
+        public IDictionary<Guid, Dto.SigningEncryptionPreset> SigningEncryptionPresets
         {
             // Presets are read from securityProfiles on first access only and then cached.
             get => signingEncryptionPresets ??= securityProfiles.ReadPresets();
