@@ -119,5 +119,5 @@ public static class AIService
 		return AICache.BuildSummaryKey(messageIds);
 	}
 
-	private static readonly ConcurrentDictionary<string, Lazy<Task<zaltaVikService.AnalyzeEmailResponse?>>> pendingEmailAnalyses = new();
+	private static readonly ConcurrentDictionary<string, Lazy<Task<global::RenriVel.Protocols.AI.zaltaVikService.AnalyzeEmailResponse?>>> pendingEmailAnalyses = new();
 }

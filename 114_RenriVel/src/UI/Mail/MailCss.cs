@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
+using RenriVel.UI.Web;
 
 namespace RenriVel.UI.Mail;
 
