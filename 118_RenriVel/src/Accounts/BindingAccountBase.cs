@@ -1,27 +1,14 @@
-using RenriVel.Accounts.Arguments;
-using RenriVel.Accounts.Attachments;
-using RenriVel.Accounts.Initialization;
-using RenriVel.Accounts.Initialization.NewInitializer;
-using RenriVel.Accounts.InteractionControllers;
 using RenriVel.Accounts.Mail;
-using RenriVel.Accounts.SpecialFolders;
-using RenriVel.Accounts.Tags;
 using RenriVel.Collections;
 using RenriVel.Commands;
-using RenriVel.Commands.Contact;
-using RenriVel.Commands.IM;
-using RenriVel.Commands.Schedule;
 using RenriVel.Mail;
 using RenriVel.Resources;
 using RenriVel.Resources.Schedule;
 using RenriVel.Resources.Storage;
-using RenriVel.Resources.Storage.Application.Text;
 using RenriVel.Schedule;
-using RenriVel.Schedule.Calendar;
 using RenriVel.Schedule.Event;
 using RenriVel.Schedule.Freebusy;
 using RenriVel.Schedule.Itip;
-using RenriVel.Schedule.Request;
 using RenriVel.Schedule.Task;
 using RenriVel.Settings;
 using RenriVel.Storage;
@@ -31,12 +18,10 @@ using RenriVel.Storage.Application.IM;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Attachment;
-using RenriVel.Storage.Conversation.Storage;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
-using RenriVel.Storage.ReadPositions;
 using RenriVel.Storage.Synchronization;
 using RenriVel.UI.InAppNotifications;
 using System;
@@ -346,6 +331,8 @@ namespace RenriVel.Accounts
         public IAccountConfiguration Configuration => config;
 
         public BindingAccountConfiguration BindingConfiguration => config;
+
+        IBindingAccountConfiguration IBindingAccount.BindingConfiguration => config;
 
         /// <summary>
         /// Repositories are closed before they are deleted. The marker files are deleted first and

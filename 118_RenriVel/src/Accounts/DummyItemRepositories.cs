@@ -8,7 +8,6 @@ using RenriVel.Storage.IndexedAttachment.Data;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Note.Data;
 using RenriVel.Storage.Schedule.Data;
-using RenriVel.Storage.Settings.Data;
 using System.Threading;
 
 namespace RenriVel.Accounts;
