@@ -6,16 +6,11 @@ namespace RenriVel.Protocols.CalDav
     using Accounts;
     using Accounts.AccessControl;
     using Accounts.OnlineMeeting;
-    using AddressLookup;
     using Attachments;
-    using AutoDiscovery.CalDav;
     using Commands;
-    using Connector;
     using Contact;
-    using Data;
     using Mail;
     using Note;
-    using OnlineMeeting.ZaltaVex;
     using ProtocolCommands;
     using Protocols.Common;
     using Schedule;

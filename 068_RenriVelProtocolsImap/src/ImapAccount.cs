@@ -12,7 +12,6 @@ using RenriVel.Protocols.Imap.Resources;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Classification.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;

@@ -16,11 +16,6 @@ using RenriVel.Protocols.Common;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
-using RenriVel.Storage.Identity;
-using RenriVel.Storage.Messages;
-using RenriVel.Storage.Messages.Search;
-using RenriVel.Storage.Serialization;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Utils.Text;
 

@@ -3,7 +3,6 @@ using RenriVel.Accounts.Quota;
 using RenriVel.Imap.Base;
 using RenriVel.Logging;
 
-using RenriVel.Protocols.Logging;
 using RenriVel.Protocols.Common;
 
 using RenriVel.Protocols.Imap.Resources;

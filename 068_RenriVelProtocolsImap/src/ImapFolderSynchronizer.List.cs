@@ -4,7 +4,6 @@ using RenriVel.Imap.Base;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.Imap.Resources;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Folders;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;

@@ -4,7 +4,6 @@ using RenriVel.Mail;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Mail;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 #nullable enable
 using RenriVel.Authentication;
-using RenriVel.Cloud;
 using RenriVel.Collections;
 using RenriVel.Imap.Base;
-using RenriVel.IO;
 using RenriVel.Mail;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;

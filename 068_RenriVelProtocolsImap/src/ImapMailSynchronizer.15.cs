@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using RenriVel.Commands;
-using RenriVel.Protocols.Commands;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
@@ -13,11 +12,7 @@ using RenriVel.Utils.Text;
 using RenriVel.Imap;
 using RenriVel.Imap.Base;
 using RenriVel.Logging;
-using RenriVel.Storage.Application.Folders;
 using RenriVel.Storage.Mail;
-using RenriVel.Storage.Mail.Bodies;
-using RenriVel.Streams.Base;
-using RenriVel.Utils.Text.Buffers;
 
 namespace RenriVel.Protocols.Imap
 {

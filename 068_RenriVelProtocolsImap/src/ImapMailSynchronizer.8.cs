@@ -1,5 +1,4 @@
 using System.IO.Pipelines;
-using RenriVel.Application;
 using RenriVel.Utils.Text;
 using RenriVel.Utils.Threading;
 using RenriVel.Imap.Base;
@@ -17,7 +16,6 @@ using Command = RenriVel.Imap.Base.Command;
 using RenriVel.Logging;
 using RenriVel.Protocols.Common;
 using static RenriVel.Protocols.Imap.ImapAccount;
-using RenriVel.Mail.Headers;
 using RenriVel.Streams;
 
 namespace RenriVel.Protocols.Imap

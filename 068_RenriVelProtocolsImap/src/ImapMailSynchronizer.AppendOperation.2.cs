@@ -20,8 +20,6 @@ namespace RenriVel.Protocols.Imap
     using Storage.Mail.Data;
     using Storage.Application;
     using Storage.Data;
-    using Storage.Mail.Extensions;
-    using Storage.Folders;
     using Storage.Synchronization;
 
     partial class ImapMailSynchronizer

@@ -15,7 +15,6 @@ using RenriVel.Protocols;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Synchronization;

@@ -1,6 +1,5 @@
 using RenriVel.Attachments;
 using RenriVel.Filters;
-using RenriVel.Filters.Rules;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Schedule;
@@ -9,7 +8,6 @@ using RenriVel.Schedule.Event;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application.Event;
-using RenriVel.Storage.Folders;
 using RenriVel.Utils.Text;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using RenriVel.Accounts;
-using RenriVel.Import.Pst.ContactTranslate;
 using RenriVel.Import.Pst.Dto;
 using RenriVel.Import.Pst.Rule;
 using RenriVel.Logging;

@@ -1,6 +1,5 @@
 using RenriVel.Logging;
 using RenriVel.VObject;
-using RenriVel.VObject.Helper;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -19,7 +19,6 @@ using RenriVel.Streams;
 using RenriVel.Protocols.CalDav;
 using RenriVel.Protocols.Common;
 using RenriVel.Schedule;
-using RenriVel.Storage.Folders;
 
 namespace RenriVel.Protocols.CalDav.ProtocolCommands;
 

@@ -16,7 +16,6 @@ using RenriVel.Accounts;
 using RenriVel.Commands;
 using RenriVel.Mail;
 using RenriVel.Protocols.Common;
-using RenriVel.Protocols.MDaemon.Classes;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;

@@ -7,7 +7,6 @@ using RenriVel.Commands;
 using RenriVel.Protocols.AirSync.Protocol;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.Resources.Protocols;
-using RenriVel.Protocols.Resources.Protocols.CalDav;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
-using RenriVel.Protocols.Properties;
 using System.Threading;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
@@ -10,7 +9,6 @@ using RenriVel.Commands;
 using System.Xml;
 using System.IO;
 using RenriVel.Mail;
-using RenriVel.Storage.Folders;
 using RenriVel.Collections;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Protocols.CalDav.ProtocolCommands;
@@ -26,17 +24,10 @@ using RenriVel.Schedule.TimeZone;
 using RenriVel.Schedule.Itip;
 using RenriVel.Schedule.Attendee;
 using RenriVel.VObject.CalendarProperties;
-using RenriVel.Storage.Holidays.Data;
-using RenriVel.Storage.Tasks.Data;
 using RenriVel.VObject.CalendarComponents;
 using RenriVel.Accounts.AccessControl;
-using RenriVel.Protocols.CalDav.SchedulingReports;
 using RenriVel.Schedule.Recurrence;
 using System.Text.RegularExpressions;
-using RenriVel.Mail.ICal;
-using RenriVel.Mail.Log;
-using RenriVel.Mail.MimeRfc2822.Part;
-using RenriVel.Mail.MimeRfc2822.Format;
 
 namespace RenriVel.Protocols.CalDav
 {

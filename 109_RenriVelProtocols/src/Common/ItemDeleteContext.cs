@@ -1,7 +1,6 @@
 using RenriVel.Commands;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Serialization;
 
 namespace RenriVel.Protocols.Common;
 

@@ -13,8 +13,6 @@ using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Classification;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
-using RenriVel.Storage.Folders.Data;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;

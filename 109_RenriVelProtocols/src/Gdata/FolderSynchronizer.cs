@@ -5,7 +5,6 @@ using RenriVel.Storage.Synchronization;
 using System.Threading;
 using Google.GData.Client;
 using RenriVel.Protocols.Resources;
-using RenriVel.Protocols.Resources.Protocols.CalDav;
 
 namespace RenriVel.Protocols.Gdata
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenriVel.Accounts;
-using RenriVel.Protocols.Properties;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.AddressBook;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Synchronization;
@@ -19,7 +17,6 @@ using RenriVel.Protocols.Common;
 using RenriVel.Schedule.Freebusy;
 using RenriVel.Commands;
 using RenriVel.Schedule.Itip;
-using RenriVel.Protocols.Resources.Schedule;
 
 namespace RenriVel.Protocols.Gdata
 {

@@ -6,7 +6,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Commands;
-using RenriVel.Threading;
 using RenriVel.Collections;
 using RenriVel.Protocols.Resources;
 

@@ -8,7 +8,6 @@ using jabber.protocol.client;
 using jabber.protocol.iq;
 using RenriVel.Commands;
 using RenriVel.IM;
-using RenriVel.Protocols.Garvovik;
 
 namespace RenriVel.Protocols.Jabber
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using RenriVel.Commands;
 using RenriVel.Importers.Mapi;
 using RenriVel.Protocols.Common;
-using RenriVel.Protocols.Common.Search;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 

@@ -9,7 +9,6 @@ using RenriVel.Protocols.Common;
 using RenriVel.Accounts;
 using RenriVel.Storage;
 using RenriVel.Commands;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Contact;
@@ -18,7 +17,6 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Contact;
 using System.Threading;
 using RenriVel.Storage.Attachment;
-using RenriVel.Threading;
 
 namespace RenriVel.Protocols.Pop3
 {

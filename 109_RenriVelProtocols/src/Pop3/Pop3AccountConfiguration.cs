@@ -1,7 +1,6 @@
 using System;
 
 using RenriVel.Accounts;
-using RenriVel.Accounts.Serialization;
 using RenriVel.Storage.Data;
 using System.ComponentModel;
 

@@ -13,7 +13,6 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.TableAdapters;
 using RenriVel.Storage.Query;
 using RenriVel.Protocols.Resources.Protocols;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Application;
 using RenriVel.Protocols.Common;
-using RenriVel.Storage.Storable;
 using RenriVel.Accounts;
 using RenriVel.VObject;
 using RenriVel.Storage.Synchronization;

@@ -10,7 +10,6 @@ using RenriVel.Schedule.Event;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.RepositoryUtils;
 using RenriVel.Commands;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Schedule.Data;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Storable;
 using RenriVel.Commands;
 using RenriVel.Storage.Data;
 using System.Threading;

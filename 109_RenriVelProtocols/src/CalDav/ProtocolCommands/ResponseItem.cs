@@ -5,7 +5,6 @@ namespace RenriVel.Protocols.CalDav.ProtocolCommands
     using System.Net;
     using System.Xml;
     using RenriVel.Collections;
-    using RenriVel.Storage.Folders;
 
     /// <summary>
     /// One response element of a multi-status: href, status, entity tag and the properties keyed by

@@ -1,5 +1,4 @@
 using System;
-using RenriVel.Storage.Calendars;
 
 namespace RenriVel.Protocols.CalDav.ProtocolCommands
 {

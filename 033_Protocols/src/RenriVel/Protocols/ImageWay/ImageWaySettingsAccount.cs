@@ -20,7 +20,6 @@ namespace RenriVel.Protocols.ImageWay
     using RenriVel.Commands;
     using RenriVel.Mail;
     using RenriVel.Protocols.Common;
-    using RenriVel.Protocols.ImageWay.Classes;
     using RenriVel.Storage.Data;
     using RenriVel.Sync;
 

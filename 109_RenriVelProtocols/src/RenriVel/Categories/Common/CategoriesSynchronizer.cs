@@ -19,7 +19,6 @@ using RenriVel.Storage.Category;
 using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Category.Query;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Query;
 
