@@ -1,7 +1,11 @@
 using System;
+using System.Linq;
+using System.Net.Http;
 using System.Threading;
 using Google.Apis.Kiota.Models;
+using RenriVel.Accounts;
 using RenriVel.Commands;
+using RenriVel.Storage.Application;
 using RenriVel.Protocols.CloudStorage;
 using Microsoft.Kiota.Abstractions;
 
@@ -63,6 +67,56 @@ namespace RenriVel.Protocols.Gdata
                 }
             }
             return false;
+        }
+        #endregion
+
+        #region Public Methods
+
+        /// <summary>
+        /// Runs the action; a 401 asks for credentials again and repeats it, a retryable error is
+        /// repeated at most twice with a growing wait, anything else becomes an OperationException.
+        /// </summary>
+        public override void Execute(WorkerStatus status)
+        {
+            int tryCounter = 0;
+
+            while (true)
+            {
+                try
+                {
+                    action(status, CancellationToken);
+                }
+                catch (HttpRequestException e)
+                {
+                    throw new ConnectionException(account, e.Message, e);
+                }
+                catch (GoogleApiException e)
+                {
+                    if (e.ResponseStatusCode == 401)
+                    {
+                        if (!account.Controller.ReacquireCredentials(account.Credentials, e.Message, CancellationToken))
+                        {
+                            throw new AbortedException("Authentication aborted");
+                        }
+                        continue;
+                    }
+
+                    if (ShouldRetry(e) && ++tryCounter < 3)
+                    {
+                        if (!CancellationToken.WaitHandle.WaitOne((1 << (tryCounter - 1)) * 1000 + new Random().Next(1000)))
+                        {
+                            continue;
+                        }
+                    }
+
+                    throw new OperationException(string.Format(errorString, new object[] { e.Message }.Concat(errorParams).ToArray()), e);
+                }
+                catch (Exception e) when (e is not CommandAbortedException and not AbortedException)
+                {
+                    throw new OperationException(string.Format(errorString, new object[] { e.Message }.Concat(errorParams).ToArray()), e);
+                }
+                break;
+            }
         }
         #endregion
 

@@ -255,7 +255,7 @@ internal sealed class LabelsSynchronizer : CategoriesSynchronizer
     }
 
     /// <inheritdoc />
-    protected override void OnServerItemsRenamed(IReadOnlyList<(CategoryItem item, ICategoryRepositoryItem repositoryItem)> renamedItems)
+    protected override void OnServerItemsRenamed(IReadOnlyList<(CategoryItem LocalItem, ICategoryRepositoryItem ServerItem)> renamedItems)
     {
         if (Account?.BindingAccount is { } bindingAccountInstance
             && bindingAccountInstance.Accounts.FirstOrDefault(a => a.Configuration.ProtocolName == "IMAP")

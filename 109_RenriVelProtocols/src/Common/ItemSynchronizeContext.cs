@@ -5,7 +5,7 @@ using RenriVel.Storage.Query;
 
 namespace RenriVel.Protocols.Common;
 
-public class ItemSynchronizeContext<TItem, TStorageItem>(WorkerStatus workerStatus, Folder folder) : ItemContext(folder), IItemSynchronizeContext<TItem>
+public class ItemSynchronizeContext<TItem, TStorageItem>(WorkerStatus workerStatus, Folder folder) : ItemContext(folder), IItemSynchronizeContext<TItem>, IDisposable
     where TItem : Item<TItem, TStorageItem>, IItemCreation<TItem, TStorageItem>, new()
     where TStorageItem : IRepositoryItemWithFolder, ICategorizableRepositoryItem
 {
@@ -52,6 +52,153 @@ public class ItemSynchronizeContext<TItem, TStorageItem>(WorkerStatus workerStat
 
         var itemsToRemove = Repository.Find(BooleanQuery.MatchAll(Folder.Query, query, new SyncFolderIdQuery(0UL)));
         Repository.Remove(itemsToRemove);
+    }
+
+    /// <summary>
+    /// Saves converted items in batches of at most 10, or sooner once a batch reaches 10 MB,
+    /// recording each item's version and oid in the maps.
+    /// </summary>
+    protected virtual void StoreItems(SynchronizationType synchronizationType, IEnumerable<TItem> newItems,
+        Dictionary<UniqueId, VersionId> uniqueIdToVersionId, Dictionary<UniqueId, ulong> uniqueIdToOid)
+    {
+        IItemCollection<TItem> items = Folder.GetItems<TItem>();
+        List<TItem> itemList = [];
+        long storageSize = 0;
+
+        foreach (TItem item in newItems)
+        {
+            itemList.Add(item);
+            if (item.DataObject.UniqueId is not null)
+            {
+                uniqueIdToVersionId[item.DataObject.UniqueId] = item.DataObject.VersionId;
+            }
+            storageSize += GetSize(item);
+
+            if (itemList.Count == 10 || storageSize >= 10 * 1024 * 1024)
+            {
+                StoreBatch(items, itemList, uniqueIdToOid);
+                storageSize = 0;
+            }
+        }
+
+        if (itemList.Count > 0)
+        {
+            StoreBatch(items, itemList, uniqueIdToOid);
+        }
+    }
+
+    /// <summary>
+    /// Oids are read only after AddRange, because the oid is assigned when the item is stored.
+    /// </summary>
+    private static void StoreBatch(IItemCollection<TItem> items, List<TItem> itemList, Dictionary<UniqueId, ulong> uniqueIdToOid)
+    {
+        items.AddRange(itemList);
+        foreach (TItem i in itemList)
+        {
+            if (i.DataObject.UniqueId is not null)
+            {
+                uniqueIdToOid[i.DataObject.UniqueId] = i.DataObject.Oid;
+            }
+        }
+        itemList.Clear();
+    }
+
+    /// <summary>
+    /// A full listing (Full or Slow) deletes every stored item it does not name; any other type
+    /// is a change list that only touches the ids it names. An item is changed when hasChanged
+    /// says so or, without hasChanged, when its version differs from the stored one.
+    /// </summary>
+    public void Synchronize<T>(SynchronizationType synchronizationType, IEnumerable<T> items,
+        Func<T, UniqueId> getUniqueId,
+        Func<T, VersionId> getVersionId,
+        Func<T, VersionId, bool> hasChanged,
+        Func<T, bool> isDeleted,
+        Func<IEnumerable<T>, IEnumerable<TItem>> convertItems,
+        Action<TItem, T> updateItem = null)
+    {
+        var (uidToVid, uidToOid) = RebuildCache();
+        bool fullListing = synchronizationType is SynchronizationType.Full or SynchronizationType.Slow;
+        HashSet<UniqueId> obsoleteItems = fullListing ? [.. uidToVid.Keys] : [];
+        HashSet<UniqueId> itemsToDelete = [];
+        List<T> itemsToStore = [];
+
+        foreach (T item in items)
+        {
+            UniqueId uniqueId = getUniqueId(item);
+            bool deleted = isDeleted != null && isDeleted(item);
+
+            if (uniqueId is null)
+            {
+                continue;
+            }
+
+            if (!uidToVid.TryGetValue(uniqueId, out VersionId versionId))
+            {
+                // A deletion for an item never stored locally needs no action.
+                if (!deleted)
+                {
+                    itemsToStore.Add(item);
+                }
+                continue;
+            }
+
+            obsoleteItems.Remove(uniqueId);
+
+            if (deleted)
+            {
+                itemsToDelete.Add(uniqueId);
+                continue;
+            }
+
+            bool changed = hasChanged != null ? hasChanged(item, versionId) : !Equals(getVersionId?.Invoke(item), versionId);
+            if (!changed)
+            {
+                continue;
+            }
+
+            // Without an update callback a changed item is replaced: the old copy is deleted and
+            // the new one stored.
+            if (updateItem == null || !uidToOid.TryGetValue(uniqueId, out ulong oid))
+            {
+                itemsToDelete.Add(uniqueId);
+                itemsToStore.Add(item);
+            }
+            else
+            {
+                // Wraps the stored record in a new item through TItem's (Folder, storage item)
+                // constructor so the callback can edit it in place.
+                updateItem((TItem)Activator.CreateInstance(typeof(TItem),
+                    System.Reflection.BindingFlags.CreateInstance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance,
+                    null, [Folder, Repository.FindByOid(oid)], null), item);
+                Progress++;
+            }
+        }
+
+        itemsToDelete.UnionWith(obsoleteItems);
+
+        // Deletions run before stores so a replaced item's old copy is gone before its new copy
+        // is added.
+        if (itemsToDelete.Count > 0)
+        {
+            RemoveItems(itemsToDelete, uidToVid, uidToOid);
+            Progress += itemsToDelete.Count;
+            FlushProgress();
+        }
+
+        if (itemsToStore.Count > 0)
+        {
+            // Conversion runs lazily in chunks of 10 as StoreItems enumerates, so progress moves
+            // as each chunk is converted.
+            StoreItems(synchronizationType, itemsToStore.Chunk(10).SelectMany(block =>
+            {
+                IEnumerable<TItem> newItems = convertItems(block);
+                Progress += block.Length;
+                FlushProgress();
+                return newItems;
+            }), uidToVid, uidToOid);
+        }
+
+        FlushProgress();
     }
 
     public int ItemCountEstimate

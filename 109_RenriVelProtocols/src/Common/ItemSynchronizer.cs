@@ -1266,6 +1266,119 @@ namespace RenriVel.Protocols.Common
         }
 
         /// <summary>
+        /// Indicates the items are about to be copied to the specified folder. A copy is a new
+        /// item on the server, so it drops the source's identifiers and flags, and Add or GoOnline
+        /// uploads it later.
+        /// </summary>
+        /// <param name="folder">The original folder of the item.</param>
+        /// <param name="items">The items being copied.</param>
+        /// <param name="targetFolder">The target of the copied items.</param>
+        public void PreCopy(Folder folder, IEnumerable<RepositoryItemPair<TStorageItem>> items, Folder targetFolder)
+        {
+            foreach (var pair in items)
+            {
+                pair.Item.SynchronizationFlags = 0;
+                pair.Item.UniqueId = null;
+                pair.Item.VersionId = null;
+            }
+        }
+
+        /// <summary>
+        /// Indicates the items were just moved to the specified folder; the move is carried out on
+        /// the server by a queued request.
+        /// </summary>
+        /// <param name="folder">The original folder of the items.</param>
+        /// <param name="items">The items that were moved.</param>
+        /// <param name="targetFolder">The target of the moved items.</param>
+        public void PostMove(Folder folder, IEnumerable<TStorageItem> items, Folder targetFolder)
+        {
+            // Moves made by this account's own queue are already done on the server.
+            if (ThreadSynchronizerContext.CurrentContext?.SkipSynchronizer == true)
+                return;
+
+            if (!SupportsMove || !ReferenceEquals(targetFolder.Account, account))
+                return;
+
+            var itemsToMove = items.Select(i => StorageItemToItem(folder, i)).ToList();
+            if (itemsToMove.Count > 0)
+                EnqueueMove(folder, itemsToMove, targetFolder);
+        }
+
+        /// <summary>
+        /// Indicates the items are being removed from the specified folder. Removals made by this
+        /// account's own queue are already done on the server; removals made by the user keep the
+        /// items marked deleted until the server delete ends.
+        /// </summary>
+        /// <param name="folder">The folder whose items are removed.</param>
+        /// <param name="items">The items being removed.</param>
+        /// <param name="completed">A function that is called after the operation has completed.</param>
+        public RemoveResult Remove(Folder folder, IEnumerable<TStorageItem> items, Action<CompletionEventArgs> completed)
+        {
+            var itemList = items.ToList();
+
+            // The pending-upload mark is cleared first, so a removed item is never uploaded again.
+            foreach (var item in itemList)
+                item.SynchronizationFlags = 0;
+            Repository.Modify(null, itemList, MODIFIED_SYNCFLAGS);
+
+            if (ThreadSynchronizerContext.CurrentContext?.SkipSynchronizer == true || IsReadOnly)
+            {
+                completed?.Invoke(CompletionEventArgs.Completed);
+                return RemoveResult.Removed;
+            }
+
+            VerifyCanRemoveItemsFromFolder(folder);
+
+            foreach (var item in itemList)
+                item.Flags |= ItemFlags.Deleted;
+            Repository.Modify(null, itemList, MODIFIED_FLAGS_ISDELETED);
+
+            EnqueueDelete(folder, itemList.Select(i => StorageItemToItem(folder, i)).ToList(), completed);
+            return RemoveResult.RemovePending;
+        }
+
+        /// <summary>
+        /// Indicates the items were modified. Only changes to fields other than the skipped ones
+        /// are uploaded; in a read-only account the other fields must be allowed.
+        /// </summary>
+        /// <param name="folder">The folder containing the items.</param>
+        /// <param name="items">The items being saved, plus their original state.</param>
+        /// <param name="fields">The fields that were modified.</param>
+        public void Modify(Folder folder, IEnumerable<RepositoryItemPair<TStorageItem>> items, IEnumerable<string> fields)
+        {
+            if (ThreadSynchronizerContext.CurrentContext?.SkipSynchronizer == true)
+                return;
+
+            var uploadFields = fields.Where(f => !skipUploadFields.Contains(f)).ToList();
+            if (uploadFields.Count == 0)
+                return;
+
+            var pairs = items.ToList();
+
+            if (IsReadOnly || folder.IsReadOnly)
+            {
+                var disallowedFields = uploadFields.Where(f => !allowForReadOnlyFields.Contains(f)).ToList();
+                if (disallowedFields.Count > 0 && !IsReadOnlyAccountModificationAllowed(folder, pairs, disallowedFields))
+                    throw new ReadOnlyAccountException(account, Protocols.Resources.Protocols.Common.UnableSaveItemToReadonlyFolder);
+                return;
+            }
+
+            var itemsToModify = pairs.Where(pair => IsItemModified(folder, pair, uploadFields)).Select(pair => pair.Item).ToList();
+            if (itemsToModify.Count == 0)
+                return;
+
+            // Bit 1 is saved before the upload starts, so if the upload fails or the program
+            // closes, GoOnline finds the item and uploads it again.
+            foreach (var item in itemsToModify)
+                item.SynchronizationFlags |= 1;
+            Repository.Modify(null, itemsToModify, MODIFIED_SYNCFLAGS);
+
+            var itemsToUpload = itemsToModify.Select(i => StorageItemToItem(folder, i)).Where(item => ShouldUpload(folder, item)).ToList();
+            if (itemsToUpload.Count > 0)
+                EnqueueUpload(folder, itemsToUpload);
+        }
+
+        /// <summary>
         /// Indicates the synchronizer should perform a move operation. The items are presumed to belong to the
         /// specified folder.
         /// </summary>

@@ -6,5 +6,12 @@ namespace RenriVel.Protocols.Common;
 public enum SynchronizationType
 {
     Slow,
-    Incremental
+    Incremental,
+    Full,
+    Normal,
+    Delta,
+    Partial,
+    New,
+    Remote,
+    Outgoing
 }

@@ -14,26 +14,35 @@ namespace RenriVel.Protocols.Common
 	/// <summary>
 	/// Item context for synchronizing.
 	/// </summary>
-	internal interface IItemSynchronizeContext<TItem> : IItemContext
+	public interface IItemSynchronizeContext<TItem> : IItemContext
 	{
 		/// <summary>
 		/// An estimate only, for progress reporting; the real count may differ.
 		/// </summary>
 		int ItemCountEstimate { get; set; }
 
+		int Progress { get; set; }
+
+		void FlushProgress();
+
+		void UpdateStatus(string caption, string detail);
+
+		void ReportException(Exception e);
+
 		/// <summary>
-		/// Slow compares all items through getUniqueId and hasChanged; new server items go through
-		/// convertItems and existing ones are refreshed through updateItem.
+		/// A full listing (Full, Slow) compares all items through getUniqueId and the version;
+		/// new server items go through convertItems and existing ones are refreshed through
+		/// updateItem.
 		/// </summary>
-		void Synchronize<T>(SynchronizationType synchronizationType, IEnumerable<T> items, Func<T, object> getUniqueId,
-			Func<T, object, bool> hasChanged, Func<T, bool> isDeleted, Func<IEnumerable<T>, IEnumerable<TItem>> convertItems,
-			Action<TItem, T> updateItem);
+		void Synchronize<T>(SynchronizationType synchronizationType, IEnumerable<T> items, Func<T, RenriVel.Storage.Data.UniqueId> getUniqueId,
+			Func<T, RenriVel.Storage.Data.VersionId> getVersionId, Func<T, RenriVel.Storage.Data.VersionId, bool> hasChanged, Func<T, bool> isDeleted,
+			Func<IEnumerable<T>, IEnumerable<TItem>> convertItems, Action<TItem, T> updateItem = null);
 	}
 
 	/// <summary>
 	/// Item context for uploading items from storage to server (e.g. appending emails).
 	/// </summary>
-	internal interface IItemUploadContext<TItem> : IItemContext
+	public interface IItemUploadContext<TItem> : IItemContext
 	{
 		/// <summary>
 		/// Commits item newly uploaded to the server.
@@ -52,7 +61,11 @@ namespace RenriVel.Protocols.Common
 		/// Marks item upload as failed.
 		/// </summary>
 		/// <param name="item"></param>
-		void Error(TItem item, string message, bool transient);
+		void Error(TItem item, string message, bool transient = false);
+
+		void SetUploadSize(TItem item, long size);
+
+		void ReportUploadProgress(TItem item, long processed);
 
 		/// <summary>
 		/// Parent and child links let uploads be ordered, so a parent is uploaded before its

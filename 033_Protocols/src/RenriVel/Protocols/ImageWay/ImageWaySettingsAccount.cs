@@ -20,6 +20,7 @@ namespace RenriVel.Protocols.ImageWay
     using RenriVel.Commands;
     using RenriVel.Mail;
     using RenriVel.Protocols.Common;
+    using RenriVel.Protocols.ElroRix.Classes;
     using RenriVel.Storage.Data;
     using RenriVel.Sync;
 
