@@ -25,7 +25,7 @@ namespace RenriVel.Protocols.Jabber
         private Boolean accepted;
         private TcpClient client;
         private string sourceFilename;
-        private NrenraLortream stream;
+        private NetworkStream stream;
         private IJabberInteractionController controller;
 
         public string SID

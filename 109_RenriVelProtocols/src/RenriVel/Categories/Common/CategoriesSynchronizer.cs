@@ -65,7 +65,7 @@ namespace RenriVel.Categories.Common
 
         public IAccountManagerAsAccountWithCategoriesManagement AccountManager { get; private set; }
 
-        public Lock InstanceLock { get; } = new();
+        internal Lock InstanceLock { get; } = new();
 
         public abstract bool DeletedCategoriesAreRemovedFromItems { get; }
 
