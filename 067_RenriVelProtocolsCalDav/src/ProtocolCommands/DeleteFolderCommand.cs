@@ -1,12 +1,12 @@
 using System;
-using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Threading;
 
 namespace RenriVel.Protocols.CalDav.ProtocolCommands
 {
     /// <summary>
-    /// Sends a bodiless DELETE for the folder uri; logBody is not used.
+    /// Sends a bodiless DELETE for the folder uri.
     /// </summary>
     internal sealed class DeleteFolderCommand : ICommand
     {
@@ -25,29 +25,14 @@ namespace RenriVel.Protocols.CalDav.ProtocolCommands
             }
         }
 
-        public HttpWebResponse Execute(HttpWebRequest request,
-            CancellationToken cancellationToken, Action<string> logBody)
+        public void Prepare(HttpRequestMessage request)
         {
-            request.Method = "DELETE";
-
-            // process request and response
-            // abort request if operation is canceled
-            var task = request.BeginGetResponse(null, null);
-
-            // WaitAny returns index 1 only when the cancellation handle fires first; Abort then
-            // makes EndGetResponse below throw instead of blocking, so cancellation surfaces as an
-            // exception to the caller.
-            if (WaitHandle.WaitAny(new WaitHandle[] { task.AsyncWaitHandle,
-                cancellationToken.WaitHandle }) == 1)
-                request.Abort();
-
-            return (HttpWebResponse)request.EndGetResponse(task);
+            request.Method = HttpMethod.Delete;
         }
 
-        public IResponse CreateResponse(HttpWebResponse response,
-            Func<HttpWebResponse, Stream> getBody)
+        public IResponse CreateResponse(HttpResponseMessage response, CancellationToken cancellationToken)
         {
-            return new DeleteFolderResponse(response, getBody);
+            return new DeleteFolderResponse(response);
         }
     }
 
@@ -82,14 +67,14 @@ namespace RenriVel.Protocols.CalDav.ProtocolCommands
             }
         }
 
-        public DeleteFolderResponse(HttpWebResponse response, Func<HttpWebResponse, Stream> getBody)
+        public DeleteFolderResponse(HttpResponseMessage response)
         {
             statusCode = response.StatusCode;
-            statusMessage = response.StatusDescription;
+            statusMessage = response.ReasonPhrase ?? "";
 
-            // The body is never read, so the response is closed here to release the connection;
+            // The body is never read, so the response is disposed here to release the connection;
             // Dispose has nothing left to free.
-            response.Close();
+            response.Dispose();
         }
 
         public void Dispose()
