@@ -20,7 +20,6 @@ namespace RenriVel.Protocols.CalDav
     using Schedule.OnlineMeeting;
     using Storage.Application;
     using Storage.Application.Event;
-    using Storage.Application.Item;
     using Storage.Application.Task;
     using Storage.Attachment;
     using Storage.Contact;
@@ -1326,7 +1325,7 @@ namespace RenriVel.Protocols.CalDav
 
         public Schedule.Task.UnsupportedFields UnsupportedTaskFields => this.CalDavConfiguration.UnsupportedTaskFields;
 
-        public Contact.UnsupportedFields UnsupportedContactFields => this.CalDavConfiguration.UnsupportedContactFields;
+        public RenriVel.Contact.UnsupportedFields UnsupportedContactFields => this.CalDavConfiguration.UnsupportedContactFields;
 
         public RenriVel.Note.UnsupportedFields UnsupportedNoteFields => RenriVel.Note.UnsupportedFields.None;
 

@@ -14,7 +14,8 @@ namespace RenriVel.Protocols.CalDav;
 /// </summary>
 public sealed class CalDavAccountConfiguration : AccountConfiguration,
     IBindableAccountConfiguration,
-    IAccountConfigurationWithNotificationSettings
+    IAccountConfigurationWithNotificationSettings,
+    IClonableConfiguration
 {
     /// <summary>
     /// Parameterless constructor for deserialization: empty account name and host, enabled,
@@ -26,7 +27,7 @@ public sealed class CalDavAccountConfiguration : AccountConfiguration,
             CredentialsConfiguration.None,
             true,
             string.Empty,
-            CredentialsModelTypes.Password,
+            CredentialsModelTypes.UseAccountDefaults,
             new NotificationSettingCollection(),
             0)
     {
@@ -272,7 +273,7 @@ public sealed class CalDavAccountConfiguration : AccountConfiguration,
     }
 
     [JsonIgnore(Condition = JsonIgnoreCondition.Never)]
-    public Event.UnsupportedFields? UnsupportedEventFields { get; set; }
+    public RenriVel.Schedule.Event.UnsupportedFields? UnsupportedEventFields { get; set; }
 
     [JsonIgnore(Condition = JsonIgnoreCondition.Never)]
     public RenriVel.Schedule.Task.UnsupportedFields? UnsupportedTaskFields { get; set; }
