@@ -74,7 +74,7 @@ namespace RenriVel.Protocols.Common
         /// These accounts have no options page of their own: their settings are edited with the
         /// binding account's.
         /// </summary>
-        public virtual RenriVel.Settings.OptionsControl? CreateOptionsControl() => null;
+        public virtual RenriVel.Common.UI.OptionsControl? CreateOptionsControl() => null;
 
         /// <summary>Chooses the credentials the account works with; once until <see cref="Unload"/>.</summary>
         public virtual void Load()
