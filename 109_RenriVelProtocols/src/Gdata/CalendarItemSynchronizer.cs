@@ -430,6 +430,7 @@ namespace RenriVel.Protocols.Gdata
                             synchronizationType,
                             feed.Items,
                             e => e.Id,
+                            e => null,
                             (e, v) => !Object.Equals(e.Updated, v),
                             e => e.Status == "cancelled" && e.RecurringEventId == null,
                             e => EventsToItems(folder, e, feed.TimeZone)

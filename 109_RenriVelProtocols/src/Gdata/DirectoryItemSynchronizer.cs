@@ -125,6 +125,7 @@ namespace RenriVel.Protocols.Gdata
                         synchronizationType,
                         feed.Entries.Select(e => new Contact { AtomEntry = e }),
                         e => (e.ContactEntry.EditUri ?? e.ContactEntry.SelfUri).Content,
+                        e => e.ETag,
                         (e, v) => !Equals(e.ETag, v),
                         e => e.Deleted,
                         e => ContactsToItems(e, contactsRequest, cancellationToken)

@@ -36,6 +36,16 @@ namespace RenriVel.Protocols.WebCal
 			return new WebCalGenericCommand((WebCalAccount)account, action, cancellationToken, errorFormat, errorParams);
 		}
 
+		protected override void Delete(IItemDeleteContext<EventItem> deleteContext, Folder folder, System.Collections.Generic.IEnumerable<EventItem> items, CancellationToken cancellationToken)
+		{
+			throw new NotSupportedException();
+		}
+
+		protected override void Upload(IItemUploadContext<EventItem> uploadContext, Folder folder, System.Collections.Generic.IEnumerable<EventItem> items, CancellationToken cancellationToken)
+		{
+			throw new NotSupportedException();
+		}
+
 		protected override void Synchronize(IItemSynchronizeContext<EventItem> synchronizeContext, Folder folder, CancellationToken cancellationToken)
 		{
 			// The folder's unique id is the feed URL. The folder synchronizer's Create accepts
@@ -92,6 +102,7 @@ namespace RenriVel.Protocols.WebCal
 					where ((ScheduleComponent)c).Uid != null
 					select c,
 					c => ((TextProperty)c.Uid).Text,
+					c => null,
 					(c, v) => true,
 					c => false,
 					c => from e in c select new EventItem(new EventComposer(calendar, e), ((TextProperty)e.Uid).Text, ""),
