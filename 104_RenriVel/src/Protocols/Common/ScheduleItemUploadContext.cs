@@ -19,12 +19,12 @@ namespace RenriVel.Protocols.Common
     /// a parent series.
     /// </summary>
     class ScheduleItemUploadContext<TItem> : ItemUploadContext<TItem, IScheduleRepositoryItem> 
-        where TItem : ScheduleItem<TItem>, new()
+        where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
     {
         static ConstructorInfo itemConstructor;
 
-        public ScheduleItemUploadContext(Folder folder, IEnumerable<TItem> items)
-            : base(folder, items)
+        public ScheduleItemUploadContext(Commands.WorkerStatus workerStatus, Folder folder, IEnumerable<TItem> items)
+            : base(workerStatus, folder, items)
         {
             // A static field reset by every constructor; it holds the same constructor for a given
             // TItem, so reassigning it is harmless.
