@@ -13,7 +13,7 @@ using RenriVel.Storage.Data;
 
 namespace RenriVel.Protocols.Gdata
 {
-  internal class CalendarFolderSynchronizer : FolderSynchronizer
+  internal class CalendarFolderSynchronizer : Common.FolderSynchronizer
   {
     public CalendarFolderSynchronizer(GdataAccount account)
       : base(account, FolderType.Calendar)

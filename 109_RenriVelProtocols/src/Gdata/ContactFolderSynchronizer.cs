@@ -19,7 +19,7 @@ namespace RenriVel.Protocols.Gdata
 	/// <summary>
 	/// Synchronizes contact group folders of the Gdata account.
 	/// </summary>
-	internal class ContactFolderSynchronizer: FolderSynchronizer
+	internal class ContactFolderSynchronizer: Common.FolderSynchronizer
 	{
 		private static readonly string productName = "RenriVel.Protocols";
 

@@ -16,7 +16,7 @@ namespace RenriVel.Protocols.Gdata
     /// Maps the service's task lists onto local folders of type Task, using each list's id as the
     /// folder's unique id.
     /// </summary>
-    internal class TaskFolderSynchronizer : FolderSynchronizer
+    internal class TaskFolderSynchronizer : Common.FolderSynchronizer
     {
         public TaskFolderSynchronizer(GdataAccount account)
             : base(account, FolderType.Task)
