@@ -158,12 +158,22 @@ namespace Google.GData.Client
         }
     }
 
+    public interface IService
+    {
+    }
+
     public class AtomFeed
     {
-        public AtomFeed(Uri uriBase, Service service)
+        public AtomFeed(Uri uriBase, IService service)
         {
             Self = uriBase?.ToString();
-            Service = service;
+            Service = service as Service;
+        }
+
+        /// <summary>Creates an empty entry of the feed's kind.</summary>
+        public virtual AtomEntry CreateFeedEntry()
+        {
+            return new AtomEntry();
         }
 
         public List<AtomEntry> Entries { get; } = new List<AtomEntry>();
@@ -224,7 +234,7 @@ namespace Google.GData.Client
         public OAuth2Parameters Parameters { get; }
     }
 
-    public class Service
+    public class Service : IService
     {
         public Service(string serviceName, string applicationName)
         {
@@ -280,6 +290,53 @@ namespace Google.GData.Client
         public string OAuthUser { get; set; }
 
         public string OAuthDomain { get; set; }
+    }
+
+    /// <summary>The base of the typed entries (such as a contact) over an Atom entry.</summary>
+    public class Entry
+    {
+        private AtomEntry atomEntry;
+
+        public virtual AtomEntry AtomEntry
+        {
+            get => atomEntry ??= new AtomEntry();
+            set => atomEntry = value;
+        }
+    }
+
+    public class GDataCredentials
+    {
+        public GDataCredentials(string username, string password)
+        {
+            Username = username;
+            Password = password;
+        }
+
+        public string Username { get; }
+
+        public string Password { get; }
+    }
+
+    /// <summary>Signs requests with a ClientLogin token; ClientLogin is no longer served, so no token is ever obtained.</summary>
+    public class ClientLoginAuthenticator
+    {
+        public ClientLoginAuthenticator(string applicationName, string serviceName, GDataCredentials credentials)
+        {
+            ApplicationName = applicationName;
+            ServiceName = serviceName;
+            Credentials = credentials;
+        }
+
+        public string ApplicationName { get; }
+
+        public string ServiceName { get; }
+
+        public GDataCredentials Credentials { get; }
+
+        public void ApplyAuthenticationToRequest(System.Net.HttpWebRequest request)
+        {
+            throw new InvalidCredentialsException("Google ClientLogin is not available.");
+        }
     }
 
     /// <summary>A typed view of a feed.</summary>
@@ -465,12 +522,17 @@ namespace Google.GData.Contacts
 
     public class ContactsFeed : AtomFeed
     {
-        public ContactsFeed(Uri uriBase, Service service) : base(uriBase, service) { }
+        public ContactsFeed(Uri uriBase, IService service) : base(uriBase, service) { }
+
+        public override AtomEntry CreateFeedEntry()
+        {
+            return new ContactEntry();
+        }
     }
 
     public class GroupsFeed : AtomFeed
     {
-        public GroupsFeed(Uri uriBase, Service service) : base(uriBase, service) { }
+        public GroupsFeed(Uri uriBase, IService service) : base(uriBase, service) { }
     }
 
     public class GroupsQuery : FeedQuery
@@ -481,7 +543,7 @@ namespace Google.GData.Contacts
 
         public static string CreateGroupsUri(string userEmailAddress)
         {
-            return "https://www.google.com/m8/feeds/groups/" + Uri.EscapeDataString(userEmailAddress) + "/full";
+            return "https://www.google.com/m8/feeds/groups/" + System.Uri.EscapeDataString(userEmailAddress) + "/full";
         }
     }
 
@@ -491,7 +553,7 @@ namespace Google.GData.Contacts
 
         public static string CreateContactsUri(string userEmailAddress)
         {
-            return "https://www.google.com/m8/feeds/contacts/" + Uri.EscapeDataString(userEmailAddress) + "/full";
+            return "https://www.google.com/m8/feeds/contacts/" + System.Uri.EscapeDataString(userEmailAddress) + "/full";
         }
     }
 
@@ -513,11 +575,11 @@ namespace Google.Contacts
     using Google.GData.Extensions;
 
     /// <summary>A contact over its Atom entry.</summary>
-    public class Contact
+    public class Contact : Entry
     {
         private ContactEntry entry = new ContactEntry();
 
-        public AtomEntry AtomEntry
+        public override AtomEntry AtomEntry
         {
             get => entry;
             set => entry = value as ContactEntry ?? new ContactEntry { Id = value?.Id, Title = value?.Title ?? new AtomTextConstruct(), EditUri = value?.EditUri, SelfUri = value?.SelfUri, Etag = value?.Etag };
@@ -564,7 +626,16 @@ namespace Google.Contacts
 
         public ContactsService Service { get; protected set; }
 
-        public Feed<T> Get<T>(FeedQuery query) where T : new()
+        /// <summary>Applies the settings to the service.</summary>
+        protected void PrepareService()
+        {
+            if (Settings.OAuth2Parameters != null)
+            {
+                Service.RequestFactory = new GOAuth2RequestFactory("cp", Settings.Application, Settings.OAuth2Parameters);
+            }
+        }
+
+        public Feed<T> Get<T>(FeedQuery query) where T : Entry, new()
         {
             throw GDataRequestException.ServiceUnavailable();
         }
