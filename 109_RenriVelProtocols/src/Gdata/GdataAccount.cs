@@ -6,8 +6,6 @@ using RenriVel.Mail;
 using RenriVel.Protocols.Common;
 using RenriVel.Collections;
 using RenriVel.Storage.Synchronization;
-using RenriVel.Protocols.Properties;
-using RenriVel.Storage.Folders;
 
 namespace RenriVel.Protocols.Gdata
 {
