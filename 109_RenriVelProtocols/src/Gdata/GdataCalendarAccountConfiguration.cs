@@ -68,9 +68,9 @@ namespace RenriVel.Protocols.Gdata
         /// Each account gets its own controller from the factory and keeps this configuration
         /// object, so default ids it changes are stored here.
         /// </summary>
-        protected override IAccount CreateAccount(DataStore dataStore, IBindingAccount bindingAccount, IInteractionControllerFactory controllerFactory)
+        public override IAccount CreateAccount(DataStore localDataStore, DataStore? roamingDataStore, IBindingAccount bindingAccount, IInteractionController interactionController)
         {            
-            return new GdataCalendarAccount(dataStore, bindingAccount, this, controllerFactory.GetController(this));
+            return new GdataCalendarAccount(localDataStore, bindingAccount, this, interactionController);
         }
 
     }

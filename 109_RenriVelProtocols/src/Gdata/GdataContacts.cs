@@ -64,9 +64,9 @@ namespace RenriVel.Protocols.Gdata
 			get { return "Google Contacts"; }
 		}
 
-		protected override IAccount CreateAccount(DataStore dataStore, IBindingAccount bindingAccount, IInteractionControllerFactory controllerFactory)
+		public override IAccount CreateAccount(DataStore localDataStore, DataStore? roamingDataStore, IBindingAccount bindingAccount, IInteractionController interactionController)
 		{
-			return new GdataContactsAccount(dataStore, bindingAccount, this, controllerFactory.GetController(this));
+			return new GdataContactsAccount(localDataStore, bindingAccount, this, interactionController);
 		}
 
 		#endregion

@@ -37,9 +37,9 @@ namespace RenriVel.Protocols.Gdata
 			get { return "Google Settings"; }
 		}
 
-		protected override IAccount CreateAccount(DataStore dataStore, IBindingAccount bindingAccount, IInteractionControllerFactory controllerFactory)
+		public override IAccount CreateAccount(DataStore localDataStore, DataStore? roamingDataStore, IBindingAccount bindingAccount, IInteractionController interactionController)
 		{
-			return new GdataSettingsAccount(dataStore, bindingAccount, this, controllerFactory.GetController(this));
+			return new GdataSettingsAccount(localDataStore, bindingAccount, this, interactionController);
 		}
 
 		#endregion
