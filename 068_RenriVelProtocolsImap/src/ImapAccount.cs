@@ -3,6 +3,7 @@ using RenriVel.Attachments;
 using RenriVel.Authentication;
 using RenriVel.Categories;
 using RenriVel.Collections;
+using RenriVel.Commands;
 using RenriVel.Imap.Base;
 using RenriVel.Logging;
 using RenriVel.Mail;

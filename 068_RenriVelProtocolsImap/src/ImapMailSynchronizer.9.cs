@@ -9,6 +9,7 @@ using RenriVel.Mail.Streams;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Synchronization;
