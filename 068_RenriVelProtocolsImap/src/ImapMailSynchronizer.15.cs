@@ -70,7 +70,7 @@ namespace RenriVel.Protocols.Imap
         /// Flags, so values combine; e.g. Copied | Deleted is 3.
         /// </summary>
         [Flags]
-        private enum MoveResult
+        internal enum MoveResult
         {
             None = 0,
             Copied = 1,
