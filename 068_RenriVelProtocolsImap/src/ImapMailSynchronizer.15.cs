@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading.Tasks;
 using RenriVel.Commands;
-using RenriVel.Protocols.Commands;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
@@ -13,11 +12,7 @@ using RenriVel.Utils.Text;
 using RenriVel.Imap;
 using RenriVel.Imap.Base;
 using RenriVel.Logging;
-using RenriVel.Storage.Application.Folders;
 using RenriVel.Storage.Mail;
-using RenriVel.Storage.Mail.Bodies;
-using RenriVel.Streams.Base;
-using RenriVel.Utils.Text.Buffers;
 
 namespace RenriVel.Protocols.Imap
 {
@@ -75,7 +70,7 @@ namespace RenriVel.Protocols.Imap
         /// Flags, so values combine; e.g. Copied | Deleted is 3.
         /// </summary>
         [Flags]
-        private enum MoveResult
+        internal enum MoveResult
         {
             None = 0,
             Copied = 1,

@@ -10,7 +10,6 @@ using RenriVel.Schedule.Event;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.RepositoryUtils;
 using RenriVel.Commands;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Schedule.Data;
@@ -35,6 +34,16 @@ namespace RenriVel.Protocols.WebCal
 		protected override Commands.Command CreateRequestCommand(Action<Commands.WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object[] errorParams)
 		{
 			return new WebCalGenericCommand((WebCalAccount)account, action, cancellationToken, errorFormat, errorParams);
+		}
+
+		protected override void Delete(IItemDeleteContext<EventItem> deleteContext, Folder folder, System.Collections.Generic.IEnumerable<EventItem> items, CancellationToken cancellationToken)
+		{
+			throw new NotSupportedException();
+		}
+
+		protected override void Upload(IItemUploadContext<EventItem> uploadContext, Folder folder, System.Collections.Generic.IEnumerable<EventItem> items, CancellationToken cancellationToken)
+		{
+			throw new NotSupportedException();
 		}
 
 		protected override void Synchronize(IItemSynchronizeContext<EventItem> synchronizeContext, Folder folder, CancellationToken cancellationToken)
@@ -93,6 +102,7 @@ namespace RenriVel.Protocols.WebCal
 					where ((ScheduleComponent)c).Uid != null
 					select c,
 					c => ((TextProperty)c.Uid).Text,
+					c => null,
 					(c, v) => true,
 					c => false,
 					c => from e in c select new EventItem(new EventComposer(calendar, e), ((TextProperty)e.Uid).Text, ""),

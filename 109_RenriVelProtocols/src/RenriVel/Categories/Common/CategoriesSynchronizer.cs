@@ -19,7 +19,6 @@ using RenriVel.Storage.Category;
 using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Category.Query;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Query;
 
@@ -66,7 +65,7 @@ namespace RenriVel.Categories.Common
 
         public IAccountManagerAsAccountWithCategoriesManagement AccountManager { get; private set; }
 
-        public Lock InstanceLock { get; } = new();
+        internal Lock InstanceLock { get; } = new();
 
         public abstract bool DeletedCategoriesAreRemovedFromItems { get; }
 
