@@ -1,7 +1,5 @@
 #region Usings
 
-using HtmlInterop;
-using RenriVel.Data.Contacts;
 using RenriVel.Storage.Data;
 using RenriVel.UI.Forms;
 
@@ -9,22 +7,14 @@ using System.Windows.Forms;
 
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Synchronization;
-using RenriVel.UI.Services;
 using RenriVel.Commands;
-using RenriVel.Data;
-using RenriVel.UI.Menus;
 using RenriVel.Utils;
-using RenriVel.Windows;
 using Command = RenriVel.Commands.Command;
 using RenriVel.Accounts;
-using RenriVel.Messages.Rendering.View;
 using RenriVel.Storage.Views;
 using AddressBookExportLib = RenriVel.Data.Contacts;
 using ExportType = RenriVel.Data.ExportType;
-using RenriVel.Data.DataProviders;
 using RenriVel.Interop;
-using RenriVel.Data.Composers;
-using RenriVel.Storage.Threading;
 
 #endregion
 

@@ -1,4 +1,3 @@
-using RenriVel.Common.UI.Controls.ControlComboBox;
 using RenriVel.Storage.Application;
 
 namespace RenriVel.UI.Controls

@@ -6,7 +6,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Extensions;
 using RenriVel.Protocols.AI;
 using RenriVel.UI.Controls.Folders;
 using RenriVel.Utils;

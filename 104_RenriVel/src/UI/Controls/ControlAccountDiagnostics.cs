@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Accounts;
-using RenriVel.Common.Threading;
 using RenriVel.Common.UI;
 
 namespace RenriVel.UI.Controls

@@ -13,7 +13,6 @@ using RenriVel.Storage.Query;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.Storage.Schedule.Query;
 using RenriVel.UI.Forms;
-using RenriVel.UI.MultilineTextBox;
 using RenriVel.UI.Themes;
 using System;
 using System.Collections.Generic;

@@ -10,10 +10,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;
 using RenriVel.UI.UndoManager;
-using VisualEffects;
-using VisualEffects.Animations.Effects;
-using VisualEffects.Animators;
-using VisualEffects.Easing;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Controls

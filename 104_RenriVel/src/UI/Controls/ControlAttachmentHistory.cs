@@ -12,7 +12,6 @@ using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
 using RenriVel.UI.History;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Mail.Cache;
 using RenriVel.Common.UI.Preview;
 using System.Threading.Tasks;
 using RenriVel.UI.Controls.MainViewControls;

@@ -3,9 +3,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Collections.Generic;
 
-using RenriVel.Common.Html;
 using RenriVel.Mail;
-using RenriVel.Mail.Calendar;
 using RenriVel.Attachments;
 using RenriVel.UI.Attachments;
 using RenriVel.UI.DataObjects;

@@ -28,17 +28,14 @@ using RenriVel.Objects;
 using RenriVel.Storage.Views;
 using System.Threading;
 using RenriVel.Storage.Query;
-using WinApi.Environment;
 using RenriVel.UI.DataObjects;
 using RenriVel.Schedule.Recurrence;
 using System.Windows.Forms.VisualStyles;
 using RenriVel.UI.Categories;
 using RenriVel.Categories;
-using System.Drawing.Extended;
 
 using RenriVel.UI.Controls.Calendar;
 using RenriVel.UI.Controls.DetailControls;
-using RenriVel.UI.Properties;
 
 
 namespace RenriVel.UI.Controls

@@ -1,17 +1,12 @@
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ControlContactAvatar;
-using RenriVel.Common.UI.Controls.ControlListBox;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Contact;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.Storage.Settings;
-using RenriVel.UI.Controls.IM;
-using RenriVel.UI.Controls.Mail.MailList;
 using RenriVel.UI.Themes;
 
 namespace RenriVel.UI.Controls

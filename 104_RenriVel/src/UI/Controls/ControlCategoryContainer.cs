@@ -7,19 +7,14 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Common.UI.Controls.ControlFolderBrowser;
 using RenriVel.Common.UI.Themes;
 using Phone = RenriVel.Contact.Phone;
 using System.ComponentModel.Design;
 using RenriVel.Storage;
-using RenriVel.Storage.Settings;
 using RenriVel.Contact;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Mail;
-using RenriVel.Common.UI.Controls.ControlContactAvatar;
 using RenriVel.Storage.Application;
-using RenriVel.UI.Controls.Widgets.ItemSelector;
-using RenriVel.ErrorReporter.UI;
 using RenriVel.IM;
 
 namespace RenriVel.UI.Controls

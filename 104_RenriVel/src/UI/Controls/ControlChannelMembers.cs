@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.Controls.ControlContactAvatar;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Contact;

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using System.Drawing.Extended;
 using System.ComponentModel;
 
 namespace RenriVel.UI.Controls

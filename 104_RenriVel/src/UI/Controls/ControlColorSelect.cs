@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Drawing;
-using System.Drawing.Extended;
 using System.Windows.Forms;
 using System.ComponentModel;
 using RenriVel.Common.UI;

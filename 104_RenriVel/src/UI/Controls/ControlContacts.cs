@@ -16,7 +16,6 @@ using RenriVel.Storage.Query;
 using RenriVel.Collections;
 using System.ComponentModel;
 using RenriVel.UI.DataObjects;
-using RenriVel.IM.Im;
 
 namespace RenriVel.UI.Controls
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Drawing.Extended;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;

@@ -8,12 +8,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Versioning;
 using RenriVel.Common.UI.Controls;
 using RenriVel.UI;
-using RenriVel.UI.Resources;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlToolStrip.Colors;
 using Render = RenriVel.Common.UI.Controls.Renderer;
-using RenriVel.Common.UI.Extension;
 using RenriVel.Common.UI.Themes;
 
 namespace RenriVel.UI.Controls

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Drawing.Extended;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;

@@ -4,7 +4,6 @@ using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Themes;
 using RenriVel.HtmlConversion;
 using RenriVel.HtmlOperations;
-using RenriVel.ICalendarInternal;
 using RenriVel.Licensing.Restrictions;
 using RenriVel.Logging;
 using RenriVel.Mail;

@@ -8,7 +8,6 @@ using RenriVel.Common.UI.Gestures;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Filters;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Search;
 using RenriVel.Storage.Views;
 using RenriVel.UI.DataObjects;
 using RenriVel.Utils;

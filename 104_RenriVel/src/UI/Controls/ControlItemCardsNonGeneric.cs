@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using static RenriVel.Utils.ColorExtensions;
 
 
 namespace RenriVel.UI.Controls

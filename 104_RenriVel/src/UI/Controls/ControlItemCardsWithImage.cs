@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Windows.Automation.Provider;
 using RenriVel.UI.Controls.Automation;
 using RenriVel.Common.UI.Controls;
-using static RenriVel.Utils.ColorExtensions;
 
 namespace RenriVel.UI.Controls
 {

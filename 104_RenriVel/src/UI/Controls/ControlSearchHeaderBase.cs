@@ -5,9 +5,7 @@ using System.Xml.Linq;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Common.UI.Controls.Panels;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Indexer.Common;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Controls.TextBox;
 

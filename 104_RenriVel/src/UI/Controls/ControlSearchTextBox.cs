@@ -9,7 +9,6 @@ using RenriVel.Common;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 
-using RenriVel.Storage.Common.Entities;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.Storage.Application;
 using Resources = RenriVel.Resources.UI.Forms;

@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Controls;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Cache;
 using System;
 using System.Drawing;
 using System.ComponentModel;

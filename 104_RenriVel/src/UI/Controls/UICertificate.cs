@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using RenriVel.Logging;
 using RenriVel.Resources;
 using RenriVel.Security;
-using RenriVel.UI.Extensions;
-using RenriVel.UI.Resources;
 
 namespace RenriVel.UI.Controls {
 	/// <summary>

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Notifications;
 using RenriVel.Protocols.Imap;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
@@ -18,26 +17,17 @@ using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Commands;
-using RenriVel.UI.Controls.Conversations;
 using RenriVel.UI.Controls.ToolStripControls;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Forms.Export;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Menus;
-using RenriVel.Protocols.Base;
-using JKang.IpcServiceFramework.Definition;
 using RenriVel.UI.Categories;
 using RenriVel.Accounts;
 using RenriVel.Storage.Mail.Data;
-using RenriVel.Shell.FormsUI;
 using System.Linq.Expressions;
 using Microsoft.Win32;
 using RenriVel.Accounts.Mail;
 using RenriVel.Mail;
-using RenriVel.UI.Mail.Finders;
-using RenriVel.Shell.FormsUI.Extensions;
-using WinApi.Shell.Enumerations;
 
 namespace RenriVel.UI.Controls
 {

@@ -4,30 +4,22 @@ using RenriVel.Collections;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Common.UI.Delegates;
-using RenriVel.Interop.NoteToolbar;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
-using RenriVel.Resources.UI.Categories;
 using RenriVel.Settings;
-using RenriVel.Storage.Accounts;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Categories;
-using RenriVel.UI.Controls.ControlMailList;
 using RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail;
 using RenriVel.UI.DataObjects;
-using RenriVel.UI.Desktop_alerts;
 using RenriVel.UI.Forms;
-using RenriVel.UI.FunctionIds;
 using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Collections.Generic;
@@ -37,7 +29,6 @@ using System.Linq;
 using System.Windows.Forms;
 using ItemCache = RenriVel.Collections.ItemCache<RenriVel.Storage.Application.Conversation.ConversationItem>;
 using ItemCacheNew = RenriVel.Collections.ItemCacheNew<RenriVel.Storage.Folders.FolderDefinition, RenriVel.Storage.Application.Conversation.ConversationItem>;
-using static RenriVel.UI.PathUtils;
 
 namespace RenriVel.UI.Controls
 {

@@ -14,7 +14,6 @@ using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Resources.UI;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
-using RenriVel.Threading;
 using RenriVel.UI.Forms;
 using RenriVel.Utils;
 using MessageBox = RenriVel.Common.UI.MessageBox;

@@ -12,8 +12,6 @@ using RenriVel.Collections;
 using RenriVel.Storage.Application;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
-using RenriVel.UI.HistoryMenu;
-using RenriVel.UI.PluginManager;
 using RenriVel.UI.Widgets;
 using RenriVel.Resources.UI;
 

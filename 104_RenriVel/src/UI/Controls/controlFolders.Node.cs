@@ -6,36 +6,16 @@ using System.Collections;
 using System.Collections.Generic;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Mail;
-using RenriVel.Common.UI.Managers;
 using RenriVel.Common.UI.Controls.ControlTreeView;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Collection;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.Storage.Application.Category;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.UI.Dialogs;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Managers;
-using RenriVel.UI.Resources;
-using RenriVel.UI.Forms.MailComponents;
-using RenriVel.Storage.Application.Category.Collections;
 using RenriVel.UI.DataObjects;
-using RenriVel.Common.UI.Dialogs;
 using RenriVel.Accounts;
-using RenriVel.UI.Suggestions;
 using Resources = RenriVel.UI.Resources.UI.Controls.controlFolder;
-using RenriVel.Accounts.Settings;
-using RenriVel.Accounts.Settings.Reminders;
 using RenriVel.Commands;
-using RenriVel.Mail.Commands;
-using RenriVel.Storage.Application.Collection.Item;
-using RenriVel.Storage.Subscribed.Generic;
-using RenriVel.Calendar;
-using RenriVel.Storage.Application.Contact.Group;
 using RenriVel.Storage.Application.Schedule;
-using RenriVel.UI.Forms.Wizards.ImportWizard;
-using RenriVel.UI.Views;
-using RenriVel.UI.Views.SpecialFolderViews;
 
 namespace RenriVel.UI.Controls
 {

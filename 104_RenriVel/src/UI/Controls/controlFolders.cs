@@ -6,19 +6,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
 using RenriVel;
-using RenriVel.Accounts.Exchange;
 using RenriVel.Accounts;
 using RenriVel.UI.Controls.DetailControls;
 using RenriVel.UI.BalloonDetail;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Category;
-using RenriVel.Storage.Calendar;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Rule;
-using RenriVel.UI.Paint;
-using RenriVel.UI.Paint.Wrappers;
-using RenriVel.UI.Utils;
 using RenriVel.Utils;
 
 namespace RenriVel.UI.Controls

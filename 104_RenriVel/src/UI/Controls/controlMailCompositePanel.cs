@@ -12,10 +12,8 @@ using RenriVel.Resources.UI;
 using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Categories;
 using RenriVel.Protocols.OfflineAddressBook;
 using RenriVel.VObject;
-using RenriVel.UI.Search;
 
 namespace RenriVel.UI.Controls {
 	/// <summary>

@@ -15,45 +15,26 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 
 using RenriVel.UI.Forms;
-using RenriVel.UI.Calendar.Wrappers;
 using RenriVel.UI.Mail;
 using RenriVel.Mail;
-using RenriVel.Calendar.vCalendar;
 using RenriVel.VObject;
-using RenriVel.UI.WindowsForms;
-using RenriVel.UI.Calendar;
-using RenriVel.UI.AddressBook;
-using RenriVel.UI.Forms.Calendar;
 using RenriVel.UI.BalloonDetail;
-using RenriVel.UI.BalloonDetail.Interfaces;
 using RenriVel.UI.Attachments;
 using RenriVel.UI.UIUtils;
-using RenriVel.Threading.Threading;
 using RenriVel.Emoticons.Emoticons;
 using RenriVel.Storage.Views;
 using RenriVel.Common.UI;
-using RenriVel.Mail.Outlook;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.UI.Contact;
-using RenriVel.Mail.Imip;
-using RenriVel.UI.AddressBook.Forms;
-using RenriVel.Mail.TNEF;
-using RenriVel.Mail.vCard;
-using RenriVel.Mail.Security;
 using RenriVel.Storage.Application.Security;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
-using RenriVel.Storage.Mail.Sql;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.UI.Categories;
 
-using Independentsoft.Pst;
 
 using RenriVel.UI.Forms.BalloonForms;
-using HTMLEditorControl;
 using System.Reflection.Emit;
-using RenriVel.UI.Forms.Dialogs;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using RenriVel.Storage.Application.Certificate;
@@ -61,7 +42,6 @@ using System.Diagnostics;
 using Xilium.CefGlue.WindowsForms;
 using Xilium.CefGlue;
 using System.Net;
-using RenriVel.Attachment;
 using System.Web;
 
 #endregion

@@ -6,11 +6,9 @@ using System.Web;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.TaskDialog;
-using RenriVel.ExceptionUtils;
 using RenriVel.IM.Common;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Category;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.Categories;
 using RenriVel.UI.Forms;
@@ -18,9 +16,7 @@ using RenriVel.UI.Mail;
 using RenriVel.Resources.UI;
 using RenriVel.Schedule.Imip;
 using RenriVel.Storage.Contact;
-using RenriVel.Storage.Notification;
 using RenriVel.Storage.Views;
-using RenriVel.Views.Mail;
 using Directory = RenriVel.Storage.Application.Mail.Directory;
 
 namespace RenriVel.UI.Controls

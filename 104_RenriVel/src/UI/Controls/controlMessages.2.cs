@@ -1,22 +1,10 @@
 using RenriVel.Accounts;
-using RenriVel.Accounts.Imap;
 using RenriVel.Accounts.Mail;
-using RenriVel.Attachments.Extractor;
-using RenriVel.Common.UI.Controls.ControlDataGrid.DataView;
-using RenriVel.Common.UI.Controls.ControlDataGrid.DataObjects;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Common.UI.Controls.ControlFindControlEx;
-using RenriVel.Common.UI.Controls.ControlNavigationArea.Item;
-using RenriVel.Common.UI.Controls.ControlNavigationArea;
-using RenriVel.Common.UI.Controls.Filtering;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI;
-using RenriVel.Common.Utilities;
-using RenriVel.ErrorReporter.BL;
 using RenriVel.Logging;
 using RenriVel.Mail;
-using RenriVel.Mail.Structure;
-using RenriVel.Net.WebClient;
 using static RenriVel.Program;
 using RenriVel.Protocols.Gdata;
 using RenriVel.Protocols.Imap;
@@ -24,16 +12,12 @@ using RenriVel.Protocols.Jabber;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Cache;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Rule;
 using RenriVel.UI.Commands;
 using RenriVel.UI.DataObjects;
-using RenriVel.UI.Debugging;
-using RenriVel.UI.Delegates;
 using RenriVel.UI.Forms;
-using RenriVel.UI.UserControls;
 using NeoSmart.AsyncLock;
 using Newtonsoft.Json.Linq;
 using System;
@@ -44,8 +28,6 @@ using System.Linq;
 using System.Runtime.InteropServices.ComTypes;
 using System.Security.Cryptography;
 using System.Windows.Forms;
-using static RenriVel.UI.Controls.controlAttachmentListView;
-using Accounts.Popclient;
 
 namespace RenriVel.UI.Controls
 {

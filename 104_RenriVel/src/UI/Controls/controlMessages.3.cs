@@ -9,12 +9,9 @@ using RenriVel.Mail;
 using RenriVel.Streams;
 using RenriVel.Protocols.Imap;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Application.Mail.Tags;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Model;
 using RenriVel.Reminders;
-using RenriVel.Resources.UI.ControlStrings;
 
 namespace RenriVel.UI.Controls
 {

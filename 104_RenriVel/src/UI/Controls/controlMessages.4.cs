@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Reminders.Common;
 using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls {

@@ -8,24 +8,13 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Logging;
 using RenriVel.Mail;
-using RenriVel.Mail.Smime;
 using RenriVel.Protocols.Exchange;
-using RenriVel.Protocols.Meetings;
-using RenriVel.Resources.Localization;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Tables;
 using RenriVel.UI.DataObjects;
-using RenriVel.UI.Editor;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Mime;
-using RenriVel.UI.Reminders;
-using RenriVel.UI.Structs;
-using RenriVel.UI.Utils;
-using RenriVel.Utilities;
 using RenriVel.Widget;
-using Resharper;
 
 namespace RenriVel.UI.Controls
 {

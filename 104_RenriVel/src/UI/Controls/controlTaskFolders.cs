@@ -1,11 +1,7 @@
 using RenriVel.Accounts;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.Events;
-using RenriVel.Properties;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Folders;
-using RenriVel.UI.Dialogs;
 using System;
 using System.ComponentModel;
 using System.Linq;

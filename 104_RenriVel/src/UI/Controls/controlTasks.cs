@@ -22,17 +22,13 @@ using RenriVel.Storage.Views;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Forms.PrintingForms;
-using RenriVel.UI.Forms.PrintingForms.Tasks;
 using RenriVel.UI.Schedule;
-using RenriVel.UI.Properties;
 using System.ComponentModel;
 using System.Threading;
 using System.Globalization;
 using RenriVel.Collections;
 using RenriVel.Printing.Task;
-using RenriVel.Schedule.Recurrence.Exceptions;
 using RenriVel.Storage.Task;
-using RenriVel.UI.Schedule.Data;
 
 namespace RenriVel.UI.Controls
 {

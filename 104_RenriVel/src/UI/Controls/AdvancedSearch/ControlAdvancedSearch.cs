@@ -9,7 +9,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using RenriVel.Accounts;
-using RenriVel.Accounts.Exchange;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
@@ -23,7 +22,6 @@ using RenriVel.IM;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Mail.Classification.Query;
-using RenriVel.Native.IO;
 using RenriVel.Resources.Storage.Application;
 using RenriVel.Resources.Storage.Query;
 using RenriVel.Resources.UI;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using RenriVel.Attachment;
 using RenriVel.Common.UI.Controls.ControlScrollbar;
-using RenriVel.Interfaces;
 
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 namespace RenriVel.UI.Controls.ControlDataGrid

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
-using WinApi.User32;
 using System.Security.Permissions;
 using System.Drawing.Imaging;
-using WinApi.Comctl32;
 using System;
 using System.Drawing;
 using System.Collections.Generic;

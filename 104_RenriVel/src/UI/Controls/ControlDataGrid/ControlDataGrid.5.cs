@@ -1,9 +1,7 @@
 using System;
 using System.Windows.Forms;
 using RenriVel.Collections;
-using RenriVel.UI.Controls.ToolTip;
 using RenriVel.Storage;
-using RenriVel.Storage.Base;
 using System.Drawing.Design;
 
 using RenriVel.Common.UI.Controls.ControlDataGrid;

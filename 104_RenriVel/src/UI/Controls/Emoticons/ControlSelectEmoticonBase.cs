@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using RenriVel.UI.Forms.Editor;
 
 namespace RenriVel.UI.Controls.Emoticons;
 

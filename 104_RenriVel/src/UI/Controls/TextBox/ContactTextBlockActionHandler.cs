@@ -18,7 +18,6 @@ using RenriVel.IM;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.UI.Forms.Contact;
 using System.Collections;
 
 using IMCommon = RenriVel.IM.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using RenriVel.UI.DataObjects;
 using System.Runtime.InteropServices;
-using RenriVel.Storage.Application.Settings;
 
 namespace RenriVel.UI.Controls.TextBox
 {

@@ -15,7 +15,6 @@ using RenriVel.Categories;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
 using RenriVel.MultiResImageResources;
-using RenriVel.Properties;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Filter;

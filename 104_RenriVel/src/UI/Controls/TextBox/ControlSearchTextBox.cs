@@ -3,7 +3,6 @@ using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Query.TextConversion;
-using RenriVel.UI.Popup;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

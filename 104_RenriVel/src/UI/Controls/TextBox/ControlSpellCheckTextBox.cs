@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Dictionaries;
-using RenriVel.Localization.Components;
 using RenriVel.Resources.UI;
 using RenriVel.Common.UI;
 using System;

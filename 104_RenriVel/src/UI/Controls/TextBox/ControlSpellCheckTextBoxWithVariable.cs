@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using RenriVel.Localization.Components;
 using RenriVel.Resources.UI;
 using RenriVel.UI.Forms;
 using RenriVel.Common.UI;

@@ -11,7 +11,6 @@ using RenriVel.Collections;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
-using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 using RenriVel.UI.Mail;
 using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using ToolStripItem = System.Windows.Forms.ToolStripItem;

@@ -3,7 +3,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Resources.UI;
-using RenriVel.Settings.VariableConfig;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;

@@ -12,7 +12,6 @@ using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.IM;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Application.SharedMailbox;
 using RenriVel.UI.Categories;
 using RenriVel.Utils;
 using System;

@@ -1,7 +1,6 @@
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Settings.VariableConfig;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using RenriVel.Common.UI.ImageList;

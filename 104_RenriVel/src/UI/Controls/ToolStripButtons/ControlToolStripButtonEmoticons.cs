@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Controls.Chat;
 using RenriVel.UI.Controls.Emoticons;
 

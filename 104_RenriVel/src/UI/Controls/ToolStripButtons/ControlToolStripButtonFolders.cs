@@ -1,5 +1,4 @@
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Controls.Folders;
 using RenriVel.Storage.Application;
 using RenriVel.Common.UI;

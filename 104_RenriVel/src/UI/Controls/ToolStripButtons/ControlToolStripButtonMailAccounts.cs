@@ -10,8 +10,6 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ToolStripMenuItems;
-using RenriVel.Common.UI.Drawing;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Mail;
 using RenriVel.Protocols.Imap;

@@ -4,7 +4,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Pop3;
-using RenriVel.Storage.Classification.Data;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

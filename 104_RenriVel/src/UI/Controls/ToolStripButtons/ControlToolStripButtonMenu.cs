@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using RenriVel.Storage.Application;
-using RenriVel.UI.Controls.MailOperations;
 
 namespace RenriVel.UI.Controls.ToolStripButtons
 {

@@ -1,4 +1,3 @@
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

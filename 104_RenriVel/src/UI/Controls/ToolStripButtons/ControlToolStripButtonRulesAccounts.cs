@@ -4,7 +4,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Resources.UI;
-using RenriVel.Settings.VariableConfig;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
-using RenriVel.UI.Utilities;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.ImageList;

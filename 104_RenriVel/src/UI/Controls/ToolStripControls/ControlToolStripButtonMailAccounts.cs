@@ -6,7 +6,6 @@ using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Mail;
 using RenriVel.Protocols.Imap;
-using RenriVel.UI.Utilities;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;

@@ -8,8 +8,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
-using RenriVel.UI.UIResources;
-using RenriVel.Common.Utilities;
 using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.UI.Controls.ToolStripControls

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Drawing.Extended;
 using System.Windows.Forms;
 using RenriVel.UI.Themes;
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using RenriVel.Categories;
 using RenriVel.Storage;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Resources.UI.Controls;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {

@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using RenriVel.Storage.Application;
 using RenriVel.Security;
-using RenriVel.UI.Dialogs;
 using RenriVel.Mail;
-using RenriVel.Mail.Message;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {

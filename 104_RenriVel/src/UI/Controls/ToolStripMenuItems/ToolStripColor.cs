@@ -1,6 +1,4 @@
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.Controls.ToolStripMenuItems;
-using RenriVel.Common.UI.Drawing;
 using RenriVel.Common.UI.Themes;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

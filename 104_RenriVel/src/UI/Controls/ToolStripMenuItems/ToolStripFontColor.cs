@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlFontSelect;
-using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 using System.ComponentModel;
 
 namespace RenriVel.UI.Controls.ToolStripMenuItems;

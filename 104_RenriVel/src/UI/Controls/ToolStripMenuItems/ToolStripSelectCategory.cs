@@ -14,7 +14,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Accounts;
-using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 using RenriVel.Protocols.Imap;
 using RenriVel.Storage;
 using RenriVel.Storage.Category;
