@@ -3,7 +3,7 @@ using RenriVel.AccessControl;
 using RenriVel.Collections;
 using RenriVel.UI;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -322,7 +322,7 @@ namespace RenriVel.CalDav
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RenriVel.CalDav.FormDelegation));
 			this.buttonOk = new System.Windows.Forms.Button();
 			this.buttonCancel = new System.Windows.Forms.Button();
-			this.dataGridPrincipals = new RenriVel.UI.Controls.ControlDataGrid.ControlDataGrid();
+			this.dataGridPrincipals = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid();
 			this.SuspendLayout();
 			// 
 			// buttonOk

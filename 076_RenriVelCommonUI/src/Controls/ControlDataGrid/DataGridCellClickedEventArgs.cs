@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {

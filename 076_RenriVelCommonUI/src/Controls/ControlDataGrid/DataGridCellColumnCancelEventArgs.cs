@@ -1,5 +1,5 @@
 using System;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {

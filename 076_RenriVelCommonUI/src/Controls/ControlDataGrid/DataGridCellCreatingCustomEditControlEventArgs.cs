@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {

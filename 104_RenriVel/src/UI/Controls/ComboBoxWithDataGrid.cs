@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.UI.Controls;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 using Timer = System.Timers.Timer;
 
 namespace RenriVel.Common.UI.Controls

@@ -7,7 +7,7 @@ using System.Security.Cryptography.X509Certificates;
 using RenriVel.UI.Security;
 using RenriVel.Security;
 using RenriVel.UI.Controls;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlPanelSwitcher;

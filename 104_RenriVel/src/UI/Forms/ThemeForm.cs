@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using RenriVel.UI.Themes;
 using RenriVel.Common.UI.Themes;
 using System.Drawing;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI;
 using System.Collections.Generic;
 using System.Reflection;

@@ -20,8 +20,8 @@ namespace RenriVel.UI.Forms
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(formColumns));
       this.buttonDefault = new System.Windows.Forms.Button();
       this.panelLine = new System.Windows.Forms.Panel();
-      this.dataGridShowColumns = new RenriVel.UI.Controls.ControlDataGrid.ControlDataGrid();
-      this.dataGridAvailableColumns = new RenriVel.UI.Controls.ControlDataGrid.ControlDataGrid();
+      this.dataGridShowColumns = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid();
+      this.dataGridAvailableColumns = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid();
       this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
       this.panelDragShow = new RenriVel.UI.Controls.DoubleBufferPanel();
       this.panelDragShow2 = new RenriVel.UI.Controls.DoubleBufferPanel();

@@ -7,7 +7,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using RenriVel.Collections;
 using RenriVel.Storage.Application.Columns;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 
 #endregion
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using RenriVel.UI.Controls;
 using RenriVel.Common.UI.Controls;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlTreeView;
 
 using Microsoft.ConsultingServices.HtmlEditor;

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlScrollbar;
 
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     /// <summary>
     /// Datagrid control.

@@ -8,7 +8,7 @@ using RenriVel.Common.UI;
 using RenriVel.Streams;
  
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     public partial class ControlDataGrid : UserControl
     {

@@ -1,5 +1,5 @@
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     using Common.UI;
     using Common.UI.Controls;

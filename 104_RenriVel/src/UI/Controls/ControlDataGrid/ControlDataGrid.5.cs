@@ -5,7 +5,7 @@ using RenriVel.Storage;
 using System.Drawing.Design;
 
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     public partial class ControlDataGrid : UserControl
     {

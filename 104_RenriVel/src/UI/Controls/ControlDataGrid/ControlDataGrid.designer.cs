@@ -16,7 +16,7 @@ using Font = System.Drawing.Font;
 using Point = System.Drawing.Point;
 
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-namespace RenriVel.UI.Controls.ControlDataGrid {
+namespace RenriVel.Common.UI.Controls.ControlDataGrid {
     public partial class ControlDataGrid : System.Windows.Forms.UserControl {
 
         private void editControl_Click(object sender, EventArgs e) {

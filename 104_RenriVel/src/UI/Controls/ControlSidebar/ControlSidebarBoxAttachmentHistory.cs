@@ -7,7 +7,7 @@ using RenriVel.Collections;
 using RenriVel.Contact;
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Forms.SidebarForms;

@@ -13,7 +13,7 @@ using RenriVel.UI.History;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Forms.SidebarForms;
 using RenriVel.UI.DataObjects;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 using HtmlEdit = Microsoft.ConsultingServices.HtmlEditor;
 
 namespace RenriVel.UI.Controls.ControlSidebar
@@ -89,7 +89,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ControlSidebarBoxCommunicationHistory));
             this.controlWaiting = new RenriVel.Common.UI.Controls.ControlWaiting();
-            this.controlDataGrid = new RenriVel.UI.Controls.ControlDataGrid.ControlDataGrid();
+            this.controlDataGrid = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid();
             this.menuStripContext = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.menuItem_Context_Open = new System.Windows.Forms.ToolStripMenuItem();
             this.menuItem_Context_SaveAs = new System.Windows.Forms.ToolStripMenuItem();
@@ -118,7 +118,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             this.menuItem_ContextNoSelectedItem_SortOrder = new System.Windows.Forms.ToolStripMenuItem();
             this.menuItem_ContextNoSelectedItem_SortOrder_Ascending = new System.Windows.Forms.ToolStripMenuItem();
             this.menuItem_ContextNoSelectedItem_SortOrder_Descending = new System.Windows.Forms.ToolStripMenuItem();
-            this.controlFilter = new RenriVel.UI.Controls.ControlDataGrid.ControlFilter();
+            this.controlFilter = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlFilter();
             this.toolStripLookButtonShowSkype = new RenriVel.UI.Controls.ToolStripLookButton();
             this.toolStripLookButtonShowMails = new RenriVel.UI.Controls.ToolStripLookButton();
             this.toolStripLookButtonShowIM = new RenriVel.UI.Controls.ToolStripLookButton();
@@ -155,7 +155,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
             this.controlDataGrid.DragDropScrollEnabled = false;
             this.controlDataGrid.FocusRectangleColor = System.Drawing.Color.Blue;
-            this.controlDataGrid.GridStyle = RenriVel.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
+            this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
             this.controlDataGrid.GroupBackColor = System.Drawing.SystemColors.ControlLight;
             this.controlDataGrid.GroupBinding = null;
             this.controlDataGrid.GroupHeaderFont = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold);

@@ -23,7 +23,7 @@ using RenriVel.Storage.Query.TextConversion;
 using RenriVel.Storage.Utils.ChangeNotification;
 using RenriVel.UI.Categories;
 using RenriVel.UI.CommandPalette;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.UI.Controls.Calendar;
 using RenriVel.UI.Controls.Renderers;
 using RenriVel.UI.DataObjects;

@@ -19,7 +19,7 @@ using RenriVel.Schedule.Task;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Task;
 using RenriVel.UI.Categories;
-using RenriVel.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.UI.Controls.ToolStripMenuItems;
 using RenriVel.UI.Schedule;
 using RenriVel.UI.Tasks;
