@@ -7,6 +7,7 @@ using RenriVel.Collections;
 
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
+using RenriVel.Common.UI.Controls.ControlTextBox;
 
 namespace RenriVel.UI.Controls;
 

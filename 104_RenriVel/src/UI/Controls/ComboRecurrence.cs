@@ -7,6 +7,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.UI.Schedule;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls
 {

@@ -12,6 +12,7 @@ using RenriVel.UI.Contacts;
 using RenriVel.UI.Forms;
 using RenriVel.UI.IM;
 using RenriVel.Utils;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls
 {

@@ -21,6 +21,7 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using RenriVel.Common.UI.Controls.ControlToolStrip;
 
 namespace RenriVel.UI.Controls
 {

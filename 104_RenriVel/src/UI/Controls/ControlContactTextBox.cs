@@ -17,6 +17,7 @@ using RenriVel.Common.UI;
 using dg = RenriVel.Common.UI.Controls.ControlDataGrid;
 using textbox = RenriVel.Common.UI.Controls.ControlTextBox;
 using Resources = RenriVel.Resources;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls
 {

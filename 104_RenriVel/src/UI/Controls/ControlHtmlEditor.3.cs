@@ -12,6 +12,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using static RenriVel.Common.UI.Controls.ControlToolStrip;
 using static RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton;
+using RenriVel.Common.UI.Controls.ControlToolStrip;
 
 namespace RenriVel.UI.Controls;
 

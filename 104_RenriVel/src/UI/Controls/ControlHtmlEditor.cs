@@ -17,6 +17,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls
 {

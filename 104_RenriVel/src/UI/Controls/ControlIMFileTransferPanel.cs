@@ -8,6 +8,7 @@ using RenriVel.Common.UI;
 using RenriVel.Accounts.IM;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Resources.UI;
+using RenriVel.IM;
 
 namespace RenriVel.UI.Controls
 {

@@ -4,7 +4,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlScrollbar;
 using RenriVel.Common.UI.Controls.Renderer;
-using RenriVel.Common.UI.Gestures;
+using static RenriVel.Common.UI.Gestures;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Filters;
 using RenriVel.Storage.Application;

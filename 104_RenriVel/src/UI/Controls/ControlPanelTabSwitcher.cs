@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 
 namespace RenriVel.UI.Controls
 {

@@ -12,6 +12,8 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.Storage.Application;
 using Resources = RenriVel.Resources.UI.Forms;
+using RenriVel.Common.UI.Controls.ControlTextBox;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls
 {

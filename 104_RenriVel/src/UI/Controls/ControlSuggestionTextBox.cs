@@ -8,6 +8,7 @@ using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Collections;
 using RenriVel.UI.Themes;
 using RenriVel.Common.UI.Themes;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls
 {

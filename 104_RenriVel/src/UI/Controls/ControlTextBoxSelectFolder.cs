@@ -13,6 +13,7 @@ using RenriVel.UI.Controls.Folders;
 using RenriVel.UI.Themes;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using TreeViewCancelEventArgs = RenriVel.Common.UI.Controls.ControlTreeView.TreeViewCancelEventArgs;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.UI.Controls
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 
 namespace RenriVel.UI.Controls
 {

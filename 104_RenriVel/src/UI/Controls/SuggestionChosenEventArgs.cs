@@ -1,4 +1,5 @@
 using System;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls
 {

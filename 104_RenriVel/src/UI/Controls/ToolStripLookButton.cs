@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using RenriVel.Common.UI.Controls;
+using RenriVel.Common.UI;
 
 namespace RenriVel.UI.Controls
 {

@@ -8,6 +8,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;
 using RenriVel.UI.Categories;
 using RenriVel.Utils;
+using RenriVel.UI.Controls.Calendar;
 
 namespace RenriVel.UI.Controls
 {

@@ -32,6 +32,7 @@ using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using TreeNodeCollection = RenriVel.Common.UI.Controls.ControlTreeView.TreeNodeCollection;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using FormResources = RenriVel.Resources.UI.Forms;
+using RenriVel.UI.Controls.Folders;
 
 namespace RenriVel.UI.Controls
 {

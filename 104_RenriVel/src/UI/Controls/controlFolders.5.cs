@@ -20,6 +20,7 @@ using RenriVel.HtmlOperations;
 using RenriVel.Mail;
 using Store = RenriVel.Exchange.Store;
 using AccountType = RenriVel.Accounts.AccountType;
+using RenriVel.UI.Controls.Folders;
 
 namespace RenriVel.UI.Controls
 {

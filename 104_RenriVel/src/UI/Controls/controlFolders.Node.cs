@@ -16,6 +16,7 @@ using RenriVel.Accounts;
 using Resources = RenriVel.UI.Resources.UI.Controls.controlFolder;
 using RenriVel.Commands;
 using RenriVel.Storage.Application.Schedule;
+using RenriVel.UI.Controls.Folders;
 
 namespace RenriVel.UI.Controls
 {

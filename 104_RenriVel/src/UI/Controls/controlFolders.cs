@@ -15,6 +15,7 @@ using RenriVel.Storage.Category;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Rule;
 using RenriVel.Utils;
+using RenriVel.UI.Controls.Folders;
 
 namespace RenriVel.UI.Controls
 {

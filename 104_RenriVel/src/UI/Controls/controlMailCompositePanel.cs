@@ -14,6 +14,7 @@ using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using RenriVel.Storage.Application;
 using RenriVel.Protocols.OfflineAddressBook;
 using RenriVel.VObject;
+using RenriVel.UI.Controls.Folders;
 
 namespace RenriVel.UI.Controls {
 	/// <summary>

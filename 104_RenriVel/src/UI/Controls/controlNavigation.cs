@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Utils;
 using RenriVel.Common.UI;
+using RenriVel.UI.Controls.Calendar;
 
 namespace RenriVel.UI.Controls
 {

@@ -1,4 +1,5 @@
 using static RenriVel.Emoticons.Emoticons;
+using RenriVel.Emoticons.Emoticons;
 
 namespace RenriVel.UI.Controls.Emoticons;
 

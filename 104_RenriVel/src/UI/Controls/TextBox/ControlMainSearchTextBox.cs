@@ -21,6 +21,7 @@ using RenriVel.Storage.Filter;
 using RenriVel.UI.BalloonDetail;
 using RenriVel.Utils;
 using static RenriVel.Common.UI.Controls.ControlDataGrid;
+using RenriVel.Common.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.UI.Controls.TextBox
 {

@@ -9,6 +9,7 @@ using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.UI.Themes;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls.TextBox;
 

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using RenriVel.UI.Controls.Chat;
 using RenriVel.UI.Controls.Emoticons;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls.ToolStripButtons
 {

@@ -9,6 +9,7 @@ using RenriVel.Accounts;
 using Label = System.Windows.Forms.Label;
 using Control = System.Windows.Forms.Control;
 using RenriVel.Common.UI.Controls;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls.ToolStripButtons
 {

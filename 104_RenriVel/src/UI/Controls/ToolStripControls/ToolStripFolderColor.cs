@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using RenriVel.Storage.Application;
 using RenriVel.Security;
 using RenriVel.Mail;
+using RenriVel.UI.Controls.ToolStripMenuItems;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {

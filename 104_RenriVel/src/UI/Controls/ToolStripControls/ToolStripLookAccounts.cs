@@ -7,6 +7,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Accounts;
 using RenriVel.Mail;
 using RenriVel.Storage;
+using RenriVel.Accounts.Mail;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
