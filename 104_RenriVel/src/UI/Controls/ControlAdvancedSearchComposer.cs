@@ -21,7 +21,7 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using RenriVel.Common.UI.Controls.ControlToolStrip;
+using ControlToolStrip = RenriVel.Common.UI.Controls.ControlToolStrip;
 
 namespace RenriVel.UI.Controls
 {
@@ -30,7 +30,7 @@ namespace RenriVel.UI.Controls
 	/// rows' cached sub-queries and also loads text back into the rows; BeginUpdate and EndUpdate
 	/// group changes so that each change event fires once.
 	/// </summary>
-	public class ControlAdvancedSearchComposer : PreferredSizeUserControl
+	public class ControlAdvancedSearchComposer : PreferredSizeControl
 	{
 		private ItemType searchItemType;
 		private string cachedQuery;

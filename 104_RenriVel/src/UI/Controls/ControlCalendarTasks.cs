@@ -211,7 +211,7 @@ namespace RenriVel.UI.Controls
 		private ToolStripMenuItemEx menuItem_Header_SortByEndDate;
 		private ToolStripSeparator menuItem_Header_Separator1;
 		private ToolStripMenuItemEx menuItem_Header_ShowCompletedTasks;
-		private ControlSidebar.ControlSidebarSplitter splitter;
+		private RightSpine.ControlSidebarSplitter splitter;
 		private ToolStripMenuItemEx menuItem_Context_Open;
 		private ToolStripMenuItemEx menuItem_Context_SaveAs;
 		private ToolStripMenuItemEx menuItem_Context_Print;
@@ -221,7 +221,7 @@ namespace RenriVel.UI.Controls
 		private ToolStripMenuItemEx menuItem_Context_Delete;
 		private ToolStripSeparator menuItem_Context_Separator3;
 
-		private ToolStripControls.ToolStripCategorize menuItem_Context_Categorize;
+		private ToolStripMenuItems.ToolStripCategorize menuItem_Context_Categorize;
 		private ToolStripSeparator menuItem_Context_Separator4;
 		private ToolStripMenuItemEx menuItem_Context_ShowAsICalendar;
 		private Common.UI.Controls.ContextMenuStripEx2 menuStripNewItem;
@@ -1566,7 +1566,7 @@ namespace RenriVel.UI.Controls
 		/// content 105 (5 rows), dragging up 15 px gives 130 → 6 rows, height content 130 - (131 %
 		/// 21 = 5) = 125.
 		/// </summary>
-		private void splitter_SplitterMoving(object sender, ControlSidebar.ControlSidebarSplitter.SplitterMovedEventArgs e)
+		private void splitter_SplitterMoving(object sender, RightSpine.ControlSidebarSplitter.SplitterMovedEventArgs e)
 		{
 			int ch = Height - splitter.Height - headerHeight;
 			int rows = (ch + 1) / (taskHeight + 1);
@@ -1634,7 +1634,7 @@ namespace RenriVel.UI.Controls
 			}
 		}
 
-		private void splitter_SplitterMoved(object sender, ControlSidebar.ControlSidebarSplitter.SplitterMovedEventArgs e)
+		private void splitter_SplitterMoved(object sender, RightSpine.ControlSidebarSplitter.SplitterMovedEventArgs e)
 		{
 			if (!IsMinimized)
 				Program.Settings.SetValue("CalendarTasksHeight", (int)(Height / ScaleUtils.GetScaleFactor(this).Width));
@@ -2797,7 +2797,7 @@ namespace RenriVel.UI.Controls
 			this.menuStripTasks = new RenriVel.Common.UI.Controls.ContextMenuStripEx2(this.components);
 			this.menuItem_Context_Open = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_Context_Separator1 = new System.Windows.Forms.ToolStripSeparator();
-			this.menuItem_Context_Categorize = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+			this.menuItem_Context_Categorize = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
 			this.menuItem_Context_Separator2 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuItem_Context_SaveAs = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_Context_Delete = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
@@ -2812,7 +2812,7 @@ namespace RenriVel.UI.Controls
 			this.menuStripNewItem = new RenriVel.Common.UI.Controls.ContextMenuStripEx2(this.components);
 			this.menuItem_NoItem_NewItem = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.timerScroll = new System.Windows.Forms.Timer(this.components);
-			this.splitter = new RenriVel.UI.Controls.ControlSidebar.ControlSidebarSplitter();
+			this.splitter = new RenriVel.UI.Controls.RightSpine.ControlSidebarSplitter();
 			this.menuStripHeader.SuspendLayout();
 			this.menuStripTasks.SuspendLayout();
 			this.menuStripNewItem.SuspendLayout();
@@ -2997,8 +2997,8 @@ namespace RenriVel.UI.Controls
 			this.splitter.ShowMovingSplitter = false;
 			this.splitter.ShowNoResizeCursor = false;
 			this.splitter.TabStop = false;
-			this.splitter.SplitterMoved += new System.EventHandler<RenriVel.UI.Controls.ControlSidebar.ControlSidebarSplitter.SplitterMovedEventArgs>(this.splitter_SplitterMoved);
-			this.splitter.SplitterMoving += new System.EventHandler<RenriVel.UI.Controls.ControlSidebar.ControlSidebarSplitter.SplitterMovedEventArgs>(this.splitter_SplitterMoving);
+			this.splitter.SplitterMoved += new System.EventHandler<RenriVel.UI.Controls.RightSpine.ControlSidebarSplitter.SplitterMovedEventArgs>(this.splitter_SplitterMoved);
+			this.splitter.SplitterMoving += new System.EventHandler<RenriVel.UI.Controls.RightSpine.ControlSidebarSplitter.SplitterMovedEventArgs>(this.splitter_SplitterMoving);
 			this.splitter.Paint += new System.Windows.Forms.PaintEventHandler(this.splitter_Paint);
 			// 
 			// ControlCalendarTasks

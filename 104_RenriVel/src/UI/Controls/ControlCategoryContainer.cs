@@ -19,7 +19,7 @@ using RenriVel.IM;
 
 namespace RenriVel.UI.Controls
 {
-    public class ControlCategoryContainer : RenriVel.Common.UI.Controls.PreferredSizeUserControl
+    public class ControlCategoryContainer : RenriVel.Common.UI.Controls.PreferredSizeControl
     {
         [DefaultValue(null)]
         public ControlCategoryClouds CategoryControl

@@ -3447,7 +3447,7 @@ namespace RenriVel.UI.Controls
             this.menuItem_Context_SendMail = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuItem_Context_CreateDistributionList = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuItem_Context_Separator2 = new System.Windows.Forms.ToolStripSeparator();
-            this.menuItem_Context_Categorize = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+            this.menuItem_Context_Categorize = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
             this.menuItem_Context_Separator3 = new System.Windows.Forms.ToolStripSeparator();
             this.menuItem_Context_SaveAs = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuItem_Context_Delete = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
@@ -3473,7 +3473,7 @@ namespace RenriVel.UI.Controls
             this.menuItem_GroupHeader_SendMail = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuItem_GroupHeader_CreateDistributionList = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuItem_GroupHeader_Separator2 = new System.Windows.Forms.ToolStripSeparator();
-            this.menuItem_GroupHeader_Categorize = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+            this.menuItem_GroupHeader_Categorize = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
             this.menuItem_GroupHeader_Separator3 = new System.Windows.Forms.ToolStripSeparator();
             this.menuItem_GroupHeader_SaveAs = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuItem_GroupHeader_Delete = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
@@ -3857,7 +3857,7 @@ namespace RenriVel.UI.Controls
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_AttachmentHistory;
 		private System.Windows.Forms.ToolStripSeparator menuItem_Context_Separator5;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_NoData_NewDistributionList;
-		private RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize menuItem_Context_Categorize;
+		private RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize menuItem_Context_Categorize;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_PrintSelected;
 		private RenriVel.Common.UI.Controls.ContextMenuStripEx2 menuStripContextGroupHeader;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_GroupHeader_SaveAs;
@@ -3867,7 +3867,7 @@ namespace RenriVel.UI.Controls
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_GroupHeader_Copy;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_GroupHeader_Delete;
 		private System.Windows.Forms.ToolStripSeparator menuItem_GroupHeader_Separator5;
-		private RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize menuItem_GroupHeader_Categorize;
+		private RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize menuItem_GroupHeader_Categorize;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_GroupHeader_CollapseAll;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_GroupHeader_ExpandAll;
 		private System.Windows.Forms.ToolStripSeparator menuItem_GroupHeader_Separator1;

@@ -43,7 +43,7 @@ namespace RenriVel.UI.Controls
         /// <see cref="ToolStrip"/> object.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemCollection ToolStripItems => controlToolStrip.Items;
+        public ControlToolStripItemCollection ToolStripItems => controlToolStrip.Items;
 
         /// <summary>
         /// Gets or sets the name of the current folder.

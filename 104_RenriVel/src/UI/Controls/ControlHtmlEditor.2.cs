@@ -13,6 +13,7 @@ namespace RenriVel.UI.Controls
     using RenriVel.Common.UI;
     using RenriVel.Common.UI.Controls;
     using RenriVel.Common.UI.Controls.ControlToolStrip;
+    using ControlToolStrip = RenriVel.Common.UI.Controls.ControlToolStrip;
     using RenriVel.Common.UI.Controls.CefWebBrowserEx;
     using RenriVel.Common.UI.Themes;
     using RenriVel.UI.Controls.ToolStripButtons;

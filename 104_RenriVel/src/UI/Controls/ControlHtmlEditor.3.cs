@@ -10,7 +10,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
-using static RenriVel.Common.UI.Controls.ControlToolStrip;
+using ControlToolStrip = RenriVel.Common.UI.Controls.ControlToolStrip;
 using static RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 

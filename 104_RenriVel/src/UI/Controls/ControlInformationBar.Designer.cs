@@ -6,11 +6,11 @@ partial class ControlInformationBar
 
     private void InitializeComponent()
     {
-        this.panelQuestion = new RenriVel.Common.UI.Controls.DoubleBufferPanel();
+        this.panelQuestion = new RenriVel.UI.Controls.DoubleBufferPanel();
         this.tableLayoutPanel1 = new RenriVel.Common.UI.Controls.TableLayoutPanelEx();
         this.pictureQuestion = new RenriVel.Common.UI.Controls.PictureBoxEx();
         this.controlLinkLabelQuestion = new RenriVel.Common.UI.Controls.ControlLinkLabel.ControlLinkLabel();
-        this.panelInformationBar = new RenriVel.Common.UI.Controls.DoubleBufferPanel();
+        this.panelInformationBar = new RenriVel.UI.Controls.DoubleBufferPanel();
         this.tableLayoutPanelEx1 = new RenriVel.Common.UI.Controls.TableLayoutPanelEx();
         this.panelQuestion.SuspendLayout();
         this.tableLayoutPanel1.SuspendLayout();
@@ -122,10 +122,10 @@ partial class ControlInformationBar
         this.PerformLayout();
     }
 
-    private RenriVel.Common.UI.Controls.DoubleBufferPanel panelQuestion;
+    private RenriVel.UI.Controls.DoubleBufferPanel panelQuestion;
     private RenriVel.Common.UI.Controls.TableLayoutPanelEx tableLayoutPanel1;
     private RenriVel.Common.UI.Controls.PictureBoxEx pictureQuestion;
     private RenriVel.Common.UI.Controls.ControlLinkLabel.ControlLinkLabel controlLinkLabelQuestion;
-    private RenriVel.Common.UI.Controls.DoubleBufferPanel panelInformationBar;
+    private RenriVel.UI.Controls.DoubleBufferPanel panelInformationBar;
     private RenriVel.Common.UI.Controls.TableLayoutPanelEx tableLayoutPanelEx1;
 }

@@ -4,9 +4,9 @@ namespace RenriVel.UI.Controls
 {
 	/// <summary>
 	/// Non-generic type with no members of its own. All its behaviour comes from
-	/// PreferredSizeUserControl.
+	/// PreferredSizeControl.
 	/// </summary>
-	public class ControlItemCloudsNonGeneric : PreferredSizeUserControl
+	public class ControlItemCloudsNonGeneric : PreferredSizeControl
     {
         public ControlItemCloudsNonGeneric() : base()
         {

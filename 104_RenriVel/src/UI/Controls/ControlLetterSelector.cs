@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Utils;
-using RenriVel.Common.UI.Controls.ControlToolStrip;
+using ControlToolStrip = RenriVel.Common.UI.Controls.ControlToolStrip;
 
 namespace RenriVel.UI.Controls;
 

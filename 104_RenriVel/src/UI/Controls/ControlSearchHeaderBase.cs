@@ -14,7 +14,7 @@ namespace RenriVel.UI.Controls;
 /// <summary>
 /// Designer friendly search control with history
 /// </summary>
-public class ControlSearchHeaderBase : PreferredSizeUserControl, IRoundedCornersControl
+public class ControlSearchHeaderBase : PreferredSizeControl, IRoundedCornersControl
 {
     private ControlSearchTextBox controlSearchTextBox;
 

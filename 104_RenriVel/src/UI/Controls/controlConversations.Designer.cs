@@ -19,7 +19,7 @@ namespace RenriVel.UI.Controls
             menuItem_Context_Flag = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             menuItem_Context_MarkAsRead = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             menuItem_Context_MarkAsUnread = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
-            menuItem_Context_Tag = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+            menuItem_Context_Tag = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
             menuItem_Context_Snooze = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             menuItem_Context_Snooze_LaterToday = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             menuItem_Context_Snooze_Tomorrow = new System.Windows.Forms.ToolStripMenuItem();
@@ -96,7 +96,7 @@ namespace RenriVel.UI.Controls
             menuItem_GroupHeader_Flag = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             menuItem_GroupHeader_MarkAsRead = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             menuItem_GroupHeader_MarkAsUnread = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
-            menuItem_GroupHeader_Tag = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+            menuItem_GroupHeader_Tag = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
             menuItem_GroupHeader_Separator4 = new System.Windows.Forms.ToolStripSeparator();
             menuItem_GroupHeader_SaveAs = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             menuItem_GroupHeader_Delete = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();

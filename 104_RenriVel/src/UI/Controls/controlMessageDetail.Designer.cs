@@ -56,7 +56,7 @@ namespace RenriVel.UI.Controls {
 			this.menuItem_Context_Flag = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Context_MarkAsRead = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Context_MarkAsUnread = new System.Windows.Forms.ToolStripMenuItem();
-			this.menuItem_Context_Catgorize = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+			this.menuItem_Context_Catgorize = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
 			this.menuItem_Context_Separator5 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuItem_Context_SaveAs = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Context_Delete = new System.Windows.Forms.ToolStripMenuItem();
@@ -106,7 +106,7 @@ namespace RenriVel.UI.Controls {
 			this.menuItem_Actions_Flag = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Actions_MarkAsRead = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Actions_MarkAsUnread = new System.Windows.Forms.ToolStripMenuItem();
-			this.menuItem_Actions_Categorize = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+			this.menuItem_Actions_Categorize = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
 			this.menuItem_Actions_Separator2 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuItem_Actions_SaveAs = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Actions_Delete = new System.Windows.Forms.ToolStripMenuItem();

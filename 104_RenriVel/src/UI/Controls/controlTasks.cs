@@ -49,7 +49,7 @@ namespace RenriVel.UI.Controls
         private ToolStripSeparator menuItem_Context_Separator2;
         private ToolStripMenuItemEx menuItem_Context_ShowAsICalendar;
         private ToolStripSeparator toolStripSeparator1;
-        private RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize menuItem_Context_Tag;
+        private RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize menuItem_Context_Tag;
         private ToolStripMenuItemEx menuItem_Context_PrintSelected;
         private ContextMenuStripEx menuStripContextGroupHeader;
         private ToolStripMenuItemEx menuItem_GroupHeader_CollapseAll;
@@ -62,7 +62,7 @@ namespace RenriVel.UI.Controls
         private ToolStripMenuItemEx menuItem_GroupHeader_Copy;
         private ToolStripMenuItemEx menuItem_GroupHeader_Delete;
         private ToolStripSeparator menuItem_GroupHeader_Separator2;
-        private RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize menuItem_GroupHeader_Tag;
+        private RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize menuItem_GroupHeader_Tag;
         private ToolStripMenuItemEx menuItem_Context_Export;
         private ToolStripMenuItemEx menuItem_Context_Export_ExportToCSV;
         private ToolStripMenuItemEx menuItem_Context_Export_ExportToHTML;
@@ -660,7 +660,7 @@ namespace RenriVel.UI.Controls
 			this.menuItem_Context_Status_Deferred = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_Context_Status_WaitingOnSomeoneElse = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_Context_Status_NotStarted = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
-			this.menuItem_Context_Tag = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+			this.menuItem_Context_Tag = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
 			this.menuItem_Context_Reminder = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_Context_Reminder_CurrentSetting = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_Context_Reminder_CurrentSettingSeparator = new System.Windows.Forms.ToolStripSeparator();
@@ -695,7 +695,7 @@ namespace RenriVel.UI.Controls
 			this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
 			this.openItemsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_GroupHeader_Separator1 = new System.Windows.Forms.ToolStripSeparator();
-			this.menuItem_GroupHeader_Tag = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+			this.menuItem_GroupHeader_Tag = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
 			this.menuItem_GroupHeader_Separator2 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuItem_GroupHeader_SaveAs = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_GroupHeader_Delete = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
