@@ -12,8 +12,6 @@ using RenriVel.Utils;
 using Command = RenriVel.Commands.Command;
 using RenriVel.Accounts;
 using RenriVel.Storage.Views;
-using AddressBookExportLib = RenriVel.Data.Contacts;
-using ExportType = RenriVel.Data.ExportType;
 using RenriVel.Interop;
 
 #endregion

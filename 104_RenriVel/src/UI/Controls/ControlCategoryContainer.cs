@@ -8,7 +8,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Themes;
-using Phone = RenriVel.Contact.Phone;
 using System.ComponentModel.Design;
 using RenriVel.Storage;
 using RenriVel.Contact;

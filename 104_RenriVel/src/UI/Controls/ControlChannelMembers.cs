@@ -15,7 +15,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.UI.Themes;
-using Cursors = RenriVel.Common.UI.Cursors;
+using DescriptionAttribute = System.ComponentModel.DescriptionAttribute;
 
 namespace RenriVel.UI.Controls
 {

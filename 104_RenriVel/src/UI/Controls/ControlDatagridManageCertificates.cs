@@ -6,7 +6,7 @@ using RenriVel.Abstractions.UI.Security;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Themes;
-using RenriVel.MultiResImageResources;
+using static RenriVel.MultiResImageResources;
 using RenriVel.Resources.UI;
 using RenriVel.Security.CertificateStorage.Keybook;
 using RenriVel.Security.CertificateStorage.Keys.OpenPGPOrg;

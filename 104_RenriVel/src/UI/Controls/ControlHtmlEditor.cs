@@ -5,7 +5,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Dictionaries;
-using RenriVel.Extensions;
+using static RenriVel.Extensions;
 using RenriVel.Mail;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Controls.ToolStripMenuItems;

@@ -14,6 +14,7 @@ using RenriVel.Storage.Application;
 using Resources = RenriVel.Resources.UI.Forms;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.UI.Controls.TextBox;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls
 {

@@ -7,6 +7,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Dictionaries;
 using RenriVel.Common.UI.Controls.ControlTextBox;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls
 {

@@ -9,6 +9,7 @@ using RenriVel.Collections;
 using RenriVel.UI.Themes;
 using RenriVel.Common.UI.Themes;
 using RenriVel.UI.Controls.TextBox;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls
 {

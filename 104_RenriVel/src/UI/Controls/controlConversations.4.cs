@@ -17,7 +17,7 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Categories;
-using RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail;
+using static RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
 using Microsoft.Extensions.DependencyInjection;
@@ -27,8 +27,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ItemCache = RenriVel.Collections.ItemCache<RenriVel.Storage.Application.Conversation.ConversationItem>;
-using ItemCacheNew = RenriVel.Collections.ItemCacheNew<RenriVel.Storage.Folders.FolderDefinition, RenriVel.Storage.Application.Conversation.ConversationItem>;
 
 namespace RenriVel.UI.Controls
 {

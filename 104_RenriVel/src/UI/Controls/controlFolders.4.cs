@@ -26,7 +26,6 @@ using RenriVel.Storage.Views;
 using RenriVel.UI.Forms;
 using RenriVel.HtmlOperations;
 using RenriVel.Storage.Mail.Data;
-using Application = RenriVel.UI.Main.Application;
 using FolderType = RenriVel.Storage.Application.FolderType;
 using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using TreeNodeCollection = RenriVel.Common.UI.Controls.ControlTreeView.TreeNodeCollection;

@@ -18,7 +18,6 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
 using RenriVel.HtmlOperations;
 using RenriVel.Mail;
-using Store = RenriVel.Exchange.Store;
 using AccountType = RenriVel.Accounts.AccountType;
 using RenriVel.UI.Controls.Folders;
 

@@ -13,7 +13,6 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.Forms;
 using RenriVel.UI.DataObjects;
 using RenriVel.Accounts;
-using Resources = RenriVel.UI.Resources.UI.Controls.controlFolder;
 using RenriVel.Commands;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.UI.Controls.Folders;

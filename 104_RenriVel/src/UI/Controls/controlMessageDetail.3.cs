@@ -20,7 +20,7 @@ using RenriVel.Mail;
 using RenriVel.VObject;
 using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Attachments;
-using RenriVel.UI.UIUtils;
+using static RenriVel.UI.UIUtils;
 using RenriVel.Emoticons.Emoticons;
 using RenriVel.Storage.Views;
 using RenriVel.Common.UI;

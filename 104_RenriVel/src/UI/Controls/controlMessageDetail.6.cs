@@ -6,7 +6,7 @@ using System.Web;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.TaskDialog;
-using RenriVel.IM.Common;
+using static RenriVel.IM.Common;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
@@ -17,7 +17,6 @@ using RenriVel.Resources.UI;
 using RenriVel.Schedule.Imip;
 using RenriVel.Storage.Contact;
 using RenriVel.Storage.Views;
-using Directory = RenriVel.Storage.Application.Mail.Directory;
 
 namespace RenriVel.UI.Controls
 {

@@ -13,7 +13,6 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Views;
-using ContactQuery = RenriVel.Storage.Contact.Query.ContactQuery;
 using RenriVel.UI.Mail;
 using System.Drawing.Drawing2D;
 using RenriVel.Utils;

@@ -15,7 +15,7 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Categories;
-using RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail;
+using static RenriVel.UI.Controls.ControlMessageDetail.ControlMailDetail;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using Control = System.Windows.Forms.Control;

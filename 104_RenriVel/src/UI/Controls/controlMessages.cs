@@ -24,17 +24,13 @@ using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
 using RenriVel.Resources.UI;
-using Application = RenriVel.Storage.Application.Application;
-using Utils = RenriVel.UI.Mail.Utils;
 using RenriVel.Common.UI;
-using EncryptionType = RenriVel.Storage.Application.EncryptionType;
 using FormViewSource = RenriVel.UI.Forms.formSource;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Task;
-using DataGrid = RenriVel.Common.UI.Controls.ControlDataGrid.DataGrid;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Widget;
 

@@ -1,4 +1,3 @@
-using static RenriVel.Emoticons.Emoticons;
 using RenriVel.Emoticons.Emoticons;
 
 namespace RenriVel.UI.Controls.Emoticons;

@@ -14,14 +14,15 @@ using RenriVel.Accounts;
 using RenriVel.Categories;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
-using RenriVel.MultiResImageResources;
+using static RenriVel.MultiResImageResources;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Filter;
 using RenriVel.UI.BalloonDetail;
 using RenriVel.Utils;
-using static RenriVel.Common.UI.Controls.ControlDataGrid;
+using static RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls.TextBox
 {

@@ -10,6 +10,7 @@ using RenriVel.Common.UI.Themes;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.UI.Themes;
 using RenriVel.UI.Controls.ToolStripControls;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls.TextBox;
 

@@ -4,6 +4,7 @@ using System.Windows.Forms.Design;
 using System.Drawing;
 
 using RenriVel.UI.Themes;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
