@@ -53,6 +53,15 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// The side a row is swiped towards; each side has its own swipe action.
+        /// </summary>
+        public enum RowSwipeDirection
+        {
+            Left,
+            Right
+        }
+
+        /// <summary>
         /// Private enums describe internal state only and can change without affecting code outside
         /// the grid.
         /// </summary>
