@@ -305,7 +305,7 @@ namespace RenriVel.UI.Controls
 			this.control = dropDownControl;
 			// The supplied control is wrapped in a panel that becomes the pop-up content. This
 			// constructor is the one that sets control, which popupHelper_Opened focuses.
-			panelDropDown = new DropDownPanel(dropDownControl);
+			panelDropDown = CreateDropDownPanel(dropDownControl);
 			panelDropDown.BorderStyle = BorderStyle.FixedSingle;
 			popupHelper.AssignControl(panelDropDown);
 
@@ -383,8 +383,16 @@ namespace RenriVel.UI.Controls
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint(e);
-			TextRenderer.DrawText(e.Graphics, Text, Font, clientAreaRectangle, ForeColor, TextFormatFlags.VerticalCenter);
+			DrawContent(e.Graphics, Text);
 			DrawDropDownButton(e);
+		}
+
+		/// <summary>
+		/// Draws the text shown in the box; derived boxes may show other text than <see cref="Text"/>.
+		/// </summary>
+		protected virtual void DrawContent(Graphics gr, string text)
+		{
+			TextRenderer.DrawText(gr, text, Font, clientAreaRectangle, ForeColor, TextFormatFlags.VerticalCenter);
 		}
 
 		/// <summary>
@@ -621,6 +629,9 @@ namespace RenriVel.UI.Controls
 		/// </summary>
 		protected virtual void ShowDropDown()
 		{
+			if (!CanShowDropDown())
+				return;
+
 			// The showing flag is true only while BeforeDropDown, the pop-up Show call and the
 			// DropDown handlers run. Derived code can test it to tell that a drop-down is in
 			// progress.
@@ -636,6 +647,56 @@ namespace RenriVel.UI.Controls
 				DropDown(this, EventArgs.Empty);
 			}
 			showing = false;
+		}
+
+		/// <summary>
+		/// Whether there is a drop-down to show: by default only when a drop-down control was given.
+		/// </summary>
+		protected virtual bool CanShowDropDown()
+		{
+			return panelDropDown != null;
+		}
+
+		/// <summary>
+		/// The panel holding the drop-down control, or null when the box has none.
+		/// </summary>
+		protected DropDownPanel DropDownPanel
+		{
+			get { return panelDropDown; }
+		}
+
+		/// <summary>
+		/// Creates the panel that wraps the drop-down control in the pop-up.
+		/// </summary>
+		protected virtual DropDownPanel CreateDropDownPanel(Control dropDownControl)
+		{
+			return new DropDownPanel(dropDownControl);
+		}
+
+		/// <summary>
+		/// Gives the drop-down the look of a pop-up joined to the box (above or below it): the panel
+		/// loses its own border, the joined outline is drawn around both.
+		/// </summary>
+		protected virtual void ConfigureConnectedDropDownControl(bool above)
+		{
+			if (panelDropDown != null)
+				panelDropDown.BorderStyle = BorderStyle.None;
+		}
+
+		/// <summary>
+		/// Gives the drop-down its default look, a pop-up with a border of its own.
+		/// </summary>
+		protected virtual void ConfigureDefaultDropDownControl()
+		{
+			if (panelDropDown != null)
+				panelDropDown.BorderStyle = BorderStyle.FixedSingle;
+		}
+
+		/// <summary>
+		/// Called when a key (Enter or Escape) is about to close the open drop-down.
+		/// </summary>
+		protected virtual void OnBeforeDropDownClosedByKeyboard(KeyEventArgs e)
+		{
 		}
 
 		/// <summary>

@@ -206,6 +206,7 @@ namespace RenriVel.Common.UI.Controls
                 // was cleared when the list opened.
                 DataGrid.FocusedItem = DataGrid.HoveredItem;
 
+                OnBeforeDropDownClosedByKeyboard(e);
                 HideDropDown(ToolStripDropDownCloseReason.Keyboard);
 
                 this.Text = DataGrid.FocusedItem != null ? DataGrid.FocusedItem.ToString() : string.Empty;
