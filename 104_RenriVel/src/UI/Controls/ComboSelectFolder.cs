@@ -12,7 +12,7 @@ using RenriVel.Utils;
 using RenriVel.Utils.Threading;
 using RenriVel.Resources.UI;
 using RenriVel.UI.Themes;
-using RenriVel.Common.UI.Controls.ControlTreeView;
+using ControlTreeView = RenriVel.Common.UI.Controls.ControlTreeView;
 using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls

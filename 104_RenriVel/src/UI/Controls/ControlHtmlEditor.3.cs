@@ -51,7 +51,7 @@ public partial class ControlHtmlEditor : UserControl, IRoundedCornersControl, II
 
     public class EmoticonInsertEventArgs : EventArgs
     {
-        Emoticons.Emoticons.Emoticon emoticon;
+        RenriVel.Emoticons.Emoticons.Emoticon emoticon;
 
         /// <summary>
         /// Value to be inserted to HTML document. <see cref="String.Empty"/> will cause insertion to be canceled.
@@ -64,9 +64,9 @@ public partial class ControlHtmlEditor : UserControl, IRoundedCornersControl, II
 
         string insertText = string.Empty;
 
-        public Emoticons.Emoticons.Emoticon Emoticon => emoticon;
+        public RenriVel.Emoticons.Emoticons.Emoticon Emoticon => emoticon;
 
-        public EmoticonInsertEventArgs(Emoticons.Emoticons.Emoticon emoticon)
+        public EmoticonInsertEventArgs(RenriVel.Emoticons.Emoticons.Emoticon emoticon)
         {
             this.emoticon = emoticon;
             // The first string representation becomes the default insert text, HTML-escaped so

@@ -14,7 +14,7 @@ using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Widgets;
 using RenriVel.Resources.UI;
-using RenriVel.Common.UI.Controls.ControlTreeView;
+using ControlTreeView = RenriVel.Common.UI.Controls.ControlTreeView;
 
 namespace RenriVel.UI.Controls
 {

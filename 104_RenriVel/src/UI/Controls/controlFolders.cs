@@ -117,7 +117,7 @@ namespace RenriVel.UI.Controls
 		protected RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_VisibilityHide;
 		protected System.Windows.Forms.Timer timerOperations;
 		protected RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_VisibilityShowHide;
-		private RenriVel.UI.Controls.ToolStripControls.ToolStripColor menuItem_Context_CalendarColor;
+		private RenriVel.UI.Controls.ToolStripMenuItems.ToolStripColor menuItem_Context_CalendarColor;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Share;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_PublicFolders;
 

@@ -456,7 +456,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 			}
 		}
 
-		private void controlFolders_FolderSelect(object sender, RenriVel.Common.UI.Controls.ControlTreeView.FolderChangeEventArgs e)
+		private void controlFolders_FolderSelect(object sender, RenriVel.UI.FolderChangeEventArgs e)
 		{
 			var controlFolders = (RenriVel.UI.Controls.Folders.controlFolders)sender;
 			if (!settingFolder)
