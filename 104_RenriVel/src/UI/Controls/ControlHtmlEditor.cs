@@ -269,6 +269,33 @@ namespace RenriVel.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// Whether the editor's frame may have rounded corners (of <see cref="RoundedCornerRadius"/>).
+		/// </summary>
+		[DefaultValue(false)]
+		public bool AllowRoundedCorners { get; set; }
+
+		/// <summary>
+		/// Frame colour while the editor has the focus.
+		/// </summary>
+		public Color FocusedBorderColor { get; set; }
+
+		/// <summary>
+		/// Frame colour while the editor does not have the focus.
+		/// </summary>
+		public Color UnfocusedBorderColor { get; set; }
+
+		/// <summary>
+		/// Text shown while the editor is empty.
+		/// </summary>
+		[DefaultValue(null)]
+		public string PlaceholderText { get; set; }
+
+		/// <summary>
+		/// Colour of the <see cref="PlaceholderText"/>.
+		/// </summary>
+		public Color PlaceholderColor { get; set; }
+
 		[DefaultValue(BorderStyle.Fixed3D)]
 		public BorderStyle BorderStyle
 		{
