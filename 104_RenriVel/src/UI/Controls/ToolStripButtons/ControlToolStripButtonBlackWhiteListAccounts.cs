@@ -37,7 +37,7 @@ public class ControlToolStripButtonBlackWhiteListAccounts : ControlToolStripButt
         base.OnLoad(e);
     }
 
-    protected override IEnumerable<ToolStripMenuItem> createAccountMenuItems(IServerBlackListAccount account)
+    protected override IEnumerable<ToolStripItem> createAccountMenuItems(IServerBlackListAccount account)
     {
         // Either list being synchronizable is enough to show the account.
         if (account.CanSynchronizeBlackList || account.CanSynchronizeWhiteList)

@@ -86,7 +86,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 		}
 
 		/// <inheritdoc />
-		protected override IEnumerable<ToolStripMenuItem> createAccountMenuItems(IAccount account)
+		protected override IEnumerable<ToolStripItem> createAccountMenuItems(IAccount account)
 		{
 			ToolStripMenuItem toolStripMenuItem = CreateAccountMenuItem(account);
 			return toolStripMenuItem != null ? new[] { toolStripMenuItem } : Array.Empty<ToolStripMenuItem>();

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using HtmlEditorControl = RenriVel.UI.Controls.HTMLEditor.HtmlEditorControl;
 using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls.ToolStripButtons

@@ -9,6 +9,7 @@ using RenriVel.Common.UI.Themes;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using ToolStripItem = System.Windows.Forms.ToolStripItem;
+using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {

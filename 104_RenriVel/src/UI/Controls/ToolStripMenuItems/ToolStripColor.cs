@@ -2,6 +2,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
+using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 
 namespace RenriVel.UI.Controls.ToolStripMenuItems;
 

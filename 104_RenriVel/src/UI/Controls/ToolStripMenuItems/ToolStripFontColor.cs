@@ -1,6 +1,7 @@
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlFontSelect;
 using System.ComponentModel;
+using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 
 namespace RenriVel.UI.Controls.ToolStripMenuItems;
 
