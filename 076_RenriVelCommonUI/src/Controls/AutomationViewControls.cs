@@ -48,7 +48,7 @@ namespace RenriVel.Common.UI.Controls
 		private IRawElementProviderSimple? uiaProvider;
 
 		[DefaultValue(true)]
-		public bool ShowInAutomationControlView { get; set; } = true;
+		public virtual bool ShowInAutomationControlView { get; set; } = true;
 
 		[DefaultValue(true)]
 		public bool ShowInAutomationContentView { get; set; } = true;
@@ -83,7 +83,7 @@ namespace RenriVel.Common.UI.Controls
 		private IRawElementProviderSimple? uiaProvider;
 
 		[DefaultValue(true)]
-		public bool ShowInAutomationControlView { get; set; } = true;
+		public virtual bool ShowInAutomationControlView { get; set; } = true;
 
 		[DefaultValue(true)]
 		public bool ShowInAutomationContentView { get; set; } = true;
@@ -118,7 +118,7 @@ namespace RenriVel.Common.UI.Controls
 		private IRawElementProviderSimple? uiaProvider;
 
 		[DefaultValue(true)]
-		public bool ShowInAutomationControlView { get; set; } = true;
+		public virtual bool ShowInAutomationControlView { get; set; } = true;
 
 		[DefaultValue(true)]
 		public bool ShowInAutomationContentView { get; set; } = true;

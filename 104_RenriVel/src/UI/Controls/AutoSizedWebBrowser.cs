@@ -40,7 +40,7 @@ namespace RenriVel.UI.Controls
 			e.Cancel = CommonOperations.HandleBrowseAction(this, e);
 		}
 
-		protected override void OnLoadEnd(LoadEndEventArgs e)
+		protected internal override void OnLoadEnd(LoadEndEventArgs e)
 		{
 			base.OnLoadEnd(e);
 

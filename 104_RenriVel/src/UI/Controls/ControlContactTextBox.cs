@@ -197,7 +197,7 @@ namespace RenriVel.UI.Controls
         }
 
         [System.ComponentModel.DefaultValue(typeof(Padding), "3,2,3,2")]
-        public override Padding Padding
+        public new Padding Padding
         {
             get { return base.Padding; }
             set { base.Padding = value; }

@@ -380,7 +380,7 @@ namespace RenriVel.UI.Controls
 		/// Gets or sets padding of the control.
 		/// </summary>
 		[DefaultValue(typeof(Padding), "3,0,35,0")]
-		public override Padding Padding
+		public new Padding Padding
 		{
 			get { return base.Padding; }
 			set { base.Padding = value; }

@@ -13,7 +13,7 @@ namespace RenriVel.Common.UI.Controls
 	/// once the pan has ended. Derived controls lay the scroll bars out and draw their content
 	/// shifted by the scroll value and the offset.
 	/// </summary>
-	public class TouchScrollUserControl : UserControl
+	public class TouchScrollUserControl : AutomationViewUserControl
 	{
 		private const int WM_GESTURE = 0x0119;
 		private const int GID_END = 2;
