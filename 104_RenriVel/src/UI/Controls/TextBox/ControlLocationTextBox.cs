@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using static global::RenriVel.UI.Controls.TextBox.ControlTextSuggestionTextBox;
 using global::RenriVel.Common.UI.Controls.ControlTextBox;
 using global::RenriVel.Storage.Application;
 using global::RenriVel.Storage.Application.Schedule;
