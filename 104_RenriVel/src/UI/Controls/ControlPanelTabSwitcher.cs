@@ -9,13 +9,13 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 
-namespace RenriVel.UI.Controls
+namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 {
 	/// <summary>
 	/// Tab strip drawn in the padding band on one side of the panel area. Tabs that run past the
 	/// far edge are hidden and reached through a drop-down switch at that edge.
 	/// </summary>
-	public class ControlPanelTabSwitcher : controlPanelSwitcher
+	public class ControlPanelTabSwitcher : ControlPanelSwitcher
 	{
 		private Rectangle dropDownSwitchRectangle;
 
@@ -212,7 +212,7 @@ namespace RenriVel.UI.Controls
 			base.Invalidate();
 		}
 
-		protected override void OnAfterPanelActivated(controlPanelSwitcher.PanelSwitchEventArgs e)
+		protected override void OnAfterPanelActivated(ControlPanelSwitcher.PanelSwitchEventArgs e)
 		{
 			base.OnAfterPanelActivated(e);
 			base.Invalidate();

@@ -7,7 +7,7 @@ namespace RenriVel.UI.Controls.controlFreebusy {
     /// Contact textbox hosted as a grid editing control; it tracks its row and grid, and marks the
     /// cell dirty on every text change.
     /// </summary>
-    public class controlDataGridContactTextBox : controlContactTextBox, IDataGridViewEditingControl {
+    public class controlDataGridContactTextBox : ControlContactTextBox, IDataGridViewEditingControl {
         private int rowIndex;
         private DataGridView dataGridView;
         private bool valueChanged;
@@ -137,8 +137,8 @@ namespace RenriVel.UI.Controls.controlFreebusy {
             this.MaxEntries = 5;
 
             // Suggestions are filled from contacts using the text typed so far.
-            this.SuggestionNeeded += new EventHandler<controlContactTextBox.SuggestionNeededEventArgs>(
-                delegate(object sender, controlContactTextBox.SuggestionNeededEventArgs e)
+            this.SuggestionNeeded += new EventHandler<SuggestionNeededEventArgs>(
+                delegate(object sender, SuggestionNeededEventArgs e)
                 {
                     this.SetContactsSuggestions(e.Text);
                 });
