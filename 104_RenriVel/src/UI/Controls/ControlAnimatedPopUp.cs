@@ -11,6 +11,9 @@ using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;
 using RenriVel.UI.UndoManager;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using VisualEffects;
+using VisualEffects.Animations.Effects;
+using VisualEffects.Easing;
 
 namespace RenriVel.UI.Controls
 {
