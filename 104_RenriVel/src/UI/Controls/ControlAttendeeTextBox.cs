@@ -357,7 +357,7 @@ namespace RenriVel.UI.Controls
         /// serialize the value as changed.
         /// </summary>
         [System.ComponentModel.DefaultValue(typeof(Padding), "3, 0, 20, 0")]
-        public override Padding Padding
+        public new Padding Padding
         {
             get
             {
