@@ -52,7 +52,7 @@ namespace RenriVel.UI
 		/// <summary>
 		/// The pixel size of an <see cref="IconSize"/>.
 		/// </summary>
-		public static Size GetPixelSize(IconSize size)
+		internal static Size GetPixelSize(IconSize size)
 		{
 			switch (size)
 			{
