@@ -228,7 +228,7 @@ namespace RenriVel.UI.Controls
 
                 // Marshals chip creation back to the UI thread, because controls and the lists
                 // used by painting must only be touched there.
-                Marshaling.SafeBeginInvoke(this, new MethodInvoker(delegate
+                RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, new MethodInvoker(delegate
                 {
                     // Another mail was loaded while this one was still reading. The result is
                     // dropped so the older mail cannot overwrite the newer one.

@@ -85,7 +85,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
             Cursor = Cursors.IBeam;
 
-            if(!UIUtils.DesignMode)
+            if(!CommonUIUtils.DesignMode)
             {
                 // Drops stay off at run time. OnDragEnter and OnDragOver only pick an effect once
                 // AllowDrop is turned on elsewhere.
@@ -127,7 +127,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
             foreColorPen = new Pen(this.ForeColor);
 
-            underlinedFont = PaintUtils.CreateFont(Font, FontStyle.Underline);
+            underlinedFont = FontCache.CreateFont(Font, FontStyle.Underline);
         }
 
         #endregion
@@ -1991,7 +1991,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             base.OnFontChanged(e);
             
             // The underlined font is derived from Font, so it is recreated whenever Font changes.
-            underlinedFont =  PaintUtils.CreateFont(Font, FontStyle.Underline);
+            underlinedFont =  FontCache.CreateFont(Font, FontStyle.Underline);
 
             doLayout();
         }
@@ -2171,7 +2171,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             
             // The selection is painted after the normal text. It fills a highlight and redraws the
             // text in the inverted color, clipped to the highlight.
-            if(!areEqualTextPositions(selStart, selEnd) && !UIUtils.DesignMode)
+            if(!areEqualTextPositions(selStart, selEnd) && !CommonUIUtils.DesignMode)
             {
                 if(multiline)
                 {
@@ -3319,7 +3319,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         private void drawText(Graphics gr, string text, Rectangle rect, Color color, TextBlock block)
         {
-            PaintUtils.DrawText(gr, text, getFont(block), rect, color, formatFlags);
+            TextRendererEx.DrawText(gr, text, getFont(block), rect, color, formatFlags);
         }
 
         /// <summary>
@@ -5663,7 +5663,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                       {
                           if(enableCaret)
                           {
-                              Marshaling.SafeInvoke(this, new MethodInvoker(delegate() {timerCaret.Enabled = true;}));
+                              Marshalling.SafeInvoke(this, new MethodInvoker(delegate() {timerCaret.Enabled = true;}));
                           }
                       }
                   });
@@ -5685,7 +5685,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 {
                     if(!enableCaret)
                     {
-                        Marshaling.SafeInvoke(this, new MethodInvoker(delegate() {timerCaret.Enabled = false;}));
+                        Marshalling.SafeInvoke(this, new MethodInvoker(delegate() {timerCaret.Enabled = false;}));
                     }
                 }
             });

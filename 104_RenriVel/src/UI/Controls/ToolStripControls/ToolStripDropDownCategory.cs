@@ -198,7 +198,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 		/// </summary>
 		private void Instance_RefreshItems(object sender, ItemPropertyChangedEventArgs<ICategory> e)
 		{
-			Marshaling.SafeBeginInvoke(this.Parent, (MethodInvoker)delegate
+			RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this.Parent, (MethodInvoker)delegate
 			{
 				// A "flags" change can move a category into or out of parentType, so its entry is
 				// added or removed.
@@ -230,7 +230,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 
 		private void Instance_RemoveItems(object sender, ItemEventArgs<ICategory> e)
 		{
-			Marshaling.SafeBeginInvoke(this.Parent, (MethodInvoker)delegate
+			RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this.Parent, (MethodInvoker)delegate
 			{
 				foreach (ICategory cat in e.Items)
 				{
@@ -246,7 +246,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 
 		private void Instance_NewItems(object sender, ItemEventArgs<ICategory> e)
 		{
-			Marshaling.SafeBeginInvoke(this.Parent, (MethodInvoker)delegate
+			RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this.Parent, (MethodInvoker)delegate
 			{
 				foreach (ICategory cat in e.Items)
 				{

@@ -77,7 +77,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
         {
             // Folder changes may come from another thread, so the refresh is posted to the owning
             // tool strip's thread.
-            Marshaling.SafeBeginInvoke(this.Owner, (MethodInvoker)delegate
+            RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this.Owner, (MethodInvoker)delegate
             {
                 refreshColor();
             });
