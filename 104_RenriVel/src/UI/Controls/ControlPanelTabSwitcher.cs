@@ -8,6 +8,8 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
+using RenriVel.UI;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 {
@@ -622,7 +624,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 							{
 								if (this.tabsAlignment == TabAlignment.Bottom || this.tabsAlignment == TabAlignment.Top)
 								{
-									PaintUtils.DrawText(e.Graphics, ((Control)current.Key).Text, this.Font, rect2, this.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+									TextRendererEx.DrawText(e.Graphics, ((Control)current.Key).Text, this.Font, rect2, this.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
 								}
 								else
 								{

@@ -636,12 +636,12 @@ namespace RenriVel.UI.Controls
 
                 if(drawHighlighted)
                 {
-                    PaintUtils.DrawText(e.Graphics, e.Node.Text, e.Node.NodeFont ?? Font,
+                    RenriVel.Common.UI.TextRendererEx.DrawText(e.Graphics, e.Node.Text, e.Node.NodeFont ?? Font,
                         textRect, foreColor, TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.VerticalCenter);
                 }
                 else
                 {
-                    PaintUtils.DrawText(e.Graphics, e.Node.Text, e.Node.NodeFont ?? Font,
+                    RenriVel.Common.UI.TextRendererEx.DrawText(e.Graphics, e.Node.Text, e.Node.NodeFont ?? Font,
                         textRect, foreColor, TextFormatFlags.NoPrefix | TextFormatFlags.VerticalCenter);
                 }
             }

@@ -614,7 +614,7 @@ namespace RenriVel.UI.Controls
 				//Draw text
 				if (Style != DisplayStyle.Image)
 				{
-					PaintUtils.DrawText(e.Graphics, Text, Font,
+					TextRendererEx.DrawText(e.Graphics, Text, Font,
 						textR, Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
 				}
 			}
