@@ -6,13 +6,14 @@ using RenriVel.Storage.Application;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Extensions;
 using RenriVel.Protocols.AI;
 using RenriVel.UI.Controls.Folders;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
 using RenriVel.Resources.UI;
 using RenriVel.UI.Themes;
+using ControlTreeView = RenriVel.Common.UI.Controls.ControlTreeView;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls
 {

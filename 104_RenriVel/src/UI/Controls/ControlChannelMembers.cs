@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.Controls.ControlContactAvatar;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Contact;
@@ -16,7 +15,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.UI.Themes;
-using Cursors = RenriVel.Common.UI.Cursors;
+using DescriptionAttribute = System.ComponentModel.DescriptionAttribute;
 
 namespace RenriVel.UI.Controls
 {

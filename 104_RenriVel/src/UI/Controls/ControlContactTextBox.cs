@@ -17,6 +17,7 @@ using RenriVel.Common.UI;
 using dg = RenriVel.Common.UI.Controls.ControlDataGrid;
 using textbox = RenriVel.Common.UI.Controls.ControlTextBox;
 using Resources = RenriVel.Resources;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls
 {
@@ -196,7 +197,7 @@ namespace RenriVel.UI.Controls
         }
 
         [System.ComponentModel.DefaultValue(typeof(Padding), "3,2,3,2")]
-        public override Padding Padding
+        public new Padding Padding
         {
             get { return base.Padding; }
             set { base.Padding = value; }

@@ -8,12 +8,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Versioning;
 using RenriVel.Common.UI.Controls;
 using RenriVel.UI;
-using RenriVel.UI.Resources;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlToolStrip.Colors;
 using Render = RenriVel.Common.UI.Controls.Renderer;
-using RenriVel.Common.UI.Extension;
 using RenriVel.Common.UI.Themes;
 
 namespace RenriVel.UI.Controls
@@ -45,7 +43,7 @@ namespace RenriVel.UI.Controls
         /// <see cref="ToolStrip"/> object.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        public RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemCollection ToolStripItems => controlToolStrip.Items;
+        public ControlToolStripItemCollection ToolStripItems => controlToolStrip.Items;
 
         /// <summary>
         /// Gets or sets the name of the current folder.

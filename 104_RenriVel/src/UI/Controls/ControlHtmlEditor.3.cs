@@ -3,19 +3,16 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Forms;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Emoticons;
-using RenriVel.Security.Certificates;
 using RenriVel.Settings;
-using RenriVel.UI.Controls.Html;
-using RenriVel.UI.ExternalResources;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Properties;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
-using static RenriVel.Common.UI.Controls.ControlToolStrip;
+using ControlToolStrip = RenriVel.Common.UI.Controls.ControlToolStrip;
 using static RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton;
+using RenriVel.Common.UI.Controls.ControlToolStrip;
 
 namespace RenriVel.UI.Controls;
 
@@ -54,7 +51,7 @@ public partial class ControlHtmlEditor : UserControl, IRoundedCornersControl, II
 
     public class EmoticonInsertEventArgs : EventArgs
     {
-        Emoticons.Emoticons.Emoticon emoticon;
+        RenriVel.Emoticons.Emoticons.Emoticon emoticon;
 
         /// <summary>
         /// Value to be inserted to HTML document. <see cref="String.Empty"/> will cause insertion to be canceled.
@@ -67,9 +64,9 @@ public partial class ControlHtmlEditor : UserControl, IRoundedCornersControl, II
 
         string insertText = string.Empty;
 
-        public Emoticons.Emoticons.Emoticon Emoticon => emoticon;
+        public RenriVel.Emoticons.Emoticons.Emoticon Emoticon => emoticon;
 
-        public EmoticonInsertEventArgs(Emoticons.Emoticons.Emoticon emoticon)
+        public EmoticonInsertEventArgs(RenriVel.Emoticons.Emoticons.Emoticon emoticon)
         {
             this.emoticon = emoticon;
             // The first string representation becomes the default insert text, HTML-escaped so

@@ -1,22 +1,12 @@
-using CefGlue.WindowsForms;
 using HtmlEditorControl;
-using HtmlEditorControl.Document.Events;
-using HtmlEditorControl.HtmlModification;
-using HtmlEditorControl.Plugins;
-using HtmlEditorControl.SchemeHandlers;
 using RenriVel.Common;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using RenriVel.Dictionaries;
-using RenriVel.Extensions;
+using static RenriVel.Extensions;
 using RenriVel.Mail;
-using RenriVel.Messages;
-using RenriVel.Models;
-using RenriVel.Operations;
-using RenriVel.Stats;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Controls.ToolStripMenuItems;
 using RenriVel.UI.Forms;
@@ -27,6 +17,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls
 {
@@ -277,6 +268,33 @@ namespace RenriVel.UI.Controls
 				setPadding();
 			}
 		}
+
+		/// <summary>
+		/// Whether the editor's frame may have rounded corners (of <see cref="RoundedCornerRadius"/>).
+		/// </summary>
+		[DefaultValue(false)]
+		public bool AllowRoundedCorners { get; set; }
+
+		/// <summary>
+		/// Frame colour while the editor has the focus.
+		/// </summary>
+		public Color FocusedBorderColor { get; set; }
+
+		/// <summary>
+		/// Frame colour while the editor does not have the focus.
+		/// </summary>
+		public Color UnfocusedBorderColor { get; set; }
+
+		/// <summary>
+		/// Text shown while the editor is empty.
+		/// </summary>
+		[DefaultValue(null)]
+		public string PlaceholderText { get; set; }
+
+		/// <summary>
+		/// Colour of the <see cref="PlaceholderText"/>.
+		/// </summary>
+		public Color PlaceholderColor { get; set; }
 
 		[DefaultValue(BorderStyle.Fixed3D)]
 		public BorderStyle BorderStyle

@@ -7,14 +7,17 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
+using RenriVel.UI;
+using RenriVel.UI.Controls;
 
-namespace RenriVel.UI.Controls
+namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 {
 	/// <summary>
 	/// Tab strip drawn in the padding band on one side of the panel area. Tabs that run past the
 	/// far edge are hidden and reached through a drop-down switch at that edge.
 	/// </summary>
-	public class ControlPanelTabSwitcher : controlPanelSwitcher
+	public class ControlPanelTabSwitcher : ControlPanelSwitcher
 	{
 		private Rectangle dropDownSwitchRectangle;
 
@@ -211,7 +214,7 @@ namespace RenriVel.UI.Controls
 			base.Invalidate();
 		}
 
-		protected override void OnAfterPanelActivated(controlPanelSwitcher.PanelSwitchEventArgs e)
+		protected override void OnAfterPanelActivated(ControlPanelSwitcher.PanelSwitchEventArgs e)
 		{
 			base.OnAfterPanelActivated(e);
 			base.Invalidate();
@@ -621,7 +624,7 @@ namespace RenriVel.UI.Controls
 							{
 								if (this.tabsAlignment == TabAlignment.Bottom || this.tabsAlignment == TabAlignment.Top)
 								{
-									PaintUtils.DrawText(e.Graphics, ((Control)current.Key).Text, this.Font, rect2, this.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+									TextRendererEx.DrawText(e.Graphics, ((Control)current.Key).Text, this.Font, rect2, this.ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
 								}
 								else
 								{

@@ -5,9 +5,7 @@ using System.Xml.Linq;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Common.UI.Controls.Panels;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Indexer.Common;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Controls.TextBox;
 
@@ -16,7 +14,7 @@ namespace RenriVel.UI.Controls;
 /// <summary>
 /// Designer friendly search control with history
 /// </summary>
-public class ControlSearchHeaderBase : PreferredSizeUserControl, IRoundedCornersControl
+public class ControlSearchHeaderBase : PreferredSizeControl, IRoundedCornersControl
 {
     private ControlSearchTextBox controlSearchTextBox;
 

@@ -9,10 +9,12 @@ using RenriVel.Common;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 
-using RenriVel.Storage.Common.Entities;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.Storage.Application;
 using Resources = RenriVel.Resources.UI.Forms;
+using RenriVel.Common.UI.Controls.ControlTextBox;
+using RenriVel.UI.Controls.TextBox;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls
 {
@@ -378,7 +380,7 @@ namespace RenriVel.UI.Controls
 		/// Gets or sets padding of the control.
 		/// </summary>
 		[DefaultValue(typeof(Padding), "3,0,35,0")]
-		public override Padding Padding
+		public new Padding Padding
 		{
 			get { return base.Padding; }
 			set { base.Padding = value; }

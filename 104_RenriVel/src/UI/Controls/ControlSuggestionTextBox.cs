@@ -8,6 +8,8 @@ using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Collections;
 using RenriVel.UI.Themes;
 using RenriVel.Common.UI.Themes;
+using RenriVel.UI.Controls.TextBox;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls
 {

@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Controls;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Cache;
 using System;
 using System.Drawing;
 using System.ComponentModel;
@@ -14,6 +13,7 @@ using RenriVel.UI.Controls.Folders;
 using RenriVel.UI.Themes;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using TreeViewCancelEventArgs = RenriVel.Common.UI.Controls.ControlTreeView.TreeViewCancelEventArgs;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls
 {

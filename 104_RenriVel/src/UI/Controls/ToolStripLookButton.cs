@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using RenriVel.Common.UI.Controls;
+using RenriVel.Common.UI;
 
 namespace RenriVel.UI.Controls
 {
@@ -613,7 +614,7 @@ namespace RenriVel.UI.Controls
 				//Draw text
 				if (Style != DisplayStyle.Image)
 				{
-					PaintUtils.DrawText(e.Graphics, Text, Font,
+					TextRendererEx.DrawText(e.Graphics, Text, Font,
 						textR, Enabled ? ForeColor : SystemColors.GrayText, TextFormatFlags.VerticalCenter | TextFormatFlags.Left);
 				}
 			}

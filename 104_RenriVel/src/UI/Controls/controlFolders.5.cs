@@ -9,32 +9,17 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTreeView;
 using RenriVel.Common.UI.Forms;
 using RenriVel.Contact;
-using RenriVel.Exchange.EntryId;
-using RenriVel.MailBusiness;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Category;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Schedule;
-using RenriVel.Storage.Search;
-using RenriVel.UI.Main;
-using RenriVel.UI.Main.Views;
-using RenriVel.UI.Login;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Controls.UI;
 using RenriVel.HtmlOperations;
 using RenriVel.Mail;
-using RenriVel.Storage.Public;
-using RenriVel.UI.Main.Views.People;
-using RenriVel.UI.Main.Public_Folders;
-using Store = RenriVel.Exchange.Store;
-using RenriVel.UI.Main.Views.Calendar;
-using RenriVel.UI.Controls.Sharing;
-using RenriVel.UI.Controls.Views.Sharing;
-using RenriVel.Exchange;
 using AccountType = RenriVel.Accounts.AccountType;
+using RenriVel.UI.Controls.Folders;
 
 namespace RenriVel.UI.Controls
 {

@@ -12,10 +12,9 @@ using RenriVel.Collections;
 using RenriVel.Storage.Application;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
-using RenriVel.UI.HistoryMenu;
-using RenriVel.UI.PluginManager;
 using RenriVel.UI.Widgets;
 using RenriVel.Resources.UI;
+using ControlTreeView = RenriVel.Common.UI.Controls.ControlTreeView;
 
 namespace RenriVel.UI.Controls
 {

@@ -6,20 +6,16 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
 using RenriVel;
-using RenriVel.Accounts.Exchange;
 using RenriVel.Accounts;
 using RenriVel.UI.Controls.DetailControls;
 using RenriVel.UI.BalloonDetail;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Category;
-using RenriVel.Storage.Calendar;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Rule;
-using RenriVel.UI.Paint;
-using RenriVel.UI.Paint.Wrappers;
-using RenriVel.UI.Utils;
 using RenriVel.Utils;
+using RenriVel.UI.Controls.Folders;
 
 namespace RenriVel.UI.Controls
 {
@@ -121,7 +117,7 @@ namespace RenriVel.UI.Controls
 		protected RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_VisibilityHide;
 		protected System.Windows.Forms.Timer timerOperations;
 		protected RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_VisibilityShowHide;
-		private RenriVel.UI.Controls.ToolStripControls.ToolStripColor menuItem_Context_CalendarColor;
+		private RenriVel.UI.Controls.ToolStripMenuItems.ToolStripColor menuItem_Context_CalendarColor;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Share;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_PublicFolders;
 

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
-using WinApi.User32;
 using System.Security.Permissions;
 using System.Drawing.Imaging;
-using WinApi.Comctl32;
 using System;
 using System.Drawing;
 using System.Collections.Generic;
@@ -10,7 +8,7 @@ using RenriVel.Common.UI;
 using RenriVel.Streams;
  
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     public partial class ControlDataGrid : UserControl
     {

@@ -1,13 +1,11 @@
 using System;
 using System.Windows.Forms;
 using RenriVel.Collections;
-using RenriVel.UI.Controls.ToolTip;
 using RenriVel.Storage;
-using RenriVel.Storage.Base;
 using System.Drawing.Design;
 
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-namespace RenriVel.UI.Controls.ControlDataGrid
+namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
     public partial class ControlDataGrid : UserControl
     {
@@ -52,6 +50,15 @@ namespace RenriVel.UI.Controls.ControlDataGrid
             CSV,
             HTML,
             HTMLFragment
+        }
+
+        /// <summary>
+        /// The side a row is swiped towards; each side has its own swipe action.
+        /// </summary>
+        public enum RowSwipeDirection
+        {
+            Left,
+            Right
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Dictionaries;
-using RenriVel.Localization.Components;
 using RenriVel.Resources.UI;
 using RenriVel.Common.UI;
 using System;
@@ -8,6 +7,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls.TextBox
 {

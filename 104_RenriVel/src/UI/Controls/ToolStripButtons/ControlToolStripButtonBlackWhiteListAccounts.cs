@@ -3,7 +3,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Resources.UI;
-using RenriVel.Settings.VariableConfig;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -38,7 +37,7 @@ public class ControlToolStripButtonBlackWhiteListAccounts : ControlToolStripButt
         base.OnLoad(e);
     }
 
-    protected override IEnumerable<ToolStripMenuItem> createAccountMenuItems(IServerBlackListAccount account)
+    protected override IEnumerable<ToolStripItem> createAccountMenuItems(IServerBlackListAccount account)
     {
         // Either list being synchronizable is enough to show the account.
         if (account.CanSynchronizeBlackList || account.CanSynchronizeWhiteList)

@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Controls.Chat;
 using RenriVel.UI.Controls.Emoticons;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls.ToolStripButtons
 {

@@ -1,5 +1,4 @@
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Controls.Folders;
 using RenriVel.Storage.Application;
 using RenriVel.Common.UI;
@@ -10,6 +9,7 @@ using RenriVel.Accounts;
 using Label = System.Windows.Forms.Label;
 using Control = System.Windows.Forms.Control;
 using RenriVel.Common.UI.Controls;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls.ToolStripButtons
 {
@@ -456,7 +456,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 			}
 		}
 
-		private void controlFolders_FolderSelect(object sender, RenriVel.Common.UI.Controls.ControlTreeView.FolderChangeEventArgs e)
+		private void controlFolders_FolderSelect(object sender, RenriVel.UI.FolderChangeEventArgs e)
 		{
 			var controlFolders = (RenriVel.UI.Controls.Folders.controlFolders)sender;
 			if (!settingFolder)

@@ -4,7 +4,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Pop3;
-using RenriVel.Storage.Classification.Data;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -87,7 +86,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 		}
 
 		/// <inheritdoc />
-		protected override IEnumerable<ToolStripMenuItem> createAccountMenuItems(IAccount account)
+		protected override IEnumerable<ToolStripItem> createAccountMenuItems(IAccount account)
 		{
 			ToolStripMenuItem toolStripMenuItem = CreateAccountMenuItem(account);
 			return toolStripMenuItem != null ? new[] { toolStripMenuItem } : Array.Empty<ToolStripMenuItem>();

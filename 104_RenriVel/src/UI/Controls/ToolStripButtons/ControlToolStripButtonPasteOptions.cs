@@ -1,8 +1,7 @@
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using HtmlEditorControl = RenriVel.UI.Controls.HTMLEditor.HtmlEditorControl;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls.ToolStripButtons
 {

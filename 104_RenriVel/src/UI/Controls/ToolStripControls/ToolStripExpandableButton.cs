@@ -5,6 +5,7 @@ using System.Drawing;
 
 using RenriVel.UI.Themes;
 using RenriVel.Common.UI.Themes;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {

@@ -3,9 +3,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using RenriVel.Storage.Application;
 using RenriVel.Security;
-using RenriVel.UI.Dialogs;
 using RenriVel.Mail;
-using RenriVel.Mail.Message;
+using RenriVel.UI.Controls.ToolStripMenuItems;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
@@ -78,7 +77,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
         {
             // Folder changes may come from another thread, so the refresh is posted to the owning
             // tool strip's thread.
-            Marshaling.SafeBeginInvoke(this.Owner, (MethodInvoker)delegate
+            RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this.Owner, (MethodInvoker)delegate
             {
                 refreshColor();
             });

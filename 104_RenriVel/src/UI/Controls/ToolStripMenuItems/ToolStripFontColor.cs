@@ -1,7 +1,7 @@
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlFontSelect;
-using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 using System.ComponentModel;
+using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 
 namespace RenriVel.UI.Controls.ToolStripMenuItems;
 
