@@ -1,5 +1,3 @@
-using RenriVel.Common.UI.Controls.ControlSparkle;
-using RenriVel.Common.UI.Popups;
 using System.Windows.Forms;
 
 namespace RenriVel.UI.Controls.Calendar

@@ -22,7 +22,6 @@ namespace RenriVel.UI.Controls.Calendar
 	using RenriVel.Storage.Application;
 	using RenriVel.Storage.Application.Event;
 	using RenriVel.Storage.Query;
-	using RenriVel.Storage.Query.Extensions;
 	using RenriVel.Storage.Schedule.Query;
 	using RenriVel.Storage.Views;
 	using RenriVel.UI.DataObjects;

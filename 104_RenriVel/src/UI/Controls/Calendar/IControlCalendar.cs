@@ -1,4 +1,3 @@
-using RenriVel.Common.Utils.JsonRpc.Models;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;

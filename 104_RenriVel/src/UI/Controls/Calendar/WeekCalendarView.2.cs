@@ -1,7 +1,6 @@
 using RenriVel.Attachments;
 using RenriVel.Categories;
 using RenriVel.Common.UI;
-using RenriVel.Resources.UI.Controls;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Event;
@@ -12,7 +11,6 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.UI.Categories;
 using RenriVel.Utils;
 using RenriVel.VObject;
-using RenriVel.VTimeZone;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

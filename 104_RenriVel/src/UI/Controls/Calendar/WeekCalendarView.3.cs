@@ -8,7 +8,6 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Schedule;
 using System.Drawing.Drawing2D;
 using RenriVel.Schedule.Event;
-using RenriVel.UI.Controls.Calendar.Interface;
 using RenriVel.Utils;
 using RenriVel.UI.Controls.DetailControls;
 using RenriVel.UI.BalloonDetail;

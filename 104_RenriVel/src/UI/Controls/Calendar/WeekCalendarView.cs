@@ -1,23 +1,10 @@
-using RenriVel.Data.Contacts;
 using RenriVel.Schedule;
-using RenriVel.Schedule.AllDay;
-using RenriVel.Schedule.BusyStatus;
-using RenriVel.Schedule.Categories;
-using RenriVel.Schedule.Collections;
 using RenriVel.Schedule.Event;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Globalization;
 using RenriVel.Resources.UI;
-using RenriVel.UI.Controls.About;
-using RenriVel.UI.Controls.CommonEditControls;
-using RenriVel.UI.Controls.CommonSettings;
-using RenriVel.UI.Controls.Contacts.ContactsEvent.MailAddressPopupSelector;
-using RenriVel.UI.Forms.Events;
 using RenriVel.Utils;
-using RenriVel.Utils.CalendarUtils;
 using RenriVel.Logging;
-using RenriVel.Views.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -31,7 +18,6 @@ using System.Windows.Forms;
 using MemberLogging = System.Runtime.CompilerServices.CallerMemberNameAttribute;
 using SourcePosLogging = System.Runtime.CompilerServices.CallerLineNumberAttribute;
 using SourcePathLogging = System.Runtime.CompilerServices.CallerFilePathAttribute;
-using RenriVel.Data.Files;
 
 namespace RenriVel.UI.Controls.Calendar
 {

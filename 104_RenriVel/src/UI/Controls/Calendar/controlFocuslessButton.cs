@@ -1,5 +1,4 @@
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.ColorTransformers;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;

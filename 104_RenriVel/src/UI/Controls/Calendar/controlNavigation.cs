@@ -1,9 +1,7 @@
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ControlLabel;
 using RenriVel.Common.UI.Controls.ControlLinkLabel;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
-using RenriVel.Common.UI.Events;
 using RenriVel.Common.UI.Themes;
 using System;
 using System.ComponentModel;

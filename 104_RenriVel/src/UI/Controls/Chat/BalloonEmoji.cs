@@ -5,7 +5,6 @@ using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Controls.DetailControls;
 using RenriVel.UI.Controls.Emoticons;
 using RenriVel.UI.Forms;
-using RenriVel.UI.MainForm;
 using System;
 using System.Drawing;
 using System.Threading.Tasks;

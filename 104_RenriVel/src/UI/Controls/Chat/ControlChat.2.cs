@@ -16,18 +16,14 @@ namespace RenriVel.UI.Controls.Chat
   using RenriVel.Common.UI;
   using RenriVel.Common.UI.Controls.CefWebBrowserEx;
   using RenriVel.Common.UI.Controls.ControlToolStrip;
-  using RenriVel.Common.UI.Controls.LoadingPanel;
-  using RenriVel.Common.UI.Marshalling;
   using RenriVel.Common.UI.Themes;
   using RenriVel.Contact;
   using RenriVel.Dictionaries;
-  using RenriVel.Formatting;
   using RenriVel.HtmlOperations;
   using RenriVel.IM;
   using RenriVel.Mail;
   using RenriVel.Protocols.RocketChat;
   using RenriVel.Resources.UI;
-  using RenriVel.Secure;
   using RenriVel.Security;
   using RenriVel.Storage.Application;
   using RenriVel.Storage.Application.Contact;
@@ -35,7 +31,6 @@ namespace RenriVel.UI.Controls.Chat
   using static RenriVel.Storage.Data.KeyValueStore;
   using RenriVel.Storage.Query;
   using RenriVel.Storage.Query.TextConversion;
-  using RenriVel.Storage.UI.ViewModels;
   using RenriVel.Storage.Views;
   using RenriVel.UI.Chat;
   using RenriVel.UI.Controls.Emoticons;

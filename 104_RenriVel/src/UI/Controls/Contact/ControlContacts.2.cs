@@ -8,24 +8,18 @@ using RenriVel.Accounts;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Contact;
 using RenriVel.IM;
-using RenriVel.IM.Client.Events;
 using RenriVel.QuickActions;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
 using RenriVel.Security;
 using RenriVel.Settings;
-using RenriVel.Settings.Client;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Contact;
-using RenriVel.Storage.Contact.Command;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Contact.Query;
 using RenriVel.UI.Categories;
-using RenriVel.UI.Controls.Account;
-using RenriVel.UI.Controls.Settings;
 using RenriVel.Utils;
-using RenriVel.UI.Information;
 using RenriVel.Interop;
 
 namespace RenriVel.UI.Controls.Contact

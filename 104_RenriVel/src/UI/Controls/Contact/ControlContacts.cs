@@ -5,7 +5,6 @@ using RenriVel.Common.UI;
 using RenriVel.Contact;
 using RenriVel.Interop;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Account;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Views;

@@ -32,7 +32,6 @@ using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
-using RenriVel.UI.Aspects;
 using RenriVel.UI.AI;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;

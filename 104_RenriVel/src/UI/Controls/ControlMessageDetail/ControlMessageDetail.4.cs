@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
-using RenriVel.Resources.Mail;
 using RenriVel.Contact;
 using InternetProtocol;
 using RenriVel.Storage.Application;
@@ -9,7 +8,6 @@ using RenriVel.Storage.Views;
 using RenriVel.UI.Mail;
 using RenriVel.UI.MailDetail;
 using RenriVel.Utils;
-using RenriVel.Utils.Notifications;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.HtmlOperations;
@@ -24,7 +22,6 @@ using Microsoft.Extensions.DependencyInjection;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Net.Http;
-using RenriVel.Utils.UI.Controls;
 using Xilium.CefGlue;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 

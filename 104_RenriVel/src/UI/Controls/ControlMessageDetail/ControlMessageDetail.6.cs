@@ -5,21 +5,16 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using RenriVel;
-using RenriVel.Extensions;
 using RenriVel.UI;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Mail.MessageAttachments;
 
 using RenriVel.Accounts;
 
 using RenriVel.Attachments;
-using RenriVel.Controls;
 
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.MessageStatusBar;
 
-using RenriVel.Common.UI.Storage;
 
 using RenriVel.HtmlOperations;
 
@@ -30,24 +25,15 @@ using RenriVel.Resources;
 using RenriVel.Security;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Accounting;
-using RenriVel.Storage.Application.Accounting.DataAccess;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Application.Mail.DataAccess;
-using RenriVel.Storage.Application.Mail.DataModels;
 
 using RenriVel.Storage.Application.Snippet;
-using RenriVel.Storage.Application.Views.GlobalSearch;
-using RenriVel.Storage.Common;
-using RenriVel.Storage.Common.Views;
 using RenriVel.Storage.Views;
 
 using RenriVel.UI.Categories;
-using RenriVel.UI.Common;
 using RenriVel.UI.Contacts;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Mail.MessageView;
 using RenriVel.UI.MailDetail;
 using RenriVel.UI.Rules;
 
@@ -58,8 +44,6 @@ using Timer = System.Threading.Timer;
 using MailActionType = RenriVel.UI.Mail.CommonOperations.MailActionType;
 using ControlToolStrip = RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStrip;
 using ToolStripItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition;
-using RenriVel.UI.Mail.MessageActionToolStrip;
-using RenriVel.UI.Quickstart;
 using RenriVel.Reminders;
 using static RenriVel.Reminders.Common;
 

@@ -1,6 +1,5 @@
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Extensions;
 using RenriVel.HtmlOperations;
 using RenriVel.Mail;
 using RenriVel.Resources.UI;

@@ -11,7 +11,6 @@ using RenriVel.Resources;
 using RenriVel.Streams;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
-using RenriVel.Visitors;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Accounts;
 using Xilium.CefGlue;

@@ -1,12 +1,4 @@
-using RenriVel.Extensions;
-using RenriVel.IM.Accounts.Server;
-using RenriVel.Mail.Storage;
 using RenriVel.Security;
-using RenriVel.Common.UI.Logging;
-using RenriVel.Common.UI.Popups;
-using RenriVel.Common.Utils.Extensions;
-using RenriVel.Security.MailDecryption;
-using RenriVel.Security.Messaging;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using System.Text;

@@ -3,7 +3,6 @@ namespace RenriVel.UI.Controls.ControlMessageDetail;
 using System.IO;
 using System.Threading;
 using RenriVel.Avatar;
-using RenriVel.Listing.Models;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Settings;

@@ -2,8 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using RenriVel.Storage.Application.Contact;
-using RenriVel.StringHelpers;
-using RenriVel.Properties;
 using RenriVel.Common.UI;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail

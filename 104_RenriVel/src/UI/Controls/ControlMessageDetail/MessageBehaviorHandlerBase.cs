@@ -8,7 +8,6 @@ using RenriVel.Contact;
 using RenriVel.HtmlConversion;
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.UI.Controls.ControlMessageDetail.Mail;
 using RenriVel.UI.MailDetail;
 
 /// <summary>

@@ -13,7 +13,6 @@ using RenriVel.Contact;
 using RenriVel.Mail;
 using RenriVel.Printing;
 using RenriVel.Resources.UI;
-using RenriVel.Resources.UI.Controls;
 using RenriVel.Storage.Application;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Contact;

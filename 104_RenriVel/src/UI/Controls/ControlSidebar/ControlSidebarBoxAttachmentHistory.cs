@@ -13,7 +13,6 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Forms.SidebarForms;
 using RenriVel.UI.History;
 using RenriVel.UI.Mail;
-using RenriVel.Resources.UI.Controls.ControlSidebar;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

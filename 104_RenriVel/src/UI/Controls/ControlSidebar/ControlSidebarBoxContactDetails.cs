@@ -5,12 +5,10 @@ using System.Windows.Forms;
 using System.Drawing;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Contact;
-using RenriVel.ThreadSafe;
 using RenriVel.Mail;
 using RenriVel.SkypeInterop;
 using RenriVel.UI.Themes;
 using RenriVel.Storage;
-using RenriVel.Forms;
 using System.ComponentModel;
 using RenriVel.Resources;
 

@@ -4,7 +4,6 @@ namespace RenriVel.UI.Controls.ControlSidebar
 	using RenriVel.Storage.Application.Contact;
     using RenriVel.Mail;
 	using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
-    using RenriVel.UI.Views;
     
     /// <summary>
     /// Sidebar box with tab for showing information about mail address or contact.

@@ -6,10 +6,8 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Accounts;
-using RenriVel.Common.Logging;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Common.Win32;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.Task;
@@ -19,18 +17,12 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Query;
-using RenriVel.Storage.Query.Database;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.Storage.Schedule;
-using RenriVel.Storage.Schedule.Data.Join;
-using RenriVel.Storage.Schedule.Entities;
 using RenriVel.Storage.Schedule.Query;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Categories;
-using RenriVel.UI.Columns;
-using RenriVel.UI.Utilities;
 using RenriVel.Resources;
-using RenriVel.Resources.UI.Controls;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -9,16 +9,12 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using RenriVel.Accounts;
-using RenriVel.Calendar;
-using RenriVel.Calendar.ScheduleObjects;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Resources.UI.Controls.ControlSidebar;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Calendar;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Views;
@@ -29,7 +25,6 @@ using RenriVel.Utils;
 using RenriVel.Contact;
 using RenriVel.Schedule;
 using RenriVel.UI.Commands;
-using RenriVel.Resources.UI.ImageResources;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

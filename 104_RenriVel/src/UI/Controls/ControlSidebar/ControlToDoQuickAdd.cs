@@ -9,9 +9,7 @@ using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.Task;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Task;
-using RenriVel.UI.Utilities;
 using RenriVel.Resources;
-using RenriVel.Resources.UI.Controls;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -6,14 +6,9 @@ using System.Windows.Forms;
 
 using RenriVel.UI.DataObjects;
 using RenriVel.Mail;
-using RenriVel.UI.Controls.MailList;
-using RenriVel.Commands.Actions;
 using RenriVel.Accounts;
 using RenriVel.Protocols.Pop3;
-using RenriVel.Storage.Schedule.Temporal;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Utilities;
-using RenriVel.Common.Win32;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -10,7 +10,6 @@ using RenriVel.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.UI.IM;
-using RenriVel.UI.IM.Views;
 using RenriVel.Utils;
 using RenriVel.Accounts;
 using RenriVel.IM;

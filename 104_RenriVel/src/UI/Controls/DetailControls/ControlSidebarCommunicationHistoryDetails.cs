@@ -1,8 +1,6 @@
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.Controls.RightSpine.MailTab;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.IM;
-using RenriVel.Storage.Application.Mail.Data;
 using RenriVel.Utils;
 using System;
 using System.ComponentModel;

@@ -1,12 +1,10 @@
 using RenriVel.Common.UI.Controls;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.Storage.Account;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using RenriVel.Resources.UI.Form;
-using RenriVel.Contact.Groups;
 using RenriVel.Utils.Text;
 using RenriVel.Utils;
 

@@ -1,7 +1,5 @@
 using RenriVel.Accounts;
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.Data.Icons;
-using RenriVel.Data.Utils;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Folders;

@@ -1,6 +1,4 @@
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Mail.Storage;
-using RenriVel.Mail.Storage.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 

@@ -1,4 +1,3 @@
-using RenriVel.Mail.Storage;
 
 namespace RenriVel.UI.Controls.Folders
 {

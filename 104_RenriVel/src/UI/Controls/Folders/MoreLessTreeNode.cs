@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Mail.Threading;
 using RenriVel.Storage.Application;
 using RenriVel.Resources.UI;
 using RenriVel.UI.Forms;

@@ -1,5 +1,4 @@
 using RenriVel.Accounts;
-using RenriVel.ComponentModel;
 using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Security;

@@ -19,7 +19,6 @@ using IContact = RenriVel.Contact.IContact;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using static RenriVel.Contact.ContactIM;
-using RenriVel.Storage.Permissions;
 
 namespace RenriVel.UI.Controls.Folders
 {

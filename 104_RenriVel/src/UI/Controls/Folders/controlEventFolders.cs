@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;
-using RenriVel.Common.Data;
 using RenriVel.Accounts;
 using RenriVel.Logging;
 using RenriVel.UI.Folders;

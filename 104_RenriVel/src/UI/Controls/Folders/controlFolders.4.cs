@@ -7,17 +7,13 @@ using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Common;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Extensions;
-using RenriVel.Indexer.Interfaces;
 using RenriVel.Interop;
 using RenriVel.Protocols.MSGraph;
 using RenriVel.Resources.UI;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
-using RenriVel.UI.Controls.EventArgs;
 using RenriVel.UI.Controls.ToolStripMenuItems;
 using RenriVel.Utils;
-using RenriVel.Utils.Utility;
 using ToolStripColorMenuItem = RenriVel.UI.Controls.ToolStripMenuItems.ToolStripColor;
 
 namespace RenriVel.UI.Controls.Folders

@@ -12,28 +12,21 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTreeView;
 using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using RenriVel.Contact;
-using RenriVel.Icons.Providers;
-using RenriVel.Importing;
 using RenriVel.IM;
 using RenriVel.Net;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.Storage.Application.Internet;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Application.OnlineMeeting;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.UI.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Logging;
 using RenriVel.Protocols.AI;
 using RenriVel.Protocols.Common;
-using RenriVel.Protocols.DAV;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.OnlineMeeting;
-using RenriVel.Protocols.OnlineMeeting.Forms;
 using RenriVel.Attachments;
-using RenriVel.Collections.Generic;
 
 namespace RenriVel.UI.Controls.Folders
 {

@@ -3,7 +3,6 @@ namespace RenriVel.UI.Controls.Folders
     using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using RenriVel.Common.Threading;
 using RenriVel.Common.UI.Controls;
 using RenriVel.UI.Controls.ToolStripMenuItems;
 

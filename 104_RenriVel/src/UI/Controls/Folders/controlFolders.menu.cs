@@ -5,11 +5,9 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using RenriVel.Accounts;
-using RenriVel.Indexer.Server;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Indexer;
 
 namespace RenriVel.UI.Controls.Folders
 {

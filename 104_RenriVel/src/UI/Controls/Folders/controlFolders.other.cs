@@ -8,13 +8,9 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.Indexer.Server;
 using RenriVel.Mail;
-using RenriVel.Remote.Exchange;
 using RenriVel.Storage.Application;
-using RenriVel.UI.Indexer;
 using RenriVel.UI.Schedule;
-using RenriVel.Utils.Caching;
 
 namespace RenriVel.UI.Controls.Folders
 {

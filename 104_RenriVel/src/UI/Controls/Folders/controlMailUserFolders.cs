@@ -20,7 +20,6 @@ using RenriVel.Licensing.Restrictions;
 using RenriVel.Mail;
 using RenriVel.Protocols.CalDav;
 using RenriVel.Protocols.Exchange;
-using RenriVel.Protocols.Exchange.AccountUris;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.MSGraph;
 using RenriVel.Reminders;
@@ -34,8 +33,6 @@ using RenriVel.UI.DataObjects;
 using RenriVel.UI.Folders;
 using RenriVel.UI.Forms;
 using RenriVel.Utils;
-using RenriVel.Utils.Extensions;
-using RenriVel.Utils.Serializers;
 #nullable enable
 namespace RenriVel.UI.Controls.Folders;
 using CheckState = System.Windows.Forms.CheckState;

@@ -1,13 +1,10 @@
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.Data.Icons;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Categories;
-using RenriVel.Storage.Application.Extensibility;
 using RenriVel.UI.Folders;
-using RenriVel.UI.Localization.Folders;
 using System;
 using System.ComponentModel;
 using System.Linq;

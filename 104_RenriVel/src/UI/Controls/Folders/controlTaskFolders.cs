@@ -1,10 +1,8 @@
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.Common.UI.Interception;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Extensibility;
 using RenriVel.UI.Folders;
 using System;
 using System.Linq;

@@ -1,5 +1,4 @@
 using RenriVel.Storage.Application.IndexedAttachment;
-using RenriVel.UI.Controls.Common;
 
 namespace RenriVel.UI.Controls.IndexedAttachment
 {

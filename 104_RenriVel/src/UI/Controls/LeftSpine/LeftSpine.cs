@@ -1,7 +1,6 @@
 #region
 
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ControlSidebar;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Licensing.Restrictions;

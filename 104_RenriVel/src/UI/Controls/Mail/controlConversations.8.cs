@@ -11,10 +11,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Categories;
 using RenriVel.Indexer;
-using RenriVel.Storage.Interface;
-using RenriVel.Storage.Interface.Utils;
 using RenriVel.Import.Mbox;
-using RenriVel.Settings.ImportExport;
 
 namespace RenriVel.UI.Controls.Mail
 {

@@ -5,7 +5,6 @@ using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Resources;
 using RenriVel.Settings;
-using RenriVel.Settings.AppearencePreferences;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;

@@ -24,26 +24,15 @@ using RenriVel.Storage.Views;
 using RenriVel.UI.Categories;
 using RenriVel.UI.Forms;
 using System.Drawing.Drawing2D;
-using RenriVel.UI.Controls.Contacts;
 using RenriVel.QuickActions;
 using RenriVel.Utils.Text;
 using RenriVel.Accounts.Mail;
-using RenriVel.Utils.QueryLanguage.Search;
-using RenriVel.UI.Search;
 using RenriVel.Utils;
-using RenriVel.Storage.Mail.NullMail;
-using RenriVel.Accounts.Contact;
 using RenriVel.Common.UI.ImageList;
 using System.Windows.Forms;
-using RenriVel.Utils.QueryLanguage.Utils;
-using RenriVel.Mail.Unsubscribing;
-using RenriVel.Utils.Text.QuotedText;
-using RenriVel.Utils.Text.QuotedText.Utils;
-using RenriVel.UI.Main;
 using System.Text.Json;
 using RenriVel.ErrorReporter;
 using System.ComponentModel;
-using RenriVel.Utils.Text.HtmlUtils;
 using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Controls.Mail

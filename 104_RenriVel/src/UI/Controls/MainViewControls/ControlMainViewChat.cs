@@ -1,6 +1,5 @@
 using RenriVel.Accounts;
 using RenriVel.Accounts.IM;
-using RenriVel.Common.Extensions;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Themes;
@@ -16,10 +15,8 @@ using RenriVel.Storage.Query;
 using RenriVel.UI.Chat;
 using RenriVel.UI.Controls.Chat;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Formatting.Icons;
 using RenriVel.UI.Themes;
 using RenriVel.Utils;
-using ME.Common.Extensions;
 using Resources = RenriVel.Resources.UI.Chat;
 
 namespace RenriVel.UI.Controls.MainViewControls;

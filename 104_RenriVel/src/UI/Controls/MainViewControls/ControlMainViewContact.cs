@@ -3,7 +3,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.SplitterEx;
-using RenriVel.Common.UI.Controls.UserControlEx;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;

@@ -8,9 +8,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Automation;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Common.UI.Controls.Extensions;
-using RenriVel.Common.UI.Extensions;
-using RenriVel.Resources.UI.Controls.Calendar;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
@@ -18,18 +15,13 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Filter;
 using RenriVel.Storage.Query;
-using RenriVel.Storage.Query.PropertyEvaluatorResolvers;
 using RenriVel.Storage.Query.TextConversion;
-using RenriVel.Storage.Utils.ChangeNotification;
 using RenriVel.UI.Categories;
 using RenriVel.UI.CommandPalette;
 using RenriVel.UI.Controls.ControlDataGrid;
 using RenriVel.UI.Controls.Calendar;
-using RenriVel.UI.Controls.Renderers;
 using RenriVel.UI.DataObjects;
-using RenriVel.UI.Drag;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Rules.Preview;
 
 namespace RenriVel.UI.Controls.MainViewControls
 {

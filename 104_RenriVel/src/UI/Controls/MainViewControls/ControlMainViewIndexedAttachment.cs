@@ -1,4 +1,3 @@
-using RenriVel.Common.UI.Controls.ControlFilterButton;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.IndexedAttachment;
@@ -7,7 +6,6 @@ using RenriVel.Storage.Query.TextConversion;
 using RenriVel.UI.Controls.IndexedAttachment;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Forms;
-using RenriVel.UI.IndexedAttachments;
 using System;
 using System.Collections.Generic;
 using System.Linq;

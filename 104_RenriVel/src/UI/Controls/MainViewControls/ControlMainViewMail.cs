@@ -13,7 +13,6 @@ namespace RenriVel.UI.Controls.MainViewControls
     using RenriVel.Accounts.Mail;
     using RenriVel.Categories;
     using RenriVel.Common.UI;
-    using RenriVel.Common.UI.Commands.CommandPalette;
     using RenriVel.Common.UI.Controls.ControlDataGrid;
     using RenriVel.Common.UI.Controls.ControlToolStrip;
     using RenriVel.Common.UI.Controls.SplitterEx;
@@ -49,11 +48,9 @@ namespace RenriVel.UI.Controls.MainViewControls
     using RenriVel.UI.Commands;
     using RenriVel.UI.CommandPalette;
     using RenriVel.UI.Controls.Folders;
-    using RenriVel.UI.Controls.MailViewControls;
     using RenriVel.UI.DataObjects;
     using RenriVel.UI.Forms;
     using RenriVel.UI.Mail;
-    using RenriVel.UI.Mail.Classification;
     using RenriVel.Utils;
     using RenriVel.Utils.Text;
     using RenriVel.Utils.Threading;

@@ -13,7 +13,6 @@ using RenriVel.Storage.Filter;
 using static RenriVel.Storage.Data.KeyValueStore;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.UI.CommandPalette;
-using RenriVel.UI.Calendar.DataObjects;
 using RenriVel.IM;
 using RenriVel.UI.Categories;
 using RenriVel.UI.Controls.Tasks;

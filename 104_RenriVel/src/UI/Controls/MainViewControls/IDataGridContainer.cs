@@ -1,5 +1,4 @@
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Common.UI.Controls.ControlSparkle;
 
 namespace RenriVel.UI.Controls.MainViewControls
 {

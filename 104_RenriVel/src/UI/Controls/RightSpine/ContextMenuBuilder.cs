@@ -7,8 +7,6 @@ using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Contact;
-using RenriVel.FileTransfer;
-using RenriVel.FileTransfer.Exceptions;
 using RenriVel.IM;
 using RenriVel.Mail;
 using RenriVel.Protocols.Jabber;

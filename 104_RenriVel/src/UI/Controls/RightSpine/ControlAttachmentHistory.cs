@@ -12,7 +12,6 @@ using RenriVel.UI.Controls.DetailControls;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
 using RenriVel.UI.History;
-using RenriVel.UI.IconReader;
 using RenriVel.UI.Mail;
 using System;
 using System.Collections.Generic;

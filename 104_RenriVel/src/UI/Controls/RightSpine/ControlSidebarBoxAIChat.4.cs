@@ -1,33 +1,19 @@
 using System.ComponentModel;
 using RenriVel.AI.Chat;
-using RenriVel.AI.Protocols.Providers.OpenAI.Chat;
-using RenriVel.Common.Tasking;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
-using RenriVel.Common.Logging;
 using RenriVel.UI.Controls.Chat;
 using RenriVel.UI.Controls.ControlSidebar;
-using RenriVel.Common.Utils;
-using RenriVel.Storage.Application.Settings;
-using RenriVel.Main;
 using RenriVel.Mail;
 using RenriVel.Resources;
 using RenriVel.Security;
-using RenriVel.UI.Common.Styling;
-using RenriVel.UI.Common.Styling.Themes;
-using RenriVel.UI.Controls.Accounts;
-using RenriVel.UI.Controls.AI;
-using RenriVel.UI.Controls.MailView;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Native;
-using RenriVel.UI.Utils;
 using RenriVel.Streams;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
-using RenriVel.Utils.Xml;
 
 namespace RenriVel.UI.Controls.RightSpine;
 

@@ -15,11 +15,9 @@ namespace RenriVel.UI.Controls.RightSpine
     using Contact;
 
     using Common.UI.Controls.CefWebBrowserEx;
-    using Common.UI.Marshalling;
     using Common.UI.Themes;
 
     using AI.Chat;
-    using AI.Providers;
 
     using ControlSidebar;
 
@@ -37,7 +35,6 @@ namespace RenriVel.UI.Controls.RightSpine
     using Storage.Application;
     using Storage.Application.Conversation;
     using Storage.Application.Mail;
-    using Storage.Application.Mail.MIME;
     using Storage.Mail;
     using Storage.Mail.Data;
 
@@ -47,11 +44,9 @@ namespace RenriVel.UI.Controls.RightSpine
     using Common.UI;
     using Common.UI.Controls;
 
-    using Threading.Interception;
 
     using Utils;
     using Utils.Threading;
-    using Utils.Threading.Interception;
 
     public partial class ControlSidebarBoxAIChat : ControlSidebarBox, IAIChatContextSource
     {

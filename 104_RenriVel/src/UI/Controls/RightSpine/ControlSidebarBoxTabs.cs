@@ -11,11 +11,8 @@ using RenriVel.Mail;
 using RenriVel.Storage.Application.Attachment;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.IM;
-using RenriVel.Storage.Application.OverlayIcons;
-using RenriVel.UI.Controls.ControlOverlayIcons;
 using RenriVel.UI.Controls.ControlSidebar;
 using RenriVel.Utils;
-using RenriVel.Utils.Linq;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Themes;
 

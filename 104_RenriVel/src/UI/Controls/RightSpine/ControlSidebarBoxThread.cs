@@ -12,10 +12,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using RenriVel.IM;
-using RenriVel.Utils.Linq;
 using RenriVel.Storage.Application.IM;
-using RenriVel.UI.Controls.Layout;
-using RenriVel.Extensions;
 using RenriVel.Common.UI;
 using RenriVel.UI.Themes;
 

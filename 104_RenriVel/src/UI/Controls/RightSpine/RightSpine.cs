@@ -3,11 +3,9 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using RenriVel.ApplicationSettings;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
-using RenriVel.Common.UI.Sidebars;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Mail;
 using RenriVel.Resources.UI;

@@ -5,7 +5,6 @@ using RenriVel.Storage.Data;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using RenriVel.UI.Controls.ListItems;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {

@@ -3,7 +3,6 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Localization;
 using RenriVel.Mail;
 using RenriVel.Protocols.AI;
 using RenriVel.Resources;

@@ -10,7 +10,6 @@ using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Themes;
 using static RenriVel.Storage.Data.KeyValueStore;
-using RenriVel.UI.Controls.SettingsControls.MCP;
 
 namespace RenriVel.UI.Controls.SettingsControls;
 

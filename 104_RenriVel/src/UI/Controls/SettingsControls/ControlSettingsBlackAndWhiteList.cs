@@ -9,16 +9,9 @@ using System.Windows.Forms;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Exceptions;
-using RenriVel.Extensions;
 using RenriVel.Filters.UI;
 using RenriVel.Filters.UserRules;
-using RenriVel.LongOperations;
-using RenriVel.Options;
-using RenriVel.Options.General;
-using RenriVel.Resources.General;
 using RenriVel.Resources.UI;
-using RenriVel.Resources.UI.Controls;
 using RenriVel.UI.Forms;
 using ControlToolStripButton = RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton;
 

@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using RenriVel.Common.UI.SettingsControls.Attributes;
 using System.Windows.Forms;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 

@@ -9,7 +9,6 @@ using RenriVel.Mail.Classification;
 using RenriVel.Protocols.Imap;
 using RenriVel.QuickActions;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Forms.Options;
 using RenriVel.UI.Mail.Notifications;
 using RenriVel.UI.Notifications;
 

@@ -10,7 +10,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Localization.Controls;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application.Snippet;

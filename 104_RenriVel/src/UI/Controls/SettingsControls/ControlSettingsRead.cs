@@ -6,7 +6,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Settings;
 using RenriVel.Resources.UI;
-using RenriVel.Services;
 using RenriVel.Utils;
 
 namespace RenriVel.UI.Controls.SettingsControls;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Properties;
 using RenriVel.Resources;
 using RenriVel.Settings;
 using RenriVel.Utils;

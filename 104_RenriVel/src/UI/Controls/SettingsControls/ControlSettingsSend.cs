@@ -9,7 +9,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Licensing.Restrictions;
 using RenriVel.Resources.UI;
-using RenriVel.Resources.UI.Controls_base;
 using RenriVel.Settings;
 using RenriVel.UI.Notifications;
 using MessageBox = RenriVel.Common.UI.MessageBox;

@@ -1,17 +1,13 @@
 using CefGlue.WindowsForms;
 using RenriVel.Accounts;
 using RenriVel.Collections;
-using RenriVel.Common.Settings;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Forms;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Interop.Api;
-using RenriVel.Properties;
 using RenriVel.Resources;
 using RenriVel.UI;
-using RenriVel.UI.FileFolderBrowserDialogEx;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Themes;
 using RenriVel.Utils;

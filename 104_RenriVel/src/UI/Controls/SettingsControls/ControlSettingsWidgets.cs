@@ -10,7 +10,6 @@ using RenriVel.UI.Forms;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Forms;
-using RenriVel.UI.Properties;
 using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 

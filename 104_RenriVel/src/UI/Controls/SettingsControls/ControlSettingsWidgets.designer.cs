@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.UI.Properties;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {

@@ -1,7 +1,6 @@
 using RenriVel.IM;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
-using RenriVel.UI.FileFolderBrowserDialogEx;
 using RenriVel.Utils;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.DateTimePicker;
-using RenriVel.Protocols.AI.Model;
 using RenriVel.Resources.UI;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;

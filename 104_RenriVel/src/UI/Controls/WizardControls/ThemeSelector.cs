@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
-using RenriVel.Properties;
 
 namespace RenriVel.UI.Controls.WizardControls
 {

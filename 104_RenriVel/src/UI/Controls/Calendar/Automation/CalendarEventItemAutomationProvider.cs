@@ -1,9 +1,6 @@
-using RenriVel.Attachments.Utils;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Automation;
 using RenriVel.Resources.UI;
-using RenriVel.Resources.UI.Controls;
-using RenriVel.Resources.UI.Forms;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application.Event;

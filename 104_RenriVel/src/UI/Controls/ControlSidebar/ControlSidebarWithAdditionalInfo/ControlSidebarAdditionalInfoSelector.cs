@@ -4,8 +4,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Common.UI.Themes.Services;
-using RenriVel.UI.ToolStrips;
 using WinFormsControlStyle = System.Windows.Forms.ControlStyles;
 using WinFormsLayoutEventArgs = System.Windows.Forms.LayoutEventArgs;
 using WinFormsPaintEventArgs = System.Windows.Forms.PaintEventArgs;
