@@ -19,7 +19,6 @@ using RenriVel.Storage.Application.Schedule;
 using RenriVel.UI.Forms;
 using RenriVel.Utils;
 using RenriVel.VObject;
-using AppDomain = RenriVel.ApplicationSettings.AppDomain;
 
 namespace RenriVel.UI.Controls.Calendar
 {

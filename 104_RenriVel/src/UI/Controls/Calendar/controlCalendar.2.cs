@@ -22,7 +22,6 @@ using RenriVel.Abstractions.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlScrollbar;
 using ControlScrollBar = RenriVel.Common.UI.Controls.ControlScrollbar.ControlScrollBar;
-using static RenriVel.Infrastructure.ProfilerMethodName;
 
 namespace RenriVel.UI.Controls.Calendar
 {

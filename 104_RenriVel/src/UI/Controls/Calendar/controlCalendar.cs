@@ -15,7 +15,6 @@ using RenriVel.Utils;
 using RenriVel.Utils.Threading;
 using RenriVel.Weather;
 using RenriVel.Weather.Objects;
-using ItemState = RenriVel.Storage.Serializer.ItemState;
 
 namespace RenriVel.UI.Controls.Calendar
 {

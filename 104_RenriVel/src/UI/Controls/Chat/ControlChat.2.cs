@@ -38,7 +38,6 @@ namespace RenriVel.UI.Controls.Chat
   using RenriVel.Utils;
   using RenriVel.Utils.Text;
   using RenriVel.Utils.Threading;
-  using InteropUI = RenriVel.Interop.UI.UI;
   using ChatTexts = RenriVel.Resources.UI.Chat;
   using ControlsBase = RenriVel.Resources.UI.Controls_base;
   using ToolStripItem = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem;

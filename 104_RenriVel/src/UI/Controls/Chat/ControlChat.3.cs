@@ -32,7 +32,6 @@ using RenriVel.UI.Controls.Emoticons;
 using RenriVel.UI.DataObjects;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
-using HeaderNames = RenriVel.HtmlOperations.HeaderNames;
 using Message = RenriVel.Storage.Application.IM.IMMessage;
 
 namespace RenriVel.UI.Controls.Chat

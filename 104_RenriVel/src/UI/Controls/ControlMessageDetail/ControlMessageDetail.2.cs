@@ -22,38 +22,21 @@ using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Threading.Channels;
-using static RenriVel.Common.NativeMethods.Macos;
-using static RenriVel.Common.NativeMethods.Windows;
 using static RenriVel.Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx;
-using static RenriVel.Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx.HtmlDropHandler;
-using static RenriVel.UI.Controls.ControlAttachments.ControlAttachments;
 using static RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.Submodel;
 using static RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetailSecurity;
-using static RenriVel.UI.Controls.UserIconDisplay.GravatarIconResolveResults;
-using static RenriVel.UI.Controls.UserIconDisplay.UserIconDisplay;
 using static RenriVel.UI.MailDetail.CommonMailDetailUtils;
-using static RenriVel.UI.Utils.BodyUtils;
-using static RenriVel.UI.Utils.CheckboxChangedEventWatcher;
-using static RenriVel.UI.Utils.FormUtils;
-using static RenriVel.UI.Utils.ListViewThemeUtils;
-using static RenriVel.UI.Utils.StorageEventHandlerUtils;
-using static RenriVel.UI.Utils.WinFormsUtils;
-using static RenriVel.UI.Windows.SelectFolderWindow;
 using static RenriVel.Utils.EncodingConstants;
 using static RenriVel.Utils.Text.StringBuilderExtensions;
 using static System.Windows.Forms.SystemInformation;
-using static WinApi.User32.MouseMessages;
-using CefGlueWindowInfo = CefGlue.Interop.WindowInfo;
 using Channel = System.Threading.Channels.Channel;
 using Font = System.Drawing.Font;
 using Point = System.Drawing.Point;
 using Stringling = RenriVel.HtmlConversion.HtmlConversion;
-using TextCopy = RenriVel.Utils.COM.TextCopy;
 using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail;
 
-using MailDisplayInfo = CommonMessageDisplayInfo;
 
 public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispatcher, ICategoryGroupEditable,
 	IMailDetailView

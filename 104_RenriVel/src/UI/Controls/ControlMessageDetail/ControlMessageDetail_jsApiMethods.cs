@@ -28,10 +28,8 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using CefGlue = Xilium.CefGlue.Common.Primitives;
 using jsExtModule = System.Func<string, string>;
 using MessageBox = RenriVel.Common.UI.MessageBox;
-using ProtocolsCertificatesAssistant = RenriVel.Accounts.AutoDiscover.CertificatesAssistant;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail;
 

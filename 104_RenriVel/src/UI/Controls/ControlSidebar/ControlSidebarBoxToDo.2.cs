@@ -24,10 +24,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using RenriVel.UI.Contacts;
-using Account = RenriVel.Accounts.Account;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Mail.Data;
-using CategoryManager = RenriVel.UI.Categories.CategoryManager;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using DataGridCellValue = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellValue;
 using Event = RenriVel.Storage.Application.Event.EventItem;
 using Mail = RenriVel.Storage.Application.Mail.MailItem;
 using MailRes = RenriVel.Resources.UI.Forms;

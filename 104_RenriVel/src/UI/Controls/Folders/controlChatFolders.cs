@@ -28,8 +28,6 @@ using RenriVel.UI.Forms;
 using RenriVel.Utils;
 using RenriVel.Utils.Text;
 using Xilium.CefGlue;
-using static RenriVel.Common.UI.Controls.ControlTreeView.TreeView.TreeViewBase;
-using static RenriVel.Extensions.ImageExtensions;
 using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using TreeViewCancelEventArgs = RenriVel.Common.UI.Controls.ControlTreeView.TreeViewCancelEventArgs;
 

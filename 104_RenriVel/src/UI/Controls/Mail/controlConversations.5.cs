@@ -3,14 +3,9 @@ using System.Collections.Concurrent;
 using System.Drawing;
 using RenriVel.Common.UI;
 using RenriVel.UI.Categories;
-using Settings = RenriVel.Internals.Settings;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Forms;
 using RenriVel.UI.Forms;
-using Image = RenriVel.UI.Images.Image;
-using Direction = RenriVel.UI.Search.Direction;
-using ImageList = RenriVel.UI.Images.ImageList;
-using Icon = RenriVel.UI.Controls.Common.Icon;
 
 namespace RenriVel.UI.Controls.Mail;
 

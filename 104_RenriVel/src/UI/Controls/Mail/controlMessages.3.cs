@@ -24,7 +24,6 @@ using RenriVel.Storage.Query;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Categories;
 using RenriVel.Utils;
-using MenuItem = RenriVel.Common.UI.MenuItem;
 using Timer = System.Threading.Timer;
 
 namespace RenriVel.UI.Controls.Mail;

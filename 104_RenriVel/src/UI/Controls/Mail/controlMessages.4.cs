@@ -23,7 +23,6 @@ using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
-using static RenriVel.Storage.Mail.Update.MailUpdate;
 
 namespace RenriVel.UI.Controls.Mail
 {

@@ -23,8 +23,6 @@ using RenriVel.Storage.Query;
 using System.Text.Json;
 using RenriVel.Protocols.CloudStorage;
 using System.Drawing.Drawing2D;
-using static RenriVel.UI.Misc.Screenshots;
-using QuickAction = RenriVel.QuickActions.Views.QuickAction;
 using RenriVel.Attachments;
 using RenriVel.Protocols.AI;
 using System.Text.Json.Serialization;
@@ -39,7 +37,6 @@ using Org.BouncyCastle.Ocsp;
 using Serilog;
 using Utils;
 using ListViewGroup = System.Windows.Forms.ListViewGroup;
-using Store = NetOffice.OutlookApi.Store;
 using Microsoft.VisualStudio.Threading;
 
 namespace RenriVel.UI.Controls.Mail

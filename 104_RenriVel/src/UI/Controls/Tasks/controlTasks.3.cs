@@ -26,7 +26,6 @@ using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Settings;
 using RenriVel.UI.Mail;
-using ElementSortOrder = RenriVel.Common.Layout.SortOrder;
 using System.ComponentModel;
 using RenriVel.Collections;
 using RenriVel.Resources;
