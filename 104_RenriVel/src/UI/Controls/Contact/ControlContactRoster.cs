@@ -24,6 +24,7 @@ using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Views;
+using SortKey = RenriVel.Storage.Views.SortKey;
 using RenriVel.UI.DataObjects;
 using RenriVel.Utils;
 

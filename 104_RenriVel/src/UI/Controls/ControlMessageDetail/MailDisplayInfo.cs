@@ -195,8 +195,8 @@ public class MailDisplayInfo : CommonMailDisplayInfo, InternetProtocol.IDisplayI
 		}
 	}
 
-	private readonly Lock cloudAttachmentStyleShouldBeRemovedLock = new();
-	private readonly Lock smartAttachmentStyleShouldBeRemovedLock = new();
+	private readonly System.Threading.Lock cloudAttachmentStyleShouldBeRemovedLock = new();
+	private readonly System.Threading.Lock smartAttachmentStyleShouldBeRemovedLock = new();
 	public bool SmartAttachmentStyleShouldBeRemoved
 	{
 		get

@@ -1,5 +1,6 @@
 using System.Text.Json.Serialization;
 using RenriVel.Mail;
+using RenriVel.UI.MailDetail;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail;
 

@@ -16,6 +16,8 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.History;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
+using RenriVel.Common.UI.Controls;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

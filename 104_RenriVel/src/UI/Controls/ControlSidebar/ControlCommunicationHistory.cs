@@ -33,6 +33,8 @@ using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls;
 using RenriVel.UI.Categories;
 using MailActionType = RenriVel.UI.Mail.CommonOperations.MailActionType;
+using RenriVel.UI.Controls.RightSpine;
+using RenriVel.UI.Controls.ToolStripMenuItems;
 #endregion
 
 namespace RenriVel.UI.Controls.ControlSidebar

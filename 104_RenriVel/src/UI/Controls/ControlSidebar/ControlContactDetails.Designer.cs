@@ -24,6 +24,7 @@ using RenriVel.UI.Contacts;
 using RenriVel.Utils;
 using System.IO;
 using System.Collections.ObjectModel;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

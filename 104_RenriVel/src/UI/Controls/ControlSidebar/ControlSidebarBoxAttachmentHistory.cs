@@ -13,6 +13,8 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Forms.SidebarForms;
 using RenriVel.UI.History;
 using RenriVel.UI.Mail;
+using RenriVel.Common.UI.Controls;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {
@@ -48,7 +50,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         private ControlDataGrid.ControlDataGrid controlDataGrid;
         private ImageList imageListIcons;
         private ControlFilter controlFilter;
-        private Timer timerAttachmentDetailsShow;
+        private System.Windows.Forms.Timer timerAttachmentDetailsShow;
         private ContextMenuStrip contextMenuStrip;
         private ToolStripMenuItem menuItem_Context_Open;
         private ToolStripMenuItem menuItem_Context_Save;

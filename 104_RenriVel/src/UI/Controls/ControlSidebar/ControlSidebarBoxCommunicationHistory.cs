@@ -15,6 +15,8 @@ using RenriVel.UI.Forms.SidebarForms;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Controls.ControlDataGrid;
 using HtmlEdit = Microsoft.ConsultingServices.HtmlEditor;
+using RenriVel.Common.UI.Controls;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -1,3 +1,4 @@
+using RenriVel.Mail;
 namespace RenriVel.UI.Controls.ControlSidebar
 {
     using System.Collections.Generic;

@@ -26,6 +26,7 @@ using System.Linq;
 using RenriVel.UI.Contacts;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Mail.Data;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -21,6 +21,7 @@ using RenriVel.Storage.Views;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using Control = System.Windows.Forms.Control;
 using MethodInvoker = System.Windows.Forms.MethodInvoker;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

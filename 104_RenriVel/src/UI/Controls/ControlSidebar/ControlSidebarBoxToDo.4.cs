@@ -23,6 +23,7 @@ using RenriVel.Storage.Schedule.Query;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Categories;
 using RenriVel.Resources;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

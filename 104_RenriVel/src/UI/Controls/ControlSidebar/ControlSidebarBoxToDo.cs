@@ -25,6 +25,8 @@ using RenriVel.Utils;
 using RenriVel.Contact;
 using RenriVel.Schedule;
 using RenriVel.UI.Commands;
+using RenriVel.UI.Controls.RightSpine;
+using RenriVel.UI.Controls.ToolStripMenuItems;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

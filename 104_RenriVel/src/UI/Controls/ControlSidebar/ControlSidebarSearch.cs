@@ -22,7 +22,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 		private bool isFiltered;
 
-		private Timer timerType;
+		private System.Windows.Forms.Timer timerType;
 
 		private Rectangle searchImgRect;
 

@@ -20,7 +20,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 	{
 		#region Fields
 
-		private Timer timerDragDrop = null;
+		private System.Windows.Forms.Timer timerDragDrop = null;
 
 		#endregion
 

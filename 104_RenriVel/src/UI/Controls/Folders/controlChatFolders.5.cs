@@ -24,6 +24,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using ControlTreeView = RenriVel.Common.UI.Controls.ControlTreeView;
 
 namespace RenriVel.UI.Controls.Folders
 {

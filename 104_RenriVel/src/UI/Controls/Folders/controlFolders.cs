@@ -15,6 +15,7 @@ using RenriVel.Utils;
 using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Controls.DetailControls;
 using RenriVel.UI.Controls.ToolStripMenuItems;
+using ControlTreeView = RenriVel.Common.UI.Controls.ControlTreeView;
 
 namespace RenriVel.UI.Controls.Folders
 {
@@ -107,7 +108,7 @@ namespace RenriVel.UI.Controls.Folders
 		protected ToolStripMenuItemEx menuItem_Context_RemoveAccountGroup;
 		protected ToolStripMenuItemEx menuItem_Context_RemoveFromAccountGroup;
 
-		protected readonly System.Threading.Lock searchFoldersLock = new System.Threading.Lock();
+		private protected readonly System.Threading.Lock searchFoldersLock = new System.Threading.Lock();
 		private bool showArchive = true;
 		private bool showAccountGroups = true;
 		private bool showTrashInLocalAccounts = true;

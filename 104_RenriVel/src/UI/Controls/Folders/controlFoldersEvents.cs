@@ -8,6 +8,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Categories;
 using System.Linq;
+using ControlTreeView = RenriVel.Common.UI.Controls.ControlTreeView;
 
 namespace RenriVel.UI.Controls.Folders
 {

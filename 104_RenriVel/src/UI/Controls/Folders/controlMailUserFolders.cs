@@ -14,6 +14,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTreeView;
 using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
+using TreeViewCancelEventArgs = RenriVel.Common.UI.Controls.ControlTreeView.TreeViewCancelEventArgs;
 using RenriVel.Contact;
 using RenriVel.Json.Upgrade;
 using RenriVel.Licensing.Restrictions;

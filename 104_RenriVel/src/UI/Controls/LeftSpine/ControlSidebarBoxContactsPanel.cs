@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Controls.Folders;
+using RenriVel.UI.Controls.ControlSidebar;
 
 namespace RenriVel.UI.Controls.LeftSpine
 {

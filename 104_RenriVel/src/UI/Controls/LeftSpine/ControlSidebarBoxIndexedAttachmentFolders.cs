@@ -6,6 +6,7 @@ using RenriVel.Storage.Application;
 using RenriVel.UI.Controls.Folders;
 using RenriVel.Accounts;
 using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
+using RenriVel.UI.Controls.ControlSidebar;
 
 namespace RenriVel.UI.Controls.LeftSpine
 {

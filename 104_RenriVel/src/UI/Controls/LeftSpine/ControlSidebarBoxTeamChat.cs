@@ -1,3 +1,4 @@
+using RenriVel.UI.Controls.ControlSidebar;
 namespace RenriVel.UI.Controls.LeftSpine;
 
 /// <summary>

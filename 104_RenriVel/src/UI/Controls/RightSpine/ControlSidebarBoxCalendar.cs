@@ -24,6 +24,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Globalization;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls.RightSpine
 {
