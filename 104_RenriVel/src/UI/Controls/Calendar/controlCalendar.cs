@@ -24,6 +24,17 @@ namespace RenriVel.UI.Controls.Calendar
     /// </summary>
     public partial class controlCalendar : AutomationViewUserControl, IUIDispatcher, ICategoryGroupEditable, IItemsCountObserver, IControlWithPopup, IControlCalendar
     {
+        /// <summary>
+        /// The views the calendar shows; Default is taken as the week view.
+        /// </summary>
+        public enum ViewType { Default, Day, Week, Month }
+
+        /// <summary>
+        /// Raised with ViewTypeChanged; refreshVisibleDays tells whether the visible days must be
+        /// computed again.
+        /// </summary>
+        public delegate void DelegateViewTypeChanged(bool refreshVisibleDays);
+
         public void ApplySettings()
         {
             if (RefreshPrimaryTimeZoneFromSettings())

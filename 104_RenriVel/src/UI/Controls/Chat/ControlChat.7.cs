@@ -68,7 +68,7 @@ namespace RenriVel.UI.Controls.Chat
         /// <param name="text">message text</param>
         /// <param name="thread">thread id</param>
         /// <returns></returns>
-        private async void SendTextMessage(Contact.IContact channel, string text, string? thread)
+        private async void SendTextMessage(RenriVel.Contact.IContact channel, string text, string? thread)
         {
             // Builds the outgoing message, refuses to send while offline, and clears the input
             // only after a successful send.

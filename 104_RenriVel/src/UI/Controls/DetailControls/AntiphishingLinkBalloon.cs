@@ -10,18 +10,16 @@ namespace RenriVel.UI.Controls.DetailControls
             LimitLeftColumnWidth = false;
         }
 
-        public override bool SetValue(object value)
+        public override void SetValue(object value)
         {
             // Reference comparison: the same object again is skipped, but an equal string in a
             // different instance is applied again.
-            if (Value == value) return true;
+            if (Value == value) return;
 
             base.SetValue(value);
 
             // Anything other than a string shows as empty text.
             Text = value as string ?? string.Empty;
-
-            return true;
         }
     }
 }

@@ -12,7 +12,7 @@ using RenriVel.UI.Mail;
 
 namespace RenriVel.UI.Controls.DetailControls;
 
-public partial class ControlBalloonDetail : Common.UI.Controls.PreferredSizeUserControl
+public partial class ControlBalloonDetail : Common.UI.Controls.PreferredSizeControl
 {
     /// <summary>
     /// Raised after the base background paint, so handlers draw over the default background.

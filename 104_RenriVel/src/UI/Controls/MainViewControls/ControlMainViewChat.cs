@@ -23,6 +23,11 @@ namespace RenriVel.UI.Controls.MainViewControls;
 
 public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewControl, IItemsViewControl
 {
+	// No width limit on the Navigator Pane splitter: this view's content is not cut off.
+	int IMainViewControl.MinimumContentWidth => 0;
+	// A click on the already selected folder changes nothing in this view.
+	void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
 	private IIMAccount selectedAccount;
 	private IViewProvider viewProvider;
 	private ContactItem prevSearchChannel;

@@ -26,6 +26,9 @@ namespace RenriVel.UI.Controls.MainViewControls
 {
 	public class ControlMainViewContact : AutomationViewUserControl, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl
 	{
+		// A click on the already selected folder changes nothing in this view.
+		void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
 		public const string Event_ContactChange = "ContactChange";
 
 		private bool splitterMoving;

@@ -32,6 +32,11 @@ namespace RenriVel.UI.Controls.MainViewControls
     /// </summary>
     public class ControlMainViewEvent : AutomationViewUserControl, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl
     {
+        // No width limit on the Navigator Pane splitter: this view's content is not cut off.
+        int IMainViewControl.MinimumContentWidth => 0;
+        // A click on the already selected folder changes nothing in this view.
+        void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
         /// <summary>
         /// These strings are stored in CalendarDefaultView and passed as the SetView value, so
         /// changing them breaks the saved setting match.

@@ -15,6 +15,11 @@ namespace RenriVel.UI.Controls.MainViewControls;
 
 public partial class ControlMainViewIndexedAttachment : Common.UI.Controls.AutomationViewUserControl, IMainViewControl, IDataGridContainer, IItemsViewControl, IItemsCountObserver
 {
+    // No width limit on the Navigator Pane splitter: this view's content is not cut off.
+    int IMainViewControl.MinimumContentWidth => 0;
+    // A click on the already selected folder changes nothing in this view.
+    void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
     public QueryCondition SubViewQuery { get; private set; }
 
     public const string Event_AttachmentChange = "AttachmentChange";

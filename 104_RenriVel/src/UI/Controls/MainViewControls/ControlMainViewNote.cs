@@ -21,6 +21,9 @@ namespace RenriVel.UI.Controls.MainViewControls;
 
 public partial class ControlMainViewNote : AutomationViewUserControl, IMainViewControl, IItemsCountObserver,
   IDataGridContainer, ICategoryGroupEditable, IItemsViewControl {
+  // A click on the already selected folder changes nothing in this view.
+  void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
   //Provider of folder caches when search string empty i.e. #all
   private IViewProvider cachedProvider;
   //Folder in "new mode"

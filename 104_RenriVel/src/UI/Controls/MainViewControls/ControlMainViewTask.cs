@@ -28,6 +28,9 @@ namespace RenriVel.UI.Controls.MainViewControls
 {
     public partial class ControlMainViewTask : AutomationViewUserControl, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl
     {
+        // A click on the already selected folder changes nothing in this view.
+        void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
         public event EventHandler<MainViewControlEventArgs> EventOccurred;
 
         public const string View_List = "List";

@@ -12,6 +12,9 @@ namespace RenriVel.UI.Controls.MainViewControls
   /// </summary>
   public partial class ControlMainViewWidget : AutomationViewUserControl, IMainViewControl
   {
+    // No width limit on the Navigator Pane splitter: this view's content is not cut off.
+    int IMainViewControl.MinimumContentWidth => 0;
+
     #region IMainViewControl Members
 
     /// <inheritdoc />

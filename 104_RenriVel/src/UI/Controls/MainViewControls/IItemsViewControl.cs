@@ -36,8 +36,8 @@ namespace RenriVel.UI.Controls.MainViewControls
     void ResetSearch();
 
     /// <summary>
-    /// Implementers that do not care about clicks on the selected folder get this empty default.
+    /// Implementers that do not care about clicks on the selected folder leave it empty.
     /// </summary>
-    void SelectedFolderClicked(Folder folder) { }
+    void SelectedFolderClicked(Folder folder);
   }
 }

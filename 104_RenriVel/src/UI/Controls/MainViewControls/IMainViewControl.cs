@@ -149,9 +149,9 @@ namespace RenriVel.UI.Controls.MainViewControls
     /// </summary>
     Int32 MinimumContentWidth
     {
-      // The default of 0 places no width limit on the Navigator Pane splitter. Override it only
-      // where content would otherwise be cut off.
-      get { return 0; }
+      // 0 places no width limit on the Navigator Pane splitter; only views whose content would
+      // otherwise be cut off return more.
+      get;
     }
 
   }

@@ -15,7 +15,7 @@ namespace RenriVel.UI.Controls.RightSpine;
 /// Base for sidebar tabs that show either a contact or a bare mail address, never both. Subclasses
 /// react to changes in BoundObjectChanged.
 /// </summary>
-public class ControlSidebarTab : PreferredSizeUserControl
+public class ControlSidebarTab : PreferredSizeControl
 {
     protected ContactItem contact;
     protected Folder contactFolder;
