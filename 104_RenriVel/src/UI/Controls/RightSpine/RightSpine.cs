@@ -100,7 +100,7 @@ public class RightSpine : ControlSidebar.ControlSidebar
 
         if (isMinimized == Minimized && isMinimized && e.Button == MouseButtons.Left)
         {
-            Expand(force: true);
+            Expand(true);
         }
     }
 
