@@ -1,6 +1,7 @@
 using RenriVel.Attachments;
 using RenriVel.Common;
 using RenriVel.Common.UI;
+using RenriVel.Resources.UI.Controls;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Event;

@@ -8,6 +8,7 @@ using RenriVel.Common.UI;
 using RenriVel.QuickActions;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
+using RenriVel.Resources.UI.Controls;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Event;

@@ -16,6 +16,7 @@ using RenriVel.Accounts;
 using RenriVel.Attachments;
 using RenriVel.Common.UI.Themes;
 using RenriVel.IM;
+using RenriVel.Resources.UI.Controls;
 using RenriVel.SkypeInterop;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;

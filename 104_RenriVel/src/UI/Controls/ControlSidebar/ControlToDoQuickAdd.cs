@@ -10,6 +10,7 @@ using RenriVel.Schedule.Task;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Resources;
+using RenriVel.Resources.UI.Controls;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -5,6 +5,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTreeView;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Resources.UI;
+using RenriVel.Resources.UI.Controls;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Forms;
 using RenriVel.Utils;

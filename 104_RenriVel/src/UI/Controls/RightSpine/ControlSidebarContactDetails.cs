@@ -8,6 +8,7 @@ using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Mail;
 using RenriVel.Resources.UI;
+using RenriVel.Resources.UI.Controls;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.UI.Contacts;

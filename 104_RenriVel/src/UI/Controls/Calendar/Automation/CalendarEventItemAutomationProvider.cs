@@ -1,6 +1,7 @@
 using RenriVel.Collections;
 using RenriVel.Common.UI.Automation;
 using RenriVel.Resources.UI;
+using RenriVel.Resources.UI.Controls;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application.Event;
