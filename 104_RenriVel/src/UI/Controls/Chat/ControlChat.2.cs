@@ -667,7 +667,7 @@ namespace RenriVel.UI.Controls.Chat
       }
     }
 
-    private static void AddScriptsFile(string path, string name, CefWebBrowserEx.CefWebBrowserEx browser)
+    private static void AddScriptsFile(string path, string name, CefWebBrowserEx browser)
     {
       var js = StringBuilderCache.Acquire();
 

@@ -27,7 +27,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Data.KeyValueStore.Settings;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;

@@ -25,7 +25,6 @@ using Xilium.CefGlue;
 using Xilium.CefGlue.WindowsForms;
 using RenriVel.Storage.Application.Contact;
 using MsgCompose = RenriVel.Mail.MailComposer;
-using RenriVel.Settings.Settings.Certificates;
 using RenriVel.Utils.Text;
 using RenriVel.Emoji;
 using RenriVel.Storage.Application.Mail;

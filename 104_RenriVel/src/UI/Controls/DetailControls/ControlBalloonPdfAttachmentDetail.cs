@@ -887,13 +887,13 @@ namespace RenriVel.UI.Controls.DetailControls
             return false;
         }
 
-        private ControlToolStrip.ControlToolStripButton toolStripLookButtonOpen;
+        private ControlToolStripButton toolStripLookButtonOpen;
         private FlowLayoutPanelEx flowLayoutPanelButtons;
-        private ControlToolStrip.ControlToolStripButton toolStripLookButtonSave;
+        private ControlToolStripButton toolStripLookButtonSave;
         private TableLayoutPanelEx tableLayoutPanelEx1;
         private ControlProgressBar loadProgressBar;
         private LabelEx loadFailedLabelEx;
-        protected ControlToolStrip.ControlToolStripButton toolStripButtonQuickLook;
+        protected ControlToolStripButton toolStripButtonQuickLook;
         private ToolStripMenuItemEx toolStripMenuItemEx1;
         private ToolStripMenuItemEx toolStripMenuItemEx2;
         private ToolStripMenuItemEx toolStripMenuItemEx3;
@@ -901,7 +901,7 @@ namespace RenriVel.UI.Controls.DetailControls
         private ToolStripMenuItemEx toolStripMenuItemEx5;
         private ToolStripMenuItemEx toolStripMenuItemEx6;
         private ToolStripMenuItemEx toolStripMenuItemEx7;
-        private ControlToolStrip.ControlToolStripButton stripButton_Zoom;
+        private ControlToolStripButton stripButton_Zoom;
         protected LabelEx filenameLabelEx;
         protected TableLayoutPanelEx headerTableLayoutPanelEx;
         protected LabelEx sizeLabelEx;

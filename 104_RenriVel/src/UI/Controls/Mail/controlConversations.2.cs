@@ -22,7 +22,6 @@ using RenriVel.Settings;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Conversation;
-using RenriVel.Storage.Application.Folder.Metadata;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;

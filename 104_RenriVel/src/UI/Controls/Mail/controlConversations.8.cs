@@ -16,7 +16,7 @@ using RenriVel.Import.Mbox;
 namespace RenriVel.UI.Controls.Mail
 {
     public partial class controlConversations : controlConversationsNonGenericParent,
-        RenriVel.UI.Categories.ICategoryGroupEditable, RenriVel.UI.IControlWithPopup
+        RenriVel.UI.Categories.ICategoryGroupEditable, RenriVel.UI.Controls.IControlWithPopup
     {
 
         protected partial class ConversationItemBehaviour : RenriVel.UI.Controls.MessageItemBehaviour<ConversationItem,MailItem>, IDisposable

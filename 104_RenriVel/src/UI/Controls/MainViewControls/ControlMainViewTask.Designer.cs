@@ -16,7 +16,7 @@ namespace RenriVel.UI.Controls.MainViewControls
             this.controlTaskDetail = new RenriVel.UI.Controls.Tasks.ControlTaskDetail();
             this.splitter_Task = new RenriVel.Common.UI.Controls.SplitterEx.SlimSplitter();
             this.tableLayoutPanel_Left = new RenriVel.Common.UI.Controls.TableLayoutPanelEx();
-            this.filterAndFolderHeader = new RenriVel.UI.Controls.MainViewControls.ControlFilterAndFolderHeader();
+            this.filterAndFolderHeader = new RenriVel.UI.Controls.ControlFilterAndFolderHeader();
             this.stripButton_Filter_All = new RenriVel.UI.Controls.ToolStripButtons.ControlMainToolStripUnderlinedButton();
             this.stripButton_Filter_Upcoming = new RenriVel.UI.Controls.ToolStripButtons.ControlMainToolStripUnderlinedButton();
             this.stripButton_Filter_Completed = new RenriVel.UI.Controls.ToolStripButtons.ControlMainToolStripUnderlinedButton();
@@ -129,7 +129,7 @@ namespace RenriVel.UI.Controls.MainViewControls
         private Common.UI.Controls.SplitterEx.SlimSplitter splitter_Task;
         private Tasks.ControlTaskDetail controlTaskDetail;
         private Common.UI.Controls.TableLayoutPanelEx tableLayoutPanel_Left;
-        private MainViewControls.ControlFilterAndFolderHeader filterAndFolderHeader;
+        private ControlFilterAndFolderHeader filterAndFolderHeader;
         private ToolStripButtons.ControlMainToolStripUnderlinedButton stripButton_Filter_All;
         private ToolStripButtons.ControlMainToolStripUnderlinedButton stripButton_Filter_Upcoming;
         private ToolStripButtons.ControlMainToolStripUnderlinedButton stripButton_Filter_Completed;
