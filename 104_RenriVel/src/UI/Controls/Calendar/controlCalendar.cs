@@ -242,5 +242,20 @@ namespace RenriVel.UI.Controls.Calendar
                 });
             }
         }
+
+        #region == IUIDispatcher ==
+        /// <summary>
+        /// Delegates always run later on the UI thread, even when already called from it.
+        /// </summary>
+        void IUIDispatcher.Dispatch(Delegate methodDelegate, params object[] parameters)
+        {
+            this.SafeBeginInvoke(() => methodDelegate.DynamicInvoke(parameters));
+        }
+
+        bool IUIDispatcher.CheckAccess()
+        {
+            return !this.SafeInvokeRequired();
+        }
+        #endregion
     }
 }

@@ -563,5 +563,18 @@ namespace RenriVel.UI.Controls.Chat
 
 		private bool scriptsCreated;
 		private readonly List<IMFileTransfer> listFileTransfersToBeAdded;
+
+		/// <summary>
+		/// Posts the call to the control's UI thread without waiting for it.
+		/// </summary>
+		void IUIDispatcher.Dispatch(Delegate methodDelegate, params object[] parameters)
+		{
+			this.SafeBeginInvoke(() => methodDelegate.DynamicInvoke(parameters));
+		}
+
+		/// <summary>
+		/// True when the caller is already on the control's UI thread.
+		/// </summary>
+		bool IUIDispatcher.CheckAccess() => !this.SafeInvokeRequired();
 	}
 }
