@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.UI.Mail;
+using Rss;
 using WinApi;
 using Xilium.CefGlue;
 using Xilium.CefGlue.WindowsForms;
