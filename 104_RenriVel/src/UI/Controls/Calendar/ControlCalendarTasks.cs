@@ -40,6 +40,7 @@ using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Controls.DetailControls;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Common.UI.Controls.TextBoxEx;
+using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 
 namespace RenriVel.UI.Controls.Calendar;
 

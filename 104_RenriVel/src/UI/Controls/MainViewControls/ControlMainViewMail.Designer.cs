@@ -7,6 +7,7 @@ namespace RenriVel.UI.Controls.MainViewControls
     using RenriVel.Storage.Application;
     using RenriVel.Storage.Application.Mail;
     using RenriVel.UI.Forms;
+    using RenriVel.UI.Mail.Classification;
 
     partial class ControlMainViewMail
     {

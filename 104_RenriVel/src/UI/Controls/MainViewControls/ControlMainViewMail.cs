@@ -51,6 +51,7 @@ namespace RenriVel.UI.Controls.MainViewControls
     using RenriVel.UI.DataObjects;
     using RenriVel.UI.Forms;
     using RenriVel.UI.Mail;
+    using RenriVel.UI.Mail.Classification;
     using RenriVel.Utils;
     using RenriVel.Utils.Text;
     using RenriVel.Utils.Threading;

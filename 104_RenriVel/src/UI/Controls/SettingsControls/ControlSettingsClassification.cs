@@ -11,6 +11,7 @@ using RenriVel.Settings;
 using RenriVel.Storage;
 using RenriVel.Storage.Classification;
 using RenriVel.Storage.Query;
+using RenriVel.UI.Mail.Classification;
 using RenriVel.UI.Forms;
 using RenriVel.Utils;
 using System;
