@@ -20,6 +20,7 @@ using RenriVel.Storage.Application.Task;
 using RenriVel.UI.Categories;
 using RenriVel.UI.Controls.ControlDataGrid;
 using RenriVel.UI.Controls.ToolStripMenuItems;
+using RenriVel.UI.Controls.Calendar;
 using RenriVel.UI.Schedule;
 using RenriVel.UI.Tasks;
 using MessageBox = RenriVel.Common.UI.MessageBox;
