@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Storage.Application;
-using Send = RenriVel.Resources.UI.SendItems;
 using RenriVel.UI.Forms;
 using System.ComponentModel;
 using RenriVel.Accounts;
