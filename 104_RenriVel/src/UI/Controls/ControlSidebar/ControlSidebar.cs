@@ -120,7 +120,12 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				{
 					string savedOrder = Program.Settings.GetValue(value, string.Empty);
 					if (!string.IsNullOrEmpty(savedOrder))
+					{
 						boxesInfo.SetOrder(savedOrder.Split(OrderSeparator));
+						// Boxes added before the key was set get their buttons in the saved order.
+						if (boxesInfo.Count > 0)
+							sidebarBoxesSelector.AssignBoxesInfo(boxesInfo);
+					}
 				}
 			}
 		}
