@@ -416,6 +416,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			BoxActivated?.Invoke(e.BoxInfo, EventArgs.Empty);
 
+			if (!e.BoxInfo.Expandable)
+				return;
+
 			ControlSidebarBox? box = tryCreateBoxFromInfo(e.BoxInfo);
 			if (box == null)
 			{

@@ -96,6 +96,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			}
 		}
 
+		/// <summary>
+		/// Whether activating the box expands it in the sidebar. A box that is not expandable only
+		/// reports the activation, and the box expanded before stays as it is.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool Expandable { get; set; } = true;
+
 		protected virtual void OnPropertyChanged(string propertyName)
 		{
 			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
