@@ -337,7 +337,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		/// </summary>
 		public bool TryShowSidebarBox(Type boxType)
 		{
-			SidebarBoxInfo? info = boxesInfo.FirstOrDefault(i => i.SidebarBoxType == boxType && i.IsVisible);
+			SidebarBoxInfo? info = boxesInfo.FirstOrDefault(i => i.SidebarBoxType == boxType && i.IsVisible && i.Expandable);
 			if (info == null)
 				return false;
 
@@ -368,7 +368,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 		private void ExpandFirstVisibleBox()
 		{
-			SidebarBoxInfo? first = boxesInfo.FirstOrDefault(i => i.IsVisible);
+			SidebarBoxInfo? first = boxesInfo.FirstOrDefault(i => i.IsVisible && i.Expandable);
 			if (first != null)
 				tryCreateBoxFromInfo(first)?.Expand();
 		}
@@ -562,7 +562,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			if (StoreLastExpandedBox && !string.IsNullOrEmpty(LastExpandedBoxSettingsKey))
 			{
 				string lastType = Program.Settings.GetValue(LastExpandedBoxSettingsKey!, string.Empty);
-				info = boxesInfo.FirstOrDefault(i => i.IsVisible && i.SidebarBoxType?.Name == lastType);
+				info = boxesInfo.FirstOrDefault(i => i.IsVisible && i.Expandable && i.SidebarBoxType?.Name == lastType);
 			}
 
 			if (info != null)
