@@ -70,7 +70,7 @@ namespace RenriVel.UI.Controls
                     adjustedPreferredSize.Height = proposedSize.Height < System.Int32.MaxValue ? proposedSize.Height : Height;
                 // When docked and able to shrink, the result never falls below the current size,
                 // so the dock layout does not collapse the button.
-                if (AutoSizeMode == AutoSizeMode.GrowAndShrink && Dock != DockStyle.None)
+                if (GetAutoSizeMode() == AutoSizeMode.GrowAndShrink && Dock != DockStyle.None)
                     adjustedPreferredSize = new Size(Math.Max(adjustedPreferredSize.Width, Width), Math.Max(adjustedPreferredSize.Height, Height));
 
                 return adjustedPreferredSize;

@@ -7,6 +7,7 @@ using RenriVel.Common.UI.Themes;
 using WinFormsControlStyle = System.Windows.Forms.ControlStyles;
 using WinFormsLayoutEventArgs = System.Windows.Forms.LayoutEventArgs;
 using WinFormsPaintEventArgs = System.Windows.Forms.PaintEventArgs;
+using ToolStripItem = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem;
 
 namespace RenriVel.UI.Controls.ControlSidebar.ControlSidebarWithAdditionalInfo
 {

@@ -7,11 +7,11 @@ namespace RenriVel.UI.Controls.ControlSidebar.ControlSidebarWithAdditionalInfo
     /// </summary>
     public class PropertyChangedEventArgs : EventArgs
     {
-        public string Property { get; }
+        public string PropertyName { get; }
 
         public PropertyChangedEventArgs(string property)
         {
-            Property = property;
+            PropertyName = property;
         }
     }
 }
