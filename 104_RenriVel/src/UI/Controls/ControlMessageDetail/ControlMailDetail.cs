@@ -512,7 +512,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			base.UpdateEmailAnalysisUI(messageId, info, analysis);
 		}
 
-		protected override bool HandleCustomScheme(Uri uri, CefWebBrowserEx.BrowseEventArgs e)
+		protected override bool HandleCustomScheme(Uri uri, Common.UI.Controls.CefWebBrowserEx.BrowseEventArgs e)
 		{
 			// URIs look like "aireply:<messageId>/<index>". The split is made at the last slash so
 			// that message ids containing slashes still parse; for example "aireply:a/b/2" gives

@@ -19,6 +19,7 @@ using RenriVel.Storage.Mail.Query;
 using RenriVel.Protocols.OnlineMeeting;
 using RenriVel.Reminders;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Query;
 using System.Text.Json;
 using RenriVel.Protocols.CloudStorage;
@@ -35,7 +36,6 @@ using RenriVel.UI.Controls;
 using MimeKit;
 using Org.BouncyCastle.Ocsp;
 using Serilog;
-using Utils;
 using ListViewGroup = System.Windows.Forms.ListViewGroup;
 using Microsoft.VisualStudio.Threading;
 

@@ -798,7 +798,7 @@ namespace RenriVel.UI.Controls.Note
             base.Dispose(disposing);
         }
 
-        private void controlTitle_TextChanged(object sender, ControlTextBox.TextChangedEventArgs e)
+        private void controlTitle_TextChanged(object sender, Common.UI.Controls.ControlTextBox.TextChangedEventArgs e)
         {
             SomethingChanged();
             TitleModified?.Invoke(this, EventArgs.Empty);
