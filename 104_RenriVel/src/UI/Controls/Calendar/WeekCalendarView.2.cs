@@ -12,7 +12,6 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.UI.Categories;
 using RenriVel.Utils;
 using RenriVel.VObject;
-using RenriVel.VTimeZone;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

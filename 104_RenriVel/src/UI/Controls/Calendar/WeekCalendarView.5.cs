@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using RenriVel.ApplicationSettings;
 using RenriVel.Categories;
 using RenriVel.Common.UI;
-using RenriVel.Daemons.Synchronization;
-using RenriVel.Diagnostics;
 using RenriVel.QuickActions;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
@@ -15,26 +12,14 @@ using RenriVel.Resources.UI.Controls;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Event;
-using RenriVel.Schedule.Event.Import;
-using RenriVel.Schedule.Event.Operations;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.Resources;
-using RenriVel.Schedule.Serialization;
-using RenriVel.Schedule.Serialization.VCalendar;
 using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application.Event;
-using RenriVel.Storage.Application.Folders;
 using RenriVel.Storage.Application.Schedule;
-using RenriVel.Storage.ContactStore;
-using RenriVel.Storage.Search;
-using RenriVel.UI.Controls.ImageList;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Helpers;
-using RenriVel.UI.Menu;
-using RenriVel.UI.Printing;
 using RenriVel.Utils;
 using RenriVel.VObject;
-using AppDomain = RenriVel.ApplicationSettings.AppDomain;
 
 namespace RenriVel.UI.Controls.Calendar
 {

@@ -7,23 +7,14 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Listeners;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Folders;
-using RenriVel.Storage.OfflineStorage.Objects;
 using RenriVel.Storage.Views;
-using RenriVel.Common.UI.Services;
 using RenriVel.UI.Categories;
-using RenriVel.UI.Categories.CategoryItemsEditorForms;
-using RenriVel.UI.Controls.Item;
-using RenriVel.UI.Converters;
-using RenriVel.UI.Properties;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
 using RenriVel.Weather;
 using RenriVel.Weather.Objects;
-using ItemState = RenriVel.Storage.Serializer.ItemState;
 
 namespace RenriVel.UI.Controls.Calendar
 {
@@ -33,6 +24,17 @@ namespace RenriVel.UI.Controls.Calendar
     /// </summary>
     public partial class controlCalendar : AutomationViewUserControl, IUIDispatcher, ICategoryGroupEditable, IItemsCountObserver, IControlWithPopup, IControlCalendar
     {
+        /// <summary>
+        /// The views the calendar shows; Default is taken as the week view.
+        /// </summary>
+        public enum ViewType { Default, Day, Week, Month }
+
+        /// <summary>
+        /// Raised with ViewTypeChanged; refreshVisibleDays tells whether the visible days must be
+        /// computed again.
+        /// </summary>
+        public delegate void DelegateViewTypeChanged(bool refreshVisibleDays);
+
         public void ApplySettings()
         {
             if (RefreshPrimaryTimeZoneFromSettings())
@@ -240,5 +242,20 @@ namespace RenriVel.UI.Controls.Calendar
                 });
             }
         }
+
+        #region == IUIDispatcher ==
+        /// <summary>
+        /// Delegates always run later on the UI thread, even when already called from it.
+        /// </summary>
+        void IUIDispatcher.Dispatch(Delegate methodDelegate, params object[] parameters)
+        {
+            this.SafeBeginInvoke(() => methodDelegate.DynamicInvoke(parameters));
+        }
+
+        bool IUIDispatcher.CheckAccess()
+        {
+            return !this.SafeInvokeRequired();
+        }
+        #endregion
     }
 }

@@ -16,18 +16,14 @@ namespace RenriVel.UI.Controls.Chat
   using RenriVel.Common.UI;
   using RenriVel.Common.UI.Controls.CefWebBrowserEx;
   using RenriVel.Common.UI.Controls.ControlToolStrip;
-  using RenriVel.Common.UI.Controls.LoadingPanel;
-  using RenriVel.Common.UI.Marshalling;
   using RenriVel.Common.UI.Themes;
   using RenriVel.Contact;
   using RenriVel.Dictionaries;
-  using RenriVel.Formatting;
   using RenriVel.HtmlOperations;
   using RenriVel.IM;
   using RenriVel.Mail;
   using RenriVel.Protocols.RocketChat;
   using RenriVel.Resources.UI;
-  using RenriVel.Secure;
   using RenriVel.Security;
   using RenriVel.Storage.Application;
   using RenriVel.Storage.Application.Contact;
@@ -35,7 +31,6 @@ namespace RenriVel.UI.Controls.Chat
   using static RenriVel.Storage.Data.KeyValueStore;
   using RenriVel.Storage.Query;
   using RenriVel.Storage.Query.TextConversion;
-  using RenriVel.Storage.UI.ViewModels;
   using RenriVel.Storage.Views;
   using RenriVel.UI.Chat;
   using RenriVel.UI.Controls.Emoticons;
@@ -43,7 +38,6 @@ namespace RenriVel.UI.Controls.Chat
   using RenriVel.Utils;
   using RenriVel.Utils.Text;
   using RenriVel.Utils.Threading;
-  using InteropUI = RenriVel.Interop.UI.UI;
   using ChatTexts = RenriVel.Resources.UI.Chat;
   using ControlsBase = RenriVel.Resources.UI.Controls_base;
   using ToolStripItem = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem;
@@ -673,7 +667,7 @@ namespace RenriVel.UI.Controls.Chat
       }
     }
 
-    private static void AddScriptsFile(string path, string name, CefWebBrowserEx.CefWebBrowserEx browser)
+    private static void AddScriptsFile(string path, string name, CefWebBrowserEx browser)
     {
       var js = StringBuilderCache.Acquire();
 

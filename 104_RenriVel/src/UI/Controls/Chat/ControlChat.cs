@@ -14,14 +14,8 @@ using System.Timers;
 using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Accounts.IM;
-using RenriVel.Accounts.IM.AmazonChime;
-using RenriVel.Accounts.IM.Discord;
-using RenriVel.Accounts.IM.Mattermost;
-using RenriVel.Accounts.IM.Mattermost.V4;
-using RenriVel.Accounts.IM.Slack;
 using RenriVel.Attachments;
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.BalloonDetails;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Themes;
@@ -33,34 +27,15 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Views;
 using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Chat;
-using RenriVel.UI.DataProviders.Chat;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Handlers;
-using RenriVel.UI.Helpers;
-using RenriVel.UI.LinkPreviewing;
-using RenriVel.UI.PgpActions;
-using RenriVel.UI.Utils;
 using RenriVel.Utils;
 using Xilium.CefGlue;
 using Xilium.CefGlue.WindowsForms;
-using WinApi.Windows;
-using RenriVel.Common.UI.Controls.EmbeddedImages;
-using RenriVel.Attachments.IM;
-using RenriVel.Attachments.IM.AmazonChime;
-using RenriVel.Attachments.IM.Discord;
-using RenriVel.Attachments.IM.Mattermost;
-using RenriVel.Attachments.IM.Mattermost.V4;
-using RenriVel.Attachments.IM.Slack;
 using RenriVel.HtmlOperations;
 using RenriVel.IM;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Resources.UI;
-using RenriVel.Storage.Data.FlagsIndex;
-using RenriVel.TLDR.Abstractions;
-using RenriVel.TLDR.UI.Helpers;
-using RenriVel.TLDR.Greeting;
 using RenriVel.UI.Controls.Emoticons;
-using RenriVel.WinApi.Windows;
 
 namespace RenriVel.UI.Controls.Chat
 {
@@ -588,5 +563,18 @@ namespace RenriVel.UI.Controls.Chat
 
 		private bool scriptsCreated;
 		private readonly List<IMFileTransfer> listFileTransfersToBeAdded;
+
+		/// <summary>
+		/// Posts the call to the control's UI thread without waiting for it.
+		/// </summary>
+		void IUIDispatcher.Dispatch(Delegate methodDelegate, params object[] parameters)
+		{
+			this.SafeBeginInvoke(() => methodDelegate.DynamicInvoke(parameters));
+		}
+
+		/// <summary>
+		/// True when the caller is already on the control's UI thread.
+		/// </summary>
+		bool IUIDispatcher.CheckAccess() => !this.SafeInvokeRequired();
 	}
 }

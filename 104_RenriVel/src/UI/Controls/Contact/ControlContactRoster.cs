@@ -21,11 +21,10 @@ using RenriVel.Protocols.Jabber;
 using RenriVel.Resources.UI;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.Storage.Application.Contact.Query;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Common;
 using RenriVel.Storage.Views;
+using SortKey = RenriVel.Storage.Views.SortKey;
 using RenriVel.UI.DataObjects;
 using RenriVel.Utils;
 

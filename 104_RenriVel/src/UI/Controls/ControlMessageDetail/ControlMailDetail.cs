@@ -27,12 +27,10 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Data.KeyValueStore.Settings;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
-using RenriVel.UI.Aspects;
 using RenriVel.UI.AI;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
@@ -514,7 +512,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			base.UpdateEmailAnalysisUI(messageId, info, analysis);
 		}
 
-		protected override bool HandleCustomScheme(Uri uri, CefWebBrowserEx.BrowseEventArgs e)
+		protected override bool HandleCustomScheme(Uri uri, Common.UI.Controls.CefWebBrowserEx.BrowseEventArgs e)
 		{
 			// URIs look like "aireply:<messageId>/<index>". The split is made at the last slash so
 			// that message ids containing slashes still parse; for example "aireply:a/b/2" gives

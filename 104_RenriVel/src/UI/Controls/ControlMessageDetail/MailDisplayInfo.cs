@@ -3,7 +3,6 @@ namespace RenriVel.UI.Controls.ControlMessageDetail;
 using System.IO;
 using System.Threading;
 using RenriVel.Avatar;
-using RenriVel.Listing.Models;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Settings;
@@ -196,8 +195,8 @@ public class MailDisplayInfo : CommonMailDisplayInfo, InternetProtocol.IDisplayI
 		}
 	}
 
-	private readonly Lock cloudAttachmentStyleShouldBeRemovedLock = new();
-	private readonly Lock smartAttachmentStyleShouldBeRemovedLock = new();
+	private readonly System.Threading.Lock cloudAttachmentStyleShouldBeRemovedLock = new();
+	private readonly System.Threading.Lock smartAttachmentStyleShouldBeRemovedLock = new();
 	public bool SmartAttachmentStyleShouldBeRemoved
 	{
 		get

@@ -13,7 +13,6 @@ using RenriVel.Contact;
 using RenriVel.Mail;
 using RenriVel.Printing;
 using RenriVel.Resources.UI;
-using RenriVel.Resources.UI.Controls;
 using RenriVel.Storage.Application;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.Storage.Application.Contact;
@@ -34,6 +33,8 @@ using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls;
 using RenriVel.UI.Categories;
 using MailActionType = RenriVel.UI.Mail.CommonOperations.MailActionType;
+using RenriVel.UI.Controls.RightSpine;
+using RenriVel.UI.Controls.ToolStripMenuItems;
 #endregion
 
 namespace RenriVel.UI.Controls.ControlSidebar

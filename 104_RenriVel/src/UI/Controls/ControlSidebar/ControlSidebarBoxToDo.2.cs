@@ -6,12 +6,9 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Views;
-using RenriVel.UI.UIHelpers;
 using RenriVel.Accounts;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Common.UI.Controls.ControlDataGrid.Layout;
-using RenriVel.Common.UI.Controls.ControlDataGrid.ObjectMapper;
 using RenriVel.Commands;
 using RenriVel.Contact;
 using RenriVel.Interop;
@@ -19,7 +16,6 @@ using RenriVel.Mail;
 using RenriVel.Schedule;
 using RenriVel.Settings;
 using RenriVel.UI.Categories;
-using RenriVel.UI.Controls.ControlDataGrid.Mapper;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Mail;
 using RenriVel.UI.Forms;
@@ -27,12 +23,10 @@ using RenriVel.UI.Schedule;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using RenriVel.Calendar;
 using RenriVel.UI.Contacts;
-using Account = RenriVel.Accounts.Account;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Mail.Data;
-using CategoryManager = RenriVel.UI.Categories.CategoryManager;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using DataGridCellValue = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellValue;
 using Event = RenriVel.Storage.Application.Event.EventItem;
 using Mail = RenriVel.Storage.Application.Mail.MailItem;
 using MailRes = RenriVel.Resources.UI.Forms;
@@ -22,6 +21,7 @@ using RenriVel.Storage.Views;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using Control = System.Windows.Forms.Control;
 using MethodInvoker = System.Windows.Forms.MethodInvoker;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

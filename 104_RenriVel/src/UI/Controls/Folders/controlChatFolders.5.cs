@@ -1,17 +1,11 @@
 using RenriVel.Accounts;
-using RenriVel.Accounts.Collections.ImapV2;
-using RenriVel.Application;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Components.Component.Action;
 using RenriVel.Contact;
 using RenriVel.Abstractions;
 using RenriVel.IM;
-using RenriVel.Indexer.Server;
 using RenriVel.Interop;
-using RenriVel.Protocols.ImapClient.V3;
 using RenriVel.Security;
 using RenriVel.Settings;
-using RenriVel.Settings.ImportExport;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
@@ -20,28 +14,17 @@ using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Contact.Query;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Event.Data;
-using RenriVel.Storage.Event.Enums;
 using RenriVel.Storage.Query;
-using RenriVel.UI.Dialogs.Compose.Chat;
-using RenriVel.UI.Dialogs.StatusDialog;
-using RenriVel.UI.Dialogs.IMContactProfile;
-using RenriVel.UI.IMServices.GroupChat;
-using RenriVel.UI.Resources;
-using RenriVel.UI.Services.Abstractions;
-using RenriVel.UI.Windows;
-using RenriVel.Utils.Collections;
 using RenriVel.Utils.Threading;
-using RenriVel.Utils.Threading.Synchronization;
 using RenriVel.Storage.Views;
-using RenriVel.UI.Controls.Popup;
 using Microsoft.Extensions.DependencyInjection;
 using RenriVel.Logging;
-using RenriVel.Interop.WinApi;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using ControlTreeView = RenriVel.Common.UI.Controls.ControlTreeView;
 
 namespace RenriVel.UI.Controls.Folders
 {

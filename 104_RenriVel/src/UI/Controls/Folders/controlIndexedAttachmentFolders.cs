@@ -7,7 +7,6 @@ using RenriVel.Common.UI.ImageList;
 using RenriVel.Resources.UI;
 using RenriVel.Resources.UI.Controls;
 using RenriVel.Storage.Application;
-using RenriVel.UI.Controls.ListView.ListView;
 using RenriVel.UI.Forms;
 using RenriVel.Utils;
 using System;

@@ -11,15 +11,12 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Categories;
 using RenriVel.Indexer;
-using RenriVel.Storage.Interface;
-using RenriVel.Storage.Interface.Utils;
 using RenriVel.Import.Mbox;
-using RenriVel.Settings.ImportExport;
 
 namespace RenriVel.UI.Controls.Mail
 {
     public partial class controlConversations : controlConversationsNonGenericParent,
-        RenriVel.UI.Categories.ICategoryGroupEditable, RenriVel.UI.IControlWithPopup
+        RenriVel.UI.Categories.ICategoryGroupEditable, RenriVel.UI.Controls.IControlWithPopup
     {
 
         protected partial class ConversationItemBehaviour : RenriVel.UI.Controls.MessageItemBehaviour<ConversationItem,MailItem>, IDisposable

@@ -5,17 +5,12 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using RenriVel.Accounts;
-using RenriVel.Calendar;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Contact;
-using RenriVel.Indexer.Server.Requests.Mail.Update;
 using RenriVel.Logging;
-using RenriVel.Logging.Event;
-using RenriVel.Logging.EventIDs;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
-using RenriVel.Mail.Import;
 using RenriVel.Resources;
 using RenriVel.Settings;
 using RenriVel.Storage;
@@ -25,13 +20,9 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Controls.ControlMessageDetail;
-using RenriVel.UI.Controls.MainForm;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Windows;
 using RenriVel.Utils;
-using RenriVel.Utils.MailCache;
 using RenriVel.Utils.Threading;
-using static RenriVel.Storage.Mail.Update.MailUpdate;
 
 namespace RenriVel.UI.Controls.Mail
 {

@@ -1,6 +1,5 @@
 using RenriVel.Accounts;
 using RenriVel.Accounts.IM;
-using RenriVel.Common.Extensions;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Themes;
@@ -16,16 +15,19 @@ using RenriVel.Storage.Query;
 using RenriVel.UI.Chat;
 using RenriVel.UI.Controls.Chat;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Formatting.Icons;
 using RenriVel.UI.Themes;
 using RenriVel.Utils;
-using ME.Common.Extensions;
 using Resources = RenriVel.Resources.UI.Chat;
 
 namespace RenriVel.UI.Controls.MainViewControls;
 
 public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewControl, IItemsViewControl
 {
+	// No width limit on the Navigator Pane splitter: this view's content is not cut off.
+	int IMainViewControl.MinimumContentWidth => 0;
+	// A click on the already selected folder changes nothing in this view.
+	void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
 	private IIMAccount selectedAccount;
 	private IViewProvider viewProvider;
 	private ContactItem prevSearchChannel;

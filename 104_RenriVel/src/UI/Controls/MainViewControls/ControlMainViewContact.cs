@@ -3,7 +3,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.SplitterEx;
-using RenriVel.Common.UI.Controls.UserControlEx;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
@@ -27,6 +26,9 @@ namespace RenriVel.UI.Controls.MainViewControls
 {
 	public class ControlMainViewContact : AutomationViewUserControl, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl
 	{
+		// A click on the already selected folder changes nothing in this view.
+		void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
 		public const string Event_ContactChange = "ContactChange";
 
 		private bool splitterMoving;

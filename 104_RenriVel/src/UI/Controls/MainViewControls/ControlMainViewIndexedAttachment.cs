@@ -1,4 +1,3 @@
-using RenriVel.Common.UI.Controls.ControlFilterButton;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.IndexedAttachment;
@@ -7,7 +6,6 @@ using RenriVel.Storage.Query.TextConversion;
 using RenriVel.UI.Controls.IndexedAttachment;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Forms;
-using RenriVel.UI.IndexedAttachments;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +15,11 @@ namespace RenriVel.UI.Controls.MainViewControls;
 
 public partial class ControlMainViewIndexedAttachment : Common.UI.Controls.AutomationViewUserControl, IMainViewControl, IDataGridContainer, IItemsViewControl, IItemsCountObserver
 {
+    // No width limit on the Navigator Pane splitter: this view's content is not cut off.
+    int IMainViewControl.MinimumContentWidth => 0;
+    // A click on the already selected folder changes nothing in this view.
+    void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
     public QueryCondition SubViewQuery { get; private set; }
 
     public const string Event_AttachmentChange = "AttachmentChange";

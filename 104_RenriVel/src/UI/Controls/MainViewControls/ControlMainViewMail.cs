@@ -13,7 +13,6 @@ namespace RenriVel.UI.Controls.MainViewControls
     using RenriVel.Accounts.Mail;
     using RenriVel.Categories;
     using RenriVel.Common.UI;
-    using RenriVel.Common.UI.Commands.CommandPalette;
     using RenriVel.Common.UI.Controls.ControlDataGrid;
     using RenriVel.Common.UI.Controls.ControlToolStrip;
     using RenriVel.Common.UI.Controls.SplitterEx;
@@ -49,7 +48,6 @@ namespace RenriVel.UI.Controls.MainViewControls
     using RenriVel.UI.Commands;
     using RenriVel.UI.CommandPalette;
     using RenriVel.UI.Controls.Folders;
-    using RenriVel.UI.Controls.MailViewControls;
     using RenriVel.UI.DataObjects;
     using RenriVel.UI.Forms;
     using RenriVel.UI.Mail;
@@ -62,7 +60,7 @@ namespace RenriVel.UI.Controls.MainViewControls
     using CommonOperations = RenriVel.UI.Mail.CommonOperations;
     using ClassificationOperations = RenriVel.UI.Mail.Classification.CommonOperations;
 
-    public partial class ControlMainViewMail : AutomationViewUserControl, IMainViewControlMail, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl, IItemsViewControlWithSnooze
+    public partial class ControlMainViewMail : Common.UI.Controls.AutomationViewUserControl, IMainViewControlMail, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl, IItemsViewControlWithSnooze
     {
         public const string Event_ContactChange = "ContactChange";
 

@@ -13,7 +13,6 @@ using RenriVel.Storage.Filter;
 using static RenriVel.Storage.Data.KeyValueStore;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.UI.CommandPalette;
-using RenriVel.UI.Calendar.DataObjects;
 using RenriVel.IM;
 using RenriVel.UI.Categories;
 using RenriVel.UI.Controls.Tasks;
@@ -29,6 +28,9 @@ namespace RenriVel.UI.Controls.MainViewControls
 {
     public partial class ControlMainViewTask : AutomationViewUserControl, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl
     {
+        // A click on the already selected folder changes nothing in this view.
+        void IItemsViewControl.SelectedFolderClicked(Folder folder) { }
+
         public event EventHandler<MainViewControlEventArgs> EventOccurred;
 
         public const string View_List = "List";

@@ -10,7 +10,6 @@ using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Attachments;
-using RenriVel.Common.Controls;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
@@ -27,8 +26,6 @@ using RenriVel.Storage.Data;
 using static RenriVel.Storage.Data.KeyValueStore;
 using RenriVel.Storage.Note.Data;
 using RenriVel.Utils;
-using RenriVel.Utils.Extensions;
-using RenriVel.Utils.Net;
 using RenriVel.UI.Controls.TextBox;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
@@ -801,7 +798,7 @@ namespace RenriVel.UI.Controls.Note
             base.Dispose(disposing);
         }
 
-        private void controlTitle_TextChanged(object sender, ControlTextBox.TextChangedEventArgs e)
+        private void controlTitle_TextChanged(object sender, Common.UI.Controls.ControlTextBox.TextChangedEventArgs e)
         {
             SomethingChanged();
             TitleModified?.Invoke(this, EventArgs.Empty);

@@ -5,7 +5,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.DateTimePicker;
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Interop;
 using RenriVel.Logging;
@@ -14,7 +13,6 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Schedule.Query;
-using RenriVel.UI.Contextmenu;
 using RenriVel.UI.Controls.Calendar;
 using RenriVel.UI.Controls.ControlSidebar;
 using RenriVel.UI.Forms;
@@ -26,6 +24,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Globalization;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls.RightSpine
 {

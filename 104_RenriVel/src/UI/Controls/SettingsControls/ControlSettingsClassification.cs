@@ -10,7 +10,6 @@ using RenriVel.Resources.UI;
 using RenriVel.Settings;
 using RenriVel.Storage;
 using RenriVel.Storage.Classification;
-using RenriVel.Storage.Classification.Data;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Mail.Classification;
 using RenriVel.UI.Forms;

@@ -4,11 +4,10 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Common.UI.Themes.Services;
-using RenriVel.UI.ToolStrips;
 using WinFormsControlStyle = System.Windows.Forms.ControlStyles;
 using WinFormsLayoutEventArgs = System.Windows.Forms.LayoutEventArgs;
 using WinFormsPaintEventArgs = System.Windows.Forms.PaintEventArgs;
+using ToolStripItem = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem;
 
 namespace RenriVel.UI.Controls.ControlSidebar.ControlSidebarWithAdditionalInfo
 {
