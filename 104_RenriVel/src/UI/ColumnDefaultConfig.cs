@@ -3,8 +3,6 @@
 using RenriVel.Storage.Data;
 using RenriVel.Utils;
 using RenriVel.Storage.Application;
-using RenriVel.Calendar;
-using RenriVel.Contacts;
 
 using System.Net.Mail;
 

@@ -5,7 +5,6 @@ using RenriVel.Common.UI.TaskDialog;
 using RenriVel.ErrorReporter;
 using static RenriVel.Program;
 using RenriVel.Protocols;
-using RenriVel.Protocols.EmSync;
 using RenriVel.Resources;
 using RenriVel.Sync;
 using MessageBox = RenriVel.Common.UI.MessageBox;

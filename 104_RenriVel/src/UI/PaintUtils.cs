@@ -9,7 +9,6 @@ using RenriVel.Storage.Application;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.UI.Categories;
 using RenriVel.Utils;
-using Polyfill;
 
 namespace RenriVel.UI;
 

@@ -6,7 +6,6 @@ using Windows.Win32.Foundation;
 using Windows.Win32.System.Com;
 using Windows.Win32.UI.Shell;
 using Windows.Win32.UI.Shell.Common;
-using Polyfill.Disposables;
 
 namespace RenriVel.UI;
 

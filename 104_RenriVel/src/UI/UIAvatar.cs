@@ -4,9 +4,7 @@ using System.IO;
 using RenriVel.Avatar;
 using System.Drawing.Drawing2D;
 using RenriVel.Common.UI;
-using RenriVel.Common.Utils;
 using System.Drawing.Text;
-using RenriVel.Properties;
 using System.Runtime.CompilerServices;
 
 namespace RenriVel.UI

@@ -1,5 +1,4 @@
 using AppKit;
-using RenriVel.Common.UI.Gestures;
 using System;
 using System.Windows.Forms;
 

@@ -1,4 +1,3 @@
-using Imap;
 using RenriVel.Accounts;
 using RenriVel.Attachments;
 using RenriVel.Common.UI;
@@ -11,9 +10,7 @@ using RenriVel.Note;
 using RenriVel.Resources.UI;
 using RenriVel.Schedule;
 using RenriVel.Streams;
-using RenriVel.UI.FileFolderBrowserDialogEx;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Options;
 using RenriVel.Utils;
 using RenriVel.Utils.Buffers;
 using System;

@@ -1,6 +1,3 @@
-using RenriVel.Settings.Serialization.Maildb.Cache;
-using RenriVel.Settings.Serialization.Maildb.Config;
-using RenriVel.Settings.Serialization.Maildb.Overlay;
 using System.Collections.Generic;
 
 namespace RenriVel.UI.Backup

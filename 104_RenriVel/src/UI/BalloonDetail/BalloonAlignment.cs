@@ -1,5 +1,4 @@
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Common.UI.Controls.ControlDataGrid.Columns;
 using System.Windows.Forms;
 
 namespace RenriVel.UI.BalloonDetail

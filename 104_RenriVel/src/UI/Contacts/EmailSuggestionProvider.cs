@@ -7,8 +7,6 @@ using RenriVel.Mail;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
-using RenriVel.Storage.Application.Folders;
-using RenriVel.Storage.Application.UserData;
 using RenriVel.Storage.Contact;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Contact.Query;

@@ -12,7 +12,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Streams;
 using RenriVel.Utils;
-using Polyfill.Buffers;
 using WinApi;
 
 namespace RenriVel.UI.DataObjects

@@ -16,7 +16,6 @@ using RenriVel.Streams;
 using RenriVel.UI.Commands;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Importers;
-using RenriVel.UI.Properties;
 using RenriVel.VObject;
 
 namespace RenriVel.UI.DataObjects;

@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
-using RenriVel.Adapters;
 using RenriVel.Commands;
 using RenriVel.Import;
 using RenriVel.Import.Eml;
@@ -25,8 +24,6 @@ using RenriVel.Storage.Synchronization;
 using RenriVel.UI.Commands;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Importers;
-using RenriVel.UI.Properties;
-using RenriVel.Utils.ObjectModel;
 
 namespace RenriVel.UI.DataObjects
 {

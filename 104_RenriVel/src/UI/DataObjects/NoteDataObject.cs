@@ -12,13 +12,11 @@ using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Note.Data;
 using RenriVel.Streams;
 using RenriVel.UI.Commands;
-using RenriVel.UI.Dialogs;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Importers;
 using RenriVel.Utils;
 using RenriVel.VObject;
 using RenriVel.Import.Ics;
-using RenriVel.Import.VNote;
 
 namespace RenriVel.UI.DataObjects
 {

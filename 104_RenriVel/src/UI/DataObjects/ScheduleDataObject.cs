@@ -14,7 +14,6 @@ using RenriVel.Streams;
 using RenriVel.UI.Commands;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Importers;
-using RenriVel.UI.Properties;
 using RenriVel.UI.Schedule;
 using RenriVel.VObject;
 using System;

@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
-using RenriVel.Properties;
 using RenriVel.Utils;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlDataGrid;

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using RenriVel.Common.UI.Controls;
-using RenriVel.UI.FileFolderBrowserDialogEx;
 
 namespace RenriVel.UI.Forms
 {

@@ -4,16 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 
-using CG.Core;
 using RenriVel.Mail;
-using RenriVel.Resources.Contacts;
 using RenriVel.Storage;
 using RenriVel.UI.Controls;
-using RenriVel.UI.Controls.ToolStripLookControls;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Themes.ToolStripLookControls;
 using RenriVel.Utils;
-using RenriVel.Contacts.Utils;
 
 namespace RenriVel.UI.Forms
 {

@@ -11,17 +11,9 @@ using RenriVel.Common.UI.Themes;
 using RenriVel.ErrorReporter;
 using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Controls.DetailControls;
-using RenriVel.UI.Controls.Results;
-using RenriVel.UI.Controls.EmailContent;
 using RenriVel.Utils;
-using RenriVel.Utils.MimeUtils;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.Calendar;
-using RenriVel.UI.Controls.Calendar.Items;
-using RenriVel.UI.Controls.Calendar.Renderers.Week;
-using RenriVel.UI.Controls.Search;
-using RenriVel.UI.Controls.SearchArea;
-using RenriVel.UI.Controls.Filters;
 using RenriVel.Accounts;
 #if WIN
 using RenriVel.WinApi;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Diagnostics;
 
-using RenriVel.Utils.AccuWeatherProvider;
 
 namespace RenriVel.UI.Forms
 {

@@ -17,7 +17,6 @@ using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Contact;
-using RenriVel.Drive.Models;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols.Exchange;

@@ -13,8 +13,6 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application;
 using System.Collections.Generic;
 
-using Facebook.API;
-using Facebook.Entity;
 using System.Collections.ObjectModel;
 
 #endregion

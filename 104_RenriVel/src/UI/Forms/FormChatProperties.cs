@@ -10,7 +10,6 @@ using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.SplitterEx;
-using RenriVel.Common.UI.Resources;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Contact;
 using RenriVel.IM;

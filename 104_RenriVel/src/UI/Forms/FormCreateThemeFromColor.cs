@@ -1,5 +1,4 @@
 using RenriVel.Common.UI;
-using RenriVel.UI.Colors;
 
 namespace RenriVel.UI.Forms;
 

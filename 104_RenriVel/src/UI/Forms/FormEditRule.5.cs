@@ -1,18 +1,15 @@
 using RenriVel.Accounts.Rules;
 using RenriVel.Collections;
-using RenriVel.Common.Model;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Controls.DateTimePicker;
-using RenriVel.Common.UI.Helpers;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Filters.UserRules;
 using RenriVel.Mail.Classification;
 using RenriVel.Storage.Rule;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.TextBox;
-using RenriVel.UI.Services;
 using System.Globalization;
 
 namespace RenriVel.UI.Forms

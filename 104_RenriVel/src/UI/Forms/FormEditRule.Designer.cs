@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ComboBoxControl;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlTextBox;

@@ -17,7 +17,6 @@ using RenriVel.Utils;
 using RenriVel.RestoreState;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ObjectTreeView;
 using RenriVel.UI.Shortcuts;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Facebook.API;
 
 namespace RenriVel.UI.Forms
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Forms;
 
 namespace RenriVel.UI.Forms;
 

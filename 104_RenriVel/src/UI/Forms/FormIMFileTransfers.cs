@@ -5,7 +5,6 @@ using RenriVel.Accounts.IM;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.IM;
-using RenriVel.Localization;
 using RenriVel.UI.Controls;
 using RenriVel.Utils;
 

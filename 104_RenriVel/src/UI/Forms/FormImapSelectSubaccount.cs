@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Collections;
 using RenriVel.Protocols.Imap;
-using RenriVel.Cancellation;
-using RenriVel.UI.NauLibrary;
 using RenriVel.Common.UI.Forms;
 
 namespace RenriVel.UI.Forms

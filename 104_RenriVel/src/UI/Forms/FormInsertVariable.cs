@@ -1,9 +1,7 @@
 using RenriVel.Collections;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.Abstractions;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Common.UI.Controls.Forms.Interface;
 using RenriVel.Contact;
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Contact;

@@ -1,6 +1,5 @@
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
-using Polyfill;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -7,7 +7,6 @@ namespace RenriVel.UI.Forms {
   using RenriVel.Resources.UI;
   using RenriVel.Security;
   using RenriVel.Storage;
-  using RenriVel.Storage.Folders;
   using RenriVel.Storage.Mail;
   using RenriVel.UI.Security;
   using System;

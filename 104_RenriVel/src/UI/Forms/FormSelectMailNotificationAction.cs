@@ -3,14 +3,11 @@ using RenriVel.Categories;
 using RenriVel.Common.UI.ImageList;
 using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using RenriVel.QuickActions;
-using RenriVel.Reminders.Common;
 using RenriVel.Resources;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Commands;
-using RenriVel.UI.Dialogs.Wizards;
 using RenriVel.UI.Mail.Notifications;
-using Resources;
 
 namespace RenriVel.UI.Forms;
 

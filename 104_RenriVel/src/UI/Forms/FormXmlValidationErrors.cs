@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.CommonUI;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Settings;
 using RenriVel.Collections;

@@ -1,16 +1,12 @@
-using RenriVel.UI.Forms.Controls;
 using RenriVel.Import;
-using RenriVel.Settings.ImportExport;
 using RenriVel.Common.UI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using RenriVel.Settings;
-using RenriVel.Common.UI.Parameters;
 using RenriVel.IM;
 using PageIDs = RenriVel.UI.PageIDs;
-using RenriVel.UI.Forms.Dialogs;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace RenriVel.UI.Forms;

@@ -1,5 +1,4 @@
 using RenriVel.Common.UI.Controls.ControlDataGrid;
-using RenriVel.Common.Images;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;

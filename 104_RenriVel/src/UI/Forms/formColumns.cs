@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using RenriVel.Collections;
-using RenriVel.Storage.Application.Columns;
 using RenriVel.UI.Controls.ControlDataGrid;
 
 #endregion

@@ -8,7 +8,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.UI.Controls.Contact;
 using RenriVel.UI.Controls.TextBox;
-using RenriVel.UI.Events;
 using RenriVel.UI.History;
 using System;
 using System.Windows.Forms;

@@ -5,11 +5,6 @@ using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.RestoreState;
-using RenriVel.Resources.UI.Controls;
-using RenriVel.Resources.UI.Dialogs;
-using RenriVel.Resources.UI.Forms;
-using RenriVel.Resources.UI.Main;
-using RenriVel.Resources.UI.Settings;
 using RenriVel.UI.Controls;
 
 namespace RenriVel.UI.Forms

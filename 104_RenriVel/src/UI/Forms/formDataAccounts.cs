@@ -11,10 +11,8 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Properties;
 using RenriVel.RestoreState;
 using RenriVel.Resources;
-using RenriVel.Resources.UI.Forms;
 using RenriVel.Utils;
 
 namespace RenriVel.UI.Forms

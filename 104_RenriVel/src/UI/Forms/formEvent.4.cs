@@ -8,7 +8,6 @@ using RenriVel.Accounts;
 using RenriVel.Common;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.BaseControls.DropDowns;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Mail;
@@ -24,7 +23,6 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Schedule;
 using RenriVel.UI.Controls;
 using RenriVel.VObject;
-using Polyfill;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms

@@ -24,7 +24,6 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Schedule;
 using RenriVel.Utils;
 using RenriVel.Import;
-using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 using RenriVel.Resources.UI;
 using RenriVel.UI.Controls.Calendar;
 using RenriVel.Storage.Snippet.Data;

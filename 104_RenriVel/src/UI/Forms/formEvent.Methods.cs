@@ -1,4 +1,3 @@
-using RenriVel.Common.Forms;
 using RenriVel.Protocols.Gdata;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;

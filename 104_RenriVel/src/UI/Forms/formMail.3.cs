@@ -10,19 +10,10 @@ using System.Windows.Forms;
 
 using RenriVel.Accounts;
 using RenriVel.Accounts.AutoDiscover;
-using RenriVel.Accounts.Contacts;
-using RenriVel.Accounts.Exceptions;
-using RenriVel.Accounts.Location;
-using RenriVel.Accounts.Location.Rooms;
 using RenriVel.Contact;
-using RenriVel.Log;
 using RenriVel.Mail;
-using RenriVel.Security.Cryptography;
 using RenriVel.UI.Commands;
 using RenriVel.UI.Controls.Folders;
-using RenriVel.UI.Controls.MessageListView;
-using RenriVel.UI.Controls.RibbonCommon;
-using RenriVel.UI.Controls.RibbonIM.Ribbon;
 using RenriVel.UI.Controls.TextBox;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
@@ -31,40 +22,27 @@ using RenriVel.Utils.Threading;
 using Microsoft.Diagnostics.Tracing;
 using Microsoft.Win32;
 
-using Xilium.CefGlue.CustomSchemeHandler;
-using Xilium.CefGlue.Event;
 using Xilium.CefGlue.WindowsForms;
 
-using WinApi.DataExchange;
-using WinApi.Desktop.SystemSettings;
 
 using RenriVel.QuickActions;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Client;
-using RenriVel.Storage.IO;
 using RenriVel.Storage.Query;
-using RenriVel.Storage.Query.Criteria;
 using RenriVel.Storage.Views;
-using RenriVel.Mail.Templates;
-using RenriVel.Mail.Templates.Data;
 using RenriVel.Security;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ToolStripButtons;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Common.UI.Profiles;
 using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Shortcuts;
-using RenriVel.UI.Commands.MeetingCommands;
-using RenriVel.UI.Commands.TaskCommands;
 using RenriVel.UI.Categories;
 using RenriVel.Categories;
 using RenriVel.Attachments;
-using RenriVel.Mail.Storage.Data;
 
 using CommonOperations = RenriVel.UI.Mail.CommonOperations;
 

@@ -2,7 +2,6 @@ using RenriVel.UI.CommandPalette.Commands;
 using RenriVel.Common.UI;
 using Microsoft.Win32.SafeHandles;
 using RenriVel.Licensing.Restrictions;
-using RenriVel.Reminders.Common;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Conversation;
@@ -13,7 +12,6 @@ using RenriVel.Storage.Views;
 using RenriVel.UI.Categories;
 using RenriVel.UI.Commands;
 using RenriVel.UI.Controls.ControlMessageDetail;
-using RenriVel.UI.Forms.BaseForms;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
 

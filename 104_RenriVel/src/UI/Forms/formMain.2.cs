@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.UI.Common;
 using RenriVel.UI.Controls.ControlSidebar;
 using RenriVel.UI.Controls.MainViewControls;
-using RenriVel.UI.Forms.AppContext;
 
 namespace RenriVel.UI.Forms;
 

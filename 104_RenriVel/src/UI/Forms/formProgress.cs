@@ -11,7 +11,6 @@ using RenriVel.ErrorReporter;
 using RenriVel.Resources;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
-using MineSweeper;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using Timer = System.Windows.Forms.Timer;
 

@@ -5,8 +5,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
-using RenriVel.Common.UI.Controls.Shared;
-using RenriVel.Common.UI.Drawing;
 using RenriVel.Filters.UI;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;

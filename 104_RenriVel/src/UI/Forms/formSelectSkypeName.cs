@@ -6,10 +6,8 @@ using System.Windows.Forms;
 
 using NSkype;
 using RenriVel.SkypeInterop;
-using RenriVel.Sasl;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Models;
 
 namespace RenriVel.UI.Forms
 {

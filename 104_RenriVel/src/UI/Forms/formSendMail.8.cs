@@ -12,7 +12,6 @@ using RenriVel.Mail;
 using static RenriVel.Mail.MailComposer;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;
-using RenriVel.Resources.UI.Main;
 using RenriVel.Schedule;
 using RenriVel.Security;
 using RenriVel.ErrorReporter;
@@ -26,8 +25,6 @@ using RenriVel.UI.Mail.Composing;
 using RenriVel.UI.Schedule;
 using RenriVel.VObject;
 using RenriVel.Common.UI;
-using RenriVel.UI.Services;
-using RenriVel.UI.Events;
 using RenriVel.Utils;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 

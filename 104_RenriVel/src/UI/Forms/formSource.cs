@@ -1,9 +1,6 @@
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.Controls.TableLayoutPanel;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.Panel;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Common.UI.Controls.Menu;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;

@@ -11,7 +11,6 @@ namespace RenriVel.UI.Forms
 	using RenriVel.Common.UI.Controls;
 	using RenriVel.Common.UI.Profiles;
 	using RenriVel.Common.UI.Themes;
-	using RenriVel.UI.FileFolderBrowserDialogEx;
 	using RenriVel.UI.Wizard;
 	using RenriVel.Utils;
 

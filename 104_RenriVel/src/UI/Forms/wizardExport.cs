@@ -12,12 +12,10 @@ using RenriVel.Exporters;
 using RenriVel.Exporters.Eml;
 using RenriVel.Exporters.Ics;
 using RenriVel.Exporters.Settings;
-using RenriVel.Exporters.Vcf;
 using RenriVel.Resources.UI;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Controls.Folders;
-using RenriVel.UI.FileFolderBrowserDialogEx;
 using RenriVel.UI.Wizard;
 using RenriVel.Utils;
 

@@ -24,7 +24,6 @@ using RenriVel.UI.Wizard;
 using RenriVel.Utils;
 using RenriVel.Utils.Text;
 using RenriVel.Collections;
-using RenriVel.MultiResImageResources;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 using TreeNodeEventArgs = RenriVel.Common.UI.Controls.ControlTreeView.TreeNodeEventArgs;

@@ -2,21 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using RenriVel.Collections;
-using RenriVel.Common.UI.Controls.ControlOptionSelector;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
-using RenriVel.Common.UI.Layout;
-using RenriVel.MailApplication;
 using RenriVel.Protocols.Pop3;
-using RenriVel.Search;
 using RenriVel.Settings;
-using RenriVel.Settings.Client;
-using RenriVel.Threading;
 using RenriVel.UI.Controls;
-using RenriVel.UI.Controls.AccountConfiguration;
-using RenriVel.UI.Controls.Layout;
-using RenriVel.UI.Resources;
 using RenriVel.UI.Wizard;
-using RenriVel.Utils.Text.Console;
 
 namespace RenriVel.UI.Forms
 {

@@ -1,13 +1,7 @@
 using System;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ControlListView;
-using RenriVel.Loader;
-using RenriVel.Modules;
-using RenriVel.Modules.EmSync;
-using RenriVel.Storage.Domain;
 using RenriVel.UI.Controls;
-using RenriVel.UI.Dialogs;
 using RenriVel.UI.Wizard;
 
 #if PLATFORM_DESKTOP

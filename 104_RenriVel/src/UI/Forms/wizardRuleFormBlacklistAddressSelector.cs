@@ -6,7 +6,6 @@ using RenriVel.Accounts.Rules;
 using RenriVel.Common.UI;
 using RenriVel.Filters.UI;
 using RenriVel.Filters.UserRules;
-using RenriVel.Filters.WhiteLists;
 using RenriVel.Mail;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Rule;

@@ -13,7 +13,6 @@ using RenriVel.Mail.Classification.Query;
 using RenriVel.Resources;
 using RenriVel.Storage;
 using RenriVel.Storage.Classification;
-using RenriVel.Storage.Classification.Data;
 
 namespace RenriVel.UI.Forms
 {

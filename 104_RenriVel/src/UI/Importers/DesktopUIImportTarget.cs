@@ -1,14 +1,11 @@
 using System.Windows.Forms;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Tables.Fts;
 using RenriVel.Import;
 using RenriVel.Common.UI;
 using RenriVel.Import.Thunderbird;
 using RenriVel.Import.GalleFen;
-using RenriVel.Import.Outlook;
 using RenriVel.Resources.UI;
 using RenriVel.Logging;
-using RenriVel.Import.UnAs;
 
 namespace RenriVel.UI.Importers
 {

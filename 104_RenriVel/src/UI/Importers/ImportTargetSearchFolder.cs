@@ -1,6 +1,5 @@
 using RenriVel.Import;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Tables.Fts;
 
 namespace RenriVel.UI.Importers
 {

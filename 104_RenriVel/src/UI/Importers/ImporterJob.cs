@@ -6,16 +6,13 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Tables.Fts;
 using RenriVel.Import;
 using RenriVel.Common.UI;
 using RenriVel.Import.Thunderbird;
 using RenriVel.Import.GalleFen;
-using RenriVel.Import.Outlook;
 using RenriVel.Resources.UI;
 using System.Diagnostics;
 using RenriVel.Logging;
-using RenriVel.Import.UnAs;
 
 namespace RenriVel.UI.Importers
 {

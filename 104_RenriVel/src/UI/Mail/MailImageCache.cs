@@ -8,7 +8,6 @@ using System.Text;
 using RenriVel.Common.UI;
 using RenriVel.Mail;
 using MimePart = RenriVel.Mail.MailComposer.MimePart;
-using RenriVel.Properties;
 using RenriVel.Streams;
 
 namespace RenriVel.UI.Mail

@@ -2,7 +2,6 @@ using System.Drawing.Imaging;
 using RenriVel.Common;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Internals;
 using RenriVel.Mail;
 
 namespace RenriVel.UI.Mail

@@ -7,7 +7,6 @@ using RenriVel.Attachments;
 using RenriVel.Licensing;
 using RenriVel.Storage;
 using RenriVel.UI.Forms.NotificationForms;
-using RenriVel.UI.Mail.ContactCards;
 using RenriVel.Common.UI;
 using RenriVel.Utils;
 

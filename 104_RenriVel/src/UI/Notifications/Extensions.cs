@@ -1,5 +1,4 @@
 using Foundation;
-using MacApi.Foundation;
 using System;
 
 namespace RenriVel.UI.Notifications

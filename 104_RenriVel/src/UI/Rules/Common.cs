@@ -20,7 +20,6 @@ using RenriVel.Protocols.MSGraph;
 using RenriVel.Resources.UI;
 using RenriVel.Security;
 using RenriVel.Storage.Application;
-using RenriVel.UI.Controls.Base;
 using RenriVel.UI.Forms;
 using MicrosoftGraphMessageRule = Microsoft.Graph.Models.MessageRule;
 using MicrosoftGraphMessageRulePredicates = Microsoft.Graph.Models.MessageRulePredicates;

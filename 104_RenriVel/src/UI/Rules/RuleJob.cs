@@ -21,9 +21,6 @@ using RenriVel.Storage.Mail.Query;
 using RenriVel.Filters.Sieve;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
-using SieveParser;
-using RenriVel.Storage.Connection;
-using RenriVel.UI.Controls.Actions;
 using RenriVel.Mail;
 
 namespace RenriVel.UI.Rules

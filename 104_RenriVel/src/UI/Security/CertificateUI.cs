@@ -1,6 +1,5 @@
 using System.Security.Cryptography.X509Certificates;
 
-using RenriVel.Common.Native;
 using RenriVel.Common.UI;
 using RenriVel.Resources;
 using RenriVel.Security;

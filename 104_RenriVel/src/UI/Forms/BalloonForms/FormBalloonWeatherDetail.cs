@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Drawing;
 
-using RenriVel.Utils.AccuWeatherProvider;
 using RenriVel.Common.UI;
 
 namespace RenriVel.UI.Forms.BalloonForms

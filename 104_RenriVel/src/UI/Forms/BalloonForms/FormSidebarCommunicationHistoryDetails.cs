@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.IM;
-using RenriVel.UI.Common.Controls;
 
 namespace RenriVel.UI.Forms.BalloonForms
 {

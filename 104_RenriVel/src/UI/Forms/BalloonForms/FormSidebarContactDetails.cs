@@ -6,20 +6,16 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using RenriVel.Properties;
 using System.Linq;
 using RenriVel.UI.Controls.ControlSidebar;
-using RenriVel.UI.Forms.MainForm;
 using RenriVel.Contact;
 using RenriVel.Avatar;
 using RenriVel.Common.UI;
-using RenriVel.Avatar.Utils;
 using RenriVel.Accounts;
 using RenriVel.Storage;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.Mail;
 using RenriVel.Resources.UI;
-using RenriVel.UI.Controls.Messages;
 
 namespace RenriVel.UI.Forms.BalloonForms
 {

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using RenriVel.UI.Controls;
-using RenriVel.UI.Resources;
 using RenriVel.Resources;
 using RenriVel.Accounts;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using RenriVel.UI.Controls;
-using RenriVel.Properties;
 using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms.NotificationForms

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Accounts.IM;
-using RenriVel.Common.HtmlOperations;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;

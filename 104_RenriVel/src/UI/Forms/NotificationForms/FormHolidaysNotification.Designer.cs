@@ -2,7 +2,6 @@ namespace RenriVel.UI.Forms.NotificationForms
 {
 	using System.Windows.Forms;
 	using Controls;
-	using Properties;
 	using Resources.UI;
 
 	/// <content>

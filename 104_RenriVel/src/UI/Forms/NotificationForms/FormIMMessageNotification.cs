@@ -10,15 +10,11 @@ using RenriVel.Common.UI.Themes;
 using RenriVel.IM;
 using RenriVel.Storage.Application.IM;
 using RenriVel.UI.IM;
-using RenriVel.UI.Labs;
 using RenriVel.UI.Notifications;
 using System.Text;
-using RenriVel.Badge;
 using RenriVel.Protocols;
-using RenriVel.Protocols.General;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using System.Diagnostics.CodeAnalysis;
-using RenriVel.Utils.Files;
 using RenriVel.Utils.Text;
 
 namespace RenriVel.UI.Forms.NotificationForms;

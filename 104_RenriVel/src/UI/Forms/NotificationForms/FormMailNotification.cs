@@ -11,7 +11,6 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.Mail.Notifications;
 using RenriVel.UI.Notifications;
 using RenriVel.Utils;
-using RenriVel.Utils.Security.SecureStorage;
 using System;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
-using RenriVel.Properties;
 using RenriVel.Resources.UI;
-using RenriVel.UI.Forms.Controls;
 
 namespace RenriVel.UI.Forms.NotificationForms
 {

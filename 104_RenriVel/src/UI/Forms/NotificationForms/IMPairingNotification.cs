@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using RenriVel.Properties;
-using RenriVel.UI.Resources;
 using RenriVel.UI.Controls;
 using RenriVel.Resources;
 using RenriVel.IM;

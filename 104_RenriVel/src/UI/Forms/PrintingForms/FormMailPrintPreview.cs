@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Printing;
-using RenriVel.Printing.Forms;
 using System.Drawing;
 using System.Windows.Forms;
 

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
-using CG.Core;
 using RenriVel.Mail;
 using RenriVel.Utils;
-using RenriVel.Properties;
 
 namespace RenriVel.UI.Forms.SidebarForms
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Jabber;
-using RenriVel.Properties;
 using RenriVel.SkypeInterop;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;

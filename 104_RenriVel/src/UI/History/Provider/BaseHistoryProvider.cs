@@ -1,7 +1,6 @@
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Views;
-using RenriVel.UI.History.Loaders;
 using System.Collections.Generic;
 
 namespace RenriVel.UI.History.Provider

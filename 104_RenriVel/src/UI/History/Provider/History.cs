@@ -3,15 +3,9 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Data.SQLite;
 
-using RenriVel.Data;
-using RenriVel.Data.Table;
-using RenriVel.Data.Fts;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage;
 using RenriVel.Mail;
-using RenriVel.ThreadSafe;
-using RenriVel.Resources.Structures;
-using RenriVel.UI.History.Data;
 using RenriVel.Contact;
 
 

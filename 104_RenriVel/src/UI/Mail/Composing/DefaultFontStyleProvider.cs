@@ -1,5 +1,4 @@
 using System.Drawing;
-using RenriVel.Settings.Client.UI;
 
 namespace RenriVel.UI.Mail.Composing
 {

@@ -1,7 +1,6 @@
 using RenriVel.Common.UI.ImageList;
 using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using RenriVel.Accounts;
-using RenriVel.ApplicationCommands;
 using RenriVel.Categories;
 using RenriVel.Storage.Application;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;

@@ -1,4 +1,3 @@
-using RenriVel.ApplicationCommands;
 using static RenriVel.Program;
 using RenriVel.QuickActions;
 using RenriVel.UI.CommandPalette.Commands;

@@ -1,7 +1,5 @@
 using RenriVel.Common.UI.ImageList;
-using RenriVel.ApplicationCommands;
 using static RenriVel.Program;
-using RenriVel.Reminders.Common;
 using RenriVel.UI.CommandPalette.Commands;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Schedule;

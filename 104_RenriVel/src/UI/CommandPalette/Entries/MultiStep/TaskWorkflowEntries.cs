@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.ImageList;
 using ImageList = RenriVel.Common.UI.ImageList.ImageList;
-using RenriVel.ApplicationCommands;
 using RenriVel.UI.CommandPalette.Commands;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Schedule;

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Threading;
 using RenriVel.SkypeInterop;
 using NSkype;
-using RenriVel.Storage.Models;
 
 namespace RenriVel.UI.History.Provider.Modules
 {
