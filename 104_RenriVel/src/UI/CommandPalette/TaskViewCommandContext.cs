@@ -23,4 +23,7 @@ public sealed class TaskViewCommandContext(
     public Form? FormMain { get; } = formMain;
 
     public Folder? Folder { get; } = folder;
+
+    /// <summary>The view the task list shows, as stored for the task view.</summary>
+    public string CurrentView => Program.Settings.GetTasksDefaultView(ControlMainViewTask.View_DetailList);
 }
