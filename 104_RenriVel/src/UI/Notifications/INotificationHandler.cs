@@ -54,10 +54,6 @@ namespace RenriVel.UI.Notifications
 		/// <summary>An action taken on a toast after a restart, when only the item id is known.</summary>
 		void PerformAction(string itemId, string action, string data = null, string param = null);
 
-		TrayIconShowInfo SetTrayIcon(IEnumerable<Notification> notifications);
-
-		TaskbarIconShowInfo SetTaskbarIcon(IEnumerable<Notification> notifications);
-
 		void Uninitialize();
 	}
 
