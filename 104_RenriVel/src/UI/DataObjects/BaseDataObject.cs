@@ -736,12 +736,12 @@ namespace RenriVel.UI.DataObjects
             return IsValidFileTimeUtc(createTimeUtc);
         }
 
-        private static FILETIME ToFileTime(DateTime utcDateTime)
+        private static System.Runtime.InteropServices.ComTypes.FILETIME ToFileTime(DateTime utcDateTime)
         {
             // Splits the 64-bit tick count into two signed 32-bit halves. For example,
             // 0x1_8000_0000 gives low -2147483648 and high 1.
             long fileTime = NormalizeToUtc(utcDateTime).ToFileTimeUtc();
-            return new FILETIME
+            return new System.Runtime.InteropServices.ComTypes.FILETIME
             {
                 dwLowDateTime = unchecked((int)(fileTime & 0xFFFFFFFF)),
                 dwHighDateTime = unchecked((int)(fileTime >> 32)),

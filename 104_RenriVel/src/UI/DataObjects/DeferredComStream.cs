@@ -6,7 +6,7 @@ using Microsoft.Win32.SafeHandles;
 
 namespace RenriVel.UI.DataObjects;
 
-[GeneratedComClass]
+[ComVisible(true)]
 internal sealed partial class DeferredComStream : DeferredComStream.IStream, DeferredComStream.ISequentialStream
 {
     /// <summary>
@@ -14,8 +14,6 @@ internal sealed partial class DeferredComStream : DeferredComStream.IStream, Def
     /// the wrappers expose.
     /// </summary>
     private static readonly Guid IID_IStream = typeof(IStream).GUID;
-
-    private static readonly StrategyBasedComWrappers comWrappers = new();
 
     private readonly Func<Stream> getStream;
     private Stream content;
@@ -97,8 +95,7 @@ internal sealed partial class DeferredComStream : DeferredComStream.IStream, Def
     {
         // Returns an IUnknown with an added reference; it is released below once the IStream
         // pointer, which holds its own reference, is obtained.
-        nint pUnk = comWrappers.GetOrCreateComInterfaceForObject(
-            this, CreateComInterfaceFlags.None);
+        nint pUnk = Marshal.GetIUnknownForObject(this);
         try
         {
             Marshal.ThrowExceptionForHR(Marshal.QueryInterface(pUnk, IID_IStream, out nint pv));
@@ -143,6 +140,11 @@ internal sealed partial class DeferredComStream : DeferredComStream.IStream, Def
     {
         throw new COMException(null, STG_E_ACCESSDENIED);
     }
+
+    // Built-in COM interop lays out only an interface's own methods, so IStream repeats Read and Write.
+    unsafe void IStream.Read(byte* buffer, uint count, uint* read) => ((ISequentialStream)this).Read(buffer, count, read);
+
+    unsafe void IStream.Write(byte* buffer, uint count, uint* written) => ((ISequentialStream)this).Write(buffer, count, written);
 
     unsafe void IStream.Seek(long offset, uint origin, ulong* newPosition)
     {
@@ -232,10 +234,12 @@ internal sealed partial class DeferredComStream : DeferredComStream.IStream, Def
         throw new COMException(null, E_NOTIMPL);
     }
 
-    [GeneratedComInterface]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [Guid("0000000C-0000-0000-C000-000000000046")]
     internal partial interface IStream : ISequentialStream
     {
+        new unsafe void Read(byte* buffer, uint count, uint* read);
+        new unsafe void Write(byte* buffer, uint count, uint* written);
         unsafe void Seek(long offset, uint origin, ulong* newPosition);
         void SetSize(ulong newSize);
         unsafe void CopyTo(IStream target, ulong count, ulong* read, ulong* written);
@@ -247,7 +251,7 @@ internal sealed partial class DeferredComStream : DeferredComStream.IStream, Def
         void Clone(out IStream clone);
     }
 
-    [GeneratedComInterface]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     [Guid("0C733A30-2A1C-11CE-ADE5-00AA0044773D")]
     internal partial interface ISequentialStream
     {
