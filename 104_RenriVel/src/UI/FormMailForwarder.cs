@@ -9,6 +9,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using RenriVel.UI.Forms;
 
 namespace RenriVel.UI
 {

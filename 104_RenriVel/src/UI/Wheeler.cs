@@ -1,6 +1,7 @@
 using AppKit;
 using System;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI
 {

@@ -5,6 +5,7 @@ using System.Drawing;
 using RenriVel.UI.Forms;
 using RenriVel.Common.UI;
 using RenriVel.UI.Controls.DetailControls;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI.BalloonDetail
 {

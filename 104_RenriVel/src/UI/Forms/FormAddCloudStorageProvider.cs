@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using RenriVel.Common.UI.Controls;
+using RenriVel.Common.UI.Controls.ControlTextBox;
 
 namespace RenriVel.UI.Forms
 {

@@ -19,6 +19,7 @@ namespace RenriVel.UI.Forms
     using RenriVel.Accounts;
     using RenriVel.UI.Controls;
     using RenriVel.UI.IM;
+    using RenriVel.UI.Controls.Chat;
 
     #endregion
 

@@ -20,6 +20,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using System.ComponentModel;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

@@ -12,6 +12,7 @@ using RenriVel.Licensing;
 using RenriVel.Licensing.Restrictions;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
+using Keys = System.Windows.Forms.Keys;
 
 namespace RenriVel.UI.Forms
 {

@@ -22,6 +22,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DateTimePicker = RenriVel.Common.UI.Controls.DateTimePicker.DateTimePicker;
+using MatchType = RenriVel.Filters.UI.MatchType;
 
 namespace RenriVel.UI.Forms
 {

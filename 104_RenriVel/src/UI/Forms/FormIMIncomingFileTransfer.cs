@@ -9,6 +9,7 @@ using RenriVel.Utils;
 using RenriVel.Common.UI;
 using static RenriVel.Resources.UI.Mail;
 using static RenriVel.Resources.UI.Forms;
+using RenriVel.IM;
 
 namespace RenriVel.UI.Forms;
 

@@ -1,6 +1,7 @@
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 using RenriVel.Common.UI.Controls.ControlTextBox;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

@@ -27,6 +27,7 @@ using RenriVel.UI.Themes;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.UI.Forms {
 	public class FormItemProperties : BorderlessBaseForm {

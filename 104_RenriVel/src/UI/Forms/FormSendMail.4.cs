@@ -45,6 +45,7 @@ using UPath = RenriVel.Storage.Data.UniquePath;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using TaskDialog = RenriVel.Common.UI.TaskDialog.TaskDialog;
 using TaskDialogButton = RenriVel.Common.UI.TaskDialog.TaskDialogButton;
+using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms
 {

@@ -10,6 +10,8 @@ using RenriVel.UI.SpellChecker;
 using Xilium.CefGlue;
 using Xilium.CefGlue.WindowsForms;
 using RenriVel.Dictionaries;
+using RenriVel.Common.UI.Controls.ControlTextBox;
+using RenriVel.Common.UI.Controls.ControlToolStrip;
 
 namespace RenriVel.UI.Forms
 {

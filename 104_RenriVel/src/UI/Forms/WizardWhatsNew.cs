@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
+using Keys = System.Windows.Forms.Keys;
 
 namespace RenriVel.UI.Forms
 {

@@ -35,6 +35,7 @@ using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
+using Keys = System.Windows.Forms.Keys;
 
 namespace RenriVel.UI.Forms;
 

@@ -25,6 +25,7 @@ using Attachment = RenriVel.Protocols.Attachment;
 using RenriVel.Common;
 using RenriVel.Collections;
 using System.Text.Json;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

@@ -24,6 +24,7 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.UI.Shortcuts;
 using RenriVel.Utils;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

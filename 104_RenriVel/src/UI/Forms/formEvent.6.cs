@@ -44,6 +44,7 @@ using MimeKit;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using QDocEvent = RenriVel.Protocols.Shared.Event;
 using QDocEventOnlineMeeting = RenriVel.Protocols.Shared.EventOnlineMeeting;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms {
     /// <summary>

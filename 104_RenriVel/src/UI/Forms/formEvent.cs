@@ -41,6 +41,8 @@ using static RenriVel.Common.ThreadSafeUtils;
 using static RenriVel.UI.Schedule.CommonOperations;
 using Image = System.Drawing.Image;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using Action = System.Action;
+using UnsupportedFields = RenriVel.Schedule.Event.UnsupportedFields;
 
 namespace RenriVel.UI.Forms
 {

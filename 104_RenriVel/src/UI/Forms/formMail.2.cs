@@ -27,6 +27,7 @@ using static RenriVel.UI.Mail.MailConstants;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Collections;
 using ActionAllocator = System.Func<RenriVel.Mail.IMail, RenriVel.QuickActions.ReplyActionType, System.Action<RenriVel.UI.Forms.formMail>>;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

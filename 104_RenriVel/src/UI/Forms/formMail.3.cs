@@ -45,6 +45,8 @@ using RenriVel.Categories;
 using RenriVel.Attachments;
 
 using CommonOperations = RenriVel.UI.Mail.CommonOperations;
+using RenriVel.Accounts.Mail;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.UI.Forms;
 

@@ -50,6 +50,8 @@ using CefState = Xilium.CefGlue.CefState;
 using MessageBox = System.Windows.Forms.MessageBox;
 using NewMailAnalysis = RenriVel.Protocols.OnlineMeeting.NewMailAnalysis;
 using TemplateVariableType = RenriVel.Storage.Application.Template.TemplateVariableType;
+using RenriVel.Common.UI.Controls;
+using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms;
 

@@ -54,6 +54,7 @@ using RenriVel.Storage;
 using static WinApi.User32.StyleFlags.ExtendedWindowStyles;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.ErrorReporter;
+using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms;
 

@@ -46,6 +46,7 @@ using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.Utils.Threading;
 using RenriVel.Accounts;
+using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms;
 

@@ -21,6 +21,7 @@ using RenriVel.UI.Controls;
 using RenriVel.Utils;
 using RenriVel.VObject;
 using Microsoft.Extensions.DependencyInjection;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

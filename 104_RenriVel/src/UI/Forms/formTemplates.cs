@@ -32,6 +32,7 @@ using LoadEndEventArgs = Xilium.CefGlue.WindowsForms.LoadEndEventArgs;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using TaskDialog = RenriVel.Common.UI.TaskDialog.TaskDialog;
 using ResourcesUI = RenriVel.Resources.UI;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

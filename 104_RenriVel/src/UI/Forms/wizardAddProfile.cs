@@ -13,6 +13,7 @@ namespace RenriVel.UI.Forms
 	using RenriVel.Common.UI.Themes;
 	using RenriVel.UI.Wizard;
 	using RenriVel.Utils;
+	using RenriVel.UI.Controls;
 
 	using ResourceStrings = global::RenriVel.Resources.UI.Forms;
 

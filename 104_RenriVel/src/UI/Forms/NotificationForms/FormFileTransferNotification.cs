@@ -8,6 +8,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Contact;
 using System.Diagnostics.CodeAnalysis;
+using RenriVel.IM;
 
 namespace RenriVel.UI.Forms.NotificationForms
 {
