@@ -6,7 +6,6 @@ using RenriVel.Storage.Application;
 
 using System.Net.Mail;
 
-using CalendarLib = RenriVel.Calendar;
 
 #endregion
 

@@ -18,8 +18,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 #pragma warning disable WFO5001
 #pragma warning disable WFO5002
-using RuleXmlDocument = RenriVel.Filters.UserRules.RuleXmlDocument;
-using RuleXmlElement = RenriVel.Filters.UserRules.RuleXmlElement;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms

@@ -40,8 +40,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Logging;
-using CAttendee = RenriVel.Contact.Attendee;
-using UPath = RenriVel.Storage.Data.UniquePath;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using TaskDialog = RenriVel.Common.UI.TaskDialog.TaskDialog;
 using TaskDialogButton = RenriVel.Common.UI.TaskDialog.TaskDialogButton;

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using RenriVel.Settings;
 using RenriVel.IM;
-using PageIDs = RenriVel.UI.PageIDs;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace RenriVel.UI.Forms;

@@ -42,8 +42,6 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
 using MimeKit;
 using MessageBox = RenriVel.Common.UI.MessageBox;
-using QDocEvent = RenriVel.Protocols.Shared.Event;
-using QDocEventOnlineMeeting = RenriVel.Protocols.Shared.EventOnlineMeeting;
 using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms {

@@ -42,15 +42,11 @@ namespace RenriVel.UI.Forms
     using RenriVel.Utils;
     using RenriVel.Categories;
     using RenriVel.Protocols.AI;
-    using AIDictionaryItem = RenriVel.MailServices.AI.AIDictionaryItem;
     using RenriVel.Protocols.CloudStorage;
 
     using DataTable = System.Data.DataTable;
     using RenriVel.UI.Notes;
     using RenriVel.UI.Folders;
-    using NoteFolderType = UI.Controls.Folders.NoteFolderType;
-    using LabelNoteFolderType = UI.Controls.Folders.LabelNoteFolderType;
-    using WebNoteFolderType = UI.Controls.Folders.WebNoteFolderType;
     using RenriVel.Utils.Text;
     using RenriVel.Abstractions;
     using RenriVel.Contact;

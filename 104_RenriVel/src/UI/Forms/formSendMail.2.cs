@@ -48,8 +48,6 @@ using WinApi;
 using CefState = Xilium.CefGlue.CefState;
 
 using MessageBox = System.Windows.Forms.MessageBox;
-using NewMailAnalysis = RenriVel.Protocols.OnlineMeeting.NewMailAnalysis;
-using TemplateVariableType = RenriVel.Storage.Application.Template.TemplateVariableType;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Mobile.UI.Mail.Composing;
 

@@ -45,7 +45,6 @@ using System.Drawing.Text;
 using Microsoft.VisualBasic;
 using RenriVel.Security;
 using RenriVel.Logging;
-using ListView = RenriVel.UI.Mail.Listing.ListView;
 using RenriVel.Schedule.Imip;
 using RenriVel.Schedule.Itip;
 using Microsoft.Win32;

@@ -26,7 +26,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using DdlActionPriority = RenriVel.Storage.Schedule.DdlActionPriority;
 
 namespace RenriVel.UI.Forms;
 

@@ -27,7 +27,6 @@ using RenriVel.UI.Schedule;
 using RenriVel.Utils;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
-using PageScrollEventArgs = HtmlEditor.Data.Events.Presenters.SpellChecker.PageScrollEventArgs;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;

@@ -23,7 +23,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
-using WebBrowserClipboardCommand = RenriVel.Common.UI.Controls.WebBrowserClipboardCommand;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.DateTimePicker;
