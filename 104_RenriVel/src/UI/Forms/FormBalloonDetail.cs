@@ -305,13 +305,14 @@ namespace RenriVel.UI.Forms
             }
         }
 
-        public virtual void SetValue(object value)
+        public virtual bool SetValue(object value)
         {
             detailControl.SetValue(value);
 
             // Adjust size
             detailControl.Size = detailControl.GetPreferredSize(Size.Empty);
             UpdateSize();
+            return true;
         }
 
         public virtual bool IsValueSupported(object value)

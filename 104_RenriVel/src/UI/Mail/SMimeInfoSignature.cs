@@ -45,7 +45,7 @@ namespace RenriVel.UI.Mail
             return unresolvedCertificates;
         }
 
-        internal override void SetSignatureException(System.Exception e)
+        public override void SetSignatureException(System.Exception e)
         {
             // Clearing signedCms makes later validation return early without touching
             // HasValidationError.

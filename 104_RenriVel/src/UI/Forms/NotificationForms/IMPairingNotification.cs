@@ -36,7 +36,7 @@ namespace RenriVel.UI.Forms.NotificationForms
         /// <summary>
         /// Uses the pairing info's account when there is one, otherwise the base account.
         /// </summary>
-        protected override IAccount CurrentNotificationAccount
+        public override IAccount CurrentNotificationAccount
         {
             get
             {
