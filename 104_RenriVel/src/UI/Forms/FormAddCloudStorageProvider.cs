@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ControlTextBox;
+using ControlTextBox = RenriVel.Common.UI.Controls.ControlTextBox;
 
 namespace RenriVel.UI.Forms
 {

@@ -4,7 +4,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Contact;
-using RenriVel.Extensions.DependencyInjection;
 using RenriVel.Mail;
 using RenriVel.Protocols.AI;
 using RenriVel.Protocols.CalDav;

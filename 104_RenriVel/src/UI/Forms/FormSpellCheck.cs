@@ -10,8 +10,9 @@ using RenriVel.UI.SpellChecker;
 using Xilium.CefGlue;
 using Xilium.CefGlue.WindowsForms;
 using RenriVel.Dictionaries;
-using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Common.UI.Controls.ControlToolStrip;
+using ControlTextBox = RenriVel.Common.UI.Controls.ControlTextBox;
+using ControlToolStrip = RenriVel.Common.UI.Controls.ControlToolStrip;
+using ControlDataGrid = RenriVel.Common.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.UI.Forms
 {

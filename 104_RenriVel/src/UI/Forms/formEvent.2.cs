@@ -29,7 +29,6 @@ using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {
-    [AppContextForm]
 
     public partial class formEvent : AccountHeaderFormWithToolbar
     {

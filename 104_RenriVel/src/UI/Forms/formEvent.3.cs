@@ -31,7 +31,6 @@ namespace RenriVel.UI.Forms
     /// <summary>
     /// A form to edit <see cref="T:RenriVel.Storage.Application.Event.EventItem" />s.
     /// </summary>
-    [AppContextForm]
     public partial class formEvent : AccountHeaderFormWithToolbar
     {
         #region Event Handlers

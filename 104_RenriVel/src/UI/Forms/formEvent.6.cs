@@ -63,7 +63,6 @@ namespace RenriVel.UI.Forms {
     /// </list>
     /// </summary>
     /// <threadsafety static="true" instance="false" />
-    [AppContextForm]
     public partial class formEvent : AccountHeaderFormWithToolbar {
         /// <summary>
         /// Builds the organizer as Chair with an Unknown response. The address comes from the

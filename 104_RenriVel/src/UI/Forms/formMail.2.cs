@@ -31,7 +31,6 @@ using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {
-	[AppContextForm]
 	public partial class formMail : BorderlessBaseForm, ICategoryGroupEditable, IUIDispatcher, IToolStripEditable
 	{
 		/// <summary>

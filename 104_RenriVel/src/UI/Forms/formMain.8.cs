@@ -50,7 +50,7 @@ namespace RenriVel.UI.Forms
     using RenriVel.Utils.Text;
     using RenriVel.Abstractions;
     using RenriVel.Contact;
-    using RenriVel.Common.UI.Controls.ControlToolStrip;
+    using ControlToolStrip = RenriVel.Common.UI.Controls.ControlToolStrip;
 
     public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditable
     {

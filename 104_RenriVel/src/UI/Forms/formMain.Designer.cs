@@ -3,7 +3,6 @@ namespace RenriVel.UI.Forms {
     using RenriVel.Common.UI.Controls;
     
     
-    [global::RenriVel.Common.UI.Controls.AppContextFormAttribute()]
     public partial class formMain : RenriVel.UI.Forms.BorderlessBaseFormWithToolbar, RenriVel.UI.Forms.IToolStripEditable {
         
         /// <summary>

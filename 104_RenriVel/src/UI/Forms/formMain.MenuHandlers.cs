@@ -46,7 +46,6 @@ using MailNotificationNotifyWhenNotRepliedOptions = RenriVel.Reminders.Common.Ma
 
 namespace RenriVel.UI.Forms
 {
-    [AppContextForm]
     public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditable
     {
         private void menuItem_ForwardAsAttachment_Click(object sender, EventArgs e)

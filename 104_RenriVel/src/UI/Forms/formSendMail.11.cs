@@ -63,7 +63,6 @@ using RenriVel.Streams;
 
 namespace RenriVel.UI.Forms;
 
-[AppContextForm]
 public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGroupEditable, IToolStripEditable, IEnvelopeFactory, IComposeWindowEncryptionButtons
 {
     /// <summary>

@@ -69,7 +69,6 @@ namespace RenriVel.UI.Forms;
 /// <seealso cref="RenriVel.UI.Categories.ICategoryGroupEditable"/>
 /// <seealso cref="RenriVel.UI.Mail.Composing.IEnvelopeFactory"/>
 /// <seealso cref="RenriVel.UI.Mail.Composing.IComposeWindowEncryptionButtons"/>
-[AppContextForm]
 public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGroupEditable, IToolStripEditable, IEnvelopeFactory, IComposeWindowEncryptionButtons
 {
     internal readonly ICategorizableItem categoriesContainer = new DummyCategorizableItem();

@@ -15,7 +15,7 @@ using RenriVel.UI.Themes;
 using RenriVel.Utils;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using DateTimePicker = RenriVel.Common.UI.Controls.DateTimePicker;
-using RenriVel.Common.UI.Controls.ControlTextBox;
+using ControlTextBox = RenriVel.Common.UI.Controls.ControlTextBox;
 
 namespace RenriVel.UI.Forms;
 
