@@ -14,7 +14,7 @@ using RenriVel.UI.Controls;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using Xilium.CefGlue.WindowsForms;
-using static RenriVel.Emoticons.Emoticons;
+using RenriVel.Emoticons.Emoticons;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms;
