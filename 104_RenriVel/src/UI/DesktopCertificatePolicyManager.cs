@@ -20,7 +20,7 @@ internal class DesktopCertificatePolicyManager : CertificatePolicyManager
 	/// Repeats the prompt until the user picks connect or do-not-connect; "show certificate" (100)
 	/// displays it and asks again.
 	/// </summary>
-	protected override (bool Accepted, bool RememberChoice) AcceptCertificate(
+	protected override (bool accept, bool permanent) AcceptCertificate(
 		X509Certificate? certificate,
 		X509Certificate2? certificate2,
 		X509Chain chain,

@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.ImageList;
 using ImageList = RenriVel.Common.UI.ImageList.ImageList;
-using Resources_MultiResImages = global::RenriVel.UI.Resources.MultiResImages;
 
 namespace RenriVel.UI
 {
