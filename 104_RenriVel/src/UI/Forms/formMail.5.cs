@@ -462,7 +462,7 @@ namespace RenriVel.UI.Forms
         private void StripButton_Category_CategoriesChanged(object sender, CategoryChangedEventArgs e)
         {
             // Every change type other than Add is treated as a removal.
-            if (e.Change == CategoryChangedEventArgs.ChangeType.Add)
+            if (e.Change == CategoryChangeType.Added)
             {
                 GroupCategorize(SelectedCategoriesItems, e.Categories);
             }

@@ -633,7 +633,7 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 
 		switch (e.Change)
 		{
-			case CategoryChange.Add:
+			case CategoryChangeType.Added:
 				if (categorizableControl is not null)
 				{
 					categorizableControl.GroupCategorize(
