@@ -4,7 +4,6 @@ using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Filters.UI;
-using RenriVel.Resources.UI.Form;
 using RenriVel.UI.Controls;
 using MatchType = RenriVel.Filters.UI.MatchType;
 

@@ -11,7 +11,6 @@ using RenriVel.Resources.UI;
 using RenriVel.Storage.Rule;
 using RenriVel.Utils;
 using RenriVel.Utils.Text;
-using RenriVel.Resources.UI.Form;
 
 namespace RenriVel.UI.Forms;
 

@@ -13,7 +13,6 @@ using RenriVel.Mail.Classification.Query;
 using RenriVel.Resources;
 using RenriVel.Storage;
 using RenriVel.Storage.Classification;
-using RenriVel.Resources.UI.Form;
 using MatchType = RenriVel.Filters.UI.MatchType;
 
 namespace RenriVel.UI.Forms
