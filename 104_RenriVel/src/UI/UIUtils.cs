@@ -180,6 +180,24 @@ namespace RenriVel.UI
             ApplicationActivated?.Invoke(null, EventArgs.Empty);
         }
 
+        /// <summary>The messages just handed over for sending, and when.</summary>
+        public class MessagesSentEventArgs : EventArgs
+        {
+            public IReadOnlyList<RenriVel.Storage.Application.Mail.MailItem> Messages { get; set; }
+
+            public DateTime SendingTime { get; set; }
+        }
+
+        /// <summary>
+        /// Raised when messages were handed over for sending (the main window offers to undo it).
+        /// </summary>
+        public static event EventHandler<MessagesSentEventArgs> MessagesSent;
+
+        public static void OnMessagesSent(object sender, MessagesSentEventArgs e)
+        {
+            MessagesSent?.Invoke(sender, e);
+        }
+
         /// <summary>
         /// Ends the program: every window is closed.
         /// </summary>

@@ -704,4 +704,35 @@ public partial class formMain
 	}
 
 	#endregion
+
+	#region Toolbar (IToolStripEditable)
+
+	public RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStrip ToolStrip => toolStrip_Center;
+
+	/// <summary>
+	/// Lets the user edit the toolbar of the active view (each view keeps its own items).
+	/// </summary>
+	public void EditToolbar(IWin32Window owner)
+	{
+		ToolStripItemsLoader loader = activatedItemType switch
+		{
+			DisplayItemType.Mail => toolStripItemsLoader_Mail,
+			DisplayItemType.Event => toolStripItemsLoader_Event,
+			DisplayItemType.Task => toolStripItemsLoader_Task,
+			DisplayItemType.Contact => toolStripItemsLoader_Contact,
+			DisplayItemType.Note => toolStripItemsLoader_Note,
+			DisplayItemType.IndexedAttachment => toolStripItemsLoader_Attachments,
+			DisplayItemType.Chat => toolStripItemsLoader_Chat,
+			_ => null
+		};
+		if (loader == null)
+			return;
+
+		using (var form = new FormEditToolStripItems(loader) { UseGroups = false })
+		{
+			form.ShowDialog(owner);
+		}
+	}
+
+	#endregion
 }

@@ -22,7 +22,6 @@ using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Controls.Folders;
 using RenriVel.UI.InAppNotifications;
 using RenriVel.UI.Tasks;
-using Interop.Shell32;
 
 namespace RenriVel.UI.Forms
 {
