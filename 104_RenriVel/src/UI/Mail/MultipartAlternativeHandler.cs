@@ -11,7 +11,7 @@ namespace RenriVel.UI.Mail
     public class MultipartAlternativeHandler : IDisplayHandler
     {
         /// <see cref="IDisplayHandler.GetDisplayInformation"/>
-        public IDisplayInformation GetDisplayInformation(IMimePart part)
+        public IDisplayInformation GetDisplayInformation(IMimePart part, bool makePlain = false)
         {
             // since we could have a highest alternative and all the other return 
             // zero as a score
@@ -27,7 +27,7 @@ namespace RenriVel.UI.Mail
                 var handler = DisplayHandlerRegistry.Instance.Get(subpart.ContentType.MediaType);
                 if (handler != null)
                 {
-                    var dr = handler.GetDisplayInformation(subpart);
+                    var dr = handler.GetDisplayInformation(subpart, makePlain);
                     // Strict comparison: on equal scores the earlier subpart wins.
                     if (dr.AlternativeScore > max)
                     {

@@ -6,14 +6,14 @@ namespace RenriVel.UI.Mail
 	{
 		#region IDisplayHandler Members
 
-		public IDisplayInformation GetDisplayInformation(IMimePart part)
+		public IDisplayInformation GetDisplayInformation(IMimePart part, bool makePlain = false)
 		{
 			foreach (IMimePart subpart in part.Subparts)
 			{
 				IDisplayHandler displayHandler = DisplayHandlerRegistry.Instance.Get(subpart.ContentType.MediaType);
 				if (displayHandler != null)
 				{
-					IDisplayInformation information = displayHandler.GetDisplayInformation(subpart);
+					IDisplayInformation information = displayHandler.GetDisplayInformation(subpart, makePlain);
 					if (information.AlternativeScore > 0.0f)
 					{
 						return information;

@@ -30,6 +30,12 @@ namespace RenriVel.UI.Mail
                 }
             }
 
+            public string MediaType => "text/html";
+
+            public bool IsPlain => false;
+
+            public string CharSet => "utf-8";
+
             /// <summary>
             /// Every read of this property builds and returns a new stream.
             /// </summary>
