@@ -155,7 +155,7 @@ namespace RenriVel.UI.Forms {
 			CreateLayout(values);
 		}
 
-		public FormItemProperties(Schedule.IScheduleObject scheduleObject) : this() {
+		public FormItemProperties(RenriVel.Schedule.IScheduleObject scheduleObject) : this() {
 			Dictionary<string, string> values = new Dictionary<string, string> {
 				[ItemProperties.Title] = scheduleObject.Summary,
 				[ItemProperties.Start] = scheduleObject.StartLocal.ToString("g")
@@ -250,7 +250,7 @@ namespace RenriVel.UI.Forms {
 			CreateLayout(values);
 		}
 
-		public FormItemProperties(Note.INote note) : this() {
+		public FormItemProperties(RenriVel.Note.INote note) : this() {
 			Dictionary<string, string> values = new Dictionary<string, string> {
 				[ItemProperties.Title] = note.Title ?? string.Empty,
 				[ItemProperties.Created] = TimeZoneConvert.ConvertTimeFromUtc(TimeZoneInfo.Local, note.Created).ToString("g"),

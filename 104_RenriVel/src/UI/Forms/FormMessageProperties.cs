@@ -36,7 +36,7 @@ namespace RenriVel.UI.Forms
         /// <summary>
         /// Initializes a new instance of the <see cref="FormMessageProperties"/> class.
         /// </summary>
-        public FormMessageProperties(Mail.IMail mail)
+        public FormMessageProperties(RenriVel.Mail.IMail mail)
             : this()
         {
             bool repairable = false;
