@@ -15,7 +15,7 @@ using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms
 {
-	public partial class FormQRExport : BorderlessBaseForm
+	public abstract partial class FormQRExport : BorderlessBaseForm
 	{
 		private const string QrExportFormatVersionConfigurationKey = "QrExportFormatVersion";
 
@@ -113,6 +113,9 @@ namespace RenriVel.UI.Forms
 		{
 			this.labelCaption.Font = FontCache.TryCreateSemiboldFont(this.Font.FontFamily.Name, this.Font.SizeInPoints * 1.4f);
 		}
+
+		/// <summary>The export of what this window transfers (settings, accounts, templates, certificates).</summary>
+		protected abstract SettingsExport GetExporter();
 
 		private void cancelButton_Click(object sender, EventArgs e)
 		{

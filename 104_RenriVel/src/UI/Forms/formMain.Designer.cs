@@ -3,7 +3,7 @@ namespace RenriVel.UI.Forms {
     using RenriVel.Common.UI.Controls;
     
     
-    public partial class formMain : RenriVel.UI.Forms.BorderlessBaseFormWithToolbar, RenriVel.UI.Forms.IToolStripEditable {
+    public partial class formMain : RenriVel.UI.Forms.BorderlessBaseFormWithToolbar, RenriVel.UI.IToolStripEditable {
         
         /// <summary>
         /// Required method for Designer support - do not modify
