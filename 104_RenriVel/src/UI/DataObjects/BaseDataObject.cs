@@ -1105,26 +1105,11 @@ namespace RenriVel.UI.DataObjects
             DragDropEffects allowedEffects,
             out DragDropEffects finalEffect)
         {
+            // The asynchronous shell drag (AsyncDragDataObject) rests on the source-generated COM
+            // and drop source of .NET 7+ WinForms, which .NET Framework lacks (left out), so the
+            // caller always takes the WinForms drag here.
             finalEffect = DragDropEffects.None;
-            var asyncDataObject = CreateAsyncDragDataObject(dataObject);
-            return asyncDataObject is not null && asyncDataObject.TryDoDragDrop(control, allowedEffects, out finalEffect);
-        }
-
-        [SupportedOSPlatform("windows")]
-        internal static AsyncDragDataObject? CreateAsyncDragDataObject(System.Runtime.InteropServices.ComTypes.IDataObject dataObject)
-        {
-            // Requires both the WinForms interface and IAsyncOperation; otherwise it returns null
-            // and the caller falls back.
-            if (dataObject is not System.Windows.Forms.IDataObject forwardingDataObject ||
-                forwardingDataObject is not IAsyncOperation asyncOperation)
-            {
-                return null;
-            }
-
-            var wrapper = new AsyncDragDataObject(forwardingDataObject, dataObject, asyncOperation);
-            // The wrapper is used even if rewiring fails.
-            TryMakeNativeAware(wrapper, dataObject);
-            return wrapper;
+            return false;
         }
 
         /// <summary>
