@@ -735,4 +735,32 @@ public partial class formMain
 	}
 
 	#endregion
+
+	#region Command palette
+
+	// The palette's commands (RenriVel.UI.CommandPalette.Commands) run the same actions as the menu.
+
+	internal void PerformViewCommand(FormMainCommand command, object value = null) => activeViewControl?.PerformCommand(command, value);
+
+	internal void NewMail() => menuItem_New_Mail_Click(this, EventArgs.Empty);
+
+	internal void NewEvent() => menuItem_New_Event_Click(this, EventArgs.Empty);
+
+	internal void NewTask() => menuItem_File_New_Task_Click(this, EventArgs.Empty);
+
+	internal void NewContact() => menuItem_New_Contact_Click(this, EventArgs.Empty);
+
+	internal void NewDistributionList() => menuItem_New_DistributionList_Click(this, EventArgs.Empty);
+
+	internal void OpenAccounts() => menuItem_Tools_Accounts_Click(this, EventArgs.Empty);
+
+	internal void OpenPreferences() => menuItem_Tools_Preferences_Click(this, EventArgs.Empty);
+
+	internal void OpenContacts() => menuItem_Tools_Contacts_Click(this, EventArgs.Empty);
+
+	internal void OpenQuickActions() => menuItem_Tools_QuickActions_Click(this, EventArgs.Empty);
+
+	internal void OpenReminders() => menuItem_Tools_Reminders_Click(this, EventArgs.Empty);
+
+	#endregion
 }

@@ -1,0 +1,113 @@
+using RenriVel.QuickActions;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Snippet;
+
+namespace RenriVel.UI.CommandPalette.Commands
+{
+    /// <summary>
+    /// The palette's application commands: the windows of the Tools menu and new items, as the menu
+    /// and toolbar open them.
+    /// </summary>
+    internal static class CommandPaletteUiCommands
+    {
+        public static CommandPaletteUiCommand OpenSettings() => new(mainForm => mainForm.OpenPreferences());
+
+        public static CommandPaletteUiCommand OpenAccounts() => new(mainForm => mainForm.OpenAccounts());
+
+        public static CommandPaletteUiCommand OpenContacts() => new(mainForm => mainForm.OpenContacts());
+
+        public static CommandPaletteUiCommand OpenQuickActions() => new(mainForm => mainForm.OpenQuickActions());
+
+        public static CommandPaletteUiCommand OpenReminders() => new(mainForm => mainForm.OpenReminders());
+
+        public static CommandPaletteUiCommand CreateNewMail() => new(mainForm => mainForm.NewMail());
+
+        public static CommandPaletteUiCommand CreateNewCalendarEvent() => new(mainForm => mainForm.NewEvent());
+
+        public static CommandPaletteUiCommand CreateNewTask() => new(mainForm => mainForm.NewTask());
+
+        public static CommandPaletteUiCommand CreateNewContact() => new(mainForm => mainForm.NewContact());
+
+        public static CommandPaletteUiCommand CreateNewDistributionList() => new(mainForm => mainForm.NewDistributionList());
+    }
+
+    /// <summary>
+    /// The palette's commands on the selected messages of the mail view, handed to the view as its
+    /// menu commands are (the view reads the selection when the command runs).
+    /// </summary>
+    internal static class MailViewUiCommands
+    {
+        private static CommandPaletteUiCommand ViewCommand(FormMainCommand command, object value = null)
+            => new(mainForm => mainForm.PerformViewCommand(command, value));
+
+        public static CommandPaletteUiCommand Cut() => ViewCommand(FormMainCommand.Cut);
+
+        public static CommandPaletteUiCommand Copy() => ViewCommand(FormMainCommand.Copy);
+
+        public static CommandPaletteUiCommand PasteFromClipboard() => ViewCommand(FormMainCommand.Paste);
+
+        public static CommandPaletteUiCommand SelectAll() => ViewCommand(FormMainCommand.SelectAll);
+
+        /// <summary>The view deletes as from its menu: permanently with Shift held, to the trash otherwise.</summary>
+        public static CommandPaletteUiCommand Delete(bool permanently, bool toTrashOnly, bool fusePressed) => ViewCommand(FormMainCommand.Delete);
+
+        public static CommandPaletteUiCommand Print(bool showDialog, bool fromContextMenu) => ViewCommand(FormMainCommand.Print);
+
+        public static CommandPaletteUiCommand Archive(bool fromContextMenu) => ViewCommand(FormMainCommand.MoveToArchive);
+
+        public static CommandPaletteUiCommand MoveToFolder(Folder folder) => ViewCommand(FormMainCommand.MoveToFolder, folder);
+
+        public static CommandPaletteUiCommand CopyToFolder(Folder folder) => ViewCommand(FormMainCommand.CopyToFolder, folder);
+
+        public static CommandPaletteUiCommand CreateEventFromMessage() => ViewCommand(FormMainCommand.CreateEventFromMessage);
+
+        public static CommandPaletteUiCommand CreateTaskFromMessage() => ViewCommand(FormMainCommand.CreateTaskFromMessage);
+
+        public static CommandPaletteUiCommand SaveAs(bool fromContextMenu) => ViewCommand(FormMainCommand.SaveAs);
+
+        public static CommandPaletteUiCommand SaveAttachments(bool fromContextMenu) => ViewCommand(FormMainCommand.SaveAttachments);
+
+        public static CommandPaletteUiCommand Download() => ViewCommand(FormMainCommand.DownloadSelected);
+
+        public static CommandPaletteUiCommand OpenMessageDetailSearchDialog() => ViewCommand(FormMainCommand.SearchDialog);
+
+        public static CommandPaletteUiCommand ShowColumnsConfig() => ViewCommand(FormMainCommand.ShowColumnsConfigForm);
+
+        public static CommandPaletteUiCommand EditNote() => ViewCommand(FormMainCommand.Edit);
+
+        public static CommandPaletteUiCommand WatchForReply() => ViewCommand(FormMainCommand.WatchForReply);
+
+        public static CommandPaletteUiCommand StopWatchingForReply() => ViewCommand(FormMainCommand.StopWatching);
+
+        /// <summary>Snoozes the selection until the given time; null unsnoozes it.</summary>
+        public static CommandPaletteUiCommand Snooze(System.DateTime? until) => ViewCommand(FormMainCommand.Snooze, until);
+
+        public static CommandPaletteUiCommand RunQuickAction(IQuickAction quickAction) => ViewCommand(FormMainCommand.QuickAction, quickAction);
+
+        public static CommandPaletteUiCommand ReplyWithPrompt(bool replyAll, bool fromContextMenu)
+            => ViewCommand(replyAll ? FormMainCommand.ReplyAllWithPrompt : FormMainCommand.ReplyWithPrompt);
+
+        public static CommandPaletteUiCommand ReplyWithQuickText(Snippet quickText, bool replyAll, bool fromContextMenu)
+            => ViewCommand(replyAll ? FormMainCommand.ReplyAllWithQuickText : FormMainCommand.ReplyWithQuickText, quickText);
+    }
+
+    /// <summary>The palette's commands on the calendar view.</summary>
+    internal static class CalendarViewUiCommands
+    {
+        public static CommandPaletteUiCommand SetView(string view) => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.SetView, view));
+
+        public static CommandPaletteUiCommand GoToToday() => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.Today));
+    }
+
+    /// <summary>The palette's commands on the task view.</summary>
+    internal static class TaskViewUiCommands
+    {
+        public static CommandPaletteUiCommand SetView(string view) => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.SetView, view));
+    }
+
+    /// <summary>The palette's commands on the contact view.</summary>
+    internal static class ContactViewUiCommands
+    {
+        public static CommandPaletteUiCommand SetView(string view) => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.SetView, view));
+    }
+}
