@@ -762,5 +762,29 @@ public partial class formMain
 
 	internal void OpenReminders() => menuItem_Tools_Reminders_Click(this, EventArgs.Empty);
 
+	/// <summary>
+	/// A new event on the calendar view's new-event date and folder, or now in the selected calendar
+	/// when another view is shown.
+	/// </summary>
+	internal void NewEvent(bool allDay, formEvent.OnlineMeetingMode onlineMeetingMode)
+	{
+		var calendar = (activeViewControl as ControlMainViewEvent)?.CreateCalendarViewCommandContext();
+		formEvent.ShowEventForm(this, calendar?.Folder ?? GetCurrentlySelectedFolderOfType(FolderType.Event),
+			calendar?.NewEventDate ?? DateTime.Now, allDay, onlineMeetingMode);
+	}
+
+	/// <summary>Adds the categories to, or removes them from, the items selected in the active view.</summary>
+	internal void CategorizeSelection(RenriVel.Storage.Application.Categories.CategoryItem[] categories, bool tag)
+	{
+		var control = getCategorizableControl();
+		if (control is null)
+			return;
+
+		if (tag)
+			control.GroupCategorize(control.SelectedCategoriesItems, categories);
+		else
+			control.GroupUncategorize(control.SelectedCategoriesItems, categories);
+	}
+
 	#endregion
 }

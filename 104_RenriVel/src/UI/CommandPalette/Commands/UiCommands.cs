@@ -97,6 +97,32 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand SetView(string view) => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.SetView, view));
 
         public static CommandPaletteUiCommand GoToToday() => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.Today));
+
+        /// <summary>A new event (all-day or not, online meeting or not) on the view's new-event date.</summary>
+        public static CommandPaletteUiCommand CreateEvent(bool allDay, RenriVel.UI.Forms.formEvent.OnlineMeetingMode onlineMeetingMode)
+            => new(mainForm => mainForm.NewEvent(allDay, onlineMeetingMode));
+
+        /// <summary>Opens the selected event for editing.</summary>
+        public static CommandPaletteUiCommand EditSelectedEvent() => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.Open));
+    }
+
+    /// <summary>Tags or untags the items selected in the active view.</summary>
+    internal static class CategorizeSelectionUiCommands
+    {
+        public static CommandPaletteUiCommand Tag(RenriVel.Storage.Application.Categories.CategoryItem[] categories)
+            => new(mainForm => mainForm.CategorizeSelection(categories, true));
+
+        public static CommandPaletteUiCommand Untag(RenriVel.Storage.Application.Categories.CategoryItem[] categories)
+            => new(mainForm => mainForm.CategorizeSelection(categories, false));
+    }
+
+    /// <summary>Replies to the selected message with a reply the AI writes, in the style chosen.</summary>
+    internal sealed class ReplyWithAiSelectedMailUiCommand : CommandPaletteUiCommand
+    {
+        public ReplyWithAiSelectedMailUiCommand(bool fromContextMenu, bool replyAll, RenriVel.Protocols.AI.ReplyWithAI? replyStyle)
+            : base(mainForm => mainForm.PerformViewCommand(replyAll ? FormMainCommand.ReplyAllWithAI : FormMainCommand.ReplyWithAI, replyStyle))
+        {
+        }
     }
 
     /// <summary>The palette's commands on the task view.</summary>
@@ -109,5 +135,17 @@ namespace RenriVel.UI.CommandPalette.Commands
     internal static class ContactViewUiCommands
     {
         public static CommandPaletteUiCommand SetView(string view) => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.SetView, view));
+
+        public static CommandPaletteUiCommand CreateContact() => new(mainForm => mainForm.NewContact());
+
+        public static CommandPaletteUiCommand CreateDistributionList() => new(mainForm => mainForm.NewDistributionList());
+
+        /// <summary>Shows the communication history of the focused contact.</summary>
+        public static CommandPaletteUiCommand ShowCommunicationHistory() => new(mainForm =>
+        {
+            var contact = (mainForm.ActiveViewControl as RenriVel.UI.Controls.MainViewControls.ControlMainViewContact)?.CreateContactViewCommandContext().FocusedContact;
+            if (contact != null)
+                RenriVel.UI.Contacts.CommonOperations.ShowCommunicationHistory(contact);
+        });
     }
 }
