@@ -29,6 +29,8 @@ namespace RenriVel.UI.CommandPalette.Commands
         public static CommandPaletteUiCommand CreateNewContact() => new(mainForm => mainForm.NewContact());
 
         public static CommandPaletteUiCommand CreateNewDistributionList() => new(mainForm => mainForm.NewDistributionList());
+
+        public static CommandPaletteUiCommand CreateNewOnlineMeeting() => new(mainForm => mainForm.NewEvent(false, RenriVel.UI.Forms.formEvent.OnlineMeetingMode.Online));
     }
 
     /// <summary>
@@ -104,6 +106,17 @@ namespace RenriVel.UI.CommandPalette.Commands
 
         /// <summary>Opens the selected event for editing.</summary>
         public static CommandPaletteUiCommand EditSelectedEvent() => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.Open));
+
+        /// <summary>Shows the properties of the first selected event.</summary>
+        public static CommandPaletteUiCommand ShowSelectedEventProperties() => new(mainForm =>
+        {
+            var selected = (mainForm.ActiveViewControl as RenriVel.UI.Controls.MainViewControls.ControlMainViewEvent)?.CreateCalendarViewCommandContext().SelectedItems;
+            if (selected is { Count: > 0 })
+            {
+                using var form = new RenriVel.UI.Forms.FormItemProperties(selected[0]);
+                form.ShowDialog(mainForm);
+            }
+        });
     }
 
     /// <summary>Tags or untags the items selected in the active view.</summary>
@@ -125,10 +138,24 @@ namespace RenriVel.UI.CommandPalette.Commands
         }
     }
 
-    /// <summary>The palette's commands on the task view.</summary>
+    /// <summary>The palette's commands on the task view; they act on the tasks selected there.</summary>
     internal static class TaskViewUiCommands
     {
+        private static CommandPaletteUiCommand OnTasks(System.Action<RenriVel.UI.Controls.Tasks.controlTasks> action) => new(mainForm =>
+        {
+            if (mainForm.ActiveViewControl is RenriVel.UI.Controls.MainViewControls.ControlMainViewTask taskView)
+                action(taskView.CreateTaskViewCommandContext().Tasks);
+        });
+
         public static CommandPaletteUiCommand SetView(string view) => new(mainForm => mainForm.PerformViewCommand(FormMainCommand.SetView, view));
+
+        public static CommandPaletteUiCommand SetStatus(RenriVel.Schedule.ScheduleStatus status) => OnTasks(tasks => tasks.SetStatus(status));
+
+        public static CommandPaletteUiCommand SetDueDate(System.DateTime dueDate) => OnTasks(tasks => tasks.SetDueDate(dueDate));
+
+        public static CommandPaletteUiCommand SetCustomDueDate(System.DateTime dueDate) => OnTasks(tasks => tasks.SetCustomDueDate(dueDate));
+
+        public static CommandPaletteUiCommand SetReminder(System.TimeSpan reminderAdvance) => OnTasks(tasks => tasks.SetReminder(reminderAdvance));
     }
 
     /// <summary>The palette's commands on the contact view.</summary>
