@@ -23,6 +23,46 @@ namespace RenriVel.UI
         }
 
         /// <summary>
+        /// The default calendar of the default account, or null when it has none.
+        /// </summary>
+        public static Folder GetDefaultFolderCalendar()
+        {
+            return GetDefaultFolderCalendar(Program.AccountManager.DefaultLocalAccount);
+        }
+
+        /// <summary>
+        /// The account's default calendar, or null when the account has none or there is no account.
+        /// </summary>
+        public static Folder GetDefaultFolderCalendar(MailAccount account)
+        {
+            return account?.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
+        }
+
+        /// <summary>
+        /// The default tasks folder of the default account, or null when it has none.
+        /// </summary>
+        public static Folder GetDefaultFolderTask()
+        {
+            return GetDefaultFolderTask(Program.AccountManager.DefaultLocalAccount);
+        }
+
+        /// <summary>
+        /// The account's default tasks folder, or null when the account has none or there is no account.
+        /// </summary>
+        public static Folder GetDefaultFolderTask(MailAccount account)
+        {
+            return account?.GetSpecialFolder(SpecialFolderType.DefaultTasks, false);
+        }
+
+        /// <summary>
+        /// The default tasks folder of the default account, made when it is missing, for a new task.
+        /// </summary>
+        public static Folder GetDefaultFolderTaskCreate()
+        {
+            return Program.AccountManager.DefaultLocalAccount?.GetSpecialFolder(SpecialFolderType.DefaultTasks, true);
+        }
+
+        /// <summary>
         /// The account's special folder of the type; when the account has none, the fallback
         /// (local) account's, made when missing.
         /// </summary>
