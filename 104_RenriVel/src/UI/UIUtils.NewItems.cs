@@ -1,0 +1,40 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using RenriVel.Storage.Application;
+using RenriVel.UI.Forms;
+
+namespace RenriVel.UI
+{
+    public static partial class UIUtils
+    {
+        /// <summary>
+        /// The folder of the type selected in the main window given, else in any main window; null
+        /// when none shows one.
+        /// </summary>
+        public static Folder GetSelectedFolderAmongAllMainForms(FolderType type, formMain owner)
+        {
+            return owner?.GetCurrentlySelectedFolderOfType(type)
+                ?? FindMainForms().Select(mainForm => mainForm.GetCurrentlySelectedFolderOfType(type)).FirstOrDefault(folder => folder != null);
+        }
+
+        /// <summary>A new event starting now, in the selected calendar or else the default one.</summary>
+        public static void ShowNewEvent(IWin32Window owner, bool allDay)
+        {
+            var folder = GetSelectedFolderAmongAllMainForms(FolderType.Event, FindMainForm()) ?? GetDefaultFolderCalendar();
+            formEvent.ShowEventForm(owner, folder, DateTime.Now, allDay);
+        }
+
+        /// <summary>A new task in the folder given, else in the default tasks folder.</summary>
+        public static void ShowNewTask(IWin32Window owner, Folder folder = null)
+        {
+            formTask.ShowTaskForm(folder ?? GetDefaultFolderTaskCreate());
+        }
+
+        /// <summary>A new contact in the folder given, else in the default contacts folder.</summary>
+        public static void ShowNewContact(IWin32Window owner, Folder folder = null)
+        {
+            RenriVel.UI.Contacts.CommonOperations.ShowNewContact(owner, folder ?? GetDefaultFolderContact());
+        }
+    }
+}
