@@ -741,7 +741,7 @@ namespace RenriVel.UI.Categories
 
             // An image is built for coloured categories, for an indeterminate state, and for all
             // items on macOS. A plain unchecked or checked item without a colour has no image.
-            if (hasColor || useTemplates || checkState == UCheckState.Indeterminate)
+            if (hasColor || useTemplates || checkState == UCheckState.Partial)
             {
                 if (!hasColor)
                 {

@@ -9,7 +9,7 @@ namespace RenriVel.UI.Notifications
 		/// <summary>
 		/// Adds no actions to the notice.
 		/// </summary>
-		public override void AddActions(Notification n)
+		public void AddActions(Notification n)
 		{
 		}
 
