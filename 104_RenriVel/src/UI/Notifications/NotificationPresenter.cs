@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using RenriVel.UI.Forms.NotificationForms;
+
+namespace RenriVel.UI.Notifications
+{
+    /// <summary>
+    /// Shows notifications in their handlers' pop-up windows (one window of a kind takes several
+    /// notifications), plays their sound, and removes them once handled.
+    /// </summary>
+    public sealed class NotificationPresenter
+    {
+        private readonly List<(INotificationHandler Handler, FormGenericNotification Form)> forms = new List<(INotificationHandler, FormGenericNotification)>();
+
+        /// <summary>
+        /// Shows the notification with its handler's pop-up (when the handler shows pop-ups, or
+        /// must) and plays its sound, on the UI thread.
+        /// </summary>
+        public void Show(INotificationHandler handler, Notification notification)
+        {
+            UIUtils.BeginInvokeOnMainThread(() =>
+            {
+                if (handler.DefaultShowPopup || handler.IsForcedPopup)
+                {
+                    var open = forms.Where(entry => entry.Handler == handler && !entry.Form.IsDisposed).Select(entry => entry.Form).ToList();
+                    var form = handler.ChooseForm(open, notification);
+                    if (form != null)
+                    {
+                        if (!open.Contains(form))
+                        {
+                            forms.Add((handler, form));
+                            form.FormClosed += (sender, e) => forms.RemoveAll(entry => entry.Form == form);
+                        }
+                        form.ShowNotification(notification);
+                    }
+                }
+
+                if (handler.DefaultPlaySound && handler.ShouldPlaySound(notification))
+                    PlaySound(notification.SoundFilename ?? handler.DefaultSoundPath);
+            });
+        }
+
+        /// <summary>Takes the notification off the handler's windows.</summary>
+        public void RemoveNotification(INotificationHandler handler, Notification notification)
+        {
+            foreach (var entry in forms.Where(entry => entry.Handler == handler && !entry.Form.IsDisposed).ToList())
+                entry.Form.RemoveNotification(notification);
+        }
+
+        /// <summary>Takes every notification of the item off the windows.</summary>
+        public void RemoveNotificationForItem(object item)
+        {
+            foreach (var entry in forms.Where(entry => !entry.Form.IsDisposed).ToList())
+            {
+                foreach (var notification in entry.Form.Notifications.Where(n => Equals(n.Item, item)).ToList())
+                    entry.Form.RemoveNotification(notification);
+            }
+        }
+
+        /// <summary>
+        /// Runs the action a system toast was answered with (after a restart too): the arguments
+        /// are "handler=...&amp;action=...&amp;itemId=...&amp;data=...&amp;param=..." as the toasts carry them.
+        /// </summary>
+        public void ProcessResponse(string args)
+        {
+            var values = (args ?? string.Empty).Split('&')
+                .Select(part => part.Split(new[] { '=' }, 2))
+                .Where(pair => pair.Length == 2)
+                .GroupBy(pair => pair[0], StringComparer.OrdinalIgnoreCase)
+                .ToDictionary(group => group.Key, group => Uri.UnescapeDataString(group.First()[1]), StringComparer.OrdinalIgnoreCase);
+
+            values.TryGetValue("handler", out var handlerName);
+            values.TryGetValue("action", out var action);
+            values.TryGetValue("itemId", out var itemId);
+            values.TryGetValue("data", out var data);
+            values.TryGetValue("param", out var param);
+
+            var handler = Notifier.Instance.NotificationHandlers.FirstOrDefault(h => h.SettingsName == handlerName);
+            handler?.PerformAction(itemId, action, data, param);
+        }
+
+        private static void PlaySound(string soundFile)
+        {
+            if (string.IsNullOrEmpty(soundFile))
+                return;
+
+            var path = Path.IsPathRooted(soundFile) ? soundFile : Path.Combine(Program.ResourcePath, "Sounds", soundFile);
+            Program.InteractionController?.PlaySoundFile(path);
+        }
+    }
+}
