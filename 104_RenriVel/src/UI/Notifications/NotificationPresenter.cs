@@ -22,7 +22,8 @@ namespace RenriVel.UI.Notifications
         {
             UIUtils.BeginInvokeOnMainThread(() =>
             {
-                if (handler.DefaultShowPopup || handler.IsForcedPopup)
+                var setting = new UINotificationSetting(handler, notification.Account, null, null);
+                if (setting.ShowPopup)
                 {
                     var open = forms.Where(entry => entry.Handler == handler && !entry.Form.IsDisposed).Select(entry => entry.Form).ToList();
                     var form = handler.ChooseForm(open, notification);
@@ -37,8 +38,10 @@ namespace RenriVel.UI.Notifications
                     }
                 }
 
-                if (handler.DefaultPlaySound && handler.ShouldPlaySound(notification))
-                    PlaySound(notification.SoundFilename ?? handler.DefaultSoundPath);
+                if (setting.PlaySound && handler.ShouldPlaySound(notification))
+                    Program.InteractionController?.PlaySoundFile(notification.SoundFilename != null
+                        ? UINotificationSetting.ExpandSoundPath(notification.SoundFilename)
+                        : setting.SoundPath);
             });
         }
 
@@ -79,15 +82,6 @@ namespace RenriVel.UI.Notifications
 
             var handler = Notifier.Instance.NotificationHandlers.FirstOrDefault(h => h.SettingsName == handlerName);
             handler?.PerformAction(itemId, action, data, param);
-        }
-
-        private static void PlaySound(string soundFile)
-        {
-            if (string.IsNullOrEmpty(soundFile))
-                return;
-
-            var path = Path.IsPathRooted(soundFile) ? soundFile : Path.Combine(Program.ResourcePath, "Sounds", soundFile);
-            Program.InteractionController?.PlaySoundFile(path);
         }
     }
 }
