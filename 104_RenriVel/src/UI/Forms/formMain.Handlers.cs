@@ -787,4 +787,70 @@ public partial class formMain
 	}
 
 	#endregion
+
+	#region Menu states
+
+	// While a menu is open its items show whether the active view can run them now; once it closes
+	// they are enabled again, so their shortcut keys reach the view, which decides itself.
+
+	private void SetMenuItemStatesFromView(params (ToolStripItem Item, FormMainCommand Command)[] items)
+	{
+		foreach (var (item, command) in items)
+		{
+			var state = activeViewControl?.QueryCommandState(command);
+			item.Enabled = state?.Enabled ?? false;
+		}
+	}
+
+	private static void EnableMenuItems(ToolStripMenuItem menu)
+	{
+		foreach (ToolStripItem item in menu.DropDownItems)
+			item.Enabled = true;
+	}
+
+	private void menuItem_Edit_DropDownOpening(object sender, EventArgs e)
+	{
+		SetMenuItemStatesFromView(
+			(menuItem_Edit_Cut, FormMainCommand.Cut),
+			(menuItem_Edit_Copy, FormMainCommand.Copy),
+			(menuItem_Edit_Paste, FormMainCommand.Paste),
+			(menuItem_Edit_SelectAll, FormMainCommand.SelectAll),
+			(menuItem_Edit_FindInBody, FormMainCommand.SearchDialog));
+	}
+
+	private void menuItem_Edit_DropDownClosed(object sender, EventArgs e)
+	{
+		EnableMenuItems(menuItem_Edit);
+	}
+
+	private void menuItem_File_DropDownOpening(object sender, EventArgs e)
+	{
+		SetMenuItemStatesFromView(
+			(menuItem_File_Open, FormMainCommand.Open),
+			(menuItem_File_SaveAs, FormMainCommand.SaveAs),
+			(menuItem_File_SaveAttachments, FormMainCommand.SaveAttachments),
+			(menuItem_File_Print, FormMainCommand.Print));
+	}
+
+	private void menuItem_File_DropDownClosed(object sender, EventArgs e)
+	{
+		EnableMenuItems(menuItem_File);
+	}
+
+	private void menuItem_Actions_DropDownClosed(object sender, EventArgs e)
+	{
+		EnableMenuItems(menuItem_Actions);
+	}
+
+	private void menuItem_New_OnlineMeeting_Click(object sender, EventArgs e)
+	{
+		NewEvent(false, formEvent.OnlineMeetingMode.Online);
+	}
+
+	private void menuItem_Help_BuyPRO_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(BrandingUtils.AppendUserQueryParamsToUrl(BrandingUtils.UpsellUrl));
+	}
+
+	#endregion
 }
