@@ -842,6 +842,18 @@ public partial class formMain
 		EnableMenuItems(menuItem_Actions);
 	}
 
+	/// <summary>Empties the trash of every account, after one question, as the folder tree's menu does.</summary>
+	private void menuItem_Edit_EmptyAllTrash_Click(object sender, EventArgs e)
+	{
+		if (leftSpine1.TryGetMailFolders(out var mailFolders))
+			mailFolders.EmptyDeletedFolder();
+	}
+
+	private void menuItem_Actions_ChatShowOnlineUsersOnly_Click(object sender, EventArgs e)
+	{
+		RenriVel.IM.IMManager.Instance.ChatShowOnlineUsersOnly = !RenriVel.IM.IMManager.Instance.ChatShowOnlineUsersOnly;
+	}
+
 	private void menuItem_New_OnlineMeeting_Click(object sender, EventArgs e)
 	{
 		NewEvent(false, formEvent.OnlineMeetingMode.Online);
