@@ -854,6 +854,15 @@ public partial class formMain
 		RenriVel.IM.IMManager.Instance.ChatShowOnlineUsersOnly = !RenriVel.IM.IMManager.Instance.ChatShowOnlineUsersOnly;
 	}
 
+	/// <summary>Transfers the settings to another device by a QR code.</summary>
+	private void menuItem_Tools_QRExport_Click(object sender, EventArgs e)
+	{
+		using (var dialog = new FormSettingsQRExport())
+		{
+			dialog.ShowDialog(this);
+		}
+	}
+
 	private void menuItem_New_OnlineMeeting_Click(object sender, EventArgs e)
 	{
 		NewEvent(false, formEvent.OnlineMeetingMode.Online);
