@@ -3,12 +3,9 @@
 using RenriVel.Storage.Data;
 using RenriVel.Utils;
 using RenriVel.Storage.Application;
-using RenriVel.Calendar;
-using RenriVel.Contacts;
 
 using System.Net.Mail;
 
-using CalendarLib = RenriVel.Calendar;
 
 #endregion
 

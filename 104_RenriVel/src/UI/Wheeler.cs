@@ -1,7 +1,7 @@
 using AppKit;
-using RenriVel.Common.UI.Gestures;
 using System;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 
 namespace RenriVel.UI
 {

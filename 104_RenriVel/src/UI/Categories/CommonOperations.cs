@@ -4,9 +4,7 @@ using RenriVel.Storage.Application;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.UI.Forms;
 using RenriVel.Resources.UI;
-using RenriVel.Resources.UI.Controls;
 using RenriVel.UI.Controls.ToolStripMenuItems;
-using RenriVel.Common.UI.Controls.ToolStripMenuItems;
 using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using U = RenriVel.Common.UI.CommonUIUtils;
 using UCheckState = RenriVel.UI.UICheckState;
@@ -743,7 +741,7 @@ namespace RenriVel.UI.Categories
 
             // An image is built for coloured categories, for an indeterminate state, and for all
             // items on macOS. A plain unchecked or checked item without a colour has no image.
-            if (hasColor || useTemplates || checkState == UCheckState.Indeterminate)
+            if (hasColor || useTemplates || checkState == UCheckState.Partial)
             {
                 if (!hasColor)
                 {

@@ -12,7 +12,6 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Streams;
 using RenriVel.Utils;
-using Polyfill.Buffers;
 using WinApi;
 
 namespace RenriVel.UI.DataObjects
@@ -737,12 +736,12 @@ namespace RenriVel.UI.DataObjects
             return IsValidFileTimeUtc(createTimeUtc);
         }
 
-        private static FILETIME ToFileTime(DateTime utcDateTime)
+        private static System.Runtime.InteropServices.ComTypes.FILETIME ToFileTime(DateTime utcDateTime)
         {
             // Splits the 64-bit tick count into two signed 32-bit halves. For example,
             // 0x1_8000_0000 gives low -2147483648 and high 1.
             long fileTime = NormalizeToUtc(utcDateTime).ToFileTimeUtc();
-            return new FILETIME
+            return new System.Runtime.InteropServices.ComTypes.FILETIME
             {
                 dwLowDateTime = unchecked((int)(fileTime & 0xFFFFFFFF)),
                 dwHighDateTime = unchecked((int)(fileTime >> 32)),
@@ -1106,26 +1105,11 @@ namespace RenriVel.UI.DataObjects
             DragDropEffects allowedEffects,
             out DragDropEffects finalEffect)
         {
+            // The asynchronous shell drag (AsyncDragDataObject) rests on the source-generated COM
+            // and drop source of .NET 7+ WinForms, which .NET Framework lacks (left out), so the
+            // caller always takes the WinForms drag here.
             finalEffect = DragDropEffects.None;
-            var asyncDataObject = CreateAsyncDragDataObject(dataObject);
-            return asyncDataObject is not null && asyncDataObject.TryDoDragDrop(control, allowedEffects, out finalEffect);
-        }
-
-        [SupportedOSPlatform("windows")]
-        internal static AsyncDragDataObject? CreateAsyncDragDataObject(System.Runtime.InteropServices.ComTypes.IDataObject dataObject)
-        {
-            // Requires both the WinForms interface and IAsyncOperation; otherwise it returns null
-            // and the caller falls back.
-            if (dataObject is not System.Windows.Forms.IDataObject forwardingDataObject ||
-                forwardingDataObject is not IAsyncOperation asyncOperation)
-            {
-                return null;
-            }
-
-            var wrapper = new AsyncDragDataObject(forwardingDataObject, dataObject, asyncOperation);
-            // The wrapper is used even if rewiring fails.
-            TryMakeNativeAware(wrapper, dataObject);
-            return wrapper;
+            return false;
         }
 
         /// <summary>

@@ -10,7 +10,6 @@ using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.SplitterEx;
-using RenriVel.Common.UI.Resources;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Contact;
 using RenriVel.IM;
@@ -21,6 +20,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using System.ComponentModel;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

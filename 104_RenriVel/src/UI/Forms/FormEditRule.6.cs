@@ -2,26 +2,18 @@ using RenriVel.Accounts;
 using RenriVel.Attachments;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
-using RenriVel.Common.UI.Controls.ControlLabel;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Controls.DateTimePicker;
 using RenriVel.Contact;
 using RenriVel.Filters.UI;
 using RenriVel.Filters.UserRules;
 using RenriVel.HtmlOperations;
-using RenriVel.IM.Controls;
-using RenriVel.IM.Controls.Options;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Storage.Application;
 using RenriVel.UI;
-using RenriVel.UI.Common;
-using RenriVel.UI.Common.Forms;
-using RenriVel.UI.Common.Helpers.Implementations.WindowsForms;
 using RenriVel.UI.Controls;
-using RenriVel.UI.Controls.ControlMail;
 using RenriVel.UI.Controls.TextBox;
-using RenriVel.UI.Forms.Options.Rules;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -30,6 +22,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using DateTimePicker = RenriVel.Common.UI.Controls.DateTimePicker.DateTimePicker;
+using MatchType = RenriVel.Filters.UI.MatchType;
 
 namespace RenriVel.UI.Forms
 {

@@ -2,33 +2,22 @@ using RenriVel.Accounts.Rules;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
-using RenriVel.Common.UI.Controls.ControlPictureBox;
-using RenriVel.Common.UI.Controls.ControlRadioButton;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Common.UI.Controls.MetroPanel;
 using RenriVel.Filters;
 using RenriVel.Filters.UserRules;
-using RenriVel.Forms;
 using RenriVel.Import;
-using RenriVel.UI.Controls.ComboBoxes.ControlComboBoxLanguages;
-using RenriVel.UI.Controls.Dialogs;
 using RenriVel.UI.Controls.TextBox;
-using RenriVel.UI.Fonts;
 using System;
 using System.Collections.Generic;
 using RenriVel.Collections;
-using RenriVel.Linq;
 using System.Data;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
-using RenriVel.Storage.Account;
 #pragma warning disable WFO5001
 #pragma warning disable WFO5002
-using RuleXmlDocument = RenriVel.Filters.UserRules.RuleXmlDocument;
-using RuleXmlElement = RenriVel.Filters.UserRules.RuleXmlElement;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms

@@ -1,10 +1,11 @@
 using System.ComponentModel;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ComboBoxControl;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Filters.UI;
+using RenriVel.UI.Controls;
+using MatchType = RenriVel.Filters.UI.MatchType;
 
 namespace RenriVel.UI.Forms;
 

@@ -7,17 +7,14 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Dictionaries;
-using RenriVel.Forms;
 using RenriVel.HtmlOperations;
 using RenriVel.Protocols;
 using RenriVel.RestoreState;
-using RenriVel.SmartAssistant.Picker;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
-using RenriVel.Utils.Graphics;
 using Xilium.CefGlue.WindowsForms;
-using static RenriVel.Emoticons.Emoticons;
+using RenriVel.Emoticons.Emoticons;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms;

@@ -3,9 +3,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Mail.Classification;
 using RenriVel.Protocols.Common;
-using RenriVel.Protocols.Common.Folders;
 using RenriVel.Protocols.Imap;
-using RenriVel.Resources.UI.Forms;
 using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Utils;
@@ -38,7 +36,7 @@ namespace RenriVel.UI.Forms
         /// <summary>
         /// Initializes a new instance of the <see cref="FormMessageProperties"/> class.
         /// </summary>
-        public FormMessageProperties(Mail.IMail mail)
+        public FormMessageProperties(RenriVel.Mail.IMail mail)
             : this()
         {
             bool repairable = false;

@@ -3,14 +3,9 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.IM;
 using RenriVel.Common.UI;
 using RenriVel.Contact;
-using RenriVel.HtmlOperations.ComposerEditor;
 using RenriVel.Mail;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Gdata.Resources;
-using RenriVel.Protocols.IM;
-using RenriVel.Protocols.IM.Service;
-using RenriVel.Protocols.IM.Service.Session;
-using RenriVel.Resources.Language;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Event;
@@ -18,51 +13,22 @@ using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;
-using RenriVel.Storage.Application.Reminder;
 using RenriVel.Storage.Schedule.Data;
-using RenriVel.UI.Controls.ControlEditForm;
-using RenriVel.UI.Controls.ControlEventClassification;
-using RenriVel.UI.Controls.ControlEventPrivacyLevel;
-using RenriVel.UI.Controls.ControlEventShowAs;
-using RenriVel.UI.Controls.ControlEventShowReminder;
-using RenriVel.UI.Controls.ControlIMSelectMainParticipants;
-using RenriVel.UI.Controls.ControlMailComposerToolbar;
-using RenriVel.UI.Controls.ControlPopup;
 using RenriVel.VObject;
 using WeifenLuo.WinFormsUI.Docking;
-using RenriVel.Resources.Helpers;
-using RenriVel.Programming.Helpers;
 using RenriVel.Utils;
-using RenriVel.Utils.Cryptography;
-using RenriVel.Utils.Helpers;
 using RenriVel.Utils.Text;
-using RenriVel.Utils.Windows;
-using RenriVel.UI.Controls.ControlMenuItem;
-using RenriVel.UI.Controls.DialogCreateFromTemplate;
-using RenriVel.Utils.UserExperience;
 using RenriVel.Widget;
 using RenriVel.UI.Controls;
 using RenriVel.Attachments;
-using RenriVel.QuickActions.Texts;
-using RenriVel.QuickActions.Signatures;
-using RenriVel.Storage.Application.Event.Files;
 using Attachment = RenriVel.Protocols.Attachment;
-using RenriVel.UI.Controls.ControlHtmlEditor;
-using RenriVel.UI.Controls.ControlEventDetailShowInvitations;
-using RenriVel.UI.Controls.ControlProcessMessage;
-using RenriVel.UI.Forms.Contacts;
-using RenriVel.Mail.Rfc2445;
-using HttpFileProxy.Interface;
-using HttpFileProxy.Model;
 using RenriVel.Common;
 using RenriVel.Collections;
-using RenriVel.IO;
 using System.Text.Json;
-using RenriVel.UI.Controls.ControlButtons;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {
-    [AppContextForm]
 
     public partial class formEvent : AccountHeaderFormWithToolbar
     {

@@ -6,48 +6,31 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using RenriVel.Accounts;
-using RenriVel.Accounts.AccountServices;
 using RenriVel.Attachments;
-using RenriVel.Backup;
-using RenriVel.Backup.BackupRestore;
-using RenriVel.Calendar;
 using RenriVel.Categories;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
-using RenriVel.Common.UI.Controls.Commands;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
-using RenriVel.Contacts;
-using RenriVel.Contacts.ContactManager.Messages;
-using RenriVel.Contacts.ContactManager.Messages.DisplayMessages.EventArgs;
 using RenriVel.Dictionaries;
 using RenriVel.Mail;
-using RenriVel.Mail.Drafts;
-using RenriVel.Mail.Drafts.AutoDrafts;
-using RenriVel.Privacy;
 using RenriVel.QuickActions;
-using RenriVel.QuickActions.Action;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Event;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Security;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Attachments;
 using RenriVel.Storage.Application.Event;
-using RenriVel.Storage.Application.Experimental;
 using RenriVel.Storage.Application.Schedule;
-using RenriVel.UI.Controls.controlMessageEditor;
-using RenriVel.UI.Forms.ApplyMessageRule.QuickActions;
 using RenriVel.UI.Shortcuts;
-using RenriVel.UI.Utils;
 using RenriVel.Utils;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {
     /// <summary>
     /// A form to edit <see cref="T:RenriVel.Storage.Application.Event.EventItem" />s.
     /// </summary>
-    [AppContextForm]
     public partial class formEvent : AccountHeaderFormWithToolbar
     {
         #region Event Handlers

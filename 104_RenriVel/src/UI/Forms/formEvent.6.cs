@@ -6,59 +6,43 @@ using System.Linq;
 using System.Media;
 using System.Windows.Forms;
 using RenriVel.Accounts;
-using RenriVel.Accounts.Exceptions;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Collections;
 using RenriVel.Common;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Export;
 using RenriVel.Filters;
 using RenriVel.Import;
 using RenriVel.Logging;
 using RenriVel.Mail;
-using RenriVel.Mail.Semantics;
 using RenriVel.Protocols.Exchange;
-using RenriVel.Protocols.Exchange.Calendar;
-using RenriVel.Protocols.Exchange.Rest.Rules;
 using RenriVel.Protocols.OnlineMeeting;
-using RenriVel.Protocols.OnlineMeeting.GoogleMeet;
 using RenriVel.Protocols.OnlineMeeting.MicrosoftTeams;
 using RenriVel.Protocols.OnlineMeeting.Zoom;
-using RenriVel.Protocols.Shared;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
-using RenriVel.Schedule.Exceptions;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Schedule.Recurrence;
-using RenriVel.Schedule.Reminders;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Item;
-using RenriVel.Storage.Application.MailItem;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Schedule;
-using RenriVel.Storage.Application.TaskItem;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.Freebusy;
-using RenriVel.UI.Controls.JoiningInfo;
 using RenriVel.UI.Controls.TextBox;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Schedule;
 using RenriVel.UI.Themes;
-using RenriVel.UI.Utils.RecurringItemWork;
-using RenriVel.UI.Utils.Schedule;
 using RenriVel.Utils;
-using RenriVel.Xse;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
 using MimeKit;
 using MessageBox = RenriVel.Common.UI.MessageBox;
-using QDocEvent = RenriVel.Protocols.Shared.Event;
-using QDocEventOnlineMeeting = RenriVel.Protocols.Shared.EventOnlineMeeting;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms {
     /// <summary>
@@ -79,7 +63,6 @@ namespace RenriVel.UI.Forms {
     /// </list>
     /// </summary>
     /// <threadsafety static="true" instance="false" />
-    [AppContextForm]
     public partial class formEvent : AccountHeaderFormWithToolbar {
         /// <summary>
         /// Builds the organizer as Chair with an Unknown response. The address comes from the

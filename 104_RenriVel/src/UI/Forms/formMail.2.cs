@@ -1,35 +1,18 @@
 using RenriVel.Attachments;
-using RenriVel.Browser;
-using RenriVel.Configuration;
-using RenriVel.Contact.Common;
-using RenriVel.Errors;
 using RenriVel.IM;
-using RenriVel.IM.Parsing;
-using RenriVel.Instance;
 using RenriVel.Logging;
 using RenriVel.Mail;
-using RenriVel.Mail.Common;
-using RenriVel.OnlineMeeting;
 using RenriVel.Security;
-using RenriVel.Settings.Client;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Application.Signatures;
-using RenriVel.Storage.Application.Tasks;
 using RenriVel.Storage.Views;
-using RenriVel.Storage.Versions;
 using RenriVel.UI.AI;
 using RenriVel.UI.Categories;
-using RenriVel.UI.ContextMenu;
-using RenriVel.UI.Controls.Autocomplete;
 using RenriVel.UI.Controls.ControlMessageDetail;
-using RenriVel.UI.Dialogs;
 using RenriVel.UI.Mail;
-using RenriVel.UI.QuickText;
-using RenriVel.UI.Reminders;
 using RenriVel.UI.Shortcuts;
 using RenriVel.Utils;
 using RenriVel.QuickActions;
@@ -40,17 +23,14 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using RenriVel.Categories;
 using RenriVel.Storage.Application.Conversation;
-using Xilium.CefGlue.WindowsForms.Events;
 using static RenriVel.UI.Mail.MailConstants;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Collections;
-using RenriVel.UI.MailConversation;
-using RenriVel.UI.Reminder;
 using ActionAllocator = System.Func<RenriVel.Mail.IMail, RenriVel.QuickActions.ReplyActionType, System.Action<RenriVel.UI.Forms.formMail>>;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {
-	[AppContextForm]
 	public partial class formMail : BorderlessBaseForm, ICategoryGroupEditable, IUIDispatcher, IToolStripEditable
 	{
 		/// <summary>

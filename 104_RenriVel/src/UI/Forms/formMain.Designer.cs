@@ -3,8 +3,7 @@ namespace RenriVel.UI.Forms {
     using RenriVel.Common.UI.Controls;
     
     
-    [global::RenriVel.Common.UI.Controls.AppContextFormAttribute()]
-    public partial class formMain : RenriVel.UI.Forms.BorderlessBaseFormWithToolbar, RenriVel.UI.Forms.IToolStripEditable {
+    public partial class formMain : RenriVel.UI.Forms.BorderlessBaseFormWithToolbar, RenriVel.UI.IToolStripEditable {
         
         /// <summary>
         /// Required method for Designer support - do not modify

@@ -704,4 +704,174 @@ public partial class formMain
 	}
 
 	#endregion
+
+	#region Toolbar (IToolStripEditable)
+
+	public RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStrip ToolStrip => toolStrip_Center;
+
+	/// <summary>
+	/// Lets the user edit the toolbar of the active view (each view keeps its own items).
+	/// </summary>
+	public void EditToolbar(IWin32Window owner)
+	{
+		ToolStripItemsLoader loader = activatedItemType switch
+		{
+			DisplayItemType.Mail => toolStripItemsLoader_Mail,
+			DisplayItemType.Event => toolStripItemsLoader_Event,
+			DisplayItemType.Task => toolStripItemsLoader_Task,
+			DisplayItemType.Contact => toolStripItemsLoader_Contact,
+			DisplayItemType.Note => toolStripItemsLoader_Note,
+			DisplayItemType.IndexedAttachment => toolStripItemsLoader_Attachments,
+			DisplayItemType.Chat => toolStripItemsLoader_Chat,
+			_ => null
+		};
+		if (loader == null)
+			return;
+
+		using (var form = new FormEditToolStripItems(loader) { UseGroups = false })
+		{
+			form.ShowDialog(owner);
+		}
+	}
+
+	#endregion
+
+	#region Command palette
+
+	// The palette's commands (RenriVel.UI.CommandPalette.Commands) run the same actions as the menu.
+
+	internal void PerformViewCommand(FormMainCommand command, object value = null) => activeViewControl?.PerformCommand(command, value);
+
+	internal void NewMail() => menuItem_New_Mail_Click(this, EventArgs.Empty);
+
+	internal void NewEvent() => menuItem_New_Event_Click(this, EventArgs.Empty);
+
+	internal void NewTask() => menuItem_File_New_Task_Click(this, EventArgs.Empty);
+
+	internal void NewContact() => menuItem_New_Contact_Click(this, EventArgs.Empty);
+
+	internal void NewDistributionList() => menuItem_New_DistributionList_Click(this, EventArgs.Empty);
+
+	internal void OpenAccounts() => menuItem_Tools_Accounts_Click(this, EventArgs.Empty);
+
+	internal void OpenPreferences() => menuItem_Tools_Preferences_Click(this, EventArgs.Empty);
+
+	internal void OpenContacts() => menuItem_Tools_Contacts_Click(this, EventArgs.Empty);
+
+	internal void OpenQuickActions() => menuItem_Tools_QuickActions_Click(this, EventArgs.Empty);
+
+	internal void OpenReminders() => menuItem_Tools_Reminders_Click(this, EventArgs.Empty);
+
+	/// <summary>
+	/// A new event on the calendar view's new-event date and folder, or now in the selected calendar
+	/// when another view is shown.
+	/// </summary>
+	internal void NewEvent(bool allDay, formEvent.OnlineMeetingMode onlineMeetingMode)
+	{
+		var calendar = (activeViewControl as ControlMainViewEvent)?.CreateCalendarViewCommandContext();
+		formEvent.ShowEventForm(this, calendar?.Folder ?? GetCurrentlySelectedFolderOfType(FolderType.Event),
+			calendar?.NewEventDate ?? DateTime.Now, allDay, onlineMeetingMode);
+	}
+
+	/// <summary>Adds the categories to, or removes them from, the items selected in the active view.</summary>
+	internal void CategorizeSelection(RenriVel.Storage.Application.Categories.CategoryItem[] categories, bool tag)
+	{
+		var control = getCategorizableControl();
+		if (control is null)
+			return;
+
+		if (tag)
+			control.GroupCategorize(control.SelectedCategoriesItems, categories);
+		else
+			control.GroupUncategorize(control.SelectedCategoriesItems, categories);
+	}
+
+	#endregion
+
+	#region Menu states
+
+	// While a menu is open its items show whether the active view can run them now; once it closes
+	// they are enabled again, so their shortcut keys reach the view, which decides itself.
+
+	private void SetMenuItemStatesFromView(params (ToolStripItem Item, FormMainCommand Command)[] items)
+	{
+		foreach (var (item, command) in items)
+		{
+			var state = activeViewControl?.QueryCommandState(command);
+			item.Enabled = state?.Enabled ?? false;
+		}
+	}
+
+	private static void EnableMenuItems(ToolStripMenuItem menu)
+	{
+		foreach (ToolStripItem item in menu.DropDownItems)
+			item.Enabled = true;
+	}
+
+	private void menuItem_Edit_DropDownOpening(object sender, EventArgs e)
+	{
+		SetMenuItemStatesFromView(
+			(menuItem_Edit_Cut, FormMainCommand.Cut),
+			(menuItem_Edit_Copy, FormMainCommand.Copy),
+			(menuItem_Edit_Paste, FormMainCommand.Paste),
+			(menuItem_Edit_SelectAll, FormMainCommand.SelectAll),
+			(menuItem_Edit_FindInBody, FormMainCommand.SearchDialog));
+	}
+
+	private void menuItem_Edit_DropDownClosed(object sender, EventArgs e)
+	{
+		EnableMenuItems(menuItem_Edit);
+	}
+
+	private void menuItem_File_DropDownOpening(object sender, EventArgs e)
+	{
+		SetMenuItemStatesFromView(
+			(menuItem_File_Open, FormMainCommand.Open),
+			(menuItem_File_SaveAs, FormMainCommand.SaveAs),
+			(menuItem_File_SaveAttachments, FormMainCommand.SaveAttachments),
+			(menuItem_File_Print, FormMainCommand.Print));
+	}
+
+	private void menuItem_File_DropDownClosed(object sender, EventArgs e)
+	{
+		EnableMenuItems(menuItem_File);
+	}
+
+	private void menuItem_Actions_DropDownClosed(object sender, EventArgs e)
+	{
+		EnableMenuItems(menuItem_Actions);
+	}
+
+	/// <summary>Empties the trash of every account, after one question, as the folder tree's menu does.</summary>
+	private void menuItem_Edit_EmptyAllTrash_Click(object sender, EventArgs e)
+	{
+		if (leftSpine1.TryGetMailFolders(out var mailFolders))
+			mailFolders.EmptyDeletedFolder();
+	}
+
+	private void menuItem_Actions_ChatShowOnlineUsersOnly_Click(object sender, EventArgs e)
+	{
+		RenriVel.IM.IMManager.Instance.ChatShowOnlineUsersOnly = !RenriVel.IM.IMManager.Instance.ChatShowOnlineUsersOnly;
+	}
+
+	/// <summary>Transfers the settings to another device by a QR code.</summary>
+	private void menuItem_Tools_QRExport_Click(object sender, EventArgs e)
+	{
+		using (var dialog = new FormSettingsQRExport())
+		{
+			dialog.ShowDialog(this);
+		}
+	}
+
+	private void menuItem_New_OnlineMeeting_Click(object sender, EventArgs e)
+	{
+		NewEvent(false, formEvent.OnlineMeetingMode.Online);
+	}
+
+	private void menuItem_Help_BuyPRO_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(BrandingUtils.AppendUserQueryParamsToUrl(BrandingUtils.UpsellUrl));
+	}
+
+	#endregion
 }

@@ -1,37 +1,21 @@
 using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
-using RenriVel.Analytics;
 using RenriVel.Attachments;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
-using RenriVel.Common.UI.Controls.DockI;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Contact;
-using RenriVel.Exceptions;
-using RenriVel.Extensions;
-using RenriVel.FileSystem;
 using RenriVel.Filters;
-using RenriVel.Foundation;
 using RenriVel.HtmlOperations;
 using RenriVel.Interop;
-using RenriVel.Linq;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
-using RenriVel.Mail.DateHeader;
-using RenriVel.Mail.MailingList;
-using RenriVel.Protocols.Attachment;
 using RenriVel.Resources;
 using RenriVel.Resources.Accounts;
 using RenriVel.Resources.UI;
-using RenriVel.Resources.UI.Controls;
-using RenriVel.Resources.UI.Forms;
 using RenriVel.Security;
-using RenriVel.Security.Certificates;
 using RenriVel.Security.CertificateStorage;
-using RenriVel.Security.Crypto;
-using RenriVel.Security.Passphrases;
-using RenriVel.Security.Sign;
 using RenriVel.Settings;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
@@ -43,24 +27,10 @@ using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Categories;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.Mail;
-using RenriVel.UI.Forms.BackupBeforeSend;
-using RenriVel.UI.Forms.SignMail;
-using RenriVel.UI.Forms.Templates;
-using RenriVel.UI.ItemManagement;
 using RenriVel.UI.Mail;
 using RenriVel.UI.Mail.Composing;
-using RenriVel.UI.Mail.TemplateEditor;
-using RenriVel.UI.Messages;
 using RenriVel.UI.Security;
-using RenriVel.UI.ToolbarCustomization;
 using RenriVel.Utils;
-using RenriVel.Utils.Clipboard;
-using RenriVel.Utils.Extensions;
-using RenriVel.Utils.ImageResize;
-using RenriVel.Utils.Importance;
-using RenriVel.Utils.IPC;
-using RenriVel.Utils.Sensitivity;
-using RenriVel.Utils.TaskValidity;
 using Microsoft.Win32;
 using System;
 using System.Collections.Concurrent;
@@ -74,19 +44,12 @@ using System.Runtime.Versioning;
 using System.Threading;
 using System.Windows.Forms;
 using WinApi;
-using WinApi.User32;
-using WinApi.User32.Helpers;
-using WinApi.User32.Resources;
-using WinApi.User32.WindowMessages;
-using WinApi.Windows;
-using WinApi.Windows.Manifest;
-using WinApi.Windows.ShellExtensions;
 
 using CefState = Xilium.CefGlue.CefState;
 
 using MessageBox = System.Windows.Forms.MessageBox;
-using NewMailAnalysis = RenriVel.Protocols.OnlineMeeting.NewMailAnalysis;
-using TemplateVariableType = RenriVel.Storage.Application.Template.TemplateVariableType;
+using RenriVel.Common.UI.Controls;
+using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms;
 
@@ -106,7 +69,6 @@ namespace RenriVel.UI.Forms;
 /// <seealso cref="RenriVel.UI.Categories.ICategoryGroupEditable"/>
 /// <seealso cref="RenriVel.UI.Mail.Composing.IEnvelopeFactory"/>
 /// <seealso cref="RenriVel.UI.Mail.Composing.IComposeWindowEncryptionButtons"/>
-[AppContextForm]
 public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGroupEditable, IToolStripEditable, IEnvelopeFactory, IComposeWindowEncryptionButtons
 {
     internal readonly ICategorizableItem categoriesContainer = new DummyCategorizableItem();

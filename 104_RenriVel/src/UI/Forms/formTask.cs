@@ -6,30 +6,22 @@ using RenriVel.Accounts;
 using RenriVel.Attachments;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
-using RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripObjects;
 using RenriVel.Common.UI.Controls.DateTimePicker;
-using RenriVel.Common.UI.DataBinding;
-using RenriVel.Exchange;
 using RenriVel.Mail;
 using RenriVel.Protocols.AI.zaltaVikService;
 using RenriVel.RestoreState;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Recurrence;
-using RenriVel.Schedule.Schedule;
 using RenriVel.Schedule.Task;
 using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.DataBinding;
 using RenriVel.Storage.Application.Task;
-using RenriVel.Storage.DataBinding;
-using RenriVel.Storage.DataBinding.ApplicationItems;
 using RenriVel.UI.Controls;
-using RenriVel.UI.Forms.AISettingsForm;
 using RenriVel.Utils;
 using RenriVel.VObject;
-using RenriVel.VObject.Writers;
 using Microsoft.Extensions.DependencyInjection;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

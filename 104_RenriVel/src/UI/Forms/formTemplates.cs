@@ -15,7 +15,6 @@ using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Common.UI.VisualStyles;
 using RenriVel.Exporters.Settings;
 using RenriVel.HtmlConversion;
 using RenriVel.Import.Msg;
@@ -28,14 +27,12 @@ using RenriVel.Storage.Application.Template;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
-using RenriVel.UI.Native.External.Browser;
-using RenriVel.UI.Native.External.Excel;
-using WinApi.Windows;
 using Xilium.CefGlue.WindowsForms;
 using LoadEndEventArgs = Xilium.CefGlue.WindowsForms.LoadEndEventArgs;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using TaskDialog = RenriVel.Common.UI.TaskDialog.TaskDialog;
 using ResourcesUI = RenriVel.Resources.UI;
+using RenriVel.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {

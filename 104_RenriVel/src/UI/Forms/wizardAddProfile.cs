@@ -11,9 +11,9 @@ namespace RenriVel.UI.Forms
 	using RenriVel.Common.UI.Controls;
 	using RenriVel.Common.UI.Profiles;
 	using RenriVel.Common.UI.Themes;
-	using RenriVel.UI.FileFolderBrowserDialogEx;
 	using RenriVel.UI.Wizard;
 	using RenriVel.Utils;
+	using RenriVel.UI.Controls;
 
 	using ResourceStrings = global::RenriVel.Resources.UI.Forms;
 

@@ -3,12 +3,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Accounts.IM;
-using RenriVel.Common.HtmlOperations;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Contact;
 using System.Diagnostics.CodeAnalysis;
+using RenriVel.IM;
 
 namespace RenriVel.UI.Forms.NotificationForms
 {

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using RenriVel.Properties;
-using RenriVel.UI.Resources;
 using RenriVel.UI.Controls;
 using RenriVel.Resources;
 using RenriVel.IM;
@@ -38,7 +36,7 @@ namespace RenriVel.UI.Forms.NotificationForms
         /// <summary>
         /// Uses the pairing info's account when there is one, otherwise the base account.
         /// </summary>
-        protected override IAccount CurrentNotificationAccount
+        public override IAccount CurrentNotificationAccount
         {
             get
             {
