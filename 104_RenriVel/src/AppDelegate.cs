@@ -4,7 +4,6 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 using RenriVel.Common;
-using RenriVel.Storage.Folders;
 using RenriVel.UI;
 using RenriVel.UI.Forms;
 using Newtonsoft.Json;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.Linq;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Indexer.Client.Infrastructure;
 using RenriVel.Indexer.Server;
-using RenriVel.Indexer.Server.Interop;
 using RenriVel.Interop.RenriVelApplication;
 using RenriVel.Protocols;
 using RenriVel.Scheduler.Tasks;
@@ -14,7 +12,6 @@ using WinApi;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
-using RenriVel.Indexer.Configuration;
 using RenriVel.UI.Forms;
 using System.Diagnostics;
 

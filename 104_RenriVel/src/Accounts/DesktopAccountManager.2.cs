@@ -4,7 +4,6 @@ using System.Text.Json.Serialization.Metadata;
 using RenriVel.Accounts.Mail;
 using RenriVel.Protocols.AirSync;
 using RenriVel.Protocols.CalDav;
-using RenriVel.Protocols.EmSync;
 using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Gdata;
 using RenriVel.Protocols.IceWarp.Chat;

@@ -10,8 +10,6 @@ using RenriVel;
 using RenriVel.BinaryAccountConfiguration.Dto;
 using RenriVel.Security;
 using RenriVel.Collections;
-using RenriVel.Mails;
-using RenriVel.Storage.Application.Address;
 using RenriVel.Storage.Data;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Snippet;

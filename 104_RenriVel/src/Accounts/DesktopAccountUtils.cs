@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
-using RenriVel.Protocols.Calendar;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
-using RenriVel.UI.Calendar;
 using Resources = RenriVel.Resources.Accounts_base;
 
 namespace RenriVel.Accounts;

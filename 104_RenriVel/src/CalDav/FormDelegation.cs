@@ -12,7 +12,6 @@ using System.Threading;
 using System.Windows.Forms;
 using RenriVel.CalDav.Db;
 using RenriVel.Commands;
-using RenriVel.Properties;
 using RenriVel.Resources.Accounts;
 using RenriVel.Resources.Protocols;
 

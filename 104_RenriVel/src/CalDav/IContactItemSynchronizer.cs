@@ -1,6 +1,5 @@
 namespace RenriVel.CalDav
 {
-    using RenriVel.Caching;
     using RenriVel.Categories;
     using RenriVel.Contact;
     using RenriVel.Storage.Contact.Data;

@@ -1,4 +1,3 @@
-using RenriVel.Resources.Storage.Mail;
 using RenriVel.Storage.Category;
 using System.Collections.Generic;
 

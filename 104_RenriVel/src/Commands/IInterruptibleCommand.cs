@@ -1,6 +1,5 @@
 namespace RenriVel.Commands
 {
-	using RenriVel.Data;
 	
 	public interface IInterruptibleCommand
 	{

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using RenriVel.UI;
 
 using RenriVel.Accounts;
-using RenriVel.Imap.Protocol;
 using RenriVel.Utils;
 
 namespace RenriVel.Commands

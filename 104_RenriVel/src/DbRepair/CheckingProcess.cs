@@ -1,5 +1,4 @@
 using RenriVel.ErrorReporter;
-using RenriVel.Reporter;
 using RenriVel.Resources;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;

@@ -8,7 +8,6 @@ using RenriVel.Mail;
 using RenriVel.Resources;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Application.Settings;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.UI.Commands;

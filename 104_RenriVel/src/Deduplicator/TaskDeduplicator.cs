@@ -9,7 +9,6 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Schedule.Data;
-using RenriVel.Utils.Time;
 
 namespace RenriVel.Deduplicator
 {

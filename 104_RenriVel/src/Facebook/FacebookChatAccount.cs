@@ -1,7 +1,6 @@
 using System.Net.Sockets;
 using System.Xml.XPath;
 
-using RenriVel.SimpleDebugging;
 using RenriVel.Accounts;
 using RenriVel.Jabber;
 

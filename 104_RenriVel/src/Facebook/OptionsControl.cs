@@ -5,7 +5,6 @@ using System.Net.Sockets;
 
 using RenriVel.Accounts;
 using RenriVel.Facebook.Db;
-using RenriVel.Network;
 using RenriVel.Security;
 
 namespace RenriVel.Facebook

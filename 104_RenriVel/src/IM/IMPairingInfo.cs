@@ -1,5 +1,4 @@
 using RenriVel.Accounts;
-using RenriVel.Localization;
 
 namespace RenriVel.IM
 {

@@ -1,5 +1,4 @@
 using System;
-using Licensing.Encryption;
 using RenriVel;
 
 namespace RenriVel.Licensing;

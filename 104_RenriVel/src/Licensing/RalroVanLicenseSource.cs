@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Xml;
 using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
-using RenriVel.Accounts.Roster;
-using RenriVel.Accounts.Teams;
 using RenriVel.Common.UI;
 using RenriVel.Logging;
 using RenriVel.Protocols.AI;
@@ -18,8 +16,6 @@ using RenriVel.Updates;
 using RenriVel.UI;
 using RenriVel.Utils;
 using Microsoft.Extensions.Logging;
-using RenriVel.Licensing.Activations;
-using RenriVel.Licensing.Upgrades;
 using RenriVel.Protocols.RalroVan;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 

@@ -1,9 +1,5 @@
-using Licensing.Base.Exceptions;
 using RenriVel.Collections;
 using RenriVel.Licensing.Restrictions;
-using RenriVel.Protocols.ZaltaVex.Settings;
-using RenriVel.UI.Forms.Zaltavex;
-using RenriVel.UI.Forms.TrialUpgrade;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,8 +10,6 @@ using System.Xml;
 using RenriVel.Resources;
 using RenriVel.UI;
 using RenriVel.UI.Forms;
-using Trial.Base.Http;
-using static RenriVel.UI.Forms.Zaltavex.FormZaltavexLicense;
 using Licensing.Zaltavex;
 using RenriVel.Accounts;
 using RenriVel.Common.UI.TaskDialog;

@@ -6,7 +6,6 @@ using RenriVel.Accounts.AutoDiscover;
 using RenriVel.Accounts.Test;
 using RenriVel.Commands;
 using RenriVel.Mail;
-using RenriVel.Pop3.Db;
 
 namespace RenriVel.Pop3
 {

@@ -1,9 +1,5 @@
-using RenriVel.Common.UI.Controls.ControlAllInOne;
-using RenriVel.Common.Utils.Extensions;
-using RenriVel.HtmlOperations.Microsoft.Markup;
 using RenriVel.Logging;
 using RenriVel.Mail;
-using RenriVel.Mail.Storage;
 using RenriVel.Settings;
 using System.Windows.Forms;
 

@@ -1,8 +1,5 @@
-using RenriVel.Common.UI.Logging;
-using RenriVel.Common.Utils.Extensions;
 using RenriVel.Logging;
 using RenriVel.Mail;
-using RenriVel.Mail.Storage;
 using RenriVel.Storage.Application.Task;
 using RenriVel.UI;
 using System;

@@ -22,7 +22,6 @@ using RenriVel.Schedule;
 using RenriVel.Schedule.Itip;
 
 namespace RenriVel.Protocols;
-using static Common.UI.Marshalling;
 
 internal partial class DummyInteractionController : IAppInteractionController, IInteractionController, IAutoDiscoverInteractionController, IDisposable
 {

@@ -1,4 +1,3 @@
-using RenriVel.ExceptionHandling;
 using Microsoft.Win32.SafeHandles;
 using System;
 using System.Diagnostics.Tracing;

@@ -1,8 +1,6 @@
 using RenriVel.Storage;
-using RenriVel.Storage.Repositories;
 using RenriVel.Mail;
 using RenriVel.Resources;
-using RenriVel.UI.Controls.Settings;
 using System;
 using System.Collections.Generic;
 using System.IO;

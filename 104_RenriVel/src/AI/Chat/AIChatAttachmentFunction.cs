@@ -1,7 +1,6 @@
 using System.Text.Json;
 using RenriVel.AI.Attachments;
 using RenriVel.Attachments;
-using RenriVel.Storage.Databases.Main;
 using Microsoft.Extensions.AI;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;

@@ -1,4 +1,3 @@
-using RenriVel.ErrorReporter.AI;
 using RenriVel.Settings;
 using RenriVel.UI.Mail;
 

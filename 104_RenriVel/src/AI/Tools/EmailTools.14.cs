@@ -1,5 +1,3 @@
-using RenriVel.AI.EmbeddingModel;
-using RenriVel.AI.Properties;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Mail.Classification;
 using RenriVel.MCP;

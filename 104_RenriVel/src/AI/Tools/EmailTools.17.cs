@@ -1,6 +1,3 @@
-using RenriVel.AI.Helpers;
-using RenriVel.Mail.Headers;
-using RenriVel.Mail.Search;
 using RenriVel.MCP;
 using ModelContextProtocol.Server;
 using System.Text.Json.Nodes;
@@ -8,7 +5,6 @@ using System.Text.Json.Serialization;
 using RenriVel.Resources;
 using Microsoft.Extensions.AI;
 using Microsoft.Extensions.DependencyInjection;
-using RenriVel.Windows;
 using RenriVel.Mail;
 #if __WINDOWS__
 using RenriVel.Accounts.Microsoft;

@@ -1,5 +1,3 @@
-using RenriVel.AI.Tools.Models;
-using RenriVel.AI.Tools.Services;
 using RenriVel.Mail.Classification;
 using Microsoft.Extensions.AI;
 using ModelContextProtocol.Server;
@@ -10,7 +8,6 @@ using RenriVel.AI;
 using System.Text.Json.Serialization;
 using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
-using RenriVel.AI.Tools.Mcp;
 using System.Linq;
 using System.Text.Json.Nodes;
 

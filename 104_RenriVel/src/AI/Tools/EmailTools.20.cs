@@ -1,8 +1,5 @@
-using RenriVel.AI.Readers;
-using RenriVel.AI.Writers;
 using RenriVel.Attachments;
 using RenriVel.Mail;
-using RenriVel.Mail.Search;
 using RenriVel.MCP;
 using Microsoft.Extensions.AI;
 using Microsoft.Extensions.DependencyInjection;

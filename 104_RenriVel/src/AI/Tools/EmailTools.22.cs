@@ -1,10 +1,8 @@
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.Extensions.AI;
-using RenriVel.AI.Utils;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
-using RenriVel.Storage.Conversations.Data;
 using RenriVel.UI;
 using ModelContextProtocol.Server;
 using RenriVel.MCP;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using RenriVel.Accounts;
-using RenriVel.Folders;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Mail.Classification.Query;
@@ -15,14 +14,11 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
-using RenriVel.Tools.Mail;
 using ModelContextProtocol;
 using ModelContextProtocol.Server;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json;
 using System.Text.Json.Serialization;
-using RenriVel.JSON.Linq;
-using RenriVel.Tools;
 using ModelContextProtocol.Protocol;
 
 namespace RenriVel.AI.Tools

@@ -3,11 +3,7 @@ using System.Text.Json;
 using RenriVel.AppLinks;
 using RenriVel.Attachments;
 using RenriVel.Mail;
-using RenriVel.Mail.Builder;
 using RenriVel.Mail.Classification;
-using RenriVel.Mail.Headers;
-using RenriVel.Mail.MimeParts;
-using RenriVel.Mail.Security;
 using RenriVel.Resources;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
@@ -19,7 +15,6 @@ using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
-using RenriVel.Utils.Html.Headers;
 
 namespace RenriVel.AI.Tools;
 

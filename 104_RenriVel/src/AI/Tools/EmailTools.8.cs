@@ -3,7 +3,6 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using WinApi.User32;
-using RenriVel.Controls;
 using RenriVel.Mail;
 using RenriVel.Resources;
 using RenriVel.UI.Commands;

@@ -3,31 +3,18 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization.Metadata;
 using CefGlue.Windows.Forms;
-using RenriVel.Drawing;
 using RenriVel.Filters;
-using RenriVel.Filters.Script;
 using RenriVel.MCP;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
-using RenriVel.Mail.Notes;
-using RenriVel.Mail.Pipeline;
 using RenriVel.Storage.Query;
-using RenriVel.Mail.Storage;
-using RenriVel.Mail.Voting;
 using RenriVel.Streams;
-using RenriVel.TextProcessing;
-using RenriVel.TextProcessing.Javascript;
-using RenriVel.TextProcessing.Text.Html;
-using RenriVel.TextProcessing.Text.Plain;
 using Microsoft.Extensions.AI;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using ModelContextProtocol.Server;
-using RenriVel.Accounts.CloudStorage;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Contact;
-using RenriVel.AI.Tools.Models;
-using RenriVel.AI.Vectorizing;
 
 namespace RenriVel.AI.Tools
 {

@@ -10,7 +10,6 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Streams;
 using RenriVel.Utils;
-using RenriVel.Utils.Data;
 using RenriVel.Utils.Text;
 using RenriVel.Resources;
 using Microsoft.Extensions.AI;

@@ -1,6 +1,5 @@
 using RenriVel.Attachments;
 using RenriVel.AI.Attachments;
-using RenriVel.Indexing;
 using RenriVel.MCP;
 using RenriVel.Protocols.CloudStorage;
 using RenriVel.Security;

@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml;
 using RenriVel.Accounts.Mail;
-using RenriVel.Authentication.Mechanisms.Digest;
 using RenriVel.IM;
 using RenriVel.Mail;
 using RenriVel.Protocols.CalDav;

@@ -12,7 +12,6 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Common;
 using RenriVel.IM;
 using RenriVel.Mail;
-using RenriVel.Plugins;
 using RenriVel.Protocols;
 using RenriVel.Protocols.AirSync;
 using RenriVel.Protocols.CalDav;

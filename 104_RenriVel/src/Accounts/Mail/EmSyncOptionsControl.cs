@@ -6,7 +6,6 @@ using RenriVel.Common;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Marshalling;
-using RenriVel.Protocols.EmSync;
 using RenriVel.Sync;
 using RenriVel.UI;
 

@@ -4,7 +4,6 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
-using RenriVel.IO;
 
 namespace RenriVel.CalDav.ProtocolCommands
 {

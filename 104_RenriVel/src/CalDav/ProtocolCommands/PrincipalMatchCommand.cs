@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using RenriVel.AccessControl;
-using RenriVel.IO;
 
 namespace RenriVel.CalDav.ProtocolCommands
 {

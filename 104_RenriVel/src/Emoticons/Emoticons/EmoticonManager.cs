@@ -1,7 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 using System.Xml;
-using Emoticons_Icon_Set;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.HtmlConversion;

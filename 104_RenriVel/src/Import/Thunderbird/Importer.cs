@@ -5,7 +5,6 @@ using System.Threading;
 using RenriVel.Storage.Data;
 using RenriVel.Accounts.Mail;
 using RenriVel.Accounts;
-using RenriVel.Importers.Thunderbird.PostboxObjects;
 using RenriVel.Storage.Snippet.Data;
 
 namespace RenriVel.Import.Thunderbird

@@ -7,7 +7,6 @@ using System.Linq;
 using System.IO;
 using System.Linq;
 using System.Security.AccessControl;
-using RenriVel.Storage.Persistance.Database.DatabaseTypes;
 
 namespace RenriVel.Import.Thunderbird
 {

@@ -1,5 +1,4 @@
 using RenriVel.Logging;
-using RenriVel.Import.Thunderbird.Ini;
 using RenriVel.Resources.Importers;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Application.Settings;
 
 namespace RenriVel.Importers.Dbx
 {

@@ -4,13 +4,11 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Experimental.IO;
-using RenriVel.Common.ExtensionMethods;
 using RenriVel.Common.UI;
 using RenriVel.Importers.Thunderbird;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Storage.Application.Settings;
 using RenriVel.Storage.Mail;
 
 namespace RenriVel.Importers.Eml

@@ -8,7 +8,6 @@ using RenriVel.Attachments;
 using RenriVel.Categories;
 using RenriVel.Collections;
 using RenriVel.Contact;
-using RenriVel.ExceptionUtils;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
 using RenriVel.UI;

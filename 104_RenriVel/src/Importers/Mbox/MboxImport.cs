@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Common.UI;
-using RenriVel.Attachment;
 using RenriVel.Mail;
 using RenriVel.Resources.Importers;
 using RenriVel.Streams;

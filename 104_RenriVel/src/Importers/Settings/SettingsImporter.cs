@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml;
 using System.Text;
-using RenriVel.Importers.Exchange2003;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml.Schema;

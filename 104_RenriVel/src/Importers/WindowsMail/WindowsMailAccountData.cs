@@ -1,7 +1,6 @@
 using System;
 
 using RenriVel.Accounts;
-using RenriVel.Storage.Accounts;
 
 
 using MessageBox = RenriVel.Common.UI.MessageBox;

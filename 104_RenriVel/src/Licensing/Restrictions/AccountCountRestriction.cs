@@ -7,7 +7,6 @@ using RenriVel.Collections;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Licensing.MicrosoftStore;
-using RenriVel.Properties;
 using RenriVel.Resources;
 using RenriVel.UI;
 using System;

@@ -7,7 +7,6 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
-using RenriVel.Properties;
 using RenriVel.Resources;
 using RenriVel.Protocols.CalDav;
 using RenriVel.Protocols.AirSync;

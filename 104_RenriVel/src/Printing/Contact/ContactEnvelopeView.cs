@@ -1,7 +1,6 @@
 using RenriVel.Common.UI;
 using RenriVel.Contact;
 using RenriVel.HtmlConversion;
-using RenriVel.ProductInformation;
 using RenriVel.Resources;
 using RenriVel.UI;
 using RenriVel.UI.Forms.PrintingForms;

@@ -1,17 +1,13 @@
 using RenriVel.Common.UI;
 using RenriVel.Contact;
 using RenriVel.HtmlConversion;
-using RenriVel.Product;
 using RenriVel.Resources;
 using RenriVel.UI;
 using RenriVel.UI.Contacts;
 using RenriVel.UI.Forms.PrintingForms;
-using RenriVel.UI.MenuItems;
 using RenriVel.Utils.Buffers;
 using RenriVel.Utils.Security;
 using RenriVel.Utils.Text;
-using RenriVel.Utils.Users;
-using RenriVel.Utils.VRender;
 using Microsoft.Win32;
 using System.Buffers;
 using System.Collections.Generic;

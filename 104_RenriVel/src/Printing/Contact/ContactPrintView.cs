@@ -4,7 +4,6 @@ using RenriVel.Contact;
 using RenriVel.HtmlConversion;
 using RenriVel.UI;
 using RenriVel.UI.Contacts;
-using RenriVel.UI.Forms.TreeMania;
 using RenriVel.Utils.Buffers;
 using RenriVel.Utils.Text;
 using System.IO;

@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Forms;
 using RenriVel.Schedule.Event;
-using RenriVel.Storage.Application.Rule.Attributes;
 using System;
 using System.Collections.Generic;
 using RenriVel.Resources;

@@ -1,6 +1,5 @@
 using RenriVel.Common.UI.Forms;
 using RenriVel.Schedule.Task;
-using RenriVel.Storage.Application.Rule.Attributes;
 using System.Collections.Generic;
 using System.Windows.Forms;
 

@@ -7,12 +7,9 @@ using RenriVel.Commands;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Message.Base;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
-using RenriVel.Storage.Util;
 using RenriVel.Storage.Views;
-using RenriVel.ErrorReporting;
 using RenriVel.Resources.Protocols;
 using RenriVel.UI;
 

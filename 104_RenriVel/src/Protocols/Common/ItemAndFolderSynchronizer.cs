@@ -7,12 +7,9 @@ using RenriVel.Storage.Views;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Query;
-using RenriVel.Runtime;
 using RenriVel.Commands;
-using RenriVel.Dialogs;
 using RenriVel.Accounts;
 using RenriVel.Protocols.Common;
-using RenriVel.Presentation.Controls;
 using RenriVel.Storage.Synchronization;
 using MailExceptions;
 

@@ -17,15 +17,11 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Collections;
 using RenriVel.Commands;
-using RenriVel.Storage.Application.Feed;
-using RenriVel.Storage.Tables;
-using RenriVel.Storage.Application.Calendar;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Note;
 using System.Globalization;
 using System.Windows.Forms;
 using RenriVel.Storage.Application.Mail;
-using RenriVel.Data;
 using RenriVel.Protocols.Common;
 using Folder = RenriVel.Storage.Application.Folder;
 

@@ -14,8 +14,6 @@ using Google.Apis.Requests;
 using Google.Apis.Util;
 using RenriVel.Accounts;
 using RenriVel.Commands;
-using RenriVel.Configuration;
-using RenriVel.Events;
 using RenriVel.Logging;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
@@ -24,7 +22,6 @@ using RenriVel.Schedule.Freebusy;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;
-using RenriVel.Storage.Configuration;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Schedule.Data;
@@ -35,7 +32,6 @@ using Event=Google.Apis.Calendar.v3.Data.Event;
 using Attendee=RenriVel.Schedule.Attendee.AttendeeComposer;
 using ScheduleAgent=RenriVel.Schedule.Attendee.ScheduleAgent;
 using RenriVel.Protocols.Common;
-using RenriVel.Imap.Types;
 using RenriVel.Resources.Protocols;
 
 namespace RenriVel.Protocols.Gdata

@@ -4,10 +4,8 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading;
 using RenriVel.Commands;
-using RenriVel.Controls;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;
-using RenriVel.Storage.Sqlite;
 
 namespace RenriVel.Protocols.Gdata
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.ControlContainers;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.UI.Controls;

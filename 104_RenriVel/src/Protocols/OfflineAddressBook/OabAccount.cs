@@ -5,7 +5,6 @@ using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Synchronization;
-using RenriVel.ExceptionUtils;
 using RenriVel.Storage;
 using RenriVel.UI;
 using IAccount = RenriVel.Accounts.IAccount;

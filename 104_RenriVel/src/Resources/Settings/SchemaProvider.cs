@@ -1,5 +1,4 @@
 using System;
-using RenriVel.Storage.Application.Accounts;
 using System.Xml.Schema;
 using System.Xml;
 using System.IO;

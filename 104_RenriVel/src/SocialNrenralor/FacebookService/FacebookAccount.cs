@@ -5,7 +5,6 @@ using System.Collections.ObjectModel;
 using Facebook.API;
 using RenriVel.Accounts;
 using RenriVel.Schedule;
-using RenriVel.Schedule.Calendar;
 using RenriVel.Schedule.Event;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;

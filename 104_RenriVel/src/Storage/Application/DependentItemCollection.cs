@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Application.Activity;
 using RenriVel.Common;
 using RenriVel.Sync;
 

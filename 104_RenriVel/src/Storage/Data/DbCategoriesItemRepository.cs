@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using RenriVel.Categories;
-using RenriVel.ErrorReporting;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data.SQLite;

@@ -8,7 +8,6 @@ using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Query;
 using Sasl;
-using RenriVel.Security.Cryptography.X509Certificates;
 using RenriVel.Storage.Views;
 
 namespace RenriVel.Storage.Data

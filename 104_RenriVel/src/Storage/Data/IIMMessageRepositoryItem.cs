@@ -1,5 +1,4 @@
 using System;
-using RenriVel.Security.Cryptography;
 using RenriVel.Contact;
 using RenriVel.IM;
 

@@ -5,7 +5,6 @@ using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Views;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Application.Schedule;
-using RenriVel.Security.Cryptography.X509Certificates;
 
 namespace RenriVel.Storage.Data
 {

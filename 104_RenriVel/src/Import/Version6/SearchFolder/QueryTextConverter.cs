@@ -7,7 +7,6 @@ using RenriVel.Resources.Storage.Query;
 using RenriVel.Storage;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.Storage.Application;
-using static RenriVel.Storage.Application.IFolders;
 
 namespace RenriVel.Import.Version6.SearchFolder
 {

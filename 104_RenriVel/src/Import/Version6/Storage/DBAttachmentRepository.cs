@@ -6,7 +6,6 @@ using Microsoft.Data.Sqlite;
 using RenriVel.Attachments;
 using RenriVel.Storage.Attachment;
 using RenriVel.Storage.Attachment.Data;
-using RenriVel.Storage.Common.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Streams;
 

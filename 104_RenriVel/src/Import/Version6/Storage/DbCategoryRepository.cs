@@ -2,7 +2,6 @@ using System.Data;
 using Microsoft.Data.Sqlite;
 using RenriVel.Storage.Category;
 using RenriVel.Storage.Category.Data;
-using RenriVel.Storage.Common.Data;
 using RenriVel.Storage.Data;
 
 namespace RenriVel.Import.Version6.Storage

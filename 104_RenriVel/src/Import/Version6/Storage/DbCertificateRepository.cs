@@ -4,7 +4,6 @@ using System.Data;
 using Microsoft.Data.Sqlite;
 using RenriVel.Storage.Certificate;
 using RenriVel.Storage.Certificate.Data;
-using RenriVel.Storage.Common.Data;
 using RenriVel.Storage.Data;
 
 namespace RenriVel.Import.Version6.Storage

@@ -1,5 +1,4 @@
 using System;
-using RenriVel.Storage.Configuration;
 using RenriVel.Storage.Data;
 
 namespace RenriVel.Import.Version6.Storage;

@@ -1,5 +1,4 @@
 using System.Data;
-using RenriVel.Storage.Configuration;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Rule;
 using RenriVel.Storage.Rule.Data;

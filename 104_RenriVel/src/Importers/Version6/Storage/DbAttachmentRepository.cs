@@ -4,11 +4,8 @@ using RenriVel.Attachments;
 using RenriVel.Storage.Attachment;
 using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Data.Sqlite;
 using RenriVel.Storage.Mail;
 using RenriVel.Streams;
-using RenriVel.Threading;
-using RenriVel.Users;
 
 namespace RenriVel.Importers.Version6.Storage
 {

@@ -2,9 +2,6 @@ using System.Data;
 using RenriVel.Storage.Category;
 using RenriVel.Storage.Category.Data;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Data.Sqlite;
-using RenriVel.Threading;
-using RenriVel.Users;
 
 namespace RenriVel.Importers.Version6.Storage
 {

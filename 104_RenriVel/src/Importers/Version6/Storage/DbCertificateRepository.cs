@@ -4,9 +4,6 @@ using System.Data;
 using RenriVel.Storage.Certificate;
 using RenriVel.Storage.Certificate.Data;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Data.Sqlite;
-using RenriVel.Threading;
-using RenriVel.Users;
 
 namespace RenriVel.Importers.Version6.Storage
 {

@@ -5,7 +5,6 @@ using System.Data;
 using RenriVel.Storage;
 using System.Security.Cryptography;
 using RenriVel.Mail;
-using RenriVel.Attachment;
 using RenriVel.Contact;
 using RenriVel.Categories;
 using RenriVel.Accounts;

@@ -4,10 +4,8 @@ using System.Data;
 using RenriVel.Storage;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Mail;
-using RenriVel.Attachment;
 using RenriVel.Contact;
 using RenriVel.Categories;
-using RenriVel.Windows;
 using RenriVel.Accounts;
 using RenriVel.Storage.Schedule;
 

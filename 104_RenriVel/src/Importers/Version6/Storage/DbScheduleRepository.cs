@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using RenriVel.Storage.Schedule.Folders;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Schedule.TimeZone.Data;

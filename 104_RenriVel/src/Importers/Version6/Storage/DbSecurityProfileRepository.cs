@@ -6,7 +6,6 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Security.Data;
 using RenriVel.Storage.Security;
 using RenriVel.Storage;
-using RenriVel.Storage.Schedule.Folders.Data;
 
 namespace RenriVel.Importers.Version6.Storage
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Net.Sockets;
-using RenriVel.Threading.Bridging;
 
 namespace RenriVel.Protocols.Jabber.HTTPServer
 {

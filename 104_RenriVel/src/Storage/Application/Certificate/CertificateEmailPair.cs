@@ -1,10 +1,8 @@
 using System;
-using RenriVel.Storage.Base;
 using aio = System.IO;
 using RenriVel.Storage;
 using RenriVel.Storage.Certificate;
 using RenriVel.Storage.Certificate.Data;
-using RenriVel.Storage.Containers;
 using System.Security.Cryptography.X509Certificates;
 using RenriVel.Storage.Data;
 using RenriVel.Security;

@@ -10,12 +10,10 @@ namespace RenriVel.Storage.Application.Certificate {
     using System.Collections.ObjectModel;
     using Mono.Security.X509.Extensions;
     
-    using RenriVel.ExceptionUtils;
     using RenriVel.Security;
     using RenriVel.Storage.Certificate;
     using RenriVel.Storage.Certificate.Data;
     using RenriVel.Storage.Data;
-    using RenriVel.ErrorReporting;
     
     public class CertificateItem : ICertificate {
         #region Class EntityValues

@@ -4,7 +4,6 @@ namespace RenriVel.Storage.Application.Certificate
 
 	using RenriVel.Security;
 	using RenriVel.Storage.Data;
-	using RenriVel.Storage.Data.Mapi;
 
 	/// <summary>
 	/// Serializer, that controls how certificates are stored (serialized) into storage and how are they

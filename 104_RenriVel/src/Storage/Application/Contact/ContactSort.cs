@@ -1,11 +1,9 @@
 using System;
 
-using RenriVel.Storage.SQLite;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Contact;
 using RenriVel.Storage.Application.Categories;
 
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Application;
 
 namespace RenriVel.Storage.Application.Contact {
