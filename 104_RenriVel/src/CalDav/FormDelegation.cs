@@ -1,5 +1,5 @@
 using RenriVel.Accounts;
-using RenriVel.AccessControl;
+using RenriVel.Accounts.AccessControl;
 using RenriVel.Collections;
 using RenriVel.UI;
 using RenriVel.UI.Forms;

@@ -16,7 +16,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Schedule;
-using RenriVel.AccessControl;
+using RenriVel.Accounts.AccessControl;
 using RenriVel.Contact;
 using RenriVel.Accounts;
 

@@ -8,7 +8,7 @@ namespace RenriVel.CalDav
     using System.Threading;
     using System.Xml;
     using System.Xml.Linq;
-    using RenriVel.AccessControl;
+    using RenriVel.Accounts.AccessControl;
     using RenriVel.Accounts;
     using RenriVel.Collections;
     using RenriVel.Commands;

@@ -4,7 +4,7 @@ using System.IO;
 using System.Security.Authentication;
 using System.Linq;
 using System.Threading;
-using RenriVel.AccessControl;
+using RenriVel.Accounts.AccessControl;
 using RenriVel.Accounts;
 using RenriVel.Commands;
 using RenriVel.Data;

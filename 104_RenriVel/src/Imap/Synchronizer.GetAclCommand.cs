@@ -1,4 +1,4 @@
-using RenriVel.AccessControl;
+using RenriVel.Accounts.AccessControl;
 using RenriVel.Collections;
 using RenriVel.Commands;
 using RenriVel.DelayedTasks;

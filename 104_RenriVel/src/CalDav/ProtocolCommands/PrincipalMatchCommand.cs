@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
-using RenriVel.AccessControl;
+using RenriVel.Accounts.AccessControl;
 
 namespace RenriVel.CalDav.ProtocolCommands
 {

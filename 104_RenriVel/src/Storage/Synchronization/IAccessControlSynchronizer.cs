@@ -6,7 +6,7 @@ using RenriVel.Commands;
 using RenriVel.Storage.Globalization;
 using RenriVel.Globalization;
 using RenriVel.Storage.Application;
-using RenriVel.AccessControl;
+using RenriVel.Accounts.AccessControl;
 
 namespace RenriVel.Storage.Synchronization
 {
