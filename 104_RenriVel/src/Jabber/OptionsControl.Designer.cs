@@ -8,6 +8,8 @@ namespace RenriVel.Jabber
     using System.Resources;
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;
+    using RenriVel.Common.UI.Controls;
+    using RenriVel.Common.UI.Controls.TextBoxEx;
 
     [GeneratedCode("System.Windows.Forms.Design", "2.0.0.0")]
     partial class OptionsControl

@@ -10,6 +10,7 @@ using RenriVel.Storage.Rule.Data;
 using static RenriVel.Utils.Tracing;
 using Folder = RenriVel.Storage.Application.Folder;
 using SieveException = RenriVel.Filters.Sieve.SieveException;
+using RenriVel.Accounts.Mail;
 
 namespace RenriVel.Filters.UserRules
 {

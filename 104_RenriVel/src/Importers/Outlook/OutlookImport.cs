@@ -55,6 +55,7 @@ using OlRecurrenceState = Microsoft.Office.Interop.Outlook.OlRecurrenceState;
 using OlRecurrenceType = Microsoft.Office.Interop.Outlook.OlRecurrenceType;
 using OlSensitivity = Microsoft.Office.Interop.Outlook.OlSensitivity;
 using OlTaskStatus = Microsoft.Office.Interop.Outlook.OlTaskStatus;
+using RenriVel.Accounts.Mail;
 
 namespace RenriVel.Importers.Outlook
 {

@@ -1,3 +1,4 @@
+using RenriVel.Import.Thunderbird;
 namespace RenriVel.Importers.Thunderbird
 {
     /// <summary>

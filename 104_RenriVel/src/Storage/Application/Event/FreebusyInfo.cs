@@ -5,6 +5,7 @@ using RenriVel.Schedule.Freebusy;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Accounts;
 using RenriVel.Storage.Query;
+using RenriVel.Accounts.Mail;
 
 namespace RenriVel.Storage.Application.Event
 {
