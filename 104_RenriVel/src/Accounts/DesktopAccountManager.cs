@@ -6,6 +6,7 @@ using System.Linq;
 using System.Runtime;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using RenriVel;
 using RenriVel.BinaryAccountConfiguration.Dto;
 using RenriVel.Security;
@@ -198,7 +199,7 @@ namespace RenriVel.Accounts
             }
         }
 
-        protected override AccountConfigurationCollection CreateAccountConfigurationCollection(
+        protected override JsonConfigurationCollection<IAccountConfiguration> CreateAccountConfigurationCollection(
             DataStore dataStore, IMasterPasswordManager mpm, IInteractionController ic, string tableName)
         {
             return MigrateBinaryAccountConfigurations(dataStore, mpm, ic, tableName);

@@ -13,6 +13,7 @@ using RenriVel.Storage.Schedule.Data;
 using System.Threading;
 using System;
 using RenriVel.UI.UndoManager;
+using RenriVel.UI;
 
 namespace RenriVel.Accounts
 {

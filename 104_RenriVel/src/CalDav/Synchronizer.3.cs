@@ -12,7 +12,6 @@ namespace RenriVel.CalDav
     using RenriVel.Accounts;
     using RenriVel.Collections;
     using RenriVel.Commands;
-    using RenriVel.Extensions;
     using RenriVel.CalDav.ProtocolCommands;
     using RenriVel.Storage;
     using RenriVel.Storage.Application;

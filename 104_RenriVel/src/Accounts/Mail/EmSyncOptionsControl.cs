@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using RenriVel.Common;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
-using RenriVel.Common.UI.Marshalling;
 using RenriVel.Sync;
 using RenriVel.UI;
 

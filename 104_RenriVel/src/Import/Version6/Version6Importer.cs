@@ -13,7 +13,7 @@ using RenriVel.UI;
 using RenriVel.Settings;
 using RenriVel.Streams;
 using RenriVel.UI.Forms;
-using RenriVel.UI.Importers.ImporterJob;
+using static RenriVel.UI.Importers.ImporterJob;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -32,7 +32,6 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Accounts.Rules;
 using RenriVel.Attachments;
 using RenriVel.Categories;
-using RenriVel.Extensions;
 using RenriVel.Filters.UserRules;
 using RenriVel.Import.Version6.Accounts;
 using RenriVel.Protocols.CalDav;
@@ -62,7 +61,6 @@ using Snippet = RenriVel.Storage.Application.Snippet.Snippet;
 using Template = RenriVel.Storage.Application.Template.Template;
 using RenriVel.Import.Version6.SearchFolder;
 using RenriVel.Mail.Classification;
-using RenriVel.Resources.UI.Forms;
 using RenriVel.Utils.Text;
 
 namespace RenriVel.Import.Version6 // Version 6.0

@@ -2,7 +2,6 @@ using RenriVel.Collections;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Forms;
-using RenriVel.Common.UI.Marshalling;
 using RenriVel.Commands;
 using RenriVel.Accounts;
 using RenriVel.Accounts.AccessControl;
