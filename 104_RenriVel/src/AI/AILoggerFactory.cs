@@ -7,6 +7,9 @@ using RenriVel.Logging;
 using RenriVel.Settings;
 using RenriVel.Storage.Data;
 using RenriVel.Utils;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
+using ILoggerFactory = Microsoft.Extensions.Logging.ILoggerFactory;
+using Lock = System.Threading.Lock;
 
 namespace RenriVel.AI;
 

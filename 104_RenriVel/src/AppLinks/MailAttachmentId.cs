@@ -73,5 +73,12 @@ class MailAttachmentId
         /// </summary>
         public Task<string?> AskForPasswordAsync(bool interactive, string userId, long keyId, string? caption = null)
             => Task.FromResult<string?>(null);
+
+        /// <summary>
+        /// No biometric prompt either: reported as unsupported and never approved.
+        /// </summary>
+        public Task<bool> GetBiometricsSupportAsync() => Task.FromResult(false);
+
+        public Task<bool> AskForBiometricsAuthAsync() => Task.FromResult(false);
     }
 }
