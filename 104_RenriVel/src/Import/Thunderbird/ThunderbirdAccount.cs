@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RenriVel.Accounts;
 using RenriVel.Mail;
+using RenriVel.Importers.Thunderbird;
 
 namespace RenriVel.Import.Thunderbird
 {

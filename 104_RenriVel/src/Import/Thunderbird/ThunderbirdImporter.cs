@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using RenriVel.Storage.Application;
 using System;
+using IniParser;
 
 namespace RenriVel.Import.Thunderbird
 {

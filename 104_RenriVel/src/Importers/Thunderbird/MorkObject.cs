@@ -1,4 +1,3 @@
-using RenriVel.Import.Thunderbird;
 namespace RenriVel.Importers.Thunderbird
 {
     /// <summary>

@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections.Generic;
 using Microsoft.Experimental.IO;
 using System.Globalization;
-using RenriVel.Import.Thunderbird;
 
 namespace RenriVel.Importers.Thunderbird
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 
 using RenriVel.Accounts;
-using RenriVel.Import.Thunderbird;
 
 namespace RenriVel.Importers.Thunderbird
 {
