@@ -1,4 +1,5 @@
 using System;
+using Licensing.Encryption;
 using RenriVel;
 
 namespace RenriVel.Licensing;

@@ -92,7 +92,7 @@ namespace RenriVel.Licensing
 		{
 		}
 
-        public void Validate()
+        public void Validate(CancellationToken cancellationToken)
         {
 			zaltaVikLicenseSource.UpdateResult result = this.CheckUpdateStatus();
 
@@ -262,5 +262,7 @@ namespace RenriVel.Licensing
 		public void ShowAIError(IWin32Window owner, AIException exception)
 		{
 		}
+
+		public string GetAIErrorMessage(AIException exception) => exception.Message;
 	}
 }
