@@ -11,6 +11,7 @@ using RenriVel.Storage;
 using RenriVel.UI;
 using RenriVel.UI.Forms;
 using RenriVel.Utils;
+using ColorPreset = RenriVel.Common.UI.ColorPreset;
 
 namespace RenriVel.Categories {
 	/// <summary>Manages the application categories.</summary>

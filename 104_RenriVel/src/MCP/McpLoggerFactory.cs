@@ -1,5 +1,8 @@
 using Microsoft.Extensions.Logging;
 using RenriVel.Logging;
+using ILogger = Microsoft.Extensions.Logging.ILogger;
+using ILoggerFactory = Microsoft.Extensions.Logging.ILoggerFactory;
+using Lock = System.Threading.Lock;
 using System.Diagnostics;
 
 namespace RenriVel.MCP

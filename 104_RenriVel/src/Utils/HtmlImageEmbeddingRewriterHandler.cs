@@ -10,6 +10,7 @@ using static RenriVel.Mail.MailComposer;
 using RenriVel.Streams;
 using RenriVel.Utils.Threading;
 using InternetProtocol;
+using IMailInfo = RenriVel.Mail.IMailInfo;
 
 namespace RenriVel.Utils
 {

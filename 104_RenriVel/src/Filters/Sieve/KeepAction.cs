@@ -1,6 +1,7 @@
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
+using RenriVel.Storage;
 
 namespace RenriVel.Filters.Sieve
 {
