@@ -1,7 +1,6 @@
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
-using RenriVel.Storage;
 
 namespace RenriVel.Filters.Sieve
 {
