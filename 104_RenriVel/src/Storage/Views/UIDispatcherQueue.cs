@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
+using System.Collections.Concurrent;
 
 
 namespace RenriVel.Storage.Views
