@@ -1,5 +1,5 @@
 using RenriVel.Accounts;
-using RenriVel.Accounts.AccessControl;
+using RenriVel.AccessControl;
 using RenriVel.Collections;
 using RenriVel.UI;
 using RenriVel.UI.Forms;
@@ -12,6 +12,7 @@ using System.Threading;
 using System.Windows.Forms;
 using RenriVel.CalDav.Db;
 using RenriVel.Commands;
+using RenriVel.Properties;
 using RenriVel.Resources.Accounts;
 using RenriVel.Resources.Protocols;
 

@@ -1,5 +1,6 @@
 namespace RenriVel.CalDav
 {
+    using RenriVel.Caching;
     using RenriVel.Categories;
     using RenriVel.Contact;
     using RenriVel.Storage.Contact.Data;

@@ -5,8 +5,6 @@ using RenriVel.Accounts;
 using RenriVel.Storage.Application;
 using RenriVel.UI;
 using RenriVel.UI.Controls;
-using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.TextBoxEx;
 
 namespace RenriVel.CalDav
 {

@@ -9,18 +9,23 @@ using System.IO;
 using System.Xml;
 using System.Resources;
 
+using RenriVel.Agents;
 using RenriVel.Collections;
 using RenriVel.Commands;
 using RenriVel.iCalendar;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;
+using RenriVel.Storage.Zlib;
 using RenriVel.Schedule;
-using RenriVel.Accounts.AccessControl;
+using RenriVel.Windows;
+using RenriVel.Picture;
+using RenriVel.AccessControl;
 using RenriVel.Contact;
 using RenriVel.Accounts;
 
 using RenriVel.CalDav.ProtocolCommands;
+using RenriVel.MicrosoftActiveSync;
 using RenriVel.Schedule.Freebusy;
 using StorageRelation = RenriVel.Storage.Data.Relation;
 using Property = RenriVel.CalDav.ProtocolCommands.Property;
@@ -31,6 +36,7 @@ using RenriVel.UI;
 
 using MailExceptions = RenriVel.ExceptionUtils;
 
+using RenriVel.Net.Http;
 using RenriVel.Licensing;
 
 namespace RenriVel.CalDav

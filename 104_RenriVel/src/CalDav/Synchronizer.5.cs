@@ -15,6 +15,7 @@ namespace RenriVel.CalDav
    using RenriVel.Protocols;
    using RenriVel.Schedule;
    using RenriVel.Schedule.Recurrence;
+   using RenriVel.RemoteContent;
    using RenriVel.Schedule.Event;
    using RenriVel.Schedule.Task;
    using RenriVel.Storage;
@@ -27,8 +28,10 @@ namespace RenriVel.CalDav
    using RenriVel.TimeZone;
 
    using MailExceptions = RenriVel.ExceptionUtils;
+   using RenriVel.Query;
    using RenriVel.Storage.Query;
    using RenriVel.Imap;
+   using RenriVel.Application;
    using RenriVel.Accounts;
 
    using FolderFlags = RenriVel.Storage.FolderFlags;

@@ -6,19 +6,30 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using RenriVel.Accounts;
+using RenriVel.CalDav.DataProtocols;
 using RenriVel.CalDav.ProtocolCommands;
 using RenriVel.Collections;
 using RenriVel.Commands;
 using MailExceptions;
+using RenriVel.Extensibility;
 using RenriVel.Mail;
 using RenriVel.Protocols.Common;
+using RenriVel.Schedules;
+using RenriVel.Sieve;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
+using RenriVel.Storage.Events;
+using RenriVel.Storage.Network;
+using RenriVel.Storage.Repository;
+using RenriVel.Storage.Repository.Events;
 using RenriVel.Storage.Synchronization;
+using RenriVel.Threading;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Common;
 using RenriVel.Common.UI;
+using RenriVel.Common.UI.Theme;
+using RenriVel.Mail.Schedules;
 
 namespace RenriVel.CalDav {
     /// <summary>

@@ -1,8 +1,12 @@
 using System;
 using System.Security.Cryptography;
+using RenriVel.Application;
 using RenriVel.Accounts;
 using RenriVel.CalDav.ProtocolCommands;
 using RenriVel.Commands;
+using RenriVel.Properties;
+using RenriVel.Security.Cryptography;
+using RenriVel.Storage.Container;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using Folder = RenriVel.Storage.Application.Folder;

@@ -6,6 +6,7 @@ using RenriVel.Accounts.AutoDiscover;
 using RenriVel.Accounts.Test;
 using RenriVel.Commands;
 using RenriVel.Mail;
+using RenriVel.Pop3.Db;
 
 namespace RenriVel.Pop3
 {

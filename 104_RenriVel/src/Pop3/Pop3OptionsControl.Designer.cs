@@ -9,8 +9,6 @@ using RenriVel.Accounts;
 using RenriVel.Resources.UI;
 using RenriVel.UI;
 using RenriVel.UI.Controls;
-using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.TextBoxEx;
 
 namespace RenriVel.Pop3
 {

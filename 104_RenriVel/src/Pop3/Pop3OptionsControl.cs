@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using RenriVel.Accounts;
+using RenriVel.Pop3.Db;
 using RenriVel.Resources.UI;
 using RenriVel.UI;
 

@@ -10,6 +10,7 @@ using RenriVel.Commands;
 using RenriVel.Mail;
 using RenriVel.Mail.Streams;
 using RenriVel.Resources.Protocols;
+using RenriVel.Sasl;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;

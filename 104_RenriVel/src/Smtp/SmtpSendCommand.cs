@@ -14,6 +14,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using RenriVel.Mail;
+using RenriVel.ErrorReporting;
 using RenriVel.Imap;
 using RenriVel.Imap.Base;
 using RenriVel.Storage;

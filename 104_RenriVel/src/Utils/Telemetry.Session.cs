@@ -194,11 +194,11 @@ namespace RenriVel.Utils
         {
             return configuration switch
             {
-                global::RenriVel.Imap.IImapAccountConfiguration imap => imap.Host,
-                global::RenriVel.Pop3.IPop3AccountConfiguration pop3 => pop3.Host,
-                global::RenriVel.CalDav.ICalDavAccountConfiguration calDav => calDav.Host,
-                global::RenriVel.Jabber.IJabberAccountConfiguration jabber => jabber.Host,
-                global::RenriVel.Smtp.ISmtpAccountConfiguration smtp => smtp.Host,
+                global::RenriVel.Protocols.Imap.ImapAccountConfiguration imap => imap.Host,
+                global::RenriVel.Protocols.Pop3.Pop3AccountConfiguration pop3 => pop3.Host,
+                global::RenriVel.Protocols.CalDav.CalDavAccountConfiguration calDav => calDav.Host,
+                global::RenriVel.Protocols.Jabber.JabberAccountConfiguration jabber => jabber.Host,
+                global::RenriVel.Protocols.Smtp.SmtpAccountConfiguration smtp => smtp.Host,
                 null => string.Empty,
                 _ => configuration.GetType().Name
             };

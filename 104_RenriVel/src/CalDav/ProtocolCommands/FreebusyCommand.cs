@@ -4,6 +4,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
+using RenriVel.IO;
 
 namespace RenriVel.CalDav.ProtocolCommands
 {

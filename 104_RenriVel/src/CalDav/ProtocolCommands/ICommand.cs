@@ -7,7 +7,9 @@ namespace RenriVel.CalDav.ProtocolCommands
     using System.Web;
     using System.Xml.XPath;
 
+    using RenriVel.IO;
     using RenriVel.Mail;
+    using RenriVel.DnsLookup;
 
     /// <summary>
     /// One HTTP request in the CalDav protocol.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.IO;
 using System.Net;
+using RenriVel.IO;
 using System.Linq;
 
 namespace RenriVel.CalDav.ProtocolCommands

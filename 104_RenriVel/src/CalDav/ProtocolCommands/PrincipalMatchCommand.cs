@@ -1,7 +1,8 @@
 using System;
 using System.IO;
 using System.Net;
-using RenriVel.Accounts.AccessControl;
+using RenriVel.AccessControl;
+using RenriVel.IO;
 
 namespace RenriVel.CalDav.ProtocolCommands
 {
