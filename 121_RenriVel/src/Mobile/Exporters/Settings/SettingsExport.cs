@@ -12,7 +12,6 @@ using RenriVel.Commands;
 using RenriVel.QuickActions;
 using RenriVel.Categories;
 using RenriVel.Filters;
-using RenriVel.CalDav;
 using RenriVel.Protocols.Jabber;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.CalDav;
