@@ -2,7 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.Linq;
 using RenriVel.Common.UI.Themes;
-using RenriVel.Indexer.Server;
+using RenriVel.Interop;
 using RenriVel.Interop.RenriVelApplication;
 using RenriVel.Protocols;
 using RenriVel.Scheduler.Tasks;
