@@ -21,6 +21,9 @@ using RenriVel.Schedule.Itip;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Utils;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Query;
+using RenriVel.UI.InAppNotifications;
 
 namespace RenriVel;
 

@@ -20,6 +20,9 @@ using RenriVel.Contact;
 using RenriVel.Mail.Classification;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Itip;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Query;
+using RenriVel.UI.InAppNotifications;
 
 namespace RenriVel.Protocols;
 
