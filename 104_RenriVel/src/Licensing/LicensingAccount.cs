@@ -177,6 +177,16 @@ namespace RenriVel.Licensing
 		}
 
 		/// <summary>
+		/// Swaps the credentials as the other accounts do; the session of the old ones is dropped, so
+		/// the next call logs in with the new credentials.
+		/// </summary>
+		public void UpdateCredentialsAndRestoreOnlineState(IAccountConfiguration newConfiguration)
+		{
+			InvalidateSession();
+			this.UpdateCredentialsAndRestoreOnlineStateWithoutLock(newConfiguration);
+		}
+
+		/// <summary>
 		/// Forces the next GetSessionId to log in again. The old session is not logged out. Callers
 		/// use this after a failed API call, on the assumption that the session may have expired on
 		/// the server.
@@ -225,7 +235,7 @@ namespace RenriVel.Licensing
 		/// </summary>
 		public Credentials Credentials => new Credentials(GetCredentialsConfiguration(), Controller);
 
-		public bool SupportsAutomaticRepliesAccount => apiVersion >= leastSupportingAutomaticRepliesVersion;
+		public bool SupportsAutomaticReplies => apiVersion >= leastSupportingAutomaticRepliesVersion;
 
 		public AutomaticRepliesSupportedFeatures SupportedFeatures => new AutomaticRepliesSupportedFeatures
 		{
@@ -579,7 +589,7 @@ namespace RenriVel.Licensing
 			return Task.CompletedTask;
 		}
 
-		public Task<bool> SaveSignatureAsync(Snippet signature, string content, CancellationToken cancellationToken)
+		public Task<bool> SaveSignatureAsync(Snippet signature, string name, string content, CancellationToken cancellationToken)
 		{
 			if (!SupportsServerSignatures)
 			{
