@@ -154,7 +154,7 @@ internal class IndexerServerInteractionController : IInteractionController
         throw new NotImplementedException();
     }
 
-    public Task<(bool Cancel, string Comment)> ShowImipActionChoiceDialog(IScheduleObject scheduleObject, ItipAction action)
+    public Task<(bool, string)> ShowImipActionChoiceDialog(IScheduleObject scheduleObject, ItipAction action)
     {
         throw new NotImplementedException();
     }
@@ -302,12 +302,12 @@ internal class IndexerServerInteractionController : IInteractionController
         throw new NotImplementedException();
     }
 
-    public Task<(UIResult Result, OAuthResult OAuthResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri, Uri redirectUri, CancellationToken cancellationToken)
+    public Task<(UIResult, OAuthResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri, Uri redirectUri, CancellationToken cancellationToken)
     {
         throw new NotImplementedException();
     }
 
-    public Task<(UIResult Result, string UserName, string Password, bool SavePassword, AccountManager Manager)> RequestLogin(string accountName, string username, string password, bool savePassword, string serverMessage, bool hasParentAccount, CancellationToken cancellationToken)
+    public Task<(UIResult, string, string, bool, AccountManager)> RequestLogin(string accountName, string username, string password, bool savePassword, string serverMessage, bool hasParentAccount, CancellationToken cancellationToken)
     {
         throw new NotImplementedException();
     }

@@ -158,14 +158,14 @@ internal partial class DummyInteractionController : IAppInteractionController, I
         return false;
     }
 
-    public Task<(UIResult result, OAuthResult authResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri,
+    public Task<(UIResult, OAuthResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri,
         Uri redirectUri, CancellationToken cancellationToken)
     {
         // Login and OAuth requests always end as Cancel with null or empty results.
         return Task.FromResult((UIResult.Cancel, (OAuthResult)null));
     }
 
-    public Task<(UIResult result, string username, string password, bool savePassword, AccountManager accountManager)> RequestLogin(string accountName,
+    public Task<(UIResult, string, string, bool, AccountManager)> RequestLogin(string accountName,
         string username, string password, bool savePassword, string serverMessage, bool hasParentAccount, CancellationToken cancellationToken)
     {
         return Task.FromResult((UIResult.Cancel, string.Empty, string.Empty, false, (AccountManager)null));
@@ -179,7 +179,7 @@ internal partial class DummyInteractionController : IAppInteractionController, I
     {
     }
 
-    public Task<(bool userConfirmed, string comment)> ShowImipActionChoiceDialog(IScheduleObject scheduleObject, ItipAction action)
+    public Task<(bool, string)> ShowImipActionChoiceDialog(IScheduleObject scheduleObject, ItipAction action)
     {
         return Task.FromResult((false, (string)null));
     }
