@@ -159,7 +159,7 @@ internal class IndexerServerInteractionController : IInteractionController
         throw new NotImplementedException();
     }
 
-    public bool ValidateCertificate(string host, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors, CancellationToken cancellationToken)
+    public bool ValidateCertificate(string host, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors, CancellationToken cancellationToken, IReadOnlyList<X509Certificate>? trustedRoots = null)
     {
         throw new NotImplementedException();
     }
@@ -230,7 +230,7 @@ internal class IndexerServerInteractionController : IInteractionController
         throw new NotImplementedException();
     }
 
-    public HttpClient CreateHttpClient(ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true, bool preferSystemHandler = false)
+    public HttpClient CreateHttpClient(ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true, bool preferSystemHandler = false, WebProxy? proxy = null, bool automaticBackoff = true)
     {
         throw new NotImplementedException();
     }
@@ -321,4 +321,25 @@ internal class IndexerServerInteractionController : IInteractionController
     /// Created once per controller and shared by every caller of this property.
     /// </summary>
     public IMailClassifier MailClassifier { get; } = new DummyMailClassifier();
+
+    public void AuthorizeChatAccount(IIMAccount account)
+    {
+        throw new NotImplementedException();
+    }
+
+    public T GetExternalSettingValue<T>(string valueName, T defaultValue, string? subKey = null)
+    {
+        throw new NotImplementedException();
+    }
+
+    public (int width, int height) GetImageSize(Stream stream)
+    {
+        throw new NotImplementedException();
+    }
+
+    /// <summary>
+    /// The indexer server runs without a licence source, so there is no ZaltaVex licence key to fetch.
+    /// </summary>
+    public bool GetZaltaVexLicenseKey => false;
+
 }
