@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using RenriVel.Importers.Version6.SearchFolder;
 
 namespace RenriVel.Import.Version6.SearchFolder
 {
