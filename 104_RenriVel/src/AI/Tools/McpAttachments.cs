@@ -674,7 +674,7 @@ namespace RenriVel.AI.Tools
 
             public override void Write(byte[] buffer, int offset, int count) => AddBytes(count);
 
-            public override void Write(ReadOnlySpan<byte> buffer) => AddBytes(buffer.Length);
+            public void Write(ReadOnlySpan<byte> buffer) => AddBytes(buffer.Length);
 
             public override void Flush() { }
 
