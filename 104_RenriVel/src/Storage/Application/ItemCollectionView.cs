@@ -536,6 +536,11 @@ namespace RenriVel.Storage.Application
 			}
 		}
 
+		/// <summary>
+		/// A live non-generic view of this list for data binding.
+		/// </summary>
+		public System.Collections.IList AsNonGeneric() => new RenriVel.Common.UI.Controls.ControlDataGrid.NonGenericList<TItem>(this);
+
 		public IList<SortKey> SortKeys
 		{
 			get

@@ -28,6 +28,11 @@ namespace RenriVel.Storage.Views
             get { return itemCollectionView.SortKeyComparer; }
         }
 
+        /// <summary>
+        /// A live non-generic view of this list for data binding.
+        /// </summary>
+        public System.Collections.IList AsNonGeneric() => new RenriVel.Common.UI.Controls.ControlDataGrid.NonGenericList<TBaseItem>(this);
+
         public IList<SortKey> SortKeys
         {
             get { return itemCollectionView.SortKeys; }
