@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using RenriVel.Resources.UI;
 using RenriVel.UI.Controls;
 using System.ComponentModel;
+using RenriVel.Accounts.Mail;
 
 namespace RenriVel.Protocols.Jabber
 {

@@ -9,6 +9,7 @@ using RenriVel.UI;
 using RenriVel.UI.Controls;
 using RenriVel.Accounts;
 using RenriVel.Security;
+using RenriVel.Accounts.Mail;
 
 namespace RenriVel.Protocols.RocketChat
 {

@@ -5,6 +5,7 @@ using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Forms;
+using RenriVel.Accounts.Mail;
 
 namespace RenriVel.Protocols.Slack
 {
