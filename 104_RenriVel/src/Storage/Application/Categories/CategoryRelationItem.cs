@@ -1,6 +1,7 @@
 using System;
 using RenriVel.Categories;
 using RenriVel.Storage.Data;
+using CategoryRelation = RenriVel.Storage.Data.CategoryRelation;
 
 namespace RenriVel.Storage.Application.Categories
 {
