@@ -17,6 +17,12 @@ namespace RenriVel.Protocols.AirSync.Protocol
 
 		public bool IsEmpty { get { return false; } }
 
+		/// <summary>
+		/// The versions the server lists in MS-ASProtocolVersions, as for ActiveSync; null when it
+		/// sends no such header.
+		/// </summary>
+		public string[] SupportedProtocolVersions => httpResponse.Headers["MS-ASProtocolVersions"]?.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(v => v.Trim()).ToArray();
+
 		public XmlReader GetXmlReader()
 		{
 			return XmlReader.Create(httpResponse.GetResponseStream(), new XmlReaderSettings() { IgnoreWhitespace = true, CloseInput = true });
