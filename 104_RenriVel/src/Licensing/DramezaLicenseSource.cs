@@ -4,10 +4,12 @@ using System.IO;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.TaskDialog;
+using RenriVel.Licensing.Drameza;
 using RenriVel.Licensing.Restrictions;
 using RenriVel.Settings;
 using RenriVel.UI;
 using RenriVel.UI.Forms;
+using RenriVel.UI.Forms.Drameza;
 using NalpeironLicensing;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
