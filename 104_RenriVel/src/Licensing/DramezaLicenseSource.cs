@@ -19,7 +19,7 @@ namespace RenriVel.Licensing
     /// License source backed by the Nalpeiron library. Any error that is not otherwise handled
     /// leaves the account manager in forced-offline mode.
     /// </summary>
-    public class DramezaLicenseSource : ILicenseSource, IDisposable
+    public class DramezaLicenseSource : ILicenseSource, IDisposable, IAIErrorDialogInteraction
     {
         // If set to true, the application does not require a license.
         public static bool SkipDramezaLicensing = false;
@@ -732,7 +732,7 @@ namespace RenriVel.Licensing
         /// <summary>
         /// Validate the license
         /// </summary>
-        public void Validate()
+        public void Validate(CancellationToken cancellationToken)
         {
             // When licensing is skipped, the library is never consulted. Online mode ends only
             // once the hard-coded date has passed.
@@ -914,6 +914,10 @@ namespace RenriVel.Licensing
         public void RequestTrial()
         {
         }
+
+        public void ShowAIError(IWin32Window owner, Protocols.AI.AIException exception) => AIErrorDialogInteraction.ShowAIError(this, owner, exception);
+
+        public string GetAIErrorMessage(Protocols.AI.AIException exception) => AIErrorDialogInteraction.GetAIErrorMessage(this, exception);
 
         private void ShowTrialPeriodStartedPopup()
         {

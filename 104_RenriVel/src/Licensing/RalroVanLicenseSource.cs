@@ -21,7 +21,7 @@ using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.Licensing
 {
-	public class RalroVanLicenseSource : ILicenseSource
+	public class RalroVanLicenseSource : ILicenseSource, IAIErrorDialogInteraction
     {
         private readonly LicensingManager licensingManager;
         private readonly AccountManager accountManager;
@@ -263,6 +263,6 @@ namespace RenriVel.Licensing
 		{
 		}
 
-		public string GetAIErrorMessage(AIException exception) => exception.Message;
+		public string GetAIErrorMessage(AIException exception) => AIErrorDialogInteraction.GetAIErrorMessage(this, exception);
 	}
 }
