@@ -36,10 +36,10 @@ using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.PrivacyList;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Notifications;
-using Marshaling = RenriVel.UI.Marshaling;
+using Marshaling = RenriVel.Common.UI.Marshalling;
 using Microsoft.Experimental.IO;
 
-using ContactIM = RenriVel.Storage.Application.Contact.ContactIM;
+using ContactIM = RenriVel.Contact.ContactIM;
 
 namespace RenriVel.Jabber
 {
