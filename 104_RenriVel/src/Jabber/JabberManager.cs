@@ -30,6 +30,7 @@ using RenriVel.Schedule;
 using RenriVel.UI;
 using RenriVel.Utils;
 using MailExceptions;
+using Exception = System.Exception;
 using RenriVel.Licensing;
 using RenriVel.Licensing.Restrictions;
 using RenriVel.Storage.Application.Contact;
