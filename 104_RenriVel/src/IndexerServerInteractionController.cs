@@ -21,6 +21,9 @@ using RenriVel.Schedule.Itip;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Utils;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Query;
+using RenriVel.UI.InAppNotifications;
 
 namespace RenriVel;
 
@@ -151,12 +154,12 @@ internal class IndexerServerInteractionController : IInteractionController
         throw new NotImplementedException();
     }
 
-    public Task<(bool Cancel, string Comment)> ShowImipActionChoiceDialog(IScheduleObject scheduleObject, ItipAction action)
+    public Task<(bool, string)> ShowImipActionChoiceDialog(IScheduleObject scheduleObject, ItipAction action)
     {
         throw new NotImplementedException();
     }
 
-    public bool ValidateCertificate(string host, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors, CancellationToken cancellationToken)
+    public bool ValidateCertificate(string host, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors, CancellationToken cancellationToken, IReadOnlyList<X509Certificate>? trustedRoots = null)
     {
         throw new NotImplementedException();
     }
@@ -227,7 +230,7 @@ internal class IndexerServerInteractionController : IInteractionController
         throw new NotImplementedException();
     }
 
-    public HttpClient CreateHttpClient(ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true, bool preferSystemHandler = false)
+    public HttpClient CreateHttpClient(ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true, bool preferSystemHandler = false, WebProxy? proxy = null, bool automaticBackoff = true)
     {
         throw new NotImplementedException();
     }
@@ -299,12 +302,12 @@ internal class IndexerServerInteractionController : IInteractionController
         throw new NotImplementedException();
     }
 
-    public Task<(UIResult Result, OAuthResult OAuthResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri, Uri redirectUri, CancellationToken cancellationToken)
+    public Task<(UIResult, OAuthResult)> GetOAuthResponse(IAccountConfiguration accountConfiguration, Uri loginUri, Uri redirectUri, CancellationToken cancellationToken)
     {
         throw new NotImplementedException();
     }
 
-    public Task<(UIResult Result, string UserName, string Password, bool SavePassword, AccountManager Manager)> RequestLogin(string accountName, string username, string password, bool savePassword, string serverMessage, bool hasParentAccount, CancellationToken cancellationToken)
+    public Task<(UIResult, string, string, bool, AccountManager)> RequestLogin(string accountName, string username, string password, bool savePassword, string serverMessage, bool hasParentAccount, CancellationToken cancellationToken)
     {
         throw new NotImplementedException();
     }
@@ -318,4 +321,25 @@ internal class IndexerServerInteractionController : IInteractionController
     /// Created once per controller and shared by every caller of this property.
     /// </summary>
     public IMailClassifier MailClassifier { get; } = new DummyMailClassifier();
+
+    public void AuthorizeChatAccount(IIMAccount account)
+    {
+        throw new NotImplementedException();
+    }
+
+    public T GetExternalSettingValue<T>(string valueName, T defaultValue, string? subKey = null)
+    {
+        throw new NotImplementedException();
+    }
+
+    public (int width, int height) GetImageSize(Stream stream)
+    {
+        throw new NotImplementedException();
+    }
+
+    /// <summary>
+    /// The indexer server runs without a licence source, so there is no ZaltaVex licence key to fetch.
+    /// </summary>
+    public bool GetZaltaVexLicenseKey => false;
+
 }

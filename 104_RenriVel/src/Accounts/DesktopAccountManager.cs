@@ -6,12 +6,11 @@ using System.Linq;
 using System.Runtime;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using RenriVel;
 using RenriVel.BinaryAccountConfiguration.Dto;
 using RenriVel.Security;
 using RenriVel.Collections;
-using RenriVel.Mails;
-using RenriVel.Storage.Application.Address;
 using RenriVel.Storage.Data;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Snippet;
@@ -200,7 +199,7 @@ namespace RenriVel.Accounts
             }
         }
 
-        protected override AccountConfigurationCollection CreateAccountConfigurationCollection(
+        protected override JsonConfigurationCollection<IAccountConfiguration> CreateAccountConfigurationCollection(
             DataStore dataStore, IMasterPasswordManager mpm, IInteractionController ic, string tableName)
         {
             return MigrateBinaryAccountConfigurations(dataStore, mpm, ic, tableName);

@@ -25,24 +25,22 @@ using RenriVel.Categories;
 using RenriVel.Contact;
 using RenriVel.Interop;
 using RenriVel.IM;
-using RenriVel.Notifications;
-using RenriVel.Mail.Utils;
-using RenriVel.IM.Smilies;
 using RenriVel.Protocols.Jabber;
 using RenriVel.Schedule;
 using RenriVel.UI;
 using RenriVel.Utils;
 using MailExceptions;
+using Exception = System.Exception;
 using RenriVel.Licensing;
 using RenriVel.Licensing.Restrictions;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.PrivacyList;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Notifications;
-using Marshaling = RenriVel.UI.Marshaling;
+using Marshaling = RenriVel.Common.UI.Marshalling;
 using Microsoft.Experimental.IO;
 
-using ContactIM = RenriVel.Storage.Application.Contact.ContactIM;
+using ContactIM = RenriVel.Contact.ContactIM;
 
 namespace RenriVel.Jabber
 {

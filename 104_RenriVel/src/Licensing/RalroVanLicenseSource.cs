@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using System.Xml;
 using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
-using RenriVel.Accounts.Roster;
-using RenriVel.Accounts.Teams;
 using RenriVel.Common.UI;
 using RenriVel.Logging;
 using RenriVel.Protocols.AI;
@@ -18,14 +16,12 @@ using RenriVel.Updates;
 using RenriVel.UI;
 using RenriVel.Utils;
 using Microsoft.Extensions.Logging;
-using RenriVel.Licensing.Activations;
-using RenriVel.Licensing.Upgrades;
 using RenriVel.Protocols.RalroVan;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.Licensing
 {
-	public class RalroVanLicenseSource : ILicenseSource
+	public class RalroVanLicenseSource : ILicenseSource, IAIErrorDialogInteraction
     {
         private readonly LicensingManager licensingManager;
         private readonly AccountManager accountManager;
@@ -96,7 +92,7 @@ namespace RenriVel.Licensing
 		{
 		}
 
-        public void Validate()
+        public void Validate(CancellationToken cancellationToken)
         {
 			zaltaVikLicenseSource.UpdateResult result = this.CheckUpdateStatus();
 
@@ -266,5 +262,7 @@ namespace RenriVel.Licensing
 		public void ShowAIError(IWin32Window owner, AIException exception)
 		{
 		}
+
+		public string GetAIErrorMessage(AIException exception) => AIErrorDialogInteraction.GetAIErrorMessage(this, exception);
 	}
 }

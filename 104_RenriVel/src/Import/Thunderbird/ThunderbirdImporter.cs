@@ -1,5 +1,4 @@
 using RenriVel.Logging;
-using RenriVel.Import.Thunderbird.Ini;
 using RenriVel.Resources.Importers;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -8,6 +7,7 @@ using System.IO;
 using System.Linq;
 using RenriVel.Storage.Application;
 using System;
+using IniParser;
 
 namespace RenriVel.Import.Thunderbird
 {

@@ -19,10 +19,8 @@ using RenriVel.Importers.Outlook.ComWrappers;
 using RenriVel.UI;
 using RenriVel.UI.Themes;
 using RenriVel.Accounts;
-using RenriVel.Accounts.Db;
 using RenriVel.Mail;
 using static RenriVel.Utils.Tracing;
-using RenriVel.ErrorReporting;
 using RenriVel.Utils;
 using RenriVel.Imap;
 using RenriVel.Imap.Db;
@@ -31,18 +29,13 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Smtp;
 using RenriVel.Smtp.Db;
 using RenriVel.Pop3;
-using RenriVel.Pop3.Db;
-using RenriVel.OutlookAccountRetriever;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Event;
 using RenriVel.Schedule.Task;
 using RenriVel.Schedule.Recurrence;
-using RenriVel.Exceptions;
 using RenriVel.Mail.Streams;
 using OutlookAccountInterfaces;
-using RenriVel.UI.Files;
-using RenriVel.Storage.Folders;
 using RenriVel.IM;
 using RenriVel.CalDav;
 using RenriVel.Contact;
@@ -62,6 +55,7 @@ using OlRecurrenceState = Microsoft.Office.Interop.Outlook.OlRecurrenceState;
 using OlRecurrenceType = Microsoft.Office.Interop.Outlook.OlRecurrenceType;
 using OlSensitivity = Microsoft.Office.Interop.Outlook.OlSensitivity;
 using OlTaskStatus = Microsoft.Office.Interop.Outlook.OlTaskStatus;
+using RenriVel.Accounts.Mail;
 
 namespace RenriVel.Importers.Outlook
 {

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
+using System.Collections.Concurrent;
 
-using RenriVel.Collections.Concurrent;
 
 namespace RenriVel.Storage.Views
 {
