@@ -188,8 +188,20 @@ namespace CoreText
 
 namespace Foundation
 {
-    public class NSAttributedString : NSObject
+    public class NSAttributedString : NSObject, IDisposable
     {
+        /// <summary>No document reader stands here: reading a document (the indexer's text extraction) gives none.</summary>
+        public static NSAttributedString? Create(NSData data, NSAttributedStringDocumentAttributes options, out NSDictionary? resultDocumentAttributes, out NSError? error)
+        {
+            resultDocumentAttributes = null;
+            error = null;
+            return null;
+        }
+
+        public void Dispose()
+        {
+        }
+
         public NSAttributedString(string str, NSDictionary attributes)
         {
             Value = str;

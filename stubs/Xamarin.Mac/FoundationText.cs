@@ -20,22 +20,6 @@ namespace Foundation
     {
     }
 
-    public class NSAttributedString : NSObject, IDisposable
-    {
-        public string Value { get; } = string.Empty;
-
-        public static NSAttributedString? Create(NSData data, NSAttributedStringDocumentAttributes options, out NSDictionary? resultDocumentAttributes, out NSError? error)
-        {
-            resultDocumentAttributes = null;
-            error = null;
-            return null;
-        }
-
-        public void Dispose()
-        {
-        }
-    }
-
     public class NSUrl : NSObject
     {
         public NSUrl(string path, bool isDir)
