@@ -14,6 +14,7 @@ using System.Collections;
 using System.Runtime;
 using System.Runtime.InteropServices;
 using static RenriVel.Resources.UI.Forms;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Categories
 {

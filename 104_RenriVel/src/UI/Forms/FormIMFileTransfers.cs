@@ -7,6 +7,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.IM;
 using RenriVel.UI.Controls;
 using RenriVel.Utils;
+using ControlPanelSwitcher = RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 
 namespace RenriVel.UI.Forms
 {

@@ -8,6 +8,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Commands;
 using RenriVel.UI.Mail.Notifications;
+using static RenriVel.Reminders.Common;
 
 namespace RenriVel.UI.Forms;
 

@@ -14,6 +14,7 @@ using RenriVel.UI.Commands;
 using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
+using static RenriVel.Reminders.Common;
 
 namespace RenriVel.UI.Forms;
 

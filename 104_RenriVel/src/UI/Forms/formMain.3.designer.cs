@@ -17,6 +17,7 @@ using RenriVel.Widget;
 using Microsoft.Win32;
 using RenriVel.Protocols.AI;
 using WinForms = System.Windows.Forms;
+using static RenriVel.Reminders.Common;
 
 namespace RenriVel.UI.Forms;
 

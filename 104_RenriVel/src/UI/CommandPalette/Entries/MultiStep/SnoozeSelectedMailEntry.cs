@@ -9,6 +9,7 @@ using RenriVel.Utils;
 using System;
 using System.Globalization;
 using System.Linq;
+using static RenriVel.Reminders.Common;
 
 namespace RenriVel.UI.CommandPalette.Entries.MultiStep;
 
