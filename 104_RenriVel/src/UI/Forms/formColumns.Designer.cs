@@ -238,9 +238,9 @@ namespace RenriVel.UI.Forms
 
     private System.Windows.Forms.Button buttonDefault;
     private System.Windows.Forms.Panel panelLine;
-    private Controls.ControlDataGrid.ControlDataGrid dataGridShowColumns;
+    private Common.UI.Controls.ControlDataGrid.ControlDataGrid dataGridShowColumns;
     private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
-    private Controls.ControlDataGrid.ControlDataGrid dataGridAvailableColumns;
+    private Common.UI.Controls.ControlDataGrid.ControlDataGrid dataGridAvailableColumns;
     private System.Windows.Forms.Button buttonAdd;
     private System.Windows.Forms.Button buttonRemove;
     private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;

@@ -39,7 +39,7 @@ using WinApi;
 using ColumnHeader = System.Windows.Forms.ColumnHeader;
 using ToolStripMenuItemEx = RenriVel.Common.UI.Controls.ToolStripMenuItemEx;
 using MailItem = RenriVel.Storage.Application.Mail.MailItem;
-using Suggestion = RenriVel.UI.Controls.TextBox.Suggestion;
+using Suggestion = RenriVel.UI.Controls.Suggestion;
 using ReplyWithAI = RenriVel.Protocols.AI.ReplyWithAI;
 using SnoozeOptions = RenriVel.Reminders.Common.SnoozeOptions;
 using MailNotificationNotifyWhenNotRepliedOptions = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions;
