@@ -29,12 +29,9 @@ using RenriVel.UI.Mail;
 
 using RenriVel.Utils.Text;
 using RenriVel.Utils.Threading;
-using BindingList = RenriVel.Common.Collections.BindingList<System.Windows.Forms.ToolStripMenuItem>;
 using Folder = RenriVel.Storage.Application.Folder;
 using IAccount = RenriVel.Accounts.IAccount;
 using Marshalling = RenriVel.Common.UI.Marshalling;
-using Message = RenriVel.Mail.Message.Message;
-using Account = RenriVel.Accounts.Account;
 using RenriVel.Resources;
 using RenriVel.Utils;
 using Microsoft.Extensions.DependencyInjection;
