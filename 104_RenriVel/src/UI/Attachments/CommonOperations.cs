@@ -24,6 +24,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using RenriVel.UI.FileFolderBrowserDialogEx;
 
 namespace RenriVel.UI.Attachments
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace RenriVel.UI.FolderBrowserDialogEx
+namespace RenriVel.UI.FileFolderBrowserDialogEx
 {
     internal static class NativeMethods
     {

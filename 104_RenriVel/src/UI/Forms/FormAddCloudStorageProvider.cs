@@ -3,6 +3,7 @@ using System.Windows.Forms;
 
 using RenriVel.Common.UI.Controls;
 using ControlTextBox = RenriVel.Common.UI.Controls.ControlTextBox;
+using RenriVel.UI.FileFolderBrowserDialogEx;
 
 namespace RenriVel.UI.Forms
 {

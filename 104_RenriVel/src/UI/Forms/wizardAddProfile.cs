@@ -14,6 +14,7 @@ namespace RenriVel.UI.Forms
 	using RenriVel.UI.Wizard;
 	using RenriVel.Utils;
 	using RenriVel.UI.Controls;
+	using RenriVel.UI.FileFolderBrowserDialogEx;
 
 	using ResourceStrings = global::RenriVel.Resources.UI.Forms;
 

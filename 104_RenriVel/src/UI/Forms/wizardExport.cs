@@ -18,6 +18,7 @@ using RenriVel.Storage.Application;
 using RenriVel.UI.Controls.Folders;
 using RenriVel.UI.Wizard;
 using RenriVel.Utils;
+using RenriVel.UI.FileFolderBrowserDialogEx;
 
 namespace RenriVel.UI.Forms
 {
