@@ -206,7 +206,7 @@ namespace RenriVel.UI.Forms
 			this.browser = new RenriVel.Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx();
 			this.button_Add = new RenriVel.Common.UI.Controls.ControlButton();
 			this.button_Close = new RenriVel.Common.UI.Controls.ControlButton();
-			this.doubleBufferPanel1 = new RenriVel.Common.UI.Controls.DoubleBufferPanel();
+			this.doubleBufferPanel1 = new RenriVel.UI.Controls.DoubleBufferPanel();
 			this.tableLayoutPanelEx1.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.splitContainer)).BeginInit();
 			this.splitContainer.Panel1.SuspendLayout();
@@ -305,7 +305,7 @@ namespace RenriVel.UI.Forms
 		private RenriVel.Common.UI.Controls.ControlButton button_Close;
 		private RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid datagrid_QuickTexts;
 		private RenriVel.Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx browser;
-		private RenriVel.Common.UI.Controls.DoubleBufferPanel doubleBufferPanel1;
+		private RenriVel.UI.Controls.DoubleBufferPanel doubleBufferPanel1;
 
 		private class UIFile : IComparable
 		{
