@@ -214,7 +214,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 			base.Invalidate();
 		}
 
-		protected override void OnAfterPanelActivated(ControlPanelSwitcher.PanelSwitchEventArgs e)
+		protected override void OnAfterPanelActivated(PanelEventArgs e)
 		{
 			base.OnAfterPanelActivated(e);
 			base.Invalidate();

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using RenriVel.Common.UI.Controls.SplitterEx;
 
 namespace RenriVel.UI.Controls
 {

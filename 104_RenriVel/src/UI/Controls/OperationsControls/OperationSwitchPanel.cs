@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls;
+using ControlPanelSwitcher = RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 
 namespace RenriVel.UI.Controls.OperationsControls;
 
