@@ -31,6 +31,12 @@ namespace RenriVel.UI
             formTask.ShowTaskForm(folder ?? GetDefaultFolderTaskCreate());
         }
 
+        /// <summary>A new note, in the notes view of the main window.</summary>
+        public static void ShowNewNote(IWin32Window owner)
+        {
+            (FindMainForm(owner as Control) ?? FindMainForm())?.NewNote();
+        }
+
         /// <summary>A new contact in the folder given, else in the default contacts folder.</summary>
         public static void ShowNewContact(IWin32Window owner, Folder folder = null)
         {

@@ -762,6 +762,18 @@ public partial class formMain
 
 	internal void OpenReminders() => menuItem_Tools_Reminders_Click(this, EventArgs.Empty);
 
+	/// <summary>A new note: the notes view is shown and starts one in its list.</summary>
+	internal void NewNote()
+	{
+		SetActivatedItemType(DisplayItemType.Note);
+		(activeViewControl as ControlMainViewNote)?.NoteList.CreateNewNote();
+	}
+
+	private void menuItem_New_Note_Click(object sender, EventArgs e)
+	{
+		NewNote();
+	}
+
 	/// <summary>
 	/// A new event on the calendar view's new-event date and folder, or now in the selected calendar
 	/// when another view is shown.

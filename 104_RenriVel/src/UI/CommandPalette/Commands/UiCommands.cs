@@ -30,6 +30,8 @@ namespace RenriVel.UI.CommandPalette.Commands
 
         public static CommandPaletteUiCommand CreateNewDistributionList() => new(mainForm => mainForm.NewDistributionList());
 
+        public static CommandPaletteUiCommand CreateNewNote() => new(mainForm => mainForm.NewNote());
+
         public static CommandPaletteUiCommand CreateNewOnlineMeeting() => new(mainForm => mainForm.NewEvent(false, RenriVel.UI.Forms.formEvent.OnlineMeetingMode.Online));
     }
 
