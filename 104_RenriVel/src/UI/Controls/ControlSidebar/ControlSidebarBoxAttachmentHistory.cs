@@ -47,7 +47,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private IContainer components;
         private ControlWaiting controlWaiting;
-        private ControlDataGrid.ControlDataGrid controlDataGrid;
+        private ControlDataGrid controlDataGrid;
         private ImageList imageListIcons;
         private ControlFilter controlFilter;
         private System.Windows.Forms.Timer timerAttachmentDetailsShow;
@@ -842,7 +842,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             components = new Container();
             ComponentResourceManager resources = new ComponentResourceManager(typeof(ControlSidebarBoxAttachmentHistory));
             controlWaiting = new ControlWaiting();
-            controlDataGrid = new ControlDataGrid.ControlDataGrid();
+            controlDataGrid = new ControlDataGrid();
             contextMenuStrip = new ContextMenuStrip(components);
             menuItem_Context_Open = new ToolStripMenuItem();
             menuItem_Context_Save = new ToolStripMenuItem();
@@ -887,7 +887,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             controlDataGrid.ContextMenuStrip = contextMenuStrip;
             resources.ApplyResources(controlDataGrid, "controlDataGrid");
             controlDataGrid.DragDropScrollEnabled = false;
-            controlDataGrid.GridStyle = ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
+            controlDataGrid.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
             controlDataGrid.GroupBackColor = SystemColors.ControlLight;
             controlDataGrid.GroupBinding = null;
             controlDataGrid.GroupHeaderFont = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Bold);

@@ -29,7 +29,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 		private System.ComponentModel.IContainer components;
 		private ControlWaiting controlWaiting;
-		private ControlDataGrid.ControlDataGrid controlDataGrid;
+		private ControlDataGrid controlDataGrid;
 		private ControlFilter controlFilter;
 		/// <summary>
 		/// Context menu for history item list

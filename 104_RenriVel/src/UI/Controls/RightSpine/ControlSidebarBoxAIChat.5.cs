@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using CefGlue.WindowsForms;
 using RenriVel.AI.Chat;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;

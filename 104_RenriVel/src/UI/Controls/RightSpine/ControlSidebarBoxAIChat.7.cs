@@ -17,7 +17,7 @@ namespace RenriVel.UI.Controls.RightSpine
     using Common.UI.Controls.CefWebBrowserEx;
     using Common.UI.Themes;
 
-    using AI.Chat;
+    using RenriVel.AI.Chat;
 
     using ControlSidebar;
 

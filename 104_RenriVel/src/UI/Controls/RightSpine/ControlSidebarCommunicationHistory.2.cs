@@ -168,7 +168,7 @@ public partial class ControlSidebarCommunicationHistory
         }
     }
 
-    private void controlDataGrid_NeedGroupKeys(object sender, ControlDataGrid.DataGridNeedGroupKeysEventArgs e)
+    private void controlDataGrid_NeedGroupKeys(object sender, RenriVel.Common.UI.Controls.ControlDataGrid.DataGridNeedGroupKeysEventArgs e)
     {
         if (this.listItems != null)
         {

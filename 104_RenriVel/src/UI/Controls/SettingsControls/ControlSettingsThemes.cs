@@ -1,4 +1,3 @@
-using CefGlue.WindowsForms;
 using RenriVel.Accounts;
 using RenriVel.Collections;
 using RenriVel.Common.UI;
