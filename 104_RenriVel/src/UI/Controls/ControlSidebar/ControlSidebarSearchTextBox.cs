@@ -10,7 +10,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         /// as the default and does not serialize it.
         /// </summary>
         [DefaultValue(typeof(Padding), "3,0,18,0")]
-        public override Padding Padding
+        public new Padding Padding
         {
             get { return base.Padding; }
             set { base.Padding = value; }

@@ -60,7 +60,7 @@ namespace RenriVel.UI.Controls.MainViewControls
     using CommonOperations = RenriVel.UI.Mail.CommonOperations;
     using ClassificationOperations = RenriVel.UI.Mail.Classification.CommonOperations;
 
-    public partial class ControlMainViewMail : Common.UI.Controls.AutomationViewUserControl, IMainViewControlMail, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl, IItemsViewControlWithSnooze
+    public partial class ControlMainViewMail : RenriVel.Common.UI.Controls.AutomationViewUserControl, IMainViewControlMail, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl, IItemsViewControlWithSnooze
     {
         public const string Event_ContactChange = "ContactChange";
 
