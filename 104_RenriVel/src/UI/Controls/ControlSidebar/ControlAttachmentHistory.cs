@@ -1118,7 +1118,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			this.menuItem_ContextNoSelected_SelectAll = new System.Windows.Forms.ToolStripMenuItem();
 			this.timerAttachmentDetailsShow = new System.Windows.Forms.Timer(this.components);
 			this.attachmentHistory = new AttachmentHistory(this.components);
-			this.controlToolbar = new RenriVel.UI.Controls.ControlSidebar.ControlToolbar();
+			this.controlToolbar = new RenriVel.UI.Controls.RightSpine.ControlToolbar();
 			this.tableLayoutPanel = new RenriVel.Common.UI.Controls.TableLayoutPanelEx();
 			this.controlSidebarSearch = new RenriVel.UI.Controls.ControlSidebar.ControlSidebarSearchTextBox();
 			this.contextMenuOptions = new RenriVel.Common.UI.Controls.ContextMenuStripEx(this.components);

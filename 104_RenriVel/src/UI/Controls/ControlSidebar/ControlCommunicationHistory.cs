@@ -1831,7 +1831,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			this.menuItem_Context_ShowMailSource = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Context_ShowMailHeader = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Context_Separator7 = new System.Windows.Forms.ToolStripSeparator();
-			this.controlToolbar = new RenriVel.UI.Controls.ControlSidebar.ControlToolbar();
+			this.controlToolbar = new RenriVel.UI.Controls.RightSpine.ControlToolbar();
 			this.tableLayoutPanel = new RenriVel.Common.UI.Controls.TableLayoutPanelEx();
 			this.controlSidebarSearch = new RenriVel.UI.Controls.ControlSidebar.ControlSidebarSearchTextBox();
 			this.contextMenuOptions = new RenriVel.Common.UI.Controls.ContextMenuStripEx(this.components);

@@ -73,9 +73,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
             this.menuItem_Context_NoSelectedItem_SelectAll = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.controlDataGrid = new RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid();
             this.controlSidebarSearch = new ControlSidebarSearchTextBox();
-            this.controlToolbar = new RenriVel.UI.Controls.ControlSidebar.ControlToolbar();
+            this.controlToolbar = new RenriVel.UI.Controls.RightSpine.ControlToolbar();
             this.controlTextQuickAdd = new RenriVel.UI.Controls.ControlSidebar.ControlToDoQuickAdd();
-            this.panelBorder = new RenriVel.UI.Controls.ControlSidebar.BorderPanel();
+            this.panelBorder = new RenriVel.UI.Controls.BorderPanel();
             this.panelPadding = new System.Windows.Forms.Panel();
             this.contextMenuOptions.SuspendLayout();
             this.menuStripContext.SuspendLayout();

@@ -34,7 +34,7 @@ namespace RenriVel.UI.Controls.RightSpine
             this.timerAttachmentDetailsShow = new System.Windows.Forms.Timer(this.components);
             this.attachmentHistory = new RenriVel.UI.History.AttachmentHistory(this.components);
             this.controlToolbar = new RenriVel.UI.Controls.RightSpine.ControlToolbar();
-            this.controlSidebarSearch = new RenriVel.UI.Controls.RightSpine.ControlSidebarSearchTextBox();
+            this.controlSidebarSearch = new RenriVel.UI.Controls.ControlSidebar.ControlSidebarSearchTextBox();
             this.contextMenuOptions = new RenriVel.Common.UI.Controls.ContextMenuStripEx(this.components);
             this.menuItem_Options_Search = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuItem_Options_Separator1 = new System.Windows.Forms.ToolStripSeparator();
@@ -356,7 +356,7 @@ namespace RenriVel.UI.Controls.RightSpine
         private RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid controlDataGrid;
         private RenriVel.UI.Controls.RightSpine.ControlToolbar controlToolbar;
         private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_ContextNoSelected_SelectAll;
-        private RenriVel.UI.Controls.RightSpine.ControlSidebarSearchTextBox controlSidebarSearch;
+        private RenriVel.UI.Controls.ControlSidebar.ControlSidebarSearchTextBox controlSidebarSearch;
         private RenriVel.Common.UI.Controls.ContextMenuStripEx contextMenuOptions;
         private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Options_IncomingAttachments;
         private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Options_OutgoingAttachments;
