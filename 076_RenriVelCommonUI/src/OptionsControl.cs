@@ -6,7 +6,6 @@ using RenriVel.Accounts;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using TextChangedEventArgs = RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox.TextChangedEventArgs;
 
 namespace RenriVel.Common.UI;
 

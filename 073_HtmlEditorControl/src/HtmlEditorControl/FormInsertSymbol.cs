@@ -5,7 +5,6 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Resources;
-using TextChangedEventArgs = RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox.TextChangedEventArgs;
 
 namespace HtmlEditorControl
 {
