@@ -4,7 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using RenriVel.Accounts;
 using RenriVel.Filters.UserRules;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using RenriVel.Utils.Text;
 
 namespace RenriVel.UI.Operations
@@ -272,7 +272,7 @@ namespace RenriVel.UI.Operations
 			{
 				return true;
 			}
-			else if (e is EmSyncException eme)
+			else if (e is DravaNorException eme)
 			{
 				return eme.ShowInOperationsLog;
 			}
