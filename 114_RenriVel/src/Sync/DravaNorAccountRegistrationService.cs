@@ -8,19 +8,21 @@ using RenriVel.Protocols.DravaNor;
 using RenriVel.Sync.Client.Generated;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.Sync.Crypto;
+using ProtectedSymmetricKeyWithHashDto = RenriVel.Sync.Crypto.ProtectedSymmetricKeyWithHashDto;
+using ProtectedAsymmetricKeyDto = RenriVel.Sync.Crypto.ProtectedAsymmetricKeyDto;
 using Microsoft.Kiota.Abstractions.Serialization;
 using Microsoft.Kiota.Http.HttpClientLibrary;
 using Microsoft.Extensions.Logging;
 
 namespace RenriVel.Sync;
 
-public sealed class DravaNorAccountRegistrationService
+public sealed class EmSyncAccountRegistrationService
 {
     private readonly IInteractionController interactionController;
     private readonly ILogger logger;
     private readonly string serverUrl;
 
-    public DravaNorAccountRegistrationService(IInteractionController interactionController, string serverUrl, ILogger logger)
+    public EmSyncAccountRegistrationService(IInteractionController interactionController, string serverUrl, ILogger logger)
     {
         this.interactionController = interactionController;
         this.serverUrl = serverUrl;
@@ -33,23 +35,23 @@ public sealed class DravaNorAccountRegistrationService
     /// The cast to ILogger? selects the other constructor; without it, this call would resolve back
     /// to this same overload.
     /// </summary>
-    public DravaNorAccountRegistrationService(IInteractionController interactionController, string serverUrl, ILogger<DravaNorAccountRegistrationService>? logger = null)
+    public EmSyncAccountRegistrationService(IInteractionController interactionController, string serverUrl, ILogger<EmSyncAccountRegistrationService>? logger = null)
         : this(interactionController, serverUrl, (ILogger?)logger)
     {
     }
 
-    public async Task<DravaNorAuthResult> LoginAsync(string email, Secret<char> password, CancellationToken cancellationToken)
+    public async Task<EmSyncAuthResult> LoginAsync(string email, Secret<char> password, CancellationToken cancellationToken)
     {
         if (string.IsNullOrWhiteSpace(email) || Sensitive.IsClear(password))
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.MissingCredentials);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.MissingCredentials);
         }
 
         // TryCreate can succeed and still produce the Invalid sentinel, so both conditions are
         // needed to reject a bad address.
         if (!MailAddress.TryCreate(email, out var address) || address.CompareAddress(MailAddress.Invalid) == 0)
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.InvalidEmail);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.InvalidEmail);
         }
 
         logger.LogInformation("dravaNor: Login started. Endpoint=authentication/authenticate");
@@ -77,43 +79,43 @@ public sealed class DravaNorAccountRegistrationService
             logger.Log(string.IsNullOrEmpty(response?.AccessToken) ? LogLevel.Warning : LogLevel.Information, "dravaNor: Login completed. TokenPresent={TokenPresent}", !string.IsNullOrEmpty(response?.AccessToken));
 
             return !string.IsNullOrEmpty(response?.AccessToken)
-                ? new DravaNorAuthResult(DravaNorAuthResultCode.Success)
-                : new DravaNorAuthResult(DravaNorAuthResultCode.ServerError, "Missing access token.");
+                ? new EmSyncAuthResult(EmSyncAuthResultCode.Success)
+                : new EmSyncAuthResult(EmSyncAuthResultCode.ServerError, "Missing access token.");
         }
         catch (OperationCanceledException) when (cancellationToken.IsCancellationRequested)
         {
             logger.LogInformation("dravaNor: Login cancelled.");
-            return new DravaNorAuthResult(DravaNorAuthResultCode.Cancelled);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.Cancelled);
         }
         catch (ProblemDetails ex) when (ex.ResponseStatusCode == 401)
         {
             logger.LogWarning("dravaNor: Login credentials rejected. Endpoint=authentication/authenticate HTTP=401");
-            return new DravaNorAuthResult(DravaNorAuthResultCode.InvalidCredentials, ex.Message, ex);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.InvalidCredentials, ex.Message, ex);
         }
         catch (Exception ex)
         {
             logger.LogError("dravaNor: Login failed. Endpoint=authentication/authenticate Error={Error}", DravaNorLog.FormatException(ex));
-            return new DravaNorAuthResult(DravaNorAuthResultCode.ServerError, ex.Message, ex);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.ServerError, ex.Message, ex);
         }
     }
 
-    public async Task<DravaNorAuthResult> RegisterAsync(string email, Secret<char> password, CancellationToken cancellationToken)
+    public async Task<EmSyncAuthResult> RegisterAsync(string email, Secret<char> password, CancellationToken cancellationToken)
     {
         if (string.IsNullOrWhiteSpace(email) || Sensitive.IsClear(password))
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.MissingCredentials);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.MissingCredentials);
         }
 
         if (!MailAddress.TryCreate(email, out var address) || address.CompareAddress(MailAddress.Invalid) == 0)
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.InvalidEmail);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.InvalidEmail);
         }
 
         // Strength is checked only when registering or changing a password, never at login, so
         // older weak passwords can still sign in.
         if (!IsPasswordStrong(password))
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.PasswordWeak);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.PasswordWeak);
         }
 
         logger.LogInformation("dravaNor: Registration started. Endpoint=authentication/register");
@@ -139,8 +141,8 @@ public sealed class DravaNorAccountRegistrationService
             // Success depends only on a user ID being present in the reply.
             logger.Log(response?.UserId == null ? LogLevel.Warning : LogLevel.Information, "dravaNor: Registration completed. UserIdPresent={UserIdPresent}", response?.UserId != null);
             return response?.UserId == null
-                ? new DravaNorAuthResult(DravaNorAuthResultCode.ServerError, "Missing user id.")
-                : new DravaNorAuthResult(DravaNorAuthResultCode.Success)
+                ? new EmSyncAuthResult(EmSyncAuthResultCode.ServerError, "Missing user id.")
+                : new EmSyncAuthResult(EmSyncAuthResultCode.Success)
                 {
                     ProtectedSymmetricKey = secrets.ProtectedSymmetricKey,
                     ProtectedAsymmetricKey = secrets.ProtectedAsymmetricKey
@@ -149,7 +151,7 @@ public sealed class DravaNorAccountRegistrationService
         catch (OperationCanceledException) when (cancellationToken.IsCancellationRequested)
         {
             logger.LogInformation("dravaNor: Registration cancelled.");
-            return new DravaNorAuthResult(DravaNorAuthResultCode.Cancelled);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.Cancelled);
         }
         catch (Exception ex)
         {
@@ -160,11 +162,11 @@ public sealed class DravaNorAccountRegistrationService
             var message = ex is ProblemDetails pd
                 ? GetProblemDetailsException(pd)
                 : ex.Message;
-            return new DravaNorAuthResult(DravaNorAuthResultCode.ServerError, message, ex);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.ServerError, message, ex);
         }
     }
 
-    public async Task<DravaNorAuthResult> ChangePasswordAsync(string email, Secret<char> newPassword, DravaNorAccount account)
+    public async Task<EmSyncAuthResult> ChangePasswordAsync(string email, Secret<char> newPassword, DravaNorAccount account)
     {
         try
         {
@@ -186,11 +188,11 @@ public sealed class DravaNorAccountRegistrationService
         }
         catch (AuthenticationAbortedException ex)
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.Cancelled, ex.Message, ex);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.Cancelled, ex.Message, ex);
         }
         catch (ProblemDetails ex) when (ex.ResponseStatusCode == 401)
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.InvalidCredentials, ex.Message, ex);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.InvalidCredentials, ex.Message, ex);
         }
     }
 
@@ -199,7 +201,7 @@ public sealed class DravaNorAccountRegistrationService
     /// going through the account. Any 401 rethrown by the core is not caught here and reaches the
     /// caller.
     /// </summary>
-    public async Task<DravaNorAuthResult> ChangePasswordAsync(string email, Secret<char> newPassword, Secret<char> oldPassword, ProtectedSymmetricKeyWithHashDto protectedSymmetricKey, ProtectedAsymmetricKeyDto protectedAsymmetricKey, GeneratedClient client, DravaNorAccountConfiguration accountConfiguration)
+    public async Task<EmSyncAuthResult> ChangePasswordAsync(string email, Secret<char> newPassword, Secret<char> oldPassword, ProtectedSymmetricKeyWithHashDto protectedSymmetricKey, ProtectedAsymmetricKeyDto protectedAsymmetricKey, GeneratedClient client, DravaNorAccountConfiguration accountConfiguration)
     {
         return await ChangePasswordCoreAsync(
             email,
@@ -215,21 +217,21 @@ public sealed class DravaNorAccountRegistrationService
             }).ConfigureAwait(false);
     }
 
-    private async Task<DravaNorAuthResult> ChangePasswordCoreAsync(string email, Secret<char> newPassword, Secret<char> oldPassword, ProtectedSymmetricKeyWithHashDto protectedSymmetricKey, ProtectedAsymmetricKeyDto protectedAsymmetricKey, GeneratedClient client, Func<Secret<char>, ProtectedSymmetricKeyWithHashDto, ProtectedAsymmetricKeyDto, Task> updateCredentialsAsync)
+    private async Task<EmSyncAuthResult> ChangePasswordCoreAsync(string email, Secret<char> newPassword, Secret<char> oldPassword, ProtectedSymmetricKeyWithHashDto protectedSymmetricKey, ProtectedAsymmetricKeyDto protectedAsymmetricKey, GeneratedClient client, Func<Secret<char>, ProtectedSymmetricKeyWithHashDto, ProtectedAsymmetricKeyDto, Task> updateCredentialsAsync)
     {
         if (string.IsNullOrWhiteSpace(email) || Sensitive.IsClear(newPassword) || Sensitive.IsClear(oldPassword))
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.MissingCredentials);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.MissingCredentials);
         }
 
         if (!MailAddress.TryCreate(email, out var address) || address.CompareAddress(MailAddress.Invalid) == 0)
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.InvalidEmail);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.InvalidEmail);
         }
 
         if (!IsPasswordStrong(newPassword))
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.PasswordWeak);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.PasswordWeak);
         }
 
         // Both keys are re-encrypted under the new password, so all four parts must be present; a
@@ -237,7 +239,7 @@ public sealed class DravaNorAccountRegistrationService
         if (string.IsNullOrEmpty(protectedSymmetricKey?.Value.EncryptedSymmetricKey) || string.IsNullOrEmpty(protectedSymmetricKey?.Hash) ||
             string.IsNullOrEmpty(protectedAsymmetricKey?.EncryptedAsymmetricKey) || string.IsNullOrEmpty(protectedAsymmetricKey?.PublicKey))
         {
-            return new DravaNorAuthResult(DravaNorAuthResultCode.InvalidCredentials);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.InvalidCredentials);
         }
 
         logger.LogInformation("dravaNor: Password change started. Endpoint=user/change-password");
@@ -266,7 +268,7 @@ public sealed class DravaNorAccountRegistrationService
             if (response?.UserId == null)
             {
                 logger.LogWarning("dravaNor: Password change response is missing the user ID.");
-                return new DravaNorAuthResult(DravaNorAuthResultCode.ServerError, "Missing user id.");
+                return new EmSyncAuthResult(EmSyncAuthResultCode.ServerError, "Missing user id.");
             }
 
             // Local credentials are updated only after the server has confirmed the change with a
@@ -278,7 +280,7 @@ public sealed class DravaNorAccountRegistrationService
                 passwordChangeSecrets.ProtectedAsymmetricKey).ConfigureAwait(false);
             logger.LogInformation("dravaNor: Password change completed; local credentials updated.");
 
-            return new DravaNorAuthResult(DravaNorAuthResultCode.Success);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.Success);
         }
         catch (ProblemDetails ex) when (ex.ResponseStatusCode == 401)
         {
@@ -291,7 +293,7 @@ public sealed class DravaNorAccountRegistrationService
             var message = ex is ProblemDetails pd
                 ? GetProblemDetailsException(pd)
                 : ex.Message;
-            return new DravaNorAuthResult(DravaNorAuthResultCode.ServerError, message, ex);
+            return new EmSyncAuthResult(EmSyncAuthResultCode.ServerError, message, ex);
         }
     }
 

@@ -8,7 +8,7 @@ namespace RenriVel.Sync;
 /// <summary>
 /// Orchestrates bi-directional sync via DravaNor.
 /// </summary>
-public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPullChanges, IDravaNorPushChanges, IDravaNorPrepareChanges, IDisposable
+public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChanges, IEmSyncPushChanges, IEmSyncPrepareChanges, IDisposable
 {
     /// <summary>
     /// Record struct equality is by value over both fields, so the same entity id under two entity
@@ -24,8 +24,8 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
     /// <summary>
     /// BlocksGlobalCursor marks a conflict that holds back the shared sync cursor.
     /// </summary>
-    private sealed record DravaNorConflictRecord(
-        DravaNorConflictInfo? Info,
+    private sealed record EmSyncConflictRecord(
+        EmSyncConflictInfo? Info,
         string ServerPayloadXml,
         bool IsServerDeleted,
         SyncOperation LocalOperation,
@@ -41,7 +41,7 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
     /// </summary>
     private sealed record SupportedFormatMetadataRetry(
         DravaNorDecryptedChangedItem Item,
-        DravaNorUnsupportedEntityItem UnsupportedItem);
+        EmSyncUnsupportedEntityItem UnsupportedItem);
 
     private sealed partial record AccountServerChange
     {

@@ -20,7 +20,7 @@ namespace RenriVel.Sync
     /// <summary>
     /// Synchronizes dravaNor server entities with the local application state.
     /// </summary>
-    public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPullChanges, IDravaNorPushChanges, IDravaNorPrepareChanges, System.IDisposable
+    public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChanges, IEmSyncPushChanges, IEmSyncPrepareChanges, System.IDisposable
     {
         /// <summary>
         /// Categories used to sort incoming account changes; each change falls into exactly one

@@ -11,9 +11,9 @@ namespace RenriVel.Sync;
 /// <summary>
 /// Provides functionality for DravaNor synchronizer
 /// </summary>
-public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPullChanges, IDravaNorPushChanges, IDravaNorPrepareChanges, IDisposable
+public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChanges, IEmSyncPushChanges, IEmSyncPrepareChanges, IDisposable
 {
-    public void HandleInvalidEntityIncident(DravaNorInvalidEntityIncident incident, bool notify = true)
+    public void HandleInvalidEntityIncident(EmSyncInvalidEntityIncident incident, bool notify = true)
     {
         var syncAccount = SyncAccountConfiguration;
         // Without a sync account configuration nothing is stored and no event is raised.
@@ -31,10 +31,10 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
             // with a missing version counted as 0. All items without an id fall into one group and
             // collapse to a single entry. For example, existing {A v3} plus incoming {A v5, B v2}
             // gives {A v5, B v2}.
-            var items = (existing?.Items ?? Array.Empty<DravaNorInvalidEntityItem>()).Concat(incident.Items).GroupBy(item => item.EntityId).Select(group => group.OrderByDescending(item => item.ServerVersion ?? 0).First()).ToList();
-            merged = new DravaNorInvalidEntityIncident(incident.EntityType,
+            var items = (existing?.Items ?? Array.Empty<EmSyncInvalidEntityItem>()).Concat(incident.Items).GroupBy(item => item.EntityId).Select(group => group.OrderByDescending(item => item.ServerVersion ?? 0).First()).ToList();
+            merged = new EmSyncInvalidEntityIncident(incident.EntityType,
                 Math.Min(existing?.RetryVersion ?? incident.RetryVersion, incident.RetryVersion), items);
-            var updated = new List<DravaNorInvalidEntityIncident>();
+            var updated = new List<EmSyncInvalidEntityIncident>();
             updated.AddRange(current.Where(candidate => candidate.EntityType != incident.EntityType));
             updated.Add(merged);
             return updated;
@@ -46,7 +46,7 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
         
         // The event fires whenever notify is set, even if the merge changed nothing.
         if (notify)
-            InvalidEntityIncidentQueued?.Invoke(this, new DravaNorInvalidEntityIncidentEventArgs(merged));
+            InvalidEntityIncidentQueued?.Invoke(this, new EmSyncInvalidEntityIncidentEventArgs(merged));
     }
 
     private void ClearRecoveredEntityState(EntityType entityType, Guid? entityId, long serverVersion)
@@ -61,7 +61,7 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
             // The counter is reset inside the callback so it counts only the list that this
             // callback returns.
             recoveredCount = 0;
-            var updated = new List<DravaNorInvalidEntityIncident>();
+            var updated = new List<EmSyncInvalidEntityIncident>();
             foreach (var incident in current)
             {
                 if (incident.EntityType != entityType)
@@ -94,13 +94,13 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
             account.PendingInvalidSettingsIncident = null;
     }
 
-    public DravaNorInvalidEntityRepairPlan BuildInvalidEntityRepairPlan(EntityType entityType)
+    public EmSyncInvalidEntityRepairPlan BuildInvalidEntityRepairPlan(EntityType entityType)
     {
         var incident = GetPendingInvalidEntityIncidents().FirstOrDefault(candidate => candidate.EntityType == entityType);
         // Any item without an id or a server version makes the whole section unrepairable. The
         // result is an empty plan with zero deletes and CanRepair false.
         if (incident == null || incident.Items.Any(item => !item.EntityId.HasValue || !item.ServerVersion.HasValue))
-            return new DravaNorInvalidEntityRepairPlan(entityType, Array.Empty<SyncOperation>(), 0, false);
+            return new EmSyncInvalidEntityRepairPlan(entityType, Array.Empty<SyncOperation>(), 0, false);
 
         var operations = new List<SyncOperation>();
         try
@@ -111,11 +111,11 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
         catch (Exception ex) when (ex is InvalidOperationException or NotSupportedException or FormatException)
         {
             wp.LogWarning("dravaNor: Cannot build dravaNor repair operations for {EntityType} Error={Error}", entityType, DravaNorLog.FormatException(ex));
-            return new DravaNorInvalidEntityRepairPlan(entityType, Array.Empty<SyncOperation>(), 0, false);
+            return new EmSyncInvalidEntityRepairPlan(entityType, Array.Empty<SyncOperation>(), 0, false);
         }
 
         // DeleteCount lets callers require confirmation before entities are removed on the server.
-        return new DravaNorInvalidEntityRepairPlan(entityType, operations, operations.Count(operation => operation.Operation == Client.Generated.Models.Operation.Delete), true);
+        return new EmSyncInvalidEntityRepairPlan(entityType, operations, operations.Count(operation => operation.Operation == Client.Generated.Models.Operation.Delete), true);
     }
 
     private SyncOperation BuildRepairOperation(EntityType entityType, Guid id, long serverVersion)
@@ -155,14 +155,14 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
         return new SyncOperation(id, string.Empty, serverVersion, Client.Generated.Models.Operation.Delete, entityType);
     }
 
-    public void ResolveInvalidEntityIncident(EntityType entityType, DravaNorInvalidEntityResolution resolution, bool confirmDeletes = false)
+    public void ResolveInvalidEntityIncident(EntityType entityType, EmSyncInvalidEntityResolution resolution, bool confirmDeletes = false)
     {
         var syncAccount = SyncAccountConfiguration;
         if (syncAccount == null) return;
         wp.LogInformation("dravaNor: Quarantine resolution requested. Entity={Entity} Resolution={Resolution}", entityType, resolution);
 
         // Disabling drops the incident without repairing anything.
-        if (resolution == DravaNorInvalidEntityResolution.disable)
+        if (resolution == EmSyncInvalidEntityResolution.disable)
         {
             SyncAccount?.DisableEntitySynchronization(entityType);
             syncAccount.UpdatePendingInvalidEntityIncidents(current => current.Where(incident => incident.EntityType != entityType).ToList());
@@ -276,7 +276,7 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
         return new IncomingItemSelection(selectedItems, formatRetries);
     }
 
-    private DravaNorInvalidEntityItem GetInvalidEntityRetry(EntityType entityType, DravaNorDecryptedChangedItem item)
+    private EmSyncInvalidEntityItem GetInvalidEntityRetry(EntityType entityType, DravaNorDecryptedChangedItem item)
     {
         // Items without an id or a version never match a quarantine or format retry entry.
         if (item.Id is not { } entityId || item.Version is not { } serverVersion) return null;
@@ -289,7 +289,7 @@ public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPull
             .FirstOrDefault(invalid => invalid.EntityId == entityId && invalid.ServerVersion == serverVersion);
     }
 
-    private DravaNorUnsupportedEntityItem GetSupportedFormatRetry(EntityType entityType, DravaNorDecryptedChangedItem item)
+    private EmSyncUnsupportedEntityItem GetSupportedFormatRetry(EntityType entityType, DravaNorDecryptedChangedItem item)
     {
         if (item.Id is not { } entityId || item.Version is not { } serverVersion) return null;
         var accountConfiguration = SyncAccountConfiguration;

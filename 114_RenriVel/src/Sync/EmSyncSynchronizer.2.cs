@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Xml;
 using RenriVel.Accounts;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using RenriVel.Storage.Data;
 using RenriVel.Sync.Client.Generated.Models;
 using Microsoft.Extensions.Logging;
@@ -212,7 +212,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         // An eM Sync account is refused here as well as at queue time, because the payload is
         // parsed again when the decision is accepted.
-        if (importedAccount is EmSyncAccountConfiguration)
+        if (importedAccount is DravaNorAccountConfiguration)
             throw new InvalidOperationException($"Pending import decision {decision.RequestId} tries to import an eM Sync account.");
 
         ImportAccountFromServer(importedAccount, decision.Version, "pending decision");
@@ -246,7 +246,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     /// </summary>
     private bool QueueImportAccountFromServerDecision(IAccountConfiguration configuration, long version, string payloadXml)
     {
-        if (configuration is EmSyncAccountConfiguration)
+        if (configuration is DravaNorAccountConfiguration)
         {
             wp.LogWarning("eM Sync: Tried to import eM Sync account from server");
             return false;
@@ -343,7 +343,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     /// </summary>
     private bool QueueDeleteAccountFromServerDecision(IAccount existingAccount, long version)
     {
-        if (existingAccount.Configuration is EmSyncAccountConfiguration)
+        if (existingAccount.Configuration is DravaNorAccountConfiguration)
         {
             wp.LogWarning("eM Sync: Tried to delete eM Sync account from server");
             return false;
@@ -551,7 +551,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     private bool ShouldIgnoreServerAccountImport(IAccountConfiguration importedAccount)
     {
         // If the server sends an eM Sync account or the current eM Sync account's UID, the import is ignored.
-        return importedAccount is EmSyncAccountConfiguration || IsCurrentSyncAccountId(importedAccount.ConfigurationUID);
+        return importedAccount is DravaNorAccountConfiguration || IsCurrentSyncAccountId(importedAccount.ConfigurationUID);
     }
 
     private IAccountConfiguration? LoadAccountConfiguration(string xml)
@@ -654,7 +654,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         }
     }
 
-    private IEmSyncSynchronizer.CollectedAccountImport? CreateServerAccountImport(EmSyncDecryptedChangedItem item)
+    private IEmSyncSynchronizer.CollectedAccountImport? CreateServerAccountImport(DravaNorDecryptedChangedItem item)
     {
         if (string.IsNullOrWhiteSpace(item.DecryptedValue))
             return null;
@@ -681,7 +681,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
     private void ImportAccountFromServer(IAccountConfiguration importedAccount, long version, string source)
     {
-        if (importedAccount is EmSyncAccountConfiguration)
+        if (importedAccount is DravaNorAccountConfiguration)
             throw new InvalidOperationException($"Cannot import an eM Sync account from {source}.");
 
         // Collisions are resolved before the lookup by UID. Only subaccount UIDs change, so the

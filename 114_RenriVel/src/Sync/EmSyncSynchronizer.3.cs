@@ -5,7 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using RenriVel.Accounts;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using RenriVel.Settings.Schema;
 using RenriVel.Sync.Client.Generated.Models;
 using Microsoft.Extensions.Logging;
@@ -25,7 +25,7 @@ namespace RenriVel.Sync
         {
             // Without an eM Sync sync account there is no list to update, and that counts as
             // success.
-            if (AccountManager.SyncAccount?.Configuration is not EmSyncAccountConfiguration config)
+            if (AccountManager.SyncAccount?.Configuration is not DravaNorAccountConfiguration config)
             {
                 return true;
             }
@@ -61,7 +61,7 @@ namespace RenriVel.Sync
         /// <param name="acc">The account.</param>
         private void RemoveAccountFromSyncList(IAccountConfiguration acc)
         {
-            if (AccountManager.SyncAccount?.Configuration is not EmSyncAccountConfiguration config)
+            if (AccountManager.SyncAccount?.Configuration is not DravaNorAccountConfiguration config)
             {
                 return;
             }
@@ -83,7 +83,7 @@ namespace RenriVel.Sync
         /// </summary>
         public bool ShouldDeleteAccountFromServer(IAccountConfiguration configuration)
         {
-            if (configuration is EmSyncAccountConfiguration)
+            if (configuration is DravaNorAccountConfiguration)
                 return false;
 
             if (HasPendingDeleteFromServerDecision(configuration))

@@ -1,7 +1,7 @@
 using RenriVel.Accounts;
 using RenriVel.Collections;
 using RenriVel.Contact;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
@@ -164,7 +164,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         // A payload describing an eM Sync account is rejected rather than imported as an ordinary
         // account.
-        if (serverConfiguration is EmSyncAccountConfiguration)
+        if (serverConfiguration is DravaNorAccountConfiguration)
         {
             throw new InvalidOperationException($"eM Sync account conflict {conflict.Info.RequestId} tries to import an eM Sync account.");
         }
@@ -319,7 +319,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     {
         // Uses the decrypted value when it is present and not blank; otherwise returns the raw
         // base64 payload.
-        return serverItem is EmSyncDecryptedChangedItem decryptedChangedItem && !string.IsNullOrWhiteSpace(decryptedChangedItem.DecryptedValue)
+        return serverItem is DravaNorDecryptedChangedItem decryptedChangedItem && !string.IsNullOrWhiteSpace(decryptedChangedItem.DecryptedValue)
             ? decryptedChangedItem.DecryptedValue
             : serverItem?.PayloadBase64;
     }

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using RenriVel.Accounts;
 using RenriVel.Collections;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Snippet;
@@ -76,8 +76,8 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
     private IEmSyncAccount? SyncAccount => AccountManager.SyncAccount;
 
-    private EmSyncAccountConfiguration? SyncAccountConfiguration =>
-        ((IAccount?)SyncAccount)?.Configuration as EmSyncAccountConfiguration;
+    private DravaNorAccountConfiguration? SyncAccountConfiguration =>
+        ((IAccount?)SyncAccount)?.Configuration as DravaNorAccountConfiguration;
 
     public event EventHandler<EmSyncPendingAccountDecisionInfoEventArgs>? PendingAccountDecisionQueued;
     public event EventHandler<EmSyncConflictInfoEventArgs>? EmSyncConflictQueued;
@@ -416,7 +416,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     // Removing the sync account itself clears the server bindings of the synced
                     // accounts and local entities; removing any other account accepts a pending
                     // server delete for it and drops it from the sync list.
-                    if (account.Configuration is EmSyncAccountConfiguration syncConfiguration)
+                    if (account.Configuration is DravaNorAccountConfiguration syncConfiguration)
                     {
                         ResetEmSyncEntityBindings(syncConfiguration.AccountsToSync);
                     }
@@ -427,7 +427,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     }
                 }
 
-                if (e.OldItems.Any(item => item.Configuration is EmSyncAccountConfiguration))
+                if (e.OldItems.Any(item => item.Configuration is DravaNorAccountConfiguration))
                 {
                     ResetPendingAccountDecisionStateOnLogout();
                 }
@@ -459,7 +459,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
     private bool ShouldResetConfirmationEmailMonitoring(IAccountConfiguration itemConfiguration)
     {
-        return itemConfiguration is EmSyncAccountConfiguration;
+        return itemConfiguration is DravaNorAccountConfiguration;
     }
 
     private void TemplatesOnCollectionChanged(object? sender, NotifyCollectionChangedEventArgs<Template> e)
@@ -606,7 +606,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         return document;
     }
 
-    private T? LoadEntity<T>(EmSyncDecryptedChangedItem changedItem, Func<XmlDocument, VersionId?, T> importFunc) where T : class
+    private T? LoadEntity<T>(DravaNorDecryptedChangedItem changedItem, Func<XmlDocument, VersionId?, T> importFunc) where T : class
     {
         // An item with no deleted flag is treated as deleted, and both deleted and unparsable
         // payloads yield null.

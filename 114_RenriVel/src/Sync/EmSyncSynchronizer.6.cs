@@ -11,7 +11,7 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Snippet.Data;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.VObject;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using SignatureType = RenriVel.Security.Certificates.SignatureType;
 using Timer = RenriVel.Commands.Timer;
 
@@ -153,7 +153,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     private bool IsEligibleAccountForUpload(IAccountConfiguration configuration)
     {
         // The sync coordinator store is not a user mailbox. Never serialize or certify it as one.
-        if (configuration is EmSyncAccountConfiguration)
+        if (configuration is DravaNorAccountConfiguration)
             return false;
         // The modified check here also applies to the unsynchronized path of CollectOperations, so
         // unmodified accounts never upload.
@@ -186,7 +186,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
     public async Task EnsurePayloadFormatBackfillAsync(CancellationToken cancellationToken = default)
     {
-        EmSyncAccountConfiguration? configuration = SyncAccountConfiguration;
+        DravaNorAccountConfiguration? configuration = SyncAccountConfiguration;
         IEmSyncAccount? account = SyncAccount;
         if (configuration == null || account == null)
             return;
@@ -232,7 +232,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     {
         // The cast assumes the account returns decrypted items. Deleted items have no payload and
         // are skipped.
-        foreach (EmSyncDecryptedChangedItem item in items.Cast<EmSyncDecryptedChangedItem>()
+        foreach (DravaNorDecryptedChangedItem item in items.Cast<DravaNorDecryptedChangedItem>()
             .Where(item => item.IsDeleted != true))
         {
             // A missing payload is treated as empty text, so it is reported as malformed rather
@@ -350,7 +350,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         or EntityType.QuickText
         or EntityType.Template;
 
-    private static bool IsEntityTypeEnabled(EmSyncAccountConfiguration configuration, EntityType entityType) => entityType switch
+    private static bool IsEntityTypeEnabled(DravaNorAccountConfiguration configuration, EntityType entityType) => entityType switch
     {
         EntityType.ApplicationSettings => configuration.SyncSettings,
         EntityType.EmailAccount => configuration.SyncAccounts,

@@ -10,7 +10,7 @@ using System.Linq;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 
 namespace RenriVel.Sync
 {
@@ -22,7 +22,7 @@ namespace RenriVel.Sync
     /// changed on the client, the server data is used as is. Otherwise nothing is overwritten and a
     /// conflict is queued for the user to decide.
     /// </summary>
-    private EmSyncSettingsUpdateResult ApplySettingsCatchUp(List<EmSyncDecryptedChangedItem> items)
+    private EmSyncSettingsUpdateResult ApplySettingsCatchUp(List<DravaNorDecryptedChangedItem> items)
     {
       var settingsUpdateResult = ValidateSettings(items);
 
@@ -68,9 +68,9 @@ namespace RenriVel.Sync
     /// Deleted items are skipped because they have no payload. Checking stops at the first bad
     /// item, so only one incident is ever reported, even when several items are invalid.
     /// </summary>
-    private EmSyncSettingsUpdateResult ValidateSettings(List<EmSyncDecryptedChangedItem> items)
+    private EmSyncSettingsUpdateResult ValidateSettings(List<DravaNorDecryptedChangedItem> items)
     {
-      foreach (EmSyncDecryptedChangedItem item in items.Where(item => item.IsDeleted != true))
+      foreach (DravaNorDecryptedChangedItem item in items.Where(item => item.IsDeleted != true))
       {
         try
         {
@@ -94,11 +94,11 @@ namespace RenriVel.Sync
     /// Only local accounts flagged as modified on the client become conflicts. New accounts and
     /// untouched ones go to UpdateAccountsCore in their original order.
     /// </summary>
-    private void ApplyAccountCatchUp(List<EmSyncDecryptedChangedItem> items)
+    private void ApplyAccountCatchUp(List<DravaNorDecryptedChangedItem> items)
     {
-      var safeItems = new List<EmSyncDecryptedChangedItem>();
+      var safeItems = new List<DravaNorDecryptedChangedItem>();
 
-      foreach (EmSyncDecryptedChangedItem item in items)
+      foreach (DravaNorDecryptedChangedItem item in items)
       {
         var existingAccount = item.Id != null
           ? AccountManager.GetAccountById(((Guid)item.Id).ToString("D"))
@@ -125,14 +125,14 @@ namespace RenriVel.Sync
     /// into conflicted copies.
     /// </summary>
     private void ApplyContentCatchUp<TEntity>(
-      List<EmSyncDecryptedChangedItem> items,
+      List<DravaNorDecryptedChangedItem> items,
       Func<Guid, TEntity?> getLocalEntity,
-      Action<List<EmSyncDecryptedChangedItem>> applyChanges)
+      Action<List<DravaNorDecryptedChangedItem>> applyChanges)
       where TEntity : class, IEmSyncEntity
     {
-      var safeItems = new List<EmSyncDecryptedChangedItem>();
+      var safeItems = new List<DravaNorDecryptedChangedItem>();
 
-      foreach (EmSyncDecryptedChangedItem item in items)
+      foreach (DravaNorDecryptedChangedItem item in items)
       {
         // An item without an id is looked up as an empty Guid and is normally not found, so it is
         // passed on unchanged.
@@ -196,7 +196,7 @@ namespace RenriVel.Sync
       UpdateTemplatesCore(SelectNewerIncomingItems(EntityType.Template, items));
     }
 
-    private void UpdateTemplatesCore(List<EmSyncDecryptedChangedItem> items)
+    private void UpdateTemplatesCore(List<DravaNorDecryptedChangedItem> items)
     {
       UpdateEntities(
         EntityType.Template,
@@ -241,7 +241,7 @@ namespace RenriVel.Sync
       UpdateQuickTextsCore(SelectNewerIncomingItems(EntityType.QuickText, items));
     }
 
-    private void UpdateQuickTextsCore(List<EmSyncDecryptedChangedItem> items)
+    private void UpdateQuickTextsCore(List<DravaNorDecryptedChangedItem> items)
     {
       UpdateEntities(
         EntityType.QuickText,
@@ -258,7 +258,7 @@ namespace RenriVel.Sync
       UpdateSignaturesCore(SelectNewerIncomingItems(EntityType.Signature, items));
     }
 
-    private void UpdateSignaturesCore(List<EmSyncDecryptedChangedItem> items)
+    private void UpdateSignaturesCore(List<DravaNorDecryptedChangedItem> items)
     {
       UpdateEntities(
         EntityType.Signature,
@@ -292,7 +292,7 @@ namespace RenriVel.Sync
 
     private void UpdateEntities<TEntity, UEntityRepository>(
       EntityType entityType,
-      List<EmSyncDecryptedChangedItem> changesFromServer,
+      List<DravaNorDecryptedChangedItem> changesFromServer,
       UEntityRepository localRepository,
       Func<XmlDocument, VersionId?, TEntity?> importFunc,
       Action<TEntity?, TEntity, VersionId?> updateLocalEntity)
@@ -301,7 +301,7 @@ namespace RenriVel.Sync
     {
       // Items are first validated and imported, and only then applied. A bad item therefore never
       // stops the valid ones in the same batch. Deletions are stored with a null value.
-      var entitiesToAdd = new List<(EmSyncDecryptedChangedItem Item, TEntity? Value)>();
+      var entitiesToAdd = new List<(DravaNorDecryptedChangedItem Item, TEntity? Value)>();
       var invalidEntityItems = new List<EmSyncInvalidEntityItem>();
       var unsupportedEntityItems = new List<EmSyncUnsupportedEntityItem>();
 

@@ -10,7 +10,7 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Authentication;
 using RenriVel.HtmlConversion;
 using RenriVel.Settings;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
@@ -30,7 +30,7 @@ namespace RenriVel.Sync
         /// is loaded when the result is true.
         /// </summary>
         private bool TryValidatePayload(
-            EmSyncDecryptedChangedItem item,
+            DravaNorDecryptedChangedItem item,
             EntityType entityType,
             out XmlDocument? document,
             out EmSyncInvalidEntityItem? invalidItem,

@@ -2,7 +2,7 @@ namespace RenriVel.Sync;
 
 using System.Xml;
 using System.Xml.Linq;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.Settings;
@@ -310,7 +310,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
 	public void CreateOnServer(Accounts.IAccountConfiguration account)
 	{
-		if (account is EmSyncAccountConfiguration)
+		if (account is DravaNorAccountConfiguration)
 		{
 			this.wp.LogWarning("Cloud Sync: Tried to create Cloud Sync Account on server");
 			return;
@@ -333,7 +333,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
 	public void UpdateOnServer(Accounts.IAccountConfiguration account)
 	{
-		if (account is EmSyncAccountConfiguration)
+		if (account is DravaNorAccountConfiguration)
 		{
 			this.wp.LogWarning("Cloud Sync: Tried to update Cloud Sync Account on server");
 			return;
@@ -373,7 +373,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
 	public void DeleteOnServer(Accounts.IAccountConfiguration account)
 	{
-		if (account is EmSyncAccountConfiguration)
+		if (account is DravaNorAccountConfiguration)
 		{
 			this.wp.LogWarning("Cloud Sync: Tried to delete Cloud Sync Account on server");
 			return;
@@ -508,7 +508,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 	private sealed record SettingsDifference(string Key, string LocalValue, string ServerValue);
 
 	private sealed partial record AccountServerChange(
-		EmSyncDecryptedChangedItem ServerItem,
+		DravaNorDecryptedChangedItem ServerItem,
 		string AccountId,
 		Accounts.IAccountConfiguration Account,
 		long Version,

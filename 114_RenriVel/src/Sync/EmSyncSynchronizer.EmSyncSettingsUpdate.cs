@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using RenriVel.Accounts;
 using RenriVel.Mail;
 using RenriVel.Settings;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Sync.Client.Generated.Models;
@@ -22,7 +22,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		try
 		{
 			var syncAccount = SyncAccount;
-			if (syncAccount is not { Configuration: EmSyncAccountConfiguration emSyncConfiguration })
+			if (syncAccount is not { Configuration: DravaNorAccountConfiguration emSyncConfiguration })
 			{
 				return;
 			}
@@ -85,7 +85,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 	private void CheckOnReceivedMessage(object sender, ItemWithAccountEventArgs<MailItem> newMails)
 	{
 		var syncAccount = SyncAccount;
-		if (syncAccount is not { Configuration: EmSyncAccountConfiguration emSyncConfiguration })
+		if (syncAccount is not { Configuration: DravaNorAccountConfiguration emSyncConfiguration })
 		{
 			return;
 		}
@@ -156,9 +156,9 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		return UpdateSettingsCore(SelectNewerIncomingItems(EntityType.Settings, items), restoreSettingsDuringInitialSetup);
 	}
 
-	private EmSyncSettingsUpdateResult UpdateSettingsCore(List<EmSyncDecryptedChangedItem> typedItems, bool restoreSettingsDuringInitialSetup)
+	private EmSyncSettingsUpdateResult UpdateSettingsCore(List<DravaNorDecryptedChangedItem> typedItems, bool restoreSettingsDuringInitialSetup)
 	{
-		var importedItems = new List<(EmSyncDecryptedChangedItem Item, Dictionary<string, object> Payload)>();
+		var importedItems = new List<(DravaNorDecryptedChangedItem Item, Dictionary<string, object> Payload)>();
 		// Non-deleted items are validated first. An unsupported item is recorded and skipped, but
 		// one invalid item aborts the whole update with a fatal result before any setting is
 		// applied.

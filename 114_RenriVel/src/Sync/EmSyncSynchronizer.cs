@@ -3,7 +3,7 @@ using RenriVel.Accounts;
 using RenriVel.Protocols.AirSync;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Snippet;
-using RenriVel.Protocols.EmSync;
+using RenriVel.Protocols.DravaNor;
 using RenriVel.Protocols.EmSync.Data;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Storage.Data;
@@ -66,7 +66,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     /// accounts, which bypasses both the SyncAccounts switch and client-side conflict detection.
     /// </summary>
     private EmSyncIncomingChangeDisposition UpdateAccountsCore(
-        List<EmSyncDecryptedChangedItem> newestItems,
+        List<DravaNorDecryptedChangedItem> newestItems,
         bool allowDisabled)
     {
         // With no sync account there is nowhere to record decisions. The batch is still reported
@@ -114,7 +114,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     // account itself. Importing a sync account from the server would let a remote
                     // payload replace the local sync configuration.
                     if (importedAccounts.Count != 1 ||
-                        importedAccounts[0] is EmSyncAccountConfiguration)
+                        importedAccounts[0] is DravaNorAccountConfiguration)
                     {
                         m_logger.LogWarning(
                             "eM Sync: Quarantine. Entity=Account Id={Id} Version={Version} Scope=item Reason={Reason}",
@@ -450,7 +450,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 : new EmSyncServiceCallbacks(
                     m_interactionController.Value.RequestPairingAuthorizationAsync,
                     m_interactionController.Value.ConfirmServerAsync);
-            syncAccount = new EmSyncAccountConfiguration(
+            syncAccount = new DravaNorAccountConfiguration(
                 m_interactionController.Value?.ClientPlatform,
                 callbacks: externalCallbacks);
         }
@@ -546,7 +546,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         CancellationToken cancellationToken = default)
     {
         ArgumentNullException.ThrowIfNull(account);
-        var syncAccount = account.Configuration as EmSyncAccountConfiguration
+        var syncAccount = account.Configuration as DravaNorAccountConfiguration
             ?? throw new InvalidOperationException("Account is not an eM Sync account.");
         var envelopes = await syncAccount.GetItemsAsync(
             cancellationToken,
