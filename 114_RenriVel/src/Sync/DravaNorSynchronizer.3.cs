@@ -12,8 +12,6 @@ using RenriVel.Utils.Buffers;
 using Microsoft.Extensions.Logging;
 using Microsoft.Kiota.Abstractions.Authentication;
 using Microsoft.Kiota.Http.HttpClientLibrary;
-using ChangedItem = RenriVel.Protocols.DravaNor.Client.Generated.Models.ChangedItem;
-using Param = RenriVel.Settings.Client.Generated.Models.Param;
 
 namespace RenriVel.Sync
 {

@@ -12,8 +12,6 @@ using RenriVel.Storage.Snippet.Data;
 using RenriVel.Sync.Client.Generated.Models;
 using RenriVel.VObject;
 using RenriVel.Protocols.DravaNor;
-using SignatureType = RenriVel.Security.Certificates.SignatureType;
-using Timer = RenriVel.Commands.Timer;
 
 namespace RenriVel.Sync;
 

@@ -4,7 +4,6 @@ using RenriVel.Protocols.AirSync;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Protocols.DravaNor;
-using RenriVel.Protocols.EmSync.Data;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Storage.Data;
 using RenriVel.Sync.Client;
