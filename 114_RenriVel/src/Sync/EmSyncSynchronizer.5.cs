@@ -287,7 +287,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     /// Each collected import is either imported or recorded as declined, then removed from the
     /// collection; afterwards the mode is always set back to Immediate.
     /// </summary>
-    public void ImportCollectedAccounts(IReadOnlySet<string> selectedAccountIds)
+    public void ImportCollectedAccounts(ISet<string> selectedAccountIds)
     {
         foreach (var accountImport in GetCollectedAccountImports())
         {
@@ -298,7 +298,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         currentImportMode = IEmSyncSynchronizer.AccountImportMode.Immediate;
     }
 
-    public void ApplyAccountImportSelections(IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport> accountImports, IReadOnlySet<string> selectedAccountIds)
+    public void ApplyAccountImportSelections(IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport> accountImports, ISet<string> selectedAccountIds)
     {
         foreach (var accountImport in accountImports)
         {
@@ -311,7 +311,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     /// decision for that version, so the user is not asked about it again until the server version
     /// changes.
     /// </summary>
-    private void ApplyAccountImportSelection(IEmSyncSynchronizer.CollectedAccountImport accountImport, IReadOnlySet<string> selectedAccountIds)
+    private void ApplyAccountImportSelection(IEmSyncSynchronizer.CollectedAccountImport accountImport, ISet<string> selectedAccountIds)
     {
         if (selectedAccountIds.Contains(accountImport.Account.ConfigurationUID))
         {

@@ -481,7 +481,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 	/// Setting names compared by exact ordinal match. These hold startup secrets and proxy
 	/// credentials.
 	/// </summary>
-	private static readonly IReadOnlySet<string> RedactedSettingKeys = new HashSet<string>(StringComparer.Ordinal)
+	private static readonly ISet<string> RedactedSettingKeys = new HashSet<string>(StringComparer.Ordinal)
 	{
 		nameof(Settings.StartupPasswordHash),
 		nameof(Settings.StartupPinHash),

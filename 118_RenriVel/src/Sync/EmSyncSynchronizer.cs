@@ -23,7 +23,7 @@ public interface IEmSyncSynchronizer : IEmSyncPullChanges, IEmSyncPushChanges, I
     Task ResolveConflictAsync(Guid requestId, EmSyncConflictResolution resolution, CancellationToken cancellationToken = default);
     void SetAccountImportMode(AccountImportMode mode);
     IReadOnlyList<CollectedAccountImport> GetCollectedAccountImports();
-    void ImportCollectedAccounts(IReadOnlySet<string> selectedAccountIds);
+    void ImportCollectedAccounts(ISet<string> selectedAccountIds);
     Task<IReadOnlyList<CollectedAccountImport>> GetServerAccountsAsync(CancellationToken cancellationToken = default);
     void ImportServerAccount(CollectedAccountImport accountImport);
     bool HasPendingDeleteFromServerDecision(IAccountConfiguration configuration);
@@ -84,7 +84,7 @@ public interface IEmSyncSynchronizer : IEmSyncPullChanges, IEmSyncPushChanges, I
 
     void ApplyAccountImportSelections(
         IReadOnlyList<CollectedAccountImport> accountImports,
-        IReadOnlySet<string> selectedAccountIds);
+        ISet<string> selectedAccountIds);
 
     Task<IReadOnlyList<CollectedAccountImport>> GetServerAccountsAsync(
         IEmSyncAccount syncAccount,

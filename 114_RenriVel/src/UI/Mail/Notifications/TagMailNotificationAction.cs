@@ -17,12 +17,12 @@ namespace RenriVel.UI.Mail.Notifications;
 /// </summary>
 public class TagMailNotificationAction : MailNotificationAction
 {
-	public TagMailNotificationAction(IReadOnlySet<CategoryItem> categoryItems)
+	public TagMailNotificationAction(ISet<CategoryItem> categoryItems)
 	{
 		CategoryItems = categoryItems;
 	}
 
-	public IReadOnlySet<CategoryItem> CategoryItems { get; }
+	public ISet<CategoryItem> CategoryItems { get; }
 
 	public override string Name => "Tag";
 
