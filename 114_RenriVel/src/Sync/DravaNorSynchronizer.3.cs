@@ -12,15 +12,13 @@ using RenriVel.Utils.Buffers;
 using Microsoft.Extensions.Logging;
 using Microsoft.Kiota.Abstractions.Authentication;
 using Microsoft.Kiota.Http.HttpClientLibrary;
-using ChangedItem = RenriVel.Protocols.DravaNor.Client.Generated.Models.ChangedItem;
-using Param = RenriVel.Settings.Client.Generated.Models.Param;
 
 namespace RenriVel.Sync
 {
     /// <summary>
     /// Synchronizes dravaNor server entities with the local application state.
     /// </summary>
-    public partial class DravaNorSynchronizer : IDravaNorSynchronizer, IDravaNorPullChanges, IDravaNorPushChanges, IDravaNorPrepareChanges, System.IDisposable
+    public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChanges, IEmSyncPushChanges, IEmSyncPrepareChanges, System.IDisposable
     {
         /// <summary>
         /// Categories used to sort incoming account changes; each change falls into exactly one
