@@ -26,7 +26,7 @@ internal sealed class Connector : IDisposable
 {
     private HttpClient? httpClient;
     private readonly CalDavAccount account;
-    private ICredentials? credentials;
+    private System.Net.ICredentials? credentials;
 
     /// <summary>
     /// Creates a new CalDav client.
