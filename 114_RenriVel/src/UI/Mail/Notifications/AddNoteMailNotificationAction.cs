@@ -41,7 +41,7 @@ public class AddNoteMailNotificationAction : MailNotificationAction
 	/// Data carries only the payload, while SerializableData also carries Name so the stored entry
 	/// can be matched back to this action type.
 	/// </summary>
-	public override string Data => JsonSerializer.Serialize(new DataDTO(Text, OpenForm, Existing), JsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DataDTO);
+	public override string Data => JsonSerializer.Serialize(new DataDTO(Text, OpenForm, Existing), MailNotificationJsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DataDTO);
 	internal override IMailNotificationActionDTO SerializableData => new DTO(Name, Text, OpenForm, Existing);
 
 	public override string GetShortButtonTitle(IEnumerable<MailNotificationAction> other)

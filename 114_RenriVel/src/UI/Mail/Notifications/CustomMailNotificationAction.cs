@@ -120,7 +120,7 @@ namespace RenriVel.UI.Mail.Notifications
                         Actions
                             .Select(a => a.SerializableData)
                             .ToList()),
-                    JsonSourceGenerationContext.Default.CustomMailNotificationAction_DataDTO);
+                    MailNotificationJsonSourceGenerationContext.Default.CustomMailNotificationAction_DataDTO);
             }
         }
 

@@ -30,7 +30,7 @@ public abstract class FolderMailNotificationAction : MailNotificationAction
 		Folder = folder;
 	}
 
-	public override string Data => JsonSerializer.Serialize(new DataDTO(Path), JsonSourceGenerationContext.Default.FolderMailNotificationAction_DataDTO);
+	public override string Data => JsonSerializer.Serialize(new DataDTO(Path), MailNotificationJsonSourceGenerationContext.Default.FolderMailNotificationAction_DataDTO);
 	internal override IMailNotificationActionDTO SerializableData => new DTO(Name, Path);
 
 	public override string GetShortButtonTitle(IEnumerable<MailNotificationAction> other)

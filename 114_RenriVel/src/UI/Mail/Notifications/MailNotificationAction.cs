@@ -81,12 +81,12 @@ public class MailNotificationActionDataJsonConverter : JsonConverter<IMailNotifi
 
 		return name switch
 		{
-			"MoveToJunk" when TryDeserialize(in e, JsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DTO, out var value) => value,
-			"Snooze" when TryDeserialize(in e, JsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DTO, out var value) => value,
-			"Tag" when TryDeserialize(in e, JsonSourceGenerationContext.Default.TagMailNotificationAction_DTO, out var value) && value.Tags != null && value.Tags.Length > 0 => value,
-			"AddNote" when TryDeserialize(in e, JsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DTO, out var value) => value,
-			"MoveToFolder" when TryDeserialize(in e, JsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var value) => value,
-			"CopyToFolder" when TryDeserialize(in e, JsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var value) => value,
+			"MoveToJunk" when TryDeserialize(in e, MailNotificationJsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DTO, out var value) => value,
+			"Snooze" when TryDeserialize(in e, MailNotificationJsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DTO, out var value) => value,
+			"Tag" when TryDeserialize(in e, MailNotificationJsonSourceGenerationContext.Default.TagMailNotificationAction_DTO, out var value) && value.Tags != null && value.Tags.Length > 0 => value,
+			"AddNote" when TryDeserialize(in e, MailNotificationJsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DTO, out var value) => value,
+			"MoveToFolder" when TryDeserialize(in e, MailNotificationJsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var value) => value,
+			"CopyToFolder" when TryDeserialize(in e, MailNotificationJsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var value) => value,
 			"Custom" when TryDeserializeCustom(in e, out var value) => value,
 			_ => null
 		};
@@ -176,6 +176,6 @@ public class MailNotificationActionDataJsonConverter : JsonConverter<IMailNotifi
 	{
 		// Writes through the DTO interface's generated metadata, which must match the names Read
 		// expects.
-		JsonSerializer.Serialize(writer, value, JsonSourceGenerationContext.Default.IMailNotificationActionDTO);
+		JsonSerializer.Serialize(writer, value, MailNotificationJsonSourceGenerationContext.Default.IMailNotificationActionDTO);
 	}
 }

@@ -86,7 +86,7 @@ public class MailNotificationActionsManager : IDisposable
 
 				actions = value.Where(a => a is not null and not FolderMailNotificationAction { Folder: null }).Distinct().ToArray();
 
-				var data = JsonSerializer.Serialize(actions.Select(a => a.SerializableData).ToArray(), JsonSourceGenerationContext.Default.IReadOnlyListIMailNotificationActionDTO);
+				var data = JsonSerializer.Serialize(actions.Select(a => a.SerializableData).ToArray(), MailNotificationJsonSourceGenerationContext.Default.IReadOnlyListIMailNotificationActionDTO);
 
 				settingActions = true;
 				settings.DefaultMailNotificationActions = data;
@@ -136,7 +136,7 @@ public class MailNotificationActionsManager : IDisposable
 		{
 			var actions = new List<MailNotificationAction>();
 
-			actions.AddRange(JsonSerializer.Deserialize(json, JsonSourceGenerationContext.Default.IReadOnlyListObject)!
+			actions.AddRange(JsonSerializer.Deserialize(json, MailNotificationJsonSourceGenerationContext.Default.IReadOnlyListObject)!
 				.OfType<JsonElement>()
 				.Where(e => e.ValueKind == JsonValueKind.Object)
 				.Select(LoadAction)
@@ -215,7 +215,7 @@ public class MailNotificationActionsManager : IDisposable
 		switch (name)
 		{
 			case "MoveToJunk":
-				if (TryDeserialize(e, JsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DTO, out var moveToJunkAction))
+				if (TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DTO, out var moveToJunkAction))
 				{
 					return new MoveToSpamMailNotificationAction(moveToJunkAction.Type);
 				}
@@ -223,7 +223,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "Snooze":
-				if (TryDeserialize(e, JsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DTO, out var snoozeAction))
+				if (TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DTO, out var snoozeAction))
 				{
 					return new SnoozeMailNotificationAction(snoozeAction.Snooze);
 				}
@@ -231,7 +231,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "Tag":
-				if (TryDeserialize(e, JsonSourceGenerationContext.Default.TagMailNotificationAction_DTO, out var tagAction))
+				if (TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.TagMailNotificationAction_DTO, out var tagAction))
 				{
 					var categories = accountManager.CategoryManager.GetCategories(tagAction.Tags).ToHashSet();
 
@@ -244,7 +244,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "AddNote":
-				if (TryDeserialize(e, JsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DTO, out var addNoteAction))
+				if (TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DTO, out var addNoteAction))
 				{
 					return new AddNoteMailNotificationAction(addNoteAction.Text, addNoteAction.OpenForm, addNoteAction.Existing);
 				}
@@ -252,7 +252,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "MoveToFolder":
-				if (TryDeserialize(e, JsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var moveToFolderAction))
+				if (TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var moveToFolderAction))
 				{
 					// An action pointing at a folder that no longer exists is dropped rather than
 					// kept with a null folder.
@@ -265,7 +265,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "CopyToFolder":
-				if (TryDeserialize(e, JsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var copyToFolderAction))
+				if (TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var copyToFolderAction))
 				{
 					if (accountManager.GetFolder(copyToFolderAction.Path) is Folder folder)
 					{
@@ -311,7 +311,7 @@ public class MailNotificationActionsManager : IDisposable
 		switch (name)
 		{
 			case "MoveToJunk":
-				if (TryDeserialize<MoveToSpamMailNotificationAction.DTO>(data, JsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DTO, out var moveToJunkAction))
+				if (TryDeserialize<MoveToSpamMailNotificationAction.DTO>(data, MailNotificationJsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DTO, out var moveToJunkAction))
 				{
 					return new MoveToSpamMailNotificationAction(moveToJunkAction.Type);
 				}
@@ -319,7 +319,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "Snooze":
-				if (TryDeserialize(data, JsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DTO, out var snoozeAction))
+				if (TryDeserialize(data, MailNotificationJsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DTO, out var snoozeAction))
 				{
 					return new SnoozeMailNotificationAction(snoozeAction.Snooze);
 				}
@@ -327,7 +327,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "Tag":
-				if (TryDeserialize(data, JsonSourceGenerationContext.Default.TagMailNotificationAction_DTO, out var tagAction))
+				if (TryDeserialize(data, MailNotificationJsonSourceGenerationContext.Default.TagMailNotificationAction_DTO, out var tagAction))
 				{
 					var categories = (account?.CategoriesManagementAccount?.GetCategories(tagAction.Tags) ?? accountManager.CategoryManager.GetCategories(tagAction.Tags)).ToHashSet();
 
@@ -340,7 +340,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "AddNote":
-				if (TryDeserialize(data, JsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DTO, out var addNoteAction))
+				if (TryDeserialize(data, MailNotificationJsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DTO, out var addNoteAction))
 				{
 					return new AddNoteMailNotificationAction(addNoteAction.Text, addNoteAction.OpenForm, addNoteAction.Existing);
 				}
@@ -348,7 +348,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "MoveToFolder":
-				if (TryDeserialize(data, JsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var moveToFolderAction))
+				if (TryDeserialize(data, MailNotificationJsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var moveToFolderAction))
 				{
 					if (accountManager.GetFolder(moveToFolderAction.Path) is Folder folder)
 					{
@@ -359,7 +359,7 @@ public class MailNotificationActionsManager : IDisposable
 				break;
 
 			case "CopyToFolder":
-				if (TryDeserialize(data, JsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var copyToFolderAction))
+				if (TryDeserialize(data, MailNotificationJsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var copyToFolderAction))
 				{
 					if (accountManager.GetFolder(copyToFolderAction.Path) is Folder folder)
 					{
@@ -429,12 +429,12 @@ public class MailNotificationActionsManager : IDisposable
 	/// </summary>
 	public IMailNotificationActionDTO? DeserializeDTO(string name, JsonElement e) => MailNotificationActions.IsSimpleMailAction(name) ? new SimpleMailNotificationAction.DTO(name) : name switch
 	{
-		"MoveToJunk" when TryDeserialize(e, JsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DTO, out var value) => value,
-		"Snooze" when TryDeserialize(e, JsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DTO, out var value) => value,
-		"Tag" when TryDeserialize(e, JsonSourceGenerationContext.Default.TagMailNotificationAction_DTO, out var value) => value,
-		"AddNote" when TryDeserialize(e, JsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DTO, out var value) => value,
-		"MoveToFolder" when TryDeserialize(e, JsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var value) => value,
-		"CopyToFolder" when TryDeserialize(e, JsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var value) => value,
+		"MoveToJunk" when TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DTO, out var value) => value,
+		"Snooze" when TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DTO, out var value) => value,
+		"Tag" when TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.TagMailNotificationAction_DTO, out var value) => value,
+		"AddNote" when TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.AddNoteMailNotificationAction_DTO, out var value) => value,
+		"MoveToFolder" when TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var value) => value,
+		"CopyToFolder" when TryDeserialize(e, MailNotificationJsonSourceGenerationContext.Default.FolderMailNotificationAction_DTO, out var value) => value,
 		"Custom" when TryDeserializeCustom(e, out var value) => value,
 		_ =>  null
 	};
@@ -504,7 +504,7 @@ public class MailNotificationActionsManager : IDisposable
 		{
 			// Deserializing to object gives back a JsonElement; any other result, such as a null
 			// literal, fails the parse.
-			var o = JsonSerializer.Deserialize(json, JsonSourceGenerationContext.Default.Object);
+			var o = JsonSerializer.Deserialize(json, MailNotificationJsonSourceGenerationContext.Default.Object);
 
 			if (o is JsonElement e)
 			{
@@ -590,7 +590,7 @@ public class MailNotificationActionsManager : IDisposable
 	public void StoreActions(IAccountConfigurationWithMailNotificationSettings configuration, IReadOnlyList<MailNotificationAction>? actions)
 	{
 		var distinctActions = actions?.Where(a => a is not null).Distinct().ToArray();
-		configuration.CustomNotificationActions = distinctActions?.Select(a => JsonSerializer.SerializeToElement(a.SerializableData, JsonSourceGenerationContext.Default.IMailNotificationActionDTO)).ToArray();
+		configuration.CustomNotificationActions = distinctActions?.Select(a => JsonSerializer.SerializeToElement(a.SerializableData, MailNotificationJsonSourceGenerationContext.Default.IMailNotificationActionDTO)).ToArray();
 		mailAccountActions.AddOrUpdate(configuration, new CachedAccountActions(configuration.CustomNotificationActions, distinctActions));
 	}
 

@@ -62,7 +62,7 @@ public class MoveToSpamMailNotificationAction : MailNotificationAction
 		}
 	}
 
-	public override string Data => JsonSerializer.Serialize(new DataDTO(Type), JsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DataDTO);
+	public override string Data => JsonSerializer.Serialize(new DataDTO(Type), MailNotificationJsonSourceGenerationContext.Default.MoveToSpamMailNotificationAction_DataDTO);
 	internal override IMailNotificationActionDTO SerializableData => new DTO(Name, Type);
 	/// <summary>
 	/// When another junk action is offered beside this one, the full title is shown to tell the

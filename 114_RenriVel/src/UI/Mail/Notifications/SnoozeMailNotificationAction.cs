@@ -33,7 +33,7 @@ public class SnoozeMailNotificationAction : MailNotificationAction
 
 	public override string? Subtitle => Snooze.GetSnoozeText();
 
-	public override string Data => JsonSerializer.Serialize(new DataDTO(Snooze), JsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DataDTO);
+	public override string Data => JsonSerializer.Serialize(new DataDTO(Snooze), MailNotificationJsonSourceGenerationContext.Default.SnoozeMailNotificationAction_DataDTO);
 
 	internal override IMailNotificationActionDTO SerializableData => new DTO(Name, Snooze);
 

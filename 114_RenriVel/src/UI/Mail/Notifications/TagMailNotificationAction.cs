@@ -38,7 +38,7 @@ public class TagMailNotificationAction : MailNotificationAction
 	/// <summary>
 	/// Only category names are stored, not display names.
 	/// </summary>
-	public override string Data => JsonSerializer.Serialize(new DataDTO(CategoryItems.Select(ci => ci.Name).ToArray()), JsonSourceGenerationContext.Default.TagMailNotificationAction_DataDTO);
+	public override string Data => JsonSerializer.Serialize(new DataDTO(CategoryItems.Select(ci => ci.Name).ToArray()), MailNotificationJsonSourceGenerationContext.Default.TagMailNotificationAction_DataDTO);
 	internal override IMailNotificationActionDTO SerializableData => new DTO(Name, CategoryItems.Select(ci => ci.Name).ToArray());
 
 	/// <summary>

@@ -21,6 +21,6 @@ namespace RenriVel.UI.Mail.Notifications;
 [JsonSerializable(typeof(FolderMailNotificationAction.DTO), TypeInfoPropertyName = "FolderMailNotificationAction_DTO")]
 [JsonSerializable(typeof(FolderMailNotificationAction.DataDTO), TypeInfoPropertyName = "FolderMailNotificationAction_DataDTO")]
 [JsonSerializable(typeof(CustomMailNotificationAction.DataDTO), TypeInfoPropertyName = "CustomMailNotificationAction_DataDTO")]
-internal partial class JsonSourceGenerationContext : JsonSerializerContext
+internal partial class MailNotificationJsonSourceGenerationContext : JsonSerializerContext
 {
 }
