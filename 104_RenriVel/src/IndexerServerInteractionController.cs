@@ -109,12 +109,12 @@ internal class IndexerServerInteractionController : IInteractionController
         throw new NotImplementedException();
     }
 
-    public bool ReacquireCredentials(ICredentials credentials, string action, string serverMessage, CancellationToken cancellationToken, bool forceLogin = false)
+    public bool ReacquireCredentials(RenriVel.Accounts.ICredentials credentials, string action, string serverMessage, CancellationToken cancellationToken, bool forceLogin = false)
     {
         throw new NotImplementedException();
     }
 
-    public ICredentials CreateCredentials(IAccountConfiguration configuration)
+    public RenriVel.Accounts.ICredentials CreateCredentials(IAccountConfiguration configuration)
     {
         throw new NotImplementedException();
     }
@@ -230,7 +230,7 @@ internal class IndexerServerInteractionController : IInteractionController
         throw new NotImplementedException();
     }
 
-    public HttpClient CreateHttpClient(ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true, bool preferSystemHandler = false, WebProxy? proxy = null, bool automaticBackoff = true)
+    public HttpClient CreateHttpClient(System.Net.ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true, bool preferSystemHandler = false, WebProxy? proxy = null, bool automaticBackoff = true)
     {
         throw new NotImplementedException();
     }

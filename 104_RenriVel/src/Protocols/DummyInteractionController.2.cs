@@ -202,7 +202,7 @@ internal partial class DummyInteractionController : IAppInteractionController, I
         InvokeForm.SafeBeginInvoke(action);
     }
 
-    public HttpClient CreateHttpClient(ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true,
+    public HttpClient CreateHttpClient(System.Net.ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true,
         bool preferSystemHandler = false, WebProxy proxy = null)
     {
         // None of the arguments are applied: no credentials, logging, redirect or proxy settings.

@@ -377,13 +377,13 @@ namespace RenriVel.Protocols
         /// An HTTP client with the program's user agent and proxy, checking certificates through
         /// <see cref="ValidateCertificate"/>.
         /// </summary>
-        public HttpClient CreateHttpClient(ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true,
+        public HttpClient CreateHttpClient(System.Net.ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true,
             bool preferSystemHandler = false, WebProxy proxy = null, bool automaticBackoff = true)
         {
             return CreateHttpClient(credentials, loggingWriter, authLog, allowAutoRedirect, preferSystemHandler, proxy, automaticBackoff, true, false);
         }
 
-        public HttpClient CreateHttpClient(ICredentials credentials = null, TextWriter loggingWriter = null, bool authLog = false, bool allowAutoRedirect = true,
+        public HttpClient CreateHttpClient(System.Net.ICredentials credentials = null, TextWriter loggingWriter = null, bool authLog = false, bool allowAutoRedirect = true,
             bool preferSystemHandler = false, WebProxy proxy = null, bool automaticBackoff = true, bool hasCallTimeout = true, bool disableCertificateCheck = false)
         {
             var handler = new HttpClientHandler

@@ -640,7 +640,7 @@ namespace RenriVel.Accounts
         /// <param name="preferSystemHandler">Determines whether to override default handlers for <see cref="HttpClient" />.</param>
         /// <param name="proxy">Override proxy <see cref="WebRequest.DefaultWebProxy" /> settings.</param>
         /// <param name="automaticBackoff"><see cref="RenriVelHttpHandler.AutomaticBackoff" /></param>
-        HttpClient CreateHttpClient(ICredentials? credentials, TextWriter? loggingWriter, bool authLog = false, bool allowAutoRedirect = true, bool preferSystemHandler = false, WebProxy? proxy = null, bool automaticBackoff = true);
+        HttpClient CreateHttpClient(System.Net.ICredentials? credentials, TextWriter? loggingWriter, bool authLog = false, bool allowAutoRedirect = true, bool preferSystemHandler = false, WebProxy? proxy = null, bool automaticBackoff = true);
         IOnlineMeetingProvider? GetOnlineMeetingProviderForConfigurationUid(string configurationUid);
 
         void ShowErrorMessage(string message);
