@@ -334,7 +334,8 @@ internal class IndexerServerInteractionController : IInteractionController
 
     public (int width, int height) GetImageSize(Stream stream)
     {
-        throw new NotImplementedException();
+        using var image = System.Drawing.Image.FromStream(stream, false, false);
+        return (image.Width, image.Height);
     }
 
     /// <summary>

@@ -203,11 +203,24 @@ internal partial class DummyInteractionController : IAppInteractionController, I
     }
 
     public HttpClient CreateHttpClient(System.Net.ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true,
-        bool preferSystemHandler = false, WebProxy proxy = null)
+        bool preferSystemHandler = false, WebProxy proxy = null, bool automaticBackoff = true)
     {
         // None of the arguments are applied: no credentials, logging, redirect or proxy settings.
         // The caller owns the returned client.
         return new HttpClient();
+    }
+
+    public IMailClassifier? MailClassifier { get; private set; }
+
+    /// <summary>
+    /// The dummy runs without a licence source, so there is no ZaltaVex licence key to fetch.
+    /// </summary>
+    public bool GetZaltaVexLicenseKey => false;
+
+    public (int width, int height) GetImageSize(Stream stream)
+    {
+        using var image = System.Drawing.Image.FromStream(stream, false, false);
+        return (image.Width, image.Height);
     }
 
     public IOnlineMeetingProvider GetOnlineMeetingProviderForConfigurationUid(string configurationUid)
