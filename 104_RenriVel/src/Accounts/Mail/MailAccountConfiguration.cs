@@ -148,6 +148,11 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
         }
     }
 
+    /// <summary>
+    /// Archiving is on unless its scope is None.
+    /// </summary>
+    public bool ArchivingEnabled => ArchivingScope != ArchivingScope.None;
+
     #endregion
     #region AccountType
 
@@ -290,11 +295,17 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
 
     #endregion
 
+    /// <summary>
+    /// A mail account binds the accounts of its protocols and has none of its own, as the other
+    /// binding configurations.
+    /// </summary>
+    public override string ProtocolName => string.Empty;
+
     #region CreateAccount
 
-    public override IAccount CreateAccount(RenriVel.Storage.Data.DataStore localDataStore, RenriVel.Storage.Data.DataStore roamingDataStore, IBindingAccount bindingAccount, IInteractionControllerFactory controllerFactory)
+    public override IAccount CreateAccount(RenriVel.Storage.Data.DataStore localDataStore, RenriVel.Storage.Data.DataStore roamingDataStore, IBindingAccount bindingAccount, IInteractionController interactionController)
     {
-        return new MailAccount(localDataStore, roamingDataStore, bindingAccount, this, controllerFactory);
+        return new MailAccount(localDataStore, roamingDataStore, bindingAccount, this, interactionController);
     }
 
     public static MailAccountConfiguration CreateFromCalDavConfiguration(CalDavAccountConfiguration calDavAccountConfiguration)
