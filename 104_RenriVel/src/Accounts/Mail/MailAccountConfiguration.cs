@@ -296,8 +296,7 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
     #endregion
 
     /// <summary>
-    /// A mail account binds the accounts of its protocols and has none of its own, as the other
-    /// binding configurations.
+    /// A mail account binds the accounts of its protocols and has no protocol of its own.
     /// </summary>
     public override string ProtocolName => string.Empty;
 
