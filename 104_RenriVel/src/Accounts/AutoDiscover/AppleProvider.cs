@@ -266,10 +266,16 @@ namespace RenriVel.Accounts.AutoDiscover
         }
 
         /// <summary>
+        /// The provider asks the host synchronously; the search runs it on the thread pool.
+        /// </summary>
+        public override System.Threading.Tasks.Task<AutoDiscoverResult> TryCreateAccountAsync(AutoDiscoverRequest request, Action<AutoDiscoverProgress> progress, IInteractionController interactionController, CancellationToken token)
+            => System.Threading.Tasks.Task.Run(() => TryCreateAccount(request, progress, token), token);
+
+        /// <summary>
         /// A 401 gives Unauthorized, and malformed XML gives NotSupported. Cancellation gives
         /// UserAborted. Other non-200 answers and network or stream failures give NotFound.
         /// </summary>
-        public override AutoDiscoverResult TryCreateAccount(AutoDiscoverRequest request, Action<AutoDiscoverProgress> progress, CancellationToken token)
+        public AutoDiscoverResult TryCreateAccount(AutoDiscoverRequest request, Action<AutoDiscoverProgress> progress, CancellationToken token)
         {
             Uri uri = new UriBuilder("https", request.MailAddress.Host, 443, "/AccountsConfigService/api/", "?req=getTemplatesForUser").Uri;
 
