@@ -27,7 +27,7 @@ namespace RenriVel.Live
         private bool wasEnabled;
 
         private System.ComponentModel.IContainer components;
-        private RenriVel.UI.Controls.SeparatorBox group_Servers_OutgoingServer;
+        private RenriVel.Common.UI.Controls.SeparatorBox group_Servers_OutgoingServer;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
         private RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx text_Host;
         private System.Windows.Forms.Label label_Host;
@@ -263,7 +263,7 @@ namespace RenriVel.Live
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OptionsControl));
-            this.group_Servers_OutgoingServer = new RenriVel.UI.Controls.SeparatorBox();
+            this.group_Servers_OutgoingServer = new RenriVel.Common.UI.Controls.SeparatorBox();
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.label_Domain = new System.Windows.Forms.Label();
             this.text_Port = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
