@@ -32,7 +32,7 @@ namespace RenriVel.Facebook
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OptionsControl));
-			this.group_Servers_OutgoingServer = new UI.Controls.SeparatorBox();
+			this.group_Servers_OutgoingServer = new Common.UI.Controls.SeparatorBox();
 			this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
 			this.text_Port = new RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx();
 			this.label_Port = new System.Windows.Forms.Label();
@@ -107,7 +107,7 @@ namespace RenriVel.Facebook
 
 		#endregion
 
-		private UI.Controls.SeparatorBox group_Servers_OutgoingServer;
+		private Common.UI.Controls.SeparatorBox group_Servers_OutgoingServer;
 		private TableLayoutPanel tableLayoutPanel1;
 		private RenriVel.Common.UI.Controls.TextBoxEx.TextBoxEx text_Host;
 		private Label label_Host;
