@@ -8,11 +8,10 @@ using System.Runtime.Versioning;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.Renderer;
 using RenriVel.Utils;
-using RenriVel.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
-	public partial class ControlDataGrid : AutomationViewUserControl, IRoundedCornersControl
+	public partial class ControlDataGrid : UserControl, IRoundedCornersControl
 	{
 		void drawRowToGraphics(Graphics g, Rectangle clipRect, int index, object boundObject, Rectangle rowBounds, int x, int y, int contentWidth, bool ignoreSelection, bool usingOddItemBrush, ColumnCache cache = null, int w = -1)
 		{
