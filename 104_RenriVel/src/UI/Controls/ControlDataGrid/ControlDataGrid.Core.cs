@@ -673,5 +673,498 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         #endregion
+
+        #region scrolling
+
+        private bool isVScrollBarNeeded()
+        {
+            if (dataSource == null)
+            {
+                return false;
+            }
+            int height = 0;
+            int available = Math.Max(0, ClientSize.Height - ContentVerticalStart);
+            for (int row = 0; row <= LastRow; row++)
+            {
+                height += GetRowHeight(row);
+                if (height > available)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Sets range, page and position of both scrollbars from the rows and columns, shows or
+        /// hides them, and refreshes the cached visible items. Put off while an update runs.
+        /// </summary>
+        private void refreshScrollbars()
+        {
+            if (!DrawingEnabled || vScrollBar == null)
+            {
+                scrollbarsRefreshNeeded = true;
+                return;
+            }
+            scrollbarsRefreshNeeded = false;
+
+            if (automaticallyResizeColumnsToFit && !multiLine)
+            {
+                ResizeColumnsToFit();
+            }
+
+            bool vNeeded = (scrollBars == ScrollBars.Both || scrollBars == ScrollBars.Vertical) && isVScrollBarNeeded();
+            bool hNeeded = (scrollBars == ScrollBars.Both || scrollBars == ScrollBars.Horizontal) && !multiLine && !automaticallyResizeColumnsToFit
+                && ContentWidth > ClientSize.Width - (vNeeded ? vScrollBar.Width : 0);
+
+            hScrollBar.Visible = hNeeded;
+            if (hNeeded)
+            {
+                hScrollBar.SetBounds(0, ClientSize.Height - hScrollBar.Height, ClientSize.Width - (vNeeded ? vScrollBar.Width : 0), hScrollBar.Height);
+                hScrollBar.Minimum = 0;
+                hScrollBar.Maximum = Math.Max(0, ContentWidth - 1);
+                hScrollBar.LargeChange = Math.Max(1, calculateHScrollbarLargeChange());
+                hScrollBarCachedValue = Math.Max(0, Math.Min(hScrollBarCachedValue, hScrollBar.Maximum - hScrollBar.LargeChange + 1));
+                hScrollBar.Value = hScrollBarCachedValue;
+            }
+            else
+            {
+                hScrollBarCachedValue = 0;
+            }
+
+            vScrollBar.Visible = vNeeded;
+            if (vNeeded)
+            {
+                vScrollBar.SetBounds(ClientSize.Width - vScrollBar.Width, ShownColumnHeaderHeight, vScrollBar.Width, ClientSize.Height - ShownColumnHeaderHeight - (hNeeded ? hScrollBar.Height : 0));
+                vScrollBar.Minimum = 0;
+                vScrollBar.Maximum = vScrollBarCachedMaximum;
+                vScrollBarCachedLargeChange = Math.Max(1, calculateVScrollBarLargeChange());
+                vScrollBar.LargeChange = vScrollBarCachedLargeChange;
+                vScrollBarCachedValue = Math.Max(0, Math.Min(vScrollBarCachedValue, vScrollBarCachedMaximum - vScrollBarCachedLargeChange + 1));
+                vScrollBar.Value = vScrollBarCachedValue;
+            }
+            else
+            {
+                vScrollBarCachedLargeChange = Math.Max(1, VisibleRowsCount);
+                vScrollBarCachedValue = 0;
+                verticalLineOffset = 0;
+            }
+
+            handleVisibleItemsChange();
+            InvalidateWithCheck();
+        }
+
+        private void vScrollBar_Scroll(object sender, ScrollEventArgs e)
+        {
+            if (currentOperation == DataGridOperation.CellEditing)
+            {
+                saveCurrentlyEditedValue();
+            }
+            if (vScrollBarCachedValue != e.NewValue)
+            {
+                vScrollBarCachedValue = e.NewValue;
+                verticalLineOffset = 0;
+                handleVisibleItemsChange();
+                InvalidateWithCheck();
+            }
+        }
+
+        private void vScrollBar_MouseMove(object sender, MouseEventArgs e)
+        {
+            // Over the scrollbar the rows are not hovered.
+            resetHover();
+        }
+
+        private void hScrollBar_Scroll(object sender, ScrollEventArgs e)
+        {
+            if (currentOperation == DataGridOperation.CellEditing)
+            {
+                saveCurrentlyEditedValue();
+            }
+            if (hScrollBarCachedValue != e.NewValue)
+            {
+                hScrollBarCachedValue = e.NewValue;
+                InvalidateWithCheck();
+            }
+        }
+
+        /// <summary>
+        /// Scrolls by a row while a drag holds the pointer near the top or bottom edge.
+        /// </summary>
+        private void timerScroll_Tick(object sender, EventArgs e)
+        {
+            Point clientCoordinates = PointToClient(Cursor.Position);
+            if (clientCoordinates.Y <= ContentVerticalStart + DRAGDROPSCROLLHEIGHT && vScrollBarCachedValue > 0)
+            {
+                TopItemRow = vScrollBarCachedValue - 1;
+            }
+            else if (clientCoordinates.Y >= Height - DRAGDROPSCROLLHEIGHT && vScrollBarCachedValue < vScrollBarCachedMaximum - vScrollBarCachedLargeChange + 1)
+            {
+                TopItemRow = vScrollBarCachedValue + 1;
+            }
+            else
+            {
+                timerScroll.Stop();
+            }
+        }
+
+        /// <summary>
+        /// Scrolls the focused row into view; returns whether it scrolled.
+        /// </summary>
+        public bool EnsureVisible()
+        {
+            return EnsureVisibleRow(focusedRow);
+        }
+
+        /// <summary>
+        /// Scrolls so that <paramref name="rowIndex"/> is fully visible; returns whether it scrolled.
+        /// </summary>
+        public bool EnsureVisibleRow(int rowIndex)
+        {
+            if (rowIndex < 0 || rowIndex > LastRow)
+            {
+                return false;
+            }
+            int oldValue = vScrollBarCachedValue;
+            int oldOffset = verticalLineOffset;
+            if (rowIndex < vScrollBarCachedValue || (rowIndex == vScrollBarCachedValue && verticalLineOffset > 0))
+            {
+                vScrollBarCachedValue = rowIndex;
+                verticalLineOffset = 0;
+            }
+            else if (rowIndex > lastFullyVisibleRow)
+            {
+                if (UseGroupsInCurrentView)
+                {
+                    int height = 0;
+                    int top = rowIndex;
+                    while (top >= 0 && height + GetRowHeight(top) <= cellSpaceHeight)
+                    {
+                        height += GetRowHeight(top);
+                        top--;
+                    }
+                    vScrollBarCachedValue = Math.Min(rowIndex, top + 1);
+                }
+                else
+                {
+                    vScrollBarCachedValue = Math.Max(0, rowIndex - Math.Max(1, VisibleRowsCount) + 1);
+                }
+                verticalLineOffset = 0;
+            }
+            if (oldValue == vScrollBarCachedValue && oldOffset == verticalLineOffset)
+            {
+                return false;
+            }
+            refreshScrollbars();
+            return true;
+        }
+
+        /// <summary>
+        /// Scrolls horizontally so that the column at display position
+        /// <paramref name="displayIndex"/> is visible.
+        /// </summary>
+        public void EnsureVisibleColumn(int displayIndex)
+        {
+            if (!hScrollBar.Visible || displayIndex < 0 || displayIndex >= columns.Count)
+            {
+                return;
+            }
+            int left = 0;
+            DataGridColumn column = null;
+            foreach (DataGridColumn col in columns)
+            {
+                if (col.DisplayIndex == displayIndex)
+                {
+                    column = col;
+                    break;
+                }
+                left += col.Width;
+            }
+            if (column == null)
+            {
+                return;
+            }
+            int offset = horizontalOffset;
+            int width = left;
+            if (left < offset)
+            {
+                width = left;
+            }
+            else if (left + column.Width > offset + totalAvailableWidth)
+            {
+                width = Math.Min(left, left + column.Width - totalAvailableWidth);
+            }
+            else
+            {
+                return;
+            }
+            width = Math.Max(0, width);
+            if (width > hScrollBar.Maximum - hScrollBar.LargeChange + 1)
+            {
+                width = hScrollBar.Maximum - hScrollBar.LargeChange + 1;
+            }
+            if (hScrollBarCachedValue != width)
+            {
+                hScrollBar.Value = hScrollBarCachedValue = width;
+                InvalidateWithCheck();
+            }
+        }
+
+        /// <summary>
+        /// Sets the grid's height to its header and rows, no higher than its maximum size.
+        /// </summary>
+        private void proceedAutoHeight()
+        {
+            int height = ContentVerticalStart;
+            for (int row = 0; row <= LastRow; row++)
+            {
+                height += GetRowHeight(row);
+            }
+            if (hScrollBar.Visible)
+            {
+                height += hScrollBar.Height;
+            }
+            height += Height - ClientSize.Height;
+            if (MaximumSize.Height > 0)
+            {
+                height = Math.Min(height, MaximumSize.Height);
+            }
+            height = Math.Max(height, MinimumSize.Height);
+            if (Height != height)
+            {
+                Height = height;
+            }
+        }
+
+        #endregion
+
+        #region selection, focus and hover
+
+        /// <summary>
+        /// Clears the selection; the rows that were selected are repainted.
+        /// </summary>
+        private void clearSelectedIndicesAndTagDirtyRows()
+        {
+            foreach (int row in selectedRows)
+            {
+                InvalidateWithCheck(getRowBounds(row));
+            }
+            selectedRows.Clear();
+        }
+
+        /// <summary>
+        /// Selects the rows between the selection mark and <paramref name="row"/> and only those.
+        /// </summary>
+        private void setSelectionRange(int row)
+        {
+            int mark = selectionMark < 0 ? row : selectionMark;
+            int from = Math.Min(mark, row);
+            int to = Math.Max(mark, row);
+            selectedRows.BeginUpdate();
+            clearSelectedIndicesAndTagDirtyRows();
+            for (int i = Math.Max(0, from); i <= to && i <= LastRow; i++)
+            {
+                if (allowGroupHeaderSelection || !UseGroupsInCurrentView || !IsGroupHeader(i))
+                {
+                    selectedRows.Add(i);
+                }
+            }
+            selectedRows.EndUpdate();
+            InvalidateWithCheck();
+        }
+
+        protected virtual void OnFocusedIndexChanged(DataGridFocusedIndexChangedEventArgs e)
+        {
+            FocusedIndexChanged?.Invoke(this, e);
+        }
+
+        protected virtual void OnHoveredRowChanged(int oldRow, int newRow)
+        {
+            if (oldRow != newRow)
+            {
+                HoveredRowChanged?.Invoke(this, new DataGridHoveredRowChangedEventArgs(oldRow, newRow));
+            }
+        }
+
+        /// <summary>
+        /// Forgets the hovered row and cell (when the pointer leaves) and repaints what they covered.
+        /// </summary>
+        private void resetHover()
+        {
+            if (lastMouseHoveredRow != -1)
+            {
+                InvalidateWithCheck(getRowBounds(lastMouseHoveredRow));
+            }
+            lastMouseHoveredRow = -1;
+            lastMouseHoveredColumn = -1;
+            columnIndexBeingHovered = -1;
+            lastToolTipRow = -1;
+            lastToolTipColumn = -1;
+            if (ShownColumnHeaderHeight > 0)
+            {
+                InvalidateWithCheck(new Rectangle(0, 0, Width, ShownColumnHeaderHeight));
+            }
+            if (hoverSelection && hoveredRow != -1)
+            {
+                int oldRow = hoveredRow;
+                hoveredRow = -1;
+                InvalidateWithCheck(getRowBounds(oldRow));
+                OnHoveredRowChanged(oldRow, hoveredRow);
+            }
+        }
+
+        #endregion
+
+        #region geometry and hit testing
+
+        /// <summary>
+        /// Bounds of a row in client coordinates (x shifted by the horizontal scroll); empty for a
+        /// row outside the data.
+        /// </summary>
+        private Rectangle getRowBounds(int row)
+        {
+            if (row == -1 && showAddItemRow)
+            {
+                return new Rectangle(-horizontalOffset, ShownColumnHeaderHeight, rowWidth, CurrentRowHeight);
+            }
+            if (row < 0 || row > LastRow)
+            {
+                return Rectangle.Empty;
+            }
+            int y = ContentVerticalStart - verticalLineOffset;
+            if (UseGroupsInCurrentView)
+            {
+                if (row >= vScrollBarCachedValue)
+                {
+                    for (int i = vScrollBarCachedValue; i < row; i++)
+                    {
+                        y += GetRowHeight(i);
+                    }
+                }
+                else
+                {
+                    for (int i = row; i < vScrollBarCachedValue; i++)
+                    {
+                        y -= GetRowHeight(i);
+                    }
+                }
+            }
+            else
+            {
+                y += (row - vScrollBarCachedValue) * CurrentRowHeight;
+            }
+            return new Rectangle(-horizontalOffset, y, rowWidth, GetRowHeight(row));
+        }
+
+        /// <summary>
+        /// Bounds of the cell of <paramref name="column"/> in <paramref name="rowIndex"/>, in
+        /// client coordinates; <paramref name="padded"/> takes off the column's cell spacing.
+        /// </summary>
+        public Rectangle GetCellBounds(DataGridColumn column, int rowIndex, bool padded)
+        {
+            Rectangle rowBounds = getRowBounds(rowIndex);
+            if (multiLine)
+            {
+                return getMultilineCellBounds(column, rowIndex, rowBounds, padded, null);
+            }
+            int x = rowBounds.X;
+            foreach (DataGridColumn col in columns)
+            {
+                if (col == column)
+                {
+                    break;
+                }
+                x += col.Width;
+            }
+            Rectangle bounds = new Rectangle(x, rowBounds.Y, column.Width, rowBounds.Height);
+            if (padded)
+            {
+                bounds = new Rectangle(bounds.X + column.CellSpacing.Left, bounds.Y + column.CellSpacing.Top,
+                    Math.Max(0, bounds.Width - column.CellSpacing.Horizontal), Math.Max(0, bounds.Height - column.CellSpacing.Vertical));
+            }
+            return bounds;
+        }
+
+        /// <summary>
+        /// Cell bounds cut to the part of the client area the rows use.
+        /// </summary>
+        private Rectangle getClientCellBounds(DataGridColumn column, int rowIndex, bool padded)
+        {
+            Rectangle bounds = GetCellBounds(column, rowIndex, padded);
+            bounds.Intersect(new Rectangle(0, ContentVerticalStart, totalAvailableWidth, cellSpaceHeight));
+            return bounds;
+        }
+
+        /// <summary>
+        /// Position (Index) of the column under <paramref name="location"/>, -1 when none; with
+        /// <paramref name="includeHeader"/> the header strip counts too.
+        /// </summary>
+        private int getColumnIndex(Point location, bool includeHeader)
+        {
+            if (!includeHeader && location.Y < ContentVerticalStart)
+            {
+                return -1;
+            }
+            if (location.X >= totalAvailableWidth)
+            {
+                return -1;
+            }
+            int x = -horizontalOffset;
+            for (int i = 0; i < columns.Count; i++)
+            {
+                int width = i == columns.Count - 1 ? Math.Max(columns[i].Width, totalAvailableWidth - x) : columns[i].Width;
+                if (location.X >= x && location.X < x + width)
+                {
+                    return i;
+                }
+                x += columns[i].Width;
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Display position the dragged column would take if dropped at <paramref name="location"/>.
+        /// </summary>
+        private int getColumnIndexForColumnReordering(Point location)
+        {
+            int x = -horizontalOffset;
+            for (int i = 0; i < columns.Count; i++)
+            {
+                if (location.X < x + columns[i].Width / 2)
+                {
+                    return i;
+                }
+                x += columns[i].Width;
+            }
+            return Math.Max(0, columns.Count - 1);
+        }
+
+        /// <summary>
+        /// Row and column (Index) under <paramref name="location"/> in multi-line mode; -1 for none.
+        /// </summary>
+        private void getMultilineRowAndColumnIndex(Point location, out int rowIndex, out int columnIndex)
+        {
+            rowIndex = getRowByY(location.Y);
+            columnIndex = -1;
+            if (rowIndex < 0)
+            {
+                return;
+            }
+            Rectangle rowBounds = getRowBounds(rowIndex);
+            foreach (DataGridColumn column in columns)
+            {
+                if (column.MultiLineContentPosition == null)
+                {
+                    continue;
+                }
+                if (getMultilineCellBounds(column, rowIndex, rowBounds, false, null).Contains(location))
+                {
+                    columnIndex = column.Index;
+                    return;
+                }
+            }
+        }
+
+        #endregion
     }
 }
