@@ -53,6 +53,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         private int hoveredRow = -1;
         private int selectionMark = -1;
         private int rowCount;
+        private int itemsCount;
         private int subItemsExpandedItemRow = -1;
         private int swipedRow = -1;
         private int beginUpdateCounter;
@@ -342,16 +343,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         #region rows and counts
 
         /// <summary>
-        /// Number of items of the data source.
+        /// Number of items the grid shows (kept in step with the data source's changes).
         /// </summary>
         public int ItemsCount
         {
-            get { return dataSource == null ? 0 : dataSource.Count; }
-        }
-
-        private int itemsCount
-        {
-            get { return ItemsCount; }
+            get { return itemsCount; }
         }
 
         /// <summary>
@@ -360,14 +356,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// </summary>
         public int RowCount
         {
-            get
-            {
-                if (dataSource == null)
-                {
-                    return 0;
-                }
-                return UseGroupsInCurrentView ? rowCount : dataSource.Count;
-            }
+            get { return rowCount; }
         }
 
         /// <summary>
@@ -486,6 +475,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
 
             SetRefreshDataBindingFlag();
+            itemsCount = dataSource == null ? 0 : dataSource.Count;
             selectedRows.BeginUpdate();
             clearSelectedIndicesAndTagDirtyRows();
             focusedRow = dataSource != null && dataSource.Count > 0 ? 0 : -1;
@@ -519,15 +509,18 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 case NotifyCollectionChangedAction.Add:
                 case NotifyCollectionChangedAction.Remove:
-                    if (UseGroupsInCurrentView)
+                    if (!(UseGroupsInCurrentView && handleGroupsAutomatically))
                     {
-                        refreshGroupMemberships();
+                        // The rows (and the virtual groups of a sorted view) follow the change.
+                        itemCollectionView_CollectionChanged_AddRemove(e, oldFocusedRow, true);
+                        break;
                     }
-                    itemCollectionView_CollectionChanged_AddRemove(e, oldFocusedRow, true);
-                    break;
+                    goto default;
                 default:
-                    // Replace, move and reset: the rows are rebuilt from the data source.
+                    // Replace, move, reset and changes to groups built from a binding: the rows
+                    // are rebuilt from the data source.
                     SetRefreshDataBindingFlag();
+                    itemsCount = dataSource == null ? 0 : dataSource.Count;
                     refreshGroupMemberships();
                     focusedRow = Math.Min(focusedRow, LastRow);
                     hoveredRow = Math.Min(hoveredRow, LastRow);
@@ -656,7 +649,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             return false;
         }
 
-        private void InvalidateWithCheck()
+        internal void InvalidateWithCheck()
         {
             if (DrawingEnabled)
             {
@@ -664,7 +657,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
         }
 
-        private void InvalidateWithCheck(Rectangle rectangle)
+        internal void InvalidateWithCheck(Rectangle rectangle)
         {
             if (DrawingEnabled)
             {
@@ -1163,6 +1156,198 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     return;
                 }
             }
+        }
+
+        #endregion
+
+        #region cell values, fonts and colours
+
+        /// <summary>
+        /// Value of the column at position <paramref name="columnIndex"/> for
+        /// <paramref name="boundObject"/>: from the CellNeedText handler when the column uses a
+        /// custom binding, otherwise from the bound property.
+        /// </summary>
+        public object GetCellValue(int columnIndex, object boundObject)
+        {
+            if (columnIndex < 0 || columnIndex >= columns.Count)
+            {
+                return null;
+            }
+            DataGridColumn column = columns[columnIndex];
+            if (column.UseCustomBinding && CellNeedText != null)
+            {
+                DataGridCellNeedValueEventArgs args = new DataGridCellNeedValueEventArgs(-1, column, boundObject, false);
+                CellNeedText(this, args);
+                return args.Value;
+            }
+            return getColumnBindingValue(column, boundObject);
+        }
+
+        /// <summary>
+        /// Value of the bound property <paramref name="binding"/> even when the column uses a custom
+        /// binding (for editing).
+        /// </summary>
+        private object GetCellValueForceBinding(int columnIndex, object boundObject, string binding)
+        {
+            if (!string.IsNullOrEmpty(binding))
+            {
+                return getPropertyValue(boundObject, binding);
+            }
+            return GetCellValue(columnIndex, boundObject);
+        }
+
+        /// <summary>
+        /// Value of the property the column is bound to.
+        /// </summary>
+        private object getColumnBindingValue(DataGridColumn column, object boundObject)
+        {
+            if (boundObject == null)
+            {
+                return null;
+            }
+            if (refreshDataBindingInfos && dataSource != null)
+            {
+                refreshDataBindingProperties();
+            }
+            PropertyInfo property = column.DataBindingPropertyInfo;
+            if (property != null && property.DeclaringType != null && property.DeclaringType.IsInstanceOfType(boundObject))
+            {
+                return property.GetValue(boundObject, null);
+            }
+            return getPropertyValue(boundObject, column.Binding);
+        }
+
+        /// <summary>
+        /// Whether the check box of a binding check-box column is enabled for the item.
+        /// </summary>
+        private object getColumnCheckBoxEnabledBindingValue(DataGridColumn column, object boundObject)
+        {
+            if (boundObject == null || column.CheckBoxEnabledBindingValueGetter == null)
+            {
+                return true;
+            }
+            return column.CheckBoxEnabledBindingValueGetter(boundObject);
+        }
+
+        /// <summary>
+        /// Text of a cell as shown: the handler's text for custom bound columns, otherwise the bound
+        /// value formatted.
+        /// </summary>
+        public string GetCellText(int columnIndex, object boundObject)
+        {
+            if (columnIndex < 0 || columnIndex >= columns.Count)
+            {
+                return string.Empty;
+            }
+            return GetCellText(columns[columnIndex], boundObject);
+        }
+
+        public string GetCellText(DataGridColumn column, object boundObject)
+        {
+            object value = GetCellValue(column.Index, boundObject);
+            if (value == null)
+            {
+                return string.Empty;
+            }
+            if (value is DateTime dateTime)
+            {
+                return dateTime == DateTime.MinValue ? string.Empty : dateTime.ToString("g");
+            }
+            return Convert.ToString(value) ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Image of a cell: the handler's image for custom bound columns, otherwise the image the
+        /// column maps the bound value to (the hover image while the cell is hovered).
+        /// </summary>
+        public Bitmap GetCellImage(int columnIndex, object boundObject, int rowIndex)
+        {
+            if (columnIndex < 0 || columnIndex >= columns.Count)
+            {
+                return null;
+            }
+            return GetCellImage(columns[columnIndex], boundObject, rowIndex);
+        }
+
+        public Bitmap GetCellImage(DataGridColumn column, object boundObject, int rowIndex)
+        {
+            bool hovered = rowIndex >= 0 && rowIndex == lastMouseHoveredRow && column.Index == lastMouseHoveredColumn;
+            if (column.UseCustomBinding && CellNeedImage != null)
+            {
+                DataGridCellNeedValueEventArgs args = new DataGridCellNeedValueEventArgs(rowIndex, column, boundObject, hovered);
+                CellNeedImage(this, args);
+                return args.Value as Bitmap;
+            }
+            if (hovered && column.UseBindingHoverImages)
+            {
+                object hoverKey = string.IsNullOrEmpty(column.BindingHover) ? getColumnBindingValue(column, boundObject) : getPropertyValue(boundObject, column.BindingHover);
+                if (hoverKey != null && column.BindingHoverImages.TryGetValue(hoverKey, out Bitmap hoverImage))
+                {
+                    return hoverImage;
+                }
+            }
+            if (column.UseBindingImages)
+            {
+                object key = getColumnBindingValue(column, boundObject);
+                if (key != null && column.BindingImages.TryGetValue(key, out Bitmap image))
+                {
+                    return image;
+                }
+                return null;
+            }
+            return column.Image;
+        }
+
+        /// <summary>
+        /// Font of an item's row: the handler's font when CellNeedFont is handled, else the grid's.
+        /// </summary>
+        public Font GetFontForBoundObject(object boundObject)
+        {
+            return getFontForBoundObject(boundObject);
+        }
+
+        private Font getFontForBoundObject(object boundObject)
+        {
+            if (boundObject != null && CellNeedFont != null)
+            {
+                DataGridCellNeedFontEventArgs args = new DataGridCellNeedFontEventArgs(-1, null, boundObject, Font);
+                CellNeedFont(this, args);
+                if (args.Font != null)
+                {
+                    return args.Font;
+                }
+            }
+            return Font;
+        }
+
+        /// <summary>
+        /// Text colour of an item's row: the handler's colour when CellNeedForegroundColor is
+        /// handled, else the grid's.
+        /// </summary>
+        private Color getFontColorForBoundObject(object boundObject)
+        {
+            if (boundObject != null && CellNeedForegroundColor != null)
+            {
+                DataGridCellNeedColorEventArgs args = new DataGridCellNeedColorEventArgs(-1, null, boundObject, ForeColor);
+                CellNeedForegroundColor(this, args);
+                return args.Color;
+            }
+            return ForeColor;
+        }
+
+        private Font selectedFont;
+
+        /// <summary>
+        /// Remembers the font the cells are drawn with next (null: the grid's font).
+        /// </summary>
+        private void selectFont(Graphics g, Font font)
+        {
+            selectedFont = font ?? Font;
+        }
+
+        private int getSelectedFontHeight(Font font)
+        {
+            return (font ?? selectedFont ?? Font).Height;
         }
 
         #endregion
