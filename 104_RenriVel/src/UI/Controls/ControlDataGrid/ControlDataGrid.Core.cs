@@ -1058,7 +1058,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             Rectangle rowBounds = getRowBounds(rowIndex);
             if (multiLine)
             {
-                return getMultilineCellBounds(column, rowIndex, rowBounds, padded, null);
+                return getMultilineCellBounds(column, rowIndex, rowBounds);
             }
             int x = rowBounds.X;
             foreach (DataGridColumn col in columns)
@@ -1150,7 +1150,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 {
                     continue;
                 }
-                if (getMultilineCellBounds(column, rowIndex, rowBounds, false, null).Contains(location))
+                if (getMultilineCellBounds(column, rowIndex, rowBounds).Contains(location))
                 {
                     columnIndex = column.Index;
                     return;
@@ -1348,6 +1348,492 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         private int getSelectedFontHeight(Font font)
         {
             return (font ?? selectedFont ?? Font).Height;
+        }
+
+        #endregion
+
+        #region public settings used by the partial files
+
+        public event EventHandler<DataGridCellNeedBrushEventArgs> RowNeedBackgroundBrush;
+        public event EventHandler<DataGridCellNeedBrushEventArgs> CellNeedBackgroundBrush;
+
+        [DefaultValue(false)]
+        public bool UseGroups
+        {
+            get { return useGroups; }
+            set
+            {
+                useGroups = value;
+                refreshGroupMemberships();
+                InvalidateWithCheck();
+            }
+        }
+
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public DataGridColumn SortColumn
+        {
+            get { return sortColumn; }
+            set
+            {
+                sortColumn = value;
+                refreshGroupMemberships();
+                InvalidateWithCheck();
+            }
+        }
+
+        [DefaultValue(SortOrder.None)]
+        public SortOrder SortOrder
+        {
+            get { return sortOrder; }
+            set
+            {
+                sortOrder = value;
+                refreshGroupMemberships();
+                InvalidateWithCheck();
+            }
+        }
+
+        /// <summary>
+        /// When set, the row under the pointer shows as selected.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool HoverSelection
+        {
+            get { return hoverSelection; }
+            set
+            {
+                hoverSelection = value;
+                InvalidateWithCheck();
+            }
+        }
+
+        /// <summary>
+        /// Compares groups when they are sorted; null sorts them by their own order.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Comparison<DataGridGroup> CustomCompareGroupsCallback { get; set; }
+
+        [DefaultValue(null)]
+        public ContextMenuStrip ColumnHeaderContextMenuStrip
+        {
+            get { return columnHeaderContextMenuStrip; }
+            set { columnHeaderContextMenuStrip = value; }
+        }
+
+        /// <summary>
+        /// Menu shown on a right click where no row is.
+        /// </summary>
+        [DefaultValue(null)]
+        public ContextMenuStrip NoDataContextMenuStrip { get; set; }
+
+        /// <summary>
+        /// Colour that highlights the highlight words of a cell, and the same on a selected row.
+        /// </summary>
+        public Color HighLightColor { get; set; } = Color.Yellow;
+
+        public Color SelectedItemHighLightColor { get; set; } = Color.Orange;
+
+        /// <summary>
+        /// Columns of the sub-items row shown under an expanded item.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public DataGridColumnCollection SubItemsColumns
+        {
+            get { return subItemsColumns ??= new DataGridColumnCollection(this); }
+        }
+
+        private DataGridColumnCollection subItemsColumns;
+
+        /// <summary>
+        /// Row whose sub-items are expanded under it, -1 when none.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public int SubItemsExpandedItemRow
+        {
+            get { return subItemsExpandedItemRow; }
+            set
+            {
+                subItemsExpandedItemRow = value;
+                InvalidateWithCheck();
+            }
+        }
+
+        /// <summary>
+        /// Whether <paramref name="row"/> is a sub-items row of the expanded item: the row right
+        /// under it.
+        /// </summary>
+        private bool IsExpandedSubItemRow(int row)
+        {
+            return subItemsExpandedItemRow >= 0 && row == subItemsExpandedItemRow + 1 && SubItemsColumns.Count > 0;
+        }
+
+        #endregion
+
+        #region brushes and shared painting
+
+        /// <summary>
+        /// Builds the brushes and pen from the colours (the gradients for the row height).
+        /// </summary>
+        private void refreshBrushes()
+        {
+            brushBackColor?.Dispose();
+            brushBackColor = new SolidBrush(BackColor);
+            brushOddBackColor?.Dispose();
+            brushOddBackColor = new SolidBrush(oddItemBackColor);
+            penGrid?.Dispose();
+            penGrid = new Pen(SystemColors.ControlLight) { DashStyle = gridDashStyle };
+            SetupBrushes(CurrentRowHeight);
+        }
+
+        /// <summary>
+        /// Builds the focused, selected and disabled row brushes for rows
+        /// <paramref name="height"/> high: solid for one colour, a vertical gradient for two.
+        /// </summary>
+        private void SetupBrushes(int height)
+        {
+            height = Math.Max(1, height);
+            brushFocusedItem?.Dispose();
+            brushFocusedItem = focusedItemBackColor1 == focusedItemBackColor2 ? new SolidBrush(focusedItemBackColor1)
+                : new LinearGradientBrush(new Rectangle(0, 0, 100, height), focusedItemBackColor1, focusedItemBackColor2, LinearGradientMode.Vertical);
+            brushSelectedItem?.Dispose();
+            brushSelectedItem = selectedItemBackColor1 == selectedItemBackColor2 ? new SolidBrush(selectedItemBackColor1)
+                : new LinearGradientBrush(new Rectangle(0, 0, 100, height), selectedItemBackColor1, selectedItemBackColor2, LinearGradientMode.Vertical);
+            brushDisabledItem?.Dispose();
+            brushDisabledItem = disabledItemBackColor1 == disabledItemBackColor2 ? new SolidBrush(disabledItemBackColor1)
+                : new LinearGradientBrush(new Rectangle(0, 0, 100, height), disabledItemBackColor1, disabledItemBackColor2, LinearGradientMode.Vertical);
+            if (brushFocusedItem is LinearGradientBrush gradient)
+            {
+                matrixRowElementary = gradient.Transform;
+            }
+        }
+
+        protected override void OnBackColorChanged(EventArgs e)
+        {
+            base.OnBackColorChanged(e);
+            refreshBrushes();
+        }
+
+        /// <summary>
+        /// Brush and colour of a row's background: focused, selected (the disabled look while the
+        /// grid has no focus), the odd-row colour, or the grid's background.
+        /// </summary>
+        private void GetBackgroundBrushAndColor(bool isSelected, bool isRowFocused, bool expandedSubItem, bool isSubItemsExpandedItemRow,
+            bool usingOddItemBrush, int index, int height, out Brush brush, out Color backColor)
+        {
+            if (brushFocusedItem == null)
+            {
+                SetupBrushes(height);
+            }
+            if (isRowFocused && Focused)
+            {
+                brush = brushFocusedItem;
+                backColor = focusedItemBackColor1;
+            }
+            else if (isSelected || isRowFocused || expandedSubItem || isSubItemsExpandedItemRow)
+            {
+                brush = Focused ? brushSelectedItem : brushDisabledItem;
+                backColor = Focused ? selectedItemBackColor1 : disabledItemBackColor1;
+            }
+            else if (usingOddItemBrush && !oddItemBackColor.IsEmpty && oddItemBackColor.A != 0)
+            {
+                brush = brushOddBackColor;
+                backColor = oddItemBackColor;
+            }
+            else
+            {
+                brush = brushBackColor;
+                backColor = BackColor;
+            }
+            // A gradient brush is moved to the row, so every row shows the whole gradient.
+            if (brush is LinearGradientBrush gradient && matrixRowElementary != null)
+            {
+                Rectangle rowBounds = getRowBounds(index);
+                Matrix matrix = matrixRowElementary.Clone();
+                matrix.Translate(0, rowBounds.Y, MatrixOrder.Append);
+                gradient.Transform = matrix;
+            }
+        }
+
+        /// <summary>
+        /// The part of a row its background covers: the row, without the grid line at its bottom.
+        /// </summary>
+        private Rectangle CalcRowBackgroundRect(Rectangle rowBounds, int index)
+        {
+            int bottomLine = gridStyle > GridStyleFormat.None ? 1 : 0;
+            return new Rectangle(rowBounds.X, rowBounds.Y, rowBounds.Width, Math.Max(0, rowBounds.Height - bottomLine));
+        }
+
+        internal void drawBackground(Graphics g, Rectangle rowBounds, bool isRowFocused, bool isSelected, bool usingOddItemBrush, int index)
+        {
+            drawBackground(g, rowBounds, isRowFocused, isSelected, false, false, usingOddItemBrush, index);
+        }
+
+        /// <summary>
+        /// Paints a row's background with its brush and, for a selected or focused row, its border.
+        /// </summary>
+        internal void drawBackground(Graphics g, Rectangle rowBounds, bool isRowFocused, bool isSelected, bool expandedSubItem, bool isSubItemsExpandedItemRow, bool usingOddItemBrush, int index)
+        {
+            GetBackgroundBrushAndColor(isSelected, isRowFocused, expandedSubItem, isSubItemsExpandedItemRow, usingOddItemBrush, index, rowBounds.Height, out Brush brush, out Color backColor);
+            Rectangle rect = CalcRowBackgroundRect(rowBounds, index);
+            g.FillRectangle(brush, rect);
+            Color border = Focused ? selectedItemBorderColor : disabledItemBorderColor;
+            if ((isSelected || isRowFocused) && !border.IsEmpty && border.A != 0 && rect.Width > 0 && rect.Height > 0)
+            {
+                using (Pen pen = new Pen(border))
+                {
+                    g.DrawRectangle(pen, rect.X, rect.Y, rect.Width - 1, rect.Height - 1);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Paints the strip a swiped row uncovers with the grid's background.
+        /// </summary>
+        private void drawSwipedRowBackground(Graphics g, int index, Rectangle rowBounds, Rectangle uncovered)
+        {
+            g.FillRectangle(brushBackColor ?? SystemBrushes.Window, uncovered);
+        }
+
+        /// <summary>
+        /// Draws the selection check box at the start of a row in selecting mode.
+        /// </summary>
+        private void drawSelectingCheckBox(Graphics g, bool isSelected, Rectangle rowBounds, int width)
+        {
+            int size = Math.Min(DisplaySettingsManager.Instance.Scale(16), rowBounds.Height);
+            int w = Math.Max(width, size);
+            Rectangle rect = new Rectangle(rowBounds.X + (w - size) / 2, rowBounds.Y + (rowBounds.Height - size) / 2, size, size);
+            checkBoxRenderer.DrawCheckBox(g, rect, isSelected ? System.Windows.Forms.VisualStyles.CheckBoxState.CheckedNormal : System.Windows.Forms.VisualStyles.CheckBoxState.UncheckedNormal);
+        }
+
+        /// <summary>
+        /// Draws a cell's text (underlined on request, with an ellipsis where cut) with the words
+        /// to highlight marked in <paramref name="highlightColor"/>.
+        /// </summary>
+        private void DrawCellWithWinAPI(Graphics g, string text, bool isUnderlined, Rectangle bounds, Color color, SolidBrush backgroundBrush,
+            HorizontalAlignment alignment, bool endEllipsis, IEnumerable<string> highlightWords, Color highlightColor)
+        {
+            if (string.IsNullOrEmpty(text) || bounds.Width <= 0 || bounds.Height <= 0)
+            {
+                return;
+            }
+            Font font = selectedFont ?? Font;
+            Font underlinedFont = null;
+            if (isUnderlined)
+            {
+                underlinedFont = new Font(font, font.Style | FontStyle.Underline);
+                font = underlinedFont;
+            }
+            TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix;
+            flags |= alignment == HorizontalAlignment.Right ? TextFormatFlags.Right : alignment == HorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left;
+            if (endEllipsis)
+            {
+                flags |= TextFormatFlags.EndEllipsis;
+            }
+            if (highlightWords != null && alignment == HorizontalAlignment.Left)
+            {
+                // The highlighted words get a background of the highlight colour under the text.
+                foreach (string word in highlightWords)
+                {
+                    if (string.IsNullOrEmpty(word))
+                    {
+                        continue;
+                    }
+                    int start = text.IndexOf(word, StringComparison.CurrentCultureIgnoreCase);
+                    if (start < 0)
+                    {
+                        continue;
+                    }
+                    TextFormatFlags measureFlags = TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix | TextFormatFlags.NoPadding;
+                    int left = start == 0 ? 0 : TextRenderer.MeasureText(g, text.Substring(0, start), font, bounds.Size, measureFlags).Width;
+                    int width = TextRenderer.MeasureText(g, text.Substring(start, word.Length), font, bounds.Size, measureFlags).Width;
+                    Rectangle highlight = Rectangle.Intersect(bounds, new Rectangle(bounds.X + left + 3, bounds.Y + 1, width, bounds.Height - 2));
+                    using (SolidBrush brush = new SolidBrush(highlightColor))
+                    {
+                        g.FillRectangle(brush, highlight);
+                    }
+                }
+            }
+            TextRenderer.DrawText(g, text, font, bounds, color, flags);
+            underlinedFont?.Dispose();
+        }
+
+        /// <summary>
+        /// Paints a column header: background with the sort arrow and/or the caption.
+        /// </summary>
+        internal void drawDefaultColumnHeader(DrawDataGridColumnHeaderEventArgs e, bool drawBackground, bool drawForeground)
+        {
+            Graphics g = e.Graphics;
+            Rectangle bounds = e.Bounds;
+            DataGridColumn column = e.Column;
+            if (drawBackground)
+            {
+                if (bounds.Width > 0 && bounds.Height > 0)
+                {
+                    bool hovered = column != null && column.DisplayIndex == columnIndexBeingHovered;
+                    bool pressed = column != null && column.DisplayIndex == columnIndexBeingClicked && currentOperation != DataGridOperation.ColumnReordering;
+                    Color top = pressed ? headerBackColor3 : hovered ? headerBackColor2 : headerBackColor1;
+                    Color bottom = pressed ? headerBackColor3 : headerBackColor2;
+                    using (LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(bounds.X, bounds.Y - 1, Math.Max(1, bounds.Width), bounds.Height + 2), top, bottom, LinearGradientMode.Vertical))
+                    {
+                        g.FillRectangle(brush, bounds);
+                    }
+                    using (Pen pen = new Pen(headerBorderColor))
+                    {
+                        g.DrawLine(pen, bounds.Left, bounds.Bottom - 1, bounds.Right, bounds.Bottom - 1);
+                        g.DrawLine(pen, bounds.Right - 1, bounds.Top + 3, bounds.Right - 1, bounds.Bottom - 4);
+                    }
+                }
+                if (column != null && column == sortColumn && column.ShowSortArrow && sortOrder != SortOrder.None)
+                {
+                    Bitmap arrow = sortOrder == SortOrder.Ascending ? bitmapArrowUp : bitmapArrowDown;
+                    int size = DisplaySettingsManager.Instance.Scale(7);
+                    int x = bounds.Right - size - DisplaySettingsManager.Instance.Scale(6);
+                    int y = bounds.Y + (bounds.Height - size / 2) / 2;
+                    if (arrow != null)
+                    {
+                        g.DrawImage(arrow, x, bounds.Y + (bounds.Height - arrow.Height) / 2);
+                    }
+                    else
+                    {
+                        Point[] triangle = sortOrder == SortOrder.Ascending
+                            ? new[] { new Point(x, y + size / 2), new Point(x + size, y + size / 2), new Point(x + size / 2, y) }
+                            : new[] { new Point(x, y), new Point(x + size, y), new Point(x + size / 2, y + size / 2) };
+                        using (SolidBrush brush = new SolidBrush(headerBorderColor))
+                        {
+                            g.FillPolygon(brush, triangle);
+                        }
+                    }
+                }
+            }
+            if (drawForeground && column != null)
+            {
+                Rectangle textBounds = new Rectangle(bounds.X + 4, bounds.Y, Math.Max(0, bounds.Width - 8 - (column == sortColumn && column.ShowSortArrow ? DisplaySettingsManager.Instance.Scale(12) : 0)), bounds.Height);
+                int left = textBounds.X;
+                if (column.Image != null)
+                {
+                    g.DrawImage(column.Image, left, bounds.Y + (bounds.Height - column.Image.Height) / 2, column.Image.Width, column.Image.Height);
+                    textBounds.X += column.Image.Width + 2;
+                    textBounds.Width = Math.Max(0, textBounds.Width - column.Image.Width - 2);
+                }
+                TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix;
+                flags |= column.HorizontalAlign == HorizontalAlignment.Right ? TextFormatFlags.Right : column.HorizontalAlign == HorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left;
+                TextRenderer.DrawText(g, column.Text, Font, textBounds, ForeColor, flags);
+            }
+        }
+
+        private Bitmap columnBeingReorderedBuffer;
+
+        /// <summary>
+        /// Draws the header of the column being dragged into a bitmap that follows the pointer.
+        /// </summary>
+        private void createColumnBeingReorderedBuffer(DataGridColumn column)
+        {
+            columnBeingReorderedBuffer?.Dispose();
+            columnBeingReorderedBuffer = null;
+            int height = Math.Max(1, ShownColumnHeaderHeight);
+            if (column.Width <= 0)
+            {
+                return;
+            }
+            columnBeingReorderedBuffer = new Bitmap(column.Width, height);
+            using (Graphics g = Graphics.FromImage(columnBeingReorderedBuffer))
+            {
+                Rectangle bounds = new Rectangle(0, 0, column.Width, height);
+                drawDefaultColumnHeader(new DrawDataGridColumnHeaderEventArgs(this, g, column, bounds, bounds), true, true);
+            }
+        }
+
+        #endregion
+
+        #region columns
+
+        /// <summary>
+        /// Runs before the column list changes: an edit in progress is saved.
+        /// </summary>
+        internal void OnColumnsBeforeChange()
+        {
+            if (currentOperation == DataGridOperation.CellEditing)
+            {
+                saveCurrentlyEditedValue();
+            }
+        }
+
+        /// <summary>
+        /// Runs after the column list changed: bindings, multi-line order, widths and scrollbars
+        /// follow.
+        /// </summary>
+        internal void OnColumnsChanged()
+        {
+            SetRefreshDataBindingFlag();
+            if (multiLine)
+            {
+                resortColumnForMultilineMode();
+            }
+            if (columnIndexBeingSelected >= columns.Count)
+            {
+                columnIndexBeingSelected = columns.Count - 1;
+            }
+            refreshScrollbars();
+            InvalidateWithCheck();
+        }
+
+        /// <summary>
+        /// Shares the available width among the columns by their preferred widths; fixed-width
+        /// columns keep their width.
+        /// </summary>
+        public void ResizeColumnsToFit()
+        {
+            if (columns.Count == 0)
+            {
+                return;
+            }
+            int available = Math.Max(0, ClientSize.Width - (isVScrollBarNeeded() && (scrollBars == ScrollBars.Both || scrollBars == ScrollBars.Vertical) ? vScrollBar.Width : 0));
+            int preferred = 0;
+            foreach (DataGridColumn column in columns)
+            {
+                if (column.UseFixedWidth)
+                {
+                    available -= column.Width;
+                }
+                else
+                {
+                    preferred += Math.Max(0, column.PreferredWidth);
+                }
+            }
+            available = Math.Max(0, available);
+            DataGridColumn last = null;
+            int used = 0;
+            foreach (DataGridColumn column in columns)
+            {
+                if (column.UseFixedWidth)
+                {
+                    continue;
+                }
+                int width = preferred > 0 ? (int)((long)available * Math.Max(0, column.PreferredWidth) / preferred) : 0;
+                column.Width = Math.Max(minimumColumnWidth, width);
+                used += column.Width;
+                last = column;
+            }
+            // Rounding leftovers go to the last resizable column.
+            if (last != null && used < available)
+            {
+                last.Width += available - used;
+            }
+        }
+
+        private int compareColumnsByMultilineOrder(DataGridColumn column1, DataGridColumn column2)
+        {
+            DataGridMultiLineContentPosition position1 = column1.MultiLineContentPosition;
+            DataGridMultiLineContentPosition position2 = column2.MultiLineContentPosition;
+            if (position1 == null || position2 == null)
+            {
+                return (position1 == null ? 1 : 0) - (position2 == null ? 1 : 0);
+            }
+            int result = position1.RowIndex.CompareTo(position2.RowIndex);
+            return result != 0 ? result : column1.DisplayIndex.CompareTo(column2.DisplayIndex);
         }
 
         #endregion
