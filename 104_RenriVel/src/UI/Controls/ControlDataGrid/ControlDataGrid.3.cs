@@ -481,7 +481,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
                                         Point toolTipLocation;
 
-                                        if (columns[columnIndex].DisplayMode == DataGridCellDisplayMode.Text)
+                                        if (columns[columnIndex].DisplayMode == DataGridColumn.DisplayModeType.TextOnly)
                                         {
                                             // Text cells get the tooltip at the cell's top-left
                                             // corner. Image cells get it offset past the image, so

@@ -1837,5 +1837,230 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         #endregion
+
+        #region cell editing
+
+        private TextBox editControl;
+        private DataGridColumn editedColumn;
+        private object editedItem;
+        private int editedRow = -1;
+
+        /// <summary>
+        /// Starts editing the cell of <paramref name="column"/> for <paramref name="item"/> in a text
+        /// box over the cell, with <paramref name="value"/> (LoadingValueForEdit may change it); a
+        /// typed <paramref name="key"/> replaces the text.
+        /// </summary>
+        private void enterEditMode(DataGridColumn column, object item, object value, Point location, char key, EditModeEnterSource source)
+        {
+            if (currentOperation == DataGridOperation.CellEditing)
+            {
+                saveCurrentlyEditedValue();
+            }
+            int row = isAddItemRowFocused ? -1 : focusedRow;
+            TextBox textBox = new TextBox { BorderStyle = BorderStyle.None, Font = getFontForBoundObject(item) };
+            DataGridLoadingValueForEditEventArgs loading = new DataGridLoadingValueForEditEventArgs(row, column, item, value, textBox);
+            LoadingValueForEdit?.Invoke(this, loading);
+            textBox.Text = key != '\0' ? key.ToString() : Convert.ToString(loading.Value) ?? string.Empty;
+            textBox.KeyDown += editControl_KeyDown;
+            textBox.Click += editControl_Click;
+
+            editControl = textBox;
+            editedColumn = column;
+            editedItem = item;
+            editedRow = row;
+            columnBeingSelected = column;
+            currentOperation = DataGridOperation.CellEditing;
+
+            EnsureVisibleColumn(column.DisplayIndex);
+            repositionEditControl();
+            Controls.Add(textBox);
+            textBox.Focus();
+            if (key != '\0')
+            {
+                textBox.SelectionStart = textBox.Text.Length;
+            }
+            else
+            {
+                textBox.SelectAll();
+            }
+            InvalidateWithCheck();
+        }
+
+        private void editControl_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Enter)
+            {
+                e.Handled = e.SuppressKeyPress = true;
+                SaveChangesAndEndEditing();
+            }
+            else if (e.KeyCode == Keys.Escape)
+            {
+                e.Handled = e.SuppressKeyPress = true;
+                CancelEditingOrAddingARow();
+            }
+        }
+
+        /// <summary>
+        /// Puts the edit box over the edited cell.
+        /// </summary>
+        private void repositionEditControl()
+        {
+            if (editControl == null || editedColumn == null)
+            {
+                return;
+            }
+            Rectangle bounds = GetCellBounds(editedColumn, editedRow, true);
+            editControl.SetBounds(bounds.X, bounds.Y + Math.Max(0, (bounds.Height - editControl.PreferredHeight) / 2), Math.Max(0, bounds.Width), Math.Min(bounds.Height, editControl.PreferredHeight));
+        }
+
+        /// <summary>
+        /// Saves the edited value into the item (SavingEditedValue may take it over or cancel it)
+        /// and ends editing.
+        /// </summary>
+        private void saveCurrentlyEditedValue()
+        {
+            if (currentOperation != DataGridOperation.CellEditing || editControl == null)
+            {
+                return;
+            }
+            DataGridColumn column = editedColumn;
+            object item = editedItem;
+            int row = editedRow;
+            string text = editControl.Text;
+            object oldValue = getColumnBindingValue(column, item);
+
+            DataGridSavingEditedValueEventArgs saving = new DataGridSavingEditedValueEventArgs(row, column, item, text);
+            SavingEditedValue?.Invoke(this, saving);
+            if (!saving.Cancel && item != null && !Equals(Convert.ToString(oldValue), Convert.ToString(saving.Value)))
+            {
+                ValueChanging?.Invoke(this, new DataGridValueChangingEventArgs(row, column, item, oldValue));
+                PropertyInfo property = string.IsNullOrEmpty(column.Binding) ? null : item.GetType().GetProperty(column.Binding);
+                if (property != null && property.CanWrite)
+                {
+                    try
+                    {
+                        object value = saving.Value;
+                        Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                        if (value != null && !type.IsInstanceOfType(value))
+                        {
+                            value = Convert.ChangeType(value, type, System.Globalization.CultureInfo.CurrentCulture);
+                        }
+                        property.SetValue(item, value, null);
+                    }
+                    catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException || ex is ArgumentException || ex is TargetInvocationException)
+                    {
+                        DataGridSetPropertyErrorHandlerEventArgs error = new DataGridSetPropertyErrorHandlerEventArgs(ex);
+                        SetPropertyError?.Invoke(this, error);
+                    }
+                }
+                if (isAddItemRowFocused)
+                {
+                    itemToAddWasModified = true;
+                }
+                ValueChanged?.Invoke(this, new DataGridValueChangedEventArgs(row, column, item, saving.Value, ValueChangeType.Modify));
+            }
+            cancelCurrentEditation();
+        }
+
+        /// <summary>
+        /// Ends editing without saving: the edit box goes away.
+        /// </summary>
+        private void cancelCurrentEditation()
+        {
+            TextBox textBox = editControl;
+            editControl = null;
+            editedColumn = null;
+            editedItem = null;
+            editedRow = -1;
+            if (currentOperation == DataGridOperation.CellEditing)
+            {
+                currentOperation = columnIndexBeingSelected >= 0 ? DataGridOperation.CellSelected : DataGridOperation.Browsing;
+            }
+            if (textBox != null)
+            {
+                bool hadFocus = textBox.Focused;
+                Controls.Remove(textBox);
+                textBox.Dispose();
+                if (hadFocus)
+                {
+                    Focus();
+                }
+            }
+            InvalidateWithCheck();
+        }
+
+        public void SaveChanges()
+        {
+            saveCurrentlyEditedValue();
+        }
+
+        public void CancelChanges()
+        {
+            cancelCurrentEditation();
+        }
+
+        #endregion
+
+        #region add-item row
+
+        /// <summary>
+        /// Asks NeedItemToAdd for a fresh item for the add-item row.
+        /// </summary>
+        private void createNewItemToAdd()
+        {
+            DataGridNeedItemToAddEventArgs args = new DataGridNeedItemToAddEventArgs();
+            NeedItemToAdd?.Invoke(this, args);
+            itemToAdd = args.Item;
+            itemToAddWasModified = false;
+        }
+
+        /// <summary>
+        /// Drops what was typed into the add-item row and leaves it.
+        /// </summary>
+        private void ClearAddItemRow()
+        {
+            if (currentOperation == DataGridOperation.CellEditing)
+            {
+                cancelCurrentEditation();
+            }
+            isAddItemRowFocused = false;
+            createNewItemToAdd();
+            InvalidateWithCheck(getRowBounds(-1));
+        }
+
+        /// <summary>
+        /// Adds the item of the add-item row (AddingNewItem may add it itself); with
+        /// <paramref name="stayOnAddItemRow"/> the add-item row keeps the focus with a new item.
+        /// </summary>
+        private void AddNewItemFromAddItemRow(bool stayOnAddItemRow)
+        {
+            if (itemToAdd == null)
+            {
+                ClearAddItemRow();
+                return;
+            }
+            DataGridAddingNewItemEventArgs args = new DataGridAddingNewItemEventArgs(itemToAdd);
+            AddingNewItem?.Invoke(this, args);
+            object added = args.AddedItem;
+            if (added == null && !args.FailedToAdd && dataSource != null && !dataSource.IsReadOnly && !dataSource.IsFixedSize)
+            {
+                dataSource.Add(itemToAdd);
+                added = itemToAdd;
+            }
+            lastAdditionTimeStamp = DateTime.Now;
+            createNewItemToAdd();
+            isAddItemRowFocused = stayOnAddItemRow;
+            if (added != null && !stayOnAddItemRow && dataSource != null)
+            {
+                int index = dataSource.IndexOf(added);
+                if (index >= 0)
+                {
+                    focusedRow = selectionMark = GetRowFromDataSourceIndex(index, true);
+                }
+            }
+            InvalidateWithCheck();
+        }
+
+        #endregion
     }
 }

@@ -53,6 +53,31 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// </summary>
         public int FixedWidth { get { return DisplaySettingsManager.Instance.Scale(fixedWidth); } set { this.fixedWidth = value; this.preferredWidth = this.width = this.FixedWidth; } }
 
+        /// <summary>
+        /// Width of the column in pixels as laid out (fixed widths are already scaled).
+        /// </summary>
+        public int ScaledWidth { get { return this.width; } }
+
+        /// <summary>
+        /// Whether the column is one of the grid's sub-items columns.
+        /// </summary>
+        public bool IsSubItemColumn { get { return this.ownerDataGrid != null && this.ownerDataGrid.SubItemsColumns.Contains(this); } }
+
+        /// <summary>
+        /// Words highlighted in the cells of the column.
+        /// </summary>
+        public IEnumerable<string> HighlightWords { get; set; }
+
+        /// <summary>
+        /// Shows the bound boolean value as a check box.
+        /// </summary>
+        public bool UseBindingCheckBox { get; set; }
+
+        /// <summary>
+        /// Reads from a row's item whether its check box is enabled; null: always enabled.
+        /// </summary>
+        public Func<object, object> CheckBoxEnabledBindingValueGetter { get; set; }
+
         private int preferredWidth;
         /// <summary>
         /// Preferred width when no widths are forced to certain columns
