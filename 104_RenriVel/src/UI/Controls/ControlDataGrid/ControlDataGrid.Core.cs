@@ -2062,5 +2062,551 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         #endregion
+
+        #region multi-line rows
+
+        /// <summary>
+        /// Paints a row in multi-line mode: the background, then each column that has a multi-line
+        /// position, its image or its text in the place its position gives.
+        /// </summary>
+        private void drawMultiLineRow(DataGridOwnerDrawRowEventArgs args)
+        {
+            Graphics g = args.Graphics;
+            Rectangle rowBounds = args.Bounds;
+            bool usingOdd = args.IsOddItem && useOddItemBackColorMultiLine;
+            if (args.IsSelected || args.IsFocused || usingOdd)
+            {
+                drawBackground(g, rowBounds, args.IsFocused, args.IsSelected, usingOdd, args.RowIndex);
+            }
+            if (args.BoundObject == null)
+            {
+                return;
+            }
+            Color defaultColor = (args.IsSelected || args.IsFocused) && Focused ? selectedItemForeColor : getFontColorForBoundObject(args.BoundObject);
+            foreach (DataGridColumn column in columnsSortedForMultilineMode)
+            {
+                DataGridMultiLineContentPosition position = column.MultiLineContentPosition;
+                if (position == null)
+                {
+                    continue;
+                }
+                Rectangle cellBounds = getMultilineCellBounds(column, args.RowIndex, rowBounds, false, g);
+                if (cellBounds.Width <= 0 || cellBounds.Height <= 0)
+                {
+                    continue;
+                }
+                if (column.UseBindingImages)
+                {
+                    Bitmap image = GetCellImage(column, args.BoundObject, args.RowIndex);
+                    if (image != null)
+                    {
+                        g.DrawImage(image, cellBounds.X, cellBounds.Y + (cellBounds.Height - image.Height) / 2, image.Width, image.Height);
+                    }
+                    continue;
+                }
+                string text = GetCellText(column, args.BoundObject);
+                if (string.IsNullOrEmpty(text))
+                {
+                    continue;
+                }
+                Color color = defaultColor;
+                if (!((args.IsSelected || args.IsFocused) && Focused) && !position.Color.IsEmpty)
+                {
+                    color = position.Color;
+                }
+                Font font = args.Font ?? Font;
+                if (CellNeedFont != null)
+                {
+                    DataGridCellNeedFontEventArgs fontArgs = new DataGridCellNeedFontEventArgs(args.RowIndex, column, args.BoundObject, font);
+                    CellNeedFont(this, fontArgs);
+                    font = fontArgs.Font ?? font;
+                }
+                TextRenderer.DrawText(g, text, font, cellBounds, color, position.TextFlags | TextFormatFlags.NoPrefix | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
+            }
+            if (gridStyle > GridStyleFormat.None && !args.IsSelected && !args.IsFocused && penGrid != null)
+            {
+                g.DrawLine(penGrid, rowBounds.Left, rowBounds.Bottom - 1, rowBounds.Right, rowBounds.Bottom - 1);
+            }
+        }
+
+        #endregion
+
+        #region mouse, keyboard and focus
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            Focus();
+            lastClickLocation = new Point(e.X + horizontalOffset, e.Y);
+            lastMouseButtonsClicked = e.Button;
+            mouseClickAlreadyHandled = false;
+            multilineHeaderBeingClicked = false;
+            columnIndexBeingClicked = -1;
+            toolTipHelper.Hide();
+
+            if (e.Y >= 0 && e.Y < ShownColumnHeaderHeight)
+            {
+                if (multiLine)
+                {
+                    multilineHeaderBeingClicked = true;
+                    InvalidateWithCheck();
+                }
+                else
+                {
+                    // A press on a header border starts resizing the column left of it; elsewhere
+                    // the header is pressed (click, sort or reorder on release or drag).
+                    int colX = -horizontalOffset;
+                    for (int i = 0; i < columns.Count; i++)
+                    {
+                        DataGridColumn col = columns[i];
+                        colX += col.Width;
+                        if (e.Button == MouseButtons.Left && !col.UseFixedWidth && e.X >= colX - columnResizeTolerance && e.X <= colX + columnResizeTolerance)
+                        {
+                            if (currentOperation == DataGridOperation.CellEditing)
+                            {
+                                saveCurrentlyEditedValue();
+                            }
+                            columnIndexBeingResized = i;
+                            columnsBeforeColumnResize = new DataGridColumn[columns.Count];
+                            for (int j = 0; j < columns.Count; j++)
+                            {
+                                columnsBeforeColumnResize[j] = new DataGridColumn(columns[j]) { Width = columns[j].Width, PreferredWidth = columns[j].PreferredWidth };
+                            }
+                            lastClickLocation = new Point(e.X, e.Y);
+                            currentOperation = DataGridOperation.ColumnResizing;
+                            base.OnMouseDown(e);
+                            return;
+                        }
+                    }
+                    columnIndexBeingClicked = getColumnIndex(e.Location, true);
+                    InvalidateWithCheck(new Rectangle(0, 0, Width, ShownColumnHeaderHeight));
+                }
+                base.OnMouseDown(e);
+                return;
+            }
+
+            int rowIndex = getRowByY(e.Y);
+            if (rowIndex >= 0 && !multiLine)
+            {
+                int columnIndex = getColumnIndex(e.Location, false);
+                if (columnIndex >= 0 && columns[columnIndex].IsButton)
+                {
+                    // A press on a button column is answered on release (OnMouseUp) and does not
+                    // change the selection.
+                    columnIndexBeingClicked = columnIndex;
+                    mouseClickAlreadyHandled = true;
+                    base.OnMouseDown(e);
+                    return;
+                }
+            }
+
+            // The selection follows the press; a press on a selected row of a multi-selection
+            // waits for the release so the rows can be dragged together.
+            if (!(rowIndex >= 0 && selectedRows.Contains(rowIndex) && selectedRows.Count > 1 && Control.ModifierKeys == Keys.None))
+            {
+                handleMouseClick(e, MouseClickSource.MouseDown);
+                mouseClickAlreadyHandled = true;
+            }
+            base.OnMouseDown(e);
+        }
+
+        /// <summary>
+        /// Focuses and selects the row under the pointer (Shift: the range from the mark, Ctrl:
+        /// toggles the row), selects the cell, raises CellClicked, and on a click where no row is
+        /// raises NoDataLocationClicked or opens the no-data menu.
+        /// </summary>
+        private void handleMouseClick(MouseEventArgs e, MouseClickSource source)
+        {
+            int rowIndex;
+            int columnIndex;
+            if (multiLine)
+            {
+                getMultilineRowAndColumnIndex(e.Location, out rowIndex, out columnIndex);
+            }
+            else
+            {
+                rowIndex = getRowByY(e.Y);
+                columnIndex = getColumnIndex(e.Location, false);
+            }
+
+            if (showAddItemRow && e.Y >= ShownColumnHeaderHeight && e.Y < ContentVerticalStart)
+            {
+                if (!isAddItemRowFocused)
+                {
+                    isAddItemRowFocused = true;
+                    focusedRow = -1;
+                    clearSelectedIndicesAndTagDirtyRows();
+                    createNewItemToAdd();
+                }
+                columnIndexBeingSelected = columnIndex;
+                columnBeingSelected = columnIndex >= 0 ? columns[columnIndex] : null;
+                editColumnOnTimerTick = columnIndex >= 0 && columns[columnIndex].EditMode != DataGridColumn.EditModeType.ReadOnly;
+                lastClickedRow = -1;
+                timerDoubleClick.Interval = Math.Max(1, SystemInformation.DoubleClickTime);
+                timerDoubleClick.Start();
+                InvalidateWithCheck();
+                return;
+            }
+
+            if (rowIndex < 0)
+            {
+                if (source == MouseClickSource.MouseUp || e.Button == MouseButtons.Left)
+                {
+                    NoDataLocationClicked?.Invoke(this, new DataGridNoDataLocationClickedEventArgs(e.Button, e.Location));
+                    if (e.Button == MouseButtons.Right && source == MouseClickSource.MouseUp && NoDataContextMenuStrip != null)
+                    {
+                        NoDataContextMenuStrip.Show(this, e.Location);
+                    }
+                }
+                return;
+            }
+
+            if (isAddItemRowFocused)
+            {
+                if (itemToAddWasModified)
+                {
+                    AddNewItemFromAddItemRow(false);
+                }
+                else
+                {
+                    ClearAddItemRow();
+                }
+            }
+            if (currentOperation == DataGridOperation.CellEditing)
+            {
+                saveCurrentlyEditedValue();
+            }
+
+            bool wasFocused = rowIndex == focusedRow;
+            bool rightButton = e.Button == MouseButtons.Right;
+            selectedRows.BeginUpdate();
+            if (!rightButton && (Control.ModifierKeys & Keys.Shift) != 0 && multiSelect)
+            {
+                focusedRow = rowIndex;
+                setSelectionRange(rowIndex);
+            }
+            else if (!rightButton && (Control.ModifierKeys & Keys.Control) != 0 && multiSelect)
+            {
+                focusedRow = rowIndex;
+                selectionMark = rowIndex;
+                if (selectedRows.Contains(rowIndex))
+                {
+                    selectedRows.Remove(rowIndex);
+                }
+                else
+                {
+                    selectedRows.Add(rowIndex);
+                }
+            }
+            else if (!(rightButton && selectedRows.Contains(rowIndex)))
+            {
+                focusedRow = rowIndex;
+                selectionMark = rowIndex;
+                clearSelectedIndicesAndTagDirtyRows();
+                if (allowGroupHeaderSelection || !UseGroupsInCurrentView || !IsGroupHeader(rowIndex))
+                {
+                    selectedRows.Add(rowIndex);
+                }
+            }
+            else
+            {
+                focusedRow = rowIndex;
+            }
+            selectedRows.EndUpdate();
+
+            if (!fullRowSelect && columnIndex >= 0 && columns[columnIndex].AllowSelection && !rightButton)
+            {
+                // A second click on the selected cell of the focused row edits it once the
+                // double-click time has passed without a second click.
+                editColumnOnTimerTick = wasFocused && columnIndex == columnIndexBeingSelected && columns[columnIndex].EditMode != DataGridColumn.EditModeType.ReadOnly;
+                columnIndexBeingSelected = columnIndex;
+                columnBeingSelected = columns[columnIndex];
+                currentOperation = DataGridOperation.CellSelected;
+                if (editColumnOnTimerTick)
+                {
+                    lastClickedRow = rowIndex;
+                    timerDoubleClick.Interval = Math.Max(1, SystemInformation.DoubleClickTime);
+                    timerDoubleClick.Start();
+                }
+            }
+
+            EnsureVisibleRow(rowIndex);
+            InvalidateWithCheck();
+            if (!wasFocused)
+            {
+                OnFocusedIndexChanged(new DataGridFocusedIndexChangedEventArgs(FocusedIndexChangedOrigin.Mouse));
+            }
+
+            if (CellClicked != null && columnIndex >= 0)
+            {
+                Rectangle cellBounds = GetCellBounds(columns[columnIndex], rowIndex, false);
+                CellClicked(this, new DataGridCellClickedEventArgs(columns[columnIndex], rowIndex, cellBounds, e.Button, getBoundObject(rowIndex),
+                    new Point(e.X - cellBounds.X, e.Y - cellBounds.Y)));
+            }
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            timerDoubleClick.Stop();
+            editColumnOnTimerTick = false;
+            if (e.Y >= ContentVerticalStart && CellDoubleClicked != null)
+            {
+                int rowIndex;
+                int columnIndex;
+                if (multiLine)
+                {
+                    getMultilineRowAndColumnIndex(e.Location, out rowIndex, out columnIndex);
+                }
+                else
+                {
+                    rowIndex = getRowByY(e.Y);
+                    columnIndex = getColumnIndex(e.Location, false);
+                }
+                if (rowIndex >= 0)
+                {
+                    DataGridColumn column = columnIndex >= 0 ? columns[columnIndex] : null;
+                    Rectangle bounds = column != null ? GetCellBounds(column, rowIndex, false) : getRowBounds(rowIndex);
+                    CellDoubleClicked(this, new DataGridCellClickedEventArgs(column, rowIndex, bounds, e.Button, getBoundObject(rowIndex),
+                        new Point(e.X - bounds.X, e.Y - bounds.Y)));
+                }
+            }
+            base.OnMouseDoubleClick(e);
+        }
+
+        /// <summary>
+        /// Pastes the clipboard's text into the cell being edited; returns whether it did.
+        /// </summary>
+        public bool Paste()
+        {
+            if (currentOperation == DataGridOperation.CellEditing && editControl != null && Clipboard.ContainsText())
+            {
+                editControl.Paste();
+                return true;
+            }
+            return false;
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            if (currentOperation == DataGridOperation.CellEditing)
+            {
+                repositionEditControl();
+            }
+            refreshScrollbars();
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            SetupBrushes(CurrentRowHeight);
+            refreshScrollbars();
+        }
+
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            InvalidateWithCheck();
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            base.OnLostFocus(e);
+            InvalidateWithCheck();
+        }
+
+        protected override bool IsInputKey(Keys keyData)
+        {
+            switch (keyData & Keys.KeyCode)
+            {
+                case Keys.Up:
+                case Keys.Down:
+                case Keys.Left:
+                case Keys.Right:
+                case Keys.PageUp:
+                case Keys.PageDown:
+                case Keys.Home:
+                case Keys.End:
+                    return true;
+            }
+            return base.IsInputKey(keyData);
+        }
+
+        #endregion
+
+        #region painting
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            if (!DrawingEnabled)
+            {
+                return;
+            }
+            Graphics g = e.Graphics;
+            g.FillRectangle(brushBackColor ?? SystemBrushes.Window, ClientRectangle);
+            int contentWidth = ContentWidth;
+            int x = -horizontalOffset;
+
+            // The rows, from the top row down to the bottom of the view.
+            if (dataSource != null && columns.Count > 0 && RowCount > 0)
+            {
+                Region clip = g.Clip;
+                g.SetClip(new Rectangle(0, ContentVerticalStart, totalAvailableWidth, Math.Max(0, cellSpaceHeight)));
+                int y = ContentVerticalStart - verticalLineOffset;
+                ColumnCache cache = null;
+                for (int row = vScrollBarCachedValue; row <= LastRow && y < ClientSize.Height; row++)
+                {
+                    int height = GetRowHeight(row);
+                    Rectangle rowBounds = new Rectangle(x, y, rowWidth, height);
+                    if (rowBounds.IntersectsWith(e.ClipRectangle))
+                    {
+                        if (UseGroupsInCurrentView && IsGroupHeader(row, out DataGridGroup group))
+                        {
+                            drawGroupHeaderRow(g, row, group, rowBounds);
+                        }
+                        else
+                        {
+                            if (cache != null)
+                            {
+                                cache.valid = false;
+                            }
+                            cache = drawRowToGraphicsCached(g, e.ClipRectangle, row, rowBounds, contentWidth, cache);
+                        }
+                    }
+                    y += height;
+                }
+                g.Clip = clip;
+            }
+            else if (!string.IsNullOrEmpty(noItemsText))
+            {
+                Rectangle textBounds = new Rectangle(0, ContentVerticalStart + 4, totalAvailableWidth, Math.Max(0, cellSpaceHeight - 4));
+                TextRenderer.DrawText(g, noItemsText, Font, textBounds, SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.Top | TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);
+            }
+
+            // The add-item row under the header.
+            if (showAddItemRow)
+            {
+                Rectangle addBounds = getRowBounds(-1);
+                drawRowToGraphics(g, e.ClipRectangle, -1, itemToAdd, addBounds, x, addBounds.Y, contentWidth, false, false, null, -1);
+            }
+
+            // The column headers.
+            if (ShownColumnHeaderHeight > 0)
+            {
+                int headerX = x;
+                foreach (DataGridColumn column in columns)
+                {
+                    int width = column == columns[columns.Count - 1] ? Math.Max(column.Width, totalAvailableWidth - headerX) : column.Width;
+                    Rectangle bounds = new Rectangle(headerX, 0, width, ShownColumnHeaderHeight);
+                    if (bounds.IntersectsWith(e.ClipRectangle))
+                    {
+                        DrawDataGridColumnHeaderEventArgs args = new DrawDataGridColumnHeaderEventArgs(this, g, column, bounds, Rectangle.Intersect(bounds, new Rectangle(0, 0, totalAvailableWidth, ShownColumnHeaderHeight)));
+                        DrawColumnHeader?.Invoke(this, args);
+                        if (!args.Handled)
+                        {
+                            drawDefaultColumnHeader(args, true, true);
+                        }
+                    }
+                    headerX += column.Width;
+                }
+                if (headerX < totalAvailableWidth && columns.Count == 0)
+                {
+                    drawDefaultColumnHeader(new DrawDataGridColumnHeaderEventArgs(this, g, null, new Rectangle(0, 0, totalAvailableWidth, ShownColumnHeaderHeight), Rectangle.Empty), true, false);
+                }
+                // The header being dragged follows the pointer.
+                if (currentOperation == DataGridOperation.ColumnReordering && columnBeingReorderedBuffer != null)
+                {
+                    g.DrawImage(columnBeingReorderedBuffer, lastMousePosition.X - columnBeingReorderedBuffer.Width / 2, 0);
+                }
+            }
+
+            base.OnPaint(e);
+        }
+
+        private ColumnCache drawRowToGraphicsCached(Graphics g, Rectangle clipRect, int row, Rectangle rowBounds, int contentWidth, ColumnCache cache)
+        {
+            if (cache == null)
+            {
+                cache = new ColumnCache();
+            }
+            drawRowToGraphics(g, clipRect, row, getBoundObject(row), rowBounds, rowBounds.X, rowBounds.Y, contentWidth, false, useOddItemBackColor && row % 2 == 1, cache, -1);
+            return cache;
+        }
+
+        /// <summary>
+        /// Paints a group header row: background, expand sign and the group's title.
+        /// </summary>
+        private void drawGroupHeaderRow(Graphics g, int row, DataGridGroup group, Rectangle bounds)
+        {
+            bool focused = row == focusedRow && (!hideSelection || Focused);
+            bool selected = selectedRows.Contains(row) && (!hideSelection || Focused);
+            if (focused || selected)
+            {
+                drawBackground(g, bounds, focused, selected, false, row);
+            }
+            else
+            {
+                using (LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(bounds.X, bounds.Y - 1, Math.Max(1, bounds.Width), bounds.Height + 2), disabledGroupBackColor1, disabledGroupBackColor2, LinearGradientMode.Vertical))
+                {
+                    g.FillRectangle(brush, 0, bounds.Y, totalAvailableWidth, bounds.Height);
+                }
+            }
+            int size = DisplaySettingsManager.Instance.Scale(9);
+            Rectangle sign = new Rectangle(DisplaySettingsManager.Instance.Scale(6), bounds.Y + (bounds.Height - size) / 2, size, size);
+            using (Pen pen = new Pen(headerBorderColor))
+            {
+                g.DrawRectangle(pen, sign);
+                g.DrawLine(pen, sign.X + 2, sign.Y + size / 2, sign.Right - 2, sign.Y + size / 2);
+                if (!group.IsExpanded)
+                {
+                    g.DrawLine(pen, sign.X + size / 2, sign.Y + 2, sign.X + size / 2, sign.Bottom - 2);
+                }
+                g.DrawLine(pen, 0, bounds.Bottom - 1, totalAvailableWidth, bounds.Bottom - 1);
+            }
+            string title = group.Label;
+            if (NeedGroupTitle != null)
+            {
+                DataGridNeedGroupTitleEventArgs args = new DataGridNeedGroupTitleEventArgs(group);
+                NeedGroupTitle(this, args);
+                title = args.Title ?? title;
+            }
+            Color color = (focused || selected) && Focused ? selectedItemForeColor : ForeColor;
+            using (Font bold = new Font(Font, FontStyle.Bold))
+            {
+                Rectangle textBounds = new Rectangle(sign.Right + 6, bounds.Y, Math.Max(0, totalAvailableWidth - sign.Right - 8), bounds.Height);
+                TextRenderer.DrawText(g, title, bold, textBounds, color, TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Frees what the grid holds beside its components: the data source subscription, the edit
+        /// box, the brushes, pens and bitmaps.
+        /// </summary>
+        private void disposeInternal()
+        {
+            unsubscribeDataSource?.Invoke();
+            unsubscribeDataSource = null;
+            dataSource = null;
+            editControl?.Dispose();
+            editControl = null;
+            brushBackColor?.Dispose();
+            brushOddBackColor?.Dispose();
+            brushFocusedItem?.Dispose();
+            brushSelectedItem?.Dispose();
+            brushDisabledItem?.Dispose();
+            penGrid?.Dispose();
+            transparentBrush.Dispose();
+            matrixRowElementary?.Dispose();
+            columnBeingReorderedBuffer?.Dispose();
+            cachedCheckBoxRenderer?.Dispose();
+            if (headerIconsAreInverted)
+            {
+                bitmapArrowUp?.Dispose();
+                bitmapArrowDown?.Dispose();
+            }
+            bitmapArrowUp = null;
+            bitmapArrowDown = null;
+        }
     }
 }
