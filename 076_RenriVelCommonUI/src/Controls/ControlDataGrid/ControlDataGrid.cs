@@ -218,7 +218,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
 						if (drawColumn && DrawCell != null)
 						{
-							bool isCellHovered = index == lastMouseHoveredRow && column == lastMouseHoveredColumn;
+							bool isCellHovered = index == lastMouseHoveredRow && column.Index == lastMouseHoveredColumn;
 							DrawDataGridCellEventArgs e = new DrawDataGridCellEventArgs(g, column, boundObject, cellRect, rowBounds, cellPaddedRect,
 								index, selectedRows.Contains(index), index == focusedRow, (columnBeingClicked != null && index == focusedRow), isCellHovered, brush,
 								color, font, column.HighlightWords, Focused && isSelected | isRowFocused ? SelectedItemHighLightColor : HighLightColor);

@@ -1116,7 +1116,7 @@ public partial class ControlDataGrid:UserControl
         }
         else
         {
-            comparison = (o1, o2) => comparer.Compare(o1 as RenriVel.Storage.SortKey, o2 as RenriVel.Storage.SortKey);
+            comparison = (o1, o2) => comparer.Compare((RenriVel.Storage.SortKey)o1, (RenriVel.Storage.SortKey)o2);
         }
         switch (this.sortColumn.GroupTextType)
         {

@@ -324,7 +324,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                                     Rectangle cellBounds = GetCellBounds(columns[columnIndex], 0, false);
                                     Rectangle clientCellBounds = getClientCellBounds(columns[columnIndex], 0, false);
 
-                                    if (headerToolTipMode == ToolTipMode.Show)
+                                    if (headerToolTipMode == ToolTipMode.Always)
                                     {
                                         toolTipHelper.Show(trimToolTipText(showedString), e.X, e.Y);
                                     }
@@ -470,7 +470,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
                                         if (multiLine)
                                         {
-                                            cellBounds = getMultilineCellBounds(columns[columnIndex], rowIndex);
+                                            cellBounds = getMultilineCellBounds(columns[columnIndex], rowIndex, getRowBounds(rowIndex));
                                             clientCellBounds = cellBounds;
                                         }
                                         else
@@ -507,7 +507,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                                             toolTipLocation = new Point(cellBounds.Location.X + DisplaySettingsManager.Instance.Scale(20), cellBounds.Location.Y + DisplaySettingsManager.Instance.Scale(20));
                                         }
 
-                                        if (contentToolTipMode == ToolTipMode.Show)
+                                        if (contentToolTipMode == ToolTipMode.Always)
                                         {
                                             // Image-bound columns never show their text as a
                                             // tooltip unless a callback supplies one.
@@ -1058,14 +1058,14 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                                     // under the pointer.
                                     Rectangle cellBounds = GetCellBounds(columns[columnIndexBeingClicked], rowIndex, false);
                                     CellClicked(this, new DataGridCellClickedEventArgs(columns[columnIndexBeingClicked], rowIndex,
-                                        cellBounds, MouseButtons.Left, getBoundObject(rowIndex), new Point(e.Location.X - cellBounds.X, e.Location.Y - cellBounds.Y)));
+                                        cellBounds, getRowBounds(rowIndex), MouseButtons.Left, getBoundObject(rowIndex), new Point(e.Location.X - cellBounds.X, e.Location.Y - cellBounds.Y)));
                                 }
                                 else if (rowIndex >= 0 && MultiLine)
                                 {
                                     Rectangle rowBounds = getRowBounds(rowIndex);
 
                                     CellClicked(this, new DataGridCellClickedEventArgs(columns[columnIndexBeingClicked], rowIndex,
-                                        rowBounds, MouseButtons.Left, getBoundObject(rowIndex),
+                                        rowBounds, rowBounds, MouseButtons.Left, getBoundObject(rowIndex),
                                         new Point(e.Location.X - rowBounds.X, e.Location.Y - rowBounds.Y)));
                                 }
                             }

@@ -443,7 +443,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             // With no cell selected, Left only collapses, and only when group headers can be
             // selected.
-            if (currentOperation == DataGridOperation.None)
+            if (currentOperation == DataGridOperation.Browsing)
             {
                 if (UseGroupsInCurrentView && allowGroupHeaderSelection)
                     Collapse();
@@ -491,7 +491,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             // Right expands the group even when headers cannot be selected, unlike Left, because
             // expanding never leaves focus on a hidden row.
-            if (currentOperation == DataGridOperation.None)
+            if (currentOperation == DataGridOperation.Browsing)
             {
                 if (UseGroupsInCurrentView)
                     Expand();

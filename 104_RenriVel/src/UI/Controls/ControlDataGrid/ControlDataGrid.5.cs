@@ -82,7 +82,10 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             ColumnReordering,
             CellSelected,
             CellEditing,
-            RowScrolling
+            RowScrolling,
+            RowSwiping,
+            RowSwiped,
+            Selecting
         }
 
         private enum MouseClickSource

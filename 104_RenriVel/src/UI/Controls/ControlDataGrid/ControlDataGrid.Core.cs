@@ -2239,7 +2239,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 }
                 columnIndexBeingSelected = columnIndex;
                 columnBeingSelected = columnIndex >= 0 ? columns[columnIndex] : null;
-                editColumnOnTimerTick = columnIndex >= 0 && columns[columnIndex].EditMode != DataGridColumn.EditModeType.ReadOnly;
+                editColumnOnTimerTick = columnIndex >= 0 && columns[columnIndex].EditMode != EditModeType.ReadOnly;
                 lastClickedRow = -1;
                 timerDoubleClick.Interval = Math.Max(1, SystemInformation.DoubleClickTime);
                 timerDoubleClick.Start();
@@ -2251,7 +2251,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 if (source == MouseClickSource.MouseUp || e.Button == MouseButtons.Left)
                 {
-                    NoDataLocationClicked?.Invoke(this, new DataGridNoDataLocationClickedEventArgs(e.Button, e.Location));
+                    NoDataLocationClicked?.Invoke(this, new DataGridNoDataLocationClickedEventArgs(e.Location, e.Button));
                     if (e.Button == MouseButtons.Right && source == MouseClickSource.MouseUp && NoDataContextMenuStrip != null)
                     {
                         NoDataContextMenuStrip.Show(this, e.Location);
@@ -2317,7 +2317,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 // A second click on the selected cell of the focused row edits it once the
                 // double-click time has passed without a second click.
-                editColumnOnTimerTick = wasFocused && columnIndex == columnIndexBeingSelected && columns[columnIndex].EditMode != DataGridColumn.EditModeType.ReadOnly;
+                editColumnOnTimerTick = wasFocused && columnIndex == columnIndexBeingSelected && columns[columnIndex].EditMode != EditModeType.ReadOnly;
                 columnIndexBeingSelected = columnIndex;
                 columnBeingSelected = columns[columnIndex];
                 currentOperation = DataGridOperation.CellSelected;
@@ -2339,7 +2339,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             if (CellClicked != null && columnIndex >= 0)
             {
                 Rectangle cellBounds = GetCellBounds(columns[columnIndex], rowIndex, false);
-                CellClicked(this, new DataGridCellClickedEventArgs(columns[columnIndex], rowIndex, cellBounds, e.Button, getBoundObject(rowIndex),
+                CellClicked(this, new DataGridCellClickedEventArgs(columns[columnIndex], rowIndex, cellBounds, getRowBounds(rowIndex), e.Button, getBoundObject(rowIndex),
                     new Point(e.X - cellBounds.X, e.Y - cellBounds.Y)));
             }
         }
@@ -2365,7 +2365,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 {
                     DataGridColumn column = columnIndex >= 0 ? columns[columnIndex] : null;
                     Rectangle bounds = column != null ? GetCellBounds(column, rowIndex, false) : getRowBounds(rowIndex);
-                    CellDoubleClicked(this, new DataGridCellClickedEventArgs(column, rowIndex, bounds, e.Button, getBoundObject(rowIndex),
+                    CellDoubleClicked(this, new DataGridCellClickedEventArgs(column, rowIndex, bounds, getRowBounds(rowIndex), e.Button, getBoundObject(rowIndex),
                         new Point(e.X - bounds.X, e.Y - bounds.Y)));
                 }
             }
@@ -2565,9 +2565,9 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             string title = group.Label;
             if (NeedGroupTitle != null)
             {
-                DataGridNeedGroupTitleEventArgs args = new DataGridNeedGroupTitleEventArgs(group);
+                DataGridNeedGroupTitleEventArgs args = new DataGridNeedGroupTitleEventArgs(sortColumn, group);
                 NeedGroupTitle(this, args);
-                title = args.Title ?? title;
+                title = args.Text ?? title;
             }
             Color color = (focused || selected) && Focused ? selectedItemForeColor : ForeColor;
             using (Font bold = new Font(Font, FontStyle.Bold))

@@ -154,7 +154,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid {
 
                 DataGridGroup group = null;
                 DataGridNeedSortKeysEventArgs dataGridNeedSortKeysEvent = null;
-                IComparer<SortKey> comparer = null;
+                IComparer<RenriVel.Storage.SortKey> comparer = null;
                 if (NeedSortKeys != null) {
                     dataGridNeedSortKeysEvent = new DataGridNeedSortKeysEventArgs();
                     NeedSortKeys(this, dataGridNeedSortKeysEvent);

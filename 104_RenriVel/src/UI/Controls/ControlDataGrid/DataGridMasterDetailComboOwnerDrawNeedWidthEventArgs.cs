@@ -25,6 +25,20 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
       set;
     }
 
+    /// <summary>
+    /// Graphics to measure with, and the widest the cell may be.
+    /// </summary>
+    public System.Drawing.Graphics Graphics { get; }
+
+    public int MaximumWidth { get; }
+
+    public DataGridMasterDetailComboOwnerDrawNeedWidthEventArgs(System.Drawing.Graphics graphics, DataGridColumn column, object dataObject, int maximumWidth)
+      : this(column, dataObject)
+    {
+      this.Graphics = graphics;
+      this.MaximumWidth = maximumWidth;
+    }
+
     public DataGridMasterDetailComboOwnerDrawNeedWidthEventArgs(DataGridColumn column, object dataObject)
     {
       this.Column = column;

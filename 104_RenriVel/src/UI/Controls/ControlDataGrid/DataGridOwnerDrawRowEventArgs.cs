@@ -188,6 +188,30 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// Whether the row is a sub-items row of an expanded item, and whether it is the expanded
+        /// item itself.
+        /// </summary>
+        public bool IsExpandedSubItem { get; }
+
+        public bool IsSubItemsExpandedItemRow { get; }
+
+        /// <summary>
+        /// Creates the arguments with the sub-items state of the row too.
+        /// </summary>
+        public DataGridOwnerDrawRowEventArgs(
+            ControlDataGrid owner, Graphics graphics,
+            Rectangle bounds, Rectangle clientBounds, int rowIndex,
+            bool isSelected, bool isFocused, Font font, object boundObject,
+            bool isOddItem,
+            DataGridColumn pressedColumn, DataGridColumn hoveredColumn,
+            bool isExpandedSubItem, bool isSubItemsExpandedItemRow)
+            : this(owner, graphics, bounds, clientBounds, rowIndex, isSelected, isFocused, font, boundObject, isOddItem, pressedColumn, hoveredColumn)
+        {
+            IsExpandedSubItem = isExpandedSubItem;
+            IsSubItemsExpandedItemRow = isSubItemsExpandedItemRow;
+        }
+
+        /// <summary>
         /// JA: Konstruktor ownerdraw argumentů<br />
         /// EN: Ownerdraw row event arguments constructor
         /// </summary>

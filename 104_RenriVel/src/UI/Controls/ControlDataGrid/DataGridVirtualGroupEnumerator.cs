@@ -45,7 +45,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid {
         public bool MoveNext() {
             // Length is read on every call, so a list that shrinks during enumeration ends the
             // walk early; an empty list returns false straight away.
-            if (currentIndex < virtualGroupList.Length - 1) {
+            if (currentIndex < virtualGroupList.Count - 1) {
                 currentIndex++;
                 return true;
             }

@@ -193,6 +193,29 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// <param name="font">JA: Font<br />EN: Font</param>
         /// <param name="isPressed">JA: Je zmáčknutá?<br />EN: Is it pressed?</param>
         /// <param name="isHovered">JA: Je myš nad řádkou?<br />EN: Is the mouse over the row?</param>
+        /// <summary>
+        /// Bounds of the whole row of the cell.
+        /// </summary>
+        public Rectangle RowBounds { get; }
+
+        /// <summary>
+        /// Words to highlight in the cell's text, and the colour to highlight them with.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<string> HighlightWords { get; }
+
+        public Color HighlightColor { get; }
+
+        /// <summary>
+        /// Creates the arguments with the row bounds and the words to highlight too.
+        /// </summary>
+        public DrawDataGridCellEventArgs(Graphics graphics, DataGridColumn column, object boundObject, Rectangle bounds, Rectangle rowBounds, Rectangle clientBounds, int rowIndex, bool isSelected, bool isFocused, bool isPressed, bool isHovered, Brush backBrush, Color textColor, Font font, System.Collections.Generic.IEnumerable<string> highlightWords, Color highlightColor)
+            : this(graphics, column, boundObject, bounds, clientBounds, rowIndex, isSelected, isFocused, isPressed, isHovered, backBrush, textColor, font)
+        {
+            RowBounds = rowBounds;
+            HighlightWords = highlightWords;
+            HighlightColor = highlightColor;
+        }
+
         public DrawDataGridCellEventArgs(Graphics graphics, DataGridColumn column, object boundObject, Rectangle bounds, Rectangle clientBounds, int rowIndex, bool isSelected, bool isFocused, bool isPressed, bool isHovered, Brush backBrush, Color textColor, Font font)
         {
             this.graphics = graphics;

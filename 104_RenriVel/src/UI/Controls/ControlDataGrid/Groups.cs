@@ -6,6 +6,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
     using System.Threading;
 
     using RenriVel.Collections;
+    using Resources = RenriVel.Resources;
 
     /// <summary>
     /// An interval used to group the rows.

@@ -250,6 +250,21 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// The background colour of the cell when the event was raised.
+        /// </summary>
+        public Color BackgroundColor { get; }
+
+        /// <summary>
+        /// Creates a new instance with the cell's background colour too.
+        /// </summary>
+        public DataGridCellNeedColorEventArgs(
+            int rowIndex, DataGridColumn column, object boundObject, Color color, Color backgroundColor)
+            : this(rowIndex, column, boundObject, color)
+        {
+            BackgroundColor = backgroundColor;
+        }
+
+        /// <summary>
         /// Creates a new instance of <see
         /// cref="DataGridCellNeedColorEventArgs"/>.
         /// </summary>
