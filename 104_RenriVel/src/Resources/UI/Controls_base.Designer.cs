@@ -9,7 +9,7 @@ namespace RenriVel.Resources.UI {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class Controls_base {
+    internal partial class Controls_base {
         
         private static global::System.Resources.ResourceManager resourceMan;
         
