@@ -172,11 +172,19 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         private Matrix matrixRowElementary;
         private Bitmap bitmapArrowUp;
         private Bitmap bitmapArrowDown;
-        private RenriVel.Common.UI.Controls.Renderer.CachedCheckBoxRenderer cachedCheckBoxRenderer;
+        private readonly CheckBoxGlyphRenderer checkBoxRenderer = new CheckBoxGlyphRenderer();
 
-        private RenriVel.Common.UI.Controls.Renderer.CachedCheckBoxRenderer checkBoxRenderer
+        /// <summary>
+        /// Draws the check boxes of the grid's cells with the system's check box glyph.
+        /// </summary>
+        private sealed class CheckBoxGlyphRenderer
         {
-            get { return cachedCheckBoxRenderer ??= new RenriVel.Common.UI.Controls.Renderer.CachedCheckBoxRenderer(RenriVel.Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this).CheckBoxColors); }
+            public void DrawCheckBox(Graphics g, Rectangle rect, System.Windows.Forms.VisualStyles.CheckBoxState state)
+            {
+                Size glyph = System.Windows.Forms.CheckBoxRenderer.GetGlyphSize(g, state);
+                Point location = new Point(rect.X + (rect.Width - glyph.Width) / 2, rect.Y + (rect.Height - glyph.Height) / 2);
+                System.Windows.Forms.CheckBoxRenderer.DrawCheckBox(g, location, state);
+            }
         }
 
         #endregion
@@ -2599,7 +2607,6 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             transparentBrush.Dispose();
             matrixRowElementary?.Dispose();
             columnBeingReorderedBuffer?.Dispose();
-            cachedCheckBoxRenderer?.Dispose();
             if (headerIconsAreInverted)
             {
                 bitmapArrowUp?.Dispose();
