@@ -594,11 +594,15 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// Reads the property <paramref name="propertyName"/> (a dotted path allowed) of
         /// <paramref name="item"/>; null when the item or a property on the path is missing.
         /// </summary>
-        private static object getPropertyValue(object item, string propertyName)
+        private object getPropertyValue(object item, string propertyName)
         {
             if (item == null || string.IsNullOrEmpty(propertyName))
             {
                 return null;
+            }
+            if (groupKeySelector != null && propertyName == GroupKeySelectorBinding)
+            {
+                return groupKeySelector(item);
             }
             object value = item;
             foreach (string part in propertyName.Split('.'))
@@ -2615,5 +2619,340 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             bitmapArrowUp = null;
             bitmapArrowDown = null;
         }
+
+        #region public API of the views
+
+        private EditableModeType editableMode = EditableModeType.Nothing;
+        private int maxAutoHeightRows;
+
+        [DefaultValue(false)]
+        public bool AutomaticallyResizeColumnsToFit
+        {
+            get { return automaticallyResizeColumnsToFit; }
+            set
+            {
+                automaticallyResizeColumnsToFit = value;
+                refreshScrollbars();
+            }
+        }
+
+        [DefaultValue(true)]
+        public bool FullRowSelect
+        {
+            get { return fullRowSelect; }
+            set
+            {
+                fullRowSelect = value;
+                InvalidateWithCheck();
+            }
+        }
+
+        [DefaultValue(GridStyleFormat.None)]
+        public GridStyleFormat GridStyle
+        {
+            get { return gridStyle; }
+            set
+            {
+                gridStyle = value;
+                InvalidateWithCheck();
+            }
+        }
+
+        [DefaultValue(false)]
+        public bool HideSelection
+        {
+            get { return hideSelection; }
+            set
+            {
+                hideSelection = value;
+                InvalidateWithCheck();
+            }
+        }
+
+        [DefaultValue(false)]
+        public bool OwnerDraw
+        {
+            get { return ownerDraw; }
+            set
+            {
+                ownerDraw = value;
+                InvalidateWithCheck();
+            }
+        }
+
+        [DefaultValue(true)]
+        public bool SortGroups
+        {
+            get { return sortGroups; }
+            set
+            {
+                sortGroups = value;
+                refreshGroupMemberships();
+            }
+        }
+
+        /// <summary>
+        /// When set, the groups are built from <see cref="GroupBinding"/> rather than from the sort
+        /// column.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool HandleGroupsAutomatically
+        {
+            get { return handleGroupsAutomatically; }
+            set
+            {
+                handleGroupsAutomatically = value;
+                refreshGroupMemberships();
+            }
+        }
+
+        /// <summary>
+        /// Name of the item property the automatic groups are made by.
+        /// </summary>
+        [DefaultValue(null)]
+        public string GroupBinding
+        {
+            get { return groupBinding; }
+            set
+            {
+                groupBinding = value;
+                groupKeySelector = null;
+                SetRefreshDataBindingFlag();
+                refreshGroupMemberships();
+            }
+        }
+
+        [DefaultValue(false)]
+        public bool CacheVisibleItems
+        {
+            get { return cacheVisibleItems; }
+            set
+            {
+                cacheVisibleItems = value;
+                handleVisibleItemsChange();
+            }
+        }
+
+        [DefaultValue(false)]
+        public bool ShowAddItemRow
+        {
+            get { return showAddItemRow; }
+            set
+            {
+                showAddItemRow = value;
+                if (value && itemToAdd == null)
+                {
+                    createNewItemToAdd();
+                }
+                refreshScrollbars();
+            }
+        }
+
+        [DefaultValue(false)]
+        public bool AllowGroupHeaderSelection
+        {
+            get { return allowGroupHeaderSelection; }
+            set { allowGroupHeaderSelection = value; }
+        }
+
+        [DefaultValue(null)]
+        public ContextMenuStrip GroupHeaderContextMenuStrip { get; set; }
+
+        [DefaultValue(EditableModeType.Nothing)]
+        public EditableModeType EditableMode
+        {
+            get { return editableMode; }
+            set { editableMode = value; }
+        }
+
+        /// <summary>
+        /// Most rows <see cref="AutoHeight"/> makes room for; 0: no limit.
+        /// </summary>
+        [DefaultValue(0)]
+        public int MaxAutoHeightRows
+        {
+            get { return maxAutoHeightRows; }
+            set
+            {
+                maxAutoHeightRows = value;
+                if (autoHeight)
+                {
+                    proceedAutoHeight();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Display position of the sort column, -1 without sorting.
+        /// </summary>
+        [Browsable(false)]
+        public int SortColumnIndex
+        {
+            get { return sortColumn == null ? -1 : sortColumn.DisplayIndex; }
+        }
+
+        /// <summary>
+        /// Sorts by <paramref name="column"/> in <paramref name="order"/> at once.
+        /// </summary>
+        public void SetSort(DataGridColumn column, SortOrder order)
+        {
+            sortColumn = column;
+            sortOrder = order;
+            refreshGroupMemberships();
+            InvalidateWithCheck();
+        }
+
+        /// <summary>
+        /// Groups the items automatically by the value <paramref name="groupKey"/> gives.
+        /// </summary>
+        public void SetGroupBinding<TItem>(Func<TItem, object> groupKey)
+        {
+            groupKeySelector = item => item is TItem typed ? groupKey(typed) : null;
+            groupBinding = GroupKeySelectorBinding;
+            handleGroupsAutomatically = true;
+            refreshGroupMemberships();
+        }
+
+        private Func<object, object> groupKeySelector;
+
+        // The group binding that stands for the key selector of SetGroupBinding (no property has
+        // this name, so the group value is read through getPropertyValue and the selector).
+        private const string GroupKeySelectorBinding = "(group key)";
+
+        public void RefreshGroupMemberships()
+        {
+            refreshGroupMemberships();
+        }
+
+        /// <summary>
+        /// Bounds of a row in client coordinates.
+        /// </summary>
+        public Rectangle GetRowBoundaries(int row)
+        {
+            return getRowBounds(row);
+        }
+
+        /// <summary>
+        /// Row under <paramref name="location"/> (client coordinates), -1 when none.
+        /// </summary>
+        public int GetRow(Point location)
+        {
+            return getRowByY(location.Y);
+        }
+
+        /// <summary>
+        /// Item of the row under <paramref name="location"/>; with <paramref name="nearest"/> the
+        /// last item when the point is below the rows.
+        /// </summary>
+        public object GetItem(Point location, bool nearest = false)
+        {
+            int row = getRowByY(location.Y);
+            if (row < 0 && nearest && location.Y >= ContentVerticalStart)
+            {
+                row = LastRow;
+            }
+            return getBoundObject(row);
+        }
+
+        /// <summary>
+        /// Selects all rows (multi-select only).
+        /// </summary>
+        public void SelectAll()
+        {
+            if (!multiSelect || RowCount == 0)
+            {
+                return;
+            }
+            selectedRows.BeginUpdate();
+            selectedRows.Clear();
+            for (int row = 0; row <= LastRow; row++)
+            {
+                if (allowGroupHeaderSelection || !UseGroupsInCurrentView || !IsGroupHeader(row))
+                {
+                    selectedRows.Add(row);
+                }
+            }
+            selectedRows.EndUpdate();
+            InvalidateWithCheck();
+        }
+
+        public void SelectFirst()
+        {
+            selectRow(firstSelectableRow(0, 1));
+        }
+
+        public void SelectLast()
+        {
+            selectRow(firstSelectableRow(LastRow, -1));
+        }
+
+        /// <summary>
+        /// Selects the next row below the focused one (that <paramref name="predicate"/> accepts).
+        /// </summary>
+        public void SelectNext(Func<int, object, bool> predicate = null)
+        {
+            selectRow(findRow(focusedRow + 1, 1, predicate));
+        }
+
+        public void SelectPrevious(Func<int, object, bool> predicate = null)
+        {
+            selectRow(findRow(focusedRow < 0 ? LastRow : focusedRow - 1, -1, predicate));
+        }
+
+        /// <summary>
+        /// Scrolls <paramref name="item"/> into view.
+        /// </summary>
+        public void ScrollToItem(object item)
+        {
+            if (dataSource == null || item == null)
+            {
+                return;
+            }
+            int index = dataSource.IndexOf(item);
+            if (index >= 0)
+            {
+                EnsureVisibleRow(GetRowFromDataSourceIndex(index, false));
+            }
+        }
+
+        private int firstSelectableRow(int start, int step)
+        {
+            return findRow(start, step, null);
+        }
+
+        private int findRow(int start, int step, Func<int, object, bool> predicate)
+        {
+            for (int row = start; row >= 0 && row <= LastRow; row += step)
+            {
+                if (UseGroupsInCurrentView && !allowGroupHeaderSelection && IsGroupHeader(row))
+                {
+                    continue;
+                }
+                if (predicate == null || predicate(row, getBoundObject(row)))
+                {
+                    return row;
+                }
+            }
+            return -1;
+        }
+
+        private void selectRow(int row)
+        {
+            if (row < 0)
+            {
+                return;
+            }
+            focusedRow = row;
+            selectionMark = row;
+            selectedRows.BeginUpdate();
+            clearSelectedIndicesAndTagDirtyRows();
+            selectedRows.Add(row);
+            selectedRows.EndUpdate();
+            EnsureVisibleRow(row);
+            InvalidateWithCheck();
+            OnFocusedIndexChanged(new DataGridFocusedIndexChangedEventArgs(FocusedIndexChangedOrigin.Explicit));
+        }
+
+        #endregion
     }
 }
