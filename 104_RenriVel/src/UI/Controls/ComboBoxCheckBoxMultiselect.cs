@@ -232,7 +232,7 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
 
     DataGrid.BeginUpdate();
     DataGrid.Columns.Clear();
-    DataGrid.EditableMode = ControlDataGrid.EditableModeType.Editable;
+    DataGrid.EditableMode = ControlDataGrid.EditableModeType.All;
     var column = new DataGridColumn("checkbox", string.Empty, Math.Max(24, DataGrid.GetPreferredCheckboxColumnWidth()))
     {
       UseFixedWidth = true,

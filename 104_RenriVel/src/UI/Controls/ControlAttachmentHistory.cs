@@ -1012,11 +1012,11 @@ namespace RenriVel.UI.Controls
 			// 
 			controlDataGrid.AllowDrop = true;
 			controlDataGrid.AutomaticallyResizeColumnsToFit = true;
-			controlDataGrid.ContentTooltipMode = ControlDataGrid.ToolTipMode.ShowWhenTruncated;
+			controlDataGrid.ContentTooltipMode = ControlDataGrid.ToolTipMode.ForLongTextsOnly;
 			controlDataGrid.ContextMenuStrip = menuItem_Context;
 			resources.ApplyResources(controlDataGrid, "controlDataGrid");
 			controlDataGrid.FullRowSelect = true;
-			controlDataGrid.GridStyle = ControlDataGrid.GridStyleFormat.Horizontal;
+			controlDataGrid.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
 			controlDataGrid.GroupHeaderContextMenuStrip = menuItem_Context;
 			controlDataGrid.HideSelection = true;
 			controlDataGrid.MultiLine = true;

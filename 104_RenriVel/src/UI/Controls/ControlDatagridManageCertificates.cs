@@ -40,7 +40,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 		this.AllowGroupHeaderSelection = false;
 		this.AutomaticallyResizeColumnsToFit = true;
 		this.FullRowSelect = true;
-		this.GridStyle = GridStyleFormat.NoLines;
+		this.GridStyle = GridStyleFormat.None;
 		// Grouping key for the automatic groups. OnNeedGroupTitle relies on it to take the title
 		// from a group's first item.
 		this.SetGroupBinding<UICertificate>(item => item.CertificateType);
@@ -56,7 +56,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 		this.NoItemsText = Controls_base.DatagridManageCertificatesNoItems;
 		// Text columns show a tooltip only when their content is cut off. The icon tooltips come
 		// from the CellNeedToolTip handler.
-		this.ContentTooltipMode = ToolTipMode.OnlyTruncatedContent;
+		this.ContentTooltipMode = ToolTipMode.ForLongTextsOnly;
 		this.SetColumns();
 	}
 

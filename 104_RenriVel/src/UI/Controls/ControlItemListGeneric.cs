@@ -2203,7 +2203,7 @@ namespace RenriVel.UI.Controls
 					// stored in this control apply only to single-line mode.
 					itemList.controlDataGrid.AutomaticallyResizeColumnsToFit = multiline || itemList.resizeColumnsToFit;
 					itemList.controlDataGrid.FullRowSelect = multiline || itemList.fullRowSelect;
-					itemList.controlDataGrid.EditableMode = multiline ? (itemList.MultilineEditable ? ControlDataGrid.EditableModeType.Enabled : ControlDataGrid.EditableModeType.EnabledButBlocked) : (itemList.Editable ? ControlDataGrid.EditableModeType.Enabled : ControlDataGrid.EditableModeType.Disabled);
+					itemList.controlDataGrid.EditableMode = multiline ? (itemList.MultilineEditable ? ControlDataGrid.EditableModeType.All : ControlDataGrid.EditableModeType.EnabledButBlocked) : (itemList.Editable ? ControlDataGrid.EditableModeType.All : ControlDataGrid.EditableModeType.Nothing);
 					RefreshColumns();
 					if (MultilineChanged != null)
 						MultilineChanged(this, EventArgs.Empty);

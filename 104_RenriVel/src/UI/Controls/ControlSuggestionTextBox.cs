@@ -144,7 +144,7 @@ namespace RenriVel.UI.Controls
 			dataGrid.PreviewKeyDown += new PreviewKeyDownEventHandler(dataGrid_PreviewKeyDown);
 			dataGrid.ProcessCommandKeys += new EventHandler<KeyEventArgs>(dataGrid_ProcessCommandKeys);
 			dataGrid.Margin = new Padding(0);
-			dataGrid.EditableMode = ControlDataGrid.EditableModeType.NotEditable;
+			dataGrid.EditableMode = ControlDataGrid.EditableModeType.Nothing;
 			dataGrid.FullRowSelect = true;
 			dataGrid.ShowFocusRectangle = false;
 			dataGrid.OddItemBackColor = Color.FromArgb(250, 250, 250);

@@ -36,7 +36,7 @@ namespace RenriVel.UI.Controls
 				editable = value;
 
 				if (!controlDataGrid.MultiLine)
-					controlDataGrid.EditableMode = value ? ControlDataGrid.EditableModeType.SingleClick : ControlDataGrid.EditableModeType.None;
+					controlDataGrid.EditableMode = value ? ControlDataGrid.EditableModeType.SingleClick : ControlDataGrid.EditableModeType.Nothing;
 			}
 		}
 

@@ -2273,7 +2273,7 @@ namespace RenriVel.UI.Controls
                     itemList.controlDataGrid.AutomaticallyResizeColumnsToFit = useCustomLayout || itemList.resizeColumnsToFit;
                     // Multiline is editable only with MultilineEditable, otherwise not editable at
                     // all. Single-line is editable with Editable, otherwise read-only.
-                    itemList.controlDataGrid.EditableMode = useCustomLayout ? (itemList.MultilineEditable ? ControlDataGrid.ControlDataGrid.EditableModeType.Editable : ControlDataGrid.ControlDataGrid.EditableModeType.None) : (itemList.Editable ? ControlDataGrid.ControlDataGrid.EditableModeType.Editable : ControlDataGrid.ControlDataGrid.EditableModeType.ReadOnly);
+                    itemList.controlDataGrid.EditableMode = useCustomLayout ? (itemList.MultilineEditable ? ControlDataGrid.ControlDataGrid.EditableModeType.All : ControlDataGrid.ControlDataGrid.EditableModeType.Nothing) : (itemList.Editable ? ControlDataGrid.ControlDataGrid.EditableModeType.All : ControlDataGrid.ControlDataGrid.EditableModeType.Nothing);
 
                     RefreshColumns();
 

@@ -461,7 +461,7 @@ namespace RenriVel.UI.Forms
             // 
             controlDataGridAliases.AutomaticallyResizeColumnsToFit = true;
             controlDataGridAliases.BorderStyle = BorderStyle.FixedSingle;
-            controlDataGridAliases.ContentTooltipMode = ControlDataGrid.ToolTipMode.Truncated;
+            controlDataGridAliases.ContentTooltipMode = ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             resources.ApplyResources(controlDataGridAliases, "controlDataGridAliases");
             controlDataGridAliases.GroupHeaderSpacing = new Padding(0);
             controlDataGridAliases.Name = "controlDataGridAliases";
@@ -485,7 +485,7 @@ namespace RenriVel.UI.Forms
             // 
             controlDataGridLinkedAliases.AutomaticallyResizeColumnsToFit = true;
             controlDataGridLinkedAliases.BorderStyle = BorderStyle.FixedSingle;
-            controlDataGridLinkedAliases.ContentTooltipMode = ControlDataGrid.ToolTipMode.Truncated;
+            controlDataGridLinkedAliases.ContentTooltipMode = ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             resources.ApplyResources(controlDataGridLinkedAliases, "controlDataGridLinkedAliases");
             controlDataGridLinkedAliases.GroupHeaderSpacing = new Padding(0);
             controlDataGridLinkedAliases.Name = "controlDataGridLinkedAliases";

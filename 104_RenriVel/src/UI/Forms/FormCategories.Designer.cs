@@ -239,7 +239,7 @@ namespace RenriVel.UI.Forms
 			dataGridCategories.ContextMenuStrip = contextMenuCategory;
 			resources.ApplyResources(dataGridCategories, "dataGridCategories");
 			dataGridCategories.FullRowSelect = true;
-			dataGridCategories.GridStyle = ControlDataGrid.GridStyleFormat.Horizontal;
+			dataGridCategories.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
 			dataGridCategories.MultiSelect = true;
 			dataGridCategories.Name = "dataGridCategories";
 			dataGridCategories.NoDataContextMenuStrip = contextMenuDataGrid;

@@ -792,7 +792,7 @@ namespace RenriVel.UI.Forms
 			stripButton_Delete.Enabled = editable && dataGridCategories.SelectedItemsCount > 0 && !dataGridCategories.SelectedItems.Cast<UICategory>().Any(c => c.IsSystemCategory);
 			stripButton_Edit.Enabled = editable && dataGridCategories.FocusedItem != null;
 			stripButton_Add.Enabled = editable;
-			dataGridCategories.EditableMode = editable ? ControlDataGrid.EditableModeType.Editable : ControlDataGrid.EditableModeType.Viewable;
+			dataGridCategories.EditableMode = editable ? ControlDataGrid.EditableModeType.All : ControlDataGrid.EditableModeType.Viewable;
 			text_Shortcuts_Input.Enabled = editable;
 		}
 

@@ -1402,7 +1402,7 @@ namespace RenriVel.UI.Forms
             tableLayoutPanelEx2.SetColumnSpan(controlChannelMembersDataGrid1, 2);
             resources.ApplyResources(controlChannelMembersDataGrid1, "controlChannelMembersDataGrid1");
             controlChannelMembersDataGrid1.FullRowSelect = true;
-            controlChannelMembersDataGrid1.GridStyle = ControlDataGrid.GridStyleFormat.Horizontal;
+            controlChannelMembersDataGrid1.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
             controlChannelMembersDataGrid1.MultiLine = true;
             controlChannelMembersDataGrid1.MultilineVerticalMargin = 4;
             controlChannelMembersDataGrid1.Name = "controlChannelMembersDataGrid1";

@@ -1089,7 +1089,7 @@ namespace RenriVel.UI.Forms
 			else
 			{
 				// With no entries there is no principal to edit, so the privilege grid is locked.
-				this.datagridPrivileges.EditableMode = ControlDataGrid.EditableModeType.ReadOnly;
+				this.datagridPrivileges.EditableMode = ControlDataGrid.EditableModeType.Nothing;
 			}
 		}
 
@@ -1153,7 +1153,7 @@ namespace RenriVel.UI.Forms
 			buttonPrincipalRemove.Enabled = !readOnly;
 			comboBoxPrivilegeSet.Enabled = !readOnly;
 
-			datagridPrivileges.EditableMode = (readOnly) ? ControlDataGrid.EditableModeType.ReadOnly : ControlDataGrid.EditableModeType.EditSingleCellOnActivation;
+			datagridPrivileges.EditableMode = (readOnly) ? ControlDataGrid.EditableModeType.Nothing : ControlDataGrid.EditableModeType.EditSingleCellOnActivation;
 			datagridPrivileges.Invalidate();
 		}
 
@@ -2813,7 +2813,7 @@ namespace RenriVel.UI.Forms
 			this.datagridPrincipals.BorderStyle = BorderStyle.FixedSingle;
 			resources.ApplyResources(this.datagridPrincipals, "datagridPrincipals");
 			this.datagridPrincipals.FullRowSelect = true;
-			this.datagridPrincipals.GridStyle = ControlDataGrid.GridStyleFormat.Horizontal;
+			this.datagridPrincipals.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
 			this.datagridPrincipals.Name = "datagridPrincipals";
 			this.datagridPrincipals.SelectedItemHighLightColor = Color.Empty;
 			this.datagridPrincipals.FocusedIndexChanged += new EventHandler<DataGridFocusedIndexChangedEventArgs>(this.datagridPrincipals_FocusedIndexChanged);

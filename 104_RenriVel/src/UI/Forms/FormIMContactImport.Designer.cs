@@ -94,7 +94,7 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
             this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Default;
             this.controlDataGrid.FullRowSelect = true;
-            this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Horizontal;
+            this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
             this.controlDataGrid.Name = "controlDataGrid";
             this.controlDataGrid.NeedMasterDetailDataSource += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridNeedMasterDetailDataSourceEventArgs>(this.controlDataGrid_NeedMasterDetailDataSource);
             this.controlDataGrid.CellNeedForegroundColor += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedColorEventArgs>(this.controlDataGrid_CellNeedForegroundColor);

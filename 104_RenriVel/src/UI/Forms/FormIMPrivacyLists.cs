@@ -751,9 +751,9 @@ namespace RenriVel.UI.Forms
 			controlDataGridRules.AutomaticallyResizeColumnsToFit = true;
 			controlDataGridRules.BorderStyle = BorderStyle.FixedSingle;
 			resources.ApplyResources(controlDataGridRules, "controlDataGridRules");
-			controlDataGridRules.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Editable;
+			controlDataGridRules.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.All;
 			controlDataGridRules.FullRowSelect = true;
-			controlDataGridRules.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Horizontal;
+			controlDataGridRules.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
 			controlDataGridRules.Name = "controlDataGridRules";
 			controlDataGridRules.ColumnHeaderClicked += new EventHandler<DataGridColumnHeaderClickedEventArgs>(controlDataGridRules_ColumnHeaderClicked);
 			// 

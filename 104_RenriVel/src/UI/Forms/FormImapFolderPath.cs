@@ -157,7 +157,7 @@ namespace RenriVel.UI.Forms
             controlDataGridPaths.BorderStyle = BorderStyle.FixedSingle;
             resources.ApplyResources(controlDataGridPaths, "controlDataGridPaths");
             controlDataGridPaths.FullRowSelect = true;
-            controlDataGridPaths.GridStyle = ControlDataGrid.GridStyleFormat.Horizontal;
+            controlDataGridPaths.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
             controlDataGridPaths.Name = "controlDataGridPaths";
             controlDataGridPaths.ShowColumnHeader = false;
             controlDataGridPaths.CellClicked += controlDataGridPaths_CellClicked;

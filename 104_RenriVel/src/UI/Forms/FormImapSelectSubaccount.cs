@@ -383,7 +383,7 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(controlDataGridPaths, "controlDataGridPaths");
             controlDataGridPaths.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Simple;
             controlDataGridPaths.FullRowSelect = true;
-            controlDataGridPaths.GridStyle = Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Horizontal;
+            controlDataGridPaths.GridStyle = Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
             controlDataGridPaths.Name = "controlDataGridPaths";
             controlDataGridPaths.ShowColumnHeader = false;
             controlDataGridPaths.CellDoubleClicked += controlDataGridPaths_CellDoubleClicked;

@@ -682,7 +682,7 @@ namespace RenriVel.UI.Forms
 			{
 				// Mail lists draw horizontal lines only; other lists draw flat grid lines.
 				if (this.activatedItemType == DisplayItemType.Mail)
-					grid.GridStyle = ControlDataGrid.GridStyleFormat.HorizontalLines;
+					grid.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
 				else
 					grid.GridStyle = ControlDataGrid.GridStyleFormat.Flat;
 			}
@@ -702,7 +702,7 @@ namespace RenriVel.UI.Forms
 					var editableMode = Program.Settings.AllowInCellEditing;
 					itemList.Editable = editableMode;
 					if (!editableMode)
-						grid.EditableMode = ControlDataGrid.EditableModeType.None;
+						grid.EditableMode = ControlDataGrid.EditableModeType.Nothing;
 				}
 			}
 			activeViewControl?.RefreshView();

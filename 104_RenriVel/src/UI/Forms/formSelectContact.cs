@@ -536,7 +536,7 @@ namespace RenriVel.UI.Forms
 
             if (RenriVel.Program.Settings.ShowGridLinesInLists)
             {
-                this.controlContacts1.DataGrid.GridStyle = ControlDataGrid.GridStyleFormat.HorizontalVertical;
+                this.controlContacts1.DataGrid.GridStyle = ControlDataGrid.GridStyleFormat.RowsAndColumns;
             }
             else
             {
@@ -1291,7 +1291,7 @@ namespace RenriVel.UI.Forms
             this.controlContacts1.FirstColumn = null;
             this.controlContacts1.FullRowSelect = true;
             this.controlContacts1.GridRowHeight = 24;
-            this.controlContacts1.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.HorizontalVertical;
+            this.controlContacts1.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.RowsAndColumns;
             this.controlContacts1.HighLightedFontStyle = RenriVel.Common.UI.FontStyleEx.Bold;
             this.controlContacts1.Name = "controlContacts1";
             this.controlContacts1.ShowInAutomationControlView = false;

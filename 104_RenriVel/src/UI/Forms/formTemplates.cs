@@ -775,7 +775,7 @@ namespace RenriVel.UI.Forms
 			// 
 			controlDataGridTemplates.AllowRoundedCorners = false;
 			controlDataGridTemplates.AutomaticallyResizeColumnsToFit = true;
-			controlDataGridTemplates.ContentTooltipMode = ControlDataGrid.ToolTipMode.Truncated;
+			controlDataGridTemplates.ContentTooltipMode = ControlDataGrid.ToolTipMode.ForLongTextsOnly;
 			resources.ApplyResources(controlDataGridTemplates, "controlDataGridTemplates");
 			controlDataGridTemplates.MultiSelect = true;
 			controlDataGridTemplates.Name = "controlDataGridTemplates";

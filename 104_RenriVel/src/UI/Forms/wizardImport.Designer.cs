@@ -1354,7 +1354,7 @@ namespace RenriVel.UI.Forms
       resources.ApplyResources(this.controlDataGrid_Migration_Accounts, "controlDataGrid_Migration_Accounts");
       this.controlDataGrid_Migration_Accounts.AutomaticallyResizeColumnsToFit = true;
       this.controlDataGrid_Migration_Accounts.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-      this.controlDataGrid_Migration_Accounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.None;
+      this.controlDataGrid_Migration_Accounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
       this.controlDataGrid_Migration_Accounts.FullRowSelect = true;
       this.controlDataGrid_Migration_Accounts.HideSelection = true;
       this.controlDataGrid_Migration_Accounts.Name = "controlDataGrid_Migration_Accounts";

@@ -373,7 +373,7 @@ namespace RenriVel.UI.Forms
             this.controlDataGrid_Migration_Accounts.AutomaticallyResizeColumnsToFit = true;
             this.controlDataGrid_Migration_Accounts.BorderStyle = BorderStyle.FixedSingle;
             this.controlDataGrid_Migration_Accounts.ContentTooltipMode = ControlDataGrid.ToolTipMode.Both;
-            this.controlDataGrid_Migration_Accounts.EditableMode = ControlDataGrid.EditableModeType.None;
+            this.controlDataGrid_Migration_Accounts.EditableMode = ControlDataGrid.EditableModeType.Nothing;
             this.controlDataGrid_Migration_Accounts.FullRowSelect = true;
             this.controlDataGrid_Migration_Accounts.HideSelection = true;
             this.controlDataGrid_Migration_Accounts.Name = "controlDataGrid_Migration_Accounts";

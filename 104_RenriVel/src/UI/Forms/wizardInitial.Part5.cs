@@ -89,7 +89,7 @@ namespace RenriVel.UI.Forms
             dataGrid_EmSyncSettingsLocalAccounts.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             dataGrid_EmSyncSettingsLocalAccounts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Auto;
             resources.ApplyResources(dataGrid_EmSyncSettingsLocalAccounts, "dataGrid_EmSyncSettingsLocalAccounts");
-            dataGrid_EmSyncSettingsLocalAccounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.None;
+            dataGrid_EmSyncSettingsLocalAccounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
             dataGrid_EmSyncSettingsLocalAccounts.FullRowSelect = true;
             dataGrid_EmSyncSettingsLocalAccounts.HideSelection = true;
             dataGrid_EmSyncSettingsLocalAccounts.Name = "dataGrid_EmSyncSettingsLocalAccounts";            
@@ -121,7 +121,7 @@ namespace RenriVel.UI.Forms
             dataGrid_EmSyncImportAccounts.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             dataGrid_EmSyncImportAccounts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Auto;
             resources.ApplyResources(dataGrid_EmSyncImportAccounts, "dataGrid_EmSyncImportAccounts");
-            dataGrid_EmSyncImportAccounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.None;
+            dataGrid_EmSyncImportAccounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
             dataGrid_EmSyncImportAccounts.FullRowSelect = true;
             dataGrid_EmSyncImportAccounts.HideSelection = true;
             dataGrid_EmSyncImportAccounts.Name = "dataGrid_EmSyncImportAccounts";            
@@ -554,7 +554,7 @@ namespace RenriVel.UI.Forms
             controlDataGrid_GraphMigration_Accounts.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             controlDataGrid_GraphMigration_Accounts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Auto;
             resources.ApplyResources(controlDataGrid_GraphMigration_Accounts, "controlDataGrid_GraphMigration_Accounts");
-            controlDataGrid_GraphMigration_Accounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.None;
+            controlDataGrid_GraphMigration_Accounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
             controlDataGrid_GraphMigration_Accounts.FullRowSelect = true;
             controlDataGrid_GraphMigration_Accounts.HideSelection = true;
             controlDataGrid_GraphMigration_Accounts.MultiLine = true;

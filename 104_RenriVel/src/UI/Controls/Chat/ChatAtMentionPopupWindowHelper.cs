@@ -196,7 +196,7 @@ internal class ChatAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
             BorderStyle = BorderStyle.None,
             ShowColumnHeader = false,
             Margin = new Padding(0),
-            EditableMode = ControlDataGrid.EditableModeType.No,
+            EditableMode = ControlDataGrid.EditableModeType.Nothing,
             FullRowSelect = true,
             ShowFocusRectangle = false,
             UseOddItemBackColor = false,

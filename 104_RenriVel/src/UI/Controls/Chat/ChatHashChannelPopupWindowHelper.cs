@@ -188,7 +188,7 @@ internal class ChatHashChannelPopupWindowHelper : BaseSuggestionPopupWindowHelpe
             FullRowSelect = true,
             ShowFocusRectangle = false,
             UseOddItemBackColor = false,
-            GridStyle = UiDataGrid.GridStyleFormat.Nothing,
+            GridStyle = UiDataGrid.GridStyleFormat.None,
             AutomaticallyResizeColumnsToFit = true
         };
 

@@ -897,7 +897,7 @@ namespace RenriVel.UI.Controls.Contact
 			this.controlDataGrid.AllowDrop = true;
 			this.controlDataGrid.AutomaticallyResizeColumnsToFit = true;
 			this.controlDataGrid.CacheVisibleItems = true;
-			this.controlDataGrid.ContentTooltipMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.All;
+			this.controlDataGrid.ContentTooltipMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Always;
 			resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
 			this.controlDataGrid.FullRowSelect = true;
 			this.controlDataGrid.GroupHeaderContextMenuStrip = this.menuGroupHeader;

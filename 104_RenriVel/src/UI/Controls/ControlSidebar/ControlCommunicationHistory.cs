@@ -2137,7 +2137,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			this.controlDataGrid.ContentTooltipMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.MultilineContent;
 			this.controlDataGrid.ContextMenuStrip = this.menuStripContext;
 			resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
-			this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.None;
+			this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
 			this.controlDataGrid.FullRowSelect = true;
 			this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Standard;
 			this.controlDataGrid.GroupHeaderContextMenuStrip = this.menuStripContext;

@@ -452,7 +452,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             this.controlDataGrid.ContentTooltipMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.TooltipOnlyForContent;
             this.controlDataGrid.ContextMenuStrip = this.menuStripContext;
             resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
-            this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.None;
+            this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
             this.controlDataGrid.FullRowSelect = true;
             this.controlDataGrid.GroupHeaderContextMenuStrip = this.menuStripContext;
             this.controlDataGrid.HideSelection = true;

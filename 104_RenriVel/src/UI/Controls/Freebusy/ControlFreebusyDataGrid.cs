@@ -90,13 +90,13 @@ namespace RenriVel.UI.Controls.Freebusy
 		{
 			get
 			{
-				return controlDataGridInvitations.EditableMode == ControlDataGrid.EditableModeType.ReadOnly;
+				return controlDataGridInvitations.EditableMode == ControlDataGrid.EditableModeType.Nothing;
 			}
 			// Switching modes adds or removes the trailing null row. Read-only grids have no input
 			// row, and editable ones always end with exactly one.
 			set
 			{
-				controlDataGridInvitations.EditableMode = (value ? ControlDataGrid.EditableModeType.ReadOnly : ControlDataGrid.EditableModeType.ReadWrite);
+				controlDataGridInvitations.EditableMode = (value ? ControlDataGrid.EditableModeType.Nothing : ControlDataGrid.EditableModeType.All);
 				if (value)
 				{
 					if (attendees.Count > 0 && attendees[attendees.Count - 1] == null)
@@ -929,9 +929,9 @@ namespace RenriVel.UI.Controls.Freebusy
 			controlDataGridInvitations.ColumnHeaderSpacing = new Padding(0);
 			controlDataGridInvitations.ContentTooltipMode = ControlDataGrid.ToolTipMode.Custom;
 			resources.ApplyResources(controlDataGridInvitations, "controlDataGridInvitations");
-			controlDataGridInvitations.EditableMode = ControlDataGrid.EditableModeType.ReadWrite;
+			controlDataGridInvitations.EditableMode = ControlDataGrid.EditableModeType.All;
 			controlDataGridInvitations.GridColor = Color.LightGray;
-			controlDataGridInvitations.GridStyle = ControlDataGrid.GridStyleFormat.HorizontalLines;
+			controlDataGridInvitations.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
 			controlDataGridInvitations.HeaderToolTipMode = ControlDataGrid.ToolTipMode.Never;
 			controlDataGridInvitations.HideSelection = true;
 			controlDataGridInvitations.Name = "controlDataGridInvitations";

@@ -312,7 +312,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
             BorderStyle = BorderStyle.None,
             ShowColumnHeader = false,
             Margin = new Padding(0),
-            EditableMode = ControlDataGrid.EditableModeType.NotEditable,
+            EditableMode = ControlDataGrid.EditableModeType.Nothing,
             FullRowSelect = true,
             ShowFocusRectangle = false,
             UseOddItemBackColor = false,

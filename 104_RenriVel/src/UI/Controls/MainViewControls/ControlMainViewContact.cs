@@ -886,7 +886,7 @@ namespace RenriVel.UI.Controls.MainViewControls
 			controlContacts.FirstColumn = null;
 			controlContacts.FullRowSelect = false;
 			controlContacts.GridRowHeight = 19;
-			controlContacts.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Horizontal;
+			controlContacts.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
 			controlContacts.HandleShortcuts = false;
 			controlContacts.HighLightedFontStyle = FontStyleEx.Bold;
 			controlContacts.HighlightQuery = null;

@@ -1099,7 +1099,7 @@ namespace RenriVel.UI.Controls.MainViewControls
             this.controlEvents1.FirstColumn = null;
             this.controlEvents1.FullRowSelect = false;
             this.controlEvents1.GridRowHeight = 19;
-            this.controlEvents1.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Horizontal;
+            this.controlEvents1.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
             this.controlEvents1.HandleShortcuts = false;
             this.controlEvents1.HighLightedFontStyle = FontStyleEx.Bold;
             this.controlEvents1.HighlightQuery = null;

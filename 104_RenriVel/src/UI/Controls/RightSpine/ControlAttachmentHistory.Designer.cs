@@ -72,7 +72,7 @@ namespace RenriVel.UI.Controls.RightSpine
             this.controlDataGrid.ContextMenuStrip = this.menuItem_Context_Separator4;
             resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
             this.controlDataGrid.FullRowSelect = true;
-            this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.HorizontalLines;
+            this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
             this.controlDataGrid.GroupHeaderContextMenuStrip = this.menuItem_Context_Separator4;
             this.controlDataGrid.HideSelection = true;
             this.controlDataGrid.MultiLine = true;

@@ -385,7 +385,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			this.controlDataGrid.AutomaticallyResizeColumnsToFit = true;
 			this.controlDataGrid.ContentTooltipMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Header;
 			this.controlDataGrid.ContextMenuStrip = this.menuStripContext;
-			this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.None;
+			this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
 			this.controlDataGrid.FullRowSelect = true;
 			this.controlDataGrid.GroupHeaderContextMenuStrip = this.menuStripContext;
 			this.controlDataGrid.HideSelection = true;

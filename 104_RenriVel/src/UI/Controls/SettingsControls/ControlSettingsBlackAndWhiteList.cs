@@ -602,7 +602,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             dataGrid_Words.AutomaticallyResizeColumnsToFit = true;
             resources.ApplyResources(dataGrid_Words, "dataGrid_Words");
             dataGrid_Words.FullRowSelect = true;
-            dataGrid_Words.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.HorizontalLines;
+            dataGrid_Words.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
             dataGrid_Words.MultiSelect = true;
             dataGrid_Words.Name = "dataGrid_Words";
             dataGrid_Words.ShowColumnHeader = false;

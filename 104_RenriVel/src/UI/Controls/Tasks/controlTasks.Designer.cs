@@ -106,7 +106,7 @@ namespace RenriVel.UI.Controls.Tasks
             resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
             this.controlDataGrid.FilterContextMenuStrip = this.menuStripFilterContext;
             this.controlDataGrid.GroupHeaderContextMenuStrip = this.menuStripContextGroupHeader;
-            this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.None;
+            this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
             this.controlDataGrid.FilterContextMenuStrip = this.menuStripFilterContext;
             this.controlDataGrid.NoDataContextMenuStrip = this.menuStripNoDataLocationContext;
             this.controlDataGrid.ShowSelectFilterHeaderRowInMultiLineView = false;

@@ -252,7 +252,7 @@ public class ControlSuggestionTextBox<T> : ControlTextBoxWithControl, IControlWi
         dataGrid.PreviewKeyDown += dataGrid_PreviewKeyDown;
         dataGrid.ProcessCommandKeys += dataGrid_ProcessCommandKeys;
         dataGrid.Margin = new Padding(0);
-        dataGrid.EditableMode = ControlDataGrid.EditableModeType.None;
+        dataGrid.EditableMode = ControlDataGrid.EditableModeType.Nothing;
         dataGrid.FullRowSelect = true;
         dataGrid.ShowFocusRectangle = false;
         dataGrid.UseOddItemBackColor = false;
