@@ -47,7 +47,7 @@ namespace RenriVel.HtmlConversion
         /// <summary>
         /// Escapes plain text for HTML; line breaks become &lt;br&gt;. Null gives null.
         /// </summary>
-        public static string HtmlEscape(string text)
+        public static string HtmlEscape(this string text)
         {
             if (text == null)
                 return null;

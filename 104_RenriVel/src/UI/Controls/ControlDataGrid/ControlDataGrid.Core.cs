@@ -921,7 +921,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         private void proceedAutoHeight()
         {
             int height = ContentVerticalStart;
-            for (int row = 0; row <= LastRow; row++)
+            int lastRow = maxAutoHeightRows > 0 ? Math.Min(LastRow, maxAutoHeightRows - 1) : LastRow;
+            for (int row = 0; row <= lastRow; row++)
             {
                 height += GetRowHeight(row);
             }
@@ -2477,10 +2478,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                         }
                         else
                         {
-                            if (cache != null)
-                            {
-                                cache.valid = false;
-                            }
+                            // Every row of one paint shows the same columns, so the column cache
+                            // made for the first row serves them all.
                             cache = drawRowToGraphicsCached(g, e.ClipRectangle, row, rowBounds, contentWidth, cache);
                         }
                     }
@@ -2498,7 +2497,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             if (showAddItemRow)
             {
                 Rectangle addBounds = getRowBounds(-1);
-                drawRowToGraphics(g, e.ClipRectangle, -1, itemToAdd, addBounds, x, addBounds.Y, contentWidth, false, false, null, -1);
+                drawRowToGraphics(g, e.ClipRectangle, -1, itemToAdd, addBounds, horizontalOffset, addBounds.Y, contentWidth, false, false, null, -1);
             }
 
             // The column headers.
@@ -2540,7 +2539,9 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 cache = new ColumnCache();
             }
-            drawRowToGraphics(g, clipRect, row, getBoundObject(row), rowBounds, rowBounds.X, rowBounds.Y, contentWidth, false, useOddItemBackColor && row % 2 == 1, cache, -1);
+            // The columns are looked up in content coordinates (from the horizontal offset); the row
+            // bounds are on screen.
+            drawRowToGraphics(g, clipRect, row, getBoundObject(row), rowBounds, horizontalOffset, rowBounds.Y, contentWidth, false, useOddItemBackColor && row % 2 == 0, cache, -1);
             return cache;
         }
 

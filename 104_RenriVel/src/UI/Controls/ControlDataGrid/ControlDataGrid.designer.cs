@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlScrollbar;
+using RenriVel.HtmlConversion;
 using RenriVel.Resources.UI;
 using RenriVel.Storage;
 using RenriVel.Utils;
