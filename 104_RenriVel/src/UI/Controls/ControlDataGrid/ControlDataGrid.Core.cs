@@ -292,7 +292,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// Height of a row: in multi-line mode the margins plus the lines of the layout, otherwise
         /// the scaled row height.
         /// </summary>
-        private int CurrentRowHeight
+        public int CurrentRowHeight
         {
             get
             {
@@ -320,7 +320,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// <summary>
         /// Y where the rows start: below the header and below the add-item row when it shows.
         /// </summary>
-        private int ContentVerticalStart
+        public int ContentVerticalStart
         {
             get { return ShownColumnHeaderHeight + (showAddItemRow ? CurrentRowHeight : 0); }
         }
@@ -799,7 +799,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         private void timerScroll_Tick(object sender, EventArgs e)
         {
             Point clientCoordinates = PointToClient(Cursor.Position);
-            if (clientCoordinates.Y <= ContentVerticalStart + DRAGDROPSCROLLHEIGHT && vScrollBarCachedValue > 0)
+            if (clientCoordinates.Y <= DRAGDROPSCROLLHEIGHT && vScrollBarCachedValue > 0)
             {
                 TopItemRow = vScrollBarCachedValue - 1;
             }
@@ -2030,7 +2030,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// <summary>
         /// Drops what was typed into the add-item row and leaves it.
         /// </summary>
-        private void ClearAddItemRow()
+        public void ClearAddItemRow()
         {
             if (currentOperation == DataGridOperation.CellEditing)
             {
@@ -2491,6 +2491,12 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 Rectangle textBounds = new Rectangle(0, ContentVerticalStart + 4, totalAvailableWidth, Math.Max(0, cellSpaceHeight - 4));
                 TextRenderer.DrawText(g, noItemsText, Font, textBounds, SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.Top | TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);
+                if (!string.IsNullOrEmpty(NoItemsSubtitle))
+                {
+                    int titleHeight = TextRenderer.MeasureText(g, noItemsText, Font, new Size(Math.Max(1, textBounds.Width), int.MaxValue), TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix).Height;
+                    Rectangle subtitleBounds = new Rectangle(textBounds.X, textBounds.Y + titleHeight + 2, textBounds.Width, Math.Max(0, textBounds.Height - titleHeight - 2));
+                    TextRenderer.DrawText(g, NoItemsSubtitle, Font, subtitleBounds, SystemColors.GrayText, TextFormatFlags.HorizontalCenter | TextFormatFlags.Top | TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);
+                }
             }
 
             // The add-item row under the header.
@@ -2498,6 +2504,12 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 Rectangle addBounds = getRowBounds(-1);
                 drawRowToGraphics(g, e.ClipRectangle, -1, itemToAdd, addBounds, horizontalOffset, addBounds.Y, contentWidth, false, false, null, -1);
+                // Until something is typed, the row shows its prompt.
+                if (!itemToAddWasModified && !isAddItemRowFocused && !string.IsNullOrEmpty(AddNewItemText))
+                {
+                    TextRenderer.DrawText(g, AddNewItemText, Font, new Rectangle(4, addBounds.Y, Math.Max(0, totalAvailableWidth - 8), addBounds.Height), SystemColors.GrayText,
+                        TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
+                }
             }
 
             // The column headers.
@@ -2583,10 +2595,10 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 title = args.Text ?? title;
             }
             Color color = (focused || selected) && Focused ? selectedItemForeColor : ForeColor;
-            using (Font bold = new Font(Font, FontStyle.Bold))
+            using (Font bold = GroupHeaderFont == null ? new Font(Font, FontStyle.Bold) : null)
             {
                 Rectangle textBounds = new Rectangle(sign.Right + 6, bounds.Y, Math.Max(0, totalAvailableWidth - sign.Right - 8), bounds.Height);
-                TextRenderer.DrawText(g, title, bold, textBounds, color, TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
+                TextRenderer.DrawText(g, title, GroupHeaderFont ?? bold, textBounds, color, TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
             }
         }
 
@@ -2952,6 +2964,73 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             EnsureVisibleRow(row);
             InvalidateWithCheck();
             OnFocusedIndexChanged(new DataGridFocusedIndexChangedEventArgs(FocusedIndexChangedOrigin.Explicit));
+        }
+
+        #endregion
+
+        #region more of the public API
+
+        /// <summary>
+        /// Font of the group headers; null: the grid's font in bold.
+        /// </summary>
+        [DefaultValue(null)]
+        public Font GroupHeaderFont { get; set; }
+
+        /// <summary>
+        /// Second line under <see cref="NoItemsText"/>.
+        /// </summary>
+        [DefaultValue("")]
+        [Localizable(true)]
+        public string NoItemsSubtitle
+        {
+            get { return noItemsSubtitle; }
+            set
+            {
+                noItemsSubtitle = value;
+                InvalidateWithCheck();
+            }
+        }
+
+        private string noItemsSubtitle = "";
+
+        /// <summary>
+        /// Prompt the add-item row shows until something is typed into it.
+        /// </summary>
+        [DefaultValue("")]
+        [Localizable(true)]
+        public string AddNewItemText
+        {
+            get { return addNewItemText; }
+            set
+            {
+                addNewItemText = value;
+                InvalidateWithCheck();
+            }
+        }
+
+        private string addNewItemText = "";
+
+        /// <summary>
+        /// Item whose sub-items are expanded under it; null when none.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public object SubItemsExpandedItem
+        {
+            get { return subItemsExpandedItemRow < 0 ? null : getBoundObject(subItemsExpandedItemRow); }
+            set
+            {
+                int index = value == null || dataSource == null ? -1 : dataSource.IndexOf(value);
+                SubItemsExpandedItemRow = index < 0 ? -1 : GetRowFromDataSourceIndex(index, true);
+            }
+        }
+
+        /// <summary>
+        /// Bounds of a multi-line column's content in a row; empty for other columns.
+        /// </summary>
+        public Rectangle GetMultilineCellBoundaries(DataGridColumn column, int rowIndex, Rectangle rowBounds)
+        {
+            return getMultilineCellBounds(column, rowIndex, rowBounds);
         }
 
         #endregion
