@@ -1186,7 +1186,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 return null;
             }
-            DataGridColumn column = columns[columnIndex];
+            return getCellValue(columns[columnIndex], boundObject);
+        }
+
+        private object getCellValue(DataGridColumn column, object boundObject)
+        {
             if (column.UseCustomBinding && CellNeedText != null)
             {
                 DataGridCellNeedValueEventArgs args = new DataGridCellNeedValueEventArgs(-1, column, boundObject, false);
@@ -1257,7 +1261,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
         public string GetCellText(DataGridColumn column, object boundObject)
         {
-            object value = GetCellValue(column.Index, boundObject);
+            object value = getCellValue(column, boundObject);
             if (value == null)
             {
                 return string.Empty;
