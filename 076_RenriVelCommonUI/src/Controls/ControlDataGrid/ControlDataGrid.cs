@@ -8,11 +8,10 @@ using System.Runtime.Versioning;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.Renderer;
 using RenriVel.Utils;
-using RenriVel.UI.Controls.ControlDataGrid;
 
 namespace RenriVel.Common.UI.Controls.ControlDataGrid
 {
-	public partial class ControlDataGrid : AutomationViewUserControl, IRoundedCornersControl
+	public partial class ControlDataGrid : UserControl, IRoundedCornersControl
 	{
 		void drawRowToGraphics(Graphics g, Rectangle clipRect, int index, object boundObject, Rectangle rowBounds, int x, int y, int contentWidth, bool ignoreSelection, bool usingOddItemBrush, ColumnCache cache = null, int w = -1)
 		{
@@ -219,7 +218,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
 						if (drawColumn && DrawCell != null)
 						{
-							bool isCellHovered = index == lastMouseHoveredRow && column == lastMouseHoveredColumn;
+							bool isCellHovered = index == lastMouseHoveredRow && column.Index == lastMouseHoveredColumn;
 							DrawDataGridCellEventArgs e = new DrawDataGridCellEventArgs(g, column, boundObject, cellRect, rowBounds, cellPaddedRect,
 								index, selectedRows.Contains(index), index == focusedRow, (columnBeingClicked != null && index == focusedRow), isCellHovered, brush,
 								color, font, column.HighlightWords, Focused && isSelected | isRowFocused ? SelectedItemHighLightColor : HighLightColor);

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlScrollbar;
+using RenriVel.HtmlConversion;
 using RenriVel.Resources.UI;
 using RenriVel.Storage;
 using RenriVel.Utils;
@@ -154,7 +155,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid {
 
                 DataGridGroup group = null;
                 DataGridNeedSortKeysEventArgs dataGridNeedSortKeysEvent = null;
-                IComparer<SortKey> comparer = null;
+                IComparer<RenriVel.Storage.SortKey> comparer = null;
                 if (NeedSortKeys != null) {
                     dataGridNeedSortKeysEvent = new DataGridNeedSortKeysEventArgs();
                     NeedSortKeys(this, dataGridNeedSortKeysEvent);
