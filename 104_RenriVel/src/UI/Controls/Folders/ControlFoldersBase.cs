@@ -612,7 +612,51 @@ namespace RenriVel.UI.Controls.Folders
 
 		#region Nodes and folders
 
-		public abstract FolderTreeNode GetNodeFromFolder(Folder folder);
+		/// <summary>
+		/// The node that shows the folder, if it is loaded.
+		/// </summary>
+		public virtual FolderTreeNode GetNodeFromFolder(Folder folder)
+		{
+			if (folder == null)
+				return null;
+			var nodes = new List<TreeNode>();
+			foreach (TreeNode node in this.treeView.Nodes)
+				getAllNodes(node, nodes);
+			return nodes.OfType<FolderTreeNode>().FirstOrDefault(n => folder.Equals(n.Folder));
+		}
+
+		/// <summary>
+		/// Adds a node for the subfolder under the parent node, or among the roots without one.
+		/// </summary>
+		protected virtual void AddNodeSubfolder(TreeNode parentNode, Folder subfolder, bool missingParentAddition)
+		{
+			if (subfolder == null || this.GetNodeFromFolder(subfolder) != null)
+				return;
+			var node = new FolderTreeNode(this, subfolder);
+			(parentNode?.Nodes ?? this.RootCollection).Add(node);
+			if (subfolder.Path != null && this.expandPaths.Contains(subfolder.Path))
+				node.Expand();
+		}
+
+		/// <summary>
+		/// Only custom folders that have a physical store may be renamed. displayName comes back
+		/// non-null when the node shows text other than the folder's own name, so the editor
+		/// starts from the real name.
+		/// </summary>
+		protected virtual bool allowTreeNodeLabelEdit(TreeNode node, out string displayName)
+		{
+			displayName = null;
+			if (node is FolderTreeNode folderNode && folderNode.Folder is { } folder)
+			{
+				if (folder.SpecialType == SpecialFolderType.Custom && folder.HasPhysicalDataObject)
+				{
+					if (node.Text != folder.DisplayName)
+						displayName = folder.DisplayName;
+					return true;
+				}
+			}
+			return false;
+		}
 
 		/// <summary>
 		/// The node whose settings key is the given virtual path, if it is loaded.
@@ -649,28 +693,6 @@ namespace RenriVel.UI.Controls.Folders
 		protected virtual bool IsAccountRootNode(TreeNode node) => false;
 
 		protected virtual bool AllowNodeReorder(TreeNode node, TreeNode targetNode) => false;
-
-		protected virtual bool ShouldShowAsParent(Folder folder)
-		{
-			return (folder.dataObject.Flags & FolderFlags.OptionHidden) == 0;
-		}
-
-		protected virtual bool ShouldDisplayFolder(Folder folder)
-		{
-			if (this.filterFolderType && (folder.Type & this.defaultFolderType) == FolderType.None)
-				return false;
-			return true;
-		}
-
-		protected virtual bool ShouldTraverseSubfolders(Folder folder)
-		{
-			return true;
-		}
-
-		protected virtual bool ShouldHide(Folder folder)
-		{
-			return false;
-		}
 
 		/// <summary>
 		/// The image of a folder node by its kind of folder.
@@ -732,10 +754,13 @@ namespace RenriVel.UI.Controls.Folders
 		/// </summary>
 		public virtual void SelectFolderOrDefault(Folder folder)
 		{
-			if (folder != null && this.ShouldDisplayFolder(folder))
+			if (folder != null)
+			{
 				this.SelectedFolder = folder;
-			else
-				this.SelectDefaultFolder();
+				if (this.SelectedFolder != null)
+					return;
+			}
+			this.SelectDefaultFolder();
 		}
 
 		/// <summary>

@@ -70,6 +70,8 @@ namespace RenriVel.UI.Controls.Folders
 		public virtual string DisplayName
 		{
 			get { return Folder.DisplayName; }
+			// The name comes from the folder, so setting it through the node is not supported.
+			set { throw new NotSupportedException(); }
 		}
 
 		/// <summary>

@@ -31,20 +31,11 @@ public partial class controlFolders : ControlFoldersBase
 {
     #region Variables
 
-    protected readonly Dictionary<Folder, FolderTreeNode> folderToNode;
-    protected readonly Dictionary<string, List<CategorySpecialFolderTreeNode>> categoryNameToNode;
-    protected readonly Dictionary<string, AccountGroupTreeNode> accountGroupToNode;
-
-    protected List<Folder> foldersToCheck;
-    protected bool showCategoryFolders;
-    protected DummyFolderTreeNode categoryRootNode;
-    private bool showTrashInLocalAccounts;
 
     #endregion
 
     #region Properties
 
-    public override IEnumerable<Folder> Folders => folderToNode.Keys;
 
     [Browsable(false)]
     [DefaultValue(false)]

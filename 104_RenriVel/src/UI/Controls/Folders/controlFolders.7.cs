@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Folders;
 
@@ -25,6 +26,28 @@ namespace RenriVel.UI.Controls.Folders
                 AllItemsCount = all;
                 UnreadItemsCount = null;
             }
+        }
+
+        /// <summary>
+        /// The counts the balloon of a node shows: for a mail folder all messages and the unread
+        /// ones (none for Drafts and Sent); other folders report no count.
+        /// </summary>
+        protected virtual async Task<FolderCountInfo> GetFolderItemCountAsync(FolderTreeNode node)
+        {
+            var folder = node.Folder;
+            if (folder != null && (folder.Type & FolderType.Mail) != 0)
+            {
+                var unread = FolderCount.None;
+                var allCount = FolderCount.None;
+                await Task.Run(() =>
+                {
+                    allCount = FolderCount.All(folder.MailItems.GetCount(null));
+                    if (folder.SpecialType is not (SpecialFolderType.Drafts or SpecialFolderType.Sent))
+                        unread = FolderCount.Unread(folder.MailItems.CountUnseen);
+                }).ConfigureAwait(false);
+                return new FolderCountInfo(allCount, unread);
+            }
+            return new FolderCountInfo(FolderCount.None);
         }
 
         private sealed class FolderAddedHandler
