@@ -821,25 +821,79 @@ namespace RenriVel.UI.Controls.Folders
 
 		protected virtual void treeView_NodeSelecting(object sender, ControlTreeView.TreeViewCancelEventArgs e)
 		{
-			if (e.Node is FolderTreeNode node)
-			{
-				var args = new RenriVel.UI.FolderChangeEventArgs(node.Folder);
-				this.OnFolderSelecting(args);
-			}
+			if (e.Node is FolderTreeNode node && this.suppressFolderCheckSelect == 0)
+				this.OnFolderSelecting(new RenriVel.UI.FolderChangeEventArgs(node.Folder, node.Checked, e.Action.Method == ControlTreeView.TreeViewActionMethod.Mouse));
 		}
+
+		private ControlTreeView.TreeNode oldSelectedNode;
 
 		private void treeView_NodeSelected(object sender, ControlTreeView.TreeViewNodeSelectedEventArgs e)
 		{
-			if (this.suppressFolderCheckSelect > 0 || this.removingNode)
+			if (this.comboBoxMode && e.Action.Method == ControlTreeView.TreeViewActionMethod.ComboBox)
 				return;
-			var folder = (this.treeView.SelectedNode as FolderTreeNode)?.Folder;
-			if (folder != null && this.ShowCheckboxes && this.SelectedFolderAlwaysChecked)
+			// A mouse selection or one made from code counts as a user action; keyboard and combo
+			// box selections do not.
+			bool isUserAction = e.Action.Method == ControlTreeView.TreeViewActionMethod.Mouse || e.Action.Method == ControlTreeView.TreeViewActionMethod.Method;
+			// Check-follows-selection applies only when no node was selected before, nothing
+			// suppresses it and the newly selected node is still unchecked.
+			if (this.oldSelectedNode == null && this.suppressFolderCheckSelect == 0 && this.treeView.SelectedNode != null && !this.treeView.SelectedNode.Checked && this.selectedFolderAlwaysChecked)
 			{
-				var node = (FolderTreeNode)this.treeView.SelectedNode;
-				if (!node.Checked)
-					node.Checked = true;
+				this.OnFolderSelectingChanged(isUserAction);
+				if (this.treeView.SelectedNode != null && this.treeView.ShowCheckboxes && e.Node is FolderTreeNode selectedNode && selectedNode.ShowCheckbox)
+				{
+					this.checkingInternal = true;
+					try
+					{
+						// Holding Ctrl during a mouse selection keeps the existing checks and adds
+						// the new one; any other selection clears all checks first.
+						if (e.Action.Method != ControlTreeView.TreeViewActionMethod.Mouse || (Control.ModifierKeys & Keys.Control) != Keys.Control)
+						{
+							var nodes = new List<TreeNode>();
+							foreach (TreeNode node in this.treeView.Nodes)
+								getCheckedNodes(node, nodes);
+							foreach (var node in nodes)
+								node.Checked = false;
+						}
+						this.treeView.SelectedNode.Checked = true;
+					}
+					finally
+					{
+						this.checkingInternal = false;
+					}
+				}
 			}
-			this.OnFolderSelect(new RenriVel.UI.FolderChangeEventArgs(folder));
+			this.oldSelectedNode = this.treeView.SelectedNode;
+			bool setFocusAfterSelect = e.SetFocusAfterSelect;
+			this.OnFolderSelectChanged(isUserAction, ref setFocusAfterSelect);
+			e.SetFocusAfterSelect = setFocusAfterSelect;
+		}
+
+		protected virtual void OnFolderSelectingChanged(bool selectedByMouse)
+		{
+			if (!this.Disposing && !this.IsDisposed && this.suppressFolderCheckSelect == 0)
+			{
+				if (this.treeView.SelectedNode is FolderTreeNode node)
+					this.OnFolderSelecting(new RenriVel.UI.FolderChangeEventArgs(node.Folder, node.Checked, selectedByMouse));
+				else
+					this.OnFolderSelecting(new RenriVel.UI.FolderChangeEventArgs(null, false, selectedByMouse));
+			}
+		}
+
+		protected virtual void OnFolderSelectChanged(bool selectedByMouse, ref bool focusAfterSelect)
+		{
+			if (!this.Disposing && !this.IsDisposed && this.suppressFolderCheckSelect == 0 && !this.removingNode)
+			{
+				if (this.treeView.SelectedNode == null || this.treeView.SelectedNode is DummyFolderTreeNode || this.treeView.SelectedNode is MoreLessTreeNode)
+				{
+					this.OnFolderSelect(new RenriVel.UI.FolderChangeEventArgs(null, false, selectedByMouse));
+				}
+				else if (this.treeView.SelectedNode is FolderTreeNode node && !node.Folder.IsGhost)
+				{
+					var args = new RenriVel.UI.FolderChangeEventArgs(node.Folder, node.Checked, selectedByMouse, focusAfterSelect);
+					this.OnFolderSelect(args);
+					focusAfterSelect = args.FocusAfterSelect;
+				}
+			}
 		}
 
 		private void treeView_NodeCheckedChanged(object sender, ControlTreeView.TreeNodeEventArgs e)
@@ -869,7 +923,7 @@ namespace RenriVel.UI.Controls.Folders
 				else if (!node.Checked)
 					this.checkedPaths.Remove(node.Folder.Path);
 			}
-			this.OnFolderCheck(new RenriVel.UI.FolderChangeEventArgs(node.Folder));
+			this.OnFolderCheck(new RenriVel.UI.FolderChangeEventArgs(node.Folder, node.Checked, false));
 		}
 
 		private void treeView_NodeExpanding(object sender, ControlTreeView.TreeViewCancelEventArgs e)

@@ -11,10 +11,8 @@ using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.Common.UI.Marshalling;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Import;
-using RenriVel.Interop.COM;
 using RenriVel.Protocols.Imap;
 using RenriVel.Resources.UI;
 using RenriVel.Resources.UI.Controls;
@@ -24,6 +22,8 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.Forms;
 using TaskDialog = RenriVel.Common.UI.TaskDialog.TaskDialog;
+using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
+using TreeViewCancelEventArgs = RenriVel.Common.UI.Controls.ControlTreeView.TreeViewCancelEventArgs;
 
 namespace RenriVel.UI.Controls.Folders;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.Folders;
 
 namespace RenriVel.UI.Controls.Folders
@@ -71,8 +72,30 @@ namespace RenriVel.UI.Controls.Folders
 					: FolderCount.Unread(unread);
 			}
 			nodeCounts[node] = count;
-			treeView.InvalidateNode(node);
+			if (node.TreeView != null)
+				treeView.InvalidateNode(node);
 			RefreshedNodeCaption?.Invoke(this, new RefreshedNodeCaptionEventArgs(node, count));
+		}
+
+		/// <summary>
+		/// A mail folder node gets its count when it is made and whenever its folder changes.
+		/// </summary>
+		protected override void SpecializeFolderNode(FolderTreeNode folderNode, string changedPropertyName = null)
+		{
+			base.SpecializeFolderNode(folderNode, changedPropertyName);
+			RefreshNodeCaption(folderNode);
+		}
+
+		/// <summary>
+		/// Empties the Deleted folder of the selected folder's account, after asking.
+		/// </summary>
+		public virtual void EmptyDeletedFolder()
+		{
+			var account = SelectedFolder?.Account;
+			var deleted = account?.GetSpecialFolder(SpecialFolderType.DeleteFolder, false);
+			if (deleted != null)
+				EmptyFolder(deleted, RenriVel.Resources.UI.Controls_base.EmptyFolder, RenriVel.Resources.UI.Controls_base.AreYouSureYouWantToEmpty,
+					RenriVel.Resources.UI.Controls_base.EmptyingFolder);
 		}
 
 		/// <summary>
