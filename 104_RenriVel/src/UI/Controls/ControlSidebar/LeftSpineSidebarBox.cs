@@ -9,6 +9,10 @@ using RenriVel.Mail;
 using RenriVel.Accounts;
 using RenriVel.Protocols.Pop3;
 using RenriVel.UI.Forms;
+using RenriVel.Storage.Application;
+using RenriVel.UI.Controls.ControlSidebar.ControlSidebarWithAdditionalInfo;
+using RenriVel.UI.Controls.Folders;
+using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {
@@ -46,6 +50,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
             if (disposing)
             {
                 timerDragDrop.Dispose();
+                if (subscribedFolders != null)
+                    subscribedFolders.FolderSelect -= ControlFolders_FolderSelect;
+                ClearAccountInfos();
             }
         }
 
@@ -113,6 +120,163 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		/// </summary>
 		protected virtual void OnDropMailOnHeader(IEnumerable<IMail> mails)
 		{
+		}
+
+		#endregion
+
+		#region Account and folder entries of the minimised sidebar
+
+		/// <summary>
+		/// An account of the box's folder tree, shown as an entry of the minimised sidebar.
+		/// </summary>
+		public class AccountInfoWithImage : SidebarAdditionalInfoWithImage
+		{
+			public AccountInfoWithImage(IAccount account)
+			{
+				Account = account;
+				DisplayText = account.Configuration.AccountName;
+				Priority = account.Configuration.Priority;
+			}
+
+			public IAccount Account { get; }
+		}
+
+		private readonly Dictionary<IAccount, AccountInfoWithImage> accountInfos = new Dictionary<IAccount, AccountInfoWithImage>();
+		private ControlFoldersBase subscribedFolders;
+
+		/// <summary>
+		/// The folder tree the box holds, if it holds one.
+		/// </summary>
+		public virtual ControlFoldersBase ControlFolders => ContainedControl as ControlFoldersBase;
+
+		/// <summary>
+		/// The folder an account entry selects: the account's own folder.
+		/// </summary>
+		protected virtual Folder GetAccountFolder(IAccount account)
+		{
+			return (account as IAccountWithFolder)?.FolderCache?.AccountFolder;
+		}
+
+		protected virtual AccountInfoWithImage CreateAccountInfo(IAccount account)
+		{
+			return new AccountInfoWithImage(account);
+		}
+
+		/// <summary>
+		/// The accounts whose roots are this node or lie below its group nodes.
+		/// </summary>
+		protected virtual IEnumerable<IAccount> GetAccountFromTreeNode(TreeNode node)
+		{
+			if (node is FolderTreeNode folderNode)
+			{
+				if (folderNode.Account != null && (node is RootFolderTreeNode || (folderNode.Folder.Type & FolderType.Root) != 0))
+					yield return folderNode.Account;
+				yield break;
+			}
+			foreach (TreeNode child in node.Nodes)
+				foreach (IAccount account in GetAccountFromTreeNode(child))
+					yield return account;
+		}
+
+		/// <summary>
+		/// The folder entries the box adds beside its accounts; none here.
+		/// </summary>
+		protected virtual IEnumerable<SidebarAdditionalInfoWithImage> GetFolderInfos()
+		{
+			yield break;
+		}
+
+		/// <summary>
+		/// Marks the entry of the account that holds the selected folder.
+		/// </summary>
+		protected virtual void SetActiveFolderInfo()
+		{
+			var account = ControlFolders?.SelectedFolder?.Account;
+			if (account != null && accountInfos.TryGetValue(account, out var info))
+				(Sidebar as ControlSidebarWithAdditionalInfo.ControlSidebarWithAdditionalInfo)?.SetActiveAdditionalInfo2(info);
+		}
+
+		protected void AddFolderInfo(SidebarAdditionalInfoWithImage info)
+		{
+			(Sidebar as ControlSidebarWithAdditionalInfo.ControlSidebarWithAdditionalInfo)?.AddAdditionalInfo1(info);
+		}
+
+		protected void RemoveFolderInfo(SidebarAdditionalInfoWithImage info)
+		{
+			(Sidebar as ControlSidebarWithAdditionalInfo.ControlSidebarWithAdditionalInfo)?.RemoveAdditionalInfo1(info);
+		}
+
+		protected void RefreshAdditionalInfo(SidebarAdditionalInfoWithImage info)
+		{
+			(Sidebar as ControlSidebarWithAdditionalInfo.ControlSidebarWithAdditionalInfo)?.RefreshAdditionalInfo1(info);
+		}
+
+		/// <summary>
+		/// An expanded box puts its accounts and folder entries into the sidebar.
+		/// </summary>
+		protected override void OnExpandChanged(EventArgs e)
+		{
+			base.OnExpandChanged(e);
+			if (Expanded)
+				FillAdditionalInfos();
+		}
+
+		private void FillAdditionalInfos()
+		{
+			var folders = ControlFolders;
+			if (Sidebar is not ControlSidebarWithAdditionalInfo.ControlSidebarWithAdditionalInfo sidebar || folders == null)
+				return;
+			if (subscribedFolders != folders)
+			{
+				if (subscribedFolders != null)
+					subscribedFolders.FolderSelect -= ControlFolders_FolderSelect;
+				folders.FolderSelect += ControlFolders_FolderSelect;
+				subscribedFolders = folders;
+			}
+			sidebar.BeginUpdate();
+			try
+			{
+				sidebar.ClearAdditionalInfo1();
+				sidebar.ClearAdditionalInfo2();
+				ClearAccountInfos();
+				foreach (TreeNode node in folders.TreeView.Nodes)
+				{
+					foreach (IAccount account in GetAccountFromTreeNode(node))
+					{
+						if (accountInfos.ContainsKey(account))
+							continue;
+						var info = CreateAccountInfo(account);
+						var accountFolder = GetAccountFolder(account);
+						info.Callback = delegate
+						{
+							if (accountFolder != null)
+								ControlFolders.SelectedFolder = accountFolder;
+						};
+						accountInfos[account] = info;
+						sidebar.AddAdditionalInfo2(info);
+					}
+				}
+				foreach (var info in GetFolderInfos())
+					sidebar.AddAdditionalInfo1(info);
+			}
+			finally
+			{
+				sidebar.EndUpdate();
+			}
+			SetActiveFolderInfo();
+		}
+
+		private void ControlFolders_FolderSelect(object sender, FolderChangeEventArgs e)
+		{
+			if (Expanded)
+				SetActiveFolderInfo();
+		}
+
+		private void ClearAccountInfos()
+		{
+			foreach (var info in accountInfos.Values)
+				(info as IDisposable)?.Dispose();
+			accountInfos.Clear();
 		}
 
 		#endregion

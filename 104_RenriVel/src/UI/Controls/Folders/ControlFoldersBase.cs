@@ -351,6 +351,17 @@ namespace RenriVel.UI.Controls.Folders
 		[Category("Custom")]
 		public event EventHandler<EventArgs> FoldersReset;
 
+		/// <summary>
+		/// Raised when the folder that is already selected is clicked again.
+		/// </summary>
+		[Category("Custom")]
+		public event EventHandler<RenriVel.UI.FolderChangeEventArgs> SelectedFolderClicked;
+
+		public void InvokeSelectedFolderClicked(Folder folder)
+		{
+			this.SelectedFolderClicked?.Invoke(this, new RenriVel.UI.FolderChangeEventArgs(folder, this.GetNodeFromFolder(folder)?.Checked ?? false, true));
+		}
+
 		protected virtual void OnFolderSelecting(RenriVel.UI.FolderChangeEventArgs e)
 		{
 			this.FolderSelecting?.Invoke(this, e);

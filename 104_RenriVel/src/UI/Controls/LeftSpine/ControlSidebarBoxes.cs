@@ -83,7 +83,7 @@ namespace RenriVel.UI.Controls.LeftSpine
 		/// This is the entry for the combined Inbox special folder. It is decorated whenever the
 		/// Inbox node reports unread recent mail, whatever the account.
 		/// </summary>
-		private class AllInboxesAdditionalInfoWithImage : ControlSidebarWithAdditionalInfo.SidebarAdditionalInfoWithImage, IDisposable
+		private class AllInboxesAdditionalInfoWithImage : SidebarAdditionalInfoWithImage, IDisposable
 		{
 			private readonly controlMailUserFolders controlFolders;
 			private Folder folder;
