@@ -94,7 +94,7 @@ namespace RenriVel.UI.Forms
         /// <summary>
         /// Declared nullable: null means no box is held, and every use must handle that.
         /// </summary>
-        private RenriVel.UI.Controls.LeftSpine.LeftSpineSidebarBox? expandedLeftBox;
+        private RenriVel.UI.Controls.ControlSidebar.LeftSpineSidebarBox? expandedLeftBox;
         /// <summary>
         /// Declared nullable, so callers must handle the case where no view control is held.
         /// </summary>

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
+using RenriVel.UI.Controls.Folders;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
