@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
@@ -33,8 +34,8 @@ namespace RenriVel.UI.Controls.Folders
 
 		public event EventHandler<RefreshedNodeCaptionEventArgs> RefreshedNodeCaption;
 
-		private readonly Dictionary<FolderTreeNode, FolderCount> nodeCounts = new Dictionary<FolderTreeNode, FolderCount>();
 		private readonly HashSet<Folder> watchedFolders = new HashSet<Folder>();
+		private readonly List<Task> pendingCounts = new List<Task>();
 
 		public controlMailFolders()
 		{
@@ -42,39 +43,94 @@ namespace RenriVel.UI.Controls.Folders
 		}
 
 		/// <summary>
-		/// The count shown beside the node; FolderCount.None when it shows none.
+		/// The count shown beside the node (kept in the node's Tag); FolderCount.None while it is
+		/// not known or the node shows none.
 		/// </summary>
 		public FolderCount GetNodeCount(FolderTreeNode node)
 		{
-			return node != null && nodeCounts.TryGetValue(node, out var count) ? count : FolderCount.None;
+			return node?.Tag as FolderCount ?? FolderCount.None;
 		}
 
 		/// <summary>
-		/// Computes the node's count again and tells the listeners. Drafts-like nodes count all
-		/// messages; a highlighted node reports unread recent mail as UnreadRecent.
+		/// The count of one node: all messages where the node counts all, else the unread ones; a
+		/// highlighted node with unread recent mail reports UnreadRecent.
+		/// </summary>
+		protected virtual FolderCount ComputeCount(FolderTreeNode node)
+		{
+			var folder = node.Folder;
+			if (folder == null || (folder.Type & FolderType.Mail) == 0)
+				return FolderCount.None;
+			if (node is SpecialFolderTreeNode special && !special.ShowUnreadCounts)
+				return FolderCount.None;
+			if (node.CountAll)
+				return FolderCount.All(folder.MailItems.GetCount(null));
+			int unread = folder.MailItems.CountUnseen;
+			return node.CountHighlight && unread > 0 && folder.MailItems.CountRecent > 0
+				? new FolderCount(unread, FolderCountKind.UnreadRecent)
+				: FolderCount.Unread(unread);
+		}
+
+		/// <summary>
+		/// Computes the counts of the nodes again in the background, then stores them, repaints
+		/// the nodes, tells the listeners and runs completed, on the UI thread.
+		/// </summary>
+		protected void InvalidateCount(IEnumerable<FolderTreeNode> nodes, Action completed = null)
+		{
+			var list = nodes.Where(n => n != null).ToList();
+			foreach (var node in list)
+				if (node.Folder != null && (node.Folder.Type & FolderType.Mail) != 0)
+					WatchFolder(node.Folder);
+			Task task = null;
+			task = new Task(() =>
+			{
+				var counts = new Dictionary<FolderTreeNode, FolderCount>();
+				foreach (var node in list)
+				{
+					try
+					{
+						counts[node] = ComputeCount(node);
+					}
+					catch (ObjectDisposedException)
+					{
+						// The folder went away meanwhile; its node is being removed.
+					}
+				}
+				this.SafeBeginInvoke(() =>
+				{
+					foreach (var pair in counts)
+					{
+						pair.Key.Tag = pair.Value;
+						if (pair.Key.TreeView != null)
+							treeView.InvalidateNode(pair.Key);
+						RefreshedNodeCaption?.Invoke(this, new RefreshedNodeCaptionEventArgs(pair.Key, pair.Value));
+					}
+					completed?.Invoke();
+				});
+				lock (pendingCounts)
+					pendingCounts.Remove(task);
+			});
+			lock (pendingCounts)
+				pendingCounts.Add(task);
+			task.Start();
+		}
+
+		/// <summary>
+		/// Waits until the counts asked for so far are computed.
+		/// </summary>
+		protected void WaitForUnprocessedCounts()
+		{
+			Task[] tasks;
+			lock (pendingCounts)
+				tasks = pendingCounts.ToArray();
+			Task.WaitAll(tasks);
+		}
+
+		/// <summary>
+		/// Computes the node's count again and tells the listeners.
 		/// </summary>
 		public void RefreshNodeCaption(FolderTreeNode node)
 		{
-			var folder = node?.Folder;
-			if (folder == null || (folder.Type & FolderType.Mail) == 0)
-				return;
-			WatchFolder(folder);
-			FolderCount count;
-			if (node is SpecialFolderTreeNode special && !special.ShowUnreadCounts)
-				count = FolderCount.None;
-			else if (node.CountAll)
-				count = FolderCount.All(folder.MailItems.GetCount(null));
-			else
-			{
-				int unread = folder.MailItems.CountUnseen;
-				count = node.CountHighlight && unread > 0 && folder.MailItems.CountRecent > 0
-					? new FolderCount(unread, FolderCountKind.UnreadRecent)
-					: FolderCount.Unread(unread);
-			}
-			nodeCounts[node] = count;
-			if (node.TreeView != null)
-				treeView.InvalidateNode(node);
-			RefreshedNodeCaption?.Invoke(this, new RefreshedNodeCaptionEventArgs(node, count));
+			InvalidateCount(new[] { node });
 		}
 
 		/// <summary>
@@ -134,16 +190,13 @@ namespace RenriVel.UI.Controls.Folders
 
 		private void MailItems_Changed(object sender, ItemEventArgs<MailItem> e)
 		{
-			var nodes = new Dictionary<FolderTreeNode, object>();
-			foreach (var mail in e.Items)
-				TryGetNodesFromMail(mail, nodes);
-			if (nodes.Count == 0)
-				return;
 			this.SafeBeginInvoke(() =>
 			{
-				foreach (var node in nodes.Keys)
-					if (node.TreeView != null)
-						RefreshNodeCaption(node);
+				var nodes = new Dictionary<FolderTreeNode, object>();
+				foreach (var mail in e.Items)
+					TryGetNodesFromMail(mail, nodes);
+				if (nodes.Count > 0)
+					InvalidateCount(nodes.Keys.Where(n => n.TreeView != null));
 			});
 		}
 
@@ -158,7 +211,6 @@ namespace RenriVel.UI.Controls.Folders
 					folder.MailItems.RefreshItems -= MailItems_Refreshed;
 				}
 				watchedFolders.Clear();
-				nodeCounts.Clear();
 			}
 			base.Dispose(disposing);
 		}
