@@ -414,7 +414,7 @@ namespace RenriVel.UI.Controls.Folders
 					account.Configuration.PropertyChanged += this.AccountConfigurationChanged;
 					this.LoadNodes(account, true);
 				}
-				if (CommonSettings.ShowLocalFolders)
+				if (Program.Settings.ShowLocalFolders)
 					this.AddLocalFolders();
 				this.LoadNodesInternalAfter();
 			}
@@ -488,7 +488,7 @@ namespace RenriVel.UI.Controls.Folders
 		protected virtual void UnloadNodesInternal(bool onlyDetachCallbacks)
 		{
 			Program.AccountManager.Accounts.CollectionChanged -= this.Accounts_CollectionChanged;
-			if (CommonSettings.ShowLocalFolders)
+			if (Program.Settings.ShowLocalFolders)
 				this.RemoveLocalFolders(onlyDetachCallbacks);
 			this.DetachAccountCallbacks(Program.AccountManager.Accounts);
 			this.DetachCallbacks();
@@ -525,7 +525,7 @@ namespace RenriVel.UI.Controls.Folders
 		/// </summary>
 		protected virtual void Accounts_CollectionChanged(object sender, NotifyCollectionChangedEventArgs<IAccount> e)
 		{
-			this.SafeInvoke((MethodInvoker)delegate
+			this.SafeInvoke(() =>
 			{
 				if (e.NewItems != null)
 				{
@@ -570,7 +570,7 @@ namespace RenriVel.UI.Controls.Folders
 		{
 			if (sender is not IAccountConfiguration configuration)
 				return;
-			this.SafeBeginInvoke((MethodInvoker)delegate
+			this.SafeBeginInvoke(() =>
 			{
 				if (Program.AccountManager.GetAccountById(configuration.ConfigurationUID) is IAccountWithFolder account)
 				{
@@ -833,18 +833,16 @@ namespace RenriVel.UI.Controls.Folders
 		protected virtual void treeView_NodeSelecting(object sender, ControlTreeView.TreeViewCancelEventArgs e)
 		{
 			if (e.Node is FolderTreeNode node && this.suppressFolderCheckSelect == 0)
-				this.OnFolderSelecting(new RenriVel.UI.FolderChangeEventArgs(node.Folder, node.Checked, e.Action.Method == ControlTreeView.TreeViewActionMethod.Mouse));
+				this.OnFolderSelecting(new RenriVel.UI.FolderChangeEventArgs(node.Folder, node.Checked, e.Action.Method == ControlTreeView.TreeViewActionMethod.ByMouse));
 		}
 
 		private ControlTreeView.TreeNode oldSelectedNode;
 
 		private void treeView_NodeSelected(object sender, ControlTreeView.TreeViewNodeSelectedEventArgs e)
 		{
-			if (this.comboBoxMode && e.Action.Method == ControlTreeView.TreeViewActionMethod.ComboBox)
-				return;
-			// A mouse selection or one made from code counts as a user action; keyboard and combo
-			// box selections do not.
-			bool isUserAction = e.Action.Method == ControlTreeView.TreeViewActionMethod.Mouse || e.Action.Method == ControlTreeView.TreeViewActionMethod.Method;
+			// A mouse selection or one made from code counts as a user action; keyboard selections
+			// do not.
+			bool isUserAction = e.Action.Method == ControlTreeView.TreeViewActionMethod.ByMouse || e.Action.Method == ControlTreeView.TreeViewActionMethod.Unknown;
 			// Check-follows-selection applies only when no node was selected before, nothing
 			// suppresses it and the newly selected node is still unchecked.
 			if (this.oldSelectedNode == null && this.suppressFolderCheckSelect == 0 && this.treeView.SelectedNode != null && !this.treeView.SelectedNode.Checked && this.selectedFolderAlwaysChecked)
@@ -857,7 +855,7 @@ namespace RenriVel.UI.Controls.Folders
 					{
 						// Holding Ctrl during a mouse selection keeps the existing checks and adds
 						// the new one; any other selection clears all checks first.
-						if (e.Action.Method != ControlTreeView.TreeViewActionMethod.Mouse || (Control.ModifierKeys & Keys.Control) != Keys.Control)
+						if (e.Action.Method != ControlTreeView.TreeViewActionMethod.ByMouse || (Control.ModifierKeys & Keys.Control) != Keys.Control)
 						{
 							var nodes = new List<TreeNode>();
 							foreach (TreeNode node in this.treeView.Nodes)

@@ -31,7 +31,9 @@ namespace RenriVel.UI.Controls.Folders
 			: base(control, displayName)
 		{
 			this.folder = folder;
-			ResetAppearance();
+			// Only this class's part of the look is applied here; subclasses apply theirs once
+			// their own fields are set.
+			ApplyFolderAppearance();
 			OriginalDisplayName = folder.DisplayName;
 		}
 
@@ -90,6 +92,11 @@ namespace RenriVel.UI.Controls.Folders
 		public override void ResetAppearance()
 		{
 			base.ResetAppearance();
+			ApplyFolderAppearance();
+		}
+
+		private void ApplyFolderAppearance()
+		{
 			if ((folder.dataObject.Flags & MessageFolderFlags.NoSelect) != 0 &&
 				(folder.SpecialType != SpecialFolderType.Root))
 			{

@@ -23,6 +23,8 @@ namespace RenriVel.UI.Controls.Folders
 
 		public RootFolderTreeNode(ControlFoldersBase control, Folder folder) : base(control, folder)
 		{
+			NodeTopMargin = control.AccountNodesTopMargin;
+			NodeFont = control.FontAccount;
 		}
 
 		/// <summary>
