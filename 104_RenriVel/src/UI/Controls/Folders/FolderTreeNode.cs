@@ -7,6 +7,8 @@ using RenriVel.Accounts;
 using RenriVel.Contact;
 using RenriVel.Mail;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Contact;
+using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Forms;
 
