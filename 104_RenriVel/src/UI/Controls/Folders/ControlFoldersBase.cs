@@ -246,6 +246,127 @@ namespace RenriVel.UI.Controls.Folders
 			get { return this.treeView; }
 		}
 
+		private bool showReadonlyFolders;
+		private bool showOnlyMailAccountTreeNodes;
+		private bool showOnlyAccountNodes;
+		private bool physicalFoldersOnly;
+		private Func<IAccount, bool> accountPredicate;
+
+		/// <summary>
+		/// Whether folders the user can only read are listed.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool ShowReadonlyFolders
+		{
+			get { return this.showReadonlyFolders; }
+			set { this.SetAndReload(ref this.showReadonlyFolders, value); }
+		}
+
+		/// <summary>
+		/// Whether only the mail account roots are listed, without their folders.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool ShowOnlyMailAccountTreeNodes
+		{
+			get { return this.showOnlyMailAccountTreeNodes; }
+			set { this.SetAndReload(ref this.showOnlyMailAccountTreeNodes, value); }
+		}
+
+		/// <summary>
+		/// Whether only account nodes are listed.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool ShowOnlyAccountNodes
+		{
+			get { return this.showOnlyAccountNodes; }
+			set { this.SetAndReload(ref this.showOnlyAccountNodes, value); }
+		}
+
+		/// <summary>
+		/// Whether account nodes can be chosen as well as folders.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool ShowAccountNodes
+		{
+			get { return this.SelectableAccountFolders; }
+			set { this.SelectableAccountFolders = value; }
+		}
+
+		/// <summary>
+		/// Whether only folders with a store of their own are listed (no search or global folders).
+		/// </summary>
+		[DefaultValue(false)]
+		public bool PhysicalFoldersOnly
+		{
+			get { return this.physicalFoldersOnly; }
+			set { this.SetAndReload(ref this.physicalFoldersOnly, value); }
+		}
+
+		/// <summary>
+		/// When set, only the accounts it accepts get nodes.
+		/// </summary>
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Func<IAccount, bool> AccountPredicate
+		{
+			get { return this.accountPredicate; }
+			set
+			{
+				this.accountPredicate = value;
+				if (this.nodesLoaded)
+					this.ReloadNodes();
+			}
+		}
+
+		/// <summary>
+		/// Whether the folder context menu is offered.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool AllowFolderContextMenu { get; set; } = true;
+
+		/// <summary>
+		/// Whether the default folder is selected after loading when nothing else was asked for.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool ShouldSelectDefaultFolder { get; set; } = true;
+
+		/// <summary>
+		/// The virtual path (settings key) of the selected node; setting it selects that node.
+		/// </summary>
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public string SelectedFolderVirtualPath
+		{
+			get { return this.treeView.SelectedNode != null ? this.GetNodeSettingsKey(this.treeView.SelectedNode) : null; }
+			set
+			{
+				var node = value != null ? this.GetNodeFromVirtualPath(value) : null;
+				if (node != null)
+				{
+					this.ExpandToNode(node);
+					this.treeView.SelectedNode = node;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The folder of the node stored under the virtual path, if it is loaded.
+		/// </summary>
+		public Folder GetFolderFromVirtualPath(string path)
+		{
+			return this.GetNodeFromVirtualPath(path)?.Folder;
+		}
+
+		private void SetAndReload(ref bool field, bool value)
+		{
+			if (field != value)
+			{
+				field = value;
+				if (this.nodesLoaded)
+					this.ReloadNodes();
+			}
+		}
+
 		public bool NodesLoaded => this.nodesLoaded;
 
 		/// <summary>
@@ -412,7 +533,8 @@ namespace RenriVel.UI.Controls.Folders
 				foreach (IAccount account in Program.AccountManager.Accounts)
 				{
 					account.Configuration.PropertyChanged += this.AccountConfigurationChanged;
-					this.LoadNodes(account, true);
+					if (this.accountPredicate == null || this.accountPredicate(account))
+						this.LoadNodes(account, true);
 				}
 				if (Program.Settings.ShowLocalFolders)
 					this.AddLocalFolders();
@@ -448,6 +570,8 @@ namespace RenriVel.UI.Controls.Folders
 		{
 			if (this.folderToSelect != null)
 				this.SelectedFolder = this.folderToSelect;
+			else if (this.treeView.SelectedNode == null && this.ShouldSelectDefaultFolder)
+				this.SelectDefaultFolder();
 		}
 
 		/// <summary>
@@ -532,6 +656,8 @@ namespace RenriVel.UI.Controls.Folders
 					foreach (IAccount account in e.NewItems)
 					{
 						account.Configuration.PropertyChanged += this.AccountConfigurationChanged;
+						if (this.accountPredicate != null && !this.accountPredicate(account))
+							continue;
 						this.OnNewAccountAdded(account);
 						this.LoadNodes(account, false);
 					}

@@ -59,7 +59,7 @@ namespace RenriVel.UI.Controls.Folders
 		private readonly FolderType folderType;
 
 		public AccountGroupTreeNode(ControlFoldersBase control, FolderType folderType, string groupName)
-			: base(control, groupName, "AccountGroup_" + groupName)
+			: base(control, groupName, "AccountGroup/" + groupName)
 		{
 			this.folderType = folderType;
 			ShowCheckbox = false;

@@ -37,9 +37,50 @@ namespace RenriVel.UI.Controls.Folders
 		private readonly HashSet<Folder> watchedFolders = new HashSet<Folder>();
 		private readonly List<Task> pendingCounts = new List<Task>();
 
+		private bool showRecent = true;
+		private bool useConversations;
+
 		public controlMailFolders()
 		{
 			DefaultFolderType = FolderType.Mail;
+		}
+
+		/// <summary>
+		/// Whether highlighted nodes report unread recent mail as such (UnreadRecent).
+		/// </summary>
+		public bool ShowRecent
+		{
+			get { return showRecent; }
+			set
+			{
+				if (showRecent != value)
+				{
+					showRecent = value;
+					RecountAll();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Whether the mail list shows conversations; the counts are taken again when it changes.
+		/// </summary>
+		public bool UseConversations
+		{
+			get { return useConversations; }
+			set
+			{
+				if (useConversations != value)
+				{
+					useConversations = value;
+					RecountAll();
+				}
+			}
+		}
+
+		private void RecountAll()
+		{
+			if (nodesLoaded)
+				InvalidateCount(folderToNode.Values.ToList());
 		}
 
 		/// <summary>
@@ -65,7 +106,7 @@ namespace RenriVel.UI.Controls.Folders
 			if (node.CountAll)
 				return FolderCount.All(folder.MailItems.GetCount(null));
 			int unread = folder.MailItems.CountUnseen;
-			return node.CountHighlight && unread > 0 && folder.MailItems.CountRecent > 0
+			return showRecent && node.CountHighlight && unread > 0 && folder.MailItems.CountRecent > 0
 				? new FolderCount(unread, FolderCountKind.UnreadRecent)
 				: FolderCount.Unread(unread);
 		}
