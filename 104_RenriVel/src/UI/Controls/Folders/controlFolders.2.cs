@@ -11,10 +11,8 @@ using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlTreeView;
-using RenriVel.Common.UI.Marshalling;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Import;
-using RenriVel.Interop.COM;
 using RenriVel.Protocols.Imap;
 using RenriVel.Resources.UI;
 using RenriVel.Resources.UI.Controls;
@@ -24,6 +22,8 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.Forms;
 using TaskDialog = RenriVel.Common.UI.TaskDialog.TaskDialog;
+using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
+using TreeViewCancelEventArgs = RenriVel.Common.UI.Controls.ControlTreeView.TreeViewCancelEventArgs;
 
 namespace RenriVel.UI.Controls.Folders;
 
@@ -31,20 +31,11 @@ public partial class controlFolders : ControlFoldersBase
 {
     #region Variables
 
-    protected readonly Dictionary<Folder, FolderTreeNode> folderToNode;
-    protected readonly Dictionary<string, List<CategorySpecialFolderTreeNode>> categoryNameToNode;
-    protected readonly Dictionary<string, AccountGroupTreeNode> accountGroupToNode;
-
-    protected List<Folder> foldersToCheck;
-    protected bool showCategoryFolders;
-    protected DummyFolderTreeNode categoryRootNode;
-    private bool showTrashInLocalAccounts;
 
     #endregion
 
     #region Properties
 
-    public override IEnumerable<Folder> Folders => folderToNode.Keys;
 
     [Browsable(false)]
     [DefaultValue(false)]
