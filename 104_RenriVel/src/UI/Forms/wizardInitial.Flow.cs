@@ -1,0 +1,758 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using RenriVel.Accounts;
+using RenriVel.Accounts.Mail;
+using RenriVel.Protocols.Imap;
+using RenriVel.Protocols.Pop3;
+using RenriVel.Protocols.Smtp;
+using RenriVel.UI.Controls;
+using RenriVel.UI.Controls.WizardInitialControls;
+using RenriVel.UI.Wizard;
+
+namespace RenriVel.UI.Forms;
+
+/// <summary>
+/// The first-run and new-account wizard: the pages come from <see cref="WizardInitialFlowModel"/>
+/// plans, put in place as the user chooses; the account the pages describe is the
+/// <see cref="IAccountConfigurationSource"/> the test page checks and Finish adds.
+/// </summary>
+public partial class wizardInitial
+{
+    private const int ImapPort = 143;
+    private const int ImapsPort = 993;
+    private const int Pop3Port = 110;
+    private const int Pop3sPort = 995;
+    private const int SmtpSubmissionPort = 587;
+
+    private readonly WizardType wizardType;
+    private readonly bool accountPagesOnly;
+    private readonly Dictionary<WizardInitialPageKey, WizardPage> pagesByKey;
+    private IAccountConfiguration accountConfiguration;
+    private WizardInitialFlowKind? accountFlowKind;
+    private CancellationTokenSource autodiscoverCancellation;
+    private bool accountAdded;
+    private bool includeInEmSync;
+
+    public event EventHandler AccountChanged;
+
+    public wizardInitial() : this(WizardType.NewAccount)
+    {
+    }
+
+    public wizardInitial(WizardType wizardType) : this(wizardType, false)
+    {
+    }
+
+    private wizardInitial(WizardType wizardType, bool accountPagesOnly)
+    {
+        this.wizardType = wizardType;
+        this.accountPagesOnly = accountPagesOnly;
+        InitializeComponent();
+
+        pagesByKey = new Dictionary<WizardInitialPageKey, WizardPage>
+        {
+            [WizardInitialPageKey.Welcome] = wizardPage_Welcome,
+            [WizardInitialPageKey.Theme] = themeWizardPage,
+            [WizardInitialPageKey.Migration] = migrationWizardPage,
+            [WizardInitialPageKey.AccountType] = accountTypeWizardPage,
+            [WizardInitialPageKey.AccountsMigration] = accountsMigrationWizardPage,
+            [WizardInitialPageKey.BetterConfiguration] = betterConfigurationWizardPage,
+            [WizardInitialPageKey.CalDav] = calDavWizardPage,
+            [WizardInitialPageKey.Exchange] = exchangeWizardPage,
+            [WizardInitialPageKey.Identity] = identityWizardPage,
+            [WizardInitialPageKey.IncomingServer] = incomingServerWizardPage,
+            [WizardInitialPageKey.OutgoingServer] = outgoingServerWizardPage,
+            [WizardInitialPageKey.CalDavOnly] = calDavOnlyWizardPage,
+            [WizardInitialPageKey.CardDavOnly] = cardDavOnlyWizardPage,
+            [WizardInitialPageKey.OxAppSuite] = oxAppSuiteWizardPage,
+            [WizardInitialPageKey.TestConfiguration] = testConfigurationWizardPage,
+            [WizardInitialPageKey.AccountDetails] = accountDetailsWizardPage,
+            [WizardInitialPageKey.Pgp] = pgpWizardPage,
+            [WizardInitialPageKey.PgpCreate] = pgpCreateWizardPage,
+            [WizardInitialPageKey.PgpSave] = pgpSaveWizardPage,
+            [WizardInitialPageKey.PgpShare] = pgpShareWizardPage,
+            [WizardInitialPageKey.Finish] = finishWizardPage,
+            [WizardInitialPageKey.Jabber] = jabberWizardPage,
+            [WizardInitialPageKey.JabberUseExisting] = jabberWizardPageUseExisting,
+            [WizardInitialPageKey.JabberRegisterNewAccount] = jabberWizardPageRegisterNewAccount,
+            [WizardInitialPageKey.JabberRegisterForm] = jabberWizardPageRegisterForm,
+            [WizardInitialPageKey.Slack] = slackWizardPage,
+            [WizardInitialPageKey.Teams] = teamsWizardPage,
+            [WizardInitialPageKey.RocketChat] = rocketChatWizardPage,
+            [WizardInitialPageKey.TeamChat] = teamChatWizardPage,
+            [WizardInitialPageKey.Matrix] = matrixWizardPage,
+            [WizardInitialPageKey.Layout] = wizardPage_Layout,
+            [WizardInitialPageKey.Conversations] = wizardPage_Conversations,
+            [WizardInitialPageKey.Categories] = wizardPage_Categories,
+            [WizardInitialPageKey.AI] = wizardPage_AI,
+            [WizardInitialPageKey.GraphMigration] = wizardPage_GraphMigration,
+            [WizardInitialPageKey.Privacy] = wizardPage_Privacy,
+            [WizardInitialPageKey.WhatsNew] = wizardPage_WhatsNew,
+            [WizardInitialPageKey.WhatsNew2] = wizardPage_WhatsNew2
+        };
+
+        if (accountPagesOnly)
+        {
+            // Adding an account from the running program starts on the account type page.
+            wizard.Pages.Clear();
+            wizard.Pages.Add(accountTypeWizardPage);
+        }
+        else
+        {
+            ApplyFlow(wizardType switch
+            {
+                WizardType.WhatsNew => WizardInitialFlowKind.WhatsNew,
+                WizardType.MigrationWithWhatsNew => WizardInitialFlowKind.Migration,
+                _ => WizardInitialFlowKind.Welcome
+            });
+        }
+        wizard.Page = wizard.Pages[0];
+    }
+
+    /// <summary>
+    /// Opens the wizard on its account pages to add one more account.
+    /// </summary>
+    public static void NewAccount(IWin32Window owner)
+    {
+        using (var wizard = new wizardInitial(WizardType.NewAccount, true))
+        {
+            wizard.ShowDialog(owner);
+        }
+    }
+
+    /// <summary>
+    /// A wizard for the service an account lookup found: its address is filled in and it starts
+    /// on the account type page.
+    /// </summary>
+    public static wizardInitial CreateInitialWizardForService(AccountLookupInfo info)
+    {
+        var wizard = new wizardInitial(WizardType.NewAccount, true);
+        wizard.text_Identity_Email.Text = info.MailAddress ?? string.Empty;
+        wizard.text_Exchange_Email.Text = info.MailAddress ?? string.Empty;
+        wizard.text_AccountDetails_AccountName.Text = info.ServiceName ?? string.Empty;
+        return wizard;
+    }
+
+    #region IAccountConfigurationSource
+
+    public IAccountConfiguration AccountConfiguration => accountConfiguration;
+
+    public void ApplyChanges(IAccountConfiguration accountConfigurations)
+    {
+        accountConfiguration = accountConfigurations;
+        AccountChanged?.Invoke(this, EventArgs.Empty);
+    }
+
+    #endregion
+
+    #region Flow
+
+    private WizardInitialFlowOptions GetFlowOptions()
+    {
+        return new WizardInitialFlowOptions
+        {
+            WizardType = wizardType,
+            SomeMigration = controlDataGrid_Migration_Accounts.RowCount > 0,
+            ShowPgpSetup = !check_Pgp_DontShowAgain.Checked,
+            IncludePgpShare = controlOptionSelector_SharePgp_Share.Checked,
+            HasExchangeToGraphMigration = controlDataGrid_GraphMigration_Accounts.RowCount > 0,
+            HasAirSyncToGraphMigration = false
+        };
+    }
+
+    /// <summary>
+    /// Puts the plan of <paramref name="kind"/> in place in the wizard's pages.
+    /// </summary>
+    private void ApplyFlow(WizardInitialFlowKind kind)
+    {
+        var plan = WizardInitialFlowModel.GetPlan(kind, GetFlowOptions());
+        var pages = wizard.Pages;
+        if (plan.Reset)
+        {
+            pages.Clear();
+        }
+        else if (plan.ClearFromPage is WizardInitialPageKey anchor)
+        {
+            int index = pages.IndexOf(pagesByKey[anchor]);
+            if (index >= 0)
+                pages.RemoveRange(index + 1, pages.Count - index - 1);
+        }
+        pages.AddRange(plan.Pages.Select(key => pagesByKey[key]));
+        UpdateSteps();
+    }
+
+    /// <summary>
+    /// Puts the plan of <paramref name="kind"/> in place and moves on to the page that follows
+    /// <paramref name="current"/> in it.
+    /// </summary>
+    private void MoveToFlow(WizardPage current, PageEventArgs e, WizardInitialFlowKind kind)
+    {
+        ApplyFlow(kind);
+        e.Page = NextPageAfter(current);
+    }
+
+    private WizardPage NextPageAfter(WizardPage current)
+    {
+        int index = wizard.Pages.IndexOf(current);
+        return index >= 0 && index + 1 < wizard.Pages.Count ? wizard.Pages[index + 1] : null;
+    }
+
+    private void UpdateSteps()
+    {
+        int current = wizard.Page == null ? 0 : Math.Max(0, wizard.Pages.IndexOf(wizard.Page));
+        panelLeft.Steps = wizard.Pages
+            .Select((page, index) => new ControlWizardSteps.WizardStep(
+                (page as WizardPageWithCaption)?.Caption ?? page.Text,
+                index < current ? ControlWizardSteps.StepState.Completed
+                    : index == current ? ControlWizardSteps.StepState.Current
+                    : ControlWizardSteps.StepState.Upcoming))
+            .ToList();
+    }
+
+    private static bool IsFilled(params Control[] controls)
+    {
+        return controls.All(control => !string.IsNullOrWhiteSpace(control.Text));
+    }
+
+    private static void Warn(Control control, string message)
+    {
+        MessageBox.Show(control.FindForm(), message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        control.Focus();
+    }
+
+    private static string DomainOf(string address)
+    {
+        int at = address.IndexOf('@');
+        return at >= 0 ? address.Substring(at + 1).Trim() : string.Empty;
+    }
+
+    #endregion
+
+    #region Wizard and form
+
+    private void wizard_PageActivated(object sender, EventArgs e)
+    {
+        UpdateSteps();
+    }
+
+    private void wizard1_CloseFromCancel(object sender, CancelEventArgs e)
+    {
+        autodiscoverCancellation?.Cancel();
+    }
+
+    private void wizard1_CloseFromFinish(object sender, CancelEventArgs e)
+    {
+        // Finish adds the account the pages describe; a failure keeps the wizard open.
+        if (accountConfiguration == null || accountAdded)
+            return;
+        try
+        {
+            Program.AccountManager.Add(accountConfiguration);
+            accountAdded = true;
+            if (includeInEmSync && EmSyncOptionsControl.CanIncludeInEmSync(accountConfiguration))
+                EmSyncOptionsControl.ApplyChanges(accountConfiguration, Program.AccountManager.EmSyncSynchronizer, false, true, false, () => true);
+        }
+        catch (Exception ex)
+        {
+            MessageBox.Show(this, ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            e.Cancel = true;
+        }
+    }
+
+    private void wizardInitial_FormClosing(object sender, FormClosingEventArgs e)
+    {
+        autodiscoverCancellation?.Cancel();
+    }
+
+    private void WizardInitial_FormClosed(object sender, FormClosedEventArgs e)
+    {
+        autodiscoverCancellation?.Dispose();
+        autodiscoverCancellation = null;
+    }
+
+    private void wizardWelcome_TableLayout_Layout(object sender, LayoutEventArgs e)
+    {
+        // The option buttons of the welcome-style pages wrap to the table's width.
+        var table = (Control)sender;
+        foreach (Control control in table.Controls)
+            control.MaximumSize = new System.Drawing.Size(table.ClientSize.Width - control.Margin.Horizontal, 0);
+    }
+
+    private void tableLayout_MigrationOptions_SizeChanged(object sender, EventArgs e)
+    {
+        var table = (Control)sender;
+        foreach (Control control in table.Controls)
+            control.MaximumSize = new System.Drawing.Size(table.ClientSize.Width - control.Margin.Horizontal, 0);
+    }
+
+    private void controlOptionSelector_DoubleClick(object sender, EventArgs e)
+    {
+        // Double-clicking an option chooses it and goes on.
+        wizard.Next();
+    }
+
+    private void emSyncSkipOptionButton_DoubleClick(object sender, EventArgs e)
+    {
+        wizard.Next();
+    }
+
+    #endregion
+
+    #region Welcome, theme and preferences
+
+    private void WizardPage_Welcome_CloseFromNext(object sender, PageEventArgs e)
+    {
+        bool custom = optionButton_CustomSetup.Checked || optionButton_CustomSetupNew.Checked;
+        MoveToFlow(wizardPage_Welcome, e, custom ? WizardInitialFlowKind.WelcomeCustom : WizardInitialFlowKind.WelcomeStandard);
+    }
+
+    private void controlThemeList_FocusedItemChanged(object sender, EventArgs e)
+    {
+        // The focused theme is applied at once, so the wizard itself previews it.
+        if (controlThemeList.FocusedItem?.Tag is string themeType)
+        {
+            Program.Settings.ThemeStyle = themeType;
+            Themes.ThemeManager.Instance.InitTheme();
+        }
+    }
+
+    private void controlThemeList_ItemDoubleClicked(object sender, EventArgs e)
+    {
+        wizard.Next();
+    }
+
+    private void optionButton_Layout_CheckedChanged(object sender, EventArgs e)
+    {
+        if (!((ControlOptionButton)sender).Checked)
+            return;
+        Program.Settings.MailPanelPositionOptions =
+            optionButton_Layout_MessagesOff.Checked ? RenriVel.Settings.MailPanelPosition.Hidden
+            : optionButton_Layout_MessagesBottom.Checked ? RenriVel.Settings.MailPanelPosition.Bottom
+            : RenriVel.Settings.MailPanelPosition.Right;
+    }
+
+    private void wizardPage_Layout_CloseFromNext(object sender, PageEventArgs e)
+    {
+        optionButton_Layout_CheckedChanged(optionButton_Layout_MessagesRight.Checked ? optionButton_Layout_MessagesRight
+            : optionButton_Layout_MessagesBottom.Checked ? optionButton_Layout_MessagesBottom : optionButton_Layout_MessagesOff, EventArgs.Empty);
+    }
+
+    private void optionButton_Conversations_CheckedChanged(object sender, EventArgs e)
+    {
+        if (!((ControlOptionButton)sender).Checked)
+            return;
+        Program.Settings.ConversationsModeOptions =
+            optionButton_DisableConversations.Checked ? RenriVel.Settings.ConversationsModeOptions.Disable
+            : optionButton_InMessageDetail.Checked ? RenriVel.Settings.ConversationsModeOptions.MessageDetail
+            : RenriVel.Settings.ConversationsModeOptions.Everywhere;
+    }
+
+    private void wizardPage_Conversations_CloseFromNext(object sender, PageEventArgs e)
+    {
+        optionButton_Conversations_CheckedChanged(optionButton_DisableConversations.Checked ? optionButton_DisableConversations
+            : optionButton_InMessageDetail.Checked ? optionButton_InMessageDetail : optionButton_InAllViews, EventArgs.Empty);
+    }
+
+    private void wizardPage_Categories_CloseFromNext(object sender, PageEventArgs e)
+    {
+        // Mail classification tabs: off, or Gmail-like, Outlook-like or chosen per message.
+        Program.Settings.ShowMailClassificationTabs = !optionButton_DisableCategories.Checked;
+        if (optionButton_DisableCategories.Checked)
+            return;
+        var style = optionButton_GmailCategories.Checked ? RenriVel.Settings.MailClassificationTabsDefaultOptions.GmailStyle
+            : optionButton_PrimaryOtherCategories.Checked ? RenriVel.Settings.MailClassificationTabsDefaultOptions.OutlookStyle
+            : RenriVel.Settings.MailClassificationTabsDefaultOptions.Custom;
+        Program.Settings.DefaultMailClassificationTabsGmailOptions = style;
+        Program.Settings.DefaultMailClassificationTabsNonGmailOptions = style;
+        Program.Settings.DefaultMailClassificationTabsGlobalFoldersOptions = style;
+    }
+
+    private void wizardPage_AI_CloseFromNext(object sender, PageEventArgs e)
+    {
+        Program.Settings.SetValue("AIEnabled", !optionButton_DisableAI.Checked);
+        Program.Settings.SetValue("AIUserInitiatedOnly", optionButton_UserInitiatedAI.Checked);
+    }
+
+    private void wizardPage_Privacy_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (optionButton_Privacy_High.Checked)
+        {
+            Program.Settings.PrivacyExternalContentOption = RenriVel.Settings.PrivacyExternalContentOption.BlockExternalImages;
+            Program.Settings.PrivacyTrackingOption = RenriVel.Settings.PrivacyTrackingOptions.AlwaysBlock;
+        }
+        else if (optionButton_Privacy_Low.Checked)
+        {
+            Program.Settings.PrivacyExternalContentOption = RenriVel.Settings.PrivacyExternalContentOption.AlwaysShowExternalContent;
+            Program.Settings.PrivacyTrackingOption = RenriVel.Settings.PrivacyTrackingOptions.AlwaysAllow;
+        }
+        else
+        {
+            Program.Settings.PrivacyExternalContentOption = RenriVel.Settings.PrivacyExternalContentOption.DisplayImagesWhenTrackingNotDetected;
+            Program.Settings.PrivacyTrackingOption = RenriVel.Settings.PrivacyTrackingOptions.AlwaysAsk;
+        }
+    }
+
+    #endregion
+
+    #region Migration
+
+    private void migrationWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        // With accounts of an earlier version to bring over, their page comes next; else a new
+        // account is set up.
+        MoveToFlow(migrationWizardPage, e, controlDataGrid_Migration_Accounts.RowCount > 0
+            ? WizardInitialFlowKind.AccountsMigration
+            : WizardInitialFlowKind.AccountType);
+    }
+
+    private void migrationWizardPage_CloseFromBack_EmSync(object sender, PageEventArgs e)
+    {
+        e.Page = wizard.Pages.Contains(wizardPage_EmSync) ? wizardPage_EmSync : e.Page;
+    }
+
+    private void accountsMigrationWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        // The migrated accounts are in place; what remains are the preferences and Finish.
+        if (NextPageAfter(accountsMigrationWizardPage) == null)
+        {
+            wizard.Pages.Add(finishWizardPage);
+            e.Page = finishWizardPage;
+        }
+    }
+
+    private void controlDataGrid_OutlookMigration_Accounts_KeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.KeyCode == Keys.Enter)
+        {
+            e.Handled = true;
+            wizard.Next();
+        }
+    }
+
+    #endregion
+
+    #region Account type
+
+    private void accountTypeWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        accountFlowKind = null;
+        text_Identity_Email.Focus();
+    }
+
+    private void accountTypeWizardPage_ShowFromBack(object sender, EventArgs e)
+    {
+        // Coming back to the account type forgets the account the later pages described.
+        autodiscoverCancellation?.Cancel();
+        accountFlowKind = null;
+        ApplyChanges(null);
+    }
+
+    private void accountTypeWizardPage_CloseFromBack_EmSync(object sender, PageEventArgs e)
+    {
+        e.Page = wizard.Pages.Contains(wizardPage_EmSync) ? wizardPage_EmSync : e.Page;
+    }
+
+    private void accountTypeWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        // Without a chosen flow, the address typed in autodiscover is set up by hand as mail.
+        MoveToFlow(accountTypeWizardPage, e, accountFlowKind ?? WizardInitialFlowKind.Mail);
+    }
+
+    private void expandablePanel_OptionDoubleClicked(object sender, EventArgs e)
+    {
+        wizard.Next();
+    }
+
+    private void expandablePanelAutodiscover_StartAutodiscover(object sender, EventArgs e)
+    {
+        // The address's domain tells the server settings: they fill the incoming and outgoing
+        // pages, and without a known SMTP server the outgoing page is asked for.
+        autodiscoverCancellation?.Cancel();
+        autodiscoverCancellation = new CancellationTokenSource();
+        string address = text_Identity_Email.Text.Trim();
+        string domain = DomainOf(address);
+        if (domain.Length == 0)
+        {
+            Warn(text_Identity_Email, "Enter an e-mail address.");
+            return;
+        }
+        text_Incoming_Server.Text = "imap." + domain;
+        text_Incoming_UserName.Text = address;
+        text_Outgoing_OutgoingServer.Text = "smtp." + domain;
+        text_Outgoing_OutgoingUserName.Text = address;
+        radio_Incoming_IMAP.Checked = true;
+        accountFlowKind = WizardInitialFlowKind.Mail;
+    }
+
+    private void expandablePanelAutodiscover_StopAutodiscover(object sender, EventArgs e)
+    {
+        autodiscoverCancellation?.Cancel();
+    }
+
+    private void expandablePanelAutodiscover_ManualConfiguration(object sender, EventArgs e)
+    {
+        autodiscoverCancellation?.Cancel();
+        accountFlowKind = WizardInitialFlowKind.Mail;
+        wizard.Next();
+    }
+
+    private void betterConfigurationWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        radio_BetterConfiguration_Imap.Checked = !radio_BetterConfiguration_Pop3.Checked;
+    }
+
+    private void betterConfigurationWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        radio_Incoming_IMAP.Checked = radio_BetterConfiguration_Imap.Checked;
+        radio_Incoming_POP3.Checked = radio_BetterConfiguration_Pop3.Checked;
+        MoveToFlow(betterConfigurationWizardPage, e, WizardInitialFlowKind.MailNoIdentity);
+    }
+
+    private void betterConfigurationWizardPage_CloseFromBack(object sender, PageEventArgs e)
+    {
+        wizard.Pages.Remove(betterConfigurationWizardPage);
+    }
+
+    private void dataGrid_BetterConfiguration_KeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.KeyCode == Keys.Enter)
+        {
+            e.Handled = true;
+            wizard.Next();
+        }
+    }
+
+    #endregion
+
+    #region Mail: identity, servers, test
+
+    private void identityWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        text_Identity_Email.Focus();
+    }
+
+    private void identityWizardPage_ShowFromBack(object sender, EventArgs e)
+    {
+        text_Identity_Email.SelectAll();
+    }
+
+    private void identityWizardPage_CloseFromBack(object sender, PageEventArgs e)
+    {
+        ApplyChanges(null);
+    }
+
+    private void identityWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        string address = text_Identity_Email.Text.Trim();
+        if (DomainOf(address).Length == 0)
+        {
+            Warn(text_Identity_Email, "Enter a valid e-mail address.");
+            e.Cancel = true;
+            return;
+        }
+        // The server pages start from the address: its domain and the address as user name.
+        if (string.IsNullOrWhiteSpace(text_Incoming_Server.Text))
+            text_Incoming_Server.Text = "imap." + DomainOf(address);
+        if (string.IsNullOrWhiteSpace(text_Incoming_UserName.Text))
+            text_Incoming_UserName.Text = address;
+        if (string.IsNullOrWhiteSpace(text_Incoming_Password.Text))
+            text_Incoming_Password.Text = text_Identity_Password.Text;
+        if (string.IsNullOrWhiteSpace(text_AccountDetails_AccountName.Text))
+            text_AccountDetails_AccountName.Text = address;
+        if (string.IsNullOrWhiteSpace(text_AccountDetails_UserName.Text))
+            text_AccountDetails_UserName.Text = address.Substring(0, address.IndexOf('@'));
+    }
+
+    private void incomingServerWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        incomingServer_PropertyChanged(this, EventArgs.Empty);
+    }
+
+    private void incomingServer_PropertyChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = IsFilled(text_Incoming_Server, text_Incoming_UserName);
+    }
+
+    private void incomingServerWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!IsFilled(text_Incoming_Server, text_Incoming_UserName))
+        {
+            Warn(text_Incoming_Server, "Enter the incoming server and user name.");
+            e.Cancel = true;
+            return;
+        }
+        if (string.IsNullOrWhiteSpace(text_Outgoing_OutgoingServer.Text))
+            text_Outgoing_OutgoingServer.Text = "smtp." + DomainOf(text_Identity_Email.Text);
+        if (string.IsNullOrWhiteSpace(text_Outgoing_OutgoingUserName.Text))
+            text_Outgoing_OutgoingUserName.Text = text_Incoming_UserName.Text;
+        if (string.IsNullOrWhiteSpace(text_Outgoing_Password.Text))
+            text_Outgoing_Password.Text = text_Incoming_Password.Text;
+    }
+
+    private void outgoingServerWizardPage_ShowFromBack(object sender, EventArgs e)
+    {
+        check_Outgoing_WithoutAuthentification_CheckedChanged(this, EventArgs.Empty);
+    }
+
+    private void check_Outgoing_WithoutAuthentification_CheckedChanged(object sender, EventArgs e)
+    {
+        bool authenticate = !check_Outgoing_WithoutAuthentification.Checked;
+        text_Outgoing_OutgoingUserName.Enabled = authenticate;
+        text_Outgoing_Password.Enabled = authenticate;
+    }
+
+    private void outgoingServerWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!IsFilled(text_Outgoing_OutgoingServer))
+        {
+            Warn(text_Outgoing_OutgoingServer, "Enter the outgoing (SMTP) server.");
+            e.Cancel = true;
+            return;
+        }
+        ApplyChanges(CreateMailAccountConfiguration());
+    }
+
+    /// <summary>
+    /// The mail account the identity and server pages describe: a binding account holding the
+    /// incoming (IMAP or POP3) and outgoing (SMTP) configurations.
+    /// </summary>
+    private IAccountConfiguration CreateMailAccountConfiguration()
+    {
+        string address = text_Identity_Email.Text.Trim();
+        string name = string.IsNullOrWhiteSpace(text_AccountDetails_AccountName.Text) ? address : text_AccountDetails_AccountName.Text.Trim();
+        var mail = new MailAccountConfiguration(name, text_AccountDetails_UserName.Text.Trim(), address, AuthenticationSource.Stored,
+            text_Incoming_UserName.Text.Trim(), text_Incoming_Password.Text, text_Incoming_Password.Text.Length > 0, true, true, 0);
+
+        var (incomingHost, incomingPort) = SplitHost(text_Incoming_Server.Text, radio_Incoming_POP3.Checked ? Pop3sPort : ImapsPort);
+        var incomingTls = incomingPort == ImapPort || incomingPort == Pop3Port ? TlsType.UseTlsIfAvailable : TlsType.UseTlsOnSpecialPort;
+        var incomingCredentials = new CredentialsConfiguration(SecretType.Password, text_Incoming_UserName.Text.Trim(),
+            Sensitive.From(text_Incoming_Password.Text), text_Incoming_Password.Text.Length > 0);
+        IBindableAccountConfiguration incoming = radio_Incoming_POP3.Checked
+            ? new Pop3AccountConfiguration(name, text_Incoming_UserName.Text.Trim(), text_Incoming_Password.Text, text_Incoming_Password.Text.Length > 0,
+                true, 0, incomingHost, incomingPort, incomingTls, CredentialsModelTypes.UseAccountDefaults, true, 0, true, new NotificationSettingCollection())
+            : new ImapAccountConfiguration(name, incomingCredentials, true, 0, incomingHost, incomingPort, incomingTls,
+                CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection());
+
+        bool anonymous = check_Outgoing_WithoutAuthentification.Checked;
+        var (outgoingHost, outgoingPort) = SplitHost(text_Outgoing_OutgoingServer.Text, SmtpSubmissionPort);
+        var outgoing = new SmtpAccountConfiguration(name,
+            anonymous ? CredentialsConfiguration.None : new CredentialsConfiguration(SecretType.Password, text_Outgoing_OutgoingUserName.Text.Trim(),
+                Sensitive.From(text_Outgoing_Password.Text), text_Outgoing_Password.Text.Length > 0),
+            true, 0, outgoingHost, outgoingPort,
+            outgoingPort == SmtpSubmissionPort ? TlsType.UseTlsIfAvailable : TlsType.UseTlsOnSpecialPort,
+            anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.UseAccountDefaults);
+
+        incoming.BindingConfigurationUID = mail.ConfigurationUID;
+        outgoing.BindingConfigurationUID = mail.ConfigurationUID;
+        mail.AccountConfigurations.Add(incoming);
+        mail.AccountConfigurations.Add(outgoing);
+        return mail;
+    }
+
+    /// <summary>"host:port" or a plain host with the default port.</summary>
+    private static (string Host, int Port) SplitHost(string text, int defaultPort)
+    {
+        text = text.Trim();
+        int colon = text.LastIndexOf(':');
+        if (colon > 0 && int.TryParse(text.Substring(colon + 1), out int port))
+            return (text.Substring(0, colon), port);
+        return (text, defaultPort);
+    }
+
+    private void testConfigurationWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        // The tester checks AccountConfiguration; Next waits for it unless the test is skipped.
+        check_TestConfiguration_Skip.Checked = false;
+        wizard.NextEnabled = false;
+        controlAccount_TestConfiguration_Tester.Source = this;
+        controlAccount_TestConfiguration_Tester.Active = true;
+    }
+
+    private void testConfigurationWizardPage_ShowFromBack(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = check_TestConfiguration_Skip.Checked || controlAccount_TestConfiguration_Tester.AllOk;
+    }
+
+    private void controlAccount_TestConfiguration_Tester_AllOkChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = check_TestConfiguration_Skip.Checked || controlAccount_TestConfiguration_Tester.AllOk;
+    }
+
+    private void check_TestConfiguration_Skip_CheckedChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = check_TestConfiguration_Skip.Checked || controlAccount_TestConfiguration_Tester.AllOk;
+    }
+
+    private void testConfigurationWizardPage_CloseFromBack(object sender, PageEventArgs e)
+    {
+        wizard.NextEnabled = true;
+    }
+
+    private void testConfigurationWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!check_TestConfiguration_Skip.Checked && !controlAccount_TestConfiguration_Tester.AllOk)
+            e.Cancel = true;
+    }
+
+    #endregion
+
+    #region Account details and finish
+
+    private void accountDetailsWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        if (string.IsNullOrWhiteSpace(text_AccountDetails_AccountName.Text))
+            text_AccountDetails_AccountName.Text = accountConfiguration?.AccountName ?? text_Identity_Email.Text.Trim();
+    }
+
+    private void accountDetailsWizardPage_CloseFromBack(object sender, PageEventArgs e)
+    {
+        wizard.NextEnabled = true;
+    }
+
+    private void accountDetailsWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!IsFilled(text_AccountDetails_AccountName))
+        {
+            Warn(text_AccountDetails_AccountName, "Enter a name for the account.");
+            e.Cancel = true;
+            return;
+        }
+        if (accountConfiguration != null)
+        {
+            accountConfiguration.AccountName = text_AccountDetails_AccountName.Text.Trim();
+            if (accountConfiguration is MailAccountConfiguration mail)
+                mail.EmailAddress = new global::RenriVel.Mail.MailAddress(text_AccountDetails_UserName.Text.Trim(), mail.EmailAddress.Address);
+            AccountChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    private void finishWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        bool pop3 = radio_Incoming_POP3.Checked && accountConfiguration is MailAccountConfiguration;
+        radioButton_Finish_Pop3LocalFolders.Visible = pop3;
+        radioButton_Finish_Pop3SeparateTree.Visible = pop3;
+        label_Finish_AccountFoldersLocation.Visible = pop3;
+    }
+
+    private void finishWizardPage_CloseFromBack(object sender, PageEventArgs e)
+    {
+        wizard.NextEnabled = true;
+    }
+
+    private void checkSynchronize_CheckedChanged(object sender, EventArgs e)
+    {
+        comboBoxOfflineSync.Enabled = checkSynchronize.Checked;
+        comboBoxLimitedTimeSync.Enabled = checkSynchronize.Checked;
+    }
+
+    private void check_Finish_IncludeInEmSync_CheckedChanged(object sender, EventArgs e)
+    {
+        includeInEmSync = check_Finish_IncludeInEmSync.Checked;
+    }
+
+    #endregion
+}
