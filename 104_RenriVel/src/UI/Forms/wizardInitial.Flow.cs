@@ -6,9 +6,14 @@ using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
+using RenriVel.Protocols.CalDav;
+using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Imap;
+using RenriVel.Protocols.Jabber;
+using RenriVel.Protocols.Matrix;
 using RenriVel.Protocols.Pop3;
 using RenriVel.Protocols.Smtp;
+using RenriVel.Protocols.Teams;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.WizardInitialControls;
 using RenriVel.UI.Wizard;
@@ -752,6 +757,380 @@ public partial class wizardInitial
     private void check_Finish_IncludeInEmSync_CheckedChanged(object sender, EventArgs e)
     {
         includeInEmSync = check_Finish_IncludeInEmSync.Checked;
+    }
+
+    #endregion
+
+    #region Help links
+
+    private void linkLabel_Welcome_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.WebHelpUrl);
+
+    private void linkLabel_Layout_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.WebHelpUrl);
+
+    private void linkLabel_Conversations_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.WebHelpUrl);
+
+    private void linkLabel_Categories_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.WebHelpUrl);
+
+    private void linkLabel_Ai_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.AIInfoUrl);
+
+    private void linkLabel_Privacy_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.WebHelpUrl);
+
+    private void linkLabel_EmSync_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.WebHelpUrl);
+
+    private void linkLabel_WhatsNew_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.WhatsNewUrl);
+
+    private void linkLabel_Pgp_LearnMore_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.EncryptionInfoUrl);
+
+    private void linkLabel_CreatePgp_LearnMore_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.EncryptionInfoUrl);
+
+    private void linkLabel_CreatePgp_KeySize_WhatsThis_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.EncryptionInfoUrl);
+
+    private void linkLabel_SavePgp_LearnMore_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.EncryptionInfoUrl);
+
+    private void linkLabel_SharePgp_LearnMore_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e) => UIUtils.OpenUrl(BrandingUtils.EncryptionInfoUrl);
+
+    private void linkLabel_Migration_MoreOptions_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+    {
+        // More options shows the rules and settings import choices.
+        tableLayout_MigrationOptions.Visible = !tableLayout_MigrationOptions.Visible;
+    }
+
+    private void linkLabel_Exchange_AdvancedSettings_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+    {
+        // Advanced settings lets the server be named instead of discovered.
+        label_ExchangeServer.Visible = text_Exchange_Server.Visible = !text_Exchange_Server.Visible;
+        if (text_Exchange_Server.Visible)
+            text_Exchange_Server.Focus();
+    }
+
+    private void linkLabel_ChangeAvatar_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+    {
+        using (var dialog = new OpenFileDialog { Filter = "Images|*.png;*.jpg;*.jpeg;*.gif;*.bmp" })
+        {
+            if (dialog.ShowDialog(this) == DialogResult.OK)
+                controlChooseAccountAvatar.Avatar = System.Drawing.Image.FromFile(dialog.FileName);
+        }
+    }
+
+    private void controlChooseAccountAvatar_AvatarChanged(object sender, EventArgs e)
+    {
+        if (accountConfiguration is AccountConfiguration configuration && controlChooseAccountAvatar.Avatar is System.Drawing.Image avatar)
+        {
+            using (var stream = new System.IO.MemoryStream())
+            {
+                avatar.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                configuration.Avatar = stream.ToArray();
+            }
+        }
+    }
+
+    #endregion
+
+    #region Identity and outgoing text changes
+
+    private void identity_PropertyChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = DomainOf(text_Identity_Email.Text).Length > 0;
+    }
+
+    private void outgoingServer_PropertyChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = IsFilled(text_Outgoing_OutgoingServer)
+            && (check_Outgoing_WithoutAuthentification.Checked || IsFilled(text_Outgoing_OutgoingUserName));
+    }
+
+    #endregion
+
+    #region Exchange, CalDAV, CardDAV, OX
+
+    private void exchangeWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        if (string.IsNullOrWhiteSpace(text_Exchange_Email.Text))
+            text_Exchange_Email.Text = text_Identity_Email.Text;
+        if (string.IsNullOrWhiteSpace(text_Exchange_Username.Text))
+            text_Exchange_Username.Text = text_Exchange_Email.Text;
+        text_Exchange_Email.Focus();
+    }
+
+    private void exchangeWizardPage_ShowFromBack(object sender, EventArgs e)
+    {
+        label_Exchange_ServerProblem.Visible = false;
+    }
+
+    private void exchangeWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        string address = text_Exchange_Email.Text.Trim();
+        string server = string.IsNullOrWhiteSpace(text_Exchange_Server.Text) ? "outlook.office365.com" : text_Exchange_Server.Text.Trim();
+        if (DomainOf(address).Length == 0 || !IsFilled(text_Exchange_Username))
+        {
+            Warn(text_Exchange_Email, "Enter the e-mail address and user name.");
+            e.Cancel = true;
+            return;
+        }
+        ApplyChanges(new ExchangeAccountConfiguration(address,
+            new CredentialsConfiguration(SecretType.Password, text_Exchange_Username.Text.Trim(), Sensitive.From(text_Exchange_Password.Text), text_Exchange_Password.Text.Length > 0),
+            true, server, 0));
+    }
+
+    private IAccountConfiguration CreateCalDavConfiguration(CalDavCardDavPanel panel, string name)
+    {
+        return new CalDavAccountConfiguration(name,
+            new CredentialsConfiguration(SecretType.Password, panel.Login, Sensitive.From(panel.Password), !string.IsNullOrEmpty(panel.Password)),
+            true, panel.Url, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0);
+    }
+
+    private void calDavPanel_OnLocationTextChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = ((CalDavCardDavPanel)sender).IsValid();
+    }
+
+    private void cardDavOnlyPanel_OnLocationTextChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = ((CalDavCardDavPanel)sender).IsValid();
+    }
+
+    private void oxAppSuiteCredentialsPanel_OnLocationTextChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = ((CalDavCardDavPanel)sender).IsValid();
+    }
+
+    private void calDavWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        var panel = calDavCardDavPanel_calDavWizardPage_CalDavCardDav;
+        if (!panel.IsValid())
+        {
+            e.Cancel = true;
+            return;
+        }
+        ApplyChanges(CreateCalDavConfiguration(panel, new Uri(panel.Url).Host));
+    }
+
+    private void calDavOnlyWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        // The calendar server of an OX-like provider shares the mail login.
+        var panel = calDavCardDavPanel_calDavOnlyWizardPage_calDavOnly;
+        if (string.IsNullOrEmpty(panel.Login))
+            panel.Login = text_Incoming_UserName.Text;
+        if (string.IsNullOrEmpty(panel.Password))
+            panel.Password = text_Incoming_Password.Text;
+        wizard.NextEnabled = panel.IsValid();
+    }
+
+    private void calDavOnlyWizardPage_ShowFromBack(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = calDavCardDavPanel_calDavOnlyWizardPage_calDavOnly.IsValid();
+    }
+
+    private void calDavOnlyWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        var panel = calDavCardDavPanel_calDavOnlyWizardPage_calDavOnly;
+        if (!panel.IsValid())
+        {
+            e.Cancel = true;
+            return;
+        }
+        AddBoundConfiguration(CreateCalDavConfiguration(panel, text_Identity_Email.Text.Trim()));
+    }
+
+    private void cardDavOnlyWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        var panel = calDavCarDavPanel_cardDavOnlyWizardPage_cardDavOnly;
+        if (string.IsNullOrEmpty(panel.Login))
+            panel.Login = text_Incoming_UserName.Text;
+        if (string.IsNullOrEmpty(panel.Password))
+            panel.Password = text_Incoming_Password.Text;
+        wizard.NextEnabled = panel.IsValid();
+    }
+
+    private void cardDavOnlyWizardPage_ShowFromBack(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = calDavCarDavPanel_cardDavOnlyWizardPage_cardDavOnly.IsValid();
+    }
+
+    private void carDavOnlyWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!calDavCarDavPanel_cardDavOnlyWizardPage_cardDavOnly.IsValid())
+            e.Cancel = true;
+    }
+
+    private void oxAppSuiteWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        var panel = calDavCardDavPanel_oxAppSuiteWizardPage_oxCredentials;
+        if (string.IsNullOrEmpty(panel.Login))
+            panel.Login = text_Incoming_UserName.Text;
+        if (string.IsNullOrEmpty(panel.Password))
+            panel.Password = text_Incoming_Password.Text;
+        wizard.NextEnabled = panel.IsValid();
+    }
+
+    private void oxAppSuiteWizardPage_ShowFromBack(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = calDavCardDavPanel_oxAppSuiteWizardPage_oxCredentials.IsValid();
+    }
+
+    private void oxAppSuiteWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!calDavCardDavPanel_oxAppSuiteWizardPage_oxCredentials.IsValid())
+            e.Cancel = true;
+    }
+
+    /// <summary>Binds a further server configuration to the mail account being set up.</summary>
+    private void AddBoundConfiguration(IAccountConfiguration configuration)
+    {
+        if (accountConfiguration is MailAccountConfiguration mail && configuration is IBindableAccountConfiguration bindable)
+        {
+            bindable.BindingConfigurationUID = mail.ConfigurationUID;
+            mail.AccountConfigurations.Add(bindable);
+            AccountChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    #endregion
+
+    #region Jabber
+
+    private void updateJabberPages(object sender, EventArgs e)
+    {
+        if (!((RadioButton)sender).Checked)
+            return;
+        ApplyFlow(rb_Jabber_RegisterNewAccount.Checked ? WizardInitialFlowKind.JabberNew : WizardInitialFlowKind.JabberExisting);
+    }
+
+    private void cb_JabberUseExisting_AutodetectUserName_CheckedChanged(object sender, EventArgs e)
+    {
+        // Autodetect takes the user name and server from the Jabber ID.
+        bool autodetect = cb_JabberUseExisting_AutodetectUserName.Checked;
+        text_JabberSelectExisting_UserName.Enabled = !autodetect;
+        text_JabberSelectExisting_ServerHost.Enabled = !autodetect;
+        if (autodetect)
+            text_JabberUseExisting_JabberID_Leave(this, EventArgs.Empty);
+    }
+
+    private void text_JabberUseExisting_JabberID_Leave(object sender, EventArgs e)
+    {
+        if (!cb_JabberUseExisting_AutodetectUserName.Checked)
+            return;
+        string jid = text_JabberUseExisting_JabberID.Text.Trim();
+        int at = jid.IndexOf('@');
+        text_JabberSelectExisting_UserName.Text = at >= 0 ? jid.Substring(0, at) : jid;
+        text_JabberSelectExisting_ServerHost.Text = at >= 0 ? jid.Substring(at + 1) : string.Empty;
+    }
+
+    private void jabberWizardPageUseExisting_CloseFromNext(object sender, PageEventArgs e)
+    {
+        text_JabberUseExisting_JabberID_Leave(this, EventArgs.Empty);
+        if (!IsFilled(text_JabberSelectExisting_UserName, text_JabberSelectExisting_ServerHost))
+        {
+            Warn(text_JabberUseExisting_JabberID, "Enter the Jabber ID as user@server.");
+            e.Cancel = true;
+            return;
+        }
+        ApplyChanges(CreateJabberConfiguration(text_JabberSelectExisting_UserName.Text.Trim(), text_JabberSelectExisting_ServerHost.Text.Trim(),
+            text_JabberUseExisting_Password.Text, true));
+    }
+
+    private IAccountConfiguration CreateJabberConfiguration(string user, string server, string password, bool useSsl)
+    {
+        return new JabberAccountConfiguration(user + "@" + server,
+            new CredentialsConfiguration(SecretType.Password, user, Sensitive.From(password), password.Length > 0),
+            true, server, 5222, server, useSsl, default, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0);
+    }
+
+    private void jabberWizardPageRegisterNewAccount_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (string.IsNullOrWhiteSpace(combo_JabberRegisterNewAccount_JabberServerHost.Text))
+        {
+            Warn(combo_JabberRegisterNewAccount_JabberServerHost, "Choose a Jabber server.");
+            e.Cancel = true;
+        }
+    }
+
+    private void jabberWizardPageRegisterNewAccount_CloseFromBack(object sender, PageEventArgs e)
+    {
+        control_JabberRegisterNewAccount_WorkingTask.Visible = false;
+    }
+
+    private void control_JabberRegisterNewAccount_WorkingTask_CancelButtonClicked(object sender, EventArgs e)
+    {
+        control_JabberRegisterNewAccount_WorkingTask.Visible = false;
+        wizard.NextEnabled = true;
+    }
+
+    private void jabberWizardPageRegisterForm_CloseFromNext(object sender, PageEventArgs e)
+    {
+        // The registration form holds the new account's user name and password.
+        string server = combo_JabberRegisterNewAccount_JabberServerHost.Text.Trim();
+        ApplyChanges(CreateJabberConfiguration(controlJabberRegistrationForm.UserName, server,
+            controlJabberRegistrationForm.Password, cb_JabberRegisterNewAccount_UseSSL.Checked));
+    }
+
+    private void jabberWizardPageRegisterForm_CloseFromBack(object sender, PageEventArgs e)
+    {
+        ApplyChanges(null);
+    }
+
+    #endregion
+
+    #region Chat services
+
+    private void SlackWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!IsFilled(controlTextBoxSlackAccountName))
+        {
+            Warn(controlTextBoxSlackAccountName, "Enter a name for the account.");
+            e.Cancel = true;
+        }
+    }
+
+    private void TeamsWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!IsFilled(controlTextBoxTeamsAccountName))
+        {
+            Warn(controlTextBoxTeamsAccountName, "Enter a name for the account.");
+            e.Cancel = true;
+            return;
+        }
+        ApplyChanges(new TeamsAccountConfiguration(controlTextBoxTeamsAccountName.Text.Trim(), true, 0));
+    }
+
+    private void textBox_matrix_TextChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = IsFilled(textBox_matrix_accountName, textBox_matrix_serverUrl, textBox_matrix_userName, textBox_matrix_pass);
+    }
+
+    private void matrixWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        ApplyChanges(new MatrixAccountConfiguration(textBox_matrix_accountName.Text.Trim(), textBox_matrix_serverUrl.Text.Trim(),
+            new CredentialsConfiguration(SecretType.Password, textBox_matrix_userName.Text.Trim(), Sensitive.From(textBox_matrix_pass.Text), true),
+            true, 0));
+    }
+
+    private void textBox_rocketchat_TextChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = IsFilled(textBox_rocketchat_accountName, textBox_rocketchat_serverUrl, textBox_rocketchat_userName, textBox_rocketchat_pass);
+    }
+
+    private void rocketChatWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!Uri.IsWellFormedUriString(textBox_rocketchat_serverUrl.Text.Trim(), UriKind.Absolute))
+        {
+            Warn(textBox_rocketchat_serverUrl, "Enter the server address, such as https://chat.example.com.");
+            e.Cancel = true;
+        }
+    }
+
+    private void textBox_teamchat_TextChanged(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = IsFilled(textBox_teamchat_accountName, textBox_teamchat_serverUrl, textBox_teamchat_userName, textBox_teamchat_pass);
+    }
+
+    private void teamChatWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (!Uri.IsWellFormedUriString(textBox_teamchat_serverUrl.Text.Trim(), UriKind.Absolute))
+        {
+            Warn(textBox_teamchat_serverUrl, "Enter the server address, such as https://chat.example.com.");
+            e.Cancel = true;
+        }
     }
 
     #endregion
