@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
 using RenriVel.Protocols.CalDav;
+using RenriVel.Security;
 using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.Jabber;
@@ -41,6 +42,9 @@ public partial class wizardInitial
     private CancellationTokenSource autodiscoverCancellation;
     private bool accountAdded;
     private bool includeInEmSync;
+    private Certificate pgpCertificate;
+    private readonly HashSet<string> ignoredGraphMigrations = new HashSet<string>();
+    private readonly HashSet<string> migratedGraphAccounts = new HashSet<string>();
 
     public event EventHandler AccountChanged;
 
@@ -161,10 +165,10 @@ public partial class wizardInitial
         return new WizardInitialFlowOptions
         {
             WizardType = wizardType,
-            SomeMigration = controlDataGrid_Migration_Accounts.RowCount > 0,
+            SomeMigration = (controlDataGrid_Migration_Accounts.DataSource?.Count ?? 0) > 0,
             ShowPgpSetup = !check_Pgp_DontShowAgain.Checked,
             IncludePgpShare = controlOptionSelector_SharePgp_Share.Checked,
-            HasExchangeToGraphMigration = controlDataGrid_GraphMigration_Accounts.RowCount > 0,
+            HasExchangeToGraphMigration = (controlDataGrid_GraphMigration_Accounts.DataSource?.Count ?? 0) > 0,
             HasAirSyncToGraphMigration = false
         };
     }
@@ -409,7 +413,7 @@ public partial class wizardInitial
     {
         // With accounts of an earlier version to bring over, their page comes next; else a new
         // account is set up.
-        MoveToFlow(migrationWizardPage, e, controlDataGrid_Migration_Accounts.RowCount > 0
+        MoveToFlow(migrationWizardPage, e, (controlDataGrid_Migration_Accounts.DataSource?.Count ?? 0) > 0
             ? WizardInitialFlowKind.AccountsMigration
             : WizardInitialFlowKind.AccountType);
     }
@@ -1131,6 +1135,333 @@ public partial class wizardInitial
             Warn(textBox_teamchat_serverUrl, "Enter the server address, such as https://chat.example.com.");
             e.Cancel = true;
         }
+    }
+
+    #endregion
+
+    #region PGP
+
+    private void pgpWizardPage_ShowFromNext(object sender, EventArgs e)
+    {
+        pgpWizardPage_ClearCertificate(this, EventArgs.Empty);
+    }
+
+    private void pgpWizardPage_ClearCertificate(object sender, EventArgs e)
+    {
+        // Choosing again forgets a key created before.
+        pgpCertificate = null;
+        textBox_CreatePgp_Password.Text = string.Empty;
+        textBox_CreatePgp_ConfirmPassword.Text = string.Empty;
+    }
+
+    private void pgpWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        MoveToFlow(pgpWizardPage, e, controlOptionSelector_Pgp_CreateNew.Checked ? WizardInitialFlowKind.PgpCreate
+            : controlOptionSelector_Pgp_ImportExisting.Checked ? WizardInitialFlowKind.PgpImport
+            : WizardInitialFlowKind.PgpSkip);
+    }
+
+    private void comboBoxWithDataGrid_CreatePgp_KeyAlgorithm_SelectedIndexChanged(object sender, EventArgs e)
+    {
+        // Index 1 is the elliptic-curve entry (one fixed size); else RSA with its key sizes.
+        comboBoxWithDataGrid_CreatePgp_Keysize.Items.Clear();
+        comboBoxWithDataGrid_CreatePgp_EncryptionAlgorithm.Items.Clear();
+        comboBoxWithDataGrid_CreatePgp_HashAlgorithm.Items.Clear();
+        if (comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.SelectedIndex == 1)
+        {
+            comboBoxWithDataGrid_CreatePgp_Keysize.Items.Add("256");
+            comboBoxWithDataGrid_CreatePgp_Keysize.SelectedIndex = 0;
+            comboBoxWithDataGrid_CreatePgp_Keysize.Enabled = false;
+            foreach (PGPKeyPairECEncryptionAlgorithm algorithm in Enum.GetValues(typeof(PGPKeyPairECEncryptionAlgorithm)))
+                comboBoxWithDataGrid_CreatePgp_EncryptionAlgorithm.Items.Add(algorithm.ToDisplayString());
+            foreach (PGPKeyPairECHashAlgorithm algorithm in Enum.GetValues(typeof(PGPKeyPairECHashAlgorithm)))
+                comboBoxWithDataGrid_CreatePgp_HashAlgorithm.Items.Add(algorithm.ToDisplayString());
+        }
+        else
+        {
+            foreach (PGPKeyPairRSAStrength keySize in Enum.GetValues(typeof(PGPKeyPairRSAStrength)))
+                comboBoxWithDataGrid_CreatePgp_Keysize.Items.Add(((int)keySize).ToString());
+            comboBoxWithDataGrid_CreatePgp_Keysize.SelectedIndex = 0;
+            comboBoxWithDataGrid_CreatePgp_Keysize.Enabled = true;
+            foreach (PGPKeyPairRSAEncryptionAlgorithm algorithm in Enum.GetValues(typeof(PGPKeyPairRSAEncryptionAlgorithm)))
+                comboBoxWithDataGrid_CreatePgp_EncryptionAlgorithm.Items.Add(algorithm.ToDisplayString());
+            foreach (PGPKeyPairRSAHashAlgorithm algorithm in Enum.GetValues(typeof(PGPKeyPairRSAHashAlgorithm)))
+                comboBoxWithDataGrid_CreatePgp_HashAlgorithm.Items.Add(algorithm.ToDisplayString());
+        }
+        comboBoxWithDataGrid_CreatePgp_EncryptionAlgorithm.SelectedIndex = 0;
+        comboBoxWithDataGrid_CreatePgp_HashAlgorithm.SelectedIndex = 0;
+    }
+
+    private void pgpCreateWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (textBox_CreatePgp_Password.Text.Length == 0 || textBox_CreatePgp_Password.Text != textBox_CreatePgp_ConfirmPassword.Text)
+        {
+            Warn(textBox_CreatePgp_Password, "The passphrase is empty or the two do not match.");
+            e.Cancel = true;
+            return;
+        }
+        IPGPKeyPairGenerationParameters parameters = comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.SelectedIndex == 1
+            ? new PGPKeyPairECGenerationParameters((PGPKeyPairECEncryptionAlgorithm)comboBoxWithDataGrid_CreatePgp_EncryptionAlgorithm.SelectedIndex,
+                (PGPKeyPairECHashAlgorithm)comboBoxWithDataGrid_CreatePgp_HashAlgorithm.SelectedIndex)
+            : new PGPKeyPairRSAGenerationParameters(
+                (PGPKeyPairRSAStrength)Enum.GetValues(typeof(PGPKeyPairRSAStrength)).GetValue(comboBoxWithDataGrid_CreatePgp_Keysize.SelectedIndex),
+                (PGPKeyPairRSAEncryptionAlgorithm)comboBoxWithDataGrid_CreatePgp_EncryptionAlgorithm.SelectedIndex,
+                (PGPKeyPairRSAHashAlgorithm)comboBoxWithDataGrid_CreatePgp_HashAlgorithm.SelectedIndex);
+        string address = accountConfiguration is MailAccountConfiguration mail ? mail.EmailAddress.Address : text_Identity_Email.Text.Trim();
+        Cursor = Cursors.WaitCursor;
+        try
+        {
+            pgpCertificate = global::RenriVel.Abstractions.UI.Security.CommonOperations.CreatePGPCertificateAsync(address, text_AccountDetails_UserName.Text.Trim(),
+                textBox_CreatePgp_Password.Text, parameters).GetAwaiter().GetResult();
+        }
+        finally
+        {
+            Cursor = Cursors.Default;
+        }
+    }
+
+    private void pgpSaveWizardPage_CloseFromNext(object sender, PageEventArgs e)
+    {
+        // Saving keeps the new key pair in the program's key store.
+        if (controlOptionSelector_SavePgp_Save.Checked && pgpCertificate != null)
+            Program.SecurityManager.AddCertificate(pgpCertificate);
+    }
+
+    #endregion
+
+    #region eM Sync
+
+    /// <summary>Puts <paramref name="page"/> right after <paramref name="current"/>, dropping what followed.</summary>
+    private void InsertAfter(WizardPage current, WizardPage page, PageEventArgs e)
+    {
+        wizard.Pages.Remove(page);
+        wizard.Pages.Insert(wizard.Pages.IndexOf(current) + 1, page);
+        e.Page = page;
+        UpdateSteps();
+    }
+
+    private WizardInitialFlowKind AfterEmSyncFlow => GetFlowOptions().SomeMigration ? WizardInitialFlowKind.AccountsMigration : WizardInitialFlowKind.AccountType;
+
+    private void wizardPage_EmSync_ShowFromNext(object sender, EventArgs e)
+    {
+        optionButton_EmSyncSkip.Checked = !optionButton_EmSync.Checked && !optionButton_EmSyncCreateAccount.Checked;
+    }
+
+    private void wizardPage_EmSync_ShowFromBack(object sender, EventArgs e)
+    {
+        wizard.NextEnabled = true;
+    }
+
+    private void wizardPage_EmSync_CloseFromBack(object sender, PageEventArgs e)
+    {
+        wizard.Pages.Remove(wizardPage_EmSyncLogin);
+        wizard.Pages.Remove(wizardPage_EmSyncCreateAccount);
+    }
+
+    private void wizardPage_EmSync_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (optionButton_EmSync.Checked || optionButton_EmSyncWhatsNewLogin.Checked)
+            InsertAfter(wizardPage_EmSync, wizardPage_EmSyncLogin, e);
+        else if (optionButton_EmSyncCreateAccount.Checked || optionButton_EmSyncWhatsNewCreateAccount.Checked)
+            InsertAfter(wizardPage_EmSync, wizardPage_EmSyncCreateAccount, e);
+        else
+            e.Page = NextPageAfter(wizardPage_EmSync) ?? accountTypeWizardPage;
+    }
+
+    private void wizardPage_EmSyncLogin_ShowFromNext(object sender, EventArgs e)
+    {
+        text_EmSyncLogin_Email.Focus();
+    }
+
+    private void wizardPage_EmSyncLogin_CloseFromBack(object sender, PageEventArgs e)
+    {
+        e.Page = wizardPage_EmSync;
+    }
+
+    private void wizardPage_EmSyncLogin_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (DomainOf(text_EmSyncLogin_Email.Text).Length == 0 || text_EmSyncLogin_Password.Text.Length == 0)
+        {
+            Warn(text_EmSyncLogin_Email, "Enter your e-mail address and password.");
+            e.Cancel = true;
+            return;
+        }
+        InsertAfter(wizardPage_EmSyncLogin, wizardPage_EmSyncSettings, e);
+    }
+
+    private void wizardPage_EmSyncCreateAccount_ShowFromNext(object sender, EventArgs e)
+    {
+        if (string.IsNullOrWhiteSpace(text_EmSyncCreateAccount_Email.Text))
+            text_EmSyncCreateAccount_Email.Text = text_Identity_Email.Text;
+        text_EmSyncCreateAccount_Email.Focus();
+    }
+
+    private void wizardPage_EmSyncCreateAccount_CloseFromBack(object sender, PageEventArgs e)
+    {
+        e.Page = wizardPage_EmSync;
+    }
+
+    private void wizardPage_EmSyncCreateAccount_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (DomainOf(text_EmSyncCreateAccount_Email.Text).Length == 0)
+        {
+            Warn(text_EmSyncCreateAccount_Email, "Enter a valid e-mail address.");
+            e.Cancel = true;
+            return;
+        }
+        if (text_EmSyncCreateAccount_Password.Text.Length == 0 || text_EmSyncCreateAccount_Password.Text != text_EmSyncCreateAccount_ConfirmPassword.Text)
+        {
+            Warn(text_EmSyncCreateAccount_Password, "The password is empty or the two do not match.");
+            e.Cancel = true;
+            return;
+        }
+        InsertAfter(wizardPage_EmSyncCreateAccount, wizardPage_EmSyncSettings, e);
+    }
+
+    private void wizardPage_EmSyncSettings_ShowFromNext(object sender, EventArgs e)
+    {
+        check_EmSyncSettings_Accounts_CheckedChanged(this, EventArgs.Empty);
+    }
+
+    private void wizardPage_EmSyncSettings_ShowFromBack(object sender, EventArgs e)
+    {
+        check_EmSyncSettings_Accounts_CheckedChanged(this, EventArgs.Empty);
+    }
+
+    private void check_EmSyncSettings_Accounts_CheckedChanged(object sender, EventArgs e)
+    {
+        // Only with accounts synchronized are the new-account choices and local accounts offered.
+        bool accounts = check_EmSyncSettings_Accounts.Checked;
+        combo_EmSyncSettings_AutomaticallyImportNewAccounts.Enabled = accounts;
+        combo_EmSyncSettings_AutomaticallySyncNewAccounts.Enabled = accounts;
+        dataGrid_EmSyncSettingsLocalAccounts.Enabled = accounts;
+    }
+
+    private void wizardPage_EmSyncSettings_CloseFromBack(object sender, PageEventArgs e)
+    {
+        wizard.Pages.Remove(wizardPage_EmSyncSettings);
+    }
+
+    private void wizardPage_EmSyncSettings_CloseFromNext(object sender, PageEventArgs e)
+    {
+        if (check_EmSyncSettings_Accounts.Checked)
+            InsertAfter(wizardPage_EmSyncSettings, wizardPage_EmSyncImportAccounts, e);
+        else
+            MoveToFlow(wizardPage_EmSyncSettings, e, AfterEmSyncFlow);
+    }
+
+    private void wizardPage_EmSyncImportAccounts_CloseFromBack(object sender, PageEventArgs e)
+    {
+        wizard.Pages.Remove(wizardPage_EmSyncImportAccounts);
+    }
+
+    private void wizardPage_EmSyncImportAccounts_CloseFromNext(object sender, PageEventArgs e)
+    {
+        MoveToFlow(wizardPage_EmSyncImportAccounts, e, AfterEmSyncFlow);
+    }
+
+    private void dataGrid_EmSyncImportAccounts_KeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.KeyCode == Keys.Enter)
+        {
+            e.Handled = true;
+            wizard.Next();
+        }
+    }
+
+    private void dataGrid_EmSyncSettingsLocalAccounts_KeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.KeyCode == Keys.Enter)
+        {
+            e.Handled = true;
+            wizard.Next();
+        }
+    }
+
+    #endregion
+
+    #region Graph migration and better configuration
+
+    private void wizardPage_GraphMigration_Show(object sender, EventArgs e)
+    {
+        var accounts = GraphAccountMigration.GetExchangeToGraphMigrationAccounts(Program.AccountManager)
+            .Concat(GraphAccountMigration.GetAirSyncToGraphMigrationAccounts(Program.AccountManager))
+            .Where(configuration => !ignoredGraphMigrations.Contains(configuration.ConfigurationUID))
+            .ToList();
+        controlDataGrid_GraphMigration_Accounts.DataSource = new RenriVel.Collections.BindableList<IAccountConfiguration>(accounts);
+        button_GraphMigration_Migrate.Enabled = button_GraphMigration_Ignore.Enabled = accounts.Count > 0;
+    }
+
+    private void accountDataGrid_CellNeedText(object sender, global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
+    {
+        e.Value = ((IAccountConfiguration)e.BoundObject).AccountName;
+    }
+
+    private void accountDataGrid_CellNeedImage(object sender, global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs e)
+    {
+        if (e.BoundObject is AccountConfiguration { Avatar: { Length: > 0 } avatar })
+            e.Value = System.Drawing.Image.FromStream(new System.IO.MemoryStream(avatar));
+    }
+
+    private void accountDataGrid_CellNeedForegroundColor(object sender, global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedColorEventArgs e)
+    {
+        // Accounts already moved to Graph are greyed.
+        if (migratedGraphAccounts.Contains(((IAccountConfiguration)e.BoundObject).ConfigurationUID))
+            e.Color = System.Drawing.SystemColors.GrayText;
+    }
+
+    private void button_GraphMigration_Migrate_Click(object sender, EventArgs e)
+    {
+        // Each account moves to a Graph account of the same mailbox; the old one stays until it is removed.
+        foreach (var configuration in controlDataGrid_GraphMigration_Accounts.SelectedItems.OfType<MailAccountConfiguration>().ToList())
+        {
+            var account = Program.AccountManager.GetAccountById(configuration.ConfigurationUID) as MailAccount;
+            if (account == null)
+                continue;
+            var migration = GraphAccountMigration.Prepare(Program.AccountManager, account,
+                GraphAccountMigration.GetMigrationKind(configuration), nameof(wizardInitial));
+            if (migration?.Complete(false) != null)
+                migratedGraphAccounts.Add(configuration.ConfigurationUID);
+        }
+        controlDataGrid_GraphMigration_Accounts.Invalidate();
+    }
+
+    private void button_GraphMigration_Ignore_Click(object sender, EventArgs e)
+    {
+        foreach (var configuration in controlDataGrid_GraphMigration_Accounts.SelectedItems.OfType<IAccountConfiguration>())
+            ignoredGraphMigrations.Add(configuration.ConfigurationUID);
+        wizardPage_GraphMigration_Show(this, EventArgs.Empty);
+    }
+
+    private void button_GraphMigration_IgnoreAll_Click(object sender, EventArgs e)
+    {
+        Program.Settings.ExchangeGraphMigrationWarningShown = true;
+        Program.Settings.AirSyncGraphMigrationWarningShown = true;
+        wizard.Next();
+    }
+
+    private void wizardPage_GraphMigration_CloseFromNext(object sender, PageEventArgs e)
+    {
+        Program.Settings.ExchangeGraphMigrationWarningShown = true;
+        Program.Settings.AirSyncGraphMigrationWarningShown = true;
+    }
+
+    private void wizardPage_GraphMigration_CloseFromBack(object sender, PageEventArgs e)
+    {
+        ignoredGraphMigrations.Clear();
+    }
+
+    private void dataGrid_BetterConfiguration_CellClicked(object sender, global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)
+    {
+        // A service row chooses how the account is reached: IMAP or POP3.
+        radio_BetterConfiguration_Imap.Checked = e.RowIndex == 0;
+        radio_BetterConfiguration_Pop3.Checked = e.RowIndex != 0;
+    }
+
+    private void dataGrid_BetterConfiguration_CellDoubleClicked(object sender, global::RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)
+    {
+        dataGrid_BetterConfiguration_CellClicked(sender, e);
+        wizard.Next();
     }
 
     #endregion
