@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -70,6 +72,30 @@ namespace RenriVel.UI
             return Common.UI.MessageBox.Show(owner,
                 string.Format("{0} ({1})?", Resources.UI.Controls_base.AreYouSureYouWantToDelete, count),
                 Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+        }
+
+        /// <summary>
+        /// The reminder lead times offered in lists, from five minutes to two weeks, with their
+        /// titles; without <paramref name="includeDays"/> the list ends at 18 hours.
+        /// </summary>
+        public static IEnumerable<(string, TimeSpan)> EnumReminderOptions(bool includeDays)
+        {
+            TimeSpan[] advances =
+            {
+                new TimeSpan(0, 5, 0), new TimeSpan(0, 10, 0), new TimeSpan(0, 15, 0), new TimeSpan(0, 20, 0),
+                new TimeSpan(0, 30, 0), new TimeSpan(0, 45, 0), new TimeSpan(1, 0, 0), new TimeSpan(1, 30, 0),
+                new TimeSpan(2, 0, 0), new TimeSpan(3, 0, 0), new TimeSpan(4, 0, 0), new TimeSpan(5, 0, 0),
+                new TimeSpan(6, 0, 0), new TimeSpan(7, 0, 0), new TimeSpan(8, 0, 0), new TimeSpan(9, 0, 0),
+                new TimeSpan(10, 0, 0), new TimeSpan(11, 0, 0), new TimeSpan(12, 0, 0), new TimeSpan(18, 0, 0),
+                new TimeSpan(1, 0, 0, 0), new TimeSpan(2, 0, 0, 0), new TimeSpan(3, 0, 0, 0), new TimeSpan(4, 0, 0, 0),
+                new TimeSpan(7, 0, 0, 0), new TimeSpan(14, 0, 0, 0)
+            };
+            foreach (TimeSpan advance in advances)
+            {
+                if (!includeDays && advance.Days > 0)
+                    yield break;
+                yield return (global::RenriVel.Utils.DateTimeUtils.TimeSpanToString(advance), advance);
+            }
         }
     }
 }
