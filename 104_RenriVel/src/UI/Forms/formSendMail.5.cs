@@ -198,6 +198,11 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         return newMail;
     }
 
+    public static formSendMail CreateNew(Template template, MailAccount mailAccount)
+    {
+        return createNew(template, mailAccount, string.Empty);
+    }
+
     private static formSendMail createNew()
     {
         return createNew(null, null, string.Empty, null);
