@@ -15,6 +15,10 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// The image is sharpened and the neutral colours converted to the specified
 		/// colour tint and white.
 		/// </summary>
-		DarkNeutralToTint
+		DarkNeutralToTint,
+		/// <summary>Plain colour inversion.</summary>
+		Invert,
+		/// <summary>Inversion of lightness that keeps the hue (as Inkscape's negative filter).</summary>
+		Inkscape
 	}
 }
