@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using RenriVel.Utils;
-using ColorPreset = RenriVel.UI.Themes.ColorPreset;
+using ColorPreset = RenriVel.Common.UI.ColorPreset;
 
 namespace RenriVel.Common.UI
 {

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Controls
 {
