@@ -29,7 +29,10 @@ namespace RenriVel.Common.UI.Controls
 				| ControlStyles.UserPaint | ControlStyles.Selectable | ControlStyles.SupportsTransparentBackColor, true);
 			captionFont = new Font(Font, FontStyle.Bold);
 			TabStop = true;
+			AutoSize = true;
 		}
+
+		protected override Size DefaultSize => new Size(300, 64);
 
 		public event EventHandler? CheckedChanged;
 
