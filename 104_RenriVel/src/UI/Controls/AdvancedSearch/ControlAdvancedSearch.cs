@@ -21,6 +21,7 @@ using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
+using RenriVel.UI.Controls.SettingsControls;
 using RenriVel.Mail.Classification.Query;
 using RenriVel.Resources.Storage.Application;
 using RenriVel.Resources.Storage.Query;
