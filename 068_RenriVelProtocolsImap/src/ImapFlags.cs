@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 
 namespace RenriVel.Protocols.Imap;

@@ -12,7 +12,7 @@ internal partial class ImapMailSynchronizer
 {
     private sealed partial class AppendOperation
     {
-        private const Storage.Mail.MailFlags ServerManagedFlags = (Storage.Mail.MailFlags)0x8302102BE;
+        private const Storage.MailFlags ServerManagedFlags = (Storage.MailFlags)0x8302102BE;
 
         private async Task StoreGmailLabelsForExistingServerMessageAsync(uint existingUid, ConnectionContext folderContext)
         {
@@ -40,11 +40,11 @@ internal partial class ImapMailSynchronizer
             var flags = ImapFlags.EnumerateMailFlags(item.flags).ToList();
             // Tags are added as keywords only when the folder accepts them permanently. Gmail is
             // skipped because it uses labels instead.
-            if ((info.CommandProperties.PermanentFlags & Storage.Mail.MailFlags.Tags) != 0 && !folderContext.ServerType.IsGmail() && item.Tags.Count > 0)
+            if ((info.CommandProperties.PermanentFlags & Storage.MailFlags.Tags) != 0 && !folderContext.ServerType.IsGmail() && item.Tags.Count > 0)
             {
                 flags.AddRange(folderContext.ServerType.IsIceWarp() ? AdjustOutgoingIceWarpTags(item.Tags) : AdjustOutgoingSimpleTags(item.Tags));
                 // Setting the Tags bit records that the tags were written to the server.
-                item.flags |= Storage.Mail.MailFlags.Tags;
+                item.flags |= Storage.MailFlags.Tags;
             }
             return flags;
         }
@@ -188,11 +188,11 @@ internal partial class ImapMailSynchronizer
             while (true)
             {
                 cancellationToken.ThrowIfCancellationRequested();
-                var flagMask = Storage.Mail.MailFlags.MaskServerSupported;
+                var flagMask = Storage.MailFlags.MaskServerSupported;
 
                 if (!noFlags && !noSelectFlags)
                 {
-                    Storage.Mail.MailFlags permanentFlags = info.CommandProperties.PermanentFlags;
+                    Storage.MailFlags permanentFlags = info.CommandProperties.PermanentFlags;
                     // && binds tighter than ||, so flags are fixed for later attempts either when
                     // permanent flags are known on a selected folder, or when the item has no
                     // flags outside the server-supported mask.
@@ -212,11 +212,11 @@ internal partial class ImapMailSynchronizer
                     // flags as tags, whatever the previous two steps set.
                     if (context.SupportsCustomFlagsAsTags)
                     {
-                        flagMask |= Storage.Mail.MailFlags.Tags;
+                        flagMask |= Storage.MailFlags.Tags;
                     }
                     else
                     {
-                        flagMask &= ~Storage.Mail.MailFlags.Tags;
+                        flagMask &= ~Storage.MailFlags.Tags;
                     }
                 }
 
@@ -301,13 +301,13 @@ internal partial class ImapMailSynchronizer
                         if (context.ServerType.IsGmail())
                         {
                             // Gmail does not support Tags custom flag, but supports GMail Labels instead
-                            flags |= Storage.Mail.MailFlags.Tags;
+                            flags |= Storage.MailFlags.Tags;
                         }
 
                         // When the Tags bit was dropped on a server that carries tags as custom
                         // flags, removeTags marks the local tags for removal so they do not stay
                         // on the local item.
-                        if ((flags & Storage.Mail.MailFlags.Tags) == 0 && context.SupportsCustomFlagsAsTags)
+                        if ((flags & Storage.MailFlags.Tags) == 0 && context.SupportsCustomFlagsAsTags)
                         {
                             removeTags = true;
                         }
@@ -432,7 +432,7 @@ internal partial class ImapMailSynchronizer
             return false;
         }
 
-        private async Task<AppendResult> DoAppendAsync(ConnectionContext context, string selectPath, Storage.Mail.MailFlags flagMask, bool noSpecialFlags)
+        private async Task<AppendResult> DoAppendAsync(ConnectionContext context, string selectPath, Storage.MailFlags flagMask, bool noSpecialFlags)
         {
             Log(() => "Start", nameof(DoAppendAsync));
             // The append state is reset before each attempt.
@@ -472,19 +472,19 @@ internal partial class ImapMailSynchronizer
 
         private List<string> BuildAppendFlags(
             ConnectionContext context,
-            Storage.Mail.MailFlags flagMask,
+            Storage.MailFlags flagMask,
             bool noSpecialFlags,
             out ListParameter? annotation)
         {
             // Only flags the mask permits are sent. Gmail is excluded from tags here because it
             // gets labels through a separate STORE.
             var flags = ImapFlags.EnumerateMailFlags(item.flags & flagMask).ToList();
-            if ((flagMask & Storage.Mail.MailFlags.Tags) != 0
+            if ((flagMask & Storage.MailFlags.Tags) != 0
                 && !context.ServerType.IsGmail()
                 && item.Tags.Count > 0)
             {
                 flags.AddRange(context.UseSimpleCustomTags ? AdjustOutgoingSimpleTags(item.Tags) : AdjustOutgoingIceWarpTags(item.Tags));
-                item.flags |= Storage.Mail.MailFlags.Tags;
+                item.flags |= Storage.MailFlags.Tags;
             }
 
             annotation = CreateAppendAnnotation();
@@ -493,7 +493,7 @@ internal partial class ImapMailSynchronizer
             if (annotation == null
                 && item.AppendSnoozeReply
                 && !noSpecialFlags
-                && ((flagMask & Storage.Mail.MailFlags.Tags) != 0 || info.CommandProperties.SupportsCustomFlags == true)
+                && ((flagMask & Storage.MailFlags.Tags) != 0 || info.CommandProperties.SupportsCustomFlags == true)
                 && context.SupportsUnlimitedCustomFlags)
             {
                 flags.AddRange(item.snoozeReply.ToFlags());

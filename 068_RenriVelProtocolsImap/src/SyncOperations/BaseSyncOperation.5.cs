@@ -1,4 +1,5 @@
 using RenriVel.Imap.Base;
+using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 using System;
 using System.Collections.Generic;

@@ -7,6 +7,7 @@ using RenriVel.Mail.Classification;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using RenriVel.Imap.Base;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
+using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 
 namespace RenriVel.Protocols.Imap.SyncOperations;

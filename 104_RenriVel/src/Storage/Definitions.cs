@@ -62,17 +62,21 @@ namespace RenriVel.Storage
 	/// HasAttachments, so these bits must not be reused.
 	/// </summary>
 	[Flags]
-	public enum MailFlags : int
+	public enum MailFlags : long
 	{
+		None = 0,
 		/// <summary>
 		/// A local bit outside 068's server-managed masks: the message was sent from here.
 		/// </summary>
 		Sent = 0x00000001,
 		HasBeenRead = 0x00000002,
+		Seen = HasBeenRead,
 		Flagged = 0x00000004,
 		Forwarded = 0x00000008,
 		RepliedTo = 0x00000010,
+		Answered = RepliedTo,
 		DispositionNotified = 0x00000020,
+		MDNSent = DispositionNotified,
 		Delivered = 0x00000080,
 		DisplayUnsafeContent = 0x00000100,
 		/// <summary>

@@ -1,5 +1,6 @@
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 
 namespace RenriVel.Filters.Sieve

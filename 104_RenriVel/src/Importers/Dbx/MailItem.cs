@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using RenriVel.Mail;
+using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 
 namespace RenriVel.Importers.Dbx
