@@ -32,7 +32,7 @@ namespace RenriVel.Protocols.Imap
 		private const MailFlags StoreDiffOldFlagsMask = StoreDiffUploadMask | MailFlags.BulkMail;
 
 		private async Task<bool> StoreDiffAsync(
-			IStoreDiff diff, List<MailItem> items, ItemLoaderInfo info, UploadContext uploadContext, List<UploadItem> uploadItems, CancellationToken cancellationToken)
+			IStoreDiff diff, List<MailItem> items, FolderInfo info, IItemUploadContext<MailItem> uploadContext, List<UploadItem> uploadItems, CancellationToken cancellationToken)
 		{
 			// An empty batch returns false before any connection is opened, so nothing is
 			// committed and nothing is queued for upload.
