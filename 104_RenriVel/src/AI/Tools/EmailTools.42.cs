@@ -16,6 +16,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Query;
 using static RenriVel.Storage.Query.SortField;
+using SortOrder = RenriVel.Storage.Query.SortField.SortOrder;
 using ModelContextProtocol.Server;
 
 namespace RenriVel.AI.Tools;

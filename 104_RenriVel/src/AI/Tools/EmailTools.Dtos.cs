@@ -43,6 +43,13 @@ internal static partial class EmailTools
         public string? FileAs { get; init; }
     }
 
+    internal sealed class CreateEmailResultDto
+    {
+        public string AccountId { get; init; }
+        public string EmailId { get; init; }
+        public string ConversationId { get; init; }
+    }
+
     // The types below are listed only in the JSON contexts of EmailTools.42.cs; no tool builds
     // them, so they carry no members yet.
     internal sealed class EmailContentDto
