@@ -171,7 +171,7 @@ namespace RenriVel.AI.Tools {
         /// means updating each place that creates this DTO.
         /// </summary>
         [Description("The details of a specific conversation, including its messages and their IDs ordered from newest to oldest.")]
-        private class ConversationDataDto {
+        internal class ConversationDataDto {
             [Description("The unique identifier of the conversation.")]
             public required string ConversationId { get; init; }
 
