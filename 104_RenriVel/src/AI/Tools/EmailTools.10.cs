@@ -8,6 +8,9 @@ namespace RenriVel.AI.Tools;
 /// <summary>
 /// Tools for the email
 /// </summary>
+[AIFunctionsType]
+[ModelContextProtocol.Server.McpServerToolType]
+[RenriVel.MCP.McpLocalizationResource<RenriVel.Resources.MCP>]
 internal static partial class EmailTools
 {
 	/// <summary>

@@ -27,9 +27,6 @@ using TextRegion = RenriVel.Utils.Text.TextRegion;
 
 namespace RenriVel.AI.Tools;
 
-[AIFunctionsType]
-[McpServerToolType]
-[McpLocalizationResource<Resources.MCP>]
 static partial class EmailTools {
     /// <summary>
     /// Rewrites generated JSON schema nodes so that enum parameters are offered as upper-case

@@ -15,9 +15,6 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace RenriVel.AI.Tools;
 
-[RenriVel.AI.AIFunctionsType]
-[ModelContextProtocol.Server.McpServerToolType]
-[McpLocalizationResource<RenriVel.Resources.MCP>]
 internal static partial class EmailTools
 {
 	/// <summary>

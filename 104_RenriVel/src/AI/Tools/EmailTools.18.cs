@@ -27,9 +27,6 @@ using static RenriVel.AI.CustomParameterBinding;
 
 namespace RenriVel.AI.Tools;
 
-[AIFunctionsType]
-[McpServerToolType]
-[McpLocalizationResource<RenriVel.Resources.MCP>]
 internal static partial class EmailTools
 {
     /// <summary>

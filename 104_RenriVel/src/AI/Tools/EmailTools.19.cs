@@ -13,9 +13,6 @@ using System.Text.Json.Nodes;
 
 namespace RenriVel.AI.Tools;
 
-[AIFunctionsType]
-[ModelContextProtocol.Server.McpServerToolType]
-[RenriVel.MCP.McpLocalizationResource<RenriVel.Resources.MCP>]
 internal static partial class EmailTools
 {
     /// <summary>

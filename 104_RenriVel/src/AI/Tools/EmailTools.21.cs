@@ -26,9 +26,6 @@ using static RenriVel.Resources.MCP;
 namespace RenriVel.AI.Tools;
 using MCP = RenriVel.Resources.MCP;
 
-[McpServerToolType]
-[AIFunctionsType]
-[McpLocalizationResource<MCP>]
 static partial class EmailTools
 {
     [AIFunctionParameterType]

@@ -21,9 +21,6 @@ using ModelContextProtocol.Server;
 
 namespace RenriVel.AI.Tools;
 
-[McpServerToolType]
-[McpLocalizationResource<RenriVel.Resources.MCP>]
-[AIFunctionsType]
 internal static partial class EmailTools
 {
 	/// <summary>

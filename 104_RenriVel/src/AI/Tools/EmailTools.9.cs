@@ -18,9 +18,6 @@ using RenriVel.Contact;
 
 namespace RenriVel.AI.Tools
 {
-    [AIFunctionsType]
-    [McpServerToolType]
-    [McpLocalizationResource<RenriVel.Resources.MCP>]
     internal static partial class EmailTools
     {
         /// <summary>
