@@ -14,16 +14,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
-using Account = RenriVel.Accounts.Account;
-using Address = RenriVel.Mail.Address;
-using AddressList = RenriVel.Mail.AddressList;
-using AddressListBuilder = RenriVel.Mail.AddressListBuilder;
-using Attachment = RenriVel.Attachments.Attachment;
-using ConversationMetadataBuilder = RenriVel.Mail.ConversationMetadataBuilder;
-using Envelope = RenriVel.Mail.Envelope;
 using MailAddress = RenriVel.Mail.MailAddress;
-using Mailbox = RenriVel.Mail.Mailbox;
-using TextRegion = RenriVel.Utils.Text.TextRegion;
 
 namespace RenriVel.AI.Tools;
 

@@ -21,7 +21,6 @@ using Microsoft.Extensions.AI;
 using ModelContextProtocol.Server;
 using RenriVel.AI;
 using RenriVel.MCP;
-using EmailFilter = RenriVel.Storage.Query.EmailFilter;
 
 using static RenriVel.AI.CustomParameterBinding;
 

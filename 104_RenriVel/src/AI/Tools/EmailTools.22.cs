@@ -6,7 +6,6 @@ using RenriVel.Mail.Classification;
 using RenriVel.UI;
 using ModelContextProtocol.Server;
 using RenriVel.MCP;
-using TextComposition = RenriVel.Mail.TextComposition;
 using RenriVel.IM;
 using RenriVel.Resources;
 

@@ -20,7 +20,6 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
-using Collections = Store.Collections;
 
 namespace RenriVel.AI.Tools;
 

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization;
-using WinApi.User32;
 using RenriVel.Mail;
 using RenriVel.Resources;
 using RenriVel.UI.Commands;

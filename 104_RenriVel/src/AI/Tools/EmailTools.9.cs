@@ -2,7 +2,6 @@ using System.IO.Compression;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization.Metadata;
-using CefGlue.Windows.Forms;
 using RenriVel.Filters;
 using RenriVel.MCP;
 using RenriVel.Mail;
