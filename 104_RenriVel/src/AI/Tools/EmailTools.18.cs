@@ -21,15 +21,11 @@ using Microsoft.Extensions.AI;
 using ModelContextProtocol.Server;
 using RenriVel.AI;
 using RenriVel.MCP;
-using EmailFilter = RenriVel.Storage.Query.EmailFilter;
 
 using static RenriVel.AI.CustomParameterBinding;
 
 namespace RenriVel.AI.Tools;
 
-[AIFunctionsType]
-[McpServerToolType]
-[McpLocalizationResource<RenriVel.Resources.MCP>]
 internal static partial class EmailTools
 {
     /// <summary>

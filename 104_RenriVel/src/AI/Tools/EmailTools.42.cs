@@ -16,13 +16,11 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Query;
 using static RenriVel.Storage.Query.SortField;
+using SortOrder = RenriVel.Storage.Query.SortField.SortOrder;
 using ModelContextProtocol.Server;
 
 namespace RenriVel.AI.Tools;
 
-[McpServerToolType]
-[McpLocalizationResource<RenriVel.Resources.MCP>]
-[AIFunctionsType]
 internal static partial class EmailTools
 {
 	/// <summary>
@@ -475,7 +473,6 @@ internal static partial class EmailTools
 		WriteIndented = false,
 		GenerationMode = JsonSourceGenerationMode.Serialization,
 		UseStringEnumConverter = false,
-		UseStringEnumConverterWriteOnly = false,
 		IncludeFields = false,
 		IgnoreReadOnlyFields = true,
 		IgnoreReadOnlyProperties = true,
@@ -560,7 +557,6 @@ internal static partial class EmailTools
 		WriteIndented = false,
 		GenerationMode = JsonSourceGenerationMode.Serialization,
 		UseStringEnumConverter = false,
-		UseStringEnumConverterWriteOnly = false,
 		IncludeFields = false,
 		IgnoreReadOnlyFields = true,
 		IgnoreReadOnlyProperties = true,

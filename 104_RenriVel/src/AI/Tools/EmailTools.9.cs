@@ -2,7 +2,6 @@ using System.IO.Compression;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.Json.Serialization.Metadata;
-using CefGlue.Windows.Forms;
 using RenriVel.Filters;
 using RenriVel.MCP;
 using RenriVel.Mail;
@@ -18,9 +17,6 @@ using RenriVel.Contact;
 
 namespace RenriVel.AI.Tools
 {
-    [AIFunctionsType]
-    [McpServerToolType]
-    [McpLocalizationResource<RenriVel.Resources.MCP>]
     internal static partial class EmailTools
     {
         /// <summary>
