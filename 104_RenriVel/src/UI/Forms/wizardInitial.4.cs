@@ -16,14 +16,14 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
     private void InitializeComponentPart4()
     {
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(wizardInitial));
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)controlOptionSelector_SavePgp_Save).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)controlOptionSelector_SavePgp_Save).ImageSize = new System.Drawing.Size(64, 64);
+        controlOptionSelector_SavePgp_Save.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        controlOptionSelector_SavePgp_Save.ImageSize = new System.Drawing.Size(64, 64);
         controlOptionSelector_SavePgp_Save.Name = "controlOptionSelector_SavePgp_Save";
         controlOptionSelector_SavePgp_Save.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(controlOptionSelector_SavePgp_DontSave, "controlOptionSelector_SavePgp_DontSave");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)controlOptionSelector_SavePgp_DontSave).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)controlOptionSelector_SavePgp_DontSave).ImageSize = new System.Drawing.Size(64, 64);
+        controlOptionSelector_SavePgp_DontSave.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        controlOptionSelector_SavePgp_DontSave.ImageSize = new System.Drawing.Size(64, 64);
         controlOptionSelector_SavePgp_DontSave.Name = "controlOptionSelector_SavePgp_DontSave";
         controlOptionSelector_SavePgp_DontSave.TabStop = false;
         controlOptionSelector_SavePgp_DontSave.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
@@ -52,16 +52,16 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
         linkLabel_SharePgp_LearnMore.TabStop = true;
         linkLabel_SharePgp_LearnMore.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(linkLabel_SharePgp_LearnMore_LinkClicked);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)controlOptionSelector_SharePgp_Share).Checked = true;
+        controlOptionSelector_SharePgp_Share.Checked = true;
         resources.ApplyResources(controlOptionSelector_SharePgp_Share, "controlOptionSelector_SharePgp_Share");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)controlOptionSelector_SharePgp_Share).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)controlOptionSelector_SharePgp_Share).ImageSize = new System.Drawing.Size(64, 64);
+        controlOptionSelector_SharePgp_Share.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        controlOptionSelector_SharePgp_Share.ImageSize = new System.Drawing.Size(64, 64);
         controlOptionSelector_SharePgp_Share.Name = "controlOptionSelector_SharePgp_Share";
         controlOptionSelector_SharePgp_Share.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(controlOptionSelector_SharePhp_DontShare, "controlOptionSelector_SharePhp_DontShare");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)controlOptionSelector_SharePhp_DontShare).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)controlOptionSelector_SharePhp_DontShare).ImageSize = new System.Drawing.Size(64, 64);
+        controlOptionSelector_SharePhp_DontShare.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        controlOptionSelector_SharePhp_DontShare.ImageSize = new System.Drawing.Size(64, 64);
         controlOptionSelector_SharePhp_DontShare.Name = "controlOptionSelector_SharePhp_DontShare";
         controlOptionSelector_SharePhp_DontShare.TabStop = false;
         controlOptionSelector_SharePhp_DontShare.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
@@ -94,55 +94,55 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
         linkLabel_Welcome.TabStop = true;
         linkLabel_Welcome.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(linkLabel_Welcome_LinkClicked);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_CustomSetup).AllowImageInvert = false;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_CustomSetup).Checked = true;
+        optionButton_CustomSetup.AllowImageInvert = false;
+        optionButton_CustomSetup.Checked = true;
         resources.ApplyResources(optionButton_CustomSetup, "optionButton_CustomSetup");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_CustomSetup).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_CustomSetup).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_CustomSetup.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_CustomSetup.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_CustomSetup.Name = "optionButton_CustomSetup";
         optionButton_CustomSetup.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_StandardSetup).AllowImageInvert = false;
+        optionButton_StandardSetup.AllowImageInvert = false;
         resources.ApplyResources(optionButton_StandardSetup, "optionButton_StandardSetup");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_StandardSetup).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_StandardSetup).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_StandardSetup.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_StandardSetup.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_StandardSetup.Name = "optionButton_StandardSetup";
         optionButton_StandardSetup.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_DontUseAnyNew).AllowImageInvert = false;
+        optionButton_DontUseAnyNew.AllowImageInvert = false;
         resources.ApplyResources(optionButton_DontUseAnyNew, "optionButton_DontUseAnyNew");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_DontUseAnyNew).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_DontUseAnyNew).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_DontUseAnyNew.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_DontUseAnyNew.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_DontUseAnyNew.Name = "optionButton_DontUseAnyNew";
         optionButton_DontUseAnyNew.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_StandardSetupNew).AllowImageInvert = false;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_StandardSetupNew).Checked = true;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_StandardSetupNew).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_StandardSetupNew).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_StandardSetupNew.AllowImageInvert = false;
+        optionButton_StandardSetupNew.Checked = true;
+        optionButton_StandardSetupNew.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_StandardSetupNew.ImageSize = new System.Drawing.Size(64, 64);
         resources.ApplyResources(optionButton_StandardSetupNew, "optionButton_StandardSetupNew");
         optionButton_StandardSetupNew.Name = "optionButton_StandardSetupNew";
         optionButton_StandardSetupNew.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_SimpleMode).AllowImageInvert = false;
+        optionButton_SimpleMode.AllowImageInvert = false;
         resources.ApplyResources(optionButton_SimpleMode, "optionButton_SimpleMode");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_SimpleMode).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_SimpleMode).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_SimpleMode.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_SimpleMode.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_SimpleMode.Name = "optionButton_SimpleMode";
         optionButton_SimpleMode.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_CustomSetupNew).AllowImageInvert = false;
+        optionButton_CustomSetupNew.AllowImageInvert = false;
         resources.ApplyResources(optionButton_CustomSetupNew, "optionButton_CustomSetupNew");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_CustomSetupNew).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_CustomSetupNew).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_CustomSetupNew.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_CustomSetupNew.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_CustomSetupNew.Name = "optionButton_CustomSetupNew";
         optionButton_CustomSetupNew.TabStop = false;
         optionButton_CustomSetupNew.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSync).AllowImageInvert = false;
+        optionButton_EmSync.AllowImageInvert = false;
         resources.ApplyResources(optionButton_EmSync, "optionButton_EmSync");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSync).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSync).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_EmSync.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_EmSync.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_EmSync.Name = "optionButton_EmSync";
         optionButton_EmSync.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
@@ -169,24 +169,24 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
         linkLabel_Layout.TabStop = true;
         linkLabel_Layout.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(linkLabel_Layout_LinkClicked);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Layout_MessagesRight).Checked = true;
+        optionButton_Layout_MessagesRight.Checked = true;
         resources.ApplyResources(optionButton_Layout_MessagesRight, "optionButton_Layout_MessagesRight");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Layout_MessagesRight).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Layout_MessagesRight).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_Layout_MessagesRight.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_Layout_MessagesRight.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_Layout_MessagesRight.Name = "optionButton_Layout_MessagesRight";
         optionButton_Layout_MessagesRight.CheckedChanged += new EventHandler(optionButton_Layout_CheckedChanged);
         optionButton_Layout_MessagesRight.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_Layout_MessagesBottom, "optionButton_Layout_MessagesBottom");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Layout_MessagesBottom).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Layout_MessagesBottom).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_Layout_MessagesBottom.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_Layout_MessagesBottom.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_Layout_MessagesBottom.Name = "optionButton_Layout_MessagesBottom";
         optionButton_Layout_MessagesBottom.CheckedChanged += new EventHandler(optionButton_Layout_CheckedChanged);
         optionButton_Layout_MessagesBottom.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_Layout_MessagesOff, "optionButton_Layout_MessagesOff");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Layout_MessagesOff).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Layout_MessagesOff).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_Layout_MessagesOff.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_Layout_MessagesOff.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_Layout_MessagesOff.Name = "optionButton_Layout_MessagesOff";
         optionButton_Layout_MessagesOff.CheckedChanged += new EventHandler(optionButton_Layout_CheckedChanged);
         optionButton_Layout_MessagesOff.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
@@ -214,24 +214,24 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
         linkLabel_Conversations.TabStop = true;
         linkLabel_Conversations.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(linkLabel_Conversations_LinkClicked);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_InAllViews).Checked = true;
+        optionButton_InAllViews.Checked = true;
         resources.ApplyResources(optionButton_InAllViews, "optionButton_InAllViews");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_InAllViews).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_InAllViews).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_InAllViews.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_InAllViews.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_InAllViews.Name = "optionButton_InAllViews";
         optionButton_InAllViews.CheckedChanged += new EventHandler(optionButton_Conversations_CheckedChanged);
         optionButton_InAllViews.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_InMessageDetail, "optionButton_InMessageDetail");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_InMessageDetail).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_InMessageDetail).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_InMessageDetail.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_InMessageDetail.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_InMessageDetail.Name = "optionButton_InMessageDetail";
         optionButton_InMessageDetail.CheckedChanged += new EventHandler(optionButton_Conversations_CheckedChanged);
         optionButton_InMessageDetail.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_DisableConversations, "optionButton_DisableConversations");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_DisableConversations).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_DisableConversations).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_DisableConversations.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_DisableConversations.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_DisableConversations.Name = "optionButton_DisableConversations";
         optionButton_DisableConversations.CheckedChanged += new EventHandler(optionButton_Conversations_CheckedChanged);
         optionButton_DisableConversations.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
@@ -261,28 +261,28 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
         linkLabel_Categories.TabStop = true;
         linkLabel_Categories.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(linkLabel_Categories_LinkClicked);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_AutoselectCategories).Checked = true;
+        optionButton_AutoselectCategories.Checked = true;
         resources.ApplyResources(optionButton_AutoselectCategories, "optionButton_AutoselectCategories");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_AutoselectCategories).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_AutoselectCategories).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_AutoselectCategories.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_AutoselectCategories.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_AutoselectCategories.Name = "optionButton_AutoselectCategories";
         optionButton_AutoselectCategories.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_PrimaryOtherCategories, "optionButton_PrimaryOtherCategories");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_PrimaryOtherCategories).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_PrimaryOtherCategories).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_PrimaryOtherCategories.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_PrimaryOtherCategories.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_PrimaryOtherCategories.Name = "optionButton_PrimaryOtherCategories";
         optionButton_PrimaryOtherCategories.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_GmailCategories, "optionButton_GmailCategories");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_GmailCategories).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_GmailCategories).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_GmailCategories.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_GmailCategories.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_GmailCategories.Name = "optionButton_GmailCategories";
         optionButton_GmailCategories.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_DisableCategories, "optionButton_DisableCategories");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_DisableCategories).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_DisableCategories).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_DisableCategories.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_DisableCategories.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_DisableCategories.Name = "optionButton_DisableCategories";
         optionButton_DisableCategories.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
@@ -309,22 +309,22 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
         linkLabel_Ai.TabStop = true;
         linkLabel_Ai.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(linkLabel_Ai_LinkClicked);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EnableAI).Checked = true;
+        optionButton_EnableAI.Checked = true;
         resources.ApplyResources(optionButton_EnableAI, "optionButton_EnableAI");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EnableAI).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EnableAI).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_EnableAI.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_EnableAI.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_EnableAI.Name = "optionButton_EnableAI";
         optionButton_EnableAI.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_UserInitiatedAI, "optionButton_UserInitiatedAI");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_UserInitiatedAI).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_UserInitiatedAI).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_UserInitiatedAI.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_UserInitiatedAI.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_UserInitiatedAI.Name = "optionButton_UserInitiatedAI";
         optionButton_UserInitiatedAI.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_DisableAI, "optionButton_DisableAI");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_DisableAI).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_DisableAI).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_DisableAI.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_DisableAI.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_DisableAI.Name = "optionButton_DisableAI";
         optionButton_DisableAI.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
@@ -352,21 +352,21 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
         linkLabel_Privacy.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(linkLabel_Privacy_LinkClicked);
 
         resources.ApplyResources(optionButton_Privacy_Low, "optionButton_Privacy_Low");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Privacy_Low).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Privacy_Low).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_Privacy_Low.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_Privacy_Low.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_Privacy_Low.Name = "optionButton_Privacy_Low";
         optionButton_Privacy_Low.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Privacy_Standard).Checked = true;
+        optionButton_Privacy_Standard.Checked = true;
         resources.ApplyResources(optionButton_Privacy_Standard, "optionButton_Privacy_Standard");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Privacy_Standard).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Privacy_Standard).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_Privacy_Standard.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_Privacy_Standard.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_Privacy_Standard.Name = "optionButton_Privacy_Standard";
         optionButton_Privacy_Standard.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         resources.ApplyResources(optionButton_Privacy_High, "optionButton_Privacy_High");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Privacy_High).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_Privacy_High).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_Privacy_High.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_Privacy_High.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_Privacy_High.Name = "optionButton_Privacy_High";
         optionButton_Privacy_High.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
@@ -402,17 +402,17 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
         linkLabel_EmSync.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(linkLabel_EmSync_LinkClicked);
 
         // optionButton_EmSyncSkip
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncSkip).Checked = true;
+        optionButton_EmSyncSkip.Checked = true;
         resources.ApplyResources(optionButton_EmSyncSkip, "optionButton_EmSyncSkip");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncSkip).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncSkip).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_EmSyncSkip.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_EmSyncSkip.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_EmSyncSkip.Name = "optionButton_EmSyncSkip";
         optionButton_EmSyncSkip.DoubleClick += new System.EventHandler(emSyncSkipOptionButton_DoubleClick);
 
         // optionButton_EmSyncCreateAccount
         resources.ApplyResources(optionButton_EmSyncCreateAccount, "optionButton_EmSyncCreateAccount");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncCreateAccount).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncCreateAccount).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_EmSyncCreateAccount.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_EmSyncCreateAccount.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_EmSyncCreateAccount.Name = "optionButton_EmSyncCreateAccount";
         optionButton_EmSyncCreateAccount.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
@@ -443,24 +443,24 @@ public partial class wizardInitial : BorderlessBaseForm, IAccountConfigurationSo
         linkLabel_EmSyncWhatsNew.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(linkLabel_EmSync_LinkClicked);
 
         // optionButton_EmSyncWhatsNewSkip
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncWhatsNewSkip).Checked = true;
+        optionButton_EmSyncWhatsNewSkip.Checked = true;
         resources.ApplyResources(optionButton_EmSyncWhatsNewSkip, "optionButton_EmSyncWhatsNewSkip");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncWhatsNewSkip).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncWhatsNewSkip).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_EmSyncWhatsNewSkip.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_EmSyncWhatsNewSkip.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_EmSyncWhatsNewSkip.Name = "optionButton_EmSyncWhatsNewSkip";
         optionButton_EmSyncWhatsNewSkip.DoubleClick += new System.EventHandler(emSyncSkipOptionButton_DoubleClick);
 
         // optionButton_EmSyncWhatsNewLogin
         resources.ApplyResources(optionButton_EmSyncWhatsNewLogin, "optionButton_EmSyncWhatsNewLogin");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncWhatsNewLogin).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncWhatsNewLogin).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_EmSyncWhatsNewLogin.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_EmSyncWhatsNewLogin.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_EmSyncWhatsNewLogin.Name = "optionButton_EmSyncWhatsNewLogin";
         optionButton_EmSyncWhatsNewLogin.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
         // optionButton_EmSyncWhatsNewCreateAccount
         resources.ApplyResources(optionButton_EmSyncWhatsNewCreateAccount, "optionButton_EmSyncWhatsNewCreateAccount");
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncWhatsNewCreateAccount).ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
-        ((Common.UI.Controls.ControlToolStrip.ControlToolStripButton)optionButton_EmSyncWhatsNewCreateAccount).ImageSize = new System.Drawing.Size(64, 64);
+        optionButton_EmSyncWhatsNewCreateAccount.ImageInvertAlgorithm = Common.UI.Controls.ControlToolStrip.ImageInvertAlgorithm.Invert;
+        optionButton_EmSyncWhatsNewCreateAccount.ImageSize = new System.Drawing.Size(64, 64);
         optionButton_EmSyncWhatsNewCreateAccount.Name = "optionButton_EmSyncWhatsNewCreateAccount";
         optionButton_EmSyncWhatsNewCreateAccount.DoubleClick += new System.EventHandler(controlOptionSelector_DoubleClick);
 
