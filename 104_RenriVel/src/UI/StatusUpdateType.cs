@@ -9,6 +9,7 @@ namespace RenriVel.UI
         LogUpdate,
         Exception,
         Offline,
-        Online
+        Online,
+        Progress
     }
 }
