@@ -5,7 +5,9 @@ using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
+using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Application.Task;
@@ -58,6 +60,41 @@ namespace RenriVel.UI
 
         public static DeleteItemsResult DeleteItemsWithUndo(IEnumerable<TaskItem> items, bool permanently = false, bool noConfirmation = false)
             => DeleteItemsWithUndo(FindTopLevelForm(), items, permanently, noConfirmation, out _);
+
+        /// <summary>
+        /// Deletes a mixed to-do list: flagged mails and contacts, events and tasks, each kind
+        /// through its own confirmation and undoable delete.
+        /// </summary>
+        public static DeleteItemsResult DeleteItemsWithUndo(IEnumerable<ITodoItem> items, bool permanently = false, bool noConfirmation = false)
+        {
+            var list = items.ToList();
+            var owner = FindTopLevelForm();
+            var result = DeleteItemsResult.None;
+
+            var mails = list.OfType<MailItem>().ToList();
+            if (mails.Count > 0 && AllowDeleteMails(owner, mails, permanently, !noConfirmation))
+            {
+                MoveToTrashCommandFactory.Create(mails, !permanently, permanently, true).SetUndoIfPossibleAndExecute();
+                result |= DeleteItemsResult.ItemsDeleted;
+            }
+
+            var contacts = list.OfType<ContactItem>().ToList();
+            if (contacts.Count > 0 && (noConfirmation || AllowDelete(ItemType.Contact, contacts.Count == 1 ? contacts[0].Caption : contacts.Count.ToString())))
+            {
+                MoveToTrashCommandFactory.Create(contacts, !permanently, permanently, true).SetUndoIfPossibleAndExecute();
+                result |= DeleteItemsResult.ItemsDeleted;
+            }
+
+            var events = list.OfType<EventItem>().ToList();
+            if (events.Count > 0)
+                result |= DeleteItemsWithUndo(owner, events, permanently, noConfirmation);
+
+            var tasks = list.OfType<TaskItem>().ToList();
+            if (tasks.Count > 0)
+                result |= DeleteItemsWithUndo(owner, tasks, permanently, noConfirmation);
+
+            return result;
+        }
 
         public static DeleteItemsResult DeleteItemsWithUndo(IWin32Window owner, IEnumerable<NoteItem> items, bool permanently = false, bool noConfirmation = false)
             => DeleteItemsWithUndo(owner, items, permanently, noConfirmation, out _);
