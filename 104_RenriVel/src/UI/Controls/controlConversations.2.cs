@@ -346,7 +346,7 @@ namespace RenriVel.UI.Controls
                 {
                     watchForReplyOn = GetActionableItems(true, false, false, new ItemFlagsQuery(ItemFlags.Waiting)).Any();
 
-                    inspectArchive = GetActionableItems(true, false, false).Any(mi => UIUtils.IsArchivableFolder(mi.Folder) || UIUtils.IsGmailAllOrLabelFolder(mi.Folder) && mi.CategoryNames.Contains("\\Inbox"));
+                    inspectArchive = GetActionableItems(true, false, false).Any(mi => FolderExtensions.IsArchivableFolder(mi.Folder) || FolderExtensions.IsGmailAllOrLabelFolder(mi.Folder) && mi.CategoryNames.Contains("\\Inbox"));
                 }
             }
             else
@@ -366,7 +366,7 @@ namespace RenriVel.UI.Controls
 
                 if (CurrentItem.ConversationId.Kind != ConversationKind.Field) excludeFromConversation = true;
 
-                inspectArchive = GetActionableItems(true, false, false).Any(mi => UIUtils.IsArchivableFolder(mi.Folder) || UIUtils.IsGmailAllOrLabelFolder(mi.Folder) && mi.CategoryNames.Contains("\\Inbox"));
+                inspectArchive = GetActionableItems(true, false, false).Any(mi => FolderExtensions.IsArchivableFolder(mi.Folder) || FolderExtensions.IsGmailAllOrLabelFolder(mi.Folder) && mi.CategoryNames.Contains("\\Inbox"));
             }
 
             // Downloading needs the account manager online and something selected. The item is
