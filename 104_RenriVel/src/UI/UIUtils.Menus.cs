@@ -13,14 +13,6 @@ namespace RenriVel.UI
         public static event EventHandler SelectAllInboxesNeeded;
 
         /// <summary>
-        /// Asks the mail folder tree to select "All Inboxes".
-        /// </summary>
-        public static void SelectAllInboxes()
-        {
-            SelectAllInboxesNeeded?.Invoke(null, EventArgs.Empty);
-        }
-
-        /// <summary>
         /// Hides separators that would stand first, last or next to another separator once the
         /// hidden items are left out, and shows the others.
         /// </summary>
