@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using Xilium.CefGlue;
@@ -14,6 +15,16 @@ namespace RenriVel.UI
         public static Image GetItemIcon(FileItemType itemType, string fileName, IconReader.IconSize size)
         {
             return IconReader.GetFileIcon(fileName, size, false);
+        }
+
+        /// <summary>
+        /// Writes the image to <paramref name="path"/> in the given format, through a copy so an
+        /// image still tied to its source stream saves too.
+        /// </summary>
+        public static void SaveImageToFile(Image image, string path, ImageFormat format)
+        {
+            using (var copy = new Bitmap(image))
+                copy.Save(path, format);
         }
 
         /// <summary>
