@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using RenriVel.Storage.Application;
 
 namespace RenriVel.UI
