@@ -1,6 +1,9 @@
 using RenriVel.Storage.Data;
 using Xunit;
 
+// The backup tool's form runs on Mono's X11 WinForms, which is not safe beside other tests' threads.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace RenriVel.Tests;
 
 public class DbBackupTests
