@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO.MemoryMappedFiles;
 
+using RenriVel.Interop;
 using RenriVel.Interop.AttachmentIndexer;
 using RenriVel.Indexer.Contracts;
 using RenriVel.Storage.AttachmentIndexer;

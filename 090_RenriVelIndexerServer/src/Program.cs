@@ -3,6 +3,7 @@ using System.IO;
 using System.Reflection;
 using RenriVel.Accounts;
 using RenriVel.Indexer.Contracts;
+using RenriVel.Interop;
 using RenriVel.Interop.AttachmentIndexer;
 using RenriVel.Storage;
 using RenriVel.Storage.AttachmentIndexer;
