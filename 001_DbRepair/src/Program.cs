@@ -26,7 +26,7 @@ namespace DbRepair
             try
             {
                 Application.EnableVisualStyles();
-                Dictionary<string, string> arguments = ParseArguments(args);
+                Dictionary<string, string> arguments = DbBackup.Program.ParseArguments(args);
 
                 if (!arguments.TryGetValue("-databasedir", out string? databaseDirectory) || databaseDirectory.Length == 0)
                 {
@@ -62,33 +62,6 @@ namespace DbRepair
             {
                 return (int)ResultCode.GeneralError;
             }
-        }
-
-        /// <summary>
-        /// A switch starts with '-'; the argument after it is its value unless it is a switch too.
-        /// Arguments that are no switch and follow none are skipped.
-        /// </summary>
-        internal static Dictionary<string, string> ParseArguments(string[] args)
-        {
-            var result = new Dictionary<string, string>();
-            for (int i = 0; i < args.Length; i++)
-            {
-                if (!args[i].StartsWith("-"))
-                {
-                    continue;
-                }
-
-                string key = args[i];
-                string value = string.Empty;
-                if (i + 1 < args.Length && !args[i + 1].StartsWith("-"))
-                {
-                    value = args[++i];
-                }
-
-                result[key] = value;
-            }
-
-            return result;
         }
     }
 }
