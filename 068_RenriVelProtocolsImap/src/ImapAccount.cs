@@ -1086,7 +1086,7 @@ namespace RenriVel.Protocols.Imap {
 
         public override bool LocalizeSpecialFolders => !IMAPConfiguration.CreateLocalizedSpecialFolders;
 
-        protected override void CheckSpecialFolder(Folder newFolder) {
+        protected internal override void CheckSpecialFolder(Folder newFolder) {
             base.CheckSpecialFolder(newFolder);
 
             if (IMAPConfiguration is IceWarpArchiveImapAccountConfiguration) {

@@ -18,6 +18,7 @@ namespace RenriVel.Protocols.Common
         private OfflineReason offlineReason = OfflineReason.User;
         private ISynchronizationQueue? queue;
         private StreamWriter? loggingWriter;
+        private WorkerStatus? workerStatus;
         private Credentials? credentials;
         private bool disposed;
         private bool loaded;
@@ -119,9 +120,42 @@ namespace RenriVel.Protocols.Common
         /// <summary>The protocol log; null while offline or when logging is off for the account.</summary>
         protected internal TextWriter? LoggingWriter => loggingWriter;
 
+        /// <summary>The status the account's queue reports its work to; null before the first connect.</summary>
+        protected internal WorkerStatus? WorkerStatus => workerStatus;
+
         protected abstract void GoOnlineInt();
 
         protected abstract void GoOfflineInt(OfflineReason reason);
+
+        /// <summary>Runs first when the account goes offline, before its queue is stopped.</summary>
+        protected virtual void GoOfflineIntEarly(OfflineReason reason)
+        {
+        }
+
+        /// <summary>Opens the protocol log; called when the account goes online with logging on.</summary>
+        protected virtual void EnableLogging()
+        {
+            DisableLogging();
+            loggingWriter = Utils.Tracing.GetProtocolLog(Configuration.AccountName, ProtocolName);
+        }
+
+        /// <summary>Closes the protocol log; called when the account goes offline.</summary>
+        protected virtual void DisableLogging()
+        {
+            loggingWriter?.Dispose();
+            loggingWriter = null;
+        }
+
+        /// <summary>Writes a line to the protocol log when it is open.</summary>
+        protected virtual void WriteLog(string message)
+        {
+            loggingWriter?.WriteLine(message);
+        }
+
+        /// <summary>Removes the account's stored data; runs when the account is deleted, before it is disposed.</summary>
+        protected virtual void DeleteInt()
+        {
+        }
 
         public bool GetOnlineState(out OfflineReason offlineReason)
         {
@@ -180,25 +214,25 @@ namespace RenriVel.Protocols.Common
 
                 if (goOnline)
                 {
+                    workerStatus = Controller.CreateWorkerStatus(this);
                     queue = SynchronizationQueueSource.CreateQueue(Configuration.ConfigurationUID,
                                                                    Configuration.ConfigurationUID,
                                                                    (int)AccountType,
-                                                                   Controller.CreateWorkerStatus(this),
+                                                                   workerStatus,
                                                                    ProtocolName + " [" + Configuration.AccountName + "]",
                                                                    Controller.CurrentCulture);
-                    loggingWriter = Configuration.EnableLog
-                        ? Utils.Tracing.GetProtocolLog(Configuration.AccountName, ProtocolName)
-                        : null;
+                    if (Configuration.EnableLog)
+                        EnableLogging();
                     GoOnlineInt();
                     args = new OnlineStatusEventArgs();
                 }
                 else
                 {
+                    GoOfflineIntEarly(reason);
                     queue?.Dispose();
                     GoOfflineInt(reason);
                     queue = null;
-                    loggingWriter?.Dispose();
-                    loggingWriter = null;
+                    DisableLogging();
                     args = new OnlineStatusEventArgs(reason);
                 }
 
@@ -228,6 +262,7 @@ namespace RenriVel.Protocols.Common
         public void DeleteAndDispose()
         {
             GoOffline(OfflineReason.User);
+            DeleteInt();
             Dispose();
         }
 

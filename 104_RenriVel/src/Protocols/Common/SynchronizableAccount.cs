@@ -1,35 +1,65 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using RenriVel.Storage;
 using RenriVel.Accounts;
 using RenriVel.Commands;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;
 
 namespace RenriVel.Protocols.Common
 {
     /// <summary>
     /// Bazowa klasa dla kont synchronizujących dane (np. poczta elektroniczna, kalendarz) z serwerem.
+    /// On top of <see cref="AccountBase"/> (online state, queue, credentials, protocol log) it owns
+    /// the account's repositories, its folder cache and root folder, and the special folder and
+    /// home set notifications.
     /// </summary>
-    public abstract class SynchronizableAccount : ISynchronizableAccount
+    public abstract class SynchronizableAccount : AccountBase, ISynchronizableAccount
     {
         #region Fields
 
-        private readonly object onlineLock = new object();
-        private readonly object pendingOnlineLock = new object();
-        private Folder accountFolder;
-        private bool loaded;
-        private bool online;
-        private OfflineReason offlineReason;
-        private bool pendingOnline;
-        private OfflineReason pendingOfflineReason;
-        private Credentials credentials;
-        private SynchronizationQueue queue;
-        private IBindingAccount bindingAccount;
-        private System.IO.StreamWriter loggingStream;
+        /// <summary>The data store the account's repositories live in.</summary>
+        protected readonly DataStore dataStore;
+        private readonly ItemRepositories itemRepositories;
+        private readonly AccountFolderCache folderCache;
+        private readonly Folder accountFolder;
+        private CancellationTokenSource goingOfflineSource = new CancellationTokenSource();
+        private bool repositoriesClosed;
+        private bool disposed;
 
         #endregion Fields
+
+        /// <summary>
+        /// Opens the account's repositories (in the roaming store when they already exist there,
+        /// else in the local one) and loads its folders.
+        /// </summary>
+        protected SynchronizableAccount(DataStore localDataStore, DataStore roamingDataStore, IBindingAccount bindingAccount, IAccountConfiguration configuration, IInteractionController controller)
+            : base(bindingAccount, configuration, controller)
+        {
+            dataStore = roamingDataStore != null && Directory.Exists(Path.Combine(roamingDataStore.Location, this.GetAccountRepositoryPath()))
+                ? roamingDataStore
+                : localDataStore;
+            itemRepositories = new ItemRepositories(dataStore, controller.MailClassifier, this);
+            folderCache = new AccountFolderCache(this, itemRepositories.FolderRepository, this as ISearchViewProvider);
+            accountFolder = folderCache.AccountFolder;
+
+            // GoingOffline is true only while the account is going offline: cleared once the
+            // change has been announced.
+            OnlineChanged += (sender, e) => GoingOffline = false;
+            controller.CultureChanged += Controller_CultureChanged;
+        }
+
+        /// <summary>The account type, as the configuration tells it.</summary>
+        public override AccountType AccountType => Configuration.AccountType;
+
+        /// <summary>Pobranie nazwy protokołu realizowanego przez konto.</summary>
+        public override string ProtocolName => Configuration.ProtocolName;
 
         #region Events
 
@@ -39,30 +69,9 @@ namespace RenriVel.Protocols.Common
         public event SpecialFolderPathChanged SpecialFolderPathChanged;
 
         /// <summary>
-        /// Raised when account's online state has been changed.
+        /// Raised when the folders the account offers for a folder type have changed.
         /// </summary>
-        private event EventHandler<OnlineStatusEventArgs> onlineChanged;
-
-        /// <summary>
-        /// Raised when account's online state has been changed.
-        /// </summary>
-        public event EventHandler<OnlineStatusEventArgs> OnlineChanged
-        {
-            add
-            {
-                lock (onlineLock)
-                {
-                    onlineChanged += value;
-                }
-            }
-            remove
-            {
-                lock (onlineLock)
-                {
-                    onlineChanged -= value;
-                }
-            }
-        }
+        public event Action<IAccountWithFolder> HomeSetChanged;
 
         #endregion Events
 
@@ -74,17 +83,6 @@ namespace RenriVel.Protocols.Common
         /// <param name="folder">Folder danych, dla którego należy pobrać synchronizer.</param>
         /// <returns>Obiekt klasy IFolderSynchronizer.</returns>
         public abstract IFolderSynchronizer GetFolderSynchronizer(Folder folder);
-
-        /// <summary>
-        /// Pobranie synchronizera dla elementów danych.
-        /// </summary>
-        /// <typeparam name="T">
-        /// Typ elementów (musi implementować interfejs IItem).
-        /// </typeparam>
-        /// <param name="folder">Folder danych, dla którego należy pobrać synchronizer.</param>
-        /// <param name="resourceType">Typ zasobu dla elementów.</param>
-        /// <returns>Obiekt klasy IItemSynchronizer.</returns>
-        public abstract IItemSynchronizer<T> GetItemSynchronizer<T>(Folder folder, FolderType resourceType);
 
         /// <summary>
         /// Pobranie folderów danego typu wspieranych przez protokół (<c>null</c> dla wszystkich).
@@ -115,269 +113,134 @@ namespace RenriVel.Protocols.Common
         /// <returns>Typ specjalnego folderu lub Undefined.</returns>
         public abstract SpecialFolderType GetSpecialFolderType(Folder folder);
 
-        /// <summary>
-        /// Pobranie obiektu konfiguracji.
-        /// </summary>
-        public abstract IAccountConfiguration Configuration { get; }
-
-        /// <summary>
-        /// Pobranie zawartości panelu opcji konfiguracji konta.
-        /// </summary>
-        public abstract OptionsControl CreateOptionsControl();
-
-        /// <summary>
-        /// Pobranie nazwy protokołu realizowanego przez konto.
-        /// </summary>
-        public abstract string ProtocolName { get; }
-
-        /// <summary>
-        /// Typ konta.
-        /// </summary>
-        public abstract AccountType AccountType { get; }
-
-        /// <summary>
-        /// Załadowanie danych konta.
-        /// </summary>
-        protected abstract void LoadInt();
-
-        /// <summary>
-        /// Zwolnienie zasobów i danych konta.
-        /// </summary>
-        protected abstract void UnloadInt();
-
-        /// <summary>
-        /// Przejście do trybu pracy online.
-        /// </summary>
-        protected abstract void GoOnlineInt();
-
-        /// <summary>
-        /// Przejście do trybu pracy offline.
-        /// </summary>
-        /// <param name="reason">Powód przejścia do pracy offline.</param>
-        protected abstract void GoOfflineInt(OfflineReason reason);
-
         #endregion Abstract methods
 
-        #region Methods
+        #region Synchronizers
 
         /// <summary>
-        /// Załadowanie konta.
+        /// Pobranie synchronizera dla elementów danych.
         /// </summary>
-        public void Load()
+        /// <typeparam name="T">Typ elementów.</typeparam>
+        /// <param name="folder">Folder danych, dla którego należy pobrać synchronizer.</param>
+        /// <param name="resourceType">Typ zasobu dla elementów.</param>
+        /// <returns>Obiekt klasy IItemSynchronizer.</returns>
+        public virtual IItemSynchronizer<T> GetItemSynchronizer<T>(Folder folder, FolderType resourceType)
         {
-            // Load runs once until Unload. The account folder is created before the credentials
-            // are chosen and before LoadInt, so the protocol code can rely on AccountFolder and
-            // Credentials.
-            if (loaded == false)
-            {
-                accountFolder = Folder.TopFolder.CreateFolder(new Folder(this, FolderType.Account));
-                var config = (IBindableAccountConfiguration) Configuration;
-                // The linked account's credentials are used only when the model asks for them and
-                // a linked account can be found. Otherwise the account falls back to its own
-                // configuration.
-                credentials = config.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount &&
-                              BindingAccount != null
-                                  ? new Credentials(BindingAccount.Configuration)
-                                  : new Credentials(Configuration);
-                // The flag is set before LoadInt, so a nested Load call made from LoadInt does
-                // nothing.
-                loaded = true;
-                LoadInt();
-            }
+            if (TryGetItemSynchronizer<T>(folder, resourceType, out var synchronizer))
+                return synchronizer;
+            throw new NotSupportedException($"{ProtocolName} has no synchronizer of {typeof(T).Name} for {resourceType} folders.");
         }
 
         /// <summary>
-        /// Zwolnienie zasobów i danych konta.
+        /// Returns false when the folder has no synchronizer for the type; synchronizer is non-null
+        /// only on true. The accounts override it with their synchronizers.
         /// </summary>
-        public void Unload()
+        public virtual bool TryGetItemSynchronizer<T>(Folder folder, FolderType resourceType, [NotNullWhen(true)] out IItemSynchronizer<T> synchronizer)
         {
-            if (loaded)
-            {
-                UnloadInt();
-                // Stored data is removed only for a deleted account, and only after UnloadInt has
-                // released the protocol's resources.
-                if (((AccountConfiguration) Configuration).Deleted)
-                {
-                    AccountUtils.DeleteAccountData(accountFolder);
-                }
+            synchronizer = null;
+            return false;
+        }
 
-                loaded = false;
-            }
+        #endregion Synchronizers
+
+        #region Synchronization
+
+        /// <summary>Gets whether the server's data may not be changed from this account.</summary>
+        public virtual bool IsReadOnly => false;
+
+        /// <summary>Starts synchronizing the account without waiting for it.</summary>
+        public virtual void Synchronize(SynchronizationPriority priority)
+        {
+            _ = SynchronizeAsync(priority);
         }
 
         /// <summary>
-        /// Pobranie informacji czy konto jest połączone z serwerem.
+        /// Synchronizes the account; the forced priorities synchronize also what looks unchanged.
         /// </summary>
-        public bool IsOnline
+        public virtual Task SynchronizeAsync(SynchronizationPriority priority, CancellationToken cancellationToken = default)
         {
-            get
-            {
-                bool result;
-                lock (onlineLock)
-                {
-                    result = online;
-                }
-                return result;
-            }
+            if (cancellationToken.IsCancellationRequested)
+                return Task.FromCanceled(cancellationToken);
+            return SynchronizeAsync(priority == SynchronizationPriority.BackgroundForced || priority == SynchronizationPriority.ForegroundForced);
+        }
+
+        /// <summary>Synchronizes the account when it is online; does nothing otherwise.</summary>
+        public Task SynchronizeAsync(bool forced)
+        {
+            if (!IsOnline || IsDisposed)
+                return Task.CompletedTask;
+            return SynchronizeIntAsync(forced);
         }
 
         /// <summary>
-        /// Pobranie informacji czy konto jest połączone z serwerem oraz przyczyny rozłączenia.
+        /// The account's synchronization: by default the account's folder with all its
+        /// subfolders.
         /// </summary>
-        /// <param name="offlineReason">
-        /// Powód rozłączenia z serwerem.
-        /// </param>
-        public bool GetOnlineState(out OfflineReason offlineReason)
+        protected virtual Task SynchronizeIntAsync(bool forced)
         {
-            bool result;
-            lock (onlineLock)
-            {
-                // Both values are read under one lock, so the returned reason always matches the
-                // returned flag.
-                offlineReason = this.offlineReason;
-                result = online;
-            }
-            return result;
+            return AccountFolder?.SynchronizeAsync(forced, true) ?? Task.CompletedTask;
         }
 
-        /// <summary>.
-        /// Wymuszenie utworzenia połączenia z serwerem.
-        /// </summary>
-        public void GoOnline()
-        {
-            lock (onlineLock)
-            {
-                // This also overrides the flag of an async request that is queued but not yet
-                // applied.
-                pendingOnline = true;
-                ChangeOnlineState(true, OfflineReason.User);
-            }
-        }
+        #endregion Synchronization
 
-        /// <summary>.
-        /// Wymuszenie rozłączenia z serwerem.
+        #region Online state
+
+        /// <summary>True while the account is going offline.</summary>
+        public bool GoingOffline { get; protected set; }
+
+        /// <summary>The reason of the last change to offline.</summary>
+        public OfflineReason GoingOfflineReason { get; private set; }
+
+        /// <summary>Cancelled when the account starts going offline; a new one serves the next session.</summary>
+        public CancellationToken GoingOfflineToken => goingOfflineSource.Token;
+
+        /// <summary>
+        /// Runs first when the account goes offline, while its queue still runs: marks the account
+        /// as going offline and cancels the work of the session.
         /// </summary>
-        /// <param name="reason">Powód przejścia w tryb offline.</param>
-        public void GoOffline(OfflineReason reason)
+        protected override void GoOfflineIntEarly(OfflineReason reason)
         {
-            lock (onlineLock)
-            {
-                pendingOnline = false;
-                ChangeOnlineState(false, reason);
-            }
+            GoingOffline = true;
+            GoingOfflineReason = reason;
+            var source = goingOfflineSource;
+            goingOfflineSource = new CancellationTokenSource();
+            source.Cancel();
+            source.Dispose();
         }
 
         /// <summary>
-        /// Realizuje proces przejścia do trybu połączony lub rozłączony.
+        /// Strumień logowania dla protokółu; null while offline or when logging is off.
         /// </summary>
-        /// <param name="online">
-        /// Określa, czy konto ma być połączone z serwerem.
-        /// </param>
-        /// <param name="offlineReason">Przyczyna rozłączenia z serwerem.</param>
-        private void ChangeOnlineState(bool online, OfflineReason offlineReason)
-        {
-            OnlineStatusEventArgs arg;
-            lock (onlineLock)
-            {
-                // Nie zmieniamy stanu połączenia...
-                if (this.online == online)
-                {
-                    // Zaktualizuj przyczynę.
-                    if (online == false && this.offlineReason != offlineReason)
-                    {
-                        this.offlineReason = offlineReason;
-                        if (onlineChanged != null)
-                        {
-                            onlineChanged(this, new OnlineStatusEventArgs(offlineReason));
-                        }
-                    }
-                    return;
-                }
+        internal protected StreamWriter LoggingStream => LoggingWriter as StreamWriter;
 
-                // Włączamy połączenie konta wyłączonego?
-                if (Enabled == false && this.online == false)
-                {
-                    return;
-                }
+        #endregion Online state
 
-                // State and reason change before the protocol hooks run, so IsOnline already
-                // reports the new state inside GoOnlineInt and GoOfflineInt.
-                this.online = online;
-                this.offlineReason = offlineReason;
+        #region Folders
 
-                // Połączenie online.
-                if (online)
-                {
-                    // A new queue is created on every connect. For an IMAP account named Work, its
-                    // name is "IMAP [Work]".
-                    queue = new SynchronizationQueue(this, ProtocolName + @" [" + Configuration.AccountName + @"]");
-                    // EnableLog is read only when going online, so changing it takes effect on the
-                    // next connect.
-                    loggingStream = Configuration.EnableLog ?
-                        Utils.Tracing.GetProtocolLog(Configuration.AccountName, ProtocolName) :
-                        null;
-                    GoOnlineInt();
-                    arg = new OnlineStatusEventArgs();
-                }
-                else
-                {
-                    // The queue is disposed before GoOfflineInt runs, and the field is cleared
-                    // only afterwards. During GoOfflineInt, Queue still returns the disposed
-                    // queue.
-                    queue.Dispose();
-                    GoOfflineInt(offlineReason);
-                    queue = null;
-                    if (loggingStream != null)
-                    {
-                        loggingStream.Close();
-                        loggingStream = null;
-                    }
-                    arg = new OnlineStatusEventArgs(offlineReason);
-                }
+        /// <summary>The repositories of the account.</summary>
+        public IItemRepositories ItemRepositories => itemRepositories;
 
-                // Handlers run while onlineLock is held, the same lock that guards subscribing.
-                // They see the state already committed.
-                if (onlineChanged != null)
-                {
-                    onlineChanged(this, arg);
-                }
-            }
-        }
+        /// <summary>The folders of the account.</summary>
+        public AccountFolderCache FolderCache => folderCache;
 
         /// <summary>
-        /// Asynchroniczne wymuszenie zmiany stanu konta (online/offline).
+        /// Pobranie bazowego folderu konta.
         /// </summary>
-        /// <param name="online">Flaga informująca, czy konto ma być połączone z serwerem.</param>
-        /// <param name="offlineReason">Przyczyna rozłączenia konta z serwerem.</param>
-        public void ChangeOnlineStateAsync(bool online, OfflineReason offlineReason)
-        {
-            lock (pendingOnlineLock)
-            {
-                // Only the latest request is kept. Several quick calls collapse into the last one,
-                // and every queued work item applies the newest pending values.
-                pendingOnline = online;
-                pendingOfflineReason = offlineReason;
-            }
-            ThreadPool.QueueUserWorkItem(param =>
-                {
-                    bool pOnline;
-                    OfflineReason pOfflineReason;
-                    lock (pendingOnlineLock)
-                    {
-                        pOnline = pendingOnline;
-                        pOfflineReason = pendingOfflineReason;
-                    }
+        protected Folder AccountFolder => accountFolder;
 
-                    // The work item skips the change when the account already has the requested
-                    // state and reason. ChangeOnlineState performs the same check again under the
-                    // lock.
-                    if (pOnline != this.online || pOfflineReason != this.offlineReason)
-                    {
-                        ChangeOnlineState(pOnline, pOfflineReason);
-                    }
-                }
-            );
-        }
+        /// <summary>
+        /// Gets a value indicating, whether special folders with OS localized full names should be displayed
+        /// </summary>
+        public virtual bool LocalizeSpecialFolders => true;
+
+        /// <summary>
+        /// Gets a localized full name for the specified special folder type; null when the account
+        /// has none of its own.
+        /// </summary>
+        public virtual string GetLocalizedName(SpecialFolderType type) => null;
+
+        /// <summary>Lets callers test support before calling GetSpecialFolder or GetSpecialFolderPath.</summary>
+        public virtual bool CanHaveSpecialFolder(SpecialFolderType type) => !string.IsNullOrEmpty(GetSpecialFolderPath(type));
 
         /// <summary>
         /// Raises the special folder path changed event.
@@ -387,154 +250,20 @@ namespace RenriVel.Protocols.Common
         /// <param name="newPath">The new path leading to special folder.</param>
         protected void OnSpecialFolderPathChanged(SpecialFolderType type, string oldPath, string newPath)
         {
-            if (SpecialFolderPathChanged != null)
-            {
-                SpecialFolderPathChanged(this, type, oldPath, newPath);
-            }
+            SpecialFolderPathChanged?.Invoke(this, type, oldPath, newPath);
         }
 
-        #endregion Methods
-
-        #region Properties
-
-        /// <summary>
-        /// Pobranie informacji czy konto jest włączone.
-        /// </summary>
-        public virtual bool Enabled
+        /// <summary>Raises the home set changed event.</summary>
+        protected void OnHomeSetChanged()
         {
-            get
-            {
-                // A disabled linked account disables this account, whatever its own configuration
-                // says.
-                if (BindingAccount != null && BindingAccount.Enabled == false)
-                {
-                    return false;
-                }
-                return Configuration.Enabled;
-            }
-        }
-
-        /// <summary>
-        /// Ustalenie priorytetu synchronizacji konta.
-        /// </summary>
-        public int Priority { get { return Configuration.Priority; } set { Configuration.Priority = value; } }
-
-        /// <summary>
-        /// Powiązane konto (ktore dostarcza danych uwierzytelniających).
-        /// </summary>
-        public IBindingAccount BindingAccount
-        {
-            get
-            {
-                // A linked account set through the setter takes precedence. Otherwise it is looked
-                // up by the stored UID on every read, and the result is null when no account
-                // matches or the match isn't an IBindingAccount.
-                return bindingAccount ?? (AccountManager.Instance.LocalAccounts.GetAccountById(
-                    ((IBindableAccountConfiguration) Configuration).BindingConfigurationUID) as IBindingAccount);
-            }
-            set
-            {
-                // Assigning null also clears the stored UID, so the lookup fallback stops finding
-                // a linked account.
-                bindingAccount = value;
-                ((IBindableAccountConfiguration) Configuration).BindingConfigurationUID = value == null
-                                                                                              ? null
-                                                                                              : value.Configuration.ConfigurationUID;
-            }
-        }
-
-        /// <summary>
-        /// Pobranie danych uwierzytelnienia konta.
-        /// </summary>
-        internal protected Credentials Credentials
-        {
-            get { return credentials; }
-        }
-
-        /// <summary>
-        /// Kolejka synchronizacji konta.
-        /// </summary>
-        internal protected SynchronizationQueue Queue
-        {
-            // The queue is null while the account is offline.
-            get { return queue; }
-        }
-
-        /// <summary>
-        /// Strumień logowania dla protokółu
-        /// </summary>
-        internal protected System.IO.StreamWriter LoggingStream
-        {
-            // The stream is null when offline or when logging was disabled at connect time.
-            get { return loggingStream; }
-        }
-
-        /// <summary>
-        /// Pobranie bazowego folderu konta.
-        /// </summary>
-        protected Folder AccountFolder
-        {
-            get { return accountFolder; }
-        }
-
-        #endregion Properties
-
-        #region Utils methods
-
-        /// <summary>
-        /// Wykonanie odpowiedniego zestawu zadań w zależności od trybu pracy.
-        /// </summary>
-        /// <param name="actionIfOnline">Zadanie, które ma być wykonane, gdy konto jest połączone, lub null.</param>
-        /// <param name="actionIfOffline">Zadanie, które ma być wykonane, gdy konto nie jest połączone, lub null.</param>
-        internal protected void RunIfOnline(Action actionIfOnline, Action actionIfOffline)
-        {
-            // Jesteśmy w kolejce konta - kolejka połączona.
-            if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
-            {
-                if (actionIfOnline != null)
-                {
-                    actionIfOnline();
-                }
-                return;
-            }
-
-            // Jesteśmy na zewnątrz kolejki synchronizacji konta - sprawdzamy stan połączenia.
-            lock (onlineLock)
-            {
-                if (online == false)
-                {
-                    // Only a broken connection or a cancelled login triggers an automatic
-                    // reconnect. An account taken offline for any other reason stays offline.
-                    // GoOnline re-enters onlineLock on the same thread, which the lock allows.
-                    if (offlineReason == OfflineReason.BrokenConnection || offlineReason == OfflineReason.LoginCanceled)
-                    {
-                        GoOnline();
-                    }
-                }
-
-                // The state is checked again because reconnecting may have been refused, for
-                // example for a disabled account.
-                if (online == false)
-                {
-                    if (actionIfOffline != null)
-                    {
-                        actionIfOffline();
-                    }
-                }
-                else if (actionIfOnline != null)
-                {
-                    // Actions run while onlineLock is held, so the account can't change state from
-                    // another thread until they return.
-                    actionIfOnline();
-                }
-            }
+            HomeSetChanged?.Invoke(this);
         }
 
         /// <summary>
         /// Checks if specified folder can act as special folder and raise proper notification.
         /// </summary>
         /// <param name="newFolder">The new folder to be checked.</param>
-        internal void CheckSpecialFolder(Folder newFolder)
+        protected internal virtual void CheckSpecialFolder(Folder newFolder)
         {
             var type = GetSpecialFolderType(newFolder);
             if (type != SpecialFolderType.Undefined)
@@ -545,6 +274,53 @@ namespace RenriVel.Protocols.Common
             }
         }
 
-        #endregion Utils methods
+        /// <summary>
+        /// The names of localized special folders follow the culture: the folder lists are told to
+        /// show them again.
+        /// </summary>
+        protected virtual void Controller_CultureChanged(object sender, CultureChangedEventArgs e)
+        {
+            if (LocalizeSpecialFolders)
+                OnHomeSetChanged();
+        }
+
+        #endregion Folders
+
+        #region Disposal
+
+        /// <summary>Gets whether the account has been disposed.</summary>
+        protected bool IsDisposed => disposed;
+
+        /// <summary>
+        /// Removes the account's stored data; runs when the account is deleted, after it went
+        /// offline and before it is disposed.
+        /// </summary>
+        protected override void DeleteInt()
+        {
+            CloseRepositories();
+            itemRepositories.Delete();
+        }
+
+        private void CloseRepositories()
+        {
+            if (repositoriesClosed)
+                return;
+            repositoriesClosed = true;
+            folderCache.Dispose();
+            itemRepositories.Close();
+        }
+
+        public override void Dispose()
+        {
+            if (disposed)
+                return;
+            disposed = true;
+            Controller.CultureChanged -= Controller_CultureChanged;
+            base.Dispose();
+            goingOfflineSource.Dispose();
+            CloseRepositories();
+        }
+
+        #endregion Disposal
     }
 }
