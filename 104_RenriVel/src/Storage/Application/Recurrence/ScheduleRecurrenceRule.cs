@@ -6,7 +6,7 @@ namespace RenriVel.Storage.Application.Recurrence
 	/// Recurrence rule stored on a schedule item's data object; every setter compares first, so
 	/// writing an equal value opens no update and persists nothing.
 	/// </summary>
-	public class ScheduleRecurrenceRule<TItem> : RenriVel.Schedule.Recurrence.AbstractRecurrenceRule where TItem : RenriVel.Storage.Application.Schedule.ScheduleItem<TItem>, new()
+	public class ScheduleRecurrenceRule<TItem> : RenriVel.Schedule.Recurrence.AbstractRecurrenceRule where TItem : RenriVel.Storage.Application.Schedule.ScheduleItem<TItem>, IItemCreation<TItem, RenriVel.Storage.Schedule.Data.IScheduleRepositoryItem>, new()
 	{
 		private RenriVel.Storage.Application.Schedule.ScheduleItem<TItem> parentItem;
 

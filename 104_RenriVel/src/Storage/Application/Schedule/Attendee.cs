@@ -14,7 +14,7 @@ namespace RenriVel.Storage.Application.Schedule
     /// Attendee object.
     /// </summary>
     public class Attendee<TItem> : IAttendee
-        where TItem : ScheduleItem<TItem>, new()
+        where TItem : ScheduleItem<TItem>, IItemCreation<TItem, RenriVel.Storage.Schedule.Data.IScheduleRepositoryItem>, new()
     {
         /// <summary>
         /// Schedule item that owns this attendee; every setter routes its change through this

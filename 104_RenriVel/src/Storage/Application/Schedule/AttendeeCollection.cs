@@ -6,7 +6,7 @@ namespace RenriVel.Storage.Application.Schedule
     using RenriVel.Schedule.Attendee;
     using RenriVel.Storage.Schedule.Data;
 
-    public class AttendeeCollection<TItem> : DependentItemCollection<IAttendee, TItem, IScheduleRepositoryItem> where TItem : ScheduleItem<TItem>, new()
+    public class AttendeeCollection<TItem> : DependentItemCollection<IAttendee, TItem, IScheduleRepositoryItem> where TItem : ScheduleItem<TItem>, IItemCreation<TItem, RenriVel.Storage.Schedule.Data.IScheduleRepositoryItem>, new()
     {
         public AttendeeCollection(TItem parentItem)
             : base(parentItem)

@@ -10,7 +10,7 @@ namespace RenriVel.Storage.Application.Schedule
 	/// <summary>
 	/// Represents a collection of <see cref="ICategoryRelation"/>.
 	/// </summary>
-	public class ScheduleCategoryRelationCollection<TItem> : ItemCategoryRelationsCollection<TItem, IScheduleRepositoryItem> where TItem : ScheduleItem<TItem>, ICategorizableItem, new()
+	public class ScheduleCategoryRelationCollection<TItem> : ItemCategoryRelationsCollection<TItem, IScheduleRepositoryItem> where TItem : ScheduleItem<TItem>, IItemCreation<TItem, RenriVel.Storage.Schedule.Data.IScheduleRepositoryItem>, ICategorizableItem, new()
 	{
 		public ScheduleCategoryRelationCollection(TItem parentItem) : base(parentItem)
 		{
