@@ -8,7 +8,6 @@ using RenriVel.Streams;
 using RenriVel.UI.Attachments;
 using RenriVel.Utils;
 using Microsoft.Win32;
-using ItemIndexer = RenriVel.AttachmentIndexer.Indexer.ItemIndexer;
 
 namespace RenriVel.Storage.AttachmentIndexer
 {
@@ -107,9 +106,10 @@ namespace RenriVel.Storage.AttachmentIndexer
             }
         }
 
-        protected override void GetCredentials(Attachments.IAttachmentsItem item, out string host, out Accounts.Credentials credentials)
+        protected override void GetCredentials(Attachments.IAttachmentsItem item, out string host, out Accounts.ICredentials credentials)
         {
-            CommonOperations.GetCredentials(item, out host, out credentials);
+            CommonOperations.GetCredentials(item, out host, out Accounts.Credentials itemCredentials);
+            credentials = itemCredentials;
         }
     }
 }

@@ -318,7 +318,7 @@ namespace RenriVel.Storage.Views
         /// <param name="item"></param>
         /// <returns>True if the item should not be inserted into the
         /// collection view, otherwise false.</returns>
-        protected override bool IsFilteredOutItem(TItem item)
+        protected virtual bool IsFilteredOutItem(TItem item)
         {
             // Items without a data object skip the deleted check and go straight to the filter.
             if (item.DataObject != null)
@@ -339,7 +339,7 @@ namespace RenriVel.Storage.Views
                 return this.filterCallback(item);
             }
 
-            return base.IsFilteredOutItem(item);
+            return false;
         }
 
         /// <summary>

@@ -121,7 +121,7 @@ namespace RenriVel.Storage.Views
         /// <param name="item">The item to test for filtering.</param>
         /// <returns>True if the item is to be filtered out, otherwise false if
         /// it should be included in the collection view.</returns>
-        protected override bool IsFilteredOutItem(TItem item)
+        protected virtual bool IsFilteredOutItem(TItem item)
         {
             return this.filterCallback != null && this.filterCallback(item);
         }

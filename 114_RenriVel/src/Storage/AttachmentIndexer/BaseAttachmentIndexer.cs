@@ -37,7 +37,7 @@ namespace RenriVel.Storage.AttachmentIndexer
         private static bool uninitializing;
 
         protected abstract void StoreIndexingItem(string storeString);
-        protected abstract ScatteredMemoryStream ConvertImageThumbnailStream(Stream input);
+        protected abstract ScatteredMemoryStream ConvertImageThumbnailStream(string fileName, Stream input);
         protected abstract void GetCredentials(IAttachmentsItem item, out string host, out RenriVel.Accounts.ICredentials credentials);
 
         /// <summary>
@@ -736,7 +736,7 @@ namespace RenriVel.Storage.AttachmentIndexer
             // detection.
             if (item.ContentType.Contains("image"))
             {
-                thumbnailStream = ConvertImageThumbnailStream(GetStreamFromAttachmentItem(item));
+                thumbnailStream = ConvertImageThumbnailStream(item.Name, GetStreamFromAttachmentItem(item));
             }
             else if (lastIndexedItem != null)
             {
@@ -754,7 +754,7 @@ namespace RenriVel.Storage.AttachmentIndexer
             string? text = null;
             if (item.ContentType.Contains("image"))
             {
-                thumbnailStream = ConvertImageThumbnailStream(mimePartAttachment.ContentStream);
+                thumbnailStream = ConvertImageThumbnailStream(item.Name, mimePartAttachment.ContentStream);
             }
             else if (lastIndexedItem != null)
             {
