@@ -287,7 +287,7 @@ namespace RenriVel.Protocols.Imap {
             // classifications repository exist. Dispose disposes it if it is IDisposable.
             if (MailClassifier is not NullMailClassifier) {
                 if (base.ItemRepositories.MailClassificationsRepository is IMailClassificationsRepository mailClassifications) {
-                    MailClassifier = Classification.AccountMailClassifier.GetOrCreate(mailClassifications, MailClassifier, this);
+                    MailClassifier = AccountMailClassifier.GetOrCreate(mailClassifications, MailClassifier, this);
                 }
             }
 
