@@ -43,10 +43,10 @@ namespace RenriVel.Protocols.Common
 
         protected abstract void Delete(FolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken);
 
-        private void EnqueueGetFolderList(Folder homeFolder, Action<CompletionEventArgs> completed)
+        private Command EnqueueGetFolderList(Folder homeFolder, Action<CompletionEventArgs> completed, bool runInPlace = false, bool prioritize = false)
         {
             Folder[] folders = null;
-            base.RunRequest(
+            return base.RunRequest(
                 delegate(WorkerStatus status, CancellationToken cancellationToken)
                 {
                     status.UpdateStatus(Resources.Protocols.Common.SynchronizeFolders, "");
@@ -55,6 +55,9 @@ namespace RenriVel.Protocols.Common
                     folders = GetFolderList(homeFolder, cancellationToken);
                     status.Progress = 1;
                 },
+                CancellationToken.None,
+                prioritize ? OperationPriority.Foreground : OperationPriority.Normal,
+                runInPlace,
                 delegate(CompletionEventArgs completionEventArgs)
                 {
                     if (completionEventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
@@ -708,7 +711,26 @@ namespace RenriVel.Protocols.Common
             return RemoveResult.RemovePending;
         }
 
-        void IFolderSynchronizer.Copy(Folder folder, Folder targetFolder)
+        /// <summary>
+        /// Fetches the folder list of a home folder from the server; runs in place on the caller's
+        /// thread when asked and the queue allows it, first among the queued requests when
+        /// prioritized.
+        /// </summary>
+        Command IFolderSynchronizer.RunEnqueueGetFolderList(Folder homeFolder, Action<CompletionEventArgs> completed, bool runInPlace, bool prioritize)
+        {
+            return EnqueueGetFolderList(homeFolder, completed, runInPlace, prioritize);
+        }
+
+        void IFolderSynchronizer.Copy(Folder folder, Folder targetFolder, CancellationToken cancellationToken)
+        {
+        }
+
+        /// <summary>The folder list is fetched per home folder, not per activated folder.</summary>
+        void IFolderSynchronizer.Activate(Folder folder)
+        {
+        }
+
+        void IFolderSynchronizer.Deactivate(Folder folder)
         {
         }
 
