@@ -125,5 +125,20 @@ public sealed partial class DesktopAccountManager : AccountManager
 				_ => null
 			};
 		}
+
+		/// <summary>
+		/// Reads a stored account configuration of the named type, with the reader on its
+		/// StartObject token. An assembly-qualified name is compared by its part before the first
+		/// comma; an unknown type gives null.
+		/// </summary>
+		public object? DeserializeAccountConfiguration(string typeName, ref Utf8JsonReader reader, JsonSerializerOptions options)
+		{
+			int commaIndex = typeName.IndexOf(',');
+			if (commaIndex > 0)
+				typeName = typeName.Substring(0, commaIndex).TrimEnd();
+
+			var typeInfo = GetAccountTypeInfo(typeName, options);
+			return typeInfo == null ? null : JsonSerializer.Deserialize(ref reader, typeInfo);
+		}
 	}
 }

@@ -15,6 +15,32 @@ namespace RenriVel.Accounts
 {
     public static class AccountUtils
     {
+        /// <summary>
+        /// What removing a folder from the local store also removes or skips: the folder itself,
+        /// its items and subfolders, its synchronization state, and who is told.
+        /// </summary>
+        [Flags]
+        public enum RemoveFolderFlags
+        {
+            None = 0,
+            Default = None,
+            IgnoreActions = 1 << 0,
+            IgnoreCopies = 1 << 1,
+            RemoveTopFolder = 1 << 2,
+            RemoveTopItems = 1 << 3,
+            RemoveLocal = 1 << 4,
+            Silent = 1 << 5,
+            NotifyApplication = 1 << 6,
+            PreferOverwriteAddin = 1 << 7,
+            RemoveFromDB = 1 << 8,
+            RemoveFromFolderManager = 1 << 9,
+            DeleteSubfolders = 1 << 10,
+            AllowDeletedRelatedItem = 1 << 11,
+            RemoveFromServerFetchCache = 1 << 12,
+            RemoveFromServerSynchronize = 1 << 13,
+            RemoveSubfolders = 1 << 14,
+            RemoveSynchronizationSettings = 1 << 15,
+        }
 
         /// <summary>
         /// Climbs the binding chain from the account until it reaches one of type T. The chain

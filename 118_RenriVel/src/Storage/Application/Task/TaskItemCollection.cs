@@ -11,7 +11,7 @@ using System.Threading;
 
 namespace RenriVel.Storage.Application.Task
 {
-    public sealed class TaskItemCollection : ScheduleItemCollection<TaskItem>
+    public class TaskItemCollection : ScheduleItemCollection<TaskItem>
     {
         /// <summary>
         /// A folder without a task repository fails at construction instead of on first use.
