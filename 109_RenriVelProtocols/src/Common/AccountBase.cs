@@ -34,7 +34,7 @@ namespace RenriVel.Protocols.Common
 
         public IAccountConfiguration Configuration { get; }
 
-        public IBindingAccount BindingAccount { get; }
+        public IBindingAccount BindingAccount { get; protected set; }
 
         public IInteractionController Controller { get; }
 
@@ -166,7 +166,7 @@ namespace RenriVel.Protocols.Common
             }
         }
 
-        public void GoOnline() => ChangeOnlineState(true, OfflineReason.User);
+        public virtual void GoOnline() => ChangeOnlineState(true, OfflineReason.User);
 
         public void GoOffline(OfflineReason reason) => ChangeOnlineState(false, reason);
 
