@@ -17,6 +17,23 @@ namespace RenriVel
     public static class RepositoryExtensions
     {
         /// <summary>
+        /// Finds the items matching a query definition: its condition, in its order, within its
+        /// limit (the items before the limit's offset are skipped).
+        /// </summary>
+        public static IEnumerable<T> Find<T>(this IRepository<T> repository, QueryDefinition query)
+        {
+            if (query == null)
+                return repository.Find();
+
+            LimitModifier limit = query.Limit;
+            if (limit == null)
+                return repository.Find(query.Condition, query.Order);
+
+            IEnumerable<T> items = repository.Find(query.Condition, query.Order, limit.Offset + limit.Limit);
+            return limit.Offset > 0 ? items.Skip(limit.Offset) : items;
+        }
+
+        /// <summary>
         /// Use IRepository.Modify() to modify the specified item on the specified property.
         /// </summary>
         /// <typeparam name="T">The type of items in this repository.</typeparam>

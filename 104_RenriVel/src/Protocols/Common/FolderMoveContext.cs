@@ -20,7 +20,7 @@ namespace RenriVel.Protocols.Common {
         public void Commit() {
             lock (folder.dataObject)
                 folder.dataObject.OldFolderId = (folder.dataObject.ParentFolderId == targetFolder.dataObject.Oid) ? 0 : targetFolder.dataObject.Oid;
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "syncFolder");
+            folder.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "syncFolder");
 
             // Clearing the field makes a second Commit fail instead of moving the folder twice.
             folder = null;

@@ -37,7 +37,7 @@ namespace RenriVel.Protocols.Common
         {
             // Revert keeps the local folder and clears its pending-delete mark.
             this.folder.dataObject.Flags &= ~FolderFlags.SynchronizedItemWasDeleted;
-            RepositoryFactory.FolderRepository.ModifyItem(this.folder.dataObject, "flags");
+            this.folder.ItemRepositories.FolderRepository.ModifyItem(this.folder.dataObject, "flags");
 
             this.folder = null;
         }
@@ -61,7 +61,7 @@ namespace RenriVel.Protocols.Common
 
         public void Commit()
         {
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, new[] { "uniqueId", "versionId", "syncFlags" });
+            folder.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, new[] { "uniqueId", "versionId", "syncFlags" });
             this.folder = null;
         }
 
@@ -78,7 +78,7 @@ namespace RenriVel.Protocols.Common
 
             FolderSynchronizer.UpdateFolder(folder, serverFolder);
 
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "syncFlags");
+            folder.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "syncFlags");
             this.folder = null;
         }
 

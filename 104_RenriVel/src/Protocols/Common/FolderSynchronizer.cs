@@ -22,7 +22,7 @@ namespace RenriVel.Protocols.Common
 
         protected SynchronizableAccount account;
         private readonly FolderType homeFolderType;
-        private volatile SynchronizationQueue queue;
+        private volatile ISynchronizationQueue queue;
 
         protected FolderSynchronizer(SynchronizableAccount account, FolderType homeFolderType)
             : base(account)
@@ -73,7 +73,7 @@ namespace RenriVel.Protocols.Common
                                 GetBaseFolderQuery(homeFolder),
                                 new NotQuery(new FieldQuery("uniqueId", (string)null)));
 
-                        IList<SortKey> keys = RepositoryFactory.FolderRepository.FindOids(q, CancellationToken.None, new SortField("uniqueId", SortField.SortOrder.Ascending));
+                        IList<SortKey> keys = account.ItemRepositories.FolderRepository.FindOids(q, CancellationToken.None, new SortField("uniqueId", SortField.SortOrder.Ascending));
                         foreach (var key in keys)
                         {
                             // Keys arrive sorted by unique id, so any further row with the same id
@@ -87,8 +87,8 @@ namespace RenriVel.Protocols.Common
 
                         if (duplicateFolders.Count > 0)
                         {
-                            var dups = RepositoryFactory.FolderRepository.Find(new QueryDefinition(new IntegerListQuery("id", duplicateFolders)));
-                            RepositoryFactory.FolderRepository.Remove(dups);
+                            var dups = account.ItemRepositories.FolderRepository.Find(new QueryDefinition(new IntegerListQuery("id", duplicateFolders)));
+                            account.ItemRepositories.FolderRepository.Remove(dups);
                         }
 
                         //find inserted and updated folders
@@ -141,7 +141,7 @@ namespace RenriVel.Protocols.Common
                             List<ulong> removedFolders = new List<ulong>(localFolders.Values.Select(v => v.Oid));
                             if (removedFolders.Count > 0)
                             {
-                                foreach (var folder in RepositoryFactory.FolderRepository.Find(
+                                foreach (var folder in account.ItemRepositories.FolderRepository.Find(
                                     new QueryDefinition(new IntegerListQuery("id", removedFolders))))
                                 {
                                     RemoveFolderFromDb(folder, AccountUtils.RemoveFolderFlags.Default);
@@ -194,7 +194,7 @@ namespace RenriVel.Protocols.Common
                                         newFolder = homeFolder.CreateFolder(folderInfo.Folder);
                                         account.CheckSpecialFolder(newFolder);
                                     }
-                                    catch (MailExceptions.OperationException exc)
+                                    catch (OperationException exc)
                                     {
                                         // Queue identities are attached to the report to show
                                         // whether the synchronizer and the account still share one
@@ -204,8 +204,7 @@ namespace RenriVel.Protocols.Common
                                         exc.Data["accountProtocol"] = account.ProtocolName;
                                         exc.Data["accountQueue"] = account.Queue == null ? "null" : account.Queue.GetHashCode().ToString();
                                         exc.Data["folderName"] = folderInfo.Folder.Name;
-                                        ErrorReporter reporter = new ErrorReporter(exc, false, true);
-                                        reporter.Report();
+                                        Program.ErrorReporterFactory.Create().ReportException(exc, RenriVel.ErrorReporter.ReporterMode.Background);
                                         return;
                                     }
                                 }
@@ -237,7 +236,7 @@ namespace RenriVel.Protocols.Common
                                         newFolder.dataObject.UniqueId = folderInfo.Folder.dataObject.UniqueId;
                                         newFolder.dataObject.VersionId = folderInfo.Folder.dataObject.VersionId;
 
-                                        RepositoryFactory.FolderRepository.ModifyItem(newFolder.dataObject, new[] { "uniqueId", "versionId" });
+                                        account.ItemRepositories.FolderRepository.ModifyItem(newFolder.dataObject, new[] { "uniqueId", "versionId" });
                                     }
                                 }
 
@@ -285,12 +284,12 @@ namespace RenriVel.Protocols.Common
                                             if (folder.dataObject.OldFolderId != 0)
                                             {
                                                 folder.dataObject.OldFolderId = newParentFolder.dataObject.Oid;
-                                                RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "syncFolder");
+                                                account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "syncFolder");
                                             }
                                             else
                                             {
                                                 folder.dataObject.ParentFolderId = newParentFolder.dataObject.Oid;
-                                                RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "parentFolderId");
+                                                account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "parentFolderId");
                                             }
                                             continue;
                                         }
@@ -377,7 +376,7 @@ namespace RenriVel.Protocols.Common
         public virtual void GoOnlinePre()
         {
             // The queue is captured before any request is run; the barrier publishes it so the
-            // checks comparing SynchronizationQueue.Current with it see the current value.
+            // checks of the running queue thread see the current value.
             queue = account.Queue;
             System.Threading.Thread.MemoryBarrier();
 
@@ -398,7 +397,7 @@ namespace RenriVel.Protocols.Common
 
                     // Uploads cover folders never sent to the server (no unique id) and folders
                     // with local changes (sync flag 1).
-                    folders.AddRange(RepositoryFactory.FolderRepository.Find(
+                    folders.AddRange(account.ItemRepositories.FolderRepository.Find(
                         new QueryDefinition(
                             new BooleanQuery(
                                 true,
@@ -428,7 +427,7 @@ namespace RenriVel.Protocols.Common
 
                     foreach (var homeFolder in account.GetHomeSet(homeFolderType))
                     {
-                        folders.AddRange(RepositoryFactory.FolderRepository.Find(
+                        folders.AddRange(account.ItemRepositories.FolderRepository.Find(
                             new QueryDefinition(
                                 new BooleanQuery(
                                     true,
@@ -461,7 +460,7 @@ namespace RenriVel.Protocols.Common
                 {
                     // Deletes are sent from GoOnlinePost, after the uploads and moves queued in
                     // GoOnlinePre.
-                    folders.AddRange(RepositoryFactory.FolderRepository.Find(
+                    folders.AddRange(account.ItemRepositories.FolderRepository.Find(
                         new QueryDefinition(
                             new BooleanQuery(
                                 true,
@@ -493,9 +492,9 @@ namespace RenriVel.Protocols.Common
                     new FieldQuery("uniqueId", (string)null),
                     new FlagsQuery((ulong)FolderFlags.Deleted)));
 
-            var folders = RepositoryFactory.FolderRepository.Find(query);
+            var folders = account.ItemRepositories.FolderRepository.Find(query);
 
-            RepositoryFactory.FolderRepository.Remove(folders);
+            account.ItemRepositories.FolderRepository.Remove(folders);
         }
 
         public void GoOffline()
@@ -516,7 +515,7 @@ namespace RenriVel.Protocols.Common
                                             {
                                                 f.UniqueId = null;
                                                 f.VersionId = null;
-                                                RepositoryFactory.FolderRepository.ModifyItem(
+                                                account.ItemRepositories.FolderRepository.ModifyItem(
                                                     f, new[] { "uniqueId", "versionId" });
                                                 // Inserting at the front reverses the callback order
                                                 // so parents upload before their children, assuming
@@ -533,7 +532,7 @@ namespace RenriVel.Protocols.Common
                 Folder folderToUpload = Folder.GetFolderObjectByOid(subfolder.Oid);
                 // Inside this synchronizer's own queue the upload runs at once; queueing it would
                 // only put it behind the running request.
-                if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+                if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 {
                     using (FolderUploadContext uploadContext = new FolderUploadContext(folderToUpload))
                         Upload(uploadContext, folderToUpload, CancellationToken.None);
@@ -556,7 +555,7 @@ namespace RenriVel.Protocols.Common
             if (localFolder.Name != serverFolder.Name)
             {
                 localFolder.dataObject.Name = serverFolder.Name;
-                RepositoryFactory.FolderRepository.ModifyItem(localFolder.dataObject, new[] { "name" });
+                localFolder.ItemRepositories.FolderRepository.ModifyItem(localFolder.dataObject, new[] { "name" });
             }
 
             foreach (var p in serverFolder.dataObject.Properties)
@@ -574,14 +573,14 @@ namespace RenriVel.Protocols.Common
             }
 
             if (update)
-                RepositoryFactory.FolderRepository.ModifyItem(localFolder.dataObject, "properties");
+                localFolder.ItemRepositories.FolderRepository.ModifyItem(localFolder.dataObject, "properties");
 
             if (!Object.Equals(localFolder.dataObject.VersionId, serverFolder.dataObject.VersionId))
             {
                 localFolder.dataObject.VersionId = serverFolder.dataObject.VersionId;
                 //update(since the version id has changed),yet properties for folder remained the same
                 localFolder.dataObject.Properties["lastModified"] = DateTime.UtcNow.Ticks;
-                RepositoryFactory.FolderRepository.ModifyItem(localFolder.dataObject, new[] { "versionId", "properties" });
+                localFolder.ItemRepositories.FolderRepository.ModifyItem(localFolder.dataObject, new[] { "versionId", "properties" });
             }
             else
             {
@@ -589,7 +588,7 @@ namespace RenriVel.Protocols.Common
                 if (!localFolder.dataObject.Properties.ContainsKey("lastModified"))
                 {
                     localFolder.dataObject.Properties["lastModified"] = DateTime.UtcNow.Ticks;
-                    RepositoryFactory.FolderRepository.ModifyItem(localFolder.dataObject, "properties");
+                    localFolder.ItemRepositories.FolderRepository.ModifyItem(localFolder.dataObject, "properties");
                 }
             }
         }
@@ -656,7 +655,7 @@ namespace RenriVel.Protocols.Common
         Folder IFolderSynchronizer.Create(Folder folder)
         {
             // if we're synchronizing now then use our authority to force things
-            if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+            if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 return folder;
 
             // We don't support folder creation for read only accounts or if the folder type isn't supported.
@@ -675,7 +674,7 @@ namespace RenriVel.Protocols.Common
                 // A folder recreated while still marked deleted would otherwise be picked up by
                 // the delete pass in GoOnlinePost.
                 folder.dataObject.Flags &= ~FolderFlags.Deleted;
-                RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "flags");
+                account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "flags");
             }
 
             // Clearing the unique id makes the upload create the folder on the server instead of
@@ -689,7 +688,7 @@ namespace RenriVel.Protocols.Common
         RemoveResult IFolderSynchronizer.Remove(Folder folder)
         {
             // if we're synchronizing now then use our authority to force things
-            if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+            if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 return RemoveResult.Removed;
 
             if (IsReadOnly)
@@ -697,7 +696,7 @@ namespace RenriVel.Protocols.Common
 
             // mark folder for removal
             folder.dataObject.Flags |= FolderFlags.Deleted;
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "flags");
+            account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "flags");
 
             // force remove the folder locally even if the synchronizer is offline
             RemoveFolderFromDb(folder.dataObject,
@@ -763,7 +762,7 @@ namespace RenriVel.Protocols.Common
                 folder.dataObject.ParentFolderId = targetFolder.dataObject.Oid;
             }
 
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFolder", "parentFolderId" });
+            account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFolder", "parentFolderId" });
             EnqueueMove(folder, targetFolder);
 
             //should inform app that folder is moved, so next tasks should be unnecessary
@@ -773,7 +772,7 @@ namespace RenriVel.Protocols.Common
         bool IFolderSynchronizer.Rename(Folder folder, string newName)
         {
             // if we're synchronizing now then use our authority to force things
-            if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+            if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 return true;
 
             if (IsReadOnly)
@@ -781,7 +780,7 @@ namespace RenriVel.Protocols.Common
 
             folder.dataObject.Properties["displayName"] = newName;
             folder.dataObject.SynchronizationFlags |= 1UL;
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFlags", "properties" });
+            account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFlags", "properties" });
             EnqueueUpload(folder);
 
             // Returns false because the rename is only recorded and queued, not yet done on the
@@ -792,7 +791,7 @@ namespace RenriVel.Protocols.Common
         void IFolderSynchronizer.UpdateProperties(Folder folder)
         {
             // if we're synchronizing now then use our authority to force things
-            if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+            if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 return;
 
             if (IsReadOnly)
@@ -801,7 +800,7 @@ namespace RenriVel.Protocols.Common
             // Sync flag 1 marks the folder for upload, so the change is sent again on the next
             // GoOnlinePre if this request does not finish.
             folder.dataObject.SynchronizationFlags |= 1UL;
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFlags", "properties" });
+            account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFlags", "properties" });
             EnqueueUpload(folder);
         }
 
@@ -812,7 +811,7 @@ namespace RenriVel.Protocols.Common
             var notSupportedException = new NotSupportedException();
             // Reported as an OperationException that carries the standard NotSupportedException
             // message.
-            throw new MailExceptions.OperationException(notSupportedException.Message);
+            throw new OperationException(notSupportedException.Message);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace RenriVel.Storage.Data
         /// <summary>
         /// Member store for the type.
         /// </summary>
-        protected IM.PrivacyItemType type;
+        protected RenriVel.IM.PrivacyItemType type;
         /// <summary>
         /// Member store for the resource identifier.
         /// </summary>
@@ -18,13 +18,13 @@ namespace RenriVel.Storage.Data
         /// <summary>
         /// Member store for the flags.
         /// </summary>
-        protected IM.PrivacyItemFlags flags;
+        protected RenriVel.IM.PrivacyItemFlags flags;
         /// <summary>
         /// Initializes a new instance of the <see cref="PrivacyItemRepositoryItem"/> class.
         /// </summary>
         /// <param name="oid">The oid.</param>
         /// <param name="item">The item.</param>
-        public PrivacyItemRepositoryItem(ulong oid, IM.IPrivacyItem item)
+        public PrivacyItemRepositoryItem(ulong oid, RenriVel.IM.IPrivacyItem item)
             : this(oid, item.Type, item.ResourceIdentifier, item.Flags) { } 
         /// <summary>
         /// Initializes a new instance of the <see cref="PrivacyItemRepositoryItem"/> class.
@@ -33,7 +33,7 @@ namespace RenriVel.Storage.Data
         /// <param name="type">The type.</param>
         /// <param name="resourceIdentifier">The resource identifier.</param>
         /// <param name="flags">The flags.</param>
-        public PrivacyItemRepositoryItem(ulong oid, IM.PrivacyItemType type, string resourceIdentifier, IM.PrivacyItemFlags flags)
+        public PrivacyItemRepositoryItem(ulong oid, RenriVel.IM.PrivacyItemType type, string resourceIdentifier, RenriVel.IM.PrivacyItemFlags flags)
             : base(oid)
         {
             this.type = type;
@@ -43,7 +43,7 @@ namespace RenriVel.Storage.Data
         /// <summary>
         /// Gets or sets the type.
         /// </summary>
-        public virtual IM.PrivacyItemType Type
+        public virtual RenriVel.IM.PrivacyItemType Type
         {
             get { return type; }
             set { this.type = value; }
@@ -59,7 +59,7 @@ namespace RenriVel.Storage.Data
         /// <summary>
         /// Gets or sets the flags.
         /// </summary>
-        public virtual IM.PrivacyItemFlags Flags
+        public virtual RenriVel.IM.PrivacyItemFlags Flags
         {
             get { return flags; }
             set { flags = value; }
