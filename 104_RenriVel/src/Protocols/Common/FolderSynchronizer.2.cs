@@ -7,7 +7,7 @@ using RenriVel.Storage.Query;
 
 namespace RenriVel.Protocols.Common
 {
-    internal class FolderDeleteContext : IDisposable
+    internal class FolderDeleteContext : IFolderDeleteContext
     {
         private readonly FolderSynchronizer folderSynchronizer;
         private Folder folder;

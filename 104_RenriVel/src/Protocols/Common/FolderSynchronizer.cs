@@ -31,9 +31,53 @@ namespace RenriVel.Protocols.Common
             this.homeFolderType = homeFolderType;
         }
 
-        protected abstract Folder[] GetFolderList(Folder homeFolder, CancellationToken cancellationToken);
+        /// <summary>
+        /// The folders under the home folder on the server. A synchronizer overrides this or the
+        /// overload with a progress reporter.
+        /// </summary>
+        protected virtual Folder[] GetFolderList(Folder homeFolder, CancellationToken cancellationToken)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>The folders under the home folder on the server, reporting the progress of the listing.</summary>
+        protected virtual Folder[] GetFolderList(IListFoldersProgress progress, Folder homeFolder, CancellationToken cancellationToken)
+        {
+            return GetFolderList(homeFolder, cancellationToken);
+        }
 
         protected virtual bool SupportsMove { get { return false; } }
+
+        /// <summary>Whether the folder can be moved on the server; by default as <see cref="SupportsMove"/> says.</summary>
+        protected virtual bool SupportsMoveFolder(Folder folder)
+        {
+            return SupportsMove;
+        }
+
+        /// <summary>
+        /// Whether the server keeps the colors of folders; when it does not, new calendar folders get
+        /// a default color.
+        /// </summary>
+        protected virtual bool SupportsFolderColor { get { return false; } }
+
+        /// <summary>Throws when the folder may not be created on the server (read-only account, type not synchronized).</summary>
+        protected virtual void VerifyCreate(Folder folder)
+        {
+            if (IsReadOnly || (folder.Type & ~homeFolderType) != 0)
+                ThrowNotSupportedException();
+        }
+
+        /// <summary>Throws when the folder may not be removed from the server.</summary>
+        protected virtual void VerifyRemove(Folder folder)
+        {
+            if (IsReadOnly)
+                ThrowNotSupportedException();
+        }
+
+        /// <summary>Called when a folder's items stop being synchronized (also when the account goes offline).</summary>
+        protected virtual void FolderDeactivated(Folder folder, bool goingOffline = false)
+        {
+        }
 
         protected virtual void Move(FolderMoveContext moveContext, Folder folder, Folder oldParentFolder, CancellationToken cancellationToken)
         {
@@ -41,7 +85,19 @@ namespace RenriVel.Protocols.Common
 
         protected abstract void Upload(FolderUploadContext uploadContext, Folder folder, CancellationToken cancellationToken);
 
-        protected abstract void Delete(FolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken);
+        /// <summary>
+        /// Deletes the folder on the server. A synchronizer overrides this or the overload taking the
+        /// context interface.
+        /// </summary>
+        protected virtual void Delete(FolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken)
+        {
+            throw new NotSupportedException();
+        }
+
+        protected virtual void Delete(IFolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken)
+        {
+            Delete((FolderDeleteContext)deleteContext, folder, cancellationToken);
+        }
 
         private Command EnqueueGetFolderList(Folder homeFolder, Action<CompletionEventArgs> completed, bool runInPlace = false, bool prioritize = false)
         {
@@ -52,7 +108,7 @@ namespace RenriVel.Protocols.Common
                     status.UpdateStatus(Resources.Protocols.Common.SynchronizeFolders, "");
                     status.Progress = 0;
                     status.ProgressMaximum = 1;
-                    folders = GetFolderList(homeFolder, cancellationToken);
+                    folders = GetFolderList(new ListFoldersProgress(status), homeFolder, cancellationToken);
                     status.Progress = 1;
                 },
                 CancellationToken.None,
@@ -175,7 +231,7 @@ namespace RenriVel.Protocols.Common
                                 // Event folders with no color from the server get a default
                                 // derived from the name, so the same name always gets the same
                                 // color.
-                                if ((folderInfo.Folder.Type & FolderType.Event) != 0 &&
+                                if (!SupportsFolderColor && (folderInfo.Folder.Type & FolderType.Event) != 0 &&
                                     !folderInfo.Folder.dataObject.Properties.ContainsKey("color"))
                                     folderInfo.Folder.Color = ColorPreset.GetPseudoRandomDefault(folderInfo.Folder.Name)
                                         .BaseColor;
@@ -337,7 +393,7 @@ namespace RenriVel.Protocols.Common
                     status.Progress = 0;
 
                     using (var deleteContext = new FolderDeleteContext(this, folder))
-                        Delete(deleteContext, folder, cancellationToken);
+                        Delete((IFolderDeleteContext)deleteContext, folder, cancellationToken);
                 },
                 null, Resources.Protocols.Common.DeleteFolderError, folder.DisplayPath);
         }
@@ -659,14 +715,18 @@ namespace RenriVel.Protocols.Common
                 return folder;
 
             // We don't support folder creation for read only accounts or if the folder type isn't supported.
-            if (IsReadOnly || (folder.Type & ~homeFolderType) != 0)
+            try
+            {
+                VerifyCreate(folder);
+            }
+            catch
             {
                 // The local folder and its items are removed before the exception, so a folder the
                 // server cannot hold is not left behind.
                 RemoveFolderFromDb(folder.dataObject, AccountUtils.RemoveFolderFlags.IgnoreActions |
                                                       AccountUtils.RemoveFolderFlags.RemoveTopFolder |
                                                       AccountUtils.RemoveFolderFlags.RemoveTopItems);
-                ThrowNotSupportedException();
+                throw;
             }
 
             if ((folder.dataObject.Flags & FolderFlags.Deleted) != 0)
@@ -691,8 +751,7 @@ namespace RenriVel.Protocols.Common
             if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 return RemoveResult.Removed;
 
-            if (IsReadOnly)
-                ThrowNotSupportedException();
+            VerifyRemove(folder);
 
             // mark folder for removal
             folder.dataObject.Flags |= FolderFlags.Deleted;
@@ -731,6 +790,7 @@ namespace RenriVel.Protocols.Common
 
         void IFolderSynchronizer.Deactivate(Folder folder)
         {
+            FolderDeactivated(folder);
         }
 
         MoveResult IFolderSynchronizer.Move(Folder folder, Folder targetFolder)
@@ -740,7 +800,7 @@ namespace RenriVel.Protocols.Common
 
             // Moves to another account, or without server move support, go back to the caller as
             // copy plus delete.
-            if (!SupportsMove || (object)targetFolder.AccountFolder.Account != this.account)
+            if (!SupportsMoveFolder(folder) || (object)targetFolder.AccountFolder.Account != this.account)
             {
                 //no move support. Inform app to do CopyTo, Copy, DeleteTop.
                 return MoveResult.DeleteAndCopy;
@@ -769,7 +829,7 @@ namespace RenriVel.Protocols.Common
             return MoveResult.Moved;
         }
 
-        bool IFolderSynchronizer.Rename(Folder folder, string newName)
+        public virtual bool Rename(Folder folder, string newName)
         {
             // if we're synchronizing now then use our authority to force things
             if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
