@@ -55,6 +55,12 @@ namespace RenriVel.Protocols.Common
             controller.CultureChanged += Controller_CultureChanged;
         }
 
+        /// <summary>An account whose repositories live in one data store.</summary>
+        protected SynchronizableAccount(DataStore dataStore, IBindingAccount bindingAccount, IAccountConfiguration configuration, IInteractionController controller)
+            : this(dataStore, null, bindingAccount, configuration, controller)
+        {
+        }
+
         /// <summary>The account type, as the configuration tells it.</summary>
         public override AccountType AccountType => Configuration.AccountType;
 
