@@ -151,6 +151,9 @@ namespace RenriVel.Protocols.Common
 
         #region Synchronization
 
+        /// <summary>Gets whether items of the type can carry attachments on this account (as for the binding accounts, yes).</summary>
+        public virtual bool SupportsAttachments(ItemType itemType) => true;
+
         /// <summary>Gets whether the server's data may not be changed from this account.</summary>
         public virtual bool IsReadOnly => false;
 
