@@ -28,6 +28,14 @@ namespace RenriVel.Protocols.Common
         {
         }
 
+        /// <summary>
+        /// Going online: the queue and the protocol log are already set up by <see cref="AccountBase"/>;
+        /// the accounts start their own connections and synchronizers after calling this.
+        /// </summary>
+        protected override void GoOnlineInt()
+        {
+        }
+
         /// <summary>Gets whether received mail is classified locally, without the server.</summary>
         public virtual bool ClassifyOffline => true;
 
