@@ -1176,6 +1176,17 @@ namespace RenriVel.Protocols.Jabber
 			return Task.FromResult(ChatPage.Empty);	// Not supported
 		}
 
+		// History comes from the server archive (GetArchivedMessages) and MessageReceived; XMPP has no paging around a message.
+		public Task<ChatPage> GetMessages(ContactIM user, ChatMessagesContext context, MessagesDirection direction, int? pageSize, CancellationToken cancellationToken)
+		{
+			return Task.FromResult(ChatPage.Empty);	// Not supported
+		}
+
+		public Task DeleteMessage(string messageId, string channelId)
+		{
+			throw new NotSupportedException();	// Capabilities never offer DeleteMessages
+		}
+
 		public Task AddReaction(ContactIM user, MessageReaction reaction)
 		{
 			return Task.CompletedTask;
