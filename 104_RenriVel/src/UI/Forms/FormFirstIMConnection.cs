@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using RenriVel.Jabber;
+using RenriVel.Protocols.Jabber;
 
 namespace RenriVel.UI.Forms
 {
