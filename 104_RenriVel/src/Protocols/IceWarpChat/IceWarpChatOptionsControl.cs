@@ -16,7 +16,7 @@ namespace RenriVel.Protocols.IceWarpChat {
         private readonly IceWarpChatAccount account;
 
         // Common sync options
-        private readonly DravaNorOptionsControl dravaNorOptions;
+        private readonly RenriVel.Accounts.Mail.EmSyncOptionsControl dravaNorOptions;
 
         // Events =============================================================
         // Interface's "AccountConfigurationSource" event obsolete handler.
@@ -39,7 +39,7 @@ namespace RenriVel.Protocols.IceWarpChat {
 
             // The shared sync options control is placed at child index 0 so that it docks ahead of
             // the designer-created groups.
-            this.dravaNorOptions = new DravaNorOptionsControl(configuration);
+            this.dravaNorOptions = new RenriVel.Accounts.Mail.EmSyncOptionsControl(configuration);
             this.Controls.Add(this.dravaNorOptions);
             this.Controls.SetChildIndex(this.dravaNorOptions, 0);
 

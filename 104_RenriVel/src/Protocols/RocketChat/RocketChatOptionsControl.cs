@@ -28,7 +28,7 @@ namespace RenriVel.Protocols.RocketChat
         /// <summary>
         /// Initialised with an empty handler, so raising the event needs no null check.
         /// </summary>
-        public override event EventHandler AccountChanged = (s, e) => { };
+        public event EventHandler AccountChanged = (s, e) => { };
         #endregion
         #region Constructor
         public RocketChatOptionsControl(RocketChatAccountConfiguration accountConfiguration, RocketChatAccount account)

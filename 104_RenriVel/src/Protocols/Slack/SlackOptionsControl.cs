@@ -22,7 +22,7 @@ namespace RenriVel.Protocols.Slack
         /// <summary>
         /// The accessors discard subscribers, so AccountChanged is never raised by this panel.
         /// </summary>
-        public override event EventHandler AccountChanged { add { } remove { } }
+        public event EventHandler AccountChanged { add { } remove { } }
         public event EventHandler AccountNameChanged;
         public string PreviewAccountName => controlTextBoxAccountName.Text;
         #endregion
