@@ -518,7 +518,7 @@ namespace RenriVel.Protocols.Jabber
 			}
 		}
 
-		public override AccountType AccountType => AccountType.JabberIM;
+		public override AccountType AccountType => AccountType.Chat;
 
 		public IAccountConfigurationWithIM IMConfiguration
 		{

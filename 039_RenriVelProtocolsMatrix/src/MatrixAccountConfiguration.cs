@@ -199,7 +199,7 @@ namespace RenriVel.Protocols.Matrix
 		{
 			get
 			{
-				return AccountType.Matrix;
+				return AccountType.Chat;
 			}
 		}
 

@@ -57,7 +57,7 @@ namespace RenriVel.Protocols.IceWarp.Chat
         public bool AccountCreated { get; set; }
 
         [JsonIgnore]
-        public override AccountType AccountType => AccountType.IceWarpChat;
+        public override AccountType AccountType => AccountType.Chat;
 
         [JsonIgnore]
         public override string ProtocolName => "IceWarpChat";
