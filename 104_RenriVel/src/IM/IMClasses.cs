@@ -15,9 +15,14 @@ namespace RenriVel.IM
     public class FileTransferInfo
     {
         /// <summary>
+        /// Account the file transfer notification came through.
+        /// </summary>
+        private readonly IIMAccount account;
+
+        /// <summary>
         /// Source contact of the file transfer notification. 
         /// </summary>
-        private readonly IContactIM from;
+        private readonly ContactIM from;
 
         /// <summary>
         /// Date and time of the file transfer notification.
@@ -49,7 +54,12 @@ namespace RenriVel.IM
         /// <summary>
         /// Gets source contact of the file transfer notification.
         /// </summary>
-        public IContactIM From
+        public IIMAccount Account
+        {
+            get { return account; }
+        }
+
+        public ContactIM From
         {
             get { return from; }
         }
@@ -98,15 +108,17 @@ namespace RenriVel.IM
         /// <summary>
         /// Initializes new instance of FileTransferInfo.
         /// </summary>
+        /// <param name="account">Account the file transfer notification came through.</param>
         /// <param name="contactIM">Source contact of the file transfer notification.</param>
         /// <param name="date">Date and time of the file transfer notification.</param>
         /// <param name="type">File transfer type.</param>
         /// <param name="filename">Name of the file that will be transfered.</param>
         /// <param name="description">Description of the file transfer.</param>
         /// <param name="data">Special data for the transfer.</param>
-        public FileTransferInfo(IContactIM contactIM, DateTime date, FileTransferType type, string filename,
+        public FileTransferInfo(IIMAccount account, ContactIM contactIM, DateTime date, FileTransferType type, string filename,
                                 string description, object data)
         {
+            this.account = account;
             this.from = contactIM;
             this.date = date;
             this.type = type;
@@ -195,13 +207,6 @@ namespace RenriVel.IM
     /// </summary>
     public class FileTransferRequestEventArgs : EventArgs
     {
-        public FileTransferRequestEventArgs(IContactIM from, FileTransferType type, string filename, 
-                                            string description, object data)
-        {
-            // The notification time is stamped with local time when these args are created.
-            Info = new FileTransferInfo(from, DateTime.Now, type, filename, description, data);
-        }
-
         public FileTransferRequestEventArgs(FileTransferInfo info)
         {
             Info = info;
