@@ -52,4 +52,66 @@ public enum IMFlags
     HasAttachments = 131072,
 
     IsEncrypted = 67108864,
+
+    /// <summary>
+    /// The message text is HTML, not plain text.
+    /// </summary>
+    HtmlText = 2048,
+
+    /// <summary>
+    /// A reply inside a thread; such messages are left out of the main conversation list.
+    /// </summary>
+    ThreadReply = 4096,
+
+    /// <summary>
+    /// The user has read the message.
+    /// </summary>
+    Read = 8192,
+
+    /// <summary>
+    /// A system message telling that a user changed their name or picture.
+    /// </summary>
+    ChangedUserInfo = 16384,
+
+    /// <summary>
+    /// An encrypted message whose text could not be decrypted.
+    /// </summary>
+    DecryptionFailed = 32768,
+
+    /// <summary>
+    /// The message is marked read as soon as the conversation shows it.
+    /// </summary>
+    MarkMessageAsReadOnLoad = 262144,
+
+    /// <summary>
+    /// A message the account keeps when the chat history is wiped.
+    /// </summary>
+    AppKit = 524288,
+
+    /// <summary>
+    /// The user saved the message for later.
+    /// </summary>
+    Saved = 1048576,
+
+    /// <summary>
+    /// An outgoing message the server has not confirmed yet.
+    /// </summary>
+    NotYetSent = 2097152,
+
+    // The names other parts of the program use for the flags above.
+    Received = Incoming,
+    Sent = Outgoing,
+    Own = Outgoing,
+    Out = Outgoing,
+    Starred = IsStarred,
+    Locked = IsLocked,
+    Encrypted = IsEncrypted,
+    MessageDeleted = Deleted,
+    ContainsAttachment = HasAttachment,
+    Attachments = HasAttachments,
+    SeenMention = HasMentionMe,
+    ToMe = HasMentionMe,
+    ServiceMessage = System,
+    ReplyTo = ThreadReply,
+    Seen = Read,
 }

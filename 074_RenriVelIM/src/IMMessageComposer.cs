@@ -11,7 +11,7 @@ namespace RenriVel.IM;
 /// </summary>
 public class IMMessageComposer : IIMMessage
 {
-    public IMMessageComposer(ulong contactId, IContact? contact, IContact channel, IMType iMType, string? userUin, IMFlags flags, DateTime time, string? thread, string? subject, string message, MessageType messageType, string? uniqueId, ThreadInfo? threadInfo, ICollection<IAttachment>? attachments = null, ICollection<ItemReaction>? reactions = null)
+    public IMMessageComposer(ulong contactId, IContact? contact, IContact channel, IMType iMType, string? userUin, IMFlags flags, DateTime time, string? thread, string? subject, string message, MessageType messageType, string? uniqueId = null, ThreadInfo? threadInfo = null, ICollection<IAttachment>? attachments = null, ICollection<ItemReaction>? reactions = null)
     {
         ContactId = contactId;
         Sender = contact;

@@ -17,7 +17,25 @@ public enum MessageType
     SearchResult = 32,
     ThreadBroadcast = 64,
     FileTransfer = 128,
+
+    /// <summary>
+    /// The text is plain text, shown without formatting.
+    /// </summary>
+    PlainText = 256,
+
+    /// <summary>
+    /// A notice of the service (member joined, topic changed...), not a user's message.
+    /// </summary>
+    SystemMessage = 512,
+
+    /// <summary>
+    /// A reply shown inside the thread view of its root.
+    /// </summary>
+    SubThread = 1024,
+
     History = Archive,
     Search = SearchResult,
-    Ordinary = Standard
+    Ordinary = Standard,
+    Text = Standard,
+    Reply = ThreadReply
 }
