@@ -18,5 +18,10 @@ public enum MessagesDirection
     /// <summary>
     /// Load newer messages pagination
     /// </summary>
-    Latter
+    Latter,
+
+    // The names other parts of the program use for the values above.
+    OlderFirst = Older,
+    Newer = Latter,
+    NewestFirst = Latter
 }

@@ -38,5 +38,37 @@ public enum OnlineStatus
     /// Jabber/XMPP
     /// </summary>
     FreeForChat,
-    Snooze
+    Snooze,
+
+    /// <summary>
+    /// Connected, but shown to others as offline.
+    /// </summary>
+    Invisible,
+
+    /// <summary>
+    /// Away because the user has been idle.
+    /// </summary>
+    Idle,
+    Unavailable,
+
+    /// <summary>
+    /// The account is disabled, so its status is not changed automatically.
+    /// </summary>
+    Disabled,
+
+    /// <summary>
+    /// The service does not report presence for this contact.
+    /// </summary>
+    NotSupported,
+    Connecting,
+    OfflineUnknown,
+
+    // The names other parts of the program use for the values above.
+    Available = Online,
+    Free = Online,
+    ExtendedAway = NotAvailable,
+    Notavailable = NotAvailable,
+    DND = DoNotDisturb,
+    Unauthorized = NotAuthorized,
+    Snoozed = Snooze
 }
