@@ -814,7 +814,7 @@ namespace RenriVel.Protocols.Teams
             {
                 new ContactIM(
                         user.DisplayName,
-                        IMType.Generic,
+                        IMType.Teams,
                         user.Id,
                         string.Empty,
                         user.Id,
@@ -1238,7 +1238,7 @@ namespace RenriVel.Protocols.Teams
             {
                 new ContactIM(
                         chat.Name,
-                        IMType.Generic,
+                        IMType.Teams,
                         chat.Id,
                         string.Empty,
                         normalUin,

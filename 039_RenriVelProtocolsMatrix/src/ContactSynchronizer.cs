@@ -722,7 +722,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
         var versionId = ComputeHash(uin + name + avatarUrl);
         var contactName = new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty);
-        var im = new RenriVel.Contact.ContactIM(name, IMType.MatrixId, uin, string.Empty, uin, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.Nothing, null, null, ChatVisibility.Default, ContactChatFlags.None, ChatChannelActionType.None);
+        var im = new RenriVel.Contact.ContactIM(name, IMType.Matrix, uin, string.Empty, uin, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.Nothing, null, null, ChatVisibility.Default, ContactChatFlags.None, ChatChannelActionType.None);
         byte[]? avatar = await GetAvatar(avatarUrl, cancellationToken).ConfigureAwait(false);
 
         var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Person, Gender.Unspecified, default, contactName, name, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
@@ -743,7 +743,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         foreach (var user in users)
         {
             var contactName = new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, user.DisplayName, user.DisplayName, string.Empty, string.Empty);
-            var im = new RenriVel.Contact.ContactIM(user.DisplayName, IMType.MatrixId, user.UserId, string.Empty, user.UserId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.Nothing, null, null, ChatVisibility.Default, ContactChatFlags.None, ChatChannelActionType.None);
+            var im = new RenriVel.Contact.ContactIM(user.DisplayName, IMType.Matrix, user.UserId, string.Empty, user.UserId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.Nothing, null, null, ChatVisibility.Default, ContactChatFlags.None, ChatChannelActionType.None);
             byte[]? avatar = null;
             string avatarHash = ComputeHash(user.AvatarUrl);
             var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Person, Gender.Unspecified, default, contactName, user.DisplayName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
@@ -992,7 +992,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
             default, 
             new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty), 
             name, string.Empty, string.Empty, string.Empty, null, null, null, null, 
-            [new RenriVel.Contact.ContactIM(name, IMType.MatrixId, 
+            [new RenriVel.Contact.ContactIM(name, IMType.Matrix, 
                 room.Id, string.Empty, room.SpecificId ?? room.Id, string.Empty, string.Empty, string.Empty,
                 null, 
                 null, 0, room.ContactType, room.Subscription, null, room.Creator, ChatVisibility.Default, flags, room.Permissions)], 
@@ -1096,7 +1096,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
             contactClass = StandardContactClass.Contact;
         }
 
-        var im = new RenriVel.Contact.ContactIM(roomName, IMType.MatrixId, roomId, string.Empty, roomId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Room, ChatNotificationsType.Everything, null, null, ChatVisibility.Default, flags, ChatChannelActionType.None);
+        var im = new RenriVel.Contact.ContactIM(roomName, IMType.Matrix, roomId, string.Empty, roomId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Room, ChatNotificationsType.Everything, null, null, ChatVisibility.Default, flags, ChatChannelActionType.None);
         var name = new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, roomName, roomName, string.Empty, string.Empty);
         var contact = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Unspecified, Gender.Unspecified, default, name, roomName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], topic, string.Empty, string.Empty, string.Empty, null, null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, createdAt, createdAt, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(contactClass));
         var room = new ContactItem(contact, roomId, versionId);

@@ -350,7 +350,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
 
         // The user id is used both as the IM Uin and as the target, and is also the item's unique
         // id in the call below. Lookups by FindItemByUniqueId depend on that.
-        var im = new ContactIM(name, IMType.IceWarp, user.Id, string.Empty, user.Id, string.Empty, string.Empty, string.Empty,
+        var im = new ContactIM(name, IMType.IceWarpChat, user.Id, string.Empty, user.Id, string.Empty, string.Empty, string.Empty,
             null, null, 0, type, ChatNotificationsType.None, null, null, default, default, default);
 
         var cName = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, displayName, string.Empty, string.Empty);
@@ -551,7 +551,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         var cName = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty);
         var target = conversation.Members.Count == 1 ? conversation.Members[0].PrimaryIM.Uin : conversation.Id;
 
-        var im = new ContactIM(name, IMType.IceWarp, conversation.Id, string.Empty, target, string.Empty, string.Empty, string.Empty,
+        var im = new ContactIM(name, IMType.IceWarpChat, conversation.Id, string.Empty, target, string.Empty, string.Empty, string.Empty,
             conversation.LastMessage?.Timestamp, null, 0, type, ChatNotificationsType.Notifications, null, null, default, default, default);
 
         var timestamp = new Timestamp(conversation.Timestamp).Date;
@@ -606,7 +606,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         var name = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, channelName, channelName, string.Empty, string.Empty);
         var target = participants.Length == 1 ? participants[0].Email : conversation.Id;
 
-        var im = new ContactIM(channelName, IMType.IceWarp, conversation.Id, string.Empty, target, string.Empty, string.Empty, string.Empty,
+        var im = new ContactIM(channelName, IMType.IceWarpChat, conversation.Id, string.Empty, target, string.Empty, string.Empty, string.Empty,
             conversation.LastMessage?.Timestamp, null, 0, type, ChatNotificationsType.Notifications, null, null, default, default, default);
 
         var created = new Timestamp(conversation.Timestamp).Date;
@@ -735,7 +735,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         var created = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).Add(TimeSpan.FromSeconds(channel.Created));
         var now = DateTime.UtcNow;
         var subscription = channel.EnableNotifications ? ChatNotificationsType.Notifications : ChatNotificationsType.None;
-        var im = new ContactIM(name, IMType.IceWarp, channel.Id, string.Empty, channel.Id, string.Empty, string.Empty, string.Empty,
+        var im = new ContactIM(name, IMType.IceWarpChat, channel.Id, string.Empty, channel.Id, string.Empty, string.Empty, string.Empty,
             null, null, channel.UnreadCount, type, subscription, null, channel.Creator, default, default, default);
 
         var cName = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty);
