@@ -33,9 +33,47 @@ public enum MessageType
     /// </summary>
     SubThread = 1024,
 
+    /// <summary>
+    /// Carries the reply count and readers of a thread rather than text.
+    /// </summary>
+    ThreadInfo = 2048,
+
+    /// <summary>
+    /// An action of a user (/me ...), shown as such.
+    /// </summary>
+    IMAction = 4096,
+
+    /// <summary>
+    /// Tells that a message was deleted.
+    /// </summary>
+    Delete = 8192,
+
+    /// <summary>
+    /// A change of the channel (name, topic, members), shown in the main channel view only.
+    /// </summary>
+    ChannelUpdate = 16384,
+
+    /// <summary>
+    /// Fetched as part of a history page rather than received live.
+    /// </summary>
+    HistoryRetrieve = 32768,
+
+    /// <summary>
+    /// A proposed edit of another message.
+    /// </summary>
+    ProposedChange = 65536,
+
+    /// <summary>
+    /// A reaction to another message.
+    /// </summary>
+    Reaction = 131072,
+
     History = Archive,
     Search = SearchResult,
     Ordinary = Standard,
     Text = Standard,
+    Regular = Standard,
+    IncomingMessage = Standard,
+    OutgoingMessage = Standard,
     Reply = ThreadReply
 }
