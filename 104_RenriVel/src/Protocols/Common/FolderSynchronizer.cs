@@ -22,7 +22,7 @@ namespace RenriVel.Protocols.Common
 
         protected SynchronizableAccount account;
         private readonly FolderType homeFolderType;
-        private volatile SynchronizationQueue queue;
+        private volatile ISynchronizationQueue queue;
 
         protected FolderSynchronizer(SynchronizableAccount account, FolderType homeFolderType)
             : base(account)
@@ -31,9 +31,53 @@ namespace RenriVel.Protocols.Common
             this.homeFolderType = homeFolderType;
         }
 
-        protected abstract Folder[] GetFolderList(Folder homeFolder, CancellationToken cancellationToken);
+        /// <summary>
+        /// The folders under the home folder on the server. A synchronizer overrides this or the
+        /// overload with a progress reporter.
+        /// </summary>
+        protected virtual Folder[] GetFolderList(Folder homeFolder, CancellationToken cancellationToken)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>The folders under the home folder on the server, reporting the progress of the listing.</summary>
+        protected virtual Folder[] GetFolderList(IListFoldersProgress progress, Folder homeFolder, CancellationToken cancellationToken)
+        {
+            return GetFolderList(homeFolder, cancellationToken);
+        }
 
         protected virtual bool SupportsMove { get { return false; } }
+
+        /// <summary>Whether the folder can be moved on the server; by default as <see cref="SupportsMove"/> says.</summary>
+        protected virtual bool SupportsMoveFolder(Folder folder)
+        {
+            return SupportsMove;
+        }
+
+        /// <summary>
+        /// Whether the server keeps the colors of folders; when it does not, new calendar folders get
+        /// a default color.
+        /// </summary>
+        protected virtual bool SupportsFolderColor { get { return false; } }
+
+        /// <summary>Throws when the folder may not be created on the server (read-only account, type not synchronized).</summary>
+        protected virtual void VerifyCreate(Folder folder)
+        {
+            if (IsReadOnly || (folder.Type & ~homeFolderType) != 0)
+                ThrowNotSupportedException();
+        }
+
+        /// <summary>Throws when the folder may not be removed from the server.</summary>
+        protected virtual void VerifyRemove(Folder folder)
+        {
+            if (IsReadOnly)
+                ThrowNotSupportedException();
+        }
+
+        /// <summary>Called when a folder's items stop being synchronized (also when the account goes offline).</summary>
+        protected virtual void FolderDeactivated(Folder folder, bool goingOffline = false)
+        {
+        }
 
         protected virtual void Move(FolderMoveContext moveContext, Folder folder, Folder oldParentFolder, CancellationToken cancellationToken)
         {
@@ -41,20 +85,35 @@ namespace RenriVel.Protocols.Common
 
         protected abstract void Upload(FolderUploadContext uploadContext, Folder folder, CancellationToken cancellationToken);
 
-        protected abstract void Delete(FolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken);
+        /// <summary>
+        /// Deletes the folder on the server. A synchronizer overrides this or the overload taking the
+        /// context interface.
+        /// </summary>
+        protected virtual void Delete(FolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken)
+        {
+            throw new NotSupportedException();
+        }
 
-        private void EnqueueGetFolderList(Folder homeFolder, Action<CompletionEventArgs> completed)
+        protected virtual void Delete(IFolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken)
+        {
+            Delete((FolderDeleteContext)deleteContext, folder, cancellationToken);
+        }
+
+        private Command EnqueueGetFolderList(Folder homeFolder, Action<CompletionEventArgs> completed, bool runInPlace = false, bool prioritize = false)
         {
             Folder[] folders = null;
-            base.RunRequest(
+            return base.RunRequest(
                 delegate(WorkerStatus status, CancellationToken cancellationToken)
                 {
                     status.UpdateStatus(Resources.Protocols.Common.SynchronizeFolders, "");
                     status.Progress = 0;
                     status.ProgressMaximum = 1;
-                    folders = GetFolderList(homeFolder, cancellationToken);
+                    folders = GetFolderList(new ListFoldersProgress(status), homeFolder, cancellationToken);
                     status.Progress = 1;
                 },
+                CancellationToken.None,
+                prioritize ? OperationPriority.Foreground : OperationPriority.Normal,
+                runInPlace,
                 delegate(CompletionEventArgs completionEventArgs)
                 {
                     if (completionEventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
@@ -70,7 +129,7 @@ namespace RenriVel.Protocols.Common
                                 GetBaseFolderQuery(homeFolder),
                                 new NotQuery(new FieldQuery("uniqueId", (string)null)));
 
-                        IList<SortKey> keys = RepositoryFactory.FolderRepository.FindOids(q, CancellationToken.None, new SortField("uniqueId", SortField.SortOrder.Ascending));
+                        IList<SortKey> keys = account.ItemRepositories.FolderRepository.FindOids(q, CancellationToken.None, new SortField("uniqueId", SortField.SortOrder.Ascending));
                         foreach (var key in keys)
                         {
                             // Keys arrive sorted by unique id, so any further row with the same id
@@ -84,8 +143,8 @@ namespace RenriVel.Protocols.Common
 
                         if (duplicateFolders.Count > 0)
                         {
-                            var dups = RepositoryFactory.FolderRepository.Find(new QueryDefinition(new IntegerListQuery("id", duplicateFolders)));
-                            RepositoryFactory.FolderRepository.Remove(dups);
+                            var dups = account.ItemRepositories.FolderRepository.Find(new QueryDefinition(new IntegerListQuery("id", duplicateFolders)));
+                            account.ItemRepositories.FolderRepository.Remove(dups);
                         }
 
                         //find inserted and updated folders
@@ -138,7 +197,7 @@ namespace RenriVel.Protocols.Common
                             List<ulong> removedFolders = new List<ulong>(localFolders.Values.Select(v => v.Oid));
                             if (removedFolders.Count > 0)
                             {
-                                foreach (var folder in RepositoryFactory.FolderRepository.Find(
+                                foreach (var folder in account.ItemRepositories.FolderRepository.Find(
                                     new QueryDefinition(new IntegerListQuery("id", removedFolders))))
                                 {
                                     RemoveFolderFromDb(folder, AccountUtils.RemoveFolderFlags.Default);
@@ -172,7 +231,7 @@ namespace RenriVel.Protocols.Common
                                 // Event folders with no color from the server get a default
                                 // derived from the name, so the same name always gets the same
                                 // color.
-                                if ((folderInfo.Folder.Type & FolderType.Event) != 0 &&
+                                if (!SupportsFolderColor && (folderInfo.Folder.Type & FolderType.Event) != 0 &&
                                     !folderInfo.Folder.dataObject.Properties.ContainsKey("color"))
                                     folderInfo.Folder.Color = ColorPreset.GetPseudoRandomDefault(folderInfo.Folder.Name)
                                         .BaseColor;
@@ -191,7 +250,7 @@ namespace RenriVel.Protocols.Common
                                         newFolder = homeFolder.CreateFolder(folderInfo.Folder);
                                         account.CheckSpecialFolder(newFolder);
                                     }
-                                    catch (MailExceptions.OperationException exc)
+                                    catch (OperationException exc)
                                     {
                                         // Queue identities are attached to the report to show
                                         // whether the synchronizer and the account still share one
@@ -201,8 +260,7 @@ namespace RenriVel.Protocols.Common
                                         exc.Data["accountProtocol"] = account.ProtocolName;
                                         exc.Data["accountQueue"] = account.Queue == null ? "null" : account.Queue.GetHashCode().ToString();
                                         exc.Data["folderName"] = folderInfo.Folder.Name;
-                                        ErrorReporter reporter = new ErrorReporter(exc, false, true);
-                                        reporter.Report();
+                                        Program.ErrorReporterFactory.Create().ReportException(exc, RenriVel.ErrorReporter.ReporterMode.Background);
                                         return;
                                     }
                                 }
@@ -234,7 +292,7 @@ namespace RenriVel.Protocols.Common
                                         newFolder.dataObject.UniqueId = folderInfo.Folder.dataObject.UniqueId;
                                         newFolder.dataObject.VersionId = folderInfo.Folder.dataObject.VersionId;
 
-                                        RepositoryFactory.FolderRepository.ModifyItem(newFolder.dataObject, new[] { "uniqueId", "versionId" });
+                                        account.ItemRepositories.FolderRepository.ModifyItem(newFolder.dataObject, new[] { "uniqueId", "versionId" });
                                     }
                                 }
 
@@ -282,12 +340,12 @@ namespace RenriVel.Protocols.Common
                                             if (folder.dataObject.OldFolderId != 0)
                                             {
                                                 folder.dataObject.OldFolderId = newParentFolder.dataObject.Oid;
-                                                RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "syncFolder");
+                                                account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "syncFolder");
                                             }
                                             else
                                             {
                                                 folder.dataObject.ParentFolderId = newParentFolder.dataObject.Oid;
-                                                RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "parentFolderId");
+                                                account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "parentFolderId");
                                             }
                                             continue;
                                         }
@@ -335,7 +393,7 @@ namespace RenriVel.Protocols.Common
                     status.Progress = 0;
 
                     using (var deleteContext = new FolderDeleteContext(this, folder))
-                        Delete(deleteContext, folder, cancellationToken);
+                        Delete((IFolderDeleteContext)deleteContext, folder, cancellationToken);
                 },
                 null, Resources.Protocols.Common.DeleteFolderError, folder.DisplayPath);
         }
@@ -374,7 +432,7 @@ namespace RenriVel.Protocols.Common
         public virtual void GoOnlinePre()
         {
             // The queue is captured before any request is run; the barrier publishes it so the
-            // checks comparing SynchronizationQueue.Current with it see the current value.
+            // checks of the running queue thread see the current value.
             queue = account.Queue;
             System.Threading.Thread.MemoryBarrier();
 
@@ -395,7 +453,7 @@ namespace RenriVel.Protocols.Common
 
                     // Uploads cover folders never sent to the server (no unique id) and folders
                     // with local changes (sync flag 1).
-                    folders.AddRange(RepositoryFactory.FolderRepository.Find(
+                    folders.AddRange(account.ItemRepositories.FolderRepository.Find(
                         new QueryDefinition(
                             new BooleanQuery(
                                 true,
@@ -425,7 +483,7 @@ namespace RenriVel.Protocols.Common
 
                     foreach (var homeFolder in account.GetHomeSet(homeFolderType))
                     {
-                        folders.AddRange(RepositoryFactory.FolderRepository.Find(
+                        folders.AddRange(account.ItemRepositories.FolderRepository.Find(
                             new QueryDefinition(
                                 new BooleanQuery(
                                     true,
@@ -458,7 +516,7 @@ namespace RenriVel.Protocols.Common
                 {
                     // Deletes are sent from GoOnlinePost, after the uploads and moves queued in
                     // GoOnlinePre.
-                    folders.AddRange(RepositoryFactory.FolderRepository.Find(
+                    folders.AddRange(account.ItemRepositories.FolderRepository.Find(
                         new QueryDefinition(
                             new BooleanQuery(
                                 true,
@@ -490,9 +548,9 @@ namespace RenriVel.Protocols.Common
                     new FieldQuery("uniqueId", (string)null),
                     new FlagsQuery((ulong)FolderFlags.Deleted)));
 
-            var folders = RepositoryFactory.FolderRepository.Find(query);
+            var folders = account.ItemRepositories.FolderRepository.Find(query);
 
-            RepositoryFactory.FolderRepository.Remove(folders);
+            account.ItemRepositories.FolderRepository.Remove(folders);
         }
 
         public void GoOffline()
@@ -513,7 +571,7 @@ namespace RenriVel.Protocols.Common
                                             {
                                                 f.UniqueId = null;
                                                 f.VersionId = null;
-                                                RepositoryFactory.FolderRepository.ModifyItem(
+                                                account.ItemRepositories.FolderRepository.ModifyItem(
                                                     f, new[] { "uniqueId", "versionId" });
                                                 // Inserting at the front reverses the callback order
                                                 // so parents upload before their children, assuming
@@ -530,7 +588,7 @@ namespace RenriVel.Protocols.Common
                 Folder folderToUpload = Folder.GetFolderObjectByOid(subfolder.Oid);
                 // Inside this synchronizer's own queue the upload runs at once; queueing it would
                 // only put it behind the running request.
-                if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+                if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 {
                     using (FolderUploadContext uploadContext = new FolderUploadContext(folderToUpload))
                         Upload(uploadContext, folderToUpload, CancellationToken.None);
@@ -553,7 +611,7 @@ namespace RenriVel.Protocols.Common
             if (localFolder.Name != serverFolder.Name)
             {
                 localFolder.dataObject.Name = serverFolder.Name;
-                RepositoryFactory.FolderRepository.ModifyItem(localFolder.dataObject, new[] { "name" });
+                localFolder.ItemRepositories.FolderRepository.ModifyItem(localFolder.dataObject, new[] { "name" });
             }
 
             foreach (var p in serverFolder.dataObject.Properties)
@@ -571,14 +629,14 @@ namespace RenriVel.Protocols.Common
             }
 
             if (update)
-                RepositoryFactory.FolderRepository.ModifyItem(localFolder.dataObject, "properties");
+                localFolder.ItemRepositories.FolderRepository.ModifyItem(localFolder.dataObject, "properties");
 
             if (!Object.Equals(localFolder.dataObject.VersionId, serverFolder.dataObject.VersionId))
             {
                 localFolder.dataObject.VersionId = serverFolder.dataObject.VersionId;
                 //update(since the version id has changed),yet properties for folder remained the same
                 localFolder.dataObject.Properties["lastModified"] = DateTime.UtcNow.Ticks;
-                RepositoryFactory.FolderRepository.ModifyItem(localFolder.dataObject, new[] { "versionId", "properties" });
+                localFolder.ItemRepositories.FolderRepository.ModifyItem(localFolder.dataObject, new[] { "versionId", "properties" });
             }
             else
             {
@@ -586,7 +644,7 @@ namespace RenriVel.Protocols.Common
                 if (!localFolder.dataObject.Properties.ContainsKey("lastModified"))
                 {
                     localFolder.dataObject.Properties["lastModified"] = DateTime.UtcNow.Ticks;
-                    RepositoryFactory.FolderRepository.ModifyItem(localFolder.dataObject, "properties");
+                    localFolder.ItemRepositories.FolderRepository.ModifyItem(localFolder.dataObject, "properties");
                 }
             }
         }
@@ -653,18 +711,22 @@ namespace RenriVel.Protocols.Common
         Folder IFolderSynchronizer.Create(Folder folder)
         {
             // if we're synchronizing now then use our authority to force things
-            if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+            if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 return folder;
 
             // We don't support folder creation for read only accounts or if the folder type isn't supported.
-            if (IsReadOnly || (folder.Type & ~homeFolderType) != 0)
+            try
+            {
+                VerifyCreate(folder);
+            }
+            catch
             {
                 // The local folder and its items are removed before the exception, so a folder the
                 // server cannot hold is not left behind.
                 RemoveFolderFromDb(folder.dataObject, AccountUtils.RemoveFolderFlags.IgnoreActions |
                                                       AccountUtils.RemoveFolderFlags.RemoveTopFolder |
                                                       AccountUtils.RemoveFolderFlags.RemoveTopItems);
-                ThrowNotSupportedException();
+                throw;
             }
 
             if ((folder.dataObject.Flags & FolderFlags.Deleted) != 0)
@@ -672,7 +734,7 @@ namespace RenriVel.Protocols.Common
                 // A folder recreated while still marked deleted would otherwise be picked up by
                 // the delete pass in GoOnlinePost.
                 folder.dataObject.Flags &= ~FolderFlags.Deleted;
-                RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "flags");
+                account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "flags");
             }
 
             // Clearing the unique id makes the upload create the folder on the server instead of
@@ -686,15 +748,14 @@ namespace RenriVel.Protocols.Common
         RemoveResult IFolderSynchronizer.Remove(Folder folder)
         {
             // if we're synchronizing now then use our authority to force things
-            if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+            if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 return RemoveResult.Removed;
 
-            if (IsReadOnly)
-                ThrowNotSupportedException();
+            VerifyRemove(folder);
 
             // mark folder for removal
             folder.dataObject.Flags |= FolderFlags.Deleted;
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, "flags");
+            account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "flags");
 
             // force remove the folder locally even if the synchronizer is offline
             RemoveFolderFromDb(folder.dataObject,
@@ -708,8 +769,28 @@ namespace RenriVel.Protocols.Common
             return RemoveResult.RemovePending;
         }
 
-        void IFolderSynchronizer.Copy(Folder folder, Folder targetFolder)
+        /// <summary>
+        /// Fetches the folder list of a home folder from the server; runs in place on the caller's
+        /// thread when asked and the queue allows it, first among the queued requests when
+        /// prioritized.
+        /// </summary>
+        Command IFolderSynchronizer.RunEnqueueGetFolderList(Folder homeFolder, Action<CompletionEventArgs> completed, bool runInPlace, bool prioritize)
         {
+            return EnqueueGetFolderList(homeFolder, completed, runInPlace, prioritize);
+        }
+
+        void IFolderSynchronizer.Copy(Folder folder, Folder targetFolder, CancellationToken cancellationToken)
+        {
+        }
+
+        /// <summary>The folder list is fetched per home folder, not per activated folder.</summary>
+        void IFolderSynchronizer.Activate(Folder folder)
+        {
+        }
+
+        void IFolderSynchronizer.Deactivate(Folder folder)
+        {
+            FolderDeactivated(folder);
         }
 
         MoveResult IFolderSynchronizer.Move(Folder folder, Folder targetFolder)
@@ -719,7 +800,7 @@ namespace RenriVel.Protocols.Common
 
             // Moves to another account, or without server move support, go back to the caller as
             // copy plus delete.
-            if (!SupportsMove || (object)targetFolder.AccountFolder.Account != this.account)
+            if (!SupportsMoveFolder(folder) || (object)targetFolder.AccountFolder.Account != this.account)
             {
                 //no move support. Inform app to do CopyTo, Copy, DeleteTop.
                 return MoveResult.DeleteAndCopy;
@@ -741,17 +822,17 @@ namespace RenriVel.Protocols.Common
                 folder.dataObject.ParentFolderId = targetFolder.dataObject.Oid;
             }
 
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFolder", "parentFolderId" });
+            account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFolder", "parentFolderId" });
             EnqueueMove(folder, targetFolder);
 
             //should inform app that folder is moved, so next tasks should be unnecessary
             return MoveResult.Moved;
         }
 
-        bool IFolderSynchronizer.Rename(Folder folder, string newName)
+        public virtual bool Rename(Folder folder, string newName)
         {
             // if we're synchronizing now then use our authority to force things
-            if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+            if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 return true;
 
             if (IsReadOnly)
@@ -759,7 +840,7 @@ namespace RenriVel.Protocols.Common
 
             folder.dataObject.Properties["displayName"] = newName;
             folder.dataObject.SynchronizationFlags |= 1UL;
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFlags", "properties" });
+            account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFlags", "properties" });
             EnqueueUpload(folder);
 
             // Returns false because the rename is only recorded and queued, not yet done on the
@@ -770,7 +851,7 @@ namespace RenriVel.Protocols.Common
         void IFolderSynchronizer.UpdateProperties(Folder folder)
         {
             // if we're synchronizing now then use our authority to force things
-            if (SynchronizationQueue.Current != null && SynchronizationQueue.Current == queue)
+            if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 return;
 
             if (IsReadOnly)
@@ -779,7 +860,7 @@ namespace RenriVel.Protocols.Common
             // Sync flag 1 marks the folder for upload, so the change is sent again on the next
             // GoOnlinePre if this request does not finish.
             folder.dataObject.SynchronizationFlags |= 1UL;
-            RepositoryFactory.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFlags", "properties" });
+            account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, new[] { "syncFlags", "properties" });
             EnqueueUpload(folder);
         }
 
@@ -790,7 +871,7 @@ namespace RenriVel.Protocols.Common
             var notSupportedException = new NotSupportedException();
             // Reported as an OperationException that carries the standard NotSupportedException
             // message.
-            throw new MailExceptions.OperationException(notSupportedException.Message);
+            throw new OperationException(notSupportedException.Message);
         }
     }
 }
