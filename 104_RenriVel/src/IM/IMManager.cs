@@ -253,8 +253,9 @@ namespace RenriVel.IM
 		}
 
 		/// <summary>
-		/// Opens the chat window when it is not open and selects the conversation with the contact,
-		/// adding a tab for it when there is none. A silent start leaves the window where it is.
+		/// Selects the conversation with the contact in the chat window, creating the window and a
+		/// tab for the conversation when there is none. A silent start does not bring the window to
+		/// the front.
 		/// </summary>
 		public void StartChat(IWin32Window owner, IIMAccount account, IContact contact, List<IIMMessage> messages, bool silent)
 		{
@@ -271,17 +272,10 @@ namespace RenriVel.IM
 				window.Activated += ChatWindow_Activated;
 				window.FormClosed += ChatWindow_FormClosed;
 				ChatWindow = window;
-				window.Show();
 			}
 
+			// The window shows and activates itself unless the start is silent.
 			window.StartNewChat(account, contact, !silent, messages);
-
-			if (!silent)
-			{
-				if (window.WindowState == FormWindowState.Minimized)
-					window.WindowState = FormWindowState.Normal;
-				window.Activate();
-			}
 		}
 
 		private void ChatWindow_Activated(object sender, EventArgs e)
