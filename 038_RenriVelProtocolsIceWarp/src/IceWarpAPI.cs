@@ -159,7 +159,7 @@ namespace RenriVel.Protocols.IceWarp
         /// Serializes the command and posts it as UTF-8 with a text/plain content type. The caller
         /// owns and disposes the returned response.
         /// </summary>
-        private HttpResponseMessage? GetResponse(IceWarpAPICommand command, CancellationToken cancellationToken, ICredentials? credentials = null)
+        private HttpResponseMessage? GetResponse(IceWarpAPICommand command, CancellationToken cancellationToken, System.Net.ICredentials? credentials = null)
         {
             var xml = SerializeCommand(command);
             var encoded = Encoding.UTF8.GetBytes(xml);
@@ -267,7 +267,7 @@ namespace RenriVel.Protocols.IceWarp
             }
         }
 
-        private void CreateHttpClient(ICredentials? credentials = null)
+        private void CreateHttpClient(System.Net.ICredentials? credentials = null)
         {
             // Responses are read with ReadAsStreamAsync and parsed directly, so decompression has
             // to happen in the client's handler for the gzip and deflate encodings requested
