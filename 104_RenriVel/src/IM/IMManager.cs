@@ -8,6 +8,7 @@ using RenriVel.Accounts;
 using RenriVel.Collections;
 using RenriVel.Commands;
 using RenriVel.Contact;
+using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.IM;
 using RenriVel.UI.Forms;
 
@@ -209,16 +210,15 @@ namespace RenriVel.IM
 		#region Presence
 
 		/// <summary>
-		/// Presence of a chat contact as the first chat account that knows it reports it; Unknown
-		/// when none does.
+		/// Presence of a chat contact as reported by the chat account whose contacts hold it;
+		/// Unknown when no chat account has it.
 		/// </summary>
 		public ExtendedOnlineStatus GetItemStatus(ContactIM im)
 		{
 			foreach (var account in ChatAccounts)
 			{
-				var status = account.GetUinOnlineStatus(im);
-				if (status != null && status.Status != OnlineStatus.Unknown)
-					return status;
+				if (account.GetHomeSet(FolderType.Contact).Any(folder => folder.ContactItems.FindItemsByUin(im.Uin).Any()))
+					return account.GetUinOnlineStatus(im) ?? new ExtendedOnlineStatus(OnlineStatus.Unknown, string.Empty);
 			}
 
 			return new ExtendedOnlineStatus(OnlineStatus.Unknown, string.Empty);
