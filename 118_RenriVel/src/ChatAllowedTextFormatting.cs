@@ -21,4 +21,12 @@ public enum ChatAllowedTextFormatting
     OrderedList = 2048,
     UnorderedList = 4096,
     Link = 8192,
+    Colors = 16384,
+    Images = 32768,
+    Markdown = 65536,
+    UploadedFiles = 131072,
+
+    // The names other parts of the program use for plain text (no formatting allowed).
+    Plain = None,
+    PlainText = None,
 }

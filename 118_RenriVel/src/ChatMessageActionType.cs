@@ -11,5 +11,19 @@ public enum ChatMessageActionType
     Reactions = 2,
     SaveMessage = 4,
     EditMessage = 8,
-    DeleteMessage = 16
+    DeleteMessage = 16,
+    Report = 32,
+    Copy = 64,
+    Reply = 128,
+    Select = 256,
+    ShowInContext = 512,
+
+    // The names other parts of the program use for the values above.
+    CanRemindMeLater = RemindMe,
+    CanAddReaction = Reactions,
+    CanMarkMessageAsFlagged = SaveMessage,
+    Edit = EditMessage,
+    ChangeMessage = EditMessage,
+    Delete = DeleteMessage,
+    CanDelete = DeleteMessage
 }

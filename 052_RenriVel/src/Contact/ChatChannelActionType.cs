@@ -27,6 +27,26 @@ namespace RenriVel.Contact
 		UnarchiveChannel = 0x8000,
 		CanChangeAnnouncement = 0x10000,
 		IsReadOnly = 0x20000,
-		Encrypted = 0x40000
+		Encrypted = 0x40000,
+		DeleteOtherMessage = 0x80000,
+		LinkExisting = 0x100000,
+		EditNickname = 0x200000,
+		CustomSounds = 0x400000,
+		JoinPrivate = 0x800000,
+		Mute = 0x1000000,
+		Discover = 0x2000000,
+		ViewProfile = 0x4000000,
+
+		// The names other parts of the program use for the values above.
+		AddMember = InviteChannelMember,
+		Invite = InviteChannelMember,
+		KickMember = KickChannelMember,
+		RenameGroup = CanChangeChannelName,
+		ChangeTopic = CanChangeTopic,
+		EditDescription = CanChangeDescription,
+		Join = JoinChannel,
+		Leave = LeaveChannel,
+		DeleteOwnMessage = DeleteMessage,
+		SendReaction = Reactions
 	}
 }
