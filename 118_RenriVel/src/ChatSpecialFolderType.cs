@@ -18,6 +18,11 @@ public enum ChatSpecialFolderType
     StarredMessages = 1 << 11,
     Mentions = 1 << 12,
     Invited = 1 << 13,
+    Inbox = 1 << 14,
+    Favourites = 1 << 15,
+    Archive = 1 << 16,
+    RecentChats = 1 << 17,
+    Directory = 1 << 18,
     /// <summary>
     /// FolderCategories leaves out Threads, MentionsReactions, Drafts, TeamChannel,
     /// StarredMessages, Mentions and Invited.
