@@ -7,6 +7,21 @@ namespace RenriVel.Contact
 	{
 		None = 0,
 		Mentions = 1,
-		All = 2
+		All = 2,
+
+		/// <summary>
+		/// Follows the account's default.
+		/// </summary>
+		Default = 3,
+
+		/// <summary>
+		/// A new message opens a chat window.
+		/// </summary>
+		ShowNewChatWindows = 4,
+
+		// The names the protocols use for the values above.
+		Nothing = None,
+		Mentioned = Mentions,
+		Everything = All
 	}
 }

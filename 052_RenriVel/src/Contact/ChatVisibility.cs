@@ -8,6 +8,10 @@ namespace RenriVel.Contact
 		Unknown = 0,
 		Show = 1,
 		ShowIfUnread = 2,
-		Hide = 3
+		Hide = 3,
+
+		// The names the protocols use for the values above.
+		Default = Unknown,
+		Roster = Show
 	}
 }

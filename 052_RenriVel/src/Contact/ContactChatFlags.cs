@@ -17,6 +17,38 @@ namespace RenriVel.Contact
 		IsReadOnly = 0x20,
 		TeamChannel = 0x40,
 		IsDisabled = 0x80,
-		IsInvited = 0x100
+		IsInvited = 0x100,
+
+		/// <summary>
+		/// A room inside a space.
+		/// </summary>
+		Child = 0x200,
+
+		/// <summary>
+		/// The user left the conversation.
+		/// </summary>
+		Left = 0x400,
+
+		/// <summary>
+		/// The user was never a member of the conversation.
+		/// </summary>
+		NeverJoined = 0x800,
+
+		/// <summary>
+		/// Anyone can find and join the conversation.
+		/// </summary>
+		IsPublic = 0x1000,
+
+		/// <summary>
+		/// The user blocked the conversation.
+		/// </summary>
+		Blocked = 0x2000,
+
+		// The names the protocols use for the values above.
+		Encrypted = IsEncrypted,
+		Disabled = IsDisabled,
+		Invited = IsInvited,
+		Archived = IsArchived,
+		Archive = IsArchived
 	}
 }

@@ -14,6 +14,25 @@ namespace RenriVel.Contact
 		IM = 8,
 		Bot = 0x10,
 		Team = 0x20,
-		TeamChannel = 0x40
+		TeamChannel = 0x40,
+
+		/// <summary>
+		/// A direct conversation with one person.
+		/// </summary>
+		Chat = 0x80,
+
+		/// <summary>
+		/// A space grouping channels (Matrix).
+		/// </summary>
+		Space = 0x100,
+
+		// The names the protocols use for the values above.
+		Person = Chat,
+		Group = Multichat,
+		GroupChat = Multichat,
+		Channel = Room,
+		Private = Contact,
+		Buddy = Contact,
+		Matrix = Contact
 	}
 }
