@@ -518,7 +518,7 @@ namespace RenriVel.Protocols.Jabber
 			}
 		}
 
-		public override AccountType AccountType => AccountType.JabberIM;
+		public override AccountType AccountType => AccountType.Chat;
 
 		public IAccountConfigurationWithIM IMConfiguration
 		{
@@ -1174,6 +1174,17 @@ namespace RenriVel.Protocols.Jabber
 		public Task<ChatPage> GetThreadReplies(string channelId, string thread, string cursor, CancellationToken cancellationToken)
 		{
 			return Task.FromResult(ChatPage.Empty);	// Not supported
+		}
+
+		// History comes from the server archive (GetArchivedMessages) and MessageReceived; XMPP has no paging around a message.
+		public Task<ChatPage> GetMessages(ContactIM user, ChatMessagesContext context, MessagesDirection direction, int? pageSize, CancellationToken cancellationToken)
+		{
+			return Task.FromResult(ChatPage.Empty);	// Not supported
+		}
+
+		public Task DeleteMessage(string messageId, string channelId)
+		{
+			throw new NotSupportedException();	// Capabilities never offer DeleteMessages
 		}
 
 		public Task AddReaction(ContactIM user, MessageReaction reaction)
