@@ -244,6 +244,32 @@ public class CefWebBrowserEx : CefWebBrowser
     }
 
     /// <summary>
+    /// Reads the body's inner HTML, as <see cref="SanitizeProducedHtml"/> leaves it.
+    /// </summary>
+    public void GetInnerHtml(HtmlCallback callback)
+    {
+        EvaluateJavaScript("document.body ? document.body.innerHTML : '';", message =>
+            callback(SanitizeProducedHtml(message.Arguments?.GetString(0) ?? string.Empty) ?? string.Empty));
+    }
+
+    /// <summary>
+    /// Reads the whole document's HTML, as <see cref="SanitizeProducedHtml"/> leaves it.
+    /// </summary>
+    public void GetCleanedDocumentHtml(HtmlCallback callback)
+    {
+        EvaluateJavaScript("document.documentElement ? document.documentElement.outerHTML : '';", message =>
+            callback(SanitizeProducedHtml(message.Arguments?.GetString(0) ?? string.Empty) ?? string.Empty));
+    }
+
+    /// <summary>
+    /// Cleans HTML read from the page before callers get it; by default it is returned unchanged.
+    /// </summary>
+    protected virtual string? SanitizeProducedHtml(string html)
+    {
+        return html;
+    }
+
+    /// <summary>
     /// Replaces the content of the document body.
     /// </summary>
     public void SetInnerHtml(string html)

@@ -16,7 +16,7 @@ public class ControlFontColorSelect : UserControl
 
     private IContainer components;
 
-    private ControlColorGridPicker colorPicker;
+    private ControlColorPicker colorPicker;
 
     private TableLayoutPanelEx tableLayoutPanel1;
 
@@ -112,9 +112,9 @@ public class ControlFontColorSelect : UserControl
     {
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RenriVel.Common.UI.Controls.ControlFontSelect.ControlFontColorSelect));
         this.tableLayoutPanel1 = new RenriVel.Common.UI.TableLayoutPanelEx();
-        this.colorPicker = new RenriVel.Common.UI.Controls.ControlFontSelect.ControlColorGridPicker();
-        this.controlColorSelect_CustomBackColor = new RenriVel.Common.UI.Controls.ControlFontSelect.ControlColorSelect();
-        this.controlColorSelect_NoColor = new RenriVel.Common.UI.Controls.ControlFontSelect.ControlColorSelect();
+        this.colorPicker = new RenriVel.UI.Controls.ControlColorPicker();
+        this.controlColorSelect_CustomBackColor = new RenriVel.UI.Controls.ControlColorSelect();
+        this.controlColorSelect_NoColor = new RenriVel.UI.Controls.ControlColorSelect();
         this.tableLayoutPanel1.SuspendLayout();
         this.SuspendLayout();
         resources.ApplyResources(this.tableLayoutPanel1, "tableLayoutPanel1");
@@ -124,7 +124,6 @@ public class ControlFontColorSelect : UserControl
         this.tableLayoutPanel1.Name = "tableLayoutPanel1";
         resources.ApplyResources(this.colorPicker, "colorPicker");
         this.colorPicker.Name = "colorPicker";
-        this.colorPicker.RowCount = 6;
         this.colorPicker.SelectedColor = System.Drawing.Color.Empty;
         this.colorPicker.SelectedColorChanged += new System.EventHandler(colorPicker_SelectedColorChanged);
         resources.ApplyResources(this.controlColorSelect_CustomBackColor, "controlColorSelect_CustomBackColor");
