@@ -238,7 +238,7 @@ public class ControlNumericUpDown : ControlTextBox.ControlTextBox, ISupportIniti
                 {
                     this.PerformTextOperation(() =>
                     {
-                        this.deleteSelectedWithUndo();
+                        this.deleteSelectedwithUndo();
                         this.insertText(val.ToString());
                     });
                     return true;

@@ -83,7 +83,7 @@ public class ComboBoxPercentage : ComboBoxWithDataGrid
 			editTextBox.SelectAll();
 	}
 
-	protected override void OnEditedTextChanged(object sender, ControlTextBox.TextChangedEventArgs e)
+	protected override void OnEditedTextChanged(object sender, TextChangedEventArgs e)
 	{
 		base.OnEditedTextChanged(sender, e);
 

@@ -492,8 +492,8 @@ namespace RenriVel.UI.Controls
 			set { controlDataGrid.RowHeight = value; }
 		}
 
-		[Browsable(true), DefaultValue(RenriVel.Common.UI.Controls.ControlDataGrid.GridStyleFormat.Default)]
-		public RenriVel.Common.UI.Controls.ControlDataGrid.GridStyleFormat GridStyle
+		[Browsable(true), DefaultValue(RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Default)]
+		public RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat GridStyle
 		{
 			get { return controlDataGrid.GridStyle; }
 			set { controlDataGrid.GridStyle = value; }
@@ -3133,7 +3133,7 @@ namespace RenriVel.UI.Controls
 
 		#region Export
 
-		public void ExportWithGUI(RenriVel.Common.UI.Controls.ControlDataGrid.ExportFormat format, bool exportHeaders)
+		public void ExportWithGUI(RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ExportFormat format, bool exportHeaders)
 		{
 			using (SaveFileDialog saveFileDialog = new SaveFileDialog())
 			{

@@ -1182,23 +1182,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 handled = true;
 
                 showCursorAtLineEnd = false;
-                try
-                {
-                    // A derived paste handler goes first. Plain clipboard text is pasted only when
-                    // that handler reports it pasted nothing.
-                    if (!PasteFromClipboard())
-                    {
-                        // Clipboard calls throw ExternalException when another process holds the
-                        // clipboard. The paste is then skipped silently.
-                        if (Clipboard.ContainsText())
-                        {
-                            deleteSelectedwithUndo();
-                            insertText(Clipboard.GetText());
-                        }
-                    }
-                }
-                catch (ExternalException)
-                { }
+                Paste();
             }
             else if (!readOnly && ((keyArgs.KeyCode == Keys.X && keyArgs.Modifiers == Keys.Control) || (keyArgs.KeyCode == Keys.Delete && keyArgs.Shift)))
             {
@@ -1403,18 +1387,12 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     break;
                 
                 case Keys.Up:
-                    if(multiline)
-                    {
-                        moveUp((Control.ModifierKeys & Keys.Shift) != 0, 1);
-                    }
+                    MoveUp();
                     
                     handled = true;
                     break;
                 case Keys.Down:
-                    if(multiline)
-                    {
-                        moveDown((Control.ModifierKeys & Keys.Shift) != 0, 1);
-                    }
+                    MoveDown();
                     
                     handled = true;
                     break;
@@ -1502,7 +1480,8 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             // Backspace and Delete are handled in ProcessCmdKey instead.
             if((keyPressChar == '\r' && !AllowEnterKey) ||
                (keyPressChar == '\t' && !AllowTabKey  ) ||
-               (char.IsControl(keyPressChar) && keyPressChar != '\r' && keyPressChar != '\t' ))
+               (char.IsControl(keyPressChar) && keyPressChar != '\r' && keyPressChar != '\t' ) ||
+               (AllowOnlyNumericInput && !char.IsDigit(keyPressChar)))
             {
                 return;
             }
@@ -2426,6 +2405,94 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             // text.
             return false;
         }
+
+        /// <summary>
+        /// Pastes at the selection: a derived paste handler goes first, plain clipboard text is
+        /// pasted only when that handler reports it pasted nothing.
+        /// </summary>
+        /// <returns>True if something was pasted.</returns>
+        public virtual bool Paste()
+        {
+            if (readOnly)
+            {
+                return false;
+            }
+            try
+            {
+                if (PasteFromClipboard())
+                {
+                    return true;
+                }
+                // Clipboard calls throw ExternalException when another process holds the
+                // clipboard. The paste is then skipped silently.
+                if (Clipboard.ContainsText())
+                {
+                    deleteSelectedwithUndo();
+                    insertText(Clipboard.GetText());
+                    return true;
+                }
+            }
+            catch (ExternalException)
+            { }
+            return false;
+        }
+
+        /// <summary>
+        /// Moves the caret one line up (Up key); only a multiline box has lines to move through.
+        /// </summary>
+        /// <returns>True if the key was taken.</returns>
+        public virtual bool MoveUp()
+        {
+            if (multiline)
+            {
+                moveUp((Control.ModifierKeys & Keys.Shift) != 0, 1);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Moves the caret one line down (Down key); only a multiline box has lines to move through.
+        /// </summary>
+        /// <returns>True if the key was taken.</returns>
+        public virtual bool MoveDown()
+        {
+            if (multiline)
+            {
+                moveDown((Control.ModifierKeys & Keys.Shift) != 0, 1);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Gets or sets whether typed characters other than digits are dropped.
+        /// </summary>
+        [DefaultValue(false)]
+        public virtual bool AllowOnlyNumericInput { get; set; }
+
+        /// <summary>
+        /// Runs several edits as one text change: TextChanged is raised once, after the last of
+        /// them, instead of after each.
+        /// </summary>
+        protected void PerformTextOperation(Action operation)
+        {
+            textOperationDepth++;
+            try
+            {
+                operation();
+            }
+            finally
+            {
+                textOperationDepth--;
+            }
+            if (textOperationDepth == 0 && textChangedInOperation)
+            {
+                textChangedInOperation = false;
+                OnTextChanged(new TextChangedEventArgs(textChangeType, '\0'));
+            }
+        }
+
+        private int textOperationDepth;
+        private bool textChangedInOperation;
         
         /// <summary>
         /// Gets height of one row of text.
@@ -5744,6 +5811,11 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 this.updateRTLRanges();
             }
             
+            if (textOperationDepth > 0)
+            {
+                textChangedInOperation = true;
+                return;
+            }
             OnTextChanged(new TextChangedEventArgs(textChangeType, (textChangeType == TextChangeType.KeyPress) ? keyPressChar : '\0'));
         }
         
@@ -5789,7 +5861,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// Inserts text to text edit box.
         /// </summary>
         /// <param name="str">Text to insert.</param>
-        private void insertText(string str)
+        protected void insertText(string str)
         {
             insertText(str, false);
         }
