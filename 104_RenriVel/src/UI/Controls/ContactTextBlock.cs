@@ -6,6 +6,7 @@ using RenriVel.Contact;
 using RenriVel.UI.DataObjects;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.IM;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls
 {

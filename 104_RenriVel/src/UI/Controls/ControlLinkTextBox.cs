@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.HtmlConversion;
 using RenriVel.Mail;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls
 {

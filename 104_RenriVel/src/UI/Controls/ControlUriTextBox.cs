@@ -1,5 +1,6 @@
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using System.Windows.Forms;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls
 {

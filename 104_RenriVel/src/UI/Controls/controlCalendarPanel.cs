@@ -50,17 +50,17 @@ namespace RenriVel.UI.Controls
             get { return ControlCalendar.SelectedCategoriesItems; }
         }
 
-        public void GroupCategorize(IEnumerable<ICategorizableItem> items, params string[] categoryNames)
+        public void GroupCategorize(IEnumerable<ICategorizableItem> items, params RenriVel.Categories.CategoryItem[] categoryNames)
         {
             ControlCalendar.GroupCategorize(items, categoryNames);
         }
 
-        public void GroupUncategorize(IEnumerable<ICategorizableItem> items, params string[] categoryNames)
+        public void GroupUncategorize(IEnumerable<ICategorizableItem> items, params RenriVel.Categories.CategoryItem[] categoryNames)
         {
             ControlCalendar.GroupUncategorize(items, categoryNames);
         }
 
-        public void GroupToggleCategory(IEnumerable<ICategorizableItem> items, string categoryName)
+        public void GroupToggleCategory(IEnumerable<ICategorizableItem> items, RenriVel.Categories.CategoryItem categoryName)
         {
             ControlCalendar.GroupToggleCategory(items, categoryName);
         }

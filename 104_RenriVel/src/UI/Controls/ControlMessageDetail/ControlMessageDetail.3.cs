@@ -19,7 +19,7 @@ using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Controls.DetailControls;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Mail;
-using UIUtils = RenriVel.UI.Mail.CommonOperations.UIUtils;
+using UIUtils = RenriVel.UI.UIUtils;
 using RenriVel.UI.MailDetail;
 using RenriVel.UI.Security;
 using RenriVel.UI.Categories;
