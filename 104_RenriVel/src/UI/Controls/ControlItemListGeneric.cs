@@ -492,7 +492,7 @@ namespace RenriVel.UI.Controls
 			set { controlDataGrid.RowHeight = value; }
 		}
 
-		[Browsable(true), DefaultValue(RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Default)]
+		[Browsable(true), DefaultValue(RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.None)]
 		public RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat GridStyle
 		{
 			get { return controlDataGrid.GridStyle; }

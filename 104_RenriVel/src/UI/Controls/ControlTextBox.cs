@@ -2191,7 +2191,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             
             // The caret is hidden while whole bubbles are selected. The selection highlight marks
             // the position instead.
-            if((caretVisible && !readOnly) &&
+            if((caretVisible && !readOnly && !shouldHideCaret()) &&
                !((selStart.TextBlock is SelectableTextBlock) && (selEnd.TextBlock is SelectableTextBlock) && (!areEqualTextPositions(selStart, selEnd))))
             {
                 
@@ -2493,6 +2493,20 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
         private int textOperationDepth;
         private bool textChangedInOperation;
+
+        /// <summary>
+        /// Gets whether a <see cref="PerformTextOperation"/> is running.
+        /// </summary>
+        protected bool InsideTextOperation => textOperationDepth > 0;
+
+        /// <summary>
+        /// Lets a subclass hide the caret while it shows something in its place (for example an
+        /// open drop-down); by default the caret is shown.
+        /// </summary>
+        protected virtual bool shouldHideCaret()
+        {
+            return false;
+        }
         
         /// <summary>
         /// Gets height of one row of text.

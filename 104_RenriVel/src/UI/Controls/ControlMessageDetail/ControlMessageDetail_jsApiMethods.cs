@@ -15,6 +15,7 @@ using RenriVel.UI.Categories;
 using RenriVel.UI.Commands;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
+using CommonOperations = RenriVel.UI.Mail.CommonOperations;
 using RenriVel.UI.MailDetail;
 using RenriVel.Utils.Text;
 using RenriVel.Utils.Threading;

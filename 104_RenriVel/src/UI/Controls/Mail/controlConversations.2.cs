@@ -6,6 +6,7 @@ using RenriVel.UI.Commands;
 using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
+using CommonOperations = RenriVel.UI.Mail.CommonOperations;
 using RenriVel.Utils;
 using RenriVel.Widget;
 using RenriVel.Accounts;
