@@ -710,8 +710,26 @@ namespace Xilium.CefGlue
         public bool Clear() => true;
     }
 
+    /// <summary>
+    /// Serves one resource request; the renderer would call these members, so here they are never called.
+    /// </summary>
     public class CefResourceHandler : CefBaseRefCounted
     {
+        protected virtual bool ProcessRequest(CefRequest request, CefCallback callback) => false;
+
+        protected virtual void GetResponseHeaders(CefResponse response, ref long responseLength, ref string redirectUrl)
+        {
+        }
+
+        protected virtual bool Read(System.IO.Stream response, int bytesToRead, out int bytesRead, CefResourceReadCallback callback)
+        {
+            bytesRead = 0;
+            return false;
+        }
+
+        protected virtual void Cancel()
+        {
+        }
     }
 
     /// <summary>
