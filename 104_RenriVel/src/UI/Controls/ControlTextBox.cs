@@ -2046,19 +2046,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
             }
             
-            Rectangle innerTextRect;
-            if(multiline)
-            {
-                // The clip leaves out the padding, so text and selection never draw over the
-                // border.
-                innerTextRect = new Rectangle(textPadding.Left, textPadding.Top, ClientRectangle.Width - textPadding.Horizontal, ClientRectangle.Height - textPadding.Top - 1);
-            }
-            else
-            {
-                // In single-line mode the clip is one line high, vertically centred by
-                // getSinglelineY.
-                innerTextRect = new Rectangle(textPadding.Left, getSinglelineY(), ClientRectangle.Width - textPadding.Horizontal, lineHeight);
-            }
+            Rectangle innerTextRect = GetTextRectangle();
             e.Graphics.SetClip(innerTextRect);
             
             
@@ -2428,13 +2416,46 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 if (Clipboard.ContainsText())
                 {
                     deleteSelectedwithUndo();
-                    insertText(Clipboard.GetText());
+                    insertText(pasteTextOverride(Clipboard.GetText()));
                     return true;
                 }
             }
             catch (ExternalException)
             { }
             return false;
+        }
+
+        /// <summary>
+        /// The area the text is drawn and clipped to.
+        /// </summary>
+        protected virtual Rectangle GetTextRectangle()
+        {
+            if(multiline)
+            {
+                // The clip leaves out the padding, so text and selection never draw over the
+                // border.
+                return new Rectangle(textPadding.Left, textPadding.Top, ClientRectangle.Width - textPadding.Horizontal, ClientRectangle.Height - textPadding.Top - 1);
+            }
+            // In single-line mode the clip is one line high, vertically centred by
+            // getSinglelineY.
+            return new Rectangle(textPadding.Left, getSinglelineY(), ClientRectangle.Width - textPadding.Horizontal, lineHeight);
+        }
+
+        /// <summary>
+        /// Lets a subclass change clipboard text before it is pasted; by default it is pasted as it is.
+        /// </summary>
+        protected virtual string pasteTextOverride(string str)
+        {
+            return str;
+        }
+
+        /// <summary>
+        /// The data a copy of the selection puts on the clipboard: the selected text; a subclass
+        /// adds formats of its own (the selected contacts, for example).
+        /// </summary>
+        protected virtual IDataObject GetDataObject()
+        {
+            return new DataObject(DataFormats.UnicodeText, SelectedText);
         }
 
         /// <summary>
@@ -2655,14 +2676,14 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// <param name="newBlocks">Array of text blocks to replace current with.</param>
         protected virtual void ReplaceTextBlocks(List<TextBlock> newBlocks)
         {
-            // If the new blocks hold the same texts as the current ones, nothing is replaced.
+            // If the new blocks stand for the same texts as the current ones, nothing is replaced.
             // Layout and caret stay as they are.
             if(newBlocks.Count == textBlocks.Count)
             {
                 bool textEquals = true;
                 for(int i = 0; i < newBlocks.Count; i++)
                 {
-                    if(newBlocks[i].Text != textBlocks[i].Text)
+                    if(!newBlocks[i].TextEquals(textBlocks[i]))
                     {
                         textEquals = false;
                         break;
@@ -5782,7 +5803,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             try
             {
                 // The clipboard can be held by another process, so a failed copy is ignored.
-                Clipboard.SetText(SelectedText);
+                Clipboard.SetDataObject(GetDataObject(), true);
             }
             catch (ExternalException)
             { }
@@ -6324,53 +6345,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
             }
             
-            for(; i < text.Length; i++)
-            {
-                // Separator found
-                if(this.isSeparatorChar(text[i]) || i == text.Length - 1)
-                {
-                    // A part runs up to but not including a separator. At the last character, the
-                    // part includes that character.
-                    string part = text.Substring(beginningIndex, (this.isSeparatorChar(text[i]) ? i - beginningIndex : i - beginningIndex + 1));
-                    TextBlock newBlock;
-                    if(TryParseToBlock(part, out newBlock))
-                    {
-                        blocks.Add(newBlock);
-                    }
-                    else if(part.Length > 0)
-                    {
-                        blocks.Add(new PlainTextBlock(part));
-                    }
-                    if(this.isSeparatorChar(text[i]))
-                    {
-                        // Separators are stored normalized to the first separator character.
-                        blocks.Add(new PlainTextBlock(this.Separator)); // Add separator block
-                    }
-
-                    anyBlockFound = true;
-                    beginningIndex = i + 1;
-
-                    // In caret mode, parsing stops after the first part. The rest is added as a
-                    // plain block below.
-                    if(!parseWholeText) // Finish
-                    {
-                        break;
-                    }
-                }
-                else
-                {
-                    // Whitespace after a separator joins it. The first non-space character starts
-                    // a new plain part.
-                    if(anyBlockFound && !Char.IsWhiteSpace(text[i]))
-                    {
-                        string part = text.Substring(beginningIndex, i - beginningIndex);
-                        blocks.Add(new PlainTextBlock(part));
-
-                        beginningIndex = i;
-                        anyBlockFound = false;
-                    }
-                }
-            }
+            parseTextToBlocksInternal(text, i, anyBlockFound, parseWholeText, blocks, ref beginningIndex);
             
             if(!parseWholeText)
             {
@@ -6383,6 +6358,64 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
             
             return blocks;
+        }
+
+        /// <summary>
+        /// Splits <paramref name="text"/> from <paramref name="start"/> into blocks at the separators,
+        /// adding them to <paramref name="newTextBlocks"/>; <paramref name="lastTokenStart"/> is where
+        /// the part being read began, and <paramref name="skipWhitespace"/> says whether whitespace
+        /// there still belongs to the separator before it. Without <paramref name="parseWholeText"/>
+        /// it returns after the first part.
+        /// </summary>
+        protected virtual void parseTextToBlocksInternal(string text, int start, bool skipWhitespace, bool parseWholeText, List<TextBlock> newTextBlocks, ref int lastTokenStart)
+        {
+            for(int i = start; i < text.Length; i++)
+            {
+                // Separator found
+                if(this.isSeparatorChar(text[i]) || i == text.Length - 1)
+                {
+                    // A part runs up to but not including a separator. At the last character, the
+                    // part includes that character.
+                    string part = text.Substring(lastTokenStart, (this.isSeparatorChar(text[i]) ? i - lastTokenStart : i - lastTokenStart + 1));
+                    TextBlock newBlock;
+                    if(TryParseToBlock(part, out newBlock))
+                    {
+                        newTextBlocks.Add(newBlock);
+                    }
+                    else if(part.Length > 0)
+                    {
+                        newTextBlocks.Add(new PlainTextBlock(part));
+                    }
+                    if(this.isSeparatorChar(text[i]))
+                    {
+                        // Separators are stored normalized to the first separator character.
+                        newTextBlocks.Add(new PlainTextBlock(this.Separator)); // Add separator block
+                    }
+
+                    skipWhitespace = true;
+                    lastTokenStart = i + 1;
+
+                    // In caret mode, parsing stops after the first part. The rest is added as a
+                    // plain block by parseTextToBlocks.
+                    if(!parseWholeText) // Finish
+                    {
+                        return;
+                    }
+                }
+                else
+                {
+                    // Whitespace after a separator joins it. The first non-space character starts
+                    // a new plain part.
+                    if(skipWhitespace && !Char.IsWhiteSpace(text[i]))
+                    {
+                        string part = text.Substring(lastTokenStart, i - lastTokenStart);
+                        newTextBlocks.Add(new PlainTextBlock(part));
+
+                        lastTokenStart = i;
+                        skipWhitespace = false;
+                    }
+                }
+            }
         }
 
         protected void selectionChanged()
@@ -6893,7 +6926,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 if (Clipboard.ContainsText())
                 {
                     deleteSelectedwithUndo();
-                    insertText(Clipboard.GetText());
+                    insertText(pasteTextOverride(Clipboard.GetText()));
                 }
             }
             catch (ExternalException)
@@ -7570,6 +7603,15 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             public virtual object GetDataObject()
             {
                 return null;
+            }
+
+            /// <summary>
+            /// Whether <paramref name="block"/> stands for the same text as this block, so one may
+            /// stay in place of the other; by default the texts are compared.
+            /// </summary>
+            public virtual bool TextEquals(TextBlock block)
+            {
+                return block != null && block.Text == Text;
             }
             
             /// <summary>
