@@ -228,6 +228,19 @@ namespace RenriVel.UI.Controls.Mail
         private ToolStripMenuItemEx menuItem_GroupHeader_MoveToArchive;
 
         private ControlAnimatedPopUp mailPopup;
+
+        /// <summary>
+        /// Shows a notice (for example "moved", with an undo link) on the list's popup.
+        /// </summary>
+        public void RunAnimation(string text, bool undo = false)
+        {
+            mailPopup.RunAnimation(text, undo);
+        }
+
+        public void RunAnimation(ControlAnimatedPopUp.AnimationSetup setup)
+        {
+            mailPopup.RunAnimation(setup);
+        }
         private ToolStripMenuItemEx menuItem_Context_WatchForReply_NotifyWhenReplied;
         private ToolStripMenuItemEx menuItem_Context_WatchForReply_NotifyWhenNotReplied;
         private ToolStripSeparator menuItem_Context_WatchForReply_Separator1;
