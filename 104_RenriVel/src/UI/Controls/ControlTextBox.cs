@@ -4854,7 +4854,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         
         private int getCharIndexInString(Graphics gr, string text, int pos)
         {
-            return RtlTextUtils.GetCharIndexInString(gr, Font, text, 0, pos);
+            return RtlTextUtils.GetCharIndexInString(Font, text, pos);
         }
         
         private int getCharIndexInString(Graphics gr, TextBlock textBlock, int pos)
@@ -4864,7 +4864,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         
         private int getCharIndexInString(Graphics gr, string text, int rangesOffset, int pos)
         {
-            return RtlTextUtils.GetCharIndexInString(gr, Font, rtlRanges, text, rangesOffset, pos);
+            return RtlTextUtils.GetCharIndexInString(null, Font, rtlRanges, text, rangesOffset, pos);
         }
 
         /// <summary>
