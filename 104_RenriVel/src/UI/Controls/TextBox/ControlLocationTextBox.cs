@@ -24,14 +24,14 @@ namespace RenriVel.UI.Controls.TextBox
         /// Získá nebo nastaví hodnotu určující ve které aplikaci je prohledáváno (Kalendář (<see cref="ItemType.Event"/>), Úlohy (<see cref="ItemType.Task"/>))
         /// </summary>
         /// <exception cref="ArgumentOutOfRangeException">Zadaná hodnota je nepodporována</exception>
-        [System.ComponentModel.DefaultValue(ItemType.Unknown)]
+        [System.ComponentModel.DefaultValue(ItemType.None)]
         public ItemType ItemType
         {
             get => itemType;
             set
             {
                 // Only Event and Task are accepted; any other value, including the default
-                // Unknown, throws, so the setter cannot restore the unset state.
+                // None, throws, so the setter cannot restore the unset state.
                 switch(value)
                 {
                     case ItemType.Event:
