@@ -290,23 +290,23 @@ namespace RenriVel.UI.Controls
 
         public virtual IEnumerable<ICategorizableItem> SelectedCategoriesItems => ActiveCategoriesItems;
 
-        public void GroupCategorize(IEnumerable<ICategorizableItem> items, string categoryName)
+        public void GroupCategorize(IEnumerable<ICategorizableItem> items, params RenriVel.Categories.CategoryItem[] categories)
         {
-            RenriVel.UI.Categories.CommonOperations.AddCategory(items, categoryName);
+            RenriVel.UI.Categories.CommonOperations.AddCategories(items, categories);
         }
 
-        public void GroupUncategorize(IEnumerable<ICategorizableItem> items, string categoryName)
+        public void GroupUncategorize(IEnumerable<ICategorizableItem> items, params RenriVel.Categories.CategoryItem[] categories)
         {
-            RenriVel.UI.Categories.CommonOperations.RemoveCategory(items, categoryName);
+            RenriVel.UI.Categories.CommonOperations.RemoveCategories(items, categories);
         }
 
         public void GroupClearCategories(IEnumerable<ICategorizableItem> items)
         {
-            RenriVel.UI.Categories.CommonOperations.ClearCategories(items);
+            RenriVel.UI.Categories.CommonOperations.SetCategories(items, Array.Empty<string>());
         }
-        public void GroupToggleCategory(IEnumerable<ICategorizableItem> items, string categoryName)
+        public void GroupToggleCategory(IEnumerable<ICategorizableItem> items, RenriVel.Categories.CategoryItem category)
         {
-            RenriVel.UI.Categories.CommonOperations.ToggleCategory(items, categoryName);
+            RenriVel.UI.Categories.CommonOperations.ToggleCategory(items, category);
         }
 
         #endregion Categorize
