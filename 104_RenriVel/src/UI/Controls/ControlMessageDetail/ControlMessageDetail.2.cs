@@ -26,8 +26,6 @@ using static RenriVel.Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx;
 using static RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.Submodel;
 using static RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetailSecurity;
 using static RenriVel.UI.MailDetail.CommonMailDetailUtils;
-using static RenriVel.Utils.EncodingConstants;
-using static RenriVel.Utils.Text.StringBuilderExtensions;
 using static System.Windows.Forms.SystemInformation;
 using Channel = System.Threading.Channels.Channel;
 using Font = System.Drawing.Font;

@@ -29,6 +29,8 @@ using System.Windows.Forms;
 using Xilium.CefGlue;
 using Xilium.CefGlue.WindowsForms;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using NavigationType = Xilium.CefGlue.CefTransitionType;
+using CefFrameLoadEndEventArgs = Xilium.CefGlue.WindowsForms.LoadEndEventArgs;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail
 {
