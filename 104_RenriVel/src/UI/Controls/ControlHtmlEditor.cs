@@ -4,6 +4,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
+using RenriVel.Common.UI.Controls.ToolStripButtons;
 using RenriVel.Dictionaries;
 using static RenriVel.Extensions;
 using RenriVel.Mail;
