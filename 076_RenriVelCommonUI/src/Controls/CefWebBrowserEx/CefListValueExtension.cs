@@ -5,6 +5,23 @@ namespace RenriVel.Common.UI.Controls.CefWebBrowserEx;
 public static class CefListValueExtension
 {
     /// <summary>
+    /// The page's scale factor (device pixels per CSS pixel) that a page message carries at
+    /// <paramref name="index"/>; 1 when the slot holds no number.
+    /// </summary>
+    public static double GetScaleFactor(this CefListValue list, int index)
+    {
+        switch (list.GetValueType(index))
+        {
+            case CefValueType.Double:
+            case CefValueType.Int:
+                double scaleFactor = list.GetDouble(index);
+                return scaleFactor > 0 ? scaleFactor : 1;
+            default:
+                return 1;
+        }
+    }
+
+    /// <summary>
     /// Writes a V8 value into the slot at index. Only string, bool, int, double, uint and array are
     /// handled; any other type leaves the slot unset.
     /// </summary>

@@ -69,10 +69,19 @@ public class CefWebBrowserEx : CefWebBrowser
     private readonly Dictionary<string, string[]> registeredFunctions = new();
     private Color defaultBackColor = SystemColors.Window;
     private string pendingHtml;
+    private bool editable;
 
     public CefWebBrowserEx()
     {
-        LoadEnd += (s, e) => RaiseDocumentChange(DocumentChangeType.LoadEnd, e.Frame);
+        LoadEnd += (s, e) =>
+        {
+            // A new document starts out of design mode, so the editable state is applied again.
+            if (editable && e.Frame != null && e.Frame.IsMain)
+            {
+                ExecuteJavaScript(editableScript(), e.Frame);
+            }
+            RaiseDocumentChange(DocumentChangeType.LoadEnd, e.Frame);
+        };
         LoadStarted += (s, e) => RaiseDocumentChange(DocumentChangeType.LoadStart, e.Frame);
     }
 
@@ -244,6 +253,144 @@ public class CefWebBrowserEx : CefWebBrowser
     }
 
     /// <summary>
+    /// Runs a script in <paramref name="frame"/> (a message frame, for example).
+    /// </summary>
+    public void ExecuteJavaScript(string javaScript, CefFrame frame)
+    {
+        frame?.ExecuteJavaScript(javaScript, frame.Url, 0);
+    }
+
+    /// <summary>
+    /// Opens <paramref name="url"/> in the main frame.
+    /// </summary>
+    public void Load(string url)
+    {
+        CefFrame frame = GetMainFrame();
+        if (frame == null)
+        {
+            StartUrl = url;
+            return;
+        }
+        frame.LoadUrl(url);
+    }
+
+    /// <summary>
+    /// Whether the document can be edited (design mode); kept across loads of new documents.
+    /// </summary>
+    [DefaultValue(false)]
+    public bool Editable
+    {
+        get
+        {
+            return editable;
+        }
+        set
+        {
+            editable = value;
+            ExecuteJavaScript(editableScript());
+        }
+    }
+
+    private string editableScript()
+    {
+        return "document.designMode = " + (editable ? "'on'" : "'off'") + ";";
+    }
+
+    /// <summary>
+    /// Ids of elements the page keeps for itself (markers, helpers), left out of the cleaned HTML.
+    /// </summary>
+    [Browsable(false)]
+    public List<string> CustomCleanupIds { get; } = new List<string>();
+
+    /// <summary>
+    /// Class names of elements the page keeps for itself, left out of the cleaned HTML.
+    /// </summary>
+    [Browsable(false)]
+    public List<string> CustomCleanupClassNames { get; } = new List<string>();
+
+    /// <summary>
+    /// Ids of style sheets the page keeps for itself, left out of the cleaned HTML.
+    /// </summary>
+    [Browsable(false)]
+    public List<string> CustomCleanupCssIds { get; } = new List<string>();
+
+    /// <summary>
+    /// Replaces the selection with <paramref name="html"/>.
+    /// </summary>
+    public void SetSelectedHtml(string html)
+    {
+        ExecuteJavaScript("document.execCommand('insertHTML', false, " + ToJavaScriptString(html) + ");");
+    }
+
+    /// <summary>
+    /// Replaces the selection with plain <paramref name="text"/>.
+    /// </summary>
+    public void SetSelectedText(string text)
+    {
+        ExecuteJavaScript("document.execCommand('insertText', false, " + ToJavaScriptString(text) + ");");
+    }
+
+    /// <summary>
+    /// Reads the selected text.
+    /// </summary>
+    public void GetSelectedText(HtmlCallback callback)
+    {
+        EvaluateJavaScript("window.getSelection ? window.getSelection().toString() : '';", message =>
+            callback(message.Arguments?.GetString(0) ?? string.Empty));
+    }
+
+    /// <summary>
+    /// Reads the selection as HTML (without the page's own elements) and as text.
+    /// </summary>
+    public void GetSelectedHtmlAndText(Action<string, string> callback)
+    {
+        EvaluateJavaScript("(function(){var s=window.getSelection();var d=document.createElement('div');"
+            + "if(s&&s.rangeCount>0){for(var i=0;i<s.rangeCount;i++){d.appendChild(s.getRangeAt(i).cloneContents());}}"
+            + cleanupScript("d") + "return JSON.stringify([d.innerHTML, s?s.toString():'']);})();", message =>
+        {
+            string[] values = System.Text.Json.JsonSerializer.Deserialize<string[]>(message.Arguments?.GetString(0) ?? "[\"\",\"\"]") ?? new string[0];
+            callback(SanitizeProducedHtml(values.Length > 0 ? values[0] : string.Empty) ?? string.Empty, values.Length > 1 ? values[1] : string.Empty);
+        });
+    }
+
+    /// <summary>
+    /// Reads the body's inner HTML without the page's own elements (<see cref="CustomCleanupIds"/>,
+    /// <see cref="CustomCleanupClassNames"/>, <see cref="CustomCleanupCssIds"/>).
+    /// </summary>
+    public void GetCleanedInnerHtml(HtmlCallback callback)
+    {
+        EvaluateJavaScript("(function(){if(!document.body)return '';var d=document.body.cloneNode(true);"
+            + cleanupScript("d") + "return d.innerHTML;})();", message =>
+            callback(SanitizeProducedHtml(message.Arguments?.GetString(0) ?? string.Empty) ?? string.Empty));
+    }
+
+    /// <summary>
+    /// Reads the selection's HTML without the page's own elements.
+    /// </summary>
+    public void GetCleanedSelectedHtml(HtmlCallback callback)
+    {
+        GetSelectedHtmlAndText((html, text) => callback(html));
+    }
+
+    /// <summary>
+    /// Script that removes the page's own elements from the element in the variable
+    /// <paramref name="root"/>.
+    /// </summary>
+    private string cleanupScript(string root)
+    {
+        var sb = new StringBuilder();
+        foreach (string id in CustomCleanupIds.Concat(CustomCleanupCssIds))
+        {
+            sb.Append("var e=" + root + ".querySelector('[id=\"'+" + ToJavaScriptString(id) + "+'\"]');if(e)e.parentNode.removeChild(e);");
+        }
+        foreach (string className in CustomCleanupClassNames)
+        {
+            sb.Append("Array.prototype.forEach.call(" + root + ".getElementsByClassName(" + ToJavaScriptString(className) + "),function(x){x.parentNode.removeChild(x);});");
+        }
+        return sb.ToString();
+    }
+
+    /// <summary>
     /// Reads the body's inner HTML, as <see cref="SanitizeProducedHtml"/> leaves it.
     /// </summary>
     public void GetInnerHtml(HtmlCallback callback)
@@ -253,11 +400,12 @@ public class CefWebBrowserEx : CefWebBrowser
     }
 
     /// <summary>
-    /// Reads the whole document's HTML, as <see cref="SanitizeProducedHtml"/> leaves it.
+    /// Reads the whole document's HTML without the page's own elements, as <see cref="SanitizeProducedHtml"/> leaves it.
     /// </summary>
     public void GetCleanedDocumentHtml(HtmlCallback callback)
     {
-        EvaluateJavaScript("document.documentElement ? document.documentElement.outerHTML : '';", message =>
+        EvaluateJavaScript("(function(){if(!document.documentElement)return '';var d=document.documentElement.cloneNode(true);"
+            + cleanupScript("d") + "return d.outerHTML;})();", message =>
             callback(SanitizeProducedHtml(message.Arguments?.GetString(0) ?? string.Empty) ?? string.Empty));
     }
 
