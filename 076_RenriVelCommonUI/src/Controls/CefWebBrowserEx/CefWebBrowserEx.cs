@@ -253,6 +253,15 @@ public class CefWebBrowserEx : CefWebBrowser
     }
 
     /// <summary>
+    /// Runs a script in the main frame under the name <paramref name="scriptUrl"/>, which script
+    /// errors report as their source.
+    /// </summary>
+    public void ExecuteJavaScript(string javaScript, string scriptUrl)
+    {
+        WithMainFrame(frame => frame.ExecuteJavaScript(javaScript, scriptUrl, 0));
+    }
+
+    /// <summary>
     /// Runs a script in <paramref name="frame"/> (a message frame, for example).
     /// </summary>
     public void ExecuteJavaScript(string javaScript, CefFrame frame)
