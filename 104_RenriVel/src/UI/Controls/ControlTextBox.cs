@@ -1182,23 +1182,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 handled = true;
 
                 showCursorAtLineEnd = false;
-                try
-                {
-                    // A derived paste handler goes first. Plain clipboard text is pasted only when
-                    // that handler reports it pasted nothing.
-                    if (!PasteFromClipboard())
-                    {
-                        // Clipboard calls throw ExternalException when another process holds the
-                        // clipboard. The paste is then skipped silently.
-                        if (Clipboard.ContainsText())
-                        {
-                            deleteSelectedwithUndo();
-                            insertText(Clipboard.GetText());
-                        }
-                    }
-                }
-                catch (ExternalException)
-                { }
+                Paste();
             }
             else if (!readOnly && ((keyArgs.KeyCode == Keys.X && keyArgs.Modifiers == Keys.Control) || (keyArgs.KeyCode == Keys.Delete && keyArgs.Shift)))
             {
@@ -1403,18 +1387,12 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     break;
                 
                 case Keys.Up:
-                    if(multiline)
-                    {
-                        moveUp((Control.ModifierKeys & Keys.Shift) != 0, 1);
-                    }
+                    MoveUp();
                     
                     handled = true;
                     break;
                 case Keys.Down:
-                    if(multiline)
-                    {
-                        moveDown((Control.ModifierKeys & Keys.Shift) != 0, 1);
-                    }
+                    MoveDown();
                     
                     handled = true;
                     break;
@@ -1502,7 +1480,8 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             // Backspace and Delete are handled in ProcessCmdKey instead.
             if((keyPressChar == '\r' && !AllowEnterKey) ||
                (keyPressChar == '\t' && !AllowTabKey  ) ||
-               (char.IsControl(keyPressChar) && keyPressChar != '\r' && keyPressChar != '\t' ))
+               (char.IsControl(keyPressChar) && keyPressChar != '\r' && keyPressChar != '\t' ) ||
+               (AllowOnlyNumericInput && !char.IsDigit(keyPressChar)))
             {
                 return;
             }
@@ -2067,19 +2046,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
             }
             
-            Rectangle innerTextRect;
-            if(multiline)
-            {
-                // The clip leaves out the padding, so text and selection never draw over the
-                // border.
-                innerTextRect = new Rectangle(textPadding.Left, textPadding.Top, ClientRectangle.Width - textPadding.Horizontal, ClientRectangle.Height - textPadding.Top - 1);
-            }
-            else
-            {
-                // In single-line mode the clip is one line high, vertically centred by
-                // getSinglelineY.
-                innerTextRect = new Rectangle(textPadding.Left, getSinglelineY(), ClientRectangle.Width - textPadding.Horizontal, lineHeight);
-            }
+            Rectangle innerTextRect = GetTextRectangle();
             e.Graphics.SetClip(innerTextRect);
             
             
@@ -2212,7 +2179,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             
             // The caret is hidden while whole bubbles are selected. The selection highlight marks
             // the position instead.
-            if((caretVisible && !readOnly) &&
+            if((caretVisible && !readOnly && !shouldHideCaret()) &&
                !((selStart.TextBlock is SelectableTextBlock) && (selEnd.TextBlock is SelectableTextBlock) && (!areEqualTextPositions(selStart, selEnd))))
             {
                 
@@ -2426,6 +2393,141 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             // text.
             return false;
         }
+
+        /// <summary>
+        /// Pastes at the selection: a derived paste handler goes first, plain clipboard text is
+        /// pasted only when that handler reports it pasted nothing.
+        /// </summary>
+        /// <returns>True if something was pasted.</returns>
+        public virtual bool Paste()
+        {
+            if (readOnly)
+            {
+                return false;
+            }
+            try
+            {
+                if (PasteFromClipboard())
+                {
+                    return true;
+                }
+                // Clipboard calls throw ExternalException when another process holds the
+                // clipboard. The paste is then skipped silently.
+                if (Clipboard.ContainsText())
+                {
+                    deleteSelectedwithUndo();
+                    insertText(pasteTextOverride(Clipboard.GetText()));
+                    return true;
+                }
+            }
+            catch (ExternalException)
+            { }
+            return false;
+        }
+
+        /// <summary>
+        /// The area the text is drawn and clipped to.
+        /// </summary>
+        protected virtual Rectangle GetTextRectangle()
+        {
+            if(multiline)
+            {
+                // The clip leaves out the padding, so text and selection never draw over the
+                // border.
+                return new Rectangle(textPadding.Left, textPadding.Top, ClientRectangle.Width - textPadding.Horizontal, ClientRectangle.Height - textPadding.Top - 1);
+            }
+            // In single-line mode the clip is one line high, vertically centred by
+            // getSinglelineY.
+            return new Rectangle(textPadding.Left, getSinglelineY(), ClientRectangle.Width - textPadding.Horizontal, lineHeight);
+        }
+
+        /// <summary>
+        /// Lets a subclass change clipboard text before it is pasted; by default it is pasted as it is.
+        /// </summary>
+        protected virtual string pasteTextOverride(string str)
+        {
+            return str;
+        }
+
+        /// <summary>
+        /// The data a copy of the selection puts on the clipboard: the selected text; a subclass
+        /// adds formats of its own (the selected contacts, for example).
+        /// </summary>
+        protected virtual IDataObject GetDataObject()
+        {
+            return new DataObject(DataFormats.UnicodeText, SelectedText);
+        }
+
+        /// <summary>
+        /// Moves the caret one line up (Up key); only a multiline box has lines to move through.
+        /// </summary>
+        /// <returns>True if the key was taken.</returns>
+        public virtual bool MoveUp()
+        {
+            if (multiline)
+            {
+                moveUp((Control.ModifierKeys & Keys.Shift) != 0, 1);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Moves the caret one line down (Down key); only a multiline box has lines to move through.
+        /// </summary>
+        /// <returns>True if the key was taken.</returns>
+        public virtual bool MoveDown()
+        {
+            if (multiline)
+            {
+                moveDown((Control.ModifierKeys & Keys.Shift) != 0, 1);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Gets or sets whether typed characters other than digits are dropped.
+        /// </summary>
+        [DefaultValue(false)]
+        public virtual bool AllowOnlyNumericInput { get; set; }
+
+        /// <summary>
+        /// Runs several edits as one text change: TextChanged is raised once, after the last of
+        /// them, instead of after each.
+        /// </summary>
+        protected void PerformTextOperation(Action operation)
+        {
+            textOperationDepth++;
+            try
+            {
+                operation();
+            }
+            finally
+            {
+                textOperationDepth--;
+            }
+            if (textOperationDepth == 0 && textChangedInOperation)
+            {
+                textChangedInOperation = false;
+                OnTextChanged(new TextChangedEventArgs(textChangeType, '\0'));
+            }
+        }
+
+        private int textOperationDepth;
+        private bool textChangedInOperation;
+
+        /// <summary>
+        /// Gets whether a <see cref="PerformTextOperation"/> is running.
+        /// </summary>
+        protected bool InsideTextOperation => textOperationDepth > 0;
+
+        /// <summary>
+        /// Lets a subclass hide the caret while it shows something in its place (for example an
+        /// open drop-down); by default the caret is shown.
+        /// </summary>
+        protected virtual bool shouldHideCaret()
+        {
+            return false;
+        }
         
         /// <summary>
         /// Gets height of one row of text.
@@ -2574,14 +2676,14 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// <param name="newBlocks">Array of text blocks to replace current with.</param>
         protected virtual void ReplaceTextBlocks(List<TextBlock> newBlocks)
         {
-            // If the new blocks hold the same texts as the current ones, nothing is replaced.
+            // If the new blocks stand for the same texts as the current ones, nothing is replaced.
             // Layout and caret stay as they are.
             if(newBlocks.Count == textBlocks.Count)
             {
                 bool textEquals = true;
                 for(int i = 0; i < newBlocks.Count; i++)
                 {
-                    if(newBlocks[i].Text != textBlocks[i].Text)
+                    if(!newBlocks[i].TextEquals(textBlocks[i]))
                     {
                         textEquals = false;
                         break;
@@ -4752,7 +4854,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         
         private int getCharIndexInString(Graphics gr, string text, int pos)
         {
-            return RtlTextUtils.GetCharIndexInString(gr, Font, text, 0, pos);
+            return RtlTextUtils.GetCharIndexInString(Font, text, pos);
         }
         
         private int getCharIndexInString(Graphics gr, TextBlock textBlock, int pos)
@@ -4762,7 +4864,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         
         private int getCharIndexInString(Graphics gr, string text, int rangesOffset, int pos)
         {
-            return RtlTextUtils.GetCharIndexInString(gr, Font, rtlRanges, text, rangesOffset, pos);
+            return RtlTextUtils.GetCharIndexInString(null, Font, rtlRanges, text, rangesOffset, pos);
         }
 
         /// <summary>
@@ -5701,7 +5803,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             try
             {
                 // The clipboard can be held by another process, so a failed copy is ignored.
-                Clipboard.SetText(SelectedText);
+                Clipboard.SetDataObject(GetDataObject(), true);
             }
             catch (ExternalException)
             { }
@@ -5744,6 +5846,11 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 this.updateRTLRanges();
             }
             
+            if (textOperationDepth > 0)
+            {
+                textChangedInOperation = true;
+                return;
+            }
             OnTextChanged(new TextChangedEventArgs(textChangeType, (textChangeType == TextChangeType.KeyPress) ? keyPressChar : '\0'));
         }
         
@@ -5789,7 +5896,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// Inserts text to text edit box.
         /// </summary>
         /// <param name="str">Text to insert.</param>
-        private void insertText(string str)
+        protected void insertText(string str)
         {
             insertText(str, false);
         }
@@ -6238,53 +6345,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
             }
             
-            for(; i < text.Length; i++)
-            {
-                // Separator found
-                if(this.isSeparatorChar(text[i]) || i == text.Length - 1)
-                {
-                    // A part runs up to but not including a separator. At the last character, the
-                    // part includes that character.
-                    string part = text.Substring(beginningIndex, (this.isSeparatorChar(text[i]) ? i - beginningIndex : i - beginningIndex + 1));
-                    TextBlock newBlock;
-                    if(TryParseToBlock(part, out newBlock))
-                    {
-                        blocks.Add(newBlock);
-                    }
-                    else if(part.Length > 0)
-                    {
-                        blocks.Add(new PlainTextBlock(part));
-                    }
-                    if(this.isSeparatorChar(text[i]))
-                    {
-                        // Separators are stored normalized to the first separator character.
-                        blocks.Add(new PlainTextBlock(this.Separator)); // Add separator block
-                    }
-
-                    anyBlockFound = true;
-                    beginningIndex = i + 1;
-
-                    // In caret mode, parsing stops after the first part. The rest is added as a
-                    // plain block below.
-                    if(!parseWholeText) // Finish
-                    {
-                        break;
-                    }
-                }
-                else
-                {
-                    // Whitespace after a separator joins it. The first non-space character starts
-                    // a new plain part.
-                    if(anyBlockFound && !Char.IsWhiteSpace(text[i]))
-                    {
-                        string part = text.Substring(beginningIndex, i - beginningIndex);
-                        blocks.Add(new PlainTextBlock(part));
-
-                        beginningIndex = i;
-                        anyBlockFound = false;
-                    }
-                }
-            }
+            parseTextToBlocksInternal(text, i, anyBlockFound, parseWholeText, blocks, ref beginningIndex);
             
             if(!parseWholeText)
             {
@@ -6297,6 +6358,64 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
             
             return blocks;
+        }
+
+        /// <summary>
+        /// Splits <paramref name="text"/> from <paramref name="start"/> into blocks at the separators,
+        /// adding them to <paramref name="newTextBlocks"/>; <paramref name="lastTokenStart"/> is where
+        /// the part being read began, and <paramref name="skipWhitespace"/> says whether whitespace
+        /// there still belongs to the separator before it. Without <paramref name="parseWholeText"/>
+        /// it returns after the first part.
+        /// </summary>
+        protected virtual void parseTextToBlocksInternal(string text, int start, bool skipWhitespace, bool parseWholeText, List<TextBlock> newTextBlocks, ref int lastTokenStart)
+        {
+            for(int i = start; i < text.Length; i++)
+            {
+                // Separator found
+                if(this.isSeparatorChar(text[i]) || i == text.Length - 1)
+                {
+                    // A part runs up to but not including a separator. At the last character, the
+                    // part includes that character.
+                    string part = text.Substring(lastTokenStart, (this.isSeparatorChar(text[i]) ? i - lastTokenStart : i - lastTokenStart + 1));
+                    TextBlock newBlock;
+                    if(TryParseToBlock(part, out newBlock))
+                    {
+                        newTextBlocks.Add(newBlock);
+                    }
+                    else if(part.Length > 0)
+                    {
+                        newTextBlocks.Add(new PlainTextBlock(part));
+                    }
+                    if(this.isSeparatorChar(text[i]))
+                    {
+                        // Separators are stored normalized to the first separator character.
+                        newTextBlocks.Add(new PlainTextBlock(this.Separator)); // Add separator block
+                    }
+
+                    skipWhitespace = true;
+                    lastTokenStart = i + 1;
+
+                    // In caret mode, parsing stops after the first part. The rest is added as a
+                    // plain block by parseTextToBlocks.
+                    if(!parseWholeText) // Finish
+                    {
+                        return;
+                    }
+                }
+                else
+                {
+                    // Whitespace after a separator joins it. The first non-space character starts
+                    // a new plain part.
+                    if(skipWhitespace && !Char.IsWhiteSpace(text[i]))
+                    {
+                        string part = text.Substring(lastTokenStart, i - lastTokenStart);
+                        newTextBlocks.Add(new PlainTextBlock(part));
+
+                        lastTokenStart = i;
+                        skipWhitespace = false;
+                    }
+                }
+            }
         }
 
         protected void selectionChanged()
@@ -6807,7 +6926,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 if (Clipboard.ContainsText())
                 {
                     deleteSelectedwithUndo();
-                    insertText(Clipboard.GetText());
+                    insertText(pasteTextOverride(Clipboard.GetText()));
                 }
             }
             catch (ExternalException)
@@ -7484,6 +7603,15 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             public virtual object GetDataObject()
             {
                 return null;
+            }
+
+            /// <summary>
+            /// Whether <paramref name="block"/> stands for the same text as this block, so one may
+            /// stay in place of the other; by default the texts are compared.
+            /// </summary>
+            public virtual bool TextEquals(TextBlock block)
+            {
+                return block != null && block.Text == Text;
             }
             
             /// <summary>
