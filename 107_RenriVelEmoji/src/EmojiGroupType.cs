@@ -116,5 +116,6 @@ public enum EmojiGroupType
     Flags,
     FlagsFlag,
     FlagsCountryFlag,
-    FlagsSubdivisionFlag
+    FlagsSubdivisionFlag,
+    Unknown
 }

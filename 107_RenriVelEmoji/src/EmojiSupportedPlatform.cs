@@ -1,12 +1,15 @@
 namespace RenriVel.Emoji;
 
 /// <summary>
-/// Flag values combine: Win | Mac is 3, and None means no platform.
+/// Flag values combine: Windows | Mac is 3, and None means no platform. Plain marks emoji that
+/// read well as plain Unicode text.
 /// </summary>
 [Flags]
 public enum EmojiSupportedPlatform
 {
     None = 0,
-    Win = 1,
-    Mac = 2
+    Windows = 1,
+    Mac = 2,
+    XBox = 4,
+    Plain = 8
 }
