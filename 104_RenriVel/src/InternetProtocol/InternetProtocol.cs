@@ -184,25 +184,6 @@ public interface ICertificateStorageClient
     public Task<bool> DeleteCertificateFromCertificateStoreAsync(string emailAddress, long fingerprint, CultureInfo culture, CancellationToken cancellationToken);
     public Task<bool> VerifyCertificateDeleteWithVerificationIdAsync(Guid certificateId, Guid verificationId, CancellationToken cancellationToken);
 }
-public interface ICertificateStorageService : IDisposable
-{
-    public bool IsWaitingForVerificationMail{ get; }
-    public bool IsEnabled{ get; }
-    public void DeleteCertificateFromCertificateStore(Certificate certificate);
-    public void Initialize();
-    /// <summary>
-    /// With ignoreOnlineStatus left false, the online status is taken into account before
-    /// uploading.
-    /// </summary>
-    public void UploadCertificateToCertificateStore(Certificate certificate, string password, bool ignoreOnlineStatus = false);
-    public Task<List<Certificate>> SearchForCertificatesAsync(string emailAddress, CancellationToken cancellationToken);
-    public bool IsVerificationMail(MailItem mailItem);
-    public string CreateHTMLUserInterface(MailItem mailItem, string emailMessageId);
-    public Task<VerificationResult> ProcessReceivedMessage(MailItem mail, Certificate certificate, CancellationToken cancellationToken);
-    public bool IsDeleteVerificationMail(MailItem mailItem);
-    public string CreateDeleteHTMLUserInterface(MailItem mailItem, string emailMessageId);
-    public Task<bool> ProcessReceivedDeleteMessage(MailItem mail, Certificate certificate, CancellationToken cancellationToken);
-}
 public enum VerificationResult
 {
     VerificationFailed, 

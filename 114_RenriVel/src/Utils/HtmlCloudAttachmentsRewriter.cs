@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenriVel.Attachments;
+using CloudAttachment = RenriVel.Attachments.CloudAttachment;
 using RenriVel.HtmlOperations;
 using Sgml;
 using System.Xml;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using RenriVel.Attachments;
+using CloudAttachment = RenriVel.Attachments.CloudAttachment;
 
 namespace RenriVel.Utils;
 
