@@ -7,5 +7,7 @@ namespace RenriVel.Resources.UI.Controls {
 		public static string CouldNotOpenArticle => "The article could not be opened.";
 
 		public static string Error => "Error";
+
+		public static string WidgetSettings => "Widget settings...";
 	}
 }
