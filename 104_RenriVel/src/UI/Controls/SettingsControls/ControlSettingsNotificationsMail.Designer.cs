@@ -40,7 +40,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			this.comboBox_NewMailsClassificationBlacklist = new RenriVel.UI.Controls.SettingsControls.ComboBoxMailClassification();
 			this.tableLayout_NewMailsOnlyForTag = new RenriVel.Common.UI.Controls.TableLayoutPanelEx();
 			this.check_NewMailsOnlyForTag = new RenriVel.Common.UI.Controls.ControlButtons.ControlCheckBoxWithDefaultState();
-			this.comboBox_NewMailsAllowedTags = new RenriVel.UI.Controls.SettingsControls.ComboBoxCategory();
+			this.comboBox_NewMailsAllowedTags = new RenriVel.UI.Controls.ComboBoxCategory();
 			this.separatorWatchForReply = new RenriVel.Common.UI.Controls.SeparatorBox();
 			this.notificationBasicsWatchForReply = new RenriVel.UI.Controls.SettingsControls.ControlNotificationSettingsBasics();
 			this.separatorUnsnoozedMail = new RenriVel.Common.UI.Controls.SeparatorBox();

@@ -15,7 +15,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 		/// </summary>
 		private class SignaturesForAccount
 		{
-			public RenriVel.Accounts.MailAccount account;
+			public RenriVel.Accounts.Mail.MailAccount account;
 
 			public RenriVel.Storage.Application.Snippet.Snippet signatureNew;
 
@@ -28,7 +28,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 				return this.account.ToString();
 			}
 
-			public SignaturesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.Storage.Application.Snippet.Snippet newsignature, RenriVel.Storage.Application.Snippet.Snippet replysignature, RenriVel.Storage.Application.Snippet.Snippet forwardsignature)
+			public SignaturesForAccount(RenriVel.Accounts.Mail.MailAccount acc, RenriVel.Storage.Application.Snippet.Snippet newsignature, RenriVel.Storage.Application.Snippet.Snippet replysignature, RenriVel.Storage.Application.Snippet.Snippet forwardsignature)
 			{
 				this.account = acc;
 				this.signatureNew = newsignature;
@@ -43,7 +43,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 		/// </summary>
 		private class TemplatesForAccount
 		{
-			public RenriVel.Accounts.MailAccount account;
+			public RenriVel.Accounts.Mail.MailAccount account;
 
 			public RenriVel.Storage.Application.Template.Template templateNew;
 
@@ -56,7 +56,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 				return this.account.ToString();
 			}
 
-			public TemplatesForAccount(RenriVel.Accounts.MailAccount acc, RenriVel.Storage.Application.Template.Template newtemplate, RenriVel.Storage.Application.Template.Template replytemplate, RenriVel.Storage.Application.Template.Template forwardtemplate)
+			public TemplatesForAccount(RenriVel.Accounts.Mail.MailAccount acc, RenriVel.Storage.Application.Template.Template newtemplate, RenriVel.Storage.Application.Template.Template replytemplate, RenriVel.Storage.Application.Template.Template forwardtemplate)
 			{
 				this.account = acc;
 				this.templateNew = newtemplate;
@@ -204,13 +204,13 @@ namespace RenriVel.UI.Controls.SettingsControls
 			// stored choice into null.
 			this.refreshSignatures();
 			this.combo_TemplatesSignatures_SignatureAccount.Items.Clear();
-			using (IEnumerator<RenriVel.Accounts.MailAccount> enumerator = (from a in RenriVel.Program.AccountManager.Accounts
-			where a is RenriVel.Accounts.MailAccount
-			select (RenriVel.Accounts.MailAccount)a).GetEnumerator())
+			using (IEnumerator<RenriVel.Accounts.Mail.MailAccount> enumerator = (from a in RenriVel.Program.AccountManager.Accounts
+			where a is RenriVel.Accounts.Mail.MailAccount
+			select (RenriVel.Accounts.Mail.MailAccount)a).GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					RenriVel.Accounts.MailAccount current = enumerator.Current;
+					RenriVel.Accounts.Mail.MailAccount current = enumerator.Current;
 					ControlSettingsTeplatesSignatures.SignaturesForAccount obj = new ControlSettingsTeplatesSignatures.SignaturesForAccount(current, this.findLocalSignatureInstance(current.MailConfiguration.SignatureForNew), this.findLocalSignatureInstance(current.MailConfiguration.SignatureForReplies), this.findLocalSignatureInstance(current.MailConfiguration.SignatureForForwards));
 					this.combo_TemplatesSignatures_SignatureAccount.Items.Add(obj);
 				}
@@ -267,13 +267,13 @@ namespace RenriVel.UI.Controls.SettingsControls
 			// findLocalTemplateInstance searches them.
 			this.refreshTemplates();
 			this.combo_TemplatesSignatures_TemplateAccount.Items.Clear();
-			using (IEnumerator<RenriVel.Accounts.MailAccount> enumerator = (from a in RenriVel.Program.AccountManager.Accounts
-			where a is RenriVel.Accounts.MailAccount
-			select (RenriVel.Accounts.MailAccount)a).GetEnumerator())
+			using (IEnumerator<RenriVel.Accounts.Mail.MailAccount> enumerator = (from a in RenriVel.Program.AccountManager.Accounts
+			where a is RenriVel.Accounts.Mail.MailAccount
+			select (RenriVel.Accounts.Mail.MailAccount)a).GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					RenriVel.Accounts.MailAccount current = enumerator.Current;
+					RenriVel.Accounts.Mail.MailAccount current = enumerator.Current;
 					ControlSettingsTeplatesSignatures.TemplatesForAccount obj = new ControlSettingsTeplatesSignatures.TemplatesForAccount(current, this.findLocalTemplateInstance(current.MailConfiguration.TemplateForNew), this.findLocalTemplateInstance(current.MailConfiguration.TemplateForReplies), this.findLocalTemplateInstance(current.MailConfiguration.TemplateForForwards));
 					this.combo_TemplatesSignatures_TemplateAccount.Items.Add(obj);
 				}
