@@ -11,6 +11,7 @@ using RenriVel.Collections;
 using RenriVel.Common.UI.Automation;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.VObject;
+using RenriVel.UI.Controls.Contact;
 
 
 namespace RenriVel.UI.Controls.Automation
