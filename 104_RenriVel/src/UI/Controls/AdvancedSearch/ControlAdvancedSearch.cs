@@ -296,7 +296,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 						// selection back into All.
 						FolderRestriction = value.IsCurrentAccountScope
 							? FolderRestrictionType.CurrentAccount
-							: (value.Folders == null ? FolderRestrictionType.All : FolderRestrictionType.CustomSelection);
+							: (value.Folders == null ? FolderRestrictionType.AllFolders : FolderRestrictionType.Custom);
 						IncludeArchive = value.IncludeArchive;
 					}
 					updatingQuery = false;
@@ -472,7 +472,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			}
 		}
 
-		[DefaultValue(FolderRestrictionType.All)]
+		[DefaultValue(FolderRestrictionType.AllFolders)]
 		public FolderRestrictionType FolderRestriction
 		{
 			get
@@ -507,10 +507,10 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 						updatingRestriction = true;
 						// CustomSelection with no folders chosen falls back to index 0, which
 						// reloadComboBoxFolder always fills with All.
-						if (selectedFolders.Count == 0 && i.FolderRestriction == FolderRestrictionType.CustomSelection)
+						if (selectedFolders.Count == 0 && i.FolderRestriction == FolderRestrictionType.Custom)
 						{
 							comboBoxFolder.SelectedIndex = 0;
-							folderRestriction = FolderRestrictionType.All;
+							folderRestriction = FolderRestrictionType.AllFolders;
 						}
 						else
 						{
@@ -529,7 +529,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					updatingRestriction = true;
 					comboBoxFolder.SelectedIndex = 0;
 					updatingRestriction = false;
-					folderRestriction = FolderRestrictionType.All;
+					folderRestriction = FolderRestrictionType.AllFolders;
 				}
 
 				// Once set, OnLoad no longer applies the default restriction from settings.
@@ -557,7 +557,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 		private void SetTagAccountsOnRestriction()
 		{
-			if (FolderRestriction == FolderRestrictionType.All)
+			if (FolderRestriction == FolderRestrictionType.AllFolders)
 			{
 				TagAccounts = Program.AccountManager.AllAccounts.ToHashSet();
 			}
@@ -637,7 +637,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 			folderRestriction = restriction;
 
-			if (restriction == FolderRestrictionType.CustomSelection)
+			if (restriction == FolderRestrictionType.Custom)
 			{
 				using (formSelectFolder formSelectFolder = new(formSelectFolder.FormSelectFolderOptions.CreateForFolders(SearchItemType) with
 				{
@@ -658,7 +658,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 					if (selectedFolders.Count == 0)
 					{
-						FolderRestriction = FolderRestrictionType.All;
+						FolderRestriction = FolderRestrictionType.AllFolders;
 					}
 				}
 			}
@@ -676,7 +676,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				}
 				else if (previousCurrentAccountConfigurationId == null && currentFolders.Count == 0)
 				{
-					FolderRestriction = FolderRestrictionType.All;
+					FolderRestriction = FolderRestrictionType.AllFolders;
 				}
 				else
 				{
@@ -1168,14 +1168,14 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			// Documents only offer All and Current Folder, whatever the current folders are.
 			if (itemType == ItemType.DocumentItem)
 			{
-				comboBoxFolder.Items.Add(new FolderRestrictionMenuItem(Resources.UI.Controls_base.AllFolders, FolderRestrictionType.All));
+				comboBoxFolder.Items.Add(new FolderRestrictionMenuItem(Resources.UI.Controls_base.AllFolders, FolderRestrictionType.AllFolders));
 				comboBoxFolder.Items.Add(new FolderRestrictionMenuItem(Resources.UI.Controls_base.CurrentFolder, FolderRestrictionType.CurrentFolder));
 			}
 			else
 			{
 				// All must stay at index 0. The FolderRestriction setter selects index 0 as its
 				// fallback.
-				comboBoxFolder.Items.Add(new FolderRestrictionMenuItem(Resources.UI.Controls_base.AllFolders, FolderRestrictionType.All));
+				comboBoxFolder.Items.Add(new FolderRestrictionMenuItem(Resources.UI.Controls_base.AllFolders, FolderRestrictionType.AllFolders));
 
 				if (SupportsCurrentAccountScope(SearchItemType) && (currentAccountConfigurationId != null ||
 					CurrentAccountScope.GetCompatibleAccounts(Program.AccountManager, SearchItemType).Count > 0))
@@ -1202,7 +1202,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					}
 					folderSelectionItemBuilder.Append(')');
 				}
-				comboBoxFolder.Items.Add(new FolderRestrictionMenuItem(folderSelectionItemBuilder.ToString(), FolderRestrictionType.CustomSelection));
+				comboBoxFolder.Items.Add(new FolderRestrictionMenuItem(folderSelectionItemBuilder.ToString(), FolderRestrictionType.Custom));
 			}
 
 			FolderRestriction = previousRestriction;
@@ -1214,11 +1214,11 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			{
 				// The saved search range is used when current folders or current-account scope are
 				// available. An option missing from the combo box falls back to All in the setter.
-				FolderRestriction = FolderRestrictionText.Get(Program.Settings.SearchRange, FolderRestrictionType.All);
+				FolderRestriction = FolderRestrictionText.Get(Program.Settings.SearchRange, FolderRestrictionType.AllFolders);
 			}
 			else
 			{
-				FolderRestriction = FolderRestrictionType.All;
+				FolderRestriction = FolderRestrictionType.AllFolders;
 			}
 		}
 

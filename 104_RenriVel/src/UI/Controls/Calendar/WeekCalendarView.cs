@@ -4,6 +4,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Resources.UI;
 using RenriVel.Utils;
+using static RenriVel.Utils.CalendarUtils;
 using RenriVel.Logging;
 using System;
 using System.Collections.Generic;

@@ -45,6 +45,7 @@ using Xilium.CefGlue;
 using Xilium.CefGlue.WindowsForms;
 using TextContent = Microsoft.Extensions.AI.TextContent;
 using MCCommon = RenriVel.Common;
+using FolderCountInfo = RenriVel.UI.Controls.Folders.controlFolders.FolderCountInfo;
 #nullable enable
 
 namespace RenriVel.UI.Controls.RightSpine
