@@ -255,6 +255,8 @@ namespace RenriVel.UI.Controls.Contact
 			{
 				view.Resort();
 			}
+
+			public System.Collections.IList AsNonGeneric() => new RenriVel.Common.UI.Controls.ControlDataGrid.NonGenericList<ContactItem>(this);
 			
 			#endregion
 		}
@@ -504,6 +506,8 @@ namespace RenriVel.UI.Controls.Contact
 			{
 				view.Resort();
 			}
+
+			public System.Collections.IList AsNonGeneric() => new RenriVel.Common.UI.Controls.ControlDataGrid.NonGenericList<ContactItem>(this);
 			
 			#endregion
 		}

@@ -13,8 +13,7 @@ using RenriVel.Utils;
 using static RenriVel.Accounts.AccountUtils;
 using static RenriVel.Common.UI.ScaleUtils;
 using static RenriVel.Common.UI.TextRendererEx;
-using static RenriVel.Storage.Views.UIDispatcher;
-using static RenriVel.UI.Controls.ControlItemListGeneric<RenriVel.Storage.Application.Contact.ContactItem>;
+using static RenriVel.UI.Controls.controlItemListGeneric<RenriVel.Storage.Application.Contact.ContactItem>;
 using static System.Windows.Forms.TextFormatFlags;
 
 namespace RenriVel.UI.Controls.Contact;
