@@ -3,10 +3,14 @@ using System.Windows.Forms.VisualStyles;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
-  public class DropDownPanel : Panel
+  public class DropDownPanel : Panel, RenriVel.Common.UI.Controls.IDropDownParentControl
   {
+    protected readonly Control control;
+
     public DropDownPanel(Control control)
     {
+      this.control = control;
+
       // Not selectable, so the panel does not take focus away from the hosted control.
       this.SetStyle(ControlStyles.ResizeRedraw, true);
       this.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
@@ -27,5 +31,10 @@ namespace RenriVel.UI.Controls.ToolStripControls
       this.Controls.Add(control);
       this.ResumeLayout();
     }
+
+    /// <summary>
+    /// The hosted control, which the popup forwards keys and focus to.
+    /// </summary>
+    public virtual Control GetContainedControl() => control;
   }
 }
