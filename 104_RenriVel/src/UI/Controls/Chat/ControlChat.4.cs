@@ -32,10 +32,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using static RenriVel.Common.UI.Controls.ControlImageToolStrip;
 using static RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStrip;
-using static RenriVel.Common.UI.Controls.ControlToolStrip.Types;
-using static RenriVel.Mail.StoreEntityExtensions;
 using Path = System.IO.Path;
 using Timer = System.Windows.Forms.Timer;
 
@@ -66,7 +63,7 @@ namespace RenriVel.UI.Controls.Chat {
 			this.panelOverlay = new System.Windows.Forms.Panel();
 			this.menuItem_WebBrowser_Share = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.textMessage = new controlMessageEditor();
-			this.controlAttachments = new RenriVel.UI.Controls.Chat.ControlAttachmentsNonMail();
+			this.controlAttachments = new RenriVel.UI.Controls.ControlAttachmentsNonMail();
 			this.stripButton_Attachment = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
 			this.stripButton_Mentions =new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
 			this.labelTyping = new RenriVel.Common.UI.Controls.LabelEx();
