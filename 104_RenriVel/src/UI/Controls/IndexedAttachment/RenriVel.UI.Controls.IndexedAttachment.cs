@@ -789,6 +789,13 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 				}
 			}
 			public override string GetFontSelectionBindingProperty() => string.Empty;
+
+			/// <summary>
+			/// Attachments are not added through the list, so there is no new-item row.
+			/// </summary>
+			public override object OnNeedItemToAdd() => null;
+
+			public override object OnAddingNewItem(object itemToAdd) => null;
             /// <summary>
             /// Columns without a sort key, such as the file icon, sort by date, matching the
             /// default sort in GetColumnConfig.
