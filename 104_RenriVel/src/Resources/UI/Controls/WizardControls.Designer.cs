@@ -1,0 +1,9 @@
+namespace RenriVel.Resources.UI.Controls {
+	// Plain strings: the first commit has no .resx for this resource class.
+	public class WizardControls {
+		internal WizardControls() {
+		}
+
+		public static string ManualConfiguration => "Set up manually";
+	}
+}
