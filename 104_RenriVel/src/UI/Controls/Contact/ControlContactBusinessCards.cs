@@ -17,6 +17,7 @@ using RenriVel.Storage.Query;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Categories;
 using RenriVel.UI.DataObjects;
+using RenriVel.Utils;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 
