@@ -44,7 +44,7 @@ internal class BalloonEmoji : ControlBalloonDetail
 		Controls.Add(emoticonTabs);
 
 		this.balloonManager = balloonManager;
-		Size = this.Scale(new Size(500, 300));
+		Size = RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(500, 300));
 	}
 
 	private async void OnDocumentChanged(object? sender, CefWebBrowserEx.DocumentChangeEventArgs e)
@@ -73,7 +73,7 @@ internal class BalloonEmoji : ControlBalloonDetail
 	{
 		// The base result is ignored, and the balloon always asks for the scaled 500 by 300.
 		base.GetPreferredSize(proposedSize);
-		return this.Scale(new Size(500, 300));
+		return RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(500, 300));
 	}
 
 	private async void OnItemSelected(object? sender, ItemSelectedEventArgs e)

@@ -50,7 +50,7 @@ internal class BaloonReactions : ControlBalloonDetail
 	public override Size GetPreferredSize(Size proposedSize)
 	{
 		base.GetPreferredSize(proposedSize);
-		return this.Scale(new Size(300, 80));
+		return RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(300, 80));
 	}
 
 	public override void SetValue(object? value)
