@@ -33,6 +33,21 @@ public class BorderlessBaseFormWithToolbar : Common.UI.Forms.BorderlessFormWithT
 		}
 	}
 
+	/// <summary>
+	/// Whether the form hides the native title bar of the system and shows only its own caption.
+	/// </summary>
+	public virtual bool HideNativeTitle => false;
+
+	/// <summary>
+	/// The tag under which telemetry records the use of a control of this form: the control's name.
+	/// </summary>
+	public virtual string GetTelemetryTag(Control control) => control.Name;
+
+	/// <summary>
+	/// The text of the form's caption: its Text unless the form composes its own.
+	/// </summary>
+	protected virtual string GetCaptionText() => Text;
+
 	protected override void Dispose(bool disposing)
 	{
 		if (disposing)

@@ -255,7 +255,7 @@ namespace RenriVel.UI.Forms
             {
                 primaryTimeZone = GetCalendarPrimaryTimeZone();
 
-                setFormMode(Program.Settings.EventDetailShowInAdvancedMode ? FormMode.AdvancedMode : FormMode.NormalMode);
+                setFormMode(Program.Settings.EventDetailShowInAdvancedMode ? FormMode.Advanced : FormMode.Compact);
 
                 combo_General_Reminder.SelectedIndex = 0;
                 // Index 2 of the show-as combo is the initial selection for new events; the order

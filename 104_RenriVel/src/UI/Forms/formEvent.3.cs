@@ -53,7 +53,7 @@ namespace RenriVel.UI.Forms
 
             menuItem_Menu_Event_Tag.ParentItemType = ItemType.Event;
 
-            if (displayMode == DisplayMode.Regular)
+            if (displayMode == DisplayMode.Full)
             {
                 if (text_General_Summary.Text == string.Empty || formMode != FormMode.Advanced)
                 {
@@ -163,7 +163,7 @@ namespace RenriVel.UI.Forms
             }
             // Read-only and other non-regular modes load the description only when the event
             // actually has one.
-            if (displayMode == DisplayMode.Regular || !string.IsNullOrEmpty(evnt?.Description))
+            if (displayMode == DisplayMode.Full || !string.IsNullOrEmpty(evnt?.Description))
             {
                 if (descriptionToLoad != null)
                 {
@@ -266,7 +266,7 @@ namespace RenriVel.UI.Forms
 
             bool isRecurringInstance = evnt?.Type == RecurringItemType.Instance;
             
-            if (displayMode != DisplayMode.Regular)
+            if (displayMode != DisplayMode.Full)
             {
                 linkLabel_AddReminder.Visible = false;
 

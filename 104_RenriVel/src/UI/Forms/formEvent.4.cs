@@ -60,7 +60,7 @@ namespace RenriVel.UI.Forms
 				DateTime start;
 				DateTime end;
 
-				if (displayMode == DisplayMode.Owner)
+				if (displayMode == DisplayMode.Full)
 				{
 					start = DateTime.SpecifyKind(Start, DateTimeKind.Unspecified);
 					// The picker's minimum value stands for "no date" and becomes default. The

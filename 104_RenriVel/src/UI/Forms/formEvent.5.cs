@@ -623,7 +623,7 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 		bool? flag = readOnlyAttachments;
 		// Attachments are read-only whenever this user is not the organizer, whatever value is
 		// passed in.
-		controlAttachmentsNonMail.ReadOnly = ((flag == null) ? controlAttachments.ReadOnly : flag.GetValueOrDefault()) || displayMode != DisplayMode.Organizer;
+		controlAttachmentsNonMail.ReadOnly = ((flag == null) ? controlAttachments.ReadOnly : flag.GetValueOrDefault()) || displayMode != DisplayMode.Full;
 		// Despite its name, readOnly is true when attachments are editable.
 		readOnly = !controlAttachments.ReadOnly;
 		if (formMode != FormMode.Advanced || !supportsAttachments)

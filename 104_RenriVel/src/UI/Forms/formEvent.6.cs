@@ -111,8 +111,8 @@ namespace RenriVel.UI.Forms {
                                                     : stripButtonEventFolders_Folder.SelectedFolder;
                 fb.FreeBusyControl.IsAllDayEvent = check_General_AllDay.Checked;
                 fb.FreeBusyControl.SuggestedTime = new TimeInterval(StartLocal, EndLocal);
-                // Outside Opening mode the free/busy dialog opens in attendee mode.
-                if (displayMode != DisplayMode.Opening)
+                // Outside Full mode the free/busy dialog opens in attendee mode.
+                if (displayMode != DisplayMode.Full)
                 {
                     fb.FreeBusyControl.AttendeeMode = true;
                 }
@@ -230,8 +230,8 @@ namespace RenriVel.UI.Forms {
             }
             else
             {
-                // Every other entry is editable only in Opening mode.
-                ctrl.ReadOnly = displayMode != DisplayMode.Opening;
+                // Every other entry is editable only in Full mode.
+                ctrl.ReadOnly = displayMode != DisplayMode.Full;
             }
 
             if (displayMode == DisplayMode.Attendee) {
@@ -279,9 +279,9 @@ namespace RenriVel.UI.Forms {
                 // WithPartStatus yields a new attendee, so the list entry and the control's Tag
                 // are both replaced to keep them pointing at the same object.
                 Attendee newAtt = attendee.WithPartStatus(partStatus);
-                if (displayMode != DisplayMode.Opening)
+                if (displayMode != DisplayMode.Full)
                 {
-                    // Outside Opening mode the read-only status combo is kept in step with the
+                    // Outside Full mode the read-only status combo is kept in step with the
                     // chosen status.
                     combo_ReadOnly_ParticipationStatus.Status = newAtt.PartStatus.PartStatus;
                 }

@@ -281,7 +281,7 @@ namespace RenriVel.UI.Forms
             // The link is hidden once the visible primary reminder plus the extra rows reach
             // MaximumReminders.
             linkLabel_AddReminder.Visible = label_Reminder.Visible &&
-                displayMode == DisplayMode.Normal &&
+                displayMode == DisplayMode.Full &&
                 additionalReminderRows.Count + (combo_General_Reminder.Visible ? 1 : 0) < MaximumReminders;
         }
 
@@ -292,9 +292,9 @@ namespace RenriVel.UI.Forms
             bool showPrimaryReminder = primaryReminderActivated || combo_General_Reminder.SelectedAdvance.Ticks != -1 || additionalReminderRows.Count > 0;
             // Outside Normal mode the combo follows only the label's visibility, because the
             // activate-on-demand behaviour applies only in Normal mode.
-            combo_General_Reminder.Visible = label_Reminder.Visible && (displayMode != DisplayMode.Normal || showPrimaryReminder);
+            combo_General_Reminder.Visible = label_Reminder.Visible && (displayMode != DisplayMode.Full || showPrimaryReminder);
 
-            if (displayMode == DisplayMode.Normal)
+            if (displayMode == DisplayMode.Full)
             {
                 // This keeps the "add reminder" link in the row just after the last visible
                 // reminder row.
@@ -314,7 +314,7 @@ namespace RenriVel.UI.Forms
             var primaryReminder = evnt.ScheduleReminders.GetPrimaryDisplayReminder();
             primaryReminderActivated = primaryReminder != null;
 
-            if (displayMode == DisplayMode.Normal && primaryReminder != null)
+            if (displayMode == DisplayMode.Full && primaryReminder != null)
             {
                 // When the event already has a primary reminder, the combo moves onto the label's
                 // row.
@@ -551,7 +551,7 @@ namespace RenriVel.UI.Forms
                 tableLayout_Participants.Visible = label_Participants.Visible = true;
             }
 
-            if (displayMode == DisplayMode.Normal)
+            if (displayMode == DisplayMode.Full)
             {
                 check_General_Private.Visible = !unsupported.HasFlag(UnsupportedFields.Visibility);
             }
@@ -585,7 +585,7 @@ namespace RenriVel.UI.Forms
 
             // For Gdata calendar accounts in Normal mode, the private checkbox gives way to the
             // visibility combo, which is shown only in Advanced form mode.
-            if (stripButtonEventFolders_Folder.SelectedFolder?.Account is GdataCalendarAccount && displayMode == DisplayMode.Normal)
+            if (stripButtonEventFolders_Folder.SelectedFolder?.Account is GdataCalendarAccount && displayMode == DisplayMode.Full)
             {
                 check_General_Private.Visible = false;
                 label_Google_Visibility.Visible = combo_Google_Visibility.Visible = formMode == FormMode.Advanced;

@@ -89,7 +89,7 @@ namespace RenriVel.UI.Forms
             }
 
             bool allDay = evnt.IsAllDay();
-            if (displayMode != DisplayMode.Edit)
+            if (displayMode != DisplayMode.Full)
             {
                 // change form to advanced mode
                 setFormMode(FormMode.Advanced);

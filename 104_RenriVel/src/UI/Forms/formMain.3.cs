@@ -47,7 +47,6 @@ using RenriVel.Updates;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
 using WinApi;
-using static RenriVel.UI.Controls.MainViewControls.CheckBoxMarkableComplementer;
 using RenriVel.UI.Controls.Folders;
 using FormsTimer = System.Windows.Forms.Timer;
 

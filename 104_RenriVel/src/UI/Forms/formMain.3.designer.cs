@@ -4,7 +4,6 @@ using RenriVel.ErrorReporter;
 using RenriVel.Contact;
 using RenriVel.HtmlOperations;
 using RenriVel.Import;
-using RenriVel.Indexer.Server;
 using RenriVel.IM;
 using RenriVel.Interop;
 using RenriVel.Mail;

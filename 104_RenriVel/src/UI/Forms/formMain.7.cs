@@ -35,7 +35,6 @@ using RenriVel.Filters;
 using RenriVel.IM;
 using RenriVel.Import;
 using RenriVel.Import.Mbox;
-using RenriVel.Indexer.Server;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Net;

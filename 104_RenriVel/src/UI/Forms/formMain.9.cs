@@ -50,7 +50,6 @@ using RenriVel.IM;
 using MimeKit;
 using RenriVel.Storage;
 using RenriVel.QuickActions;
-using static RenriVel.UI.Controls.MainViewControls.ControlItemsViewBase;
 using RenriVel.Accounts.OnlineMeeting;
 
 namespace RenriVel.UI.Forms

@@ -22,10 +22,8 @@ using RenriVel.UI.Controls.Profiles;
 using RenriVel.UI.Notifications;
 
 
-using static RenriVel.UI.Forms.DisableControlWhileProviderEnumerates;
 using RenriVel.Accounts;
 using RenriVel.Accounts.AutoDiscover;
-using static RenriVel.UI.Controls.ToolStripButtons.UpdateToolbarButtonEnabledState;
 using RenriVel.Logging;
 using Microsoft.Extensions.DependencyInjection;
 
