@@ -38,13 +38,13 @@ namespace RenriVel.UI.Forms
             if (invocation.HasFlag(RuleInvocation.OnSend))
                 yield return WhenOption.OnSend;
 
-            if (invocation.HasFlag(RuleInvocation.EveryTenMinutes))
+            if (invocation.HasFlag(RuleInvocation.Every10Minutes))
                 yield return WhenOption.Every10Minutes;
 
-            if (invocation.HasFlag(RuleInvocation.OnDemand))
+            if (invocation.HasFlag(RuleInvocation.Manual))
                 yield return WhenOption.ManuallyRun;
 
-            if (invocation.HasFlag(RuleInvocation.OnArchiving))
+            if (invocation.HasFlag(RuleInvocation.OnArchive))
                 yield return WhenOption.Archiving;
         }
 
@@ -64,9 +64,9 @@ namespace RenriVel.UI.Forms
                 {
                     WhenOption.OnReceive => RuleInvocation.OnReceive,
                     WhenOption.OnSend => RuleInvocation.OnSend,
-                    WhenOption.Every10Minutes => RuleInvocation.EveryTenMinutes,
-                    WhenOption.ManuallyRun => RuleInvocation.OnDemand,
-                    WhenOption.Archiving => RuleInvocation.OnArchiving,
+                    WhenOption.Every10Minutes => RuleInvocation.Every10Minutes,
+                    WhenOption.ManuallyRun => RuleInvocation.Manual,
+                    WhenOption.Archiving => RuleInvocation.OnArchive,
                     _ => default
                 };
             }

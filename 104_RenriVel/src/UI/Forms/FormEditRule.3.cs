@@ -21,7 +21,6 @@ using System.Windows.Forms;
 using BindableList = RenriVel.Collections.BindableList<object>;
 using ButtonState = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState;
 using DateTimePicker = RenriVel.Common.UI.Controls.DateTimePicker.DateTimePicker;
-using static RenriVel.Settings.Client.AppSettings;
 
 namespace RenriVel.UI.Forms;
 

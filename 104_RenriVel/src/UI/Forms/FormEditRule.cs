@@ -93,7 +93,7 @@ public partial class FormEditRule : BorderlessBaseForm {
 		sourceUiRule = uiRule;
 		composedRule = uiRule;
 		this.account = account;
-		defaultInvocation = RuleInvocation.AfterReceived;
+		defaultInvocation = RuleInvocation.OnReceive;
 		this.prepareRuleForSave = prepareRuleForSave;
 		// Category names from the incoming rule are recorded only when a save callback is
 		// supplied. Comparison ignores case.
@@ -110,7 +110,7 @@ public partial class FormEditRule : BorderlessBaseForm {
 
 	internal UIRule EditedRule { get; private set; }
 
-	public FormEditRule(IRule rule = null, IServerRulesAccount account = null, RuleInvocation defaultInvocation = RuleInvocation.All) {
+	public FormEditRule(IRule rule = null, IServerRulesAccount account = null, RuleInvocation defaultInvocation = RuleInvocation.OnReceive) {
 		this.existingRule = rule;
 		this.account = account;
 		this.defaultInvocation = defaultInvocation;

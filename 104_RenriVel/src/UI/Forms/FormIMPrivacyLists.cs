@@ -542,9 +542,9 @@ namespace RenriVel.UI.Forms
 		/// The pen is rebuilt on every theme change, and the old one is disposed so GDI handles are
 		/// not leaked.
 		/// </summary>
-		protected override void setTheme()
+		protected override void setTheme(IColorTheme theme)
 		{
-			base.setTheme();
+			base.setTheme(theme);
 
 			if (darkerLinePen != null) { darkerLinePen.Dispose(); }
 

@@ -212,9 +212,9 @@ namespace RenriVel.UI.Forms
             setFonts();
         }
 
-        protected override void setThemeForControl(Control control)
+        protected override void setThemeForControl(Control control, IColorTheme theme)
         {
-            base.setThemeForControl(control);
+            base.setThemeForControl(control, theme);
 
             if ((control.Tag as string) == "Detail")
             {

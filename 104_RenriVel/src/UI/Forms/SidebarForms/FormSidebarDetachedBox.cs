@@ -90,7 +90,7 @@ namespace RenriVel.UI.Forms.SidebarForms {
       //Nothing to do - this is parent form of control that is set-up touch form, not other way round.
     }
 
-    protected override void setThemeForControl(Control control)
+    protected override void setThemeForControl(Control control, RenriVel.Common.UI.Themes.IColorTheme theme)
     {
       //Nothing to do - this is parent form of control that is set-up theme form, not other way round.
     }

@@ -121,7 +121,7 @@ namespace RenriVel.UI.Forms.SidebarForms
         /// <summary>
         /// Gets the rectangle that represents the portion of the form that can be used to draw.
         /// </summary>
-        public override Rectangle ClientRectangle
+        public new Rectangle ClientRectangle
         {
             // While the anchor is shown, the anchor strip on the right is excluded. Padding, the
             // border path and the mouse filter all rely on this client rectangle.
@@ -138,7 +138,7 @@ namespace RenriVel.UI.Forms.SidebarForms
         /// <summary>
         /// Gets or sets the height and width of the client area of a form.
         /// </summary>
-        public override Size ClientSize
+        public new Size ClientSize
         {
             get { return ClientRectangle.Size; }
             set
@@ -189,9 +189,9 @@ namespace RenriVel.UI.Forms.SidebarForms
         /// <summary>
         /// Sets the theme on the form.
         /// </summary>
-        protected override void setTheme()
+        protected override void setTheme(RenriVel.Common.UI.Themes.IColorTheme theme)
         {
-            base.setTheme();
+            base.setTheme(theme);
             ForeColor = ThemeManager.Instance.ActiveTheme.SidebarPopupFormForeground;
         }
 
