@@ -64,12 +64,12 @@ namespace RenriVel.UI
 		/// <summary>
 		/// The account's picture in the standard sizes, or null without an account.
 		/// </summary>
-		public static ImageList GetAccountImageList(IAccount account)
+		public static RenriVel.Common.UI.ImageList.ImageList GetAccountImageList(IAccount account)
 		{
 			if (account == null)
 				return null;
 
-			var imageList = new ImageList();
+			var imageList = new RenriVel.Common.UI.ImageList.ImageList();
 			foreach (ImageListSize size in new[] { ImageListSize.Size16x16, ImageListSize.Size32x32, ImageListSize.Size64x64, ImageListSize.Size128x128 })
 			{
 				ImageListSize s = size;

@@ -18,7 +18,7 @@ namespace RenriVel.UI
             container.Add(this);
         }
 
-        public void AssignControl(Control control)
+        public virtual void AssignControl(Control control)
         {
             // Margins and padding are cleared on the drop-down and the host so the hosted control
             // fills the pop-up edge to edge.

@@ -68,7 +68,7 @@ namespace RenriVel.UI
         /// Hidden items get this position on load, and only items at this position are written as
         /// "hide" by serializeItems(IEnumerable).
         /// </summary>
-        private ToolStripItemPosition hiddenItemPosition = ToolStripItemPosition.Invisible;
+        private ToolStripItemPosition hiddenItemPosition = ToolStripItemPosition.ShowNowhere;
 
         public event EventHandler<DefaultConfigEventArgs> GettingDefaultConfig;
         public event EventHandler Loaded;
@@ -151,7 +151,7 @@ namespace RenriVel.UI
             }
         }
 
-        [DefaultValue(ToolStripItemPosition.Invisible)]
+        [DefaultValue(ToolStripItemPosition.ShowNowhere)]
         public ToolStripItemPosition HiddenItemPosition
         {
             get { return hiddenItemPosition; }
@@ -244,7 +244,7 @@ namespace RenriVel.UI
                 if (!items.TryGetValue(itemName, out ToolStripItem item))
                     continue;
 
-                item.Position = isVisible ? ToolStripItemPosition.Visible : hiddenItemPosition;
+                item.Position = isVisible ? ToolStripItemPosition.ShowInToolStrip : hiddenItemPosition;
                 // Listed items are packed to the front in config order; items not listed keep
                 // their relative order after them.
                 toolStrip.Items.MoveItem(item, position);
@@ -304,9 +304,9 @@ namespace RenriVel.UI
             // "style iconsonly" first only when ShowIconsOnly is true.
             defaultConfig = serializeItems(Items);
             defaultToShow = new List<ToolStripItem>(Items.Where(
-                item => item.Position == ToolStripItemPosition.Visible));
+                item => item.Position == ToolStripItemPosition.ShowInToolStrip));
             defaultToHide = new List<ToolStripItem>(Items.Where(
-                item => item.Position != ToolStripItemPosition.Visible));
+                item => item.Position != ToolStripItemPosition.ShowInToolStrip));
 
             if (GettingDefaultConfig != null)
             {
@@ -333,7 +333,7 @@ namespace RenriVel.UI
 
             foreach (ToolStripItem item in items)
             {
-                if (item.Position == ToolStripItemPosition.Visible)
+                if (item.Position == ToolStripItemPosition.ShowInToolStrip)
                     builder.AppendLine("show " + item.Name);
                 else if (item.Position == hiddenItemPosition)
                     builder.AppendLine("hide " + item.Name);

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using RenriVel.Accounts;
 using RenriVel.Attachments;
-using RenriVel.CalDav;
+using RenriVel.Protocols.CalDav;
 using RenriVel.Mail;
 using RenriVel.Protocols;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
@@ -44,7 +44,7 @@ namespace RenriVel.UI.Attachments
 				return;
 
 			credentials = account.Credentials;
-			if (account.Configuration is ICalDavAccountConfiguration calDavConfiguration && !string.IsNullOrEmpty(calDavConfiguration.Host))
+			if (account.Configuration is CalDavAccountConfiguration calDavConfiguration && !string.IsNullOrEmpty(calDavConfiguration.Host))
 			{
 				credentialsHost = Uri.TryCreate(calDavConfiguration.Host, UriKind.Absolute, out Uri hostUri) ? hostUri.Host : calDavConfiguration.Host;
 			}

@@ -42,7 +42,6 @@ using RenriVel.Logging;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using TaskDialog = RenriVel.Common.UI.TaskDialog.TaskDialog;
 using TaskDialogButton = RenriVel.Common.UI.TaskDialog.TaskDialogButton;
-using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms
 {

@@ -25,7 +25,7 @@ namespace RenriVel.UI.Forms
 
         #region METHODS
 
-        private protected override void SendDirect()
+        private protected void SendDirect()
         {
             try
             {

@@ -49,7 +49,6 @@ using CefState = Xilium.CefGlue.CefState;
 
 using MessageBox = System.Windows.Forms.MessageBox;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms;
 

@@ -19,7 +19,6 @@ using RenriVel.UI.Mail.Composing;
 using RenriVel.UI.Security;
 using RenriVel.UI.Shortcuts;
 using RenriVel.Utils;
-using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms;
 

@@ -40,7 +40,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using WinApi;
 using Xilium.CefGlue.WindowsForms;
-using static ZalsaLia.Bindings.WinForms.Controls.MentionTextBox;
 using System.Drawing.Text;
 using Microsoft.VisualBasic;
 using RenriVel.Security;
@@ -50,10 +49,8 @@ using RenriVel.Schedule.Itip;
 using Microsoft.Win32;
 using RenriVel.UI.Notifications;
 using RenriVel.Storage;
-using static WinApi.User32.StyleFlags.ExtendedWindowStyles;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.ErrorReporter;
-using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms;
 

@@ -26,7 +26,6 @@ using RenriVel.Logging;
 using RenriVel.UI.Categories;
 using RenriVel.Utils.Text;
 using ToolStripItem = System.Windows.Forms.ToolStripItem;
-using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms
 {

@@ -25,7 +25,6 @@ using RenriVel.Utils.Threading;
 using RenriVel.UI.Controls.TextBox;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.UI.Controls;
-using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms
 {

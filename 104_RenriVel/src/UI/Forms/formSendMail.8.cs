@@ -27,7 +27,6 @@ using RenriVel.VObject;
 using RenriVel.Common.UI;
 using RenriVel.Utils;
 using MessageBox = RenriVel.Common.UI.MessageBox;
-using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms
 {

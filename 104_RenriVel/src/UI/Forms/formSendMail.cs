@@ -46,12 +46,11 @@ using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.Utils.Threading;
 using RenriVel.Accounts;
-using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms;
 
 [AppContextForm]
-public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGroupEditable, IToolStripEditable, IEnvelopeFactory, IComposeWindowEncryptionButtons
+public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.Categories.ICategoryGroupEditable, IToolStripEditable, IEnvelopeFactory, IComposeWindowEncryptionButtons
 {
 	private static Dictionary<string, string> aiLanguages;
 	private static Task loadAILanguagesTask;

@@ -255,9 +255,9 @@ namespace RenriVel.UI.Forms.SidebarForms
 
         #region Overrides
 
-        protected override void setTheme()
+        protected override void setTheme(RenriVel.Common.UI.Themes.IColorTheme theme)
         {
-            base.setTheme();
+            base.setTheme(theme);
 
             this.controlMessageDetail.BackColor = global::RenriVel.UI.Themes.ThemeManager.Instance.ActiveTheme.Border;
         }

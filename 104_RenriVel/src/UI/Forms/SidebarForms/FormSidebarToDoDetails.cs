@@ -183,9 +183,9 @@ namespace RenriVel.UI.Forms.SidebarForms
 			}
 		}
 
-		protected override void setTheme()
+		protected override void setTheme(RenriVel.Common.UI.Themes.IColorTheme theme)
 		{
-			base.setTheme();
+			base.setTheme(theme);
 
             controlMessageDetail.BackColor = Themes.ThemeManager.Instance.ActiveTheme.Border;
 		}
