@@ -22,7 +22,7 @@ namespace RenriVel.UI.Forms
 		/// Option order matters: index 0 is local and index 1 is server, which is how ShowDialog
 		/// maps the selection.
 		/// </summary>
-		private DravaNorConflictResolutionDialog(DravaNorConflictInfo conflict)
+		private DravaNorConflictResolutionDialog(EmSyncConflictInfo conflict)
 			: base(
 				[
 					(
@@ -45,7 +45,7 @@ namespace RenriVel.UI.Forms
 			UpdateDialogTexts(conflict);
 		}
 
-		private void UpdateDialogTexts(DravaNorConflictInfo conflict)
+		private void UpdateDialogTexts(EmSyncConflictInfo conflict)
 		{
 			(string Title, string Caption) tuple = conflict.EntityType switch
 			{
@@ -77,12 +77,12 @@ namespace RenriVel.UI.Forms
 		/// <summary>
 		/// Returns null when the dialog ends with anything other than OK.
 		/// </summary>
-		public static DravaNorConflictResolution? ShowDialog(IWin32Window owner, DravaNorConflictInfo conflict)
+		public static EmSyncConflictResolution? ShowDialog(IWin32Window owner, EmSyncConflictInfo conflict)
 		{
 			using var dlg = new DravaNorConflictResolutionDialog(conflict);
 
 			return CommonUIUtils.ShowDialogInForeground(dlg, owner) == DialogResult.OK
-				? dlg.SelectedOption == 0 ? DravaNorConflictResolution.KeepLocal : DravaNorConflictResolution.OverwriteLocal
+				? dlg.SelectedOption == 0 ? EmSyncConflictResolution.KeepLocal : EmSyncConflictResolution.OverwriteLocal
 				: null;
 		}
 
@@ -139,7 +139,7 @@ namespace RenriVel.UI.Forms
 			return new ConflictResolutionOptionButton();
 		}
 
-		private static string GetServerDescription(DravaNorConflictInfo conflict)
+		private static string GetServerDescription(EmSyncConflictInfo conflict)
 		{
 			// A missing server time shows the localized "unknown" text; otherwise it is converted
 			// to local time in the short "g" pattern.

@@ -14,11 +14,11 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
     private const string ActionCancelDelete = "cancel-server-entity-delete";
     private const string ActionAcknowledgeUnsupported = "acknowledge-unsupported-entity";
 
-    private readonly Sync.IDravaNorSynchronizer synchronizer;
+    private readonly Sync.IEmSyncSynchronizer synchronizer;
     private readonly IInAppNotifier notifier;
     private readonly INotifyCollectionChanged<Accounts.IAccount> accounts;
     private readonly Action<Action> dispatchToUI;
-    private readonly Func<Sync.DravaNorConflictInfo, Sync.DravaNorConflictResolution?> showConflictDialog;
+    private readonly Func<Sync.EmSyncConflictInfo, Sync.EmSyncConflictResolution?> showConflictDialog;
     private readonly Action<Exception> reportException;
     private readonly Lock controllerLock = new();
     private readonly Dictionary<Guid, TrackedNotification> trackedNotifications = [];
@@ -30,11 +30,11 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
     private bool notificationsSuppressedForRemovedAccount;
 
     public DesktopDravaNorNotificationController(
-        Sync.IDravaNorSynchronizer synchronizer,
+        Sync.IEmSyncSynchronizer synchronizer,
         IInAppNotifier notifier,
         INotifyCollectionChanged<Accounts.IAccount> accounts,
         Action<Action> dispatchToUI,
-        Func<Sync.DravaNorConflictInfo, Sync.DravaNorConflictResolution?> showConflictDialog,
+        Func<Sync.EmSyncConflictInfo, Sync.EmSyncConflictResolution?> showConflictDialog,
         Action<Exception> reportException)
     {
         ArgumentNullException.ThrowIfNull(synchronizer);
@@ -54,10 +54,10 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
 
     public void Initialize()
     {
-        List<Sync.DravaNorPendingAccountDecisionInfo> pendingDecisions;
-        List<Sync.DravaNorConflictInfo> conflicts;
-        List<Sync.DravaNorInvalidEntityIncident> invalidEntities;
-        List<Sync.DravaNorUnsupportedEntityItem> unsupportedEntities;
+        List<Sync.EmSyncPendingAccountDecisionInfo> pendingDecisions;
+        List<Sync.EmSyncConflictInfo> conflicts;
+        List<Sync.EmSyncInvalidEntityIncident> invalidEntities;
+        List<Sync.EmSyncUnsupportedEntityItem> unsupportedEntities;
 
         lock (controllerLock)
         {
@@ -67,7 +67,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
                 return;
 
             synchronizer.PendingAccountDecisionQueued += Synchronizer_PendingAccountDecisionQueued;
-            synchronizer.DravaNorConflictQueued += Synchronizer_DravaNorConflictQueued;
+            synchronizer.EmSyncConflictQueued += Synchronizer_DravaNorConflictQueued;
             synchronizer.InvalidEntityIncidentQueued += Synchronizer_InvalidEntityIncidentQueued;
             synchronizer.UnsupportedEntityQueued += Synchronizer_UnsupportedEntityQueued;
             notifier.ActionExecuted += InAppNotifier_ActionExecuted;
@@ -112,7 +112,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
             if (initialized)
             {
                 synchronizer.PendingAccountDecisionQueued -= Synchronizer_PendingAccountDecisionQueued;
-                synchronizer.DravaNorConflictQueued -= Synchronizer_DravaNorConflictQueued;
+                synchronizer.EmSyncConflictQueued -= Synchronizer_DravaNorConflictQueued;
                 synchronizer.InvalidEntityIncidentQueued -= Synchronizer_InvalidEntityIncidentQueued;
                 synchronizer.UnsupportedEntityQueued -= Synchronizer_UnsupportedEntityQueued;
                 notifier.ActionExecuted -= InAppNotifier_ActionExecuted;
@@ -133,27 +133,27 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
         DismissNotifications(notificationsToDismiss);
     }
 
-    private void Synchronizer_PendingAccountDecisionQueued(object? sender, Sync.DravaNorPendingAccountDecisionInfoEventArgs e)
+    private void Synchronizer_PendingAccountDecisionQueued(object? sender, Sync.EmSyncPendingAccountDecisionInfoEventArgs e)
     {
         ShowPendingAccountDecision(e.Decision);
     }
 
-    private void Synchronizer_DravaNorConflictQueued(object? sender, Sync.DravaNorConflictInfoEventArgs e)
+    private void Synchronizer_DravaNorConflictQueued(object? sender, Sync.EmSyncConflictInfoEventArgs e)
     {
         ShowConflict(e.Conflict);
     }
 
-    private void Synchronizer_InvalidEntityIncidentQueued(object? sender, Sync.DravaNorInvalidEntityIncidentEventArgs e)
+    private void Synchronizer_InvalidEntityIncidentQueued(object? sender, Sync.EmSyncInvalidEntityIncidentEventArgs e)
     {
         ShowInvalidEntityIncident(e.Incident);
     }
 
-    private void Synchronizer_UnsupportedEntityQueued(object? sender, Sync.DravaNorUnsupportedEntityItemEventArgs e)
+    private void Synchronizer_UnsupportedEntityQueued(object? sender, Sync.EmSyncUnsupportedEntityItemEventArgs e)
     {
         ShowUnsupportedEntity(e.Item);
     }
 
-    private void ShowPendingAccountDecision(Sync.DravaNorPendingAccountDecisionInfo decision, bool previousActionFailed = false)
+    private void ShowPendingAccountDecision(Sync.EmSyncPendingAccountDecisionInfo decision, bool previousActionFailed = false)
     {
         InAppNotificationRequest request;
         lock (controllerLock)
@@ -175,7 +175,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
         notifier.Show(request);
     }
 
-    private void ShowConflict(Sync.DravaNorConflictInfo conflict, bool previousActionFailed = false)
+    private void ShowConflict(Sync.EmSyncConflictInfo conflict, bool previousActionFailed = false)
     {
         InAppNotificationRequest request;
         lock (controllerLock)
@@ -198,7 +198,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
         notifier.Show(request);
     }
 
-    private void ShowInvalidEntityIncident(Sync.DravaNorInvalidEntityIncident incident)
+    private void ShowInvalidEntityIncident(Sync.EmSyncInvalidEntityIncident incident)
     {
         InAppNotificationRequest request;
         lock (controllerLock)
@@ -215,7 +215,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
         notifier.Show(request);
     }
 
-    private void ShowUnsupportedEntity(Sync.DravaNorUnsupportedEntityItem item)
+    private void ShowUnsupportedEntity(Sync.EmSyncUnsupportedEntityItem item)
     {
         InAppNotificationRequest request;
         lock (controllerLock)
@@ -273,7 +273,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
         }
     }
 
-    private void HandlePendingAccountDecisionAction(Sync.DravaNorPendingAccountDecisionInfo decision, string actionId)
+    private void HandlePendingAccountDecisionAction(Sync.EmSyncPendingAccountDecisionInfo decision, string actionId)
     {
         // Any button id other than accept or decline is ignored. The notification is already
         // untracked at this point.
@@ -349,7 +349,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
             return;
         }
 
-        Sync.DravaNorConflictResolution? resolution;
+        Sync.EmSyncConflictResolution? resolution;
         try
         {
             resolution = showConflictDialog(conflict);
@@ -387,7 +387,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
         });
     }
 
-    private Sync.DravaNorConflictInfo? GetCurrentConflict(Guid requestId)
+    private Sync.EmSyncConflictInfo? GetCurrentConflict(Guid requestId)
         => synchronizer.GetCurrentConflicts().FirstOrDefault(conflict => conflict.RequestId == requestId);
 
     private void FinishConflictDialog(Guid requestId)
@@ -420,14 +420,14 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
                 if (plan is { CanRepair: true, DeleteCount: > 0 })
                     ShowDeleteConfirmation(plan);
                 else if (plan.CanRepair)
-                    synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.DravaNorInvalidEntityResolution.Repair, false);
+                    synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.EmSyncInvalidEntityResolution.Repair, false);
                 else
                     ReenqueueInvalidEntityIncident(context.EntityType);
             }
             else if (!context.IsDeleteConfirmation && actionId == ActionDisable)
-                synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.DravaNorInvalidEntityResolution.DisableSync, false);
+                synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.EmSyncInvalidEntityResolution.DisableSync, false);
             else if (context.IsDeleteConfirmation && actionId == ActionConfirmDelete)
-                synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.DravaNorInvalidEntityResolution.Repair, true);
+                synchronizer.ResolveInvalidEntityIncident(context.EntityType, Sync.EmSyncInvalidEntityResolution.Repair, true);
             else if (context.IsDeleteConfirmation && actionId == ActionCancelDelete)
                 ReenqueueInvalidEntityIncident(context.EntityType);
         }
@@ -457,7 +457,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
         ShowInvalidEntityIncident(incident);
     }
 
-    private void ShowDeleteConfirmation(Sync.DravaNorInvalidEntityRepairPlan plan)
+    private void ShowDeleteConfirmation(Sync.EmSyncInvalidEntityRepairPlan plan)
     {
         InAppNotificationRequest request;
         lock (controllerLock)
@@ -538,7 +538,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
             // the same account id stays visible.
             var matchingNotifications = trackedNotifications.Values.Where(notification => notification.Context is PendingAccountDecisionContext
                 {
-                    Decision: { Kind: Sync.DravaNorPendingAccountDecisionKind.DeleteAccount, State: Sync.DravaNorPendingAccountDecisionState.Pending } decision
+                    Decision: { Kind: Sync.EmSyncPendingAccountDecisionKind.DeleteAccount, State: Sync.EmSyncPendingAccountDecisionState.Pending } decision
                 } && removedAccountIds.Contains(((PendingAccountDecisionContext)notification.Context).Decision.AccountId))
                 .ToList();
             notificationsToDismiss = [.. matchingNotifications.Select(notification => notification.Request)];
@@ -558,10 +558,10 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
     private bool CanShowNotification()
         => initialized && !disposed && !notificationsSuppressedForRemovedAccount;
 
-    private static InAppNotificationRequest CreatePendingAccountDecisionRequest(Sync.DravaNorPendingAccountDecisionInfo decision,
+    private static InAppNotificationRequest CreatePendingAccountDecisionRequest(Sync.EmSyncPendingAccountDecisionInfo decision,
                                                                               bool previousActionFailed)
     {
-        var isImport = decision.Kind == Sync.DravaNorPendingAccountDecisionKind.ImportAccount;
+        var isImport = decision.Kind == Sync.EmSyncPendingAccountDecisionKind.ImportAccount;
         var prompt = isImport
             ? string.Format(Protocols.Resources.Protocols.DravaNor.ImportAccountPrompt, decision.AccountDisplayName)
             : string.Format(Protocols.Resources.Protocols.DravaNor.DeleteAccountPrompt, decision.AccountDisplayName);
@@ -600,7 +600,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
             ? $"{message}{Environment.NewLine}{Environment.NewLine}{GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.DecisionActionFailedRetry))}"
             : message;
 
-    private static InAppNotificationRequest CreateInvalidEntityRequest(Sync.DravaNorInvalidEntityIncident incident)
+    private static InAppNotificationRequest CreateInvalidEntityRequest(Sync.EmSyncInvalidEntityIncident incident)
         => new()
         {
             Title = GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntityNotificationTitle)),
@@ -613,7 +613,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
             ],
         };
 
-    private static InAppNotificationRequest CreateUnsupportedEntityRequest(Sync.DravaNorUnsupportedEntityItem item)
+    private static InAppNotificationRequest CreateUnsupportedEntityRequest(Sync.EmSyncUnsupportedEntityItem item)
         => new()
         {
             Title = GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.UnsupportedEntityNotificationTitle)),
@@ -625,7 +625,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
             ],
         };
 
-    private static InAppNotificationRequest CreateDeleteConfirmationRequest(Sync.DravaNorInvalidEntityRepairPlan plan)
+    private static InAppNotificationRequest CreateDeleteConfirmationRequest(Sync.EmSyncInvalidEntityRepairPlan plan)
         => new()
         {
             Title = GetProtocolString(nameof(Protocols.Resources.Protocols.DravaNor.InvalidEntityDeleteConfirmationTitle)),
@@ -658,7 +658,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
 
     private abstract record NotificationContext;
 
-    private sealed record PendingAccountDecisionContext(Sync.DravaNorPendingAccountDecisionInfo Decision) : NotificationContext;
+    private sealed record PendingAccountDecisionContext(Sync.EmSyncPendingAccountDecisionInfo Decision) : NotificationContext;
 
     private sealed record ConflictContext(Guid RequestId) : NotificationContext;
 
