@@ -8,7 +8,7 @@ namespace RenriVel.Reminders
     /// day fall on the hour (morning 8:00, evening 18:00); the week follows the calendar settings
     /// (first day of the week, work days), read again by ReloadCalendarSettings.
     /// </summary>
-    public static class Common
+    public static partial class Common
     {
         /// <summary>
         /// Stored by number (the notification actions and dialogs pass it as an int), so members keep
