@@ -27,7 +27,6 @@ using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
-using RenriVel.Storage.Application.Item;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Views;
@@ -86,7 +85,7 @@ namespace RenriVel.UI.Forms {
             DetachFolderCallbacks();
         }
 
-        private void text_General_Location_TextChanged(object sender, ControlTextBox.TextChangedEventArgs e) {
+        private void text_General_Location_TextChanged(object sender, RenriVel.Common.UI.Controls.ControlTextBox.TextChangedEventArgs e) {
             itemControl_Changed(sender, e);
         }
 
@@ -145,7 +144,7 @@ namespace RenriVel.UI.Forms {
             }
         }
 
-        private void controlAttendeeTextBox_TextChanged(object sender, ControlTextBox.TextChangedEventArgs e) {
+        private void controlAttendeeTextBox_TextChanged(object sender, RenriVel.Common.UI.Controls.ControlTextBox.TextChangedEventArgs e) {
             Changed = true;
         }
 

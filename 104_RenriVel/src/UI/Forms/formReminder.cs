@@ -248,7 +248,7 @@ namespace RenriVel.UI.Forms
 
 			// Defaults used when no saved configuration exists: sort by due, descending. The
 			// single dummy column item only gives the config a non-empty column list.
-			columnConfig = new ColumnConfig(ColumnConfigKind.SortColumn | ColumnConfigKind.SortAscending, new ColumnItem[] { new ColumnItem("dummy", 0) }, dueColumn.Name, ColumnSortOrder.Descending, false);
+			columnConfig = new ColumnConfig(ColumnConfigKind.SortColumn | ColumnConfigKind.SortAscending, new ColumnItem[] { new ColumnItem("dummy", 0) }, dueColumn.Name, SortOrder.Descending, false);
 
 			if (UIUtils.DesignMode == false)
 			{
@@ -294,13 +294,13 @@ namespace RenriVel.UI.Forms
 		/// Stores the new sort in settings before asking the grid to sort; the grid then raises
 		/// SortChanged, which updates the comparer and re-sorts the list.
 		/// </summary>
-		private void ChangeSort(string sortColumn, ColumnSortOrder sortOrder)
+		private void ChangeSort(string sortColumn, SortOrder sortOrder)
 		{
 			columnConfig.SortColumns = new string[1] { sortColumn };
-			columnConfig.SortOrders = new ColumnSortOrder[1] { sortOrder };
+			columnConfig.SortOrders = new SortOrder[1] { sortOrder };
 			columnConfig.SaveToSettings(Program.Settings, columnConfigSettingsString);
 
-			dataGridItems.SetSort(GetSortColumn(sortColumn), sortOrder == ColumnSortOrder.Ascending ? SortOrder.Ascending : SortOrder.Descending);
+			dataGridItems.SetSort(GetSortColumn(sortColumn), sortOrder == SortOrder.Ascending ? SortOrder.Ascending : SortOrder.Descending);
 		}
 
 		protected override void Dispose(bool disposing)
@@ -351,12 +351,12 @@ namespace RenriVel.UI.Forms
 		private void menuItem_SortAscending_Click(object sender, EventArgs e)
 		{
 			// Keeps the current column and changes only the direction.
-			ChangeSort(columnConfig.SortColumns[0], ColumnSortOrder.Ascending);
+			ChangeSort(columnConfig.SortColumns[0], SortOrder.Ascending);
 		}
 
 		private void menuItem_SortDescending_Click(object sender, EventArgs e)
 		{
-			ChangeSort(columnConfig.SortColumns[0], ColumnSortOrder.Descending);
+			ChangeSort(columnConfig.SortColumns[0], SortOrder.Descending);
 		}
 
 		private void menuItem_SortDue_Click(object sender, EventArgs e)
