@@ -1,7 +1,7 @@
 using System;
 using RenriVel.Accounts;
 using RenriVel.Storage.Application;
-using RenriVel.UI.Controls;
+using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
 {
