@@ -26,7 +26,7 @@ namespace RenriVel.Dictionaries
 				// The stored culture name takes priority over the interface language;
 				// GetCultureInfo throws CultureNotFoundException if the stored name is not a known
 				// culture.
-				if (Settings.Instance.TryGetValue("Culture", out CultureString))
+				if (Program.Settings.TryGetValue("Culture", out CultureString))
 					return DictionaryManager.Instance.FindBestDictionary(System.Globalization.CultureInfo.GetCultureInfo(CultureString));
 				else
 					return DictionaryManager.Instance.FindBestDictionary(System.Threading.Thread.CurrentThread.CurrentUICulture);
