@@ -137,9 +137,9 @@ namespace RenriVel.UI.Forms.SidebarForms
 			}
 		}
 
-		protected override void setTheme()
+		protected override void setTheme(RenriVel.Common.UI.Themes.IColorTheme theme)
 		{
-			base.setTheme();
+			base.setTheme(theme);
 
 			this.contactDetailsButtons.ButtonBorderColor = ThemeManager.Instance.ActiveTheme.SidebarPopupFormBorder;
 			this.contactDetailsButtons.ButtonMouseOverColor = ColorMixer.ChangeColorByOffset( ThemeManager.Instance.ActiveTheme.SidebarPopupFormBackgroundEnd, 30 );
