@@ -39,6 +39,30 @@ public abstract class VariableContainer
 
         return false;
     }
+
+    /// <summary>
+    /// The text with each placeholder of a variable replaced by the variable's value for the
+    /// context (or the placeholder's fallback); other placeholders stay as they are.
+    /// </summary>
+    public string ReplaceVariables(string text, object context)
+    {
+        if (string.IsNullOrEmpty(text))
+            return text;
+
+        var variables = AllVariables.ToList();
+        return placeholderRegex.Replace(text, match =>
+        {
+            string name = match.Groups["name"].Value;
+            string fallback = match.Groups["fallback"].Success ? match.Groups["fallback"].Value : null;
+            foreach (Variable variable in variables)
+            {
+                if (variable.TryProcess(name.AsSpan(), fallback, context, out string replace))
+                    return replace ?? string.Empty;
+            }
+
+            return match.Value;
+        });
+    }
 }
 
 public static class VariableContainerExtensions
