@@ -39,7 +39,6 @@ using RenriVel.Filters;
 using RenriVel.Schedule.Imip;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.TaskDialog;
-using TextBox = RenriVel.UI.Controls.TextBox.TextBox;
 
 namespace RenriVel.UI.Forms
 {
