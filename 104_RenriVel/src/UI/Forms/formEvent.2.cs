@@ -21,7 +21,6 @@ using RenriVel.Utils.Text;
 using RenriVel.Widget;
 using RenriVel.UI.Controls;
 using RenriVel.Attachments;
-using Attachment = RenriVel.Protocols.Attachment;
 using RenriVel.Common;
 using RenriVel.Collections;
 using System.Text.Json;

@@ -37,7 +37,6 @@ using System.Web;
 using System.Windows.Forms;
 using Xilium.CefGlue;
 using RenriVel.Utils.Text;
-using static RenriVel.Common.ThreadSafeUtils;
 using static RenriVel.UI.Schedule.CommonOperations;
 using Image = System.Drawing.Image;
 using MessageBox = RenriVel.Common.UI.MessageBox;

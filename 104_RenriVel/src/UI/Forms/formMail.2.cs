@@ -23,10 +23,8 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using RenriVel.Categories;
 using RenriVel.Storage.Application.Conversation;
-using static RenriVel.UI.Mail.MailConstants;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Collections;
-using ActionAllocator = System.Func<RenriVel.Mail.IMail, RenriVel.QuickActions.ReplyActionType, System.Action<RenriVel.UI.Forms.formMail>>;
 using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
