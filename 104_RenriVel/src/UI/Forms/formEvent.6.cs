@@ -148,7 +148,7 @@ namespace RenriVel.UI.Forms {
             Changed = true;
         }
 
-        private void controlAttendeeTextBox_AttendeesAdded(object sender, ControlAttendeeTextBox.AttendeesAddedEventArgs e) {
+        private void controlAttendeeTextBox_AttendeesAdded(object sender, RenriVel.UI.Controls.TextBox.ControlAttendeeTextBox.AttendeesAddedEventArgs e) {
             SchedulingChanged = true;
             Changed           = true;
             foreach (ControlAttendeeTextBox.AttendeeInfo att in e.Attendees) {
@@ -167,7 +167,7 @@ namespace RenriVel.UI.Forms {
             }
         }
 
-        private ControlDisplayContact createDisplayControlForAttendee(ControlAttendeeTextBox.AttendeeInfo attendeeInfo,
+        private ControlDisplayContact createDisplayControlForAttendee(RenriVel.UI.Controls.TextBox.ControlAttendeeTextBox.AttendeeInfo attendeeInfo,
                                                                       Dictionary<AccountManager.FindContactQuery, ListCollectionView<ContactItem>> foundContacts = null) {
             Attendee      att   = attendeeInfo.Attendee;
             string        email = att.AttendeeAddress.IsAbsoluteUri && att.AttendeeAddress.Scheme.Equals("mailto", StringComparison.InvariantCultureIgnoreCase) ? att.AttendeeAddress.OriginalString.Substring(7) : att.AttendeeAddress.OriginalString;

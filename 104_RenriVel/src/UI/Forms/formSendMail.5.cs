@@ -243,7 +243,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         return newMail;
     }
 
-    private static void appendRecipient(ControlContactTextBox textBox, string text)
+    private static void appendRecipient(RenriVel.UI.Controls.TextBox.ControlContactTextBox textBox, string text)
     {
         text = text.Trim();
         if (string.IsNullOrEmpty(text))

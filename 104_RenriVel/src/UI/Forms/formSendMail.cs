@@ -129,8 +129,8 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 	private IContainer components;
 	private System.Windows.Forms.Timer timerAutoSave;
 	private TableLayoutPanelEx tableLayoutPanel;
-	public ControlContactTextBox textCC;
-	public ControlContactTextBox textBCC;
+	public RenriVel.UI.Controls.TextBox.ControlContactTextBox textCC;
+	public RenriVel.UI.Controls.TextBox.ControlContactTextBox textBCC;
 	public ControlContactTextBoxWithLinkLabelAndMentions textTo;
 	private ControlToolStripButton toolStripLookButtonTo;
 	private ControlToolStripButton toolStripLookButtonCc;

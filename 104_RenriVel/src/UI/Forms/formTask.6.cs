@@ -198,7 +198,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
     }
 
     private void controlAttendeeTextBox_AttendeesAdded(object sender,
-        ControlAttendeeTextBox.AttendeesAddedEventArgs e)
+        RenriVel.UI.Controls.TextBox.ControlAttendeeTextBox.AttendeesAddedEventArgs e)
     {
         Changed = true;
 
