@@ -57,6 +57,10 @@ public static partial class BrandingUtils
     public static string AIInfoUrl => "https://www.acmemail.example/application/settings/ai";
     public static string AIChatWhatElseCanIAskUrl => "https://www.acmemail.example/application/ai-chat-what-else-can-i-ask";
     public static string EncryptionInfoUrl => "https://www.acmemail.example/application/settings/encryption";
+    public static string BlogUrl => "https://www.acmemail.example/blog";
+    public static string ForumUrl => "https://www.acmemail.example/forum";
+    public static string VideoTutorialsUrl => "https://www.acmemail.example/help/videos";
+    public static string FeedbackUrl => "https://www.acmemail.example/feedback";
 
     /// <summary>
     /// The brand's own themes, listed ahead of the common ones: the light theme.

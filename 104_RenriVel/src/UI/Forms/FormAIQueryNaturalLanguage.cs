@@ -160,24 +160,20 @@ namespace RenriVel.UI.Forms
 			ItemType itemType;
 			switch (searchItemType)
 			{
-				case SearchItemType.MailFolder:
+				case SearchItemType.Mail:
 					itemType = ItemType.Mail;
 					break;
 
-				case SearchItemType.CalendarFolder:
+				case SearchItemType.Event:
 					itemType = ItemType.Calendar;
 					break;
 
-				case SearchItemType.ContactFolder:
+				case SearchItemType.Contact:
 					itemType = ItemType.Contact;
 					break;
 
-				case SearchItemType.TaskFolder:
+				case SearchItemType.Task:
 					itemType = ItemType.Task;
-					break;
-
-				case SearchItemType.ChatFolder:
-					itemType = ItemType.IMConversation;
 					break;
 
 				default:

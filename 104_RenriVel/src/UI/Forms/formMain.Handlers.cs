@@ -886,4 +886,216 @@ public partial class formMain
 	}
 
 	#endregion
+
+	#region Search header
+
+	private void controlSearchHeader_FilterChanged(object sender, EventArgs e)
+	{
+		RefreshFilter();
+	}
+
+	private void controlSearchHeader_FilterClear(object sender, EventArgs e)
+	{
+		ResetFilter();
+	}
+
+	/// <summary>
+	/// Where the focus is decides what the edit commands act on.
+	/// </summary>
+	private void controlSearchHeader_SearchFocusChanged(object sender, EventArgs e)
+	{
+		updateButtonsEnabledState();
+	}
+
+	private void controlSearchHeader_UseServerSearchChanged(object sender, EventArgs e)
+	{
+		RefreshFilter();
+	}
+
+	#endregion
+
+	#region More menu handlers
+
+	/// <summary>
+	/// A new sidebar box of invitations starts with the current count.
+	/// </summary>
+	private void rightSpine_BoxCreated(object sender, EventArgs e)
+	{
+		if (sender is ControlSidebarBoxInvitations box && invitations != null)
+			box.InvitationCount = invitations.InvitationCount;
+	}
+
+	/// <summary>
+	/// Restores the data from a backup: the backup tool replaces the data and starts the program
+	/// again, so the program ends first.
+	/// </summary>
+	private void menuItem_File_Restore_Click(object sender, EventArgs e)
+	{
+		if (MessageBox.Show(this, Resources.UI.Forms.RestoreConfirmation, Resources.UI.Forms.RestoreConfirmationTitle,
+				MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+			return;
+
+		Program.BackupManager.ExecuteRestore();
+		UIUtils.SafeExit();
+	}
+
+	private void menuItem_View_DropDownOpening(object sender, EventArgs e)
+	{
+		SetMenuItemStatesFromView((menuItem_View_Columns, FormMainCommand.ShowColumnsConfigForm));
+	}
+
+	/// <summary>
+	/// A question in plain words becomes a search in the active view, so it is offered where the
+	/// view has a search box.
+	/// </summary>
+	private void menuItem_Tools_DropDownOpening(object sender, EventArgs e)
+	{
+		menuItem_Tools_NaturalLanguageQuery.Enabled = activeViewControl?.ShowSearchBox ?? false;
+	}
+
+	private void menuItem_Tools_Rules_Click(object sender, EventArgs e)
+	{
+		formRuleManager.ShowRules(null, false);
+	}
+
+	private void menuItem_Tools_ThemeEditor_Click(object sender, EventArgs e)
+	{
+		UIUtils.StartThemeEditor(this, null);
+	}
+
+	private void menuItem_New_ChatMessage_Click(object sender, EventArgs e)
+	{
+		UIUtils.ShowNewChatMessage(this);
+	}
+
+	private void menuItem_New_ChatChannel_Click(object sender, EventArgs e)
+	{
+		UIUtils.ShowNewChannel(this, null, null, false);
+	}
+
+	/// <summary>
+	/// The Microsoft Store subscription items are shown only with the store's licence.
+	/// </summary>
+	private void menuItem_Help_DropDownOpening(object sender, EventArgs e)
+	{
+		if (Program.LicensingManager?.Source is RenriVel.Licensing.MicrosoftStore.MicrosoftStoreLicenseSource storeLicenseSource
+			&& OperatingSystem.IsWindowsVersionAtLeast(10, 0, 14393, 0))
+		{
+			UpdateMicrosoftStoreLicenseMenuItems(storeLicenseSource);
+		}
+		else
+		{
+			menuItem_Help_MSBuySubscription.Visible = false;
+			menuItem_Help_MSChangeSubscription.Visible = false;
+		}
+	}
+
+	private void menuItem_Help_MSBuySubscription_Click(object sender, EventArgs e)
+	{
+		(Program.LicensingManager?.Source as RenriVel.Licensing.MicrosoftStore.MicrosoftStoreLicenseSource)?.PurchaseSubscription();
+	}
+
+	/// <summary>
+	/// Store subscriptions are managed in the Microsoft account.
+	/// </summary>
+	private void menuItem_Help_MSChangeSubscription_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl("https://account.microsoft.com/services");
+	}
+
+	private void menuItem_Help_Blog_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(UIUtils.AddStandardUrlQuery(BrandingUtils.BlogUrl));
+	}
+
+	private void menuItem_Help_OpenForum_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(UIUtils.AddStandardUrlQuery(BrandingUtils.ForumUrl));
+	}
+
+	private void menuItem_Help_VideoTutorials_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(UIUtils.AddStandardUrlQuery(BrandingUtils.VideoTutorialsUrl));
+	}
+
+	private void menuItem_Help_SendFeedback_Click(object sender, EventArgs e)
+	{
+		UIUtils.OpenUrl(BrandingUtils.AppendUserQueryParamsToUrl(BrandingUtils.FeedbackUrl));
+	}
+
+	private void menuItem_Help_Profile_Click(object sender, EventArgs e)
+	{
+		using (var form = new FormProfileManager())
+		{
+			form.ShowDialog(this);
+		}
+	}
+
+	/// <summary>
+	/// Writes a memory dump of the program into the log folder, for the support to look at.
+	/// </summary>
+	private void menuItem_Help_DumpHeap_Click(object sender, EventArgs e)
+	{
+		if (MessageBox.Show(this, Resources.UI.Forms.MemoryDumpDescription, Resources.UI.Forms.MemoryDumpTitle,
+				MessageBoxButtons.OKCancel, MessageBoxIcon.Information) != DialogResult.OK)
+			return;
+
+		string path = System.IO.Path.Combine(RenriVel.Utils.DesktopTracing.GetLogDirectory(),
+			$"{BrandingUtils.ShortBrandName.Replace(" ", string.Empty)}_{DateTime.Now:yyyyMMdd_HHmmss}.dmp");
+		bool written = false;
+		try
+		{
+			using var process = System.Diagnostics.Process.GetCurrentProcess();
+			using var file = new System.IO.FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None);
+			written = MiniDumpWriteDump(process.Handle, (uint)process.Id, file.SafeFileHandle.DangerousGetHandle(), MiniDumpWithFullMemory,
+				IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+		}
+		catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException || ex is System.IO.IOException || ex is UnauthorizedAccessException)
+		{
+			written = false;
+		}
+
+		if (written)
+		{
+			MessageBox.Show(this, string.Format(Resources.UI.Forms.MemoryDumpContent, path), Resources.UI.Forms.MemoryDumpTitle,
+				MessageBoxButtons.OK, MessageBoxIcon.Information);
+		}
+		else
+		{
+			MessageBox.Show(this, Resources.UI.Forms.MemoryDumpFailedDescription, Resources.UI.Forms.MemoryDumpFailedTitle,
+				MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+	}
+
+	private const uint MiniDumpWithFullMemory = 0x2;
+
+	[System.Runtime.InteropServices.DllImport("dbghelp.dll", SetLastError = true)]
+	private static extern bool MiniDumpWriteDump(IntPtr hProcess, uint processId, IntPtr hFile, uint dumpType,
+		IntPtr exceptionParam, IntPtr userStreamParam, IntPtr callbackParam);
+
+	#endregion
+
+	/// <summary>
+	/// Turns a question in plain words into a search in the active view.
+	/// </summary>
+	private void menuItem_Tools_NaturalLanguageQuery_Click(object sender, EventArgs e)
+	{
+		var searchItemType = activatedItemType switch
+		{
+			DisplayItemType.Event => RenriVel.Protocols.AI.zaltaVikService.SearchItemType.Event,
+			DisplayItemType.Task => RenriVel.Protocols.AI.zaltaVikService.SearchItemType.Task,
+			DisplayItemType.Contact => RenriVel.Protocols.AI.zaltaVikService.SearchItemType.Contact,
+			DisplayItemType.Note => RenriVel.Protocols.AI.zaltaVikService.SearchItemType.Note,
+			DisplayItemType.IndexedAttachment => RenriVel.Protocols.AI.zaltaVikService.SearchItemType.IndexedAttachment,
+			_ => RenriVel.Protocols.AI.zaltaVikService.SearchItemType.Mail
+		};
+
+		using (var form = new FormAIQueryNaturalLanguage(null, searchItemType, GetCurrentlySelectedMailAccount()))
+		{
+			if (form.ShowDialog(this) == DialogResult.OK && !string.IsNullOrWhiteSpace(form.Result?.Query))
+			{
+				controlSearchHeader.MainSearchTextBox.Text = form.Result.Query;
+			}
+		}
+	}
 }
