@@ -634,11 +634,12 @@ namespace Xilium.CefGlue
 
     public abstract class CefPdfPrintCallback
     {
-        protected internal abstract void OnPdfPrintFinished(string path, bool ok);
+        protected abstract void OnPdfPrintFinished(string path, bool ok);
     }
 
     public abstract class CefPrintCallback
     {
+        protected abstract void OnPrintFinished(bool ok);
     }
 
     public sealed class CefCookieManager
