@@ -48,7 +48,7 @@ namespace RenriVel.UI.Forms.PrintingForms
 
 		public FormPrintPreviewBase(Control previewControl)
 		{
-			Text = Printing_base.PrintPreview;
+			Text = "Print preview";
 			StartPosition = FormStartPosition.CenterParent;
 			ClientSize = new Size(900, 640);
 
