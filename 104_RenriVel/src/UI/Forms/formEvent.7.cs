@@ -290,8 +290,8 @@ namespace RenriVel.UI.Forms
             // An advance with Ticks == -1 means "no reminder". The primary combo stays shown while
             // it is activated, has a value, or has extra rows below it.
             bool showPrimaryReminder = primaryReminderActivated || combo_General_Reminder.SelectedAdvance.Ticks != -1 || additionalReminderRows.Count > 0;
-            // Outside Normal mode the combo follows only the label's visibility, because the
-            // activate-on-demand behaviour applies only in Normal mode.
+            // Outside Full mode the combo follows only the label's visibility, because the
+            // activate-on-demand behaviour applies only in Full mode.
             combo_General_Reminder.Visible = label_Reminder.Visible && (displayMode != DisplayMode.Full || showPrimaryReminder);
 
             if (displayMode == DisplayMode.Full)
@@ -583,7 +583,7 @@ namespace RenriVel.UI.Forms
             }
             menuItem_Menu_Event_Tag.Visible = toolStripSeparator3.Visible = supportCategories;
 
-            // For Gdata calendar accounts in Normal mode, the private checkbox gives way to the
+            // For Gdata calendar accounts in Full mode, the private checkbox gives way to the
             // visibility combo, which is shown only in Advanced form mode.
             if (stripButtonEventFolders_Folder.SelectedFolder?.Account is GdataCalendarAccount && displayMode == DisplayMode.Full)
             {
