@@ -1,5 +1,4 @@
 using RenriVel.Attachments;
-using CloudAttachment = RenriVel.Attachments.CloudAttachment;
 using System.Text.Json.Serialization;
 
 namespace RenriVel.Mail
@@ -19,13 +18,13 @@ namespace RenriVel.Mail
         /// <summary>
         /// Included in JSON so the link survives serialization.
         /// </summary>
-        [JsonInclude] public CloudAttachment.SentSharedLink SharedLink { get; set; }
+        [JsonInclude] public RenriVel.Attachments.CloudAttachment.SentSharedLink SharedLink { get; set; }
 
         #endregion
 
         #region Constructors
 
-        public ReceivedCloudAttachment(CloudAttachment.SentSharedLink sharedLink)
+        public ReceivedCloudAttachment(RenriVel.Attachments.CloudAttachment.SentSharedLink sharedLink)
         {
             SharedLink = sharedLink;
         }
