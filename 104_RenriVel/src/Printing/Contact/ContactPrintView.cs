@@ -143,6 +143,37 @@ namespace RenriVel.Printing.Contact
 			return false;
 		}
 
+		/// <summary>
+		/// Each contact as a table of its fields, its picture first, one after another.
+		/// </summary>
+		public override void ComposePrintMessage(StreamWriter bodyWriter, StreamWriter styleWriter)
+		{
+			styleWriter.Write("table.contact { width: 100%; margin-bottom: " + ITEM_MARGIN + "em; } td.fieldName { font-weight: bold; width: 30%; vertical-align: top; padding-right: " + INNER_PADDING + "px; }");
+
+			foreach (IContact contact in Values)
+			{
+				bodyWriter.Write("<table class=\"contact\">");
+				WriteAvatarHTML(contact, bodyWriter);
+				PrintFieldNameWithValue(bodyWriter, "Name", contact.Name?.DisplayName);
+				PrintFieldNameWithValue(bodyWriter, "File as", contact.FileAs);
+				PrintFieldNameWithValue(bodyWriter, "Company", contact.Organization);
+				PrintFieldNameWithValue(bodyWriter, "Department", contact.Department);
+				PrintFieldNameWithValue(bodyWriter, "Office", contact.Office);
+				PrintFieldNameWithValue(bodyWriter, "Job title", contact.Title);
+				PrintFieldNameWithValue(bodyWriter, "Profession", contact.Profession);
+				foreach (var email in contact.Emails)
+					PrintFieldNameWithValue(bodyWriter, Resources.Printing_base.Email, email.Email?.Address);
+				foreach (var telephone in contact.Telephones)
+					PrintFieldNameWithValue(bodyWriter, CommonOperations.GetPhoneTypeNameFromPurpose(telephone.Purpose), telephone.Telephone);
+				foreach (var address in contact.Addresses)
+					PrintFieldNameWithValue(bodyWriter, CommonOperations.GetAddressTypeNameFromPurpose(address.Purpose), address.ToString(true));
+				if (contact.Birthday != DateTime.MinValue)
+					PrintFieldNameWithValue(bodyWriter, Resources.Contact_base.Birthday, contact.Birthday.ToShortDateString());
+				PrintFieldNameWithValue(bodyWriter, "Notes", contact.Description);
+				bodyWriter.WriteLine("</table>");
+			}
+		}
+
 		protected void WriteAvatarHTML(IContact contactItem, StreamWriter bodyWriter)
 		{
 			if (contactItem.Avatar != null)
