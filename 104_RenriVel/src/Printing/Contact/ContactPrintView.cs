@@ -148,7 +148,7 @@ namespace RenriVel.Printing.Contact
 		/// </summary>
 		public override void ComposePrintMessage(StreamWriter bodyWriter, StreamWriter styleWriter)
 		{
-			styleWriter.Write("table.contact { width: 100%; margin-bottom: " + ITEM_MARGIN + "em; } td.fieldName { font-weight: bold; width: 30%; vertical-align: top; padding-right: " + INNER_PADDING + "px; }");
+			styleWriter.Write("table.contact { width: 100%; margin-bottom: " + ITEM_MARGIN + "px; } td.fieldName { font-weight: bold; width: 30%; vertical-align: top; padding-right: " + INNER_PADDING + "px; }");
 
 			foreach (IContact contact in Values)
 			{
