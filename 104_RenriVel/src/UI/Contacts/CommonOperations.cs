@@ -438,7 +438,7 @@ namespace RenriVel.UI.Contacts
             }
         }
 
-        public static string ComposeAlias(ContactName name, string companyName) => BaseCommonOperations.ComposeAlias(name, companyName, Program.Settings);
+        public static string ComposeAlias(RenriVel.Contact.ContactName name, string companyName) => BaseCommonOperations.ComposeAlias(name, companyName, Program.Settings);
 
         public static void UpdateFileAsForContacts(IWin32Window owner)
         {
