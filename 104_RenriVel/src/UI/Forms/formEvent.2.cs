@@ -21,7 +21,6 @@ using RenriVel.Utils.Text;
 using RenriVel.Widget;
 using RenriVel.UI.Controls;
 using RenriVel.Attachments;
-using Attachment = RenriVel.Protocols.Attachment;
 using RenriVel.Common;
 using RenriVel.Collections;
 using System.Text.Json;
@@ -255,7 +254,7 @@ namespace RenriVel.UI.Forms
             {
                 primaryTimeZone = GetCalendarPrimaryTimeZone();
 
-                setFormMode(Program.Settings.EventDetailShowInAdvancedMode ? FormMode.AdvancedMode : FormMode.NormalMode);
+                setFormMode(Program.Settings.EventDetailShowInAdvancedMode ? FormMode.Advanced : FormMode.Compact);
 
                 combo_General_Reminder.SelectedIndex = 0;
                 // Index 2 of the show-as combo is the initial selection for new events; the order

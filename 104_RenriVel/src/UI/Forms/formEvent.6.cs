@@ -27,7 +27,6 @@ using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
-using RenriVel.Storage.Application.Item;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Views;
@@ -86,7 +85,7 @@ namespace RenriVel.UI.Forms {
             DetachFolderCallbacks();
         }
 
-        private void text_General_Location_TextChanged(object sender, ControlTextBox.TextChangedEventArgs e) {
+        private void text_General_Location_TextChanged(object sender, RenriVel.Common.UI.Controls.ControlTextBox.TextChangedEventArgs e) {
             itemControl_Changed(sender, e);
         }
 
@@ -111,8 +110,8 @@ namespace RenriVel.UI.Forms {
                                                     : stripButtonEventFolders_Folder.SelectedFolder;
                 fb.FreeBusyControl.IsAllDayEvent = check_General_AllDay.Checked;
                 fb.FreeBusyControl.SuggestedTime = new TimeInterval(StartLocal, EndLocal);
-                // Outside Opening mode the free/busy dialog opens in attendee mode.
-                if (displayMode != DisplayMode.Opening)
+                // Outside Full mode the free/busy dialog opens in attendee mode.
+                if (displayMode != DisplayMode.Full)
                 {
                     fb.FreeBusyControl.AttendeeMode = true;
                 }
@@ -145,11 +144,11 @@ namespace RenriVel.UI.Forms {
             }
         }
 
-        private void controlAttendeeTextBox_TextChanged(object sender, ControlTextBox.TextChangedEventArgs e) {
+        private void controlAttendeeTextBox_TextChanged(object sender, RenriVel.Common.UI.Controls.ControlTextBox.TextChangedEventArgs e) {
             Changed = true;
         }
 
-        private void controlAttendeeTextBox_AttendeesAdded(object sender, ControlAttendeeTextBox.AttendeesAddedEventArgs e) {
+        private void controlAttendeeTextBox_AttendeesAdded(object sender, RenriVel.UI.Controls.TextBox.ControlAttendeeTextBox.AttendeesAddedEventArgs e) {
             SchedulingChanged = true;
             Changed           = true;
             foreach (ControlAttendeeTextBox.AttendeeInfo att in e.Attendees) {
@@ -168,7 +167,7 @@ namespace RenriVel.UI.Forms {
             }
         }
 
-        private ControlDisplayContact createDisplayControlForAttendee(ControlAttendeeTextBox.AttendeeInfo attendeeInfo,
+        private ControlDisplayContact createDisplayControlForAttendee(RenriVel.UI.Controls.TextBox.ControlAttendeeTextBox.AttendeeInfo attendeeInfo,
                                                                       Dictionary<AccountManager.FindContactQuery, ListCollectionView<ContactItem>> foundContacts = null) {
             Attendee      att   = attendeeInfo.Attendee;
             string        email = att.AttendeeAddress.IsAbsoluteUri && att.AttendeeAddress.Scheme.Equals("mailto", StringComparison.InvariantCultureIgnoreCase) ? att.AttendeeAddress.OriginalString.Substring(7) : att.AttendeeAddress.OriginalString;
@@ -230,8 +229,8 @@ namespace RenriVel.UI.Forms {
             }
             else
             {
-                // Every other entry is editable only in Opening mode.
-                ctrl.ReadOnly = displayMode != DisplayMode.Opening;
+                // Every other entry is editable only in Full mode.
+                ctrl.ReadOnly = displayMode != DisplayMode.Full;
             }
 
             if (displayMode == DisplayMode.Attendee) {
@@ -279,9 +278,9 @@ namespace RenriVel.UI.Forms {
                 // WithPartStatus yields a new attendee, so the list entry and the control's Tag
                 // are both replaced to keep them pointing at the same object.
                 Attendee newAtt = attendee.WithPartStatus(partStatus);
-                if (displayMode != DisplayMode.Opening)
+                if (displayMode != DisplayMode.Full)
                 {
-                    // Outside Opening mode the read-only status combo is kept in step with the
+                    // Outside Full mode the read-only status combo is kept in step with the
                     // chosen status.
                     combo_ReadOnly_ParticipationStatus.Status = newAtt.PartStatus.PartStatus;
                 }

@@ -46,12 +46,11 @@ using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.Utils.Threading;
 using RenriVel.Accounts;
-using RenriVel.Mobile.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms;
 
 [AppContextForm]
-public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGroupEditable, IToolStripEditable, IEnvelopeFactory, IComposeWindowEncryptionButtons
+public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.Categories.ICategoryGroupEditable, IToolStripEditable, IEnvelopeFactory, IComposeWindowEncryptionButtons
 {
 	private static Dictionary<string, string> aiLanguages;
 	private static Task loadAILanguagesTask;
@@ -130,8 +129,8 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
 	private IContainer components;
 	private System.Windows.Forms.Timer timerAutoSave;
 	private TableLayoutPanelEx tableLayoutPanel;
-	public ControlContactTextBox textCC;
-	public ControlContactTextBox textBCC;
+	public RenriVel.UI.Controls.TextBox.ControlContactTextBox textCC;
+	public RenriVel.UI.Controls.TextBox.ControlContactTextBox textBCC;
 	public ControlContactTextBoxWithLinkLabelAndMentions textTo;
 	private ControlToolStripButton toolStripLookButtonTo;
 	private ControlToolStripButton toolStripLookButtonCc;
