@@ -20,6 +20,7 @@ using RenriVel.Schedule;
 using RenriVel.Schedule.Itip;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Query;
+using RenriVel.UI.InAppNotifications;
 
 namespace RenriVel.Protocols.Discovery
 {
@@ -181,7 +182,7 @@ namespace RenriVel.Protocols.Discovery
 		/// The caller's options are ignored: authLog false, auto-redirect on, the system handler
 		/// not preferred, no proxy and automatic backoff on are always passed on.
 		/// </summary>
-		public HttpClient CreateHttpClient(ICredentials credentials, TextWriter loggingWriter, bool authLog = false,
+		public HttpClient CreateHttpClient(System.Net.ICredentials credentials, TextWriter loggingWriter, bool authLog = false,
 			bool allowAutoRedirect = true, bool preferSystemHandler = false, WebProxy proxy = null, bool automaticBackoff = true)
 		{
 			return this.baseInteractionController.CreateHttpClient(credentials, loggingWriter, false, true, false, null, true);

@@ -26,7 +26,7 @@ using RenriVel.UI.InAppNotifications;
 
 namespace RenriVel.Protocols;
 
-internal partial class DummyInteractionController : IAppInteractionController, IInteractionController, IAutoDiscoverInteractionController, IDisposable
+internal partial class DummyInteractionController : IInteractionController, IAutoDiscoverInteractionController, IDisposable
 {
     IChatInteractionService global::RenriVel.Accounts.IInteractionController.ChatInteractionService => ChatDummyInteractionService.Instance;
     void global::RenriVel.Accounts.IInteractionController.DisableServerSearch() { }

@@ -120,6 +120,72 @@ namespace RenriVel.Protocols
 
         public IInteractionController GetController(IAccountConfiguration configuration) => this;
 
+        public IChatInteractionService ChatInteractionService { get; } = new ChatInteractionService();
+
+        /// <summary>
+        /// The desktop program keeps no log of its own for EmSync, as the other controllers of the program.
+        /// </summary>
+        public Microsoft.Extensions.Logging.ILogger EmSyncLogger => Microsoft.Extensions.Logging.Abstractions.NullLogger.Instance;
+
+        public System.Net.Http.Headers.ProductInfoHeaderValue UserAgentHeader => new(ApplicationName.Replace(" ", ""), ApplicationVersion);
+
+        /// <summary>
+        /// Classification is offered for mail folders while the program's classification feature is on.
+        /// </summary>
+        public bool IsMailClassificationEnabled(Storage.Application.Folder folder)
+        {
+            return Program.MailClassificationFeature?.Enabled == true && folder.Type.HasFlag(Storage.Application.FolderType.MailFolder);
+        }
+
+        /// <summary>
+        /// Asks the handlers of <see cref="LimitedSyncMinNumberOfMessagesToKeepInFolderRequested"/> and waits for the tasks they
+        /// added; null when nobody added one.
+        /// </summary>
+        public async Task<(int Count, Storage.Query.QueryCondition Condition)[]> GetLimitedSyncMinNumberOfMessagesToKeepInFolderAsync(Storage.Application.Folder folder, CancellationToken cancellationToken)
+        {
+            var args = new IInteractionController.LimitedSyncMinNumberOfMessagesToKeepInFolderEventArgs(folder, cancellationToken);
+            LimitedSyncMinNumberOfMessagesToKeepInFolderRequested?.Invoke(this, args);
+            if (args.Tasks.Count == 0)
+            {
+                return null;
+            }
+
+            return await Task.WhenAll(args.Tasks).ConfigureAwait(false);
+        }
+
+        public (int width, int height) GetImageSize(Stream stream)
+        {
+            using var image = System.Drawing.Image.FromStream(stream, false, false);
+            return (image.Width, image.Height);
+        }
+
+        /// <summary>
+        /// Shows the notice in the main window through the program's in-app notifier. A notice with no text of its own
+        /// is not shown, and the account hears at once that it is gone.
+        /// </summary>
+        public void ShowInAppNotification(IAccount account, UI.InAppNotifications.IAccountInAppNotification notification)
+        {
+            UI.InAppNotifications.InAppNotificationRequest request = notification switch
+            {
+                Imap.InAppNotifications.GmailThrottledInAppNotification => new UI.InAppNotifications.InAppNotificationRequest
+                {
+                    Title = Resources.UI.Notifications.GmailThrottledInAppNotificationCaption,
+                    Message = Resources.UI.Notifications.GmailThrottledInAppNotificationMessage,
+                    CancellationToken = notification.CancellationToken
+                },
+                _ => null
+            };
+
+            if (request == null || Program.InAppNotifier == null)
+            {
+                (account as UI.InAppNotifications.IAccountWithInAppNotificationHandler)?.InAppNotificationDismissed(notification);
+                return;
+            }
+
+            Marshalling.SafeBeginInvoke(InvokeControl, () =>
+                UI.InAppNotifications.InAppNotificationExtensions.ShowAccountNotification(notification, request, Program.AccountManager, Program.InAppNotifier));
+        }
+
         private void NetworkChange_NetworkAvailabilityChanged(object sender, NetworkAvailabilityEventArgs e)
         {
             NetworkAvailabilityChanged?.Invoke(this, e.IsAvailable ? new OnlineStatusEventArgs() : new OnlineStatusEventArgs(OfflineReason.Offline));

@@ -132,7 +132,7 @@ namespace RenriVel.Protocols.Common
             }
         }
 
-        public void GoOnline() => ChangeOnlineState(true, OfflineReason.User);
+        public virtual void GoOnline() => ChangeOnlineState(true, OfflineReason.User);
 
         public void GoOffline(OfflineReason reason) => ChangeOnlineState(false, reason);
 
