@@ -24,6 +24,7 @@ namespace RenriVel.Protocols.MSGraph
         private string mailboxId;
         private string[] listedFolderIds;
         private string[] userAddressSet;
+        private Dictionary<string, string> specialFolderIds;
         private bool isPersonalAccount;
         private string onlineMeetingProviderName;
         private NotificationSettingCollection notificationSettings;
@@ -141,6 +142,21 @@ namespace RenriVel.Protocols.MSGraph
             {
                 userAddressSet = value;
                 OnPropertyChanged(nameof(UserAddressSet));
+            }
+        }
+
+        /// <summary>
+        /// The Graph ids of the special folders (inbox, sent, default calendar...), by the name of their
+        /// <see cref="Storage.Application.SpecialFolderType"/>; an unset value reads as an empty map. Assign a new
+        /// dictionary to change it.
+        /// </summary>
+        public Dictionary<string, string> SpecialFolderIds
+        {
+            get => specialFolderIds ??= [];
+            set
+            {
+                specialFolderIds = value;
+                OnPropertyChanged(nameof(SpecialFolderIds));
             }
         }
 
@@ -359,6 +375,7 @@ namespace RenriVel.Protocols.MSGraph
                 MailboxId = MailboxId,
                 ListedFolderIds = (string[])ListedFolderIds.Clone(),
                 UserAddressSet = (string[])UserAddressSet.Clone(),
+                SpecialFolderIds = new Dictionary<string, string>(SpecialFolderIds),
                 IsPersonalAccount = IsPersonalAccount,
                 OnlineMeetingProviderName = OnlineMeetingProviderName,
                 LimitedSyncEnabled = LimitedSyncEnabled,
