@@ -60,7 +60,6 @@ namespace RenriVel.Protocols.MSGraph
         private readonly MSGraphNoteItemSynchronizer noteSynchronizer;
         private readonly object clientLock = new();
         private GraphServiceClient? graphServiceClient;
-        private TextWriter? loggingWriter;
         private string? accessToken;
         private string? userId;
 
@@ -82,8 +81,6 @@ namespace RenriVel.Protocols.MSGraph
             MSGraphConfiguration.MailboxId != null ? GraphAccountType.Default :
             GraphAccountType.User;
 
-        public override AccountType AccountType => MSGraphConfiguration.AccountType;
-
         public bool UseServerConversations => MSGraphConfiguration.UseServerConversations;
 
         public bool LimitedTimeSyncEnabled => MSGraphConfiguration.LimitedSyncEnabled;
@@ -103,20 +100,6 @@ namespace RenriVel.Protocols.MSGraph
         /// The user's addresses as mailto URIs, the primary one first.
         /// </summary>
         public Uri[] UserAddresses => MSGraphConfiguration.UserAddressSet.Select(a => new Uri(Uri.UriSchemeMailto + ":" + a)).ToArray();
-
-        /// <summary>
-        /// The protocol log of the account while logging is on.
-        /// </summary>
-        internal TextWriter? LoggingWriter
-        {
-            get
-            {
-                if (!Configuration.EnableLog)
-                    return null;
-                lock (clientLock)
-                    return loggingWriter ??= Controller.GetProtocolLog(Configuration);
-            }
-        }
 
         /// <summary>
         /// The Graph client of the account, made on first use: the program's HTTP client (certificate checks, proxy
@@ -241,7 +224,7 @@ namespace RenriVel.Protocols.MSGraph
 
         public override SpecialFolderType GetSpecialFolderType(Folder folder)
         {
-            string uniqueId = folder.dataObject.UniqueId?.ToString() ?? string.Empty;
+            string uniqueId = folder.dataObject.UniqueId.ToString();
             foreach (var pair in MSGraphConfiguration.SpecialFolderIds)
             {
                 if (pair.Value == uniqueId && Enum.TryParse(pair.Key, out SpecialFolderType type))
@@ -290,16 +273,32 @@ namespace RenriVel.Protocols.MSGraph
             }
         }
 
+        /// <summary>
+        /// Reads the user profile and lists the folders (the folder synchronizer), then lets the item synchronizers start.
+        /// </summary>
+        protected override void GoOnlineInt()
+        {
+            folderSynchronizer.GoOnlinePre();
+            mailSynchronizer.GoOnline();
+            eventSynchronizer.GoOnline();
+            taskSynchronizer.GoOnline();
+            noteSynchronizer.GoOnline();
+            folderSynchronizer.GoOnlinePost();
+        }
+
         protected override void GoOfflineInt(OfflineReason reason)
         {
-            base.GoOfflineInt(reason);
+            mailSynchronizer.GoOffline();
+            eventSynchronizer.GoOffline();
+            taskSynchronizer.GoOffline();
+            noteSynchronizer.GoOffline();
+            folderSynchronizer.GoOffline();
+
             lock (clientLock)
             {
-                // The next session makes a new client (the proxy or the sign-in may have changed meanwhile).
+                // The next session makes a new client: the proxy, the log or the sign-in may have changed meanwhile.
                 graphServiceClient = null;
                 accessToken = null;
-                loggingWriter?.Dispose();
-                loggingWriter = null;
             }
         }
 

@@ -16,10 +16,10 @@ namespace RenriVel.Protocols.CalDav;
 
 internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurationSource
 {
-    private const FolderType folderTypes = FolderType.Calendar |
-                                           FolderType.Contacts |
-                                           FolderType.Tasks |
-                                           FolderType.Notes;
+    private const FolderType folderTypes = FolderType.Event |
+                                           FolderType.Contact |
+                                           FolderType.Task |
+                                           FolderType.Note;
 
     private readonly CalDavAccount account;
     private readonly CalDavAccountConfiguration accountConfiguration;
