@@ -12,7 +12,7 @@ namespace RenriVel.Protocols.Gdata
     /// <summary>
     /// Provides methods for synchronizing a directory folder of a Gdata account.
     /// </summary>
-    internal class DirectoryFolderSynchronizer : FolderSynchronizer
+    internal class DirectoryFolderSynchronizer : Common.FolderSynchronizer
     {
         #region Ctors
 
