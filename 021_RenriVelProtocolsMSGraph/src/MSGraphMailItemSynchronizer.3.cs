@@ -25,7 +25,6 @@ using Microsoft.Graph.Users.Item.SendMail;
 using Microsoft.Kiota.Abstractions;
 using Microsoft.Kiota.Abstractions.Serialization;
 using RenriVel.Storage.Mail.Data;
-using MimeData = RenriVel.Mail.MimeData;
 using System.IO;
 using System.Net.Http.Headers;
 using System.Security.Cryptography;

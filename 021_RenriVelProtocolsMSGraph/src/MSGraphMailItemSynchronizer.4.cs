@@ -20,7 +20,6 @@ using Microsoft.Graph.Users.Item.MailFolders;
 using Microsoft.Graph.Users.Item.Messages;
 using Microsoft.Kiota.Abstractions;
 using Microsoft.Kiota.Abstractions.Serialization;
-using FileAttachment = RenriVel.Attachments.FileAttachment;
 using Folder = RenriVel.Storage.Application.Folder;
 using ItemCreator = System.Func<Microsoft.Graph.Models.Message, RenriVel.Storage.Application.Mail.MailItem>;
 

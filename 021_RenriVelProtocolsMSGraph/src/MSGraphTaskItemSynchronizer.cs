@@ -382,9 +382,9 @@ namespace RenriVel.Protocols.MSGraph
             return todoTask;
         }
 
-        private SingleValueExtendedProperty CreateSensitivityExtendedProperty(TaskItem item)
+        private SingleValueLegacyExtendedProperty CreateSensitivityExtendedProperty(TaskItem item)
         {
-            return new SingleValueExtendedProperty
+            return new SingleValueLegacyExtendedProperty
             {
                 Id = sensitivityProperty.ToString(),
                 Value = ConvertSensitivity(item.Class).ToString()

@@ -19,7 +19,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using static RenriVel.Imap.Base.Command;
 using static RenriVel.Imap.Base.ConnectionExtensions;
-using TransportMetadata = RenriVel.Mail.TransportMetadata;
 
 namespace RenriVel.Protocols.Imap
 {

@@ -18,7 +18,7 @@ using RenriVel.Storage.Application.Contact;
 using System.Drawing;
 using RenriVel.Utils;
 using RenriVel.Accounts;
-using MailExceptions = RenriVel.ExceptionUtils;
+using MailExceptions = RenriVel.Accounts;
 
 namespace RenriVel.Protocols.Gdata
 {
@@ -26,7 +26,7 @@ namespace RenriVel.Protocols.Gdata
 
     // Warning: Google does only provide a partial ordering of updated, if you specify it explicitly!
     //  => Work around it by requesting the query with to updated recent 29 days
-    internal class ContactItemSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Storage.Data.IContactRepositoryItem>
+    internal class ContactItemSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Storage.Contact.Data.IContactRepositoryItem>
     {
         private bool hasGroupMapping;
         private Dictionary<string, string> groupHrefToName;
