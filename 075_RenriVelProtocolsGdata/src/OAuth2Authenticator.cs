@@ -7,9 +7,10 @@ using System.Threading.Tasks;
 namespace RenriVel.Protocols.Gdata;
 
 /// <summary>
-/// Microsoft Kiota authentication provider for OAuth 2.0 bearer tokens.
+/// Microsoft Kiota authentication provider for OAuth 2.0 bearer tokens; it also signs the requests of the classic Google
+/// API client (Google.Apis.Authentication.IAuthenticator) that the calendar and tasks synchronizers use.
 /// </summary>
-internal class OAuth2Authenticator : IAuthenticationProvider
+internal class OAuth2Authenticator : IAuthenticationProvider, Google.Apis.Authentication.IAuthenticator
 {
     private readonly Accounts.Credentials credential;
 
@@ -32,5 +33,18 @@ internal class OAuth2Authenticator : IAuthenticationProvider
         // by the next one.
         request.Headers.Add("Authorization", new[] { $"Bearer {token}" });
         return Task.CompletedTask;
+    }
+
+    /// <summary>
+    /// Adds the token of the credential to a request of the classic client; without a token the request goes out with no
+    /// Authorization header.
+    /// </summary>
+    public void ApplyAuthenticationToRequest(System.Net.HttpWebRequest request)
+    {
+        string token = credential.GetClientCredential()?.Password;
+        if (token != null)
+        {
+            request.Headers["Authorization"] = "Bearer " + token;
+        }
     }
 }
