@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using Google.Apis.Authentication;
 using Google.Apis.Requests;
 using Google.Apis.Tasks.v1.Data;
+using Task = Google.Apis.Tasks.v1.Data.Task;
 
 namespace Google.Apis.Tasks.v1
 {

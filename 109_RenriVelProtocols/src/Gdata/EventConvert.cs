@@ -16,7 +16,9 @@ using System.Linq;
 using System.Text;
 using TimeZone = RenriVel.Schedule.TimeZone.TimeZoneConvert;
 using Event = Google.Apis.Calendar.v3.Data.Event;
-using Calendar = VObject.Calendar;
+using Calendar = RenriVel.VObject.Calendar;
+using DateTime = System.DateTime;
+using Uri = System.Uri;
 
 namespace RenriVel.Protocols.Gdata
 {

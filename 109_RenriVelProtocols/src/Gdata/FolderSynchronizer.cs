@@ -37,6 +37,27 @@ namespace RenriVel.Protocols.Gdata
 			if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.Success));
 		}
 
+        /// <summary>
+        /// The home folders are fixed, so there is no list to fetch: success is reported at once and no command is queued.
+        /// </summary>
+        public RenriVel.Commands.Command RunEnqueueGetFolderList(Folder homeFolder, Action<RenriVel.Commands.CompletionEventArgs> completed, bool runInPlace = false, bool prioritize = false)
+        {
+            if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.Success));
+            return null;
+        }
+
+        /// <summary>
+        /// The items of the fixed folders are synchronized by their own synchronizers; there is nothing to start or stop
+        /// per folder here.
+        /// </summary>
+        public void Activate(Folder folder)
+        {
+        }
+
+        public void Deactivate(Folder folder)
+        {
+        }
+
         public Folder Create(Folder folder)
         {
             // An allowed name is returned as it is, without going to the server.

@@ -15,6 +15,7 @@ using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Schedule.Data;
+using Task = Google.Apis.Tasks.v1.Data.Task;
 
 namespace RenriVel.Protocols.Gdata
 {

@@ -77,6 +77,27 @@ namespace RenriVel.Protocols.WebCal
 				completed(new CompletionEventArgs(CompletionStatus.Success));
 		}
 
+		/// <summary>
+		/// There is no folder list on the server: success is reported at once and no command is queued.
+		/// </summary>
+		public Command RunEnqueueGetFolderList(RenriVel.Storage.Application.Folder homeFolder, Action<CompletionEventArgs> completed, bool runInPlace = false, bool prioritize = false)
+		{
+			if (completed != null)
+				completed(new CompletionEventArgs(CompletionStatus.Success));
+			return null;
+		}
+
+		/// <summary>
+		/// A feed is fetched by the synchronization of its folder; there is nothing to start or stop per folder.
+		/// </summary>
+		public void Activate(RenriVel.Storage.Application.Folder folder)
+		{
+		}
+
+		public void Deactivate(RenriVel.Storage.Application.Folder folder)
+		{
+		}
+
 		public void UpdateProperties(RenriVel.Storage.Application.Folder folder)
 		{
 		}
