@@ -6,7 +6,7 @@ namespace RenriVel.Protocols.RalroVan.Folder.Objects;
 /// <summary>
 /// Move request; a null parent is written as JSON null unless the serializer options ignore nulls.
 /// </summary>
-[ExcludeFromCodeCoverage(Justification = "Internal use only")]
+[ExcludeFromCodeCoverage] // Justification: internal use only (the attribute has no Justification on .NET Framework 4.8)
 public class MoveFolder
 {
     [JsonPropertyName("folder_id")]

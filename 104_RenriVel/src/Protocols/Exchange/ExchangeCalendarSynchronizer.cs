@@ -592,7 +592,7 @@ namespace RenriVel.Protocols.Exchange
         /// <param name="item">The item.</param>
         /// <param name="exchangeItem">The exchange item.</param>
         /// <param name="wasNew">True if the item is new.</param>
-        protected override void CommitUpload(IItemUploadContext<EventItem> uploadContext, Folder folder, EventItem item, Item exchangeItem, bool wasNew)
+        protected override void CommitUpload(IItemUploadContext<EventItem> uploadContext, Storage.Application.Folder folder, EventItem item, Item exchangeItem, bool wasNew)
         {
             if (item.Type == RecurringItemType.Recurring)
             {
