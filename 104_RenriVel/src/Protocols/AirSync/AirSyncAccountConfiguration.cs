@@ -22,14 +22,22 @@ namespace RenriVel.Protocols.AirSync
 		private string contactsPath;
 		private string calendarPath;
 		private string policyKey;
+		private string tasksPath;
+		private string negotiatedProtocolVersion;
+		private string[] calendarUserAddressSet;
 		/// <summary>
 		/// Not set by deserialization when absent from older saved data, hence the lazy creation in
 		/// NotificationSettings.
 		/// </summary>
 		private NotificationSettingCollection notificationSettings;
 
-		public AirSyncAccountConfiguration(string accountName, string username, string password, bool passwordIsSet, bool enabled, string server, int priority)
-			: base(accountName, username, password, passwordIsSet, enabled, priority)
+		public AirSyncAccountConfiguration()
+			: this(string.Empty, CredentialsConfiguration.None, true, string.Empty)
+		{
+		}
+
+		public AirSyncAccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, string server, int priority = 0)
+			: base(accountName, credentials, enabled, priority)
 		{
 			this.server = server;
 
@@ -200,6 +208,57 @@ namespace RenriVel.Protocols.AirSync
 			}
 		}
 
+		public string TasksPath
+		{
+			get
+			{
+				return tasksPath;
+			}
+			set
+			{
+				if (tasksPath != value)
+				{
+					tasksPath = value;
+					OnPropertyChanged("TasksPath");
+				}
+			}
+		}
+
+		/// <summary>
+		/// The protocol version agreed with the server; null until it was negotiated.
+		/// </summary>
+		public string NegotiatedProtocolVersion
+		{
+			get
+			{
+				return negotiatedProtocolVersion;
+			}
+			set
+			{
+				if (negotiatedProtocolVersion != value)
+				{
+					negotiatedProtocolVersion = value;
+					OnPropertyChanged("NegotiatedProtocolVersion");
+				}
+			}
+		}
+
+		/// <summary>
+		/// The addresses the user is known by in calendar invitations; never null when read.
+		/// </summary>
+		public string[] CalendarUserAddressSet
+		{
+			get
+			{
+				return calendarUserAddressSet ?? new string[0];
+			}
+			set
+			{
+				calendarUserAddressSet = value;
+				OnPropertyChanged("CalendarUserAddressSet");
+			}
+		}
+
 		public string PolicyKey
 		{
 			get
@@ -245,9 +304,9 @@ namespace RenriVel.Protocols.AirSync
 		/// Event subscriptions are not restored by deserialization, so the forwarding handler is
 		/// attached again here after the collection has finished its own setup.
 		/// </summary>
-		internal override void OnFinishedDeserialization(IAccountCollection localAccounts)
+		public override void OnFinishedDeserialization()
 		{
-			base.OnFinishedDeserialization(localAccounts);
+			base.OnFinishedDeserialization();
 
 			if (notificationSettings != null)
 			{
@@ -259,9 +318,16 @@ namespace RenriVel.Protocols.AirSync
 		/// <summary>
 		/// Each call builds a new account object around this same configuration.
 		/// </summary>
-		internal override IAccount CreateAccount()
+		public override IAccount CreateAccount(Storage.Data.DataStore localDataStore, Storage.Data.DataStore roamingDataStore, IBindingAccount bindingAccount, IInteractionController interactionController)
 		{
-			return new AirSyncAccount(this);
+			return new AirSyncAccount(localDataStore, roamingDataStore, bindingAccount, this, interactionController);
 		}
+
+		/// <summary>
+		/// Exchange ActiveSync brings the contacts, the calendar and the tasks (in calendar folders) of the account.
+		/// </summary>
+		public override AccountType AccountType => AccountType.Contact | AccountType.Calendar;
+
+		public override string ProtocolName => "AirSync";
 	}
 }
