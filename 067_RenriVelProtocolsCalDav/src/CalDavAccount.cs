@@ -38,7 +38,7 @@ namespace RenriVel.Protocols.CalDav
     using Task = System.Threading.Tasks.Task;
     using TaskItem = Storage.Application.Task.TaskItem;
 
-    public sealed class CalDavAccount : SynchronizableAccount, ISchedulingAccount, IAddressLookupAccount, IBindingAccount, IMailIdentityAccount, IContactAccount, IZaltaVexSharingAccount, IOnlineMeetingProvider, INoteAccount, IAccountWithTelemetryStatistics
+    public sealed class CalDavAccount : SynchronizableAccount, ISchedulingAccount, IAddressLookupAccount, IBindingAccount, IMailIdentityAccount, IContactAccount, IIceWarpSharingAccount, IOnlineMeetingProvider, INoteAccount, IAccountWithTelemetryStatistics
     {
         int global::RenriVel.Accounts.ISchedulingAccount.MaximumEventReminders => int.MaxValue;
         int global::RenriVel.Accounts.ISchedulingAccount.MaximumTaskReminders => int.MaxValue;
