@@ -25,7 +25,7 @@ public sealed class OabAccount : SynchronizableAccount
 {
     public OabAccount(DataStore localDataStore, DataStore roamingDataStore, IBindingAccount bindingAccount, OabAccountConfiguration configuration, IInteractionController controller) : base(localDataStore, roamingDataStore, bindingAccount, configuration, controller)
     {
-        folderSynchronizer = new OabFolderSynchronizer(this, controller);
+        folderSynchronizer = new OabFolderSynchronizer(this);
         contactSynchronizer = new OabContactSynchronizer(this);
     }
 

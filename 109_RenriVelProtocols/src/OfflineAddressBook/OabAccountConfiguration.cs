@@ -87,7 +87,7 @@ namespace RenriVel.Protocols.OfflineAddressBook {
 		//Property ProtocolName
 
 		public override IAccount CreateAccount(DataStore dataStore, DataStore? roamingDataStore, IBindingAccount bindingAccount, IInteractionController interactionController) {
-			return new OabAccount(dataStore, bindingAccount, this, interactionController);
+			return new OabAccount(dataStore, roamingDataStore, bindingAccount, this, interactionController);
 		}
 		//Function CreateAccount
 	}
