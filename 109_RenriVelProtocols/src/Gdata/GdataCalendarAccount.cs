@@ -390,7 +390,7 @@ namespace RenriVel.Protocols.Gdata
             get { return false; }
         }
 
-        public override bool SupportsAttachments(ItemType itemType)
+        public bool SupportsAttachments(ItemType itemType)
         {
             return false;
         }

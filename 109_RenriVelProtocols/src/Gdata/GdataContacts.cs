@@ -245,7 +245,7 @@ namespace RenriVel.Protocols.Gdata
 			return;
 		}
 
-		public override
+		public
 		bool SupportsAttachments(ItemType itemType)
 		{
 			return false; // Not supported by Gdata

@@ -100,7 +100,7 @@ namespace RenriVel.Protocols.Gdata
             return SpecialFolderType.Unkown;
 		}
 
-		public override bool SupportsAttachments(ItemType itemType)
+		public bool SupportsAttachments(ItemType itemType)
 		{
 			return false; // Not supported by Gdata
 		}

@@ -69,7 +69,7 @@ namespace RenriVel.Protocols.WebCal
 			get { return (WebCalAccountConfiguration)this.Configuration; }
 		}
 
-		public override bool SupportsAttachments( ItemType itemType )
+		public bool SupportsAttachments( ItemType itemType )
 		{
 			return false;
 		}
