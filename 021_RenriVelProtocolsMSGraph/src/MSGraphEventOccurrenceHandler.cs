@@ -32,7 +32,7 @@ internal sealed class MSGraphEventOccurrenceHandler(
     /// </summary>
     private readonly ConcurrentDictionary<ulong, PendingOccurrenceDeletion> pendingOccurrenceDeletions = [];
 
-    public bool TrackPendingOccurrenceDeletion(RepositoryItemPair<IScheduleRepositoryItem> item, IEnumerable<string> modifiedFields, IReadOnlySet<string> localOnlyModifiedFields)
+    public bool TrackPendingOccurrenceDeletion(RepositoryItemPair<IScheduleRepositoryItem> item, IEnumerable<string> modifiedFields, ISet<string> localOnlyModifiedFields)
     {
         if (TryTrackPendingOccurrenceDeletion(item, modifiedFields, localOnlyModifiedFields, out PendingOccurrenceDeletion? pendingOccurrenceDeletion))
         {
@@ -170,7 +170,7 @@ internal sealed class MSGraphEventOccurrenceHandler(
     private static bool TryTrackPendingOccurrenceDeletion(
         RepositoryItemPair<IScheduleRepositoryItem> item,
         IEnumerable<string> modifiedFields,
-        IReadOnlySet<string> localOnlyModifiedFields,
+        ISet<string> localOnlyModifiedFields,
         out PendingOccurrenceDeletion? pendingOccurrenceDeletion)
     {
         pendingOccurrenceDeletion = null;
