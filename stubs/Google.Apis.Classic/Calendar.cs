@@ -312,7 +312,7 @@ namespace Google.Apis.Calendar.v3.Data
     public class EventReminder
     {
         public string? Method { get; set; }
-        public int? Minutes { get; set; }
+        public long? Minutes { get; set; }
     }
 
     public class Calendar
