@@ -26,6 +26,27 @@ namespace RenriVel.Protocols.Gdata
     /// </summary>
     public sealed class GdataCalendarAccount : GdataAccount, ISchedulingAccount
 	{
+        // The Calendar API takes at most five reminder overrides on an event; Google Tasks have no reminders.
+        int global::RenriVel.Accounts.ISchedulingAccount.MaximumEventReminders => 5;
+        int global::RenriVel.Accounts.ISchedulingAccount.MaximumTaskReminders => 0;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SearchForAttendeeInOtherAccounts => true;
+        // The service delivers the replies itself (the attendee status of the event); no comment goes with them.
+        RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions global::RenriVel.Accounts.ISchedulingAccount.SupportedResponseOptions => RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.SendReply | RenriVel.Schedule.Itip.ItipProcessor.ItipResponseOptions.DoNotSendReply;
+        // EventConvert writes the transparency as "opaque" or "transparent".
+        IEnumerable<ScheduleTransparency>? global::RenriVel.Accounts.ISchedulingAccount.SupportedTransparency => new[] { ScheduleTransparency.Opaque, ScheduleTransparency.Transparent };
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsDelegationViaSentBy => false;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsYearlyInterval => true;
+        // Events carry no attachments here (SupportsAttachments); tasks carry only title, notes, due date, completion and status.
+        RenriVel.Schedule.Event.UnsupportedFields global::RenriVel.Accounts.ISchedulingAccount.UnsupportedEventFields => RenriVel.Schedule.Event.UnsupportedFields.Attachments;
+        RenriVel.Schedule.Task.UnsupportedFields global::RenriVel.Accounts.ISchedulingAccount.UnsupportedTaskFields =>
+            RenriVel.Schedule.Task.UnsupportedFields.Location | RenriVel.Schedule.Task.UnsupportedFields.Category | RenriVel.Schedule.Task.UnsupportedFields.Start |
+            RenriVel.Schedule.Task.UnsupportedFields.Recurrence | RenriVel.Schedule.Task.UnsupportedFields.Reminder | RenriVel.Schedule.Task.UnsupportedFields.Attendees |
+            RenriVel.Schedule.Task.UnsupportedFields.Attachments | RenriVel.Schedule.Task.UnsupportedFields.PrivateTask;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsThisAndFutureChange => false;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsMeetingInvitationForward(IScheduleObject item) => false;
+        bool global::RenriVel.Accounts.ISchedulingAccount.SupportsMeetingCancellationForward(IScheduleObject item) => false;
+        RenriVel.Schedule.Task.TaskOccurrenceMode global::RenriVel.Accounts.ISchedulingAccount.TaskOccurrenceMode => RenriVel.Schedule.Task.TaskOccurrenceMode.None;
+
         Folder tasksHomeFolder;
         Folder calendarsHomeFolder;
 
@@ -421,24 +442,27 @@ namespace RenriVel.Protocols.Gdata
             return false;
         }
 
-        public void PerformScheduling(IScheduleObject scheduleObject, bool newObject, ItipAction action, ItipContext context,
-                                      bool showUI)
+        public async System.Threading.Tasks.Task<string?> PerformScheduling(IScheduleObject scheduleObject, bool newObject, ItipAction action, ItipContext context,
+                                      ItipOptions options)
         {
             if (CanSchedule(scheduleObject, newObject, action))
             {
                 EventItem eventItem = scheduleObject as EventItem;
+                bool showUI = options.Options.HasFlag(ItipProcessingOptions.ShowReplyUI);
 
                 // Without UI the MailSend flag is always set. With UI, the dialog's answer decides
                 // whether it is set or cleared.
-                if (!showUI || Controller.ShowImipActionChoiceDialog(scheduleObject, action))
+                (bool send, string comment) = showUI ? await Controller.ShowImipActionChoiceDialog(scheduleObject, action).ConfigureAwait(false) : (true, null);
+                if (send)
                 {
                     eventItem.SynchronizationFlags |= ItemFlags.MailSend;
-                    return;
+                    return comment;
                 }
 
                 eventItem.SynchronizationFlags &= ~ItemFlags.MailSend;
             }
 
+            return null;
         }
 
         /// <summary>
