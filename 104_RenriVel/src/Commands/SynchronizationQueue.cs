@@ -382,7 +382,7 @@ namespace RenriVel.Commands
 
 		private readonly List<Exception> exceptions;
 
-		public TestWorkerStatus(IAccount account) : base(account, null)
+		public TestWorkerStatus(IAccount account)
 		{
 			this.exceptions = new List<Exception>();
 		}
@@ -400,16 +400,22 @@ namespace RenriVel.Commands
 
 		public override void ReportException(Exception e)
 		{
-			base.ReportException(e);
 			this.exceptions.Add(e);
 		}
 
-		public override int Ask(Common.UI.TaskDialog.TaskDialog dialog)
+		/// <summary>
+		/// The test status keeps only exceptions and credential requests; log entries are not kept.
+		/// </summary>
+		public override void AddCustomLogEntry(string caption, string detail)
+		{
+		}
+
+		public int Ask(Common.UI.TaskDialog.TaskDialog dialog)
 		{
 			return 0;
 		}
 
-		public override bool ReacquireCredentials(Credentials credentials, string action, string serverMessage)
+		public bool ReacquireCredentials(Credentials credentials, string action, string serverMessage)
 		{
 			this.credentialsRequired = true;
 			return false;

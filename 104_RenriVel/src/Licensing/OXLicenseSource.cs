@@ -17,7 +17,7 @@ using Microsoft.Win32;
 
 namespace RenriVel.Licensing
 {
-    public class OXLicenseSource : ILicenseSource, IDisposable
+    public class OXLicenseSource : ILicenseSource, IDisposable, IAIErrorDialogInteraction
     {
         public class UpdateResult
         {
@@ -96,7 +96,7 @@ namespace RenriVel.Licensing
         /// <summary>
         /// Validate and update license
         /// </summary>
-        public void Validate()
+        public void Validate(System.Threading.CancellationToken cancellationToken)
         {
             WriteToLog(string.Format("Update - OXLicenseSource.Validate entered, LicenseLastRetrieval = {0}, UnreachableLicenseCount = {1}, lastupdateCheck = {2}", LicenseLastRetrieval, UnreachableLicenseCount, lastUpdateCheckUtc));
 
@@ -755,6 +755,22 @@ namespace RenriVel.Licensing
         {
             System.Diagnostics.Trace.WriteLineIf(UpdateTrace.TraceInfo, entry);
         }
+
+        public void ShowRestrictedFeatureMessage(IWin32Window owner, FeatureRestriction.RestrictedFeature feature)
+        {
+        }
+
+        public void ShowAccountCountRestrictedMessage(IWin32Window owner, int accountCount)
+        {
+        }
+
+        public void RequestTrial()
+        {
+        }
+
+        public void ShowAIError(IWin32Window owner, Protocols.AI.AIException exception) => AIErrorDialogInteraction.ShowAIError(this, owner, exception);
+
+        public string GetAIErrorMessage(Protocols.AI.AIException exception) => AIErrorDialogInteraction.GetAIErrorMessage(this, exception);
 
         public void Dispose()
         {

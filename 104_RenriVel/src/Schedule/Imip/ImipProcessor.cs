@@ -308,9 +308,9 @@ namespace RenriVel.Schedule.Imip
             }
         }
 
-        public static Calendar Update(ItipMessage result, ItipAction action, IMail mail, MailAccount mailAccount, ItipProcessor.ItipProcesssingOptions options = ItipProcessor.ItipProcesssingOptions.None, Action<ItipMessageItem> itemProcessingCallback = null)
+        public static Calendar Update(ItipMessage result, ItipAction action, IMail mail, MailAccount mailAccount, ItipOptions options = null, Action<ItipMessageItem> itemProcessingCallback = null)
         {
-            var calendar = ItipProcessor.UpdatingCreateResponse(result, action, options, itemProcessingCallback);
+            var calendar = ItipProcessor.UpdatingCreateResponse(result, action, options ?? new ItipOptions(), itemProcessingCallback);
 
             // Add the ProcessedReceiver MailFlag unless no action was taken
             if (mail is MailItem message && action.Type != ItipActionType.None)

@@ -41,6 +41,14 @@ namespace RenriVel.Scheduler.Tasks
 			get { return false; }
 		}
 
+		/// <summary>
+		/// A pending notification loses nothing when it is dropped, so the user is not asked.
+		/// </summary>
+		public override bool AskUserForCancellation(System.Windows.Forms.IWin32Window owner)
+		{
+			return true;
+		}
+
 		#endregion
 	}
 }

@@ -14,7 +14,7 @@ using RenriVel.Streams;
 using RenriVel.Accounts;
 using RenriVel.Storage.Schedule;
 
-namespace RenriVel.Importers.Version6.Storage
+namespace RenriVel.Import.Version6.Storage
 {
 	class DbMailRepository : DbItemRepository<IMailRepositoryItem>
 	{
@@ -228,7 +228,7 @@ namespace RenriVel.Importers.Version6.Storage
 			}
 		}
 
-		protected override void Dispose(bool disposing)
+		protected override void OnDisposing()
 		{
 			if (loadAddressesCommand != null)
 				loadAddressesCommand.Dispose();
@@ -248,7 +248,7 @@ namespace RenriVel.Importers.Version6.Storage
 			if (findAddressesCommand != null)
 				findAddressesCommand.Dispose();
 
-			base.Dispose(disposing);
+			base.OnDisposing();
 		}
 
 		public void LoadMimePartContent(DbMimePart mimePart)

@@ -5,9 +5,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-namespace RenriVel.Importers.Version6.Storage
+namespace RenriVel.Import.Version6.Storage
 {
-  class DbPrivacyListRepository : DbRepository<IPrivacyListRepositoryItem>
+  class DbPrivacyListRepository : DbRepositoryV6<IPrivacyListRepositoryItem>
   {
     readonly IDbCommand loadPrivacyItemsCommand;
 
@@ -20,11 +20,11 @@ namespace RenriVel.Importers.Version6.Storage
     }
 
 
-    protected override void Dispose(bool disposing)
+    protected override void OnDisposing()
     {
       if (loadPrivacyItemsCommand != null)
         loadPrivacyItemsCommand.Dispose();
-      base.Dispose(disposing);
+      base.OnDisposing();
     }
 
     /// <summary>

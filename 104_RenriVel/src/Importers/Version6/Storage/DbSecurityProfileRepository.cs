@@ -7,12 +7,12 @@ using RenriVel.Storage.Security.Data;
 using RenriVel.Storage.Security;
 using RenriVel.Storage;
 
-namespace RenriVel.Importers.Version6.Storage
+namespace RenriVel.Import.Version6.Storage
 {
     /// <summary>
     /// The security profile repository.
     /// </summary>
-    internal class DbSecurityProfileRepository : DbRepository<ISecurityProfileRepositoryItem>
+    internal class DbSecurityProfileRepository : DbRepositoryV6<ISecurityProfileRepositoryItem>
     {
         /// <summary>
         /// Maps old numeric ids to the Guids used by the new storage.
