@@ -666,8 +666,8 @@ namespace RenriVel.Import.Thunderbird
     }
 
     /// <summary>
-    /// Records CalDAV account details for display only; it offers no importers, so selecting it
-    /// imports nothing.
+    /// A CalDAV calendar of a Thunderbird profile: selecting it adds a CalDAV account for it; it
+    /// offers no importers, the items stay on the server.
     /// </summary>
     class ThunderbirdCalDavImportAccount : IImportAccount
     {
@@ -702,6 +702,16 @@ namespace RenriVel.Import.Thunderbird
             {
                 return AccountType.Calendar;
             }
+        }
+
+        /// <summary>
+        /// A CalDAV account for the calendar, with the server address and login Thunderbird keeps.
+        /// </summary>
+        public IAccountConfiguration GetAccountConfiguration()
+        {
+            return new RenriVel.Protocols.CalDav.CalDavAccountConfiguration(AccountName,
+                new CredentialsConfiguration(SecretType.Password, userName, Sensitive.From(password), !string.IsNullOrEmpty(password)),
+                true, url, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0);
         }
 
         public IEnumerable<Importer> GetImporters(AccountType importData)

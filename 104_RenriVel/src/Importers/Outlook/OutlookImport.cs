@@ -23,12 +23,11 @@ using RenriVel.Mail;
 using static RenriVel.Utils.Tracing;
 using RenriVel.Utils;
 using RenriVel.Imap;
-using RenriVel.Imap.Db;
+using RenriVel.Protocols.Imap;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;
-using RenriVel.Smtp;
-using RenriVel.Smtp.Db;
-using RenriVel.Pop3;
+using RenriVel.Protocols.Smtp;
+using RenriVel.Protocols.Pop3;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Event;
@@ -37,13 +36,13 @@ using RenriVel.Schedule.Recurrence;
 using RenriVel.Mail.Streams;
 using OutlookAccountInterfaces;
 using RenriVel.IM;
-using RenriVel.CalDav;
+using RenriVel.Protocols.CalDav;
 using RenriVel.Contact;
 
 using Application = RenriVel.Importers.Outlook.ComWrappers.Application;
 using Exception = System.Exception;
 using MimePart = RenriVel.Mail.MailComposer.MimePart;
-using TimeZoneInfo = RenriVel.TimeZone.TimeZoneInfo;
+using RenriVel.TimeZone;
 using OlAttachmentType = Microsoft.Office.Interop.Outlook.OlAttachmentType;
 using OlBodyFormat = Microsoft.Office.Interop.Outlook.OlBodyFormat;
 using OlBusyStatus = Microsoft.Office.Interop.Outlook.OlBusyStatus;
@@ -2931,7 +2930,7 @@ namespace RenriVel.Importers.Outlook
             TimeZoneInfo timezone = TimeZoneInfo.Local;
             // DateTime.MinValue is passed for non-exception items and is converted like any other
             // time.
-            DateTime timezonedRecurrenceId = timezone.ConvertTimeToUtc(recurrenceId);
+            DateTime timezonedRecurrenceId = TimeZoneConvert.ConvertTimeToUtc(recurrenceId, timezone);
 
             ScheduleTransparency scheduleType;
 
@@ -2966,10 +2965,10 @@ namespace RenriVel.Importers.Outlook
                                                   null /*recurrence*/, 
                                                   outlookappointment.CreationTime, 
                                                   outlookappointment.Start, 
-                                                  timezone.ConvertTimeToUtc(outlookappointment.Start), 
+                                                  TimeZoneConvert.ConvertTimeToUtc(outlookappointment.Start, timezone), 
                                                   timezone, 
                                                   outlookappointment.End, 
-                                                  timezone.ConvertTimeToUtc(outlookappointment.End),
+                                                  TimeZoneConvert.ConvertTimeToUtc(outlookappointment.End, timezone),
                                                   timezone, 
                                                   ScheduleStatus.NoStatus,
                                                   (outlookappointment.Subject == null ? string.Empty : outlookappointment.Subject),
@@ -3044,7 +3043,7 @@ namespace RenriVel.Importers.Outlook
                 recurrenceId = start;
             }
 
-            DateTime timezonedStart = localzone.ConvertTimeToUtc(recurrenceId);
+            DateTime timezonedStart = TimeZoneConvert.ConvertTimeToUtc(recurrenceId, localzone);
 
             ScheduleStatus status;
             switch(outlooktask.Status)
@@ -3079,10 +3078,10 @@ namespace RenriVel.Importers.Outlook
                                                null /*recurrence*/, 
                                                outlooktask.CreationTime, 
                                                start, 
-                                               localzone.ConvertTimeToUtc(start), 
+                                               TimeZoneConvert.ConvertTimeToUtc(start, localzone), 
                                                localzone, 
                                                end,
-                                               localzone.ConvertTimeToUtc(end), 
+                                               TimeZoneConvert.ConvertTimeToUtc(end, localzone), 
                                                localzone, 
                                                completed, 
                                                outlooktask.PercentComplete,
@@ -3101,7 +3100,7 @@ namespace RenriVel.Importers.Outlook
                                                default(DateTime), 
                                                DateTime.MinValue, 
                                                DateTime.MinValue,
-                                               TimeZoneInfo.Floating,
+                                               TimeZoneConvert.Floating,
                                                null);
 
 

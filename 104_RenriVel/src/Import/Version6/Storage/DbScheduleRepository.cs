@@ -1,6 +1,8 @@
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Recurrence;
+using RenriVel.Schedule;
 using RenriVel.Storage.Data;
+using RenriVel.TimeZone;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.TimeZone.Data;
 using RenriVel.Streams;
@@ -212,6 +214,121 @@ internal class DbScheduleRepository : DbItemRepository<IScheduleRepositoryItem>
 
 		base.OnDisposing();
 	}
+
+	/// <summary>
+	/// Makes a calendar item from the current index row, with its attendees, categories and stored
+	/// calendar data. Time zone ids the registry cannot resolve fall back to UTC; empty rule columns
+	/// give the rule's neutral values.
+	/// </summary>
+	protected override IScheduleRepositoryItem Load(IDataReader reader)
+	{
+		ulong id = (ulong)reader.GetInt64(ordinalId);
+		var type = (RecurringItemType)reader.GetInt64(ordinalType);
+		long startTzId = GetInt64OrDefault(reader, ordinalStartTzId);
+
+		RepositoryRecurrenceRule? recurrence = null;
+		// An exception (one overridden occurrence) carries no rule of its own.
+		if (type != RecurringItemType.Exception && !reader.IsDBNull(ordinalFrequency))
+		{
+			DateTime until;
+			// A floating (-2) item with an until at midnight keeps it as a date; any other until
+			// is UTC, and none means no end.
+			if (reader.IsDBNull(ordinalUntil))
+				until = DateTime.MaxValue;
+			else if (startTzId == -2 && reader.GetDateTime(ordinalUntil).TimeOfDay.Ticks == 0)
+				until = reader.GetDateTime(ordinalUntil);
+			else
+				until = DateTime.SpecifyKind(reader.GetDateTime(ordinalUntil), DateTimeKind.Utc);
+
+			recurrence = new RepositoryRecurrenceRule(
+				GetDateTimeOrDefault(reader, ordinalRecurrenceStart, DateTimeKind.Unspecified),
+				TimeSpan.FromTicks(GetInt64OrDefault(reader, ordinalRecurrenceDuration)),
+				(RecurrenceFrequency)reader.GetInt64(ordinalFrequency),
+				until,
+				reader.IsDBNull(ordinalCount) ? int.MaxValue : (int)reader.GetInt64(ordinalCount),
+				Math.Max((int)GetInt64OrDefault(reader, ordinalInterval, 1), 1),
+				LoadIntArray(GetStringOrEmpty(reader, ordinalBySecond)),
+				LoadIntArray(GetStringOrEmpty(reader, ordinalByMinute)),
+				LoadIntArray(GetStringOrEmpty(reader, ordinalByHour)),
+				LoadWeekDayNumArray(GetStringOrEmpty(reader, ordinalByDay)),
+				LoadIntArray(GetStringOrEmpty(reader, ordinalByMonthDay)),
+				LoadIntArray(GetStringOrEmpty(reader, ordinalByYearDay)),
+				LoadIntArray(GetStringOrEmpty(reader, ordinalByWeekNo)),
+				LoadIntArray(GetStringOrEmpty(reader, ordinalByMonth)),
+				LoadIntArray(GetStringOrEmpty(reader, ordinalBySetPos)),
+				reader.IsDBNull(ordinalWeekStart) ? DayOfWeek.Monday : (DayOfWeek)reader.GetInt64(ordinalWeekStart),
+				LoadDateTimeArray(GetStringOrEmpty(reader, ordinalExceptionRecurrenceIds)),
+				LoadDateTimeArray(GetStringOrEmpty(reader, ordinalOverriddenRecurrenceIds)));
+		}
+
+		var item = new ScheduleRepositoryItem(
+			id,
+			(ulong)GetInt64OrDefault(reader, ordinalParent),
+			(ScheduleObjectFlags)reader.GetInt64(ordinalFlags),
+			type,
+			recurrence,
+			GetDateTimeOrDefault(reader, ordinalCreated, DateTimeKind.Utc),
+			GetDateTimeOrDefault(reader, ordinalStart, DateTimeKind.Unspecified),
+			GetDateTimeOrDefault(reader, ordinalStartUtc, DateTimeKind.Utc),
+			default,
+			timeZoneRegistry.RetrieveTimeZone(startTzId) ?? TimeZoneInfo.Utc,
+			GetDateTimeOrDefault(reader, ordinalEnd, DateTimeKind.Unspecified),
+			GetDateTimeOrDefault(reader, ordinalEndUtc, DateTimeKind.Utc),
+			default,
+			timeZoneRegistry.RetrieveTimeZone(GetInt64OrDefault(reader, ordinalEndTzId)) ?? TimeZoneInfo.Utc,
+			GetDateTimeOrDefault(reader, ordinalCompleted, DateTimeKind.Utc),
+			GetStringOrEmpty(reader, ordinalSummary),
+			GetStringOrEmpty(reader, ordinalDescription),
+			GetStringOrEmpty(reader, ordinalLocation),
+			LoadAttendees(id),
+			GetStringOrEmpty(reader, ordinalOrganizerDisplayName),
+			GetAttendeeUri(reader.GetValue(ordinalOrganizerAddress)),
+			GetAttendeeUri(reader.GetValue(ordinalOrganizerSentBy)),
+			ScheduleClass.FromString(GetStringOrEmpty(reader, ordinalScheduleClass)),
+			LoadCategoryNames(id),
+			(ScheduleTransparency)GetInt64OrDefault(reader, ordinalTransparency),
+			GetDateTimeOrDefault(reader, ordinalNextReminder, DateTimeKind.Utc),
+			(byte)GetInt64OrDefault(reader, ordinalPercentComplete),
+			(ScheduleStatus)GetInt64OrDefault(reader, ordinalStatus),
+			GetStringOrEmpty(reader, ordinalComponentUid),
+			(int)GetInt64OrDefault(reader, ordinalComponentSequence),
+			GetDateTimeOrDefault(reader, ordinalComponentDtStamp, DateTimeKind.Utc),
+			GetDateTimeOrDefault(reader, ordinalLastModified, DateTimeKind.Utc),
+			null,
+			null,
+			null,
+			string.Empty,
+			LoadCalendar(id),
+			reader.IsDBNull(ordinalMethod) ? null : reader.GetString(ordinalMethod),
+			GetDateTimeOrDefault(reader, ordinalRecurrenceId, DateTimeKind.Unspecified),
+			GetDateTimeOrDefault(reader, ordinalRecurrenceIdUtc, DateTimeKind.Utc),
+			timeZoneRegistry.RetrieveTimeZone(GetInt64OrDefault(reader, ordinalRecurrenceIdTzId)) ?? TimeZoneInfo.Utc,
+			(ulong)reader.GetInt64(ordinalFolder),
+			reader.GetValue(ordinalUniqueId) switch { string s => new UniqueId(s), long l => new UniqueId(l), _ => null },
+			reader.GetValue(ordinalVersionId) switch { string s => new VersionId(s), long l => new VersionId(l), _ => null },
+			(ulong)GetInt64OrDefault(reader, ordinalSyncFlags),
+			(ulong)GetInt64OrDefault(reader, ordinalSyncFolder));
+
+		// The local-time copies follow from the resolved zones, as the current store computes them.
+		item.StartLocal = TimeZoneConvert.ConvertTimeToLocalTimeZone(item.StartTimeZone, item.Start);
+		item.EndLocal = TimeZoneConvert.ConvertTimeToLocalTimeZone(item.EndTimeZone, item.End);
+
+		// The old layout keeps one reminder as an advance (in ticks, -1 for none) beside the next
+		// reminder time.
+		long reminderAdvance = GetInt64OrDefault(reader, ordinalReminderAdvance, -1);
+		item.ScheduleReminders.SyncPrimaryDisplayReminderFromLegacy(TimeSpan.FromTicks(reminderAdvance), item.NextReminder);
+
+		return item;
+	}
+
+	private static long GetInt64OrDefault(IDataReader reader, int ordinal, long defaultValue = 0) =>
+		reader.IsDBNull(ordinal) ? defaultValue : reader.GetInt64(ordinal);
+
+	private static string GetStringOrEmpty(IDataReader reader, int ordinal) =>
+		reader.IsDBNull(ordinal) ? string.Empty : reader.GetString(ordinal);
+
+	private static DateTime GetDateTimeOrDefault(IDataReader reader, int ordinal, DateTimeKind kind) =>
+		reader.IsDBNull(ordinal) ? default : DateTime.SpecifyKind(reader.GetDateTime(ordinal), kind);
 
 	public byte[] LoadProperty(ulong itemId, string propertyName)
 	{
