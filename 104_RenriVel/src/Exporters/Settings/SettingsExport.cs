@@ -32,6 +32,13 @@ namespace RenriVel.Exporters.Settings
 
 		protected override Platform Platform => Platform.Windows;
 
+		/// <summary>
+		/// Secrets are encrypted with the custom password when one is given, else with the default
+		/// one; the "crypted" element ("custom" or "yes") tells the importer which.
+		/// </summary>
+		protected override string EncryptText(string toEncrypt) =>
+			string.IsNullOrEmpty(Password) ? Obfuscation.ObfuscateString(toEncrypt) : Obfuscation.ObfuscateString(toEncrypt, Password);
+
 		public SettingsExport() : base(Program.Settings, ServerSettings.Instance, Program.AccountManager,
 			Program.CategoryManager, Program.MailFilterManager, Program.QuickActionsManager,
 			ShortcutManager.GetModifiedShortcuts, Program.Snippets, Program.Templates, Program.SecurityManager,
