@@ -9,6 +9,7 @@ using RenriVel.Mail;
 using static RenriVel.Mail.MailComposer;
 
 using OutlookStorage;
+using Message = OutlookStorage.Message;
 
 using RtfToHtml;
 
