@@ -10,6 +10,7 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.Rules;
 using RenriVel.Commands;
 using RenriVel.Filters.UserRules;
+using RenriVel.Licensing;
 using RenriVel.Protocols.IceWarp;
 using RenriVel.Resources.Protocols;
 using RenriVel.Storage.Application;
@@ -17,9 +18,9 @@ using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Snippet.Data;
 using RenriVel.Utils.Threading;
 
-namespace RenriVel.Licensing
+namespace RenriVel.Protocols.ZaltaVex.Settings
 {
-	public class LicensingAccount : IAccount, IDisposable, IBindableAccount, IAutomaticRepliesAccount, IServerRulesAccount, IMailForwarderAccount, IServerSignaturesAccount, IServerBlackListAccount
+	public class ZaltaVexSettingsAccount : IAccount, IDisposable, IBindableAccount, IAutomaticRepliesAccount, IServerRulesAccount, IMailForwarderAccount, IServerSignaturesAccount, IServerBlackListAccount
 	{
 		/// <summary>
 		/// Sentinel meaning the API version is not yet known. It is compared by value, and new
@@ -34,7 +35,7 @@ namespace RenriVel.Licensing
 		private static readonly Version leastSupportingServerSignaturesVersion = new Version("13.0.2.12");
 		private static readonly Version leastSupportingServerRulesStartsWith = new Version("13.0.2.13");
 		private static readonly Version leastSupportingBlackWhiteList = new Version("14.0.0.0");
-		private readonly LicensingAccountConfiguration configuration;
+		private readonly ZaltaVexSettingsAccountConfiguration configuration;
 		private readonly IceWarpAPI IceWarpAPI;
 		private Version apiVersion = NullVersion;
 		private string sessionId;
@@ -51,7 +52,7 @@ namespace RenriVel.Licensing
 			SieveConversionOptions.HasSubject | SieveConversionOptions.AttachmentsOnly | SieveConversionOptions.LargeMessagesOnly |
 			SieveConversionOptions.IgnoreSentToMe;
 
-		public LicensingAccount(IBindingAccount bindingAccount, LicensingAccountConfiguration configuration, IInteractionController controller)
+		public ZaltaVexSettingsAccount(IBindingAccount bindingAccount, ZaltaVexSettingsAccountConfiguration configuration, IInteractionController controller)
 		{
 			this.BindingAccount = bindingAccount;
 			this.Controller = controller;
@@ -110,7 +111,7 @@ namespace RenriVel.Licensing
 			// calls fail.
 			Task.Run(() =>
 			{
-				if (configuration.Key == null)
+				if (configuration.LicenseKey == null)
 				{
 					// The key is fetched only for demo-mode licensing, and only while no key is
 					// stored yet.
@@ -271,7 +272,7 @@ namespace RenriVel.Licensing
 						else
 						{
 							InvalidateSession();
-							completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.AutomaticRepliesFailedLoad)), null);
+							completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.AutomaticRepliesFailedLoad)), null);
 						}
 					}
 					else
@@ -281,7 +282,7 @@ namespace RenriVel.Licensing
 				}
 				else
 				{
-					completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.SessionFailed)), null);
+					completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed)), null);
 				}
 			});
 		}
@@ -301,7 +302,7 @@ namespace RenriVel.Licensing
 					else if (!cancellationToken.IsCancellationRequested)
 					{
 						InvalidateSession();
-						completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.AutomaticRepliesFailedSave)));
+						completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.AutomaticRepliesFailedSave)));
 					}
 					else
 					{
@@ -310,7 +311,7 @@ namespace RenriVel.Licensing
 				}
 				else
 				{
-					completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.SessionFailed)));
+					completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed)));
 				}
 			});
 		}
@@ -340,7 +341,7 @@ namespace RenriVel.Licensing
 					else if (!cancellationToken.IsCancellationRequested)
 					{
 						InvalidateSession();
-						completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.ServerRulesFailedLoad)), Enumerable.Empty<IRule>());
+						completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.ServerRulesFailedLoad)), Enumerable.Empty<IRule>());
 					}
 					else
 					{
@@ -349,7 +350,7 @@ namespace RenriVel.Licensing
 				}
 				else
 				{
-					completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.SessionFailed)), Enumerable.Empty<IRule>());
+					completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed)), Enumerable.Empty<IRule>());
 				}
 			});
 		}
@@ -394,7 +395,7 @@ namespace RenriVel.Licensing
 				else if (!cancellationToken.IsCancellationRequested)
 				{
 					InvalidateSession();
-					return new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.ServerRulesFailedSave));
+					return new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.ServerRulesFailedSave));
 				}
 				else
 				{
@@ -403,7 +404,7 @@ namespace RenriVel.Licensing
 			}
 			else
 			{
-				return new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.SessionFailed));
+				return new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed));
 			}
 		}
 
@@ -427,7 +428,7 @@ namespace RenriVel.Licensing
 					else if (!cancellationToken.IsCancellationRequested)
 					{
 						InvalidateSession();
-						completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.ServerRulesFailedSave)), false);
+						completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.ServerRulesFailedSave)), false);
 					}
 					else
 					{
@@ -436,7 +437,7 @@ namespace RenriVel.Licensing
 				}
 				else
 				{
-					completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.SessionFailed)), false);
+					completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed)), false);
 				}
 			});
 		}
@@ -457,7 +458,7 @@ namespace RenriVel.Licensing
 					else if (!cancellationToken.IsCancellationRequested)
 					{
 						InvalidateSession();
-						completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.ServerRulesFailedSave)), RuleMoveResult.Success);
+						completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.ServerRulesFailedSave)), RuleMoveResult.Success);
 					}
 					else
 					{
@@ -466,7 +467,7 @@ namespace RenriVel.Licensing
 				}
 				else
 				{
-					completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.SessionFailed)), RuleMoveResult.NotImplemented);
+					completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed)), RuleMoveResult.NotImplemented);
 				}
 			});
 		}
@@ -527,7 +528,7 @@ namespace RenriVel.Licensing
 						else
 						{
 							InvalidateSession();
-							completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.MailForwarderFailedLoad)), null);
+							completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.MailForwarderFailedLoad)), null);
 						}
 					}
 					else
@@ -537,7 +538,7 @@ namespace RenriVel.Licensing
 				}
 				else
 				{
-					completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.SessionFailed)), null);
+					completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed)), null);
 				}
 			});
 		}
@@ -557,7 +558,7 @@ namespace RenriVel.Licensing
 					else if (!cancellationToken.IsCancellationRequested)
 					{
 						InvalidateSession();
-						completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.MailForwarderFailedSave)));
+						completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.MailForwarderFailedSave)));
 					}
 					else
 					{
@@ -566,7 +567,7 @@ namespace RenriVel.Licensing
 				}
 				else
 				{
-					completed(new CompletionEventArgs(new OperationException(Resources.Protocols.IceWarpLicensingAccount_base.SessionFailed)));
+					completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed)));
 				}
 			});
 		}
@@ -773,7 +774,7 @@ namespace RenriVel.Licensing
 									{
 										if (product.Id == "Desktop Client")
 										{
-											configuration.Key = product.Key;
+											configuration.LicenseKey = product.Key;
 											success = true;
 											break;
 										}
@@ -783,7 +784,7 @@ namespace RenriVel.Licensing
 
 							if (!success)
 							{
-								configuration.Key = null;
+								configuration.LicenseKey = null;
 							}
 						}
 					}

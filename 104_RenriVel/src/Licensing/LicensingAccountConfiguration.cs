@@ -3,13 +3,13 @@ using System.Text.Json.Serialization;
 using RenriVel.Accounts;
 using RenriVel.Storage.Data;
 
-namespace RenriVel.Licensing;
+namespace RenriVel.Protocols.ZaltaVex.Settings;
 
 /// <summary>
 /// Keeps data serialized under the old assembly-qualified name resolvable to this type.
 /// </summary>
 [TypeForwardedFrom("RenriVel, Version=8.2.0.0, PublicKeyToken=null")]
-public class LicensingAccountConfiguration : AccountConfiguration, IBindableAccountConfiguration
+public class ZaltaVexSettingsAccountConfiguration : AccountConfiguration, IBindableAccountConfiguration
 {
     private string server;
     
@@ -22,18 +22,18 @@ public class LicensingAccountConfiguration : AccountConfiguration, IBindableAcco
     /// Parameterless form for deserialization: empty name and server, no credentials, enabled,
     /// priority zero.
     /// </summary>
-    public LicensingAccountConfiguration() : this(string.Empty, string.Empty, CredentialsConfiguration.None, true, 0)
+    public ZaltaVexSettingsAccountConfiguration() : this(string.Empty, string.Empty, CredentialsConfiguration.None, true, 0)
     {
     }
 
-    public LicensingAccountConfiguration(
+    public ZaltaVexSettingsAccountConfiguration(
         string accountName,
         string server,
         CredentialsConfiguration credentials, 
         bool enabled,
         int priority) : base(accountName, credentials, enabled, priority)
     {
-        // The key is not taken here; it stays null until the Key property is set.
+        // The key is not taken here; it stays null until the LicenseKey property is set.
         this.server = server;
     }
 
@@ -50,7 +50,7 @@ public class LicensingAccountConfiguration : AccountConfiguration, IBindableAcco
         IInteractionController interactionController)
     {
         // The local and roaming data stores are not passed to the account.
-        return new LicensingAccount(bindingAccount, this, interactionController);
+        return new ZaltaVexSettingsAccount(bindingAccount, this, interactionController);
     }
 
 
@@ -60,7 +60,7 @@ public class LicensingAccountConfiguration : AccountConfiguration, IBindableAcco
         set { this.server = value; }
     }
 
-    public string Key
+    public string LicenseKey
     {
         get { return key; }
         set { key = value; }

@@ -12,6 +12,7 @@ using RenriVel.UI;
 using RenriVel.UI.Forms;
 using Licensing.Zaltavex;
 using RenriVel.Accounts;
+using RenriVel.Protocols.ZaltaVex.Settings;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Protocols.AI;
 using static RenriVel.Common.UI.Marshalling;

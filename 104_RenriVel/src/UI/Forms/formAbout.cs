@@ -7,6 +7,7 @@ using RenriVel.Common.UI.Profiles;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Licensing;
 using RenriVel.Licensing.MicrosoftStore;
+using RenriVel.Protocols.ZaltaVex.Settings;
 using RenriVel.Protocols.AI;
 using RenriVel.Protocols.OnlineMeeting;
 using RenriVel.Resources;

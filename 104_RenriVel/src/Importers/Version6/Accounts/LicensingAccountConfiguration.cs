@@ -71,7 +71,7 @@ namespace RenriVel.Importers.Version6.Accounts
         {
             // An empty binding id maps to null. Unlike the Gdata importer, the stored credentials
             // model is kept.
-            yield return new RenriVel.Licensing.LicensingAccountConfiguration(
+            yield return new RenriVel.Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccountConfiguration(
                 this.AccountName, 
                 this.Server,
                 this.Username, 
@@ -83,7 +83,7 @@ namespace RenriVel.Importers.Version6.Accounts
                     AccountCredentialsModel = this.AccountCredentialsModel,
                     BindingConfigurationUID = string.IsNullOrEmpty(this.bindingConfigurationUID) ? null : idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID)),
                     Server = this.Server,
-                    Key = this.Key
+                    LicenseKey = this.Key
                 };
         }
 
