@@ -1445,7 +1445,7 @@ static partial class EmailTools
     [AIFunction, McpServerTool(UseStructuredContent = true, Title = nameof(ListEmailAccountsTitle), Destructive = false, ReadOnly = true), LocalizedDescription<MCP>]
     [return: LocalizedDescription<MCP>]
     public static IEnumerable<EmailAccountDto> ListEmailAccounts(
-        [CustomParameterBinding.CustomDependencyInjectedParameter(CustomParameterBinding.FunctionValidationParameter)] ValidationUtils validationUtils
+        ValidationUtils validationUtils
     )
     {
         return validationUtils.GetAllSupportedMailProtocolMailAccounts().Select(
