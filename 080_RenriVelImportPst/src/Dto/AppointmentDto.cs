@@ -1,7 +1,7 @@
 using System;
 using XstReader;
 using static XstReader.EpropertyTag;
-using static RenriVel.Import.Pst.PstItem;
+using static RenriVel.Import.Pst.Dto.PstItem;
 
 namespace RenriVel.Import.Pst.Dto
 {

@@ -42,7 +42,7 @@ using RenriVel.Contact;
 using Application = RenriVel.Importers.Outlook.ComWrappers.Application;
 using Exception = System.Exception;
 using MimePart = RenriVel.Mail.MailComposer.MimePart;
-using RenriVel.TimeZone;
+using RenriVel.Schedule.TimeZone;
 using OlAttachmentType = Microsoft.Office.Interop.Outlook.OlAttachmentType;
 using OlBodyFormat = Microsoft.Office.Interop.Outlook.OlBodyFormat;
 using OlBusyStatus = Microsoft.Office.Interop.Outlook.OlBusyStatus;

@@ -2,7 +2,7 @@ using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule;
 using RenriVel.Storage.Data;
-using RenriVel.TimeZone;
+using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.TimeZone.Data;
 using RenriVel.Streams;
@@ -264,7 +264,7 @@ internal class DbScheduleRepository : DbItemRepository<IScheduleRepositoryItem>
 		var item = new ScheduleRepositoryItem(
 			id,
 			(ulong)GetInt64OrDefault(reader, ordinalParent),
-			(ScheduleObjectFlags)reader.GetInt64(ordinalFlags),
+			(RenriVel.Storage.Schedule.ScheduleObjectFlags)reader.GetInt64(ordinalFlags),
 			type,
 			recurrence,
 			GetDateTimeOrDefault(reader, ordinalCreated, DateTimeKind.Utc),
