@@ -3,7 +3,6 @@ using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Task;
 using RenriVel.Storage.Application;
 using System;
-using ExtFolder = RenriVel.Storage.Application.ExtendedFolder;
 
 namespace RenriVel.Schedule
 {
