@@ -2,6 +2,7 @@ using RenriVel.Storage.Application;
 using System.Collections.Generic;
 using System.Linq;
 using XstReader;
+using Folder = XstReader.Folder;
 
 namespace RenriVel.Import.Pst
 {

@@ -11,7 +11,7 @@ using RenriVel.Import.Pst.Dto;
 using RenriVel.Import.Pst.Rule;
 using RenriVel.Logging;
 using RenriVel.Protocols.Pop3;
-using RenriVel.Storage.Application.Folder;
+using Folder = XstReader.Folder;
 using RenriVel.Filters;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;

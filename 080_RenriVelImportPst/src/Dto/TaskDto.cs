@@ -1,5 +1,6 @@
 using System;
 using XstReader;
+using TaskStatus = XstReader.TaskStatus;
 
 namespace RenriVel.Import.Pst.Dto
 {
