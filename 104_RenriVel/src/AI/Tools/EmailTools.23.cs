@@ -27,7 +27,7 @@ namespace RenriVel.AI.Tools
 	{
 		#region Search
 
-		private partial class EmailSearchLocationDto
+		internal partial class EmailSearchLocationDto
 		{
 			/// <summary>
 			/// With no accounts given, every valid email account that also supports folders is
@@ -106,14 +106,14 @@ namespace RenriVel.AI.Tools
 		[JsonDerivedType(typeof(EmailSearchNotQueryDto))]
 		[JsonDerivedType(typeof(EmailSearchPropertiesQueryDto))]
 		[JsonConverter(typeof(EmailSearchQueryJsonConverter))]
-		private abstract partial class EmailSearchQueryDto
+		internal abstract partial class EmailSearchQueryDto
 		{
 			public abstract QueryCondition? ToQuery(ValidationUtils utils);
 			public abstract void Validate();
 		}
 
 		[Description("Matches when all conditions in the and array match. A complete nested email search condition. Use exactly one of \"properties\", \"and\", \"or\", or \"not\". \"properties\" is a leaf filter object evaluated against an individual email; \"and\" and \"or\" contain non-empty arrays of complete nested conditions; and \"not\" contains one complete nested condition. Every nested condition may use these same shapes again. When used by a conversation search, a conversation matches when at least one of its emails matches this condition. Example: {\"or\":[{\"properties\":{\"flagged\":true}},{\"not\":{\"properties\":{\"pinned\":true}}}]}")]
-		private sealed class EmailSearchAndQueryDto : EmailSearchQueryDto
+		internal sealed class EmailSearchAndQueryDto : EmailSearchQueryDto
 		{
 			[JsonPropertyName("and")]
 			[Description("A non-empty array of complete nested query conditions that must all match. A complete nested email search condition. Use exactly one of \"properties\", \"and\", \"or\", or \"not\". \"properties\" is a leaf filter object evaluated against an individual email; \"and\" and \"or\" contain non-empty arrays of complete nested conditions; and \"not\" contains one complete nested condition. Every nested condition may use these same shapes again. When used by a conversation search, a conversation matches when at least one of its emails matches this condition. Example: {\"or\":[{\"properties\":{\"flagged\":true}},{\"not\":{\"properties\":{\"pinned\":true}}}]}")]
@@ -143,7 +143,7 @@ namespace RenriVel.AI.Tools
 		}
 
 		[Description("Matches when at least one condition in the or array matches. A complete nested email search condition. Use exactly one of \"properties\", \"and\", \"or\", or \"not\". \"properties\" is a leaf filter object evaluated against an individual email; \"and\" and \"or\" contain non-empty arrays of complete nested conditions; and \"not\" contains one complete nested condition. Every nested condition may use these same shapes again. When used by a conversation search, a conversation matches when at least one of its emails matches this condition. Example: {\"or\":[{\"properties\":{\"flagged\":true}},{\"not\":{\"properties\":{\"pinned\":true}}}]}")]
-		private sealed class EmailSearchOrQueryDto : EmailSearchQueryDto
+		internal sealed class EmailSearchOrQueryDto : EmailSearchQueryDto
 		{
 			[JsonPropertyName("or")]
 			[Description("A non-empty array of complete nested query conditions where at least one must match. A complete nested email search condition. Use exactly one of \"properties\", \"and\", \"or\", or \"not\". \"properties\" is a leaf filter object evaluated against an individual email; \"and\" and \"or\" contain non-empty arrays of complete nested conditions; and \"not\" contains one complete nested condition. Every nested condition may use these same shapes again. When used by a conversation search, a conversation matches when at least one of its emails matches this condition. Example: {\"or\":[{\"properties\":{\"flagged\":true}},{\"not\":{\"properties\":{\"pinned\":true}}}]}")]
@@ -168,7 +168,7 @@ namespace RenriVel.AI.Tools
 		}
 
 		[Description("Matches when the nested query condition does not match. A complete nested email search condition. Use exactly one of \"properties\", \"and\", \"or\", or \"not\". \"properties\" is a leaf filter object evaluated against an individual email; \"and\" and \"or\" contain non-empty arrays of complete nested conditions; and \"not\" contains one complete nested condition. Every nested condition may use these same shapes again. When used by a conversation search, a conversation matches when at least one of its emails matches this condition. Example: {\"or\":[{\"properties\":{\"flagged\":true}},{\"not\":{\"properties\":{\"pinned\":true}}}]}")]
-		private sealed class EmailSearchNotQueryDto : EmailSearchQueryDto
+		internal sealed class EmailSearchNotQueryDto : EmailSearchQueryDto
 		{
 			[JsonPropertyName("not")]
 			[Description("One complete nested query condition that must not match. A complete nested email search condition. Use exactly one of \"properties\", \"and\", \"or\", or \"not\". \"properties\" is a leaf filter object evaluated against an individual email; \"and\" and \"or\" contain non-empty arrays of complete nested conditions; and \"not\" contains one complete nested condition. Every nested condition may use these same shapes again. When used by a conversation search, a conversation matches when at least one of its emails matches this condition. Example: {\"or\":[{\"properties\":{\"flagged\":true}},{\"not\":{\"properties\":{\"pinned\":true}}}]}")]
@@ -194,7 +194,7 @@ namespace RenriVel.AI.Tools
 		}
 
 		[Description("Email properties to match. All specified properties are combined as logical AND conditions.")]
-		private sealed class EmailSearchPropertiesDto
+		internal sealed class EmailSearchPropertiesDto
 		{
 			[Description("Matches emails whose subject contains this text.")]
 			public string? SubjectContains { get; set; }
@@ -423,7 +423,7 @@ namespace RenriVel.AI.Tools
 		}
 
 		[Description("Matches email properties. All specified properties are combined as logical AND conditions.")]
-		private sealed class EmailSearchPropertiesQueryDto : EmailSearchQueryDto
+		internal sealed class EmailSearchPropertiesQueryDto : EmailSearchQueryDto
 		{
 			[JsonPropertyName("properties")]
 			[Description("The email properties to match. All specified properties are combined as logical AND conditions.")]

@@ -133,7 +133,7 @@ namespace RenriVel.AI.Tools {
         /// sees. Changing them changes how the assistant builds requests and reads results.
         /// </summary>
         [Description("A sort criterion for email search results.")]
-        private sealed class EmailSearchSortParameter {
+        internal sealed class EmailSearchSortParameter {
             /// <summary>
             /// Field is required, so a sort criterion that omits it fails to deserialize instead of
             /// silently sorting by the enum's default value.
@@ -156,7 +156,7 @@ namespace RenriVel.AI.Tools {
         /// email-only fields such as Size are rejected here.
         /// </summary>
         [Description("A sort criterion for conversation search results.")]
-        private sealed class ConversationSearchSortParameter {
+        internal sealed class ConversationSearchSortParameter {
             [Description("The conversation field to sort by: `ReceivedDate`, `DeliveredDate`, `SentDate`, `Subject`, `Senders`, `Recipients`, `MessageCount`, `IsFlagged`, `HasAttachments`, `HasSignedMessages`, `HasEncryptedMessages`, `IsPinned`, `IsUnread`, `IsSnoozed`, `HasMessagesWithTrackingPixel`, `HasNotes`, `Preview`, or `Category`. When multiple criteria are provided, criteria are applied in array order.")]
             [JsonPropertyName("field")]
             public required ConversationSearchSortBy Field { get; set; }
@@ -252,7 +252,7 @@ namespace RenriVel.AI.Tools {
         /// ones are always set.
         /// </summary>
         [Description("The details of a specific email message, including its body and metadata. Some fields may be ommitted based on the GetEmailData tool's parameters.")]
-        private class EmailDataDto {
+        internal class EmailDataDto {
             [Description("The unique identifier of the message, including the account that contains it. Use it directly when referencing the email in other tools.")]
             public required string EmailId { get; init; }
 
@@ -392,7 +392,7 @@ namespace RenriVel.AI.Tools {
         /// separate account lookup.
         /// </summary>
         [Description("Self-contained identifiers of the new emails created by the copy operation.")]
-        private class EmailCopyResultDto {
+        internal class EmailCopyResultDto {
             [Description("The unique identifier of the copied email, including its destination account. Use it directly when referencing the email in other tools.")]
             public required string EmailId { get; init; }
 
@@ -401,7 +401,7 @@ namespace RenriVel.AI.Tools {
         }
 
         [Description("The details of an email attachment.")]
-        private class EmailAttachmentInfoDto {
+        internal class EmailAttachmentInfoDto {
             [Description("The unique identifier of the attachment. Use it for example when calling the get_attachment tool to request the content.")]
             public required string AttachmentId { get; init; }
 
@@ -436,7 +436,7 @@ namespace RenriVel.AI.Tools {
         /// structural operations or a not-found error.
         /// </summary>
         [Description("The listed email folder in a specific account. Its properties are usually immutable and do not need to be listed often - only if folder hierarchy change is expected, like after move, copy, delete or rename operations. Or if any operation with this folder returned not-found error.")]
-        private class EmailFolderDto {
+        internal class EmailFolderDto {
             [Description("The unique identifier of the email folder. Use it when referencing the folder in other tools. Or it will be used in results when referencing folder.")]
             public required string FolderId { get; init; }
 
@@ -481,7 +481,7 @@ namespace RenriVel.AI.Tools {
         /// should be fetched fresh rather than cached alongside the folder listing.
         /// </summary>
         [Description("The status of the email folder. Its properties can change as the folder's contents change.")]
-        private class EmailFolderStatusDto {
+        internal class EmailFolderStatusDto {
             [Description("The total number of messages in the folder.")]
             public required int NumberOfMessages { get; init; }
 
