@@ -1,109 +1,107 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using RenriVel.Licensing.Drameza;
+using FormsResources = RenriVel.Resources.UI.Forms;
 
 namespace RenriVel.UI.Forms.Drameza
 {
-	/// <summary>
-	/// Shows the state of the licence and lets the user enter an activation key or release the
-	/// licence of this computer. The form only passes the key on: the licence source checks it with
-	/// the licence server and refreshes the form with the result.
-	/// </summary>
-	public class FormDramezaLicense : BorderlessBaseForm
-	{
-		public class ActivationKeyEventArgs : EventArgs
-		{
-			public ActivationKeyEventArgs(string activationKey)
-			{
-				ActivationKey = activationKey;
-			}
+    /// <summary>
+    /// Shows the licence the licensing library reports for this computer and lets the user enter an
+    /// activation key or release the licence; the licence source does the activation and
+    /// deactivation through the events and refreshes the form afterwards.
+    /// </summary>
+    public class FormDramezaLicense : Form
+    {
+        public class ActivationKeyEventArgs : EventArgs
+        {
+            public ActivationKeyEventArgs(string activationKey)
+            {
+                ActivationKey = activationKey;
+            }
 
-			public string ActivationKey { get; }
-		}
+            public string ActivationKey { get; }
+        }
 
-		private readonly Label labelState;
-		private readonly Label labelExpiration;
-		private readonly TextBox textActivationKey;
-		private readonly Button buttonActivate;
-		private readonly Button buttonDeactivate;
-		private readonly Button buttonClose;
+        public event EventHandler<ActivationKeyEventArgs> ActivateLicense;
 
-		public event EventHandler<ActivationKeyEventArgs> ActivateLicense;
+        public event EventHandler DeactivateLicense;
 
-		public event EventHandler DeactivateLicense;
+        private readonly Label labelLicense;
+        private readonly TextBox textActivationKey;
+        private readonly Button buttonActivate;
+        private readonly Button buttonDeactivate;
+        private readonly Button buttonClose;
 
-		public FormDramezaLicense(DramezaLicense license)
-		{
-			Text = "License";
-			StartPosition = FormStartPosition.CenterParent;
-			MinimizeBox = false;
-			MaximizeBox = false;
-			ClientSize = new Size(420, 190);
+        public FormDramezaLicense(DramezaLicense license)
+        {
+            Text = BrandingUtils.BrandFullName;
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            StartPosition = FormStartPosition.CenterParent;
+            MaximizeBox = false;
+            MinimizeBox = false;
+            ShowInTaskbar = false;
+            ClientSize = new Size(440, 200);
 
-			var layout = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, RowCount = 5, Padding = new Padding(12) };
-			layout.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
-			layout.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
+            labelLicense = new Label { Location = new Point(12, 12), Size = new Size(416, 90) };
+            var labelKey = new Label { Location = new Point(12, 110), AutoSize = true, Text = FormsResources.Activation };
+            textActivationKey = new TextBox { Location = new Point(12, 130), Size = new Size(416, 23) };
+            buttonActivate = new Button { Location = new Point(172, 164), Size = new Size(80, 26), Text = FormsResources.Activate };
+            buttonDeactivate = new Button { Location = new Point(260, 164), Size = new Size(80, 26), Text = FormsResources.Deactivate };
+            buttonClose = new Button { Location = new Point(348, 164), Size = new Size(80, 26), Text = FormsResources.Close, DialogResult = DialogResult.Cancel };
 
-			labelState = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
-			labelExpiration = new Label { AutoSize = true, Anchor = AnchorStyles.Left };
-			textActivationKey = new TextBox { Dock = DockStyle.Fill };
-			buttonActivate = new Button { Text = "Activate", AutoSize = true };
-			buttonDeactivate = new Button { Text = "Deactivate", AutoSize = true };
-			buttonClose = new Button { Text = "Close", AutoSize = true, DialogResult = DialogResult.OK };
+            buttonActivate.Click += (sender, e) => OnActivate();
+            buttonDeactivate.Click += (sender, e) => DeactivateLicense?.Invoke(this, EventArgs.Empty);
 
-			layout.Controls.Add(new Label { Text = "State:", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 0);
-			layout.Controls.Add(labelState, 1, 0);
-			layout.Controls.Add(new Label { Text = "Expires:", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 1);
-			layout.Controls.Add(labelExpiration, 1, 1);
-			layout.Controls.Add(new Label { Text = "Activation key:", AutoSize = true, Anchor = AnchorStyles.Left }, 0, 2);
-			layout.Controls.Add(textActivationKey, 1, 2);
+            Controls.AddRange(new Control[] { labelLicense, labelKey, textActivationKey, buttonActivate, buttonDeactivate, buttonClose });
+            AcceptButton = buttonActivate;
+            CancelButton = buttonClose;
 
-			var buttons = new FlowLayoutPanel { FlowDirection = FlowDirection.RightToLeft, Dock = DockStyle.Fill, AutoSize = true };
-			buttons.Controls.Add(buttonClose);
-			buttons.Controls.Add(buttonDeactivate);
-			buttons.Controls.Add(buttonActivate);
-			layout.Controls.Add(buttons, 0, 4);
-			layout.SetColumnSpan(buttons, 2);
+            RefreshLicense(license);
+        }
 
-			Controls.Add(layout);
-			AcceptButton = buttonActivate;
-			CancelButton = buttonClose;
+        /// <summary>
+        /// Shows the licence as the library now reports it; only a computer with an active licence
+        /// can release it.
+        /// </summary>
+        public void RefreshLicense(DramezaLicense license)
+        {
+            if (license == null)
+            {
+                labelLicense.Text = RenriVel.Resources.Licensing_base.DramezaLicenseNotFound;
+                buttonDeactivate.Enabled = false;
+                return;
+            }
 
-			buttonActivate.Click += ButtonActivate_Click;
-			buttonDeactivate.Click += (s, e) => DeactivateLicense?.Invoke(this, EventArgs.Empty);
-			textActivationKey.TextChanged += (s, e) => buttonActivate.Enabled = !string.IsNullOrWhiteSpace(textActivationKey.Text);
+            string expiration = license.ExpiresOn.HasValue
+                ? string.Format(CultureInfo.CurrentCulture, "{0}: {1:d}", FormsResources.ExpirationDate, license.ExpiresOn.Value)
+                : string.Empty;
+            labelLicense.Text = string.Join(Environment.NewLine,
+                (license.IsTrial ? FormsResources.LicenseDemonstration : FormsResources.LicenseNormal),
+                expiration,
+                "ID: " + license.ComputerId).Trim();
+            buttonDeactivate.Enabled = !license.IsTrial && license.ExpiresOn.GetValueOrDefault(DateTime.MaxValue) > DateTime.Now;
+        }
 
-			RefreshLicense(license);
-		}
+        /// <summary>
+        /// Opens the form with the activation key field ready for input.
+        /// </summary>
+        public void ShowInsertLicenseKeyDialog()
+        {
+            Shown += (sender, e) => textActivationKey.Focus();
+            ShowDialog(UIUtils.FindTopLevelForm());
+        }
 
-		/// <summary>
-		/// Shows the licence as it is now; null when there is none.
-		/// </summary>
-		public void RefreshLicense(DramezaLicense license)
-		{
-			if (license == null)
-			{
-				labelState.Text = "Not licensed";
-				labelExpiration.Text = string.Empty;
-			}
-			else
-			{
-				labelState.Text = license.LicenseStatus > 0 ? (license.IsTrial ? "Trial" : "Licensed") : "Not licensed";
-				labelExpiration.Text = string.Format("{0:d}", license.ExpiresOn);
-			}
-
-			buttonDeactivate.Enabled = license != null && license.LicenseStatus > 0 && !license.IsTrial;
-			buttonActivate.Enabled = !string.IsNullOrWhiteSpace(textActivationKey.Text);
-		}
-
-		private void ButtonActivate_Click(object sender, EventArgs e)
-		{
-			string key = textActivationKey.Text.Trim();
-			if (key.Length == 0)
-				return;
-
-			ActivateLicense?.Invoke(this, new ActivationKeyEventArgs(key));
-		}
-	}
+        private void OnActivate()
+        {
+            string key = textActivationKey.Text.Trim();
+            if (key.Length == 0)
+            {
+                MessageBox.Show(this, FormsResources.PleaseEnterAValidActivation, BrandingUtils.BrandFullName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            ActivateLicense?.Invoke(this, new ActivationKeyEventArgs(key));
+        }
+    }
 }
