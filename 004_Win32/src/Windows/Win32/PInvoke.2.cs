@@ -11,9 +11,9 @@ namespace Windows.Win32 {
     /// <summary>
     /// Frees a BSTR; the parameter is optional, so a default (null) BSTR may be passed.
     /// </summary>
-    [LibraryImport("OLEAUT32.dll")]
+    [DllImport("OLEAUT32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
-    public static partial void SysFreeString([Optional] BSTR bstrString);
+    public static extern void SysFreeString([Optional] BSTR bstrString);
 
     /// <summary>
     /// The SafeHandle is built before the native call, so that any failure to construct it happens
@@ -32,24 +32,24 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("OLEAUT32.dll")]
+    [DllImport("OLEAUT32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
-    public static partial BSTR SysAllocString([Optional] PCWSTR psz);
+    public static extern BSTR SysAllocString([Optional] PCWSTR psz);
 
-    [LibraryImport("KERNEL32.dll", SetLastError = true)]
+    [DllImport("KERNEL32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL CloseHandle(HANDLE hObject);
+    public static extern BOOL CloseHandle(HANDLE hObject);
 
-    [LibraryImport("USER32.dll", SetLastError = true)]
+    [DllImport("USER32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL DestroyIcon(HICON hIcon);
+    public static extern BOOL DestroyIcon(HICON hIcon);
 
-    [LibraryImport("USER32.dll", SetLastError = true)]
+    [DllImport("USER32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL DestroyMenu(HMENU hMenu);
+    public static extern BOOL DestroyMenu(HMENU hMenu);
 
     /// <summary>
     /// The _SafeHandle suffix keeps this apart from the raw CreatePopupMenu, which has the same
@@ -67,10 +67,10 @@ namespace Windows.Win32 {
       return __result_safeHandle;
     }
 
-    [LibraryImport("USER32.dll", SetLastError = true)]
+    [DllImport("USER32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial HMENU CreatePopupMenu();
+    public static extern HMENU CreatePopupMenu();
 
     /// <summary>
     /// This overload pins the SafeHandle for the length of the call, so it cannot be released while
@@ -100,15 +100,15 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("USER32.dll", SetLastError = true)]
+    [DllImport("USER32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial uint GetMenuDefaultItem(HMENU hMenu, uint fByPos, GET_MENU_DEFAULT_ITEM_FLAGS gmdiFlags);
+    public static extern uint GetMenuDefaultItem(HMENU hMenu, uint fByPos, GET_MENU_DEFAULT_ITEM_FLAGS gmdiFlags);
 
-    [LibraryImport("USER32.dll")]
+    [DllImport("USER32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial Graphics.Gdi.HMONITOR MonitorFromPoint(global::System.Drawing.Point pt, Graphics.Gdi.MONITOR_FROM_FLAGS dwFlags);
+    public static extern Graphics.Gdi.HMONITOR MonitorFromPoint(global::System.Drawing.Point pt, Graphics.Gdi.MONITOR_FROM_FLAGS dwFlags);
 
     /// <summary>
     /// Same add-ref, call, release pattern as GetMenuDefaultItem. The region handle stays alive
@@ -134,20 +134,20 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("USER32.dll")]
+    [DllImport("USER32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial Graphics.Gdi.GDI_REGION_TYPE GetUpdateRgn(HWND hWnd, Graphics.Gdi.HRGN hRgn, BOOL bErase);
+    public static extern Graphics.Gdi.GDI_REGION_TYPE GetUpdateRgn(HWND hWnd, Graphics.Gdi.HRGN hRgn, BOOL bErase);
 
-    [LibraryImport("USER32.dll")]
+    [DllImport("USER32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial Graphics.Gdi.HDC GetDC([Optional] HWND hWnd);
+    public static extern Graphics.Gdi.HDC GetDC([Optional] HWND hWnd);
 
-    [LibraryImport("USER32.dll")]
+    [DllImport("USER32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial int ReleaseDC([Optional] HWND hWnd, Graphics.Gdi.HDC hDC);
+    public static extern int ReleaseDC([Optional] HWND hWnd, Graphics.Gdi.HDC hDC);
 
     /// <summary>
     /// The out RECT is pinned and passed by address. Whether it holds usable data depends on the
@@ -161,10 +161,10 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("USER32.dll", SetLastError = true)]
+    [DllImport("USER32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial BOOL GetWindowRect(HWND hWnd, RECT* lpRect);
+    public static unsafe extern BOOL GetWindowRect(HWND hWnd, RECT* lpRect);
 
     [SupportedOSPlatform("windows5.0")]
     [OverloadResolutionPriority(1)]
@@ -174,15 +174,15 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("USER32.dll", SetLastError = true)]
+    [DllImport("USER32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial BOOL GetClientRect(HWND hWnd, RECT* lpRect);
+    public static unsafe extern BOOL GetClientRect(HWND hWnd, RECT* lpRect);
 
-    [LibraryImport("USER32.dll")]
+    [DllImport("USER32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL IsWindowVisible(HWND hWnd);
+    public static extern BOOL IsWindowVisible(HWND hWnd);
 
     /// <summary>
     /// The whole span length is passed as the character capacity, so an empty span passes a count
@@ -195,25 +195,25 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("USER32.dll", EntryPoint = "GetClassNameW", SetLastError = true)]
+    [DllImport("USER32.dll", EntryPoint = "GetClassNameW", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial int GetClassName(HWND hWnd, PWSTR lpClassName, int nMaxCount);
+    public static extern int GetClassName(HWND hWnd, PWSTR lpClassName, int nMaxCount);
 
-    [LibraryImport("USER32.dll", EntryPoint = "GetWindowLongW", SetLastError = true)]
+    [DllImport("USER32.dll", EntryPoint = "GetWindowLongW", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial int GetWindowLong(HWND hWnd, WINDOW_LONG_PTR_INDEX nIndex);
+    public static extern int GetWindowLong(HWND hWnd, WINDOW_LONG_PTR_INDEX nIndex);
 
-    [LibraryImport("USER32.dll", SetLastError = true)]
+    [DllImport("USER32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial HWND GetParent(HWND hWnd);
+    public static extern HWND GetParent(HWND hWnd);
 
-    [LibraryImport("USER32.dll")]
+    [DllImport("USER32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial BOOL RedrawWindow([Optional] HWND hWnd, [Optional] RECT* lprcUpdate, [Optional] Graphics.Gdi.HRGN hrgnUpdate, Graphics.Gdi.REDRAW_WINDOW_FLAGS flags);
+    public static unsafe extern BOOL RedrawWindow([Optional] HWND hWnd, [Optional] RECT* lprcUpdate, [Optional] Graphics.Gdi.HRGN hrgnUpdate, Graphics.Gdi.REDRAW_WINDOW_FLAGS flags);
 
     [SupportedOSPlatform("windows5.0")]
     [OverloadResolutionPriority(1)]
@@ -223,10 +223,10 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("USER32.dll", EntryPoint = "RegisterWindowMessageW", SetLastError = true)]
+    [DllImport("USER32.dll", EntryPoint = "RegisterWindowMessageW", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial uint RegisterWindowMessage(PCWSTR lpString);
+    public static extern uint RegisterWindowMessage(PCWSTR lpString);
 
     [SupportedOSPlatform("windows5.0")]
     [OverloadResolutionPriority(1)]
@@ -245,20 +245,20 @@ namespace Windows.Win32 {
       return GetUpdateRect(hWnd, (RECT*)null, bErase);
     }
 
-    [LibraryImport("USER32.dll")]
+    [DllImport("USER32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial BOOL GetUpdateRect(HWND hWnd, [Optional] RECT* lpRect, BOOL bErase);
+    public static unsafe extern BOOL GetUpdateRect(HWND hWnd, [Optional] RECT* lpRect, BOOL bErase);
 
-    [LibraryImport("USER32.dll")]
+    [DllImport("USER32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial HWND GetAncestor(HWND hwnd, GET_ANCESTOR_FLAGS gaFlags);
+    public static extern HWND GetAncestor(HWND hwnd, GET_ANCESTOR_FLAGS gaFlags);
 
-    [LibraryImport("USER32.dll")]
+    [DllImport("USER32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL IsIconic(HWND hWnd);
+    public static extern BOOL IsIconic(HWND hWnd);
 
     /// <summary>
     /// This requires Windows 8. The SupportedOSPlatform attribute lets the platform analyzer flag
@@ -272,15 +272,15 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("USER32.dll", SetLastError = true)]
+    [DllImport("USER32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows8.0")]
-    public static unsafe partial BOOL GetCurrentInputMessageSource(INPUT_MESSAGE_SOURCE* inputMessageSource);
+    public static unsafe extern BOOL GetCurrentInputMessageSource(INPUT_MESSAGE_SOURCE* inputMessageSource);
 
-    [LibraryImport("COMCTL32.dll")]
+    [DllImport("COMCTL32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.0.6000")]
-    public static partial BOOL ImageList_Destroy([Optional] Windows.Win32.UI.Controls.HIMAGELIST himl);
+    public static extern BOOL ImageList_Destroy([Optional] Windows.Win32.UI.Controls.HIMAGELIST himl);
 
     /// <summary>
     /// The interface IID is taken from typeof(T).GUID, so T must be a COM interface type that
@@ -299,40 +299,40 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("OLE32.dll")]
+    [DllImport("OLE32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial HRESULT CoCreateInstance(Guid* rclsid, [Optional][MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] object pUnkOuter, System.Com.CLSCTX dwClsContext, Guid* riid, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] out object ppv);
+    public static unsafe extern HRESULT CoCreateInstance(Guid* rclsid, [Optional][MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] object pUnkOuter, System.Com.CLSCTX dwClsContext, Guid* riid, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] out object ppv);
 
-    [LibraryImport("OLE32.dll")]
+    [DllImport("OLE32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial HRESULT PropVariantClear(ref System.Com.StructuredStorage.PROPVARIANT pvar);
+    public static extern HRESULT PropVariantClear(ref System.Com.StructuredStorage.PROPVARIANT pvar);
 
-    [LibraryImport("d2d1.dll")]
+    [DllImport("d2d1.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.1")]
-    public static unsafe partial HRESULT D2D1CreateFactory(Graphics.Direct2D.D2D1_FACTORY_TYPE factoryType, Guid* riid, [Optional] Graphics.Direct2D.D2D1_FACTORY_OPTIONS* pFactoryOptions, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] out object ppIFactory);
+    public static unsafe extern HRESULT D2D1CreateFactory(Graphics.Direct2D.D2D1_FACTORY_TYPE factoryType, Guid* riid, [Optional] Graphics.Direct2D.D2D1_FACTORY_OPTIONS* pFactoryOptions, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] out object ppIFactory);
 
-    [LibraryImport("MFPlat.dll")]
+    [DllImport("MFPlat.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.0.6000")]
-    public static partial HRESULT MFStartup(uint Version, uint dwFlags);
+    public static extern HRESULT MFStartup(uint Version, uint dwFlags);
 
-    [LibraryImport("MFPlat.dll")]
+    [DllImport("MFPlat.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.0.6000")]
-    public static partial HRESULT MFShutdown();
+    public static extern HRESULT MFShutdown();
 
-    [LibraryImport("MFPlat.dll")]
+    [DllImport("MFPlat.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.0.6000")]
-    public static partial HRESULT MFCreateAttributes(out Media.MediaFoundation.IMFAttributes ppMFAttributes, uint cInitialSize);
+    public static extern HRESULT MFCreateAttributes(out Media.MediaFoundation.IMFAttributes ppMFAttributes, uint cInitialSize);
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL DeleteObject(Graphics.Gdi.HGDIOBJ ho);
+    public static extern BOOL DeleteObject(Graphics.Gdi.HGDIOBJ ho);
 
     /// <summary>
     /// An empty span passes a null pointer and a count of zero. That lets a caller make a first
@@ -361,10 +361,10 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial uint GetRegionData(Graphics.Gdi.HRGN hrgn, uint nCount, [Optional] Graphics.Gdi.RGNDATA* lpRgnData);
+    public static unsafe extern uint GetRegionData(Graphics.Gdi.HRGN hrgn, uint nCount, [Optional] Graphics.Gdi.RGNDATA* lpRgnData);
 
     /// <summary>
     /// The SafeHandle is created first, so that any failure to construct it happens before a region
@@ -380,10 +380,10 @@ namespace Windows.Win32 {
       return __result_safeHandle;
     }
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial Graphics.Gdi.HRGN CreateRectRgn(int x1, int y1, int x2, int y2);
+    public static extern Graphics.Gdi.HRGN CreateRectRgn(int x1, int y1, int x2, int y2);
 
     [SupportedOSPlatform("windows5.0")]
     [OverloadResolutionPriority(1)]
@@ -393,20 +393,20 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial Graphics.Gdi.GDI_REGION_TYPE GetClipBox(Graphics.Gdi.HDC hdc, RECT* lprect);
+    public static unsafe extern Graphics.Gdi.GDI_REGION_TYPE GetClipBox(Graphics.Gdi.HDC hdc, RECT* lprect);
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial Graphics.Gdi.HDC CreateCompatibleDC([Optional] Graphics.Gdi.HDC hdc);
+    public static extern Graphics.Gdi.HDC CreateCompatibleDC([Optional] Graphics.Gdi.HDC hdc);
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL DeleteDC(Graphics.Gdi.HDC hdc);
+    public static extern BOOL DeleteDC(Graphics.Gdi.HDC hdc);
 
     /// <summary>
     /// The handle returned here is the object that was previously selected into the DC. Wrapping it
@@ -436,10 +436,10 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial Graphics.Gdi.HGDIOBJ SelectObject(Graphics.Gdi.HDC hdc, Graphics.Gdi.HGDIOBJ h);
+    public static extern Graphics.Gdi.HGDIOBJ SelectObject(Graphics.Gdi.HDC hdc, Graphics.Gdi.HGDIOBJ h);
 
     /// <summary>
     /// A null hSection is allowed and becomes a zero HANDLE. In that case no add-ref is taken, and
@@ -471,30 +471,30 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("GDI32.dll", SetLastError = true)]
+    [DllImport("GDI32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial Graphics.Gdi.HBITMAP CreateDIBSection([Optional] Graphics.Gdi.HDC hdc, Graphics.Gdi.BITMAPINFO* pbmi, Graphics.Gdi.DIB_USAGE usage, void** ppvBits, [Optional] HANDLE hSection, uint offset);
+    public static unsafe extern Graphics.Gdi.HBITMAP CreateDIBSection([Optional] Graphics.Gdi.HDC hdc, Graphics.Gdi.BITMAPINFO* pbmi, Graphics.Gdi.DIB_USAGE usage, void** ppvBits, [Optional] HANDLE hSection, uint offset);
 
-    [LibraryImport("GDI32.dll", SetLastError = true)]
+    [DllImport("GDI32.dll", SetLastError = true)]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL BitBlt(Graphics.Gdi.HDC hdc, int x, int y, int cx, int cy, [Optional] Graphics.Gdi.HDC hdcSrc, int x1, int y1, Graphics.Gdi.ROP_CODE rop);
+    public static extern BOOL BitBlt(Graphics.Gdi.HDC hdc, int x, int y, int cx, int cy, [Optional] Graphics.Gdi.HDC hdcSrc, int x1, int y1, Graphics.Gdi.ROP_CODE rop);
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL StretchBlt(Graphics.Gdi.HDC hdcDest, int xDest, int yDest, int wDest, int hDest, [Optional] Graphics.Gdi.HDC hdcSrc, int xSrc, int ySrc, int wSrc, int hSrc, Graphics.Gdi.ROP_CODE rop);
+    public static extern BOOL StretchBlt(Graphics.Gdi.HDC hdcDest, int xDest, int yDest, int wDest, int hDest, [Optional] Graphics.Gdi.HDC hdcSrc, int xSrc, int ySrc, int wSrc, int hSrc, Graphics.Gdi.ROP_CODE rop);
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial int SetStretchBltMode(Graphics.Gdi.HDC hdc, Graphics.Gdi.STRETCH_BLT_MODE mode);
+    public static extern int SetStretchBltMode(Graphics.Gdi.HDC hdc, Graphics.Gdi.STRETCH_BLT_MODE mode);
 
-    [LibraryImport("GDI32.dll")]
+    [DllImport("GDI32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static partial BOOL GdiFlush();
+    public static extern BOOL GdiFlush();
 
     [SupportedOSPlatform("windows6.0.6000")]
     [OverloadResolutionPriority(1)]
@@ -504,10 +504,10 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("dwmapi.dll")]
+    [DllImport("dwmapi.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.0.6000")]
-    public static unsafe partial HRESULT DwmExtendFrameIntoClientArea(HWND hWnd, UI.Controls.MARGINS* pMarInset);
+    public static unsafe extern HRESULT DwmExtendFrameIntoClientArea(HWND hWnd, UI.Controls.MARGINS* pMarInset);
 
     /// <summary>
     /// The buffer length is passed as the byte count. The span must therefore be exactly as large
@@ -523,10 +523,10 @@ namespace Windows.Win32 {
     /// <summary>
     /// The custom marshaller converts the enum to a 4-byte unsigned value at the native boundary.
     /// </summary>
-    [LibraryImport("dwmapi.dll")]
+    [DllImport("dwmapi.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.0.6000")]
-    public static unsafe partial HRESULT DwmGetWindowAttribute(HWND hwnd, [global::System.Runtime.InteropServices.Marshalling.MarshalUsing(typeof(Graphics.Dwm.InteropServices.DWMWINDOWATTRIBUTEToU4Marshaller))] Graphics.Dwm.DWMWINDOWATTRIBUTE dwAttribute, void* pvAttribute, uint cbAttribute);
+    public static unsafe extern HRESULT DwmGetWindowAttribute(HWND hwnd, Graphics.Dwm.DWMWINDOWATTRIBUTE dwAttribute, void* pvAttribute, uint cbAttribute);
 
     [SupportedOSPlatform("windows6.0.6000")]
     public static unsafe HRESULT DwmSetWindowAttribute(HWND hwnd, Graphics.Dwm.DWMWINDOWATTRIBUTE dwAttribute, global::System.ReadOnlySpan<byte> pvAttribute) {
@@ -535,15 +535,15 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("dwmapi.dll")]
+    [DllImport("dwmapi.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.0.6000")]
-    public static unsafe partial HRESULT DwmSetWindowAttribute(HWND hwnd, [global::System.Runtime.InteropServices.Marshalling.MarshalUsing(typeof(Graphics.Dwm.InteropServices.DWMWINDOWATTRIBUTEToU4Marshaller))] Graphics.Dwm.DWMWINDOWATTRIBUTE dwAttribute, void* pvAttribute, uint cbAttribute);
+    public static unsafe extern HRESULT DwmSetWindowAttribute(HWND hwnd, Graphics.Dwm.DWMWINDOWATTRIBUTE dwAttribute, void* pvAttribute, uint cbAttribute);
 
-    [LibraryImport("dwmapi.dll")]
+    [DllImport("dwmapi.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.0.6000")]
-    public static partial HRESULT DwmFlush();
+    public static extern HRESULT DwmFlush();
 
     [SupportedOSPlatform("windows6.0.6000")]
     [OverloadResolutionPriority(1)]
@@ -553,10 +553,10 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("dwmapi.dll")]
+    [DllImport("dwmapi.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.0.6000")]
-    public static unsafe partial HRESULT DwmGetCompositionTimingInfo(HWND hwnd, Graphics.Dwm.DWM_TIMING_INFO* pTimingInfo);
+    public static unsafe extern HRESULT DwmGetCompositionTimingInfo(HWND hwnd, Graphics.Dwm.DWM_TIMING_INFO* pTimingInfo);
 
     [SupportedOSPlatform("windows8.1")]
     [OverloadResolutionPriority(1)]
@@ -574,9 +574,9 @@ namespace Windows.Win32 {
     /// This is bound through an API-set name rather than a DLL file, and requires Windows 8.1 or
     /// later.
     /// </summary>
-    [LibraryImport("api-ms-win-shcore-scaling-l1-1-1.dll")]
+    [DllImport("api-ms-win-shcore-scaling-l1-1-1.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows8.1")]
-    public static unsafe partial HRESULT GetDpiForMonitor(Graphics.Gdi.HMONITOR hmonitor, UI.HiDpi.MONITOR_DPI_TYPE dpiType, uint* dpiX, uint* dpiY);
+    public static unsafe extern HRESULT GetDpiForMonitor(Graphics.Gdi.HMONITOR hmonitor, UI.HiDpi.MONITOR_DPI_TYPE dpiType, uint* dpiX, uint* dpiY);
   }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.Marshalling;
 using System.Runtime.Versioning;
 using Windows.Win32.Foundation;
 using Windows.Win32.Graphics.DirectWrite;
@@ -22,9 +21,9 @@ namespace Windows.Win32 {
       return __retVal;
     }
 
-    [LibraryImport("DWrite.dll")]
+    [DllImport("DWrite.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows6.1")]
-    public static unsafe partial HRESULT DWriteCreateFactory(DWRITE_FACTORY_TYPE factoryType, Guid* iid, [MarshalAs(UnmanagedType.Interface)] out object factory);
+    public static unsafe extern HRESULT DWriteCreateFactory(DWRITE_FACTORY_TYPE factoryType, Guid* iid, [MarshalAs(UnmanagedType.Interface)] out object factory);
   }
 }

@@ -35,10 +35,10 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("SHELL32.dll")]
+    [DllImport("SHELL32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.1.2600")]
-    public static unsafe partial HRESULT SHParseDisplayName(PCWSTR pszName, [Optional] System.Com.IBindCtx? pbc, ITEMIDLIST** ppidl, uint sfgaoIn, [Optional] uint* psfgaoOut);
+    public static unsafe extern HRESULT SHParseDisplayName(PCWSTR pszName, [Optional] System.Com.IBindCtx? pbc, ITEMIDLIST** ppidl, uint sfgaoIn, [Optional] uint* psfgaoOut);
 
     /// <summary>
     /// ppidlLast is set by native code to point inside pidl, not to a separate allocation. It stays
@@ -65,15 +65,15 @@ namespace Windows.Win32 {
       }
     }
 
-    [LibraryImport("SHELL32.dll")]
+    [DllImport("SHELL32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial HRESULT SHBindToParent(ITEMIDLIST* pidl, Guid* riid, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] out object ppv, [Optional] ITEMIDLIST** ppidlLast);
+    public static unsafe extern HRESULT SHBindToParent(ITEMIDLIST* pidl, Guid* riid, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] out object ppv, [Optional] ITEMIDLIST** ppidlLast);
 
-    [LibraryImport("SHELL32.dll")]
+    [DllImport("SHELL32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.1.2600")]
-    public static partial HRESULT SHGetMalloc(out System.Com.IMalloc ppMalloc);
+    public static extern HRESULT SHGetMalloc(out System.Com.IMalloc ppMalloc);
 
     /// <summary>
     /// iImageList picks which system image list to return, and T picks the interface it is returned
@@ -88,9 +88,9 @@ namespace Windows.Win32 {
       return __retVal;
     }
 
-    [LibraryImport("SHELL32.dll")]
+    [DllImport("SHELL32.dll")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.1.2600")]
-    public static unsafe partial HRESULT SHGetImageList(int iImageList, Guid* riid, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] out object ppvObj);
+    public static unsafe extern HRESULT SHGetImageList(int iImageList, Guid* riid, [MarshalAs(global::System.Runtime.InteropServices.UnmanagedType.Interface)] out object ppvObj);
   }
 }

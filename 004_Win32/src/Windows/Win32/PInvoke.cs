@@ -9,10 +9,10 @@ using Windows.Win32.NetworkManagement.WNet;
 namespace Windows.Win32 {
   [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
   public static partial class PInvoke {
-    [LibraryImport("MPR.dll", EntryPoint = "WNetGetUniversalNameW")]
+    [DllImport("MPR.dll", EntryPoint = "WNetGetUniversalNameW")]
     [DefaultDllImportSearchPaths(DllImportSearchPath.System32)]
     [SupportedOSPlatform("windows5.0")]
-    public static unsafe partial WIN32_ERROR WNetGetUniversalName(PCWSTR lpLocalPath, UNC_INFO_LEVEL dwInfoLevel, void* lpBuffer, uint* lpBufferSize);
+    public static unsafe extern WIN32_ERROR WNetGetUniversalName(PCWSTR lpLocalPath, UNC_INFO_LEVEL dwInfoLevel, void* lpBuffer, uint* lpBufferSize);
 
     [SupportedOSPlatform("windows5.0")]
     [OverloadResolutionPriority(1)]

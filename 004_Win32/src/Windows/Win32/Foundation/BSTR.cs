@@ -4,13 +4,10 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.Marshalling;
-using Windows.Win32.Foundation.InteropServices;
 
 namespace Windows.Win32.Foundation;
 
 [DebuggerDisplay("{Value}")]
-[NativeMarshalling(typeof(BSTRMarshaller))]
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
 public readonly unsafe partial struct BSTR : IEquatable<BSTR>
 {
@@ -50,17 +47,17 @@ public readonly unsafe partial struct BSTR : IEquatable<BSTR>
             return null!;
         }
 
-        return Marshal.PtrToStringBSTR(new nint(Value));
+        return Marshal.PtrToStringBSTR((nint)Value);
     }
 }
 
 unsafe partial struct BSTR
 {
-    public static implicit operator nint(BSTR value) => new nint(value.Value);
+    public static implicit operator nint(BSTR value) => (nint)value.Value;
 
-    public static explicit operator BSTR(nint value) => new BSTR((char*)value.ToPointer());
+    public static explicit operator BSTR(nint value) => new BSTR((char*)(void*)value);
 
-    public static explicit operator BSTR(nuint value) => new BSTR((char*)value.ToPointer());
+    public static explicit operator BSTR(nuint value) => new BSTR((char*)(void*)value);
 }
 
 unsafe partial struct BSTR

@@ -1,13 +1,10 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
-using System.Runtime.InteropServices.Marshalling;
-using Windows.Win32.Foundation.InteropServices;
 
 namespace Windows.Win32.Foundation;
 
 [DebuggerDisplay("{Value}")]
-[NativeMarshalling(typeof(COLORREFMarshaller))]
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
 public readonly struct COLORREF : IEquatable<COLORREF>
 {

@@ -1,13 +1,10 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
-using System.Runtime.InteropServices.Marshalling;
-using Windows.Win32.Foundation.InteropServices;
 
 namespace Windows.Win32.Foundation;
 
 [DebuggerDisplay("{Value}")]
-[NativeMarshalling(typeof(HANDLEMarshaller))]
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
 public readonly unsafe partial struct HANDLE : IEquatable<HANDLE>
 {
@@ -51,14 +48,14 @@ public readonly unsafe partial struct HANDLE : IEquatable<HANDLE>
 
     public override int GetHashCode() => unchecked((int)(long)Value);
 
-    public override string ToString() => $"0x{new nuint(Value):x}";
+    public override string ToString() => $"0x{(ulong)Value:x}";
 }
 
 unsafe partial struct HANDLE
 {
-    public static implicit operator nint(HANDLE value) => new nint(value.Value);
+    public static implicit operator nint(HANDLE value) => (nint)value.Value;
 
-    public static explicit operator HANDLE(nint value) => new HANDLE(value.ToPointer());
+    public static explicit operator HANDLE(nint value) => new HANDLE((void*)value);
 
-    public static explicit operator HANDLE(nuint value) => new HANDLE(value.ToPointer());
+    public static explicit operator HANDLE(nuint value) => new HANDLE((void*)value);
 }

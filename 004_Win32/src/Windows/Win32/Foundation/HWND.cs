@@ -1,13 +1,10 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
-using System.Runtime.InteropServices.Marshalling;
-using Windows.Win32.Foundation.InteropServices;
 
 namespace Windows.Win32.Foundation;
 
 [DebuggerDisplay("{Value}")]
-[NativeMarshalling(typeof(HWNDMarshaller))]
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
 public readonly unsafe partial struct HWND : IEquatable<HWND>
 {
@@ -51,16 +48,16 @@ public readonly unsafe partial struct HWND : IEquatable<HWND>
 
     public override int GetHashCode() => unchecked((int)(long)Value);
 
-    public override string ToString() => $"0x{new nuint(Value):x}";
+    public override string ToString() => $"0x{(ulong)Value:x}";
 }
 
 unsafe partial struct HWND
 {
-    public static implicit operator nint(HWND value) => new nint(value.Value);
+    public static implicit operator nint(HWND value) => (nint)value.Value;
 
-    public static explicit operator HWND(nint value) => new HWND(value.ToPointer());
+    public static explicit operator HWND(nint value) => new HWND((void*)value);
 
-    public static explicit operator HWND(nuint value) => new HWND(value.ToPointer());
+    public static explicit operator HWND(nuint value) => new HWND((void*)value);
 }
 
 unsafe partial struct HWND

@@ -3,7 +3,6 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Text;
-using Windows.Win32.Foundation.InteropServices;
 
 namespace Windows.Win32.Foundation;
 

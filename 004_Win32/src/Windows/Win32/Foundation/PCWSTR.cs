@@ -2,7 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
-using Windows.Win32.Foundation.InteropServices;
 
 namespace Windows.Win32.Foundation;
 

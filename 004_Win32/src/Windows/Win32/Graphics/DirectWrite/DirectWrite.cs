@@ -192,7 +192,7 @@ namespace Windows.Win32.Graphics.DirectWrite
         /// Raw unmanaged pointer: the struct neither owns nor holds a reference on the font face,
         /// so the caller must keep it alive while the run is in use.
         /// </summary>
-        public unsafe Windows.Win32.Graphics.DirectWrite.IDWriteFontFace_unmanaged* fontFace;
+        public unsafe void* fontFace;
         public float fontEmSize;
         /// <summary>Number of glyphs in the glyph run.</summary>
         public uint glyphCount;
@@ -239,7 +239,7 @@ namespace Windows.Win32.Graphics.DirectWrite
         /// Same layout as DWRITE_GLYPH_RUN; field order and types must stay identical so either can
         /// be passed where the native struct is expected.
         /// </summary>
-        public unsafe Windows.Win32.Graphics.DirectWrite.IDWriteFontFace_unmanaged* fontFace;
+        public unsafe void* fontFace;
         public float fontEmSize;
         /// <summary>Number of glyphs in the glyph run.</summary>
         public uint glyphCount;

@@ -1,6 +1,5 @@
 using System;
 using System.CodeDom.Compiler;
-using System.Runtime.InteropServices.Marshalling;
 using System.Runtime.Versioning;
 using Windows.Win32.Graphics.Dxgi.Common;
 

@@ -1,6 +1,5 @@
 using System.CodeDom.Compiler;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.Marshalling;
 using Windows.Win32.Foundation;
 
 namespace Windows.Win32.System.Com;

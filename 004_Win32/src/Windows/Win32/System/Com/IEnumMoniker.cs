@@ -1,7 +1,6 @@
 using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.Marshalling;
 using System.Runtime.Versioning;
 using Windows.Win32.Foundation;
 
@@ -10,7 +9,7 @@ namespace Windows.Win32.System.Com;
 /// <include file='IEnumMoniker.xml' path='doc/member[@name="IEnumMoniker"]/*' />
 [SupportedOSPlatform("windows5.0")]
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
-[GeneratedComInterface]
+[ComImport]
 [Guid("00000102-0000-0000-C000-000000000046")]
 [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 public partial interface IEnumMoniker

@@ -2,7 +2,6 @@ using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
-using System.Runtime.InteropServices.Marshalling;
 using Windows.Win32.Foundation;
 
 namespace Windows.Win32.System.Com;
@@ -11,7 +10,7 @@ namespace Windows.Win32.System.Com;
 [Guid("00000109-0000-0000-C000-000000000046")]
 [SupportedOSPlatform("windows5.0")]
 [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-[GeneratedComInterface]
+[ComImport]
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
 public unsafe partial interface IPersistStream : global::Windows.Win32.System.Com.IPersist
 {

@@ -1,7 +1,7 @@
 using System.CodeDom.Compiler;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
-using System.Runtime.InteropServices.Marshalling;
+using FILETIME = System.Runtime.InteropServices.ComTypes.FILETIME;
 using System.Runtime.Versioning;
 
 namespace Windows.Win32.System.Com;
@@ -9,7 +9,7 @@ namespace Windows.Win32.System.Com;
 /// <include file='IRunningObjectTable.xml' path='doc/member[@name="IRunningObjectTable"]/*' />
 [SupportedOSPlatform("windows5.0")]
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
-[GeneratedComInterface]
+[ComImport]
 [Guid("00000010-0000-0000-C000-000000000046")]
 [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 public partial interface IRunningObjectTable

@@ -1,7 +1,6 @@
 using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Runtime.InteropServices.Marshalling;
 using System.Runtime.Versioning;
 using Windows.Win32.Foundation;
 
@@ -10,7 +9,7 @@ namespace Windows.Win32.System.Com;
 /// <include file='ISequentialStream.xml' path='doc/member[@name="ISequentialStream"]/*' />
 [SupportedOSPlatform("windows5.0")]
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
-[GeneratedComInterface]
+[ComImport]
 [Guid("0C733A30-2A1C-11CE-ADE5-00AA0044773D")]
 [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
 public partial interface ISequentialStream

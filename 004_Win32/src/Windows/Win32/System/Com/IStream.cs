@@ -2,9 +2,7 @@ using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
-using System.Runtime.InteropServices.Marshalling;
 using Windows.Win32.Foundation;
-using Windows.Win32.System.Com.InteropServices;
 
 namespace Windows.Win32.System.Com;
 
@@ -12,7 +10,7 @@ namespace Windows.Win32.System.Com;
 [Guid("0000000C-0000-0000-C000-000000000046")]
 [SupportedOSPlatform("windows5.0")]
 [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-[GeneratedComInterface]
+[ComImport]
 [GeneratedCode("Microsoft.Windows.CsWin32", "0.3.321+b0f1e799e6.RR")]
 public unsafe partial interface IStream : global::Windows.Win32.System.Com.ISequentialStream
 {
@@ -26,19 +24,19 @@ public unsafe partial interface IStream : global::Windows.Win32.System.Com.ISequ
     void CopyTo(global::Windows.Win32.System.Com.IStream pstm, ulong cb, [Optional] ulong* pcbRead, [Optional] ulong* pcbWritten);
 
     /// <include file='IStream.xml' path='doc/member[@name="IStream.Commit"]/*' />
-    void Commit([MarshalUsing(typeof(STGCToU4Marshaller))] global::Windows.Win32.System.Com.STGC grfCommitFlags);
+    void Commit(global::Windows.Win32.System.Com.STGC grfCommitFlags);
 
     /// <include file='IStream.xml' path='doc/member[@name="IStream.Revert"]/*' />
     void Revert();
 
     /// <include file='IStream.xml' path='doc/member[@name="IStream.LockRegion"]/*' />
-    void LockRegion(ulong libOffset, ulong cb, [MarshalUsing(typeof(LOCKTYPEToU4Marshaller))] global::Windows.Win32.System.Com.LOCKTYPE dwLockType);
+    void LockRegion(ulong libOffset, ulong cb, global::Windows.Win32.System.Com.LOCKTYPE dwLockType);
 
     /// <include file='IStream.xml' path='doc/member[@name="IStream.UnlockRegion"]/*' />
     void UnlockRegion(ulong libOffset, ulong cb, uint dwLockType);
 
     /// <include file='IStream.xml' path='doc/member[@name="IStream.Stat"]/*' />
-    void Stat(STATSTG* pstatstg, [MarshalUsing(typeof(STATFLAGToU4Marshaller))] global::Windows.Win32.System.Com.STATFLAG grfStatFlag);
+    void Stat(STATSTG* pstatstg, global::Windows.Win32.System.Com.STATFLAG grfStatFlag);
 
     /// <include file='IStream.xml' path='doc/member[@name="IStream.Clone"]/*' />
     void Clone(out global::Windows.Win32.System.Com.IStream ppstm);

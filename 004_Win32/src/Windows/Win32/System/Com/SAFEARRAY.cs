@@ -1,7 +1,6 @@
 using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
-using System.Runtime.InteropServices.Marshalling;
 using Windows.Win32.Foundation;
 
 namespace Windows.Win32.System.Com;

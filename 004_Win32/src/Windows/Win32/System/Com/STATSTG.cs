@@ -2,7 +2,6 @@ using System.CodeDom.Compiler;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
-using System.Runtime.InteropServices.Marshalling;
 using System.Runtime.InteropServices.ComTypes;
 using Windows.Win32.Foundation;
 

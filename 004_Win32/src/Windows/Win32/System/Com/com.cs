@@ -225,7 +225,7 @@ namespace Windows.Win32.System.Com {
         /// Both share offset 0.
         /// </summary>
         public _Anonymous_e__Union_unmanaged Anonymous;
-        public ELEMDESC_unmanaged elemdescVar;
+        public global::System.Runtime.InteropServices.ComTypes.ELEMDESC elemdescVar;
         public VARFLAGS wVarFlags;
         public VARKIND varkind;
 
@@ -236,7 +236,7 @@ namespace Windows.Win32.System.Com {
             [global::System.Runtime.InteropServices.FieldOffset(0)]
             public uint oInst;
             [global::System.Runtime.InteropServices.FieldOffset(0)]
-            public unsafe global::System.Runtime.InteropServices.Marshalling.ComVariant* lpvarValue;
+            public unsafe void* lpvarValue;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.CodeDom.Compiler;
-using System.Runtime.InteropServices;
 using Windows.Win32.System.Com;
 
 namespace Windows.Win32.System.Ole;
