@@ -140,13 +140,17 @@ namespace Windows.Win32.System.Com
 namespace Windows.Win32.System.Com.StructuredStorage
 {
     /// <summary>
-    /// A PROPVARIANT as PropVariantClear takes it: the type tag and the 16-byte value that follows
-    /// (part 004's own PROPVARIANT is the .NET 7+ ComWrappers view and is left out).
+    /// A PROPVARIANT: the type tag and the value that follows it, here only the string form the
+    /// code sets (part 004's own PROPVARIANT is the .NET 7+ ComWrappers view and is left out).
     /// </summary>
     [StructLayout(LayoutKind.Explicit, Size = 24)]
-    public struct PROPVARIANT
+    public unsafe struct PROPVARIANT
     {
         [FieldOffset(0)]
         public Windows.Win32.System.Variant.VARENUM vt;
+
+        /// <summary>The value of a VT_LPWSTR variant (freed by PropVariantClear with CoTaskMemFree).</summary>
+        [FieldOffset(8)]
+        public char* pwszVal;
     }
 }

@@ -521,6 +521,28 @@ namespace RenriVel.UI
         }
 
         /// <summary>
+        /// Sets the title the jump list shows for a shell link (its System.Title property).
+        /// </summary>
+        /// <param name="link">The shell link.</param>
+        /// <param name="title">The title to show.</param>
+        private static unsafe void SetTitle(Windows.Win32.UI.Shell.IShellLinkW link, string title)
+        {
+            var propertyStore = (Windows.Win32.UI.Shell.PropertiesSystem.IPropertyStore)link;
+            Windows.Win32.System.Com.StructuredStorage.PROPVARIANT value = default;
+            value.vt = Windows.Win32.System.Variant.VARENUM.VT_LPWSTR;
+            value.pwszVal = (char*)Marshal.StringToCoTaskMemUni(title);
+            try
+            {
+                propertyStore.SetValue(PInvoke.PKEY_Title, value);
+                propertyStore.Commit();
+            }
+            finally
+            {
+                PInvoke.PropVariantClear(ref value);
+            }
+        }
+
+        /// <summary>
         /// Applies the specified taskbar progress state to the main application window.
         /// </summary>
         /// <param name="state">The taskbar progress state to apply.</param>
@@ -596,7 +618,7 @@ namespace RenriVel.UI
         private static void SetOverlayIcon(HWND window, Icon? icon, string? accessibilityText)
         {
             // A zero handle is passed to clear the overlay.
-            nint iconHandle = icon is null || icon.Handle == nint.Zero ? nint.Zero : icon.Handle;
+            nint iconHandle = icon is null || icon.Handle == IntPtr.Zero ? IntPtr.Zero : icon.Handle;
             using IconSafeHandle iconSafeHandle = new(iconHandle);
 
             GetTaskbarList().SetOverlayIcon(
@@ -738,7 +760,7 @@ namespace RenriVel.UI
             public override bool IsInvalid
             {
                 // Zero is the empty handle, used to clear the overlay.
-                get => handle == nint.Zero;
+                get => handle == IntPtr.Zero;
             }
 
             /// <summary>
