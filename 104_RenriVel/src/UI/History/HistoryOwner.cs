@@ -140,10 +140,10 @@ namespace RenriVel.UI.History
 			return avatar.GetRoundImage(scaledSize);
 		}
 
-		public bool ContainsAnyOfEmailAddresses(IReadOnlySet<string> emails)
+		public bool ContainsAnyOfEmailAddresses(IReadOnlyCollection<string> emails)
 		{
-			// Addresses are matched by the set's own comparer.
-			return emails.Overlaps(this.emailAddresses.Select(x => x.Address));
+			// Addresses are matched without letter case.
+			return this.emailAddresses.Any(x => emails.Contains(x.Address, StringComparer.OrdinalIgnoreCase));
 		}
 	}
 }
