@@ -24,7 +24,6 @@ using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Data;
-using RenriVel.Storage.Folders;
 using RenriVel.Storage.Schedule;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Storage.Synchronization;
