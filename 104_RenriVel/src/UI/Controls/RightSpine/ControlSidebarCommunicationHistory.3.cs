@@ -23,6 +23,7 @@ using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using RenriVel.Utils.Text;
 using RenriVel.UI.Tasks;
+using CommonOperations = RenriVel.UI.Mail.CommonOperations;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
