@@ -116,6 +116,11 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			get { return this.controlDataGrid; }
 		}
 
+		/// <summary>
+		/// This box has no grid style of its own: false lets the sidebar apply the user's grid style.
+		/// </summary>
+		public bool SetDataGridStyle() => false;
+
 		private int datagridMultilineLineHeight = 19;
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[EditorBrowsable(EditorBrowsableState.Never)]

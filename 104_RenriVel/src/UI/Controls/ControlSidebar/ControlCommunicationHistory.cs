@@ -76,6 +76,11 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			}
 		}
 
+		/// <summary>
+		/// This box has no grid style of its own: false lets the sidebar apply the user's grid style.
+		/// </summary>
+		public bool SetDataGridStyle() => false;
+
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]

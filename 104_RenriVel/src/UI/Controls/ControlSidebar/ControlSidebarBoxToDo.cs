@@ -347,6 +347,11 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			get { return this.controlDataGrid; }
 		}
 
+		/// <summary>
+		/// This box has no grid style of its own: false lets the sidebar apply the user's grid style.
+		/// </summary>
+		public bool SetDataGridStyle() => false;
+
 		#endregion
 
 		#region ISidebarDatagridContainer Members

@@ -131,6 +131,11 @@ namespace RenriVel.UI.Controls.RightSpine
         [Browsable(false)]
         public virtual ControlDataGrid DataGrid => controlDataGrid;
 
+        /// <summary>
+        /// This box has no grid style of its own: false lets the sidebar apply the user's grid style.
+        /// </summary>
+        public bool SetDataGridStyle() => false;
+
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [EditorBrowsable(EditorBrowsableState.Never)]
