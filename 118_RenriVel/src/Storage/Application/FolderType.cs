@@ -16,5 +16,10 @@ public enum FolderType
     Task = 16,
     Note = 32,
     IndexedAttachment = 64,
-    Chat = 128
+    Chat = 128,
+    // The names the account and synchronizer code uses for the same flags.
+    Contacts = Contact,
+    Calendar = Event,
+    Tasks = Task,
+    Notes = Note
 }
