@@ -44,6 +44,15 @@ internal class ImapActionCommand : RenriVel.Commands.Command
     /// Runs the delegate once and maps connection-level failures to ConnectionException. While the
     /// account goes offline they become AbortedException instead, and no retry follows.
     /// </summary>
+    /// <summary>
+    /// An account action queued on its own: not cancellable from outside, not interruptible, and a failure reported with
+    /// its own message.
+    /// </summary>
+    public ImapActionCommand(ImapAccount account, Action<WorkerStatus, CancellationToken> action)
+        : this(account, action, CancellationToken.None, false, null)
+    {
+    }
+
     private void ExecuteInternalSync(WorkerStatus status)
     {
         try
