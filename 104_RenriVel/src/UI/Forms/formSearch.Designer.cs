@@ -17,8 +17,8 @@ namespace RenriVel.UI.Forms
     partial class formSearch : ThemeForm
     {
         private SearchTypeEnum searchType;
-        private RenriVel.UI.Controls.ControlContactTextBox text_Advanced_Standard_To;
-        private RenriVel.UI.Controls.ControlContactTextBox text_Advanced_Standard_From;
+        private RenriVel.UI.Controls.TextBox.ControlContactTextBox text_Advanced_Standard_To;
+        private RenriVel.UI.Controls.TextBox.ControlContactTextBox text_Advanced_Standard_From;
         private formSelectFolder formSelectFolder;
         private IContainer components;
         private Panel panelSimple;
@@ -473,12 +473,6 @@ namespace RenriVel.UI.Forms
             }
         }
 
-        void textAdvancedTo_SuggestionNeeded(object sender, RenriVel.UI.Controls.SuggestionNeededEventArgs e)
-        {
-            RenriVel.UI.Controls.ControlContactTextBox textbox = (RenriVel.UI.Controls.ControlContactTextBox)sender;
-            textbox.SetContactsSuggestions(e.Text);
-        }
-
         private void buttonAdvancedSearch_Click(object sender, EventArgs e)
         {
             if (this.text_Advanced_Folders.Text.Length == 0)
@@ -505,8 +499,8 @@ namespace RenriVel.UI.Forms
             this.buttonAdvancedSearch = new System.Windows.Forms.Button();
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.tabStandard = new System.Windows.Forms.TabPage();
-            this.text_Advanced_Standard_From = new RenriVel.UI.Controls.ControlContactTextBox();
-            this.text_Advanced_Standard_To = new RenriVel.UI.Controls.ControlContactTextBox();
+            this.text_Advanced_Standard_From = new RenriVel.UI.Controls.TextBox.ControlContactTextBox();
+            this.text_Advanced_Standard_To = new RenriVel.UI.Controls.TextBox.ControlContactTextBox();
             this.button_Advanced_Standard_To = new System.Windows.Forms.Button();
             this.combo_Advanced_Standard_Time = new System.Windows.Forms.ComboBox();
             this.label_Advanced_Standard_Time = new System.Windows.Forms.Label();
@@ -644,7 +638,6 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(this.text_Advanced_Standard_From, "text_Advanced_Standard_From");
             this.text_Advanced_Standard_From.MaxEntries = 10;
             this.text_Advanced_Standard_From.Name = "text_Advanced_Standard_From";
-            this.text_Advanced_Standard_From.SuggestionNeeded += new System.EventHandler<RenriVel.UI.Controls.SuggestionNeededEventArgs>(this.textAdvancedTo_SuggestionNeeded);
             // 
             // text_Advanced_Standard_To
             // 
@@ -654,7 +647,6 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(this.text_Advanced_Standard_To, "text_Advanced_Standard_To");
             this.text_Advanced_Standard_To.MaxEntries = 10;
             this.text_Advanced_Standard_To.Name = "text_Advanced_Standard_To";
-            this.text_Advanced_Standard_To.SuggestionNeeded += new System.EventHandler<RenriVel.UI.Controls.SuggestionNeededEventArgs>(this.textAdvancedTo_SuggestionNeeded);
             // 
             // button_Advanced_Standard_To
             // 
