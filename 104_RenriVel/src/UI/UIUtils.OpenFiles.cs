@@ -101,5 +101,33 @@ namespace RenriVel.UI
                 return result;
             }
         }
+
+        /// <summary>
+        /// The account's archive folder; null without an account or when it keeps none (it is not
+        /// created here).
+        /// </summary>
+        public static Storage.Application.Folder FindServerArchiveFolder(IAccountWithFolder account)
+        {
+            return account?.GetSpecialFolder(Storage.Application.SpecialFolderType.Archive, false);
+        }
+
+        /// <summary>
+        /// Opens a temporary copy of an attachment in the program the system has for its kind.
+        /// </summary>
+        public static void OpenTempFile(IWin32Window owner, string fileName, string fromAddress)
+        {
+            OpenFileInDefaultApp(fileName);
+        }
+
+        /// <summary>
+        /// Shows the browser's page in the print preview, from which it is printed.
+        /// </summary>
+        public static void ShowPrintPreview(RenriVel.Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx webBrowser)
+        {
+            using (var form = new RenriVel.UI.Forms.PrintingForms.FormMailPrintPreview(webBrowser))
+            {
+                form.ShowDialog(FindTopLevelForm());
+            }
+        }
     }
 }
