@@ -889,6 +889,11 @@ public partial class formMain
 
 	#region Search header
 
+	/// <summary>
+	/// Whether a search of the search header filters the active view.
+	/// </summary>
+	internal bool IsFiltered => controlSearchHeader.IsFiltered;
+
 	private void controlSearchHeader_FilterChanged(object sender, EventArgs e)
 	{
 		RefreshFilter();
