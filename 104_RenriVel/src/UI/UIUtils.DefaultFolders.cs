@@ -70,5 +70,17 @@ namespace RenriVel.UI
         {
             return account?.GetSpecialFolder(type, false) ?? Program.AccountManager.FallbackMailAccount.GetSpecialFolder(type, true);
         }
+
+        /// <summary>
+        /// The special folder of the type in the mail account selected in the main window of the
+        /// owner (else the fallback account's). No folder is asked for, so the choice is never
+        /// cancelled.
+        /// </summary>
+        public static Folder GetDefaultFolderForSelectedAccount(System.Windows.Forms.IWin32Window owner, ItemType itemType, SpecialFolderType type, out bool isCanceled)
+        {
+            isCanceled = false;
+            MailAccount account = FindMainForm(owner as System.Windows.Forms.Control)?.GetCurrentlySelectedMailAccount();
+            return GetDefaultFolderWithFallback(account, type);
+        }
     }
 }
