@@ -350,7 +350,7 @@ public partial class FormEditRule : BorderlessBaseForm {
 	private static bool IsExcludedReceiveAccount(IAccount account) {
 		return account switch {
 			ExchangeAccount { ExchangeAccountType: not ExchangeAccountType.Default } => true,
-			MSGraphAccount { MSGraphAccountType: not MSGraphAccountType.Default } => true,
+			MSGraphAccount { MSGraphAccountType: not MSGraphAccount.GraphAccountType.Default } => true,
 			_ => false
 		};
 	}
