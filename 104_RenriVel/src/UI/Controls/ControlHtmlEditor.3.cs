@@ -35,6 +35,35 @@ public partial class ControlHtmlEditor : UserControl, IRoundedCornersControl, II
         ));
     }
 
+    private void stripButton_Emoticons_EmoticonSelected(object sender, RenriVel.UI.Controls.Emoticons.EmoticonSelectedEventArgs e)
+    {
+        OnEmoticonInsert(this, new EmoticonInsertEventArgs(e.Emoticon));
+    }
+
+    /// <summary>
+    /// Raises <see cref="EmoticonInsert"/>, then inserts the text the handlers left in
+    /// <see cref="EmoticonInsertEventArgs.InsertText"/> at the selection; an empty text inserts
+    /// nothing. A derived editor may put an image in place of the text first.
+    /// </summary>
+    protected virtual void OnEmoticonInsert(object sender, EmoticonInsertEventArgs e)
+    {
+        EmoticonInsert?.Invoke(sender, e);
+        if (!string.IsNullOrEmpty(e.InsertText))
+        {
+            htmlEditorBrowser.SetSelectedHtml(e.InsertText);
+        }
+    }
+
+    /// <summary>
+    /// The handler that reads the image at <paramref name="uri"/> (a file, data or web address);
+    /// null for addresses no handler knows. A derived editor resolves its own addresses (cid:
+    /// parts of the edited message) first.
+    /// </summary>
+    protected virtual RenriVel.UI.Mail.ImageHandlers.IImageHandler? GetImageHandler(string uri)
+    {
+        return RenriVel.UI.Mail.ImageHandlers.BaseImageHandlerFactory.GetImageHandler(uri);
+    }
+
     internal static void setToolStripButtonVisibility(ControlToolStripButton stripButton, bool visible)
     {
         // Never hides the button outright, while Always keeps it shown regardless of other
