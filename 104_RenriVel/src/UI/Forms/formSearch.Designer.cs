@@ -17,8 +17,8 @@ namespace RenriVel.UI.Forms
     partial class formSearch : ThemeForm
     {
         private SearchTypeEnum searchType;
-        private RenriVel.UI.Controls.ControlContactTextBox text_Advanced_Standard_To;
-        private RenriVel.UI.Controls.ControlContactTextBox text_Advanced_Standard_From;
+        private RenriVel.UI.Controls.TextBox.ControlContactTextBox text_Advanced_Standard_To;
+        private RenriVel.UI.Controls.TextBox.ControlContactTextBox text_Advanced_Standard_From;
         private formSelectFolder formSelectFolder;
         private IContainer components;
         private Panel panelSimple;
@@ -475,7 +475,7 @@ namespace RenriVel.UI.Forms
 
         void textAdvancedTo_SuggestionNeeded(object sender, RenriVel.UI.Controls.SuggestionNeededEventArgs e)
         {
-            RenriVel.UI.Controls.ControlContactTextBox textbox = (RenriVel.UI.Controls.ControlContactTextBox)sender;
+            RenriVel.UI.Controls.TextBox.ControlContactTextBox textbox = (RenriVel.UI.Controls.TextBox.ControlContactTextBox)sender;
             textbox.SetContactsSuggestions(e.Text);
         }
 
@@ -505,8 +505,8 @@ namespace RenriVel.UI.Forms
             this.buttonAdvancedSearch = new System.Windows.Forms.Button();
             this.tabControl1 = new System.Windows.Forms.TabControl();
             this.tabStandard = new System.Windows.Forms.TabPage();
-            this.text_Advanced_Standard_From = new RenriVel.UI.Controls.ControlContactTextBox();
-            this.text_Advanced_Standard_To = new RenriVel.UI.Controls.ControlContactTextBox();
+            this.text_Advanced_Standard_From = new RenriVel.UI.Controls.TextBox.ControlContactTextBox();
+            this.text_Advanced_Standard_To = new RenriVel.UI.Controls.TextBox.ControlContactTextBox();
             this.button_Advanced_Standard_To = new System.Windows.Forms.Button();
             this.combo_Advanced_Standard_Time = new System.Windows.Forms.ComboBox();
             this.label_Advanced_Standard_Time = new System.Windows.Forms.Label();

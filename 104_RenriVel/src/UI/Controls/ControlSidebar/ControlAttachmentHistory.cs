@@ -18,6 +18,7 @@ using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using RenriVel.Common.UI.Controls;
 using RenriVel.UI.Controls.RightSpine;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -35,6 +35,7 @@ using RenriVel.UI.Categories;
 using MailActionType = RenriVel.UI.Mail.CommonOperations.MailActionType;
 using RenriVel.UI.Controls.RightSpine;
 using RenriVel.UI.Controls.ToolStripMenuItems;
+using RenriVel.UI.Controls.TextBox;
 #endregion
 
 namespace RenriVel.UI.Controls.ControlSidebar

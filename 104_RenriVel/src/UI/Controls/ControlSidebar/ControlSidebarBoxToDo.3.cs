@@ -22,6 +22,7 @@ using MessageBox = RenriVel.Common.UI.MessageBox;
 using Control = System.Windows.Forms.Control;
 using MethodInvoker = System.Windows.Forms.MethodInvoker;
 using RenriVel.UI.Controls.RightSpine;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Windows.Forms;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
+using RenriVel.UI.Controls.TextBox;
 
 namespace RenriVel.UI.Controls.controlFreebusy {
     /// <summary>
