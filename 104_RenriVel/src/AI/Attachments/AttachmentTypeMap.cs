@@ -177,7 +177,7 @@ internal static class AttachmentTypeMap
 	/// <summary>
 	/// Types that claim nothing about what an attachment contains.
 	/// </summary>
-	public static IReadOnlySet<string> GenericMediaTypes { get; } = new HashSet<string>(
+	public static ISet<string> GenericMediaTypes { get; } = new HashSet<string>(
 		["application/octet-stream", "binary/octet-stream", "application/x-octet-stream", "application/unknown",
 			"application/binary", "application/x-download", "application/force-download", "application/download",
 			"unknown/unknown", "application/x-unknown"],

@@ -14,7 +14,7 @@ namespace RenriVel.AI.Chat;
 internal sealed class AIChatAttachmentFunction(
 	AIFunction innerFunction,
 	AIProviderAttachmentCapabilities capabilities,
-	IReadOnlySet<string> rejectedMediaTypes,
+	ISet<string> rejectedMediaTypes,
 	ILogger logger,
 	bool passThrough = false) : DelegatingAIFunction(innerFunction)
 {
