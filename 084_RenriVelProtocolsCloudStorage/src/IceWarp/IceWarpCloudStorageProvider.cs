@@ -34,6 +34,7 @@ using AsyncLock = Utils.Threading.AsyncLock;
 using OperationException = Storage.Application.OperationException;
 using ProgressableStreamContent = Streams.ProgressableStreamContent;
 using ProgressReporter = Streams.StreamHelper.ProgressReporter;
+using IceWarpJsonSourceGenerationContext = CloudStorageIceWarpJsonSourceGenerationContext;
 
 #endregion
 
