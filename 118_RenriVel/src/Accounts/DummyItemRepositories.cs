@@ -1,6 +1,7 @@
 using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.Backup;
 using RenriVel.Storage.Classification.Data;
+using RenriVel.Mail.Classification;
 using RenriVel.Storage.Contact.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.IM.Data;

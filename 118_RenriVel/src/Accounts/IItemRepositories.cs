@@ -8,6 +8,7 @@ using RenriVel.Storage.Note.Data;
 using RenriVel.Storage.Attachment.Data;
 using RenriVel.Storage.IndexedAttachment.Data;
 using RenriVel.Storage.Classification.Data;
+using RenriVel.Mail.Classification;
 using RenriVel.Storage.IM.Data;
 
 namespace RenriVel.Accounts;

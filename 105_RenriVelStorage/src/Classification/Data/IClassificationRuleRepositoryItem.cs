@@ -1,7 +1,7 @@
-using RenriVel.Mail.Classification;
+using RenriVel.Storage.Classification;
 using RenriVel.Storage.Data;
 
-namespace RenriVel.Storage.Classification.Data;
+namespace RenriVel.Mail.Classification;
 
 /// <summary>
 /// A classification rule of an account: mail from (or sent to) the address in

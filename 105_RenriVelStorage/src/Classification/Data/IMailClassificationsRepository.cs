@@ -1,8 +1,8 @@
 using RenriVel.Mail;
-using RenriVel.Mail.Classification;
+using RenriVel.Storage.Classification;
 using RenriVel.Storage.Data;
 
-namespace RenriVel.Storage.Classification.Data;
+namespace RenriVel.Mail.Classification;
 
 /// <summary>
 /// The classification rules of an account, one per address and direction.
