@@ -34,7 +34,7 @@ public sealed partial class DesktopAccountManager : AccountManager
 	/// one gets its own TypeInfoPropertyName to keep the generated property names apart.
 	/// </summary>
 	[JsonSerializable(typeof(IAccountConfiguration))]
-	[JsonSerializable(typeof(EmSyncAccountConfiguration))]
+	[JsonSerializable(typeof(Protocols.DravaNor.DravaNorAccountConfiguration))]
 	[JsonSerializable(typeof(MailAccountConfiguration))]
 	[JsonSerializable(typeof(DataFileAccountConfiguration))]
 	[JsonSerializable(typeof(AirSyncAccountConfiguration))]
@@ -90,7 +90,8 @@ public sealed partial class DesktopAccountManager : AccountManager
 			// stored type name.
 			return typeName switch
 			{
-				"RenriVel.Protocols.EmSync.EmSyncAccountConfiguration" => Create_EmSyncAccountConfiguration(options),
+				"RenriVel.Protocols.EmSync.EmSyncAccountConfiguration" => Create_DravaNorAccountConfiguration(options),
+				"RenriVel.Protocols.DravaNor.DravaNorAccountConfiguration" => Create_DravaNorAccountConfiguration(options),
 				"RenriVel.Licensing.LicensingAccountConfiguration" => Create_IceWarpSettingsAccountConfiguration(options),
 				"RenriVel.Accounts.Mail.MailAccountConfiguration" => Create_MailAccountConfiguration(options),
 				"RenriVel.Accounts.DataFileAccountConfiguration" => Create_DataFileAccountConfiguration(options),
