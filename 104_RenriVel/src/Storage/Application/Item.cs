@@ -56,7 +56,7 @@ namespace RenriVel.Storage.Application
 		/// <summary>
 		/// Gets the category names of the underlying data object.
 		/// </summary>
-		public virtual ISynchronizedSet<string> CategoryNames => (ISynchronizedSet<string>)dataObject.CategoryNames;
+		public virtual ISynchronizedSet<string> CategoryNames => new DependentImmutableValueSet<string>(this, "categoryNames", dataObject.CategoryNames);
 
 		/// <summary>
 		/// Gets the item type the categories of this item belong to: the type of its folder's collection.

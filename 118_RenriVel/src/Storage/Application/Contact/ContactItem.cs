@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenriVel.Attachments;
-using RenriVel.Collections;
 using RenriVel.Contact;
 using RenriVel.Storage.Application.Attachment;
 using RenriVel.Storage.Contact.Data;
@@ -410,9 +409,6 @@ namespace RenriVel.Storage.Application.Contact
 		public bool HasAttachments => (Flags & ItemFlags.HasAttachments) != 0;
 
 		public ICollection<IAttachment> Attachments => attachments ??= new(this);
-
-		/// <summary>The category names; adding or removing one is recorded as a change of the contact.</summary>
-		public override ISynchronizedSet<string> CategoryNames => new DependentImmutableValueSet<string>(this, "categoryNames", dataObject.CategoryNames);
 
 		ISet<string> IContact.CategoryNames => CategoryNames;
 
