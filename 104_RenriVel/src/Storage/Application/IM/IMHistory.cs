@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;
+using System.Linq;
 using RenriVel.Accounts;
+using RenriVel.Attachments;
 using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Utils;
@@ -19,19 +21,69 @@ namespace RenriVel.Storage.Application.IM
 	{
 		internal IIMMessageRepositoryItem dataObject;
 
+		private readonly IIMAccount account;
+
+		/// <summary>
+		/// The protocol message this one was stored from; null for a message read from the repository.
+		/// </summary>
+		private readonly IIMMessage message;
+
+		private readonly ICollection<IAttachment> attachments = new List<IAttachment>();
+
+		private readonly ICollection<ItemReaction> reactions = new List<ItemReaction>();
+
 		internal IMMessage(IIMMessageRepositoryItem storageItem)
 		{
 			dataObject = storageItem;
 		}
 
-		public IIMAccount Account {
-			// The account and contact are looked up on each read, so they follow later changes and
-			// may be missing.
-			get { return (IIMAccount)AccountManager.Instance.LocalAccounts.GetAccountById(dataObject.AccountId); }
+		/// <summary>
+		/// A message of account read from its repository.
+		/// </summary>
+		public IMMessage(IIMAccount account, IIMMessageRepositoryItem storageItem)
+			: this(storageItem)
+		{
+			this.account = account;
 		}
 
-		public IContactIM UserIM {
-			get { return ContactItem.FindContactIMById(dataObject.UserIMId); }
+		/// <summary>
+		/// A message of account to be stored from a message the protocol sent or received.
+		/// </summary>
+		public IMMessage(IIMAccount account, IIMMessage message)
+			: this(account, new IMMessageRepositoryItem(account.Configuration.ConfigurationUID, message.ContactId, message.IMType,
+				message.UserUIN, message.Flags, message.MessageType, message.Time, message.Thread, message.Subject, message.Message))
+		{
+			this.message = message;
+			foreach (ItemReaction reaction in message.Reactions)
+			{
+				reactions.Add(reaction);
+			}
+		}
+
+		public IIMAccount Account {
+			// Without an account given, the account is looked up on each read, so it follows later
+			// changes and may be missing.
+			get { return account ?? (IIMAccount)Program.AccountManager.GetAccountById(dataObject.AccountId); }
+		}
+
+		public ulong ContactId {
+			get { return dataObject.UserIMId; }
+		}
+
+		/// <summary>
+		/// The conversation partner: the protocol's contact, else the account's contact with the
+		/// message's UIN (null when the account has none).
+		/// </summary>
+		public IContact Channel {
+			get { return message != null ? message.Channel : Account?.GetHomeSet(FolderType.Contact).FirstOrDefault()?.ContactItems.FindItemsByUin(UserUIN).FirstOrDefault(); }
+		}
+
+		/// <summary>
+		/// The protocol's sender, else the conversation partner for an incoming message and none for
+		/// an outgoing one.
+		/// </summary>
+		public IContact Sender {
+			get { return message != null ? message.Sender : ((Flags & IMFlags.Incoming) != 0 ? Channel : null); }
 		}
 
 		public IMType IMType {
@@ -64,6 +116,33 @@ namespace RenriVel.Storage.Application.IM
 
 		public string Message {
 			get { return dataObject.Message; }
+		}
+
+		public MessageType MessageType {
+			get { return Type; }
+		}
+
+		public string UniqueId {
+			get { return message?.UniqueId; }
+		}
+
+		public ThreadInfo ThreadInfo {
+			get { return message?.ThreadInfo; }
+		}
+
+		public ICollection<IAttachment> Attachments {
+			get { return attachments; }
+		}
+
+		/// <summary>
+		/// Looks at the attachment list, as IMMessageComposer does.
+		/// </summary>
+		public bool HasAttachments {
+			get { return attachments.Any(); }
+		}
+
+		public ICollection<ItemReaction> Reactions {
+			get { return reactions; }
 		}
 
 		string ICommunicationItem.Summary {
