@@ -256,7 +256,7 @@ internal abstract partial class BaseSyncOperation
 						(sync.FlagsToResynchronize ?? (sync.FlagsToResynchronize = new SequenceSet())).Add(uid);
 					}
 
-					MailClassification flagsChangedClassification = RenriVel.Mail.Classification.MailClassification.Unknown;
+					MailClassification flagsChangedClassification = RenriVel.Mail.Classification.MailClassification.Missing;
 					if (categories != null)
 					{
 						// Messages without a known category are deferred to a batched category
@@ -418,7 +418,7 @@ internal abstract partial class BaseSyncOperation
 					continue;
 				}
 
-				MailClassification flagsChangedClassification2 = RenriVel.Mail.Classification.MailClassification.Unknown;
+				MailClassification flagsChangedClassification2 = RenriVel.Mail.Classification.MailClassification.Missing;
 				if (categories?.TryGetValue(uid, out GMailCategory messageCategory2) == true)
 					flagsChangedClassification2 = messageCategory2.GetClassification();
 

@@ -1,0 +1,186 @@
+using RenriVel.Accounts.AccessControl;
+using RenriVel.Accounts.Quota;
+using RenriVel.Commands;
+using RenriVel.Imap.Base;
+using RenriVel.Protocols.Common;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Synchronization;
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace RenriVel.Protocols.Imap;
+
+/// <summary>
+/// The folder synchronizer's construction, its request commands, folder upload and the callback
+/// forms of the ACL, quota and sharing operations (these run the async operations as requests and
+/// report through the completed callback).
+/// </summary>
+internal partial class ImapFolderSynchronizer
+{
+    private readonly bool loggingEnabled;
+
+    public ImapFolderSynchronizer(ImapAccount account)
+        : base(account, FolderType.Mail)
+    {
+        ImapAccount = account;
+        loggingEnabled = account.Logger is not null;
+    }
+
+    internal ImapAccount ImapAccount { get; }
+
+    private void TraceLog(string message, string? parameters = null, [System.Runtime.CompilerServices.CallerMemberName] string? method = null)
+    {
+        ImapAccount.Logger?.EnqueueMessage($">>> {nameof(ImapFolderSynchronizer)}.{method}({parameters}): {message}");
+    }
+
+    protected override RenriVel.Commands.Command CreateRequestCommand(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object?[] errorParams)
+    {
+        return new ImapActionCommand(ImapAccount, action, cancellationToken, true, errorFormat, errorParams!);
+    }
+
+    /// <summary>
+    /// A folder never sent to the server (no unique id) is created there and subscribed; its
+    /// select path becomes its unique id.
+    /// </summary>
+    protected override void Upload(FolderUploadContext uploadContext, Folder folder, CancellationToken cancellationToken)
+    {
+        if (folder.dataObject.UniqueId == null)
+        {
+            var path = ImapAccount.GetSelectPath(folder);
+            if (loggingEnabled)
+                TraceLog("executing", "folder: " + path);
+
+            var context = ConnectionContext.CreateContextAsync(ImapAccount).GetAwaiter().GetResult();
+            try
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                var response = context.Connection.RunCommandAsync(new RenriVel.Imap.Base.Command("CREATE", new FolderNameParameter(path))).GetAwaiter().GetResult();
+                if (!response)
+                    throw new OperationException(account, response.Message);
+                context.Connection.RunCommandAsync(RenriVel.Imap.Base.Command.Subscribe(path)).GetAwaiter().GetResult();
+            }
+            finally
+            {
+                context.Dispose();
+            }
+
+            folder.dataObject.UniqueId = path;
+        }
+
+        uploadContext.Commit();
+    }
+
+    public bool HasAcl(Folder folder)
+    {
+        return !folder.Equals(ImapAccount.AccountFolder)
+            && ImapAccount.cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.Acl)
+            && account.IsOnline;
+    }
+
+    public void GetAclAsync(Folder folder, CancellationToken cancellationToken, Action<CompletionEventArgs, PrivilegeMap?, Restrictions?, AccessControlList?> completed)
+    {
+        (AccessControlList Acl, PrivilegeMap Privileges)? result = null;
+        RunRequest((ws, ct) =>
+        {
+            result = GetAclAsync(folder, ct).GetAwaiter().GetResult();
+        }, cancellationToken, OperationPriority.Foreground, c =>
+        {
+            completed(c, result?.Privileges, result is null ? null : new Restrictions(Restriction.Invariant), result?.Acl);
+        }, "{0}");
+    }
+
+    /// <summary>
+    /// Looks the search text up in the binding account's address books; with none, or when the
+    /// lookup finds nothing, the text itself is the principal.
+    /// </summary>
+    public void GetPrincipalsAsync(Folder folder, string searchString, CancellationToken cancellationToken, Action<CompletionEventArgs, IList<PrincipalReference>?> completed)
+    {
+        if (string.IsNullOrEmpty(searchString))
+        {
+            completed(CompletionEventArgs.Completed, Array.Empty<PrincipalReference>());
+            return;
+        }
+
+        if (((AccountBase)Account).BindingAccount is { } bindingAccount)
+        {
+            foreach (var childAccount in bindingAccount.Accounts)
+            {
+                if (childAccount is IAddressLookupAccount addressBookAccount)
+                {
+                    addressBookAccount.LookupAddressesAsync(AddressType.Email, searchString, cancellationToken, (e, lookupList) =>
+                    {
+                        var principals = new List<PrincipalReference>();
+                        if (lookupList.Length > 0)
+                        {
+                            foreach (var lookup in lookupList)
+                            {
+                                if (lookup.Addresses.Length > 0)
+                                {
+                                    // Addresses come as "mailto:" URIs; the scheme is cut off.
+                                    string address = lookup.Addresses[0].ToString().Substring(7);
+                                    principals.Add(new PrincipalReference(new Principal(address, lookup.DisplayName, null)));
+                                }
+                            }
+                        }
+                        else
+                        {
+                            principals.Add(new PrincipalReference(new Principal(searchString, searchString, null)));
+                        }
+
+                        completed(e, principals);
+                    });
+                    return;
+                }
+            }
+        }
+
+        completed(CompletionEventArgs.Completed, new[] { new PrincipalReference(new Principal(searchString, searchString, null)) });
+    }
+
+    public void SetAclAsync(Folder folder, AccessControlList acl, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
+    {
+        RunRequest((ws, ct) =>
+        {
+            SetAclAsync(folder, acl, ct).GetAwaiter().GetResult();
+        }, cancellationToken, OperationPriority.Normal, completed, Resources.Imap.FailedToUpdateAcl);
+    }
+
+    public bool HasSharing(Folder folder)
+    {
+        return false;
+    }
+
+    public void Share(Folder folder, AccessControlEntry ace, string subject, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
+    {
+        completed?.Invoke(new CompletionEventArgs(new NotSupportedException()));
+    }
+
+    public void GetShareAclAsync(Folder folder, CancellationToken cancellationToken, Action<CompletionEventArgs, PrivilegeMap, Restrictions, AccessControlList> completed)
+    {
+        GetAclAsync(folder, cancellationToken, (c, privileges, restrictions, acl) => completed(c, privileges!, restrictions!, acl!));
+    }
+
+    public void GetSharingInvitationInfo(MailItem invitationMessage, CancellationToken cancellationToken, Action<CompletionEventArgs, FolderSharingInvitationInfo> completed)
+    {
+        AcceptInvitation(invitationMessage, completed);
+    }
+
+    public void AcceptSharingInvitation(MailItem invitationMessage, CancellationToken cancellationToken, Action<CompletionEventArgs, Folder> completed)
+    {
+        AcceptInvitationAsync(invitationMessage, completed, cancellationToken);
+    }
+
+    public void GetQuotaInformationAsync(Folder folder, CancellationToken cancellationToken, Action<CompletionEventArgs, QuotaInformation[]?> completed)
+    {
+        if (!account.IsOnline)
+        {
+            GetQuotaOffline(folder, completed);
+            return;
+        }
+
+        GetQuota(folder, completed, cancellationToken);
+    }
+}
