@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using RenriVel.Commands;
+using RenriVel.Storage;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Mail.Data;
+
+namespace RenriVel.Protocols.Imap;
+
+/// <summary>
+/// The mail synchronizer's construction and the state its operations share: the account, the
+/// trace log, the request command, the pending store diffs and the flags last stored per uid.
+/// </summary>
+internal partial class ImapMailSynchronizer
+{
+    private readonly bool loggingEnabled;
+
+    /// <summary>Store diffs not yet sent, per message; locked while they are read or changed.</summary>
+    private readonly Dictionary<IMailRepositoryItem, IStoreDiff> storeDiffs = new Dictionary<IMailRepositoryItem, IStoreDiff>();
+
+    /// <summary>
+    /// The flags, tags and snooze state last stored per uid, so that a repeated store within a
+    /// short time (see lastUploadTimestamp) sends only what changed.
+    /// </summary>
+    private readonly Dictionary<uint, (MailFlags Flags, IReadOnlyList<string> Tags, SnoozeReplyInfo? SnoozeReply)> lastUploadCache =
+        new Dictionary<uint, (MailFlags Flags, IReadOnlyList<string> Tags, SnoozeReplyInfo? SnoozeReply)>();
+
+    /// <summary>Environment.TickCount of the last store.</summary>
+    private int lastUploadTimestamp;
+
+    /// <summary>Guards the running downloads.</summary>
+    private readonly Lock downloadsLock = new Lock();
+
+    public ImapMailSynchronizer(ImapAccount account)
+        : base(account)
+    {
+        ImapAccount = account;
+        loggingEnabled = account.Logger is not null;
+    }
+
+    internal ImapAccount ImapAccount { get; }
+
+    internal CacheContainer Cache { get; } = new CacheContainer();
+
+    private FolderInfo GetFolderInfo(Folder folder) => ImapAccount.GetFolderInfo(folder);
+
+    private void TraceLog(string message, string? parameters = null, [CallerMemberName] string? method = null)
+    {
+        ImapAccount.Logger?.EnqueueMessage($">>> {nameof(ImapMailSynchronizer)}.{method}({parameters}): {message}");
+    }
+
+    protected override RenriVel.Commands.Command CreateRequestCommand(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object?[] errorParams)
+    {
+        return new ImapActionCommand(ImapAccount, action, cancellationToken, true, errorFormat, errorParams!);
+    }
+}
