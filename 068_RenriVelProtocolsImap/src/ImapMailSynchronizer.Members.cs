@@ -5,6 +5,7 @@ using System.Threading;
 using RenriVel.Commands;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
+using RenriVel.Mail;
 using RenriVel.Storage.Mail.Data;
 
 namespace RenriVel.Protocols.Imap;
@@ -54,5 +55,27 @@ internal partial class ImapMailSynchronizer
     protected override RenriVel.Commands.Command CreateRequestCommand(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object?[] errorParams)
     {
         return new ImapActionCommand(ImapAccount, action, cancellationToken, true, errorFormat, errorParams!);
+    }
+
+    /// <summary>
+    /// The message's authorized (GENURLAUTH) IMAP URL, asked of the server through the queue; null
+    /// when the message is not on the server, the account is offline or the server has no URLAUTH.
+    /// </summary>
+    public Uri GetItemUri(Folder folder, IMailRepositoryItem item)
+    {
+        return RunRequest((ws, ct) => GetGlobalUrlAsync(item, folder), CancellationToken.None, OperationPriority.Foreground, "{0}")
+            .GetAwaiter().GetResult();
+    }
+
+    /// <summary>The IMAP URL of one part (section) of a message on the server; null when it is not there.</summary>
+    public Uri GetItemUri(Folder folder, IMailRepositoryItem item, IMimePart basePart, string partName)
+    {
+        if (item.UniqueId == null)
+            return null!;
+
+        var uriBuilder = new UriBuilder("imap", ImapAccount.IMAPConfiguration.Host, ImapAccount.IMAPConfiguration.Port, ImapAccount.GetSelectPath(folder));
+        uriBuilder.Path += $"/;uid={item.UniqueId}/;section={partName}";
+        uriBuilder.UserName = Uri.EscapeDataString(ImapAccount.IMAPConfiguration.Credentials.Username);
+        return uriBuilder.Uri;
     }
 }
