@@ -61,7 +61,7 @@ static class AIChatAnthropic
         };
 
         // Model, output token limit and thinking mode are fixed here for the client's lifetime.
-        IChatClient client = new AnthropicClient(options).AsIChatClient(model, maxOutputTokens, extendedThinking ? AnthropicThinkingMode.Enabled : AnthropicThinkingMode.Disabled);
+        IChatClient client = new AnthropicClient(options).AsIChatClient(model, maxOutputTokens, extendedThinking ? AnthropicThinkingMode.Extended : AnthropicThinkingMode.Adaptive);
 
         return new AIChatAnthropicResponseCheckChatClient(client);
     }

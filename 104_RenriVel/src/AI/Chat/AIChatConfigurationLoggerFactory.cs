@@ -316,7 +316,7 @@ internal sealed class AIChatConfigurationLoggerFactory(
         lock (sync)
         {
             (int id, bool first) = RegisterPayload(result);
-            return string.Concat(message.AsSpan(0, index),
+            return string.Concat(message.Substring(0, index),
                 $". Result (payload #{id}): ", first ? result : $"<already logged: {result.Length} characters>");
         }
     }

@@ -32,7 +32,7 @@ internal sealed class AIChatCurrentTimeContextProvider : AIContextProvider
         InvokingContext context,
         CancellationToken cancellationToken = default)
     {
-        return ValueTask.FromResult(new AIContext
+        return new ValueTask<AIContext>(new AIContext
         {
             Messages = [new ChatMessage(ChatRole.User, Format(this.timeProvider.GetLocalNow()))],
         });

@@ -27,7 +27,7 @@ internal sealed class AIChatDeferredFunction : DelegatingAIFunction
     {
         // Copies the inner function's properties so the flag is added without changing the wrapped
         // function's own dictionary.
-        this.additionalProperties = new Dictionary<string, object?>(innerFunction.AdditionalProperties)
+        this.additionalProperties = new Dictionary<string, object?>(innerFunction.AdditionalProperties.ToDictionary(p => p.Key, p => p.Value))
         {
             ["DeferLoading"] = true,
         };

@@ -40,7 +40,7 @@ internal sealed class AIChatServiceError
         UntrustedCertificate = FindUntrustedCertificate(exception);
         // Name-lookup failures are kept apart from general network failures so each can be
         // reported on its own.
-        IsNameResolutionFailure = networkFailure is HttpRequestException { HttpRequestError: HttpRequestError.NameResolutionError };
+        IsNameResolutionFailure = networkFailure is HttpRequestException { InnerException: System.Net.WebException { Status: System.Net.WebExceptionStatus.NameResolutionFailure } };
         // Flags are exclusive: a certificate problem or failed name lookup is never also reported
         // as a plain network failure.
         IsNetworkFailure = networkFailure is not null && !IsNameResolutionFailure && UntrustedCertificate is null;
@@ -123,11 +123,11 @@ internal sealed class AIChatServiceError
         {
             return new AIChatServiceError(
                 exception,
-                httpRequestException.StatusCode is null ? null : (int)httpRequestException.StatusCode,
+                status: null,
                 retryAfter: null,
                 pipelineResponse: null,
                 body: null,
-                networkFailure: httpRequestException.StatusCode is null ? httpRequestException : null
+                networkFailure: httpRequestException
             );
         }
 

@@ -202,7 +202,7 @@ internal sealed class AIChatThinkingBindingChatClient(
             case DataContent data:
                 Append(hash, "data", data.MediaType);
                 // Raw bytes are hashed without a length prefix, after the media type.
-                hash.AppendData(data.Data.Span);
+                hash.AppendData(data.Data.ToArray());
                 break;
             default:
                 Append(hash, content.GetType().Name, content.ToString());

@@ -29,7 +29,6 @@ internal sealed record AIProviderProfile
     private static readonly ReasoningEffort[] effortOrder =
     [
         ReasoningEffort.None,
-        ReasoningEffort.Minimal,
         ReasoningEffort.Low,
         ReasoningEffort.Medium,
         ReasoningEffort.High,
