@@ -14,6 +14,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using RenriVel.AI.Tools;
 using RenriVel.Import.Msg;
+using RenriVel.Importers.Msg;
 using RenriVel.Mail;
 using RenriVel.Streams;
 using Org.BouncyCastle.Bcpg.OpenPgp;
@@ -67,7 +68,7 @@ namespace RenriVel.AI.Attachments
 			RenderMessageAsync(() => new MailParser(bytes.Span), "An email message", includeHeaders: true, cancellationToken);
 
 		private static Task<string?> RenderOutlookMessageAsync(ReadOnlyMemory<byte> bytes, CancellationToken cancellationToken) =>
-			RenderMessageAsync(() => new MsgParser(new ReadOnlyMemoryStream(bytes, null)), "An Outlook message (.msg)", includeHeaders: true, cancellationToken);
+			RenderMessageAsync(() => new MsgParser(new ReadOnlyMemoryStream(bytes)), "An Outlook message (.msg)", includeHeaders: true, cancellationToken);
 
 		private static Task<string?> RenderSmimeMessageAsync(ReadOnlyMemory<byte> bytes, CancellationToken cancellationToken)
 		{
@@ -75,7 +76,7 @@ namespace RenriVel.AI.Attachments
 			try
 			{
 				var envelope = new SignedCms();
-				envelope.Decode(bytes.Span);
+				envelope.Decode(bytes.ToArray());
 				// Decode succeeds only for signed data. Enveloped (encrypted) content throws,
 				// which is why the failure reason for this kind speaks of encryption.
 				content = envelope.ContentInfo.Content;
@@ -95,7 +96,7 @@ namespace RenriVel.AI.Attachments
 			try
 			{
 				// The decoder stream accepts both ASCII-armored and binary key data.
-				using var stream = PgpUtilities.GetDecoderStream(new ReadOnlyMemoryStream(bytes, null));
+				using var stream = PgpUtilities.GetDecoderStream(new ReadOnlyMemoryStream(bytes));
 				rings = new PgpPublicKeyRingBundle(stream).GetKeyRings().ToList();
 			}
 			catch (Exception ex) when (ex is PgpException or System.IO.IOException or ArgumentException)
@@ -219,7 +220,8 @@ namespace RenriVel.AI.Attachments
 				var text = Encoding.ASCII.GetString(bytes.Span);
 				if (text.Contains("-----BEGIN CERTIFICATE-----", StringComparison.Ordinal))
 				{
-					certificates.ImportFromPem(text.AsSpan());
+					for (var i = text.IndexOf("-----BEGIN CERTIFICATE-----", StringComparison.Ordinal); i >= 0; i = text.IndexOf("-----BEGIN CERTIFICATE-----", i + 1, StringComparison.Ordinal))
+						certificates.Add(new X509Certificate2(Convert.FromBase64String(ExtractPemBody(text.Substring(i)))));
 				}
 				else if (text.Contains("-----BEGIN PKCS7-----", StringComparison.Ordinal))
 				{
@@ -304,7 +306,7 @@ namespace RenriVel.AI.Attachments
 
 			try
 			{
-				using var archive = new ZipArchive(new ReadOnlyMemoryStream(bytes, null), ZipArchiveMode.Read);
+				using var archive = new ZipArchive(new ReadOnlyMemoryStream(bytes), ZipArchiveMode.Read);
 				// Names ending in '/' are directory entries, so they are neither counted nor
 				// listed.
 				var entries = archive.Entries.Where(entry => !entry.FullName.EndsWith('/')).ToList();

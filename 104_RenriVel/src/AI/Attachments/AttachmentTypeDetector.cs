@@ -315,7 +315,7 @@ namespace RenriVel.AI.Attachments
 
 				// A line without a colon, one starting with a colon, or a name with blanks means
 				// the block is not a header block.
-				if (name.IsEmpty || name.ContainsAny(" \t".AsSpan()))
+				if (name.IsEmpty || name.IndexOfAny(' ', '\t') >= 0)
 					return false;
 
 				foreach (var header in AttachmentTypeSignatures.MailHeaders)

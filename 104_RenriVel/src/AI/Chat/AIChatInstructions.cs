@@ -45,12 +45,12 @@ internal static class AIChatInstructions
         """;
 
     /// <summary>
-    /// Any value other than Disabled or Enabled falls back to the message-detail-only wording.
+    /// Any value other than Disable or Everywhere falls back to the message-detail-only wording.
     /// </summary>
     public static string GetConversationsInstructions(ConversationsModeOptions mode) => mode switch
     {
-        ConversationsModeOptions.Disabled => "Conversations are disabled. The user sees and operates only on individual emails.",
-        ConversationsModeOptions.Enabled => "Conversations are enabled. The user sees and operates on whole conversations of related emails instead of individual emails.",
+        ConversationsModeOptions.Disable => "Conversations are disabled. The user sees and operates only on individual emails.",
+        ConversationsModeOptions.Everywhere => "Conversations are enabled. The user sees and operates on whole conversations of related emails instead of individual emails.",
         _ => "Conversations in message detail only. The user operates only on individual emails but sees a whole conversation when previwing email contents."
     };
 

@@ -81,10 +81,9 @@ internal sealed class AIChatServiceError
 
         if (exception is AnthropicApiException anthropicApiException)
         {
-            IEnumerable<string>? retryValues = null;
-            var retryAfter = (anthropicApiException.ResponseHeaders?.TryGetValues("retry-after", out retryValues) ?? false)
-                ? retryValues?.FirstOrDefault()
-                : null;
+            // The Anthropic package's exception carries no response headers, so no retry-after
+            // hint is available from it.
+            string? retryAfter = null;
             return new AIChatServiceError(
                 exception,
                 (int)anthropicApiException.StatusCode,

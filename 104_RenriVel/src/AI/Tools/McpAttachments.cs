@@ -401,7 +401,7 @@ namespace RenriVel.AI.Tools
             // throws before any stream is handed to McpStreamedBlobs.
             if (blobFile is not null)
                 ((BlobResourceContents)((EmbeddedResourceBlock)resource).Resource).Blob = McpStreamedBlobs.Register(
-                    new ReadOnlyMemoryStream(blobFile.Data, null),
+                    new ReadOnlyMemoryStream(blobFile.Data),
                     cancellationToken);
 
             return resource;
