@@ -79,15 +79,15 @@ internal sealed class DesktopAIServiceConfigurationProvider : IAIServiceConfigur
     {
         if (!settings.UseThirdPartyAIProvider)
         {
-            return new AIServiceConfiguration(AIServiceKind.Generic, options: null);
+            return new AIServiceConfiguration(AIServiceKind.ZaltaVik, ThirdPartyOptions: null);
         }
 
         if (string.IsNullOrWhiteSpace(settings.ThirdPartyAIUrl))
         {
             return new AIServiceConfiguration(
-                AIServiceKind.ThirdPartyProvider,
-                options: null,
-                AIServiceConfigurationError.BaseUrlMissing);
+                AIServiceKind.ThirdParty,
+                ThirdPartyOptions: null,
+                AIServiceConfigurationError.MissingThirdPartyBaseUrl);
         }
 
         // A true result with a null URI is treated as invalid too, so later code can rely on
@@ -96,17 +96,17 @@ internal sealed class DesktopAIServiceConfigurationProvider : IAIServiceConfigur
             baseUri is null)
         {
             return new AIServiceConfiguration(
-                AIServiceKind.ThirdPartyProvider,
-                options: null,
-                AIServiceConfigurationError.BaseUrlInvalid);
+                AIServiceKind.ThirdParty,
+                ThirdPartyOptions: null,
+                AIServiceConfigurationError.InvalidThirdPartyBaseUrl);
         }
 
         if (string.IsNullOrWhiteSpace(settings.ThirdPartyAIPrimaryModel))
         {
             return new AIServiceConfiguration(
-                AIServiceKind.ThirdPartyProvider,
-                options: null,
-                AIServiceConfigurationError.PrimaryModelMissing);
+                AIServiceKind.ThirdParty,
+                ThirdPartyOptions: null,
+                AIServiceConfigurationError.MissingThirdPartyPrimaryModel);
         }
 
         try
@@ -117,9 +117,9 @@ internal sealed class DesktopAIServiceConfigurationProvider : IAIServiceConfigur
             if (assistantModels.Length == 0)
             {
                 return new AIServiceConfiguration(
-                    AIServiceKind.ThirdPartyProvider,
-                    options: null,
-                    AIServiceConfigurationError.AssistantModelsMissing);
+                    AIServiceKind.ThirdParty,
+                    ThirdPartyOptions: null,
+                    AIServiceConfigurationError.MissingThirdPartyAssistantModels);
             }
 
             var options = new ThirdPartyAIProviderOptions(
@@ -127,21 +127,21 @@ internal sealed class DesktopAIServiceConfigurationProvider : IAIServiceConfigur
                 DecryptApiKey(settings.ThirdPartyAIApiKey),
                 settings.ThirdPartyAIPrimaryModel,
                 assistantModels);
-            return new AIServiceConfiguration(AIServiceKind.ThirdPartyProvider, options);
+            return new AIServiceConfiguration(AIServiceKind.ThirdParty, options);
         }
         catch (AIServiceConfigurationException)
         {
             return new AIServiceConfiguration(
-                AIServiceKind.ThirdPartyProvider,
-                options: null,
-                AIServiceConfigurationError.MalformedData);
+                AIServiceKind.ThirdParty,
+                ThirdPartyOptions: null,
+                AIServiceConfigurationError.InvalidThirdPartyAssistantModels);
         }
         catch (ArgumentException)
         {
             return new AIServiceConfiguration(
-                AIServiceKind.ThirdPartyProvider,
-                options: null,
-                AIServiceConfigurationError.EffectiveValueInvalid);
+                AIServiceKind.ThirdParty,
+                ThirdPartyOptions: null,
+                AIServiceConfigurationError.IncompleteThirdPartyConfiguration);
         }
     }
 
