@@ -606,7 +606,7 @@ namespace RenriVel.AI.Tools
             {
                 // The converter is inserted first so it takes priority over any enum converter
                 // inherited from the snake-case options.
-                options.Converters.Insert(0, new SnakeCaseEnumConverter<Role>((Role.User, "USER"), (Role.Assistant, "ASSISTANT")));
+                options.Converters.Insert(0, new SnakeCaseEnumConverter<Role>([(Role.User, "USER"), (Role.Assistant, "ASSISTANT")]));
             }
         }
 
