@@ -1,8 +1,5 @@
-using System.ClientModel;
 using System.ClientModel.Primitives;
 using System.Net.Http;
-using System.Net.Sockets;
-using System.Security.Authentication;
 using RenriVel.AI.Attachments;
 using RenriVel.Protocols.AI;
 using RenriVel.UI.Controls.RightSpine;
@@ -269,7 +266,7 @@ internal sealed class AIChatEngine : IDisposable
         }
         catch (Exception ex)
         {
-            AIChatEngineError error = CreateError(ex, IsCurrent(generation));
+            AIChatEngineError error = await CreateErrorAsync(ex, IsCurrent(generation)).ConfigureAwait(false);
             logger.LogError(ex, "AI chat prompt of model {Model} failed: {Kind}", Model, error.Kind);
             observer.OnError(error);
             return new AIChatPromptResult(mode, error.IsCurrentSession);
@@ -504,21 +501,31 @@ internal sealed class AIChatEngine : IDisposable
             .Build(services);
     }
 
-    private AIChatEngineError CreateError(Exception ex, bool isCurrentSession)
+    /// <summary>
+    /// Classifies a failed prompt through <see cref="AIChatServiceError"/>: certificate, name
+    /// lookup and HTTP status first, then the provider's own message from the response body.
+    /// </summary>
+    private async Task<AIChatEngineError> CreateErrorAsync(Exception ex, bool isCurrentSession)
     {
-        AIChatEngineErrorKind kind = ex switch
+        AIChatServiceError? serviceError = AIChatServiceError.FromException(ex);
+        string? body = serviceError is null ? null : await serviceError.ReadBodyAsync(options.CleanupTimeout).ConfigureAwait(false);
+
+        if (serviceError?.Status is int && options.ServiceErrorResponseHandler is { } handler && serviceError.PipelineResponse is { } response)
+            await handler(response, CancellationToken.None).ConfigureAwait(false);
+
+        AIChatEngineErrorKind kind = serviceError switch
         {
-            AuthenticationException => AIChatEngineErrorKind.UntrustedCertificate,
-            HttpRequestException { InnerException: AuthenticationException } => AIChatEngineErrorKind.UntrustedCertificate,
-            HttpRequestException { InnerException: SocketException { SocketErrorCode: SocketError.HostNotFound } } => AIChatEngineErrorKind.EndpointUnresolvable,
-            ClientResultException { Status: 401 or 403 } => AIChatEngineErrorKind.Unauthorized,
-            ClientResultException { Status: 404 } => AIChatEngineErrorKind.ModelUnavailable,
-            ClientResultException { Status: 413 } => AIChatEngineErrorKind.RequestPayloadTooLarge,
-            ClientResultException { Status: 415 } => AIChatEngineErrorKind.UnsupportedAttachmentFormat,
-            ClientResultException { Status: 429 } => AIChatEngineErrorKind.ProviderLimit,
-            AIException => AIChatEngineErrorKind.ServiceError,
-            _ => AIChatEngineErrorKind.Unexpected,
+            null => ex is AIException ? AIChatEngineErrorKind.ServiceError : AIChatEngineErrorKind.Unexpected,
+            { UntrustedCertificate: not null } => AIChatEngineErrorKind.UntrustedCertificate,
+            { IsNameResolutionFailure: true } => AIChatEngineErrorKind.EndpointUnresolvable,
+            { Status: 401 or 403 } => AIChatEngineErrorKind.Unauthorized,
+            { Status: 404 } => AIChatEngineErrorKind.ModelUnavailable,
+            { Status: 413 } => AIChatEngineErrorKind.RequestPayloadTooLarge,
+            { Status: 429 } => AIChatEngineErrorKind.ProviderLimit,
+            _ when AIChatServiceError.IsUnsupportedAttachmentFormat(body, ex.Message) => AIChatEngineErrorKind.UnsupportedAttachmentFormat,
+            _ => AIChatEngineErrorKind.ServiceError,
         };
-        return new AIChatEngineError(kind, ex.Message, isCurrentSession, Model, ex as AIException);
+        string message = AIChatServiceError.GetProviderMessage(body) ?? ex.Message;
+        return new AIChatEngineError(kind, message, isCurrentSession, Model, ex as AIException);
     }
 }
