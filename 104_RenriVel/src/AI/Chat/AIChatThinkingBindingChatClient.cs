@@ -73,7 +73,7 @@ internal sealed class AIChatThinkingBindingChatClient(
         // materialised to avoid enumerating it twice.
         IReadOnlyList<ChatMessage> source = messages as IReadOnlyList<ChatMessage>
                                            ?? messages.ToList();
-        using IncrementalHash hash = IncrementalHash.CreateHash(HashAlgorithmName.SHA256);
+        using RunningHash hash = RunningHash.CreateHash(HashAlgorithmName.SHA256);
         AppendContext(hash, options);
 
         List<ChatMessage>? trimmed = null;
@@ -139,7 +139,7 @@ internal sealed class AIChatThinkingBindingChatClient(
         };
     }
 
-    private void AppendContext(IncrementalHash hash, ChatOptions? options)
+    private void AppendContext(RunningHash hash, ChatOptions? options)
     {
         // Model, instructions and tool definitions are part of the binding, so changing any of
         // them invalidates earlier reasoning.
@@ -161,7 +161,7 @@ internal sealed class AIChatThinkingBindingChatClient(
         }
     }
 
-    private static void AppendMessage(IncrementalHash hash, ChatMessage message)
+    private static void AppendMessage(RunningHash hash, ChatMessage message)
     {
         Append(hash, "role", message.Role.Value);
 
@@ -171,7 +171,7 @@ internal sealed class AIChatThinkingBindingChatClient(
         }
     }
 
-    private static void AppendContent(IncrementalHash hash, AIContent content)
+    private static void AppendContent(RunningHash hash, AIContent content)
     {
         switch (content)
         {
@@ -210,7 +210,7 @@ internal sealed class AIChatThinkingBindingChatClient(
         }
     }
 
-    private static void AppendResult(IncrementalHash hash, object? result)
+    private static void AppendResult(RunningHash hash, object? result)
     {
         switch (result)
         {
@@ -236,12 +236,33 @@ internal sealed class AIChatThinkingBindingChatClient(
         }
     }
 
-    private static void Append(IncrementalHash hash, string kind, string? value)
+    private static void Append(RunningHash hash, string kind, string? value)
     {
         byte[] bytes = Encoding.UTF8.GetBytes(value ?? string.Empty);
         // Writing the byte length, or -1 for null, before each value keeps null apart from empty
         // and stops adjacent fields from running together: "ab"+"c" and "a"+"bc" hash differently.
         hash.AppendData(Encoding.UTF8.GetBytes($"{kind}:{(value is null ? -1 : bytes.Length)}:"));
         hash.AppendData(bytes);
+    }
+
+    /// <summary>
+    /// net48's IncrementalHash has no GetCurrentHash, so the appended bytes are kept and the
+    /// SHA-256 of everything appended so far is computed on demand.
+    /// </summary>
+    private sealed class RunningHash : IDisposable
+    {
+        private readonly MemoryStream data = new();
+
+        public static RunningHash CreateHash(HashAlgorithmName algorithm) => new();
+
+        public void AppendData(byte[] bytes) => data.Write(bytes, 0, bytes.Length);
+
+        public byte[] GetCurrentHash()
+        {
+            using SHA256 sha = SHA256.Create();
+            return sha.ComputeHash(data.GetBuffer(), 0, (int)data.Length);
+        }
+
+        public void Dispose() => data.Dispose();
     }
 }
