@@ -401,7 +401,7 @@ namespace RenriVel.AI.Tools
             // throws before any stream is handed to McpStreamedBlobs.
             if (blobFile is not null)
                 ((BlobResourceContents)((EmbeddedResourceBlock)resource).Resource).Blob = McpStreamedBlobs.Register(
-                    new ReadOnlyMemoryStream(blobFile.Data, null),
+                    new ReadOnlyMemoryStream(blobFile.Data),
                     cancellationToken);
 
             return resource;
@@ -606,7 +606,7 @@ namespace RenriVel.AI.Tools
             {
                 // The converter is inserted first so it takes priority over any enum converter
                 // inherited from the snake-case options.
-                options.Converters.Insert(0, new SnakeCaseEnumConverter<Role>((Role.User, "USER"), (Role.Assistant, "ASSISTANT")));
+                options.Converters.Insert(0, new SnakeCaseEnumConverter<Role>([(Role.User, "USER"), (Role.Assistant, "ASSISTANT")]));
             }
         }
 
