@@ -23,8 +23,26 @@ public class BorderlessBaseFormWithToolbar : Common.UI.Forms.BorderlessFormWithT
 
 	private Dictionary<ControlDataGrid, DataGridOriginalHeights> originalDataGridHeights = new Dictionary<ControlDataGrid, DataGridOriginalHeights>();
 
+	/// <summary>
+	/// The area under the toolbar that holds the form's own controls.
+	/// </summary>
+	protected Panel panel_Content;
+
+	/// <summary>
+	/// The form's main action (save, send, add...) at the left end of the toolbar; derived forms set
+	/// its image and text and handle its click.
+	/// </summary>
+	protected Common.UI.Controls.ControlToolStrip.ControlToolStripButton stripButton_ActionButton;
+
 	public BorderlessBaseFormWithToolbar()
 	{
+		panel_Content = new Panel { Name = "panel_Content", Dock = DockStyle.Fill };
+		stripButton_ActionButton = new Common.UI.Controls.ControlToolStrip.ControlToolStripButton { Name = "stripButton_ActionButton" };
+		toolStrip_Left.Items.Add(stripButton_ActionButton);
+		Controls.Add(panel_Content);
+		// The fill panel comes first in z-order so that it takes the room the toolbar row leaves.
+		panel_Content.BringToFront();
+
 		if (!CommonUIUtils.DesignMode)
 		{
 			CultureChanger.Instance.CultureChanged += CultureChanger_CultureChanged;

@@ -10,6 +10,7 @@ using RenriVel.Common.UI;
 using static RenriVel.Resources.UI.Mail;
 using static RenriVel.Resources.UI.Forms;
 using RenriVel.IM;
+using FileTransferType = RenriVel.IM.FileTransferType;
 
 namespace RenriVel.UI.Forms;
 

@@ -31,6 +31,7 @@ using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using MailAddress = RenriVel.Mail.MailAddress;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using ToolStripItem = System.Windows.Forms.ToolStripItem;
+using UICertificate = RenriVel.Abstractions.UI.Security.UICertificate;
 
 #endregion
 

@@ -26,6 +26,7 @@ using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Storage;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using OptionsControl = RenriVel.Common.UI.OptionsControl;
 
 namespace RenriVel.UI.Forms;
 

@@ -22,6 +22,22 @@ public partial class wizardRuleFormBlacklistAddressSelector : wizardRuleFormAddr
 	private UIRule composedRule;
 	private bool saving;
 
+	private wizardRuleFormBlacklistAddressSelector(LocalRule localRule, UIRule composedRule)
+		: base(composedRule?.fromPeopleData ?? Array.Empty<string>(), new RuleFromAddressUIConfiguration()) {
+		this.localRule = localRule;
+		this.composedRule = composedRule;
+
+		Text = UI_base.Blacklist;
+		ShowInTaskbar = true;
+		stripButton_ActionButton.Click += StripButton_ActionButton_Click;
+
+		// The list follows changes made to the rule elsewhere while the window is open.
+		if (localRule is not null) {
+			Program.MailFilterManager.UserRules.RuleRemoved += UserRules_RuleRemoved;
+			Program.MailFilterManager.UserRules.RuleChanged += UserRules_RuleChanged;
+		}
+	}
+
 	/// <summary>
 	/// Ignored while Save runs, so this window's own update to the rule does not close it mid-save.
 	/// </summary>

@@ -13,6 +13,7 @@ using RenriVel.Mail.Classification.Query;
 using RenriVel.Resources;
 using RenriVel.Storage;
 using RenriVel.Storage.Classification;
+using RenriVel.Storage.Classification.Data;
 using MatchType = RenriVel.Filters.UI.MatchType;
 
 namespace RenriVel.UI.Forms
