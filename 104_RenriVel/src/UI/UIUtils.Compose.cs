@@ -80,5 +80,23 @@ namespace RenriVel.UI
             newMail.Show();
             return newMail;
         }
-    }
+    
+        /// <summary>
+        /// Opens a message that another program handed over through MAPI (a message file in
+        /// Internet format) in a compose window; the window deletes the file when done.
+        /// </summary>
+        public static async void MapiSendMail(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName) || !System.IO.File.Exists(fileName))
+                return;
+
+            IMail mail = new MailParser(System.IO.File.ReadAllBytes(fileName));
+            var form = await formSendMail.CreateFromExternalAsync(new MailItem(mail), FindTopLevelForm(), fileName);
+            if (form == null)
+                return;
+
+            form.Show();
+            ActivateApplication();
+        }
+}
 }

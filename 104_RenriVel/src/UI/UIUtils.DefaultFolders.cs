@@ -82,5 +82,27 @@ namespace RenriVel.UI
             MailAccount account = FindMainForm(owner as System.Windows.Forms.Control)?.GetCurrentlySelectedMailAccount();
             return GetDefaultFolderWithFallback(account, type);
         }
-    }
+    
+        /// <summary>
+        /// The account's special folder of the type for a new item of the item type; when the
+        /// account has none, the fallback account's.
+        /// </summary>
+        public static Folder GetDefaultFolder(System.Windows.Forms.IWin32Window owner, MailAccount account, ItemType itemType, SpecialFolderType type)
+        {
+            return GetDefaultFolderWithFallback(account ?? FindMainForm(owner as System.Windows.Forms.Control)?.GetCurrentlySelectedMailAccount(), type);
+        }
+
+        /// <summary>
+        /// Saves the search (query and folders) as a new search folder named after the query text;
+        /// tells the user and gives null when the folder cannot be made.
+        /// </summary>
+        public static Folder CreateFilteredFolder(System.Windows.Forms.IWin32Window owner, ItemType itemType, QueryTextAndFolders data)
+        {
+            string name = data?.Text?.Trim();
+            Folder folder = string.IsNullOrEmpty(name) ? null : Program.AccountManager.CreateSearchFolder(itemType, name, data);
+            if (folder == null)
+                Common.UI.MessageBox.Show(owner, Resources.UI.Forms.CannotCreateSearchFolderFromFilterMessage, Resources.UI.Forms.CannotCreateSearchFolderCaption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
+            return folder;
+        }
+}
 }

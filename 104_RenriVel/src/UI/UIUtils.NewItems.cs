@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Forms;
+using RenriVel.Accounts;
 
 namespace RenriVel.UI
 {
@@ -42,5 +43,43 @@ namespace RenriVel.UI
         {
             RenriVel.UI.Contacts.CommonOperations.ShowNewContact(owner, folder ?? GetDefaultFolderContact());
         }
-    }
+    
+        /// <summary>
+        /// Starts a chat with a contact the user picks (from the account's contacts when an account
+        /// is given) in the chat window.
+        /// </summary>
+        public static void ShowNewChatMessage(IWin32Window owner, IIMAccount account = null)
+        {
+            var folder = (account as IAccountWithFolder)?.GetSpecialFolder(SpecialFolderType.DefaultContacts, false);
+            using (var dialog = new formSelectContact(formSelectContact.SelectContactType.ChooseContact, false, folder))
+            {
+                if (dialog.ShowDialog(owner) != DialogResult.OK || dialog.SelectedContact == null)
+                    return;
+
+                var contact = dialog.SelectedContact;
+                var chatAccount = account ?? contact.Folder?.Account as IIMAccount;
+                if (chatAccount == null || contact.PrimaryIM == null)
+                    return;
+
+                RenriVel.IM.IMManager.Instance.StartChat(owner, chatAccount, contact, null, false);
+            }
+        }
+
+        /// <summary>
+        /// Opens the window that creates a chat channel in the account given, else in the first
+        /// connected chat account.
+        /// </summary>
+        public static void ShowNewChannel(IWin32Window owner, IIMAccount account, string remoteMemberUin, bool isPrivate)
+        {
+            account ??= Program.AccountManager.Accounts.OfType<IIMAccount>().FirstOrDefault(a => a.IsConnected());
+            if (account == null)
+                return;
+
+            using (var form = new FormChatProperties(account, false, isPrivate, null))
+            {
+                form.StartPosition = FormStartPosition.CenterParent;
+                form.ShowDialog(owner);
+            }
+        }
+}
 }

@@ -35,5 +35,52 @@ namespace RenriVel.UI
             }
             return false;
         }
-    }
+    
+        /// <summary>
+        /// The new-item shortcuts of the main window (new mail, event, all-day event, task, contact
+        /// and note) that other windows pass on, so they work from every window.
+        /// </summary>
+        public static void HandleGlobalShortcuts(KeyEventArgs e)
+        {
+            if (e == null || !RenriVel.UI.Shortcuts.CustomShortcutList.CustomShortcuts.TryGetValue(typeof(RenriVel.UI.Forms.formMain).FullName, out var shortcuts))
+                return;
+
+            string name = null;
+            foreach (var shortcut in shortcuts)
+            {
+                if (shortcut.Value == e.KeyData && shortcut.Key.StartsWith("New", System.StringComparison.Ordinal))
+                {
+                    name = shortcut.Key;
+                    break;
+                }
+            }
+
+            var owner = FindTopLevelForm();
+            switch (name)
+            {
+                case "NewMail":
+                    ShowNewMessage(string.Empty, false);
+                    break;
+                case "NewEvent":
+                    ShowNewEvent(owner, false);
+                    break;
+                case "NewEventAllDay":
+                    ShowNewEvent(owner, true);
+                    break;
+                case "NewTask":
+                    ShowNewTask(owner);
+                    break;
+                case "NewContact":
+                    ShowNewContact(owner);
+                    break;
+                case "NewNote":
+                    ShowNewNote(owner);
+                    break;
+                default:
+                    return;
+            }
+
+            e.Handled = true;
+        }
+}
 }

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using RenriVel.Storage.Application;
+using System.Collections.Generic;
 
 namespace RenriVel.UI
 {
@@ -76,5 +77,18 @@ namespace RenriVel.UI
         {
             return folder.SpecialType == SpecialFolderType.Spam || folder.IsSpamSubfolder;
         }
-    }
+    
+        /// <summary>
+        /// Places the controls so that their vertical centres line up with the reference control's.
+        /// </summary>
+        public static void CenterVertically(Control reference, IEnumerable<Control> controls)
+        {
+            int center = reference.Top + reference.Height / 2;
+            foreach (Control control in controls)
+            {
+                if (control != reference)
+                    control.Top = center - control.Height / 2;
+            }
+        }
+}
 }
