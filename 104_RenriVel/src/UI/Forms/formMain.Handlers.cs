@@ -917,6 +917,128 @@ public partial class formMain
 		RefreshFilter();
 	}
 
+	/// <summary>
+	/// True while a filter is being applied, so the folder change the filter itself causes in
+	/// the view does not start it again.
+	/// </summary>
+	private bool refreshingFilter;
+
+	/// <summary>
+	/// The search fields of the settings (for instance "SubjectSenderBody") as the condition
+	/// keys a search without a key searches; null (all text) outside mail.
+	/// </summary>
+	internal string GetDefaultCondition()
+	{
+		if (controlSearchHeader.SearchedItemType != ItemType.Mail)
+			return null;
+
+		var keys = System.Text.RegularExpressions.Regex.Matches(Program.Settings.SearchFields ?? string.Empty, "[A-Z][a-z]*")
+			.Cast<System.Text.RegularExpressions.Match>()
+			.Select(m => m.Value switch { "Subject" => "subject", "Sender" => "from", "Body" => "body", _ => null })
+			.Where(k => k != null)
+			.ToArray();
+		return keys.Length == 0 ? null : string.Join(",", keys);
+	}
+
+	/// <summary>
+	/// Filters the active view by the search header's text: the view's folder (the one filtered
+	/// last while the same view stays searched) is narrowed by the query and shown as the search
+	/// result. An empty text ends the filter.
+	/// </summary>
+	internal void RefreshFilter()
+	{
+		string text = controlSearchHeader.MainSearchTextBox.Text?.Trim();
+		if (string.IsNullOrEmpty(text))
+		{
+			ResetFilter();
+			return;
+		}
+
+		if (activeViewControl is not IItemsViewControl itemsView || refreshingFilter)
+			return;
+
+		IViewProvider source = (searchedViewControl == activeViewControl ? lastFilteredFolder : null) ?? activeViewControl.ViewProvider;
+		if (source == null)
+			return;
+
+		RenriVel.Storage.Query.QueryCondition condition;
+		try
+		{
+			condition = RenriVel.Storage.Query.TextConversion.QueryTextConverter.StringToQuery(text, controlSearchHeader.SearchedItemType, GetDefaultCondition())?.Condition;
+		}
+		catch (RenriVel.Storage.Query.TextConversion.QueryTextConverter.QueryConversionException)
+		{
+			// A text that is not a valid query leaves the view as it is.
+			return;
+		}
+
+		if (condition == null)
+			return;
+
+		refreshingFilter = true;
+		try
+		{
+			filterQuery = condition;
+			lastFilteredFolder = source;
+			searchedViewControl = activeViewControl;
+			activeFilterFolder = source is RenriVel.Storage.Filter.IFilterableViewProvider filterable ? filterable.CreateFilteredViewProvider(condition) : source;
+
+			itemsView.SetSearch(text, activeFilterFolder, currentlySelectedFolder, source as Folder ?? currentlySelectedFolder);
+			afterSearchActivated?.Invoke();
+			afterSearchActivated = null;
+		}
+		finally
+		{
+			refreshingFilter = false;
+		}
+
+		updateButtonsEnabledState();
+	}
+
+	/// <summary>
+	/// Ends the filter: the searched view shows its folder again and the search text is cleared.
+	/// </summary>
+	internal void ResetFilter()
+	{
+		var searched = searchedViewControl as IItemsViewControl;
+
+		filterQuery = null;
+		activeFilterFolder = null;
+		lastFilteredFolder = null;
+		searchedViewControl = null;
+
+		searched?.ResetSearch();
+
+		if (!string.IsNullOrEmpty(controlSearchHeader.MainSearchTextBox.Text))
+			controlSearchHeader.MainSearchTextBox.Text = string.Empty;
+
+		updateButtonsEnabledState();
+	}
+
+	/// <summary>
+	/// Another folder chosen while the view is filtered is searched with the same text.
+	/// </summary>
+	private void UpdateSearchOnFolderChange(IViewProvider provider)
+	{
+		if (refreshingFilter || provider == null || searchedViewControl == null || searchedViewControl != activeViewControl)
+			return;
+
+		if (ReferenceEquals(provider, activeFilterFolder) || ReferenceEquals(provider, lastFilteredFolder))
+			return;
+
+		lastFilteredFolder = provider;
+		RefreshFilter();
+	}
+
+	/// <summary>
+	/// The search box asks for the folder the search runs in (for its suggestions and account
+	/// scope): the folder being filtered, else the active view's.
+	/// </summary>
+	private void controlSearchHeader_ViewProviderNeeded(object sender, ViewProviderEventArgs e)
+	{
+		e.ViewProvider = lastFilteredFolder ?? activeViewControl?.ViewProvider;
+	}
+
 	#endregion
 
 	#region More menu handlers
