@@ -91,7 +91,7 @@ namespace RenriVel.UI
                 return;
 
             IMail mail = new MailParser(System.IO.File.ReadAllBytes(fileName));
-            var form = await formSendMail.CreateFromExternalAsync(new MailItem(mail), FindTopLevelForm(), fileName);
+            var form = await formSendMail.CreateFromExternalAsync(new RenriVel.Storage.Application.Mail.MailItem(mail), FindTopLevelForm(), fileName);
             if (form == null)
                 return;
 

@@ -10,6 +10,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Filters.UI;
+using RenriVel.Utils;
 using MatchType = RenriVel.Filters.UI.MatchType;
 
 namespace RenriVel.UI.Forms;
