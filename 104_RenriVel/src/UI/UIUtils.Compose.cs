@@ -80,7 +80,7 @@ namespace RenriVel.UI
             newMail.Show();
             return newMail;
         }
-    
+
         /// <summary>
         /// Opens a message that another program handed over through MAPI (a message file in
         /// Internet format) in a compose window; the window deletes the file when done.
@@ -98,5 +98,5 @@ namespace RenriVel.UI
             form.Show();
             ActivateApplication();
         }
-}
+    }
 }

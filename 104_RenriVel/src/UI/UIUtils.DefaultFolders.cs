@@ -82,7 +82,7 @@ namespace RenriVel.UI
             MailAccount account = FindMainForm(owner as System.Windows.Forms.Control)?.GetCurrentlySelectedMailAccount();
             return GetDefaultFolderWithFallback(account, type);
         }
-    
+
         /// <summary>
         /// The account's special folder of the type for a new item of the item type; when the
         /// account has none, the fallback account's.
@@ -104,5 +104,5 @@ namespace RenriVel.UI
                 Common.UI.MessageBox.Show(owner, Resources.UI.Forms.CannotCreateSearchFolderFromFilterMessage, Resources.UI.Forms.CannotCreateSearchFolderCaption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
             return folder;
         }
-}
+    }
 }

@@ -43,7 +43,7 @@ namespace RenriVel.UI
         {
             RenriVel.UI.Contacts.CommonOperations.ShowNewContact(owner, folder ?? GetDefaultFolderContact());
         }
-    
+
         /// <summary>
         /// Starts a chat with a contact the user picks (from the account's contacts when an account
         /// is given) in the chat window.
@@ -81,5 +81,5 @@ namespace RenriVel.UI
                 form.ShowDialog(owner);
             }
         }
-}
+    }
 }

@@ -35,7 +35,7 @@ namespace RenriVel.UI
             }
             return false;
         }
-    
+
         /// <summary>
         /// The new-item shortcuts of the main window (new mail, event, all-day event, task, contact
         /// and note) that other windows pass on, so they work from every window.
@@ -82,5 +82,5 @@ namespace RenriVel.UI
 
             e.Handled = true;
         }
-}
+    }
 }

@@ -77,7 +77,7 @@ namespace RenriVel.UI
         {
             return folder.SpecialType == SpecialFolderType.Spam || folder.IsSpamSubfolder;
         }
-    
+
         /// <summary>
         /// Places the controls so that their vertical centres line up with the reference control's.
         /// </summary>
@@ -90,5 +90,5 @@ namespace RenriVel.UI
                     control.Top = center - control.Height / 2;
             }
         }
-}
+    }
 }
