@@ -781,6 +781,14 @@ namespace RenriVel.UI.Controls
 		}
 
 		/// <summary>
+		/// Deletes the selected items (the Delete key; Shift deletes permanently). The lists whose
+		/// items can be deleted override it.
+		/// </summary>
+		public virtual void Delete(bool permanently, bool fromContextMenu, bool noConfirmation = false)
+		{
+		}
+
+		/// <summary>
 		/// Reloads settings.
 		/// </summary>
 		public void ReloadSettings()
@@ -1637,6 +1645,11 @@ namespace RenriVel.UI.Controls
 			public virtual bool UseCustomLayout => false;
 
 			public virtual bool UseCompactCategories => false;
+
+			public virtual void LayoutFields(ControlDataGrid controlDataGrid, DataGridRefreshMultilineContentPositionsEventArgs e)
+			{
+				// default
+			}
 
 			public virtual void LayoutSubitemFields(ControlDataGrid controlDataGrid, DataGridRefreshMultilineContentPositionsEventArgs e)
 			{
