@@ -229,6 +229,53 @@ namespace RenriVel.UI.Controls.Mail
 
         private ControlAnimatedPopUp mailPopup;
 
+        public controlMessages()
+        {
+            InitializeComponent();
+
+            NoItemsText = RenriVel.Resources.UI.Controls_base.NoMessagesToShow;
+
+            // Settings, behaviour and menu wiring need the running program, so they are skipped in
+            // the designer.
+            if (!UIUtils.DesignMode)
+            {
+                columnDefaultConfigPair = ColumnDefaultConfigPair.Mails;
+                columnDefaultConfigPairOutgoing = ColumnDefaultConfigPair.MailsOutgoing;
+                BehaviourHandler = new MailItemBehaviour(this);
+
+                menuItem_Context_Tag.SetCategoryGroup(this, ItemType.Mail, true);
+                menuItem_GroupHeader_Tag.SetCategoryGroup(this, ItemType.Mail, true);
+            }
+        }
+
+        /// <summary>
+        /// The mails an action takes (see <see cref="MailSelectionOptions"/>): from the context menu,
+        /// an unselected focused row alone, else the selection; each row is one mail, so the
+        /// conversation options (main items, detail order) change nothing here.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<MailItem> GetActionableItems(MailSelectionOptions options)
+        {
+            var items = IsFocusedItemSelected || !options.FromContextMenu ? SelectedItems : new[] { CurrentItem };
+            int limit = options.Limit;
+
+            foreach (var mail in items)
+            {
+                if (mail == null)
+                    continue;
+
+                if (options.CurrentFolderOnly && Folder is Folder folder && mail.Parent.Oid != folder.Oid)
+                    continue;
+
+                if (options.AdditionalCondition != null && !options.AdditionalCondition.Match(mail))
+                    continue;
+
+                yield return mail;
+
+                if (limit > 0 && --limit == 0)
+                    yield break;
+            }
+        }
+
         /// <summary>
         /// Shows a notice (for example "moved", with an undo link) on the list's popup.
         /// </summary>
