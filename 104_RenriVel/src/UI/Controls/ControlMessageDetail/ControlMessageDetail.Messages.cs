@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using RenriVel.UI.MailDetail;
+using Xilium.CefGlue;
+using Stringling = RenriVel.HtmlConversion.HtmlConversion;
+
+namespace RenriVel.UI.Controls.ControlMessageDetail
+{
+    /// <summary>
+    /// The messages the detail shows: each is registered under the message id its frame is
+    /// loaded from (msg://&lt;messageId&gt;/...).
+    /// </summary>
+    public partial class ControlMessageDetail
+    {
+        /// <summary>The shown messages by their message id.</summary>
+        private readonly Dictionary<string, CommonMessageDisplayInfo> displayedMessages = new Dictionary<string, CommonMessageDisplayInfo>();
+
+        protected IReadOnlyDictionary<string, CommonMessageDisplayInfo> DisplayedMessages => displayedMessages;
+
+        /// <summary>Whether the newest message of a conversation stands on top.</summary>
+        public bool LatestOnTop { get; set; }
+
+        public CommonMessageDisplayInfo CurrentMessageInfo => currentMessageInfo;
+
+        public List<CommonMessageDisplayInfo> GetCurrentMessages()
+        {
+            return displayedMessages.Values.ToList();
+        }
+
+        /// <summary>The message id a shown message is registered under; null when it is not shown.</summary>
+        public string FindMessageIdByInfo(CommonMessageDisplayInfo messageInfo)
+        {
+            return displayedMessages.FirstOrDefault(kv => kv.Value.Equals(messageInfo)).Key;
+        }
+
+        public (int oldest, int latest) GetDynamicMessageLoadingCounts()
+        {
+            return (dynamicLoadingExtraOldestCount, dynamicLoadingExtraLatestCount);
+        }
+
+        /// <summary>The shown mail registered under <paramref name="messageId"/>.</summary>
+        private bool tryGetMail(string? messageId, out MailDisplayInfo? mail)
+        {
+            mail = messageId != null && displayedMessages.TryGetValue(messageId, out var info) ? info as MailDisplayInfo : null;
+            return mail != null;
+        }
+
+        /// <summary>The frame showing the message registered under <paramref name="messageId"/>.</summary>
+        private CefFrame? getFrameByMessageId(string messageId)
+        {
+            foreach (long id in webBrowser.Browser.GetFrameIdentifiers())
+            {
+                CefFrame frame = webBrowser.Browser.GetFrame(id);
+                if (frame != null && CommonMailDetailUtils.GetMessageIdFromUrl(frame.Url) == messageId)
+                    return frame;
+            }
+            return null;
+        }
+
+        /// <summary>Runs script in the page; the call returns at once.</summary>
+        public Task ExecuteJS(string js)
+        {
+            webBrowser.ExecuteJavaScript(js);
+            return Task.CompletedTask;
+        }
+
+        /// <summary>Runs script in the page once its own script has loaded (else not at all).</summary>
+        private void ExecuteJavaScriptWithTest(string js)
+        {
+            webBrowser.ExecuteJavaScript("if (typeof(isLoaded) !== 'undefined') {" + js + "}");
+        }
+
+        /// <summary>The pieces of the notice banners' markup.</summary>
+        internal static class Submodel
+        {
+            /// <summary>A link of a banner to an "info:" target; the text is HTML-escaped.</summary>
+            public static void appendLink(StringBuilder html, bool compact, string href, string text)
+            {
+                html.Append("<a class='").Append(compact ? "info_link info_link_compact" : "info_link")
+                    .Append("' href='").Append(href).Append("'>");
+                Stringling.AppendAsHtmlEscapedString(html, text);
+                html.Append("</a>");
+            }
+
+            /// <summary>
+            /// A banner sentence: the format's text HTML-escaped, its {0}, {1}... replaced by the
+            /// arguments in turn: a string is markup put in as it is, an (href, text) pair a link.
+            /// </summary>
+            public static void writeHtmlStringWithLink(StringBuilder html, bool compact, string format, params object[] arguments)
+            {
+                int position = 0;
+                while (position < format.Length)
+                {
+                    int open = format.IndexOf('{', position);
+                    int close = open < 0 ? -1 : format.IndexOf('}', open);
+                    if (open < 0 || close < 0 || !int.TryParse(format.Substring(open + 1, close - open - 1), out int index)
+                        || index < 0 || index >= arguments.Length)
+                    {
+                        Stringling.AppendAsHtmlEscapedString(html, format.Substring(position));
+                        break;
+                    }
+
+                    Stringling.AppendAsHtmlEscapedString(html, format.Substring(position, open - position));
+                    if (arguments[index] is ValueTuple<string, string> link)
+                        appendLink(html, compact, link.Item1, link.Item2);
+                    else
+                        html.Append(arguments[index]);
+                    position = close + 1;
+                }
+            }
+        }
+    }
+}
