@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Mail;
+using RenriVel.UI.Commands;
+
+namespace RenriVel.UI.Mail
+{
+    public static partial class CommonOperations
+    {
+        #region archive, spam, inbox
+
+        /// <summary>Moves the mails into their accounts' archive folders (undoable).</summary>
+        public static void MoveToArchive(IEnumerable<MailItem> mails)
+        {
+            MoveToArchiveCommandFactory.Create(mails).SetUndoIfPossibleAndExecute();
+        }
+
+        /// <summary>
+        /// Moves the mails into the spam folder (undoable); <paramref name="type"/> also blacklists
+        /// the senders' addresses or domains. <paramref name="owner"/> is the window acting.
+        /// </summary>
+        public static void MoveToSpam(IWin32Window owner, IEnumerable<MailItem> mails, MoveToSpamCommand.MoveToSpamType type)
+        {
+            MoveToSpamCommandFactory.Create(mails, type).SetUndoIfPossibleAndExecute();
+        }
+
+        /// <summary>
+        /// Moves mails out of the spam folder into their inboxes (undoable); <paramref name="type"/>
+        /// also takes the senders' addresses or domains off the blacklist.
+        /// </summary>
+        public static void MoveToInbox(IEnumerable<MailItem> mails, MoveOutFromSpamCommand.MoveToInboxType type)
+        {
+            MoveOutFromSpamCommandFactory.CreateForMoveToInbox(mails, type).SetUndoIfPossibleAndExecute();
+        }
+
+        /// <summary>
+        /// Moves those of the mails that are not in a spam folder yet into the spam folder; returns
+        /// whether any was.
+        /// </summary>
+        public static bool MoveMessagesToSpam(IWin32Window owner, IEnumerable<MailItem> mails)
+        {
+            var toMove = mails.Where(m => !m.Folder.IsFolderSpamFolder()).ToList();
+            if (toMove.Count == 0)
+                return false;
+
+            MoveToSpam(owner, toMove, MoveToSpamCommand.MoveToSpamType.JustMove);
+            return true;
+        }
+
+        /// <summary>
+        /// Moves those of the mails that are in a spam folder into their inboxes; returns whether
+        /// any was.
+        /// </summary>
+        public static bool MoveMessagesToInbox(IWin32Window owner, IEnumerable<MailItem> mails)
+        {
+            var toMove = mails.Where(m => m.Folder.IsFolderSpamFolder()).ToList();
+            if (toMove.Count == 0)
+                return false;
+
+            MoveToInbox(toMove, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
+            return true;
+        }
+
+        #endregion
+    }
+}
