@@ -14,8 +14,8 @@ namespace RenriVel.UI.Mail
         /// </summary>
         public static bool TrySelectSnoozeDateTime(IWin32Window owner, out DateTime? snoozeUntil)
         {
-            DateTime? start = Reminders.Common.GetSnoozeTimeFromOption(Reminders.Common.SnoozeOptions.LaterToday)
-                              ?? Reminders.Common.GetSnoozeTimeFromOption(Reminders.Common.SnoozeOptions.Tomorrow);
+            DateTime? start = RenriVel.Reminders.Common.GetSnoozeTimeFromOption(RenriVel.Reminders.Common.SnoozeOptions.LaterToday)
+                              ?? RenriVel.Reminders.Common.GetSnoozeTimeFromOption(RenriVel.Reminders.Common.SnoozeOptions.Tomorrow);
 
             using (var form = new formDateTimeSelect(formDateTimeSelect.DateTimeSelectFormMode.Snooze))
             {
@@ -45,8 +45,8 @@ namespace RenriVel.UI.Mail
             {
                 using (var form = new formDateTimeSelect(formDateTimeSelect.DateTimeSelectFormMode.WatchForReply))
                 {
-                    form.SelectedDate = Reminders.Common.GetNotifyTimeWhenNotRepliedFromOption(
-                        Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Tomorrow).ToLocalTime();
+                    form.SelectedDate = RenriVel.Reminders.Common.GetNotifyTimeWhenNotRepliedFromOption(
+                        RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Tomorrow).ToLocalTime();
                     if (form.ShowDialog(owner) != DialogResult.OK)
                         return false;
 
@@ -58,8 +58,8 @@ namespace RenriVel.UI.Mail
             if (option == null)
                 return false;
 
-            if ((Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions)Convert.ToInt32(option) != Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.None)
-                notifyAt = Reminders.Common.GetNotifyTimeWhenNotRepliedFromOption(option);
+            if ((RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions)Convert.ToInt32(option) != RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.None)
+                notifyAt = RenriVel.Reminders.Common.GetNotifyTimeWhenNotRepliedFromOption(option);
             return true;
         }
 
