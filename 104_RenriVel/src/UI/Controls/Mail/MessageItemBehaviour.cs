@@ -10,6 +10,7 @@ using RenriVel.Mail;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
+using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.UI.DataObjects;
@@ -237,8 +238,10 @@ namespace RenriVel.UI.Controls
 
         public virtual BaseDataObject GetDataObject(IEnumerable<(TItem First, TSubItem? Second)> items)
         {
-            var mails = items.Select(i => i.Second as MailItem ?? i.First as MailItem).OfType<MailItem>().ToList();
-            return MailDataObject.Create(mails, parentItemList.Folder as Folder ?? parentItemList.FolderNew);
+            // A row of a conversation with a message chosen under it drags that message, a
+            // conversation row the whole conversation, a message row its message.
+            var pairs = items.Select(i => (i.First as ConversationItem, i.Second as MailItem ?? i.First as MailItem)).ToList();
+            return MailDataObject.Create(pairs, parentItemList.Folder as Folder ?? parentItemList.FolderNew);
         }
 
         #endregion
