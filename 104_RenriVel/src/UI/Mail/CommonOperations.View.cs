@@ -47,5 +47,35 @@ namespace RenriVel.UI.Mail
         }
 
         #endregion
+
+        #region attachments
+
+        /// <summary>
+        /// The kind of an attachment: by its file name, else by its content type (an attached
+        /// message, an Outlook message, a calendar or a contact card often comes without one).
+        /// </summary>
+        public static UIUtils.FileItemType GetAttachmentType(Attachment attachment)
+        {
+            var type = UIUtils.GetItemType(attachment.FileName);
+            if (type != UIUtils.FileItemType.Unknown)
+                return type;
+
+            switch (attachment.ContentType?.ToLowerInvariant())
+            {
+                case "message/rfc822":
+                    return UIUtils.FileItemType.Email;
+                case "application/vnd.ms-outlook":
+                    return UIUtils.FileItemType.OutlookMessage;
+                case "text/calendar":
+                    return UIUtils.FileItemType.Ics;
+                case "text/vcard":
+                case "text/x-vcard":
+                    return UIUtils.FileItemType.VCard;
+                default:
+                    return UIUtils.FileItemType.Unknown;
+            }
+        }
+
+        #endregion
     }
 }
