@@ -63,6 +63,35 @@ namespace RenriVel.UI.Mail
             return true;
         }
 
+        /// <summary>
+        /// Which spam moves the mails allow: Item1, moving out to the inbox (some mail is in a spam
+        /// folder); Item2, moving to the spam folder (some mail is not). With no mails, the
+        /// folder shown tells.
+        /// </summary>
+        public static (bool, bool) GetSpamMoveMenuVisibility(IEnumerable<MailItem> mails, Folder? folder)
+        {
+            bool anyInSpam = false, anyOutsideSpam = false, any = false;
+            foreach (var mail in mails)
+            {
+                any = true;
+                if (mail.Folder.IsFolderSpamFolder())
+                    anyInSpam = true;
+                else
+                    anyOutsideSpam = true;
+
+                if (anyInSpam && anyOutsideSpam)
+                    break;
+            }
+
+            if (!any)
+            {
+                bool spamFolder = folder.IsFolderSpamFolder();
+                return (spamFolder, !spamFolder);
+            }
+
+            return (anyInSpam, anyOutsideSpam);
+        }
+
         #endregion
     }
 }
