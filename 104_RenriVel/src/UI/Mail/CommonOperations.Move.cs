@@ -64,6 +64,19 @@ namespace RenriVel.UI.Mail
         }
 
         /// <summary>
+        /// Asked when the mails of <paramref name="sourceFolderName"/> are to go to the trash but its
+        /// account has no folder <paramref name="trashFolderName"/>: true deletes them for good.
+        /// </summary>
+        public static bool TrashFolderNotFoundDialog(IWin32Window owner, string sourceFolderName, string trashFolderName)
+        {
+            string text = string.Format(
+                "The folder \"{0}\" was not found for the items of \"{1}\". Delete the items permanently?",
+                trashFolderName, sourceFolderName);
+            return RenriVel.Common.UI.MessageBox.Show(owner, text, RenriVel.Resources.UI.Forms.MoveToTrash,
+                MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes;
+        }
+
+        /// <summary>
         /// Which spam moves the mails allow: Item1, moving out to the inbox (some mail is in a spam
         /// folder); Item2, moving to the spam folder (some mail is not). With no mails, the
         /// folder shown tells.
