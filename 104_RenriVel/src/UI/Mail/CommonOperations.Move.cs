@@ -1,9 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage;
 using RenriVel.UI.Commands;
+using RenriVel.UI.Forms;
 
 namespace RenriVel.UI.Mail
 {
@@ -61,6 +65,45 @@ namespace RenriVel.UI.Mail
 
             MoveToInbox(toMove, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
             return true;
+        }
+
+        /// <summary>
+        /// Moves (undoable) or copies the mails into <paramref name="targetFolder"/>; without one the
+        /// user picks it. A move out of a category's folder takes that category off the mails, so
+        /// they do not come back under it. <paramref name="animation"/> then tells of the move
+        /// (with an undo link); <paramref name="copy"/> does the copying.
+        /// </summary>
+        public static void MoveOrCopyToFolder(IWin32Window owner, IList<MailItem> mails, Folder? targetFolder, bool move, Folder? sourceFolder,
+            Action<bool>? animation, Action<IReadOnlyList<MailItem>, Folder, CancellationToken> copy)
+        {
+            if (mails.Count == 0)
+                return;
+
+            if (targetFolder == null)
+            {
+                using (var dialog = new formSelectFolder(formSelectFolder.LastSelectedMailFolder, FolderType.Mail, false, false))
+                {
+                    if (dialog.ShowDialog(owner) == DialogResult.OK)
+                        targetFolder = dialog.SelectedFolder;
+                }
+
+                if (targetFolder == null)
+                    return;
+            }
+
+            if (move)
+            {
+                var categoryNames = sourceFolder?.AssociatedCategoryName is { } categoryName ? new List<string> { categoryName } : null;
+                BaseMoveToFolderCommandFactory.Create(mails, targetFolder, categoryNames!, Program.AccountManager, Program.Settings,
+                    Program.LongOperationService).SetUndoIfPossibleAndExecute();
+                animation?.Invoke(true);
+            }
+            else
+            {
+                var target = targetFolder;
+                Program.LongOperationService.InitOperation(RenriVel.Resources.UI.Forms.CopyingItems,
+                    cancellationToken => copy(mails.ToList(), target, cancellationToken));
+            }
         }
 
         /// <summary>
