@@ -48,6 +48,30 @@ namespace RenriVel.UI.Mail
 
         #endregion
 
+        #region browsing in embedded views
+
+        /// <summary>
+        /// For the embedded views showing the program's own content (templates, snippets, quick
+        /// texts): a link to the web or to an address the user follows in the main frame opens in
+        /// the program that handles it, and the view stays; true cancels the navigation.
+        /// </summary>
+        public static bool HandleBrowseAction(RenriVel.Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx browser, RenriVel.Common.UI.Controls.CefWebBrowserEx.BrowseEventArgs e)
+        {
+            string url = e.Request?.Url ?? string.Empty;
+            bool external = url.StartsWith("http://", System.StringComparison.OrdinalIgnoreCase)
+                            || url.StartsWith("https://", System.StringComparison.OrdinalIgnoreCase)
+                            || url.StartsWith("ftp://", System.StringComparison.OrdinalIgnoreCase)
+                            || url.StartsWith("mailto:", System.StringComparison.OrdinalIgnoreCase);
+
+            if (!external || e.Frame == null || !e.Frame.IsMain)
+                return false;
+
+            UIUtils.OpenUrl(url);
+            return true;
+        }
+
+        #endregion
+
         #region attachments
 
         /// <summary>
