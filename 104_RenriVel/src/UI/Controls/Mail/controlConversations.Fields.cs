@@ -5,6 +5,27 @@ namespace RenriVel.UI.Controls.Mail
     /// </summary>
     public partial class controlConversations
     {
+        private ColumnDefaultConfigPair columnDefaultConfigPairOutgoing;
+
+        public controlConversations()
+        {
+            InitializeComponent();
+
+            NoItemsText = RenriVel.Resources.UI.Controls_base.NoMessagesToShow;
+
+            // Settings, behaviour and menu wiring need the running program, so they are skipped in
+            // the designer.
+            if (!UIUtils.DesignMode)
+            {
+                columnDefaultConfigPair = ColumnDefaultConfigPair.Conversations;
+                columnDefaultConfigPairOutgoing = ColumnDefaultConfigPair.ConversationsOutgoing;
+                BehaviourHandler = new ConversationItemBehaviour(this);
+
+                menuItem_Context_Tag.SetCategoryGroup(this, RenriVel.Storage.Application.ItemType.Mail, true);
+                menuItem_GroupHeader_Tag.SetCategoryGroup(this, RenriVel.Storage.Application.ItemType.Mail, true);
+            }
+        }
+
         /// <summary>
         /// Shows a notice (for example "moved", with an undo link) on the list's popup.
         /// </summary>
