@@ -1,5 +1,4 @@
 using System;
-using System.Buffers.Binary;
 using System.Security.Cryptography;
 using System.Text;
 using Google.Apis.Kiota.Gmail.Models;
@@ -31,8 +30,9 @@ namespace RenriVel.Protocols.Gdata
 					return 0;
 				}
 
-				var bytes = SHA1.HashData(Encoding.UTF8.GetBytes(ServerRule.Id));
-				return BinaryPrimitives.ReadUInt64BigEndian(bytes);
+				using var sha1 = SHA1.Create();
+				var bytes = sha1.ComputeHash(Encoding.UTF8.GetBytes(ServerRule.Id));
+				return BitConverter.ToUInt64(bytes, 0);
 			}
 		}
 
