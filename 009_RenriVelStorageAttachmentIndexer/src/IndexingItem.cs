@@ -27,7 +27,7 @@ public class IndexingItem
 
     public IndexingItem(IndexedAttachmentItem item)
     {
-        FileName = item.FileName;
+        FileName = item.Name;
         FileAccountId = item.AccountId ?? string.Empty;
         FileType = item.ParentItemType;
         ParentItemId = item.ParentItemId.ToString();

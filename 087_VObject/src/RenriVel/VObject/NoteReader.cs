@@ -53,6 +53,22 @@ namespace RenriVel.VObject
             throw new FormatException();
         }
 
+        /// <summary>
+        /// Tries to recover from a corrupted note by skipping past the next END line, leaving the
+        /// reader positioned for the next note.
+        /// </summary>
+        public void Recover()
+        {
+            string line;
+            do
+            {
+                if (EndOfStream)
+                    break;
+
+                line = ReadLine();
+            } while (line != null && !line.StartsWith("END:", StringComparison.OrdinalIgnoreCase));
+        }
+
         private Property LoadProperty(NoteBase note, NoteParameterFactoryBase parameterFactory, string line)
         {
             int index = 0;

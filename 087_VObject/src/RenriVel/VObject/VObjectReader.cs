@@ -34,7 +34,7 @@ namespace RenriVel.VObject
         /// <summary>
         /// Gets whether all the input has been read.
         /// </summary>
-        protected bool EndOfStream => reader.Peek() == -1;
+        public bool EndOfStream => reader.Peek() == -1;
 
         protected int Peek() => reader.Peek();
 
