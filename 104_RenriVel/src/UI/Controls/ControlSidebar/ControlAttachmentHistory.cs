@@ -1053,7 +1053,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			{
 				var item = ((ControlSidebarBox)parent);
 				if (!item.Expanded)
-					item.Maximize();
+					item.Expand();
 			}
 		}
 

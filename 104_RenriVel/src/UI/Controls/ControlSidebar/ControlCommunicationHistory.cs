@@ -1763,7 +1763,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				var ctrl = (ControlSidebarBox)parent;
 				if (!ctrl.Expanded)
 				{
-					ctrl.Maximize();
+					ctrl.Expand();
 				}
 			}
 		}

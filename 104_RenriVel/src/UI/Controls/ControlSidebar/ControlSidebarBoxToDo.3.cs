@@ -306,7 +306,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
             if (!Expanded)
             {
-                Maximize();
+                Expand();
             }
         }
 

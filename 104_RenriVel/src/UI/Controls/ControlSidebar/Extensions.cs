@@ -21,10 +21,8 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		/// <param name="enableTemplate">if set to <c>true</c> [enable template].</param>
 		public static void AssignImages(this ToolStripMenuItemEx item, OnlineStatus status, bool enableTemplate)
         {
-            // The status image list is copied into the item's own list, so later changes to the
-            // shared list are not reflected in the menu item.
             item.CanUseImageAsTemplate = enableTemplate;
-			item.ImageList.Copy(OnlineStatusManager.GetOnlineStatusImageList(status));
+			item.ImageList = OnlineStatusManager.GetOnlineStatusImageList(status);
         }
 
         #endregion Public Methods

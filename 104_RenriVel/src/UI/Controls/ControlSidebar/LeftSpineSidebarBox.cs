@@ -31,7 +31,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         public LeftSpineSidebarBox(Control ctrl)
             : base(ctrl)
         {
-            timerDragDrop = new Timer();
+            timerDragDrop = new System.Windows.Forms.Timer();
             // Values are in milliseconds, so a 1.3 second hover is needed before the box
             // maximizes.
             timerDragDrop.Interval = 1300; //hover over the header this amount of time before the spine expands
@@ -40,7 +40,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void timerDragDrop_Tick(object sender, EventArgs e)
         {
-            Maximize();
+            Expand();
         }
 
         protected override void Dispose(bool disposing)
@@ -362,7 +362,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				var folder = UIUtils.GetDefaultFolderCalendar(AccountUtils.GetMailAccount(mail));
 
 				if (folder != null)
-					formEvent.ShowEventForm(folder, mail);
+					formEvent.ShowEventForm(this.ParentForm, folder, mail);
 			}
 		}
 	}
