@@ -321,10 +321,10 @@ namespace RenriVel.UI.Controls.SettingsControls
 					if (account is null)
 					{
 						this.checkShowIncomingMailNotification.AllowOverride = false;
-						this.checkShowIncomingMailNotification.Checked = this.defaultSettings.IncomingMail?.Popup == NotificationSettingValue.Set;
+						this.checkShowIncomingMailNotification.Checked = this.defaultSettings.IncomingMail?.Popup == NotificationSettingValue.Force;
 
 						this.checkUseCustomActionsForNewMailNotification.AllowOverride = false;
-						this.checkUseCustomActionsForNewMailNotification.Checked = this.defaultSettings.CustomNewMailActions == NotificationSettingValue.Set;
+						this.checkUseCustomActionsForNewMailNotification.Checked = this.defaultSettings.CustomNewMailActions == NotificationSettingValue.Force;
 						this.checkUseCustomActionsForNewMailNotification.Enabled = this.checkShowIncomingMailNotification.Checked;
 
 						this.flowLayout_GroupNewMailNotifications.Visible = true;
@@ -332,7 +332,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 						this.check_NewMailGroupAccountsSeparately.Visible = true;
 
 						this.check_NewMailsClassificationBlacklist.AllowOverride = false;
-						this.check_NewMailsClassificationBlacklist.Checked = this.defaultSettings.CustomNewMailClassificationBlacklist == NotificationSettingValue.Set;
+						this.check_NewMailsClassificationBlacklist.Checked = this.defaultSettings.CustomNewMailClassificationBlacklist == NotificationSettingValue.Force;
 
 						this.tableLayout_NewMailsOnlyForClassifications.Visible = true;
 						this.tableLayout_NewMailsOnlyForTag.Visible = false;
@@ -340,22 +340,22 @@ namespace RenriVel.UI.Controls.SettingsControls
 					else if (account.Configuration is IAccountConfigurationWithMailNotificationSettings && defaultSettings is not null)
 					{
 						this.checkShowIncomingMailNotification.AllowOverride = true;
-						this.checkShowIncomingMailNotification.DefaultChecked = defaultSettings.IncomingMail?.Popup == NotificationSettingValue.Set;
+						this.checkShowIncomingMailNotification.DefaultChecked = defaultSettings.IncomingMail?.Popup == NotificationSettingValue.Force;
 						// Popup values map to the three check states: Set is Checked, Unknown is
 						// Unchecked, and anything else is Indeterminate, which means "use the
 						// default". UpdateTempSettings maps them back through
 						// ToNotificationSettingValue.
 						this.checkShowIncomingMailNotification.CheckState = settings.IncomingMail.Popup switch {
-							NotificationSettingValue.Set => System.Windows.Forms.CheckState.Checked,
-							NotificationSettingValue.Unknown => System.Windows.Forms.CheckState.Unchecked,
+							NotificationSettingValue.Force => System.Windows.Forms.CheckState.Checked,
+							NotificationSettingValue.Never => System.Windows.Forms.CheckState.Unchecked,
 							_ => System.Windows.Forms.CheckState.Indeterminate
 						};
 
 						this.checkUseCustomActionsForNewMailNotification.AllowOverride = true;
-						this.checkUseCustomActionsForNewMailNotification.DefaultChecked = defaultSettings.CustomNewMailActions == NotificationSettingValue.Set;
+						this.checkUseCustomActionsForNewMailNotification.DefaultChecked = defaultSettings.CustomNewMailActions == NotificationSettingValue.Force;
 						this.checkUseCustomActionsForNewMailNotification.CheckState = settings.CustomNewMailActions switch {
-							NotificationSettingValue.Set => System.Windows.Forms.CheckState.Checked,
-							NotificationSettingValue.Unknown => System.Windows.Forms.CheckState.Unchecked,
+							NotificationSettingValue.Force => System.Windows.Forms.CheckState.Checked,
+							NotificationSettingValue.Never => System.Windows.Forms.CheckState.Unchecked,
 							_ => System.Windows.Forms.CheckState.Indeterminate
 						};
 						this.checkUseCustomActionsForNewMailNotification.Enabled = this.checkShowIncomingMailNotification.Checked;
@@ -364,7 +364,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 						this.check_NewMailGroupAccountsSeparately.Visible = false;
 
 						this.check_NewMailsClassificationBlacklist.AllowOverride = true;
-						this.check_NewMailsClassificationBlacklist.DefaultChecked = defaultSettings.CustomNewMailClassificationBlacklist == NotificationSettingValue.Set;
+						this.check_NewMailsClassificationBlacklist.DefaultChecked = defaultSettings.CustomNewMailClassificationBlacklist == NotificationSettingValue.Force;
 						this.check_NewMailsClassificationBlacklist.CheckState = settings.CustomNewMailClassificationBlacklist.ToCheckState();
 
 						this.tableLayout_NewMailsOnlyForClassifications.Visible = true;
@@ -527,7 +527,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 				// as inherit-from-default, empty is Unknown and shows unchecked, and non-empty is
 				// Set. Since Unknown then saves as an empty list, an account can turn quick
 				// actions off while the defaults have some.
-				accountSetting.CustomNewMailActions = quickActions is null ? NotificationSettingValue.Unset : quickActions.Count == 0 ? NotificationSettingValue.Unknown : NotificationSettingValue.Set;
+				accountSetting.CustomNewMailActions = quickActions is null ? NotificationSettingValue.Unknown : quickActions.Count == 0 ? NotificationSettingValue.Never : NotificationSettingValue.Force;
 
 				// blacklist
 				var blacklist = accountConfigWithSettings.NotificationsClassificationBlacklist;
@@ -537,7 +537,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 				}
 
 				// The blacklist follows the same three-state mapping as the quick actions.
-				accountSetting.CustomNewMailClassificationBlacklist = blacklist is null ? NotificationSettingValue.Unset : blacklist.Count == 0 ? NotificationSettingValue.Unknown : NotificationSettingValue.Set;
+				accountSetting.CustomNewMailClassificationBlacklist = blacklist is null ? NotificationSettingValue.Unknown : blacklist.Count == 0 ? NotificationSettingValue.Never : NotificationSettingValue.Force;
 			}
 
 			if (account.Configuration is ImapAccountConfiguration imapAccountConfiguration)
@@ -564,10 +564,10 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 			AccountNotificationSettings accountSetting = new AccountNotificationSettings(null, mailSetting, unsnoozedMailSetting);
 			accountSetting.NewMailActions = this.mailNotificationActionsManager.CurrentActions;
-			accountSetting.CustomNewMailActions = string.IsNullOrEmpty(Program.Settings.DefaultMailNotificationActions) ? NotificationSettingValue.Unset : NotificationSettingValue.Set;
+			accountSetting.CustomNewMailActions = string.IsNullOrEmpty(Program.Settings.DefaultMailNotificationActions) ? NotificationSettingValue.Unknown : NotificationSettingValue.Force;
 
 			accountSetting.NewMailClassificationBlacklist = classificationBlacklist is not null && classificationBlacklist.Count > 0 ? classificationBlacklist : defaultNewMailClassificationBlacklist;
-			accountSetting.CustomNewMailClassificationBlacklist = classificationBlacklist is null ? NotificationSettingValue.Unset : classificationBlacklist.Count == 0 ? NotificationSettingValue.Unknown : NotificationSettingValue.Set;
+			accountSetting.CustomNewMailClassificationBlacklist = classificationBlacklist is null ? NotificationSettingValue.Unknown : classificationBlacklist.Count == 0 ? NotificationSettingValue.Never : NotificationSettingValue.Force;
 
 			return accountSetting;
 		}
@@ -586,38 +586,38 @@ namespace RenriVel.UI.Controls.SettingsControls
 			// An Unknown flag with an account means "custom, but empty", so the actions become an
 			// empty list. For the defaults (no account) Unknown falls through to Unset and the
 			// list is dropped.
-			if (settings.CustomNewMailActions == NotificationSettingValue.Set)
+			if (settings.CustomNewMailActions == NotificationSettingValue.Force)
 			{
 				if (settings.NewMailActions is null)
 				{
-					settings.CustomNewMailActions = NotificationSettingValue.Unset;
+					settings.CustomNewMailActions = NotificationSettingValue.Unknown;
 				}
 				else
 				{
 					settings.NewMailActions = [.. settings.NewMailActions.Where(a => a is not null)];
 				}
 			}
-			else if (settings.CustomNewMailActions == NotificationSettingValue.Unknown && settings.Account is not null)
+			else if (settings.CustomNewMailActions == NotificationSettingValue.Never && settings.Account is not null)
 			{
 				settings.NewMailActions = [];
 			}
 			else
 			{
-				settings.CustomNewMailActions = NotificationSettingValue.Unset;
+				settings.CustomNewMailActions = NotificationSettingValue.Unknown;
 				settings.NewMailActions = null;
 			}
 
 			// A Set flag with a null blacklist is lowered to Unset. Unknown becomes an explicit
 			// empty set. Anything else drops the set, and with it any selection the user made
 			// while the override was off.
-			if (settings.CustomNewMailClassificationBlacklist == NotificationSettingValue.Set)
+			if (settings.CustomNewMailClassificationBlacklist == NotificationSettingValue.Force)
 			{
 				if (settings.NewMailClassificationBlacklist is null)
 				{
-					settings.CustomNewMailClassificationBlacklist = NotificationSettingValue.Unset;
+					settings.CustomNewMailClassificationBlacklist = NotificationSettingValue.Unknown;
 				}
 			}
-			else if (settings.CustomNewMailClassificationBlacklist == NotificationSettingValue.Unknown)
+			else if (settings.CustomNewMailClassificationBlacklist == NotificationSettingValue.Never)
 			{
 				settings.NewMailClassificationBlacklist = ImmutableHashSet.Create<MailClassification>();
 			}

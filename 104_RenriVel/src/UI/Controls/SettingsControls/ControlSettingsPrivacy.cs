@@ -17,25 +17,25 @@ public partial class ControlSettingsPrivacy : ControlSettingsBase {
     public override void LoadSettings() {
         var option = Program.Settings.PrivacyExternalContentOption;
 
-        // DisplayUnsafeContent depends on the MailTracking feature. When it is restricted, the
-        // stored value is shown as AlwaysBlockUnsafeContent. The stored setting changes only if
+        // DisplayImagesWhenTrackingNotDetected depends on the MailTracking feature. When it is restricted, the
+        // stored value is shown as BlockExternalImages. The stored setting changes only if
         // the page is saved.
-        if (option == Settings.PrivacyExternalContentOption.DisplayUnsafeContent &&
+        if (option == Settings.PrivacyExternalContentOption.DisplayImagesWhenTrackingNotDetected &&
             Program.LicensingManager.IsFeatureRestricted(null,
                 RenriVel.Licensing.Restrictions.FeatureRestriction.RestrictedFeature.MailTracking, false)) {
-            option = Settings.PrivacyExternalContentOption.AlwaysBlockUnsafeContent;
+            option = Settings.PrivacyExternalContentOption.BlockExternalImages;
         }
 
         switch (option) {
-            case Settings.PrivacyExternalContentOption.AlwaysBlockUnsafeContent:
+            case Settings.PrivacyExternalContentOption.BlockExternalImages:
                 radio_ExternalImages_Block.Checked = true;
                 break;
 
-            case Settings.PrivacyExternalContentOption.DisplayUnsafeContent:
+            case Settings.PrivacyExternalContentOption.DisplayImagesWhenTrackingNotDetected:
                 radio_ExternalImages_DisplayUnsafeContent.Checked = true;
                 break;
 
-            case Settings.PrivacyExternalContentOption.DisplayAllUnsafeContent:
+            case Settings.PrivacyExternalContentOption.AlwaysShowExternalContent:
                 radio_ExternalImages_DisplayAllUnsafeContent.Checked = true;
                 break;
 
@@ -46,17 +46,17 @@ public partial class ControlSettingsPrivacy : ControlSettingsBase {
         }
 
         check_ExternalImages_Block_Whitelist.Checked =
-            Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(Settings.PrivacyExternalContentBlockExceptionsOptions.WhitelistSenders);
+            Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(Settings.PrivacyExternalContentBlockExceptionsOptions.Whitelist);
 
         check_ExternalImages_Block_ContactList.Checked =
-            Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(Settings.PrivacyExternalContentBlockExceptionsOptions.ContactsList);
+            Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(Settings.PrivacyExternalContentBlockExceptionsOptions.PeopleInContactList);
 
         // The tracking exception is only shown as checked while the feature is available, whatever
         // the stored flag says.
         check_ExternalImages_Block_TrackingDetected.Checked = !Program.LicensingManager.IsFeatureRestricted(null,
                         RenriVel.Licensing.Restrictions.FeatureRestriction.RestrictedFeature.MailTracking, false) &&
                         Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(
-                Settings.PrivacyExternalContentBlockExceptionsOptions.TrackingServiceDetected);
+                Settings.PrivacyExternalContentBlockExceptionsOptions.EmailTrackingDetected);
 
         // While MailTracking is restricted, no tracking radio is checked. SaveSettingsInternal
         // then leaves PrivacyTrackingOption as it was, because it writes that setting only for a
@@ -103,15 +103,15 @@ public partial class ControlSettingsPrivacy : ControlSettingsBase {
         // Each group writes only the checked radio. If none is checked, the existing value is
         // kept.
         if (radio_ExternalImages_Block.Checked) {
-            Program.Settings.PrivacyExternalContentOption = Settings.PrivacyExternalContentOption.AlwaysBlockUnsafeContent;
+            Program.Settings.PrivacyExternalContentOption = Settings.PrivacyExternalContentOption.BlockExternalImages;
         }
 
         if (radio_ExternalImages_DisplayUnsafeContent.Checked) {
-            Program.Settings.PrivacyExternalContentOption = Settings.PrivacyExternalContentOption.DisplayUnsafeContent;
+            Program.Settings.PrivacyExternalContentOption = Settings.PrivacyExternalContentOption.DisplayImagesWhenTrackingNotDetected;
         }
 
         if (radio_ExternalImages_DisplayAllUnsafeContent.Checked) {
-            Program.Settings.PrivacyExternalContentOption = Settings.PrivacyExternalContentOption.DisplayAllUnsafeContent;
+            Program.Settings.PrivacyExternalContentOption = Settings.PrivacyExternalContentOption.AlwaysShowExternalContent;
         }
 
 
@@ -120,15 +120,15 @@ public partial class ControlSettingsPrivacy : ControlSettingsBase {
         Settings.PrivacyExternalContentBlockExceptionsOptions exceptions = 0;
 
         if (check_ExternalImages_Block_Whitelist.Checked) {
-            exceptions |= Settings.PrivacyExternalContentBlockExceptionsOptions.WhitelistSenders;
+            exceptions |= Settings.PrivacyExternalContentBlockExceptionsOptions.Whitelist;
         }
 
         if (check_ExternalImages_Block_ContactList.Checked) {
-            exceptions |= Settings.PrivacyExternalContentBlockExceptionsOptions.ContactsList;
+            exceptions |= Settings.PrivacyExternalContentBlockExceptionsOptions.PeopleInContactList;
         }
 
         if (check_ExternalImages_Block_TrackingDetected.Checked) {
-            exceptions |= Settings.PrivacyExternalContentBlockExceptionsOptions.TrackingServiceDetected;
+            exceptions |= Settings.PrivacyExternalContentBlockExceptionsOptions.EmailTrackingDetected;
         }
 
         Program.Settings.PrivacyExternalContentBlockExceptionsOptions = exceptions;

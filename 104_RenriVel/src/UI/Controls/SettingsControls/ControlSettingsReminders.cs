@@ -168,8 +168,8 @@ namespace RenriVel.UI.Controls.SettingsControls
             }
 
             // This mirrors the calendar case. With no task folders it falls back to
-            // TaskReminderAdvance.Off, and ties resolve by dictionary order.
-            TaskReminderAdvance preselected = dict.Any() ? dict.OrderByDescending(x => x.Value).First().Key : TaskReminderAdvance.Off;
+            // TaskReminderAdvance.None, and ties resolve by dictionary order.
+            TaskReminderAdvance preselected = dict.Any() ? dict.OrderByDescending(x => x.Value).First().Key : TaskReminderAdvance.None;
 
             // enable all by default
             bool enable = true;

@@ -61,44 +61,30 @@ namespace RenriVel.UI.Controls.SettingsControls
             // The checkbox and its combo are set together from one comparison. Setting Checked
             // also raises check_SendLater_CheckedChanged, which may run the licensing check and
             // the exclusivity rule during loading.
-            this.check_SendLater.Checked = this.combo_SendLater.Enabled = sendLaterOptions != SendLaterOption.Disable;
+            this.check_SendLater.Checked = this.combo_SendLater.Enabled = sendLaterOptions != SendLaterOption.SendImmediately;
 
             if (this.check_SendLater.Checked)
             {
-                // Only Minutes2, Minutes3, Minutes5, Minutes10 and DaysOnRestart1 map to combo
+                // In1Minute, In2Minutes, In3Minutes, In5Minutes and In10Minutes map to combo
                 // positions 0 to 4. Any other stored value throws. The table in
                 // SaveSettingsInternal is the reverse and must be kept in the same order.
                 switch (sendLaterOptions)
                 {
-                    case SendLaterOption.Disable:
+                    case SendLaterOption.SendImmediately:
                         throw new NotImplementedException();
-                    case SendLaterOption.Minutes1:
-                        throw new NotImplementedException();
-                    case SendLaterOption.Minutes2:
+                    case SendLaterOption.In1Minute:
                         this.combo_SendLater.SelectedIndex = 0;
                         break;
-                    case SendLaterOption.Minutes3:
+                    case SendLaterOption.In2Minutes:
                         this.combo_SendLater.SelectedIndex = 1;
                         break;
-                    case SendLaterOption.Minutes5:
+                    case SendLaterOption.In3Minutes:
                         this.combo_SendLater.SelectedIndex = 2;
                         break;
-                    case SendLaterOption.Minutes6:
-                        throw new NotImplementedException();
-                    case SendLaterOption.Minutes10:
+                    case SendLaterOption.In5Minutes:
                         this.combo_SendLater.SelectedIndex = 3;
                         break;
-                    case SendLaterOption.Minutes15:
-                        throw new NotImplementedException();
-                    case SendLaterOption.MinutesOnRestart:
-                        throw new NotImplementedException();
-                    case SendLaterOption.HoursOnRestart1:
-                        throw new NotImplementedException();
-                    case SendLaterOption.HoursOnRestart2:
-                        throw new NotImplementedException();
-                    case SendLaterOption.HoursOnRestart6:
-                        throw new NotImplementedException();
-                    case SendLaterOption.DaysOnRestart1:
+                    case SendLaterOption.In10Minutes:
                         this.combo_SendLater.SelectedIndex = 4;
                         break;
                     default:
@@ -114,37 +100,35 @@ namespace RenriVel.UI.Controls.SettingsControls
             // Checking undo send here can clear send later through
             // check_EnableUndoSend_CheckedChanged, so stored settings with both enabled load with
             // only one left on.
-            this.check_EnableUndoSend.Checked = this.combo_UndoSend.Enabled = undoSendOptions != UndoSendOption.Disable;
+            this.check_EnableUndoSend.Checked = this.combo_UndoSend.Enabled = undoSendOptions != UndoSendOption.SendImmediately;
 
             if (this.check_EnableUndoSend.Checked)
             {
-                // Seconds2 to Seconds8 map to combo positions 0 to 6. Any other stored value
+                // In3Seconds to In45Seconds map to combo positions 0 to 6. Any other stored value
                 // throws. This must stay the inverse of the switch in SaveSettingsInternal.
                 switch (undoSendOptions)
                 {
-                    case UndoSendOption.Disable:
+                    case UndoSendOption.SendImmediately:
                         throw new NotImplementedException();
-                    case UndoSendOption.Seconds1:
-                        throw new NotImplementedException();
-                    case UndoSendOption.Seconds2:
+                    case UndoSendOption.In3Seconds:
                         this.combo_UndoSend.SelectedIndex = 0;
                         break;
-                    case UndoSendOption.Seconds3:
+                    case UndoSendOption.In5Seconds:
                         this.combo_UndoSend.SelectedIndex = 1;
                         break;
-                    case UndoSendOption.Seconds4:
+                    case UndoSendOption.In10Seconds:
                         this.combo_UndoSend.SelectedIndex = 2;
                         break;
-                    case UndoSendOption.Seconds5:
+                    case UndoSendOption.In15Seconds:
                         this.combo_UndoSend.SelectedIndex = 3;
                         break;
-                    case UndoSendOption.Seconds6:
+                    case UndoSendOption.In20Seconds:
                         this.combo_UndoSend.SelectedIndex = 4;
                         break;
-                    case UndoSendOption.Seconds7:
+                    case UndoSendOption.In30Seconds:
                         this.combo_UndoSend.SelectedIndex = 5;
                         break;
-                    case UndoSendOption.Seconds8:
+                    case UndoSendOption.In45Seconds:
                         this.combo_UndoSend.SelectedIndex = 6;
                         break;
                     default:
@@ -184,7 +168,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             //
             // Send message later
             //
-            SendLaterOption sendLaterOption = SendLaterOption.Disable;
+            SendLaterOption sendLaterOption = SendLaterOption.SendImmediately;
 
             if (this.check_SendLater.Checked)
             {
@@ -193,19 +177,19 @@ namespace RenriVel.UI.Controls.SettingsControls
                 switch (this.combo_SendLater.SelectedIndex)
                 {
                     case 0:
-                        sendLaterOption = SendLaterOption.Minutes2;
+                        sendLaterOption = SendLaterOption.In1Minute;
                         break;
                     case 1:
-                        sendLaterOption = SendLaterOption.Minutes3;
+                        sendLaterOption = SendLaterOption.In2Minutes;
                         break;
                     case 2:
-                        sendLaterOption = SendLaterOption.Minutes5;
+                        sendLaterOption = SendLaterOption.In3Minutes;
                         break;
                     case 3:
-                        sendLaterOption = SendLaterOption.Minutes10;
+                        sendLaterOption = SendLaterOption.In5Minutes;
                         break;
                     case 4:
-                        sendLaterOption = SendLaterOption.DaysOnRestart1;
+                        sendLaterOption = SendLaterOption.In10Minutes;
                         break;
                     default:
                         throw new NotImplementedException();
@@ -217,7 +201,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             //
             // Undo Send
             //
-            UndoSendOption undoSendOption = UndoSendOption.Disable;
+            UndoSendOption undoSendOption = UndoSendOption.SendImmediately;
 
             if (this.check_EnableUndoSend.Checked)
             {
@@ -226,25 +210,25 @@ namespace RenriVel.UI.Controls.SettingsControls
                 switch (this.combo_UndoSend.SelectedIndex)
                 {
                     case 0:
-                        undoSendOption = UndoSendOption.Seconds2;
+                        undoSendOption = UndoSendOption.In3Seconds;
                         break;
                     case 1:
-                        undoSendOption = UndoSendOption.Seconds3;
+                        undoSendOption = UndoSendOption.In5Seconds;
                         break;
                     case 2:
-                        undoSendOption = UndoSendOption.Seconds4;
+                        undoSendOption = UndoSendOption.In10Seconds;
                         break;
                     case 3:
-                        undoSendOption = UndoSendOption.Seconds5;
+                        undoSendOption = UndoSendOption.In15Seconds;
                         break;
                     case 4:
-                        undoSendOption = UndoSendOption.Seconds6;
+                        undoSendOption = UndoSendOption.In20Seconds;
                         break;
                     case 5:
-                        undoSendOption = UndoSendOption.Seconds7;
+                        undoSendOption = UndoSendOption.In30Seconds;
                         break;
                     case 6:
-                        undoSendOption = UndoSendOption.Seconds8;
+                        undoSendOption = UndoSendOption.In45Seconds;
                         break;
                     default:
                         throw new NotImplementedException();

@@ -17,7 +17,7 @@ internal static class NotificationSettingsControlUtils
     public static NotificationSetting GetDefaultNotificationSettings(INotificationHandler handler)
     {
         static NotificationSettingValue ToSettingValue(bool value)
-            => value ? NotificationSettingValue.Enabled : NotificationSettingValue.Disabled;
+            => value ? NotificationSettingValue.Force : NotificationSettingValue.Never;
 
         // A handler has a taskbar-icon setting if its default shows the icon or it implements
         // IAllowNotifyIcon. Otherwise Icon is reported as Inherited. Line 532 and line 648 repeat
@@ -28,8 +28,8 @@ internal static class NotificationSettingsControlUtils
 
         return new NotificationSetting
         {
-            Popup = handler.IsForcedPopup ? NotificationSettingValue.Enabled : ToSettingValue(Settings.GetNotificationPopup(handler.SettingsName, handler.DefaultShowPopup)),
-            Icon = defaultIcon ? ToSettingValue(Settings.GetNotificationShowIcon(handler.SettingsName, handler.DefaultShowNotifyIcon)) : NotificationSettingValue.Inherited,
+            Popup = handler.IsForcedPopup ? NotificationSettingValue.Force : ToSettingValue(Settings.GetNotificationPopup(handler.SettingsName, handler.DefaultShowPopup)),
+            Icon = defaultIcon ? ToSettingValue(Settings.GetNotificationShowIcon(handler.SettingsName, handler.DefaultShowNotifyIcon)) : NotificationSettingValue.Unknown,
             Sound = ToSettingValue(Settings.GetNotificationPlaySound(handler.SettingsName, handler.DefaultPlaySound)),
             SoundFile = UINotificationSetting.FixSoundPath(savedSoundPath, handler.DefaultSoundPath)
         };
@@ -50,16 +50,16 @@ internal static class NotificationSettingsControlUtils
             // Inherited has no global meaning, so it falls back to the handler's default.
             Settings.SetNotificationPopup(settingName, settings.Popup switch
             {
-                NotificationSettingValue.Enabled => true,
-                NotificationSettingValue.Disabled => false,
+                NotificationSettingValue.Force => true,
+                NotificationSettingValue.Never => false,
                 _ => handler.DefaultShowPopup
             });
         }
 
         Settings.SetNotificationPlaySound(settingName, settings.Sound switch
         {
-            NotificationSettingValue.Enabled => true,
-            NotificationSettingValue.Disabled => false,
+            NotificationSettingValue.Force => true,
+            NotificationSettingValue.Never => false,
             _ => handler.DefaultPlaySound
         });
         bool hasTaskbarIconSetting = handler.DefaultShowNotifyIcon || handler is IAllowNotifyIcon;
@@ -67,8 +67,8 @@ internal static class NotificationSettingsControlUtils
         {
             Settings.SetNotificationShowIcon(settingName, settings.Icon switch
             {
-                NotificationSettingValue.Enabled => true,
-                NotificationSettingValue.Disabled => false,
+                NotificationSettingValue.Force => true,
+                NotificationSettingValue.Never => false,
                 _ => handler.DefaultShowNotifyIcon
             });
         }
@@ -109,14 +109,14 @@ internal static class NotificationSettingsControlUtils
         {
             // A sound that is inherited while the default plays shows the default file. Otherwise
             // the account's own file is shown, or the default file if that is null.
-            if (settings.Sound == NotificationSettingValue.Inherited && defaultSettings.Sound == NotificationSettingValue.Enabled)
+            if (settings.Sound == NotificationSettingValue.Unknown && defaultSettings.Sound == NotificationSettingValue.Force)
                 settingsBasics.SoundFile = defaultSettings.SoundFile;
             else
                 settingsBasics.SoundFile = settings.SoundFile ?? defaultSettings.SoundFile;
             settingsBasics.AllowOverride = true;
-            settingsBasics.DisplayPopupDefaultChecked = defaultSettings.Popup == NotificationSettingValue.Enabled;
-            settingsBasics.DisplayTaskbarIconDefaultChecked = defaultSettings.Icon == NotificationSettingValue.Enabled;
-            settingsBasics.PlaySoundDefaultChecked = defaultSettings.Sound == NotificationSettingValue.Enabled;
+            settingsBasics.DisplayPopupDefaultChecked = defaultSettings.Popup == NotificationSettingValue.Force;
+            settingsBasics.DisplayTaskbarIconDefaultChecked = defaultSettings.Icon == NotificationSettingValue.Force;
+            settingsBasics.PlaySoundDefaultChecked = defaultSettings.Sound == NotificationSettingValue.Force;
 
             // With defaults present, Inherited shows as an indeterminate, three-state checkbox.
             settingsBasics.DisplayPopup = ToCheckState(settings.Popup);
@@ -128,9 +128,9 @@ internal static class NotificationSettingsControlUtils
             settingsBasics.SoundFile = settings.SoundFile;
             settingsBasics.AllowOverride = false;
             // Without defaults there is no third state, so Inherited shows as unchecked.
-            settingsBasics.DisplayPopup = settings.Popup == NotificationSettingValue.Enabled ? CheckState.Checked : CheckState.Unchecked;
-            settingsBasics.DisplayTaskbarIcon = settings.Icon == NotificationSettingValue.Enabled ? CheckState.Checked : CheckState.Unchecked;
-            settingsBasics.PlaySound = settings.Sound == NotificationSettingValue.Enabled ? CheckState.Checked : CheckState.Unchecked;
+            settingsBasics.DisplayPopup = settings.Popup == NotificationSettingValue.Force ? CheckState.Checked : CheckState.Unchecked;
+            settingsBasics.DisplayTaskbarIcon = settings.Icon == NotificationSettingValue.Force ? CheckState.Checked : CheckState.Unchecked;
+            settingsBasics.PlaySound = settings.Sound == NotificationSettingValue.Force ? CheckState.Checked : CheckState.Unchecked;
         }
     }
 
@@ -167,8 +167,8 @@ internal static class NotificationSettingsControlUtils
     public static CheckState ToCheckState(NotificationSettingValue value)
         => value switch
         {
-            NotificationSettingValue.Enabled => CheckState.Checked,
-            NotificationSettingValue.Disabled => CheckState.Unchecked,
+            NotificationSettingValue.Force => CheckState.Checked,
+            NotificationSettingValue.Never => CheckState.Unchecked,
             _ => CheckState.Indeterminate
         };
 
@@ -178,9 +178,9 @@ internal static class NotificationSettingsControlUtils
     public static NotificationSettingValue ToNotificationSettingValue(CheckState checkState)
         => checkState switch
         {
-            CheckState.Checked => NotificationSettingValue.Enabled,
-            CheckState.Unchecked => NotificationSettingValue.Disabled,
-            _ => NotificationSettingValue.Inherited
+            CheckState.Checked => NotificationSettingValue.Force,
+            CheckState.Unchecked => NotificationSettingValue.Never,
+            _ => NotificationSettingValue.Unknown
         };
     #endregion
 
@@ -215,7 +215,7 @@ internal static class NotificationSettingsControlUtils
         settings.Sound = ToNotificationSettingValue(control.PlaySound);
         // The sound file is copied only while sound is enabled; otherwise the previous file is
         // kept.
-        if (settings.Sound == NotificationSettingValue.Enabled)
+        if (settings.Sound == NotificationSettingValue.Force)
         {
             settings.SoundFile = control.SoundFile;
         }
@@ -231,9 +231,9 @@ internal static class NotificationSettingsControlUtils
         }
         // Enabled with no file is turned into Inherited, so that no sound is left pointing at a
         // blank path.
-        if (settings.Sound == NotificationSettingValue.Enabled && string.IsNullOrWhiteSpace(settings.SoundFile))
+        if (settings.Sound == NotificationSettingValue.Force && string.IsNullOrWhiteSpace(settings.SoundFile))
         {
-            settings.Sound = NotificationSettingValue.Inherited;
+            settings.Sound = NotificationSettingValue.Unknown;
         }
     }
     #endregion
