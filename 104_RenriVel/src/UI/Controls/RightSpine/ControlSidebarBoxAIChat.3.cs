@@ -538,7 +538,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
         private bool SendMessageOnEnter => Program.Settings.SendMessageOnEnter;
 
-        private bool UseConversations => CommonSettings.ConversationsMode == ConversationsModeOptions.UseConversations;
+        private bool UseConversations => CommonSettings.ConversationsMode == ConversationsModeOptions.Everywhere;
 
         protected override void Dispose(bool disposing)
         {

@@ -32,10 +32,10 @@ namespace RenriVel.UI.Controls.SettingsControls
 			{
 				// A mode value matching no case leaves the designer default checked, which is show
 				// in all views.
-				case Settings.ConversationsModeOptions.AllViews:
+				case Settings.ConversationsModeOptions.Everywhere:
 					this.radio_Conversations_ShowInAllViews.Checked = true;
 					break;
-				case Settings.ConversationsModeOptions.Disabled:
+				case Settings.ConversationsModeOptions.Disable:
 					this.radio_Conversations_Disable.Checked = true;
 					break;
 				case Settings.ConversationsModeOptions.MessageDetail:
@@ -63,11 +63,11 @@ namespace RenriVel.UI.Controls.SettingsControls
 			if (this.radio_Conversations_ShowInAllViews.Checked)
 			{
 				// If none of the three radios is checked, the stored mode is left unchanged.
-				CommonSettings.ConversationsMode = Settings.ConversationsModeOptions.AllViews;
+				CommonSettings.ConversationsMode = Settings.ConversationsModeOptions.Everywhere;
 			}
 			else if (this.radio_Conversations_Disable.Checked)
 			{
-				CommonSettings.ConversationsMode = Settings.ConversationsModeOptions.Disabled;
+				CommonSettings.ConversationsMode = Settings.ConversationsModeOptions.Disable;
 			}
 			else if (this.radio_Conversations_ShowInMessageDetail.Checked)
 			{
