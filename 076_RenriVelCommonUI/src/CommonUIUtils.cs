@@ -235,7 +235,7 @@ namespace RenriVel.Common.UI
             form.Activate();
         }
 
-        public static void ClearAndDispose(ToolStripItemCollection items)
+        public static void ClearAndDispose(this ToolStripItemCollection items)
         {
             ToolStripItem[] copy = items.Cast<ToolStripItem>().ToArray();
             items.Clear();
@@ -246,7 +246,7 @@ namespace RenriVel.Common.UI
             }
         }
 
-        public static void ClearAndDispose(Control.ControlCollection controls)
+        public static void ClearAndDispose(this Control.ControlCollection controls)
         {
             Control[] copy = controls.Cast<Control>().ToArray();
             controls.Clear();

@@ -81,6 +81,54 @@ namespace RenriVel.Protocols.Exchange
             }
         }
 
+        /// <summary>
+        /// Saves each item to the server (a new one into the folder, a bound one in place), then
+        /// its attachments, takes the server id and change key and commits it.
+        /// </summary>
+        protected override void Upload(IItemUploadContext<TItem> uploadContext, Storage.Application.Folder folder, IEnumerable<TItem> items, CancellationToken cancellationToken)
+        {
+            var service = this.ExchangeAccount.ExchangeService;
+
+            foreach (var item in items)
+            {
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    throw new CommandAbortedException();
+                }
+
+                bool wasNew = item.DataObject.UniqueId == null;
+                var exchangeItem = ConvertApplicationData(service, item, uploadContext.GetChildren, out List<string> additionalProperties);
+                bool sendInvitations = ShouldSendInvitations(item, exchangeItem);
+
+                if (wasNew)
+                {
+                    if (exchangeItem is Appointment appointment)
+                        appointment.Save(new FolderId(folder.dataObject.UniqueId), sendInvitations ? SendInvitationsMode.SendToAllAndSaveCopy : SendInvitationsMode.SendToNone);
+                    else
+                        exchangeItem.Save(new FolderId(folder.dataObject.UniqueId));
+                }
+                else
+                {
+                    if (exchangeItem is Appointment appointment)
+                        appointment.Update(ConflictResolutionMode.AutoResolve, sendInvitations ? SendInvitationsOrCancellationsMode.SendToAllAndSaveCopy : SendInvitationsOrCancellationsMode.SendToNone);
+                    else
+                        exchangeItem.Update(ConflictResolutionMode.AutoResolve);
+                }
+
+                additionalProperties.AddRange(ConvertApplicationDataAttachments(service, item, exchangeItem, uploadContext.GetChildren, cancellationToken));
+
+                item.DataObject.UniqueId = exchangeItem.Id.UniqueId;
+                item.DataObject.VersionId = exchangeItem.Id.ChangeKey;
+
+                CommitUpload(uploadContext, folder, item, exchangeItem, wasNew, additionalProperties);
+            }
+        }
+
+        protected virtual void CommitUpload(IItemUploadContext<TItem> uploadContext, Storage.Application.Folder folder, TItem item, ExchangeItem exchangeItem, bool wasNew, IEnumerable<string>? additionalProperties = null)
+        {
+            uploadContext.Commit(item, additionalProperties?.ToArray() ?? Array.Empty<string>());
+        }
+
         protected virtual void CommitMove(IItemMoveContext<TItem> moveContext, Storage.Application.Folder folder, TItem item, ExchangeItem exchangeItem)
         {
             moveContext.Commit(item, null);
@@ -432,6 +480,76 @@ namespace RenriVel.Protocols.Exchange
             }
 
             return max;
+        }
+
+        protected override void Synchronize(IItemSynchronizeContext<TItem> synchronizeContext, Storage.Application.Folder folder, CancellationToken cancellationToken)
+        {
+            string syncState = folder.dataObject.ContentVersionId as string;
+            var service = this.ExchangeAccount.ExchangeService;
+            bool moreChanges = true;
+            bool firstAttempt = true;
+            // With no stored sync state, the first pass is a slow (full) sync. Every later pass is
+            // incremental.
+            SynchronizationType syncType = folder.dataObject.ContentVersionId != null ? SynchronizationType.Incremental : SynchronizationType.Slow;
+
+            Action<TItem, ItemChange> updateProperties = null;
+            if (SupportsPartialUpdates)
+            {
+                updateProperties = (i, c) =>
+                {
+                    // A read-flag change needs no full reload before the partial update.
+                    if (c.ChangeType != ChangeType.ReadFlagChange)
+                    {
+                        c.Item.Load(GetPropertySet(service, c.Item.ItemClass));
+                    }
+
+                    UpdateApplicationData(service, i, c);
+
+                    if (cancellationToken.IsCancellationRequested)
+                    {
+                        throw new CommandAbortedException();
+                    }
+                };
+            }
+
+            while (moreChanges)
+            {
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    throw new CommandAbortedException();
+                }
+
+                try
+                {
+                    // Only id, size and item class are fetched here, at most 512 changes per call.
+                    // Full properties are loaded later, in size-limited batches, in ChangesToItems.
+                    var changes = service.SyncFolderItems(new FolderId(folder.dataObject.UniqueId), new PropertySet(BasePropertySet.IdOnly, ItemSchema.Size, ItemSchema.ItemClass), null, 512, SyncFolderItemsScope.NormalItems, syncState);
+                    synchronizeContext.ItemCountEstimate += changes.Count;
+                    // A change counts as modified when it is a read-flag change or its change key
+                    // differs from the stored version. Deletions are recognised by their change type.
+                    synchronizeContext.Synchronize(syncType, changes, c => c.ItemId.UniqueId, c => c.ItemId.ChangeKey, (c, v) => c.ChangeType == ChangeType.ReadFlagChange || !object.Equals(c.ItemId.ChangeKey, v.ToString()), c => c.ChangeType == ChangeType.Delete, c => ChangesToItems(service, folder, c, cancellationToken), updateProperties);
+
+                    synchronizeContext.ContentVersionId = syncState = changes.SyncState;
+                    moreChanges = changes.MoreChangesAvailable;
+                    syncType = SynchronizationType.Incremental;
+                    firstAttempt = false;
+                }
+                catch (ServiceResponseException ex)
+                {
+                    // A stale or invalid sync state is recovered once, by restarting as a slow sync
+                    // from a null state. The same error after a batch has succeeded is rethrown.
+                    if (ex.Response.ErrorCode == ServiceError.ErrorInvalidSyncStateData && firstAttempt)
+                    {
+                        syncType = SynchronizationType.Slow;
+                        syncState = null;
+                        moreChanges = true;
+                    }
+                    else
+                    {
+                        throw;
+                    }
+                }
+            }
         }
 
         protected static string GetBody(ExchangeItem item)
