@@ -18,7 +18,7 @@ namespace RenriVel.Protocols.AirSync.Protocol
 				// flattens both into one trimmed list with no empty entries. Without the header
 				// this stays null.
 				SupportedProtocolVersions = string.Join(",", versions)
-					.Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries);
+					.Split(',').Select(v => v.Trim()).Where(v => v.Length > 0).ToArray();
 			}
 		}
 
