@@ -20,7 +20,9 @@ namespace RenriVel.Commands
 			Download,
 			Move,
 			Copy,
-			Delete
+			Delete,
+			Import,
+			Export
 		}
 
 		public enum WorkerProgressType

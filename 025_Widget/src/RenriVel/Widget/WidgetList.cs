@@ -28,7 +28,7 @@ public class WidgetList
         {
             if (defaultWidgetRssUrl != null)
             {
-                var defaultWidget = new WidgetPattern(productName, productName, WidgetType.Rss, defaultWidgetRssUrl);
+                var defaultWidget = new WidgetPattern(productName, productName, WidgetType.RSS, defaultWidgetRssUrl);
                 AddWidget(defaultWidget);
             }
 

@@ -17,7 +17,7 @@ namespace RenriVel.UI.Controls.Chat
             
             // The constructor requires the account to have at least one flat chat folder and one
             // contact folder; First throws otherwise, and only the first of each is used.
-            ChatFolder = account.GetHomeSet(FolderType.FlatChat).First();
+            ChatFolder = account.GetHomeSet(FolderType.Chat).First();
             ContactFolder = account.GetHomeSet(FolderType.Contact).First();
         }
 

@@ -42,7 +42,7 @@ namespace RenriVel.UI.Controls.Freebusy
 
 		private FreebusyAttendees contextmenuShownAttendee;
 
-		private Attendee organizer = new Attendee(string.Empty, new Uri("mailto:" + MailAddress.Invalid.Address), new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.Required), new AttendeePartStatus(StandardAttendeePartStatus.Accepted), false);
+		private Attendee organizer = new Attendee(string.Empty, new Uri("mailto:" + MailAddress.Invalid.Address), new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.RequiredParticipant), new AttendeePartStatus(StandardAttendeePartStatus.Accepted), false);
 
 		private string nextEditCellValue;
 
@@ -231,7 +231,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				{
 					if (organizer == null)
 					{
-						organizer = new Attendee(string.Empty, new Uri("mailto:" + MailAddress.Invalid.Address), new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.Required), new AttendeePartStatus(StandardAttendeePartStatus.Accepted), false);
+						organizer = new Attendee(string.Empty, new Uri("mailto:" + MailAddress.Invalid.Address), new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.RequiredParticipant), new AttendeePartStatus(StandardAttendeePartStatus.Accepted), false);
 					}
 					attendees.Add(new FreebusyAttendees(organizer));
 				}
@@ -286,7 +286,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				// and address. It falls back to the invalid address when the object has none.
 				if (organizer == null)
 				{
-					Attendee item2 = new Attendee(scheduleObj.OrganizerDisplayName, scheduleObj.OrganizerAddress ?? new Uri("mailto:" + MailAddress.Invalid.Address), new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.Required), new AttendeePartStatus(StandardAttendeePartStatus.Accepted), false);
+					Attendee item2 = new Attendee(scheduleObj.OrganizerDisplayName, scheduleObj.OrganizerAddress ?? new Uri("mailto:" + MailAddress.Invalid.Address), new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.RequiredParticipant), new AttendeePartStatus(StandardAttendeePartStatus.Accepted), false);
 					attendees.Insert(0, new FreebusyAttendees(item2));
 				}
 			}
@@ -385,7 +385,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			dictionary.Add(new AttendeePartStatus(StandardAttendeePartStatus.InProgress), ProcessImage(MultiResImageResources.InProgress.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary.Add(new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), ProcessImage(MultiResImageResources.InProgress.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.Resource), ProcessImage(MultiResImageResources.FBHome.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
-			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.Required), ProcessImage(MultiResImageResources.FBArrow.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
+			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.RequiredParticipant), ProcessImage(MultiResImageResources.FBArrow.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.Optional), ProcessImage(MultiResImageResources.Info.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			foreach (DataGridColumn column in controlDataGridInvitations.Columns)
 			{
@@ -495,7 +495,7 @@ namespace RenriVel.UI.Controls.Freebusy
 
 		private static Attendee CreateAttendee(Uri uri, string displayName)
 		{
-			return new Attendee(displayName, uri, new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.Required), new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), rsvp: true);
+			return new Attendee(displayName, uri, new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.RequiredParticipant), new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), rsvp: true);
 		}
 
 		private static Attendee CreateAttendee(ContactItem ci, MailAddress mail)
@@ -506,7 +506,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			{
 				result = new Uri("mailto:" + MailAddress.Invalid.Address);
 			}
-			return new Attendee((ci != null) ? ci.Name.DisplayName : mail.Name, result, new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.Required), new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), rsvp: true);
+			return new Attendee((ci != null) ? ci.Name.DisplayName : mail.Name, result, new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.RequiredParticipant), new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), rsvp: true);
 		}
 
 		private void contextMenuRole_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
@@ -517,7 +517,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			switch (Convert.ToInt32(e.ClickedItem.EnsureNotNull().Tag))
 			{
 			case 0:
-				attendeeRole = new AttendeeRole(StandardAttendeeRole.Required);
+				attendeeRole = new AttendeeRole(StandardAttendeeRole.RequiredParticipant);
 				break;
 			case 1:
 				attendeeRole = new AttendeeRole(StandardAttendeeRole.Optional);

@@ -49,7 +49,7 @@ namespace RenriVel.UI.Controls.LeftSpine
     {
       // An IM account maps to the first IM home folder; First throws if the account has none.
       if (account is IIMAccount imAccount)
-        return ((IAccountWithFolder)imAccount).GetHomeSet(FolderType.IM).First();
+        return ((IAccountWithFolder)imAccount).GetHomeSet(FolderType.Chat).First();
 
       return base.GetAccountFolder(account);
     }

@@ -55,7 +55,7 @@ namespace RenriVel.UI.Controls.LeftSpine
     {
       // Accounts without folders have no contacts folder and yield null.
       if (account is IAccountWithFolder acc)
-        return acc.GetSpecialFolder(SpecialFolderType.ItemsContacts, false);
+        return acc.GetSpecialFolder(SpecialFolderType.DefaultContacts, false);
 
       return null;
     }

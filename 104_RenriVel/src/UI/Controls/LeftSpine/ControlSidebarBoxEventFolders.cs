@@ -60,7 +60,7 @@ namespace RenriVel.UI.Controls.LeftSpine
     {
       // The calendar special folder is looked up without creating it, so it may be null.
       if (account is IAccountWithFolder acc)
-        return acc.GetSpecialFolder(SpecialFolderType.ItemsCalendar, false);
+        return acc.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
 
       return null;
     }

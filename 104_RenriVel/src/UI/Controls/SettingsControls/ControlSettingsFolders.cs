@@ -36,7 +36,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			// Each favourite folder is keyed by its SpecialFolderType name; the second argument is
 			// the value used when nothing is stored, so only All Inboxes, Unread and Flagged start
 			// visible.
-			this.check_ShowFolders_Favorites_AllInboxes.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.AllInboxes.ToString(), true);
+			this.check_ShowFolders_Favorites_AllInboxes.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Inbox.ToString(), true);
 			this.check_ShowFolders_Favorites_Outbox.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Outbox.ToString(), false);
 			this.check_ShowFolders_Favorites_Sent.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Sent.ToString(), false);
 			this.check_ShowFolders_Favorites_Trash.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Trash.ToString(), false);
@@ -71,7 +71,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			CommonSettings.ShowLocalFolders = this.check_ShowFolders_LocalFolders.Checked;
 			// Negated to undo the inversion made in LoadSettings.
 			CommonSettings.AlwaysShowAllFolders = !this.check_Preferences_AlwaysShowAllFolders.Checked;
-			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.AllInboxes.ToString(), this.check_ShowFolders_Favorites_AllInboxes.Checked);
+			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Inbox.ToString(), this.check_ShowFolders_Favorites_AllInboxes.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Outbox.ToString(), this.check_ShowFolders_Favorites_Outbox.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Sent.ToString(), this.check_ShowFolders_Favorites_Sent.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Trash.ToString(), this.check_ShowFolders_Favorites_Trash.Checked);
