@@ -101,9 +101,9 @@ public class WidgetPattern
         {
             WidgetRepository.ModifyItem(
                 RepositoryItem, 
-                "column",
+                new[] { "column",
                 "order",
-                "height"
+                "height" }
                 );
         }
     }

@@ -25,10 +25,10 @@ namespace RenriVel.UI.Controls.MainViewControls
             this.tableLayoutPanelEx2 = new RenriVel.Common.UI.Controls.TableLayoutPanelEx();
             this.labelChannelName = new RenriVel.Common.UI.Controls.LabelEx();
             this.labelDescription = new RenriVel.Common.UI.Controls.LabelEx();
-            this.controlChannelMembers1 = new RenriVel.UI.Controls.MainViewControls.ControlChannelMembers();
+            this.controlChannelMembers1 = new RenriVel.UI.Controls.ControlChannelMembers();
             this.pictureBoxEx1 = new RenriVel.Common.UI.Controls.PictureBoxEx();
             this.pictureBoxEx2 = new RenriVel.Common.UI.Controls.PictureBoxEx();
-            this.borderPanel1 = new RenriVel.UI.Controls.MainViewControls.BorderPanel();
+            this.borderPanel1 = new RenriVel.UI.Controls.BorderPanel();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.tableLayoutPanelEx2.SuspendLayout();
             this.SuspendLayout();
