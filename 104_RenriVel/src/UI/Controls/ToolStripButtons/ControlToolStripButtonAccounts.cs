@@ -731,7 +731,7 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
 
 	public class AccountTuple
     {
-        public AccountTuple(T account, object tag)
+        public AccountTuple(T account, object tag = null)
         {
             Account = account;
             Tag = tag;

@@ -27,7 +27,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 			public T Account { get; private set; }
 			public object Tag { get; private set; }
 
-			public AccountTuple(T account, object tag)
+			public AccountTuple(T account, object tag = null)
 			{
 				Account = account;
 				Tag = tag;
