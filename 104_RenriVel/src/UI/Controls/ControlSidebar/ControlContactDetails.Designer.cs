@@ -273,7 +273,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				blankAvatar.Dispose();
 			blankAvatar = null;
 
-            maxAvatarSize = this.Scale(AvatarHelper.StandardAvatarSize);
+            maxAvatarSize = ScaleUtils.Scale(this, AvatarHelper.StandardAvatarSize);
 
 			ResetAvatar();
 		}
@@ -403,7 +403,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 		private void ResetAvatar()
 		{
-            maxAvatarSize = this.Scale(AvatarHelper.StandardAvatarSize);
+            maxAvatarSize = ScaleUtils.Scale(this, AvatarHelper.StandardAvatarSize);
 
 			if (currentAvatar != null)
 				currentAvatar.Dispose();

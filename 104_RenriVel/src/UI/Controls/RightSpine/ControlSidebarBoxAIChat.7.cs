@@ -353,7 +353,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
                 // The display size is 16x16 scaled for DPI, while the cached image is rendered at
                 // 128x128 so it stays sharp when scaled down.
-                var dimensions = this.Scale(new Size(16, 16));
+                var dimensions = RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(16, 16));
                 var key = "ai_chat_account_avatar_" + account.Configuration.ConfigurationUID;
                 // The image is created only on the first request for this account configuration.
                 // Later requests reuse the key.
@@ -409,7 +409,7 @@ namespace RenriVel.UI.Controls.RightSpine
                                 ImageProtocol.AddImage(avatar.Key, image);
                             }
 
-                            var dimensions = this.Scale(new Size(16, 16));
+                            var dimensions = RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(16, 16));
                             var url = ImageProtocol.GetImageUrl(avatar.Key, dimensions) ?? "";
 
                             webBrowser.ExecuteJavaScript($@"{{
@@ -460,7 +460,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
         private void HandleMailAttachmentIdHtmlAdded(MailAttachmentId mailAttachmentId, string itemId, MailAttachmentIdHtmlAddedScriptGenerator scriptGenerator)
         {
-            var size = this.Scale(new Size(16, 16));
+            var size = RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(16, 16));
 
             // Runs off the calling thread because GetAttachmentAsync may load the message. Only
             // the icon registration is marshalled back with SafeInvoke. The caller returns at

@@ -734,7 +734,7 @@ namespace RenriVel.UI.Controls.RightSpine
 		/// </summary>
 		private Image getWarningImage()
 		{
-			warningImg ??= MultiResImageResources.Warning2.GetSuitableImageForSize(this.Scale(new Size(16, 16))).MakeTintedImage(ThemeManager.Instance.GetActiveTheme(this).AccountWarning);
+			warningImg ??= MultiResImageResources.Warning2.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))).MakeTintedImage(ThemeManager.Instance.GetActiveTheme(this).AccountWarning);
 
 			return warningImg;
 		}
@@ -863,7 +863,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 		private Image StatusToImage(OnlineStatus status)
 		{
-			return OnlineStatusManager.GetOnlineStatusBitmap(status, this.Scale(new Size(16, 16)));
+			return OnlineStatusManager.GetOnlineStatusBitmap(status, ScaleUtils.Scale(this, new Size(16, 16)));
 		}
 
 		private Color StatusToColor(OnlineStatus status)
@@ -898,7 +898,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 		private void stripButton_OnlineStatus_DropDownOpening(object sender, CancelEventArgs e)
 		{
-			var iconSize = this.Scale(new Size(16, 16));
+			var iconSize = ScaleUtils.Scale(this, new Size(16, 16));
 			var account = controlToolStripButtonAccounts.SelectedAccount;
 
 			stripButton_OnlineStatus.DropDown?.SuspendLayout();

@@ -57,7 +57,7 @@ public partial class ControlSidebarCommunicationHistory
                 e.Value = RenriVel.UI.Mail.CommonOperations.GetMailIcon(
                     this,
                     (MailItem)e.BoundObject,
-                    this.Scale(new Size(16, 16)),
+                    ScaleUtils.Scale(this, new Size(16, 16)),
                     activeTheme.MainFormGridImageTintColor
                     );
             }
@@ -67,7 +67,7 @@ public partial class ControlSidebarCommunicationHistory
                 // colour is used only while the grid has focus and the row is selected.
                 Color fore = (this.controlDataGrid.Focused && this.controlDataGrid.SelectedRows.Contains(e.RowIndex)) ? this.controlDataGrid.SelectedItemForeColor : this.controlDataGrid.ForeColor;
                 bool darkFore = fore.IsDarkColor();
-                e.Value = MultiResImageResources.Threads.GetSuitableImageForSize(this.Scale(new Size(16, 16)), !darkFore);
+                e.Value = MultiResImageResources.Threads.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)), !darkFore);
             }
         }
         else if (e.Column?.Name == "Flag")
@@ -77,7 +77,7 @@ public partial class ControlSidebarCommunicationHistory
             {
                 if (mail.Flagged)
                 {
-                    e.Value = MultiResImageResources.Flag.GetSuitableImageForSize(this.Scale(new Size(16, 16)), false);
+                    e.Value = MultiResImageResources.Flag.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)), false);
                 }
                 else
                 {
@@ -85,7 +85,7 @@ public partial class ControlSidebarCommunicationHistory
                     // the cell stays empty.
                     if (e.RowIndex == this.controlDataGrid.HoveredRow)
                     {
-                        e.Value = MultiResImageResources.FlagGray.GetSuitableImageForSize(this.Scale(new Size(16, 16)), false);
+                        e.Value = MultiResImageResources.FlagGray.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)), false);
                     }
                 }
             }

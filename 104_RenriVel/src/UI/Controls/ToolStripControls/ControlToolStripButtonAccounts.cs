@@ -467,10 +467,10 @@ namespace RenriVel.UI.Controls.ToolStripControls
             {
                 imageList = new RenriVel.Common.UI.ImageList.ImageList();
                 imageList.AddImageCustomSize(
-                    AccountAvatarCache.GetAccountImage(SelectedAccount, this.Scale(ImageSize)),
+                    AccountAvatarCache.GetAccountImage(SelectedAccount, ScaleUtils.Scale(this, ImageSize)),
                     ImageSize);
                 imageList.AddImageCustomSize(
-                    AccountAvatarCache.GetAccountImage(SelectedAccount, this.Scale(CommonUIUtils.Mul(ImageSize, 2))),
+                    AccountAvatarCache.GetAccountImage(SelectedAccount, ScaleUtils.Scale(this, CommonUIUtils.Mul(ImageSize, 2))),
                     CommonUIUtils.Mul(ImageSize, 2));
             }
 
@@ -516,7 +516,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 		/// </summary>
 		protected override Size GetImageSizeForPreferredHeight()
 		{
-			return this.Scale(new Size(16, 16));
+			return ScaleUtils.Scale(this, new Size(16, 16));
 		}
 	}
 }

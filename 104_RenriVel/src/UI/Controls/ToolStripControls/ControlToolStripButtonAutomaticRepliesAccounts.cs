@@ -23,8 +23,8 @@ namespace RenriVel.UI.Controls.ToolStripControls
             {
                 List<ToolStripMenuItem> items = new List<ToolStripMenuItem>();
                 RenriVel.Common.UI.ImageList.ImageList imageList = new RenriVel.Common.UI.ImageList.ImageList();
-                imageList.AddImageCustomSize(RenriVel.UI.AccountAvatarCache.GetAccountImage(account, this.Scale(new System.Drawing.Size(16, 16))), new System.Drawing.Size(16, 16));
-                imageList.AddImageCustomSize(RenriVel.UI.AccountAvatarCache.GetAccountImage(account, this.Scale(new System.Drawing.Size(32, 32))), new System.Drawing.Size(32, 32));
+                imageList.AddImageCustomSize(RenriVel.UI.AccountAvatarCache.GetAccountImage(account, ScaleUtils.Scale(this, new System.Drawing.Size(16, 16))), new System.Drawing.Size(16, 16));
+                imageList.AddImageCustomSize(RenriVel.UI.AccountAvatarCache.GetAccountImage(account, ScaleUtils.Scale(this, new System.Drawing.Size(32, 32))), new System.Drawing.Size(32, 32));
 
                 items.Add(new ToolStripMenuItemEx(getDisplayText(account))
                 {

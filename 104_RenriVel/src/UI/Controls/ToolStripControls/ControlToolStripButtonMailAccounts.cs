@@ -107,7 +107,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
                 // 2x avatar.
                 ToolStripMenuItem itemCatchAll = new ToolStripMenuItemEx(address.ToDisplayString())
                 {
-                    Image = AccountAvatarCache.GetAccountImage(account, this.Scale(new Size(16, 16))),
+                    Image = AccountAvatarCache.GetAccountImage(account, ScaleUtils.Scale(this, new Size(16, 16))),
                     AllowImageInvert = false,
                 };
 
@@ -131,7 +131,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
             {
                 if (item.Tag is AccountTuple)
                 {
-                    item.Image = AccountAvatarCache.GetAccountImage(((AccountTuple)item.Tag).Account, this.Scale(new Size(16, 16)));
+                    item.Image = AccountAvatarCache.GetAccountImage(((AccountTuple)item.Tag).Account, ScaleUtils.Scale(this, new Size(16, 16)));
                 }
             }
         }
@@ -146,8 +146,8 @@ namespace RenriVel.UI.Controls.ToolStripControls
                 foreach (MailAddress address in account.MailAddresses)
                 {
                     RenriVel.Common.UI.ImageList.ImageList imageList = new RenriVel.Common.UI.ImageList.ImageList();
-                    imageList.AddImageCustomSize(AccountAvatarCache.GetAccountImage(account, this.Scale(new Size(16, 16))), new Size(16, 16));
-                    imageList.AddImageCustomSize(AccountAvatarCache.GetAccountImage(account, this.Scale(new Size(32, 32))), new Size(32, 32));
+                    imageList.AddImageCustomSize(AccountAvatarCache.GetAccountImage(account, ScaleUtils.Scale(this, new Size(16, 16))), new Size(16, 16));
+                    imageList.AddImageCustomSize(AccountAvatarCache.GetAccountImage(account, ScaleUtils.Scale(this, new Size(32, 32))), new Size(32, 32));
 
                     ToolStripMenuItemEx item = new ToolStripMenuItemEx(address.ToDisplayString())
                     {
@@ -177,10 +177,10 @@ namespace RenriVel.UI.Controls.ToolStripControls
                             {
                                 RenriVel.Common.UI.ImageList.ImageList imageList = new RenriVel.Common.UI.ImageList.ImageList();
                                 imageList.AddImageCustomSize(
-                                    AccountAvatarCache.GetAccountImage(account, this.Scale(new Size(16, 16))),
+                                    AccountAvatarCache.GetAccountImage(account, ScaleUtils.Scale(this, new Size(16, 16))),
                                     new Size(16, 16));
                                 imageList.AddImageCustomSize(
-                                    AccountAvatarCache.GetAccountImage(account, this.Scale(new Size(32, 32))),
+                                    AccountAvatarCache.GetAccountImage(account, ScaleUtils.Scale(this, new Size(32, 32))),
                                     new Size(32, 32));
 
                                 MailAddress sender = MailAddress.Create(sharedOwner);
@@ -249,7 +249,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
                             ToolStripMenuItem menuItem = item as ToolStripMenuItem;
                             if ((menuItem?.Tag as AccountTuple)?.Account == account)
                             {
-                                menuItem.Image = AccountAvatarCache.GetAccountImage(account, this.Scale(new Size(16, 16)));
+                                menuItem.Image = AccountAvatarCache.GetAccountImage(account, ScaleUtils.Scale(this, new Size(16, 16)));
                                 // Only the first item of the account is updated; its other address
                                 // items keep the old avatar.
                                 break;

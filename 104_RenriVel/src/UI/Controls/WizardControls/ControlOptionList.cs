@@ -65,7 +65,7 @@ public class ControlOptionList : ControlItemCardsWithImage
     private void setHeight()
     {
         Height =
-            this.Scale(CardSize.Height)
+            ScaleUtils.Scale(this, CardSize.Height)
             + Padding.Vertical + 2;
     }
 
