@@ -193,6 +193,11 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
         set => base.Text = value;
     }
 
+    /// <summary>
+    /// The accounts menu is the button's drop-down.
+    /// </summary>
+    protected override ToolStripDropDown CreateDropDown() => dropDown;
+
     public ControlToolStripButtonAccounts()
     {
         base.Image = null;
@@ -210,7 +215,6 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
             this.dropDown.KeyPress += DropDown_KeyPress;
             this.dropDown.Opening += DropDown_Opening;
             this.dropDown.Closed += DropDown_Closed;
-            DropDown = dropDown;
             // The account manager outlives this button, so Dispose must remove this handler or the
             // manager keeps the control alive.
             Program.AccountManager.Accounts.CollectionChanged += Accounts_CollectionChanged; ;

@@ -56,13 +56,18 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 			Program.CategoryManager.NewItems += this.CategoryManager_NewItems;
 			Program.CategoryManager.RemoveItems += this.CategoryManager_RemoveItems;
 			Program.CategoryManager.RefreshItems += this.CategoryManager_RefreshItems;
-			DropDown = this.dropDownMenu = new ContextMenuStripEx();
+			this.dropDownMenu = new ContextMenuStripEx();
 			// Placeholder so the drop-down has an item and can open; the real items are rebuilt in
 			// OnDropDownOpening.
 			DropDown.Items.Add("");
 
 			CultureChanger.Instance.CultureChanged += this.CultureChanger_CultureChanged;
 		}
+
+		/// <summary>
+		/// The category menu is the button's drop-down.
+		/// </summary>
+		protected override ToolStripDropDown CreateDropDown() => this.dropDownMenu;
 
 		/// <inheritdoc />
 		[DefaultValue(false)]

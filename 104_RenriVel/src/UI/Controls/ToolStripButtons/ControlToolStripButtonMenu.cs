@@ -21,7 +21,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 			if (e.KeyCode == Keys.Enter) // VK_RETURN
 			{
 				// The key is consumed here, so base processing never sees Enter.
-				this.PerformAction();
+				this.ShowDropDown();
 
 				return true;
 			}

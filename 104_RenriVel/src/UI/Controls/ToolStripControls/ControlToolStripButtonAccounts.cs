@@ -9,6 +9,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.ImageList;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
@@ -207,6 +208,11 @@ namespace RenriVel.UI.Controls.ToolStripControls
 		public event EventHandler<AccountEventArgs> AccountAdded;
 		public event EventHandler<AccountEventArgs> AccountRemoved;
 
+		/// <summary>
+		/// The accounts menu is the button's drop-down.
+		/// </summary>
+		protected override ToolStripDropDown CreateDropDown() => dropDown;
+
 		public ControlToolStripButtonAccounts()
 			: base()
 		{
@@ -220,7 +226,6 @@ namespace RenriVel.UI.Controls.ToolStripControls
 			if (!UIUtils.DesignMode)
 			{
 				dropDown.ItemClicked += new ToolStripItemClickedEventHandler(dropDown_ItemClicked);
-				DropDown = dropDown;
 
 				// Unsubscribed in Dispose; without that, the account manager would keep disposed
 				// buttons alive.
