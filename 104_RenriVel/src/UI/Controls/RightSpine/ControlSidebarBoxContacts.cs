@@ -488,7 +488,7 @@ namespace RenriVel.UI.Controls.RightSpine
 		{
 			// Only avatar-related configuration changes repaint the avatar. BeginInvoke is used
 			// because the event may arrive off the UI thread.
-			if (e.PropertyName == nameof(IAccountConfiguration.Avatar) || e.PropertyName == nameof(IAccountConfiguration.AvatarType))
+			if (e.PropertyName == nameof(AccountConfiguration.Avatar) || e.PropertyName == nameof(AccountConfiguration.AvatarType))
 			{
 				this.SafeBeginInvoke(
 					() =>

@@ -518,7 +518,7 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
 	{
         // Only avatar changes are handled here; every property change is still passed on to
         // Configuration_PropertyChangedInt.
-        if (e.PropertyName == nameof(IAccountConfiguration.Avatar) || e.PropertyName == nameof(IAccountConfiguration.AvatarType))
+        if (e.PropertyName == nameof(AccountConfiguration.Avatar) || e.PropertyName == nameof(AccountConfiguration.AvatarType))
         {
 			this.SafeBeginInvoke(() =>
 			{
@@ -676,7 +676,7 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
                 var size = txtBox.Size;
                 // Sized to the menu's text area width each time it opens, since the item list may
                 // have changed.
-                size.Width = tsddm.GetTextRectangle().Width;
+                size.Width = tsddm.DisplayRectangle.Width;
                 txtBox.Size = size;
             }
         }

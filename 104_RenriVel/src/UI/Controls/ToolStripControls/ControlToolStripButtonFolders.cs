@@ -331,7 +331,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
         {
             // Only avatar changes matter; the refresh is marshalled to the UI thread because the
             // event may come from another thread.
-            if (e.PropertyName == nameof(IAccountConfiguration.Avatar) || e.PropertyName == nameof(IAccountConfiguration.AvatarType))
+            if (e.PropertyName == nameof(AccountConfiguration.Avatar) || e.PropertyName == nameof(AccountConfiguration.AvatarType))
             {
                 this.SafeBeginInvoke(new MethodInvoker(() =>
                 {
