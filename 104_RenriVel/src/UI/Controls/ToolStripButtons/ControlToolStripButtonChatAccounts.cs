@@ -62,9 +62,9 @@ public class ControlToolStripButtonChatAccounts : ControlToolStripButtonAccounts
 
     protected override bool ShouldDisplay(IIMAccount account)
     {
-        // Needs the IM flag and at least one of the chat or group folder types.
-        return account.AccountType.HasFlag(AccountType.IM)
-               && (account.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Chats) ||
-                   account.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Group));
+        // Needs the Chat flag and at least one of the chat or group folder types.
+        return account.AccountType.HasFlag(AccountType.Chat)
+               && (account.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.DirectMessages) ||
+                   account.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Groups));
     }
 }

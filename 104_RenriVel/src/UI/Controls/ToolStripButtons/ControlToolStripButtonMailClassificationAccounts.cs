@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 
 namespace RenriVel.UI.Controls.ToolStripButtons
 {

@@ -70,7 +70,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
             }
 
             // MailAccount instances are excluded even when they carry the scheduling flag.
-            return account is not MailAccount && account.AccountType.HasFlag(AccountType.Scheduling);
+            return account is not MailAccount && account.AccountType.HasFlag(AccountType.Calendar);
         }
     }
 }

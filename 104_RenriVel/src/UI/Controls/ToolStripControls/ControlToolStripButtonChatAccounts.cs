@@ -42,8 +42,8 @@ public class ControlToolStripButtonChatAccounts : ControlToolStripButtonAccounts
 
     protected override bool ShouldDisplay(IIMAccount account)
     {
-        // Account type is a flag set, so any account with the IM bit set is shown, even alongside
+        // Account type is a flag set, so any account with the Chat bit set is shown, even alongside
         // other types.
-        return (account.AccountType & AccountType.IM) != 0;
+        return (account.AccountType & AccountType.Chat) != 0;
     }
 }

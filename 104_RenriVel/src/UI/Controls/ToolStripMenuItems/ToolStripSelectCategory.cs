@@ -333,7 +333,7 @@ namespace RenriVel.UI.Controls.ToolStripMenuItems
 								item.CategoryNames.ForEach(cn =>
 								{
 									if (categoryManager.TryGetCategory(cn, out var categoryItem)
-										&& categoryItem.ParentTypes.HasFlag(ItemType.Email)
+										&& categoryItem.ParentTypes.HasFlag(ItemType.Mail)
 										&& categoryItems.Add(categoryItem))
 									{
 										newItems.Add(CommonOperations.CreateCategoryMenuItem(
