@@ -59,7 +59,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
         protected override void OnColorChanged(EventArgs e)
         {
             if (!updating && folder != null)
-                folder.Color = this.Color;
+                folder.Color = this.Color.IsEmpty ? null : this.Color.ToArgb() & 0xffffff;
             base.OnColorChanged(e);
         }
 
@@ -67,7 +67,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
         {
             updating = true;
             if (folder != null)
-                this.Color = folder.Color;
+                this.Color = folder.Color.HasValue ? System.Drawing.Color.FromArgb(folder.Color.Value | unchecked((int)0xff000000)) : System.Drawing.Color.Empty;
             else
                 this.Color = System.Drawing.Color.Empty;
             updating = false;

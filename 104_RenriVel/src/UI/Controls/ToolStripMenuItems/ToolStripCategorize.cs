@@ -85,7 +85,7 @@ public class ToolStripCategorize : ToolStripSelectCategory
 
     private void FillSubmenu(IEnumerable<ICategorizableItem> selectedItems, ItemType parentType)
     {
-        var uiCategories = CommonOperations.GetUICategories(parentType, selectedItems);
+        var uiCategories = CommonOperations.GetUICategories(parentType, selectedItems, null);
 
         // Old entries are disposed, not just removed, because the whole submenu is rebuilt every
         // time it is refilled.
@@ -95,7 +95,7 @@ public class ToolStripCategorize : ToolStripSelectCategory
             CommonOperations.GetMenuItemsFromUICategories(
                 uiCategories,
                 true,
-                Owner.GetScaleFactor(),
+                ScaleUtils.GetScaleFactor(Owner),
                 CategoryMenuItem_Clicked,
                 ClearCategoryMenuItem_Clicked,
                 true));
