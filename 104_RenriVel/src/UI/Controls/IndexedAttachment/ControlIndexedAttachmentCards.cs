@@ -62,7 +62,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 	[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 	public Func<SortField[]> SortFieldsAction { get; set; }
 
-	private SortField[] SortFields { get; set; } = new SortField[] { IndexedAttachmentSort.Date };
+	private SortField[] SortFields { get; set; } = new SortField[] { RenriVel.Storage.IndexedAttachment.Query.IndexedAttachmentSort.Date };
 
 
 	public ControlIndexedAttachmentCards()

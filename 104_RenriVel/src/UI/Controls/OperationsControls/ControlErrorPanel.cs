@@ -194,7 +194,7 @@ public partial class ControlErrorPanel : UserControl
     {
       if (account != null)
       {
-        Size imageSize = ImageList.ImageList.GetSuitableImageSize(e.Graphics, imageRect.Size);
+        Size imageSize = CommonUIUtils.GetSuitableImageSize(e.Graphics, imageRect.Size);
         Image? original = AccountAvatarCache.GetAccountImage(account, imageSize);
         Image overlay = MultiResImageResources.ErrorRed.GetSuitableImageForSize(e.Graphics,
           ScaleUtils.Scale(this, new Size(16, 16)));

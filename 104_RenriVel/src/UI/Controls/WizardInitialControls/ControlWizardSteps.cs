@@ -290,8 +290,8 @@ namespace RenriVel.UI.Controls.WizardInitialControls {
 						// bounds. A 2-pixel pen gives a 1-pixel inset.
 						var currentCircleLineOffset = markerLineWidth / 2f;
 						e.Graphics.DrawEllipse(accentPen!,
-											   CommonUIUtils.ToRectangleF(markerBounds).Inset(currentCircleLineOffset,
-												 currentCircleLineOffset));
+											   RectangleF.Inflate(CommonUIUtils.ToRectangleF(markerBounds), -currentCircleLineOffset,
+												 -currentCircleLineOffset));
 						break;
 					default:
 						e.Graphics.FillEllipse(futureBrush!, markerBounds);
