@@ -1222,6 +1222,10 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 return null;
             }
+            if (column.BindingValueGetter != null)
+            {
+                return column.BindingValueGetter(boundObject);
+            }
             if (refreshDataBindingInfos && dataSource != null)
             {
                 refreshDataBindingProperties();
@@ -1952,7 +1956,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 ValueChanging?.Invoke(this, new DataGridValueChangingEventArgs(row, column, item, oldValue));
                 PropertyInfo property = string.IsNullOrEmpty(column.Binding) ? null : item.GetType().GetProperty(column.Binding);
-                if (property != null && property.CanWrite)
+                if (column.BindingValueSetter != null)
+                {
+                    column.BindingValueSetter(item, saving.Value);
+                }
+                else if (property != null && property.CanWrite)
                 {
                     try
                     {

@@ -247,6 +247,32 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
         }
         /// <summary>
+        /// Reads the cell value from the item through a function instead of a named property; set
+        /// by SetBinding.
+        /// </summary>
+        public Func<object, object> BindingValueGetter { get; private set; }
+
+        /// <summary>
+        /// Stores an edited cell value back into the item; set by SetBinding when it is given a
+        /// setter.
+        /// </summary>
+        public Action<object, object> BindingValueSetter { get; private set; }
+
+        /// <summary>
+        /// Binds the column to what the getter returns for an item of type T (items of another type
+        /// show nothing); the setter, when given, takes edited values.
+        /// </summary>
+        public void SetBinding<T, TValue>(Func<T, TValue> getter, Action<T, TValue> setter = null)
+        {
+            BindingValueGetter = item => item is T typed ? getter(typed) : null;
+            BindingValueSetter = setter == null ? null : (item, value) =>
+            {
+                if (item is T typed)
+                    setter(typed, (TValue)value);
+            };
+        }
+
+        /// <summary>
         /// Gets or sets the binding property the value of which should always be shown in the cell.
         /// </summary>
         public string Binding
