@@ -206,6 +206,19 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         [DefaultValue(0)]
         public int RoundedCornerRadius { get; set; }
 
+        /// <summary>
+        /// Paints the rows as if the grid had the focus, for a grid in a pop-up whose keyboard
+        /// focus stays in a text box.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool FakeFocused { get; set; }
+
+        /// <summary>
+        /// Whether the focused row gets the focused look; when off it shows as selected only.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool ShowFocusRectangle { get; set; } = true;
+
         #region sizes and layout
 
         private int rowHeight = 18;
@@ -301,6 +314,21 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     return 2 * DisplaySettingsManager.Instance.Scale(multilineVerticalMargin) + DisplaySettingsManager.Instance.Scale(multilineLineHeight) * Math.Max(1, multilineMaxNumberOfLines);
                 }
                 return Math.Max(1, DisplaySettingsManager.Instance.Scale(rowHeight));
+            }
+        }
+
+        /// <summary>
+        /// CurrentRowHeight before display scaling, as the row layouts in design units need it.
+        /// </summary>
+        public int CurrentRowHeightUnscaled
+        {
+            get
+            {
+                if (multiLine)
+                {
+                    return 2 * multilineVerticalMargin + multilineLineHeight * Math.Max(1, multilineMaxNumberOfLines);
+                }
+                return Math.Max(1, rowHeight);
             }
         }
 
@@ -1548,15 +1576,16 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 SetupBrushes(height);
             }
-            if (isRowFocused && Focused)
+            bool focused = Focused || FakeFocused;
+            if (isRowFocused && focused && ShowFocusRectangle)
             {
                 brush = brushFocusedItem;
                 backColor = focusedItemBackColor1;
             }
             else if (isSelected || isRowFocused || expandedSubItem || isSubItemsExpandedItemRow)
             {
-                brush = Focused ? brushSelectedItem : brushDisabledItem;
-                backColor = Focused ? selectedItemBackColor1 : disabledItemBackColor1;
+                brush = focused ? brushSelectedItem : brushDisabledItem;
+                backColor = focused ? selectedItemBackColor1 : disabledItemBackColor1;
             }
             else if (usingOddItemBrush && !oddItemBackColor.IsEmpty && oddItemBackColor.A != 0)
             {
