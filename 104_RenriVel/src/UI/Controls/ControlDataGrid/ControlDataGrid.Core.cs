@@ -219,6 +219,18 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         [DefaultValue(true)]
         public bool ShowFocusRectangle { get; set; } = true;
 
+        /// <summary>
+        /// The space around a group header's title, beside the expand sign.
+        /// </summary>
+        [DefaultValue(typeof(Padding), "6, 0, 2, 0")]
+        public Padding GroupHeaderSpacing { get; set; } = new Padding(6, 0, 2, 0);
+
+        /// <summary>
+        /// Whether the grid style's row lines are drawn under multi-line rows.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool ShowGridInMultilineMode { get; set; } = true;
+
         #region sizes and layout
 
         private int rowHeight = 18;
@@ -2177,7 +2189,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 }
                 TextRenderer.DrawText(g, text, font, cellBounds, color, position.TextFlags | TextFormatFlags.NoPrefix | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
             }
-            if (gridStyle > GridStyleFormat.None && !args.IsSelected && !args.IsFocused && penGrid != null)
+            if (gridStyle > GridStyleFormat.None && ShowGridInMultilineMode && !args.IsSelected && !args.IsFocused && penGrid != null)
             {
                 g.DrawLine(penGrid, rowBounds.Left, rowBounds.Bottom - 1, rowBounds.Right, rowBounds.Bottom - 1);
             }
@@ -2638,7 +2650,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             Color color = (focused || selected) && Focused ? selectedItemForeColor : ForeColor;
             using (Font bold = GroupHeaderFont == null ? new Font(Font, FontStyle.Bold) : null)
             {
-                Rectangle textBounds = new Rectangle(sign.Right + 6, bounds.Y, Math.Max(0, totalAvailableWidth - sign.Right - 8), bounds.Height);
+                Rectangle textBounds = new Rectangle(sign.Right + GroupHeaderSpacing.Left, bounds.Y + GroupHeaderSpacing.Top, Math.Max(0, totalAvailableWidth - sign.Right - GroupHeaderSpacing.Horizontal), Math.Max(0, bounds.Height - GroupHeaderSpacing.Vertical));
                 TextRenderer.DrawText(g, title, GroupHeaderFont ?? bold, textBounds, color, TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
             }
         }
