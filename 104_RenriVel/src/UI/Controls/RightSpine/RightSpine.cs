@@ -126,7 +126,7 @@ public class RightSpine : ControlSidebar.ControlSidebar
     {
         if (!container.SetDataGridStyle())
         {
-            container.DataGrid.SetDataGridStyleFromSettings();
+            UIUtils.SetDataGridStyleFromSettings(container.DataGrid);
         }
     }
 
