@@ -12,4 +12,9 @@ static class Extensions
     {
         return (array == null || array.Length == 0);
     }
+
+    /// <summary>
+    /// True for null, empty or white-space-only text.
+    /// </summary>
+    public static bool IsNullOrEmptyOrWhitespace(this string? text) => string.IsNullOrWhiteSpace(text);
 }

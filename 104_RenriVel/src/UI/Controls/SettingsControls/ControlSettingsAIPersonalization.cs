@@ -172,7 +172,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             }
             catch (Exception ex)
             {
-                RenriVel.Common.UI.MessageBox.Show(this, ex.Message, MessageBoxIcon.Error);
+                RenriVel.Common.UI.MessageBox.Show(this, ex.Message, icon: MessageBoxIcon.Error);
             }
         }
 
@@ -217,7 +217,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             }
             catch (Exception ex)
             {
-                RenriVel.Common.UI.MessageBox.Show(this, ex.Message, MessageBoxIcon.Error);
+                RenriVel.Common.UI.MessageBox.Show(this, ex.Message, icon: MessageBoxIcon.Error);
             }
         }
 

@@ -306,7 +306,7 @@ public class ControlSettingsListsAppearance : ControlSettingsBase
 			if (calculatedRowHeight > rowHeightNumeric.Maximum)
 			{
 				// font too big to show at all, notify user and shrink calculated height
-				RenriVel.Common.UI.MessageBox.Show(this, RenriVel.Resources.UI.Forms.FontSizeTooLarge, MessageBoxIcon.Information);
+				RenriVel.Common.UI.MessageBox.Show(this, RenriVel.Resources.UI.Forms.FontSizeTooLarge, icon: MessageBoxIcon.Information);
 				// Clamping to the maximum keeps the later Value assignments inside the control's
 				// range; a larger value would be rejected by the numeric control.
 				calculatedRowHeight = (int)rowHeightNumeric.Maximum;
