@@ -860,7 +860,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             menuItem_ContextNoSelectedItem_SortOrder_Descending = new ToolStripMenuItem();
             imageListIcons = new ImageList(components);
             controlFilter = new ControlFilter();
-            timerAttachmentDetailsShow = new Timer(components);
+            timerAttachmentDetailsShow = new System.Windows.Forms.Timer(components);
             toolStripLookButtonShowOutgoing = new ToolStripLookButton();
             toolStripLookButtonShowIncoming = new ToolStripLookButton();
             attachmentHistory = new AttachmentHistory(components);

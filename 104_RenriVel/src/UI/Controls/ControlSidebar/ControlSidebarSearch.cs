@@ -141,7 +141,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			this.components = new System.ComponentModel.Container();
 			this.toolTip = new System.Windows.Forms.ToolTip( this.components );
-			this.timerType = new Timer(this.components);
+			this.timerType = new System.Windows.Forms.Timer(this.components);
 			this.SuspendLayout();
 			// 
 			// ControlSidebarSearch
