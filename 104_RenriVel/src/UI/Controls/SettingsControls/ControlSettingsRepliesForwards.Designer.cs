@@ -201,7 +201,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             this.combo_RepliesForwards_ReplyHeaderStyle.Items.Add(resources.GetString("combo_RepliesForwards_ReplyHeaderStyle.Items3"));
             this.combo_RepliesForwards_ReplyHeaderStyle.Items.Add(resources.GetString("combo_RepliesForwards_ReplyHeaderStyle.Items4"));
             this.combo_RepliesForwards_ReplyHeaderStyle.Name = "combo_RepliesForwards_ReplyHeaderStyle";
-            this.combo_RepliesForwards_ReplyHeaderStyle.SelectedIndexChanged += new System.EventHandler(this.combo_RepliesForwards_ReplyHeaderStyle_SelectedIndexChanged);
+            this.combo_RepliesForwards_ReplyHeaderStyle.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.combo_RepliesForwards_ReplyHeaderStyle_SelectedIndexChanged);
             // 
             // label_RepliesForwards_ReplyHeaderPreview
             // 
@@ -248,7 +248,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             this.combo_RepliesForwards_ForwardHeaderStyle.Items.Add(resources.GetString("combo_RepliesForwards_ForwardHeaderStyle.Items3"));
             this.combo_RepliesForwards_ForwardHeaderStyle.Items.Add(resources.GetString("combo_RepliesForwards_ForwardHeaderStyle.Items4"));
             this.combo_RepliesForwards_ForwardHeaderStyle.Name = "combo_RepliesForwards_ForwardHeaderStyle";
-            this.combo_RepliesForwards_ForwardHeaderStyle.SelectedIndexChanged += new System.EventHandler(this.combo_RepliesForwards_ForwardHeaderStyle_SelectedIndexChanged);
+            this.combo_RepliesForwards_ForwardHeaderStyle.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.combo_RepliesForwards_ForwardHeaderStyle_SelectedIndexChanged);
             // 
             // label_RepliesForwards_ForwardHeaderPreview
             // 

@@ -652,7 +652,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             // 
             resources.ApplyResources(this.combo_TemplatesSignatures_TemplateAccount, "combo_TemplatesSignatures_TemplateAccount");
             this.combo_TemplatesSignatures_TemplateAccount.Name = "combo_TemplatesSignatures_TemplateAccount";
-            this.combo_TemplatesSignatures_TemplateAccount.SelectedIndexChanged += new System.EventHandler(this.combo_TemplatesSignatures_TemplateAccount_SelectedIndexChanged);
+            this.combo_TemplatesSignatures_TemplateAccount.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.combo_TemplatesSignatures_TemplateAccount_SelectedIndexChanged);
             // 
             // label_TemplatesSignatures_TemplateNewMail
             // 
@@ -663,7 +663,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             // 
             resources.ApplyResources(this.combo_TemplatesSignatures_TemplateForNewMail, "combo_TemplatesSignatures_TemplateForNewMail");
             this.combo_TemplatesSignatures_TemplateForNewMail.Name = "combo_TemplatesSignatures_TemplateForNewMail";
-            this.combo_TemplatesSignatures_TemplateForNewMail.SelectedIndexChanged += new System.EventHandler(this.combo_TemplatesSignatures_TemplateForNewMail_SelectedIndexChanged);
+            this.combo_TemplatesSignatures_TemplateForNewMail.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.combo_TemplatesSignatures_TemplateForNewMail_SelectedIndexChanged);
             // 
             // label_TemplatesSignatures_TemplateReplies
             // 
@@ -674,7 +674,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             // 
             resources.ApplyResources(this.combo_TemplatesSignatures_TemplateForReplies, "combo_TemplatesSignatures_TemplateForReplies");
             this.combo_TemplatesSignatures_TemplateForReplies.Name = "combo_TemplatesSignatures_TemplateForReplies";
-            this.combo_TemplatesSignatures_TemplateForReplies.SelectedIndexChanged += new System.EventHandler(this.combo_TemplatesSignatures_TemplateForReplies_SelectedIndexChanged);
+            this.combo_TemplatesSignatures_TemplateForReplies.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.combo_TemplatesSignatures_TemplateForReplies_SelectedIndexChanged);
             // 
             // label_TemplatesSignatures_TemplateForward
             // 
@@ -685,7 +685,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             // 
             resources.ApplyResources(this.combo_TemplatesSignatures_TemplateForForwards, "combo_TemplatesSignatures_TemplateForForwards");
             this.combo_TemplatesSignatures_TemplateForForwards.Name = "combo_TemplatesSignatures_TemplateForForwards";
-            this.combo_TemplatesSignatures_TemplateForForwards.SelectedIndexChanged += new System.EventHandler(this.combo_TemplatesSignatures_TemplateForForwards_SelectedIndexChanged);
+            this.combo_TemplatesSignatures_TemplateForForwards.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.combo_TemplatesSignatures_TemplateForForwards_SelectedIndexChanged);
             // 
             // button_TemplatesSignatures_Templates
             // 
@@ -727,7 +727,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             // 
             resources.ApplyResources(this.combo_TemplatesSignatures_SignatureAccount, "combo_TemplatesSignatures_SignatureAccount");
             this.combo_TemplatesSignatures_SignatureAccount.Name = "combo_TemplatesSignatures_SignatureAccount";
-            this.combo_TemplatesSignatures_SignatureAccount.SelectedIndexChanged += new System.EventHandler(this.comboSignatureAccount_SelectedIndexChanged);
+            this.combo_TemplatesSignatures_SignatureAccount.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.comboSignatureAccount_SelectedIndexChanged);
             // 
             // label_TemplatesSignatures_SignatureNewMail
             // 
@@ -738,7 +738,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             // 
             resources.ApplyResources(this.combo_TemplatesSignatures_SignatureForNewMail, "combo_TemplatesSignatures_SignatureForNewMail");
             this.combo_TemplatesSignatures_SignatureForNewMail.Name = "combo_TemplatesSignatures_SignatureForNewMail";
-            this.combo_TemplatesSignatures_SignatureForNewMail.SelectedIndexChanged += new System.EventHandler(this.comboSignatureForNewMail_SelectedIndexChanged);
+            this.combo_TemplatesSignatures_SignatureForNewMail.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.comboSignatureForNewMail_SelectedIndexChanged);
             // 
             // label_TemplatesSignatures_Replies
             // 
@@ -749,7 +749,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             // 
             resources.ApplyResources(this.combo_TemplatesSignatures_SignatureForReplies, "combo_TemplatesSignatures_SignatureForReplies");
             this.combo_TemplatesSignatures_SignatureForReplies.Name = "combo_TemplatesSignatures_SignatureForReplies";
-            this.combo_TemplatesSignatures_SignatureForReplies.SelectedIndexChanged += new System.EventHandler(this.comboSignatureForReplies_SelectedIndexChanged);
+            this.combo_TemplatesSignatures_SignatureForReplies.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.comboSignatureForReplies_SelectedIndexChanged);
             // 
             // label_TemplatesSignatures_Forward
             // 
@@ -760,13 +760,13 @@ namespace RenriVel.UI.Controls.SettingsControls
             // 
             resources.ApplyResources(this.combo_TemplatesSignatures_SignatureForForwards, "combo_TemplatesSignatures_SignatureForForwards");
             this.combo_TemplatesSignatures_SignatureForForwards.Name = "combo_TemplatesSignatures_SignatureForForwards";
-            this.combo_TemplatesSignatures_SignatureForForwards.SelectedIndexChanged += new System.EventHandler(this.comboSignatureForForwards_SelectedIndexChanged);
+            this.combo_TemplatesSignatures_SignatureForForwards.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.comboSignatureForForwards_SelectedIndexChanged);
             // 
             // combo_TemplatesSignatures_SignaturePosition
             // 
             resources.ApplyResources(this.combo_TemplatesSignatures_SignaturePosition, "combo_TemplatesSignatures_SignaturePosition");
             this.combo_TemplatesSignatures_SignaturePosition.Name = "combo_TemplatesSignatures_SignaturePosition";
-            this.combo_TemplatesSignatures_SignaturePosition.SelectedIndexChanged += new System.EventHandler(this.combo_TemplatesSignatures_SignaturePosition_SelectedIndexChanged);
+            this.combo_TemplatesSignatures_SignaturePosition.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.combo_TemplatesSignatures_SignaturePosition_SelectedIndexChanged);
             // 
             // label_TemplatesSignatures_Position
             // 
