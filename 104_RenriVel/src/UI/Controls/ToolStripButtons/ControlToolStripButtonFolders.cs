@@ -390,9 +390,9 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 				if (img is not null)
 					ImageList.AddImageCustomSize(img, ImageSize);
 
-				img = getDisplayImage(ImageSize.Mul(2));
+				img = getDisplayImage(CommonUIUtils.Mul(ImageSize, 2));
 				if (img is not null)
-					ImageList.AddImageCustomSize(img, ImageSize.Mul(2));
+					ImageList.AddImageCustomSize(img, CommonUIUtils.Mul(ImageSize, 2));
 			}
 			else
 			{

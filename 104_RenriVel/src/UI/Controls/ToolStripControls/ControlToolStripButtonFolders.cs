@@ -212,7 +212,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
         /// Returns null when there is no account and no NoFolderImage; a non-Bitmap image is copied
         /// into a new Bitmap.
         /// </summary>
-        private Bitmap getDisplayImage(Size size)
+        private Image getDisplayImage(Size size)
         {
             IAccountWithFolder account = SelectedFolder?.Account;
 
@@ -242,15 +242,15 @@ namespace RenriVel.UI.Controls.ToolStripControls
                 Text = getDisplayText();
                 ImageList = new RenriVel.Common.UI.ImageList.ImageList();
 
-                Bitmap image = getDisplayImage(ImageSize);
+                Image image = getDisplayImage(ImageSize);
 
                 if (image != null)
                     ImageList.AddImageCustomSize(image, ImageSize);
 
-                image = getDisplayImage(ImageSize.Mul(2));
+                image = getDisplayImage(CommonUIUtils.Mul(ImageSize, 2));
 
                 if (image != null)
-                    ImageList.AddImageCustomSize(image, ImageSize.Mul(2));
+                    ImageList.AddImageCustomSize(image, CommonUIUtils.Mul(ImageSize, 2));
             }
             else
             {
