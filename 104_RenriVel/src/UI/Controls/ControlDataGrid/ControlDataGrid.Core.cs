@@ -206,6 +206,31 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         [DefaultValue(0)]
         public int RoundedCornerRadius { get; set; }
 
+        /// <summary>
+        /// Paints the rows as if the grid had the focus, for a grid in a pop-up whose keyboard
+        /// focus stays in a text box.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool FakeFocused { get; set; }
+
+        /// <summary>
+        /// Whether the focused row gets the focused look; when off it shows as selected only.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool ShowFocusRectangle { get; set; } = true;
+
+        /// <summary>
+        /// The space around a group header's title, beside the expand sign.
+        /// </summary>
+        [DefaultValue(typeof(Padding), "6, 0, 2, 0")]
+        public Padding GroupHeaderSpacing { get; set; } = new Padding(6, 0, 2, 0);
+
+        /// <summary>
+        /// Whether the grid style's row lines are drawn under multi-line rows.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool ShowGridInMultilineMode { get; set; } = true;
+
         #region sizes and layout
 
         private int rowHeight = 18;
@@ -301,6 +326,21 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     return 2 * DisplaySettingsManager.Instance.Scale(multilineVerticalMargin) + DisplaySettingsManager.Instance.Scale(multilineLineHeight) * Math.Max(1, multilineMaxNumberOfLines);
                 }
                 return Math.Max(1, DisplaySettingsManager.Instance.Scale(rowHeight));
+            }
+        }
+
+        /// <summary>
+        /// CurrentRowHeight before display scaling, as the row layouts in design units need it.
+        /// </summary>
+        public int CurrentRowHeightUnscaled
+        {
+            get
+            {
+                if (multiLine)
+                {
+                    return 2 * multilineVerticalMargin + multilineLineHeight * Math.Max(1, multilineMaxNumberOfLines);
+                }
+                return Math.Max(1, rowHeight);
             }
         }
 
@@ -1222,6 +1262,10 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 return null;
             }
+            if (column.BindingValueGetter != null)
+            {
+                return column.BindingValueGetter(boundObject);
+            }
             if (refreshDataBindingInfos && dataSource != null)
             {
                 refreshDataBindingProperties();
@@ -1544,15 +1588,16 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 SetupBrushes(height);
             }
-            if (isRowFocused && Focused)
+            bool focused = Focused || FakeFocused;
+            if (isRowFocused && focused && ShowFocusRectangle)
             {
                 brush = brushFocusedItem;
                 backColor = focusedItemBackColor1;
             }
             else if (isSelected || isRowFocused || expandedSubItem || isSubItemsExpandedItemRow)
             {
-                brush = Focused ? brushSelectedItem : brushDisabledItem;
-                backColor = Focused ? selectedItemBackColor1 : disabledItemBackColor1;
+                brush = focused ? brushSelectedItem : brushDisabledItem;
+                backColor = focused ? selectedItemBackColor1 : disabledItemBackColor1;
             }
             else if (usingOddItemBrush && !oddItemBackColor.IsEmpty && oddItemBackColor.A != 0)
             {
@@ -1952,7 +1997,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             {
                 ValueChanging?.Invoke(this, new DataGridValueChangingEventArgs(row, column, item, oldValue));
                 PropertyInfo property = string.IsNullOrEmpty(column.Binding) ? null : item.GetType().GetProperty(column.Binding);
-                if (property != null && property.CanWrite)
+                if (column.BindingValueSetter != null)
+                {
+                    column.BindingValueSetter(item, saving.Value);
+                }
+                else if (property != null && property.CanWrite)
                 {
                     try
                     {
@@ -2140,7 +2189,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 }
                 TextRenderer.DrawText(g, text, font, cellBounds, color, position.TextFlags | TextFormatFlags.NoPrefix | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
             }
-            if (gridStyle > GridStyleFormat.None && !args.IsSelected && !args.IsFocused && penGrid != null)
+            if (gridStyle > GridStyleFormat.None && ShowGridInMultilineMode && !args.IsSelected && !args.IsFocused && penGrid != null)
             {
                 g.DrawLine(penGrid, rowBounds.Left, rowBounds.Bottom - 1, rowBounds.Right, rowBounds.Bottom - 1);
             }
@@ -2601,7 +2650,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             Color color = (focused || selected) && Focused ? selectedItemForeColor : ForeColor;
             using (Font bold = GroupHeaderFont == null ? new Font(Font, FontStyle.Bold) : null)
             {
-                Rectangle textBounds = new Rectangle(sign.Right + 6, bounds.Y, Math.Max(0, totalAvailableWidth - sign.Right - 8), bounds.Height);
+                Rectangle textBounds = new Rectangle(sign.Right + GroupHeaderSpacing.Left, bounds.Y + GroupHeaderSpacing.Top, Math.Max(0, totalAvailableWidth - sign.Right - GroupHeaderSpacing.Horizontal), Math.Max(0, bounds.Height - GroupHeaderSpacing.Vertical));
                 TextRenderer.DrawText(g, title, GroupHeaderFont ?? bold, textBounds, color, TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
             }
         }

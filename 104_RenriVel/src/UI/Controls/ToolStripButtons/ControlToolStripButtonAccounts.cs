@@ -193,6 +193,11 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
         set => base.Text = value;
     }
 
+    /// <summary>
+    /// The accounts menu is the button's drop-down.
+    /// </summary>
+    protected override ToolStripDropDown CreateDropDown() => dropDown;
+
     public ControlToolStripButtonAccounts()
     {
         base.Image = null;
@@ -210,7 +215,6 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
             this.dropDown.KeyPress += DropDown_KeyPress;
             this.dropDown.Opening += DropDown_Opening;
             this.dropDown.Closed += DropDown_Closed;
-            DropDown = dropDown;
             // The account manager outlives this button, so Dispose must remove this handler or the
             // manager keeps the control alive.
             Program.AccountManager.Accounts.CollectionChanged += Accounts_CollectionChanged; ;
@@ -514,7 +518,7 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
 	{
         // Only avatar changes are handled here; every property change is still passed on to
         // Configuration_PropertyChangedInt.
-        if (e.PropertyName == nameof(IAccountConfiguration.Avatar) || e.PropertyName == nameof(IAccountConfiguration.AvatarType))
+        if (e.PropertyName == nameof(AccountConfiguration.Avatar) || e.PropertyName == nameof(AccountConfiguration.AvatarType))
         {
 			this.SafeBeginInvoke(() =>
 			{
@@ -672,7 +676,7 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
                 var size = txtBox.Size;
                 // Sized to the menu's text area width each time it opens, since the item list may
                 // have changed.
-                size.Width = tsddm.GetTextRectangle().Width;
+                size.Width = tsddm.DisplayRectangle.Width;
                 txtBox.Size = size;
             }
         }
@@ -731,7 +735,7 @@ public abstract class ControlToolStripButtonAccounts<T> : ControlToolStripButton
 
 	public class AccountTuple
     {
-        public AccountTuple(T account, object tag)
+        public AccountTuple(T account, object tag = null)
         {
             Account = account;
             Tag = tag;

@@ -9,6 +9,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.ImageList;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
@@ -27,7 +28,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 			public T Account { get; private set; }
 			public object Tag { get; private set; }
 
-			public AccountTuple(T account, object tag)
+			public AccountTuple(T account, object tag = null)
 			{
 				Account = account;
 				Tag = tag;
@@ -207,6 +208,11 @@ namespace RenriVel.UI.Controls.ToolStripControls
 		public event EventHandler<AccountEventArgs> AccountAdded;
 		public event EventHandler<AccountEventArgs> AccountRemoved;
 
+		/// <summary>
+		/// The accounts menu is the button's drop-down.
+		/// </summary>
+		protected override ToolStripDropDown CreateDropDown() => dropDown;
+
 		public ControlToolStripButtonAccounts()
 			: base()
 		{
@@ -220,7 +226,6 @@ namespace RenriVel.UI.Controls.ToolStripControls
 			if (!UIUtils.DesignMode)
 			{
 				dropDown.ItemClicked += new ToolStripItemClickedEventHandler(dropDown_ItemClicked);
-				DropDown = dropDown;
 
 				// Unsubscribed in Dispose; without that, the account manager would keep disposed
 				// buttons alive.
@@ -467,10 +472,10 @@ namespace RenriVel.UI.Controls.ToolStripControls
             {
                 imageList = new RenriVel.Common.UI.ImageList.ImageList();
                 imageList.AddImageCustomSize(
-                    AccountAvatarCache.GetAccountImage(SelectedAccount, this.Scale(ImageSize)),
+                    AccountAvatarCache.GetAccountImage(SelectedAccount, ScaleUtils.Scale(this, ImageSize)),
                     ImageSize);
                 imageList.AddImageCustomSize(
-                    AccountAvatarCache.GetAccountImage(SelectedAccount, this.Scale(CommonUIUtils.Mul(ImageSize, 2))),
+                    AccountAvatarCache.GetAccountImage(SelectedAccount, ScaleUtils.Scale(this, CommonUIUtils.Mul(ImageSize, 2))),
                     CommonUIUtils.Mul(ImageSize, 2));
             }
 
@@ -516,7 +521,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
 		/// </summary>
 		protected override Size GetImageSizeForPreferredHeight()
 		{
-			return this.Scale(new Size(16, 16));
+			return ScaleUtils.Scale(this, new Size(16, 16));
 		}
 	}
 }
