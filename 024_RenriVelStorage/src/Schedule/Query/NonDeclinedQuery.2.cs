@@ -5,7 +5,7 @@ namespace RenriVel.Storage.Schedule.Query
     /// <summary>
     ///     Query for items that are not declined.
     /// </summary>
-    public class NonDeclinedQuery() : NotQuery(new ItemFlagsQuery(ItemFlags.Declined))
+    public class NonDeclinedQuery() : NotQuery(new FlagsQuery((ulong)ScheduleObjectFlags.Declined))
     {
     }
 }

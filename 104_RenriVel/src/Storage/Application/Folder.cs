@@ -107,11 +107,11 @@ namespace RenriVel.Storage.Application
 		/// </summary>
 		public static Folder GetFolder(string path)
 		{
-			return AccountManager.Instance.GetFolder(path);
+			return Program.AccountManager.GetFolder(path);
 		}
 
 		/// <summary>The inbox of the local folders account.</summary>
-		public static Folder LocalFolders => AccountManager.Instance.LocalFolders;
+		public static Folder LocalFolders => Program.AccountManager.LocalFolders;
 
 		internal static void Register(Folder folder)
 		{
@@ -477,7 +477,7 @@ namespace RenriVel.Storage.Application
 							if (folder?.Query == null) { all = true; break; }
 							conditions.Add(folder.Query.Condition);
 						}
-						folderQuery = all ? null : new QueryDefinition(new BooleanQuery(false, conditions));
+						folderQuery = all ? null : new QueryDefinition(new BooleanQuery(false, conditions.ToArray()));
 					}
 					RestrictionQuery = textQuery == null && folderQuery == null
 						? new QueryDefinition(new TrueQuery())
@@ -682,8 +682,15 @@ namespace RenriVel.Storage.Application
 		{
 			var search = new SearchFolder(Type);
 			search.AddMonitoredFolder(this);
-			return search.CreateFilteredFolder(query);
+			var filtered = search.CreateFilteredFolder(query);
+			filtered.FilterParent = this;
+			return filtered;
 		}
+
+		/// <summary>
+		/// The folder this folder was filtered from by <see cref="CreateFilteredFolder(QueryDefinition)"/>; null otherwise.
+		/// </summary>
+		public Folder FilterParent { get; protected set; }
 
 		/// <summary>
 		/// A folder holding the items of this folder, and with <paramref name="recursiveFilter"/> of
@@ -704,7 +711,9 @@ namespace RenriVel.Storage.Application
 						pending.Push(s);
 				}
 			}
-			return search.CreateFilteredFolder(new QueryDefinition(condition));
+			var filtered = search.CreateFilteredFolder(new QueryDefinition(condition));
+			filtered.FilterParent = this;
+			return filtered;
 		}
 
 		#endregion

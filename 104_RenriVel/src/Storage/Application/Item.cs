@@ -361,7 +361,7 @@ namespace RenriVel.Storage.Application
                     this.pendingOperations = new List<ItemUpdateAction>();
                     // The snapshot is the "old" half of the pair handed to the synchronizer, so it
                     // must be taken before any field is changed.
-                    this.oldDataObject = this.dataObject != null ? (TStorageItem)this.dataObject.Copy() : null;
+                    this.oldDataObject = this.dataObject != null ? (TStorageItem)this.dataObject.Copy() : default;
                 }
             }
 		}
@@ -487,7 +487,7 @@ namespace RenriVel.Storage.Application
 
                     // The finally block always leaves update mode and drops the batch state, even
                     // after a failure, so a failed batch cannot leak into the next BeginUpdate.
-                    this.oldDataObject = null;
+                    this.oldDataObject = default;
                     this.pendingOperations = null;
                 }
 

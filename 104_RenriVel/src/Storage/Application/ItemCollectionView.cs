@@ -68,7 +68,7 @@ namespace RenriVel.Storage.Application
 
 					repository = items.ItemRepository;
 					
-					sortedIds = Repository.FindOids(this.folder.Query.Condition, this.sortFields);
+					sortedIds = Repository.FindOids(this.folder.Query.Condition, CancellationToken.None, this.sortFields);
 					// Every later BinarySearch assumes this exact order: case-insensitive strings,
 					// localization callbacks, descending fields, and ties broken by Oid.
 					sortedIds.Sort(comparer);

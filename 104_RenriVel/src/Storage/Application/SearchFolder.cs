@@ -407,7 +407,7 @@ namespace RenriVel.Storage.Application
         /// <inheritdoc />
         public override Folder CreateFilteredFolder(QueryDefinition query)
         {
-            return new SearchFolder(this, query);
+            return new SearchFolder(this, query) { FilterParent = this };
         }
 
         #region Events
@@ -521,7 +521,7 @@ namespace RenriVel.Storage.Application
                     // The false flag builds a disjunction of the monitored folders' conditions, so
                     // an item shows if it matches any one folder. The folder's own search query is
                     // then merged in to narrow that union.
-                    aggregateQuery = new QueryDefinition(new BooleanQuery(false, conditions));
+                    aggregateQuery = new QueryDefinition(new BooleanQuery(false, conditions.ToArray()));
                 }
 
                 this.RestrictionQuery = QueryDefinition.Merge(this.searchQuery, aggregateQuery);

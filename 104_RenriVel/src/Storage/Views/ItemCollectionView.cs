@@ -155,7 +155,7 @@ namespace RenriVel.Storage.Views
                         // FindOids returns keys for the folder query in the given sort order. The
                         // Sort call below still runs, which keeps the order consistent with
                         // SortKeyComparer.
-                        sortKeys = items.ItemRepository.FindOids(folder.Query.Condition, this.cancellationToken, sortFields);
+                        sortKeys = items.ItemRepository.FindOids(folder.Query.Condition, this.cancellationToken, sortFields).ConvertAll(k => new SortKey(k.Oid, k.Keys));
                     }
                     else
                     {
@@ -532,17 +532,17 @@ namespace RenriVel.Storage.Views
                         isValueChanging = true;
                     }
 
-                    // ValueChanged means the item may need repositioning; PropertiesChanged only
+                    // Move means the item may need repositioning; Replace only
                     // refreshes it in place.
                     if (isValueChanging)
                     {
                         eventArgs = new RenriVel.Collections.NotifyCollectionChangedEventArgs<TItem>(
-                            RenriVel.Collections.NotifyCollectionChangedAction.ValueChanged, e.Items, e.Items);
+                            RenriVel.Collections.NotifyCollectionChangedAction.Move, e.Items, e.Items);
                     }
                     else
                     {
                         eventArgs = new RenriVel.Collections.NotifyCollectionChangedEventArgs<TItem>(
-                            RenriVel.Collections.NotifyCollectionChangedAction.PropertiesChanged, e.Items, e.Items);
+                            RenriVel.Collections.NotifyCollectionChangedAction.Replace, e.Items, e.Items);
                     }
 
                     this.DispatcherQueue.Dispatch(

@@ -30,13 +30,13 @@ namespace RenriVel.Storage.Application.Event
 				new BooleanQuery(false,
 					new BooleanQuery(true,
 						// e.startTzId == -2 AND e.startUtc <= endUtc
-						new FieldQuery("startTzId", "-2"),
+						new FieldQuery<string>("startTzId", "-2"),
 						new DateQuery("startUtc", DateTime.MinValue, endLocal)
 					),
 					new BooleanQuery(true,
 						// e.startTzId != -2 AND e.startUtc <= endUtc
 						new NotQuery(
-							new FieldQuery("startTzId", "-2")
+							new FieldQuery<string>("startTzId", "-2")
 						),
 						new DateQuery("startUtc", DateTime.MinValue, endLocal.ToUniversalTime())
 					)
@@ -44,13 +44,13 @@ namespace RenriVel.Storage.Application.Event
 				new BooleanQuery(false,
 					new BooleanQuery(true,
 						// e.endTzId == -2 AND e.endUtc >= startTimeUtc
-						new FieldQuery("endTzId", "-2"),
+						new FieldQuery<string>("endTzId", "-2"),
 						new DateQuery("endUtc", startLocal, DateTime.MaxValue)
 					),
 					new BooleanQuery(true,
 						// e.endTzId != -2 AND e.endUtc >= startTimeUtc
 						new NotQuery(
-							new FieldQuery("endTzId", "-2")
+							new FieldQuery<string>("endTzId", "-2")
 						),
 						new DateQuery("endUtc", startLocal.ToUniversalTime(), DateTime.MaxValue)
 					)
@@ -58,9 +58,9 @@ namespace RenriVel.Storage.Application.Event
 			)));
 			// Limits recurrence expansion to the requested range, so occurrences outside it are
 			// not produced.
-			filtered.EventItems.Boundaries = new TimeInterval[] { new TimeInterval(startLocal, endLocal) };
 			List<IFreebusyPeriod> ret = new List<IFreebusyPeriod>();
-			foreach (EventItem eventItem in filtered.EventItems)
+			foreach (EventItem eventItem in RenriVel.Storage.Views.ScheduleItemCollectionView<EventItem>.GetExpandedItemList(filtered.EventItems,
+				new TimeInterval[] { new TimeInterval(startLocal, endLocal) }, int.MaxValue, new Dictionary<EventItem, Dictionary<DateTime, EventItem>>()))
 			{
 				// Only opaque events count as busy, and the event whose uid equals maskUid is left
 				// out.

@@ -81,9 +81,9 @@ namespace RenriVel.Storage.Application.Recurrence
 				{
 					this.parentItem.BeginUpdate();
 					this.parentItem.DataObject.Recurrence.Frequency = value;
-					// Frequency None turns the item into a Single; any other frequency makes it a
+					// Frequency NoRecurrence turns the item into a Single; any other frequency makes it a
 					// RecurrenceMaster.
-					RenriVel.Schedule.Recurrence.RecurringItemType type = (value == RenriVel.Schedule.Recurrence.RecurrenceFrequency.None ? RenriVel.Schedule.Recurrence.RecurringItemType.Single : RenriVel.Schedule.Recurrence.RecurringItemType.RecurrenceMaster);
+					RenriVel.Schedule.Recurrence.RecurringItemType type = (value == RenriVel.Schedule.Recurrence.RecurrenceFrequency.NoRecurrence ? RenriVel.Schedule.Recurrence.RecurringItemType.Single : RenriVel.Schedule.Recurrence.RecurringItemType.RecurrenceMaster);
 					if (this.parentItem.DataObject.Type != type)
 					{
 						this.parentItem.DataObject.Type = type;
@@ -95,11 +95,11 @@ namespace RenriVel.Storage.Application.Recurrence
 							this.parentItem.DataObject.Start = this.RecurrenceStart;
 							// UTC and local copies are recomputed from the item's own start and
 							// end time zones so all three forms stay in step.
-							this.parentItem.DataObject.StartUtc = RenriVel.TimeZone.TimeZoneConvert.ConvertTimeToUtc(this.parentItem.DataObject.Start, this.parentItem.StartTimeZone);
-							this.parentItem.DataObject.StartLocal = RenriVel.TimeZone.TimeZoneConvert.ConvertTimeToLocalTimeZone(this.parentItem.StartTimeZone, this.parentItem.DataObject.Start);
+							this.parentItem.DataObject.StartUtc = RenriVel.Schedule.TimeZone.TimeZoneConvert.ConvertTimeToUtc(this.parentItem.DataObject.Start, this.parentItem.StartTimeZone);
+							this.parentItem.DataObject.StartLocal = RenriVel.Schedule.TimeZone.TimeZoneConvert.ConvertTimeToLocalTimeZone(this.parentItem.StartTimeZone, this.parentItem.DataObject.Start);
 							this.parentItem.DataObject.End = this.RecurrenceStart + this.RecurrenceDuration;
-							this.parentItem.DataObject.EndUtc = RenriVel.TimeZone.TimeZoneConvert.ConvertTimeToUtc(this.parentItem.DataObject.End, this.parentItem.EndTimeZone);
-							this.parentItem.DataObject.EndLocal = RenriVel.TimeZone.TimeZoneConvert.ConvertTimeToLocalTimeZone(this.parentItem.EndTimeZone, this.parentItem.DataObject.End);
+							this.parentItem.DataObject.EndUtc = RenriVel.Schedule.TimeZone.TimeZoneConvert.ConvertTimeToUtc(this.parentItem.DataObject.End, this.parentItem.EndTimeZone);
+							this.parentItem.DataObject.EndLocal = RenriVel.Schedule.TimeZone.TimeZoneConvert.ConvertTimeToLocalTimeZone(this.parentItem.EndTimeZone, this.parentItem.DataObject.End);
 							// StartLocal and EndLocal are set but are not in this field list.
 							this.parentItem.UpdateField(this.parentItem, new string[] { "frequency", "type", "start", "end", "startUtc", "endUtc" });
 						}

@@ -1,6 +1,7 @@
 using System;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Query.TextConversion;
+using RenriVel.Storage.Schedule.Query;
 
 namespace RenriVel.Storage.Application.Schedule
 {
@@ -11,7 +12,7 @@ namespace RenriVel.Storage.Application.Schedule
             get
             {
                 // Keeps only entries that do not have the Declined flag.
-                return new QueryDefinition(new NotQuery(new FlagsQuery(PartialStatusFlags.Declined)));
+                return new QueryDefinition(new NonDeclinedQuery());
             }
         }
 
@@ -19,9 +20,8 @@ namespace RenriVel.Storage.Application.Schedule
         {
             get
             {
-                // Keeps only entries whose status is not Cancelled; the cast matches the unsigned
-                // status field.
-                return new QueryDefinition(new NotQuery(new FieldQuery("status", (uint) InvitationStatus.Cancelled)));
+                // Keeps only entries whose status is not Cancelled.
+                return new QueryDefinition(new NonCancelledQuery());
             }
         }
 
@@ -29,10 +29,9 @@ namespace RenriVel.Storage.Application.Schedule
         {
             get
             {
-                // Keeps entries ending today or later, with the end time read in its own time zone
-                // from endTzId. DateTime.Today is read when the property is accessed, so save no
-                // result across days.
-                return new QueryDefinition(QueryTextConverter.BuildDateSubquery("end", DateConditionValueSubType.Greater, DateTime.Today, DateConditionValueTag.Inclusive, "endTzId"));
+                // Keeps entries ending today or later (local time). DateTime.Today is read when the
+                // property is accessed, so save no result across days.
+                return new QueryDefinition(QueryTextConverter.BuildDateSubquery("endUtc", DateConditionValueSubType.Greater, DateTime.Today, DateConditionValueTag.Inclusive));
             }
         }
     }

@@ -1324,7 +1324,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		}
 		set
 		{
-			if (recurrence != null && recurrence.Frequency != RecurrenceFrequency.None)
+			if (recurrence != null && recurrence.Frequency != RecurrenceFrequency.NoRecurrence)
 				throw new InvalidOperationException(Resources.Storage.Application.Schedule.CannotSetEndOfARecurring);
 
 			if (End != value)
@@ -1357,7 +1357,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		}
 		set
 		{
-			if (recurrence != null && recurrence.Frequency != RecurrenceFrequency.None)
+			if (recurrence != null && recurrence.Frequency != RecurrenceFrequency.NoRecurrence)
 				throw new InvalidOperationException(Resources.Storage.Application.Schedule.CannotSetEndOfARecurring);
 
 			if (EndUtc != value)
