@@ -1642,7 +1642,7 @@ namespace RenriVel.Accounts
 
         public IFreebusyInfo GetFreebusyInfo(params Uri[] attendees)
         {
-            throw new OperationException(MailExceptions.NotSupported);
+            throw new OperationException(RenriVel.Resources.MailExceptions.NotSupported);
         }
 
         public virtual bool CanSchedule(IScheduleObject scheduleObject, bool newObject, ItipAction action)

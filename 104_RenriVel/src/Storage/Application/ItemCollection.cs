@@ -9,7 +9,6 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Commands;
-using MailExceptions = RenriVel.Storage.Application;
 
 namespace RenriVel.Storage.Application
 {
@@ -106,7 +105,7 @@ namespace RenriVel.Storage.Application
             // 2) POP3 items to IMAP unless specifically moving to FallbackMailAccount
 
             // the destination folder account
-            var destAccount = this.folder.AccountFolder.Account ?? AccountManager.Instance.FallbackMailAccount;
+            var destAccount = this.folder.AccountFolder.Account ?? Program.AccountManager.FallbackMailAccount;
             // The item's own data object is changed in place and returned; no copy is made.
             var dataObject = item.DataObject;
 
@@ -116,9 +115,9 @@ namespace RenriVel.Storage.Application
             // condition:
             // * item is not POP3 and either not a mail account item or an item of the fallback mail account, or
             // * destination account is not a mail account
-            if ((!(item.Account is Pop3.Pop3Account) && (!(item.Account is Accounts.MailAccount) || item.Account.Equals(AccountManager.Instance.FallbackMailAccount)))
+            if ((!(item.Account is RenriVel.Protocols.Pop3.Pop3Account) && (!(item.Account is Accounts.Mail.MailAccount) || item.Account.Equals(Program.AccountManager.FallbackMailAccount)))
                 ||
-                 !(destAccount is Accounts.MailAccount)
+                 !(destAccount is Accounts.Mail.MailAccount)
                 )
             {
                 // convert IDs
@@ -347,7 +346,7 @@ namespace RenriVel.Storage.Application
                         throw new System.NotSupportedException();
 
                     if (this.folder.IsGhost)
-                        throw new MailExceptions.OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted);
+                        throw new OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted);
 
                     this.AddingItems(new[] { item });
 
@@ -402,7 +401,7 @@ namespace RenriVel.Storage.Application
                         throw new System.NotSupportedException();
 
                     if (this.folder.IsGhost)
-                        throw new MailExceptions.OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted2);
+                        throw new OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted2);
 
                     this.AddingItems(items);
 
@@ -526,7 +525,7 @@ namespace RenriVel.Storage.Application
                 lock (this.folder.instanceLock)
                 {
                     if (this.folder.IsGhost) 
-                        throw new MailExceptions.OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted3);
+                        throw new OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted3);
 
                     this.ExecutePerFolder(
                         itemsToRemove,
@@ -577,12 +576,12 @@ namespace RenriVel.Storage.Application
         {
             var copies = new List<TItem>();
             if (this.folder.IsGhost)
-                throw new MailExceptions.OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted4);
+                throw new OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted4);
             if (destinationFolder.IsGhost)
-                throw new MailExceptions.OperationException(Resources.Storage.Application_base.DestinationFolderHasBeen);
+                throw new OperationException(Resources.Storage.Application_base.DestinationFolderHasBeen);
 
             if (!destinationFolder.IsPhysical)
-                throw new MailExceptions.OperationException(Resources.Storage.Application_base.CannotAddItemsToVirtualFolder);
+                throw new OperationException(Resources.Storage.Application_base.CannotAddItemsToVirtualFolder);
 
             try
             {
@@ -607,7 +606,7 @@ namespace RenriVel.Storage.Application
                                         );
                                     prefetchCompleted.WaitOne();                                    
                                     if (prefetchException != null)
-                                        throw new MailExceptions.OperationException(Resources.Storage.Application_base.PrefetchFailed, prefetchException);
+                                        throw new OperationException(Resources.Storage.Application_base.PrefetchFailed, prefetchException);
                                 }
                             }
                             // make copies
@@ -672,7 +671,7 @@ namespace RenriVel.Storage.Application
             {
                 // Only OperationException is wrapped with the move message; any other exception
                 // passes through unchanged.
-                throw new MailExceptions.OperationException(String.Format(RenriVel.Resources.Storage.Application_base.UnableToCompleteMoveOperation0, ex.Message), ex);
+                throw new OperationException(String.Format(RenriVel.Resources.Storage.Application_base.UnableToCompleteMoveOperation0, ex.Message), ex);
             }
 
             return copies;
@@ -694,7 +693,7 @@ namespace RenriVel.Storage.Application
                 // Clones going to another account take that account's configuration id, or the
                 // fallback mail account's when the destination folder has no account; server ids
                 // are cleared so the destination assigns its own.
-                var accountId = (destinationFolder.AccountFolder.Account ?? AccountManager.Instance.FallbackMailAccount).Configuration.ConfigurationUID;
+                var accountId = (destinationFolder.AccountFolder.Account ?? Program.AccountManager.FallbackMailAccount).Configuration.ConfigurationUID;
                 foreach (var item in itemClones.Select(i => i.Value))
                 {
                     // when stored, it is assigned a proper folder id
@@ -749,7 +748,7 @@ namespace RenriVel.Storage.Application
                     e => { prefetchException = e.Exception; prefetchCompleted.Set(); });
                 prefetchCompleted.WaitOne();
                 if (prefetchException != null)
-                    throw new MailExceptions.OperationException(Resources.Storage.Application_base.PrefetchFailed, prefetchException);
+                    throw new OperationException(Resources.Storage.Application_base.PrefetchFailed, prefetchException);
             }
         }
 
@@ -826,13 +825,13 @@ namespace RenriVel.Storage.Application
                 lock (this.folder.instanceLock)
                 {
                     if(this.folder.IsGhost)
-                        throw new MailExceptions.OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted5);
+                        throw new OperationException(Resources.Storage.Application_base.FolderHasBeenDeleted5);
 
                     if (destinationFolder.IsGhost)
-                        throw new MailExceptions.OperationException(Resources.Storage.Application_base.DestinationFolderHasBeen2);
+                        throw new OperationException(Resources.Storage.Application_base.DestinationFolderHasBeen2);
 
                     if (!destinationFolder.IsPhysical)
-                        throw new MailExceptions.OperationException(Resources.Storage.Application_base.CannotAddItemsToVirtualFolder);
+                        throw new OperationException(Resources.Storage.Application_base.CannotAddItemsToVirtualFolder);
 
                     var destinationFolderItems = (ItemCollection<TItem, TStorageItem>)
                         destinationFolder.GetItems<TItem>();
@@ -854,7 +853,7 @@ namespace RenriVel.Storage.Application
                                 }
                                 catch (MailExceptions.OperationException ex)
                                 {
-                                    throw new MailExceptions.OperationException(String.Format(RenriVel.Resources.Storage.Application_base.UnableToCompleteMoveOperation0, ex.Message), ex);
+                                    throw new OperationException(String.Format(RenriVel.Resources.Storage.Application_base.UnableToCompleteMoveOperation0, ex.Message), ex);
                                 }
                                 // When the synchronizer cannot move on the server, the move falls
                                 // back to copying into the destination and then removing the
@@ -873,7 +872,7 @@ namespace RenriVel.Storage.Application
                             // only the folder is modified.
                             if (destinationFolder.AccountFolder != folder1.AccountFolder)
                             {
-                                var accountId = (destinationFolder.AccountFolder.Account ?? AccountManager.Instance.FallbackMailAccount).Configuration.ConfigurationUID;
+                                var accountId = (destinationFolder.AccountFolder.Account ?? Program.AccountManager.FallbackMailAccount).Configuration.ConfigurationUID;
                                 foreach (var item in storageItems)
                                 {
                                     // when stored, it is assigned a proper folder id
@@ -973,7 +972,7 @@ namespace RenriVel.Storage.Application
                 return this.folder.Equals(item.Folder);
 
             return this.ItemRepository.GetCount(QueryDefinition.Merge(this.folder.Query,
-                    new QueryDefinition(new FieldQuery("id", item.DataObject.Oid.ToString(CultureInfo.InvariantCulture)), null, null))) != 0;
+                    new QueryDefinition(new FieldQuery<string>("id", item.DataObject.Oid.ToString(CultureInfo.InvariantCulture)), null, null))) != 0;
         }
 
 		/// <summary>
@@ -1535,14 +1534,14 @@ namespace RenriVel.Storage.Application
         /// </summary>
         private static IEnumerable<Folder> AllFoldersInCondition(QueryCondition condition)
         {
-            FieldQuery query1 = condition as FieldQuery;
+            FieldQuery<ulong> query1 = condition as FieldQuery<ulong>;
             ListQuery query2;
-            IntegerListQuery query3;
+            ListQuery<ulong> query3;
             BooleanQuery query4;
 
             if (query1 != null)
             {
-                if (query1.Match == FieldQuery.QueryMatchType.Equal && query1.Name.Equals("folder"))
+                if (query1.Match == QueryMatchType.Equal && query1.Name.Equals("folder"))
                 {
                     Folder folder = Application.Folder.GetFolderObjectByOid(Convert.ToUInt64(query1.Value));
                     if (folder != null)
@@ -1566,7 +1565,7 @@ namespace RenriVel.Storage.Application
                 }
                 else
                 {
-                    query3 = condition as IntegerListQuery;
+                    query3 = condition as ListQuery<ulong>;
                     if (query3 != null)
                     {
                         if (query3.Name.Equals("folder"))
@@ -1584,7 +1583,7 @@ namespace RenriVel.Storage.Application
                         query4 = condition as BooleanQuery;
                         if (query4 != null)
                         {
-                            foreach (var item in query4.Queries)
+                            foreach (var item in query4.Conditions)
                             {
                                 foreach (var folder in AllFoldersInCondition(item))
                                 {

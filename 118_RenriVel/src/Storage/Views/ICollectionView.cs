@@ -8,7 +8,7 @@ namespace RenriVel.Storage.Views
     /// Sort order is defined by comparing SortKeys with SortKeyComparer, and Resort rebuilds that
     /// order.
     /// </summary>
-    public interface ICollectionView<TItem> : IBindableList<TItem>
+    public interface ICollectionView<TItem> : IBindableList<TItem>, IDisposable
     {
         IComparer<SortKey> SortKeyComparer { get; }
         IList<SortKey> SortKeys { get; } 

@@ -244,10 +244,10 @@ namespace RenriVel.Storage.Application.Categories
 		/// <summary>
 		/// Clearing the category collection is not supported, therefore an exception will be thrown.
 		/// </summary>
-		/// <exception cref="MailExceptions.OperationException">Clear is not supported.</exception>
+		/// <exception cref="OperationException">Clear is not supported.</exception>
 		public void Clear()
 		{
-			throw new MailExceptions.OperationException(Resources.Storage.Application_base.InvalidOperation);
+			throw new OperationException(Resources.Storage.Application_base.InvalidOperation);
 		}
 		/// <summary>
 		/// Determines whether the specified category exists in the category collection.

@@ -6,7 +6,6 @@ using RenriVel.Storage.Certificate.Data;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Resources.Storage;
-using MailExceptions = RenriVel.Exceptions;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 
@@ -286,7 +285,7 @@ namespace RenriVel.Storage.Application.Certificate
 			{
 				// Add throws when there is no repository, while the find methods return empty
 				// results in that case.
-				throw new MailExceptions.OperationException(Application_base.FolderHasBeenDeleted);
+				throw new OperationException(Application_base.FolderHasBeenDeleted);
 			}
 
 			// Only the first item the repository returns is kept as the new data object. If it

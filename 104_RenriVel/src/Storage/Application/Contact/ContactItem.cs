@@ -10,7 +10,6 @@ using RenriVel.Attachments;
 using RenriVel.Accounts;
 using RenriVel.Storage.Application.Attachment;
 using RenriVel.Mail;
-using MailExceptions = RenriVel.ExceptionUtils;
 using RenriVel.IM;
 
 namespace RenriVel.Storage.Application.Contact
@@ -913,7 +912,7 @@ namespace RenriVel.Storage.Application.Contact
           if ((dataObject.Flags & ContactObjectFlags.HasAttachments) !=
             (value & ContactObjectFlags.HasAttachments))
           {
-            throw new MailExceptions.OperationException(
+            throw new OperationException(
               RenriVel.Resources.Storage.Application.Contact.InvalidOperation);
           }
 

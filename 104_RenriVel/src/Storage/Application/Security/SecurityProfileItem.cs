@@ -95,7 +95,7 @@ namespace RenriVel.Storage.Application.Security
 			{
 				// A null or empty stored name shows as the localized unnamed-profile text, while
 				// Name itself stays empty.
-				if (string.IsNullOrEmpty(this.Name)) return Resources.Storage.Application.Security.UnnamedProfile;
+				if (string.IsNullOrEmpty(this.Name)) return RenriVel.Resources.Security_base.UnnamedProfile;
 				
 				return this.Name;
 			}

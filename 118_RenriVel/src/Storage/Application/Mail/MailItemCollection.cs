@@ -226,7 +226,7 @@ namespace RenriVel.Storage.Application.Mail
 					if (item.DataObject.DownloadState != MailDownloadState.Downloaded)
 					{
 						throw new OperationException(
-							string.Format(MailExceptions.CopyBetweenAccountsMessageWasNotCompletelyDownloaded,
+							string.Format(RenriVel.Resources.MailExceptions.CopyBetweenAccountsMessageWasNotCompletelyDownloaded,
 								item.Envelope.Subject, item.Envelope.OriginationDate, sourceFolder.DisplayPath));
 					}
 				}
