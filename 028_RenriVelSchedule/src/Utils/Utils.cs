@@ -11,6 +11,9 @@ namespace RenriVel.Schedule.Utils
 		/// <returns>A date whose value is the difference or DateTime.MinValue if underflow occurs.</returns>
 		/// </summary>
 		public static DateTime SpecifyKind(this DateTime date, DateTimeKind kind) => DateTime.SpecifyKind(date, kind);
+		public static DateTime SpecifyUtc(this DateTime date) => DateTime.SpecifyKind(date, DateTimeKind.Utc);
+		public static DateTime SpecifyLocal(this DateTime date) => DateTime.SpecifyKind(date, DateTimeKind.Local);
+		public static DateTime SpecifyUnspecified(this DateTime date) => DateTime.SpecifyKind(date, DateTimeKind.Unspecified);
 
 		public static DateTime DateTimeSafeSubtractTimeSpan(this DateTime date, TimeSpan span)
 		{

@@ -1346,7 +1346,7 @@ public abstract partial class ReminderManager : IDisposable
             {
                 // A recurring exception is counted under its parent item's Oid, because that Oid
                 // is the one the reminder queries match.
-                if ((postponedScheduleItem.Type == RenriVel.Schedule.Recurrence.RecurringItemType.RecurringException ? postponedScheduleItem.ParentItem : postponedScheduleItem)
+                if ((postponedScheduleItem.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Overridden ? postponedScheduleItem.ParentItem : postponedScheduleItem)
                     is EventItem postponedEventItem && postponedEventItem.Account == account)
                 {
                     yield return postponedEventItem.DataObject.Oid;
@@ -1367,7 +1367,7 @@ public abstract partial class ReminderManager : IDisposable
         {
             foreach (var postponedScheduleItem in postponedList.ToList())
             {
-                if ((postponedScheduleItem.Type == RenriVel.Schedule.Recurrence.RecurringItemType.RecurringException ? postponedScheduleItem.ParentItem : postponedScheduleItem)
+                if ((postponedScheduleItem.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Overridden ? postponedScheduleItem.ParentItem : postponedScheduleItem)
                     is TaskItem postponedTaskItem && postponedTaskItem.Account == account)
                 {
                     yield return postponedTaskItem.DataObject.Oid;

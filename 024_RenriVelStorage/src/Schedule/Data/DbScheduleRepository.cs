@@ -3,6 +3,7 @@ using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.TimeZone;
+using RenriVel.Schedule.Utils;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Schedule.Query;
@@ -114,7 +115,7 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
 
         // Exceptions (single overridden occurrences) carry no rule of their own, so no recurrence
         // rule is built for them even if the columns hold values.
-        if (type == RecurringItemType.Exception)
+        if (type == RecurringItemType.Overridden)
         {
             recurrenceRule = default;
         }
@@ -355,10 +356,10 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
         var eventId = GetPrimaryKey();
         switch (item.Type)
         {
-            case RecurringItemType.Event:
-            case RecurringItemType.Task:
+            case RecurringItemType.Single:
+            case RecurringItemType.Recurring:
                 // The Related flag is never persisted; it is masked out here and again in Update.
-                // Items other than Event or Task take the default branch, which writes no
+                // Items other than single and recurring ones (overridden occurrences) take the default branch, which writes no
                 // recurrence-rule columns but keeps the recurrence id.
                 this.Add(eventId, item.Flags & ~ScheduleObjectFlags.Related, item.Type,
                     item.Created, item.Start, item.StartUtc, startTzId, item.End,

@@ -199,13 +199,13 @@ namespace RenriVel.Storage.Schedule.Data
         {
             get => Type switch
             {
-                RecurringItemType.Occurrence or RecurringItemType.Exception =>
+                RecurringItemType.Occurrence or RecurringItemType.Overridden =>
                     throw new InvalidOperationException($"Cannot provide recurrence rule for {Type} item."),
                 _ => recurrence
             };
             set
             {
-                if (Type is RecurringItemType.Occurrence or RecurringItemType.Exception)
+                if (Type is RecurringItemType.Occurrence or RecurringItemType.Overridden)
                 {
                     throw new InvalidOperationException($"Cannot set recurrence rule for {Type} item.");
                 }
@@ -517,7 +517,7 @@ namespace RenriVel.Storage.Schedule.Data
         {
             // Type must become Normal first, because the Recurrence setter throws for Occurrence
             // and Exception items.
-            Type = RecurringItemType.Normal;
+            Type = RecurringItemType.Single;
             if (String.IsNullOrEmpty(ComponentUid))
             {
                 ComponentUid = Guid.NewGuid().ToString();

@@ -972,7 +972,7 @@ namespace RenriVel.Storage.Application
                 return this.folder.Equals(item.Folder);
 
             return this.ItemRepository.GetCount(QueryDefinition.Merge(this.folder.Query,
-                    new QueryDefinition(new FieldQuery<string>("id", item.DataObject.Oid.ToString(CultureInfo.InvariantCulture)), null, null))) != 0;
+                    new QueryDefinition(new FieldQuery<string>("id", item.DataObject.Oid.ToString(CultureInfo.InvariantCulture)), null, null)).Condition) != 0;
         }
 
 		/// <summary>

@@ -6,7 +6,7 @@ namespace RenriVel.Storage.Application{
 /// <summary>
 /// Orders items by their category labels joined into one string.
 /// </summary>
-internal static class CategorySort{
+internal static partial class CategorySort{
 	public static IComparable GetCategorySortKey(ICollection<string> categoryNames){
 		// Labels join in collection order, so ["Work","Home"] yields "Work,Home".
 		return String.Join(",", categoryNames.ToArray());

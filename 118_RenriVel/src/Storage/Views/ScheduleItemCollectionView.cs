@@ -189,11 +189,11 @@ public class ScheduleItemCollectionView<TItem> : BaseCollectionView<TItem>
 		{
 			// Order matters: a series must come before its overridden occurrences, because an
 			// override only removes a generated occurrence that is already in the cache.
-			if (item.Type == RecurringItemType.Series)
+			if (item.Type == RecurringItemType.Recurring)
 			{
 				expandedItems.AddRange(GenerateOccurrences(item, boundaries, occurrenceCount, generatedOccurrences));
 			}
-			else if (item.Type == RecurringItemType.OverriddenOccurrence)
+			else if (item.Type == RecurringItemType.Overridden)
 			{
 				TItem seriesMaster = (TItem)item.ParentItem!;
 				if (generatedOccurrences.TryGetValue(seriesMaster, out var occurrences))
@@ -292,11 +292,11 @@ public class ScheduleItemCollectionView<TItem> : BaseCollectionView<TItem>
 			List<TItem> notifyAdded = [];
 			foreach (TItem item in e.Items)
 			{
-				if (item.Type == RecurringItemType.Series)
+				if (item.Type == RecurringItemType.Recurring)
 				{
 					expanded.AddRange(GenerateOccurrences(item));
 				}
-				else if (item.Type == RecurringItemType.OverriddenOccurrence)
+				else if (item.Type == RecurringItemType.Overridden)
 				{
 					var occurrenceStart = TimeZoneConvert.ConvertTimeToTimeZone(
 						item.RecurrenceIdTimeZone, item.RecurrenceId, item.ParentItem.StartTimeZone);
@@ -347,7 +347,7 @@ public class ScheduleItemCollectionView<TItem> : BaseCollectionView<TItem>
 			List<TItem> expanded = [];
 			foreach (TItem item in e.Items)
 			{
-				if (item.Type == RecurringItemType.Series)
+				if (item.Type == RecurringItemType.Recurring)
 				{
 					// A series is never in the list itself, only its generated occurrences, so
 					// those are what get removed.
@@ -402,14 +402,14 @@ public class ScheduleItemCollectionView<TItem> : BaseCollectionView<TItem>
 
 					switch (item.Type)
 					{
-						case RecurringItemType.Series:
+						case RecurringItemType.Recurring:
 							// The series is queued for removal in case it was shown earlier as a
 							// normal item.
 							changed.Add(item);
 							added.AddRange(GenerateOccurrences(item));
 							break;
 
-						case RecurringItemType.Normal:
+						case RecurringItemType.Single:
 							// A reparented item may still be listed under its old instance, so
 							// that instance is removed by Oid first.
 							if (parentChanged)
@@ -417,7 +417,7 @@ public class ScheduleItemCollectionView<TItem> : BaseCollectionView<TItem>
 							added.Add(item);
 							break;
 
-						case RecurringItemType.OverriddenOccurrence:
+						case RecurringItemType.Overridden:
 							if (parentChanged)
 							{
 								// An override that gained a parent hides the generated occurrence
@@ -440,7 +440,7 @@ public class ScheduleItemCollectionView<TItem> : BaseCollectionView<TItem>
 					{
 						foreach (TItem item in e.Items)
 						{
-							if (item.Type == RecurringItemType.Series)
+							if (item.Type == RecurringItemType.Recurring)
 							{
 								(List<TItem> removedOccurrences, List<TItem> addedOccurrences) = UpdateGeneratedOccurrences(item);
 
@@ -477,7 +477,7 @@ public class ScheduleItemCollectionView<TItem> : BaseCollectionView<TItem>
 
 			foreach (TItem item in e.Items)
 			{
-				if (item.Type == RecurringItemType.Series)
+				if (item.Type == RecurringItemType.Recurring)
 				{
 					updated.AddRange(GenerateOccurrences(item));
 				}

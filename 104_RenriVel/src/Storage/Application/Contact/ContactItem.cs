@@ -10,6 +10,7 @@ using RenriVel.Attachments;
 using RenriVel.Accounts;
 using RenriVel.Storage.Application.Attachment;
 using RenriVel.Mail;
+using MailExceptions = RenriVel.ExceptionUtils;
 using RenriVel.IM;
 
 namespace RenriVel.Storage.Application.Contact
@@ -912,7 +913,7 @@ namespace RenriVel.Storage.Application.Contact
           if ((dataObject.Flags & ContactObjectFlags.HasAttachments) !=
             (value & ContactObjectFlags.HasAttachments))
           {
-            throw new OperationException(
+            throw new MailExceptions.OperationException(
               RenriVel.Resources.Storage.Application.Contact.InvalidOperation);
           }
 

@@ -536,63 +536,63 @@ namespace RenriVel.Storage.Application.Contact {
 			"(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
 			+ ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
 			+ ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-			+ ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.Aim
+			+ ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.AIM
 			+ "),''))", SortField.SortOrder.Ascending);
 
 		public static readonly SortField GaduGadu = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
 			"(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
 			+ ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
 			+ ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-			+ ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.GaduGadu
+			+ ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.GaduGadu
 			+ "),''))", SortField.SortOrder.Ascending);
         
         public static readonly SortField GoogleTalk = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
             "(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
             + ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
             + ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.GoogleTalk
+            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.GoogleTalk
             + "),''))", SortField.SortOrder.Ascending);
         
         public static readonly SortField ICQ = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
             "(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
             + ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
             + ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.Icq
+            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.ICQ
             + "),''))", SortField.SortOrder.Ascending);
         
         public static readonly SortField IRC = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
             "(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
             + ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
             + ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.IRC
+            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.IRC
             + "),''))", SortField.SortOrder.Ascending);
 
 		public static readonly SortField Jabber = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
 			"(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
 			+ ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
 			+ ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-			+ ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.Jabber
+			+ ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.Jabber
 			+ "),''))", SortField.SortOrder.Ascending);
 
 		public static readonly SortField MSN = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
 			"(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
 			+ ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
 			+ ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-			+ ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.Msn
+			+ ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.MSN
 			+ "),''))", SortField.SortOrder.Ascending);
         
         public static readonly SortField Skype = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
             "(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
             + ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
             + ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.Skype
+            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.Skype
             + "),''))", SortField.SortOrder.Ascending);
         
         public static readonly SortField Yahoo = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
             "(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
             + ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
             + ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.Yahoo
+            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.Yahoo
             + "),''))", SortField.SortOrder.Ascending);
         
         /// <summary>
@@ -603,7 +603,7 @@ namespace RenriVel.Storage.Application.Contact {
             "(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
             + ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
             + ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\" AND \""
-            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)ContactInstantMessaging.IMTypes.Other
+            + ContactsInfo.ContactSubTableInstantMessaging.Type.ColumnName + "\"=" + (int)RenriVel.Contact.IMType.Unknown
             + "),''))", SortField.SortOrder.Ascending);
 
 		#endregion Instant messages
@@ -751,5 +751,23 @@ namespace RenriVel.Storage.Application.Contact {
             + "),''))", SortField.SortOrder.Ascending, BoxNameString);
 
         #endregion Virtual
+	}
+}
+
+namespace RenriVel.Storage.Application
+{
+	internal static partial class CategorySort
+	{
+		/// <summary>
+		/// Each label of a GetCategorySortKey key becomes its display name, so "Work,Home" yields
+		/// "Work, Home" in the user's language; an item without categories stays empty.
+		/// </summary>
+		public static IComparable LocalizeCategories(IComparable categoryNames)
+		{
+			if ((String)categoryNames == String.Empty)
+				return String.Empty;
+			var account = (RenriVel.Accounts.IAccountWithCategoriesManagement)Program.AccountManager;
+			return String.Join(", ", ((String)categoryNames).Split(',').Select(account.GetCategoryDisplayName).ToArray());
+		}
 	}
 }

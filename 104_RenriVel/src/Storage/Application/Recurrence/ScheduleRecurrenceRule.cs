@@ -83,7 +83,7 @@ namespace RenriVel.Storage.Application.Recurrence
 					this.parentItem.DataObject.Recurrence.Frequency = value;
 					// Frequency NoRecurrence turns the item into a Single; any other frequency makes it a
 					// RecurrenceMaster.
-					RenriVel.Schedule.Recurrence.RecurringItemType type = (value == RenriVel.Schedule.Recurrence.RecurrenceFrequency.NoRecurrence ? RenriVel.Schedule.Recurrence.RecurringItemType.Single : RenriVel.Schedule.Recurrence.RecurringItemType.RecurrenceMaster);
+					RenriVel.Schedule.Recurrence.RecurringItemType type = (value == RenriVel.Schedule.Recurrence.RecurrenceFrequency.NoRecurrence ? RenriVel.Schedule.Recurrence.RecurringItemType.Single : RenriVel.Schedule.Recurrence.RecurringItemType.Recurring);
 					if (this.parentItem.DataObject.Type != type)
 					{
 						this.parentItem.DataObject.Type = type;

@@ -584,5 +584,19 @@ namespace RenriVel.Storage.Application.Contact
 				default: return Caption;
 			}
 		}
+
+	/// <summary>
+	/// The next anniversary of a date that falls on or after today. For today 2024-03-10,
+	/// 1990-05-01 gives 2024-05-01 and 1990-01-05 gives 2025-01-05. A 29 February date becomes
+	/// 28 February in years without one.
+	/// </summary>
+	public static DateTime GetNextDate(DateTime today, DateTime date)
+	{
+		DateTime next = date.AddYears(today.Year - date.Year);
+		// Only the date parts are compared, so an occurrence falling today counts as next.
+		if (next.Date < today.Date)
+			next = date.AddYears(today.Year - date.Year + 1);
+		return next;
 	}
+}
 }

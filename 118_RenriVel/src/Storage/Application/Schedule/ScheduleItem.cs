@@ -5,6 +5,7 @@ using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Itip;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.TimeZone;
+using RenriVel.Schedule.Utils;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Recurrence;
 using RenriVel.Storage.Data;
@@ -78,7 +79,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			recurrence.BoundariesChanged += recurrence_BoundariesChanged;
 		}
 
-		if (dataObject!.Type == RecurringItemType.Exception && parentItem == null)
+		if (dataObject!.Type == RecurringItemType.Overridden && parentItem == null)
 			dataObject.HackForOrphanedItems(); // there should be no orphaned items and maybe we didn't clean up an old message or so
 
 		recurrenceIdLocal = RecurrenceIdTimeZone.ConvertTimeToLocalTimeZone(recurrenceId);
@@ -148,15 +149,15 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		{
 			parentItem = scheduleItem.ParentItem as TItem;
 			var type = scheduleItem.Type;
-			var recurrence = type is RecurringItemType.Single or RecurringItemType.Master
+			var recurrence = type is RecurringItemType.Single or RecurringItemType.Recurring
 				? new RepositoryRecurrenceRule(scheduleItem.Recurrence)
 				: null;
 
-			if (makeSingleFromOccurrence && type is RecurringItemType.Occurrence or RecurringItemType.Exception)
+			if (makeSingleFromOccurrence && type is RecurringItemType.Occurrence or RecurringItemType.Overridden)
 			{
 				parentItem = null;
 				recurrence = new RepositoryRecurrenceRule(new RecurrenceRuleComposer(this));
-				if (type != RecurringItemType.Master)
+				if (type != RecurringItemType.Recurring)
 					type = RecurringItemType.Single;
 			}
 
@@ -221,18 +222,18 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				flags |= ScheduleObjectFlags.PreviouslyScheduled;
 			if (item.OnlineMeetingUri != null)
 				flags |= ScheduleObjectFlags.IsOnlineMeeting;
-			if (type is RecurringItemType.Single or RecurringItemType.Master)
+			if (type is RecurringItemType.Single or RecurringItemType.Recurring)
 				recurrence = (item.Recurrence as RecurrenceRuleComposer) switch
 				{
 					null => new RepositoryRecurrenceRule(item.Recurrence),
 					var ruleDefinition => new RepositoryRecurrenceRule(ruleDefinition)
 				};
 
-			if (makeSingleFromOccurrence && type is RecurringItemType.Occurrence or RecurringItemType.Exception)
+			if (makeSingleFromOccurrence && type is RecurringItemType.Occurrence or RecurringItemType.Overridden)
 			{
 				parentItem = null;
 				recurrence = new RepositoryRecurrenceRule(new RecurrenceRuleComposer(this));
-				if (type != RecurringItemType.Master)
+				if (type != RecurringItemType.Recurring)
 					type = RecurringItemType.Single;
 			}
 
@@ -287,7 +288,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 		CopyScheduleReminders(item);
 
-		if (Type is RecurringItemType.Single or RecurringItemType.Master)
+		if (Type is RecurringItemType.Single or RecurringItemType.Recurring)
 			InitializeRecurrence();
 
 		recurrenceIdLocal = RecurrenceIdTimeZone.ConvertTimeToLocalTimeZone(recurrenceId);
@@ -297,7 +298,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		if (item.NextReminder == DateTime.MinValue || HasUncalculatedRelativeReminder())
 			UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false,
 				invokeUpdateField: false);
-		if (Type == RecurringItemType.Master && NeedsRemindedOccurrenceRepair())
+		if (Type == RecurringItemType.Recurring && NeedsRemindedOccurrenceRepair())
 			UpdateNextReminder(NextReminder, ReminderBoundaryType.Create, invokeUpdate: false,
 				invokeUpdateField: false);
 
@@ -641,7 +642,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			{
 				BeginUpdate();
 				var legacyNextReminder = dataObject!.NextReminder;
-				if (Type == RecurringItemType.Master)
+				if (Type == RecurringItemType.Recurring)
 				{
 					ScheduleReminders.SyncPrimaryDisplayReminderFromLegacy(value, legacyNextReminder);
 					dataObject.Recurrence!.NextRemindedOccurrence =
@@ -747,7 +748,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	}
 
 	public DateTime RemindedStart =>
-		Type != RecurringItemType.Master ? Start : Recurrence.NextRemindedOccurrence;
+		Type != RecurringItemType.Recurring ? Start : Recurrence.NextRemindedOccurrence;
 
 	public bool HasReminder
 	{
@@ -851,7 +852,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	/// </summary>
 	private void DismissReminder(ScheduleReminder reminder, DateTime now)
 	{
-		if (Type != RecurringItemType.Master || reminder.ReminderAdvance.Ticks == -1)
+		if (Type != RecurringItemType.Recurring || reminder.ReminderAdvance.Ticks == -1)
 		{
 			reminder.NextReminder = DateTime.MaxValue.SpecifyUtc();
 		}
@@ -924,9 +925,9 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			switch (Type)
 			{
 				case RecurringItemType.Single
-					or RecurringItemType.Exception:
+					or RecurringItemType.Overridden:
 					return NextReminder != StartUtc.DateTimeSafeSubtractTimeSpan(ReminderAdvance);
-				case RecurringItemType.Master:
+				case RecurringItemType.Recurring:
 					return StartTimeZone.ConvertTimeFromUtc(
 							NextReminder.DateTimeSafeAddTimeSpan(ReminderAdvance)) !=
 						Recurrence.NextRemindedOccurrence;
@@ -1120,7 +1121,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				break;
 			case CalendarScope.Graph:
 				calendar = GetCalendar();
-				if (Type == RecurringItemType.Master
+				if (Type == RecurringItemType.Recurring
 					&& Items is ScheduleItemCollection<TItem> items
 					&& ComponentUid is { } componentUid
 					&& !string.IsNullOrWhiteSpace(componentUid))
@@ -1144,7 +1145,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	/// </summary>
 	public void UpdateSequence()
 	{
-		if (Type == RecurringItemType.Master && dataObject.Oid != 0)
+		if (Type == RecurringItemType.Recurring && dataObject.Oid != 0)
 		{
 			using (var occurrences = Items?.GetEnumerator(
 				BooleanQuery.MatchAll(new ParentQuery(dataObject.Oid),
@@ -1223,7 +1224,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		}
 		set
 		{
-			if (Type == RecurringItemType.Master)
+			if (Type == RecurringItemType.Recurring)
 				throw new InvalidOperationException(Resources.Storage.Application.Schedule.CannotSetStartOfARecurring);
 
 			if (Start != value)
@@ -1251,7 +1252,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		}
 		set
 		{
-			if (Type == RecurringItemType.Master)
+			if (Type == RecurringItemType.Recurring)
 				throw new InvalidOperationException(Resources.Storage.Application.Schedule.CannotSetStartOfARecurring);
 
 			if (StartUtc != value)
@@ -1457,7 +1458,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				return RecurringItemType.Occurrence;
 
 			if (parentItem != null)
-				return RecurringItemType.Exception;
+				return RecurringItemType.Overridden;
 
 			return dataObject.Type;
 		}
@@ -1747,7 +1748,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				{
 					if (hasPendingAction)
 					{
-						dataObject.Type = RecurringItemType.Exception;
+						dataObject.Type = RecurringItemType.Overridden;
 						Items?.Add(thisItem);
 					}
 					else
@@ -1783,7 +1784,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	/// </summary>
 	public override void Validate()
 	{
-		if (Type != RecurringItemType.Master)
+		if (Type != RecurringItemType.Recurring)
 		{
 			if (StartUtc != DateTime.MinValue && EndUtc != DateTime.MinValue
 			                                  && StartUtc > EndUtc)
@@ -1835,9 +1836,9 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		// Rule-shape changes invalidate stored exceptions. Overridden occurrences are reset, and
 		// EXDATEs are cleared, or clipped to Start to End when only the range changed, for example
 		// only until or count.
-		if (IsRecurrenceInvalidatingChange(action.Fields) && Type != RecurringItemType.Exception)
+		if (IsRecurrenceInvalidatingChange(action.Fields) && Type != RecurringItemType.Overridden)
 		{
-			if (Type == RecurringItemType.Master)
+			if (Type == RecurringItemType.Recurring)
 				Recurrence.CalculateRuleBoundaries();
 			bool isRangeChange = IsRecurrenceRangeChange(action.Fields);
 			if (Recurrence.OverriddenRecurrenceIds.Length != 0 && dataObject.Oid != 0)
@@ -1852,7 +1853,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			if (!suppressLegacySync)
 				UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false);
 		}
-		else if (Type == RecurringItemType.Master)
+		else if (Type == RecurringItemType.Recurring)
 		{
 			bool updateOccurrences = false;
 			// A master's reminder change must recompute every stored exception and materialised
@@ -2026,7 +2027,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			if (reminder.ReminderAdvance.Ticks == -1)
 				continue;
 
-			var reminderBoundary = Type == RecurringItemType.Master
+			var reminderBoundary = Type == RecurringItemType.Recurring
 				&& type == ReminderBoundaryType.RecurringUpdate
 					? GetRecurringReminderBoundary(reminder)
 					: boundary;
@@ -2416,7 +2417,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	{
 		if (start >= end) throw new ArgumentOutOfRangeException();
 
-		if (Type == RecurringItemType.Master)
+		if (Type == RecurringItemType.Recurring)
 			throw new InvalidOperationException(Resources.Storage.Application.Schedule.CannotSetStartAndEndOf);
 
 		if (Start != start || End != end)
@@ -2432,7 +2433,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	{
 		if (start >= end) throw new ArgumentOutOfRangeException();
 
-		if (Type == RecurringItemType.Master)
+		if (Type == RecurringItemType.Recurring)
 			throw new InvalidOperationException(Resources.Storage.Application.Schedule.CannotSetStartAndEndOf);
 
 		if (StartUtc != start || EndUtc != end)
@@ -2446,7 +2447,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 	public void SetStartAndEndLocal(DateTime start, DateTime end)
 	{
-		if (Type == RecurringItemType.Master)
+		if (Type == RecurringItemType.Recurring)
 			throw new InvalidOperationException(Resources.Storage.Application.Schedule.CannotSetStartAndEndOf);
 
 		if (StartLocal != start || EndLocal != end)
@@ -2943,7 +2944,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 	private IEnumerable<DateTime> ReminderTimes(ScheduleReminder reminder, DateTime boundary, int maxElements)
 	{
-		if (Type == RecurringItemType.Single || Type == RecurringItemType.Exception)
+		if (Type == RecurringItemType.Single || Type == RecurringItemType.Overridden)
 		{
 			if (!reminder.HasValidNextReminder())
 				yield break;
@@ -2954,7 +2955,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			if (fromReminder >= boundary)
 				yield return fromReminder;
 		}
-		else if (Type == RecurringItemType.Master)
+		else if (Type == RecurringItemType.Recurring)
 		{
 			if (reminder.ReminderAdvance.Ticks == -1)
 			{

@@ -72,7 +72,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 
 			// Removing a series also removes its stored children that are not marked deleted,
 			// grouped under the same folder as the series.
-			if (item.Type == RecurringItemType.Series)
+			if (item.Type == RecurringItemType.Recurring)
 			{
 				var queryCondition = BooleanQuery.MatchAll(new ParentQuery(item.DataObject.Oid), new NotDeletedQuery());
 
@@ -86,7 +86,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 		var removedRecurringItems = new List<IRecurringItem>();
 		foreach (var item in items)
 		{
-			if (item.Type == RecurringItemType.Series)
+			if (item.Type == RecurringItemType.Recurring)
 			{
 				removedRecurringItems.Add(item);
 			}
@@ -134,9 +134,9 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 					parentItem.SuspendScheduling();
 				}
 
-				var performOccurrenceOverridenException = item.Type == RecurringItemType.Occurrence || (addExceptions && item.Type == RecurringItemType.Exception);
+				var performOccurrenceOverridenException = item.Type == RecurringItemType.Occurrence || (addExceptions && item.Type == RecurringItemType.Overridden);
 
-				var performExceptionOverriden = item.Type == RecurringItemType.Exception;
+				var performExceptionOverriden = item.Type == RecurringItemType.Overridden;
 
 				// When an exception both adds an exception date and leaves the overridden list,
 				// the two parent changes are wrapped in one BeginUpdate/EndUpdate pair.
@@ -252,7 +252,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 		{
 			// Occurrences and exceptions passed in directly are skipped; exceptions are copied
 			// only when found as stored children of a selected series.
-			if (item.Type == RecurringItemType.Occurrence || item.Type == RecurringItemType.Exception)
+			if (item.Type == RecurringItemType.Occurrence || item.Type == RecurringItemType.Overridden)
 			{
 				continue;
 			}
@@ -269,7 +269,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 
 			folderItems.Add(item);
 
-			if (item.Type == RecurringItemType.Series)
+			if (item.Type == RecurringItemType.Recurring)
 			{
 				var queryCondition = BooleanQuery.MatchAll(
 					new ParentQuery(item.DataObject.Oid),
@@ -314,12 +314,12 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 				var storageItemPairs = new List<RepositoryItemPair<IScheduleRepositoryItem>>();
 				foreach (var item in currentItems)
 				{
-					if (step == 0 && item.Type != RecurringItemType.Series && item.Type != RecurringItemType.NotRecurring)
+					if (step == 0 && item.Type != RecurringItemType.Recurring && item.Type != RecurringItemType.Single)
 					{
 						continue;
 					}
 
-					if (step == 1 && item.Type != RecurringItemType.Exception)
+					if (step == 1 && item.Type != RecurringItemType.Overridden)
 					{
 						continue;
 					}
@@ -331,7 +331,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 					itemClone.FolderId = destinationFolder.Oid;
 
 					TItem? clonedItem = default;
-					if (item.Type == RecurringItemType.Series)
+					if (item.Type == RecurringItemType.Recurring)
 					{
 						clonedItem = destinationCollection.CreateItemObject(itemClone);
 						masterItems[item] = clonedItem;
@@ -343,7 +343,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 							clonedItem.ResetUid();
 						}
 					}
-					else if (item.Type == RecurringItemType.NotRecurring)
+					else if (item.Type == RecurringItemType.Single)
 					{
 						clonedItem = destinationCollection.CreateItemObject(itemClone);
 						if (copyWithinSameAccount)
@@ -351,7 +351,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 							clonedItem.ResetUid();
 						}
 					}
-					else if (item.Type == RecurringItemType.Exception)
+					else if (item.Type == RecurringItemType.Overridden)
 					{
 						// An exception whose parent was not copied in step 0 has no key in
 						// masterItems, so this lookup throws for it.
@@ -462,7 +462,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 			var itemsPerFolder = new Dictionary<Folder, List<TItem>>();
 			foreach (var item in items)
 			{
-				if (item.Type == RecurringItemType.Occurrence || item.Type == RecurringItemType.Exception)
+				if (item.Type == RecurringItemType.Occurrence || item.Type == RecurringItemType.Overridden)
 				{
 					continue;
 				}
@@ -479,7 +479,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 
 				folderItems.Add(item);
 
-				if (item.Type == RecurringItemType.Series)
+				if (item.Type == RecurringItemType.Recurring)
 				{
 					foreach (var selectedItem in GetEnumerator(BooleanQuery.MatchAll(
 						new ParentQuery(item.DataObject.Oid),
@@ -712,7 +712,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 	public IScheduleObject? FindScheduleObject(string uid)
 	{
 		var account = this.Folder.Account;
-		var rangeQuerySet = BooleanQuery.MatchAll(new UidQuery(uid), new RecurringItemTypeQuery(RecurringItemType.NotRecurring, RecurringItemType.Series), new EmptyMethodQuery(), new NotDeletedQuery(), new NotQuery(new FolderFlagsQuery(FolderFlags.BrowsableFolder)));
+		var rangeQuerySet = BooleanQuery.MatchAll(new UidQuery(uid), new RecurringItemTypeQuery(RecurringItemType.Single, RecurringItemType.Recurring), new EmptyMethodQuery(), new NotDeletedQuery(), new NotQuery(new FolderFlagsQuery(FolderFlags.BrowsableFolder)));
 
 		var queryCondition = BooleanQuery.MatchAll(new FolderIdQuery(this.Folder.dataObject.Oid), rangeQuerySet);
 
@@ -859,7 +859,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 		// If no stored exception matches, the series is asked for an occurrence at exactly that
 		// recurrence id, using a one-tick interval, and a transient occurrence item is returned
 		// when one exists.
-		if (FindScheduleObject(uid) is TItem itemSeries && itemSeries.Type == RecurringItemType.Series && itemSeries.Recurrence is not null)
+		if (FindScheduleObject(uid) is TItem itemSeries && itemSeries.Type == RecurringItemType.Recurring && itemSeries.Recurrence is not null)
 		{
 			var resetNextReminder = TimeZoneConvert.ConvertTimeFromUtc(itemSeries.StartTimeZone, recurrenceIdUtc);
 			foreach (var valueNextReminder in itemSeries.Recurrence.GenerateOccurrences(new[] { new TimeInterval(resetNextReminder, resetNextReminder.AddTicks(1)) }, itemSeries.Recurrence.OverriddenRecurrenceIds, 1, false, true))
