@@ -16,6 +16,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.IndexedAttachment;
+using RenriVel.Schedule.Recurrence;
 
 namespace RenriVel.Storage.Application
 {
@@ -429,6 +430,24 @@ namespace RenriVel.Storage.Application
 			set => Flags = value ? Flags | FolderFlags.ExcludeFromToDo : Flags & ~FolderFlags.ExcludeFromToDo;
 		}
 
+		public bool ExcludeFromAllContacts
+		{
+			get => (Flags & FolderFlags.ExcludeFromAllContacts) != 0;
+			set => Flags = value ? Flags | FolderFlags.ExcludeFromAllContacts : Flags & ~FolderFlags.ExcludeFromAllContacts;
+		}
+
+		public bool ExcludeFromCalendarTasks
+		{
+			get => (Flags & FolderFlags.ExcludeFromCalendarTasks) != 0;
+			set => Flags = value ? Flags | FolderFlags.ExcludeFromCalendarTasks : Flags & ~FolderFlags.ExcludeFromCalendarTasks;
+		}
+
+		public bool ExcludeFromSidebarCalendar
+		{
+			get => (Flags & FolderFlags.ExcludeFromSidebarCalendar) != 0;
+			set => Flags = value ? Flags | FolderFlags.ExcludeFromSidebarCalendar : Flags & ~FolderFlags.ExcludeFromSidebarCalendar;
+		}
+
 		/// <summary>The additional properties of the stored folder.</summary>
 		public IDictionary<string, object> Properties => dataObject.Properties;
 
@@ -624,6 +643,11 @@ namespace RenriVel.Storage.Application
 		#region Query
 
 		/// <summary>
+		/// Sets <see cref="RestrictionQuery"/>.
+		/// </summary>
+		public void ChangeRestrictionQuery(QueryDefinition query) => RestrictionQuery = query;
+
+		/// <summary>
 		/// A query narrowing the folder to part of the items, or null when it holds its stored items.
 		/// </summary>
 		public QueryDefinition RestrictionQuery
@@ -655,6 +679,8 @@ namespace RenriVel.Storage.Application
 						collection.QueryUpdated(newQuery, oldQuery, scope);
 					QueryChanged?.Invoke(this, args);
 				}
+				Interlocked.Increment(ref viewVersionId);
+				ViewVersionIdChanged?.Invoke(this, EventArgs.Empty);
 				OnPropertyChanged(new PropertyChangedEventArgs(nameof(Query)));
 			}
 		}
@@ -783,6 +809,51 @@ namespace RenriVel.Storage.Application
 			if (typeof(TItem) == typeof(IndexedAttachmentItem)) return (IItemCollection<TItem>)(object)IndexedAttachmentItems;
 			throw new NotSupportedException($"Folder {DisplayPath} has no collection of {typeof(TItem).Name}.");
 		}
+
+		#region Views
+
+		private int viewVersionId;
+
+		/// <summary>
+		/// Changes whenever the folder's query changes, so that views made earlier are out of date;
+		/// the change raises <see cref="ViewVersionIdChanged"/>.
+		/// </summary>
+		public object ViewVersionId => viewVersionId;
+
+		/// <summary>
+		/// Raised when <see cref="ViewVersionId"/> changes; listeners rebuild their views.
+		/// </summary>
+		public event EventHandler ViewVersionIdChanged;
+
+		public Views.ICollectionView<MailItem> CreateMailView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, ViewModifiers viewModifiers, params SortField[] sortFields)
+			=> new Views.ItemCollectionView<MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+
+		public Views.ICollectionView<ContactItem> CreateContactView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
+			=> new Views.ItemCollectionView<ContactItem, RenriVel.Storage.Contact.Data.IContactRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+
+		public Views.ICollectionView<NoteItem> CreateNoteView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
+			=> new Views.ItemCollectionView<NoteItem, RenriVel.Storage.Note.Data.INoteRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+
+		public Views.ICollectionView<IndexedAttachmentItem> CreateIndexedAttachmentView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
+			=> new Views.ItemCollectionView<IndexedAttachmentItem, RenriVel.Storage.IndexedAttachment.Data.IIndexedAttachmentRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+
+		/// <summary>
+		/// Events of the folder within the time intervals, recurring ones expanded into their occurrences.
+		/// </summary>
+		public Views.ICollectionView<EventItem> CreateEventView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, TimeInterval[] timeInterval, params SortField[] sortFields)
+			=> new Views.ScheduleItemCollectionView<EventItem>(this, EventItems, timeInterval, false, dispatcher, cancellationToken, sortFields);
+
+		/// <summary>
+		/// Tasks of the folder within the time intervals; with <paramref name="occurrenceCount"/> 1 a
+		/// recurring task shows its next occurrence only.
+		/// </summary>
+		public Views.ICollectionView<TaskItem> CreateTaskView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, TimeInterval[] timeInterval, int occurrenceCount, params SortField[] sortFields)
+			=> new Views.ScheduleItemCollectionView<TaskItem>(this, TaskItems, timeInterval, occurrenceCount == 1, dispatcher, cancellationToken, sortFields);
+
+		public Views.ICollectionView<TaskItem> CreateTaskView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, TimeInterval[] timeInterval, params SortField[] sortFields)
+			=> new Views.ScheduleItemCollectionView<TaskItem>(this, TaskItems, timeInterval, false, dispatcher, cancellationToken, sortFields);
+
+		#endregion
 
 		/// <summary>
 		/// True when the folder's type admits items of the given type.
