@@ -476,6 +476,32 @@ namespace RenriVel.Storage.Application
 		/// The search text and folders of a search folder, null for other folders. Setting it makes
 		/// the folder hold the items of those folders that match the text.
 		/// </summary>
+		/// <summary>
+		/// Adds a folder to the folders whose items this virtual folder shows (its
+		/// <see cref="QueryTextAndFolders"/>); a folder already there is not added twice.
+		/// </summary>
+		public void AddQueryFolder(Folder folder)
+		{
+			var current = QueryTextAndFolders;
+			var folders = current?.Folders ?? (IReadOnlyList<Folder>)Array.Empty<Folder>();
+			if (folders.Contains(folder))
+				return;
+			QueryTextAndFolders = new QueryTextAndFolders(current?.Text, folders.Concat(new[] { folder }),
+				current?.IncludeArchive ?? false, current?.IncludeTrashAndSpam ?? false, current?.IncludeInternal ?? false);
+		}
+
+		/// <summary>
+		/// Removes a folder from the folders whose items this virtual folder shows.
+		/// </summary>
+		public void RemoveQueryFolder(Folder folder)
+		{
+			var current = QueryTextAndFolders;
+			if (current?.Folders == null || !current.Folders.Contains(folder))
+				return;
+			QueryTextAndFolders = new QueryTextAndFolders(current.Text, current.Folders.Where(f => f != folder),
+				current.IncludeArchive, current.IncludeTrashAndSpam, current.IncludeInternal);
+		}
+
 		public QueryTextAndFolders QueryTextAndFolders
 		{
 			get => queryTextAndFolders;
@@ -594,8 +620,14 @@ namespace RenriVel.Storage.Application
 
 		public string DisplayPathWithoutRoot => string.IsNullOrEmpty(Path) ? DisplayName : Path.TrimStart(Delimiter).Replace(Delimiter, '/');
 
-		/// <summary>The special role of this folder within its account.</summary>
-		public SpecialFolderType SpecialType => Account?.GetSpecialFolderType(this) ?? SpecialFolderType.Undefined;
+		/// <summary>The special role of this folder within its account; a folder without an account of its own (such as a global folder) keeps the type it was given.</summary>
+		public SpecialFolderType SpecialType
+		{
+			get => specialType ?? Account?.GetSpecialFolderType(this) ?? SpecialFolderType.Undefined;
+			set => specialType = value;
+		}
+
+		private SpecialFolderType? specialType;
 
 		/// <summary>
 		/// The nearest folder, this or an ancestor, whose offline synchronization mode applies
