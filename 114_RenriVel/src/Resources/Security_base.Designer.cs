@@ -1015,5 +1015,185 @@ namespace RenriVel.Resources {
                 return ResourceManager.GetString("Yes", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The name on the certificate does not match the server name..
+        /// </summary>
+        public static string CertificateNameMismatch {
+            get {
+                return ResourceManager.GetString("CertificateNameMismatch", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The server did not present a certificate..
+        /// </summary>
+        public static string CertificateNotAvailable {
+            get {
+                return ResourceManager.GetString("CertificateNotAvailable", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No email.
+        /// </summary>
+        public static string NoEmail {
+            get {
+                return ResourceManager.GetString("NoEmail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to not recommended.
+        /// </summary>
+        public static string NotRecommended {
+            get {
+                return ResourceManager.GetString("NotRecommended", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to recommended.
+        /// </summary>
+        public static string Recommended {
+            get {
+                return ResourceManager.GetString("Recommended", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Erase public key failed.
+        /// </summary>
+        public static string eMKeybookDeleteFailedCaption {
+            get {
+                return ResourceManager.GetString("eMKeybookDeleteFailedCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The public key you are trying to erase is not your own key. This action is allowed only to your own private keys..
+        /// </summary>
+        public static string eMKeybookDeleteFailedDescription {
+            get {
+                return ResourceManager.GetString("eMKeybookDeleteFailedDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Erase public key from keybook.
+        /// </summary>
+        public static string eMKeybookDeleteMailBody {
+            get {
+                return ResourceManager.GetString("eMKeybookDeleteMailBody", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Erase.
+        /// </summary>
+        public static string eMKeybookDeleteMailButtonText {
+            get {
+                return ResourceManager.GetString("eMKeybookDeleteMailButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Public key erase request.
+        /// </summary>
+        public static string eMKeybookDeleteMailHeader {
+            get {
+                return ResourceManager.GetString("eMKeybookDeleteMailHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The public key has no key ID..
+        /// </summary>
+        public static string eMKeybookDeleteNoKeyId {
+            get {
+                return ResourceManager.GetString("eMKeybookDeleteNoKeyId", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Kindly click Upload button below to store your public key to our keybook or copy and paste the link to your browser..
+        /// </summary>
+        public static string eMKeybookMailBody {
+            get {
+                return ResourceManager.GetString("eMKeybookMailBody", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Upload.
+        /// </summary>
+        public static string eMKeybookMailButtonText {
+            get {
+                return ResourceManager.GetString("eMKeybookMailButtonText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Upload your public key to Email keybook.
+        /// </summary>
+        public static string eMKeybookMailHeader {
+            get {
+                return ResourceManager.GetString("eMKeybookMailHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The upload verification email has been processed..
+        /// </summary>
+        public static string eMKeybookMailProcessed {
+            get {
+                return ResourceManager.GetString("eMKeybookMailProcessed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No record found!.
+        /// </summary>
+        public static string eMKeybookSearchNotFoundMessageBoxTitle {
+            get {
+                return ResourceManager.GetString("eMKeybookSearchNotFoundMessageBoxTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Upload of public key failed!.
+        /// </summary>
+        public static string eMKeybookUploadingPublicKeyFailed {
+            get {
+                return ResourceManager.GetString("eMKeybookUploadingPublicKeyFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Verify.
+        /// </summary>
+        public static string eMKeybookVerify {
+            get {
+                return ResourceManager.GetString("eMKeybookVerify", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Processing the certificate failed..
+        /// </summary>
+        public static string eMProcessCertificateFailed {
+            get {
+                return ResourceManager.GetString("eMProcessCertificateFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Kindly click Search button below to search public keys of {0} from our keybook server, or copy and paste the link to your browser..
+        /// </summary>
+        public static string emKeybookSearchNotFoundMessageBoxDescriptonWithEmail {
+            get {
+                return ResourceManager.GetString("emKeybookSearchNotFoundMessageBoxDescriptonWithEmail", resourceCulture);
+            }
+        }
     }
 }
