@@ -15,9 +15,25 @@ public enum CategoryObjectFlags : int
   Deleted = 0x1 << 4,
   Unsynchronized = 0x1 << 5,
   WithoutColor = 0x1 << 6,
+  /// <summary>
+  /// Set on a category to be removed from the store when the categories are next loaded.
+  /// </summary>
+  DoDelete = 0x1 << 7,
+  /// <summary>
+  /// Set on a category whose rename has not been carried out yet; a successful rename clears it.
+  /// </summary>
+  PendingRename = 0x1 << 8,
   Mail = 0x20000,
   Contact = 0x40000,
   Event = 0x80000,
   Task = 0x100000,
-  Note = 0x200000
+  Note = 0x200000,
+  /// <summary>
+  /// A built-in mail category: localized, not used yet (0x2000A).
+  /// </summary>
+  Fixed = Localize | NeverUsed | Mail,
+  /// <summary>
+  /// A built-in category for every item type (0x3E000A).
+  /// </summary>
+  Default = Fixed | Contact | Event | Task | Note
 }

@@ -24,6 +24,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Threading;
 using Categories_localization = RenriVel.Resources.Storage.Application.Categories_localization;
+using CategoryObjectFlags = RenriVel.Storage.Category.CategoryObjectFlags;
 
 namespace RenriVel.Categories
 {
