@@ -141,10 +141,10 @@ namespace RenriVel.Categories
 						new CategoryRepositoryItem((CategoryObjectFlags)0x2, "Waiting",           0x80CFF4, 0, 0)
 					};
 
-                    repository.Add(defaultRepositoryCategories);
+                    repository.Add(this, defaultRepositoryCategories);
                 }
 
-                var storedList = repository.LoadItems(accountManager);
+                var storedList = repository.Find().Select(item => new CategoryItem(accountManager, item)).ToList();
 
                 foreach (var category in storedList)
                 {
@@ -153,7 +153,7 @@ namespace RenriVel.Categories
                     {
                         // Labels marked for deletion are removed from the database at load and
                         // never reach the caches.
-                        repository.Remove(category);
+                        repository.Remove(this, new[] { category.DataObject });
                     }
                     else
                     {
@@ -351,7 +351,7 @@ namespace RenriVel.Categories
                     // The row is written before any cache changes. If the write fails, the caches
                     // stay as they were, and a constraint error is turned into the duplicate-name
                     // exception below.
-                    repository.Add(category);
+                    category = new CategoryItem(accountManager, repository.Add(this, new[] { category.DataObject }).First());
 
                     // Outlook has only one category per shortcut, so we need to reset the shortcut of the other category with the same shortcut
                     if (shortcut != 0)
@@ -609,7 +609,7 @@ namespace RenriVel.Categories
                     // colour.
                     allCategoriesCache.Remove(name);
                     categoriesListCache = null; // Invalidate sorted cache
-                    repository.Remove(category);
+                    repository.Remove(this, new[] { category.DataObject });
                     name = category.Name; // Use actual name for cleanup
 
                     if (batchOperationsCount == 0)

@@ -7,7 +7,7 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using Microsoft.Data.Sqlite;
 
-public partial class DbCategoryRepository(DataStore dataStore, string dbLocation,
+public partial class DbCategoryRepository(DataStore dataStore, string dbLocation = "",
     SingleFileDatabaseContext? singleFileDatabaseContext = null)
     : DbRepository<ICategoryRepositoryItem>(
     dataStore, dbLocation, "Categories", singleFileDatabaseContext,

@@ -9,6 +9,7 @@ namespace RenriVel.Storage.Application;
 [Flags]
 public enum FolderType
 {
+    None = 0,
     Root = 1,
     Mail = 2,
     Contact = 4,
