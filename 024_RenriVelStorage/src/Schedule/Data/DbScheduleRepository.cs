@@ -935,7 +935,7 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
     {
         if(query is ItemFlagsQuery itemFlagsQuery)
         {
-            if(itemFlagsQuery.Value == (ulong)ScheduleObjectFlags.Done)
+            if(itemFlagsQuery.Value == (ulong)ScheduleObjectFlags.IsCompleted)
             {
               // A "done" flag query is answered from the CompletedTaskItems view rather than from
               // the flag bits.

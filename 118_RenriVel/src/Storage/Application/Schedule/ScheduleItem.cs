@@ -26,6 +26,8 @@ using System.Linq;
 
 namespace RenriVel.Storage.Application.Schedule;
 
+using ScheduleObjectFlags = RenriVel.Storage.Schedule.ScheduleObjectFlags;
+
 public abstract class ScheduleItem<TItem>
 	: Item<TItem, IScheduleRepositoryItem>
 		, IScheduleObject
@@ -217,7 +219,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			if (item.HasAttachments)
 				flags |= ScheduleObjectFlags.HasAttachments;
 			if (item.IsInvitation)
-				flags |= ScheduleObjectFlags.IsInvitation;
+				flags |= ScheduleObjectFlags.Invitation;
 			if (item.PreviouslyScheduled)
 				flags |= ScheduleObjectFlags.PreviouslyScheduled;
 			if (item.OnlineMeetingUri != null)
@@ -2095,7 +2097,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 	public bool IsInvitation
 	{
-		get => (Flags & ScheduleObjectFlags.IsInvitation) != 0;
+		get => (Flags & ScheduleObjectFlags.Invitation) != 0;
 	}
 
 	public bool HasAttachments
@@ -2147,22 +2149,22 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 					if (attendee.PartStatus.PartStatus is StandardAttendeePartStatus.NeedsAction
 							&& attendee.Rsvp)	
 					{
-						Flags |= ScheduleObjectFlags.IsInvitation;
+						Flags |= ScheduleObjectFlags.Invitation;
 					}
 					else
-						Flags &= ~ScheduleObjectFlags.IsInvitation;
+						Flags &= ~ScheduleObjectFlags.Invitation;
 
 					if (attendee.PartStatus.PartStatus == StandardAttendeePartStatus.Declined)
 					{
-						Flags |= ScheduleObjectFlags.IsRejected;
+						Flags |= ScheduleObjectFlags.Declined;
 					}
 					else
-						Flags &= ~ScheduleObjectFlags.IsRejected;
+						Flags &= ~ScheduleObjectFlags.Declined;
 				}
 			break;
 			default:
 				this.Flags = this.Flags &
-					 ~(ScheduleObjectFlags.IsInvitation | ScheduleObjectFlags.IsRejected);
+					 ~(ScheduleObjectFlags.Invitation | ScheduleObjectFlags.Declined);
 			break;
 		}
 	}

@@ -19,6 +19,8 @@ using RenriVel.VObject.Properties;
 
 namespace RenriVel.Storage.Application.Schedule;
 
+using ScheduleObjectFlags = RenriVel.Storage.Schedule.ScheduleObjectFlags;
+
 public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, IScheduleRepositoryItem>, ItipStore
     where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
 {
@@ -672,12 +674,12 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 				//Calendar: In a Calendar item when the status is set to declined, we don't show the accept/reject flag
 				if (attendee.PartStatus.PartStatus == StandardAttendeePartStatus.NeedsAction && attendee.Rsvp)
 				{
-					// ItemToRespond is set only when the attendee still needs action and a reply
+					// Invitation is set only when the attendee still needs action and a reply
 					// is requested, and never in browsable folders; a tentative status sets
 					// ItemTentative instead.
 					if (!Folder.Flags.HasFlag(FolderFlags.BrowsableFolder))
 					{
-						result.Flags |= ScheduleObjectFlags.ItemToRespond;
+						result.Flags |= ScheduleObjectFlags.Invitation;
 					}
 				}
 				else if (attendee.PartStatus.PartStatus == StandardAttendeePartStatus.Tentative)
@@ -690,7 +692,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 				//why should we put the Accept/Reject button on an event from an organizer that doesn't include us in the attendees?
 				if (item.Attendees.Count > 0)
 				{
-					result.Flags |= ScheduleObjectFlags.ItemToRespond;
+					result.Flags |= ScheduleObjectFlags.Invitation;
 				}
 			}
 		}
