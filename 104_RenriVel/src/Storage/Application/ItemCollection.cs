@@ -89,6 +89,22 @@ namespace RenriVel.Storage.Application
         }
 
         /// <summary>
+        /// Creates the strongly-typed item of a storage item; false when none is made for it.
+        /// </summary>
+        protected bool TryCreateItemObject(TStorageItem storageItem, out TItem item)
+        {
+            item = CreateItemObject(storageItem);
+            return item != null;
+        }
+
+        /// <summary>
+        /// Field lists for the repository's Modify after a flags, folder or folder and synchronization folder change.
+        /// </summary>
+        protected static readonly string[] MODIFIED_FLAGS = { "flags" };
+        protected static readonly string[] MODIFIED_FOLDER = { "folder" };
+        protected static readonly string[] MODIFIED_FOLDER_SYNCFOLDER = { "folder", "syncFolder" };
+
+        /// <summary>
         /// Gets the type of the items this collection holds.
         /// </summary>
         public abstract ItemType ItemType { get; }
@@ -1000,6 +1016,12 @@ namespace RenriVel.Storage.Application
             foreach (TStorageItem item in this.ItemRepository.Find(customQuery))
                 yield return this.CreateItemObject(item);
         }
+
+        /// <summary>
+        /// The items that match the condition (see <see cref="GetEnumerator(QueryDefinition, bool)"/>).
+        /// </summary>
+        internal IEnumerator<TItem> GetEnumerator(QueryCondition condition, bool invokeSynchronize = true)
+            => GetEnumerator(new QueryDefinition(condition), invokeSynchronize);
 
         /// <summary>
         /// Returns an enumerator that iterates through the collection.

@@ -811,7 +811,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 	public IEnumerable<IScheduleObject> Find(string uid)
 	{
 		var folderAccount = this.Folder.Account;
-		var queryCondition = BooleanQuery.MatchAll(new UidQuery(uid), new NotDeletedQuery(), Folder.Query ?? new TrueQuery());
+		var queryCondition = BooleanQuery.MatchAll(new UidQuery(uid), new NotDeletedQuery(), Folder.Query?.Condition ?? new TrueQuery());
 
 		foreach(var storageItem in ItemRepository.Find(queryCondition))
 		{
