@@ -35,6 +35,8 @@ public abstract class ScheduleItem<TItem>
 		, IAttachmentsItem
 where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
 {
+	/// <summary>This item as its own item type.</summary>
+	private TItem thisItem => (TItem)this;
 	internal TItem? parentItem;
 	internal ScheduleRecurrenceRule<TItem>? recurrence;
 	protected List<ItipAction> actions = [];
@@ -482,7 +484,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	{
 		get
 		{
-			if (parentItem != null && dataObject?.Status is null or ScheduleStatus.None)
+			if (parentItem != null && dataObject?.Status is null or ScheduleStatus.NoStatus)
 				return parentItem.dataObject.Status;
 
 			return dataObject!.Status;
@@ -1695,7 +1697,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			ScheduleTransparency.None, // Transparency
 			DateTime.MinValue, // NextReminder
 			0, // ReminderSnoozeCount
-			ScheduleStatus.None, // Status
+			ScheduleStatus.NoStatus, // Status
 			parentItem.ComponentUid, // ComponentUid
 			parentItem.ComponentSequence, // ComponentSequence
 			DateTime.MinValue, // ComponentDtStamp

@@ -737,7 +737,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 						for (var itemFolder = enumerator.Current.Folder; itemFolder != null; itemFolder = itemFolder.ParentFolder)
 						{
 							var specialType = itemFolder.SpecialType;
-							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.None))
+							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.Undefined))
 							{
 								return enumerator.Current;
 							}
@@ -791,7 +791,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 						for (var itemFolder = item.Folder; itemFolder != null; itemFolder = itemFolder.ParentFolder)
 						{
 							var specialType = itemFolder.SpecialType;
-							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.None))
+							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.Undefined))
 							{
 								yield return item;
 								break;
@@ -843,7 +843,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 						for (var itemFolder = itemEnumerator.Current.Folder; itemFolder != null; itemFolder = itemFolder.ParentFolder)
 						{
 							var specialType = itemFolder.SpecialType;
-							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.None))
+							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.Undefined))
 							{
 								return itemEnumerator.Current;
 							}
