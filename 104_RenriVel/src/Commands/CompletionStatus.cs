@@ -7,6 +7,10 @@ namespace RenriVel.Commands
     {
         RanToCompletion,
         Aborted,
-        Faulted
+        Faulted,
+        // The names the account and synchronizer code uses for the same outcomes.
+        Success = RanToCompletion,
+        Successful = RanToCompletion,
+        Canceled = Aborted
     }
 }

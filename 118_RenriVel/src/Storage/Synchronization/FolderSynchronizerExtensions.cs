@@ -24,8 +24,8 @@ public static class FolderSynchronizerExtensions
 				switch (e.CompletionStatus)
 				{
 					case CompletionStatus.Success: tcs.TrySetResult(); break;
-					case CompletionStatus.Cancelled: tcs.TrySetCanceled(); break;
-					case CompletionStatus.Failed:
+					case CompletionStatus.Aborted: tcs.TrySetCanceled(); break;
+					case CompletionStatus.Faulted:
 						// A failure reported without an exception still faults the task instead of
 						// leaving it pending.
 						tcs.TrySetException(e.Exception ?? new Exception("Exception was null"));

@@ -38,10 +38,10 @@ public static class ItemSynchronizerExtensions
                 case RenriVel.Commands.CompletionStatus.Success:
                     tcs.TrySetResult();
                     break;
-                case RenriVel.Commands.CompletionStatus.Cancellation:
+                case RenriVel.Commands.CompletionStatus.Aborted:
                     tcs.TrySetCanceled();
                     break;
-                case RenriVel.Commands.CompletionStatus.Exception:
+                case RenriVel.Commands.CompletionStatus.Faulted:
                     // A reported failure without an exception object still faults the task instead
                     // of leaving it pending.
                     tcs.TrySetException(e.Exception ?? new Exception("Exception was null"));
@@ -83,10 +83,10 @@ public static class ItemSynchronizerExtensions
                     case RenriVel.Commands.CompletionStatus.Success:
                         tcs.TrySetResult();
                         break;
-                    case RenriVel.Commands.CompletionStatus.Cancellation:
+                    case RenriVel.Commands.CompletionStatus.Aborted:
                         tcs.TrySetCanceled();
                         break;
-                    case RenriVel.Commands.CompletionStatus.Exception:
+                    case RenriVel.Commands.CompletionStatus.Faulted:
                         tcs.TrySetException(e.Exception ?? new Exception("Exception was null"));
                         break;
                 }
@@ -121,7 +121,7 @@ public static class ItemSynchronizerExtensions
                     return;
                 }
 
-                if (e.CompletionStatus == RenriVel.Commands.CompletionStatus.Cancellation)
+                if (e.CompletionStatus == RenriVel.Commands.CompletionStatus.Aborted)
                 {
                     tcs.TrySetCanceled();
                     return;
