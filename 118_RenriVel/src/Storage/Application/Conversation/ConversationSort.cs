@@ -14,12 +14,12 @@ namespace RenriVel.Storage.Application.Conversation
             // Categories belong to the conversation, keyed by conversationId rather than an item
             // id.
             return new SortField("categoryNames", "(COALESCE((SELECT group_concat(categoryName, \",\") FROM (SELECT categoryName FROM ConversationCategories WHERE conversationId = conversations.Conversations.conversationId ORDER BY categoryName DESC)),''))",
-                SortOrder.Ascending, nameList => string.Join(", ", ((string)nameList).Split(',').Where(c => CategoryUtils.IsCategoryVisibleInUI(c)).Select(name => localizeCategory(name))));
+                SortField.SortOrder.Ascending, nameList => string.Join(", ", ((string)nameList).Split(',').Where(c => CategoryUtils.IsCategoryVisibleInUI(c)).Select(name => localizeCategory(name))));
         }
 
         public static SortField GetAccountSort(Func<string, string> localizeAccount)
         {
-            return new SortField("account", SortOrder.Ascending, (a => localizeAccount((string)a)));
+            return new SortField("account", SortField.SortOrder.Ascending, (a => localizeAccount((string)a)));
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace RenriVel.Storage.Application.Mail
             // An empty list splits into one empty name, which is then kept only if the visibility
             // check passes it.
             return new SortField("categoryNames", "(COALESCE((SELECT group_concat(categoryName, \",\") FROM (SELECT categoryName FROM MailCategoryNames WHERE id = mail_index.MailItems.id ORDER BY categoryName DESC)),''))",
-                SortOrder.Ascending, nameList => string.Join(", ", ((string)nameList).Split(',').Where(c => CategoryUtils.IsCategoryVisibleInUI(c)).Select(name => localizeCategory(name))));
+                SortField.SortOrder.Ascending, nameList => string.Join(", ", ((string)nameList).Split(',').Where(c => CategoryUtils.IsCategoryVisibleInUI(c)).Select(name => localizeCategory(name))));
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace RenriVel.Storage.Application.Mail
         /// </summary>
         public static SortField GetAccountSort(Func<string, string> localizeAccount)
         {
-            return new SortField("account", SortOrder.Ascending, (a => localizeAccount((string)a)));
+            return new SortField("account", SortField.SortOrder.Ascending, (a => localizeAccount((string)a)));
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace RenriVel.Storage.Application.Mail
         /// A constant expression, so every row ties and this key does not change the order.
         /// </summary>
         public static readonly SortField Due = new SortField("due", "0");
-        public static readonly SortField Folder = new SortField("folder", "", SortOrder.Ascending, FolderSort.LocalizeFolder);
+        public static readonly SortField Folder = new SortField("folder", "", SortField.SortOrder.Ascending, FolderSort.LocalizeFolder);
         public static readonly SortField ShowAfterDate = new SortField("showAfterDate");
         public static readonly SortField SendAfterDate = new SortField("sendAfter");
         /// <summary>

@@ -18,7 +18,7 @@ namespace RenriVel.Storage.Application.Note
             // Hidden categories are dropped and the rest localized for display only; the sort
             // itself still uses the raw joined names.
             return new SortField("categoryNames", "(COALESCE((SELECT group_concat(categoryName, \",\") FROM (SELECT categoryName FROM NoteCategoryNames WHERE id = note_index.NoteItems.id ORDER BY categoryName DESC)),''))",
-                SortOrder.Ascending, nameList => string.Join(", ", ((string)nameList).Split(',').Where(c => CategoryUtils.IsCategoryVisibleInUI(c)).Select(name => localizeCategory(name))));
+                SortField.SortOrder.Ascending, nameList => string.Join(", ", ((string)nameList).Split(',').Where(c => CategoryUtils.IsCategoryVisibleInUI(c)).Select(name => localizeCategory(name))));
         }
 
         public static readonly SortField Title = new SortField("title");

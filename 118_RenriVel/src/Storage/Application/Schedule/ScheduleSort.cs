@@ -26,7 +26,7 @@ namespace RenriVel.Storage.Application.Schedule
         /// The empty expression and the localizer mean the displayed folder name comes from
         /// FolderSort.LocalizeFolder rather than the stored value.
         /// </summary>
-        public static readonly SortField Folder = new SortField("folder", "", SortOrder.Ascending, FolderSort.LocalizeFolder);
+        public static readonly SortField Folder = new SortField("folder", "", SortField.SortOrder.Ascending, FolderSort.LocalizeFolder);
         public static readonly SortField Uid = new SortField("componentUid");
         public static readonly SortField RecurrenceId = new SortField("recurrenceIdUtc");
         public static readonly SortField Updated = new SortField("lastModified");
