@@ -13,6 +13,8 @@ using RenriVel.Storage.Query;
 
 namespace RenriVel.Storage.Application.Mail
 {
+	using MailDownloadState = RenriVel.Storage.Mail.MailDownloadState;
+
 	/// <summary>
 	/// A mail message stored in a folder: wraps the stored message (<see cref="IMailRepositoryItem"/>)
 	/// with its envelope, MIME structure, flags, dates and categories.

@@ -22,6 +22,8 @@ using RenriVel.Resources;
 
 namespace RenriVel.Storage.Application.Mail
 {
+	using MailDownloadState = RenriVel.Storage.Mail.MailDownloadState;
+
     using Task = System.Threading.Tasks.Task;
     public sealed class MailItemCollection : ItemCollection<MailItem, IMailRepositoryItem>
     {
@@ -223,7 +225,7 @@ namespace RenriVel.Storage.Application.Mail
 
 					// A cross-account copy needs the complete message, so copying a partly
 					// downloaded one fails the whole operation.
-					if (item.DataObject.DownloadState != MailDownloadState.Downloaded)
+					if (item.DataObject.DownloadState != MailDownloadState.FullyDownloaded)
 					{
 						throw new OperationException(
 							string.Format(RenriVel.Resources.MailExceptions.CopyBetweenAccountsMessageWasNotCompletelyDownloaded,
