@@ -1108,5 +1108,212 @@ namespace RenriVel.Resources.Storage.Query {
                 return ResourceManager.GetString("Webpage", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to and.
+        /// </summary>
+        public static string ComposedConditionAnd {
+            get {
+                return ResourceManager.GetString("ComposedConditionAnd", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to not {0}.
+        /// </summary>
+        public static string ComposedConditionNegateDescription {
+            get {
+                return ResourceManager.GetString("ComposedConditionNegateDescription", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name attachment contact.
+        /// </summary>
+        public static string NameAttachmentContact {
+            get {
+                return ResourceManager.GetString("NameAttachmentContact", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name attachment event task.
+        /// </summary>
+        public static string NameAttachmentEventTask {
+            get {
+                return ResourceManager.GetString("NameAttachmentEventTask", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name attachment mail.
+        /// </summary>
+        public static string NameAttachmentMail {
+            get {
+                return ResourceManager.GetString("NameAttachmentMail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name composed all text fields contact.
+        /// </summary>
+        public static string NameComposedAllTextFieldsContact {
+            get {
+                return ResourceManager.GetString("NameComposedAllTextFieldsContact", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name composed all text fields event task.
+        /// </summary>
+        public static string NameComposedAllTextFieldsEventTask {
+            get {
+                return ResourceManager.GetString("NameComposedAllTextFieldsEventTask", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name composed all text fields indexed attachment.
+        /// </summary>
+        public static string NameComposedAllTextFieldsIndexedAttachment {
+            get {
+                return ResourceManager.GetString("NameComposedAllTextFieldsIndexedAttachment", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name composed all text fields mail.
+        /// </summary>
+        public static string NameComposedAllTextFieldsMail {
+            get {
+                return ResourceManager.GetString("NameComposedAllTextFieldsMail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name composed all text fields note.
+        /// </summary>
+        public static string NameComposedAllTextFieldsNote {
+            get {
+                return ResourceManager.GetString("NameComposedAllTextFieldsNote", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name encrypted.
+        /// </summary>
+        public static string NameEncrypted {
+            get {
+                return ResourceManager.GetString("NameEncrypted", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name filename.
+        /// </summary>
+        public static string NameFilename {
+            get {
+                return ResourceManager.GetString("NameFilename", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name flag event task contact.
+        /// </summary>
+        public static string NameFlagEventTaskContact {
+            get {
+                return ResourceManager.GetString("NameFlagEventTaskContact", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name flag mail.
+        /// </summary>
+        public static string NameFlagMail {
+            get {
+                return ResourceManager.GetString("NameFlagMail", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Name has the words.
+        /// </summary>
+        public static string NameHasTheWords {
+            get {
+                return ResourceManager.GetString("NameHasTheWords", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value list relative date1 day.
+        /// </summary>
+        public static string ValueList_RelativeDate1Day {
+            get {
+                return ResourceManager.GetString("ValueList_RelativeDate1Day", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value list relative date1 month.
+        /// </summary>
+        public static string ValueList_RelativeDate1Month {
+            get {
+                return ResourceManager.GetString("ValueList_RelativeDate1Month", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value list relative date1 week.
+        /// </summary>
+        public static string ValueList_RelativeDate1Week {
+            get {
+                return ResourceManager.GetString("ValueList_RelativeDate1Week", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value list relative date1 year.
+        /// </summary>
+        public static string ValueList_RelativeDate1Year {
+            get {
+                return ResourceManager.GetString("ValueList_RelativeDate1Year", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value list relative date2 months.
+        /// </summary>
+        public static string ValueList_RelativeDate2Months {
+            get {
+                return ResourceManager.GetString("ValueList_RelativeDate2Months", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value list relative date2 weeks.
+        /// </summary>
+        public static string ValueList_RelativeDate2Weeks {
+            get {
+                return ResourceManager.GetString("ValueList_RelativeDate2Weeks", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value list relative date3 days.
+        /// </summary>
+        public static string ValueList_RelativeDate3Days {
+            get {
+                return ResourceManager.GetString("ValueList_RelativeDate3Days", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Value list relative date6 months.
+        /// </summary>
+        public static string ValueList_RelativeDate6Months {
+            get {
+                return ResourceManager.GetString("ValueList_RelativeDate6Months", resourceCulture);
+            }
+        }
     }
 }
