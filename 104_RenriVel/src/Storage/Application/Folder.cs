@@ -16,6 +16,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.IndexedAttachment;
+using RenriVel.Schedule.Recurrence;
 
 namespace RenriVel.Storage.Application
 {
@@ -107,11 +108,11 @@ namespace RenriVel.Storage.Application
 		/// </summary>
 		public static Folder GetFolder(string path)
 		{
-			return AccountManager.Instance.GetFolder(path);
+			return Program.AccountManager.GetFolder(path);
 		}
 
 		/// <summary>The inbox of the local folders account.</summary>
-		public static Folder LocalFolders => AccountManager.Instance.LocalFolders;
+		public static Folder LocalFolders => Program.AccountManager.LocalFolders;
 
 		internal static void Register(Folder folder)
 		{
@@ -429,6 +430,24 @@ namespace RenriVel.Storage.Application
 			set => Flags = value ? Flags | FolderFlags.ExcludeFromToDo : Flags & ~FolderFlags.ExcludeFromToDo;
 		}
 
+		public bool ExcludeFromAllContacts
+		{
+			get => (Flags & FolderFlags.ExcludeFromAllContacts) != 0;
+			set => Flags = value ? Flags | FolderFlags.ExcludeFromAllContacts : Flags & ~FolderFlags.ExcludeFromAllContacts;
+		}
+
+		public bool ExcludeFromCalendarTasks
+		{
+			get => (Flags & FolderFlags.ExcludeFromCalendarTasks) != 0;
+			set => Flags = value ? Flags | FolderFlags.ExcludeFromCalendarTasks : Flags & ~FolderFlags.ExcludeFromCalendarTasks;
+		}
+
+		public bool ExcludeFromSidebarCalendar
+		{
+			get => (Flags & FolderFlags.ExcludeFromSidebarCalendar) != 0;
+			set => Flags = value ? Flags | FolderFlags.ExcludeFromSidebarCalendar : Flags & ~FolderFlags.ExcludeFromSidebarCalendar;
+		}
+
 		/// <summary>The additional properties of the stored folder.</summary>
 		public IDictionary<string, object> Properties => dataObject.Properties;
 
@@ -457,6 +476,32 @@ namespace RenriVel.Storage.Application
 		/// The search text and folders of a search folder, null for other folders. Setting it makes
 		/// the folder hold the items of those folders that match the text.
 		/// </summary>
+		/// <summary>
+		/// Adds a folder to the folders whose items this virtual folder shows (its
+		/// <see cref="QueryTextAndFolders"/>); a folder already there is not added twice.
+		/// </summary>
+		public void AddQueryFolder(Folder folder)
+		{
+			var current = QueryTextAndFolders;
+			var folders = current?.Folders ?? (IReadOnlyList<Folder>)Array.Empty<Folder>();
+			if (folders.Contains(folder))
+				return;
+			QueryTextAndFolders = new QueryTextAndFolders(current?.Text, folders.Concat(new[] { folder }),
+				current?.IncludeArchive ?? false, current?.IncludeTrashAndSpam ?? false, current?.IncludeInternal ?? false);
+		}
+
+		/// <summary>
+		/// Removes a folder from the folders whose items this virtual folder shows.
+		/// </summary>
+		public void RemoveQueryFolder(Folder folder)
+		{
+			var current = QueryTextAndFolders;
+			if (current?.Folders == null || !current.Folders.Contains(folder))
+				return;
+			QueryTextAndFolders = new QueryTextAndFolders(current.Text, current.Folders.Where(f => f != folder),
+				current.IncludeArchive, current.IncludeTrashAndSpam, current.IncludeInternal);
+		}
+
 		public QueryTextAndFolders QueryTextAndFolders
 		{
 			get => queryTextAndFolders;
@@ -477,7 +522,7 @@ namespace RenriVel.Storage.Application
 							if (folder?.Query == null) { all = true; break; }
 							conditions.Add(folder.Query.Condition);
 						}
-						folderQuery = all ? null : new QueryDefinition(new BooleanQuery(false, conditions));
+						folderQuery = all ? null : new QueryDefinition(new BooleanQuery(false, conditions.ToArray()));
 					}
 					RestrictionQuery = textQuery == null && folderQuery == null
 						? new QueryDefinition(new TrueQuery())
@@ -575,8 +620,14 @@ namespace RenriVel.Storage.Application
 
 		public string DisplayPathWithoutRoot => string.IsNullOrEmpty(Path) ? DisplayName : Path.TrimStart(Delimiter).Replace(Delimiter, '/');
 
-		/// <summary>The special role of this folder within its account.</summary>
-		public SpecialFolderType SpecialType => Account?.GetSpecialFolderType(this) ?? SpecialFolderType.Undefined;
+		/// <summary>The special role of this folder within its account; a folder without an account of its own (such as a global folder) keeps the type it was given.</summary>
+		public SpecialFolderType SpecialType
+		{
+			get => specialType ?? Account?.GetSpecialFolderType(this) ?? SpecialFolderType.Undefined;
+			set => specialType = value;
+		}
+
+		private SpecialFolderType? specialType;
 
 		/// <summary>
 		/// The nearest folder, this or an ancestor, whose offline synchronization mode applies
@@ -624,6 +675,11 @@ namespace RenriVel.Storage.Application
 		#region Query
 
 		/// <summary>
+		/// Sets <see cref="RestrictionQuery"/>.
+		/// </summary>
+		public void ChangeRestrictionQuery(QueryDefinition query) => RestrictionQuery = query;
+
+		/// <summary>
 		/// A query narrowing the folder to part of the items, or null when it holds its stored items.
 		/// </summary>
 		public QueryDefinition RestrictionQuery
@@ -655,6 +711,8 @@ namespace RenriVel.Storage.Application
 						collection.QueryUpdated(newQuery, oldQuery, scope);
 					QueryChanged?.Invoke(this, args);
 				}
+				Interlocked.Increment(ref viewVersionId);
+				ViewVersionIdChanged?.Invoke(this, EventArgs.Empty);
 				OnPropertyChanged(new PropertyChangedEventArgs(nameof(Query)));
 			}
 		}
@@ -682,8 +740,15 @@ namespace RenriVel.Storage.Application
 		{
 			var search = new SearchFolder(Type);
 			search.AddMonitoredFolder(this);
-			return search.CreateFilteredFolder(query);
+			var filtered = search.CreateFilteredFolder(query);
+			filtered.FilterParent = this;
+			return filtered;
 		}
+
+		/// <summary>
+		/// The folder this folder was filtered from by <see cref="CreateFilteredFolder(QueryDefinition)"/>; null otherwise.
+		/// </summary>
+		public Folder FilterParent { get; protected set; }
 
 		/// <summary>
 		/// A folder holding the items of this folder, and with <paramref name="recursiveFilter"/> of
@@ -704,7 +769,9 @@ namespace RenriVel.Storage.Application
 						pending.Push(s);
 				}
 			}
-			return search.CreateFilteredFolder(new QueryDefinition(condition));
+			var filtered = search.CreateFilteredFolder(new QueryDefinition(condition));
+			filtered.FilterParent = this;
+			return filtered;
 		}
 
 		#endregion
@@ -774,6 +841,51 @@ namespace RenriVel.Storage.Application
 			if (typeof(TItem) == typeof(IndexedAttachmentItem)) return (IItemCollection<TItem>)(object)IndexedAttachmentItems;
 			throw new NotSupportedException($"Folder {DisplayPath} has no collection of {typeof(TItem).Name}.");
 		}
+
+		#region Views
+
+		private int viewVersionId;
+
+		/// <summary>
+		/// Changes whenever the folder's query changes, so that views made earlier are out of date;
+		/// the change raises <see cref="ViewVersionIdChanged"/>.
+		/// </summary>
+		public object ViewVersionId => viewVersionId;
+
+		/// <summary>
+		/// Raised when <see cref="ViewVersionId"/> changes; listeners rebuild their views.
+		/// </summary>
+		public event EventHandler ViewVersionIdChanged;
+
+		public Views.ICollectionView<MailItem> CreateMailView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, ViewModifiers viewModifiers, params SortField[] sortFields)
+			=> new Views.ItemCollectionView<MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+
+		public Views.ICollectionView<ContactItem> CreateContactView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
+			=> new Views.ItemCollectionView<ContactItem, RenriVel.Storage.Contact.Data.IContactRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+
+		public Views.ICollectionView<NoteItem> CreateNoteView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
+			=> new Views.ItemCollectionView<NoteItem, RenriVel.Storage.Note.Data.INoteRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+
+		public Views.ICollectionView<IndexedAttachmentItem> CreateIndexedAttachmentView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
+			=> new Views.ItemCollectionView<IndexedAttachmentItem, RenriVel.Storage.IndexedAttachment.Data.IIndexedAttachmentRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+
+		/// <summary>
+		/// Events of the folder within the time intervals, recurring ones expanded into their occurrences.
+		/// </summary>
+		public Views.ICollectionView<EventItem> CreateEventView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, TimeInterval[] timeInterval, params SortField[] sortFields)
+			=> new Views.ScheduleItemCollectionView<EventItem>(this, EventItems, timeInterval, false, dispatcher, cancellationToken, sortFields);
+
+		/// <summary>
+		/// Tasks of the folder within the time intervals; with <paramref name="occurrenceCount"/> 1 a
+		/// recurring task shows its next occurrence only.
+		/// </summary>
+		public Views.ICollectionView<TaskItem> CreateTaskView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, TimeInterval[] timeInterval, int occurrenceCount, params SortField[] sortFields)
+			=> new Views.ScheduleItemCollectionView<TaskItem>(this, TaskItems, timeInterval, occurrenceCount == 1, dispatcher, cancellationToken, sortFields);
+
+		public Views.ICollectionView<TaskItem> CreateTaskView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, TimeInterval[] timeInterval, params SortField[] sortFields)
+			=> new Views.ScheduleItemCollectionView<TaskItem>(this, TaskItems, timeInterval, false, dispatcher, cancellationToken, sortFields);
+
+		#endregion
 
 		/// <summary>
 		/// True when the folder's type admits items of the given type.

@@ -19,6 +19,8 @@ using RenriVel.VObject.Properties;
 
 namespace RenriVel.Storage.Application.Schedule;
 
+using ScheduleObjectFlags = RenriVel.Storage.Schedule.ScheduleObjectFlags;
+
 public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, IScheduleRepositoryItem>, ItipStore
     where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
 {
@@ -72,7 +74,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 
 			// Removing a series also removes its stored children that are not marked deleted,
 			// grouped under the same folder as the series.
-			if (item.Type == RecurringItemType.Series)
+			if (item.Type == RecurringItemType.Recurring)
 			{
 				var queryCondition = BooleanQuery.MatchAll(new ParentQuery(item.DataObject.Oid), new NotDeletedQuery());
 
@@ -86,7 +88,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 		var removedRecurringItems = new List<IRecurringItem>();
 		foreach (var item in items)
 		{
-			if (item.Type == RecurringItemType.Series)
+			if (item.Type == RecurringItemType.Recurring)
 			{
 				removedRecurringItems.Add(item);
 			}
@@ -134,9 +136,9 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 					parentItem.SuspendScheduling();
 				}
 
-				var performOccurrenceOverridenException = item.Type == RecurringItemType.Occurrence || (addExceptions && item.Type == RecurringItemType.Exception);
+				var performOccurrenceOverridenException = item.Type == RecurringItemType.Occurrence || (addExceptions && item.Type == RecurringItemType.Overridden);
 
-				var performExceptionOverriden = item.Type == RecurringItemType.Exception;
+				var performExceptionOverriden = item.Type == RecurringItemType.Overridden;
 
 				// When an exception both adds an exception date and leaves the overridden list,
 				// the two parent changes are wrapped in one BeginUpdate/EndUpdate pair.
@@ -252,7 +254,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 		{
 			// Occurrences and exceptions passed in directly are skipped; exceptions are copied
 			// only when found as stored children of a selected series.
-			if (item.Type == RecurringItemType.Occurrence || item.Type == RecurringItemType.Exception)
+			if (item.Type == RecurringItemType.Occurrence || item.Type == RecurringItemType.Overridden)
 			{
 				continue;
 			}
@@ -269,7 +271,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 
 			folderItems.Add(item);
 
-			if (item.Type == RecurringItemType.Series)
+			if (item.Type == RecurringItemType.Recurring)
 			{
 				var queryCondition = BooleanQuery.MatchAll(
 					new ParentQuery(item.DataObject.Oid),
@@ -314,12 +316,12 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 				var storageItemPairs = new List<RepositoryItemPair<IScheduleRepositoryItem>>();
 				foreach (var item in currentItems)
 				{
-					if (step == 0 && item.Type != RecurringItemType.Series && item.Type != RecurringItemType.NotRecurring)
+					if (step == 0 && item.Type != RecurringItemType.Recurring && item.Type != RecurringItemType.Single)
 					{
 						continue;
 					}
 
-					if (step == 1 && item.Type != RecurringItemType.Exception)
+					if (step == 1 && item.Type != RecurringItemType.Overridden)
 					{
 						continue;
 					}
@@ -331,7 +333,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 					itemClone.FolderId = destinationFolder.Oid;
 
 					TItem? clonedItem = default;
-					if (item.Type == RecurringItemType.Series)
+					if (item.Type == RecurringItemType.Recurring)
 					{
 						clonedItem = destinationCollection.CreateItemObject(itemClone);
 						masterItems[item] = clonedItem;
@@ -343,7 +345,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 							clonedItem.ResetUid();
 						}
 					}
-					else if (item.Type == RecurringItemType.NotRecurring)
+					else if (item.Type == RecurringItemType.Single)
 					{
 						clonedItem = destinationCollection.CreateItemObject(itemClone);
 						if (copyWithinSameAccount)
@@ -351,7 +353,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 							clonedItem.ResetUid();
 						}
 					}
-					else if (item.Type == RecurringItemType.Exception)
+					else if (item.Type == RecurringItemType.Overridden)
 					{
 						// An exception whose parent was not copied in step 0 has no key in
 						// masterItems, so this lookup throws for it.
@@ -462,7 +464,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 			var itemsPerFolder = new Dictionary<Folder, List<TItem>>();
 			foreach (var item in items)
 			{
-				if (item.Type == RecurringItemType.Occurrence || item.Type == RecurringItemType.Exception)
+				if (item.Type == RecurringItemType.Occurrence || item.Type == RecurringItemType.Overridden)
 				{
 					continue;
 				}
@@ -479,7 +481,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 
 				folderItems.Add(item);
 
-				if (item.Type == RecurringItemType.Series)
+				if (item.Type == RecurringItemType.Recurring)
 				{
 					foreach (var selectedItem in GetEnumerator(BooleanQuery.MatchAll(
 						new ParentQuery(item.DataObject.Oid),
@@ -672,12 +674,12 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 				//Calendar: In a Calendar item when the status is set to declined, we don't show the accept/reject flag
 				if (attendee.PartStatus.PartStatus == StandardAttendeePartStatus.NeedsAction && attendee.Rsvp)
 				{
-					// ItemToRespond is set only when the attendee still needs action and a reply
+					// Invitation is set only when the attendee still needs action and a reply
 					// is requested, and never in browsable folders; a tentative status sets
 					// ItemTentative instead.
 					if (!Folder.Flags.HasFlag(FolderFlags.BrowsableFolder))
 					{
-						result.Flags |= ScheduleObjectFlags.ItemToRespond;
+						result.Flags |= ScheduleObjectFlags.Invitation;
 					}
 				}
 				else if (attendee.PartStatus.PartStatus == StandardAttendeePartStatus.Tentative)
@@ -690,7 +692,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 				//why should we put the Accept/Reject button on an event from an organizer that doesn't include us in the attendees?
 				if (item.Attendees.Count > 0)
 				{
-					result.Flags |= ScheduleObjectFlags.ItemToRespond;
+					result.Flags |= ScheduleObjectFlags.Invitation;
 				}
 			}
 		}
@@ -712,7 +714,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 	public IScheduleObject? FindScheduleObject(string uid)
 	{
 		var account = this.Folder.Account;
-		var rangeQuerySet = BooleanQuery.MatchAll(new UidQuery(uid), new RecurringItemTypeQuery(RecurringItemType.NotRecurring, RecurringItemType.Series), new EmptyMethodQuery(), new NotDeletedQuery(), new NotQuery(new FolderFlagsQuery(FolderFlags.BrowsableFolder)));
+		var rangeQuerySet = BooleanQuery.MatchAll(new UidQuery(uid), new RecurringItemTypeQuery(RecurringItemType.Single, RecurringItemType.Recurring), new EmptyMethodQuery(), new NotDeletedQuery(), new NotQuery(new FolderFlagsQuery(FolderFlags.BrowsableFolder)));
 
 		var queryCondition = BooleanQuery.MatchAll(new FolderIdQuery(this.Folder.dataObject.Oid), rangeQuerySet);
 
@@ -735,7 +737,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 						for (var itemFolder = enumerator.Current.Folder; itemFolder != null; itemFolder = itemFolder.ParentFolder)
 						{
 							var specialType = itemFolder.SpecialType;
-							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.None))
+							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.Undefined))
 							{
 								return enumerator.Current;
 							}
@@ -789,7 +791,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 						for (var itemFolder = item.Folder; itemFolder != null; itemFolder = itemFolder.ParentFolder)
 						{
 							var specialType = itemFolder.SpecialType;
-							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.None))
+							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.Undefined))
 							{
 								yield return item;
 								break;
@@ -809,7 +811,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 	public IEnumerable<IScheduleObject> Find(string uid)
 	{
 		var folderAccount = this.Folder.Account;
-		var queryCondition = BooleanQuery.MatchAll(new UidQuery(uid), new NotDeletedQuery(), Folder.Query ?? new TrueQuery());
+		var queryCondition = BooleanQuery.MatchAll(new UidQuery(uid), new NotDeletedQuery(), Folder.Query?.Condition ?? new TrueQuery());
 
 		foreach(var storageItem in ItemRepository.Find(queryCondition))
 		{
@@ -841,7 +843,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 						for (var itemFolder = itemEnumerator.Current.Folder; itemFolder != null; itemFolder = itemFolder.ParentFolder)
 						{
 							var specialType = itemFolder.SpecialType;
-							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.None))
+							if ((specialType == SpecialFolderType.DefaultCalendar) || (specialType == SpecialFolderType.Undefined))
 							{
 								return itemEnumerator.Current;
 							}
@@ -859,7 +861,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 		// If no stored exception matches, the series is asked for an occurrence at exactly that
 		// recurrence id, using a one-tick interval, and a transient occurrence item is returned
 		// when one exists.
-		if (FindScheduleObject(uid) is TItem itemSeries && itemSeries.Type == RecurringItemType.Series && itemSeries.Recurrence is not null)
+		if (FindScheduleObject(uid) is TItem itemSeries && itemSeries.Type == RecurringItemType.Recurring && itemSeries.Recurrence is not null)
 		{
 			var resetNextReminder = TimeZoneConvert.ConvertTimeFromUtc(itemSeries.StartTimeZone, recurrenceIdUtc);
 			foreach (var valueNextReminder in itemSeries.Recurrence.GenerateOccurrences(new[] { new TimeInterval(resetNextReminder, resetNextReminder.AddTicks(1)) }, itemSeries.Recurrence.OverriddenRecurrenceIds, 1, false, true))
