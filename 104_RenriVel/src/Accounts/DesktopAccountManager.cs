@@ -124,7 +124,7 @@ namespace RenriVel.Accounts
             {
                 try
                 {
-                    SendAndReceiveAll(true);
+                    SendAndReceiveAll();
                 }
                 catch (OutOfMemoryException)
                 {

@@ -3,9 +3,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
-using Resources = RenriVel.Resources.Accounts_base;
 
 namespace RenriVel.Accounts;
+
+using Resources = RenriVel.Resources.Accounts_base;
 
 /// <summary>
 /// Extension helpers that turn account data into avatars and readable labels for the desktop
@@ -44,7 +45,7 @@ public static class DesktopAccountUtils
         if ((accountType & AccountType.Calendar) > 0)
             list.Add(Resources.CalendarAccountName);
 
-        if ((accountType & AccountType.Contacts) > 0)
+        if ((accountType & AccountType.Contact) > 0)
             list.Add(Resources.ContactsAccountName);
 
         if ((accountType & AccountType.Chat) > 0)

@@ -15,27 +15,27 @@ namespace RenriVel.Accounts
 
             if (accountType.HasFlag(AccountType.Mail))
             {
-                arr.Add(RenriVel.Resources.Accounts.MailAccountName);
+                arr.Add(RenriVel.Resources.Accounts_base.MailAccountName);
             }
 
             if (accountType.HasFlag(AccountType.Calendar))
             {
-                arr.Add(RenriVel.Resources.Accounts.CalendarAccountName);
+                arr.Add(RenriVel.Resources.Accounts_base.CalendarAccountName);
             }
 
-            if (accountType.HasFlag(AccountType.Contacts))
+            if (accountType.HasFlag(AccountType.Contact))
             {
-                arr.Add(RenriVel.Resources.Accounts.ContactsAccountName);
+                arr.Add(RenriVel.Resources.Accounts_base.ContactsAccountName);
             }
 
             if (accountType.HasFlag(AccountType.Chat))
             {
-                arr.Add(RenriVel.Resources.Accounts.ChatAccountName);
+                arr.Add(RenriVel.Resources.Accounts_base.ChatAccountName);
             }
 
-            if (accountType.HasFlag(AccountType.Notes))
+            if (accountType.HasFlag(AccountType.Note))
             {
-                arr.Add(RenriVel.Resources.Accounts.NoteAccountName);
+                arr.Add(RenriVel.Resources.Accounts_base.NoteAccountName);
             }
 
             return arr.JoinFast(", ");

@@ -12,6 +12,7 @@ public enum AccountType
     Mail = 1 << 1,
     Contact = 1 << 2,
     Calendar = 1 << 3,
+    Archive = 1 << 4,
     Note = 1 << 5,
     Chat = 1 << 16,
     Category = 1 << 17,

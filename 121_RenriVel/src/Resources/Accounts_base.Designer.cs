@@ -48,6 +48,150 @@ namespace RenriVel.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Calendar restriction.
+        /// </summary>
+        internal static string CalendarRestriction {
+            get {
+                return ResourceManager.GetString("CalendarRestriction", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Your {0} licence does not include calendars, tasks and contacts, so the account "{1}" stays offline. Do you want to disable it?.
+        /// </summary>
+        internal static string CalendarRestrictionText {
+            get {
+                return ResourceManager.GetString("CalendarRestrictionText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Changed to {0} ({1}){2}.
+        /// </summary>
+        internal static string ChangedTo {
+            get {
+                return ResourceManager.GetString("ChangedTo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Chat restriction.
+        /// </summary>
+        internal static string ChatRestriction {
+            get {
+                return ResourceManager.GetString("ChatRestriction", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Your {0} licence does not include chat, so the account "{1}" stays offline. Do you want to disable it?.
+        /// </summary>
+        internal static string ChatRestrictionText {
+            get {
+                return ResourceManager.GetString("ChatRestrictionText", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Error.
+        /// </summary>
+        internal static string Error {
+            get {
+                return ResourceManager.GetString("Error", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to No delegated accounts.
+        /// </summary>
+        internal static string Exchange_NoDelegatedAccounts {
+            get {
+                return ResourceManager.GetString("Exchange_NoDelegatedAccounts", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to , forced offline.
+        /// </summary>
+        internal static string ForcedOfflineIsTrue {
+            get {
+                return ResourceManager.GetString("ForcedOfflineIsTrue", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to offline.
+        /// </summary>
+        internal static string Offline {
+            get {
+                return ResourceManager.GetString("Offline", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to online.
+        /// </summary>
+        internal static string Online {
+            get {
+                return ResourceManager.GetString("Online", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Online meeting.
+        /// </summary>
+        internal static string OnlineMeetingAccountName {
+            get {
+                return ResourceManager.GetString("OnlineMeetingAccountName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Online state.
+        /// </summary>
+        internal static string OnlineState {
+            get {
+                return ResourceManager.GetString("OnlineState", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The folder you selected doesn't hold calendar items. Please select a calendar folder..
+        /// </summary>
+        internal static string TheFolderYouSelectedDoesnt {
+            get {
+                return ResourceManager.GetString("TheFolderYouSelectedDoesnt", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The folder you selected doesn't hold contacts. Please select a contacts folder..
+        /// </summary>
+        internal static string TheFolderYouSelectedDoesntContact {
+            get {
+                return ResourceManager.GetString("TheFolderYouSelectedDoesntContact", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The folder you selected doesn't hold notes. Please select a notes folder..
+        /// </summary>
+        internal static string TheFolderYouSelectedDoesntNote {
+            get {
+                return ResourceManager.GetString("TheFolderYouSelectedDoesntNote", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to The folder you selected doesn't hold tasks. Please select a tasks folder..
+        /// </summary>
+        internal static string TheFolderYouSelectedDoesntTask {
+            get {
+                return ResourceManager.GetString("TheFolderYouSelectedDoesntTask", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Calendar.
         /// </summary>
         internal static string CalendarAccountName {

@@ -165,7 +165,7 @@ public sealed class MailAccount : BindingAccountBase, ISearchViewProvider
                 MailConfiguration.ConfigurationUID == "Search Folders")
             {
                 // The fixed special accounts ignore the base type and the separate tree flag.
-                return AccountType.Archive | AccountType.Contacts | AccountType.Calendar | AccountType.Notes;
+                return AccountType.Archive | AccountType.Contact | AccountType.Calendar | AccountType.Note;
             }
             else if (MailConfiguration.ConfigurationUID == "Archive")
             {

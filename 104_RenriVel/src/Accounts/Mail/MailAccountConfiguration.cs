@@ -162,7 +162,7 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
         {
             if (ConfigurationUID == "Local Folders" || ConfigurationUID == "Search Folders")
             {
-                return AccountType.Archive | AccountType.Contacts | AccountType.Calendar | AccountType.Notes;
+                return AccountType.Archive | AccountType.Contact | AccountType.Calendar | AccountType.Note;
             }
             else if (ConfigurationUID == "Archive")
             {
