@@ -86,6 +86,16 @@ namespace RenriVel.Storage
 		/// <summary>
 		/// The folder has been deleted by the server since last synchronization.
 		/// </summary>
-		Deleted=65536
+		Deleted=65536,
+
+		/// <summary>
+		/// A folder with no stored content of its own (a search folder, or a holder of such folders).
+		/// </summary>
+		Virtual=131072,
+
+		/// <summary>
+		/// A holder folder whose subfolders keep their items where they are stored (the search folder holders).
+		/// </summary>
+		TransparentStorage=262144
 	}
 }

@@ -39,7 +39,12 @@ namespace RenriVel.Schedule.Itip
         {
             SendReply = 1,
             DoNotSendReply = 2,
-            SendReplyWithComment = 4
+            SendReplyWithComment = 4,
+            Accept = 8,
+            Tentative = 16,
+            Decline = 32,
+            AllowCounter = 64,
+            Delegate = 128
         }
 
         public static ItipContext CreateContext(ItipStore store, string? userAddressName, Uri userAddress, ItipContextFlags flags, Uri? senderAddress, bool syncBeforeResponse)

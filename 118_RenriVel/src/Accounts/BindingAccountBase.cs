@@ -755,7 +755,7 @@ namespace RenriVel.Accounts
         /// their OperationExceptions collected, so that one failing sub-account does not block the
         /// local fallback.
         /// </summary>
-        public Folder? GetSpecialFolder(SpecialFolderType type, bool create)
+        public Folder? GetSpecialFolder(SpecialFolderType type, bool create = false)
         {
             if (type == SpecialFolderType.All)
             {

@@ -48,10 +48,13 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
     #endregion
     #region Configuration
 
+    public MailAccountConfiguration()
+    { }
+
     public MailAccountConfiguration(string accountName, string personName, string address,
-        AuthenticationSource authentication, string username, string password, bool passwordIsSet,
+        AuthenticationSource authentication, CredentialsConfiguration credentials,
         bool enabled, bool includeInGlobalOperations, int priority)
-        : base(accountName, personName, address, authentication, username, password, passwordIsSet, enabled, priority)
+        : base(accountName, personName, address, authentication, credentials, enabled, priority)
     {
         this.includeInGlobalOperations = includeInGlobalOperations;
     }
@@ -311,15 +314,14 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
     {
         // A username that is not a valid mail address yields the invalid placeholder address
         // instead of failing.
-        if (!MailAddress.TryCreate(calDavAccountConfiguration.Username, out MailAddress address))
+        if (!MailAddress.TryCreate(calDavAccountConfiguration.Credentials.Username, out MailAddress address))
         {
             address = MailAddress.Invalid;
         }
 
         MailAccountConfiguration mailAccountConfiguration = new(calDavAccountConfiguration.AccountName,
-            calDavAccountConfiguration.DisplayName, address.Address, AuthenticationSource.Login,
-            calDavAccountConfiguration.Username, calDavAccountConfiguration.Password,
-            calDavAccountConfiguration.PasswordIsSet, calDavAccountConfiguration.Enabled,
+            calDavAccountConfiguration.DisplayName, address.Address, AuthenticationSource.Stored,
+            calDavAccountConfiguration.Credentials, calDavAccountConfiguration.Enabled,
             true, calDavAccountConfiguration.Priority);
 
         // The CalDAV configuration is changed in place and linked to the new mail account's UID,
@@ -347,8 +349,8 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
 
     string IOAuthConfiguration.OAuthRefreshToken
     {
-        get { return OAuthRefreshToken; }
-        set { OAuthRefreshToken = value; }
+        get { return Credentials.RevealOAuthRefreshToken(); }
+        set { Credentials = Credentials.SetOAuthRefreshToken(value); }
     }
 
     #endregion

@@ -36,7 +36,7 @@ namespace RenriVel.Protocols.Common
         public void Revert()
         {
             // Revert keeps the local folder and clears its pending-delete mark.
-            this.folder.dataObject.Flags &= ~FolderFlags.SynchronizedItemWasDeleted;
+            this.folder.dataObject.Flags &= ~FolderFlags.Deleted;
             this.folder.ItemRepositories.FolderRepository.ModifyItem(this.folder.dataObject, "flags");
 
             this.folder = null;

@@ -17,6 +17,8 @@ public enum FolderType
     Note = 32,
     IndexedAttachment = 64,
     Chat = 128,
+    // A folder that only holds subfolders (archive and search folder holders).
+    Holder = 256,
     // The names the account and synchronizer code uses for the same flags.
     Contacts = Contact,
     Calendar = Event,
