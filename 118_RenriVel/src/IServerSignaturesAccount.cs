@@ -15,6 +15,8 @@ public interface IServerSignaturesAccount : IAccount
 	/// </summary>
 	event EventHandler<IEnumerable<Snippet>> SignaturesDownloaded;
 
+	bool SupportsServerSignatures { get; }
+
 	Task RefreshServerSignaturesAsync(CancellationToken cancellationToken);
 
 	Task<bool> SaveSignatureAsync(Snippet signature, string name, string content, CancellationToken cancellationToken);

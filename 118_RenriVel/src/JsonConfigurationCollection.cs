@@ -106,6 +106,11 @@ public class JsonConfigurationCollection<T> : IList<T>, INotifyCollectionChanged
 
     public void Add(T item) => Insert(Count, item);
 
+    /// <summary>
+    /// Copies the stored configurations into the backup data store.
+    /// </summary>
+    public void DoLiveBackup(DataStore targetDataStore, CancellationToken token) => store.Backup(targetDataStore, token);
+
     public void Insert(int index, T item)
     {
         lock (items)

@@ -1504,6 +1504,15 @@ namespace RenriVel.Resources {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to {0} ({1}).
+        /// </summary>
+        internal static string ServerSignatureNameWithServiceAndAlias {
+            get {
+                return ResourceManager.GetString("ServerSignatureNameWithServiceAndAlias", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Sent.
         /// </summary>
         internal static string Sent {

@@ -200,7 +200,7 @@ namespace RenriVel.Accounts
                     // collection order wins.
                     if ((filter & AccountFilter.CanSend) == 0 || mailAccount.CanSend)
                     {
-                        if (mailAccount.MailAddresses.Any(accountAddress => addresses.Any(lookupAddress => lookupAddress.CompareAddress(accountAddress) == 0)))
+                        if (mailAccount.MailAddresses.Any(accountAddress => addresses.Any(lookupAddress => lookupAddress.EqualAddress(accountAddress))))
                         {
                             return mailAccount;
                         }
@@ -298,7 +298,7 @@ namespace RenriVel.Accounts
             {
                 foreach (IAccount childAccount in account.Accounts)
                 {
-                    if (childAccount is IAccountWithFolder accountWithFolder && (accountWithFolder.AccountType & AccountTypes.CanAccessCalendar) != 0)
+                    if (childAccount is IAccountWithFolder accountWithFolder && (accountWithFolder.AccountType & AccountType.Calendar) != 0)
                     {
                         calendaringAccount = accountWithFolder;
                         return true;
@@ -354,7 +354,7 @@ namespace RenriVel.Accounts
             // Only unspecified folders on an account that is set up get swapped. The first folder
             // in the account's home set of the requested type is used, and the original folder is
             // kept if that set is empty.
-            if (folder.SpecialType == FolderType.Unspecified && folder.Account.IsSet())
+            if (folder.SpecialType == SpecialFolderType.Undefined && folder.Account.IsSet())
             {
                 foreach (Folder substituteFolder in folder.Account.GetHomeSet(folderType))
                     return substituteFolder;
@@ -369,17 +369,11 @@ namespace RenriVel.Accounts
                 return true;
 
             // always allow sync & archive settings
-            if ((itemType & ItemType.Mail) != 0 && (account.AccountType & (AccountTypes.CanSendMail | AccountTypes.CanArchive)) != 0)
+            if ((itemType & ItemType.Mail) != 0 && (account.AccountType & (AccountType.Mail | AccountType.Archive)) != 0)
                 return true;
 
             // Contacts, events and tasks all depend on calendar access.
-            if ((itemType & (ItemType.Contact | ItemType.Event | ItemType.Task)) != 0 && (account.AccountType & AccountTypes.CanAccessCalendar) != 0)
-                return true;
-
-            if ((itemType & ItemType.Rule) != 0 && (account.AccountType & AccountTypes.CanHandleRule) != 0)
-                return true;
-
-            if ((itemType & ItemType.Signature) != 0 && (account.AccountType & AccountTypes.CanHaveSignature) != 0)
+            if ((itemType & (ItemType.Contact | ItemType.Event | ItemType.Task)) != 0 && (account.AccountType & (AccountType.Calendar | AccountType.Contact)) != 0)
                 return true;
 
             return false;
@@ -396,7 +390,7 @@ namespace RenriVel.Accounts
             Dictionary<string, List<IBindableAccountConfiguration>> credentials = new Dictionary<string, List<IBindableAccountConfiguration>>();
             foreach (IBindableAccountConfiguration child in bindingAccountConfiguration.AccountConfigurations)
             {
-                if (child.AccountCredentialsModel == CredentialsModelTypes.Individual)
+                if (child.AccountCredentialsModel == CredentialsModelTypes.UseAccountDefaults)
                 {
                     // When the secret is not saved, the second part of the key is a newline, so
                     // accounts with the same username and no stored secret are grouped together.
@@ -413,7 +407,7 @@ namespace RenriVel.Accounts
                     if (bestCredentials == null || credential.Count > bestCredentials.Count)
                         bestCredentials = credential;
                 }
-                else if (child.AccountCredentialsModel == CredentialsModelTypes.Shared)
+                else if (child.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount)
                 {
                     return false;
                 }
@@ -427,7 +421,7 @@ namespace RenriVel.Accounts
             bindingAccountConfiguration.Credentials = bestCredentials[0].Credentials;
             foreach (IBindableAccountConfiguration bindableAccountConfiguration in bestCredentials)
             {
-                bindableAccountConfiguration.AccountCredentialsModel = CredentialsModelTypes.Shared;
+                bindableAccountConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
             }
 
             return true;
@@ -438,7 +432,7 @@ namespace RenriVel.Accounts
             // A reconnect is tried only when the account is offline because it was disconnected;
             // other offline reasons are left as they are. The result is whether the account is
             // online afterwards.
-            if (!account.GetOnlineState(out OfflineReason onlineState) && onlineState == OfflineReason.Disconnected)
+            if (!account.GetOnlineState(out OfflineReason onlineState) && onlineState == OfflineReason.BrokenConnection)
             {
                 account.GoOnline();
                 return account.IsOnline;

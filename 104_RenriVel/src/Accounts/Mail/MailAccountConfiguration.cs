@@ -69,6 +69,20 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
         }
     }
 
+    bool saveToSent = true;
+    public bool SaveToSent
+    {
+        get { return saveToSent; }
+        set
+        {
+            if (saveToSent != value)
+            {
+                saveToSent = value;
+                OnPropertyChanged(nameof(SaveToSent));
+            }
+        }
+    }
+
     public bool UseSeparateFolderTree
     {
         get { return useSeparateFolderTree; }

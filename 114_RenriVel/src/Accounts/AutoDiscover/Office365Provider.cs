@@ -50,7 +50,7 @@ namespace RenriVel.Accounts.AutoDiscover
         public override async Task<AutoDiscoverResult> TryCreateAccountAsync(AutoDiscoverRequest request, Action<AutoDiscoverProgress> progress, IInteractionController interactionController,
             CancellationToken token)
         {
-            var allowJsonAutodiscovery = interactionController.GetSettingValue(
+            var allowJsonAutodiscovery = interactionController.GetExternalSettingValue(
                 "AllowAutodiscoverJson",
                 true);
             if (!allowJsonAutodiscovery)
@@ -85,7 +85,7 @@ namespace RenriVel.Accounts.AutoDiscover
                     _ => null
                 };
 
-                bool isExchangeOnlineOAuthSupported = interactionController.GetSettingValue(
+                bool isExchangeOnlineOAuthSupported = interactionController.GetExternalSettingValue(
                     "AllowExchangeOnlineOAuth",
                     true);
                 // With OAuth, credentials are not checked here. Without it, Basic credentials are

@@ -532,6 +532,13 @@ namespace RenriVel.Storage.Application.Contact {
 		/// without quotes. Renumbering that enum changes which stored rows each sort matches. A
 		/// contact without that type sorts as ''.
 		/// </summary>
+		/// <summary>
+		/// The number of instant-messaging addresses of a contact; contacts with more sort first.
+		/// </summary>
+		public static readonly SortField IMCount = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
+			"(SELECT COUNT(*) FROM \"" + ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\""
+			+ ContactsInfo.ContactTable.TableInfo.Name + "\".\"" + ContactsInfo.ContactTable.Id.ColumnName + "\")", SortField.SortOrder.Descending);
+
 		public static readonly SortField AIM = new SortField(ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName,
 			"(COALESCE((SELECT lower(\"" + ContactsInfo.ContactSubTableInstantMessaging.Uin.ColumnName + "\") FROM \"" 
 			+ ContactsInfo.ContactSubTableInstantMessaging.TableInfo.Name + "\" WHERE \"" + ContactsInfo.ContactSubTableInstantMessaging.ParentId.ColumnName + "\"=\"" 
