@@ -144,6 +144,19 @@ namespace RenriVel.Commands
 		public abstract void AddCustomLogEntry(string caption, string detail);
 		public abstract void ReportException(Exception e);
 
+		/// <summary>
+		/// Asks the user a question on the UI thread while the worker waits, and returns the
+		/// dialog's result; with no main window to ask on, the answer is "no to all" (2).
+		/// </summary>
+		public virtual int Ask(RenriVel.Common.UI.TaskDialog.TaskDialog dialog)
+		{
+			var mainInvokeControl = RenriVel.Common.UI.Marshalling.InvokeForm;
+			if (mainInvokeControl == null)
+				return 2;
+
+			return (int)mainInvokeControl.Invoke(new Func<int>(() => dialog.Show(mainInvokeControl)));
+		}
+
 		#endregion
 	}
 }

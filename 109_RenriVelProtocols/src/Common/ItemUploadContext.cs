@@ -105,6 +105,16 @@ namespace RenriVel.Protocols.Common
         }
 
         /// <summary>
+        /// Drops an item from the pending uploads without saving it, and advances progress by one,
+        /// capped at the maximum.
+        /// </summary>
+        protected void Remove(TItem item)
+        {
+            items.Remove(item.DataObject.Oid);
+            workerStatus.Progress = Math.Min(workerStatus.ProgressMaximum, workerStatus.Progress + 1);
+        }
+
+        /// <summary>
         /// Reports a failed upload. The item stays marked for upload, so a later GoOnline tries it
         /// again.
         /// </summary>

@@ -43,6 +43,47 @@ namespace RenriVel.Accounts
         }
 
         /// <summary>
+        /// Removes a folder of the local store with its items and subfolders, children first. A
+        /// folder that keepFolder accepts (asked unless flags has IgnoreActions), or that holds a
+        /// kept subfolder, stays and is handed to keptFolder; every removed folder's id is handed to
+        /// removedFolder.
+        /// </summary>
+        public static void RemoveFolderFromDb(Storage.Data.IFolder folder, Func<Storage.Data.IFolder, bool> keepFolder, Action<Storage.Data.IFolder> keptFolder, Action<ulong> removedFolder, RemoveFolderFlags flags)
+        {
+            var repositories = Folder.GetFolderObjectByOid(folder.Oid)?.ItemRepositories;
+            if (repositories != null) RemoveFolderFromDb(repositories, folder, keepFolder, keptFolder, removedFolder, flags);
+        }
+
+        public static bool RemoveFolderFromDb(IItemRepositories repositories, Storage.Data.IFolder folder, Func<Storage.Data.IFolder, bool> keepFolder, Action<Storage.Data.IFolder> keptFolder, Action<ulong> removedFolder, RemoveFolderFlags flags)
+        {
+            bool keep = false;
+            foreach (var subfolder in repositories.FolderRepository.Find(new Storage.Query.FieldQuery<ulong>("parentFolderId", folder.Oid)).ToList())
+                keep |= RemoveFolderFromDb(repositories, subfolder, keepFolder, keptFolder, removedFolder, flags);
+
+            if (keep || ((flags & RemoveFolderFlags.IgnoreActions) == 0 && keepFolder(folder)))
+            {
+                keptFolder(folder);
+                return true;
+            }
+
+            var inFolder = new Storage.Query.FieldQuery<ulong>("folder", folder.Oid);
+            RemoveItems(repositories.MailRepository, inFolder);
+            RemoveItems(repositories.EventRepository, inFolder);
+            RemoveItems(repositories.TaskRepository, inFolder);
+            RemoveItems(repositories.ContactRepository, inFolder);
+            RemoveItems(repositories.NoteRepository, inFolder);
+            RemoveItems(repositories.IMMessageRepository, inFolder);
+            repositories.FolderRepository.Remove(null, new[] { folder });
+            removedFolder(folder.Oid);
+            return false;
+        }
+
+        private static void RemoveItems<T>(Storage.Data.IRepository<T>? repository, Storage.Query.QueryCondition inFolder)
+        {
+            if (repository != null) repository.Remove(null, repository.Find(inFolder).ToList());
+        }
+
+        /// <summary>
         /// Climbs the binding chain from the account until it reaches one of type T. The chain
         /// stops at an account that cannot be bound further, and the result is then null.
         /// </summary>

@@ -245,6 +245,24 @@ namespace RenriVel.Accounts
 			RemoveFolder?.Invoke(this, new FolderEventArgs(folder));
 		}
 
+		/// <summary>
+		/// Stops following the folder repository and unregisters the cached folders.
+		/// </summary>
+		public void Dispose()
+		{
+			folderRepository.AddedItems -= folderRepository_AddedItems;
+			folderRepository.RemovedItems -= folderRepository_RemovedItems;
+			List<Folder> folders;
+			lock (cacheLock)
+			{
+				folders = foldersByOid.Values.ToList();
+				foldersByOid.Clear();
+				accountFolder = null;
+			}
+			foreach (var folder in folders)
+				Folder.Unregister(folder);
+		}
+
 		private void folderRepository_AddedItems(object sender, ItemEventArgs<IFolder> e)
 		{
 			foreach (var item in e.Items)

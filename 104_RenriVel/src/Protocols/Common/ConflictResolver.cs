@@ -78,7 +78,7 @@ namespace RenriVel.Protocols.Common
 		public static AskUserResult ResolveConflict(Commands.WorkerStatus workerStatus, ContactItem localContact, ContactItem remoteContact)
 		{
 			// Both cards are rendered as vCard 4.0 so they compare field by field in one format.
-			var differences = IcalendarComparison.CompareComponents(localContact.GetCard(new Version(4, 0)), remoteContact.GetCard(new Version(4, 0)), new string[] {
+			var differences = VObject.Comparison.ComponentComparer.CompareComponents(localContact.GetCard(new Version(4, 0)), remoteContact.GetCard(new Version(4, 0)), new string[] {
 				// even address books without a UID tend to get stuff like PRODID or REV, ignore the UID here to not cause false indication of dependence
 				"UID"
 			}, new string[0]);
@@ -100,7 +100,7 @@ namespace RenriVel.Protocols.Common
 		{
 			// Whole calendars are compared with nothing ignored, so any property difference,
 			// including ones like a timestamp, causes a prompt.
-			var differences = IcalendarComparison.CompareComponents(localContact.Calendar, remoteContact.Calendar, new string[0], new string[0]);
+			var differences = VObject.Comparison.ComponentComparer.CompareComponents(localContact.Calendar, remoteContact.Calendar, new string[0], new string[0]);
 			if (differences.Count == 0) return AskUserResult.UseLocal;
 			
 			return AskForConflict(workerStatus, localContact.Folder.DisplayPath, localContact.Summary, Resources.ItemTypeTask);
@@ -116,7 +116,7 @@ namespace RenriVel.Protocols.Common
 		public static AskUserResult ResolveConflict(Commands.WorkerStatus workerStatus, EventItem localContact, EventItem remoteContact)
 		{
 			// Same rule as for tasks: no ignored properties, so any difference prompts the user.
-			var differences = IcalendarComparison.CompareComponents(localContact.Calendar, remoteContact.Calendar, new string[0], new string[0]);
+			var differences = VObject.Comparison.ComponentComparer.CompareComponents(localContact.Calendar, remoteContact.Calendar, new string[0], new string[0]);
 			if (differences.Count == 0) return AskUserResult.UseLocal;
 			
 			return AskForConflict(workerStatus, localContact.Folder.DisplayPath, localContact.Summary, Resources.ItemTypeEvent);

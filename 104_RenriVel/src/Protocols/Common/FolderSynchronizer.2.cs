@@ -94,4 +94,13 @@ namespace RenriVel.Protocols.Common
             }
         }
     }
+
+    /// <summary>
+    /// The synchronization flags of a stored folder: an outdated folder (syncFlags 1) is one whose
+    /// local state the server has not taken yet, so the next folder synchronization uploads it.
+    /// </summary>
+    internal static class SynchronizationFlags
+    {
+        public const ulong ItemIsOutdated = 1;
+    }
 }

@@ -12,6 +12,7 @@ using RenriVel.Storage.Synchronization;
 using RenriVel.Storage.Views;
 using RenriVel.Resources.Protocols;
 using RenriVel.UI;
+using SortKey = RenriVel.Storage.SortKey;
 
 namespace RenriVel.Protocols.Common
 {
@@ -127,7 +128,7 @@ namespace RenriVel.Protocols.Common
                         QueryCondition q = new BooleanQuery(
                                 true,
                                 GetBaseFolderQuery(homeFolder),
-                                new NotQuery(new FieldQuery("uniqueId", (string)null)));
+                                new NotQuery(new FieldQuery<string>("uniqueId", null)));
 
                         IList<SortKey> keys = account.ItemRepositories.FolderRepository.FindOids(q, CancellationToken.None, new SortField("uniqueId", SortField.SortOrder.Ascending));
                         foreach (var key in keys)
@@ -233,8 +234,8 @@ namespace RenriVel.Protocols.Common
                                 // color.
                                 if (!SupportsFolderColor && (folderInfo.Folder.Type & FolderType.Event) != 0 &&
                                     !folderInfo.Folder.dataObject.Properties.ContainsKey("color"))
-                                    folderInfo.Folder.Color = ColorPreset.GetPseudoRandomDefault(folderInfo.Folder.Name)
-                                        .BaseColor;
+                                    folderInfo.Folder.Color = UI.Themes.ColorPreset.GetPseudoRandomDefault(folderInfo.Folder.Name)
+                                        .BaseColor.ToArgb();
 
                                 IFolder dataObject = folderInfo.Folder.dataObject;
                                 ulong parentFolderId = dataObject.ParentFolderId;
@@ -415,10 +416,10 @@ namespace RenriVel.Protocols.Common
 
         private QueryCondition GetBaseFolderQuery(Folder homeFolder)
         {
-            return new FieldQuery(
+            return new FieldQuery<string>(
                 "path",
                 homeFolder.Path + homeFolder.Delimiter,
-                FieldQuery.QueryMatchType.StartsWith);
+                QueryMatchType.StartsWith);
         }
 
         protected virtual bool IsReadOnly
@@ -460,8 +461,8 @@ namespace RenriVel.Protocols.Common
                                 GetBaseFolderQuery(homeFolder),
                                 new BooleanQuery(
                                     false,
-                                    new FieldQuery("uniqueId", (string)null),
-                                    new FieldQuery("syncFlags", "1"))))));
+                                    new FieldQuery<string>("uniqueId", null),
+                                    new FieldQuery<string>("syncFlags", "1"))))));
                 }
 
                 if (folders.Count != 0)
@@ -488,7 +489,7 @@ namespace RenriVel.Protocols.Common
                                 new BooleanQuery(
                                     true,
                                     GetBaseFolderQuery(homeFolder),
-                                    new NotQuery(new FieldQuery("syncFolder", 0u))))));
+                                    new NotQuery(new FieldQuery<uint>("syncFolder", 0u))))));
                     }
 
                     if (folders.Count != 0)
@@ -545,7 +546,7 @@ namespace RenriVel.Protocols.Common
                 new BooleanQuery(
                     true,
                     GetBaseFolderQuery(homeFolder),
-                    new FieldQuery("uniqueId", (string)null),
+                    new FieldQuery<string>("uniqueId", null),
                     new FlagsQuery((ulong)FolderFlags.Deleted)));
 
             var folders = account.ItemRepositories.FolderRepository.Find(query);

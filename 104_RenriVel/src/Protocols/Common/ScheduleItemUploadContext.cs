@@ -68,7 +68,7 @@ namespace RenriVel.Protocols.Common
                 {
                     // The recurrence id is stored in UTC but the parent's lists use its start time
                     // zone, so it is converted before comparing.
-                    DateTime recurrenceId = item.RecurrenceIdUtc.ConvertTimeFromUtc(parentAsItem.StartTimeZone);
+                    DateTime recurrenceId = System.TimeZoneInfo.ConvertTimeFromUtc(item.RecurrenceIdUtc, parentAsItem.StartTimeZone);
                     // Scheduling is suspended while the parent's recurrence lists change and
                     // resumed afterwards.
                     parentAsItem.SuspendScheduling();
@@ -81,7 +81,7 @@ namespace RenriVel.Protocols.Common
                 TItem parentAsItem = item.ParentItem as TItem;
                 if (parentAsItem != null)
                 {
-                    DateTime recurrenceId = item.RecurrenceIdUtc.ConvertTimeFromUtc(parentAsItem.StartTimeZone);
+                    DateTime recurrenceId = System.TimeZoneInfo.ConvertTimeFromUtc(item.RecurrenceIdUtc, parentAsItem.StartTimeZone);
                     parentAsItem.SuspendScheduling();
                     parentAsItem.Recurrence.ExceptionRecurrenceIds = parentAsItem.Recurrence.ExceptionRecurrenceIds.Union(new DateTime[] { recurrenceId }).ToArray();
                     parentAsItem.ResumeScheduling();
@@ -90,7 +90,7 @@ namespace RenriVel.Protocols.Common
             else
             {
                 // An overridden instance that was detached locally is restored as a single item.
-                if (originalItem.Type == RecurringItemType.Overridden && item.Type == RecurringItemType.Undefined)
+                if (originalItem.Type == RecurringItemType.Overridden && item.Type == RecurringItemType.Single)
                 {
                     originalItem.DataObject.Type = RecurringItemType.Single;
                 }
@@ -130,14 +130,11 @@ namespace RenriVel.Protocols.Common
         }
 
         /// <summary>
-        /// Returns only stored exception children, skipping items flagged as generated recurring
-        /// occurrences.
+        /// Returns the stored exception children.
         /// </summary>
         public override IEnumerable<TItem> GetChildren(TItem item)
         {
-            foreach (IScheduleRepositoryItem repositoryItem in Repository.Find(new QueryDefinition(new BooleanQuery(true,
-                new FieldQuery("parent", item.DataObject.Oid),
-                new NotQuery(new FlagsQuery("flags", (ulong)ItemFlags.RecurringOccurrence))))))
+            foreach (IScheduleRepositoryItem repositoryItem in Repository.Find(new FieldQuery<ulong>("parent", item.DataObject.Oid)))
             {
                 yield return StorageItemToItem(Folder, repositoryItem);
             }
