@@ -34,6 +34,7 @@ using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Gdata;
 using RenriVel.Protocols.IceWarp;
 using RenriVel.Protocols.IceWarp.Settings;
+using RenriVel.Protocols.ZaltaVex.Settings;
 using RenriVel.Protocols.ImageWay;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.MDaemon;
@@ -2153,10 +2154,9 @@ public class SettingsImporter
         }
         else if (type.Equals("X-ICEWARP-LICENSE", StringComparison.InvariantCultureIgnoreCase))
         {
-            var account = new IceWarpSettingsAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)))
+            var account = new ZaltaVexSettingsAccountConfiguration(name, server,
+                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), true, 0)
             {
-                Server = server,
                 ConfigurationUID = uid
             };
 

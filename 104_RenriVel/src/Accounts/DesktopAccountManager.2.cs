@@ -43,7 +43,7 @@ public sealed partial class DesktopAccountManager : AccountManager
 	[JsonSerializable(typeof(GdataCalendarAccountConfiguration))]
 	[JsonSerializable(typeof(GdataContactsAccountConfiguration))]
 	[JsonSerializable(typeof(GdataSettingsAccountConfiguration))]
-	[JsonSerializable(typeof(IceWarpSettingsAccountConfiguration))]
+	[JsonSerializable(typeof(Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccountConfiguration))]
 	[JsonSerializable(typeof(IceWarpChatAccountConfiguration))]
 	[JsonSerializable(typeof(ImageWaySettingsAccountConfiguration))]
 	[JsonSerializable(typeof(IceWarpArchiveImapAccountConfiguration))]
@@ -81,8 +81,8 @@ public sealed partial class DesktopAccountManager : AccountManager
 			// The string keys are the names already saved in settings, not nameof() values.
 			// Renaming or moving a configuration class does not change these keys, and existing
 			// saved accounts keep loading only while the old string still appears here. The legacy
-			// LicensingAccountConfiguration name is read as IceWarpSettingsAccountConfiguration,
-			// so those entries are loaded through the IceWarp settings shape and no licensing type
+			// LicensingAccountConfiguration and IceWarpSettingsAccountConfiguration names are read as
+			// ZaltaVexSettingsAccountConfiguration, so those entries are loaded through the IceWarp settings shape and no licensing type
 			// is needed. When a new account kind is added, it needs both a JsonSerializable
 			// attribute and an arm in this switch. IAccountConfiguration, the three
 			// UnsupportedFields types and the mail, delegated and public-folder IMAP types stay
@@ -92,7 +92,7 @@ public sealed partial class DesktopAccountManager : AccountManager
 			{
 				"RenriVel.Protocols.EmSync.EmSyncAccountConfiguration" => Create_DravaNorAccountConfiguration(options),
 				"RenriVel.Protocols.DravaNor.DravaNorAccountConfiguration" => Create_DravaNorAccountConfiguration(options),
-				"RenriVel.Licensing.LicensingAccountConfiguration" => Create_IceWarpSettingsAccountConfiguration(options),
+				"RenriVel.Licensing.LicensingAccountConfiguration" => Create_ZaltaVexSettingsAccountConfiguration(options),
 				"RenriVel.Accounts.Mail.MailAccountConfiguration" => Create_MailAccountConfiguration(options),
 				"RenriVel.Accounts.DataFileAccountConfiguration" => Create_DataFileAccountConfiguration(options),
 				"RenriVel.Protocols.AirSync.AirSyncAccountConfiguration" => Create_AirSyncAccountConfiguration(options),
@@ -102,7 +102,8 @@ public sealed partial class DesktopAccountManager : AccountManager
 				"RenriVel.Protocols.Gdata.GdataContactsAccountConfiguration" => Create_GdataContactsAccountConfiguration(options),
 				"RenriVel.Protocols.Gdata.GdataSettingsAccountConfiguration" => Create_GdataSettingsAccountConfiguration(options),
 				"RenriVel.Protocols.IceWarp.Chat.IceWarpChatAccountConfiguration" => Create_IceWarpChatAccountConfiguration(options),
-				"RenriVel.Protocols.IceWarp.Settings.IceWarpSettingsAccountConfiguration" => Create_IceWarpSettingsAccountConfiguration(options),
+				"RenriVel.Protocols.IceWarp.Settings.IceWarpSettingsAccountConfiguration" => Create_ZaltaVexSettingsAccountConfiguration(options),
+				"RenriVel.Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccountConfiguration" => Create_ZaltaVexSettingsAccountConfiguration(options),
 				"RenriVel.Protocols.ImageWay.ImageWaySettingsAccountConfiguration" => Create_ImageWaySettingsAccountConfiguration(options),
 				"RenriVel.Protocols.Imap.IceWarpArchiveImapAccountConfiguration" => Create_IceWarpArchiveImapAccountConfiguration(options),
 				"RenriVel.Protocols.Imap.IceWarpDelegatedImapAccountConfiguration" => Create_IceWarpDelegatedImapAccountConfiguration(options),

@@ -38,7 +38,7 @@ public class ZaltaVexSettingsAccountConfiguration : AccountConfiguration, IBinda
     }
 
     [JsonIgnore]
-    public override AccountType AccountType => AccountType.JmapExchange;
+    public override AccountType AccountType => AccountType.Mail;
 
     [JsonIgnore]
     public override string ProtocolName => "IceWarp";
@@ -89,7 +89,7 @@ public class ZaltaVexSettingsAccountConfiguration : AccountConfiguration, IBinda
     [JsonIgnore]
     public CredentialsModelTypes AccountCredentialsModel
     {
-        get { return CredentialsModelTypes.Basic; }
+        get { return CredentialsModelTypes.UseAccountDefaults; }
         set { }
     }
 }
