@@ -45,12 +45,9 @@ namespace RenriVel.Protocols.ZaltaVex.Settings
 		private bool online;
 		private readonly object onlineLock = new object();
 		/// <summary>
-		/// Default filter features for server rules. GetAPIVersion clears HasSubject once the
-		/// server is at leastSupportingServerRulesStartsWith or newer.
+		/// Server rules are converted to Sieve with the IceWarp extensions.
 		/// </summary>
-		private SieveConversionOptions sieveConversionOptions = SieveConversionOptions.HasAnyFrom | SieveConversionOptions.HasAnyTo |
-			SieveConversionOptions.HasSubject | SieveConversionOptions.AttachmentsOnly | SieveConversionOptions.LargeMessagesOnly |
-			SieveConversionOptions.IgnoreSentToMe;
+		private SieveConversionOptions sieveConversionOptions = SieveConversionOptions.UseIceWarpExtensions;
 
 		public ZaltaVexSettingsAccount(IBindingAccount bindingAccount, ZaltaVexSettingsAccountConfiguration configuration, IInteractionController controller)
 		{
@@ -115,7 +112,7 @@ namespace RenriVel.Protocols.ZaltaVex.Settings
 				{
 					// The key is fetched only for demo-mode licensing, and only while no key is
 					// stored yet.
-					if (Program.LicensingManager.Source is IcewarpLicenseSource s && s.DemoMode)
+					if (Program.LicensingManager.Source is ZaltavexLicenseSource s && s.DemoMode)
 					{
 						GetKey();
 					}
@@ -143,7 +140,7 @@ namespace RenriVel.Protocols.ZaltaVex.Settings
 			goOfflineCTS = null;
 		}
 
-		public AccountType AccountType => AccountType.Licensing;
+		public AccountType AccountType => AccountType.Mail;
 
 		/// <summary>
 		/// Returns a cached login session, or logs in again. A session is reused for one hour, then
@@ -221,11 +218,6 @@ namespace RenriVel.Protocols.ZaltaVex.Settings
 
 				apiVersion = IceWarpAPI.APIVersion(cancellationToken);
 
-				if (apiVersion >= leastSupportingServerRulesStartsWith)
-				{
-					sieveConversionOptions &= ~SieveConversionOptions.HasSubject;
-				}
-
 				return apiVersion;
 			}
 		}
@@ -248,8 +240,8 @@ namespace RenriVel.Protocols.ZaltaVex.Settings
 			ReplyOnlyIfSentToMe = true,
 			OnlyExternalReply = true,
 			Options = IceWarpAPI.Options,
-			DisabledOption = AutomaticRepliesOptions.DoNotRespond,
-			NumericTextBoxForOption = AutomaticRepliesOptions.RespondAgainAfterAPeriodOfHours,
+			DisabledOption = 0, // IceWarpAPI.Options: disabled
+			NumericTextBoxForOption = 3, // IceWarpAPI.Options: respond again after a period
 			NumericTextBoxLabel = IceWarpAPI.AutomaticRepliesOptionRespondAgainAfterAPeriodLabel
 		};
 
@@ -453,21 +445,21 @@ namespace RenriVel.Protocols.ZaltaVex.Settings
 					if (!cancellationToken.IsCancellationRequested && success)
 					{
 						RuleChanged?.Invoke(this, new RuleEventArgs(rule));
-						completed(CompletionEventArgs.Completed, RuleMoveResult.Success);
+						completed(CompletionEventArgs.Completed, RuleMoveResult.OK);
 					}
 					else if (!cancellationToken.IsCancellationRequested)
 					{
 						InvalidateSession();
-						completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.ServerRulesFailedSave)), RuleMoveResult.Success);
+						completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.ServerRulesFailedSave)), RuleMoveResult.OK);
 					}
 					else
 					{
-						completed(CompletionEventArgs.Aborted, RuleMoveResult.NotImplemented);
+						completed(CompletionEventArgs.Aborted, RuleMoveResult.NotSupported);
 					}
 				}
 				else
 				{
-					completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed)), RuleMoveResult.NotImplemented);
+					completed(new CompletionEventArgs(new OperationException(IceWarpLicensingAccount_base.SessionFailed)), RuleMoveResult.NotSupported);
 				}
 			});
 		}
@@ -807,7 +799,7 @@ namespace RenriVel.Protocols.ZaltaVex.Settings
 		/// </summary>
 		private IAccountConfiguration GetCredentialsConfiguration()
 		{
-			return configuration.AccountCredentialsModel == CredentialsModelTypes.ExistingAccount && BindingAccount != null ? BindingAccount.Configuration : configuration;
+			return configuration.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount && BindingAccount != null ? BindingAccount.Configuration : configuration;
 		}
 
 		public event EventHandler LicensingKeyAcquired;
