@@ -823,14 +823,14 @@ public class SettingsImporter
                     {
                         "specifiedaccount" => RuleScope.SpecifiedAccount,
                         "allaccounts" => RuleScope.AllAccounts,
-                        _ => RuleScope.ThisAccount
+                        _ => RuleScope.SpecifiedAccount
                     },
                     Type = ruleNode.SelectSingleNode("type")?.InnerText.ToLower() switch
                     {
                         "composed" => RuleType.Composed,
                         "blacklist" => RuleType.Blacklist,
                         "whitelist" => RuleType.Whitelist,
-                        _ => RuleType.Raw
+                        _ => RuleType.None
                     },
                     Sieve = ruleNode.SelectSingleNode("sieve")?.InnerText,
                     Xml = ruleNode.SelectSingleNode("composeXml")?.InnerText
@@ -1047,10 +1047,10 @@ public class SettingsImporter
         response.EnsureSuccessStatusCode();
 
         // Decrypt and decompress directly into an XML document.
-        await using var blobStream = await response.Content.ReadAsStreamAsync(cancellationToken);
+        using var blobStream = await response.Content.ReadAsStreamAsync(cancellationToken);
         // The whole decompressed document is collected before parsing, because the decrypt chain
         // is forward-only and XmlDocument.Load reads a complete document.
-        await using var sms = new ScatteredMemoryStream();
+        using var sms = new ScatteredMemoryStream();
 
         // The key and IV are base64, and malformed text throws FormatException. AES needs a 16, 24
         // or 32 byte key and a 16 byte IV; otherwise CreateDecryptor throws.
@@ -1107,7 +1107,7 @@ public class SettingsImporter
         // The prefix filters apply when the source is Windows, macOS or unknown, so other
         // platforms keep their backup and notification keys. The fixed key list below is removed
         // for every source.
-        bool applyDesktopFilters = sourcePlatform is Platform.Windows or Platform.Macos || sourcePlatform is null;
+        bool applyDesktopFilters = sourcePlatform is Platform.Windows or Platform.Mac || sourcePlatform is null;
 
         string[] ignoredPrefixes =
         [
@@ -1269,8 +1269,8 @@ public class SettingsImporter
             bool useSeparateFolderTree = GetBool(mailAccountNode.SelectSingleNode("UseSeparateFolderTree")?.InnerText, true);
             var authentification = mailAccountNode.SelectSingleNode("Authentication")?.InnerText
                 .Equals("SSO", StringComparison.OrdinalIgnoreCase) == true
-                ? AuthenticationSource.OAuth
-                : AuthenticationSource.Local;
+                ? AuthenticationSource.SSO
+                : AuthenticationSource.Stored;
             // The plain OAuthRefreshToken wins. CryptedOAuthRefreshToken is read only when the
             // plain one is missing or empty.
             Secret<char> refreshToken = Sensitive.From(mailAccountNode.SelectSingleNode("OAuthRefreshToken")?.InnerText);
@@ -1339,9 +1339,9 @@ public class SettingsImporter
                 // Empty or unrecognised text falls back to Before.
                 var position_type = position.InnerText?.ToLowerInvariant() switch
                 {
-                    "beforequotedtext" or "before" => SignaturePosition.Before,
-                    "afterquotedtext" or "after" => SignaturePosition.After,
-                    _ => SignaturePosition.Before
+                    "beforequotedtext" or "before" => SignaturePosition.BeforeQuotedText,
+                    "afterquotedtext" or "after" => SignaturePosition.AfterQuotedText,
+                    _ => SignaturePosition.BeforeQuotedText
                 };
 
                 signaturePresets[email] = new SignaturePreset(Guid.Empty, Guid.Empty, Guid.Empty, position_type);
@@ -1366,8 +1366,8 @@ public class SettingsImporter
             // Authentication is passed as Local here; the exported value replaces it a few lines
             // further down.
             var loneAccount = new MailAccountConfiguration(accountName, personName, emailAddress,
-                AuthenticationSource.Local,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled: true,
+                AuthenticationSource.Stored,
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled: true,
                 includeInGlobalOperations, 0)
             {
                 ConfigurationUID = configurationUID,
@@ -1538,7 +1538,7 @@ public class SettingsImporter
         var includeInFilteredGlobalFolders = GetBool(
             protocol.SelectSingleNode("accounts:IncludeInFilteredGlobalFolders", namespaceManager)?.InnerText,
             defaultIncludeInFilteredGlobalFolders);
-        var credentialsMode = CredentialsModelTypes.Basic;
+        var credentialsMode = CredentialsModelTypes.UseAccountDefaults;
         // The inner XML is compared with the two names, ignoring case. Any other content leaves
         // the mode at Basic.
         string credentialsModeInnerXml = protocol.SelectSingleNode("accounts:CredentialsMode", namespaceManager)?.InnerXml;
@@ -1601,7 +1601,7 @@ public class SettingsImporter
         {
             // SMTP defaults to port 587, and no avatar is applied to SMTP accounts.
             var account = new SmtpAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled, 0,
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled, 0,
                 server,
                 port ?? 587,
                 tlsType,
@@ -1615,7 +1615,7 @@ public class SettingsImporter
         {
             // IMAP defaults to port 143 whatever the TLS type is.
             var account = new ImapAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled, 0, server,
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled, 0, server,
                 port ?? 143,
                 tlsType,
                 credentialsMode,
@@ -1906,8 +1906,8 @@ public class SettingsImporter
             // POP3 defaults to port 110 only when the TLS type is None; otherwise, Auto included,
             // it defaults to 995.
             var account = new Pop3AccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)),
-                enabled, 0, server, (port != null) ? port.Value : tlsType == TlsType.None ? 110 : 995, tlsType, credentialsMode,
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)),
+                enabled, 0, server, (port != null) ? port.Value : tlsType == TlsType.NoTls ? 110 : 995, tlsType, credentialsMode,
                 leaveMessagesOnServer, deleteMessageDays,
                 removeWhenDeleted, new NotificationSettingCollection())
             {
@@ -1921,7 +1921,7 @@ public class SettingsImporter
         {
             //EAS
             var account = new AirSyncAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled, server)
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled, server)
             {
                 AccountCredentialsModel = credentialsMode,
                 ConfigurationUID = uid,
@@ -1934,7 +1934,7 @@ public class SettingsImporter
         {
             //EWS
             var account = new ExchangeAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled, server)
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled, server, 0)
             {
                 AccountCredentialsModel = credentialsMode,
                 ConfigurationUID = uid
@@ -1971,7 +1971,7 @@ public class SettingsImporter
                     // through BindingConfigurationUID. The parent's uid is already set at this
                     // point.
                     var account2 = new ExchangeAccountConfiguration(subaccountName, CredentialsConfiguration.None,
-                        enabled: true, account.Server)
+                        enabled: true, account.Server, 0)
                     {
                         MailboxId = mailboxId,
                         BindingConfigurationUID = account.ConfigurationUID,
@@ -1996,7 +1996,7 @@ public class SettingsImporter
         else if (type.Equals("EXCH-OAB", StringComparison.InvariantCultureIgnoreCase))
         {
             var account = new OabAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled, server)
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled, server)
             {
                 AccountCredentialsModel = credentialsMode,
                 ConfigurationUID = uid,
@@ -2070,14 +2070,14 @@ public class SettingsImporter
             // same applies to the two settings types below.
             account.ConfigurationUID = Guid.CreateVersion7().ToString();
             account.ServerRoot = server;
-            account.Credentials = new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, Sensitive.None, false);
+            account.Credentials = new CredentialsConfiguration(SecretType.Password, username, Sensitive.None, false);
             accounts.Add(account);
         }
         else if (type.Equals("X-IMAGEWAY-SETTINGS", StringComparison.InvariantCultureIgnoreCase))
         {
             //ImageWay settings
             var account = new ImageWaySettingsAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, Sensitive.None, false));
+                new CredentialsConfiguration(SecretType.Password, username, Sensitive.None, false));
             // No ConfigurationUID is assigned for this type here.
             accounts.Add(account);
         }
@@ -2088,7 +2088,7 @@ public class SettingsImporter
             account.AccountName = name;
             account.ConfigurationUID = Guid.CreateVersion7().ToString();
             account.ServerRoot = server;
-            account.Credentials = new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, Sensitive.None, false);
+            account.Credentials = new CredentialsConfiguration(SecretType.Password, username, Sensitive.None, false);
             accounts.Add(account);
         }
         else if (type.Equals("MDXMLAPI", StringComparison.InvariantCultureIgnoreCase))
@@ -2098,14 +2098,14 @@ public class SettingsImporter
             account.AccountName = name;
             account.ConfigurationUID = Guid.CreateVersion7().ToString();
             account.ServerRoot = server;
-            account.Credentials = new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, Sensitive.None, false);
+            account.Credentials = new CredentialsConfiguration(SecretType.Password, username, Sensitive.None, false);
             accounts.Add(account);
         }
         else if (type.Equals("Dav", StringComparison.InvariantCultureIgnoreCase))
         {
             //Cal+CardDav
             var account = new CalDavAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled, server,
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled, server,
                 credentialsMode, new NotificationSettingCollection(), 0)
             {
                 ConfigurationUID = uid,
@@ -2122,7 +2122,7 @@ public class SettingsImporter
         {
             //CardDav
             var account = new CalDavAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled, server,
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled, server,
                 credentialsMode, new NotificationSettingCollection(), 0)
             {
                 ConfigurationUID = uid,
@@ -2131,7 +2131,7 @@ public class SettingsImporter
             };
             // The CalDAV bit must be cleared before ImportCalDavSubaccounts runs, because
             // subaccounts copy the parent's mask.
-            account.DavOptionsMask &= ~DavOptions.CalDAV;
+            account.DavOptionsMask &= ~DavOptions.CalendarAccess;
             ImportCalDavSubaccounts(account, protocol, namespaceManager);
             accounts.Add(account);
         }
@@ -2139,7 +2139,7 @@ public class SettingsImporter
         {
             //CalDav
             var account = new CalDavAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled, server,
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled, server,
                 credentialsMode, new NotificationSettingCollection(), 0)
             {
                 ConfigurationUID = uid,
@@ -2148,14 +2148,14 @@ public class SettingsImporter
             };
 
             // The CardDAV bit is cleared before the subaccounts copy the mask.
-            account.DavOptionsMask &= ~DavOptions.CardDAV;
+            account.DavOptionsMask &= ~DavOptions.Addressbook;
             ImportCalDavSubaccounts(account, protocol, namespaceManager);
             accounts.Add(account);
         }
         else if (type.Equals("X-ICEWARP-LICENSE", StringComparison.InvariantCultureIgnoreCase))
         {
             var account = new ZaltaVexSettingsAccountConfiguration(name, server,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), true, 0)
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), true, 0)
             {
                 ConfigurationUID = uid
             };
@@ -2166,7 +2166,7 @@ public class SettingsImporter
         {
             // MSGraph
             var account = new MSGraphAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.BasicUserAndPassword, username, password, !Sensitive.IsClear(password)), enabled,
+                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled,
                 0, credentialsMode, new NotificationSettingCollection())
             {
                 ConfigurationUID = uid,
@@ -2604,7 +2604,7 @@ public class SettingsImporter
             }
 
             var memoryStream = new ScatteredMemoryStream(data);
-            attachments.Add(new AttachmentComposer(AttachmentType.Normal, filename, string.Empty, memoryStream, null, type)
+            attachments.Add(new AttachmentComposer(AttachmentType.Local, filename, string.Empty, memoryStream, null, type)
             {
                 ContentId = contentId
             });
@@ -3027,7 +3027,7 @@ public class SettingsImporter
         // The hash input is the 16 namespace bytes in big-endian order followed by the UTF-8 name.
         // For example, a 14-byte name gives a 30-byte input.
         byte[] hashInput = new byte[16 + nameBytes.Length];
-        AccountUidNamespace.TryWriteBytes(hashInput, bigEndian: true, out _);
+        ToBigEndianGuidBytes(AccountUidNamespace.ToByteArray()).CopyTo(hashInput, 0);
         nameBytes.CopyTo(hashInput, 16);
 
         // Only the first 16 of the 20 SHA-1 bytes are kept, because a GUID has 16 bytes.
@@ -3041,7 +3041,19 @@ public class SettingsImporter
 
         // The bytes are read back big-endian to match how the namespace was written. As a result,
         // the 13th hex digit of the resulting string is always 5.
-        return new Guid(hash, bigEndian: true).ToString();
+        return new Guid(ToBigEndianGuidBytes(hash.ToArray())).ToString();
+    }
+
+    /// <summary>
+    /// Swaps the first three fields of a GUID's bytes between the little-endian order of
+    /// Guid.ToByteArray and the big-endian order of RFC 4122; the swap is its own inverse.
+    /// </summary>
+    private static byte[] ToBigEndianGuidBytes(byte[] bytes)
+    {
+        Array.Reverse(bytes, 0, 4);
+        Array.Reverse(bytes, 4, 2);
+        Array.Reverse(bytes, 6, 2);
+        return bytes;
     }
 
     /// <summary>
@@ -3053,11 +3065,11 @@ public class SettingsImporter
     {
         if (string.IsNullOrWhiteSpace(value))
         {
-            return RuleInvocation.Delivery;
+            return RuleInvocation.OnReceive;
         }
 
-        var result = RuleInvocation.None;
-        foreach (var token in value.Split([' ', ','], StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+        var result = default(RuleInvocation);
+        foreach (var token in value.Split([' ', ','], StringSplitOptions.RemoveEmptyEntries).Select(t => t.Trim()))
         {
             if (Enum.TryParse<RuleInvocation>(token, ignoreCase: true, out var parsed) && Enum.IsDefined(typeof(RuleInvocation), parsed))
             {
@@ -3065,7 +3077,7 @@ public class SettingsImporter
             }
         }
 
-        return result != RuleInvocation.None ? result : RuleInvocation.Delivery;
+        return result != default(RuleInvocation) ? result : RuleInvocation.OnReceive;
     }
 
     /// <summary>
@@ -3077,22 +3089,22 @@ public class SettingsImporter
     private static TlsType GetTlsType(string tls, string ssl)
     {
         TlsType tlsType = tls.Equals("NONE", StringComparison.InvariantCultureIgnoreCase)
-            ? TlsType.None
+            ? TlsType.NoTls
             : tls.Equals("AUTO", StringComparison.InvariantCultureIgnoreCase)
-                ? TlsType.Auto
+                ? TlsType.UseTlsIfAvailable
                 : tls.Equals("TLS", StringComparison.InvariantCultureIgnoreCase)
-                    ? TlsType.ExplicitTLS
+                    ? TlsType.UseTlsAlways
                     : tls.Equals("SSL", StringComparison.InvariantCultureIgnoreCase)
-                        ? TlsType.ImplicitTLS
-                        : TlsType.Auto;
+                        ? TlsType.UseTlsOnSpecialPort
+                        : TlsType.UseTlsIfAvailable;
 
         if (ssl.Equals("on", StringComparison.InvariantCultureIgnoreCase))
         {
-            tlsType = TlsType.ImplicitTLS;
+            tlsType = TlsType.UseTlsOnSpecialPort;
         }
         else if (ssl.Equals("off", StringComparison.InvariantCultureIgnoreCase))
         {
-            tlsType = TlsType.Auto;
+            tlsType = TlsType.UseTlsIfAvailable;
         }
 
         return tlsType;
@@ -3215,7 +3227,7 @@ public class SettingsImporter
             try
             {
                 var list2 = LoadSmimeCertificateCollection(certificate, crypted, password);
-                list.AddRange(list2.Select(x => Certificate.FromX509(x)));
+                list.AddRange(list2.Cast<X509Certificate2>().Select(x => Certificate.FromX509(x)));
             }
             catch (Exception ex)
             {

@@ -83,6 +83,8 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
         }
     }
 
+    public bool SaveSentReplyToOriginalFolder { get; set; }
+
     public bool UseSeparateFolderTree
     {
         get { return useSeparateFolderTree; }
