@@ -93,7 +93,7 @@ namespace RenriVel.Accounts
                     this.itemsForTrash
                         .GroupBy(m => m.Folder)
                         .ToList()
-                        .ForEach(g => g.Key.GetItems<TItem>().MoveRange(g, this.trashFolders[g.Key], cancellationToken));
+                        .ForEach(g => g.Key.GetItems<TItem>().MoveRange(g.ToList(), this.trashFolders[g.Key], cancellationToken));
                 }
                 finally
                 {
@@ -107,7 +107,7 @@ namespace RenriVel.Accounts
                     this.itemsForDirectRemoval
                         .GroupBy(m => m.Folder)
                         .ToList()
-                        .ForEach(g => g.Key.GetItems<TItem>().RemoveRange(g, cancellationToken));
+                        .ForEach(g => g.Key.GetItems<TItem>().RemoveRange(g.ToList(), cancellationToken));
                 }
                 finally
                 {

@@ -11,11 +11,11 @@ namespace RenriVel.Accounts
         /// </summary>
         public static Folder GetTrashFolderWithFallback(FolderType folderType, Folder sourceFolder)
         {
-            Folder trashFolder = sourceFolder.GetTrashFolder(true, folderType);
+            Folder trashFolder = sourceFolder.GetSpecialFolderOfType(SpecialFolderType.Trash, true, folderType);
 
             if (trashFolder == null)
             {
-                trashFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.TrashFolder, true);
+                trashFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Trash, true);
             }
 
             return trashFolder;
@@ -35,7 +35,7 @@ namespace RenriVel.Accounts
 
             // A multi-file trash takes the folder's contents; otherwise the folder itself is moved
             // under the trash.
-            if (trashFolder.IsMultiFile)
+            if ((trashFolder.dataObject.Flags & Storage.FolderFlags.Virtual) != 0)
             {
                 folder.MoveContentToTrash(trashFolder);
             }

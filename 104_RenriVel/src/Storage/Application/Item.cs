@@ -17,7 +17,7 @@ namespace RenriVel.Storage.Application
 	/// <summary>
 	/// Represents an application item that is stored in a specific <see cref="Folder"/>.
 	/// </summary>
-	public abstract class Item<TItem, TStorageItem> : IComparable<TItem>, IComparable, ICategorizableItem, IInternalUpdatableItem, IItemWithFolder
+	public abstract class Item<TItem, TStorageItem> : IComparable<TItem>, IComparable, ICategorizableItem, IInternalUpdatableItem, IItemWithFolder, IPersistentIdProviderForUndo
 		where TItem : Item<TItem, TStorageItem>, new()
 		where TStorageItem : IRepositoryItemWithFolder, ICategorizableRepositoryItem
     {
