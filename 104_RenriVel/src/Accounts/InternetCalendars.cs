@@ -25,7 +25,7 @@ internal static class InternetCalendars
 		if (webCalAccount == null)
 			webCalAccount = accountManager.Accounts.OfType<WebCalAccount>().Where(a => a.Configuration.AccountName == group).FirstOrDefault();
 		if (webCalAccount == null)
-			webCalAccount = (WebCalAccount)Program.AccountManager.Add(new WebCalAccountConfiguration(group, true, 0) { ConfigurationUID = uid }, "InternetCalendars");
+			webCalAccount = (WebCalAccount)Program.AccountManager.Add(new WebCalAccountConfiguration(group, true, 0) { ConfigurationUID = uid });
 
 		// A relative or malformed address is ignored silently, after the account may already have
 		// been created.
@@ -45,7 +45,7 @@ internal static class InternetCalendars
 			}
 		}
 
-		var newFolder = new Folder(webCalAccount, FolderType.CALENDAR, name, '/', (FolderFlags)4352);
+		var newFolder = new Folder(webCalAccount, FolderType.Calendar, name, '/', (FolderFlags)4352);
 		if (localizedName != null)
 		{
 			newFolder.dataObject.DisplayName = localizedName!;
@@ -64,7 +64,7 @@ internal static class InternetCalendars
 			if (folder == null)
 				return;
 
-			folder.Synchronize(true, false);
+			_ = folder.SynchronizeAsync(true, false);
 		}
 	}
 
@@ -73,11 +73,11 @@ internal static class InternetCalendars
 		var uri = new Uri(url, UriKind.Absolute);
 		if (uri.Scheme.Equals("webcals", StringComparison.OrdinalIgnoreCase))
 		{
-			url = string.Concat("https".AsSpan(), url.AsSpan(7));
+			url = "https" + url.Substring(7);
 		}
 		else if (uri.Scheme.Equals("webcal", StringComparison.OrdinalIgnoreCase))
 		{
-			url = string.Concat("http".AsSpan(), url.AsSpan(6));
+			url = "http" + url.Substring(6);
 		}
 		// Each call gets fresh ids, so the account is matched by the group name rather than the
 		// id.

@@ -13,7 +13,7 @@ namespace RenriVel.Accounts.Mail
         /// </summary>
         public static string? GetConfigurationSnapshot(IAccountConfiguration accountConfiguration, IEmSyncSynchronizer synchronizer)
         {
-            if (accountConfiguration is Protocols.EmSync.EmSyncAccountConfiguration)
+            if (accountConfiguration is Protocols.DravaNor.DravaNorAccountConfiguration)
             {
                 return null;
             }
@@ -50,7 +50,7 @@ namespace RenriVel.Accounts.Mail
                 return;
             }
 
-            if (accountConfiguration is Protocols.EmSync.EmSyncAccountConfiguration)
+            if (accountConfiguration is Protocols.DravaNor.DravaNorAccountConfiguration)
             {
                 return;
             }

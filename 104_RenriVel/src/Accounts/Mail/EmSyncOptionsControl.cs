@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Common;
+using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Sync;
@@ -133,9 +134,9 @@ internal sealed class EmSyncOptionsControl : SeparatorBox
 
     internal static bool IsIncludedInEmSync(IAccountConfiguration accountConfiguration)
     {
-        EmSyncAccount? emSyncAccount = Program.AccountManager.SyncAccount as EmSyncAccount;
+        Protocols.DravaNor.DravaNorAccount? emSyncAccount = Program.AccountManager.SyncAccount as Protocols.DravaNor.DravaNorAccount;
         // Without an eM Sync account the list is empty, so nothing counts as included.
-        return IsIncludedInEmSync(accountConfiguration, emSyncAccount?.EmSyncConfiguration.AccountsToSync
+        return IsIncludedInEmSync(accountConfiguration, emSyncAccount?.DravaNorConfiguration.AccountsToSync
                                                         ?? []);
     }
 
@@ -150,7 +151,7 @@ internal sealed class EmSyncOptionsControl : SeparatorBox
     internal static bool CanIncludeInEmSync(IAccountConfiguration accountConfiguration)
     {
         // The sync account cannot include itself.
-        return accountConfiguration is not EmSyncAccountConfiguration
+        return accountConfiguration is not Protocols.DravaNor.DravaNorAccountConfiguration
                && Guid.TryParse(accountConfiguration.ConfigurationUID, out _);
     }
 

@@ -10,6 +10,8 @@ namespace RenriVel.Licensing.MicrosoftStore
 	{
 		public static bool IsPackagedApp() => false;
 
+		public static bool IsStoreApp() => false;
+
 		/// <summary>
 		/// The execution alias a packaged app is started by; unpackaged, the executable's own name.
 		/// </summary>
