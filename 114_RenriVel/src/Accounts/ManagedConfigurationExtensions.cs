@@ -167,15 +167,15 @@ public static class ManagedConfigurationExtensions
 				mac.TransientData["DisablePushNotifications"] = disablePushNotifications;
 				if (disablePushNotifications)
 				{
-					// Only the All setting is lowered to None; any narrower notification choice
+					// Only the Push setting is lowered to Background; any other notification choice
 					// the user made is left as is.
-					if (mac.NewMailNotification == NewMailNotification.All)
-						mac.NewMailNotification = NewMailNotification.None;
+					if (mac.NewMailNotification == NewMailNotification.Push)
+						mac.NewMailNotification = NewMailNotification.Background;
 					foreach (var configuration in mac.AccountConfigurations.OfType<BindingAccountConfiguration>())
 					{
 						configuration.TransientData["DisablePushNotifications"] = disablePushNotifications;
-						if (configuration.NewMailNotification == NewMailNotification.All)
-							configuration.NewMailNotification = NewMailNotification.None;
+						if (configuration.NewMailNotification == NewMailNotification.Push)
+							configuration.NewMailNotification = NewMailNotification.Background;
 					}
 				}
 			}

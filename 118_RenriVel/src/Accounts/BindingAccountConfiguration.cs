@@ -19,6 +19,7 @@ public abstract class BindingAccountConfiguration : AccountConfiguration, IBindi
     private string? defaultTaskFolderPath;
     private string? defaultContactFolderPath;
     private AuthenticationSource authentication;
+    private NewMailNotification newMailNotification;
     private readonly IBindableList<IAccountConfiguration> accountConfigurations = new BindableList<IAccountConfiguration>();
 
     /// <summary>Used by the JSON serializer.</summary>
@@ -83,6 +84,12 @@ public abstract class BindingAccountConfiguration : AccountConfiguration, IBindi
     /// <summary>
     /// The configurations of the bound sub-accounts; they are added and removed through the list.
     /// </summary>
+    public NewMailNotification NewMailNotification
+    {
+        get => newMailNotification;
+        set { newMailNotification = value; OnPropertyChanged(nameof(NewMailNotification)); }
+    }
+
     public IBindableList<IAccountConfiguration> AccountConfigurations => accountConfigurations;
 
     /// <summary>
