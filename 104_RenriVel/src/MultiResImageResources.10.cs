@@ -25,13 +25,13 @@ public static partial class MultiResImageResources
                 // One entry per size from 16 to 128 pixels, with the 128 entry added first. Each
                 // size key appears only once, and the resource name suffix matches it, e.g.
                 // MailIncoming_24 with x24.
-                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_128, ImageListSize.x128);
-                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_16, ImageListSize.x16);
-                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_20, ImageListSize.x20);
-                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_24, ImageListSize.x24);
-                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_32, ImageListSize.x32);
-                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_48, ImageListSize.x48);
-                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_64, ImageListSize.x64);
+                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_128, ImageListSize.Size128x128);
+                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_16, ImageListSize.Size16x16);
+                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_20, ImageListSize.Size20x20);
+                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_24, ImageListSize.Size24x24);
+                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_32, ImageListSize.Size32x32);
+                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_48, ImageListSize.Size48x48);
+                _mailIncoming.AddImage(() => Resources_MultiResImages.MailIncoming_64, ImageListSize.Size64x64);
             }
 
             return _mailIncoming;
@@ -49,13 +49,13 @@ public static partial class MultiResImageResources
             if (_mailOutgoing == null)
             {
                 _mailOutgoing = new ImageList();
-                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_128, ImageListSize.x128);
-                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_16, ImageListSize.x16);
-                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_20, ImageListSize.x20);
-                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_24, ImageListSize.x24);
-                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_32, ImageListSize.x32);
-                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_48, ImageListSize.x48);
-                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_64, ImageListSize.x64);
+                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_128, ImageListSize.Size128x128);
+                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_16, ImageListSize.Size16x16);
+                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_20, ImageListSize.Size20x20);
+                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_24, ImageListSize.Size24x24);
+                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_32, ImageListSize.Size32x32);
+                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_48, ImageListSize.Size48x48);
+                _mailOutgoing.AddImage(() => Resources_MultiResImages.MailOutgoing_64, ImageListSize.Size64x64);
             }
 
             return _mailOutgoing;
@@ -72,13 +72,13 @@ public static partial class MultiResImageResources
             if (_note == null)
             {
                 _note = new ImageList();
-                _note.AddImage(() => Resources_MultiResImages.Note_128, ImageListSize.x128);
-                _note.AddImage(() => Resources_MultiResImages.Note_16, ImageListSize.x16);
-                _note.AddImage(() => Resources_MultiResImages.Note_20, ImageListSize.x20);
-                _note.AddImage(() => Resources_MultiResImages.Note_24, ImageListSize.x24);
-                _note.AddImage(() => Resources_MultiResImages.Note_32, ImageListSize.x32);
-                _note.AddImage(() => Resources_MultiResImages.Note_48, ImageListSize.x48);
-                _note.AddImage(() => Resources_MultiResImages.Note_64, ImageListSize.x64);
+                _note.AddImage(() => Resources_MultiResImages.Note_128, ImageListSize.Size128x128);
+                _note.AddImage(() => Resources_MultiResImages.Note_16, ImageListSize.Size16x16);
+                _note.AddImage(() => Resources_MultiResImages.Note_20, ImageListSize.Size20x20);
+                _note.AddImage(() => Resources_MultiResImages.Note_24, ImageListSize.Size24x24);
+                _note.AddImage(() => Resources_MultiResImages.Note_32, ImageListSize.Size32x32);
+                _note.AddImage(() => Resources_MultiResImages.Note_48, ImageListSize.Size48x48);
+                _note.AddImage(() => Resources_MultiResImages.Note_64, ImageListSize.Size64x64);
             }
 
             return _note;
@@ -95,13 +95,13 @@ public static partial class MultiResImageResources
             if (_offline == null)
             {
                 _offline = new ImageList();
-                _offline.AddImage(() => Resources_MultiResImages.Offline_128, ImageListSize.x128);
-                _offline.AddImage(() => Resources_MultiResImages.Offline_16, ImageListSize.x16);
-                _offline.AddImage(() => Resources_MultiResImages.Offline_20, ImageListSize.x20);
-                _offline.AddImage(() => Resources_MultiResImages.Offline_24, ImageListSize.x24);
-                _offline.AddImage(() => Resources_MultiResImages.Offline_32, ImageListSize.x32);
-                _offline.AddImage(() => Resources_MultiResImages.Offline_48, ImageListSize.x48);
-                _offline.AddImage(() => Resources_MultiResImages.Offline_64, ImageListSize.x64);
+                _offline.AddImage(() => Resources_MultiResImages.Offline_128, ImageListSize.Size128x128);
+                _offline.AddImage(() => Resources_MultiResImages.Offline_16, ImageListSize.Size16x16);
+                _offline.AddImage(() => Resources_MultiResImages.Offline_20, ImageListSize.Size20x20);
+                _offline.AddImage(() => Resources_MultiResImages.Offline_24, ImageListSize.Size24x24);
+                _offline.AddImage(() => Resources_MultiResImages.Offline_32, ImageListSize.Size32x32);
+                _offline.AddImage(() => Resources_MultiResImages.Offline_48, ImageListSize.Size48x48);
+                _offline.AddImage(() => Resources_MultiResImages.Offline_64, ImageListSize.Size64x64);
             }
 
             return _offline;
@@ -118,13 +118,13 @@ public static partial class MultiResImageResources
             if (_badge == null)
             {
                 _badge = new ImageList();
-                _badge.AddImage(() => Resources_MultiResImages.Badge_128, ImageListSize.x128);
-                _badge.AddImage(() => Resources_MultiResImages.Badge_16, ImageListSize.x16);
-                _badge.AddImage(() => Resources_MultiResImages.Badge_20, ImageListSize.x20);
-                _badge.AddImage(() => Resources_MultiResImages.Badge_24, ImageListSize.x24);
-                _badge.AddImage(() => Resources_MultiResImages.Badge_32, ImageListSize.x32);
-                _badge.AddImage(() => Resources_MultiResImages.Badge_48, ImageListSize.x48);
-                _badge.AddImage(() => Resources_MultiResImages.Badge_64, ImageListSize.x64);
+                _badge.AddImage(() => Resources_MultiResImages.Badge_128, ImageListSize.Size128x128);
+                _badge.AddImage(() => Resources_MultiResImages.Badge_16, ImageListSize.Size16x16);
+                _badge.AddImage(() => Resources_MultiResImages.Badge_20, ImageListSize.Size20x20);
+                _badge.AddImage(() => Resources_MultiResImages.Badge_24, ImageListSize.Size24x24);
+                _badge.AddImage(() => Resources_MultiResImages.Badge_32, ImageListSize.Size32x32);
+                _badge.AddImage(() => Resources_MultiResImages.Badge_48, ImageListSize.Size48x48);
+                _badge.AddImage(() => Resources_MultiResImages.Badge_64, ImageListSize.Size64x64);
             }
 
             return _badge;
@@ -142,15 +142,15 @@ public static partial class MultiResImageResources
             if (_widgets == null)
             {
                 _widgets = new ImageList();
-                _widgets.AddImage(() => Resources_MultiResImages.Widgets_128, ImageListSize.x128);
-                _widgets.AddImage(() => Resources_MultiResImages.Widgets_20, ImageListSize.x20);
-                _widgets.AddImage(() => Resources_MultiResImages.Widgets_24, ImageListSize.x24);
-                _widgets.AddImage(() => Resources_MultiResImages.Widgets_32, ImageListSize.x32);
-                _widgets.AddImage(() => Resources_MultiResImages.Widgets_48, ImageListSize.x48);
-                _widgets.AddImage(() => Resources_MultiResImages.Widgets_64, ImageListSize.x64);
+                _widgets.AddImage(() => Resources_MultiResImages.Widgets_128, ImageListSize.Size128x128);
+                _widgets.AddImage(() => Resources_MultiResImages.Widgets_20, ImageListSize.Size20x20);
+                _widgets.AddImage(() => Resources_MultiResImages.Widgets_24, ImageListSize.Size24x24);
+                _widgets.AddImage(() => Resources_MultiResImages.Widgets_32, ImageListSize.Size32x32);
+                _widgets.AddImage(() => Resources_MultiResImages.Widgets_48, ImageListSize.Size48x48);
+                _widgets.AddImage(() => Resources_MultiResImages.Widgets_64, ImageListSize.Size64x64);
                 // The suffix 16 must stay paired with x16, even though this entry comes last in
                 // the list.
-                _widgets.AddImage(() => Resources_MultiResImages.Widgets_16, ImageListSize.x16);
+                _widgets.AddImage(() => Resources_MultiResImages.Widgets_16, ImageListSize.Size16x16);
             }
 
             return _widgets;
@@ -169,13 +169,13 @@ public static partial class MultiResImageResources
             if (_dontSaveKey == null)
             {
                 _dontSaveKey = new ImageList();
-                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_128, ImageListSize.x128);
+                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_128, ImageListSize.Size128x128);
                 // x256 appears only in the key-sharing and key-saving sets. No other set in this
                 // class adds it.
-                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_256, ImageListSize.x256);
-                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_64, ImageListSize.x64);
-                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_80, ImageListSize.x80);
-                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_96, ImageListSize.x96);
+                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_256, ImageListSize.Size256x256);
+                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_64, ImageListSize.Size64x64);
+                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_80, ImageListSize.Size80x80);
+                _dontSaveKey.AddImage(() => Resources_MultiResImages.DontSaveKey_96, ImageListSize.Size96x96);
             }
 
             return _dontSaveKey;
@@ -192,11 +192,11 @@ public static partial class MultiResImageResources
             if (_dontSharePublicKey == null)
             {
                 _dontSharePublicKey = new ImageList();
-                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_128, ImageListSize.x128);
-                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_256, ImageListSize.x256);
-                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_64, ImageListSize.x64);
-                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_80, ImageListSize.x80);
-                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_96, ImageListSize.x96);
+                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_128, ImageListSize.Size128x128);
+                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_256, ImageListSize.Size256x256);
+                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_64, ImageListSize.Size64x64);
+                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_80, ImageListSize.Size80x80);
+                _dontSharePublicKey.AddImage(() => Resources_MultiResImages.DontSharePublicKey_96, ImageListSize.Size96x96);
             }
 
             return _dontSharePublicKey;
@@ -214,13 +214,13 @@ public static partial class MultiResImageResources
             if (_encryption == null)
             {
                 _encryption = new ImageList();
-                _encryption.AddImage(() => Resources_MultiResImages.Encryption_128, ImageListSize.x128);
-                _encryption.AddImage(() => Resources_MultiResImages.Encryption_32, ImageListSize.x32);
-                _encryption.AddImage(() => Resources_MultiResImages.Encryption_48, ImageListSize.x48);
-                _encryption.AddImage(() => Resources_MultiResImages.Encryption_64, ImageListSize.x64);
-                _encryption.AddImage(() => Resources_MultiResImages.Encryption_16, ImageListSize.x16);
-                _encryption.AddImage(() => Resources_MultiResImages.Encryption_20, ImageListSize.x20);
-                _encryption.AddImage(() => Resources_MultiResImages.Encryption_24, ImageListSize.x24);
+                _encryption.AddImage(() => Resources_MultiResImages.Encryption_128, ImageListSize.Size128x128);
+                _encryption.AddImage(() => Resources_MultiResImages.Encryption_32, ImageListSize.Size32x32);
+                _encryption.AddImage(() => Resources_MultiResImages.Encryption_48, ImageListSize.Size48x48);
+                _encryption.AddImage(() => Resources_MultiResImages.Encryption_64, ImageListSize.Size64x64);
+                _encryption.AddImage(() => Resources_MultiResImages.Encryption_16, ImageListSize.Size16x16);
+                _encryption.AddImage(() => Resources_MultiResImages.Encryption_20, ImageListSize.Size20x20);
+                _encryption.AddImage(() => Resources_MultiResImages.Encryption_24, ImageListSize.Size24x24);
             }
 
             return _encryption;
@@ -238,13 +238,13 @@ public static partial class MultiResImageResources
             if (_keypair == null)
             {
                 _keypair = new ImageList();
-                _keypair.AddImage(() => Resources_MultiResImages.Keypair_128, ImageListSize.x128);
-                _keypair.AddImage(() => Resources_MultiResImages.Keypair_16, ImageListSize.x16);
-                _keypair.AddImage(() => Resources_MultiResImages.Keypair_20, ImageListSize.x20);
-                _keypair.AddImage(() => Resources_MultiResImages.Keypair_24, ImageListSize.x24);
-                _keypair.AddImage(() => Resources_MultiResImages.Keypair_32, ImageListSize.x32);
-                _keypair.AddImage(() => Resources_MultiResImages.Keypair_48, ImageListSize.x48);
-                _keypair.AddImage(() => Resources_MultiResImages.Keypair_64, ImageListSize.x64);
+                _keypair.AddImage(() => Resources_MultiResImages.Keypair_128, ImageListSize.Size128x128);
+                _keypair.AddImage(() => Resources_MultiResImages.Keypair_16, ImageListSize.Size16x16);
+                _keypair.AddImage(() => Resources_MultiResImages.Keypair_20, ImageListSize.Size20x20);
+                _keypair.AddImage(() => Resources_MultiResImages.Keypair_24, ImageListSize.Size24x24);
+                _keypair.AddImage(() => Resources_MultiResImages.Keypair_32, ImageListSize.Size32x32);
+                _keypair.AddImage(() => Resources_MultiResImages.Keypair_48, ImageListSize.Size48x48);
+                _keypair.AddImage(() => Resources_MultiResImages.Keypair_64, ImageListSize.Size64x64);
             }
 
             return _keypair;
@@ -261,11 +261,11 @@ public static partial class MultiResImageResources
             if (_savePublicKey == null)
             {
                 _savePublicKey = new ImageList();
-                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_128, ImageListSize.x128);
-                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_256, ImageListSize.x256);
-                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_64, ImageListSize.x64);
-                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_80, ImageListSize.x80);
-                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_96, ImageListSize.x96);
+                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_128, ImageListSize.Size128x128);
+                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_256, ImageListSize.Size256x256);
+                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_64, ImageListSize.Size64x64);
+                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_80, ImageListSize.Size80x80);
+                _savePublicKey.AddImage(() => Resources_MultiResImages.SavePublicKey_96, ImageListSize.Size96x96);
             }
 
             return _savePublicKey;
@@ -282,11 +282,11 @@ public static partial class MultiResImageResources
             if (_sharePublicKey == null)
             {
                 _sharePublicKey = new ImageList();
-                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_128, ImageListSize.x128);
-                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_256, ImageListSize.x256);
-                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_64, ImageListSize.x64);
-                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_80, ImageListSize.x80);
-                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_96, ImageListSize.x96);
+                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_128, ImageListSize.Size128x128);
+                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_256, ImageListSize.Size256x256);
+                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_64, ImageListSize.Size64x64);
+                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_80, ImageListSize.Size80x80);
+                _sharePublicKey.AddImage(() => Resources_MultiResImages.SharePublicKey_96, ImageListSize.Size96x96);
             }
 
             return _sharePublicKey;
@@ -306,13 +306,13 @@ public static partial class MultiResImageResources
             if (_userOutline_small == null)
             {
                 _userOutline_small = new ImageList();
-                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_128, ImageListSize.x128);
-                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_16, ImageListSize.x16);
-                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_20, ImageListSize.x20);
-                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_24, ImageListSize.x24);
-                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_32, ImageListSize.x32);
-                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_48, ImageListSize.x48);
-                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_64, ImageListSize.x64);
+                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_128, ImageListSize.Size128x128);
+                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_16, ImageListSize.Size16x16);
+                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_20, ImageListSize.Size20x20);
+                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_24, ImageListSize.Size24x24);
+                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_32, ImageListSize.Size32x32);
+                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_48, ImageListSize.Size48x48);
+                _userOutline_small.AddImage(() => Resources_MultiResImages.UserOutline_small_64, ImageListSize.Size64x64);
             }
 
             return _userOutline_small;
@@ -329,13 +329,13 @@ public static partial class MultiResImageResources
             if (_userOutline == null)
             {
                 _userOutline = new ImageList();
-                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_128, ImageListSize.x128);
-                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_16, ImageListSize.x16);
-                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_20, ImageListSize.x20);
-                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_24, ImageListSize.x24);
-                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_32, ImageListSize.x32);
-                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_48, ImageListSize.x48);
-                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_64, ImageListSize.x64);
+                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_128, ImageListSize.Size128x128);
+                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_16, ImageListSize.Size16x16);
+                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_20, ImageListSize.Size20x20);
+                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_24, ImageListSize.Size24x24);
+                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_32, ImageListSize.Size32x32);
+                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_48, ImageListSize.Size48x48);
+                _userOutline.AddImage(() => Resources_MultiResImages.UserOutline_64, ImageListSize.Size64x64);
             }
 
             return _userOutline;
@@ -352,13 +352,13 @@ public static partial class MultiResImageResources
             if (_edit == null)
             {
                 _edit = new ImageList();
-                _edit.AddImage(() => Resources_MultiResImages.Edit_128, ImageListSize.x128);
-                _edit.AddImage(() => Resources_MultiResImages.Edit_16, ImageListSize.x16);
-                _edit.AddImage(() => Resources_MultiResImages.Edit_20, ImageListSize.x20);
-                _edit.AddImage(() => Resources_MultiResImages.Edit_24, ImageListSize.x24);
-                _edit.AddImage(() => Resources_MultiResImages.Edit_32, ImageListSize.x32);
-                _edit.AddImage(() => Resources_MultiResImages.Edit_48, ImageListSize.x48);
-                _edit.AddImage(() => Resources_MultiResImages.Edit_64, ImageListSize.x64);
+                _edit.AddImage(() => Resources_MultiResImages.Edit_128, ImageListSize.Size128x128);
+                _edit.AddImage(() => Resources_MultiResImages.Edit_16, ImageListSize.Size16x16);
+                _edit.AddImage(() => Resources_MultiResImages.Edit_20, ImageListSize.Size20x20);
+                _edit.AddImage(() => Resources_MultiResImages.Edit_24, ImageListSize.Size24x24);
+                _edit.AddImage(() => Resources_MultiResImages.Edit_32, ImageListSize.Size32x32);
+                _edit.AddImage(() => Resources_MultiResImages.Edit_48, ImageListSize.Size48x48);
+                _edit.AddImage(() => Resources_MultiResImages.Edit_64, ImageListSize.Size64x64);
             }
 
             return _edit;
@@ -375,13 +375,13 @@ public static partial class MultiResImageResources
             if (_move == null)
             {
                 _move = new ImageList();
-                _move.AddImage(() => Resources_MultiResImages.Move_128, ImageListSize.x128);
-                _move.AddImage(() => Resources_MultiResImages.Move_16, ImageListSize.x16);
-                _move.AddImage(() => Resources_MultiResImages.Move_20, ImageListSize.x20);
-                _move.AddImage(() => Resources_MultiResImages.Move_24, ImageListSize.x24);
-                _move.AddImage(() => Resources_MultiResImages.Move_32, ImageListSize.x32);
-                _move.AddImage(() => Resources_MultiResImages.Move_48, ImageListSize.x48);
-                _move.AddImage(() => Resources_MultiResImages.Move_64, ImageListSize.x64);
+                _move.AddImage(() => Resources_MultiResImages.Move_128, ImageListSize.Size128x128);
+                _move.AddImage(() => Resources_MultiResImages.Move_16, ImageListSize.Size16x16);
+                _move.AddImage(() => Resources_MultiResImages.Move_20, ImageListSize.Size20x20);
+                _move.AddImage(() => Resources_MultiResImages.Move_24, ImageListSize.Size24x24);
+                _move.AddImage(() => Resources_MultiResImages.Move_32, ImageListSize.Size32x32);
+                _move.AddImage(() => Resources_MultiResImages.Move_48, ImageListSize.Size48x48);
+                _move.AddImage(() => Resources_MultiResImages.Move_64, ImageListSize.Size64x64);
             }
 
             return _move;
@@ -398,13 +398,13 @@ public static partial class MultiResImageResources
             if (_phoneOutline == null)
             {
                 _phoneOutline = new ImageList();
-                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_128, ImageListSize.x128);
-                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_16, ImageListSize.x16);
-                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_20, ImageListSize.x20);
-                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_24, ImageListSize.x24);
-                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_32, ImageListSize.x32);
-                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_48, ImageListSize.x48);
-                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_64, ImageListSize.x64);
+                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_128, ImageListSize.Size128x128);
+                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_16, ImageListSize.Size16x16);
+                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_20, ImageListSize.Size20x20);
+                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_24, ImageListSize.Size24x24);
+                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_32, ImageListSize.Size32x32);
+                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_48, ImageListSize.Size48x48);
+                _phoneOutline.AddImage(() => Resources_MultiResImages.PhoneOutline_64, ImageListSize.Size64x64);
             }
 
             return _phoneOutline;
@@ -421,13 +421,13 @@ public static partial class MultiResImageResources
             if (_watchFilled == null)
             {
                 _watchFilled = new ImageList();
-                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_128, ImageListSize.x128);
-                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_16, ImageListSize.x16);
-                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_20, ImageListSize.x20);
-                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_24, ImageListSize.x24);
-                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_32, ImageListSize.x32);
-                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_48, ImageListSize.x48);
-                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_64, ImageListSize.x64);
+                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_128, ImageListSize.Size128x128);
+                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_16, ImageListSize.Size16x16);
+                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_20, ImageListSize.Size20x20);
+                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_24, ImageListSize.Size24x24);
+                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_32, ImageListSize.Size32x32);
+                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_48, ImageListSize.Size48x48);
+                _watchFilled.AddImage(() => Resources_MultiResImages.WatchFilled_64, ImageListSize.Size64x64);
             }
 
             return _watchFilled;
@@ -446,13 +446,13 @@ public static partial class MultiResImageResources
             if (_addTag == null)
             {
                 _addTag = new ImageList();
-                _addTag.AddImage(() => Resources_MultiResImages.AddTag_128, ImageListSize.x128);
-                _addTag.AddImage(() => Resources_MultiResImages.AddTag_16, ImageListSize.x16);
-                _addTag.AddImage(() => Resources_MultiResImages.AddTag_20, ImageListSize.x20);
-                _addTag.AddImage(() => Resources_MultiResImages.AddTag_24, ImageListSize.x24);
-                _addTag.AddImage(() => Resources_MultiResImages.AddTag_32, ImageListSize.x32);
-                _addTag.AddImage(() => Resources_MultiResImages.AddTag_48, ImageListSize.x48);
-                _addTag.AddImage(() => Resources_MultiResImages.AddTag_64, ImageListSize.x64);
+                _addTag.AddImage(() => Resources_MultiResImages.AddTag_128, ImageListSize.Size128x128);
+                _addTag.AddImage(() => Resources_MultiResImages.AddTag_16, ImageListSize.Size16x16);
+                _addTag.AddImage(() => Resources_MultiResImages.AddTag_20, ImageListSize.Size20x20);
+                _addTag.AddImage(() => Resources_MultiResImages.AddTag_24, ImageListSize.Size24x24);
+                _addTag.AddImage(() => Resources_MultiResImages.AddTag_32, ImageListSize.Size32x32);
+                _addTag.AddImage(() => Resources_MultiResImages.AddTag_48, ImageListSize.Size48x48);
+                _addTag.AddImage(() => Resources_MultiResImages.AddTag_64, ImageListSize.Size64x64);
             }
 
             return _addTag;

@@ -313,6 +313,8 @@ namespace RenriVel
 				return _googleMeet;
 			}
 		}
+		private static ImageList _zaltaVexFileSync;
+		private static ImageList _zaltaVexOnlineMeeting;
 		/// <summary>
 		///ZaltaVexFileSync multi resolution image list.
 		/// </summary> 

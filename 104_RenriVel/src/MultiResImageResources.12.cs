@@ -24,15 +24,15 @@ namespace RenriVel
                     // Each lambda delays the read of the resource property until the list invokes
                     // it, so this getter loads no bitmap itself. The 128-pixel variant maps to
                     // Normal, not to the largest Jumbo name.
-                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_128, Common.UI.ImageList.ImageListSize.Normal);
+                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_128, Common.UI.ImageList.ImageListSize.Size128x128);
                     // The remaining sizes map upward by pixel size: 16 Small, 20 Medium, 24 Large,
                     // 32 ExtraLarge, 48 Jumbo, 64 ExtraJumbo.
-                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_16, Common.UI.ImageList.ImageListSize.Small);
-                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_24, Common.UI.ImageList.ImageListSize.Large);
-                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _goToMeeting.AddImage(() => Resources_MultiResImages.GoToMeeting_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _goToMeeting;
             }
@@ -47,13 +47,13 @@ namespace RenriVel
             get {
                 if (_brightState is null) {
                     _brightState = new Common.UI.ImageList.ImageList();
-                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_16, Common.UI.ImageList.ImageListSize.Small);
-                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_24, Common.UI.ImageList.ImageListSize.Large);
-                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _brightState.AddImage(() => Resources_MultiResImages.BrightState_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _brightState;
             }
@@ -67,13 +67,13 @@ namespace RenriVel
             get {
                 if (_nightState is null) {
                     _nightState = new Common.UI.ImageList.ImageList();
-                    _nightState.AddImage(() => Resources_MultiResImages.NightState_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _nightState.AddImage(() => Resources_MultiResImages.NightState_16, Common.UI.ImageList.ImageListSize.Small);
-                    _nightState.AddImage(() => Resources_MultiResImages.NightState_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _nightState.AddImage(() => Resources_MultiResImages.NightState_24, Common.UI.ImageList.ImageListSize.Large);
-                    _nightState.AddImage(() => Resources_MultiResImages.NightState_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _nightState.AddImage(() => Resources_MultiResImages.NightState_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _nightState.AddImage(() => Resources_MultiResImages.NightState_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _nightState.AddImage(() => Resources_MultiResImages.NightState_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _nightState.AddImage(() => Resources_MultiResImages.NightState_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _nightState.AddImage(() => Resources_MultiResImages.NightState_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _nightState.AddImage(() => Resources_MultiResImages.NightState_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _nightState.AddImage(() => Resources_MultiResImages.NightState_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _nightState.AddImage(() => Resources_MultiResImages.NightState_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _nightState.AddImage(() => Resources_MultiResImages.NightState_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _nightState;
             }
@@ -88,15 +88,15 @@ namespace RenriVel
             get {
                 if (_keysOpenPGPOrg is null) {
                     _keysOpenPGPOrg = new Common.UI.ImageList.ImageList();
-                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_16, Common.UI.ImageList.ImageListSize.Small);
-                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_24, Common.UI.ImageList.ImageListSize.Large);
-                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
+                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_32, Common.UI.ImageList.ImageListSize.Size32x32);
                     // The 128-pixel image still goes to Normal here, even though it is added
                     // between the 32 and 48 variants.
-                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _keysOpenPGPOrg.AddImage(() => Resources_MultiResImages.KeysOpenPGPOrg_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _keysOpenPGPOrg;
             }
@@ -110,13 +110,13 @@ namespace RenriVel
             get {
                 if (_taskInProgress is null) {
                     _taskInProgress = new Common.UI.ImageList.ImageList();
-                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_16, Common.UI.ImageList.ImageListSize.Small);
-                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_24, Common.UI.ImageList.ImageListSize.Large);
-                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _taskInProgress.AddImage(() => Resources_MultiResImages.TaskInProgress_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _taskInProgress;
             }
@@ -130,13 +130,13 @@ namespace RenriVel
             get {
                 if (_taskOverdue is null) {
                     _taskOverdue = new Common.UI.ImageList.ImageList();
-                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_16, Common.UI.ImageList.ImageListSize.Small);
-                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_24, Common.UI.ImageList.ImageListSize.Large);
-                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _taskOverdue.AddImage(() => Resources_MultiResImages.TaskOverdue_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _taskOverdue;
             }
@@ -150,13 +150,13 @@ namespace RenriVel
             get {
                 if (_taskUpcoming is null) {
                     _taskUpcoming = new Common.UI.ImageList.ImageList();
-                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_16, Common.UI.ImageList.ImageListSize.Small);
-                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_24, Common.UI.ImageList.ImageListSize.Large);
-                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _taskUpcoming.AddImage(() => Resources_MultiResImages.TaskUpcoming_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _taskUpcoming;
             }
@@ -171,14 +171,14 @@ namespace RenriVel
             get {
                 if (_trackingPixel is null) {
                     _trackingPixel = new Common.UI.ImageList.ImageList();
-                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_16, Common.UI.ImageList.ImageListSize.Small);
-                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_24, Common.UI.ImageList.ImageListSize.Large);
-                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
+                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_32, Common.UI.ImageList.ImageListSize.Size32x32);
                     // The 128-pixel image maps to Normal despite its position in the sequence.
-                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _trackingPixel.AddImage(() => Resources_MultiResImages.TrackingPixel_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _trackingPixel;
             }
@@ -193,14 +193,14 @@ namespace RenriVel
             get {
                 if (_server is null) {
                     _server = new Common.UI.ImageList.ImageList();
-                    _server.AddImage(() => Resources_MultiResImages.Server_16, Common.UI.ImageList.ImageListSize.Small);
-                    _server.AddImage(() => Resources_MultiResImages.Server_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _server.AddImage(() => Resources_MultiResImages.Server_24, Common.UI.ImageList.ImageListSize.Large);
-                    _server.AddImage(() => Resources_MultiResImages.Server_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
+                    _server.AddImage(() => Resources_MultiResImages.Server_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _server.AddImage(() => Resources_MultiResImages.Server_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _server.AddImage(() => Resources_MultiResImages.Server_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _server.AddImage(() => Resources_MultiResImages.Server_32, Common.UI.ImageList.ImageListSize.Size32x32);
                     // The 128-pixel image maps to Normal.
-                    _server.AddImage(() => Resources_MultiResImages.Server_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _server.AddImage(() => Resources_MultiResImages.Server_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _server.AddImage(() => Resources_MultiResImages.Server_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _server.AddImage(() => Resources_MultiResImages.Server_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _server.AddImage(() => Resources_MultiResImages.Server_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _server.AddImage(() => Resources_MultiResImages.Server_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _server;
             }
@@ -215,14 +215,14 @@ namespace RenriVel
             get {
                 if (_meetn is null) {
                     _meetn = new Common.UI.ImageList.ImageList();
-                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_16, Common.UI.ImageList.ImageListSize.Small);
-                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_24, Common.UI.ImageList.ImageListSize.Large);
-                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
+                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_32, Common.UI.ImageList.ImageListSize.Size32x32);
                     // The 128-pixel image maps to Normal.
-                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _meetn.AddImage(() => Resources_MultiResImages.Meetn_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _meetn;
             }
@@ -236,13 +236,13 @@ namespace RenriVel
             get {
                 if (_advancedSearch is null) {
                     _advancedSearch = new Common.UI.ImageList.ImageList();
-                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_16, Common.UI.ImageList.ImageListSize.Small);
-                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_24, Common.UI.ImageList.ImageListSize.Large);
-                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _advancedSearch.AddImage(() => Resources_MultiResImages.AdvancedSearch_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _advancedSearch;
             }
@@ -256,13 +256,13 @@ namespace RenriVel
             get {
                 if (_publicKey is null) {
                     _publicKey = new Common.UI.ImageList.ImageList();
-                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_16, Common.UI.ImageList.ImageListSize.Small);
-                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_24, Common.UI.ImageList.ImageListSize.Large);
-                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _publicKey.AddImage(() => Resources_MultiResImages.PublicKey_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _publicKey;
             }
@@ -276,13 +276,13 @@ namespace RenriVel
             get {
                 if (_privatePublicKey is null) {
                     _privatePublicKey = new Common.UI.ImageList.ImageList();
-                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_16, Common.UI.ImageList.ImageListSize.Small);
-                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_24, Common.UI.ImageList.ImageListSize.Large);
-                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _privatePublicKey.AddImage(() => Resources_MultiResImages.PrivatePublicKey_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _privatePublicKey;
             }
@@ -296,13 +296,13 @@ namespace RenriVel
             get {
                 if (_export is null) {
                     _export = new Common.UI.ImageList.ImageList();
-                    _export.AddImage(() => Resources_MultiResImages.Export_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _export.AddImage(() => Resources_MultiResImages.Export_16, Common.UI.ImageList.ImageListSize.Small);
-                    _export.AddImage(() => Resources_MultiResImages.Export_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _export.AddImage(() => Resources_MultiResImages.Export_24, Common.UI.ImageList.ImageListSize.Large);
-                    _export.AddImage(() => Resources_MultiResImages.Export_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _export.AddImage(() => Resources_MultiResImages.Export_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _export.AddImage(() => Resources_MultiResImages.Export_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _export.AddImage(() => Resources_MultiResImages.Export_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _export.AddImage(() => Resources_MultiResImages.Export_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _export.AddImage(() => Resources_MultiResImages.Export_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _export.AddImage(() => Resources_MultiResImages.Export_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _export.AddImage(() => Resources_MultiResImages.Export_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _export.AddImage(() => Resources_MultiResImages.Export_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _export.AddImage(() => Resources_MultiResImages.Export_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _export;
             }
@@ -316,13 +316,13 @@ namespace RenriVel
             get {
                 if (_import is null) {
                     _import = new Common.UI.ImageList.ImageList();
-                    _import.AddImage(() => Resources_MultiResImages.Import_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _import.AddImage(() => Resources_MultiResImages.Import_16, Common.UI.ImageList.ImageListSize.Small);
-                    _import.AddImage(() => Resources_MultiResImages.Import_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _import.AddImage(() => Resources_MultiResImages.Import_24, Common.UI.ImageList.ImageListSize.Large);
-                    _import.AddImage(() => Resources_MultiResImages.Import_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _import.AddImage(() => Resources_MultiResImages.Import_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _import.AddImage(() => Resources_MultiResImages.Import_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _import.AddImage(() => Resources_MultiResImages.Import_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _import.AddImage(() => Resources_MultiResImages.Import_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _import.AddImage(() => Resources_MultiResImages.Import_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _import.AddImage(() => Resources_MultiResImages.Import_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _import.AddImage(() => Resources_MultiResImages.Import_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _import.AddImage(() => Resources_MultiResImages.Import_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _import.AddImage(() => Resources_MultiResImages.Import_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _import;
             }
@@ -336,13 +336,13 @@ namespace RenriVel
             get {
                 if (_resend is null) {
                     _resend = new Common.UI.ImageList.ImageList();
-                    _resend.AddImage(() => Resources_MultiResImages.Resend_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _resend.AddImage(() => Resources_MultiResImages.Resend_16, Common.UI.ImageList.ImageListSize.Small);
-                    _resend.AddImage(() => Resources_MultiResImages.Resend_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _resend.AddImage(() => Resources_MultiResImages.Resend_24, Common.UI.ImageList.ImageListSize.Large);
-                    _resend.AddImage(() => Resources_MultiResImages.Resend_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _resend.AddImage(() => Resources_MultiResImages.Resend_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _resend.AddImage(() => Resources_MultiResImages.Resend_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _resend.AddImage(() => Resources_MultiResImages.Resend_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _resend.AddImage(() => Resources_MultiResImages.Resend_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _resend.AddImage(() => Resources_MultiResImages.Resend_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _resend.AddImage(() => Resources_MultiResImages.Resend_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _resend.AddImage(() => Resources_MultiResImages.Resend_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _resend.AddImage(() => Resources_MultiResImages.Resend_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _resend.AddImage(() => Resources_MultiResImages.Resend_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _resend;
             }
@@ -356,13 +356,13 @@ namespace RenriVel
             get {
                 if (_labelImportant is null) {
                     _labelImportant = new Common.UI.ImageList.ImageList();
-                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_16, Common.UI.ImageList.ImageListSize.Small);
-                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_24, Common.UI.ImageList.ImageListSize.Large);
-                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _labelImportant.AddImage(() => Resources_MultiResImages.LabelImportant_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _labelImportant;
             }
@@ -376,13 +376,13 @@ namespace RenriVel
             get {
                 if (_playOutlined is null) {
                     _playOutlined = new Common.UI.ImageList.ImageList();
-                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_128, Common.UI.ImageList.ImageListSize.Normal);
-                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_16, Common.UI.ImageList.ImageListSize.Small);
-                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_20, Common.UI.ImageList.ImageListSize.Medium);
-                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_24, Common.UI.ImageList.ImageListSize.Large);
-                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_32, Common.UI.ImageList.ImageListSize.ExtraLarge);
-                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_48, Common.UI.ImageList.ImageListSize.Jumbo);
-                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_64, Common.UI.ImageList.ImageListSize.ExtraJumbo);
+                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                    _playOutlined.AddImage(() => Resources_MultiResImages.PlayOutlined_64, Common.UI.ImageList.ImageListSize.Size64x64);
                 }
                 return _playOutlined;
             }

@@ -24,16 +24,16 @@ namespace RenriVel
                     // Each call passes a lambda rather than the image itself.
                     // Resources_MultiResImages.Duplicate_128 is not read on this line; it is read
                     // only when the lambda is invoked.
-                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_128, ImageListSize.Largest);
+                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_128, ImageListSize.Size128x128);
                     // The number in each resource name matches the size tag in its pair: 16 is
                     // Smallest, 20 Smaller, 24 Small, 32 Medium, 48 Large, 64 Larger and 128
                     // Largest. A new size must keep this pairing.
-                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_16, ImageListSize.Smallest);
-                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_20, ImageListSize.Smaller);
-                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_24, ImageListSize.Small);
-                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_32, ImageListSize.Medium);
-                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_48, ImageListSize.Large);
-                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_64, ImageListSize.Larger);
+                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_16, ImageListSize.Size16x16);
+                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_20, ImageListSize.Size20x20);
+                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_24, ImageListSize.Size24x24);
+                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_32, ImageListSize.Size32x32);
+                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_48, ImageListSize.Size48x48);
+                    _duplicate.AddImage(() => Resources_MultiResImages.Duplicate_64, ImageListSize.Size64x64);
                 }
                 // Never null here, because the block above assigns the field whenever it was null.
                 return _duplicate;
@@ -51,13 +51,13 @@ namespace RenriVel
                 {
                     // The cached field is set here, so later reads skip this block.
                     _weather = new ImageList();
-                    _weather.AddImage(() => Resources_MultiResImages.Weather_128, ImageListSize.Largest);
-                    _weather.AddImage(() => Resources_MultiResImages.Weather_16, ImageListSize.Smallest);
-                    _weather.AddImage(() => Resources_MultiResImages.Weather_20, ImageListSize.Smaller);
-                    _weather.AddImage(() => Resources_MultiResImages.Weather_24, ImageListSize.Small);
-                    _weather.AddImage(() => Resources_MultiResImages.Weather_32, ImageListSize.Medium);
-                    _weather.AddImage(() => Resources_MultiResImages.Weather_48, ImageListSize.Large);
-                    _weather.AddImage(() => Resources_MultiResImages.Weather_64, ImageListSize.Larger);
+                    _weather.AddImage(() => Resources_MultiResImages.Weather_128, ImageListSize.Size128x128);
+                    _weather.AddImage(() => Resources_MultiResImages.Weather_16, ImageListSize.Size16x16);
+                    _weather.AddImage(() => Resources_MultiResImages.Weather_20, ImageListSize.Size20x20);
+                    _weather.AddImage(() => Resources_MultiResImages.Weather_24, ImageListSize.Size24x24);
+                    _weather.AddImage(() => Resources_MultiResImages.Weather_32, ImageListSize.Size32x32);
+                    _weather.AddImage(() => Resources_MultiResImages.Weather_48, ImageListSize.Size48x48);
+                    _weather.AddImage(() => Resources_MultiResImages.Weather_64, ImageListSize.Size64x64);
                 }
                 return _weather;
             }
@@ -74,13 +74,13 @@ namespace RenriVel
                 {
                     // The first read creates the list, and this stays the only instance.
                     _leitzCloud = new ImageList();
-                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_128, ImageListSize.Largest);
-                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_16, ImageListSize.Smallest);
-                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_20, ImageListSize.Smaller);
-                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_24, ImageListSize.Small);
-                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_32, ImageListSize.Medium);
-                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_48, ImageListSize.Large);
-                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_64, ImageListSize.Larger);
+                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_128, ImageListSize.Size128x128);
+                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_16, ImageListSize.Size16x16);
+                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_20, ImageListSize.Size20x20);
+                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_24, ImageListSize.Size24x24);
+                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_32, ImageListSize.Size32x32);
+                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_48, ImageListSize.Size48x48);
+                    _leitzCloud.AddImage(() => Resources_MultiResImages.LeitzCloud_64, ImageListSize.Size64x64);
                 }
                 return _leitzCloud;
             }
@@ -97,13 +97,13 @@ namespace RenriVel
                 {
                     // The cache is assigned before the seven AddImage calls below.
                     _vboxxCloud = new ImageList();
-                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_128, ImageListSize.Largest);
-                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_16, ImageListSize.Smallest);
-                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_20, ImageListSize.Smaller);
-                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_24, ImageListSize.Small);
-                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_32, ImageListSize.Medium);
-                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_48, ImageListSize.Large);
-                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_64, ImageListSize.Larger);
+                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_128, ImageListSize.Size128x128);
+                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_16, ImageListSize.Size16x16);
+                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_20, ImageListSize.Size20x20);
+                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_24, ImageListSize.Size24x24);
+                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_32, ImageListSize.Size32x32);
+                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_48, ImageListSize.Size48x48);
+                    _vboxxCloud.AddImage(() => Resources_MultiResImages.VboxxCloud_64, ImageListSize.Size64x64);
                 }
                 return _vboxxCloud;
             }
@@ -121,13 +121,13 @@ namespace RenriVel
                     // Created once. The null check above stops this from running again while the
                     // field stays set.
                     _nextcloudTalk = new ImageList();
-                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_128, ImageListSize.Largest);
-                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_16, ImageListSize.Smallest);
-                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_20, ImageListSize.Smaller);
-                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_24, ImageListSize.Small);
-                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_32, ImageListSize.Medium);
-                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_48, ImageListSize.Large);
-                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_64, ImageListSize.Larger);
+                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_128, ImageListSize.Size128x128);
+                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_16, ImageListSize.Size16x16);
+                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_20, ImageListSize.Size20x20);
+                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_24, ImageListSize.Size24x24);
+                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_32, ImageListSize.Size32x32);
+                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_48, ImageListSize.Size48x48);
+                    _nextcloudTalk.AddImage(() => Resources_MultiResImages.NextcloudTalk_64, ImageListSize.Size64x64);
                 }
                 return _nextcloudTalk;
             }
@@ -144,13 +144,13 @@ namespace RenriVel
                 {
                     // The field holds the list from here on, so every caller shares it.
                     _quickAction = new ImageList();
-                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_128, ImageListSize.Largest);
-                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_16, ImageListSize.Smallest);
-                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_20, ImageListSize.Smaller);
-                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_24, ImageListSize.Small);
-                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_32, ImageListSize.Medium);
-                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_48, ImageListSize.Large);
-                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_64, ImageListSize.Larger);
+                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_128, ImageListSize.Size128x128);
+                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_16, ImageListSize.Size16x16);
+                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_20, ImageListSize.Size20x20);
+                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_24, ImageListSize.Size24x24);
+                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_32, ImageListSize.Size32x32);
+                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_48, ImageListSize.Size48x48);
+                    _quickAction.AddImage(() => Resources_MultiResImages.QuickAction_64, ImageListSize.Size64x64);
                 }
                 return _quickAction;
             }
@@ -167,13 +167,13 @@ namespace RenriVel
                 {
                     // The list is built only on the first read of Template.
                     _template = new ImageList();
-                    _template.AddImage(() => Resources_MultiResImages.Template_128, ImageListSize.Largest);
-                    _template.AddImage(() => Resources_MultiResImages.Template_16, ImageListSize.Smallest);
-                    _template.AddImage(() => Resources_MultiResImages.Template_20, ImageListSize.Smaller);
-                    _template.AddImage(() => Resources_MultiResImages.Template_24, ImageListSize.Small);
-                    _template.AddImage(() => Resources_MultiResImages.Template_32, ImageListSize.Medium);
-                    _template.AddImage(() => Resources_MultiResImages.Template_48, ImageListSize.Large);
-                    _template.AddImage(() => Resources_MultiResImages.Template_64, ImageListSize.Larger);
+                    _template.AddImage(() => Resources_MultiResImages.Template_128, ImageListSize.Size128x128);
+                    _template.AddImage(() => Resources_MultiResImages.Template_16, ImageListSize.Size16x16);
+                    _template.AddImage(() => Resources_MultiResImages.Template_20, ImageListSize.Size20x20);
+                    _template.AddImage(() => Resources_MultiResImages.Template_24, ImageListSize.Size24x24);
+                    _template.AddImage(() => Resources_MultiResImages.Template_32, ImageListSize.Size32x32);
+                    _template.AddImage(() => Resources_MultiResImages.Template_48, ImageListSize.Size48x48);
+                    _template.AddImage(() => Resources_MultiResImages.Template_64, ImageListSize.Size64x64);
                 }
                 return _template;
             }
@@ -189,13 +189,13 @@ namespace RenriVel
                 {
                     // The first access creates the list, and later accesses return the stored one.
                     _aI = new ImageList();
-                    _aI.AddImage(() => Resources_MultiResImages.AI_128, ImageListSize.Largest);
-                    _aI.AddImage(() => Resources_MultiResImages.AI_16, ImageListSize.Smallest);
-                    _aI.AddImage(() => Resources_MultiResImages.AI_20, ImageListSize.Smaller);
-                    _aI.AddImage(() => Resources_MultiResImages.AI_24, ImageListSize.Small);
-                    _aI.AddImage(() => Resources_MultiResImages.AI_32, ImageListSize.Medium);
-                    _aI.AddImage(() => Resources_MultiResImages.AI_48, ImageListSize.Large);
-                    _aI.AddImage(() => Resources_MultiResImages.AI_64, ImageListSize.Larger);
+                    _aI.AddImage(() => Resources_MultiResImages.AI_128, ImageListSize.Size128x128);
+                    _aI.AddImage(() => Resources_MultiResImages.AI_16, ImageListSize.Size16x16);
+                    _aI.AddImage(() => Resources_MultiResImages.AI_20, ImageListSize.Size20x20);
+                    _aI.AddImage(() => Resources_MultiResImages.AI_24, ImageListSize.Size24x24);
+                    _aI.AddImage(() => Resources_MultiResImages.AI_32, ImageListSize.Size32x32);
+                    _aI.AddImage(() => Resources_MultiResImages.AI_48, ImageListSize.Size48x48);
+                    _aI.AddImage(() => Resources_MultiResImages.AI_64, ImageListSize.Size64x64);
                 }
                 return _aI;
             }
@@ -212,13 +212,13 @@ namespace RenriVel
                 {
                     // Assigned once here, while the field is null.
                     _aIAssistant = new ImageList();
-                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_128, ImageListSize.Largest);
-                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_16, ImageListSize.Smallest);
-                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_20, ImageListSize.Smaller);
-                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_24, ImageListSize.Small);
-                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_32, ImageListSize.Medium);
-                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_48, ImageListSize.Large);
-                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_64, ImageListSize.Larger);
+                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_128, ImageListSize.Size128x128);
+                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_16, ImageListSize.Size16x16);
+                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_20, ImageListSize.Size20x20);
+                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_24, ImageListSize.Size24x24);
+                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_32, ImageListSize.Size32x32);
+                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_48, ImageListSize.Size48x48);
+                    _aIAssistant.AddImage(() => Resources_MultiResImages.AIAssistant_64, ImageListSize.Size64x64);
                 }
                 return _aIAssistant;
             }
@@ -234,13 +234,13 @@ namespace RenriVel
                 {
                     // This block runs only when _aIPlan is null.
                     _aIPlan = new ImageList();
-                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_128, ImageListSize.Largest);
-                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_16, ImageListSize.Smallest);
-                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_20, ImageListSize.Smaller);
-                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_24, ImageListSize.Small);
-                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_32, ImageListSize.Medium);
-                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_48, ImageListSize.Large);
-                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_64, ImageListSize.Larger);
+                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_128, ImageListSize.Size128x128);
+                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_16, ImageListSize.Size16x16);
+                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_20, ImageListSize.Size20x20);
+                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_24, ImageListSize.Size24x24);
+                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_32, ImageListSize.Size32x32);
+                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_48, ImageListSize.Size48x48);
+                    _aIPlan.AddImage(() => Resources_MultiResImages.AIPlan_64, ImageListSize.Size64x64);
                 }
                 return _aIPlan;
             }
@@ -258,13 +258,13 @@ namespace RenriVel
                     // Building the list here keeps the resource reads out of startup until
                     // DirectMessages is first read.
                     _directMessages = new ImageList();
-                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_128, ImageListSize.Largest);
-                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_16, ImageListSize.Smallest);
-                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_20, ImageListSize.Smaller);
-                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_24, ImageListSize.Small);
-                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_32, ImageListSize.Medium);
-                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_48, ImageListSize.Large);
-                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_64, ImageListSize.Larger);
+                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_128, ImageListSize.Size128x128);
+                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_16, ImageListSize.Size16x16);
+                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_20, ImageListSize.Size20x20);
+                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_24, ImageListSize.Size24x24);
+                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_32, ImageListSize.Size32x32);
+                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_48, ImageListSize.Size48x48);
+                    _directMessages.AddImage(() => Resources_MultiResImages.DirectMessages_64, ImageListSize.Size64x64);
                 }
                 return _directMessages;
             }
@@ -281,13 +281,13 @@ namespace RenriVel
                 {
                     // The cached instance is created here and returned by every later read.
                     _mention = new ImageList();
-                    _mention.AddImage(() => Resources_MultiResImages.Mention_128, ImageListSize.Largest);
-                    _mention.AddImage(() => Resources_MultiResImages.Mention_16, ImageListSize.Smallest);
-                    _mention.AddImage(() => Resources_MultiResImages.Mention_20, ImageListSize.Smaller);
-                    _mention.AddImage(() => Resources_MultiResImages.Mention_24, ImageListSize.Small);
-                    _mention.AddImage(() => Resources_MultiResImages.Mention_32, ImageListSize.Medium);
-                    _mention.AddImage(() => Resources_MultiResImages.Mention_48, ImageListSize.Large);
-                    _mention.AddImage(() => Resources_MultiResImages.Mention_64, ImageListSize.Larger);
+                    _mention.AddImage(() => Resources_MultiResImages.Mention_128, ImageListSize.Size128x128);
+                    _mention.AddImage(() => Resources_MultiResImages.Mention_16, ImageListSize.Size16x16);
+                    _mention.AddImage(() => Resources_MultiResImages.Mention_20, ImageListSize.Size20x20);
+                    _mention.AddImage(() => Resources_MultiResImages.Mention_24, ImageListSize.Size24x24);
+                    _mention.AddImage(() => Resources_MultiResImages.Mention_32, ImageListSize.Size32x32);
+                    _mention.AddImage(() => Resources_MultiResImages.Mention_48, ImageListSize.Size48x48);
+                    _mention.AddImage(() => Resources_MultiResImages.Mention_64, ImageListSize.Size64x64);
                 }
                 return _mention;
             }
@@ -304,13 +304,13 @@ namespace RenriVel
                 {
                     // The field is set before it is filled, as in every property here.
                     _multiConversations = new ImageList();
-                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_128, ImageListSize.Largest);
-                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_16, ImageListSize.Smallest);
-                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_20, ImageListSize.Smaller);
-                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_24, ImageListSize.Small);
-                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_32, ImageListSize.Medium);
-                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_48, ImageListSize.Large);
-                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_64, ImageListSize.Larger);
+                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_128, ImageListSize.Size128x128);
+                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_16, ImageListSize.Size16x16);
+                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_20, ImageListSize.Size20x20);
+                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_24, ImageListSize.Size24x24);
+                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_32, ImageListSize.Size32x32);
+                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_48, ImageListSize.Size48x48);
+                    _multiConversations.AddImage(() => Resources_MultiResImages.MultiConversations_64, ImageListSize.Size64x64);
                 }
                 return _multiConversations;
             }
@@ -326,13 +326,13 @@ namespace RenriVel
                 {
                     // This line runs only when _threads is null, normally on the first read.
                     _threads = new ImageList();
-                    _threads.AddImage(() => Resources_MultiResImages.Threads_128, ImageListSize.Largest);
-                    _threads.AddImage(() => Resources_MultiResImages.Threads_16, ImageListSize.Smallest);
-                    _threads.AddImage(() => Resources_MultiResImages.Threads_20, ImageListSize.Smaller);
-                    _threads.AddImage(() => Resources_MultiResImages.Threads_24, ImageListSize.Small);
-                    _threads.AddImage(() => Resources_MultiResImages.Threads_32, ImageListSize.Medium);
-                    _threads.AddImage(() => Resources_MultiResImages.Threads_48, ImageListSize.Large);
-                    _threads.AddImage(() => Resources_MultiResImages.Threads_64, ImageListSize.Larger);
+                    _threads.AddImage(() => Resources_MultiResImages.Threads_128, ImageListSize.Size128x128);
+                    _threads.AddImage(() => Resources_MultiResImages.Threads_16, ImageListSize.Size16x16);
+                    _threads.AddImage(() => Resources_MultiResImages.Threads_20, ImageListSize.Size20x20);
+                    _threads.AddImage(() => Resources_MultiResImages.Threads_24, ImageListSize.Size24x24);
+                    _threads.AddImage(() => Resources_MultiResImages.Threads_32, ImageListSize.Size32x32);
+                    _threads.AddImage(() => Resources_MultiResImages.Threads_48, ImageListSize.Size48x48);
+                    _threads.AddImage(() => Resources_MultiResImages.Threads_64, ImageListSize.Size64x64);
                 }
                 return _threads;
             }
@@ -349,13 +349,13 @@ namespace RenriVel
                 {
                     // Assigned once and then reused.
                     _topic = new ImageList();
-                    _topic.AddImage(() => Resources_MultiResImages.Topic_128, ImageListSize.Largest);
-                    _topic.AddImage(() => Resources_MultiResImages.Topic_16, ImageListSize.Smallest);
-                    _topic.AddImage(() => Resources_MultiResImages.Topic_20, ImageListSize.Smaller);
-                    _topic.AddImage(() => Resources_MultiResImages.Topic_24, ImageListSize.Small);
-                    _topic.AddImage(() => Resources_MultiResImages.Topic_32, ImageListSize.Medium);
-                    _topic.AddImage(() => Resources_MultiResImages.Topic_48, ImageListSize.Large);
-                    _topic.AddImage(() => Resources_MultiResImages.Topic_64, ImageListSize.Larger);
+                    _topic.AddImage(() => Resources_MultiResImages.Topic_128, ImageListSize.Size128x128);
+                    _topic.AddImage(() => Resources_MultiResImages.Topic_16, ImageListSize.Size16x16);
+                    _topic.AddImage(() => Resources_MultiResImages.Topic_20, ImageListSize.Size20x20);
+                    _topic.AddImage(() => Resources_MultiResImages.Topic_24, ImageListSize.Size24x24);
+                    _topic.AddImage(() => Resources_MultiResImages.Topic_32, ImageListSize.Size32x32);
+                    _topic.AddImage(() => Resources_MultiResImages.Topic_48, ImageListSize.Size48x48);
+                    _topic.AddImage(() => Resources_MultiResImages.Topic_64, ImageListSize.Size64x64);
                 }
                 return _topic;
             }
@@ -371,13 +371,13 @@ namespace RenriVel
                 {
                     // The field caches the list for all later callers.
                     _share = new ImageList();
-                    _share.AddImage(() => Resources_MultiResImages.Share_128, ImageListSize.Largest);
-                    _share.AddImage(() => Resources_MultiResImages.Share_16, ImageListSize.Smallest);
-                    _share.AddImage(() => Resources_MultiResImages.Share_20, ImageListSize.Smaller);
-                    _share.AddImage(() => Resources_MultiResImages.Share_24, ImageListSize.Small);
-                    _share.AddImage(() => Resources_MultiResImages.Share_32, ImageListSize.Medium);
-                    _share.AddImage(() => Resources_MultiResImages.Share_48, ImageListSize.Large);
-                    _share.AddImage(() => Resources_MultiResImages.Share_64, ImageListSize.Larger);
+                    _share.AddImage(() => Resources_MultiResImages.Share_128, ImageListSize.Size128x128);
+                    _share.AddImage(() => Resources_MultiResImages.Share_16, ImageListSize.Size16x16);
+                    _share.AddImage(() => Resources_MultiResImages.Share_20, ImageListSize.Size20x20);
+                    _share.AddImage(() => Resources_MultiResImages.Share_24, ImageListSize.Size24x24);
+                    _share.AddImage(() => Resources_MultiResImages.Share_32, ImageListSize.Size32x32);
+                    _share.AddImage(() => Resources_MultiResImages.Share_48, ImageListSize.Size48x48);
+                    _share.AddImage(() => Resources_MultiResImages.Share_64, ImageListSize.Size64x64);
                 }
                 return _share;
             }
@@ -394,13 +394,13 @@ namespace RenriVel
                 {
                     // This block is skipped once _leave is set.
                     _leave = new ImageList();
-                    _leave.AddImage(() => Resources_MultiResImages.Leave_128, ImageListSize.Largest);
-                    _leave.AddImage(() => Resources_MultiResImages.Leave_16, ImageListSize.Smallest);
-                    _leave.AddImage(() => Resources_MultiResImages.Leave_20, ImageListSize.Smaller);
-                    _leave.AddImage(() => Resources_MultiResImages.Leave_24, ImageListSize.Small);
-                    _leave.AddImage(() => Resources_MultiResImages.Leave_32, ImageListSize.Medium);
-                    _leave.AddImage(() => Resources_MultiResImages.Leave_48, ImageListSize.Large);
-                    _leave.AddImage(() => Resources_MultiResImages.Leave_64, ImageListSize.Larger);
+                    _leave.AddImage(() => Resources_MultiResImages.Leave_128, ImageListSize.Size128x128);
+                    _leave.AddImage(() => Resources_MultiResImages.Leave_16, ImageListSize.Size16x16);
+                    _leave.AddImage(() => Resources_MultiResImages.Leave_20, ImageListSize.Size20x20);
+                    _leave.AddImage(() => Resources_MultiResImages.Leave_24, ImageListSize.Size24x24);
+                    _leave.AddImage(() => Resources_MultiResImages.Leave_32, ImageListSize.Size32x32);
+                    _leave.AddImage(() => Resources_MultiResImages.Leave_48, ImageListSize.Size48x48);
+                    _leave.AddImage(() => Resources_MultiResImages.Leave_64, ImageListSize.Size64x64);
                 }
                 return _leave;
             }
@@ -416,13 +416,13 @@ namespace RenriVel
                 {
                     // Created on the first read of Strikeout and returned unchanged after that.
                     _strikeout = new ImageList();
-                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_128, ImageListSize.Largest);
-                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_16, ImageListSize.Smallest);
-                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_20, ImageListSize.Smaller);
-                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_24, ImageListSize.Small);
-                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_32, ImageListSize.Medium);
-                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_48, ImageListSize.Large);
-                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_64, ImageListSize.Larger);
+                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_128, ImageListSize.Size128x128);
+                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_16, ImageListSize.Size16x16);
+                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_20, ImageListSize.Size20x20);
+                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_24, ImageListSize.Size24x24);
+                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_32, ImageListSize.Size32x32);
+                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_48, ImageListSize.Size48x48);
+                    _strikeout.AddImage(() => Resources_MultiResImages.Strikeout_64, ImageListSize.Size64x64);
                 }
                 return _strikeout;
             }

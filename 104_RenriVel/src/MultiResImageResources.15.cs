@@ -20,19 +20,19 @@ public static partial class MultiResImageResources
                 // Each image is passed as a lambda rather than a loaded bitmap. The resource
                 // property is not evaluated at this point, only when the list invokes the
                 // delegate, so building the list does not read any image data by itself.
-                _threadView.AddImage(() => RenriVel.Resources_MultiResImages.ThreadView_128, Common.UI.ImageList.ImageListSize.Size128);
+                _threadView.AddImage(() => Resources_MultiResImages.ThreadView_128, Common.UI.ImageList.ImageListSize.Size128x128);
                 // The size is given explicitly with every image instead of being inferred from
                 // call order. That is why the 128 entry can come first without being taken for the
                 // smallest size.
-                _threadView.AddImage(() => RenriVel.Resources_MultiResImages.ThreadView_16, Common.UI.ImageList.ImageListSize.Size16);
-                _threadView.AddImage(() => RenriVel.Resources_MultiResImages.ThreadView_20, Common.UI.ImageList.ImageListSize.Size20);
-                _threadView.AddImage(() => RenriVel.Resources_MultiResImages.ThreadView_24, Common.UI.ImageList.ImageListSize.Size24);
-                _threadView.AddImage(() => RenriVel.Resources_MultiResImages.ThreadView_32, Common.UI.ImageList.ImageListSize.Size32);
-                _threadView.AddImage(() => RenriVel.Resources_MultiResImages.ThreadView_48, Common.UI.ImageList.ImageListSize.Size48);
+                _threadView.AddImage(() => Resources_MultiResImages.ThreadView_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _threadView.AddImage(() => Resources_MultiResImages.ThreadView_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _threadView.AddImage(() => Resources_MultiResImages.ThreadView_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _threadView.AddImage(() => Resources_MultiResImages.ThreadView_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _threadView.AddImage(() => Resources_MultiResImages.ThreadView_48, Common.UI.ImageList.ImageListSize.Size48x48);
                 // Seven sizes in all: 16, 20, 24, 32, 48, 64 and 128. Each resource name's suffix
                 // must match the enum size beside it, so ThreadView_64 goes with Size64. A
                 // mismatch would tag an image with the wrong pixel size.
-                _threadView.AddImage(() => RenriVel.Resources_MultiResImages.ThreadView_64, Common.UI.ImageList.ImageListSize.Size64);
+                _threadView.AddImage(() => Resources_MultiResImages.ThreadView_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _threadView;
         }
@@ -51,13 +51,13 @@ public static partial class MultiResImageResources
                 _shorten = new Common.UI.ImageList.ImageList();
                 // Only the delegate is stored, so a missing Shorten resource would surface when
                 // that size is first requested, not when this line runs.
-                _shorten.AddImage(() => RenriVel.Resources_MultiResImages.Shorten_128, Common.UI.ImageList.ImageListSize.Size128);
-                _shorten.AddImage(() => RenriVel.Resources_MultiResImages.Shorten_16, Common.UI.ImageList.ImageListSize.Size16);
-                _shorten.AddImage(() => RenriVel.Resources_MultiResImages.Shorten_20, Common.UI.ImageList.ImageListSize.Size20);
-                _shorten.AddImage(() => RenriVel.Resources_MultiResImages.Shorten_24, Common.UI.ImageList.ImageListSize.Size24);
-                _shorten.AddImage(() => RenriVel.Resources_MultiResImages.Shorten_32, Common.UI.ImageList.ImageListSize.Size32);
-                _shorten.AddImage(() => RenriVel.Resources_MultiResImages.Shorten_48, Common.UI.ImageList.ImageListSize.Size48);
-                _shorten.AddImage(() => RenriVel.Resources_MultiResImages.Shorten_64, Common.UI.ImageList.ImageListSize.Size64);
+                _shorten.AddImage(() => Resources_MultiResImages.Shorten_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _shorten.AddImage(() => Resources_MultiResImages.Shorten_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _shorten.AddImage(() => Resources_MultiResImages.Shorten_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _shorten.AddImage(() => Resources_MultiResImages.Shorten_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _shorten.AddImage(() => Resources_MultiResImages.Shorten_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _shorten.AddImage(() => Resources_MultiResImages.Shorten_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _shorten.AddImage(() => Resources_MultiResImages.Shorten_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _shorten;
         }
@@ -74,13 +74,13 @@ public static partial class MultiResImageResources
             if (_sendLater == null)
             {
                 _sendLater = new Common.UI.ImageList.ImageList();
-                _sendLater.AddImage(() => RenriVel.Resources_MultiResImages.SendLater_128, Common.UI.ImageList.ImageListSize.Size128);
-                _sendLater.AddImage(() => RenriVel.Resources_MultiResImages.SendLater_16, Common.UI.ImageList.ImageListSize.Size16);
-                _sendLater.AddImage(() => RenriVel.Resources_MultiResImages.SendLater_20, Common.UI.ImageList.ImageListSize.Size20);
-                _sendLater.AddImage(() => RenriVel.Resources_MultiResImages.SendLater_24, Common.UI.ImageList.ImageListSize.Size24);
-                _sendLater.AddImage(() => RenriVel.Resources_MultiResImages.SendLater_32, Common.UI.ImageList.ImageListSize.Size32);
-                _sendLater.AddImage(() => RenriVel.Resources_MultiResImages.SendLater_48, Common.UI.ImageList.ImageListSize.Size48);
-                _sendLater.AddImage(() => RenriVel.Resources_MultiResImages.SendLater_64, Common.UI.ImageList.ImageListSize.Size64);
+                _sendLater.AddImage(() => Resources_MultiResImages.SendLater_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _sendLater.AddImage(() => Resources_MultiResImages.SendLater_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _sendLater.AddImage(() => Resources_MultiResImages.SendLater_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _sendLater.AddImage(() => Resources_MultiResImages.SendLater_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _sendLater.AddImage(() => Resources_MultiResImages.SendLater_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _sendLater.AddImage(() => Resources_MultiResImages.SendLater_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _sendLater.AddImage(() => Resources_MultiResImages.SendLater_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _sendLater;
         }
@@ -99,13 +99,13 @@ public static partial class MultiResImageResources
                 _rewrite = new Common.UI.ImageList.ImageList();
                 // As in every block, the size enum, not the position in the sequence, decides
                 // which slot the image fills.
-                _rewrite.AddImage(() => RenriVel.Resources_MultiResImages.Rewrite_128, Common.UI.ImageList.ImageListSize.Size128);
-                _rewrite.AddImage(() => RenriVel.Resources_MultiResImages.Rewrite_16, Common.UI.ImageList.ImageListSize.Size16);
-                _rewrite.AddImage(() => RenriVel.Resources_MultiResImages.Rewrite_20, Common.UI.ImageList.ImageListSize.Size20);
-                _rewrite.AddImage(() => RenriVel.Resources_MultiResImages.Rewrite_24, Common.UI.ImageList.ImageListSize.Size24);
-                _rewrite.AddImage(() => RenriVel.Resources_MultiResImages.Rewrite_32, Common.UI.ImageList.ImageListSize.Size32);
-                _rewrite.AddImage(() => RenriVel.Resources_MultiResImages.Rewrite_48, Common.UI.ImageList.ImageListSize.Size48);
-                _rewrite.AddImage(() => RenriVel.Resources_MultiResImages.Rewrite_64, Common.UI.ImageList.ImageListSize.Size64);
+                _rewrite.AddImage(() => Resources_MultiResImages.Rewrite_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _rewrite.AddImage(() => Resources_MultiResImages.Rewrite_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _rewrite.AddImage(() => Resources_MultiResImages.Rewrite_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _rewrite.AddImage(() => Resources_MultiResImages.Rewrite_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _rewrite.AddImage(() => Resources_MultiResImages.Rewrite_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _rewrite.AddImage(() => Resources_MultiResImages.Rewrite_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _rewrite.AddImage(() => Resources_MultiResImages.Rewrite_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _rewrite;
         }
@@ -122,13 +122,13 @@ public static partial class MultiResImageResources
             if (_rephrase == null)
             {
                 _rephrase = new Common.UI.ImageList.ImageList();
-                _rephrase.AddImage(() => RenriVel.Resources_MultiResImages.Rephrase_128, Common.UI.ImageList.ImageListSize.Size128);
-                _rephrase.AddImage(() => RenriVel.Resources_MultiResImages.Rephrase_16, Common.UI.ImageList.ImageListSize.Size16);
-                _rephrase.AddImage(() => RenriVel.Resources_MultiResImages.Rephrase_20, Common.UI.ImageList.ImageListSize.Size20);
-                _rephrase.AddImage(() => RenriVel.Resources_MultiResImages.Rephrase_24, Common.UI.ImageList.ImageListSize.Size24);
-                _rephrase.AddImage(() => RenriVel.Resources_MultiResImages.Rephrase_32, Common.UI.ImageList.ImageListSize.Size32);
-                _rephrase.AddImage(() => RenriVel.Resources_MultiResImages.Rephrase_48, Common.UI.ImageList.ImageListSize.Size48);
-                _rephrase.AddImage(() => RenriVel.Resources_MultiResImages.Rephrase_64, Common.UI.ImageList.ImageListSize.Size64);
+                _rephrase.AddImage(() => Resources_MultiResImages.Rephrase_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _rephrase.AddImage(() => Resources_MultiResImages.Rephrase_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _rephrase.AddImage(() => Resources_MultiResImages.Rephrase_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _rephrase.AddImage(() => Resources_MultiResImages.Rephrase_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _rephrase.AddImage(() => Resources_MultiResImages.Rephrase_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _rephrase.AddImage(() => Resources_MultiResImages.Rephrase_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _rephrase.AddImage(() => Resources_MultiResImages.Rephrase_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _rephrase;
         }
@@ -145,13 +145,13 @@ public static partial class MultiResImageResources
             if (_proofread == null)
             {
                 _proofread = new Common.UI.ImageList.ImageList();
-                _proofread.AddImage(() => RenriVel.Resources_MultiResImages.Proofread_128, Common.UI.ImageList.ImageListSize.Size128);
-                _proofread.AddImage(() => RenriVel.Resources_MultiResImages.Proofread_16, Common.UI.ImageList.ImageListSize.Size16);
-                _proofread.AddImage(() => RenriVel.Resources_MultiResImages.Proofread_20, Common.UI.ImageList.ImageListSize.Size20);
-                _proofread.AddImage(() => RenriVel.Resources_MultiResImages.Proofread_24, Common.UI.ImageList.ImageListSize.Size24);
-                _proofread.AddImage(() => RenriVel.Resources_MultiResImages.Proofread_32, Common.UI.ImageList.ImageListSize.Size32);
-                _proofread.AddImage(() => RenriVel.Resources_MultiResImages.Proofread_48, Common.UI.ImageList.ImageListSize.Size48);
-                _proofread.AddImage(() => RenriVel.Resources_MultiResImages.Proofread_64, Common.UI.ImageList.ImageListSize.Size64);
+                _proofread.AddImage(() => Resources_MultiResImages.Proofread_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _proofread.AddImage(() => Resources_MultiResImages.Proofread_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _proofread.AddImage(() => Resources_MultiResImages.Proofread_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _proofread.AddImage(() => Resources_MultiResImages.Proofread_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _proofread.AddImage(() => Resources_MultiResImages.Proofread_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _proofread.AddImage(() => Resources_MultiResImages.Proofread_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _proofread.AddImage(() => Resources_MultiResImages.Proofread_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _proofread;
         }
@@ -168,13 +168,13 @@ public static partial class MultiResImageResources
             if (_lengthen == null)
             {
                 _lengthen = new Common.UI.ImageList.ImageList();
-                _lengthen.AddImage(() => RenriVel.Resources_MultiResImages.Lengthen_128, Common.UI.ImageList.ImageListSize.Size128);
-                _lengthen.AddImage(() => RenriVel.Resources_MultiResImages.Lengthen_16, Common.UI.ImageList.ImageListSize.Size16);
-                _lengthen.AddImage(() => RenriVel.Resources_MultiResImages.Lengthen_20, Common.UI.ImageList.ImageListSize.Size20);
-                _lengthen.AddImage(() => RenriVel.Resources_MultiResImages.Lengthen_24, Common.UI.ImageList.ImageListSize.Size24);
-                _lengthen.AddImage(() => RenriVel.Resources_MultiResImages.Lengthen_32, Common.UI.ImageList.ImageListSize.Size32);
-                _lengthen.AddImage(() => RenriVel.Resources_MultiResImages.Lengthen_48, Common.UI.ImageList.ImageListSize.Size48);
-                _lengthen.AddImage(() => RenriVel.Resources_MultiResImages.Lengthen_64, Common.UI.ImageList.ImageListSize.Size64);
+                _lengthen.AddImage(() => Resources_MultiResImages.Lengthen_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _lengthen.AddImage(() => Resources_MultiResImages.Lengthen_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _lengthen.AddImage(() => Resources_MultiResImages.Lengthen_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _lengthen.AddImage(() => Resources_MultiResImages.Lengthen_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _lengthen.AddImage(() => Resources_MultiResImages.Lengthen_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _lengthen.AddImage(() => Resources_MultiResImages.Lengthen_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _lengthen.AddImage(() => Resources_MultiResImages.Lengthen_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _lengthen;
         }
@@ -191,13 +191,13 @@ public static partial class MultiResImageResources
             if (_generateText == null)
             {
                 _generateText = new Common.UI.ImageList.ImageList();
-                _generateText.AddImage(() => RenriVel.Resources_MultiResImages.GenerateText_128, Common.UI.ImageList.ImageListSize.Size128);
-                _generateText.AddImage(() => RenriVel.Resources_MultiResImages.GenerateText_16, Common.UI.ImageList.ImageListSize.Size16);
-                _generateText.AddImage(() => RenriVel.Resources_MultiResImages.GenerateText_20, Common.UI.ImageList.ImageListSize.Size20);
-                _generateText.AddImage(() => RenriVel.Resources_MultiResImages.GenerateText_24, Common.UI.ImageList.ImageListSize.Size24);
-                _generateText.AddImage(() => RenriVel.Resources_MultiResImages.GenerateText_32, Common.UI.ImageList.ImageListSize.Size32);
-                _generateText.AddImage(() => RenriVel.Resources_MultiResImages.GenerateText_48, Common.UI.ImageList.ImageListSize.Size48);
-                _generateText.AddImage(() => RenriVel.Resources_MultiResImages.GenerateText_64, Common.UI.ImageList.ImageListSize.Size64);
+                _generateText.AddImage(() => Resources_MultiResImages.GenerateText_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _generateText.AddImage(() => Resources_MultiResImages.GenerateText_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _generateText.AddImage(() => Resources_MultiResImages.GenerateText_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _generateText.AddImage(() => Resources_MultiResImages.GenerateText_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _generateText.AddImage(() => Resources_MultiResImages.GenerateText_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _generateText.AddImage(() => Resources_MultiResImages.GenerateText_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _generateText.AddImage(() => Resources_MultiResImages.GenerateText_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _generateText;
         }
@@ -213,13 +213,13 @@ public static partial class MultiResImageResources
             if (_deletePermanently == null)
             {
                 _deletePermanently = new Common.UI.ImageList.ImageList();
-                _deletePermanently.AddImage(() => RenriVel.Resources_MultiResImages.DeletePermanently_128, Common.UI.ImageList.ImageListSize.Size128);
-                _deletePermanently.AddImage(() => RenriVel.Resources_MultiResImages.DeletePermanently_16, Common.UI.ImageList.ImageListSize.Size16);
-                _deletePermanently.AddImage(() => RenriVel.Resources_MultiResImages.DeletePermanently_20, Common.UI.ImageList.ImageListSize.Size20);
-                _deletePermanently.AddImage(() => RenriVel.Resources_MultiResImages.DeletePermanently_24, Common.UI.ImageList.ImageListSize.Size24);
-                _deletePermanently.AddImage(() => RenriVel.Resources_MultiResImages.DeletePermanently_32, Common.UI.ImageList.ImageListSize.Size32);
-                _deletePermanently.AddImage(() => RenriVel.Resources_MultiResImages.DeletePermanently_48, Common.UI.ImageList.ImageListSize.Size48);
-                _deletePermanently.AddImage(() => RenriVel.Resources_MultiResImages.DeletePermanently_64, Common.UI.ImageList.ImageListSize.Size64);
+                _deletePermanently.AddImage(() => Resources_MultiResImages.DeletePermanently_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _deletePermanently.AddImage(() => Resources_MultiResImages.DeletePermanently_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _deletePermanently.AddImage(() => Resources_MultiResImages.DeletePermanently_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _deletePermanently.AddImage(() => Resources_MultiResImages.DeletePermanently_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _deletePermanently.AddImage(() => Resources_MultiResImages.DeletePermanently_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _deletePermanently.AddImage(() => Resources_MultiResImages.DeletePermanently_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _deletePermanently.AddImage(() => Resources_MultiResImages.DeletePermanently_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _deletePermanently;
         }
@@ -239,13 +239,13 @@ public static partial class MultiResImageResources
                 _trash_small = new Common.UI.ImageList.ImageList();
                 // The "small" in the resource name is part of the identifier. It does not limit
                 // the sizes offered: all seven sizes, up to 128, are still registered.
-                _trash_small.AddImage(() => RenriVel.Resources_MultiResImages.Trash_small_128, Common.UI.ImageList.ImageListSize.Size128);
-                _trash_small.AddImage(() => RenriVel.Resources_MultiResImages.Trash_small_16, Common.UI.ImageList.ImageListSize.Size16);
-                _trash_small.AddImage(() => RenriVel.Resources_MultiResImages.Trash_small_20, Common.UI.ImageList.ImageListSize.Size20);
-                _trash_small.AddImage(() => RenriVel.Resources_MultiResImages.Trash_small_24, Common.UI.ImageList.ImageListSize.Size24);
-                _trash_small.AddImage(() => RenriVel.Resources_MultiResImages.Trash_small_32, Common.UI.ImageList.ImageListSize.Size32);
-                _trash_small.AddImage(() => RenriVel.Resources_MultiResImages.Trash_small_48, Common.UI.ImageList.ImageListSize.Size48);
-                _trash_small.AddImage(() => RenriVel.Resources_MultiResImages.Trash_small_64, Common.UI.ImageList.ImageListSize.Size64);
+                _trash_small.AddImage(() => Resources_MultiResImages.Trash_small_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _trash_small.AddImage(() => Resources_MultiResImages.Trash_small_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _trash_small.AddImage(() => Resources_MultiResImages.Trash_small_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _trash_small.AddImage(() => Resources_MultiResImages.Trash_small_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _trash_small.AddImage(() => Resources_MultiResImages.Trash_small_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _trash_small.AddImage(() => Resources_MultiResImages.Trash_small_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _trash_small.AddImage(() => Resources_MultiResImages.Trash_small_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _trash_small;
         }
@@ -261,13 +261,13 @@ public static partial class MultiResImageResources
             if (_send == null)
             {
                 _send = new Common.UI.ImageList.ImageList();
-                _send.AddImage(() => RenriVel.Resources_MultiResImages.Send_128, Common.UI.ImageList.ImageListSize.Size128);
-                _send.AddImage(() => RenriVel.Resources_MultiResImages.Send_16, Common.UI.ImageList.ImageListSize.Size16);
-                _send.AddImage(() => RenriVel.Resources_MultiResImages.Send_20, Common.UI.ImageList.ImageListSize.Size20);
-                _send.AddImage(() => RenriVel.Resources_MultiResImages.Send_24, Common.UI.ImageList.ImageListSize.Size24);
-                _send.AddImage(() => RenriVel.Resources_MultiResImages.Send_32, Common.UI.ImageList.ImageListSize.Size32);
-                _send.AddImage(() => RenriVel.Resources_MultiResImages.Send_48, Common.UI.ImageList.ImageListSize.Size48);
-                _send.AddImage(() => RenriVel.Resources_MultiResImages.Send_64, Common.UI.ImageList.ImageListSize.Size64);
+                _send.AddImage(() => Resources_MultiResImages.Send_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _send.AddImage(() => Resources_MultiResImages.Send_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _send.AddImage(() => Resources_MultiResImages.Send_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _send.AddImage(() => Resources_MultiResImages.Send_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _send.AddImage(() => Resources_MultiResImages.Send_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _send.AddImage(() => Resources_MultiResImages.Send_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _send.AddImage(() => Resources_MultiResImages.Send_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _send;
         }
@@ -284,13 +284,13 @@ public static partial class MultiResImageResources
             if (_invite == null)
             {
                 _invite = new Common.UI.ImageList.ImageList();
-                _invite.AddImage(() => RenriVel.Resources_MultiResImages.Invite_128, Common.UI.ImageList.ImageListSize.Size128);
-                _invite.AddImage(() => RenriVel.Resources_MultiResImages.Invite_16, Common.UI.ImageList.ImageListSize.Size16);
-                _invite.AddImage(() => RenriVel.Resources_MultiResImages.Invite_20, Common.UI.ImageList.ImageListSize.Size20);
-                _invite.AddImage(() => RenriVel.Resources_MultiResImages.Invite_24, Common.UI.ImageList.ImageListSize.Size24);
-                _invite.AddImage(() => RenriVel.Resources_MultiResImages.Invite_32, Common.UI.ImageList.ImageListSize.Size32);
-                _invite.AddImage(() => RenriVel.Resources_MultiResImages.Invite_48, Common.UI.ImageList.ImageListSize.Size48);
-                _invite.AddImage(() => RenriVel.Resources_MultiResImages.Invite_64, Common.UI.ImageList.ImageListSize.Size64);
+                _invite.AddImage(() => Resources_MultiResImages.Invite_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _invite.AddImage(() => Resources_MultiResImages.Invite_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _invite.AddImage(() => Resources_MultiResImages.Invite_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _invite.AddImage(() => Resources_MultiResImages.Invite_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _invite.AddImage(() => Resources_MultiResImages.Invite_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _invite.AddImage(() => Resources_MultiResImages.Invite_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _invite.AddImage(() => Resources_MultiResImages.Invite_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _invite;
         }
@@ -306,13 +306,13 @@ public static partial class MultiResImageResources
             if (_menu == null)
             {
                 _menu = new Common.UI.ImageList.ImageList();
-                _menu.AddImage(() => RenriVel.Resources_MultiResImages.Menu_128, Common.UI.ImageList.ImageListSize.Size128);
-                _menu.AddImage(() => RenriVel.Resources_MultiResImages.Menu_16, Common.UI.ImageList.ImageListSize.Size16);
-                _menu.AddImage(() => RenriVel.Resources_MultiResImages.Menu_20, Common.UI.ImageList.ImageListSize.Size20);
-                _menu.AddImage(() => RenriVel.Resources_MultiResImages.Menu_24, Common.UI.ImageList.ImageListSize.Size24);
-                _menu.AddImage(() => RenriVel.Resources_MultiResImages.Menu_32, Common.UI.ImageList.ImageListSize.Size32);
-                _menu.AddImage(() => RenriVel.Resources_MultiResImages.Menu_48, Common.UI.ImageList.ImageListSize.Size48);
-                _menu.AddImage(() => RenriVel.Resources_MultiResImages.Menu_64, Common.UI.ImageList.ImageListSize.Size64);
+                _menu.AddImage(() => Resources_MultiResImages.Menu_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _menu.AddImage(() => Resources_MultiResImages.Menu_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _menu.AddImage(() => Resources_MultiResImages.Menu_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _menu.AddImage(() => Resources_MultiResImages.Menu_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _menu.AddImage(() => Resources_MultiResImages.Menu_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _menu.AddImage(() => Resources_MultiResImages.Menu_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _menu.AddImage(() => Resources_MultiResImages.Menu_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _menu;
         }
@@ -330,13 +330,13 @@ public static partial class MultiResImageResources
             if (_team == null)
             {
                 _team = new Common.UI.ImageList.ImageList();
-                _team.AddImage(() => RenriVel.Resources_MultiResImages.Team_128, Common.UI.ImageList.ImageListSize.Size128);
-                _team.AddImage(() => RenriVel.Resources_MultiResImages.Team_16, Common.UI.ImageList.ImageListSize.Size16);
-                _team.AddImage(() => RenriVel.Resources_MultiResImages.Team_20, Common.UI.ImageList.ImageListSize.Size20);
-                _team.AddImage(() => RenriVel.Resources_MultiResImages.Team_24, Common.UI.ImageList.ImageListSize.Size24);
-                _team.AddImage(() => RenriVel.Resources_MultiResImages.Team_32, Common.UI.ImageList.ImageListSize.Size32);
-                _team.AddImage(() => RenriVel.Resources_MultiResImages.Team_48, Common.UI.ImageList.ImageListSize.Size48);
-                _team.AddImage(() => RenriVel.Resources_MultiResImages.Team_64, Common.UI.ImageList.ImageListSize.Size64);
+                _team.AddImage(() => Resources_MultiResImages.Team_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _team.AddImage(() => Resources_MultiResImages.Team_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _team.AddImage(() => Resources_MultiResImages.Team_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _team.AddImage(() => Resources_MultiResImages.Team_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _team.AddImage(() => Resources_MultiResImages.Team_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _team.AddImage(() => Resources_MultiResImages.Team_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _team.AddImage(() => Resources_MultiResImages.Team_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _team;
         }
@@ -355,13 +355,13 @@ public static partial class MultiResImageResources
                 _next_black = new Common.UI.ImageList.ImageList();
                 // Deferred through a lambda like every entry, so only the sizes actually requested
                 // from the list ever have their resource read.
-                _next_black.AddImage(() => RenriVel.Resources_MultiResImages.Next_black_128, Common.UI.ImageList.ImageListSize.Size128);
-                _next_black.AddImage(() => RenriVel.Resources_MultiResImages.Next_black_16, Common.UI.ImageList.ImageListSize.Size16);
-                _next_black.AddImage(() => RenriVel.Resources_MultiResImages.Next_black_20, Common.UI.ImageList.ImageListSize.Size20);
-                _next_black.AddImage(() => RenriVel.Resources_MultiResImages.Next_black_24, Common.UI.ImageList.ImageListSize.Size24);
-                _next_black.AddImage(() => RenriVel.Resources_MultiResImages.Next_black_32, Common.UI.ImageList.ImageListSize.Size32);
-                _next_black.AddImage(() => RenriVel.Resources_MultiResImages.Next_black_48, Common.UI.ImageList.ImageListSize.Size48);
-                _next_black.AddImage(() => RenriVel.Resources_MultiResImages.Next_black_64, Common.UI.ImageList.ImageListSize.Size64);
+                _next_black.AddImage(() => Resources_MultiResImages.Next_black_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _next_black.AddImage(() => Resources_MultiResImages.Next_black_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _next_black.AddImage(() => Resources_MultiResImages.Next_black_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _next_black.AddImage(() => Resources_MultiResImages.Next_black_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _next_black.AddImage(() => Resources_MultiResImages.Next_black_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _next_black.AddImage(() => Resources_MultiResImages.Next_black_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _next_black.AddImage(() => Resources_MultiResImages.Next_black_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _next_black;
         }
@@ -377,13 +377,13 @@ public static partial class MultiResImageResources
             if (_previous_black == null)
             {
                 _previous_black = new Common.UI.ImageList.ImageList();
-                _previous_black.AddImage(() => RenriVel.Resources_MultiResImages.Previous_black_128, Common.UI.ImageList.ImageListSize.Size128);
-                _previous_black.AddImage(() => RenriVel.Resources_MultiResImages.Previous_black_16, Common.UI.ImageList.ImageListSize.Size16);
-                _previous_black.AddImage(() => RenriVel.Resources_MultiResImages.Previous_black_20, Common.UI.ImageList.ImageListSize.Size20);
-                _previous_black.AddImage(() => RenriVel.Resources_MultiResImages.Previous_black_24, Common.UI.ImageList.ImageListSize.Size24);
-                _previous_black.AddImage(() => RenriVel.Resources_MultiResImages.Previous_black_32, Common.UI.ImageList.ImageListSize.Size32);
-                _previous_black.AddImage(() => RenriVel.Resources_MultiResImages.Previous_black_48, Common.UI.ImageList.ImageListSize.Size48);
-                _previous_black.AddImage(() => RenriVel.Resources_MultiResImages.Previous_black_64, Common.UI.ImageList.ImageListSize.Size64);
+                _previous_black.AddImage(() => Resources_MultiResImages.Previous_black_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _previous_black.AddImage(() => Resources_MultiResImages.Previous_black_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _previous_black.AddImage(() => Resources_MultiResImages.Previous_black_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _previous_black.AddImage(() => Resources_MultiResImages.Previous_black_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _previous_black.AddImage(() => Resources_MultiResImages.Previous_black_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _previous_black.AddImage(() => Resources_MultiResImages.Previous_black_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _previous_black.AddImage(() => Resources_MultiResImages.Previous_black_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _previous_black;
         }
@@ -400,13 +400,13 @@ public static partial class MultiResImageResources
             if (_reminder_small == null)
             {
                 _reminder_small = new Common.UI.ImageList.ImageList();
-                _reminder_small.AddImage(() => RenriVel.Resources_MultiResImages.Reminder_small_128, Common.UI.ImageList.ImageListSize.Size128);
-                _reminder_small.AddImage(() => RenriVel.Resources_MultiResImages.Reminder_small_16, Common.UI.ImageList.ImageListSize.Size16);
-                _reminder_small.AddImage(() => RenriVel.Resources_MultiResImages.Reminder_small_20, Common.UI.ImageList.ImageListSize.Size20);
-                _reminder_small.AddImage(() => RenriVel.Resources_MultiResImages.Reminder_small_24, Common.UI.ImageList.ImageListSize.Size24);
-                _reminder_small.AddImage(() => RenriVel.Resources_MultiResImages.Reminder_small_32, Common.UI.ImageList.ImageListSize.Size32);
-                _reminder_small.AddImage(() => RenriVel.Resources_MultiResImages.Reminder_small_48, Common.UI.ImageList.ImageListSize.Size48);
-                _reminder_small.AddImage(() => RenriVel.Resources_MultiResImages.Reminder_small_64, Common.UI.ImageList.ImageListSize.Size64);
+                _reminder_small.AddImage(() => Resources_MultiResImages.Reminder_small_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _reminder_small.AddImage(() => Resources_MultiResImages.Reminder_small_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _reminder_small.AddImage(() => Resources_MultiResImages.Reminder_small_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _reminder_small.AddImage(() => Resources_MultiResImages.Reminder_small_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _reminder_small.AddImage(() => Resources_MultiResImages.Reminder_small_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _reminder_small.AddImage(() => Resources_MultiResImages.Reminder_small_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _reminder_small.AddImage(() => Resources_MultiResImages.Reminder_small_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _reminder_small;
         }
@@ -423,13 +423,13 @@ public static partial class MultiResImageResources
             if (_onlineMeeting_small == null)
             {
                 _onlineMeeting_small = new Common.UI.ImageList.ImageList();
-                _onlineMeeting_small.AddImage(() => RenriVel.Resources_MultiResImages.OnlineMeeting_small_128, Common.UI.ImageList.ImageListSize.Size128);
-                _onlineMeeting_small.AddImage(() => RenriVel.Resources_MultiResImages.OnlineMeeting_small_16, Common.UI.ImageList.ImageListSize.Size16);
-                _onlineMeeting_small.AddImage(() => RenriVel.Resources_MultiResImages.OnlineMeeting_small_20, Common.UI.ImageList.ImageListSize.Size20);
-                _onlineMeeting_small.AddImage(() => RenriVel.Resources_MultiResImages.OnlineMeeting_small_24, Common.UI.ImageList.ImageListSize.Size24);
-                _onlineMeeting_small.AddImage(() => RenriVel.Resources_MultiResImages.OnlineMeeting_small_32, Common.UI.ImageList.ImageListSize.Size32);
-                _onlineMeeting_small.AddImage(() => RenriVel.Resources_MultiResImages.OnlineMeeting_small_48, Common.UI.ImageList.ImageListSize.Size48);
-                _onlineMeeting_small.AddImage(() => RenriVel.Resources_MultiResImages.OnlineMeeting_small_64, Common.UI.ImageList.ImageListSize.Size64);
+                _onlineMeeting_small.AddImage(() => Resources_MultiResImages.OnlineMeeting_small_128, Common.UI.ImageList.ImageListSize.Size128x128);
+                _onlineMeeting_small.AddImage(() => Resources_MultiResImages.OnlineMeeting_small_16, Common.UI.ImageList.ImageListSize.Size16x16);
+                _onlineMeeting_small.AddImage(() => Resources_MultiResImages.OnlineMeeting_small_20, Common.UI.ImageList.ImageListSize.Size20x20);
+                _onlineMeeting_small.AddImage(() => Resources_MultiResImages.OnlineMeeting_small_24, Common.UI.ImageList.ImageListSize.Size24x24);
+                _onlineMeeting_small.AddImage(() => Resources_MultiResImages.OnlineMeeting_small_32, Common.UI.ImageList.ImageListSize.Size32x32);
+                _onlineMeeting_small.AddImage(() => Resources_MultiResImages.OnlineMeeting_small_48, Common.UI.ImageList.ImageListSize.Size48x48);
+                _onlineMeeting_small.AddImage(() => Resources_MultiResImages.OnlineMeeting_small_64, Common.UI.ImageList.ImageListSize.Size64x64);
             }
             return _onlineMeeting_small;
         }

@@ -249,19 +249,19 @@ namespace RenriVel
                     // when the delegate runs, not while the list is being built.
                     _accuWeather_black.AddImage(() =>
                     {
-                        // All three logo images are tagged ImageListSize.None rather than a square
+                        // All three logo images are tagged ImageListSize.Custom rather than a square
                         // size, so the size tag alone does not tell them apart. Only the resource
                         // names carry 15, 30 and 60, which double at each step.
                         return Resources_MultiResImages.AccuWeather_black_15;
-                    }, RenriVel.Common.UI.ImageList.ImageListSize.None);
+                    }, RenriVel.Common.UI.ImageList.ImageListSize.Custom);
                     _accuWeather_black.AddImage(() =>
                     {
                         return Resources_MultiResImages.AccuWeather_black_30;
-                    }, RenriVel.Common.UI.ImageList.ImageListSize.None);
+                    }, RenriVel.Common.UI.ImageList.ImageListSize.Custom);
                     _accuWeather_black.AddImage(() =>
                     {
                         return Resources_MultiResImages.AccuWeather_black_60;
-                    }, RenriVel.Common.UI.ImageList.ImageListSize.None);
+                    }, RenriVel.Common.UI.ImageList.ImageListSize.Custom);
                 }
                 return _accuWeather_black;
             }
@@ -280,19 +280,19 @@ namespace RenriVel
                     _accuWeather_white.AddImage(() =>
                     {
                         // Same pattern as AccuWeatherBlack: three images tagged
-                        // ImageListSize.None, with 15, 30 and 60 appearing only in the resource
+                        // ImageListSize.Custom, with 15, 30 and 60 appearing only in the resource
                         // names. Keep the two sets alike so that swapping black for white on a
                         // light or dark background finds the same entries.
                         return Resources_MultiResImages.AccuWeather_white_15;
-                    }, RenriVel.Common.UI.ImageList.ImageListSize.None);
+                    }, RenriVel.Common.UI.ImageList.ImageListSize.Custom);
                     _accuWeather_white.AddImage(() =>
                     {
                         return Resources_MultiResImages.AccuWeather_white_30;
-                    }, RenriVel.Common.UI.ImageList.ImageListSize.None);
+                    }, RenriVel.Common.UI.ImageList.ImageListSize.Custom);
                     _accuWeather_white.AddImage(() =>
                     {
                         return Resources_MultiResImages.AccuWeather_white_60;
-                    }, RenriVel.Common.UI.ImageList.ImageListSize.None);
+                    }, RenriVel.Common.UI.ImageList.ImageListSize.Custom);
                 }
                 return _accuWeather_white;
             }

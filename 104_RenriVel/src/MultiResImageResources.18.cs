@@ -24,15 +24,15 @@ namespace RenriVel
 					// Each call hands over a lambda, not the picture itself. The resource property
 					// is not read on this line; it is read only when the ImageList invokes the
 					// delegate.
-					_unmount.AddImage(() => Resources_MultiResImages.Unmount_128, ImageListSize.Size128);
+					_unmount.AddImage(() => Resources_MultiResImages.Unmount_128, ImageListSize.Size128x128);
 					// Every set covers the same seven sizes, from 16 through 128. A size left out
 					// here is simply absent from the list for this icon.
-					_unmount.AddImage(() => Resources_MultiResImages.Unmount_16, ImageListSize.Size16);
-					_unmount.AddImage(() => Resources_MultiResImages.Unmount_20, ImageListSize.Size20);
-					_unmount.AddImage(() => Resources_MultiResImages.Unmount_24, ImageListSize.Size24);
-					_unmount.AddImage(() => Resources_MultiResImages.Unmount_32, ImageListSize.Size32);
-					_unmount.AddImage(() => Resources_MultiResImages.Unmount_48, ImageListSize.Size48);
-					_unmount.AddImage(() => Resources_MultiResImages.Unmount_64, ImageListSize.Size64);
+					_unmount.AddImage(() => Resources_MultiResImages.Unmount_16, ImageListSize.Size16x16);
+					_unmount.AddImage(() => Resources_MultiResImages.Unmount_20, ImageListSize.Size20x20);
+					_unmount.AddImage(() => Resources_MultiResImages.Unmount_24, ImageListSize.Size24x24);
+					_unmount.AddImage(() => Resources_MultiResImages.Unmount_32, ImageListSize.Size32x32);
+					_unmount.AddImage(() => Resources_MultiResImages.Unmount_48, ImageListSize.Size48x48);
+					_unmount.AddImage(() => Resources_MultiResImages.Unmount_64, ImageListSize.Size64x64);
 				}
 
 				// The same cached instance is returned on every read after the first.
@@ -50,13 +50,13 @@ namespace RenriVel
 				if (_unarchive == null)
 				{
 					_unarchive = new ImageList();
-					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_128, ImageListSize.Size128);
-					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_16, ImageListSize.Size16);
-					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_20, ImageListSize.Size20);
-					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_24, ImageListSize.Size24);
-					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_32, ImageListSize.Size32);
-					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_48, ImageListSize.Size48);
-					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_64, ImageListSize.Size64);
+					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_128, ImageListSize.Size128x128);
+					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_16, ImageListSize.Size16x16);
+					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_20, ImageListSize.Size20x20);
+					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_24, ImageListSize.Size24x24);
+					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_32, ImageListSize.Size32x32);
+					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_48, ImageListSize.Size48x48);
+					_unarchive.AddImage(() => Resources_MultiResImages.Unarchive_64, ImageListSize.Size64x64);
 				}
 
 				return _unarchive;
@@ -76,13 +76,13 @@ namespace RenriVel
 					_tagOutline_small = new ImageList();
 					// Each size value must be paired with the resource whose suffix matches it. A
 					// mismatch would register a picture under the wrong pixel size.
-					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_128, ImageListSize.Size128);
-					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_16, ImageListSize.Size16);
-					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_20, ImageListSize.Size20);
-					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_24, ImageListSize.Size24);
-					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_32, ImageListSize.Size32);
-					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_48, ImageListSize.Size48);
-					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_64, ImageListSize.Size64);
+					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_128, ImageListSize.Size128x128);
+					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_16, ImageListSize.Size16x16);
+					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_20, ImageListSize.Size20x20);
+					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_24, ImageListSize.Size24x24);
+					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_32, ImageListSize.Size32x32);
+					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_48, ImageListSize.Size48x48);
+					_tagOutline_small.AddImage(() => Resources_MultiResImages.TagOutline_small_64, ImageListSize.Size64x64);
 				}
 
 				return _tagOutline_small;
@@ -96,13 +96,13 @@ namespace RenriVel
 				if (_tag_small == null)
 				{
 					_tag_small = new ImageList();
-					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_128, ImageListSize.Size128);
-					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_16, ImageListSize.Size16);
-					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_20, ImageListSize.Size20);
-					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_24, ImageListSize.Size24);
-					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_32, ImageListSize.Size32);
-					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_48, ImageListSize.Size48);
-					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_64, ImageListSize.Size64);
+					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_128, ImageListSize.Size128x128);
+					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_16, ImageListSize.Size16x16);
+					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_20, ImageListSize.Size20x20);
+					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_24, ImageListSize.Size24x24);
+					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_32, ImageListSize.Size32x32);
+					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_48, ImageListSize.Size48x48);
+					_tag_small.AddImage(() => Resources_MultiResImages.Tag_small_64, ImageListSize.Size64x64);
 				}
 
 				return _tag_small;
@@ -120,13 +120,13 @@ namespace RenriVel
 				if (_tag == null)
 				{
 					_tag = new ImageList();
-					_tag.AddImage(() => Resources_MultiResImages.Tag_128, ImageListSize.Size128);
-					_tag.AddImage(() => Resources_MultiResImages.Tag_16, ImageListSize.Size16);
-					_tag.AddImage(() => Resources_MultiResImages.Tag_20, ImageListSize.Size20);
-					_tag.AddImage(() => Resources_MultiResImages.Tag_24, ImageListSize.Size24);
-					_tag.AddImage(() => Resources_MultiResImages.Tag_32, ImageListSize.Size32);
-					_tag.AddImage(() => Resources_MultiResImages.Tag_48, ImageListSize.Size48);
-					_tag.AddImage(() => Resources_MultiResImages.Tag_64, ImageListSize.Size64);
+					_tag.AddImage(() => Resources_MultiResImages.Tag_128, ImageListSize.Size128x128);
+					_tag.AddImage(() => Resources_MultiResImages.Tag_16, ImageListSize.Size16x16);
+					_tag.AddImage(() => Resources_MultiResImages.Tag_20, ImageListSize.Size20x20);
+					_tag.AddImage(() => Resources_MultiResImages.Tag_24, ImageListSize.Size24x24);
+					_tag.AddImage(() => Resources_MultiResImages.Tag_32, ImageListSize.Size32x32);
+					_tag.AddImage(() => Resources_MultiResImages.Tag_48, ImageListSize.Size48x48);
+					_tag.AddImage(() => Resources_MultiResImages.Tag_64, ImageListSize.Size64x64);
 				}
 
 				return _tag;
@@ -143,13 +143,13 @@ namespace RenriVel
 				if (_termsOfUse == null)
 				{
 					_termsOfUse = new ImageList();
-					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_128, ImageListSize.Size128);
-					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_16, ImageListSize.Size16);
-					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_20, ImageListSize.Size20);
-					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_24, ImageListSize.Size24);
-					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_32, ImageListSize.Size32);
-					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_48, ImageListSize.Size48);
-					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_64, ImageListSize.Size64);
+					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_128, ImageListSize.Size128x128);
+					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_16, ImageListSize.Size16x16);
+					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_20, ImageListSize.Size20x20);
+					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_24, ImageListSize.Size24x24);
+					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_32, ImageListSize.Size32x32);
+					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_48, ImageListSize.Size48x48);
+					_termsOfUse.AddImage(() => Resources_MultiResImages.TermsOfUse_64, ImageListSize.Size64x64);
 				}
 
 				return _termsOfUse;
@@ -166,13 +166,13 @@ namespace RenriVel
 				if (_about == null)
 				{
 					_about = new ImageList();
-					_about.AddImage(() => Resources_MultiResImages.About_128, ImageListSize.Size128);
-					_about.AddImage(() => Resources_MultiResImages.About_16, ImageListSize.Size16);
-					_about.AddImage(() => Resources_MultiResImages.About_20, ImageListSize.Size20);
-					_about.AddImage(() => Resources_MultiResImages.About_24, ImageListSize.Size24);
-					_about.AddImage(() => Resources_MultiResImages.About_32, ImageListSize.Size32);
-					_about.AddImage(() => Resources_MultiResImages.About_48, ImageListSize.Size48);
-					_about.AddImage(() => Resources_MultiResImages.About_64, ImageListSize.Size64);
+					_about.AddImage(() => Resources_MultiResImages.About_128, ImageListSize.Size128x128);
+					_about.AddImage(() => Resources_MultiResImages.About_16, ImageListSize.Size16x16);
+					_about.AddImage(() => Resources_MultiResImages.About_20, ImageListSize.Size20x20);
+					_about.AddImage(() => Resources_MultiResImages.About_24, ImageListSize.Size24x24);
+					_about.AddImage(() => Resources_MultiResImages.About_32, ImageListSize.Size32x32);
+					_about.AddImage(() => Resources_MultiResImages.About_48, ImageListSize.Size48x48);
+					_about.AddImage(() => Resources_MultiResImages.About_64, ImageListSize.Size64x64);
 				}
 
 				return _about;
@@ -189,13 +189,13 @@ namespace RenriVel
 				if (_quickLook == null)
 				{
 					_quickLook = new ImageList();
-					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_128, ImageListSize.Size128);
-					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_16, ImageListSize.Size16);
-					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_20, ImageListSize.Size20);
-					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_24, ImageListSize.Size24);
-					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_32, ImageListSize.Size32);
-					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_48, ImageListSize.Size48);
-					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_64, ImageListSize.Size64);
+					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_128, ImageListSize.Size128x128);
+					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_16, ImageListSize.Size16x16);
+					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_20, ImageListSize.Size20x20);
+					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_24, ImageListSize.Size24x24);
+					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_32, ImageListSize.Size32x32);
+					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_48, ImageListSize.Size48x48);
+					_quickLook.AddImage(() => Resources_MultiResImages.QuickLook_64, ImageListSize.Size64x64);
 				}
 
 				return _quickLook;
@@ -212,13 +212,13 @@ namespace RenriVel
 				if (_variable == null)
 				{
 					_variable = new ImageList();
-					_variable.AddImage(() => Resources_MultiResImages.Variable_128, ImageListSize.Size128);
-					_variable.AddImage(() => Resources_MultiResImages.Variable_16, ImageListSize.Size16);
-					_variable.AddImage(() => Resources_MultiResImages.Variable_20, ImageListSize.Size20);
-					_variable.AddImage(() => Resources_MultiResImages.Variable_24, ImageListSize.Size24);
-					_variable.AddImage(() => Resources_MultiResImages.Variable_32, ImageListSize.Size32);
-					_variable.AddImage(() => Resources_MultiResImages.Variable_48, ImageListSize.Size48);
-					_variable.AddImage(() => Resources_MultiResImages.Variable_64, ImageListSize.Size64);
+					_variable.AddImage(() => Resources_MultiResImages.Variable_128, ImageListSize.Size128x128);
+					_variable.AddImage(() => Resources_MultiResImages.Variable_16, ImageListSize.Size16x16);
+					_variable.AddImage(() => Resources_MultiResImages.Variable_20, ImageListSize.Size20x20);
+					_variable.AddImage(() => Resources_MultiResImages.Variable_24, ImageListSize.Size24x24);
+					_variable.AddImage(() => Resources_MultiResImages.Variable_32, ImageListSize.Size32x32);
+					_variable.AddImage(() => Resources_MultiResImages.Variable_48, ImageListSize.Size48x48);
+					_variable.AddImage(() => Resources_MultiResImages.Variable_64, ImageListSize.Size64x64);
 				}
 
 				return _variable;
@@ -235,13 +235,13 @@ namespace RenriVel
 				if (_placeholder == null)
 				{
 					_placeholder = new ImageList();
-					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_128, ImageListSize.Size128);
-					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_16, ImageListSize.Size16);
-					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_20, ImageListSize.Size20);
-					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_24, ImageListSize.Size24);
-					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_32, ImageListSize.Size32);
-					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_48, ImageListSize.Size48);
-					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_64, ImageListSize.Size64);
+					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_128, ImageListSize.Size128x128);
+					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_16, ImageListSize.Size16x16);
+					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_20, ImageListSize.Size20x20);
+					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_24, ImageListSize.Size24x24);
+					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_32, ImageListSize.Size32x32);
+					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_48, ImageListSize.Size48x48);
+					_placeholder.AddImage(() => Resources_MultiResImages.Placeholder_64, ImageListSize.Size64x64);
 				}
 
 				return _placeholder;
@@ -258,13 +258,13 @@ namespace RenriVel
 				if (_stop == null)
 				{
 					_stop = new ImageList();
-					_stop.AddImage(() => Resources_MultiResImages.Stop_128, ImageListSize.Size128);
-					_stop.AddImage(() => Resources_MultiResImages.Stop_16, ImageListSize.Size16);
-					_stop.AddImage(() => Resources_MultiResImages.Stop_20, ImageListSize.Size20);
-					_stop.AddImage(() => Resources_MultiResImages.Stop_24, ImageListSize.Size24);
-					_stop.AddImage(() => Resources_MultiResImages.Stop_32, ImageListSize.Size32);
-					_stop.AddImage(() => Resources_MultiResImages.Stop_48, ImageListSize.Size48);
-					_stop.AddImage(() => Resources_MultiResImages.Stop_64, ImageListSize.Size64);
+					_stop.AddImage(() => Resources_MultiResImages.Stop_128, ImageListSize.Size128x128);
+					_stop.AddImage(() => Resources_MultiResImages.Stop_16, ImageListSize.Size16x16);
+					_stop.AddImage(() => Resources_MultiResImages.Stop_20, ImageListSize.Size20x20);
+					_stop.AddImage(() => Resources_MultiResImages.Stop_24, ImageListSize.Size24x24);
+					_stop.AddImage(() => Resources_MultiResImages.Stop_32, ImageListSize.Size32x32);
+					_stop.AddImage(() => Resources_MultiResImages.Stop_48, ImageListSize.Size48x48);
+					_stop.AddImage(() => Resources_MultiResImages.Stop_64, ImageListSize.Size64x64);
 				}
 
 				return _stop;
@@ -282,14 +282,14 @@ namespace RenriVel
 				if (_mergeCells == null)
 				{
 					_mergeCells = new ImageList();
-					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_128, ImageListSize.Size128);
-					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_16, ImageListSize.Size16);
-					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_20, ImageListSize.Size20);
-					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_24, ImageListSize.Size24);
+					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_128, ImageListSize.Size128x128);
+					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_16, ImageListSize.Size16x16);
+					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_20, ImageListSize.Size20x20);
+					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_24, ImageListSize.Size24x24);
 					// The 32 pixel entry is not skipped here; it is added at the end of the block.
-					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_48, ImageListSize.Size48);
-					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_64, ImageListSize.Size64);
-					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_32, ImageListSize.Size32);
+					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_48, ImageListSize.Size48x48);
+					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_64, ImageListSize.Size64x64);
+					_mergeCells.AddImage(() => Resources_MultiResImages.MergeCells_32, ImageListSize.Size32x32);
 				}
 
 				return _mergeCells;
@@ -306,13 +306,13 @@ namespace RenriVel
 				if (_repeatOverridden == null)
 				{
 					_repeatOverridden = new ImageList();
-					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_128, ImageListSize.Size128);
-					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_16, ImageListSize.Size16);
-					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_20, ImageListSize.Size20);
-					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_24, ImageListSize.Size24);
-					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_48, ImageListSize.Size48);
-					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_64, ImageListSize.Size64);
-					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_32, ImageListSize.Size32);
+					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_128, ImageListSize.Size128x128);
+					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_16, ImageListSize.Size16x16);
+					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_20, ImageListSize.Size20x20);
+					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_24, ImageListSize.Size24x24);
+					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_48, ImageListSize.Size48x48);
+					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_64, ImageListSize.Size64x64);
+					_repeatOverridden.AddImage(() => Resources_MultiResImages.RepeatOverridden_32, ImageListSize.Size32x32);
 				}
 
 				return _repeatOverridden;
@@ -329,13 +329,13 @@ namespace RenriVel
 				if (_fontIncrease == null)
 				{
 					_fontIncrease = new ImageList();
-					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_128, ImageListSize.Size128);
-					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_16, ImageListSize.Size16);
-					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_20, ImageListSize.Size20);
-					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_24, ImageListSize.Size24);
-					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_48, ImageListSize.Size48);
-					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_64, ImageListSize.Size64);
-					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_32, ImageListSize.Size32);
+					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_128, ImageListSize.Size128x128);
+					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_16, ImageListSize.Size16x16);
+					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_20, ImageListSize.Size20x20);
+					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_24, ImageListSize.Size24x24);
+					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_48, ImageListSize.Size48x48);
+					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_64, ImageListSize.Size64x64);
+					_fontIncrease.AddImage(() => Resources_MultiResImages.FontIncrease_32, ImageListSize.Size32x32);
 				}
 
 				return _fontIncrease;
@@ -353,13 +353,13 @@ namespace RenriVel
 				if (_fontDecrease == null)
 				{
 					_fontDecrease = new ImageList();
-					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_128, ImageListSize.Size128);
-					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_16, ImageListSize.Size16);
-					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_20, ImageListSize.Size20);
-					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_24, ImageListSize.Size24);
-					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_48, ImageListSize.Size48);
-					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_64, ImageListSize.Size64);
-					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_32, ImageListSize.Size32);
+					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_128, ImageListSize.Size128x128);
+					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_16, ImageListSize.Size16x16);
+					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_20, ImageListSize.Size20x20);
+					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_24, ImageListSize.Size24x24);
+					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_48, ImageListSize.Size48x48);
+					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_64, ImageListSize.Size64x64);
+					_fontDecrease.AddImage(() => Resources_MultiResImages.FontDecrease_32, ImageListSize.Size32x32);
 				}
 
 				return _fontDecrease;
@@ -376,13 +376,13 @@ namespace RenriVel
 				if (_kMeet == null)
 				{
 					_kMeet = new ImageList();
-					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_128, ImageListSize.Size128);
-					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_16, ImageListSize.Size16);
-					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_20, ImageListSize.Size20);
-					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_24, ImageListSize.Size24);
-					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_48, ImageListSize.Size48);
-					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_64, ImageListSize.Size64);
-					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_32, ImageListSize.Size32);
+					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_128, ImageListSize.Size128x128);
+					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_16, ImageListSize.Size16x16);
+					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_20, ImageListSize.Size20x20);
+					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_24, ImageListSize.Size24x24);
+					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_48, ImageListSize.Size48x48);
+					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_64, ImageListSize.Size64x64);
+					_kMeet.AddImage(() => Resources_MultiResImages.KMeet_32, ImageListSize.Size32x32);
 				}
 
 				return _kMeet;
@@ -402,13 +402,13 @@ namespace RenriVel
 					_loading = new ImageList();
 					// Every AddImage call names its size explicitly. Reordering these lines does
 					// not change which picture carries which size tag.
-					_loading.AddImage(() => Resources_MultiResImages.Loading_128, ImageListSize.Size128);
-					_loading.AddImage(() => Resources_MultiResImages.Loading_64, ImageListSize.Size64);
-					_loading.AddImage(() => Resources_MultiResImages.Loading_48, ImageListSize.Size48);
-					_loading.AddImage(() => Resources_MultiResImages.Loading_32, ImageListSize.Size32);
-					_loading.AddImage(() => Resources_MultiResImages.Loading_24, ImageListSize.Size24);
-					_loading.AddImage(() => Resources_MultiResImages.Loading_20, ImageListSize.Size20);
-					_loading.AddImage(() => Resources_MultiResImages.Loading_16, ImageListSize.Size16);
+					_loading.AddImage(() => Resources_MultiResImages.Loading_128, ImageListSize.Size128x128);
+					_loading.AddImage(() => Resources_MultiResImages.Loading_64, ImageListSize.Size64x64);
+					_loading.AddImage(() => Resources_MultiResImages.Loading_48, ImageListSize.Size48x48);
+					_loading.AddImage(() => Resources_MultiResImages.Loading_32, ImageListSize.Size32x32);
+					_loading.AddImage(() => Resources_MultiResImages.Loading_24, ImageListSize.Size24x24);
+					_loading.AddImage(() => Resources_MultiResImages.Loading_20, ImageListSize.Size20x20);
+					_loading.AddImage(() => Resources_MultiResImages.Loading_16, ImageListSize.Size16x16);
 				}
 
 				return _loading;
@@ -426,13 +426,13 @@ namespace RenriVel
 				if (_replyAllFilled == null)
 				{
 					_replyAllFilled = new ImageList();
-					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_128, ImageListSize.Size128);
-					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_64, ImageListSize.Size64);
-					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_48, ImageListSize.Size48);
-					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_32, ImageListSize.Size32);
-					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_24, ImageListSize.Size24);
-					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_20, ImageListSize.Size20);
-					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_16, ImageListSize.Size16);
+					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_128, ImageListSize.Size128x128);
+					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_64, ImageListSize.Size64x64);
+					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_48, ImageListSize.Size48x48);
+					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_32, ImageListSize.Size32x32);
+					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_24, ImageListSize.Size24x24);
+					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_20, ImageListSize.Size20x20);
+					_replyAllFilled.AddImage(() => Resources_MultiResImages.ReplyAllFilled_16, ImageListSize.Size16x16);
 				}
 
 				// The same cached instance is returned on every read after the first.

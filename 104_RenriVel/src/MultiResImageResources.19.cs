@@ -27,13 +27,13 @@ namespace RenriVel
                     // The ImageListSize tag is passed next to every entry, so each picture is
                     // labelled with its size rather than identified by its position. This list
                     // adds its sizes from largest to smallest.
-                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_128, ImageListSize.Size128);
-                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_64, ImageListSize.Size64);
-                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_48, ImageListSize.Size48);
-                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_32, ImageListSize.Size32);
-                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_24, ImageListSize.Size24);
-                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_20, ImageListSize.Size20);
-                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_16, ImageListSize.Size16);
+                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_128, ImageListSize.Size128x128);
+                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_64, ImageListSize.Size64x64);
+                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_48, ImageListSize.Size48x48);
+                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_32, ImageListSize.Size32x32);
+                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_24, ImageListSize.Size24x24);
+                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_20, ImageListSize.Size20x20);
+                    _forwardFilled.AddImage(() => Resources_MultiResImages.ForwardFilled_16, ImageListSize.Size16x16);
                 }
 
                 return _forwardFilled;
@@ -50,13 +50,13 @@ namespace RenriVel
                 if (_flagBlack2 == null)
                 {
                     _flagBlack2 = new ImageList();
-                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_16, ImageListSize.Size16);
-                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_20, ImageListSize.Size20);
-                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_24, ImageListSize.Size24);
-                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_32, ImageListSize.Size32);
-                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_48, ImageListSize.Size48);
-                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_64, ImageListSize.Size64);
-                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_128, ImageListSize.Size128);
+                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_16, ImageListSize.Size16x16);
+                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_20, ImageListSize.Size20x20);
+                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_24, ImageListSize.Size24x24);
+                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_32, ImageListSize.Size32x32);
+                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_48, ImageListSize.Size48x48);
+                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_64, ImageListSize.Size64x64);
+                    _flagBlack2.AddImage(() => Resources_MultiResImages.FlagBlack2_128, ImageListSize.Size128x128);
                 }
 
                 return _flagBlack2;
@@ -76,13 +76,13 @@ namespace RenriVel
                     _aISummaryStar = new ImageList();
                     // The resource suffix and the ImageListSize tag must name the same size. A
                     // mismatch would label a picture with the wrong size.
-                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_128, ImageListSize.Size128);
-                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_16, ImageListSize.Size16);
-                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_20, ImageListSize.Size20);
-                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_24, ImageListSize.Size24);
-                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_32, ImageListSize.Size32);
-                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_48, ImageListSize.Size48);
-                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_64, ImageListSize.Size64);
+                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_128, ImageListSize.Size128x128);
+                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_16, ImageListSize.Size16x16);
+                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_20, ImageListSize.Size20x20);
+                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_24, ImageListSize.Size24x24);
+                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_32, ImageListSize.Size32x32);
+                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_48, ImageListSize.Size48x48);
+                    _aISummaryStar.AddImage(() => Resources_MultiResImages.AISummaryStar_64, ImageListSize.Size64x64);
                 }
 
                 return _aISummaryStar;
@@ -98,13 +98,13 @@ namespace RenriVel
                 if (_messageHeader == null)
                 {
                     _messageHeader = new ImageList();
-                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_16, ImageListSize.Size16);
-                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_20, ImageListSize.Size20);
-                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_24, ImageListSize.Size24);
-                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_32, ImageListSize.Size32);
-                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_48, ImageListSize.Size48);
-                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_64, ImageListSize.Size64);
-                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_128, ImageListSize.Size128);
+                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_16, ImageListSize.Size16x16);
+                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_20, ImageListSize.Size20x20);
+                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_24, ImageListSize.Size24x24);
+                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_32, ImageListSize.Size32x32);
+                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_48, ImageListSize.Size48x48);
+                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_64, ImageListSize.Size64x64);
+                    _messageHeader.AddImage(() => Resources_MultiResImages.MessageHeader_128, ImageListSize.Size128x128);
                 }
 
                 return _messageHeader;
@@ -121,13 +121,13 @@ namespace RenriVel
                 if (_messageSource == null)
                 {
                     _messageSource = new ImageList();
-                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_16, ImageListSize.Size16);
-                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_20, ImageListSize.Size20);
-                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_24, ImageListSize.Size24);
-                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_32, ImageListSize.Size32);
-                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_48, ImageListSize.Size48);
-                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_64, ImageListSize.Size64);
-                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_128, ImageListSize.Size128);
+                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_16, ImageListSize.Size16x16);
+                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_20, ImageListSize.Size20x20);
+                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_24, ImageListSize.Size24x24);
+                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_32, ImageListSize.Size32x32);
+                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_48, ImageListSize.Size48x48);
+                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_64, ImageListSize.Size64x64);
+                    _messageSource.AddImage(() => Resources_MultiResImages.MessageSource_128, ImageListSize.Size128x128);
                 }
 
                 return _messageSource;
@@ -144,13 +144,13 @@ namespace RenriVel
                 if (_cloud == null)
                 {
                     _cloud = new ImageList();
-                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_128, ImageListSize.Size128);
-                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_16, ImageListSize.Size16);
-                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_20, ImageListSize.Size20);
-                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_24, ImageListSize.Size24);
-                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_32, ImageListSize.Size32);
-                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_48, ImageListSize.Size48);
-                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_64, ImageListSize.Size64);
+                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_128, ImageListSize.Size128x128);
+                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_16, ImageListSize.Size16x16);
+                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_20, ImageListSize.Size20x20);
+                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_24, ImageListSize.Size24x24);
+                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_32, ImageListSize.Size32x32);
+                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_48, ImageListSize.Size48x48);
+                    _cloud.AddImage(() => Resources_MultiResImages.Cloud_64, ImageListSize.Size64x64);
                 }
 
                 return _cloud;
@@ -167,7 +167,7 @@ namespace RenriVel
                 if (_spotlightAttachment == null)
                 {
                     _spotlightAttachment = new ImageList();
-                    _spotlightAttachment.AddImage(() => Resources_MultiResImages.SpotlightAttachment_128, ImageListSize.Size128);
+                    _spotlightAttachment.AddImage(() => Resources_MultiResImages.SpotlightAttachment_128, ImageListSize.Size128x128);
                 }
 
                 return _spotlightAttachment;
@@ -183,7 +183,7 @@ namespace RenriVel
                 if (_spotlightDay == null)
                 {
                     _spotlightDay = new ImageList();
-                    _spotlightDay.AddImage(() => Resources_MultiResImages.SpotlightDay_128, ImageListSize.Size128);
+                    _spotlightDay.AddImage(() => Resources_MultiResImages.SpotlightDay_128, ImageListSize.Size128x128);
                 }
 
                 return _spotlightDay;
@@ -199,7 +199,7 @@ namespace RenriVel
                 if (_spotlightMail == null)
                 {
                     _spotlightMail = new ImageList();
-                    _spotlightMail.AddImage(() => Resources_MultiResImages.SpotlightMail_128, ImageListSize.Size128);
+                    _spotlightMail.AddImage(() => Resources_MultiResImages.SpotlightMail_128, ImageListSize.Size128x128);
                 }
 
                 return _spotlightMail;
@@ -215,7 +215,7 @@ namespace RenriVel
                 if (_spotlightNote == null)
                 {
                     _spotlightNote = new ImageList();
-                    _spotlightNote.AddImage(() => Resources_MultiResImages.SpotlightNote_128, ImageListSize.Size128);
+                    _spotlightNote.AddImage(() => Resources_MultiResImages.SpotlightNote_128, ImageListSize.Size128x128);
                 }
 
                 return _spotlightNote;
@@ -231,7 +231,7 @@ namespace RenriVel
                 if (_spotlightTask == null)
                 {
                     _spotlightTask = new ImageList();
-                    _spotlightTask.AddImage(() => Resources_MultiResImages.SpotlightTask_128, ImageListSize.Size128);
+                    _spotlightTask.AddImage(() => Resources_MultiResImages.SpotlightTask_128, ImageListSize.Size128x128);
                 }
 
                 return _spotlightTask;
@@ -247,7 +247,7 @@ namespace RenriVel
                 if (_spotlightUser == null)
                 {
                     _spotlightUser = new ImageList();
-                    _spotlightUser.AddImage(() => Resources_MultiResImages.SpotlightUser_128, ImageListSize.Size128);
+                    _spotlightUser.AddImage(() => Resources_MultiResImages.SpotlightUser_128, ImageListSize.Size128x128);
                 }
 
                 return _spotlightUser;
@@ -263,13 +263,13 @@ namespace RenriVel
                 if (_insertBelow == null)
                 {
                     _insertBelow = new ImageList();
-                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_16, ImageListSize.Size16);
-                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_20, ImageListSize.Size20);
-                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_24, ImageListSize.Size24);
-                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_32, ImageListSize.Size32);
-                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_48, ImageListSize.Size48);
-                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_64, ImageListSize.Size64);
-                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_128, ImageListSize.Size128);
+                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_16, ImageListSize.Size16x16);
+                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_20, ImageListSize.Size20x20);
+                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_24, ImageListSize.Size24x24);
+                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_32, ImageListSize.Size32x32);
+                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_48, ImageListSize.Size48x48);
+                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_64, ImageListSize.Size64x64);
+                    _insertBelow.AddImage(() => Resources_MultiResImages.InsertBelow_128, ImageListSize.Size128x128);
                 }
 
                 return _insertBelow;
@@ -286,11 +286,11 @@ namespace RenriVel
                 if (_categoriesAuto == null)
                 {
                     _categoriesAuto = new ImageList();
-                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_64, ImageListSize.Size64);
-                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_80, ImageListSize.Size80);
-                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_96, ImageListSize.Size96);
-                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_128, ImageListSize.Size128);
-                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_256, ImageListSize.Size256);
+                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_64, ImageListSize.Size64x64);
+                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_80, ImageListSize.Size80x80);
+                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_96, ImageListSize.Size96x96);
+                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_128, ImageListSize.Size128x128);
+                    _categoriesAuto.AddImage(() => Resources_MultiResImages.CategoriesAuto_256, ImageListSize.Size256x256);
                 }
 
                 return _categoriesAuto;
@@ -306,11 +306,11 @@ namespace RenriVel
                 if (_categoriesDisabled == null)
                 {
                     _categoriesDisabled = new ImageList();
-                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_64, ImageListSize.Size64);
-                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_80, ImageListSize.Size80);
-                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_96, ImageListSize.Size96);
-                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_128, ImageListSize.Size128);
-                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_256, ImageListSize.Size256);
+                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_64, ImageListSize.Size64x64);
+                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_80, ImageListSize.Size80x80);
+                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_96, ImageListSize.Size96x96);
+                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_128, ImageListSize.Size128x128);
+                    _categoriesDisabled.AddImage(() => Resources_MultiResImages.CategoriesDisabled_256, ImageListSize.Size256x256);
                 }
 
                 return _categoriesDisabled;
@@ -326,11 +326,11 @@ namespace RenriVel
                 if (_privacyConvenience == null)
                 {
                     _privacyConvenience = new ImageList();
-                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_64, ImageListSize.Size64);
-                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_80, ImageListSize.Size80);
-                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_96, ImageListSize.Size96);
-                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_128, ImageListSize.Size128);
-                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_256, ImageListSize.Size256);
+                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_64, ImageListSize.Size64x64);
+                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_80, ImageListSize.Size80x80);
+                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_96, ImageListSize.Size96x96);
+                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_128, ImageListSize.Size128x128);
+                    _privacyConvenience.AddImage(() => Resources_MultiResImages.PrivacyConvenience_256, ImageListSize.Size256x256);
                 }
 
                 return _privacyConvenience;
@@ -346,11 +346,11 @@ namespace RenriVel
                 if (_privacyBalanced == null)
                 {
                     _privacyBalanced = new ImageList();
-                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_64, ImageListSize.Size64);
-                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_80, ImageListSize.Size80);
-                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_96, ImageListSize.Size96);
-                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_128, ImageListSize.Size128);
-                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_256, ImageListSize.Size256);
+                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_64, ImageListSize.Size64x64);
+                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_80, ImageListSize.Size80x80);
+                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_96, ImageListSize.Size96x96);
+                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_128, ImageListSize.Size128x128);
+                    _privacyBalanced.AddImage(() => Resources_MultiResImages.PrivacyBalanced_256, ImageListSize.Size256x256);
                 }
 
                 return _privacyBalanced;
@@ -366,11 +366,11 @@ namespace RenriVel
                 if (_privacyMaximum == null)
                 {
                     _privacyMaximum = new ImageList();
-                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_64, ImageListSize.Size64);
-                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_80, ImageListSize.Size80);
-                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_96, ImageListSize.Size96);
-                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_128, ImageListSize.Size128);
-                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_256, ImageListSize.Size256);
+                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_64, ImageListSize.Size64x64);
+                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_80, ImageListSize.Size80x80);
+                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_96, ImageListSize.Size96x96);
+                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_128, ImageListSize.Size128x128);
+                    _privacyMaximum.AddImage(() => Resources_MultiResImages.PrivacyMaximum_256, ImageListSize.Size256x256);
                 }
 
                 return _privacyMaximum;
@@ -386,11 +386,11 @@ namespace RenriVel
                 if (_wizardSkip == null)
                 {
                     _wizardSkip = new ImageList();
-                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_64, ImageListSize.Size64);
-                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_80, ImageListSize.Size80);
-                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_96, ImageListSize.Size96);
-                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_128, ImageListSize.Size128);
-                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_256, ImageListSize.Size256);
+                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_64, ImageListSize.Size64x64);
+                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_80, ImageListSize.Size80x80);
+                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_96, ImageListSize.Size96x96);
+                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_128, ImageListSize.Size128x128);
+                    _wizardSkip.AddImage(() => Resources_MultiResImages.WizardSkip_256, ImageListSize.Size256x256);
                 }
 
                 return _wizardSkip;
@@ -407,11 +407,11 @@ namespace RenriVel
                 if (_emSyncNew == null)
                 {
                     _emSyncNew = new ImageList();
-                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_256, ImageListSize.Size256);
-                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_64, ImageListSize.Size64);
-                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_80, ImageListSize.Size80);
-                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_96, ImageListSize.Size96);
-                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_128, ImageListSize.Size128);
+                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_256, ImageListSize.Size256x256);
+                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_64, ImageListSize.Size64x64);
+                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_80, ImageListSize.Size80x80);
+                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_96, ImageListSize.Size96x96);
+                    _emSyncNew.AddImage(() => Resources_MultiResImages.EmSyncNew_128, ImageListSize.Size128x128);
                 }
 
                 return _emSyncNew;
@@ -427,11 +427,11 @@ namespace RenriVel
                 if (_setupEmSync == null)
                 {
                     _setupEmSync = new ImageList();
-                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_64, ImageListSize.Size64);
-                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_80, ImageListSize.Size80);
-                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_96, ImageListSize.Size96);
-                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_128, ImageListSize.Size128);
-                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_256, ImageListSize.Size256);
+                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_64, ImageListSize.Size64x64);
+                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_80, ImageListSize.Size80x80);
+                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_96, ImageListSize.Size96x96);
+                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_128, ImageListSize.Size128x128);
+                    _setupEmSync.AddImage(() => Resources_MultiResImages.SetupEmSync_256, ImageListSize.Size256x256);
                 }
 
                 return _setupEmSync;
@@ -448,11 +448,11 @@ namespace RenriVel
                 if (_pGPImport == null)
                 {
                     _pGPImport = new ImageList();
-                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_128, ImageListSize.Size128);
-                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_256, ImageListSize.Size256);
-                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_64, ImageListSize.Size64);
-                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_80, ImageListSize.Size80);
-                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_96, ImageListSize.Size96);
+                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_128, ImageListSize.Size128x128);
+                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_256, ImageListSize.Size256x256);
+                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_64, ImageListSize.Size64x64);
+                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_80, ImageListSize.Size80x80);
+                    _pGPImport.AddImage(() => Resources_MultiResImages.PGPImport_96, ImageListSize.Size96x96);
                 }
 
                 return _pGPImport;
@@ -468,11 +468,11 @@ namespace RenriVel
                 if (_pGPCreate == null)
                 {
                     _pGPCreate = new ImageList();
-                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_64, ImageListSize.Size64);
-                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_80, ImageListSize.Size80);
-                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_96, ImageListSize.Size96);
-                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_128, ImageListSize.Size128);
-                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_256, ImageListSize.Size256);
+                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_64, ImageListSize.Size64x64);
+                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_80, ImageListSize.Size80x80);
+                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_96, ImageListSize.Size96x96);
+                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_128, ImageListSize.Size128x128);
+                    _pGPCreate.AddImage(() => Resources_MultiResImages.PGPCreate_256, ImageListSize.Size256x256);
                 }
 
                 return _pGPCreate;
@@ -490,11 +490,11 @@ namespace RenriVel
                 if (_aIDisable_dark == null)
                 {
                     _aIDisable_dark = new ImageList();
-                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_128, ImageListSize.Size128);
-                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_256, ImageListSize.Size256);
-                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_64, ImageListSize.Size64);
-                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_80, ImageListSize.Size80);
-                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_96, ImageListSize.Size96);
+                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_128, ImageListSize.Size128x128);
+                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_256, ImageListSize.Size256x256);
+                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_64, ImageListSize.Size64x64);
+                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_80, ImageListSize.Size80x80);
+                    _aIDisable_dark.AddImage(() => Resources_MultiResImages.AIDisable_dark_96, ImageListSize.Size96x96);
                 }
 
                 return _aIDisable_dark;

@@ -26,14 +26,14 @@ public static partial class MultiResImageResources
 				// Each image is passed as a lambda, not as a bitmap, so the resource property is
 				// not read here; when it is read depends on ImageList.AddImage, and a missing or
 				// broken resource surfaces then rather than at this point.
-				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_128, ImageListSize.Size128);
-				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_256, ImageListSize.Size256);
+				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_128, ImageListSize.Size128x128);
+				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_256, ImageListSize.Size256x256);
 				// The sizes are added in the order 128, 256, 64, 80, 96, not by size. Keep this
 				// order as it stands unless AddImage is known to index entries by ImageListSize
 				// rather than by position.
-				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_64, ImageListSize.Size64);
-				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_80, ImageListSize.Size80);
-				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_96, ImageListSize.Size96);
+				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_64, ImageListSize.Size64x64);
+				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_80, ImageListSize.Size80x80);
+				_privacyMaximum_dark.AddImage(() => Resources_MultiResImages.PrivacyMaximum_dark_96, ImageListSize.Size96x96);
 			}
 			// Every later read returns this same cached list, so changes a caller makes to it are
 			// seen by every other caller for the rest of the process.
@@ -55,11 +55,11 @@ public static partial class MultiResImageResources
 			if (_savePublicKey_dark == null)
 			{
 				_savePublicKey_dark = new ImageList();
-				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_128, ImageListSize.Size128);
-				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_256, ImageListSize.Size256);
-				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_64, ImageListSize.Size64);
-				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_80, ImageListSize.Size80);
-				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_96, ImageListSize.Size96);
+				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_128, ImageListSize.Size128x128);
+				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_256, ImageListSize.Size256x256);
+				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_64, ImageListSize.Size64x64);
+				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_80, ImageListSize.Size80x80);
+				_savePublicKey_dark.AddImage(() => Resources_MultiResImages.SavePublicKey_dark_96, ImageListSize.Size96x96);
 			}
 			return _savePublicKey_dark;
 		}
@@ -78,11 +78,11 @@ public static partial class MultiResImageResources
 			if (_setupAuto_dark == null)
 			{
 				_setupAuto_dark = new ImageList();
-				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_128, ImageListSize.Size128);
-				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_256, ImageListSize.Size256);
-				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_64, ImageListSize.Size64);
-				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_80, ImageListSize.Size80);
-				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_96, ImageListSize.Size96);
+				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_128, ImageListSize.Size128x128);
+				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_256, ImageListSize.Size256x256);
+				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_64, ImageListSize.Size64x64);
+				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_80, ImageListSize.Size80x80);
+				_setupAuto_dark.AddImage(() => Resources_MultiResImages.SetupAuto_dark_96, ImageListSize.Size96x96);
 			}
 			return _setupAuto_dark;
 		}
@@ -101,11 +101,11 @@ public static partial class MultiResImageResources
 			if (_setupBasic_dark == null)
 			{
 				_setupBasic_dark = new ImageList();
-				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_128, ImageListSize.Size128);
-				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_256, ImageListSize.Size256);
-				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_64, ImageListSize.Size64);
-				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_80, ImageListSize.Size80);
-				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_96, ImageListSize.Size96);
+				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_128, ImageListSize.Size128x128);
+				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_256, ImageListSize.Size256x256);
+				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_64, ImageListSize.Size64x64);
+				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_80, ImageListSize.Size80x80);
+				_setupBasic_dark.AddImage(() => Resources_MultiResImages.SetupBasic_dark_96, ImageListSize.Size96x96);
 			}
 			return _setupBasic_dark;
 		}
@@ -122,11 +122,11 @@ public static partial class MultiResImageResources
 			if (_setupCustom_dark == null)
 			{
 				_setupCustom_dark = new ImageList();
-				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_128, ImageListSize.Size128);
-				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_256, ImageListSize.Size256);
-				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_64, ImageListSize.Size64);
-				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_80, ImageListSize.Size80);
-				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_96, ImageListSize.Size96);
+				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_128, ImageListSize.Size128x128);
+				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_256, ImageListSize.Size256x256);
+				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_64, ImageListSize.Size64x64);
+				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_80, ImageListSize.Size80x80);
+				_setupCustom_dark.AddImage(() => Resources_MultiResImages.SetupCustom_dark_96, ImageListSize.Size96x96);
 			}
 			return _setupCustom_dark;
 		}
@@ -145,11 +145,11 @@ public static partial class MultiResImageResources
 			if (_sharePublicKey_dark == null)
 			{
 				_sharePublicKey_dark = new ImageList();
-				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_128, ImageListSize.Size128);
-				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_256, ImageListSize.Size256);
-				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_64, ImageListSize.Size64);
-				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_80, ImageListSize.Size80);
-				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_96, ImageListSize.Size96);
+				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_128, ImageListSize.Size128x128);
+				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_256, ImageListSize.Size256x256);
+				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_64, ImageListSize.Size64x64);
+				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_80, ImageListSize.Size80x80);
+				_sharePublicKey_dark.AddImage(() => Resources_MultiResImages.SharePublicKey_dark_96, ImageListSize.Size96x96);
 			}
 			return _sharePublicKey_dark;
 		}
@@ -168,11 +168,11 @@ public static partial class MultiResImageResources
 			if (_wizardSkip_dark == null)
 			{
 				_wizardSkip_dark = new ImageList();
-				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_128, ImageListSize.Size128);
-				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_256, ImageListSize.Size256);
-				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_64, ImageListSize.Size64);
-				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_80, ImageListSize.Size80);
-				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_96, ImageListSize.Size96);
+				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_128, ImageListSize.Size128x128);
+				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_256, ImageListSize.Size256x256);
+				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_64, ImageListSize.Size64x64);
+				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_80, ImageListSize.Size80x80);
+				_wizardSkip_dark.AddImage(() => Resources_MultiResImages.WizardSkip_dark_96, ImageListSize.Size96x96);
 			}
 			return _wizardSkip_dark;
 		}
@@ -191,13 +191,13 @@ public static partial class MultiResImageResources
 			if (_multichat == null)
 			{
 				_multichat = new ImageList();
-				_multichat.AddImage(() => Resources_MultiResImages.Multichat_16, ImageListSize.Size16);
-				_multichat.AddImage(() => Resources_MultiResImages.Multichat_20, ImageListSize.Size20);
-				_multichat.AddImage(() => Resources_MultiResImages.Multichat_24, ImageListSize.Size24);
-				_multichat.AddImage(() => Resources_MultiResImages.Multichat_32, ImageListSize.Size32);
-				_multichat.AddImage(() => Resources_MultiResImages.Multichat_48, ImageListSize.Size48);
-				_multichat.AddImage(() => Resources_MultiResImages.Multichat_64, ImageListSize.Size64);
-				_multichat.AddImage(() => Resources_MultiResImages.Multichat_128, ImageListSize.Size128);
+				_multichat.AddImage(() => Resources_MultiResImages.Multichat_16, ImageListSize.Size16x16);
+				_multichat.AddImage(() => Resources_MultiResImages.Multichat_20, ImageListSize.Size20x20);
+				_multichat.AddImage(() => Resources_MultiResImages.Multichat_24, ImageListSize.Size24x24);
+				_multichat.AddImage(() => Resources_MultiResImages.Multichat_32, ImageListSize.Size32x32);
+				_multichat.AddImage(() => Resources_MultiResImages.Multichat_48, ImageListSize.Size48x48);
+				_multichat.AddImage(() => Resources_MultiResImages.Multichat_64, ImageListSize.Size64x64);
+				_multichat.AddImage(() => Resources_MultiResImages.Multichat_128, ImageListSize.Size128x128);
 			}
 			return _multichat;
 		}
@@ -216,13 +216,13 @@ public static partial class MultiResImageResources
 			if (_aIFeatures == null)
 			{
 				_aIFeatures = new ImageList();
-				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_128, ImageListSize.Size128);
-				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_16, ImageListSize.Size16);
-				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_20, ImageListSize.Size20);
-				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_24, ImageListSize.Size24);
-				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_32, ImageListSize.Size32);
-				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_48, ImageListSize.Size48);
-				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_64, ImageListSize.Size64);
+				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_128, ImageListSize.Size128x128);
+				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_16, ImageListSize.Size16x16);
+				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_20, ImageListSize.Size20x20);
+				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_24, ImageListSize.Size24x24);
+				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_32, ImageListSize.Size32x32);
+				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_48, ImageListSize.Size48x48);
+				_aIFeatures.AddImage(() => Resources_MultiResImages.AIFeatures_64, ImageListSize.Size64x64);
 			}
 			return _aIFeatures;
 		}
@@ -240,13 +240,13 @@ public static partial class MultiResImageResources
 			if (_commandPrompt == null)
 			{
 				_commandPrompt = new ImageList();
-				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_128, ImageListSize.Size128);
-				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_16, ImageListSize.Size16);
-				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_20, ImageListSize.Size20);
-				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_24, ImageListSize.Size24);
-				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_32, ImageListSize.Size32);
-				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_48, ImageListSize.Size48);
-				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_64, ImageListSize.Size64);
+				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_128, ImageListSize.Size128x128);
+				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_16, ImageListSize.Size16x16);
+				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_20, ImageListSize.Size20x20);
+				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_24, ImageListSize.Size24x24);
+				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_32, ImageListSize.Size32x32);
+				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_48, ImageListSize.Size48x48);
+				_commandPrompt.AddImage(() => Resources_MultiResImages.CommandPrompt_64, ImageListSize.Size64x64);
 			}
 			return _commandPrompt;
 		}
@@ -265,13 +265,13 @@ public static partial class MultiResImageResources
 			if (_aICompose == null)
 			{
 				_aICompose = new ImageList();
-				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_16, ImageListSize.Size16);
-				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_20, ImageListSize.Size20);
-				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_24, ImageListSize.Size24);
-				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_32, ImageListSize.Size32);
-				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_64, ImageListSize.Size64);
-				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_128, ImageListSize.Size128);
-				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_48, ImageListSize.Size48);
+				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_16, ImageListSize.Size16x16);
+				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_20, ImageListSize.Size20x20);
+				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_24, ImageListSize.Size24x24);
+				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_32, ImageListSize.Size32x32);
+				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_64, ImageListSize.Size64x64);
+				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_128, ImageListSize.Size128x128);
+				_aICompose.AddImage(() => Resources_MultiResImages.AICompose_48, ImageListSize.Size48x48);
 			}
 			return _aICompose;
 		}
@@ -289,13 +289,13 @@ public static partial class MultiResImageResources
 			if (_unpin == null)
 			{
 				_unpin = new ImageList();
-				_unpin.AddImage(() => Resources_MultiResImages.Unpin_16, ImageListSize.Size16);
-				_unpin.AddImage(() => Resources_MultiResImages.Unpin_20, ImageListSize.Size20);
-				_unpin.AddImage(() => Resources_MultiResImages.Unpin_24, ImageListSize.Size24);
-				_unpin.AddImage(() => Resources_MultiResImages.Unpin_32, ImageListSize.Size32);
-				_unpin.AddImage(() => Resources_MultiResImages.Unpin_64, ImageListSize.Size64);
-				_unpin.AddImage(() => Resources_MultiResImages.Unpin_128, ImageListSize.Size128);
-				_unpin.AddImage(() => Resources_MultiResImages.Unpin_48, ImageListSize.Size48);
+				_unpin.AddImage(() => Resources_MultiResImages.Unpin_16, ImageListSize.Size16x16);
+				_unpin.AddImage(() => Resources_MultiResImages.Unpin_20, ImageListSize.Size20x20);
+				_unpin.AddImage(() => Resources_MultiResImages.Unpin_24, ImageListSize.Size24x24);
+				_unpin.AddImage(() => Resources_MultiResImages.Unpin_32, ImageListSize.Size32x32);
+				_unpin.AddImage(() => Resources_MultiResImages.Unpin_64, ImageListSize.Size64x64);
+				_unpin.AddImage(() => Resources_MultiResImages.Unpin_128, ImageListSize.Size128x128);
+				_unpin.AddImage(() => Resources_MultiResImages.Unpin_48, ImageListSize.Size48x48);
 			}
 			return _unpin;
 		}
@@ -313,13 +313,13 @@ public static partial class MultiResImageResources
 			if (_rulesLibrary == null)
 			{
 				_rulesLibrary = new ImageList();
-				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_16, ImageListSize.Size16);
-				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_20, ImageListSize.Size20);
-				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_24, ImageListSize.Size24);
-				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_32, ImageListSize.Size32);
-				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_48, ImageListSize.Size48);
-				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_64, ImageListSize.Size64);
-				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_128, ImageListSize.Size128);
+				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_16, ImageListSize.Size16x16);
+				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_20, ImageListSize.Size20x20);
+				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_24, ImageListSize.Size24x24);
+				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_32, ImageListSize.Size32x32);
+				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_48, ImageListSize.Size48x48);
+				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_64, ImageListSize.Size64x64);
+				_rulesLibrary.AddImage(() => Resources_MultiResImages.RulesLibrary_128, ImageListSize.Size128x128);
 			}
 			return _rulesLibrary;
 		}
@@ -337,13 +337,13 @@ public static partial class MultiResImageResources
 			if (_notification == null)
 			{
 				_notification = new ImageList();
-				_notification.AddImage(() => Resources_MultiResImages.Notification_16, ImageListSize.Size16);
-				_notification.AddImage(() => Resources_MultiResImages.Notification_20, ImageListSize.Size20);
-				_notification.AddImage(() => Resources_MultiResImages.Notification_24, ImageListSize.Size24);
-				_notification.AddImage(() => Resources_MultiResImages.Notification_32, ImageListSize.Size32);
-				_notification.AddImage(() => Resources_MultiResImages.Notification_48, ImageListSize.Size48);
-				_notification.AddImage(() => Resources_MultiResImages.Notification_64, ImageListSize.Size64);
-				_notification.AddImage(() => Resources_MultiResImages.Notification_128, ImageListSize.Size128);
+				_notification.AddImage(() => Resources_MultiResImages.Notification_16, ImageListSize.Size16x16);
+				_notification.AddImage(() => Resources_MultiResImages.Notification_20, ImageListSize.Size20x20);
+				_notification.AddImage(() => Resources_MultiResImages.Notification_24, ImageListSize.Size24x24);
+				_notification.AddImage(() => Resources_MultiResImages.Notification_32, ImageListSize.Size32x32);
+				_notification.AddImage(() => Resources_MultiResImages.Notification_48, ImageListSize.Size48x48);
+				_notification.AddImage(() => Resources_MultiResImages.Notification_64, ImageListSize.Size64x64);
+				_notification.AddImage(() => Resources_MultiResImages.Notification_128, ImageListSize.Size128x128);
 			}
 			return _notification;
 		}
@@ -361,13 +361,13 @@ public static partial class MultiResImageResources
 			if (_flagOutlineCross == null)
 			{
 				_flagOutlineCross = new ImageList();
-				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_16, ImageListSize.Size16);
-				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_20, ImageListSize.Size20);
-				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_24, ImageListSize.Size24);
-				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_32, ImageListSize.Size32);
-				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_48, ImageListSize.Size48);
-				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_64, ImageListSize.Size64);
-				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_128, ImageListSize.Size128);
+				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_16, ImageListSize.Size16x16);
+				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_20, ImageListSize.Size20x20);
+				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_24, ImageListSize.Size24x24);
+				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_32, ImageListSize.Size32x32);
+				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_48, ImageListSize.Size48x48);
+				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_64, ImageListSize.Size64x64);
+				_flagOutlineCross.AddImage(() => Resources_MultiResImages.FlagOutlineCross_128, ImageListSize.Size128x128);
 			}
 			return _flagOutlineCross;
 		}
@@ -385,13 +385,13 @@ public static partial class MultiResImageResources
 			if (_tagOutlineRemove == null)
 			{
 				_tagOutlineRemove = new ImageList();
-				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_16, ImageListSize.Size16);
-				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_20, ImageListSize.Size20);
-				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_24, ImageListSize.Size24);
-				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_32, ImageListSize.Size32);
-				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_48, ImageListSize.Size48);
-				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_64, ImageListSize.Size64);
-				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_128, ImageListSize.Size128);
+				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_16, ImageListSize.Size16x16);
+				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_20, ImageListSize.Size20x20);
+				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_24, ImageListSize.Size24x24);
+				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_32, ImageListSize.Size32x32);
+				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_48, ImageListSize.Size48x48);
+				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_64, ImageListSize.Size64x64);
+				_tagOutlineRemove.AddImage(() => Resources_MultiResImages.TagOutlineRemove_128, ImageListSize.Size128x128);
 			}
 			return _tagOutlineRemove;
 		}
@@ -409,13 +409,13 @@ public static partial class MultiResImageResources
 			if (_back == null)
 			{
 				_back = new ImageList();
-				_back.AddImage(() => Resources_MultiResImages.Back_16, ImageListSize.Size16);
-				_back.AddImage(() => Resources_MultiResImages.Back_20, ImageListSize.Size20);
-				_back.AddImage(() => Resources_MultiResImages.Back_24, ImageListSize.Size24);
-				_back.AddImage(() => Resources_MultiResImages.Back_32, ImageListSize.Size32);
-				_back.AddImage(() => Resources_MultiResImages.Back_48, ImageListSize.Size48);
-				_back.AddImage(() => Resources_MultiResImages.Back_64, ImageListSize.Size64);
-				_back.AddImage(() => Resources_MultiResImages.Back_128, ImageListSize.Size128);
+				_back.AddImage(() => Resources_MultiResImages.Back_16, ImageListSize.Size16x16);
+				_back.AddImage(() => Resources_MultiResImages.Back_20, ImageListSize.Size20x20);
+				_back.AddImage(() => Resources_MultiResImages.Back_24, ImageListSize.Size24x24);
+				_back.AddImage(() => Resources_MultiResImages.Back_32, ImageListSize.Size32x32);
+				_back.AddImage(() => Resources_MultiResImages.Back_48, ImageListSize.Size48x48);
+				_back.AddImage(() => Resources_MultiResImages.Back_64, ImageListSize.Size64x64);
+				_back.AddImage(() => Resources_MultiResImages.Back_128, ImageListSize.Size128x128);
 			}
 			return _back;
 		}
@@ -433,13 +433,13 @@ public static partial class MultiResImageResources
 			if (_columnsConfiguration == null)
 			{
 				_columnsConfiguration = new ImageList();
-				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_128, ImageListSize.Size128);
-				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_16, ImageListSize.Size16);
-				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_20, ImageListSize.Size20);
-				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_24, ImageListSize.Size24);
-				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_32, ImageListSize.Size32);
-				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_48, ImageListSize.Size48);
-				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_64, ImageListSize.Size64);
+				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_128, ImageListSize.Size128x128);
+				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_16, ImageListSize.Size16x16);
+				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_20, ImageListSize.Size20x20);
+				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_24, ImageListSize.Size24x24);
+				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_32, ImageListSize.Size32x32);
+				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_48, ImageListSize.Size48x48);
+				_columnsConfiguration.AddImage(() => Resources_MultiResImages.ColumnsConfiguration_64, ImageListSize.Size64x64);
 			}
 			return _columnsConfiguration;
 		}
@@ -458,13 +458,13 @@ public static partial class MultiResImageResources
 			if (_search_big == null)
 			{
 				_search_big = new ImageList();
-				_search_big.AddImage(() => Resources_MultiResImages.Search_big_128, ImageListSize.Size128);
-				_search_big.AddImage(() => Resources_MultiResImages.Search_big_16, ImageListSize.Size16);
-				_search_big.AddImage(() => Resources_MultiResImages.Search_big_20, ImageListSize.Size20);
-				_search_big.AddImage(() => Resources_MultiResImages.Search_big_24, ImageListSize.Size24);
-				_search_big.AddImage(() => Resources_MultiResImages.Search_big_32, ImageListSize.Size32);
-				_search_big.AddImage(() => Resources_MultiResImages.Search_big_48, ImageListSize.Size48);
-				_search_big.AddImage(() => Resources_MultiResImages.Search_big_64, ImageListSize.Size64);
+				_search_big.AddImage(() => Resources_MultiResImages.Search_big_128, ImageListSize.Size128x128);
+				_search_big.AddImage(() => Resources_MultiResImages.Search_big_16, ImageListSize.Size16x16);
+				_search_big.AddImage(() => Resources_MultiResImages.Search_big_20, ImageListSize.Size20x20);
+				_search_big.AddImage(() => Resources_MultiResImages.Search_big_24, ImageListSize.Size24x24);
+				_search_big.AddImage(() => Resources_MultiResImages.Search_big_32, ImageListSize.Size32x32);
+				_search_big.AddImage(() => Resources_MultiResImages.Search_big_48, ImageListSize.Size48x48);
+				_search_big.AddImage(() => Resources_MultiResImages.Search_big_64, ImageListSize.Size64x64);
 			}
 			return _search_big;
 		}

@@ -12,13 +12,13 @@ namespace RenriVel {
 					_updateCheck = new ImageList();
 					// Each image is passed as a lambda, so the resource itself is read only when
 					// the list asks for it.
-					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_128, ImageListSize.Large128);
-					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_16, ImageListSize.Small16);
-					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_20, ImageListSize.Small20);
-					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_24, ImageListSize.Small24);
-					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_32, ImageListSize.Medium32);
-					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_48, ImageListSize.Large48);
-					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_64, ImageListSize.Large64);
+					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_128, ImageListSize.Size128x128);
+					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_16, ImageListSize.Size16x16);
+					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_20, ImageListSize.Size20x20);
+					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_24, ImageListSize.Size24x24);
+					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_32, ImageListSize.Size32x32);
+					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_48, ImageListSize.Size48x48);
+					_updateCheck.AddImage(() => Resources_MultiResImages.UpdateCheck_64, ImageListSize.Size64x64);
 				}
 				return _updateCheck;
 			}

@@ -27,13 +27,13 @@ namespace RenriVel
                     // never reads the resource property itself. Reading the picture, and when that
                     // happens, is left to AddImage, which receives the lambda together with the
                     // size it belongs to.
-                    _customView.AddImage(() => Resources_MultiResImages.CustomView_128, ImageListSize.Size128);
-                    _customView.AddImage(() => Resources_MultiResImages.CustomView_16, ImageListSize.Size16);
-                    _customView.AddImage(() => Resources_MultiResImages.CustomView_20, ImageListSize.Size20);
-                    _customView.AddImage(() => Resources_MultiResImages.CustomView_24, ImageListSize.Size24);
-                    _customView.AddImage(() => Resources_MultiResImages.CustomView_32, ImageListSize.Size32);
-                    _customView.AddImage(() => Resources_MultiResImages.CustomView_48, ImageListSize.Size48);
-                    _customView.AddImage(() => Resources_MultiResImages.CustomView_64, ImageListSize.Size64);
+                    _customView.AddImage(() => Resources_MultiResImages.CustomView_128, ImageListSize.Size128x128);
+                    _customView.AddImage(() => Resources_MultiResImages.CustomView_16, ImageListSize.Size16x16);
+                    _customView.AddImage(() => Resources_MultiResImages.CustomView_20, ImageListSize.Size20x20);
+                    _customView.AddImage(() => Resources_MultiResImages.CustomView_24, ImageListSize.Size24x24);
+                    _customView.AddImage(() => Resources_MultiResImages.CustomView_32, ImageListSize.Size32x32);
+                    _customView.AddImage(() => Resources_MultiResImages.CustomView_48, ImageListSize.Size48x48);
+                    _customView.AddImage(() => Resources_MultiResImages.CustomView_64, ImageListSize.Size64x64);
                 }
                 return _customView;
             }
@@ -50,13 +50,13 @@ namespace RenriVel
                 if (_cut == null)
                 {
                     _cut = new ImageList();
-                    _cut.AddImage(() => Resources_MultiResImages.Cut_128, ImageListSize.Size128);
-                    _cut.AddImage(() => Resources_MultiResImages.Cut_16, ImageListSize.Size16);
-                    _cut.AddImage(() => Resources_MultiResImages.Cut_20, ImageListSize.Size20);
-                    _cut.AddImage(() => Resources_MultiResImages.Cut_24, ImageListSize.Size24);
-                    _cut.AddImage(() => Resources_MultiResImages.Cut_32, ImageListSize.Size32);
-                    _cut.AddImage(() => Resources_MultiResImages.Cut_48, ImageListSize.Size48);
-                    _cut.AddImage(() => Resources_MultiResImages.Cut_64, ImageListSize.Size64);
+                    _cut.AddImage(() => Resources_MultiResImages.Cut_128, ImageListSize.Size128x128);
+                    _cut.AddImage(() => Resources_MultiResImages.Cut_16, ImageListSize.Size16x16);
+                    _cut.AddImage(() => Resources_MultiResImages.Cut_20, ImageListSize.Size20x20);
+                    _cut.AddImage(() => Resources_MultiResImages.Cut_24, ImageListSize.Size24x24);
+                    _cut.AddImage(() => Resources_MultiResImages.Cut_32, ImageListSize.Size32x32);
+                    _cut.AddImage(() => Resources_MultiResImages.Cut_48, ImageListSize.Size48x48);
+                    _cut.AddImage(() => Resources_MultiResImages.Cut_64, ImageListSize.Size64x64);
                 }
                 return _cut;
             }
@@ -72,13 +72,13 @@ namespace RenriVel
                 if (_day == null)
                 {
                     _day = new ImageList();
-                    _day.AddImage(() => Resources_MultiResImages.Day_128, ImageListSize.Size128);
-                    _day.AddImage(() => Resources_MultiResImages.Day_16, ImageListSize.Size16);
-                    _day.AddImage(() => Resources_MultiResImages.Day_20, ImageListSize.Size20);
-                    _day.AddImage(() => Resources_MultiResImages.Day_24, ImageListSize.Size24);
-                    _day.AddImage(() => Resources_MultiResImages.Day_32, ImageListSize.Size32);
-                    _day.AddImage(() => Resources_MultiResImages.Day_48, ImageListSize.Size48);
-                    _day.AddImage(() => Resources_MultiResImages.Day_64, ImageListSize.Size64);
+                    _day.AddImage(() => Resources_MultiResImages.Day_128, ImageListSize.Size128x128);
+                    _day.AddImage(() => Resources_MultiResImages.Day_16, ImageListSize.Size16x16);
+                    _day.AddImage(() => Resources_MultiResImages.Day_20, ImageListSize.Size20x20);
+                    _day.AddImage(() => Resources_MultiResImages.Day_24, ImageListSize.Size24x24);
+                    _day.AddImage(() => Resources_MultiResImages.Day_32, ImageListSize.Size32x32);
+                    _day.AddImage(() => Resources_MultiResImages.Day_48, ImageListSize.Size48x48);
+                    _day.AddImage(() => Resources_MultiResImages.Day_64, ImageListSize.Size64x64);
                 }
                 return _day;
             }
@@ -99,13 +99,13 @@ namespace RenriVel
                     // The sizes go from smallest to largest, ending with 128. Nothing in this
                     // class reads the lists back, so any effect of the order is decided by
                     // ImageList.AddImage.
-                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_16, ImageListSize.Size16);
-                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_20, ImageListSize.Size20);
-                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_24, ImageListSize.Size24);
-                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_32, ImageListSize.Size32);
-                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_48, ImageListSize.Size48);
-                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_64, ImageListSize.Size64);
-                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_128, ImageListSize.Size128);
+                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_16, ImageListSize.Size16x16);
+                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_20, ImageListSize.Size20x20);
+                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_24, ImageListSize.Size24x24);
+                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_32, ImageListSize.Size32x32);
+                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_48, ImageListSize.Size48x48);
+                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_64, ImageListSize.Size64x64);
+                    _distributionList.AddImage(() => Resources_MultiResImages.DistributionList_128, ImageListSize.Size128x128);
                 }
                 return _distributionList;
             }
@@ -121,13 +121,13 @@ namespace RenriVel
                 if (_down == null)
                 {
                     _down = new ImageList();
-                    _down.AddImage(() => Resources_MultiResImages.Down_128, ImageListSize.Size128);
-                    _down.AddImage(() => Resources_MultiResImages.Down_16, ImageListSize.Size16);
-                    _down.AddImage(() => Resources_MultiResImages.Down_20, ImageListSize.Size20);
-                    _down.AddImage(() => Resources_MultiResImages.Down_24, ImageListSize.Size24);
-                    _down.AddImage(() => Resources_MultiResImages.Down_32, ImageListSize.Size32);
-                    _down.AddImage(() => Resources_MultiResImages.Down_48, ImageListSize.Size48);
-                    _down.AddImage(() => Resources_MultiResImages.Down_64, ImageListSize.Size64);
+                    _down.AddImage(() => Resources_MultiResImages.Down_128, ImageListSize.Size128x128);
+                    _down.AddImage(() => Resources_MultiResImages.Down_16, ImageListSize.Size16x16);
+                    _down.AddImage(() => Resources_MultiResImages.Down_20, ImageListSize.Size20x20);
+                    _down.AddImage(() => Resources_MultiResImages.Down_24, ImageListSize.Size24x24);
+                    _down.AddImage(() => Resources_MultiResImages.Down_32, ImageListSize.Size32x32);
+                    _down.AddImage(() => Resources_MultiResImages.Down_48, ImageListSize.Size48x48);
+                    _down.AddImage(() => Resources_MultiResImages.Down_64, ImageListSize.Size64x64);
                 }
                 return _down;
             }
@@ -143,13 +143,13 @@ namespace RenriVel
                 if (_encrypt == null)
                 {
                     _encrypt = new ImageList();
-                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_128, ImageListSize.Size128);
-                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_16, ImageListSize.Size16);
-                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_20, ImageListSize.Size20);
-                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_24, ImageListSize.Size24);
-                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_32, ImageListSize.Size32);
-                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_48, ImageListSize.Size48);
-                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_64, ImageListSize.Size64);
+                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_128, ImageListSize.Size128x128);
+                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_16, ImageListSize.Size16x16);
+                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_20, ImageListSize.Size20x20);
+                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_24, ImageListSize.Size24x24);
+                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_32, ImageListSize.Size32x32);
+                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_48, ImageListSize.Size48x48);
+                    _encrypt.AddImage(() => Resources_MultiResImages.Encrypt_64, ImageListSize.Size64x64);
                 }
                 return _encrypt;
             }
@@ -165,13 +165,13 @@ namespace RenriVel
                 if (_flag == null)
                 {
                     _flag = new ImageList();
-                    _flag.AddImage(() => Resources_MultiResImages.Flag_128, ImageListSize.Size128);
-                    _flag.AddImage(() => Resources_MultiResImages.Flag_16, ImageListSize.Size16);
-                    _flag.AddImage(() => Resources_MultiResImages.Flag_20, ImageListSize.Size20);
-                    _flag.AddImage(() => Resources_MultiResImages.Flag_24, ImageListSize.Size24);
-                    _flag.AddImage(() => Resources_MultiResImages.Flag_32, ImageListSize.Size32);
-                    _flag.AddImage(() => Resources_MultiResImages.Flag_48, ImageListSize.Size48);
-                    _flag.AddImage(() => Resources_MultiResImages.Flag_64, ImageListSize.Size64);
+                    _flag.AddImage(() => Resources_MultiResImages.Flag_128, ImageListSize.Size128x128);
+                    _flag.AddImage(() => Resources_MultiResImages.Flag_16, ImageListSize.Size16x16);
+                    _flag.AddImage(() => Resources_MultiResImages.Flag_20, ImageListSize.Size20x20);
+                    _flag.AddImage(() => Resources_MultiResImages.Flag_24, ImageListSize.Size24x24);
+                    _flag.AddImage(() => Resources_MultiResImages.Flag_32, ImageListSize.Size32x32);
+                    _flag.AddImage(() => Resources_MultiResImages.Flag_48, ImageListSize.Size48x48);
+                    _flag.AddImage(() => Resources_MultiResImages.Flag_64, ImageListSize.Size64x64);
                 }
                 return _flag;
             }
@@ -192,13 +192,13 @@ namespace RenriVel
                 {
                     _flag_gray = new ImageList();
                     // The resource names here are Flag_gray_ followed by the size, not FlagGray_.
-                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_128, ImageListSize.Size128);
-                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_16, ImageListSize.Size16);
-                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_20, ImageListSize.Size20);
-                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_24, ImageListSize.Size24);
-                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_32, ImageListSize.Size32);
-                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_48, ImageListSize.Size48);
-                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_64, ImageListSize.Size64);
+                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_128, ImageListSize.Size128x128);
+                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_16, ImageListSize.Size16x16);
+                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_20, ImageListSize.Size20x20);
+                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_24, ImageListSize.Size24x24);
+                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_32, ImageListSize.Size32x32);
+                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_48, ImageListSize.Size48x48);
+                    _flag_gray.AddImage(() => Resources_MultiResImages.Flag_gray_64, ImageListSize.Size64x64);
                 }
                 return _flag_gray;
             }
@@ -214,13 +214,13 @@ namespace RenriVel
                 if (_font == null)
                 {
                     _font = new ImageList();
-                    _font.AddImage(() => Resources_MultiResImages.Font_128, ImageListSize.Size128);
-                    _font.AddImage(() => Resources_MultiResImages.Font_16, ImageListSize.Size16);
-                    _font.AddImage(() => Resources_MultiResImages.Font_20, ImageListSize.Size20);
-                    _font.AddImage(() => Resources_MultiResImages.Font_24, ImageListSize.Size24);
-                    _font.AddImage(() => Resources_MultiResImages.Font_32, ImageListSize.Size32);
-                    _font.AddImage(() => Resources_MultiResImages.Font_48, ImageListSize.Size48);
-                    _font.AddImage(() => Resources_MultiResImages.Font_64, ImageListSize.Size64);
+                    _font.AddImage(() => Resources_MultiResImages.Font_128, ImageListSize.Size128x128);
+                    _font.AddImage(() => Resources_MultiResImages.Font_16, ImageListSize.Size16x16);
+                    _font.AddImage(() => Resources_MultiResImages.Font_20, ImageListSize.Size20x20);
+                    _font.AddImage(() => Resources_MultiResImages.Font_24, ImageListSize.Size24x24);
+                    _font.AddImage(() => Resources_MultiResImages.Font_32, ImageListSize.Size32x32);
+                    _font.AddImage(() => Resources_MultiResImages.Font_48, ImageListSize.Size48x48);
+                    _font.AddImage(() => Resources_MultiResImages.Font_64, ImageListSize.Size64x64);
                 }
                 return _font;
             }
@@ -236,13 +236,13 @@ namespace RenriVel
                 if (_forward == null)
                 {
                     _forward = new ImageList();
-                    _forward.AddImage(() => Resources_MultiResImages.Forward_128, ImageListSize.Size128);
-                    _forward.AddImage(() => Resources_MultiResImages.Forward_16, ImageListSize.Size16);
-                    _forward.AddImage(() => Resources_MultiResImages.Forward_20, ImageListSize.Size20);
-                    _forward.AddImage(() => Resources_MultiResImages.Forward_24, ImageListSize.Size24);
-                    _forward.AddImage(() => Resources_MultiResImages.Forward_32, ImageListSize.Size32);
-                    _forward.AddImage(() => Resources_MultiResImages.Forward_48, ImageListSize.Size48);
-                    _forward.AddImage(() => Resources_MultiResImages.Forward_64, ImageListSize.Size64);
+                    _forward.AddImage(() => Resources_MultiResImages.Forward_128, ImageListSize.Size128x128);
+                    _forward.AddImage(() => Resources_MultiResImages.Forward_16, ImageListSize.Size16x16);
+                    _forward.AddImage(() => Resources_MultiResImages.Forward_20, ImageListSize.Size20x20);
+                    _forward.AddImage(() => Resources_MultiResImages.Forward_24, ImageListSize.Size24x24);
+                    _forward.AddImage(() => Resources_MultiResImages.Forward_32, ImageListSize.Size32x32);
+                    _forward.AddImage(() => Resources_MultiResImages.Forward_48, ImageListSize.Size48x48);
+                    _forward.AddImage(() => Resources_MultiResImages.Forward_64, ImageListSize.Size64x64);
                 }
                 return _forward;
             }
@@ -258,13 +258,13 @@ namespace RenriVel
                 if (_hidePast == null)
                 {
                     _hidePast = new ImageList();
-                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_128, ImageListSize.Size128);
-                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_16, ImageListSize.Size16);
-                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_20, ImageListSize.Size20);
-                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_24, ImageListSize.Size24);
-                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_32, ImageListSize.Size32);
-                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_48, ImageListSize.Size48);
-                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_64, ImageListSize.Size64);
+                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_128, ImageListSize.Size128x128);
+                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_16, ImageListSize.Size16x16);
+                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_20, ImageListSize.Size20x20);
+                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_24, ImageListSize.Size24x24);
+                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_32, ImageListSize.Size32x32);
+                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_48, ImageListSize.Size48x48);
+                    _hidePast.AddImage(() => Resources_MultiResImages.HidePast_64, ImageListSize.Size64x64);
                 }
                 return _hidePast;
             }
@@ -280,13 +280,13 @@ namespace RenriVel
                 if (_importance == null)
                 {
                     _importance = new ImageList();
-                    _importance.AddImage(() => Resources_MultiResImages.Importance_128, ImageListSize.Size128);
-                    _importance.AddImage(() => Resources_MultiResImages.Importance_16, ImageListSize.Size16);
-                    _importance.AddImage(() => Resources_MultiResImages.Importance_20, ImageListSize.Size20);
-                    _importance.AddImage(() => Resources_MultiResImages.Importance_24, ImageListSize.Size24);
-                    _importance.AddImage(() => Resources_MultiResImages.Importance_32, ImageListSize.Size32);
-                    _importance.AddImage(() => Resources_MultiResImages.Importance_48, ImageListSize.Size48);
-                    _importance.AddImage(() => Resources_MultiResImages.Importance_64, ImageListSize.Size64);
+                    _importance.AddImage(() => Resources_MultiResImages.Importance_128, ImageListSize.Size128x128);
+                    _importance.AddImage(() => Resources_MultiResImages.Importance_16, ImageListSize.Size16x16);
+                    _importance.AddImage(() => Resources_MultiResImages.Importance_20, ImageListSize.Size20x20);
+                    _importance.AddImage(() => Resources_MultiResImages.Importance_24, ImageListSize.Size24x24);
+                    _importance.AddImage(() => Resources_MultiResImages.Importance_32, ImageListSize.Size32x32);
+                    _importance.AddImage(() => Resources_MultiResImages.Importance_48, ImageListSize.Size48x48);
+                    _importance.AddImage(() => Resources_MultiResImages.Importance_64, ImageListSize.Size64x64);
                 }
                 return _importance;
             }
@@ -302,13 +302,13 @@ namespace RenriVel
                 if (_indent == null)
                 {
                     _indent = new ImageList();
-                    _indent.AddImage(() => Resources_MultiResImages.Indent_128, ImageListSize.Size128);
-                    _indent.AddImage(() => Resources_MultiResImages.Indent_16, ImageListSize.Size16);
-                    _indent.AddImage(() => Resources_MultiResImages.Indent_20, ImageListSize.Size20);
-                    _indent.AddImage(() => Resources_MultiResImages.Indent_24, ImageListSize.Size24);
-                    _indent.AddImage(() => Resources_MultiResImages.Indent_32, ImageListSize.Size32);
-                    _indent.AddImage(() => Resources_MultiResImages.Indent_48, ImageListSize.Size48);
-                    _indent.AddImage(() => Resources_MultiResImages.Indent_64, ImageListSize.Size64);
+                    _indent.AddImage(() => Resources_MultiResImages.Indent_128, ImageListSize.Size128x128);
+                    _indent.AddImage(() => Resources_MultiResImages.Indent_16, ImageListSize.Size16x16);
+                    _indent.AddImage(() => Resources_MultiResImages.Indent_20, ImageListSize.Size20x20);
+                    _indent.AddImage(() => Resources_MultiResImages.Indent_24, ImageListSize.Size24x24);
+                    _indent.AddImage(() => Resources_MultiResImages.Indent_32, ImageListSize.Size32x32);
+                    _indent.AddImage(() => Resources_MultiResImages.Indent_48, ImageListSize.Size48x48);
+                    _indent.AddImage(() => Resources_MultiResImages.Indent_64, ImageListSize.Size64x64);
                 }
                 return _indent;
             }
@@ -324,13 +324,13 @@ namespace RenriVel
                 if (_info == null)
                 {
                     _info = new ImageList();
-                    _info.AddImage(() => Resources_MultiResImages.Info_128, ImageListSize.Size128);
-                    _info.AddImage(() => Resources_MultiResImages.Info_16, ImageListSize.Size16);
-                    _info.AddImage(() => Resources_MultiResImages.Info_20, ImageListSize.Size20);
-                    _info.AddImage(() => Resources_MultiResImages.Info_24, ImageListSize.Size24);
-                    _info.AddImage(() => Resources_MultiResImages.Info_32, ImageListSize.Size32);
-                    _info.AddImage(() => Resources_MultiResImages.Info_48, ImageListSize.Size48);
-                    _info.AddImage(() => Resources_MultiResImages.Info_64, ImageListSize.Size64);
+                    _info.AddImage(() => Resources_MultiResImages.Info_128, ImageListSize.Size128x128);
+                    _info.AddImage(() => Resources_MultiResImages.Info_16, ImageListSize.Size16x16);
+                    _info.AddImage(() => Resources_MultiResImages.Info_20, ImageListSize.Size20x20);
+                    _info.AddImage(() => Resources_MultiResImages.Info_24, ImageListSize.Size24x24);
+                    _info.AddImage(() => Resources_MultiResImages.Info_32, ImageListSize.Size32x32);
+                    _info.AddImage(() => Resources_MultiResImages.Info_48, ImageListSize.Size48x48);
+                    _info.AddImage(() => Resources_MultiResImages.Info_64, ImageListSize.Size64x64);
                 }
                 return _info;
             }
@@ -346,13 +346,13 @@ namespace RenriVel
                 if (_italic == null)
                 {
                     _italic = new ImageList();
-                    _italic.AddImage(() => Resources_MultiResImages.Italic_128, ImageListSize.Size128);
-                    _italic.AddImage(() => Resources_MultiResImages.Italic_16, ImageListSize.Size16);
-                    _italic.AddImage(() => Resources_MultiResImages.Italic_20, ImageListSize.Size20);
-                    _italic.AddImage(() => Resources_MultiResImages.Italic_24, ImageListSize.Size24);
-                    _italic.AddImage(() => Resources_MultiResImages.Italic_32, ImageListSize.Size32);
-                    _italic.AddImage(() => Resources_MultiResImages.Italic_48, ImageListSize.Size48);
-                    _italic.AddImage(() => Resources_MultiResImages.Italic_64, ImageListSize.Size64);
+                    _italic.AddImage(() => Resources_MultiResImages.Italic_128, ImageListSize.Size128x128);
+                    _italic.AddImage(() => Resources_MultiResImages.Italic_16, ImageListSize.Size16x16);
+                    _italic.AddImage(() => Resources_MultiResImages.Italic_20, ImageListSize.Size20x20);
+                    _italic.AddImage(() => Resources_MultiResImages.Italic_24, ImageListSize.Size24x24);
+                    _italic.AddImage(() => Resources_MultiResImages.Italic_32, ImageListSize.Size32x32);
+                    _italic.AddImage(() => Resources_MultiResImages.Italic_48, ImageListSize.Size48x48);
+                    _italic.AddImage(() => Resources_MultiResImages.Italic_64, ImageListSize.Size64x64);
                 }
                 return _italic;
             }
@@ -368,13 +368,13 @@ namespace RenriVel
                 if (_justify == null)
                 {
                     _justify = new ImageList();
-                    _justify.AddImage(() => Resources_MultiResImages.Justify_128, ImageListSize.Size128);
-                    _justify.AddImage(() => Resources_MultiResImages.Justify_16, ImageListSize.Size16);
-                    _justify.AddImage(() => Resources_MultiResImages.Justify_20, ImageListSize.Size20);
-                    _justify.AddImage(() => Resources_MultiResImages.Justify_24, ImageListSize.Size24);
-                    _justify.AddImage(() => Resources_MultiResImages.Justify_32, ImageListSize.Size32);
-                    _justify.AddImage(() => Resources_MultiResImages.Justify_48, ImageListSize.Size48);
-                    _justify.AddImage(() => Resources_MultiResImages.Justify_64, ImageListSize.Size64);
+                    _justify.AddImage(() => Resources_MultiResImages.Justify_128, ImageListSize.Size128x128);
+                    _justify.AddImage(() => Resources_MultiResImages.Justify_16, ImageListSize.Size16x16);
+                    _justify.AddImage(() => Resources_MultiResImages.Justify_20, ImageListSize.Size20x20);
+                    _justify.AddImage(() => Resources_MultiResImages.Justify_24, ImageListSize.Size24x24);
+                    _justify.AddImage(() => Resources_MultiResImages.Justify_32, ImageListSize.Size32x32);
+                    _justify.AddImage(() => Resources_MultiResImages.Justify_48, ImageListSize.Size48x48);
+                    _justify.AddImage(() => Resources_MultiResImages.Justify_64, ImageListSize.Size64x64);
                 }
                 return _justify;
             }
@@ -390,13 +390,13 @@ namespace RenriVel
                 if (_leftAlign == null)
                 {
                     _leftAlign = new ImageList();
-                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_128, ImageListSize.Size128);
-                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_16, ImageListSize.Size16);
-                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_20, ImageListSize.Size20);
-                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_24, ImageListSize.Size24);
-                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_32, ImageListSize.Size32);
-                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_48, ImageListSize.Size48);
-                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_64, ImageListSize.Size64);
+                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_128, ImageListSize.Size128x128);
+                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_16, ImageListSize.Size16x16);
+                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_20, ImageListSize.Size20x20);
+                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_24, ImageListSize.Size24x24);
+                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_32, ImageListSize.Size32x32);
+                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_48, ImageListSize.Size48x48);
+                    _leftAlign.AddImage(() => Resources_MultiResImages.LeftAlign_64, ImageListSize.Size64x64);
                 }
                 return _leftAlign;
             }
@@ -412,13 +412,13 @@ namespace RenriVel
                 if (_link == null)
                 {
                     _link = new ImageList();
-                    _link.AddImage(() => Resources_MultiResImages.Link_128, ImageListSize.Size128);
-                    _link.AddImage(() => Resources_MultiResImages.Link_16, ImageListSize.Size16);
-                    _link.AddImage(() => Resources_MultiResImages.Link_20, ImageListSize.Size20);
-                    _link.AddImage(() => Resources_MultiResImages.Link_24, ImageListSize.Size24);
-                    _link.AddImage(() => Resources_MultiResImages.Link_32, ImageListSize.Size32);
-                    _link.AddImage(() => Resources_MultiResImages.Link_48, ImageListSize.Size48);
-                    _link.AddImage(() => Resources_MultiResImages.Link_64, ImageListSize.Size64);
+                    _link.AddImage(() => Resources_MultiResImages.Link_128, ImageListSize.Size128x128);
+                    _link.AddImage(() => Resources_MultiResImages.Link_16, ImageListSize.Size16x16);
+                    _link.AddImage(() => Resources_MultiResImages.Link_20, ImageListSize.Size20x20);
+                    _link.AddImage(() => Resources_MultiResImages.Link_24, ImageListSize.Size24x24);
+                    _link.AddImage(() => Resources_MultiResImages.Link_32, ImageListSize.Size32x32);
+                    _link.AddImage(() => Resources_MultiResImages.Link_48, ImageListSize.Size48x48);
+                    _link.AddImage(() => Resources_MultiResImages.Link_64, ImageListSize.Size64x64);
                 }
                 return _link;
             }
@@ -437,13 +437,13 @@ namespace RenriVel
                 if (_list == null)
                 {
                     _list = new ImageList();
-                    _list.AddImage(() => Resources_MultiResImages.List_128, ImageListSize.Size128);
-                    _list.AddImage(() => Resources_MultiResImages.List_16, ImageListSize.Size16);
-                    _list.AddImage(() => Resources_MultiResImages.List_20, ImageListSize.Size20);
-                    _list.AddImage(() => Resources_MultiResImages.List_24, ImageListSize.Size24);
-                    _list.AddImage(() => Resources_MultiResImages.List_32, ImageListSize.Size32);
-                    _list.AddImage(() => Resources_MultiResImages.List_48, ImageListSize.Size48);
-                    _list.AddImage(() => Resources_MultiResImages.List_64, ImageListSize.Size64);
+                    _list.AddImage(() => Resources_MultiResImages.List_128, ImageListSize.Size128x128);
+                    _list.AddImage(() => Resources_MultiResImages.List_16, ImageListSize.Size16x16);
+                    _list.AddImage(() => Resources_MultiResImages.List_20, ImageListSize.Size20x20);
+                    _list.AddImage(() => Resources_MultiResImages.List_24, ImageListSize.Size24x24);
+                    _list.AddImage(() => Resources_MultiResImages.List_32, ImageListSize.Size32x32);
+                    _list.AddImage(() => Resources_MultiResImages.List_48, ImageListSize.Size48x48);
+                    _list.AddImage(() => Resources_MultiResImages.List_64, ImageListSize.Size64x64);
                 }
                 return _list;
             }

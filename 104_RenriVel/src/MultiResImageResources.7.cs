@@ -26,13 +26,13 @@ namespace RenriVel
                     // Each call passes a lambda rather than the bitmap itself. Whether and when
                     // the resource property is read is left to ImageList.AddImage. The 128 entry
                     // comes first, and the other sizes then follow from smallest to largest.
-                    _junk.AddImage(() => Resources_MultiResImages.Junk_128, ImageListSize.Icon128);
-                    _junk.AddImage(() => Resources_MultiResImages.Junk_16, ImageListSize.Icon16);
-                    _junk.AddImage(() => Resources_MultiResImages.Junk_20, ImageListSize.Icon20);
-                    _junk.AddImage(() => Resources_MultiResImages.Junk_24, ImageListSize.Icon24);
-                    _junk.AddImage(() => Resources_MultiResImages.Junk_32, ImageListSize.Icon32);
-                    _junk.AddImage(() => Resources_MultiResImages.Junk_48, ImageListSize.Icon48);
-                    _junk.AddImage(() => Resources_MultiResImages.Junk_64, ImageListSize.Icon64);
+                    _junk.AddImage(() => Resources_MultiResImages.Junk_128, ImageListSize.Size128x128);
+                    _junk.AddImage(() => Resources_MultiResImages.Junk_16, ImageListSize.Size16x16);
+                    _junk.AddImage(() => Resources_MultiResImages.Junk_20, ImageListSize.Size20x20);
+                    _junk.AddImage(() => Resources_MultiResImages.Junk_24, ImageListSize.Size24x24);
+                    _junk.AddImage(() => Resources_MultiResImages.Junk_32, ImageListSize.Size32x32);
+                    _junk.AddImage(() => Resources_MultiResImages.Junk_48, ImageListSize.Size48x48);
+                    _junk.AddImage(() => Resources_MultiResImages.Junk_64, ImageListSize.Size64x64);
                 }
                 // The same reference is returned on every call after the first.
                 return _junk;
@@ -52,13 +52,13 @@ namespace RenriVel
                     // Each size tag must match the size in the resource name, as MessageCount_128
                     // is tagged Icon128. A mismatch would register the wrong bitmap under that
                     // size.
-                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_128, ImageListSize.Icon128);
-                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_16, ImageListSize.Icon16);
-                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_20, ImageListSize.Icon20);
-                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_24, ImageListSize.Icon24);
-                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_32, ImageListSize.Icon32);
-                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_48, ImageListSize.Icon48);
-                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_64, ImageListSize.Icon64);
+                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_128, ImageListSize.Size128x128);
+                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_16, ImageListSize.Size16x16);
+                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_20, ImageListSize.Size20x20);
+                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_24, ImageListSize.Size24x24);
+                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_32, ImageListSize.Size32x32);
+                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_48, ImageListSize.Size48x48);
+                    _messageCount.AddImage(() => Resources_MultiResImages.MessageCount_64, ImageListSize.Size64x64);
                 }
                 return _messageCount;
             }
@@ -77,13 +77,13 @@ namespace RenriVel
                     _moveToFolder = new ImageList();
                     // The order and the size tags follow the Junk pattern. Keep any added size
                     // paired with a resource of the matching name.
-                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_128, ImageListSize.Icon128);
-                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_16, ImageListSize.Icon16);
-                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_20, ImageListSize.Icon20);
-                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_24, ImageListSize.Icon24);
-                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_32, ImageListSize.Icon32);
-                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_48, ImageListSize.Icon48);
-                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_64, ImageListSize.Icon64);
+                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_128, ImageListSize.Size128x128);
+                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_16, ImageListSize.Size16x16);
+                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_20, ImageListSize.Size20x20);
+                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_24, ImageListSize.Size24x24);
+                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_32, ImageListSize.Size32x32);
+                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_48, ImageListSize.Size48x48);
+                    _moveToFolder.AddImage(() => Resources_MultiResImages.MoveToFolder_64, ImageListSize.Size64x64);
                 }
                 return _moveToFolder;
             }
@@ -102,13 +102,13 @@ namespace RenriVel
                     _print = new ImageList();
                     // This set uses the same seven size tags as Junk, so callers can ask any of
                     // these sets for the same sizes.
-                    _print.AddImage(() => Resources_MultiResImages.Print_128, ImageListSize.Icon128);
-                    _print.AddImage(() => Resources_MultiResImages.Print_16, ImageListSize.Icon16);
-                    _print.AddImage(() => Resources_MultiResImages.Print_20, ImageListSize.Icon20);
-                    _print.AddImage(() => Resources_MultiResImages.Print_24, ImageListSize.Icon24);
-                    _print.AddImage(() => Resources_MultiResImages.Print_32, ImageListSize.Icon32);
-                    _print.AddImage(() => Resources_MultiResImages.Print_48, ImageListSize.Icon48);
-                    _print.AddImage(() => Resources_MultiResImages.Print_64, ImageListSize.Icon64);
+                    _print.AddImage(() => Resources_MultiResImages.Print_128, ImageListSize.Size128x128);
+                    _print.AddImage(() => Resources_MultiResImages.Print_16, ImageListSize.Size16x16);
+                    _print.AddImage(() => Resources_MultiResImages.Print_20, ImageListSize.Size20x20);
+                    _print.AddImage(() => Resources_MultiResImages.Print_24, ImageListSize.Size24x24);
+                    _print.AddImage(() => Resources_MultiResImages.Print_32, ImageListSize.Size32x32);
+                    _print.AddImage(() => Resources_MultiResImages.Print_48, ImageListSize.Size48x48);
+                    _print.AddImage(() => Resources_MultiResImages.Print_64, ImageListSize.Size64x64);
                 }
                 return _print;
             }
@@ -126,13 +126,13 @@ namespace RenriVel
                     _read = new ImageList();
                     // Read and Unread are separate lists with separate fields, and building one
                     // does not build the other.
-                    _read.AddImage(() => Resources_MultiResImages.Read_128, ImageListSize.Icon128);
-                    _read.AddImage(() => Resources_MultiResImages.Read_16, ImageListSize.Icon16);
-                    _read.AddImage(() => Resources_MultiResImages.Read_20, ImageListSize.Icon20);
-                    _read.AddImage(() => Resources_MultiResImages.Read_24, ImageListSize.Icon24);
-                    _read.AddImage(() => Resources_MultiResImages.Read_32, ImageListSize.Icon32);
-                    _read.AddImage(() => Resources_MultiResImages.Read_48, ImageListSize.Icon48);
-                    _read.AddImage(() => Resources_MultiResImages.Read_64, ImageListSize.Icon64);
+                    _read.AddImage(() => Resources_MultiResImages.Read_128, ImageListSize.Size128x128);
+                    _read.AddImage(() => Resources_MultiResImages.Read_16, ImageListSize.Size16x16);
+                    _read.AddImage(() => Resources_MultiResImages.Read_20, ImageListSize.Size20x20);
+                    _read.AddImage(() => Resources_MultiResImages.Read_24, ImageListSize.Size24x24);
+                    _read.AddImage(() => Resources_MultiResImages.Read_32, ImageListSize.Size32x32);
+                    _read.AddImage(() => Resources_MultiResImages.Read_48, ImageListSize.Size48x48);
+                    _read.AddImage(() => Resources_MultiResImages.Read_64, ImageListSize.Size64x64);
                 }
                 return _read;
             }
@@ -149,13 +149,13 @@ namespace RenriVel
                 {
                     _unread = new ImageList();
                     // The sizes and the order match Read one to one.
-                    _unread.AddImage(() => Resources_MultiResImages.Unread_128, ImageListSize.Icon128);
-                    _unread.AddImage(() => Resources_MultiResImages.Unread_16, ImageListSize.Icon16);
-                    _unread.AddImage(() => Resources_MultiResImages.Unread_20, ImageListSize.Icon20);
-                    _unread.AddImage(() => Resources_MultiResImages.Unread_24, ImageListSize.Icon24);
-                    _unread.AddImage(() => Resources_MultiResImages.Unread_32, ImageListSize.Icon32);
-                    _unread.AddImage(() => Resources_MultiResImages.Unread_48, ImageListSize.Icon48);
-                    _unread.AddImage(() => Resources_MultiResImages.Unread_64, ImageListSize.Icon64);
+                    _unread.AddImage(() => Resources_MultiResImages.Unread_128, ImageListSize.Size128x128);
+                    _unread.AddImage(() => Resources_MultiResImages.Unread_16, ImageListSize.Size16x16);
+                    _unread.AddImage(() => Resources_MultiResImages.Unread_20, ImageListSize.Size20x20);
+                    _unread.AddImage(() => Resources_MultiResImages.Unread_24, ImageListSize.Size24x24);
+                    _unread.AddImage(() => Resources_MultiResImages.Unread_32, ImageListSize.Size32x32);
+                    _unread.AddImage(() => Resources_MultiResImages.Unread_48, ImageListSize.Size48x48);
+                    _unread.AddImage(() => Resources_MultiResImages.Unread_64, ImageListSize.Size64x64);
                 }
                 return _unread;
             }
@@ -173,13 +173,13 @@ namespace RenriVel
                     _forwardAsAttachment = new ImageList();
                     // ForwardAsAttachment and ForwardAsOriginal use separate fields. Each is built
                     // only when its own property is first read.
-                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_128, ImageListSize.Icon128);
-                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_16, ImageListSize.Icon16);
-                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_20, ImageListSize.Icon20);
-                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_24, ImageListSize.Icon24);
-                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_32, ImageListSize.Icon32);
-                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_48, ImageListSize.Icon48);
-                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_64, ImageListSize.Icon64);
+                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_128, ImageListSize.Size128x128);
+                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_16, ImageListSize.Size16x16);
+                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_20, ImageListSize.Size20x20);
+                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_24, ImageListSize.Size24x24);
+                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_32, ImageListSize.Size32x32);
+                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_48, ImageListSize.Size48x48);
+                    _forwardAsAttachment.AddImage(() => Resources_MultiResImages.ForwardAsAttachment_64, ImageListSize.Size64x64);
                 }
                 return _forwardAsAttachment;
             }
@@ -196,13 +196,13 @@ namespace RenriVel
                 {
                     _forwardAsOriginal = new ImageList();
                     // The seven size tags are the same as in ForwardAsAttachment.
-                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_128, ImageListSize.Icon128);
-                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_16, ImageListSize.Icon16);
-                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_20, ImageListSize.Icon20);
-                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_24, ImageListSize.Icon24);
-                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_32, ImageListSize.Icon32);
-                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_48, ImageListSize.Icon48);
-                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_64, ImageListSize.Icon64);
+                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_128, ImageListSize.Size128x128);
+                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_16, ImageListSize.Size16x16);
+                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_20, ImageListSize.Size20x20);
+                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_24, ImageListSize.Size24x24);
+                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_32, ImageListSize.Size32x32);
+                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_48, ImageListSize.Size48x48);
+                    _forwardAsOriginal.AddImage(() => Resources_MultiResImages.ForwardAsOriginal_64, ImageListSize.Size64x64);
                 }
                 return _forwardAsOriginal;
             }
@@ -219,13 +219,13 @@ namespace RenriVel
                 {
                     _moveToInbox = new ImageList();
                     // Both MoveToInbox and MoveToFolder register the full range of seven sizes.
-                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_128, ImageListSize.Icon128);
-                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_16, ImageListSize.Icon16);
-                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_20, ImageListSize.Icon20);
-                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_24, ImageListSize.Icon24);
-                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_32, ImageListSize.Icon32);
-                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_48, ImageListSize.Icon48);
-                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_64, ImageListSize.Icon64);
+                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_128, ImageListSize.Size128x128);
+                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_16, ImageListSize.Size16x16);
+                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_20, ImageListSize.Size20x20);
+                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_24, ImageListSize.Size24x24);
+                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_32, ImageListSize.Size32x32);
+                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_48, ImageListSize.Size48x48);
+                    _moveToInbox.AddImage(() => Resources_MultiResImages.MoveToInbox_64, ImageListSize.Size64x64);
                 }
                 return _moveToInbox;
             }
@@ -243,13 +243,13 @@ namespace RenriVel
                     _openFile = new ImageList();
                     // This set follows the same 128-first, then 16 to 64, registration order as
                     // the others.
-                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_128, ImageListSize.Icon128);
-                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_16, ImageListSize.Icon16);
-                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_20, ImageListSize.Icon20);
-                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_24, ImageListSize.Icon24);
-                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_32, ImageListSize.Icon32);
-                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_48, ImageListSize.Icon48);
-                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_64, ImageListSize.Icon64);
+                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_128, ImageListSize.Size128x128);
+                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_16, ImageListSize.Size16x16);
+                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_20, ImageListSize.Size20x20);
+                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_24, ImageListSize.Size24x24);
+                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_32, ImageListSize.Size32x32);
+                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_48, ImageListSize.Size48x48);
+                    _openFile.AddImage(() => Resources_MultiResImages.OpenFile_64, ImageListSize.Size64x64);
                 }
                 return _openFile;
             }
@@ -267,13 +267,13 @@ namespace RenriVel
                     _failed = new ImageList();
                     // Failed, Ok, Unknown and Tick each keep their own field. Reading one status
                     // set builds only that set.
-                    _failed.AddImage(() => Resources_MultiResImages.Failed_128, ImageListSize.Icon128);
-                    _failed.AddImage(() => Resources_MultiResImages.Failed_16, ImageListSize.Icon16);
-                    _failed.AddImage(() => Resources_MultiResImages.Failed_20, ImageListSize.Icon20);
-                    _failed.AddImage(() => Resources_MultiResImages.Failed_24, ImageListSize.Icon24);
-                    _failed.AddImage(() => Resources_MultiResImages.Failed_32, ImageListSize.Icon32);
-                    _failed.AddImage(() => Resources_MultiResImages.Failed_48, ImageListSize.Icon48);
-                    _failed.AddImage(() => Resources_MultiResImages.Failed_64, ImageListSize.Icon64);
+                    _failed.AddImage(() => Resources_MultiResImages.Failed_128, ImageListSize.Size128x128);
+                    _failed.AddImage(() => Resources_MultiResImages.Failed_16, ImageListSize.Size16x16);
+                    _failed.AddImage(() => Resources_MultiResImages.Failed_20, ImageListSize.Size20x20);
+                    _failed.AddImage(() => Resources_MultiResImages.Failed_24, ImageListSize.Size24x24);
+                    _failed.AddImage(() => Resources_MultiResImages.Failed_32, ImageListSize.Size32x32);
+                    _failed.AddImage(() => Resources_MultiResImages.Failed_48, ImageListSize.Size48x48);
+                    _failed.AddImage(() => Resources_MultiResImages.Failed_64, ImageListSize.Size64x64);
                 }
                 return _failed;
             }
@@ -290,13 +290,13 @@ namespace RenriVel
                 {
                     _ok = new ImageList();
                     // The size tags must stay paired with the Ok resource of the same size.
-                    _ok.AddImage(() => Resources_MultiResImages.Ok_128, ImageListSize.Icon128);
-                    _ok.AddImage(() => Resources_MultiResImages.Ok_16, ImageListSize.Icon16);
-                    _ok.AddImage(() => Resources_MultiResImages.Ok_20, ImageListSize.Icon20);
-                    _ok.AddImage(() => Resources_MultiResImages.Ok_24, ImageListSize.Icon24);
-                    _ok.AddImage(() => Resources_MultiResImages.Ok_32, ImageListSize.Icon32);
-                    _ok.AddImage(() => Resources_MultiResImages.Ok_48, ImageListSize.Icon48);
-                    _ok.AddImage(() => Resources_MultiResImages.Ok_64, ImageListSize.Icon64);
+                    _ok.AddImage(() => Resources_MultiResImages.Ok_128, ImageListSize.Size128x128);
+                    _ok.AddImage(() => Resources_MultiResImages.Ok_16, ImageListSize.Size16x16);
+                    _ok.AddImage(() => Resources_MultiResImages.Ok_20, ImageListSize.Size20x20);
+                    _ok.AddImage(() => Resources_MultiResImages.Ok_24, ImageListSize.Size24x24);
+                    _ok.AddImage(() => Resources_MultiResImages.Ok_32, ImageListSize.Size32x32);
+                    _ok.AddImage(() => Resources_MultiResImages.Ok_48, ImageListSize.Size48x48);
+                    _ok.AddImage(() => Resources_MultiResImages.Ok_64, ImageListSize.Size64x64);
                 }
                 return _ok;
             }
@@ -313,13 +313,13 @@ namespace RenriVel
                 {
                     _unknown = new ImageList();
                     // Same seven entries as the other status sets, one per size.
-                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_128, ImageListSize.Icon128);
-                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_16, ImageListSize.Icon16);
-                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_20, ImageListSize.Icon20);
-                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_24, ImageListSize.Icon24);
-                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_32, ImageListSize.Icon32);
-                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_48, ImageListSize.Icon48);
-                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_64, ImageListSize.Icon64);
+                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_128, ImageListSize.Size128x128);
+                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_16, ImageListSize.Size16x16);
+                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_20, ImageListSize.Size20x20);
+                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_24, ImageListSize.Size24x24);
+                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_32, ImageListSize.Size32x32);
+                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_48, ImageListSize.Size48x48);
+                    _unknown.AddImage(() => Resources_MultiResImages.Unknown_64, ImageListSize.Size64x64);
                 }
                 return _unknown;
             }
@@ -336,13 +336,13 @@ namespace RenriVel
                 {
                     _tick = new ImageList();
                     // The size tags and the order match the other status sets.
-                    _tick.AddImage(() => Resources_MultiResImages.Tick_128, ImageListSize.Icon128);
-                    _tick.AddImage(() => Resources_MultiResImages.Tick_16, ImageListSize.Icon16);
-                    _tick.AddImage(() => Resources_MultiResImages.Tick_20, ImageListSize.Icon20);
-                    _tick.AddImage(() => Resources_MultiResImages.Tick_24, ImageListSize.Icon24);
-                    _tick.AddImage(() => Resources_MultiResImages.Tick_32, ImageListSize.Icon32);
-                    _tick.AddImage(() => Resources_MultiResImages.Tick_48, ImageListSize.Icon48);
-                    _tick.AddImage(() => Resources_MultiResImages.Tick_64, ImageListSize.Icon64);
+                    _tick.AddImage(() => Resources_MultiResImages.Tick_128, ImageListSize.Size128x128);
+                    _tick.AddImage(() => Resources_MultiResImages.Tick_16, ImageListSize.Size16x16);
+                    _tick.AddImage(() => Resources_MultiResImages.Tick_20, ImageListSize.Size20x20);
+                    _tick.AddImage(() => Resources_MultiResImages.Tick_24, ImageListSize.Size24x24);
+                    _tick.AddImage(() => Resources_MultiResImages.Tick_32, ImageListSize.Size32x32);
+                    _tick.AddImage(() => Resources_MultiResImages.Tick_48, ImageListSize.Size48x48);
+                    _tick.AddImage(() => Resources_MultiResImages.Tick_64, ImageListSize.Size64x64);
                 }
                 return _tick;
             }
@@ -359,13 +359,13 @@ namespace RenriVel
                 {
                     _birthday = new ImageList();
                     // Seven entries, one per size from 16 to 128.
-                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_128, ImageListSize.Icon128);
-                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_16, ImageListSize.Icon16);
-                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_20, ImageListSize.Icon20);
-                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_24, ImageListSize.Icon24);
-                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_32, ImageListSize.Icon32);
-                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_48, ImageListSize.Icon48);
-                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_64, ImageListSize.Icon64);
+                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_128, ImageListSize.Size128x128);
+                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_16, ImageListSize.Size16x16);
+                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_20, ImageListSize.Size20x20);
+                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_24, ImageListSize.Size24x24);
+                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_32, ImageListSize.Size32x32);
+                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_48, ImageListSize.Size48x48);
+                    _birthday.AddImage(() => Resources_MultiResImages.Birthday_64, ImageListSize.Size64x64);
                 }
                 return _birthday;
             }
@@ -383,13 +383,13 @@ namespace RenriVel
                     _formTouch = new ImageList();
                     // Same registration pattern as Junk. A new size needs both a FormTouch
                     // resource of that size and a matching ImageListSize tag.
-                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_128, ImageListSize.Icon128);
-                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_16, ImageListSize.Icon16);
-                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_20, ImageListSize.Icon20);
-                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_24, ImageListSize.Icon24);
-                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_32, ImageListSize.Icon32);
-                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_48, ImageListSize.Icon48);
-                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_64, ImageListSize.Icon64);
+                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_128, ImageListSize.Size128x128);
+                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_16, ImageListSize.Size16x16);
+                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_20, ImageListSize.Size20x20);
+                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_24, ImageListSize.Size24x24);
+                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_32, ImageListSize.Size32x32);
+                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_48, ImageListSize.Size48x48);
+                    _formTouch.AddImage(() => Resources_MultiResImages.FormTouch_64, ImageListSize.Size64x64);
                 }
                 return _formTouch;
             }
@@ -407,13 +407,13 @@ namespace RenriVel
                     _spellcheck = new ImageList();
                     // Spellcheck and SpellcheckAddItem are independent lists. Reading one does not
                     // build the other.
-                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_128, ImageListSize.Icon128);
-                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_16, ImageListSize.Icon16);
-                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_20, ImageListSize.Icon20);
-                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_24, ImageListSize.Icon24);
-                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_32, ImageListSize.Icon32);
-                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_48, ImageListSize.Icon48);
-                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_64, ImageListSize.Icon64);
+                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_128, ImageListSize.Size128x128);
+                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_16, ImageListSize.Size16x16);
+                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_20, ImageListSize.Size20x20);
+                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_24, ImageListSize.Size24x24);
+                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_32, ImageListSize.Size32x32);
+                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_48, ImageListSize.Size48x48);
+                    _spellcheck.AddImage(() => Resources_MultiResImages.Spellcheck_64, ImageListSize.Size64x64);
                 }
                 return _spellcheck;
             }
@@ -431,13 +431,13 @@ namespace RenriVel
                     _spellcheckAddItem = new ImageList();
                     // This set uses the same seven sizes as Spellcheck, so both can be shown at
                     // matching sizes.
-                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_128, ImageListSize.Icon128);
-                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_16, ImageListSize.Icon16);
-                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_20, ImageListSize.Icon20);
-                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_24, ImageListSize.Icon24);
-                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_32, ImageListSize.Icon32);
-                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_48, ImageListSize.Icon48);
-                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_64, ImageListSize.Icon64);
+                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_128, ImageListSize.Size128x128);
+                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_16, ImageListSize.Size16x16);
+                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_20, ImageListSize.Size20x20);
+                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_24, ImageListSize.Size24x24);
+                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_32, ImageListSize.Size32x32);
+                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_48, ImageListSize.Size48x48);
+                    _spellcheckAddItem.AddImage(() => Resources_MultiResImages.SpellcheckAddItem_64, ImageListSize.Size64x64);
                 }
                 // The same instance is returned on every read once it has been built.
                 return _spellcheckAddItem;

@@ -27,13 +27,13 @@ namespace RenriVel
 					// Seven sizes are registered: 16, 20, 24, 32, 48, 64 and 128. The enum value
 					// passed must match the suffix of the resource name, because nothing here
 					// checks that the bitmap has that size.
-					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_128, ImageListSize.Size128);
-					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_16, ImageListSize.Size16);
-					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_20, ImageListSize.Size20);
-					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_24, ImageListSize.Size24);
-					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_32, ImageListSize.Size32);
-					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_48, ImageListSize.Size48);
-					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_64, ImageListSize.Size64);
+					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_128, ImageListSize.Size128x128);
+					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_16, ImageListSize.Size16x16);
+					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_20, ImageListSize.Size20x20);
+					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_24, ImageListSize.Size24x24);
+					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_32, ImageListSize.Size32x32);
+					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_48, ImageListSize.Size48x48);
+					_spellcheckIgnore.AddImage(() => Resources_MultiResImages.SpellcheckIgnore_64, ImageListSize.Size64x64);
 				}
 				// A missing resource only surfaces when its lambda is invoked. The getter itself
 				// never touches the bitmaps.
@@ -51,13 +51,13 @@ namespace RenriVel
 				if (_spellcheckIgnoreAll == null)
 				{
 					_spellcheckIgnoreAll = new ImageList();
-					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_128, ImageListSize.Size128);
-					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_16, ImageListSize.Size16);
-					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_20, ImageListSize.Size20);
-					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_24, ImageListSize.Size24);
-					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_32, ImageListSize.Size32);
-					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_48, ImageListSize.Size48);
-					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_64, ImageListSize.Size64);
+					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_128, ImageListSize.Size128x128);
+					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_16, ImageListSize.Size16x16);
+					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_20, ImageListSize.Size20x20);
+					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_24, ImageListSize.Size24x24);
+					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_32, ImageListSize.Size32x32);
+					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_48, ImageListSize.Size48x48);
+					_spellcheckIgnoreAll.AddImage(() => Resources_MultiResImages.SpellcheckIgnoreAll_64, ImageListSize.Size64x64);
 				}
 				return _spellcheckIgnoreAll;
 			}
@@ -73,13 +73,13 @@ namespace RenriVel
 				if (_spellcheckReplace == null)
 				{
 					_spellcheckReplace = new ImageList();
-					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_128, ImageListSize.Size128);
-					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_16, ImageListSize.Size16);
-					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_20, ImageListSize.Size20);
-					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_24, ImageListSize.Size24);
-					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_32, ImageListSize.Size32);
-					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_48, ImageListSize.Size48);
-					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_64, ImageListSize.Size64);
+					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_128, ImageListSize.Size128x128);
+					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_16, ImageListSize.Size16x16);
+					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_20, ImageListSize.Size20x20);
+					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_24, ImageListSize.Size24x24);
+					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_32, ImageListSize.Size32x32);
+					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_48, ImageListSize.Size48x48);
+					_spellcheckReplace.AddImage(() => Resources_MultiResImages.SpellcheckReplace_64, ImageListSize.Size64x64);
 				}
 				return _spellcheckReplace;
 			}
@@ -94,13 +94,13 @@ namespace RenriVel
 				if (_spellcheckReplaceAll == null)
 				{
 					_spellcheckReplaceAll = new ImageList();
-					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_128, ImageListSize.Size128);
-					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_16, ImageListSize.Size16);
-					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_20, ImageListSize.Size20);
-					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_24, ImageListSize.Size24);
-					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_32, ImageListSize.Size32);
-					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_48, ImageListSize.Size48);
-					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_64, ImageListSize.Size64);
+					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_128, ImageListSize.Size128x128);
+					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_16, ImageListSize.Size16x16);
+					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_20, ImageListSize.Size20x20);
+					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_24, ImageListSize.Size24x24);
+					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_32, ImageListSize.Size32x32);
+					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_48, ImageListSize.Size48x48);
+					_spellcheckReplaceAll.AddImage(() => Resources_MultiResImages.SpellcheckReplaceAll_64, ImageListSize.Size64x64);
 				}
 				return _spellcheckReplaceAll;
 			}
@@ -118,13 +118,13 @@ namespace RenriVel
 					_messageFormat = new ImageList();
 					// If AddImage keys its entries by size, this order has no effect. If it
 					// depends on insertion order, this list differs from its siblings.
-					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_16, ImageListSize.Size16);
-					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_32, ImageListSize.Size32);
-					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_128, ImageListSize.Size128);
-					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_20, ImageListSize.Size20);
-					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_24, ImageListSize.Size24);
-					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_48, ImageListSize.Size48);
-					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_64, ImageListSize.Size64);
+					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_16, ImageListSize.Size16x16);
+					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_32, ImageListSize.Size32x32);
+					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_128, ImageListSize.Size128x128);
+					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_20, ImageListSize.Size20x20);
+					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_24, ImageListSize.Size24x24);
+					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_48, ImageListSize.Size48x48);
+					_messageFormat.AddImage(() => Resources_MultiResImages.MessageFormat_64, ImageListSize.Size64x64);
 				}
 				return _messageFormat;
 			}
@@ -139,13 +139,13 @@ namespace RenriVel
 				if (_style == null)
 				{
 					_style = new ImageList();
-					_style.AddImage(() => Resources_MultiResImages.Style_128, ImageListSize.Size128);
-					_style.AddImage(() => Resources_MultiResImages.Style_16, ImageListSize.Size16);
-					_style.AddImage(() => Resources_MultiResImages.Style_20, ImageListSize.Size20);
-					_style.AddImage(() => Resources_MultiResImages.Style_24, ImageListSize.Size24);
-					_style.AddImage(() => Resources_MultiResImages.Style_32, ImageListSize.Size32);
-					_style.AddImage(() => Resources_MultiResImages.Style_48, ImageListSize.Size48);
-					_style.AddImage(() => Resources_MultiResImages.Style_64, ImageListSize.Size64);
+					_style.AddImage(() => Resources_MultiResImages.Style_128, ImageListSize.Size128x128);
+					_style.AddImage(() => Resources_MultiResImages.Style_16, ImageListSize.Size16x16);
+					_style.AddImage(() => Resources_MultiResImages.Style_20, ImageListSize.Size20x20);
+					_style.AddImage(() => Resources_MultiResImages.Style_24, ImageListSize.Size24x24);
+					_style.AddImage(() => Resources_MultiResImages.Style_32, ImageListSize.Size32x32);
+					_style.AddImage(() => Resources_MultiResImages.Style_48, ImageListSize.Size48x48);
+					_style.AddImage(() => Resources_MultiResImages.Style_64, ImageListSize.Size64x64);
 				}
 				return _style;
 			}
@@ -160,13 +160,13 @@ namespace RenriVel
 				if (_password == null)
 				{
 					_password = new ImageList();
-					_password.AddImage(() => Resources_MultiResImages.Password_128, ImageListSize.Size128);
-					_password.AddImage(() => Resources_MultiResImages.Password_16, ImageListSize.Size16);
-					_password.AddImage(() => Resources_MultiResImages.Password_20, ImageListSize.Size20);
-					_password.AddImage(() => Resources_MultiResImages.Password_24, ImageListSize.Size24);
-					_password.AddImage(() => Resources_MultiResImages.Password_32, ImageListSize.Size32);
-					_password.AddImage(() => Resources_MultiResImages.Password_48, ImageListSize.Size48);
-					_password.AddImage(() => Resources_MultiResImages.Password_64, ImageListSize.Size64);
+					_password.AddImage(() => Resources_MultiResImages.Password_128, ImageListSize.Size128x128);
+					_password.AddImage(() => Resources_MultiResImages.Password_16, ImageListSize.Size16x16);
+					_password.AddImage(() => Resources_MultiResImages.Password_20, ImageListSize.Size20x20);
+					_password.AddImage(() => Resources_MultiResImages.Password_24, ImageListSize.Size24x24);
+					_password.AddImage(() => Resources_MultiResImages.Password_32, ImageListSize.Size32x32);
+					_password.AddImage(() => Resources_MultiResImages.Password_48, ImageListSize.Size48x48);
+					_password.AddImage(() => Resources_MultiResImages.Password_64, ImageListSize.Size64x64);
 				}
 				return _password;
 			}
@@ -182,13 +182,13 @@ namespace RenriVel
 				if (_listCircle == null)
 				{
 					_listCircle = new ImageList();
-					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_128, ImageListSize.Size128);
-					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_16, ImageListSize.Size16);
-					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_20, ImageListSize.Size20);
-					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_24, ImageListSize.Size24);
-					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_32, ImageListSize.Size32);
-					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_48, ImageListSize.Size48);
-					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_64, ImageListSize.Size64);
+					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_128, ImageListSize.Size128x128);
+					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_16, ImageListSize.Size16x16);
+					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_20, ImageListSize.Size20x20);
+					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_24, ImageListSize.Size24x24);
+					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_32, ImageListSize.Size32x32);
+					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_48, ImageListSize.Size48x48);
+					_listCircle.AddImage(() => Resources_MultiResImages.ListCircle_64, ImageListSize.Size64x64);
 				}
 				return _listCircle;
 			}
@@ -200,13 +200,13 @@ namespace RenriVel
 				if (_listDisc == null)
 				{
 					_listDisc = new ImageList();
-					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_128, ImageListSize.Size128);
-					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_16, ImageListSize.Size16);
-					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_20, ImageListSize.Size20);
-					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_24, ImageListSize.Size24);
-					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_32, ImageListSize.Size32);
-					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_48, ImageListSize.Size48);
-					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_64, ImageListSize.Size64);
+					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_128, ImageListSize.Size128x128);
+					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_16, ImageListSize.Size16x16);
+					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_20, ImageListSize.Size20x20);
+					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_24, ImageListSize.Size24x24);
+					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_32, ImageListSize.Size32x32);
+					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_48, ImageListSize.Size48x48);
+					_listDisc.AddImage(() => Resources_MultiResImages.ListDisc_64, ImageListSize.Size64x64);
 				}
 				return _listDisc;
 			}
@@ -222,13 +222,13 @@ namespace RenriVel
 				if (_listSquare == null)
 				{
 					_listSquare = new ImageList();
-					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_128, ImageListSize.Size128);
-					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_16, ImageListSize.Size16);
-					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_20, ImageListSize.Size20);
-					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_24, ImageListSize.Size24);
-					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_32, ImageListSize.Size32);
-					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_48, ImageListSize.Size48);
-					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_64, ImageListSize.Size64);
+					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_128, ImageListSize.Size128x128);
+					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_16, ImageListSize.Size16x16);
+					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_20, ImageListSize.Size20x20);
+					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_24, ImageListSize.Size24x24);
+					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_32, ImageListSize.Size32x32);
+					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_48, ImageListSize.Size48x48);
+					_listSquare.AddImage(() => Resources_MultiResImages.ListSquare_64, ImageListSize.Size64x64);
 				}
 				return _listSquare;
 			}
@@ -244,13 +244,13 @@ namespace RenriVel
 				if (_listDecimal == null)
 				{
 					_listDecimal = new ImageList();
-					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_128, ImageListSize.Size128);
-					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_16, ImageListSize.Size16);
-					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_20, ImageListSize.Size20);
-					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_24, ImageListSize.Size24);
-					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_32, ImageListSize.Size32);
-					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_48, ImageListSize.Size48);
-					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_64, ImageListSize.Size64);
+					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_128, ImageListSize.Size128x128);
+					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_16, ImageListSize.Size16x16);
+					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_20, ImageListSize.Size20x20);
+					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_24, ImageListSize.Size24x24);
+					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_32, ImageListSize.Size32x32);
+					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_48, ImageListSize.Size48x48);
+					_listDecimal.AddImage(() => Resources_MultiResImages.ListDecimal_64, ImageListSize.Size64x64);
 				}
 				return _listDecimal;
 			}
@@ -262,13 +262,13 @@ namespace RenriVel
 				if (_listLowerLatin == null)
 				{
 					_listLowerLatin = new ImageList();
-					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_128, ImageListSize.Size128);
-					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_16, ImageListSize.Size16);
-					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_20, ImageListSize.Size20);
-					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_24, ImageListSize.Size24);
-					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_32, ImageListSize.Size32);
-					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_48, ImageListSize.Size48);
-					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_64, ImageListSize.Size64);
+					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_128, ImageListSize.Size128x128);
+					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_16, ImageListSize.Size16x16);
+					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_20, ImageListSize.Size20x20);
+					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_24, ImageListSize.Size24x24);
+					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_32, ImageListSize.Size32x32);
+					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_48, ImageListSize.Size48x48);
+					_listLowerLatin.AddImage(() => Resources_MultiResImages.ListLowerLatin_64, ImageListSize.Size64x64);
 				}
 				return _listLowerLatin;
 			}
@@ -280,13 +280,13 @@ namespace RenriVel
 				if (_listLowerRoman == null)
 				{
 					_listLowerRoman = new ImageList();
-					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_128, ImageListSize.Size128);
-					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_16, ImageListSize.Size16);
-					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_20, ImageListSize.Size20);
-					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_24, ImageListSize.Size24);
-					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_32, ImageListSize.Size32);
-					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_48, ImageListSize.Size48);
-					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_64, ImageListSize.Size64);
+					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_128, ImageListSize.Size128x128);
+					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_16, ImageListSize.Size16x16);
+					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_20, ImageListSize.Size20x20);
+					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_24, ImageListSize.Size24x24);
+					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_32, ImageListSize.Size32x32);
+					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_48, ImageListSize.Size48x48);
+					_listLowerRoman.AddImage(() => Resources_MultiResImages.ListLowerRoman_64, ImageListSize.Size64x64);
 				}
 				return _listLowerRoman;
 			}
@@ -298,13 +298,13 @@ namespace RenriVel
 				if (_listUpperLatin == null)
 				{
 					_listUpperLatin = new ImageList();
-					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_128, ImageListSize.Size128);
-					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_16, ImageListSize.Size16);
-					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_20, ImageListSize.Size20);
-					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_24, ImageListSize.Size24);
-					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_32, ImageListSize.Size32);
-					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_48, ImageListSize.Size48);
-					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_64, ImageListSize.Size64);
+					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_128, ImageListSize.Size128x128);
+					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_16, ImageListSize.Size16x16);
+					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_20, ImageListSize.Size20x20);
+					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_24, ImageListSize.Size24x24);
+					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_32, ImageListSize.Size32x32);
+					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_48, ImageListSize.Size48x48);
+					_listUpperLatin.AddImage(() => Resources_MultiResImages.ListUpperLatin_64, ImageListSize.Size64x64);
 				}
 				return _listUpperLatin;
 			}
@@ -316,13 +316,13 @@ namespace RenriVel
 				if (_listUpperRoman == null)
 				{
 					_listUpperRoman = new ImageList();
-					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_128, ImageListSize.Size128);
-					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_16, ImageListSize.Size16);
-					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_20, ImageListSize.Size20);
-					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_24, ImageListSize.Size24);
-					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_32, ImageListSize.Size32);
-					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_48, ImageListSize.Size48);
-					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_64, ImageListSize.Size64);
+					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_128, ImageListSize.Size128x128);
+					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_16, ImageListSize.Size16x16);
+					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_20, ImageListSize.Size20x20);
+					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_24, ImageListSize.Size24x24);
+					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_32, ImageListSize.Size32x32);
+					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_48, ImageListSize.Size48x48);
+					_listUpperRoman.AddImage(() => Resources_MultiResImages.ListUpperRoman_64, ImageListSize.Size64x64);
 				}
 				return _listUpperRoman;
 			}
@@ -338,13 +338,13 @@ namespace RenriVel
 				if (_leftToRight == null)
 				{
 					_leftToRight = new ImageList();
-					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_128, ImageListSize.Size128);
-					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_16, ImageListSize.Size16);
-					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_20, ImageListSize.Size20);
-					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_24, ImageListSize.Size24);
-					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_32, ImageListSize.Size32);
-					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_48, ImageListSize.Size48);
-					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_64, ImageListSize.Size64);
+					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_128, ImageListSize.Size128x128);
+					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_16, ImageListSize.Size16x16);
+					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_20, ImageListSize.Size20x20);
+					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_24, ImageListSize.Size24x24);
+					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_32, ImageListSize.Size32x32);
+					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_48, ImageListSize.Size48x48);
+					_leftToRight.AddImage(() => Resources_MultiResImages.LeftToRight_64, ImageListSize.Size64x64);
 				}
 				return _leftToRight;
 			}
@@ -361,13 +361,13 @@ namespace RenriVel
 				if (_rightToLeft == null)
 				{
 					_rightToLeft = new ImageList();
-					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_128, ImageListSize.Size128);
-					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_16, ImageListSize.Size16);
-					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_20, ImageListSize.Size20);
-					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_24, ImageListSize.Size24);
-					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_32, ImageListSize.Size32);
-					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_48, ImageListSize.Size48);
-					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_64, ImageListSize.Size64);
+					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_128, ImageListSize.Size128x128);
+					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_16, ImageListSize.Size16x16);
+					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_20, ImageListSize.Size20x20);
+					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_24, ImageListSize.Size24x24);
+					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_32, ImageListSize.Size32x32);
+					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_48, ImageListSize.Size48x48);
+					_rightToLeft.AddImage(() => Resources_MultiResImages.RightToLeft_64, ImageListSize.Size64x64);
 				}
 				// This returns the cached list. Every caller shares this same instance, so any
 				// change a caller makes to it is seen by all later callers.

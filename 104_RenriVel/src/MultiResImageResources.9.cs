@@ -58,18 +58,18 @@ namespace RenriVel {
                     // Each entry passes a lambda rather than the bitmap itself, so the resource
                     // property is not read here. The image is fetched only when the lambda is
                     // invoked, which keeps first access cheap.
-                    _folder.AddImage(()=>Resources_MultiResImages.Folder_128, ImageListSize.HighRes);
+                    _folder.AddImage(()=>Resources_MultiResImages.Folder_128, ImageListSize.Size128x128);
                     // The suffix of each resource name is its pixel size, and each size is paired
                     // with one ImageListSize value: 16 SystemSmall, 20 SystemMedium, 24 SystemBig,
                     // 32 VeryLarge, 48 ExtraLarge, 64 ExtraLarge2 and 128 HighRes.
-                    _folder.AddImage(()=>Resources_MultiResImages.Folder_16, ImageListSize.SystemSmall);
-                    _folder.AddImage(()=>Resources_MultiResImages.Folder_20, ImageListSize.SystemMedium);
-                    _folder.AddImage(()=>Resources_MultiResImages.Folder_24, ImageListSize.SystemBig);
-                    _folder.AddImage(()=>Resources_MultiResImages.Folder_32, ImageListSize.VeryLarge);
-                    _folder.AddImage(()=>Resources_MultiResImages.Folder_48, ImageListSize.ExtraLarge);
+                    _folder.AddImage(()=>Resources_MultiResImages.Folder_16, ImageListSize.Size16x16);
+                    _folder.AddImage(()=>Resources_MultiResImages.Folder_20, ImageListSize.Size20x20);
+                    _folder.AddImage(()=>Resources_MultiResImages.Folder_24, ImageListSize.Size24x24);
+                    _folder.AddImage(()=>Resources_MultiResImages.Folder_32, ImageListSize.Size32x32);
+                    _folder.AddImage(()=>Resources_MultiResImages.Folder_48, ImageListSize.Size48x48);
                     // The set ends with ExtraLarge2 at 64. The largest size, 128, was already
                     // registered as HighRes at the top of the block.
-                    _folder.AddImage(()=>Resources_MultiResImages.Folder_64, ImageListSize.ExtraLarge2);
+                    _folder.AddImage(()=>Resources_MultiResImages.Folder_64, ImageListSize.Size64x64);
                 }
                 // Every call after the first returns this same cached list. Callers share one
                 // instance, so a change one caller makes to the list is seen by all of them.
@@ -84,13 +84,13 @@ namespace RenriVel {
                     _folderDraft = new ImageList();
                     // The 128 image goes in first, as HighRes, then the others follow in ascending
                     // size from 16 to 64, matching the order used by every other icon here.
-                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_128, ImageListSize.HighRes);
-                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_16, ImageListSize.SystemSmall);
-                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_20, ImageListSize.SystemMedium);
-                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_24, ImageListSize.SystemBig);
-                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_32, ImageListSize.VeryLarge);
-                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_48, ImageListSize.ExtraLarge);
-                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_64, ImageListSize.ExtraLarge2);
+                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_128, ImageListSize.Size128x128);
+                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_16, ImageListSize.Size16x16);
+                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_20, ImageListSize.Size20x20);
+                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_24, ImageListSize.Size24x24);
+                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_32, ImageListSize.Size32x32);
+                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_48, ImageListSize.Size48x48);
+                    _folderDraft.AddImage(()=>Resources_MultiResImages.FolderDraft_64, ImageListSize.Size64x64);
                 }
                 return _folderDraft;
             }
@@ -102,13 +102,13 @@ namespace RenriVel {
                 // ImageListSize values match those of Folder.
                 if ((_folderInbox == null)) {
                     _folderInbox = new ImageList();
-                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_128, ImageListSize.HighRes);
-                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_16, ImageListSize.SystemSmall);
-                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_20, ImageListSize.SystemMedium);
-                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_24, ImageListSize.SystemBig);
-                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_32, ImageListSize.VeryLarge);
-                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_48, ImageListSize.ExtraLarge);
-                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_64, ImageListSize.ExtraLarge2);
+                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_128, ImageListSize.Size128x128);
+                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_16, ImageListSize.Size16x16);
+                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_20, ImageListSize.Size20x20);
+                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_24, ImageListSize.Size24x24);
+                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_32, ImageListSize.Size32x32);
+                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_48, ImageListSize.Size48x48);
+                    _folderInbox.AddImage(()=>Resources_MultiResImages.FolderInbox_64, ImageListSize.Size64x64);
                 }
                 return _folderInbox;
             }
@@ -119,13 +119,13 @@ namespace RenriVel {
                 // The same lazy build for the junk folder icon, with the same seven size entries.
                 if ((_folderJunk == null)) {
                     _folderJunk = new ImageList();
-                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_128, ImageListSize.HighRes);
-                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_16, ImageListSize.SystemSmall);
-                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_20, ImageListSize.SystemMedium);
-                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_24, ImageListSize.SystemBig);
-                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_32, ImageListSize.VeryLarge);
-                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_48, ImageListSize.ExtraLarge);
-                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_64, ImageListSize.ExtraLarge2);
+                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_128, ImageListSize.Size128x128);
+                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_16, ImageListSize.Size16x16);
+                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_20, ImageListSize.Size20x20);
+                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_24, ImageListSize.Size24x24);
+                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_32, ImageListSize.Size32x32);
+                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_48, ImageListSize.Size48x48);
+                    _folderJunk.AddImage(()=>Resources_MultiResImages.FolderJunk_64, ImageListSize.Size64x64);
                 }
                 return _folderJunk;
             }
@@ -137,13 +137,13 @@ namespace RenriVel {
                 // entries.
                 if ((_folderOutbox == null)) {
                     _folderOutbox = new ImageList();
-                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_128, ImageListSize.HighRes);
-                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_16, ImageListSize.SystemSmall);
-                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_20, ImageListSize.SystemMedium);
-                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_24, ImageListSize.SystemBig);
-                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_32, ImageListSize.VeryLarge);
-                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_48, ImageListSize.ExtraLarge);
-                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_64, ImageListSize.ExtraLarge2);
+                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_128, ImageListSize.Size128x128);
+                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_16, ImageListSize.Size16x16);
+                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_20, ImageListSize.Size20x20);
+                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_24, ImageListSize.Size24x24);
+                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_32, ImageListSize.Size32x32);
+                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_48, ImageListSize.Size48x48);
+                    _folderOutbox.AddImage(()=>Resources_MultiResImages.FolderOutbox_64, ImageListSize.Size64x64);
                 }
                 return _folderOutbox;
             }
@@ -155,13 +155,13 @@ namespace RenriVel {
                 // entries.
                 if ((_folderUnread == null)) {
                     _folderUnread = new ImageList();
-                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_128, ImageListSize.HighRes);
-                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_16, ImageListSize.SystemSmall);
-                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_20, ImageListSize.SystemMedium);
-                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_24, ImageListSize.SystemBig);
-                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_32, ImageListSize.VeryLarge);
-                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_48, ImageListSize.ExtraLarge);
-                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_64, ImageListSize.ExtraLarge2);
+                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_128, ImageListSize.Size128x128);
+                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_16, ImageListSize.Size16x16);
+                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_20, ImageListSize.Size20x20);
+                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_24, ImageListSize.Size24x24);
+                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_32, ImageListSize.Size32x32);
+                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_48, ImageListSize.Size48x48);
+                    _folderUnread.AddImage(()=>Resources_MultiResImages.FolderUnread_64, ImageListSize.Size64x64);
                 }
                 return _folderUnread;
             }
@@ -177,13 +177,13 @@ namespace RenriVel {
                 // is written AttachmentSmall.
                 if ((_attachment_small == null)) {
                     _attachment_small = new ImageList();
-                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_128, ImageListSize.HighRes);
-                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_16, ImageListSize.SystemSmall);
-                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_20, ImageListSize.SystemMedium);
-                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_24, ImageListSize.SystemBig);
-                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_32, ImageListSize.VeryLarge);
-                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_48, ImageListSize.ExtraLarge);
-                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_64, ImageListSize.ExtraLarge2);
+                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_128, ImageListSize.Size128x128);
+                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_16, ImageListSize.Size16x16);
+                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_20, ImageListSize.Size20x20);
+                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_24, ImageListSize.Size24x24);
+                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_32, ImageListSize.Size32x32);
+                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_48, ImageListSize.Size48x48);
+                    _attachment_small.AddImage(()=>Resources_MultiResImages.Attachment_small_64, ImageListSize.Size64x64);
                 }
                 return _attachment_small;
             }
@@ -195,13 +195,13 @@ namespace RenriVel {
                 // seven sizes are registered.
                 if ((_encrypt_small == null)) {
                     _encrypt_small = new ImageList();
-                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_128, ImageListSize.HighRes);
-                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_16, ImageListSize.SystemSmall);
-                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_20, ImageListSize.SystemMedium);
-                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_24, ImageListSize.SystemBig);
-                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_32, ImageListSize.VeryLarge);
-                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_48, ImageListSize.ExtraLarge);
-                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_64, ImageListSize.ExtraLarge2);
+                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_128, ImageListSize.Size128x128);
+                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_16, ImageListSize.Size16x16);
+                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_20, ImageListSize.Size20x20);
+                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_24, ImageListSize.Size24x24);
+                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_32, ImageListSize.Size32x32);
+                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_48, ImageListSize.Size48x48);
+                    _encrypt_small.AddImage(()=>Resources_MultiResImages.Encrypt_small_64, ImageListSize.Size64x64);
                 }
                 return _encrypt_small;
             }
@@ -215,13 +215,13 @@ namespace RenriVel {
             get {
                 if ((_location == null)) {
                     _location = new ImageList();
-                    _location.AddImage(()=>Resources_MultiResImages.Location_128, ImageListSize.HighRes);
-                    _location.AddImage(()=>Resources_MultiResImages.Location_16, ImageListSize.SystemSmall);
-                    _location.AddImage(()=>Resources_MultiResImages.Location_20, ImageListSize.SystemMedium);
-                    _location.AddImage(()=>Resources_MultiResImages.Location_24, ImageListSize.SystemBig);
-                    _location.AddImage(()=>Resources_MultiResImages.Location_32, ImageListSize.VeryLarge);
-                    _location.AddImage(()=>Resources_MultiResImages.Location_48, ImageListSize.ExtraLarge);
-                    _location.AddImage(()=>Resources_MultiResImages.Location_64, ImageListSize.ExtraLarge2);
+                    _location.AddImage(()=>Resources_MultiResImages.Location_128, ImageListSize.Size128x128);
+                    _location.AddImage(()=>Resources_MultiResImages.Location_16, ImageListSize.Size16x16);
+                    _location.AddImage(()=>Resources_MultiResImages.Location_20, ImageListSize.Size20x20);
+                    _location.AddImage(()=>Resources_MultiResImages.Location_24, ImageListSize.Size24x24);
+                    _location.AddImage(()=>Resources_MultiResImages.Location_32, ImageListSize.Size32x32);
+                    _location.AddImage(()=>Resources_MultiResImages.Location_48, ImageListSize.Size48x48);
+                    _location.AddImage(()=>Resources_MultiResImages.Location_64, ImageListSize.Size64x64);
                 }
                 return _location;
             }
@@ -233,13 +233,13 @@ namespace RenriVel {
                 // Location list above.
                 if ((_location_small == null)) {
                     _location_small = new ImageList();
-                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_128, ImageListSize.HighRes);
-                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_16, ImageListSize.SystemSmall);
-                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_20, ImageListSize.SystemMedium);
-                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_24, ImageListSize.SystemBig);
-                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_32, ImageListSize.VeryLarge);
-                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_48, ImageListSize.ExtraLarge);
-                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_64, ImageListSize.ExtraLarge2);
+                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_128, ImageListSize.Size128x128);
+                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_16, ImageListSize.Size16x16);
+                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_20, ImageListSize.Size20x20);
+                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_24, ImageListSize.Size24x24);
+                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_32, ImageListSize.Size32x32);
+                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_48, ImageListSize.Size48x48);
+                    _location_small.AddImage(()=>Resources_MultiResImages.Location_small_64, ImageListSize.Size64x64);
                 }
                 return _location_small;
             }
@@ -250,13 +250,13 @@ namespace RenriVel {
                 // The same lazy build for the clock icon, with the same seven size entries.
                 if ((_clock == null)) {
                     _clock = new ImageList();
-                    _clock.AddImage(()=>Resources_MultiResImages.Clock_128, ImageListSize.HighRes);
-                    _clock.AddImage(()=>Resources_MultiResImages.Clock_16, ImageListSize.SystemSmall);
-                    _clock.AddImage(()=>Resources_MultiResImages.Clock_20, ImageListSize.SystemMedium);
-                    _clock.AddImage(()=>Resources_MultiResImages.Clock_24, ImageListSize.SystemBig);
-                    _clock.AddImage(()=>Resources_MultiResImages.Clock_32, ImageListSize.VeryLarge);
-                    _clock.AddImage(()=>Resources_MultiResImages.Clock_48, ImageListSize.ExtraLarge);
-                    _clock.AddImage(()=>Resources_MultiResImages.Clock_64, ImageListSize.ExtraLarge2);
+                    _clock.AddImage(()=>Resources_MultiResImages.Clock_128, ImageListSize.Size128x128);
+                    _clock.AddImage(()=>Resources_MultiResImages.Clock_16, ImageListSize.Size16x16);
+                    _clock.AddImage(()=>Resources_MultiResImages.Clock_20, ImageListSize.Size20x20);
+                    _clock.AddImage(()=>Resources_MultiResImages.Clock_24, ImageListSize.Size24x24);
+                    _clock.AddImage(()=>Resources_MultiResImages.Clock_32, ImageListSize.Size32x32);
+                    _clock.AddImage(()=>Resources_MultiResImages.Clock_48, ImageListSize.Size48x48);
+                    _clock.AddImage(()=>Resources_MultiResImages.Clock_64, ImageListSize.Size64x64);
                 }
                 return _clock;
             }
@@ -267,13 +267,13 @@ namespace RenriVel {
                 // The same lazy build for the reminder icon, with the same seven size entries.
                 if ((_reminder == null)) {
                     _reminder = new ImageList();
-                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_128, ImageListSize.HighRes);
-                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_16, ImageListSize.SystemSmall);
-                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_20, ImageListSize.SystemMedium);
-                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_24, ImageListSize.SystemBig);
-                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_32, ImageListSize.VeryLarge);
-                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_48, ImageListSize.ExtraLarge);
-                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_64, ImageListSize.ExtraLarge2);
+                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_128, ImageListSize.Size128x128);
+                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_16, ImageListSize.Size16x16);
+                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_20, ImageListSize.Size20x20);
+                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_24, ImageListSize.Size24x24);
+                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_32, ImageListSize.Size32x32);
+                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_48, ImageListSize.Size48x48);
+                    _reminder.AddImage(()=>Resources_MultiResImages.Reminder_64, ImageListSize.Size64x64);
                 }
                 return _reminder;
             }
@@ -288,13 +288,13 @@ namespace RenriVel {
                 // The same seven-size pattern, using the RepeatOverridden_small resources.
                 if ((_repeatOverridden_small == null)) {
                     _repeatOverridden_small = new ImageList();
-                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_128, ImageListSize.HighRes);
-                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_16, ImageListSize.SystemSmall);
-                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_20, ImageListSize.SystemMedium);
-                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_24, ImageListSize.SystemBig);
-                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_32, ImageListSize.VeryLarge);
-                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_48, ImageListSize.ExtraLarge);
-                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_64, ImageListSize.ExtraLarge2);
+                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_128, ImageListSize.Size128x128);
+                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_16, ImageListSize.Size16x16);
+                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_20, ImageListSize.Size20x20);
+                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_24, ImageListSize.Size24x24);
+                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_32, ImageListSize.Size32x32);
+                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_48, ImageListSize.Size48x48);
+                    _repeatOverridden_small.AddImage(()=>Resources_MultiResImages.RepeatOverridden_small_64, ImageListSize.Size64x64);
                 }
                 return _repeatOverridden_small;
             }
@@ -305,13 +305,13 @@ namespace RenriVel {
                 // The same seven-size pattern, using the Repeat_small resources.
                 if ((_repeat_small == null)) {
                     _repeat_small = new ImageList();
-                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_128, ImageListSize.HighRes);
-                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_16, ImageListSize.SystemSmall);
-                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_20, ImageListSize.SystemMedium);
-                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_24, ImageListSize.SystemBig);
-                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_32, ImageListSize.VeryLarge);
-                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_48, ImageListSize.ExtraLarge);
-                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_64, ImageListSize.ExtraLarge2);
+                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_128, ImageListSize.Size128x128);
+                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_16, ImageListSize.Size16x16);
+                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_20, ImageListSize.Size20x20);
+                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_24, ImageListSize.Size24x24);
+                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_32, ImageListSize.Size32x32);
+                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_48, ImageListSize.Size48x48);
+                    _repeat_small.AddImage(()=>Resources_MultiResImages.Repeat_small_64, ImageListSize.Size64x64);
                 }
                 return _repeat_small;
             }
@@ -323,13 +323,13 @@ namespace RenriVel {
                 // entries.
                 if ((_flag2Cross == null)) {
                     _flag2Cross = new ImageList();
-                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_128, ImageListSize.HighRes);
-                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_16, ImageListSize.SystemSmall);
-                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_20, ImageListSize.SystemMedium);
-                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_24, ImageListSize.SystemBig);
-                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_32, ImageListSize.VeryLarge);
-                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_48, ImageListSize.ExtraLarge);
-                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_64, ImageListSize.ExtraLarge2);
+                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_128, ImageListSize.Size128x128);
+                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_16, ImageListSize.Size16x16);
+                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_20, ImageListSize.Size20x20);
+                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_24, ImageListSize.Size24x24);
+                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_32, ImageListSize.Size32x32);
+                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_48, ImageListSize.Size48x48);
+                    _flag2Cross.AddImage(()=>Resources_MultiResImages.Flag2Cross_64, ImageListSize.Size64x64);
                 }
                 return _flag2Cross;
             }
@@ -340,13 +340,13 @@ namespace RenriVel {
                 // The same lazy build for the Cards resources, with the same seven size entries.
                 if ((_cards == null)) {
                     _cards = new ImageList();
-                    _cards.AddImage(()=>Resources_MultiResImages.Cards_128, ImageListSize.HighRes);
-                    _cards.AddImage(()=>Resources_MultiResImages.Cards_16, ImageListSize.SystemSmall);
-                    _cards.AddImage(()=>Resources_MultiResImages.Cards_20, ImageListSize.SystemMedium);
-                    _cards.AddImage(()=>Resources_MultiResImages.Cards_24, ImageListSize.SystemBig);
-                    _cards.AddImage(()=>Resources_MultiResImages.Cards_32, ImageListSize.VeryLarge);
-                    _cards.AddImage(()=>Resources_MultiResImages.Cards_48, ImageListSize.ExtraLarge);
-                    _cards.AddImage(()=>Resources_MultiResImages.Cards_64, ImageListSize.ExtraLarge2);
+                    _cards.AddImage(()=>Resources_MultiResImages.Cards_128, ImageListSize.Size128x128);
+                    _cards.AddImage(()=>Resources_MultiResImages.Cards_16, ImageListSize.Size16x16);
+                    _cards.AddImage(()=>Resources_MultiResImages.Cards_20, ImageListSize.Size20x20);
+                    _cards.AddImage(()=>Resources_MultiResImages.Cards_24, ImageListSize.Size24x24);
+                    _cards.AddImage(()=>Resources_MultiResImages.Cards_32, ImageListSize.Size32x32);
+                    _cards.AddImage(()=>Resources_MultiResImages.Cards_48, ImageListSize.Size48x48);
+                    _cards.AddImage(()=>Resources_MultiResImages.Cards_64, ImageListSize.Size64x64);
                 }
                 return _cards;
             }
@@ -357,13 +357,13 @@ namespace RenriVel {
                 // The same lazy build for the List2 resources, with the same seven size entries.
                 if ((_list2 == null)) {
                     _list2 = new ImageList();
-                    _list2.AddImage(()=>Resources_MultiResImages.List2_128, ImageListSize.HighRes);
-                    _list2.AddImage(()=>Resources_MultiResImages.List2_16, ImageListSize.SystemSmall);
-                    _list2.AddImage(()=>Resources_MultiResImages.List2_20, ImageListSize.SystemMedium);
-                    _list2.AddImage(()=>Resources_MultiResImages.List2_24, ImageListSize.SystemBig);
-                    _list2.AddImage(()=>Resources_MultiResImages.List2_32, ImageListSize.VeryLarge);
-                    _list2.AddImage(()=>Resources_MultiResImages.List2_48, ImageListSize.ExtraLarge);
-                    _list2.AddImage(()=>Resources_MultiResImages.List2_64, ImageListSize.ExtraLarge2);
+                    _list2.AddImage(()=>Resources_MultiResImages.List2_128, ImageListSize.Size128x128);
+                    _list2.AddImage(()=>Resources_MultiResImages.List2_16, ImageListSize.Size16x16);
+                    _list2.AddImage(()=>Resources_MultiResImages.List2_20, ImageListSize.Size20x20);
+                    _list2.AddImage(()=>Resources_MultiResImages.List2_24, ImageListSize.Size24x24);
+                    _list2.AddImage(()=>Resources_MultiResImages.List2_32, ImageListSize.Size32x32);
+                    _list2.AddImage(()=>Resources_MultiResImages.List2_48, ImageListSize.Size48x48);
+                    _list2.AddImage(()=>Resources_MultiResImages.List2_64, ImageListSize.Size64x64);
                 }
                 return _list2;
             }
@@ -380,13 +380,13 @@ namespace RenriVel {
                 // with HighRes.
                 if ((_error_red == null)) {
                     _error_red = new ImageList();
-                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_128, ImageListSize.HighRes);
-                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_16, ImageListSize.SystemSmall);
-                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_20, ImageListSize.SystemMedium);
-                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_24, ImageListSize.SystemBig);
-                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_32, ImageListSize.VeryLarge);
-                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_48, ImageListSize.ExtraLarge);
-                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_64, ImageListSize.ExtraLarge2);
+                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_128, ImageListSize.Size128x128);
+                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_16, ImageListSize.Size16x16);
+                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_20, ImageListSize.Size20x20);
+                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_24, ImageListSize.Size24x24);
+                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_32, ImageListSize.Size32x32);
+                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_48, ImageListSize.Size48x48);
+                    _error_red.AddImage(()=>Resources_MultiResImages.Error_red_64, ImageListSize.Size64x64);
                 }
                 return _error_red;
             }
