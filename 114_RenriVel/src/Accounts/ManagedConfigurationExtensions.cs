@@ -167,15 +167,15 @@ public static class ManagedConfigurationExtensions
 				mac.TransientData["DisablePushNotifications"] = disablePushNotifications;
 				if (disablePushNotifications)
 				{
-					// Only the All setting is lowered to None; any narrower notification choice
+					// Only the Push setting is lowered to Background; any other notification choice
 					// the user made is left as is.
-					if (mac.NewMailNotification == NewMailNotification.All)
-						mac.NewMailNotification = NewMailNotification.None;
+					if (mac.NewMailNotification == NewMailNotification.Push)
+						mac.NewMailNotification = NewMailNotification.Background;
 					foreach (var configuration in mac.AccountConfigurations.OfType<BindingAccountConfiguration>())
 					{
 						configuration.TransientData["DisablePushNotifications"] = disablePushNotifications;
-						if (configuration.NewMailNotification == NewMailNotification.All)
-							configuration.NewMailNotification = NewMailNotification.None;
+						if (configuration.NewMailNotification == NewMailNotification.Push)
+							configuration.NewMailNotification = NewMailNotification.Background;
 					}
 				}
 			}
@@ -212,4 +212,27 @@ public static class ManagedConfigurationExtensions
 			foreach (var configuration in bindingAccount.AccountConfigurations)
 				configuration.ApplyAllowLogs(allowLogs);
 	}
+}
+
+/// <summary>
+/// Matching rules shared by the managed (MDM) configuration code.
+/// </summary>
+public static class BaseAccountUtils
+{
+    /// <summary>
+    /// A managed configuration matches an existing one when both sign in with the same username,
+    /// either on the binding configurations themselves or on a subaccount of the same protocol;
+    /// usernames are compared without case and empty ones never match.
+    /// </summary>
+    public static bool MDMMatchAccountsByProtocolsOrCredentialsUsername(MailAccountConfiguration managed, MailAccountConfiguration existing)
+    {
+        if (SameUsername(managed.Credentials?.Username, existing.Credentials?.Username))
+            return true;
+
+        return managed.AccountConfigurations.Any(m => existing.AccountConfigurations.Any(e =>
+            string.Equals(m.ProtocolName, e.ProtocolName, StringComparison.Ordinal) && SameUsername(m.Credentials?.Username, e.Credentials?.Username)));
+    }
+
+    private static bool SameUsername(string? a, string? b)
+        => !string.IsNullOrWhiteSpace(a) && string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 }

@@ -36,7 +36,7 @@ namespace RenriVel.Protocols.Common
         public void Revert()
         {
             // Revert keeps the local folder and clears its pending-delete mark.
-            this.folder.dataObject.Flags &= ~FolderFlags.SynchronizedItemWasDeleted;
+            this.folder.dataObject.Flags &= ~FolderFlags.Deleted;
             this.folder.ItemRepositories.FolderRepository.ModifyItem(this.folder.dataObject, "flags");
 
             this.folder = null;
@@ -93,5 +93,14 @@ namespace RenriVel.Protocols.Common
                 folder.dataObject.SynchronizationFlags |= SynchronizationFlags.ItemIsOutdated;
             }
         }
+    }
+
+    /// <summary>
+    /// The synchronization flags of a stored folder: an outdated folder (syncFlags 1) is one whose
+    /// local state the server has not taken yet, so the next folder synchronization uploads it.
+    /// </summary>
+    internal static class SynchronizationFlags
+    {
+        public const ulong ItemIsOutdated = 1;
     }
 }
