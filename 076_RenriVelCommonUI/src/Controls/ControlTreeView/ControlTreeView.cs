@@ -32,6 +32,7 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		private Padding nodePadding = new Padding(2);
 		private TextBox? editBox;
 		private TreeNode? editedNode;
+		private string nodeFilter = string.Empty;
 		private readonly ToolTip toolTip = new ToolTip();
 		private Color selectedNodeForeColor = SystemColors.HighlightText;
 		private Color selectedInactiveNodeForeColor = SystemColors.ControlText;
@@ -99,6 +100,26 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 			get => selectedNode;
 			set => SelectNode(value, new TreeViewAction(TreeViewActionMethod.Unknown), false);
 		}
+
+		/// <summary>
+		/// The node the keyboard and the context menu act on: the selected node (a click of any
+		/// button selects the node under the mouse).
+		/// </summary>
+		[Browsable(false)]
+		public TreeNode? FocusedNode => selectedNode;
+
+		/// <summary>
+		/// Whether a node is being moved to another place in the tree by dragging; this tree moves
+		/// no nodes itself, so a drag is always a drag of the node's content.
+		/// </summary>
+		[Browsable(false)]
+		public bool ReorderingNodes { get; private set; }
+
+		[Browsable(false)]
+		public bool VScrollVisible => VerticalScroll.Visible;
+
+		[DefaultValue(true)]
+		public bool ShowExpandCollapseArrows { get; set; } = true;
 
 		[DefaultValue(false)]
 		public bool ShowCheckboxes { get; set; }
@@ -291,6 +312,77 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 			}
 		}
 
+		/// <summary>
+		/// Expands the parents of <paramref name="node"/> so that its row is shown.
+		/// </summary>
+		public void ExpandToNode(TreeNode node)
+		{
+			BeginUpdate();
+			for (TreeNode? parent = node.Parent; parent != null && parent != root; parent = parent.Parent)
+			{
+				parent.Expand();
+			}
+			EndUpdate();
+		}
+
+		public void ExpandAll()
+		{
+			BeginUpdate();
+			foreach (TreeNode node in root.Nodes)
+			{
+				node.ExpandAll();
+			}
+			EndUpdate();
+		}
+
+		public void CollapseAll()
+		{
+			BeginUpdate();
+			foreach (TreeNode node in root.Nodes)
+			{
+				node.CollapseAll();
+			}
+			EndUpdate();
+		}
+
+		/// <summary>
+		/// Shows only the nodes whose text contains <paramref name="text"/> (ignoring case), with
+		/// their parents, expanded; an empty text shows every node again.
+		/// </summary>
+		public void FilterNodes(string text)
+		{
+			nodeFilter = text ?? string.Empty;
+			RefreshLayout();
+		}
+
+		/// <summary>
+		/// Whether <paramref name="node"/> passes the filter of <see cref="FilterNodes"/>: its text
+		/// or the text of one of its descendants contains the filter text.
+		/// </summary>
+		public bool ShouldDisplayNode(TreeNode node)
+		{
+			if (nodeFilter.Length == 0 || (node.Text ?? string.Empty).IndexOf(nodeFilter, StringComparison.CurrentCultureIgnoreCase) >= 0)
+			{
+				return true;
+			}
+
+			foreach (TreeNode child in node.Nodes)
+			{
+				if (ShouldDisplayNode(child))
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
+
+		/// <summary>Starts editing the label of <paramref name="node"/>.</summary>
+		public void EditNodeLabel(TreeNode node)
+		{
+			BeginEdit(node);
+		}
+
 		private static bool IsDescendant(TreeNode node, TreeNode ancestor)
 		{
 			for (TreeNode? parent = node.Parent; parent != null; parent = parent.Parent)
@@ -345,8 +437,13 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		{
 			foreach (TreeNode node in nodes)
 			{
+				if (!ShouldDisplayNode(node))
+				{
+					continue;
+				}
+
 				visibleNodes.Add(node);
-				if (node.IsExpanded)
+				if (node.IsExpanded || nodeFilter.Length > 0)
 				{
 					AddVisible(node.Nodes);
 				}
@@ -421,6 +518,16 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		public void InvalidateNode(TreeNode node)
 		{
 			Invalidate(RowBoundsForNode(node));
+		}
+
+		/// <summary>Invalidates the row of <paramref name="node"/>; with <paramref name="redrawNow"/> it is painted at once.</summary>
+		public void InvalidateNode(TreeNode node, bool redrawNow)
+		{
+			InvalidateNode(node);
+			if (redrawNow)
+			{
+				Update();
+			}
 		}
 
 		protected override void OnLayout(LayoutEventArgs e)
@@ -882,7 +989,7 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 				g.FillRectangle(hover, row);
 			}
 
-			if (node.Nodes.Count > 0)
+			if (node.Nodes.Count > 0 && ShowExpandCollapseArrows)
 			{
 				int size = ScaleUtils.Scale(this, 4);
 				int cx = ArrowLeft(node) + Indent / 2;

@@ -21,5 +21,16 @@ public enum FolderType
     Contacts = Contact,
     Calendar = Event,
     Tasks = Task,
-    Notes = Note
+    Notes = Note,
+    // The names the folder views use.
+    None = 0,
+    Account = Root,
+    AccountRoot = Root,
+    Mails = Mail,
+    MailItems = Mail,
+    ContactFolder = Contact,
+    Appointment = Event,
+    EventFolder = Event,
+    Im = Chat,
+    IM = Chat
 }

@@ -34,5 +34,21 @@ namespace RenriVel.Storage.Application {
 		OtherContacts = 23,
 		DistributionLists = 24,
 		Birthdays = 25,
+		Search = 26,
+		IndexedAttachments = 27,
+		// The names the folder views use for the same values.
+		Root = AccountRoot,
+		Drafts = Draft,
+		Junk = Spam,
+		AllMail = All,
+		DeleteFolder = Trash,
+		HasReplyNotificationSet = ReplyNotification,
+		Category = Tag,
+		Calendar = DefaultCalendar,
+		Tasks = DefaultTasks,
+		Contacts = DefaultContacts,
+		Notes = DefaultNotes,
+		None = Undefined,
+		Custom = Undefined,
 	}
 }
