@@ -20,5 +20,13 @@ namespace RenriVel.Accounts
         ///     Location address (e.g. locations of meetings)
         /// </summary>
         LocationAddress = 0x04,
+        // The names the address boxes use: a box that picks the sender (From) looks up the
+        // server's addresses only.
+        None = 0,
+        Email = EmailAddress,
+        To = EmailAddress,
+        From = 0x08,
+        Both = EmailAddress | CalendarAddress,
+        All = EmailAddress | CalendarAddress | LocationAddress,
     }
 }

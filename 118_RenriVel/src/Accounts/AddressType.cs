@@ -8,5 +8,13 @@ public enum AddressType
     /// <summary>
     /// 2 &lt;&lt; 1 equals 4, so each member stays a distinct bit.
     /// </summary>
-    LocationAddress = 2 << 1
+    LocationAddress = 2 << 1,
+    // The names the address boxes use: a box that picks the sender (From) looks up the
+    // server's addresses only.
+    None = 0,
+    Email = EmailAddress,
+    To = EmailAddress,
+    From = 2 << 2,
+    Both = EmailAddress | CalendarAddress,
+    All = EmailAddress | CalendarAddress | LocationAddress
 }
