@@ -234,6 +234,26 @@ namespace RenriVel.Accounts
             return null;
         }
 
+        /// <summary>
+        /// Whether the account's folders take part in the filtered global folders; an account
+        /// whose binding chain carries no choice takes part, as the choice does by default.
+        /// </summary>
+        public static bool IncludeInFilteredGlobalFolders(IAccount account)
+        {
+            return GetFilteredGlobalFoldersConfiguration(account)?.IncludeInFilteredGlobalFolders ?? true;
+        }
+
+        /// <summary>
+        /// The name an account is shown under: its own name; the built-in Local Folders account
+        /// under its name in the language of the user interface.
+        /// </summary>
+        public static string GetLocalizedAccountName(this IAccountConfiguration configuration)
+        {
+            if (configuration.ConfigurationUID == "Local Folders")
+                return Resources.UI.Forms.LocalFolders ?? configuration.AccountName;
+            return configuration.AccountName;
+        }
+
         public static IAccount GetBindingAccount(IAccount account)
         {
             IAccount parent = account;

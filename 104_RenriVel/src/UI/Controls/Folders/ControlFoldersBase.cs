@@ -575,9 +575,20 @@ namespace RenriVel.UI.Controls.Folders
 		}
 
 		/// <summary>
-		/// Loads the nodes of one account.
+		/// Loads the nodes of one account; the kinds of tree add their own nodes.
 		/// </summary>
-		protected abstract void LoadNodes(IAccount account, bool initialLoad);
+		protected virtual void LoadNodes(IAccount account, bool initialLoad)
+		{
+		}
+
+		/// <summary>
+		/// The account whose folders stand for <paramref name="account"/> in the tree: the account
+		/// itself or the first account with folders it is bound to; null when there is none.
+		/// </summary>
+		protected static IAccountWithFolder? getFolderAccount(IAccount account)
+		{
+			return AccountUtils.GetBindingAccount<IAccountWithFolder>(account);
+		}
 
 		/// <summary>
 		/// Removes the nodes of one account; false when the account had none here.

@@ -20,7 +20,8 @@ namespace RenriVel.UI.Controls.Folders
 	/// </summary>
 	public class FolderTreeNode : TreeNodeEx, IPriorityTreeNode, IDropTreeNode
 	{
-		private readonly Folder folder;
+		private Folder folder;
+		private string virtualPath;
 		internal bool hasDummyChildren;
 		private int priority;
 
@@ -51,6 +52,18 @@ namespace RenriVel.UI.Controls.Folders
 		public Folder Folder
 		{
 			get { return folder; }
+			protected set { folder = value; }
+		}
+
+		/// <summary>
+		/// The path the node is known by in the settings (the selected folder, the expanded
+		/// nodes): the folder's path, unless a node that stands for no stored folder (a tag, an
+		/// attachment type) sets its own.
+		/// </summary>
+		public string VirtualPath
+		{
+			get { return virtualPath ?? folder?.Path; }
+			set { virtualPath = value; }
 		}
 
 		/// <summary>
