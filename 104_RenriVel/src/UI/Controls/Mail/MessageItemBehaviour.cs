@@ -7,6 +7,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Themes;
 using RenriVel.Mail;
+using RenriVel.Resources;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
@@ -322,10 +323,10 @@ namespace RenriVel.UI.Controls
                 case FlagColumnName:
                     column = CreateIconColumn(name, UI_base.Flag);
                     column.EditMode = EditModeType.CursorOnMouseDown;
-                    column.GroupIntervals = new List<GroupInterval>
+                    column.GroupIntervals = new List<DataGridGroupInterval>
                     {
-                        new GroupInterval(0L, Controls_base.Flagged),
-                        new GroupInterval(null, Controls_base.NoFlag),
+                        new DataGridGroupInterval(0L, Controls_base.Flagged),
+                        new DataGridGroupInterval(null, Controls_base.NoFlag),
                     };
                     break;
 
@@ -336,46 +337,46 @@ namespace RenriVel.UI.Controls
                 case IconColumnName:
                     column = CreateIconColumn(name, Controls_base.ReadStatus);
                     column.UseCustomBinding = true;
-                    column.GroupIntervals = new List<GroupInterval>
+                    column.GroupIntervals = new List<DataGridGroupInterval>
                     {
-                        new GroupInterval(0L, Controls_base.Unread),
-                        new GroupInterval(null, Controls_base.Read),
+                        new DataGridGroupInterval(0L, Controls_base.Unread),
+                        new DataGridGroupInterval(null, Controls_base.Read),
                     };
                     break;
 
                 case AttachmentColumnName:
                     column = CreateIconColumn(name, UI_base.Attachment);
-                    column.GroupIntervals = new List<GroupInterval>
+                    column.GroupIntervals = new List<DataGridGroupInterval>
                     {
-                        new GroupInterval(0L, Controls_base.NoAttachments),
-                        new GroupInterval(null, Controls_base.WithAtachments),
+                        new DataGridGroupInterval(0L, Controls_base.NoAttachments),
+                        new DataGridGroupInterval(null, Controls_base.WithAtachments),
                     };
                     break;
 
                 case SnoozedColumnName:
                     column = CreateIconColumn(name, UI_base.Snoozed);
-                    column.GroupIntervals = new List<GroupInterval>
+                    column.GroupIntervals = new List<DataGridGroupInterval>
                     {
-                        new GroupInterval(0L, Controls_base.Snoozed),
-                        new GroupInterval(null, Controls_base.NotSnoozed),
+                        new DataGridGroupInterval(0L, Controls_base.Snoozed),
+                        new DataGridGroupInterval(null, Controls_base.NotSnoozed),
                     };
                     break;
 
                 case EncryptedColumnName:
                     column = CreateIconColumn(name, Controls_base.Encrypted2);
-                    column.GroupIntervals = new List<GroupInterval>
+                    column.GroupIntervals = new List<DataGridGroupInterval>
                     {
-                        new GroupInterval(0L, Controls_base.NotEncrypted),
-                        new GroupInterval(null, Controls_base.Encrypted2),
+                        new DataGridGroupInterval(0L, Controls_base.NotEncrypted),
+                        new DataGridGroupInterval(null, Controls_base.Encrypted2),
                     };
                     break;
 
                 case SignedColumnName:
                     column = CreateIconColumn(name, Controls_base.Signed);
-                    column.GroupIntervals = new List<GroupInterval>
+                    column.GroupIntervals = new List<DataGridGroupInterval>
                     {
-                        new GroupInterval(0L, Controls_base.NotSigned),
-                        new GroupInterval(null, Controls_base.Signed),
+                        new DataGridGroupInterval(0L, Controls_base.NotSigned),
+                        new DataGridGroupInterval(null, Controls_base.Signed),
                     };
                     break;
 
