@@ -2,8 +2,7 @@ using RenriVel.Common.UI.ImageList;
 
 namespace RenriVel.Common.UI
 {
-    // Inside the namespace, so that Resources names this part's resources and not the RenriVel.Resources namespace.
-    using RenriVel.Common.UI.Properties;
+    // The images are named through Properties, as this namespace holds a Resources namespace of its own (the texts).
 
     /// <summary>
     /// Represents a collection of image resources for icons in several sizes.
@@ -71,13 +70,13 @@ namespace RenriVel.Common.UI
                     // number in the resource name must match the size argument, as in Close_16
                     // with Size16x16. The calls follow the string order of the names, which is why
                     // 128 comes before 16.
-                    _close.AddImage(() => { return Resources.Close_128; }, ImageListSize.Size128x128);
-                    _close.AddImage(() => { return Resources.Close_16; }, ImageListSize.Size16x16);
-                    _close.AddImage(() => { return Resources.Close_20; }, ImageListSize.Size20x20);
-                    _close.AddImage(() => { return Resources.Close_24; }, ImageListSize.Size24x24);
-                    _close.AddImage(() => { return Resources.Close_32; }, ImageListSize.Size32x32);
-                    _close.AddImage(() => { return Resources.Close_48; }, ImageListSize.Size48x48);
-                    _close.AddImage(() => { return Resources.Close_64; }, ImageListSize.Size64x64);
+                    _close.AddImage(() => { return Properties.Resources.Close_128; }, ImageListSize.Size128x128);
+                    _close.AddImage(() => { return Properties.Resources.Close_16; }, ImageListSize.Size16x16);
+                    _close.AddImage(() => { return Properties.Resources.Close_20; }, ImageListSize.Size20x20);
+                    _close.AddImage(() => { return Properties.Resources.Close_24; }, ImageListSize.Size24x24);
+                    _close.AddImage(() => { return Properties.Resources.Close_32; }, ImageListSize.Size32x32);
+                    _close.AddImage(() => { return Properties.Resources.Close_48; }, ImageListSize.Size48x48);
+                    _close.AddImage(() => { return Properties.Resources.Close_64; }, ImageListSize.Size64x64);
                 }
 
                 // This is never null here, because the block above assigns the field whenever it
@@ -99,13 +98,13 @@ namespace RenriVel.Common.UI
                 {
                     _maximize = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _maximize.AddImage(() => { return Resources.Maximize_128; }, ImageListSize.Size128x128);
-                    _maximize.AddImage(() => { return Resources.Maximize_16; }, ImageListSize.Size16x16);
-                    _maximize.AddImage(() => { return Resources.Maximize_20; }, ImageListSize.Size20x20);
-                    _maximize.AddImage(() => { return Resources.Maximize_24; }, ImageListSize.Size24x24);
-                    _maximize.AddImage(() => { return Resources.Maximize_32; }, ImageListSize.Size32x32);
-                    _maximize.AddImage(() => { return Resources.Maximize_48; }, ImageListSize.Size48x48);
-                    _maximize.AddImage(() => { return Resources.Maximize_64; }, ImageListSize.Size64x64);
+                    _maximize.AddImage(() => { return Properties.Resources.Maximize_128; }, ImageListSize.Size128x128);
+                    _maximize.AddImage(() => { return Properties.Resources.Maximize_16; }, ImageListSize.Size16x16);
+                    _maximize.AddImage(() => { return Properties.Resources.Maximize_20; }, ImageListSize.Size20x20);
+                    _maximize.AddImage(() => { return Properties.Resources.Maximize_24; }, ImageListSize.Size24x24);
+                    _maximize.AddImage(() => { return Properties.Resources.Maximize_32; }, ImageListSize.Size32x32);
+                    _maximize.AddImage(() => { return Properties.Resources.Maximize_48; }, ImageListSize.Size48x48);
+                    _maximize.AddImage(() => { return Properties.Resources.Maximize_64; }, ImageListSize.Size64x64);
                 }
 
                 return _maximize;
@@ -124,13 +123,13 @@ namespace RenriVel.Common.UI
                 {
                     _minimize = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _minimize.AddImage(() => { return Resources.Minimize_128; }, ImageListSize.Size128x128);
-                    _minimize.AddImage(() => { return Resources.Minimize_16; }, ImageListSize.Size16x16);
-                    _minimize.AddImage(() => { return Resources.Minimize_20; }, ImageListSize.Size20x20);
-                    _minimize.AddImage(() => { return Resources.Minimize_24; }, ImageListSize.Size24x24);
-                    _minimize.AddImage(() => { return Resources.Minimize_32; }, ImageListSize.Size32x32);
-                    _minimize.AddImage(() => { return Resources.Minimize_48; }, ImageListSize.Size48x48);
-                    _minimize.AddImage(() => { return Resources.Minimize_64; }, ImageListSize.Size64x64);
+                    _minimize.AddImage(() => { return Properties.Resources.Minimize_128; }, ImageListSize.Size128x128);
+                    _minimize.AddImage(() => { return Properties.Resources.Minimize_16; }, ImageListSize.Size16x16);
+                    _minimize.AddImage(() => { return Properties.Resources.Minimize_20; }, ImageListSize.Size20x20);
+                    _minimize.AddImage(() => { return Properties.Resources.Minimize_24; }, ImageListSize.Size24x24);
+                    _minimize.AddImage(() => { return Properties.Resources.Minimize_32; }, ImageListSize.Size32x32);
+                    _minimize.AddImage(() => { return Properties.Resources.Minimize_48; }, ImageListSize.Size48x48);
+                    _minimize.AddImage(() => { return Properties.Resources.Minimize_64; }, ImageListSize.Size64x64);
                 }
 
                 return _minimize;
@@ -149,13 +148,13 @@ namespace RenriVel.Common.UI
                 {
                     _indeterminate = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _indeterminate.AddImage(() => { return Resources.Indeterminate_128; }, ImageListSize.Size128x128);
-                    _indeterminate.AddImage(() => { return Resources.Indeterminate_16; }, ImageListSize.Size16x16);
-                    _indeterminate.AddImage(() => { return Resources.Indeterminate_20; }, ImageListSize.Size20x20);
-                    _indeterminate.AddImage(() => { return Resources.Indeterminate_24; }, ImageListSize.Size24x24);
-                    _indeterminate.AddImage(() => { return Resources.Indeterminate_32; }, ImageListSize.Size32x32);
-                    _indeterminate.AddImage(() => { return Resources.Indeterminate_48; }, ImageListSize.Size48x48);
-                    _indeterminate.AddImage(() => { return Resources.Indeterminate_64; }, ImageListSize.Size64x64);
+                    _indeterminate.AddImage(() => { return Properties.Resources.Indeterminate_128; }, ImageListSize.Size128x128);
+                    _indeterminate.AddImage(() => { return Properties.Resources.Indeterminate_16; }, ImageListSize.Size16x16);
+                    _indeterminate.AddImage(() => { return Properties.Resources.Indeterminate_20; }, ImageListSize.Size20x20);
+                    _indeterminate.AddImage(() => { return Properties.Resources.Indeterminate_24; }, ImageListSize.Size24x24);
+                    _indeterminate.AddImage(() => { return Properties.Resources.Indeterminate_32; }, ImageListSize.Size32x32);
+                    _indeterminate.AddImage(() => { return Properties.Resources.Indeterminate_48; }, ImageListSize.Size48x48);
+                    _indeterminate.AddImage(() => { return Properties.Resources.Indeterminate_64; }, ImageListSize.Size64x64);
                 }
 
                 return _indeterminate;
@@ -175,13 +174,13 @@ namespace RenriVel.Common.UI
                 {
                     _restore = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _restore.AddImage(() => { return Resources.Restore_128; }, ImageListSize.Size128x128);
-                    _restore.AddImage(() => { return Resources.Restore_16; }, ImageListSize.Size16x16);
-                    _restore.AddImage(() => { return Resources.Restore_20; }, ImageListSize.Size20x20);
-                    _restore.AddImage(() => { return Resources.Restore_24; }, ImageListSize.Size24x24);
-                    _restore.AddImage(() => { return Resources.Restore_32; }, ImageListSize.Size32x32);
-                    _restore.AddImage(() => { return Resources.Restore_48; }, ImageListSize.Size48x48);
-                    _restore.AddImage(() => { return Resources.Restore_64; }, ImageListSize.Size64x64);
+                    _restore.AddImage(() => { return Properties.Resources.Restore_128; }, ImageListSize.Size128x128);
+                    _restore.AddImage(() => { return Properties.Resources.Restore_16; }, ImageListSize.Size16x16);
+                    _restore.AddImage(() => { return Properties.Resources.Restore_20; }, ImageListSize.Size20x20);
+                    _restore.AddImage(() => { return Properties.Resources.Restore_24; }, ImageListSize.Size24x24);
+                    _restore.AddImage(() => { return Properties.Resources.Restore_32; }, ImageListSize.Size32x32);
+                    _restore.AddImage(() => { return Properties.Resources.Restore_48; }, ImageListSize.Size48x48);
+                    _restore.AddImage(() => { return Properties.Resources.Restore_64; }, ImageListSize.Size64x64);
                 }
 
                 return _restore;
@@ -200,13 +199,13 @@ namespace RenriVel.Common.UI
                 {
                     _tick = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _tick.AddImage(() => { return Resources.Tick_128; }, ImageListSize.Size128x128);
-                    _tick.AddImage(() => { return Resources.Tick_16; }, ImageListSize.Size16x16);
-                    _tick.AddImage(() => { return Resources.Tick_20; }, ImageListSize.Size20x20);
-                    _tick.AddImage(() => { return Resources.Tick_24; }, ImageListSize.Size24x24);
-                    _tick.AddImage(() => { return Resources.Tick_32; }, ImageListSize.Size32x32);
-                    _tick.AddImage(() => { return Resources.Tick_48; }, ImageListSize.Size48x48);
-                    _tick.AddImage(() => { return Resources.Tick_64; }, ImageListSize.Size64x64);
+                    _tick.AddImage(() => { return Properties.Resources.Tick_128; }, ImageListSize.Size128x128);
+                    _tick.AddImage(() => { return Properties.Resources.Tick_16; }, ImageListSize.Size16x16);
+                    _tick.AddImage(() => { return Properties.Resources.Tick_20; }, ImageListSize.Size20x20);
+                    _tick.AddImage(() => { return Properties.Resources.Tick_24; }, ImageListSize.Size24x24);
+                    _tick.AddImage(() => { return Properties.Resources.Tick_32; }, ImageListSize.Size32x32);
+                    _tick.AddImage(() => { return Properties.Resources.Tick_48; }, ImageListSize.Size48x48);
+                    _tick.AddImage(() => { return Properties.Resources.Tick_64; }, ImageListSize.Size64x64);
                 }
 
                 return _tick;
@@ -226,13 +225,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowDown = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowDown.AddImage(() => { return Resources.ArrowDown_128; }, ImageListSize.Size128x128);
-                    _arrowDown.AddImage(() => { return Resources.ArrowDown_16; }, ImageListSize.Size16x16);
-                    _arrowDown.AddImage(() => { return Resources.ArrowDown_20; }, ImageListSize.Size20x20);
-                    _arrowDown.AddImage(() => { return Resources.ArrowDown_24; }, ImageListSize.Size24x24);
-                    _arrowDown.AddImage(() => { return Resources.ArrowDown_32; }, ImageListSize.Size32x32);
-                    _arrowDown.AddImage(() => { return Resources.ArrowDown_48; }, ImageListSize.Size48x48);
-                    _arrowDown.AddImage(() => { return Resources.ArrowDown_64; }, ImageListSize.Size64x64);
+                    _arrowDown.AddImage(() => { return Properties.Resources.ArrowDown_128; }, ImageListSize.Size128x128);
+                    _arrowDown.AddImage(() => { return Properties.Resources.ArrowDown_16; }, ImageListSize.Size16x16);
+                    _arrowDown.AddImage(() => { return Properties.Resources.ArrowDown_20; }, ImageListSize.Size20x20);
+                    _arrowDown.AddImage(() => { return Properties.Resources.ArrowDown_24; }, ImageListSize.Size24x24);
+                    _arrowDown.AddImage(() => { return Properties.Resources.ArrowDown_32; }, ImageListSize.Size32x32);
+                    _arrowDown.AddImage(() => { return Properties.Resources.ArrowDown_48; }, ImageListSize.Size48x48);
+                    _arrowDown.AddImage(() => { return Properties.Resources.ArrowDown_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowDown;
@@ -252,13 +251,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowDown_gray = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowDown_gray.AddImage(() => { return Resources.ArrowDown_gray_128; }, ImageListSize.Size128x128);
-                    _arrowDown_gray.AddImage(() => { return Resources.ArrowDown_gray_16; }, ImageListSize.Size16x16);
-                    _arrowDown_gray.AddImage(() => { return Resources.ArrowDown_gray_20; }, ImageListSize.Size20x20);
-                    _arrowDown_gray.AddImage(() => { return Resources.ArrowDown_gray_24; }, ImageListSize.Size24x24);
-                    _arrowDown_gray.AddImage(() => { return Resources.ArrowDown_gray_32; }, ImageListSize.Size32x32);
-                    _arrowDown_gray.AddImage(() => { return Resources.ArrowDown_gray_48; }, ImageListSize.Size48x48);
-                    _arrowDown_gray.AddImage(() => { return Resources.ArrowDown_gray_64; }, ImageListSize.Size64x64);
+                    _arrowDown_gray.AddImage(() => { return Properties.Resources.ArrowDown_gray_128; }, ImageListSize.Size128x128);
+                    _arrowDown_gray.AddImage(() => { return Properties.Resources.ArrowDown_gray_16; }, ImageListSize.Size16x16);
+                    _arrowDown_gray.AddImage(() => { return Properties.Resources.ArrowDown_gray_20; }, ImageListSize.Size20x20);
+                    _arrowDown_gray.AddImage(() => { return Properties.Resources.ArrowDown_gray_24; }, ImageListSize.Size24x24);
+                    _arrowDown_gray.AddImage(() => { return Properties.Resources.ArrowDown_gray_32; }, ImageListSize.Size32x32);
+                    _arrowDown_gray.AddImage(() => { return Properties.Resources.ArrowDown_gray_48; }, ImageListSize.Size48x48);
+                    _arrowDown_gray.AddImage(() => { return Properties.Resources.ArrowDown_gray_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowDown_gray;
@@ -277,13 +276,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowUp = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowUp.AddImage(() => { return Resources.ArrowUp_128; }, ImageListSize.Size128x128);
-                    _arrowUp.AddImage(() => { return Resources.ArrowUp_16; }, ImageListSize.Size16x16);
-                    _arrowUp.AddImage(() => { return Resources.ArrowUp_20; }, ImageListSize.Size20x20);
-                    _arrowUp.AddImage(() => { return Resources.ArrowUp_24; }, ImageListSize.Size24x24);
-                    _arrowUp.AddImage(() => { return Resources.ArrowUp_32; }, ImageListSize.Size32x32);
-                    _arrowUp.AddImage(() => { return Resources.ArrowUp_48; }, ImageListSize.Size48x48);
-                    _arrowUp.AddImage(() => { return Resources.ArrowUp_64; }, ImageListSize.Size64x64);
+                    _arrowUp.AddImage(() => { return Properties.Resources.ArrowUp_128; }, ImageListSize.Size128x128);
+                    _arrowUp.AddImage(() => { return Properties.Resources.ArrowUp_16; }, ImageListSize.Size16x16);
+                    _arrowUp.AddImage(() => { return Properties.Resources.ArrowUp_20; }, ImageListSize.Size20x20);
+                    _arrowUp.AddImage(() => { return Properties.Resources.ArrowUp_24; }, ImageListSize.Size24x24);
+                    _arrowUp.AddImage(() => { return Properties.Resources.ArrowUp_32; }, ImageListSize.Size32x32);
+                    _arrowUp.AddImage(() => { return Properties.Resources.ArrowUp_48; }, ImageListSize.Size48x48);
+                    _arrowUp.AddImage(() => { return Properties.Resources.ArrowUp_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowUp;
@@ -303,13 +302,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowUp_gray = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowUp_gray.AddImage(() => { return Resources.ArrowUp_gray_128; }, ImageListSize.Size128x128);
-                    _arrowUp_gray.AddImage(() => { return Resources.ArrowUp_gray_16; }, ImageListSize.Size16x16);
-                    _arrowUp_gray.AddImage(() => { return Resources.ArrowUp_gray_20; }, ImageListSize.Size20x20);
-                    _arrowUp_gray.AddImage(() => { return Resources.ArrowUp_gray_24; }, ImageListSize.Size24x24);
-                    _arrowUp_gray.AddImage(() => { return Resources.ArrowUp_gray_32; }, ImageListSize.Size32x32);
-                    _arrowUp_gray.AddImage(() => { return Resources.ArrowUp_gray_48; }, ImageListSize.Size48x48);
-                    _arrowUp_gray.AddImage(() => { return Resources.ArrowUp_gray_64; }, ImageListSize.Size64x64);
+                    _arrowUp_gray.AddImage(() => { return Properties.Resources.ArrowUp_gray_128; }, ImageListSize.Size128x128);
+                    _arrowUp_gray.AddImage(() => { return Properties.Resources.ArrowUp_gray_16; }, ImageListSize.Size16x16);
+                    _arrowUp_gray.AddImage(() => { return Properties.Resources.ArrowUp_gray_20; }, ImageListSize.Size20x20);
+                    _arrowUp_gray.AddImage(() => { return Properties.Resources.ArrowUp_gray_24; }, ImageListSize.Size24x24);
+                    _arrowUp_gray.AddImage(() => { return Properties.Resources.ArrowUp_gray_32; }, ImageListSize.Size32x32);
+                    _arrowUp_gray.AddImage(() => { return Properties.Resources.ArrowUp_gray_48; }, ImageListSize.Size48x48);
+                    _arrowUp_gray.AddImage(() => { return Properties.Resources.ArrowUp_gray_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowUp_gray;
@@ -329,13 +328,13 @@ namespace RenriVel.Common.UI
                 {
                     _vDots = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _vDots.AddImage(() => { return Resources.VDots_128; }, ImageListSize.Size128x128);
-                    _vDots.AddImage(() => { return Resources.VDots_16; }, ImageListSize.Size16x16);
-                    _vDots.AddImage(() => { return Resources.VDots_20; }, ImageListSize.Size20x20);
-                    _vDots.AddImage(() => { return Resources.VDots_24; }, ImageListSize.Size24x24);
-                    _vDots.AddImage(() => { return Resources.VDots_32; }, ImageListSize.Size32x32);
-                    _vDots.AddImage(() => { return Resources.VDots_48; }, ImageListSize.Size48x48);
-                    _vDots.AddImage(() => { return Resources.VDots_64; }, ImageListSize.Size64x64);
+                    _vDots.AddImage(() => { return Properties.Resources.VDots_128; }, ImageListSize.Size128x128);
+                    _vDots.AddImage(() => { return Properties.Resources.VDots_16; }, ImageListSize.Size16x16);
+                    _vDots.AddImage(() => { return Properties.Resources.VDots_20; }, ImageListSize.Size20x20);
+                    _vDots.AddImage(() => { return Properties.Resources.VDots_24; }, ImageListSize.Size24x24);
+                    _vDots.AddImage(() => { return Properties.Resources.VDots_32; }, ImageListSize.Size32x32);
+                    _vDots.AddImage(() => { return Properties.Resources.VDots_48; }, ImageListSize.Size48x48);
+                    _vDots.AddImage(() => { return Properties.Resources.VDots_64; }, ImageListSize.Size64x64);
                 }
 
                 return _vDots;
@@ -355,13 +354,13 @@ namespace RenriVel.Common.UI
                 {
                     _vDots_gray = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _vDots_gray.AddImage(() => { return Resources.VDots_gray_128; }, ImageListSize.Size128x128);
-                    _vDots_gray.AddImage(() => { return Resources.VDots_gray_16; }, ImageListSize.Size16x16);
-                    _vDots_gray.AddImage(() => { return Resources.VDots_gray_20; }, ImageListSize.Size20x20);
-                    _vDots_gray.AddImage(() => { return Resources.VDots_gray_24; }, ImageListSize.Size24x24);
-                    _vDots_gray.AddImage(() => { return Resources.VDots_gray_32; }, ImageListSize.Size32x32);
-                    _vDots_gray.AddImage(() => { return Resources.VDots_gray_48; }, ImageListSize.Size48x48);
-                    _vDots_gray.AddImage(() => { return Resources.VDots_gray_64; }, ImageListSize.Size64x64);
+                    _vDots_gray.AddImage(() => { return Properties.Resources.VDots_gray_128; }, ImageListSize.Size128x128);
+                    _vDots_gray.AddImage(() => { return Properties.Resources.VDots_gray_16; }, ImageListSize.Size16x16);
+                    _vDots_gray.AddImage(() => { return Properties.Resources.VDots_gray_20; }, ImageListSize.Size20x20);
+                    _vDots_gray.AddImage(() => { return Properties.Resources.VDots_gray_24; }, ImageListSize.Size24x24);
+                    _vDots_gray.AddImage(() => { return Properties.Resources.VDots_gray_32; }, ImageListSize.Size32x32);
+                    _vDots_gray.AddImage(() => { return Properties.Resources.VDots_gray_48; }, ImageListSize.Size48x48);
+                    _vDots_gray.AddImage(() => { return Properties.Resources.VDots_gray_64; }, ImageListSize.Size64x64);
                 }
 
                 return _vDots_gray;
@@ -380,13 +379,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowLeft = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowLeft.AddImage(() => { return Resources.ArrowLeft_128; }, ImageListSize.Size128x128);
-                    _arrowLeft.AddImage(() => { return Resources.ArrowLeft_16; }, ImageListSize.Size16x16);
-                    _arrowLeft.AddImage(() => { return Resources.ArrowLeft_20; }, ImageListSize.Size20x20);
-                    _arrowLeft.AddImage(() => { return Resources.ArrowLeft_24; }, ImageListSize.Size24x24);
-                    _arrowLeft.AddImage(() => { return Resources.ArrowLeft_32; }, ImageListSize.Size32x32);
-                    _arrowLeft.AddImage(() => { return Resources.ArrowLeft_48; }, ImageListSize.Size48x48);
-                    _arrowLeft.AddImage(() => { return Resources.ArrowLeft_64; }, ImageListSize.Size64x64);
+                    _arrowLeft.AddImage(() => { return Properties.Resources.ArrowLeft_128; }, ImageListSize.Size128x128);
+                    _arrowLeft.AddImage(() => { return Properties.Resources.ArrowLeft_16; }, ImageListSize.Size16x16);
+                    _arrowLeft.AddImage(() => { return Properties.Resources.ArrowLeft_20; }, ImageListSize.Size20x20);
+                    _arrowLeft.AddImage(() => { return Properties.Resources.ArrowLeft_24; }, ImageListSize.Size24x24);
+                    _arrowLeft.AddImage(() => { return Properties.Resources.ArrowLeft_32; }, ImageListSize.Size32x32);
+                    _arrowLeft.AddImage(() => { return Properties.Resources.ArrowLeft_48; }, ImageListSize.Size48x48);
+                    _arrowLeft.AddImage(() => { return Properties.Resources.ArrowLeft_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowLeft;
@@ -406,13 +405,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowLeft_gray = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowLeft_gray.AddImage(() => { return Resources.ArrowLeft_gray_128; }, ImageListSize.Size128x128);
-                    _arrowLeft_gray.AddImage(() => { return Resources.ArrowLeft_gray_16; }, ImageListSize.Size16x16);
-                    _arrowLeft_gray.AddImage(() => { return Resources.ArrowLeft_gray_20; }, ImageListSize.Size20x20);
-                    _arrowLeft_gray.AddImage(() => { return Resources.ArrowLeft_gray_24; }, ImageListSize.Size24x24);
-                    _arrowLeft_gray.AddImage(() => { return Resources.ArrowLeft_gray_32; }, ImageListSize.Size32x32);
-                    _arrowLeft_gray.AddImage(() => { return Resources.ArrowLeft_gray_48; }, ImageListSize.Size48x48);
-                    _arrowLeft_gray.AddImage(() => { return Resources.ArrowLeft_gray_64; }, ImageListSize.Size64x64);
+                    _arrowLeft_gray.AddImage(() => { return Properties.Resources.ArrowLeft_gray_128; }, ImageListSize.Size128x128);
+                    _arrowLeft_gray.AddImage(() => { return Properties.Resources.ArrowLeft_gray_16; }, ImageListSize.Size16x16);
+                    _arrowLeft_gray.AddImage(() => { return Properties.Resources.ArrowLeft_gray_20; }, ImageListSize.Size20x20);
+                    _arrowLeft_gray.AddImage(() => { return Properties.Resources.ArrowLeft_gray_24; }, ImageListSize.Size24x24);
+                    _arrowLeft_gray.AddImage(() => { return Properties.Resources.ArrowLeft_gray_32; }, ImageListSize.Size32x32);
+                    _arrowLeft_gray.AddImage(() => { return Properties.Resources.ArrowLeft_gray_48; }, ImageListSize.Size48x48);
+                    _arrowLeft_gray.AddImage(() => { return Properties.Resources.ArrowLeft_gray_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowLeft_gray;
@@ -432,13 +431,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowRight = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowRight.AddImage(() => { return Resources.ArrowRight_128; }, ImageListSize.Size128x128);
-                    _arrowRight.AddImage(() => { return Resources.ArrowRight_16; }, ImageListSize.Size16x16);
-                    _arrowRight.AddImage(() => { return Resources.ArrowRight_20; }, ImageListSize.Size20x20);
-                    _arrowRight.AddImage(() => { return Resources.ArrowRight_24; }, ImageListSize.Size24x24);
-                    _arrowRight.AddImage(() => { return Resources.ArrowRight_32; }, ImageListSize.Size32x32);
-                    _arrowRight.AddImage(() => { return Resources.ArrowRight_48; }, ImageListSize.Size48x48);
-                    _arrowRight.AddImage(() => { return Resources.ArrowRight_64; }, ImageListSize.Size64x64);
+                    _arrowRight.AddImage(() => { return Properties.Resources.ArrowRight_128; }, ImageListSize.Size128x128);
+                    _arrowRight.AddImage(() => { return Properties.Resources.ArrowRight_16; }, ImageListSize.Size16x16);
+                    _arrowRight.AddImage(() => { return Properties.Resources.ArrowRight_20; }, ImageListSize.Size20x20);
+                    _arrowRight.AddImage(() => { return Properties.Resources.ArrowRight_24; }, ImageListSize.Size24x24);
+                    _arrowRight.AddImage(() => { return Properties.Resources.ArrowRight_32; }, ImageListSize.Size32x32);
+                    _arrowRight.AddImage(() => { return Properties.Resources.ArrowRight_48; }, ImageListSize.Size48x48);
+                    _arrowRight.AddImage(() => { return Properties.Resources.ArrowRight_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowRight;
@@ -458,13 +457,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowRight_gray = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowRight_gray.AddImage(() => { return Resources.ArrowRight_gray_128; }, ImageListSize.Size128x128);
-                    _arrowRight_gray.AddImage(() => { return Resources.ArrowRight_gray_16; }, ImageListSize.Size16x16);
-                    _arrowRight_gray.AddImage(() => { return Resources.ArrowRight_gray_20; }, ImageListSize.Size20x20);
-                    _arrowRight_gray.AddImage(() => { return Resources.ArrowRight_gray_24; }, ImageListSize.Size24x24);
-                    _arrowRight_gray.AddImage(() => { return Resources.ArrowRight_gray_32; }, ImageListSize.Size32x32);
-                    _arrowRight_gray.AddImage(() => { return Resources.ArrowRight_gray_48; }, ImageListSize.Size48x48);
-                    _arrowRight_gray.AddImage(() => { return Resources.ArrowRight_gray_64; }, ImageListSize.Size64x64);
+                    _arrowRight_gray.AddImage(() => { return Properties.Resources.ArrowRight_gray_128; }, ImageListSize.Size128x128);
+                    _arrowRight_gray.AddImage(() => { return Properties.Resources.ArrowRight_gray_16; }, ImageListSize.Size16x16);
+                    _arrowRight_gray.AddImage(() => { return Properties.Resources.ArrowRight_gray_20; }, ImageListSize.Size20x20);
+                    _arrowRight_gray.AddImage(() => { return Properties.Resources.ArrowRight_gray_24; }, ImageListSize.Size24x24);
+                    _arrowRight_gray.AddImage(() => { return Properties.Resources.ArrowRight_gray_32; }, ImageListSize.Size32x32);
+                    _arrowRight_gray.AddImage(() => { return Properties.Resources.ArrowRight_gray_48; }, ImageListSize.Size48x48);
+                    _arrowRight_gray.AddImage(() => { return Properties.Resources.ArrowRight_gray_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowRight_gray;
@@ -484,13 +483,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowRight_white = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowRight_white.AddImage(() => { return Resources.ArrowRight_white_128; }, ImageListSize.Size128x128);
-                    _arrowRight_white.AddImage(() => { return Resources.ArrowRight_white_16; }, ImageListSize.Size16x16);
-                    _arrowRight_white.AddImage(() => { return Resources.ArrowRight_white_20; }, ImageListSize.Size20x20);
-                    _arrowRight_white.AddImage(() => { return Resources.ArrowRight_white_24; }, ImageListSize.Size24x24);
-                    _arrowRight_white.AddImage(() => { return Resources.ArrowRight_white_32; }, ImageListSize.Size32x32);
-                    _arrowRight_white.AddImage(() => { return Resources.ArrowRight_white_48; }, ImageListSize.Size48x48);
-                    _arrowRight_white.AddImage(() => { return Resources.ArrowRight_white_64; }, ImageListSize.Size64x64);
+                    _arrowRight_white.AddImage(() => { return Properties.Resources.ArrowRight_white_128; }, ImageListSize.Size128x128);
+                    _arrowRight_white.AddImage(() => { return Properties.Resources.ArrowRight_white_16; }, ImageListSize.Size16x16);
+                    _arrowRight_white.AddImage(() => { return Properties.Resources.ArrowRight_white_20; }, ImageListSize.Size20x20);
+                    _arrowRight_white.AddImage(() => { return Properties.Resources.ArrowRight_white_24; }, ImageListSize.Size24x24);
+                    _arrowRight_white.AddImage(() => { return Properties.Resources.ArrowRight_white_32; }, ImageListSize.Size32x32);
+                    _arrowRight_white.AddImage(() => { return Properties.Resources.ArrowRight_white_48; }, ImageListSize.Size48x48);
+                    _arrowRight_white.AddImage(() => { return Properties.Resources.ArrowRight_white_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowRight_white;
@@ -509,13 +508,13 @@ namespace RenriVel.Common.UI
                 {
                     _more = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _more.AddImage(() => { return Resources.More_128; }, ImageListSize.Size128x128);
-                    _more.AddImage(() => { return Resources.More_16; }, ImageListSize.Size16x16);
-                    _more.AddImage(() => { return Resources.More_20; }, ImageListSize.Size20x20);
-                    _more.AddImage(() => { return Resources.More_24; }, ImageListSize.Size24x24);
-                    _more.AddImage(() => { return Resources.More_32; }, ImageListSize.Size32x32);
-                    _more.AddImage(() => { return Resources.More_48; }, ImageListSize.Size48x48);
-                    _more.AddImage(() => { return Resources.More_64; }, ImageListSize.Size64x64);
+                    _more.AddImage(() => { return Properties.Resources.More_128; }, ImageListSize.Size128x128);
+                    _more.AddImage(() => { return Properties.Resources.More_16; }, ImageListSize.Size16x16);
+                    _more.AddImage(() => { return Properties.Resources.More_20; }, ImageListSize.Size20x20);
+                    _more.AddImage(() => { return Properties.Resources.More_24; }, ImageListSize.Size24x24);
+                    _more.AddImage(() => { return Properties.Resources.More_32; }, ImageListSize.Size32x32);
+                    _more.AddImage(() => { return Properties.Resources.More_48; }, ImageListSize.Size48x48);
+                    _more.AddImage(() => { return Properties.Resources.More_64; }, ImageListSize.Size64x64);
                 }
 
                 return _more;
@@ -535,13 +534,13 @@ namespace RenriVel.Common.UI
                 {
                     _search = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _search.AddImage(() => { return Resources.Search_128; }, ImageListSize.Size128x128);
-                    _search.AddImage(() => { return Resources.Search_16; }, ImageListSize.Size16x16);
-                    _search.AddImage(() => { return Resources.Search_20; }, ImageListSize.Size20x20);
-                    _search.AddImage(() => { return Resources.Search_24; }, ImageListSize.Size24x24);
-                    _search.AddImage(() => { return Resources.Search_32; }, ImageListSize.Size32x32);
-                    _search.AddImage(() => { return Resources.Search_48; }, ImageListSize.Size48x48);
-                    _search.AddImage(() => { return Resources.Search_64; }, ImageListSize.Size64x64);
+                    _search.AddImage(() => { return Properties.Resources.Search_128; }, ImageListSize.Size128x128);
+                    _search.AddImage(() => { return Properties.Resources.Search_16; }, ImageListSize.Size16x16);
+                    _search.AddImage(() => { return Properties.Resources.Search_20; }, ImageListSize.Size20x20);
+                    _search.AddImage(() => { return Properties.Resources.Search_24; }, ImageListSize.Size24x24);
+                    _search.AddImage(() => { return Properties.Resources.Search_32; }, ImageListSize.Size32x32);
+                    _search.AddImage(() => { return Properties.Resources.Search_48; }, ImageListSize.Size48x48);
+                    _search.AddImage(() => { return Properties.Resources.Search_64; }, ImageListSize.Size64x64);
                 }
 
                 return _search;
@@ -562,16 +561,16 @@ namespace RenriVel.Common.UI
                 {
                     _failed = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _failed.AddImage(() => { return Resources.Failed_128; }, ImageListSize.Size128x128);
-                    _failed.AddImage(() => { return Resources.Failed_16; }, ImageListSize.Size16x16);
-                    _failed.AddImage(() => { return Resources.Failed_24; }, ImageListSize.Size24x24);
+                    _failed.AddImage(() => { return Properties.Resources.Failed_128; }, ImageListSize.Size128x128);
+                    _failed.AddImage(() => { return Properties.Resources.Failed_16; }, ImageListSize.Size16x16);
+                    _failed.AddImage(() => { return Properties.Resources.Failed_24; }, ImageListSize.Size24x24);
                     // This entry sits between 24 and 32 because Failed_256 falls there in string
                     // order. As everywhere else, the size argument, not the position of the call,
                     // states which size it is.
-                    _failed.AddImage(() => { return Resources.Failed_256; }, ImageListSize.Size256x256);
-                    _failed.AddImage(() => { return Resources.Failed_32; }, ImageListSize.Size32x32);
-                    _failed.AddImage(() => { return Resources.Failed_48; }, ImageListSize.Size48x48);
-                    _failed.AddImage(() => { return Resources.Failed_64; }, ImageListSize.Size64x64);
+                    _failed.AddImage(() => { return Properties.Resources.Failed_256; }, ImageListSize.Size256x256);
+                    _failed.AddImage(() => { return Properties.Resources.Failed_32; }, ImageListSize.Size32x32);
+                    _failed.AddImage(() => { return Properties.Resources.Failed_48; }, ImageListSize.Size48x48);
+                    _failed.AddImage(() => { return Properties.Resources.Failed_64; }, ImageListSize.Size64x64);
                 }
 
                 return _failed;
@@ -591,13 +590,13 @@ namespace RenriVel.Common.UI
                 {
                     _info = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _info.AddImage(() => { return Resources.Info_128; }, ImageListSize.Size128x128);
-                    _info.AddImage(() => { return Resources.Info_16; }, ImageListSize.Size16x16);
-                    _info.AddImage(() => { return Resources.Info_24; }, ImageListSize.Size24x24);
-                    _info.AddImage(() => { return Resources.Info_256; }, ImageListSize.Size256x256);
-                    _info.AddImage(() => { return Resources.Info_32; }, ImageListSize.Size32x32);
-                    _info.AddImage(() => { return Resources.Info_48; }, ImageListSize.Size48x48);
-                    _info.AddImage(() => { return Resources.Info_64; }, ImageListSize.Size64x64);
+                    _info.AddImage(() => { return Properties.Resources.Info_128; }, ImageListSize.Size128x128);
+                    _info.AddImage(() => { return Properties.Resources.Info_16; }, ImageListSize.Size16x16);
+                    _info.AddImage(() => { return Properties.Resources.Info_24; }, ImageListSize.Size24x24);
+                    _info.AddImage(() => { return Properties.Resources.Info_256; }, ImageListSize.Size256x256);
+                    _info.AddImage(() => { return Properties.Resources.Info_32; }, ImageListSize.Size32x32);
+                    _info.AddImage(() => { return Properties.Resources.Info_48; }, ImageListSize.Size48x48);
+                    _info.AddImage(() => { return Properties.Resources.Info_64; }, ImageListSize.Size64x64);
                 }
 
                 return _info;
@@ -618,13 +617,13 @@ namespace RenriVel.Common.UI
 
                     // Unknown_128 first, then 16, 24 and 256, then 32, 48 and 64, in string order
                     // of the names.
-                    _unknown.AddImage(() => { return Resources.Unknown_128; }, ImageListSize.Size128x128);
-                    _unknown.AddImage(() => { return Resources.Unknown_16; }, ImageListSize.Size16x16);
-                    _unknown.AddImage(() => { return Resources.Unknown_24; }, ImageListSize.Size24x24);
-                    _unknown.AddImage(() => { return Resources.Unknown_256; }, ImageListSize.Size256x256);
-                    _unknown.AddImage(() => { return Resources.Unknown_32; }, ImageListSize.Size32x32);
-                    _unknown.AddImage(() => { return Resources.Unknown_48; }, ImageListSize.Size48x48);
-                    _unknown.AddImage(() => { return Resources.Unknown_64; }, ImageListSize.Size64x64);
+                    _unknown.AddImage(() => { return Properties.Resources.Unknown_128; }, ImageListSize.Size128x128);
+                    _unknown.AddImage(() => { return Properties.Resources.Unknown_16; }, ImageListSize.Size16x16);
+                    _unknown.AddImage(() => { return Properties.Resources.Unknown_24; }, ImageListSize.Size24x24);
+                    _unknown.AddImage(() => { return Properties.Resources.Unknown_256; }, ImageListSize.Size256x256);
+                    _unknown.AddImage(() => { return Properties.Resources.Unknown_32; }, ImageListSize.Size32x32);
+                    _unknown.AddImage(() => { return Properties.Resources.Unknown_48; }, ImageListSize.Size48x48);
+                    _unknown.AddImage(() => { return Properties.Resources.Unknown_64; }, ImageListSize.Size64x64);
                 }
 
                 return _unknown;
@@ -648,13 +647,13 @@ namespace RenriVel.Common.UI
                     // Warning_128, then 256, 32 and 64, then 16, 24 and 48. If sizes are added or
                     // removed, check the set against the other status icons rather than relying on
                     // the order.
-                    _warning.AddImage(() => { return Resources.Warning_128; }, ImageListSize.Size128x128);
-                    _warning.AddImage(() => { return Resources.Warning_256; }, ImageListSize.Size256x256);
-                    _warning.AddImage(() => { return Resources.Warning_32; }, ImageListSize.Size32x32);
-                    _warning.AddImage(() => { return Resources.Warning_64; }, ImageListSize.Size64x64);
-                    _warning.AddImage(() => { return Resources.Warning_16; }, ImageListSize.Size16x16);
-                    _warning.AddImage(() => { return Resources.Warning_24; }, ImageListSize.Size24x24);
-                    _warning.AddImage(() => { return Resources.Warning_48; }, ImageListSize.Size48x48);
+                    _warning.AddImage(() => { return Properties.Resources.Warning_128; }, ImageListSize.Size128x128);
+                    _warning.AddImage(() => { return Properties.Resources.Warning_256; }, ImageListSize.Size256x256);
+                    _warning.AddImage(() => { return Properties.Resources.Warning_32; }, ImageListSize.Size32x32);
+                    _warning.AddImage(() => { return Properties.Resources.Warning_64; }, ImageListSize.Size64x64);
+                    _warning.AddImage(() => { return Properties.Resources.Warning_16; }, ImageListSize.Size16x16);
+                    _warning.AddImage(() => { return Properties.Resources.Warning_24; }, ImageListSize.Size24x24);
+                    _warning.AddImage(() => { return Properties.Resources.Warning_48; }, ImageListSize.Size48x48);
                 }
 
                 return _warning;
@@ -674,13 +673,13 @@ namespace RenriVel.Common.UI
                 {
                     _cross_gray = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _cross_gray.AddImage(() => { return Resources.Cross_gray_128; }, ImageListSize.Size128x128);
-                    _cross_gray.AddImage(() => { return Resources.Cross_gray_16; }, ImageListSize.Size16x16);
-                    _cross_gray.AddImage(() => { return Resources.Cross_gray_20; }, ImageListSize.Size20x20);
-                    _cross_gray.AddImage(() => { return Resources.Cross_gray_24; }, ImageListSize.Size24x24);
-                    _cross_gray.AddImage(() => { return Resources.Cross_gray_32; }, ImageListSize.Size32x32);
-                    _cross_gray.AddImage(() => { return Resources.Cross_gray_48; }, ImageListSize.Size48x48);
-                    _cross_gray.AddImage(() => { return Resources.Cross_gray_64; }, ImageListSize.Size64x64);
+                    _cross_gray.AddImage(() => { return Properties.Resources.Cross_gray_128; }, ImageListSize.Size128x128);
+                    _cross_gray.AddImage(() => { return Properties.Resources.Cross_gray_16; }, ImageListSize.Size16x16);
+                    _cross_gray.AddImage(() => { return Properties.Resources.Cross_gray_20; }, ImageListSize.Size20x20);
+                    _cross_gray.AddImage(() => { return Properties.Resources.Cross_gray_24; }, ImageListSize.Size24x24);
+                    _cross_gray.AddImage(() => { return Properties.Resources.Cross_gray_32; }, ImageListSize.Size32x32);
+                    _cross_gray.AddImage(() => { return Properties.Resources.Cross_gray_48; }, ImageListSize.Size48x48);
+                    _cross_gray.AddImage(() => { return Properties.Resources.Cross_gray_64; }, ImageListSize.Size64x64);
                 }
 
                 return _cross_gray;
@@ -698,13 +697,13 @@ namespace RenriVel.Common.UI
                 {
                     _filter = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _filter.AddImage(() => { return Resources.Filter_128; }, ImageListSize.Size128x128);
-                    _filter.AddImage(() => { return Resources.Filter_16; }, ImageListSize.Size16x16);
-                    _filter.AddImage(() => { return Resources.Filter_20; }, ImageListSize.Size20x20);
-                    _filter.AddImage(() => { return Resources.Filter_24; }, ImageListSize.Size24x24);
-                    _filter.AddImage(() => { return Resources.Filter_32; }, ImageListSize.Size32x32);
-                    _filter.AddImage(() => { return Resources.Filter_48; }, ImageListSize.Size48x48);
-                    _filter.AddImage(() => { return Resources.Filter_64; }, ImageListSize.Size64x64);
+                    _filter.AddImage(() => { return Properties.Resources.Filter_128; }, ImageListSize.Size128x128);
+                    _filter.AddImage(() => { return Properties.Resources.Filter_16; }, ImageListSize.Size16x16);
+                    _filter.AddImage(() => { return Properties.Resources.Filter_20; }, ImageListSize.Size20x20);
+                    _filter.AddImage(() => { return Properties.Resources.Filter_24; }, ImageListSize.Size24x24);
+                    _filter.AddImage(() => { return Properties.Resources.Filter_32; }, ImageListSize.Size32x32);
+                    _filter.AddImage(() => { return Properties.Resources.Filter_48; }, ImageListSize.Size48x48);
+                    _filter.AddImage(() => { return Properties.Resources.Filter_64; }, ImageListSize.Size64x64);
                 }
 
                 return _filter;
@@ -724,13 +723,13 @@ namespace RenriVel.Common.UI
                 {
                     _filter_gray = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _filter_gray.AddImage(() => { return Resources.Filter_gray_128; }, ImageListSize.Size128x128);
-                    _filter_gray.AddImage(() => { return Resources.Filter_gray_16; }, ImageListSize.Size16x16);
-                    _filter_gray.AddImage(() => { return Resources.Filter_gray_20; }, ImageListSize.Size20x20);
-                    _filter_gray.AddImage(() => { return Resources.Filter_gray_24; }, ImageListSize.Size24x24);
-                    _filter_gray.AddImage(() => { return Resources.Filter_gray_32; }, ImageListSize.Size32x32);
-                    _filter_gray.AddImage(() => { return Resources.Filter_gray_48; }, ImageListSize.Size48x48);
-                    _filter_gray.AddImage(() => { return Resources.Filter_gray_64; }, ImageListSize.Size64x64);
+                    _filter_gray.AddImage(() => { return Properties.Resources.Filter_gray_128; }, ImageListSize.Size128x128);
+                    _filter_gray.AddImage(() => { return Properties.Resources.Filter_gray_16; }, ImageListSize.Size16x16);
+                    _filter_gray.AddImage(() => { return Properties.Resources.Filter_gray_20; }, ImageListSize.Size20x20);
+                    _filter_gray.AddImage(() => { return Properties.Resources.Filter_gray_24; }, ImageListSize.Size24x24);
+                    _filter_gray.AddImage(() => { return Properties.Resources.Filter_gray_32; }, ImageListSize.Size32x32);
+                    _filter_gray.AddImage(() => { return Properties.Resources.Filter_gray_48; }, ImageListSize.Size48x48);
+                    _filter_gray.AddImage(() => { return Properties.Resources.Filter_gray_64; }, ImageListSize.Size64x64);
                 }
 
                 return _filter_gray;
@@ -749,13 +748,13 @@ namespace RenriVel.Common.UI
                 {
                     _cross = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _cross.AddImage(() => { return Resources.Cross_128; }, ImageListSize.Size128x128);
-                    _cross.AddImage(() => { return Resources.Cross_16; }, ImageListSize.Size16x16);
-                    _cross.AddImage(() => { return Resources.Cross_20; }, ImageListSize.Size20x20);
-                    _cross.AddImage(() => { return Resources.Cross_24; }, ImageListSize.Size24x24);
-                    _cross.AddImage(() => { return Resources.Cross_32; }, ImageListSize.Size32x32);
-                    _cross.AddImage(() => { return Resources.Cross_48; }, ImageListSize.Size48x48);
-                    _cross.AddImage(() => { return Resources.Cross_64; }, ImageListSize.Size64x64);
+                    _cross.AddImage(() => { return Properties.Resources.Cross_128; }, ImageListSize.Size128x128);
+                    _cross.AddImage(() => { return Properties.Resources.Cross_16; }, ImageListSize.Size16x16);
+                    _cross.AddImage(() => { return Properties.Resources.Cross_20; }, ImageListSize.Size20x20);
+                    _cross.AddImage(() => { return Properties.Resources.Cross_24; }, ImageListSize.Size24x24);
+                    _cross.AddImage(() => { return Properties.Resources.Cross_32; }, ImageListSize.Size32x32);
+                    _cross.AddImage(() => { return Properties.Resources.Cross_48; }, ImageListSize.Size48x48);
+                    _cross.AddImage(() => { return Properties.Resources.Cross_64; }, ImageListSize.Size64x64);
                 }
 
                 return _cross;
@@ -776,13 +775,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowSmallDown_white = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowSmallDown_white.AddImage(() => { return Resources.ArrowSmallDown_white_128; }, ImageListSize.Size128x128);
-                    _arrowSmallDown_white.AddImage(() => { return Resources.ArrowSmallDown_white_16; }, ImageListSize.Size16x16);
-                    _arrowSmallDown_white.AddImage(() => { return Resources.ArrowSmallDown_white_20; }, ImageListSize.Size20x20);
-                    _arrowSmallDown_white.AddImage(() => { return Resources.ArrowSmallDown_white_24; }, ImageListSize.Size24x24);
-                    _arrowSmallDown_white.AddImage(() => { return Resources.ArrowSmallDown_white_32; }, ImageListSize.Size32x32);
-                    _arrowSmallDown_white.AddImage(() => { return Resources.ArrowSmallDown_white_48; }, ImageListSize.Size48x48);
-                    _arrowSmallDown_white.AddImage(() => { return Resources.ArrowSmallDown_white_64; }, ImageListSize.Size64x64);
+                    _arrowSmallDown_white.AddImage(() => { return Properties.Resources.ArrowSmallDown_white_128; }, ImageListSize.Size128x128);
+                    _arrowSmallDown_white.AddImage(() => { return Properties.Resources.ArrowSmallDown_white_16; }, ImageListSize.Size16x16);
+                    _arrowSmallDown_white.AddImage(() => { return Properties.Resources.ArrowSmallDown_white_20; }, ImageListSize.Size20x20);
+                    _arrowSmallDown_white.AddImage(() => { return Properties.Resources.ArrowSmallDown_white_24; }, ImageListSize.Size24x24);
+                    _arrowSmallDown_white.AddImage(() => { return Properties.Resources.ArrowSmallDown_white_32; }, ImageListSize.Size32x32);
+                    _arrowSmallDown_white.AddImage(() => { return Properties.Resources.ArrowSmallDown_white_48; }, ImageListSize.Size48x48);
+                    _arrowSmallDown_white.AddImage(() => { return Properties.Resources.ArrowSmallDown_white_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowSmallDown_white;
@@ -802,13 +801,13 @@ namespace RenriVel.Common.UI
                 {
                     _arrowSmallRight_white = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _arrowSmallRight_white.AddImage(() => { return Resources.ArrowSmallRight_white_128; }, ImageListSize.Size128x128);
-                    _arrowSmallRight_white.AddImage(() => { return Resources.ArrowSmallRight_white_16; }, ImageListSize.Size16x16);
-                    _arrowSmallRight_white.AddImage(() => { return Resources.ArrowSmallRight_white_20; }, ImageListSize.Size20x20);
-                    _arrowSmallRight_white.AddImage(() => { return Resources.ArrowSmallRight_white_24; }, ImageListSize.Size24x24);
-                    _arrowSmallRight_white.AddImage(() => { return Resources.ArrowSmallRight_white_32; }, ImageListSize.Size32x32);
-                    _arrowSmallRight_white.AddImage(() => { return Resources.ArrowSmallRight_white_48; }, ImageListSize.Size48x48);
-                    _arrowSmallRight_white.AddImage(() => { return Resources.ArrowSmallRight_white_64; }, ImageListSize.Size64x64);
+                    _arrowSmallRight_white.AddImage(() => { return Properties.Resources.ArrowSmallRight_white_128; }, ImageListSize.Size128x128);
+                    _arrowSmallRight_white.AddImage(() => { return Properties.Resources.ArrowSmallRight_white_16; }, ImageListSize.Size16x16);
+                    _arrowSmallRight_white.AddImage(() => { return Properties.Resources.ArrowSmallRight_white_20; }, ImageListSize.Size20x20);
+                    _arrowSmallRight_white.AddImage(() => { return Properties.Resources.ArrowSmallRight_white_24; }, ImageListSize.Size24x24);
+                    _arrowSmallRight_white.AddImage(() => { return Properties.Resources.ArrowSmallRight_white_32; }, ImageListSize.Size32x32);
+                    _arrowSmallRight_white.AddImage(() => { return Properties.Resources.ArrowSmallRight_white_48; }, ImageListSize.Size48x48);
+                    _arrowSmallRight_white.AddImage(() => { return Properties.Resources.ArrowSmallRight_white_64; }, ImageListSize.Size64x64);
                 }
 
                 return _arrowSmallRight_white;
@@ -828,13 +827,13 @@ namespace RenriVel.Common.UI
                 {
                     _search_small = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _search_small.AddImage(() => { return Resources.Search_small_128; }, ImageListSize.Size128x128);
-                    _search_small.AddImage(() => { return Resources.Search_small_16; }, ImageListSize.Size16x16);
-                    _search_small.AddImage(() => { return Resources.Search_small_20; }, ImageListSize.Size20x20);
-                    _search_small.AddImage(() => { return Resources.Search_small_24; }, ImageListSize.Size24x24);
-                    _search_small.AddImage(() => { return Resources.Search_small_32; }, ImageListSize.Size32x32);
-                    _search_small.AddImage(() => { return Resources.Search_small_48; }, ImageListSize.Size48x48);
-                    _search_small.AddImage(() => { return Resources.Search_small_64; }, ImageListSize.Size64x64);
+                    _search_small.AddImage(() => { return Properties.Resources.Search_small_128; }, ImageListSize.Size128x128);
+                    _search_small.AddImage(() => { return Properties.Resources.Search_small_16; }, ImageListSize.Size16x16);
+                    _search_small.AddImage(() => { return Properties.Resources.Search_small_20; }, ImageListSize.Size20x20);
+                    _search_small.AddImage(() => { return Properties.Resources.Search_small_24; }, ImageListSize.Size24x24);
+                    _search_small.AddImage(() => { return Properties.Resources.Search_small_32; }, ImageListSize.Size32x32);
+                    _search_small.AddImage(() => { return Properties.Resources.Search_small_48; }, ImageListSize.Size48x48);
+                    _search_small.AddImage(() => { return Properties.Resources.Search_small_64; }, ImageListSize.Size64x64);
                 }
 
                 return _search_small;
@@ -853,13 +852,13 @@ namespace RenriVel.Common.UI
                 {
                     _dots = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _dots.AddImage(() => { return Resources.Dots_128; }, ImageListSize.Size128x128);
-                    _dots.AddImage(() => { return Resources.Dots_16; }, ImageListSize.Size16x16);
-                    _dots.AddImage(() => { return Resources.Dots_20; }, ImageListSize.Size20x20);
-                    _dots.AddImage(() => { return Resources.Dots_24; }, ImageListSize.Size24x24);
-                    _dots.AddImage(() => { return Resources.Dots_32; }, ImageListSize.Size32x32);
-                    _dots.AddImage(() => { return Resources.Dots_48; }, ImageListSize.Size48x48);
-                    _dots.AddImage(() => { return Resources.Dots_64; }, ImageListSize.Size64x64);
+                    _dots.AddImage(() => { return Properties.Resources.Dots_128; }, ImageListSize.Size128x128);
+                    _dots.AddImage(() => { return Properties.Resources.Dots_16; }, ImageListSize.Size16x16);
+                    _dots.AddImage(() => { return Properties.Resources.Dots_20; }, ImageListSize.Size20x20);
+                    _dots.AddImage(() => { return Properties.Resources.Dots_24; }, ImageListSize.Size24x24);
+                    _dots.AddImage(() => { return Properties.Resources.Dots_32; }, ImageListSize.Size32x32);
+                    _dots.AddImage(() => { return Properties.Resources.Dots_48; }, ImageListSize.Size48x48);
+                    _dots.AddImage(() => { return Properties.Resources.Dots_64; }, ImageListSize.Size64x64);
                 }
 
                 return _dots;
@@ -879,13 +878,13 @@ namespace RenriVel.Common.UI
                 {
                     _pin = new RenriVel.Common.UI.ImageList.ImageList();
 
-                    _pin.AddImage(() => { return Resources.Pin_128; }, ImageListSize.Size128x128);
-                    _pin.AddImage(() => { return Resources.Pin_16; }, ImageListSize.Size16x16);
-                    _pin.AddImage(() => { return Resources.Pin_20; }, ImageListSize.Size20x20);
-                    _pin.AddImage(() => { return Resources.Pin_24; }, ImageListSize.Size24x24);
-                    _pin.AddImage(() => { return Resources.Pin_32; }, ImageListSize.Size32x32);
-                    _pin.AddImage(() => { return Resources.Pin_48; }, ImageListSize.Size48x48);
-                    _pin.AddImage(() => { return Resources.Pin_64; }, ImageListSize.Size64x64);
+                    _pin.AddImage(() => { return Properties.Resources.Pin_128; }, ImageListSize.Size128x128);
+                    _pin.AddImage(() => { return Properties.Resources.Pin_16; }, ImageListSize.Size16x16);
+                    _pin.AddImage(() => { return Properties.Resources.Pin_20; }, ImageListSize.Size20x20);
+                    _pin.AddImage(() => { return Properties.Resources.Pin_24; }, ImageListSize.Size24x24);
+                    _pin.AddImage(() => { return Properties.Resources.Pin_32; }, ImageListSize.Size32x32);
+                    _pin.AddImage(() => { return Properties.Resources.Pin_48; }, ImageListSize.Size48x48);
+                    _pin.AddImage(() => { return Properties.Resources.Pin_64; }, ImageListSize.Size64x64);
                 }
 
                 return _pin;

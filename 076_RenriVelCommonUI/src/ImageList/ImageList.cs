@@ -110,6 +110,15 @@ namespace RenriVel.Common.UI.ImageList
         }
 
         /// <summary>
+        /// The image for <paramref name="size"/>, scaled with full quality when no stored image
+        /// has that size.
+        /// </summary>
+        public Image GetSuitableImageForSize(Size size)
+        {
+            return GetSuitableImageForSize(size, false);
+        }
+
+        /// <summary>
         /// The image for <paramref name="size"/>, from the colour-inverted list when
         /// <paramref name="invert"/> is set (for dark backgrounds).
         /// </summary>

@@ -1799,7 +1799,7 @@ namespace RenriVel.UI.Controls
 			{
 				if ((column?.Name) == CATEGORY_COLUMN_NAME)
 					if (boundObject is ICategorizableItem categorizableItem)
-						return CommonOperations.GetCategoryDisplayNames(categorizableItem, parentItemList.Folder);
+						return RenriVel.UI.Categories.CommonOperations.GetCategoryDisplayNames(categorizableItem, parentItemList.Folder);
 				return string.Empty;
 			}
 
@@ -1807,7 +1807,7 @@ namespace RenriVel.UI.Controls
 			{
 				if (e.Column != null && e.Column.Name == CATEGORY_COLUMN_NAME)
 				{
-					var categories = CommonOperations.GetDisplayCategories((ICategorizableItem)e.BoundObject, parentItemList.Folder, true, false);
+					var categories = RenriVel.UI.Categories.CommonOperations.GetDisplayCategories((ICategorizableItem)e.BoundObject, parentItemList.Folder, true, false);
 					if (categories.Count > 0)
 					{
 						// The category font is created lazily at 90% of the list font size. A font
@@ -1824,7 +1824,7 @@ namespace RenriVel.UI.Controls
 
 			protected virtual void GetCategoriesPreferredWidth(DataGridColumn column, System.Drawing.Graphics gr, object item, int availableSpace, out int preferredWidth, out bool compact)
 			{
-				var categories = CommonOperations.GetDisplayCategories((ICategorizableItem)item, parentItemList.Folder, !column.IsSubItemColumn, column.IsSubItemColumn);
+				var categories = RenriVel.UI.Categories.CommonOperations.GetDisplayCategories((ICategorizableItem)item, parentItemList.Folder, !column.IsSubItemColumn, column.IsSubItemColumn);
 				if (categories.Count > 0)
 				{
 					if (!UseCompactCategories)
@@ -1865,7 +1865,7 @@ namespace RenriVel.UI.Controls
 			/// <param name="xPos">Horizontal position after the drawn categories.</param>
 			protected virtual void DrawCategories(DrawDataGridCellEventArgs e, out int xPos)
 			{
-				var categories = CommonOperations.GetDisplayCategories((ICategorizableItem)e.BoundObject, parentItemList.Folder, !e.Column.IsSubItemColumn, e.Column.IsSubItemColumn);
+				var categories = RenriVel.UI.Categories.CommonOperations.GetDisplayCategories((ICategorizableItem)e.BoundObject, parentItemList.Folder, !e.Column.IsSubItemColumn, e.Column.IsSubItemColumn);
 				if (categories.Count > 0)
 				{
 					e.Handled = true;
