@@ -27,6 +27,14 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// The point with its coordinates cut to whole pixels.
+        /// </summary>
+        public static Point ToPoint(this PointF point)
+        {
+            return Point.Truncate(point);
+        }
+
+        /// <summary>
         /// The text without its mnemonic marks: a single '&amp;' is dropped, "&amp;&amp;" becomes
         /// one '&amp;'.
         /// </summary>

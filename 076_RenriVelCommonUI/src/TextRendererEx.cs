@@ -265,7 +265,7 @@ namespace RenriVel.Common.UI
 		/// <param name="bounds">The System.Drawing.Rectangle in which the text is to be drawn.</param>
 		/// <param name="foreColor">The System.Drawing.Color to use when drawing the text.</param>
 		/// <param name="flags">A bitwise combination of the System.Windows.Forms.TextFormatFlags values.</param>
-		public static void DrawText(IDeviceContext dc, string text, Font font, Rectangle bounds, Color foreColor, TextFormatFlags flags)
+		public static void DrawText(this IDeviceContext dc, string text, Font font, Rectangle bounds, Color foreColor, TextFormatFlags flags)
 		{
 			TextRenderer.DrawText(
 				dc,

@@ -7,6 +7,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 	{
 		Image,
 		Text,
-		ImageAndText
+		ImageAndText,
+		// The style a button has unless it is given one.
+		Default = ImageAndText
 	}
 }

@@ -20,6 +20,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// The item will not be shown in the <see cref="ToolStrip"/> nor will it be in the 
 		/// ToolStrip's more menu.
 		/// </summary>
-		ShowNowhere
+		ShowNowhere,
+
+		Toolbar = ShowInToolStrip
 	}
 }

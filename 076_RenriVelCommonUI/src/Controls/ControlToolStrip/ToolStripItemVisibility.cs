@@ -6,6 +6,11 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 	public enum ToolStripItemVisibility
 	{
 		Show,
-		Hide
+		Hide,
+		// The names the toolbars of the views use.
+		Visible = Show,
+		Always = Show,
+		Embedded = Show,
+		Hidden = Hide
 	}
 }

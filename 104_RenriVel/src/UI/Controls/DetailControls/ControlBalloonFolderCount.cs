@@ -129,12 +129,12 @@ namespace RenriVel.UI.Controls.DetailControls
         {
             // Width is never below 100 pixels. Example: with text 80 wide and horizontal padding
             // 10, the width is 110.
-            return new Size(Math.Max(100, TextRenderer.MeasureText(string.IsNullOrEmptyOrWhitespace(this.Text) ? dummyText : this.Text, this.Font, new Size(int.MaxValue, int.MaxValue), TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine).Width) + this.Padding.Horizontal, this.Font.Height + this.Padding.Vertical);
+            return new Size(Math.Max(100, TextRenderer.MeasureText(string.IsNullOrWhiteSpace(this.Text) ? dummyText : this.Text, this.Font, new Size(int.MaxValue, int.MaxValue), TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine).Width) + this.Padding.Horizontal, this.Font.Height + this.Padding.Vertical);
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            if (!string.IsNullOrEmptyOrWhitespace(Text))
+            if (!string.IsNullOrWhiteSpace(Text))
                 TextRendererEx.DrawText(e.Graphics, Text, Font, DisplayRectangle, ForeColor,
                     TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine | TextFormatFlags
                         .PreserveGraphicsClipping);
