@@ -250,7 +250,7 @@ namespace RenriVel.UI.Controls.Folders
 		private bool showOnlyMailAccountTreeNodes;
 		private bool showOnlyAccountNodes;
 		private bool physicalFoldersOnly;
-		private Func<IAccount, bool> accountPredicate;
+		protected Func<IAccount, bool> accountPredicate;
 
 		/// <summary>
 		/// Whether folders the user can only read are listed.

@@ -27,6 +27,7 @@ using RenriVel.Protocols.Common;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.OnlineMeeting;
 using RenriVel.Attachments;
+using NotifyCollectionChangedAction = System.Collections.Specialized.NotifyCollectionChangedAction;
 
 namespace RenriVel.UI.Controls.Folders
 {
@@ -39,18 +40,18 @@ namespace RenriVel.UI.Controls.Folders
         {
             if (!onlyDetachCallbacks)
             {
-                if (folderToNode.TryGetValue(AccountManager.LocalFolders, out FolderTreeNode? node))
+                if (folderToNode.TryGetValue(Program.AccountManager.LocalFolders, out FolderTreeNode? node))
                     RemoveNode(node);
                 else
                 {
-                    foreach (var created in AccountManager.LocalFolders.Subfolders)
+                    foreach (var created in Program.AccountManager.LocalFolders.Subfolders)
                     {
                         if (folderToNode.TryGetValue(created, out node))
                             RemoveNode(node);
                     }
                 }
             }
-            var acc = AccountManager.FallbackMailAccount;
+            var acc = Program.AccountManager.FallbackMailAccount;
             acc.FolderCache.NewFolder -= folder_NewFolder;
             acc.FolderCache.RemoveFolder -= folder_RemoveFolder;
             acc.Configuration.PropertyChanged -= Configuration_PropertyChanged;
@@ -61,11 +62,11 @@ namespace RenriVel.UI.Controls.Folders
 			// The archive tree is added only when some folder under it can be displayed. Its
 			// events are subscribed either way, so the tree can react when archive folders appear
 			// later.
-			var archive = AccountManager.GetArchiveFolderRoot(false);
+			var archive = Program.AccountManager.GetArchiveFolderRoot(false);
 			if (archive != null && hasCompatibleFolder(archive))
                 AddNodeSubfolder(null, archive, false);
 
-            var account = AccountManager.ArchiveAccount;
+            var account = Program.AccountManager.ArchiveAccount;
             account.FolderCache.NewFolder += folder_NewFolder;
             account.FolderCache.RemoveFolder += folder_RemoveFolder;
 			account.FolderCache.AllItemFolder.MailItems.RefreshItems += archive_RefreshItem;
@@ -88,11 +89,11 @@ namespace RenriVel.UI.Controls.Folders
 		{
 			if (!onlyDetachCallbacks)
 			{
-				var arvhive = AccountManager.GetArchiveFolderRoot(false);
+				var arvhive = Program.AccountManager.GetArchiveFolderRoot(false);
 				if (arvhive is not null && folderToNode.TryGetValue(arvhive, out FolderTreeNode? foldernode) && foldernode is not null)
 					RemoveNode(foldernode);
 			}
-			var account = AccountManager.ArchiveAccount;
+			var account = Program.AccountManager.ArchiveAccount;
 			account.FolderCache.NewFolder -= folder_NewFolder;
 			account.FolderCache.RemoveFolder -= folder_RemoveFolder;
 			account.FolderCache.AllItemFolder.MailItems.RefreshItems -= archive_RefreshItem;
@@ -100,7 +101,7 @@ namespace RenriVel.UI.Controls.Folders
 
 		private void archive_RefreshItem(object? sender, ItemPropertyChangedEventArgs<MailItem> e)
 		{
-			var account = AccountManager.ArchiveAccount;
+			var account = Program.AccountManager.ArchiveAccount;
 			var trashFolder = account.GetSpecialFolder(SpecialFolderType.Trash, true);
 			if (e.PropertyNames.Contains("folder") && 
 				trashFolder != null &&
@@ -147,7 +148,7 @@ namespace RenriVel.UI.Controls.Folders
                     {
                         // LocalFolders is skipped here because it is added and removed through its
                         // own methods.
-                        if (!Equals(homeFolder, AccountManager.LocalFolders))
+                        if (!Equals(homeFolder, Program.AccountManager.LocalFolders))
                             LoadAccountHomeFolder(account, homeFolder);
                     }
 
@@ -211,7 +212,7 @@ namespace RenriVel.UI.Controls.Folders
         {
             // FallbackMailAccount, synchronizable mail accounts and data-file accounts have their
             // own tree. Other accounts use the POP3 separate folder-tree root.
-            if (account == AccountManager.FallbackMailAccount)
+            if (account == Program.AccountManager.FallbackMailAccount)
                 return account;
             if (account is ISynchronizableMailAccount || account is DataFileAccount)
                 return account;
@@ -292,7 +293,7 @@ namespace RenriVel.UI.Controls.Folders
 						int mask = (int) itemType;
                         if (mask != 0 && IsPowerOfTwo(mask) && SearchFolderItemType.HasFlag(itemType))
 						{
-							var root = AccountManager.GetSearchFolderRoot(itemType);
+							var root = Program.AccountManager.GetSearchFolderRoot(itemType);
 							foreach (var subfolder in root.Subfolders)
 							{
 								enableSearchFolder(subfolder);
@@ -306,7 +307,7 @@ namespace RenriVel.UI.Controls.Folders
 						searchRootNode?.Expand();
 					TreeView.EndUpdate();
 
-					var account = AccountManager.SearchFolderAccount;
+					var account = Program.AccountManager.SearchFolderAccount;
 					account.FolderCache.NewFolder += folder_NewFolder;
 					account.FolderCache.RemoveFolder += folder_RemoveFolder;
 				}
@@ -331,7 +332,7 @@ namespace RenriVel.UI.Controls.Folders
 			{
 				this.searchFolders.Clear();
 			}
-			var account = AccountManager.SearchFolderAccount;
+			var account = Program.AccountManager.SearchFolderAccount;
 			account.FolderCache.NewFolder -= folder_NewFolder;
 			account.FolderCache.RemoveFolder -= folder_RemoveFolder;
 		}
@@ -341,10 +342,10 @@ namespace RenriVel.UI.Controls.Folders
 		{
 			int priority = 1;
 
-			foreach (var groupName in AccountManager.AccountGroups)
+			foreach (var groupName in Program.AccountManager.AccountGroups)
 				AddAccountGroupNode(groupName, priority++);
 
-			AccountManager.AccountGroups.CollectionChanged += AccountGroups_CollectionChanged;
+			Program.AccountManager.AccountGroups.CollectionChanged += AccountGroups_CollectionChanged;
 		}
 
 		private void UnloadAccountGroupNodes()
@@ -352,7 +353,7 @@ namespace RenriVel.UI.Controls.Folders
 			foreach (var groupNode in accountGroupToNode.Values)
 				groupNode.Deactivate();
 
-			AccountManager.AccountGroups.CollectionChanged -= AccountGroups_CollectionChanged;
+			Program.AccountManager.AccountGroups.CollectionChanged -= AccountGroups_CollectionChanged;
 		}
 
 		private void AddAccountGroupNode(string groupName, int priority)
@@ -420,7 +421,7 @@ namespace RenriVel.UI.Controls.Folders
 
 			foreach (var path in checkedPaths)
 			{
-				var folder = AccountManager.GetFolder(path);
+				var folder = Program.AccountManager.GetFolder(path);
 				if (folder is null)
 					folder = folderToNode.Keys.FirstOrDefault(x => path.Equals(x.Path));
 

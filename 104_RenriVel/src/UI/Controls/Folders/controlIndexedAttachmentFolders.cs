@@ -297,7 +297,7 @@ namespace RenriVel.UI.Controls.Folders
 			if (folderAccount != null && ShouldDisplay(folderAccount))
 			{
 				// Get the actual account because our account may be the mail account
-				var rootAccount = AccountUtils.GetRootAccount(folderAccount);
+				var rootAccount = (IAccountWithFolder)AccountUtils.GetRootAccount(folderAccount);
 
 				// Add the node
 				if (!accountToNodes.ContainsKey(rootAccount))
@@ -377,7 +377,7 @@ namespace RenriVel.UI.Controls.Folders
 					Marshalling.SafeBeginInvoke(treeView, () =>
 					{
 						// Get the actual account because our account may be the mail account
-						var rootAccount = AccountUtils.GetRootAccount(account);
+						var rootAccount = (IAccountWithFolder)AccountUtils.GetRootAccount(account);
 
 						// Add the node
 						if (!accountToNodes.ContainsKey(rootAccount))
@@ -482,7 +482,7 @@ namespace RenriVel.UI.Controls.Folders
 		protected override bool RemoveAccountNodes(IAccountWithFolder account)
 		{
 			// Get the actual account because our account may be the mail account
-			var rootAccount = AccountUtils.GetRootAccount(account);
+			var rootAccount = (IAccountWithFolder)AccountUtils.GetRootAccount(account);
 
 			// This returns true only when a node for the root account was found and removed.
 			var retVal = false;
