@@ -4,6 +4,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlButtons;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Controls.DateTimePicker;
+using DateTimePicker = RenriVel.Common.UI.Controls.DateTimePicker.DateTimePicker;
 using RenriVel.Mail;
 using RenriVel.Resources.Storage.Application;
 using RenriVel.Resources.UI;

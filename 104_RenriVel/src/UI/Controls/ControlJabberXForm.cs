@@ -133,10 +133,10 @@ namespace RenriVel.UI.Controls
 				case FieldType.boolean:
 					return new CheckBox { AutoSize = true, Margin = margin, Checked = field.BoolVal };
 				case FieldType.text_private:
-					return new TextBox { Dock = DockStyle.Fill, Margin = margin, UseSystemPasswordChar = true, Text = field.Val ?? string.Empty };
+					return new System.Windows.Forms.TextBox { Dock = DockStyle.Fill, Margin = margin, UseSystemPasswordChar = true, Text = field.Val ?? string.Empty };
 				case FieldType.text_multi:
 				case FieldType.jid_multi:
-					return new TextBox
+					return new System.Windows.Forms.TextBox
 					{
 						Dock = DockStyle.Fill,
 						Margin = margin,
@@ -165,7 +165,7 @@ namespace RenriVel.UI.Controls
 					return list;
 				}
 				default:
-					return new TextBox { Dock = DockStyle.Fill, Margin = margin, Text = field.Val ?? string.Empty };
+					return new System.Windows.Forms.TextBox { Dock = DockStyle.Fill, Margin = margin, Text = field.Val ?? string.Empty };
 			}
 		}
 
@@ -191,10 +191,10 @@ namespace RenriVel.UI.Controls
 					case CheckedListBox list:
 						field.Vals = list.CheckedItems.OfType<OptionItem>().Select(o => o.Value).ToArray();
 						break;
-					case TextBox text when field.Type == FieldType.text_multi || field.Type == FieldType.jid_multi:
+					case System.Windows.Forms.TextBox text when field.Type == FieldType.text_multi || field.Type == FieldType.jid_multi:
 						field.Vals = text.Lines.Where(l => l.Length > 0).ToArray();
 						break;
-					case TextBox text:
+					case System.Windows.Forms.TextBox text:
 						field.Val = text.Text;
 						break;
 				}

@@ -354,6 +354,26 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         }
 
         /// <summary>
+        /// Text shown in <see cref="PlaceholderColor"/> while the textbox is empty.
+        /// </summary>
+        [DefaultValue(null)]
+        public string PlaceholderText
+        {
+            get
+            {
+                return placeholderText;
+            }
+
+            set
+            {
+                placeholderText = value;
+                Invalidate();
+            }
+        }
+
+        public Color PlaceholderColor { get; set; } = SystemColors.GrayText;
+
+        /// <summary>
         /// Gets or sets a value indicating whether the textbox supports multiple lines of text
         /// or a single line of text.
         /// </summary>
@@ -782,6 +802,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         private bool layoutPending;
 
         private bool multiline;
+        private string placeholderText;
         protected List<TextBlock> textBlocks = new List<TextBlock>();
         protected char[] separatorChars = new char[] { ';', ',' };
 
@@ -2048,6 +2069,12 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             
             Rectangle innerTextRect = GetTextRectangle();
             e.Graphics.SetClip(innerTextRect);
+
+            if(String.IsNullOrEmpty(Text) && !String.IsNullOrEmpty(placeholderText))
+            {
+                TextRenderer.DrawText(e.Graphics, placeholderText, Font, innerTextRect, PlaceholderColor,
+                    TextFormatFlags.NoPrefix | TextFormatFlags.EndEllipsis | (multiline ? TextFormatFlags.WordBreak : TextFormatFlags.VerticalCenter));
+            }
             
             
             // <TextBlock, TextRect>
