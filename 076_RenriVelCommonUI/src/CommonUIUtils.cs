@@ -27,6 +27,23 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// Gives <paramref name="control"/> the DPI of the monitor it is about to be shown on (for
+        /// a popup opened on another monitor): WinForms keeps the DPI in a private field that only a
+        /// DPI change message updates, and the control rescales its constants for the new DPI.
+        /// </summary>
+        public static void ChangeDeviceDpi(Control control, int dpi)
+        {
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            var field = typeof(Control).GetField("deviceDpi", flags);
+            if (field == null)
+                return;
+
+            int oldDpi = (int)field.GetValue(control);
+            field.SetValue(control, dpi);
+            typeof(Control).GetMethod("RescaleConstantsForDpi", flags)?.Invoke(control, new object[] { oldDpi, dpi });
+        }
+
+        /// <summary>
         /// The point with its coordinates cut to whole pixels.
         /// </summary>
         public static Point ToPoint(this PointF point)

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Common.UI;
 using RenriVel.UI.Folders;
 
 namespace RenriVel.UI.Controls.Folders
