@@ -7,6 +7,7 @@ namespace RenriVel.Resources.UI
         internal static string UseServerSearch => "Search on server";
         internal static string DataFileRootNode => "Data files";
         internal static string Inboxes => "Inboxes";
+        internal static string Subfolders => "Subfolders";
         internal static string NoGroup => "No group";
         internal static string IncludeInGlobalFolders => "Include in global folders";
         internal static string ChooseAccountsForGlobalFolders => "Choose accounts for global folders";

@@ -30,6 +30,7 @@ namespace RenriVel.UI.Controls.Folders
 {
     public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
     {
+        private System.ComponentModel.IContainer components;
         private ContextMenuStripEx menuContext;
         private ToolStripMenuItemEx menuItem_Context_ShowInNewWindow;
         private ToolStripMenuItemEx menuItem_Context_ShowOnlineUsersOnly;
