@@ -110,7 +110,7 @@ namespace RenriVel.Common.UI.Controls.Automation
         private readonly ComboBoxControl owner;
         
         private readonly ComboBoxControlAutomationProvider root;
-        private bool IsMultiSelect => owner is ComboBoxMultiSelect;
+        private bool IsMultiSelect => owner is ComboBoxCheckBoxMultiselect;
 
         private readonly System.Collections.Generic.List<ComboBoxControlListItemAutomationProvider> itemsProviders = new System.Collections.Generic.List<ComboBoxControlListItemAutomationProvider>();
         
@@ -241,7 +241,7 @@ namespace RenriVel.Common.UI.Controls.Automation
                 comboWithGrid.SelectedIndexChanged += (_, _) => refreshSelectionForItems();
             } else
             {
-                if(owner is ComboBoxMultiSelect multiSelect)
+                if(owner is ComboBoxCheckBoxMultiselect multiSelect)
                 {
                     multiSelect.SelectionChanged += (_, _) => refreshSelectionForItems();
                 }
@@ -264,7 +264,7 @@ namespace RenriVel.Common.UI.Controls.Automation
 
         private void refreshSelectionForItems()
         {
-            if (owner is ComboBoxMultiSelect multiSelect)
+            if (owner is ComboBoxCheckBoxMultiselect multiSelect)
             {
                 foreach (var item in itemsProviders)
                 {

@@ -1656,8 +1656,8 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					break;
 
 				case ConditionValueType.List:
-					var chatAttributeBox = (ComboBoxMultiSelect)controlSet.ValueControl;
-					chatAttributeBox.SetSelectedItems(valuesPair.Select(p => p.Values.FirstOrDefault()).Select(p => p?.Value));
+					var chatAttributeBox = (ComboBoxCheckBoxMultiselect)controlSet.ValueControl;
+					chatAttributeBox.SelectedItems = valuesPair.Select(p => p.Values.FirstOrDefault()).Select(p => p?.Value);
 					break;
 
 				case ConditionValueType.Size:
@@ -1969,7 +1969,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 							}
 
 						case ConditionValueType.List:
-							ComboBoxMultiSelect chatAttributeBox = (ComboBoxMultiSelect)controlSet.ValueControl;
+							ComboBoxCheckBoxMultiselect chatAttributeBox = (ComboBoxCheckBoxMultiselect)controlSet.ValueControl;
 							querySet.AddRange(chatAttributeBox.SelectedItems.OfType<string>());
 							break;
 
@@ -2145,7 +2145,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					refreshRelativeDateControl(controlSet);
 					break;
 				case ConditionValueType.List:
-					refreshChatAttributeControl((ComboBoxMultiSelect)controlSet.ValueControl);
+					refreshChatAttributeControl((ComboBoxCheckBoxMultiselect)controlSet.ValueControl);
 					break;
 			}
 		}
@@ -2207,7 +2207,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			}
 		}
 
-		private void refreshChatAttributeControl(ComboBoxMultiSelect chatAttributeControl)
+		private void refreshChatAttributeControl(ComboBoxCheckBoxMultiselect chatAttributeControl)
 		{
 			var selectedItems = chatAttributeControl.SelectedItems.ToList();
 			chatAttributeControl.SetSource(getChatAttributeOptions(), selectedItems);
@@ -2505,7 +2505,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				ConditionValueType.Importance => !((FlowLayoutPanel)control).Controls.Cast<ControlCheckBox>().Any(c => c.Checked),
 				ConditionValueType.Status => string.IsNullOrEmpty(((ComboBoxWithDataGrid)control).Text) ||
 					!QueryTextConverter.TokenizeText(((ComboBoxWithDataGrid)control).Text).Any(token => (int)(token.Type & (TokenType.Plain | TokenType.Quotes)) != 0),
-				ConditionValueType.List => ((ComboBoxMultiSelect)control).SelectedItems.Count == 0,
+				ConditionValueType.List => !((ComboBoxCheckBoxMultiselect)control).SelectedItems.Any(),
 				ConditionValueType.Size => String.IsNullOrEmpty(((ComboBoxWithDataGrid)control).Text) ||
 					!QueryTextConverter.TokenizeText(((ComboBoxWithDataGrid)control).Text).Any(token => (int)(token.Type & (TokenType.Plain | TokenType.Quotes)) != 0),
 				ConditionValueType.Date => ((DateTimePicker)control).Value == default(DateTime),
@@ -2561,7 +2561,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					((ComboBoxWithDataGrid)control).ResetText();
 					break;
 				case ConditionValueType.List:
-					((ComboBoxMultiSelect)control).ClearSelection();
+					((ComboBoxCheckBoxMultiselect)control).ClearSelection();
 					break;
 				case ConditionValueType.Size:
 					((ComboBoxWithDataGrid)control).ResetText();
@@ -2732,7 +2732,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					break;
 
 				case ConditionValueType.List:
-					var chatAttributeControl = new ComboBoxMultiSelect();
+					var chatAttributeControl = new ComboBoxCheckBoxMultiselect();
 					chatAttributeControl.SetSource(getChatAttributeOptions(), Array.Empty<string>());
 					chatAttributeControl.TextChanged += control_ValueChanged;
 					control = chatAttributeControl;
