@@ -7,6 +7,19 @@ namespace RenriVel.Common.UI
     public static partial class CommonPaintUtils
     {
         /// <summary>
+        /// The width in pixels of the border a control draws for <paramref name="borderStyle"/>.
+        /// </summary>
+        public static int GetBorderWidth(System.Windows.Forms.BorderStyle borderStyle)
+        {
+            return borderStyle switch
+            {
+                System.Windows.Forms.BorderStyle.FixedSingle => 1,
+                System.Windows.Forms.BorderStyle.Fixed3D => 2,
+                _ => 0
+            };
+        }
+
+        /// <summary>
         /// A Graphics of <paramref name="control"/> to measure text with; the caller disposes it.
         /// </summary>
         public static Graphics CreateGraphicsForMeasurement(Control control)

@@ -44,6 +44,24 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// Gives <paramref name="child"/> the font of <paramref name="parent"/>, its size multiplied
+        /// by <paramref name="sizeFactor"/> and in <paramref name="style"/> (Semibold takes the
+        /// family's Semibold face where one is installed, else bold; Black is drawn bold).
+        /// </summary>
+        public static void AssignFontForChildControl(Control parent, Control child, float sizeFactor, FontStyleEx style)
+        {
+            Font parentFont = parent.Font;
+            float size = FontCache.RoundSize(parentFont.SizeInPoints * sizeFactor);
+            var fontStyle = (FontStyle)((int)style & 0x0F);
+            if ((style & FontStyleEx.Black) != 0)
+                fontStyle |= FontStyle.Bold;
+
+            child.Font = (style & FontStyleEx.Semibold) != 0
+                ? FontCache.TryCreateSemiboldFont(parentFont.FontFamily.Name, size, fontStyle)
+                : FontCache.CreateFont(parentFont.FontFamily, size, fontStyle);
+        }
+
+        /// <summary>
         /// The point with its coordinates cut to whole pixels.
         /// </summary>
         public static Point ToPoint(this PointF point)
@@ -78,12 +96,6 @@ namespace RenriVel.Common.UI
 
             return sb.ToString();
         }
-
-        /// <summary>Ctrl+C or Ctrl+Insert.</summary>
-        public static bool IsCopy(this Keys keyData) => keyData == (Keys.Control | Keys.C) || keyData == (Keys.Control | Keys.Insert);
-
-        /// <summary>Ctrl+A.</summary>
-        public static bool IsSelectAll(this Keys keyData) => keyData == (Keys.Control | Keys.A);
 
         public static Keys ZoomInKeys => Keys.Control | Keys.Oemplus;
 

@@ -56,6 +56,9 @@ namespace RenriVel.Common.UI
 
         public static int Scale(Control control, int value) => Scale(GetScaleFactor(control), value);
 
+        /// <summary>The value, in pixels at 96 DPI, scaled for <paramref name="control"/>.</summary>
+        public static int ScaleToSystemDefault(this int value, Control control) => Scale(control, value);
+
         public static float Scale(Control control, float value) => Scale(GetScaleFactor(control), value);
 
         public static Size Scale(Control control, Size size) => Scale(GetScaleFactor(control), size);

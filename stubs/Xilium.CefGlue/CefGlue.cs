@@ -642,7 +642,7 @@ namespace Xilium.CefGlue
         protected abstract void OnPrintFinished(bool ok);
     }
 
-    public sealed class CefCookieManager
+    public sealed class CefCookieManager : IDisposable
     {
         private CefCookieManager()
         {
@@ -651,6 +651,10 @@ namespace Xilium.CefGlue
         public static CefCookieManager GetGlobal(object callback) => null;
 
         public bool DeleteCookies(string url, string cookieName, object callback) => false;
+
+        public void Dispose()
+        {
+        }
     }
 
     public sealed class CefContextMenuParams : IDisposable

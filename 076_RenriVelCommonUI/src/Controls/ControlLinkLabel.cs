@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Automation.Provider;
 using RenriVel.Common.UI.Controls.Automation;
+using RenriVel.Common.UI.Controls.ControlLinkLabel.Automation;
 
 namespace RenriVel.Common.UI.Controls.ControlLinkLabel
 {
@@ -186,6 +187,14 @@ namespace RenriVel.Common.UI.Controls.ControlLinkLabel
 
 			this.toolTipHelper = new ToolTipHelper(this.toolTip, this);
 		}
+
+	    /// <summary>
+	    /// Clicks <paramref name="link"/> as a left click on it would (for UI Automation's Invoke).
+	    /// </summary>
+	    public void PerformClick(Link link)
+	    {
+	        LinkClicked?.Invoke(this, new ControlLinkClickedEventArgs(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0), link));
+	    }
 
 	    protected override IRawElementProviderSimple GetUIAutomationProvider()
 	    {

@@ -111,7 +111,7 @@ public class ControlFontColorSelect : UserControl
     private void InitializeComponent()
     {
         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RenriVel.Common.UI.Controls.ControlFontSelect.ControlFontColorSelect));
-        this.tableLayoutPanel1 = new RenriVel.Common.UI.TableLayoutPanelEx();
+        this.tableLayoutPanel1 = new RenriVel.Common.UI.Controls.TableLayoutPanelEx();
         this.colorPicker = new RenriVel.UI.Controls.ControlColorPicker();
         this.controlColorSelect_CustomBackColor = new RenriVel.UI.Controls.ControlColorSelect();
         this.controlColorSelect_NoColor = new RenriVel.UI.Controls.ControlColorSelect();

@@ -30,6 +30,7 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		private bool sorted;
 		private IComparer<TreeNode>? nodeSorter;
 		private Padding nodePadding = new Padding(2);
+		private int extraNodePadding;
 		private TextBox? editBox;
 		private TreeNode? editedNode;
 		private string nodeFilter = string.Empty;
@@ -159,10 +160,14 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 
 		public ICheckBoxColors CheckBoxColors { get; set; } = new SystemColorTheme().CheckBoxColors;
 
-		public Padding NodePadding
+		/// <summary>
+		/// Extra space above and below the text of every row, in pixels (more for touch input).
+		/// </summary>
+		[DefaultValue(0)]
+		public int NodePadding
 		{
-			get => nodePadding;
-			set { nodePadding = value; RefreshLayout(); }
+			get => extraNodePadding;
+			set { extraNodePadding = value; RefreshLayout(); }
 		}
 
 		[DefaultValue(false)]
@@ -216,7 +221,7 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 			}
 		}
 
-		private int RowHeight => Math.Max(Font.Height, ImageList?.ImageSize.Height ?? 0) + nodePadding.Vertical + ScaleUtils.Scale(this, 4);
+		private int RowHeight => Math.Max(Font.Height, ImageList?.ImageSize.Height ?? 0) + nodePadding.Vertical + 2 * extraNodePadding + ScaleUtils.Scale(this, 4);
 
 		private int Indent => ScaleUtils.Scale(this, 16);
 
