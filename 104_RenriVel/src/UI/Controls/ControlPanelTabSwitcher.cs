@@ -41,6 +41,15 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 		/// </summary>
 		private Dictionary<SwitchPanel, Rectangle> tabRectangles = new Dictionary<SwitchPanel, Rectangle>();
 
+		/// <summary>
+		/// Where the tab of <paramref name="panel"/> was last drawn, relative to this control;
+		/// empty for a panel without a tab.
+		/// </summary>
+		public Rectangle GetTabRectangleForPanel(SwitchPanel panel)
+		{
+			return this.tabRectangles.TryGetValue(panel, out Rectangle rect) ? rect : Rectangle.Empty;
+		}
+
 		private TabAlignment tabsAlignment = TabAlignment.Bottom;
 
 		private Size tabSize = new Size(28, 25);
