@@ -258,6 +258,9 @@ namespace RenriVel.Common.UI.Forms
 		{
 			get { return FormBorderStyle == FormBorderStyle.None ? SystemInformation.CaptionHeight + 4 : 0; }
 		}
+
+		/// <summary>Height of the header band at the top of the client area; see <see cref="CaptionHeight"/>.</summary>
+		public int HeaderHeight => CaptionHeight;
 		#endregion
 
 		public event EventHandler<WindowStateChangingEventArgs> WindowStateChanging;

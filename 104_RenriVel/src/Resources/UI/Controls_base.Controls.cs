@@ -5,6 +5,9 @@ namespace RenriVel.Resources.UI
     internal partial class Controls_base
     {
         internal static string UseServerSearch => "Search on server";
+        internal static string StartSearch => "Search";
+        internal static string StartSearchWithPrompt => "Search, or ask AI with {0}";
+        internal static string SearchedTimeInRecentSearchesSuggestions => "{0} ago";
         internal static string DataFileRootNode => "Data files";
         internal static string Inboxes => "Inboxes";
         internal static string Subfolders => "Subfolders";

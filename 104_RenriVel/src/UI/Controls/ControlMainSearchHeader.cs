@@ -250,19 +250,19 @@ namespace RenriVel.UI.Controls
                 switch (GetFolderRestrictionType())
                 {
                     case FolderRestrictionType.Folder:
-                        text = itemType == ItemType.ChatMessage ? Chat.SearchCurrentChannel : menuItem_Search_CurrentFolder.Text;
+                        text = itemType == ItemType.Chat ? Resources.UI.Chat.SearchCurrentChannel : menuItem_Search_CurrentFolder.Text;
                         break;
                     case FolderRestrictionType.Account:
                         text = Controls_base.Account;
                         break;
                     case FolderRestrictionType.MainFolders:
-                        text = itemType == ItemType.ChatMessage ? Chat.SearchAllChannels : menuItem_Search_AllFolder.Text;
+                        text = itemType == ItemType.Chat ? Resources.UI.Chat.SearchAllChannels : menuItem_Search_AllFolder.Text;
                         break;
                     case FolderRestrictionType.Subfolders:
-                        text = itemType == ItemType.ChatMessage ? Chat.SearchAllChannels : Controls_base.Subfolders;
+                        text = itemType == ItemType.Chat ? Resources.UI.Chat.SearchAllChannels : Controls_base.Subfolders;
                         break;
                     case FolderRestrictionType.SelectedFolders:
-                        text = itemType == ItemType.ChatMessage ? Chat.SearchAllChannels : Forms.Custom;
+                        text = itemType == ItemType.Chat ? Resources.UI.Chat.SearchAllChannels : Resources.UI.Forms.Custom;
                         break;
                     default:
                         text = string.Empty;

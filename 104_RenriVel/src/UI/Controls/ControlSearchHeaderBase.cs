@@ -86,9 +86,9 @@ public class ControlSearchHeaderBase : PreferredSizeControl, IRoundedCornersCont
         set
         {
             controlSearchTextBox.Text = value;
-            // Setting the text from code moves the caret to the end and focuses the box, so a long
-            // query shows its tail.
-            controlSearchTextBox.ScrollToEnd(focus: true);
+            // Setting the text from code moves the caret to the end, so a long query shows its
+            // tail.
+            controlSearchTextBox.ScrollToEnd(true);
         }
     }
 
@@ -240,8 +240,8 @@ public class ControlSearchHeaderBase : PreferredSizeControl, IRoundedCornersCont
         box.Name = "controlSearchTextBox";
         // A type already chosen by a derived class or the designer is kept. Only NONE falls back
         // to email messages.
-        if (box.SearchedItemType == ItemType.NONE) {
-            box.SearchedItemType = ItemType.EMAIL_MESSAGE;
+        if (box.SearchedItemType == ItemType.None) {
+            box.SearchedItemType = ItemType.Mail;
         }
         box.FilterChanged += new EventHandler(controlSearchTextBox_FilterChanged);
         box.FilterClear += new EventHandler<ControlSearchTextBox.FilterClearEventArgs>(controlSearchTextBox_FilterClear);
