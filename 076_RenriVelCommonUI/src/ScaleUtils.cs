@@ -38,7 +38,7 @@ namespace RenriVel.Common.UI
             }
         }
 
-        public static SizeF GetScaleFactor(Control control)
+        public static SizeF GetScaleFactor(this Control control)
         {
             return OSScaleFactor;
         }
@@ -55,6 +55,9 @@ namespace RenriVel.Common.UI
         }
 
         public static int Scale(Control control, int value) => Scale(GetScaleFactor(control), value);
+
+        /// <summary>The value, in pixels at 96 DPI, scaled for <paramref name="control"/>.</summary>
+        public static int ScaleToSystemDefault(this int value, Control control) => Scale(control, value);
 
         public static float Scale(Control control, float value) => Scale(GetScaleFactor(control), value);
 
