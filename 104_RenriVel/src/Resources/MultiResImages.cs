@@ -3250,5 +3250,33 @@ namespace RenriVel.Resources
         internal static Bitmap zaltavik_ox_icon_black_32 => Blank(32);
         internal static Bitmap zaltavik_ox_icon_black_48 => Blank(48);
         internal static Bitmap zaltavik_ox_icon_black_64 => Blank(64);
+        internal static Bitmap DravaNorLocalDesktop_128 => Blank(128);
+        internal static Bitmap DravaNorLocalDesktop_16 => Blank(16);
+        internal static Bitmap DravaNorLocalDesktop_20 => Blank(20);
+        internal static Bitmap DravaNorLocalDesktop_24 => Blank(24);
+        internal static Bitmap DravaNorLocalDesktop_32 => Blank(32);
+        internal static Bitmap DravaNorLocalDesktop_48 => Blank(48);
+        internal static Bitmap DravaNorLocalDesktop_64 => Blank(64);
+        internal static Bitmap DravaNorLogo_128 => Blank(128);
+        internal static Bitmap DravaNorLogo_16 => Blank(16);
+        internal static Bitmap DravaNorLogo_20 => Blank(20);
+        internal static Bitmap DravaNorLogo_24 => Blank(24);
+        internal static Bitmap DravaNorLogo_32 => Blank(32);
+        internal static Bitmap DravaNorLogo_48 => Blank(48);
+        internal static Bitmap DravaNorLogo_64 => Blank(64);
+        internal static Bitmap Play_128 => Blank(128);
+        internal static Bitmap Play_16 => Blank(16);
+        internal static Bitmap Play_20 => Blank(20);
+        internal static Bitmap Play_24 => Blank(24);
+        internal static Bitmap Play_32 => Blank(32);
+        internal static Bitmap Play_48 => Blank(48);
+        internal static Bitmap Play_64 => Blank(64);
+        internal static Bitmap StopOutlined_128 => Blank(128);
+        internal static Bitmap StopOutlined_16 => Blank(16);
+        internal static Bitmap StopOutlined_20 => Blank(20);
+        internal static Bitmap StopOutlined_24 => Blank(24);
+        internal static Bitmap StopOutlined_32 => Blank(32);
+        internal static Bitmap StopOutlined_48 => Blank(48);
+        internal static Bitmap StopOutlined_64 => Blank(64);
     }
 }

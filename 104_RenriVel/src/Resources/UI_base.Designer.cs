@@ -1826,5 +1826,179 @@ namespace RenriVel.Resources {
                 return ResourceManager.GetString("WorkPhone2", resourceCulture);
             }
         }
+        
+        internal static string AutomaticReplies {
+            get {
+                return ResourceManager.GetString("AutomaticReplies", resourceCulture);
+            }
+        }
+        
+        internal static string AutomaticRepliesAccountDoesNotSupportInternal {
+            get {
+                return ResourceManager.GetString("AutomaticRepliesAccountDoesNotSupportInternal", resourceCulture);
+            }
+        }
+        
+        internal static string AutomaticRepliesDateInPast {
+            get {
+                return ResourceManager.GetString("AutomaticRepliesDateInPast", resourceCulture);
+            }
+        }
+        
+        internal static string AutomaticRepliesMessageRequired {
+            get {
+                return ResourceManager.GetString("AutomaticRepliesMessageRequired", resourceCulture);
+            }
+        }
+        
+        internal static string AutomaticRepliesSubjectRequired {
+            get {
+                return ResourceManager.GetString("AutomaticRepliesSubjectRequired", resourceCulture);
+            }
+        }
+        
+        internal static string AutomaticRepliesValueIsNotNumeric {
+            get {
+                return ResourceManager.GetString("AutomaticRepliesValueIsNotNumeric", resourceCulture);
+            }
+        }
+        
+        internal static string AutomaticReplyAccountOffline {
+            get {
+                return ResourceManager.GetString("AutomaticReplyAccountOffline", resourceCulture);
+            }
+        }
+        
+        internal static string AutomaticReplyHasBeenSuccessfullySetUp {
+            get {
+                return ResourceManager.GetString("AutomaticReplyHasBeenSuccessfullySetUp", resourceCulture);
+            }
+        }
+        
+        internal static string Blacklist {
+            get {
+                return ResourceManager.GetString("Blacklist", resourceCulture);
+            }
+        }
+        
+        internal static string Body {
+            get {
+                return ResourceManager.GetString("Body", resourceCulture);
+            }
+        }
+        
+        internal static string CannotSaveItemIntoSpecifiedFolder {
+            get {
+                return ResourceManager.GetString("CannotSaveItemIntoSpecifiedFolder", resourceCulture);
+            }
+        }
+        
+        internal static string Cc {
+            get {
+                return ResourceManager.GetString("Cc", resourceCulture);
+            }
+        }
+        
+        internal static string Classification {
+            get {
+                return ResourceManager.GetString("Classification", resourceCulture);
+            }
+        }
+        
+        internal static string Date {
+            get {
+                return ResourceManager.GetString("Date", resourceCulture);
+            }
+        }
+        
+        internal static string DeletingAccountWillAlsoDeleteNUnsentMessages {
+            get {
+                return ResourceManager.GetString("DeletingAccountWillAlsoDeleteNUnsentMessages", resourceCulture);
+            }
+        }
+        
+        internal static string DiscardChanges {
+            get {
+                return ResourceManager.GetString("DiscardChanges", resourceCulture);
+            }
+        }
+        
+        internal static string DoYouWantToDiscardChanges {
+            get {
+                return ResourceManager.GetString("DoYouWantToDiscardChanges", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorTitle {
+            get {
+                return ResourceManager.GetString("ErrorTitle", resourceCulture);
+            }
+        }
+        
+        internal static string FolderWasntSynchronized {
+            get {
+                return ResourceManager.GetString("FolderWasntSynchronized", resourceCulture);
+            }
+        }
+        
+        internal static string ForwardinRecurringEventTitle {
+            get {
+                return ResourceManager.GetString("ForwardinRecurringEventTitle", resourceCulture);
+            }
+        }
+        
+        internal static string ForwardingRecurringEventDescription {
+            get {
+                return ResourceManager.GetString("ForwardingRecurringEventDescription", resourceCulture);
+            }
+        }
+        
+        internal static string Import {
+            get {
+                return ResourceManager.GetString("Import", resourceCulture);
+            }
+        }
+        
+        internal static string MailNotificationActionCustomNoName {
+            get {
+                return ResourceManager.GetString("MailNotificationActionCustomNoName", resourceCulture);
+            }
+        }
+        
+        internal static string MailNotificationActionCustomTitle {
+            get {
+                return ResourceManager.GetString("MailNotificationActionCustomTitle", resourceCulture);
+            }
+        }
+        
+        internal static string NoTitle {
+            get {
+                return ResourceManager.GetString("NoTitle", resourceCulture);
+            }
+        }
+        
+        internal static string Pin {
+            get {
+                return ResourceManager.GetString("Pin", resourceCulture);
+            }
+        }
+        
+        internal static string TheDueDateYouEnteredOccurs {
+            get {
+                return ResourceManager.GetString("TheDueDateYouEnteredOccurs", resourceCulture);
+            }
+        }
+        
+        internal static string TheEndDateYouEnteredOccurs {
+            get {
+                return ResourceManager.GetString("TheEndDateYouEnteredOccurs", resourceCulture);
+            }
+        }
+        
+        internal static string WarningFolderReadOnly {
+            get {
+                return ResourceManager.GetString("WarningFolderReadOnly", resourceCulture);
+            }
+        }
     }
 }

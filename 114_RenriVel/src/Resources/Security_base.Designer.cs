@@ -1015,5 +1015,17 @@ namespace RenriVel.Resources {
                 return ResourceManager.GetString("Yes", resourceCulture);
             }
         }
+        
+        internal static string NotRecommended {
+            get {
+                return ResourceManager.GetString("NotRecommended", resourceCulture);
+            }
+        }
+        
+        internal static string Recommended {
+            get {
+                return ResourceManager.GetString("Recommended", resourceCulture);
+            }
+        }
     }
 }

@@ -91,5 +91,17 @@ namespace RenriVel.Resources {
                 return ResourceManager.GetString("NoteAccountName", resourceCulture);
             }
         }
+        
+        internal static string SlackAccountName {
+            get {
+                return ResourceManager.GetString("SlackAccountName", resourceCulture);
+            }
+        }
+        
+        internal static string TeamsAccountName {
+            get {
+                return ResourceManager.GetString("TeamsAccountName", resourceCulture);
+            }
+        }
     }
 }

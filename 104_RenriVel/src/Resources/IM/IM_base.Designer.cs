@@ -106,5 +106,11 @@ namespace RenriVel.Resources.IM {
                 return ResourceManager.GetString("Unknown", resourceCulture);
             }
         }
+        
+        internal static string NoIMAccountAssociated {
+            get {
+                return ResourceManager.GetString("NoIMAccountAssociated", resourceCulture);
+            }
+        }
     }
 }

@@ -2980,5 +2980,143 @@ namespace RenriVel.Resources.UI {
                 return ResourceManager.GetString("YouCanEnableTagBarNote", resourceCulture);
             }
         }
+        
+        internal static string AI {
+            get {
+                return ResourceManager.GetString("AI", resourceCulture);
+            }
+        }
+        
+        internal static string AddNote {
+            get {
+                return ResourceManager.GetString("AddNote", resourceCulture);
+            }
+        }
+        
+        internal static string CreateForWarnings {
+            get {
+                return ResourceManager.GetString("CreateForWarnings", resourceCulture);
+            }
+        }
+        
+        internal static string DoYouWantToCreateTheseMailMessagesDespiteWarnings {
+            get {
+                return ResourceManager.GetString("DoYouWantToCreateTheseMailMessagesDespiteWarnings", resourceCulture);
+            }
+        }
+        
+        internal static string DoYouWantToCreateTheseMassMailsDespiteWarnings {
+            get {
+                return ResourceManager.GetString("DoYouWantToCreateTheseMassMailsDespiteWarnings", resourceCulture);
+            }
+        }
+        
+        internal static string DoYouWantToCreateThisMailMessageDespiteWarnings {
+            get {
+                return ResourceManager.GetString("DoYouWantToCreateThisMailMessageDespiteWarnings", resourceCulture);
+            }
+        }
+        
+        internal static string DoYouWantToSendTheseMailMessagesDespiteWarnings {
+            get {
+                return ResourceManager.GetString("DoYouWantToSendTheseMailMessagesDespiteWarnings", resourceCulture);
+            }
+        }
+        
+        internal static string DoYouWantToSendTheseMassMailsDespiteWarnings {
+            get {
+                return ResourceManager.GetString("DoYouWantToSendTheseMassMailsDespiteWarnings", resourceCulture);
+            }
+        }
+        
+        internal static string DoYouWantToSendThisMailMessageDespiteWarnings {
+            get {
+                return ResourceManager.GetString("DoYouWantToSendThisMailMessageDespiteWarnings", resourceCulture);
+            }
+        }
+        
+        internal static string EditNote {
+            get {
+                return ResourceManager.GetString("EditNote", resourceCulture);
+            }
+        }
+        
+        internal static string GoBackToTheMessageEditor {
+            get {
+                return ResourceManager.GetString("GoBackToTheMessageEditor", resourceCulture);
+            }
+        }
+        
+        internal static string ItIsNotPossibleToSend {
+            get {
+                return ResourceManager.GetString("ItIsNotPossibleToSend", resourceCulture);
+            }
+        }
+        
+        internal static string ItIsNotPossibleToSendErrorMsg {
+            get {
+                return ResourceManager.GetString("ItIsNotPossibleToSendErrorMsg", resourceCulture);
+            }
+        }
+        
+        internal static string ItIsNotPossibleToSendUnknownError {
+            get {
+                return ResourceManager.GetString("ItIsNotPossibleToSendUnknownError", resourceCulture);
+            }
+        }
+        
+        internal static string ItIsNotPossibleToSendWarningMsg {
+            get {
+                return ResourceManager.GetString("ItIsNotPossibleToSendWarningMsg", resourceCulture);
+            }
+        }
+        
+        internal static string NoStatus {
+            get {
+                return ResourceManager.GetString("NoStatus", resourceCulture);
+            }
+        }
+        
+        internal static string QuickTextLibrary {
+            get {
+                return ResourceManager.GetString("QuickTextLibrary", resourceCulture);
+            }
+        }
+        
+        internal static string ReadOnlyEventFolderDescription {
+            get {
+                return ResourceManager.GetString("ReadOnlyEventFolderDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ReadOnlyEventFolderTitle {
+            get {
+                return ResourceManager.GetString("ReadOnlyEventFolderTitle", resourceCulture);
+            }
+        }
+        
+        internal static string RetryCreatingForErrors {
+            get {
+                return ResourceManager.GetString("RetryCreatingForErrors", resourceCulture);
+            }
+        }
+        
+        internal static string SendForWarnings {
+            get {
+                return ResourceManager.GetString("SendForWarnings", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureLibrary {
+            get {
+                return ResourceManager.GetString("SignatureLibrary", resourceCulture);
+            }
+        }
+        
+        internal static string WarningExclamation {
+            get {
+                return ResourceManager.GetString("WarningExclamation", resourceCulture);
+            }
+        }
     }
 }

@@ -1296,5 +1296,515 @@ namespace RenriVel.Resources.UI {
                 return ResourceManager.GetString("SetDefaultReminderAdvance", resourceCulture);
             }
         }
+        
+        internal static string AdvancedSearch {
+            get {
+                return ResourceManager.GetString("AdvancedSearch", resourceCulture);
+            }
+        }
+        
+        internal static string AllFolders {
+            get {
+                return ResourceManager.GetString("AllFolders", resourceCulture);
+            }
+        }
+        
+        internal static string AssociatedEmails {
+            get {
+                return ResourceManager.GetString("AssociatedEmails", resourceCulture);
+            }
+        }
+        
+        internal static string CertificateStoreApplication {
+            get {
+                return ResourceManager.GetString("CertificateStoreApplication", resourceCulture);
+            }
+        }
+        
+        internal static string CertificateStoreWindows {
+            get {
+                return ResourceManager.GetString("CertificateStoreWindows", resourceCulture);
+            }
+        }
+        
+        internal static string ClientConnectedToJabberFirstTime {
+            get {
+                return ResourceManager.GetString("ClientConnectedToJabberFirstTime", resourceCulture);
+            }
+        }
+        
+        internal static string CloseComposeWindow {
+            get {
+                return ResourceManager.GetString("CloseComposeWindow", resourceCulture);
+            }
+        }
+        
+        internal static string DifferentLookUpdate {
+            get {
+                return ResourceManager.GetString("DifferentLookUpdate", resourceCulture);
+            }
+        }
+        
+        internal static string DontAskMeAgain {
+            get {
+                return ResourceManager.GetString("DontAskMeAgain", resourceCulture);
+            }
+        }
+        
+        internal static string FirstConnectionToJabber {
+            get {
+                return ResourceManager.GetString("FirstConnectionToJabber", resourceCulture);
+            }
+        }
+        
+        internal static string FormAILabelGenerate {
+            get {
+                return ResourceManager.GetString("FormAILabelGenerate", resourceCulture);
+            }
+        }
+        
+        internal static string FormAILabelNonGenerate {
+            get {
+                return ResourceManager.GetString("FormAILabelNonGenerate", resourceCulture);
+            }
+        }
+        
+        internal static string FormAIStripButtonStartStopStart {
+            get {
+                return ResourceManager.GetString("FormAIStripButtonStartStopStart", resourceCulture);
+            }
+        }
+        
+        internal static string FormAIStripButtonStartStopStop {
+            get {
+                return ResourceManager.GetString("FormAIStripButtonStartStopStop", resourceCulture);
+            }
+        }
+        
+        internal static string Issuer {
+            get {
+                return ResourceManager.GetString("Issuer", resourceCulture);
+            }
+        }
+        
+        internal static string NoFoldersSelected {
+            get {
+                return ResourceManager.GetString("NoFoldersSelected", resourceCulture);
+            }
+        }
+        
+        internal static string NotAfter {
+            get {
+                return ResourceManager.GetString("NotAfter", resourceCulture);
+            }
+        }
+        
+        internal static string NotBefore {
+            get {
+                return ResourceManager.GetString("NotBefore", resourceCulture);
+            }
+        }
+        
+        internal static string Serial {
+            get {
+                return ResourceManager.GetString("Serial", resourceCulture);
+            }
+        }
+        
+        internal static string SettingsExport {
+            get {
+                return ResourceManager.GetString("SettingsExport", resourceCulture);
+            }
+        }
+        
+        internal static string ShareFolderEnterEmailAddressDescription {
+            get {
+                return ResourceManager.GetString("ShareFolderEnterEmailAddressDescription", resourceCulture);
+            }
+        }
+        
+        internal static string ShareFolderEnterEmailAddressTitle {
+            get {
+                return ResourceManager.GetString("ShareFolderEnterEmailAddressTitle", resourceCulture);
+            }
+        }
+        
+        internal static string Shortcut {
+            get {
+                return ResourceManager.GetString("Shortcut", resourceCulture);
+            }
+        }
+        
+        internal static string ShortcutAlreadyAssignedCaption {
+            get {
+                return ResourceManager.GetString("ShortcutAlreadyAssignedCaption", resourceCulture);
+            }
+        }
+        
+        internal static string ShortcutAlreadyAssignedToCategory {
+            get {
+                return ResourceManager.GetString("ShortcutAlreadyAssignedToCategory", resourceCulture);
+            }
+        }
+        
+        internal static string ShowMore {
+            get {
+                return ResourceManager.GetString("ShowMore", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureAlgorithm {
+            get {
+                return ResourceManager.GetString("SignatureAlgorithm", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureDecoding {
+            get {
+                return ResourceManager.GetString("SignatureDecoding", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureDecodingFailure {
+            get {
+                return ResourceManager.GetString("SignatureDecodingFailure", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureEditing {
+            get {
+                return ResourceManager.GetString("SignatureEditing", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureIsMalformed {
+            get {
+                return ResourceManager.GetString("SignatureIsMalformed", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureLibrary {
+            get {
+                return ResourceManager.GetString("SignatureLibrary", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureValidation {
+            get {
+                return ResourceManager.GetString("SignatureValidation", resourceCulture);
+            }
+        }
+        
+        internal static string SingleRecipientVariableFound {
+            get {
+                return ResourceManager.GetString("SingleRecipientVariableFound", resourceCulture);
+            }
+        }
+        
+        internal static string SnoozeUntilToolbarPrefixForSnoozedItems {
+            get {
+                return ResourceManager.GetString("SnoozeUntilToolbarPrefixForSnoozedItems", resourceCulture);
+            }
+        }
+        
+        internal static string SomeItemsHasBeenChanged {
+            get {
+                return ResourceManager.GetString("SomeItemsHasBeenChanged", resourceCulture);
+            }
+        }
+        
+        internal static string SpecifiedPathTooLong {
+            get {
+                return ResourceManager.GetString("SpecifiedPathTooLong", resourceCulture);
+            }
+        }
+        
+        internal static string SpellCheck {
+            get {
+                return ResourceManager.GetString("SpellCheck", resourceCulture);
+            }
+        }
+        
+        internal static string SpellCheckCompleted {
+            get {
+                return ResourceManager.GetString("SpellCheckCompleted", resourceCulture);
+            }
+        }
+        
+        internal static string State {
+            get {
+                return ResourceManager.GetString("State", resourceCulture);
+            }
+        }
+        
+        internal static string StoppedWorking {
+            get {
+                return ResourceManager.GetString("StoppedWorking", resourceCulture);
+            }
+        }
+        
+        internal static string SubfolderOfTheSameNameAndDifferentTypeAlreadyExists {
+            get {
+                return ResourceManager.GetString("SubfolderOfTheSameNameAndDifferentTypeAlreadyExists", resourceCulture);
+            }
+        }
+        
+        internal static string Subject {
+            get {
+                return ResourceManager.GetString("Subject", resourceCulture);
+            }
+        }
+        
+        internal static string SubjectEmails {
+            get {
+                return ResourceManager.GetString("SubjectEmails", resourceCulture);
+            }
+        }
+        
+        internal static string SubscribeTitle {
+            get {
+                return ResourceManager.GetString("SubscribeTitle", resourceCulture);
+            }
+        }
+        
+        internal static string Summary {
+            get {
+                return ResourceManager.GetString("Summary", resourceCulture);
+            }
+        }
+        
+        internal static string SymmetricAlgorithm {
+            get {
+                return ResourceManager.GetString("SymmetricAlgorithm", resourceCulture);
+            }
+        }
+        
+        internal static string Synchronize {
+            get {
+                return ResourceManager.GetString("Synchronize", resourceCulture);
+            }
+        }
+        
+        internal static string TakeNoAction {
+            get {
+                return ResourceManager.GetString("TakeNoAction", resourceCulture);
+            }
+        }
+        
+        internal static string TasksExport {
+            get {
+                return ResourceManager.GetString("TasksExport", resourceCulture);
+            }
+        }
+        
+        internal static string TheAddressYouEnteredIsInvalid {
+            get {
+                return ResourceManager.GetString("TheAddressYouEnteredIsInvalid", resourceCulture);
+            }
+        }
+        
+        internal static string TheEncryptionHasProblem {
+            get {
+                return ResourceManager.GetString("TheEncryptionHasProblem", resourceCulture);
+            }
+        }
+        
+        internal static string TheFolderYourSelected {
+            get {
+                return ResourceManager.GetString("TheFolderYourSelected", resourceCulture);
+            }
+        }
+        
+        internal static string TheMessageHashDiffers {
+            get {
+                return ResourceManager.GetString("TheMessageHashDiffers", resourceCulture);
+            }
+        }
+        
+        internal static string ThePasswordYouSpecified {
+            get {
+                return ResourceManager.GetString("ThePasswordYouSpecified", resourceCulture);
+            }
+        }
+        
+        internal static string TheSelectedCertificateIsNotTrusted {
+            get {
+                return ResourceManager.GetString("TheSelectedCertificateIsNotTrusted", resourceCulture);
+            }
+        }
+        
+        internal static string TheSignatureIsNotValid {
+            get {
+                return ResourceManager.GetString("TheSignatureIsNotValid", resourceCulture);
+            }
+        }
+        
+        internal static string TheSignatureIsValid {
+            get {
+                return ResourceManager.GetString("TheSignatureIsValid", resourceCulture);
+            }
+        }
+        
+        internal static string Thumbprint {
+            get {
+                return ResourceManager.GetString("Thumbprint", resourceCulture);
+            }
+        }
+        
+        internal static string TimeFrom {
+            get {
+                return ResourceManager.GetString("TimeFrom", resourceCulture);
+            }
+        }
+        
+        internal static string TimeTo {
+            get {
+                return ResourceManager.GetString("TimeTo", resourceCulture);
+            }
+        }
+        
+        internal static string TrialMode {
+            get {
+                return ResourceManager.GetString("TrialMode", resourceCulture);
+            }
+        }
+        
+        internal static string Uknown {
+            get {
+                return ResourceManager.GetString("Uknown", resourceCulture);
+            }
+        }
+        
+        internal static string UnableToAddIMContactToRoster {
+            get {
+                return ResourceManager.GetString("UnableToAddIMContactToRoster", resourceCulture);
+            }
+        }
+        
+        internal static string UnknownError {
+            get {
+                return ResourceManager.GetString("UnknownError", resourceCulture);
+            }
+        }
+        
+        internal static string UntrustedCertificate {
+            get {
+                return ResourceManager.GetString("UntrustedCertificate", resourceCulture);
+            }
+        }
+        
+        internal static string VCFExport {
+            get {
+                return ResourceManager.GetString("VCFExport", resourceCulture);
+            }
+        }
+        
+        internal static string ValueIsNotAValidEmail {
+            get {
+                return ResourceManager.GetString("ValueIsNotAValidEmail", resourceCulture);
+            }
+        }
+        
+        internal static string VariableFound {
+            get {
+                return ResourceManager.GetString("VariableFound", resourceCulture);
+            }
+        }
+        
+        internal static string WatchForNotRepliedAlreadyNotified {
+            get {
+                return ResourceManager.GetString("WatchForNotRepliedAlreadyNotified", resourceCulture);
+            }
+        }
+        
+        internal static string WatchForReplyButtonStopWatchingForReply {
+            get {
+                return ResourceManager.GetString("WatchForReplyButtonStopWatchingForReply", resourceCulture);
+            }
+        }
+        
+        internal static string WatchForReplyButtonWatchForReply {
+            get {
+                return ResourceManager.GetString("WatchForReplyButtonWatchForReply", resourceCulture);
+            }
+        }
+        
+        internal static string WeatherDetailDate {
+            get {
+                return ResourceManager.GetString("WeatherDetailDate", resourceCulture);
+            }
+        }
+        
+        internal static string WeatherDetailDay {
+            get {
+                return ResourceManager.GetString("WeatherDetailDay", resourceCulture);
+            }
+        }
+        
+        internal static string WeatherDetailNight {
+            get {
+                return ResourceManager.GetString("WeatherDetailNight", resourceCulture);
+            }
+        }
+        
+        internal static string WeatherDetailSunrise {
+            get {
+                return ResourceManager.GetString("WeatherDetailSunrise", resourceCulture);
+            }
+        }
+        
+        internal static string WeatherDetailSunset {
+            get {
+                return ResourceManager.GetString("WeatherDetailSunset", resourceCulture);
+            }
+        }
+        
+        internal static string WelcomeTo {
+            get {
+                return ResourceManager.GetString("WelcomeTo", resourceCulture);
+            }
+        }
+        
+        internal static string WhatsNewGmailNotes {
+            get {
+                return ResourceManager.GetString("WhatsNewGmailNotes", resourceCulture);
+            }
+        }
+        
+        internal static string WhatsNewGmailSyncSignatures {
+            get {
+                return ResourceManager.GetString("WhatsNewGmailSyncSignatures", resourceCulture);
+            }
+        }
+        
+        internal static string Word0Of1 {
+            get {
+                return ResourceManager.GetString("Word0Of1", resourceCulture);
+            }
+        }
+        
+        internal static string YouAreSendingALargeAttachmentInEmail {
+            get {
+                return ResourceManager.GetString("YouAreSendingALargeAttachmentInEmail", resourceCulture);
+            }
+        }
+        
+        internal static string YouHavenTSelectedAnyFolders {
+            get {
+                return ResourceManager.GetString("YouHavenTSelectedAnyFolders", resourceCulture);
+            }
+        }
+        
+        internal static string YouStillHaveDays {
+            get {
+                return ResourceManager.GetString("YouStillHaveDays", resourceCulture);
+            }
+        }
+        
+        internal static string YourProfilePublished {
+            get {
+                return ResourceManager.GetString("YourProfilePublished", resourceCulture);
+            }
+        }
     }
 }

@@ -113,13 +113,13 @@ namespace RenriVel.UI.Forms
             // toolStripLookButtonShowIncoming
             // 
             this.toolStripLookButtonShowIncoming.CheckOnClick = true;
-            this.toolStripLookButtonShowIncoming.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Down_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
-            this.toolStripLookButtonShowIncoming.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Down_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
-            this.toolStripLookButtonShowIncoming.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Down_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
-            this.toolStripLookButtonShowIncoming.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Down_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
-            this.toolStripLookButtonShowIncoming.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Down_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
-            this.toolStripLookButtonShowIncoming.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Down_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
-            this.toolStripLookButtonShowIncoming.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Down_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
+            this.toolStripLookButtonShowIncoming.ImageList.AddImage(Resources_MultiResImages.Down_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+            this.toolStripLookButtonShowIncoming.ImageList.AddImage(Resources_MultiResImages.Down_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+            this.toolStripLookButtonShowIncoming.ImageList.AddImage(Resources_MultiResImages.Down_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+            this.toolStripLookButtonShowIncoming.ImageList.AddImage(Resources_MultiResImages.Down_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+            this.toolStripLookButtonShowIncoming.ImageList.AddImage(Resources_MultiResImages.Down_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+            this.toolStripLookButtonShowIncoming.ImageList.AddImage(Resources_MultiResImages.Down_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+            this.toolStripLookButtonShowIncoming.ImageList.AddImage(Resources_MultiResImages.Down_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             resources.ApplyResources(this.toolStripLookButtonShowIncoming, "toolStripLookButtonShowIncoming");
             this.toolStripLookButtonShowIncoming.Name = "toolStripLookButtonShowIncoming";
             this.toolStripLookButtonShowIncoming.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Both;
@@ -128,13 +128,13 @@ namespace RenriVel.UI.Forms
             // toolStripLookButtonShowOutgoing
             // 
             this.toolStripLookButtonShowOutgoing.CheckOnClick = true;
-            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Up_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
-            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Up_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
-            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Up_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
-            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Up_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
-            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Up_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
-            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Up_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
-            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Up_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
+            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(Resources_MultiResImages.Up_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(Resources_MultiResImages.Up_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(Resources_MultiResImages.Up_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(Resources_MultiResImages.Up_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(Resources_MultiResImages.Up_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(Resources_MultiResImages.Up_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+            this.toolStripLookButtonShowOutgoing.ImageList.AddImage(Resources_MultiResImages.Up_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             resources.ApplyResources(this.toolStripLookButtonShowOutgoing, "toolStripLookButtonShowOutgoing");
             this.toolStripLookButtonShowOutgoing.Name = "toolStripLookButtonShowOutgoing";
             this.toolStripLookButtonShowOutgoing.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Both;
@@ -143,13 +143,13 @@ namespace RenriVel.UI.Forms
             // toolStripLookButtonShowIM
             // 
             this.toolStripLookButtonShowIM.CheckOnClick = true;
-            this.toolStripLookButtonShowIM.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Chat_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
-            this.toolStripLookButtonShowIM.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Chat_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
-            this.toolStripLookButtonShowIM.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Chat_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
-            this.toolStripLookButtonShowIM.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Chat_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
-            this.toolStripLookButtonShowIM.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Chat_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
-            this.toolStripLookButtonShowIM.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Chat_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
-            this.toolStripLookButtonShowIM.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Chat_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
+            this.toolStripLookButtonShowIM.ImageList.AddImage(Resources_MultiResImages.Chat_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+            this.toolStripLookButtonShowIM.ImageList.AddImage(Resources_MultiResImages.Chat_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+            this.toolStripLookButtonShowIM.ImageList.AddImage(Resources_MultiResImages.Chat_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+            this.toolStripLookButtonShowIM.ImageList.AddImage(Resources_MultiResImages.Chat_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+            this.toolStripLookButtonShowIM.ImageList.AddImage(Resources_MultiResImages.Chat_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+            this.toolStripLookButtonShowIM.ImageList.AddImage(Resources_MultiResImages.Chat_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+            this.toolStripLookButtonShowIM.ImageList.AddImage(Resources_MultiResImages.Chat_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             resources.ApplyResources(this.toolStripLookButtonShowIM, "toolStripLookButtonShowIM");
             this.toolStripLookButtonShowIM.Name = "toolStripLookButtonShowIM";
             this.toolStripLookButtonShowIM.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Both;
@@ -158,13 +158,13 @@ namespace RenriVel.UI.Forms
             // toolStripLookButtonShowMails
             // 
             this.toolStripLookButtonShowMails.CheckOnClick = true;
-            this.toolStripLookButtonShowMails.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Mail_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
-            this.toolStripLookButtonShowMails.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Mail_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
-            this.toolStripLookButtonShowMails.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Mail_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
-            this.toolStripLookButtonShowMails.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Mail_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
-            this.toolStripLookButtonShowMails.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Mail_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
-            this.toolStripLookButtonShowMails.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Mail_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
-            this.toolStripLookButtonShowMails.ImageList.AddImage(global::RenriVel.Resources_MultiResImages.Mail_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
+            this.toolStripLookButtonShowMails.ImageList.AddImage(Resources_MultiResImages.Mail_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+            this.toolStripLookButtonShowMails.ImageList.AddImage(Resources_MultiResImages.Mail_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+            this.toolStripLookButtonShowMails.ImageList.AddImage(Resources_MultiResImages.Mail_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+            this.toolStripLookButtonShowMails.ImageList.AddImage(Resources_MultiResImages.Mail_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+            this.toolStripLookButtonShowMails.ImageList.AddImage(Resources_MultiResImages.Mail_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+            this.toolStripLookButtonShowMails.ImageList.AddImage(Resources_MultiResImages.Mail_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+            this.toolStripLookButtonShowMails.ImageList.AddImage(Resources_MultiResImages.Mail_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             resources.ApplyResources(this.toolStripLookButtonShowMails, "toolStripLookButtonShowMails");
             this.toolStripLookButtonShowMails.Name = "toolStripLookButtonShowMails";
             this.toolStripLookButtonShowMails.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Both;

@@ -76,13 +76,13 @@ namespace RenriVel.UI.Forms
             // 
             resources.ApplyResources(this.pictureBox1, "pictureBox1");
             this.pictureBox1.ImageAlign = System.Drawing.ContentAlignment.MiddleCenter;
-            this.pictureBox1.ImageList.AddImage(RenriVel.Resources_MultiResImages.Error_red_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16);
-            this.pictureBox1.ImageList.AddImage(RenriVel.Resources_MultiResImages.Error_red_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20);
-            this.pictureBox1.ImageList.AddImage(RenriVel.Resources_MultiResImages.Error_red_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24);
-            this.pictureBox1.ImageList.AddImage(RenriVel.Resources_MultiResImages.Error_red_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32);
-            this.pictureBox1.ImageList.AddImage(RenriVel.Resources_MultiResImages.Error_red_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48);
-            this.pictureBox1.ImageList.AddImage(RenriVel.Resources_MultiResImages.Error_red_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64);
-            this.pictureBox1.ImageList.AddImage(RenriVel.Resources_MultiResImages.Error_red_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128);
+            this.pictureBox1.ImageList.AddImage(Resources_MultiResImages.Error_red_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+            this.pictureBox1.ImageList.AddImage(Resources_MultiResImages.Error_red_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+            this.pictureBox1.ImageList.AddImage(Resources_MultiResImages.Error_red_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+            this.pictureBox1.ImageList.AddImage(Resources_MultiResImages.Error_red_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+            this.pictureBox1.ImageList.AddImage(Resources_MultiResImages.Error_red_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+            this.pictureBox1.ImageList.AddImage(Resources_MultiResImages.Error_red_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+            this.pictureBox1.ImageList.AddImage(Resources_MultiResImages.Error_red_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             this.pictureBox1.ImageListDefaultSize = new System.Drawing.Size(64, 64);
             this.pictureBox1.Name = "pictureBox1";
             this.tableLayoutPanel2.SetRowSpan(this.pictureBox1, 4);

@@ -463,37 +463,37 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
 
             // Toggle buttons
 
-            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_16, ImageListSize.Tiny);
-            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_20, ImageListSize.ExtraSmall);
-            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_24, ImageListSize.Small);
-            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_32, ImageListSize.Large);
-            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_48, ImageListSize.ExtraLarge);
-            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_64, ImageListSize.Jumbo);
-            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_128, ImageListSize.Mega);
+            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_16, ImageListSize.Size16x16);
+            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_20, ImageListSize.Size20x20);
+            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_24, ImageListSize.Size24x24);
+            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_32, ImageListSize.Size32x32);
+            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_48, ImageListSize.Size48x48);
+            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_64, ImageListSize.Size64x64);
+            stripButton_Important.ImageList.AddImage(() => Resources_MultiResImages.Importance_128, ImageListSize.Size128x128);
 
-            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_16, ImageListSize.Tiny);
-            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_20, ImageListSize.ExtraSmall);
-            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_24, ImageListSize.Small);
-            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_32, ImageListSize.Large);
-            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_48, ImageListSize.ExtraLarge);
-            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_64, ImageListSize.Jumbo);
-            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_128, ImageListSize.Mega);
+            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_16, ImageListSize.Size16x16);
+            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_20, ImageListSize.Size20x20);
+            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_24, ImageListSize.Size24x24);
+            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_32, ImageListSize.Size32x32);
+            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_48, ImageListSize.Size48x48);
+            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_64, ImageListSize.Size64x64);
+            stripButton_Signatures.ImageList.AddImage(() => Resources_MultiResImages.Signature_128, ImageListSize.Size128x128);
 
-            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_16, ImageListSize.Tiny);
-            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_20, ImageListSize.ExtraSmall);
-            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_24, ImageListSize.Small);
-            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_32, ImageListSize.Large);
-            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_48, ImageListSize.ExtraLarge);
-            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_64, ImageListSize.Jumbo);
-            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_128, ImageListSize.Mega);
+            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_16, ImageListSize.Size16x16);
+            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_20, ImageListSize.Size20x20);
+            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_24, ImageListSize.Size24x24);
+            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_32, ImageListSize.Size32x32);
+            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_48, ImageListSize.Size48x48);
+            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_64, ImageListSize.Size64x64);
+            stripButton_WatchForReply.ImageList.AddImage(() => Resources_MultiResImages.WatchFilled_128, ImageListSize.Size128x128);
 
-            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_16, ImageListSize.Tiny);
-            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_20, ImageListSize.ExtraSmall);
-            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_24, ImageListSize.Small);
-            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_32, ImageListSize.Large);
-            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_48, ImageListSize.ExtraLarge);
-            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_64, ImageListSize.Jumbo);
-            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_128, ImageListSize.Mega);
+            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_16, ImageListSize.Size16x16);
+            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_20, ImageListSize.Size20x20);
+            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_24, ImageListSize.Size24x24);
+            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_32, ImageListSize.Size32x32);
+            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_48, ImageListSize.Size48x48);
+            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_64, ImageListSize.Size64x64);
+            stripButton_QuickTexts.ImageList.AddImage(() => Resources_MultiResImages.Quicktext_128, ImageListSize.Size128x128);
 
             // The editor flags and the popup helpers read the settings once, when the form is
             // constructed.

@@ -463,5 +463,41 @@ namespace RenriVel.Resources.UI {
                 return ResourceManager.GetString("YouHaveNewReminders", resourceCulture);
             }
         }
+        
+        internal static string AccountFoundTitle {
+            get {
+                return ResourceManager.GetString("AccountFoundTitle", resourceCulture);
+            }
+        }
+        
+        internal static string AccountMessage {
+            get {
+                return ResourceManager.GetString("AccountMessage", resourceCulture);
+            }
+        }
+        
+        internal static string Holidays {
+            get {
+                return ResourceManager.GetString("Holidays", resourceCulture);
+            }
+        }
+        
+        internal static string HolidaysMessage {
+            get {
+                return ResourceManager.GetString("HolidaysMessage", resourceCulture);
+            }
+        }
+        
+        internal static string HolidaysTitle {
+            get {
+                return ResourceManager.GetString("HolidaysTitle", resourceCulture);
+            }
+        }
+        
+        internal static string IMPairing {
+            get {
+                return ResourceManager.GetString("IMPairing", resourceCulture);
+            }
+        }
     }
 }

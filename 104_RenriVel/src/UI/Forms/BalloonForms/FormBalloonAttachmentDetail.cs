@@ -362,26 +362,26 @@ namespace RenriVel.UI.Forms.BalloonForms
 			// 
 			// toolStripLookButtonOpen
 			// 
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
 			resources.ApplyResources(this.toolStripLookButtonOpen, "toolStripLookButtonOpen");
 			this.toolStripLookButtonOpen.Name = "toolStripLookButtonOpen";
 			this.toolStripLookButtonOpen.Click += new System.EventHandler(this.toolStripLookButtonOpen_ButtonClicked);
 			// 
 			// toolStripLookButtonSave
 			// 
-			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16);
-			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20);
-			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24);
-			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32);
-			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48);
-			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64);
-			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
 			resources.ApplyResources(this.toolStripLookButtonSave, "toolStripLookButtonSave");
 			this.toolStripLookButtonSave.Name = "toolStripLookButtonSave";
 			this.toolStripLookButtonSave.Click += new System.EventHandler(this.toolStripLookButtonSave_ButtonClicked);

@@ -50,52 +50,52 @@ namespace RenriVel.UI.Forms.BalloonForms
 			// toolStripLookButtonOpen
 			// 
 			resources.ApplyResources(this.toolStripLookButtonOpen, "toolStripLookButtonOpen");
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_16, RenriVel.Common.UI.ImageList.ImageListSize.Small);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_20, RenriVel.Common.UI.ImageList.ImageListSize.Normal);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_24, RenriVel.Common.UI.ImageList.ImageListSize.WideNormal);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_32, RenriVel.Common.UI.ImageList.ImageListSize.Large);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_48, RenriVel.Common.UI.ImageList.ImageListSize.WideLarge);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_64, RenriVel.Common.UI.ImageList.ImageListSize.ExtraLarge);
-			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_128, RenriVel.Common.UI.ImageList.ImageListSize.SuperExtraLarge);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+			this.toolStripLookButtonOpen.ImageList.AddImage(Resources_MultiResImages.Open_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
 			this.toolStripLookButtonOpen.Name = "toolStripLookButtonOpen";
 			this.toolStripLookButtonOpen.Click += new System.EventHandler(this.toolStripLookButtonOpen_ButtonClicked);
 			// 
 			// toolStripLookButtonSave
 			// 
 			resources.ApplyResources(this.toolStripLookButtonSave, "toolStripLookButtonSave");
-			this.toolStripLookButtonSave.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Save_16, RenriVel.Common.UI.ImageList.ImageListSize.Small);
-			this.toolStripLookButtonSave.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Save_20, RenriVel.Common.UI.ImageList.ImageListSize.Normal);
-			this.toolStripLookButtonSave.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Save_24, RenriVel.Common.UI.ImageList.ImageListSize.WideNormal);
-			this.toolStripLookButtonSave.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Save_32, RenriVel.Common.UI.ImageList.ImageListSize.Large);
-			this.toolStripLookButtonSave.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Save_48, RenriVel.Common.UI.ImageList.ImageListSize.WideLarge);
-			this.toolStripLookButtonSave.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Save_64, RenriVel.Common.UI.ImageList.ImageListSize.ExtraLarge);
-			this.toolStripLookButtonSave.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Save_128, RenriVel.Common.UI.ImageList.ImageListSize.SuperExtraLarge);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+			this.toolStripLookButtonSave.ImageList.AddImage(Resources_MultiResImages.Save_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
 			this.toolStripLookButtonSave.Name = "toolStripLookButtonSave";
 			this.toolStripLookButtonSave.Click += new System.EventHandler(this.toolStripLookButtonSave_ButtonClicked);
 			// 
 			// toolStripLookButtonZoomIn
 			// 
 			resources.ApplyResources(this.toolStripLookButtonZoomIn, "toolStripLookButtonZoomIn");
-			this.toolStripLookButtonZoomIn.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_In_16, RenriVel.Common.UI.ImageList.ImageListSize.Small);
-			this.toolStripLookButtonZoomIn.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_In_20, RenriVel.Common.UI.ImageList.ImageListSize.Normal);
-			this.toolStripLookButtonZoomIn.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_In_24, RenriVel.Common.UI.ImageList.ImageListSize.WideNormal);
-			this.toolStripLookButtonZoomIn.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_In_32, RenriVel.Common.UI.ImageList.ImageListSize.Large);
-			this.toolStripLookButtonZoomIn.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_In_48, RenriVel.Common.UI.ImageList.ImageListSize.WideLarge);
-			this.toolStripLookButtonZoomIn.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_In_64, RenriVel.Common.UI.ImageList.ImageListSize.ExtraLarge);
-			this.toolStripLookButtonZoomIn.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_In_128, RenriVel.Common.UI.ImageList.ImageListSize.SuperExtraLarge);
+			this.toolStripLookButtonZoomIn.ImageList.AddImage(Resources_MultiResImages.Zoom_In_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+			this.toolStripLookButtonZoomIn.ImageList.AddImage(Resources_MultiResImages.Zoom_In_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+			this.toolStripLookButtonZoomIn.ImageList.AddImage(Resources_MultiResImages.Zoom_In_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+			this.toolStripLookButtonZoomIn.ImageList.AddImage(Resources_MultiResImages.Zoom_In_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+			this.toolStripLookButtonZoomIn.ImageList.AddImage(Resources_MultiResImages.Zoom_In_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+			this.toolStripLookButtonZoomIn.ImageList.AddImage(Resources_MultiResImages.Zoom_In_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+			this.toolStripLookButtonZoomIn.ImageList.AddImage(Resources_MultiResImages.Zoom_In_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
 			this.toolStripLookButtonZoomIn.Name = "toolStripLookButtonZoomIn";
 			this.toolStripLookButtonZoomIn.Click += new System.EventHandler(this.toolStripLookButtonZoomIn_ButtonClicked);
 			// 
 			// toolStripLookButtonZoomOut
 			// 
 			resources.ApplyResources(this.toolStripLookButtonZoomOut, "toolStripLookButtonZoomOut");
-			this.toolStripLookButtonZoomOut.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_Out_16, RenriVel.Common.UI.ImageList.ImageListSize.Small);
-			this.toolStripLookButtonZoomOut.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_Out_20, RenriVel.Common.UI.ImageList.ImageListSize.Normal);
-			this.toolStripLookButtonZoomOut.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_Out_24, RenriVel.Common.UI.ImageList.ImageListSize.WideNormal);
-			this.toolStripLookButtonZoomOut.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_Out_32, RenriVel.Common.UI.ImageList.ImageListSize.Large);
-			this.toolStripLookButtonZoomOut.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_Out_48, RenriVel.Common.UI.ImageList.ImageListSize.WideLarge);
-			this.toolStripLookButtonZoomOut.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_Out_64, RenriVel.Common.UI.ImageList.ImageListSize.ExtraLarge);
-			this.toolStripLookButtonZoomOut.ImageList.AddImage(RenriVel.UI.Resources_MultiResImages.Zoom_Out_128, RenriVel.Common.UI.ImageList.ImageListSize.SuperExtraLarge);
+			this.toolStripLookButtonZoomOut.ImageList.AddImage(Resources_MultiResImages.Zoom_Out_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+			this.toolStripLookButtonZoomOut.ImageList.AddImage(Resources_MultiResImages.Zoom_Out_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+			this.toolStripLookButtonZoomOut.ImageList.AddImage(Resources_MultiResImages.Zoom_Out_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+			this.toolStripLookButtonZoomOut.ImageList.AddImage(Resources_MultiResImages.Zoom_Out_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+			this.toolStripLookButtonZoomOut.ImageList.AddImage(Resources_MultiResImages.Zoom_Out_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+			this.toolStripLookButtonZoomOut.ImageList.AddImage(Resources_MultiResImages.Zoom_Out_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+			this.toolStripLookButtonZoomOut.ImageList.AddImage(Resources_MultiResImages.Zoom_Out_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
 			this.toolStripLookButtonZoomOut.Name = "toolStripLookButtonZoomOut";
 			this.toolStripLookButtonZoomOut.Click += new System.EventHandler(this.toolStripLookButtonZoomOut_ButtonClicked);
 
