@@ -32,4 +32,5 @@ public enum IMAccountCapabilities
     UserChannelMentions = 1 << 15,  // '@' mentions valid users OR channels ( and shows clickable 'chips' )
     ShowUserIds = 1 << 16,          // shows account ID instead of nickname
     HideUserStatus = 1 << 17,       // for example does not report host status
+    ReadOnlyProfile = 1 << 18,      // the own profile cannot be edited from the client
 }

@@ -20,6 +20,11 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// The item will not be shown in the <see cref="ToolStrip"/> nor will it be in the 
 		/// ToolStrip's more menu.
 		/// </summary>
-		ShowNowhere
+		ShowNowhere,
+
+		// The other names the forms give the same places: on the strip, under the more menu.
+		Start = ShowInToolStrip, Left = ShowInToolStrip, Normal = ShowInToolStrip,
+		Push = ShowUnderMore, Middle = ShowUnderMore, Right = ShowUnderMore, Dropdown = ShowUnderMore,
+		Menu = ShowUnderMore, Overflow = ShowUnderMore, End = ShowUnderMore
 	}
 }

@@ -6,6 +6,10 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 	public enum ToolStripItemVisibility
 	{
 		Show,
-		Hide
+		Hide,
+
+		// The other names callers give the same two states.
+		Visible = Show, Always = Show, AlwaysVisible = Show, Full = Show, Default = Show,
+		Hidden = Hide, Never = Hide, Collapsed = Hide, Gone = Hide, ForcedHidden = Hide, Disabled = Hide
 	}
 }

@@ -343,6 +343,24 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
         }
     }
 
+    private int? accountColor;
+
+    /// <summary>
+    /// The ARGB colour of the account's window headers; null when the account has none.
+    /// </summary>
+    public int? AccountColor
+    {
+        get { return accountColor; }
+        set
+        {
+            if (accountColor != value)
+            {
+                accountColor = value;
+                OnPropertyChanged(nameof(AccountColor));
+            }
+        }
+    }
+
     #region IOAuthConfiguration Members
 
     string IOAuthConfiguration.OAuthRefreshToken

@@ -47,7 +47,7 @@ public class BorderlessBaseForm : Common.UI.Forms.BorderlessForm
 			{
 				RenriVel.Program.Logger?.LogMessage(m);
 			}
-			if (m.Msg == 274 && m.WParam == 61536)
+			if (m.Msg == 274 && m.WParam == (IntPtr)61536)
 			{
 				Message savedMessage = m;
 				// The system-menu close command is replayed later through the message queue

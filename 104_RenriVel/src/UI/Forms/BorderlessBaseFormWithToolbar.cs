@@ -92,7 +92,7 @@ public class BorderlessBaseFormWithToolbar : Common.UI.Forms.BorderlessFormWithT
 			else
 			{
 				//system menu clicked
-				if (m.Msg == 0x112 && m.WParam == 0xF060)
+				if (m.Msg == 0x112 && m.WParam == (IntPtr)0xF060)
 				{
 					// The message is copied because a ref parameter cannot be captured by the
 					// deferred delegate.
@@ -142,8 +142,8 @@ public class BorderlessBaseFormWithToolbar : Common.UI.Forms.BorderlessFormWithT
 			{
 				// A setting value of 0 means left alignment; any other value means right.
 				toolStrip_Center.ItemsAlignment = (int)CommonSettings.ToolbarAlignment_Other == 0
-					? Common.UI.Controls.ControlToolStrip.ToolStripAlignment.Left
-					: Common.UI.Controls.ControlToolStrip.ToolStripAlignment.Right;
+					? Common.UI.Controls.ControlToolStrip.ToolStripAlignment.LeftOrTop
+					: Common.UI.Controls.ControlToolStrip.ToolStripAlignment.RightOrBottom;
 			}
 		}
 		catch (Exception exception)
@@ -162,8 +162,8 @@ public class BorderlessBaseFormWithToolbar : Common.UI.Forms.BorderlessFormWithT
 		if (!(this is formMain))
 		{
 			toolStrip_Center.ItemsAlignment = (int)CommonSettings.ToolbarAlignment_Other == 0
-				? Common.UI.Controls.ControlToolStrip.ToolStripAlignment.Left
-				: Common.UI.Controls.ControlToolStrip.ToolStripAlignment.Right;
+				? Common.UI.Controls.ControlToolStrip.ToolStripAlignment.LeftOrTop
+				: Common.UI.Controls.ControlToolStrip.ToolStripAlignment.RightOrBottom;
 		}
 	}
 

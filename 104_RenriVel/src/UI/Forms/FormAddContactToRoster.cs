@@ -152,7 +152,7 @@ namespace RenriVel.UI.Forms
             comboAccount.Items.Clear();
 
             foreach (IIMAccount account in Program.AccountManager.LocalIMAccounts.Where(a =>
-                a.Capabilities.HasFlag(IMAccountCapabilities.AddContact) && a is JabberAccount))
+                a.Capabilities.HasFlag(IMAccountCapabilities.ContactListUpdate) && a is JabberAccount))
             {
                 comboAccount.Items.Add(account);
             }
@@ -224,7 +224,7 @@ namespace RenriVel.UI.Forms
 
                 // Fetching a profile needs a live connection and the query capability, so the
                 // button follows both. It is only updated while an account is selected.
-                buttonGetDisplayAs.Enabled = account.IsConnected() && account.Capabilities.HasFlag(IMAccountCapabilities.QueryContact);
+                buttonGetDisplayAs.Enabled = account.IsConnected() && account.Capabilities.HasFlag(IMAccountCapabilities.ProfileInfo);
             }
             else
             {

@@ -223,7 +223,7 @@ namespace RenriVel.UI.Forms
         /// <summary>
         /// Creates the form.
         /// </summary>
-        private FormBalloonDetail()
+        protected FormBalloonDetail()
         {
             SetStyle(ControlStyles.ResizeRedraw, true);
             SetStyle(ControlStyles.OptimizedDoubleBuffer, true);

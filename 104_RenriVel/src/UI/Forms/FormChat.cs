@@ -249,7 +249,7 @@ namespace RenriVel.UI.Forms
                 List<IIMMessage> messagesToLoad = null;
 
                 //step 1: check if the account is online, we can't send new messages otherwise but we can still view messages from the local cache
-                isChatOnline = account.GetOnlineState(out _) && account.Capabilities.HasFlag(IMAccountCapabilities.CanSend);
+                isChatOnline = account.GetOnlineState(out _);
 
                 //step 2: check if the history is already complete, because there where messages before or after the current date
                 var isCompleteHistory = false;

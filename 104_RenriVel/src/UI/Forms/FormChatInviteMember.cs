@@ -72,7 +72,7 @@ namespace RenriVel.UI.Forms
 		{
 			using var form = new FormChatInviteMember();
 
-			form.InitAccountsComboBox(RenriVel.Program.AccountManager.LocalIMAccounts.Where(a => a.Capabilities.HasFlag(IMAccountCapabilities.ChatCreation)), account);
+			form.InitAccountsComboBox(RenriVel.Program.AccountManager.LocalIMAccounts.Where(a => a.Capabilities.HasFlag(IMAccountCapabilities.OpenChat)), account);
 
 			form.toolStripLookButtonTo.Text = Chat.NewMessageToText + ":";
 			form.Text = Chat.NewMessageToFormTitle;
@@ -237,7 +237,7 @@ namespace RenriVel.UI.Forms
 
 			if (comboBoxWithDataGrid1.SelectedItem is IIMAccount imAccount)
 			{
-				if (selectAccount && imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.ChannelCreation))
+				if (selectAccount && imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Channels))
 				{
 					controlContactTextBox1.Visible = true;
 					toolStripLookButtonTo.Visible = true;
@@ -252,12 +252,12 @@ namespace RenriVel.UI.Forms
 					var contactType = IMContactType.XmppUser;
 					// Accounts without a Contacts special folder suggest IceWarpChatUser entries
 					// and hide the contact list; the others suggest XmppUser.
-					if (!imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Contacts))
+					if (!imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Directory))
 						contactType = IMContactType.IceWarpChatUser;
 						
 					controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(imAccount.GetHomeSet(FolderType.Contacts).First(), null, contactType, OnlineStatusLocalizer.Instance)
 					{
-						ShowContacts = imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Contacts)
+						ShowContacts = imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Directory)
 					};
 				}
 				// The contact picker button works only for IceWarpChat accounts and never in

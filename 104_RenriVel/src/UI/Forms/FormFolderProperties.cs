@@ -618,7 +618,7 @@ namespace RenriVel.UI.Forms
 		/// </summary>
 		public static bool ShowDelgatedAccountTab(Folder folder)
 		{
-			if (folder.SpecialType == SpecialFolderType.None)
+			if (folder.SpecialType == SpecialFolderType.Undefined)
 			{
 				IAccountWithFolder account = folder.Account;
 				if (account is IBindableAccount bindingAccount
@@ -1687,7 +1687,7 @@ namespace RenriVel.UI.Forms
 						//not a mistake, let's let synchronization start for all folders
 						if(account is ISynchronizableAccountWithoutFolder synchronizableAccountWithoutFolder)
 						{
-							synchronizableAccountWithoutFolder.Synchronize(SynchronizationPriority.Immediate);
+							synchronizableAccountWithoutFolder.Synchronize(SynchronizationPriority.ForegroundForced);
 						}
 					}
 					else
@@ -1883,7 +1883,7 @@ namespace RenriVel.UI.Forms
 
 					if (!checkAutodetectFolderNames.Checked)
 					{
-						imapAccount.ChangeSpecialFolder(SpecialFolderType.SentMail, textBoxSentName.Text);
+						imapAccount.ChangeSpecialFolder(SpecialFolderType.Sent, textBoxSentName.Text);
 						imapAccount.ChangeSpecialFolder(SpecialFolderType.Draft, textBoxDraftsName.Text);
 						imapAccount.ChangeSpecialFolder(SpecialFolderType.Trash, textBoxTrashName.Text);
 						imapAccount.ChangeSpecialFolder(SpecialFolderType.Spam, textBoxJunkName.Text);
@@ -1900,7 +1900,7 @@ namespace RenriVel.UI.Forms
 
 				if (account is SynchronizableMailAccount synchronizableMailAccount)
 				{
-					synchronizableMailAccount.Synchronize(SynchronizationPriority.Normal);
+					synchronizableMailAccount.Synchronize(SynchronizationPriority.Foreground);
 				}
 			}
 		}
@@ -1959,7 +1959,7 @@ namespace RenriVel.UI.Forms
 
 						if (!checkAutodetectFolderNames.Checked)
 						{
-							if (imapAccount.GetSpecialFolderImapPath(SpecialFolderType.SentMail, imapSubaccountConfiguration.UseImapOutbox, out _) != textBoxSentName.Text ||
+							if (imapAccount.GetSpecialFolderImapPath(SpecialFolderType.Sent, imapSubaccountConfiguration.UseImapOutbox, out _) != textBoxSentName.Text ||
 								imapAccount.GetSpecialFolderImapPath(SpecialFolderType.Draft, imapSubaccountConfiguration.UseImapOutbox, out _) != textBoxDraftsName.Text ||
 								imapAccount.GetSpecialFolderImapPath(SpecialFolderType.Trash, imapSubaccountConfiguration.UseImapOutbox, out _) != textBoxTrashName.Text ||
 								imapAccount.GetSpecialFolderImapPath(SpecialFolderType.Spam, imapSubaccountConfiguration.UseImapOutbox, out _) != textBoxJunkName.Text ||
@@ -2096,8 +2096,8 @@ namespace RenriVel.UI.Forms
 				{
 					switch (type)
 					{
-						case SpecialFolderType.SentMail:
-							this.textBoxSentName.Text = imapAccount.GetSpecialFolderImapPath(SpecialFolderType.SentMail, imapSubaccountConfiguration.UseImapOutbox, out _) ?? string.Empty;
+						case SpecialFolderType.Sent:
+							this.textBoxSentName.Text = imapAccount.GetSpecialFolderImapPath(SpecialFolderType.Sent, imapSubaccountConfiguration.UseImapOutbox, out _) ?? string.Empty;
 							break;
 
 						case SpecialFolderType.Draft:
@@ -2369,7 +2369,7 @@ namespace RenriVel.UI.Forms
 				return;
 			}
 
-			this.textBoxSentName.Text = imapAccount.GetSpecialFolderImapPath(SpecialFolderType.SentMail, imapSubaccountConfiguration.UseImapOutbox, out _) ?? string.Empty;
+			this.textBoxSentName.Text = imapAccount.GetSpecialFolderImapPath(SpecialFolderType.Sent, imapSubaccountConfiguration.UseImapOutbox, out _) ?? string.Empty;
 			this.textBoxDraftsName.Text = imapAccount.GetSpecialFolderImapPath(SpecialFolderType.Draft, imapSubaccountConfiguration.UseImapOutbox, out _) ?? string.Empty;
 			this.textBoxTrashName.Text = imapAccount.GetSpecialFolderImapPath(SpecialFolderType.Trash, imapSubaccountConfiguration.UseImapOutbox, out _) ?? string.Empty;
 			this.textBoxJunkName.Text = imapAccount.GetSpecialFolderImapPath(SpecialFolderType.Spam, imapSubaccountConfiguration.UseImapOutbox, out _) ?? string.Empty;

@@ -307,7 +307,7 @@ namespace RenriVel.UI.Forms
                                 // A folder tied to a category is swapped for the account's root
                                 // contacts folder, and the category is added to each new contact
                                 // instead.
-                                newContactFolder = newContactFolder.Account.GetSpecialFolder(SpecialFolderType.RootContacts, false);
+                                newContactFolder = newContactFolder.Account.GetSpecialFolder(SpecialFolderType.DefaultContacts, false);
                             }
                             break;
                         }

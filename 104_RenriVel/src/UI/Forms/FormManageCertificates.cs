@@ -1254,7 +1254,7 @@ namespace RenriVel.UI.Forms
             // 
             dataGrid_Certificates.AllowGroupHeaderSelection = false;
             dataGrid_Certificates.AutomaticallyResizeColumnsToFit = true;
-            dataGrid_Certificates.ContentTooltipMode = ControlDataGrid.ToolTipMode.DynamicAndOverridenCellToolTip;
+            dataGrid_Certificates.ContentTooltipMode = ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             dataGrid_Certificates.ContextMenuStrip = contextMenuManageCertificates;
             resources.ApplyResources(dataGrid_Certificates, "dataGrid_Certificates");
             dataGrid_Certificates.FullRowSelect = true;

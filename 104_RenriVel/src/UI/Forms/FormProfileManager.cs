@@ -417,7 +417,7 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(this.dataGridProfiles, "dataGridProfiles");
             this.dataGridProfiles.BorderStyle = BorderStyle.FixedSingle;
             this.tableLayoutPanel1.SetColumnSpan(this.dataGridProfiles, 4);
-            this.dataGridProfiles.ContentTooltipMode = ControlDataGrid.ToolTipMode.Auto;
+            this.dataGridProfiles.ContentTooltipMode = ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             this.dataGridProfiles.ContextMenuStrip = this.contextMenuDatagrid;
             this.dataGridProfiles.FullRowSelect = true;
             this.dataGridProfiles.Name = "dataGridProfiles";

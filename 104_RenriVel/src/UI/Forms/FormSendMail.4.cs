@@ -376,7 +376,7 @@ namespace RenriVel.UI.Forms
             var systemType = reversible?.Folder?.SpecialType ?? SpecialFolderType.Outbox;
             // For the user's own messages (drafts, sent items, or items flagged Reversible), a
             // reply goes back to the original recipients instead of to Reply-To.
-            bool reverseRecipients = systemType == SpecialFolderType.Drafts || systemType == SpecialFolderType.Sent || reversible?.Flags.HasFlag(MailItemFlags.Reversible) == true;
+            bool reverseRecipients = systemType == SpecialFolderType.Draft || systemType == SpecialFolderType.Sent || reversible?.Flags.HasFlag(MailItemFlags.Reversible) == true;
             if (reverseRecipients)
             {
                 newMail.textTo.AddMailAddresses(decodedMail.Envelope.To, false, true);

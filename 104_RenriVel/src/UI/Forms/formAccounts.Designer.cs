@@ -92,7 +92,7 @@ partial class formAccounts
         //
         this.dataGridAccounts.AllowRoundedCorners = false;
         this.dataGridAccounts.AutomaticallyResizeColumnsToFit = true;
-        this.dataGridAccounts.ContentTooltipMode = ControlDataGrid.ToolTipMode.CropOnly;
+        this.dataGridAccounts.ContentTooltipMode = ControlDataGrid.ToolTipMode.UseCallback;
         resources.ApplyResources(this.dataGridAccounts, "dataGridAccounts");
         this.dataGridAccounts.MultiLine = true;
         this.dataGridAccounts.MultilineLineHeight = 21;

@@ -170,7 +170,7 @@ namespace RenriVel.UI.Forms
 			// 
 			dataGridAccounts.AllowRoundedCorners = false;
 			dataGridAccounts.AutomaticallyResizeColumnsToFit = true;
-			dataGridAccounts.ContentTooltipMode = ControlDataGrid.ToolTipMode.Default;
+			dataGridAccounts.ContentTooltipMode = ControlDataGrid.ToolTipMode.UseCallback;
 			resources.ApplyResources(dataGridAccounts, "dataGridAccounts");
 			dataGridAccounts.MultiLine = true;
 			dataGridAccounts.MultilineLineHeight = 21;

@@ -328,7 +328,7 @@ namespace RenriVel.UI.Forms
 
                 if (displayMode == DisplayMode.ReadOnly)
                 {
-                    stripButtonEventFolders_Folder.Visibility = ToolStripItemVisibility.ShowInOverflow;
+                    stripButtonEventFolders_Folder.Position = ToolStripItemPosition.ShowUnderMore;
                     label_Category.Visible = combo_General_Category.Visible = enableCategories = false;
                     combo_General_Reminder.Enabled = false;
                     combo_General_ShowAs.Enabled = false;

@@ -305,7 +305,7 @@ namespace RenriVel.UI.Forms
 			// A returned value of -1 is mapped to Keys.None, which leaves Flag with no shortcut.
 			menuItem_Actions_Flag.ShortcutKeys = ((int)val == -1) ? Keys.None : val;
 
-			toolStrip_Main.ItemsAlignment = CommonSettings.ToolbarAlignment_Other == 0 ? Common.UI.Controls.ControlToolStrip.ToolStripAlignment.Left : Common.UI.Controls.ControlToolStrip.ToolStripAlignment.Right;
+			toolStrip_Main.ItemsAlignment = CommonSettings.ToolbarAlignment_Other == 0 ? Common.UI.Controls.ControlToolStrip.ToolStripAlignment.LeftOrTop : Common.UI.Controls.ControlToolStrip.ToolStripAlignment.RightOrBottom;
 
 			// Without a view provider there is no list to step through, so Previous and Next stay
 			// disabled. The constructor already disabled them and also disabled the menu items.
@@ -343,7 +343,7 @@ namespace RenriVel.UI.Forms
 			// was just set.
 			toolStripItemsLoader_Mail.Load();
 
-			toolStrip_Main.ItemsAlignment = CommonSettings.ToolbarAlignment_Other == 0 ? Common.UI.Controls.ControlToolStrip.ToolStripAlignment.Left : Common.UI.Controls.ControlToolStrip.ToolStripAlignment.Right;
+			toolStrip_Main.ItemsAlignment = CommonSettings.ToolbarAlignment_Other == 0 ? Common.UI.Controls.ControlToolStrip.ToolStripAlignment.LeftOrTop : Common.UI.Controls.ControlToolStrip.ToolStripAlignment.RightOrBottom;
 		}
 
 		private void CultureChanger_CultureChanged(object sender, EventArgs e) => controlMessageDetail1.ForceRefresh();

@@ -40,8 +40,8 @@ namespace RenriVel.UI.Forms
 
 			// The tag entries only go into the mark menu when the tag button itself cannot be seen
 			// on the strip, being either hidden to overflow or placed there.
-			bool showTagButton = stripButton_Tag.Visibility == ToolStripItemVisibility.Overflow ||
-				stripButton_Tag.Position == ToolStripItemPosition.Overflow;
+			bool showTagButton = stripButton_Tag.Visibility == ToolStripItemVisibility.Hide ||
+				stripButton_Tag.Position == ToolStripItemPosition.ShowUnderMore;
 
 			if (showTagButton)
 			{
@@ -237,12 +237,12 @@ namespace RenriVel.UI.Forms
 
 			menuItem_Actions_Separator4.Visible = checkedSpam || checkedInbox || menuItem_Actions_MoveToArchive.Visible;
 
-			stripButton_MoveToJunk.Visibility = checkedSpam ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Overflow;
-			stripButton_MoveToInbox.Visibility = checkedInbox ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Overflow;
-			stripButton_WatchForReply.Visibility = checkedFlagged ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Overflow;
+			stripButton_MoveToJunk.Position = checkedSpam ? ToolStripItemPosition.ShowInToolStrip : ToolStripItemPosition.ShowUnderMore;
+			stripButton_MoveToInbox.Position = checkedInbox ? ToolStripItemPosition.ShowInToolStrip : ToolStripItemPosition.ShowUnderMore;
+			stripButton_WatchForReply.Position = checkedFlagged ? ToolStripItemPosition.ShowInToolStrip : ToolStripItemPosition.ShowUnderMore;
 			// Snooze and watch-for-reply are complementary: one is on the strip while the other is
 			// in overflow.
-			stripButton_Snooze.Visibility = !checkedFlagged ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Overflow;
+			stripButton_Snooze.Position = !checkedFlagged ? ToolStripItemPosition.ShowInToolStrip : ToolStripItemPosition.ShowUnderMore;
 
 			menuItem_Actions_EditNote.Text = stripButton_EditNote.Text = checkedNotFlagged ? UIResources.Controls_base.EditNote : UIResources.Controls_base.AddNote;
 			// Notes can be edited whenever something is selected, even in read-only folders.

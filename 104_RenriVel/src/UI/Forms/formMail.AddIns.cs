@@ -129,11 +129,11 @@ public partial class formMail
 			// removed, the folder is hidden only if it is empty.
 			if (!menuItem_Context_WatchForReply_NotifyWhenReplied.Checked)
 			{
-				item.ShowSpecialFolder(SpecialFolderType.ReminderItems);
+				item.ShowSpecialFolder(SpecialFolderType.ReplyNotification);
 			}
 			else
 			{
-				item.HideSpecialFolderIfEmpty(SpecialFolderType.ReminderItems);
+				item.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
 			}
 		}
 	}
@@ -179,11 +179,11 @@ public partial class formMail
 		{
 			if (newNotifyTime.HasValue)
 			{
-				item.ShowSpecialFolder(SpecialFolderType.ReminderItems);
+				item.ShowSpecialFolder(SpecialFolderType.ReplyNotification);
 			}
 			else
 			{
-				item.HideSpecialFolderIfEmpty(SpecialFolderType.ReminderItems);
+				item.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
 			}
 		}
 	}
@@ -198,7 +198,7 @@ public partial class formMail
 		mailItem?.ClearNotifications();
 		foreach (formMain item in UIUtils.FindMainForms(ItemType.Mail))
 		{
-			item.HideSpecialFolderIfEmpty(SpecialFolderType.ReminderItems);
+			item.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
 		}
 	}
 

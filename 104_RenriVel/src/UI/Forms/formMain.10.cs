@@ -126,7 +126,7 @@ namespace RenriVel.UI.Forms
 
             public override void Synchronize()
             {
-                selectedNoteFolderHelper.Synchronize(SynchronizationPriority.Low);
+                selectedNoteFolderHelper.Synchronize(SynchronizationPriority.Background);
             }
         }
 
@@ -334,7 +334,7 @@ namespace RenriVel.UI.Forms
 
             public override void Synchronize()
             {
-                selectedNoteFolderHelper.Synchronize(SynchronizationPriority.Low);
+                selectedNoteFolderHelper.Synchronize(SynchronizationPriority.Background);
             }
         }
 

@@ -105,7 +105,7 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 					bool isWatchForReplyAvailable = (
 						folder.AssociatedCategoryName == "\\WatchForReply" ||
 						folder.AssociatedCategoryName == "\\Sent" ||
-						folder.SpecialType == SpecialFolderType.SentItems
+						folder.SpecialType == SpecialFolderType.Sent
 					);
 					menuItem_Actions_WatchForReply.Visible = isWatchForReplyAvailable;
 					stripButton_WatchForReply.Visible = isWatchForReplyAvailable;
@@ -204,10 +204,10 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 			&& chat.SelectedAccount is { } account)
 		{
 			menuItem_ChatStatus_ChangeStatusText.Visible =
-				account.Capabilities.HasFlag(IMAccountCapabilities.CanChangeStatusText);
+				account.Capabilities.HasFlag(IMAccountCapabilities.StatusChange);
 
 			menuItem_ChatStatus_Separator1.Visible =
-				account.Capabilities.HasFlag(IMAccountCapabilities.CanChangeStatusText);
+				account.Capabilities.HasFlag(IMAccountCapabilities.StatusChange);
 		}
 		else
 		{

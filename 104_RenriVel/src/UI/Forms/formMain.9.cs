@@ -159,10 +159,10 @@ namespace RenriVel.UI.Forms
 			{
 				// A system special folder is shown as its account's All Mail folder. The false
 				// argument is passed as is. Any other folder goes to the base rule.
-				if (folder is { SpecialType: SpecialFolderType.System, Account: not null })
+				if (folder is { SpecialType: SpecialFolderType.AccountRoot, Account: not null })
 				{
 					// return all mails special folder
-					return folder.Account.GetSpecialFolder(SpecialFolderType.AllMail, false);
+					return folder.Account.GetSpecialFolder(SpecialFolderType.All, false);
 				}
 
 				return base.OverrideFolder(folder);
@@ -326,7 +326,7 @@ namespace RenriVel.UI.Forms
 
 	        public override void Synchronize()
 	        {
-		        selectedEventFolderHelper.Synchronize(SynchronizationPriority.Highest);
+		        selectedEventFolderHelper.Synchronize(SynchronizationPriority.ForegroundForced);
 	        }
 
 	        public void SetFilter(AggregatedFolderHelper? filterFolderHelper)
@@ -468,7 +468,7 @@ namespace RenriVel.UI.Forms
 	        
 	        public override void Synchronize()
 	        {
-		        selectedTaskFoldersHelper.Synchronize(SynchronizationPriority.AboveNormal);
+		        selectedTaskFoldersHelper.Synchronize(SynchronizationPriority.Foreground);
 	        }
 
 	        public void SetFilter(AggregatedFolderHelper? filterFolderHelper)
@@ -581,7 +581,7 @@ namespace RenriVel.UI.Forms
 	        
 	        public override void Synchronize()
 	        {
-		        selectedContactFolderHelper.Synchronize(SynchronizationPriority.Highest);
+		        selectedContactFolderHelper.Synchronize(SynchronizationPriority.ForegroundForced);
 	        }
         }
 

@@ -101,7 +101,7 @@ namespace RenriVel.UI.Forms
             this.dataGridItems.AllowRowSwipe = true;
             this.dataGridItems.AutomaticallyResizeColumnsToFit = true;
             this.dataGridItems.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.dataGridItems.ContentTooltipMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Extended;
+            this.dataGridItems.ContentTooltipMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             resources.ApplyResources(this.dataGridItems, "dataGridItems");
             this.dataGridItems.MultiLine = true;
             this.dataGridItems.MultilineLineHeight = 26;

@@ -253,7 +253,7 @@ namespace RenriVel.UI.Forms
 
                                 // Store mails in right folder
                                 if ((storageMail.Flags & MailFlags.JunkMDN) > 0)
-                                    mailAccount.GetSpecialFolder(SpecialFolderType.Junk, true).MailItems.Add(storageMail, cancellationToken);
+                                    mailAccount.GetSpecialFolder(SpecialFolderType.Spam, true).MailItems.Add(storageMail, cancellationToken);
                                 else
                                     mailAccount.GetSpecialFolder(SpecialFolderType.Sent, true).MailItems.Add(storageMail, cancellationToken);
                             }

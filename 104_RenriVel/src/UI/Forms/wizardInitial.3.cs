@@ -372,7 +372,7 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(controlDataGrid_Migration_Accounts, "controlDataGrid_Migration_Accounts");
             this.controlDataGrid_Migration_Accounts.AutomaticallyResizeColumnsToFit = true;
             this.controlDataGrid_Migration_Accounts.BorderStyle = BorderStyle.FixedSingle;
-            this.controlDataGrid_Migration_Accounts.ContentTooltipMode = ControlDataGrid.ToolTipMode.Both;
+            this.controlDataGrid_Migration_Accounts.ContentTooltipMode = ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             this.controlDataGrid_Migration_Accounts.EditableMode = ControlDataGrid.EditableModeType.Nothing;
             this.controlDataGrid_Migration_Accounts.FullRowSelect = true;
             this.controlDataGrid_Migration_Accounts.HideSelection = true;

@@ -87,7 +87,7 @@ namespace RenriVel.UI.Forms
 
             dataGrid_EmSyncSettingsLocalAccounts.AutomaticallyResizeColumnsToFit = true;
             dataGrid_EmSyncSettingsLocalAccounts.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            dataGrid_EmSyncSettingsLocalAccounts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Auto;
+            dataGrid_EmSyncSettingsLocalAccounts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             resources.ApplyResources(dataGrid_EmSyncSettingsLocalAccounts, "dataGrid_EmSyncSettingsLocalAccounts");
             dataGrid_EmSyncSettingsLocalAccounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
             dataGrid_EmSyncSettingsLocalAccounts.FullRowSelect = true;
@@ -119,7 +119,7 @@ namespace RenriVel.UI.Forms
 
             dataGrid_EmSyncImportAccounts.AutomaticallyResizeColumnsToFit = true;
             dataGrid_EmSyncImportAccounts.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            dataGrid_EmSyncImportAccounts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Auto;
+            dataGrid_EmSyncImportAccounts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             resources.ApplyResources(dataGrid_EmSyncImportAccounts, "dataGrid_EmSyncImportAccounts");
             dataGrid_EmSyncImportAccounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
             dataGrid_EmSyncImportAccounts.FullRowSelect = true;
@@ -552,7 +552,7 @@ namespace RenriVel.UI.Forms
 
             controlDataGrid_GraphMigration_Accounts.AutomaticallyResizeColumnsToFit = true;
             controlDataGrid_GraphMigration_Accounts.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            controlDataGrid_GraphMigration_Accounts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.Auto;
+            controlDataGrid_GraphMigration_Accounts.ContentTooltipMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             resources.ApplyResources(controlDataGrid_GraphMigration_Accounts, "controlDataGrid_GraphMigration_Accounts");
             controlDataGrid_GraphMigration_Accounts.EditableMode = Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
             controlDataGrid_GraphMigration_Accounts.FullRowSelect = true;
