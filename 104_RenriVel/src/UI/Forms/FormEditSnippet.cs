@@ -785,7 +785,7 @@ namespace RenriVel.UI.Forms
             this.controlToolStrip_Caption.Controls.Add(this.toolStripButton_Menu);
             this.controlToolStrip_Caption.Items.Add(this.toolStripButton_Menu);
             this.controlToolStrip_Caption.Name = "controlToolStrip_Caption";
-            this.controlToolStrip_Caption.MoreButtonKind = MoreButtonVisibility.Always;
+            this.controlToolStrip_Caption.MoreButtonKind = MoreButtonVisibility.AlwaysShow;
             // 
             // toolStripButton_Menu
             // 

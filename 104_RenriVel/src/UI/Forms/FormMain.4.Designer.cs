@@ -10,19 +10,19 @@ partial class formMain
         this.menuItem_ReplyAllWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime,
             this.menuItem_ReplyAllWithAI_NotInterested_Never});
-        this.menuItem_ReplyAllWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+        this.menuItem_ReplyAllWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
         this.menuItem_ReplyAllWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
         this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime.Name = "menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime";
         resources.ApplyResources(this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime, "menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime");
-        this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested_MaybeNextTime;
+        this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
         this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
         this.menuItem_ReplyAllWithAI_NotInterested_Never.Name = "menuItem_ReplyAllWithAI_NotInterested_Never";
         resources.ApplyResources(this.menuItem_ReplyAllWithAI_NotInterested_Never, "menuItem_ReplyAllWithAI_NotInterested_Never");
-        this.menuItem_ReplyAllWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+        this.menuItem_ReplyAllWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
         this.menuItem_ReplyAllWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
         this.menuItem_ReplyAllWithAI_ResolveWithSomeoneElse.Name = "menuItem_ReplyAllWithAI_ResolveWithSomeoneElse";
         resources.ApplyResources(this.menuItem_ReplyAllWithAI_ResolveWithSomeoneElse, "menuItem_ReplyAllWithAI_ResolveWithSomeoneElse");
-        this.menuItem_ReplyAllWithAI_ResolveWithSomeoneElse.Tag = RenriVel.Protocols.AI.ReplyWithAI.OtherObligedSolve;
+        this.menuItem_ReplyAllWithAI_ResolveWithSomeoneElse.Tag = RenriVel.Protocols.AI.ReplyWithAI.ResolveWithSomeoneElse;
         this.menuItem_ReplyAllWithAI_ResolveWithSomeoneElse.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 
         this.stripButton_ForwardAsAttachment.Command = FormMainCommand.ForwardAsAttachment;
@@ -493,7 +493,7 @@ partial class formMain
         this.controlToolStrip_Caption.Controls.Add(this.toolStripButton_Menu);
         this.controlToolStrip_Caption.Items.Add(this.toolStripButton_Menu);
         this.controlToolStrip_Caption.Name = "controlToolStrip_Caption";
-        this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.OnlyInSettings;
+        this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.Hidden;
 
         this.toolStripItemsLoader_Event.AllowedGroups = "any;event;nonAttachment;eventTaskContactNote";
         this.toolStripItemsLoader_Event.SettingsKey = "toolStripItems_Main_Event";

@@ -543,14 +543,14 @@ namespace RenriVel.UI.Forms
 				this.menuItem_Reply_ReplyWithAI_NotInterested,
 				this.menuItem_Reply_ReplyWithAI_TellMeMore,
 				this.menuItem_Reply_ReplyWithAI_ResolveWithSomeoneElse});
-			this.menuItem_Reply_ReplyWithAI.Tag = ReplyWithAI.Regular;
+			this.menuItem_Reply_ReplyWithAI.Tag = ReplyWithAI.Reply;
 			this.menuItem_Reply_ReplyWithAI.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			// 
 			// menuItem_Reply_ReplyWithAI_Reply
 			// 
 			this.menuItem_Reply_ReplyWithAI_Reply.Name = "menuItem_Reply_ReplyWithAI_Reply";
 			resources.ApplyResources(this.menuItem_Reply_ReplyWithAI_Reply, "menuItem_Reply_ReplyWithAI_Reply");
-			this.menuItem_Reply_ReplyWithAI_Reply.Tag = ReplyWithAI.Regular;
+			this.menuItem_Reply_ReplyWithAI_Reply.Tag = ReplyWithAI.Reply;
 			this.menuItem_Reply_ReplyWithAI_Reply.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			// 
 			// menuItem_Reply_ReplyWithAI_ReplyWithPrompt
@@ -573,21 +573,21 @@ namespace RenriVel.UI.Forms
 			this.menuItem_Reply_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested,
 				this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure});
-			this.menuItem_Reply_ReplyWithAI_TellMeMore.Tag = ReplyWithAI.TellMeMore;
+			this.menuItem_Reply_ReplyWithAI_TellMeMore.Tag = ReplyWithAI.TellMeMoreInterested;
 			this.menuItem_Reply_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			// 
 			// menuItem_Reply_ReplyWithAI_TellMeMore_Interested
 			// 
 			this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Reply_ReplyWithAI_TellMeMore_Interested";
 			resources.ApplyResources(this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested, "menuItem_Reply_ReplyWithAI_TellMeMore_Interested");
-			this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested.Tag = ReplyWithAI.TellMeMore;
+			this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested.Tag = ReplyWithAI.TellMeMoreInterested;
 			this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			// 
 			// menuItem_Reply_ReplyWithAI_TellMeMore_NotSure
 			// 
 			this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_Reply_ReplyWithAI_TellMeMore_NotSure";
 			resources.ApplyResources(this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure, "menuItem_Reply_ReplyWithAI_TellMeMore_NotSure");
-			this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure.Tag = ReplyWithAI.AmbiguousMail;
+			this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure.Tag = ReplyWithAI.TellMeMoreNotSure;
 			this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			// 
 			// menuItem_Reply_ReplyWithAI_NotInterested
@@ -597,21 +597,21 @@ namespace RenriVel.UI.Forms
 			this.menuItem_Reply_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime,
 				this.menuItem_Reply_ReplyWithAI_NotInterested_Never});
-			this.menuItem_Reply_ReplyWithAI_NotInterested.Tag = ReplyWithAI.NotInterested;
+			this.menuItem_Reply_ReplyWithAI_NotInterested.Tag = ReplyWithAI.NotInterestedNever;
 			this.menuItem_Reply_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			// 
 			// menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime
 			// 
 			this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime";
 			resources.ApplyResources(this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime");
-			this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = ReplyWithAI.NotNow;
+			this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = ReplyWithAI.NotInterestedMaybeNextTime;
 			this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			// 
 			// menuItem_Reply_ReplyWithAI_NotInterested_Never
 			// 
 			this.menuItem_Reply_ReplyWithAI_NotInterested_Never.Name = "menuItem_Reply_ReplyWithAI_NotInterested_Never";
 			resources.ApplyResources(this.menuItem_Reply_ReplyWithAI_NotInterested_Never, "menuItem_Reply_ReplyWithAI_NotInterested_Never");
-			this.menuItem_Reply_ReplyWithAI_NotInterested_Never.Tag = ReplyWithAI.NotInterested;
+			this.menuItem_Reply_ReplyWithAI_NotInterested_Never.Tag = ReplyWithAI.NotInterestedNever;
 			this.menuItem_Reply_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			// 
 			// menuItem_Reply_ReplyWithAI_ResolveWithSomeoneElse
@@ -651,14 +651,14 @@ namespace RenriVel.UI.Forms
 				   this.menuItem_ReplyAll_ReplyWithAI_NotInterested,
 				   this.menuItem_ReplyAll_ReplyWithAI_TellMeMore,
 				   this.menuItem_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse});
-			this.menuItem_ReplyAll_ReplyWithAI.Tag = ReplyWithAI.Regular;
+			this.menuItem_ReplyAll_ReplyWithAI.Tag = ReplyWithAI.Reply;
 			this.menuItem_ReplyAll_ReplyWithAI.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAll_ReplyWithAI_Reply
 			//
 			this.menuItem_ReplyAll_ReplyWithAI_Reply.Name = "menuItem_ReplyAll_ReplyWithAI_Reply";
 			resources.ApplyResources(this.menuItem_ReplyAll_ReplyWithAI_Reply, "menuItem_ReplyAll_ReplyWithAI_Reply");
-			this.menuItem_ReplyAll_ReplyWithAI_Reply.Tag = ReplyWithAI.Regular;
+			this.menuItem_ReplyAll_ReplyWithAI_Reply.Tag = ReplyWithAI.Reply;
 			this.menuItem_ReplyAll_ReplyWithAI_Reply.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAll_ReplyWithAI_ReplyWithPrompt
@@ -681,21 +681,21 @@ namespace RenriVel.UI.Forms
 			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				   this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested,
 				   this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure});
-			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore.Tag = ReplyWithAI.TellMeMore;
+			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore.Tag = ReplyWithAI.TellMeMoreInterested;
 			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested
 			//
 			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested";
 			resources.ApplyResources(this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested, "menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested");
-			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = ReplyWithAI.TellMeMore;
+			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = ReplyWithAI.TellMeMoreInterested;
 			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure
 			//
 			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure";
 			resources.ApplyResources(this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure, "menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure");
-			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Tag = ReplyWithAI.AmbiguousMail;
+			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Tag = ReplyWithAI.TellMeMoreNotSure;
 			this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAll_ReplyWithAI_NotInterested
@@ -705,21 +705,21 @@ namespace RenriVel.UI.Forms
 			this.menuItem_ReplyAll_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				   this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime,
 				   this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never});
-			this.menuItem_ReplyAll_ReplyWithAI_NotInterested.Tag = ReplyWithAI.NotInterested;
+			this.menuItem_ReplyAll_ReplyWithAI_NotInterested.Tag = ReplyWithAI.NotInterestedNever;
 			this.menuItem_ReplyAll_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime
 			//
 			this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime";
 			resources.ApplyResources(this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime");
-			this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = ReplyWithAI.NotNow;
+			this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = ReplyWithAI.NotInterestedMaybeNextTime;
 			this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAll_ReplyWithAI_NotInterested_Never
 			//
 			this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never.Name = "menuItem_ReplyAll_ReplyWithAI_NotInterested_Never";
 			resources.ApplyResources(this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never, "menuItem_ReplyAll_ReplyWithAI_NotInterested_Never");
-			this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = ReplyWithAI.NotInterested;
+			this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = ReplyWithAI.NotInterestedNever;
 			this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse
@@ -794,7 +794,7 @@ namespace RenriVel.UI.Forms
 			//
 			this.menuItem_ReplyWithAI_Reply.Name = "menuItem_ReplyWithAI_Reply";
 			resources.ApplyResources(this.menuItem_ReplyWithAI_Reply, "menuItem_ReplyWithAI_Reply");
-			this.menuItem_ReplyWithAI_Reply.Tag = ReplyWithAI.Regular;
+			this.menuItem_ReplyWithAI_Reply.Tag = ReplyWithAI.Reply;
 			this.menuItem_ReplyWithAI_Reply.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyWithAI_ReplyWithPrompt
@@ -817,21 +817,21 @@ namespace RenriVel.UI.Forms
 			this.menuItem_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				this.menuItem_ReplyWithAI_TellMeMore_Interested,
 				this.menuItem_ReplyWithAI_TellMeMore_NotSure});
-			this.menuItem_ReplyWithAI_TellMeMore.Tag = ReplyWithAI.TellMeMore;
+			this.menuItem_ReplyWithAI_TellMeMore.Tag = ReplyWithAI.TellMeMoreInterested;
 			this.menuItem_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyWithAI_TellMeMore_Interested
 			//
 			this.menuItem_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_ReplyWithAI_TellMeMore_Interested";
 			resources.ApplyResources(this.menuItem_ReplyWithAI_TellMeMore_Interested, "menuItem_ReplyWithAI_TellMeMore_Interested");
-			this.menuItem_ReplyWithAI_TellMeMore_Interested.Tag = ReplyWithAI.TellMeMore;
+			this.menuItem_ReplyWithAI_TellMeMore_Interested.Tag = ReplyWithAI.TellMeMoreInterested;
 			this.menuItem_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyWithAI_TellMeMore_NotSure
 			//
 			this.menuItem_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_ReplyWithAI_TellMeMore_NotSure";
 			resources.ApplyResources(this.menuItem_ReplyWithAI_TellMeMore_NotSure, "menuItem_ReplyWithAI_TellMeMore_NotSure");
-			this.menuItem_ReplyWithAI_TellMeMore_NotSure.Tag = ReplyWithAI.AmbiguousMail;
+			this.menuItem_ReplyWithAI_TellMeMore_NotSure.Tag = ReplyWithAI.TellMeMoreNotSure;
 			this.menuItem_ReplyWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyWithAI_NotInterested
@@ -841,21 +841,21 @@ namespace RenriVel.UI.Forms
 			this.menuItem_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime,
 				this.menuItem_ReplyWithAI_NotInterested_Never});
-			this.menuItem_ReplyWithAI_NotInterested.Tag = ReplyWithAI.NotInterested;
+			this.menuItem_ReplyWithAI_NotInterested.Tag = ReplyWithAI.NotInterestedNever;
 			this.menuItem_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyWithAI_NotInterested_MaybeNextTime
 			//
 			this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_ReplyWithAI_NotInterested_MaybeNextTime";
 			resources.ApplyResources(this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_ReplyWithAI_NotInterested_MaybeNextTime");
-			this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime.Tag = ReplyWithAI.NotNow;
+			this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime.Tag = ReplyWithAI.NotInterestedMaybeNextTime;
 			this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyWithAI_NotInterested_Never
 			//
 			this.menuItem_ReplyWithAI_NotInterested_Never.Name = "menuItem_ReplyWithAI_NotInterested_Never";
 			resources.ApplyResources(this.menuItem_ReplyWithAI_NotInterested_Never, "menuItem_ReplyWithAI_NotInterested_Never");
-			this.menuItem_ReplyWithAI_NotInterested_Never.Tag = ReplyWithAI.NotInterested;
+			this.menuItem_ReplyWithAI_NotInterested_Never.Tag = ReplyWithAI.NotInterestedNever;
 			this.menuItem_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyWithAI_ResolveWithSomeoneElse
@@ -885,7 +885,7 @@ namespace RenriVel.UI.Forms
 			//
 			this.menuItem_ReplyAllWithAI_Reply.Name = "menuItem_ReplyAllWithAI_Reply";
 			resources.ApplyResources(this.menuItem_ReplyAllWithAI_Reply, "menuItem_ReplyAllWithAI_Reply");
-			this.menuItem_ReplyAllWithAI_Reply.Tag = ReplyWithAI.Regular;
+			this.menuItem_ReplyAllWithAI_Reply.Tag = ReplyWithAI.Reply;
 			this.menuItem_ReplyAllWithAI_Reply.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAllWithAI_ReplyWithPrompt
@@ -908,21 +908,21 @@ namespace RenriVel.UI.Forms
 			this.menuItem_ReplyAllWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 				this.menuItem_ReplyAllWithAI_TellMeMore_Interested,
 				this.menuItem_ReplyAllWithAI_TellMeMore_NotSure});
-			this.menuItem_ReplyAllWithAI_TellMeMore.Tag = ReplyWithAI.TellMeMore;
+			this.menuItem_ReplyAllWithAI_TellMeMore.Tag = ReplyWithAI.TellMeMoreInterested;
 			this.menuItem_ReplyAllWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAllWithAI_TellMeMore_Interested
 			//
 			this.menuItem_ReplyAllWithAI_TellMeMore_Interested.Name = "menuItem_ReplyAllWithAI_TellMeMore_Interested";
 			resources.ApplyResources(this.menuItem_ReplyAllWithAI_TellMeMore_Interested, "menuItem_ReplyAllWithAI_TellMeMore_Interested");
-			this.menuItem_ReplyAllWithAI_TellMeMore_Interested.Tag = ReplyWithAI.TellMeMore;
+			this.menuItem_ReplyAllWithAI_TellMeMore_Interested.Tag = ReplyWithAI.TellMeMoreInterested;
 			this.menuItem_ReplyAllWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAllWithAI_TellMeMore_NotSure
 			//
 			this.menuItem_ReplyAllWithAI_TellMeMore_NotSure.Name = "menuItem_ReplyAllWithAI_TellMeMore_NotSure";
 			resources.ApplyResources(this.menuItem_ReplyAllWithAI_TellMeMore_NotSure, "menuItem_ReplyAllWithAI_TellMeMore_NotSure");
-			this.menuItem_ReplyAllWithAI_TellMeMore_NotSure.Tag = ReplyWithAI.AmbiguousMail;
+			this.menuItem_ReplyAllWithAI_TellMeMore_NotSure.Tag = ReplyWithAI.TellMeMoreNotSure;
 			this.menuItem_ReplyAllWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 			//
 			// menuItem_ReplyAllWithAI_NotInterested

@@ -1169,7 +1169,7 @@ namespace RenriVel.UI.Forms
 			this.controlToolStrip_Caption.Controls.Add(this.toolStripButton_Menu);
 			this.controlToolStrip_Caption.Items.Add(this.toolStripButton_Menu);
 			this.controlToolStrip_Caption.Name = "controlToolStrip_Caption";
-			this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.Always;
+			this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.AlwaysShow;
 			// 
 			// toolStripButton_Menu
 			// 

@@ -783,7 +783,7 @@ namespace RenriVel.UI.Forms
 			this.controlToolStrip_Caption.CenterItemsOnWholeToolbar = false;
 			this.controlToolStrip_Caption.Controls.Add(this.toolStripButton_Menu);
 			this.controlToolStrip_Caption.Items.Add(this.toolStripButton_Menu);
-			this.controlToolStrip_Caption.MoreButtonKind = global::RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.AlwaysVisible;
+			this.controlToolStrip_Caption.MoreButtonKind = global::RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.AlwaysShow;
 			this.controlToolStrip_Caption.Name = "controlToolStrip_Caption";
 			// 
 			// toolStripButton_Menu

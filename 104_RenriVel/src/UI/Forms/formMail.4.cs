@@ -115,7 +115,7 @@ namespace RenriVel.UI.Forms
             string selectedFriendText = null;
             // Only the predefined-with-friend variant asks for a contact; a cancelled dialog
             // leaves the text null and the reply still goes ahead.
-            if (menuItem.Tag is Protocols.AI.ReplyWithAI tagReplyWithAI && tagReplyWithAI == Protocols.AI.ReplyWithAI.CustomPredefinedWithFriend)
+            if (menuItem.Tag is Protocols.AI.ReplyWithAI tagReplyWithAI && tagReplyWithAI == Protocols.AI.ReplyWithAI.ResolveWithSomeoneElse)
             {
                 using (var dialog = new formSelectContact(formSelectContact.SelectContactType.ChooseContact, false))
                 {

@@ -485,21 +485,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested,
             this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure});
-            this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested
             // 
             this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested";
             resources.ApplyResources(this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested, "menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested");
-            this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure
             // 
             this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure";
             resources.ApplyResources(this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure, "menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure");
-            this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreMaybe;
+            this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreNotSure;
             this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Actions_Reply_ReplyWithAI_NotInterested
@@ -509,21 +509,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_Actions_Reply_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime,
             this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never});
-            this.menuItem_Actions_Reply_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_Actions_Reply_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_Actions_Reply_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime
             // 
             this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime";
             resources.ApplyResources(this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime");
-            this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeInTheFuture;
+            this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
             this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never
             // 
             this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never.Name = "menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never";
             resources.ApplyResources(this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never, "menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never");
-            this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Actions_Reply_ReplyWithAI_ResolveWithSomeoneElse
@@ -592,21 +592,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested,
             this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure});
-            this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested
             // 
             this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested";
             resources.ApplyResources(this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested, "menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested");
-            this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure
             // 
             this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure";
             resources.ApplyResources(this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure, "menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure");
-            this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreMaybe;
+            this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreNotSure;
             this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested
@@ -616,21 +616,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime,
             this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never});
-            this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime
             // 
             this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime";
             resources.ApplyResources(this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime");
-            this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeInTheFuture;
+            this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
             this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never
             // 
             this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never.Name = "menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never";
             resources.ApplyResources(this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never, "menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never");
-            this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_Actions_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse
@@ -1231,21 +1231,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_Reply_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested,
             this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure});
-            this.menuItem_Reply_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Reply_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_Reply_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Reply_ReplyWithAI_TellMeMore_Interested
             // 
             this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Reply_ReplyWithAI_TellMeMore_Interested";
             resources.ApplyResources(this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested, "menuItem_Reply_ReplyWithAI_TellMeMore_Interested");
-            this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_Reply_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Reply_ReplyWithAI_TellMeMore_NotSure
             // 
             this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_Reply_ReplyWithAI_TellMeMore_NotSure";
             resources.ApplyResources(this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure, "menuItem_Reply_ReplyWithAI_TellMeMore_NotSure");
-            this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreMaybe;
+            this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreNotSure;
             this.menuItem_Reply_ReplyWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Reply_ReplyWithAI_NotInterested
@@ -1255,21 +1255,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_Reply_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime,
             this.menuItem_Reply_ReplyWithAI_NotInterested_Never});
-            this.menuItem_Reply_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_Reply_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_Reply_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime
             // 
             this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime";
             resources.ApplyResources(this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime");
-            this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeInTheFuture;
+            this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
             this.menuItem_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Reply_ReplyWithAI_NotInterested_Never
             // 
             this.menuItem_Reply_ReplyWithAI_NotInterested_Never.Name = "menuItem_Reply_ReplyWithAI_NotInterested_Never";
             resources.ApplyResources(this.menuItem_Reply_ReplyWithAI_NotInterested_Never, "menuItem_Reply_ReplyWithAI_NotInterested_Never");
-            this.menuItem_Reply_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_Reply_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_Reply_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Reply_ReplyWithAI_ResolveWithSomeoneElse
@@ -1344,21 +1344,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_ReplyAll_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested,
             this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure});
-            this.menuItem_ReplyAll_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_ReplyAll_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_ReplyAll_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested
             // 
             this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested";
             resources.ApplyResources(this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested, "menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested");
-            this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure
             // 
             this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure";
             resources.ApplyResources(this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure, "menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure");
-            this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreMaybe;
+            this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreNotSure;
             this.menuItem_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAll_ReplyWithAI_NotInterested
@@ -1368,21 +1368,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_ReplyAll_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime,
             this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never});
-            this.menuItem_ReplyAll_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_ReplyAll_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_ReplyAll_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime
             // 
             this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime";
             resources.ApplyResources(this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime");
-            this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeInTheFuture;
+            this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
             this.menuItem_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAll_ReplyWithAI_NotInterested_Never
             // 
             this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never.Name = "menuItem_ReplyAll_ReplyWithAI_NotInterested_Never";
             resources.ApplyResources(this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never, "menuItem_ReplyAll_ReplyWithAI_NotInterested_Never");
-            this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_ReplyAll_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse
@@ -1817,21 +1817,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_ReplyWithAI_TellMeMore_Interested,
             this.menuItem_ReplyWithAI_TellMeMore_NotSure});
-            this.menuItem_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_ReplyWithAI_TellMeMore_Interested
             // 
             this.menuItem_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_ReplyWithAI_TellMeMore_Interested";
             resources.ApplyResources(this.menuItem_ReplyWithAI_TellMeMore_Interested, "menuItem_ReplyWithAI_TellMeMore_Interested");
-            this.menuItem_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_ReplyWithAI_TellMeMore_NotSure
             // 
             this.menuItem_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_ReplyWithAI_TellMeMore_NotSure";
             resources.ApplyResources(this.menuItem_ReplyWithAI_TellMeMore_NotSure, "menuItem_ReplyWithAI_TellMeMore_NotSure");
-            this.menuItem_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreMaybe;
+            this.menuItem_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreNotSure;
             this.menuItem_ReplyWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_ReplyWithAI_NotInterested
@@ -1841,21 +1841,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime,
             this.menuItem_ReplyWithAI_NotInterested_Never});
-            this.menuItem_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_ReplyWithAI_NotInterested_MaybeNextTime
             // 
             this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_ReplyWithAI_NotInterested_MaybeNextTime";
             resources.ApplyResources(this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_ReplyWithAI_NotInterested_MaybeNextTime");
-            this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeInTheFuture;
+            this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
             this.menuItem_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_ReplyWithAI_NotInterested_Never
             // 
             this.menuItem_ReplyWithAI_NotInterested_Never.Name = "menuItem_ReplyWithAI_NotInterested_Never";
             resources.ApplyResources(this.menuItem_ReplyWithAI_NotInterested_Never, "menuItem_ReplyWithAI_NotInterested_Never");
-            this.menuItem_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
             // 
             // menuItem_ReplyWithAI_ResolveWithSomeoneElse
@@ -1907,21 +1907,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_ReplyAllWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_ReplyAllWithAI_TellMeMore_Interested,
             this.menuItem_ReplyAllWithAI_TellMeMore_NotSure});
-            this.menuItem_ReplyAllWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_ReplyAllWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_ReplyAllWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAllWithAI_TellMeMore_Interested
             // 
             this.menuItem_ReplyAllWithAI_TellMeMore_Interested.Name = "menuItem_ReplyAllWithAI_TellMeMore_Interested";
             resources.ApplyResources(this.menuItem_ReplyAllWithAI_TellMeMore_Interested, "menuItem_ReplyAllWithAI_TellMeMore_Interested");
-            this.menuItem_ReplyAllWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_ReplyAllWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_ReplyAllWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAllWithAI_TellMeMore_NotSure
             // 
             this.menuItem_ReplyAllWithAI_TellMeMore_NotSure.Name = "menuItem_ReplyAllWithAI_TellMeMore_NotSure";
             resources.ApplyResources(this.menuItem_ReplyAllWithAI_TellMeMore_NotSure, "menuItem_ReplyAllWithAI_TellMeMore_NotSure");
-            this.menuItem_ReplyAllWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreMaybe;
+            this.menuItem_ReplyAllWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreNotSure;
             this.menuItem_ReplyAllWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAllWithAI_NotInterested
@@ -1931,21 +1931,21 @@ namespace RenriVel.UI.Forms {
             this.menuItem_ReplyAllWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime,
             this.menuItem_ReplyAllWithAI_NotInterested_Never});
-            this.menuItem_ReplyAllWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_ReplyAllWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_ReplyAllWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime
             // 
             this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime.Name = "menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime";
             resources.ApplyResources(this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime, "menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime");
-            this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeInTheFuture;
+            this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
             this.menuItem_ReplyAllWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAllWithAI_NotInterested_Never
             // 
             this.menuItem_ReplyAllWithAI_NotInterested_Never.Name = "menuItem_ReplyAllWithAI_NotInterested_Never";
             resources.ApplyResources(this.menuItem_ReplyAllWithAI_NotInterested_Never, "menuItem_ReplyAllWithAI_NotInterested_Never");
-            this.menuItem_ReplyAllWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedUnsubscribe;
+            this.menuItem_ReplyAllWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_ReplyAllWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_ReplyAllWithAI_ResolveWithSomeoneElse
@@ -2130,7 +2130,7 @@ namespace RenriVel.UI.Forms {
             this.controlToolStrip_Caption.Controls.Add(this.toolStripButton_Menu);
             this.controlToolStrip_Caption.Items.Add(this.toolStripButton_Menu);
             this.controlToolStrip_Caption.Name = "controlToolStrip_Caption";
-            this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.Auto;
+            this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.AutoShow;
             // 
             // toolStripItemsLoader_Mail
             // 

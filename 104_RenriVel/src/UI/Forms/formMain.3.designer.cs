@@ -45,14 +45,14 @@ public partial class formMain
 		this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 			this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested,
 			this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure});
-		this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+		this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
 		this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested
 		// 
 		this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested";
 		resources.ApplyResources(this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested, "menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested");
-		this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+		this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
 		this.menuItem_Actions_Reply_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_Reply_ReplyWithAI_TellMeMore_NotSure
@@ -69,21 +69,21 @@ public partial class formMain
 		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 			this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime,
 			this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never});
-		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
 		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime
 		// 
 		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime";
 		resources.ApplyResources(this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime");
-		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybe;
+		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
 		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never
 		// 
 		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never.Name = "menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never";
 		resources.ApplyResources(this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never, "menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never");
-		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
 		this.menuItem_Actions_Reply_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_Reply_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_Reply_ReplyWithAI_ResolveWithSomeoneElse
@@ -152,14 +152,14 @@ public partial class formMain
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 			this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested,
 			this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure});
-		this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+		this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested
 		// 
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested";
 		resources.ApplyResources(this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested, "menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested");
-		this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+		this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_ReplyAll_ReplyWithAI_TellMeMore_NotSure
@@ -176,21 +176,21 @@ public partial class formMain
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
 			this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime,
 			this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never});
-		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime
 		// 
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime";
 		resources.ApplyResources(this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime");
-		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybe;
+		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never
 		// 
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never.Name = "menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never";
 		resources.ApplyResources(this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never, "menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never");
-		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
 		this.menuItem_Actions_ReplyAll_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_ReplyAll_ReplyWithAI_Click);
 		// 
 		// menuItem_Actions_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse

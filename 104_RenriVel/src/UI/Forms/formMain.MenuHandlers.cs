@@ -103,13 +103,13 @@ namespace RenriVel.UI.Forms
 
         private void stripButton_ReplyWithAI_Click(object sender, EventArgs e)
         {
-            // Toolbar buttons have no option list, so they always use ReplyWithAI.Default.
-            activeViewControl?.PerformCommand(FormMainCommand.ReplyWithAI, ReplyWithAI.Default);
+            // Toolbar buttons have no option list, so they always use ReplyWithAI.Reply.
+            activeViewControl?.PerformCommand(FormMainCommand.ReplyWithAI, ReplyWithAI.Reply);
         }
 
         private void stripButton_ReplyAllWithAI_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.ReplyAllWithAI, ReplyWithAI.Default);
+            activeViewControl?.PerformCommand(FormMainCommand.ReplyAllWithAI, ReplyWithAI.Reply);
         }
 
         private void menuItem_Actions_ReplyAll_ReplyWithPrompt_Click(object sender, EventArgs e)

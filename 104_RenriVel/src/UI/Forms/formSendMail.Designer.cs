@@ -1224,21 +1224,21 @@ namespace RenriVel.UI.Forms
             this.menuItem_AI_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_AI_ReplyWithAI_TellMeMore_Interested,
             this.menuItem_AI_ReplyWithAI_TellMeMore_NotSure});
-            this.menuItem_AI_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_AI_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_AI_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_AI_ReplyWithAI_Click);
             // 
             // menuItem_AI_ReplyWithAI_TellMeMore_Interested
             // 
             this.menuItem_AI_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_AI_ReplyWithAI_TellMeMore_Interested";
             resources.ApplyResources(this.menuItem_AI_ReplyWithAI_TellMeMore_Interested, "menuItem_AI_ReplyWithAI_TellMeMore_Interested");
-            this.menuItem_AI_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_AI_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             this.menuItem_AI_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_AI_ReplyWithAI_Click);
             // 
             // menuItem_AI_ReplyWithAI_TellMeMore_NotSure
             // 
             this.menuItem_AI_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_AI_ReplyWithAI_TellMeMore_NotSure";
             resources.ApplyResources(this.menuItem_AI_ReplyWithAI_TellMeMore_NotSure, "menuItem_AI_ReplyWithAI_TellMeMore_NotSure");
-            this.menuItem_AI_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore_NotSure;
+            this.menuItem_AI_ReplyWithAI_TellMeMore_NotSure.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreNotSure;
             this.menuItem_AI_ReplyWithAI_TellMeMore_NotSure.Click += new System.EventHandler(this.menuItem_AI_ReplyWithAI_Click);
             // 
             // menuItem_AI_ReplyWithAI_NotInterested
@@ -1248,21 +1248,21 @@ namespace RenriVel.UI.Forms
             this.menuItem_AI_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuItem_AI_ReplyWithAI_NotInterested_MaybeNextTime,
             this.menuItem_AI_ReplyWithAI_NotInterested_Never});
-            this.menuItem_AI_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+            this.menuItem_AI_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_AI_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_AI_ReplyWithAI_Click);
             // 
             // menuItem_AI_ReplyWithAI_NotInterested_MaybeNextTime
             // 
             this.menuItem_AI_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_AI_ReplyWithAI_NotInterested_MaybeNextTime";
             resources.ApplyResources(this.menuItem_AI_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_AI_ReplyWithAI_NotInterested_MaybeNextTime");
-            this.menuItem_AI_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested_MaybeNextTime;
+            this.menuItem_AI_ReplyWithAI_NotInterested_MaybeNextTime.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
             this.menuItem_AI_ReplyWithAI_NotInterested_MaybeNextTime.Click += new System.EventHandler(this.menuItem_AI_ReplyWithAI_Click);
             // 
             // menuItem_AI_ReplyWithAI_NotInterested_Never
             // 
             this.menuItem_AI_ReplyWithAI_NotInterested_Never.Name = "menuItem_AI_ReplyWithAI_NotInterested_Never";
             resources.ApplyResources(this.menuItem_AI_ReplyWithAI_NotInterested_Never, "menuItem_AI_ReplyWithAI_NotInterested_Never");
-            this.menuItem_AI_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+            this.menuItem_AI_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             this.menuItem_AI_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_AI_ReplyWithAI_Click);
             // 
             // menuItem_AI_ReplyWithAI_ResolveWithSomeoneElse
@@ -1476,7 +1476,7 @@ namespace RenriVel.UI.Forms
             this.controlToolStrip_Caption.Controls.Add(this.toolStripButton_Menu);
             this.controlToolStrip_Caption.Items.Add(this.toolStripButton_Menu);
             this.controlToolStrip_Caption.Name = "controlToolStrip_Caption";
-            this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.Auto;
+            this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.AutoShow;
             // 
             // controlMessageEditor
             // 

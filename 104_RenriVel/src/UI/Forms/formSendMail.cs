@@ -416,7 +416,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 				var sb = StringBuilderCache.Acquire();
 				// if user uses keyword to generate an email, then the user does not has an concrete idea
 				// we trust the AI more to create the right idea.
-				var chunks = replyWithAI == ReplyWithAI.GenerateReply
+				var chunks = replyWithAI == ReplyWithAI.FromSuggestion
 					? !string.IsNullOrWhiteSpace(replyWithAIAdditionalData)
 						? aiClient.ComposeEmailReplyFromSuggestionAsync(contentForAI, suggestion: replyWithAIAdditionalData, source, [], sendingAddress, mailForm.controlMessageEditor.WritingAssistantPersonalization, cancellationToken: ct)
 						: aiClient.ComposeEmailReplyAsync(default(ReplyWithAI), contentForAI, source, replyWithAIAdditionalData, sendingAddress, mailForm.controlMessageEditor.WritingAssistantPersonalization, ct)
@@ -489,7 +489,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 				CreateAIReply(
 					this, 
 					originalMail, 
-					ReplyWithAI.THAT_IS_GOOD_CUSTOM, 
+					ReplyWithAI.FromSuggestion, 
 					suggestion, 
 					controlFrom.Text.ToMailAddress());
 			};
@@ -502,7 +502,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 				CreateAIReply(
 					this, 
 					originalMail, 
-					ReplyWithAI.THAT_IS_GOOD_CUSTOM, 
+					ReplyWithAI.FromSuggestion, 
 					suggestion, 
 					controlFrom.Text.ToMailAddress());
 			};

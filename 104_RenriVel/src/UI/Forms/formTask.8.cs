@@ -778,7 +778,7 @@ namespace RenriVel.UI.Forms {
             this.controlToolStrip_Caption.CenterItemsOnWholeToolbar = false;
             this.controlToolStrip_Caption.Controls.Add(this.toolStripButton_Menu);
             this.controlToolStrip_Caption.Items.Add(this.toolStripButton_Menu);
-            this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.Visible;
+            this.controlToolStrip_Caption.MoreButtonKind = RenriVel.Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.AlwaysShow;
             this.controlToolStrip_Caption.Name = "controlToolStrip_Caption";
             // 
             // toolStripButton_Menu
