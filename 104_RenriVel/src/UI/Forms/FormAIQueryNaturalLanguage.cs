@@ -165,7 +165,7 @@ namespace RenriVel.UI.Forms
 					break;
 
 				case SearchItemType.Event:
-					itemType = ItemType.Calendar;
+					itemType = ItemType.Event;
 					break;
 
 				case SearchItemType.Contact:
@@ -177,7 +177,7 @@ namespace RenriVel.UI.Forms
 					break;
 
 				default:
-					itemType = ItemType.MailFolder;
+					itemType = ItemType.Mail;
 					break;
 			}
 

@@ -96,7 +96,7 @@ namespace RenriVel.UI.Forms
 		{
 			// Shows the button only when the search item type is one of Mail, Conversation or
 			// Contact, or a combination of them.
-			stripButton_CreateFilteredFolder.Visible = (ItemType.Mail | ItemType.Conversation | ItemType.Contact).HasFlag(SearchItemType);
+			stripButton_CreateFilteredFolder.Visible = (ItemType.Mail | ItemType.Contact).HasFlag(SearchItemType);
 		}
 
 		protected override void OnLoad(EventArgs e)

@@ -217,7 +217,7 @@ namespace RenriVel.UI.Forms
 				try
 				{
 					Process.Start(string.Format("http://www.accuweather.com/world-forecast-hourly.asp?partner={0}&zipcode={1}",
-						"YOUR_PARTNER_CODE", Settings.Instance.GetValue("AccuWeatherLocationCode", string.Empty)));
+						"YOUR_PARTNER_CODE", Program.Settings.GetValue("AccuWeatherLocationCode", string.Empty)));
 				}
 				catch (Exception)
 				{

@@ -120,7 +120,7 @@ namespace RenriVel.UI.Forms
 			};
 
 			column.SetBindingImage<UICategory>(item => item.ColorPresetPreview);
-			column.ContentVerticalAlign = VerticalAlignment.Middle;
+			column.ContentVerticalAlign = VerticalAlignment.Center;
 			column.ContentHorizontalAlign = HorizontalAlignment.Center;
 
 			dataGridCategories.Columns.Add(column);
@@ -200,7 +200,7 @@ namespace RenriVel.UI.Forms
 				// because there is nothing to choose.
 				if (stripButton_Accounts.DropDown.Items.Count <= 1)
 				{
-					stripButton_Accounts.Visibility = ToolStripItemVisibility.Hidden_Button_OR_NonClickableLabel;
+					stripButton_Accounts.Visibility = ToolStripItemVisibility.Hide;
 				}
 
 				stripButton_ActionButton.ImageList = MultiResImageResources.Save;
@@ -261,11 +261,11 @@ namespace RenriVel.UI.Forms
 					current = 0;
 				}
 
-				stripButton_Mails.Visibility = (types & ItemType.Mail) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden_Button_OR_NonClickableLabel;
-				stripButton_Events.Visibility = (types & ItemType.Calendar) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden_Button_OR_NonClickableLabel;
-				stripButton_Contacts.Visibility = (types & ItemType.Contact) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden_Button_OR_NonClickableLabel;
-				stripButton_Notes.Visibility = (types & ItemType.Note) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden_Button_OR_NonClickableLabel;
-				stripButton_Tasks.Visibility = (types & ItemType.Task) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden_Button_OR_NonClickableLabel;
+				stripButton_Mails.Visibility = (types & ItemType.Mail) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
+				stripButton_Events.Visibility = (types & ItemType.Event) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
+				stripButton_Contacts.Visibility = (types & ItemType.Contact) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
+				stripButton_Notes.Visibility = (types & ItemType.Note) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
+				stripButton_Tasks.Visibility = (types & ItemType.Task) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
 
 				if (current == 0)
 				{
@@ -275,7 +275,7 @@ namespace RenriVel.UI.Forms
 						tabSwitcher.ActivatePanel(tabMails);
 					}
 
-					if ((types & ItemType.Calendar) != 0)
+					if ((types & ItemType.Event) != 0)
 					{
 						tabSwitcher.ActivatePanel(tabEvents);
 					}
@@ -814,7 +814,7 @@ namespace RenriVel.UI.Forms
 			formCategory.UseMail = category.Email;
 			formCategory.EnableMail = category.Account.EditableCategoryTypes.HasFlag(ItemType.Mail);
 			formCategory.UseEvent = category.Calendar;
-			formCategory.EnableEvent = category.Account.EditableCategoryTypes.HasFlag(ItemType.Calendar);
+			formCategory.EnableEvent = category.Account.EditableCategoryTypes.HasFlag(ItemType.Event);
 			formCategory.UseTask = category.Task;
 			formCategory.EnableTask = category.Account.EditableCategoryTypes.HasFlag(ItemType.Task);
 			formCategory.UseNote = category.Note;
@@ -1014,7 +1014,7 @@ namespace RenriVel.UI.Forms
 			}
 			if (tabSwitcher.CurrentPanel == tabEvents)
 			{
-				return ItemType.Calendar;
+				return ItemType.Event;
 			}
 			if (tabSwitcher.CurrentPanel == tabNotes)
 			{
@@ -1029,7 +1029,7 @@ namespace RenriVel.UI.Forms
 		{
 			// Returns true when any type bit in type matches an enabled flag on the category. Type
 			// 0 therefore matches nothing, and the grid stays empty when no tab is active.
-			if (((type & ItemType.Mail) == 0 || !category.Email) && ((type & ItemType.Contact) == 0 || !category.Contact) && ((type & ItemType.Calendar) == 0 || !category.Calendar) && ((type & ItemType.Task) == 0 || !category.Task))
+			if (((type & ItemType.Mail) == 0 || !category.Email) && ((type & ItemType.Contact) == 0 || !category.Contact) && ((type & ItemType.Event) == 0 || !category.Calendar) && ((type & ItemType.Task) == 0 || !category.Task))
 			{
 				return (type & ItemType.Note) != 0 && category.Note;
 			}
@@ -1377,7 +1377,7 @@ namespace RenriVel.UI.Forms
 								case ItemType.Task:
 									category.Task = true;
 									break;
-								case ItemType.Calendar:
+								case ItemType.Event:
 									category.Calendar = true;
 									break;
 								case ItemType.Note:
@@ -1544,7 +1544,7 @@ namespace RenriVel.UI.Forms
 						// dialog treats as hidden.
 						ItemType types = (uiCategory.Contact ? ItemType.Contact : 0)
 							| (uiCategory.Email ? ItemType.Mail : 0)
-							| (uiCategory.Calendar ? ItemType.Calendar : 0)
+							| (uiCategory.Calendar ? ItemType.Event : 0)
 							| (uiCategory.Task ? ItemType.Task : 0)
 							| (uiCategory.Note ? ItemType.Note : 0);
 
@@ -1814,7 +1814,7 @@ namespace RenriVel.UI.Forms
 				// New categories start with every type the account supports and a random color.
 				Email = account.SupportedCategoryTypes.HasFlag(ItemType.Mail);
 				Task = account.SupportedCategoryTypes.HasFlag(ItemType.Task);
-				Calendar = account.SupportedCategoryTypes.HasFlag(ItemType.Calendar);
+				Calendar = account.SupportedCategoryTypes.HasFlag(ItemType.Event);
 				Contact = account.SupportedCategoryTypes.HasFlag(ItemType.Contact);
 				Note = account.SupportedCategoryTypes.HasFlag(ItemType.Note);
 				IsSystemCategory = false;
@@ -1836,7 +1836,7 @@ namespace RenriVel.UI.Forms
 				uiShortcut = new UIShortcut(category.GetShortcut());
 				Email = (category.ParentTypes & ItemType.Mail) != 0;
 				Task = (category.ParentTypes & ItemType.Task) != 0;
-				Calendar = (category.ParentTypes & ItemType.Calendar) != 0;
+				Calendar = (category.ParentTypes & ItemType.Event) != 0;
 				Contact = (category.ParentTypes & ItemType.Contact) != 0;
 				Note = (category.ParentTypes & ItemType.Note) != 0;
 				IsSystemCategory = category.IsSystemCategory;

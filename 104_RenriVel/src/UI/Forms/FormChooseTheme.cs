@@ -57,15 +57,15 @@ namespace RenriVel.UI.Forms
             switch (controlThemeSelect.SelectedTheme)
             {
                 case ControlThemeSelect.SelectedThemeType.Classic:
-                    Settings.Instance.SetValue("ThemeStyle", "classic");
+                    Program.Settings.SetValue("ThemeStyle", "classic");
                     break;
 
                 case ControlThemeSelect.SelectedThemeType.Modern:
-                    Settings.Instance.SetValue("ThemeStyle", "default");
+                    Program.Settings.SetValue("ThemeStyle", "default");
                     break;
 
                 case ControlThemeSelect.SelectedThemeType.Arctic:
-                    Settings.Instance.SetValue("ThemeStyle", "arctic");
+                    Program.Settings.SetValue("ThemeStyle", "arctic");
                     break;
             }
 

@@ -13,6 +13,8 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlPanelSwitcher;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Collections;
+using BorderStyle = System.Windows.Forms.BorderStyle;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.UI.Forms
 {

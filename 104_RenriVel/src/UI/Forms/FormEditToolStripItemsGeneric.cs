@@ -52,7 +52,7 @@ public class FormEditToolStripItemsGeneric : FormEditItems<ToolStripItem>
         var column1 = new DataGridColumn("image", "image", 24);
         column1.UseFixedWidth = true;
         column1.UseBindingImages = true;
-        column1.ContentVerticalAlign = VerticalAlignment.Middle;
+        column1.ContentVerticalAlign = VerticalAlignment.Center;
         // Inserted at index 0 so the icon is the first column; the text handler skips it by its
         // "image" name.
         dataGridAvailableItems.Columns.Insert(0, column1);
@@ -62,7 +62,7 @@ public class FormEditToolStripItemsGeneric : FormEditItems<ToolStripItem>
         var column2 = new DataGridColumn("image", "image", 24);
         column2.UseFixedWidth = true;
         column2.UseBindingImages = true;
-        column2.ContentVerticalAlign = VerticalAlignment.Middle;
+        column2.ContentVerticalAlign = VerticalAlignment.Center;
         dataGridShowItems.Columns.Insert(0, column2);
     }
 

@@ -44,6 +44,7 @@ using RenriVel.UI.Schedule;
 using RenriVel.UI.Themes;
 
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using BorderStyle = System.Windows.Forms.BorderStyle;
 
 namespace RenriVel.UI.Forms
 {

@@ -98,7 +98,7 @@ namespace RenriVel.UI.Forms
             statusIconColumn.UseFixedWidth = true;
             statusIconColumn.SetBindingImage<UIIMContact>(delegate(UIIMContact item) { return item.StatusImage; });
             statusIconColumn.EditMode = EditModeType.DoubleClick;
-            statusIconColumn.ContentVerticalAlign = VerticalAlignment.Middle;
+            statusIconColumn.ContentVerticalAlign = VerticalAlignment.Center;
             controlDataGrid.Columns.Add(statusIconColumn);
 
             nameColumn = new DataGridColumn(Resources.UI.Forms.Nickname, 120);

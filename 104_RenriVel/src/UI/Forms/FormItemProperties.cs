@@ -166,7 +166,7 @@ namespace RenriVel.UI.Forms {
 
 				// A recurring task's due date is taken from the start plus the whole recurrence
 				// span, not from a single occurrence's end.
-				DateTime end = scheduleObject.Recurrence.Frequency != RecurrenceFrequency.None ? scheduleObject.StartLocal + scheduleObject.Recurrence.RecurrenceDuration :  scheduleObject.EndLocal;
+				DateTime end = scheduleObject.Recurrence.Frequency != RecurrenceFrequency.NoRecurrence ? scheduleObject.StartLocal + scheduleObject.Recurrence.RecurrenceDuration :  scheduleObject.EndLocal;
 				if(end > DateTime.MinValue) {
 					// Backs off one second before truncating to the date, so an end exactly at
 					// midnight shows the previous day: an end of 10 March 00:00 gives 9 March.
@@ -197,7 +197,7 @@ namespace RenriVel.UI.Forms {
 
 				// An event counts as recurring only if it is not a single item and also has a
 				// recurrence frequency; otherwise the stored end is shown as is.
-				bool isRecurring = scheduleObject.Type != RecurringItemType.Single && scheduleObject.Recurrence.Frequency != RecurrenceFrequency.None;
+				bool isRecurring = scheduleObject.Type != RecurringItemType.Single && scheduleObject.Recurrence.Frequency != RecurrenceFrequency.NoRecurrence;
 
 				values[ItemProperties.End] = isRecurring ? (scheduleObject.StartLocal + scheduleObject.Recurrence.RecurrenceDuration).ToString("g") : scheduleObject.EndLocal.ToString("g");
 				values[ItemProperties.Location] = scheduleObject.Location;

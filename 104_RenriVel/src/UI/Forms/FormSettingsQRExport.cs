@@ -114,7 +114,7 @@ namespace RenriVel.UI.Forms
 
             // Search folders are offered when any of the five item types has at least one search
             // subfolder. The same five types are listed in SearchFoldersTypes in GetExporter.
-            checkIncludeSearchFolders.Visible = checkIncludeSearchFolders.Checked = Program.AccountManager.GetSearchFolderRoot(ItemType.Message).Subfolders.Any() ||
+            checkIncludeSearchFolders.Visible = checkIncludeSearchFolders.Checked = Program.AccountManager.GetSearchFolderRoot(ItemType.Mail).Subfolders.Any() ||
                                                                                                 Program.AccountManager.GetSearchFolderRoot(ItemType.Task).Subfolders.Any() ||
                                                                                                 Program.AccountManager.GetSearchFolderRoot(ItemType.Event).Subfolders.Any() ||
                                                                                                 Program.AccountManager.GetSearchFolderRoot(ItemType.Note).Subfolders.Any() ||

@@ -157,7 +157,7 @@ namespace RenriVel.UI.Forms
 				byte[] hash = sha.ComputeHash(buff);
 
 				string userHash = Convert.ToBase64String(hash);
-				string startupPasswordHash = Settings.Instance.GetValue("StartupPasswordHash", String.Empty);
+				string startupPasswordHash = Program.Settings.GetValue("StartupPasswordHash", String.Empty);
 
 				if (userHash == startupPasswordHash)
 				{

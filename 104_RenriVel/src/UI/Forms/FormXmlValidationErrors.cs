@@ -77,7 +77,7 @@ namespace RenriVel.UI.Forms
 			column.DisplayMode = DataGridColumn.DisplayModeType.ImageOnly;
 			column.UseFixedWidth = true;
 			column.ContentHorizontalAlign = HorizontalAlignment.Center;
-			column.ContentVerticalAlign = VerticalAlignment.Middle;
+			column.ContentVerticalAlign = VerticalAlignment.Center;
 
 			column.EditMode = EditModeType.Disabled;
 			this.datagrid.Columns.Add(column);

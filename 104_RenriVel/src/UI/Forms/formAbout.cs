@@ -37,6 +37,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using Keys = System.Windows.Forms.Keys;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms;
 

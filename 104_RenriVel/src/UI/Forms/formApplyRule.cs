@@ -6,6 +6,7 @@ using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.RestoreState;
 using RenriVel.Collections;
 using RenriVel.Common.UI.Themes;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms
 {

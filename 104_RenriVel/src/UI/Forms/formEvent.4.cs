@@ -148,7 +148,7 @@ namespace RenriVel.UI.Forms
 						// Until is compared in UTC with the start; DateTime.MinValue means the
 						// series has no end date. This returns without EndUpdate, so the event
 						// stays inside BeginUpdate.
-						if (editRecurrence && evnt.Recurrence.Frequency != RecurrenceFrequency.None && evnt.Recurrence.Until > DateTime.MinValue && evnt.Recurrence.Until < TimeZoneConvert.ConvertTimeToUtc(evnt.Start, startTimezone))
+						if (editRecurrence && evnt.Recurrence.Frequency != RecurrenceFrequency.NoRecurrence && evnt.Recurrence.Until > DateTime.MinValue && evnt.Recurrence.Until < TimeZoneConvert.ConvertTimeToUtc(evnt.Start, startTimezone))
 						{
 							MessageBox.Show(this, Resources.UI.Forms.EventRecurrenceUntilBeforeStart, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							return;
@@ -403,7 +403,7 @@ namespace RenriVel.UI.Forms
 							comboRecurrence.SaveRecurrenceRule(newEvent.Recurrence, startTimezone);
 						}
 
-						if (editRecurrence && evnt.Recurrence.Frequency != RecurrenceFrequency.None && evnt.Recurrence.Until > DateTime.MinValue && evnt.Recurrence.Until < TimeZoneConvert.ConvertTimeToUtc(evnt.Start, startTimezone))
+						if (editRecurrence && evnt.Recurrence.Frequency != RecurrenceFrequency.NoRecurrence && evnt.Recurrence.Until > DateTime.MinValue && evnt.Recurrence.Until < TimeZoneConvert.ConvertTimeToUtc(evnt.Start, startTimezone))
 						{
 							MessageBox.Show(this, Resources.UI.Forms.EventRecurrenceUntilBeforeStart, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 							return;

@@ -15,6 +15,7 @@ using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using static RenriVel.Reminders.Common;
+using CommonOperations = RenriVel.UI.Mail.CommonOperations;
 
 namespace RenriVel.UI.Forms;
 

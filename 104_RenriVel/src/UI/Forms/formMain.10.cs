@@ -261,9 +261,9 @@ namespace RenriVel.UI.Forms
                         viewChat.SetAccount(account);
                     }
 
-                    // The search type falls back to Yammer whenever the account is neither Slack
+                    // The search type falls back to Chat whenever the account is neither Slack
                     // nor Teams, including when no node matched and the account is null.
-                    ItemType imType = account is SlackAccount ? ItemType.Slack : account is Protocols.Teams.TeamsAccount ? ItemType.Teams : ItemType.Yammer;
+                    ItemType imType = account is SlackAccount ? ItemType.ChatSlack : account is Protocols.Teams.TeamsAccount ? ItemType.ChatTeams : ItemType.Chat;
                     formMain.controlSearchHeader.SearchedItemType = imType;
                 }
             }

@@ -1177,7 +1177,7 @@ namespace RenriVel.UI.Forms
 				}
 
 				// Shows the recurrence icon when the parent item has any recurrence frequency set.
-				if (scheduleItem.ParentItem is { Recurrence.Frequency: not RecurrenceFrequency.None })
+				if (scheduleItem.ParentItem is { Recurrence.Frequency: not RecurrenceFrequency.NoRecurrence })
 				{
 					retvalue.Add(EventIconsManager.IconType.Recurrence);
 				}

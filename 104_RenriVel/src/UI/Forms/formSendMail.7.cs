@@ -25,6 +25,7 @@ using RenriVel.Utils.Threading;
 using RenriVel.UI.Controls.TextBox;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.UI.Controls;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 
 namespace RenriVel.UI.Forms
 {

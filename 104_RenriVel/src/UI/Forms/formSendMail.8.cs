@@ -27,6 +27,7 @@ using RenriVel.VObject;
 using RenriVel.Common.UI;
 using RenriVel.Utils;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using CommonOperations = RenriVel.UI.Mail.CommonOperations;
 
 namespace RenriVel.UI.Forms
 {

@@ -71,7 +71,7 @@ namespace RenriVel.UI.Forms
 				}
 
 				// Check if recurring task contains start time.
-				if (this.comboRecurrence.PreviewRule.Frequency != RecurrenceFrequency.None
+				if (this.comboRecurrence.PreviewRule.Frequency != RecurrenceFrequency.NoRecurrence
 					&& start == default)
 				{
 					MessageBox.Show(this, RecurringTaskMustHaveValidStartValue,

@@ -3,6 +3,7 @@ using RenriVel.Resources.UI;
 using RenriVel.Storage.Widget;
 using System;
 using System.ComponentModel;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms
 {

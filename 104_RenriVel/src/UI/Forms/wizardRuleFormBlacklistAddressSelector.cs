@@ -11,6 +11,7 @@ using RenriVel.Resources.UI;
 using RenriVel.Storage.Rule;
 using RenriVel.Utils;
 using RenriVel.Utils.Text;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI.Forms;
 

@@ -248,7 +248,7 @@ namespace RenriVel.UI.Forms.SidebarForms
         {
             InitializeComponent();
 
-            this.controlMessageDetail.Zoom = Settings.Instance.GetIntValue("EmailPreviewZoomFactor", 70);
+            this.controlMessageDetail.Zoom = Program.Settings.EmailPreviewZoomFactor;
         }
 
         #endregion
@@ -387,13 +387,13 @@ namespace RenriVel.UI.Forms.SidebarForms
         private void toolStripLookButtonZoomIn_ButtonClicked(object sender, System.EventArgs e)
         {
             this.controlMessageDetail.Zoom += 5;
-            Settings.Instance.SetIntValue("EmailPreviewZoomFactor", this.controlMessageDetail.Zoom);
+            Program.Settings.EmailPreviewZoomFactor = this.controlMessageDetail.Zoom;
         }
 
         private void toolStripLookButtonZoomOut_ButtonClicked(object sender, System.EventArgs e)
         {
             this.controlMessageDetail.Zoom -= 5;
-            Settings.Instance.SetIntValue("EmailPreviewZoomFactor", this.controlMessageDetail.Zoom);
+            Program.Settings.EmailPreviewZoomFactor = this.controlMessageDetail.Zoom;
         }
 
         #endregion

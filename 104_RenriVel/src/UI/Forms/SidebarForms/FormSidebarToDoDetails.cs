@@ -225,13 +225,13 @@ namespace RenriVel.UI.Forms.SidebarForms
             // Each click moves the zoom by 5 with no bounds applied here, and the new value is
             // written to the settings.
             controlMessageDetail.Zoom += 5;
-            Settings.Instance.SetIntValue("EmailPreviewZoomFactor", controlMessageDetail.Zoom);
+            Program.Settings.EmailPreviewZoomFactor = controlMessageDetail.Zoom;
         }
 
         private void toolStripLookButtonZoomOut_ButtonClicked(object sender, EventArgs e)
         {
             controlMessageDetail.Zoom -= 5;
-            Settings.Instance.SetIntValue("EmailPreviewZoomFactor", controlMessageDetail.Zoom);
+            Program.Settings.EmailPreviewZoomFactor = controlMessageDetail.Zoom;
         }
 
 		/// <summary>
