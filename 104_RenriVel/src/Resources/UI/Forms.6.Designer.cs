@@ -1806,5 +1806,149 @@ namespace RenriVel.Resources.UI {
                 return ResourceManager.GetString("YourProfilePublished", resourceCulture);
             }
         }
+        
+        internal static string CertificateNotFoundDeletedDetached {
+            get {
+                return ResourceManager.GetString("CertificateNotFoundDeletedDetached", resourceCulture);
+            }
+        }
+        
+        internal static string CertificateNotFoundDeletedDetachedCaption {
+            get {
+                return ResourceManager.GetString("CertificateNotFoundDeletedDetachedCaption", resourceCulture);
+            }
+        }
+        
+        internal static string ClientDetectedYouConnectedToJabberAccount {
+            get {
+                return ResourceManager.GetString("ClientDetectedYouConnectedToJabberAccount", resourceCulture);
+            }
+        }
+        
+        internal static string ShareTitle {
+            get {
+                return ResourceManager.GetString("ShareTitle", resourceCulture);
+            }
+        }
+        
+        internal static string ShowIconsOnly {
+            get {
+                return ResourceManager.GetString("ShowIconsOnly", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureDateInsideKeyValidity {
+            get {
+                return ResourceManager.GetString("SignatureDateInsideKeyValidity", resourceCulture);
+            }
+        }
+        
+        internal static string SignatureDateOutsideKeyValidity {
+            get {
+                return ResourceManager.GetString("SignatureDateOutsideKeyValidity", resourceCulture);
+            }
+        }
+        
+        internal static string TemplateIsNotAllowedToModify {
+            get {
+                return ResourceManager.GetString("TemplateIsNotAllowedToModify", resourceCulture);
+            }
+        }
+        
+        internal static string TemplateIsNotAllowedToRemove {
+            get {
+                return ResourceManager.GetString("TemplateIsNotAllowedToRemove", resourceCulture);
+            }
+        }
+        
+        internal static string ThisContactCannotBeAdded {
+            get {
+                return ResourceManager.GetString("ThisContactCannotBeAdded", resourceCulture);
+            }
+        }
+        
+        internal static string ThisItemHasBeenDeleted {
+            get {
+                return ResourceManager.GetString("ThisItemHasBeenDeleted", resourceCulture);
+            }
+        }
+        
+        internal static string ThisItemHasBeenUpdated {
+            get {
+                return ResourceManager.GetString("ThisItemHasBeenUpdated", resourceCulture);
+            }
+        }
+        
+        internal static string UnableToSetDefaultAccount {
+            get {
+                return ResourceManager.GetString("UnableToSetDefaultAccount", resourceCulture);
+            }
+        }
+        
+        internal static string UnnamedSecurityProfile {
+            get {
+                return ResourceManager.GetString("UnnamedSecurityProfile", resourceCulture);
+            }
+        }
+        
+        internal static string UserPresence {
+            get {
+                return ResourceManager.GetString("UserPresence", resourceCulture);
+            }
+        }
+        
+        internal static string WarningDatabaseBackupWillBeCancelled {
+            get {
+                return ResourceManager.GetString("WarningDatabaseBackupWillBeCancelled", resourceCulture);
+            }
+        }
+        
+        internal static string WebWidgetDescription {
+            get {
+                return ResourceManager.GetString("WebWidgetDescription", resourceCulture);
+            }
+        }
+        
+        internal static string WizardExportHeaderExportToEmdf {
+            get {
+                return ResourceManager.GetString("WizardExportHeaderExportToEmdf", resourceCulture);
+            }
+        }
+        
+        internal static string WizardExportHeaderExportToEml {
+            get {
+                return ResourceManager.GetString("WizardExportHeaderExportToEml", resourceCulture);
+            }
+        }
+        
+        internal static string You {
+            get {
+                return ResourceManager.GetString("You", resourceCulture);
+            }
+        }
+        
+        internal static string wizardCreateProfileText1 {
+            get {
+                return ResourceManager.GetString("wizardCreateProfileText1", resourceCulture);
+            }
+        }
+        
+        internal static string wizardCreateProfileText2 {
+            get {
+                return ResourceManager.GetString("wizardCreateProfileText2", resourceCulture);
+            }
+        }
+        
+        internal static string wizardCreateProfileText3 {
+            get {
+                return ResourceManager.GetString("wizardCreateProfileText3", resourceCulture);
+            }
+        }
+        
+        internal static string wizardWordSelectionMaximumWords {
+            get {
+                return ResourceManager.GetString("wizardWordSelectionMaximumWords", resourceCulture);
+            }
+        }
     }
 }

@@ -102,7 +102,7 @@ namespace RenriVel.UI.Forms
 		protected override void OnLoad(EventArgs e)
 		{
 			// Scales the cap to the display DPI once, before the first size calculation uses it.
-			sizeUpToHeight = this.Scale(sizeUpToHeight);
+			sizeUpToHeight = ScaleUtils.Scale(this, sizeUpToHeight);
 
 			base.OnLoad(e);
 

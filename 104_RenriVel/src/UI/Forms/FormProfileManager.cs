@@ -338,7 +338,7 @@ namespace RenriVel.UI.Forms
                 {
                     // With a padding of 5 scaled units, a 40 px column and a 24 px row give 24 -
                     // 10 = 14 px for the badge.
-                    int buttonPadding = this.Scale(5);
+                    int buttonPadding = ScaleUtils.Scale(this, 5);
                     // The smaller of column width and row height keeps the square badge inside the
                     // cell both ways.
                     int imageWidth = Math.Min(

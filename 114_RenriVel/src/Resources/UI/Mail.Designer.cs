@@ -94,5 +94,41 @@ namespace RenriVel.Resources.UI {
                 return ResourceManager.GetString("ReadOnly", resourceCulture);
             }
         }
+        
+        internal static string Error {
+            get {
+                return ResourceManager.GetString("Error", resourceCulture);
+            }
+        }
+        
+        internal static string OpeningAttachment {
+            get {
+                return ResourceManager.GetString("OpeningAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string SavingAttachment {
+            get {
+                return ResourceManager.GetString("SavingAttachment", resourceCulture);
+            }
+        }
+        
+        internal static string ThisItemHasBeenDeleted {
+            get {
+                return ResourceManager.GetString("ThisItemHasBeenDeleted", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorWhenSavingMessage {
+            get {
+                return ResourceManager.GetString("ErrorWhenSavingMessage", resourceCulture);
+            }
+        }
+        
+        internal static string TemplateFile {
+            get {
+                return ResourceManager.GetString("TemplateFile", resourceCulture);
+            }
+        }
     }
 }
