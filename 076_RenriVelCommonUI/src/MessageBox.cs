@@ -15,6 +15,12 @@ namespace RenriVel.Common.UI
             return System.Windows.Forms.MessageBox.Show(text, caption ?? Application.ProductName, buttons, icon, defaultButton);
         }
 
+        /// <summary>The message box with the application's name as caption, an OK button and the given icon.</summary>
+        public static DialogResult Show(IWin32Window owner, string text, MessageBoxIcon icon)
+        {
+            return Show(owner, text, null, MessageBoxButtons.OK, icon);
+        }
+
         public static DialogResult Show(IWin32Window owner, string text, string caption = null, MessageBoxButtons buttons = MessageBoxButtons.OK,
             MessageBoxIcon icon = MessageBoxIcon.None, MessageBoxDefaultButton defaultButton = MessageBoxDefaultButton.Button1)
         {

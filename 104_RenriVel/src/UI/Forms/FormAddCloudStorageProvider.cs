@@ -255,7 +255,7 @@ namespace RenriVel.UI.Forms
 			this.tableLayoutMain.SetColumnSpan(this.comboBoxProvider, 2);
 			resources.ApplyResources(this.comboBoxProvider, "comboBoxProvider");
 			this.comboBoxProvider.Name = "comboBoxProvider";
-			this.comboBoxProvider.SelectedIndexChanged += new System.EventHandler(this.comboBoxProvider_SelectedIndexChanged);
+			this.comboBoxProvider.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.comboBoxProvider_SelectedIndexChanged);
 			// 
 			// labelLocalPath
 			// 

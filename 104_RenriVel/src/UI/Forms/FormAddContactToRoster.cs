@@ -340,7 +340,7 @@ namespace RenriVel.UI.Forms
             this.comboAccount.Items.Add(resources.GetString("comboAccount.Items7"));
             this.comboAccount.Name = "comboAccount";
             this.comboAccount.TextEllipsis = false;
-            this.comboAccount.SelectedIndexChanged += new System.EventHandler(this.comboAccount_SelectedIndexChanged);
+            this.comboAccount.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.comboAccount_SelectedIndexChanged);
             // 
             // table_Jabber
             // 

@@ -149,7 +149,7 @@ namespace RenriVel.UI.Forms
 			// 
 			resources.ApplyResources(this.comboBoxOptions, "comboBoxOptions");
 			this.comboBoxOptions.Name = "comboBoxOptions";
-			this.comboBoxOptions.SelectedIndexChanged += new System.EventHandler(this.ComboBoxOptions_SelectedIndexChanged);
+			this.comboBoxOptions.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.ComboBoxOptions_SelectedIndexChanged);
 			// 
 			// controlNumericTextBox
 			// 

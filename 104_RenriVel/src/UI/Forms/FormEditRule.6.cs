@@ -31,7 +31,7 @@ namespace RenriVel.UI.Forms
     /// </summary>
     public partial class FormEditRule : BorderlessBaseForm
     {
-        internal void AddActionRowWithData(ActionType actionType, string? value)
+        internal void AddActionRowWithData(ActionType actionType, string? value = null)
         {
             // Layout is suspended while the row is added and filled, so the panel lays out only
             // once.

@@ -2859,7 +2859,7 @@ namespace RenriVel.UI.Forms
 			this.comboBoxPrivilegeSet.Items.Add(resources.GetString("comboBoxPrivilegeSet.Items2"));
 			this.comboBoxPrivilegeSet.Name = "comboBoxPrivilegeSet";
 			this.comboBoxPrivilegeSet.TextEllipsis = false;
-			this.comboBoxPrivilegeSet.SelectedIndexChanged += new EventHandler(this.comboBoxPrivilegeSet_SelectedIndexChanged);
+			this.comboBoxPrivilegeSet.SelectedIndexChanged += new EventHandler<System.EventArgs>(this.comboBoxPrivilegeSet_SelectedIndexChanged);
 			// 
 			// datagridPrivileges
 			// 

@@ -43,7 +43,7 @@ namespace RenriVel.UI.Forms
             // 
             resources.ApplyResources(this.comboAccounts, "comboAccounts");
             this.comboAccounts.Name = "comboAccounts";
-            this.comboAccounts.SelectedIndexChanged += new System.EventHandler(this.comboAccounts_SelectedIndexChanged);
+            this.comboAccounts.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.comboAccounts_SelectedIndexChanged);
             this.comboAccounts.DataGrid.CellNeedText += new System.EventHandler<RenriVel.Common.UI.Controls.ControlDataGrid.DataGridCellNeedValueEventArgs>(this.comboAccounts_CellNeedText);
             // 
             // tableLayoutSaveCancel

@@ -665,7 +665,7 @@ namespace RenriVel.UI.Forms
 			// 
 			resources.ApplyResources(comboAccounts, "comboAccounts");
 			comboAccounts.Name = "comboAccounts";
-			comboAccounts.SelectedIndexChanged += new EventHandler(comboAccounts_SelectedIndexChanged);
+			comboAccounts.SelectedIndexChanged += new EventHandler<System.EventArgs>(comboAccounts_SelectedIndexChanged);
 			// 
 			// labelAccount
 			// 

@@ -73,7 +73,7 @@ namespace RenriVel.UI.Forms
             comboIMType.Items.Add(resources.GetString("comboIMType.Items1"));
             comboIMType.Items.Add(resources.GetString("comboIMType.Items2"));
             comboIMType.Name = "comboIMType";
-            comboIMType.SelectedIndexChanged += new System.EventHandler(comboIMType_SelectedIndexChanged);
+            comboIMType.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(comboIMType_SelectedIndexChanged);
             // 
             // labelAccount
             // 
@@ -92,7 +92,7 @@ namespace RenriVel.UI.Forms
             comboAccount.Items.Add(resources.GetString("comboAccount.Items6"));
             comboAccount.Items.Add(resources.GetString("comboAccount.Items7"));
             comboAccount.Name = "comboAccount";
-            comboAccount.SelectedIndexChanged += new System.EventHandler(comboAccount_SelectedIndexChanged);
+            comboAccount.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(comboAccount_SelectedIndexChanged);
             // 
             // groupBox
             // 

@@ -461,7 +461,7 @@ namespace RenriVel.UI.Forms
             {
                 // In conversation mode messages already flagged as snoozed are skipped, so a
                 // second snooze or unsnooze does not touch them.
-                var forSnooze = getConversationMails().Where(m => !m.Flags.HasFlag(MailFlags.Snoozed));
+                var forSnooze = getConversationMails().Where(m => !m.Flags.HasFlag(RenriVel.Storage.MailFlags.Snoozed));
                 // When snoozing, only one message per conversation id is kept, the last in the
                 // order getConversationMails returns; unsnoozing (null) keeps every unsnoozed
                 // message.

@@ -212,13 +212,13 @@ namespace RenriVel.UI.Forms
 					}
 				}
 
-				if (msg.Flags.HasFlag(MailFlags.Indexed))
+				if (msg.Flags.HasFlag(RenriVel.Storage.MailFlags.Indexed))
 					checkedFlagged = true;
 
-				if (msg.Flags.HasFlag(MailFlags.Important))
+				if (msg.Flags.HasFlag(RenriVel.Storage.MailFlags.Important))
 					checkedNotFlagged = true;
 
-				if ((msg.Flags & MailFlags.SeenByUser) != 0)
+				if ((msg.Flags & RenriVel.Storage.MailFlags.SeenByUser) != 0)
 					checkedRead = true;
 				else
 					checkedUnread = true;

@@ -73,7 +73,7 @@ namespace RenriVel.UI.Forms
             this.toolStrip_Center.Items.Add(this.stripButton_DeleteChatMessage);
             this.toolStrip_Center.Items.Add(this.stripButton_SummarizeMessage);
             this.toolStrip_Center.ItemsMargin = new System.Windows.Forms.Padding(3, 3, 3, 0);
-            this.toolStrip_Center.ItemClicked += new System.EventHandler(this.controlToolStrip_Main_ItemClicked);
+            this.toolStrip_Center.ItemClicked += new System.EventHandler<RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemEventArgs>(this.controlToolStrip_Main_ItemClicked);
             resources.ApplyResources(this.panel_Content, "panel_Content");
             this.toolStrip_Center.Controls.Add(this.stripButton_Refresh);
             this.toolStrip_Center.Controls.Add(this.stripButton_Operations);

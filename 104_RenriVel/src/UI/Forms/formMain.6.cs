@@ -94,8 +94,8 @@ namespace RenriVel.UI.Forms
                 {
                     selectedCount++;
 
-                    bool messageFlagged = message.Flags.HasFlag(MailFlags.Flagged);
-                    if (message.Flags.HasFlag(MailFlags.Seen))
+                    bool messageFlagged = message.Flags.HasFlag(RenriVel.Storage.MailFlags.Flagged);
+                    if (message.Flags.HasFlag(RenriVel.Storage.MailFlags.Seen))
                     {
                         anyRead = true;
                     }
@@ -110,7 +110,7 @@ namespace RenriVel.UI.Forms
                     readOnly = readOnly || message.Folder.IsReadOnly;
                     flagged = flagged || message.Flagged;
                     pinned = pinned || message.IsPinned;
-                    bool draft = message.Flags.HasFlag(MailFlags.Draft);
+                    bool draft = message.Flags.HasFlag(RenriVel.Storage.MailFlags.Draft);
                     anyDrafts = anyDrafts || draft;
                     
                     // Once every flag that can only turn on (or allUnread off) has settled, later

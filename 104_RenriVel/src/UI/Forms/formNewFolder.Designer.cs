@@ -81,7 +81,7 @@ namespace RenriVel.UI.Forms
             this.comboType.Items.Add(resources.GetString("comboType.Items4"));
             this.comboType.Name = "comboType";
             this.comboType.SelectedIndex = -1;
-            this.comboType.SelectedIndexChanged += new System.EventHandler(this.comboType_SelectedIndexChanged);
+            this.comboType.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.comboType_SelectedIndexChanged);
             // 
             // labelCalendarColor
             // 

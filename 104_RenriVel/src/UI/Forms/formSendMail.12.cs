@@ -252,7 +252,7 @@ namespace RenriVel.UI.Forms
                                     storageMail.UpdateSendAfter(CalculateSendingTime());
 
                                 // Store mails in right folder
-                                if ((storageMail.Flags & MailFlags.JunkMDN) > 0)
+                                if ((storageMail.Flags & RenriVel.Storage.MailFlags.JunkMDN) > 0)
                                     mailAccount.GetSpecialFolder(SpecialFolderType.Spam, true).MailItems.Add(storageMail, cancellationToken);
                                 else
                                     mailAccount.GetSpecialFolder(SpecialFolderType.Sent, true).MailItems.Add(storageMail, cancellationToken);
@@ -283,13 +283,13 @@ namespace RenriVel.UI.Forms
                             {
                                 case SendResponseType.Reply:
                                 {
-                                    origMail.Flags |= MailFlags.Answered;
+                                    origMail.Flags |= RenriVel.Storage.MailFlags.Answered;
                                     origMail.ReplyDate = DateTime.UtcNow;
                                     break;
                                 }
                                 case SendResponseType.Forward:
                                 {
-                                    origMail.Flags |= MailFlags.Forwarded;
+                                    origMail.Flags |= RenriVel.Storage.MailFlags.Forwarded;
                                     origMail.ForwardDate = DateTime.UtcNow;
                                     break;
                                 }
@@ -305,7 +305,7 @@ namespace RenriVel.UI.Forms
                                     QueryCondition filter = new MessageIdQuery(origMail.Envelope.InReplyTo);
                                     foreach (var item in allItems.CreateFilteredFolder(filter, false).MailItems)
                                     {
-                                        item.Flags |= MailFlags.Answered;
+                                        item.Flags |= RenriVel.Storage.MailFlags.Answered;
                                         item.ReplyDate = replyDate;
                                     }
                                     #endregion

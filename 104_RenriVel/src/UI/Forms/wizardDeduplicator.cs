@@ -489,7 +489,7 @@ namespace RenriVel.UI.Forms
             this.tableLayoutPanel2.SetColumnSpan(this.comboDuplicateItemsAction, 2);
             resources.ApplyResources(this.comboDuplicateItemsAction, "comboDuplicateItemsAction");
             this.comboDuplicateItemsAction.Name = "comboDuplicateItemsAction";
-            this.comboDuplicateItemsAction.SelectedIndexChanged += new System.EventHandler(this.comboDuplicateItemsAction_SelectedIndexChanged);
+            this.comboDuplicateItemsAction.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.comboDuplicateItemsAction_SelectedIndexChanged);
             // 
             // labelCustomFolder
             // 

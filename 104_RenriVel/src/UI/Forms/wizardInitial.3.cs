@@ -462,7 +462,7 @@ namespace RenriVel.UI.Forms
             this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.Items.Add(resources.GetString("comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.Items1"));
             this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.Name = "comboBoxWithDataGrid_CreatePgp_KeyAlgorithm";
             this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.SelectedIndex = 0;
-            this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.SelectedIndexChanged += new EventHandler(this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm_SelectedIndexChanged);
+            this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.SelectedIndexChanged += new EventHandler<System.EventArgs>(this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm_SelectedIndexChanged);
             resources.ApplyResources(label_CreatePgp_Keysize, "label_CreatePgp_Keysize");
             this.label_CreatePgp_Keysize.Name = "label_CreatePgp_Keysize";
             resources.ApplyResources(comboBoxWithDataGrid_CreatePgp_Keysize, "comboBoxWithDataGrid_CreatePgp_Keysize");
