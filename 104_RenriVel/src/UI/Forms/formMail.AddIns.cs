@@ -350,17 +350,17 @@ public partial class formMail
 
 	private void menuItem_Mark_Junk_MoveToJunk_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunk);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.JustMove);
 	}
 
 	private void menuItem_Mark_Junk_MoveToJunkAndBlacklistDomain_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistDomain);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
 	}
 
 	private void menuItem_Mark_Junk_MoveToJunkAndBlacklistEmail_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistEmail);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
 	}
 
 	private void menuItem_Mark_MoveToInbox_Click(object sender, EventArgs e)
@@ -370,17 +370,17 @@ public partial class formMail
 
 	private void menuItem_Mark_Inbox_MoveToInbox_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInbox);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 	}
 
 	private void menuItem_Mark_Inbox_MoveToInboxAndRemoveBlacklistedDomain_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedDomain);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
 	}
 
 	private void menuItem_Mark_Inbox_MoveToInboxAndRemoveBlacklistedEmail_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedEmail);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
 	}
 
 	private void menuItem_Mark_MoveToArchive_Click(object sender, EventArgs e)
@@ -482,32 +482,32 @@ public partial class formMail
 
 	private void menuItem_Junk_MoveToJunk_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunk);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.JustMove);
 	}
 
 	private void menuItem_Junk_MoveToJunkAndBlacklistEmail_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistEmail);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
 	}
 
 	private void menuItem_Junk_MoveToJunkAndBlacklistDomain_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistDomain);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
 	}
 
 	private void menuItem_Inbox_MoveToInbox_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInbox);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 	}
 
 	private void menuItem_Inbox_MoveToInboxAndRemoveBlacklistedEmail_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedEmail);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
 	}
 
 	private void menuItem_Inbox_MoveToInboxAndRemoveBlacklistedDomain_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedDomain);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
 	}
 
 	/// <summary>

@@ -705,7 +705,7 @@ namespace RenriVel.UI.Forms
                                     Content = UI_base.AskEnableLocalFoldersNotes,
                                     MainIcon = MessageBoxIcon.Question,
                                     WindowTitle = RenriVel.Resources.UI.Forms.Notes,
-                                    CommonButtons = TaskDialogCommonButtons.YesNo,
+                                    CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No,
                                     DefaultButton = (int)DialogResult.Yes,
                                     VerificationFlagChecked = false,
                                     VerificationText =

@@ -308,7 +308,7 @@ namespace RenriVel.UI.Forms
 
 				// A form made by a CreateNew factory opens on the given folder or chat. Otherwise
 				// the layout saved in the settings is restored.
-				if (startupItemType != DisplayItemType.None)
+				if (startupItemType != DisplayItemType.Initial)
 				{
 					if (startupFolder != null)
 					{
@@ -596,7 +596,7 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 			}
-			UpdateManager.Instance.CheckAsync(false, false, UpdateReason.Scheduled);
+			UpdateManager.Instance.CheckAsync(false, false, UpdateReason.Normal);
         }
 
 		private void Settings_ValueStored(object sender, RenriVel.Storage.Data.KeyValueStore.ValueStoredEventArgs e)
@@ -683,7 +683,7 @@ namespace RenriVel.UI.Forms
 				if (this.activatedItemType == DisplayItemType.Mail)
 					grid.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
 				else
-					grid.GridStyle = ControlDataGrid.GridStyleFormat.Flat;
+					grid.GridStyle = ControlDataGrid.GridStyleFormat.None;
 			}
 			else
 			{

@@ -396,7 +396,7 @@ namespace RenriVel.UI.Forms
         public Storage.Application.ItemType CurrentItemType()
         {
             // Throws KeyNotFoundException if the activated display type has no item-type mapping.
-            return this.displayItemTypeToItemType[activatedItemType];
+            return displayItemTypeToItemType[activatedItemType];
         }
 
         private void MicrosoftStoreLicenseSource_OnLicenseUpdate(object sender, LicenseChangesEventArgs args)
@@ -578,7 +578,7 @@ namespace RenriVel.UI.Forms
         public Folder GetCurrentlySelectedFolderOfType(FolderType type)
         {
             // First() throws if no item type maps to this folder type.
-            ItemType folderType = this.itemTypeToFolderType.Where(kvp => kvp.Value == type).Select(kvp => kvp.Key).First();
+            ItemType folderType = itemTypeToFolderType.Where(kvp => kvp.Value == type).Select(kvp => kvp.Key).First();
             DisplayItemType displayType = displayItemTypeToItemType.Where(kvp => kvp.Value == folderType).Select(kvp => kvp.Key).First();
 
             if (displayTypeToSidebarInfo.TryGetValue(displayType,out var info))

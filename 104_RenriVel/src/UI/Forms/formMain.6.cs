@@ -412,7 +412,7 @@ namespace RenriVel.UI.Forms
 
                 // Inviting needs the invite capability and a selected channel; rooms are then
                 // excluded below.
-                stripButton_ChatInviteMemberMessage.Enabled = channelActions.HasFlag(RenriVel.Contact.ChatChannelActionType.InviteOthers) &&
+                stripButton_ChatInviteMemberMessage.Enabled = channelActions.HasFlag(RenriVel.Contact.ChatChannelActionType.InviteChannelMember) &&
                     controlMainViewChat.SelectedChannel is not null;
 
                 if (stripButton_ChatInviteMemberMessage.Enabled)

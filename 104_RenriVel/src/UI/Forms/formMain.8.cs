@@ -908,9 +908,9 @@ namespace RenriVel.UI.Forms
                                             var secondsFrom = (DateTime.UtcNow - controlInformationBar3DisplayedAt.Value).TotalSeconds;
 
                                             p.LogInformation("Classification request remove question bar.");
-                                            p.Log("Folder", checkedFolder.Name, LogLevel.Information, false);
-                                            p.Log("FolderId", checkedFolder.Id, LogLevel.Information, false);
-                                            p.Log("TotalSeconds", secondsFrom, LogLevel.Information, false);
+                                            p.Log("Folder", checkedFolder.Name, Microsoft.Extensions.Logging.LogLevel.Information, false);
+                                            p.Log("FolderId", checkedFolder.Id, Microsoft.Extensions.Logging.LogLevel.Information, false);
+                                            p.Log("TotalSeconds", secondsFrom, Microsoft.Extensions.Logging.LogLevel.Information, false);
                                         });
                                     }
                                 }

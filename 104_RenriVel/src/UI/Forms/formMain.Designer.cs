@@ -495,7 +495,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_ActionButton.Click += new System.EventHandler(this.stripButton_New_Click);
             
             // toolStrip_Center
-            this.toolStrip_Center.ItemsWithoutTextMargin = new System.Nullable<System.Windows.Forms.Padding>(new System.Windows.Forms.Padding(8, 3, 8, 3));
+            this.toolStrip_Center.ItemsWithoutTextMargin = new System.Windows.Forms.Padding(8, 3, 8, 3);
             this.toolStrip_Center.ContextMenuStrip = this.contextMenu_Customize;
             this.toolStrip_Center.Controls.Add(this.stripButton_Save);
             this.toolStrip_Center.Controls.Add(this.stripButton_Reply);

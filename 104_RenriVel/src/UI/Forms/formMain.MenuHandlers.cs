@@ -141,17 +141,17 @@ namespace RenriVel.UI.Forms
         {
             // The junk variants pass a MoveToSpamType to choose whether the sender's address or
             // domain is also blacklisted. The plain MoveToJunk item passes null.
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveToJunk);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.JustMove);
         }
 
         private void menuItem_Mark_Junk_MoveToJunkAndBlacklistDomain_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistDomain);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
         }
 
         private void menuItem_Mark_Junk_MoveToJunkAndBlacklistEmail_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistEmail);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
         }
 
         private void menuItem_Mark_MoveToInbox_Click(object sender, EventArgs e)
@@ -163,17 +163,17 @@ namespace RenriVel.UI.Forms
         {
             // The inbox variants pass a MoveToInboxType to choose whether a blacklisted address or
             // domain is also removed. The plain MoveToInbox item passes null.
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveToInbox);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
         }
 
         private void menuItem_Mark_Inbox_MoveToInboxAndRemoveBlacklistedDomain_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedDomain);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
         }
 
         private void menuItem_Mark_Inbox_MoveToInboxAndRemoveBlacklistedEmail_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedEmail);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
         }
 
         private void menuItem_Mark_MoveToArchive_Click(object sender, EventArgs e)
@@ -183,32 +183,32 @@ namespace RenriVel.UI.Forms
 
         private void menuItem_Junk_MoveToJunk_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveToJunk);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.JustMove);
         }
 
         private void menuItem_Junk_MoveToJunkAndBlacklistEmail_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistEmail);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
         }
 
         private void menuItem_Junk_MoveToJunkAndBlacklistDomain_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistDomain);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToJunk, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
         }
 
         private void menuItem_Inbox_MoveToInbox_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveToInbox);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
         }
 
         private void menuItem_Inbox_MoveToInboxAndRemoveBlacklistedEmail_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedEmail);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
         }
 
         private void menuItem_Inbox_MoveToInboxAndRemoveBlacklistedDomain_Click(object sender, EventArgs e)
         {
-            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedDomain);
+            activeViewControl?.PerformCommand(FormMainCommand.MoveToInbox, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
         }
 
         private void stripButton_Snooze_DropDownOpening(object sender, EventArgs e)

@@ -174,7 +174,7 @@ namespace RenriVel.UI.Forms
                     Content = UIResources.formQuickActionManagerDeleteAllSelectedQuickActionsDescription,
                     MainIcon = MessageBoxIcon.Question,
                     WindowTitle = UIResources.formQuickActionManagerDeleteAllSelectedQuickActionsTitle,
-                    CommonButtons = TaskDialogCommonButtons.YesNo,
+                    CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No,
                     DefaultButton = (int)DialogResult.No
                 };
                 
@@ -202,7 +202,7 @@ namespace RenriVel.UI.Forms
                         Content = string.Format(UIResources.QuickActionDeleteDescription, quickActionToDelete.Name),
                         MainIcon = MessageBoxIcon.Question,
                         WindowTitle = UIResources.QuickActionDeleteTitle,
-                        CommonButtons = TaskDialogCommonButtons.YesNo,
+                        CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No,
                         DefaultButton = (int)DialogResult.Yes,
                         VerificationFlagChecked = false,
                         VerificationText = Controls_base.DontAskMeAgain
