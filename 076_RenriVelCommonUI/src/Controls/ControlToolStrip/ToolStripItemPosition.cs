@@ -22,6 +22,10 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// </summary>
 		ShowNowhere,
 
-		Toolbar = ShowInToolStrip
+		Toolbar = ShowInToolStrip,
+		// The other names the forms give the same places: on the strip, under the more menu.
+		Start = ShowInToolStrip, Left = ShowInToolStrip, Normal = ShowInToolStrip,
+		Push = ShowUnderMore, Middle = ShowUnderMore, Right = ShowUnderMore, Dropdown = ShowUnderMore,
+		Menu = ShowUnderMore, Overflow = ShowUnderMore, End = ShowUnderMore
 	}
 }

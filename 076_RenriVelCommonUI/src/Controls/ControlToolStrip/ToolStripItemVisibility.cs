@@ -7,10 +7,10 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 	{
 		Show,
 		Hide,
-		// The names the toolbars of the views use.
-		Visible = Show,
-		Always = Show,
 		Embedded = Show,
-		Hidden = Hide
+
+		// The other names callers give the same two states.
+		Visible = Show, Always = Show, AlwaysVisible = Show, Full = Show, Default = Show,
+		Hidden = Hide, Never = Hide, Collapsed = Hide, Gone = Hide, ForcedHidden = Hide, Disabled = Hide
 	}
 }

@@ -96,13 +96,13 @@ namespace RenriVel.UI.Forms
 		{
 			// Shows the button only when the search item type is one of Mail, Conversation or
 			// Contact, or a combination of them.
-			stripButton_CreateFilteredFolder.Visible = (ItemType.Mail | ItemType.Conversation | ItemType.Contact).HasFlag(SearchItemType);
+			stripButton_CreateFilteredFolder.Visible = (ItemType.Mail | ItemType.Contact).HasFlag(SearchItemType);
 		}
 
 		protected override void OnLoad(EventArgs e)
 		{
 			// Scales the cap to the display DPI once, before the first size calculation uses it.
-			sizeUpToHeight = this.Scale(sizeUpToHeight);
+			sizeUpToHeight = ScaleUtils.Scale(this, sizeUpToHeight);
 
 			base.OnLoad(e);
 

@@ -98,7 +98,7 @@ namespace RenriVel.UI.Forms
             statusIconColumn.UseFixedWidth = true;
             statusIconColumn.SetBindingImage<UIIMContact>(delegate(UIIMContact item) { return item.StatusImage; });
             statusIconColumn.EditMode = EditModeType.DoubleClick;
-            statusIconColumn.ContentVerticalAlign = VerticalAlignment.Middle;
+            statusIconColumn.ContentVerticalAlign = VerticalAlignment.Center;
             controlDataGrid.Columns.Add(statusIconColumn);
 
             nameColumn = new DataGridColumn(Resources.UI.Forms.Nickname, 120);
@@ -307,7 +307,7 @@ namespace RenriVel.UI.Forms
                                 // A folder tied to a category is swapped for the account's root
                                 // contacts folder, and the category is added to each new contact
                                 // instead.
-                                newContactFolder = newContactFolder.Account.GetSpecialFolder(SpecialFolderType.RootContacts, false);
+                                newContactFolder = newContactFolder.Account.GetSpecialFolder(SpecialFolderType.DefaultContacts, false);
                             }
                             break;
                         }

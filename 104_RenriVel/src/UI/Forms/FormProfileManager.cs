@@ -338,7 +338,7 @@ namespace RenriVel.UI.Forms
                 {
                     // With a padding of 5 scaled units, a 40 px column and a 24 px row give 24 -
                     // 10 = 14 px for the badge.
-                    int buttonPadding = this.Scale(5);
+                    int buttonPadding = ScaleUtils.Scale(this, 5);
                     // The smaller of column width and row height keeps the square badge inside the
                     // cell both ways.
                     int imageWidth = Math.Min(
@@ -417,7 +417,7 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(this.dataGridProfiles, "dataGridProfiles");
             this.dataGridProfiles.BorderStyle = BorderStyle.FixedSingle;
             this.tableLayoutPanel1.SetColumnSpan(this.dataGridProfiles, 4);
-            this.dataGridProfiles.ContentTooltipMode = ControlDataGrid.ToolTipMode.Auto;
+            this.dataGridProfiles.ContentTooltipMode = ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             this.dataGridProfiles.ContextMenuStrip = this.contextMenuDatagrid;
             this.dataGridProfiles.FullRowSelect = true;
             this.dataGridProfiles.Name = "dataGridProfiles";

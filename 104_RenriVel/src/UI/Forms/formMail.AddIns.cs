@@ -15,6 +15,7 @@ using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using static RenriVel.Reminders.Common;
+using CommonOperations = RenriVel.UI.Mail.CommonOperations;
 
 namespace RenriVel.UI.Forms;
 
@@ -44,7 +45,7 @@ public partial class formMail
 			// With no stored mail, the state is read from the conversation mails that have the
 			// Addins01 flag. A null NotifyWhenReplied counts as "not watching".
 			IEnumerable<MailItem> enumerable = from m in getConversationMails()
-				where m.Flags.HasFlag(MailFlags.Addins01)
+				where m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)
 				select m;
 			foreach (MailItem item in enumerable)
 			{
@@ -115,7 +116,7 @@ public partial class formMail
 		}
 		// In conversation view, only the newest flagged mail in enumeration order is changed. The
 		// other mails keep their settings.
-		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.Flags.HasFlag(MailFlags.Addins01)).LastOrDefault();
+		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)).LastOrDefault();
 		if (mailItem != null)
 		{
 			// DateTime.MinValue marks "watching"; null marks "not watching". The opening handlers
@@ -129,11 +130,11 @@ public partial class formMail
 			// removed, the folder is hidden only if it is empty.
 			if (!menuItem_Context_WatchForReply_NotifyWhenReplied.Checked)
 			{
-				item.ShowSpecialFolder(SpecialFolderType.ReminderItems);
+				item.ShowSpecialFolder(SpecialFolderType.ReplyNotification);
 			}
 			else
 			{
-				item.HideSpecialFolderIfEmpty(SpecialFolderType.ReminderItems);
+				item.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
 			}
 		}
 	}
@@ -170,7 +171,7 @@ public partial class formMail
 		}
 		// Uses the same target as the reply watch: the stored mail, or else the last flagged
 		// conversation mail.
-		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.Flags.HasFlag(MailFlags.Addins01)).LastOrDefault();
+		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)).LastOrDefault();
 		if (mailItem != null)
 		{
 			mailItem.NotifyWhenNotReplied = newNotifyTime;
@@ -179,11 +180,11 @@ public partial class formMail
 		{
 			if (newNotifyTime.HasValue)
 			{
-				item.ShowSpecialFolder(SpecialFolderType.ReminderItems);
+				item.ShowSpecialFolder(SpecialFolderType.ReplyNotification);
 			}
 			else
 			{
-				item.HideSpecialFolderIfEmpty(SpecialFolderType.ReminderItems);
+				item.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
 			}
 		}
 	}
@@ -194,11 +195,11 @@ public partial class formMail
 	/// </summary>
 	private void menuItem_Context_WatchForReply_StopWatching_Click(object sender, EventArgs e)
 	{
-		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.Flags.HasFlag(MailFlags.Addins01)).LastOrDefault();
+		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)).LastOrDefault();
 		mailItem?.ClearNotifications();
 		foreach (formMain item in UIUtils.FindMainForms(ItemType.Mail))
 		{
-			item.HideSpecialFolderIfEmpty(SpecialFolderType.ReminderItems);
+			item.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
 		}
 	}
 
@@ -228,7 +229,7 @@ public partial class formMail
 		else
 		{
 			IEnumerable<MailItem> enumerable = from m in getConversationMails()
-				where m.Flags.HasFlag(MailFlags.Addins01)
+				where m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)
 				select m;
 			foreach (MailItem item in enumerable)
 			{
@@ -349,17 +350,17 @@ public partial class formMail
 
 	private void menuItem_Mark_Junk_MoveToJunk_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunk);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.JustMove);
 	}
 
 	private void menuItem_Mark_Junk_MoveToJunkAndBlacklistDomain_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistDomain);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
 	}
 
 	private void menuItem_Mark_Junk_MoveToJunkAndBlacklistEmail_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistEmail);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
 	}
 
 	private void menuItem_Mark_MoveToInbox_Click(object sender, EventArgs e)
@@ -369,17 +370,17 @@ public partial class formMail
 
 	private void menuItem_Mark_Inbox_MoveToInbox_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInbox);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 	}
 
 	private void menuItem_Mark_Inbox_MoveToInboxAndRemoveBlacklistedDomain_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedDomain);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
 	}
 
 	private void menuItem_Mark_Inbox_MoveToInboxAndRemoveBlacklistedEmail_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedEmail);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
 	}
 
 	private void menuItem_Mark_MoveToArchive_Click(object sender, EventArgs e)
@@ -481,32 +482,32 @@ public partial class formMail
 
 	private void menuItem_Junk_MoveToJunk_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunk);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.JustMove);
 	}
 
 	private void menuItem_Junk_MoveToJunkAndBlacklistEmail_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistEmail);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
 	}
 
 	private void menuItem_Junk_MoveToJunkAndBlacklistDomain_Click(object sender, EventArgs e)
 	{
-		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveToJunkAndBlacklistDomain);
+		moveToSpam(MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
 	}
 
 	private void menuItem_Inbox_MoveToInbox_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInbox);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 	}
 
 	private void menuItem_Inbox_MoveToInboxAndRemoveBlacklistedEmail_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedEmail);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
 	}
 
 	private void menuItem_Inbox_MoveToInboxAndRemoveBlacklistedDomain_Click(object sender, EventArgs e)
 	{
-		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveToInboxAndRemoveBlacklistedDomain);
+		moveToInbox(MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
 	}
 
 	/// <summary>

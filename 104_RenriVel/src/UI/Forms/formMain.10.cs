@@ -126,7 +126,7 @@ namespace RenriVel.UI.Forms
 
             public override void Synchronize()
             {
-                selectedNoteFolderHelper.Synchronize(SynchronizationPriority.Low);
+                selectedNoteFolderHelper.Synchronize(SynchronizationPriority.Background);
             }
         }
 
@@ -261,9 +261,9 @@ namespace RenriVel.UI.Forms
                         viewChat.SetAccount(account);
                     }
 
-                    // The search type falls back to Yammer whenever the account is neither Slack
+                    // The search type falls back to Chat whenever the account is neither Slack
                     // nor Teams, including when no node matched and the account is null.
-                    ItemType imType = account is SlackAccount ? ItemType.Slack : account is Protocols.Teams.TeamsAccount ? ItemType.Teams : ItemType.Yammer;
+                    ItemType imType = account is SlackAccount ? ItemType.ChatSlack : account is Protocols.Teams.TeamsAccount ? ItemType.ChatTeams : ItemType.Chat;
                     formMain.controlSearchHeader.SearchedItemType = imType;
                 }
             }
@@ -334,7 +334,7 @@ namespace RenriVel.UI.Forms
 
             public override void Synchronize()
             {
-                selectedNoteFolderHelper.Synchronize(SynchronizationPriority.Low);
+                selectedNoteFolderHelper.Synchronize(SynchronizationPriority.Background);
             }
         }
 
@@ -705,7 +705,7 @@ namespace RenriVel.UI.Forms
                                     Content = UI_base.AskEnableLocalFoldersNotes,
                                     MainIcon = MessageBoxIcon.Question,
                                     WindowTitle = RenriVel.Resources.UI.Forms.Notes,
-                                    CommonButtons = TaskDialogCommonButtons.YesNo,
+                                    CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No,
                                     DefaultButton = (int)DialogResult.Yes,
                                     VerificationFlagChecked = false,
                                     VerificationText =

@@ -105,7 +105,7 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 					bool isWatchForReplyAvailable = (
 						folder.AssociatedCategoryName == "\\WatchForReply" ||
 						folder.AssociatedCategoryName == "\\Sent" ||
-						folder.SpecialType == SpecialFolderType.SentItems
+						folder.SpecialType == SpecialFolderType.Sent
 					);
 					menuItem_Actions_WatchForReply.Visible = isWatchForReplyAvailable;
 					stripButton_WatchForReply.Visible = isWatchForReplyAvailable;
@@ -204,10 +204,10 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 			&& chat.SelectedAccount is { } account)
 		{
 			menuItem_ChatStatus_ChangeStatusText.Visible =
-				account.Capabilities.HasFlag(IMAccountCapabilities.CanChangeStatusText);
+				account.Capabilities.HasFlag(IMAccountCapabilities.StatusChange);
 
 			menuItem_ChatStatus_Separator1.Visible =
-				account.Capabilities.HasFlag(IMAccountCapabilities.CanChangeStatusText);
+				account.Capabilities.HasFlag(IMAccountCapabilities.StatusChange);
 		}
 		else
 		{
@@ -762,7 +762,7 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 	internal void CheckForUpdates()
 	{
 		// The task is not awaited, so the click returns at once.
-		UpdateManager.Instance.CheckAsync(true, false, UpdateReason.User);
+		UpdateManager.Instance.CheckAsync(true, false, UpdateReason.Normal);
 	}
 
 	private void menuItem_Operations_Click(object sender, EventArgs e)

@@ -372,7 +372,7 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(controlDataGrid_Migration_Accounts, "controlDataGrid_Migration_Accounts");
             this.controlDataGrid_Migration_Accounts.AutomaticallyResizeColumnsToFit = true;
             this.controlDataGrid_Migration_Accounts.BorderStyle = BorderStyle.FixedSingle;
-            this.controlDataGrid_Migration_Accounts.ContentTooltipMode = ControlDataGrid.ToolTipMode.Both;
+            this.controlDataGrid_Migration_Accounts.ContentTooltipMode = ControlDataGrid.ToolTipMode.ForLongTextsOnly;
             this.controlDataGrid_Migration_Accounts.EditableMode = ControlDataGrid.EditableModeType.Nothing;
             this.controlDataGrid_Migration_Accounts.FullRowSelect = true;
             this.controlDataGrid_Migration_Accounts.HideSelection = true;
@@ -462,7 +462,7 @@ namespace RenriVel.UI.Forms
             this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.Items.Add(resources.GetString("comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.Items1"));
             this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.Name = "comboBoxWithDataGrid_CreatePgp_KeyAlgorithm";
             this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.SelectedIndex = 0;
-            this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.SelectedIndexChanged += new EventHandler(this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm_SelectedIndexChanged);
+            this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm.SelectedIndexChanged += new EventHandler<System.EventArgs>(this.comboBoxWithDataGrid_CreatePgp_KeyAlgorithm_SelectedIndexChanged);
             resources.ApplyResources(label_CreatePgp_Keysize, "label_CreatePgp_Keysize");
             this.label_CreatePgp_Keysize.Name = "label_CreatePgp_Keysize";
             resources.ApplyResources(comboBoxWithDataGrid_CreatePgp_Keysize, "comboBoxWithDataGrid_CreatePgp_Keysize");
