@@ -1,12 +1,12 @@
 namespace RenriVel.UI
 {
     using RenriVel.Common.UI.ImageList;
-    using RenriVel.UI.Resources;
+    using RenriVel.Resources;
 
     /// <summary>
     /// Multiresolution images.
     /// </summary>
-    public static class MultiResImageResources
+    public static partial class MultiResImageResources
     {
         /// <summary>
         /// Each field stays null until its property is first read and then holds one shared list
@@ -62,15 +62,15 @@ namespace RenriVel.UI
                     mailOutgoing = new ImageList();
                     // Each lambda defers reading the resource, so no bitmap is read from resources
                     // while the list is being filled.
-                    mailOutgoing.AddImage(() => MultiResImages.Mail_outgoing_16, ImageListSize.Size16);
-                    mailOutgoing.AddImage(() => MultiResImages.Mail_outgoing_20, ImageListSize.Size20);
-                    mailOutgoing.AddImage(() => MultiResImages.Mail_outgoing_24, ImageListSize.Size24);
-                    mailOutgoing.AddImage(() => MultiResImages.Mail_outgoing_32, ImageListSize.Size32);
-                    mailOutgoing.AddImage(() => MultiResImages.Mail_outgoing_48, ImageListSize.Size48);
-                    mailOutgoing.AddImage(() => MultiResImages.Mail_outgoing_64, ImageListSize.Size64);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_16, ImageListSize.Size16);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_20, ImageListSize.Size20);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_24, ImageListSize.Size24);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_32, ImageListSize.Size32);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_48, ImageListSize.Size48);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_64, ImageListSize.Size64);
                     // Size128 is the last of seven entries. A new size has to be added to every
                     // property in this class to keep the sets uniform.
-                    mailOutgoing.AddImage(() => MultiResImages.Mail_outgoing_128, ImageListSize.Size128);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_128, ImageListSize.Size128);
                 }
 
                 // All callers share the one cached list, so a change made through one caller shows
@@ -386,13 +386,13 @@ namespace RenriVel.UI
                     repeatOverriddenSmall = new ImageList();
                     // The resource prefix here has a capital O in Overridden. A rename of the
                     // resources must keep this reference in step.
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.Repeat_Overridden_small_16, ImageListSize.Size16);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.Repeat_Overridden_small_20, ImageListSize.Size20);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.Repeat_Overridden_small_24, ImageListSize.Size24);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.Repeat_Overridden_small_32, ImageListSize.Size32);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.Repeat_Overridden_small_48, ImageListSize.Size48);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.Repeat_Overridden_small_64, ImageListSize.Size64);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.Repeat_Overridden_small_128, ImageListSize.Size128);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_16, ImageListSize.Size16);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_20, ImageListSize.Size20);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_24, ImageListSize.Size24);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_32, ImageListSize.Size32);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_48, ImageListSize.Size48);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_64, ImageListSize.Size64);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_128, ImageListSize.Size128);
                 }
 
                 return repeatOverriddenSmall;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 
 namespace RenriVel.UI
 {

@@ -1,4 +1,5 @@
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 
 namespace RenriVel.UI
 {
@@ -8,7 +9,7 @@ namespace RenriVel.UI
     /// cached field. A new icon needs a backing field, a getter and seven resource entries named
     /// with the same size suffixes.
     /// </summary>
-    public static class MultiResImageResources
+    public static partial class MultiResImageResources
     {
         /// <summary>
         /// Backing fields for the getters below. Each stays null until its getter first runs, and

@@ -25,7 +25,7 @@ namespace RenriVel.UI
                     // Each resource is passed as a lambda, so the bitmap property is not read
                     // here. Resources_MultiResImages is only touched when the delegate is invoked.
                     // Medium is paired with the 16-pixel picture.
-                    pin.AddImage(() => Resources_MultiResImages.Pin_16, ImageListSize.Medium);
+                    pin.AddImage(() => Resources_MultiResImages.Pin_16, ImageListSize.Size16x16);
                     // The numbered members spell out their pixel size. The two base names do not:
                     // Medium is 16 and Large is 48, so these two pairings must stay matched to the
                     // _16 and _48 resources.
@@ -38,7 +38,7 @@ namespace RenriVel.UI
                     pin.AddImage(() => Resources_MultiResImages.Pin_32, ImageListSize.Medium32);
                     // Large is paired with the 48-pixel picture. Its name does not spell out the
                     // size, so keep it tied to the _48 resource.
-                    pin.AddImage(() => Resources_MultiResImages.Pin_48, ImageListSize.Large);
+                    pin.AddImage(() => Resources_MultiResImages.Pin_48, ImageListSize.Size48x48);
                     // At 200% scaling a 32-pixel icon needs 64 pixels.
                     pin.AddImage(() => Resources_MultiResImages.Pin_64, ImageListSize.Large64);
                     // This is the largest size in every set. Anything bigger than 128 pixels has
@@ -59,11 +59,11 @@ namespace RenriVel.UI
                 if (unpin == null)
                 {
                     unpin = new ImageList();
-                    unpin.AddImage(() => Resources_MultiResImages.Unpin_16, ImageListSize.Medium);
+                    unpin.AddImage(() => Resources_MultiResImages.Unpin_16, ImageListSize.Size16x16);
                     unpin.AddImage(() => Resources_MultiResImages.Unpin_20, ImageListSize.Medium20);
                     unpin.AddImage(() => Resources_MultiResImages.Unpin_24, ImageListSize.Medium24);
                     unpin.AddImage(() => Resources_MultiResImages.Unpin_32, ImageListSize.Medium32);
-                    unpin.AddImage(() => Resources_MultiResImages.Unpin_48, ImageListSize.Large);
+                    unpin.AddImage(() => Resources_MultiResImages.Unpin_48, ImageListSize.Size48x48);
                     unpin.AddImage(() => Resources_MultiResImages.Unpin_64, ImageListSize.Large64);
                     unpin.AddImage(() => Resources_MultiResImages.Unpin_128, ImageListSize.Large128);
                 }
@@ -80,11 +80,11 @@ namespace RenriVel.UI
                 if (formTouch == null)
                 {
                     formTouch = new ImageList();
-                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_16, ImageListSize.Medium);
+                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_16, ImageListSize.Size16x16);
                     formTouch.AddImage(() => Resources_MultiResImages.Form_touch_20, ImageListSize.Medium20);
                     formTouch.AddImage(() => Resources_MultiResImages.Form_touch_24, ImageListSize.Medium24);
                     formTouch.AddImage(() => Resources_MultiResImages.Form_touch_32, ImageListSize.Medium32);
-                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_48, ImageListSize.Large);
+                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_48, ImageListSize.Size48x48);
                     formTouch.AddImage(() => Resources_MultiResImages.Form_touch_64, ImageListSize.Large64);
                     formTouch.AddImage(() => Resources_MultiResImages.Form_touch_128, ImageListSize.Large128);
                 }
@@ -102,11 +102,11 @@ namespace RenriVel.UI
                 if (doubleArrowUp == null)
                 {
                     doubleArrowUp = new ImageList();
-                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_16, ImageListSize.Medium);
+                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_16, ImageListSize.Size16x16);
                     doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_20, ImageListSize.Medium20);
                     doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_24, ImageListSize.Medium24);
                     doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_32, ImageListSize.Medium32);
-                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_48, ImageListSize.Large);
+                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_48, ImageListSize.Size48x48);
                     doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_64, ImageListSize.Large64);
                     doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_128, ImageListSize.Large128);
                 }
@@ -120,11 +120,11 @@ namespace RenriVel.UI
                 if (doubleArrowDown == null)
                 {
                     doubleArrowDown = new ImageList();
-                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_16, ImageListSize.Medium);
+                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_16, ImageListSize.Size16x16);
                     doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_20, ImageListSize.Medium20);
                     doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_24, ImageListSize.Medium24);
                     doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_32, ImageListSize.Medium32);
-                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_48, ImageListSize.Large);
+                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_48, ImageListSize.Size48x48);
                     doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_64, ImageListSize.Large64);
                     doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_128, ImageListSize.Large128);
                 }
@@ -142,11 +142,11 @@ namespace RenriVel.UI
                 if (doubleArrowUpGray == null)
                 {
                     doubleArrowUpGray = new ImageList();
-                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_16, ImageListSize.Medium);
+                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_16, ImageListSize.Size16x16);
                     doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_20, ImageListSize.Medium20);
                     doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_24, ImageListSize.Medium24);
                     doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_32, ImageListSize.Medium32);
-                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_48, ImageListSize.Large);
+                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_48, ImageListSize.Size48x48);
                     doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_64, ImageListSize.Large64);
                     doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_128, ImageListSize.Large128);
                 }
@@ -160,11 +160,11 @@ namespace RenriVel.UI
                 if (doubleArrowDownGray == null)
                 {
                     doubleArrowDownGray = new ImageList();
-                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_16, ImageListSize.Medium);
+                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_16, ImageListSize.Size16x16);
                     doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_20, ImageListSize.Medium20);
                     doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_24, ImageListSize.Medium24);
                     doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_32, ImageListSize.Medium32);
-                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_48, ImageListSize.Large);
+                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_48, ImageListSize.Size48x48);
                     doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_64, ImageListSize.Large64);
                     doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_128, ImageListSize.Large128);
                 }
@@ -182,11 +182,11 @@ namespace RenriVel.UI
                 if (dots == null)
                 {
                     dots = new ImageList();
-                    dots.AddImage(() => Resources_MultiResImages.Dots_16, ImageListSize.Medium);
+                    dots.AddImage(() => Resources_MultiResImages.Dots_16, ImageListSize.Size16x16);
                     dots.AddImage(() => Resources_MultiResImages.Dots_20, ImageListSize.Medium20);
                     dots.AddImage(() => Resources_MultiResImages.Dots_24, ImageListSize.Medium24);
                     dots.AddImage(() => Resources_MultiResImages.Dots_32, ImageListSize.Medium32);
-                    dots.AddImage(() => Resources_MultiResImages.Dots_48, ImageListSize.Large);
+                    dots.AddImage(() => Resources_MultiResImages.Dots_48, ImageListSize.Size48x48);
                     dots.AddImage(() => Resources_MultiResImages.Dots_64, ImageListSize.Large64);
                     dots.AddImage(() => Resources_MultiResImages.Dots_128, ImageListSize.Large128);
                 }
@@ -200,11 +200,11 @@ namespace RenriVel.UI
                 if (dotsGray == null)
                 {
                     dotsGray = new ImageList();
-                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_16, ImageListSize.Medium);
+                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_16, ImageListSize.Size16x16);
                     dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_20, ImageListSize.Medium20);
                     dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_24, ImageListSize.Medium24);
                     dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_32, ImageListSize.Medium32);
-                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_48, ImageListSize.Large);
+                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_48, ImageListSize.Size48x48);
                     dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_64, ImageListSize.Large64);
                     dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_128, ImageListSize.Large128);
                 }
@@ -218,11 +218,11 @@ namespace RenriVel.UI
                 if (password == null)
                 {
                     password = new ImageList();
-                    password.AddImage(() => Resources_MultiResImages.Password_16, ImageListSize.Medium);
+                    password.AddImage(() => Resources_MultiResImages.Password_16, ImageListSize.Size16x16);
                     password.AddImage(() => Resources_MultiResImages.Password_20, ImageListSize.Medium20);
                     password.AddImage(() => Resources_MultiResImages.Password_24, ImageListSize.Medium24);
                     password.AddImage(() => Resources_MultiResImages.Password_32, ImageListSize.Medium32);
-                    password.AddImage(() => Resources_MultiResImages.Password_48, ImageListSize.Large);
+                    password.AddImage(() => Resources_MultiResImages.Password_48, ImageListSize.Size48x48);
                     password.AddImage(() => Resources_MultiResImages.Password_64, ImageListSize.Large64);
                     password.AddImage(() => Resources_MultiResImages.Password_128, ImageListSize.Large128);
                 }
@@ -240,11 +240,11 @@ namespace RenriVel.UI
                 if (oxIconBlack == null)
                 {
                     oxIconBlack = new ImageList();
-                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_16, ImageListSize.Medium);
+                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_16, ImageListSize.Size16x16);
                     oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_20, ImageListSize.Medium20);
                     oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_24, ImageListSize.Medium24);
                     oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_32, ImageListSize.Medium32);
-                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_48, ImageListSize.Large);
+                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_48, ImageListSize.Size48x48);
                     oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_64, ImageListSize.Large64);
                     oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_128, ImageListSize.Large128);
                 }
@@ -263,11 +263,11 @@ namespace RenriVel.UI
                 if (folder == null)
                 {
                     folder = new ImageList();
-                    folder.AddImage(() => Resources_MultiResImages.folder_16, ImageListSize.Medium);
+                    folder.AddImage(() => Resources_MultiResImages.folder_16, ImageListSize.Size16x16);
                     folder.AddImage(() => Resources_MultiResImages.folder_20, ImageListSize.Medium20);
                     folder.AddImage(() => Resources_MultiResImages.folder_24, ImageListSize.Medium24);
                     folder.AddImage(() => Resources_MultiResImages.folder_32, ImageListSize.Medium32);
-                    folder.AddImage(() => Resources_MultiResImages.folder_48, ImageListSize.Large);
+                    folder.AddImage(() => Resources_MultiResImages.folder_48, ImageListSize.Size48x48);
                     folder.AddImage(() => Resources_MultiResImages.folder_64, ImageListSize.Large64);
                     folder.AddImage(() => Resources_MultiResImages.folder_128, ImageListSize.Large128);
                 }
@@ -281,11 +281,11 @@ namespace RenriVel.UI
                 if (folderDraft == null)
                 {
                     folderDraft = new ImageList();
-                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_16, ImageListSize.Medium);
+                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_16, ImageListSize.Size16x16);
                     folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_20, ImageListSize.Medium20);
                     folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_24, ImageListSize.Medium24);
                     folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_32, ImageListSize.Medium32);
-                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_48, ImageListSize.Large);
+                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_48, ImageListSize.Size48x48);
                     folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_64, ImageListSize.Large64);
                     folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_128, ImageListSize.Large128);
                 }
@@ -299,11 +299,11 @@ namespace RenriVel.UI
                 if (folderFlagged == null)
                 {
                     folderFlagged = new ImageList();
-                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_16, ImageListSize.Medium);
+                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_16, ImageListSize.Size16x16);
                     folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_20, ImageListSize.Medium20);
                     folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_24, ImageListSize.Medium24);
                     folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_32, ImageListSize.Medium32);
-                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_48, ImageListSize.Large);
+                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_48, ImageListSize.Size48x48);
                     folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_64, ImageListSize.Large64);
                     folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_128, ImageListSize.Large128);
                 }
@@ -321,11 +321,11 @@ namespace RenriVel.UI
                 if (folderInbox == null)
                 {
                     folderInbox = new ImageList();
-                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_16, ImageListSize.Medium);
+                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_16, ImageListSize.Size16x16);
                     folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_20, ImageListSize.Medium20);
                     folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_24, ImageListSize.Medium24);
                     folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_32, ImageListSize.Medium32);
-                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_48, ImageListSize.Large);
+                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_48, ImageListSize.Size48x48);
                     folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_64, ImageListSize.Large64);
                     folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_128, ImageListSize.Large128);
                 }
@@ -339,11 +339,11 @@ namespace RenriVel.UI
                 if (folderJunk == null)
                 {
                     folderJunk = new ImageList();
-                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_16, ImageListSize.Medium);
+                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_16, ImageListSize.Size16x16);
                     folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_20, ImageListSize.Medium20);
                     folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_24, ImageListSize.Medium24);
                     folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_32, ImageListSize.Medium32);
-                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_48, ImageListSize.Large);
+                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_48, ImageListSize.Size48x48);
                     folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_64, ImageListSize.Large64);
                     folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_128, ImageListSize.Large128);
                 }
@@ -357,11 +357,11 @@ namespace RenriVel.UI
                 if (folderOutbox == null)
                 {
                     folderOutbox = new ImageList();
-                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_16, ImageListSize.Medium);
+                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_16, ImageListSize.Size16x16);
                     folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_20, ImageListSize.Medium20);
                     folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_24, ImageListSize.Medium24);
                     folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_32, ImageListSize.Medium32);
-                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_48, ImageListSize.Large);
+                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_48, ImageListSize.Size48x48);
                     folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_64, ImageListSize.Large64);
                     folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_128, ImageListSize.Large128);
                 }

@@ -1,4 +1,5 @@
 using RenriVel.Common.UI.ImageList;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 
 namespace RenriVel.UI
 {
@@ -7,7 +8,7 @@ namespace RenriVel.UI
 	/// process. Every getter follows the same pattern, so a new icon must add both a field and a
 	/// getter that register all seven sizes.
 	/// </summary>
-	public static class MultiResImageResources
+	public static partial class MultiResImageResources
 	{
 		private static ImageList keypair;
 
