@@ -27,6 +27,11 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// The text shown as it is in a menu or label: each '&amp;' is doubled so that none becomes a mnemonic mark.
+        /// </summary>
+        public static string EscapeAmpersand(this string text) => text.Replace("&", "&&");
+
+        /// <summary>
         /// The text without its mnemonic marks: a single '&amp;' is dropped, "&amp;&amp;" becomes
         /// one '&amp;'.
         /// </summary>
@@ -165,12 +170,12 @@ namespace RenriVel.Common.UI
             }
         }
 
-        public static int SignedHiWord(IntPtr value)
+        public static int SignedHiWord(this IntPtr value)
         {
             return (short)(((long)value >> 16) & 0xFFFF);
         }
 
-        public static int SignedLoWord(IntPtr value)
+        public static int SignedLoWord(this IntPtr value)
         {
             return (short)((long)value & 0xFFFF);
         }
@@ -235,7 +240,7 @@ namespace RenriVel.Common.UI
             form.Activate();
         }
 
-        public static void ClearAndDispose(ToolStripItemCollection items)
+        public static void ClearAndDispose(this ToolStripItemCollection items)
         {
             ToolStripItem[] copy = items.Cast<ToolStripItem>().ToArray();
             items.Clear();
@@ -246,7 +251,7 @@ namespace RenriVel.Common.UI
             }
         }
 
-        public static void ClearAndDispose(Control.ControlCollection controls)
+        public static void ClearAndDispose(this Control.ControlCollection controls)
         {
             Control[] copy = controls.Cast<Control>().ToArray();
             controls.Clear();

@@ -38,7 +38,7 @@ namespace RenriVel.Common.UI
             }
         }
 
-        public static SizeF GetScaleFactor(Control control)
+        public static SizeF GetScaleFactor(this Control control)
         {
             return OSScaleFactor;
         }

@@ -107,7 +107,7 @@ public static class CategoryPaintUtils
 	private static void DrawGmailImportant(Graphics graphics, CategoryItem gmailImportantTag, Rectangle bounds, Size size, Color fallbackColor)
 	{
 		Color color = (gmailImportantTag.TryGetDrawingColor(out var drawingColor) ? drawingColor : fallbackColor);
-		Image img = MultiResImageResources.LabelImportant.GetSuitableImageForSizeRecolored(graphics, size, Color.Black, color);
+		Image img = RenriVel.MultiResImageResources.LabelImportant.GetSuitableImageForSizeRecolored(graphics, size, Color.Black, color);
 		// Vertical centring uses the width, which matches only because the icon size is square.
 		Rectangle rectangle = new Rectangle(bounds.X, bounds.Y + (bounds.Height - size.Width) / 2, size.Width, size.Height);
 		graphics.DrawImage(img, rectangle);
@@ -132,7 +132,7 @@ public static class CategoryPaintUtils
 				return bounds.X + num;
 			}
 			Color color2 = (item.TryGetDrawingColor(out var drawingColor) ? drawingColor : fallbackColor);
-			Image img = MultiResImageResources.TagSmall.GetSuitableImageForSizeRecolored(graphics, size, Color.Black, color2).EnsureNotNull();
+			Image img = RenriVel.MultiResImageResources.TagSmall.GetSuitableImageForSizeRecolored(graphics, size, Color.Black, color2).EnsureNotNull();
 			Rectangle bounds2 = new Rectangle(bounds.X + num, bounds.Y + (bounds.Height - size.Height) / 2, size.Width, size.Height);
 			graphics.DrawImage(img, bounds2);
 			num += size.Width;
@@ -162,14 +162,14 @@ public static class CategoryPaintUtils
 				return bounds.X + num;
 			}
 			Color color2 = (item.TryGetDrawingColor(out var drawingColor) ? drawingColor : fallbackColor);
-			Image img = MultiResImageResources.TagSmall.GetSuitableImageForSizeRecolored(graphics, size, Color.Black, color2).EnsureNotNull();
+			Image img = RenriVel.MultiResImageResources.TagSmall.GetSuitableImageForSizeRecolored(graphics, size, Color.Black, color2).EnsureNotNull();
 			Rectangle rectangle = new Rectangle(bounds.X + num, bounds.Y + (bounds.Height - size.Height) / 2, size.Width, size.Height);
 			graphics.DrawImage(img, rectangle);
 			// A tag whose colour contrasts little with the background gets an outline in the
 			// fallback colour so it stays visible.
 			if (color2.GetYiqContrast(backColor) < 70)
 			{
-				Image img2 = MultiResImageResources.TagOutlineSmall.GetSuitableImageForSizeRecolored(graphics, size, Color.Black, fallbackColor).EnsureNotNull();
+				Image img2 = RenriVel.MultiResImageResources.TagOutlineSmall.GetSuitableImageForSizeRecolored(graphics, size, Color.Black, fallbackColor).EnsureNotNull();
 				graphics.DrawImage(img2, rectangle);
 			}
 			num += spacing;

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using RenriVel.Protocols;
 
 namespace RenriVel.UI
 {
@@ -231,7 +232,7 @@ namespace RenriVel.UI
 				var columnWidths = columnWidthsStr.AsSpan().Split(';', (s, _, _) =>
 				{
 					// A width that does not parse throws here.
-					return int.Parse(s);
+					return int.Parse(s.ToString());
 				});
 
 				this.columns = new ColumnItem[Math.Min(columnNames.Length, columnWidths.Length)];
@@ -329,7 +330,7 @@ namespace RenriVel.UI
 			{
 				// The source prefix is swapped for the target prefix, e.g. "columns_A_Width"
 				// becomes "columns_B_Width".
-				targetProps.Add(string.Concat(targetPrefix.AsSpan(), p.Key.AsSpan(sourcePrefix.Length)), p.Value);
+				targetProps.Add(string.Concat(targetPrefix, p.Key.Substring(sourcePrefix.Length)), p.Value);
 			}
 
 			if (targetFolder.Oid != 0UL)

@@ -14,7 +14,7 @@ namespace RenriVel.UI;
 /// <summary>
 /// Certificate policy manager for desktop applications.
 /// </summary>
-internal class DesktopCertificatePolicyManager : CertificatePolicyManager
+internal class DesktopCertificatePolicyManager(global::RenriVel.Settings.Settings settings, bool ignoreUnknownRevocationStatus) : CertificatePolicyManager(settings, ignoreUnknownRevocationStatus)
 {
 	/// <summary>
 	/// Repeats the prompt until the user picks connect or do-not-connect; "show certificate" (100)
@@ -73,7 +73,7 @@ internal class DesktopCertificatePolicyManager : CertificatePolicyManager
 			{
 				Marshalling.SafeInvoke(Marshalling.InvokeForm, () =>
 				{
-					CertificateUI.DisplayCertificate(certificate2, UIUtils.FindTopLevelForm()?.Handle ?? 0);
+					CertificateUI.DisplayCertificate(certificate2, UIUtils.FindTopLevelForm()?.Handle ?? IntPtr.Zero);
 				}, cancellationToken);
 			}
 		}

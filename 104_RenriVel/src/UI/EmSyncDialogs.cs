@@ -85,7 +85,7 @@ public static class EmSyncDialogs
 			WindowTitle = promptTitle,
 			MainInstruction = promptDescription,
 			Content = promptDetail,
-			CommonButtons = TaskDialogCommonButtons.YesNo,
+			CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No,
 			DefaultButton = (int)DialogResult.No
 		};
 

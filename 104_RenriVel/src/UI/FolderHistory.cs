@@ -89,9 +89,8 @@ namespace RenriVel.UI
             if (Prune(type, history))
                 OnHistoryChanged();
 
-            // InboxSearch folders are grouped with Inbox; the folder type value is cast directly
-            // to an account type flag.
-            AccountType accountType = (AccountType)(type == FolderType.InboxSearch ? FolderType.Inbox : type);
+            // The folder type value is cast directly to an account type flag.
+            AccountType accountType = (AccountType)type;
             // The account root is shown only when more than one ordinary account of that type
             // exists; fallback, archive and search-folder accounts do not count.
             bool showAccount = Program.AccountManager.Accounts.Count(a => a.AccountType.HasFlag(accountType)

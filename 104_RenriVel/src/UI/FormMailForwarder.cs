@@ -125,7 +125,7 @@ namespace RenriVel.UI
                         controlWaiting.Visible = false;
                         stripButtonOk.Enabled = true;
 
-                        if (eventArgs.CompletionStatus == CompletionStatus.Successfull)
+                        if (eventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
                         {
                             MessageBox.Show(this,
                                     Resources.UI.Forms.MailForwarderHasBeenSuccessfullySetUp,
@@ -201,7 +201,7 @@ namespace RenriVel.UI
                     {
                         if (!cancellationTokenSource.IsCancellationRequested)
                         {
-                            if (eventArgs.CompletionStatus == CompletionStatus.Successfull)
+                            if (eventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
                             {
                                 // Layout is suspended while the address box and both checkboxes
                                 // change, so the form does not reflow after each one.

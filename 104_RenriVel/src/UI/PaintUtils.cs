@@ -110,12 +110,12 @@ public static class PaintUtils
 			{
 				// contrast is at most 100
 				// lighten already light colors
-				clr = CommonPaintUtils.ColorFromHSL(h, s, Math.Min(1, l + (65 - yiqContrast) / 100.0f));
+				clr = new HslColor(h * 360.0f, s, Math.Min(1, l + (65 - yiqContrast) / 100.0f)).ToRgbColor();
 			}
 			else
 			{
 				// darken already dark colors
-				clr = CommonPaintUtils.ColorFromHSL(h, s, Math.Max(0, l - (65 - yiqContrast) / 100.0f));
+				clr = new HslColor(h * 360.0f, s, Math.Max(0, l - (65 - yiqContrast) / 100.0f)).ToRgbColor();
 			}
 		}
 

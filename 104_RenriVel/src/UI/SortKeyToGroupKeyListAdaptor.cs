@@ -14,7 +14,7 @@ internal class SortKeyToGroupKeyListAdaptor : IList<object>
 	private readonly bool ignoreFirstSortKey;
 	private readonly IList<SortKey> innerList;
 
-	public SortKeyToGroupKeyListAdaptor(IList<SortKey> innerList, bool ignoreFirstSortKey)
+	public SortKeyToGroupKeyListAdaptor(IList<SortKey> innerList, bool ignoreFirstSortKey = false)
 	{
 		this.ignoreFirstSortKey = ignoreFirstSortKey;
 		this.innerList = innerList;
@@ -26,7 +26,7 @@ internal class SortKeyToGroupKeyListAdaptor : IList<object>
 		{
 			SortKey sortKey = this.innerList[index];
 			// With ignoreFirstSortKey set, Second is returned as the group key instead of First.
-			return this.ignoreFirstSortKey ? sortKey.Second : sortKey.First;
+			return this.ignoreFirstSortKey ? sortKey.Keys[1] : sortKey.Keys[0];
 		}
 		set
 		{
@@ -102,7 +102,7 @@ internal class SortKeyToGroupKeyListAdaptor : IList<object>
 	{
 		foreach (SortKey sortKey in this.innerList)
 		{
-			yield return this.ignoreFirstSortKey ? sortKey.Second : sortKey.First;
+			yield return this.ignoreFirstSortKey ? sortKey.Keys[1] : sortKey.Keys[0];
 		}
 	}
 

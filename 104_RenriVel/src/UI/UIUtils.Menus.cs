@@ -46,7 +46,7 @@ namespace RenriVel.UI
             {
                 case SpecialFolderType.Inbox: return MultiResImageResources.FolderInbox;
                 case SpecialFolderType.Outbox: return MultiResImageResources.FolderOutbox;
-                case SpecialFolderType.Sent: return MultiResImageResources.Send;
+                case SpecialFolderType.Sent: return RenriVel.MultiResImageResources.Send;
                 case SpecialFolderType.Trash: return MultiResImageResources.Trash;
                 case SpecialFolderType.Draft: return MultiResImageResources.FolderDraft;
                 case SpecialFolderType.Spam: return MultiResImageResources.FolderJunk;
@@ -54,7 +54,7 @@ namespace RenriVel.UI
                 case SpecialFolderType.Unread: return MultiResImageResources.FolderUnread;
                 case SpecialFolderType.Flagged: return MultiResImageResources.Flag;
                 case SpecialFolderType.Snoozed: return MultiResImageResources.Snooze;
-                case SpecialFolderType.Tag: return MultiResImageResources.Tag;
+                case SpecialFolderType.Tag: return RenriVel.MultiResImageResources.Tag;
                 case SpecialFolderType.ReplyNotification: return MultiResImageResources.Reply;
                 case SpecialFolderType.DefaultTasks: return MultiResImageResources.Task;
                 case SpecialFolderType.DefaultNotes: return MultiResImageResources.Note;

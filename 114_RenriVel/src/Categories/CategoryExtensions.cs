@@ -126,6 +126,10 @@ namespace RenriVel.Categories
 		public static bool IsInbox(this CategoryItem category) =>
 			category.Name.Equals(@"\Inbox", StringComparison.OrdinalIgnoreCase);
 
+		// Gmail's system label "\Important", saved without its backslash by the IMAP synchronizer.
+		public static bool IsGmailLabelImportant(this CategoryItem category) =>
+			category.Name.Equals("Important", StringComparison.OrdinalIgnoreCase);
+
 
 		public static ItemType GetItemType(this ICategorizableItem item) => ItemTypeCommon.GetItemType(item);
 

@@ -432,6 +432,9 @@ namespace RenriVel.Storage.Application
 		/// <summary>The additional properties of the stored folder.</summary>
 		public IDictionary<string, object> Properties => dataObject.Properties;
 
+		/// <summary>Tells the listeners that the additional properties were changed (and saved) by the caller.</summary>
+		public void UpdatedProperties() => OnPropertyChanged(new PropertyChangedEventArgs(nameof(Properties)));
+
 		public ulong ParentFolderId => dataObject.ParentFolderId;
 
 		public object VersionId => dataObject.VersionId;

@@ -49,7 +49,7 @@ namespace RenriVel.UI.Mail
 				AddImage("arrow_down", ImageResources.More.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("arrow_down_gray", ImageResources.MoreGray.GetSuitableImageForSize(g, smallIconSize));
 
-				AddImage("warning", MultiResImageResources.Error.GetSuitableImageForSize(g, smallIconSize));
+				AddImage("warning", MultiResImageResources.ErrorOutline.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("info", MultiResImageResources.Info.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("sign", MultiResImageResources.Sign.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("encrypt", MultiResImageResources.Encrypt.GetSuitableImageForSize(g, smallIconSize));
@@ -67,7 +67,7 @@ namespace RenriVel.UI.Mail
 
 				// Inverted variants follow the "_inverted" suffix that ContainsKey and GetImageUrl
 				// append.
-				AddImage("warning_inverted", MultiResImageResources.Error.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());
+				AddImage("warning_inverted", MultiResImageResources.ErrorOutline.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());
 				AddImage("info_inverted", MultiResImageResources.Info.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());
 				AddImage("sign_inverted", MultiResImageResources.Sign.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());
 				AddImage("translate_inverted", MultiResImageResources.Translate.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());

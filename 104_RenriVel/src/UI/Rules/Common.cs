@@ -79,10 +79,10 @@ namespace RenriVel.UI.Rules
 				       Forms.FormRuleTypeCaption,
 				       Forms.FormRuleTypeOptionTitle1,
 				       string.Format(Controls_base.CreateLocalRuleDescription, BrandingUtils.ShortBrandName),
-				       MultiResImageResources.Local,
+				       RenriVel.MultiResImageResources.Local,
 				       Forms.FormRuleTypeOptionTitle2,
 				       string.Format(Controls_base.CreateServerRuleDescription, BrandingUtils.ShortBrandName),
-				       MultiResImageResources.Server,
+				       RenriVel.MultiResImageResources.Server,
 				       true, true))
 			{
 				if (_.ShowDialog(owner) != DialogResult.OK)

@@ -90,7 +90,7 @@ namespace RenriVel.UI.CommandPalette.Entries.MultiStep
                 CreateViewOption("BusinessCards", "BusinessCards", RenriVel.MultiResImageResources.BusinessCard, ContactViewUiCommands.SetView),
                 CreateViewOption("PhoneList", "Phone List", RenriVel.MultiResImageResources.PhoneOutline, ContactViewUiCommands.SetView),
                 CreateViewOption("ByCompany", "By Company", RenriVel.MultiResImageResources.Company, ContactViewUiCommands.SetView),
-                CreateViewOption("ByLocation", "By Location", RenriVel.MultiResImageResources.Location, ContactViewUiCommands.SetView),
+                CreateViewOption("ByLocation", "By Location", RenriVel.UI.MultiResImageResources.Location, ContactViewUiCommands.SetView),
                 CreateViewOption("CustomView", "Custom", RenriVel.MultiResImageResources.CustomView, ContactViewUiCommands.SetView)
             ];
         }

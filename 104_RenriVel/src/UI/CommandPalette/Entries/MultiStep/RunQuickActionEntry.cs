@@ -31,7 +31,7 @@ internal sealed class RunQuickActionEntry : CommandPaletteMultiStepEntry
 		{
 			// The action's name is both the title and the search text, so two actions with the
 			// same name look alike in the palette.
-			return new CommandPaletteStepOption(quickAction.Name, CommandPaletteResources.GetString("Step_RunQuickActionOption_Description"), quickAction.Name, MultiResImageResources.QuickAction, () => new CommandPaletteTransition.ExecuteCommand(MailViewUiCommands.RunQuickAction(quickAction)), GetShortcutText(quickAction));
+			return new CommandPaletteStepOption(quickAction.Name, CommandPaletteResources.GetString("Step_RunQuickActionOption_Description"), quickAction.Name, RenriVel.MultiResImageResources.QuickAction, () => new CommandPaletteTransition.ExecuteCommand(MailViewUiCommands.RunQuickAction(quickAction)), GetShortcutText(quickAction));
 		}
 
 		private static string GetShortcutText(IQuickAction quickAction)
@@ -48,7 +48,7 @@ internal sealed class RunQuickActionEntry : CommandPaletteMultiStepEntry
 	}
 
 	public RunQuickActionEntry(ICommandPaletteShortcutResolver shortcutResolver)
-		: base(shortcutResolver, 144, "run_quick_action", "Command_RunQuickAction_Title", "Command_RunQuickAction_Description", "Command_RunQuickAction_Keywords", CommandPaletteEntryAvailability.HasQuickActions, MultiResImageResources.QuickAction)
+		: base(shortcutResolver, 144, "run_quick_action", "Command_RunQuickAction_Title", "Command_RunQuickAction_Description", "Command_RunQuickAction_Keywords", CommandPaletteEntryAvailability.HasQuickActions, RenriVel.MultiResImageResources.QuickAction)
 	{
 	}
 

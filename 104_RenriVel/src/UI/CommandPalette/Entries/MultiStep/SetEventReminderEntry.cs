@@ -21,7 +21,7 @@ namespace RenriVel.UI.CommandPalette.Entries.MultiStep
                 "Command_SetEventReminder_Description",
                 "Command_SetEventReminder_Keywords",
                 CommandPaletteEntryAvailability.CanModifySelectedCalendarItems,
-                RenriVel.MultiResImageResources.Reminder)
+                RenriVel.UI.MultiResImageResources.Reminder)
         {
         }
 
@@ -63,7 +63,7 @@ namespace RenriVel.UI.CommandPalette.Entries.MultiStep
                             CommandPaletteResources.GetString("Step_EventReminder_DescriptionFormat"),
                             title),
                     title,
-                    RenriVel.MultiResImageResources.Reminder,
+                    RenriVel.UI.MultiResImageResources.Reminder,
                     () => new CommandPaletteTransition.ExecuteCommand(CalendarViewUiCommands.SetReminder(reminderAdvance)));
             }
         }

@@ -6,7 +6,7 @@ namespace RenriVel.UI.CommandPalette.Entries.MultiStep;
 internal sealed class TagSelectedItemEntry : CommandPaletteTagOrUntagEntry
 {
 	public TagSelectedItemEntry(ICommandPaletteShortcutResolver shortcutResolver)
-		: base(shortcutResolver, 700, "tag_selected_item", "Command_TagSelectedItem_Title", "Command_TagSelectedItem_Description", "Command_TagSelectedItem_Keywords", MultiResImageResources.TagOutline, tag: true)
+		: base(shortcutResolver, 700, "tag_selected_item", "Command_TagSelectedItem_Title", "Command_TagSelectedItem_Description", "Command_TagSelectedItem_Keywords", RenriVel.MultiResImageResources.TagOutline, tag: true)
 	{
 	}
 }
@@ -14,7 +14,7 @@ internal sealed class TagSelectedItemEntry : CommandPaletteTagOrUntagEntry
 internal sealed class UntagSelectedItemEntry : CommandPaletteTagOrUntagEntry
 {
 	public UntagSelectedItemEntry(ICommandPaletteShortcutResolver shortcutResolver)
-		: base(shortcutResolver, 701, "untag_selected_item", "Command_UntagSelectedItem_Title", "Command_UntagSelectedItem_Description", "Command_UntagSelectedItem_Keywords", MultiResImageResources.TagOutlineRemove, tag: false)
+		: base(shortcutResolver, 701, "untag_selected_item", "Command_UntagSelectedItem_Title", "Command_UntagSelectedItem_Description", "Command_UntagSelectedItem_Keywords", RenriVel.MultiResImageResources.TagOutlineRemove, tag: false)
 	{
 	}
 }

@@ -41,7 +41,7 @@ internal sealed class SetTaskStatusEntry : CommandPaletteMultiStepEntry
 	}
 
 	public SetTaskStatusEntry(ICommandPaletteShortcutResolver shortcutResolver)
-		: base(shortcutResolver, 501, "set_task_status", "Command_SetTaskStatus_Title", "Command_SetTaskStatus_Description", "Command_SetTaskStatus_Keywords", CommandPaletteEntryAvailability.CanModifySelectedTasks, MultiResImageResources.TaskInProgress)
+		: base(shortcutResolver, 501, "set_task_status", "Command_SetTaskStatus_Title", "Command_SetTaskStatus_Description", "Command_SetTaskStatus_Keywords", CommandPaletteEntryAvailability.CanModifySelectedTasks, RenriVel.MultiResImageResources.TaskInProgress)
 	{
 	}
 
@@ -86,12 +86,12 @@ internal sealed class SetTaskDueEntry : CommandPaletteMultiStepEntry
 
 		private static CommandPaletteStepOption CreateDueOption(string title, DateTime dueDate)
 		{
-			return new CommandPaletteStepOption(title, string.Format(CultureInfo.CurrentCulture, CommandPaletteResources.GetString("Step_TaskDue_DescriptionFormat"), title), title, MultiResImageResources.TaskUpcoming, () => new CommandPaletteTransition.ExecuteCommand(TaskViewUiCommands.SetDueDate(dueDate)));
+			return new CommandPaletteStepOption(title, string.Format(CultureInfo.CurrentCulture, CommandPaletteResources.GetString("Step_TaskDue_DescriptionFormat"), title), title, RenriVel.MultiResImageResources.TaskUpcoming, () => new CommandPaletteTransition.ExecuteCommand(TaskViewUiCommands.SetDueDate(dueDate)));
 		}
 
 		private static CommandPaletteStepOption CreateCustomOption()
 		{
-			return new CommandPaletteStepOption(Controls_base.CustomDate, CommandPaletteResources.GetString("Step_TaskDueCustom_Description"), Controls_base.CustomDate, MultiResImageResources.TaskUpcoming, () => new CommandPaletteTransition.ShowDialog((System.Windows.Forms.IWin32Window owner) => ShowTaskDueCustomDialog(owner)));
+			return new CommandPaletteStepOption(Controls_base.CustomDate, CommandPaletteResources.GetString("Step_TaskDueCustom_Description"), Controls_base.CustomDate, RenriVel.MultiResImageResources.TaskUpcoming, () => new CommandPaletteTransition.ShowDialog((System.Windows.Forms.IWin32Window owner) => ShowTaskDueCustomDialog(owner)));
 		}
 
 		private static IApplicationCommand? ShowTaskDueCustomDialog(System.Windows.Forms.IWin32Window owner)
@@ -107,7 +107,7 @@ internal sealed class SetTaskDueEntry : CommandPaletteMultiStepEntry
 	}
 
 	public SetTaskDueEntry(ICommandPaletteShortcutResolver shortcutResolver)
-		: base(shortcutResolver, 502, "set_task_due", "Command_SetTaskDue_Title", "Command_SetTaskDue_Description", "Command_SetTaskDue_Keywords", CommandPaletteEntryAvailability.CanModifySelectedTasks, MultiResImageResources.TaskUpcoming)
+		: base(shortcutResolver, 502, "set_task_due", "Command_SetTaskDue_Title", "Command_SetTaskDue_Description", "Command_SetTaskDue_Keywords", CommandPaletteEntryAvailability.CanModifySelectedTasks, RenriVel.MultiResImageResources.TaskUpcoming)
 	{
 	}
 

@@ -1,0 +1,96 @@
+// More of the code's own Win32 wrapper (WinApi.Win32, 076): the user32, kernel32 and shell32 calls and constants
+// that the UI's message filters, drag-and-drop data objects and the HTML editor make (Windows only; elsewhere the
+// calls are not reached or fail as any P/Invoke to a missing library does).
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
+
+namespace WinApi
+{
+	public static partial class Win32
+	{
+		public const int S_OK = 0;
+
+		// FILEDESCRIPTOR.dwFlags
+		public const uint FD_CREATETIME = 0x00000008;
+		public const uint FD_WRITESTIME = 0x00000020;
+		public const uint FD_FILESIZE = 0x00000040;
+		public const uint FD_UNICODE = 0x80000000;
+
+		public static bool SUCCEEDED(int hr) => hr >= 0;
+
+		[DllImport("user32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+		[DllImport("user32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool GetCursorInfo(ref CURSORINFO pci);
+
+		[DllImport("user32.dll", SetLastError = true)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool GetGestureInfo(IntPtr hGestureInfo, ref GESTUREINFO pGestureInfo);
+
+		[DllImport("user32.dll")]
+		public static extern short GetKeyState(int nVirtKey);
+
+		[DllImport("user32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool GetKeyboardState(byte[] lpKeyState);
+
+		[DllImport("kernel32.dll")]
+		public static extern IntPtr GlobalAlloc(uint uFlags, UIntPtr dwBytes);
+
+		[DllImport("kernel32.dll")]
+		public static extern IntPtr GlobalReAlloc(IntPtr hMem, IntPtr dwBytes, uint uFlags);
+
+		[DllImport("kernel32.dll")]
+		public static extern IntPtr GlobalLock(IntPtr hMem);
+
+		[DllImport("kernel32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool GlobalUnlock(IntPtr hMem);
+
+		[DllImport("kernel32.dll")]
+		public static extern UIntPtr GlobalSize(IntPtr hMem);
+
+		[DllImport("kernel32.dll")]
+		public static extern IntPtr GlobalFree(IntPtr hMem);
+
+		[DllImport("shell32.dll")]
+		public static extern int SHCreateStdEnumFmtEtc(uint cfmt, FORMATETC[] afmt, out IEnumFORMATETC ppenumFormatEtc);
+	}
+
+	/// <summary>The cursor state GetCursorInfo fills (flags 0: the cursor is hidden).</summary>
+	[StructLayout(LayoutKind.Sequential)]
+	public struct CURSORINFO
+	{
+		public int cbSize;
+		public int flags;
+		public IntPtr hCursor;
+		public POINT ptScreenPos;
+	}
+
+	/// <summary>A point of two 16-bit coordinates, as in GESTUREINFO.</summary>
+	[StructLayout(LayoutKind.Sequential)]
+	public struct POINTS
+	{
+		public short x;
+		public short y;
+	}
+
+	/// <summary>The gesture GetGestureInfo fills for a WM_GESTURE message.</summary>
+	[StructLayout(LayoutKind.Sequential)]
+	public struct GESTUREINFO
+	{
+		public int cbSize;
+		public int dwFlags;
+		public int dwID;
+		public IntPtr hwndTarget;
+		public POINTS ptsLocation;
+		public int dwInstanceID;
+		public int dwSequenceID;
+		public ulong ullArguments;
+		public int cbExtraArgs;
+	}
+}
