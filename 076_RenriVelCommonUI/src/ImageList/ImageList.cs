@@ -80,7 +80,7 @@ namespace RenriVel.Common.UI.ImageList
         /// The image for <paramref name="size"/>: the stored one of that size, else the nearest
         /// stored one scaled to it; null when the list is empty.
         /// </summary>
-        public Image GetSuitableImageForSize(Size size, bool fastResize)
+        public Image GetSuitableImageForSize(Size size, bool fastResize = false)
         {
             lock (sync)
             {
@@ -113,7 +113,7 @@ namespace RenriVel.Common.UI.ImageList
         /// The image for <paramref name="size"/>, from the colour-inverted list when
         /// <paramref name="invert"/> is set (for dark backgrounds).
         /// </summary>
-        public Image GetSuitableImageForSize(Graphics graphics, Size size, bool invert)
+        public Image GetSuitableImageForSize(Graphics graphics, Size size, bool invert = false)
         {
             if (!invert)
             {

@@ -65,6 +65,11 @@ namespace RenriVel.UI
 			return (int)Math.Round(number * scaleFactor);
 		}
 
+		public Size ScaleSize(Size size)
+		{
+			return new Size(Scale(size.Width), Scale(size.Height));
+		}
+
 		private Size getDPI()
 		{
 			// Zero asks for the screen's DC. Only horizontal dpi is used.

@@ -6,6 +6,8 @@ using System.Drawing.Drawing2D;
 using RenriVel.Common.UI;
 using System.Drawing.Text;
 using System.Runtime.CompilerServices;
+using System.Drawing.Imaging;
+using RenriVel.Contact;
 
 namespace RenriVel.UI
 {
@@ -254,6 +256,264 @@ namespace RenriVel.UI
                 }
 
                 return avatar;
+            }
+        }
+    }
+
+	// The avatars the UI shows for a contact or an address: the contact's stored picture, else the picture the avatar
+	// manager has found for the address, else a monogram of the name on a coloured circle, else the default picture;
+	// with the sizes avatars are drawn in and the keys they are cached under.
+    internal static class AvatarHelper
+    {
+        /// <summary>The size avatars are looked up in and drawn at (the avatar manager looks them up at 48).</summary>
+        public static readonly Size StandardAvatarSize = new Size(48, 48);
+
+        public static readonly Size SmallAvatarSize = new Size(32, 32);
+
+        /// <summary>The standard edge length on the system DPI.</summary>
+        public static int ScaledStandardAvatarDimension => (int)Math.Round(StandardAvatarSize.Width * ScaleUtils.OSScaleFactor.Width);
+
+        public static Size ScaledStandardAvatarSize => new Size(ScaledStandardAvatarDimension, ScaledStandardAvatarDimension);
+
+        public static string GetContactAvatarCacheKey(string componentUid) => "contact:" + componentUid;
+
+        public static string GetDownloadedAvatarImageCacheKey(string emailAddress) => "address:" + emailAddress.ToLowerInvariant();
+
+        /// <summary>The picture stored as image file data; null when there is none or it cannot be read.</summary>
+        public static Image FromData(byte[] data)
+        {
+            if (data == null || data.Length == 0)
+                return null;
+
+            try
+            {
+                using var stream = new MemoryStream(data);
+                using var image = Image.FromStream(stream);
+                // A copy, so that the image does not depend on the stream it was read from.
+                return new Bitmap(image);
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>The picture as PNG data to store with a contact; null for no picture.</summary>
+        public static byte[] ToData(Image image)
+        {
+            if (image == null)
+                return null;
+
+            using var stream = new MemoryStream();
+            image.Save(stream, ImageFormat.Png);
+            return stream.ToArray();
+        }
+
+        /// <summary>
+        /// The contact's own picture, else the one found for the address, else a monogram of the name (or of the
+        /// contact's caption or the address), else the default picture.
+        /// </summary>
+        public static UIAvatar GetAvatarWithFallback(IContact contact, string emailAddress, DesktopAvatarManager avatarManager, string name = null)
+        {
+            if (contact?.Avatar is { Length: > 0 } data)
+                return UIAvatar.FromContactAvatar(contact.ComponentUid, data);
+
+            if (!string.IsNullOrEmpty(emailAddress) && avatarManager != null)
+            {
+                LookupResult found = avatarManager.TryFindAvatarMaybeAsync(emailAddress);
+                if (found.Image != null)
+                    return UIAvatar.FromDownloadedAvatar(emailAddress, found.Image);
+            }
+
+            string text = !string.IsNullOrWhiteSpace(name) ? name : !string.IsNullOrWhiteSpace(contact?.Caption) ? contact.Caption : emailAddress;
+            string monogram = AvatarMonogramHelper.GetMonogram(text);
+            if (monogram != null)
+                return UIAvatar.FromMonogram(monogram, emailAddress ?? text);
+
+            return UIAvatar.Default;
+        }
+
+        /// <summary>The avatar of a chat contact, found as for any contact.</summary>
+        public static UIAvatar GetChatAvatar(IContact contact) => GetAvatarWithFallback(contact, null, Program.AvatarManager);
+    }
+
+    internal static class AvatarMonogramHelper
+    {
+        public static string GetMonogramImageCacheKey(string monogram, string htmlColor) => "monogram:" + monogram + ":" + htmlColor;
+
+        /// <summary>
+        /// The letters shown for a name: the first letters of its first and last words ("John Smith" gives "JS"); an
+        /// address gives those of its local part ("john.smith@example.com" gives "JS"). Null when there is no letter.
+        /// </summary>
+        public static string GetMonogram(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text))
+                return null;
+
+            text = text.Trim();
+            int at = text.IndexOf('@');
+            if (at > 0 && text.IndexOf(' ') < 0)
+                text = text.Substring(0, at);
+
+            string[] words = text.Split(new[] { ' ', '.', '_', '-', ',', '"', '\'', '(', ')' }, StringSplitOptions.RemoveEmptyEntries);
+            string first = null, last = null;
+            foreach (string word in words)
+            {
+                if (!char.IsLetterOrDigit(word[0]))
+                    continue;
+                first ??= word;
+                last = word;
+            }
+
+            if (first == null)
+                return null;
+
+            string monogram = char.ToUpperInvariant(first[0]).ToString();
+            if (!ReferenceEquals(first, last))
+                monogram += char.ToUpperInvariant(last[0]);
+            return monogram;
+        }
+    }
+
+    internal static class FontManager
+    {
+        /// <summary>The font the UI draws its own texts in: the system's message box font.</summary>
+        public static Font UIFont => SystemFonts.MessageBoxFont;
+
+        /// <summary>A caption (heading) in the family of <paramref name="font"/>, a third larger (12 points from 9).</summary>
+        public static Font GetCaptionFont(Font font) => FontCache.CreateFont(font.FontFamily, font.SizeInPoints * 4 / 3);
+    }
+
+    /// <summary>
+    /// Draws avatars as circles, with the online status or an overlay icon on a small circle at their lower right.
+    /// </summary>
+    internal static class AvatarPaintUtils
+    {
+        public static void DrawAvatar(Graphics g, Image image, Rectangle destRect)
+        {
+            DrawAvatar(g, image, destRect, new Rectangle(Point.Empty, image.Size));
+        }
+
+        /// <summary>Draws the <paramref name="srcRect"/> part of the image into <paramref name="destRect"/>, cut to a circle.</summary>
+        public static void DrawAvatar(Graphics g, Image image, Rectangle destRect, Rectangle srcRect)
+        {
+            GraphicsState state = g.Save();
+            try
+            {
+                g.SmoothingMode = SmoothingMode.AntiAlias;
+                g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                using (var path = new GraphicsPath())
+                {
+                    path.AddEllipse(destRect);
+                    g.SetClip(path, CombineMode.Intersect);
+                    g.DrawImage(image, destRect, srcRect, GraphicsUnit.Pixel);
+                }
+            }
+            finally
+            {
+                g.Restore(state);
+            }
+        }
+
+        /// <summary>A new round avatar image of <paramref name="dimension"/> pixels square (the caller owns it).</summary>
+        public static Image PrepareAvatarImage(Image image, int dimension)
+        {
+            var result = new Bitmap(dimension, dimension);
+            using (Graphics g = Graphics.FromImage(result))
+            {
+                DrawAvatar(g, image, new Rectangle(0, 0, dimension, dimension));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Draws the avatar (when there is one) and, at its lower right, a dot of the status colour ringed in
+        /// <paramref name="backgroundColor"/>; <paramref name="statusOffset"/> moves the dot in from the corner and
+        /// <paramref name="statusBorder"/> is the width of the ring (both unscaled pixels). A snoozed status is drawn
+        /// only with <paramref name="drawSnooze"/>.
+        /// </summary>
+        public static void DrawOnlineStatusWithAvatar(Graphics g, Image image, RenriVel.IM.OnlineStatus status, Rectangle rect, Color backgroundColor,
+            SizeF scaleFactor, bool drawSnooze = true, int statusOffset = 0, int statusBorder = 2)
+        {
+            if (image != null)
+                DrawAvatar(g, image, rect);
+
+            if (status == RenriVel.IM.OnlineStatus.Snooze && !drawSnooze)
+                return;
+
+            int diameter = Math.Max(1, (int)(Math.Min(rect.Width, rect.Height) * 0.3f));
+            int offset = (int)(statusOffset * scaleFactor.Width);
+            int border = Math.Max(1, (int)(statusBorder * scaleFactor.Width));
+            var dot = new Rectangle(rect.Right - diameter - offset, rect.Bottom - diameter - offset, diameter, diameter);
+
+            GraphicsState state = g.Save();
+            try
+            {
+                g.SmoothingMode = SmoothingMode.AntiAlias;
+                using (var ring = new SolidBrush(backgroundColor))
+                {
+                    Rectangle ringRect = dot;
+                    ringRect.Inflate(border, border);
+                    g.FillEllipse(ring, ringRect);
+                }
+                using (var fill = new SolidBrush(RenriVel.UI.IM.OnlineStatusManager.GetOnlineStatusColor(status)))
+                {
+                    g.FillEllipse(fill, dot);
+                }
+            }
+            finally
+            {
+                g.Restore(state);
+            }
+        }
+
+        /// <summary>
+        /// Draws the image as a circle in <paramref name="rect"/> and the overlay icon on a circle of
+        /// <paramref name="overlayBackgroundColor"/> at its lower right, ringed in <paramref name="backgroundColor"/>.
+        /// <paramref name="overlayPosition"/> moves that circle and <paramref name="overlayIconOffset"/> the icon in it, as
+        /// fractions of the image and of the circle (0.2 in X puts the circle a fifth of the width further right).
+        /// </summary>
+        public static void DrawRoundedImageWithCircle(Graphics g, Image image, Image overlay, Rectangle rect, Color backgroundColor, Color overlayBackgroundColor,
+            PointF overlayPosition = default, PointF overlayIconOffset = default)
+        {
+            if (image != null)
+                DrawAvatar(g, image, rect);
+
+            if (overlay == null)
+                return;
+
+            int diameter = Math.Max(1, rect.Width / 2);
+            var circle = new Rectangle(
+                rect.Right - diameter + (int)(overlayPosition.X * rect.Width),
+                rect.Bottom - diameter + (int)(overlayPosition.Y * rect.Height),
+                diameter, diameter);
+
+            GraphicsState state = g.Save();
+            try
+            {
+                g.SmoothingMode = SmoothingMode.AntiAlias;
+                g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                using (var ring = new SolidBrush(backgroundColor))
+                {
+                    Rectangle ringRect = circle;
+                    ringRect.Inflate(Math.Max(1, diameter / 12), Math.Max(1, diameter / 12));
+                    g.FillEllipse(ring, ringRect);
+                }
+                using (var fill = new SolidBrush(overlayBackgroundColor))
+                {
+                    g.FillEllipse(fill, circle);
+                }
+
+                int iconSize = diameter * 2 / 3;
+                var iconRect = new Rectangle(
+                    circle.X + (diameter - iconSize) / 2 + (int)(overlayIconOffset.X * diameter),
+                    circle.Y + (diameter - iconSize) / 2 + (int)(overlayIconOffset.Y * diameter),
+                    iconSize, iconSize);
+                g.DrawImage(overlay, iconRect);
+            }
+            finally
+            {
+                g.Restore(state);
             }
         }
     }

@@ -10,7 +10,7 @@ namespace RenriVel.UI
         /// </summary>
         public static void SetDataGridStyleFromSettings(ControlDataGrid grid)
         {
-            grid.GridStyle = Program.Settings.ShowGridLinesInLists ? ControlDataGrid.GridStyleFormat.Flat : ControlDataGrid.GridStyleFormat.None;
+            grid.GridStyle = Program.Settings.ShowGridLinesInLists ? ControlDataGrid.GridStyleFormat.RowsAndColumns : ControlDataGrid.GridStyleFormat.None;
             SetCommonDataGridStyles(grid);
         }
 

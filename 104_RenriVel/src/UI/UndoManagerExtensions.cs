@@ -2,6 +2,7 @@ using RenriVel.Common.UI;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;
 using System.Reflection;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.UI
 {

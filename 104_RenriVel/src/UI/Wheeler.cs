@@ -106,8 +106,8 @@ namespace RenriVel.UI
             var dy = Math.Min(Math.Max(-maxSafeDelta, e.Delta), maxSafeDelta);
             switch (evt.Phase)
             {
-                case NSEventPhase.Began: pan(PanState.Began, PanDirection.Vertical, dy); break;
-                case NSEventPhase.Changed: pan(PanState.Changed, PanDirection.Vertical, dy); break;
+                case NSEventPhase.Began: pan(PanState.Begin, PanDirection.Vertical, dy); break;
+                case NSEventPhase.Changed: pan(PanState.Active, PanDirection.Vertical, dy); break;
                 // Lifting the fingers does not end the pan yet; the timer gives a momentum phase
                 // the chance to start and take over the ending.
                 case NSEventPhase.Ended:
@@ -124,9 +124,9 @@ namespace RenriVel.UI
                         // coalesced with other mouse wheel events that happen in rapid succession. Mouse wheel events are typically not
                         // rapidly fired. Once the trackpad is used, at most two pan sequences, with the trackpad fingers touching the surface
                         // and a trackpad momentum phase, will happen.
-                        pan(PanState.Began, PanDirection.Vertical, 0);
-                        pan(PanState.Changed, PanDirection.Vertical, dy);
-                        pan(PanState.Ended, PanDirection.Vertical, 0);
+                        pan(PanState.Begin, PanDirection.Vertical, 0);
+                        pan(PanState.Active, PanDirection.Vertical, dy);
+                        pan(PanState.End, PanDirection.Vertical, 0);
                         return;
                     }
                     // Momentum events arrive with a phase of None and fall through to the momentum
@@ -141,7 +141,7 @@ namespace RenriVel.UI
                 case NSEventPhase.Began: momentumPhaseBegan = true; break;
                 case NSEventPhase.Changed: pan(PanState.Inertia, PanDirection.Vertical, dy); break;
                 // When momentum follows, this is the only place the pan is ended.
-                case NSEventPhase.Ended: pan(PanState.Ended, PanDirection.Vertical, dy); break;
+                case NSEventPhase.Ended: pan(PanState.End, PanDirection.Vertical, dy); break;
             }
         }
 
@@ -158,7 +158,7 @@ namespace RenriVel.UI
             // get.
             if (!momentumPhaseBegan)
             {
-                pan(PanState.Ended, PanDirection.Vertical, 0);
+                pan(PanState.End, PanDirection.Vertical, 0);
             }
         }
 

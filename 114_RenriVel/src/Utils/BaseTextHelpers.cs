@@ -946,7 +946,7 @@ public static partial class BaseTextHelpers
 	/// Upper-cases the first character after whitespace and lower-cases the rest, so "hELLO wORLD"
 	/// becomes "Hello World". Case mapping uses the current culture, and the length is unchanged.
 	/// </summary>
-	public static string FirstLetterUpper(string s) =>
+	public static string FirstLetterUpper(this string s) =>
 		string.Create(s.Length, s, static (chars, a) =>
 		{
 			bool space = true;

@@ -9,6 +9,7 @@ using RenriVel.Streams;
 using RenriVel.UI.Mail;
 using RenriVel.UI.MailDetail;
 using RenriVel.Utils.Text;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.AI;
 

@@ -4,6 +4,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.UndoManager;
 using System.Threading;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Commands
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using RenriVel.Accounts;
+using RenriVel.Common.UI;
 using RenriVel.Contact;
 using RenriVel.Utils;
 using RenriVel.Settings;

@@ -23,6 +23,7 @@ using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.Streams;
 using RenriVel.Utils.Text;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Mail;
 

@@ -5,6 +5,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Streams;
 using Org.BouncyCastle.Bcpg.OpenPgp;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Mail
 {

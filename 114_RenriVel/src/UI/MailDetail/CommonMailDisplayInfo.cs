@@ -3,6 +3,7 @@ using System.IO;
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.Mail;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.MailDetail;
 

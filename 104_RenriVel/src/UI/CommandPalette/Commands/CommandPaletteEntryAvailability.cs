@@ -4,6 +4,7 @@ using RenriVel.Common.UI.Profiles;
 using RenriVel.Filters.UserRules;
 using RenriVel.Storage.Rule;
 using RenriVel.Storage.Application.Mail;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.CommandPalette.Commands
 {

@@ -12,6 +12,7 @@ using RenriVel.Streams;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Mail.Composing;
 
