@@ -18,3 +18,17 @@ public interface IFileDescriptor
 
 	BaseDataObject.Func<Stream> GetStream { get; set; }
 }
+
+/// <summary>One file of a transfer, with its contents read through <see cref="GetStream"/> only when asked for.</summary>
+public class FileDescriptor : IFileDescriptor
+{
+	public string Name { get; set; }
+
+	public long? Length { get; set; }
+
+	public DateTime? CreateTimeUtc { get; set; }
+
+	public DateTime? ChangeTimeUtc { get; set; }
+
+	public BaseDataObject.Func<Stream> GetStream { get; set; }
+}

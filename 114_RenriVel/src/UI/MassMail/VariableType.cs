@@ -6,5 +6,8 @@ namespace RenriVel.UI.MassMail;
 public enum VariableType
 {
     General,
-    RecipientSpecific
+    RecipientSpecific,
+    // The names the mass mail variable lists use.
+    Variable = General,
+    RecipientSpecificVariable = RecipientSpecific
 }
