@@ -29,7 +29,7 @@ namespace RenriVel.UI
         /// </summary>
         private bool owned;
 
-        public static UIAvatar Default = new UIAvatar("avatar_empty", Resources.user_gray, false);
+        public static UIAvatar Default = new UIAvatar("avatar_empty", Properties.Resources.user_gray, false);
 
         public static UIAvatar FromContactAvatar(string componentUid, byte[] imageData)
         {
@@ -214,7 +214,7 @@ namespace RenriVel.UI
                         {
                             try
                             {
-                                Image defaultImage = Resources.user_gray;
+                                Image defaultImage = Properties.Resources.user_gray;
                                 Rectangle defaultImageRect = CalcAvatarScaledRect(
                                     new Size(defaultImage.Width, defaultImage.Height), scaledCanvasSize);
 

@@ -55,8 +55,8 @@ namespace RenriVel.UI.Mail
 				AddImage("encrypt", MultiResImageResources.Encrypt.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("dots_gray", MultiResImageResources.DotsGray.GetSuitableImageForSize(g, bigIconSize));
 				AddImage("dots", MultiResImageResources.Dots.GetSuitableImageForSize(g, bigIconSize));
-				AddImage("resize_up", Resources.resize_up);
-				AddImage("resize_down", Resources.resize_down);
+				AddImage("resize_up", Properties.Resources.resize_up);
+				AddImage("resize_down", Properties.Resources.resize_down);
 				AddImage("reply_gray", MultiResImageResources.ReplyConversationGray.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("reply", MultiResImageResources.ReplyConversation.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("translate", MultiResImageResources.Translate.GetSuitableImageForSize(g, smallIconSize));
@@ -75,7 +75,7 @@ namespace RenriVel.UI.Mail
 
 				// The source and prepared avatar are disposed once saved; AddImages copies the
 				// bytes to PNG, so the part keeps no reference to them.
-				using (Image img = Resources.user_gray)
+				using (Image img = Properties.Resources.user_gray)
 				{
 					using (Image img2 = AvatarPaintUtils.PrepareAvatarImage(img, AvatarHelper.ScaledStandardAvatarDimension))
 					{

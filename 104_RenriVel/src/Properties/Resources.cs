@@ -1,0 +1,121 @@
+// The image resources of the program (RenriVel.Properties.Resources; the first commit has no .resx): blank,
+// transparent placeholders, 16 x 16 pixels (the screenshots and pictures of the "what's new" pages 320 x 200), and
+// blank icons for the window icons (icon_*).
+using System.Drawing;
+
+namespace RenriVel.Properties
+{
+    internal static class Resources
+    {
+        private static Bitmap Blank(int width, int height) => new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+
+        private static Icon BlankIcon() => Icon.FromHandle(Blank(16, 16).GetHicon());
+
+        internal static Bitmap account_jabber => Blank(16, 16);
+        internal static Bitmap arrow_down => Blank(16, 16);
+        internal static Bitmap arrow_incoming => Blank(16, 16);
+        internal static Bitmap arrow_outgoing => Blank(16, 16);
+        internal static Bitmap attachment_history => Blank(16, 16);
+        internal static Bitmap btnBlue => Blank(16, 16);
+        internal static Bitmap btnGreen => Blank(16, 16);
+        internal static Bitmap btnGreenDisabled => Blank(16, 16);
+        internal static Bitmap buttonShareEmail => Blank(16, 16);
+        internal static Bitmap buttonShareFacebook => Blank(16, 16);
+        internal static Bitmap buttonShareTwitter => Blank(16, 16);
+        internal static Bitmap communication_history => Blank(16, 16);
+        internal static Bitmap contact_details => Blank(16, 16);
+        internal static Bitmap contact_list => Blank(16, 16);
+        internal static Bitmap copy => Blank(16, 16);
+        internal static Bitmap cross => Blank(16, 16);
+        internal static Bitmap empty_folder => Blank(16, 16);
+        internal static Bitmap empty_folder_attachments => Blank(16, 16);
+        internal static Bitmap empty_folder_calendar => Blank(16, 16);
+        internal static Bitmap empty_folder_chat => Blank(16, 16);
+        internal static Bitmap empty_folder_contacts => Blank(16, 16);
+        internal static Bitmap empty_folder_mail => Blank(16, 16);
+        internal static Bitmap empty_folder_notes => Blank(16, 16);
+        internal static Bitmap empty_folder_tasks => Blank(16, 16);
+        internal static Icon icon_edithtml => BlankIcon();
+        internal static Icon icon_edithtml_white => BlankIcon();
+        internal static Icon icon_event => BlankIcon();
+        internal static Icon icon_event_white => BlankIcon();
+        internal static Icon icon_mailsource => BlankIcon();
+        internal static Icon icon_mailsource_white => BlankIcon();
+        internal static Icon icon_quickaction => BlankIcon();
+        internal static Icon icon_quickaction_white => BlankIcon();
+        internal static Icon icon_quicktext => BlankIcon();
+        internal static Icon icon_quicktext_white => BlankIcon();
+        internal static Icon icon_task => BlankIcon();
+        internal static Icon icon_task_white => BlankIcon();
+        internal static Icon icon_user => BlankIcon();
+        internal static Icon icon_user_white => BlankIcon();
+        internal static Bitmap move_down => Blank(16, 16);
+        internal static Bitmap move_up => Blank(16, 16);
+        internal static Bitmap open => Blank(16, 16);
+        internal static Bitmap read_mail_small => Blank(16, 16);
+        internal static Bitmap resize_down => Blank(16, 16);
+        internal static Bitmap resize_up => Blank(16, 16);
+        internal static Bitmap screen_amethyst => Blank(320, 200);
+        internal static Bitmap screen_apricot => Blank(320, 200);
+        internal static Bitmap screen_aqua => Blank(320, 200);
+        internal static Bitmap screen_arctic => Blank(320, 200);
+        internal static Bitmap screen_bluelight => Blank(320, 200);
+        internal static Bitmap screen_bordeaux => Blank(320, 200);
+        internal static Bitmap screen_cacao => Blank(320, 200);
+        internal static Bitmap screen_cobalt => Blank(320, 200);
+        internal static Bitmap screen_dark => Blank(320, 200);
+        internal static Bitmap screen_deepwater => Blank(320, 200);
+        internal static Bitmap screen_ember => Blank(320, 200);
+        internal static Bitmap screen_glacier => Blank(320, 200);
+        internal static Bitmap screen_graphite => Blank(320, 200);
+        internal static Bitmap screen_green => Blank(320, 200);
+        internal static Bitmap screen_hc_black => Blank(320, 200);
+        internal static Bitmap screen_hc_ivory => Blank(320, 200);
+        internal static Bitmap screen_hc_night => Blank(320, 200);
+        internal static Bitmap screen_hc_paper => Blank(320, 200);
+        internal static Bitmap screen_industry => Blank(320, 200);
+        internal static Bitmap screen_lagoon => Blank(320, 200);
+        internal static Bitmap screen_linen => Blank(320, 200);
+        internal static Bitmap screen_meadow => Blank(320, 200);
+        internal static Bitmap screen_moss => Blank(320, 200);
+        internal static Bitmap screen_mystic => Blank(320, 200);
+        internal static Bitmap screen_nocturne => Blank(320, 200);
+        internal static Bitmap screen_obsidian => Blank(320, 200);
+        internal static Bitmap screen_pine => Blank(320, 200);
+        internal static Bitmap screen_pink => Blank(320, 200);
+        internal static Bitmap screen_pistachio => Blank(320, 200);
+        internal static Bitmap screen_porcelain => Blank(320, 200);
+        internal static Bitmap screen_redeffect => Blank(320, 200);
+        internal static Bitmap screen_rose => Blank(320, 200);
+        internal static Bitmap screen_signal => Blank(320, 200);
+        internal static Bitmap screen_sorbet => Blank(320, 200);
+        internal static Bitmap screen_velvet => Blank(320, 200);
+        internal static Bitmap screen_viola => Blank(320, 200);
+        internal static Bitmap screen_yellow_jacket => Blank(320, 200);
+        internal static Bitmap screenshot_im => Blank(320, 200);
+        internal static Bitmap skype1 => Blank(16, 16);
+        internal static Bitmap skype_icon => Blank(16, 16);
+        internal static Bitmap treeview_arrow_collapsed => Blank(16, 16);
+        internal static Bitmap treeview_arrow_expanded => Blank(16, 16);
+        internal static Bitmap user_gray => Blank(16, 16);
+        internal static Bitmap WhatsNewAccountColors => Blank(320, 200);
+        internal static Bitmap WhatsNewAIAssistant => Blank(320, 200);
+        internal static Bitmap WhatsNewAIFeatures => Blank(320, 200);
+        internal static Bitmap WhatsNewAIWriting => Blank(320, 200);
+        internal static Bitmap WhatsNewARM64 => Blank(320, 200);
+        internal static Bitmap WhatsNewCommandPalette => Blank(320, 200);
+        internal static Bitmap WhatsNewEmSync => Blank(320, 200);
+        internal static Bitmap WhatsNewMatrix => Blank(320, 200);
+        internal static Bitmap WhatsNewMCP => Blank(320, 200);
+        internal static Bitmap WhatsNewMSGraph => Blank(320, 200);
+        internal static Bitmap WhatsNewMultipleReminders => Blank(320, 200);
+        internal static Bitmap WhatsNewNotifications => Blank(320, 200);
+        internal static Bitmap WhatsNewPin => Blank(320, 200);
+        internal static Bitmap WhatsNewProfileColors => Blank(320, 200);
+        internal static Bitmap WhatsNewRules => Blank(320, 200);
+        internal static Bitmap WhatsNewTimezones => Blank(320, 200);
+        internal static Bitmap zoom_icon => Blank(16, 16);
+        internal static Bitmap zoom_in => Blank(16, 16);
+        internal static Bitmap zoom_out => Blank(16, 16);
+    }
+}
