@@ -5,6 +5,7 @@ using RenriVel.Common.UI.ImageList;
 using RenriVel.Accounts;
 using RenriVel.ErrorReporter;
 using RenriVel.Resources;
+using RenriVel.Resources.UI.Controls;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
 

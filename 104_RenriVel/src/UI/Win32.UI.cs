@@ -4,6 +4,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
+using FILETIME = System.Runtime.InteropServices.ComTypes.FILETIME;
 
 namespace WinApi
 {
@@ -92,5 +93,52 @@ namespace WinApi
 		public int dwSequenceID;
 		public ulong ullArguments;
 		public int cbExtraArgs;
+	}
+
+	/// <summary>The header of a FileGroupDescriptor(W) clipboard format: the number of file descriptors that follow.</summary>
+	[StructLayout(LayoutKind.Sequential)]
+	public struct FILEGROUPDESCRIPTOR
+	{
+		public uint cItems;
+	}
+
+	/// <summary>One file of a FileGroupDescriptorW clipboard format (the name in UTF-16).</summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+	public struct FILEDESCRIPTORW
+	{
+		public uint dwFlags;
+		public Guid clsid;
+		public int sizelCx;
+		public int sizelCy;
+		public int pointlX;
+		public int pointlY;
+		public uint dwFileAttributes;
+		public FILETIME ftCreationTime;
+		public FILETIME ftLastAccessTime;
+		public FILETIME ftLastWriteTime;
+		public uint nFileSizeHigh;
+		public uint nFileSizeLow;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+		public string cFileName;
+	}
+
+	/// <summary>One file of a FileGroupDescriptor clipboard format (the name in the ANSI code page).</summary>
+	[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
+	public struct FILEDESCRIPTOR
+	{
+		public uint dwFlags;
+		public Guid clsid;
+		public int sizelCx;
+		public int sizelCy;
+		public int pointlX;
+		public int pointlY;
+		public uint dwFileAttributes;
+		public FILETIME ftCreationTime;
+		public FILETIME ftLastAccessTime;
+		public FILETIME ftLastWriteTime;
+		public uint nFileSizeHigh;
+		public uint nFileSizeLow;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+		public string cFileName;
 	}
 }

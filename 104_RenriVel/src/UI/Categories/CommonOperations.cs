@@ -4,6 +4,7 @@ using RenriVel.Storage.Application;
 using ICategorizableItem = RenriVel.Storage.Application.ICategorizableItem;
 using RenriVel.UI.Forms;
 using RenriVel.Resources.UI;
+using RenriVel.Resources.UI.Controls;
 using RenriVel.UI.Controls.ToolStripMenuItems;
 using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 using U = RenriVel.Common.UI.CommonUIUtils;

@@ -590,12 +590,12 @@ namespace RenriVel.UI.DataObjects
 
 							foreach (var item in eventMoves)
 							{
-								CommonOperations.TimeShiftScheduleObject(item, shift);
+								Abstractions.UI.Schedule.CommonOperations.TimeShiftScheduleObject(item, shift);
 							}
 
 							foreach (var item in events)
 							{
-								CommonOperations.TimeShiftScheduleObject(item, shift);
+								Abstractions.UI.Schedule.CommonOperations.TimeShiftScheduleObject(item, shift);
 								// Only pasted event copies get DragAndDropPasted; task copies only
 								// have Deleted cleared.
 								item.Flags |= ScheduleObjectFlags.DragAndDropPasted;
@@ -604,12 +604,12 @@ namespace RenriVel.UI.DataObjects
 
 							foreach (var item in taskMoves)
 							{
-								CommonOperations.TimeShiftScheduleObject(item, shift);
+								Abstractions.UI.Schedule.CommonOperations.TimeShiftScheduleObject(item, shift);
 							}
 
 							foreach (var item in tasks)
 							{
-								CommonOperations.TimeShiftScheduleObject(item, shift);
+								Abstractions.UI.Schedule.CommonOperations.TimeShiftScheduleObject(item, shift);
 								item.Flags &= ~ScheduleObjectFlags.Deleted;
 							}
 						}
