@@ -50,7 +50,7 @@ public static class EmSyncDialogs
 		string? title = null)
 	{
 		Program.ErrorReporterFactory.Create().ReportException(exception, ReporterMode.Silent);
-		MessageBox.Show(owner, EmSyncException.GetUserFacingMessage(exception), title ?? Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+		MessageBox.Show(owner, Protocols.DravaNor.DravaNorException.GetUserFacingMessage(exception), title ?? Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 	}
 
 	private static bool ShouldConfirmAccountAction(
