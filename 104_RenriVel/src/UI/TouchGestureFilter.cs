@@ -159,12 +159,12 @@ namespace RenriVel.UI
 
             InAppNotificationRequest notification = new InAppNotificationRequest()
             {
-                Title = Notifications.TouchInput,
-                Message = Notifications.TouchMessage,
+                Title = Resources.UI.Notifications.TouchInput,
+                Message = Resources.UI.Notifications.TouchMessage,
                 Buttons = new List<InAppNotificationButton>
                 {
-                    new InAppNotificationButton(Notifications.No, null, false),
-                    new InAppNotificationButton(Notifications.Yes, EnableTouchActionId, true)
+                    new InAppNotificationButton(Resources.UI.Notifications.No, null, false),
+                    new InAppNotificationButton(Resources.UI.Notifications.Yes, EnableTouchActionId, true)
                 }
             };
 

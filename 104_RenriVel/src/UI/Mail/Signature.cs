@@ -96,7 +96,7 @@ namespace RenriVel.UI.Mail
 		{
 			// The stored body is inner markup only, so it is wrapped in body tags before
 			// conversion.
-			get { return Text.MakePlainText("<body>" + body + "</body>"); }
+			get { return HtmlConversion.HtmlConversion.MakePlainText("<body>" + body + "</body>"); }
 		}
 
 		/// <summary>

@@ -38,7 +38,7 @@ namespace RenriVel.UI.Mail
                     string additionalMessage = string.Empty;
                     // The negated result means the error box is shown whenever the long operation
                     // does not report true, including a save that returns false without throwing.
-                    if (!Program.LongOperationService.AwaitTaskAsLongOperation(Forms.SignatureSaveDialogTitle, async ct =>
+                    if (!Program.LongOperationService.AwaitTaskAsLongOperation(Resources.UI.Forms.SignatureSaveDialogTitle, async ct =>
                     {
                         try
                         {
@@ -57,7 +57,7 @@ namespace RenriVel.UI.Mail
                         }
                     }))
                     {
-                        StringBuilder message = new StringBuilder(Forms.SignatureSaveMessage);
+                        StringBuilder message = new StringBuilder(Resources.UI.Forms.SignatureSaveMessage);
                         // Empty or whitespace-only exception text is left out so the box does not
                         // end with blank lines.
                         if (!string.IsNullOrWhiteSpace(additionalMessage))
@@ -66,7 +66,7 @@ namespace RenriVel.UI.Mail
                         }
                         // The window argument is cast with as, so a non-window object gives a null
                         // owner rather than an exception.
-                        RenriVel.Common.UI.MessageBox.Show(window as IWin32Window, message.ToString(), Forms.SignatureSaveDialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        RenriVel.Common.UI.MessageBox.Show(window as IWin32Window, message.ToString(), Resources.UI.Forms.SignatureSaveDialogTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return Task.FromResult(false);
                     }
 
