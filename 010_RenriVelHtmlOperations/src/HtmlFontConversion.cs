@@ -78,15 +78,15 @@ namespace RenriVel.HtmlOperations
 
         /// <summary>
         /// Buckets a point size into the HTML 1–7 scale, e.g. 16pt gives 4 and 40pt gives 7. Units
-        /// other than World are taken as points unchanged.
+        /// other than Pixel are taken as points unchanged.
         /// </summary>
-        public static HtmlFontSize FontSizeToHtml(float fontSize, GraphicsUnit unit)
+        public static HtmlFontSize FontSizeToHtml(this float fontSize, GraphicsUnit unit)
         {
             int size = 0;
 
-            if (unit == GraphicsUnit.World)
+            if (unit == GraphicsUnit.Pixel)
             {
-                // World is treated as pixels at 96 DPI: 24 becomes 18pt, so size 5.
+                // Pixels are taken at 96 DPI: 24 becomes 18pt, so size 5.
                 fontSize = fontSize * 72f / 96f;
             }
             if (fontSize < 10)

@@ -122,7 +122,7 @@ internal sealed class FileBasedCache<TEntry> : IFileBasedCache where TEntry : Ca
 			// Changing the salt, iteration count or hash makes all existing files undecryptable,
 			// and they are dropped on load.
 			this.encryptionKeyBytes =
-				Rfc2898DeriveBytes.Pbkdf2(this.encryptionKey, this.salt, 1000, HashAlgorithmName.SHA1, KeySizeBytes);
+				new Rfc2898DeriveBytes(this.encryptionKey, this.salt, 1000, HashAlgorithmName.SHA1).GetBytes(KeySizeBytes);
 
 			string versionFilename = Path.Combine(cacheLocation, "version");
 

@@ -306,17 +306,17 @@ namespace RenriVel.UI.AI
         private static FileBasedCache<CacheEntry> CreateCache()
         {
             return new FileBasedCache<CacheEntry>(
-                label: "AICache",
+                cacheName: "AICache",
                 salt: Salt,
                 version: Version,
                 maxAge: MaxAge,
                 fileExtension: FileExtension,
-                cacheEntryLimit: CacheBaseLimit,
-                cacheEpictionEntryLimit: CacheEvictionLimit,
-                settingsGetKey: settings => settings.TryGetAICacheKey(out var key) ? key : null,
-                settingsSetKey: (settings, value) => settings.SetAICacheKey(value),
-                settingsGetStamp: settings => settings.TryGetAICacheStamp(out var stamp) ? stamp : null,
-                settingsSetStamp: (settings, value) => settings.SetAICacheStamp(value));
+                cacheBaseLimit: CacheBaseLimit,
+                cacheEvictionLimit: CacheEvictionLimit,
+                getEncryptedKey: settings => settings.TryGetAICacheKey(out var key) ? key : null,
+                setEncryptedKey: (settings, value) => settings.SetAICacheKey(value),
+                getStamp: settings => settings.TryGetAICacheStamp(out var stamp) ? stamp : null,
+                setStamp: (settings, value) => settings.SetAICacheStamp(value));
         }
     }
 }

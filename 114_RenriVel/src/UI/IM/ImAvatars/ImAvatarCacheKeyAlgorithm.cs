@@ -48,7 +48,7 @@ namespace RenriVel.UI.IM.ImAvatars
             // are dropped from the hex, e.g. bytes 00 0A give "A".
             return hash == null
                 ? string.Empty
-                : new BigInteger(hash, true, true).ToString("X");
+                : new BigInteger(hash.Reverse().Concat(new byte[] { 0 }).ToArray()).ToString("X");
         }
     }
 }
