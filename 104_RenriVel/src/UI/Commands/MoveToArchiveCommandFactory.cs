@@ -9,7 +9,7 @@ namespace RenriVel.UI.Commands
     {
         public static MoveToArchiveCommand Create(IEnumerable<Storage.Application.Mail.MailItem> items)
         {
-            return new MoveToArchiveCommand(items, true, true, new LongOperationService());
+            return new MoveToArchiveCommand(items, true, Program.Settings.MarkMessagesReadMovedToArchive, true, new LongOperationService());
         }
     }
 }

@@ -12,6 +12,11 @@ namespace RenriVel.UI.DataObjects
         /// </summary>
         private const string DataObjectKey = "UIRules";
 
+        private RuleDataObject(IEnumerable<UIRule> items)
+        {
+            SetData(DataObjectKey, new List<UIRule>(items));
+        }
+
         public static RuleDataObject Create(IEnumerable<UIRule> items)
         {
             return new RuleDataObject(items);

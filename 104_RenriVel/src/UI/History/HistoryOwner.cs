@@ -48,7 +48,7 @@ namespace RenriVel.UI.History
 
 			// A distribution list uses its members' addresses; members that do not parse are
 			// skipped.
-			if (contact.Type == ContactType.Distribution && contact is ContactItem item)
+			if (contact.Type == ContactType.DistributionList && contact is ContactItem item)
 			{
 				var members = CommonOperations.GetDistributionMembers(item);
 

@@ -13,6 +13,14 @@ internal abstract class CommandPaletteMoveOrCopyToFolderEntry : CommandPaletteMu
 {
     private readonly bool move;
 
+    protected CommandPaletteMoveOrCopyToFolderEntry(ICommandPaletteShortcutResolver shortcutResolver, int order, string id,
+        string titleResourceKey, string descriptionResourceKey, string keywordsResourceKey, bool move)
+        : base(shortcutResolver, order, id, titleResourceKey, descriptionResourceKey, keywordsResourceKey,
+            CommandPaletteEntryAvailability.HasSelectedMail, move ? RenriVel.UI.MultiResImageResources.MoveToFolder : RenriVel.UI.MultiResImageResources.CopyToFolder)
+    {
+        this.move = move;
+    }
+
     protected sealed override ICommandPaletteWorkflowSession CreateSession(CommandPaletteContext context)
     {
         return new MoveOrCopyToFolderWorkflow(move, context);

@@ -13,6 +13,14 @@ internal abstract class CommandPaletteReplyWithAiEntry : CommandPaletteMultiStep
 {
     private readonly bool replyAll;
 
+    protected CommandPaletteReplyWithAiEntry(ICommandPaletteShortcutResolver shortcutResolver, int order, string id,
+        string titleResourceKey, string descriptionResourceKey, string keywordsResourceKey, bool replyAll)
+        : base(shortcutResolver, order, id, titleResourceKey, descriptionResourceKey, keywordsResourceKey,
+            CommandPaletteEntryAvailability.HasSelectedMail, replyAll ? AIReplyAll : AIReply)
+    {
+        this.replyAll = replyAll;
+    }
+
     protected sealed override ICommandPaletteWorkflowSession CreateSession(CommandPaletteContext context)
     {
         return new ReplyWithAiWorkflow(replyAll);
