@@ -76,6 +76,8 @@ namespace RenriVel.Properties
         internal static Bitmap move_up => Blank(16, 16);
         internal static Bitmap open => Blank(16, 16);
         internal static Bitmap read_mail_small => Blank(16, 16);
+        internal static Bitmap resize_down => Blank(16, 16);
+        internal static Bitmap resize_up => Blank(16, 16);
         internal static Bitmap screen_amethyst => Blank(320, 200);
         internal static Bitmap screen_apricot => Blank(320, 200);
         internal static Bitmap screen_aqua => Blank(320, 200);

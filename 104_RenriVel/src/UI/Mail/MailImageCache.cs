@@ -49,14 +49,14 @@ namespace RenriVel.UI.Mail
 				AddImage("arrow_down", ImageResources.More.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("arrow_down_gray", ImageResources.MoreGray.GetSuitableImageForSize(g, smallIconSize));
 
-				AddImage("warning", MultiResImageResources.Error.GetSuitableImageForSize(g, smallIconSize));
+				AddImage("warning", MultiResImageResources.ErrorOutline.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("info", MultiResImageResources.Info.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("sign", MultiResImageResources.Sign.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("encrypt", MultiResImageResources.Encrypt.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("dots_gray", MultiResImageResources.DotsGray.GetSuitableImageForSize(g, bigIconSize));
 				AddImage("dots", MultiResImageResources.Dots.GetSuitableImageForSize(g, bigIconSize));
-				AddImage("resize_up", Resources.resize_up);
-				AddImage("resize_down", Resources.resize_down);
+				AddImage("resize_up", Properties.Resources.resize_up);
+				AddImage("resize_down", Properties.Resources.resize_down);
 				AddImage("reply_gray", MultiResImageResources.ReplyConversationGray.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("reply", MultiResImageResources.ReplyConversation.GetSuitableImageForSize(g, smallIconSize));
 				AddImage("translate", MultiResImageResources.Translate.GetSuitableImageForSize(g, smallIconSize));
@@ -67,7 +67,7 @@ namespace RenriVel.UI.Mail
 
 				// Inverted variants follow the "_inverted" suffix that ContainsKey and GetImageUrl
 				// append.
-				AddImage("warning_inverted", MultiResImageResources.Error.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());
+				AddImage("warning_inverted", MultiResImageResources.ErrorOutline.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());
 				AddImage("info_inverted", MultiResImageResources.Info.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());
 				AddImage("sign_inverted", MultiResImageResources.Sign.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());
 				AddImage("translate_inverted", MultiResImageResources.Translate.GetSuitableImageForSize(g, smallIconSize).MakeInvertedImage());
@@ -75,7 +75,7 @@ namespace RenriVel.UI.Mail
 
 				// The source and prepared avatar are disposed once saved; AddImages copies the
 				// bytes to PNG, so the part keeps no reference to them.
-				using (Image img = Resources.user_gray)
+				using (Image img = Properties.Resources.user_gray)
 				{
 					using (Image img2 = AvatarPaintUtils.PrepareAvatarImage(img, AvatarHelper.ScaledStandardAvatarDimension))
 					{
