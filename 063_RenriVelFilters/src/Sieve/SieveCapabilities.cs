@@ -9,6 +9,8 @@ namespace RenriVel.Filters.Sieve
     [Flags]
     public enum SieveCapabilities
 	{
+        None = 0,
+
         /// <summary>
         /// The "fileinto" action is used to represent the desire to store the
         /// message into the specified folder.  It takes a single argument: the

@@ -265,28 +265,96 @@ namespace RenriVel.Filters.UserRules
         /// </summary>
         /// <param name="sender">The sender of the event.</param>
         /// <param name="filterArgs">The mail filter event args.</param>
-        public IReadOnlyList<RuleExecutionException> ProcessReceivedMail(object sender, MailFilterEventArgs filterArgs) => ProcessMessage(filterArgs, RuleInvocation.ReceivedMail);
+        public IReadOnlyList<RuleExecutionException> ProcessReceivedMail(object sender, MailFilterEventArgs filterArgs) => ProcessMessage(filterArgs, RuleInvocation.OnReceive);
 
         /// <summary>
         /// Process sent mail
         /// </summary>
         /// <param name="sender">The sender of the event.</param>
         /// <param name="filterArgs">The mail filter event args.</param>
-        public IReadOnlyList<RuleExecutionException> ProcessSentMail(object sender, MailFilterEventArgs filterArgs) => ProcessMessage(filterArgs, RuleInvocation.SentMail);
+        public IReadOnlyList<RuleExecutionException> ProcessSentMail(object sender, MailFilterEventArgs filterArgs) => ProcessMessage(filterArgs, RuleInvocation.OnSend);
 
         /// <summary>
         /// Process archived mail.
         /// </summary>
         /// <param name="sender">The sender of the event.</param>
         /// <param name="filterArgs">The mail filter event args.</param>
-        public IReadOnlyList<RuleExecutionException> ProcessArchivedMail(object sender, MailFilterEventArgs filterArgs) => ProcessMessage(filterArgs, RuleInvocation.ArchivedMail);
+        public IReadOnlyList<RuleExecutionException> ProcessArchivedMail(object sender, MailFilterEventArgs filterArgs) => ProcessMessage(filterArgs, RuleInvocation.OnArchive);
 
         /// <summary>
         /// Process existing mail during periodic processing.
         /// </summary>
         /// <param name="sender">The sender of the event.</param>
         /// <param name="filterArgs">The mail filter event args.</param>
-        public IReadOnlyList<RuleExecutionException> ProcessPeriodicMail(object? sender, MailFilterEventArgs filterArgs) => ProcessMessage(filterArgs, RuleInvocation.PerformPeriodically);
+        public IReadOnlyList<RuleExecutionException> ProcessPeriodicMail(object? sender, MailFilterEventArgs filterArgs) => ProcessMessage(filterArgs, RuleInvocation.Every10Minutes);
+
+        /// <summary>
+        /// Runs the active rules of the given invocation, in their order, on the mail of the filter
+        /// arguments, and records in them the resulting action, folder, notification mail and the
+        /// actions left for the filter manager. The first rule that yields an action decides it.
+        /// </summary>
+        /// <param name="filterArgs">The mail filter event args.</param>
+        /// <param name="invocation">When the rules are invoked.</param>
+        /// <returns>The errors of the rules that failed.</returns>
+        private IReadOnlyList<RuleExecutionException> ProcessMessage(MailFilterEventArgs filterArgs, RuleInvocation invocation)
+        {
+            var errors = new List<RuleExecutionException>();
+            IMail message = filterArgs.TargetMail;
+            MailAction action = MailAction.None;
+
+            foreach (LocalRule rule in GetRules())
+            {
+                if (!rule.Active || !rule.Invocation.HasFlag(invocation))
+                {
+                    continue;
+                }
+
+                if (rule.Scope == RuleScope.SpecifiedAccount &&
+                    !(message is MailItem mailItem &&
+                      (invocation == RuleInvocation.OnSend
+                          ? OutgoingAccountMatchesScope(mailItem, rule.AccountId)
+                          : AccountMatchesScope(mailItem.Account?.Configuration.ConfigurationUID, rule.AccountId))))
+                {
+                    continue;
+                }
+
+                Folder? folder = filterArgs.Folder;
+                RuleResult result = ExecuteSieveRule(rule, message, accountManager.GetFolder, out MailItem? notificationMail, out List<ISieveAction> postProcessActions, ref folder);
+                filterArgs.Folder = folder!;
+                filterArgs.ActionsToProcess.AddRange(postProcessActions);
+
+                if (result.Exception != null)
+                {
+                    errors.Add(new RuleExecutionException(result.Id, result.RuleName, result.Account, result.Exception));
+                }
+
+                // The later rules run on the copy or moved mail the rule left.
+                if (notificationMail != null)
+                {
+                    filterArgs.NotificationMail = notificationMail;
+                    message = notificationMail;
+                }
+
+                // A mail copied elsewhere without a keep is deleted where it came in; a sent one is
+                // only saved in the copies.
+                if (action == MailAction.None && result.Action.HasFlag(MailAction.Copied))
+                {
+                    action = invocation == RuleInvocation.OnSend ? MailAction.SaveOnly : MailAction.Delete;
+                }
+
+                if (result.TerminateProcessing)
+                {
+                    break;
+                }
+            }
+
+            if (action != MailAction.None)
+            {
+                filterArgs.Action = action;
+            }
+
+            return errors;
+        }
 
         /// <summary>
         /// Gets the periodic processing scope for the currently enabled user rules.
@@ -305,7 +373,7 @@ namespace RenriVel.Filters.UserRules
             {
                 // Inactive rules and rules without the periodic flag do not affect the scope.
                 if (!rule.Active ||
-                    !rule.Invocation.HasFlag(RuleInvocation.PerformPeriodically))
+                    !rule.Invocation.HasFlag(RuleInvocation.Every10Minutes))
                 {
                     continue;
                 }
@@ -315,7 +383,7 @@ namespace RenriVel.Filters.UserRules
                 // A specific-scope rule with a null account id still counts as periodic but adds
                 // no ids. If all periodic rules are like that, the result is SpecificAccounts with
                 // an empty set.
-                if (rule.Scope == RuleScope.SpecificAccounts)
+                if (rule.Scope == RuleScope.SpecifiedAccount)
                 {
                     if (rule.AccountId is not null)
                     {
@@ -431,13 +499,13 @@ namespace RenriVel.Filters.UserRules
             // on sent mail, and otherwise the first synchronizable or POP3 account. If none is
             // found, the id stays as it was.
             if (rule.SieveCodeVersion < AccountScopeVersionChange &&
-                rule.Scope == RuleScope.SpecificAccounts &&
+                rule.Scope == RuleScope.SpecifiedAccount &&
                 rule.AccountId is not null &&
                 accountManager.GetAccountById(rule.AccountId) is MailAccount mailAccount)
             {
                 // This is an exact equality test, so a rule that runs on both sent and received
                 // mail takes the receiving branch.
-                if (rule.Invocation == RuleInvocation.SentMail)
+                if (rule.Invocation == RuleInvocation.OnSend)
                 {
                     rule.AccountId = mailAccount.Accounts
                         .FirstOrDefault(a => a is ISendAccount<MailItem>)?
@@ -761,7 +829,7 @@ namespace RenriVel.Filters.UserRules
                 // folder parameter is updated to the destination.
                 if ((actions.Count == 1) &&
                     (mailItem is not null) &&
-                    !rule.Invocation.HasFlag(RuleInvocation.SentMail) &&
+                    !rule.Invocation.HasFlag(RuleInvocation.OnSend) &&
                     actions[0] is FileIntoAction fileIntoAction)
                 {
                     notificationMail = fileIntoAction.PerformMove(folder, getFolderByPath);
@@ -813,7 +881,7 @@ namespace RenriVel.Filters.UserRules
                         action.Perform(getFolderByPath);
                     }
 
-                    if (result.Action == MailAction.Copied && fileIntoAll)
+                    if (result.Action.HasFlag(MailAction.Copied) && fileIntoAll)
                     {
                         result.Action = MailAction.Processed;
 

@@ -43,7 +43,7 @@ namespace RenriVel.Filters.UserRules
         /// <summary>
         /// Gets the rule scope.
         /// </summary>
-        public RuleScope Scope => RuleScope.Account;
+        public RuleScope Scope => RuleScope.SpecifiedAccount;
 
         /// <summary>
         /// Gets the account ID to which the rule applies.

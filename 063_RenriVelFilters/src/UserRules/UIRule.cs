@@ -314,7 +314,7 @@ namespace RenriVel.Filters.UserRules
 
         public bool active = true;
 
-        public RuleInvocation invocation = RuleInvocation.Received;
+        public RuleInvocation invocation = RuleInvocation.OnReceive;
 
         /// <summary>
         /// The one constructor that sets CanBeEditedInUI. The setter is private, so this flag is
@@ -371,27 +371,27 @@ namespace RenriVel.Filters.UserRules
         {
             List<string> invocations = new List<string>();
 
-            if (invocation.HasFlag(RuleInvocation.Received))
+            if (invocation.HasFlag(RuleInvocation.OnReceive))
             {
                 invocations.Add(Base.RuleTextReceived);
             }
 
-            if (invocation.HasFlag(RuleInvocation.Sent))
+            if (invocation.HasFlag(RuleInvocation.OnSend))
             {
                 invocations.Add(Base.RuleTextSent);
             }
 
-            if (invocation.HasFlag(RuleInvocation.Archived))
+            if (invocation.HasFlag(RuleInvocation.OnArchive))
             {
                 invocations.Add(Base.RuleTextArchived);
             }
 
-            if (invocation.HasFlag(RuleInvocation.ManuallyRun))
+            if (invocation.HasFlag(RuleInvocation.Manual))
             {
                 invocations.Add(Base.RuleTextManuallyRun);
             }
 
-            if (invocation.HasFlag(RuleInvocation.Scheduled))
+            if (invocation.HasFlag(RuleInvocation.Every10Minutes))
             {
                 invocations.Add(Base.RuleTextEvery10Minutes);
             }
@@ -942,7 +942,7 @@ namespace RenriVel.Filters.UserRules
                 AppendConditionOperator();
 
                 // Anything other than exactly Received reads as "sent", including combined flags.
-                data.Append(invocation == RuleInvocation.Received
+                data.Append(invocation == RuleInvocation.OnReceive
                     ? Base.RuleTextReceived
                     : Base.RuleTextSent);
 
@@ -1277,7 +1277,7 @@ namespace RenriVel.Filters.UserRules
             }
 
             // Classification is not shown for rules that run on sent mail.
-            if (hasClassification && !invocation.HasFlag(RuleInvocation.Sent))
+            if (hasClassification && !invocation.HasFlag(RuleInvocation.OnSend))
             {
                 if (hasClassificationData != null)
                 {

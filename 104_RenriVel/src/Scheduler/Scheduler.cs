@@ -43,7 +43,7 @@ namespace RenriVel.Scheduler
             timer = new System.Windows.Forms.Timer();
             timer.Tick += timer_Tick;
             // A clock change can make queued tasks due at once. Dispose removes this handler.
-            SystemEvents.TimeChanged += SystemEvents_TimeChanged;
+            Microsoft.Win32.SystemEvents.TimeChanged += SystemEvents_TimeChanged;
         }
 
         private void SystemEvents_TimeChanged(object sender, EventArgs e)
@@ -172,12 +172,12 @@ namespace RenriVel.Scheduler
                                 // neither updates nothing.
                                 if (!Equals(lastStatus, status))
                                 {
-                                    GUIStatus.Instance.SetActionInfo(task.ProcessToken, null, task.Name, status, percentDone, 100, Commands.WorkerStatus.WorkerStatusType.ActiveDisconnected, false);
+                                    GUIStatus.Instance.SetActionInfo(task.ProcessToken, null, task.Name, status, percentDone, 100, Commands.WorkerStatus.WorkerStatusType.Unknown, false);
                                     lastStatus = status;
                                 }
                                 if (lastPercent != percentDone)
                                 {
-                                    GUIStatus.Instance.SetActionInfo(task.ProcessToken, null, task.Name, status, percentDone, 100, Commands.WorkerStatus.WorkerStatusType.ActiveDisconnected, false);
+                                    GUIStatus.Instance.SetActionInfo(task.ProcessToken, null, task.Name, status, percentDone, 100, Commands.WorkerStatus.WorkerStatusType.Unknown, false);
                                     lastPercent = percentDone;
                                 }
                             };
@@ -295,7 +295,7 @@ namespace RenriVel.Scheduler
             // Set first so no new background task starts while running ones are cancelled and
             // awaited.
             this.cancel = true;
-            SystemEvents.TimeChanged -= SystemEvents_TimeChanged;
+            Microsoft.Win32.SystemEvents.TimeChanged -= SystemEvents_TimeChanged;
             lock(runningLock)
             {
                 foreach(var cts in runningTasks.Values)

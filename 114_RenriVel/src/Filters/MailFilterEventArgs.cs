@@ -45,6 +45,11 @@ namespace RenriVel.Filters
         /// Gets and sets a value indicating whether system should expand folder.
         /// </summary>
         public bool ExpandFolder { get; set; }
+
+        /// <summary>
+        /// Gets the actions the rules left for the filter manager to perform after the mail is processed.
+        /// </summary>
+        public System.Collections.Generic.List<Sieve.ISieveAction> ActionsToProcess { get; } = new();
         
         /// <summary>
 		/// Initializes a new instance of <see cref="MailFilterEventArgs"/> class.

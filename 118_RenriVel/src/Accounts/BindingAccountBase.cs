@@ -1244,6 +1244,7 @@ namespace RenriVel.Accounts
                     switch (mailItemActionPair.Action)
                     {
                         case MailAction.Keep:
+                        case MailAction.SaveOnly:
                             if ((mailItemActionPair.Item.Flags & MailFlags.DontKeepCopies) != 0)
                             {
                                 outbox.MailItems.Remove(mailItemActionPair.Item);

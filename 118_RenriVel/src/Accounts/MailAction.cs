@@ -1,10 +1,18 @@
 namespace RenriVel.Accounts;
 
 /// <summary>
-/// What happens to a mail: it is kept or deleted permanently.
+/// What happens to a mail: it is kept or deleted permanently. The filters and rules also report
+/// whether a copy was saved elsewhere (SaveOnly) and what a rule did with it (Processed, Copied).
 /// </summary>
+[System.Flags]
 public enum MailAction
 {
     Keep,
-    DeletePermanent
+    DeletePermanent,
+    SaveOnly = 2,
+    Processed = 4,
+    Copied = 8,
+    None = Keep,
+    Nothing = Keep,
+    Delete = DeletePermanent
 }
