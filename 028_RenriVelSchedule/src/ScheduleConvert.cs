@@ -676,9 +676,9 @@ public partial class ScheduleConvert
             IAttachment? existingAttachment = null;
             foreach (var scheduleObjectAttachment in attachmentsToBeRemoved)
             {
-                if (scheduleObjectAttachment.AttachmentType == (attach.IsUri ? AttachmentType.Uri : AttachmentType.Embedded))
+                if (scheduleObjectAttachment.AttachmentType == (attach.IsUri ? AttachmentType.Reference : AttachmentType.Local))
                 {
-                    if (scheduleObjectAttachment.AttachmentType == AttachmentType.Embedded)
+                    if (scheduleObjectAttachment.AttachmentType == AttachmentType.Local)
                     {
                         // Embedded attachments are compared byte by byte in 4096-byte blocks;
                         // pooled buffers may be larger, so the read length, not the buffer length,
@@ -772,7 +772,7 @@ public partial class ScheduleConvert
                         filename = string.Format(RenriVel.Schedule.Resources.ScheduleConvert.Attachment, attachmentNumber);
                     }
 
-                    scheduleObject.Attachments.Add(new AttachmentComposer(AttachmentType.Embedded, filename, "", attach.GetStream(), null, fmtType));
+                    scheduleObject.Attachments.Add(new AttachmentComposer(AttachmentType.Local, filename, "", attach.GetStream(), null, fmtType));
                 }
                 else
                 {
@@ -800,7 +800,7 @@ public partial class ScheduleConvert
                         long.TryParse(size.Value, out sizeL);
                     }
 
-                    scheduleObject.Attachments.Add(new AttachmentComposer(AttachmentType.Uri, filename, "", attach.UriString, null, fmtType, sizeL));
+                    scheduleObject.Attachments.Add(new AttachmentComposer(AttachmentType.Reference, filename, "", attach.UriString, null, fmtType, sizeL));
                 }
                 attachmentNumber++;
             }
@@ -1038,7 +1038,7 @@ public partial class ScheduleConvert
         else
         {
             scheduleObject.EndTimeZone = scheduleObject.StartTimeZone;
-            if (updatingComponent.Start != null && ((DateTime)updatingComponent.Start).IsDate)
+            if (updatingComponent.Start != null && updatingComponent.Start.IsDate)
             {
                 DateTime loadedStart = GetLoadedStart(scheduleObject);
                 endTime = loadedStart.AddDays(1);
@@ -1563,7 +1563,7 @@ public partial class ScheduleConvert
         // their options.
         if (updatingObject.OnlineMeetingUri != null && updatingObject.OnlineMeetingUri.GetLeftPart(UriPartial.Path) == ScheduleUtils.IceWarpBookIndicationUri.GetLeftPart(UriPartial.Path))
         {
-            OnlineMeetingOptions onlineMeetingOptions = CommonOperations.GetOnlineMeetingOptionsFromUri(updatingObject.OnlineMeetingUri);
+            OnlineMeetingOptions onlineMeetingOptions = ScheduleUtils.GetOnlineMeetingOptionsFromUri(updatingObject.OnlineMeetingUri);
             OnlineMeetingProperties onlineMeetingProperties = onlineMeetingOptions.OnlineMeetingProperties;
 
             component.Properties.Replace("X-ICEWARP-MEETING", new XIceWarpMeeting("1"));
@@ -1936,7 +1936,7 @@ public partial class ScheduleConvert
         foreach (var attachment in updatingObject.Attachments)
         {
             RenriVel.VObject.CalendarProperties.Attach attach;
-            if (attachment.AttachmentType == AttachmentType.Embedded)
+            if (attachment.AttachmentType == AttachmentType.Local)
             {
                 var stream = attachment.ContentStream;
                 if (stream == Stream.Null)

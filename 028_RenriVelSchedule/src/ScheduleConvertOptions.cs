@@ -25,5 +25,7 @@ namespace RenriVel.Schedule {
         TrimTimeZone = 8192,
         TaskDueWithTime = 16384,
         MissingTaskStatusAsWaiting = 32768,
+        TaskStartFromDueIfMissing = 65536,
+        TaskDueCompatDtEnd = 131072,
     }
 }

@@ -40,7 +40,7 @@ public static class ScheduleUtils
 		if (scheduleObject.IsInvitation) return false;
 		var transparency = scheduleObject.Transparency;
 		return transparency == ScheduleTransparency.Opaque
-			|| transparency == ScheduleTransparency.ImBusy
+			|| transparency == ScheduleTransparency.Tentative
 			|| transparency == ScheduleTransparency.OutOfOffice;
 	}
 
@@ -304,5 +304,30 @@ public static class ScheduleUtils
 
 		// A zero-length date range is not all-day.
 		return startDate != endDate;
+	}
+
+	/// <summary>
+	/// Reads the online meeting options that a booking indication link carries in its query
+	/// (e.g. zaltavik:icewarp/create?properties=Recording,Lobby&amp;password=secret).
+	/// </summary>
+	public static OnlineMeeting.OnlineMeetingOptions GetOnlineMeetingOptionsFromUri(Uri uri)
+	{
+		var options = new OnlineMeeting.OnlineMeetingOptions();
+		int queryStart = uri.OriginalString.IndexOf('?');
+		if (queryStart < 0)
+			return options;
+
+		foreach (string pair in uri.OriginalString.Substring(queryStart + 1).Split('&'))
+		{
+			int separator = pair.IndexOf('=');
+			string name = separator < 0 ? pair : pair.Substring(0, separator);
+			string value = separator < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(separator + 1));
+			if (name.Equals("properties", StringComparison.OrdinalIgnoreCase) && Enum.TryParse(value, true, out OnlineMeeting.OnlineMeetingProperties properties))
+				options.OnlineMeetingProperties = properties;
+			else if (name.Equals("password", StringComparison.OrdinalIgnoreCase))
+				options.RequestedPassword = value;
+		}
+
+		return options;
 	}
 }

@@ -16,5 +16,10 @@ namespace RenriVel.Schedule.Itip
 			: base(message, innerException)
 		{
 		}
+
+		protected ItipException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+			: base(info, context)
+		{
+		}
 	}
 }

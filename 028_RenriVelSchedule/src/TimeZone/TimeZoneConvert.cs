@@ -1175,7 +1175,7 @@ public static class TimeZoneConvert
     /// <param name="dateTime"></param>
     /// <param name="sourceTimeZone"></param>
     /// <returns></returns>
-    public static DateTime ConvertTimeToUtc(DateTime dateTime, TimeZoneInfo sourceTimeZone)
+    public static DateTime ConvertTimeToUtc(this DateTime dateTime, TimeZoneInfo sourceTimeZone)
     {
         // A wall time that falls in a skipped hour is moved forward first; MaxValue is passed
         // through as an open-end marker.

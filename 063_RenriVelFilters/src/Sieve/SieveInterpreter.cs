@@ -508,8 +508,8 @@ namespace RenriVel.Filters.Sieve
 
                     // Only the Supported bits are replaced by the listed flags; any other bits of
                     // the mail are kept as they were.
-                    this.keepUpdate.Flags = (this.keepUpdate.Flags & ~MailFlags.Supported)
-                        | (ImapFlagsToMailFlags(this.lexerHelper.ReadStringList()) & MailFlags.Supported);
+                    this.keepUpdate.Flags = (this.keepUpdate.Flags & ~SupportedFlags)
+                        | (ImapFlagsToMailFlags(this.lexerHelper.ReadStringList()) & SupportedFlags);
                 }
                 else
                 {
@@ -603,8 +603,8 @@ namespace RenriVel.Filters.Sieve
                         throw new SieveException(this.sieveCode, Texts.Sieve.MissingRequireForImap4flags2);
                     }
 
-                    update.Flags = (update.Flags & ~MailFlags.Supported)
-                        | (ImapFlagsToMailFlags(this.lexerHelper.ReadStringList()) & MailFlags.Supported);
+                    update.Flags = (update.Flags & ~SupportedFlags)
+                        | (ImapFlagsToMailFlags(this.lexerHelper.ReadStringList()) & SupportedFlags);
                 }
                 else
                 {
@@ -656,8 +656,8 @@ namespace RenriVel.Filters.Sieve
             }
 
             var flags = ImapFlagsToMailFlags(this.lexerHelper.ReadStringList());
-            this.currentUpdate.Flags = (this.currentUpdate.Flags & ~MailFlags.Supported)
-                | (flags & MailFlags.Supported);
+            this.currentUpdate.Flags = (this.currentUpdate.Flags & ~SupportedFlags)
+                | (flags & SupportedFlags);
 
             this.lexerHelper.SkipSemicolon();
         }
@@ -1847,11 +1847,11 @@ namespace RenriVel.Filters.Sieve
             var tags = categories.Select(UIRule.DecodeValue).ToArray();
             // Holds when no positive tag is given or when any positive tag names one of the mail's
             // categories. Names are compared without case and also with a leading NUL character.
-            bool exactMatch = !tags.Any(tag => tag.Item1 != MatchType.NotExactMatch)
-                || tags.Any(tag => tag.Item1 != MatchType.NotExactMatch
+            bool exactMatch = !tags.Any(tag => tag.Item1 != UI.MatchType.NotExactMatch)
+                || tags.Any(tag => tag.Item1 != UI.MatchType.NotExactMatch
                     && mailItem.CategoryNames.Any(category => category.Equals(tag.Item2, StringComparison.OrdinalIgnoreCase) || category.Equals("\0" + tag.Item2, StringComparison.OrdinalIgnoreCase)));
             // Holds only when no excluded tag names a category of the mail.
-            bool anyNotMatches = tags.Where(tag => tag.Item1 == MatchType.NotExactMatch).Select(tag => tag.Item2).All(tag => !mailItem.CategoryNames.Any(category => category.Equals(tag, StringComparison.OrdinalIgnoreCase) || category.Equals("\0" + tag, StringComparison.OrdinalIgnoreCase)));
+            bool anyNotMatches = tags.Where(tag => tag.Item1 == UI.MatchType.NotExactMatch).Select(tag => tag.Item2).All(tag => !mailItem.CategoryNames.Any(category => category.Equals(tag, StringComparison.OrdinalIgnoreCase) || category.Equals("\0" + tag, StringComparison.OrdinalIgnoreCase)));
 
             return exactMatch && anyNotMatches;
         }
@@ -1923,6 +1923,11 @@ namespace RenriVel.Filters.Sieve
 
             return this.mail.Envelope.Importance == MailImportance.Low;
         }
+
+        /// <summary>
+        /// The flags imap4flags sets and removes: the ones IMAP keeps as system flags and keywords.
+        /// </summary>
+        private const MailFlags SupportedFlags = MailFlags.Seen | MailFlags.Flagged | MailFlags.Answered | MailFlags.Forwarded | MailFlags.Deleted | MailFlags.Draft | MailFlags.MDNSent;
 
         internal static MailFlags ImapFlagsToMailFlags(string[] list)
         {
@@ -2187,7 +2192,7 @@ namespace RenriVel.Filters.Sieve
             {
                 // Blocks the calling thread until the prefetch callback runs, and rethrows its
                 // exception with the original stack.
-                mailItem.Folder.MailItems.Prefetch([mailItem], PrefetchType.Full, Storage.Synchronization.SynchronizationPriority.Normal, e =>
+                mailItem.Folder.MailItems.Prefetch([mailItem], PrefetchType.BodyAndAttachments, Storage.Synchronization.SynchronizationPriority.Foreground, e =>
                 {
                     backgroundException = e.Exception;
                     mre.Set();
@@ -2196,7 +2201,7 @@ namespace RenriVel.Filters.Sieve
                 mre.WaitOne();
                 if (backgroundException != null)
                 {
-                    ExceptionDispatchInfo.Throw(backgroundException);
+                    ExceptionDispatchInfo.Capture(backgroundException).Throw();
                 }
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using RenriVel.TimeZone;
+using RenriVel.Schedule.TimeZone;
 
 namespace RenriVel.Schedule.Freebusy
 {
