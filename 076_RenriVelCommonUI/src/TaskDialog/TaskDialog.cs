@@ -33,6 +33,11 @@ namespace RenriVel.Common.UI.TaskDialog
 
 		public bool VerificationFlagChecked { get; set; }
 
+		/// <summary>
+		/// Whether the user may change the verification check box; it is shown disabled otherwise.
+		/// </summary>
+		public bool VerificationFlagChangeEnabled { get; set; } = true;
+
 		public int Show()
 		{
 			return Show(null);
@@ -84,7 +89,7 @@ namespace RenriVel.Common.UI.TaskDialog
 				CheckBox verification = null;
 				if (!string.IsNullOrEmpty(VerificationText))
 				{
-					verification = new CheckBox { Text = VerificationText, Checked = VerificationFlagChecked, AutoSize = true };
+					verification = new CheckBox { Text = VerificationText, Checked = VerificationFlagChecked, Enabled = VerificationFlagChangeEnabled, AutoSize = true };
 					layout.Controls.Add(verification);
 				}
 

@@ -73,7 +73,7 @@ namespace RenriVel.Filters.UserRules
                 if (account != null)
                 {
                     // First() throws if the account's home set is empty.
-                    var accountFolder = account.GetHomeSet().First();
+                    var accountFolder = account.GetHomeSet(FolderType.Mail).First();
                     // This rejoins the remainder with the account folder's own delimiter. For
                     // example, root "INBOX" with '.' and "Work/2021" gives "INBOX.Work/2021". Only
                     // the first '/' is replaced.

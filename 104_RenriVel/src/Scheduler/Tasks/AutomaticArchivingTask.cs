@@ -19,7 +19,7 @@ namespace RenriVel.Scheduler.Tasks
                 // Accounts with limited sync are left out, and so are accounts that cannot receive
                 // or have no archiving scope.
                 return (from account in Program.AccountManager.Accounts.OfType<MailAccount>()
-                        where (account.AccountType & AccountType.IMAP) != AccountType.Unknown && account.CanReceive &&
+                        where account.Accounts.OfType<IImapAccount>().Any() && account.CanReceive &&
                         (account.Configuration is IAccountConfigurationWithArchivingScope) &&
                         !((account.Configuration as IAccountConfigurationWithLimitedSync)?.LimitedSyncEnabled ?? false)
                         select account).OfType<IAccountWithFolder>()
