@@ -72,6 +72,22 @@ namespace RenriVel.Schedule.Itip
         /// <summary>
         /// ACCEPT-COUNTER - Organizer processing. 
         /// </summary>
-        AcceptCounter
+        AcceptCounter,
+
+        // The names the schedule item and the iMIP processor use: the attendee replies under their
+        // short names, Confirm for the organizer's request, and the actions only they take.
+        Add,
+        PollStatus,
+        CreateItem,
+        Drop,
+        None,
+        ReplyDelegating,
+        Accept = ReplyAccept,
+        Decline = ReplyDecline,
+        Tentative = ReplyTentative,
+        InProcess = ReplyInProcess,
+        Completed = ReplyCompleted,
+        ReplyDelegated = ReplyDelegate,
+        Confirm = Request
     }
-    }
+}

@@ -10,6 +10,8 @@ namespace RenriVel.Schedule.Itip
         /// <summary>
         /// Do not update the store.
         /// </summary>
-        NoStoreUpdate = 1
+        None = 0,
+        NoStoreUpdate = 1,
+        ImplicitServerScheduling = 2
     }
     }

@@ -11,6 +11,7 @@ namespace RenriVel.Schedule.Itip
         /// The counter update applies to dtstart/dtend only.
         /// </summary>
         None = 0,
-        CounterUpdateStartEndOnly = 1
+        CounterUpdateStartEndOnly = 1,
+        OutlookScheduling = 2
     }
     }

@@ -160,7 +160,7 @@ namespace RenriVel.Schedule.Imip
             // Only the first schedule component decides whether the calendar goes to the events
             // store or the tasks store. If the account has no calendar or tasks folder, the
             // fallback account's folder is created or used instead.
-            if (calendar.Components.Find<ScheduleComponent>() is Event)
+            if (calendar.Components.Find<ScheduleComponent>() is VObject.CalendarComponents.Event)
             {
                 store = (account.GetSpecialFolder(SpecialFolderType.Calendar, false) ?? RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Calendar, true)).EventItems;
             }
@@ -243,7 +243,7 @@ namespace RenriVel.Schedule.Imip
                 }
                 
                 // Message was already processed, mark its items as "Synchronized"
-                if (message != null && (message.Flags & MailFlags.ProcessedReceiver) != 0)
+                if (message != null && (message.Flags & Storage.MailFlags.SchedulingProcessed) != 0)
                 {
                     foreach (var item in result.Items)
                     {
@@ -254,6 +254,8 @@ namespace RenriVel.Schedule.Imip
                 yield return result;
             }
         }
+
+        private static string NullIfEmpty(this string value) => string.IsNullOrEmpty(value) ? null : value;
 
         private static void InlineReferencedAttachments(Calendar calendar, IMail mail)
         {
@@ -275,7 +277,7 @@ namespace RenriVel.Schedule.Imip
                         continue;
                     }
 
-                    var contentId = uri.Value.StripFromStart("cid:", StringComparison.InvariantCultureIgnoreCase);
+                    var contentId = uri.Value.Substring("cid:".Length);
                     var mimePart = new MailView(mail).GetMimePartByContentId(contentId);
 
                     if (mimePart == null)
@@ -315,7 +317,7 @@ namespace RenriVel.Schedule.Imip
             // Add the ProcessedReceiver MailFlag unless no action was taken
             if (mail is MailItem message && action.Type != ItipActionType.None)
             {
-                message.Flags |= MailFlags.ProcessedReceiver;
+                message.Flags |= Storage.MailFlags.SchedulingProcessed;
             }
 
             return calendar;
@@ -365,7 +367,7 @@ namespace RenriVel.Schedule.Imip
                     // Substring(7) removes the five letters of "mailto" plus the colon and assumes
                     // nothing else precedes the address; the scheme check above guarantees the
                     // prefix is "mailto:" in some casing.
-                    var mail = CreateOrganizerMail(response, action.Type, (MailAddress)action.CalendarUser.OriginalString.Substring(7), mailAccount, previouslyScheduled);
+                    var mail = CreateOrganizerMail(response, action.Type, new MailAddress(action.CalendarUser.OriginalString.Substring(7)), mailAccount, previouslyScheduled);
                     GetOutboxOrThrow().MailItems.Add(mail);
 
                     if (RenriVel.Program.Settings.GetValue("SendImmediately", true))
@@ -505,7 +507,7 @@ namespace RenriVel.Schedule.Imip
             {
                 // Substring(7) relies on the scheme check above: the original string starts with
                 // "mailto:" (seven characters), so the rest is the bare address.
-                to.Add((MailAddress)organizer.Address.OriginalString.Substring(7));
+                to.Add(new MailAddress(organizer.Address.OriginalString.Substring(7)));
             }
             else
             {
