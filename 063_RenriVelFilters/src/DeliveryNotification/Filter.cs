@@ -55,7 +55,7 @@ namespace RenriVel.Filters.DeliveryNotification
                                     {
                                         // Flagging is done with OR, so the other flags stay as
                                         // they are and a duplicate report changes nothing.
-                                        originalMailMessage.Flags |= MailFlags.Confirm;
+                                        originalMailMessage.Flags |= Storage.MailFlags.Delivered;
                                     }
                                 }
                             }

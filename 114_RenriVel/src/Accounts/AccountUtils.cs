@@ -447,6 +447,24 @@ namespace RenriVel.Accounts
             return false;
         }
 
+        /// <summary>
+        /// The account of that id when it holds folders; null for an unknown id or another kind of account.
+        /// </summary>
+        public static IAccountWithFolder? GetAccountWithFolderById(AccountManager accountManager, string accountId)
+            => accountManager.GetAccountById(accountId) as IAccountWithFolder;
+
+        /// <summary>
+        /// The account's special folder of that type if it exists; none is created.
+        /// </summary>
+        public static Folder? GetSpecialFolder(this IAccountWithFolder account, SpecialFolderType type)
+            => account.GetSpecialFolder(type, false);
+
+        /// <summary>
+        /// Whether the account is an IMAP account on Google's mail server (labels, "All Mail").
+        /// </summary>
+        public static bool IsGoogle(IAccount? account)
+            => account is RenriVel.Protocols.Imap.ImapAccount imapAccount && RenriVel.Protocols.Imap.ImapServerTypeExtensions.IsGmail(imapAccount.IMAPConfiguration.ServerType);
+
         public static bool IsDefault(this IAccountConfiguration configuration, AccountManager accountManager)
         {
             string defaultAccountUID = accountManager.DefaultLocalAccount.Configuration.ConfigurationUID;
