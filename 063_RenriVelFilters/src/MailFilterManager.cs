@@ -299,7 +299,7 @@ namespace RenriVel.Filters
 				// message's own.
 				MailClassification GetClassification()
 				{
-					if (settings.ConversationsModeOptions == ConversationsModeOptions.On && nMail.DataObject.ConversationId != null)
+					if (settings.ConversationsModeOptions == ConversationsModeOptions.Everywhere && nMail.DataObject.ConversationId != null)
 					{
 						if (conversation == null)
 						{

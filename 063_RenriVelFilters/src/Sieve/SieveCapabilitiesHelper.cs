@@ -11,7 +11,7 @@ public static class SieveCapabilitiesHelper {
 	/// </summary>
 	/// <param name="capabilities">Capabilities to include in require directive.</param>
 	/// <returns>Return require directive with given capabilities.</returns>
-	public static string GenerateRequireFromCapabilities(SieveCapabilities capabilities) {
+	public static string GenerateRequireFromCapabilities(this SieveCapabilities capabilities) {
 		var str = string.Empty;
 
 		// No capabilities yields an empty string, so no require line is emitted.

@@ -731,11 +731,11 @@ namespace RenriVel.Filters.Sieve
             {
                 var mailFlag = RenriVel.Protocols.Imap.ImapFlags.ToMailFlags(flag);
 
-                if (mailFlag == Storage.Mail.MailFlags.Seen)
+                if (mailFlag == Storage.MailFlags.Seen)
                 {
                     rule.markAsRead = true;
                 }
-                else if (mailFlag == Storage.Mail.MailFlags.Flagged)
+                else if (mailFlag == Storage.MailFlags.Flagged)
                 {
                     rule.markAsFlagged = true;
                 }
@@ -1362,7 +1362,7 @@ namespace RenriVel.Filters.Sieve
         /// </summary>
         private static string[] EncodeContainsValues(string[] values)
         {
-            return values.Select(value => UIRule.EncodeValue(value, MatchType.Contains)).ToArray();
+            return values.Select(value => UIRule.EncodeValue(value, UI.MatchType.Contains)).ToArray();
         }
 
         /// <summary>

@@ -145,7 +145,7 @@ namespace RenriVel.Filters.UserRules
 
             foreach (LocalRule rule in ruleList.Values)
             {
-                if (rule.Type != RuleType.User ||
+                if (rule.Type != RuleType.Composed ||
                     rule.ComposeRuleXml is not string serializedRule)
                 {
                     continue;
@@ -427,7 +427,19 @@ namespace RenriVel.Filters.UserRules
 
             // Ids are stored comma-separated. Blank parts are dropped and entries are trimmed, so
             // "a, ,b " gives ["a", "b"].
-            return accountIds.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+            return accountIds.Split(',').Select(id => id.Trim()).Where(id => id.Length > 0).ToArray();
+        }
+
+        /// <summary>
+        /// The name a rule gets by default: its preview as plain text. Folders are named by
+        /// <paramref name="folderNames"/> (path to name) where it lists them, else by their
+        /// current display name.
+        /// </summary>
+        private string GetDefaultRuleName(UIRule uiRule, IReadOnlyDictionary<string, string>? folderNames)
+        {
+            return uiRule.BuildDefaultName(null, accountManager.GetAccountById,
+                path => folderNames != null && folderNames.TryGetValue(path, out string? name) ? name : accountManager.GetFolder(path)?.DisplayName,
+                category => null);
         }
 
         private static bool AccountMatchesScope(string? currentAccountId, string? scopedAccountIds)
@@ -931,7 +943,7 @@ namespace RenriVel.Filters.UserRules
             // keep their folder references.
             foreach (LocalRule rule in ruleList.Values)
             {
-                if (rule.Type != RuleType.User ||
+                if (rule.Type != RuleType.Composed ||
                     rule.ComposeRuleXml is not string serializedRule)
                 {
                     continue;

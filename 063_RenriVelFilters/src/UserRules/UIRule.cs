@@ -1429,7 +1429,7 @@ namespace RenriVel.Filters.UserRules
         /// </summary>
         public static string GetFolderAccountPrefix(IAccount account)
         {
-            var mailAccount = AccountUtils.GetBindingAccount<MailAccount>(account).Accounts.FirstOrDefault(x => ((int)x.AccountType & (int)AccountTypes.Mail) > 0);
+            var mailAccount = AccountUtils.GetBindingAccount<MailAccount>(account).Accounts.FirstOrDefault(x => ((int)x.AccountType & (int)AccountType.Mail) > 0);
 
             string folderAccountPrefix = string.Empty;
             if (mailAccount != null)
@@ -2072,7 +2072,7 @@ namespace RenriVel.Filters.UserRules
             {
                 // The folder label is prefixed with "/<configuration id>/" of the bound mail
                 // account. With no such account the flag is set but the path stays empty.
-                var childAccount = AccountUtils.GetBindingAccount<MailAccount>(rule.Account)?.Accounts.FirstOrDefault(x => ((int)x.AccountType & (int)AccountTypes.Mail) > 0);
+                var childAccount = AccountUtils.GetBindingAccount<MailAccount>(rule.Account)?.Accounts.FirstOrDefault(x => ((int)x.AccountType & (int)AccountType.Mail) > 0);
 
                 if (rule.MoveToFolderName != null)
                 {
