@@ -6,12 +6,12 @@ using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 using Microsoft.Extensions.AI;
 
-namespace RenriVel.AI;
+namespace RenriVel.AI.Tools;
 
 /// <summary>
 /// Provides helper methods for binding AI function parameters to .NET arguments.
 /// </summary>
-static class CustomParameterBinding
+static partial class CustomParameterBinding
 {
     /// <summary>
     /// Gets the snake-case serializer options.

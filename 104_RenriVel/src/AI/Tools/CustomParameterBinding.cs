@@ -3,7 +3,7 @@ using Microsoft.Extensions.AI;
 
 namespace RenriVel.AI.Tools;
 
-public static class CustomParameterBinding
+public static partial class CustomParameterBinding
 {
     /// <summary>
     /// Returns default, meaning normal binding, unless the parameter is marked Inject.

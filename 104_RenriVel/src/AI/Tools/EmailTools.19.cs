@@ -100,6 +100,8 @@ internal static partial class EmailTools
     /// options are first used, because System.Text.Json makes an options instance read-only after
     /// its first serialization.
     /// </summary>
+    private static JsonSerializerOptions McpGeneratedSerializerOptions { get; }
+
     private static JsonSerializerOptions CreateMcpGeneratedSerializerOptions()
     {
         var options = new JsonSerializerOptions(CustomParameterBinding.SnakeCaseSerializerOptions);

@@ -92,6 +92,8 @@ internal static partial class EmailTools
     /// tool set's options. CustomParameterBinding.SnakeCaseSerializerOptions is shared and is never
     /// modified here.
     /// </summary>
+    private static readonly JsonSerializerOptions GeneratedSerializerOptions;
+
     private static JsonSerializerOptions CreateGeneratedSerializerOptions()
     {
         JsonSerializerOptions serializerOptions = new(CustomParameterBinding.SnakeCaseSerializerOptions);
