@@ -32,6 +32,13 @@ namespace RenriVel.Schedule
         /// <summary>
         /// Confirmed.
         /// </summary>
-        Confirmed
+        Confirmed,
+        /// <summary>
+        /// Deferred (a task put off).
+        /// </summary>
+        Deferred,
+        // The task status names the task forms and lists use for the values above.
+        NotStarted = NoStatus,
+        InProgress = InProcess
     }
 }

@@ -286,7 +286,7 @@ namespace RenriVel.Import.MailApp
 				String.Empty,
 				String.Empty).WithDefaultDisplayName();
 			
-			ContactComposer composer = new ContactComposer(ContactType.Person);
+			ContactComposer composer = new ContactComposer(ContactType.Contact);
 			composer.Name = name;
 			composer.Organization = reader["zorganization"] as string ?? String.Empty;
 			composer.Birthday = birthday;
@@ -327,11 +327,11 @@ namespace RenriVel.Import.MailApp
 							composer.InstantMessengers.Add(
 								new ContactIM(
 									address,
-									service != null ? ImServiceToIMType(service.Value) : IMType.Unspecified,
+									service != null ? ImServiceToIMType(service.Value) : IMType.Unknown,
 									address,
 									String.Empty,
 									address,
-									LabelToPurpose(label ?? String.Empty), String.Empty, String.Empty, null, null, 0, IMContactType.Unspecified, ChatNotificationsType.None, null, null, ChatVisibility.Hidden, ContactChatFlags.None, ChatChannelActionType.None));
+									LabelToPurpose(label ?? String.Empty), String.Empty, String.Empty, null, null, 0, IMContactType.Contact, ChatNotificationsType.None, null, null, ChatVisibility.Hide, ContactChatFlags.None, ChatChannelActionType.None));
 						}
 					}
 				}
@@ -426,23 +426,23 @@ namespace RenriVel.Import.MailApp
 		{
 			switch (imService) {
 				case 1:
-					return IMType.Aim;
+					return IMType.AIM;
 				case 2:
-					return IMType.Gtalk;
+					return IMType.GoogleTalk;
 				case 4:
-					return IMType.MsnMessenger;
+					return IMType.MSN;
 				case 5:
-					return IMType.IcqMessenger;
+					return IMType.ICQ;
 				case 6:
-					return IMType.QQ;
+					return IMType.Unknown;
 				case 7:
 					return IMType.Skype;
 				case 8:
 					return IMType.Yahoo;
 				case 10:
-					return IMType.AimGoogleTalk;
+					return IMType.GoogleTalk;
 			}
-			return IMType.Unspecified;
+			return IMType.Unknown;
 		}
 	}
 }

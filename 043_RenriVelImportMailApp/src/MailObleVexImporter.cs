@@ -8,6 +8,7 @@ using Microsoft.Data.Sqlite;
 using RenriVel.Logging;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Mail;
+using MailFlags = RenriVel.Storage.MailFlags;
 using Foundation;
 
 namespace RenriVel.Import.MailApp

@@ -102,7 +102,7 @@ namespace RenriVel.Import.OutlookMac
 
         private ContactComposer readContact(XmlReader reader)
         {
-            var contact = new ContactComposer(ContactType.PersonalContact);
+            var contact = new ContactComposer(ContactType.Contact);
             var businessCity = string.Empty;
             var businessCountry = string.Empty;
             var businessPostalCode = string.Empty;

@@ -166,18 +166,18 @@ namespace RenriVel.Import.OutlookMac
                         }
                         else if (string.Equals(reader.Name, "OPFCalendarEventCopyFreeBusyStatus", StringComparison.OrdinalIgnoreCase))
                         {
-                            // Free/busy codes: "1" maps to Transparent, "2" to Blocked and "3" to
-                            // Unavailable. Any other value, including null, maps to Opaque.
+                            // Free/busy codes: "1" maps to Transparent, "2" to Tentative and "3" to
+                            // OutOfOffice. Any other value, including null, maps to Opaque.
                             switch (OlmUtils.ReadString(reader))
                             {
                                 case "1":
                                     evt.Transparency = ScheduleTransparency.Transparent;
                                     break;
                                 case "2":
-                                    evt.Transparency = ScheduleTransparency.Blocked;
+                                    evt.Transparency = ScheduleTransparency.Tentative;
                                     break;
                                 case "3":
-                                    evt.Transparency = ScheduleTransparency.Unavailable;
+                                    evt.Transparency = ScheduleTransparency.OutOfOffice;
                                     break;
                                 default:
                                     evt.Transparency = ScheduleTransparency.Opaque;
@@ -299,7 +299,7 @@ namespace RenriVel.Import.OutlookMac
                     // missing address is tried as a bare "mailto:".
                     if (Uri.TryCreate("mailto:" + (address ?? string.Empty), UriKind.Absolute, out Uri calendarAddress))
                     {
-                        Attendee attendee = new Attendee(commonName, calendarAddress, new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.RequiredParticipant), new AttendeePartStatus(StandardAttendeePartStatus.Unknown), false, new Uri[0],
+                        Attendee attendee = new Attendee(commonName, calendarAddress, new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.RequiredParticipant), new AttendeePartStatus(StandardAttendeePartStatus.None), false, new Uri[0],
                                 new Uri[0], null, 0, default);
                         attendees.Add(attendee);
                     }

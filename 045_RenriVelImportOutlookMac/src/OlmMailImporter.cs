@@ -13,6 +13,7 @@ using RenriVel.Logging;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.Import.OutlookMac
 {
@@ -222,7 +223,7 @@ namespace RenriVel.Import.OutlookMac
                                         // always agree.
                                         if (attachments != null && attachments.Count > 0)
                                         {
-                                            mailItem.Flags |= MailFlags.HasAttachment;
+                                            mailItem.Flags |= MailFlags.HasAttachments;
                                         }
 
                                         if (isRead)
@@ -233,7 +234,7 @@ namespace RenriVel.Import.OutlookMac
                                         if (isOutgoing)
                                         {
                                             // Send by user flag
-                                            mailItem.Flags |= MailFlags.SendByUser;
+                                            mailItem.Flags |= MailFlags.Sent;
                                         }
 
                                         // Has categories

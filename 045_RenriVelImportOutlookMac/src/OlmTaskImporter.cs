@@ -136,7 +136,7 @@ namespace RenriVel.Import.OutlookMac
         private TaskComposer ReadTask(XmlReader reader)
         {
             // Init new task item
-            var task = new TaskComposer(null, null, DateTime.MinValue, DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Unspecified), DateTime.MinValue.ToUniversalTime(), TimeZoneConvert.Floating, DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Unspecified), DateTime.MinValue.ToUniversalTime(), TimeZoneConvert.Floating, DateTime.MaxValue, 0, ScheduleStatus.NeedsAction, String.Empty, String.Empty, String.Empty, null, null, null, String.Empty, null, new ScheduleClass(StandardScheduleClass.Public), ScheduleTransparency.Opaque, new TimeSpan(-1L), default(DateTime), DateTime.MinValue, DateTime.MinValue, TimeZoneConvert.Floating, null, default(DateTime));
+            var task = new TaskComposer(null, null, DateTime.MinValue, DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Unspecified), DateTime.MinValue.ToUniversalTime(), TimeZoneConvert.Floating, DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Unspecified), DateTime.MinValue.ToUniversalTime(), TimeZoneConvert.Floating, DateTime.MaxValue, 0, ScheduleStatus.NoStatus, String.Empty, String.Empty, String.Empty, null, null, null, String.Empty, null, new ScheduleClass(StandardScheduleClass.Public), ScheduleTransparency.Opaque, new TimeSpan(-1L), default(DateTime), DateTime.MinValue, DateTime.MinValue, TimeZoneConvert.Floating, null, default(DateTime));
 
             // When parsing fails, the partly filled task is still returned and queued, with its
             // defaults unchanged.

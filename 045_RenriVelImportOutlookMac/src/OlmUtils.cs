@@ -113,7 +113,7 @@ public static class OlmUtils
                     {
                         // The entry stream is opened here and handed to the attachment, so the
                         // archive must stay open while attachments are read.
-                        var attachment = new AttachmentComposer(AttachmentType.ContentId, name, string.Empty, entry.Open(), null, type);
+                        var attachment = new AttachmentComposer(AttachmentType.Local, name, string.Empty, entry.Open(), null, type);
                         list.Add(attachment);
                     }
                 }

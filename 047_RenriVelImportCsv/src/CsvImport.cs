@@ -596,7 +596,7 @@ namespace RenriVel.Import.Csv
                         }
                         else
                         {
-                            contactComposer.InstantMessengers.Add(new ContactIM(value, IMType.Other, value));
+                            contactComposer.InstantMessengers.Add(new ContactIM(value, IMType.Unknown, value));
                         }
                         break;
                     case "Freebusy":

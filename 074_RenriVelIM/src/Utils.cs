@@ -14,7 +14,7 @@ public static class Utils
         // "x.icq-y" splits into "x", "icq" and "y" and gives ICQ.
         string service = uin[(uin.IndexOf('@') + 1)..].ToLower();
         if (TestForServiceString(service, "icq")) return IMType.ICQ;
-        if (TestForServiceString(service, "gadu")) return IMType.Gadu;
+        if (TestForServiceString(service, "gadu")) return IMType.GaduGadu;
         if (TestForServiceString(service, "aim")) return IMType.AIM;
         if (TestForServiceString(service, "msn")) return IMType.MSN;
         if (TestForServiceString(service, "irc")) return IMType.IRC;
@@ -51,6 +51,6 @@ public static class Utils
         if (contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.Disabled) == true) return true;
 
         //Emailing only
-        return contact.PrivacyClass.Class == StandardContactClass.PersonalEmailOnly;
+        return contact.PrivacyClass.Class == StandardContactClass.Disabled;
     }
 }

@@ -44,12 +44,12 @@ namespace RenriVel.Import.Pst
 			// NeedsAction.
 			var status = task.Status switch
 			{
-				XstReader.TaskStatus.NotStarted => ScheduleStatus.NeedsAction,
+				XstReader.TaskStatus.NotStarted => ScheduleStatus.NoStatus,
 				XstReader.TaskStatus.InProgress => ScheduleStatus.InProcess,
 				XstReader.TaskStatus.Complete => ScheduleStatus.Completed,
 				XstReader.TaskStatus.WaitingForOthers => ScheduleStatus.WaitingOnOthers,
 				XstReader.TaskStatus.Deferred => ScheduleStatus.Cancelled,
-				_ => ScheduleStatus.NeedsAction
+				_ => ScheduleStatus.NoStatus
 			};
 
 			// Category names are compared ignoring case, so "Work" and "work" are kept only once.
@@ -216,7 +216,7 @@ namespace RenriVel.Import.Pst
 			switch (originalItem.Status)
 			{
 				case XstReader.TaskStatus.NotStarted:
-					status = ScheduleStatus.NeedsAction;
+					status = ScheduleStatus.NoStatus;
 					break;
 				case XstReader.TaskStatus.InProgress:
 					status = ScheduleStatus.InProcess;
@@ -231,7 +231,7 @@ namespace RenriVel.Import.Pst
 					status = ScheduleStatus.Cancelled;
 					break;
 				default:
-					status = ScheduleStatus.NeedsAction;
+					status = ScheduleStatus.NoStatus;
 					break;
 			}
 

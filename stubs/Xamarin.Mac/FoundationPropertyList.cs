@@ -109,11 +109,21 @@ namespace Foundation
 
     public class NSInputStream : NSObject
     {
+        private readonly string path;
+
         internal Stream Stream { get; private set; }
 
         public NSInputStream(string path)
         {
-            Stream = File.OpenRead(path);
+            this.path = path;
+        }
+
+        /// <summary>
+        /// Opens the file for reading, as the stream must be opened before it is read.
+        /// </summary>
+        public void Open()
+        {
+            Stream ??= File.OpenRead(path);
         }
 
         public void Close()

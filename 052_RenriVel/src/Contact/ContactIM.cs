@@ -20,6 +20,14 @@ namespace RenriVel.Contact
         }
 
         /// <summary>
+        /// An address of the given messenger: the UIN serves as the specific UIN too, the other texts are empty.
+        /// </summary>
+        public ContactIM(string displayName, IMType iMType, string uin)
+            : this(displayName, iMType, uin, string.Empty, uin, string.Empty, string.Empty, string.Empty, string.Empty)
+        {
+        }
+
+        /// <summary>
         /// Display name, UIN, URI, specific UIN, purpose, description and group must not be null;
         /// last message, last read, time zone and creator may be.
         /// </summary>

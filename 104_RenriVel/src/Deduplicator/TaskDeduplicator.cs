@@ -92,7 +92,7 @@ namespace RenriVel.Deduplicator
 
                     // Preference order for the survivor: first any item not Processed, else any
                     // with a non-empty Location, else simply the first item of the group.
-                    var duplicatesKeeped = items.Where(item => item.Status != Schedule.ScheduleStatus.Processed).ToList();
+                    var duplicatesKeeped = items.Where(item => item.Status != Schedule.ScheduleStatus.Completed).ToList();
                     if(duplicatesKeeped.Count == 0)
                         duplicatesKeeped = items.Where(item => item.Location != string.Empty).ToList();
 
