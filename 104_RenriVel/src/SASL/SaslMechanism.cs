@@ -8,6 +8,16 @@ namespace Sasl
 		string UserName { get; }
 
 		string Password { get; }
+
+		/// <summary>
+		/// The identity whose password is used (authcid), the identity to act as (authzid) and the
+		/// domain, as the mechanisms send them.
+		/// </summary>
+		string AuthenticationId { get; }
+
+		string AuthorizationId { get; }
+
+		string Domain { get; }
 	}
 
 	public interface IServerAuthorizer
