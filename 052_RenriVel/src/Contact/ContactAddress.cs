@@ -326,17 +326,17 @@ public sealed class ContactAddress
     StringBuilder builder = StringBuilderCache.Acquire(16);
 
     if (!string.IsNullOrEmpty(this.mailingName))
-      builder.Append(this.mailingName, ", ");
+      builder.Append(this.mailingName).Append(", ");
     if (!string.IsNullOrEmpty(this.street))
-      builder.Append(this.street, ", ");
+      builder.Append(this.street).Append(", ");
     if (!string.IsNullOrEmpty(this.city))
-      builder.Append(this.city, ", ");
+      builder.Append(this.city).Append(", ");
     if (!string.IsNullOrEmpty(this.county))
-      builder.Append(this.county, ", ");
+      builder.Append(this.county).Append(", ");
     if (!string.IsNullOrEmpty(this.country))
-      builder.Append(this.country, ", ");
+      builder.Append(this.country).Append(", ");
     if (!string.IsNullOrEmpty(this.zip))
-      builder.Append(this.zip, ", ");
+      builder.Append(this.zip).Append(", ");
 
     // Removes the trailing ", " left by the last Append. With no fields the length stays 0 and an
     // empty string is returned.

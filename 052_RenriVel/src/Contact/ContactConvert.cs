@@ -745,7 +745,7 @@ namespace RenriVel.Contact {
                         var mediaType = key.MediaType ?? "application/octet-stream";
                         using (var reader = new StreamReader(new Streams.Base64EncodeStream(new MemoryStream(key.Content)))) {
                             var sb = Utils.Text.StringBuilderCache.Acquire(16);
-                            sb.Append("data:", mediaType, ";base64,").AppendReaderContent(reader);
+                            sb.Append("data:").Append(mediaType).Append(";base64,").Append(reader.ReadToEnd());
 
                             keyProperty = new VObject.CardProperties.Key(
                                 new VObject.ParameterCollection(),
@@ -857,7 +857,7 @@ namespace RenriVel.Contact {
                 var mediaType = isJpeg ? "image/jpeg" : "image/png";
                 using (var reader = new StreamReader(new Streams.Base64EncodeStream(new MemoryStream(image)))) {
                     var sb = Utils.Text.StringBuilderCache.Acquire(16);
-                    sb.Append("data:", mediaType, ";base64,").AppendReaderContent(reader);
+                    sb.Append("data:").Append(mediaType).Append(";base64,").Append(reader.ReadToEnd());
 
                     imageProp = propertyFactory.Create(propertyName, new VObject.ParameterCollection(), new VObject.Values.Uri(Utils.Text.StringBuilderCache.GetStringAndRelease(sb)));
                 }
@@ -1458,7 +1458,7 @@ namespace RenriVel.Contact {
                         filename = string.Format(Resources.ContactConvert.Attachment, unknown);
                     }
                     yield return new Attachments.AttachmentComposer(
-                        Attachments.AttachmentType.Attachment,
+                        Attachments.AttachmentType.Local,
                         filename,
                         string.Empty,
                         binaryValue.GetStream(),
@@ -1472,7 +1472,7 @@ namespace RenriVel.Contact {
                             filename = string.Format(Resources.ContactConvert.Attachment, unknown);
                         }
                         yield return new Attachments.AttachmentComposer(
-                            Attachments.AttachmentType.Attachment,
+                            Attachments.AttachmentType.Local,
                             filename,
                             string.Empty,
                             new Streams.ScatteredMemoryStream(content),
@@ -1495,7 +1495,7 @@ namespace RenriVel.Contact {
                             long.TryParse(lengthParam.Value, out length);
                         }
                         yield return new Attachments.AttachmentComposer(
-                            Attachments.AttachmentType.Link,
+                            Attachments.AttachmentType.Reference,
                             filename,
                             string.Empty,
                             uriValue.Value,
@@ -1515,7 +1515,7 @@ namespace RenriVel.Contact {
                     if (version.Major == 4) {
                         using (var reader = new StreamReader(new Streams.Base64EncodeStream(att.ContentStream))) {
                             var sb = Utils.Text.StringBuilderCache.Acquire(16);
-                            sb.Append("data:", att.ContentType ?? "application/octet-stream", ";base64,").AppendReaderContent(reader);
+                            sb.Append("data:").Append(att.ContentType ?? "application/octet-stream").Append(";base64,").Append(reader.ReadToEnd());
 
                             attachmentProperty = propertyFactory.Create("ATTACH", new VObject.ParameterCollection(), new VObject.Values.Uri(Utils.Text.StringBuilderCache.GetStringAndRelease(sb)));
                         }

@@ -8,6 +8,7 @@ namespace RenriVel.Contact
 	[Flags]
 	public enum ContactConvertOptions
 	{
+		None = 0,
 		PreserveOptions = 1,
 		IceWarpGroups = 2,
 		IceWarpTypes = 4,

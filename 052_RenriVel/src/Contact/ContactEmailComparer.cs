@@ -95,7 +95,43 @@ namespace RenriVel.Contact
                 return compareInfo.Compare(x.Purpose, y.Purpose);
             }
 
-            return compareInfo.Compare(x.Purpose, y.Purpose, CompareOptions.NumericOrdering);
+            return CompareNumericOrdering(compareInfo, x.Purpose, y.Purpose);
+        }
+
+        /// <summary>
+        /// The culture comparison with runs of digits compared by their numeric value (net48 has no
+        /// CompareOptions.NumericOrdering).
+        /// </summary>
+        private static int CompareNumericOrdering(CompareInfo compareInfo, string x, string y)
+        {
+            if (x == null || y == null)
+            {
+                return compareInfo.Compare(x, y);
+            }
+
+            string[] xRuns = System.Text.RegularExpressions.Regex.Split(x, "([0-9]+)");
+            string[] yRuns = System.Text.RegularExpressions.Regex.Split(y, "([0-9]+)");
+            for (int i = 0; i < xRuns.Length && i < yRuns.Length; i++)
+            {
+                int result;
+                if (i % 2 == 1)
+                {
+                    // Odd runs are the digit runs: fewer significant digits is the smaller number.
+                    string xDigits = xRuns[i].TrimStart('0'), yDigits = yRuns[i].TrimStart('0');
+                    result = xDigits.Length != yDigits.Length ? xDigits.Length - yDigits.Length : string.CompareOrdinal(xDigits, yDigits);
+                }
+                else
+                {
+                    result = compareInfo.Compare(xRuns[i], yRuns[i]);
+                }
+
+                if (result != 0)
+                {
+                    return result;
+                }
+            }
+
+            return xRuns.Length - yRuns.Length;
         }
 
         /// <summary>

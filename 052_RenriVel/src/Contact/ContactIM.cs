@@ -28,6 +28,14 @@ namespace RenriVel.Contact
         }
 
         /// <summary>
+        /// An address with its URI and purpose; description, group and last message are empty.
+        /// </summary>
+        public ContactIM(string displayName, IMType iMType, string uin, string uri, string specificUin, string purpose)
+            : this(displayName, iMType, uin, uri, specificUin, purpose, string.Empty, string.Empty, string.Empty)
+        {
+        }
+
+        /// <summary>
         /// Display name, UIN, URI, specific UIN, purpose, description and group must not be null;
         /// last message, last read, time zone and creator may be.
         /// </summary>

@@ -13,6 +13,8 @@ namespace RenriVel.VObject
         /// Parameters with one value use only the first and throw on an empty array; TYPE keeps
         /// every value and unknown names become XParameter.
         /// </summary>
+        public Parameter Create(string name, string value) => Create(name, new[] { value });
+
         public virtual Parameter Create(string name, string[] values)
         {
             switch (name.ToUpperInvariant())

@@ -173,6 +173,8 @@ public class CardPropertyFactory
     /// Single-valued properties get only the first value and null when none is given; N, NICKNAME,
     /// GENDER, ADR, ORG and CATEGORIES receive the whole array.
     /// </summary>
+    public Property Create(string name, ParameterCollection parameters, Value value) => Create(name, parameters, new[] { value });
+
     public virtual Property Create(string name, ParameterCollection parameters, Value[] values)
     {
         var value = values.Length > 0 ? values[0] : null;

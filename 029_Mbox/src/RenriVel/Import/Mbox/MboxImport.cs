@@ -153,7 +153,7 @@ public class MboxImport(string file) : Importer
                 {
                     MozillaStatus mozStatus = (MozillaStatus)statusInt;
                     flags |= EmlImport.MozillaStatusToFlags(mozStatus);
-                    if ((mozStatus & MozillaStatus.Deleted) != 0)
+                    if ((mozStatus & MozillaStatus.Expunged) != 0)
                     {
                         deleted = true;
                     }

@@ -140,7 +140,7 @@ namespace RenriVel.Import.Eml
 
             if ((status & MozillaStatus.MdnReportSent) != 0)
             {
-                mf |= MailFlags.NotificationSent;
+                mf |= MailFlags.MDNSent;
             }
 
             if ((status & MozillaStatus.HasBeenRead) != 0)

@@ -15,6 +15,10 @@ namespace RenriVel.VObject.CardProperties {
             : base("NICKNAME", value) {
         }
 
+        public Nickname(string value)
+            : this(new[] { value }) {
+        }
+
         public Nickname(ParameterCollection parameters, string[] categories)
             : base("NICKNAME", parameters, categories) {
         }
