@@ -22,7 +22,7 @@ using ModelContextProtocol.Server;
 using RenriVel.AI;
 using RenriVel.MCP;
 
-using static RenriVel.AI.CustomParameterBinding;
+using static RenriVel.AI.Tools.CustomParameterBinding;
 
 namespace RenriVel.AI.Tools;
 

@@ -31,30 +31,30 @@ internal static partial class EmailTools
 			// each mapping turns a C# camelCase name into its snake_case form; renaming a method
 			// parameter without updating its branch drops it to the dependency-injection binding
 			// below.
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "cancellation_token", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "cancellation_token", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "location")
 		{
 			// Single-word names such as location, query, limit and offset are identical in both
 			// casings but still need a branch so they bind from the arguments rather than from
 			// services.
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "location", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "location", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "query")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "query", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "query", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "sortBy")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "sort_by", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "sort_by", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "limit")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "limit", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "limit", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "offset")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "offset", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "offset", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 
 		// Any parameter not listed here is resolved from the service provider instead of the tool
@@ -71,31 +71,31 @@ internal static partial class EmailTools
 	{
 		if (parameter.Name is "cancellationToken")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "cancellation_token", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "cancellation_token", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "conversationId")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "conversation_id", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "conversation_id", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "folderIds")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "folder_ids", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "folder_ids", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "query")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "query", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "query", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "sortBy")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "sort_by", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "sort_by", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "limit")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "limit", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "limit", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 		else if (parameter.Name is "offset")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "offset", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "offset", CustomParameterBinding.GetSnakeCaseSerializerOptions(McpGeneratedSerializerOptions, [typeof(EmailSearchQueryDto)]));
 		}
 
 		return CustomParameterBinding.CustomDependencyInjectionBinding(parameter);
@@ -112,35 +112,35 @@ internal static partial class EmailTools
 			// Unlike the search bindings, these use the generated options directly with no
 			// snake-case wrapping, because the update parameters are plain values rather than a
 			// nested EmailSearchQueryDto.
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "email_id", McpGeneratedSerializerOptions);
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "email_id", McpGeneratedSerializerOptions);
 		}
 		else if (parameter.Name is "isUnread")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "is_unread", McpGeneratedSerializerOptions);
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "is_unread", McpGeneratedSerializerOptions);
 		}
 		else if (parameter.Name is "isFlagged")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "is_flagged", McpGeneratedSerializerOptions);
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "is_flagged", McpGeneratedSerializerOptions);
 		}
 		else if (parameter.Name is "isPinned")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "is_pinned", McpGeneratedSerializerOptions);
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "is_pinned", McpGeneratedSerializerOptions);
 		}
 		else if (parameter.Name is "tags")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "tags", McpGeneratedSerializerOptions);
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "tags", McpGeneratedSerializerOptions);
 		}
 		else if (parameter.Name is "category")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "category", McpGeneratedSerializerOptions);
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "category", McpGeneratedSerializerOptions);
 		}
 		else if (parameter.Name is "notes")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "notes", McpGeneratedSerializerOptions);
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "notes", McpGeneratedSerializerOptions);
 		}
 		else if (parameter.Name is "snoozedUntil")
 		{
-			return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "snoozed_until", McpGeneratedSerializerOptions);
+			return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "snoozed_until", McpGeneratedSerializerOptions);
 		}
 
 		return CustomParameterBinding.CustomDependencyInjectionBinding(parameter);

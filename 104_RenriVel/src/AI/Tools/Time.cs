@@ -63,11 +63,11 @@ static class Time
         // Replaces the generated enum schema with the seven upper-case names, matching what the
         // converter writes and reads.
         if (context.TypeInfo.Type == typeof(DayOfWeek) || context.TypeInfo.Type == typeof(DayOfWeek?))
-            return RenriVel.AI.CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [JsonValue.Create("SUNDAY"), JsonValue.Create("MONDAY"), JsonValue.Create("TUESDAY"), JsonValue.Create("WEDNESDAY"), JsonValue.Create("THURSDAY"), JsonValue.Create("FRIDAY"), JsonValue.Create("SATURDAY")]);
+            return RenriVel.AI.Tools.CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [JsonValue.Create("SUNDAY"), JsonValue.Create("MONDAY"), JsonValue.Create("TUESDAY"), JsonValue.Create("WEDNESDAY"), JsonValue.Create("THURSDAY"), JsonValue.Create("FRIDAY"), JsonValue.Create("SATURDAY")]);
 
         // Collections of DayOfWeek get the same names applied to their item schema.
         if (context.TypeInfo.Kind == JsonTypeInfoKind.Enumerable && (context.TypeInfo.ElementType == typeof(DayOfWeek) || context.TypeInfo.ElementType == typeof(DayOfWeek?)))
-            return RenriVel.AI.CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [JsonValue.Create("SUNDAY"), JsonValue.Create("MONDAY"), JsonValue.Create("TUESDAY"), JsonValue.Create("WEDNESDAY"), JsonValue.Create("THURSDAY"), JsonValue.Create("FRIDAY"), JsonValue.Create("SATURDAY")]);
+            return RenriVel.AI.Tools.CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [JsonValue.Create("SUNDAY"), JsonValue.Create("MONDAY"), JsonValue.Create("TUESDAY"), JsonValue.Create("WEDNESDAY"), JsonValue.Create("THURSDAY"), JsonValue.Create("FRIDAY"), JsonValue.Create("SATURDAY")]);
 
         return schema;
     }
@@ -81,7 +81,7 @@ static class Time
     {
         // Copies the shared snake case options so the converter added below does not alter the
         // shared instance.
-        var options = new JsonSerializerOptions(RenriVel.AI.CustomParameterBinding.SnakeCaseSerializerOptions);
+        var options = new JsonSerializerOptions(RenriVel.AI.Tools.CustomParameterBinding.SnakeCaseSerializerOptions);
         GeneratedSnakeCaseEnumConverters.Configure(options);
         return options;
     }
@@ -91,7 +91,7 @@ static class Time
         // The model supplies this argument as date_time, so it is bound by that snake case name
         // rather than the C# name.
         if (parameter.Name == "dateTime")
-            return RenriVel.AI.CustomParameterBinding.CreateParameterBinding(parameter, "date_time", GeneratedSerializerOptions);
+            return RenriVel.AI.Tools.CustomParameterBinding.CreateParameterBinding(parameter, "date_time", GeneratedSerializerOptions);
 
         // Any other parameter only binds when marked for injection; otherwise default binding
         // applies.
