@@ -8,6 +8,7 @@ using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json;
 using RenriVel.Protocols.AI.zaltaVikService;
+using RenriVel.AI.Chat;
 
 namespace RenriVel.Protocols.AI;
 
@@ -239,7 +240,7 @@ public sealed class OpenAIChatService : IChatAIService, IDisposable, IAssistantA
         bool pendingCarriageReturn = false;
         using HttpResponseMessage response = await SendAsync(prompt with { Streaming = true },
             cancellationToken).ConfigureAwait(false);
-        await using Stream stream = await response.Content.ReadAsStreamAsync(cancellationToken)
+        using Stream stream = await response.Content.ReadAsStreamAsync(cancellationToken)
             .ConfigureAwait(false);
         using StreamReader reader = new(stream);
         while (await reader.ReadLineAsync(cancellationToken).ConfigureAwait(false) is { } line)

@@ -25,7 +25,7 @@ static partial class CustomParameterBinding
     /// <param name="serializerOptions">The serializer options to modify. This options instance is not modified.</param>
     /// <param name="polymorphicTypes">The types whose polymorphism metadata should be removed.</param>
     /// <returns>Transformed serializer options.</returns>
-    internal static JsonSerializerOptions GetSnakeCaseSerializerOptions(JsonSerializerOptions serializerOptions, Type[] polymorphicTypes)
+    internal static JsonSerializerOptions GetSnakeCaseSerializerOptions(JsonSerializerOptions serializerOptions, params Type[] polymorphicTypes)
     {
         if (polymorphicTypes.Length == 0)
         {
