@@ -32,7 +32,7 @@ public class ChatInteractionService : IChatInteractionService
 		// device IP is not shown to the user.
 		Form mainForm = RenriVel.Program.Context.MainForm;
 		string text = string.Format(Chat.MatrixVerificationRequestMessageText, deviceName, deviceId);
-		DialogResult dialogResult = Common.UI.MessageBox.Show(mainForm, text, Chat.MatrixVerificationRequestMessageTitle, MessageBoxButtons.YesNo);
+		DialogResult dialogResult = RenriVel.Common.UI.MessageBox.Show(mainForm, text, Chat.MatrixVerificationRequestMessageTitle, MessageBoxButtons.YesNo);
 		if (dialogResult == DialogResult.Yes)
 		{
 			return true;

@@ -75,7 +75,7 @@ namespace RenriVel.IM
 				{
 					// If the chosen folder cannot be created, the file keeps its name but is saved
 					// in the downloads folder instead.
-					fileDir = Utils.Utils.GetDownloadsPath();
+					fileDir = RenriVel.Utils.Utils.GetDownloadsPath();
 					string file = Path.GetFileName(fileName);
 
 					fileName = Path.Combine(fileDir, file);
