@@ -336,7 +336,7 @@ namespace RenriVel.Schedule.Imip
                 var folder = mailAccount.GetSpecialFolder(SpecialFolderType.Outbox, true);
                 
                 if (folder is null) {
-                    throw new CannotSendException(string.Format(Resources.Schedule.Itip_base.CannotSendiMIPMessageNoOutbox, mailAccount.Configuration.AccountName));
+                    throw new CannotSendException(string.Format(RenriVel.Resources.Schedule.Itip_base.CannotSendiMIPMessageNoOutbox, mailAccount.Configuration.AccountName));
                 }
                 
                 return folder;
@@ -353,7 +353,7 @@ namespace RenriVel.Schedule.Imip
                 {
                     if (!mailAccount.Configuration.Enabled)
                     {
-                        throw new CannotSendException(string.Format(Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
+                        throw new CannotSendException(string.Format(RenriVel.Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
                     }
                     
                     mailAccount.Send();
@@ -374,7 +374,7 @@ namespace RenriVel.Schedule.Imip
                     {
                         if (!mailAccount.Configuration.Enabled)
                         {
-                            throw new CannotSendException(string.Format(Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
+                            throw new CannotSendException(string.Format(RenriVel.Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
                         }
                         
                         mailAccount.Send();
@@ -390,7 +390,7 @@ namespace RenriVel.Schedule.Imip
                 {
                     if (!mailAccount.Configuration.Enabled)
                     {
-                        throw new CannotSendException(string.Format(Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
+                        throw new CannotSendException(string.Format(RenriVel.Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
                     }
                     
                     mailAccount.Send();
@@ -467,25 +467,25 @@ namespace RenriVel.Schedule.Imip
 
             switch (action) {
                 case ItipActionType.Accept:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyAcceptSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyAcceptSubject, summary);
                     break;
                 case ItipActionType.Tentative:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyTentativeSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyTentativeSubject, summary);
                     break;
                 case ItipActionType.Decline:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyDeclineSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyDeclineSubject, summary);
                     break;
                 case ItipActionType.ReplyCompleted:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyCompletedSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyCompletedSubject, summary);
                     break;
                 case ItipActionType.ReplyDelegated:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyInProcessSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyInProcessSubject, summary);
                     break;
                 case ItipActionType.ReplyDelegating:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyCounterSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyCounterSubject, summary);
                     break;
                 case ItipActionType.Refresh:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyRefreshSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyRefreshSubject, summary);
                     break;
                 default:
                     subject = summary;
@@ -499,7 +499,7 @@ namespace RenriVel.Schedule.Imip
             // error rather than a silent drop.
             if (organizer == null)
             {
-                throw new ItipException(Resources.UI.Schedule.Imip_base.OrganizerNotSpecified);
+                throw new ItipException(RenriVel.Resources.UI.Schedule.Imip_base.OrganizerNotSpecified);
             }
             
             if (organizer.Address.IsAbsoluteUri
@@ -511,7 +511,7 @@ namespace RenriVel.Schedule.Imip
             }
             else
             {
-                throw new ItipException(Resources.UI.Schedule.Imip_base.OrganizerIsNotEmailAddress);
+                throw new ItipException(RenriVel.Resources.UI.Schedule.Imip_base.OrganizerIsNotEmailAddress);
             }
 
             return CreateMail(calendar, to, subject, mailAccount);
@@ -526,11 +526,11 @@ namespace RenriVel.Schedule.Imip
             switch (action) {
                 case ItipActionType.Request:
                     subject = previouslyScheduled
-                        ? string.Format(Resources.Schedule.Itip_base.OrganizerUpdateRequestSubject, summary)
-                        : string.Format(Resources.Schedule.Itip_base.OrganizerRequestSubject, summary);
+                        ? string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerUpdateRequestSubject, summary)
+                        : string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerRequestSubject, summary);
                     break;
                 case ItipActionType.Cancel:
-                    subject = string.Format(Resources.Schedule.Itip_base.OrganizerCancelSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerCancelSubject, summary);
                     break;
                 default:
                     subject = summary;
@@ -578,14 +578,14 @@ namespace RenriVel.Schedule.Imip
             switch (action) {
                 case ItipActionType.Add:
                     subject = previouslyScheduled
-                        ? string.Format(Resources.Schedule.Itip_base.OrganizerUpdateRequestSubject, summary)
-                        : string.Format(Resources.Schedule.Itip_base.OrganizerRequestSubject, summary);
+                        ? string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerUpdateRequestSubject, summary)
+                        : string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerRequestSubject, summary);
                     break;
                 case ItipActionType.PollStatus:
-                    subject = string.Format(Resources.Schedule.Itip_base.OrganizerCancelSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerCancelSubject, summary);
                     break;
                 case ItipActionType.DeclineCounter:
-                    subject = string.Format(Resources.Schedule.Itip_base.OrganizerDeclineCounterSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerDeclineCounterSubject, summary);
                     break;
                 default:
                     subject = summary;
