@@ -31,4 +31,15 @@ namespace RenriVel.Schedule.Itip
 		{
 		}
 	}
+
+	/// <summary>
+	/// The stored item an iTIP message was matched with was removed or changed meanwhile.
+	/// </summary>
+	public class ItemChangedException : ItipException
+	{
+		public ItemChangedException(string message)
+			: base(message)
+		{
+		}
+	}
 }

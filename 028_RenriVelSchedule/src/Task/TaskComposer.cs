@@ -172,7 +172,7 @@ namespace RenriVel.Schedule.Task
 		/// With no frequency, an item is Single unless it has a parent, in which case it is an
 		/// Overridden instance.
 		/// </summary>
-		public virtual RecurringItemType Type { get { return recurrence.Frequency == FrequencyType.None ? (ParentItem == null ? RecurringItemType.Single : RecurringItemType.Overridden) : RecurringItemType.Recurring; } }
+		public virtual RecurringItemType Type { get { return recurrence.Frequency == RecurrenceFrequency.NoRecurrence ? (ParentItem == null ? RecurringItemType.Single : RecurringItemType.Overridden) : RecurringItemType.Recurring; } }
 
 		public virtual IRecurringItem ParentItem
 		{
