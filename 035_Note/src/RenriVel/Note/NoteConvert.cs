@@ -14,6 +14,7 @@ namespace RenriVel.Note
     using RenriVel.VObject.Properties;
     using RenriVel.VObject.SharedParameters;
     using RenriVel.VObject.Values;
+    using DateTime = System.DateTime;
 
     /// <summary>
     /// Provides the method for conversion with note item.
@@ -96,7 +97,7 @@ namespace RenriVel.Note
                 ? createNote()
                 : (NoteBase)noteItem.vNote.Clone();
 
-            note.ProductId = NoteProperties.ProdId.RenriVelVObject.Text;
+            note.ProductId = VObject.NoteProperties.ProdId.RenriVelVObject.Text;
             note.Summary = noteItem.Title;
             // Both body forms come from the single stored HTML body, with plain text derived from
             // it.
@@ -137,11 +138,12 @@ namespace RenriVel.Note
                     }
 
                     yield return new AttachmentComposer(
-                        type: AttachmentType.Item,
-                        filename: name,
-                        contentId: string.Empty,
-                        contentStream: binaryBase64.GetStream(),
-                        contentType: contentType);
+                        AttachmentType.Local,
+                        name,
+                        string.Empty,
+                        binaryBase64.GetStream(),
+                        null,
+                        contentType);
                     unnamedCount++;
                 }
                 else if (property.Value is RenriVel.VObject.Values.Uri uri)
@@ -160,12 +162,13 @@ namespace RenriVel.Note
                         long.TryParse(sizeParam.Value, out fileSize);
 
                     yield return new AttachmentComposer(
-                        type: AttachmentType.Reference,
-                        filename: name,
-                        contentId: string.Empty,
-                        contentStream: uri.Value,
-                        contentType: contentType,
-                        fileSize: fileSize);
+                        AttachmentType.Reference,
+                        name,
+                        string.Empty,
+                        uri.Value,
+                        null,
+                        contentType,
+                        fileSize);
                 }
             }
         }
@@ -182,7 +185,7 @@ namespace RenriVel.Note
             {
                 Property ap;
 
-                if (attachment.AttachmentType == AttachmentType.Item)
+                if (attachment.AttachmentType == AttachmentType.Local)
                 {
                     Stream stream = attachment.ContentStream;
                     byte[] data;

@@ -297,7 +297,7 @@ public class IcsImport : Importer
 
 					if (e is Event)
 					{
-						var eventItem = new EventItem(new EventComposer(calendar, (Event)e), false);
+						var eventItem = new EventItem(new EventComposer(calendar, (Event)e, null), false);
 						queue.Add(eventItem, e.GetApproximateSize());
 						// Only masters that carry a recurrence rule and a Uid are recorded, so
 						// only their exceptions can be linked below; a later master with the same
@@ -307,7 +307,7 @@ public class IcsImport : Importer
 					}
 					else if (e is Todo)
 					{
-						var todoItem = new TaskItem(new TaskComposer(calendar, (Todo)e));
+						var todoItem = new TaskItem(new TaskComposer(calendar, (Todo)e, null));
 						queue.Add(todoItem, e.GetApproximateSize());
 						if (((Todo)e).RecurrenceRule != null && (string)((Todo)e).Uid != null)
 							todoImports[((Todo)e).Uid] = (TaskItem)todoItem;
@@ -358,7 +358,7 @@ public class IcsImport : Importer
 							// We need to remove the recurrence id as this concept is not supported...
 							((Event)e).RecurrenceId = null;
 
-							c = new EventComposer(calendar, (Event)e);
+							c = new EventComposer(calendar, (Event)e, null);
 						}
 
 						if (c != null)
@@ -386,7 +386,7 @@ public class IcsImport : Importer
 							// We need to remove the recurrence id as this concept is not supported...
 							((Todo)e).RecurrenceId = null;
 
-							c = new TaskComposer(calendar, (Todo)e);
+							c = new TaskComposer(calendar, (Todo)e, null);
 						}
 
 						if (c != null)
@@ -409,7 +409,7 @@ public class IcsImport : Importer
 			{
 				try
 				{
-					var c = NoteConvert.CreatePayloadFromVObject(j, null);
+					var c = NoteConvert.CreatePayloadFromVObject(j, null, null);
 					queue.Add(new NoteItem(c, false), j.GetApproximateSize());
 				}
 				catch (Exception ex)
@@ -450,7 +450,7 @@ public class IcsImport : Importer
 					}
 
 					System.Threading.Thread.Sleep(wait);
-					wait *= 2;
+					wait += wait;
 					++retries;
 				}
 
