@@ -59,8 +59,8 @@ internal class Message
 
             byte[] segment = binaryReader.ReadBytes((int)bodyHeaderStruct.SegmentLength);
             num += segment.Length;
-            // The total is capped at Array.MaxLength, so the int cast below cannot overflow.
-            if (num > Array.MaxLength)
+            // The total is capped at the largest array length (0x7FFFFFC7), so the int cast below cannot overflow.
+            if (num > 0x7FFFFFC7)
             {
                 throw new InvalidDataException("Message body is too large.");
             }

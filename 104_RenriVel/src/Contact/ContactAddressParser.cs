@@ -549,7 +549,7 @@ namespace RenriVel.Contact
 			}
 
 		Exit:
-			return new ContactAddress(mailingName.Replace("\r\n", "\n"), street.Replace("\r\n", "\n"), city.Replace("\r\n", "\n"), county.Replace("\r\n", "\n"), country.Replace("\r\n", "\n"), zip.Replace("\r\n", "\n"), purpose, string.Empty, geo, primary);
+			return new ContactAddress(mailingName.Replace("\r\n", "\n"), street.Replace("\r\n", "\n"), city.Replace("\r\n", "\n"), county.Replace("\r\n", "\n"), country.Replace("\r\n", "\n"), zip.Replace("\r\n", "\n"), purpose, string.Empty, geo, primary ? 1 : 100);
 		}
 
 		/// <summary>

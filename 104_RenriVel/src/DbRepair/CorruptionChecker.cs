@@ -83,7 +83,7 @@ namespace RenriVel.DbRepair
 
                 try
                 {
-                    using (var sourceConnection = dataStore.GetSQLiteConnection(databaseFile, connect: false))
+                    using (var sourceConnection = dataStore.GetSQLiteConnection(databaseFile))
                     using (token.Register(() =>
                         {
                             try
@@ -110,11 +110,10 @@ namespace RenriVel.DbRepair
                             File.Delete(databaseFile + "-fix-shm");
                             File.Delete(databaseFile + "-fix-wal");
 
-                            using (var destinationConnection = dataStore.GetSQLiteConnection(databaseFile + "-fix",
-                                connect: false))
+                            using (var destinationConnection = dataStore.GetSQLiteConnection(databaseFile + "-fix"))
                             {
                                 var tool = new DatabaseCopyTool(sourceConnection, destinationConnection, true, token,
-                                    transferredSizeUpdated: null);
+                                    progressTracker: null);
                                 tool.CopyDefaultSchema();
                             }
 
