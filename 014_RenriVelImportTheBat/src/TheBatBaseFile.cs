@@ -5,6 +5,7 @@ using RenriVel.Import.TheBat.Resources;
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.Import.TheBat
 {
@@ -19,7 +20,7 @@ namespace RenriVel.Import.TheBat
       this.stream = stream;
       this.reader = new BinaryReader(stream);
       if (this.reader.ReadUInt32() != 427361824U)
-        throw new InvalidDataException(TheBat.HeaderMarkerIsInvalid);
+        throw new InvalidDataException(Resources.TheBat.HeaderMarkerIsInvalid);
       this.stream.Seek((long) (this.reader.ReadUInt32() - 8U), SeekOrigin.Current);
       this.mailsPosition = this.stream.Position;
     }
@@ -60,7 +61,7 @@ namespace RenriVel.Import.TheBat
               yield return mailItem;
               break;
             default:
-              throw new InvalidDataException(TheBat.UnknownHeaderMarkerFound);
+              throw new InvalidDataException(Resources.TheBat.UnknownHeaderMarkerFound);
           }
         }
       }

@@ -16,10 +16,10 @@ namespace RenriVel.Import.TheBat
     public TheBatImport()
     {
       if (!OperatingSystem.IsWindows())
-        throw new OperationException(TheBat.CouldnTDetermineWhere);
+        throw new OperationException(Resources.TheBat.CouldnTDetermineWhere);
       RegistryKey registryKey = Registry.CurrentUser.OpenSubKey("Software\\RIT\\The Bat!");
       if (registryKey == null)
-        throw new OperationException(TheBat.CouldnTDetermineWhere);
+        throw new OperationException(Resources.TheBat.CouldnTDetermineWhere);
       string str = (string) registryKey.GetValue("Working Directory", (object) "");
       this.workingDirectory = str != null ? Environment.ExpandEnvironmentVariables(str) : string.Empty;
     }
@@ -71,7 +71,7 @@ namespace RenriVel.Import.TheBat
       {
         foreach (string path1 in files)
         {
-          string message = string.Format(TheBat.ImportingFolder0, (object) string.Join("/", path));
+          string message = string.Format(Resources.TheBat.ImportingFolder0, (object) string.Join("/", path));
           progress.Report(0L, 1L, message);
           using (FileStream stream = File.Open(path1, FileMode.Open, FileAccess.Read))
           {

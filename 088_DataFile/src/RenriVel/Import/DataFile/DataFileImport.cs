@@ -140,7 +140,7 @@ public class DataFileImport : Importer, IImporterWithFolders, IDisposable {
 	/// </summary>
 	private DataFileAccount? CreateDataFileAccount() {
 		try {
-			DataFileAccountConfiguration config = new( this.dataFilePath, System.IO.Path.GetFileNameWithoutExtension( this.dataFilePath ) );
+			DataFileAccountConfiguration config = new( this.dataFilePath, System.IO.Path.GetFileNameWithoutExtension( this.dataFilePath ), 0 );
 			using DataStore dataStore = new( this.dataFilePath );
 			return (DataFileAccount)config.CreateAccount( dataStore, dataStore, null, this.interactionController );
 		}
