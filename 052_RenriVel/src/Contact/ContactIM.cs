@@ -20,6 +20,22 @@ namespace RenriVel.Contact
         }
 
         /// <summary>
+        /// An address of the given messenger: the UIN serves as the specific UIN too, the other texts are empty.
+        /// </summary>
+        public ContactIM(string displayName, IMType iMType, string uin)
+            : this(displayName, iMType, uin, string.Empty, uin, string.Empty, string.Empty, string.Empty, string.Empty)
+        {
+        }
+
+        /// <summary>
+        /// An address with its URI and purpose; description, group and last message are empty.
+        /// </summary>
+        public ContactIM(string displayName, IMType iMType, string uin, string uri, string specificUin, string purpose)
+            : this(displayName, iMType, uin, uri, specificUin, purpose, string.Empty, string.Empty, string.Empty)
+        {
+        }
+
+        /// <summary>
         /// Display name, UIN, URI, specific UIN, purpose, description and group must not be null;
         /// last message, last read, time zone and creator may be.
         /// </summary>

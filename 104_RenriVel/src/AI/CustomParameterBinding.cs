@@ -6,12 +6,12 @@ using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 using Microsoft.Extensions.AI;
 
-namespace RenriVel.AI;
+namespace RenriVel.AI.Tools;
 
 /// <summary>
 /// Provides helper methods for binding AI function parameters to .NET arguments.
 /// </summary>
-static class CustomParameterBinding
+static partial class CustomParameterBinding
 {
     /// <summary>
     /// Gets the snake-case serializer options.
@@ -25,7 +25,7 @@ static class CustomParameterBinding
     /// <param name="serializerOptions">The serializer options to modify. This options instance is not modified.</param>
     /// <param name="polymorphicTypes">The types whose polymorphism metadata should be removed.</param>
     /// <returns>Transformed serializer options.</returns>
-    internal static JsonSerializerOptions GetSnakeCaseSerializerOptions(JsonSerializerOptions serializerOptions, Type[] polymorphicTypes)
+    internal static JsonSerializerOptions GetSnakeCaseSerializerOptions(JsonSerializerOptions serializerOptions, params Type[] polymorphicTypes)
     {
         if (polymorphicTypes.Length == 0)
         {

@@ -160,7 +160,7 @@ namespace RenriVel.Schedule.Imip
             // Only the first schedule component decides whether the calendar goes to the events
             // store or the tasks store. If the account has no calendar or tasks folder, the
             // fallback account's folder is created or used instead.
-            if (calendar.Components.Find<ScheduleComponent>() is Event)
+            if (calendar.Components.Find<ScheduleComponent>() is VObject.CalendarComponents.Event)
             {
                 store = (account.GetSpecialFolder(SpecialFolderType.Calendar, false) ?? RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Calendar, true)).EventItems;
             }
@@ -243,7 +243,7 @@ namespace RenriVel.Schedule.Imip
                 }
                 
                 // Message was already processed, mark its items as "Synchronized"
-                if (message != null && (message.Flags & MailFlags.ProcessedReceiver) != 0)
+                if (message != null && (message.Flags & Storage.MailFlags.SchedulingProcessed) != 0)
                 {
                     foreach (var item in result.Items)
                     {
@@ -254,6 +254,8 @@ namespace RenriVel.Schedule.Imip
                 yield return result;
             }
         }
+
+        private static string NullIfEmpty(this string value) => string.IsNullOrEmpty(value) ? null : value;
 
         private static void InlineReferencedAttachments(Calendar calendar, IMail mail)
         {
@@ -275,7 +277,7 @@ namespace RenriVel.Schedule.Imip
                         continue;
                     }
 
-                    var contentId = uri.Value.StripFromStart("cid:", StringComparison.InvariantCultureIgnoreCase);
+                    var contentId = uri.Value.Substring("cid:".Length);
                     var mimePart = new MailView(mail).GetMimePartByContentId(contentId);
 
                     if (mimePart == null)
@@ -315,7 +317,7 @@ namespace RenriVel.Schedule.Imip
             // Add the ProcessedReceiver MailFlag unless no action was taken
             if (mail is MailItem message && action.Type != ItipActionType.None)
             {
-                message.Flags |= MailFlags.ProcessedReceiver;
+                message.Flags |= Storage.MailFlags.SchedulingProcessed;
             }
 
             return calendar;
@@ -334,7 +336,7 @@ namespace RenriVel.Schedule.Imip
                 var folder = mailAccount.GetSpecialFolder(SpecialFolderType.Outbox, true);
                 
                 if (folder is null) {
-                    throw new CannotSendException(string.Format(Resources.Schedule.Itip_base.CannotSendiMIPMessageNoOutbox, mailAccount.Configuration.AccountName));
+                    throw new CannotSendException(string.Format(RenriVel.Resources.Schedule.Itip_base.CannotSendiMIPMessageNoOutbox, mailAccount.Configuration.AccountName));
                 }
                 
                 return folder;
@@ -351,7 +353,7 @@ namespace RenriVel.Schedule.Imip
                 {
                     if (!mailAccount.Configuration.Enabled)
                     {
-                        throw new CannotSendException(string.Format(Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
+                        throw new CannotSendException(string.Format(RenriVel.Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
                     }
                     
                     mailAccount.Send();
@@ -365,14 +367,14 @@ namespace RenriVel.Schedule.Imip
                     // Substring(7) removes the five letters of "mailto" plus the colon and assumes
                     // nothing else precedes the address; the scheme check above guarantees the
                     // prefix is "mailto:" in some casing.
-                    var mail = CreateOrganizerMail(response, action.Type, (MailAddress)action.CalendarUser.OriginalString.Substring(7), mailAccount, previouslyScheduled);
+                    var mail = CreateOrganizerMail(response, action.Type, new MailAddress(action.CalendarUser.OriginalString.Substring(7)), mailAccount, previouslyScheduled);
                     GetOutboxOrThrow().MailItems.Add(mail);
 
                     if (RenriVel.Program.Settings.GetValue("SendImmediately", true))
                     {
                         if (!mailAccount.Configuration.Enabled)
                         {
-                            throw new CannotSendException(string.Format(Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
+                            throw new CannotSendException(string.Format(RenriVel.Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
                         }
                         
                         mailAccount.Send();
@@ -388,7 +390,7 @@ namespace RenriVel.Schedule.Imip
                 {
                     if (!mailAccount.Configuration.Enabled)
                     {
-                        throw new CannotSendException(string.Format(Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
+                        throw new CannotSendException(string.Format(RenriVel.Resources.Schedule.Itip_base.CannotSendiMIPMessage, mailAccount.Configuration.AccountName));
                     }
                     
                     mailAccount.Send();
@@ -465,25 +467,25 @@ namespace RenriVel.Schedule.Imip
 
             switch (action) {
                 case ItipActionType.Accept:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyAcceptSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyAcceptSubject, summary);
                     break;
                 case ItipActionType.Tentative:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyTentativeSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyTentativeSubject, summary);
                     break;
                 case ItipActionType.Decline:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyDeclineSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyDeclineSubject, summary);
                     break;
                 case ItipActionType.ReplyCompleted:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyCompletedSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyCompletedSubject, summary);
                     break;
                 case ItipActionType.ReplyDelegated:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyInProcessSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyInProcessSubject, summary);
                     break;
                 case ItipActionType.ReplyDelegating:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyCounterSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyCounterSubject, summary);
                     break;
                 case ItipActionType.Refresh:
-                    subject = string.Format(Resources.Schedule.Itip_base.AttendeeReplyRefreshSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyRefreshSubject, summary);
                     break;
                 default:
                     subject = summary;
@@ -497,7 +499,7 @@ namespace RenriVel.Schedule.Imip
             // error rather than a silent drop.
             if (organizer == null)
             {
-                throw new ItipException(Resources.UI.Schedule.Imip_base.OrganizerNotSpecified);
+                throw new ItipException(RenriVel.Resources.UI.Schedule.Imip_base.OrganizerNotSpecified);
             }
             
             if (organizer.Address.IsAbsoluteUri
@@ -505,11 +507,11 @@ namespace RenriVel.Schedule.Imip
             {
                 // Substring(7) relies on the scheme check above: the original string starts with
                 // "mailto:" (seven characters), so the rest is the bare address.
-                to.Add((MailAddress)organizer.Address.OriginalString.Substring(7));
+                to.Add(new MailAddress(organizer.Address.OriginalString.Substring(7)));
             }
             else
             {
-                throw new ItipException(Resources.UI.Schedule.Imip_base.OrganizerIsNotEmailAddress);
+                throw new ItipException(RenriVel.Resources.UI.Schedule.Imip_base.OrganizerIsNotEmailAddress);
             }
 
             return CreateMail(calendar, to, subject, mailAccount);
@@ -524,11 +526,11 @@ namespace RenriVel.Schedule.Imip
             switch (action) {
                 case ItipActionType.Request:
                     subject = previouslyScheduled
-                        ? string.Format(Resources.Schedule.Itip_base.OrganizerUpdateRequestSubject, summary)
-                        : string.Format(Resources.Schedule.Itip_base.OrganizerRequestSubject, summary);
+                        ? string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerUpdateRequestSubject, summary)
+                        : string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerRequestSubject, summary);
                     break;
                 case ItipActionType.Cancel:
-                    subject = string.Format(Resources.Schedule.Itip_base.OrganizerCancelSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerCancelSubject, summary);
                     break;
                 default:
                     subject = summary;
@@ -576,14 +578,14 @@ namespace RenriVel.Schedule.Imip
             switch (action) {
                 case ItipActionType.Add:
                     subject = previouslyScheduled
-                        ? string.Format(Resources.Schedule.Itip_base.OrganizerUpdateRequestSubject, summary)
-                        : string.Format(Resources.Schedule.Itip_base.OrganizerRequestSubject, summary);
+                        ? string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerUpdateRequestSubject, summary)
+                        : string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerRequestSubject, summary);
                     break;
                 case ItipActionType.PollStatus:
-                    subject = string.Format(Resources.Schedule.Itip_base.OrganizerCancelSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerCancelSubject, summary);
                     break;
                 case ItipActionType.DeclineCounter:
-                    subject = string.Format(Resources.Schedule.Itip_base.OrganizerDeclineCounterSubject, summary);
+                    subject = string.Format(RenriVel.Resources.Schedule.Itip_base.OrganizerDeclineCounterSubject, summary);
                     break;
                 default:
                     subject = summary;
