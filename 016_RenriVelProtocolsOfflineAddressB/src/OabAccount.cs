@@ -73,7 +73,7 @@ public sealed class OabAccount : SynchronizableAccount
 
     public override SpecialFolderType GetSpecialFolderType(Folder folder)
     {
-        return SpecialFolderType.GalContacts;
+        return SpecialFolderType.DefaultDirectory;
     }
 
     public OabAccountConfiguration OabConfiguration => (OabAccountConfiguration)Configuration;

@@ -231,7 +231,7 @@ namespace RenriVel.Protocols.MSGraph
                     return type;
             }
 
-            return SpecialFolderType.Unknown;
+            return SpecialFolderType.Undefined;
         }
 
         public override IFolderSynchronizer GetFolderSynchronizer(Folder folder)

@@ -65,14 +65,14 @@ namespace RenriVel.Protocols.MSGraph
             new Dictionary<string, RenriVel.Storage.Application.SpecialFolderType>()
             {
                 {"inbox", Storage.Application.SpecialFolderType.Inbox},
-                {"drafts", Storage.Application.SpecialFolderType.Drafts},
+                {"drafts", Storage.Application.SpecialFolderType.Draft},
                 {"deleteditems", Storage.Application.SpecialFolderType.Trash},
                 {"sentitems", Storage.Application.SpecialFolderType.Sent},
-                {"junkemail", Storage.Application.SpecialFolderType.Junk},
+                {"junkemail", Storage.Application.SpecialFolderType.Spam},
                 {"archive", Storage.Application.SpecialFolderType.Archive},
-                {"calendar", Storage.Application.SpecialFolderType.Calendar},
-                {"tasks", Storage.Application.SpecialFolderType.Tasks},
-                {"contacts", Storage.Application.SpecialFolderType.Contacts}
+                {"calendar", Storage.Application.SpecialFolderType.DefaultCalendar},
+                {"tasks", Storage.Application.SpecialFolderType.DefaultTasks},
+                {"contacts", Storage.Application.SpecialFolderType.DefaultContacts}
             };
 
         protected override bool SupportsFolderColor => true;
@@ -873,7 +873,7 @@ namespace RenriVel.Protocols.MSGraph
                         if (todoList.WellknownListName.Value == WellknownListName.DefaultList)
                         {
                             // The default To Do list becomes the special Tasks folder.
-                            MSGraphAccount.ChangeSpecialFolder(Storage.Application.SpecialFolderType.Tasks, todoList.Id);
+                            MSGraphAccount.ChangeSpecialFolder(Storage.Application.SpecialFolderType.DefaultTasks, todoList.Id);
                         }
                     }
                     return true;
@@ -1016,7 +1016,7 @@ namespace RenriVel.Protocols.MSGraph
                 switch (contactFolder.WellKnownName)
                 {
                     case "contacts":
-                        MSGraphAccount.ChangeSpecialFolder(Storage.Application.SpecialFolderType.Contacts, contactFolder.Id);
+                        MSGraphAccount.ChangeSpecialFolder(Storage.Application.SpecialFolderType.DefaultContacts, contactFolder.Id);
                         break;
                 }
             }
@@ -1284,7 +1284,7 @@ namespace RenriVel.Protocols.MSGraph
 
         private void ApplyDefaultCalendarMetadata(Calendar calendar)
         {
-            MSGraphAccount.ChangeSpecialFolder(Storage.Application.SpecialFolderType.Calendar, calendar.Id);
+            MSGraphAccount.ChangeSpecialFolder(Storage.Application.SpecialFolderType.DefaultCalendar, calendar.Id);
             MSGraphAccount.DefaultOnlineMeetingProvider = calendar.DefaultOnlineMeetingProvider;
             // The provider name is set to Microsoft Teams no matter what the calendar reports.
             MSGraphAccount.MSGraphConfiguration.OnlineMeetingProviderName = "Microsoft Teams";
@@ -1307,7 +1307,7 @@ namespace RenriVel.Protocols.MSGraph
         /// </summary>
         private string ResolveCalendarGroupId(Folder folder)
         {
-            var accountRootFolder = (MSGraphAccount as RenriVel.Protocols.Common.SynchronizableAccount).GetSpecialFolder(Storage.Application.SpecialFolderType.Calendar) as Folder;
+            var accountRootFolder = (MSGraphAccount as RenriVel.Protocols.Common.SynchronizableAccount).GetSpecialFolder(Storage.Application.SpecialFolderType.DefaultCalendar) as Folder;
             string defaultCalendarGroupId = (accountRootFolder != null) ? GetCalendarGroupId(accountRootFolder) : null;
 
             if (folder.ParentFolder == null || folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Base))
@@ -1514,10 +1514,10 @@ namespace RenriVel.Protocols.MSGraph
             // their names and colours stay as they are on the server.
             switch (folder.SpecialType)
             {
-                case SpecialFolderType.Calendar:
-                case SpecialFolderType.Tasks:
-                case SpecialFolderType.Contacts:
-                case SpecialFolderType.Notes:
+                case SpecialFolderType.DefaultCalendar:
+                case SpecialFolderType.DefaultTasks:
+                case SpecialFolderType.DefaultContacts:
+                case SpecialFolderType.DefaultNotes:
                 case SpecialFolderType.Birthdays:
                     uploadContext.Commit();
                     return;
@@ -1634,7 +1634,7 @@ namespace RenriVel.Protocols.MSGraph
         private async Task UploadTodoListAsync(FolderUploadContext uploadContext, Folder folder, CancellationToken cancellationToken)
         {
             // The default list is committed without a patch, so a local rename is not sent.
-            if (folder.SpecialType == SpecialFolderType.Tasks)
+            if (folder.SpecialType == SpecialFolderType.DefaultTasks)
             {
                 // Can't change the name of the default todo-folder
                 uploadContext.Commit();
@@ -1697,7 +1697,7 @@ namespace RenriVel.Protocols.MSGraph
                 return;
             }
 
-            if (folder.SpecialType == SpecialFolderType.Contacts)
+            if (folder.SpecialType == SpecialFolderType.DefaultContacts)
             {
                 // Can't change the name of the default contact folder
                 uploadContext.Commit();

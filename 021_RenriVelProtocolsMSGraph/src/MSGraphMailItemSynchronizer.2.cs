@@ -298,7 +298,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
             // without a drafts folder, is sent as raw MIME without it.
             if (itemToSend.Flags.HasFlag(MailFlags.RequestReadReceipt) && !RequiresRawMimeContent(itemToSend.MimeStructure.ContentType.MediaType) && !itemToSend.MimeStructure.Subparts.Any(p => RequiresRawMimeContent(p.ContentType.MediaType)))
             {
-                var draftFolder = MSGraphAccount.GetSpecialFolder(SpecialFolderType.Drafts);
+                var draftFolder = MSGraphAccount.GetSpecialFolder(SpecialFolderType.Draft);
                 if (draftFolder != null)
                 {
                     await SendWithDeliveryReceiptAsync(draftFolder, itemToSend, cancellationToken);

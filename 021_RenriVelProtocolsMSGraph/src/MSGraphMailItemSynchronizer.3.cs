@@ -199,7 +199,7 @@ namespace RenriVel.Protocols.MSGraph
 				var messageItem = await GraphServiceClient.RequestAdapter.SendAsync(requestInfo, Message.CreateFromDiscriminatorValue, cancellationToken: cancellationToken);
 				// No move when the create returned no id or when the target is Drafts; the created
 				// item is returned as is.
-				if (messageItem?.Id is null || folder.SpecialType == SpecialFolderType.Drafts)
+				if (messageItem?.Id is null || folder.SpecialType == SpecialFolderType.Draft)
 					return messageItem;
 
 				// The moved message is returned because the move yields a new id and change key in

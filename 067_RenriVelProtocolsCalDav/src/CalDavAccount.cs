@@ -388,16 +388,16 @@ namespace RenriVel.Protocols.CalDav
 
             switch (type)
             {
-                case SpecialFolderType.Calendar:
+                case SpecialFolderType.DefaultCalendar:
                     return this.CalDavConfiguration.DefaultCalendarPath;
 
-                case SpecialFolderType.Tasks:
+                case SpecialFolderType.DefaultTasks:
                     return this.CalDavConfiguration.DefaultTasksPath;
 
-                case SpecialFolderType.Contacts:
+                case SpecialFolderType.DefaultContacts:
                     return this.CalDavConfiguration.DefaultContactsPath;
 
-                case SpecialFolderType.Notes:
+                case SpecialFolderType.DefaultNotes:
                     return this.CalDavConfiguration.DefaultNotesPath;
 
                 // The schedule inbox has no configured path; it exists only for SRV-bootstrapped
@@ -433,7 +433,7 @@ namespace RenriVel.Protocols.CalDav
 
             switch (type)
             {
-                case SpecialFolderType.Calendar:
+                case SpecialFolderType.DefaultCalendar:
                     // An existing folder counts only when its type includes the requested kind;
                     // otherwise one is created at the configured path when create is set.
                     if (folder != null && (folder.Type & CalendarType.Event) != 0)
@@ -448,7 +448,7 @@ namespace RenriVel.Protocols.CalDav
 
                     break;
 
-                case SpecialFolderType.Contacts:
+                case SpecialFolderType.DefaultContacts:
                     if (folder != null && (folder.Type & CalendarType.Contact) != 0)
                     {
                         return folder;
@@ -461,7 +461,7 @@ namespace RenriVel.Protocols.CalDav
 
                     break;
 
-                case SpecialFolderType.Tasks:
+                case SpecialFolderType.DefaultTasks:
                     if (folder != null && (folder.Type & CalendarType.Task) != 0)
                     {
                         return folder;
@@ -474,7 +474,7 @@ namespace RenriVel.Protocols.CalDav
 
                     break;
 
-                case SpecialFolderType.Notes:
+                case SpecialFolderType.DefaultNotes:
                     if (folder != null && (folder.Type & CalendarType.Note) != 0)
                     {
                         return folder;
@@ -503,40 +503,40 @@ namespace RenriVel.Protocols.CalDav
         {
             if (AccountFolder == null)
             {
-                return SpecialFolderType.None;
+                return SpecialFolderType.Undefined;
             }
 
             // For a delegated account its root folder is reported as RootFolder.
             if (Equals(folder, AccountFolder) && BindingAccount is CalDavAccount)
             {
-                return SpecialFolderType.RootFolder;
+                return SpecialFolderType.AccountRoot;
             }
 
             var accountFolderPath = folder.Path == null ? null : AccountFolder.Path + AccountFolder.Delimiter;
 
             if (!(accountFolderPath != null && folder.Path.StartsWith(accountFolderPath)))
             {
-                return SpecialFolderType.None;
+                return SpecialFolderType.Undefined;
             }
 
             if (folder.Path.Equals(this.CalDavConfiguration.DefaultCalendarPath, StringComparison.OrdinalIgnoreCase))
             {
-                return SpecialFolderType.Calendar;
+                return SpecialFolderType.DefaultCalendar;
             }
 
             if (folder.Path.Equals(this.CalDavConfiguration.DefaultTasksPath, StringComparison.OrdinalIgnoreCase))
             {
-                return SpecialFolderType.Tasks;
+                return SpecialFolderType.DefaultTasks;
             }
 
             if (folder.Path.Equals(this.CalDavConfiguration.DefaultContactsPath, StringComparison.OrdinalIgnoreCase))
             {
-                return SpecialFolderType.Contacts;
+                return SpecialFolderType.DefaultContacts;
             }
 
             if (folder.Path.Equals(this.CalDavConfiguration.DefaultNotesPath, StringComparison.OrdinalIgnoreCase))
             {
-                return SpecialFolderType.Notes;
+                return SpecialFolderType.DefaultNotes;
             }
 
             if (ReferenceEquals(folder.ParentFolder, AccountFolder) && this.CalDavConfiguration.UseSrvBootstrap
@@ -551,10 +551,10 @@ namespace RenriVel.Protocols.CalDav
                 && folder.CustomType.Contains("account-root")
                 && (folder.Flags & FolderFlags.Calendar) == 0)
             {
-                return SpecialFolderType.RootFolder;
+                return SpecialFolderType.AccountRoot;
             }
 
-            return SpecialFolderType.None;
+            return SpecialFolderType.Undefined;
         }
 
         /// <summary>
@@ -597,7 +597,7 @@ namespace RenriVel.Protocols.CalDav
 
             switch (specialFolderType)
             {
-                case SpecialFolderType.Calendar:
+                case SpecialFolderType.DefaultCalendar:
                     if (ShouldUpdateDefaultPath(defaultFolderPriority, path, this.CalDavConfiguration.DefaultCalendarPriority, this.CalDavConfiguration.DefaultCalendarPath))
                     {
                         oldPath = this.CalDavConfiguration.DefaultCalendarPath;
@@ -610,7 +610,7 @@ namespace RenriVel.Protocols.CalDav
                     }
                     break;
 
-                case SpecialFolderType.Tasks:
+                case SpecialFolderType.DefaultTasks:
                     if (ShouldUpdateDefaultPath(defaultFolderPriority, path, this.CalDavConfiguration.DefaultTasksPriority, this.CalDavConfiguration.DefaultTasksPath))
                     {
                         oldPath = this.CalDavConfiguration.DefaultTasksPath;
@@ -623,7 +623,7 @@ namespace RenriVel.Protocols.CalDav
                     }
                     break;
 
-                case SpecialFolderType.Contacts:
+                case SpecialFolderType.DefaultContacts:
                     if (ShouldUpdateDefaultPath(defaultFolderPriority, path, this.CalDavConfiguration.DefaultContactsPriority, this.CalDavConfiguration.DefaultContactsPath))
                     {
                         oldPath = this.CalDavConfiguration.DefaultContactsPath;
@@ -636,7 +636,7 @@ namespace RenriVel.Protocols.CalDav
                     }
                     break;
 
-                case SpecialFolderType.Notes:
+                case SpecialFolderType.DefaultNotes:
                     if (ShouldUpdateDefaultPath(defaultFolderPriority, path, this.CalDavConfiguration.DefaultNotesPriority, this.CalDavConfiguration.DefaultNotesPath))
                     {
                         oldPath = this.CalDavConfiguration.DefaultNotesPath;
@@ -729,7 +729,7 @@ namespace RenriVel.Protocols.CalDav
                                             // the same collection; synchronizedListSyncTokenSet
                                             // ensures each UniqueId is synchronized at most once
                                             // per run.
-                                            foreach (var specialFolderType in new []{ SpecialFolderType.Contacts, SpecialFolderType.Calendar, SpecialFolderType.Tasks, SpecialFolderType.Notes })
+                                            foreach (var specialFolderType in new []{ SpecialFolderType.DefaultContacts, SpecialFolderType.DefaultCalendar, SpecialFolderType.DefaultTasks, SpecialFolderType.DefaultNotes })
                                             {
                                                 var specialFolder = GetSpecialFolder(specialFolderType, false);
                                                 var folderUid = specialFolder?.dataObject.UniqueId;
@@ -1274,7 +1274,7 @@ namespace RenriVel.Protocols.CalDav
         {
             if (email != null && this.CalDavConfiguration.UseSrvBootstrap)
             {
-                var calendar = this.GetSpecialFolder(SpecialFolderType.Calendar, false);
+                var calendar = this.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
 
                 if (calendar != null)
                 {

@@ -258,7 +258,7 @@ public class AdvancedParameters
             Log($"Keepalive timeout set to {KeepAliveTimeout}s");
         }
 
-        if (ServerType != ImapServerType.None)
+        if (ServerType != ImapServerType.Unknown)
         {
             Log("Forced server type " + ServerType);
         }

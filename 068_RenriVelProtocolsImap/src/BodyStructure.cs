@@ -47,7 +47,7 @@ namespace RenriVel.Protocols.Imap
             subParts = new List<IMimePart>();
             contentLanguage = new List<string>();
 
-            ContentTransferEncoding = ContentTransferEncoding.Default;
+            ContentTransferEncoding = ContentTransferEncoding.Unspecified;
             ContentLength = -1L;
 
             if (headerStream is not null)
@@ -85,7 +85,7 @@ namespace RenriVel.Protocols.Imap
                 if (headerStream is null)
                 {
                     ContentType = new ContentType("multipart/" + list[index++].AsImapString(true)?.ToLowerInvariant());
-                    ContentTransferEncoding = ContentTransferEncoding.Default;
+                    ContentTransferEncoding = ContentTransferEncoding.Unspecified;
 
                     if (list.Count > index)
                     {
@@ -194,7 +194,7 @@ namespace RenriVel.Protocols.Imap
                     string convertedContentTransferEncoding = list[index++].AsImapString();
 
                     if (convertedContentTransferEncoding is null)
-                        ContentTransferEncoding = ContentTransferEncoding.Unknown;
+                        ContentTransferEncoding = ContentTransferEncoding.Other;
                     else if (convertedContentTransferEncoding.Equals("BASE64", StringComparison.OrdinalIgnoreCase))
                         ContentTransferEncoding = ContentTransferEncoding.Base64;
                     else if (convertedContentTransferEncoding.Equals("QUOTED-PRINTABLE", StringComparison.OrdinalIgnoreCase))
@@ -208,7 +208,7 @@ namespace RenriVel.Protocols.Imap
                     else if (convertedContentTransferEncoding.Equals("X-UUENCODE", StringComparison.OrdinalIgnoreCase))
                         ContentTransferEncoding = ContentTransferEncoding.UUEncode;
                     else
-                        ContentTransferEncoding = ContentTransferEncoding.Unknown;
+                        ContentTransferEncoding = ContentTransferEncoding.Other;
 
                     int lengthIndex = index++;
                     long convertedLength = 0;
@@ -400,7 +400,7 @@ namespace RenriVel.Protocols.Imap
 
             var rawContentLanguages = Headers.GetValues("Content-Language");
 
-            if (rawContentLanguages is not null && rawContentLanguages.Length  > 0)
+            if (rawContentLanguages is not null && rawContentLanguages.Any())
                 contentLanguage = rawContentLanguages.ToList();
 
             if (Headers.TryGetValue("Content-Location", out string rawContentLocation) && !string.IsNullOrWhiteSpace(rawContentLocation))

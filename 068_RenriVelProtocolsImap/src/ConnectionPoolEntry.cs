@@ -15,6 +15,7 @@ using RenriVel.Accounts;
 using RenriVel.Authentication;
 using RenriVel.Commands;
 using RenriVel.Imap.Base;
+using Command = RenriVel.Imap.Base.Command;
 using RenriVel.Mail;
 using RenriVel.Protocols.Imap.Resources;
 using RenriVel.Protocols.Resources;
@@ -694,7 +695,7 @@ internal class ConnectionPoolEntry
                 }
                 else
                 {
-                    var usingTls = account.IMAPConfiguration.SSL == TlsType.Implicit;
+                    var usingTls = account.IMAPConfiguration.SSL == TlsType.UseTlsOnSpecialPort;
                     (testGreeting, cap) = await Connection
                         .ConnectAsync(
                             account.IMAPConfiguration.Host,
@@ -739,7 +740,7 @@ internal class ConnectionPoolEntry
                     ?? EmptyImapCapabilities.Instance);
 
                 // A required STARTTLS that the server does not advertise ends the connect attempt.
-                if (account.IMAPConfiguration.SSL == TlsType.StartTLS && !capabilities.CanStartTls)
+                if (account.IMAPConfiguration.SSL == TlsType.UseTlsAlways && !capabilities.CanStartTls)
                 {
                     throw new ConnectionException(account, Protocols.Imap.Resources.Imap.CanTStartSecuredCommunication);
                 }
@@ -747,7 +748,7 @@ internal class ConnectionPoolEntry
                 // Any mode other than None or Implicit upgrades when STARTTLS is advertised. On
                 // success StartTLS is stored on this and the binding account's configuration, so
                 // later connections require it.
-                if (account.IMAPConfiguration.SSL != TlsType.None && account.IMAPConfiguration.SSL != TlsType.Implicit && Capabilities.CanStartTls)
+                if (account.IMAPConfiguration.SSL != TlsType.NoTls && account.IMAPConfiguration.SSL != TlsType.UseTlsOnSpecialPort && Capabilities.CanStartTls)
                 {
                     var startTlsResponse = await Connection.StartTlsAsync(
                         account.IMAPConfiguration.Host,
@@ -770,11 +771,11 @@ internal class ConnectionPoolEntry
                         ?? EmptyImapCapabilities.Instance);
 
                     unTlsify = true;
-                    account.IMAPConfiguration.SSL = TlsType.StartTLS;
+                    account.IMAPConfiguration.SSL = TlsType.UseTlsAlways;
 
                     if (account.BindingAccount is ImapAccount imap)
                     {
-                        imap.IMAPConfiguration.SSL = TlsType.StartTLS;
+                        imap.IMAPConfiguration.SSL = TlsType.UseTlsAlways;
                     }
                 }
 

@@ -36,7 +36,7 @@ namespace RenriVel.Protocols.Imap
         public static string ToLogString(this Folder folder)
         {
             var type = folder.SpecialType;
-            if (type == SpecialFolderType.None)
+            if (type == SpecialFolderType.Undefined)
             {
                 return folder.DisplayPathWithoutRoot;
             }

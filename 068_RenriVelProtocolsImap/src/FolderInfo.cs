@@ -879,7 +879,7 @@ namespace RenriVel.Protocols.Imap
                 {
                     // TryAdd gives a new UID a placeholder and never overwrites flags already
                     // recorded for it.
-                    InfoOldFlags?.TryAdd(uid, MailFlags.NotDefined);
+                    InfoOldFlags?.TryAdd(uid, MailFlags.None);
 
                     if (LimitedSyncMessages is { } limitedSyncMessages)
                     {
@@ -942,7 +942,7 @@ namespace RenriVel.Protocols.Imap
                                      .OrderBy(static t => t.Item2)
                                 )
                         {
-                            InfoOldFlags?.TryAdd(uid, MailFlags.NotDefined);
+                            InfoOldFlags?.TryAdd(uid, MailFlags.None);
 
                             if (LimitedSyncMessages is { } limitedSyncMessages)
                             {
@@ -1189,7 +1189,7 @@ namespace RenriVel.Protocols.Imap
                         // disabled in the advanced settings. Any other folder gets a full resync.
                         if (
                             !Account.AdvancedParameters.DisableFastSync &&
-                            (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.Junk ||
+                            (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.Spam ||
                             Folder.IsVisible)
                         )
                         {
@@ -1278,7 +1278,7 @@ namespace RenriVel.Protocols.Imap
                 {
                     if (
                         !Account.AdvancedParameters.DisableFastSync &&
-                        (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.Junk ||
+                        (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.Spam ||
                         Folder.IsVisible)
                     )
                     {
@@ -1389,7 +1389,7 @@ namespace RenriVel.Protocols.Imap
                 {
                     if (
                         !Account.AdvancedParameters.DisableFastSync &&
-                        (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.Junk ||
+                        (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.Spam ||
                         Folder.IsVisible)
                     )
                     {
@@ -1525,7 +1525,7 @@ namespace RenriVel.Protocols.Imap
                         {
                             if (
                                 !Account.AdvancedParameters.DisableFastSync &&
-                                (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.Junk ||
+                                (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.Spam ||
                                 Folder.IsVisible)
                             )
                             {

@@ -326,7 +326,7 @@ namespace RenriVel.Protocols.Imap {
             accountFolderPath = AccountFolder.Path ?? string.Empty;
 
             if(cachedServerType.IsGmail()) {
-                var allMail = GetSpecialFolder(SpecialFolderType.AllMail, false);
+                var allMail = GetSpecialFolder(SpecialFolderType.All, false);
                 if (allMail != null)
                     base.ItemRepositories.MailRepository?.EnableGmailOptimization(allMail.Oid);
             }
@@ -558,7 +558,7 @@ namespace RenriVel.Protocols.Imap {
                 // Sub-account should not watch / download mail normally
                 if (cachedServerType.IsGmail()) {
                     // Gmail watches AllMail instead of INBOX.
-                    var allMailFolder = GetSpecialFolder(SpecialFolderType.AllMail, false);
+                    var allMailFolder = GetSpecialFolder(SpecialFolderType.All, false);
                     if (allMailFolder != null)
                         CheckWatchFolder(allMailFolder);
                     else
@@ -809,7 +809,7 @@ namespace RenriVel.Protocols.Imap {
                         return IMAPConfiguration.SentPath;
                     isFallback = true;
                     return IMAPConfiguration.CreateLocalizedSpecialFolders ? localizedSentName : "Sent";
-                case SpecialFolderType.Drafts :
+                case SpecialFolderType.Draft :
                     if(!string.IsNullOrWhiteSpace(IMAPConfiguration.DraftsPath))
                         return IMAPConfiguration.DraftsPath;
                     isFallback = true;
@@ -868,7 +868,7 @@ namespace RenriVel.Protocols.Imap {
                     }
 
                     return archiveName;
-                case SpecialFolderType.AllMail :
+                case SpecialFolderType.All :
                     // AllMail needs both server support and a configured path; it is never
                     // guessed.
                     if(cachedServerType.SupportsAllMail() && !string.IsNullOrWhiteSpace(IMAPConfiguration.AllPath))
@@ -917,7 +917,7 @@ namespace RenriVel.Protocols.Imap {
             switch(type) {
                 case SpecialFolderType.Inbox :
                 case SpecialFolderType.Sent :
-                case SpecialFolderType.Drafts :
+                case SpecialFolderType.Draft :
                 case SpecialFolderType.Trash :
                 case SpecialFolderType.Spam :
                 case SpecialFolderType.Archive:
@@ -931,7 +931,7 @@ namespace RenriVel.Protocols.Imap {
             // On Gmail, archiving means AllMail. This checks the configured ServerType, not
             // cachedServerType.
             if(type == SpecialFolderType.Archive && IMAPConfiguration.ServerType == ImapServerType.Gmail)
-                type = SpecialFolderType.AllMail;
+                type = SpecialFolderType.All;
 
             if(SpecialFoldersCache.TryGet(type, out Folder? specialFolder))
                 return specialFolder;
@@ -959,7 +959,7 @@ namespace RenriVel.Protocols.Imap {
                 // is requested or when no AllMail exists. The type test comes first, so the
                 // AllMail lookup doesn't recurse.
                 if (folder.AssociatedCategoryName != null) {
-                    if (type == SpecialFolderType.AllMail || GetSpecialFolder(SpecialFolderType.AllMail, false) == null) {
+                    if (type == SpecialFolderType.All || GetSpecialFolder(SpecialFolderType.All, false) == null) {
                         // Don't use folders associated with categories as required special folders (Drafts, Sent, etc)
                         // Also, if AllMail folder is not found, do not pick others associated with folders.
                         if(create)
@@ -981,7 +981,7 @@ namespace RenriVel.Protocols.Imap {
                     case SpecialFolderType.Sent :
                         IMAPConfiguration.SentPath = specialFolderPath.Substring(1);
                         return SpecialFoldersCache.Set(type, CreateSpecialFolder(specialFolderPath, AccountFolder.Delimiter, FolderType.Mail));
-                    case SpecialFolderType.Drafts :
+                    case SpecialFolderType.Draft :
                         IMAPConfiguration.DraftsPath = specialFolderPath.Substring(1);
                         return SpecialFoldersCache.Set(type, CreateSpecialFolder(specialFolderPath, AccountFolder.Delimiter, FolderType.Mail));
                     case SpecialFolderType.Trash :
@@ -993,7 +993,7 @@ namespace RenriVel.Protocols.Imap {
                     case SpecialFolderType.Archive:
                         IMAPConfiguration.ArchivePath = specialFolderPath.Substring(1);
                         return SpecialFoldersCache.Set(type, CreateSpecialFolder(specialFolderPath, AccountFolder.Delimiter, FolderType.Mail));
-                    case SpecialFolderType.AllMail :
+                    case SpecialFolderType.All :
                         IMAPConfiguration.AllPath = specialFolderPath.Substring(1);
                         return SpecialFoldersCache.Set(type, CreateSpecialFolder(specialFolderPath, AccountFolder.Delimiter, FolderType.Mail));
                 }
@@ -1011,7 +1011,7 @@ namespace RenriVel.Protocols.Imap {
         /// </summary>
         public override SpecialFolderType GetSpecialFolderType(Folder folder) {
             if (IsDisposed || GoingOfflineReason == OfflineReason.AppShutdown || !folder.Type.HasFlag(FolderType.Mail))
-                return SpecialFolderType.Unknown;
+                return SpecialFolderType.Undefined;
 
             if(SpecialFoldersCache.TryGet(folder, out SpecialFolderType type))
                 return type;
@@ -1019,12 +1019,12 @@ namespace RenriVel.Protocols.Imap {
             var folderPath = folder.Path;
 
             if (string.IsNullOrWhiteSpace(folderPath))
-                return SpecialFolderType.Unknown;
+                return SpecialFolderType.Undefined;
 
             // The folder must lie under the account folder. "/a2/Sent" is not under "/a", because
             // the character after "/a" is '2', not the delimiter.
             if (folderPath.Length <= accountFolderPath.Length || !folderPath.StartsWith(accountFolderPath, StringComparison.Ordinal) || folderPath[accountFolderPath.Length] != AccountFolder.Delimiter)
-                return SpecialFoldersCache.Set(folder, SpecialFolderType.Unknown);
+                return SpecialFoldersCache.Set(folder, SpecialFolderType.Undefined);
 
             var specialFolderPath = folderPath.AsSpan(accountFolderPath.Length + 1);
 
@@ -1047,12 +1047,12 @@ namespace RenriVel.Protocols.Imap {
                     return SpecialFoldersCache.Set(folder, SpecialFolderType.Outbox);
             }
 
-            sp = GetSpecialFolderImapPath(SpecialFolderType.Drafts, IMAPConfiguration.UseImapOutbox, out var _);
+            sp = GetSpecialFolderImapPath(SpecialFolderType.Draft, IMAPConfiguration.UseImapOutbox, out var _);
             if (specialFolderPath.Equals(sp.AsSpan(), StringComparison.OrdinalIgnoreCase))
-                return SpecialFoldersCache.Set(folder, SpecialFolderType.Drafts);
+                return SpecialFoldersCache.Set(folder, SpecialFolderType.Draft);
 
             if (folder.AssociatedCategoryName != null)
-                return SpecialFoldersCache.Set(folder, SpecialFolderType.Unknown);
+                return SpecialFoldersCache.Set(folder, SpecialFolderType.Undefined);
 
             sp = GetSpecialFolderImapPath(SpecialFolderType.Trash, IMAPConfiguration.UseImapOutbox, out var _);
             if (specialFolderPath.Equals(sp.AsSpan(), StringComparison.OrdinalIgnoreCase))
@@ -1062,9 +1062,9 @@ namespace RenriVel.Protocols.Imap {
             if (specialFolderPath.Equals(sp.AsSpan(), StringComparison.OrdinalIgnoreCase))
                 return SpecialFoldersCache.Set(folder, SpecialFolderType.Spam);
 
-            sp = GetSpecialFolderImapPath(SpecialFolderType.AllMail, IMAPConfiguration.UseImapOutbox, out var _);
+            sp = GetSpecialFolderImapPath(SpecialFolderType.All, IMAPConfiguration.UseImapOutbox, out var _);
             if (specialFolderPath.Equals(sp.AsSpan(), StringComparison.OrdinalIgnoreCase))
-                return SpecialFoldersCache.Set(folder, SpecialFolderType.AllMail);
+                return SpecialFoldersCache.Set(folder, SpecialFolderType.All);
 
             sp = GetSpecialFolderImapPath(SpecialFolderType.Archive, IMAPConfiguration.UseImapOutbox, out var _);
             if (specialFolderPath.Equals(sp.AsSpan(), StringComparison.OrdinalIgnoreCase))
@@ -1081,7 +1081,7 @@ namespace RenriVel.Protocols.Imap {
             if (parent?.dataObject.Properties.ContainsKey("sharingflags") == true && IMAPConfiguration is not ImapSubaccountConfiguration && folder.Name.Equals("INBOX", StringComparison.OrdinalIgnoreCase))
                 return SpecialFolderType.Inbox;
 
-            return SpecialFoldersCache.Set(folder, SpecialFolderType.Unknown);
+            return SpecialFoldersCache.Set(folder, SpecialFolderType.Undefined);
         }
 
         public override bool LocalizeSpecialFolders => !IMAPConfiguration.CreateLocalizedSpecialFolders;
@@ -1104,7 +1104,7 @@ namespace RenriVel.Protocols.Imap {
         /// </summary>
         internal void CheckWatchFolder(Folder newFolder) {
             if(watchFolder == null && Controller.AutoSynchronize) {
-                var specialFolderType = SpecialFolderType.Unknown;
+                var specialFolderType = SpecialFolderType.Undefined;
 
                 var folderSelectPath = GetSelectPath(newFolder);
 
@@ -1112,14 +1112,14 @@ namespace RenriVel.Protocols.Imap {
                     && folderSelectPath.Equals(GetSpecialFolderImapPath(SpecialFolderType.Inbox, default, out var isInboxFallback), StringComparison.OrdinalIgnoreCase) && !isInboxFallback) {
                     specialFolderType = SpecialFolderType.Inbox;
                 } else if (cachedServerType == ImapServerType.Gmail
-                    && folderSelectPath.Equals(GetSpecialFolderImapPath(SpecialFolderType.AllMail, default, out var isAllMailFallback), StringComparison.OrdinalIgnoreCase) && !isAllMailFallback) {
-                    specialFolderType = SpecialFolderType.AllMail;
+                    && folderSelectPath.Equals(GetSpecialFolderImapPath(SpecialFolderType.All, default, out var isAllMailFallback), StringComparison.OrdinalIgnoreCase) && !isAllMailFallback) {
+                    specialFolderType = SpecialFolderType.All;
                 } else if (cachedServerType == ImapServerType.Gmail
                     && folderSelectPath.Equals(GetSpecialFolderImapPath(SpecialFolderType.Archive, default, out var isArchiveFallback), StringComparison.OrdinalIgnoreCase) && !isArchiveFallback) {
                     specialFolderType = SpecialFolderType.Archive;
                 }
 
-                if (specialFolderType == SpecialFolderType.Inbox || specialFolderType == SpecialFolderType.AllMail || specialFolderType == SpecialFolderType.Archive) {
+                if (specialFolderType == SpecialFolderType.Inbox || specialFolderType == SpecialFolderType.All || specialFolderType == SpecialFolderType.Archive) {
                     // \NoSelect is only logged; a Mail-type folder is still activated.
                     if (newFolder.Flags.HasFlag(FolderFlags.NoSelect))
                         Logger?.EnqueueMessage("Folder " + newFolder.ToLogString() + " has \\NoSelect flag and will not be watched");
@@ -1148,7 +1148,7 @@ namespace RenriVel.Protocols.Imap {
                 case SpecialFolderType.Sent :
                     IMAPConfiguration.SentPath = newPath;
                     break;
-                case SpecialFolderType.Drafts :
+                case SpecialFolderType.Draft :
                     IMAPConfiguration.DraftsPath = newPath;
                     break;
                 case SpecialFolderType.Trash :
@@ -1160,7 +1160,7 @@ namespace RenriVel.Protocols.Imap {
                 case SpecialFolderType.Archive:
                     IMAPConfiguration.ArchivePath = newPath;
                     break;
-                case SpecialFolderType.AllMail :
+                case SpecialFolderType.All :
                     IMAPConfiguration.AllPath = newPath;
                     break;
             }
@@ -1190,7 +1190,7 @@ namespace RenriVel.Protocols.Imap {
 
             // && binds tighter than ||, so this means Sent on non-Gmail or AllMail on Gmail. The
             // new folder is synced at once and, on Gmail, becomes the optimized folder.
-            if (type is SpecialFolderType.Sent && !cachedServerType.IsGmail() || type is SpecialFolderType.AllMail && cachedServerType.IsGmail()) {
+            if (type is SpecialFolderType.Sent && !cachedServerType.IsGmail() || type is SpecialFolderType.All && cachedServerType.IsGmail()) {
                 var folder = FolderCache.GetFolder(AccountFolder.Delimiter + newPath);
                 if (folder != null) {
                     if (Controller.AutoSynchronize)
@@ -1204,8 +1204,8 @@ namespace RenriVel.Protocols.Imap {
             // Whether a category folder may act as a special folder depends on AllMail existing.
             // So each special folder tied to a category is dropped from the cache and re-announced
             // with an unchanged path, forcing a new lookup.
-            if (type is SpecialFolderType.AllMail) {
-                foreach(var type1 in new SpecialFolderType[] { SpecialFolderType.Inbox, SpecialFolderType.Outbox, SpecialFolderType.Sent, SpecialFolderType.Trash, SpecialFolderType.Drafts, SpecialFolderType.Spam }) {
+            if (type is SpecialFolderType.All) {
+                foreach(var type1 in new SpecialFolderType[] { SpecialFolderType.Inbox, SpecialFolderType.Outbox, SpecialFolderType.Sent, SpecialFolderType.Trash, SpecialFolderType.Draft, SpecialFolderType.Spam }) {
                     var oldSpecialFolder = GetSpecialFolder(type1, false);
                     if(oldSpecialFolder != null && oldSpecialFolder.AssociatedCategoryName != null) {
                         SpecialFoldersCache.Set(type1, null);
@@ -1301,7 +1301,7 @@ namespace RenriVel.Protocols.Imap {
             Folder? archiveFolder = null;
             // Gmail is fast-synced through AllMail; INBOX is used only when there is none.
             if (cachedServerType == ImapServerType.Gmail) {
-                archiveFolder = GetSpecialFolder(SpecialFolderType.AllMail, false);
+                archiveFolder = GetSpecialFolder(SpecialFolderType.All, false);
                 if (archiveFolder != null)
                     await MailSynchronizer.SynchronizeFolderFastAsync(archiveFolder, "Fast GMAIL account synchronization").ConfigureAwait(false);
             }
@@ -1436,7 +1436,7 @@ namespace RenriVel.Protocols.Imap {
 
             Logger?.EnqueueMessage(">>> Starting account synchronization");
 
-            var allMail = GetSpecialFolder(SpecialFolderType.AllMail, false);
+            var allMail = GetSpecialFolder(SpecialFolderType.All, false);
             if (allMail != null) {
                 if (cachedServerType.IsGmail()) {
                     skipFolders.Add(allMail);
@@ -1496,7 +1496,7 @@ namespace RenriVel.Protocols.Imap {
 
             // In parallel, check what other folders needs syncing
             if (cachedServerType.IsGmail()) {
-                var archiveFolder = GetSpecialFolder(SpecialFolderType.AllMail, false);
+                var archiveFolder = GetSpecialFolder(SpecialFolderType.All, false);
                 if (archiveFolder != null) {
                     // SyncInBackground is currently working on this folder and will resync folder as needed
                     if (!skipFolders.Contains(archiveFolder) && (!AdvancedParameters.SynchronizeOpenFoldersOnly || archiveFolder.IsVisible)) {
@@ -1651,7 +1651,7 @@ namespace RenriVel.Protocols.Imap {
                 }
 
                 if (cachedServerType.IsGmail() && version < GMAIL_THREADS_UPDATE_VERSION) {
-                    if (GetSpecialFolder(SpecialFolderType.AllMail, false) is Folder allMailFolder)
+                    if (GetSpecialFolder(SpecialFolderType.All, false) is Folder allMailFolder)
                         await MailSynchronizer.UpdateGmailConversationIdsAndSpecialTagsAsync(allMailFolder).ConfigureAwait(false);
 
                     if (GetSpecialFolder(SpecialFolderType.Trash, false) is Folder trashFolder)
@@ -1703,7 +1703,7 @@ namespace RenriVel.Protocols.Imap {
             if (cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.MultiAppend)) {
                 // These servers might limit max upload size for individual folders
                 if (cachedServerType.IsGmail()) {
-                    var allMailFolder = GetSpecialFolder(SpecialFolderType.AllMail, false);
+                    var allMailFolder = GetSpecialFolder(SpecialFolderType.All, false);
                     if (allMailFolder != null && allMailFolder.dataObject.Properties.TryGetValue("appendLimit", out long folderAppendLimit) && folderAppendLimit > 0 && cachedCapabilities.HasPerFolderAppendLimit) {
                         IMAPConfiguration.MaximumMailSendingSize = folderAppendLimit;
                         return;
@@ -1984,7 +1984,7 @@ namespace RenriVel.Protocols.Imap {
                 folder = folder0;
             } else if (Enum.TryParse(typeof(SpecialFolderType), path, true, out var type0) &&
                 type0 is SpecialFolderType type &&
-                (type == SpecialFolderType.Drafts || type == SpecialFolderType.Trash || type == SpecialFolderType.Spam || type == SpecialFolderType.Archive) &&
+                (type == SpecialFolderType.Draft || type == SpecialFolderType.Trash || type == SpecialFolderType.Spam || type == SpecialFolderType.Archive) &&
                 GetSpecialFolder(type, false) is Folder folder1 &&
                 folder1.AssociatedCategoryName == null) {
                 folder = folder1;
@@ -1992,7 +1992,7 @@ namespace RenriVel.Protocols.Imap {
                 folder = folder2;
             } else if (localizedTrashName.Equals(path, StringComparison.CurrentCultureIgnoreCase) && GetSpecialFolder(SpecialFolderType.Trash, false) is Folder folder3) {
                 folder = folder3;
-            } else if (!cachedServerType.IsGmail() && localizedDraftsName.Equals(path, StringComparison.CurrentCultureIgnoreCase) && GetSpecialFolder(SpecialFolderType.Drafts, false) is Folder folder4) {
+            } else if (!cachedServerType.IsGmail() && localizedDraftsName.Equals(path, StringComparison.CurrentCultureIgnoreCase) && GetSpecialFolder(SpecialFolderType.Draft, false) is Folder folder4) {
                 folder = folder4;
             } else if (!cachedServerType.IsGmail() && localizedArchiveName.Equals(path, StringComparison.CurrentCultureIgnoreCase) && GetSpecialFolder(SpecialFolderType.Archive, false) is Folder folder5) {
                 folder = folder5;

@@ -45,7 +45,7 @@ namespace RenriVel.Protocols.Imap
         /// caller fills in real values.
         /// </summary>
         public ImapAccountConfiguration()
-            : this(string.Empty, CredentialsConfiguration.None, true, 0, string.Empty, 0, TlsType.None, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection())
+            : this(string.Empty, CredentialsConfiguration.None, true, 0, string.Empty, 0, TlsType.NoTls, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection())
         { }
 
         bool includeInFilteredGlobalFolders = true;

@@ -62,7 +62,7 @@ public static class ImapFlags
             yield return "$MDNSent";
         }
 
-        if ((flags & MailFlags.MDNReceived) != 0)
+        if ((flags & MailFlags.Delivered) != 0)
         {
             yield return "$MDNReceived";
         }
@@ -140,7 +140,7 @@ public static class ImapFlags
         }
         else if (w.Equals("$MDNReceived".AsSpan(), StringComparison.OrdinalIgnoreCase))
         {
-            flags |= MailFlags.MDNReceived;
+            flags |= MailFlags.Delivered;
         }
         else if (w.Equals("$Pinned".AsSpan(), StringComparison.OrdinalIgnoreCase))
         {
@@ -189,7 +189,7 @@ public static class ImapFlags
         }
         else if (imapFlag.Equals("$mdnreceived", StringComparison.OrdinalIgnoreCase))
         {
-            flag = MailFlags.MDNReceived;
+            flag = MailFlags.Delivered;
         }
         else if (imapFlag.Equals("$pinned", StringComparison.OrdinalIgnoreCase))
         {

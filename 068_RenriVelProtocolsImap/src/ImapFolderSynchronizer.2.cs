@@ -480,7 +480,7 @@ namespace RenriVel.Protocols.Imap
 				// mod-sequence shows the same content version.
 				if (!samesissimo)
 				{
-					folder.Flags |= statusNotification.Unseen > 0u ? RenriVel.Storage.FolderFlags.HasUnread : 0;
+					folder.Flags |= statusNotification.Unseen > 0u ? RenriVel.Storage.FolderFlags.HasUnseen : 0;
 				}
 
 				long? appendLimit = null;
@@ -500,7 +500,7 @@ namespace RenriVel.Protocols.Imap
 				using (stateLock.EnterScope())
 				{
 					// The unread state and append limit are stored per path for later reuse.
-					previousStatusResults[path] = (folder.Flags.HasFlag(RenriVel.Storage.FolderFlags.HasUnread), appendLimit);
+					previousStatusResults[path] = (folder.Flags.HasFlag(RenriVel.Storage.FolderFlags.HasUnseen), appendLimit);
 				}
 			}
 

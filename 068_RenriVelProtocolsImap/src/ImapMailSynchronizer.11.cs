@@ -26,7 +26,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
         string? label,
         CancellationToken ct)
     {
-        var allMailFolder = ImapAccount.GetSpecialFolder(SpecialFolderType.AllMail, false);
+        var allMailFolder = ImapAccount.GetSpecialFolder(SpecialFolderType.All, false);
         if (allMailFolder == null)
             return null;
 
@@ -203,7 +203,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
         string label,
         CancellationToken ct)
     {
-        var allMailFolder = ImapAccount.GetSpecialFolder(SpecialFolderType.AllMail, false);
+        var allMailFolder = ImapAccount.GetSpecialFolder(SpecialFolderType.All, false);
         if (allMailFolder == null)
             return null;
 

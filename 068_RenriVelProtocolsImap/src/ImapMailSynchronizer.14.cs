@@ -43,7 +43,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<RenriVel.Storage.
         if (folder.IsPhysical && (repo = folder.ItemRepositories.MailRepository) is not null)
         {
             var specialType = folder.SpecialType;
-            if (specialType == SpecialFolderType.AllMail || specialType == SpecialFolderType.Spam || specialType == SpecialFolderType.Trash)
+            if (specialType == SpecialFolderType.All || specialType == SpecialFolderType.Spam || specialType == SpecialFolderType.Trash)
             {
                 try
                 {
@@ -129,7 +129,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<RenriVel.Storage.
                                 // Stored before any server work so that a cancelled run can resume
                                 // from these chunks.
                                 gmailThrIdUpdateProperties.UidToOidChunks = chunks;
-                                if (specialType == SpecialFolderType.AllMail)
+                                if (specialType == SpecialFolderType.All)
                                     me.ImapAccount.ItemRepositories.MailRepository?.EnableGmailOptimization(folder.Oid);
                             }
                             else if (me.loggingEnabled)

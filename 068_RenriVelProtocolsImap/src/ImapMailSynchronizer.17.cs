@@ -29,7 +29,7 @@ namespace RenriVel.Protocols.Imap
 		private const MailFlags StoreDiffUploadMask = (MailFlags)0x8302100BEL;
 
 		// flags kept in the old flags of the folder
-		private const MailFlags StoreDiffOldFlagsMask = StoreDiffUploadMask | MailFlags.BulkMail;
+		private const MailFlags StoreDiffOldFlagsMask = StoreDiffUploadMask | MailFlags.SyncHack;
 
 		private async Task<bool> StoreDiffAsync(
 			IStoreDiff diff, List<MailItem> items, FolderInfo info, IItemUploadContext<MailItem> uploadContext, List<UploadItem> uploadItems, CancellationToken cancellationToken)
@@ -100,7 +100,7 @@ namespace RenriVel.Protocols.Imap
 			// commit below always runs.
 			cancellationToken.ThrowIfCancellationRequested();
 
-			bool draftsFolder = info.Folder.SpecialType == SpecialFolderType.Drafts;
+			bool draftsFolder = info.Folder.SpecialType == SpecialFolderType.Draft;
 			bool annotationFetch = false, modified = true;
 
 			var notificationParser = (FetchNotification notification) => notification.FetchLabels();
@@ -278,19 +278,19 @@ namespace RenriVel.Protocols.Imap
 				// apply new flags to existing items
 				foreach (var item in items)
 				{
-					// BulkMail serves as a marker for a pending local category change. While it is
+					// SyncHack serves as a marker for a pending local category change. While it is
 					// set, server category updates do not overwrite local categories until the
 					// server notifies the change.
-					if (tagAdded && (item.Flags & MailFlags.BulkMail) is 0 && item.CategoryNames.Count > 0)
+					if (tagAdded && (item.Flags & MailFlags.SyncHack) is 0 && item.CategoryNames.Count > 0)
 					{
-						// when local category was sucessfully added set bulk mail flag - so the latest categories are not overwritten by the server until the category is recognized on server and a notification is received
-						item.DataObject.Flags |= MailFlags.BulkMail;
+						// when local category was sucessfully added set the SyncHack flag - so the latest categories are not overwritten by the server until the category is recognized on server and a notification is received
+						item.DataObject.Flags |= MailFlags.SyncHack;
 						uploadContext.Commit(item, Consts.MODIFIED_FLAGS);
 					}
-					else if (tagRemoved && (item.Flags & MailFlags.BulkMail) is not 0 && item.CategoryNames.Count == 0)
+					else if (tagRemoved && (item.Flags & MailFlags.SyncHack) is not 0 && item.CategoryNames.Count == 0)
 					{
-						// when local category was sucessfully removed remove bulk mail flag - so the latest categories are not overwritten by the server until the category is removed on server and a notification is received
-						item.DataObject.Flags &= ~MailFlags.BulkMail;
+						// when local category was sucessfully removed remove the SyncHack flag - so the latest categories are not overwritten by the server until the category is removed on server and a notification is received
+						item.DataObject.Flags &= ~MailFlags.SyncHack;
 						uploadContext.Commit(item, Consts.MODIFIED_FLAGS);
 					}
 					else

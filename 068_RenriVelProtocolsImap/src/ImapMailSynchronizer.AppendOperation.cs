@@ -40,11 +40,11 @@ internal partial class ImapMailSynchronizer
             var flags = ImapFlags.EnumerateMailFlags(item.flags).ToList();
             // Tags are added as keywords only when the folder accepts them permanently. Gmail is
             // skipped because it uses labels instead.
-            if ((info.CommandProperties.PermanentFlags & Storage.MailFlags.Tags) != 0 && !folderContext.ServerType.IsGmail() && item.Tags.Count > 0)
+            if ((info.CommandProperties.PermanentFlags & Storage.MailFlags.SyncHack) != 0 && !folderContext.ServerType.IsGmail() && item.Tags.Count > 0)
             {
                 flags.AddRange(folderContext.ServerType.IsIceWarp() ? AdjustOutgoingIceWarpTags(item.Tags) : AdjustOutgoingSimpleTags(item.Tags));
                 // Setting the Tags bit records that the tags were written to the server.
-                item.flags |= Storage.MailFlags.Tags;
+                item.flags |= Storage.MailFlags.SyncHack;
             }
             return flags;
         }
@@ -76,7 +76,7 @@ internal partial class ImapMailSynchronizer
                 await synchronizer.SynchronizeFolderFastAsync(folder, "From APPEND - expecting new Outgoing message", cancellationToken).ConfigureAwait(false);
             }
             else if (folder.SpecialType == Storage.Application.SpecialFolderType.Inbox
-                     || folder.SpecialType == Storage.Application.SpecialFolderType.Junk)
+                     || folder.SpecialType == Storage.Application.SpecialFolderType.Spam)
             {
                 using var _ = ImapAccount.Queue.RunInPlace();
                 await synchronizer.SynchronizeFolderFastAsync(folder, "From APPEND - expecting new message created by server", cancellationToken).ConfigureAwait(false);
@@ -208,15 +208,15 @@ internal partial class ImapMailSynchronizer
                         flagMask = permanentFlags;
                     }
 
-                    // The Tags bit is driven only by whether this connection can carry custom
+                    // The SyncHack (tags) bit is driven only by whether this connection can carry custom
                     // flags as tags, whatever the previous two steps set.
                     if (context.SupportsCustomFlagsAsTags)
                     {
-                        flagMask |= Storage.MailFlags.Tags;
+                        flagMask |= Storage.MailFlags.SyncHack;
                     }
                     else
                     {
-                        flagMask &= ~Storage.MailFlags.Tags;
+                        flagMask &= ~Storage.MailFlags.SyncHack;
                     }
                 }
 
@@ -301,13 +301,13 @@ internal partial class ImapMailSynchronizer
                         if (context.ServerType.IsGmail())
                         {
                             // Gmail does not support Tags custom flag, but supports GMail Labels instead
-                            flags |= Storage.MailFlags.Tags;
+                            flags |= Storage.MailFlags.SyncHack;
                         }
 
                         // When the Tags bit was dropped on a server that carries tags as custom
                         // flags, removeTags marks the local tags for removal so they do not stay
                         // on the local item.
-                        if ((flags & Storage.MailFlags.Tags) == 0 && context.SupportsCustomFlagsAsTags)
+                        if ((flags & Storage.MailFlags.SyncHack) == 0 && context.SupportsCustomFlagsAsTags)
                         {
                             removeTags = true;
                         }
@@ -479,12 +479,12 @@ internal partial class ImapMailSynchronizer
             // Only flags the mask permits are sent. Gmail is excluded from tags here because it
             // gets labels through a separate STORE.
             var flags = ImapFlags.EnumerateMailFlags(item.flags & flagMask).ToList();
-            if ((flagMask & Storage.MailFlags.Tags) != 0
+            if ((flagMask & Storage.MailFlags.SyncHack) != 0
                 && !context.ServerType.IsGmail()
                 && item.Tags.Count > 0)
             {
                 flags.AddRange(context.UseSimpleCustomTags ? AdjustOutgoingSimpleTags(item.Tags) : AdjustOutgoingIceWarpTags(item.Tags));
-                item.flags |= Storage.MailFlags.Tags;
+                item.flags |= Storage.MailFlags.SyncHack;
             }
 
             annotation = CreateAppendAnnotation();
@@ -493,7 +493,7 @@ internal partial class ImapMailSynchronizer
             if (annotation == null
                 && item.AppendSnoozeReply
                 && !noSpecialFlags
-                && ((flagMask & Storage.MailFlags.Tags) != 0 || info.CommandProperties.SupportsCustomFlags == true)
+                && ((flagMask & Storage.MailFlags.SyncHack) != 0 || info.CommandProperties.SupportsCustomFlags == true)
                 && context.SupportsUnlimitedCustomFlags)
             {
                 flags.AddRange(item.snoozeReply.ToFlags());

@@ -154,7 +154,7 @@ internal partial class ImapMailSynchronizer :
 			return;
 		}
 
-		var draftsFolder = (info.Folder.SpecialType == SpecialFolderType.Drafts);
+		var draftsFolder = (info.Folder.SpecialType == SpecialFolderType.Draft);
 		var uids = new SequenceSet(items.Keys);
 
 		if (loggingEnabled)

@@ -52,7 +52,7 @@ namespace RenriVel.Protocols.Imap
 
                     // Resolved by its special type rather than by name, so the call does not
                     // depend on the localized Trash folder name.
-                    Folder? trashFolder = ImapAccount.GetSpecialFolder(SpecialFolderType.DeletedItems, false);
+                    Folder? trashFolder = ImapAccount.GetSpecialFolder(SpecialFolderType.Trash, false);
 
                     if (trashFolder is null)
                     {

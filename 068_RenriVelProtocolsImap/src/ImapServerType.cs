@@ -66,6 +66,7 @@ public enum ImapServerType
     /// while Other stays fixed at 65535.
     /// </summary>
     Idea,
+    QQ,
     // ReSharper disable once InconsistentNaming
     Other = 0xFFFF
 }

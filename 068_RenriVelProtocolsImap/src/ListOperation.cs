@@ -254,7 +254,7 @@ namespace RenriVel.Protocols.Imap
 					if ((flags & ListResponseFlags.Drafts) != 0 && (configuredSpecialFolders & ListResponseFlags.Drafts) == 0)
 					{
 						gotDrafts = true;
-						ImapAccount.ChangeSpecialFolder(SpecialFolderType.Drafts, path);
+						ImapAccount.ChangeSpecialFolder(SpecialFolderType.Draft, path);
 
 						configuredSpecialFolders |= ListResponseFlags.Drafts;
 					}
@@ -291,7 +291,7 @@ namespace RenriVel.Protocols.Imap
 						if ((flags & ListResponseFlags.AllMail) != 0 && (configuredSpecialFolders & ListResponseFlags.AllMail) == 0)
 						{
 							gotAllMail = true;
-							ImapAccount.ChangeSpecialFolder(SpecialFolderType.AllMail, path);
+							ImapAccount.ChangeSpecialFolder(SpecialFolderType.All, path);
 
 							configuredSpecialFolders |= ListResponseFlags.AllMail;
 						}

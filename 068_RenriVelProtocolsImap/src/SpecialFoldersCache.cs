@@ -20,7 +20,7 @@ namespace RenriVel.Protocols.Imap
                     // returned unchanged.
                     if (folder.RestrictionQuery is null)
                     {
-                        if (type is not SpecialFolderType.Mundane)
+                        if (type is not SpecialFolderType.Undefined)
                         {
                             specialTypeToFolder[type] = folder;
                             folderToSpecialType[folder] = type;
@@ -39,7 +39,7 @@ namespace RenriVel.Protocols.Imap
 
                 // A null folder clears the type's mapping and its reverse entry; Mundane has no
                 // mapping to clear.
-                if (type is not SpecialFolderType.Mundane && specialTypeToFolder
+                if (type is not SpecialFolderType.Undefined && specialTypeToFolder
                     .Remove(type, out Folder? removedFolder))
                 {
                     folderToSpecialType.Remove(removedFolder);
@@ -51,7 +51,7 @@ namespace RenriVel.Protocols.Imap
 
         public SpecialFolderType Set(Folder folder, SpecialFolderType type)
         {
-            if (type is not SpecialFolderType.Mundane)
+            if (type is not SpecialFolderType.Undefined)
             {
                 using (_lock.EnterScope())
                 {
@@ -157,7 +157,7 @@ namespace RenriVel.Protocols.Imap
                         return false;
                     }
 
-                    type = SpecialFolderType.Mundane;
+                    type = SpecialFolderType.Undefined;
                     return true;
                 }
             }

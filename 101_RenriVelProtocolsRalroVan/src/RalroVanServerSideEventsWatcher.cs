@@ -369,7 +369,7 @@ namespace RenriVel.Protocols.RalroVan
 								var folder = MasterRalroVanAccount.FolderCache.GetFolderByUniqueId(parsedData.FolderId.ToString()) ?? FindFolderForItemId(MasterRalroVanAccount, remoteId);
 								if (folder == null)
 								{
-									folder = MasterRalroVanAccount.GetSpecialFolder(Storage.Application.SpecialFolderType.Contacts);
+									folder = MasterRalroVanAccount.GetSpecialFolder(Storage.Application.SpecialFolderType.DefaultContacts);
 								}
 
 								if (folder != null)

@@ -147,7 +147,7 @@ internal abstract partial class BaseSyncOperation
         this.context = context;
         this.cache = cache;
         this.loggingEnabled = this.account.Logger is not null;
-        this.draftsFolder = folder.SpecialType == SpecialFolderType.Drafts;
+        this.draftsFolder = folder.SpecialType == SpecialFolderType.Draft;
         this.sentFolder = folder.SpecialType == SpecialFolderType.Sent;
         this.outboxFolder = folder.SpecialType == SpecialFolderType.Outbox;
         this.downloadPreviews = account.DownloadMailPreviews && !account.AdvancedParameters.DisablePreviewDownloads;

@@ -420,7 +420,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 
 	public override string? GetSpecialFolderPath(SpecialFolderType type) => null;
 
-	public override SpecialFolderType GetSpecialFolderType(Folder folder) => SpecialFolderType.None;
+	public override SpecialFolderType GetSpecialFolderType(Folder folder) => SpecialFolderType.Undefined;
 
 	public override void Synchronize(SynchronizationPriority priority) { }
 

@@ -108,6 +108,14 @@ namespace RenriVel.Storage
 		/// The IMAP \Draft flag; inside 068's server-managed masks (0x8302102BE).
 		/// </summary>
 		Draft = 0x10000000,
+		/// <summary>
+		/// The $Pinned keyword; the bit MailSort's Pinned field reads.
+		/// </summary>
+		Pinned = 0x800000000,
+		/// <summary>
+		/// The flags that have an IMAP system flag or keyword (068's ImapFlags).
+		/// </summary>
+		MaskServerSupported = Deleted | HasBeenRead | Flagged | RepliedTo | Draft | Forwarded | DispositionNotified | Delivered | Pinned,
 	}
 
 	/// <summary>

@@ -303,13 +303,13 @@ namespace RenriVel.Protocols.AirSync
 							switch (folderType)
 							{
 								case FolderClass.Tasks:
-									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.Tasks, "/" + folder.Name);
+									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.DefaultTasks, "/" + folder.Name);
 									break;
 								case FolderClass.Calendar:
-									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.Calendar, "/" + folder.Name);
+									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.DefaultCalendar, "/" + folder.Name);
 									break;
 								case FolderClass.Contacts:
-									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.Contacts, "/" + folder.Name);
+									((AirSyncAccount)account).ChangeSpecialFolder(SpecialFolderType.DefaultContacts, "/" + folder.Name);
 									break;
 							}
 						}

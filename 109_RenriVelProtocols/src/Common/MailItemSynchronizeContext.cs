@@ -22,7 +22,7 @@ namespace RenriVel.Protocols.Common
     {
         private readonly CancellationToken cancellationToken;
 
-        private readonly SpecialFolderType[] FolderTypesToRaiseOnReceivedMessage = [ SpecialFolderType.SpamJunk, SpecialFolderType.Inbox ];
+        private readonly SpecialFolderType[] FolderTypesToRaiseOnReceivedMessage = [ SpecialFolderType.Spam, SpecialFolderType.Inbox ];
 
         public MailItemSynchronizeContext(WorkerStatus workerStatus, Folder folder, CancellationToken cancellationToken = default)
             : base(workerStatus, folder)
@@ -41,14 +41,14 @@ namespace RenriVel.Protocols.Common
             List<MailItem>? imipMessagesList = null;
             // Messages stored in Drafts or Queued get IgnoreWhenComposingCount so they stay out of
             // that count.
-            MailFlags mailFlags = Folder.SpecialType is SpecialFolderType.Drafts or SpecialFolderType.Queued
+            MailFlags mailFlags = Folder.SpecialType is SpecialFolderType.Draft or SpecialFolderType.Queued
                     ? MailFlags.IgnoreWhenComposingCount : default;
             // Conversation kind follows the folder: Trash and SpamJunk conversations are kept
             // apart from normal ones.
             ConversationKind ckind = Folder.SpecialType switch
             {
                 SpecialFolderType.Trash => ConversationKind.Trash,
-                SpecialFolderType.SpamJunk => ConversationKind.SpamJunk,
+                SpecialFolderType.Spam => ConversationKind.SpamJunk,
                 _ => ConversationKind.Normal
             };
             // Shared fallback id with no value, assigned to messages that arrive without a
@@ -59,7 +59,7 @@ namespace RenriVel.Protocols.Common
             // MaxValue means no received date can exceed it, so nothing is marked recent unless
             // the branch below lowers it.
             DateTime recentMessagesTimeLimit = DateTime.MaxValue;
-            if (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.SpamJunk or SpecialFolderType.LowPriorityInbox)
+            if (Folder.SpecialType is SpecialFolderType.Inbox or SpecialFolderType.Spam or SpecialFolderType.LowPriorityInbox)
             {
                 if (Folder.Account is SynchronizableMailAccount account
                     && account.Controller.MarkMessagesRecent)

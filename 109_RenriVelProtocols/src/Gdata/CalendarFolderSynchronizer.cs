@@ -32,7 +32,7 @@ namespace RenriVel.Protocols.Gdata
           {
             Calendar calendar = FetchHelper.FetchWithCancellation(Service.Calendars.Get("primary"), cancellationToken);
 
-            ((GdataAccount)account).UpdateDefaultPath(SpecialFolderType.Calendar, calendar.Id);
+            ((GdataAccount)account).UpdateDefaultPath(SpecialFolderType.DefaultCalendar, calendar.Id);
           }
         }, null, RenriVel.Protocols.Resources.Protocols.Gdata_base.DefaultCalendarError);
       base.GoOnlinePre();

@@ -129,7 +129,7 @@ namespace RenriVel.Protocols.Gdata
 							// The "Contacts" system group becomes the default contacts folder.
 							if (entry.SystemGroup == "Contacts")
 							{
-								((GdataAccount)account).UpdateDefaultPath(SpecialFolderType.MyContacts, f.Name);
+								((GdataAccount)account).UpdateDefaultPath(SpecialFolderType.DefaultContacts, f.Name);
 							}
 
 							foldersAdded[f.AssociatedCategoryName] = true;

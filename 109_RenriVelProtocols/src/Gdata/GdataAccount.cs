@@ -36,17 +36,17 @@ namespace RenriVel.Protocols.Gdata
             // when create is true.
             switch (type)
             {
-                case SpecialFolderType.Contacts:
+                case SpecialFolderType.DefaultContacts:
                     if (folder != null && (folder.Type & FolderType.Contacts) != 0) return folder;
                     if (create) return CreateSpecialFolder(specialFolderPath, '/', FolderType.Contacts);
                     break;
 
-                case SpecialFolderType.Calendar:
+                case SpecialFolderType.DefaultCalendar:
                     if (folder != null && (folder.Type & FolderType.Calendar) != 0) return folder;
                     if (create) return CreateSpecialFolder(specialFolderPath, '/', FolderType.Calendar);
                     break;
 
-                case SpecialFolderType.Tasks:
+                case SpecialFolderType.DefaultTasks:
                     if (folder != null && (folder.Type & FolderType.Tasks) != 0) return folder;
                     if (create) return CreateSpecialFolder(specialFolderPath, '/', FolderType.Tasks);
                     break;

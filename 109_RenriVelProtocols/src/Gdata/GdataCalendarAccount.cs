@@ -171,7 +171,7 @@ namespace RenriVel.Protocols.Gdata
         {
             GdataCalendarAccountConfiguration configuration = (GdataCalendarAccountConfiguration)Configuration;
 
-            if (type == SpecialFolderType.Calendar)
+            if (type == SpecialFolderType.DefaultCalendar)
             {
                 if (configuration.DefaultCalendarId != null)
                 {
@@ -179,7 +179,7 @@ namespace RenriVel.Protocols.Gdata
                 }
             }
 
-            if (type == SpecialFolderType.Tasks)
+            if (type == SpecialFolderType.DefaultTasks)
             {
                 if (configuration.DefaultTasksId != null)
                 {
@@ -197,15 +197,15 @@ namespace RenriVel.Protocols.Gdata
             // Assumes folder.ParentFolder is not null.
             if (folder.ParentFolder.Equals(calendarsHomeFolder))
             {
-                if (folder.Name == configuration.DefaultCalendarId) return SpecialFolderType.Calendar;
+                if (folder.Name == configuration.DefaultCalendarId) return SpecialFolderType.DefaultCalendar;
             }
 
             if (folder.ParentFolder.Equals(tasksHomeFolder))
             {
-                if (folder.Name == configuration.DefaultTasksId) return SpecialFolderType.Tasks;
+                if (folder.Name == configuration.DefaultTasksId) return SpecialFolderType.DefaultTasks;
             }
 
-            return SpecialFolderType.Unknown;
+            return SpecialFolderType.Undefined;
         }
 
         protected internal override void UpdateDefaultPath(SpecialFolderType specialFolderType, string id)
@@ -214,7 +214,7 @@ namespace RenriVel.Protocols.Gdata
 
             switch(specialFolderType)
             {
-                case SpecialFolderType.Calendar:
+                case SpecialFolderType.DefaultCalendar:
                     {
                         // oldPath is built before the id is overwritten. When no default was set
                         // before, it ends with the bare delimiter.
@@ -231,7 +231,7 @@ namespace RenriVel.Protocols.Gdata
                     }
                     break;
 
-                case SpecialFolderType.Tasks:
+                case SpecialFolderType.DefaultTasks:
                     {
                         if (configuration.DefaultTasksId != id)
                         {
@@ -347,7 +347,7 @@ namespace RenriVel.Protocols.Gdata
                     {
                         // Calendars other than the default are listed by the folder sync, but
                         // their items are not synchronized here.
-                        var primaryCalendar = GetSpecialFolder(SpecialFolderType.Calendar, false);
+                        var primaryCalendar = GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
 
                         if (primaryCalendar != null)
                             primaryCalendar.Synchronize(priority);

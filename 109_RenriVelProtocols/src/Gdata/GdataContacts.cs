@@ -187,7 +187,7 @@ namespace RenriVel.Protocols.Gdata
 			{
 				return contactsHomeFolder.Path + contactsHomeFolder.Delimiter + configuration.DefaultContactsId;
 			}
-			else if(type == SpecialFolderType.Root)
+			else if(type == SpecialFolderType.AccountRoot)
 			{
 				return contactsHomeFolder.Path;
 			}
@@ -207,10 +207,10 @@ namespace RenriVel.Protocols.Gdata
 			}
 			else if (folder.Equals(contactsHomeFolder))
 			{
-				return SpecialFolderType.Root;
+				return SpecialFolderType.AccountRoot;
 			}
 
-			return SpecialFolderType.Unkown;
+			return SpecialFolderType.Undefined;
 		}
 
 		protected internal override void UpdateDefaultPath(SpecialFolderType specialFolderType, string id)

@@ -97,7 +97,7 @@ namespace RenriVel.Protocols.Gdata
 
 		public override SpecialFolderType GetSpecialFolderType(Folder folder)
 		{
-            return SpecialFolderType.Unkown;
+            return SpecialFolderType.Undefined;
 		}
 
 		public bool SupportsAttachments(ItemType itemType)

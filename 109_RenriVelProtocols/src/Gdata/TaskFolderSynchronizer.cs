@@ -36,7 +36,7 @@ namespace RenriVel.Protocols.Gdata
                     if (((GdataCalendarAccountConfiguration)account.Configuration).DefaultTasksId == null)
                     {
                         var defaultTasksList = Service.Tasklists.Get("@default").FetchWithCancellation(cancellationToken);
-                        ((GdataAccount)account).UpdateDefaultPath(SpecialFolderType.Tasks, defaultTasksList.Id);
+                        ((GdataAccount)account).UpdateDefaultPath(SpecialFolderType.DefaultTasks, defaultTasksList.Id);
                     }
                 },
                 null,

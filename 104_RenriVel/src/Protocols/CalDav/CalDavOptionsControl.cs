@@ -220,19 +220,19 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
         {
             switch (type)
             {
-                case SpecialFolderType.Calendar:
+                case SpecialFolderType.DefaultCalendar:
                     UpdateDefaultCalendarFolderUI();
                     break;
 
-                case SpecialFolderType.Tasks:
+                case SpecialFolderType.DefaultTasks:
                     UpdateDefaultTasksFolderUI();
                     break;
 
-                case SpecialFolderType.Contacts:
+                case SpecialFolderType.DefaultContacts:
                     UpdateDefaultContactsFolderUI();
                     break;
 
-                case SpecialFolderType.Notes:
+                case SpecialFolderType.DefaultNotes:
                     UpdateDefaultNotesFolderUI();
                     break;
             }
@@ -347,25 +347,25 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
                 if (accountConfiguration.DefaultCalendarPath != defaultCalendarFolderPath &&
                     defaultCalendarFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.Calendar, DefaultFolderPriority.UserSelected, defaultCalendarFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultCalendar, DefaultFolderPriority.UserSelected, defaultCalendarFolderPath);
                 }
 
                 if (accountConfiguration.DefaultTasksPath != defaultTaskFolderPath &&
                     defaultTaskFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.Tasks, DefaultFolderPriority.UserSelected, defaultTaskFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultTasks, DefaultFolderPriority.UserSelected, defaultTaskFolderPath);
                 }
 
                 if (accountConfiguration.DefaultContactsPath != defaultContactFolderPath &&
                     defaultContactFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.Contacts, DefaultFolderPriority.UserSelected, defaultContactFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultContacts, DefaultFolderPriority.UserSelected, defaultContactFolderPath);
                 }
 
                 if (accountConfiguration.DefaultNotesPath != defaultNoteFolderPath &&
                     defaultNoteFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.Notes, DefaultFolderPriority.UserSelected, defaultNoteFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultNotes, DefaultFolderPriority.UserSelected, defaultNoteFolderPath);
                 }
             }
 

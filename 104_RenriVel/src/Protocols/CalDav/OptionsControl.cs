@@ -196,13 +196,13 @@ namespace RenriVel.Protocols.CalDav
                         // configuration, so they still see the old values. A null path, meaning no
                         // folder was resolved or chosen, never clears an existing default.
                         if (accountConfiguration.DefaultCalendarPath != defaultCalendarPath && defaultCalendarPath != null)
-                            account.UpdateDefaultPath(SpecialFolderType.Calendar, DefaultFolderPriority.User, defaultCalendarPath);
+                            account.UpdateDefaultPath(SpecialFolderType.DefaultCalendar, DefaultFolderPriority.User, defaultCalendarPath);
 
                         if (accountConfiguration.DefaultTasksPath != defaultTasksPath && defaultTasksPath != null)
-                            account.UpdateDefaultPath(SpecialFolderType.Tasks, DefaultFolderPriority.User, defaultTasksPath);
+                            account.UpdateDefaultPath(SpecialFolderType.DefaultTasks, DefaultFolderPriority.User, defaultTasksPath);
 
                         if (accountConfiguration.DefaultContactsPath != defaultContactsPath && defaultContactsPath != null)
-                            account.UpdateDefaultPath(SpecialFolderType.Contacts, DefaultFolderPriority.User, defaultContactsPath);
+                            account.UpdateDefaultPath(SpecialFolderType.DefaultContacts, DefaultFolderPriority.User, defaultContactsPath);
                     }
 
                     if (account != null) {
