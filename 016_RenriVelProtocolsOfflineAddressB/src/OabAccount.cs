@@ -96,7 +96,7 @@ public sealed class OabAccount : SynchronizableAccount
         folderSynchronizer.GoOffline();
     }
 
-    public override AccountType AccountType => AccountType.OfflineAddressBook;
+    public override AccountType AccountType => AccountType.Contact;
 
     public override void Synchronize(SynchronizationPriority priority)
     {

@@ -58,7 +58,7 @@ public sealed class JabberAccountConfiguration : AccountConfiguration, IAccountC
                string.Empty,
                false,
                OnlineStatus.Online,
-               CredentialsModelTypes.Custom,
+               CredentialsModelTypes.UseAccountDefaults,
                new NotificationSettingCollection(),
                0)
     {
@@ -296,7 +296,7 @@ public sealed class JabberAccountConfiguration : AccountConfiguration, IAccountC
                 return notificationSettings;
             }
 
-            notificationSettings = [];
+            notificationSettings = new();
             notificationSettings.PropertyChanged += notificationSettings_PropertyChanged;
 
             return notificationSettings;
@@ -305,7 +305,7 @@ public sealed class JabberAccountConfiguration : AccountConfiguration, IAccountC
         {
             // Null is stored as an empty collection, so the getter's null branch is not reached
             // through this setter.
-            value ??= [];
+            value ??= new();
 
             if (notificationSettings == value)
             {
@@ -315,7 +315,7 @@ public sealed class JabberAccountConfiguration : AccountConfiguration, IAccountC
             // Unhook the old collection first, or it would keep forwarding its changes after being
             // replaced.
             notificationSettings.PropertyChanged -= notificationSettings_PropertyChanged;
-            notificationSettings = value ?? [];
+            notificationSettings = value ?? new();
             notificationSettings.PropertyChanged += notificationSettings_PropertyChanged;
             // Raised under the collection's CollectionName, not nameof(NotificationSettings).
             // Listeners must watch that name.
@@ -372,7 +372,7 @@ public sealed class JabberAccountConfiguration : AccountConfiguration, IAccountC
     /// Gets account type.
     /// </summary>
     [JsonIgnore]
-    public override AccountType AccountType => AccountType.XmppAccount;
+    public override AccountType AccountType => AccountType.Chat;
 
     /// <summary>
     /// Gets the name of protocol.

@@ -56,7 +56,7 @@ namespace RenriVel.Protocols.MSGraph
         {
             this.accountCredentialsModel = accountCredentialsModel;
             // Subscribed here so that changes inside the collection surface as property changes of this configuration.
-            this.notificationSettings = notificationSettings ?? [];
+            this.notificationSettings = notificationSettings ?? new();
             this.notificationSettings.PropertyChanged += this.notificationSettings_PropertyChanged;
         }
 
@@ -235,10 +235,10 @@ namespace RenriVel.Protocols.MSGraph
         [ExportIgnore]
         public NotificationSettingCollection NotificationSettings
         {
-            get => notificationSettings ?? [];
+            get => notificationSettings ?? new();
             set
             {
-                value ??= [];
+                value ??= new();
 
                 if (notificationSettings == value)
                     return;

@@ -143,10 +143,10 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
     {
         var imapConfiguration = (ImapAccountConfiguration)configuration;
         var targetConfiguration = new ImapAccountConfiguration(imapConfiguration.AccountName,
-            imapConfiguration.AccountCredentialsModel == CredentialsModelTypes.UseGlobal ? bindingConfiguration.Credentials
+            imapConfiguration.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount ? bindingConfiguration.Credentials
                 : imapConfiguration.Credentials, imapConfiguration.Enabled, imapConfiguration.Priority,
             imapConfiguration.Host, imapConfiguration.Port, imapConfiguration.SSL,
-            imapConfiguration.AccountCredentialsModel != CredentialsModelTypes.NoCredentials ? CredentialsModelTypes.Override : CredentialsModelTypes.NoCredentials,
+            imapConfiguration.AccountCredentialsModel != CredentialsModelTypes.Anonymous ? CredentialsModelTypes.UseAccountDefaults : CredentialsModelTypes.Anonymous,
             imapConfiguration.NotificationSettings)
         {
             ConfigurationUID = imapConfiguration.ConfigurationUID,
@@ -163,9 +163,9 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
         var inputConfiguration = (ImapAccountConfiguration)sourceConfiguration;
         var targetImapConfiguration = (ImapAccountConfiguration)targetConfiguration;
         targetImapConfiguration.AccountName = inputConfiguration.AccountName;
-        if (inputConfiguration.AccountCredentialsModel == CredentialsModelTypes.NoCredentials)
+        if (inputConfiguration.AccountCredentialsModel == CredentialsModelTypes.Anonymous)
         {
-            targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.NoCredentials;
+            targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.Anonymous;
         }
         else
         {
@@ -173,9 +173,9 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
             // Credentials equal to the binding's are stored as UseGlobal, so later changes to the
             // global credentials still apply to this account.
             if (bindingConfiguration != null && bindingConfiguration.Credentials == inputConfiguration.Credentials)
-                targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseGlobal;
+                targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
             else
-                targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.Override;
+                targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseAccountDefaults;
         }
         targetImapConfiguration.Enabled = inputConfiguration.Enabled;
         targetImapConfiguration.Priority = inputConfiguration.Priority;
@@ -202,7 +202,7 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
         if (name == null)
             name = string.Empty;
         var access = new ImapAccountConfiguration(name, new CredentialsConfiguration(SecretType.Password, username,
-            password, !password.IsClear()), true, original?.Priority ?? 0, server, port, tlsType, CredentialsModelTypes.Override,
+            password, !password.IsClear()), true, original?.Priority ?? 0, server, port, tlsType, CredentialsModelTypes.UseAccountDefaults,
             new NotificationSettingCollection());
         if (original != null)
             access.ConfigurationUID = original.ConfigurationUID;

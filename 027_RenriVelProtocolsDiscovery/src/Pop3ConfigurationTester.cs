@@ -192,13 +192,13 @@ public class Pop3ConfigurationTester : BaseMailConfigurationTester<Pop3AccountCo
         // model becomes Inner, so the test runs without depending on the binding configuration.
         Pop3AccountConfiguration clonned = new(
             configuration1.AccountName,
-            configuration1.AccountCredentialsModel == CredentialsModelTypes.Binding ? bindingConfiguration!.Credentials : configuration1.Credentials,
+            configuration1.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount ? bindingConfiguration!.Credentials : configuration1.Credentials,
             configuration1.Enabled,
             configuration1.Priority,
             configuration1.Host!,
             configuration1.Port,
             configuration1.SSL,
-            configuration1.AccountCredentialsModel == CredentialsModelTypes.Anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.Inner,
+            configuration1.AccountCredentialsModel == CredentialsModelTypes.Anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.UseAccountDefaults,
             configuration1.LeaveMessagesOnServer,
             configuration1.DeleteMessageInDays,
             configuration1.RemoveWhenDeleted,
@@ -231,11 +231,11 @@ public class Pop3ConfigurationTester : BaseMailConfigurationTester<Pop3AccountCo
             // credentials stay Inner.
             if (bindingConfiguration != null && bindingConfiguration.Credentials == sourceConfiguration1.Credentials)
             {
-                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.Binding;
+                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
             }
             else
             {
-                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.Inner;
+                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.UseAccountDefaults;
             }
         }
         targetConfiguration1.Enabled = sourceConfiguration1.Enabled;
@@ -292,7 +292,7 @@ public class Pop3ConfigurationTester : BaseMailConfigurationTester<Pop3AccountCo
             server,
             port,
             tlsType,
-            CredentialsModelTypes.Inner,
+            CredentialsModelTypes.UseAccountDefaults,
             original?.LeaveMessagesOnServer ?? true,
             original?.DeleteMessageInDays ?? 7,
             original?.RemoveWhenDeleted ?? true,

@@ -231,13 +231,13 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
         // Inner so the test is independent of the binding configuration.
         SmtpAccountConfiguration clonned = new(
             configuration1.AccountName,
-            configuration1.AccountCredentialsModel == CredentialsModelTypes.Binding ? bindingConfiguration!.Credentials : configuration1.Credentials,
+            configuration1.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount ? bindingConfiguration!.Credentials : configuration1.Credentials,
             configuration1.Enabled,
             configuration1.Priority,
             configuration1.Host!,
             configuration1.Port,
             configuration1.SSL,
-            configuration1.AccountCredentialsModel == CredentialsModelTypes.Anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.Inner)
+            configuration1.AccountCredentialsModel == CredentialsModelTypes.Anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.UseAccountDefaults)
         {
             ConfigurationUID = configuration1.ConfigurationUID,
 
@@ -267,11 +267,11 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
             // GetTestConfiguration flattened to Inner.
             if (bindingConfiguration != null && bindingConfiguration.Credentials == sourceConfiguration1.Credentials)
             {
-                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.Binding;
+                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
             }
             else
             {
-                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.Inner;
+                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.UseAccountDefaults;
             }
         }
         targetConfiguration1.Enabled = sourceConfiguration1.Enabled;
@@ -340,7 +340,7 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
             server,
             port,
             tlsType,
-            anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.Inner);
+            anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.UseAccountDefaults);
 
         if (original != null)
         {

@@ -232,7 +232,7 @@ namespace RenriVel.Protocols.CalDav
         {
             get
             {
-                var type = AccountType.None;
+                AccountType type = 0;
 
                 if (this.CalDavConfiguration.DavOptionsMask.HasFlag(DavOptions.CalendarAccess))
                 {
@@ -1253,7 +1253,7 @@ namespace RenriVel.Protocols.CalDav
                     credentialsConfiguration: CredentialsConfiguration.None,
                     offlineAccess: true,
                     host: CalDavConfiguration.Host,
-                    credentialsModelType: CredentialsModelTypes.NotSet,
+                    credentialsModelType: CredentialsModelTypes.UseAccountDefaults,
                     notificationSettings: new NotificationSettingCollection())
                 {
                     UseSrvBootstrap = true,

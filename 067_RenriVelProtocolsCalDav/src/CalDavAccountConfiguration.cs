@@ -503,7 +503,7 @@ public sealed class CalDavAccountConfiguration : AccountConfiguration,
     {
         get
         {
-            AccountType result = AccountType.None;
+            AccountType result = 0;
 
             var options = DavOptions;
 
@@ -514,17 +514,17 @@ public sealed class CalDavAccountConfiguration : AccountConfiguration,
                 options = (DavOptions)(-1) & DavOptionsMask;
 
             if (options.HasFlag(DavOptions.CalendarAccess))
-                result |= AccountType.CalendarSupported;
+                result |= AccountType.Calendar;
 
             if (options.HasFlag(DavOptions.Addressbook))
-                result |= AccountType.ContactsSupported;
+                result |= AccountType.Contact;
 
             // Notes support comes only from the HackOptions flag, not from the DAV options.
             if (hackOptions.HasFlag(HackOptions.SupportsNotes))
-                result |= AccountType.NotesSupported;
+                result |= AccountType.Note;
 
             if (OnlineMeetingProvider != CalDavAccount.OnlineMeetingProviderType.None)
-                result |= AccountType.OnlineMeetingSupported;
+                result |= AccountType.OnlineMeeting;
 
             return result;
         }
@@ -539,11 +539,11 @@ public sealed class CalDavAccountConfiguration : AccountConfiguration,
 
             // Both flags set, or neither set, gives the combined name; a single flag gives the
             // single protocol name.
-            if ((accountType & (AccountType.CalendarSupported | AccountType.ContactsSupported)) == (AccountType.CalendarSupported | AccountType.ContactsSupported))
+            if ((accountType & (AccountType.Calendar | AccountType.Contact)) == (AccountType.Calendar | AccountType.Contact))
                 return "CalDAV / CardDAV";
-            if ((accountType & AccountType.CalendarSupported) != 0)
+            if ((accountType & AccountType.Calendar) != 0)
                 return "CalDAV";
-            if ((accountType & AccountType.ContactsSupported) != 0)
+            if ((accountType & AccountType.Contact) != 0)
                 return "CardDAV";
 
             return "CalDAV / CardDAV";

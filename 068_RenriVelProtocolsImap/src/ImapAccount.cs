@@ -659,7 +659,7 @@ namespace RenriVel.Protocols.Imap {
             Logger?.EnqueueMessage(message);
         }
 
-        public override AccountType AccountType => AccountType.IMAP;
+        public override AccountType AccountType => AccountType.Mail;
 
         public override IEnumerable<Folder> GetHomeSet(FolderType folderType) {
             if (folderType.HasFlag(FolderType.Normal) || folderType.HasFlag(FolderType.Mail)) {

@@ -506,7 +506,7 @@ namespace RenriVel.Protocols.Imap
         }
 
         [JsonIgnore]
-        public override AccountType AccountType => AccountType.IMAP;
+        public override AccountType AccountType => AccountType.Mail;
 
         [JsonIgnore]
         public override string ProtocolName => "IMAP";

@@ -90,7 +90,7 @@ public abstract class ImapSubaccountConfiguration: ImapAccountConfiguration
         : this(accountName, bindingConfig.Enabled)
     {
         // Credentials are always stored in the secured model, whatever the parent uses.
-        AccountCredentialsModel = CredentialsModelTypes.Secured;
+        AccountCredentialsModel = CredentialsModelTypes.UseAccountDefaults;
         BindingConfigurationUID = bindingConfig.ConfigurationUID;
 
         this.Namespace = @namespace;

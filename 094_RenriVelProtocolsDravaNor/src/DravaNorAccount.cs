@@ -23,7 +23,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
 {
     public bool IsReadOnly => false;
 
-    public override AccountType AccountType => AccountType.DravaNor;
+    public override AccountType AccountType => AccountType.Sync;
 
     /// <summary>
     /// Code not running under a synchronization queue counts as the queue thread, so

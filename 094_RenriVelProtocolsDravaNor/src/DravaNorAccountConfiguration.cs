@@ -21,7 +21,7 @@ public class DravaNorAccountConfiguration : AccountConfiguration
 {
 	public string ServerUrl { get; }
 
-	public override AccountType AccountType => AccountType.DravaNor;
+	public override AccountType AccountType => AccountType.Sync;
 
 	public override string ProtocolName => "dravaNor";
 

@@ -59,7 +59,7 @@ namespace RenriVel.Protocols.OnlineMeeting.SmarterMail
 
         public CredentialsModelTypes AccountCredentialsModel
         {
-            get => CredentialsModelTypes.UsernameAndPassword;
+            get => CredentialsModelTypes.UseAccountDefaults;
             // The value is ignored, so the model is always username and password.
             set
             {

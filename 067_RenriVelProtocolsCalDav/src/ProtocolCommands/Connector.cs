@@ -47,7 +47,7 @@ internal sealed class Connector : IDisposable
     {
         bool enforceSecureSocketLayer = true;
 
-        if (account.CalDavConfiguration.AccountCredentialsModel != CredentialsModelTypes.OAuth2)
+        if (account.CalDavConfiguration.AccountCredentialsModel != CredentialsModelTypes.OAuth)
         {
             var clientCredential = account.Credentials?.GetClientCredential();
             if (clientCredential is not null)
@@ -234,7 +234,7 @@ internal sealed class Connector : IDisposable
                         || ((response.StatusCode == HttpStatusCode.Forbidden || response.StatusCode == HttpStatusCode.BadRequest)
                           && account.CalDavConfiguration.HackOptions.HasFlag(HackOptions.OAuthAccessTokenExpiresWithForbidden)))
                     {
-                        if (account.CalDavConfiguration.AccountCredentialsModel != CredentialsModelTypes.OAuth2
+                        if (account.CalDavConfiguration.AccountCredentialsModel != CredentialsModelTypes.OAuth
                             && credentials is CredentialCache credentialsCache
                             && AuthenticateExternalResources(command, requestUri!))
                         {
@@ -289,9 +289,9 @@ internal sealed class Connector : IDisposable
                             throw new AbortedException(RenriVel.Protocols.CalDav.Resources.ProtocolCommands.AuthenticationAborted);
                         }
 
-                        if (account.CalDavConfiguration.AccountCredentialsModel == CredentialsModelTypes.OAuth2) //fallback
+                        if (account.CalDavConfiguration.AccountCredentialsModel == CredentialsModelTypes.OAuth) //fallback
                         {
-                            account.CalDavConfiguration.AccountCredentialsModel = CredentialsModelTypes.Unknown;
+                            account.CalDavConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseAccountDefaults;
                         }
 
                         response.Dispose();

@@ -15,7 +15,7 @@ public class GarviLixSettingsAccountConfiguration : AccountConfiguration, IBinda
     {
         get
         {
-            return AccountType.GarviLix;
+            return AccountType.Mail;
         }
     }
     public override string ProtocolName
@@ -70,7 +70,7 @@ public class GarviLixSettingsAccountConfiguration : AccountConfiguration, IBinda
     /// dropped, and the property is kept out of the JSON form.
     /// </summary>
     [JsonIgnore]
-    public CredentialsModelTypes AccountCredentialsModel { get => CredentialsModelTypes.Password; set { } }
+    public CredentialsModelTypes AccountCredentialsModel { get => CredentialsModelTypes.UseAccountDefaults; set { } }
 
     /// <summary>
     /// The getter never returns null: a null field reads as an empty array.

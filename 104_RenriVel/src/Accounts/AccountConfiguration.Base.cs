@@ -25,6 +25,38 @@ namespace RenriVel.Accounts
             Priority = priority;
         }
 
+        /// <summary>
+        /// The constructor of the configurations that give the user name and password apart; both are kept in
+        /// <see cref="Credentials"/>, the password saved when <paramref name="passwordIsSet"/>.
+        /// </summary>
+        protected AccountConfiguration(string accountName, string username, string password, bool passwordIsSet, bool enabled, int priority)
+            : this(accountName, new CredentialsConfiguration(string.IsNullOrEmpty(password) ? SecretType.None : SecretType.Password, username ?? string.Empty, Sensitive.From(password), passwordIsSet), enabled, priority)
+        { }
+
+        /// <summary>The user name of <see cref="Credentials"/>, for the configurations that read it apart.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public string Username
+        {
+            get => Credentials?.Username ?? string.Empty;
+            set => Credentials = (Credentials ?? CredentialsConfiguration.None) with { Username = value ?? string.Empty };
+        }
+
+        /// <summary>The password of <see cref="Credentials"/>, for the configurations that read it apart.</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public string Password
+        {
+            get => Credentials?.RevealPassword() ?? string.Empty;
+            set => Credentials = (Credentials ?? CredentialsConfiguration.None).SetPassword(value);
+        }
+
+        /// <summary>Whether the password is saved with the configuration (<see cref="CredentialsConfiguration.SaveSecret"/>).</summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public bool PasswordIsSet
+        {
+            get => Credentials?.SaveSecret ?? false;
+            set => Credentials = (Credentials ?? CredentialsConfiguration.None).WithSaveFlag(value);
+        }
+
         public event PropertyChangedEventHandler? PropertyChanged;
 
         protected void OnPropertyChanged(string propertyName)

@@ -301,7 +301,7 @@ namespace RenriVel.Protocols.Gdata
         {
             get
             {
-                return AccountType.Scheduling;
+                return AccountType.Calendar;
             }
         }
 

@@ -52,7 +52,7 @@ namespace RenriVel.Protocols.Gdata
         {
             get
             {
-                return AccountType.Scheduling;
+                return AccountType.Calendar;
             }
         }
 

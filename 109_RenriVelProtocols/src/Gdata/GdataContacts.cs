@@ -56,7 +56,7 @@ namespace RenriVel.Protocols.Gdata
 
 		public override AccountType AccountType
 		{
-			get { return AccountType.Contacts; }
+			get { return AccountType.Contact; }
 		}
 
 		public override string ProtocolName
@@ -298,7 +298,7 @@ namespace RenriVel.Protocols.Gdata
 
 		public override AccountType AccountType
 		{
-			get { return AccountType.Contacts; }
+			get { return AccountType.Contact; }
 		}
 
 		public override void Synchronize(SynchronizationPriority priority)

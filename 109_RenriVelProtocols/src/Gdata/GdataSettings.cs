@@ -29,7 +29,7 @@ namespace RenriVel.Protocols.Gdata
 
 		public override AccountType AccountType
 		{
-			get { return AccountType.Settings; }
+			get { return AccountType.Mail; }
 		}
 
 		public override string ProtocolName

@@ -74,7 +74,7 @@ namespace RenriVel.Protocols.OfflineAddressBook {
 
 		public override AccountType AccountType {
 			get {
-				return AccountType.OabAddressBook;
+				return AccountType.Contact;
 			}
 		}
 		//Property AccountType

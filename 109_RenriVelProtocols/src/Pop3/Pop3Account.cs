@@ -139,7 +139,7 @@ namespace RenriVel.Protocols.Pop3
 
         public override AccountType AccountType
         {
-            get { return AccountType.Pop3; }
+            get { return AccountType.Mail; }
         }
 
         public Pop3AccountConfiguration POP3Configuration

@@ -236,7 +236,7 @@ namespace RenriVel.Protocols.Pop3
 
         public override AccountType AccountType
         {
-            get { return AccountType.Pop3; }
+            get { return AccountType.Mail; }
         }
 
         public override string ProtocolName
@@ -276,13 +276,13 @@ namespace RenriVel.Protocols.Pop3
                 // The binding credentials are used only when all three of username, password and
                 // password flag match the tested ones. Any mismatch keeps the credentials on this
                 // account.
-                if (bindingConfiguration != null && bindingConfiguration.Username == config.Username && bindingConfiguration.Password == config.Password && bindingConfiguration.PasswordIsSet == config.PasswordIsSet)
+                if (bindingConfiguration != null && bindingConfiguration.Credentials?.Username == config.Username && bindingConfiguration.Credentials?.RevealPassword() == config.Password && bindingConfiguration.Credentials?.SaveSecret == config.PasswordIsSet)
                 {
-                    this.AccountCredentialsModel = CredentialsModelTypes.Binding;
+                    this.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
                 }
                 else
                 {
-                    this.AccountCredentialsModel = CredentialsModelTypes.Account;
+                    this.AccountCredentialsModel = CredentialsModelTypes.UseAccountDefaults;
                 }
             }
 

@@ -88,7 +88,7 @@ namespace RenriVel.Protocols.WebCal
 
 		public override AccountType AccountType
 		{
-			get { return AccountType.WebCal; }
+			get { return AccountType.Calendar; }
 		}
 
 		public override void Synchronize(SynchronizationPriority priority)

@@ -37,13 +37,13 @@ namespace RenriVel.Protocols.WebCal
 		/// </summary>
 		public CredentialsModelTypes AccountCredentialsModel
 		{
-			get { return CredentialsModelTypes.BindingAccount; }
+			get { return CredentialsModelTypes.UseBindingAccount; }
 			set { }
 		}
 
 		public override AccountType AccountType
 		{
-			get { return AccountType.WebCal; }
+			get { return AccountType.Calendar; }
 		}
 
 		public override string ProtocolName

@@ -10,7 +10,11 @@ public enum CredentialsModelTypes
     /// </summary>
     UseAccountDefaults = 0,
     UseBindingAccount,
-    Anonymous
+    Anonymous,
+    /// <summary>
+    /// The account signs in with an OAuth token of its own.
+    /// </summary>
+    OAuth
 }
 
 public interface IBindableAccountConfiguration : IAccountConfiguration, INotifyPropertyChanged, Sync.IEmSyncEntity

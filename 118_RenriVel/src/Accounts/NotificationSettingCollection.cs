@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 
 namespace RenriVel.Accounts;
@@ -7,9 +8,19 @@ namespace RenriVel.Accounts;
 /// The notification settings of an account, keyed by setting name. Reading an unknown key creates
 /// and stores a default setting.
 /// </summary>
-public class NotificationSettingCollection
+public class NotificationSettingCollection : INotifyPropertyChanged
 {
+    /// <summary>
+    /// The property name an account configuration raises when its whole collection is replaced.
+    /// </summary>
+    public const string CollectionName = "NotificationSettings";
+
     private readonly Dictionary<string, NotificationSetting> collection = new Dictionary<string, NotificationSetting>();
+
+    /// <summary>
+    /// Raised when a setting of the collection changes, with the setting's property name.
+    /// </summary>
+    public event PropertyChangedEventHandler PropertyChanged;
 
     public NotificationSetting this[string key]
     {
@@ -18,7 +29,10 @@ public class NotificationSettingCollection
             lock (collection)
             {
                 if (!collection.TryGetValue(key, out var setting))
+                {
                     collection[key] = setting = new NotificationSetting();
+                    setting.PropertyChanged += Setting_PropertyChanged;
+                }
                 return setting;
             }
         }
@@ -41,6 +55,27 @@ public class NotificationSettingCollection
     public void Add(string key, NotificationSetting setting)
     {
         lock (collection) collection.Add(key, setting);
+        setting.PropertyChanged += Setting_PropertyChanged;
+    }
+
+    /// <summary>
+    /// Event subscriptions are not restored by deserialization: the settings are hooked up again here.
+    /// </summary>
+    public void OnFinishedDeserialization()
+    {
+        lock (collection)
+        {
+            foreach (var setting in collection.Values)
+            {
+                setting.PropertyChanged -= Setting_PropertyChanged;
+                setting.PropertyChanged += Setting_PropertyChanged;
+            }
+        }
+    }
+
+    private void Setting_PropertyChanged(object sender, PropertyChangedEventArgs e)
+    {
+        PropertyChanged?.Invoke(this, e);
     }
 
     /// <summary>

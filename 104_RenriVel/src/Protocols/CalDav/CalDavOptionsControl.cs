@@ -137,15 +137,15 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
 
         switch (accountConfiguration.AccountCredentialsModel)
         {
-            case CredentialsModelTypes.AnonymousCredentials:
+            case CredentialsModelTypes.Anonymous:
                 radio_Anonymous.Checked = true;
                 break;
 
-            case CredentialsModelTypes.IdentityCredentials:
+            case CredentialsModelTypes.UseBindingAccount:
                 radio_UseIdentityCredentials.Checked = true;
                 break;
 
-            case CredentialsModelTypes.SpecificCredentials:
+            case CredentialsModelTypes.UseAccountDefaults:
                 radio_UseAccountCredentials.Checked = true;
                 break;
         }
@@ -248,12 +248,12 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
         get
         {
             if (radio_Anonymous.Checked)
-                return CredentialsModelTypes.AnonymousCredentials;
+                return CredentialsModelTypes.Anonymous;
 
             if (radio_UseIdentityCredentials.Checked)
-                return CredentialsModelTypes.IdentityCredentials;
+                return CredentialsModelTypes.UseBindingAccount;
 
-            return CredentialsModelTypes.SpecificCredentials;
+            return CredentialsModelTypes.UseAccountDefaults;
         }
     }
 
@@ -425,15 +425,15 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
 
         switch (configuration.AccountCredentialsModel)
         {
-            case CredentialsModelTypes.AnonymousCredentials:
+            case CredentialsModelTypes.Anonymous:
                 radio_Anonymous.Checked = true;
                 break;
 
-            case CredentialsModelTypes.SpecificCredentials:
+            case CredentialsModelTypes.UseAccountDefaults:
                 radio_UseAccountCredentials.Checked = true;
                 break;
 
-            case CredentialsModelTypes.IdentityCredentials:
+            case CredentialsModelTypes.UseBindingAccount:
                 radio_UseIdentityCredentials.Checked = true;
                 break;
         }

@@ -38,10 +38,10 @@ namespace RenriVel.Protocols.CalDav
                 case CredentialsModelTypes.Anonymous:
                     radio_Anonymous.Checked = true;
                     break;
-                case CredentialsModelTypes.IdentityCredentials:
+                case CredentialsModelTypes.UseBindingAccount:
                     radio_UseIdentityCredentials.Checked = true;
                     break;
-                case CredentialsModelTypes.AccountCredentials:
+                case CredentialsModelTypes.UseAccountDefaults:
                     radio_UseAccountCredentials.Checked = true;
                     break;
             }
@@ -145,8 +145,8 @@ namespace RenriVel.Protocols.CalDav
                 var credentialsModel = radio_Anonymous.Checked
                     ? CredentialsModelTypes.Anonymous
                     : (radio_UseIdentityCredentials.Checked
-                           ? CredentialsModelTypes.IdentityCredentials
-                           : CredentialsModelTypes.AccountCredentials);
+                           ? CredentialsModelTypes.UseBindingAccount
+                           : CredentialsModelTypes.UseAccountDefaults);
 
                 var defaultCalendarPath = defaultCalendarFolder == null ? null : defaultCalendarFolder.Path;
                 var defaultTasksPath = defaultTaskFolder == null ? null : defaultTaskFolder.Path;
@@ -232,7 +232,7 @@ namespace RenriVel.Protocols.CalDav
             {
                 var credentialsModel = radio_Anonymous.Checked 
                     ? CredentialsModelTypes.Anonymous
-                    : (radio_UseIdentityCredentials.Checked ? CredentialsModelTypes.IdentityCredentials : CredentialsModelTypes.AccountCredentials);
+                    : (radio_UseIdentityCredentials.Checked ? CredentialsModelTypes.UseBindingAccount : CredentialsModelTypes.UseAccountDefaults);
 
                 // This builds a fresh configuration from the current form values for the caller.
                 // PrincipalUri is left null so discovery runs again. Priority, EnableLog and
@@ -267,10 +267,10 @@ namespace RenriVel.Protocols.CalDav
                 case CredentialsModelTypes.Anonymous:
                     radio_Anonymous.Checked = true;
                     break;
-                case CredentialsModelTypes.AccountCredentials:
+                case CredentialsModelTypes.UseAccountDefaults:
                     radio_UseAccountCredentials.Checked = true;
                     break;
-                case CredentialsModelTypes.IdentityCredentials:
+                case CredentialsModelTypes.UseBindingAccount:
                     radio_UseIdentityCredentials.Checked = true;
                     break;
                 default:

@@ -223,7 +223,7 @@ namespace RenriVel.Protocols.Exchange
                         {
                             var delegationconfiguration = new ExchangeAccountConfiguration(p.DisplayName, CredentialsConfiguration.None, true, account.ExchangeConfiguration.Server, 0, true)
                             {
-                                AccountCredentialsModel = CredentialsModelTypes.Inherit,
+                                AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount,
                                 MailboxId = mailboxId
                             };
                             // An entry with the same server and mailbox is not added twice.

@@ -54,8 +54,8 @@ namespace RenriVel.Protocols.IceWarpChat {
             // Identity credentials can be selected only when the chat account is bound to a mail
             // account. Any model other than Customized counts as FromIdentity.
             this.controlRadioButton_IdentityCredentials.Enabled = account.BindingAccount is RenriVel.Accounts.Mail.MailAccount;
-            this.controlRadioButton_IdentityCredentials.Checked = configuration.AccountCredentialsModel != CredentialsModelTypes.Customized;
-            this.controlRadioButton_CustomCredentials.Checked = configuration.AccountCredentialsModel== CredentialsModelTypes.Customized;
+            this.controlRadioButton_IdentityCredentials.Checked = configuration.AccountCredentialsModel != CredentialsModelTypes.UseAccountDefaults;
+            this.controlRadioButton_CustomCredentials.Checked = configuration.AccountCredentialsModel== CredentialsModelTypes.UseAccountDefaults;
             // Close() unsubscribes this handler. Without that, the configuration would keep the
             // control alive.
             this.accountConfiguration.PropertyChanged += this.Configuration_PropertyChanged;
@@ -83,8 +83,8 @@ namespace RenriVel.Protocols.IceWarpChat {
 
         private CredentialsModelTypes SelectedCredentialsMode =>
             this.controlRadioButton_CustomCredentials.Checked
-                ? CredentialsModelTypes.Customized
-                : CredentialsModelTypes.FromIdentity;
+                ? CredentialsModelTypes.UseAccountDefaults
+                : CredentialsModelTypes.UseBindingAccount;
 
         /// <summary>
         /// A change of mode always counts as changed. In Customized mode, the user name (trimmed)
@@ -100,7 +100,7 @@ namespace RenriVel.Protocols.IceWarpChat {
                     return true;
                 }
 
-                if (mode == CredentialsModelTypes.Customized) {
+                if (mode == CredentialsModelTypes.UseAccountDefaults) {
                     result =
                         this.accountConfiguration.Credentials.Username != this.textBox_UserName.Text.Trim() ||
                         this.accountConfiguration.Credentials.RevealPassword() != this.textBox_Password.Text;
@@ -139,7 +139,7 @@ namespace RenriVel.Protocols.IceWarpChat {
             // CredentialsChanged is read before AccountCredentialsModel is updated below. This
             // order matters: if the model were updated first, a mode switch alone would no longer
             // register as a change.
-            if (this.SelectedCredentialsMode == CredentialsModelTypes.Customized
+            if (this.SelectedCredentialsMode == CredentialsModelTypes.UseAccountDefaults
                 && this.CredentialsChanged) {
                 // The stored flag is true only when the password is not empty.
                 Secret<char> password = Sensitive.From(this.textBox_Password.Text);
@@ -149,7 +149,7 @@ namespace RenriVel.Protocols.IceWarpChat {
                     password, !Sensitive.IsClear(password));
 
                 syncNeeded = true;
-            } else if (this.SelectedCredentialsMode == CredentialsModelTypes.FromIdentity
+            } else if (this.SelectedCredentialsMode == CredentialsModelTypes.UseBindingAccount
                 && this.CredentialsChanged
                 && this.account.BindingAccount is not null) {
                 this.accountConfiguration.Credentials = this.account.BindingAccount.Configuration.Credentials;

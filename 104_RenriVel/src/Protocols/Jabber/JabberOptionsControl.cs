@@ -54,7 +54,7 @@ namespace RenriVel.Protocols.Jabber
 
 				switch(accountConfiguration.AccountCredentialsModel)
 				{
-					case CredentialsModelTypes.Account:
+					case CredentialsModelTypes.UseAccountDefaults:
 						{
 							// Account credentials force the authentication group visible even when
 							// the caller asked to hide credentials.
@@ -63,7 +63,7 @@ namespace RenriVel.Protocols.Jabber
 							break;
 						}
 
-					case CredentialsModelTypes.Identity:
+					case CredentialsModelTypes.UseBindingAccount:
 						{
 							this.radio_UseIdentityCredentials.Checked = true;
 							break;
@@ -162,10 +162,10 @@ namespace RenriVel.Protocols.Jabber
 				if (accountConfiguration.BindingConfigurationUID != null)
 				{
 					return radio_UseIdentityCredentials.Checked ?
-						CredentialsModelTypes.Identity : CredentialsModelTypes.Account;
+						CredentialsModelTypes.UseBindingAccount : CredentialsModelTypes.UseAccountDefaults;
 				}
 
-				return CredentialsModelTypes.Account;
+				return CredentialsModelTypes.UseAccountDefaults;
 			}
 		}
 
@@ -306,13 +306,13 @@ namespace RenriVel.Protocols.Jabber
 
 			switch(jabberAccountConfiguration.AccountCredentialsModel)
 			{
-				case CredentialsModelTypes.Account:
+				case CredentialsModelTypes.UseAccountDefaults:
 					{
 						this.radio_UseAccountCredentials.Checked = true;
 						break;
 					}
 
-				case CredentialsModelTypes.Identity:
+				case CredentialsModelTypes.UseBindingAccount:
 					{
 						this.radio_UseIdentityCredentials.Checked = true;
 						break;

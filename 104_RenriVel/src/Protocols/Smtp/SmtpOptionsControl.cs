@@ -51,7 +51,7 @@ namespace RenriVel.Protocols.Smtp
 
                 switch (accountConfiguration.AccountCredentialsModel)
                 {
-                    case CredentialsModelTypes.None:
+                    case CredentialsModelTypes.Anonymous:
                         {
                             // Unchecking Authenticate disables the radios. The identity radio is
                             // still selected so that re-enabling authentication starts from
@@ -60,13 +60,13 @@ namespace RenriVel.Protocols.Smtp
                             radio_UseIdentityCredentials.Checked = true;
                             break;
                         }
-                    case CredentialsModelTypes.Inherit:
+                    case CredentialsModelTypes.UseBindingAccount:
                         {
                             // Inherit the identity's credentials
                             radio_UseIdentityCredentials.Checked = true;
                             break;
                         }
-                    case CredentialsModelTypes.Custom:
+                    case CredentialsModelTypes.UseAccountDefaults:
                         {
                             // Custom credentials keep the authentication group visible, whatever
                             // the caller passed in hideCredentials.
@@ -129,12 +129,12 @@ namespace RenriVel.Protocols.Smtp
             {
                 // An unchecked Authenticate box wins over either radio button.
                 if (!check_Authenticate.Checked)
-                    return CredentialsModelTypes.None;
+                    return CredentialsModelTypes.Anonymous;
 
                 if (radio_UseIdentityCredentials.Checked)
-                    return CredentialsModelTypes.Inherit;
+                    return CredentialsModelTypes.UseBindingAccount;
 
-                return CredentialsModelTypes.Custom;
+                return CredentialsModelTypes.UseAccountDefaults;
             }
         }
 
@@ -283,19 +283,19 @@ namespace RenriVel.Protocols.Smtp
 
             switch (smtpAccountConfiguration.AccountCredentialsModel)
             {
-                case CredentialsModelTypes.None:
+                case CredentialsModelTypes.Anonymous:
                     {
                         check_Authenticate.Checked = false;
                         radio_UseIdentityCredentials.Checked = true;
 
                         break;
                     }
-                case CredentialsModelTypes.Inherit:
+                case CredentialsModelTypes.UseBindingAccount:
                     {
                         radio_UseIdentityCredentials.Checked = true;
                         break;
                     }
-                case CredentialsModelTypes.Custom:
+                case CredentialsModelTypes.UseAccountDefaults:
                     {
                         radio_UseAccountCredentials.Checked = true;
                         break;

@@ -94,7 +94,7 @@ namespace RenriVel.Protocols.ImageWay
         /// <summary>
         /// Gets the account type of ImageWay settings account.
         /// </summary>
-        public override AccountType AccountType => AccountType.Email;
+        public override AccountType AccountType => AccountType.Mail;
 
         /// <summary>
         /// Gets a value indicating whether this IAccount allows setting server side vacation/out of office automatic replies settings.

@@ -76,7 +76,7 @@ namespace RenriVel.Protocols.ImageWay
         {
             // This account type always uses the user-credentials model. The setter discards any
             // value, and JsonIgnore keeps the property out of stored JSON.
-            get => CredentialsModelTypes.UserCredentialsModel;
+            get => CredentialsModelTypes.UseAccountDefaults;
             set
             {
             }
@@ -86,7 +86,7 @@ namespace RenriVel.Protocols.ImageWay
         /// Gets the account type as a AccountType enumeration value.
         /// </summary>
         [JsonIgnore]
-        public override AccountType AccountType => AccountType.Email;
+        public override AccountType AccountType => AccountType.Mail;
 
         /// <summary>
         /// Gets protocol name used by this IAccount.

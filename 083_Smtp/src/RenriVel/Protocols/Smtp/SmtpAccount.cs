@@ -57,7 +57,7 @@ public sealed class SmtpAccount : AccountBase, ISendAccount<MailItem>
 
     /// <summary>Gets the type of the account.</summary>
     /// <value>One of the enumeration values that specifies the type of the account.</value>
-    public override AccountType AccountType => AccountType.Smtp;
+    public override AccountType AccountType => AccountType.Mail;
 
     /// <summary>Gets the configuration for the account.</summary>
     /// <value>A <see cref="SmtpAccountConfiguration"/> object for the account.</value>

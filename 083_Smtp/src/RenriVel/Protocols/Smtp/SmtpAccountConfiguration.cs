@@ -129,7 +129,7 @@ public sealed class SmtpAccountConfiguration : AccountConfiguration, IBindableAc
 
     /// <inheritdoc />
     [JsonIgnore]
-    public override AccountType AccountType => AccountType.Smtp;
+    public override AccountType AccountType => AccountType.Mail;
 
     /// <inheritdoc />
     [JsonIgnore]
