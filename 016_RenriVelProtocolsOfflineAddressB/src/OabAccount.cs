@@ -86,7 +86,7 @@ public sealed class OabAccount : SynchronizableAccount
         contactSynchronizer.GoOnline();
         folderSynchronizer.GoOnlinePost();
 
-        Synchronize(SynchronizationPriority.Forced);
+        Synchronize(SynchronizationPriority.ForegroundForced);
     }
 
     protected override void GoOfflineInt(OfflineReason reason)
@@ -128,7 +128,7 @@ public sealed class OabAccount : SynchronizableAccount
                     {
                         // Both forced priorities force every subfolder's contact sync; other
                         // priorities let folders decide.
-                        bool forced = (priority == SynchronizationPriority.Forced || priority == SynchronizationPriority.ForcedWhenOnline);
+                        bool forced = (priority == SynchronizationPriority.ForegroundForced || priority == SynchronizationPriority.BackgroundForced);
 
                         ResolveTCS(Task.WhenAll(AccountFolder.Subfolders.Select(f => f.SynchronizeAsync(forced, false))), tcs);
                     }

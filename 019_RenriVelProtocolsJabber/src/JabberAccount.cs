@@ -95,6 +95,17 @@ namespace RenriVel.Protocols.Jabber
 		public event EventHandler<ContactIM> LastReadChanged;
 		public event EventHandler<IMChannelMembersChangedEventArgs> ChannelMembersChanged;
 
+		internal JabberAccount(DataStore localDataStore, DataStore roamingDataStore, IBindingAccount bindingAccount, JabberAccountConfiguration configuration, IInteractionController controller)
+			: base(localDataStore, roamingDataStore, bindingAccount, configuration, controller)
+		{
+			this.rosterSynchronizer = new RosterSynchronizer(this);
+			this.onlineStatuses = new Dictionary<Jid, ExtendedOnlineStatus>();
+			this.outgoingTransfers = new ConcurrentDictionary<HashSet<string>, XmppImFileTransfer>();
+			this.executingTransfers = new ConcurrentDictionary<string, (CancellationTokenSource transferCTS, XmppImFileTransfer transfer)>();
+			// After the machine resumes, the connection is made anew.
+			controller.ProcessResumed += Controller_ProcessResumed;
+		}
+
 		private void Controller_ProcessResumed(object sender, EventArgs e)
 		{
 			_ = Task.Run(() =>
@@ -168,6 +179,7 @@ namespace RenriVel.Protocols.Jabber
 
 		public override void Dispose()
 		{
+			this.Controller.ProcessResumed -= Controller_ProcessResumed;
 			this.DestroyJabberClient();
 			this.connectCancelCTS.CancelSafelyAndDispose();
 			this.Telemetry?.Dispose();
@@ -541,22 +553,22 @@ namespace RenriVel.Protocols.Jabber
 		{
 			get
 			{
-				var capabilities = IMAccountCapabilities.Chat | IMAccountCapabilities.GroupChat | IMAccountCapabilities.FileTransfer;
+				var capabilities = IMAccountCapabilities.OpenChat | IMAccountCapabilities.SupportsPrivateChannels | IMAccountCapabilities.FileTransfer;
 				if (this.JabberConfiguration.ServerType != ServerType.SmarterMail)
 				{
-					capabilities |= IMAccountCapabilities.Conferences;
+					capabilities |= IMAccountCapabilities.SupportsChannels;
 				}
 				if (this.IsConnected() && this.JabberClient.ExtensionsLoaded)
 				{
 					if (this.JabberClient.ServerSupportsExtension(Extension.VCardTemp))
 					{
-						capabilities |= IMAccountCapabilities.VCard;
+						capabilities |= IMAccountCapabilities.ProfileInfo;
 					}
 					if ((this.JabberConfiguration.DisableMessageArchiveManagement != true) &&
 						(this.JabberConfiguration.ServerType != ServerType.IceWarp) &&
 						this.JabberClient.ServerSupportsExtension(Extension.MessageArchiveManagement))
 					{
-						capabilities |= IMAccountCapabilities.History;
+						capabilities |= IMAccountCapabilities.MessageArchive;
 					}
 				}
 				return capabilities;
@@ -564,7 +576,7 @@ namespace RenriVel.Protocols.Jabber
 		}
 		public bool HasArchivedMessages(ContactIM contactIm)
 		{
-			if ((Capabilities & IMAccountCapabilities.History) != IMAccountCapabilities.History)
+			if ((Capabilities & IMAccountCapabilities.MessageArchive) != IMAccountCapabilities.MessageArchive)
 			{
 				return false;
 			}
@@ -652,7 +664,7 @@ namespace RenriVel.Protocols.Jabber
 
 		public ChatChannelActionType GetSupportedChannelActions(ChannelInfo e, IContact selectedMember)
 		{
-			if ((this.Capabilities & IMAccountCapabilities.Conferences) != IMAccountCapabilities.Conferences)
+			if ((this.Capabilities & IMAccountCapabilities.SupportsChannels) != IMAccountCapabilities.SupportsChannels)
 			{
 				return ChatChannelActionType.None;
 			}
@@ -688,7 +700,7 @@ namespace RenriVel.Protocols.Jabber
 
 		public override SpecialFolderType GetSpecialFolderType(Storage.Application.Folder folder)
 		{
-			return SpecialFolderType.IM;
+			return SpecialFolderType.Undefined;
 		}
 
 		public override string ToString()
@@ -722,7 +734,7 @@ namespace RenriVel.Protocols.Jabber
 			}
 		}
 
-		public ReadOnlyDictionary<string, string> CustomEmoji { get; } = ReadOnlyDictionary<string, string>.Empty;
+		public ReadOnlyDictionary<string, string> CustomEmoji { get; } = new ReadOnlyDictionary<string, string>(new Dictionary<string, string>());
 
 		public ChatSpecialFolderType SupportedSpecialFolderTypes => ChatSpecialFolderType.RecentChats | ChatSpecialFolderType.Directory;
 		public ChatAllowedTextFormatting AllowedTextFormatting => ChatAllowedTextFormatting.Plain;
@@ -1120,7 +1132,7 @@ namespace RenriVel.Protocols.Jabber
 
 		public async Task<IAttachment> EnsureDownloaded(IIMMessage message, IAttachment attachment, CancellationToken cancellationToken, Action<long, int> onProgressChaged)
 		{
-			if (attachment.AttachmentType == AttachmentType.Ordinary)
+			if (attachment.AttachmentType == AttachmentType.Local)
 			{
 				return attachment;
 			}
@@ -1129,7 +1141,7 @@ namespace RenriVel.Protocols.Jabber
 				return null;
 			}
 
-			if (attachment.AttachmentType == AttachmentType.External)
+			if (attachment.AttachmentType == AttachmentType.WebReference)
 			{
 				using (var httpClient = this.Controller.CreateHttpClient())
 				{
@@ -1150,7 +1162,7 @@ namespace RenriVel.Protocols.Jabber
 										attachment.ReferenceUri,
 										limitedStream,
 										attachment.ContentType,
-										AttachmentType.Ordinary);
+										AttachmentType.Local);
 
 									if (message is IMMessage imMessage)
 									{

@@ -78,7 +78,7 @@ namespace RenriVel.Protocols.Jabber
 					}
 					else
 					{
-						var args = new FileTransferRequestEventArgs(new FileTransferInfo(this, contact.PrimaryIM, DateTime.Now, FileTransferType.Incoming, transfer.TransferDetails.Name, transfer.TransferDetails.Description, transfer));
+						var args = new FileTransferRequestEventArgs(new FileTransferInfo(this, contact.PrimaryIM, DateTime.Now, RenriVel.IM.FileTransferType.Incoming, transfer.TransferDetails.Name, transfer.TransferDetails.Description, transfer));
 						this.Controller.OnIncomingTransferRequested(args);
 					}
 				}
@@ -114,7 +114,7 @@ namespace RenriVel.Protocols.Jabber
 						if (!response.IsSuccessStatusCode)
 						{
 							message.Attachments.Add(new AttachmentComposer(
-													AttachmentType.External,
+													AttachmentType.WebReference,
 													originalFilename,
 													transfer.TransferDetails.Description,
 													transfer.OOBUri.ToString(),
@@ -124,7 +124,7 @@ namespace RenriVel.Protocols.Jabber
 						else
 						{
 							message.Attachments.Add(new AttachmentComposer(
-													AttachmentType.Ordinary,
+													AttachmentType.Local,
 													originalFilename,
 													transfer.TransferDetails.Description,
 													response.Content.ReadAsStream(),
@@ -137,7 +137,7 @@ namespace RenriVel.Protocols.Jabber
 			else
 			{
 				message.Attachments.Add(new AttachmentComposer(
-										AttachmentType.External,
+										AttachmentType.WebReference,
 										originalFilename,
 										transfer.TransferDetails.Description,
 										transfer.OOBUri.ToString(),
@@ -496,7 +496,7 @@ namespace RenriVel.Protocols.Jabber
 				finally
 				{
 					JabberClient = null;
-					if (!this.connectCancelCTS.TryReset())
+					if (this.connectCancelCTS.IsCancellationRequested)
 					{
 						this.connectCancelCTS.Dispose();
 						this.connectCancelCTS = new();

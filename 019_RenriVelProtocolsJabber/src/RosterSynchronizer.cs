@@ -64,7 +64,7 @@ namespace RenriVel.Protocols.Jabber
 		protected override bool ShouldSynchronize(Storage.Application.Folder folder, SynchronizationPriority priority, bool fast)
 		{
 			// Roster synchronization runs only at high priority; the fast flag is ignored.
-			return priority == SynchronizationPriority.High;
+			return priority == SynchronizationPriority.Foreground;
 		}
 
 		protected override void Synchronize(IItemSynchronizeContext<ContactItem> synchronizeContext, Storage.Application.Folder folder,
@@ -110,7 +110,7 @@ namespace RenriVel.Protocols.Jabber
 
 			var name = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, displayName,
 				rosterItem.Name ?? string.Empty, string.Empty);
-			var contact = new ContactComposer(ContactType.Private, Gender.Unspecified, DateTime.MinValue, name,
+			var contact = new ContactComposer(ContactType.Contact, Gender.Unknown, DateTime.MinValue, name,
 				displayName, string.Empty, string.Empty, string.Empty, null, null, null,
 				null, null, string.Empty, string.Empty, string.Empty, string.Empty, null, null,
 				null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,

@@ -86,7 +86,7 @@ class ChannelMembersCache(MatrixAccount account, ContactSynchronizer contactSync
         {
             if (roomMembers.TryGetValue(channelId, out List<UserProfile>? members))
             {
-                members.RemoveFirst(u => u.UserId == userId);
+                members.RemoveAll(u => u.UserId == userId);
             }
         }
         finally

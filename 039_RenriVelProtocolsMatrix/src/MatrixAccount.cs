@@ -450,7 +450,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 
 	public override SpecialFolderType GetSpecialFolderType(Folder folder)
 	{
-		return SpecialFolderType.IM;
+		return SpecialFolderType.Undefined;
 	}
 
 

@@ -77,6 +77,12 @@ namespace RenriVel.Collections
             return true;
         }
 
+        public void RemoveAt(int index)
+        {
+            CheckWritable();
+            list.RemoveAt(index);
+        }
+
         public void Clear()
         {
             CheckWritable();

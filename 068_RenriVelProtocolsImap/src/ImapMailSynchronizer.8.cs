@@ -368,7 +368,7 @@ namespace RenriVel.Protocols.Imap
                 {
                     try
                     {
-                        state.startTime = Environment.TickCount64;
+                        state.startTime = (System.Diagnostics.Stopwatch.GetTimestamp() / (System.Diagnostics.Stopwatch.Frequency / 1000));
                         state.remaining = size;
 
                         // Data already buffered in the pipe is processed synchronously first; the

@@ -615,6 +615,7 @@ namespace Sharp.Xmpp.Client
         readonly XmppClient client;
         internal XmppIm(XmppClient client) { this.client = client; }
         public void AddToRoster(RosterItem item) => client.AddToRoster(item);
+        public void AddToRoster(RosterItem item, System.Threading.CancellationToken cancellationToken) => client.AddToRoster(item);
         public void RequestSubscription(Jid jid) => client.SendPresence(jid, "subscribe");
         public void ApproveSubscriptionRequest(Jid jid) => client.SendPresence(jid, "subscribed");
         public void RefuseSubscriptionRequest(Jid jid) => client.SendPresence(jid, "unsubscribed");

@@ -187,7 +187,7 @@ internal abstract partial class BaseSyncOperation
     private async ValueTask FetchPreviewsAsync(CancellationToken cancellationToken)
     {
         long receivedBefore = context.Connection.TotalBytesReceived;
-        long start = Environment.TickCount64;
+        long start = (System.Diagnostics.Stopwatch.GetTimestamp() / (System.Diagnostics.Stopwatch.Frequency / 1000));
 
         // Plain previews take the first 1024 bytes of a part and HTML previews the first 4096,
         // while the whole-part maps fetch entire bodies; every command is started at once and
@@ -200,7 +200,7 @@ internal abstract partial class BaseSyncOperation
         ]).ConfigureAwait(false);
 
         receivedBefore = context.Connection.TotalBytesReceived - receivedBefore;
-        start = Environment.TickCount64 - start;
+        start = (System.Diagnostics.Stopwatch.GetTimestamp() / (System.Diagnostics.Stopwatch.Frequency / 1000)) - start;
         if (loggingEnabled)
         {
             // Speed is bytes per millisecond scaled to KB/s, so 2,048,000 B in 1000 ms gives 2000

@@ -94,7 +94,7 @@ abstract partial class BaseSyncOperation
                 currentUidsForRawFetch.AddRange(uids);
 
                 var receivedBytes = context.Connection.TotalBytesReceived;
-                var elapsedMs = Environment.TickCount64;
+                var elapsedMs = (System.Diagnostics.Stopwatch.GetTimestamp() / (System.Diagnostics.Stopwatch.Frequency / 1000));
 
                 await context.RunCommandAsync
                     (
@@ -103,7 +103,7 @@ abstract partial class BaseSyncOperation
                     .ConfigureAwait(false);
 
                 receivedBytes = context.Connection.TotalBytesReceived - receivedBytes;
-                elapsedMs = Environment.TickCount64 - elapsedMs;
+                elapsedMs = (System.Diagnostics.Stopwatch.GetTimestamp() / (System.Diagnostics.Stopwatch.Frequency / 1000)) - elapsedMs;
 
                 if (loggingEnabled)
                 {
@@ -115,7 +115,7 @@ abstract partial class BaseSyncOperation
 
                 // Fetched UIDs are dropped from the pending set before the cancellation check, so
                 // a cancelled sync does not refetch them.
-                sync.MessagesToDownloadRaw.RemoveRange(uids);
+                foreach (var uid in uids) sync.MessagesToDownloadRaw.Remove(uid);
 
                 uids.Clear();
                 batchSize = 0;
@@ -153,7 +153,7 @@ abstract partial class BaseSyncOperation
             partNamesToFetch.Clear();
             // The message leaves the caller's list before its parts are fetched, so the list holds
             // only messages not yet processed.
-            messages.RemoveFirst(x => x.Uid == m.Uid);
+            messages.RemoveAll(x => x.Uid == m.Uid);
 
             long batchSize = 0;
             foreach ((var partName, var headerName, var bodyStructure) in m.EnumeratePartsToFetch())
