@@ -54,7 +54,7 @@ internal class GraphBatchProcessor
                     results[responseId.Key] = response;
                     requests.Remove(responseId.Key);
                 }
-                else if (response.StatusCode == HttpStatusCode.TooManyRequests)
+                else if (response.StatusCode == (HttpStatusCode)429)
                 {
                     if (i + 1 >= maxRetry)
                     {

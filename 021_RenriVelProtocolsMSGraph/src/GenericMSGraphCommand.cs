@@ -129,7 +129,7 @@ namespace RenriVel.Protocols.MSGraph
 					{
 						// Handle throttling
 						case System.Net.HttpStatusCode.RequestTimeout:
-						case System.Net.HttpStatusCode.TooManyRequests:
+						case (System.Net.HttpStatusCode)429:
 							break;
 
 						default:

@@ -602,7 +602,7 @@ namespace RenriVel.Protocols.MSGraph
 
                 // Throttled steps are collected for a retry. The wait is the longest Retry-After
                 // delta among them, for example 1 s, 4 s and 2 s give a 4 s wait.
-                if (statusCode == System.Net.HttpStatusCode.TooManyRequests)
+                if (statusCode == (System.Net.HttpStatusCode)429)
                 {
                     using var retryResponse = await batchResponseContent.GetResponseByIdAsync(responseId);
                     retryRequests.Add(requests[i]);

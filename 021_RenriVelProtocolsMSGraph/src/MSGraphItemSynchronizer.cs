@@ -268,7 +268,7 @@ internal abstract class MSGraphItemSynchronizer<TItem, TStorageItem, TGraphItem>
                 // 429 nor in the skippable range, so the response goes on to be parsed.
                 responsesStatusCodes.TryGetValue(responseId, out var statusCode);
 
-                if (statusCode == HttpStatusCode.TooManyRequests)
+                if (statusCode == (HttpStatusCode)429)
                 {
                     using var response = await batchResponseContentCollection.GetResponseByIdAsync(responseId).ConfigureAwait(false);
                     throttledRequests.Add(requestList[position]);
@@ -357,7 +357,7 @@ internal abstract class MSGraphItemSynchronizer<TItem, TStorageItem, TGraphItem>
     /// </summary>
     private static bool IsSkippableItemError(HttpStatusCode statusCode)
         => statusCode is >= HttpStatusCode.BadRequest and < HttpStatusCode.InternalServerError
-            and not (HttpStatusCode.Unauthorized or HttpStatusCode.NotFound or HttpStatusCode.TooManyRequests);
+            and not (HttpStatusCode.Unauthorized or HttpStatusCode.NotFound or (HttpStatusCode)429);
 
     private static string? GetErrorCode(string? errorBody)
     {

@@ -4,6 +4,7 @@ using RenriVel.Accounts;
 using RenriVel.Authentication;
 using RenriVel.Commands;
 using RenriVel.Imap.Base;
+using Command = RenriVel.Imap.Base.Command;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols.Discovery.Resources;
@@ -117,17 +118,17 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
             if (original != null && original.Port != 143)
             {
                 foreach (var username in usernames)
-                    imapConfigurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.StartTls, original, priority));
+                    imapConfigurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsAlways, original, priority));
             }
             foreach (var username in usernames)
-                imapConfigurations.Add(CreateTestAccount(username, password, server, 143, TlsType.StartTls, original, priority));
+                imapConfigurations.Add(CreateTestAccount(username, password, server, 143, TlsType.UseTlsAlways, original, priority));
             if (original != null && original.Port != 993)
             {
                 foreach (var username in usernames)
-                    imapConfigurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.Ssl, original, priority));
+                    imapConfigurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsOnSpecialPort, original, priority));
             }
             foreach (var username in usernames)
-                imapConfigurations.Add(CreateTestAccount(username, password, server, 993, TlsType.Ssl, original, priority));
+                imapConfigurations.Add(CreateTestAccount(username, password, server, 993, TlsType.UseTlsOnSpecialPort, original, priority));
         }
 
         // The sort order depends on ConfigurationCandidate's comparison, which uses the priority
@@ -254,7 +255,7 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
     public override string ComposeConfigurationURI(ImapAccountConfiguration imapConfiguration)
     {
         // Only Ssl gives "imaps". StartTls and the optional modes all show as "imap".
-        var protocol = imapConfiguration.SSL == TlsType.Ssl ? "imaps" : "imap";
+        var protocol = imapConfiguration.SSL == TlsType.UseTlsOnSpecialPort ? "imaps" : "imap";
         var login = imapConfiguration.Credentials.Username;
         return $"{protocol}://{login}@{imapConfiguration.Host}:{imapConfiguration.Port}";
     }
@@ -312,7 +313,7 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
                 try
                 {
                     var status = await this.connection.ConnectAsync(imapConfiguration.Host,
-                            imapConfiguration.Port, imapConfiguration.SSL == TlsType.Ssl,
+                            imapConfiguration.Port, imapConfiguration.SSL == TlsType.UseTlsOnSpecialPort,
                             (sender, certificate, chain, policyErrors) =>
                                 tester.interactionController.ValidateCertificate(imapConfiguration.Host,
                             certificate, chain, policyErrors, cancellationToken, null),
@@ -337,12 +338,12 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
 
                 // StartTls and StartTlsOptional both demand the STARTTLS capability. If it is
                 // missing, the attempt fails here before any upgrade or sign-in is tried.
-                if (imapConfiguration.SSL == TlsType.StartTls || imapConfiguration.SSL == TlsType.StartTlsOptional)
+                if (imapConfiguration.SSL == TlsType.UseTlsAlways || imapConfiguration.SSL == TlsType.UseTlsIfAvailable)
                     if (!Capabilities.CanStartTls)
                         throw new RenriVel.Accounts.ConnectionException(null, Resources.Discovery.CanTStartSecuredCommunication);
                 // Ssl is already encrypted from connect, and Optional never upgrades. All other
                 // modes try STARTTLS when the server advertises it.
-                if (imapConfiguration.SSL != TlsType.Optional && imapConfiguration.SSL != TlsType.Ssl)
+                if (imapConfiguration.SSL != TlsType.UseTlsIfAvailable && imapConfiguration.SSL != TlsType.UseTlsOnSpecialPort)
                 {
                     // STARTTLS.
                     if (Capabilities.CanStartTls)

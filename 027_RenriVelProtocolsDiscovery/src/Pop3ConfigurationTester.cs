@@ -149,14 +149,14 @@ public class Pop3ConfigurationTester : BaseMailConfigurationTester<Pop3AccountCo
                     // Offsets give, per server, original/StartTLS (+4) > 110/StartTLS (+3) >
                     // original/implicit (+2) > 995/implicit (+1); Sort then orders by the
                     // candidate's comparison on priority.
-                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.StartTls, original, priority + 4));
+                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsAlways, original, priority + 4));
                 }
             }
 
             // Add POP3 Basic (StartTLS)
             foreach (string username in usernames)
             {
-                configurations.Add(CreateTestAccount(username, password, server, 110, TlsType.StartTls, original, priority + 3));
+                configurations.Add(CreateTestAccount(username, password, server, 110, TlsType.UseTlsAlways, original, priority + 3));
             }
 
             // Likewise, 995 with implicit TLS is skipped as an "original" variant because the
@@ -166,14 +166,14 @@ public class Pop3ConfigurationTester : BaseMailConfigurationTester<Pop3AccountCo
                 // Add POP3s original (Implicit TLS)
                 foreach (string username in usernames)
                 {
-                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.Implicit, original, priority + 2));
+                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsOnSpecialPort, original, priority + 2));
                 }
             }
 
             // Add POP3s Basic (Implicit TLS)
             foreach (string username in usernames)
             {
-                configurations.Add(CreateTestAccount(username, password, server, 995, TlsType.Implicit, original, priority + 1));
+                configurations.Add(CreateTestAccount(username, password, server, 995, TlsType.UseTlsOnSpecialPort, original, priority + 1));
             }
         }
 
@@ -286,7 +286,7 @@ public class Pop3ConfigurationTester : BaseMailConfigurationTester<Pop3AccountCo
         // days and remove when deleted.
         Pop3AccountConfiguration result = new(
             accountName ?? string.Empty,
-            new(SecretType.Inner, username, password, !password.IsClear()),
+            new(SecretType.Password, username, password, !password.IsClear()),
             true,
             original?.Priority ?? 0,
             server,
@@ -395,7 +395,7 @@ public class Pop3ConfigurationTester : BaseMailConfigurationTester<Pop3AccountCo
     {
         // Only implicit TLS gets the "s" scheme; StartTLS candidates show as plain pop3 with their
         // port.
-        string scheme = configuration.SSL == TlsType.Implicit ? "pop3s" : "pop3";
+        string scheme = configuration.SSL == TlsType.UseTlsOnSpecialPort ? "pop3s" : "pop3";
         string username = configuration.Credentials.Username;
         return $"{scheme}://{username}@{configuration.Host}:{configuration.Port}";
     }

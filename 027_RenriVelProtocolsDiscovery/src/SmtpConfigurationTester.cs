@@ -162,20 +162,20 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
                     // Per server: original/StartTLS (+9), original/implicit (+8), 587 (+7), 25
                     // (+6), 465 (+5), then anonymous variants (+4..+1), so every authenticated try
                     // outranks every anonymous one.
-                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.StartTls, anonymous: false, original, priority + 9));
+                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsAlways, anonymous: false, original, priority + 9));
                 }
             }
 
             // Add SMTP Submission (StartTLS)
             foreach (string username in usernames)
             {
-                configurations.Add(CreateTestAccount(username, password, server, 587, TlsType.StartTls, anonymous: false, original, priority + 7));
+                configurations.Add(CreateTestAccount(username, password, server, 587, TlsType.UseTlsAlways, anonymous: false, original, priority + 7));
             }
 
             // Add SMTP Plus (StartTLS)
             foreach (string username in usernames)
             {
-                configurations.Add(CreateTestAccount(username, password, server, 25, TlsType.StartTls, anonymous: false, original, priority + 6));
+                configurations.Add(CreateTestAccount(username, password, server, 25, TlsType.UseTlsAlways, anonymous: false, original, priority + 6));
             }
 
             if (original != null && original.Port != 465)
@@ -183,14 +183,14 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
                 // Add SMTPS original (Implicit TLS)
                 foreach (string username in usernames)
                 {
-                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.Implicit, anonymous: false, original, priority + 8));
+                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsOnSpecialPort, anonymous: false, original, priority + 8));
                 }
             }
 
             // Add SMTPs Basic (ImplicitTLS)
             foreach (string username in usernames)
             {
-                configurations.Add(CreateTestAccount(username, password, server, 465, TlsType.Implicit, anonymous: false, original, priority + 5));
+                configurations.Add(CreateTestAccount(username, password, server, 465, TlsType.UseTlsOnSpecialPort, anonymous: false, original, priority + 5));
             }
 
             // Anonymous candidates are created once per server, not per username, with an empty
@@ -202,17 +202,17 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
                 if (original != null && original.Port != 587 && original.Port != 25 && original.Port != 465)
                 {
                     // Add original Anonymous (StartTLS)
-                    configurations.Add(CreateTestAccount(null, Sensitive.None, server, original.Port, TlsType.StartTls, anonymous: true, original, priority + 4));
+                    configurations.Add(CreateTestAccount(null, Sensitive.None, server, original.Port, TlsType.UseTlsAlways, anonymous: true, original, priority + 4));
                 }
 
                 // Add Submission Anonymous (StartTLS)
-                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 587, TlsType.StartTls, anonymous: true, original, priority + 3));
+                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 587, TlsType.UseTlsAlways, anonymous: true, original, priority + 3));
 
                 // Add SMTPPlus Anonymous (StartTLS)
-                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 25, TlsType.StartTls, anonymous: true, original, priority + 2));
+                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 25, TlsType.UseTlsAlways, anonymous: true, original, priority + 2));
 
                 // Add SMTPS Anonymous (Implicit TLS)
-                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 465, TlsType.Implicit, anonymous: true, original, priority + 1));
+                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 465, TlsType.UseTlsOnSpecialPort, anonymous: true, original, priority + 1));
             }
         }
 
@@ -334,7 +334,7 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
 
         SmtpAccountConfiguration result = new(
             accountName ?? string.Empty,
-            new(SecretType.Inner, anonymous ? string.Empty : (username ?? string.Empty), anonymous ? Sensitive.None : password, !anonymous && !password.IsClear()),
+            new(SecretType.Password, anonymous ? string.Empty : (username ?? string.Empty), anonymous ? Sensitive.None : password, !anonymous && !password.IsClear()),
             true,
             original?.Priority ?? 0,
             server,
@@ -435,7 +435,7 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
     /// <inheritdoc/>
     public override string ComposeConfigurationURI(SmtpAccountConfiguration configuration)
     {
-        string scheme = configuration.SSL == TlsType.Implicit ? "smtps" : "smtp";
+        string scheme = configuration.SSL == TlsType.UseTlsOnSpecialPort ? "smtps" : "smtp";
         string username = configuration.Credentials.Username;
         return $"{scheme}://{username}@{configuration.Host}:{configuration.Port}";
     }

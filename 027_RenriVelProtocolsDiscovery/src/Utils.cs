@@ -21,7 +21,7 @@ namespace RenriVel.Protocols.Discovery;
 			{
 				// Cancellation is not caught here, so an OperationCanceledException reaches the
 				// caller.
-				addresses = await Dns.GetHostAddressesAsync(host, cancellationToken).ConfigureAwait(false);
+				addresses = await Dns.GetHostAddressesAsync(host).WaitAsync(cancellationToken).ConfigureAwait(false);
 			}
 			catch (ArgumentException)
 			{

@@ -99,7 +99,7 @@ namespace RenriVel.Protocols.CalDav
         {
             // Delegation is offered only on a primary account: one bound to another CalDAV account
             // is itself a delegate and cannot nest delegates. The server must also advertise
-            // Principals within the allowed mask.
+            // calendar-proxy (CalendarProxy) within the allowed mask.
             get
             {
                 if (this.BindingAccount is CalDavAccount)
@@ -107,7 +107,7 @@ namespace RenriVel.Protocols.CalDav
                     return false;
                 }
 
-                if ((this.CalDavConfiguration.DavOptions & CalDavConfiguration.DavOptionsMask & DavOptions.Principals) == 0)
+                if ((this.CalDavConfiguration.DavOptions & CalDavConfiguration.DavOptionsMask & DavOptions.CalendarProxy) == 0)
                 {
                     return false;
                 }

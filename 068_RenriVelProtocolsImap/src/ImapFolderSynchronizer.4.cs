@@ -16,6 +16,7 @@ using RenriVel.Authentication;
 using RenriVel.Commands;
 using static RenriVel.Extensions;
 using RenriVel.Imap.Base;
+using Command = RenriVel.Imap.Base.Command;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols.Common;

@@ -53,11 +53,11 @@ static class WebDavAclRestrictions
 		if ( !reader.EOF )
 			reader.ReadEndElement();
 
-		// A reply without markers yields Restriction.None, meaning the server declares no
+		// A reply without markers yields no Restriction flag, meaning the server declares no
 		// restrictions.
 		return new Restrictions(
-			( grantOnly ? Restriction.GrantOnly : Restriction.None ) |
-			( noInvert ? Restriction.NoInvert : Restriction.None ) |
-			( denyBeforeGrant ? Restriction.DenyBeforeGrant : Restriction.None ) );
+			( grantOnly ? Restriction.GrantOnly : default ) |
+			( noInvert ? Restriction.NoInvert : default ) |
+			( denyBeforeGrant ? Restriction.DenyBeforeGrant : default ) );
 	}
 }

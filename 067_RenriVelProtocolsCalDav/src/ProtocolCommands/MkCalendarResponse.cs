@@ -26,7 +26,7 @@ namespace RenriVel.Protocols.CalDav.ProtocolCommands
 
             // A 207 body is read through a MultiStatusResponse that is then discarded, and the
             // method returns before the response is disposed.
-            if (this.statusCode == HttpStatusCode.MultiStatus)
+            if (this.statusCode == (HttpStatusCode)207)
             {
                 new MultiStatusResponse (response, cancellationToken);
                 return;

@@ -179,7 +179,7 @@ namespace RenriVel.Protocols.CalDav.ProtocolCommands
         /// <summary>
         /// Only 207 counts as success, which is also the condition for parsing the body.
         /// </summary>
-        public override bool Success => (this.statusCode == HttpStatusCode.MultiStatus);
+        public override bool Success => (this.statusCode == (HttpStatusCode)207);
 
         public override HttpStatusCode StatusCode => this.statusCode;
 
@@ -189,7 +189,7 @@ namespace RenriVel.Protocols.CalDav.ProtocolCommands
 
         protected override bool ParseResponse(HttpResponseMessage response)
         {
-            return response.StatusCode == HttpStatusCode.MultiStatus;
+            return response.StatusCode == (HttpStatusCode)207;
         }
     }
 }

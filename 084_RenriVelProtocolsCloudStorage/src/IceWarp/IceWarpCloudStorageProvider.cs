@@ -462,7 +462,7 @@ public class IceWarpCloudStorageProvider: CloudStorageProviderBase
                   if(!folderMkdirResponse.IsSuccessStatusCode)
                      return null;
             }
-            else if(folderExistResponse.StatusCode != HttpStatusCode.MultiStatus)
+            else if(folderExistResponse.StatusCode != (HttpStatusCode)207)
                return null;
          }
       }

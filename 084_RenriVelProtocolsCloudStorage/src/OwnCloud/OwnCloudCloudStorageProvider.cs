@@ -342,7 +342,7 @@ public class OwnCloudCloudStorageProvider : CloudStorageProviderBase {
             .SendAsync(folderCreateRequest, cancellationToken).ConfigureAwait(false)) {
           if (!folderResponse.IsSuccessStatusCode) return null;
         }
-      } else if (folderExistResponse.StatusCode != HttpStatusCode.MultiStatus) {
+      } else if (folderExistResponse.StatusCode != (HttpStatusCode)207) {
         return null;
       }
 

@@ -24,6 +24,14 @@ namespace RenriVel.Protocols.CalDav
 		CalendarServerPrincipalPropertySearch = 4096,
 		Addressbook = 8192,
 		ExtendedMkcol = 16384,
-		DaslBasicSearch = 32768
+		DaslBasicSearch = 32768,
+		ResourceSharing = 65536,
+		CalendarServerSharing = 131072,
+		XZaltaVexAttendeeAutomaticForward = 262144,
+		ClientId = 524288,
+		/// <summary>
+		/// No option advertised.
+		/// </summary>
+		None = 0
 	}
 }

@@ -14,6 +14,15 @@ namespace RenriVel.Protocols.CalDav
 		GoDaddy = 8,
 		NoAddressLookup = 16,
 		HomesetAsBaseUri = 32,
-		BrokenBaseUris = 64
+		BrokenBaseUris = 64,
+		SupportsNotes = 128,
+		AdditionalSchedulePrompts = 256,
+		AuthenticateExternalResources = 512,
+		DisableCounterProposal = 1024,
+		LocalizeSpecialFolders = 2048,
+		OAuthAccessTokenExpiresWithForbidden = 4096,
+		SupportsDelegationViaSentBy = 8192,
+		TaskOccurrenceAsSingleItem = 16384,
+		ZaltaVexNotes = 32768
 	}
 }

@@ -280,7 +280,7 @@ namespace RenriVel.Protocols.Pop3 {
 				}
 				server.ReceiveTimeout = server.SendTimeout = 30000;
 
-				if ((accountConfiguration.SSL == TlsType.ImplicitTLS) || (accountConfiguration.SSL == TlsType.ImplicitSSL)) {
+				if ((accountConfiguration.SSL == TlsType.UseTlsOnSpecialPort) || (accountConfiguration.SSL == TlsType.UseTlsLegacy)) {
 					try {
 						var stream = new SslStream(server.GetStream(), false, CertificateValidationCallback);
 						stream.AuthenticateAsClient(accountConfiguration.Host, null, protocols, false);
@@ -319,7 +319,7 @@ namespace RenriVel.Protocols.Pop3 {
 					throw new ConnectionException(account, Protocols.Resources.Protocols.Pop3_base.InvalidFirstReply + response);
 				}
 
-				if ((accountConfiguration.SSL == TlsType.ExplicitTLS) || (accountConfiguration.SSL == TlsType.TLSIfAvailable)) {
+				if ((accountConfiguration.SSL == TlsType.UseTlsAlways) || (accountConfiguration.SSL == TlsType.UseTlsIfAvailable)) {
 					response = SendCommand("STLS");
 					if (string.IsNullOrEmpty(response)) {
 						//if response starts with -ERR, it is not an error, it just means that STARTTLS is not supported
@@ -331,7 +331,7 @@ namespace RenriVel.Protocols.Pop3 {
 
 						netStream = stream;
 						wrStream = new StreamWriter(netStream);
-					} else if (accountConfiguration.SSL == TlsType.ExplicitTLS) {
+					} else if (accountConfiguration.SSL == TlsType.UseTlsAlways) {
 						throw new ConnectionException(account, Protocols.Resources.Protocols.Pop3_base.CanTOpenTLSSSLSession);
 					}
 				}

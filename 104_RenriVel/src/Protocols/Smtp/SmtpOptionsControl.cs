@@ -346,11 +346,11 @@ namespace RenriVel.Protocols.Smtp
         {
             switch (type)
             {
-                case TlsType.PlainText: return 0;
-                case TlsType.StartTls: return 1;
-                case TlsType.StartTlsAlways: return 2;
-                case TlsType.TlsImplicit:
-                case TlsType.TlsExplicit: return 3;
+                case TlsType.NoTls: return 0;
+                case TlsType.UseTlsIfAvailable: return 1;
+                case TlsType.UseTlsAlways: return 2;
+                case TlsType.UseTlsLegacy:
+                case TlsType.UseTlsOnSpecialPort: return 3;
             }
 
             // Any other TlsType falls back to the first entry, PlainText.
@@ -361,13 +361,13 @@ namespace RenriVel.Protocols.Smtp
         {
             switch (index)
             {
-                case 0: return TlsType.PlainText;
-                case 1: return TlsType.StartTls;
-                case 2: return TlsType.StartTlsAlways;
-                case 3: return TlsType.TlsExplicit;
+                case 0: return TlsType.NoTls;
+                case 1: return TlsType.UseTlsIfAvailable;
+                case 2: return TlsType.UseTlsAlways;
+                case 3: return TlsType.UseTlsOnSpecialPort;
             }
 
-            return TlsType.PlainText;
+            return TlsType.NoTls;
         }
 
         #region UI Events

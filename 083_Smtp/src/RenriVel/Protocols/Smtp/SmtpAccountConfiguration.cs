@@ -11,7 +11,7 @@ using System.Text.Json.Serialization;
 public sealed class SmtpAccountConfiguration : AccountConfiguration, IBindableAccountConfiguration, IAccountConfigurationWithHost, IAccountConfigurationWithAdvancedParameters, IClonableConfiguration
 {
     /// <summary>Initializes a new instance of the <see cref="SmtpAccountConfiguration"/> class.</summary>
-    public SmtpAccountConfiguration() : this(string.Empty, CredentialsConfiguration.None, true, 0, string.Empty, 0, TlsType.NoTLS, CredentialsModelTypes.UseAccountDefaults)
+    public SmtpAccountConfiguration() : this(string.Empty, CredentialsConfiguration.None, true, 0, string.Empty, 0, TlsType.NoTls, CredentialsModelTypes.UseAccountDefaults)
     { }
 
     /// <summary>Initializes a new instance of the <see cref="SmtpAccountConfiguration"/> class.</summary>

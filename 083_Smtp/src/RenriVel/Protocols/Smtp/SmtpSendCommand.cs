@@ -207,7 +207,7 @@ namespace RenriVel.Protocols.Smtp
 
                 // Implicit TLS: the handshake happens before any SMTP traffic, so the 220 greeting
                 // is read over the encrypted stream.
-                if (accountConfiguration.SSL == TlsType.SSL || accountConfiguration.SSL == TlsType.TLS)
+                if (accountConfiguration.SSL == TlsType.UseTlsLegacy || accountConfiguration.SSL == TlsType.UseTlsOnSpecialPort)
                 {
                     try
                     {
@@ -247,11 +247,11 @@ namespace RenriVel.Protocols.Smtp
                 // ForcedSTARTTLS demands TLS even when EHLO did not advertise it, and StartTls
                 // then fails. A successful opportunistic upgrade is stored as forced, so later
                 // sessions on this configuration refuse to fall back to plain text.
-                if ((accountConfiguration.SSL == TlsType.STARTTLS && capabilityStartTls == true) || accountConfiguration.SSL == TlsType.ForcedSTARTTLS)
+                if ((accountConfiguration.SSL == TlsType.UseTlsIfAvailable && capabilityStartTls == true) || accountConfiguration.SSL == TlsType.UseTlsAlways)
                 {
                     StartTls();
 
-                    accountConfiguration.SSL = TlsType.ForcedSTARTTLS;
+                    accountConfiguration.SSL = TlsType.UseTlsAlways;
                 }
                 else
                 {
