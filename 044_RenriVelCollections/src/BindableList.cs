@@ -24,6 +24,13 @@ namespace RenriVel.Collections
 
         public IList AsNonGeneric() => this;
 
+        /// <summary>Adds the items one by one at the end, each told as its own change.</summary>
+        public void AddRange(IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                Add(item);
+        }
+
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);

@@ -14,5 +14,11 @@ public enum OfflineSynchronizationMode
     None,
     Headers,
     Body,
-    BodyAndAttachments
+    BodyAndAttachments,
+    // The modes an account type starts with (ImapAccountConfiguration.DefaultOfflineSynchronizationMode): what is
+    // kept locally and where searches run.
+    Unspecified,
+    LocalAllRemoteSearch,
+    LocalPartialRemoteSearch,
+    LocalSynchronizedServerSearch
 }

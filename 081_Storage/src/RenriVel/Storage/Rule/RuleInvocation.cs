@@ -12,6 +12,10 @@ namespace RenriVel.Storage.Rule
         OnSend = 0x02,
         Manual = 0x04,
         OnArchive = 0x08,
-        Every10Minutes = 0x10
+        Every10Minutes = 0x10,
+        /// <summary>
+        /// The rule runs on the server (server-side rules of an account).
+        /// </summary>
+        Server = 0x20
     }
 }

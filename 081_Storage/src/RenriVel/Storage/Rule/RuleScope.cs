@@ -7,6 +7,10 @@ namespace RenriVel.Storage.Rule
     {
         AllLocalAccounts = 0,
         SpecifiedAccount = 1,
-        AllAccounts = 2
+        AllAccounts = 2,
+        /// <summary>
+        /// A rule kept on the server of its account.
+        /// </summary>
+        ServerAccount = 3
     }
 }
