@@ -226,7 +226,7 @@ namespace RenriVel.Protocols.Jabber
 
 		private void RosterSynchronized(RenriVel.Commands.CompletionEventArgs completionStatus)
 		{
-			if (completionStatus.CompletionStatus != CompletionStatus.Success)
+			if (completionStatus.CompletionStatus != CompletionStatus.RanToCompletion)
 			{
 				return;
 			}
@@ -774,7 +774,7 @@ namespace RenriVel.Protocols.Jabber
 					IIMMessage message = new IMHistory(this).AddIMMessage(newMessage);
 					this.MessageReceived?.Invoke(this, new ItemWithAccountEventArgs<IIMMessage>(this, message));
 				}
-				completed?.Invoke(new CompletionEventArgs(CompletionStatus.Success));
+				completed?.Invoke(new CompletionEventArgs(CompletionStatus.RanToCompletion));
 			});
 
 			RunIfOnline(sendMethod, () => completed?.Invoke(new CompletionEventArgs(CompletionStatus.Failure)));
@@ -923,10 +923,10 @@ namespace RenriVel.Protocols.Jabber
 				var vcard = await this.JabberClient.GetvCard(uin, cancellationToken).ConfigureAwait(false);
 				if (vcard == null)
 				{
-					return new ContactComposer(ContactType.Regular);
+					return new ContactComposer(ContactType.Contact);
 				}
 
-				var result = new ContactComposer(ContactType.Regular)
+				var result = new ContactComposer(ContactType.Contact)
 				{
 					FileAs = vcard.FN ?? string.Empty,
 					Name = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, vcard.NICKNAME?.FirstOrDefault() ?? string.Empty, string.Empty, string.Empty),

@@ -319,7 +319,7 @@ namespace RenriVel.Protocols.Jabber
 		private void JabberClient_Error(object sender, Sharp.Xmpp.Im.ErrorEventArgs e)
 		{
 			this.WorkerStatus.ReportException(e.Exception);
-			this.GoOfflineAsync(OfflineReason.Network);
+			this.GoOfflineAsync(OfflineReason.NetworkAvailability);
 		}
 
 		private void JabberClient_PresencePhotoHashReceived(object sender, PresencePhotoHashEventArgs e)
@@ -467,7 +467,7 @@ namespace RenriVel.Protocols.Jabber
 				catch (Exception e) when (e is XmppDisconnectionException || e is NullReferenceException)
 				{
 					this.WorkerStatus.ReportException(e);
-					this.GoOfflineAsync(OfflineReason.Network);
+					this.GoOfflineAsync(OfflineReason.NetworkAvailability);
 				}
 			}
 		}

@@ -59,7 +59,7 @@ internal static class FromMSGraphEventConversion
 
             var role = graphAttendee.Type == Microsoft.Graph.Models.AttendeeType.Optional
                 ? new AttendeeRole(StandardAttendeeRole.OptionalParticipant)
-                : new AttendeeRole(StandardAttendeeRole.Required);
+                : new AttendeeRole(StandardAttendeeRole.RequiredParticipant);
 
             // A missing status or response falls through to None via the default arm.
             var partStatus = ResponseTypeToAttendeePartStatus(graphAttendee.Status?.Response);

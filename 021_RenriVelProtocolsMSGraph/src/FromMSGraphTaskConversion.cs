@@ -21,7 +21,7 @@ namespace RenriVel.Protocols.MSGraph
                     case TaskStatus.Deferred:
                         return ScheduleStatus.Deferred;
                     case TaskStatus.InProgress:
-                        return ScheduleStatus.InProgress;
+                        return ScheduleStatus.InProcess;
                     case TaskStatus.WaitingOnOthers:
                         return ScheduleStatus.WaitingOnOthers;
                     
@@ -29,8 +29,8 @@ namespace RenriVel.Protocols.MSGraph
                 }
             }
 
-            // Null and NotStarted, plus any unlisted state, end up here as NotStarted.
-            return ScheduleStatus.NotStarted;
+            // Null and NotStarted, plus any unlisted state, end up here as NoStatus.
+            return ScheduleStatus.NoStatus;
         }
 
     }

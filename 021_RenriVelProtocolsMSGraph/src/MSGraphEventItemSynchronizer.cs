@@ -67,7 +67,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
     protected override BooleanAlias IsItemModified(Folder folder, RepositoryItemPair<IScheduleRepositoryItem> item,
         IEnumerable<string> modifiedFields)
     {
-        if (item.Item.Type != RecurringItemType.Master)
+        if (item.Item.Type != RecurringItemType.Recurring)
             return base.IsItemModified(folder, item, modifiedFields);
 
         // A pending occurrence deletion forces the upload even when every changed field is
@@ -436,7 +436,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
                 evtComposer.OnlineMeetingUri = uri;
         }
 
-        if (evtComposer.Type is RecurringItemType.None or RecurringItemType.Master)
+        if (evtComposer.Type is RecurringItemType.None or RecurringItemType.Recurring)
             evtComposer.Recurrence.CalculateRuleBoundaries();
 
         var newEvent = new EventItem(evtComposer, e.Id, e.ChangeKey);
@@ -521,7 +521,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         // For series masters, start and end come from the recurrence start rather than the
         // occurrence shown locally. For example, a daily 1-hour series starting on the 3rd is sent
         // as the 3rd plus 1 hour, whichever occurrence is being edited.
-        if (item.Type == RecurringItemType.Master)
+        if (item.Type == RecurringItemType.Recurring)
         {
             e.Recurrence = ToMSGraphCommonConversion.ConvertRecurrence(item.Recurrence, item.StartTimeZone);
             e.Start = allDay
@@ -676,7 +676,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
             // On a PATCH, an all-day series master keeps the recurrence time zone the server
             // already holds. Otherwise the floating dates would be reinterpreted in a different
             // zone.
-            if (item.Type == RecurringItemType.Master
+            if (item.Type == RecurringItemType.Recurring
                 && graphItem.IsAllDay == true
                 && graphItem.Recurrence?.Range is not null)
             {
@@ -699,7 +699,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
                             // the series master item won't get updated if it is updated by another client but the event items will still be updated.
                             // For this reason, series masters are updated last and if we came here because a series master is updated the If-Match header isn't sent.
                             // For the update to fail, upload one other item from the series after an upload failed due to the server returning 412 because another client updated the series.
-                            && item.Type != RecurringItemType.Master)
+                            && item.Type != RecurringItemType.Recurring)
                         {
                             rc.Headers.Add("If-Match",
                                 item.DataObject.VersionId.ToString()!);
@@ -801,7 +801,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         CancellationToken cancellationToken)
     {
         // Time proposals are not made for series masters.
-        if (item.Type == RecurringItemType.Master)
+        if (item.Type == RecurringItemType.Recurring)
             return null;
 
         var graphEvent = await UserItemRequestBuilder.Events[uniqueId].GetAsync(cancellationToken: cancellationToken)

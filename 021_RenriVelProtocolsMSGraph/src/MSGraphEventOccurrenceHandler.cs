@@ -134,7 +134,7 @@ internal sealed class MSGraphEventOccurrenceHandler(
 
     public async Task<string> ResolveOccurrenceIdAsync(EventItem item, CancellationToken cancellationToken)
     {
-        if (item.Type != RecurringItemType.RecurrenceException
+        if (item.Type != RecurringItemType.Overridden
             || item.ParentItem is not EventItem parentItem)
         {
             return item.DataObject.UniqueId?.ToString()!;

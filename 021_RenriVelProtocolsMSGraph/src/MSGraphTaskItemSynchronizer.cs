@@ -299,7 +299,7 @@ namespace RenriVel.Protocols.MSGraph
                 Categories = item.CategoryNames.ToList()
             };
 
-            var recurrence = item.Type == RecurringItemType.Master && item.Recurrence != null ?
+            var recurrence = item.Type == RecurringItemType.Recurring && item.Recurrence != null ?
                  ToMSGraphCommonConversion.ConvertRecurrence(item.Recurrence, item.StartTimeZone) : null;
 
             if (recurrence != null)

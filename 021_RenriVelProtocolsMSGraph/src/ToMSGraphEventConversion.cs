@@ -28,7 +28,7 @@ internal static class ToMSGraphEventConversion
         return transparency switch
         {
             ScheduleTransparency.Tentative => FreeBusyStatus.Tentative,
-            ScheduleTransparency.Busy => FreeBusyStatus.Busy,
+            ScheduleTransparency.Opaque => FreeBusyStatus.Busy,
             ScheduleTransparency.Transparent => FreeBusyStatus.Free,
             ScheduleTransparency.OutOfOffice => FreeBusyStatus.Oof,
             _ => FreeBusyStatus.Busy

@@ -16,7 +16,7 @@ internal static class ToMSGraphTaskConversion
             ScheduleStatus.InProcess => Graph.TaskStatus.InProgress,
             ScheduleStatus.Completed => Graph.TaskStatus.Completed,
             ScheduleStatus.Failed => Graph.TaskStatus.Deferred,
-            ScheduleStatus.NeedsAction => Graph.TaskStatus.WaitingOnOthers,
+            ScheduleStatus.WaitingOnOthers => Graph.TaskStatus.WaitingOnOthers,
             _ => Graph.TaskStatus.NotStarted,
         };
     }

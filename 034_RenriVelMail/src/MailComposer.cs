@@ -158,6 +158,24 @@ public class MailComposer : IMail
             set => ContentType.Name = value;
         }
 
+        /// <summary>
+        /// The media type of the Content-Type ("text/plain").
+        /// </summary>
+        public string MediaType
+        {
+            get => ContentType.MediaType;
+            set => ContentType.MediaType = value;
+        }
+
+        /// <summary>
+        /// The charset parameter of the Content-Type.
+        /// </summary>
+        public string? CharSet
+        {
+            get => ContentType.CharSet;
+            set => ContentType.CharSet = value;
+        }
+
         public string? ContentId { get; set; }
 
         public string? ContentDescription { get; set; }

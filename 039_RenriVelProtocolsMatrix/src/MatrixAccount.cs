@@ -125,7 +125,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 
 	public Folder ContactsFolder => GetHomeFolder(FolderType.Contact);
 
-	public Folder ChatMessagesFolder => GetHomeFolder(FolderType.IM);
+	public Folder ChatMessagesFolder => GetHomeFolder(FolderType.Chat);
 
 	/// <summary>
 	/// With no token source, CancellationToken.None is returned, so work started while disconnected
@@ -196,10 +196,10 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 			// An account folder that lacks the combined IM/Contact/Mail type, a unique id or the
 			// mail-account flag is rewritten. Clearing the sync token then forces a full resync
 			// into the new folder.
-			if (AccountFolder is not { Type: FolderType.IM | FolderType.Contact | FolderType.Mail, dataObject.UniqueId: not null } ||
+			if (AccountFolder is not { Type: FolderType.Chat | FolderType.Contact | FolderType.Mail, dataObject.UniqueId: not null } ||
 				!AccountFolder.Flags.HasFlag(FolderFlags.ContainsMailAccount))
 			{
-				AccountFolder.dataObject.Properties["type"] = (long)(FolderType.IM | FolderType.Contact | FolderType.Mail);
+				AccountFolder.dataObject.Properties["type"] = (long)(FolderType.Chat | FolderType.Contact | FolderType.Mail);
 				AccountFolder.dataObject.UniqueId = Guid.NewGuid().ToString();
 				AccountFolder.dataObject.Flags |= FolderFlags.ContainsMailAccount;
 				ItemRepositories.FolderRepository.Modify(null, new IFolder[] { AccountFolder.dataObject }, ["properties", "uniqueId", "flags"]);
@@ -409,7 +409,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 			yield break;
 		}
 
-		if (folderType.HasFlag(FolderType.IM))
+		if (folderType.HasFlag(FolderType.Chat))
 		{
 			yield return AccountFolder;
 		}
@@ -1314,7 +1314,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 		catch (Exception ex)
 		{
 			ReportException(ex);
-			GoOffline(OfflineReason.Error);
+			GoOffline(OfflineReason.BrokenConnection);
 		}
 	}
 
@@ -1381,7 +1381,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 		contactSynchronizer.GoOnline();
 		contactSynchronizer.Synchronize(
 			ContactsFolder,
-			SynchronizationPriority.High,
+			SynchronizationPriority.Foreground,
 			OnSynchronized);
 	}
 
@@ -1490,7 +1490,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 			// start takes the verified path in InitializeRecoveryState and FetchRoomKeys.
 			MatrixConfiguration.IsVerified = true;
 			MatrixConfiguration.Passphrase = Sensitive.None;
-			GoOffline(OfflineReason.CredentialsNotAccepted);
+			GoOffline(OfflineReason.LoginCanceled);
 			GoOnline();
 		}
 	}
@@ -1622,7 +1622,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 			// The old token is dropped so the reconnect logs in again with the re-acquired
 			// credentials.
 			MatrixConfiguration.AuthToken = null;
-			GoOffline(OfflineReason.CredentialsNotAccepted);
+			GoOffline(OfflineReason.LoginCanceled);
 			GoOnline();
 			return;
 		}
@@ -1981,7 +1981,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 		catch (Exception ex)
 		{
 			ReportException(ex);
-			GoOffline(OfflineReason.Error);
+			GoOffline(OfflineReason.BrokenConnection);
 		}
 	}
 

@@ -35,7 +35,7 @@ namespace RenriVel.Protocols.Matrix
         {
             try
             {
-                return await base.RunRequest(func, cancellationToken, OperationPriority.High, string.Empty, false, showErrorMessageBox)
+                return await base.RunRequest(func, cancellationToken, OperationPriority.Foreground, string.Empty, false, showErrorMessageBox)
                     .ConfigureAwait(false);
             }
             catch (TaskCanceledException e)
@@ -53,7 +53,7 @@ namespace RenriVel.Protocols.Matrix
         {
             try
             {
-                await base.RunRequest(action, cancellationToken, OperationPriority.High, string.Empty, false, showErrorMessageBox)
+                await base.RunRequest(action, cancellationToken, OperationPriority.Foreground, string.Empty, false, showErrorMessageBox)
                     .ConfigureAwait(false);
             }
             catch (TaskCanceledException e)

@@ -1280,7 +1280,7 @@ namespace RenriVel.Protocols.CalDav
                 {
                     this.folderSynchronizer.GetPrincipalsAsync(calendar, email, true, cancellationToken, (e, principals) =>
                     {
-                        if (e.CompletionStatus != CompletionStatus.Success ||
+                        if (e.CompletionStatus != CompletionStatus.RanToCompletion ||
                             principals == null)
                         {
                             return;
@@ -1296,7 +1296,7 @@ namespace RenriVel.Protocols.CalDav
 
                         GetDelegatesAsync(cancellationToken, (a, readOnlyPrincipals, readWritePrincipals) =>
                         {
-                            if (a.CompletionStatus != CompletionStatus.Success)
+                            if (a.CompletionStatus != CompletionStatus.RanToCompletion)
                             {
                                 return;
                             }

@@ -420,7 +420,7 @@ namespace RenriVel.Protocols.Imap {
                                 case CompletionStatus.RanToCompletion:
                                     tcs.TrySetResult(true);
                                     break;
-                                case CompletionStatus.Canceled:
+                                case CompletionStatus.Aborted:
                                     tcs.TrySetCanceled();
                                     break;
                                 case CompletionStatus.Faulted:
@@ -498,7 +498,7 @@ namespace RenriVel.Protocols.Imap {
             // or ManualOffline; otherwise for any offline reason. The close is not awaited.
             if (GoingOffline && (
                 !onlyAppShutdownOrNoNetwork ||
-                GoingOfflineReason == OfflineReason.AppShutdown ||
+                GoingOfflineReason == OfflineReason.ApplicationShutdown ||
                 GoingOfflineReason == OfflineReason.NoNetwork ||
                 GoingOfflineReason == OfflineReason.ManualOffline
             )) {
@@ -897,7 +897,7 @@ namespace RenriVel.Protocols.Imap {
         /// "/a/Sent". Returns null during app shutdown or after disposal.
         /// </summary>
         public override string? GetSpecialFolderPath(SpecialFolderType type) {
-            if (AccountFolder == null || IsDisposed || GoingOfflineReason == OfflineReason.AppShutdown)
+            if (AccountFolder == null || IsDisposed || GoingOfflineReason == OfflineReason.ApplicationShutdown)
                 return null;
 
             var specialFolderPath = GetSpecialFolderImapPath(type, IMAPConfiguration.UseImapOutbox, out var _);
@@ -940,7 +940,7 @@ namespace RenriVel.Protocols.Imap {
 
             // Without create, no known path or a shutting-down account gives null; with create,
             // the same cases throw.
-            if (string.IsNullOrWhiteSpace(specialFolderPath) || AccountFolder == null || FolderCache == null || IsDisposed || GoingOfflineReason == OfflineReason.AppShutdown) {
+            if (string.IsNullOrWhiteSpace(specialFolderPath) || AccountFolder == null || FolderCache == null || IsDisposed || GoingOfflineReason == OfflineReason.ApplicationShutdown) {
                 if(create) {
                     if(string.IsNullOrWhiteSpace(specialFolderPath))
                         throw new SpecialFolderCreateException(this, type, Resources.Imap.UnableToCreateFolderWithoutImapSelectPath);
@@ -1010,7 +1010,7 @@ namespace RenriVel.Protocols.Imap {
         /// Drafts, but never Trash, Spam, AllMail or Archive.
         /// </summary>
         public override SpecialFolderType GetSpecialFolderType(Folder folder) {
-            if (IsDisposed || GoingOfflineReason == OfflineReason.AppShutdown || !folder.Type.HasFlag(FolderType.Mail))
+            if (IsDisposed || GoingOfflineReason == OfflineReason.ApplicationShutdown || !folder.Type.HasFlag(FolderType.Mail))
                 return SpecialFolderType.Undefined;
 
             if(SpecialFoldersCache.TryGet(folder, out SpecialFolderType type))

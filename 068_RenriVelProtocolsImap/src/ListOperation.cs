@@ -27,7 +27,7 @@ namespace RenriVel.Protocols.Imap
 			private void CreateFolder(ListNotification notification, ListResponseFlags flags, string path, string selectPath,
 				string uniqueId, char delimiter, string/*?*/ parentPath, string name)
 			{
-				var folder = new Folder(Account, FolderType.UserFolder, name, delimiter);
+				var folder = new Folder(Account, FolderType.Mail, name, delimiter);
 				folder.dataObject.UniqueId = uniqueId;
 
 				if (notification.Metadata is null)
@@ -405,7 +405,7 @@ namespace RenriVel.Protocols.Imap
 
 							foreach (string childName in childNames)
 							{
-								var parentFolder = new Folder(Account, FolderType.UserFolder, childName, folder.Delimiter, FolderFlags.SubfolderCreationAllowed);
+								var parentFolder = new Folder(Account, FolderType.Mail, childName, folder.Delimiter, FolderFlags.SubfolderCreationAllowed);
 
 								parentFolder.dataObject.ParentFolderId = (ulong)(lastKnownParentIndex + 1);
 

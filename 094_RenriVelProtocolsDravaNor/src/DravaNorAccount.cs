@@ -153,7 +153,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
             {
                 pushPaused = true;
             }
-            else if (e.CompletionStatus == CompletionStatus.Success && command.ShouldContinue)
+            else if (e.CompletionStatus == CompletionStatus.RanToCompletion && command.ShouldContinue)
             {
                 currentPush.Clear();
                 pushPaused = false;
@@ -208,7 +208,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         }
 
         if (pull)
-            QueueIncrementalSync(SynchronizationPriority.Low);
+            QueueIncrementalSync(SynchronizationPriority.Background);
     }
 
     internal IReadOnlyList<DravaNorQueueSnapshot> BeginPushOperations(int maximumCount, out long stateGeneration)
@@ -908,7 +908,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
     private void QueueIncrementalSync(SynchronizationPriority priority)
     {
         // Only High maps to regular synchronization. Every other priority runs as low priority.
-        var operationPriority = priority == SynchronizationPriority.High
+        var operationPriority = priority == SynchronizationPriority.Foreground
             ? OperationPriority.RegularSynchronization
             : OperationPriority.LowPriority;
 
@@ -938,13 +938,13 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
 
             switch (e.CompletionStatus)
             {
-                case CompletionStatus.Success:
+                case CompletionStatus.RanToCompletion:
                     completion.TrySetResult(null);
                     break;
-                case CompletionStatus.Cancelled:
+                case CompletionStatus.Aborted:
                     completion.TrySetCanceled(cancellationToken);
                     break;
-                case CompletionStatus.Error:
+                case CompletionStatus.Faulted:
                     completion.TrySetException(e.Exception ?? new InvalidOperationException("dravaNor initial synchronization failed."));
                     break;
                 default:
@@ -998,13 +998,13 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
             cancellationRegistration.Dispose();
             switch (e.CompletionStatus)
             {
-                case CompletionStatus.Success:
+                case CompletionStatus.RanToCompletion:
                     completion.TrySetResult(command.Changes);
                     break;
-                case CompletionStatus.Cancelled:
+                case CompletionStatus.Aborted:
                     completion.TrySetCanceled(cancellationToken);
                     break;
-                case CompletionStatus.Error:
+                case CompletionStatus.Faulted:
                     completion.TrySetException(e.Exception ?? new InvalidOperationException("dravaNor catch-up failed."));
                     break;
                 default:
@@ -1296,7 +1296,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                     operation.EntityType,
                     operation.Id);
                 if (IsOnline && DravaNorConfiguration.IsAccountEnabled)
-                    QueueIncrementalSync(SynchronizationPriority.Low);
+                    QueueIncrementalSync(SynchronizationPriority.Background);
                 return;
             }
             ProcessSyncOperations();

@@ -165,7 +165,7 @@ namespace RenriVel.Protocols.OnlineMeeting.Webex
 				SendEmail = false
 			};
 
-			if (scheduleItem.Type == RecurringItemType.Recurring && scheduleItem.Recurrence.Frequency != RecurrenceFrequency.None)
+			if (scheduleItem.Type == RecurringItemType.Recurring && scheduleItem.Recurrence.Frequency != RecurrenceFrequency.NoRecurrence)
 			{
 				var builder = StringBuilderCache.Acquire(16);
 				var recurrenceRule = scheduleItem.Calendar.Components.OfType<Event>().FirstOrDefault()?.RecurrenceRule;

@@ -188,7 +188,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 			MailAddress? ma = GetMailAddressFromCredentials();
 			if (ma == null)
 			{
-				completed.Invoke(new CompletionEventArgs(CompletionStatus.Exception), null);
+				completed.Invoke(new CompletionEventArgs(CompletionStatus.Faulted), null);
 				return;
 			}
 
@@ -249,7 +249,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 			}
 			catch(Exception)
 			{
-				completed.Invoke(new CompletionEventArgs(CompletionStatus.Exception), null);
+				completed.Invoke(new CompletionEventArgs(CompletionStatus.Faulted), null);
 			}
 		});
 	}
@@ -261,7 +261,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 			MailAddress? ma = GetMailAddressFromCredentials();
 			if (ma == null)
 			{
-				completed.Invoke(new CompletionEventArgs(CompletionStatus.Exception));
+				completed.Invoke(new CompletionEventArgs(CompletionStatus.Faulted));
 				return;
 			}
 
@@ -289,7 +289,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 				completed.Invoke(new CompletionEventArgs(new OperationException(message ?? string.Empty)));
 				return;
 			}
-			completed.Invoke(new CompletionEventArgs(CompletionStatus.Success));
+			completed.Invoke(new CompletionEventArgs(CompletionStatus.RanToCompletion));
 		});
 	}
 
@@ -439,7 +439,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 			MailAddress? ma = GetMailAddressFromCredentials();
 			if (ma == null)
 			{
-				completed.Invoke(new CompletionEventArgs(CompletionStatus.Exception), null);
+				completed.Invoke(new CompletionEventArgs(CompletionStatus.Faulted), null);
 				return;
 			}
 			try
@@ -481,7 +481,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 			}
 			catch(Exception)
 			{
-				completed.Invoke(new(CompletionStatus.Exception), null);
+				completed.Invoke(new(CompletionStatus.Faulted), null);
 			}
 		});
 	}
@@ -493,7 +493,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 			MailAddress? ma = GetMailAddressFromCredentials();
 			if (ma == null)
 			{
-				completed.Invoke(new CompletionEventArgs(CompletionStatus.Exception));
+				completed.Invoke(new CompletionEventArgs(CompletionStatus.Faulted));
 				return;
 			}
 
@@ -520,7 +520,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 				completed.Invoke(new CompletionEventArgs(new OperationException(message ?? string.Empty)));
 				return;
 			}
-			completed.Invoke(new CompletionEventArgs(CompletionStatus.Success));
+			completed.Invoke(new CompletionEventArgs(CompletionStatus.RanToCompletion));
 		});
 	}
 }

@@ -29,11 +29,11 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 
         internal static ScheduleTransparency ConvertScheduleTransparency(string tr) => tr switch
         {
-            "FREE" => ScheduleTransparency.Free,
-            "BUSY" => ScheduleTransparency.Busy,
+            "FREE" => ScheduleTransparency.Transparent,
+            "BUSY" => ScheduleTransparency.Opaque,
             "TENTATIVE" => ScheduleTransparency.Tentative,
             "OUT_OF_OFFICE" => ScheduleTransparency.OutOfOffice,
-            _ => ScheduleTransparency.Default,
+            _ => ScheduleTransparency.None,
         };
 
         internal static Uri EmailAddressToUri(string emailAddress)
@@ -76,7 +76,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
             "TE" => new AttendeePartStatus(StandardAttendeePartStatus.Tentative),
             "AC" => new AttendeePartStatus(StandardAttendeePartStatus.Accepted),
             "DE" => new AttendeePartStatus(StandardAttendeePartStatus.Declined),
-            _ => new AttendeePartStatus(StandardAttendeePartStatus.Unknown),
+            _ => new AttendeePartStatus(StandardAttendeePartStatus.None),
         };
 
         public static ScheduleStatus ConvertStatus(string status) => status switch
@@ -84,7 +84,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
             "TENT" => ScheduleStatus.Tentative,
             "CONF" => ScheduleStatus.Confirmed,
             "CANC" => ScheduleStatus.Cancelled,
-            "NEED" => ScheduleStatus.NeedsAction,
+            "NEED" => ScheduleStatus.WaitingOnOthers,
             "COMP" => ScheduleStatus.Completed,
             "INPR" => ScheduleStatus.InProcess,
             _ => ScheduleStatus.Draft,

@@ -214,7 +214,7 @@ namespace RenriVel.Protocols.AirSync
                 TimeZoneInfo.Utc,
                 message.DateCompleted,
                 message.Complete == 1 ? 100 : 0,
-                message.Complete == 1 ? ScheduleStatus.Finished : ScheduleStatus.NotStarted,
+                message.Complete == 1 ? ScheduleStatus.Finished : ScheduleStatus.NoStatus,
                 message.Subject ?? string.Empty,
                 GetBody(message.Body, message.BodyOld) ?? string.Empty,
                 string.Empty,

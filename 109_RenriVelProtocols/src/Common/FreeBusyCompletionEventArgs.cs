@@ -15,7 +15,7 @@ public class FreeBusyCompletionEventArgs : CompletionEventArgs
     {
     }
 
-    public FreeBusyCompletionEventArgs(IFreebusy[] freebusyInfo) : base(CompletionStatus.Success)
+    public FreeBusyCompletionEventArgs(IFreebusy[] freebusyInfo) : base(CompletionStatus.RanToCompletion)
     {
         this.freebusyInfo = freebusyInfo;
     }

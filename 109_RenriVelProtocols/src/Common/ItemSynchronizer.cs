@@ -293,7 +293,7 @@ namespace RenriVel.Protocols.Common
             // Background or Low sync runs only if the folder was last updated 15 or more minutes
             // ago, or within 30 seconds of going online. Example: updated 10 minutes ago and
             // online for 5 minutes gives a skip.
-            if (priority == SynchronizationPriority.Background || priority == SynchronizationPriority.Low)
+            if (priority == SynchronizationPriority.Background || priority == SynchronizationPriority.Background)
             {
                 //don't sync if it was last synchronized <15 minutes ago and this is a background sync and the app is not just starting
                 if (folder.LastUpdatedUtc != null)
@@ -644,7 +644,7 @@ namespace RenriVel.Protocols.Common
                         // skipped, so a fast sync with nothing to prefetch queues no
                         // classification.
                         EnqueueMailPrefetchAndClassification(folder, fast, syncStartTime);
-                    }, cancellationToken, priority: fast ? OperationPriority.Low : OperationPriority.Classification, null, RenriVel.Protocols.Resources.Protocols.Common.SynchronizeItemsError, folder.DisplayPath);
+                    }, cancellationToken, priority: fast ? OperationPriority.Background : OperationPriority.Classification, null, RenriVel.Protocols.Resources.Protocols.Common.SynchronizeItemsError, folder.DisplayPath);
                 }
 
                 if (!fast)
@@ -885,7 +885,7 @@ namespace RenriVel.Protocols.Common
 
                     offlineRoot.PropertyChanged += OnOfflineSynchronizationModePropertyChanged;
 
-                    EnqueuePrefetch(folder, (IEnumerable<TStorageItem>)items, itemsToDownload, itemsAlreadyDownloaded, prefetchType, false, SynchronizationPriority.Low, cts.Token, e =>
+                    EnqueuePrefetch(folder, (IEnumerable<TStorageItem>)items, itemsToDownload, itemsAlreadyDownloaded, prefetchType, false, SynchronizationPriority.Background, cts.Token, e =>
                     {
                         offlineRoot.PropertyChanged -= OnOfflineSynchronizationModePropertyChanged;
                         cts.Dispose();
@@ -1143,7 +1143,7 @@ namespace RenriVel.Protocols.Common
 
                 // Low and High priority share the Classification operation priority; Background
                 // and any other value run at Low.
-                var operationPriority = priority == SynchronizationPriority.Low || priority == SynchronizationPriority.High ? OperationPriority.Classification : OperationPriority.Low;
+                var operationPriority = priority == SynchronizationPriority.Background || priority == SynchronizationPriority.Foreground ? OperationPriority.Classification : OperationPriority.Background;
 
                 // Lists of up to 1000 items are filtered again here because their download state
                 // may have changed since the query ran; countEstimate then becomes the exact
@@ -1509,7 +1509,7 @@ namespace RenriVel.Protocols.Common
             }
 
             // High and Foreground requests force a rerun after a slow sync already running.
-            EnqueueSynchronize(folder, false, priority == SynchronizationPriority.High || priority == SynchronizationPriority.Foreground, default, c =>
+            EnqueueSynchronize(folder, false, priority == SynchronizationPriority.Foreground || priority == SynchronizationPriority.Foreground, default, c =>
             {
                 // lastUpdated is written only on success, so a failed sync does not postpone the
                 // next background sync through the 15-minute rule.

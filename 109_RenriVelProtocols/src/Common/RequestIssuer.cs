@@ -146,7 +146,7 @@ namespace RenriVel.Protocols.Common
                     action(ws, ct).ConfigureAwait(false).GetAwaiter().GetResult();
                 }, cancellationToken, priority, c =>
                 {
-                    if (c.CompletionStatus == CompletionStatus.Success)
+                    if (c.CompletionStatus == CompletionStatus.RanToCompletion)
                     {
                         tcs.TrySetResult();
                     }
@@ -197,7 +197,7 @@ namespace RenriVel.Protocols.Common
                     result = action(ws, ct).ConfigureAwait(false).GetAwaiter().GetResult();
                 }, cancellationToken, priority, c =>
                 {
-                    if (c.CompletionStatus == CompletionStatus.Success)
+                    if (c.CompletionStatus == CompletionStatus.RanToCompletion)
                     {
                         // On success the action has finished, so result holds its value.
                         tcs.TrySetResult(result!);

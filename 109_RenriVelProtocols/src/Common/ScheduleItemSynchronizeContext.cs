@@ -55,9 +55,9 @@ namespace RenriVel.Protocols.Common
                 // Canceled orphans are only recorded as exception ids on the master. Only stored
                 // items that are still regular are relinked, so an orphan already relinked or
                 // changed elsewhere is left alone.
-                if (orphan.Status != ScheduleStatus.Canceled && orphan.DataObject.Oid != 0 &&
+                if (orphan.Status != ScheduleStatus.Cancelled && orphan.DataObject.Oid != 0 &&
                     Repository.TryFindByOid<IScheduleRepositoryItem>(orphan.DataObject.Oid, out var current) &&
-                    current.Type == RecurringItemType.Regular)
+                    current.Type == RecurringItemType.Single)
                 {
                     current.Type = RecurringItemType.Occurrence;
                     current.ParentItem = master.DataObject.Oid;
@@ -100,7 +100,7 @@ namespace RenriVel.Protocols.Common
 
                     // A canceled instance becomes an exception id and any other becomes an
                     // overridden id. Existing ids are kept and duplicates are not added again.
-                    if (relatedEvent.Status == ScheduleStatus.Canceled)
+                    if (relatedEvent.Status == ScheduleStatus.Cancelled)
                     {
                         if (!exceptionIds.Contains(id))
                         {
@@ -151,13 +151,13 @@ namespace RenriVel.Protocols.Common
             base.StoreItems(
                 synchronizationType,
                 newItemsArray
-                    .Where(e => e.Type == RecurringItemType.Master || e.Type == RecurringItemType.Regular)
+                    .Where(e => e.Type == RecurringItemType.Recurring || e.Type == RecurringItemType.Single)
                     .Select(e =>
                     {
                         // Orphans parked by earlier calls are appended so that their recurrence
                         // ids are recorded on the master they finally match.
                         TItem[] newItemsArray2Use = newItemsArray;
-                        if (e.Type == RecurringItemType.Master)
+                        if (e.Type == RecurringItemType.Recurring)
                         {
                             masters[e.ComponentUid] = e;
                             if (orphanedOccurrences.Remove(e.ComponentUid, out var orphans))
@@ -185,7 +185,7 @@ namespace RenriVel.Protocols.Common
             base.StoreItems(
                 synchronizationType,
                 newItemsArray
-                    .Where(e => e.Type == RecurringItemType.Occurrence && e.Status != ScheduleStatus.Canceled)
+                    .Where(e => e.Type == RecurringItemType.Occurrence && e.Status != ScheduleStatus.Cancelled)
                     .Select(e =>
                     {
                         // find master for item
@@ -238,7 +238,7 @@ namespace RenriVel.Protocols.Common
                         else
                         {
                             // store occurrence as orphan
-                            e.DataObject.Type = RecurringItemType.Regular;
+                            e.DataObject.Type = RecurringItemType.Single;
                             AddOrphanedOccurrence(e);
                         }
 
@@ -249,7 +249,7 @@ namespace RenriVel.Protocols.Common
 
             // handle canceled recurring instances
             foreach (var e in newItemsArray.Where(e => e.Type == RecurringItemType.Occurrence &&
-                                                       e.Status == ScheduleStatus.Canceled))
+                                                       e.Status == ScheduleStatus.Cancelled))
             {
                 // find master for item
                 TItem master;

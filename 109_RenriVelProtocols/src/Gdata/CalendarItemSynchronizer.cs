@@ -548,7 +548,7 @@ namespace RenriVel.Protocols.Gdata
                     // passes along just the completion status.
                     if (completed != null)
                     {
-                        if (completionEventArgs.CompletionStatus != CompletionStatus.Success)
+                        if (completionEventArgs.CompletionStatus != CompletionStatus.RanToCompletion)
                         {
                             completed(new FreeBusyCompletionEventArgs(completionEventArgs));
                         }

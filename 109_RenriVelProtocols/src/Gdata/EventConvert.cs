@@ -82,7 +82,7 @@ namespace RenriVel.Protocols.Gdata
                         {
                             DisplayName = attendee.DisplayName,
                             Resource = attendee.Type.Type == StandardAttendeeType.Resource,
-                            Optional = attendee.Role.Role == StandardAttendeeRole.OptionalPresence,
+                            Optional = attendee.Role.Role == StandardAttendeeRole.OptionalParticipant,
                             ResponseStatus = PartStatusToResponseStatus(attendee.PartStatus.PartStatus)
                         };
                         if (attendee.AttendeeAddress.Scheme == "mailto")
@@ -464,7 +464,7 @@ namespace RenriVel.Protocols.Gdata
                 case "accepted":
                     return StandardAttendeePartStatus.Accepted;
                 default:
-                    return StandardAttendeePartStatus.Unknown;
+                    return StandardAttendeePartStatus.None;
             }
         }
 
@@ -507,7 +507,7 @@ namespace RenriVel.Protocols.Gdata
                 case "tentative":
                     return ScheduleStatus.Tentative;
                 case "cancelled":
-                    return ScheduleStatus.Canceled;
+                    return ScheduleStatus.Cancelled;
                 default:
                     return ScheduleStatus.Ignore;
             }
@@ -519,7 +519,7 @@ namespace RenriVel.Protocols.Gdata
             {
                 case ScheduleStatus.Tentative:
                     return "tentative";
-                case ScheduleStatus.Canceled:
+                case ScheduleStatus.Cancelled:
                     return "cancelled";
                 default:
                     // Any status other than tentative or cancelled is sent as confirmed.
@@ -622,7 +622,7 @@ namespace RenriVel.Protocols.Gdata
             {
                 foreach (var attendee in evnt.Attendees)
                 {
-                    attendees.Add(new Schedule.Attendee.Attendee(attendee.DisplayName ?? "", GetAttendeeUri(attendee), new Schedule.Attendee.AttendeeType(attendee.Resource == true ? StandardAttendeeType.Resource : StandardAttendeeType.Individual), new Schedule.Attendee.AttendeeRole(attendee.Optional == true ? StandardAttendeeRole.OptionalPresence : StandardAttendeeRole.RequiredPresence), new Schedule.Attendee.AttendeePartStatus(ResponseStatusToPartStatus(attendee.ResponseStatus)), true, new Uri[0], new Uri[0], null, int.MinValue, DateTime.MinValue));
+                    attendees.Add(new Schedule.Attendee.Attendee(attendee.DisplayName ?? "", GetAttendeeUri(attendee), new Schedule.Attendee.AttendeeType(attendee.Resource == true ? StandardAttendeeType.Resource : StandardAttendeeType.Individual), new Schedule.Attendee.AttendeeRole(attendee.Optional == true ? StandardAttendeeRole.OptionalParticipant : StandardAttendeeRole.RequiredPresence), new Schedule.Attendee.AttendeePartStatus(ResponseStatusToPartStatus(attendee.ResponseStatus)), true, new Uri[0], new Uri[0], null, int.MinValue, DateTime.MinValue));
                 }
             }
             if (evnt.Reminders != null)

@@ -314,7 +314,7 @@ namespace RenriVel.Protocols.Gdata
             // Synchronize the tasks
             taskFolderSynchronizer.SynchronizeSubfolders(tasksHomeFolder, priority, e =>
             {
-                if (e.CompletionStatus == CompletionStatus.Success)
+                if (e.CompletionStatus == CompletionStatus.RanToCompletion)
                 {
                     foreach (var taskList in tasksHomeFolder.Subfolders)
                     {
@@ -343,7 +343,7 @@ namespace RenriVel.Protocols.Gdata
 
                 calendarFolderSynchronizer.SynchronizeSubfolders(calendarsHomeFolder, priority, e =>
                 {
-                    if (e.CompletionStatus == CompletionStatus.Success)
+                    if (e.CompletionStatus == CompletionStatus.RanToCompletion)
                     {
                         // Calendars other than the default are listed by the folder sync, but
                         // their items are not synchronized here.

@@ -17,7 +17,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
 	internal class OabFolderSynchronizer : FolderSynchronizer
 	{
 		public OabFolderSynchronizer(OabAccount account)
-			: base(account, FolderType.OabContacts)
+			: base(account, FolderType.Contact)
 		{
 		}
 

@@ -81,8 +81,8 @@ namespace RenriVel.Protocols.Pop3 {
 
 					while (true) {
 						response = ReadLine();
-						if (account != null && account.LoggingStream != null) {
-							account.LoggingStream.WriteLine("POP3 S: " + response);
+						if (account != null && account.LoggingWriter != null) {
+							account.LoggingWriter.WriteLine("POP3 S: " + response);
 						}
 
 						if (string.IsNullOrEmpty(response) || response[0] == '.') {
@@ -106,8 +106,8 @@ namespace RenriVel.Protocols.Pop3 {
 
 					while (true) {
 						response = ReadLine();
-						if (account != null && account.LoggingStream != null) {
-							account.LoggingStream.WriteLine("POP3 S: " + response);
+						if (account != null && account.LoggingWriter != null) {
+							account.LoggingWriter.WriteLine("POP3 S: " + response);
 						}
 						if (string.IsNullOrEmpty(response) || response[0] == '.') {
 							break;
@@ -243,15 +243,15 @@ namespace RenriVel.Protocols.Pop3 {
 		//Function Execute
 
 		private string SendCommand(string command) {
-			if (account != null && account.LoggingStream != null) {
+			if (account != null && account.LoggingWriter != null) {
 				string loggedCommand = command.StartsWith("PASS ", StringComparison.Ordinal) ? "PASS ********" : command;
-				account.LoggingStream.WriteLine("POP3 C: " + loggedCommand);
+				account.LoggingWriter.WriteLine("POP3 C: " + loggedCommand);
 			}
 			wrStream.Write(command + "\r\n");
 			wrStream.Flush();
 			string result = ReadLine();
-			if (account != null && account.LoggingStream != null) {
-				account.LoggingStream.WriteLine("POP3 S: " + result);
+			if (account != null && account.LoggingWriter != null) {
+				account.LoggingWriter.WriteLine("POP3 S: " + result);
 			}
 
 			return result;
@@ -312,8 +312,8 @@ namespace RenriVel.Protocols.Pop3 {
 				wrStream = new StreamWriter(netStream);
 
 				string response = ReadLine();
-				if (account != null && account.LoggingStream != null) {
-					account.LoggingStream.WriteLine("POP3 S: " + response);
+				if (account != null && account.LoggingWriter != null) {
+					account.LoggingWriter.WriteLine("POP3 S: " + response);
 				}
 				if (string.IsNullOrEmpty(response) || response[0] != '+') {
 					throw new ConnectionException(account, Protocols.Resources.Protocols.Pop3_base.InvalidFirstReply + response);

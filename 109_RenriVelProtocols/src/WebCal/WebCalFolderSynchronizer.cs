@@ -74,7 +74,7 @@ namespace RenriVel.Protocols.WebCal
 		{
 			// There is nothing to list, so success is reported at once; completed may be null.
 			if (completed != null)
-				completed(new CompletionEventArgs(CompletionStatus.Success));
+				completed(new CompletionEventArgs(CompletionStatus.RanToCompletion));
 		}
 
 		/// <summary>
@@ -83,7 +83,7 @@ namespace RenriVel.Protocols.WebCal
 		public Command RunEnqueueGetFolderList(RenriVel.Storage.Application.Folder homeFolder, Action<CompletionEventArgs> completed, bool runInPlace = false, bool prioritize = false)
 		{
 			if (completed != null)
-				completed(new CompletionEventArgs(CompletionStatus.Success));
+				completed(new CompletionEventArgs(CompletionStatus.RanToCompletion));
 			return null;
 		}
 

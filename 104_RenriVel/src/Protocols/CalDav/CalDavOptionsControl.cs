@@ -335,7 +335,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
             accountConfiguration.Host = text_Location.Text.Trim();
             accountConfiguration.AccountCredentialsModel = AccountCredentialsModel;
             // The secret is marked for saving only when the entered password is not empty.
-            accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.Normal, text_LoginName.Text.Trim(), password, !password.IsClear());
+            accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.Password, text_LoginName.Text.Trim(), password, !password.IsClear());
             accountConfiguration.UseClientScheduling = check_UseClientScheduling.Checked;
             accountConfiguration.SupportsDateInTaskDueDate = check_SupportsDateInTaskDueDate.Checked;
 
@@ -347,25 +347,25 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
                 if (accountConfiguration.DefaultCalendarPath != defaultCalendarFolderPath &&
                     defaultCalendarFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.DefaultCalendar, DefaultFolderPriority.UserSelected, defaultCalendarFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultCalendar, DefaultFolderPriority.UserSet, defaultCalendarFolderPath);
                 }
 
                 if (accountConfiguration.DefaultTasksPath != defaultTaskFolderPath &&
                     defaultTaskFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.DefaultTasks, DefaultFolderPriority.UserSelected, defaultTaskFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultTasks, DefaultFolderPriority.UserSet, defaultTaskFolderPath);
                 }
 
                 if (accountConfiguration.DefaultContactsPath != defaultContactFolderPath &&
                     defaultContactFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.DefaultContacts, DefaultFolderPriority.UserSelected, defaultContactFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultContacts, DefaultFolderPriority.UserSet, defaultContactFolderPath);
                 }
 
                 if (accountConfiguration.DefaultNotesPath != defaultNoteFolderPath &&
                     defaultNoteFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.DefaultNotes, DefaultFolderPriority.UserSelected, defaultNoteFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultNotes, DefaultFolderPriority.UserSet, defaultNoteFolderPath);
                 }
             }
 
@@ -408,7 +408,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
     /// priority are copied from the existing configuration.
     /// </summary>
     public IAccountConfiguration AccountConfiguration => new CalDavAccountConfiguration(string.Empty,
-        new CredentialsConfiguration(SecretType.Normal, text_LoginName.Text.Trim(), text_Password.Text.From(), !string.IsNullOrEmpty(text_Password.Text)),
+        new CredentialsConfiguration(SecretType.Password, text_LoginName.Text.Trim(), text_Password.Text.From(), !string.IsNullOrEmpty(text_Password.Text)),
         true,
         text_Location.Text.Trim(),
         AccountCredentialsModel, 

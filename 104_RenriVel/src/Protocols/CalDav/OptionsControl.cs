@@ -61,7 +61,7 @@ namespace RenriVel.Protocols.CalDav
                 // The folder is resolved even when its type is not allowed, so Close still
                 // compares its path against the configured one.
                 defaultCalendarFolder = Program.AccountManager.GetFolder(accountConfiguration.DefaultCalendarPath);
-                if ((account.AllowedFolderTypes & (FolderType.CalendarFolder)) != 0) {
+                if ((account.AllowedFolderTypes & (FolderType.Calendar)) != 0) {
                     text_DefaultCalendar.Text = GetFolderDisplayPath(defaultCalendarFolder);
                     isVisible = true;
                 }
@@ -83,7 +83,7 @@ namespace RenriVel.Protocols.CalDav
                 }
 
                 defaultContactFolder = Program.AccountManager.GetFolder(accountConfiguration.DefaultContactsPath);
-                if ((account.AllowedFolderTypes & (FolderType.ContactFolder)) != 0) {
+                if ((account.AllowedFolderTypes & (FolderType.Contact)) != 0) {
                     text_DefaultContacts.Text = GetFolderDisplayPath(defaultContactFolder);
                     isVisible = true;
                 }
@@ -196,13 +196,13 @@ namespace RenriVel.Protocols.CalDav
                         // configuration, so they still see the old values. A null path, meaning no
                         // folder was resolved or chosen, never clears an existing default.
                         if (accountConfiguration.DefaultCalendarPath != defaultCalendarPath && defaultCalendarPath != null)
-                            account.UpdateDefaultPath(SpecialFolderType.DefaultCalendar, DefaultFolderPriority.User, defaultCalendarPath);
+                            account.UpdateDefaultPath(SpecialFolderType.DefaultCalendar, DefaultFolderPriority.UserSet, defaultCalendarPath);
 
                         if (accountConfiguration.DefaultTasksPath != defaultTasksPath && defaultTasksPath != null)
-                            account.UpdateDefaultPath(SpecialFolderType.DefaultTasks, DefaultFolderPriority.User, defaultTasksPath);
+                            account.UpdateDefaultPath(SpecialFolderType.DefaultTasks, DefaultFolderPriority.UserSet, defaultTasksPath);
 
                         if (accountConfiguration.DefaultContactsPath != defaultContactsPath && defaultContactsPath != null)
-                            account.UpdateDefaultPath(SpecialFolderType.DefaultContacts, DefaultFolderPriority.User, defaultContactsPath);
+                            account.UpdateDefaultPath(SpecialFolderType.DefaultContacts, DefaultFolderPriority.UserSet, defaultContactsPath);
                     }
 
                     if (account != null) {
@@ -210,7 +210,7 @@ namespace RenriVel.Protocols.CalDav
                         // comes back if it was offline because it was busy or had failed, so a
                         // corrected setting gets retried. Offline for any other reason, such as by
                         // the user, it stays offline.
-                        if (online || reason == OfflineReason.Busy || reason == OfflineReason.Error)
+                        if (online || reason == OfflineReason.Busy || reason == OfflineReason.BrokenConnection)
                             account.GoOnline();
                     }
                 }
@@ -310,7 +310,7 @@ namespace RenriVel.Protocols.CalDav
             Folder folder;
             // The field and the box update only when the dialog confirms a folder. Cancelling
             // keeps the previous choice.
-            if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, defaultCalendarFolder, (FolderType.CalendarFolder), RenriVel.Resources.Accounts_base.TheFolderYouSelectedDoesnt, out folder)) {
+            if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, defaultCalendarFolder, (FolderType.Calendar), RenriVel.Resources.Accounts_base.TheFolderYouSelectedDoesnt, out folder)) {
                 defaultCalendarFolder = folder;
                 text_DefaultCalendar.Text = GetFolderDisplayPath(defaultCalendarFolder);
             }
@@ -329,7 +329,7 @@ namespace RenriVel.Protocols.CalDav
         private void button_SelectContact_Click(object sender, EventArgs e)
         {
             Folder folder;
-            if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, defaultContactFolder, FolderType.ContactFolder, RenriVel.Resources.Accounts_base.TheFolderYouSelectedDoesntContact, out folder)) {
+            if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, defaultContactFolder, FolderType.Contact, RenriVel.Resources.Accounts_base.TheFolderYouSelectedDoesntContact, out folder)) {
                 defaultContactFolder = folder;
                 text_DefaultContacts.Text = GetFolderDisplayPath(defaultContactFolder);
             }

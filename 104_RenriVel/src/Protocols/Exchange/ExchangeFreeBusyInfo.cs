@@ -33,7 +33,7 @@ namespace RenriVel.Protocols.Exchange
                         CancellationToken.None,
                         (c, a) =>
                         {
-                            if (c.CompletionStatus == CompletionStatus.Success)
+                            if (c.CompletionStatus == CompletionStatus.RanToCompletion)
                             {
                                 result.AddRange(a);
                             }

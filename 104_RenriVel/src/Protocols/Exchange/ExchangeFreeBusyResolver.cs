@@ -104,7 +104,7 @@ namespace RenriVel.Protocols.Exchange
                 {
                     completed(e, freeBusyIntervals.ToArray());
                 }
-                else if (e.CompletionStatus == CompletionStatus.Success)
+                else if (e.CompletionStatus == CompletionStatus.RanToCompletion)
                 {
                     completed(e, new IFreebusy[0]);
                 }

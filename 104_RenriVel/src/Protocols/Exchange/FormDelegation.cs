@@ -127,7 +127,7 @@ namespace RenriVel.Protocols.Exchange
                     buttonRemove.Enabled = true;
                     buttonChange.Enabled = true;
                 }
-                else if (e.CompletionStatus == CompletionStatus.Failed)
+                else if (e.CompletionStatus == CompletionStatus.Faulted)
                 {
                     // The failure text is shown in the empty grid, with a generic message when
                     // there is no exception.

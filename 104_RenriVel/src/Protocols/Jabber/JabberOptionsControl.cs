@@ -222,7 +222,7 @@ namespace RenriVel.Protocols.Jabber
 				// The secret is saved only when the password is not clear, so an empty box means
 				// no stored password. This matches the SaveSecret test in
 				// AccountConfigurationModified.
-				accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.UserPassword, this.text_LoginName.Text.Trim(), password, !Sensitive.IsClear(password));
+				accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.Password, this.text_LoginName.Text.Trim(), password, !Sensitive.IsClear(password));
 
 				accountConfiguration.UseSSL = this.check_UseSSL.Checked;
 				accountConfiguration.DisableMessageArchiveManagement = this.check_disableMessageArchive.Checked;
@@ -276,7 +276,7 @@ namespace RenriVel.Protocols.Jabber
 				// the edited configuration.
 				var accountConfiguration = new JabberAccountConfiguration(
 					string.Empty,
-					new CredentialsConfiguration(SecretType.UserPassword, this.text_LoginName.Text.Trim(), password, !Sensitive.IsClear(password)),
+					new CredentialsConfiguration(SecretType.Password, this.text_LoginName.Text.Trim(), password, !Sensitive.IsClear(password)),
 					true,
 					this.text_Host.Text.Trim(),
 					Convert.ToInt32(this.text_Port.Text.Trim()),

@@ -186,7 +186,7 @@ namespace RenriVel.Protocols.RocketChat
 
                 if (reInitialize
                     || reason == OfflineReason.Offline
-                    || reason == OfflineReason.Error)
+                    || reason == OfflineReason.BrokenConnection)
                 {
                     this.account.GoOnline();
                 }

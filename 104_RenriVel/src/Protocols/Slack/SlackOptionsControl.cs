@@ -110,7 +110,7 @@ namespace RenriVel.Protocols.Slack
                     // Error reasons, not only when it was online before.
                     if (reInitialize
                         || reason == OfflineReason.Offline
-                        || reason == OfflineReason.Error)
+                        || reason == OfflineReason.BrokenConnection)
                     {
                         this.account.GoOnline();
                     }

@@ -459,7 +459,7 @@ namespace RenriVel.Categories.Common
 
                     status.InitStatus(processedItems.Count, filteredItems.Count, WorkerStatus.WorkerStatusType.Deleting, WorkerStatus.WorkerProgressType.Percents, Common.DeletingTags);
                 }
-            }, CancellationToken.None, OperationPriority.High, string.Empty);
+            }, CancellationToken.None, OperationPriority.Foreground, string.Empty);
         }
 
         private void EnqueueUpload(IEnumerable<ICategoryRepositoryItem> items, bool prioritize = false)
@@ -513,7 +513,7 @@ namespace RenriVel.Categories.Common
 
                     status.InitStatus(processedItems.Count, filteredItems.Count, WorkerStatus.WorkerStatusType.Uploading, WorkerStatus.WorkerProgressType.Percents, Common.UploadingTags);
                 }
-            }, CancellationToken.None, OperationPriority.High, Common.UploadingTagsFailed);
+            }, CancellationToken.None, OperationPriority.Foreground, Common.UploadingTagsFailed);
         }
 
         private Task EnqueueSynchronize(CancellationToken cancellationToken)
@@ -798,7 +798,7 @@ namespace RenriVel.Categories.Common
                             (batchAddItems ??= []).AddRange(added);
                         }
                     }
-                }, cancellationToken, OperationPriority.High, string.Empty);
+                }, cancellationToken, OperationPriority.Foreground, string.Empty);
             }, () => Task.FromCanceled(new CancellationToken(true)));
         }
 
