@@ -78,7 +78,7 @@ internal class OabContactSynchronizer : ItemSynchronizer<ContactItem, Storage.Co
 
         foreach (var p in header.Properties)
         {
-            if (p.Id == 26625 && p.Type == Mapi.Base.MapiPropertyDataType.PT_LONG)
+            if (p.Id == 26625 && p.Type == Mapi.Base.MapiPropertyDataType.Long)
             {
                 // The boxed value is unboxed as uint and then cast, so values above int.MaxValue
                 // become negative rather than throwing.

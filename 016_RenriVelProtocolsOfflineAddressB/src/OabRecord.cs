@@ -62,9 +62,9 @@ namespace RenriVel.Protocols.OfflineAddressBook
 
             // The multivalued bit is cleared so each element is read as its base scalar type.
             MapiPropertyDataType propertyType =
-                type & ~MapiPropertyDataType.MultivaluedBit;
+                type & ~MapiPropertyDataType.Mv;
 
-            if ((type & MapiPropertyDataType.MultivaluedBit) != 0)
+            if ((type & MapiPropertyDataType.Mv) != 0)
             {
                 uint count = ReadInteger(ref offset);
                 // Every value takes at least one byte, so a count larger than the remaining bytes
@@ -150,7 +150,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
         {
             switch (propertyType)
             {
-                case MapiPropertyDataType.Integer:
+                case MapiPropertyDataType.Long:
                     return ReadInteger(ref offset);
                 case MapiPropertyDataType.Boolean:
                     if (offset >= Data.Length)
@@ -159,8 +159,8 @@ namespace RenriVel.Protocols.OfflineAddressBook
                     }
                     // Any nonzero byte counts as true.
                     return Data[offset++] > 0;
-                case MapiPropertyDataType.String8:
-                case MapiPropertyDataType.Unicode:
+                case MapiPropertyDataType.AnsiString:
+                case MapiPropertyDataType.UnicodeString:
                     uint length = 0;
                     // Text values end with a zero byte. Without one before the end of Data the
                     // value is rejected.
@@ -173,7 +173,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
                     {
                         throw new InvalidDataException();
                     }
-                    Encoding encoding = propertyType == MapiPropertyDataType.Unicode ?
+                    Encoding encoding = propertyType == MapiPropertyDataType.UnicodeString ?
                         Encoding.UTF8 : Encoding.ASCII;
                     string stringValue = encoding.GetString(
                         Data,

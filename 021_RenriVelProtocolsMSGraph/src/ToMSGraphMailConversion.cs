@@ -37,18 +37,18 @@ namespace RenriVel.Protocols.MSGraph {
         }
 
         /// <summary>
-        /// Only VeryLow, Normal and VeryHigh are mapped; any other value throws
+        /// Only Low, Normal and High are mapped; any other value throws
         /// NotImplementedException.
         /// </summary>
         internal static Importance ConvertImportance(MailImportance importance) {
             switch (importance) {
                 default:
                     throw new NotImplementedException();
-                case MailImportance.VeryLow:
+                case MailImportance.Low:
                     return Importance.Low;
                 case MailImportance.Normal:
                     return Importance.Normal;
-                case MailImportance.VeryHigh:
+                case MailImportance.High:
                     return Importance.High;
             }
         }

@@ -16,6 +16,44 @@ public class MailEnvelope : IMailEnvelope
     {
     }
 
+    /// <summary>
+    /// The envelope read from a message header: Date, Subject, From, Sender, Reply-To, To, Cc, Bcc, In-Reply-To,
+    /// References, Message-ID and Importance (or X-Priority). Missing or unreadable fields are left empty.
+    /// </summary>
+    public MailEnvelope(MailHeaderDictionary headers)
+        : this(headers.TryGetValue("Date", out var date) ? new MailDateTime(date) : DateTime.UtcNow,
+            MailHeaderDictionary.DecodeRfc2047Value(headers.GetFirstValue("Subject")) ?? string.Empty,
+            Address(headers, "From"), Address(headers, "Sender"), Address(headers, "Reply-To"),
+            Addresses(headers, "To"), Addresses(headers, "Cc"), Addresses(headers, "Bcc"),
+            MessageIds(headers, "In-Reply-To"), MessageIds(headers, "References"),
+            MessageId.TryParse(headers.GetFirstValue("Message-ID") ?? string.Empty, out var messageId) ? messageId : MessageId.Random,
+            ImportanceOf(headers))
+    {
+    }
+
+    private static MailAddress Address(MailHeaderDictionary headers, string name)
+        => MailAddress.TryParse(headers.GetFirstValue(name), out var address) ? address : null!;
+
+    private static MailAddressCollection Addresses(MailHeaderDictionary headers, string name)
+        => MailAddressCollection.TryParse(headers.GetFirstValue(name), out var addresses) ? addresses : new MailAddressCollection();
+
+    private static MessageIdCollection MessageIds(MailHeaderDictionary headers, string name)
+        => MessageIdCollection.TryParse(headers.GetFirstValue(name) ?? string.Empty, out var ids) ? ids : new MessageIdCollection();
+
+    private static MailImportance ImportanceOf(MailHeaderDictionary headers)
+    {
+        var importance = headers.GetFirstValue("Importance")?.Trim();
+        if (string.Equals(importance, "high", StringComparison.OrdinalIgnoreCase))
+            return MailImportance.High;
+        if (string.Equals(importance, "low", StringComparison.OrdinalIgnoreCase))
+            return MailImportance.Low;
+        // Without Importance, X-Priority may tell: 1 and 2 are high, 4 and 5 low.
+        var priority = headers.GetFirstValue("X-Priority")?.Trim();
+        return priority is { Length: > 0 } && (priority[0] == '1' || priority[0] == '2') ? MailImportance.High
+            : priority is { Length: > 0 } && (priority[0] == '4' || priority[0] == '5') ? MailImportance.Low
+            : MailImportance.Normal;
+    }
+
     public MailEnvelope(DateTime originationDate, string subject, MailAddress from, MailAddress sender, MailAddress replyTo,
         MailAddressCollection to, MailAddressCollection cc, MailAddressCollection bcc,
         MessageIdCollection inReplyTo, MessageIdCollection references, MessageId messageId,

@@ -284,7 +284,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 			try
 			{
 				byte[] data = Encoding.UTF8.GetBytes(json);
-				await client.SendAsync(data, WebSocketMessageType.Text, true, cancellationToken).ConfigureAwait(false);
+				await client.SendAsync(new ArraySegment<byte>(data), WebSocketMessageType.Text, true, cancellationToken).ConfigureAwait(false);
 				protocolLogger?.WriteLine("RTM SEND:");
 				protocolLogger?.WriteLine(logContent ? json : "(login request hidden)");
 			}
@@ -325,7 +325,7 @@ namespace RenriVel.Protocols.RocketChat.Client
 					}
 
 					// Messages without an id are dropped here and never reach the dispatcher.
-					if (evt.Id.IsNotNullOrEmpty())
+					if (!string.IsNullOrEmpty(evt.Id))
 					{
 						// The channel is unbounded, so this write never waits for the dispatcher.
 						await events.Writer.WriteAsync(evt, default).ConfigureAwait(false);

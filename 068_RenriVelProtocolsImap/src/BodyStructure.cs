@@ -212,7 +212,7 @@ namespace RenriVel.Protocols.Imap
 
                     int lengthIndex = index++;
                     long convertedLength = 0;
-                    if (!list.TryGetLong(ref lengthIndex, ref convertedLength) || (zeroSizeHack && convertedLength == 0) || convertedLength < 0)
+                    if (!list.TryGetLong(lengthIndex, out convertedLength) || (zeroSizeHack && convertedLength == 0) || convertedLength < 0)
                         ContentLength = -1L;
                     else
                         ContentLength = convertedLength;

@@ -98,7 +98,7 @@ public abstract class BaseProtocol : CefResourceHandler
         // returns at once.
         var task = ReadHelper(buffer, bytesToRead);
 
-        if (task.IsCompletedSuccessfully)
+        if (task.Status == System.Threading.Tasks.TaskStatus.RanToCompletion)
         {
             // Fast path for synchronous completion (avoids async machinery).
             int read = task.Result;

@@ -139,7 +139,7 @@ namespace RenriVel.Protocols
 				// exception raised after the grace period has expired is not seen here.
 				if (exception != null)
 				{
-					ExceptionDispatchInfo.Throw(exception);
+					ExceptionDispatchInfo.Capture(exception).Throw();
 				}
 			};
 		}

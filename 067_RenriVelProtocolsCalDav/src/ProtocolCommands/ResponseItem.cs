@@ -164,7 +164,7 @@ namespace RenriVel.Protocols.CalDav.ProtocolCommands
         {
             // Expects a status line such as "HTTP/1.1 404 Not Found": the three characters from
             // index 9 give 404. Shorter or differently formatted lines throw.
-            return (HttpStatusCode)int.Parse(status.AsSpan(9, 3), NumberStyles.Integer, null);
+            return (HttpStatusCode)int.Parse(status.Substring(9, 3), NumberStyles.Integer, null);
         }
     }
 }

@@ -68,7 +68,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
 			{
 				foreach (MapiProperty property in reader.ReadHeader())
 				{
-					if (property.Id == 0x6801 && property.Type == MapiPropertyDataType.PT_LONG)
+					if (property.Id == 0x6801 && property.Type == MapiPropertyDataType.Long)
 					{
 						currentVersion = (int)(uint)property.Value;
 					}

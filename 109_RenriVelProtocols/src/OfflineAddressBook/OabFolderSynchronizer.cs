@@ -238,7 +238,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
 							{
 								foreach (MapiProperty property in localFile.ReadHeader())
 								{
-									if (property.Id == 0x6801 && property.Type == MapiPropertyDataType.PT_LONG)
+									if (property.Id == 0x6801 && property.Type == MapiPropertyDataType.Long)
 									{
 										currentVersion = (int)(uint)property.Value;
 									}

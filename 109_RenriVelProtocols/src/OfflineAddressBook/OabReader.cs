@@ -90,7 +90,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
 
         private MapiProperty ReadProperty(MapiPropertyDataType type, ushort id)
         {
-            const MapiPropertyDataType multiValueFlag = MapiPropertyDataType.MV_FLAG;
+            const MapiPropertyDataType multiValueFlag = MapiPropertyDataType.Mv;
             object value;
 
             MapiPropertyDataType scalarType = type & ~multiValueFlag;
@@ -155,14 +155,14 @@ namespace RenriVel.Protocols.OfflineAddressBook
         {
             switch (propertyType)
             {
-                case MapiPropertyDataType.PT_LONG:
+                case MapiPropertyDataType.Long:
                     return this.ReadInteger();
 
-                case MapiPropertyDataType.PT_BOOLEAN:
+                case MapiPropertyDataType.Boolean:
                     return this.inputReader.ReadByte() > 0;
 
-                case MapiPropertyDataType.PT_STRING8:
-                case MapiPropertyDataType.PT_UNICODE:
+                case MapiPropertyDataType.AnsiString:
+                case MapiPropertyDataType.UnicodeString:
 
                     byte chr;
                     var stream = new MemoryStream();
@@ -171,12 +171,12 @@ namespace RenriVel.Protocols.OfflineAddressBook
                     while ((chr = this.inputReader.ReadByte()) != 0)
                         stream.WriteByte(chr);
 
-                    return (propertyType == MapiPropertyDataType.PT_UNICODE
+                    return (propertyType == MapiPropertyDataType.UnicodeString
                         ? Encoding.UTF8
                         : Encoding.ASCII)
                     .GetString(stream.ToArray());
 
-                case MapiPropertyDataType.PT_BINARY:
+                case MapiPropertyDataType.Binary:
                     uint length = this.ReadInteger();
                     long remaining = this.GetRemainingLength();
                     // A length beyond the end of the stream is clipped to the bytes actually left,

@@ -45,7 +45,7 @@ namespace RenriVel.Protocols.Pop3
                 throw new ArgumentNullException("dataStore");
             }
 
-            string accountPath = Path.Combine(dataStore.Location, ItemRepositories.GetAccountPath(this));
+            string accountPath = Path.Combine(dataStore.Location, this.GetAccountRepositoryPath());
             string uidBasePath = Path.Combine(accountPath, "uids.dat");
 
             // The connection stays open until Dispose and also serves as the lock object for every

@@ -105,7 +105,7 @@ namespace RenriVel.Protocols.WebCal
 					c => null,
 					(c, v) => true,
 					c => false,
-					c => from e in c select new EventItem(new EventComposer(calendar, e), ((TextProperty)e.Uid).Text, ""),
+					c => from e in c select new EventItem(new EventComposer(calendar, e, null), ((TextProperty)e.Uid).Text, ""),
 					null);
 
 				// The ETag is saved only after the import has finished. If the server sends none,
