@@ -15,7 +15,7 @@ namespace RenriVel.Protocols.CalDav.AccessControl
 		
 		public static PrivilegeMap Create (XmlReader reader)
 		{
-			return new PrivilegeMap (ReadSupportedPrivileges (reader));
+			return new PrivilegeMap (ReadSupportedPrivileges (reader).ToArray ());
 		}
 		
 		private static IEnumerable<Privilege> ReadSupportedPrivileges (XmlReader reader)
@@ -70,7 +70,7 @@ namespace RenriVel.Protocols.CalDav.AccessControl
 				aggregatedPrivileges.Add (ReadSupportedPrivilege (reader.ReadSubtree ()));
 				while (reader.ReadToNextSibling ("supported-privilege", "DAV:"))
 					aggregatedPrivileges.Add (ReadSupportedPrivilege (reader.ReadSubtree ()));
-				return new Privilege (namespaceUri, name, new PrivilegeDescription (language, description), isAbstract, aggregatedPrivileges);
+				return new Privilege (namespaceUri, name, new PrivilegeDescription (language, description), isAbstract, aggregatedPrivileges.ToArray ());
 			}
 			
 			return new Privilege (namespaceUri, name, new PrivilegeDescription (language, description), isAbstract);

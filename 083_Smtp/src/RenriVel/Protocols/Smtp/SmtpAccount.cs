@@ -33,7 +33,7 @@ public sealed class SmtpAccount : AccountBase, ISendAccount<MailItem>
     protected override void GoOfflineInt(OfflineReason reason) { }
 
     /// <inheritdoc />
-    public bool CanSend => this.BindingAccount?.Configuration is not RenriVel.Accounts.Mail.MailAccountConfiguration { ProviderName: "Windows Live Hotmail" } || !Controller.GetExternalSettingValue<bool>("UseAirSyncSendMail");
+    public bool CanSend => this.BindingAccount?.Configuration is not RenriVel.Accounts.Mail.MailAccountConfiguration { ProviderName: "Windows Live Hotmail" } || !Controller.GetExternalSettingValue<bool>("UseAirSyncSendMail", false);
 
     /// <inheritdoc />
     public void SendAsync(IEnumerable<MailItem> items, Action<ItemEventArgs<MailItem>> sentItem, Action<CompletionEventArgs> completed, CancellationToken cancellationToken)
