@@ -22,6 +22,7 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
+using CategoryObjectFlags = RenriVel.Storage.Category.CategoryObjectFlags;
 
 namespace RenriVel.Protocols.Gdata;
 

@@ -22,6 +22,8 @@ using RenriVel.Utils.Threading;
 using System.Buffers;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using MailDownloadState = RenriVel.Storage.Mail.MailDownloadState;
+using MailSort = RenriVel.Storage.Mail.Query.MailSort;
 
 namespace RenriVel.Protocols.Common
 {

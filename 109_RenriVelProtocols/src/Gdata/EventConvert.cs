@@ -19,6 +19,9 @@ using Event = Google.Apis.Calendar.v3.Data.Event;
 using Calendar = RenriVel.VObject.Calendar;
 using DateTime = System.DateTime;
 using Uri = System.Uri;
+using Alarm = RenriVel.VObject.CalendarComponents.Alarm;
+using PropertyCollection = RenriVel.VObject.PropertyCollection;
+using TzId = RenriVel.VObject.CalendarParameters.TzId;
 
 namespace RenriVel.Protocols.Gdata
 {

@@ -21,6 +21,7 @@ using RenriVel.Storage.Category.Query;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Query;
+using CategoryObjectFlags = RenriVel.Storage.Category.CategoryObjectFlags;
 
 namespace RenriVel.Categories.Common
 {
