@@ -53,7 +53,7 @@ namespace RenriVel.Protocols.Imap
                 // selecting it. Plain folders get a default context.
                 ConnectionContext context = await (folder.AssociatedCategoryName is null ?
                     ConnectionContext.CreateContextAsync(ImapAccount) :
-                    ConnectionContext.CreateContextAsync(ImapAccount, ImapAccount.GetSpecialFolder(SpecialFolderType.All) ??
+                    ConnectionContext.CreateContextAsync(ImapAccount, ImapAccount.GetSpecialFolder(SpecialFolderType.All, false) ??
                         throw new InvalidOperationException("AllMail folder was not found"), selectFolder: false)).ConfigureAwait(false);
 
                 try

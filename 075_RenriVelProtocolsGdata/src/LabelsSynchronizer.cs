@@ -196,7 +196,7 @@ internal sealed class LabelsSynchronizer : CategoriesSynchronizer
                 if (!existingNames.Add(labelName))
                 {
                     if (labelName == l.Name)
-                        workerStatus.AddCustomLogEntry($"{nameof(LabelsSynchronizer)}.{nameof(ListCategoriesAsync)}: Google API returned label {l.Id} with duplicate name {l.Name}");
+                        workerStatus.AddCustomLogEntry($"{nameof(LabelsSynchronizer)}.{nameof(ListCategoriesAsync)}: Google API returned label {l.Id} with duplicate name {l.Name}", string.Empty);
                     return false;
                 }
                 return true;

@@ -116,7 +116,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 							</Parameters>
 						</Request>
 					</API>
-				</MDaemon>", new MediaTypeHeaderValue("text/xml"));
+				</MDaemon>", System.Text.Encoding.UTF8, "text/xml");
 	}
 
 	private static StringContent GenerateAPIWriteRequestContent<T>(MailAddress ma, T payloadObject) where T : IXmlSerializable
@@ -132,7 +132,7 @@ public class MDaemonSettingsAccount : SynchronizableAccount, IAutomaticRepliesAc
 							</Parameters>
 						</Request>
 					</API>
-				</MDaemon>", new MediaTypeHeaderValue("text/xml"));
+				</MDaemon>", System.Text.Encoding.UTF8, "text/xml");
 	}
 
 	private static string SerializePayload<T>(T payloadObject) where T : IXmlSerializable

@@ -1011,7 +1011,7 @@ namespace RenriVel.Protocols.Slack.Client
 
             string json =
                 JsonSerializer.Serialize(user, SlackJsonSourceGenerationContext.Default.SlackTypingEvent);
-            await webSocket.SendAsync(Encoding.UTF8.GetBytes(json), WebSocketMessageType.Text,
+            await webSocket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(json)), WebSocketMessageType.Text,
                 true, cancellationToken);
         }
 
@@ -1061,7 +1061,7 @@ namespace RenriVel.Protocols.Slack.Client
         {
             string json = JsonSerializer.Serialize(request, requestTypeInfo);
             var buffer = Encoding.UTF8.GetBytes(json);
-            await client.SendAsync(buffer, WebSocketMessageType.Text, true, cancellationToken);
+            await client.SendAsync(new ArraySegment<byte>(buffer), WebSocketMessageType.Text, true, cancellationToken);
 
             if (protocolLogger is not null)
             {
