@@ -102,7 +102,7 @@ internal static class FromMSGraphEventConversion
         foreach (var fileAttachment in fileAttachments)
         {
             yield return new AttachmentComposer(
-                AttachmentType.External,
+                RenriVel.Attachments.AttachmentType.Local,
                 fileAttachment.Name ?? string.Empty,
                 fileAttachment.Id,
                 fileAttachment.ContentBytes is not null ? new MemoryStream(fileAttachment.ContentBytes) : Stream.Null,

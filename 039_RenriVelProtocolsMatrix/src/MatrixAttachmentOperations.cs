@@ -32,7 +32,7 @@ namespace RenriVel.Protocols.Matrix
 			Action<long, int> onProgressChanged)
 		{
 			// Normal attachments already hold their content, so no download or decryption is done.
-			if (attachment.AttachmentType == AttachmentType.Normal)
+			if (attachment.AttachmentType == AttachmentType.Local)
 			{
 				return attachment;
 			}
@@ -79,7 +79,7 @@ namespace RenriVel.Protocols.Matrix
 				}
 			}
 
-			var newAttachment = new AttachmentComposer(attachment.Filename, attachment.Description, attachment.ReferenceUri, decryptedStream, attachment.ContentType, AttachmentType.Normal);
+			var newAttachment = new AttachmentComposer(attachment.Filename, attachment.Description, attachment.ReferenceUri, decryptedStream, attachment.ContentType, AttachmentType.Local);
 			// The message now holds a Normal attachment, so later calls return it without
 			// downloading again.
 			ReplaceAttachment(msg, attachment, newAttachment);

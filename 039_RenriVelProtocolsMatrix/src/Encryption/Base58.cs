@@ -20,7 +20,7 @@ internal static class Base58
 			value = value * 58 + digit;
 		}
 
-		byte[] raw = value.ToByteArray(isUnsigned: true, isBigEndian: true);
+		byte[] raw = value.IsZero ? new byte[1] : Enumerable.Reverse(value.ToByteArray()).SkipWhile(b => b == 0).ToArray(); // unsigned, big-endian
 
 		int zeros = cleaned.TakeWhile(ch => ch == Alphabet[0]).Count();
 		if (zeros > 0)
