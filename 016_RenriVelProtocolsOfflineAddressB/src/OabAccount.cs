@@ -73,7 +73,7 @@ public sealed class OabAccount : SynchronizableAccount
 
     public override SpecialFolderType GetSpecialFolderType(Folder folder)
     {
-        return SpecialFolderType.GalContacts;
+        return SpecialFolderType.DefaultDirectory;
     }
 
     public OabAccountConfiguration OabConfiguration => (OabAccountConfiguration)Configuration;
@@ -86,7 +86,7 @@ public sealed class OabAccount : SynchronizableAccount
         contactSynchronizer.GoOnline();
         folderSynchronizer.GoOnlinePost();
 
-        Synchronize(SynchronizationPriority.Forced);
+        Synchronize(SynchronizationPriority.ForegroundForced);
     }
 
     protected override void GoOfflineInt(OfflineReason reason)
@@ -96,7 +96,7 @@ public sealed class OabAccount : SynchronizableAccount
         folderSynchronizer.GoOffline();
     }
 
-    public override AccountType AccountType => AccountType.OfflineAddressBook;
+    public override AccountType AccountType => AccountType.Contact;
 
     public override void Synchronize(SynchronizationPriority priority)
     {
@@ -128,7 +128,7 @@ public sealed class OabAccount : SynchronizableAccount
                     {
                         // Both forced priorities force every subfolder's contact sync; other
                         // priorities let folders decide.
-                        bool forced = (priority == SynchronizationPriority.Forced || priority == SynchronizationPriority.ForcedWhenOnline);
+                        bool forced = (priority == SynchronizationPriority.ForegroundForced || priority == SynchronizationPriority.BackgroundForced);
 
                         ResolveTCS(Task.WhenAll(AccountFolder.Subfolders.Select(f => f.SynchronizeAsync(forced, false))), tcs);
                     }

@@ -59,7 +59,7 @@ internal static class FromMSGraphEventConversion
 
             var role = graphAttendee.Type == Microsoft.Graph.Models.AttendeeType.Optional
                 ? new AttendeeRole(StandardAttendeeRole.OptionalParticipant)
-                : new AttendeeRole(StandardAttendeeRole.Required);
+                : new AttendeeRole(StandardAttendeeRole.RequiredParticipant);
 
             // A missing status or response falls through to None via the default arm.
             var partStatus = ResponseTypeToAttendeePartStatus(graphAttendee.Status?.Response);
@@ -102,7 +102,7 @@ internal static class FromMSGraphEventConversion
         foreach (var fileAttachment in fileAttachments)
         {
             yield return new AttachmentComposer(
-                AttachmentType.External,
+                RenriVel.Attachments.AttachmentType.Local,
                 fileAttachment.Name ?? string.Empty,
                 fileAttachment.Id,
                 fileAttachment.ContentBytes is not null ? new MemoryStream(fileAttachment.ContentBytes) : Stream.Null,

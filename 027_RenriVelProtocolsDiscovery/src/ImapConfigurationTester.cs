@@ -4,6 +4,7 @@ using RenriVel.Accounts;
 using RenriVel.Authentication;
 using RenriVel.Commands;
 using RenriVel.Imap.Base;
+using Command = RenriVel.Imap.Base.Command;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols.Discovery.Resources;
@@ -117,17 +118,17 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
             if (original != null && original.Port != 143)
             {
                 foreach (var username in usernames)
-                    imapConfigurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.StartTls, original, priority));
+                    imapConfigurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsAlways, original, priority));
             }
             foreach (var username in usernames)
-                imapConfigurations.Add(CreateTestAccount(username, password, server, 143, TlsType.StartTls, original, priority));
+                imapConfigurations.Add(CreateTestAccount(username, password, server, 143, TlsType.UseTlsAlways, original, priority));
             if (original != null && original.Port != 993)
             {
                 foreach (var username in usernames)
-                    imapConfigurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.Ssl, original, priority));
+                    imapConfigurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsOnSpecialPort, original, priority));
             }
             foreach (var username in usernames)
-                imapConfigurations.Add(CreateTestAccount(username, password, server, 993, TlsType.Ssl, original, priority));
+                imapConfigurations.Add(CreateTestAccount(username, password, server, 993, TlsType.UseTlsOnSpecialPort, original, priority));
         }
 
         // The sort order depends on ConfigurationCandidate's comparison, which uses the priority
@@ -143,10 +144,10 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
     {
         var imapConfiguration = (ImapAccountConfiguration)configuration;
         var targetConfiguration = new ImapAccountConfiguration(imapConfiguration.AccountName,
-            imapConfiguration.AccountCredentialsModel == CredentialsModelTypes.UseGlobal ? bindingConfiguration.Credentials
+            imapConfiguration.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount ? bindingConfiguration.Credentials
                 : imapConfiguration.Credentials, imapConfiguration.Enabled, imapConfiguration.Priority,
             imapConfiguration.Host, imapConfiguration.Port, imapConfiguration.SSL,
-            imapConfiguration.AccountCredentialsModel != CredentialsModelTypes.NoCredentials ? CredentialsModelTypes.Override : CredentialsModelTypes.NoCredentials,
+            imapConfiguration.AccountCredentialsModel != CredentialsModelTypes.Anonymous ? CredentialsModelTypes.UseAccountDefaults : CredentialsModelTypes.Anonymous,
             imapConfiguration.NotificationSettings)
         {
             ConfigurationUID = imapConfiguration.ConfigurationUID,
@@ -163,9 +164,9 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
         var inputConfiguration = (ImapAccountConfiguration)sourceConfiguration;
         var targetImapConfiguration = (ImapAccountConfiguration)targetConfiguration;
         targetImapConfiguration.AccountName = inputConfiguration.AccountName;
-        if (inputConfiguration.AccountCredentialsModel == CredentialsModelTypes.NoCredentials)
+        if (inputConfiguration.AccountCredentialsModel == CredentialsModelTypes.Anonymous)
         {
-            targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.NoCredentials;
+            targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.Anonymous;
         }
         else
         {
@@ -173,9 +174,9 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
             // Credentials equal to the binding's are stored as UseGlobal, so later changes to the
             // global credentials still apply to this account.
             if (bindingConfiguration != null && bindingConfiguration.Credentials == inputConfiguration.Credentials)
-                targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseGlobal;
+                targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
             else
-                targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.Override;
+                targetImapConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseAccountDefaults;
         }
         targetImapConfiguration.Enabled = inputConfiguration.Enabled;
         targetImapConfiguration.Priority = inputConfiguration.Priority;
@@ -202,7 +203,7 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
         if (name == null)
             name = string.Empty;
         var access = new ImapAccountConfiguration(name, new CredentialsConfiguration(SecretType.Password, username,
-            password, !password.IsClear()), true, original?.Priority ?? 0, server, port, tlsType, CredentialsModelTypes.Override,
+            password, !password.IsClear()), true, original?.Priority ?? 0, server, port, tlsType, CredentialsModelTypes.UseAccountDefaults,
             new NotificationSettingCollection());
         if (original != null)
             access.ConfigurationUID = original.ConfigurationUID;
@@ -254,7 +255,7 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
     public override string ComposeConfigurationURI(ImapAccountConfiguration imapConfiguration)
     {
         // Only Ssl gives "imaps". StartTls and the optional modes all show as "imap".
-        var protocol = imapConfiguration.SSL == TlsType.Ssl ? "imaps" : "imap";
+        var protocol = imapConfiguration.SSL == TlsType.UseTlsOnSpecialPort ? "imaps" : "imap";
         var login = imapConfiguration.Credentials.Username;
         return $"{protocol}://{login}@{imapConfiguration.Host}:{imapConfiguration.Port}";
     }
@@ -312,7 +313,7 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
                 try
                 {
                     var status = await this.connection.ConnectAsync(imapConfiguration.Host,
-                            imapConfiguration.Port, imapConfiguration.SSL == TlsType.Ssl,
+                            imapConfiguration.Port, imapConfiguration.SSL == TlsType.UseTlsOnSpecialPort,
                             (sender, certificate, chain, policyErrors) =>
                                 tester.interactionController.ValidateCertificate(imapConfiguration.Host,
                             certificate, chain, policyErrors, cancellationToken, null),
@@ -337,12 +338,12 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
 
                 // StartTls and StartTlsOptional both demand the STARTTLS capability. If it is
                 // missing, the attempt fails here before any upgrade or sign-in is tried.
-                if (imapConfiguration.SSL == TlsType.StartTls || imapConfiguration.SSL == TlsType.StartTlsOptional)
+                if (imapConfiguration.SSL == TlsType.UseTlsAlways || imapConfiguration.SSL == TlsType.UseTlsIfAvailable)
                     if (!Capabilities.CanStartTls)
                         throw new RenriVel.Accounts.ConnectionException(null, Resources.Discovery.CanTStartSecuredCommunication);
                 // Ssl is already encrypted from connect, and Optional never upgrades. All other
                 // modes try STARTTLS when the server advertises it.
-                if (imapConfiguration.SSL != TlsType.Optional && imapConfiguration.SSL != TlsType.Ssl)
+                if (imapConfiguration.SSL != TlsType.UseTlsIfAvailable && imapConfiguration.SSL != TlsType.UseTlsOnSpecialPort)
                 {
                     // STARTTLS.
                     if (Capabilities.CanStartTls)

@@ -162,20 +162,20 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
                     // Per server: original/StartTLS (+9), original/implicit (+8), 587 (+7), 25
                     // (+6), 465 (+5), then anonymous variants (+4..+1), so every authenticated try
                     // outranks every anonymous one.
-                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.StartTls, anonymous: false, original, priority + 9));
+                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsAlways, anonymous: false, original, priority + 9));
                 }
             }
 
             // Add SMTP Submission (StartTLS)
             foreach (string username in usernames)
             {
-                configurations.Add(CreateTestAccount(username, password, server, 587, TlsType.StartTls, anonymous: false, original, priority + 7));
+                configurations.Add(CreateTestAccount(username, password, server, 587, TlsType.UseTlsAlways, anonymous: false, original, priority + 7));
             }
 
             // Add SMTP Plus (StartTLS)
             foreach (string username in usernames)
             {
-                configurations.Add(CreateTestAccount(username, password, server, 25, TlsType.StartTls, anonymous: false, original, priority + 6));
+                configurations.Add(CreateTestAccount(username, password, server, 25, TlsType.UseTlsAlways, anonymous: false, original, priority + 6));
             }
 
             if (original != null && original.Port != 465)
@@ -183,14 +183,14 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
                 // Add SMTPS original (Implicit TLS)
                 foreach (string username in usernames)
                 {
-                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.Implicit, anonymous: false, original, priority + 8));
+                    configurations.Add(CreateTestAccount(username, password, server, original.Port, TlsType.UseTlsOnSpecialPort, anonymous: false, original, priority + 8));
                 }
             }
 
             // Add SMTPs Basic (ImplicitTLS)
             foreach (string username in usernames)
             {
-                configurations.Add(CreateTestAccount(username, password, server, 465, TlsType.Implicit, anonymous: false, original, priority + 5));
+                configurations.Add(CreateTestAccount(username, password, server, 465, TlsType.UseTlsOnSpecialPort, anonymous: false, original, priority + 5));
             }
 
             // Anonymous candidates are created once per server, not per username, with an empty
@@ -202,17 +202,17 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
                 if (original != null && original.Port != 587 && original.Port != 25 && original.Port != 465)
                 {
                     // Add original Anonymous (StartTLS)
-                    configurations.Add(CreateTestAccount(null, Sensitive.None, server, original.Port, TlsType.StartTls, anonymous: true, original, priority + 4));
+                    configurations.Add(CreateTestAccount(null, Sensitive.None, server, original.Port, TlsType.UseTlsAlways, anonymous: true, original, priority + 4));
                 }
 
                 // Add Submission Anonymous (StartTLS)
-                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 587, TlsType.StartTls, anonymous: true, original, priority + 3));
+                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 587, TlsType.UseTlsAlways, anonymous: true, original, priority + 3));
 
                 // Add SMTPPlus Anonymous (StartTLS)
-                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 25, TlsType.StartTls, anonymous: true, original, priority + 2));
+                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 25, TlsType.UseTlsAlways, anonymous: true, original, priority + 2));
 
                 // Add SMTPS Anonymous (Implicit TLS)
-                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 465, TlsType.Implicit, anonymous: true, original, priority + 1));
+                configurations.Add(CreateTestAccount(null, Sensitive.None, server, 465, TlsType.UseTlsOnSpecialPort, anonymous: true, original, priority + 1));
             }
         }
 
@@ -231,13 +231,13 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
         // Inner so the test is independent of the binding configuration.
         SmtpAccountConfiguration clonned = new(
             configuration1.AccountName,
-            configuration1.AccountCredentialsModel == CredentialsModelTypes.Binding ? bindingConfiguration!.Credentials : configuration1.Credentials,
+            configuration1.AccountCredentialsModel == CredentialsModelTypes.UseBindingAccount ? bindingConfiguration!.Credentials : configuration1.Credentials,
             configuration1.Enabled,
             configuration1.Priority,
             configuration1.Host!,
             configuration1.Port,
             configuration1.SSL,
-            configuration1.AccountCredentialsModel == CredentialsModelTypes.Anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.Inner)
+            configuration1.AccountCredentialsModel == CredentialsModelTypes.Anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.UseAccountDefaults)
         {
             ConfigurationUID = configuration1.ConfigurationUID,
 
@@ -267,11 +267,11 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
             // GetTestConfiguration flattened to Inner.
             if (bindingConfiguration != null && bindingConfiguration.Credentials == sourceConfiguration1.Credentials)
             {
-                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.Binding;
+                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
             }
             else
             {
-                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.Inner;
+                targetConfiguration1.AccountCredentialsModel = CredentialsModelTypes.UseAccountDefaults;
             }
         }
         targetConfiguration1.Enabled = sourceConfiguration1.Enabled;
@@ -334,13 +334,13 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
 
         SmtpAccountConfiguration result = new(
             accountName ?? string.Empty,
-            new(SecretType.Inner, anonymous ? string.Empty : (username ?? string.Empty), anonymous ? Sensitive.None : password, !anonymous && !password.IsClear()),
+            new(SecretType.Password, anonymous ? string.Empty : (username ?? string.Empty), anonymous ? Sensitive.None : password, !anonymous && !password.IsClear()),
             true,
             original?.Priority ?? 0,
             server,
             port,
             tlsType,
-            anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.Inner);
+            anonymous ? CredentialsModelTypes.Anonymous : CredentialsModelTypes.UseAccountDefaults);
 
         if (original != null)
         {
@@ -435,7 +435,7 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
     /// <inheritdoc/>
     public override string ComposeConfigurationURI(SmtpAccountConfiguration configuration)
     {
-        string scheme = configuration.SSL == TlsType.Implicit ? "smtps" : "smtp";
+        string scheme = configuration.SSL == TlsType.UseTlsOnSpecialPort ? "smtps" : "smtp";
         string username = configuration.Credentials.Username;
         return $"{scheme}://{username}@{configuration.Host}:{configuration.Port}";
     }

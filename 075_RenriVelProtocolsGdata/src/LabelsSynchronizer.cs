@@ -22,6 +22,7 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
+using CategoryObjectFlags = RenriVel.Storage.Category.CategoryObjectFlags;
 
 namespace RenriVel.Protocols.Gdata;
 
@@ -195,7 +196,7 @@ internal sealed class LabelsSynchronizer : CategoriesSynchronizer
                 if (!existingNames.Add(labelName))
                 {
                     if (labelName == l.Name)
-                        workerStatus.AddCustomLogEntry($"{nameof(LabelsSynchronizer)}.{nameof(ListCategoriesAsync)}: Google API returned label {l.Id} with duplicate name {l.Name}");
+                        workerStatus.AddCustomLogEntry($"{nameof(LabelsSynchronizer)}.{nameof(ListCategoriesAsync)}: Google API returned label {l.Id} with duplicate name {l.Name}", string.Empty);
                     return false;
                 }
                 return true;

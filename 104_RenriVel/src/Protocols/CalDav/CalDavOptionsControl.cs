@@ -137,15 +137,15 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
 
         switch (accountConfiguration.AccountCredentialsModel)
         {
-            case CredentialsModelTypes.AnonymousCredentials:
+            case CredentialsModelTypes.Anonymous:
                 radio_Anonymous.Checked = true;
                 break;
 
-            case CredentialsModelTypes.IdentityCredentials:
+            case CredentialsModelTypes.UseBindingAccount:
                 radio_UseIdentityCredentials.Checked = true;
                 break;
 
-            case CredentialsModelTypes.SpecificCredentials:
+            case CredentialsModelTypes.UseAccountDefaults:
                 radio_UseAccountCredentials.Checked = true;
                 break;
         }
@@ -220,19 +220,19 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
         {
             switch (type)
             {
-                case SpecialFolderType.Calendar:
+                case SpecialFolderType.DefaultCalendar:
                     UpdateDefaultCalendarFolderUI();
                     break;
 
-                case SpecialFolderType.Tasks:
+                case SpecialFolderType.DefaultTasks:
                     UpdateDefaultTasksFolderUI();
                     break;
 
-                case SpecialFolderType.Contacts:
+                case SpecialFolderType.DefaultContacts:
                     UpdateDefaultContactsFolderUI();
                     break;
 
-                case SpecialFolderType.Notes:
+                case SpecialFolderType.DefaultNotes:
                     UpdateDefaultNotesFolderUI();
                     break;
             }
@@ -248,12 +248,12 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
         get
         {
             if (radio_Anonymous.Checked)
-                return CredentialsModelTypes.AnonymousCredentials;
+                return CredentialsModelTypes.Anonymous;
 
             if (radio_UseIdentityCredentials.Checked)
-                return CredentialsModelTypes.IdentityCredentials;
+                return CredentialsModelTypes.UseBindingAccount;
 
-            return CredentialsModelTypes.SpecificCredentials;
+            return CredentialsModelTypes.UseAccountDefaults;
         }
     }
 
@@ -335,7 +335,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
             accountConfiguration.Host = text_Location.Text.Trim();
             accountConfiguration.AccountCredentialsModel = AccountCredentialsModel;
             // The secret is marked for saving only when the entered password is not empty.
-            accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.Normal, text_LoginName.Text.Trim(), password, !password.IsClear());
+            accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.Password, text_LoginName.Text.Trim(), password, !password.IsClear());
             accountConfiguration.UseClientScheduling = check_UseClientScheduling.Checked;
             accountConfiguration.SupportsDateInTaskDueDate = check_SupportsDateInTaskDueDate.Checked;
 
@@ -347,25 +347,25 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
                 if (accountConfiguration.DefaultCalendarPath != defaultCalendarFolderPath &&
                     defaultCalendarFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.Calendar, DefaultFolderPriority.UserSelected, defaultCalendarFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultCalendar, DefaultFolderPriority.UserSet, defaultCalendarFolderPath);
                 }
 
                 if (accountConfiguration.DefaultTasksPath != defaultTaskFolderPath &&
                     defaultTaskFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.Tasks, DefaultFolderPriority.UserSelected, defaultTaskFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultTasks, DefaultFolderPriority.UserSet, defaultTaskFolderPath);
                 }
 
                 if (accountConfiguration.DefaultContactsPath != defaultContactFolderPath &&
                     defaultContactFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.Contacts, DefaultFolderPriority.UserSelected, defaultContactFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultContacts, DefaultFolderPriority.UserSet, defaultContactFolderPath);
                 }
 
                 if (accountConfiguration.DefaultNotesPath != defaultNoteFolderPath &&
                     defaultNoteFolderPath != null)
                 {
-                    account.UpdateDefaultPath(SpecialFolderType.Notes, DefaultFolderPriority.UserSelected, defaultNoteFolderPath);
+                    account.UpdateDefaultPath(SpecialFolderType.DefaultNotes, DefaultFolderPriority.UserSet, defaultNoteFolderPath);
                 }
             }
 
@@ -408,7 +408,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
     /// priority are copied from the existing configuration.
     /// </summary>
     public IAccountConfiguration AccountConfiguration => new CalDavAccountConfiguration(string.Empty,
-        new CredentialsConfiguration(SecretType.Normal, text_LoginName.Text.Trim(), text_Password.Text.From(), !string.IsNullOrEmpty(text_Password.Text)),
+        new CredentialsConfiguration(SecretType.Password, text_LoginName.Text.Trim(), text_Password.Text.From(), !string.IsNullOrEmpty(text_Password.Text)),
         true,
         text_Location.Text.Trim(),
         AccountCredentialsModel, 
@@ -425,15 +425,15 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
 
         switch (configuration.AccountCredentialsModel)
         {
-            case CredentialsModelTypes.AnonymousCredentials:
+            case CredentialsModelTypes.Anonymous:
                 radio_Anonymous.Checked = true;
                 break;
 
-            case CredentialsModelTypes.SpecificCredentials:
+            case CredentialsModelTypes.UseAccountDefaults:
                 radio_UseAccountCredentials.Checked = true;
                 break;
 
-            case CredentialsModelTypes.IdentityCredentials:
+            case CredentialsModelTypes.UseBindingAccount:
                 radio_UseIdentityCredentials.Checked = true;
                 break;
         }

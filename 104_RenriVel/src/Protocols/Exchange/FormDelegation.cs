@@ -127,7 +127,7 @@ namespace RenriVel.Protocols.Exchange
                     buttonRemove.Enabled = true;
                     buttonChange.Enabled = true;
                 }
-                else if (e.CompletionStatus == CompletionStatus.Failed)
+                else if (e.CompletionStatus == CompletionStatus.Faulted)
                 {
                     // The failure text is shown in the empty grid, with a generic message when
                     // there is no exception.
@@ -223,7 +223,7 @@ namespace RenriVel.Protocols.Exchange
                         {
                             var delegationconfiguration = new ExchangeAccountConfiguration(p.DisplayName, CredentialsConfiguration.None, true, account.ExchangeConfiguration.Server, 0, true)
                             {
-                                AccountCredentialsModel = CredentialsModelTypes.Inherit,
+                                AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount,
                                 MailboxId = mailboxId
                             };
                             // An entry with the same server and mailbox is not added twice.

@@ -54,7 +54,7 @@ namespace RenriVel.Protocols.Jabber
 
 				switch(accountConfiguration.AccountCredentialsModel)
 				{
-					case CredentialsModelTypes.Account:
+					case CredentialsModelTypes.UseAccountDefaults:
 						{
 							// Account credentials force the authentication group visible even when
 							// the caller asked to hide credentials.
@@ -63,7 +63,7 @@ namespace RenriVel.Protocols.Jabber
 							break;
 						}
 
-					case CredentialsModelTypes.Identity:
+					case CredentialsModelTypes.UseBindingAccount:
 						{
 							this.radio_UseIdentityCredentials.Checked = true;
 							break;
@@ -162,10 +162,10 @@ namespace RenriVel.Protocols.Jabber
 				if (accountConfiguration.BindingConfigurationUID != null)
 				{
 					return radio_UseIdentityCredentials.Checked ?
-						CredentialsModelTypes.Identity : CredentialsModelTypes.Account;
+						CredentialsModelTypes.UseBindingAccount : CredentialsModelTypes.UseAccountDefaults;
 				}
 
-				return CredentialsModelTypes.Account;
+				return CredentialsModelTypes.UseAccountDefaults;
 			}
 		}
 
@@ -222,7 +222,7 @@ namespace RenriVel.Protocols.Jabber
 				// The secret is saved only when the password is not clear, so an empty box means
 				// no stored password. This matches the SaveSecret test in
 				// AccountConfigurationModified.
-				accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.UserPassword, this.text_LoginName.Text.Trim(), password, !Sensitive.IsClear(password));
+				accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.Password, this.text_LoginName.Text.Trim(), password, !Sensitive.IsClear(password));
 
 				accountConfiguration.UseSSL = this.check_UseSSL.Checked;
 				accountConfiguration.DisableMessageArchiveManagement = this.check_disableMessageArchive.Checked;
@@ -276,7 +276,7 @@ namespace RenriVel.Protocols.Jabber
 				// the edited configuration.
 				var accountConfiguration = new JabberAccountConfiguration(
 					string.Empty,
-					new CredentialsConfiguration(SecretType.UserPassword, this.text_LoginName.Text.Trim(), password, !Sensitive.IsClear(password)),
+					new CredentialsConfiguration(SecretType.Password, this.text_LoginName.Text.Trim(), password, !Sensitive.IsClear(password)),
 					true,
 					this.text_Host.Text.Trim(),
 					Convert.ToInt32(this.text_Port.Text.Trim()),
@@ -306,13 +306,13 @@ namespace RenriVel.Protocols.Jabber
 
 			switch(jabberAccountConfiguration.AccountCredentialsModel)
 			{
-				case CredentialsModelTypes.Account:
+				case CredentialsModelTypes.UseAccountDefaults:
 					{
 						this.radio_UseAccountCredentials.Checked = true;
 						break;
 					}
 
-				case CredentialsModelTypes.Identity:
+				case CredentialsModelTypes.UseBindingAccount:
 					{
 						this.radio_UseIdentityCredentials.Checked = true;
 						break;

@@ -33,7 +33,7 @@ public sealed class SmtpAccount : AccountBase, ISendAccount<MailItem>
     protected override void GoOfflineInt(OfflineReason reason) { }
 
     /// <inheritdoc />
-    public bool CanSend => this.BindingAccount?.Configuration is not RenriVel.Accounts.Mail.MailAccountConfiguration { ProviderName: "Windows Live Hotmail" } || !Controller.GetExternalSettingValue<bool>("UseAirSyncSendMail");
+    public bool CanSend => this.BindingAccount?.Configuration is not RenriVel.Accounts.Mail.MailAccountConfiguration { ProviderName: "Windows Live Hotmail" } || !Controller.GetExternalSettingValue<bool>("UseAirSyncSendMail", false);
 
     /// <inheritdoc />
     public void SendAsync(IEnumerable<MailItem> items, Action<ItemEventArgs<MailItem>> sentItem, Action<CompletionEventArgs> completed, CancellationToken cancellationToken)
@@ -57,7 +57,7 @@ public sealed class SmtpAccount : AccountBase, ISendAccount<MailItem>
 
     /// <summary>Gets the type of the account.</summary>
     /// <value>One of the enumeration values that specifies the type of the account.</value>
-    public override AccountType AccountType => AccountType.Smtp;
+    public override AccountType AccountType => AccountType.Mail;
 
     /// <summary>Gets the configuration for the account.</summary>
     /// <value>A <see cref="SmtpAccountConfiguration"/> object for the account.</value>

@@ -21,6 +21,7 @@ using RenriVel.Storage.Category.Query;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Query;
+using CategoryObjectFlags = RenriVel.Storage.Category.CategoryObjectFlags;
 
 namespace RenriVel.Categories.Common
 {
@@ -459,7 +460,7 @@ namespace RenriVel.Categories.Common
 
                     status.InitStatus(processedItems.Count, filteredItems.Count, WorkerStatus.WorkerStatusType.Deleting, WorkerStatus.WorkerProgressType.Percents, Common.DeletingTags);
                 }
-            }, CancellationToken.None, OperationPriority.High, string.Empty);
+            }, CancellationToken.None, OperationPriority.Foreground, string.Empty);
         }
 
         private void EnqueueUpload(IEnumerable<ICategoryRepositoryItem> items, bool prioritize = false)
@@ -513,7 +514,7 @@ namespace RenriVel.Categories.Common
 
                     status.InitStatus(processedItems.Count, filteredItems.Count, WorkerStatus.WorkerStatusType.Uploading, WorkerStatus.WorkerProgressType.Percents, Common.UploadingTags);
                 }
-            }, CancellationToken.None, OperationPriority.High, Common.UploadingTagsFailed);
+            }, CancellationToken.None, OperationPriority.Foreground, Common.UploadingTagsFailed);
         }
 
         private Task EnqueueSynchronize(CancellationToken cancellationToken)
@@ -798,7 +799,7 @@ namespace RenriVel.Categories.Common
                             (batchAddItems ??= []).AddRange(added);
                         }
                     }
-                }, cancellationToken, OperationPriority.High, string.Empty);
+                }, cancellationToken, OperationPriority.Foreground, string.Empty);
             }, () => Task.FromCanceled(new CancellationToken(true)));
         }
 
