@@ -22,8 +22,6 @@ namespace RenriVel.Resources.UI
         internal static string HideAvatar => "Hide avatar";
         internal static string ShowAvatarsFor => "Show avatars for:";
         internal static string HideAvatarsFor => "Hide avatars for:";
-        internal static string AddNote => "Add note";
-        internal static string EditNote => "Edit note";
         internal static string notes => "notes";
         internal static string rsvp => "RSVP";
         internal static string TrackingPixel => "Tracking pixel";

@@ -26,7 +26,6 @@ public enum FolderType
     Tasks = Task,
     Notes = Note,
     // The names the folder views use.
-    None = 0,
     Account = Root,
     AccountRoot = Root,
     Mails = Mail,
