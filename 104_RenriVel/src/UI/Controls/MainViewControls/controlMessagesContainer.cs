@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Categories;
@@ -12,6 +13,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Storage.Filter;
+using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Commands;
@@ -456,9 +458,35 @@ namespace RenriVel.UI.Controls.MainViewControls
             if (this.ConversationsShown) this.conversations.Translate(); else this.messages.Translate();
         }
 
+        /// <summary>
+        /// Clears in the background the recent flags of the recent, not snoozed mails of the folder
+        /// shown, by the folder each mail lives in.
+        /// </summary>
         public void RemoveRecentFlagsAsync()
         {
-            if (this.ConversationsShown) this.conversations.RemoveRecentFlagsAsync(); else this.messages.RemoveRecentFlagsAsync();
+            if (this.FolderNew is not { } folder)
+            {
+                return;
+            }
+
+            var conversationsShown = this.ConversationsShown;
+            Task.Run(() =>
+            {
+                var f = folder.CreateFilteredFolder(RecentAndNotSnoozedQuery.Query);
+                if (conversationsShown)
+                {
+                    using var view = f.CreateConversationView(DiscardingUIDispatcher.Instance, CancellationToken.None, ViewModifiers.NoServerSearch);
+                    foreach (var group in view.GroupBy(ci => ci.Folder))
+                    {
+                        group.Key.MailItems.RemoveRecentFlag(group.Key.CreateFilteredFolder(new ConversationIdQuery(group.Select(ci => ci.ConversationId).ToArray())).MailItems.ToArray());
+                    }
+                }
+                else
+                {
+                    using var view = f.CreateMailView(DiscardingUIDispatcher.Instance, CancellationToken.None, ViewModifiers.NoServerSearch);
+                    view.ForEachFolder((f, i) => f.MailItems.RemoveRecentFlag(i));
+                }
+            });
         }
 
         public void NotifyMessagesSent(UIUtils.MessagesSentEventArgs args)
