@@ -494,15 +494,28 @@ namespace RenriVel.UI.Controls.MainViewControls
             if (this.ConversationsShown) this.conversations.NotifyMessagesSent(args); else this.messages.NotifyMessagesSent(args);
         }
 
-        /// <summary>Tags the selected mails with the categories named (made when missing).</summary>
+        /// <summary>Tags the selected mails with the categories named.</summary>
         public void AddTags(IEnumerable<string> categoryNames) =>
-            RenriVel.Categories.UIUtils.AddCategories(this.SelectedItems.Cast<ICategorizableItem>().ToList(),
-                categoryNames.Select(n => Program.CategoryManager.GetCategory(n, CategoryParentTypes.Email, true, null)).ToList());
+            RenriVel.UI.Categories.CommonOperations.AddCategories(this.SelectedItems.Cast<ICategorizableItem>().ToList(), this.FindCategories(categoryNames));
 
         /// <summary>Removes the categories named from the selected mails.</summary>
         public void RemoveTags(IEnumerable<string> categoryNames) =>
-            RenriVel.Categories.UIUtils.RemoveCategories(this.SelectedItems.Cast<ICategorizableItem>().ToList(),
-                categoryNames.Select(n => Program.CategoryManager.GetCategory(n, CategoryParentTypes.Email, false, null)).Where(c => c != null).ToList());
+            RenriVel.UI.Categories.CommonOperations.RemoveCategories(this.SelectedItems.Cast<ICategorizableItem>().ToList(), this.FindCategories(categoryNames));
+
+        /// <summary>The categories of the names given; a name no category has is passed over.</summary>
+        private List<CategoryItem> FindCategories(IEnumerable<string> categoryNames)
+        {
+            var categories = new List<CategoryItem>();
+            foreach (var name in categoryNames)
+            {
+                if (Program.CategoryManager != null && Program.CategoryManager.TryGetCategory(name, out var category))
+                {
+                    categories.Add(category);
+                }
+            }
+
+            return categories;
+        }
 
         private void RunAnimation(string text, bool undo)
         {
