@@ -197,7 +197,7 @@ namespace RenriVel.UI.Controls
 							DateTimeFormat = "g",
 							EditMode = EditModeType.Readonly,
 							UseLetterLookup = false,
-							GroupIntervalsGenerator = new DataGridColumn.GroupIntervalsGeneratorDelegate(DateTimeGroupUtils.GetGroupIntervalsForLocalDate),
+							GroupIntervals = DataGridGroup.GetGroupIntervalsForLocalDate(),
 							GroupTextType = DataGridGroupTextType.Interval,
 						};
 						column.SetBinding<EventItem>(item => item.StartLocal, null);
@@ -209,7 +209,7 @@ namespace RenriVel.UI.Controls
 							DateTimeFormat = "g",
 							EditMode = EditModeType.Readonly,
 							UseLetterLookup = false,
-							GroupIntervalsGenerator = new DataGridColumn.GroupIntervalsGeneratorDelegate(DateTimeGroupUtils.GetGroupIntervalsForLocalDate),
+							GroupIntervals = DataGridGroup.GetGroupIntervalsForLocalDate(),
 							GroupTextType = DataGridGroupTextType.Interval,
 						};
 						column.SetBinding<EventItem>(item => item.EndLocal, null);

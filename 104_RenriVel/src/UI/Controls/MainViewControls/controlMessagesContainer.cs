@@ -45,7 +45,7 @@ namespace RenriVel.UI.Controls.MainViewControls
         public event EventHandler<EventArgs>? SelectedMessageChanging;
         public event EventHandler<EventArgs>? SelectedItemsRefreshed;
         public event EventHandler<ViewProviderEventArgs>? FolderChanged;
-        public event EventHandler<Filter>? FilterChanged;
+        public event EventHandler<RenriVel.Storage.Filter.Filter>? FilterChanged;
         public event EventHandler<EventArgs>? ClassificationTabsChanged;
         public event EventHandler<ItemsCountChangedEventArgs>? ItemsCountChanged;
 
