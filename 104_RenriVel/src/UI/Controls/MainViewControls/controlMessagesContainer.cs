@@ -103,6 +103,11 @@ namespace RenriVel.UI.Controls.MainViewControls
             this.conversations.Visible = show;
             this.messages.Visible = !show;
             this.ResumeLayout();
+            if (this.provider == null)
+            {
+                return;
+            }
+
             if (show)
             {
                 this.messages.SetFolderAsync(null);
