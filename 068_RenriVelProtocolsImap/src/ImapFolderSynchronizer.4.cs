@@ -182,7 +182,7 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
             {
                 yield break;
             }
-            var value = string.Concat(newPath.AsSpan(), uniqueId.AsSpan(startIndex));
+            var value = string.Concat(newPath, uniqueId.Substring(startIndex));
             yield return KeyValuePair.Create(f.AssociatedCategoryName, f.AssociatedCategoryName = value);
             foreach (var subfolder in f.Subfolders)
             {
@@ -200,7 +200,7 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
         {
             return;
         }
-        f.dataObject.UniqueId = (UniqueId)string.Concat(newPath.AsSpan(), uniqueId.AsSpan(startIndex));
+        f.dataObject.UniqueId = (UniqueId)string.Concat(newPath, uniqueId.Substring(startIndex));
         foreach (var subfolder in f.Subfolders)
         {
             UpdateChildUniqueIds(subfolder, in startIndex, newPath);
