@@ -274,7 +274,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
 
     private async Task SendInternalAsync(List<MailItem> emails, Action<ItemEventArgs<MailItem>> sentItem, WorkerStatus status, CancellationToken cancellationToken)
     {
-        status.InitStatus(0, emails.Count, WorkerStatus.WorkerStatusType.Synchronizing, WorkerStatus.WorkerProgressType.Determinate, Resources.Protocols.Common.SendEmail);
+        status.InitStatus(0, emails.Count, WorkerStatus.WorkerStatusType.Sync, WorkerStatus.WorkerProgressType.Percent, Resources.Protocols.Common.SendEmail);
         while (emails.Any() && !cancellationToken.IsCancellationRequested)
         {
             var itemToSend = emails.First();

@@ -422,8 +422,8 @@ namespace RenriVel.Protocols.Common
                 status.InitStatus(
                     0,
                     itemsToDelete.Count,
-                    WorkerStatus.WorkerStatusType.Deleting,
-                    WorkerStatus.WorkerProgressType.Determinate,
+                    WorkerStatus.WorkerStatusType.Delete,
+                    WorkerStatus.WorkerProgressType.Percent,
                     string.Format(Protocols.Resources.Protocols.Common.DeleteItems, folder.DisplayPathWithoutRoot),
                     string.Empty);
 
@@ -494,7 +494,7 @@ namespace RenriVel.Protocols.Common
                     0,
                     itemsToMove.Count,
                     WorkerStatus.WorkerStatusType.Moving,
-                    WorkerStatus.WorkerProgressType.Determinate,
+                    WorkerStatus.WorkerProgressType.Percent,
                     string.Format(Protocols.Resources.Protocols.Common.MoveItems, folder.DisplayPathWithoutRoot, targetFolder.DisplayPathWithoutRoot),
                     string.Empty);
 
@@ -593,8 +593,8 @@ namespace RenriVel.Protocols.Common
                         status.InitStatus(
                             0,
                             1,
-                            WorkerStatus.WorkerStatusType.Synchronizing,
-                            WorkerStatus.WorkerProgressType.Indeterminate,
+                            WorkerStatus.WorkerStatusType.Sync,
+                            WorkerStatus.WorkerProgressType.Infinite,
                             string.Format(Protocols.Resources.Protocols.Common.SynchronizeItems, folder.DisplayPathWithoutRoot),
                             "");
 
@@ -993,8 +993,8 @@ namespace RenriVel.Protocols.Common
                     status.InitStatus(
                        initialProgress,
                        countForClassification + initialProgress,
-                       WorkerStatus.WorkerStatusType.Synchronizing,
-                       WorkerStatus.WorkerProgressType.Determinate,
+                       WorkerStatus.WorkerStatusType.Sync,
+                       WorkerStatus.WorkerProgressType.Percent,
                        string.Format(RenriVel.Resources.Classification.ClassifyingMessages, folder.DisplayPathWithoutRoot),
                        string.Empty);
 
@@ -1181,8 +1181,8 @@ namespace RenriVel.Protocols.Common
                     status.InitStatus(
                         initialProgress,
                         countEstimate + initialProgress,
-                        WorkerStatus.WorkerStatusType.Downloading,
-                        WorkerStatus.WorkerProgressType.Determinate,
+                        WorkerStatus.WorkerStatusType.Download,
+                        WorkerStatus.WorkerProgressType.Percent,
                         Protocols.Resources.Protocols.Common.DownloadingMessagesCaption,
                         string.Format(Protocols.Resources.Protocols.Common.DownloadingMessagesDetail, folder.DisplayPathWithoutRoot));
 

@@ -364,13 +364,13 @@ namespace RenriVel.Categories.Common
                 // so only the upload acts on it.
                 var newCategories = new List<ICategoryRepositoryItem>(repository.Find(BooleanQuery.MatchAny(
                     new EmptyUniqueIdQuery(),
-                    new CategoryFlagsQuery(CategoryObjectFlags.Modified)
+                    new CategoryFlagsQuery(CategoryObjectFlags.Unsynchronized)
                 )));
 
                 var deletedCategories = new List<ICategoryRepositoryItem>(repository.Find(BooleanQuery.MatchAny(
                     new CategoryFlagsQuery(CategoryObjectFlags.Deleted),
                     BooleanQuery.MatchAll(
-                        new NotQuery(new CategoryFlagsQuery(CategoryObjectFlags.Modified)),
+                        new NotQuery(new CategoryFlagsQuery(CategoryObjectFlags.Unsynchronized)),
                         new EmptyUniqueIdQuery()
                     )
                 )));
@@ -412,7 +412,7 @@ namespace RenriVel.Categories.Common
                 }
 
                 var processedItems = new HashSet<string>();
-                status.InitStatus(0, filteredItems.Count, WorkerStatus.WorkerStatusType.Deleting, WorkerStatus.WorkerProgressType.Percents, Common.DeletingTags);
+                status.InitStatus(0, filteredItems.Count, WorkerStatus.WorkerStatusType.Delete, WorkerStatus.WorkerProgressType.Percent, Common.DeletingTags);
 
                 void ApplySuccessChange(ICategoryRepositoryItem item)
                 {
@@ -458,7 +458,7 @@ namespace RenriVel.Categories.Common
                             break;
                     }
 
-                    status.InitStatus(processedItems.Count, filteredItems.Count, WorkerStatus.WorkerStatusType.Deleting, WorkerStatus.WorkerProgressType.Percents, Common.DeletingTags);
+                    status.InitStatus(processedItems.Count, filteredItems.Count, WorkerStatus.WorkerStatusType.Delete, WorkerStatus.WorkerProgressType.Percent, Common.DeletingTags);
                 }
             }, CancellationToken.None, OperationPriority.Foreground, string.Empty);
         }
@@ -467,7 +467,7 @@ namespace RenriVel.Categories.Common
         {
             RunRequestFireAndForget(async (status, cancellationToken) =>
             {
-                var filteredItems = items.Where(i => i.UniqueId is null || (i.Flags & CategoryObjectFlags.Modified) != 0).ToList();
+                var filteredItems = items.Where(i => i.UniqueId is null || (i.Flags & CategoryObjectFlags.Unsynchronized) != 0).ToList();
 
                 if (filteredItems.Count == 0)
                 {
@@ -475,14 +475,14 @@ namespace RenriVel.Categories.Common
                 }
 
                 var processedItems = new HashSet<string>();
-                status.InitStatus(0, filteredItems.Count, WorkerStatus.WorkerStatusType.Uploading, WorkerStatus.WorkerProgressType.Percents, Common.UploadingTags);
+                status.InitStatus(0, filteredItems.Count, WorkerStatus.WorkerStatusType.Upload, WorkerStatus.WorkerProgressType.Percent, Common.UploadingTags);
 
                 // After a commit the Modified flag is cleared and the base properties are written
                 // back. Skip, Error and Revert results leave Modified set, so GoOnline queues the
                 // item again.
                 void ApplyModified(ICategoryRepositoryItem item)
                 {
-                    item.Flags &= ~CategoryObjectFlags.Modified;
+                    item.Flags &= ~CategoryObjectFlags.Unsynchronized;
                     repository.Modify([item], BASE_PROPERTIES);
                 }
 
@@ -512,7 +512,7 @@ namespace RenriVel.Categories.Common
                             break;
                     }
 
-                    status.InitStatus(processedItems.Count, filteredItems.Count, WorkerStatus.WorkerStatusType.Uploading, WorkerStatus.WorkerProgressType.Percents, Common.UploadingTags);
+                    status.InitStatus(processedItems.Count, filteredItems.Count, WorkerStatus.WorkerStatusType.Upload, WorkerStatus.WorkerProgressType.Percent, Common.UploadingTags);
                 }
             }, CancellationToken.None, OperationPriority.Foreground, Common.UploadingTagsFailed);
         }
@@ -539,7 +539,7 @@ namespace RenriVel.Categories.Common
 
                 return RunRequest(async (status, ct) =>
                 {
-                    status.InitStatus(0, 1, WorkerStatus.WorkerStatusType.Synchronizing, WorkerStatus.WorkerProgressType.Indeterminate, Common.SynchronizingTags);
+                    status.InitStatus(0, 1, WorkerStatus.WorkerStatusType.Sync, WorkerStatus.WorkerProgressType.Infinite, Common.SynchronizingTags);
 
                     var serverCategories = await ListCategoriesAsync(status, ct).ConfigureAwait(false);
 
@@ -557,7 +557,7 @@ namespace RenriVel.Categories.Common
                             {
                                 localByUid[uniqueId] = category.DataObject;
                             }
-                            else if ((category.Flags & CategoryObjectFlags.Modified) == 0) // cached item
+                            else if ((category.Flags & CategoryObjectFlags.Unsynchronized) == 0) // cached item
                             {
                                 // A category with no UniqueId and no Modified flag is a cached
                                 // entry the server never confirmed. It gets a fresh random key so
@@ -594,7 +594,7 @@ namespace RenriVel.Categories.Common
 
                             // A local edit that has not been uploaded yet wins over the server
                             // copy; the pending upload carries it.
-                            if ((local.Flags & CategoryObjectFlags.Modified) != 0)
+                            if ((local.Flags & CategoryObjectFlags.Unsynchronized) != 0)
                             {
                                 continue;
                             }
@@ -712,7 +712,7 @@ namespace RenriVel.Categories.Common
                                 // Only stored items (Oid != 0) that are neither Deleted nor
                                 // Modified are dropped. Deleted ones are still waiting for
                                 // EnqueueDelete, and Modified ones for EnqueueUpload.
-                                if (local.Oid != 0 && (local.Flags & (CategoryObjectFlags.Deleted | CategoryObjectFlags.Modified)) == 0)
+                                if (local.Oid != 0 && (local.Flags & (CategoryObjectFlags.Deleted | CategoryObjectFlags.Unsynchronized)) == 0)
                                 {
                                     pending.Add(local);
                                     if (categories.Remove(local.Name, out var p))
@@ -847,7 +847,7 @@ namespace RenriVel.Categories.Common
                         {
                             if (category.HasColor)
                             {
-                                category.DataObject.Flags |= CategoryObjectFlags.WithoutColor | CategoryObjectFlags.Modified;
+                                category.DataObject.Flags |= CategoryObjectFlags.WithoutColor | CategoryObjectFlags.Unsynchronized;
                             }
                         }
                         else
@@ -855,14 +855,14 @@ namespace RenriVel.Categories.Common
                             if (category.WithoutColor)
                             {
                                 category.DataObject.Flags &= ~CategoryObjectFlags.WithoutColor;
-                                category.DataObject.Flags |= CategoryObjectFlags.Modified;
+                                category.DataObject.Flags |= CategoryObjectFlags.Unsynchronized;
                             }
 
                             if ((category.Color & 0xFFFFFF) != (color.Value & 0xFFFFFF))
                             {
                                 changedFields.Add("color");
                                 category.DataObject.Color = color.Value;
-                                category.DataObject.Flags |= CategoryObjectFlags.Modified;
+                                category.DataObject.Flags |= CategoryObjectFlags.Unsynchronized;
                             }
                         }
 
@@ -883,8 +883,8 @@ namespace RenriVel.Categories.Common
                         if (category.ParentTypes != types)
                         {
                             // The item types live in the flag bits from 16 upwards. For example,
-                            // types 0x3 become 0x30000 after TypeBitmask is cleared.
-                            category.DataObject.Flags &= ~CategoryObjectFlags.TypeBitmask;
+                            // types 0x3 become 0x30000 after the type bits are cleared.
+                            category.DataObject.Flags &= ~(CategoryObjectFlags)unchecked((int)0xFFFF0000); // the type bits
                             category.DataObject.Flags |= (CategoryObjectFlags)((uint)types << 16);
                         }
 
@@ -892,7 +892,7 @@ namespace RenriVel.Categories.Common
                         repository.Modify(items, changedFields);
                         OnItemsChanged(changedFields, [category]);
 
-                        if ((category.DataObject.Flags & CategoryObjectFlags.Modified) != 0)
+                        if ((category.DataObject.Flags & CategoryObjectFlags.Unsynchronized) != 0)
                         {
                             EnqueueUpload(items, true);
                         }
@@ -904,7 +904,7 @@ namespace RenriVel.Categories.Common
                 // Colour is stored masked to 24 bits; a null colour is stored as 0 with
                 // WithoutColor set.
                 var newCategory = new CategoryItem(managementAccount, name, (color ?? 0) & 0xFFFFFF, priority, shortcut, false, false, false, types);
-                newCategory.DataObject.Flags |= CategoryObjectFlags.Modified;
+                newCategory.DataObject.Flags |= CategoryObjectFlags.Unsynchronized;
                 if (color is null)
                 {
                     newCategory.DataObject.Flags |= CategoryObjectFlags.WithoutColor;
@@ -977,12 +977,12 @@ namespace RenriVel.Categories.Common
                 }
 
                 // Blank names are ignored and system categories cannot be renamed. A rename clears
-                // LocalizedName, so "flags" must be persisted too.
+                // Localize, so "flags" must be persisted too.
                 if (cat.Name != newName && !string.IsNullOrWhiteSpace(newName) && !cat.IsSystemCategory)
                 {
                     (newNameToOldName ??= [])[newName] = cat.Name;
                     cat.DataObject.Name = newName;
-                    cat.DataObject.Flags &= ~CategoryObjectFlags.LocalizedName;
+                    cat.DataObject.Flags &= ~CategoryObjectFlags.Localize;
                     newFields.Add("name");
 
                     if (!newFields.Contains("flags"))
@@ -1074,7 +1074,7 @@ namespace RenriVel.Categories.Common
             {
                 repository.Modify(items.Select(p =>
                 {
-                    p.Item.Flags &= ~CategoryObjectFlags.Modified;
+                    p.Item.Flags &= ~CategoryObjectFlags.Unsynchronized;
                     return p.Item;
                 }), fields);
 
@@ -1087,7 +1087,7 @@ namespace RenriVel.Categories.Common
                 if (IsItemModified(item))
                 {
                     modifiedItems ??= [];
-                    item.Item.Flags |= CategoryObjectFlags.Modified;
+                    item.Item.Flags |= CategoryObjectFlags.Unsynchronized;
                     modifiedItems.Add(item.Item);
                 }
             }
