@@ -13,6 +13,7 @@ namespace RenriVel.Protocols.Gdata
     {
         string defaultCalendarId;
         string defaultTasksId;
+        bool disableHTMLSupportForEvents;
 
         public GdataCalendarAccountConfiguration(string accountName, string userName, bool enabled, int priority)
             : base(accountName, userName, enabled, priority)
@@ -44,6 +45,22 @@ namespace RenriVel.Protocols.Gdata
                 {
                     defaultTasksId = value;
                     OnPropertyChanged("DefaultTasksId");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Event descriptions are kept as plain text instead of HTML.
+        /// </summary>
+        public bool DisableHTMLSupportForEvents
+        {
+            get { return disableHTMLSupportForEvents; }
+            set
+            {
+                if (disableHTMLSupportForEvents != value)
+                {
+                    disableHTMLSupportForEvents = value;
+                    OnPropertyChanged("DisableHTMLSupportForEvents");
                 }
             }
         }
