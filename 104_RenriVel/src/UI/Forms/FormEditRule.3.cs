@@ -557,7 +557,7 @@ public partial class FormEditRule : BorderlessBaseForm
 		addressesButton.Click += (_, _) =>
 		{
 			using var formRuleAddressSelector = new RuleAddressSelector(
-				textBox.Text.Split(textBox.SeparatorChars, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries),
+				textBox.Text.Split(textBox.SeparatorChars).Select(s => s.Trim()).Where(s => s.Length > 0).ToArray(),
 				textBox.MatchType);
 			if (formRuleAddressSelector.ShowDialog(this) == DialogResult.OK)
 			{

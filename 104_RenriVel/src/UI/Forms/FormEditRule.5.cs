@@ -535,19 +535,19 @@ namespace RenriVel.UI.Forms
                     // Unknown or unparsable names map to Unclassified and are then dropped, so a
                     // bad stored value never selects anything.
                     comboBoxMailClassification.SelectedItems = [.. value!
-                        .Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                        .Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray()
                         .Select(s => Enum.TryParse<MailClassification>(s, out var mc) ? mc : MailClassification.Unclassified)
                         .Where(mc => mc != MailClassification.Unclassified)];
                 }
                 else if (lastRow.ValueControl is RuleScopeCategoryComboBox ruleScopeCategoryComboBox)
                 {
                     ruleScopeCategoryComboBox.SetSelectedCategoryNames(value
-                        .Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries));
+                        .Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray());
                 }
                 else if (lastRow.ValueControl is ComboBoxCategory comboBoxCategory)
                 {
                     comboBoxCategory.VisibleSelectedItems = [.. value
-                        .Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                        .Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray()
                         .Cast<string>()];
                 }
                 else if (lastRow.ValueControl is ControlNumericUpDown numericControl && decimal.TryParse(value, out var numVal))

@@ -70,11 +70,11 @@ namespace RenriVel.UI.Forms
                 {
                     // Stored category names are comma-separated. Blank entries are dropped and
                     // surrounding spaces are trimmed.
-                    scopeCategoryCombo.SetSelectedCategoryNames(value.Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries));
+                    scopeCategoryCombo.SetSelectedCategoryNames(value.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray());
                 }
                 else if (row.ValueControl is ComboBoxCategory categoryCombo)
                 {
-                    categoryCombo.VisibleSelectedItems = value.Split(',', StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries).Cast<string>().ToList();
+                    categoryCombo.VisibleSelectedItems = value.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray().Cast<string>().ToList();
                 }
                 else if (row.ValueControl is TableLayoutPanel panel && panel.Controls.OfType<ControlTextBox>().FirstOrDefault() is ControlTextBox nestedTextBox)
                 {
@@ -238,7 +238,7 @@ namespace RenriVel.UI.Forms
             {
                 // The text is split on the control's own separators. Blank pieces are dropped, so
                 // text made only of separators gives an empty array rather than null.
-                return textBox.Text.Split(textBox.SeparatorChars, StringSplitOptions.TrimEntries | StringSplitOptions.RemoveEmptyEntries);
+                return textBox.Text.Split(textBox.SeparatorChars).Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
             }
             else if (TryGetNestedTextBox(valueControl, out ControlTextBox? nested))
             {

@@ -430,7 +430,7 @@ public partial class FormEditRule : BorderlessBaseForm {
 		// so "a, ,b" gives ["a","b"].
 		return string.IsNullOrWhiteSpace(accountIds)
 			? []
-			: accountIds.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+			: accountIds.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
 	}
 
 	private void InitializeWhenCombo() {
