@@ -131,6 +131,18 @@ public class BorderlessBaseFormWithToolbar : Common.UI.Forms.BorderlessFormWithT
 		base.WndProc(ref m);
 	}
 
+	/// <summary>
+	/// Why the form is closing: recorded from each FormClosing, so the FormClosing handlers of derived
+	/// forms read the reason of the close in progress.
+	/// </summary>
+	public CloseReason CloseReason { get; set; }
+
+	protected override void OnFormClosing(FormClosingEventArgs e)
+	{
+		CloseReason = e.CloseReason;
+		base.OnFormClosing(e);
+	}
+
 	protected override void OnLoad(EventArgs e)
 	{
 		try
