@@ -120,6 +120,30 @@ namespace RenriVel.UI.Forms
         }
 
         /// <summary>
+        /// Gets or sets the space between the balloon's edge and the content that derived balloons
+        /// draw or lay out themselves.
+        /// </summary>
+        public Padding ClientPadding { get; set; }
+
+        private Font? captionFont;
+
+        /// <summary>
+        /// The font of the caption that derived balloons draw: the form's font in bold.
+        /// </summary>
+        protected Font CaptionFont
+        {
+            get
+            {
+                if (captionFont == null || captionFont.FontFamily.Name != Font.FontFamily.Name || captionFont.Size != Font.Size)
+                {
+                    captionFont?.Dispose();
+                    captionFont = new Font(Font, FontStyle.Bold);
+                }
+                return captionFont;
+            }
+        }
+
+        /// <summary>
         /// Gets or sets the caption to use, if needed by the <see cref="DetailControl"/>.
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
