@@ -146,7 +146,7 @@ public partial class formContact
     private RenriVel.UI.Controls.TextBox.ControlContactJobTitleTextBox text_Overview_JobTitle;
     private RenriVel.Common.UI.Controls.ControlButton toolStripButton_BrowseFiles;
     private RenriVel.UI.Controls.ToolStripButtons.ControlToolStripButtonMenu toolStripButton_Menu;
-    private RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemsLoader toolStripItemsLoader_HtmlEditor;
+    private RenriVel.UI.ToolStripItemsLoader toolStripItemsLoader_HtmlEditor;
     private RenriVel.Common.UI.Controls.ToolStripMenuItemEx toolStripMenuItem_Email;
     private RenriVel.Common.UI.Controls.ToolStripMenuItemEx toolStripMenuItem_IM;
     private RenriVel.Common.UI.Controls.ToolStripMenuItemEx toolStripMenuItem_Phone;

@@ -136,7 +136,7 @@ namespace RenriVel.UI.Forms
 			this.stripButton_Details = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripUnderlinedButton();
 			this.stripButton_Addresses = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripUnderlinedButton();
 			this.stripButton_Certificate = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripUnderlinedButton();
-			this.toolStripItemsLoader_HtmlEditor = new RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemsLoader(this.components);
+			this.toolStripItemsLoader_HtmlEditor = new RenriVel.UI.ToolStripItemsLoader(this.components);
 			this.stripButtonContactFolders_Folder = new RenriVel.UI.Controls.ToolStripButtons.ControlToolStripButtonContactFolders();
 			this.menuItem_Menu_File = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_Menu_File_Save = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();

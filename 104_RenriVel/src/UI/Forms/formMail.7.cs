@@ -274,7 +274,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_Print = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
             this.stripButton_EditNote = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
             this.controlToolStrip_Caption = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStrip();
-            this.toolStripItemsLoader_Mail = new RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemsLoader(this.components);
+            this.toolStripItemsLoader_Mail = new RenriVel.UI.ToolStripItemsLoader(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.realPosition1)).BeginInit();
             this.toolStrip_Main.SuspendLayout();
             this.contextMenu_Customize.SuspendLayout();
