@@ -13,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using CommonOperations = RenriVel.Abstractions.UI.Security.CommonOperations;
 
 namespace RenriVel.UI.Forms
 {

@@ -15,6 +15,7 @@ using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Collections;
 using BorderStyle = System.Windows.Forms.BorderStyle;
 using ToolStripItem = System.Windows.Forms.ToolStripItem;
+using CommonOperations = RenriVel.Abstractions.UI.Security.CommonOperations;
 
 namespace RenriVel.UI.Forms
 {
