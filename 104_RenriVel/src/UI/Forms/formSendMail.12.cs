@@ -88,7 +88,7 @@ namespace RenriVel.UI.Forms
                             MainIcon = MessageBoxIcon.Question
                         };
 
-                        if (largeMessageDialog.Show(this) != (int)TaskDialogResult.Yes)
+                        if (largeMessageDialog.Show(this) != (int)DialogResult.Yes)
                             return;
 
                         // The setting is written only after Yes, so ticking "don't ask again" and
@@ -145,14 +145,14 @@ namespace RenriVel.UI.Forms
                                 ),
                                 new TaskDialogButton
                                 (
-                                    (int)TaskDialogResult.Cancel,
+                                    (int)DialogResult.Cancel,
                                     Common.UI.Resources.TaskDialog.Cancel
                                 )
                             ]
                             : [
                                 new TaskDialogButton
                                 (
-                                    (int)TaskDialogResult.Yes,
+                                    (int)DialogResult.Yes,
                                     Resources.UI.Forms.LargeAttachmentInEmailButtonSendAnyways
                                 ),
                                 new TaskDialogButton
@@ -163,7 +163,7 @@ namespace RenriVel.UI.Forms
                                 ),
                                 new TaskDialogButton
                                 (
-                                    (int)TaskDialogResult.Cancel,
+                                    (int)DialogResult.Cancel,
                                     Common.UI.Resources.TaskDialog.Cancel
                                 )
                             ];
@@ -175,16 +175,16 @@ namespace RenriVel.UI.Forms
                                 ? string.Format(Resources.UI.MailCompose.YouAreSendingALargeAttachmentInEmailServerLimit, BaseTextHelpers.SizeToString(maxLimit))
                                 : Resources.UI.Forms.YouAreSendingALargeAttachmentInEmail,
                             Buttons = buttons,
-                            DefaultButton = (int)TaskDialogResult.Yes,
+                            DefaultButton = (int)DialogResult.Yes,
                             MainIcon = MessageBoxIcon.Question
                         };
 
                         int result = dialog.Show(this);
                         switch (result)
                         {
-                            // Both cancel values are checked because closing the dialog may report
-                            // either the task dialog or the Windows Forms cancel id.
-                            case (int)TaskDialogResult.Cancel or (int)DialogResult.Cancel:
+                            // Closing the dialog reports the Windows Forms cancel id, the same one the
+                            // Cancel button gives.
+                            case (int)DialogResult.Cancel:
                                 return;
 
                             // Ids below 100 are the common dialog results, such as Yes from "Send
