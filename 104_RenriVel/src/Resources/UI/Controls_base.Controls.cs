@@ -43,5 +43,7 @@ namespace RenriVel.Resources.UI
         internal static string MailDetailActionCreateTaskFromMessageTooltipText => "Create task from message";
         internal static string MailDetailActionAddNoteTooltipText => "Add note";
         internal static string MailDetailActionEditNoteTooltipText => "Edit note";
+        internal static string MailMoved => "Message moved";
+        internal static string EditNoteItemsContainNote => "{0} of the selected items already have a note. Replace it?";
     }
 }
