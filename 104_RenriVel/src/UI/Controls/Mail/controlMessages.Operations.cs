@@ -51,6 +51,9 @@ namespace RenriVel.UI.Controls.Mail
 
         public MailItem CurrentMessage => CurrentItem;
 
+        /// <summary>The mails a context menu command takes, as a list.</summary>
+        private List<MailItem> GetSelectedMessagesList(bool fromContextMenu = true) => GetActionableItems(fromContextMenu).ToList();
+
         /// <summary>The mails an action takes: from the context menu an unselected focused row alone, else the selection.</summary>
         public IEnumerable<MailItem> GetActionableItems(bool fromContextMenu, bool currentFolderOnly = false) =>
             GetActionableItems(new MailSelectionOptions(fromContextMenu, currentFolderOnly, false, false, null, -1, false));
@@ -339,5 +342,95 @@ namespace RenriVel.UI.Controls.Mail
                 UndoAction = () => BaseCommonOperations.UndoSend(Program.AccountManager, args.Messages)
             });
         }
+
+        #region Context menu commands
+
+        private void menuOpen_Click(object sender, EventArgs e) => PerformOpenAction(true);
+
+        private void menuPrint_Click(object sender, EventArgs e) => PrintSelected(true, true);
+
+        private async void menuReply_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.Reply);
+
+        private async void menuItem_Context_ReplyToAll_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.ReplyAll);
+
+        private async void menuForward_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.Forward);
+
+        private async void menuForward_Forward_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.ForwardWithCustomSetting);
+
+        private async void menuItem_Context_ForwardAsAttachment_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.ForwardAsAttachment);
+
+        private async void menuItem_Context_ForwardAsOriginal_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.ForwardAsOriginal);
+
+        private async void menuItem_Context_Resend_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.Resend);
+
+        private void menuMarkAsRead_Click(object sender, EventArgs e) => MarkAsRead(true);
+
+        private void menuMarkAsUnread_Click(object sender, EventArgs e) => MarkAsUnread(true);
+
+        private void menuMove_Click(object sender, EventArgs e) => MoveToFolder(true);
+
+        private void menuCopy_Click(object sender, EventArgs e) => CopyToFolder(true);
+
+        // The delete skips confirmation while Shift is held.
+        private void menuDelete_Click(object sender, EventArgs e) => Delete(false, true, UIUtils.IsFusePressed);
+
+        private void menuFlag_Click(object sender, EventArgs e) => FollowUp(true);
+
+        private void menuPin_Click(object sender, EventArgs e) => PinOrUnpin(true);
+
+        private void menuItem_Context_MoveToArchive_Click(object sender, EventArgs e) => MoveToArchive(true);
+
+        private void menuItem_Context_MoveToJunk_Click(object sender, EventArgs e)
+        {
+            var messages = GetSelectedMessagesList();
+            if (messages.Count == 0)
+                return;
+
+            CommonOperations.MoveMessagesToSpam(ParentForm, messages);
+        }
+
+        private void menuItem_Context_SaveAs_Click(object sender, EventArgs e) => SaveAs(true);
+
+        private void menuItem_Context_EditNote_Click(object sender, EventArgs e) => EditNotes(true);
+
+        private void menuItem_Context_DownloadSelected_Click(object sender, EventArgs e) => DownloadSelected();
+
+        private void menuItem_Context_CreateMeetingFromMessage_Click(object sender, EventArgs e) => CreateMeetingFromCurrentMessage(true);
+
+        private void menuItem_Context_CreateTaskFromMessage_Click(object sender, EventArgs e) => CreateTaskFromCurrentMessage(true);
+
+        private void menuShowHeader_Click(object sender, EventArgs e)
+        {
+            if (CurrentMessage is IMail mail)
+                CommonOperations.ShowHeader(mail);
+        }
+
+        private void menuShowSource_Click(object sender, EventArgs e)
+        {
+            if (CurrentMessage is IMail mail)
+                CommonOperations.ShowSource(mail);
+        }
+
+        private void menuItem_Context_Export_ExportToCSV_Click(object sender, EventArgs e) => ExportWithGUI(RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ExportFormat.CSV, true);
+
+        private void menuItem_Context_Export_ExportToHTML_Click(object sender, EventArgs e) => ExportWithGUI(RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ExportFormat.HTML, true);
+
+        private void toolStripGroupMenuItemExportToCSV_Click(object sender, EventArgs e) => ExportWithGUI(RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ExportFormat.CSV, true);
+
+        private void toolStripGroupMenuItemExportToHTML_Click(object sender, EventArgs e) => ExportWithGUI(RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.ExportFormat.HTML, true);
+
+        private void toolStripGroupMenuItemCollapseAll_Click(object sender, EventArgs e)
+        {
+            DataGrid.CollapseAll();
+            DataGrid.EnsureVisible();
+        }
+
+        private void toolStripGroupMenuItemExpandAll_Click(object sender, EventArgs e)
+        {
+            DataGrid.ExpandAll();
+            DataGrid.EnsureVisible();
+        }
+
+        #endregion
     }
 }
