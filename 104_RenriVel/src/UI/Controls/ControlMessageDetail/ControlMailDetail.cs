@@ -58,6 +58,9 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 		public bool AllowSummarize { get; set; } = true;
 		[Category("Mail")]
 		public IMail? CurrentMail { get { return CurrentMailInfo?.OriginalMail; } }
+		/// <summary>Raised when the mail shown changes (the bound lists follow it).</summary>
+		public event EventHandler? CurrentMailChanged;
+		protected void OnCurrentMailChanged(object sender, EventArgs e) => CurrentMailChanged?.Invoke(sender, e);
 		[DefaultValue(false)]
 		public bool ExpandDraft { get; set; } = false;
 		[DefaultValue(false)]

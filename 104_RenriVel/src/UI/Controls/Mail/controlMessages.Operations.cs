@@ -43,7 +43,7 @@ namespace RenriVel.UI.Controls.Mail
             {
                 if (messageDetail != null)
                     messageDetail.CurrentMailChanged -= messageDetail_CurrentMailChanged;
-                messageDetail = value!;
+                messageDetail = value;
                 if (messageDetail != null)
                     messageDetail.CurrentMailChanged += messageDetail_CurrentMailChanged;
             }
