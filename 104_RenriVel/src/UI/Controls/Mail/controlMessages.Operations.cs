@@ -304,7 +304,7 @@ namespace RenriVel.UI.Controls.Mail
                     foreach (var accountMessages in selectedMessages.GroupBy(m => m.AccountId))
                     {
                         if (Program.AccountManager.GetAccountById(accountMessages.Key) is ImapAccount a)
-                            repairTasks.Add(a.RepairAsync(accountMessages, ignoreErrors: true));
+                            repairTasks.Add(a.RepairAsync(accountMessages).Unwrap());
                     }
 
                     await Task.WhenAll(repairTasks).ConfigureAwait(false);
