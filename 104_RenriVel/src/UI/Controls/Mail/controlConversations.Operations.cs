@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.UI.Commands;
 using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Mail;
 using CommonOperations = RenriVel.UI.Mail.CommonOperations;
@@ -76,5 +78,143 @@ namespace RenriVel.UI.Controls.Mail
                 UndoAction = () => BaseCommonOperations.UndoSend(Program.AccountManager, args.Messages)
             });
         }
+
+        #region Context menu commands
+
+        private async void menuItem_Context_ReplyToAll_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.ReplyAll);
+
+        private async void menuForward_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.Forward);
+
+        private async void menuForward_Forward_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.ForwardWithCustomSetting);
+
+        private async void menuItem_Context_ForwardAsAttachment_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.ForwardAsAttachment);
+
+        private async void menuItem_Context_ForwardAsOriginal_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.ForwardAsOriginal);
+
+        private async void menuItem_Context_Resend_Click(object sender, EventArgs e) => await PerformMailAction(true, CommonOperations.MailActionType.Resend);
+
+        private void menuMarkAsRead_Click(object sender, EventArgs e)
+        {
+            this.MarkAsRead(true);
+        }
+
+        private void menuMarkAsUnread_Click(object sender, EventArgs e)
+        {
+            this.MarkAsUnread(true);
+        }
+
+        private void menuMove_Click(object sender, EventArgs e)
+        {
+            this.MoveToFolder(true);
+        }
+
+        private void menuCopy_Click(object sender, EventArgs e)
+        {
+            this.CopyToFolder(true);
+        }
+
+        private void menuDelete_Click(object sender, EventArgs e)
+        {
+            // The confirmation prompt is skipped while UIUtils.IsFusePressed is true.
+            this.Delete(false, true, noConfirmation: UIUtils.IsFusePressed);
+        }
+
+        private void menuItem_Context_SaveAs_Click(object sender, EventArgs e)
+        {
+            this.SaveAs(true);
+        }
+
+        private void menuFlag_Click(object sender, EventArgs e)
+        {
+            FollowUp(true);
+        }
+
+        private void menuPin_Click(object sender, EventArgs e) => PinOrUnpin(true);
+
+        private void menuItem_Context_MoveToJunk_Click(object sender, EventArgs e)
+        {
+            // Nothing is done when no actionable items exist.
+            var items = new List<MailItem>(GetActionableItems(true));
+            if (items == null || items.Count == 0)
+                return;
+
+            RenriVel.UI.Mail.CommonOperations.MoveMessagesToSpam(ParentForm, items);
+        }
+
+        private void menuItem_Context_MoveToArchive_Click(object sender, EventArgs e)
+        {
+            MoveToArchive(true);
+        }
+
+        private void menuItem_Context_MoveToJunk_MoveToJunk_Click(object sender, EventArgs e)
+        {
+            MoveToJunk(true, RenriVel.UI.Commands.MoveToSpamCommand.MoveToSpamType.JustMove);
+        }
+
+        private void menuItem_Context_MoveToJunk_MoveAndBlacklistEmail_Click(object sender, EventArgs e)
+        {
+            MoveToJunk(true, RenriVel.UI.Commands.MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
+        }
+
+        private void menuItem_Context_MoveToJunk_MoveAndBlacklistDomain_Click(object sender, EventArgs e)
+        {
+            MoveToJunk(true, RenriVel.UI.Commands.MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
+        }
+
+        private void menuItem_Context_BlackListSender_Click(object sender, EventArgs e)
+        {
+            // Only the senders' addresses are blacklisted here; the messages are not moved.
+            var items = new List<MailItem>(GetActionableItems(true));
+            if (items == null || items.Count == 0)
+                return;
+
+            MoveToSpamCommand.AddAddressesToBlackListRule(items, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
+        }
+
+        private void menuItem_Context_BlacListSenderDomain_Click(object sender, EventArgs e)
+        {
+            // The senders' domains are blacklisted; the messages are not moved.
+            var items = new List<MailItem>(GetActionableItems(true));
+            if (items == null || items.Count == 0)
+                return;
+
+            MoveToSpamCommand.AddAddressesToBlackListRule(items, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
+        }
+
+        private void menuItem_GroupHeader_BlackListSender_Click(object sender, EventArgs e)
+        {
+            menuItem_Context_BlackListSender_Click(sender, e);
+        }
+
+        private void menuItem_GroupHeader_BlackListSenderDomain_Click(object sender, EventArgs e)
+        {
+            menuItem_Context_BlacListSenderDomain_Click(sender, e);
+        }
+
+        private void menuItem_Context_MoveToInbox_Click(object sender, EventArgs e)
+        {
+            var items = new List<MailItem>(GetActionableItems(true));
+            if (items == null || items.Count == 0)
+                return;
+
+            RenriVel.UI.Mail.CommonOperations.MoveMessagesToInbox(ParentForm, items);
+        }
+
+        private void menuItem_Context_MoveToInbox_MoveToInbox_Click(object sender, EventArgs e)
+        {
+            MoveToInbox(true, RenriVel.UI.Commands.MoveOutFromSpamCommand.MoveToInboxType.JustMove);
+        }
+
+        private void menuItem_Context_MoveToInbox_MoveAndRemoveEmail_Click(object sender, EventArgs e)
+        {
+            MoveToInbox(true, RenriVel.UI.Commands.MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
+        }
+
+        private void menuItem_Context_MoveToInbox_MoveAndRemoveDomain_Click(object sender, EventArgs e)
+        {
+            MoveToInbox(true, RenriVel.UI.Commands.MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
+        }
+
+        #endregion
     }
 }
