@@ -11,6 +11,8 @@ using System.IO;
 
 namespace RenriVel.Storage.Application.Attachment;
 
+using AttachmentsItemType = RenriVel.Storage.Attachment.AttachmentsItemType;
+
 /// <summary>
 /// Wraps a stored attachment record for a parent contact, event, task, note or chat message.
 /// </summary>
@@ -31,7 +33,7 @@ public class AttachmentItem<TItem, TStorageItem>(AttachmentRepositoryItem storag
     /// and item type.
     /// </summary>
     public AttachmentItem(IAttachment attachment, TItem parentItem)
-        : this(new(0, parentItem.DataObject.Oid, GetItemType(typeof(TItem)),
+        : this(new AttachmentRepositoryItem(0, parentItem.DataObject.Oid, GetItemType(typeof(TItem)),
                 attachment.AttachmentType, attachment.Filename, attachment.Size, attachment.Description, attachment.ReferenceUri,
                 attachment.ContentStream, attachment.ContentType), parentItem)
     { }
@@ -42,11 +44,11 @@ public class AttachmentItem<TItem, TStorageItem>(AttachmentRepositoryItem storag
     /// </summary>
     internal static AttachmentsItemType GetItemType(Type type)
     {
-        return type == typeof(ContactItem) ? AttachmentsItemType.ContactItem :
-               type == typeof(EventItem) ? AttachmentsItemType.EventItem :
-               type == typeof(TaskItem) ? AttachmentsItemType.TaskItem :
-               type == typeof(NoteItem) ? AttachmentsItemType.NoteItem :
-               type == typeof(IM.IMMessage) ? AttachmentsItemType.IMMessage :
+        return type == typeof(ContactItem) ? AttachmentsItemType.Contact :
+               type == typeof(EventItem) ? AttachmentsItemType.Event :
+               type == typeof(TaskItem) ? AttachmentsItemType.Task :
+               type == typeof(NoteItem) ? AttachmentsItemType.Note :
+               type == typeof(IM.IMMessage) ? AttachmentsItemType.Chat :
                throw new NotImplementedException();
     }
 

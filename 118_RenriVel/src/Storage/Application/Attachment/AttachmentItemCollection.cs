@@ -11,6 +11,8 @@ using RenriVel.Storage.Attachment.Query;
 using RenriVel.Storage.Data;
 namespace RenriVel.Storage.Application.Attachment
 {
+    using AttachmentsItemType = RenriVel.Storage.Attachment.AttachmentsItemType;
+
     /// <summary>
     /// Attachment list of an event or task item. Until the parent has a stored object with a
     /// nonzero Oid, attachments are kept only in memory in prototypeItems; after that every
