@@ -65,5 +65,5 @@ public static class ItemCollectionExtensions
     /// the source is fully read. An empty sequence calls nothing.
     /// </summary>
     public static void ForEachFolder<TItem>(this IEnumerable<TItem> items, Action<Folder, IReadOnlyList<TItem>> action) where TItem : IItemWithFolder
-        => items.GroupBy(m => m.Folder).ToList().ForEach(g => action(g.Key, g.AsReadOnlyList()));
+        => items.GroupBy(m => m.Folder).ToList().ForEach(g => action(g.Key, g.ToList()));
 }

@@ -34,7 +34,7 @@ internal class ContactMemberCollection : ICollection<ContactMember>
         {
             // A link that does not parse as a URI is kept with the invalid mail address as a
             // placeholder.
-            if (!Uri.TryCreate(url.Url, UriKindRelativeOrAbsolute, out var uri))
+            if (!System.Uri.TryCreate(url.Url, UriKindRelativeOrAbsolute, out var uri))
                 uri = new(MailAddress.Invalid.Address, UriKindRelativeOrAbsolute);
 
             ContactMember member;
