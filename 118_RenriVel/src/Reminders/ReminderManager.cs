@@ -117,8 +117,8 @@ public abstract partial class ReminderManager : IDisposable
     private readonly QueryCondition floatingStart = new FloatingStartQuery();
     private readonly QueryCondition nonFloatingStart = new NotQuery(new FloatingStartQuery());
     private readonly QueryCondition excludeFromReminders = new NotQuery(new FolderFlagsQuery(FolderFlags.ExcludeFromReminders));
-    private readonly OrderModifier order = new OrderModifier(new SortField("nextReminder", SortField.SortOrder.SortAscending));
-    private readonly QueryCondition notCompleted = new NotQuery(new StatusQuery(ScheduleStatus.Complete));
+    private readonly OrderModifier order = new OrderModifier(new SortField("nextReminder", SortField.SortOrder.Ascending));
+    private readonly QueryCondition notCompleted = new NotQuery(new StatusQuery(ScheduleStatus.Completed));
 
     private bool overflowMailReminder;
     protected readonly System.Timers.Timer timerMail;
@@ -1441,7 +1441,7 @@ public abstract partial class ReminderManager : IDisposable
             var sendAfterQuery = new SendAfterQuery(sendAfterTime, DateTime.MaxValue);
             using var mailView = accountManager.GlobalFolders[SpecialFolderType.Outbox]
                 .CreateFilteredFolder(sendAfterQuery, false)
-                .CreateMailView(DiscardingUIDispatcher.Instance, CancellationToken.None, ViewModifiers.NoServerSearch, MailSort.SendAfterDate);
+                .CreateMailView(DiscardingUIDispatcher.Instance, CancellationToken.None, ViewModifiers.NoServerSearch, RenriVel.Storage.Mail.Query.MailSort.SendAfterDate);
             var item = mailView.FirstOrDefault();
             if (item != null)
             {
@@ -1542,7 +1542,7 @@ public abstract partial class ReminderManager : IDisposable
         var query = new SnoozedQuery();
         // This relies on nextSnoozeItem being set whenever the timer is armed. Other accounts are
         // checked only when the entry in their snapshot is due.
-        var snoozedMails = nextSnoozeItem!.Folder.Account.FolderCache.AllItemFolder.CreateFilteredFolder(query, false).MailItems.OrderBy(new OrderModifier(MailSort.ShowAfterDate));
+        var snoozedMails = nextSnoozeItem!.Folder.Account.FolderCache.AllItemFolder.CreateFilteredFolder(query, false).MailItems.OrderBy(new OrderModifier(RenriVel.Storage.Mail.Query.MailSort.ShowAfterDate));
 
         mails.AddRange(snoozedMails.Where(m => m.ShowAfterDate <= now));
 
@@ -1552,7 +1552,7 @@ public abstract partial class ReminderManager : IDisposable
             if (account != nextSnoozeItem.Account && currentMail is { } tested &&
                 tested.ShowAfterDate <= now)
             {
-                snoozedMails = account.FolderCache.AllItemFolder.CreateFilteredFolder(query, false).MailItems.OrderBy(new OrderModifier(MailSort.ShowAfterDate));
+                snoozedMails = account.FolderCache.AllItemFolder.CreateFilteredFolder(query, false).MailItems.OrderBy(new OrderModifier(RenriVel.Storage.Mail.Query.MailSort.ShowAfterDate));
 
                 mails.AddRange(snoozedMails.Where(m => m.ShowAfterDate <= now));
             }
@@ -1574,7 +1574,7 @@ public abstract partial class ReminderManager : IDisposable
             if (disposing) return;
 
             var query = new SnoozedQuery();
-            var snoozedMails = account.FolderCache.AllItemFolder.CreateFilteredFolder(query, false).MailItems.OrderBy(new OrderModifier(MailSort.ShowAfterDate));
+            var snoozedMails = account.FolderCache.AllItemFolder.CreateFilteredFolder(query, false).MailItems.OrderBy(new OrderModifier(RenriVel.Storage.Mail.Query.MailSort.ShowAfterDate));
 
             nextSnoozeTriggerForAccount[account] = null;
 
