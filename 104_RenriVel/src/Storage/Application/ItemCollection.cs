@@ -1018,6 +1018,22 @@ namespace RenriVel.Storage.Application
         }
 
         /// <summary>
+        /// The folder's items in the given order.
+        /// </summary>
+        public IEnumerable<TItem> OrderBy(OrderModifier order) => OrderByAndLimit(order, null);
+
+        /// <summary>
+        /// The folder's first items in the given order, at most <paramref name="limit"/> of them
+        /// (all of them when null).
+        /// </summary>
+        public IEnumerable<TItem> OrderByAndLimit(OrderModifier order, int? limit)
+        {
+            Synchronize();
+            foreach (TStorageItem item in this.ItemRepository.Find(this.folder.Query?.Condition, order, limit))
+                yield return this.CreateItemObject(item);
+        }
+
+        /// <summary>
         /// The items that match the condition (see <see cref="GetEnumerator(QueryDefinition, bool)"/>).
         /// </summary>
         internal IEnumerator<TItem> GetEnumerator(QueryCondition condition, bool invokeSynchronize = true)
