@@ -99,6 +99,10 @@ namespace RenriVel.Storage
 		/// Mail items: the read bit, MailFlags.HasBeenRead.
 		/// </summary>
 		Read = 0x00000002,
+		/// <summary>
+		/// Mail items: the flag bit, MailFlags.Flagged.
+		/// </summary>
+		Flagged = 0x00000004,
 	}
 
 	/// <summary>
