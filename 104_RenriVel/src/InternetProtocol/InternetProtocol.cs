@@ -36,6 +36,12 @@ public interface ICategory
     public string Name{ get; }
     public string DisplayName{ get; }
     public Color Color{ get; }
+    public int ID{ get; }
+    public int Priority{ get; }
+    public System.Windows.Forms.Keys Shortcut{ get; }
+    public bool IsSystemCategory{ get; }
+    public bool IsLocalizable{ get; }
+    public bool IsUsedFirstTime{ get; }
 }
 }
 
