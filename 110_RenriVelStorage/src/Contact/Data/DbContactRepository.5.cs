@@ -62,7 +62,7 @@ public partial class DbContactRepository : DbItemRepository<IContactRepositoryIt
                             ((FieldQuery<String>)query).Name);
             }
         }
-        else if (query is MailQuery || query is MailAddressQuery || query is MailNameQuery)
+        else if (query is MailQuery || query is Query.MailAddressQuery || query is MailNameQuery)
         {
             var matchType = ((IMatchQuery)query).Match;
             var value = query is MailQuery ? ((MailQuery)query).Name : ((FieldQuery<string>)query).Value;

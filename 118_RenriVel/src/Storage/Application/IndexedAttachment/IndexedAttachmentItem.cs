@@ -106,7 +106,7 @@ namespace RenriVel.Storage.Application.IndexedAttachment
 			if (field.Expression == IndexedAttachmentSort.Date.Expression)
 				return ParentItemDate;
 			if (field.Expression == IndexedAttachmentSort.Account.Expression)
-				return Account?.Configuration.Name ?? string.Empty;
+				return Account?.Configuration.AccountName ?? string.Empty;
 			return (long)dataObject.Oid;
 		}
 
