@@ -186,5 +186,14 @@ namespace RenriVel.Resources.Storage {
                 return ResourceManager.GetString("UnableToCompleteMoveOperation0", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Distribution lists will not be moved..
+        /// </summary>
+        public static string DeduplicatorDistributionListsWillNotBeMoved {
+            get {
+                return ResourceManager.GetString("DeduplicatorDistributionListsWillNotBeMoved", resourceCulture);
+            }
+        }
     }
 }
