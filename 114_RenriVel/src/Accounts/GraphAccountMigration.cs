@@ -111,7 +111,7 @@ public sealed class GraphAccountMigration
 
         var graphMailConfiguration = new MailAccountConfiguration(
             oldMailConfiguration.AccountName, emailAddress.Name, emailAddress.Address,
-            AuthenticationSource.None, defaultCredentialsConfig, true, oldMailConfiguration.IncludeInGlobalOperations,
+            AuthenticationSource.Stored, defaultCredentialsConfig, true, oldMailConfiguration.IncludeInGlobalOperations,
             oldMailConfiguration.Priority)
         {
             ProviderName = "MSGraph",
@@ -122,7 +122,7 @@ public sealed class GraphAccountMigration
         // The binding UID ties this Graph configuration to the new mail configuration created
         // above.
         var graphAccountConfiguration = new MSGraphAccountConfiguration(oldMailConfiguration.AccountName, CredentialsConfiguration.None, true,
-            0, CredentialsModelTypes.CommonOffline, null)
+            0, CredentialsModelTypes.UseBindingAccount, null)
         {
             BindingConfigurationUID = graphMailConfiguration.ConfigurationUID
         };
@@ -154,7 +154,7 @@ public sealed class GraphAccountMigration
         graphMailConfiguration.AccountConfigurations.Add(graphAccountConfiguration);
 
         // Create new account for migration
-        if (accountManager.Add(graphMailConfiguration, source) is not MailAccount newMailAccount ||
+        if (accountManager.Add(graphMailConfiguration) is not MailAccount newMailAccount ||
             newMailAccount.Accounts.OfType<MSGraphAccount>().FirstOrDefault() is null)
         {
             // Remove newly added account
