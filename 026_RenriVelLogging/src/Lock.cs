@@ -29,7 +29,7 @@ public class Lock : IDisposable
     /// Keyed weakly by the locked object, so a counter does not keep that object alive. All Lock
     /// instances on one object share a single counter.
     /// </summary>
-    private static readonly ConditionalWeakTable<object, Counter> LockDepthCounter = [];
+    private static readonly ConditionalWeakTable<object, Counter> LockDepthCounter = new();
 
     /// <summary>
     /// Blocks until the monitor on lockObj is held. Throws ArgumentNullException for a null object.

@@ -414,7 +414,7 @@ internal sealed class DefaultSynchronizationQueue : ISynchronizationQueue, IDisp
                 }
                 else //if ( args.Action == CommandExceptionAction.Abort )
                 {
-                    ExceptionDispatchInfo.Throw(e);
+                    ExceptionDispatchInfo.Capture(e).Throw();
                     break;
                 }
             }

@@ -269,7 +269,7 @@ public class SingleSynchronizationQueue(ICommandExecutionTracker commandExecutio
                     // disposed. Otherwise it is rethrown on the caller with its original stack.
                     if (currentCommandQueue?.IsDisposing != false)
                         break;
-                    ExceptionDispatchInfo.Throw(error);
+                    ExceptionDispatchInfo.Capture(error).Throw();
                     return;
                 }
             }

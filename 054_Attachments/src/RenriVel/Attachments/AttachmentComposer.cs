@@ -22,7 +22,7 @@ public class AttachmentComposer : IAttachment
 
         // A file is kept as a path and read only when needed; any other type keeps the source as
         // its reference URI.
-        if (attachmentType == AttachmentType.File)
+        if (attachmentType == AttachmentType.Local)
         {
             sourceFilename = source;
         }
@@ -106,7 +106,7 @@ public class AttachmentComposer : IAttachment
         }
 
         var memoryStream = new ScatteredMemoryStream();
-        stream.CopyStream(memoryStream);
+        StreamHelper.CopyStream(stream, memoryStream);
         // Rewinds so readers start at the first copied byte.
         memoryStream.Position = 0;
         return (memoryStream, memoryStream.Length);
@@ -165,7 +165,7 @@ public class AttachmentComposer : IAttachment
             {
                 // Reads the file length on every call, so it follows changes to the file; a
                 // non-file without content reports 0.
-                return AttachmentType == AttachmentType.File
+                return AttachmentType == AttachmentType.Local
                     ? new FileInfo(sourceFilename!).Length
                     : 0L;
             }
@@ -194,7 +194,7 @@ public class AttachmentComposer : IAttachment
             {
                 // Read-only access with FileShare.ReadWrite lets a file that another program holds
                 // open for writing still be attached.
-                return AttachmentType == AttachmentType.File
+                return AttachmentType == AttachmentType.Local
                     ? File.Open(sourceFilename!, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)
                     : Stream.Null;
             }

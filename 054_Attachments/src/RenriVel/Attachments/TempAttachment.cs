@@ -55,7 +55,7 @@ public class TempAttachment : IAttachment
         }
 
         var memoryStream = new ScatteredMemoryStream();
-        stream.CopyStream(memoryStream);
+        StreamHelper.CopyStream(stream, memoryStream);
         memoryStream.Position = 0;
         return (memoryStream, memoryStream.Length);
     }
