@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using RenriVel.Common.UI;
 using RenriVel.UI;
 using RenriVel.UI.Forms;
 using System.Diagnostics;
