@@ -85,6 +85,6 @@ namespace RenriVel.BinaryAccountConfiguration
         /// <summary>
         /// Every field is copied as stored, and an absent SoundFile stays null.
         /// </summary>
-        public static NotificationSetting ToNotificationSetting(this Dto.NotificationSetting dto) => new NotificationSetting { Popup = dto.Popup, Icon = dto.Icon, Sound = dto.Sound, SoundFile = dto.SoundFile };
+        public static NotificationSetting ToNotificationSetting(this Dto.NotificationSetting dto) => new NotificationSetting { Popup = (RenriVel.Accounts.NotificationSettingValue)dto.Popup, Icon = (RenriVel.Accounts.NotificationSettingValue)dto.Icon, Sound = (RenriVel.Accounts.NotificationSettingValue)dto.Sound, SoundFile = dto.SoundFile };
     }
 }

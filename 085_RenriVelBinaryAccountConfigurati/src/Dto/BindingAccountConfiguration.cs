@@ -50,7 +50,7 @@ public class BindingAccountConfiguration : AccountConfiguration
         this.defaultScheduleFolderPath = record.HasMember(nameof(defaultScheduleFolderPath)) ? record.GetString(nameof(defaultScheduleFolderPath)) : null;
         this.defaultTaskFolderPath = record.HasMember(nameof(defaultTaskFolderPath)) ? record.GetString(nameof(defaultTaskFolderPath)) : null;
         this.defaultContactFolderPath = record.HasMember(nameof(defaultContactFolderPath)) ? record.GetString(nameof(defaultContactFolderPath)) : null;
-        this.authentication = record.GetEnum<AuthenticationSource>(nameof(authentication), AuthenticationSource.Standard);
+        this.authentication = record.GetEnum<AuthenticationSource>(nameof(authentication), AuthenticationSource.Stored);
         // The refresh token is read through the deserialization context rather than as a plain
         // string member.
         this.oauthRefreshToken = record.GetSecret(nameof(oauthRefreshToken), context);

@@ -73,20 +73,20 @@ public sealed class CalDavAccountConfiguration : AccountConfiguration, IBindable
         this.displayName = record.HasMember(nameof(displayName)) ? record.GetString(nameof(displayName)) : null;
         this.calendarUserAddressSet = record.GetStringArray(nameof(calendarUserAddressSet));
         this.homeSet = record.GetStringArray(nameof(homeSet));
-        this.davOptions = record.GetEnum<DavOptions>(nameof(davOptions), DavOptions.None);
-        this.davOptionsMask = record.GetEnum<DavOptions>(nameof(davOptionsMask), DavOptions.None);
-        this.allowOptions = record.GetEnum<AllowOptions>(nameof(allowOptions), AllowOptions.None);
-        this.hackOptions = record.GetEnum<HackOptions>(nameof(hackOptions), HackOptions.None);
+        this.davOptions = record.GetEnum<DavOptions>(nameof(davOptions), default(DavOptions));
+        this.davOptionsMask = record.GetEnum<DavOptions>(nameof(davOptionsMask), default(DavOptions));
+        this.allowOptions = record.GetEnum<AllowOptions>(nameof(allowOptions), default(AllowOptions));
+        this.hackOptions = record.GetEnum<HackOptions>(nameof(hackOptions), default(HackOptions));
         this.readOnly = record.HasMember(nameof(readOnly)) && record.GetBoolean(nameof(readOnly));
         this.defaultCalendarPath = record.HasMember(nameof(defaultCalendarPath)) ? record.GetString(nameof(defaultCalendarPath)) : null;
-        // Each default folder priority falls back to Server when the record predates it.
-        this.defaultCalendarPriority = record.GetEnum<DefaultFolderPriority>(nameof(defaultCalendarPriority), DefaultFolderPriority.Server);
+        // Each default folder priority falls back to ServerDefault when the record predates it.
+        this.defaultCalendarPriority = record.GetEnum<DefaultFolderPriority>(nameof(defaultCalendarPriority), DefaultFolderPriority.ServerDefault);
         this.defaultTasksPath = record.HasMember(nameof(defaultTasksPath)) ? record.GetString(nameof(defaultTasksPath)) : null;
-        this.defaultTasksPriority = record.GetEnum<DefaultFolderPriority>(nameof(defaultTasksPriority), DefaultFolderPriority.Server);
+        this.defaultTasksPriority = record.GetEnum<DefaultFolderPriority>(nameof(defaultTasksPriority), DefaultFolderPriority.ServerDefault);
         this.defaultContactsPath = record.HasMember(nameof(defaultContactsPath)) ? record.GetString(nameof(defaultContactsPath)) : null;
-        this.defaultContactsPriority = record.GetEnum<DefaultFolderPriority>(nameof(defaultContactsPriority), DefaultFolderPriority.Server);
+        this.defaultContactsPriority = record.GetEnum<DefaultFolderPriority>(nameof(defaultContactsPriority), DefaultFolderPriority.ServerDefault);
         this.defaultNotesPath = record.HasMember(nameof(defaultNotesPath)) ? record.GetString(nameof(defaultNotesPath)) : null;
-        this.defaultNotesPriority = record.GetEnum<DefaultFolderPriority>(nameof(defaultNotesPriority), DefaultFolderPriority.Server);
+        this.defaultNotesPriority = record.GetEnum<DefaultFolderPriority>(nameof(defaultNotesPriority), DefaultFolderPriority.ServerDefault);
         this.unsupportedEventFields = record.HasMember(nameof(unsupportedEventFields)) ? record.GetInt64(nameof(unsupportedEventFields)) : 0;
         this.unsupportedTaskFields = record.HasMember(nameof(unsupportedTaskFields)) ? record.GetInt64(nameof(unsupportedTaskFields)) : 0;
         this.unsupportedContactFields = record.HasMember(nameof(unsupportedContactFields)) ? record.GetInt64(nameof(unsupportedContactFields)) : 0;
