@@ -21,7 +21,7 @@ namespace RenriVel.UI.History
 		private readonly List<ContactIM> imAccounts = new List<ContactIM>();
 		private bool forAll = false;
 
-		private HistoryOwner()
+		public HistoryOwner()
 		{
 		}
 
@@ -101,10 +101,10 @@ namespace RenriVel.UI.History
 			return new HistoryOwner() { forAll = true };
 		}
 
-		public IContact Contact => contact;
-		public IList<MailAddress> EmailAddresses => emailAddresses;
-		public IList<string> SkypeNames => skypeNames;
-		public List<ContactIM> IMAccounts => imAccounts;
+		public IContact Contact { get => contact; init => contact = value; }
+		public IList<MailAddress> EmailAddresses { get => emailAddresses; init => emailAddresses = new List<MailAddress>(value); }
+		public IList<string> SkypeNames { get => skypeNames; init => skypeNames = new List<string>(value); }
+		public List<ContactIM> IMAccounts { get => imAccounts; init => imAccounts = value; }
 
 		public string? Name
 		{
@@ -127,7 +127,7 @@ namespace RenriVel.UI.History
 			}
 		}
 
-		public bool ForAll => forAll;
+		public bool ForAll { get => forAll; init => forAll = value; }
 
 		internal Image GetAvatar(DesktopAvatarManager avatarManager, Size scaledSize)
 		{

@@ -41,10 +41,10 @@ namespace RenriVel.UI.History
             List<ContactIM> imAccounts = [];
             // Only a distribution list that is also a ContactItem expands to its members; any
             // other contact, including a list of another type, uses its own addresses.
-            if (contact.Type == ContactType.Distribution
+            if (contact.Type == ContactType.DistributionList
                 && contact is ContactItem contactItem)
             {
-                DistributionMember[] distributionMembers = BaseCommonOperations.GetDistributionMembers(contactItem, accountManager, getDefaultFolderContact);
+                DistributionMember[] distributionMembers = BaseCommonOperations.GetDistributionMembers(contactItem, accountManager, getDefaultFolderContact).ToArray();
                 foreach (DistributionMember distributionMember in distributionMembers)
                 {
                     // Member addresses that do not parse are dropped, so an owner may end up with
@@ -67,7 +67,7 @@ namespace RenriVel.UI.History
             // in IMAccounts, so each account lands in exactly one list.
             foreach (ContactIM contactIM in contact.InstantMessengers)
             {
-                if (contactIM.IMType == IMType.SKYPE)
+                if (contactIM.IMType == IMType.Skype)
                 {
                     skypeNames.Add(contactIM.Uin);
                 }
@@ -102,10 +102,10 @@ namespace RenriVel.UI.History
             List<MailAddress> emailAddresses = [];
             List<string> skypeNames = [];
             List<ContactIM> imAccounts = [];
-            if (contact.Type == ContactType.Distribution
+            if (contact.Type == ContactType.DistributionList
                 && contact is ContactItem contactItem)
             {
-                DistributionMember[] distributionMembers = await BaseCommonOperations.GetDistributionMembersAsync(contactItem, accountManager, getDefaultFolderContact);
+                DistributionMember[] distributionMembers = (await BaseCommonOperations.GetDistributionMembersAsync(contactItem, accountManager, getDefaultFolderContact)).ToArray();
                 foreach (DistributionMember distributionMember in distributionMembers)
                 {
                     if (MailAddress.TryCreate(distributionMember.Email, out MailAddress tmp))
@@ -124,7 +124,7 @@ namespace RenriVel.UI.History
 
             foreach (ContactIM contactIM in contact.InstantMessengers)
             {
-                if (contactIM.IMType == IMType.SKYPE)
+                if (contactIM.IMType == IMType.Skype)
                 {
                     skypeNames.Add(contactIM.Uin);
                 }
