@@ -62,15 +62,15 @@ namespace RenriVel.UI
                     mailOutgoing = new ImageList();
                     // Each lambda defers reading the resource, so no bitmap is read from resources
                     // while the list is being filled.
-                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_16, ImageListSize.Size16);
-                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_20, ImageListSize.Size20);
-                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_24, ImageListSize.Size24);
-                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_32, ImageListSize.Size32);
-                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_48, ImageListSize.Size48);
-                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_64, ImageListSize.Size64);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_16, ImageListSize.Size16x16);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_20, ImageListSize.Size20x20);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_24, ImageListSize.Size24x24);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_32, ImageListSize.Size32x32);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_48, ImageListSize.Size48x48);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_64, ImageListSize.Size64x64);
                     // Size128 is the last of seven entries. A new size has to be added to every
                     // property in this class to keep the sets uniform.
-                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_128, ImageListSize.Size128);
+                    mailOutgoing.AddImage(() => MultiResImages.MailOutgoing_128, ImageListSize.Size128x128);
                 }
 
                 // All callers share the one cached list, so a change made through one caller shows
@@ -91,13 +91,13 @@ namespace RenriVel.UI
                     agendaForward = new ImageList();
                     // The resource suffix must match the ImageListSize passed with it. Pairing _20
                     // with Size24, for example, would file the image under the wrong size.
-                    agendaForward.AddImage(() => MultiResImages.AgendaForward_16, ImageListSize.Size16);
-                    agendaForward.AddImage(() => MultiResImages.AgendaForward_20, ImageListSize.Size20);
-                    agendaForward.AddImage(() => MultiResImages.AgendaForward_24, ImageListSize.Size24);
-                    agendaForward.AddImage(() => MultiResImages.AgendaForward_32, ImageListSize.Size32);
-                    agendaForward.AddImage(() => MultiResImages.AgendaForward_48, ImageListSize.Size48);
-                    agendaForward.AddImage(() => MultiResImages.AgendaForward_64, ImageListSize.Size64);
-                    agendaForward.AddImage(() => MultiResImages.AgendaForward_128, ImageListSize.Size128);
+                    agendaForward.AddImage(() => MultiResImages.AgendaForward_16, ImageListSize.Size16x16);
+                    agendaForward.AddImage(() => MultiResImages.AgendaForward_20, ImageListSize.Size20x20);
+                    agendaForward.AddImage(() => MultiResImages.AgendaForward_24, ImageListSize.Size24x24);
+                    agendaForward.AddImage(() => MultiResImages.AgendaForward_32, ImageListSize.Size32x32);
+                    agendaForward.AddImage(() => MultiResImages.AgendaForward_48, ImageListSize.Size48x48);
+                    agendaForward.AddImage(() => MultiResImages.AgendaForward_64, ImageListSize.Size64x64);
+                    agendaForward.AddImage(() => MultiResImages.AgendaForward_128, ImageListSize.Size128x128);
                 }
 
                 return agendaForward;
@@ -114,13 +114,13 @@ namespace RenriVel.UI
                 if (agendaReply == null)
                 {
                     agendaReply = new ImageList();
-                    agendaReply.AddImage(() => MultiResImages.AgendaReply_16, ImageListSize.Size16);
-                    agendaReply.AddImage(() => MultiResImages.AgendaReply_20, ImageListSize.Size20);
-                    agendaReply.AddImage(() => MultiResImages.AgendaReply_24, ImageListSize.Size24);
-                    agendaReply.AddImage(() => MultiResImages.AgendaReply_32, ImageListSize.Size32);
-                    agendaReply.AddImage(() => MultiResImages.AgendaReply_48, ImageListSize.Size48);
-                    agendaReply.AddImage(() => MultiResImages.AgendaReply_64, ImageListSize.Size64);
-                    agendaReply.AddImage(() => MultiResImages.AgendaReply_128, ImageListSize.Size128);
+                    agendaReply.AddImage(() => MultiResImages.AgendaReply_16, ImageListSize.Size16x16);
+                    agendaReply.AddImage(() => MultiResImages.AgendaReply_20, ImageListSize.Size20x20);
+                    agendaReply.AddImage(() => MultiResImages.AgendaReply_24, ImageListSize.Size24x24);
+                    agendaReply.AddImage(() => MultiResImages.AgendaReply_32, ImageListSize.Size32x32);
+                    agendaReply.AddImage(() => MultiResImages.AgendaReply_48, ImageListSize.Size48x48);
+                    agendaReply.AddImage(() => MultiResImages.AgendaReply_64, ImageListSize.Size64x64);
+                    agendaReply.AddImage(() => MultiResImages.AgendaReply_128, ImageListSize.Size128x128);
                 }
 
                 return agendaReply;
@@ -142,13 +142,13 @@ namespace RenriVel.UI
                     // This list is filled from the AgendaBoth resources. No resource here has an
                     // AgendaReplyForward name, so the property and the resource set are matched
                     // here and nowhere else.
-                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_16, ImageListSize.Size16);
-                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_20, ImageListSize.Size20);
-                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_24, ImageListSize.Size24);
-                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_32, ImageListSize.Size32);
-                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_48, ImageListSize.Size48);
-                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_64, ImageListSize.Size64);
-                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_128, ImageListSize.Size128);
+                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_16, ImageListSize.Size16x16);
+                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_20, ImageListSize.Size20x20);
+                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_24, ImageListSize.Size24x24);
+                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_32, ImageListSize.Size32x32);
+                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_48, ImageListSize.Size48x48);
+                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_64, ImageListSize.Size64x64);
+                    agendaReplyForward.AddImage(() => MultiResImages.AgendaBoth_128, ImageListSize.Size128x128);
                 }
 
                 return agendaReplyForward;
@@ -167,13 +167,13 @@ namespace RenriVel.UI
                     // Read items are not covered here; this list holds only the unread agenda
                     // image at each size.
                     agendaUnread = new ImageList();
-                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_16, ImageListSize.Size16);
-                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_20, ImageListSize.Size20);
-                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_24, ImageListSize.Size24);
-                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_32, ImageListSize.Size32);
-                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_48, ImageListSize.Size48);
-                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_64, ImageListSize.Size64);
-                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_128, ImageListSize.Size128);
+                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_16, ImageListSize.Size16x16);
+                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_20, ImageListSize.Size20x20);
+                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_24, ImageListSize.Size24x24);
+                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_32, ImageListSize.Size32x32);
+                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_48, ImageListSize.Size48x48);
+                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_64, ImageListSize.Size64x64);
+                    agendaUnread.AddImage(() => MultiResImages.AgendaUnread_128, ImageListSize.Size128x128);
                 }
 
                 return agendaUnread;
@@ -190,13 +190,13 @@ namespace RenriVel.UI
                 if (task == null)
                 {
                     task = new ImageList();
-                    task.AddImage(() => MultiResImages.Task_16, ImageListSize.Size16);
-                    task.AddImage(() => MultiResImages.Task_20, ImageListSize.Size20);
-                    task.AddImage(() => MultiResImages.Task_24, ImageListSize.Size24);
-                    task.AddImage(() => MultiResImages.Task_32, ImageListSize.Size32);
-                    task.AddImage(() => MultiResImages.Task_48, ImageListSize.Size48);
-                    task.AddImage(() => MultiResImages.Task_64, ImageListSize.Size64);
-                    task.AddImage(() => MultiResImages.Task_128, ImageListSize.Size128);
+                    task.AddImage(() => MultiResImages.Task_16, ImageListSize.Size16x16);
+                    task.AddImage(() => MultiResImages.Task_20, ImageListSize.Size20x20);
+                    task.AddImage(() => MultiResImages.Task_24, ImageListSize.Size24x24);
+                    task.AddImage(() => MultiResImages.Task_32, ImageListSize.Size32x32);
+                    task.AddImage(() => MultiResImages.Task_48, ImageListSize.Size48x48);
+                    task.AddImage(() => MultiResImages.Task_64, ImageListSize.Size64x64);
+                    task.AddImage(() => MultiResImages.Task_128, ImageListSize.Size128x128);
                 }
 
                 return task;
@@ -215,13 +215,13 @@ namespace RenriVel.UI
                     // The gray and white task variants are separate lists with their own caches,
                     // so building one does not build the others.
                     taskGray = new ImageList();
-                    taskGray.AddImage(() => MultiResImages.Task_gray_16, ImageListSize.Size16);
-                    taskGray.AddImage(() => MultiResImages.Task_gray_20, ImageListSize.Size20);
-                    taskGray.AddImage(() => MultiResImages.Task_gray_24, ImageListSize.Size24);
-                    taskGray.AddImage(() => MultiResImages.Task_gray_32, ImageListSize.Size32);
-                    taskGray.AddImage(() => MultiResImages.Task_gray_48, ImageListSize.Size48);
-                    taskGray.AddImage(() => MultiResImages.Task_gray_64, ImageListSize.Size64);
-                    taskGray.AddImage(() => MultiResImages.Task_gray_128, ImageListSize.Size128);
+                    taskGray.AddImage(() => MultiResImages.Task_gray_16, ImageListSize.Size16x16);
+                    taskGray.AddImage(() => MultiResImages.Task_gray_20, ImageListSize.Size20x20);
+                    taskGray.AddImage(() => MultiResImages.Task_gray_24, ImageListSize.Size24x24);
+                    taskGray.AddImage(() => MultiResImages.Task_gray_32, ImageListSize.Size32x32);
+                    taskGray.AddImage(() => MultiResImages.Task_gray_48, ImageListSize.Size48x48);
+                    taskGray.AddImage(() => MultiResImages.Task_gray_64, ImageListSize.Size64x64);
+                    taskGray.AddImage(() => MultiResImages.Task_gray_128, ImageListSize.Size128x128);
                 }
 
                 return taskGray;
@@ -238,13 +238,13 @@ namespace RenriVel.UI
                 if (taskWhite == null)
                 {
                     taskWhite = new ImageList();
-                    taskWhite.AddImage(() => MultiResImages.Task_white_16, ImageListSize.Size16);
-                    taskWhite.AddImage(() => MultiResImages.Task_white_20, ImageListSize.Size20);
-                    taskWhite.AddImage(() => MultiResImages.Task_white_24, ImageListSize.Size24);
-                    taskWhite.AddImage(() => MultiResImages.Task_white_32, ImageListSize.Size32);
-                    taskWhite.AddImage(() => MultiResImages.Task_white_48, ImageListSize.Size48);
-                    taskWhite.AddImage(() => MultiResImages.Task_white_64, ImageListSize.Size64);
-                    taskWhite.AddImage(() => MultiResImages.Task_white_128, ImageListSize.Size128);
+                    taskWhite.AddImage(() => MultiResImages.Task_white_16, ImageListSize.Size16x16);
+                    taskWhite.AddImage(() => MultiResImages.Task_white_20, ImageListSize.Size20x20);
+                    taskWhite.AddImage(() => MultiResImages.Task_white_24, ImageListSize.Size24x24);
+                    taskWhite.AddImage(() => MultiResImages.Task_white_32, ImageListSize.Size32x32);
+                    taskWhite.AddImage(() => MultiResImages.Task_white_48, ImageListSize.Size48x48);
+                    taskWhite.AddImage(() => MultiResImages.Task_white_64, ImageListSize.Size64x64);
+                    taskWhite.AddImage(() => MultiResImages.Task_white_128, ImageListSize.Size128x128);
                 }
 
                 return taskWhite;
@@ -265,13 +265,13 @@ namespace RenriVel.UI
                     emptyDayGray = new ImageList();
                     // This list is filled from the AgendaNoDay resources, not from resources named
                     // EmptyDayGray. Keep that mapping if either name changes.
-                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_16, ImageListSize.Size16);
-                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_20, ImageListSize.Size20);
-                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_24, ImageListSize.Size24);
-                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_32, ImageListSize.Size32);
-                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_48, ImageListSize.Size48);
-                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_64, ImageListSize.Size64);
-                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_128, ImageListSize.Size128);
+                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_16, ImageListSize.Size16x16);
+                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_20, ImageListSize.Size20x20);
+                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_24, ImageListSize.Size24x24);
+                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_32, ImageListSize.Size32x32);
+                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_48, ImageListSize.Size48x48);
+                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_64, ImageListSize.Size64x64);
+                    emptyDayGray.AddImage(() => MultiResImages.AgendaNoDay_128, ImageListSize.Size128x128);
                 }
 
                 return emptyDayGray;
@@ -288,13 +288,13 @@ namespace RenriVel.UI
                 if (agendaMail == null)
                 {
                     agendaMail = new ImageList();
-                    agendaMail.AddImage(() => MultiResImages.AgendaMail_16, ImageListSize.Size16);
-                    agendaMail.AddImage(() => MultiResImages.AgendaMail_20, ImageListSize.Size20);
-                    agendaMail.AddImage(() => MultiResImages.AgendaMail_24, ImageListSize.Size24);
-                    agendaMail.AddImage(() => MultiResImages.AgendaMail_32, ImageListSize.Size32);
-                    agendaMail.AddImage(() => MultiResImages.AgendaMail_48, ImageListSize.Size48);
-                    agendaMail.AddImage(() => MultiResImages.AgendaMail_64, ImageListSize.Size64);
-                    agendaMail.AddImage(() => MultiResImages.AgendaMail_128, ImageListSize.Size128);
+                    agendaMail.AddImage(() => MultiResImages.AgendaMail_16, ImageListSize.Size16x16);
+                    agendaMail.AddImage(() => MultiResImages.AgendaMail_20, ImageListSize.Size20x20);
+                    agendaMail.AddImage(() => MultiResImages.AgendaMail_24, ImageListSize.Size24x24);
+                    agendaMail.AddImage(() => MultiResImages.AgendaMail_32, ImageListSize.Size32x32);
+                    agendaMail.AddImage(() => MultiResImages.AgendaMail_48, ImageListSize.Size48x48);
+                    agendaMail.AddImage(() => MultiResImages.AgendaMail_64, ImageListSize.Size64x64);
+                    agendaMail.AddImage(() => MultiResImages.AgendaMail_128, ImageListSize.Size128x128);
                 }
 
                 return agendaMail;
@@ -311,13 +311,13 @@ namespace RenriVel.UI
                 if (repeat == null)
                 {
                     repeat = new ImageList();
-                    repeat.AddImage(() => MultiResImages.Repeat_16, ImageListSize.Size16);
-                    repeat.AddImage(() => MultiResImages.Repeat_20, ImageListSize.Size20);
-                    repeat.AddImage(() => MultiResImages.Repeat_24, ImageListSize.Size24);
-                    repeat.AddImage(() => MultiResImages.Repeat_32, ImageListSize.Size32);
-                    repeat.AddImage(() => MultiResImages.Repeat_48, ImageListSize.Size48);
-                    repeat.AddImage(() => MultiResImages.Repeat_64, ImageListSize.Size64);
-                    repeat.AddImage(() => MultiResImages.Repeat_128, ImageListSize.Size128);
+                    repeat.AddImage(() => MultiResImages.Repeat_16, ImageListSize.Size16x16);
+                    repeat.AddImage(() => MultiResImages.Repeat_20, ImageListSize.Size20x20);
+                    repeat.AddImage(() => MultiResImages.Repeat_24, ImageListSize.Size24x24);
+                    repeat.AddImage(() => MultiResImages.Repeat_32, ImageListSize.Size32x32);
+                    repeat.AddImage(() => MultiResImages.Repeat_48, ImageListSize.Size48x48);
+                    repeat.AddImage(() => MultiResImages.Repeat_64, ImageListSize.Size64x64);
+                    repeat.AddImage(() => MultiResImages.Repeat_128, ImageListSize.Size128x128);
                 }
 
                 return repeat;
@@ -336,13 +336,13 @@ namespace RenriVel.UI
                     // The gray repeat variant is cached apart from Repeat, RepeatSmall and
                     // RepeatOverriddenSmall.
                     repeatGray = new ImageList();
-                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_16, ImageListSize.Size16);
-                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_20, ImageListSize.Size20);
-                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_24, ImageListSize.Size24);
-                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_32, ImageListSize.Size32);
-                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_48, ImageListSize.Size48);
-                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_64, ImageListSize.Size64);
-                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_128, ImageListSize.Size128);
+                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_16, ImageListSize.Size16x16);
+                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_20, ImageListSize.Size20x20);
+                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_24, ImageListSize.Size24x24);
+                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_32, ImageListSize.Size32x32);
+                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_48, ImageListSize.Size48x48);
+                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_64, ImageListSize.Size64x64);
+                    repeatGray.AddImage(() => MultiResImages.Repeat_gray_128, ImageListSize.Size128x128);
                 }
 
                 return repeatGray;
@@ -361,13 +361,13 @@ namespace RenriVel.UI
                     repeatSmall = new ImageList();
                     // Even the "small" variant is registered at every size up to 128, so "small"
                     // names the resource set and not the pixel size.
-                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_16, ImageListSize.Size16);
-                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_20, ImageListSize.Size20);
-                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_24, ImageListSize.Size24);
-                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_32, ImageListSize.Size32);
-                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_48, ImageListSize.Size48);
-                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_64, ImageListSize.Size64);
-                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_128, ImageListSize.Size128);
+                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_16, ImageListSize.Size16x16);
+                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_20, ImageListSize.Size20x20);
+                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_24, ImageListSize.Size24x24);
+                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_32, ImageListSize.Size32x32);
+                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_48, ImageListSize.Size48x48);
+                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_64, ImageListSize.Size64x64);
+                    repeatSmall.AddImage(() => MultiResImages.Repeat_small_128, ImageListSize.Size128x128);
                 }
 
                 return repeatSmall;
@@ -386,13 +386,13 @@ namespace RenriVel.UI
                     repeatOverriddenSmall = new ImageList();
                     // The resource prefix here has a capital O in Overridden. A rename of the
                     // resources must keep this reference in step.
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_16, ImageListSize.Size16);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_20, ImageListSize.Size20);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_24, ImageListSize.Size24);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_32, ImageListSize.Size32);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_48, ImageListSize.Size48);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_64, ImageListSize.Size64);
-                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_128, ImageListSize.Size128);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_16, ImageListSize.Size16x16);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_20, ImageListSize.Size20x20);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_24, ImageListSize.Size24x24);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_32, ImageListSize.Size32x32);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_48, ImageListSize.Size48x48);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_64, ImageListSize.Size64x64);
+                    repeatOverriddenSmall.AddImage(() => MultiResImages.RepeatOverridden_small_128, ImageListSize.Size128x128);
                 }
 
                 return repeatOverriddenSmall;
@@ -411,13 +411,13 @@ namespace RenriVel.UI
                     // Next, Previous and Down are built independently. Reading one of them never
                     // builds the other two.
                     next = new ImageList();
-                    next.AddImage(() => MultiResImages.Next_16, ImageListSize.Size16);
-                    next.AddImage(() => MultiResImages.Next_20, ImageListSize.Size20);
-                    next.AddImage(() => MultiResImages.Next_24, ImageListSize.Size24);
-                    next.AddImage(() => MultiResImages.Next_32, ImageListSize.Size32);
-                    next.AddImage(() => MultiResImages.Next_48, ImageListSize.Size48);
-                    next.AddImage(() => MultiResImages.Next_64, ImageListSize.Size64);
-                    next.AddImage(() => MultiResImages.Next_128, ImageListSize.Size128);
+                    next.AddImage(() => MultiResImages.Next_16, ImageListSize.Size16x16);
+                    next.AddImage(() => MultiResImages.Next_20, ImageListSize.Size20x20);
+                    next.AddImage(() => MultiResImages.Next_24, ImageListSize.Size24x24);
+                    next.AddImage(() => MultiResImages.Next_32, ImageListSize.Size32x32);
+                    next.AddImage(() => MultiResImages.Next_48, ImageListSize.Size48x48);
+                    next.AddImage(() => MultiResImages.Next_64, ImageListSize.Size64x64);
+                    next.AddImage(() => MultiResImages.Next_128, ImageListSize.Size128x128);
                 }
 
                 return next;
@@ -434,13 +434,13 @@ namespace RenriVel.UI
                 if (previous == null)
                 {
                     previous = new ImageList();
-                    previous.AddImage(() => MultiResImages.Previous_16, ImageListSize.Size16);
-                    previous.AddImage(() => MultiResImages.Previous_20, ImageListSize.Size20);
-                    previous.AddImage(() => MultiResImages.Previous_24, ImageListSize.Size24);
-                    previous.AddImage(() => MultiResImages.Previous_32, ImageListSize.Size32);
-                    previous.AddImage(() => MultiResImages.Previous_48, ImageListSize.Size48);
-                    previous.AddImage(() => MultiResImages.Previous_64, ImageListSize.Size64);
-                    previous.AddImage(() => MultiResImages.Previous_128, ImageListSize.Size128);
+                    previous.AddImage(() => MultiResImages.Previous_16, ImageListSize.Size16x16);
+                    previous.AddImage(() => MultiResImages.Previous_20, ImageListSize.Size20x20);
+                    previous.AddImage(() => MultiResImages.Previous_24, ImageListSize.Size24x24);
+                    previous.AddImage(() => MultiResImages.Previous_32, ImageListSize.Size32x32);
+                    previous.AddImage(() => MultiResImages.Previous_48, ImageListSize.Size48x48);
+                    previous.AddImage(() => MultiResImages.Previous_64, ImageListSize.Size64x64);
+                    previous.AddImage(() => MultiResImages.Previous_128, ImageListSize.Size128x128);
                 }
 
                 return previous;
@@ -457,13 +457,13 @@ namespace RenriVel.UI
                 if (down == null)
                 {
                     down = new ImageList();
-                    down.AddImage(() => MultiResImages.Down_16, ImageListSize.Size16);
-                    down.AddImage(() => MultiResImages.Down_20, ImageListSize.Size20);
-                    down.AddImage(() => MultiResImages.Down_24, ImageListSize.Size24);
-                    down.AddImage(() => MultiResImages.Down_32, ImageListSize.Size32);
-                    down.AddImage(() => MultiResImages.Down_48, ImageListSize.Size48);
-                    down.AddImage(() => MultiResImages.Down_64, ImageListSize.Size64);
-                    down.AddImage(() => MultiResImages.Down_128, ImageListSize.Size128);
+                    down.AddImage(() => MultiResImages.Down_16, ImageListSize.Size16x16);
+                    down.AddImage(() => MultiResImages.Down_20, ImageListSize.Size20x20);
+                    down.AddImage(() => MultiResImages.Down_24, ImageListSize.Size24x24);
+                    down.AddImage(() => MultiResImages.Down_32, ImageListSize.Size32x32);
+                    down.AddImage(() => MultiResImages.Down_48, ImageListSize.Size48x48);
+                    down.AddImage(() => MultiResImages.Down_64, ImageListSize.Size64x64);
+                    down.AddImage(() => MultiResImages.Down_128, ImageListSize.Size128x128);
                 }
 
                 // Once built, the same Down list is returned on every call.

@@ -20,13 +20,13 @@ namespace RenriVel.UI
                     snooze = new ImageList();
                     // Each entry passes a lambda rather than the bitmap itself, so the resource
                     // property is not read here; it is read only when the lambda is invoked.
-                    snooze.AddImage(() => Resources_MultiResImages.Snooze_16, ImageListSize.Size16);
-                    snooze.AddImage(() => Resources_MultiResImages.Snooze_20, ImageListSize.Size20);
-                    snooze.AddImage(() => Resources_MultiResImages.Snooze_24, ImageListSize.Size24);
-                    snooze.AddImage(() => Resources_MultiResImages.Snooze_32, ImageListSize.Size32);
-                    snooze.AddImage(() => Resources_MultiResImages.Snooze_48, ImageListSize.Size48);
-                    snooze.AddImage(() => Resources_MultiResImages.Snooze_64, ImageListSize.Size64);
-                    snooze.AddImage(() => Resources_MultiResImages.Snooze_128, ImageListSize.Size128);
+                    snooze.AddImage(() => Resources_MultiResImages.Snooze_16, ImageListSize.Size16x16);
+                    snooze.AddImage(() => Resources_MultiResImages.Snooze_20, ImageListSize.Size20x20);
+                    snooze.AddImage(() => Resources_MultiResImages.Snooze_24, ImageListSize.Size24x24);
+                    snooze.AddImage(() => Resources_MultiResImages.Snooze_32, ImageListSize.Size32x32);
+                    snooze.AddImage(() => Resources_MultiResImages.Snooze_48, ImageListSize.Size48x48);
+                    snooze.AddImage(() => Resources_MultiResImages.Snooze_64, ImageListSize.Size64x64);
+                    snooze.AddImage(() => Resources_MultiResImages.Snooze_128, ImageListSize.Size128x128);
                 }
 
                 // The returned list is shared, so changes a caller makes to it are seen by every
@@ -48,13 +48,13 @@ namespace RenriVel.UI
                 if (snooze2 is null)
                 {
                     snooze2 = new ImageList();
-                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_16, ImageListSize.Size16);
-                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_20, ImageListSize.Size20);
-                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_24, ImageListSize.Size24);
-                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_32, ImageListSize.Size32);
-                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_48, ImageListSize.Size48);
-                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_64, ImageListSize.Size64);
-                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_128, ImageListSize.Size128);
+                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_16, ImageListSize.Size16x16);
+                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_20, ImageListSize.Size20x20);
+                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_24, ImageListSize.Size24x24);
+                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_32, ImageListSize.Size32x32);
+                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_48, ImageListSize.Size48x48);
+                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_64, ImageListSize.Size64x64);
+                    snooze2.AddImage(() => Resources_MultiResImages.Snooze2_128, ImageListSize.Size128x128);
                 }
 
                 return snooze2;
@@ -72,13 +72,13 @@ namespace RenriVel.UI
                 if (snoozeGray is null)
                 {
                     snoozeGray = new ImageList();
-                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_16, ImageListSize.Size16);
-                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_20, ImageListSize.Size20);
-                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_24, ImageListSize.Size24);
-                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_32, ImageListSize.Size32);
-                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_48, ImageListSize.Size48);
-                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_64, ImageListSize.Size64);
-                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_128, ImageListSize.Size128);
+                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_16, ImageListSize.Size16x16);
+                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_20, ImageListSize.Size20x20);
+                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_24, ImageListSize.Size24x24);
+                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_32, ImageListSize.Size32x32);
+                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_48, ImageListSize.Size48x48);
+                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_64, ImageListSize.Size64x64);
+                    snoozeGray.AddImage(() => Resources_MultiResImages.Snooze_gray_128, ImageListSize.Size128x128);
                 }
 
                 return snoozeGray;
@@ -97,13 +97,13 @@ namespace RenriVel.UI
                     inProgress = new ImageList();
                     // The resource names use "Inprogress" with a lower-case p, unlike the property
                     // name, so renaming one does not rename the other.
-                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_16, ImageListSize.Size16);
-                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_20, ImageListSize.Size20);
-                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_24, ImageListSize.Size24);
-                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_32, ImageListSize.Size32);
-                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_48, ImageListSize.Size48);
-                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_64, ImageListSize.Size64);
-                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_128, ImageListSize.Size128);
+                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_16, ImageListSize.Size16x16);
+                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_20, ImageListSize.Size20x20);
+                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_24, ImageListSize.Size24x24);
+                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_32, ImageListSize.Size32x32);
+                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_48, ImageListSize.Size48x48);
+                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_64, ImageListSize.Size64x64);
+                    inProgress.AddImage(() => Resources_MultiResImages.Inprogress_128, ImageListSize.Size128x128);
                 }
 
                 return inProgress;
@@ -120,13 +120,13 @@ namespace RenriVel.UI
                 if (completed is null)
                 {
                     completed = new ImageList();
-                    completed.AddImage(() => Resources_MultiResImages.Completed_16, ImageListSize.Size16);
-                    completed.AddImage(() => Resources_MultiResImages.Completed_20, ImageListSize.Size20);
-                    completed.AddImage(() => Resources_MultiResImages.Completed_24, ImageListSize.Size24);
-                    completed.AddImage(() => Resources_MultiResImages.Completed_32, ImageListSize.Size32);
-                    completed.AddImage(() => Resources_MultiResImages.Completed_48, ImageListSize.Size48);
-                    completed.AddImage(() => Resources_MultiResImages.Completed_64, ImageListSize.Size64);
-                    completed.AddImage(() => Resources_MultiResImages.Completed_128, ImageListSize.Size128);
+                    completed.AddImage(() => Resources_MultiResImages.Completed_16, ImageListSize.Size16x16);
+                    completed.AddImage(() => Resources_MultiResImages.Completed_20, ImageListSize.Size20x20);
+                    completed.AddImage(() => Resources_MultiResImages.Completed_24, ImageListSize.Size24x24);
+                    completed.AddImage(() => Resources_MultiResImages.Completed_32, ImageListSize.Size32x32);
+                    completed.AddImage(() => Resources_MultiResImages.Completed_48, ImageListSize.Size48x48);
+                    completed.AddImage(() => Resources_MultiResImages.Completed_64, ImageListSize.Size64x64);
+                    completed.AddImage(() => Resources_MultiResImages.Completed_128, ImageListSize.Size128x128);
                 }
 
                 return completed;
@@ -143,13 +143,13 @@ namespace RenriVel.UI
                 if (tentative is null)
                 {
                     tentative = new ImageList();
-                    tentative.AddImage(() => Resources_MultiResImages.Tentative_16, ImageListSize.Size16);
-                    tentative.AddImage(() => Resources_MultiResImages.Tentative_20, ImageListSize.Size20);
-                    tentative.AddImage(() => Resources_MultiResImages.Tentative_24, ImageListSize.Size24);
-                    tentative.AddImage(() => Resources_MultiResImages.Tentative_32, ImageListSize.Size32);
-                    tentative.AddImage(() => Resources_MultiResImages.Tentative_48, ImageListSize.Size48);
-                    tentative.AddImage(() => Resources_MultiResImages.Tentative_64, ImageListSize.Size64);
-                    tentative.AddImage(() => Resources_MultiResImages.Tentative_128, ImageListSize.Size128);
+                    tentative.AddImage(() => Resources_MultiResImages.Tentative_16, ImageListSize.Size16x16);
+                    tentative.AddImage(() => Resources_MultiResImages.Tentative_20, ImageListSize.Size20x20);
+                    tentative.AddImage(() => Resources_MultiResImages.Tentative_24, ImageListSize.Size24x24);
+                    tentative.AddImage(() => Resources_MultiResImages.Tentative_32, ImageListSize.Size32x32);
+                    tentative.AddImage(() => Resources_MultiResImages.Tentative_48, ImageListSize.Size48x48);
+                    tentative.AddImage(() => Resources_MultiResImages.Tentative_64, ImageListSize.Size64x64);
+                    tentative.AddImage(() => Resources_MultiResImages.Tentative_128, ImageListSize.Size128x128);
                 }
 
                 return tentative;
@@ -166,13 +166,13 @@ namespace RenriVel.UI
                 if (userPresence is null)
                 {
                     userPresence = new ImageList();
-                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_16, ImageListSize.Size16);
-                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_20, ImageListSize.Size20);
-                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_24, ImageListSize.Size24);
-                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_32, ImageListSize.Size32);
-                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_48, ImageListSize.Size48);
-                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_64, ImageListSize.Size64);
-                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_128, ImageListSize.Size128);
+                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_16, ImageListSize.Size16x16);
+                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_20, ImageListSize.Size20x20);
+                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_24, ImageListSize.Size24x24);
+                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_32, ImageListSize.Size32x32);
+                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_48, ImageListSize.Size48x48);
+                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_64, ImageListSize.Size64x64);
+                    userPresence.AddImage(() => Resources_MultiResImages.UserPresence_128, ImageListSize.Size128x128);
                 }
 
                 return userPresence;
@@ -190,13 +190,13 @@ namespace RenriVel.UI
                 if (contactPresence is null)
                 {
                     contactPresence = new ImageList();
-                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_16, ImageListSize.Size16);
-                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_20, ImageListSize.Size20);
-                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_24, ImageListSize.Size24);
-                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_32, ImageListSize.Size32);
-                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_48, ImageListSize.Size48);
-                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_64, ImageListSize.Size64);
-                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_128, ImageListSize.Size128);
+                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_16, ImageListSize.Size16x16);
+                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_20, ImageListSize.Size20x20);
+                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_24, ImageListSize.Size24x24);
+                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_32, ImageListSize.Size32x32);
+                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_48, ImageListSize.Size48x48);
+                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_64, ImageListSize.Size64x64);
+                    contactPresence.AddImage(() => Resources_MultiResImages.ContactPresence_128, ImageListSize.Size128x128);
                 }
 
                 return contactPresence;
@@ -214,13 +214,13 @@ namespace RenriVel.UI
                 if (notificationTray is null)
                 {
                     notificationTray = new ImageList();
-                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_16, ImageListSize.Size16);
-                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_20, ImageListSize.Size20);
-                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_24, ImageListSize.Size24);
-                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_32, ImageListSize.Size32);
-                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_48, ImageListSize.Size48);
-                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_64, ImageListSize.Size64);
-                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_128, ImageListSize.Size128);
+                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_16, ImageListSize.Size16x16);
+                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_20, ImageListSize.Size20x20);
+                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_24, ImageListSize.Size24x24);
+                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_32, ImageListSize.Size32x32);
+                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_48, ImageListSize.Size48x48);
+                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_64, ImageListSize.Size64x64);
+                    notificationTray.AddImage(() => Resources_MultiResImages.NotificationTray_128, ImageListSize.Size128x128);
                 }
 
                 return notificationTray;
@@ -238,13 +238,13 @@ namespace RenriVel.UI
                 if (notificationTrayGray is null)
                 {
                     notificationTrayGray = new ImageList();
-                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_16, ImageListSize.Size16);
-                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_20, ImageListSize.Size20);
-                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_24, ImageListSize.Size24);
-                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_32, ImageListSize.Size32);
-                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_48, ImageListSize.Size48);
-                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_64, ImageListSize.Size64);
-                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_128, ImageListSize.Size128);
+                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_16, ImageListSize.Size16x16);
+                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_20, ImageListSize.Size20x20);
+                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_24, ImageListSize.Size24x24);
+                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_32, ImageListSize.Size32x32);
+                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_48, ImageListSize.Size48x48);
+                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_64, ImageListSize.Size64x64);
+                    notificationTrayGray.AddImage(() => Resources_MultiResImages.NotificationTray_gray_128, ImageListSize.Size128x128);
                 }
 
                 return notificationTrayGray;
@@ -261,13 +261,13 @@ namespace RenriVel.UI
                 if (playSound is null)
                 {
                     playSound = new ImageList();
-                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_16, ImageListSize.Size16);
-                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_20, ImageListSize.Size20);
-                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_24, ImageListSize.Size24);
-                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_32, ImageListSize.Size32);
-                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_48, ImageListSize.Size48);
-                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_64, ImageListSize.Size64);
-                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_128, ImageListSize.Size128);
+                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_16, ImageListSize.Size16x16);
+                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_20, ImageListSize.Size20x20);
+                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_24, ImageListSize.Size24x24);
+                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_32, ImageListSize.Size32x32);
+                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_48, ImageListSize.Size48x48);
+                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_64, ImageListSize.Size64x64);
+                    playSound.AddImage(() => Resources_MultiResImages.PlaySound_128, ImageListSize.Size128x128);
                 }
 
                 return playSound;
@@ -284,13 +284,13 @@ namespace RenriVel.UI
                 if (playSoundGray is null)
                 {
                     playSoundGray = new ImageList();
-                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_16, ImageListSize.Size16);
-                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_20, ImageListSize.Size20);
-                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_24, ImageListSize.Size24);
-                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_32, ImageListSize.Size32);
-                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_48, ImageListSize.Size48);
-                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_64, ImageListSize.Size64);
-                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_128, ImageListSize.Size128);
+                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_16, ImageListSize.Size16x16);
+                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_20, ImageListSize.Size20x20);
+                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_24, ImageListSize.Size24x24);
+                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_32, ImageListSize.Size32x32);
+                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_48, ImageListSize.Size48x48);
+                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_64, ImageListSize.Size64x64);
+                    playSoundGray.AddImage(() => Resources_MultiResImages.PlaySound_gray_128, ImageListSize.Size128x128);
                 }
 
                 return playSoundGray;
@@ -308,13 +308,13 @@ namespace RenriVel.UI
                 if (popup is null)
                 {
                     popup = new ImageList();
-                    popup.AddImage(() => Resources_MultiResImages.Popup_16, ImageListSize.Size16);
-                    popup.AddImage(() => Resources_MultiResImages.Popup_20, ImageListSize.Size20);
-                    popup.AddImage(() => Resources_MultiResImages.Popup_24, ImageListSize.Size24);
+                    popup.AddImage(() => Resources_MultiResImages.Popup_16, ImageListSize.Size16x16);
+                    popup.AddImage(() => Resources_MultiResImages.Popup_20, ImageListSize.Size20x20);
+                    popup.AddImage(() => Resources_MultiResImages.Popup_24, ImageListSize.Size24x24);
                     // The size steps straight from 24 to 48, because this set has no 32 entry.
-                    popup.AddImage(() => Resources_MultiResImages.Popup_48, ImageListSize.Size48);
-                    popup.AddImage(() => Resources_MultiResImages.Popup_64, ImageListSize.Size64);
-                    popup.AddImage(() => Resources_MultiResImages.Popup_128, ImageListSize.Size128);
+                    popup.AddImage(() => Resources_MultiResImages.Popup_48, ImageListSize.Size48x48);
+                    popup.AddImage(() => Resources_MultiResImages.Popup_64, ImageListSize.Size64x64);
+                    popup.AddImage(() => Resources_MultiResImages.Popup_128, ImageListSize.Size128x128);
                 }
 
                 return popup;
@@ -331,12 +331,12 @@ namespace RenriVel.UI
                 if (popupGray is null)
                 {
                     popupGray = new ImageList();
-                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_16, ImageListSize.Size16);
-                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_20, ImageListSize.Size20);
-                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_24, ImageListSize.Size24);
-                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_48, ImageListSize.Size48);
-                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_64, ImageListSize.Size64);
-                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_128, ImageListSize.Size128);
+                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_16, ImageListSize.Size16x16);
+                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_20, ImageListSize.Size20x20);
+                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_24, ImageListSize.Size24x24);
+                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_48, ImageListSize.Size48x48);
+                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_64, ImageListSize.Size64x64);
+                    popupGray.AddImage(() => Resources_MultiResImages.Popup_gray_128, ImageListSize.Size128x128);
                 }
 
                 return popupGray;
@@ -354,16 +354,16 @@ namespace RenriVel.UI
                 if (contact is null)
                 {
                     contact = new ImageList();
-                    contact.AddImage(() => Resources_MultiResImages.User_16, ImageListSize.Size16);
-                    contact.AddImage(() => Resources_MultiResImages.User_20, ImageListSize.Size20);
-                    contact.AddImage(() => Resources_MultiResImages.User_24, ImageListSize.Size24);
-                    contact.AddImage(() => Resources_MultiResImages.User_32, ImageListSize.Size32);
-                    contact.AddImage(() => Resources_MultiResImages.User_48, ImageListSize.Size48);
-                    contact.AddImage(() => Resources_MultiResImages.User_64, ImageListSize.Size64);
-                    contact.AddImage(() => Resources_MultiResImages.User_128, ImageListSize.Size128);
+                    contact.AddImage(() => Resources_MultiResImages.User_16, ImageListSize.Size16x16);
+                    contact.AddImage(() => Resources_MultiResImages.User_20, ImageListSize.Size20x20);
+                    contact.AddImage(() => Resources_MultiResImages.User_24, ImageListSize.Size24x24);
+                    contact.AddImage(() => Resources_MultiResImages.User_32, ImageListSize.Size32x32);
+                    contact.AddImage(() => Resources_MultiResImages.User_48, ImageListSize.Size48x48);
+                    contact.AddImage(() => Resources_MultiResImages.User_64, ImageListSize.Size64x64);
+                    contact.AddImage(() => Resources_MultiResImages.User_128, ImageListSize.Size128x128);
                     // A 256 entry exists for Contact and ContactGray only; ContactOutline stops at
                     // 128.
-                    contact.AddImage(() => Resources_MultiResImages.User_256, ImageListSize.Size256);
+                    contact.AddImage(() => Resources_MultiResImages.User_256, ImageListSize.Size256x256);
                 }
 
                 return contact;
@@ -380,14 +380,14 @@ namespace RenriVel.UI
                 if (contactGray is null)
                 {
                     contactGray = new ImageList();
-                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_16, ImageListSize.Size16);
-                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_20, ImageListSize.Size20);
-                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_24, ImageListSize.Size24);
-                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_32, ImageListSize.Size32);
-                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_48, ImageListSize.Size48);
-                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_64, ImageListSize.Size64);
-                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_128, ImageListSize.Size128);
-                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_256, ImageListSize.Size256);
+                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_16, ImageListSize.Size16x16);
+                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_20, ImageListSize.Size20x20);
+                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_24, ImageListSize.Size24x24);
+                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_32, ImageListSize.Size32x32);
+                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_48, ImageListSize.Size48x48);
+                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_64, ImageListSize.Size64x64);
+                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_128, ImageListSize.Size128x128);
+                    contactGray.AddImage(() => Resources_MultiResImages.User_gray_256, ImageListSize.Size256x256);
                 }
 
                 return contactGray;
@@ -405,13 +405,13 @@ namespace RenriVel.UI
                 if (contactOutline is null)
                 {
                     contactOutline = new ImageList();
-                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_16, ImageListSize.Size16);
-                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_20, ImageListSize.Size20);
-                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_24, ImageListSize.Size24);
-                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_32, ImageListSize.Size32);
-                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_48, ImageListSize.Size48);
-                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_64, ImageListSize.Size64);
-                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_128, ImageListSize.Size128);
+                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_16, ImageListSize.Size16x16);
+                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_20, ImageListSize.Size20x20);
+                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_24, ImageListSize.Size24x24);
+                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_32, ImageListSize.Size32x32);
+                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_48, ImageListSize.Size48x48);
+                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_64, ImageListSize.Size64x64);
+                    contactOutline.AddImage(() => Resources_MultiResImages.User_outline_128, ImageListSize.Size128x128);
                 }
 
                 return contactOutline;

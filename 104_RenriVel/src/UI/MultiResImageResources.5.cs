@@ -32,17 +32,17 @@ namespace RenriVel.UI
                     // resource property is left to whenever ImageList invokes the delegate.
                     // Calendar draws on the Month resources, not on resources named after the
                     // property.
-                    calendar.AddImage(() => Resources_MultiResImages.Month_16, ImageListSize.I16);
-                    calendar.AddImage(() => Resources_MultiResImages.Month_20, ImageListSize.I20);
-                    calendar.AddImage(() => Resources_MultiResImages.Month_24, ImageListSize.I24);
-                    calendar.AddImage(() => Resources_MultiResImages.Month_32, ImageListSize.I32);
-                    calendar.AddImage(() => Resources_MultiResImages.Month_48, ImageListSize.I48);
-                    calendar.AddImage(() => Resources_MultiResImages.Month_64, ImageListSize.I64);
-                    calendar.AddImage(() => Resources_MultiResImages.Month_128, ImageListSize.I128);
+                    calendar.AddImage(() => Resources_MultiResImages.Month_16, ImageListSize.Size16x16);
+                    calendar.AddImage(() => Resources_MultiResImages.Month_20, ImageListSize.Size20x20);
+                    calendar.AddImage(() => Resources_MultiResImages.Month_24, ImageListSize.Size24x24);
+                    calendar.AddImage(() => Resources_MultiResImages.Month_32, ImageListSize.Size32x32);
+                    calendar.AddImage(() => Resources_MultiResImages.Month_48, ImageListSize.Size48x48);
+                    calendar.AddImage(() => Resources_MultiResImages.Month_64, ImageListSize.Size64x64);
+                    calendar.AddImage(() => Resources_MultiResImages.Month_128, ImageListSize.Size128x128);
                     // The calendar lists and the chat lists are the only ones here that register
                     // an I256 image. Every other list stops at I128. Any fallback for a missing
                     // size is decided by ImageList.
-                    calendar.AddImage(() => Resources_MultiResImages.Month_256, ImageListSize.I256);
+                    calendar.AddImage(() => Resources_MultiResImages.Month_256, ImageListSize.Size256x256);
                 }
                 return calendar;
             }
@@ -61,14 +61,14 @@ namespace RenriVel.UI
                     // This list runs through the same sizes, I16 to I256, as Calendar and draws on
                     // the Month_gray resources. Keep the two lists in step when a size is added or
                     // removed.
-                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_16, ImageListSize.I16);
-                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_20, ImageListSize.I20);
-                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_24, ImageListSize.I24);
-                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_32, ImageListSize.I32);
-                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_48, ImageListSize.I48);
-                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_64, ImageListSize.I64);
-                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_128, ImageListSize.I128);
-                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_256, ImageListSize.I256);
+                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_16, ImageListSize.Size16x16);
+                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_20, ImageListSize.Size20x20);
+                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_24, ImageListSize.Size24x24);
+                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_32, ImageListSize.Size32x32);
+                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_48, ImageListSize.Size48x48);
+                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_64, ImageListSize.Size64x64);
+                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_128, ImageListSize.Size128x128);
+                    calendarGray.AddImage(() => Resources_MultiResImages.Month_gray_256, ImageListSize.Size256x256);
                 }
                 return calendarGray;
             }
@@ -85,14 +85,14 @@ namespace RenriVel.UI
                     chat = new ImageList();
                     // Chat and ChatGray cover the same eight sizes as the calendar lists, from I16
                     // to I256.
-                    chat.AddImage(() => Resources_MultiResImages.Chat_16, ImageListSize.I16);
-                    chat.AddImage(() => Resources_MultiResImages.Chat_20, ImageListSize.I20);
-                    chat.AddImage(() => Resources_MultiResImages.Chat_24, ImageListSize.I24);
-                    chat.AddImage(() => Resources_MultiResImages.Chat_32, ImageListSize.I32);
-                    chat.AddImage(() => Resources_MultiResImages.Chat_48, ImageListSize.I48);
-                    chat.AddImage(() => Resources_MultiResImages.Chat_64, ImageListSize.I64);
-                    chat.AddImage(() => Resources_MultiResImages.Chat_128, ImageListSize.I128);
-                    chat.AddImage(() => Resources_MultiResImages.Chat_256, ImageListSize.I256);
+                    chat.AddImage(() => Resources_MultiResImages.Chat_16, ImageListSize.Size16x16);
+                    chat.AddImage(() => Resources_MultiResImages.Chat_20, ImageListSize.Size20x20);
+                    chat.AddImage(() => Resources_MultiResImages.Chat_24, ImageListSize.Size24x24);
+                    chat.AddImage(() => Resources_MultiResImages.Chat_32, ImageListSize.Size32x32);
+                    chat.AddImage(() => Resources_MultiResImages.Chat_48, ImageListSize.Size48x48);
+                    chat.AddImage(() => Resources_MultiResImages.Chat_64, ImageListSize.Size64x64);
+                    chat.AddImage(() => Resources_MultiResImages.Chat_128, ImageListSize.Size128x128);
+                    chat.AddImage(() => Resources_MultiResImages.Chat_256, ImageListSize.Size256x256);
                 }
                 return chat;
             }
@@ -107,14 +107,14 @@ namespace RenriVel.UI
                 {
                     chatGray = new ImageList();
                     // This uses the Chat_gray resources and the same size set as Chat.
-                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_16, ImageListSize.I16);
-                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_20, ImageListSize.I20);
-                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_24, ImageListSize.I24);
-                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_32, ImageListSize.I32);
-                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_48, ImageListSize.I48);
-                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_64, ImageListSize.I64);
-                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_128, ImageListSize.I128);
-                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_256, ImageListSize.I256);
+                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_16, ImageListSize.Size16x16);
+                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_20, ImageListSize.Size20x20);
+                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_24, ImageListSize.Size24x24);
+                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_32, ImageListSize.Size32x32);
+                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_48, ImageListSize.Size48x48);
+                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_64, ImageListSize.Size64x64);
+                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_128, ImageListSize.Size128x128);
+                    chatGray.AddImage(() => Resources_MultiResImages.Chat_gray_256, ImageListSize.Size256x256);
                 }
                 return chatGray;
             }
@@ -130,13 +130,13 @@ namespace RenriVel.UI
                 {
                     category = new ImageList();
                     // The category lists have seven sizes, I16 to I128, with no I256 entry.
-                    category.AddImage(() => Resources_MultiResImages.Tag_16, ImageListSize.I16);
-                    category.AddImage(() => Resources_MultiResImages.Tag_20, ImageListSize.I20);
-                    category.AddImage(() => Resources_MultiResImages.Tag_24, ImageListSize.I24);
-                    category.AddImage(() => Resources_MultiResImages.Tag_32, ImageListSize.I32);
-                    category.AddImage(() => Resources_MultiResImages.Tag_48, ImageListSize.I48);
-                    category.AddImage(() => Resources_MultiResImages.Tag_64, ImageListSize.I64);
-                    category.AddImage(() => Resources_MultiResImages.Tag_128, ImageListSize.I128);
+                    category.AddImage(() => Resources_MultiResImages.Tag_16, ImageListSize.Size16x16);
+                    category.AddImage(() => Resources_MultiResImages.Tag_20, ImageListSize.Size20x20);
+                    category.AddImage(() => Resources_MultiResImages.Tag_24, ImageListSize.Size24x24);
+                    category.AddImage(() => Resources_MultiResImages.Tag_32, ImageListSize.Size32x32);
+                    category.AddImage(() => Resources_MultiResImages.Tag_48, ImageListSize.Size48x48);
+                    category.AddImage(() => Resources_MultiResImages.Tag_64, ImageListSize.Size64x64);
+                    category.AddImage(() => Resources_MultiResImages.Tag_128, ImageListSize.Size128x128);
                 }
                 return category;
             }
@@ -152,13 +152,13 @@ namespace RenriVel.UI
                     categoryGray = new ImageList();
                     // CategoryGray uses the Tag_gray resources with the same seven sizes as
                     // Category.
-                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_16, ImageListSize.I16);
-                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_20, ImageListSize.I20);
-                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_24, ImageListSize.I24);
-                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_32, ImageListSize.I32);
-                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_48, ImageListSize.I48);
-                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_64, ImageListSize.I64);
-                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_128, ImageListSize.I128);
+                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_16, ImageListSize.Size16x16);
+                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_20, ImageListSize.Size20x20);
+                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_24, ImageListSize.Size24x24);
+                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_32, ImageListSize.Size32x32);
+                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_48, ImageListSize.Size48x48);
+                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_64, ImageListSize.Size64x64);
+                    categoryGray.AddImage(() => Resources_MultiResImages.Tag_gray_128, ImageListSize.Size128x128);
                 }
                 return categoryGray;
             }
@@ -175,13 +175,13 @@ namespace RenriVel.UI
                 {
                     encrypt = new ImageList();
                     // The three encrypt lists each cover I16 to I128.
-                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_16, ImageListSize.I16);
-                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_20, ImageListSize.I20);
-                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_24, ImageListSize.I24);
-                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_32, ImageListSize.I32);
-                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_48, ImageListSize.I48);
-                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_64, ImageListSize.I64);
-                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_128, ImageListSize.I128);
+                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_16, ImageListSize.Size16x16);
+                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_20, ImageListSize.Size20x20);
+                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_24, ImageListSize.Size24x24);
+                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_32, ImageListSize.Size32x32);
+                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_48, ImageListSize.Size48x48);
+                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_64, ImageListSize.Size64x64);
+                    encrypt.AddImage(() => Resources_MultiResImages.Encrypt_128, ImageListSize.Size128x128);
                 }
                 return encrypt;
             }
@@ -197,13 +197,13 @@ namespace RenriVel.UI
                     encryptSmall = new ImageList();
                     // EncryptSmall uses its own Encrypt_small resources at every size. Its sizes
                     // match those of Encrypt.
-                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_16, ImageListSize.I16);
-                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_20, ImageListSize.I20);
-                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_24, ImageListSize.I24);
-                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_32, ImageListSize.I32);
-                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_48, ImageListSize.I48);
-                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_64, ImageListSize.I64);
-                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_128, ImageListSize.I128);
+                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_16, ImageListSize.Size16x16);
+                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_20, ImageListSize.Size20x20);
+                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_24, ImageListSize.Size24x24);
+                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_32, ImageListSize.Size32x32);
+                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_48, ImageListSize.Size48x48);
+                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_64, ImageListSize.Size64x64);
+                    encryptSmall.AddImage(() => Resources_MultiResImages.Encrypt_small_128, ImageListSize.Size128x128);
                 }
                 return encryptSmall;
             }
@@ -218,13 +218,13 @@ namespace RenriVel.UI
                 {
                     encryptGray = new ImageList();
                     // EncryptGray pairs with Encrypt over the same seven sizes.
-                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_16, ImageListSize.I16);
-                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_20, ImageListSize.I20);
-                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_24, ImageListSize.I24);
-                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_32, ImageListSize.I32);
-                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_48, ImageListSize.I48);
-                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_64, ImageListSize.I64);
-                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_128, ImageListSize.I128);
+                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_16, ImageListSize.Size16x16);
+                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_20, ImageListSize.Size20x20);
+                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_24, ImageListSize.Size24x24);
+                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_32, ImageListSize.Size32x32);
+                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_48, ImageListSize.Size48x48);
+                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_64, ImageListSize.Size64x64);
+                    encryptGray.AddImage(() => Resources_MultiResImages.Encrypt_gray_128, ImageListSize.Size128x128);
                 }
                 return encryptGray;
             }
@@ -240,13 +240,13 @@ namespace RenriVel.UI
                     clock = new ImageList();
                     // Clock and ClockBigWhite are separate lists, each drawing on its own resource
                     // family.
-                    clock.AddImage(() => Resources_MultiResImages.Clock_16, ImageListSize.I16);
-                    clock.AddImage(() => Resources_MultiResImages.Clock_20, ImageListSize.I20);
-                    clock.AddImage(() => Resources_MultiResImages.Clock_24, ImageListSize.I24);
-                    clock.AddImage(() => Resources_MultiResImages.Clock_32, ImageListSize.I32);
-                    clock.AddImage(() => Resources_MultiResImages.Clock_48, ImageListSize.I48);
-                    clock.AddImage(() => Resources_MultiResImages.Clock_64, ImageListSize.I64);
-                    clock.AddImage(() => Resources_MultiResImages.Clock_128, ImageListSize.I128);
+                    clock.AddImage(() => Resources_MultiResImages.Clock_16, ImageListSize.Size16x16);
+                    clock.AddImage(() => Resources_MultiResImages.Clock_20, ImageListSize.Size20x20);
+                    clock.AddImage(() => Resources_MultiResImages.Clock_24, ImageListSize.Size24x24);
+                    clock.AddImage(() => Resources_MultiResImages.Clock_32, ImageListSize.Size32x32);
+                    clock.AddImage(() => Resources_MultiResImages.Clock_48, ImageListSize.Size48x48);
+                    clock.AddImage(() => Resources_MultiResImages.Clock_64, ImageListSize.Size64x64);
+                    clock.AddImage(() => Resources_MultiResImages.Clock_128, ImageListSize.Size128x128);
                 }
                 return clock;
             }
@@ -262,13 +262,13 @@ namespace RenriVel.UI
                     clockBigWhite = new ImageList();
                     // This uses the Clock_big_white resources across the same I16 to I128 range as
                     // Clock.
-                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_16, ImageListSize.I16);
-                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_20, ImageListSize.I20);
-                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_24, ImageListSize.I24);
-                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_32, ImageListSize.I32);
-                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_48, ImageListSize.I48);
-                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_64, ImageListSize.I64);
-                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_128, ImageListSize.I128);
+                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_16, ImageListSize.Size16x16);
+                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_20, ImageListSize.Size20x20);
+                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_24, ImageListSize.Size24x24);
+                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_32, ImageListSize.Size32x32);
+                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_48, ImageListSize.Size48x48);
+                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_64, ImageListSize.Size64x64);
+                    clockBigWhite.AddImage(() => Resources_MultiResImages.Clock_big_white_128, ImageListSize.Size128x128);
                 }
                 return clockBigWhite;
             }
@@ -283,13 +283,13 @@ namespace RenriVel.UI
                 {
                     reminder = new ImageList();
                     // Reminder and ReminderGray cover matching sizes, I16 to I128.
-                    reminder.AddImage(() => Resources_MultiResImages.Reminder_16, ImageListSize.I16);
-                    reminder.AddImage(() => Resources_MultiResImages.Reminder_20, ImageListSize.I20);
-                    reminder.AddImage(() => Resources_MultiResImages.Reminder_24, ImageListSize.I24);
-                    reminder.AddImage(() => Resources_MultiResImages.Reminder_32, ImageListSize.I32);
-                    reminder.AddImage(() => Resources_MultiResImages.Reminder_48, ImageListSize.I48);
-                    reminder.AddImage(() => Resources_MultiResImages.Reminder_64, ImageListSize.I64);
-                    reminder.AddImage(() => Resources_MultiResImages.Reminder_128, ImageListSize.I128);
+                    reminder.AddImage(() => Resources_MultiResImages.Reminder_16, ImageListSize.Size16x16);
+                    reminder.AddImage(() => Resources_MultiResImages.Reminder_20, ImageListSize.Size20x20);
+                    reminder.AddImage(() => Resources_MultiResImages.Reminder_24, ImageListSize.Size24x24);
+                    reminder.AddImage(() => Resources_MultiResImages.Reminder_32, ImageListSize.Size32x32);
+                    reminder.AddImage(() => Resources_MultiResImages.Reminder_48, ImageListSize.Size48x48);
+                    reminder.AddImage(() => Resources_MultiResImages.Reminder_64, ImageListSize.Size64x64);
+                    reminder.AddImage(() => Resources_MultiResImages.Reminder_128, ImageListSize.Size128x128);
                 }
                 return reminder;
             }
@@ -304,13 +304,13 @@ namespace RenriVel.UI
                 {
                     reminderGray = new ImageList();
                     // This uses the Reminder_gray resources, one for each size Reminder registers.
-                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_16, ImageListSize.I16);
-                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_20, ImageListSize.I20);
-                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_24, ImageListSize.I24);
-                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_32, ImageListSize.I32);
-                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_48, ImageListSize.I48);
-                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_64, ImageListSize.I64);
-                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_128, ImageListSize.I128);
+                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_16, ImageListSize.Size16x16);
+                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_20, ImageListSize.Size20x20);
+                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_24, ImageListSize.Size24x24);
+                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_32, ImageListSize.Size32x32);
+                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_48, ImageListSize.Size48x48);
+                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_64, ImageListSize.Size64x64);
+                    reminderGray.AddImage(() => Resources_MultiResImages.Reminder_gray_128, ImageListSize.Size128x128);
                 }
                 return reminderGray;
             }
@@ -325,13 +325,13 @@ namespace RenriVel.UI
                 {
                     open = new ImageList();
                     // Open covers I16 to I128 and has no gray variant in this class.
-                    open.AddImage(() => Resources_MultiResImages.Open_16, ImageListSize.I16);
-                    open.AddImage(() => Resources_MultiResImages.Open_20, ImageListSize.I20);
-                    open.AddImage(() => Resources_MultiResImages.Open_24, ImageListSize.I24);
-                    open.AddImage(() => Resources_MultiResImages.Open_32, ImageListSize.I32);
-                    open.AddImage(() => Resources_MultiResImages.Open_48, ImageListSize.I48);
-                    open.AddImage(() => Resources_MultiResImages.Open_64, ImageListSize.I64);
-                    open.AddImage(() => Resources_MultiResImages.Open_128, ImageListSize.I128);
+                    open.AddImage(() => Resources_MultiResImages.Open_16, ImageListSize.Size16x16);
+                    open.AddImage(() => Resources_MultiResImages.Open_20, ImageListSize.Size20x20);
+                    open.AddImage(() => Resources_MultiResImages.Open_24, ImageListSize.Size24x24);
+                    open.AddImage(() => Resources_MultiResImages.Open_32, ImageListSize.Size32x32);
+                    open.AddImage(() => Resources_MultiResImages.Open_48, ImageListSize.Size48x48);
+                    open.AddImage(() => Resources_MultiResImages.Open_64, ImageListSize.Size64x64);
+                    open.AddImage(() => Resources_MultiResImages.Open_128, ImageListSize.Size128x128);
                 }
                 return open;
             }
@@ -346,13 +346,13 @@ namespace RenriVel.UI
                 {
                     save = new ImageList();
                     // Save covers I16 to I128 and has no gray variant in this class.
-                    save.AddImage(() => Resources_MultiResImages.Save_16, ImageListSize.I16);
-                    save.AddImage(() => Resources_MultiResImages.Save_20, ImageListSize.I20);
-                    save.AddImage(() => Resources_MultiResImages.Save_24, ImageListSize.I24);
-                    save.AddImage(() => Resources_MultiResImages.Save_32, ImageListSize.I32);
-                    save.AddImage(() => Resources_MultiResImages.Save_48, ImageListSize.I48);
-                    save.AddImage(() => Resources_MultiResImages.Save_64, ImageListSize.I64);
-                    save.AddImage(() => Resources_MultiResImages.Save_128, ImageListSize.I128);
+                    save.AddImage(() => Resources_MultiResImages.Save_16, ImageListSize.Size16x16);
+                    save.AddImage(() => Resources_MultiResImages.Save_20, ImageListSize.Size20x20);
+                    save.AddImage(() => Resources_MultiResImages.Save_24, ImageListSize.Size24x24);
+                    save.AddImage(() => Resources_MultiResImages.Save_32, ImageListSize.Size32x32);
+                    save.AddImage(() => Resources_MultiResImages.Save_48, ImageListSize.Size48x48);
+                    save.AddImage(() => Resources_MultiResImages.Save_64, ImageListSize.Size64x64);
+                    save.AddImage(() => Resources_MultiResImages.Save_128, ImageListSize.Size128x128);
                 }
                 return save;
             }
@@ -368,13 +368,13 @@ namespace RenriVel.UI
                     distributionList = new ImageList();
                     // DistributionList draws on the DistributionList resources at seven sizes, I16
                     // to I128.
-                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_16, ImageListSize.I16);
-                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_20, ImageListSize.I20);
-                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_24, ImageListSize.I24);
-                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_32, ImageListSize.I32);
-                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_48, ImageListSize.I48);
-                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_64, ImageListSize.I64);
-                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_128, ImageListSize.I128);
+                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_16, ImageListSize.Size16x16);
+                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_20, ImageListSize.Size20x20);
+                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_24, ImageListSize.Size24x24);
+                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_32, ImageListSize.Size32x32);
+                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_48, ImageListSize.Size48x48);
+                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_64, ImageListSize.Size64x64);
+                    distributionList.AddImage(() => Resources_MultiResImages.DistributionList_128, ImageListSize.Size128x128);
                 }
                 return distributionList;
             }
@@ -390,13 +390,13 @@ namespace RenriVel.UI
                     day = new ImageList();
                     // Day covers I16 to I128. It is a separate list from Calendar, which draws on
                     // the Month resources.
-                    day.AddImage(() => Resources_MultiResImages.Day_16, ImageListSize.I16);
-                    day.AddImage(() => Resources_MultiResImages.Day_20, ImageListSize.I20);
-                    day.AddImage(() => Resources_MultiResImages.Day_24, ImageListSize.I24);
-                    day.AddImage(() => Resources_MultiResImages.Day_32, ImageListSize.I32);
-                    day.AddImage(() => Resources_MultiResImages.Day_48, ImageListSize.I48);
-                    day.AddImage(() => Resources_MultiResImages.Day_64, ImageListSize.I64);
-                    day.AddImage(() => Resources_MultiResImages.Day_128, ImageListSize.I128);
+                    day.AddImage(() => Resources_MultiResImages.Day_16, ImageListSize.Size16x16);
+                    day.AddImage(() => Resources_MultiResImages.Day_20, ImageListSize.Size20x20);
+                    day.AddImage(() => Resources_MultiResImages.Day_24, ImageListSize.Size24x24);
+                    day.AddImage(() => Resources_MultiResImages.Day_32, ImageListSize.Size32x32);
+                    day.AddImage(() => Resources_MultiResImages.Day_48, ImageListSize.Size48x48);
+                    day.AddImage(() => Resources_MultiResImages.Day_64, ImageListSize.Size64x64);
+                    day.AddImage(() => Resources_MultiResImages.Day_128, ImageListSize.Size128x128);
                 }
                 return day;
             }

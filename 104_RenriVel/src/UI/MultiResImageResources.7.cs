@@ -29,21 +29,21 @@ namespace RenriVel.UI
                     // The numbered members spell out their pixel size. The two base names do not:
                     // Medium is 16 and Large is 48, so these two pairings must stay matched to the
                     // _16 and _48 resources.
-                    pin.AddImage(() => Resources_MultiResImages.Pin_20, ImageListSize.Medium20);
+                    pin.AddImage(() => Resources_MultiResImages.Pin_20, ImageListSize.Size20x20);
                     // A 16-pixel icon drawn at 150% display scaling needs 16 × 1.5 = 24 pixels,
                     // which this entry supplies directly.
-                    pin.AddImage(() => Resources_MultiResImages.Pin_24, ImageListSize.Medium24);
+                    pin.AddImage(() => Resources_MultiResImages.Pin_24, ImageListSize.Size24x24);
                     // At 200% scaling a 16-pixel icon needs 32 pixels, the size this entry
                     // provides.
-                    pin.AddImage(() => Resources_MultiResImages.Pin_32, ImageListSize.Medium32);
+                    pin.AddImage(() => Resources_MultiResImages.Pin_32, ImageListSize.Size32x32);
                     // Large is paired with the 48-pixel picture. Its name does not spell out the
                     // size, so keep it tied to the _48 resource.
                     pin.AddImage(() => Resources_MultiResImages.Pin_48, ImageListSize.Size48x48);
                     // At 200% scaling a 32-pixel icon needs 64 pixels.
-                    pin.AddImage(() => Resources_MultiResImages.Pin_64, ImageListSize.Large64);
+                    pin.AddImage(() => Resources_MultiResImages.Pin_64, ImageListSize.Size64x64);
                     // This is the largest size in every set. Anything bigger than 128 pixels has
                     // no dedicated picture here.
-                    pin.AddImage(() => Resources_MultiResImages.Pin_128, ImageListSize.Large128);
+                    pin.AddImage(() => Resources_MultiResImages.Pin_128, ImageListSize.Size128x128);
                 }
                 return pin;
             }
@@ -60,12 +60,12 @@ namespace RenriVel.UI
                 {
                     unpin = new ImageList();
                     unpin.AddImage(() => Resources_MultiResImages.Unpin_16, ImageListSize.Size16x16);
-                    unpin.AddImage(() => Resources_MultiResImages.Unpin_20, ImageListSize.Medium20);
-                    unpin.AddImage(() => Resources_MultiResImages.Unpin_24, ImageListSize.Medium24);
-                    unpin.AddImage(() => Resources_MultiResImages.Unpin_32, ImageListSize.Medium32);
+                    unpin.AddImage(() => Resources_MultiResImages.Unpin_20, ImageListSize.Size20x20);
+                    unpin.AddImage(() => Resources_MultiResImages.Unpin_24, ImageListSize.Size24x24);
+                    unpin.AddImage(() => Resources_MultiResImages.Unpin_32, ImageListSize.Size32x32);
                     unpin.AddImage(() => Resources_MultiResImages.Unpin_48, ImageListSize.Size48x48);
-                    unpin.AddImage(() => Resources_MultiResImages.Unpin_64, ImageListSize.Large64);
-                    unpin.AddImage(() => Resources_MultiResImages.Unpin_128, ImageListSize.Large128);
+                    unpin.AddImage(() => Resources_MultiResImages.Unpin_64, ImageListSize.Size64x64);
+                    unpin.AddImage(() => Resources_MultiResImages.Unpin_128, ImageListSize.Size128x128);
                 }
                 return unpin;
             }
@@ -81,12 +81,12 @@ namespace RenriVel.UI
                 {
                     formTouch = new ImageList();
                     formTouch.AddImage(() => Resources_MultiResImages.Form_touch_16, ImageListSize.Size16x16);
-                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_20, ImageListSize.Medium20);
-                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_24, ImageListSize.Medium24);
-                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_32, ImageListSize.Medium32);
+                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_20, ImageListSize.Size20x20);
+                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_24, ImageListSize.Size24x24);
+                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_32, ImageListSize.Size32x32);
                     formTouch.AddImage(() => Resources_MultiResImages.Form_touch_48, ImageListSize.Size48x48);
-                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_64, ImageListSize.Large64);
-                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_128, ImageListSize.Large128);
+                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_64, ImageListSize.Size64x64);
+                    formTouch.AddImage(() => Resources_MultiResImages.Form_touch_128, ImageListSize.Size128x128);
                 }
                 return formTouch;
             }
@@ -103,12 +103,12 @@ namespace RenriVel.UI
                 {
                     doubleArrowUp = new ImageList();
                     doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_16, ImageListSize.Size16x16);
-                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_20, ImageListSize.Medium20);
-                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_24, ImageListSize.Medium24);
-                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_32, ImageListSize.Medium32);
+                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_20, ImageListSize.Size20x20);
+                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_24, ImageListSize.Size24x24);
+                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_32, ImageListSize.Size32x32);
                     doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_48, ImageListSize.Size48x48);
-                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_64, ImageListSize.Large64);
-                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_128, ImageListSize.Large128);
+                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_64, ImageListSize.Size64x64);
+                    doubleArrowUp.AddImage(() => Resources_MultiResImages.Doublearrow_up_128, ImageListSize.Size128x128);
                 }
                 return doubleArrowUp;
             }
@@ -121,12 +121,12 @@ namespace RenriVel.UI
                 {
                     doubleArrowDown = new ImageList();
                     doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_16, ImageListSize.Size16x16);
-                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_20, ImageListSize.Medium20);
-                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_24, ImageListSize.Medium24);
-                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_32, ImageListSize.Medium32);
+                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_20, ImageListSize.Size20x20);
+                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_24, ImageListSize.Size24x24);
+                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_32, ImageListSize.Size32x32);
                     doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_48, ImageListSize.Size48x48);
-                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_64, ImageListSize.Large64);
-                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_128, ImageListSize.Large128);
+                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_64, ImageListSize.Size64x64);
+                    doubleArrowDown.AddImage(() => Resources_MultiResImages.Doublearrow_down_128, ImageListSize.Size128x128);
                 }
                 return doubleArrowDown;
             }
@@ -143,12 +143,12 @@ namespace RenriVel.UI
                 {
                     doubleArrowUpGray = new ImageList();
                     doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_16, ImageListSize.Size16x16);
-                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_20, ImageListSize.Medium20);
-                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_24, ImageListSize.Medium24);
-                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_32, ImageListSize.Medium32);
+                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_20, ImageListSize.Size20x20);
+                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_24, ImageListSize.Size24x24);
+                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_32, ImageListSize.Size32x32);
                     doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_48, ImageListSize.Size48x48);
-                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_64, ImageListSize.Large64);
-                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_128, ImageListSize.Large128);
+                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_64, ImageListSize.Size64x64);
+                    doubleArrowUpGray.AddImage(() => Resources_MultiResImages.Doublearrow_up_gray_128, ImageListSize.Size128x128);
                 }
                 return doubleArrowUpGray;
             }
@@ -161,12 +161,12 @@ namespace RenriVel.UI
                 {
                     doubleArrowDownGray = new ImageList();
                     doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_16, ImageListSize.Size16x16);
-                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_20, ImageListSize.Medium20);
-                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_24, ImageListSize.Medium24);
-                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_32, ImageListSize.Medium32);
+                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_20, ImageListSize.Size20x20);
+                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_24, ImageListSize.Size24x24);
+                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_32, ImageListSize.Size32x32);
                     doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_48, ImageListSize.Size48x48);
-                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_64, ImageListSize.Large64);
-                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_128, ImageListSize.Large128);
+                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_64, ImageListSize.Size64x64);
+                    doubleArrowDownGray.AddImage(() => Resources_MultiResImages.Doublearrow_down_gray_128, ImageListSize.Size128x128);
                 }
                 return doubleArrowDownGray;
             }
@@ -183,12 +183,12 @@ namespace RenriVel.UI
                 {
                     dots = new ImageList();
                     dots.AddImage(() => Resources_MultiResImages.Dots_16, ImageListSize.Size16x16);
-                    dots.AddImage(() => Resources_MultiResImages.Dots_20, ImageListSize.Medium20);
-                    dots.AddImage(() => Resources_MultiResImages.Dots_24, ImageListSize.Medium24);
-                    dots.AddImage(() => Resources_MultiResImages.Dots_32, ImageListSize.Medium32);
+                    dots.AddImage(() => Resources_MultiResImages.Dots_20, ImageListSize.Size20x20);
+                    dots.AddImage(() => Resources_MultiResImages.Dots_24, ImageListSize.Size24x24);
+                    dots.AddImage(() => Resources_MultiResImages.Dots_32, ImageListSize.Size32x32);
                     dots.AddImage(() => Resources_MultiResImages.Dots_48, ImageListSize.Size48x48);
-                    dots.AddImage(() => Resources_MultiResImages.Dots_64, ImageListSize.Large64);
-                    dots.AddImage(() => Resources_MultiResImages.Dots_128, ImageListSize.Large128);
+                    dots.AddImage(() => Resources_MultiResImages.Dots_64, ImageListSize.Size64x64);
+                    dots.AddImage(() => Resources_MultiResImages.Dots_128, ImageListSize.Size128x128);
                 }
                 return dots;
             }
@@ -201,12 +201,12 @@ namespace RenriVel.UI
                 {
                     dotsGray = new ImageList();
                     dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_16, ImageListSize.Size16x16);
-                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_20, ImageListSize.Medium20);
-                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_24, ImageListSize.Medium24);
-                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_32, ImageListSize.Medium32);
+                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_20, ImageListSize.Size20x20);
+                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_24, ImageListSize.Size24x24);
+                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_32, ImageListSize.Size32x32);
                     dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_48, ImageListSize.Size48x48);
-                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_64, ImageListSize.Large64);
-                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_128, ImageListSize.Large128);
+                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_64, ImageListSize.Size64x64);
+                    dotsGray.AddImage(() => Resources_MultiResImages.Dots_gray_128, ImageListSize.Size128x128);
                 }
                 return dotsGray;
             }
@@ -219,12 +219,12 @@ namespace RenriVel.UI
                 {
                     password = new ImageList();
                     password.AddImage(() => Resources_MultiResImages.Password_16, ImageListSize.Size16x16);
-                    password.AddImage(() => Resources_MultiResImages.Password_20, ImageListSize.Medium20);
-                    password.AddImage(() => Resources_MultiResImages.Password_24, ImageListSize.Medium24);
-                    password.AddImage(() => Resources_MultiResImages.Password_32, ImageListSize.Medium32);
+                    password.AddImage(() => Resources_MultiResImages.Password_20, ImageListSize.Size20x20);
+                    password.AddImage(() => Resources_MultiResImages.Password_24, ImageListSize.Size24x24);
+                    password.AddImage(() => Resources_MultiResImages.Password_32, ImageListSize.Size32x32);
                     password.AddImage(() => Resources_MultiResImages.Password_48, ImageListSize.Size48x48);
-                    password.AddImage(() => Resources_MultiResImages.Password_64, ImageListSize.Large64);
-                    password.AddImage(() => Resources_MultiResImages.Password_128, ImageListSize.Large128);
+                    password.AddImage(() => Resources_MultiResImages.Password_64, ImageListSize.Size64x64);
+                    password.AddImage(() => Resources_MultiResImages.Password_128, ImageListSize.Size128x128);
                 }
                 return password;
             }
@@ -241,12 +241,12 @@ namespace RenriVel.UI
                 {
                     oxIconBlack = new ImageList();
                     oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_16, ImageListSize.Size16x16);
-                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_20, ImageListSize.Medium20);
-                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_24, ImageListSize.Medium24);
-                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_32, ImageListSize.Medium32);
+                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_20, ImageListSize.Size20x20);
+                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_24, ImageListSize.Size24x24);
+                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_32, ImageListSize.Size32x32);
                     oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_48, ImageListSize.Size48x48);
-                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_64, ImageListSize.Large64);
-                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_128, ImageListSize.Large128);
+                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_64, ImageListSize.Size64x64);
+                    oxIconBlack.AddImage(() => Resources_MultiResImages.zaltavik_ox_icon_black_128, ImageListSize.Size128x128);
                 }
                 return oxIconBlack;
             }
@@ -264,12 +264,12 @@ namespace RenriVel.UI
                 {
                     folder = new ImageList();
                     folder.AddImage(() => Resources_MultiResImages.folder_16, ImageListSize.Size16x16);
-                    folder.AddImage(() => Resources_MultiResImages.folder_20, ImageListSize.Medium20);
-                    folder.AddImage(() => Resources_MultiResImages.folder_24, ImageListSize.Medium24);
-                    folder.AddImage(() => Resources_MultiResImages.folder_32, ImageListSize.Medium32);
+                    folder.AddImage(() => Resources_MultiResImages.folder_20, ImageListSize.Size20x20);
+                    folder.AddImage(() => Resources_MultiResImages.folder_24, ImageListSize.Size24x24);
+                    folder.AddImage(() => Resources_MultiResImages.folder_32, ImageListSize.Size32x32);
                     folder.AddImage(() => Resources_MultiResImages.folder_48, ImageListSize.Size48x48);
-                    folder.AddImage(() => Resources_MultiResImages.folder_64, ImageListSize.Large64);
-                    folder.AddImage(() => Resources_MultiResImages.folder_128, ImageListSize.Large128);
+                    folder.AddImage(() => Resources_MultiResImages.folder_64, ImageListSize.Size64x64);
+                    folder.AddImage(() => Resources_MultiResImages.folder_128, ImageListSize.Size128x128);
                 }
                 return folder;
             }
@@ -282,12 +282,12 @@ namespace RenriVel.UI
                 {
                     folderDraft = new ImageList();
                     folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_16, ImageListSize.Size16x16);
-                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_20, ImageListSize.Medium20);
-                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_24, ImageListSize.Medium24);
-                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_32, ImageListSize.Medium32);
+                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_20, ImageListSize.Size20x20);
+                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_24, ImageListSize.Size24x24);
+                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_32, ImageListSize.Size32x32);
                     folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_48, ImageListSize.Size48x48);
-                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_64, ImageListSize.Large64);
-                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_128, ImageListSize.Large128);
+                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_64, ImageListSize.Size64x64);
+                    folderDraft.AddImage(() => Resources_MultiResImages.folder_draft_128, ImageListSize.Size128x128);
                 }
                 return folderDraft;
             }
@@ -300,12 +300,12 @@ namespace RenriVel.UI
                 {
                     folderFlagged = new ImageList();
                     folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_16, ImageListSize.Size16x16);
-                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_20, ImageListSize.Medium20);
-                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_24, ImageListSize.Medium24);
-                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_32, ImageListSize.Medium32);
+                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_20, ImageListSize.Size20x20);
+                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_24, ImageListSize.Size24x24);
+                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_32, ImageListSize.Size32x32);
                     folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_48, ImageListSize.Size48x48);
-                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_64, ImageListSize.Large64);
-                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_128, ImageListSize.Large128);
+                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_64, ImageListSize.Size64x64);
+                    folderFlagged.AddImage(() => Resources_MultiResImages.folder_flagged_128, ImageListSize.Size128x128);
                 }
                 return folderFlagged;
             }
@@ -322,12 +322,12 @@ namespace RenriVel.UI
                 {
                     folderInbox = new ImageList();
                     folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_16, ImageListSize.Size16x16);
-                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_20, ImageListSize.Medium20);
-                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_24, ImageListSize.Medium24);
-                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_32, ImageListSize.Medium32);
+                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_20, ImageListSize.Size20x20);
+                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_24, ImageListSize.Size24x24);
+                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_32, ImageListSize.Size32x32);
                     folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_48, ImageListSize.Size48x48);
-                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_64, ImageListSize.Large64);
-                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_128, ImageListSize.Large128);
+                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_64, ImageListSize.Size64x64);
+                    folderInbox.AddImage(() => Resources_MultiResImages.folder_inbox_128, ImageListSize.Size128x128);
                 }
                 return folderInbox;
             }
@@ -340,12 +340,12 @@ namespace RenriVel.UI
                 {
                     folderJunk = new ImageList();
                     folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_16, ImageListSize.Size16x16);
-                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_20, ImageListSize.Medium20);
-                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_24, ImageListSize.Medium24);
-                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_32, ImageListSize.Medium32);
+                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_20, ImageListSize.Size20x20);
+                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_24, ImageListSize.Size24x24);
+                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_32, ImageListSize.Size32x32);
                     folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_48, ImageListSize.Size48x48);
-                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_64, ImageListSize.Large64);
-                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_128, ImageListSize.Large128);
+                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_64, ImageListSize.Size64x64);
+                    folderJunk.AddImage(() => Resources_MultiResImages.folder_junk_128, ImageListSize.Size128x128);
                 }
                 return folderJunk;
             }
@@ -358,12 +358,12 @@ namespace RenriVel.UI
                 {
                     folderOutbox = new ImageList();
                     folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_16, ImageListSize.Size16x16);
-                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_20, ImageListSize.Medium20);
-                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_24, ImageListSize.Medium24);
-                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_32, ImageListSize.Medium32);
+                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_20, ImageListSize.Size20x20);
+                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_24, ImageListSize.Size24x24);
+                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_32, ImageListSize.Size32x32);
                     folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_48, ImageListSize.Size48x48);
-                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_64, ImageListSize.Large64);
-                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_128, ImageListSize.Large128);
+                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_64, ImageListSize.Size64x64);
+                    folderOutbox.AddImage(() => Resources_MultiResImages.folder_outbox_128, ImageListSize.Size128x128);
                 }
                 return folderOutbox;
             }

@@ -28,16 +28,16 @@ namespace RenriVel.UI
                     // file here, only when the list later asks for the image of that size. Passing
                     // the property value directly instead would load all seven bitmaps as soon as
                     // the set is first used.
-                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_16, ImageListSize.Size16);
-                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_20, ImageListSize.Size20);
-                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_24, ImageListSize.Size24);
-                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_32, ImageListSize.Size32);
-                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_48, ImageListSize.Size48);
-                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_64, ImageListSize.Size64);
+                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_16, ImageListSize.Size16x16);
+                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_20, ImageListSize.Size20x20);
+                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_24, ImageListSize.Size24x24);
+                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_32, ImageListSize.Size32x32);
+                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_48, ImageListSize.Size48x48);
+                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_64, ImageListSize.Size64x64);
                     // Sizes are added from smallest to largest, 16 up to 128. Each icon set in
                     // this class follows the same order, so keep that order when adding a size
                     // here or to any other set.
-                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_128, ImageListSize.Size128);
+                    folderSent.AddImage(() => Resources_MultiResImages.folder_sent_128, ImageListSize.Size128x128);
                 }
 
                 return folderSent;
@@ -54,13 +54,13 @@ namespace RenriVel.UI
                 if (folderSnooze == null)
                 {
                     folderSnooze = new ImageList();
-                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_16, ImageListSize.Size16);
-                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_20, ImageListSize.Size20);
-                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_24, ImageListSize.Size24);
-                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_32, ImageListSize.Size32);
-                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_48, ImageListSize.Size48);
-                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_64, ImageListSize.Size64);
-                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_128, ImageListSize.Size128);
+                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_16, ImageListSize.Size16x16);
+                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_20, ImageListSize.Size20x20);
+                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_24, ImageListSize.Size24x24);
+                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_32, ImageListSize.Size32x32);
+                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_48, ImageListSize.Size48x48);
+                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_64, ImageListSize.Size64x64);
+                    folderSnooze.AddImage(() => Resources_MultiResImages.folder_snooze_128, ImageListSize.Size128x128);
                 }
 
                 return folderSnooze;
@@ -77,13 +77,13 @@ namespace RenriVel.UI
                 if (folderTrash == null)
                 {
                     folderTrash = new ImageList();
-                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_16, ImageListSize.Size16);
-                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_20, ImageListSize.Size20);
-                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_24, ImageListSize.Size24);
-                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_32, ImageListSize.Size32);
-                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_48, ImageListSize.Size48);
-                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_64, ImageListSize.Size64);
-                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_128, ImageListSize.Size128);
+                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_16, ImageListSize.Size16x16);
+                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_20, ImageListSize.Size20x20);
+                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_24, ImageListSize.Size24x24);
+                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_32, ImageListSize.Size32x32);
+                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_48, ImageListSize.Size48x48);
+                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_64, ImageListSize.Size64x64);
+                    folderTrash.AddImage(() => Resources_MultiResImages.folder_trash_128, ImageListSize.Size128x128);
                 }
 
                 return folderTrash;
@@ -100,13 +100,13 @@ namespace RenriVel.UI
                 if (folderUnread == null)
                 {
                     folderUnread = new ImageList();
-                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_16, ImageListSize.Size16);
-                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_20, ImageListSize.Size20);
-                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_24, ImageListSize.Size24);
-                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_32, ImageListSize.Size32);
-                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_48, ImageListSize.Size48);
-                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_64, ImageListSize.Size64);
-                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_128, ImageListSize.Size128);
+                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_16, ImageListSize.Size16x16);
+                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_20, ImageListSize.Size20x20);
+                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_24, ImageListSize.Size24x24);
+                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_32, ImageListSize.Size32x32);
+                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_48, ImageListSize.Size48x48);
+                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_64, ImageListSize.Size64x64);
+                    folderUnread.AddImage(() => Resources_MultiResImages.folder_unread_128, ImageListSize.Size128x128);
                 }
 
                 return folderUnread;
@@ -127,13 +127,13 @@ namespace RenriVel.UI
                     timezoneGray = new ImageList();
                     // The resource names here start with TimeZone and an upper case Z, while the
                     // property is named Timezone. Go by the resource names when adding a size.
-                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_16, ImageListSize.Size16);
-                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_20, ImageListSize.Size20);
-                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_24, ImageListSize.Size24);
-                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_32, ImageListSize.Size32);
-                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_48, ImageListSize.Size48);
-                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_64, ImageListSize.Size64);
-                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_128, ImageListSize.Size128);
+                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_16, ImageListSize.Size16x16);
+                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_20, ImageListSize.Size20x20);
+                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_24, ImageListSize.Size24x24);
+                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_32, ImageListSize.Size32x32);
+                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_48, ImageListSize.Size48x48);
+                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_64, ImageListSize.Size64x64);
+                    timezoneGray.AddImage(() => Resources_MultiResImages.TimeZone_gray_128, ImageListSize.Size128x128);
                 }
 
                 return timezoneGray;
@@ -150,13 +150,13 @@ namespace RenriVel.UI
                 if (timezone == null)
                 {
                     timezone = new ImageList();
-                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_16, ImageListSize.Size16);
-                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_20, ImageListSize.Size20);
-                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_24, ImageListSize.Size24);
-                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_32, ImageListSize.Size32);
-                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_48, ImageListSize.Size48);
-                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_64, ImageListSize.Size64);
-                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_128, ImageListSize.Size128);
+                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_16, ImageListSize.Size16x16);
+                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_20, ImageListSize.Size20x20);
+                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_24, ImageListSize.Size24x24);
+                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_32, ImageListSize.Size32x32);
+                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_48, ImageListSize.Size48x48);
+                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_64, ImageListSize.Size64x64);
+                    timezone.AddImage(() => Resources_MultiResImages.TimeZone_128, ImageListSize.Size128x128);
                 }
 
                 return timezone;
@@ -173,13 +173,13 @@ namespace RenriVel.UI
                 if (note == null)
                 {
                     note = new ImageList();
-                    note.AddImage(() => Resources_MultiResImages.Note_16, ImageListSize.Size16);
-                    note.AddImage(() => Resources_MultiResImages.Note_20, ImageListSize.Size20);
-                    note.AddImage(() => Resources_MultiResImages.Note_24, ImageListSize.Size24);
-                    note.AddImage(() => Resources_MultiResImages.Note_32, ImageListSize.Size32);
-                    note.AddImage(() => Resources_MultiResImages.Note_48, ImageListSize.Size48);
-                    note.AddImage(() => Resources_MultiResImages.Note_64, ImageListSize.Size64);
-                    note.AddImage(() => Resources_MultiResImages.Note_128, ImageListSize.Size128);
+                    note.AddImage(() => Resources_MultiResImages.Note_16, ImageListSize.Size16x16);
+                    note.AddImage(() => Resources_MultiResImages.Note_20, ImageListSize.Size20x20);
+                    note.AddImage(() => Resources_MultiResImages.Note_24, ImageListSize.Size24x24);
+                    note.AddImage(() => Resources_MultiResImages.Note_32, ImageListSize.Size32x32);
+                    note.AddImage(() => Resources_MultiResImages.Note_48, ImageListSize.Size48x48);
+                    note.AddImage(() => Resources_MultiResImages.Note_64, ImageListSize.Size64x64);
+                    note.AddImage(() => Resources_MultiResImages.Note_128, ImageListSize.Size128x128);
                 }
 
                 return note;
@@ -196,13 +196,13 @@ namespace RenriVel.UI
                 if (badge == null)
                 {
                     badge = new ImageList();
-                    badge.AddImage(() => Resources_MultiResImages.Badge_16, ImageListSize.Size16);
-                    badge.AddImage(() => Resources_MultiResImages.Badge_20, ImageListSize.Size20);
-                    badge.AddImage(() => Resources_MultiResImages.Badge_24, ImageListSize.Size24);
-                    badge.AddImage(() => Resources_MultiResImages.Badge_32, ImageListSize.Size32);
-                    badge.AddImage(() => Resources_MultiResImages.Badge_48, ImageListSize.Size48);
-                    badge.AddImage(() => Resources_MultiResImages.Badge_64, ImageListSize.Size64);
-                    badge.AddImage(() => Resources_MultiResImages.Badge_128, ImageListSize.Size128);
+                    badge.AddImage(() => Resources_MultiResImages.Badge_16, ImageListSize.Size16x16);
+                    badge.AddImage(() => Resources_MultiResImages.Badge_20, ImageListSize.Size20x20);
+                    badge.AddImage(() => Resources_MultiResImages.Badge_24, ImageListSize.Size24x24);
+                    badge.AddImage(() => Resources_MultiResImages.Badge_32, ImageListSize.Size32x32);
+                    badge.AddImage(() => Resources_MultiResImages.Badge_48, ImageListSize.Size48x48);
+                    badge.AddImage(() => Resources_MultiResImages.Badge_64, ImageListSize.Size64x64);
+                    badge.AddImage(() => Resources_MultiResImages.Badge_128, ImageListSize.Size128x128);
                 }
 
                 return badge;
@@ -219,13 +219,13 @@ namespace RenriVel.UI
                 if (widgets == null)
                 {
                     widgets = new ImageList();
-                    widgets.AddImage(() => Resources_MultiResImages.Widgets_16, ImageListSize.Size16);
-                    widgets.AddImage(() => Resources_MultiResImages.Widgets_20, ImageListSize.Size20);
-                    widgets.AddImage(() => Resources_MultiResImages.Widgets_24, ImageListSize.Size24);
-                    widgets.AddImage(() => Resources_MultiResImages.Widgets_32, ImageListSize.Size32);
-                    widgets.AddImage(() => Resources_MultiResImages.Widgets_48, ImageListSize.Size48);
-                    widgets.AddImage(() => Resources_MultiResImages.Widgets_64, ImageListSize.Size64);
-                    widgets.AddImage(() => Resources_MultiResImages.Widgets_128, ImageListSize.Size128);
+                    widgets.AddImage(() => Resources_MultiResImages.Widgets_16, ImageListSize.Size16x16);
+                    widgets.AddImage(() => Resources_MultiResImages.Widgets_20, ImageListSize.Size20x20);
+                    widgets.AddImage(() => Resources_MultiResImages.Widgets_24, ImageListSize.Size24x24);
+                    widgets.AddImage(() => Resources_MultiResImages.Widgets_32, ImageListSize.Size32x32);
+                    widgets.AddImage(() => Resources_MultiResImages.Widgets_48, ImageListSize.Size48x48);
+                    widgets.AddImage(() => Resources_MultiResImages.Widgets_64, ImageListSize.Size64x64);
+                    widgets.AddImage(() => Resources_MultiResImages.Widgets_128, ImageListSize.Size128x128);
                 }
 
                 return widgets;
@@ -242,13 +242,13 @@ namespace RenriVel.UI
                 if (refresh == null)
                 {
                     refresh = new ImageList();
-                    refresh.AddImage(() => Resources_MultiResImages.Refresh_16, ImageListSize.Size16);
-                    refresh.AddImage(() => Resources_MultiResImages.Refresh_20, ImageListSize.Size20);
-                    refresh.AddImage(() => Resources_MultiResImages.Refresh_24, ImageListSize.Size24);
-                    refresh.AddImage(() => Resources_MultiResImages.Refresh_32, ImageListSize.Size32);
-                    refresh.AddImage(() => Resources_MultiResImages.Refresh_48, ImageListSize.Size48);
-                    refresh.AddImage(() => Resources_MultiResImages.Refresh_64, ImageListSize.Size64);
-                    refresh.AddImage(() => Resources_MultiResImages.Refresh_128, ImageListSize.Size128);
+                    refresh.AddImage(() => Resources_MultiResImages.Refresh_16, ImageListSize.Size16x16);
+                    refresh.AddImage(() => Resources_MultiResImages.Refresh_20, ImageListSize.Size20x20);
+                    refresh.AddImage(() => Resources_MultiResImages.Refresh_24, ImageListSize.Size24x24);
+                    refresh.AddImage(() => Resources_MultiResImages.Refresh_32, ImageListSize.Size32x32);
+                    refresh.AddImage(() => Resources_MultiResImages.Refresh_48, ImageListSize.Size48x48);
+                    refresh.AddImage(() => Resources_MultiResImages.Refresh_64, ImageListSize.Size64x64);
+                    refresh.AddImage(() => Resources_MultiResImages.Refresh_128, ImageListSize.Size128x128);
                 }
 
                 return refresh;
@@ -269,12 +269,12 @@ namespace RenriVel.UI
                     edit = new ImageList();
                     // The smallest entry in this set is 20 pixels. The sizes still run upward from
                     // here.
-                    edit.AddImage(() => Resources_MultiResImages.Edit_20, ImageListSize.Size20);
-                    edit.AddImage(() => Resources_MultiResImages.Edit_24, ImageListSize.Size24);
-                    edit.AddImage(() => Resources_MultiResImages.Edit_32, ImageListSize.Size32);
-                    edit.AddImage(() => Resources_MultiResImages.Edit_48, ImageListSize.Size48);
-                    edit.AddImage(() => Resources_MultiResImages.Edit_64, ImageListSize.Size64);
-                    edit.AddImage(() => Resources_MultiResImages.Edit_128, ImageListSize.Size128);
+                    edit.AddImage(() => Resources_MultiResImages.Edit_20, ImageListSize.Size20x20);
+                    edit.AddImage(() => Resources_MultiResImages.Edit_24, ImageListSize.Size24x24);
+                    edit.AddImage(() => Resources_MultiResImages.Edit_32, ImageListSize.Size32x32);
+                    edit.AddImage(() => Resources_MultiResImages.Edit_48, ImageListSize.Size48x48);
+                    edit.AddImage(() => Resources_MultiResImages.Edit_64, ImageListSize.Size64x64);
+                    edit.AddImage(() => Resources_MultiResImages.Edit_128, ImageListSize.Size128x128);
                 }
 
                 return edit;
@@ -295,13 +295,13 @@ namespace RenriVel.UI
                     phone_outline_gray = new ImageList();
                     // The resource names start with Phone and an upper case P, and the field name
                     // starts with a lower case p.
-                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_16, ImageListSize.Size16);
-                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_20, ImageListSize.Size20);
-                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_24, ImageListSize.Size24);
-                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_32, ImageListSize.Size32);
-                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_48, ImageListSize.Size48);
-                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_64, ImageListSize.Size64);
-                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_128, ImageListSize.Size128);
+                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_16, ImageListSize.Size16x16);
+                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_20, ImageListSize.Size20x20);
+                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_24, ImageListSize.Size24x24);
+                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_32, ImageListSize.Size32x32);
+                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_48, ImageListSize.Size48x48);
+                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_64, ImageListSize.Size64x64);
+                    phone_outline_gray.AddImage(() => Resources_MultiResImages.Phone_outline_gray_128, ImageListSize.Size128x128);
                 }
 
                 return phone_outline_gray;
@@ -318,13 +318,13 @@ namespace RenriVel.UI
                 if (folderWatch == null)
                 {
                     folderWatch = new ImageList();
-                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_16, ImageListSize.Size16);
-                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_20, ImageListSize.Size20);
-                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_24, ImageListSize.Size24);
-                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_32, ImageListSize.Size32);
-                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_48, ImageListSize.Size48);
-                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_64, ImageListSize.Size64);
-                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_128, ImageListSize.Size128);
+                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_16, ImageListSize.Size16x16);
+                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_20, ImageListSize.Size20x20);
+                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_24, ImageListSize.Size24x24);
+                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_32, ImageListSize.Size32x32);
+                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_48, ImageListSize.Size48x48);
+                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_64, ImageListSize.Size64x64);
+                    folderWatch.AddImage(() => Resources_MultiResImages.folder_watch_128, ImageListSize.Size128x128);
                 }
 
                 return folderWatch;
@@ -342,13 +342,13 @@ namespace RenriVel.UI
                 if (move == null)
                 {
                     move = new ImageList();
-                    move.AddImage(() => Resources_MultiResImages.move_16, ImageListSize.Size16);
-                    move.AddImage(() => Resources_MultiResImages.move_20, ImageListSize.Size20);
-                    move.AddImage(() => Resources_MultiResImages.move_24, ImageListSize.Size24);
-                    move.AddImage(() => Resources_MultiResImages.move_32, ImageListSize.Size32);
-                    move.AddImage(() => Resources_MultiResImages.move_48, ImageListSize.Size48);
-                    move.AddImage(() => Resources_MultiResImages.move_64, ImageListSize.Size64);
-                    move.AddImage(() => Resources_MultiResImages.move_128, ImageListSize.Size128);
+                    move.AddImage(() => Resources_MultiResImages.move_16, ImageListSize.Size16x16);
+                    move.AddImage(() => Resources_MultiResImages.move_20, ImageListSize.Size20x20);
+                    move.AddImage(() => Resources_MultiResImages.move_24, ImageListSize.Size24x24);
+                    move.AddImage(() => Resources_MultiResImages.move_32, ImageListSize.Size32x32);
+                    move.AddImage(() => Resources_MultiResImages.move_48, ImageListSize.Size48x48);
+                    move.AddImage(() => Resources_MultiResImages.move_64, ImageListSize.Size64x64);
+                    move.AddImage(() => Resources_MultiResImages.move_128, ImageListSize.Size128x128);
                 }
 
                 return move;
@@ -366,13 +366,13 @@ namespace RenriVel.UI
                 if (addTag == null)
                 {
                     addTag = new ImageList();
-                    addTag.AddImage(() => Resources_MultiResImages.add_tag_16, ImageListSize.Size16);
-                    addTag.AddImage(() => Resources_MultiResImages.add_tag_20, ImageListSize.Size20);
-                    addTag.AddImage(() => Resources_MultiResImages.add_tag_24, ImageListSize.Size24);
-                    addTag.AddImage(() => Resources_MultiResImages.add_tag_32, ImageListSize.Size32);
-                    addTag.AddImage(() => Resources_MultiResImages.add_tag_48, ImageListSize.Size48);
-                    addTag.AddImage(() => Resources_MultiResImages.add_tag_64, ImageListSize.Size64);
-                    addTag.AddImage(() => Resources_MultiResImages.add_tag_128, ImageListSize.Size128);
+                    addTag.AddImage(() => Resources_MultiResImages.add_tag_16, ImageListSize.Size16x16);
+                    addTag.AddImage(() => Resources_MultiResImages.add_tag_20, ImageListSize.Size20x20);
+                    addTag.AddImage(() => Resources_MultiResImages.add_tag_24, ImageListSize.Size24x24);
+                    addTag.AddImage(() => Resources_MultiResImages.add_tag_32, ImageListSize.Size32x32);
+                    addTag.AddImage(() => Resources_MultiResImages.add_tag_48, ImageListSize.Size48x48);
+                    addTag.AddImage(() => Resources_MultiResImages.add_tag_64, ImageListSize.Size64x64);
+                    addTag.AddImage(() => Resources_MultiResImages.add_tag_128, ImageListSize.Size128x128);
                 }
 
                 return addTag;
@@ -390,13 +390,13 @@ namespace RenriVel.UI
                 if (keybook == null)
                 {
                     keybook = new ImageList();
-                    keybook.AddImage(() => Resources_MultiResImages.Keybook_16, ImageListSize.Size16);
-                    keybook.AddImage(() => Resources_MultiResImages.Keybook_20, ImageListSize.Size20);
-                    keybook.AddImage(() => Resources_MultiResImages.Keybook_24, ImageListSize.Size24);
-                    keybook.AddImage(() => Resources_MultiResImages.Keybook_32, ImageListSize.Size32);
-                    keybook.AddImage(() => Resources_MultiResImages.Keybook_48, ImageListSize.Size48);
-                    keybook.AddImage(() => Resources_MultiResImages.Keybook_64, ImageListSize.Size64);
-                    keybook.AddImage(() => Resources_MultiResImages.Keybook_128, ImageListSize.Size128);
+                    keybook.AddImage(() => Resources_MultiResImages.Keybook_16, ImageListSize.Size16x16);
+                    keybook.AddImage(() => Resources_MultiResImages.Keybook_20, ImageListSize.Size20x20);
+                    keybook.AddImage(() => Resources_MultiResImages.Keybook_24, ImageListSize.Size24x24);
+                    keybook.AddImage(() => Resources_MultiResImages.Keybook_32, ImageListSize.Size32x32);
+                    keybook.AddImage(() => Resources_MultiResImages.Keybook_48, ImageListSize.Size48x48);
+                    keybook.AddImage(() => Resources_MultiResImages.Keybook_64, ImageListSize.Size64x64);
+                    keybook.AddImage(() => Resources_MultiResImages.Keybook_128, ImageListSize.Size128x128);
                 }
 
                 return keybook;
@@ -413,13 +413,13 @@ namespace RenriVel.UI
                 if (users == null)
                 {
                     users = new ImageList();
-                    users.AddImage(() => Resources_MultiResImages.Users_16, ImageListSize.Size16);
-                    users.AddImage(() => Resources_MultiResImages.Users_20, ImageListSize.Size20);
-                    users.AddImage(() => Resources_MultiResImages.Users_24, ImageListSize.Size24);
-                    users.AddImage(() => Resources_MultiResImages.Users_32, ImageListSize.Size32);
-                    users.AddImage(() => Resources_MultiResImages.Users_48, ImageListSize.Size48);
-                    users.AddImage(() => Resources_MultiResImages.Users_64, ImageListSize.Size64);
-                    users.AddImage(() => Resources_MultiResImages.Users_128, ImageListSize.Size128);
+                    users.AddImage(() => Resources_MultiResImages.Users_16, ImageListSize.Size16x16);
+                    users.AddImage(() => Resources_MultiResImages.Users_20, ImageListSize.Size20x20);
+                    users.AddImage(() => Resources_MultiResImages.Users_24, ImageListSize.Size24x24);
+                    users.AddImage(() => Resources_MultiResImages.Users_32, ImageListSize.Size32x32);
+                    users.AddImage(() => Resources_MultiResImages.Users_48, ImageListSize.Size48x48);
+                    users.AddImage(() => Resources_MultiResImages.Users_64, ImageListSize.Size64x64);
+                    users.AddImage(() => Resources_MultiResImages.Users_128, ImageListSize.Size128x128);
                 }
 
                 return users;
@@ -440,13 +440,13 @@ namespace RenriVel.UI
                     // Each lambda names one fixed resource, so a wrong pairing of resource and
                     // size goes unnoticed until that size is drawn. Keep the numeric suffix and
                     // the ImageListSize value matched on every line.
-                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_16, ImageListSize.Size16);
-                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_20, ImageListSize.Size20);
-                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_24, ImageListSize.Size24);
-                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_32, ImageListSize.Size32);
-                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_48, ImageListSize.Size48);
-                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_64, ImageListSize.Size64);
-                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_128, ImageListSize.Size128);
+                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_16, ImageListSize.Size16x16);
+                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_20, ImageListSize.Size20x20);
+                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_24, ImageListSize.Size24x24);
+                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_32, ImageListSize.Size32x32);
+                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_48, ImageListSize.Size48x48);
+                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_64, ImageListSize.Size64x64);
+                    markGray.AddImage(() => Resources_MultiResImages.Mark_gray_128, ImageListSize.Size128x128);
                 }
 
                 return markGray;

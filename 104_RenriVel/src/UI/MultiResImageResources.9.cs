@@ -59,16 +59,16 @@ namespace RenriVel.UI
 					// Each image is passed as a lambda rather than as a bitmap, so the resource
 					// property is read only if and when the ImageList invokes the delegate, not at
 					// this point.
-					keypair.AddImage(() => Resources_MultiResImages.Keypair_16, ImageListSize.Size16);
-					keypair.AddImage(() => Resources_MultiResImages.Keypair_20, ImageListSize.Size20);
-					keypair.AddImage(() => Resources_MultiResImages.Keypair_24, ImageListSize.Size24);
-					keypair.AddImage(() => Resources_MultiResImages.Keypair_32, ImageListSize.Size32);
-					keypair.AddImage(() => Resources_MultiResImages.Keypair_48, ImageListSize.Size48);
-					keypair.AddImage(() => Resources_MultiResImages.Keypair_64, ImageListSize.Size64);
+					keypair.AddImage(() => Resources_MultiResImages.Keypair_16, ImageListSize.Size16x16);
+					keypair.AddImage(() => Resources_MultiResImages.Keypair_20, ImageListSize.Size20x20);
+					keypair.AddImage(() => Resources_MultiResImages.Keypair_24, ImageListSize.Size24x24);
+					keypair.AddImage(() => Resources_MultiResImages.Keypair_32, ImageListSize.Size32x32);
+					keypair.AddImage(() => Resources_MultiResImages.Keypair_48, ImageListSize.Size48x48);
+					keypair.AddImage(() => Resources_MultiResImages.Keypair_64, ImageListSize.Size64x64);
 					// Sizes are registered in ascending order from 16 to 128. The resource suffix
 					// must match the ImageListSize value, for example the _48 resource goes with
 					// Size48, or that size would show the wrong bitmap.
-					keypair.AddImage(() => Resources_MultiResImages.Keypair_128, ImageListSize.Size128);
+					keypair.AddImage(() => Resources_MultiResImages.Keypair_128, ImageListSize.Size128x128);
 				}
 				return keypair;
 			}
@@ -82,13 +82,13 @@ namespace RenriVel.UI
 			get {
 				if (add is null) {
 					add = new ImageList();
-					add.AddImage(() => Resources_MultiResImages.New_16, ImageListSize.Size16);
-					add.AddImage(() => Resources_MultiResImages.New_20, ImageListSize.Size20);
-					add.AddImage(() => Resources_MultiResImages.New_24, ImageListSize.Size24);
-					add.AddImage(() => Resources_MultiResImages.New_32, ImageListSize.Size32);
-					add.AddImage(() => Resources_MultiResImages.New_48, ImageListSize.Size48);
-					add.AddImage(() => Resources_MultiResImages.New_64, ImageListSize.Size64);
-					add.AddImage(() => Resources_MultiResImages.New_128, ImageListSize.Size128);
+					add.AddImage(() => Resources_MultiResImages.New_16, ImageListSize.Size16x16);
+					add.AddImage(() => Resources_MultiResImages.New_20, ImageListSize.Size20x20);
+					add.AddImage(() => Resources_MultiResImages.New_24, ImageListSize.Size24x24);
+					add.AddImage(() => Resources_MultiResImages.New_32, ImageListSize.Size32x32);
+					add.AddImage(() => Resources_MultiResImages.New_48, ImageListSize.Size48x48);
+					add.AddImage(() => Resources_MultiResImages.New_64, ImageListSize.Size64x64);
+					add.AddImage(() => Resources_MultiResImages.New_128, ImageListSize.Size128x128);
 				}
 				return add;
 			}
@@ -102,13 +102,13 @@ namespace RenriVel.UI
 			get {
 				if (colorPicker is null) {
 					colorPicker = new ImageList();
-					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_16, ImageListSize.Size16);
-					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_20, ImageListSize.Size20);
-					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_24, ImageListSize.Size24);
-					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_32, ImageListSize.Size32);
-					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_48, ImageListSize.Size48);
-					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_64, ImageListSize.Size64);
-					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_128, ImageListSize.Size128);
+					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_16, ImageListSize.Size16x16);
+					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_20, ImageListSize.Size20x20);
+					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_24, ImageListSize.Size24x24);
+					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_32, ImageListSize.Size32x32);
+					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_48, ImageListSize.Size48x48);
+					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_64, ImageListSize.Size64x64);
+					colorPicker.AddImage(() => Resources_MultiResImages.Color_picker_128, ImageListSize.Size128x128);
 				}
 				return colorPicker;
 			}
@@ -122,13 +122,13 @@ namespace RenriVel.UI
 			get {
 				if (redo is null) {
 					redo = new ImageList();
-					redo.AddImage(() => Resources_MultiResImages.Redo_16, ImageListSize.Size16);
-					redo.AddImage(() => Resources_MultiResImages.Redo_20, ImageListSize.Size20);
-					redo.AddImage(() => Resources_MultiResImages.Redo_24, ImageListSize.Size24);
-					redo.AddImage(() => Resources_MultiResImages.Redo_32, ImageListSize.Size32);
-					redo.AddImage(() => Resources_MultiResImages.Redo_48, ImageListSize.Size48);
-					redo.AddImage(() => Resources_MultiResImages.Redo_64, ImageListSize.Size64);
-					redo.AddImage(() => Resources_MultiResImages.Redo_128, ImageListSize.Size128);
+					redo.AddImage(() => Resources_MultiResImages.Redo_16, ImageListSize.Size16x16);
+					redo.AddImage(() => Resources_MultiResImages.Redo_20, ImageListSize.Size20x20);
+					redo.AddImage(() => Resources_MultiResImages.Redo_24, ImageListSize.Size24x24);
+					redo.AddImage(() => Resources_MultiResImages.Redo_32, ImageListSize.Size32x32);
+					redo.AddImage(() => Resources_MultiResImages.Redo_48, ImageListSize.Size48x48);
+					redo.AddImage(() => Resources_MultiResImages.Redo_64, ImageListSize.Size64x64);
+					redo.AddImage(() => Resources_MultiResImages.Redo_128, ImageListSize.Size128x128);
 				}
 				return redo;
 			}
@@ -138,13 +138,13 @@ namespace RenriVel.UI
 			get {
 				if (undo is null) {
 					undo = new ImageList();
-					undo.AddImage(() => Resources_MultiResImages.Undo_16, ImageListSize.Size16);
-					undo.AddImage(() => Resources_MultiResImages.Undo_20, ImageListSize.Size20);
-					undo.AddImage(() => Resources_MultiResImages.Undo_24, ImageListSize.Size24);
-					undo.AddImage(() => Resources_MultiResImages.Undo_32, ImageListSize.Size32);
-					undo.AddImage(() => Resources_MultiResImages.Undo_48, ImageListSize.Size48);
-					undo.AddImage(() => Resources_MultiResImages.Undo_64, ImageListSize.Size64);
-					undo.AddImage(() => Resources_MultiResImages.Undo_128, ImageListSize.Size128);
+					undo.AddImage(() => Resources_MultiResImages.Undo_16, ImageListSize.Size16x16);
+					undo.AddImage(() => Resources_MultiResImages.Undo_20, ImageListSize.Size20x20);
+					undo.AddImage(() => Resources_MultiResImages.Undo_24, ImageListSize.Size24x24);
+					undo.AddImage(() => Resources_MultiResImages.Undo_32, ImageListSize.Size32x32);
+					undo.AddImage(() => Resources_MultiResImages.Undo_48, ImageListSize.Size48x48);
+					undo.AddImage(() => Resources_MultiResImages.Undo_64, ImageListSize.Size64x64);
+					undo.AddImage(() => Resources_MultiResImages.Undo_128, ImageListSize.Size128x128);
 				}
 				return undo;
 			}
@@ -157,13 +157,13 @@ namespace RenriVel.UI
 			get {
 				if (incoming is null) {
 					incoming = new ImageList();
-					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_16, ImageListSize.Size16);
-					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_20, ImageListSize.Size20);
-					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_24, ImageListSize.Size24);
-					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_32, ImageListSize.Size32);
-					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_48, ImageListSize.Size48);
-					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_64, ImageListSize.Size64);
-					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_128, ImageListSize.Size128);
+					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_16, ImageListSize.Size16x16);
+					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_20, ImageListSize.Size20x20);
+					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_24, ImageListSize.Size24x24);
+					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_32, ImageListSize.Size32x32);
+					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_48, ImageListSize.Size48x48);
+					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_64, ImageListSize.Size64x64);
+					incoming.AddImage(() => Resources_MultiResImages.Incoming_file_128, ImageListSize.Size128x128);
 				}
 				return incoming;
 			}
@@ -176,13 +176,13 @@ namespace RenriVel.UI
 			get {
 				if (smile is null) {
 					smile = new ImageList();
-					smile.AddImage(() => Resources_MultiResImages.Smile_16, ImageListSize.Size16);
-					smile.AddImage(() => Resources_MultiResImages.Smile_20, ImageListSize.Size20);
-					smile.AddImage(() => Resources_MultiResImages.Smile_24, ImageListSize.Size24);
-					smile.AddImage(() => Resources_MultiResImages.Smile_32, ImageListSize.Size32);
-					smile.AddImage(() => Resources_MultiResImages.Smile_48, ImageListSize.Size48);
-					smile.AddImage(() => Resources_MultiResImages.Smile_64, ImageListSize.Size64);
-					smile.AddImage(() => Resources_MultiResImages.Smile_128, ImageListSize.Size128);
+					smile.AddImage(() => Resources_MultiResImages.Smile_16, ImageListSize.Size16x16);
+					smile.AddImage(() => Resources_MultiResImages.Smile_20, ImageListSize.Size20x20);
+					smile.AddImage(() => Resources_MultiResImages.Smile_24, ImageListSize.Size24x24);
+					smile.AddImage(() => Resources_MultiResImages.Smile_32, ImageListSize.Size32x32);
+					smile.AddImage(() => Resources_MultiResImages.Smile_48, ImageListSize.Size48x48);
+					smile.AddImage(() => Resources_MultiResImages.Smile_64, ImageListSize.Size64x64);
+					smile.AddImage(() => Resources_MultiResImages.Smile_128, ImageListSize.Size128x128);
 				}
 				return smile;
 			}
@@ -197,13 +197,13 @@ namespace RenriVel.UI
 			get {
 				if (oneDriveIcon is null) {
 					oneDriveIcon = new ImageList();
-					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_16, ImageListSize.Size16);
-					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_20, ImageListSize.Size20);
-					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_24, ImageListSize.Size24);
-					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_32, ImageListSize.Size32);
-					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_48, ImageListSize.Size48);
-					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_64, ImageListSize.Size64);
-					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_128, ImageListSize.Size128);
+					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_16, ImageListSize.Size16x16);
+					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_20, ImageListSize.Size20x20);
+					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_24, ImageListSize.Size24x24);
+					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_32, ImageListSize.Size32x32);
+					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_48, ImageListSize.Size48x48);
+					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_64, ImageListSize.Size64x64);
+					oneDriveIcon.AddImage(() => Resources_MultiResImages.OneDrive_128, ImageListSize.Size128x128);
 				}
 				return oneDriveIcon;
 			}
@@ -216,13 +216,13 @@ namespace RenriVel.UI
 			get {
 				if (googleDriveIcon is null) {
 					googleDriveIcon = new ImageList();
-					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_16, ImageListSize.Size16);
-					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_20, ImageListSize.Size20);
-					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_24, ImageListSize.Size24);
-					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_32, ImageListSize.Size32);
-					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_48, ImageListSize.Size48);
-					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_64, ImageListSize.Size64);
-					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_128, ImageListSize.Size128);
+					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_16, ImageListSize.Size16x16);
+					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_20, ImageListSize.Size20x20);
+					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_24, ImageListSize.Size24x24);
+					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_32, ImageListSize.Size32x32);
+					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_48, ImageListSize.Size48x48);
+					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_64, ImageListSize.Size64x64);
+					googleDriveIcon.AddImage(() => Resources_MultiResImages.GoogleDrive_128, ImageListSize.Size128x128);
 				}
 				return googleDriveIcon;
 			}
@@ -235,13 +235,13 @@ namespace RenriVel.UI
 			get {
 				if (nextCloudIcon is null) {
 					nextCloudIcon = new ImageList();
-					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_16, ImageListSize.Size16);
-					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_20, ImageListSize.Size20);
-					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_24, ImageListSize.Size24);
-					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_32, ImageListSize.Size32);
-					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_48, ImageListSize.Size48);
-					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_64, ImageListSize.Size64);
-					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_128, ImageListSize.Size128);
+					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_16, ImageListSize.Size16x16);
+					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_20, ImageListSize.Size20x20);
+					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_24, ImageListSize.Size24x24);
+					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_32, ImageListSize.Size32x32);
+					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_48, ImageListSize.Size48x48);
+					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_64, ImageListSize.Size64x64);
+					nextCloudIcon.AddImage(() => Resources_MultiResImages.NextCloud_128, ImageListSize.Size128x128);
 				}
 				return nextCloudIcon;
 			}
@@ -254,13 +254,13 @@ namespace RenriVel.UI
 			get {
 				if (ownCloudIcon is null) {
 					ownCloudIcon = new ImageList();
-					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_16, ImageListSize.Size16);
-					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_20, ImageListSize.Size20);
-					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_24, ImageListSize.Size24);
-					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_32, ImageListSize.Size32);
-					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_48, ImageListSize.Size48);
-					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_64, ImageListSize.Size64);
-					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_128, ImageListSize.Size128);
+					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_16, ImageListSize.Size16x16);
+					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_20, ImageListSize.Size20x20);
+					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_24, ImageListSize.Size24x24);
+					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_32, ImageListSize.Size32x32);
+					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_48, ImageListSize.Size48x48);
+					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_64, ImageListSize.Size64x64);
+					ownCloudIcon.AddImage(() => Resources_MultiResImages.OwnCloud_128, ImageListSize.Size128x128);
 				}
 				return ownCloudIcon;
 			}
@@ -273,13 +273,13 @@ namespace RenriVel.UI
 			get {
 				if (dropboxIcon is null) {
 					dropboxIcon = new ImageList();
-					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_16, ImageListSize.Size16);
-					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_20, ImageListSize.Size20);
-					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_24, ImageListSize.Size24);
-					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_32, ImageListSize.Size32);
-					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_48, ImageListSize.Size48);
-					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_64, ImageListSize.Size64);
-					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_128, ImageListSize.Size128);
+					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_16, ImageListSize.Size16x16);
+					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_20, ImageListSize.Size20x20);
+					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_24, ImageListSize.Size24x24);
+					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_32, ImageListSize.Size32x32);
+					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_48, ImageListSize.Size48x48);
+					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_64, ImageListSize.Size64x64);
+					dropboxIcon.AddImage(() => Resources_MultiResImages.Dropbox_128, ImageListSize.Size128x128);
 				}
 				return dropboxIcon;
 			}
@@ -292,13 +292,13 @@ namespace RenriVel.UI
 			get {
 				if (copy is null) {
 					copy = new ImageList();
-					copy.AddImage(() => Resources_MultiResImages.Copy_16, ImageListSize.Size16);
-					copy.AddImage(() => Resources_MultiResImages.Copy_20, ImageListSize.Size20);
-					copy.AddImage(() => Resources_MultiResImages.Copy_24, ImageListSize.Size24);
-					copy.AddImage(() => Resources_MultiResImages.Copy_32, ImageListSize.Size32);
-					copy.AddImage(() => Resources_MultiResImages.Copy_48, ImageListSize.Size48);
-					copy.AddImage(() => Resources_MultiResImages.Copy_64, ImageListSize.Size64);
-					copy.AddImage(() => Resources_MultiResImages.Copy_128, ImageListSize.Size128);
+					copy.AddImage(() => Resources_MultiResImages.Copy_16, ImageListSize.Size16x16);
+					copy.AddImage(() => Resources_MultiResImages.Copy_20, ImageListSize.Size20x20);
+					copy.AddImage(() => Resources_MultiResImages.Copy_24, ImageListSize.Size24x24);
+					copy.AddImage(() => Resources_MultiResImages.Copy_32, ImageListSize.Size32x32);
+					copy.AddImage(() => Resources_MultiResImages.Copy_48, ImageListSize.Size48x48);
+					copy.AddImage(() => Resources_MultiResImages.Copy_64, ImageListSize.Size64x64);
+					copy.AddImage(() => Resources_MultiResImages.Copy_128, ImageListSize.Size128x128);
 				}
 				return copy;
 			}
@@ -308,13 +308,13 @@ namespace RenriVel.UI
 			get {
 				if (cut is null) {
 					cut = new ImageList();
-					cut.AddImage(() => Resources_MultiResImages.Cut_16, ImageListSize.Size16);
-					cut.AddImage(() => Resources_MultiResImages.Cut_20, ImageListSize.Size20);
-					cut.AddImage(() => Resources_MultiResImages.Cut_24, ImageListSize.Size24);
-					cut.AddImage(() => Resources_MultiResImages.Cut_32, ImageListSize.Size32);
-					cut.AddImage(() => Resources_MultiResImages.Cut_48, ImageListSize.Size48);
-					cut.AddImage(() => Resources_MultiResImages.Cut_64, ImageListSize.Size64);
-					cut.AddImage(() => Resources_MultiResImages.Cut_128, ImageListSize.Size128);
+					cut.AddImage(() => Resources_MultiResImages.Cut_16, ImageListSize.Size16x16);
+					cut.AddImage(() => Resources_MultiResImages.Cut_20, ImageListSize.Size20x20);
+					cut.AddImage(() => Resources_MultiResImages.Cut_24, ImageListSize.Size24x24);
+					cut.AddImage(() => Resources_MultiResImages.Cut_32, ImageListSize.Size32x32);
+					cut.AddImage(() => Resources_MultiResImages.Cut_48, ImageListSize.Size48x48);
+					cut.AddImage(() => Resources_MultiResImages.Cut_64, ImageListSize.Size64x64);
+					cut.AddImage(() => Resources_MultiResImages.Cut_128, ImageListSize.Size128x128);
 				}
 				return cut;
 			}
@@ -324,13 +324,13 @@ namespace RenriVel.UI
 			get {
 				if (paste is null) {
 					paste = new ImageList();
-					paste.AddImage(() => Resources_MultiResImages.Paste_16, ImageListSize.Size16);
-					paste.AddImage(() => Resources_MultiResImages.Paste_20, ImageListSize.Size20);
-					paste.AddImage(() => Resources_MultiResImages.Paste_24, ImageListSize.Size24);
-					paste.AddImage(() => Resources_MultiResImages.Paste_32, ImageListSize.Size32);
-					paste.AddImage(() => Resources_MultiResImages.Paste_48, ImageListSize.Size48);
-					paste.AddImage(() => Resources_MultiResImages.Paste_64, ImageListSize.Size64);
-					paste.AddImage(() => Resources_MultiResImages.Paste_128, ImageListSize.Size128);
+					paste.AddImage(() => Resources_MultiResImages.Paste_16, ImageListSize.Size16x16);
+					paste.AddImage(() => Resources_MultiResImages.Paste_20, ImageListSize.Size20x20);
+					paste.AddImage(() => Resources_MultiResImages.Paste_24, ImageListSize.Size24x24);
+					paste.AddImage(() => Resources_MultiResImages.Paste_32, ImageListSize.Size32x32);
+					paste.AddImage(() => Resources_MultiResImages.Paste_48, ImageListSize.Size48x48);
+					paste.AddImage(() => Resources_MultiResImages.Paste_64, ImageListSize.Size64x64);
+					paste.AddImage(() => Resources_MultiResImages.Paste_128, ImageListSize.Size128x128);
 				}
 				return paste;
 			}
@@ -344,13 +344,13 @@ namespace RenriVel.UI
 			get {
 				if (zoomOnlineMeetingProviderIcon is null) {
 					zoomOnlineMeetingProviderIcon = new ImageList();
-					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_16, ImageListSize.Size16);
-					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_20, ImageListSize.Size20);
-					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_24, ImageListSize.Size24);
-					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_32, ImageListSize.Size32);
-					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_48, ImageListSize.Size48);
-					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_64, ImageListSize.Size64);
-					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_128, ImageListSize.Size128);
+					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_16, ImageListSize.Size16x16);
+					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_20, ImageListSize.Size20x20);
+					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_24, ImageListSize.Size24x24);
+					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_32, ImageListSize.Size32x32);
+					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_48, ImageListSize.Size48x48);
+					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_64, ImageListSize.Size64x64);
+					zoomOnlineMeetingProviderIcon.AddImage(() => Resources_MultiResImages.ZoomOnlineMeetingProviderIcon_128, ImageListSize.Size128x128);
 				}
 				return zoomOnlineMeetingProviderIcon;
 			}
@@ -364,13 +364,13 @@ namespace RenriVel.UI
 			get {
 				if (onlineMeeting is null) {
 					onlineMeeting = new ImageList();
-					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_16, ImageListSize.Size16);
-					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_20, ImageListSize.Size20);
-					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_24, ImageListSize.Size24);
-					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_32, ImageListSize.Size32);
-					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_48, ImageListSize.Size48);
-					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_64, ImageListSize.Size64);
-					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_128, ImageListSize.Size128);
+					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_16, ImageListSize.Size16x16);
+					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_20, ImageListSize.Size20x20);
+					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_24, ImageListSize.Size24x24);
+					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_32, ImageListSize.Size32x32);
+					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_48, ImageListSize.Size48x48);
+					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_64, ImageListSize.Size64x64);
+					onlineMeeting.AddImage(() => Resources_MultiResImages.OnlineMeeting_128, ImageListSize.Size128x128);
 				}
 				return onlineMeeting;
 			}

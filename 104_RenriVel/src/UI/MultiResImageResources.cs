@@ -151,13 +151,13 @@ namespace RenriVel.UI
                     // Each image is passed as a lambda rather than as a loaded image. The resource
                     // property is not read while the list is built; it is read only when ImageList
                     // calls the delegate.
-                    flag.AddImage(() => Resources_MultiResImages.Flag_16, ImageListSize.Small16);
-                    flag.AddImage(() => Resources_MultiResImages.Flag_20, ImageListSize.Medium20);
-                    flag.AddImage(() => Resources_MultiResImages.Flag_24, ImageListSize.Large24);
-                    flag.AddImage(() => Resources_MultiResImages.Flag_32, ImageListSize.ExtraLarge32);
-                    flag.AddImage(() => Resources_MultiResImages.Flag_48, ImageListSize.Huge48);
-                    flag.AddImage(() => Resources_MultiResImages.Flag_64, ImageListSize.Bigger64);
-                    flag.AddImage(() => Resources_MultiResImages.Flag_128, ImageListSize.Biggest128);
+                    flag.AddImage(() => Resources_MultiResImages.Flag_16, ImageListSize.Size16x16);
+                    flag.AddImage(() => Resources_MultiResImages.Flag_20, ImageListSize.Size20x20);
+                    flag.AddImage(() => Resources_MultiResImages.Flag_24, ImageListSize.Size24x24);
+                    flag.AddImage(() => Resources_MultiResImages.Flag_32, ImageListSize.Size32x32);
+                    flag.AddImage(() => Resources_MultiResImages.Flag_48, ImageListSize.Size48x48);
+                    flag.AddImage(() => Resources_MultiResImages.Flag_64, ImageListSize.Size64x64);
+                    flag.AddImage(() => Resources_MultiResImages.Flag_128, ImageListSize.Size128x128);
                 }
 
                 // Returns the cached instance. This property never creates a second list once the
@@ -180,13 +180,13 @@ namespace RenriVel.UI
                     // Same seven sizes as Flag, using the black resources. Keep the pairing of
                     // resource to size identical across the colour variants so that switching
                     // variants never changes the pixel size shown.
-                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_16, ImageListSize.Small16);
-                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_20, ImageListSize.Medium20);
-                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_24, ImageListSize.Large24);
-                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_32, ImageListSize.ExtraLarge32);
-                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_48, ImageListSize.Huge48);
-                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_64, ImageListSize.Bigger64);
-                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_128, ImageListSize.Biggest128);
+                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_16, ImageListSize.Size16x16);
+                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_20, ImageListSize.Size20x20);
+                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_24, ImageListSize.Size24x24);
+                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_32, ImageListSize.Size32x32);
+                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_48, ImageListSize.Size48x48);
+                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_64, ImageListSize.Size64x64);
+                    flagBlack.AddImage(() => Resources_MultiResImages.Flag_black_128, ImageListSize.Size128x128);
                 }
 
                 return flagBlack;
@@ -205,13 +205,13 @@ namespace RenriVel.UI
                     flagGray = new ImageList();
 
                     // Same seven sizes as Flag, using the gray resources.
-                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_16, ImageListSize.Small16);
-                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_20, ImageListSize.Medium20);
-                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_24, ImageListSize.Large24);
-                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_32, ImageListSize.ExtraLarge32);
-                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_48, ImageListSize.Huge48);
-                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_64, ImageListSize.Bigger64);
-                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_128, ImageListSize.Biggest128);
+                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_16, ImageListSize.Size16x16);
+                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_20, ImageListSize.Size20x20);
+                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_24, ImageListSize.Size24x24);
+                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_32, ImageListSize.Size32x32);
+                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_48, ImageListSize.Size48x48);
+                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_64, ImageListSize.Size64x64);
+                    flagGray.AddImage(() => Resources_MultiResImages.Flag_gray_128, ImageListSize.Size128x128);
                 }
 
                 return flagGray;
@@ -234,12 +234,12 @@ namespace RenriVel.UI
                     // Unlike Flag, this set registers no Small16 image; it starts at Medium20, so
                     // callers asking this list for the 16-pixel size get whatever ImageList does
                     // for a size it was never given.
-                    flag2.AddImage(() => Resources_MultiResImages.flag2_20, ImageListSize.Medium20);
-                    flag2.AddImage(() => Resources_MultiResImages.flag2_24, ImageListSize.Large24);
-                    flag2.AddImage(() => Resources_MultiResImages.flag2_32, ImageListSize.ExtraLarge32);
-                    flag2.AddImage(() => Resources_MultiResImages.flag2_48, ImageListSize.Huge48);
-                    flag2.AddImage(() => Resources_MultiResImages.flag2_64, ImageListSize.Bigger64);
-                    flag2.AddImage(() => Resources_MultiResImages.flag2_128, ImageListSize.Biggest128);
+                    flag2.AddImage(() => Resources_MultiResImages.flag2_20, ImageListSize.Size20x20);
+                    flag2.AddImage(() => Resources_MultiResImages.flag2_24, ImageListSize.Size24x24);
+                    flag2.AddImage(() => Resources_MultiResImages.flag2_32, ImageListSize.Size32x32);
+                    flag2.AddImage(() => Resources_MultiResImages.flag2_48, ImageListSize.Size48x48);
+                    flag2.AddImage(() => Resources_MultiResImages.flag2_64, ImageListSize.Size64x64);
+                    flag2.AddImage(() => Resources_MultiResImages.flag2_128, ImageListSize.Size128x128);
                 }
 
                 return flag2;
@@ -261,12 +261,12 @@ namespace RenriVel.UI
                     // Like Flag2, this crossed variant starts at Medium20 and registers no Small16
                     // image. Keep the two sets matched in the sizes they register, so that
                     // swapping one for the other does not change which sizes are available.
-                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_20, ImageListSize.Medium20);
-                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_24, ImageListSize.Large24);
-                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_32, ImageListSize.ExtraLarge32);
-                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_48, ImageListSize.Huge48);
-                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_64, ImageListSize.Bigger64);
-                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_128, ImageListSize.Biggest128);
+                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_20, ImageListSize.Size20x20);
+                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_24, ImageListSize.Size24x24);
+                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_32, ImageListSize.Size32x32);
+                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_48, ImageListSize.Size48x48);
+                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_64, ImageListSize.Size64x64);
+                    flag2Cross.AddImage(() => Resources_MultiResImages.flag2_cross_128, ImageListSize.Size128x128);
                 }
 
                 return flag2Cross;
@@ -285,13 +285,13 @@ namespace RenriVel.UI
                     marked = new ImageList();
 
                     // Full seven-size set, from Small16 up to Biggest128.
-                    marked.AddImage(() => Resources_MultiResImages.Marked_16, ImageListSize.Small16);
-                    marked.AddImage(() => Resources_MultiResImages.Marked_20, ImageListSize.Medium20);
-                    marked.AddImage(() => Resources_MultiResImages.Marked_24, ImageListSize.Large24);
-                    marked.AddImage(() => Resources_MultiResImages.Marked_32, ImageListSize.ExtraLarge32);
-                    marked.AddImage(() => Resources_MultiResImages.Marked_48, ImageListSize.Huge48);
-                    marked.AddImage(() => Resources_MultiResImages.Marked_64, ImageListSize.Bigger64);
-                    marked.AddImage(() => Resources_MultiResImages.Marked_128, ImageListSize.Biggest128);
+                    marked.AddImage(() => Resources_MultiResImages.Marked_16, ImageListSize.Size16x16);
+                    marked.AddImage(() => Resources_MultiResImages.Marked_20, ImageListSize.Size20x20);
+                    marked.AddImage(() => Resources_MultiResImages.Marked_24, ImageListSize.Size24x24);
+                    marked.AddImage(() => Resources_MultiResImages.Marked_32, ImageListSize.Size32x32);
+                    marked.AddImage(() => Resources_MultiResImages.Marked_48, ImageListSize.Size48x48);
+                    marked.AddImage(() => Resources_MultiResImages.Marked_64, ImageListSize.Size64x64);
+                    marked.AddImage(() => Resources_MultiResImages.Marked_128, ImageListSize.Size128x128);
                 }
 
                 return marked;
@@ -312,13 +312,13 @@ namespace RenriVel.UI
                     // Full seven-size set. CustomizeGray and CustomizeDarkGray are separate lists
                     // built from separate resources, so each variant is loaded and cached on its
                     // own.
-                    customize.AddImage(() => Resources_MultiResImages.Customize_16, ImageListSize.Small16);
-                    customize.AddImage(() => Resources_MultiResImages.Customize_20, ImageListSize.Medium20);
-                    customize.AddImage(() => Resources_MultiResImages.Customize_24, ImageListSize.Large24);
-                    customize.AddImage(() => Resources_MultiResImages.Customize_32, ImageListSize.ExtraLarge32);
-                    customize.AddImage(() => Resources_MultiResImages.Customize_48, ImageListSize.Huge48);
-                    customize.AddImage(() => Resources_MultiResImages.Customize_64, ImageListSize.Bigger64);
-                    customize.AddImage(() => Resources_MultiResImages.Customize_128, ImageListSize.Biggest128);
+                    customize.AddImage(() => Resources_MultiResImages.Customize_16, ImageListSize.Size16x16);
+                    customize.AddImage(() => Resources_MultiResImages.Customize_20, ImageListSize.Size20x20);
+                    customize.AddImage(() => Resources_MultiResImages.Customize_24, ImageListSize.Size24x24);
+                    customize.AddImage(() => Resources_MultiResImages.Customize_32, ImageListSize.Size32x32);
+                    customize.AddImage(() => Resources_MultiResImages.Customize_48, ImageListSize.Size48x48);
+                    customize.AddImage(() => Resources_MultiResImages.Customize_64, ImageListSize.Size64x64);
+                    customize.AddImage(() => Resources_MultiResImages.Customize_128, ImageListSize.Size128x128);
                 }
 
                 return customize;
@@ -337,13 +337,13 @@ namespace RenriVel.UI
                     customizeDarkGray = new ImageList();
 
                     // The dark gray resources, paired with the same seven sizes as Customize.
-                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_16, ImageListSize.Small16);
-                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_20, ImageListSize.Medium20);
-                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_24, ImageListSize.Large24);
-                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_32, ImageListSize.ExtraLarge32);
-                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_48, ImageListSize.Huge48);
-                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_64, ImageListSize.Bigger64);
-                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_128, ImageListSize.Biggest128);
+                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_16, ImageListSize.Size16x16);
+                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_20, ImageListSize.Size20x20);
+                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_24, ImageListSize.Size24x24);
+                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_32, ImageListSize.Size32x32);
+                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_48, ImageListSize.Size48x48);
+                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_64, ImageListSize.Size64x64);
+                    customizeDarkGray.AddImage(() => Resources_MultiResImages.Customize_darkgray_128, ImageListSize.Size128x128);
                 }
 
                 return customizeDarkGray;
@@ -362,13 +362,13 @@ namespace RenriVel.UI
                     customizeGray = new ImageList();
 
                     // The gray resources, paired with the same seven sizes as Customize.
-                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_16, ImageListSize.Small16);
-                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_20, ImageListSize.Medium20);
-                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_24, ImageListSize.Large24);
-                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_32, ImageListSize.ExtraLarge32);
-                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_48, ImageListSize.Huge48);
-                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_64, ImageListSize.Bigger64);
-                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_128, ImageListSize.Biggest128);
+                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_16, ImageListSize.Size16x16);
+                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_20, ImageListSize.Size20x20);
+                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_24, ImageListSize.Size24x24);
+                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_32, ImageListSize.Size32x32);
+                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_48, ImageListSize.Size48x48);
+                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_64, ImageListSize.Size64x64);
+                    customizeGray.AddImage(() => Resources_MultiResImages.Customize_gray_128, ImageListSize.Size128x128);
                 }
 
                 return customizeGray;
@@ -387,13 +387,13 @@ namespace RenriVel.UI
                     replyGray = new ImageList();
 
                     // The gray reply resources, in all seven sizes.
-                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_16, ImageListSize.Small16);
-                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_20, ImageListSize.Medium20);
-                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_24, ImageListSize.Large24);
-                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_32, ImageListSize.ExtraLarge32);
-                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_48, ImageListSize.Huge48);
-                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_64, ImageListSize.Bigger64);
-                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_128, ImageListSize.Biggest128);
+                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_16, ImageListSize.Size16x16);
+                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_20, ImageListSize.Size20x20);
+                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_24, ImageListSize.Size24x24);
+                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_32, ImageListSize.Size32x32);
+                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_48, ImageListSize.Size48x48);
+                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_64, ImageListSize.Size64x64);
+                    replyGray.AddImage(() => Resources_MultiResImages.Reply_gray_128, ImageListSize.Size128x128);
                 }
 
                 return replyGray;
@@ -413,13 +413,13 @@ namespace RenriVel.UI
 
                     // The reply resources, in all seven sizes. Reply and ReplyGray are cached in
                     // separate fields, so reading one never builds the other.
-                    reply.AddImage(() => Resources_MultiResImages.Reply_16, ImageListSize.Small16);
-                    reply.AddImage(() => Resources_MultiResImages.Reply_20, ImageListSize.Medium20);
-                    reply.AddImage(() => Resources_MultiResImages.Reply_24, ImageListSize.Large24);
-                    reply.AddImage(() => Resources_MultiResImages.Reply_32, ImageListSize.ExtraLarge32);
-                    reply.AddImage(() => Resources_MultiResImages.Reply_48, ImageListSize.Huge48);
-                    reply.AddImage(() => Resources_MultiResImages.Reply_64, ImageListSize.Bigger64);
-                    reply.AddImage(() => Resources_MultiResImages.Reply_128, ImageListSize.Biggest128);
+                    reply.AddImage(() => Resources_MultiResImages.Reply_16, ImageListSize.Size16x16);
+                    reply.AddImage(() => Resources_MultiResImages.Reply_20, ImageListSize.Size20x20);
+                    reply.AddImage(() => Resources_MultiResImages.Reply_24, ImageListSize.Size24x24);
+                    reply.AddImage(() => Resources_MultiResImages.Reply_32, ImageListSize.Size32x32);
+                    reply.AddImage(() => Resources_MultiResImages.Reply_48, ImageListSize.Size48x48);
+                    reply.AddImage(() => Resources_MultiResImages.Reply_64, ImageListSize.Size64x64);
+                    reply.AddImage(() => Resources_MultiResImages.Reply_128, ImageListSize.Size128x128);
                 }
 
                 return reply;

@@ -40,15 +40,15 @@ public static class MultiResEmoticons
             // The lambda defers reading the alien_16 resource. The ImageListSize tag must match
             // the pixel suffix of the resource name, because nothing here checks the two against
             // each other.
-            alien.AddImage(() => Emoticons.alien_16, ImageListSize.S16x16);
-            alien.AddImage(() => Emoticons.alien_20, ImageListSize.S20x20);
-            alien.AddImage(() => Emoticons.alien_24, ImageListSize.S24x24);
-            alien.AddImage(() => Emoticons.alien_32, ImageListSize.S32x32);
-            alien.AddImage(() => Emoticons.alien_48, ImageListSize.S48x48);
-            alien.AddImage(() => Emoticons.alien_64, ImageListSize.S64x64);
+            alien.AddImage(() => Emoticons.alien_16, ImageListSize.Size16x16);
+            alien.AddImage(() => Emoticons.alien_20, ImageListSize.Size20x20);
+            alien.AddImage(() => Emoticons.alien_24, ImageListSize.Size24x24);
+            alien.AddImage(() => Emoticons.alien_32, ImageListSize.Size32x32);
+            alien.AddImage(() => Emoticons.alien_48, ImageListSize.Size48x48);
+            alien.AddImage(() => Emoticons.alien_64, ImageListSize.Size64x64);
             // 128 is the largest size and the last one added. Each size here is twice the one two
             // steps below (16, 32, 64, 128), with 20, 24 and 48 filling the gaps.
-            alien.AddImage(() => Emoticons.alien_128, ImageListSize.S128x128);
+            alien.AddImage(() => Emoticons.alien_128, ImageListSize.Size128x128);
             return alien;
         }
     }
@@ -71,13 +71,13 @@ public static class MultiResEmoticons
             // Field assigned before filling, so a failure in a later AddImage leaves a partial
             // list cached.
             angry = new ImageList();
-            angry.AddImage(() => Emoticons.angry_16, ImageListSize.S16x16);
-            angry.AddImage(() => Emoticons.angry_20, ImageListSize.S20x20);
-            angry.AddImage(() => Emoticons.angry_24, ImageListSize.S24x24);
-            angry.AddImage(() => Emoticons.angry_32, ImageListSize.S32x32);
-            angry.AddImage(() => Emoticons.angry_48, ImageListSize.S48x48);
-            angry.AddImage(() => Emoticons.angry_64, ImageListSize.S64x64);
-            angry.AddImage(() => Emoticons.angry_128, ImageListSize.S128x128);
+            angry.AddImage(() => Emoticons.angry_16, ImageListSize.Size16x16);
+            angry.AddImage(() => Emoticons.angry_20, ImageListSize.Size20x20);
+            angry.AddImage(() => Emoticons.angry_24, ImageListSize.Size24x24);
+            angry.AddImage(() => Emoticons.angry_32, ImageListSize.Size32x32);
+            angry.AddImage(() => Emoticons.angry_48, ImageListSize.Size48x48);
+            angry.AddImage(() => Emoticons.angry_64, ImageListSize.Size64x64);
+            angry.AddImage(() => Emoticons.angry_128, ImageListSize.Size128x128);
             return angry;
         }
     }
@@ -99,13 +99,13 @@ public static class MultiResEmoticons
                 return annoyed;
 
             annoyed = new ImageList();
-            annoyed.AddImage(() => Emoticons.annoyed_16, ImageListSize.S16x16);
-            annoyed.AddImage(() => Emoticons.annoyed_20, ImageListSize.S20x20);
-            annoyed.AddImage(() => Emoticons.annoyed_24, ImageListSize.S24x24);
-            annoyed.AddImage(() => Emoticons.annoyed_32, ImageListSize.S32x32);
-            annoyed.AddImage(() => Emoticons.annoyed_48, ImageListSize.S48x48);
-            annoyed.AddImage(() => Emoticons.annoyed_64, ImageListSize.S64x64);
-            annoyed.AddImage(() => Emoticons.annoyed_128, ImageListSize.S128x128);
+            annoyed.AddImage(() => Emoticons.annoyed_16, ImageListSize.Size16x16);
+            annoyed.AddImage(() => Emoticons.annoyed_20, ImageListSize.Size20x20);
+            annoyed.AddImage(() => Emoticons.annoyed_24, ImageListSize.Size24x24);
+            annoyed.AddImage(() => Emoticons.annoyed_32, ImageListSize.Size32x32);
+            annoyed.AddImage(() => Emoticons.annoyed_48, ImageListSize.Size48x48);
+            annoyed.AddImage(() => Emoticons.annoyed_64, ImageListSize.Size64x64);
+            annoyed.AddImage(() => Emoticons.annoyed_128, ImageListSize.Size128x128);
             return annoyed;
         }
     }
@@ -126,13 +126,13 @@ public static class MultiResEmoticons
                 return applause;
 
             applause = new ImageList();
-            applause.AddImage(() => Emoticons.applause_16, ImageListSize.S16x16);
-            applause.AddImage(() => Emoticons.applause_20, ImageListSize.S20x20);
-            applause.AddImage(() => Emoticons.applause_24, ImageListSize.S24x24);
-            applause.AddImage(() => Emoticons.applause_32, ImageListSize.S32x32);
-            applause.AddImage(() => Emoticons.applause_48, ImageListSize.S48x48);
-            applause.AddImage(() => Emoticons.applause_64, ImageListSize.S64x64);
-            applause.AddImage(() => Emoticons.applause_128, ImageListSize.S128x128);
+            applause.AddImage(() => Emoticons.applause_16, ImageListSize.Size16x16);
+            applause.AddImage(() => Emoticons.applause_20, ImageListSize.Size20x20);
+            applause.AddImage(() => Emoticons.applause_24, ImageListSize.Size24x24);
+            applause.AddImage(() => Emoticons.applause_32, ImageListSize.Size32x32);
+            applause.AddImage(() => Emoticons.applause_48, ImageListSize.Size48x48);
+            applause.AddImage(() => Emoticons.applause_64, ImageListSize.Size64x64);
+            applause.AddImage(() => Emoticons.applause_128, ImageListSize.Size128x128);
             return applause;
         }
     }
@@ -153,13 +153,13 @@ public static class MultiResEmoticons
                 return bawl;
 
             bawl = new ImageList();
-            bawl.AddImage(() => Emoticons.bawl_16, ImageListSize.S16x16);
-            bawl.AddImage(() => Emoticons.bawl_20, ImageListSize.S20x20);
-            bawl.AddImage(() => Emoticons.bawl_24, ImageListSize.S24x24);
-            bawl.AddImage(() => Emoticons.bawl_32, ImageListSize.S32x32);
-            bawl.AddImage(() => Emoticons.bawl_48, ImageListSize.S48x48);
-            bawl.AddImage(() => Emoticons.bawl_64, ImageListSize.S64x64);
-            bawl.AddImage(() => Emoticons.bawl_128, ImageListSize.S128x128);
+            bawl.AddImage(() => Emoticons.bawl_16, ImageListSize.Size16x16);
+            bawl.AddImage(() => Emoticons.bawl_20, ImageListSize.Size20x20);
+            bawl.AddImage(() => Emoticons.bawl_24, ImageListSize.Size24x24);
+            bawl.AddImage(() => Emoticons.bawl_32, ImageListSize.Size32x32);
+            bawl.AddImage(() => Emoticons.bawl_48, ImageListSize.Size48x48);
+            bawl.AddImage(() => Emoticons.bawl_64, ImageListSize.Size64x64);
+            bawl.AddImage(() => Emoticons.bawl_128, ImageListSize.Size128x128);
             return bawl;
         }
     }
@@ -180,13 +180,13 @@ public static class MultiResEmoticons
                 return beer;
 
             beer = new ImageList();
-            beer.AddImage(() => Emoticons.beer_16, ImageListSize.S16x16);
-            beer.AddImage(() => Emoticons.beer_20, ImageListSize.S20x20);
-            beer.AddImage(() => Emoticons.beer_24, ImageListSize.S24x24);
-            beer.AddImage(() => Emoticons.beer_32, ImageListSize.S32x32);
-            beer.AddImage(() => Emoticons.beer_48, ImageListSize.S48x48);
-            beer.AddImage(() => Emoticons.beer_64, ImageListSize.S64x64);
-            beer.AddImage(() => Emoticons.beer_128, ImageListSize.S128x128);
+            beer.AddImage(() => Emoticons.beer_16, ImageListSize.Size16x16);
+            beer.AddImage(() => Emoticons.beer_20, ImageListSize.Size20x20);
+            beer.AddImage(() => Emoticons.beer_24, ImageListSize.Size24x24);
+            beer.AddImage(() => Emoticons.beer_32, ImageListSize.Size32x32);
+            beer.AddImage(() => Emoticons.beer_48, ImageListSize.Size48x48);
+            beer.AddImage(() => Emoticons.beer_64, ImageListSize.Size64x64);
+            beer.AddImage(() => Emoticons.beer_128, ImageListSize.Size128x128);
             return beer;
         }
     }
@@ -208,13 +208,13 @@ public static class MultiResEmoticons
                 return biggrin;
 
             biggrin = new ImageList();
-            biggrin.AddImage(() => Emoticons.biggrin_16, ImageListSize.S16x16);
-            biggrin.AddImage(() => Emoticons.biggrin_20, ImageListSize.S20x20);
-            biggrin.AddImage(() => Emoticons.biggrin_24, ImageListSize.S24x24);
-            biggrin.AddImage(() => Emoticons.biggrin_32, ImageListSize.S32x32);
-            biggrin.AddImage(() => Emoticons.biggrin_48, ImageListSize.S48x48);
-            biggrin.AddImage(() => Emoticons.biggrin_64, ImageListSize.S64x64);
-            biggrin.AddImage(() => Emoticons.biggrin_128, ImageListSize.S128x128);
+            biggrin.AddImage(() => Emoticons.biggrin_16, ImageListSize.Size16x16);
+            biggrin.AddImage(() => Emoticons.biggrin_20, ImageListSize.Size20x20);
+            biggrin.AddImage(() => Emoticons.biggrin_24, ImageListSize.Size24x24);
+            biggrin.AddImage(() => Emoticons.biggrin_32, ImageListSize.Size32x32);
+            biggrin.AddImage(() => Emoticons.biggrin_48, ImageListSize.Size48x48);
+            biggrin.AddImage(() => Emoticons.biggrin_64, ImageListSize.Size64x64);
+            biggrin.AddImage(() => Emoticons.biggrin_128, ImageListSize.Size128x128);
             return biggrin;
         }
     }
@@ -238,13 +238,13 @@ public static class MultiResEmoticons
             // Even for Blank, all seven AddImage calls run, so the list always has seven entries
             // once built.
             blank = new ImageList();
-            blank.AddImage(() => Emoticons.blank_16, ImageListSize.S16x16);
-            blank.AddImage(() => Emoticons.blank_20, ImageListSize.S20x20);
-            blank.AddImage(() => Emoticons.blank_24, ImageListSize.S24x24);
-            blank.AddImage(() => Emoticons.blank_32, ImageListSize.S32x32);
-            blank.AddImage(() => Emoticons.blank_48, ImageListSize.S48x48);
-            blank.AddImage(() => Emoticons.blank_64, ImageListSize.S64x64);
-            blank.AddImage(() => Emoticons.blank_128, ImageListSize.S128x128);
+            blank.AddImage(() => Emoticons.blank_16, ImageListSize.Size16x16);
+            blank.AddImage(() => Emoticons.blank_20, ImageListSize.Size20x20);
+            blank.AddImage(() => Emoticons.blank_24, ImageListSize.Size24x24);
+            blank.AddImage(() => Emoticons.blank_32, ImageListSize.Size32x32);
+            blank.AddImage(() => Emoticons.blank_48, ImageListSize.Size48x48);
+            blank.AddImage(() => Emoticons.blank_64, ImageListSize.Size64x64);
+            blank.AddImage(() => Emoticons.blank_128, ImageListSize.Size128x128);
             return blank;
         }
     }
@@ -265,13 +265,13 @@ public static class MultiResEmoticons
                 return blush;
 
             blush = new ImageList();
-            blush.AddImage(() => Emoticons.blush_16, ImageListSize.S16x16);
-            blush.AddImage(() => Emoticons.blush_20, ImageListSize.S20x20);
-            blush.AddImage(() => Emoticons.blush_24, ImageListSize.S24x24);
-            blush.AddImage(() => Emoticons.blush_32, ImageListSize.S32x32);
-            blush.AddImage(() => Emoticons.blush_48, ImageListSize.S48x48);
-            blush.AddImage(() => Emoticons.blush_64, ImageListSize.S64x64);
-            blush.AddImage(() => Emoticons.blush_128, ImageListSize.S128x128);
+            blush.AddImage(() => Emoticons.blush_16, ImageListSize.Size16x16);
+            blush.AddImage(() => Emoticons.blush_20, ImageListSize.Size20x20);
+            blush.AddImage(() => Emoticons.blush_24, ImageListSize.Size24x24);
+            blush.AddImage(() => Emoticons.blush_32, ImageListSize.Size32x32);
+            blush.AddImage(() => Emoticons.blush_48, ImageListSize.Size48x48);
+            blush.AddImage(() => Emoticons.blush_64, ImageListSize.Size64x64);
+            blush.AddImage(() => Emoticons.blush_128, ImageListSize.Size128x128);
             return blush;
         }
     }
@@ -292,13 +292,13 @@ public static class MultiResEmoticons
                 return bomb;
 
             bomb = new ImageList();
-            bomb.AddImage(() => Emoticons.bomb_16, ImageListSize.S16x16);
-            bomb.AddImage(() => Emoticons.bomb_20, ImageListSize.S20x20);
-            bomb.AddImage(() => Emoticons.bomb_24, ImageListSize.S24x24);
-            bomb.AddImage(() => Emoticons.bomb_32, ImageListSize.S32x32);
-            bomb.AddImage(() => Emoticons.bomb_48, ImageListSize.S48x48);
-            bomb.AddImage(() => Emoticons.bomb_64, ImageListSize.S64x64);
-            bomb.AddImage(() => Emoticons.bomb_128, ImageListSize.S128x128);
+            bomb.AddImage(() => Emoticons.bomb_16, ImageListSize.Size16x16);
+            bomb.AddImage(() => Emoticons.bomb_20, ImageListSize.Size20x20);
+            bomb.AddImage(() => Emoticons.bomb_24, ImageListSize.Size24x24);
+            bomb.AddImage(() => Emoticons.bomb_32, ImageListSize.Size32x32);
+            bomb.AddImage(() => Emoticons.bomb_48, ImageListSize.Size48x48);
+            bomb.AddImage(() => Emoticons.bomb_64, ImageListSize.Size64x64);
+            bomb.AddImage(() => Emoticons.bomb_128, ImageListSize.Size128x128);
             return bomb;
         }
     }
@@ -319,13 +319,13 @@ public static class MultiResEmoticons
                 return bored;
 
             bored = new ImageList();
-            bored.AddImage(() => Emoticons.bored_16, ImageListSize.S16x16);
-            bored.AddImage(() => Emoticons.bored_20, ImageListSize.S20x20);
-            bored.AddImage(() => Emoticons.bored_24, ImageListSize.S24x24);
-            bored.AddImage(() => Emoticons.bored_32, ImageListSize.S32x32);
-            bored.AddImage(() => Emoticons.bored_48, ImageListSize.S48x48);
-            bored.AddImage(() => Emoticons.bored_64, ImageListSize.S64x64);
-            bored.AddImage(() => Emoticons.bored_128, ImageListSize.S128x128);
+            bored.AddImage(() => Emoticons.bored_16, ImageListSize.Size16x16);
+            bored.AddImage(() => Emoticons.bored_20, ImageListSize.Size20x20);
+            bored.AddImage(() => Emoticons.bored_24, ImageListSize.Size24x24);
+            bored.AddImage(() => Emoticons.bored_32, ImageListSize.Size32x32);
+            bored.AddImage(() => Emoticons.bored_48, ImageListSize.Size48x48);
+            bored.AddImage(() => Emoticons.bored_64, ImageListSize.Size64x64);
+            bored.AddImage(() => Emoticons.bored_128, ImageListSize.Size128x128);
             return bored;
         }
     }
@@ -346,13 +346,13 @@ public static class MultiResEmoticons
                 return bump;
 
             bump = new ImageList();
-            bump.AddImage(() => Emoticons.bump_16, ImageListSize.S16x16);
-            bump.AddImage(() => Emoticons.bump_20, ImageListSize.S20x20);
-            bump.AddImage(() => Emoticons.bump_24, ImageListSize.S24x24);
-            bump.AddImage(() => Emoticons.bump_32, ImageListSize.S32x32);
-            bump.AddImage(() => Emoticons.bump_48, ImageListSize.S48x48);
-            bump.AddImage(() => Emoticons.bump_64, ImageListSize.S64x64);
-            bump.AddImage(() => Emoticons.bump_128, ImageListSize.S128x128);
+            bump.AddImage(() => Emoticons.bump_16, ImageListSize.Size16x16);
+            bump.AddImage(() => Emoticons.bump_20, ImageListSize.Size20x20);
+            bump.AddImage(() => Emoticons.bump_24, ImageListSize.Size24x24);
+            bump.AddImage(() => Emoticons.bump_32, ImageListSize.Size32x32);
+            bump.AddImage(() => Emoticons.bump_48, ImageListSize.Size48x48);
+            bump.AddImage(() => Emoticons.bump_64, ImageListSize.Size64x64);
+            bump.AddImage(() => Emoticons.bump_128, ImageListSize.Size128x128);
             return bump;
         }
     }
@@ -373,13 +373,13 @@ public static class MultiResEmoticons
                 return coffee;
 
             coffee = new ImageList();
-            coffee.AddImage(() => Emoticons.coffee_16, ImageListSize.S16x16);
-            coffee.AddImage(() => Emoticons.coffee_20, ImageListSize.S20x20);
-            coffee.AddImage(() => Emoticons.coffee_24, ImageListSize.S24x24);
-            coffee.AddImage(() => Emoticons.coffee_32, ImageListSize.S32x32);
-            coffee.AddImage(() => Emoticons.coffee_48, ImageListSize.S48x48);
-            coffee.AddImage(() => Emoticons.coffee_64, ImageListSize.S64x64);
-            coffee.AddImage(() => Emoticons.coffee_128, ImageListSize.S128x128);
+            coffee.AddImage(() => Emoticons.coffee_16, ImageListSize.Size16x16);
+            coffee.AddImage(() => Emoticons.coffee_20, ImageListSize.Size20x20);
+            coffee.AddImage(() => Emoticons.coffee_24, ImageListSize.Size24x24);
+            coffee.AddImage(() => Emoticons.coffee_32, ImageListSize.Size32x32);
+            coffee.AddImage(() => Emoticons.coffee_48, ImageListSize.Size48x48);
+            coffee.AddImage(() => Emoticons.coffee_64, ImageListSize.Size64x64);
+            coffee.AddImage(() => Emoticons.coffee_128, ImageListSize.Size128x128);
             return coffee;
         }
     }
@@ -401,13 +401,13 @@ public static class MultiResEmoticons
                 return coolglasses;
 
             coolglasses = new ImageList();
-            coolglasses.AddImage(() => Emoticons.coolglasses_16, ImageListSize.S16x16);
-            coolglasses.AddImage(() => Emoticons.coolglasses_20, ImageListSize.S20x20);
-            coolglasses.AddImage(() => Emoticons.coolglasses_24, ImageListSize.S24x24);
-            coolglasses.AddImage(() => Emoticons.coolglasses_32, ImageListSize.S32x32);
-            coolglasses.AddImage(() => Emoticons.coolglasses_48, ImageListSize.S48x48);
-            coolglasses.AddImage(() => Emoticons.coolglasses_64, ImageListSize.S64x64);
-            coolglasses.AddImage(() => Emoticons.coolglasses_128, ImageListSize.S128x128);
+            coolglasses.AddImage(() => Emoticons.coolglasses_16, ImageListSize.Size16x16);
+            coolglasses.AddImage(() => Emoticons.coolglasses_20, ImageListSize.Size20x20);
+            coolglasses.AddImage(() => Emoticons.coolglasses_24, ImageListSize.Size24x24);
+            coolglasses.AddImage(() => Emoticons.coolglasses_32, ImageListSize.Size32x32);
+            coolglasses.AddImage(() => Emoticons.coolglasses_48, ImageListSize.Size48x48);
+            coolglasses.AddImage(() => Emoticons.coolglasses_64, ImageListSize.Size64x64);
+            coolglasses.AddImage(() => Emoticons.coolglasses_128, ImageListSize.Size128x128);
             return coolglasses;
         }
     }
@@ -428,13 +428,13 @@ public static class MultiResEmoticons
                 return cry;
 
             cry = new ImageList();
-            cry.AddImage(() => Emoticons.cry_16, ImageListSize.S16x16);
-            cry.AddImage(() => Emoticons.cry_20, ImageListSize.S20x20);
-            cry.AddImage(() => Emoticons.cry_24, ImageListSize.S24x24);
-            cry.AddImage(() => Emoticons.cry_32, ImageListSize.S32x32);
-            cry.AddImage(() => Emoticons.cry_48, ImageListSize.S48x48);
-            cry.AddImage(() => Emoticons.cry_64, ImageListSize.S64x64);
-            cry.AddImage(() => Emoticons.cry_128, ImageListSize.S128x128);
+            cry.AddImage(() => Emoticons.cry_16, ImageListSize.Size16x16);
+            cry.AddImage(() => Emoticons.cry_20, ImageListSize.Size20x20);
+            cry.AddImage(() => Emoticons.cry_24, ImageListSize.Size24x24);
+            cry.AddImage(() => Emoticons.cry_32, ImageListSize.Size32x32);
+            cry.AddImage(() => Emoticons.cry_48, ImageListSize.Size48x48);
+            cry.AddImage(() => Emoticons.cry_64, ImageListSize.Size64x64);
+            cry.AddImage(() => Emoticons.cry_128, ImageListSize.Size128x128);
             return cry;
         }
     }
@@ -455,13 +455,13 @@ public static class MultiResEmoticons
                 return devil;
 
             devil = new ImageList();
-            devil.AddImage(() => Emoticons.devil_16, ImageListSize.S16x16);
-            devil.AddImage(() => Emoticons.devil_20, ImageListSize.S20x20);
-            devil.AddImage(() => Emoticons.devil_24, ImageListSize.S24x24);
-            devil.AddImage(() => Emoticons.devil_32, ImageListSize.S32x32);
-            devil.AddImage(() => Emoticons.devil_48, ImageListSize.S48x48);
-            devil.AddImage(() => Emoticons.devil_64, ImageListSize.S64x64);
-            devil.AddImage(() => Emoticons.devil_128, ImageListSize.S128x128);
+            devil.AddImage(() => Emoticons.devil_16, ImageListSize.Size16x16);
+            devil.AddImage(() => Emoticons.devil_20, ImageListSize.Size20x20);
+            devil.AddImage(() => Emoticons.devil_24, ImageListSize.Size24x24);
+            devil.AddImage(() => Emoticons.devil_32, ImageListSize.Size32x32);
+            devil.AddImage(() => Emoticons.devil_48, ImageListSize.Size48x48);
+            devil.AddImage(() => Emoticons.devil_64, ImageListSize.Size64x64);
+            devil.AddImage(() => Emoticons.devil_128, ImageListSize.Size128x128);
             return devil;
         }
     }
@@ -482,13 +482,13 @@ public static class MultiResEmoticons
                 return flower;
 
             flower = new ImageList();
-            flower.AddImage(() => Emoticons.flower_16, ImageListSize.S16x16);
-            flower.AddImage(() => Emoticons.flower_20, ImageListSize.S20x20);
-            flower.AddImage(() => Emoticons.flower_24, ImageListSize.S24x24);
-            flower.AddImage(() => Emoticons.flower_32, ImageListSize.S32x32);
-            flower.AddImage(() => Emoticons.flower_48, ImageListSize.S48x48);
-            flower.AddImage(() => Emoticons.flower_64, ImageListSize.S64x64);
-            flower.AddImage(() => Emoticons.flower_128, ImageListSize.S128x128);
+            flower.AddImage(() => Emoticons.flower_16, ImageListSize.Size16x16);
+            flower.AddImage(() => Emoticons.flower_20, ImageListSize.Size20x20);
+            flower.AddImage(() => Emoticons.flower_24, ImageListSize.Size24x24);
+            flower.AddImage(() => Emoticons.flower_32, ImageListSize.Size32x32);
+            flower.AddImage(() => Emoticons.flower_48, ImageListSize.Size48x48);
+            flower.AddImage(() => Emoticons.flower_64, ImageListSize.Size64x64);
+            flower.AddImage(() => Emoticons.flower_128, ImageListSize.Size128x128);
             return flower;
         }
     }
@@ -509,13 +509,13 @@ public static class MultiResEmoticons
                 return frowning;
 
             frowning = new ImageList();
-            frowning.AddImage(() => Emoticons.frowning_16, ImageListSize.S16x16);
-            frowning.AddImage(() => Emoticons.frowning_20, ImageListSize.S20x20);
-            frowning.AddImage(() => Emoticons.frowning_24, ImageListSize.S24x24);
-            frowning.AddImage(() => Emoticons.frowning_32, ImageListSize.S32x32);
-            frowning.AddImage(() => Emoticons.frowning_48, ImageListSize.S48x48);
-            frowning.AddImage(() => Emoticons.frowning_64, ImageListSize.S64x64);
-            frowning.AddImage(() => Emoticons.frowning_128, ImageListSize.S128x128);
+            frowning.AddImage(() => Emoticons.frowning_16, ImageListSize.Size16x16);
+            frowning.AddImage(() => Emoticons.frowning_20, ImageListSize.Size20x20);
+            frowning.AddImage(() => Emoticons.frowning_24, ImageListSize.Size24x24);
+            frowning.AddImage(() => Emoticons.frowning_32, ImageListSize.Size32x32);
+            frowning.AddImage(() => Emoticons.frowning_48, ImageListSize.Size48x48);
+            frowning.AddImage(() => Emoticons.frowning_64, ImageListSize.Size64x64);
+            frowning.AddImage(() => Emoticons.frowning_128, ImageListSize.Size128x128);
             return frowning;
         }
     }
@@ -537,13 +537,13 @@ public static class MultiResEmoticons
                 return heart;
 
             heart = new ImageList();
-            heart.AddImage(() => Emoticons.heart_16, ImageListSize.S16x16);
-            heart.AddImage(() => Emoticons.heart_20, ImageListSize.S20x20);
-            heart.AddImage(() => Emoticons.heart_24, ImageListSize.S24x24);
-            heart.AddImage(() => Emoticons.heart_32, ImageListSize.S32x32);
-            heart.AddImage(() => Emoticons.heart_48, ImageListSize.S48x48);
-            heart.AddImage(() => Emoticons.heart_64, ImageListSize.S64x64);
-            heart.AddImage(() => Emoticons.heart_128, ImageListSize.S128x128);
+            heart.AddImage(() => Emoticons.heart_16, ImageListSize.Size16x16);
+            heart.AddImage(() => Emoticons.heart_20, ImageListSize.Size20x20);
+            heart.AddImage(() => Emoticons.heart_24, ImageListSize.Size24x24);
+            heart.AddImage(() => Emoticons.heart_32, ImageListSize.Size32x32);
+            heart.AddImage(() => Emoticons.heart_48, ImageListSize.Size48x48);
+            heart.AddImage(() => Emoticons.heart_64, ImageListSize.Size64x64);
+            heart.AddImage(() => Emoticons.heart_128, ImageListSize.Size128x128);
             return heart;
         }
     }
@@ -564,13 +564,13 @@ public static class MultiResEmoticons
                 return hi;
 
             hi = new ImageList();
-            hi.AddImage(() => Emoticons.hi_16, ImageListSize.S16x16);
-            hi.AddImage(() => Emoticons.hi_20, ImageListSize.S20x20);
-            hi.AddImage(() => Emoticons.hi_24, ImageListSize.S24x24);
-            hi.AddImage(() => Emoticons.hi_32, ImageListSize.S32x32);
-            hi.AddImage(() => Emoticons.hi_48, ImageListSize.S48x48);
-            hi.AddImage(() => Emoticons.hi_64, ImageListSize.S64x64);
-            hi.AddImage(() => Emoticons.hi_128, ImageListSize.S128x128);
+            hi.AddImage(() => Emoticons.hi_16, ImageListSize.Size16x16);
+            hi.AddImage(() => Emoticons.hi_20, ImageListSize.Size20x20);
+            hi.AddImage(() => Emoticons.hi_24, ImageListSize.Size24x24);
+            hi.AddImage(() => Emoticons.hi_32, ImageListSize.Size32x32);
+            hi.AddImage(() => Emoticons.hi_48, ImageListSize.Size48x48);
+            hi.AddImage(() => Emoticons.hi_64, ImageListSize.Size64x64);
+            hi.AddImage(() => Emoticons.hi_128, ImageListSize.Size128x128);
             return hi;
         }
     }
@@ -592,13 +592,13 @@ public static class MultiResEmoticons
                 return cheese;
 
             cheese = new ImageList();
-            cheese.AddImage(() => Emoticons.cheese_16, ImageListSize.S16x16);
-            cheese.AddImage(() => Emoticons.cheese_20, ImageListSize.S20x20);
-            cheese.AddImage(() => Emoticons.cheese_24, ImageListSize.S24x24);
-            cheese.AddImage(() => Emoticons.cheese_32, ImageListSize.S32x32);
-            cheese.AddImage(() => Emoticons.cheese_48, ImageListSize.S48x48);
-            cheese.AddImage(() => Emoticons.cheese_64, ImageListSize.S64x64);
-            cheese.AddImage(() => Emoticons.cheese_128, ImageListSize.S128x128);
+            cheese.AddImage(() => Emoticons.cheese_16, ImageListSize.Size16x16);
+            cheese.AddImage(() => Emoticons.cheese_20, ImageListSize.Size20x20);
+            cheese.AddImage(() => Emoticons.cheese_24, ImageListSize.Size24x24);
+            cheese.AddImage(() => Emoticons.cheese_32, ImageListSize.Size32x32);
+            cheese.AddImage(() => Emoticons.cheese_48, ImageListSize.Size48x48);
+            cheese.AddImage(() => Emoticons.cheese_64, ImageListSize.Size64x64);
+            cheese.AddImage(() => Emoticons.cheese_128, ImageListSize.Size128x128);
             return cheese;
         }
     }
@@ -619,13 +619,13 @@ public static class MultiResEmoticons
                 return idea;
 
             idea = new ImageList();
-            idea.AddImage(() => Emoticons.idea_16, ImageListSize.S16x16);
-            idea.AddImage(() => Emoticons.idea_20, ImageListSize.S20x20);
-            idea.AddImage(() => Emoticons.idea_24, ImageListSize.S24x24);
-            idea.AddImage(() => Emoticons.idea_32, ImageListSize.S32x32);
-            idea.AddImage(() => Emoticons.idea_48, ImageListSize.S48x48);
-            idea.AddImage(() => Emoticons.idea_64, ImageListSize.S64x64);
-            idea.AddImage(() => Emoticons.idea_128, ImageListSize.S128x128);
+            idea.AddImage(() => Emoticons.idea_16, ImageListSize.Size16x16);
+            idea.AddImage(() => Emoticons.idea_20, ImageListSize.Size20x20);
+            idea.AddImage(() => Emoticons.idea_24, ImageListSize.Size24x24);
+            idea.AddImage(() => Emoticons.idea_32, ImageListSize.Size32x32);
+            idea.AddImage(() => Emoticons.idea_48, ImageListSize.Size48x48);
+            idea.AddImage(() => Emoticons.idea_64, ImageListSize.Size64x64);
+            idea.AddImage(() => Emoticons.idea_128, ImageListSize.Size128x128);
             return idea;
         }
     }
@@ -646,13 +646,13 @@ public static class MultiResEmoticons
                 return kiss;
 
             kiss = new ImageList();
-            kiss.AddImage(() => Emoticons.kiss_16, ImageListSize.S16x16);
-            kiss.AddImage(() => Emoticons.kiss_20, ImageListSize.S20x20);
-            kiss.AddImage(() => Emoticons.kiss_24, ImageListSize.S24x24);
-            kiss.AddImage(() => Emoticons.kiss_32, ImageListSize.S32x32);
-            kiss.AddImage(() => Emoticons.kiss_48, ImageListSize.S48x48);
-            kiss.AddImage(() => Emoticons.kiss_64, ImageListSize.S64x64);
-            kiss.AddImage(() => Emoticons.kiss_128, ImageListSize.S128x128);
+            kiss.AddImage(() => Emoticons.kiss_16, ImageListSize.Size16x16);
+            kiss.AddImage(() => Emoticons.kiss_20, ImageListSize.Size20x20);
+            kiss.AddImage(() => Emoticons.kiss_24, ImageListSize.Size24x24);
+            kiss.AddImage(() => Emoticons.kiss_32, ImageListSize.Size32x32);
+            kiss.AddImage(() => Emoticons.kiss_48, ImageListSize.Size48x48);
+            kiss.AddImage(() => Emoticons.kiss_64, ImageListSize.Size64x64);
+            kiss.AddImage(() => Emoticons.kiss_128, ImageListSize.Size128x128);
             return kiss;
         }
     }
@@ -673,13 +673,13 @@ public static class MultiResEmoticons
                 return laugh;
 
             laugh = new ImageList();
-            laugh.AddImage(() => Emoticons.laugh_16, ImageListSize.S16x16);
-            laugh.AddImage(() => Emoticons.laugh_20, ImageListSize.S20x20);
-            laugh.AddImage(() => Emoticons.laugh_24, ImageListSize.S24x24);
-            laugh.AddImage(() => Emoticons.laugh_32, ImageListSize.S32x32);
-            laugh.AddImage(() => Emoticons.laugh_48, ImageListSize.S48x48);
-            laugh.AddImage(() => Emoticons.laugh_64, ImageListSize.S64x64);
-            laugh.AddImage(() => Emoticons.laugh_128, ImageListSize.S128x128);
+            laugh.AddImage(() => Emoticons.laugh_16, ImageListSize.Size16x16);
+            laugh.AddImage(() => Emoticons.laugh_20, ImageListSize.Size20x20);
+            laugh.AddImage(() => Emoticons.laugh_24, ImageListSize.Size24x24);
+            laugh.AddImage(() => Emoticons.laugh_32, ImageListSize.Size32x32);
+            laugh.AddImage(() => Emoticons.laugh_48, ImageListSize.Size48x48);
+            laugh.AddImage(() => Emoticons.laugh_64, ImageListSize.Size64x64);
+            laugh.AddImage(() => Emoticons.laugh_128, ImageListSize.Size128x128);
             return laugh;
         }
     }
@@ -700,13 +700,13 @@ public static class MultiResEmoticons
                 return love;
 
             love = new ImageList();
-            love.AddImage(() => Emoticons.love_16, ImageListSize.S16x16);
-            love.AddImage(() => Emoticons.love_20, ImageListSize.S20x20);
-            love.AddImage(() => Emoticons.love_24, ImageListSize.S24x24);
-            love.AddImage(() => Emoticons.love_32, ImageListSize.S32x32);
-            love.AddImage(() => Emoticons.love_48, ImageListSize.S48x48);
-            love.AddImage(() => Emoticons.love_64, ImageListSize.S64x64);
-            love.AddImage(() => Emoticons.love_128, ImageListSize.S128x128);
+            love.AddImage(() => Emoticons.love_16, ImageListSize.Size16x16);
+            love.AddImage(() => Emoticons.love_20, ImageListSize.Size20x20);
+            love.AddImage(() => Emoticons.love_24, ImageListSize.Size24x24);
+            love.AddImage(() => Emoticons.love_32, ImageListSize.Size32x32);
+            love.AddImage(() => Emoticons.love_48, ImageListSize.Size48x48);
+            love.AddImage(() => Emoticons.love_64, ImageListSize.Size64x64);
+            love.AddImage(() => Emoticons.love_128, ImageListSize.Size128x128);
             return love;
         }
     }
@@ -727,13 +727,13 @@ public static class MultiResEmoticons
                 return luck;
 
             luck = new ImageList();
-            luck.AddImage(() => Emoticons.luck_16, ImageListSize.S16x16);
-            luck.AddImage(() => Emoticons.luck_20, ImageListSize.S20x20);
-            luck.AddImage(() => Emoticons.luck_24, ImageListSize.S24x24);
-            luck.AddImage(() => Emoticons.luck_32, ImageListSize.S32x32);
-            luck.AddImage(() => Emoticons.luck_48, ImageListSize.S48x48);
-            luck.AddImage(() => Emoticons.luck_64, ImageListSize.S64x64);
-            luck.AddImage(() => Emoticons.luck_128, ImageListSize.S128x128);
+            luck.AddImage(() => Emoticons.luck_16, ImageListSize.Size16x16);
+            luck.AddImage(() => Emoticons.luck_20, ImageListSize.Size20x20);
+            luck.AddImage(() => Emoticons.luck_24, ImageListSize.Size24x24);
+            luck.AddImage(() => Emoticons.luck_32, ImageListSize.Size32x32);
+            luck.AddImage(() => Emoticons.luck_48, ImageListSize.Size48x48);
+            luck.AddImage(() => Emoticons.luck_64, ImageListSize.Size64x64);
+            luck.AddImage(() => Emoticons.luck_128, ImageListSize.Size128x128);
             return luck;
         }
     }
@@ -754,13 +754,13 @@ public static class MultiResEmoticons
                 return mail;
 
             mail = new ImageList();
-            mail.AddImage(() => Emoticons.mail_16, ImageListSize.S16x16);
-            mail.AddImage(() => Emoticons.mail_20, ImageListSize.S20x20);
-            mail.AddImage(() => Emoticons.mail_24, ImageListSize.S24x24);
-            mail.AddImage(() => Emoticons.mail_32, ImageListSize.S32x32);
-            mail.AddImage(() => Emoticons.mail_48, ImageListSize.S48x48);
-            mail.AddImage(() => Emoticons.mail_64, ImageListSize.S64x64);
-            mail.AddImage(() => Emoticons.mail_128, ImageListSize.S128x128);
+            mail.AddImage(() => Emoticons.mail_16, ImageListSize.Size16x16);
+            mail.AddImage(() => Emoticons.mail_20, ImageListSize.Size20x20);
+            mail.AddImage(() => Emoticons.mail_24, ImageListSize.Size24x24);
+            mail.AddImage(() => Emoticons.mail_32, ImageListSize.Size32x32);
+            mail.AddImage(() => Emoticons.mail_48, ImageListSize.Size48x48);
+            mail.AddImage(() => Emoticons.mail_64, ImageListSize.Size64x64);
+            mail.AddImage(() => Emoticons.mail_128, ImageListSize.Size128x128);
             return mail;
         }
     }
@@ -781,13 +781,13 @@ public static class MultiResEmoticons
                 return music;
 
             music = new ImageList();
-            music.AddImage(() => Emoticons.music_16, ImageListSize.S16x16);
-            music.AddImage(() => Emoticons.music_20, ImageListSize.S20x20);
-            music.AddImage(() => Emoticons.music_24, ImageListSize.S24x24);
-            music.AddImage(() => Emoticons.music_32, ImageListSize.S32x32);
-            music.AddImage(() => Emoticons.music_48, ImageListSize.S48x48);
-            music.AddImage(() => Emoticons.music_64, ImageListSize.S64x64);
-            music.AddImage(() => Emoticons.music_128, ImageListSize.S128x128);
+            music.AddImage(() => Emoticons.music_16, ImageListSize.Size16x16);
+            music.AddImage(() => Emoticons.music_20, ImageListSize.Size20x20);
+            music.AddImage(() => Emoticons.music_24, ImageListSize.Size24x24);
+            music.AddImage(() => Emoticons.music_32, ImageListSize.Size32x32);
+            music.AddImage(() => Emoticons.music_48, ImageListSize.Size48x48);
+            music.AddImage(() => Emoticons.music_64, ImageListSize.Size64x64);
+            music.AddImage(() => Emoticons.music_128, ImageListSize.Size128x128);
             return music;
         }
     }
@@ -808,13 +808,13 @@ public static class MultiResEmoticons
                 return no;
 
             no = new ImageList();
-            no.AddImage(() => Emoticons.no_16, ImageListSize.S16x16);
-            no.AddImage(() => Emoticons.no_20, ImageListSize.S20x20);
-            no.AddImage(() => Emoticons.no_24, ImageListSize.S24x24);
-            no.AddImage(() => Emoticons.no_32, ImageListSize.S32x32);
-            no.AddImage(() => Emoticons.no_48, ImageListSize.S48x48);
-            no.AddImage(() => Emoticons.no_64, ImageListSize.S64x64);
-            no.AddImage(() => Emoticons.no_128, ImageListSize.S128x128);
+            no.AddImage(() => Emoticons.no_16, ImageListSize.Size16x16);
+            no.AddImage(() => Emoticons.no_20, ImageListSize.Size20x20);
+            no.AddImage(() => Emoticons.no_24, ImageListSize.Size24x24);
+            no.AddImage(() => Emoticons.no_32, ImageListSize.Size32x32);
+            no.AddImage(() => Emoticons.no_48, ImageListSize.Size48x48);
+            no.AddImage(() => Emoticons.no_64, ImageListSize.Size64x64);
+            no.AddImage(() => Emoticons.no_128, ImageListSize.Size128x128);
             return no;
         }
     }
@@ -835,13 +835,13 @@ public static class MultiResEmoticons
                 return oh;
 
             oh = new ImageList();
-            oh.AddImage(() => Emoticons.oh_16, ImageListSize.S16x16);
-            oh.AddImage(() => Emoticons.oh_20, ImageListSize.S20x20);
-            oh.AddImage(() => Emoticons.oh_24, ImageListSize.S24x24);
-            oh.AddImage(() => Emoticons.oh_32, ImageListSize.S32x32);
-            oh.AddImage(() => Emoticons.oh_48, ImageListSize.S48x48);
-            oh.AddImage(() => Emoticons.oh_64, ImageListSize.S64x64);
-            oh.AddImage(() => Emoticons.oh_128, ImageListSize.S128x128);
+            oh.AddImage(() => Emoticons.oh_16, ImageListSize.Size16x16);
+            oh.AddImage(() => Emoticons.oh_20, ImageListSize.Size20x20);
+            oh.AddImage(() => Emoticons.oh_24, ImageListSize.Size24x24);
+            oh.AddImage(() => Emoticons.oh_32, ImageListSize.Size32x32);
+            oh.AddImage(() => Emoticons.oh_48, ImageListSize.Size48x48);
+            oh.AddImage(() => Emoticons.oh_64, ImageListSize.Size64x64);
+            oh.AddImage(() => Emoticons.oh_128, ImageListSize.Size128x128);
             return oh;
         }
     }
@@ -862,13 +862,13 @@ public static class MultiResEmoticons
                 return sick;
 
             sick = new ImageList();
-            sick.AddImage(() => Emoticons.sick_16, ImageListSize.S16x16);
-            sick.AddImage(() => Emoticons.sick_20, ImageListSize.S20x20);
-            sick.AddImage(() => Emoticons.sick_24, ImageListSize.S24x24);
-            sick.AddImage(() => Emoticons.sick_32, ImageListSize.S32x32);
-            sick.AddImage(() => Emoticons.sick_48, ImageListSize.S48x48);
-            sick.AddImage(() => Emoticons.sick_64, ImageListSize.S64x64);
-            sick.AddImage(() => Emoticons.sick_128, ImageListSize.S128x128);
+            sick.AddImage(() => Emoticons.sick_16, ImageListSize.Size16x16);
+            sick.AddImage(() => Emoticons.sick_20, ImageListSize.Size20x20);
+            sick.AddImage(() => Emoticons.sick_24, ImageListSize.Size24x24);
+            sick.AddImage(() => Emoticons.sick_32, ImageListSize.Size32x32);
+            sick.AddImage(() => Emoticons.sick_48, ImageListSize.Size48x48);
+            sick.AddImage(() => Emoticons.sick_64, ImageListSize.Size64x64);
+            sick.AddImage(() => Emoticons.sick_128, ImageListSize.Size128x128);
             return sick;
         }
     }
@@ -889,13 +889,13 @@ public static class MultiResEmoticons
                 return smiley;
 
             smiley = new ImageList();
-            smiley.AddImage(() => Emoticons.smiley_16, ImageListSize.S16x16);
-            smiley.AddImage(() => Emoticons.smiley_20, ImageListSize.S20x20);
-            smiley.AddImage(() => Emoticons.smiley_24, ImageListSize.S24x24);
-            smiley.AddImage(() => Emoticons.smiley_32, ImageListSize.S32x32);
-            smiley.AddImage(() => Emoticons.smiley_48, ImageListSize.S48x48);
-            smiley.AddImage(() => Emoticons.smiley_64, ImageListSize.S64x64);
-            smiley.AddImage(() => Emoticons.smiley_128, ImageListSize.S128x128);
+            smiley.AddImage(() => Emoticons.smiley_16, ImageListSize.Size16x16);
+            smiley.AddImage(() => Emoticons.smiley_20, ImageListSize.Size20x20);
+            smiley.AddImage(() => Emoticons.smiley_24, ImageListSize.Size24x24);
+            smiley.AddImage(() => Emoticons.smiley_32, ImageListSize.Size32x32);
+            smiley.AddImage(() => Emoticons.smiley_48, ImageListSize.Size48x48);
+            smiley.AddImage(() => Emoticons.smiley_64, ImageListSize.Size64x64);
+            smiley.AddImage(() => Emoticons.smiley_128, ImageListSize.Size128x128);
             return smiley;
         }
     }
@@ -916,13 +916,13 @@ public static class MultiResEmoticons
                 return spock;
 
             spock = new ImageList();
-            spock.AddImage(() => Emoticons.spock_16, ImageListSize.S16x16);
-            spock.AddImage(() => Emoticons.spock_20, ImageListSize.S20x20);
-            spock.AddImage(() => Emoticons.spock_24, ImageListSize.S24x24);
-            spock.AddImage(() => Emoticons.spock_32, ImageListSize.S32x32);
-            spock.AddImage(() => Emoticons.spock_48, ImageListSize.S48x48);
-            spock.AddImage(() => Emoticons.spock_64, ImageListSize.S64x64);
-            spock.AddImage(() => Emoticons.spock_128, ImageListSize.S128x128);
+            spock.AddImage(() => Emoticons.spock_16, ImageListSize.Size16x16);
+            spock.AddImage(() => Emoticons.spock_20, ImageListSize.Size20x20);
+            spock.AddImage(() => Emoticons.spock_24, ImageListSize.Size24x24);
+            spock.AddImage(() => Emoticons.spock_32, ImageListSize.Size32x32);
+            spock.AddImage(() => Emoticons.spock_48, ImageListSize.Size48x48);
+            spock.AddImage(() => Emoticons.spock_64, ImageListSize.Size64x64);
+            spock.AddImage(() => Emoticons.spock_128, ImageListSize.Size128x128);
             return spock;
         }
     }
@@ -943,13 +943,13 @@ public static class MultiResEmoticons
                 return star;
 
             star = new ImageList();
-            star.AddImage(() => Emoticons.star_16, ImageListSize.S16x16);
-            star.AddImage(() => Emoticons.star_20, ImageListSize.S20x20);
-            star.AddImage(() => Emoticons.star_24, ImageListSize.S24x24);
-            star.AddImage(() => Emoticons.star_32, ImageListSize.S32x32);
-            star.AddImage(() => Emoticons.star_48, ImageListSize.S48x48);
-            star.AddImage(() => Emoticons.star_64, ImageListSize.S64x64);
-            star.AddImage(() => Emoticons.star_128, ImageListSize.S128x128);
+            star.AddImage(() => Emoticons.star_16, ImageListSize.Size16x16);
+            star.AddImage(() => Emoticons.star_20, ImageListSize.Size20x20);
+            star.AddImage(() => Emoticons.star_24, ImageListSize.Size24x24);
+            star.AddImage(() => Emoticons.star_32, ImageListSize.Size32x32);
+            star.AddImage(() => Emoticons.star_48, ImageListSize.Size48x48);
+            star.AddImage(() => Emoticons.star_64, ImageListSize.Size64x64);
+            star.AddImage(() => Emoticons.star_128, ImageListSize.Size128x128);
             return star;
         }
     }
@@ -970,13 +970,13 @@ public static class MultiResEmoticons
                 return stop;
 
             stop = new ImageList();
-            stop.AddImage(() => Emoticons.stop_16, ImageListSize.S16x16);
-            stop.AddImage(() => Emoticons.stop_20, ImageListSize.S20x20);
-            stop.AddImage(() => Emoticons.stop_24, ImageListSize.S24x24);
-            stop.AddImage(() => Emoticons.stop_32, ImageListSize.S32x32);
-            stop.AddImage(() => Emoticons.stop_48, ImageListSize.S48x48);
-            stop.AddImage(() => Emoticons.stop_64, ImageListSize.S64x64);
-            stop.AddImage(() => Emoticons.stop_128, ImageListSize.S128x128);
+            stop.AddImage(() => Emoticons.stop_16, ImageListSize.Size16x16);
+            stop.AddImage(() => Emoticons.stop_20, ImageListSize.Size20x20);
+            stop.AddImage(() => Emoticons.stop_24, ImageListSize.Size24x24);
+            stop.AddImage(() => Emoticons.stop_32, ImageListSize.Size32x32);
+            stop.AddImage(() => Emoticons.stop_48, ImageListSize.Size48x48);
+            stop.AddImage(() => Emoticons.stop_64, ImageListSize.Size64x64);
+            stop.AddImage(() => Emoticons.stop_128, ImageListSize.Size128x128);
             return stop;
         }
     }
@@ -997,13 +997,13 @@ public static class MultiResEmoticons
                 return tongue;
 
             tongue = new ImageList();
-            tongue.AddImage(() => Emoticons.tongue_16, ImageListSize.S16x16);
-            tongue.AddImage(() => Emoticons.tongue_20, ImageListSize.S20x20);
-            tongue.AddImage(() => Emoticons.tongue_24, ImageListSize.S24x24);
-            tongue.AddImage(() => Emoticons.tongue_32, ImageListSize.S32x32);
-            tongue.AddImage(() => Emoticons.tongue_48, ImageListSize.S48x48);
-            tongue.AddImage(() => Emoticons.tongue_64, ImageListSize.S64x64);
-            tongue.AddImage(() => Emoticons.tongue_128, ImageListSize.S128x128);
+            tongue.AddImage(() => Emoticons.tongue_16, ImageListSize.Size16x16);
+            tongue.AddImage(() => Emoticons.tongue_20, ImageListSize.Size20x20);
+            tongue.AddImage(() => Emoticons.tongue_24, ImageListSize.Size24x24);
+            tongue.AddImage(() => Emoticons.tongue_32, ImageListSize.Size32x32);
+            tongue.AddImage(() => Emoticons.tongue_48, ImageListSize.Size48x48);
+            tongue.AddImage(() => Emoticons.tongue_64, ImageListSize.Size64x64);
+            tongue.AddImage(() => Emoticons.tongue_128, ImageListSize.Size128x128);
             return tongue;
         }
     }
@@ -1024,13 +1024,13 @@ public static class MultiResEmoticons
                 return top;
 
             top = new ImageList();
-            top.AddImage(() => Emoticons.top_16, ImageListSize.S16x16);
-            top.AddImage(() => Emoticons.top_20, ImageListSize.S20x20);
-            top.AddImage(() => Emoticons.top_24, ImageListSize.S24x24);
-            top.AddImage(() => Emoticons.top_32, ImageListSize.S32x32);
-            top.AddImage(() => Emoticons.top_48, ImageListSize.S48x48);
-            top.AddImage(() => Emoticons.top_64, ImageListSize.S64x64);
-            top.AddImage(() => Emoticons.top_128, ImageListSize.S128x128);
+            top.AddImage(() => Emoticons.top_16, ImageListSize.Size16x16);
+            top.AddImage(() => Emoticons.top_20, ImageListSize.Size20x20);
+            top.AddImage(() => Emoticons.top_24, ImageListSize.Size24x24);
+            top.AddImage(() => Emoticons.top_32, ImageListSize.Size32x32);
+            top.AddImage(() => Emoticons.top_48, ImageListSize.Size48x48);
+            top.AddImage(() => Emoticons.top_64, ImageListSize.Size64x64);
+            top.AddImage(() => Emoticons.top_128, ImageListSize.Size128x128);
             return top;
         }
     }
@@ -1051,13 +1051,13 @@ public static class MultiResEmoticons
                 return unhappy;
 
             unhappy = new ImageList();
-            unhappy.AddImage(() => Emoticons.unhappy_16, ImageListSize.S16x16);
-            unhappy.AddImage(() => Emoticons.unhappy_20, ImageListSize.S20x20);
-            unhappy.AddImage(() => Emoticons.unhappy_24, ImageListSize.S24x24);
-            unhappy.AddImage(() => Emoticons.unhappy_32, ImageListSize.S32x32);
-            unhappy.AddImage(() => Emoticons.unhappy_48, ImageListSize.S48x48);
-            unhappy.AddImage(() => Emoticons.unhappy_64, ImageListSize.S64x64);
-            unhappy.AddImage(() => Emoticons.unhappy_128, ImageListSize.S128x128);
+            unhappy.AddImage(() => Emoticons.unhappy_16, ImageListSize.Size16x16);
+            unhappy.AddImage(() => Emoticons.unhappy_20, ImageListSize.Size20x20);
+            unhappy.AddImage(() => Emoticons.unhappy_24, ImageListSize.Size24x24);
+            unhappy.AddImage(() => Emoticons.unhappy_32, ImageListSize.Size32x32);
+            unhappy.AddImage(() => Emoticons.unhappy_48, ImageListSize.Size48x48);
+            unhappy.AddImage(() => Emoticons.unhappy_64, ImageListSize.Size64x64);
+            unhappy.AddImage(() => Emoticons.unhappy_128, ImageListSize.Size128x128);
             return unhappy;
         }
     }
@@ -1078,13 +1078,13 @@ public static class MultiResEmoticons
                 return wink;
 
             wink = new ImageList();
-            wink.AddImage(() => Emoticons.wink_16, ImageListSize.S16x16);
-            wink.AddImage(() => Emoticons.wink_20, ImageListSize.S20x20);
-            wink.AddImage(() => Emoticons.wink_24, ImageListSize.S24x24);
-            wink.AddImage(() => Emoticons.wink_32, ImageListSize.S32x32);
-            wink.AddImage(() => Emoticons.wink_48, ImageListSize.S48x48);
-            wink.AddImage(() => Emoticons.wink_64, ImageListSize.S64x64);
-            wink.AddImage(() => Emoticons.wink_128, ImageListSize.S128x128);
+            wink.AddImage(() => Emoticons.wink_16, ImageListSize.Size16x16);
+            wink.AddImage(() => Emoticons.wink_20, ImageListSize.Size20x20);
+            wink.AddImage(() => Emoticons.wink_24, ImageListSize.Size24x24);
+            wink.AddImage(() => Emoticons.wink_32, ImageListSize.Size32x32);
+            wink.AddImage(() => Emoticons.wink_48, ImageListSize.Size48x48);
+            wink.AddImage(() => Emoticons.wink_64, ImageListSize.Size64x64);
+            wink.AddImage(() => Emoticons.wink_128, ImageListSize.Size128x128);
             return wink;
         }
     }
@@ -1108,13 +1108,13 @@ public static class MultiResEmoticons
             // To add an emoticon, copy a region like this one. Give it its own field, then add all
             // seven sizes in ascending order, each with a tag that matches its resource suffix.
             yes = new ImageList();
-            yes.AddImage(() => Emoticons.yes_16, ImageListSize.S16x16);
-            yes.AddImage(() => Emoticons.yes_20, ImageListSize.S20x20);
-            yes.AddImage(() => Emoticons.yes_24, ImageListSize.S24x24);
-            yes.AddImage(() => Emoticons.yes_32, ImageListSize.S32x32);
-            yes.AddImage(() => Emoticons.yes_48, ImageListSize.S48x48);
-            yes.AddImage(() => Emoticons.yes_64, ImageListSize.S64x64);
-            yes.AddImage(() => Emoticons.yes_128, ImageListSize.S128x128);
+            yes.AddImage(() => Emoticons.yes_16, ImageListSize.Size16x16);
+            yes.AddImage(() => Emoticons.yes_20, ImageListSize.Size20x20);
+            yes.AddImage(() => Emoticons.yes_24, ImageListSize.Size24x24);
+            yes.AddImage(() => Emoticons.yes_32, ImageListSize.Size32x32);
+            yes.AddImage(() => Emoticons.yes_48, ImageListSize.Size48x48);
+            yes.AddImage(() => Emoticons.yes_64, ImageListSize.Size64x64);
+            yes.AddImage(() => Emoticons.yes_128, ImageListSize.Size128x128);
             return yes;
         }
     }
