@@ -36,6 +36,9 @@ namespace RenriVel.UI.Mail
 
             public string CharSet => "utf-8";
 
+            /// <summary>As any text part the generic handler shows.</summary>
+            public double AlternativeScore => 0.1;
+
             /// <summary>
             /// Every read of this property builds and returns a new stream.
             /// </summary>

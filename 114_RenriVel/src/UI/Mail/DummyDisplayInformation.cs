@@ -26,6 +26,9 @@ namespace RenriVel.UI.Mail
 
         public string CharSet => text == null ? null : "utf-8";
 
+        /// <summary>Never chosen as an alternative: it stands in when no alternative could be shown.</summary>
+        public double AlternativeScore => 0;
+
         /// <summary>
         /// Created once, on first access, and the same instance is returned afterwards, so its read
         /// position carries over between callers.

@@ -33,4 +33,9 @@ public interface IDisplayInformation
     /// Returns the content stream.
     /// </summary>
     Stream ContentStream { get; }
+
+    /// <summary>
+    /// How well the part serves as the shown alternative of a multipart/alternative; the highest above zero is shown.
+    /// </summary>
+    double AlternativeScore { get; }
 }

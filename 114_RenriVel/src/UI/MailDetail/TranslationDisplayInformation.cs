@@ -33,5 +33,8 @@ namespace RenriVel.UI.MailDetail
         public string MediaType => "text/html";
 
         public string CharSet => "utf-8";
+
+        /// <summary>Shown in place of the body it translates, never picked among alternatives.</summary>
+        public double AlternativeScore => 0;
     }
 }
