@@ -107,27 +107,27 @@ namespace RenriVel.HtmlOperations
         public override void Write(string format, object arg0)
         {
             // WriteF formats through this writer, so the formatted text is escaped too.
-            WriteF(this, format, arg0);
+            RenriVel.Utils.Text.TextWriterExtensions.WriteF(this, format, arg0);
         }
 
         public override void Write(string format, object arg0, object arg1)
         {
-            WriteF(this, format, arg0, arg1);
+            RenriVel.Utils.Text.TextWriterExtensions.WriteF(this, format, arg0, arg1);
         }
 
         public override void Write(string format, object arg0, object arg1, object arg2)
         {
-            WriteF(this, format, arg0, arg1, arg2);
+            RenriVel.Utils.Text.TextWriterExtensions.WriteF(this, format, arg0, arg1, arg2);
         }
 
         public override void Write(string format, params object[] arg)
         {
-            WriteF(this, format, arg);
+            RenriVel.Utils.Text.TextWriterExtensions.WriteF(this, format, arg);
         }
 
         public override void WriteLine(string format, object arg0)
         {
-            WriteF(this, format, arg0);
+            RenriVel.Utils.Text.TextWriterExtensions.WriteF(this, format, arg0);
             // The newline goes straight to baseWriter because it is already escaped; passing it
             // through Write(char) would double the backslashes.
             baseWriter.Write(EncodedNewLine);
@@ -135,19 +135,19 @@ namespace RenriVel.HtmlOperations
 
         public override void WriteLine(string format, object arg0, object arg1)
         {
-            WriteF(this, format, arg0, arg1);
+            RenriVel.Utils.Text.TextWriterExtensions.WriteF(this, format, arg0, arg1);
             baseWriter.Write(EncodedNewLine);
         }
 
         public override void WriteLine(string format, object arg0, object arg1, object arg2)
         {
-            WriteF(this, format, arg0, arg1, arg2);
+            RenriVel.Utils.Text.TextWriterExtensions.WriteF(this, format, arg0, arg1, arg2);
             baseWriter.Write(EncodedNewLine);
         }
 
         public override void WriteLine(string format, params object[] arg)
         {
-            WriteF(this, format, arg);
+            RenriVel.Utils.Text.TextWriterExtensions.WriteF(this, format, arg);
             baseWriter.Write(EncodedNewLine);
         }
     }

@@ -177,7 +177,7 @@ namespace RenriVel.HtmlOperations
         /// characters. &lt;, &gt; and &amp; stay as they are, so the result must not be embedded in
         /// HTML without further escaping.
         /// </summary>
-        public static string JavaScriptStringEncodeNoXmlEmbed(string s, bool useDoubleQuotesInsteadOfSingleQuotes = false)
+        public static string JavaScriptStringEncodeNoXmlEmbed(this string s, bool useDoubleQuotesInsteadOfSingleQuotes = false)
         {
             if (string.IsNullOrEmpty(s))
             {

@@ -51,7 +51,7 @@ namespace HtmlEditorControl
             resources.ApplyResources(ComboSelectFont, "ComboSelectFont");
             ComboSelectFont.Name = "ComboSelectFont";
             ComboSelectFont.UseLetterLookup = true;
-            ComboSelectFont.SelectedIndexChanged += new System.EventHandler(ComboSelectFont_SelectedIndexChanged);
+            ComboSelectFont.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(ComboSelectFont_SelectedIndexChanged);
             // 
             // labelFont
             // 
@@ -110,7 +110,7 @@ namespace HtmlEditorControl
             comboCharset.Items.Add(resources.GetString("comboCharset.Items1"));
             resources.ApplyResources(comboCharset, "comboCharset");
             comboCharset.Name = "comboCharset";
-            comboCharset.SelectedIndexChanged += new System.EventHandler(comboCharset_SelectedIndexChanged);
+            comboCharset.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(comboCharset_SelectedIndexChanged);
             // 
             // flowLayoutPanel1
             // 

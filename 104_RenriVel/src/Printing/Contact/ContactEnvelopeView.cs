@@ -54,9 +54,9 @@ namespace RenriVel.Printing.Contact
                 styleWriter.WriteLine($"div.receiver {{ position: absolute; top: {styleOption.ReceiverAddressTopOffset}cm; right: {styleOption.ReceiverAddressRightOffset}cm; writing-mode: vertical-rl; white-space: nowrap; }}");
             }
             
-            // Only ContactType.Normal entries get an envelope, so other contact types in Values
+            // Only ContactType.Contact entries get an envelope, so other contact types in Values
             // produce no page.
-            var contacts = Values.Where(i => i.Type == ContactType.Normal);
+            var contacts = Values.Where(i => i.Type == ContactType.Contact);
 
             foreach (RenriVel.Contact.IContact ic in contacts)
             {

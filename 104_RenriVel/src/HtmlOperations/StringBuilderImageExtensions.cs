@@ -1,0 +1,62 @@
+// Appends an image as the value of an HTML src attribute: a data URL ("data:image/png;base64,...") of the image's bytes,
+// as the HTML editor and the image rewriter embed local images into a message.
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Text;
+
+namespace RenriVel.HtmlOperations
+{
+	public static class StringBuilderImageExtensions
+	{
+		/// <summary>The image file's bytes, typed by the file's name (image/png for a name the system does not know).</summary>
+		public static StringBuilder GetBase64EncodedImageSource(this StringBuilder builder, Stream stream, string filePath)
+		{
+			string mimeType = System.Web.MimeMapping.GetMimeMapping(filePath ?? string.Empty);
+			if (!mimeType.StartsWith("image/", StringComparison.OrdinalIgnoreCase))
+				mimeType = "image/png";
+
+			return AppendDataUrl(builder, mimeType, stream);
+		}
+
+		/// <summary>
+		/// The image in the format it was read in (JPEG, GIF, PNG, BMP), else as PNG; <paramref name="length"/> is the size
+		/// of the file it was read from, the expected size of its bytes.
+		/// </summary>
+		public static StringBuilder GetBase64EncodedImageSource(this StringBuilder builder, Image image, long length)
+		{
+			ImageFormat format = image.RawFormat;
+			string mimeType;
+			if (format.Equals(ImageFormat.Jpeg))
+				mimeType = "image/jpeg";
+			else if (format.Equals(ImageFormat.Gif))
+				mimeType = "image/gif";
+			else if (format.Equals(ImageFormat.Bmp))
+				mimeType = "image/bmp";
+			else
+			{
+				format = ImageFormat.Png;
+				mimeType = "image/png";
+			}
+
+			using var stream = new MemoryStream((int)Math.Min(Math.Max(length, 0), int.MaxValue));
+			image.Save(stream, format);
+			stream.Position = 0;
+			return AppendDataUrl(builder, mimeType, stream);
+		}
+
+		public static StringBuilder GetBase64EncodedSvgSource(this StringBuilder builder, Stream stream) =>
+			AppendDataUrl(builder, "image/svg+xml", stream);
+
+		public static StringBuilder GetBase64EncodedWebpSource(this StringBuilder builder, Stream stream) =>
+			AppendDataUrl(builder, "image/webp", stream);
+
+		private static StringBuilder AppendDataUrl(StringBuilder builder, string mimeType, Stream stream)
+		{
+			using var buffer = new MemoryStream();
+			stream.CopyTo(buffer);
+			return builder.Append("data:").Append(mimeType).Append(";base64,").Append(Convert.ToBase64String(buffer.GetBuffer(), 0, (int)buffer.Length));
+		}
+	}
+}
