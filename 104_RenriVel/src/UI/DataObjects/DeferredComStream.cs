@@ -38,7 +38,7 @@ internal sealed partial class DeferredComStream : DeferredComStream.IStream, Def
 
         // From a single-threaded apartment, the interface pointer is created on a
         // multithreaded-apartment worker thread and marshalled back to the calling thread.
-        nint marshalStream = nint.Zero;
+        nint marshalStream = IntPtr.Zero;
         using ManualResetEvent marshaled = new(false);
 
         int hr = 0;

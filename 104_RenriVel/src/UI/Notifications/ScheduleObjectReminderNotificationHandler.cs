@@ -106,7 +106,7 @@ namespace RenriVel.UI.Notifications
 
 			// When the user prefers the reminder window, the manager form takes the place of any
 			// pop-up and no visual is returned.
-			if (reminderItem.ReminderType == ReminderType.Reminder && Program.Settings.ReminderShowReminderWindow)
+			if (reminderItem.ReminderType == ReminderType.ScheduleItem && Program.Settings.ReminderShowReminderWindow)
 			{
 				InvokeReminderManagerForm();
 				yield break;
@@ -160,7 +160,7 @@ namespace RenriVel.UI.Notifications
 			if (!string.IsNullOrWhiteSpace(reminderItem.ReminderAdditionalDetail))
 				visual.AdditionalText = reminderItem.ReminderAdditionalDetail;
 
-			if (reminderItem.ReminderType == ReminderType.Reminder)
+			if (reminderItem.ReminderType == ReminderType.ScheduleItem)
 			{
 				visual.Scenario = NotificationScenario.Reminder;
 				if (reminderItem.Item is EventItem eventItem)
@@ -200,7 +200,7 @@ namespace RenriVel.UI.Notifications
 		{
 			return n.IsContentOfType(typeof(ReminderItem)) &&
 					n.Item is ReminderItem reminderItem &&
-					reminderItem.ReminderType == ReminderType.Reminder;
+					reminderItem.ReminderType == ReminderType.ScheduleItem;
 		}
 
 		public void PerformAction(Notification n, string action, string data = null, string itemId = null, string param = null)

@@ -19,7 +19,7 @@ namespace RenriVel.UI.Notifications
 			{
                 var r = n.Item as ReminderItem;
                 if (r != null)
-				    return (r.ReminderType == ReminderType.Resend || r.ReminderType == ReminderType.Awaiting);
+				    return (r.ReminderType == ReminderType.MailNotReplied || r.ReminderType == ReminderType.MailReplied);
 			}
 			return false;
 		}

@@ -772,9 +772,9 @@ namespace RenriVel.UI.Rules
 				return;
 			}
 
-			if (mailAddresses.All(a => a.MatchType == Filters.UI.MatchType.Exact))
+			if (mailAddresses.All(a => a.MatchType == Filters.UI.MatchType.ExactMatch))
 			{
-				exact.AddRange(mailAddresses.Where(a => a.MatchType == Filters.UI.MatchType.Exact).Select(a => MailAddress.CreateFromDisplay(a.Address).Address) ?? Array.Empty<string>());
+				exact.AddRange(mailAddresses.Where(a => a.MatchType == Filters.UI.MatchType.ExactMatch).Select(a => MailAddress.CreateFromDisplay(a.Address).Address) ?? Array.Empty<string>());
 
 				return;
 			}
@@ -802,7 +802,7 @@ namespace RenriVel.UI.Rules
 			{
 				// Every list that is not entirely Contains returns only its Exact entries. The
 				// contains half is null, so the caller leaves the Contains predicate unset.
-				return (mailAddresses.Where(a => a.MatchType == Filters.UI.MatchType.Exact).Select(a => new Microsoft.Graph.Models.Recipient { EmailAddress = new Microsoft.Graph.Models.EmailAddress { Address = MailAddress.CreateFromDisplay(a.Address).Address } }).ToList(), null);
+				return (mailAddresses.Where(a => a.MatchType == Filters.UI.MatchType.ExactMatch).Select(a => new Microsoft.Graph.Models.Recipient { EmailAddress = new Microsoft.Graph.Models.EmailAddress { Address = MailAddress.CreateFromDisplay(a.Address).Address } }).ToList(), null);
 			}
 		}
 	}

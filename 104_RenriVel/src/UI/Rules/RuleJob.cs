@@ -95,7 +95,7 @@ namespace RenriVel.UI.Rules
 				}
 				foreach (var item in mailItems)
 				{
-					MailAction action = MailAction.None;
+					MailAction action = MailAction.Keep;
 					Folder folderOnWhichRuleApplies = folder;
 					foreach (var rule in this.rules)
 					{
@@ -153,9 +153,9 @@ namespace RenriVel.UI.Rules
 							return;
 						}
 
-						// Only the first non-None action for a message is kept; later rules cannot
+						// Only the first non-Keep action for a message is kept; later rules cannot
 						// override it.
-						if (action == MailAction.None && result.Action != MailAction.None)
+						if (action == MailAction.Keep && result.Action != MailAction.Keep)
 						{
 							action = result.Action;
 						}
@@ -165,7 +165,7 @@ namespace RenriVel.UI.Rules
 							break; //no other rule should be applied
 						}
 					}
-					if (action == MailAction.Delete)
+					if (action == MailAction.DeletePermanent)
 					{
 						item.Folder.MailItems.Remove(item);
 					}

@@ -63,7 +63,7 @@ public static class CertificateUI
             }
 
             // A null owner becomes a zero handle, so the viewer opens without a parent window.
-            DisplayCertificate(certificate.X509Certificate, owner?.Handle ?? nint.Zero);
+            DisplayCertificate(certificate.X509Certificate, owner?.Handle ?? IntPtr.Zero);
         }
 
     }
@@ -82,7 +82,7 @@ public static class CertificateUI
     public static void DisplayCertificate(X509Certificate2 certificate)
     {
         // A zero handle means the viewer has no owning window.
-        DisplayCertificate(certificate, nint.Zero);
+        DisplayCertificate(certificate, IntPtr.Zero);
     }
 
     /// <summary>

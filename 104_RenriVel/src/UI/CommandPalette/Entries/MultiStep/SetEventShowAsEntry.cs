@@ -13,8 +13,8 @@ internal sealed class SetEventShowAsEntry : CommandPaletteMultiStepEntry
 {
     private static readonly ScheduleTransparency[] allTransparency =
     [
-        ScheduleTransparency.Busy,
-        ScheduleTransparency.Free,
+        ScheduleTransparency.Opaque,
+        ScheduleTransparency.Transparent,
         ScheduleTransparency.Tentative,
         ScheduleTransparency.OutOfOffice
     ];
@@ -73,14 +73,14 @@ internal sealed class SetEventShowAsEntry : CommandPaletteMultiStepEntry
         {
             var options = new List<CommandPaletteStepOption>();
 
-            if (supportedTransparency.Contains(ScheduleTransparency.Busy))
+            if (supportedTransparency.Contains(ScheduleTransparency.Opaque))
             {
-                options.Add(CreateShowAsOption(ScheduleTransparency.Busy, "Step_EventShowAs_Busy_Title"));
+                options.Add(CreateShowAsOption(ScheduleTransparency.Opaque, "Step_EventShowAs_Busy_Title"));
             }
 
-            if (supportedTransparency.Contains(ScheduleTransparency.Free))
+            if (supportedTransparency.Contains(ScheduleTransparency.Transparent))
             {
-                options.Add(CreateShowAsOption(ScheduleTransparency.Free, "Step_EventShowAs_Free_Title"));
+                options.Add(CreateShowAsOption(ScheduleTransparency.Transparent, "Step_EventShowAs_Free_Title"));
             }
 
             if (supportedTransparency.Contains(ScheduleTransparency.Tentative))
