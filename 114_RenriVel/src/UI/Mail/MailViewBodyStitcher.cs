@@ -111,6 +111,8 @@ internal static class MailViewBodyStitcher {
 		public string MediaType => "text/html";
 		public string CharSet => "utf-8";
 		public bool IsPlain => false;
+		/// <summary>The whole body composed from its parts, never one alternative among others.</summary>
+		public double AlternativeScore => 0;
 		/// <summary>
 		/// Each read of this property returns a new stream, so the page is composed again for each
 		/// caller.
