@@ -79,18 +79,18 @@ namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
 
             // Both transient states are cleared first so only the states of the current group
             // stay.
-            control.RemoveState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.Hovered);
-            control.RemoveState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.Pushed);
+            control.RemoveState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.MouseOver);
+            control.RemoveState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.MouseDown);
 
             if (groupName == DataGroups.Hovered)
             {
-                control.AddState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.Hovered);
+                control.AddState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.MouseOver);
             }
             else if (groupName == DataGroups.Pressed)
             {
                 // Pressed adds Hovered as well, since a pushed button is also under the pointer.
-                control.AddState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.Hovered);
-                control.AddState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.Pushed);
+                control.AddState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.MouseOver);
+                control.AddState(RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.MouseDown);
             }
         }
 
