@@ -47,13 +47,13 @@ public static class StreamHelper
         }
     }
 
-    public static void CopyStream(Stream source, Stream destination)
+    public static void CopyStream(this Stream source, Stream destination)
         => CopyStream(source, destination, default, null);
 
-    public static void CopyStream(Stream source, Stream destination, CancellationToken cancellationToken)
+    public static void CopyStream(this Stream source, Stream destination, CancellationToken cancellationToken)
         => CopyStream(source, destination, cancellationToken, null);
 
-    public static void CopyStream(Stream source, Stream destination, CancellationToken cancellationToken, ProgressReporter? reporter)
+    public static void CopyStream(this Stream source, Stream destination, CancellationToken cancellationToken, ProgressReporter? reporter)
     {
         var buffer = new byte[BufferSize];
         long processed = 0;

@@ -1,4 +1,5 @@
 using RenriVel.Common.UI;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Import;
 using RenriVel.Import.Ics;
 using RenriVel.Resources;

@@ -15,6 +15,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Accounts.Mail;
 using RenriVel.Common.UI;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Views;
 using RenriVel.Storage.Mail.Query;

@@ -1,6 +1,7 @@
 using System.Security.Cryptography.X509Certificates;
 
 using RenriVel.Common.UI;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Resources;
 using RenriVel.Security;
 using RenriVel.UI.Forms;
