@@ -1111,4 +1111,60 @@ namespace RenriVel.UI.Attachments
 			}
 		}
 	}
+
+	/// <summary>The buttons of the open-or-save prompt for an attachment.</summary>
+	internal enum MessageResult
+	{
+		Open = 1,
+		Save = 2,
+		Cancel = 3
+	}
+
+	/// <summary>
+	/// The remembered action per attachment file extension ("don't ask me again for this extension"), kept in the
+	/// settings as "extension=Action" entries separated by ';'.
+	/// </summary>
+	internal static class AttachmentDefaultActions
+	{
+		public enum AttachmentActionType
+		{
+			None,
+			Open,
+			Save
+		}
+
+		public sealed class AttachmentAction
+		{
+			public AttachmentAction(string extension, AttachmentActionType action)
+			{
+				Extension = extension;
+				Action = action;
+			}
+
+			public string Extension { get; }
+
+			public AttachmentActionType Action { get; }
+		}
+
+		public static List<AttachmentAction> GetAttachmentActions()
+		{
+			var actions = new List<AttachmentAction>();
+			foreach (string entry in (Program.Settings.DefaultAttachmentActions ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				int separator = entry.LastIndexOf('=');
+				if (separator > 0 && Enum.TryParse(entry.Substring(separator + 1), out AttachmentActionType action))
+					actions.Add(new AttachmentAction(entry.Substring(0, separator), action));
+			}
+			return actions;
+		}
+
+		/// <summary>Remembers the action for the extension, in place of one remembered before.</summary>
+		public static void AddAttachmentAction(string extension, AttachmentActionType action)
+		{
+			var actions = GetAttachmentActions();
+			actions.RemoveAll(a => a.Extension.Equals(extension, StringComparison.CurrentCultureIgnoreCase));
+			actions.Add(new AttachmentAction(extension, action));
+			Program.Settings.DefaultAttachmentActions = string.Join(";", actions.Select(a => a.Extension + "=" + a.Action));
+		}
+	}
 }
