@@ -15,6 +15,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Accounts.Mail;
 using RenriVel.Common.UI;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Views;
 using RenriVel.Storage.Mail.Query;
@@ -95,7 +96,7 @@ namespace RenriVel.UI.Rules
 				}
 				foreach (var item in mailItems)
 				{
-					MailAction action = MailAction.None;
+					MailAction action = MailAction.Keep;
 					Folder folderOnWhichRuleApplies = folder;
 					foreach (var rule in this.rules)
 					{
@@ -153,9 +154,9 @@ namespace RenriVel.UI.Rules
 							return;
 						}
 
-						// Only the first non-None action for a message is kept; later rules cannot
+						// Only the first non-Keep action for a message is kept; later rules cannot
 						// override it.
-						if (action == MailAction.None && result.Action != MailAction.None)
+						if (action == MailAction.Keep && result.Action != MailAction.Keep)
 						{
 							action = result.Action;
 						}
@@ -165,7 +166,7 @@ namespace RenriVel.UI.Rules
 							break; //no other rule should be applied
 						}
 					}
-					if (action == MailAction.Delete)
+					if (action == MailAction.DeletePermanent)
 					{
 						item.Folder.MailItems.Remove(item);
 					}
