@@ -57,7 +57,7 @@ namespace RenriVel.iCalendar
 			{
 				// Each get wraps the stored data in a new stream, so callers reading or disposing
 				// it do not move or close the stored one.
-				return new ScatteredMemoryStream(base64Data);
+				return new ScatteredMemoryStream(base64Data.ToArray());
 			}
 
 			set

@@ -90,7 +90,7 @@ namespace RenriVel.Import.Pst.Dto
         {
             if (string.IsNullOrEmpty(subject) || subject.Length < 2 || subject[0] != 1)
                 return subject;
-            return new string(subject.AsSpan(2));
+            return subject.Substring(2);
         }
     }
 }

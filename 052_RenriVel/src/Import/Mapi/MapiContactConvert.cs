@@ -258,7 +258,7 @@ public static class MapiContactConvert
                         break;
                     }
                     case PidTag.UserX509Certificate:
-                    case PidTag.AddressBookX509Certificate:
+                    case PidTag.ActiveDirectoryX509Certificate:
                         {
                             // The counter restarts for each certificate property, so user and
                             // address book certificates both number from KEY_1 and their names can
