@@ -288,7 +288,7 @@ namespace RenriVel.Deduplicator
                     firstFolder = folder;
                 }
 
-                if ((folder.Type & SpecialFolderType.Contact) != 0)
+                if ((folder.Type & FolderType.Contact) != 0)
                 {
                     duplicates.AddRange(folder.ContactItems);
                 }
@@ -471,7 +471,7 @@ namespace RenriVel.Deduplicator
                         // told, and none of the group's items are removed.
                         if (mainItem.Folder!.Account is IContactAccount account
                             && account.UnsupportedContactFields.HasFlag(
-                                UnsupportedFields.DistributionLists))
+                                UnsupportedFields.DistributionList))
                         {
                             bool hasDistributionList = itemsToMerge.Any(
                                 c => c.Type == ContactType.DistributionList);
@@ -507,7 +507,7 @@ namespace RenriVel.Deduplicator
                         // fallback folder only covers a null Folder at this point.
                         var toFolder = mainItem.Folder
                             ?? Program.AccountManager.FallbackMailAccount
-                                .GetSpecialFolder(SpecialFolderType.Normal, true);
+                                .GetSpecialFolder(SpecialFolderType.DefaultContacts, true);
 
                         try
                         {
@@ -585,7 +585,7 @@ namespace RenriVel.Deduplicator
                         // source folder.
                         if (toFolder.Account is IContactAccount account
                             && account.UnsupportedContactFields.HasFlag(
-                                UnsupportedFields.DistributionLists))
+                                UnsupportedFields.DistributionList))
                         {
                             List<ContactItem> itemsWithoutDistributionLists =
                                 items.Where(

@@ -36,7 +36,7 @@ namespace RenriVel.Deduplicator
 
                 // Only folders whose type flags include Task contribute items; other folders are
                 // still walked for the reporting folder.
-                if ((folder.Type & MailFolderType.Task) != 0)
+                if ((folder.Type & FolderType.Task) != 0)
                 {
                     taskItems.AddRange(folder.TaskItems);
                 }

@@ -202,7 +202,7 @@ namespace RenriVel.MCP
                 // Waits at most 250 ms so a silent host does not block the error response.
                 using var timeoutCts = new CancellationTokenSource(TimeSpan.FromMilliseconds(250));
                 using var stdinReader = new StreamReader(Console.OpenStandardInput(), new System.Text.UTF8Encoding(encoderShouldEmitUTF8Identifier: false), detectEncodingFromByteOrderMarks: true, bufferSize: 4096, leaveOpen: true);
-                string? line = stdinReader.ReadLineAsync(timeoutCts.Token).AsTask().WaitAsync(timeoutCts.Token).GetAwaiter().GetResult();
+                string? line = stdinReader.ReadLineAsync(timeoutCts.Token).WaitAsync(timeoutCts.Token).GetAwaiter().GetResult();
                 if (line is null)
                 {
                     return null;

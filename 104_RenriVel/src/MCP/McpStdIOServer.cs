@@ -464,7 +464,7 @@ internal class McpStdIOServer : IDisposable
 									toolExceptionIdentifierMappings.TryGetValue(context.Params.Name, out var toolMappings)
 										? toolMappings
 										: empty;
-								ExceptionDispatchInfo.Throw(McpUtils.CreateToolException(ex, identifierMappings));
+								ExceptionDispatchInfo.Capture(McpUtils.CreateToolException(ex, identifierMappings)).Throw();
 								throw new UnreachableException();
 							}
 						},

@@ -68,7 +68,7 @@ internal sealed class McpStreamServerTransport : StreamServerTransport
     {
         // The blob stream is disposed on every path out of this method, including the early return
         // when disconnected.
-        await using var _ = blob.Content.ConfigureAwait(false);
+        using var _ = blob.Content;
 
         if (!IsConnected)
         {
