@@ -140,11 +140,11 @@ namespace RenriVel.Deduplicator
         /// therefore hash differently in hashed collections; the linear Contains used above does
         /// not rely on the hash.
         /// </summary>
-        private class ContactEmailEqualityComparer : IEqualityComparer<IContactEmail>
+        private class ContactEmailEqualityComparer : IEqualityComparer<ContactEmail>
         {
             #region Methods
 
-            public bool Equals(IContactEmail? x, IContactEmail? y)
+            public bool Equals(ContactEmail? x, ContactEmail? y)
             {
                 if (x is null && y is null)
                 {
@@ -159,7 +159,7 @@ namespace RenriVel.Deduplicator
                 return x.Email.EqualAddress(y.Email);
             }
 
-            public int GetHashCode(IContactEmail obj)
+            public int GetHashCode(ContactEmail obj)
             {
                 return obj.Email.Address.GetHashCode();
             }
@@ -171,11 +171,11 @@ namespace RenriVel.Deduplicator
         /// Two names match when their trimmed first and last names agree case-insensitively, or
         /// when their display names agree. A blank display name is replaced by the composed one.
         /// </summary>
-        private class ContactNameEqualityComparer : IEqualityComparer<IContactName>
+        private class ContactNameEqualityComparer : IEqualityComparer<ContactName>
         {
             #region Methods
 
-            public bool Equals(IContactName? x, IContactName? y)
+            public bool Equals(ContactName? x, ContactName? y)
             {
                 if (x is null && y is null)
                 {
@@ -209,11 +209,11 @@ namespace RenriVel.Deduplicator
 
                 // An empty or whitespace display name falls back to ComposeDisplayName so that a
                 // name stored only as parts can still match a name stored as a display string.
-                string displayXName = x.DisplayName.IsNullOrEmptyOrWhitespace()
+                string displayXName = string.IsNullOrWhiteSpace(x.DisplayName)
                     ? x.ComposeDisplayName()
                     : x.DisplayName;
 
-                string displayYName = y.DisplayName.IsNullOrEmptyOrWhitespace()
+                string displayYName = string.IsNullOrWhiteSpace(y.DisplayName)
                     ? y.ComposeDisplayName()
                     : y.DisplayName;
 
@@ -228,7 +228,7 @@ namespace RenriVel.Deduplicator
             /// through display names can get different hashes here, and GroupBy then puts them in
             /// separate groups.
             /// </summary>
-            public int GetHashCode(IContactName obj)
+            public int GetHashCode(ContactName obj)
             {
                 if (string.IsNullOrEmpty(obj.FirstName.Trim())
                     && string.IsNullOrEmpty(obj.LastName.Trim()))
