@@ -92,10 +92,7 @@ namespace RenriVel.MCP
 
                 if (Program.Settings.LogMcp)
                 {
-                    loggerWriter = Utils.Tracing.GetProtocolLog(
-                        protocolPrefix: string.Empty,
-                        protocolType: "MCP",
-                        isClient: true);
+                    loggerWriter = Utils.Tracing.GetProtocolLog(string.Empty, "MCP");
                 }
 
                 // Subscribed once so that later changes to LogMcp open or drop the writer at
@@ -117,10 +114,7 @@ namespace RenriVel.MCP
                     // is stored again.
                     if (loggerWriter is null)
                     {
-                        loggerWriter = Utils.Tracing.GetProtocolLog(
-                            protocolPrefix: string.Empty,
-                            protocolType: "MCP",
-                            isClient: true);
+                        loggerWriter = Utils.Tracing.GetProtocolLog(string.Empty, "MCP");
                     }
                 }
                 else
