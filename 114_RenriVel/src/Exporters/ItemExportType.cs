@@ -8,4 +8,7 @@ public enum ItemExportType
     SingleFile,
     SeparatedFiles,
     SeparatedItems,
+    // The names the export wizard uses for the first two.
+    AsSingleFile = SingleFile,
+    Separately = SeparatedFiles,
 }

@@ -31,7 +31,7 @@ namespace RenriVel.Exporters.Ics
         /// </summary>
         public IcsExport(ICollection<IScheduleObject> scheduleItems, string destination, bool setMethodPublish = false)
         {
-            exportType = ItemExportType.SingleItems;
+            exportType = ItemExportType.SeparatedItems;
             this.setMethodPublish = setMethodPublish;
             this.scheduleItems = scheduleItems;
             this.destination = destination;
@@ -68,7 +68,7 @@ namespace RenriVel.Exporters.Ics
         private long CalculateTotalCount(BackgroundWorker worker, DoWorkEventArgs workEventArgs, CancellationToken cancellationToken)
         {
             // для одного элемента возвращаем его число
-            if (exportType == ItemExportType.SingleItems)
+            if (exportType == ItemExportType.SeparatedItems)
                 return scheduleItems.Count;
 
             long ret = 0;
@@ -152,7 +152,7 @@ namespace RenriVel.Exporters.Ics
                 }
                 switch (exportType)
                 {
-                    case ItemExportType.Folders:
+                    case ItemExportType.SeparatedFiles:
                         {
                             Directory.CreateDirectory(destination);
 
@@ -178,7 +178,7 @@ namespace RenriVel.Exporters.Ics
 
                             break;
                         }
-                    case ItemExportType.OneFile:
+                    case ItemExportType.SingleFile:
                         {
                             try
                             {
@@ -246,7 +246,7 @@ namespace RenriVel.Exporters.Ics
 
                             break;
                         }
-                    case ItemExportType.SingleItems:
+                    case ItemExportType.SeparatedItems:
                         {
                             try
                             {
@@ -472,7 +472,7 @@ namespace RenriVel.Exporters.Ics
         {
             get
             {
-                if (exportType == ItemExportType.Folders)
+                if (exportType == ItemExportType.SeparatedFiles)
                     return Resources.Exporters.Eml.ExportingToFolder;
 
                 return Resources.Exporters.Exporters_base.ExportingToFile;

@@ -40,7 +40,7 @@ public class NoteExport : IExporterJob
 	/// <param name="destination">File where notes should be exported.</param>
 	public NoteExport(ICollection<INote> notes, ExportFormat exportFormat, string destination)
 	{
-		this.exportType = ItemExportType.Selection;
+		this.exportType = ItemExportType.SeparatedItems;
 		this.notes = notes;
 		this.exportFormat = exportFormat;
 		this.destination = destination;
@@ -67,7 +67,7 @@ public class NoteExport : IExporterJob
 	/// </summary>
 	private long CalculateTotalCount(BackgroundWorker worker, DoWorkEventArgs workEventArgs)
 	{
-		if (exportType == ItemExportType.Selection)
+		if (exportType == ItemExportType.SeparatedItems)
 		{
 			return notes.Count;
 		}
@@ -136,7 +136,7 @@ public class NoteExport : IExporterJob
 
 			switch (exportType)
 			{
-				case ItemExportType.Folders:
+				case ItemExportType.SeparatedFiles:
 					{
 						Directory.CreateDirectory(destination);
 						foreach (Folder node in sourceFolders)
@@ -160,7 +160,7 @@ public class NoteExport : IExporterJob
 						}
 						break;
 					}
-				case ItemExportType.File:
+				case ItemExportType.SingleFile:
 					{
 						try
 						{
@@ -210,7 +210,7 @@ public class NoteExport : IExporterJob
 
 						break;
 					}
-				case ItemExportType.Selection:
+				case ItemExportType.SeparatedItems:
 					{
 						try
 						{
@@ -341,7 +341,7 @@ public class NoteExport : IExporterJob
 	public string Name
 		=> this.exportType switch
 		{
-			ItemExportType.Folders => RenriVel.Resources.Exporters.Eml.ExportingToFolder,
+			ItemExportType.SeparatedFiles => RenriVel.Resources.Exporters.Eml.ExportingToFolder,
 			_ => RenriVel.Resources.Exporters.Exporters_base.ExportingToFile,
 		};
 
