@@ -20,6 +20,9 @@ namespace RenriVel.Schedule.Recurrence
         /// <summary>
         /// Modified story of a recurring scheduling object.
         /// </summary>
-        Overridden
+        Overridden,
+        // The names the schedule item, its storage and the protocols use for the values above.
+        Master = Recurring,
+        Exception = Overridden
     }
     }

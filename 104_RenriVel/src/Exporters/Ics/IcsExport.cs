@@ -85,7 +85,7 @@ namespace RenriVel.Exporters.Ics
                     {
                         // Only single items and recurrence masters are counted, so occurrences do
                         // not inflate the total that the progress percentages divide by.
-                        QueryCondition typeCondition = new RecurringItemTypeQuery(RecurringItemType.Single, RecurringItemType.RecurrenceMaster);
+                        QueryCondition typeCondition = new RecurringItemTypeQuery(RecurringItemType.Single, RecurringItemType.Recurring);
 
                         var folder = sourceFolder.CreateFilteredFolder(typeCondition, false);
                         sourceFolder.GetItems<TItem>().Synchronize((e) =>
@@ -370,7 +370,7 @@ namespace RenriVel.Exporters.Ics
                         parentsOccurences.Add(parentItem, new List<IScheduleObject>(new IScheduleObject[] { scheduleItem }));
                     }
                 }
-                else if (scheduleItem.Type == RecurringItemType.RecurrenceMaster)
+                else if (scheduleItem.Type == RecurringItemType.Recurring)
                 {
                     if (!parentsOccurences.ContainsKey(scheduleItem))
                     {
