@@ -39,6 +39,7 @@ namespace RenriVel.Schedule
         Deferred,
         // The task status names the task forms and lists use for the values above.
         NotStarted = NoStatus,
-        InProgress = InProcess
+        InProgress = InProcess,
+        Canceled = Cancelled
     }
 }

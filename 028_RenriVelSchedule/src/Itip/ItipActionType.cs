@@ -82,6 +82,7 @@ namespace RenriVel.Schedule.Itip
         Drop,
         None,
         ReplyDelegating,
+        Update,
         Accept = ReplyAccept,
         Decline = ReplyDecline,
         Tentative = ReplyTentative,

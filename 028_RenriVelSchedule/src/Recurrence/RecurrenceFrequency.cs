@@ -39,6 +39,8 @@ namespace RenriVel.Schedule.Recurrence
         /// <summary>
         /// Every Year.
         /// </summary>
-        Yearly
+        Yearly,
+        // The name the composers and protocols use for no recurrence.
+        None = NoRecurrence
     }
     }

@@ -23,6 +23,7 @@ namespace RenriVel.Schedule.Recurrence
         Overridden,
         // The names the schedule item, its storage and the protocols use for the values above.
         Master = Recurring,
+        Series = Recurring,
         Exception = Overridden
     }
     }
