@@ -12,6 +12,7 @@ namespace RenriVel.Contact
 
 		// The names the protocols use for the values above.
 		Default = Unknown,
-		Roster = Show
+		Roster = Show,
+		Hidden = Hide
 	}
 }
