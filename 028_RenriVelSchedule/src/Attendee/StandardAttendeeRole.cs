@@ -9,9 +9,6 @@ namespace RenriVel.Schedule.Attendee
         Chair,
         RequiredParticipant,
         OptionalParticipant,
-        NonParticipant,
-        // The short names the protocols use.
-        Required = RequiredParticipant,
-        Optional = OptionalParticipant
+        NonParticipant
     }
 }

@@ -7,9 +7,6 @@ namespace RenriVel.Contact
 	{
 		Contact = 0,
 		DistributionList = 1,
-		Organization = 2,
-		// The names the protocols and contact views use for an ordinary contact.
-		Normal = Contact,
-		Regular = Contact
+		Organization = 2
 	}
 }

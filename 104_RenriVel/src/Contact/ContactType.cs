@@ -7,6 +7,9 @@ namespace RenriVel.Contact
     {
         Contact,
         DistributionList,
-        Organization
+        Organization,
+        // The names the protocols and contact views use for an ordinary contact.
+        Normal = Contact,
+        Regular = Contact
     }
 }

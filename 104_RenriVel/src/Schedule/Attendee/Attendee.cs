@@ -67,6 +67,9 @@ namespace RenriVel.Schedule.Attendee
 		Chair,
 		RequiredParticipant,
 		OptionalParticipant,
-		NonParticipant
+		NonParticipant,
+		// The short names the protocols use.
+		Required = RequiredParticipant,
+		Optional = OptionalParticipant
 	}
 }
