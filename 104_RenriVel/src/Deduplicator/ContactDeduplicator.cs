@@ -140,11 +140,11 @@ namespace RenriVel.Deduplicator
         /// therefore hash differently in hashed collections; the linear Contains used above does
         /// not rely on the hash.
         /// </summary>
-        private class ContactEmailEqualityComparer : IEqualityComparer<IContactEmail>
+        private class ContactEmailEqualityComparer : IEqualityComparer<ContactEmail>
         {
             #region Methods
 
-            public bool Equals(IContactEmail? x, IContactEmail? y)
+            public bool Equals(ContactEmail? x, ContactEmail? y)
             {
                 if (x is null && y is null)
                 {
@@ -159,7 +159,7 @@ namespace RenriVel.Deduplicator
                 return x.Email.EqualAddress(y.Email);
             }
 
-            public int GetHashCode(IContactEmail obj)
+            public int GetHashCode(ContactEmail obj)
             {
                 return obj.Email.Address.GetHashCode();
             }
@@ -171,11 +171,11 @@ namespace RenriVel.Deduplicator
         /// Two names match when their trimmed first and last names agree case-insensitively, or
         /// when their display names agree. A blank display name is replaced by the composed one.
         /// </summary>
-        private class ContactNameEqualityComparer : IEqualityComparer<IContactName>
+        private class ContactNameEqualityComparer : IEqualityComparer<ContactName>
         {
             #region Methods
 
-            public bool Equals(IContactName? x, IContactName? y)
+            public bool Equals(ContactName? x, ContactName? y)
             {
                 if (x is null && y is null)
                 {
@@ -209,11 +209,11 @@ namespace RenriVel.Deduplicator
 
                 // An empty or whitespace display name falls back to ComposeDisplayName so that a
                 // name stored only as parts can still match a name stored as a display string.
-                string displayXName = x.DisplayName.IsNullOrEmptyOrWhitespace()
+                string displayXName = string.IsNullOrWhiteSpace(x.DisplayName)
                     ? x.ComposeDisplayName()
                     : x.DisplayName;
 
-                string displayYName = y.DisplayName.IsNullOrEmptyOrWhitespace()
+                string displayYName = string.IsNullOrWhiteSpace(y.DisplayName)
                     ? y.ComposeDisplayName()
                     : y.DisplayName;
 
@@ -228,7 +228,7 @@ namespace RenriVel.Deduplicator
             /// through display names can get different hashes here, and GroupBy then puts them in
             /// separate groups.
             /// </summary>
-            public int GetHashCode(IContactName obj)
+            public int GetHashCode(ContactName obj)
             {
                 if (string.IsNullOrEmpty(obj.FirstName.Trim())
                     && string.IsNullOrEmpty(obj.LastName.Trim()))
@@ -288,7 +288,7 @@ namespace RenriVel.Deduplicator
                     firstFolder = folder;
                 }
 
-                if ((folder.Type & SpecialFolderType.Contact) != 0)
+                if ((folder.Type & FolderType.Contact) != 0)
                 {
                     duplicates.AddRange(folder.ContactItems);
                 }
@@ -471,7 +471,7 @@ namespace RenriVel.Deduplicator
                         // told, and none of the group's items are removed.
                         if (mainItem.Folder!.Account is IContactAccount account
                             && account.UnsupportedContactFields.HasFlag(
-                                UnsupportedFields.DistributionLists))
+                                UnsupportedFields.DistributionList))
                         {
                             bool hasDistributionList = itemsToMerge.Any(
                                 c => c.Type == ContactType.DistributionList);
@@ -507,7 +507,7 @@ namespace RenriVel.Deduplicator
                         // fallback folder only covers a null Folder at this point.
                         var toFolder = mainItem.Folder
                             ?? Program.AccountManager.FallbackMailAccount
-                                .GetSpecialFolder(SpecialFolderType.Normal, true);
+                                .GetSpecialFolder(SpecialFolderType.DefaultContacts, true);
 
                         try
                         {
@@ -585,7 +585,7 @@ namespace RenriVel.Deduplicator
                         // source folder.
                         if (toFolder.Account is IContactAccount account
                             && account.UnsupportedContactFields.HasFlag(
-                                UnsupportedFields.DistributionLists))
+                                UnsupportedFields.DistributionList))
                         {
                             List<ContactItem> itemsWithoutDistributionLists =
                                 items.Where(
