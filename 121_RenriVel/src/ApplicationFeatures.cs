@@ -53,4 +53,8 @@ public enum ApplicationFeatures : long
     /// widened to long.
     /// </summary>
     Classification = 1L << 31,
+
+    AI = 1L << 32,
+
+    Chat = 1L << 33,
 }

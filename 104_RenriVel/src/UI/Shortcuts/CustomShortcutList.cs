@@ -26,7 +26,7 @@ public static class CustomShortcutList
         Keys ctrlOrCmd = Keys.Control;
         // On iOS too Command takes the place of Control.
         if (OperatingSystem.IsMacOS() || OperatingSystem.IsIOS())
-            ctrlOrCmd = Keys.Command;
+            ctrlOrCmd = RenriVel.Common.UI.KeysExtensions.DisjointModifier;
 
         var includeChat = false;
         if (BrandingUtils.Features.HasFlag(ApplicationFeatures.Chat))
