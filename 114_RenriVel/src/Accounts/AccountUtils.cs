@@ -254,7 +254,7 @@ namespace RenriVel.Accounts
             return configuration.AccountName;
         }
 
-        public static IAccount GetBindingAccount(IAccount account)
+        public static IAccount GetBindingAccount(this IAccount account)
         {
             IAccount parent = account;
             IBindingAccount bindingAccount;
@@ -276,7 +276,7 @@ namespace RenriVel.Accounts
         /// Like GetBindingAccount, but it returns the highest account reached, whether or not that
         /// account is a binding account.
         /// </summary>
-        public static IAccount GetRootAccount(IAccount account)
+        public static IAccount GetRootAccount(this IAccount account)
         {
             IBindableAccount bindableAccount;
             while ((bindableAccount = account as IBindableAccount) != null)
