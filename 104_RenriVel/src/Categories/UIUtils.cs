@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using RenriVel.UI;
 using RenriVel.UI.Forms;
+using RenriVel.Resources.UI.Controls;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Contact;

@@ -28,6 +28,7 @@ using RenriVel.Schedule.Itip;
 using RenriVel.UI;
 using RenriVel.UI.Forms;
 using RenriVel.Utils;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.Protocols
 {
@@ -134,7 +135,7 @@ namespace RenriVel.Protocols
         /// </summary>
         public bool IsMailClassificationEnabled(Storage.Application.Folder folder)
         {
-            return Program.MailClassificationFeature?.Enabled == true && folder.Type.HasFlag(Storage.Application.FolderType.MailFolder);
+            return Program.MailClassificationFeature?.Enabled == true && folder.Type.HasFlag(Storage.Application.FolderType.Mail);
         }
 
         /// <summary>
@@ -169,8 +170,8 @@ namespace RenriVel.Protocols
             {
                 Imap.InAppNotifications.GmailThrottledInAppNotification => new UI.InAppNotifications.InAppNotificationRequest
                 {
-                    Title = Resources.UI.Notifications.GmailThrottledInAppNotificationCaption,
-                    Message = Resources.UI.Notifications.GmailThrottledInAppNotificationMessage,
+                    Title = global::RenriVel.Resources.UI.Notifications.GmailThrottledInAppNotificationCaption,
+                    Message = global::RenriVel.Resources.UI.Notifications.GmailThrottledInAppNotificationMessage,
                     CancellationToken = notification.CancellationToken
                 },
                 _ => null
@@ -188,7 +189,7 @@ namespace RenriVel.Protocols
 
         private void NetworkChange_NetworkAvailabilityChanged(object sender, NetworkAvailabilityEventArgs e)
         {
-            NetworkAvailabilityChanged?.Invoke(this, e.IsAvailable ? new OnlineStatusEventArgs() : new OnlineStatusEventArgs(OfflineReason.Offline));
+            NetworkAvailabilityChanged?.Invoke(this, e.IsAvailable ? new OnlineStatusEventArgs() : new OnlineStatusEventArgs(OfflineReason.NetworkAvailability));
         }
 
         private void SystemEvents_PowerModeChanged(object sender, Microsoft.Win32.PowerModeChangedEventArgs e)
@@ -492,7 +493,7 @@ namespace RenriVel.Protocols
 
                 if (MessageBox.Show(Owner, contactIM.ToString(), BrandingUtils.BrandName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
-                    imAccount.GrantAuthorization(contactIM);
+                    imAccount.GrantAuthorization(contactIM, false);
                 }
                 else
                 {
@@ -530,7 +531,7 @@ namespace RenriVel.Protocols
 
             try
             {
-                using var player = new SoundPlayer(soundFile);
+                using var player = new System.Media.SoundPlayer(soundFile);
                 player.Play();
             }
             catch (Exception e) when (e is InvalidOperationException || e is FileNotFoundException)
