@@ -520,7 +520,7 @@ namespace RenriVel.UI.Controls.Calendar
             this.brushBackgroundSubheader = new SolidBrush(ParentControl.CalendarColors.SubheaderBackground);
 
             this.brushSplitterLine?.Dispose();
-            this.brushSplitterLine = new SolidBrush(ThemeManager.Instance.GetActiveTheme(this).LightLine);
+            this.brushSplitterLine = new SolidBrush(ThemeManager.Instance.GetActiveTheme(ParentControl).LightLine);
 
             this.brushHeader?.Dispose();
             this.brushHeader = CommonPaintUtils.CreateLinearGradientBrush(
