@@ -1,6 +1,7 @@
 using RenriVel.Attachments;
 using RenriVel.Common;
 using RenriVel.Common.UI;
+using RenriVel.Resources;
 using RenriVel.Resources.UI.Controls;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
@@ -18,6 +19,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
+using CommonOperations = RenriVel.UI.Schedule.CommonOperations;
 
 namespace RenriVel.UI.Controls.Calendar;
 

@@ -59,6 +59,7 @@ namespace RenriVel.UI.Controls.Calendar
 
         public enum TouchScrollHorizontalDirection
         {
+            None,
             Left,
             Right
         }
@@ -229,7 +230,7 @@ namespace RenriVel.UI.Controls.Calendar
         {
             ScrollBar.SuspendLayout();
             
-            if (ParentControl.ActualViewType == CalendarViewType.DayView)
+            if (ParentControl.ActualViewType == controlCalendar.ViewType.Day)
             {
                 actualRealMode = RealMode.Day;
 
