@@ -497,5 +497,60 @@ namespace RenriVel.UI.Controls.Calendar
             this.PerformLayout();
         }
         #endregion
+
+        private RenriVel.Common.UI.Controls.ContextMenuStripEx menuContext;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Open;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_NewEvent;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_NewAllDayEvent;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_Separator1;
+        private RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize menuItem_Context_Tag;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Private;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_ShowAs;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_ShowAs_Free;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_ShowAs_Tentative;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_ShowAs_Busy;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_ShowAs_OutOfOffice;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Reminder;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_InviteAttendees;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_SeparatorReplyForward;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Reply;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_ReplyAll;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Forward;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_ForwardAsiCal;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Forward_Forward;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_SendEmail;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_SeparatorOnlineMeeting;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_ChangeToOnlineMeeting;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_JoinOnlineMeeting;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_Separator2;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_SaveAs;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Delete;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_Separator3;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_MoveToFolder;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_CopyToFolder;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_Separator4;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Print;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_PrintSelected;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_Separator5;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_ShowAsICalendar;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_Separator6;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Today;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_GoToDate;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_Separator7;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Accepted;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Declined;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Tentative;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Completed;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_InProgress;
+        private System.Windows.Forms.ToolStripSeparator menuItem_Context_Separator8;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Preferences;
+        private System.Windows.Forms.Timer timerMinute;
+        private System.Windows.Forms.Timer timerMidnight;
+        private System.Windows.Forms.Timer timerTouchScroll;
+        private TextBoxExCalendar textBoxEdit;
+        internal RenriVel.Common.UI.Controls.ControlScrollbar.ControlVScrollBar scrollBar;
+        private System.Windows.Forms.ToolTip toolTip;
+        private RenriVel.UI.Controls.Calendar.ControlAnimatedPopUp eventSavedPopup;
+        private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Properties;
     }
 }
