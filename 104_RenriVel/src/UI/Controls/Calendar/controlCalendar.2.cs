@@ -106,7 +106,7 @@ namespace RenriVel.UI.Controls.Calendar
             this.textBoxEdit = new TextBoxExCalendar();
             this.scrollBar = new RenriVel.Common.UI.Controls.ControlScrollbar.ControlVScrollBar();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.eventSavedPopup = new RenriVel.UI.Controls.Calendar.ControlAnimatedPopUp();
+            this.eventSavedPopup = new RenriVel.UI.Controls.ControlAnimatedPopUp();
             this.menuItem_Context_Properties = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuContext.SuspendLayout();
             this.SuspendLayout();
@@ -550,7 +550,7 @@ namespace RenriVel.UI.Controls.Calendar
         private TextBoxExCalendar textBoxEdit;
         internal RenriVel.Common.UI.Controls.ControlScrollbar.ControlVScrollBar scrollBar;
         private System.Windows.Forms.ToolTip toolTip;
-        private RenriVel.UI.Controls.Calendar.ControlAnimatedPopUp eventSavedPopup;
+        private RenriVel.UI.Controls.ControlAnimatedPopUp eventSavedPopup;
         private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Context_Properties;
     }
 }
