@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
+using System.Threading.Tasks;
+using RenriVel.Storage.Application.Event;
+using RenriVel.UI.BalloonDetail;
+using RenriVel.Weather;
+using RenriVel.Weather.Objects;
+
+namespace RenriVel.UI.Controls.Calendar
+{
+    public partial class controlCalendar
+    {
+        #region Events
+
+        public event EventHandler SelectedDateChanged;
+        public event DelegateViewTypeChanged ViewTypeChanged;
+        public event EventHandler VisibleDaysChanged;
+        public event EventHandler<Storage.ItemEventArgs<EventItem>> NewItems;
+        public event EventHandler<Storage.ItemEventArgs<EventItem>> RemoveItems;
+        public event EventHandler<Storage.ItemEventArgs<EventItem>> RefreshItems;
+        public event EventHandler FolderRefresh;
+        public event EventHandler FolderChanged;
+        public event EventHandler<EventArgs> SelectedEventsChanged;
+        public event EventHandler ShownHoursChanged;
+        public event EventHandler ShowWorkDaysChanged;
+        public event EventHandler ShowUpcomingDaysChanged;
+        public event EventHandler SettingsApplied;
+
+        #endregion
+
+        #region Fields
+
+        private readonly global::RenriVel.Settings.Settings settings = Program.Settings;
+
+        private WeekCalendarView weekCalendarView;
+        private CalendarView activeView;
+
+        private readonly IWeatherProvider weatherProvider = Program.WeatherProvider;
+        private readonly object weatherLocker = new object();
+        private Dictionary<DateOnly, WeatherForecastDayRecord> dayForecasts;
+        private string weatherKey;
+        private string weatherUnits;
+        private Task weatherTask;
+        private CancellationTokenSource weatherTaskCancellation;
+
+        private BalloonManager balloonManager;
+
+        private int shownHours = 8;
+        private int gridHeight = 30;
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// The number of hours the week view shows in its visible height.
+        /// </summary>
+        public int ShownHours
+        {
+            get => shownHours;
+            set
+            {
+                if (shownHours != value)
+                {
+                    shownHours = value;
+                    ShownHoursChanged?.Invoke(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The grid step in minutes, one of <see cref="CalendarGranularityValues"/>.
+        /// </summary>
+        public int GridHeight
+        {
+            get => gridHeight;
+            set
+            {
+                if (gridHeight != value)
+                {
+                    gridHeight = value;
+                    activeView?.RefreshEvents();
+                    Invalidate();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The first shown time of day of the week view.
+        /// </summary>
+        public TimeSpan WeekStartHour
+        {
+            get => weekCalendarView.WeekStartHour;
+            set => weekCalendarView.WeekStartHour = value;
+        }
+
+        public DayOfWeek WeekFirstDayOfWeek { get; set; } = CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
+
+        /// <summary>
+        /// The rule for the first week of the year; null follows the culture.
+        /// </summary>
+        public CalendarWeekRule? WeekRule { get; set; }
+
+        public DateTime WorkTimeStart { get; set; }
+
+        public DateTime WorkTimeEnd { get; set; }
+
+        public int MonthViewWeeks { get; set; }
+
+        /// <summary>
+        /// True when events take the colour of their category before that of their calendar.
+        /// </summary>
+        public bool UseCategoryColors { get; set; }
+
+        /// <summary>
+        /// Shows the detail balloons of events and weather over the calendar.
+        /// </summary>
+        public BalloonManager BalloonManager => balloonManager ??= new BalloonManager(this);
+
+        public bool ShowBalloons
+        {
+            get => BalloonManager.ShowBalloons;
+            set => BalloonManager.ShowBalloons = value;
+        }
+
+        public int BalloonsShowInterval
+        {
+            get => BalloonManager.ShowInterval;
+            set => BalloonManager.ShowInterval = value;
+        }
+
+        public bool IsWeatherEnabled { get; private set; }
+
+        /// <summary>
+        /// The loaded forecast by day; empty until a forecast was loaded.
+        /// </summary>
+        public Dictionary<DateOnly, WeatherForecastDayRecord> DayForecasts
+        {
+            get
+            {
+                lock (weatherLocker)
+                {
+                    return dayForecasts ?? new Dictionary<DateOnly, WeatherForecastDayRecord>();
+                }
+            }
+        }
+
+        #endregion
+    }
+}
