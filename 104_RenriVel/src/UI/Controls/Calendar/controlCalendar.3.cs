@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using RenriVel.Schedule;
+using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application.Event;
 using RenriVel.UI.BalloonDetail;
+using RenriVel.Utils;
 using RenriVel.Weather;
 using RenriVel.Weather.Objects;
 
@@ -145,6 +149,48 @@ namespace RenriVel.UI.Controls.Calendar
                     return dayForecasts ?? new Dictionary<DateOnly, WeatherForecastDayRecord>();
                 }
             }
+        }
+
+        #endregion
+
+        #region Time zones
+
+        public global::RenriVel.Settings.Settings Settings => settings;
+
+        /// <summary>
+        /// The time zone the calendar shows times in: the one chosen in the settings, or the
+        /// system's.
+        /// </summary>
+        public TimeZoneInfo PrimaryTimeZone { get; private set; } = TimeZoneInfo.Local;
+
+        public bool PrimaryTimeZoneIsLocal => PrimaryTimeZone.Id == TimeZoneInfo.Local.Id;
+
+        public IReadOnlyCollection<TimeZoneInfo> SystemTimeZones => Program.SystemTimeZones;
+
+        /// <summary>
+        /// Takes the primary time zone from the settings; an unset or unknown zone gives the
+        /// system's. Returns true when it changed.
+        /// </summary>
+        public bool RefreshPrimaryTimeZoneFromSettings()
+        {
+            TimeZoneInfo timeZone = Program.SystemTimeZones.FirstOrDefault(x => x.Id == settings.CalendarPrimaryTimeZoneId) ?? TimeZoneInfo.Local;
+            if (timeZone.Id == PrimaryTimeZone.Id)
+            {
+                return false;
+            }
+
+            PrimaryTimeZone = timeZone;
+            return true;
+        }
+
+        public void GetStartAndEndDateInPrimaryTimeZone(IScheduleObject item, out DateTime start, out DateTime end)
+        {
+            CalendarUtils.GetEventStartAndEndDateInTimeZone(item, PrimaryTimeZone, out start, out end);
+        }
+
+        public DateTime ConvertFromPrimaryToLocalTimeZone(DateTime dateTime)
+        {
+            return PrimaryTimeZone.ConvertTimeToLocalTimeZone(dateTime);
         }
 
         #endregion
