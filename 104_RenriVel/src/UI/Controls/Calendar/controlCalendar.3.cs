@@ -194,5 +194,103 @@ namespace RenriVel.UI.Controls.Calendar
         }
 
         #endregion
+
+        #region Selection
+
+        /// <summary>
+        /// The selected events; the first one is <see cref="SelectedEvent"/>.
+        /// </summary>
+        public List<EventItem> SelectedEvents { get; } = new List<EventItem>();
+
+        /// <summary>
+        /// The (first) selected event; setting it makes it the only selected one, null clears the
+        /// selection.
+        /// </summary>
+        public EventItem SelectedEvent
+        {
+            get => SelectedEvents.Count > 0 ? SelectedEvents[0] : null;
+            set
+            {
+                SelectedEvents.Clear();
+                if (value != null)
+                {
+                    SelectedEvents.Add(value);
+                }
+                SelectedEventChanged();
+            }
+        }
+
+        public void AddSelectedEvent(EventItem item)
+        {
+            if (!SelectedEvents.Contains(item))
+            {
+                SelectedEvents.Add(item);
+                SelectedEventChanged();
+            }
+        }
+
+        public void RemoveSelectedEvent(EventItem item)
+        {
+            if (SelectedEvents.Remove(item))
+            {
+                SelectedEventChanged();
+            }
+        }
+
+        public bool SelectedEventsContainsItem(EventItem item) => SelectedEvents.Contains(item);
+
+        /// <summary>
+        /// The selection or the selected event changed: tells the listeners and repaints.
+        /// </summary>
+        public void SelectedEventChanged()
+        {
+            SelectedEventsChanged?.Invoke(this, EventArgs.Empty);
+            Invalidate();
+        }
+
+        /// <summary>
+        /// The selected time range, in the primary time zone.
+        /// </summary>
+        public DateTime SelectedDateStart { get; private set; }
+
+        public DateTime SelectedDateEnd { get; private set; }
+
+        /// <summary>
+        /// The start of the selected range; setting it selects that point, which the shown view
+        /// widens to one grid cell.
+        /// </summary>
+        public DateTime SelectedDate
+        {
+            get => SelectedDateStart;
+            set => SetSelectedDate(value, value);
+        }
+
+        /// <summary>
+        /// Selects a range and lets the shown view snap it to its grid and follow it.
+        /// </summary>
+        public void SetSelectedDate(DateTime start, DateTime end)
+        {
+            SetSelectedDateInternal(start, end);
+            activeView?.SelectedDateChanged(start, end);
+        }
+
+        /// <summary>
+        /// Stores the selected range without telling the views; raises SelectedDateChanged when it
+        /// changed.
+        /// </summary>
+        public void SetSelectedDateInternal(DateTime start, DateTime end)
+        {
+            if (SelectedDateStart == start && SelectedDateEnd == end)
+            {
+                return;
+            }
+
+            SelectedDateStart = start;
+            SelectedDateEnd = end;
+            SelectedDateChanged?.Invoke(this, EventArgs.Empty);
+            Invalidate();
+        }
+
+        #endregion
     }
 }
