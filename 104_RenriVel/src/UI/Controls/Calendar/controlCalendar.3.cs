@@ -51,6 +51,9 @@ namespace RenriVel.UI.Controls.Calendar
 
         private BalloonManager balloonManager;
 
+        private DateTime selectedDateStart;
+        private DateTime selectedDateEnd;
+
         private int shownHours = 8;
         private int gridHeight = 30;
 
@@ -251,9 +254,17 @@ namespace RenriVel.UI.Controls.Calendar
         /// <summary>
         /// The selected time range, in the primary time zone.
         /// </summary>
-        public DateTime SelectedDateStart { get; private set; }
+        public DateTime SelectedDateStart
+        {
+            get => selectedDateStart;
+            set => SetSelectedDate(value, selectedDateEnd);
+        }
 
-        public DateTime SelectedDateEnd { get; private set; }
+        public DateTime SelectedDateEnd
+        {
+            get => selectedDateEnd;
+            set => SetSelectedDate(selectedDateStart, value);
+        }
 
         /// <summary>
         /// The start of the selected range; setting it selects that point, which the shown view
@@ -280,13 +291,13 @@ namespace RenriVel.UI.Controls.Calendar
         /// </summary>
         public void SetSelectedDateInternal(DateTime start, DateTime end)
         {
-            if (SelectedDateStart == start && SelectedDateEnd == end)
+            if (selectedDateStart == start && selectedDateEnd == end)
             {
                 return;
             }
 
-            SelectedDateStart = start;
-            SelectedDateEnd = end;
+            selectedDateStart = start;
+            selectedDateEnd = end;
             SelectedDateChanged?.Invoke(this, EventArgs.Empty);
             Invalidate();
         }
