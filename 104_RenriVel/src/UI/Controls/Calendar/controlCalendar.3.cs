@@ -39,7 +39,7 @@ namespace RenriVel.UI.Controls.Calendar
         private readonly global::RenriVel.Settings.Settings settings = Program.Settings;
 
         private WeekCalendarView weekCalendarView;
-        private CalendarView activeView;
+        private ViewType actualViewType = ViewType.Week;
 
         private readonly IWeatherProvider weatherProvider = Program.WeatherProvider;
         private readonly object weatherLocker = new object();
@@ -299,6 +299,68 @@ namespace RenriVel.UI.Controls.Calendar
             selectedDateStart = start;
             selectedDateEnd = end;
             SelectedDateChanged?.Invoke(this, EventArgs.Empty);
+            Invalidate();
+        }
+
+        #endregion
+
+        #region Construction, views
+
+        public controlCalendar()
+        {
+            InitializeComponent();
+
+            weekCalendarView = new WeekCalendarView(this, textBoxEdit, scrollBar);
+        }
+
+        /// <summary>
+        /// The shown view: the one that activated itself for the current view type.
+        /// </summary>
+        private CalendarView activeView => weekCalendarView != null && weekCalendarView.IsActive ? weekCalendarView : null;
+
+        public WeekCalendarView WeekView => weekCalendarView;
+
+        IWeekCalendarView IControlCalendar.WeekView => weekCalendarView;
+
+        /// <summary>
+        /// The view type shown; Default is taken as the week view. A change lets the views
+        /// activate or deactivate themselves and recompute the visible days.
+        /// </summary>
+        public ViewType ActualViewType
+        {
+            get => actualViewType;
+            set
+            {
+                if (value == ViewType.Default)
+                {
+                    value = ViewType.Week;
+                }
+
+                if (actualViewType != value)
+                {
+                    actualViewType = value;
+                    ViewTypeChanged?.Invoke(true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The days the shown view shows, in order.
+        /// </summary>
+        public List<DateTime> VisibleDays { get; } = new List<DateTime>();
+
+        /// <summary>
+        /// Start of the first and end of the last visible day.
+        /// </summary>
+        public DateTime VisiblePartStart => VisibleDays.Count > 0 ? VisibleDays[0] : default;
+
+        public DateTime VisiblePartEnd => VisibleDays.Count > 0 ? VisibleDays[VisibleDays.Count - 1].AddDays(1) : default;
+
+        public void SetVisibleDays(DateTime[] days)
+        {
+            VisibleDays.Clear();
+            VisibleDays.AddRange(days);
+            VisibleDaysChanged?.Invoke(this, EventArgs.Empty);
             Invalidate();
         }
 
