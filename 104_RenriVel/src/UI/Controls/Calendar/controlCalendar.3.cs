@@ -365,5 +365,63 @@ namespace RenriVel.UI.Controls.Calendar
         }
 
         #endregion
+
+        #region Display options
+
+        private bool showUpcomingDays;
+        private bool showWorkDaysOnly;
+        private global::RenriVel.Common.UI.Themes.CalendarColors.ICalendarColors calendarColors;
+
+        /// <summary>
+        /// The theme colours the calendar paints with; a change repaints.
+        /// </summary>
+        public global::RenriVel.Common.UI.Themes.CalendarColors.ICalendarColors CalendarColors
+        {
+            get => calendarColors;
+            set
+            {
+                calendarColors = value;
+                Invalidate();
+            }
+        }
+
+        /// <summary>
+        /// The folder new events are created in.
+        /// </summary>
+        public Storage.Application.Folder FolderNew { get; set; }
+
+        /// <summary>
+        /// The week view starts today instead of at the start of the selected week.
+        /// </summary>
+        public bool ShowUpcomingDays
+        {
+            get => showUpcomingDays;
+            set
+            {
+                if (showUpcomingDays != value)
+                {
+                    showUpcomingDays = value;
+                    ShowUpcomingDaysChanged?.Invoke(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The week view shows only the work days.
+        /// </summary>
+        public bool ShowWorkDaysOnly
+        {
+            get => showWorkDaysOnly;
+            set
+            {
+                if (showWorkDaysOnly != value)
+                {
+                    showWorkDaysOnly = value;
+                    ShowWorkDaysChanged?.Invoke(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        #endregion
     }
 }
