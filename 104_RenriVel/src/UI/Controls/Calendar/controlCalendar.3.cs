@@ -186,8 +186,20 @@ namespace RenriVel.UI.Controls.Calendar
             return true;
         }
 
+        /// <summary>
+        /// An event's start and end in the primary time zone; while it is moved or resized, its
+        /// preview times.
+        /// </summary>
         public void GetStartAndEndDateInPrimaryTimeZone(IScheduleObject item, out DateTime start, out DateTime end)
         {
+            if (item is EventItem eventItem && previewTimes.TryGetValue(eventItem, out var preview))
+            {
+                // Floating times keep their wall-clock value in every zone.
+                start = eventItem.StartTimeZone == TimeZoneConvert.Floating ? preview.StartLocal : CalendarUtils.ConvertFromLocalToTimeZone(preview.StartLocal, PrimaryTimeZone);
+                end = eventItem.EndTimeZone == TimeZoneConvert.Floating ? preview.EndLocal : CalendarUtils.ConvertFromLocalToTimeZone(preview.EndLocal, PrimaryTimeZone);
+                return;
+            }
+
             CalendarUtils.GetEventStartAndEndDateInTimeZone(item, PrimaryTimeZone, out start, out end);
         }
 
@@ -420,6 +432,110 @@ namespace RenriVel.UI.Controls.Calendar
                     ShowWorkDaysChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
+        }
+
+        #endregion
+
+        #region Move and resize previews
+
+        /// <summary>
+        /// Local start and end shown for events being moved or resized; written to the events
+        /// only on commit.
+        /// </summary>
+        private readonly Dictionary<EventItem, (DateTime StartLocal, DateTime EndLocal)> previewTimes = new Dictionary<EventItem, (DateTime StartLocal, DateTime EndLocal)>();
+
+        public DateTime ResizePreviewStartLocal => SelectedEvent != null && previewTimes.TryGetValue(SelectedEvent, out var preview) ? preview.StartLocal : default;
+
+        public DateTime ResizePreviewEndLocal => SelectedEvent != null && previewTimes.TryGetValue(SelectedEvent, out var preview) ? preview.EndLocal : default;
+
+        /// <summary>
+        /// Starts resizing the selected event from its current times.
+        /// </summary>
+        public void BeginResizePreview()
+        {
+            previewTimes.Clear();
+            previewTimes[SelectedEvent] = (SelectedEvent.StartLocal, SelectedEvent.EndLocal);
+        }
+
+        public void SetLocalStartForSelectedEvent(DateTime start)
+        {
+            SetStartAndEndLocalForSelectedEvent(start, ResizePreviewEndLocal);
+        }
+
+        public void SetLocalEndForSelectedEvent(DateTime end)
+        {
+            SetStartAndEndLocalForSelectedEvent(ResizePreviewStartLocal, end);
+        }
+
+        public void SetStartAndEndLocalForSelectedEvent(DateTime start, DateTime end)
+        {
+            previewTimes[SelectedEvent] = (start, end);
+            Invalidate();
+        }
+
+        public void CommitResizePreview()
+        {
+            CommitPreview();
+        }
+
+        public void CancelResizePreview()
+        {
+            previewTimes.Clear();
+            Invalidate();
+        }
+
+        /// <summary>
+        /// Starts moving the given events from their current times.
+        /// </summary>
+        public void BeginDragPreview(IEnumerable<EventItem> events)
+        {
+            previewTimes.Clear();
+            foreach (EventItem item in events)
+            {
+                previewTimes[item] = (item.StartLocal, item.EndLocal);
+            }
+        }
+
+        public void MoveDragPreviewBy(IEnumerable<EventItem> events, TimeSpan delta)
+        {
+            foreach (EventItem item in events)
+            {
+                if (previewTimes.TryGetValue(item, out var preview))
+                {
+                    previewTimes[item] = (preview.StartLocal + delta, preview.EndLocal + delta);
+                }
+            }
+            Invalidate();
+        }
+
+        public void CommitDragPreview()
+        {
+            CommitPreview();
+        }
+
+        public void CancelDragPreview()
+        {
+            previewTimes.Clear();
+            Invalidate();
+        }
+
+        /// <summary>
+        /// Writes the previewed times to the events whose times changed.
+        /// </summary>
+        private void CommitPreview()
+        {
+            var previews = previewTimes.ToList();
+            previewTimes.Clear();
+
+            foreach (var preview in previews)
+            {
+                if (preview.Key.StartLocal != preview.Value.StartLocal || preview.Key.EndLocal != preview.Value.EndLocal)
+                {
+                    preview.Key.SetStartAndEndLocal(preview.Value.StartLocal, preview.Value.EndLocal);
+                }
+            }
+
+            Invalidate();
         }
 
         #endregion
