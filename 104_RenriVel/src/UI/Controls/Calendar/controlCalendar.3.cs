@@ -4,6 +4,8 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Drawing;
+using System.Windows.Forms;
 using RenriVel.Schedule;
 using RenriVel.Schedule.TimeZone;
 using RenriVel.Storage.Application.Event;
@@ -50,6 +52,9 @@ namespace RenriVel.UI.Controls.Calendar
         private CancellationTokenSource weatherTaskCancellation;
 
         private BalloonManager balloonManager;
+
+        private Point mouseDownLocation;
+        private bool mouseDragStarted;
 
         private DateTime selectedDateStart;
         private DateTime selectedDateEnd;
@@ -536,6 +541,80 @@ namespace RenriVel.UI.Controls.Calendar
             }
 
             Invalidate();
+        }
+
+        #endregion
+
+        #region Control events, forwarded to the shown view
+
+        private void controlCalendar_Load(object sender, EventArgs e)
+        {
+            // The views activate themselves for the current view type.
+            ViewTypeChanged?.Invoke(true);
+        }
+
+        private void controlCalendar_Paint(object sender, PaintEventArgs e)
+        {
+            activeView?.Paint(sender, e);
+        }
+
+        private void controlCalendar_Resize(object sender, EventArgs e)
+        {
+            activeView?.Resize(sender, e);
+        }
+
+        private void controlCalendar_MouseDown(object sender, MouseEventArgs e)
+        {
+            mouseDownLocation = e.Location;
+            mouseDragStarted = false;
+            activeView?.MouseDown(sender, e);
+        }
+
+        /// <summary>
+        /// A move of the left button past the system drag size starts a drag once per press.
+        /// </summary>
+        private void controlCalendar_MouseMove(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left && !mouseDragStarted &&
+                (Math.Abs(e.X - mouseDownLocation.X) >= SystemInformation.DragSize.Width ||
+                 Math.Abs(e.Y - mouseDownLocation.Y) >= SystemInformation.DragSize.Height))
+            {
+                mouseDragStarted = true;
+                activeView?.MouseDrag(sender, e);
+            }
+
+            activeView?.MouseMove(sender, e);
+        }
+
+        private void controlCalendar_MouseUp(object sender, MouseEventArgs e)
+        {
+            mouseDragStarted = false;
+            activeView?.MouseUp(sender, e);
+        }
+
+        private void controlCalendar_MouseDoubleClick(object sender, MouseEventArgs e)
+        {
+            activeView?.MouseDoubleClick(sender, e);
+        }
+
+        private void controlCalendar_KeyDown(object sender, KeyEventArgs e)
+        {
+            activeView?.KeyDown(sender, e);
+        }
+
+        private void scrollBar_Scroll(object sender, ScrollEventArgs e)
+        {
+            activeView?.Scroll(sender, e);
+        }
+
+        private void textBoxEdit_KeyDown(object sender, KeyEventArgs e)
+        {
+            activeView?.TextBoxKeyDown(sender, e);
+        }
+
+        private void textBoxEdit_Leave(object sender, EventArgs e)
+        {
+            activeView?.Leave(sender, e);
         }
 
         #endregion
