@@ -306,6 +306,16 @@ namespace RenriVel.UI.Controls.Calendar
         /// Stores the selected range without telling the views; raises SelectedDateChanged when it
         /// changed.
         /// </summary>
+        public void IncreaseSelectedDateBy(TimeSpan span)
+        {
+            SetSelectedDate(SelectedDateStart + span, SelectedDateEnd + span);
+        }
+
+        public void DecreaseSelectedDateBy(TimeSpan span)
+        {
+            SetSelectedDate(SelectedDateStart - span, SelectedDateEnd - span);
+        }
+
         public void SetSelectedDateInternal(DateTime start, DateTime end)
         {
             if (selectedDateStart == start && selectedDateEnd == end)
@@ -358,6 +368,24 @@ namespace RenriVel.UI.Controls.Calendar
                     actualViewType = value;
                     ViewTypeChanged?.Invoke(true);
                 }
+            }
+        }
+
+        private int updateCount;
+
+        /// <summary>
+        /// Groups several changes into one repaint, at the matching <see cref="EndUpdate"/>.
+        /// </summary>
+        public void BeginUpdate()
+        {
+            updateCount++;
+        }
+
+        public void EndUpdate()
+        {
+            if (--updateCount == 0)
+            {
+                Invalidate();
             }
         }
 
