@@ -93,7 +93,7 @@ namespace RenriVel.Storage.Mail.Data
 
             Execute("INSERT INTO Mails (" + Columns + ") VALUES (@id, @folder, @uniqueId, @versionId, @syncFlags, @syncFolder, @flags, @size, @operationsPerformed, @editTime, @account, @date, @receivedDate, @replyDate, @forwardDate, @downloadState, @conversationId, @sendAfter, @showAfterDate, @classification, @subject, @from, @sender, @replyTo, @to, @cc, @bcc, @inReplyTo, @references, @messageId, @importance)",
                 ("@id", oid), ("@folder", item.FolderId), ("@uniqueId", item.UniqueId?.Value), ("@versionId", item.VersionId?.Value),
-                ("@syncFlags", item.SynchronizationFlags), ("@syncFolder", item.OldFolderId), ("@flags", (int)item.Flags), ("@size", item.Size),
+                ("@syncFlags", item.SynchronizationFlags), ("@syncFolder", item.OldFolderId), ("@flags", (long)item.Flags), ("@size", item.Size),
                 ("@operationsPerformed", item.OperationsPerformed), ("@editTime", item.EditTime.Ticks), ("@account", item.AccountId),
                 ("@date", envelope.OriginationDate.Ticks), ("@receivedDate", item.ReceivedDate.Ticks), ("@replyDate", item.ReplyDate.Ticks),
                 ("@forwardDate", item.ForwardDate.Ticks), ("@downloadState", (int)item.DownloadState), ("@conversationId", item.ConversationId?.ToString()),
@@ -138,13 +138,16 @@ namespace RenriVel.Storage.Mail.Data
         {
             foreach (var item in items)
             {
-                Execute("UPDATE Mails SET \"folder\"=@folder, \"uniqueId\"=@uniqueId, \"versionId\"=@versionId, \"syncFlags\"=@syncFlags, \"syncFolder\"=@syncFolder, \"flags\"=@flags, \"replyDate\"=@replyDate, \"forwardDate\"=@forwardDate, \"downloadState\"=@downloadState, \"conversationId\"=@conversationId, \"sendAfter\"=@sendAfter, \"showAfterDate\"=@showAfterDate, \"classification\"=@classification, \"lastMarkAsRead\"=CASE WHEN @read<>0 AND (\"flags\" & @readFlag)=0 THEN @now ELSE \"lastMarkAsRead\" END WHERE \"id\"=@id",
+                Execute("UPDATE Mails SET \"folder\"=@folder, \"uniqueId\"=@uniqueId, \"versionId\"=@versionId, \"syncFlags\"=@syncFlags, \"syncFolder\"=@syncFolder, \"flags\"=@flags, \"replyDate\"=@replyDate, \"forwardDate\"=@forwardDate, \"downloadState\"=@downloadState, \"conversationId\"=@conversationId, \"sendAfter\"=@sendAfter, \"showAfterDate\"=@showAfterDate, \"classification\"=@classification, \"notes\"=@notes, \"lastMarkAsRead\"=CASE WHEN @read<>0 AND (\"flags\" & @readFlag)=0 THEN @now ELSE \"lastMarkAsRead\" END WHERE \"id\"=@id",
                     ("@id", item.Oid), ("@folder", item.FolderId), ("@uniqueId", item.UniqueId?.Value), ("@versionId", item.VersionId?.Value),
-                    ("@syncFlags", item.SynchronizationFlags), ("@syncFolder", item.OldFolderId), ("@flags", (int)item.Flags),
+                    ("@syncFlags", item.SynchronizationFlags), ("@syncFolder", item.OldFolderId), ("@flags", (long)item.Flags),
                     ("@replyDate", item.ReplyDate.Ticks), ("@forwardDate", item.ForwardDate.Ticks), ("@downloadState", (int)item.DownloadState),
                     ("@conversationId", item.ConversationId?.ToString()), ("@sendAfter", item.SendAfter.Ticks), ("@showAfterDate", item.ShowAfterDate.Ticks),
                     ("@classification", (int)item.Classification), ("@read", (item.Flags & MailFlags.HasBeenRead) != 0),
-                    ("@readFlag", (int)MailFlags.HasBeenRead), ("@now", DateTime.UtcNow.Ticks));
+                    ("@readFlag", (int)MailFlags.HasBeenRead), ("@now", DateTime.UtcNow.Ticks), ("@notes", item.Notes));
+
+                if ((propertyNames.Contains("notifyWhenReplied") || propertyNames.Contains("notifyWhenNotReplied")) && item.Envelope.MessageId?.ToString() is string messageId)
+                    StoreReplyNotificationMessageId(messageId, item.NotifyWhenReplied, item.NotifyWhenNotReplied);
 
                 if (propertyNames.Contains("CategoryNames"))
                 {
@@ -169,11 +172,31 @@ namespace RenriVel.Storage.Mail.Data
             VersionId? versionId = reader.IsDBNull(3) ? null : reader.GetValue(3) is string versionString ? new VersionId(versionString) : new VersionId(reader.GetInt64(3));
             string? conversationId = GetString(reader, 16);
 
-            return new MailRepositoryItem(oid, envelope, new DbRootMimePart(this, oid), (MailFlags)reader.GetInt32(6), reader.GetInt64(7),
+            var item = new MailRepositoryItem(oid, envelope, new DbRootMimePart(this, oid), (MailFlags)reader.GetInt64(6), reader.GetInt64(7),
                 reader.GetInt64(8), new TimeSpan(reader.GetInt64(9)), GetString(reader, 10), (ulong)reader.GetInt64(1), uniqueId!, versionId!,
                 (ulong)reader.GetInt64(4), (ulong)reader.GetInt64(5), GetDate(reader, 12), GetDate(reader, 13), GetDate(reader, 14),
                 (MailDownloadState)reader.GetInt32(15), conversationId != null ? ConversationId.FromString(conversationId) : null, GetDate(reader, 17),
-                LoadCategoryNames(oid).Keys, GetDate(reader, 18), (MailClassification)reader.GetInt32(19));
+                LoadCategoryNames(oid).Keys, GetDate(reader, 18), (MailClassification)reader.GetInt32(19))
+            {
+                Notes = LoadNotes(oid)
+            };
+            if (envelope.MessageId?.ToString() is string messageId)
+            {
+                using var command = CreateCommand("SELECT \"notifyWhenReplied\", \"notifyWhenNotReplied\" FROM ReplyNotifications WHERE \"messageId\"=@messageId", ("@messageId", messageId));
+                using var notifications = command.ExecuteReader();
+                if (notifications.Read())
+                {
+                    item.NotifyWhenReplied = notifications.IsDBNull(0) ? null : GetDate(notifications, 0);
+                    item.NotifyWhenNotReplied = notifications.IsDBNull(1) ? null : GetDate(notifications, 1);
+                }
+            }
+            return item;
+        }
+
+        private string? LoadNotes(ulong oid)
+        {
+            using var command = CreateCommand("SELECT \"notes\" FROM Mails WHERE \"id\"=@id", ("@id", oid));
+            return command.ExecuteScalar() as string;
         }
 
         public sealed override void FindByOids(IList<ulong> oids, IMailRepositoryItem[] items)

@@ -82,5 +82,17 @@ namespace RenriVel.Storage.Mail.Data
         /// Classification of the message (primary, social, promotions...).
         /// </summary>
         MailClassification Classification { get; set; }
+
+        /// <summary>
+        /// Watch-for-reply times (ReplyNotifications): remind when a reply comes, or when none came by then.
+        /// </summary>
+        DateTime? NotifyWhenReplied { get; set; }
+
+        DateTime? NotifyWhenNotReplied { get; set; }
+
+        /// <summary>
+        /// The user's own notes on the message (the "notes" column).
+        /// </summary>
+        string Notes { get; set; }
     }
 }

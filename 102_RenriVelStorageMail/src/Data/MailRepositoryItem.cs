@@ -118,6 +118,12 @@ namespace RenriVel.Storage.Mail.Data
 
         public ISet<string> CategoryNames => this.categoryNames;
 
+        public DateTime? NotifyWhenReplied { get; set; }
+
+        public DateTime? NotifyWhenNotReplied { get; set; }
+
+        public string Notes { get; set; }
+
         public override IRepositoryItem Copy()
         {
             return new MailRepositoryItem(this.Oid, this.envelope, this.structure, this.Flags, this.size, this.operationsPerformed,
@@ -125,7 +131,10 @@ namespace RenriVel.Storage.Mail.Data
                 this.receivedDate, this.ReplyDate, this.ForwardDate, this.DownloadState, this.ConversationId, this.SendAfter,
                 this.categoryNames, this.ShowAfterDate, this.Classification)
             {
-                MoveFolderId = this.MoveFolderId
+                MoveFolderId = this.MoveFolderId,
+                NotifyWhenReplied = this.NotifyWhenReplied,
+                NotifyWhenNotReplied = this.NotifyWhenNotReplied,
+                Notes = this.Notes
             };
         }
     }

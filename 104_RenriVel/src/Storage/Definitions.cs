@@ -71,6 +71,8 @@ namespace RenriVel.Storage
 		Sent = 0x00000001,
 		HasBeenRead = 0x00000002,
 		Seen = HasBeenRead,
+		Read = HasBeenRead,
+		IsRead = HasBeenRead,
 		Flagged = 0x00000004,
 		Forwarded = 0x00000008,
 		RepliedTo = 0x00000010,
@@ -104,6 +106,7 @@ namespace RenriVel.Storage
 		/// Same bit value as ItemFlags.Recent: the message is new since the user last looked.
 		/// </summary>
 		Recent = 0x00400000,
+		IsRecent = Recent,
 		/// <summary>
 		/// The IMAP \Draft flag; inside 068's server-managed masks (0x8302102BE).
 		/// </summary>

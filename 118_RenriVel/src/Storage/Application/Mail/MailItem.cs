@@ -19,7 +19,7 @@ namespace RenriVel.Storage.Application.Mail
 	/// A mail message stored in a folder: wraps the stored message (<see cref="IMailRepositoryItem"/>)
 	/// with its envelope, MIME structure, flags, dates and categories.
 	/// </summary>
-	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem
+	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem, IMail
 	{
 		/// <summary>Wraps a stored message of folder.</summary>
 		public MailItem(Folder folder, IMailRepositoryItem dataObject)
@@ -49,6 +49,25 @@ namespace RenriVel.Storage.Application.Mail
 		public IMailEnvelope Envelope => dataObject.Envelope;
 
 		public IMimePart Structure => dataObject.Structure;
+
+		public IMimePart MimeStructure => Structure;
+
+		/// <summary>The headers of the message: those of its top MIME part.</summary>
+		public MailHeaderDictionary Headers => Structure?.Headers;
+
+		public long OperationsPerformed => dataObject.OperationsPerformed;
+
+		public TimeSpan EditTime => dataObject.EditTime;
+
+		/// <summary>The name the folder of the message is shown under.</summary>
+		public string DisplayFolderName => Folder?.DisplayName;
+
+		/// <summary>Set when the shown message was found to load a tracking pixel.</summary>
+		public bool HasTrackingPixel { get; set; }
+
+		/// <summary>Not uploaded (no unique id on the server yet), moved since uploaded, or neither (Unknown).</summary>
+		public MailSyncState SyncState => dataObject.UniqueId == null ? MailSyncState.NotUploaded
+			: dataObject.OldFolderId != 0 ? MailSyncState.Moved : MailSyncState.Unknown;
 
 		public string Subject => Envelope?.Subject ?? string.Empty;
 
@@ -177,6 +196,70 @@ namespace RenriVel.Storage.Application.Mail
 		}
 
 		public bool IsSnoozed => ShowAfterDate > DateTime.UtcNow;
+
+		/// <summary>Snoozed at some time: shown from a later time than it was received.</summary>
+		public bool EverSnoozed => ShowAfterDate > ReceivedDate;
+
+		/// <summary>A message waiting in the outbox can have its send time changed.</summary>
+		public bool CanChangeSendAfter => Folder?.SpecialType == SpecialFolderType.Outbox;
+
+		public bool IsPinned
+		{
+			get => (Flags & MailFlags.Pinned) != 0;
+			set => SetFlag(MailFlags.Pinned, value);
+		}
+
+		/// <summary>The user's own notes on the message.</summary>
+		public string Notes
+		{
+			get => dataObject.Notes;
+			set
+			{
+				BeginUpdate();
+				dataObject.Notes = value;
+				UpdateField(this, "notes");
+				EndUpdate();
+			}
+		}
+
+		public bool HasNotes => !string.IsNullOrEmpty(Notes);
+
+		/// <summary>Watch for reply: the time from which a reply is reported.</summary>
+		public DateTime? NotifyWhenReplied
+		{
+			get => dataObject.NotifyWhenReplied;
+			set
+			{
+				BeginUpdate();
+				dataObject.NotifyWhenReplied = value;
+				UpdateField(this, "notifyWhenReplied");
+				EndUpdate();
+			}
+		}
+
+		/// <summary>Watch for reply: the time at which the user is reminded when no reply came.</summary>
+		public DateTime? NotifyWhenNotReplied
+		{
+			get => dataObject.NotifyWhenNotReplied;
+			set
+			{
+				BeginUpdate();
+				dataObject.NotifyWhenNotReplied = value;
+				UpdateField(this, "notifyWhenNotReplied");
+				EndUpdate();
+			}
+		}
+
+		public bool HasAnyNotification => NotifyWhenReplied.HasValue || NotifyWhenNotReplied.HasValue;
+
+		/// <summary>Stops watching the message for a reply.</summary>
+		public void ClearNotifications()
+		{
+			BeginUpdate();
+			NotifyWhenReplied = null;
+			NotifyWhenNotReplied = null;
+			EndUpdate();
+		}
 
 		public MailClassification Classification
 		{
