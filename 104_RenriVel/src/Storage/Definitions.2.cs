@@ -103,6 +103,13 @@ namespace RenriVel.Storage
 		/// Mail items: the flag bit, MailFlags.Flagged.
 		/// </summary>
 		Flagged = 0x00000004,
+		Seen = Read,
+		HasAttachment = HasAttachments,
+		/// <summary>
+		/// Mail items: the message is encrypted, MailFlags.IsEncrypted.
+		/// </summary>
+		IsEncrypted = 0x04000000,
+		Encrypted = IsEncrypted,
 	}
 
 	/// <summary>

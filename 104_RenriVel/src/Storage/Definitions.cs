@@ -77,6 +77,7 @@ namespace RenriVel.Storage
 		Forwarded = 0x00000008,
 		RepliedTo = 0x00000010,
 		Answered = RepliedTo,
+		Replied = RepliedTo,
 		DispositionNotified = 0x00000020,
 		MDNSent = DispositionNotified,
 		Delivered = 0x00000080,
@@ -107,6 +108,10 @@ namespace RenriVel.Storage
 		/// </summary>
 		Recent = 0x00400000,
 		IsRecent = Recent,
+		/// <summary>
+		/// The message is encrypted; the bit of ItemFlags.IsEncrypted (105).
+		/// </summary>
+		IsEncrypted = 0x04000000,
 		/// <summary>
 		/// The IMAP \Draft flag; inside 068's server-managed masks (0x8302102BE).
 		/// </summary>

@@ -34,5 +34,13 @@ public enum FolderType
     Appointment = Event,
     EventFolder = Event,
     Im = Chat,
-    IM = Chat
+    IM = Chat,
+    // The names the folder forms and the chat protocols use.
+    RootFolder = Root,
+    MailFolder = Mail,
+    Inbox = Mail,
+    MessageCapable = Mail,
+    TaskFolder = Task,
+    ContactsFolder = Contact,
+    InstantMessenger = Chat
 }
