@@ -42,6 +42,8 @@ namespace RenriVel.Storage.Application.Conversation
 		/// <summary>The folder the conversation is shown in.</summary>
 		public Folder Folder => folder;
 
+		public Folder Parent => folder;
+
 		public bool IsGhost => folder == null || folder.IsGhost;
 
 		public IAccountWithFolder Account => folder?.Account;
@@ -81,6 +83,13 @@ namespace RenriVel.Storage.Application.Conversation
 		public bool IsPinned => dataObject.HasPinnedMessages;
 
 		public bool IsSnoozed => dataObject.HasSnoozedMessages;
+
+		/// <summary>Snoozed at some time: shown from a later time than it was received.</summary>
+		public bool EverSnoozed => ShowAfterDate > ReceivedDate;
+
+		public bool HasSignedMessages => dataObject.HasSignedMessages;
+
+		public bool HasEncryptedMessages => dataObject.HasEncryptedMessages;
 
 		public bool HasTrackingPixel => dataObject.HasTrackingPixelMessages;
 

@@ -131,6 +131,11 @@ namespace RenriVel.Storage.Application.Mail
 
 		public bool HasAttachments => (Flags & MailFlags.HasAttachments) != 0;
 
+		public bool IsEncrypted => (Flags & MailFlags.IsEncrypted) != 0;
+
+		/// <summary>The folder of the message.</summary>
+		public Folder Parent => Folder;
+
 		public bool HasSendingFailed => (Flags & MailFlags.SendingFailed) != 0;
 
 		public bool IsDraft => Folder?.SpecialType == SpecialFolderType.Draft;

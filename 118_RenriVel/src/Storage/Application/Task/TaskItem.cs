@@ -94,6 +94,31 @@ namespace RenriVel.Storage.Application.Task
 			}
 		}
 
+		/// <summary>
+		/// The task is done (the IsCompleted flag, which TaskSort reads); completing it records when.
+		/// </summary>
+		public bool IsCompleted
+		{
+			get => (Flags & RenriVel.Storage.Schedule.ScheduleObjectFlags.IsCompleted) != 0;
+			set
+			{
+				if (IsCompleted != value)
+				{
+					BeginUpdate();
+					SetFlags(value ? Flags | RenriVel.Storage.Schedule.ScheduleObjectFlags.IsCompleted : Flags & ~RenriVel.Storage.Schedule.ScheduleObjectFlags.IsCompleted);
+					Completed = value ? DateTime.UtcNow : DateTime.MinValue;
+					EndUpdate();
+				}
+			}
+		}
+
+		/// <summary>The status the user gives the task: its <see cref="ScheduleItem{T}.Status"/>.</summary>
+		public ScheduleStatus UserStatus
+		{
+			get => Status;
+			set => Status = value;
+		}
+
 		/// <summary>How much of the task is done, 0 to 100.</summary>
 		public int PercentComplete
 		{
