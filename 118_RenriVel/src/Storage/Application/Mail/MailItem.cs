@@ -32,6 +32,50 @@ namespace RenriVel.Storage.Application.Mail
 		{
 		}
 
+		/// <summary>
+		/// A new message not stored yet, from a composed or parsed mail: fully downloaded, shown from
+		/// its received date, with no flags; adding it to a folder's items stores it.
+		/// </summary>
+		public MailItem(IMail mail, string accountId, DateTime receivedDate, long operationsPerformed, TimeSpan editTime, DateTime sendAfter,
+			UniqueId uniqueId, VersionId versionId, IEnumerable<string> categoryNames, MailClassification classification = MailClassification.None)
+		{
+			dataObject = new MailRepositoryItem(0, mail.Envelope, mail.MimeStructure, MailFlags.None, mail.Size, operationsPerformed, editTime,
+				accountId, 0, uniqueId, versionId, 0, 0, receivedDate, DateTime.MinValue, DateTime.MinValue, MailDownloadState.FullyDownloaded,
+				null, sendAfter, categoryNames ?? Enumerable.Empty<string>(), receivedDate, classification);
+		}
+
+		public MailItem(IMail mail, IAccount account, DateTime receivedDate, long operationsPerformed, TimeSpan editTime, DateTime sendAfter,
+			UniqueId uniqueId, VersionId versionId, IEnumerable<string> categoryNames, MailClassification classification = MailClassification.None)
+			: this(mail, account?.Configuration.ConfigurationUID, receivedDate, operationsPerformed, editTime, sendAfter, uniqueId, versionId, categoryNames, classification)
+		{
+		}
+
+		public MailItem(IMail mail, string accountId, DateTime receivedDate, UniqueId uniqueId = null, VersionId versionId = null,
+			IEnumerable<string> categoryNames = null, MailClassification classification = MailClassification.None)
+			: this(mail, accountId, receivedDate, 0L, TimeSpan.Zero, DateTime.MinValue, uniqueId, versionId, categoryNames, classification)
+		{
+		}
+
+		/// <summary>
+		/// A new message from a mail; a stored message is copied with its account, dates, state and
+		/// categories, to be stored again (in another folder or store).
+		/// </summary>
+		public MailItem(IMail mail)
+			: this(mail, (mail as MailItem)?.AccountId, (mail as MailItem)?.ReceivedDate ?? DateTime.UtcNow, (mail as MailItem)?.OperationsPerformed ?? 0L,
+				(mail as MailItem)?.EditTime ?? TimeSpan.Zero, (mail as MailItem)?.SendAfter ?? DateTime.MinValue, null, null,
+				(mail as MailItem)?.dataObject.CategoryNames, (mail as MailItem)?.Classification ?? MailClassification.None)
+		{
+			if (mail is MailItem source)
+			{
+				dataObject.Flags = source.Flags;
+				dataObject.ReplyDate = source.ReplyDate;
+				dataObject.ForwardDate = source.ForwardDate;
+				dataObject.ShowAfterDate = source.ShowAfterDate;
+				dataObject.DownloadState = source.DownloadState;
+				dataObject.Notes = source.Notes;
+			}
+		}
+
 		public static MailItem Create(Folder folder, IMailRepositoryItem storageItem) => new MailItem(folder, storageItem);
 
 		public static MailItem CreatePlaceholder() => new MailItem();
