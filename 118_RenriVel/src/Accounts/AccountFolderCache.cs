@@ -201,6 +201,14 @@ namespace RenriVel.Accounts
 			}
 		}
 
+		/// <summary>
+		/// Removes the stored folder; the repository's RemovedItems then takes it out of the cache.
+		/// </summary>
+		public void DeleteFolder(Folder folder)
+		{
+			folderRepository.Remove(null, new[] { folder.dataObject });
+		}
+
 		private Folder Add(IFolder dataObject, Folder folder = null)
 		{
 			bool added = false;

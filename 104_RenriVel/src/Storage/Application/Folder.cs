@@ -606,6 +606,45 @@ namespace RenriVel.Storage.Application
 			return account.FolderCache.CreateFolder(this, newFolder, null).Folder;
 		}
 
+		/// <summary>
+		/// The special folder of the given type on the folder's account when it holds items of
+		/// <paramref name="folderType"/> (any type when None); null when there is none.
+		/// </summary>
+		public Folder GetSpecialFolderOfType(SpecialFolderType type, bool create, FolderType folderType = FolderType.None)
+		{
+			Folder special = Account?.GetSpecialFolder(type, create);
+			return special != null && (folderType == FolderType.None || (special.Type & folderType) != 0) ? special : null;
+		}
+
+		/// <summary>Removes the folder, its subfolders and the items they hold from the account.</summary>
+		public void Delete() => Delete(CancellationToken.None);
+
+		public void Delete(CancellationToken cancellationToken)
+		{
+			foreach (Folder subfolder in GetSubfolders())
+				subfolder.Delete(cancellationToken);
+			cancellationToken.ThrowIfCancellationRequested();
+			if (SupportsItems<MailItem>()) MailItems.Clear();
+			if (SupportsItems<ContactItem>()) ContactItems.Clear();
+			if (SupportsItems<EventItem>()) EventItems.Clear();
+			if (SupportsItems<TaskItem>()) TaskItems.Clear();
+			if (SupportsItems<NoteItem>()) NoteItems.Clear();
+			var account = Account ?? throw new InvalidOperationException($"Folder {DisplayPath} has no account.");
+			account.FolderCache.DeleteFolder(this);
+		}
+
+		/// <summary>Moves the items of the folder and its subfolders into the trash folder; the folders stay.</summary>
+		public void MoveContentToTrash(Folder trashFolder)
+		{
+			foreach (Folder subfolder in GetSubfolders())
+				subfolder.MoveContentToTrash(trashFolder);
+			if (SupportsItems<MailItem>()) MailItems.MoveRange(MailItems.ToList(), trashFolder);
+			if (SupportsItems<ContactItem>()) ContactItems.MoveRange(ContactItems.ToList(), trashFolder);
+			if (SupportsItems<EventItem>()) EventItems.MoveRange(EventItems.ToList(), trashFolder);
+			if (SupportsItems<TaskItem>()) TaskItems.MoveRange(TaskItems.ToList(), trashFolder);
+			if (SupportsItems<NoteItem>()) NoteItems.MoveRange(NoteItems.ToList(), trashFolder);
+		}
+
 		/// <summary>Creates a subfolder of the given type and name.</summary>
 		public Folder CreateFolder(FolderType type, string name) => CreateFolder(new Folder(Account, type, name, Delimiter));
 
@@ -663,6 +702,12 @@ namespace RenriVel.Storage.Application
 		public bool IsGhost => (dataObject.Flags & FolderFlags.Deleted) != 0;
 
 		public bool IsReadOnly => (Account as ISynchronizableAccountWithoutFolder)?.IsReadOnly == true;
+
+		/// <summary>True for a stored folder or a category (label) folder.</summary>
+		public bool IsPhysicalOrCategory => IsPhysical || AssociatedCategoryName != null;
+
+		/// <summary>True when new items can be made in the folder: a stored folder of a writable account.</summary>
+		public bool CanCreateItems => IsPhysical && !IsReadOnly;
 
 		/// <summary>True while some view has activated the folder's items.</summary>
 		public bool IsActivated => activationCount > 0;
