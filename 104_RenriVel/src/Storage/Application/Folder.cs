@@ -412,6 +412,34 @@ namespace RenriVel.Storage.Application
 			set => SetProperty("offlineSynchronizationMode", (long)value, nameof(OfflineSynchronizationMode));
 		}
 
+		public OfflineSynchronizationScope OfflineSynchronizationScope
+		{
+			get => (OfflineSynchronizationScope)GetProperty<long>("offlineSynchronizationScope", (long)OfflineSynchronizationScope.Folder);
+			set => SetProperty("offlineSynchronizationScope", (long)value, nameof(OfflineSynchronizationScope));
+		}
+
+		/// <summary>The kind the server gives the folder beyond its item type (for example a notebook section).</summary>
+		public string CustomType
+		{
+			get => GetProperty<string>("customType", null);
+			set => SetProperty("customType", value, nameof(CustomType));
+		}
+
+		/// <summary>How far back a limited synchronization of the folder is to reach; null when none is set.</summary>
+		public DateTime? LimitedSyncTargetDateUtc
+		{
+			get => dataObject.Properties != null && dataObject.Properties.ContainsKey("limitedSyncTargetDateUtc")
+				? new DateTime(GetProperty<long>("limitedSyncTargetDateUtc", 0), DateTimeKind.Utc) : null;
+			set => SetProperty("limitedSyncTargetDateUtc", value?.Ticks, nameof(LimitedSyncTargetDateUtc));
+		}
+
+		/// <summary>True when the limited synchronization has reached its target date.</summary>
+		public bool LimitedSyncReady
+		{
+			get => GetProperty<bool>("limitedSyncReady", false);
+			set => SetProperty("limitedSyncReady", value, nameof(LimitedSyncReady));
+		}
+
 		public bool ExcludeFromReminders
 		{
 			get => (Flags & FolderFlags.ExcludeFromReminders) != 0;
