@@ -76,6 +76,30 @@ namespace RenriVel.Storage.Application.Mail
 			}
 		}
 
+		/// <summary>
+		/// A new message like this one under another subject: the other headers, the body, the state,
+		/// the reply watch and the notes are kept. The caller stores it in place of this one.
+		/// </summary>
+		public MailItem CreateNewWithSubject(string subject)
+		{
+			var envelope = new MailEnvelope(Envelope.OriginationDate, subject, Envelope.From, Envelope.Sender, Envelope.ReplyTo, Envelope.To, Envelope.CC,
+				Envelope.Bcc, Envelope.InReplyTo, Envelope.References, Envelope.MessageId, Envelope.Importance);
+			// The composer writes the envelope's fields itself and keeps the other headers.
+			var mailItem = new MailItem(new MailComposer(envelope, Headers, MimeStructure), AccountId, ReceivedDate, OperationsPerformed, EditTime,
+				SendAfter, null, null, dataObject.CategoryNames, Classification);
+			mailItem.dataObject.Flags = Flags;
+			mailItem.dataObject.ReplyDate = ReplyDate;
+			mailItem.dataObject.ForwardDate = ForwardDate;
+			mailItem.dataObject.ShowAfterDate = ShowAfterDate;
+			mailItem.dataObject.NotifyWhenReplied = NotifyWhenReplied;
+			mailItem.dataObject.NotifyWhenNotReplied = NotifyWhenNotReplied;
+			mailItem.dataObject.Notes = Notes;
+			return mailItem;
+		}
+
+		/// <summary>Sets the time after which the queued message is sent.</summary>
+		public void UpdateSendAfter(DateTime sendAfter) => SendAfter = sendAfter;
+
 		public static MailItem Create(Folder folder, IMailRepositoryItem storageItem) => new MailItem(folder, storageItem);
 
 		public static MailItem CreatePlaceholder() => new MailItem();
