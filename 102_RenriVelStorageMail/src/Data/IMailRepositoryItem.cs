@@ -44,7 +44,7 @@ namespace RenriVel.Storage.Mail.Data
         /// <summary>
         /// The account the message belongs to.
         /// </summary>
-        string AccountId { get; }
+        string AccountId { get; set; }
 
         /// <summary>
         /// Time the message was received.

@@ -17,7 +17,6 @@ namespace RenriVel.Storage.Mail.Data
         private readonly long size;
         private readonly long operationsPerformed;
         private readonly TimeSpan editTime;
-        private readonly string accountId;
         private readonly DateTime receivedDate;
         private readonly ISet<string> categoryNames;
 
@@ -48,7 +47,7 @@ namespace RenriVel.Storage.Mail.Data
             this.size = size;
             this.operationsPerformed = operationsPerformed;
             this.editTime = editTime;
-            this.accountId = accountId;
+            this.AccountId = accountId;
             this.FolderId = folderId;
             this.UniqueId = uniqueId;
             this.VersionId = versionId;
@@ -86,7 +85,7 @@ namespace RenriVel.Storage.Mail.Data
 
         public TimeSpan EditTime => this.editTime;
 
-        public string AccountId => this.accountId;
+        public string AccountId { get; set; }
 
         public ulong FolderId { get; set; }
 
@@ -127,7 +126,7 @@ namespace RenriVel.Storage.Mail.Data
         public override IRepositoryItem Copy()
         {
             return new MailRepositoryItem(this.Oid, this.envelope, this.structure, this.Flags, this.size, this.operationsPerformed,
-                this.editTime, this.accountId, this.FolderId, this.UniqueId, this.VersionId, this.SynchronizationFlags, this.OldFolderId,
+                this.editTime, this.AccountId, this.FolderId, this.UniqueId, this.VersionId, this.SynchronizationFlags, this.OldFolderId,
                 this.receivedDate, this.ReplyDate, this.ForwardDate, this.DownloadState, this.ConversationId, this.SendAfter,
                 this.categoryNames, this.ShowAfterDate, this.Classification)
             {

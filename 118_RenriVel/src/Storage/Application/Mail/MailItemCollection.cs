@@ -156,7 +156,7 @@ namespace RenriVel.Storage.Application.Mail
 					// We need to clear UniqueId, VersionId, and ConversationId and store
 					// object as a new one.
 
-					item.AccountId = account.Configuration.ConfigurationUID;
+					item.DataObject.AccountId = account.Configuration.ConfigurationUID;
 					item.DataObject.UniqueId = null;
 					item.DataObject.VersionId = null;
 					item.DataObject.ConversationId = null;
@@ -179,14 +179,15 @@ namespace RenriVel.Storage.Application.Mail
 		{
 			return folder.SpecialType switch
 			{
-				SpecialFolderType.Trash => ConversationKind.Trash,
-				_ when folder.IsTrashSubfolder => ConversationKind.Trash,
-				SpecialFolderType.Spam => ConversationKind.Junk,
-				_ => ConversationKind.Regular
+				SpecialFolderType.Trash => ConversationKind.Deleted,
+				_ when folder.IsTrashSubfolder => ConversationKind.Deleted,
+				SpecialFolderType.Spam => ConversationKind.Spam,
+				_ => ConversationKind.Undefined
 			};
 		}
 
 		private static readonly string[] MODIFIED_CONVERSATIONID = ["conversationId"];
+		private static readonly string[] MODIFIED_CATEGORYNAMES = ["categoryNames"];
 
 		protected internal override long GetSize(IMailRepositoryItem storageItem)
 		{
