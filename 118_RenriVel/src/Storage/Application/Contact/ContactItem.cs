@@ -167,6 +167,58 @@ namespace RenriVel.Storage.Application.Contact
 
 		public ICollection<ContactTelephone> Telephones => new DependentImmutableValueCollection<ContactTelephone>(this, "telephones", dataObject.Telephones);
 
+		// The single fields of the contact forms and synchronizers, each kept as the telephone,
+		// address or homepage of one purpose.
+		public string HomePhone { get => GetTelephone("HOME_1"); set => SetTelephone("HOME_1", value); }
+
+		public string WorkPhone { get => GetTelephone("WORK_1"); set => SetTelephone("WORK_1", value); }
+
+		public string MobilePhone { get => GetTelephone("CELL_1"); set => SetTelephone("CELL_1", value); }
+
+		public string FaxWork { get => GetTelephone("FAXWORK_1"); set => SetTelephone("FAXWORK_1", value); }
+
+		public string HomeFax { get => GetTelephone("FAXHOME_1"); set => SetTelephone("FAXHOME_1", value); }
+
+		public string WebPage { get => GetHomepage("URL_1"); set => SetHomepage("URL_1", value); }
+
+		public string FreeBusyURL { get => GetHomepage("FBURL_1"); set => SetHomepage("FBURL_1", value); }
+
+		/// <summary>The address of the purpose, or an empty one of that purpose when the contact has none.</summary>
+		public ContactAddress WorkAddress => GetAddress("WORK_1");
+
+		public ContactAddress HomeAddress => GetAddress("HOME_1");
+
+		public ContactAddress OtherAddress => GetAddress("OTHER_1");
+
+		private string GetTelephone(string purpose) => dataObject.Telephones.FirstOrDefault(t => t.Purpose == purpose)?.Telephone ?? string.Empty;
+
+		/// <summary>A non-empty number replaces the entry of that purpose; an empty one removes it.</summary>
+		private void SetTelephone(string purpose, string telephone)
+		{
+			var telephones = Telephones;
+			var existing = telephones.FirstOrDefault(t => t.Purpose == purpose);
+			if (existing != null)
+				telephones.Remove(existing);
+			if (!string.IsNullOrEmpty(telephone))
+				telephones.Add(new ContactTelephone(string.Empty, telephone, string.Empty, purpose, string.Empty));
+		}
+
+		private string GetHomepage(string purpose) => dataObject.HomePages.FirstOrDefault(h => h.Purpose == purpose)?.Url ?? string.Empty;
+
+		private void SetHomepage(string purpose, string url)
+		{
+			var homepages = URIs;
+			var existing = homepages.FirstOrDefault(h => h.Purpose == purpose);
+			if (existing != null)
+				homepages.Remove(existing);
+			if (!string.IsNullOrEmpty(url))
+				homepages.Add(new ContactHomepage(url, purpose, string.Empty));
+		}
+
+		private ContactAddress GetAddress(string purpose)
+			=> dataObject.Addresses.FirstOrDefault(a => a.Purpose == purpose)
+				?? new ContactAddress(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, purpose, string.Empty, string.Empty);
+
 		public ICollection<ContactAddress> Addresses => new DependentImmutableValueCollection<ContactAddress>(this, "addresses", dataObject.Addresses);
 
 		public ICollection<ContactEmail> Emails => new DependentImmutableValueCollection<ContactEmail>(this, "emails", dataObject.Emails);
