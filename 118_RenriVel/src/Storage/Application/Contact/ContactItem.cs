@@ -190,6 +190,31 @@ namespace RenriVel.Storage.Application.Contact
 
 		public ContactAddress OtherAddress => GetAddress("OTHER_1");
 
+		public string Email1Address
+		{
+			get => dataObject.Emails.FirstOrDefault(e => e.Purpose == "EMAIL_1")?.Email?.Address ?? string.Empty;
+			set
+			{
+				var emails = Emails;
+				var existing = emails.FirstOrDefault(e => e.Purpose == "EMAIL_1");
+				if (existing != null)
+					emails.Remove(existing);
+				if (!string.IsNullOrEmpty(value))
+					emails.Add(new ContactEmail(new RenriVel.Mail.MailAddress(value), "EMAIL_1", string.Empty));
+			}
+		}
+
+		/// <summary>The roster group of the primary instant messenger; setting it regroups that messenger.</summary>
+		public string PrimaryIMGroup
+		{
+			get => PrimaryIM?.Group ?? string.Empty;
+			set
+			{
+				if (PrimaryIM is ContactIM im)
+					UpdatePrimaryIM(im.WithGroup(value));
+			}
+		}
+
 		private string GetTelephone(string purpose) => dataObject.Telephones.FirstOrDefault(t => t.Purpose == purpose)?.Telephone ?? string.Empty;
 
 		/// <summary>A non-empty number replaces the entry of that purpose; an empty one removes it.</summary>
