@@ -2097,6 +2097,22 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		}
 	}
 
+	/// <summary>True when the item spans whole days.</summary>
+	public bool IsAllDay() => ScheduleUtils.IsAllDay(this);
+
+	/// <summary>The synchronizer's own bits kept with the stored item.</summary>
+	public ulong SynchronizationFlags
+	{
+		get => (dataObject ?? parentItem?.dataObject)?.SynchronizationFlags ?? 0;
+		set
+		{
+			BeginUpdate();
+			dataObject!.SynchronizationFlags = value;
+			UpdateField("synchronizationFlags");
+			EndUpdate();
+		}
+	}
+
 	public bool IsInvitation
 	{
 		get => (Flags & ScheduleObjectFlags.Invitation) != 0;
