@@ -50,5 +50,14 @@ namespace RenriVel.Storage.Application {
 		Notes = DefaultNotes,
 		None = Undefined,
 		Custom = Undefined,
+		// The names the message views, importers and contact code use for the same values.
+		WatchForReply = ReplyNotification,
+		WatchForReplies = ReplyNotification,
+		Outgoing = Outbox,
+		SentItems = Sent,
+		DeletedItems = Trash,
+		JunkEmail = Spam,
+		Contact = DefaultContacts,
+		RegularFolder = Undefined,
 	}
 }
