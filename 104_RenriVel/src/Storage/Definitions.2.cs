@@ -81,7 +81,7 @@ namespace RenriVel.Storage
 	/// Bit enumeration of flags common to stored items.
 	/// </summary>
 	[Flags]
-	public enum ItemFlags
+	public enum ItemFlags : long
 	{
 		/// <summary>
 		/// Common item bits start at 0x10000, above each type's own flags, so both fit in one
@@ -110,6 +110,19 @@ namespace RenriVel.Storage
 		/// </summary>
 		IsEncrypted = 0x04000000,
 		Encrypted = IsEncrypted,
+		MessageEncrypted = IsEncrypted,
+		/// <summary>
+		/// Mail items: the bits of MailFlags.IsSigned, TrackingPixelDetected, HasNotes and Pinned
+		/// (the bits MailSort reads).
+		/// </summary>
+		Signed = 0x02000000,
+		MessageSigned = Signed,
+		TrackingPixelDetected = 0x40000000,
+		ContainsTrackingPixel = TrackingPixelDetected,
+		HasNote = 0x80000000,
+		NoteAttached = HasNote,
+		Pinned = 0x800000000,
+		MessagePinned = Pinned,
 	}
 
 	/// <summary>

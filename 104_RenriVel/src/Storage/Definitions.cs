@@ -109,9 +109,19 @@ namespace RenriVel.Storage
 		Recent = 0x00400000,
 		IsRecent = Recent,
 		/// <summary>
-		/// The message is encrypted; the bit of ItemFlags.IsEncrypted (105).
+		/// The message is signed / encrypted; the bits MailSort.IsSigned and IsEncrypted read
+		/// (IsEncrypted also 105's ItemFlags.IsEncrypted).
 		/// </summary>
+		IsSigned = 0x02000000,
 		IsEncrypted = 0x04000000,
+		/// <summary>
+		/// The message loads a tracking pixel; the bit MailSort.TrackingPixel reads.
+		/// </summary>
+		TrackingPixelDetected = 0x40000000,
+		/// <summary>
+		/// The message has notes; the bit MailSort.Notes reads.
+		/// </summary>
+		HasNotes = 0x80000000,
 		/// <summary>
 		/// The IMAP \Draft flag; inside 068's server-managed masks (0x8302102BE).
 		/// </summary>

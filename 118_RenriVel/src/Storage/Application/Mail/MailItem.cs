@@ -131,7 +131,13 @@ namespace RenriVel.Storage.Application.Mail
 		public string DisplayFolderName => Folder?.DisplayName;
 
 		/// <summary>Set when the shown message was found to load a tracking pixel.</summary>
-		public bool HasTrackingPixel { get; set; }
+		public bool HasTrackingPixel
+		{
+			get => (Flags & MailFlags.TrackingPixelDetected) != 0;
+			set => SetFlag(MailFlags.TrackingPixelDetected, value);
+		}
+
+		public bool IsSigned => (Flags & MailFlags.IsSigned) != 0;
 
 		/// <summary>Not uploaded (no unique id on the server yet), moved since uploaded, or neither (Unknown).</summary>
 		public MailSyncState SyncState => dataObject.UniqueId == null ? MailSyncState.NotUploaded
@@ -291,6 +297,7 @@ namespace RenriVel.Storage.Application.Mail
 				BeginUpdate();
 				dataObject.Notes = value;
 				UpdateField(this, "notes");
+				SetFlag(MailFlags.HasNotes, !string.IsNullOrEmpty(value));
 				EndUpdate();
 			}
 		}
