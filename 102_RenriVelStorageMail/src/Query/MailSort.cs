@@ -98,6 +98,7 @@ namespace RenriVel.Storage.Mail.Query
         /// A constant key, so every row is equal on this field.
         /// </summary>
         public static readonly SortField TodoGroup = new SortField("todoGroup", "1");
+        public static readonly SortField Due = new SortField("due", "0");
 
         public static readonly SortField Folder = new SortField("folder",
             $"");

@@ -7,6 +7,7 @@ namespace RenriVel.Storage.Views
 {
     using Application;
     using Application.Mail;
+    using RenriVel.Storage.Mail.Query;
     using Application.Contact;
     using Query;
     using Data;

@@ -9,6 +9,7 @@ using RenriVel.Mail.Classification;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
+using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 
 namespace RenriVel.Storage.Application.Mail
