@@ -18,5 +18,11 @@ public enum PinnedItemsPosition
     /// <summary>
     /// Displays pinned items at the end.
     /// </summary>
-    End
+    End,
+
+    // The names the views use for the same values.
+    ByDate = None,
+    Start = Top,
+    AtStart = Top,
+    AtEnd = End
 }
