@@ -71,10 +71,13 @@ namespace RenriVel.Storage
 		Sent = 0x00000001,
 		HasBeenRead = 0x00000002,
 		Seen = HasBeenRead,
+		Read = HasBeenRead,
+		IsRead = HasBeenRead,
 		Flagged = 0x00000004,
 		Forwarded = 0x00000008,
 		RepliedTo = 0x00000010,
 		Answered = RepliedTo,
+		Replied = RepliedTo,
 		DispositionNotified = 0x00000020,
 		MDNSent = DispositionNotified,
 		Delivered = 0x00000080,
@@ -104,6 +107,21 @@ namespace RenriVel.Storage
 		/// Same bit value as ItemFlags.Recent: the message is new since the user last looked.
 		/// </summary>
 		Recent = 0x00400000,
+		IsRecent = Recent,
+		/// <summary>
+		/// The message is signed / encrypted; the bits MailSort.IsSigned and IsEncrypted read
+		/// (IsEncrypted also 105's ItemFlags.IsEncrypted).
+		/// </summary>
+		IsSigned = 0x02000000,
+		IsEncrypted = 0x04000000,
+		/// <summary>
+		/// The message loads a tracking pixel; the bit MailSort.TrackingPixel reads.
+		/// </summary>
+		TrackingPixelDetected = 0x40000000,
+		/// <summary>
+		/// The message has notes; the bit MailSort.Notes reads.
+		/// </summary>
+		HasNotes = 0x80000000,
 		/// <summary>
 		/// The IMAP \Draft flag; inside 068's server-managed masks (0x8302102BE).
 		/// </summary>

@@ -9,6 +9,7 @@ using RenriVel.Mail.Classification;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
+using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 
 namespace RenriVel.Storage.Application.Mail
@@ -19,7 +20,7 @@ namespace RenriVel.Storage.Application.Mail
 	/// A mail message stored in a folder: wraps the stored message (<see cref="IMailRepositoryItem"/>)
 	/// with its envelope, MIME structure, flags, dates and categories.
 	/// </summary>
-	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem
+	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem, IMail
 	{
 		/// <summary>Wraps a stored message of folder.</summary>
 		public MailItem(Folder folder, IMailRepositoryItem dataObject)
@@ -31,6 +32,74 @@ namespace RenriVel.Storage.Application.Mail
 		public MailItem()
 		{
 		}
+
+		/// <summary>
+		/// A new message not stored yet, from a composed or parsed mail: fully downloaded, shown from
+		/// its received date, with no flags; adding it to a folder's items stores it.
+		/// </summary>
+		public MailItem(IMail mail, string accountId, DateTime receivedDate, long operationsPerformed, TimeSpan editTime, DateTime sendAfter,
+			UniqueId uniqueId, VersionId versionId, IEnumerable<string> categoryNames, MailClassification classification = MailClassification.None)
+		{
+			dataObject = new MailRepositoryItem(0, mail.Envelope, mail.MimeStructure, MailFlags.None, mail.Size, operationsPerformed, editTime,
+				accountId, 0, uniqueId, versionId, 0, 0, receivedDate, DateTime.MinValue, DateTime.MinValue, MailDownloadState.FullyDownloaded,
+				null, sendAfter, categoryNames ?? Enumerable.Empty<string>(), receivedDate, classification);
+		}
+
+		public MailItem(IMail mail, IAccount account, DateTime receivedDate, long operationsPerformed, TimeSpan editTime, DateTime sendAfter,
+			UniqueId uniqueId, VersionId versionId, IEnumerable<string> categoryNames, MailClassification classification = MailClassification.None)
+			: this(mail, account?.Configuration.ConfigurationUID, receivedDate, operationsPerformed, editTime, sendAfter, uniqueId, versionId, categoryNames, classification)
+		{
+		}
+
+		public MailItem(IMail mail, string accountId, DateTime receivedDate, UniqueId uniqueId = null, VersionId versionId = null,
+			IEnumerable<string> categoryNames = null, MailClassification classification = MailClassification.None)
+			: this(mail, accountId, receivedDate, 0L, TimeSpan.Zero, DateTime.MinValue, uniqueId, versionId, categoryNames, classification)
+		{
+		}
+
+		/// <summary>
+		/// A new message from a mail; a stored message is copied with its account, dates, state and
+		/// categories, to be stored again (in another folder or store).
+		/// </summary>
+		public MailItem(IMail mail)
+			: this(mail, (mail as MailItem)?.AccountId, (mail as MailItem)?.ReceivedDate ?? DateTime.UtcNow, (mail as MailItem)?.OperationsPerformed ?? 0L,
+				(mail as MailItem)?.EditTime ?? TimeSpan.Zero, (mail as MailItem)?.SendAfter ?? DateTime.MinValue, null, null,
+				(mail as MailItem)?.dataObject.CategoryNames, (mail as MailItem)?.Classification ?? MailClassification.None)
+		{
+			if (mail is MailItem source)
+			{
+				dataObject.Flags = source.Flags;
+				dataObject.ReplyDate = source.ReplyDate;
+				dataObject.ForwardDate = source.ForwardDate;
+				dataObject.ShowAfterDate = source.ShowAfterDate;
+				dataObject.DownloadState = source.DownloadState;
+				dataObject.Notes = source.Notes;
+			}
+		}
+
+		/// <summary>
+		/// A new message like this one under another subject: the other headers, the body, the state,
+		/// the reply watch and the notes are kept. The caller stores it in place of this one.
+		/// </summary>
+		public MailItem CreateNewWithSubject(string subject)
+		{
+			var envelope = new MailEnvelope(Envelope.OriginationDate, subject, Envelope.From, Envelope.Sender, Envelope.ReplyTo, Envelope.To, Envelope.CC,
+				Envelope.Bcc, Envelope.InReplyTo, Envelope.References, Envelope.MessageId, Envelope.Importance);
+			// The composer writes the envelope's fields itself and keeps the other headers.
+			var mailItem = new MailItem(new MailComposer(envelope, Headers, MimeStructure), AccountId, ReceivedDate, OperationsPerformed, EditTime,
+				SendAfter, null, null, dataObject.CategoryNames, Classification);
+			mailItem.dataObject.Flags = Flags;
+			mailItem.dataObject.ReplyDate = ReplyDate;
+			mailItem.dataObject.ForwardDate = ForwardDate;
+			mailItem.dataObject.ShowAfterDate = ShowAfterDate;
+			mailItem.dataObject.NotifyWhenReplied = NotifyWhenReplied;
+			mailItem.dataObject.NotifyWhenNotReplied = NotifyWhenNotReplied;
+			mailItem.dataObject.Notes = Notes;
+			return mailItem;
+		}
+
+		/// <summary>Sets the time after which the queued message is sent.</summary>
+		public void UpdateSendAfter(DateTime sendAfter) => SendAfter = sendAfter;
 
 		public static MailItem Create(Folder folder, IMailRepositoryItem storageItem) => new MailItem(folder, storageItem);
 
@@ -49,6 +118,31 @@ namespace RenriVel.Storage.Application.Mail
 		public IMailEnvelope Envelope => dataObject.Envelope;
 
 		public IMimePart Structure => dataObject.Structure;
+
+		public IMimePart MimeStructure => Structure;
+
+		/// <summary>The headers of the message: those of its top MIME part.</summary>
+		public MailHeaderDictionary Headers => Structure?.Headers;
+
+		public long OperationsPerformed => dataObject.OperationsPerformed;
+
+		public TimeSpan EditTime => dataObject.EditTime;
+
+		/// <summary>The name the folder of the message is shown under.</summary>
+		public string DisplayFolderName => Folder?.DisplayName;
+
+		/// <summary>Set when the shown message was found to load a tracking pixel.</summary>
+		public bool HasTrackingPixel
+		{
+			get => (Flags & MailFlags.TrackingPixelDetected) != 0;
+			set => SetFlag(MailFlags.TrackingPixelDetected, value);
+		}
+
+		public bool IsSigned => (Flags & MailFlags.IsSigned) != 0;
+
+		/// <summary>Not uploaded (no unique id on the server yet), moved since uploaded, or neither (Unknown).</summary>
+		public MailSyncState SyncState => dataObject.UniqueId == null ? MailSyncState.NotUploaded
+			: dataObject.OldFolderId != 0 ? MailSyncState.Moved : MailSyncState.Unknown;
 
 		public string Subject => Envelope?.Subject ?? string.Empty;
 
@@ -111,6 +205,11 @@ namespace RenriVel.Storage.Application.Mail
 		}
 
 		public bool HasAttachments => (Flags & MailFlags.HasAttachments) != 0;
+
+		public bool IsEncrypted => (Flags & MailFlags.IsEncrypted) != 0;
+
+		/// <summary>The folder of the message.</summary>
+		public Folder Parent => Folder;
 
 		public bool HasSendingFailed => (Flags & MailFlags.SendingFailed) != 0;
 
@@ -177,6 +276,71 @@ namespace RenriVel.Storage.Application.Mail
 		}
 
 		public bool IsSnoozed => ShowAfterDate > DateTime.UtcNow;
+
+		/// <summary>Snoozed at some time: shown from a later time than it was received.</summary>
+		public bool EverSnoozed => ShowAfterDate > ReceivedDate;
+
+		/// <summary>A message waiting in the outbox can have its send time changed.</summary>
+		public bool CanChangeSendAfter => Folder?.SpecialType == SpecialFolderType.Outbox;
+
+		public bool IsPinned
+		{
+			get => (Flags & MailFlags.Pinned) != 0;
+			set => SetFlag(MailFlags.Pinned, value);
+		}
+
+		/// <summary>The user's own notes on the message.</summary>
+		public string Notes
+		{
+			get => dataObject.Notes;
+			set
+			{
+				BeginUpdate();
+				dataObject.Notes = value;
+				UpdateField(this, "notes");
+				SetFlag(MailFlags.HasNotes, !string.IsNullOrEmpty(value));
+				EndUpdate();
+			}
+		}
+
+		public bool HasNotes => !string.IsNullOrEmpty(Notes);
+
+		/// <summary>Watch for reply: the time from which a reply is reported.</summary>
+		public DateTime? NotifyWhenReplied
+		{
+			get => dataObject.NotifyWhenReplied;
+			set
+			{
+				BeginUpdate();
+				dataObject.NotifyWhenReplied = value;
+				UpdateField(this, "notifyWhenReplied");
+				EndUpdate();
+			}
+		}
+
+		/// <summary>Watch for reply: the time at which the user is reminded when no reply came.</summary>
+		public DateTime? NotifyWhenNotReplied
+		{
+			get => dataObject.NotifyWhenNotReplied;
+			set
+			{
+				BeginUpdate();
+				dataObject.NotifyWhenNotReplied = value;
+				UpdateField(this, "notifyWhenNotReplied");
+				EndUpdate();
+			}
+		}
+
+		public bool HasAnyNotification => NotifyWhenReplied.HasValue || NotifyWhenNotReplied.HasValue;
+
+		/// <summary>Stops watching the message for a reply.</summary>
+		public void ClearNotifications()
+		{
+			BeginUpdate();
+			NotifyWhenReplied = null;
+			NotifyWhenNotReplied = null;
+			EndUpdate();
+		}
 
 		public MailClassification Classification
 		{
