@@ -66,7 +66,7 @@ namespace RenriVel.Scheduler.Tasks
 
             // Cleared whether or not a notice was shown, so a later Reschedule at startup finds no
             // pending flag and does not queue the task again.
-            Settings.Instance.SetBoolValue("PostponeFacebookNotification", false);
+            Program.Settings.SetValue("PostponeFacebookNotification", false);
         }
 
         /// <summary>
@@ -81,10 +81,10 @@ namespace RenriVel.Scheduler.Tasks
 
             // Restores a check that was pending when the application last closed, using the flag
             // and address saved by Schedule.
-            bool showNotification = Settings.Instance.GetBoolValue("PostponeFacebookNotification", false);
+            bool showNotification = Program.Settings.GetValue("PostponeFacebookNotification", false);
             if (showNotification)
             {
-                string mailAddress = Settings.Instance.GetValue("PostponeFacebookNotificationMailAddress", string.Empty);
+                string mailAddress = Program.Settings.GetValue("PostponeFacebookNotificationMailAddress", string.Empty);
                 // An empty saved address leaves nothing scheduled even if the flag is still set.
                 if (!string.IsNullOrEmpty(mailAddress))
                 {
@@ -106,8 +106,8 @@ namespace RenriVel.Scheduler.Tasks
 
             // Persisted before queuing so that, if the application exits within the five minutes,
             // the next Reschedule can queue the check again.
-            Settings.Instance.SetBoolValue("PostponeFacebookNotification", true);
-            Settings.Instance.SetValue("PostponeFacebookNotificationMailAddress", address);
+            Program.Settings.SetValue("PostponeFacebookNotification", true);
+            Program.Settings.SetValue("PostponeFacebookNotificationMailAddress", address);
 
             scheduler.ScheduleTask(new PostponeFacebookNotificationTask(DateTime.UtcNow.AddMinutes(5), address));
         }

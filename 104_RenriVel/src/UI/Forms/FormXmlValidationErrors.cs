@@ -84,13 +84,13 @@ namespace RenriVel.UI.Forms
 
 			// Line and column keep a fixed 50 width; the message column takes what is left as the
 			// grid resizes columns to fit.
-			column = new DataGridColumn(ServerSettings.XmlValidationErrorLine, 50);
+			column = new DataGridColumn(Resources.ServerSettings.XmlValidationErrorLine, 50);
 			column.SetBinding<XmlValidationError>((item) => { return item.Row; });
 			column.UseFixedWidth = true;
 			column.ContentHorizontalAlign = HorizontalAlignment.Right;
 			this.datagrid.Columns.Add(column);
 
-			column = new DataGridColumn(ServerSettings.XmlValidationErrorColumn, 50);
+			column = new DataGridColumn(Resources.ServerSettings.XmlValidationErrorColumn, 50);
 			column.SetBinding<XmlValidationError>((item) => { return item.Col; });
 			column.UseFixedWidth = true;
 			column.ContentHorizontalAlign = HorizontalAlignment.Right;
