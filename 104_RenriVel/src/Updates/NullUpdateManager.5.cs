@@ -28,6 +28,8 @@ public class NullUpdateManager : IUpdateManager
 
     /// <inheritdoc />
     public bool UpdateCheckPending => false;
+
+    public System.Threading.ManualResetEvent UpdateFinishedEvent { get; } = new(true);
     
     /// <inheritdoc />
     public bool UpdateServerReached => true;

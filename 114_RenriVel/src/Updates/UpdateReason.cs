@@ -8,5 +8,8 @@ public enum UpdateReason
     Normal,
     ForceShowingBanner,
     ForceShowingInviteFriends,
-    ReportUsageOnly
+    ReportUsageOnly,
+    LicenseChange,
+    ApplicationMenu,
+    DownloadUpdate
 }
