@@ -252,7 +252,7 @@ namespace RenriVel.Settings
             var noneFound = true;
             // Suffixes start at 2, giving "Name 2", "Name 3" and so on, until a name is free or an
             // identical folder is found.
-            while (accountManager.GetSearchFolder(sf.Type, name) is { } existingFolder)
+            while (accountManager.GetSearchFolder((ItemType)sf.Type, name) is { } existingFolder)
             {
                 noneFound = false;
                 // The same query and folders under any tried name counts as a duplicate, and
@@ -300,7 +300,7 @@ namespace RenriVel.Settings
                 // imported.
                 try
                 {
-                    if (accountManager.CreateSearchFolder(sf.Type, name, queryTextAndFolders.Value) is not null)
+                    if (accountManager.CreateSearchFolder((ItemType)sf.Type, name, new QueryTextAndFolders(queryTextAndFolders.Value.QueryText, queryTextAndFolders.Value.Folders?.Select(accountManager.GetFolder).OfType<Folder>(), queryTextAndFolders.Value.IncludeArchive, queryTextAndFolders.Value.IncludeTrashAndSpam)) is not null)
                     {
                         created++;
                     }
@@ -321,16 +321,15 @@ namespace RenriVel.Settings
         /// </summary>
         private static AccountType GetAccountType(FolderType folderType)
         {
-            // Task folders map to Calendar accounts. Unknown types map to None, for which HasFlag
+            // Task folders map to Calendar accounts. Unknown types map to 0, for which HasFlag
             // is always true.
             return folderType switch
             {
                 FolderType.Mail => AccountType.Mail,
-                FolderType.Feed => AccountType.Feed,
                 FolderType.Calendar => AccountType.Calendar,
                 FolderType.Task => AccountType.Calendar,
                 FolderType.Contact => AccountType.Contact,
-                _ => AccountType.None
+                _ => default
             };
         }
 
@@ -379,9 +378,9 @@ namespace RenriVel.Settings
 
         internal static AccountType GetRootAccountType(AccountType accountType)
         {
-            // Clears the Binding flag so binding and plain accounts of the same kind compare as
-            // equal.
-            return accountType & ~AccountType.Binding;
+            // AccountType has no Binding flag, so binding and plain accounts of the same kind
+            // already compare as equal.
+            return accountType;
         }
     }
 }

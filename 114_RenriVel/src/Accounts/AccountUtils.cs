@@ -230,6 +230,23 @@ namespace RenriVel.Accounts
             return null;
         }
 
+        /// <summary>
+        /// The mail account with the given address, sending or not; null when the text is no
+        /// address or no account has it.
+        /// </summary>
+        public static MailAccount GetMailAccountByAddress(this AccountManager accountManager, string address)
+        {
+            return RenriVel.Mail.MailAddress.TryCreate(address, out var mailAddress) ? GetMailAccountByAddress(accountManager, new[] { mailAddress }, 0) : null;
+        }
+
+        /// <summary>
+        /// The first account whose name equals the given one under the comparison.
+        /// </summary>
+        public static IAccount GetAccountByName(this AccountManager accountManager, string name, StringComparison comparison)
+        {
+            return accountManager.Accounts.FirstOrDefault(account => string.Equals(account.Configuration.AccountName, name, comparison));
+        }
+
         public static MailAccount GetMailAccountByAddress(this AccountManager accountManager, IEnumerable<RenriVel.Mail.MailAddress> addresses, AccountFilter filter)
         {
             foreach (IAccount account in accountManager.Accounts)
