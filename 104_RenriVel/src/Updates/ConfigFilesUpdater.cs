@@ -53,10 +53,10 @@ public class ConfigFilesUpdater : IDisposable
     {
         var data = await _httpClient.GetStreamAsync(file.Url).ConfigureAwait(false);
 
-        await using (data.ConfigureAwait(false))
+        using (data)
         {
             var tempFile = Path.GetTempFileName();
-            await using (var fileStream = File.OpenWrite(tempFile))
+            using (var fileStream = File.OpenWrite(tempFile))
             {
                 await data.CopyToAsync(fileStream, 65536).ConfigureAwait(false);
             }
