@@ -104,6 +104,16 @@ namespace RenriVel
                 }
             }
 
+            if (importFlag.HasFlag(SettingImport.Rules) && result.Rules != null)
+            {
+                foreach (var rule in result.Rules)
+                {
+                    Program.MailFilterManager.UserRules.CreateRule(rule.Name, rule.Active, rule.Invocation, rule.Sieve, rule.Scope,
+                        rule.AccountUID, rule.Type, rule.Xml, global::RenriVel.Filters.UserRules.UIRule.SieveCodeVersion);
+                    rulesImported++;
+                }
+            }
+
             ServerSettingsImported?.Invoke();
         }
 
