@@ -7,6 +7,7 @@ using RenriVel.Interop.RenriVelApplication;
 using RenriVel.Protocols;
 using RenriVel.Scheduler.Tasks;
 using RenriVel.UI.Themes.ThemeControlPicker;
+using RenriVel.Utils;
 using RenriVel.Utils.Threading;
 using WinApi;
 using System.Threading.Tasks;

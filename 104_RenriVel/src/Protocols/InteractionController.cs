@@ -312,6 +312,14 @@ namespace RenriVel.Protocols
         }
 
         /// <summary>
+        /// Stand-in: the sign-in callback address opened from outside. Sign-in is answered as
+        /// cancelled above and never waits for a callback, so there is no sign-in to hand it to.
+        /// </summary>
+        public static void ProcessOAuthUri(Uri uri)
+        {
+        }
+
+        /// <summary>
         /// The protocol log of the account, when its logging is on; null otherwise.
         /// </summary>
         public TextWriter GetProtocolLog(IAccountConfiguration configuration)

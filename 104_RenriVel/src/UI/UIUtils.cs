@@ -146,14 +146,15 @@ namespace RenriVel.UI
 
         /// <summary>
         /// Brings the program to the front: the main window is shown (restored when minimized
-        /// or hidden in the tray) and, unless told otherwise, activated.
+        /// or hidden in the tray) and, unless told otherwise, activated. False when there is no
+        /// main window.
         /// </summary>
-        public static void ActivateApplication(bool activate = true)
+        public static bool ActivateApplication(bool activate = true)
         {
             var form = FindMainForm();
             if (form == null)
             {
-                return;
+                return false;
             }
 
             form.ShowInTaskbar = true;
@@ -168,6 +169,8 @@ namespace RenriVel.UI
                 form.Activate();
                 OnApplicationActivated();
             }
+
+            return true;
         }
 
         /// <summary>

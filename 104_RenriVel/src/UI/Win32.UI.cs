@@ -37,6 +37,10 @@ namespace WinApi
 
 		[DllImport("user32.dll")]
 		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool AllowSetForegroundWindow(int dwProcessId);
+
+		[DllImport("user32.dll")]
+		[return: MarshalAs(UnmanagedType.Bool)]
 		public static extern bool GetKeyboardState(byte[] lpKeyState);
 
 		[DllImport("kernel32.dll")]

@@ -1009,7 +1009,7 @@ public static partial class BaseTextHelpers
         return new string(result.Slice(0, count));
     }
 
-    public static string RemovePrefix(string self, string prefix)
+    public static string RemovePrefix(this string self, string prefix)
     {
         if (self == null)
         {
