@@ -41,7 +41,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         });
 
         if (changed)
-            wp.LogWarning("dravaNor: Quarantine updated. Entity={Entity} Scope={Scope} Count={Count} RetryVersion={RetryVersion}",
+            logger.LogWarning("dravaNor: Quarantine updated. Entity={Entity} Scope={Scope} Count={Count} RetryVersion={RetryVersion}",
                 incident.EntityType, incident.EntityType == EntityType.settings || merged.Items.Any(item => !item.EntityId.HasValue) ? "section" : "item", merged.Items.Count, merged.RetryVersion);
         
         // The event fires whenever notify is set, even if the merge changed nothing.
@@ -86,7 +86,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         // above the recovered version.
         account.UpdateUnsupportedEntityItems(current => current.Where(item => item.EntityType != entityType || item.EntityId != entityId || item.ServerVersion >= serverVersion).ToList());
         if (recoveredCount > 0)
-            wp.LogInformation("dravaNor: Quarantine cleared by valid server state. Entity={Entity} Id={Id} Version={Version} Count={Count}",
+            logger.LogInformation("dravaNor: Quarantine cleared by valid server state. Entity={Entity} Id={Id} Version={Version} Count={Count}",
                 entityType, entityId, serverVersion, recoveredCount);
         // The separate settings incident is cleared only when no settings entry remains in the
         // pending list.
@@ -110,7 +110,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         }
         catch (Exception ex) when (ex is InvalidOperationException or NotSupportedException or FormatException)
         {
-            wp.LogWarning("dravaNor: Cannot build dravaNor repair operations for {EntityType} Error={Error}", entityType, DravaNorLog.FormatException(ex));
+            logger.LogWarning("dravaNor: Cannot build dravaNor repair operations for {EntityType} Error={Error}", entityType, DravaNorLog.FormatException(ex));
             return new EmSyncInvalidEntityRepairPlan(entityType, Array.Empty<SyncOperation>(), 0, false);
         }
 
@@ -159,7 +159,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     {
         var syncAccount = SyncAccountConfiguration;
         if (syncAccount == null) return;
-        wp.LogInformation("dravaNor: Quarantine resolution requested. Entity={Entity} Resolution={Resolution}", entityType, resolution);
+        logger.LogInformation("dravaNor: Quarantine resolution requested. Entity={Entity} Resolution={Resolution}", entityType, resolution);
 
         // Disabling drops the incident without repairing anything.
         if (resolution == EmSyncInvalidEntityResolution.disable)
@@ -185,7 +185,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         if (entityType == EntityType.settings)
             syncAccount.PendingInvalidSettingsIncident = null;
         account.ProcessSyncOperations();
-        wp.LogInformation("dravaNor: Quarantine repair staged. Entity={Entity} Queued={Count} Deletes={Deletes}", entityType, plan.Operations.Count, plan.DeleteCount);
+        logger.LogInformation("dravaNor: Quarantine repair staged. Entity={Entity} Queued={Count} Deletes={Deletes}", entityType, plan.Operations.Count, plan.DeleteCount);
     }
 
     /// <summary>

@@ -48,7 +48,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var currentSyncAccount = SyncAccount;
             if (currentSyncAccount == null)
             {
-                wp.LogWarning("eM Sync: Cannot resolve pending account decision {RequestId} because no eM Sync account is available", requestId);
+                logger.LogWarning("eM Sync: Cannot resolve pending account decision {RequestId} because no eM Sync account is available", requestId);
                 return false;
             }
             syncAccount = currentSyncAccount;
@@ -56,13 +56,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var pendingDecision = currentSyncAccount.GetPendingAccountDecision(requestId);
             if (pendingDecision == null)
             {
-                wp.LogDebug("eM Sync: Pending account decision {RequestId} is no longer available", requestId);
+                logger.LogDebug("eM Sync: Pending account decision {RequestId} is no longer available", requestId);
                 return false;
             }
 
             if (pendingDecision.State != EmSyncPendingAccountDecisionState.Pending)
             {
-                wp.LogDebug("eM Sync: Pending account decision {RequestId} is already in state {State}", requestId, pendingDecision.State);
+                logger.LogDebug("eM Sync: Pending account decision {RequestId} is already in state {State}", requestId, pendingDecision.State);
                 return false;
             }
 
@@ -72,7 +72,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             // revision 3.
             if (pendingDecision.Revision != expectedRevision || !currentSyncAccount.TryClaimPendingAccountDecision(requestId, expectedRevision))
             {
-                wp.LogDebug("eM Sync: Pending account decision {RequestId} revision {ExpectedRevision} is stale", requestId, expectedRevision);
+                logger.LogDebug("eM Sync: Pending account decision {RequestId} revision {ExpectedRevision} is stale", requestId, expectedRevision);
                 return false;
             }
 
@@ -94,7 +94,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 // finally block below always removes the entry, on success and on failure.
                 if (!resolvingPendingAccountDecisions.Add(requestId))
                 {
-                    wp.LogDebug("eM Sync: Pending account decision {RequestId} is already being resolved", requestId);
+                    logger.LogDebug("eM Sync: Pending account decision {RequestId} is already being resolved", requestId);
                     return false;
                 }
 
@@ -113,7 +113,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         {
             if (deferredDecisionDeleteDecision != null)
                 KeepAccountLocalOnly(syncAccount, deferredDecisionDeleteDecision);
-            wp.LogInformation("eM Sync: Account decision declined. Request={RequestId} Revision={Revision}", requestId, expectedRevision);
+            logger.LogInformation("eM Sync: Account decision declined. Request={RequestId} Revision={Revision}", requestId, expectedRevision);
             return true;
         }
 
@@ -125,7 +125,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             if (!TryClaimAcceptedAccountDecision(syncAccount, requestId, expectedRevision))
                 return false;
 
-            wp.LogInformation("eM Sync: Account decision accepted. Request={RequestId} Revision={Revision}", requestId, expectedRevision);
+            logger.LogInformation("eM Sync: Account decision accepted. Request={RequestId} Revision={Revision}", requestId, expectedRevision);
             ApplyAcceptedPendingAccountDecision(resolvedDecision!, cancellationToken);
             // If the conditional delete fails but the record is already gone, the resolution still
             // counts as done. Only a record that is still present at another revision or state
@@ -136,7 +136,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 EmSyncPendingAccountDecisionState.Pending) ||
                 syncAccount.GetPendingAccountDecision(requestId) == null;
 
-            wp.LogInformation("eM Sync: Account decision resolution completed. Request={RequestId} Revision={Revision} Resolved={Resolved}", requestId, expectedRevision, decisionUpdated);
+            logger.LogInformation("eM Sync: Account decision resolution completed. Request={RequestId} Revision={Revision} Resolved={Resolved}", requestId, expectedRevision, decisionUpdated);
             return decisionUpdated;
         }
         catch (Exception ex)
@@ -144,7 +144,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             // Cancellation is logged at information level and other errors at error level. Both
             // paths restore the record in the same way.
             var level = ex is OperationCanceledException ? LogLevel.Information : LogLevel.Error;
-            wp.Log(level, "eM Sync: Account decision resolution failed or cancelled. Request={RequestId} Revision={Revision} Error={Error}", requestId, expectedRevision, EmSyncLog.FormatException(ex));
+            logger.Log(level, "eM Sync: Account decision resolution failed or cancelled. Request={RequestId} Revision={Revision} Error={Error}", requestId, expectedRevision, EmSyncLog.FormatException(ex));
 
             // On failure or cancellation the record goes back to Pending with the error message,
             // so the user can try again. The update is conditional on the same revision, so a
@@ -228,7 +228,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         if (account == null)
         {
-            wp.LogDebug("eM Sync: Pending account delete became a no-op because account {AccountId} is already missing", decision.AccountId);
+            logger.LogDebug("eM Sync: Pending account delete became a no-op because account {AccountId} is already missing", decision.AccountId);
             return;
         }
 
@@ -236,7 +236,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         // sync list, so it is not pushed back to the server.
         AccountManager.Remove(account.Configuration, removeStoredData: true);
         RemoveAccountFromSyncList(account.Configuration);
-        wp.LogDebug("eM Sync: Deleted account from pending decision: {AccountId} v{Version}", account.Configuration.ConfigurationUID, decision.Version);
+        logger.LogDebug("eM Sync: Deleted account from pending decision: {AccountId} v{Version}", account.Configuration.ConfigurationUID, decision.Version);
     }
 
     /// <summary>
@@ -248,7 +248,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     {
         if (configuration is DravaNorAccountConfiguration)
         {
-            wp.LogWarning("eM Sync: Tried to import eM Sync account from server");
+            logger.LogWarning("eM Sync: Tried to import eM Sync account from server");
             return false;
         }
 
@@ -259,7 +259,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var syncAccount = SyncAccount;
             if (syncAccount == null)
             {
-                wp.LogWarning("eM Sync: Cannot queue pending import for account {AccountId} because no eM Sync account is available", configuration.ConfigurationUID);
+                logger.LogWarning("eM Sync: Cannot queue pending import for account {AccountId} because no eM Sync account is available", configuration.ConfigurationUID);
                 return false;
             }
 
@@ -325,7 +325,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         if (queuedInfo != null)
         {
-            wp.LogInformation(
+            logger.LogInformation(
                 "eM Sync: Account decision queued. Account={AccountId} Request={RequestId} Revision={Revision} Kind={Kind} Version={Version}",
                 queuedInfo.AccountId, queuedInfo.RequestId, queuedInfo.Revision, queuedInfo.Kind, queuedInfo.Version);
             // The event is raised outside the lock, so handlers can call back into this class
@@ -345,7 +345,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     {
         if (existingAccount.Configuration is DravaNorAccountConfiguration)
         {
-            wp.LogWarning("eM Sync: Tried to delete eM Sync account from server");
+            logger.LogWarning("eM Sync: Tried to delete eM Sync account from server");
             return false;
         }
 
@@ -356,7 +356,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var syncAccount = SyncAccount;
             if (syncAccount == null)
             {
-                wp.LogWarning("eM Sync: Cannot queue pending delete for account {AccountId} because no eM Sync account is available", existingAccount.Configuration.ConfigurationUID);
+                logger.LogWarning("eM Sync: Cannot queue pending delete for account {AccountId} because no eM Sync account is available", existingAccount.Configuration.ConfigurationUID);
                 return false;
             }
 
@@ -416,7 +416,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         if (queuedInfo != null)
         {
-            wp.LogInformation(
+            logger.LogInformation(
                 "eM Sync: Account decision queued. Account={AccountId} Request={RequestId} Revision={Revision} Kind={Kind} Version={Version}",
                 queuedInfo.AccountId, queuedInfo.RequestId, queuedInfo.Revision, queuedInfo.Kind, queuedInfo.Version);
             PendingAccountDecisionQueued?.Invoke(this, new EmSyncPendingAccountDecisionInfoEventArgs(queuedInfo));
@@ -442,7 +442,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 existingDecision.RequestId,
                 existingDecision.Revision,
                 existingDecision.State);
-            wp.LogDebug(
+            logger.LogDebug(
                 "eM Sync: Account decision supersession. Account={AccountId} Request={RequestId} Revision={Revision} Superseded={Superseded}",
                 accountId, existingDecision.RequestId, existingDecision.Revision, removed);
             return removed;
@@ -482,7 +482,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 return false;
             }
 
-            wp.LogDebug("eM Sync: Accepted pending server delete decision for locally removed account {AccountId}", configuration.ConfigurationUID);
+            logger.LogDebug("eM Sync: Accepted pending server delete decision for locally removed account {AccountId}", configuration.ConfigurationUID);
             return true;
         }
     }
@@ -536,7 +536,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         // The persisted pending decisions are kept; only the in-memory state is cleared.
 
-        wp.LogDebug("eM Sync: Cleared in-memory eM Sync decision state during logout");
+        logger.LogDebug("eM Sync: Cleared in-memory eM Sync decision state during logout");
     }
 
     private bool IsCurrentSyncAccountId(string accountId)
@@ -698,17 +698,17 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var account = AccountManager.Add(importedAccount, "eM Sync");
             if (account == null)
             {
-                wp.LogWarning("eM Sync: Account manager rejected account import from {Source}: {AccountId}", source, importedAccount.ConfigurationUID);
+                logger.LogWarning("eM Sync: Account manager rejected account import from {Source}: {AccountId}", source, importedAccount.ConfigurationUID);
                 return;
             }
             AddAccountToSyncList(account.Configuration);
-            wp.LogDebug("eM Sync: Imported account from {Source}: {AccountId} v{Version}", source, importedAccount.ConfigurationUID, version);
+            logger.LogDebug("eM Sync: Imported account from {Source}: {AccountId} v{Version}", source, importedAccount.ConfigurationUID, version);
             return;
         }
 
         UpdateAccountConfiguration(existingAccount, importedAccount, version);
         AddAccountToSyncList(existingAccount.Configuration);
-        wp.LogDebug("eM Sync: Applied account import from {Source} to existing account: {AccountId} v{Version}", source, existingAccount.Configuration.ConfigurationUID, version);
+        logger.LogDebug("eM Sync: Applied account import from {Source} to existing account: {AccountId} v{Version}", source, existingAccount.Configuration.ConfigurationUID, version);
     }
 
     private void UpdateAccountConfiguration(IAccount existingAccount, IAccountConfiguration newConfig, long newVersion, bool overwriteLocalChanges = false)

@@ -32,7 +32,7 @@ namespace RenriVel.Sync
 
             if (!Guid.TryParse(newAcc.ConfigurationUID, out var accountGuid))
             {
-                wp.LogWarning("eM Sync: Skipped adding account to eM Sync account list because its configuration UID is not a GUID");
+                logger.LogWarning("eM Sync: Skipped adding account to eM Sync account list because its configuration UID is not a GUID");
                 return false;
             }
 
@@ -68,7 +68,7 @@ namespace RenriVel.Sync
 
             if (!Guid.TryParse(acc.ConfigurationUID, out var accountGuid))
             {
-                wp.LogWarning("eM Sync: Skipped removing account from eM Sync account list because its configuration UID is not a GUID");
+                logger.LogWarning("eM Sync: Skipped removing account from eM Sync account list because its configuration UID is not a GUID");
                 return;
             }
 
@@ -88,7 +88,7 @@ namespace RenriVel.Sync
 
             if (HasPendingDeleteFromServerDecision(configuration))
             {
-                wp.LogDebug("eM Sync: Skipping server delete prompt for account {AccountId} because a pending server delete decision already exists", configuration.ConfigurationUID);
+                logger.LogDebug("eM Sync: Skipping server delete prompt for account {AccountId} because a pending server delete decision already exists", configuration.ConfigurationUID);
                 return false;
             }
 
@@ -114,7 +114,7 @@ namespace RenriVel.Sync
                 var noChoice = new PromptChoice<bool>(Protocols.Resources.Protocols.Common.No, new PromptResult<bool>(false));
                 // detail is a format string, and the account name fills its {0} placeholder.
                 var body = string.Format(detail, configuration.AccountName);
-                var result = wo.Value.Prompt<bool>(
+                var result = interactionController.Value.Prompt<bool>(
                     title,
                     description,
                     body,
@@ -164,12 +164,12 @@ namespace RenriVel.Sync
         {
             // Skips the comparison entirely unless debug logging is on, because building the
             // difference list parses and sorts every setting.
-            if (!wp.IsEnabled(LogLevel.Debug))
+            if (!logger.IsEnabled(LogLevel.Debug))
                 return;
 
             var differences = GetSettingsDifferences(serverSettings);
 
-            wp.LogDebug(
+            logger.LogDebug(
                 "eM Sync Settings conflict comparison for {Context}: {DifferenceCount} differing keys: {Differences}",
                 context,
                 differences.Count,
@@ -240,7 +240,7 @@ namespace RenriVel.Sync
         {
             var entityType = conflict.ServerItem?.Entity ?? localOperation?.EntityType;
 
-            wp.LogInformation(
+            logger.LogInformation(
                 "eM Sync: Processing conflict. Entity={Entity} Id={Id} Change={Change} Reason={Reason} BaseVersion={BaseVersion} ServerVersion={ServerVersion}",
                 entityType,
                 conflict.Id,
@@ -287,7 +287,7 @@ namespace RenriVel.Sync
                     var incident = new EmSyncInvalidSettingsIncident(
                         conflict.Id ?? Settings.SyncServerId ?? Guid.Empty,
                         conflict.ServerVersion ?? conflict.ServerItem?.Version ?? 0);
-                    wp.LogWarning(
+                    logger.LogWarning(
                         "eM Sync: Rejected malformed eM Sync settings conflict {SettingsId} v{Version} Error={Error}",
                         incident.EntityId,
                         incident.ServerVersion,
@@ -318,7 +318,7 @@ namespace RenriVel.Sync
         {
             if (conflict.Id is not Guid entityId)
             {
-                wp.LogWarning("eM Sync: Cannot queue eM Sync conflict without entity id for {EntityType}", entityType);
+                logger.LogWarning("eM Sync: Cannot queue eM Sync conflict without entity id for {EntityType}", entityType);
                 return;
             }
 
@@ -357,7 +357,7 @@ namespace RenriVel.Sync
                         BlocksGlobalCursor = existing.BlocksGlobalCursor || blocksGlobalCursor
                     };
 
-                    wp.LogInformation(
+                    logger.LogInformation(
                         "eM Sync: Conflict decision refreshed. Request={RequestId} Entity={Entity} Id={Id} Reason={Reason} ServerVersion={ServerVersion}",
                         updatedInfo.RequestId,
                         entityType,
@@ -392,7 +392,7 @@ namespace RenriVel.Sync
                     blocksGlobalCursor);
             }
 
-            wp.LogInformation(
+            logger.LogInformation(
                 "eM Sync: Conflict awaiting user choice. Request={RequestId} Entity={Entity} Id={Id} Reason={Reason} BaseVersion={BaseVersion} ServerVersion={ServerVersion} BlocksGlobalCursor={BlocksGlobalCursor}",
                 info?.RequestId,
                 entityType,
@@ -428,7 +428,7 @@ namespace RenriVel.Sync
 
                 if (conflict == null)
                 {
-                    wp.LogDebug("eM Sync: eM Sync conflict {RequestId} is no longer available", requestId);
+                    logger.LogDebug("eM Sync: eM Sync conflict {RequestId} is no longer available", requestId);
                     return;
                 }
 
@@ -437,7 +437,7 @@ namespace RenriVel.Sync
                 // be retried.
                 if (!resolvingConflicts.Add(requestId))
                 {
-                    wp.LogDebug("eM Sync: eM Sync conflict {RequestId} is already being resolved", requestId);
+                    logger.LogDebug("eM Sync: eM Sync conflict {RequestId} is already being resolved", requestId);
                     return;
                 }
             }
@@ -448,14 +448,14 @@ namespace RenriVel.Sync
                 // so the user can still pick it later or choose the server version instead.
                 if (resolution == EmSyncConflictResolution.Local && !CanApplyLocalConflictResolution(conflict))
                 {
-                    wp.LogWarning(
+                    logger.LogWarning(
                         "eM Sync: Cannot accept local eM Sync {EntityType} conflict {RequestId} because no supported payload format is available; keeping the conflict pending",
                         conflict.Info.EntityType,
                         conflict.Info.RequestId);
                     return;
                 }
 
-                wp.LogInformation(
+                logger.LogInformation(
                     "eM Sync: Applying conflict choice. Request={RequestId} Entity={Entity} Id={Id} Resolution={Resolution} ServerVersion={ServerVersion}",
                     requestId,
                     conflict.Info.EntityType,
@@ -502,7 +502,7 @@ namespace RenriVel.Sync
                     applyResolution();
                 }
 
-                wp.LogInformation(
+                logger.LogInformation(
                     "eM Sync: Conflict choice processed. Request={RequestId} Resolution={Resolution} Applied={Applied}",
                     requestId,
                     resolution,
@@ -535,7 +535,7 @@ namespace RenriVel.Sync
             {
                 // Cancellation is logged at Information level rather than as an error, and every
                 // failure is rethrown to the caller.
-                wp.Log(
+                logger.Log(
                     ex is OperationCanceledException ? LogLevel.Information : LogLevel.Error,
                     "eM Sync: Conflict resolution failed or cancelled. Request={RequestId} Resolution={Resolution} Error={Error}",
                     requestId,

@@ -423,7 +423,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         );
 
         collection.Add(serverCopy);
-        wp.LogInformation(
+        logger.LogInformation(
             "eM Sync: Conflict server copy created. OriginalId={OriginalId} CopyId={CopyId} Version={Version}",
             serverTemplate.UniqueId,
             serverCopy.UniqueId,
@@ -506,7 +506,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         // Queued as a Restore so that the server brings back the item it deleted.
         QueueSyncOperation(PrepareSyncOperationUpdate(entityFromDb) with { Operation = Operation.Restore });
-        wp.LogInformation("eM Sync: Conflict resolved by restoring local item. Id={Id} ServerVersion={ServerVersion}", conflict.Id, conflict.ServerVersion ?? conflict.ServerItem?.Version);
+        logger.LogInformation("eM Sync: Conflict resolved by restoring local item. Id={Id} ServerVersion={ServerVersion}", conflict.Id, conflict.ServerVersion ?? conflict.ServerItem?.Version);
         return true;
     }
 
@@ -607,7 +607,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         );
 
         collection.Add(serverCopy);
-        wp.LogInformation(
+        logger.LogInformation(
             "eM Sync: Conflict server copy created. OriginalId={OriginalId} CopyId={CopyId} Version={Version}",
             serverSnippet.UniqueId,
             serverCopy.UniqueId,

@@ -47,9 +47,9 @@ namespace RenriVel.Sync
       {
         if (serverSettingsItem.IsDeleted == true)
         {
-          wp.LogDebug("eM Sync Settings conflict comparison for catch-up server deletion {SettingsId}", serverSettingsItem.Id);
+          logger.LogDebug("eM Sync Settings conflict comparison for catch-up server deletion {SettingsId}", serverSettingsItem.Id);
         }
-        else if (wp.IsEnabled(LogLevel.Debug))
+        else if (logger.IsEnabled(LogLevel.Debug))
         {
           // The server payload is parsed here only to log differences, and only at Debug level. A
           // deleted item has no payload to parse, so it gets a plain log line instead.
@@ -348,7 +348,7 @@ namespace RenriVel.Sync
           }
           catch (Exception ex) when (ex is InvalidOperationException or FormatException or XmlException)
           {
-            wp.LogWarning("eM Sync: Rejected invalid eM Sync {EntityType} item {EntityId} v{Version} Error={Error}",
+            logger.LogWarning("eM Sync: Rejected invalid eM Sync {EntityType} item {EntityId} v{Version} Error={Error}",
               entityType,
               item.Id,
               item.Version,
@@ -422,7 +422,7 @@ namespace RenriVel.Sync
         HandleInvalidEntityIncident(CreateInvalidEntityIncident(entityType, invalidEntityItems), showToUser: true);
       }
 
-      wp.LogDebug("eM Sync: Incoming changes applied: created={CreatedCount}, updated={UpdatedCount}, deleted={DeletedCount}, skipped={SkippedCount}",
+      logger.LogDebug("eM Sync: Incoming changes applied: created={CreatedCount}, updated={UpdatedCount}, deleted={DeletedCount}, skipped={SkippedCount}",
         created,
         updated,
         deleted,

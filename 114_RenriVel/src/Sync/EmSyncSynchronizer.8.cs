@@ -46,7 +46,7 @@ namespace RenriVel.Sync
             // "section" for settings and for items with no ID.
             if (item.Id == null || item.Version == null)
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason={Reason}",
                     entityType,
                     item.Id,
@@ -76,7 +76,7 @@ namespace RenriVel.Sync
             document = LoadXml(item.DecryptedValue ?? string.Empty);
             if (document?.DocumentElement == null)
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason=malformed XML or missing document root",
                     entityType,
                     item.Id,
@@ -104,7 +104,7 @@ namespace RenriVel.Sync
             }
             catch (InvalidOperationException)
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason=invalid payload format declaration",
                     entityType,
                     item.Id,
@@ -119,7 +119,7 @@ namespace RenriVel.Sync
             // explicit, readable declaration that the policy rejects goes to the unsupported list.
             if (hasPayloadFormatDeclaration && !EmSyncPayloadFormatPolicy.IsSupported(entityType, payloadFormatVersion))
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason=unsupported payload format FormatVersion={FormatVersion}",
                     entityType,
                     item.Id,
@@ -155,7 +155,7 @@ namespace RenriVel.Sync
             if (document.DocumentElement.Name != expectedRoot ||
                 (entityType == EntityType.Settings && document.SelectSingleNode("/settings/general-settings") == null))
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason={Reason}",
                     entityType,
                     item.Id,
@@ -178,7 +178,7 @@ namespace RenriVel.Sync
                     !document.DocumentElement.HasAttribute("name") ||
                     !document.DocumentElement.HasAttribute("allow-edit"))
                 {
-                    wp.LogWarning(
+                    logger.LogWarning(
                         "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason={Reason}",
                         entityType,
                         item.Id,
@@ -196,7 +196,7 @@ namespace RenriVel.Sync
                 // content from being stored under another item's identity.
                 if (payloadUid != item.Id)
                 {
-                    wp.LogWarning(
+                    logger.LogWarning(
                         "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason=payload ID does not match server item ID",
                         entityType,
                         item.Id,
@@ -302,7 +302,7 @@ namespace RenriVel.Sync
 
             if (removed)
             {
-                wp.LogInformation(
+                logger.LogInformation(
                     "eM Sync: Unsupported payload quarantine cleared. Entity={Entity} Id={Id}",
                     entityType,
                     entityId);
@@ -313,7 +313,7 @@ namespace RenriVel.Sync
         {
             if (items.Count == 0)
             {
-                wp.LogDebug("eM Sync: Incoming changes: {Entity} none", entityType);
+                logger.LogDebug("eM Sync: Incoming changes: {Entity} none", entityType);
                 return;
             }
 
@@ -322,7 +322,7 @@ namespace RenriVel.Sync
             var deletedCount = items.Count(x => x.IsDeleted == true);
             var updatedCount = items.Count - deletedCount;
 
-            wp.LogDebug(
+            logger.LogDebug(
                 "eM Sync: Incoming changes: {Entity} total={TotalCount}, updated={UpdatedCount}, deleted={DeletedCount}",
                 entityType,
                 items.Count,

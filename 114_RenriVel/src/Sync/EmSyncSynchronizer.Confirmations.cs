@@ -19,7 +19,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 	/// </summary>
 	public void ConfirmUpdateOnServer(EntityChangeConfirmation entity, bool clearLocalChanges = true)
 	{
-		this.wp.
+		this.logger.
 			LogDebug(
 				"Cloud Sync: Sync confirmed: {Entity} {Operation} id={Id} v{Version}",
 				entity.Entity, entity.Operation, entity.Id, entity.Version ?? default);
@@ -188,7 +188,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		if (!this.IsAllowedOperation(operation))
 			return;
 
-		this.wp.LogDebug(
+		this.logger.LogDebug(
 			"Cloud Sync: Queue sync operation: {Entity} {Operation} id={Id} v{Version}",
 			operation.EntityType,
 			operation.Operation,
@@ -273,7 +273,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		// change flag stays set for a later attempt.
 		if (!this.CanWritePayload(entityType, snippet.EmSyncPayloadFormatVersion))
 		{
-			this.wp.LogDebug(
+			this.logger.LogDebug(
 				"Cloud Sync: Deferred Cloud Sync update for {EntityType} {EntityId} until its payload format is known",
 				snippet.Type,
 				snippet.UniqueId);
@@ -312,13 +312,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 	{
 		if (account is DravaNorAccountConfiguration)
 		{
-			this.wp.LogWarning("Cloud Sync: Tried to create Cloud Sync Account on server");
+			this.logger.LogWarning("Cloud Sync: Tried to create Cloud Sync Account on server");
 			return;
 		}
 
 		if (account.CanBeExported() is false)
 		{
-			this.wp.LogWarning("Cloud Sync: Tried to create managed Account {EntityId} on Cloud Sync server", account.ConfigurationUID);
+			this.logger.LogWarning("Cloud Sync: Tried to create managed Account {EntityId} on Cloud Sync server", account.ConfigurationUID);
 			return;
 		}
 
@@ -335,13 +335,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 	{
 		if (account is DravaNorAccountConfiguration)
 		{
-			this.wp.LogWarning("Cloud Sync: Tried to update Cloud Sync Account on server");
+			this.logger.LogWarning("Cloud Sync: Tried to update Cloud Sync Account on server");
 			return;
 		}
 
 		if (account.CanBeExported() is false)
 		{
-			this.wp.LogWarning("Cloud Sync: Tried to update managed Account {EntityId} on Cloud Sync server", account.ConfigurationUID);
+			this.logger.LogWarning("Cloud Sync: Tried to update managed Account {EntityId} on Cloud Sync server", account.ConfigurationUID);
 			return;
 		}
 
@@ -351,13 +351,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		{
 			if (account.EmSyncPayloadFormatVersion is null)
 			{
-				this.wp.LogDebug(
+				this.logger.LogDebug(
 					"Cloud Sync: Deferred Cloud Sync Account update {EntityId} because the account is not on the server yet",
 					account.ConfigurationUID);
 			}
 			else
 			{
-				this.wp.LogWarning(
+				this.logger.LogWarning(
 					"Cloud Sync: Deferred Cloud Sync Account update {EntityId} because its payload format {FormatVersion} cannot be written by this client",
 					account.ConfigurationUID,
 					account.EmSyncPayloadFormatVersion);
@@ -375,7 +375,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 	{
 		if (account is DravaNorAccountConfiguration)
 		{
-			this.wp.LogWarning("Cloud Sync: Tried to delete Cloud Sync Account on server");
+			this.logger.LogWarning("Cloud Sync: Tried to delete Cloud Sync Account on server");
 			return;
 		}
 
@@ -386,7 +386,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		// delete is queued.
 		if (this.HasPendingDeleteFromServerDecision(account))
 		{
-			this.wp.LogDebug(
+			this.logger.LogDebug(
 				"Cloud Sync: Skipped queuing server delete for account {AccountId} because a pending server delete decision already exists",
 				account.ConfigurationUID);
 			return;
@@ -423,7 +423,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
 		if (!this.CanWritePayload(EntityType.Settings, settings.EmSyncPayloadFormatVersion))
 		{
-			this.wp.LogDebug("Cloud Sync: Deferred Cloud Sync Settings update until its payload format is known");
+			this.logger.LogDebug("Cloud Sync: Deferred Cloud Sync Settings update until its payload format is known");
 			return;
 		}
 
@@ -456,7 +456,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
 		if (!this.CanWritePayload(EntityType.Template, template.EmSyncPayloadFormatVersion))
 		{
-			this.wp.LogDebug(
+			this.logger.LogDebug(
 				"Cloud Sync: Deferred Cloud Sync Template update {EntityId} until its payload format is known",
 				template.UniqueId);
 			return;

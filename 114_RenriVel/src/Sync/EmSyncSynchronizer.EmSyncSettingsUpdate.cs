@@ -39,16 +39,16 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 			}
 
 			var registrationService = new EmSyncAccountRegistrationService(
-				wo.Value,
+				interactionController.Value,
 				emSyncConfiguration.ServerUrl,
-				wp);
+				logger);
 			var authResult = await registrationService.LoginAsync(
 				credentialsConfiguration.Username,
 				credentialsConfiguration.Secret,
 				cancellationToken).ConfigureAwait(false);
 			if (!authResult.Succeeded)
 			{
-				wp.LogDebug("eM Sync: Startup activation check did not enable eM Sync account: {ResultCode}",
+				logger.LogDebug("eM Sync: Startup activation check did not enable eM Sync account: {ResultCode}",
 					authResult.Code);
 				return;
 			}
@@ -70,13 +70,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 			// Notification, logging and resetting the confirmation watch run outside the lock,
 			// after the flag is set, so they never run while the lock is held.
 			ShowAccountActivatedNotification(syncAccount);
-			wp.LogInformation(
+			logger.LogInformation(
 				"eM Sync: Enabled eM Sync account during startup after successful authentication check");
 			ResetWatchForConfirmationEmail();
 		}
 		catch (Exception ex)
 		{
-			wp.LogError(
+			logger.LogError(
 				"eM Sync: Error while checking eM Sync account activation during startup Error={Error}",
 				EmSyncLog.FormatException(ex));
 		}
@@ -98,7 +98,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 			.OrderByDescending(m => m.ReceivedDate)
 			.ToList();
 
-		wp.LogDebug("eM Sync: Found {CountEmails} emails with eM Sync header", confirmationMails.Count);
+		logger.LogDebug("eM Sync: Found {CountEmails} emails with eM Sync header", confirmationMails.Count);
 
 		foreach (var mail in confirmationMails)
 		{
@@ -145,7 +145,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 			}
 		}
 
-		wo.Value.ShowInAppNotification(syncAccount,
+		interactionController.Value.ShowInAppNotification(syncAccount,
 			new SimpleAccountInAppNotification(RenriVel.Protocols.Resources.Protocols.EmSync.Title, RenriVel.Protocols.Resources.Protocols.EmSync.AccountHasBeenActivated,
 				syncAccount.Configuration));
 	}
@@ -193,7 +193,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
 		if (restoreSettingsDuringInitialSetup && importedItems.Count > 0)
 		{
-			wp.LogDebug("eM Sync: Applying authoritative server Settings during first-run setup");
+			logger.LogDebug("eM Sync: Applying authoritative server Settings during first-run setup");
 		}
 
 		// Local edits are pending. During first-run setup the server copy wins instead, so this
@@ -217,7 +217,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 			{
 				if (conflictItem.IsDeleted == true)
 				{
-					wp.LogDebug("eM Sync Settings conflict comparison for incoming server deletion {SettingsId}", conflictItem.Id);
+					logger.LogDebug("eM Sync Settings conflict comparison for incoming server deletion {SettingsId}", conflictItem.Id);
 				}
 				else
 				{
@@ -293,7 +293,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 			Settings.ForceSave();
 		}
 
-		wp.LogDebug("eM Sync: Settings update applied: {AppliedCount} of {TotalCount}", importedItems.Count, typedItems.Count);
+		logger.LogDebug("eM Sync: Settings update applied: {AppliedCount} of {TotalCount}", importedItems.Count, typedItems.Count);
 		return EmSyncSettingsUpdateResult.Applied;
 	}
 

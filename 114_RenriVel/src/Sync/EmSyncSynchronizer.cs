@@ -14,14 +14,14 @@ using Microsoft.Extensions.Logging;
 namespace RenriVel.Sync;
 public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChanges, IEmSyncPushChanges, IEmSyncPrepareChanges, IDisposable
 {
-    private Lazy<BaseSnippetList> m_snippets;
-    private Lazy<TemplateList> m_templates;
-    private Lazy<AccountManager> m_accountManager;
-    private Lazy<Settings.Settings> m_settings;
-    private Lazy<SettingsImporter> m_settingsImporter;
-    private Lazy<SettingsExporter> m_settingsExporter;
-    private Lazy<IInteractionController> m_interactionController;
-    private ILogger<EmSyncSynchronizer> m_logger;
+    private Lazy<BaseSnippetList> snippets;
+    private Lazy<TemplateList> templates;
+    private Lazy<AccountManager> accountManager;
+    private Lazy<Settings.Settings> settings;
+    private Lazy<SettingsImporter> settingsImporter;
+    private Lazy<SettingsExporter> settingsExporter;
+    private Lazy<IInteractionController> interactionController;
+    private ILogger<EmSyncSynchronizer> logger;
     private readonly GeneralSettingsImportService generalSettingsImportService;
     private readonly Lock lifecycleLock = new();
     private CancellationTokenSource? startupActivationCancellation;
@@ -73,7 +73,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         var syncAccount = SyncAccountConfiguration;
         if (syncAccount == null)
         {
-            m_logger.LogWarning("eM Sync: Cannot update accounts because no eM Sync account is available");
+            logger.LogWarning("eM Sync: Cannot update accounts because no eM Sync account is available");
             return EmSyncIncomingChangeDisposition.Accepted;
         }
 
@@ -115,7 +115,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     if (importedAccounts.Count != 1 ||
                         importedAccounts[0] is DravaNorAccountConfiguration)
                     {
-                        m_logger.LogWarning(
+                        logger.LogWarning(
                             "eM Sync: Quarantine. Entity=Account Id={Id} Version={Version} Scope=item Reason={Reason}",
                             changedItem.Id,
                             changedItem.Version,
@@ -140,7 +140,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     // tracks. A null server ID always fails here.
                     if (!changedItem.Id.HasValue || parsedAccountId != changedItem.Id.Value)
                     {
-                        m_logger.LogWarning(
+                        logger.LogWarning(
                             "eM Sync: Quarantine. Entity=Account Id={Id} Version={Version} Scope=item Reason=payload account ID does not match server item ID",
                             changedItem.Id,
                             changedItem.Version);
@@ -158,7 +158,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 catch (Exception ex) when (
                     ex is InvalidOperationException or FormatException or XmlException)
                 {
-                    m_logger.LogWarning(
+                    logger.LogWarning(
                         "eM Sync: Rejected invalid eM Sync Account item {EntityId} v{Version} Error={Error}",
                         changedItem.Id,
                         changedItem.Version,
@@ -227,15 +227,15 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         var missingAccountIdChanges = Get(AccountChangeGroup.MissingAccountId);
         if (missingAccountIdChanges.Count > 0)
-            m_logger.LogWarning("eM Sync: Found {Count} server account changes with missing account id, skipping them", missingAccountIdChanges.Count);
+            logger.LogWarning("eM Sync: Found {Count} server account changes with missing account id, skipping them", missingAccountIdChanges.Count);
 
         var syncAccountChanges = Get(AccountChangeGroup.SyncAccount);
         foreach (var change in syncAccountChanges)
-            m_logger.LogDebug("eM Sync: Skipping server account change for eM Sync account {AccountId}", change.AccountId);
+            logger.LogDebug("eM Sync: Skipping server account change for eM Sync account {AccountId}", change.AccountId);
 
         var invalidPayloadChanges = Get(AccountChangeGroup.InvalidPayload);
         if (invalidPayloadChanges.Count > 0)
-            m_logger.LogWarning("eM Sync: Found {Count} server account changes with invalid payload, skipping them", invalidPayloadChanges.Count);
+            logger.LogWarning("eM Sync: Found {Count} server account changes with invalid payload, skipping them", invalidPayloadChanges.Count);
 
         var validChanges = Get(AccountChangeGroup.ValidChange);
         // Several versions of the same account can arrive in one batch, and only the highest
@@ -255,7 +255,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             .Where(change => change.IsDeleted)
             .ToList();
 
-        m_logger.LogDebug(
+        logger.LogDebug(
             "eM Sync: Account changes from server: new={NewCount}, updated={UpdatedCount}, deleted={DeletedCount}",
             newAccountChanges.Count,
             updatedAccountChanges.Count,
@@ -329,7 +329,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             if (existingAccount == null)
             {
                 if (TrySupersedeAccountDecision(change.AccountId))
-                    m_logger.LogDebug(
+                    logger.LogDebug(
                         "eM Sync: Superseded stale pending account decision for deleted server account {AccountId}",
                         change.AccountId);
                 rejectedCount++;
@@ -406,13 +406,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             AddAccountToSyncList(existingAccount.Configuration);
 
             updatedCount++;
-            m_logger.LogDebug(
+            logger.LogDebug(
                 "eM Sync: Updated account version from server: {AccountId} v{Version}",
                 existingAccount.Configuration.ConfigurationUID,
                 change.Version);
         }
 
-        m_logger.LogDebug(
+        logger.LogDebug(
             "eM Sync: Account changes from server applied: queuedImports={QueuedImportCount}, queuedDeletes={QueuedDeleteCount},updated={UpdatedCount}, imported={DirectImportCount}, collected={CollectedCount}, skippedInvalid={SkippedCount}skippedValid={SkippedValidCount}",
             queuedImportCount,
             queuedDeleteCount,
@@ -444,13 +444,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         var syncAccount = SyncAccountConfiguration;
         if (syncAccount == null)
         {
-            var externalCallbacks = m_interactionController.Value == null
+            var externalCallbacks = interactionController.Value == null
                 ? EmSyncServiceCallbacks.Empty
                 : new EmSyncServiceCallbacks(
-                    m_interactionController.Value.RequestPairingAuthorizationAsync,
-                    m_interactionController.Value.ConfirmServerAsync);
+                    interactionController.Value.RequestPairingAuthorizationAsync,
+                    interactionController.Value.ConfirmServerAsync);
             syncAccount = new DravaNorAccountConfiguration(
-                m_interactionController.Value?.ClientPlatform,
+                interactionController.Value?.ClientPlatform,
                 callbacks: externalCallbacks);
         }
 
