@@ -94,7 +94,7 @@ public sealed class EmSyncAccountRegistrationService
         }
         catch (Exception ex)
         {
-            logger.LogError("dravaNor: Login failed. Endpoint=authentication/authenticate Error={Error}", DravaNorLog.FormatException(ex));
+            logger.LogError("dravaNor: Login failed. Endpoint=authentication/authenticate Error={Error}", EmSyncLog.FormatException(ex));
             return new EmSyncAuthResult(EmSyncAuthResultCode.ServerError, ex.Message, ex);
         }
     }
@@ -158,7 +158,7 @@ public sealed class EmSyncAccountRegistrationService
             // Client-side 4xx errors are logged as warnings and everything else as errors, but
             // both are returned as ServerError with the server's first validation message when one
             // is available.
-            logger.Log(ex is ProblemDetails problemDetails && problemDetails.ResponseStatusCode is >= 400 and < 500 ? LogLevel.Warning : LogLevel.Error, "dravaNor: Registration failed. Endpoint=authentication/register Error={Error}", DravaNorLog.FormatException(ex));
+            logger.Log(ex is ProblemDetails problemDetails && problemDetails.ResponseStatusCode is >= 400 and < 500 ? LogLevel.Warning : LogLevel.Error, "dravaNor: Registration failed. Endpoint=authentication/register Error={Error}", EmSyncLog.FormatException(ex));
             var message = ex is ProblemDetails pd
                 ? GetProblemDetailsException(pd)
                 : ex.Message;
@@ -289,7 +289,7 @@ public sealed class EmSyncAccountRegistrationService
         }
         catch (Exception ex)
         {
-            logger.Log(ex is ProblemDetails problemDetails && problemDetails.ResponseStatusCode is >= 400 and < 500 ? LogLevel.Warning : LogLevel.Error, "dravaNor: Password change failed. Endpoint=user/change-password Error={Error}", DravaNorLog.FormatException(ex));
+            logger.Log(ex is ProblemDetails problemDetails && problemDetails.ResponseStatusCode is >= 400 and < 500 ? LogLevel.Warning : LogLevel.Error, "dravaNor: Password change failed. Endpoint=user/change-password Error={Error}", EmSyncLog.FormatException(ex));
             var message = ex is ProblemDetails pd
                 ? GetProblemDetailsException(pd)
                 : ex.Message;

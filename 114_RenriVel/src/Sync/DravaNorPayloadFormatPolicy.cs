@@ -6,7 +6,7 @@ using RenriVel.Sync.Client.Generated.Models;
 
 namespace RenriVel.Sync;
 
-internal static class DravaNorPayloadFormatPolicy
+internal static class EmSyncPayloadFormatPolicy
 {
     public const int StandaloneCurrentVersion = 1;
 

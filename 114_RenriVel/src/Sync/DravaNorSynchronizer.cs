@@ -42,7 +42,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         if (changed)
             logger.LogWarning("dravaNor: Quarantine updated. Entity={Entity} Scope={Scope} Count={Count} RetryVersion={RetryVersion}",
-                incident.EntityType, incident.EntityType == EntityType.settings || merged.Items.Any(item => !item.EntityId.HasValue) ? "section" : "item", merged.Items.Count, merged.RetryVersion);
+                incident.EntityType, incident.EntityType == EntityType.Settings || merged.Items.Any(item => !item.EntityId.HasValue) ? "section" : "item", merged.Items.Count, merged.RetryVersion);
         
         // The event fires whenever notify is set, even if the merge changed nothing.
         if (notify)
@@ -74,12 +74,12 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 // non-settings types, items of other entities also stay. For settings, every item
                 // at or below the version is cleared regardless of id. For example, recovering
                 // settings at v5 removes {X v5, Y v3} but keeps {Z v6}.
-                var items = incident.Items.Where(item => (item.ServerVersion ?? 0) > serverVersion || (entityType != EntityType.settings && item.EntityId is { } id && id != entityId)).ToList();
+                var items = incident.Items.Where(item => (item.ServerVersion ?? 0) > serverVersion || (entityType != EntityType.Settings && item.EntityId is { } id && id != entityId)).ToList();
                 recoveredCount += incident.Items.Count - items.Count;
                 if (items.Count > 0)
                     updated.Add(incident with { Items = items });
             }
-            hasSettingsIncident = updated.Any(incident => incident.EntityType == EntityType.settings);
+            hasSettingsIncident = updated.Any(incident => incident.EntityType == EntityType.Settings);
             return updated;
         });
         // Unsupported-format entries for this entity are kept only when their version is at or
@@ -90,7 +90,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 entityType, entityId, serverVersion, recoveredCount);
         // The separate settings incident is cleared only when no settings entry remains in the
         // pending list.
-        if (entityType == EntityType.settings && !hasSettingsIncident)
+        if (entityType == EntityType.Settings && !hasSettingsIncident)
             account.PendingInvalidSettingsIncident = null;
     }
 
@@ -110,7 +110,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         }
         catch (Exception ex) when (ex is InvalidOperationException or NotSupportedException or FormatException)
         {
-            logger.LogWarning("dravaNor: Cannot build dravaNor repair operations for {EntityType} Error={Error}", entityType, DravaNorLog.FormatException(ex));
+            logger.LogWarning("dravaNor: Cannot build dravaNor repair operations for {EntityType} Error={Error}", entityType, EmSyncLog.FormatException(ex));
             return new EmSyncInvalidEntityRepairPlan(entityType, Array.Empty<SyncOperation>(), 0, false);
         }
 
@@ -122,17 +122,17 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     {
         switch (entityType)
         {
-            case EntityType.settings:
+            case EntityType.Settings:
                 // The settings operation is forced onto the quarantined id and server version.
                 return PrepareSyncOperationUpdate(Settings) with { Id = id, Version = serverVersion };
-            case EntityType.account:
+            case EntityType.Account:
                 var account = AccountManager.GetAccountById(id.ToString("D"));
                 // An account is repaired only if it exists locally and is still selected for
                 // syncing. Otherwise it falls through to a delete.
                 if (account != null && SyncAccountConfiguration?.AccountsToSync.Contains(id) == true)
                     return PrepareSyncOperationUpdate(account.Configuration) with { Version = serverVersion };
                 break;
-            case EntityType.snippet:
+            case EntityType.Snippet:
             case EntityType.secureSnippet:
                 var snippet = Snippets.GetByUniqueId(id);
                 // A snippet must exist, must not be ignored, and must match the requested snippet
@@ -141,7 +141,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     (entityType == EntityType.secureSnippet ? snippet.Type == SnippetType.SecureSnippet : snippet.Type == SnippetType.Snippet))
                     return PrepareSyncOperationUpdate(snippet) with { Version = serverVersion };
                 break;
-            case EntityType.template:
+            case EntityType.Template:
                 var template = Templates.GetByUniqueId(id);
                 if (template != null && !IsIgnoredForDravaNor(template))
                     return PrepareSyncOperationUpdate(template) with { Version = serverVersion };
@@ -182,7 +182,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         // the quarantine is cleared only once repairs are queued.
         account.StageInvalidEntityRepairOperations(plan.Operations);
         syncAccount.UpdatePendingInvalidEntityIncidents(current => current.Where(incident => incident.EntityType != entityType).ToList());
-        if (entityType == EntityType.settings)
+        if (entityType == EntityType.Settings)
             syncAccount.PendingInvalidSettingsIncident = null;
         account.ProcessSyncOperations();
         logger.LogInformation("dravaNor: Quarantine repair staged. Entity={Entity} Queued={Count} Deletes={Deletes}", entityType, plan.Operations.Count, plan.DeleteCount);
@@ -198,9 +198,9 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     {
         switch (entityType)
         {
-            case EntityType.settings:
+            case EntityType.Settings:
                 return Settings.SyncServerVersion ?? 0;
-            case EntityType.account:
+            case EntityType.Account:
                 return AccountManager.Accounts
                     .Where(account => account.Configuration is not DravaNorAccountConfiguration)
                     .Select(account => ((IDravaNorEntity)account.Configuration).SyncServerVersion)
@@ -212,13 +212,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     .Select(snippet => snippet.SyncServerVersion)
                     .DefaultIfEmpty()
                     .Max();
-            case EntityType.snippet:
+            case EntityType.Snippet:
                 return Snippets
                     .Where(snippet => snippet.Type == SnippetType.Snippet)
                     .Select(snippet => snippet.SyncServerVersion)
                     .DefaultIfEmpty()
                     .Max();
-            case EntityType.template:
+            case EntityType.Template:
                 return Templates
                     .Select(template => template.SyncServerVersion)
                     .DefaultIfEmpty()
@@ -243,7 +243,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             .Where(item => item.Entity == entityType);
         // Settings keep only the single highest version across all incoming items. Other types
         // keep one item per id. On equal versions the first item in input order wins.
-        var candidates = entityType == EntityType.settings
+        var candidates = entityType == EntityType.Settings
             ? incomingItems.OrderByDescending(item => item.Version ?? 0).Take(1)
             : incomingItems
                 .GroupBy(item => item.Id)
@@ -297,6 +297,6 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         return accountConfiguration.UnsupportedEntityItems.FirstOrDefault(unsupported =>
             unsupported.EntityType == entityType && unsupported.EntityId == entityId &&
-            unsupported.ServerVersion == serverVersion && DravaNorPayloadFormatPolicy.IsSupported(entityType, unsupported.DeclaredPayloadFormatVersion));
+            unsupported.ServerVersion == serverVersion && EmSyncPayloadFormatPolicy.IsSupported(entityType, unsupported.DeclaredPayloadFormatVersion));
     }
 }

@@ -419,7 +419,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             serverTemplate.BackgroundImage,
             0,
             serverTemplate.AllAttachments,
-            DataSource.eMSync
+            DataSource.EmSync
         );
 
         collection.Add(serverCopy);
@@ -478,7 +478,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             // and it takes on the server content and version.
             if (entityFromDb.DataSource == DataSource.Local)
             {
-                entityFromDb.DataSource = DataSource.eMSync;
+                entityFromDb.DataSource = DataSource.EmSync;
             }
 
             entityFromDb.BeginUpdate();
@@ -523,7 +523,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             XmlElement? element = doc?.DocumentElement;
             if (element == null) return null;
 
-            Storage.Application.Template.Template? template = SettingsImporter.ImportSingleTemplate(element, serverItem.Version, DataSource.eMSync)?.Template;
+            Storage.Application.Template.Template? template = SettingsImporter.ImportSingleTemplate(element, serverItem.Version, DataSource.EmSync)?.Template;
             if (template != null)
             {
                 template.EmSyncPayloadFormatVersion = GetPayloadFormatVersion(EntityType.Template, doc!);
@@ -603,7 +603,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             serverSnippet.ServerName,
             serverSnippet.ServerId,
             0,
-            DataSource.eMSync
+            DataSource.EmSync
         );
 
         collection.Add(serverCopy);

@@ -662,7 +662,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             // content is applied to it.
             if (entityFromDb.DataSource == DataSource.Local)
             {
-                entityFromDb.DataSource = DataSource.Online;
+                entityFromDb.DataSource = DataSource.EmSync;
             }
 
             entityFromDb.BeginUpdate();
@@ -735,8 +735,8 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var version = serverItem.Version != null ? (VersionId?)serverItem.Version.Value : null;
             var snippet = serverItem.Entity switch
             {
-                EntityType.Signature => SettingsImporter.ImportSingleSignature(root, version, DataSource.Online).Snippet,
-                EntityType.QuickText => SettingsImporter.ImportSingleQuickText(root, version, DataSource.Online).Snippet,
+                EntityType.Signature => SettingsImporter.ImportSingleSignature(root, version, DataSource.EmSync).Snippet,
+                EntityType.QuickText => SettingsImporter.ImportSingleQuickText(root, version, DataSource.EmSync).Snippet,
                 _ => null
             };
 

@@ -207,7 +207,7 @@ namespace RenriVel.Sync
           var templateNode = xml.DocumentElement;
           // A payload with no root element, or one the importer rejects, yields null, and
           // UpdateEntities records it as an invalid payload.
-          return templateNode != null ? SettingsImporter.ImportSingleTemplate(templateNode, version, DataSource.Server)?.Template : null;
+          return templateNode != null ? SettingsImporter.ImportSingleTemplate(templateNode, version, DataSource.EmSync)?.Template : null;
         },
         updateLocalEntity: (template, templateFromDb, newVersion) =>
         {
@@ -222,7 +222,7 @@ namespace RenriVel.Sync
           // Entities with no recorded source are marked as coming from the server once it updates
           // them. Any other source is kept.
           if (templateFromDb.DataSource == DataSource.None)
-            templateFromDb.DataSource = DataSource.Server;
+            templateFromDb.DataSource = DataSource.EmSync;
 
           // Priority and version are set inside the same Begin/EndUpdate pair as UpdateFrom, so
           // the changes are committed together.
@@ -281,7 +281,7 @@ namespace RenriVel.Sync
       }
 
       if (snippetFromDb.DataSource == DataSource.None)
-        snippetFromDb.DataSource = DataSource.Server;
+        snippetFromDb.DataSource = DataSource.EmSync;
 
       snippetFromDb.BeginUpdate();
       snippetFromDb.Priority = snippet!.Priority;
