@@ -85,7 +85,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 if (!currentSyncAccount.TryUpdatePendingAccountDecision(sanitizedDecision, expectedRevision, EmSyncPendingAccountDecisionState.Pending))
                     return false;
 
-                deferredDecisionDeleteDecision = pendingDecision.Kind == EmSyncPendingAccountDecisionKind.Delete ? pendingDecision : null;
+                deferredDecisionDeleteDecision = pendingDecision.Kind == EmSyncPendingAccountDecisionKind.DeleteFromServer ? pendingDecision : null;
             }
             else
             {
@@ -188,10 +188,10 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         switch (decision.Kind)
         {
-            case EmSyncPendingAccountDecisionKind.Import:
+            case EmSyncPendingAccountDecisionKind.ImportFromServer:
                 ApplyAcceptedImportFromServer(decision);
                 break;
-            case EmSyncPendingAccountDecisionKind.Delete:
+            case EmSyncPendingAccountDecisionKind.DeleteFromServer:
                 ApplyAcceptedDeleteFromServer(decision);
                 break;
             default:
@@ -266,7 +266,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var existingDecision = syncAccount.GetLatestAccountDecisionByAccountId(configuration.ConfigurationUID);
             if (existingDecision != null)
             {
-                if (existingDecision.Kind == EmSyncPendingAccountDecisionKind.Import)
+                if (existingDecision.Kind == EmSyncPendingAccountDecisionKind.ImportFromServer)
                 {
                     // A server version that is not newer than the one already recorded leaves the
                     // decision unchanged. This keeps repeated or out-of-order pushes from bumping
@@ -307,7 +307,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var importDecision = new EmSyncPendingAccountDecisionRecord
             {
                 RequestId = Guid.CreateVersion7(),
-                Kind = EmSyncPendingAccountDecisionKind.Import,
+                Kind = EmSyncPendingAccountDecisionKind.ImportFromServer,
                 State = EmSyncPendingAccountDecisionState.Pending,
                 AccountId = configuration.ConfigurationUID,
                 AccountName = configuration.AccountName,
@@ -363,7 +363,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var existingDecision = syncAccount.GetLatestAccountDecisionByAccountId(existingAccount.Configuration.ConfigurationUID);
             if (existingDecision != null)
             {
-                if (existingDecision.Kind == EmSyncPendingAccountDecisionKind.Delete)
+                if (existingDecision.Kind == EmSyncPendingAccountDecisionKind.DeleteFromServer)
                 {
                     // As with imports, a delete whose server version is not newer is dropped.
                     if (version <= existingDecision.Version)
@@ -398,7 +398,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var deleteDecision = new EmSyncPendingAccountDecisionRecord
             {
                 RequestId = Guid.CreateVersion7(),
-                Kind = EmSyncPendingAccountDecisionKind.Delete,
+                Kind = EmSyncPendingAccountDecisionKind.DeleteFromServer,
                 State = EmSyncPendingAccountDecisionState.Pending,
                 AccountId = existingAccount.Configuration.ConfigurationUID,
                 AccountName = existingAccount.Configuration.AccountName,
@@ -492,7 +492,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         // Only a delete that is still pending counts. Declined or import decisions for the same
         // account give null.
         var decision = syncAccount.GetPendingAccountDecisionByAccountId(configuration.ConfigurationUID);
-        if (decision == null || decision.Kind != EmSyncPendingAccountDecisionKind.Delete || decision.State != EmSyncPendingAccountDecisionState.Pending)
+        if (decision == null || decision.Kind != EmSyncPendingAccountDecisionKind.DeleteFromServer || decision.State != EmSyncPendingAccountDecisionState.Pending)
             return null;
 
         return decision;

@@ -446,7 +446,7 @@ namespace RenriVel.Sync
             {
                 // A local choice that cannot be applied leaves the conflict in currentConflicts,
                 // so the user can still pick it later or choose the server version instead.
-                if (resolution == EmSyncConflictResolution.Local && !CanApplyLocalConflictResolution(conflict))
+                if (resolution == EmSyncConflictResolution.AcceptLocal && !CanApplyLocalConflictResolution(conflict))
                 {
                     logger.LogWarning(
                         "eM Sync: Cannot accept local eM Sync {EntityType} conflict {RequestId} because no supported payload format is available; keeping the conflict pending",
@@ -469,8 +469,8 @@ namespace RenriVel.Sync
                 // cleared.
                 Action applyResolution = resolution switch
                 {
-                    EmSyncConflictResolution.Server => () => ApplyServerConflictResolution(conflict),
-                    EmSyncConflictResolution.Local => () => ApplyLocalConflictResolution(conflict),
+                    EmSyncConflictResolution.AcceptServer => () => ApplyServerConflictResolution(conflict),
+                    EmSyncConflictResolution.AcceptLocal => () => ApplyLocalConflictResolution(conflict),
                     _ => throw new ArgumentOutOfRangeException(nameof(resolution), resolution, null)
                 };
 

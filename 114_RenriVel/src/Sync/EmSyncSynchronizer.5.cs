@@ -262,7 +262,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     /// </summary>
     public void SetAccountImportMode(IEmSyncSynchronizer.AccountImportMode mode)
     {
-        if (mode == IEmSyncSynchronizer.AccountImportMode.Collect)
+        if (mode == IEmSyncSynchronizer.AccountImportMode.CollectForSelection)
         {
             lock (accountImportsLock)
             {
@@ -295,7 +295,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             RemoveCollectedAccountImport(accountImport);
         }
 
-        currentImportMode = IEmSyncSynchronizer.AccountImportMode.Immediate;
+        currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
     }
 
     public void ApplyAccountImportSelections(IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport> accountImports, ISet<string> selectedAccountIds)
@@ -326,7 +326,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         // If the newest decision already declines this same version, nothing is stored, so
         // repeating a selection does not add duplicate records.
         if (latestDecision != null
-            && latestDecision.Kind == EmSyncPendingAccountDecisionKind.AddFromServer
+            && latestDecision.Kind == EmSyncPendingAccountDecisionKind.ImportFromServer
             && latestDecision.State == EmSyncPendingAccountDecisionState.Declined
             && latestDecision.Version == accountImport.Version)
         {
@@ -339,7 +339,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             syncAccount.StorePendingAccountDecision(new EmSyncPendingAccountDecisionRecord
             {
                 RequestId = Guid.CreateVersion7(),
-                Kind = EmSyncPendingAccountDecisionKind.AddFromServer,
+                Kind = EmSyncPendingAccountDecisionKind.ImportFromServer,
                 State = EmSyncPendingAccountDecisionState.Declined,
                 AccountId = accountImport.Account.ConfigurationUID,
                 AccountName = string.Empty,

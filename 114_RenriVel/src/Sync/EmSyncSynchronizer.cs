@@ -43,7 +43,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
     public const string EmSyncConfirmationHeaderName = "X-eMSync-Confirmation-Code";
 
-    private volatile IEmSyncSynchronizer.AccountImportMode currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+    private volatile IEmSyncSynchronizer.AccountImportMode currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
     private readonly Lock accountImportsLock = new();
     private readonly List<IEmSyncSynchronizer.CollectedAccountImport> collectedAccountImports = [];
 
@@ -277,7 +277,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         {
             skippedCount = newAccountChanges.Count;
         }
-        else if (currentImportMode == IEmSyncSynchronizer.AccountImportMode.Collect)
+        else if (currentImportMode == IEmSyncSynchronizer.AccountImportMode.CollectForSelection)
         {
             using (accountImportsLock.EnterScope())
             {
@@ -351,7 +351,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var pendingAcceptanceRecord = SyncAccount?.GetLatestAccountDecisionByAccountId(
                 existingAccount.Configuration.ConfigurationUID);
             if (pendingAcceptanceRecord?.State == EmSyncPendingAccountDecisionState.Declined &&
-                pendingAcceptanceRecord.Kind == EmSyncPendingAccountDecisionKind.ImportAccountFromServer &&
+                pendingAcceptanceRecord.Kind == EmSyncPendingAccountDecisionKind.ImportFromServer &&
                 Guid.TryParse(existingAccount.Configuration.ConfigurationUID, out var pendingAccountId) &&
                 !syncAccount.AccountsToSync.Contains(pendingAccountId))
             {
@@ -491,7 +491,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         // discards anything left from an earlier call.
         using (accountImportsLock.EnterScope())
         {
-            currentImportMode = IEmSyncSynchronizer.AccountImportMode.Collect;
+            currentImportMode = IEmSyncSynchronizer.AccountImportMode.CollectForSelection;
             collectedAccountImports.Clear();
         }
 
@@ -507,7 +507,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 // pull cannot add to the list that is being returned.
                 collectedAccounts = [.. collectedAccountImports];
                 collectedAccountImports.Clear();
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
             }
 
             // Collected accounts are tracked by ID and version. An unparsable UID gives a null ID
@@ -530,7 +530,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         {
             using (accountImportsLock.EnterScope())
             {
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
                 collectedAccountImports.Clear();
             }
         }
@@ -576,7 +576,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             syncAccount.AcknowledgeCollectedIncomingItems(envelopes);
         using (accountImportsLock.EnterScope())
         {
-            currentImportMode = IEmSyncSynchronizer.AccountImportMode.Collect;
+            currentImportMode = IEmSyncSynchronizer.AccountImportMode.CollectForSelection;
             collectedAccountImports.Clear();
         }
 
@@ -588,7 +588,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             {
                 collectedAccounts = [.. collectedAccountImports];
                 collectedAccountImports.Clear();
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
             }
 
             var collectedAccountItems = collectedAccounts
@@ -611,7 +611,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         {
             using (accountImportsLock.EnterScope())
             {
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
                 collectedAccountImports.Clear();
             }
         }

@@ -82,7 +82,7 @@ namespace RenriVel.UI.Forms
 			using var dlg = new DravaNorConflictResolutionDialog(conflict);
 
 			return CommonUIUtils.ShowDialogInForeground(dlg, owner) == DialogResult.OK
-				? dlg.SelectedOption == 0 ? EmSyncConflictResolution.KeepLocal : EmSyncConflictResolution.OverwriteLocal
+				? dlg.SelectedOption == 0 ? EmSyncConflictResolution.AcceptLocal : EmSyncConflictResolution.AcceptServer
 				: null;
 		}
 

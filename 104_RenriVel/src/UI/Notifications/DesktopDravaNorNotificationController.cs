@@ -538,7 +538,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
             // the same account id stays visible.
             var matchingNotifications = trackedNotifications.Values.Where(notification => notification.Context is PendingAccountDecisionContext
                 {
-                    Decision: { Kind: Sync.EmSyncPendingAccountDecisionKind.DeleteAccount, State: Sync.EmSyncPendingAccountDecisionState.Pending } decision
+                    Decision: { Kind: Sync.EmSyncPendingAccountDecisionKind.DeleteFromServer, State: Sync.EmSyncPendingAccountDecisionState.Pending } decision
                 } && removedAccountIds.Contains(((PendingAccountDecisionContext)notification.Context).Decision.AccountId))
                 .ToList();
             notificationsToDismiss = [.. matchingNotifications.Select(notification => notification.Request)];
@@ -561,7 +561,7 @@ internal sealed class DesktopDravaNorNotificationController : IDisposable
     private static InAppNotificationRequest CreatePendingAccountDecisionRequest(Sync.EmSyncPendingAccountDecisionInfo decision,
                                                                               bool previousActionFailed)
     {
-        var isImport = decision.Kind == Sync.EmSyncPendingAccountDecisionKind.ImportAccount;
+        var isImport = decision.Kind == Sync.EmSyncPendingAccountDecisionKind.ImportFromServer;
         var prompt = isImport
             ? string.Format(Protocols.Resources.Protocols.DravaNor.ImportAccountPrompt, decision.AccountDisplayName)
             : string.Format(Protocols.Resources.Protocols.DravaNor.DeleteAccountPrompt, decision.AccountDisplayName);
