@@ -7,8 +7,6 @@ namespace RenriVel.Sync.Client.Generated.Models
 	/// <summary>The kind of a synchronized entity.</summary>
 	public enum EntityType
 	{
-		[EnumMember(Value = "settings")]
-		Settings,
 		[EnumMember(Value = "applicationSettings")]
 		ApplicationSettings,
 		[EnumMember(Value = "account")]
@@ -23,6 +21,9 @@ namespace RenriVel.Sync.Client.Generated.Models
 		Template,
 		[EnumMember(Value = "quickText")]
 		QuickText,
+		// The payload format policy counts on the entities below Settings being the standalone ones.
+		[EnumMember(Value = "settings")]
+		Settings,
 		[EnumMember(Value = "snippet")]
 		Snippet,
 	}
