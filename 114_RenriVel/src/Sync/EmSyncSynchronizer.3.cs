@@ -250,10 +250,10 @@ namespace RenriVel.Sync
                 conflict.ServerVersion ?? conflict.ServerItem?.Version);
 
             // Invalid conflicts are handled before dispatching by entity type. An unknown or
-            // missing entity type returns Unhandled.
+            // missing entity type returns Retain.
             if (entityType.HasValue && TryHandleInvalidConflict(entityType.Value, conflict))
             {
-                return EmSyncConflictProcessingResult.Handled;
+                return EmSyncConflictProcessingResult.Resolved;
             }
 
             return entityType switch
@@ -262,7 +262,7 @@ namespace RenriVel.Sync
                 EntityType.Template => ProcessTemplateConflict(Templates, conflict, localOperation),
                 EntityType.Account => ProcessAccountConflict(conflict, localOperation),
                 EntityType.Settings => ProcessSettingsConflict(conflict, localOperation),
-                _ => EmSyncConflictProcessingResult.Unhandled
+                _ => EmSyncConflictProcessingResult.Retain
             };
         }
 
@@ -270,7 +270,7 @@ namespace RenriVel.Sync
         {
             // A server payload is parsed only when the server still holds the item. A settings
             // payload that fails to parse is handled as an invalid incident and never queued for
-            // the user. A valid or deleted one is queued, and Unhandled is returned.
+            // the user. A valid or deleted one is queued, and Retain is returned.
             var hasServerPayload = conflict.ServerItem is { IsDeleted: not true } &&
                 conflict.Reason is not (ConflictReason.ServerDeleted or ConflictReason.NotFound);
 
@@ -293,19 +293,19 @@ namespace RenriVel.Sync
                         incident.ServerVersion,
                         EmSyncLog.FormatException(ex));
                     HandleInvalidSettingsIncident(incident, true);
-                    return EmSyncConflictProcessingResult.Handled;
+                    return EmSyncConflictProcessingResult.Resolved;
                 }
             }
 
             QueueConflictDecision(EntityType.Settings, conflict, localOperation, null, raiseEvent: true);
-            return EmSyncConflictProcessingResult.Unhandled;
+            return EmSyncConflictProcessingResult.Retain;
         }
 
         private EmSyncConflictProcessingResult ProcessAccountConflict(ConflictRecord conflict, SyncOperation? localOperation)
         {
             var displayName = GetAccountConflictDisplayName(conflict);
             QueueConflictDecision(EntityType.Account, conflict, localOperation, displayName, raiseEvent: true);
-            return EmSyncConflictProcessingResult.Unhandled;
+            return EmSyncConflictProcessingResult.Retain;
         }
 
         /// <summary>

@@ -360,7 +360,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             };
 
         // A conflict that is not handled is left for the user to decide.
-        return handled ? EmSyncConflictProcessingResult.Handled : EmSyncConflictProcessingResult.PendingClientDecision;
+        return handled ? EmSyncConflictProcessingResult.Resolved : EmSyncConflictProcessingResult.Retain;
     }
 
     private bool ProcessBaseVersionMismatch(TemplateList collection, ConflictRecord conflict, Storage.Application.Template.Template? entityFromDb)
@@ -555,7 +555,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 _ => false
             };
 
-        return handled ? EmSyncConflictProcessingResult.Handled : EmSyncConflictProcessingResult.PendingClientDecision;
+        return handled ? EmSyncConflictProcessingResult.Resolved : EmSyncConflictProcessingResult.Retain;
     }
 
     private bool ProcessBaseVersionMismatch(BaseSnippetList collection, ConflictRecord conflict, Snippet? entityFromDb)

@@ -58,7 +58,7 @@ namespace RenriVel.Sync
             ParseGeneralSettingsPayload(serverSettingsItem.DecryptedValue, $"eM Sync settings catch-up item {serverSettingsItem.Id}"));
         }
 
-        QueueConflictDecision(EntityType.Settings, CreateCatchUpConflict(serverSettingsItem, Operation.Add));
+        QueueConflictDecision(EntityType.Settings, CreateCatchUpConflict(serverSettingsItem, Operation.Create));
       }
 
       return EmSyncSettingsUpdateResult.Applied;
@@ -108,7 +108,7 @@ namespace RenriVel.Sync
         {
           QueueConflictDecision(
             EntityType.Email,
-            CreateCatchUpConflict(item, Operation.Add),
+            CreateCatchUpConflict(item, Operation.Create),
             accountName: existingAccount.Configuration.AccountName);
           continue;
         }
@@ -140,7 +140,7 @@ namespace RenriVel.Sync
 
         if (item.IsDeleted == true && localEntity != null && localEntity.IsModifiedOnClient)
         {
-          ProcessConflict(CreateCatchUpConflict(item, Operation.Add));
+          ProcessConflict(CreateCatchUpConflict(item, Operation.Create));
           continue;
         }
 
@@ -390,7 +390,7 @@ namespace RenriVel.Sync
           // conflict. It is counted as updated, not deleted.
           if (existingEntity.IsModifiedOnClient)
           {
-            ProcessConflict(CreateCatchUpConflict(item, Operation.Add));
+            ProcessConflict(CreateCatchUpConflict(item, Operation.Create));
             updated++;
           }
           else

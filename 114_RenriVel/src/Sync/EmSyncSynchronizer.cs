@@ -74,7 +74,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         if (syncAccount == null)
         {
             logger.LogWarning("eM Sync: Cannot update accounts because no eM Sync account is available");
-            return EmSyncIncomingChangeDisposition.Accepted;
+            return EmSyncIncomingChangeDisposition.Applied;
         }
 
         var changes = new List<AccountServerChange>();
@@ -270,7 +270,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         var rejectedCount = missingAccountIdChanges.Count + syncAccountChanges.Count + invalidPayloadChanges.Count;
         var collectedCount = 0;
         var skippedCount = 0;
-        var disposition = EmSyncIncomingChangeDisposition.Accepted;
+        var disposition = EmSyncIncomingChangeDisposition.Applied;
         // This chain decides only how new accounts are handled. Deletions and updates below run
         // whatever the import mode is.
         if (!syncAccount.SyncAccounts && !allowDisabled)
@@ -302,7 +302,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     change.Version,
                     CreateCatchUpConflict(
                         change.ServerItem,
-                        Sync.Client.Generated.Models.Operation.AddUpdate)));
+                        Sync.Client.Generated.Models.Operation.Create)));
         }
         else if (syncAccount.ImportAccountsFromServer == EmSyncAutomaticallyImportAccountsFromServer.Automate)
         {
@@ -383,12 +383,12 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     EntityType.Account,
                     CreateCatchUpConflict(
                         change.ServerItem,
-                        Sync.Client.Generated.Models.Operation.AddUpdate),
+                        Sync.Client.Generated.Models.Operation.Create),
                     modifiedOperation,
                     existingAccount.Configuration.AccountName,
                     recordCurrency: true,
                     newerServerVersionKnown: true);
-                disposition = EmSyncIncomingChangeDisposition.ConflictsCreated;
+                disposition = EmSyncIncomingChangeDisposition.AwaitingConflictResolution;
                 continue;
             }
             else if (existingAccount.Configuration.IsModifiedOnClient)
