@@ -250,7 +250,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 new EmSyncInvalidEntityIncident(
                     EntityType.Settings,
                     Math.Max(0L, legacy.ServerVersion - 1L),
-                    [new EmSyncInvalidEntityItem(legacy.EntityId, legacy.ServerVersion, EmSyncInvalidEntityReason.InvalidPayload)])
+                    [new EmSyncInvalidEntityItem(legacy.EntityId, legacy.ServerVersion, EmSyncInvalidEntityReason.InvalidStructure)])
             ];
         });
         configuration.PendingInvalidSettingsIncident = null;

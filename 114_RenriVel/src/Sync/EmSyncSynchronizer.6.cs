@@ -240,7 +240,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             {
                 HandleInvalidEntityIncident(CreateInvalidEntityIncident(entityType,
                 [
-                    new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.MalformedPayload)
+                    new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.MalformedXml)
                 ]), true);
                 continue;
             }
@@ -255,7 +255,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             {
                 HandleInvalidEntityIncident(CreateInvalidEntityIncident(entityType,
                 [
-                    new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidPayloadFormatVersion)
+                    new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure)
                 ]), true);
                 continue;
             }

@@ -221,7 +221,7 @@ namespace RenriVel.Sync
 
           // Entities with no recorded source are marked as coming from the server once it updates
           // them. Any other source is kept.
-          if (templateFromDb.DataSource == DataSource.None)
+          if (templateFromDb.DataSource == DataSource.Unknown)
             templateFromDb.DataSource = DataSource.EmSync;
 
           // Priority and version are set inside the same Begin/EndUpdate pair as UpdateFrom, so
@@ -280,7 +280,7 @@ namespace RenriVel.Sync
         return;
       }
 
-      if (snippetFromDb.DataSource == DataSource.None)
+      if (snippetFromDb.DataSource == DataSource.Unknown)
         snippetFromDb.DataSource = DataSource.EmSync;
 
       snippetFromDb.BeginUpdate();
@@ -338,7 +338,7 @@ namespace RenriVel.Sync
 
             if (entity == null)
             {
-              invalidEntityItems.Add(new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidPayload));
+              invalidEntityItems.Add(new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure));
               continue;
             }
 
@@ -353,7 +353,7 @@ namespace RenriVel.Sync
               item.Id,
               item.Version,
               EmSyncLog.FormatException(ex));
-            invalidEntityItems.Add(new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidPayload));
+            invalidEntityItems.Add(new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure));
           }
         }
       }

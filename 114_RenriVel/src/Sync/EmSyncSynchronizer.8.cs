@@ -54,7 +54,7 @@ namespace RenriVel.Sync
                     entityType != EntityType.Settings && item.Id != null ? "item" : "section",
                     item.Id == null ? "missing entity ID" : "missing server version");
 
-                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadSchema);
+                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure);
                 return false;
             }
 
@@ -86,7 +86,7 @@ namespace RenriVel.Sync
                 // Malformed XML is recorded with the PayloadJson reason, not PayloadSchema.
                 // Anything that reports or groups by reason will see XML parse failures under that
                 // value.
-                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadJson);
+                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.MalformedXml);
                 return false;
             }
 
@@ -111,7 +111,7 @@ namespace RenriVel.Sync
                     item.Version,
                     entityType != EntityType.Settings && item.Id != null ? "item" : "section");
 
-                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadSchema);
+                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure);
                 return false;
             }
 
@@ -163,7 +163,7 @@ namespace RenriVel.Sync
                     entityType != EntityType.Settings && item.Id != null ? "item" : "section",
                     document.DocumentElement.Name != expectedRoot ? "wrong document root" : "missing general-settings section");
 
-                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadSchema);
+                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure);
                 return false;
             }
 
@@ -188,7 +188,7 @@ namespace RenriVel.Sync
                             !document.DocumentElement.HasAttribute("name") ? "missing name attribute" :
                             "missing allow-edit attribute");
 
-                    invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadSchema);
+                    invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure);
                     return false;
                 }
 

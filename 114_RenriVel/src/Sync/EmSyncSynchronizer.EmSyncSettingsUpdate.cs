@@ -326,7 +326,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		var entityIncident = new EmSyncInvalidEntityIncident(EntityType.Settings,
 			Math.Max(0L, incident.ServerVersion - 1), [
 				new EmSyncInvalidEntityItem(incident.EntityId, incident.ServerVersion,
-					EmSyncInvalidEntityReason.InvalidRecordedPaddingForCurrentPrivateKey)
+					EmSyncInvalidEntityReason.ItemDecryptionFailed)
 			]);
 		HandleInvalidEntityIncident(entityIncident, notify);
 		// The event is raised only when notifying, so silent callers record the incident without

@@ -125,7 +125,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                         skippedInvalidPayloads.Add(new EmSyncInvalidEntityItem(
                             changedItem.Id,
                             changedItem.Version,
-                            EmSyncInvalidEntityReason.ParseFailed));
+                            EmSyncInvalidEntityReason.MalformedXml));
                         continue;
                     }
 
@@ -147,7 +147,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                         skippedInvalidPayloads.Add(new EmSyncInvalidEntityItem(
                             changedItem.Id,
                             changedItem.Version,
-                            EmSyncInvalidEntityReason.ConstraintViolation));
+                            EmSyncInvalidEntityReason.InvalidStructure));
                         continue;
                     }
                     // The format version is recorded on the parsed configuration so that a later
@@ -166,7 +166,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     skippedInvalidPayloads.Add(new EmSyncInvalidEntityItem(
                         changedItem.Id,
                         changedItem.Version,
-                        EmSyncInvalidEntityReason.ParseFailed));
+                        EmSyncInvalidEntityReason.MalformedXml));
                     continue;
                 }
             }
