@@ -138,7 +138,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 // A snippet must exist, must not be ignored, and must match the requested snippet
                 // kind. A mismatch is turned into a delete.
                 if (snippet != null && !IsIgnoredForDravaNor(snippet) &&
-                    (entityType == EntityType.secureSnippet ? snippet.Type == SnippetType.SecureSnippet : snippet.Type == SnippetType.Snippet))
+                    (entityType == EntityType.secureSnippet ? snippet.Type == SnippetType.SecureSnippet : snippet.Type == SnippetType.QuickText))
                     return PrepareSyncOperationUpdate(snippet) with { Version = serverVersion };
                 break;
             case EntityType.Template:
@@ -214,7 +214,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     .Max();
             case EntityType.Snippet:
                 return Snippets
-                    .Where(snippet => snippet.Type == SnippetType.Snippet)
+                    .Where(snippet => snippet.Type == SnippetType.QuickText)
                     .Select(snippet => snippet.SyncServerVersion)
                     .DefaultIfEmpty()
                     .Max();

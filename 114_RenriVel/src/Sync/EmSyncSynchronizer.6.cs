@@ -111,10 +111,10 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         return entityType switch
         {
             EntityType.EmailAccount => AccountManager.GetAccountById(id.ToString("D"))?.Configuration.SyncServerVersion ?? 0,
-            EntityType.Signature => Snippets.GetByUniqueId(id) is { Type: SnippetType.Text } signature
+            EntityType.Signature => Snippets.GetByUniqueId(id) is { Type: SnippetType.Signature } signature
                 ? signature.SyncServerVersion
                 : 0,
-            EntityType.QuickText => Snippets.GetByUniqueId(id) is { Type: SnippetType.Snippet } quickText
+            EntityType.QuickText => Snippets.GetByUniqueId(id) is { Type: SnippetType.QuickText } quickText
                 ? quickText.SyncServerVersion
                 : 0,
             EntityType.Template => Templates.GetByUniqueId(id)?.SyncServerVersion ?? 0,
@@ -169,8 +169,8 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
     private static bool IsSnippetOfEntityType(Snippet snippet, EntityType entityType) => entityType switch
     {
-        EntityType.Signature => snippet.Type == SnippetType.Text,
-        EntityType.QuickText => snippet.Type == SnippetType.Snippet,
+        EntityType.Signature => snippet.Type == SnippetType.Signature,
+        EntityType.QuickText => snippet.Type == SnippetType.QuickText,
         _ => false
     };
 
@@ -329,7 +329,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 break;
             case EntityType.QuickText or EntityType.Signature:
                 foreach (Snippet snippet in Snippets.Where(snippet => snippet.SyncServerVersion == 0
-                    && (entityType == EntityType.QuickText ? snippet.Type == SnippetType.Snippet : snippet.Type == SnippetType.Text)))
+                    && (entityType == EntityType.QuickText ? snippet.Type == SnippetType.QuickText : snippet.Type == SnippetType.Signature)))
                 {
                     snippet.EmSyncPayloadFormatVersion ??= version;
                 }

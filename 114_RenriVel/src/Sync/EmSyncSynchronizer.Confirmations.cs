@@ -229,7 +229,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		{
 			foreach (var snippet in Snippets.Where(snippet =>
 				snippet.SyncServerVersion == 0 &&
-				snippet.Type == Storage.Snippet.Data.SnippetType.Text))
+				snippet.Type == Storage.Snippet.Data.SnippetType.QuickText))
 			{
 				this.CreateOnServer(snippet);
 			}
@@ -239,7 +239,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		{
 			foreach (var snippet in Snippets.Where(snippet =>
 				snippet.SyncServerVersion == 0 &&
-				snippet.Type == Storage.Snippet.Data.SnippetType.Html))
+				snippet.Type == Storage.Snippet.Data.SnippetType.Signature))
 			{
 				this.CreateOnServer(snippet);
 			}
@@ -267,8 +267,8 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		if (this.IsIgnoredForEmSync(snippet))
 			return;
 
-		// Every non-Text snippet type is sent as a signature.
-		var entityType = snippet.Type == Storage.Snippet.Data.SnippetType.Text ? EntityType.QuickText : EntityType.Signature;
+		// Every snippet type other than QuickText is sent as a signature.
+		var entityType = snippet.Type == Storage.Snippet.Data.SnippetType.QuickText ? EntityType.QuickText : EntityType.Signature;
 		// The update is deferred when the stored payload format cannot be written. The local
 		// change flag stays set for a later attempt.
 		if (!this.CanWritePayload(entityType, snippet.EmSyncPayloadFormatVersion))
