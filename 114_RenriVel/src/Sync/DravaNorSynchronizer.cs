@@ -137,13 +137,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 var snippet = Snippets.GetByUniqueId(id);
                 // A snippet must exist, must not be ignored, and must match the requested snippet
                 // kind. A mismatch is turned into a delete.
-                if (snippet != null && !IsIgnoredForDravaNor(snippet) &&
+                if (snippet != null && !IsIgnoredForEmSync(snippet) &&
                     (entityType == EntityType.secureSnippet ? snippet.Type == SnippetType.SecureSnippet : snippet.Type == SnippetType.QuickText))
                     return PrepareSyncOperationUpdate(snippet) with { Version = serverVersion };
                 break;
             case EntityType.Template:
                 var template = Templates.GetByUniqueId(id);
-                if (template != null && !IsIgnoredForDravaNor(template))
+                if (template != null && !IsIgnoredForEmSync(template))
                     return PrepareSyncOperationUpdate(template) with { Version = serverVersion };
                 break;
             default:

@@ -271,7 +271,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		var entityType = snippet.Type == Storage.Snippet.Data.SnippetType.QuickText ? EntityType.QuickText : EntityType.Signature;
 		// The update is deferred when the stored payload format cannot be written. The local
 		// change flag stays set for a later attempt.
-		if (!this.CanWritePayload(entityType, snippet.EmSyncPayloadFormatVersion))
+		if (!CanWritePayload(entityType, snippet.EmSyncPayloadFormatVersion))
 		{
 			this.logger.LogDebug(
 				"Cloud Sync: Deferred Cloud Sync update for {EntityType} {EntityId} until its payload format is known",
@@ -421,7 +421,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		if (settings.IsModifiedOnClient != true)
 			return;
 
-		if (!this.CanWritePayload(EntityType.Settings, settings.EmSyncPayloadFormatVersion))
+		if (!CanWritePayload(EntityType.Settings, settings.EmSyncPayloadFormatVersion))
 		{
 			this.logger.LogDebug("Cloud Sync: Deferred Cloud Sync Settings update until its payload format is known");
 			return;
@@ -454,7 +454,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 		if (this.IsIgnoredForEmSync(template))
 			return;
 
-		if (!this.CanWritePayload(EntityType.Template, template.EmSyncPayloadFormatVersion))
+		if (!CanWritePayload(EntityType.Template, template.EmSyncPayloadFormatVersion))
 		{
 			this.logger.LogDebug(
 				"Cloud Sync: Deferred Cloud Sync Template update {EntityId} until its payload format is known",

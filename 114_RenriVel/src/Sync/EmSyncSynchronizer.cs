@@ -292,7 +292,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 }
             }
         }
-        else if (syncAccount.ImportAccountsFromServer == EmSyncAutomaticallyImportAccountsFromServer.Ask)
+        else if (syncAccount.ImportAccountsFromServer == DravaNorAutomaticallyImportAccountsFromServer.Ask)
         {
             // Count with a predicate runs QueueImportAccountFromServerDecision for every change.
             // Only calls that actually queued a decision return true and are counted.
@@ -304,7 +304,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                         change.ServerItem,
                         Sync.Client.Generated.Models.Operation.Create)));
         }
-        else if (syncAccount.ImportAccountsFromServer == EmSyncAutomaticallyImportAccountsFromServer.Automate)
+        else if (syncAccount.ImportAccountsFromServer == DravaNorAutomaticallyImportAccountsFromServer.Always)
         {
             foreach (var change in newAccountChanges)
             {
