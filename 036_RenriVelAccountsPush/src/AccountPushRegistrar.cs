@@ -821,7 +821,7 @@ public class AccountPushRegistrar(
 			switch (account.Configuration)
 			{
 				case ImapAccountConfiguration imapConfig:
-					bool ssl = imapConfig.SSL == TlsType.FullSsl;
+					bool ssl = imapConfig.SSL == TlsType.UseTlsOnSpecialPort;
 
 					accountDto.Type = AccountType.Imap;
 					accountDto.Host = imapConfig.Host;

@@ -435,7 +435,7 @@ namespace RenriVel.Settings
                     xml.WriteElementString("UseAliasesFromSubaccounts", mailAccount.UseAliasesFromSubaccounts ? "true" : "false");
                     xml.WriteElementString("UseSeparateFolderTree", mailAccount.UseSeparateFolderTree ? "true" : "false");
 
-                    xml.WriteElementString("Authentication", mailAccount.Authentication == AuthenticationSource.Sso ? "SSO" : "Stored");
+                    xml.WriteElementString("Authentication", mailAccount.Authentication == AuthenticationSource.SSO ? "SSO" : "Stored");
 
                     var isOAuth = OAuthHelperBase.CanCreate(mailAccount.ProviderName);
 
@@ -1002,10 +1002,10 @@ namespace RenriVel.Settings
         {
             return type switch
             {
-                TlsType.None => "NONE",
-                TlsType.Auto => "AUTO",
-                TlsType.Tls => "TLS",
-                TlsType.Ssl => "SSL",
+                TlsType.NoTls => "NONE",
+                TlsType.UseTlsIfAvailable => "AUTO",
+                TlsType.UseTlsAlways => "TLS",
+                TlsType.UseTlsOnSpecialPort => "SSL",
                 _ => "AUTO",
             };
         }

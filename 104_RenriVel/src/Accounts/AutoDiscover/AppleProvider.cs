@@ -177,7 +177,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
                         // The password is empty and the model is UseBindingCredentials. The
                         // sub-account is tied to the parent's UID further down.
-                        var calDav = new CalDavAccountConfiguration(email.Address, email.User, string.Empty, false, true, url, CredentialsModelTypes.UseBindingCredentials, new NotificationSettingCollection(), 0);
+                        var calDav = new CalDavAccountConfiguration(email.Address, email.User, string.Empty, false, true, url, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection(), 0);
                         calDav.UseSrvBootstrap = true;
                         // Clears only the calendar-discovery bit, leaving the other mask bits as
                         // the constructor set them.
@@ -196,7 +196,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
                         // CardDAV uses the same configuration type; only the path and the cleared
                         // discovery bit differ.
-                        var cardDav = new CalDavAccountConfiguration(email.Address, email.User, string.Empty, false, true, url, CredentialsModelTypes.UseBindingCredentials, new NotificationSettingCollection(), 0);
+                        var cardDav = new CalDavAccountConfiguration(email.Address, email.User, string.Empty, false, true, url, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection(), 0);
                         cardDav.UseSrvBootstrap = true;
                         cardDav.DavOptionsMask &= ~DavOptions.DisableAddressBookDiscovery;
                         configurations.Add(cardDav);
@@ -208,19 +208,19 @@ namespace RenriVel.Accounts.AutoDiscover
                             !entry.Value.TryGetValue("JabberPort", out port) || !(port is int))
                             continue;
 
-                        var jabber = new JabberAccountConfiguration(email.Address, email.User, string.Empty, false, true, (string)hostName, (int)port, (string)hostName, (bool)useSsl, OnlineStatus.Online, CredentialsModelTypes.UseBindingCredentials, new NotificationSettingCollection(), 0);
+                        var jabber = new JabberAccountConfiguration(email.Address, email.User, string.Empty, false, true, (string)hostName, (int)port, (string)hostName, (bool)useSsl, OnlineStatus.Online, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection(), 0);
                         configurations.Add(jabber);
                         continue;
 
                     case "com.apple.macosxserver.mail":
                         // Outgoing and incoming settings are checked separately, so a mail entry
                         // can yield SMTP only, incoming only, both or neither. The SSL flag maps
-                        // to TlsType.Ssl or TlsType.None.
+                        // to TlsType.UseTlsOnSpecialPort or TlsType.NoTls.
                         if (entry.Value.TryGetValue("OutgoingMailServerUseSSL", out useSsl) && useSsl is bool &&
                             entry.Value.TryGetValue("OutgoingMailServerHostName", out hostName) && hostName is string &&
                             entry.Value.TryGetValue("OutgoingMailServerPortNumber", out port) && port is int)
                         {
-                            var smtp = new SmtpAccountConfiguration(email.Address, email.User, string.Empty, false, true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.Ssl : TlsType.None, CredentialsModelTypes.UseBindingCredentials);
+                            var smtp = new SmtpAccountConfiguration(email.Address, email.User, string.Empty, false, true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.UseTlsOnSpecialPort : TlsType.NoTls, CredentialsModelTypes.UseBindingAccount);
                             configurations.Add(smtp);
                         }
 
@@ -233,12 +233,12 @@ namespace RenriVel.Accounts.AutoDiscover
                             // other value adds nothing, but SMTP added above is kept.
                             if ((string)accountType == "EmailTypeIMAP")
                             {
-                                var imap = new ImapAccountConfiguration(email.Address, email.User, string.Empty, false, true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.Ssl : TlsType.None, CredentialsModelTypes.UseBindingCredentials, new NotificationSettingCollection());
+                                var imap = new ImapAccountConfiguration(email.Address, email.User, string.Empty, false, true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.UseTlsOnSpecialPort : TlsType.NoTls, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection());
                                 configurations.Add(imap);
                             }
                             else if ((string)accountType == "EmailTypePOP")
                             {
-                                var pop3 = new Pop3AccountConfiguration(email.Address, email.User, string.Empty, false, true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.Ssl : TlsType.None, CredentialsModelTypes.UseBindingCredentials, true, 7, true, new NotificationSettingCollection());
+                                var pop3 = new Pop3AccountConfiguration(email.Address, email.User, string.Empty, false, true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.UseTlsOnSpecialPort : TlsType.NoTls, CredentialsModelTypes.UseBindingAccount, true, 7, true, new NotificationSettingCollection());
                                 configurations.Add(pop3);
                             }
                         }
@@ -254,7 +254,7 @@ namespace RenriVel.Accounts.AutoDiscover
             if (configurations.Count == 0)
                 return AutoDiscoverResult.NotSupported;
 
-            var mailAccountConfiguration = new MailAccountConfiguration(email.Address, email.Name, email.Address, AuthenticationSource.Default, email.User, string.Empty, false, true, true, 0);
+            var mailAccountConfiguration = new MailAccountConfiguration(email.Address, email.Name, email.Address, AuthenticationSource.Stored, email.User, string.Empty, false, true, true, 0);
             foreach (IBindableAccountConfiguration configuration in configurations)
                 mailAccountConfiguration.AccountConfigurations.Add(configuration);
 

@@ -295,14 +295,14 @@ namespace RenriVel.Accounts.AutoDiscover
                             Address.Address,
                             Address.Name,
                             Address.Address,
-                            AuthenticationSource.None,
+                            AuthenticationSource.Stored,
                             ReceiveConfiguration.Credentials,
                             true,
                             true);
 
                         List<IBindableAccountConfiguration> configurations = new List<IBindableAccountConfiguration>();
 
-                        ReceiveConfiguration.AccountCredentialsModel = CredentialsModelTypes.Suitable;
+                        ReceiveConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
                         configurations.Add(ReceiveConfiguration);
 
                         if (SendConfiguration != null)
@@ -311,7 +311,7 @@ namespace RenriVel.Accounts.AutoDiscover
                             // credentials only when it holds the very same credentials object.
                             if (SendConfiguration.Credentials == configuration.Credentials)
                             {
-                                SendConfiguration.AccountCredentialsModel = CredentialsModelTypes.Suitable;
+                                SendConfiguration.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
                             }
 
                             configurations.Add(SendConfiguration);

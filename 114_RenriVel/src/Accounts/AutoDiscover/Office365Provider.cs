@@ -97,7 +97,7 @@ namespace RenriVel.Accounts.AutoDiscover
                     if (!isVerified) return verificationFailureReason;
                 }
 
-                return TryCreateAccount(request.MailAddress, AuthenticationSource.None, isExchangeOnlineOAuthSupported, credentials, finalUri, interactionController);
+                return TryCreateAccount(request.MailAddress, AuthenticationSource.Stored, isExchangeOnlineOAuthSupported, credentials, finalUri, interactionController);
             }
             catch (TaskCanceledException cancelled)
             {
@@ -234,7 +234,7 @@ namespace RenriVel.Accounts.AutoDiscover
                 ewsUrl.AbsoluteUri)
             {
                 BindingConfigurationUID = configuration.ConfigurationUID,
-                AccountCredentialsModel = CredentialsModelTypes.Suitable
+                AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount
             };
 
             configuration.AccountConfigurations.Add(exchangeConfiguration);

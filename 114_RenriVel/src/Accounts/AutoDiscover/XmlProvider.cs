@@ -114,29 +114,29 @@ namespace RenriVel.Accounts.AutoDiscover
 
                 // An unrecognised Encryption value leaves Auto in place. The SSL flag is consulted
                 // only when Encryption is empty.
-                TlsType tlsKind = TlsType.Auto;
+                TlsType tlsKind = TlsType.UseTlsIfAvailable;
                 
                 if (!string.IsNullOrEmpty(protocol.Encryption))
                 {
                     switch (protocol.Encryption.ToLower())
                     {
                         case "none":
-                            tlsKind = TlsType.None;
+                            tlsKind = TlsType.NoTls;
                             break;
                         case "ssl":
-                            tlsKind = TlsType.SslTls;
+                            tlsKind = TlsType.UseTlsOnSpecialPort;
                             break;
                         case "tls":
-                            tlsKind = TlsType.TLS;
+                            tlsKind = TlsType.UseTlsAlways;
                             break;
                         case "auto":
-                            tlsKind = TlsType.Auto;
+                            tlsKind = TlsType.UseTlsIfAvailable;
                             break;
                     }
                 }
                 else if (!string.IsNullOrEmpty(protocol.SSL))
                 {
-                    if (protocol.SSL.Equals("on", StringComparison.InvariantCultureIgnoreCase)) tlsKind = TlsType.SslTls; else tlsKind = TlsType.Auto;
+                    if (protocol.SSL.Equals("on", StringComparison.InvariantCultureIgnoreCase)) tlsKind = TlsType.UseTlsOnSpecialPort; else tlsKind = TlsType.UseTlsIfAvailable;
                 }
 
                 switch (protocol.Type)
@@ -150,7 +150,7 @@ namespace RenriVel.Accounts.AutoDiscover
                                 continue;
                             }
 
-                            var imap = new RenriVel.Protocols.Imap.ImapAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, 0, protocol.Server, protocol.Port, tlsKind, CredentialsModelTypes.Default, new NotificationSettingCollection());
+                            var imap = new RenriVel.Protocols.Imap.ImapAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, 0, protocol.Server, protocol.Port, tlsKind, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection());
 
                             // The IMAP account is tagged as IceWarp when any entry in the whole
                             // response has an X-ICEWARP type.
@@ -167,7 +167,7 @@ namespace RenriVel.Accounts.AutoDiscover
                                 continue;
                             }
 
-                            pop3Configuration = new Pop3AccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, 0, protocol.Server, protocol.Port, tlsKind, CredentialsModelTypes.Default, true, 7, true, new NotificationSettingCollection());
+                            pop3Configuration = new Pop3AccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, 0, protocol.Server, protocol.Port, tlsKind, CredentialsModelTypes.UseAccountDefaults, true, 7, true, new NotificationSettingCollection());
                             break;
                         }
                     case "SMTP":
@@ -190,7 +190,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
 							// When AuthRequired is "off", SMTP is marked OutOfBand, and that keeps
 							// it out of credential binding further down.
-							smtpConfiguration = (IBindableAccountConfiguration)new SmtpAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, 0, protocol.Server, protocol.Port, tlsKind, authRequired ? CredentialsModelTypes.Default : CredentialsModelTypes.OutOfBand);
+							smtpConfiguration = (IBindableAccountConfiguration)new SmtpAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, 0, protocol.Server, protocol.Port, tlsKind, authRequired ? CredentialsModelTypes.UseAccountDefaults : CredentialsModelTypes.OutOfBand);
                             break;
                         }
                     case "DAV":
@@ -205,7 +205,7 @@ namespace RenriVel.Accounts.AutoDiscover
                                 string url = protocol.Server?.Replace("{email}", email.Address);
                                 if (!string.IsNullOrWhiteSpace(url))
                                 {
-                                    var calDAV = createCalDavConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, url, CredentialsModelTypes.Default, new NotificationSettingCollection(), 0, protocol.Type);
+                                    var calDAV = createCalDavConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, url, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0, protocol.Type);
                                     types.Add(calDAV);
                                 }
                             }
@@ -235,7 +235,7 @@ namespace RenriVel.Accounts.AutoDiscover
 								domain = protocol.LoginName is null ? email.Host : protocol.Server;
 							}
 
-							configuration = createJabberAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, username, Sensitive.None, false), true, protocol.Server, protocol.Port, domain, tlsKind == TlsType.SslTls, CredentialsModelTypes.Default, new NotificationSettingCollection(), 0);
+							configuration = createJabberAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, username, Sensitive.None, false), true, protocol.Server, protocol.Port, domain, tlsKind == TlsType.UseTlsOnSpecialPort, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection(), 0);
                             break;
                         }
 
@@ -323,7 +323,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
                 // For ActiveDirectory, exists stays true, so binding happens regardless of
                 // username.
-                if (authenticationSource != AuthenticationSource.ActiveDirectory)
+                if (authenticationSource != AuthenticationSource.SSO)
                 {
                     foreach (var configuration in configurations)
                     {
@@ -356,9 +356,9 @@ namespace RenriVel.Accounts.AutoDiscover
                     {
                         // OutOfBand configurations keep their own model and are never switched to
                         // Binding.
-                        if ((authenticationSource == AuthenticationSource.ActiveDirectory || configuration.Credentials.Username == previousUsername) && configuration.AccountCredentialsModel != CredentialsModelTypes.OutOfBand)
+                        if ((authenticationSource == AuthenticationSource.SSO || configuration.Credentials.Username == previousUsername) && configuration.AccountCredentialsModel != CredentialsModelTypes.OutOfBand)
                         {
-                            configuration.AccountCredentialsModel = CredentialsModelTypes.Binding;
+                            configuration.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
                         }
                     }
 
