@@ -181,8 +181,8 @@ namespace RenriVel.Settings
                 foreach (var point in wds)
                 {
                     // Both wizard flags are left out of the export.
-                    if (point.SettingName == nameof(serverSettings.ShowInitialWizard) ||
-                        point.SettingName == nameof(serverSettings.ShowInitialWizardThemeSelect))
+                    if (point.SettingName == nameof(settings.ShowInitialWizard) ||
+                        point.SettingName == nameof(settings.ShowInitialWizardThemeSelect))
                         continue;
 
                     xml.WriteStartElement(point.SettingName);
@@ -1039,9 +1039,9 @@ namespace RenriVel.Settings
         {
             return type switch
             {
-                RuleType.RuleOnly => "Composed",
-                RuleType.BlackList => "Blacklist",
-                RuleType.WhiteList => "Whitelist",
+                RuleType.Composed => "Composed",
+                RuleType.Blacklist => "Blacklist",
+                RuleType.Whitelist => "Whitelist",
                 _ => "None",
             };
         }

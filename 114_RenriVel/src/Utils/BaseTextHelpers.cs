@@ -828,7 +828,7 @@ public static partial class BaseTextHelpers
     /// <summary>
     /// Alpha is dropped: R=255, G=128, B=0 gives "#FF8000".
     /// </summary>
-    public static string ColorToHexCode(in Color color)
+    public static string ColorToHexCode(this in Color color)
     {
         return $"#{color.R:X2}{color.G:X2}{color.B:X2}";
     }
