@@ -87,7 +87,7 @@ namespace RenriVel.Accounts
         /// Climbs the binding chain from the account until it reaches one of type T. The chain
         /// stops at an account that cannot be bound further, and the result is then null.
         /// </summary>
-        public static T GetBindingAccount<T>(IAccount account) where T : class
+        public static T GetBindingAccount<T>(this IAccount account) where T : class
         {
             T accountAsInstance;
             while ((accountAsInstance = account as T) == null && account is IBindableAccount bindableAccount)
@@ -310,6 +310,22 @@ namespace RenriVel.Accounts
             if (configuration.ConfigurationUID == "Local Folders")
                 return Resources.UI.Forms.LocalFolders ?? configuration.AccountName;
             return configuration.AccountName;
+        }
+
+        /// <summary>
+        /// The account whose credentials the account signs in with: up the binding chain while
+        /// the configuration says to use the binding account's credentials.
+        /// </summary>
+        public static IAccount GetCredentialsAccount(this IAccount account)
+        {
+            IAccount current = account;
+            while (current.Configuration is IBindableAccountConfiguration { AccountCredentialsModel: CredentialsModelTypes.UseBindingAccount }
+                && current is IBindableAccount { BindingAccount: { } parent } && parent is not IAccountManagerAsBindingAccount)
+            {
+                current = parent;
+            }
+
+            return current;
         }
 
         public static IAccount GetBindingAccount(IAccount account)
