@@ -328,7 +328,7 @@ namespace RenriVel.Accounts
             return current;
         }
 
-        public static IAccount GetBindingAccount(IAccount account)
+        public static IAccount GetBindingAccount(this IAccount account)
         {
             IAccount parent = account;
             IBindingAccount bindingAccount;

@@ -762,7 +762,7 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 	internal void CheckForUpdates()
 	{
 		// The task is not awaited, so the click returns at once.
-		UpdateManager.Instance.CheckAsync(true, false, UpdateReason.Normal);
+		Updates.UpdateManager.Instance.CheckAsync(true, false, UpdateReason.Normal);
 	}
 
 	private void menuItem_Operations_Click(object sender, EventArgs e)
