@@ -113,9 +113,9 @@ namespace RenriVel.Settings
             return this.store.GetAllValues(includeVolatile);
         }
 
-        public void ForceSave()
+        public void ForceSave(bool checkpoint = false)
         {
-            this.store.ForceSave(false);
+            this.store.ForceSave(checkpoint);
         }
 
         public void DeleteValue(string key)
