@@ -117,11 +117,11 @@ namespace RenriVel.Licensing
         }
 
         /// <summary>
-        /// Runs the method on the UI thread, without waiting.
+        /// Runs the method with the arguments on the UI thread, without waiting.
         /// </summary>
-        public void LicensingInvoke(Delegate method)
+        public void LicensingInvoke(Delegate method, params object[] args)
         {
-            Marshalling.SafeBeginInvoke(InvokeControl, method);
+            Marshalling.SafeBeginInvoke(InvokeControl, method, args);
         }
 
         /// <summary>
