@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Xml;
 
 using RenriVel.Accounts;
+using RenriVel.Accounts.Mail;
 using RenriVel.Common.UI;
 using RenriVel.Contact;
 using RenriVel.Licensing.Restrictions;
