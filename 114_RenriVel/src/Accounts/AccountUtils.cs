@@ -87,7 +87,7 @@ namespace RenriVel.Accounts
         /// Climbs the binding chain from the account until it reaches one of type T. The chain
         /// stops at an account that cannot be bound further, and the result is then null.
         /// </summary>
-        public static T GetBindingAccount<T>(IAccount account) where T : class
+        public static T GetBindingAccount<T>(this IAccount account) where T : class
         {
             T accountAsInstance;
             while ((accountAsInstance = account as T) == null && account is IBindableAccount bindableAccount)
@@ -230,6 +230,23 @@ namespace RenriVel.Accounts
             return null;
         }
 
+        /// <summary>
+        /// The mail account with the given address, sending or not; null when the text is no
+        /// address or no account has it.
+        /// </summary>
+        public static MailAccount GetMailAccountByAddress(this AccountManager accountManager, string address)
+        {
+            return RenriVel.Mail.MailAddress.TryCreate(address, out var mailAddress) ? GetMailAccountByAddress(accountManager, new[] { mailAddress }, 0) : null;
+        }
+
+        /// <summary>
+        /// The first account whose name equals the given one under the comparison.
+        /// </summary>
+        public static IAccount GetAccountByName(this AccountManager accountManager, string name, StringComparison comparison)
+        {
+            return accountManager.Accounts.FirstOrDefault(account => string.Equals(account.Configuration.AccountName, name, comparison));
+        }
+
         public static MailAccount GetMailAccountByAddress(this AccountManager accountManager, IEnumerable<RenriVel.Mail.MailAddress> addresses, AccountFilter filter)
         {
             foreach (IAccount account in accountManager.Accounts)
@@ -293,6 +310,22 @@ namespace RenriVel.Accounts
             if (configuration.ConfigurationUID == "Local Folders")
                 return Resources.UI.Forms.LocalFolders ?? configuration.AccountName;
             return configuration.AccountName;
+        }
+
+        /// <summary>
+        /// The account whose credentials the account signs in with: up the binding chain while
+        /// the configuration says to use the binding account's credentials.
+        /// </summary>
+        public static IAccount GetCredentialsAccount(this IAccount account)
+        {
+            IAccount current = account;
+            while (current.Configuration is IBindableAccountConfiguration { AccountCredentialsModel: CredentialsModelTypes.UseBindingAccount }
+                && current is IBindableAccount { BindingAccount: { } parent } && parent is not IAccountManagerAsBindingAccount)
+            {
+                current = parent;
+            }
+
+            return current;
         }
 
         public static IAccount GetBindingAccount(this IAccount account)

@@ -181,8 +181,8 @@ namespace RenriVel.Settings
                 foreach (var point in wds)
                 {
                     // Both wizard flags are left out of the export.
-                    if (point.SettingName == nameof(serverSettings.ShowInitialWizard) ||
-                        point.SettingName == nameof(serverSettings.ShowInitialWizardThemeSelect))
+                    if (point.SettingName == nameof(settings.ShowInitialWizard) ||
+                        point.SettingName == nameof(settings.ShowInitialWizardThemeSelect))
                         continue;
 
                     xml.WriteStartElement(point.SettingName);
@@ -435,7 +435,7 @@ namespace RenriVel.Settings
                     xml.WriteElementString("UseAliasesFromSubaccounts", mailAccount.UseAliasesFromSubaccounts ? "true" : "false");
                     xml.WriteElementString("UseSeparateFolderTree", mailAccount.UseSeparateFolderTree ? "true" : "false");
 
-                    xml.WriteElementString("Authentication", mailAccount.Authentication == AuthenticationSource.Sso ? "SSO" : "Stored");
+                    xml.WriteElementString("Authentication", mailAccount.Authentication == AuthenticationSource.SSO ? "SSO" : "Stored");
 
                     var isOAuth = OAuthHelperBase.CanCreate(mailAccount.ProviderName);
 
@@ -1002,10 +1002,10 @@ namespace RenriVel.Settings
         {
             return type switch
             {
-                TlsType.None => "NONE",
-                TlsType.Auto => "AUTO",
-                TlsType.Tls => "TLS",
-                TlsType.Ssl => "SSL",
+                TlsType.NoTls => "NONE",
+                TlsType.UseTlsIfAvailable => "AUTO",
+                TlsType.UseTlsAlways => "TLS",
+                TlsType.UseTlsOnSpecialPort => "SSL",
                 _ => "AUTO",
             };
         }
@@ -1039,9 +1039,9 @@ namespace RenriVel.Settings
         {
             return type switch
             {
-                RuleType.RuleOnly => "Composed",
-                RuleType.BlackList => "Blacklist",
-                RuleType.WhiteList => "Whitelist",
+                RuleType.Composed => "Composed",
+                RuleType.Blacklist => "Blacklist",
+                RuleType.Whitelist => "Whitelist",
                 _ => "None",
             };
         }

@@ -360,7 +360,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             };
 
         // A conflict that is not handled is left for the user to decide.
-        return handled ? EmSyncConflictProcessingResult.Handled : EmSyncConflictProcessingResult.PendingClientDecision;
+        return handled ? EmSyncConflictProcessingResult.Resolved : EmSyncConflictProcessingResult.Retain;
     }
 
     private bool ProcessBaseVersionMismatch(TemplateList collection, ConflictRecord conflict, Storage.Application.Template.Template? entityFromDb)
@@ -419,11 +419,11 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             serverTemplate.BackgroundImage,
             0,
             serverTemplate.AllAttachments,
-            DataSource.eMSync
+            DataSource.EmSync
         );
 
         collection.Add(serverCopy);
-        wp.LogInformation(
+        logger.LogInformation(
             "eM Sync: Conflict server copy created. OriginalId={OriginalId} CopyId={CopyId} Version={Version}",
             serverTemplate.UniqueId,
             serverCopy.UniqueId,
@@ -478,7 +478,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             // and it takes on the server content and version.
             if (entityFromDb.DataSource == DataSource.Local)
             {
-                entityFromDb.DataSource = DataSource.eMSync;
+                entityFromDb.DataSource = DataSource.EmSync;
             }
 
             entityFromDb.BeginUpdate();
@@ -506,7 +506,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         // Queued as a Restore so that the server brings back the item it deleted.
         QueueSyncOperation(PrepareSyncOperationUpdate(entityFromDb) with { Operation = Operation.Restore });
-        wp.LogInformation("eM Sync: Conflict resolved by restoring local item. Id={Id} ServerVersion={ServerVersion}", conflict.Id, conflict.ServerVersion ?? conflict.ServerItem?.Version);
+        logger.LogInformation("eM Sync: Conflict resolved by restoring local item. Id={Id} ServerVersion={ServerVersion}", conflict.Id, conflict.ServerVersion ?? conflict.ServerItem?.Version);
         return true;
     }
 
@@ -523,7 +523,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             XmlElement? element = doc?.DocumentElement;
             if (element == null) return null;
 
-            Storage.Application.Template.Template? template = SettingsImporter.ImportSingleTemplate(element, serverItem.Version, DataSource.eMSync)?.Template;
+            Storage.Application.Template.Template? template = SettingsImporter.ImportSingleTemplate(element, serverItem.Version, DataSource.EmSync)?.Template;
             if (template != null)
             {
                 template.EmSyncPayloadFormatVersion = GetPayloadFormatVersion(EntityType.Template, doc!);
@@ -555,7 +555,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 _ => false
             };
 
-        return handled ? EmSyncConflictProcessingResult.Handled : EmSyncConflictProcessingResult.PendingClientDecision;
+        return handled ? EmSyncConflictProcessingResult.Resolved : EmSyncConflictProcessingResult.Retain;
     }
 
     private bool ProcessBaseVersionMismatch(BaseSnippetList collection, ConflictRecord conflict, Snippet? entityFromDb)
@@ -603,11 +603,11 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             serverSnippet.ServerName,
             serverSnippet.ServerId,
             0,
-            DataSource.eMSync
+            DataSource.EmSync
         );
 
         collection.Add(serverCopy);
-        wp.LogInformation(
+        logger.LogInformation(
             "eM Sync: Conflict server copy created. OriginalId={OriginalId} CopyId={CopyId} Version={Version}",
             serverSnippet.UniqueId,
             serverCopy.UniqueId,

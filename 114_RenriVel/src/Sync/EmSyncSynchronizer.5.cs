@@ -250,7 +250,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 new EmSyncInvalidEntityIncident(
                     EntityType.Settings,
                     Math.Max(0L, legacy.ServerVersion - 1L),
-                    [new EmSyncInvalidEntityItem(legacy.EntityId, legacy.ServerVersion, EmSyncInvalidEntityReason.InvalidPayload)])
+                    [new EmSyncInvalidEntityItem(legacy.EntityId, legacy.ServerVersion, EmSyncInvalidEntityReason.InvalidStructure)])
             ];
         });
         configuration.PendingInvalidSettingsIncident = null;
@@ -262,7 +262,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
     /// </summary>
     public void SetAccountImportMode(IEmSyncSynchronizer.AccountImportMode mode)
     {
-        if (mode == IEmSyncSynchronizer.AccountImportMode.Collect)
+        if (mode == IEmSyncSynchronizer.AccountImportMode.CollectForSelection)
         {
             lock (accountImportsLock)
             {
@@ -295,7 +295,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             RemoveCollectedAccountImport(accountImport);
         }
 
-        currentImportMode = IEmSyncSynchronizer.AccountImportMode.Immediate;
+        currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
     }
 
     public void ApplyAccountImportSelections(IReadOnlyList<IEmSyncSynchronizer.CollectedAccountImport> accountImports, ISet<string> selectedAccountIds)
@@ -326,7 +326,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         // If the newest decision already declines this same version, nothing is stored, so
         // repeating a selection does not add duplicate records.
         if (latestDecision != null
-            && latestDecision.Kind == EmSyncPendingAccountDecisionKind.AddFromServer
+            && latestDecision.Kind == EmSyncPendingAccountDecisionKind.ImportFromServer
             && latestDecision.State == EmSyncPendingAccountDecisionState.Declined
             && latestDecision.Version == accountImport.Version)
         {
@@ -339,7 +339,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             syncAccount.StorePendingAccountDecision(new EmSyncPendingAccountDecisionRecord
             {
                 RequestId = Guid.CreateVersion7(),
-                Kind = EmSyncPendingAccountDecisionKind.AddFromServer,
+                Kind = EmSyncPendingAccountDecisionKind.ImportFromServer,
                 State = EmSyncPendingAccountDecisionState.Declined,
                 AccountId = accountImport.Account.ConfigurationUID,
                 AccountName = string.Empty,
@@ -662,7 +662,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             // content is applied to it.
             if (entityFromDb.DataSource == DataSource.Local)
             {
-                entityFromDb.DataSource = DataSource.Online;
+                entityFromDb.DataSource = DataSource.EmSync;
             }
 
             entityFromDb.BeginUpdate();
@@ -735,8 +735,8 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var version = serverItem.Version != null ? (VersionId?)serverItem.Version.Value : null;
             var snippet = serverItem.Entity switch
             {
-                EntityType.Signature => SettingsImporter.ImportSingleSignature(root, version, DataSource.Online).Snippet,
-                EntityType.QuickText => SettingsImporter.ImportSingleQuickText(root, version, DataSource.Online).Snippet,
+                EntityType.Signature => SettingsImporter.ImportSingleSignature(root, version, DataSource.EmSync).Snippet,
+                EntityType.QuickText => SettingsImporter.ImportSingleQuickText(root, version, DataSource.EmSync).Snippet,
                 _ => null
             };
 

@@ -47,9 +47,9 @@ namespace RenriVel.Sync
       {
         if (serverSettingsItem.IsDeleted == true)
         {
-          wp.LogDebug("eM Sync Settings conflict comparison for catch-up server deletion {SettingsId}", serverSettingsItem.Id);
+          logger.LogDebug("eM Sync Settings conflict comparison for catch-up server deletion {SettingsId}", serverSettingsItem.Id);
         }
-        else if (wp.IsEnabled(LogLevel.Debug))
+        else if (logger.IsEnabled(LogLevel.Debug))
         {
           // The server payload is parsed here only to log differences, and only at Debug level. A
           // deleted item has no payload to parse, so it gets a plain log line instead.
@@ -58,7 +58,7 @@ namespace RenriVel.Sync
             ParseGeneralSettingsPayload(serverSettingsItem.DecryptedValue, $"eM Sync settings catch-up item {serverSettingsItem.Id}"));
         }
 
-        QueueConflictDecision(EntityType.Settings, CreateCatchUpConflict(serverSettingsItem, Operation.Add));
+        QueueConflictDecision(EntityType.Settings, CreateCatchUpConflict(serverSettingsItem, Operation.Create));
       }
 
       return EmSyncSettingsUpdateResult.Applied;
@@ -108,7 +108,7 @@ namespace RenriVel.Sync
         {
           QueueConflictDecision(
             EntityType.Email,
-            CreateCatchUpConflict(item, Operation.Add),
+            CreateCatchUpConflict(item, Operation.Create),
             accountName: existingAccount.Configuration.AccountName);
           continue;
         }
@@ -140,7 +140,7 @@ namespace RenriVel.Sync
 
         if (item.IsDeleted == true && localEntity != null && localEntity.IsModifiedOnClient)
         {
-          ProcessConflict(CreateCatchUpConflict(item, Operation.Add));
+          ProcessConflict(CreateCatchUpConflict(item, Operation.Create));
           continue;
         }
 
@@ -207,7 +207,7 @@ namespace RenriVel.Sync
           var templateNode = xml.DocumentElement;
           // A payload with no root element, or one the importer rejects, yields null, and
           // UpdateEntities records it as an invalid payload.
-          return templateNode != null ? SettingsImporter.ImportSingleTemplate(templateNode, version, DataSource.Server)?.Template : null;
+          return templateNode != null ? SettingsImporter.ImportSingleTemplate(templateNode, version, DataSource.EmSync)?.Template : null;
         },
         updateLocalEntity: (template, templateFromDb, newVersion) =>
         {
@@ -221,8 +221,8 @@ namespace RenriVel.Sync
 
           // Entities with no recorded source are marked as coming from the server once it updates
           // them. Any other source is kept.
-          if (templateFromDb.DataSource == DataSource.None)
-            templateFromDb.DataSource = DataSource.Server;
+          if (templateFromDb.DataSource == DataSource.Unknown)
+            templateFromDb.DataSource = DataSource.EmSync;
 
           // Priority and version are set inside the same Begin/EndUpdate pair as UpdateFrom, so
           // the changes are committed together.
@@ -280,8 +280,8 @@ namespace RenriVel.Sync
         return;
       }
 
-      if (snippetFromDb.DataSource == DataSource.None)
-        snippetFromDb.DataSource = DataSource.Server;
+      if (snippetFromDb.DataSource == DataSource.Unknown)
+        snippetFromDb.DataSource = DataSource.EmSync;
 
       snippetFromDb.BeginUpdate();
       snippetFromDb.Priority = snippet!.Priority;
@@ -338,7 +338,7 @@ namespace RenriVel.Sync
 
             if (entity == null)
             {
-              invalidEntityItems.Add(new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidPayload));
+              invalidEntityItems.Add(new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure));
               continue;
             }
 
@@ -348,12 +348,12 @@ namespace RenriVel.Sync
           }
           catch (Exception ex) when (ex is InvalidOperationException or FormatException or XmlException)
           {
-            wp.LogWarning("eM Sync: Rejected invalid eM Sync {EntityType} item {EntityId} v{Version} Error={Error}",
+            logger.LogWarning("eM Sync: Rejected invalid eM Sync {EntityType} item {EntityId} v{Version} Error={Error}",
               entityType,
               item.Id,
               item.Version,
               EmSyncLog.FormatException(ex));
-            invalidEntityItems.Add(new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidPayload));
+            invalidEntityItems.Add(new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure));
           }
         }
       }
@@ -390,7 +390,7 @@ namespace RenriVel.Sync
           // conflict. It is counted as updated, not deleted.
           if (existingEntity.IsModifiedOnClient)
           {
-            ProcessConflict(CreateCatchUpConflict(item, Operation.Add));
+            ProcessConflict(CreateCatchUpConflict(item, Operation.Create));
             updated++;
           }
           else
@@ -422,7 +422,7 @@ namespace RenriVel.Sync
         HandleInvalidEntityIncident(CreateInvalidEntityIncident(entityType, invalidEntityItems), showToUser: true);
       }
 
-      wp.LogDebug("eM Sync: Incoming changes applied: created={CreatedCount}, updated={UpdatedCount}, deleted={DeletedCount}, skipped={SkippedCount}",
+      logger.LogDebug("eM Sync: Incoming changes applied: created={CreatedCount}, updated={UpdatedCount}, deleted={DeletedCount}, skipped={SkippedCount}",
         created,
         updated,
         deleted,

@@ -46,7 +46,7 @@ namespace RenriVel.Sync
             // "section" for settings and for items with no ID.
             if (item.Id == null || item.Version == null)
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason={Reason}",
                     entityType,
                     item.Id,
@@ -54,7 +54,7 @@ namespace RenriVel.Sync
                     entityType != EntityType.Settings && item.Id != null ? "item" : "section",
                     item.Id == null ? "missing entity ID" : "missing server version");
 
-                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadSchema);
+                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure);
                 return false;
             }
 
@@ -76,7 +76,7 @@ namespace RenriVel.Sync
             document = LoadXml(item.DecryptedValue ?? string.Empty);
             if (document?.DocumentElement == null)
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason=malformed XML or missing document root",
                     entityType,
                     item.Id,
@@ -86,7 +86,7 @@ namespace RenriVel.Sync
                 // Malformed XML is recorded with the PayloadJson reason, not PayloadSchema.
                 // Anything that reports or groups by reason will see XML parse failures under that
                 // value.
-                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadJson);
+                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.MalformedXml);
                 return false;
             }
 
@@ -104,14 +104,14 @@ namespace RenriVel.Sync
             }
             catch (InvalidOperationException)
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason=invalid payload format declaration",
                     entityType,
                     item.Id,
                     item.Version,
                     entityType != EntityType.Settings && item.Id != null ? "item" : "section");
 
-                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadSchema);
+                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure);
                 return false;
             }
 
@@ -119,7 +119,7 @@ namespace RenriVel.Sync
             // explicit, readable declaration that the policy rejects goes to the unsupported list.
             if (hasPayloadFormatDeclaration && !EmSyncPayloadFormatPolicy.IsSupported(entityType, payloadFormatVersion))
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason=unsupported payload format FormatVersion={FormatVersion}",
                     entityType,
                     item.Id,
@@ -155,7 +155,7 @@ namespace RenriVel.Sync
             if (document.DocumentElement.Name != expectedRoot ||
                 (entityType == EntityType.Settings && document.SelectSingleNode("/settings/general-settings") == null))
             {
-                wp.LogWarning(
+                logger.LogWarning(
                     "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason={Reason}",
                     entityType,
                     item.Id,
@@ -163,7 +163,7 @@ namespace RenriVel.Sync
                     entityType != EntityType.Settings && item.Id != null ? "item" : "section",
                     document.DocumentElement.Name != expectedRoot ? "wrong document root" : "missing general-settings section");
 
-                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadSchema);
+                invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure);
                 return false;
             }
 
@@ -178,7 +178,7 @@ namespace RenriVel.Sync
                     !document.DocumentElement.HasAttribute("name") ||
                     !document.DocumentElement.HasAttribute("allow-edit"))
                 {
-                    wp.LogWarning(
+                    logger.LogWarning(
                         "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason={Reason}",
                         entityType,
                         item.Id,
@@ -188,7 +188,7 @@ namespace RenriVel.Sync
                             !document.DocumentElement.HasAttribute("name") ? "missing name attribute" :
                             "missing allow-edit attribute");
 
-                    invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.PayloadSchema);
+                    invalidItem = new EmSyncInvalidEntityItem(item.Id, item.Version, EmSyncInvalidEntityReason.InvalidStructure);
                     return false;
                 }
 
@@ -196,7 +196,7 @@ namespace RenriVel.Sync
                 // content from being stored under another item's identity.
                 if (payloadUid != item.Id)
                 {
-                    wp.LogWarning(
+                    logger.LogWarning(
                         "eM Sync: Quarantine validation failed. Entity={Entity} Id={Id} Version={Version} Scope={Scope} Reason=payload ID does not match server item ID",
                         entityType,
                         item.Id,
@@ -302,7 +302,7 @@ namespace RenriVel.Sync
 
             if (removed)
             {
-                wp.LogInformation(
+                logger.LogInformation(
                     "eM Sync: Unsupported payload quarantine cleared. Entity={Entity} Id={Id}",
                     entityType,
                     entityId);
@@ -313,7 +313,7 @@ namespace RenriVel.Sync
         {
             if (items.Count == 0)
             {
-                wp.LogDebug("eM Sync: Incoming changes: {Entity} none", entityType);
+                logger.LogDebug("eM Sync: Incoming changes: {Entity} none", entityType);
                 return;
             }
 
@@ -322,7 +322,7 @@ namespace RenriVel.Sync
             var deletedCount = items.Count(x => x.IsDeleted == true);
             var updatedCount = items.Count - deletedCount;
 
-            wp.LogDebug(
+            logger.LogDebug(
                 "eM Sync: Incoming changes: {Entity} total={TotalCount}, updated={UpdatedCount}, deleted={DeletedCount}",
                 entityType,
                 items.Count,

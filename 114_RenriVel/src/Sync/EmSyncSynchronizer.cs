@@ -14,14 +14,14 @@ using Microsoft.Extensions.Logging;
 namespace RenriVel.Sync;
 public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChanges, IEmSyncPushChanges, IEmSyncPrepareChanges, IDisposable
 {
-    private Lazy<BaseSnippetList> m_snippets;
-    private Lazy<TemplateList> m_templates;
-    private Lazy<AccountManager> m_accountManager;
-    private Lazy<Settings.Settings> m_settings;
-    private Lazy<SettingsImporter> m_settingsImporter;
-    private Lazy<SettingsExporter> m_settingsExporter;
-    private Lazy<IInteractionController> m_interactionController;
-    private ILogger<EmSyncSynchronizer> m_logger;
+    private Lazy<BaseSnippetList> snippets;
+    private Lazy<TemplateList> templates;
+    private Lazy<AccountManager> accountManager;
+    private Lazy<Settings.Settings> settings;
+    private Lazy<SettingsImporter> settingsImporter;
+    private Lazy<SettingsExporter> settingsExporter;
+    private Lazy<IInteractionController> interactionController;
+    private ILogger<EmSyncSynchronizer> logger;
     private readonly GeneralSettingsImportService generalSettingsImportService;
     private readonly Lock lifecycleLock = new();
     private CancellationTokenSource? startupActivationCancellation;
@@ -43,7 +43,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
     public const string EmSyncConfirmationHeaderName = "X-eMSync-Confirmation-Code";
 
-    private volatile IEmSyncSynchronizer.AccountImportMode currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+    private volatile IEmSyncSynchronizer.AccountImportMode currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
     private readonly Lock accountImportsLock = new();
     private readonly List<IEmSyncSynchronizer.CollectedAccountImport> collectedAccountImports = [];
 
@@ -73,8 +73,8 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         var syncAccount = SyncAccountConfiguration;
         if (syncAccount == null)
         {
-            m_logger.LogWarning("eM Sync: Cannot update accounts because no eM Sync account is available");
-            return EmSyncIncomingChangeDisposition.Accepted;
+            logger.LogWarning("eM Sync: Cannot update accounts because no eM Sync account is available");
+            return EmSyncIncomingChangeDisposition.Applied;
         }
 
         var changes = new List<AccountServerChange>();
@@ -115,7 +115,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     if (importedAccounts.Count != 1 ||
                         importedAccounts[0] is DravaNorAccountConfiguration)
                     {
-                        m_logger.LogWarning(
+                        logger.LogWarning(
                             "eM Sync: Quarantine. Entity=Account Id={Id} Version={Version} Scope=item Reason={Reason}",
                             changedItem.Id,
                             changedItem.Version,
@@ -125,7 +125,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                         skippedInvalidPayloads.Add(new EmSyncInvalidEntityItem(
                             changedItem.Id,
                             changedItem.Version,
-                            EmSyncInvalidEntityReason.ParseFailed));
+                            EmSyncInvalidEntityReason.MalformedXml));
                         continue;
                     }
 
@@ -140,14 +140,14 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     // tracks. A null server ID always fails here.
                     if (!changedItem.Id.HasValue || parsedAccountId != changedItem.Id.Value)
                     {
-                        m_logger.LogWarning(
+                        logger.LogWarning(
                             "eM Sync: Quarantine. Entity=Account Id={Id} Version={Version} Scope=item Reason=payload account ID does not match server item ID",
                             changedItem.Id,
                             changedItem.Version);
                         skippedInvalidPayloads.Add(new EmSyncInvalidEntityItem(
                             changedItem.Id,
                             changedItem.Version,
-                            EmSyncInvalidEntityReason.ConstraintViolation));
+                            EmSyncInvalidEntityReason.InvalidStructure));
                         continue;
                     }
                     // The format version is recorded on the parsed configuration so that a later
@@ -158,7 +158,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 catch (Exception ex) when (
                     ex is InvalidOperationException or FormatException or XmlException)
                 {
-                    m_logger.LogWarning(
+                    logger.LogWarning(
                         "eM Sync: Rejected invalid eM Sync Account item {EntityId} v{Version} Error={Error}",
                         changedItem.Id,
                         changedItem.Version,
@@ -166,7 +166,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     skippedInvalidPayloads.Add(new EmSyncInvalidEntityItem(
                         changedItem.Id,
                         changedItem.Version,
-                        EmSyncInvalidEntityReason.ParseFailed));
+                        EmSyncInvalidEntityReason.MalformedXml));
                     continue;
                 }
             }
@@ -227,15 +227,15 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
         var missingAccountIdChanges = Get(AccountChangeGroup.MissingAccountId);
         if (missingAccountIdChanges.Count > 0)
-            m_logger.LogWarning("eM Sync: Found {Count} server account changes with missing account id, skipping them", missingAccountIdChanges.Count);
+            logger.LogWarning("eM Sync: Found {Count} server account changes with missing account id, skipping them", missingAccountIdChanges.Count);
 
         var syncAccountChanges = Get(AccountChangeGroup.SyncAccount);
         foreach (var change in syncAccountChanges)
-            m_logger.LogDebug("eM Sync: Skipping server account change for eM Sync account {AccountId}", change.AccountId);
+            logger.LogDebug("eM Sync: Skipping server account change for eM Sync account {AccountId}", change.AccountId);
 
         var invalidPayloadChanges = Get(AccountChangeGroup.InvalidPayload);
         if (invalidPayloadChanges.Count > 0)
-            m_logger.LogWarning("eM Sync: Found {Count} server account changes with invalid payload, skipping them", invalidPayloadChanges.Count);
+            logger.LogWarning("eM Sync: Found {Count} server account changes with invalid payload, skipping them", invalidPayloadChanges.Count);
 
         var validChanges = Get(AccountChangeGroup.ValidChange);
         // Several versions of the same account can arrive in one batch, and only the highest
@@ -255,7 +255,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             .Where(change => change.IsDeleted)
             .ToList();
 
-        m_logger.LogDebug(
+        logger.LogDebug(
             "eM Sync: Account changes from server: new={NewCount}, updated={UpdatedCount}, deleted={DeletedCount}",
             newAccountChanges.Count,
             updatedAccountChanges.Count,
@@ -270,14 +270,14 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         var rejectedCount = missingAccountIdChanges.Count + syncAccountChanges.Count + invalidPayloadChanges.Count;
         var collectedCount = 0;
         var skippedCount = 0;
-        var disposition = EmSyncIncomingChangeDisposition.Accepted;
+        var disposition = EmSyncIncomingChangeDisposition.Applied;
         // This chain decides only how new accounts are handled. Deletions and updates below run
         // whatever the import mode is.
         if (!syncAccount.SyncAccounts && !allowDisabled)
         {
             skippedCount = newAccountChanges.Count;
         }
-        else if (currentImportMode == IEmSyncSynchronizer.AccountImportMode.Collect)
+        else if (currentImportMode == IEmSyncSynchronizer.AccountImportMode.CollectForSelection)
         {
             using (accountImportsLock.EnterScope())
             {
@@ -292,7 +292,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 }
             }
         }
-        else if (syncAccount.ImportAccountsFromServer == EmSyncAutomaticallyImportAccountsFromServer.Ask)
+        else if (syncAccount.ImportAccountsFromServer == DravaNorAutomaticallyImportAccountsFromServer.Ask)
         {
             // Count with a predicate runs QueueImportAccountFromServerDecision for every change.
             // Only calls that actually queued a decision return true and are counted.
@@ -302,9 +302,9 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     change.Version,
                     CreateCatchUpConflict(
                         change.ServerItem,
-                        Sync.Client.Generated.Models.Operation.AddUpdate)));
+                        Sync.Client.Generated.Models.Operation.Create)));
         }
-        else if (syncAccount.ImportAccountsFromServer == EmSyncAutomaticallyImportAccountsFromServer.Automate)
+        else if (syncAccount.ImportAccountsFromServer == DravaNorAutomaticallyImportAccountsFromServer.Always)
         {
             foreach (var change in newAccountChanges)
             {
@@ -329,7 +329,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             if (existingAccount == null)
             {
                 if (TrySupersedeAccountDecision(change.AccountId))
-                    m_logger.LogDebug(
+                    logger.LogDebug(
                         "eM Sync: Superseded stale pending account decision for deleted server account {AccountId}",
                         change.AccountId);
                 rejectedCount++;
@@ -351,7 +351,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             var pendingAcceptanceRecord = SyncAccount?.GetLatestAccountDecisionByAccountId(
                 existingAccount.Configuration.ConfigurationUID);
             if (pendingAcceptanceRecord?.State == EmSyncPendingAccountDecisionState.Declined &&
-                pendingAcceptanceRecord.Kind == EmSyncPendingAccountDecisionKind.ImportAccountFromServer &&
+                pendingAcceptanceRecord.Kind == EmSyncPendingAccountDecisionKind.ImportFromServer &&
                 Guid.TryParse(existingAccount.Configuration.ConfigurationUID, out var pendingAccountId) &&
                 !syncAccount.AccountsToSync.Contains(pendingAccountId))
             {
@@ -383,12 +383,12 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                     EntityType.Account,
                     CreateCatchUpConflict(
                         change.ServerItem,
-                        Sync.Client.Generated.Models.Operation.AddUpdate),
+                        Sync.Client.Generated.Models.Operation.Create),
                     modifiedOperation,
                     existingAccount.Configuration.AccountName,
                     recordCurrency: true,
                     newerServerVersionKnown: true);
-                disposition = EmSyncIncomingChangeDisposition.ConflictsCreated;
+                disposition = EmSyncIncomingChangeDisposition.AwaitingConflictResolution;
                 continue;
             }
             else if (existingAccount.Configuration.IsModifiedOnClient)
@@ -406,13 +406,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             AddAccountToSyncList(existingAccount.Configuration);
 
             updatedCount++;
-            m_logger.LogDebug(
+            logger.LogDebug(
                 "eM Sync: Updated account version from server: {AccountId} v{Version}",
                 existingAccount.Configuration.ConfigurationUID,
                 change.Version);
         }
 
-        m_logger.LogDebug(
+        logger.LogDebug(
             "eM Sync: Account changes from server applied: queuedImports={QueuedImportCount}, queuedDeletes={QueuedDeleteCount},updated={UpdatedCount}, imported={DirectImportCount}, collected={CollectedCount}, skippedInvalid={SkippedCount}skippedValid={SkippedValidCount}",
             queuedImportCount,
             queuedDeleteCount,
@@ -444,13 +444,13 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         var syncAccount = SyncAccountConfiguration;
         if (syncAccount == null)
         {
-            var externalCallbacks = m_interactionController.Value == null
+            var externalCallbacks = interactionController.Value == null
                 ? EmSyncServiceCallbacks.Empty
                 : new EmSyncServiceCallbacks(
-                    m_interactionController.Value.RequestPairingAuthorizationAsync,
-                    m_interactionController.Value.ConfirmServerAsync);
+                    interactionController.Value.RequestPairingAuthorizationAsync,
+                    interactionController.Value.ConfirmServerAsync);
             syncAccount = new DravaNorAccountConfiguration(
-                m_interactionController.Value?.ClientPlatform,
+                interactionController.Value?.ClientPlatform,
                 callbacks: externalCallbacks);
         }
 
@@ -491,7 +491,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         // discards anything left from an earlier call.
         using (accountImportsLock.EnterScope())
         {
-            currentImportMode = IEmSyncSynchronizer.AccountImportMode.Collect;
+            currentImportMode = IEmSyncSynchronizer.AccountImportMode.CollectForSelection;
             collectedAccountImports.Clear();
         }
 
@@ -507,7 +507,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
                 // pull cannot add to the list that is being returned.
                 collectedAccounts = [.. collectedAccountImports];
                 collectedAccountImports.Clear();
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
             }
 
             // Collected accounts are tracked by ID and version. An unparsable UID gives a null ID
@@ -530,7 +530,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         {
             using (accountImportsLock.EnterScope())
             {
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
                 collectedAccountImports.Clear();
             }
         }
@@ -576,7 +576,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             syncAccount.AcknowledgeCollectedIncomingItems(envelopes);
         using (accountImportsLock.EnterScope())
         {
-            currentImportMode = IEmSyncSynchronizer.AccountImportMode.Collect;
+            currentImportMode = IEmSyncSynchronizer.AccountImportMode.CollectForSelection;
             collectedAccountImports.Clear();
         }
 
@@ -588,7 +588,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             {
                 collectedAccounts = [.. collectedAccountImports];
                 collectedAccountImports.Clear();
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
             }
 
             var collectedAccountItems = collectedAccounts
@@ -611,7 +611,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         {
             using (accountImportsLock.EnterScope())
             {
-                currentImportMode = IEmSyncSynchronizer.AccountImportMode.External;
+                currentImportMode = IEmSyncSynchronizer.AccountImportMode.Default;
                 collectedAccountImports.Clear();
             }
         }
