@@ -782,7 +782,7 @@ namespace RenriVel.Contact {
             // A data URI that declares a media type other than JPEG or PNG is rejected. Binary
             // values have no media type and are passed through without this check.
             if (mediaType != null && !mediaType.StartsWith("image/jpeg", StringComparison.OrdinalIgnoreCase) && !mediaType.StartsWith("image/png", StringComparison.OrdinalIgnoreCase)) {
-                throw new FormatException(string.Format(Resources.ContactConvert.InvalidImageFormat, "Unsupported data URI"));
+                throw new FormatException(string.Format(Resources.Contact_base.InvalidImageFormat, "Unsupported data URI"));
             }
             return imageData;
         }
@@ -822,13 +822,13 @@ namespace RenriVel.Contact {
                 // accepted; any other form, or an empty payload, throws FormatException.
                 int dataPos = url.LastIndexOf(',');
                 if (dataPos == -1 || dataPos == url.Length - 1) {
-                    throw new FormatException(string.Format(Resources.ContactConvert.InvalidImageFormat, "Malformed data URI"));
+                    throw new FormatException(string.Format(Resources.Contact_base.InvalidImageFormat, "Malformed data URI"));
                 }
                 string data = url.Substring(dataPos + 1);
 
                 int encodingPos = url.LastIndexOf(';');
                 if (encodingPos == -1 || encodingPos > dataPos || string.Compare(url, encodingPos + 1, "base64,", 0, 7, true) != 0) {
-                    throw new FormatException(string.Format(Resources.ContactConvert.InvalidImageFormat, "Unsupported data URI"));
+                    throw new FormatException(string.Format(Resources.Contact_base.InvalidImageFormat, "Unsupported data URI"));
                 }
                 mediaType = url.Substring(5, encodingPos - 5);
 
@@ -1455,7 +1455,7 @@ namespace RenriVel.Contact {
                 }
                 if (property.Value is VObject.Values.Binary binaryValue) {
                     if (filename == null) {
-                        filename = string.Format(Resources.ContactConvert.Attachment, unknown);
+                        filename = string.Format(Resources.iCalendar_base.Attachment, unknown);
                     }
                     yield return new Attachments.AttachmentComposer(
                         Attachments.AttachmentType.Local,
@@ -1469,7 +1469,7 @@ namespace RenriVel.Contact {
                     byte[] content = ExtractDataFromProperty(property, out string mediaType);
                     if (content != null) {
                         if (filename == null) {
-                            filename = string.Format(Resources.ContactConvert.Attachment, unknown);
+                            filename = string.Format(Resources.iCalendar_base.Attachment, unknown);
                         }
                         yield return new Attachments.AttachmentComposer(
                             Attachments.AttachmentType.Local,

@@ -55,6 +55,7 @@ using OlRecurrenceType = Microsoft.Office.Interop.Outlook.OlRecurrenceType;
 using OlSensitivity = Microsoft.Office.Interop.Outlook.OlSensitivity;
 using OlTaskStatus = Microsoft.Office.Interop.Outlook.OlTaskStatus;
 using RenriVel.Accounts.Mail;
+using ImportTrace = RenriVel.Import.ImportTrace;
 
 namespace RenriVel.Importers.Outlook
 {

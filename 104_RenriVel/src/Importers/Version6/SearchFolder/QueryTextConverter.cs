@@ -360,8 +360,8 @@ namespace RenriVel.Importers.Version6.SearchFolder
 					FieldQuery fq = (FieldQuery)subquery;
 					switch (fq.Match)
 					{
-						case FieldQuery.QueryMatchType.Smaller:
-						case FieldQuery.QueryMatchType.Greater:
+						case FieldQuery.QueryMatchType.SmallerOrEqual:
+						case FieldQuery.QueryMatchType.GreaterOrEqual:
 							// Fields with a Smaller or Greater match hold the size as a decimal
 							// string of bytes. The direction comes from the key ("larger" or
 							// "smaller"), not from this text.
@@ -516,8 +516,8 @@ namespace RenriVel.Importers.Version6.SearchFolder
 			{
 				switch (fieldQuery.Match)
 				{
-					case FieldQuery.QueryMatchType.Greater:
-					case FieldQuery.QueryMatchType.Smaller:
+					case FieldQuery.QueryMatchType.GreaterOrEqual:
+					case FieldQuery.QueryMatchType.SmallerOrEqual:
 						return new KeyValuePair<string, ulong>(fieldQuery.Name,
 							(ulong)fieldQuery.Match);
 					default:
@@ -716,9 +716,9 @@ namespace RenriVel.Importers.Version6.SearchFolder
 							new ConditionItem(true, "body", "body", TextConversion_base.NameBody, TextConversion_base.DescriptionBody,
 								ItemType.Mail, ConditionValueType.Text, 1, 1),
 							new ConditionItem(true, "summary", "summary", TextConversion_base.NameSummary, TextConversion_base.DescriptionSummary,
-								ItemType.EventTask, ConditionValueType.Text, 1, 1),
+								ItemType.Event | ItemType.Task, ConditionValueType.Text, 1, 1),
 							new ConditionItem(true, "description", "description", TextConversion_base.NameDescriptionEventTask, TextConversion_base.DescriptionDescriptionEventTask,
-								ItemType.EventTask, ConditionValueType.Text, 1, 1),
+								ItemType.Event | ItemType.Task, ConditionValueType.Text, 1, 1),
 							new ConditionItem(true, string.Empty,"from",TextConversion_base.NameFrom,TextConversion_base.DescriptionFrom,
 								ItemType.Mail, ConditionValueType.Text, 258ul),
 							new ConditionItem(false, string.Empty,"sender",TextConversion_base.NameSender,TextConversion_base.DescriptionSender,
@@ -810,11 +810,11 @@ namespace RenriVel.Importers.Version6.SearchFolder
 							new ConditionItem(true, "flags", "read", TextConversion_base.NameMarkedAsRead, TextConversion_base.DescriptionRead,
 								ItemType.Mail, ConditionValueType.Flag, 2ul),
 							new ConditionItem(true, "flags", "flag", TextConversion_base.NameFlagEventTaskContact,TextConversion_base.DescriptionFlagEventTaskContact,
-								ItemType.EventTask, ConditionValueType.Flag, 4ul),
+								ItemType.Event | ItemType.Task, ConditionValueType.Flag, 4ul),
 							new ConditionItem(true, "flags", "attachment", TextConversion_base.NameAttachmentMail, TextConversion_base.DescriptionAttachmentMail,
 								ItemType.Mail, ConditionValueType.Flag, 131072ul),
 							new ConditionItem(true, "flags", "attachment", TextConversion_base.NameAttachmentEventTask, TextConversion_base.DescriptionAttachmentEventTask,
-								ItemType.EventTask, ConditionValueType.Flag, 131072ul),
+								ItemType.Event | ItemType.Task, ConditionValueType.Flag, 131072ul),
 							new ConditionItem(true, "flags", "attachment", TextConversion_base.NameAttachmentContact, TextConversion_base.DescriptionAttachmentContact,
 								ItemType.Contact, ConditionValueType.Flag, 131072ul),
 
@@ -826,9 +826,9 @@ namespace RenriVel.Importers.Version6.SearchFolder
 							new ConditionItem(true, "date","after", TextConversion_base.NameAfter, TextConversion_base.DescriptionAfter,
 								ItemType.Mail, ConditionValueType.Date, 0ul, 2),
 							new ConditionItem(true, "startUtc","before", TextConversion_base.NameBeforeSchedule, TextConversion_base.DescriptionBeforeSchedule,
-								ItemType.EventTask, ConditionValueType.Date, 2ul, 2),
+								ItemType.Event | ItemType.Task, ConditionValueType.Date, 2ul, 2),
 							new ConditionItem(true, "endUtc","after", TextConversion_base.NameAfterSchedule, TextConversion_base.DescriptionAfterSchedule,
-								ItemType.EventTask, ConditionValueType.Date, 0ul, 2),
+								ItemType.Event | ItemType.Task, ConditionValueType.Date, 0ul, 2),
 							new ConditionItem(true, "receivedDate", "received-before", TextConversion_base.NameReceivedBefore, TextConversion_base.DescriptionReceivedBefore,
 								ItemType.Mail, ConditionValueType.Date, 2ul, 2),
 							new ConditionItem(true, "receivedDate", "received-after", TextConversion_base.NameReceivedAfter, TextConversion_base.DescriptionReceivedAfter,
@@ -838,7 +838,7 @@ namespace RenriVel.Importers.Version6.SearchFolder
 							new ConditionItem(true, "size","smaller", TextConversion_base.NameSmaller, TextConversion_base.DescriptionSmaller,
 								ItemType.Mail, ConditionValueType.Size, 5ul),
 							new ConditionItem(true, "categoryId", "category", TextConversion_base.NameCategory, TextConversion_base.DescriptionCategory,
-								ItemType.Mail | ItemType.Contact | ItemType.EventTask, ConditionValueType.Category)
+								ItemType.Mail | ItemType.Contact | ItemType.Event | ItemType.Task, ConditionValueType.Category)
 						}).AsReadOnly();
 					}
 					return conditionsCache;
@@ -880,8 +880,8 @@ namespace RenriVel.Importers.Version6.SearchFolder
 							QueryTextConverter.GetConditionByKey("body", ItemType.Mail),
 							QueryTextConverter.GetConditionByKey("email", ItemType.Mail)}, true, TextConversion_base.NameComposedAllTextFieldsMail, "text"),
 						new ComposedConditionItem(new ConditionItem[] {
-							QueryTextConverter.GetConditionByKey("summary", ItemType.EventTask),
-							QueryTextConverter.GetConditionByKey("description", ItemType.EventTask)}, true, TextConversion_base.NameComposedAllTextFieldsEventTask, "text"),
+							QueryTextConverter.GetConditionByKey("summary", ItemType.Event | ItemType.Task),
+							QueryTextConverter.GetConditionByKey("description", ItemType.Event | ItemType.Task)}, true, TextConversion_base.NameComposedAllTextFieldsEventTask, "text"),
 						new ComposedConditionItem(new ConditionItem[] {
 							QueryTextConverter.GetConditionByKey("comment", ItemType.Contact),
 							QueryTextConverter.GetConditionByKey("name", ItemType.Contact),
