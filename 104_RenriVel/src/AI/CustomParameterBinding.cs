@@ -138,7 +138,7 @@ static partial class CustomParameterBinding
 
     internal static JsonNode TransformGeneratedSnakeCaseEnumSchemaNode(
         JsonNode schema,
-        JsonNode[] enumValues)
+        params JsonNode[] enumValues)
     {
         // A boolean true schema accepts any value, so it is replaced with an object that can carry
         // the string enum restriction. Any other non-object schema, including false, is returned
@@ -160,7 +160,7 @@ static partial class CustomParameterBinding
 
     internal static JsonNode TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
         JsonNode schema,
-        JsonNode[] enumValues)
+        params JsonNode[] enumValues)
     {
         if (schema is not JsonObject schemaObject
             || schemaObject["items"] is not JsonNode items)

@@ -14,6 +14,11 @@ namespace RenriVel.AI.Tools;
 internal static partial class EmailTools
 {
 	/// <summary>
+	/// The grammar of a nested search condition, repeated in each branch of the search query schemas.
+	/// </summary>
+	private const string SearchQueryConditionDescription = "A complete nested email search condition. Use exactly one of \"properties\", \"and\", \"or\", or \"not\". \"properties\" is a leaf filter object evaluated against an individual email; \"and\" and \"or\" contain non-empty arrays of complete nested conditions; and \"not\" contains one complete nested condition. Every nested condition may use these same shapes again. When used by a conversation search, a conversation matches when at least one of its emails matches this condition. Example: {\"or\":[{\"properties\":{\"flagged\":true}},{\"not\":{\"properties\":{\"pinned\":true}}}]}";
+
+	/// <summary>
 	/// Schema hook for the search-emails tool, run after the parameter schema is generated.
 	/// </summary>
 	private static JsonNode TransformSearchEmailsSchemaNodeAfterCreation(AIJsonSchemaTransformContext context, JsonNode schema)

@@ -286,9 +286,9 @@ internal static partial class EmailTools
             context.TypeInfo.Type == typeof(EmailTools.EmailReplyType?))
         {
             schema = schema.TransformGeneratedSnakeCaseEnumSchemaNode(
-                JsonValue.Create(nameof(EmailTools.EmailReplyType.NEW)),
-                JsonValue.Create(nameof(EmailTools.EmailReplyType.REPLY)),
-                JsonValue.Create(nameof(EmailTools.EmailReplyType.FORWARD)));
+                JsonValue.Create(nameof(EmailTools.EmailReplyType.New)),
+                JsonValue.Create(nameof(EmailTools.EmailReplyType.Reply)),
+                JsonValue.Create(nameof(EmailTools.EmailReplyType.Forward)));
         }
         else if (context.TypeInfo.Kind == System.Text.Json.Serialization.Metadata.JsonTypeInfoKind.Enumerable)
         {
@@ -299,9 +299,9 @@ internal static partial class EmailTools
                 context.TypeInfo.ElementType == typeof(EmailTools.EmailReplyType?))
             {
                 schema = schema.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
-                    JsonValue.Create(nameof(EmailTools.EmailReplyType.NEW)),
-                    JsonValue.Create(nameof(EmailTools.EmailReplyType.REPLY)),
-                    JsonValue.Create(nameof(EmailTools.EmailReplyType.FORWARD)));
+                    JsonValue.Create(nameof(EmailTools.EmailReplyType.New)),
+                    JsonValue.Create(nameof(EmailTools.EmailReplyType.Reply)),
+                    JsonValue.Create(nameof(EmailTools.EmailReplyType.Forward)));
             }
         }
 
@@ -312,13 +312,13 @@ internal static partial class EmailTools
               context.TypeInfo.Type == typeof(RenriVel.Mail.Classification.MailClassification?))
         {
             schema = schema.TransformGeneratedSnakeCaseEnumSchemaNode(
-                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.NONE)),
-                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.PERSONAL)),
-                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.SOCIAL)),
-                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.PROMOTIONS)),
-                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.UPDATES)),
-                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.FORUMS)),
-                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.MISSING)));
+                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.None)),
+                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Personal)),
+                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Social)),
+                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Promotions)),
+                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Updates)),
+                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Forums)),
+                JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Missing)));
         }
         else if (context.TypeInfo.Kind == System.Text.Json.Serialization.Metadata.JsonTypeInfoKind.Enumerable)
         {
@@ -326,13 +326,13 @@ internal static partial class EmailTools
                 context.TypeInfo.ElementType == typeof(RenriVel.Mail.Classification.MailClassification?))
             {
                 schema = schema.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
-                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.NONE)),
-                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.PERSONAL)),
-                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.SOCIAL)),
-                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.PROMOTIONS)),
-                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.UPDATES)),
-                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.FORUMS)),
-                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.MISSING)));
+                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.None)),
+                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Personal)),
+                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Social)),
+                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Promotions)),
+                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Updates)),
+                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Forums)),
+                    JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Missing)));
             }
         }
 
@@ -342,9 +342,9 @@ internal static partial class EmailTools
                 context.TypeInfo.Type == typeof(RenriVel.Mail.MailImportance?))
         {
             schema = schema.TransformGeneratedSnakeCaseEnumSchemaNode(
-                JsonValue.Create(nameof(RenriVel.Mail.MailImportance.LOW)),
-                JsonValue.Create(nameof(RenriVel.Mail.MailImportance.NORMAL)),
-                JsonValue.Create(nameof(RenriVel.Mail.MailImportance.HIGH)));
+                JsonValue.Create(nameof(RenriVel.Mail.MailImportance.Low)),
+                JsonValue.Create(nameof(RenriVel.Mail.MailImportance.Normal)),
+                JsonValue.Create(nameof(RenriVel.Mail.MailImportance.High)));
         }
         else if (context.TypeInfo.Kind == System.Text.Json.Serialization.Metadata.JsonTypeInfoKind.Enumerable)
         {
@@ -352,9 +352,9 @@ internal static partial class EmailTools
                 context.TypeInfo.ElementType == typeof(RenriVel.Mail.MailImportance?))
             {
                 schema = schema.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
-                    JsonValue.Create(nameof(RenriVel.Mail.MailImportance.LOW)),
-                    JsonValue.Create(nameof(RenriVel.Mail.MailImportance.NORMAL)),
-                    JsonValue.Create(nameof(RenriVel.Mail.MailImportance.HIGH)));
+                    JsonValue.Create(nameof(RenriVel.Mail.MailImportance.Low)),
+                    JsonValue.Create(nameof(RenriVel.Mail.MailImportance.Normal)),
+                    JsonValue.Create(nameof(RenriVel.Mail.MailImportance.High)));
             }
         }
 

@@ -128,13 +128,13 @@ internal static partial class EmailTools
             context.TypeInfo.Type == typeof(MailClassification?))
         {
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(MailClassification.NONE)),
-                JsonValue.Create(nameof(MailClassification.PERSONAL)),
-                JsonValue.Create(nameof(MailClassification.SOCIAL)),
-                JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-                JsonValue.Create(nameof(MailClassification.UPDATES)),
-                JsonValue.Create(nameof(MailClassification.FORUMS)),
-                JsonValue.Create(nameof(MailClassification.MISSING))]);
+                JsonValue.Create(nameof(MailClassification.None)),
+                JsonValue.Create(nameof(MailClassification.Personal)),
+                JsonValue.Create(nameof(MailClassification.Social)),
+                JsonValue.Create(nameof(MailClassification.Promotions)),
+                JsonValue.Create(nameof(MailClassification.Updates)),
+                JsonValue.Create(nameof(MailClassification.Forums)),
+                JsonValue.Create(nameof(MailClassification.Missing))]);
         }
         // A list of classifications is matched through its element type, because its own type is a
         // collection type.
@@ -144,13 +144,13 @@ internal static partial class EmailTools
                 context.TypeInfo.ElementType == typeof(MailClassification?))
             {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(MailClassification.NONE)),
-                    JsonValue.Create(nameof(MailClassification.PERSONAL)),
-                    JsonValue.Create(nameof(MailClassification.SOCIAL)),
-                    JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-                    JsonValue.Create(nameof(MailClassification.UPDATES)),
-                    JsonValue.Create(nameof(MailClassification.FORUMS)),
-                    JsonValue.Create(nameof(MailClassification.MISSING))]);
+                    JsonValue.Create(nameof(MailClassification.None)),
+                    JsonValue.Create(nameof(MailClassification.Personal)),
+                    JsonValue.Create(nameof(MailClassification.Social)),
+                    JsonValue.Create(nameof(MailClassification.Promotions)),
+                    JsonValue.Create(nameof(MailClassification.Updates)),
+                    JsonValue.Create(nameof(MailClassification.Forums)),
+                    JsonValue.Create(nameof(MailClassification.Missing))]);
             }
         }
         return schema;
@@ -181,15 +181,15 @@ internal static partial class EmailTools
             // A member added to IncludeBody is not picked up, though, and must be added here by
             // hand or it will not be offered as an allowed value.
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(IncludeBody.NONE)),
-                JsonValue.Create(nameof(IncludeBody.PLAIN)),
-                JsonValue.Create(nameof(IncludeBody.HTML)),
-                JsonValue.Create(nameof(IncludeBody.PLAIN_AND_HTML)),
-                JsonValue.Create(nameof(IncludeBody.HTML_OR_PLAIN)),
-                JsonValue.Create(nameof(IncludeBody.PLAIN_OR_HTML)),
-                JsonValue.Create(nameof(IncludeBody.HTML_AS_PLAINTEXT)),
-                JsonValue.Create(nameof(IncludeBody.HTML_AS_PLAINTEXT_OR_PLAIN)),
-                JsonValue.Create(nameof(IncludeBody.PLAIN_OR_HTML_AS_PLAINTEXT))]);
+                JsonValue.Create(nameof(IncludeBody.None)),
+                JsonValue.Create(nameof(IncludeBody.Plain)),
+                JsonValue.Create(nameof(IncludeBody.Html)),
+                JsonValue.Create(nameof(IncludeBody.PlainAndHtml)),
+                JsonValue.Create(nameof(IncludeBody.HtmlOrPlain)),
+                JsonValue.Create(nameof(IncludeBody.PlainOrHtml)),
+                JsonValue.Create(nameof(IncludeBody.HtmlAsPlaintext)),
+                JsonValue.Create(nameof(IncludeBody.HtmlAsPlaintextOrPlain)),
+                JsonValue.Create(nameof(IncludeBody.PlainOrHtmlAsPlaintext))]);
         }
         // A list parameter is reported as Enumerable with the enum as its ElementType, not as its
         // Type. The allowed values then belong on the items, which is why the collection variant
@@ -202,28 +202,28 @@ internal static partial class EmailTools
                 // This list must stay the same as the single-value list above, so that a lone
                 // value and a list entry accept the same choices.
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(IncludeBody.NONE)),
-                    JsonValue.Create(nameof(IncludeBody.PLAIN)),
-                    JsonValue.Create(nameof(IncludeBody.HTML)),
-                    JsonValue.Create(nameof(IncludeBody.PLAIN_AND_HTML)),
-                    JsonValue.Create(nameof(IncludeBody.HTML_OR_PLAIN)),
-                    JsonValue.Create(nameof(IncludeBody.PLAIN_OR_HTML)),
-                    JsonValue.Create(nameof(IncludeBody.HTML_AS_PLAINTEXT)),
-                    JsonValue.Create(nameof(IncludeBody.HTML_AS_PLAINTEXT_OR_PLAIN)),
-                    JsonValue.Create(nameof(IncludeBody.PLAIN_OR_HTML_AS_PLAINTEXT))]);
+                    JsonValue.Create(nameof(IncludeBody.None)),
+                    JsonValue.Create(nameof(IncludeBody.Plain)),
+                    JsonValue.Create(nameof(IncludeBody.Html)),
+                    JsonValue.Create(nameof(IncludeBody.PlainAndHtml)),
+                    JsonValue.Create(nameof(IncludeBody.HtmlOrPlain)),
+                    JsonValue.Create(nameof(IncludeBody.PlainOrHtml)),
+                    JsonValue.Create(nameof(IncludeBody.HtmlAsPlaintext)),
+                    JsonValue.Create(nameof(IncludeBody.HtmlAsPlaintextOrPlain)),
+                    JsonValue.Create(nameof(IncludeBody.PlainOrHtmlAsPlaintext))]);
             }
         }
         if (context.TypeInfo.Type == typeof(MailClassification) ||
             context.TypeInfo.Type == typeof(MailClassification?))
         {
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(MailClassification.NONE)),
-                JsonValue.Create(nameof(MailClassification.PERSONAL)),
-                JsonValue.Create(nameof(MailClassification.SOCIAL)),
-                JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-                JsonValue.Create(nameof(MailClassification.UPDATES)),
-                JsonValue.Create(nameof(MailClassification.FORUMS)),
-                JsonValue.Create(nameof(MailClassification.MISSING))]);
+                JsonValue.Create(nameof(MailClassification.None)),
+                JsonValue.Create(nameof(MailClassification.Personal)),
+                JsonValue.Create(nameof(MailClassification.Social)),
+                JsonValue.Create(nameof(MailClassification.Promotions)),
+                JsonValue.Create(nameof(MailClassification.Updates)),
+                JsonValue.Create(nameof(MailClassification.Forums)),
+                JsonValue.Create(nameof(MailClassification.Missing))]);
         }
         if (context.TypeInfo.Kind == JsonTypeInfoKind.Enumerable)
         {
@@ -231,22 +231,22 @@ internal static partial class EmailTools
                 context.TypeInfo.ElementType == typeof(MailClassification?))
             {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(MailClassification.NONE)),
-                    JsonValue.Create(nameof(MailClassification.PERSONAL)),
-                    JsonValue.Create(nameof(MailClassification.SOCIAL)),
-                    JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-                    JsonValue.Create(nameof(MailClassification.UPDATES)),
-                    JsonValue.Create(nameof(MailClassification.FORUMS)),
-                    JsonValue.Create(nameof(MailClassification.MISSING))]);
+                    JsonValue.Create(nameof(MailClassification.None)),
+                    JsonValue.Create(nameof(MailClassification.Personal)),
+                    JsonValue.Create(nameof(MailClassification.Social)),
+                    JsonValue.Create(nameof(MailClassification.Promotions)),
+                    JsonValue.Create(nameof(MailClassification.Updates)),
+                    JsonValue.Create(nameof(MailClassification.Forums)),
+                    JsonValue.Create(nameof(MailClassification.Missing))]);
             }
         }
         if (context.TypeInfo.Type == typeof(MailImportance) ||
             context.TypeInfo.Type == typeof(MailImportance?))
         {
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(MailImportance.LOW)),
-                JsonValue.Create(nameof(MailImportance.NORMAL)),
-                JsonValue.Create(nameof(MailImportance.HIGH))]);
+                JsonValue.Create(nameof(MailImportance.Low)),
+                JsonValue.Create(nameof(MailImportance.Normal)),
+                JsonValue.Create(nameof(MailImportance.High))]);
         }
         if (context.TypeInfo.Kind == JsonTypeInfoKind.Enumerable)
         {
@@ -254,9 +254,9 @@ internal static partial class EmailTools
                 context.TypeInfo.ElementType == typeof(MailImportance?))
             {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(MailImportance.LOW)),
-                    JsonValue.Create(nameof(MailImportance.NORMAL)),
-                    JsonValue.Create(nameof(MailImportance.HIGH))]);
+                    JsonValue.Create(nameof(MailImportance.Low)),
+                    JsonValue.Create(nameof(MailImportance.Normal)),
+                    JsonValue.Create(nameof(MailImportance.High))]);
             }
         }
         return schema;
@@ -295,15 +295,15 @@ internal static partial class EmailTools
             context.TypeInfo.Type == typeof(SpecialMailFolderType?))
         {
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-                JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-                JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-                JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-                JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-                JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-                JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-                JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-                JsonValue.Create(nameof(SpecialMailFolderType.ALL))]);
+                JsonValue.Create(nameof(SpecialMailFolderType.None)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+                JsonValue.Create(nameof(SpecialMailFolderType.All))]);
         }
         // A list of folder types is matched through its element type rather than its own type.
         if (context.TypeInfo.Kind == JsonTypeInfoKind.Enumerable)
@@ -312,15 +312,15 @@ internal static partial class EmailTools
                 context.TypeInfo.ElementType == typeof(SpecialMailFolderType?))
             {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.ALL))]);
+                    JsonValue.Create(nameof(SpecialMailFolderType.None)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.All))]);
             }
         }
         return schema;
@@ -341,15 +341,15 @@ internal static partial class EmailTools
             context.TypeInfo.Type == typeof(SpecialMailFolderType?))
         {
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-                JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-                JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-                JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-                JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-                JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-                JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-                JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-                JsonValue.Create(nameof(SpecialMailFolderType.ALL))]);
+                JsonValue.Create(nameof(SpecialMailFolderType.None)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+                JsonValue.Create(nameof(SpecialMailFolderType.All))]);
         }
         if (context.TypeInfo.Kind == JsonTypeInfoKind.Enumerable)
         {
@@ -357,15 +357,15 @@ internal static partial class EmailTools
                 context.TypeInfo.ElementType == typeof(SpecialMailFolderType?))
             {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.ALL))]);
+                    JsonValue.Create(nameof(SpecialMailFolderType.None)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.All))]);
             }
         }
         return schema;

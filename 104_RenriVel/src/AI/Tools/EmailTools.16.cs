@@ -35,15 +35,15 @@ internal static partial class EmailTools
 			// member is not offered until it is added here.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(
 				schema,
-				JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-				JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-				JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-				JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-				JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-				JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-				JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-				JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-				JsonValue.Create(nameof(SpecialMailFolderType.ALL)));
+				JsonValue.Create(nameof(SpecialMailFolderType.None)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+				JsonValue.Create(nameof(SpecialMailFolderType.All)));
 		}
 
 		// A collection parameter has a different Type from its element, so at most one of the
@@ -57,15 +57,15 @@ internal static partial class EmailTools
 			// folders accept the same names.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
 				schema,
-				JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-				JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-				JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-				JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-				JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-				JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-				JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-				JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-				JsonValue.Create(nameof(SpecialMailFolderType.ALL)));
+				JsonValue.Create(nameof(SpecialMailFolderType.None)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+				JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+				JsonValue.Create(nameof(SpecialMailFolderType.All)));
 		}
 
 		// Same treatment as for folders, applied to the category enum.
@@ -76,13 +76,13 @@ internal static partial class EmailTools
 			// filter further down.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(
 				schema,
-				JsonValue.Create(nameof(MailClassification.NONE)),
-				JsonValue.Create(nameof(MailClassification.PERSONAL)),
-				JsonValue.Create(nameof(MailClassification.SOCIAL)),
-				JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-				JsonValue.Create(nameof(MailClassification.UPDATES)),
-				JsonValue.Create(nameof(MailClassification.FORUMS)),
-				JsonValue.Create(nameof(MailClassification.MISSING)));
+				JsonValue.Create(nameof(MailClassification.None)),
+				JsonValue.Create(nameof(MailClassification.Personal)),
+				JsonValue.Create(nameof(MailClassification.Social)),
+				JsonValue.Create(nameof(MailClassification.Promotions)),
+				JsonValue.Create(nameof(MailClassification.Updates)),
+				JsonValue.Create(nameof(MailClassification.Forums)),
+				JsonValue.Create(nameof(MailClassification.Missing)));
 		}
 
 		// Collection form of the category enum. It matches on the element type, as with folders.
@@ -93,13 +93,13 @@ internal static partial class EmailTools
 			// Keep this list in the same order and set as the scalar category list.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
 				schema,
-				JsonValue.Create(nameof(MailClassification.NONE)),
-				JsonValue.Create(nameof(MailClassification.PERSONAL)),
-				JsonValue.Create(nameof(MailClassification.SOCIAL)),
-				JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-				JsonValue.Create(nameof(MailClassification.UPDATES)),
-				JsonValue.Create(nameof(MailClassification.FORUMS)),
-				JsonValue.Create(nameof(MailClassification.MISSING)));
+				JsonValue.Create(nameof(MailClassification.None)),
+				JsonValue.Create(nameof(MailClassification.Personal)),
+				JsonValue.Create(nameof(MailClassification.Social)),
+				JsonValue.Create(nameof(MailClassification.Promotions)),
+				JsonValue.Create(nameof(MailClassification.Updates)),
+				JsonValue.Create(nameof(MailClassification.Forums)),
+				JsonValue.Create(nameof(MailClassification.Missing)));
 		}
 
 		// Importance has only three accepted names. A missing header is described to the assistant
@@ -110,9 +110,9 @@ internal static partial class EmailTools
 			// Must match the "importance" enum inside the leaf query filter.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(
 				schema,
-				JsonValue.Create(nameof(MailImportance.LOW)),
-				JsonValue.Create(nameof(MailImportance.NORMAL)),
-				JsonValue.Create(nameof(MailImportance.HIGH)));
+				JsonValue.Create(nameof(MailImportance.Low)),
+				JsonValue.Create(nameof(MailImportance.Normal)),
+				JsonValue.Create(nameof(MailImportance.High)));
 		}
 
 		// Collection form of importance. It matches on the element type, plain or nullable.
@@ -123,9 +123,9 @@ internal static partial class EmailTools
 			// Same three names as the scalar importance list.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
 				schema,
-				JsonValue.Create(nameof(MailImportance.LOW)),
-				JsonValue.Create(nameof(MailImportance.NORMAL)),
-				JsonValue.Create(nameof(MailImportance.HIGH)));
+				JsonValue.Create(nameof(MailImportance.Low)),
+				JsonValue.Create(nameof(MailImportance.Normal)),
+				JsonValue.Create(nameof(MailImportance.High)));
 		}
 
 		// Sort field values. Any member left out of this call is not advertised to the assistant,
@@ -136,26 +136,26 @@ internal static partial class EmailTools
 			// Keep this list in step with the collection variant below.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(
 				schema,
-				JsonValue.Create(nameof(EmailSearchSortBy.RECEIVED_DATE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.DELIVERY_DATE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.SENT_DATE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.ORIGINATION_DATE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.SUBJECT)),
-				JsonValue.Create(nameof(EmailSearchSortBy.FROM)),
-				JsonValue.Create(nameof(EmailSearchSortBy.TO)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IMPORTANCE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_FLAGGED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.HAS_ATTACHMENTS)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_SIGNED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_ENCRYPTED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_UNREAD)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_PINNED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.SIZE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_SNOOZED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.HAS_TRACKING_PIXEL)),
-				JsonValue.Create(nameof(EmailSearchSortBy.HAS_NOTES)),
-				JsonValue.Create(nameof(EmailSearchSortBy.PREVIEW)),
-				JsonValue.Create(nameof(EmailSearchSortBy.CATEGORY)));
+				JsonValue.Create(nameof(EmailSearchSortBy.ReceivedDate)),
+				JsonValue.Create(nameof(EmailSearchSortBy.DeliveryDate)),
+				JsonValue.Create(nameof(EmailSearchSortBy.SentDate)),
+				JsonValue.Create(nameof(EmailSearchSortBy.OriginationDate)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Subject)),
+				JsonValue.Create(nameof(EmailSearchSortBy.From)),
+				JsonValue.Create(nameof(EmailSearchSortBy.To)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Importance)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsFlagged)),
+				JsonValue.Create(nameof(EmailSearchSortBy.HasAttachments)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsSigned)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsEncrypted)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsUnread)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsPinned)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Size)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsSnoozed)),
+				JsonValue.Create(nameof(EmailSearchSortBy.HasTrackingPixel)),
+				JsonValue.Create(nameof(EmailSearchSortBy.HasNotes)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Preview)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Category)));
 		}
 
 		// Collection form of the sort field. Each element takes one of the same names as a single
@@ -167,26 +167,26 @@ internal static partial class EmailTools
 			// Must list the same members as the scalar sort field list above.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
 				schema,
-				JsonValue.Create(nameof(EmailSearchSortBy.RECEIVED_DATE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.DELIVERY_DATE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.SENT_DATE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.ORIGINATION_DATE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.SUBJECT)),
-				JsonValue.Create(nameof(EmailSearchSortBy.FROM)),
-				JsonValue.Create(nameof(EmailSearchSortBy.TO)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IMPORTANCE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_FLAGGED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.HAS_ATTACHMENTS)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_SIGNED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_ENCRYPTED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_UNREAD)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_PINNED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.SIZE)),
-				JsonValue.Create(nameof(EmailSearchSortBy.IS_SNOOZED)),
-				JsonValue.Create(nameof(EmailSearchSortBy.HAS_TRACKING_PIXEL)),
-				JsonValue.Create(nameof(EmailSearchSortBy.HAS_NOTES)),
-				JsonValue.Create(nameof(EmailSearchSortBy.PREVIEW)),
-				JsonValue.Create(nameof(EmailSearchSortBy.CATEGORY)));
+				JsonValue.Create(nameof(EmailSearchSortBy.ReceivedDate)),
+				JsonValue.Create(nameof(EmailSearchSortBy.DeliveryDate)),
+				JsonValue.Create(nameof(EmailSearchSortBy.SentDate)),
+				JsonValue.Create(nameof(EmailSearchSortBy.OriginationDate)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Subject)),
+				JsonValue.Create(nameof(EmailSearchSortBy.From)),
+				JsonValue.Create(nameof(EmailSearchSortBy.To)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Importance)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsFlagged)),
+				JsonValue.Create(nameof(EmailSearchSortBy.HasAttachments)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsSigned)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsEncrypted)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsUnread)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsPinned)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Size)),
+				JsonValue.Create(nameof(EmailSearchSortBy.IsSnoozed)),
+				JsonValue.Create(nameof(EmailSearchSortBy.HasTrackingPixel)),
+				JsonValue.Create(nameof(EmailSearchSortBy.HasNotes)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Preview)),
+				JsonValue.Create(nameof(EmailSearchSortBy.Category)));
 		}
 
 		// SortOrder is nested inside SortField, so it is compared by its qualified type.
@@ -196,8 +196,8 @@ internal static partial class EmailTools
 			// Only the two direction names are offered.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(
 				schema,
-				JsonValue.Create(nameof(SortField.SortOrder.ASCENDING)),
-				JsonValue.Create(nameof(SortField.SortOrder.DESCENDING)));
+				JsonValue.Create(nameof(SortField.SortOrder.Ascending)),
+				JsonValue.Create(nameof(SortField.SortOrder.Descending)));
 		}
 
 		// Collection form of the sort order, matched on the element type.
@@ -208,8 +208,8 @@ internal static partial class EmailTools
 			// Same two names as the scalar sort order list.
 			schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
 				schema,
-				JsonValue.Create(nameof(SortField.SortOrder.ASCENDING)),
-				JsonValue.Create(nameof(SortField.SortOrder.DESCENDING)));
+				JsonValue.Create(nameof(SortField.SortOrder.Ascending)),
+				JsonValue.Create(nameof(SortField.SortOrder.Descending)));
 		}
 
 		// This check compares Type exactly, so it applies only to the query type itself and not to
@@ -425,13 +425,13 @@ internal static partial class EmailTools
 								{
 									["type"] = JsonValue.Create("string"),
 									["enum"] = new JsonArray(
-										JsonValue.Create(nameof(MailClassification.NONE)),
-										JsonValue.Create(nameof(MailClassification.PERSONAL)),
-										JsonValue.Create(nameof(MailClassification.SOCIAL)),
-										JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-										JsonValue.Create(nameof(MailClassification.UPDATES)),
-										JsonValue.Create(nameof(MailClassification.FORUMS)),
-										JsonValue.Create(nameof(MailClassification.MISSING))),
+										JsonValue.Create(nameof(MailClassification.None)),
+										JsonValue.Create(nameof(MailClassification.Personal)),
+										JsonValue.Create(nameof(MailClassification.Social)),
+										JsonValue.Create(nameof(MailClassification.Promotions)),
+										JsonValue.Create(nameof(MailClassification.Updates)),
+										JsonValue.Create(nameof(MailClassification.Forums)),
+										JsonValue.Create(nameof(MailClassification.Missing))),
 									["description"] = JsonValue.Create("Matches emails that belong to this category. " +
 										"`NONE`: no category; " +
 										"`PERSONAL`: personal messages; " +
@@ -445,9 +445,9 @@ internal static partial class EmailTools
 								{
 									["type"] = JsonValue.Create("string"),
 									["enum"] = new JsonArray(
-										JsonValue.Create(nameof(MailImportance.LOW)),
-										JsonValue.Create(nameof(MailImportance.NORMAL)),
-										JsonValue.Create(nameof(MailImportance.HIGH))),
+										JsonValue.Create(nameof(MailImportance.Low)),
+										JsonValue.Create(nameof(MailImportance.Normal)),
+										JsonValue.Create(nameof(MailImportance.High))),
 									["description"] = JsonValue.Create("Filters by normalized email importance. `HIGH`, `NORMAL`, or `LOW`. " +
 										"Emails without an Importance header are treated as `NORMAL`. Omit this property to leave " +
 										"importance unfiltered."),

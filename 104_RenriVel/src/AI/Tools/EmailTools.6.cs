@@ -70,26 +70,26 @@ static partial class EmailTools {
             // Each choice is passed as a JsonValue made from the member name. Any renaming or case
             // conversion of those names is left to the CustomParameterBinding call.
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(MailClassification.NONE)),
-                JsonValue.Create(nameof(MailClassification.PERSONAL)),
-                JsonValue.Create(nameof(MailClassification.SOCIAL)),
-                JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-                JsonValue.Create(nameof(MailClassification.UPDATES)),
-                JsonValue.Create(nameof(MailClassification.FORUMS)),
-                JsonValue.Create(nameof(MailClassification.MISSING))
+                JsonValue.Create(nameof(MailClassification.None)),
+                JsonValue.Create(nameof(MailClassification.Personal)),
+                JsonValue.Create(nameof(MailClassification.Social)),
+                JsonValue.Create(nameof(MailClassification.Promotions)),
+                JsonValue.Create(nameof(MailClassification.Updates)),
+                JsonValue.Create(nameof(MailClassification.Forums)),
+                JsonValue.Create(nameof(MailClassification.Missing))
             ]);
         }
 
         if (context.TypeInfo.Kind is JsonTypeInfoKind.Enumerable) {
             if (context.TypeInfo.ElementType == typeof(MailClassification) || context.TypeInfo.ElementType == typeof(MailClassification?)) {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(MailClassification.NONE)),
-                    JsonValue.Create(nameof(MailClassification.PERSONAL)),
-                    JsonValue.Create(nameof(MailClassification.SOCIAL)),
-                    JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-                    JsonValue.Create(nameof(MailClassification.UPDATES)),
-                    JsonValue.Create(nameof(MailClassification.FORUMS)),
-                    JsonValue.Create(nameof(MailClassification.MISSING))
+                    JsonValue.Create(nameof(MailClassification.None)),
+                    JsonValue.Create(nameof(MailClassification.Personal)),
+                    JsonValue.Create(nameof(MailClassification.Social)),
+                    JsonValue.Create(nameof(MailClassification.Promotions)),
+                    JsonValue.Create(nameof(MailClassification.Updates)),
+                    JsonValue.Create(nameof(MailClassification.Forums)),
+                    JsonValue.Create(nameof(MailClassification.Missing))
                 ]);
             }
         }
@@ -118,15 +118,15 @@ static partial class EmailTools {
             // The choices come from nameof, so renaming a member changes the text the assistant
             // sees. A member added to IncludeBody but not listed here is left out of this list.
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(IncludeBody.NONE)),
-                JsonValue.Create(nameof(IncludeBody.PLAIN)),
-                JsonValue.Create(nameof(IncludeBody.HTML)),
-                JsonValue.Create(nameof(IncludeBody.PLAIN_AND_HTML)),
-                JsonValue.Create(nameof(IncludeBody.HTML_OR_PLAIN)),
-                JsonValue.Create(nameof(IncludeBody.PLAIN_OR_HTML)),
-                JsonValue.Create(nameof(IncludeBody.HTML_AS_PLAINTEXT)),
-                JsonValue.Create(nameof(IncludeBody.HTML_AS_PLAINTEXT_OR_PLAIN)),
-                JsonValue.Create(nameof(IncludeBody.PLAIN_OR_HTML_AS_PLAINTEXT))
+                JsonValue.Create(nameof(IncludeBody.None)),
+                JsonValue.Create(nameof(IncludeBody.Plain)),
+                JsonValue.Create(nameof(IncludeBody.Html)),
+                JsonValue.Create(nameof(IncludeBody.PlainAndHtml)),
+                JsonValue.Create(nameof(IncludeBody.HtmlOrPlain)),
+                JsonValue.Create(nameof(IncludeBody.PlainOrHtml)),
+                JsonValue.Create(nameof(IncludeBody.HtmlAsPlaintext)),
+                JsonValue.Create(nameof(IncludeBody.HtmlAsPlaintextOrPlain)),
+                JsonValue.Create(nameof(IncludeBody.PlainOrHtmlAsPlaintext))
             ]);
         }
 
@@ -138,15 +138,15 @@ static partial class EmailTools {
                 // parameter offers different choices depending on whether it takes one value or
                 // several.
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(IncludeBody.NONE)),
-                    JsonValue.Create(nameof(IncludeBody.PLAIN)),
-                    JsonValue.Create(nameof(IncludeBody.HTML)),
-                    JsonValue.Create(nameof(IncludeBody.PLAIN_AND_HTML)),
-                    JsonValue.Create(nameof(IncludeBody.HTML_OR_PLAIN)),
-                    JsonValue.Create(nameof(IncludeBody.PLAIN_OR_HTML)),
-                    JsonValue.Create(nameof(IncludeBody.HTML_AS_PLAINTEXT)),
-                    JsonValue.Create(nameof(IncludeBody.HTML_AS_PLAINTEXT_OR_PLAIN)),
-                    JsonValue.Create(nameof(IncludeBody.PLAIN_OR_HTML_AS_PLAINTEXT))
+                    JsonValue.Create(nameof(IncludeBody.None)),
+                    JsonValue.Create(nameof(IncludeBody.Plain)),
+                    JsonValue.Create(nameof(IncludeBody.Html)),
+                    JsonValue.Create(nameof(IncludeBody.PlainAndHtml)),
+                    JsonValue.Create(nameof(IncludeBody.HtmlOrPlain)),
+                    JsonValue.Create(nameof(IncludeBody.PlainOrHtml)),
+                    JsonValue.Create(nameof(IncludeBody.HtmlAsPlaintext)),
+                    JsonValue.Create(nameof(IncludeBody.HtmlAsPlaintextOrPlain)),
+                    JsonValue.Create(nameof(IncludeBody.PlainOrHtmlAsPlaintext))
                 ]);
             }
         }
@@ -156,26 +156,26 @@ static partial class EmailTools {
         // GetConversationData list has to be edited separately.
         if (context.TypeInfo.Type == typeof(MailClassification) || context.TypeInfo.Type == typeof(MailClassification?)) {
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(MailClassification.NONE)),
-                JsonValue.Create(nameof(MailClassification.PERSONAL)),
-                JsonValue.Create(nameof(MailClassification.SOCIAL)),
-                JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-                JsonValue.Create(nameof(MailClassification.UPDATES)),
-                JsonValue.Create(nameof(MailClassification.FORUMS)),
-                JsonValue.Create(nameof(MailClassification.MISSING))
+                JsonValue.Create(nameof(MailClassification.None)),
+                JsonValue.Create(nameof(MailClassification.Personal)),
+                JsonValue.Create(nameof(MailClassification.Social)),
+                JsonValue.Create(nameof(MailClassification.Promotions)),
+                JsonValue.Create(nameof(MailClassification.Updates)),
+                JsonValue.Create(nameof(MailClassification.Forums)),
+                JsonValue.Create(nameof(MailClassification.Missing))
             ]);
         }
 
         if (context.TypeInfo.Kind is JsonTypeInfoKind.Enumerable) {
             if (context.TypeInfo.ElementType == typeof(MailClassification) || context.TypeInfo.ElementType == typeof(MailClassification?)) {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(MailClassification.NONE)),
-                    JsonValue.Create(nameof(MailClassification.PERSONAL)),
-                    JsonValue.Create(nameof(MailClassification.SOCIAL)),
-                    JsonValue.Create(nameof(MailClassification.PROMOTIONS)),
-                    JsonValue.Create(nameof(MailClassification.UPDATES)),
-                    JsonValue.Create(nameof(MailClassification.FORUMS)),
-                    JsonValue.Create(nameof(MailClassification.MISSING))
+                    JsonValue.Create(nameof(MailClassification.None)),
+                    JsonValue.Create(nameof(MailClassification.Personal)),
+                    JsonValue.Create(nameof(MailClassification.Social)),
+                    JsonValue.Create(nameof(MailClassification.Promotions)),
+                    JsonValue.Create(nameof(MailClassification.Updates)),
+                    JsonValue.Create(nameof(MailClassification.Forums)),
+                    JsonValue.Create(nameof(MailClassification.Missing))
                 ]);
             }
         }
@@ -184,18 +184,18 @@ static partial class EmailTools {
         // the other enums handled in this file.
         if (context.TypeInfo.Type == typeof(MailImportance) || context.TypeInfo.Type == typeof(MailImportance?)) {
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(MailImportance.LOW)),
-                JsonValue.Create(nameof(MailImportance.NORMAL)),
-                JsonValue.Create(nameof(MailImportance.HIGH))
+                JsonValue.Create(nameof(MailImportance.Low)),
+                JsonValue.Create(nameof(MailImportance.Normal)),
+                JsonValue.Create(nameof(MailImportance.High))
             ]);
         }
 
         if (context.TypeInfo.Kind is JsonTypeInfoKind.Enumerable) {
             if (context.TypeInfo.ElementType == typeof(MailImportance) || context.TypeInfo.ElementType == typeof(MailImportance?)) {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(MailImportance.LOW)),
-                    JsonValue.Create(nameof(MailImportance.NORMAL)),
-                    JsonValue.Create(nameof(MailImportance.HIGH))
+                    JsonValue.Create(nameof(MailImportance.Low)),
+                    JsonValue.Create(nameof(MailImportance.Normal)),
+                    JsonValue.Create(nameof(MailImportance.High))
                 ]);
             }
         }
@@ -232,30 +232,30 @@ static partial class EmailTools {
     private static JsonNode TransformListEmailFoldersSchemaNode(AIJsonSchemaCreateContext context, JsonNode schema) {
         if (context.TypeInfo.Type == typeof(SpecialMailFolderType) || context.TypeInfo.Type == typeof(SpecialMailFolderType?)) {
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-                JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-                JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-                JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-                JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-                JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-                JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-                JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-                JsonValue.Create(nameof(SpecialMailFolderType.ALL))
+                JsonValue.Create(nameof(SpecialMailFolderType.None)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+                JsonValue.Create(nameof(SpecialMailFolderType.All))
             ]);
         }
 
         if (context.TypeInfo.Kind is JsonTypeInfoKind.Enumerable) {
             if (context.TypeInfo.ElementType == typeof(SpecialMailFolderType) || context.TypeInfo.ElementType == typeof(SpecialMailFolderType?)) {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.ALL))
+                    JsonValue.Create(nameof(SpecialMailFolderType.None)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.All))
                 ]);
             }
         }
@@ -274,30 +274,30 @@ static partial class EmailTools {
     private static JsonNode TransformListSpecialEmailFoldersOnlySchemaNode(AIJsonSchemaCreateContext context, JsonNode schema) {
         if (context.TypeInfo.Type == typeof(SpecialMailFolderType) || context.TypeInfo.Type == typeof(SpecialMailFolderType?)) {
             schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema, [
-                JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-                JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-                JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-                JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-                JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-                JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-                JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-                JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-                JsonValue.Create(nameof(SpecialMailFolderType.ALL))
+                JsonValue.Create(nameof(SpecialMailFolderType.None)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+                JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+                JsonValue.Create(nameof(SpecialMailFolderType.All))
             ]);
         }
 
         if (context.TypeInfo.Kind is JsonTypeInfoKind.Enumerable) {
             if (context.TypeInfo.ElementType == typeof(SpecialMailFolderType) || context.TypeInfo.ElementType == typeof(SpecialMailFolderType?)) {
                 schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema, [
-                    JsonValue.Create(nameof(SpecialMailFolderType.NONE)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.INBOX)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.OUTBOX)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.SENT)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.TRASH)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.DRAFTS)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.SPAM)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.ARCHIVE)),
-                    JsonValue.Create(nameof(SpecialMailFolderType.ALL))
+                    JsonValue.Create(nameof(SpecialMailFolderType.None)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Inbox)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Outbox)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Sent)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Trash)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Drafts)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Spam)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.Archive)),
+                    JsonValue.Create(nameof(SpecialMailFolderType.All))
                 ]);
             }
         }
