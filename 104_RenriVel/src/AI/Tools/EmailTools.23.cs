@@ -20,6 +20,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using ModelContextProtocol.Protocol;
+using MailAddressType = RenriVel.Storage.Mail.MailAddressType;
 
 namespace RenriVel.AI.Tools
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using RenriVel.Accounts;
 using RenriVel.Mail;
 using RenriVel.Importers.Thunderbird;
+using ThunderbirdAccountType = RenriVel.Importers.Thunderbird.ThunderbirdAccountType;
 
 namespace RenriVel.Import.Thunderbird
 {

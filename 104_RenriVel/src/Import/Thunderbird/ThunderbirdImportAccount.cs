@@ -11,6 +11,7 @@ using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.Pop3;
 using RenriVel.Protocols.Smtp;
 using RenriVel.Storage.Application;
+using ThunderbirdAccountType = RenriVel.Importers.Thunderbird.ThunderbirdAccountType;
 
 namespace RenriVel.Import.Thunderbird {
 	/// <summary>

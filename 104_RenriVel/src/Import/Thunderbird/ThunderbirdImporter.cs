@@ -8,6 +8,7 @@ using System.Linq;
 using RenriVel.Storage.Application;
 using System;
 using IniParser;
+using ThunderbirdAccountType = RenriVel.Importers.Thunderbird.ThunderbirdAccountType;
 
 namespace RenriVel.Import.Thunderbird
 {

@@ -73,6 +73,7 @@ using QueryTextConverter = RenriVel.Importers.Version6.SearchFolder.QueryTextCon
 using QueryDefinition = RenriVel.Importers.Version6.SearchFolder.QueryDefinition;
 using RenriVel.Mail.Classification;
 using RenriVel.Utils.Text;
+using UIUtils = RenriVel.UI.UIUtils;
 
 namespace RenriVel.Import.Version6 // Version 6.0
 {

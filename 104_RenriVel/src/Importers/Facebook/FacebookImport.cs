@@ -17,6 +17,7 @@ using System.Drawing;
 using System.Threading;
 using RenriVel.Schedule;
 using RenriVel.Utils;
+using UIUtils = RenriVel.UI.UIUtils;
 
 namespace RenriVel.Importers.Facebook
 {
@@ -189,7 +190,7 @@ namespace RenriVel.Importers.Facebook
                             IList<MailAddress> addresses = Folder.AllNonJunkItems.MailItems.FindMailAddressesByDisplayName(user.Name);
                             int emailCount = 0;
                             foreach (MailAddress ma in addresses)
-                                contactItem.Emails.Add(new RenriVel.Contact.ContactEmail(new RenriVel.Mail.MailAddress(ma.Name, ma.Address), string.Format("EMAIL_{0}", ++emailCount), string.Empty, (emailCount == 1) ? true : false));
+                                contactItem.Emails.Add(new RenriVel.Contact.ContactEmail(new RenriVel.Mail.MailAddress(ma.Name, ma.Address), string.Format("EMAIL_{0}", ++emailCount), string.Empty, (emailCount == 1) ? 1 : 100));
 
                             // Try swap first and last name
                             if (emailCount == 0 && user.Name != null)
@@ -200,7 +201,7 @@ namespace RenriVel.Importers.Facebook
                                     string swapped = string.Format("{0} {1}", names[1], names[0]).ToLowerInvariant();
                                     IList<MailAddress> swappedAddresses = Folder.AllNonJunkItems.MailItems.FindMailAddressesByDisplayName(swapped);
                                     foreach (MailAddress ma in swappedAddresses)
-                                        contactItem.Emails.Add(new RenriVel.Contact.ContactEmail(new RenriVel.Mail.MailAddress(ma.Name, ma.Address), string.Format("EMAIL_{0}", ++emailCount), string.Empty, (emailCount == 1) ? true : false));
+                                        contactItem.Emails.Add(new RenriVel.Contact.ContactEmail(new RenriVel.Mail.MailAddress(ma.Name, ma.Address), string.Format("EMAIL_{0}", ++emailCount), string.Empty, (emailCount == 1) ? 1 : 100));
                                 }
                             }
 
@@ -263,7 +264,7 @@ namespace RenriVel.Importers.Facebook
 
         public static Folder GetDefaultTargetFolder()
         {
-            return UIUtils.GetDefaultFolderWithFallback(AccountManager.Instance.DefaultLocalAccount, SpecialFolderType.DefaultContacts);
+            return UIUtils.GetDefaultFolderWithFallback(Program.AccountManager.DefaultLocalAccount, SpecialFolderType.DefaultContacts);
         }
 
         #endregion

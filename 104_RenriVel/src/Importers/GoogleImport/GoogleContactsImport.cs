@@ -283,7 +283,7 @@ namespace RenriVel.Importers.GoogleImport
 
 		public static Folder GetDefaultTargetFolder()
 		{
-			return AccountManager.Instance.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.DefaultContacts);
+			return Program.AccountManager.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.DefaultContacts);
 		}
 	}
 }

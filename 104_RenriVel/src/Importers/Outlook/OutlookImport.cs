@@ -56,6 +56,10 @@ using OlSensitivity = Microsoft.Office.Interop.Outlook.OlSensitivity;
 using OlTaskStatus = Microsoft.Office.Interop.Outlook.OlTaskStatus;
 using RenriVel.Accounts.Mail;
 using ImportTrace = RenriVel.Import.ImportTrace;
+using UIUtils = RenriVel.UI.UIUtils;
+using MailEnvelope = RenriVel.Mail.MailEnvelope;
+using AccountType = OutlookAccountInterfaces.AccountType;
+using Attachment = RenriVel.Importers.Outlook.ComWrappers.Attachment;
 
 namespace RenriVel.Importers.Outlook
 {
@@ -735,7 +739,7 @@ namespace RenriVel.Importers.Outlook
                                     // the fallback mail account.
                                     this.targetAccount = (diestinationAccountRootFolder.Account != null ?
                                         AccountUtils.GetBindingAccount(diestinationAccountRootFolder.Account) as IAccountWithFolder : null) ??
-                                        AccountManager.Instance.FallbackMailAccount;
+                                        Program.AccountManager.FallbackMailAccount;
                                     // difference between destination and account root
                                     // it's possible that provided destination is the same as account root,
                                     // hence the need to check
@@ -950,7 +954,7 @@ namespace RenriVel.Importers.Outlook
                         return importedAccounts[account];
                 }
             }
-            return AccountManager.Instance.FallbackMailAccount;
+            return Program.AccountManager.FallbackMailAccount;
         }
 
         //Find the special folder in current mail account:(the inbox, outbox, sent, deleteitem, drafts, junk mail)
@@ -986,7 +990,7 @@ namespace RenriVel.Importers.Outlook
                 }
                 else
                 {
-                    account = AccountManager.Instance.FallbackMailAccount;
+                    account = Program.AccountManager.FallbackMailAccount;
                 }
 
                 if (targetAccount != null && targetAccount is CalDavAccount)
@@ -1097,7 +1101,7 @@ namespace RenriVel.Importers.Outlook
                     if (account.Import && !account.IsLocalAccount)
                     {
                         var importAccountType = account.AccountData.AccountType;
-                        if (importAccountType != AccountType.Mapi && importAccountType != AccountType.Pop3)
+                        if (importAccountType != AccountType.MAPI && importAccountType != AccountType.POP3)
                         {
                             continue; //Only support mapi or pop3 accounts
                         }
@@ -1146,7 +1150,7 @@ namespace RenriVel.Importers.Outlook
 
                         mailAccount.Accounts.Add(smtp);
 
-                        if (account.AccountData.AccountType == AccountType.Pop3)
+                        if (account.AccountData.AccountType == AccountType.POP3)
                         {
                             IBindableAccount pop3 = new Pop3AccountConfiguration(account.AccountData.AccountName,
                                                                                  account.AccountData.IncomingLoginName,
@@ -1184,24 +1188,24 @@ namespace RenriVel.Importers.Outlook
                         // itself is saved and registered.
                         foreach (IAccount bindableAccount in mailAccount.Accounts)
                         {
-                            AccountManager.Instance.LocalAccounts.Add(bindableAccount);
+                            Program.AccountManager.LocalAccounts.Add(bindableAccount);
                         }
 
                         mailAccount.Save();
 
-                        AccountManager.Instance.LocalAccounts.Add(mailAccount);
+                        Program.AccountManager.LocalAccounts.Add(mailAccount);
 
                         //Trigger login here                        
-                        if (AccountManager.Instance.Online)
+                        if (Program.AccountManager.Online)
                         {
-                            AccountManager.Instance.TryGoOnline(mailAccount, true);
+                            Program.AccountManager.TryGoOnline(mailAccount, true);
                         }
 
                         //Use the first account as the default local account
-                        if (AccountManager.Instance.DefaultLocalAccount == null ||
-                            AccountManager.Instance.DefaultLocalAccount == AccountManager.Instance.FallbackMailAccount)
+                        if (Program.AccountManager.DefaultLocalAccount == null ||
+                            Program.AccountManager.DefaultLocalAccount == Program.AccountManager.FallbackMailAccount)
                         {
-                            AccountManager.Instance.DefaultLocalAccount = mailAccount;
+                            Program.AccountManager.DefaultLocalAccount = mailAccount;
                         }
 
                         importedAccounts.Add(account, mailAccount);
@@ -1498,27 +1502,27 @@ namespace RenriVel.Importers.Outlook
             {
                 if (searchfolder.FolderPath.Equals(inboxFolderPath))
                 {
-                    mailFolder = AccountManager.Instance.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Inbox, true);
+                    mailFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Inbox, true);
                 }
                 else if (searchfolder.FolderPath.Equals(outboxFolderPath))
                 {
-                    mailFolder = AccountManager.Instance.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Outbox, true);
+                    mailFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Outbox, true);
                 }
                 else if (searchfolder.FolderPath.Equals(sentMailFolderPath))
                 {
-                    mailFolder = AccountManager.Instance.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Sent, true);
+                    mailFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Sent, true);
                 }
                 else if (searchfolder.FolderPath.Equals(deletedItemsFolderPath))
                 {
-                    mailFolder = AccountManager.Instance.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Trash, true);
+                    mailFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Trash, true);
                 }
                 else if (searchfolder.FolderPath.Equals(draftsFolderPath))
                 {
-                    mailFolder = AccountManager.Instance.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Draft, true);
+                    mailFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Draft, true);
                 }
                 else if (searchfolder.FolderPath.Equals(junkFolderPath))
                 {
-                    mailFolder = AccountManager.Instance.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Spam, true);
+                    mailFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Spam, true);
                 }
                 else
                 {
@@ -1922,7 +1926,7 @@ namespace RenriVel.Importers.Outlook
                                     // Mails are stored under the fallback account at first,
                                     // whatever folder they are added to.
                                     RenriVel.Storage.Application.Mail.MailItem storageMail = new RenriVel.Storage.Application.Mail.MailItem(new MailComposer(envelope, bodyComposser.GenerateStructure()),
-                                                                                         AccountManager.Instance.FallbackMailAccount, //We create the email as local mail first
+                                                                                         Program.AccountManager.FallbackMailAccount, //We create the email as local mail first
                                                                                          RenriVel.Storage.MailType.Received,
                                                                                          outlookMailItem.ReceivedTime.ToUniversalTime(),
                                                                                          null,
@@ -2174,129 +2178,129 @@ namespace RenriVel.Importers.Outlook
                                     {
                                         contact.Emails.Add(
                                             new ContactEmail(new MailAddress(citem.Email1DisplayName ?? string.Empty, citem.Email1Address),
-                                             "EMAIL_1", string.Empty, true));
+                                             "EMAIL_1", string.Empty, 1));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.Email2Address) == false)
                                     {
                                         contact.Emails.Add(
                                             new ContactEmail(new MailAddress(citem.Email2DisplayName ?? string.Empty, citem.Email2Address),
-                                             "EMAIL_2", string.Empty, true));
+                                             "EMAIL_2", string.Empty, 1));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.Email3Address) == false)
                                     {
                                         contact.Emails.Add(
                                             new ContactEmail(new MailAddress(citem.Email3DisplayName ?? string.Empty, citem.Email3Address),
-                                             "EMAIL_3", string.Empty, true));
+                                             "EMAIL_3", string.Empty, 1));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.PrimaryTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.PrimaryTelephoneNumber, string.Empty, "OTHER_1", string.Empty, true));
+                                            new ContactTelephone(string.Empty, citem.PrimaryTelephoneNumber, string.Empty, "OTHER_1", string.Empty, 1));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.MobileTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.MobileTelephoneNumber, string.Empty, "CELL_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.MobileTelephoneNumber, string.Empty, "CELL_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.HomeTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.HomeTelephoneNumber, string.Empty, "HOME_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.HomeTelephoneNumber, string.Empty, "HOME_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.Home2TelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.Home2TelephoneNumber, string.Empty, "HOME_2", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.Home2TelephoneNumber, string.Empty, "HOME_2", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.BusinessTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.BusinessTelephoneNumber, string.Empty, "WORK_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.BusinessTelephoneNumber, string.Empty, "WORK_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.Business2TelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.Business2TelephoneNumber, string.Empty, "WORK_2", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.Business2TelephoneNumber, string.Empty, "WORK_2", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.BusinessFaxNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.BusinessFaxNumber, string.Empty, "FAXWORK_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.BusinessFaxNumber, string.Empty, "FAXWORK_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.CallbackTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.CallbackTelephoneNumber, string.Empty, "CALLBACK_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.CallbackTelephoneNumber, string.Empty, "CALLBACK_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.CarTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.CarTelephoneNumber, string.Empty, "CAR_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.CarTelephoneNumber, string.Empty, "CAR_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.CompanyMainTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.CompanyMainTelephoneNumber, string.Empty, "COMPANY_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.CompanyMainTelephoneNumber, string.Empty, "COMPANY_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.HomeFaxNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.HomeFaxNumber, string.Empty, "FAXHOME_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.HomeFaxNumber, string.Empty, "FAXHOME_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.ISDNNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.ISDNNumber, string.Empty, "ISDN_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.ISDNNumber, string.Empty, "ISDN_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.OtherFaxNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.OtherFaxNumber, string.Empty, "FAXOTHER_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.OtherFaxNumber, string.Empty, "FAXOTHER_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.OtherTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.OtherTelephoneNumber, string.Empty, "OTHER_2", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.OtherTelephoneNumber, string.Empty, "OTHER_2", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.PagerNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.PagerNumber, string.Empty, "PAGER_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.PagerNumber, string.Empty, "PAGER_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.RadioTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.RadioTelephoneNumber, string.Empty, "RADIO_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.RadioTelephoneNumber, string.Empty, "RADIO_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.TelexNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.TelexNumber, string.Empty, "TELEX_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.TelexNumber, string.Empty, "TELEX_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }
 
                                     if (string.IsNullOrEmpty(citem.TTYTDDTelephoneNumber) == false)
                                     {
                                         contact.Telephones.Add(
-                                            new ContactTelephone(string.Empty, citem.TTYTDDTelephoneNumber, string.Empty, "TTYTDD_1", string.Empty, contact.Telephones.Count == 0));
+                                            new ContactTelephone(string.Empty, citem.TTYTDDTelephoneNumber, string.Empty, "TTYTDD_1", string.Empty, contact.Telephones.Count == 0 ? 1 : 100));
                                     }                                    
 
                                     if (string.IsNullOrEmpty(citem.HomeAddress) == false)

@@ -7,6 +7,10 @@ namespace RenriVel.Importers.Thunderbird
         /// </summary>
         IMAP = 0,
         POP3 = 1,
-        None = 2
+        None = 2,
+        EWS = 3,
+        OWL = 4,
+        Group = 5,
+        Unknown = 6
     }
 }

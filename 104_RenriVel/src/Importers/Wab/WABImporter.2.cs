@@ -152,7 +152,7 @@ namespace RenriVel.Importers.Wab
 		/// </summary>
 		public static RenriVel.Storage.Application.Folder GetDefaultTargetFolder()
 		{
-			return RenriVel.UI.UIUtils.GetDefaultFolderWithFallback(RenriVel.Accounts.AccountManager.Instance.DefaultLocalAccount, RenriVel.Storage.Application.SpecialFolderType.DefaultContacts);
+			return RenriVel.UI.UIUtils.GetDefaultFolderWithFallback(RenriVel.Accounts.Program.AccountManager.DefaultLocalAccount, RenriVel.Storage.Application.SpecialFolderType.DefaultContacts);
 		}
 		
 		/// <summary>

@@ -870,7 +870,7 @@ namespace RenriVel.Scheduler.Tasks
                 IList<ConfigurationScopePair> pairs = new List<ConfigurationScopePair>();
 
 				// eenumerate accounts
-				foreach (IAccount account in AccountManager.Instance.LocalAccounts)
+				foreach (IAccount account in Program.AccountManager.LocalAccounts)
 				{
 					IAccountWithArchivationConfiguration configuration = account.Configuration as IAccountWithArchivationConfiguration;
 

@@ -50,7 +50,7 @@ namespace RenriVel.Scheduler.Tasks
 
             // Any FacebookChatAccount among the local IM accounts counts, whatever mail address it
             // belongs to; only when none exists is the notice raised.
-            foreach (IStandaloneAccount account in AccountManager.Instance.LocalIMAccounts)
+            foreach (IStandaloneAccount account in Program.AccountManager.LocalIMAccounts)
             {
                 if (account is FacebookChatAccount)
                 {

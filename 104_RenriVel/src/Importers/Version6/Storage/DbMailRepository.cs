@@ -13,11 +13,18 @@ using RenriVel.Categories;
 using RenriVel.Streams;
 using RenriVel.Accounts;
 using RenriVel.Storage.Schedule;
+using MailAddressType = RenriVel.Storage.Mail.MailAddressType;
+using MailDownloadState = RenriVel.Storage.Mail.MailDownloadState;
 
 namespace RenriVel.Import.Version6.Storage
 {
 	class DbMailRepository : DbItemRepository<IMailRepositoryItem>
 	{
+		/// <summary>
+		/// Quotes an SQL identifier (a column name) of the old database.
+		/// </summary>
+		private static string Quote(string identifier) => "\"" + identifier.Replace("\"", "\"\"") + "\"";
+
 		/// <summary>
 		/// Orders part names so that every parent comes before its children. "TEXT" sorts first,
 		/// and numeric parts compare by value, so 2 comes before 10. For example, TEXT &lt; 1 &lt;
