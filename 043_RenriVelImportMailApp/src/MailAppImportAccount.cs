@@ -157,11 +157,11 @@ namespace RenriVel.Import.MailApp
 
         private static IBindableAccountConfiguration CreatePop3Account(MailAppAccountData accountData)
         {
-            var tls = TlsType.None;
+            var tls = TlsType.NoTls;
             int port = 110;
             if (accountData.UseSSL == true)
             {
-                tls = TlsType.TlsStart;
+                tls = TlsType.UseTlsAlways;
             }
             // A stored port of 110, or none, keeps the UseSSL choice. Any other port forces
             // implicit TLS and is used as given, e.g. 995 gives Tls on 995.
@@ -169,7 +169,7 @@ namespace RenriVel.Import.MailApp
             {
                 if (accountData.Port != 110)
                 {
-                    tls = TlsType.Tls;
+                    tls = TlsType.UseTlsOnSpecialPort;
                     port = accountData.Port.Value;
                 }
             }
@@ -179,18 +179,18 @@ namespace RenriVel.Import.MailApp
 
         private static IBindableAccountConfiguration CreateImapAccount(MailAppAccountData accountData, MailAppAccountData parent)
         {
-            var tls = TlsType.None;
+            var tls = TlsType.NoTls;
             ushort port;
             // Each setting comes from the sub-account first, then the parent, then a default.
             if (accountData.UseSSL ?? parent.UseSSL ?? false)
             {
-                tls = TlsType.TlsStart;
+                tls = TlsType.UseTlsAlways;
             }
             port = accountData.Port ?? parent.Port ?? (ushort)143;
             // Any port other than 143 selects implicit TLS, overriding UseSSL; e.g. 993 gives Tls.
             if (port != 143)
             {
-                tls = TlsType.Tls;
+                tls = TlsType.UseTlsOnSpecialPort;
             }
             return new ImapAccountConfiguration(accountData.AccountName ?? parent.AccountName, new CredentialsConfiguration(SecretType.UserName, accountData.UserName ?? parent.UserName, Sensitive.None), true, ConfigurationFlags.None, accountData.ServerName ?? parent.ServerName ?? string.Empty, port, tls,
                 accountData.CredentialsModel, new NotificationSettingCollection());
@@ -235,17 +235,17 @@ namespace RenriVel.Import.MailApp
                 userName = accountData.UserName ?? parent.UserName;
             }
 
-            TlsType tls = TlsType.None;
+            TlsType tls = TlsType.NoTls;
             if (accountData.UseSSL ?? parent.UseSSL ?? false)
             {
-                tls = TlsType.TlsStart;
+                tls = TlsType.UseTlsAlways;
             }
 
             // Any port other than 25 selects implicit TLS, overriding UseSSL; e.g. 465 gives Tls.
             int port = accountData.Port ?? parent.Port ?? 25;
             if (port != 25)
             {
-                tls = TlsType.Tls;
+                tls = TlsType.UseTlsOnSpecialPort;
             }
             // The outgoing server is preferred and the incoming server name is the fallback, each
             // checked on the sub-account before the parent.

@@ -30,6 +30,15 @@ namespace RenriVel.AI.Tools
 
 		internal partial class EmailSearchLocationDto
 		{
+			[Description("The IDs of the folders to search. Do not combine with account_ids.")]
+			public string[]? FolderIds { get; set; }
+
+			[Description("The IDs of the accounts whose folders are searched. Do not combine with folder_ids.")]
+			public string[]? AccountIds { get; set; }
+
+			[Description("Whether the spam and trash folders are searched too.")]
+			public bool? IncludeSpamAndTrashFolders { get; set; }
+
 			/// <summary>
 			/// With no accounts given, every valid email account that also supports folders is
 			/// searched. For MCP callers the list is further limited to accounts enabled for MCP,

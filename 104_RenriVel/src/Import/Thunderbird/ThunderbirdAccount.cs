@@ -381,17 +381,17 @@ namespace RenriVel.Import.Thunderbird
                     switch(serverTypeInt)
                     {
                         case 0:
-                            return RenriVel.Accounts.TlsType.None;
+                            return RenriVel.Accounts.TlsType.NoTls;
                         case 1:
-                            return RenriVel.Accounts.TlsType.Implicit;
+                            return RenriVel.Accounts.TlsType.UseTlsOnSpecialPort;
                         case 2:
-                            return RenriVel.Accounts.TlsType.Explicit;
+                            return RenriVel.Accounts.TlsType.UseTlsAlways;
                         case 3:
-                            return RenriVel.Accounts.TlsType.StartTls;
+                            return RenriVel.Accounts.TlsType.UseTlsAlways;
                     }
                 }
 
-                return RenriVel.Accounts.TlsType.Implicit;
+                return RenriVel.Accounts.TlsType.UseTlsOnSpecialPort;
             }
         }
 
@@ -526,17 +526,17 @@ namespace RenriVel.Import.Thunderbird
                     switch(trySslInt)
                     {
                         case 0:
-                            return RenriVel.Accounts.TlsType.None;
+                            return RenriVel.Accounts.TlsType.NoTls;
                         case 1:
-                            return RenriVel.Accounts.TlsType.Implicit;
+                            return RenriVel.Accounts.TlsType.UseTlsOnSpecialPort;
                         case 2:
-                            return RenriVel.Accounts.TlsType.Explicit;
+                            return RenriVel.Accounts.TlsType.UseTlsAlways;
                         case 3:
-                            return RenriVel.Accounts.TlsType.StartTls;
+                            return RenriVel.Accounts.TlsType.UseTlsAlways;
                     }
                 }
 
-                return RenriVel.Accounts.TlsType.Implicit;
+                return RenriVel.Accounts.TlsType.UseTlsOnSpecialPort;
             }
         }
 

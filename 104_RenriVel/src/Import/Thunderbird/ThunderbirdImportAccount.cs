@@ -104,7 +104,7 @@ namespace RenriVel.Import.Thunderbird {
 				} else {
 					// Create a default SMTP-account
 					outgoingAccount = new SmtpAccountConfiguration(string.Empty, CredentialsConfiguration.None,
-						false, 0, String.Empty, 25, TlsType.None, CredentialsModelTypes.SendAnonymous);
+						false, 0, String.Empty, 25, TlsType.NoTls, CredentialsModelTypes.SendAnonymous);
 				}
 
 				mailAccountConfiguration.AccountConfigurations.Add(outgoingAccount);

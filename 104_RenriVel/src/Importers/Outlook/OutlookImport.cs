@@ -1145,7 +1145,7 @@ namespace RenriVel.Importers.Outlook
                                                                         0, 
                                                                         account.AccountData.OutgoingServer, 
                                                                         account.AccountData.OutgoingPort ?? 25, 
-                                                                        account.AccountData.OutgoingSSL.Value ? TlsType.Tls : TlsType.StartTls,
+                                                                        account.AccountData.OutgoingSSL.Value ? TlsType.UseTlsOnSpecialPort : TlsType.UseTlsAlways,
                                                                         smtpCredentialsModelType).Account as SmtpAccount;
 
                         mailAccount.Accounts.Add(smtp);
@@ -1160,7 +1160,7 @@ namespace RenriVel.Importers.Outlook
                                                                                  0,
                                                                                  account.AccountData.IncomingServer,
                                                                                  account.AccountData.IncomingPort ?? 110,
-                                                                                 account.AccountData.IncomingSSL.Value ? TlsType.Tls : TlsType.StartTls,
+                                                                                 account.AccountData.IncomingSSL.Value ? TlsType.UseTlsOnSpecialPort : TlsType.UseTlsAlways,
                                                                                  CredentialsModelTypes.UseBindingAccount,
                                                                                  true,
                                                                                  7,
@@ -1178,7 +1178,7 @@ namespace RenriVel.Importers.Outlook
                                                                                  0,
                                                                                  account.AccountData.IncomingServer,
                                                                                  account.AccountData.IncomingPort ?? 143,
-                                                                                 account.AccountData.IncomingSSL.Value ? TlsType.Tls : TlsType.StartTls,
+                                                                                 account.AccountData.IncomingSSL.Value ? TlsType.UseTlsOnSpecialPort : TlsType.UseTlsAlways,
                                                                                  CredentialsModelTypes.UseBindingAccount,
                                                                                  new NotificationSettingCollection()).Account as IBindableAccount;
                             mailAccount.Accounts.Add(imap);

@@ -78,7 +78,7 @@ internal class AirSyncAccountConfiguration : AccountConfiguration
                 Priority,
                 "imap-mail.outlook.com",
                 993,
-                TlsType.Implicit,
+                TlsType.UseTlsOnSpecialPort,
                 CredentialsModelTypes.Common,
                 NotificationSettings)
             {
@@ -101,7 +101,7 @@ internal class AirSyncAccountConfiguration : AccountConfiguration
                 Priority,
                 "smtp-mail.outlook.com",
                 25,
-                TlsType.StartTls,
+                TlsType.UseTlsAlways,
                 CredentialsModelTypes.Common)
             {
                 BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID))

@@ -107,7 +107,7 @@ namespace RenriVel.Importers.Version6.Accounts
 					priority: Priority,
 					host: "imap-mail.outlook.com",
 					port: 993,
-					tlsType: RenriVel.Accounts.TlsType.SSL,
+					tlsType: RenriVel.Accounts.TlsType.UseTlsOnSpecialPort,
 					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.Outlook,
 					notificationSettings: NotificationSettings)
 				{
@@ -125,7 +125,7 @@ namespace RenriVel.Importers.Version6.Accounts
 					priority: Priority,
 					host: "smtp-mail.outlook.com",
 					port: 25,
-					tlsType: RenriVel.Accounts.TlsType.STARTTLS,
+					tlsType: RenriVel.Accounts.TlsType.UseTlsAlways,
 					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.Outlook)
 				{
 					BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID))
