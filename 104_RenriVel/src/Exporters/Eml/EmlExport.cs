@@ -39,7 +39,7 @@ namespace RenriVel.Exporters.Eml
             // Only folders flagged as Mailbox are exported; other checked folders are dropped
             // here.
             sourceFolders =
-                checkedfolders.Where(f => f.Type.HasFlag(FolderType.Mailbox)).ToList();
+                checkedfolders.Where(f => f.Type.HasFlag(FolderType.Mail)).ToList();
         }
 
         public EmlExport(ICollection<Folder> checkedfolders, string dataFilePath, string exportFolderName)
@@ -47,7 +47,7 @@ namespace RenriVel.Exporters.Eml
             this.dataFilePath = dataFilePath;
             this.exportFolderName = exportFolderName;
             sourceFolders =
-                checkedfolders.Where(f => f.Type.HasFlag(FolderType.Mailbox)).ToList();
+                checkedfolders.Where(f => f.Type.HasFlag(FolderType.Mail)).ToList();
         }
 
         private int CalculateTotalCount(BackgroundWorker worker, DoWorkEventArgs workEventArgs,
@@ -350,12 +350,12 @@ namespace RenriVel.Exporters.Eml
             if (folder == null)
                 return null;
 
-            folder = folder.CreateFolder(FolderType.Mailbox, exportFolderName ?? "Export");
-            folder = folder.CreateFolder(FolderType.Mailbox, accountName);
+            folder = folder.CreateFolder(FolderType.Mail, exportFolderName ?? "Export");
+            folder = folder.CreateFolder(FolderType.Mail, accountName);
             // Empty segments, such as those from leading or doubled delimiters, do not create
             // folders.
             foreach (string subStr in displayPathWithoutRoot.Split(folder.Delimiter, StringSplitOptions.RemoveEmptyEntries))
-                folder = folder.CreateFolder(FolderType.Mailbox, subStr);
+                folder = folder.CreateFolder(FolderType.Mail, subStr);
             return folder;
         }
 

@@ -60,7 +60,7 @@ namespace RenriVel.Import.Version6.Storage
 			{
 				AddParameter(loadEmailPairCommand, "@parentId", parentId);
 
-				using (var reader = loadEmailPairCommand.ExecuteReaderClearParams())
+				using (var reader = loadEmailPairCommand.ExecuteReaderClearParams(_ => { }))
 				{
 					while (reader.Read())
 					{

@@ -810,7 +810,7 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
             // The result is returned only when the stored value is a byte array. A missing row or
             // a NULL value yields null rather than an exception. The parameters are cleared with
             // the execution so the next call starts from an empty parameter list.
-            return this.loadDataCommand.ExecuteScalarClearParams() as byte[];
+            return this.loadDataCommand.ExecuteScalarClearParams(_ => { }) as byte[];
         }
     }
 
@@ -844,7 +844,7 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
         lock (this.loadEmailCommand)
         {
             AddParameter(this.loadEmailCommand, "@parentId", id);
-            using (var reader = this.loadEmailCommand.ExecuteReaderClearParams())
+            using (var reader = this.loadEmailCommand.ExecuteReaderClearParams(_ => { }))
             {
                 while (reader.Read())
                 {
@@ -867,7 +867,7 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
         lock (this.loadHomepageCommand)
         {
             AddParameter(this.loadHomepageCommand, "@parentId", id);
-            using (var reader = this.loadHomepageCommand.ExecuteReaderClearParams())
+            using (var reader = this.loadHomepageCommand.ExecuteReaderClearParams(_ => { }))
             {
                 while (reader.Read())
                 {
@@ -888,7 +888,7 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
         lock (this.loadTelephoneCommand)
         {
             AddParameter(this.loadTelephoneCommand, "@parentId", id);
-            using (var reader = this.loadTelephoneCommand.ExecuteReaderClearParams())
+            using (var reader = this.loadTelephoneCommand.ExecuteReaderClearParams(_ => { }))
             {
                 while (reader.Read())
                 {
@@ -912,7 +912,7 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
         lock (this.loadAddressCommand)
         {
             AddParameter(this.loadAddressCommand, "@parentId", id);
-            using (var reader = this.loadAddressCommand.ExecuteReaderClearParams())
+            using (var reader = this.loadAddressCommand.ExecuteReaderClearParams(_ => { }))
             {
                 while (reader.Read())
                 {
@@ -940,7 +940,7 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
         lock (this.loadIMCommand)
         {
             AddParameter(this.loadIMCommand, "@parentId", id);
-            using (var reader = this.loadIMCommand.ExecuteReaderClearParams())
+            using (var reader = this.loadIMCommand.ExecuteReaderClearParams(_ => { }))
             {
                 while (reader.Read())
                 {

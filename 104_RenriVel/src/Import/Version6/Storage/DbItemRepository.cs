@@ -47,7 +47,7 @@ namespace RenriVel.Import.Version6.Storage
 
                 // The parameters are cleared after each run so the next call can add @parentId
                 // again.
-                using (IDataReader reader = this.loadCategoryNamesCommand.ExecuteReaderClearParams())
+                using (IDataReader reader = this.loadCategoryNamesCommand.ExecuteReaderClearParams(_ => { }))
                 {
                     while (reader.Read())
                     {

@@ -341,7 +341,7 @@ internal class DbScheduleRepository : DbItemRepository<IScheduleRepositoryItem>
 				AddParameter(loadDataCommand, "@propertyName", propertyName);
 				// Parameters are cleared after each run so the next call starts empty; a missing
 				// row or a non-blob value gives null.
-				return loadDataCommand.ExecuteScalarClearParams() as byte[];
+				return loadDataCommand.ExecuteScalarClearParams(_ => { }) as byte[];
 			}
 	}
 
@@ -386,7 +386,7 @@ internal class DbScheduleRepository : DbItemRepository<IScheduleRepositoryItem>
 		lock (loadAttendeeCommand)
 		{
 			AddParameter(loadAttendeeCommand, "@parentId", id);
-			using IDataReader reader = loadAttendeeCommand.ExecuteReaderClearParams();
+			using IDataReader reader = loadAttendeeCommand.ExecuteReaderClearParams(_ => { });
 			while (reader.Read())
 			{
 				Uri? address = GetAttendeeUri(reader["attendeeAddress"]);

@@ -59,7 +59,7 @@ internal class DbTimeZoneRepository : DbRepositoryV6<ITimeZoneRepositoryItem>, I
 		AddParameter(addCommand, "@timeZoneHash", timeZone.TimeZoneHash);
 		AddParameter(addCommand, "@timeZone", timeZone.TimeZone);
 
-		return new TimeZoneRepositoryItem((ulong)(long)addCommand.ExecuteScalarClearParams()!,
+		return new TimeZoneRepositoryItem((ulong)(long)addCommand.ExecuteScalarClearParams(_ => { })!,
 			timeZone.TimeZoneHash, timeZone.TimeZone);
 	}
 
@@ -76,7 +76,7 @@ internal class DbTimeZoneRepository : DbRepositoryV6<ITimeZoneRepositoryItem>, I
 		lock (findTimeZoneByHashCommand)
 		{
 			AddParameter(findTimeZoneByHashCommand, "@timeZoneHash", hash);
-			using IDataReader reader = findTimeZoneByHashCommand.ExecuteReaderClearParams();
+			using IDataReader reader = findTimeZoneByHashCommand.ExecuteReaderClearParams(_ => { });
 			// Only the first row is used, so with duplicate hashes the first match wins.
 			if (reader.Read())
 			{
