@@ -71,7 +71,7 @@ namespace RenriVel.Import.Pst
             // Children names are joined with a bare comma, so ["Ann", "Bo"] becomes "Ann,Bo".
             // Slots with no source value are filled with empty strings, null or DateTime.MinValue.
             var composer = new ContactComposer(
-                ContactType.Default,
+                ContactType.Contact,
                 DetermineGender(contact.Gender),
                 contact.Birthday,
                 name,
@@ -158,8 +158,8 @@ namespace RenriVel.Import.Pst
             // A distribution list keeps the source creation time and stamps the import moment as
             // its second date. A contact leaves both of these as DateTime.MinValue.
             var composer = new ContactComposer(
-                ContactType.PersonalDistributionList,
-                Gender.None,
+                ContactType.DistributionList,
+                Gender.Unknown,
                 DateTime.MinValue,
                 name,
                 list.Subject ?? string.Empty,
@@ -346,7 +346,7 @@ namespace RenriVel.Import.Pst
             {
                 composer.InstantMessengers.Add(new ContactIM(
                     id: contact.InstantMessengerAddress,
-                    type: IMType.Other,
+                    type: IMType.Unknown,
                     text: contact.InstantMessengerAddress,
                     personalName: string.Empty,
                     personalServiceName: string.Empty,
@@ -423,7 +423,7 @@ namespace RenriVel.Import.Pst
             {
                 XstReader.Gender.Male => Gender.Male,
                 XstReader.Gender.Female => Gender.Female,
-                _ => Gender.None,
+                _ => Gender.Unknown,
             };
         }
 
