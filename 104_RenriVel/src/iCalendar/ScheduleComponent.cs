@@ -837,7 +837,7 @@ namespace RenriVel.iCalendar
 		{
 			switch (status) {
 				case "NEEDS-ACTION":
-					return ScheduleStatus.NeedsAction;
+					return ScheduleStatus.WaitingOnOthers;
 				case "COMPLETED":
 					return ScheduleStatus.Completed;
 				case "IN-PROCESS":
@@ -863,7 +863,7 @@ namespace RenriVel.iCalendar
 		public static String ScheduleStatusToStatus(ScheduleStatus scheduleStatus)
 		{
 			switch (scheduleStatus) {
-				case ScheduleStatus.NeedsAction:
+				case ScheduleStatus.WaitingOnOthers:
 					return "NEEDS-ACTION";
 				case ScheduleStatus.Completed:
 					return "COMPLETED";

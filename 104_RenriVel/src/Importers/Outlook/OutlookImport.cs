@@ -60,6 +60,8 @@ using UIUtils = RenriVel.UI.UIUtils;
 using MailEnvelope = RenriVel.Mail.MailEnvelope;
 using AccountType = OutlookAccountInterfaces.AccountType;
 using Attachment = RenriVel.Importers.Outlook.ComWrappers.Attachment;
+using ScatteredMemoryStream = RenriVel.Streams.ScatteredMemoryStream;
+using static RenriVel.Common.UI.Marshalling;
 
 namespace RenriVel.Importers.Outlook
 {
@@ -574,7 +576,7 @@ namespace RenriVel.Importers.Outlook
                         session.Logon(Missing.Value, Missing.Value, (object)true, (object)true);
                         Trace.WriteLineIf(ImportTrace.TraceVerbose, "After logon", "OUTLOOK");
 
-                        if (ImportType == ImportType.Everything)
+                        if (ImportType == ImportType.Accounts)
                         {
                             getProfiles();
 
@@ -963,7 +965,7 @@ namespace RenriVel.Importers.Outlook
             OutlookImportAccount sourceAccount;
             // Only a full import resolves the source account. For the other modes sourceAccount
             // stays null, and the condition below never dereferences it.
-            if (ImportType == ImportType.Everything)
+            if (ImportType == ImportType.Accounts)
             {
                 sourceAccount = GetAccountForOutlookFolder(srcFolder);
             }
@@ -977,7 +979,7 @@ namespace RenriVel.Importers.Outlook
             // a full import. Other stores of a full import go through the version 14 store lookup
             // only if they reach it, which they do not, so they return null.
             if (ImportType == ImportType.FoldersToSpecificAccount
-                || (ImportType == ImportType.Everything && sourceAccount.IsLocalAccount))
+                || (ImportType == ImportType.Accounts && sourceAccount.IsLocalAccount))
             {
                 MailAccount account = null;
                 CalDavAccount cda = null;
@@ -3063,7 +3065,7 @@ namespace RenriVel.Importers.Outlook
                     status = ScheduleStatus.Completed;
                     break;
                 case OlTaskStatus.olTaskWaiting:
-                    status = ScheduleStatus.NeedsAction;
+                    status = ScheduleStatus.WaitingOnOthers;
                     break;
                 case OlTaskStatus.olTaskDeferred:
                     status = ScheduleStatus.Cancelled;
@@ -3267,7 +3269,7 @@ namespace RenriVel.Importers.Outlook
                     return FolderType.Task;
 
                 default:
-                    return FolderType.Unknown;
+                    return FolderType.None;
             }
         }
 
@@ -3280,7 +3282,7 @@ namespace RenriVel.Importers.Outlook
 
                 bool localFolders = false;
 
-                if (ImportType == ImportType.Everything)
+                if (ImportType == ImportType.Accounts)
                 {
                     // In a full import, the default store root and any folder named like its
                     // account's display name are walked without being imported themselves.
@@ -3307,7 +3309,7 @@ namespace RenriVel.Importers.Outlook
                     Folder localfolder = null;
 
                     if (ImportType == ImportType.FoldersToSpecificAccount
-                        || ImportType == ImportType.Everything)
+                        || ImportType == ImportType.Accounts)
                     {
                         localfolder = findSpecialFolder(outlookFolder);
                     }
