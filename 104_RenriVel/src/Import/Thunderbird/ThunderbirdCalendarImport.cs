@@ -51,7 +51,7 @@ namespace RenriVel.Import.Thunderbird
                 return;
 
             // The queue is disposed once both passes end, whether they complete or fail.
-            using (var importQueue = target.GetImportQueue(RenriVel.Storage.Application.FolderType.Unknown, Array.Empty<string>()))
+            using (var importQueue = target.GetImportQueue(RenriVel.Storage.Application.FolderType.None, Array.Empty<string>()))
             {
                 // Every exception is caught here and only written to the trace. This includes the
                 // OperationCanceledException raised on cancellation and a missing schema table.
@@ -138,7 +138,7 @@ namespace RenriVel.Import.Thunderbird
 
                         // Only recurring masters with a non-empty UID are registered. Plain events
                         // cannot be parents.
-                        if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Parent && !String.IsNullOrEmpty(item.ComponentUid))
+                        if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Master && !String.IsNullOrEmpty(item.ComponentUid))
                             recurrenceDictionary[item.ComponentUid] = item;
 
                         importedItemCount++;
@@ -192,7 +192,7 @@ namespace RenriVel.Import.Thunderbird
                         var item = new TaskItem(composer);
                         importQueue.Add(item, 100 + (int)item.Attachments.Sum(a => a.Size));
 
-                        if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Parent && !String.IsNullOrEmpty(item.ComponentUid))
+                        if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Master && !String.IsNullOrEmpty(item.ComponentUid))
                             recurrenceDictionary[item.ComponentUid] = item;
 
                         importedItemCount++;

@@ -43,9 +43,9 @@ namespace RenriVel.Import.Thunderbird {
 				
 				var specialType = folder.SpecialType;
 				
-				// InboundBulk never maps to a special target folder; it falls through to the
+				// Spam (bulk mail) never maps to a special target folder; it falls through to the
 				// address-book checks and then to a regular folder by type and path.
-				if (specialType != SpecialFolderType.InboundBulk) {
+				if (specialType != SpecialFolderType.Spam) {
 					targetFolder = target.GetTargetFolder(specialType);
 				}
 				
@@ -54,7 +54,7 @@ namespace RenriVel.Import.Thunderbird {
 					// The two address books of the profile go to collected contacts and the
 					// recipients history instead of ordinary folders.
 					if (string.Equals(folder.FolderPath, $"{folder.Account.Profile.Path}\\abook.mab", System.StringComparison.OrdinalIgnoreCase)) {
-						targetFolder = target.GetTargetFolder(SpecialFolderType.ContactsCollected);
+						targetFolder = target.GetTargetFolder(SpecialFolderType.Contacts);
 					} else if (string.Equals(folder.FolderPath, $"{folder.Account.Profile.Path}\\history.mab", System.StringComparison.OrdinalIgnoreCase)) {
 						targetFolder = Program.AccountManager.RecipientsHistoryFolder;
 					}

@@ -79,7 +79,7 @@ namespace RenriVel.Import.Thunderbird
 
 				return importer;
 			}
-			else if ((FolderType & (FolderType.CalendarException | FolderType.CalendarExceptionItem)) > 0)
+			else if ((FolderType & (FolderType.Event | FolderType.Task)) > 0)
 			{
 				if (IsIcs)
 				{

@@ -391,7 +391,7 @@ namespace RenriVel.Import.Thunderbird
                         !file.Name.Equals("feeds.rdf", System.StringComparison.InvariantCultureIgnoreCase) &&
                         !file.Name.Equals("feeditems.rdf", System.StringComparison.InvariantCultureIgnoreCase))
                     {
-                        var folder = new ThunderbirdImportFolder(file.FullName, importFolder.Account.AccountData.Profile.GetFolderName(file.FullName), FolderType.CustomFolder, account);
+                        var folder = new ThunderbirdImportFolder(file.FullName, importFolder.Account.AccountData.Profile.GetFolderName(file.FullName), FolderType.Mail, account);
 
                         // A mail file "Inbox" keeps its child folders in a sibling directory
                         // "Inbox.sbd", which is walked recursively.

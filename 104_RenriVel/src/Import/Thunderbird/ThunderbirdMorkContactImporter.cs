@@ -337,7 +337,7 @@ namespace RenriVel.Import.Thunderbird
                     }
                     else if (parsedRow.Id.Scope == "ns:addrbk:db:row:scope:list:all")
                     {
-                        var contact = new ContactComposer(ContactType.Distributed);
+                        var contact = new ContactComposer(ContactType.DistributionList);
 
                         string listName = string.Empty;
                         string listNickName = string.Empty;

@@ -585,7 +585,7 @@ internal class ThunderbirdSqlContactImporter(string file) : Importer
     {
         // Reads the current row of the lists table. The name and nickName columns must be non-NULL
         // text or the casts throw, while uid and description may be NULL.
-        var composer = new ContactComposer(ContactType.List);
+        var composer = new ContactComposer(ContactType.DistributionList);
 
         var uid = reader["uid"] as string;
         var name = (string)reader["name"];
