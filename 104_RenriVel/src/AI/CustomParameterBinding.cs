@@ -180,7 +180,7 @@ static partial class CustomParameterBinding
     }
 
     internal static JsonNode TransformNonNullableCollectionItemsSchemaNode(
-        AIJsonSchemaTransformContext context,
+        this AIJsonSchemaTransformContext context,
         JsonNode schema,
         string parameterName,
         string externalParameterName)

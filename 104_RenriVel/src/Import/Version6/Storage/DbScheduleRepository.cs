@@ -417,12 +417,12 @@ internal class DbScheduleRepository : DbItemRepository<IScheduleRepositoryItem>
 	{
 		// Each entry is a DateTime.ToBinary value, so kind and ticks survive; for example "0"
 		// yields DateTime.MinValue. Empty entries are skipped.
-		return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) => DateTime.FromBinary(long.Parse(s, NumberStyles.Integer)));
+		return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) => DateTime.FromBinary(long.Parse(s.ToString(), NumberStyles.Integer)));
 	}
 
 	private int[] LoadIntArray(string data)
 	{
-		return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) => int.Parse(s, CultureInfo.InvariantCulture));
+		return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) => int.Parse(s.ToString(), CultureInfo.InvariantCulture));
 	}
 
 	private WeekDayNum[] LoadWeekDayNumArray(string data)
@@ -432,7 +432,7 @@ internal class DbScheduleRepository : DbItemRepository<IScheduleRepositoryItem>
 		return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) =>
 		{
 			int idx = s.IndexOf(';');
-			return new WeekDayNum(int.Parse(s.Slice(0, idx), CultureInfo.InvariantCulture), (DayOfWeek)int.Parse(s.Slice(idx + 1), CultureInfo.InvariantCulture));
+			return new WeekDayNum(int.Parse(s.Slice(0, idx).ToString(), CultureInfo.InvariantCulture), (DayOfWeek)int.Parse(s.Slice(idx + 1).ToString(), CultureInfo.InvariantCulture));
 		});
 	}
 
