@@ -563,10 +563,10 @@ namespace RenriVel.iCalendar
 						if (content == System.IO.Stream.Null)
 							rawValue = new byte[0];
 						else {
-							RenriVel.Mail.Streams.ScatteredMemoryStream scMs = content as RenriVel.Mail.Streams.ScatteredMemoryStream;
+							RenriVel.Streams.ScatteredMemoryStream scMs = content as RenriVel.Streams.ScatteredMemoryStream;
 							if (scMs == null) {
 								// Convert to ScatteredMemoryStream
-								scMs = new RenriVel.Mail.Streams.ScatteredMemoryStream((content.CanSeek) ? (Int32)content.Length : 0);
+								scMs = new RenriVel.Streams.ScatteredMemoryStream((content.CanSeek) ? (Int32)content.Length : 0);
 								RenriVel.Utils.Utils.CopyStream(content, scMs);
 							}
 							rawValue = scMs.ToArray();
@@ -907,18 +907,18 @@ namespace RenriVel.iCalendar
 					// then a system time zone id. Only when all three fail does it throw.
 					TimeZone icalendarTimeZone = calendarObject.GetTimeZone(tzId);
 					if (icalendarTimeZone != null)
-						timeZone = RenriVel.TimeZone.TimeZoneConvert.FromiCalendar(icalendarTimeZone);
-					else if (RenriVel.TimeZone.TimeZoneConvert.TryGetOlsonTimeZone(tzId, out timeZone))
+						timeZone = RenriVel.Schedule.TimeZone.TimeZoneConvert.FromiCalendar(icalendarTimeZone);
+					else if (RenriVel.Schedule.TimeZone.TimeZoneConvert.TryGetOlsonTimeZone(tzId, out timeZone))
 						{ } // Do nothing, timezone is set
-					else if (RenriVel.TimeZone.TimeZoneConvert.TryGetSystemTimeZone(tzId, out timeZone))
+					else if (RenriVel.Schedule.TimeZone.TimeZoneConvert.TryGetSystemTimeZone(tzId, out timeZone))
 						{ } // Do nothing, timezone is set
 					else
 						throw new FormatException(String.Format(RenriVel.Resources.Protocols.CalDav.Synchronizer.TheCalendarDoesntContainATimezone, tzId));
 				} else
-					timeZone = RenriVel.TimeZone.TimeZoneConvert.Floating;
+					timeZone = RenriVel.Schedule.TimeZone.TimeZoneConvert.Floating;
 			} else
 				// Assuming floating local time
-				timeZone = RenriVel.TimeZone.TimeZoneConvert.Floating;
+				timeZone = RenriVel.Schedule.TimeZone.TimeZoneConvert.Floating;
 			// A property without TZID, or a missing property, is treated as floating time.
 			return timeZone;
 		}
@@ -937,7 +937,7 @@ namespace RenriVel.iCalendar
 
 			// The time zone is resolved first, so an unknown TZID throws FormatException before
 			// any conversion.
-			return RenriVel.TimeZone.TimeZoneConvert.ConvertTimeToLocalTimeZone(timeZone, component.Properties.GetDateTimeValueProperty(propertyName));
+			return RenriVel.Schedule.TimeZone.TimeZoneConvert.ConvertTimeToLocalTimeZone(timeZone, component.Properties.GetDateTimeValueProperty(propertyName));
 		}
 
 		/// <summary>
@@ -952,7 +952,7 @@ namespace RenriVel.iCalendar
 		{
 			TimeZoneInfo timeZone = ScheduleComponent.GetPropertyTimeZone(calendarObject, component, propertyName);
 
-			return RenriVel.TimeZone.TimeZoneConvert.ConvertTimeToUtc(component.Properties.GetDateTimeValueProperty(propertyName), timeZone);
+			return RenriVel.Schedule.TimeZone.TimeZoneConvert.ConvertTimeToUtc(component.Properties.GetDateTimeValueProperty(propertyName), timeZone);
 		}
 
 		/// <summary>

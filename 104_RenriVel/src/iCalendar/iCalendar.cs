@@ -904,12 +904,12 @@ namespace RenriVel.iCalendar
                         else
                         {
                             // Check that strem is mine way
-                            if (contentStream is not RenriVel.Mail.Streams.ScatteredMemoryStream memoryStream)
+                            if (contentStream is not RenriVel.Streams.ScatteredMemoryStream memoryStream)
                             {
                                 // The stream length is used as the initial capacity only when it
                                 // can be read. For non-seekable streams the capacity starts at 0
                                 // and grows during the copy.
-                                memoryStream = new RenriVel.Mail.Streams.ScatteredMemoryStream(contentStream.CanSeek ? (int)contentStream.Length : 0);
+                                memoryStream = new RenriVel.Streams.ScatteredMemoryStream(contentStream.CanSeek ? (int)contentStream.Length : 0);
                                 RenriVel.Utils.Utils.CopyStream(contentStream, memoryStream);
                             }
                             data = memoryStream.ToArray();

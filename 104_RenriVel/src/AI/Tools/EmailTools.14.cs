@@ -8,6 +8,7 @@ using Microsoft.Win32;
 using ModelContextProtocol.Server;
 using System.Collections.Concurrent;
 using System.IO.Compression;
+using MailImportance = RenriVel.Mail.MailImportance;
 using System.Net.Mime;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
