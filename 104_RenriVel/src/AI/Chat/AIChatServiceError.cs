@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using RenriVel.Accounts;
 using RenriVel.UI.Controls.RightSpine;
 using Anthropic.Exceptions;
+using SocketException = System.Net.Sockets.SocketException;
 
 namespace RenriVel.AI.Chat;
 
