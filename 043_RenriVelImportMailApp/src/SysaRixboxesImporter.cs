@@ -322,7 +322,7 @@ namespace RenriVel.Import.MailApp
 				if (smartFolder != null && smartFolder.Import)
 				{
 					Trace.WriteLineIf(TraceSwitches.Import.TraceVerbose, "Importing Smart folder " + smartFolder.DisplayName, "MAILAPP");
-					folderTarget.CreateSearchFolder(ItemType.Email, smartFolder.DisplayName, smartFolder.QueryTextAndFolders);
+					folderTarget.CreateSearchFolder(ItemType.Mail, smartFolder.DisplayName, smartFolder.QueryTextAndFolders);
 				}
 			}
 			Trace.WriteLineIf(TraceSwitches.Import.TraceVerbose, "After import Smart folders", "MAILAPP");

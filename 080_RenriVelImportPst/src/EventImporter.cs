@@ -354,7 +354,7 @@ static class EventImporter
         switch (meetingStatus)
         {
             case XstReader.MeetingStatus.Canceled:
-                return ScheduleStatus.CancelledEvent;
+                return ScheduleStatus.Cancelled;
             default:
                 return ScheduleStatus.Confirmed;
         }
