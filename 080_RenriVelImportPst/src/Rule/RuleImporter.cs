@@ -30,7 +30,7 @@ namespace RenriVel.Import.Pst.Rule
             {
                 UIRule uiRule = new UIRule();
                 uiRule.active = rule.Enabled;
-                uiRule.invocation = RuleInvocation.NewEmail;
+                uiRule.invocation = RuleInvocation.OnReceive;
 
                 foreach (RuleElementData element in rule.MandatoryElements)
                 {
@@ -38,7 +38,7 @@ namespace RenriVel.Import.Pst.Rule
                     {
                         // Only the AfterMessageSend flag selects manual application; any other
                         // flag, or no apply element at all, keeps the NewEmail default.
-                        uiRule.invocation = (applyRuleElementData.Flags == RuleElementFlag.AfterMessageSend) ? RuleInvocation.ManualApplication : RuleInvocation.NewEmail;
+                        uiRule.invocation = (applyRuleElementData.Flags == RuleElementFlag.AfterMessageSend) ? RuleInvocation.Manual : RuleInvocation.OnReceive;
                     }
                 }
 

@@ -1486,7 +1486,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
             {
                 return false;
             }
-            var rv = legacyRule.Scope == RuleScope.Account;
+            var rv = legacyRule.Scope == RuleScope.SpecifiedAccount;
             if (!rv)
             {
                 return rv;
