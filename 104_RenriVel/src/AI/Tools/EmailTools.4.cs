@@ -1,5 +1,4 @@
 using RenriVel.Accounts;
-using RenriVel.AI.Configuration;
 using RenriVel.AppLinks;
 using RenriVel.MCP;
 using RenriVel.Resources;
@@ -9,7 +8,6 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
-using RenriVel.Text;
 using RenriVel.Mail;
 using ModelContextProtocol.Server;
 using System;
@@ -20,6 +18,8 @@ using System.Text;
 using System.Threading;
 
 namespace RenriVel.AI.Tools;
+
+using MCP = RenriVel.Resources.MCP;
 
 internal static partial class EmailTools
 {
