@@ -11,6 +11,7 @@ using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.Pop3;
 using RenriVel.Protocols.Smtp;
 using RenriVel.Storage.Application;
+using ThunderbirdAccountType = RenriVel.Importers.Thunderbird.ThunderbirdAccountType;
 
 namespace RenriVel.Import.Thunderbird {
 	/// <summary>
@@ -103,7 +104,7 @@ namespace RenriVel.Import.Thunderbird {
 				} else {
 					// Create a default SMTP-account
 					outgoingAccount = new SmtpAccountConfiguration(string.Empty, CredentialsConfiguration.None,
-						false, 0, String.Empty, 25, TlsType.None, CredentialsModelTypes.SendAnonymous);
+						false, 0, String.Empty, 25, TlsType.NoTls, CredentialsModelTypes.SendAnonymous);
 				}
 
 				mailAccountConfiguration.AccountConfigurations.Add(outgoingAccount);

@@ -8,6 +8,7 @@ using System.Linq;
 using RenriVel.Storage.Application;
 using System;
 using IniParser;
+using ThunderbirdAccountType = RenriVel.Importers.Thunderbird.ThunderbirdAccountType;
 
 namespace RenriVel.Import.Thunderbird
 {
@@ -390,7 +391,7 @@ namespace RenriVel.Import.Thunderbird
                         !file.Name.Equals("feeds.rdf", System.StringComparison.InvariantCultureIgnoreCase) &&
                         !file.Name.Equals("feeditems.rdf", System.StringComparison.InvariantCultureIgnoreCase))
                     {
-                        var folder = new ThunderbirdImportFolder(file.FullName, importFolder.Account.AccountData.Profile.GetFolderName(file.FullName), FolderType.CustomFolder, account);
+                        var folder = new ThunderbirdImportFolder(file.FullName, importFolder.Account.AccountData.Profile.GetFolderName(file.FullName), FolderType.Mail, account);
 
                         // A mail file "Inbox" keeps its child folders in a sibling directory
                         // "Inbox.sbd", which is walked recursively.

@@ -59,9 +59,21 @@ using Exception = System.Exception;
 using OperationCanceledException = System.OperationCanceledException;
 using Snippet = RenriVel.Storage.Application.Snippet.Snippet;
 using Template = RenriVel.Storage.Application.Template.Template;
-using RenriVel.Import.Version6.SearchFolder;
+using DbMailRepository = RenriVel.Import.Version6.Storage.DbMailRepository;
+using DbAttachmentRepository = RenriVel.Import.Version6.Storage.DbAttachmentRepository;
+using DbAttachmentRepositoryItem = RenriVel.Import.Version6.Storage.DbAttachmentRepositoryItem;
+using DbContactRepository = RenriVel.Import.Version6.Storage.DbContactRepository;
+using DbScheduleRepository = RenriVel.Import.Version6.Storage.DbScheduleRepository;
+using DbFolderRepository = RenriVel.Import.Version6.Storage.DbFolderRepository;
+using DbIMMessageRepository = RenriVel.Import.Version6.Storage.DbIMMessageRepository;
+using DbCategoryRepository = RenriVel.Import.Version6.Storage.DbCategoryRepository;
+using DbRuleRepository = RenriVel.Import.Version6.Storage.DbRuleRepository;
+using DbCertificateRepository = RenriVel.Import.Version6.Storage.DbCertificateRepository;
+using QueryTextConverter = RenriVel.Importers.Version6.SearchFolder.QueryTextConverter;
+using QueryDefinition = RenriVel.Importers.Version6.SearchFolder.QueryDefinition;
 using RenriVel.Mail.Classification;
 using RenriVel.Utils.Text;
+using UIUtils = RenriVel.UI.UIUtils;
 
 namespace RenriVel.Import.Version6 // Version 6.0
 {
@@ -1474,7 +1486,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
             {
                 return false;
             }
-            var rv = legacyRule.Scope == RuleScope.Account;
+            var rv = legacyRule.Scope == RuleScope.SpecifiedAccount;
             if (!rv)
             {
                 return rv;
