@@ -38,6 +38,7 @@ namespace RenriVel.Protocols.Imap {
 			public AdvancedParameters advParams;
 			public IMimePart? downloadBasePart;
 			public Action? onCompleted;
+			public ImapMailSynchronizer synchronizer => owner;
 
 			/// <summary>
 			/// TEXT maps to HEADER; other names use a common MIME part name when one is known,
@@ -136,7 +137,7 @@ namespace RenriVel.Protocols.Imap {
 			}
 		}
 
-		private sealed class DownloadExecution {
+		private sealed partial class DownloadExecution {
 			public bool requestStarted;
 			public DownloadContext downloadContext;
 			public bool preciseChunking;
@@ -149,17 +150,11 @@ namespace RenriVel.Protocols.Imap {
 			public int chunkSize;
 			public DownloadRequest request;
 			public Action? abortAction;
+			internal DownloadContext dc => downloadContext;
+			internal DownloadRequest streamRequest => request;
 
 			internal Task ExecuteAsync(WorkerStatus ws, CancellationToken ct){
-				var stateMachine = new DownloadStateMachine();
-				stateMachine.methodBuilder = AsyncTaskMethodBuilder.Create();
-				stateMachine.owner = this;
-				stateMachine.ct = ct;
-				// -1 is the starting state; Start runs the first step synchronously on this
-				// thread.
-				stateMachine.state = -1;
-				stateMachine.methodBuilder.Start(ref stateMachine);
-				return stateMachine.methodBuilder.Task;
+				return DownloadAsync(ct);
 			}
 
 			internal void CancelDownload(){
@@ -280,25 +275,6 @@ namespace RenriVel.Protocols.Imap {
 				using(request.owner.downloadsLock.EnterScope()){
 					request.owner.downloads.Remove(request.commandId);
 				}
-			}
-
-			[StructLayout(LayoutKind.Auto)]
-			internal partial struct DownloadStateMachine: IAsyncStateMachine {
-				public int state;
-				public AsyncTaskMethodBuilder methodBuilder;
-				public DownloadExecution owner;
-				public CancellationToken ct;
-				private DownloadScope awaitedType;
-				private CancellationTokenRegistration cancelRegistration;
-				private CancellationTokenRegistration abortRegistration;
-				private ConnectionContext connectionContext;
-				private ConnectionContext secondaryConnectionContext;
-				private ConfiguredTaskAwaitable<ConnectionContext>.ConfiguredTaskAwaiter connectAwaiter;
-				private object pendingResult;
-				private int currentStep;
-				private ConfiguredTaskAwaitable<(IImapLiteral, int)>.ConfiguredTaskAwaiter literalAwaiter;
-				private ConfiguredValueTaskAwaitable.ConfiguredValueTaskAwaiter valueTaskAwaiter;
-				private ConfiguredTaskAwaitable.ConfiguredTaskAwaiter taskAwaiter;
 			}
 		}
 	}

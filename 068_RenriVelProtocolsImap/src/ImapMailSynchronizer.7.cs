@@ -16,7 +16,7 @@ namespace RenriVel.Protocols.Imap;
 
 partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRepositoryItem>, IMailItemSynchronizer
 {
-	private sealed partial class ItemStreamDownload
+	private sealed partial class DownloadExecution
 	{
 		internal async Task DownloadAsync(CancellationToken ct)
 		{
@@ -32,7 +32,7 @@ partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRepositoryI
 
 					// When stored data covers the request, no download command is issued; the only
 					// server access left is fetching a missing part header.
-					if (TryUseStoredPart(out var isPartDownloadedInPlainOnlyMode))
+					if (TryReadCachedBody(out var isPartDownloadedInPlainOnlyMode))
 					{
 						if (request.synchronizer.loggingEnabled)
 						{
@@ -174,15 +174,15 @@ partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRepositoryI
 								// only when signed messages are not excluded from chunking.
 								if (!(request.advParams.ForceChunkedDownload && (!request.useWaitStream || !request.advParams.DisableChunkedDownloadForSignedMessages)))
 								{
-									await parts.DownloadNormally(context2, request.header).ConfigureAwait(false);
+									await DownloadSingleChunkAsync(context2, request.header).ConfigureAwait(false);
 								}
 								else if (request.header || !(request.downloadBasePart.ContentLength < 0 || request.downloadBasePart.ContentLength > chunkBase))
 								{
-									await parts.DownloadNormally(context2, request.header).ConfigureAwait(false);
+									await DownloadSingleChunkAsync(context2, request.header).ConfigureAwait(false);
 								}
 								else
 								{
-									await parts.DownloadItemAsChunks(context2,
+									await DownloadChunkedAsync(context2,
 										request.downloadBasePart.ContentLength < 0 ? 256 * 1024 : (int)request.downloadBasePart.ContentLength).ConfigureAwait(false);
 								}
 
@@ -324,14 +324,14 @@ partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRepositoryI
 	private sealed partial class PartDownloader
 	{
 		public CancellationToken ct;
-		public ItemStreamDownload owner;
+		public DownloadExecution owner;
 
 		internal async Task<(IImapLiteral? Literal, int Cid)> GetPart(ConnectionContext context, Command command, uint uid,
 			string partName, bool chunked, bool header)
 		{
 			// The extra literal from the full overload is not needed by these callers, so it is
 			// disposed here.
-			var (result, cid, hl) = await GetPart(context, command, uid, partName, null, chunked, header).ConfigureAwait(false);
+			var (result, cid, hl) = await owner.DownloadChunkAsync(context, command, uid, partName, null, chunked, header).ConfigureAwait(false);
 			hl?.Dispose();
 			return (result, cid);
 		}

@@ -22,7 +22,7 @@ namespace RenriVel.Protocols.Imap
 {
     internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRepositoryItem>, IMailItemSynchronizer, IMailSearchSynchronizer, IItemRepairSynchronizer, ISyncPriorityItemSynchronizer
     {
-        private sealed partial class ChunkedItemDownloader
+        private sealed partial class DownloadExecution
         {
             private async Task DownloadChunkedAsync(ConnectionContext context, int contentLength)
             {
@@ -120,11 +120,11 @@ namespace RenriVel.Protocols.Imap
                         dc.allChunksReceived = dc.allChunksReceivedSucessfully = true;
                     }
 
-                    AddChunk(iLiteral, actualOffset);
+                    OnLiteralReceived(iLiteral, actualOffset);
                 }
             }
 
-            private async Task<(IImapLiteral literal, int actualOffset, IImapLiteral? headerLiteral)> DownloadChunkAsync(ConnectionContext context, Command command, uint uid, string partName, string ? headerPartName = null, bool chunked = true, bool header = false)
+            internal async Task<(IImapLiteral literal, int actualOffset, IImapLiteral? headerLiteral)> DownloadChunkAsync(ConnectionContext context, Command command, uint uid, string partName, string ? headerPartName = null, bool chunked = true, bool header = false)
             {
                 var fetch = new ChunkFetch
                 {
@@ -244,7 +244,7 @@ namespace RenriVel.Protocols.Imap
 
                 dc.allChunksReceived = true;
 
-                AddChunk(literal);
+                OnLiteralReceived(literal);
             }
         }
 
@@ -261,7 +261,7 @@ namespace RenriVel.Protocols.Imap
             public bool chunked;
             public bool header;
             public ConnectionContext context;
-            public ChunkedItemDownloader downloader;
+            public DownloadExecution downloader;
 
             internal bool TrackFetchNotification(FetchNotification fn)
             {
