@@ -126,7 +126,7 @@ namespace RenriVel.Protocols.Imap
 									max2 = null,
 									min2 = null;
 								await cCtx.Connection.RunCommandAsync<FetchNotification>(
-									Command.UidFetch(ss, ImapMailSynchronizer.Consts.INTERNALDATE_FIELDS, 0),
+									Command.UidFetch(ss, SyncOperations.BaseSyncOperation.Consts.INTERNALDATE_FIELDS, 0),
 									fn =>
 									{
 										if (info.NotificationProperties.TryGetUidFromFetchNotification(fn, out var uid, out var toc, true)

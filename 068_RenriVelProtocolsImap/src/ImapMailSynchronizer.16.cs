@@ -7,6 +7,7 @@ using RenriVel.Collections;
 using RenriVel.Imap.Base;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.Imap.SyncOperations;
+using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail;

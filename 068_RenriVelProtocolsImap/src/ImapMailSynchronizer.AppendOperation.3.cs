@@ -8,6 +8,7 @@ using RenriVel.Imap.Base;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols.Common;
+using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;

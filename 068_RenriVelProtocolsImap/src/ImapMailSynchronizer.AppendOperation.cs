@@ -14,6 +14,30 @@ internal partial class ImapMailSynchronizer
     {
         private const Storage.MailFlags ServerManagedFlags = (Storage.MailFlags)0x8302102BE;
 
+        // The message being appended, where to, and the state the append steps share.
+        public ImapMailSynchronizer synchronizer;
+        public UploadItem item;
+        public Storage.Application.Folder folder;
+        public FolderInfo info;
+        public Protocols.Common.IItemUploadContext<Storage.Application.Mail.MailItem> uploadContext;
+        public CancellationToken cancellationToken;
+        public Storage.MailFlags originalFlags;
+        public uint uidToDelete;
+        public Storage.Mail.Data.IMailRepositoryItem? syncedItem;
+        public uint syncedUid;
+        public string? selectPath;
+        public bool noSelect;
+        public bool noFlags;
+        public bool removeTags;
+        public int attemptCount;
+        public uint messageCountPrior;
+        public bool existsReceived;
+        public bool messageSynchronized;
+
+        private ImapAccount ImapAccount => synchronizer.ImapAccount;
+
+        private Storage.Mail.Data.IMailRepository? mailRepository => synchronizer.MailRepository;
+
         private async Task StoreGmailLabelsForExistingServerMessageAsync(uint existingUid, ConnectionContext folderContext)
         {
             if (!folderContext.ServerType.IsGmail()) return;

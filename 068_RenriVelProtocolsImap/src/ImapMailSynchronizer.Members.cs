@@ -45,6 +45,8 @@ internal partial class ImapMailSynchronizer
 
     internal CacheContainer Cache { get; } = new CacheContainer();
 
+    private IMailRepository? MailRepository => ImapAccount.MailRepository;
+
     private FolderInfo GetFolderInfo(Folder folder) => ImapAccount.GetFolderInfo(folder);
 
     private void TraceLog(string message, string? parameters = null, [CallerMemberName] string? method = null)

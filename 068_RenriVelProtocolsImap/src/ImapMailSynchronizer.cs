@@ -13,6 +13,7 @@ using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Common;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;

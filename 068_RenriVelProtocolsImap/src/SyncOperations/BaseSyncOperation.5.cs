@@ -11,7 +11,7 @@ namespace RenriVel.Protocols.Imap.SyncOperations;
 
 internal abstract partial class BaseSyncOperation
 {
-    protected static class Consts
+    protected internal static class Consts
     {
         /// <summary>
         /// These negative values lie outside the range of real flag combinations and act as markers
