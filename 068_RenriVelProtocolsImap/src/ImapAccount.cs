@@ -119,8 +119,8 @@ namespace RenriVel.Protocols.Imap {
                 var isDisabled = cachedServerType switch {
                     ImapServerType.Cyrus => false,
                     ImapServerType.MDaemon => false,
-                    ImapServerType.SurgeMail => !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SurgeMail),
-                    ImapServerType.SmarterMail => !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SmarterMail19),
+                    ImapServerType.SurgeMail => !cachedCapabilities.HasCapability(ImapCapabilities.SurgeMail),
+                    ImapServerType.SmarterMail => !cachedCapabilities.HasCapability(ImapCapabilities.SmarterMail19),
                     _ => true,
                 };
 
@@ -142,7 +142,7 @@ namespace RenriVel.Protocols.Imap {
                     ImapServerType.Cyrus or
                     ImapServerType.SurgeMail or
                     ImapServerType.Idea => true,
-                    ImapServerType.SmarterMail when cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SmarterMail19) => true,
+                    ImapServerType.SmarterMail when cachedCapabilities.HasCapability(ImapCapabilities.SmarterMail19) => true,
                     _ => false,
                 };
 
@@ -1637,7 +1637,7 @@ namespace RenriVel.Protocols.Imap {
 
             // Thread ids are only ever switched off here, when the server doesn't announce
             // EMAILTHREADID.
-            if (config.UseThreadId && !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.ThreadId)) {
+            if (config.UseThreadId && !cachedCapabilities.HasCapability(ImapCapabilities.ThreadId)) {
                 config.UseThreadId = false;
             }
 
@@ -1700,7 +1700,7 @@ namespace RenriVel.Protocols.Imap {
         /// stores null.
         /// </summary>
         private void UpdateMaximumSendingSize() {
-            if (cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.MultiAppend)) {
+            if (cachedCapabilities.HasCapability(ImapCapabilities.MultiAppend)) {
                 // These servers might limit max upload size for individual folders
                 if (cachedServerType.IsGmail()) {
                     var allMailFolder = GetSpecialFolder(SpecialFolderType.All, false);

@@ -68,7 +68,7 @@ namespace RenriVel.Accounts
         /// Gets the version of configuration.
         /// </summary>
         [JsonIgnore]
-        public object Version { get; }
+        public Version Version => System.Version.Parse(VersionString);
 
         /// <summary>
         /// Gets avatar type.
