@@ -20,5 +20,11 @@ internal partial class ImapMailSynchronizer
             var index = (modSeq ? 1 : 0) | (threadItems ? 2 : 0) | (annotate ? 4 : 0);
             return partsSpecifications[index] ??= new string[2 + (modSeq ? 1 : 0) + (threadItems ? 1 : 0) + (annotate ? 1 : 0)];
         }
+
+        /// <summary>A list for the chunks of a download; count is the number expected, or -1 when unknown.</summary>
+        public List<ReadOnlyMemory<byte>> GetChunkList(int count) => new List<ReadOnlyMemory<byte>>(count > 0 ? count : 4);
+
+        /// <summary>A list for the buffers behind the chunks of a download; count as for GetChunkList.</summary>
+        public List<IDisposable> GetDisposablesList(int count) => new List<IDisposable>(count > 0 ? count : 4);
     }
 }
