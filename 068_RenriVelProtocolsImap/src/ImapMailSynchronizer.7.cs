@@ -106,7 +106,7 @@ partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRepositoryI
 						request.headerDownloadPartName = null;
 					}
 
-					using (ct.Register(request.OnCancelled))
+					using (ct.Register(request.CloseConnectionsIfGoingOffline))
 					{
 						if (request.synchronizer.loggingEnabled)
 						{

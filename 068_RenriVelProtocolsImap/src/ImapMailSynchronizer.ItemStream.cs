@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using RenriVel.Mail;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Mail.Data;
+using RenriVel.Streams;
+
+namespace RenriVel.Protocols.Imap;
+
+internal partial class ImapMailSynchronizer
+{
+    /// <summary>
+    /// A stream over a part (its content, or its header) fetched from the server. A part of a
+    /// multipart/signed message is fetched as the whole message, since a signature check needs the
+    /// exact original bytes; only the top-level header is fetched by itself.
+    /// </summary>
+    private Stream GetItemStream(Folder folder, IMailRepositoryItem item, IStoredMimePart basePart, string partName, bool header)
+    {
+        // A message with no server uid is local only and has no server copy to fetch.
+        if (!item.TryGetUid(out uint uid))
+            throw new NotDownloadedException();
+
+        bool wholeMessage = item.Structure.ContentType.MediaType.Equals("multipart/signed", StringComparison.OrdinalIgnoreCase) &&
+            (partName != "TEXT" || !header);
+
+        var request = new DownloadRequest
+        {
+            owner = this,
+            folder = folder,
+            info = GetFolderInfo(folder),
+            item = item,
+            uid = uid,
+            basePart = basePart,
+            partName = partName,
+            partDisplayName = partName,
+            header = header,
+            useWaitStream = wholeMessage,
+            downloadBasePart = wholeMessage ? item.Structure : (IMimePart)basePart,
+            advParams = ImapAccount.AdvancedParameters,
+        };
+
+        if (wholeMessage)
+        {
+            request.downloadPartName = "";
+        }
+        else
+        {
+            request.downloadPartName = partName;
+            if (header)
+                request.downloadPartName = request.GetMimePartName();
+            else if (!basePart.IsHeaderDownloaded)
+                request.headerDownloadPartName = request.GetMimePartName();
+        }
+
+        request.commandId = (folder.Oid, uid, request.downloadPartName + (header ? ":H" : ""));
+
+        if (ImapAccount.Queue == null)
+            request.FailOffline();
+
+        request.StartDownload();
+        return request.stream!;
+    }
+
+    public Stream GetItemHeader(Folder folder, IMailRepositoryItem item, IStoredMimePart basePart, string partName)
+    {
+        if (!basePart.IsHeaderDownloaded)
+            return GetItemStream(folder, item, basePart, partName, true);
+
+        return ((IMimePart)basePart).HeaderStream;
+    }
+
+    public Stream GetItemContent(Folder folder, IMailRepositoryItem item, IStoredMimePart basePart, string partName, bool encoded)
+    {
+        var part = (IMimePart)basePart;
+
+        // A multipart container has no body of its own apart from its subparts, so an empty
+        // stream is returned, except in signed messages where the whole message is needed.
+        if (part.ContentType.Type.Equals("multipart", StringComparison.OrdinalIgnoreCase) &&
+            !item.Structure.ContentType.MediaType.Equals("multipart/signed", StringComparison.OrdinalIgnoreCase))
+        {
+            return new ScatteredMemoryStream();
+        }
+
+        if (!basePart.IsContentDownloaded)
+        {
+            Stream stream = GetItemStream(folder, item, basePart, partName, false);
+            if (!encoded)
+            {
+                if (part.ContentTransferEncoding == ContentTransferEncoding.Base64)
+                    return new Base64DecodeStream(stream);
+                if (part.ContentTransferEncoding == ContentTransferEncoding.QuotedPrintable)
+                    return new QuotedPrintableStream(stream);
+            }
+
+            return stream;
+        }
+
+        if (encoded)
+            return part.EncodedStream;
+
+        return part.ContentStream;
+    }
+}
