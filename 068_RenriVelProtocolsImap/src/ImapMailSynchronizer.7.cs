@@ -211,7 +211,7 @@ partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRepositoryI
 								{
 									if (string.IsNullOrWhiteSpace(request.downloadPartName))
 									{
-										StoreMimePart(request.synchronizer.MailRepository, request.item, new MimePart(strm), "TEXT");
+										StoreMimePart(request.synchronizer.MailRepository, request.item, new MailParser(strm).MimeStructure, "TEXT");
 									}
 									else
 									{

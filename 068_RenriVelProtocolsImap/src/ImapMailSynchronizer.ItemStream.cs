@@ -101,4 +101,30 @@ internal partial class ImapMailSynchronizer
 
         return part.ContentStream;
     }
+
+    /// <summary>Stores a parsed part with its header and, for a multipart, each subpart under its part number.</summary>
+    private static void StoreMimePart(IMailRepository repository, IMailRepositoryItem item, IMimePart mimePart,
+                                      string partName)
+    {
+        try
+        {
+            repository.SetPartHeader(item, partName, mimePart.HeaderStream);
+            if (mimePart.ContentType.Type.Equals("multipart", StringComparison.OrdinalIgnoreCase))
+            {
+                repository.SetPartContent(item, partName, mimePart.ContentStream, true);
+                var prefix = partName.Equals("TEXT") ? "" : partName + ".";
+                int i = 0;
+                foreach (IMimePart subpart in mimePart.Subparts)
+                    StoreMimePart(repository, item, subpart, prefix + ++i);
+                if (mimePart.Subparts.Count == 0)
+                    repository.SetPartContent(item, prefix + "1", new ScatteredMemoryStream(), true);
+            }
+            else
+                repository.SetPartContent(item, partName, mimePart.EncodedStream, true);
+        }
+        catch (ArgumentException)
+        {
+            // Storage writing error.
+        }
+    }
 }
