@@ -31,6 +31,18 @@ internal partial class ImapMailSynchronizer
     /// <summary>Environment.TickCount of the last store.</summary>
     private int lastUploadTimestamp;
 
+    // State of the server search that SearchForIdsAsync runs: the query and the folders to
+    // search, the hit limit left, the hits found and the folders whose hits are not stored yet.
+    private RenriVel.Imap.Base.IImapSearchQuery searchQuery;
+    private IReadOnlyList<Folder>? folders;
+    private int limit;
+    private int originalLimit;
+    private bool limitReachedReported;
+    private List<RenriVel.Storage.Query.QueryCondition>? result;
+    private List<Folder>? foldersToSynchronize;
+    private List<Folder>? onlyAccountFolderList;
+    private List<Folder>? onlyGmailFoldersList;
+
     /// <summary>Guards the running downloads.</summary>
     private readonly Lock downloadsLock = new Lock();
 

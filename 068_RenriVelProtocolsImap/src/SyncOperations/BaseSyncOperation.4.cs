@@ -11,7 +11,7 @@ using static RenriVel.Imap.Base.Extensions;
 using RenriVel.Mail.Classification;
 using RenriVel.Protocols.Common;
 using static RenriVel.Protocols.Imap.Extensions;
-using RenriVel.Storage;
+using MailFlags = RenriVel.Storage.MailFlags;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
