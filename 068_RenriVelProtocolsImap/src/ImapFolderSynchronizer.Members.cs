@@ -76,7 +76,7 @@ internal partial class ImapFolderSynchronizer
     public bool HasAcl(Folder folder)
     {
         return !folder.Equals(ImapAccount.AccountFolder)
-            && ImapAccount.cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.Acl)
+            && ImapAccount.cachedCapabilities.HasCapability(ImapCapabilities.Acl)
             && account.IsOnline;
     }
 
