@@ -1835,6 +1835,8 @@ namespace RenriVel.Protocols.Imap {
         /// Paths starting with "/" and this account's UID are resolved here. Example: with UID
         /// "u1", "/u1/Inbox" becomes "/Inbox". Other paths go to the binding account.
         /// </summary>
+        private Folder CreateSpecialFolder(string path, char delimiter, FolderType type) => BindingAccountBase.CreateSpecialFolder(path, delimiter, type, GetFolder);
+
         public Folder? GetFolder(string? path) {
             if (string.IsNullOrEmpty(path))
                 return null;
