@@ -499,8 +499,8 @@ namespace RenriVel.Protocols.Imap {
             if (GoingOffline && (
                 !onlyAppShutdownOrNoNetwork ||
                 GoingOfflineReason == OfflineReason.ApplicationShutdown ||
-                GoingOfflineReason == OfflineReason.NoNetwork ||
-                GoingOfflineReason == OfflineReason.ManualOffline
+                GoingOfflineReason == OfflineReason.NetworkAvailability ||
+                GoingOfflineReason == OfflineReason.User
             )) {
                 ConnectionPool?.CloseConnectionsAsync(true);
             }

@@ -53,6 +53,12 @@ internal class ImapActionCommand : RenriVel.Commands.Command
     {
     }
 
+    /// <summary>As above, cancelled by cancellationToken.</summary>
+    public ImapActionCommand(ImapAccount account, Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken)
+        : this(account, action, cancellationToken, false, null)
+    {
+    }
+
     private void ExecuteInternalSync(WorkerStatus status)
     {
         try
