@@ -19,6 +19,74 @@ public class AdvancedParameters
     private List<Regex>? listIgnore;
     private List<string>? autoSyncFolders;
 
+    /// <summary>
+    /// Reads the arguments: "--some-setting" sets the property SomeSetting; a switch takes no
+    /// value, any other setting takes the next argument as its value. "--force-capability",
+    /// "--disable-capability", "--list-ignore" (a regular expression) and "--auto-sync-folder"
+    /// add one value to their list each time; a forced or disabled capability or a forced append
+    /// limit turns OverrideCapabilities on. Unknown arguments are skipped.
+    /// </summary>
+    public AdvancedParameters(IReadOnlyList<string> parameters)
+    {
+        for (int i = 0; i < parameters.Count; i++)
+        {
+            string p = parameters[i];
+            if (string.IsNullOrWhiteSpace(p) || !p.StartsWith("--", StringComparison.Ordinal))
+                continue;
+
+            string name = p.Substring(2).ToLowerInvariant();
+            string? value = i < parameters.Count - 1 ? parameters[i + 1] : null;
+
+            switch (name)
+            {
+                case "force-capability" when value != null:
+                    (forcedCapabilities ??= []).Add(value);
+                    OverrideCapabilities = true;
+                    i++;
+                    continue;
+                case "disable-capability" when value != null:
+                    (disabledCapabilities ??= []).Add(value);
+                    OverrideCapabilities = true;
+                    i++;
+                    continue;
+                case "list-ignore" when value != null:
+                    (listIgnore ??= []).Add(new Regex(value, RegexOptions.IgnoreCase));
+                    i++;
+                    continue;
+                case "auto-sync-folder" when value != null:
+                    (autoSyncFolders ??= []).Add(value);
+                    i++;
+                    continue;
+            }
+
+            var property = typeof(AdvancedParameters).GetProperty(
+                string.Concat(name.Split('-').Select(w => w.Length == 0 ? w : char.ToUpperInvariant(w[0]) + w.Substring(1))));
+            if (property == null || !property.CanWrite)
+                continue;
+
+            var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+            if (type == typeof(bool))
+            {
+                property.SetValue(this, true);
+            }
+            else if (value != null)
+            {
+                try
+                {
+                    property.SetValue(this, type.IsEnum ? Enum.Parse(type, value, true) : Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture));
+                    if (property.Name == nameof(ForcedAppendLimit))
+                        OverrideCapabilities = true;
+                }
+                catch (Exception e) when (e is FormatException or ArgumentException or OverflowException)
+                {
+                    // A value that does not parse leaves the setting at its default.
+                }
+
+                i++;
+            }
+        }
+    }
+
     public bool EnableConsoleLogger { get; private set; }
 
     public bool NoBufferLogger { get; private set; }
