@@ -57,7 +57,7 @@ namespace RenriVel.Protocols.Imap {
         /// <summary>
         /// Weak keys: an entry doesn't keep its Folder alive.
         /// </summary>
-        private readonly ConditionalWeakTable<Folder, FolderInfo> folderInfos = new();
+        private ConditionalWeakTable<Folder, FolderInfo> folderInfos = new();
 
         private bool gmailThrottlingReportPending;
         private readonly System.Threading.Lock gmailThrottlingReportLock = new();
@@ -415,7 +415,7 @@ namespace RenriVel.Protocols.Imap {
 
                 RunIfOnline(() => {
                     Queue.AddCommand(new ImapActionCommand(this, (ws, ct) => {
-                        ((IItemSynchronizer<IMailRepositoryItem>)MailSynchronizer).Synchronize(folder, SynchronizationPriority.Interactive, e => {
+                        ((IItemSynchronizer<IMailRepositoryItem>)MailSynchronizer).Synchronize(folder, SynchronizationPriority.Foreground, e => {
                             switch(e.CompletionStatus) {
                                 case CompletionStatus.RanToCompletion:
                                     tcs.TrySetResult(true);
@@ -628,7 +628,7 @@ namespace RenriVel.Protocols.Imap {
             ConnectionPool?.Dispose();
             ConnectionPool = null;
 
-            folderInfos.Clear();
+            folderInfos = new();
             // Passing null resets the append attempt counter.
             SetLastAppendItem(null, out var _);
 
@@ -1470,7 +1470,7 @@ namespace RenriVel.Protocols.Imap {
 
             // ChangedFolders, UnchangedFolders, ActivatedFolders and OfflineFolders are read only
             // after this folder list sync.
-            await FolderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.Interactive).ConfigureAwait(false);
+            await FolderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.Foreground).ConfigureAwait(false);
 
             UpdateMaximumSendingSize();
 
@@ -1984,8 +1984,7 @@ namespace RenriVel.Protocols.Imap {
             var folder0 = GetFolderForSelectPath(path);
             if (folder0 is not null && folder0.AssociatedCategoryName == null) {
                 folder = folder0;
-            } else if (Enum.TryParse(typeof(SpecialFolderType), path, true, out var type0) &&
-                type0 is SpecialFolderType type &&
+            } else if (Enum.TryParse(path, true, out SpecialFolderType type) &&
                 (type == SpecialFolderType.Draft || type == SpecialFolderType.Trash || type == SpecialFolderType.Spam || type == SpecialFolderType.Archive) &&
                 GetSpecialFolder(type, false) is Folder folder1 &&
                 folder1.AssociatedCategoryName == null) {
@@ -2073,7 +2072,7 @@ namespace RenriVel.Protocols.Imap {
                 }
             } else if(e.PropertyName == nameof(ImapSubaccountConfiguration.Namespace) && IMAPConfiguration is ImapSubaccountConfiguration subaccountConfig) {
                 namespaces = new SimpleNamespaceDescriptor(subaccountConfig.Namespace, namespaces?.OtherUserNamespaces, namespaces?.SharedNamespaces);
-                Synchronize(SynchronizationPriority.Interactive);
+                Synchronize(SynchronizationPriority.Foreground);
             }
         }
 

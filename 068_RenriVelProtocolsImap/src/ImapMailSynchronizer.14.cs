@@ -27,6 +27,10 @@ namespace RenriVel.Protocols.Imap;
 internal partial class ImapMailSynchronizer : ItemSynchronizer<RenriVel.Storage.Application.Mail.MailItem, IMailRepositoryItem>,
     IMailItemSynchronizer, ISyncPriorityItemSynchronizer, IMailSearchSynchronizer, IOnlineSearchSynchronizer<RenriVel.Storage.Application.Mail.MailItem>, IItemRepairSynchronizer
 {
+    /// <summary>Runs the update below for the folder as a request of the account's queue.</summary>
+    internal Task UpdateGmailConversationIdsAndSpecialTagsAsync(Folder folder) =>
+        RunRequest((ws, ct) => UpdateGmailConversationIdsAndSpecialTagsAsync(this, folder, ct, ws), CancellationToken.None, OperationPriority.Background, "{0}");
+
     /// <summary>
     /// Sets Gmail thread ids as conversation ids on stored messages of the all-mail, spam or trash
     /// folder, and turns Gmail system labels into plain categories. Work is kept as chunks of up to
