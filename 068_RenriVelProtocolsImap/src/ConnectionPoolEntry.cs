@@ -21,6 +21,7 @@ using RenriVel.Protocols.Imap.Resources;
 using RenriVel.Protocols.Resources;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Synchronization;
+using SocketException = System.Net.Sockets.SocketException;
 
 namespace RenriVel.Protocols.Imap;
 
@@ -451,8 +452,8 @@ internal class ConnectionPoolEntry
 
     private async Task DisposeTimersAsync()
     {
-        await idleTimer.DisposeAsync().ConfigureAwait(false);
-        await noopTimer.DisposeAsync().ConfigureAwait(false);
+        idleTimer.Dispose();
+        noopTimer.Dispose();
     }
 
     private async void NoopTimeout(object? state)
