@@ -67,16 +67,9 @@ namespace RenriVel.Protocols.Imap
         }
 
         /// <summary>
-        /// Flags, so values combine; e.g. Copied | Deleted is 3.
+        /// What a move did: the items now in the target folder, the items that could not be moved,
+        /// and the items deleted from the source folder.
         /// </summary>
-        [Flags]
-        internal enum MoveResult
-        {
-            None = 0,
-            Copied = 1,
-            Deleted = 2,
-            MovedOnServer = 4,
-            Requeued = 8
-        }
+        internal sealed record MoveResult(IEnumerable<MailItem>? succeededItems, IEnumerable<MailItem>? failedItems, IEnumerable<MailItem>? deletedItems);
     }
 }
