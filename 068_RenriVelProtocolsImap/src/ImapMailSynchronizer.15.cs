@@ -36,7 +36,7 @@ namespace RenriVel.Protocols.Imap
             builder.UserName = Uri.EscapeDataString(ImapAccount.IMAPConfiguration.Credentials.Username);
 
             // Checked after building so offline callers still get null, never a partial URL.
-            if (!online)
+            if (!ImapAccount.GetOnlineState(out _))
                 return null;
 
             var uri = builder.Uri;

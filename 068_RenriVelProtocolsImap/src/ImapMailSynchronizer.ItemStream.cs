@@ -55,7 +55,7 @@ internal partial class ImapMailSynchronizer
 
         request.commandId = (folder.Oid, uid, request.downloadPartName + (header ? ":H" : ""));
 
-        if (ImapAccount.Queue == null)
+        if (!ImapAccount.GetOnlineState(out _))
             request.FailOffline();
 
         request.StartDownload();
