@@ -16,8 +16,8 @@ namespace RenriVel.Protocols.Imap;
 /// </summary>
 internal partial class ImapMailSynchronizer
 {
-    public async System.Threading.Tasks.Task<MoveResult> MoveAsync(FolderInfo folder,
-        IEnumerable<MailItem> items, FolderInfo targetFolder, bool checkGmailInboxTags, CancellationToken cancellationToken)
+    public async System.Threading.Tasks.Task<MoveResult> MoveAsync(Folder folder,
+        IEnumerable<MailItem> items, Folder targetFolder, bool checkGmailInboxTags, CancellationToken cancellationToken)
     {
         System.Diagnostics.Debug.Assert(ImapAccount.ConnectionPool != null);
         if (ImapAccount.ConnectionPool == null)

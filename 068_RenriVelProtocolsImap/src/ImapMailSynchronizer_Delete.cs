@@ -31,7 +31,7 @@ namespace RenriVel.Protocols.Imap
                 TraceLog("Start", $"folder: {folder.ToLogString()}, items: {loggedUids}", nameof(DeleteAsync));
             }
 
-            ImapFolderSynchronizer fsync = GetFolderInfo(folder);
+            FolderInfo fsync = GetFolderInfo(folder);
 
             // Every path returns inside this block, so the connection context is disposed
             // whichever branch ends the call.
@@ -66,11 +66,11 @@ namespace RenriVel.Protocols.Imap
                         return (null, items);
                     }
 
-                    ImapFolderSynchronizer trashFsync = GetFolderInfo(trashFolder);
+                    FolderInfo trashFsync = GetFolderInfo(trashFolder);
 
                     // The move only relocates the messages; they still have to be expunged from
                     // Trash in the steps below.
-                    MoveResult moveResult = await MoveAsync(folder, items, trashFolder, cancellationToken, false)
+                    MoveResult moveResult = await MoveAsync(folder, items, trashFolder, false, cancellationToken)
                         .ConfigureAwait(false);
 
                     List<(MailItem, uint)>? tempUids = null;
