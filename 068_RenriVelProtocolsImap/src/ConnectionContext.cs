@@ -11,7 +11,7 @@ namespace RenriVel.Protocols.Imap
     /// <summary>
     /// Encapsulates a pooled connection and exposes convenience properties for IMAP operations.
     /// </summary>
-    internal class ConnectionContext : IDisposable
+    internal class ConnectionContext : IDisposable, IAsyncDisposable
     {
         /// <summary>
         /// This is null once the context has been released and non-null from a successful
@@ -230,6 +230,8 @@ namespace RenriVel.Protocols.Imap
         /// </para>
         /// </param>
         /// <returns>A <see cref="T:System.Runtime.CompilerServices.ConfiguredValueTaskAwaitable" />.</returns>
+        public ValueTask DisposeAsync() => DisposeInternalAsync();
+
         public ConfiguredValueTaskAwaitable DisposeAsync(bool continueOncapturedContext = false)
         {
             // The default of false lets the release resume without returning to the caller's
