@@ -58,6 +58,18 @@ namespace RenriVel.Protocols.Imap
         /// connection's listeners (the folder info of the selected folder).
         /// </summary>
         public Task<BasicResponse> RunCommandAsync(Command command) => Connection.RunCommandAsync(command);
+
+        /// <summary>UID SEARCH among the given uids (narrowed by query when given), as ESEARCH where the server has it.</summary>
+        public async Task<(BasicResponse response, SequenceSet? searchResults)> RunUidSearchUidsCommandAsync(SequenceSet uidSet, string? query = null)
+            => query == null
+                ? await Connection.RunUidSearchUidsCommandAsync(uidSet, Capabilities.CanESearch).ConfigureAwait(false)
+                : await Connection.RunUidSearchUidsCommandAsync(uidSet, query, Capabilities.CanESearch).ConfigureAwait(false);
+
+        /// <summary>UID SEARCH for the query, as ESEARCH where the server has it.</summary>
+        public Task<(BasicResponse, SequenceSet)> RunUidSearchCommandAsync(string query) => Connection.RunUidSearchCommandAsync(query, Capabilities.CanESearch);
+
+        /// <summary>UID SEARCH for the query, as ESEARCH where the server has it.</summary>
+        public Task<(BasicResponse, SequenceSet)> RunUidSearchCommandAsync(IImapSearchQuery query) => Connection.RunUidSearchCommandAsync(query, Capabilities.CanESearch);
         
         /// <summary>
         /// Gets a value indicating whether IMAP IDLE should be used for this connection.
