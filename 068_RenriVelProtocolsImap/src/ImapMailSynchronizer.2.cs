@@ -596,7 +596,7 @@ namespace RenriVel.Protocols.Imap
                         // send NOOP to update message count
                         await context.Connection.RunCommandAsync(NOOP, HandleExistsNotification).ConfigureAwait(false);
 
-                        var uidResult = await ConnectionExtensions.RunUidSearchUidsCommandAsync(context,
+                        var uidResult = await context.RunUidSearchUidsCommandAsync(
                             new SequenceSet(item.uid, item.uid)).ConfigureAwait(false);
 
                         if (uidResult.Item2?.HasSingleValue(out uint u) == true && u == item.uid)
