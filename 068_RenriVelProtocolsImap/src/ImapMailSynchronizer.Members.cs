@@ -61,6 +61,21 @@ internal partial class ImapMailSynchronizer
 
     private FolderInfo GetFolderInfo(Folder folder) => ImapAccount.GetFolderInfo(folder);
 
+    /// <summary>
+    /// Synchronizes the folder again after an inconsistency or a server notification, logging the
+    /// reason. With waitForAccountToGoOffline, nothing is started while the account goes offline.
+    /// </summary>
+    internal Task ResynchronizeFolder(Folder folder, string reason, bool waitForAccountToGoOffline)
+    {
+        if (loggingEnabled)
+            TraceLog(reason, $"folder: {folder.ToLogString()}");
+
+        if (waitForAccountToGoOffline && ImapAccount.GoingOffline)
+            return Task.CompletedTask;
+
+        return ImapAccount.ReSynchronizeAsync(folder);
+    }
+
     private void TraceLog(string message, string? parameters = null, [CallerMemberName] string? method = null)
     {
         ImapAccount.Logger?.EnqueueMessage($">>> {nameof(ImapMailSynchronizer)}.{method}({parameters}): {message}");
