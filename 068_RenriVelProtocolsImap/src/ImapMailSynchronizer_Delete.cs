@@ -3,11 +3,25 @@ using RenriVel.Logging;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Synchronization;
+using RenriVel.Protocols.Common;
 
 namespace RenriVel.Protocols.Imap
 {
     internal partial class ImapMailSynchronizer
     {
+        /// <summary>
+        /// Deletes the items on the server (see DeleteAsync) for the deletion queue: processed items
+        /// are committed, failed ones reverted.
+        /// </summary>
+        protected override void Delete(IItemDeleteContext<MailItem> deleteContext, Folder folder, IEnumerable<MailItem> items, CancellationToken cancellationToken)
+        {
+            var (processedItems, failedItems) = DeleteAsync(folder, items, cancellationToken).GetAwaiter().GetResult();
+            foreach (var item in processedItems ?? [])
+                deleteContext.Commit(item);
+            foreach (var item in failedItems ?? [])
+                deleteContext.Revert(item);
+        }
+
         /// <summary>
         /// Deletes the given items from the folder and returns which were processed and which
         /// failed. On Gmail Trash with MOVE support it goes through the Trash folder; otherwise it
