@@ -1,4 +1,5 @@
 using RenriVel.Storage.Application;
+using FolderFlags = RenriVel.Storage.FolderFlags;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 
