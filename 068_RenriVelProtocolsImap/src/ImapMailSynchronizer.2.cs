@@ -51,7 +51,7 @@ namespace RenriVel.Protocols.Imap
 
                         // Progress is reset to zero before the stream length is known. The size is
                         // reported only once the seekable wrapper has measured it.
-                        uploadContext.SetUploadProgress(item.mailItem, 0);
+                        uploadContext.ReportUploadProgress(item.mailItem, 0);
 
                         long progress = 0;
                         long reportedProgress = 0;

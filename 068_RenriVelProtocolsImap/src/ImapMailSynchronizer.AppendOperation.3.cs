@@ -147,7 +147,7 @@ namespace RenriVel.Protocols.Imap
                     !item.dataObject.Structure.ContentType.MediaType.Equals("multipart/signed", StringComparison.OrdinalIgnoreCase))
                 {
                     // Progress is reset before the total size is known.
-                    uploadContext.SetUploadProgress(item.mailItem, 0);
+                    uploadContext.ReportUploadProgress(item.mailItem, 0);
 
                     long progress = 0, reportedProgress = 0, onePercentProgress = 0;
 
@@ -162,7 +162,7 @@ namespace RenriVel.Protocols.Imap
                         if (onePercentProgress > 0 && progress - reportedProgress > onePercentProgress)
                         {
                             reportedProgress = progress;
-                            uploadContext.SetUploadProgress(item.mailItem, progress);
+                            uploadContext.ReportUploadProgress(item.mailItem, progress);
                         }
                     }
 

@@ -131,7 +131,7 @@ internal partial class ImapMailSynchronizer :
 		{
 			foreach (var (_, ccItem) in items)
 			{
-				uploadContext.SetUploadProgress(ccItem.mailItem, 50);
+				uploadContext.ReportUploadProgress(ccItem.mailItem, 50);
 			}
 		}
 
@@ -214,7 +214,7 @@ internal partial class ImapMailSynchronizer :
 		{
 			foreach (var (_, ccItem) in items)
 			{
-				uploadContext.SetUploadProgress(ccItem.mailItem, 50);
+				uploadContext.ReportUploadProgress(ccItem.mailItem, 50);
 			}
 		}
 
