@@ -111,7 +111,7 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
             {
                 // Only the exact key "anyone" becomes the Any principal. Every other key is used
                 // as both the name and the display value of a named principal.
-                PrincipalReference rights = ((key == "anyone") ? new PrincipalReference(PrincipalReferenceType.Any) : new PrincipalReference(new Principal(key, key, null)));
+                PrincipalReference rights = ((key == "anyone") ? new PrincipalReference(PrincipalReferenceType.All) : new PrincipalReference(new Principal(key, key)));
                 List<Privilege> list2 = new List<Privilege>();
                 foreach (char rightsChar in value)
                 {
@@ -124,7 +124,7 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
                 // Letters with no entry in the map are skipped, and repeated letters give one
                 // privilege through Distinct. An entry can therefore be granted with an empty
                 // privilege set.
-                list.Add(new AccessControlEntry(rights, AccessControlType.Grant, list2.Distinct(), leastAcl: false, string.Empty));
+                list.Add(new AccessControlEntry(rights, AccessControlType.Grant, list2.Distinct(), isProtected: false, string.Empty));
             }
 
             AccessControlList item = new AccessControlList(list);

@@ -127,7 +127,7 @@ internal partial class ImapFolderSynchronizer
                         }
                         else
                         {
-                            principals.Add(new PrincipalReference(new Principal(searchString, searchString, null)));
+                            principals.Add(new PrincipalReference(new Principal(searchString, searchString)));
                         }
 
                         completed(e, principals);
@@ -137,7 +137,7 @@ internal partial class ImapFolderSynchronizer
             }
         }
 
-        completed(CompletionEventArgs.Completed, new[] { new PrincipalReference(new Principal(searchString, searchString, null)) });
+        completed(CompletionEventArgs.Completed, new[] { new PrincipalReference(new Principal(searchString, searchString)) });
     }
 
     public void SetAclAsync(Folder folder, AccessControlList acl, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
