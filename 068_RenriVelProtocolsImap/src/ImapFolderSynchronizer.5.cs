@@ -34,12 +34,12 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
 
         internal (string Path, char Delimiter, bool HasChildren, bool NoSelect) ToFolderEntry(ListNotification n)
         {
-            return (Path: n.Path, Delimiter: n.Delimiter, HasChildren: HasChildren(n), NoSelect: (n.Flags & FolderListFlags.Noselect) != 0L);
+            return (Path: n.Path, Delimiter: n.Delimiter, HasChildren: HasChildren(n), NoSelect: (n.Flags & ListResponseFlags.NoSelect) != 0L);
         }
 
         internal bool HasChildren(ListNotification ln)
         {
-            if ((ln.Flags & FolderListFlags.HasChildren) != 0L)
+            if ((ln.Flags & ListResponseFlags.HasChildren) != 0L)
             {
                 return true;
             }
