@@ -68,6 +68,28 @@ namespace RenriVel.Protocols.Imap
         /// <summary>UID SEARCH for the query, as ESEARCH where the server has it.</summary>
         public Task<(BasicResponse, SequenceSet)> RunUidSearchCommandAsync(string query) => Connection.RunUidSearchCommandAsync(query, Capabilities.CanESearch);
 
+        /// <summary>
+        /// The quotas of the folder's quota root (GETQUOTAROOT): STORAGE, which the server counts
+        /// in units of 1024 bytes, and MESSAGE.
+        /// </summary>
+        public async Task<RenriVel.Accounts.Quota.QuotaInformation[]> RunQuotaCommandAsync(Folder folder)
+        {
+            var (_, notification) = await Connection.RunGetQuotaCommandAsync(false, Account.GetSelectPath(folder)).ConfigureAwait(false);
+            if (notification == null)
+                return [];
+
+            var resourceQuotas = new System.Collections.Generic.List<RenriVel.Accounts.Quota.ResourceQuota>();
+            foreach (var quota in notification.Quotas)
+            {
+                if (quota.Name == "STORAGE")
+                    resourceQuotas.Add(new RenriVel.Accounts.Quota.StorageQuota(quota.Usage * 1024UL, quota.Limit * 1024UL));
+                else if (quota.Name == "MESSAGE")
+                    resourceQuotas.Add(new RenriVel.Accounts.Quota.ItemQuota(quota.Usage, quota.Limit));
+            }
+
+            return [new RenriVel.Accounts.Quota.QuotaInformation(notification.QuotaRoot, resourceQuotas.ToArray())];
+        }
+
         /// <summary>UID SEARCH for the query, as ESEARCH where the server has it.</summary>
         public Task<(BasicResponse, SequenceSet)> RunUidSearchCommandAsync(IImapSearchQuery query) => Connection.RunUidSearchCommandAsync(query, Capabilities.CanESearch);
         
