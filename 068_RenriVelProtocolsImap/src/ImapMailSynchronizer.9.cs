@@ -26,9 +26,6 @@ using System.Runtime.CompilerServices;
 using System.Security.Authentication;
 using System.Threading;
 using System.Threading.Tasks;
-using static RenriVel.Imap.Base.LogEvents;
-using static RenriVel.Imap.CommandExtensions;
-using static RenriVel.Imap.ResponseExtensions;
 namespace RenriVel.Protocols.Imap
 {
     using Logger = RenriVel.Logging.Logger;

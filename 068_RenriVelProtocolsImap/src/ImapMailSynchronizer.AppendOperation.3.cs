@@ -19,9 +19,6 @@ using System.Collections.Immutable;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 
-using static RenriVel.Imap.Base.ImapParsing;
-using static RenriVel.Storage.Mail.Data.IMailRepositoryItemExtensions;
-using static RenriVel.Storage.Mail.MailStoragePrimitives;
 
 namespace RenriVel.Protocols.Imap
 {

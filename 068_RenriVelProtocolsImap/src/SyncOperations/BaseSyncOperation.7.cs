@@ -22,7 +22,6 @@ using RenriVel.Utils;
 using RenriVel.Utils.Buffers;
 using RenriVel.Utils.Text;
 using RenriVel.Utils.Threading;
-using static RenriVel.Logging.LogFileWriter;
 
 namespace RenriVel.Protocols.Imap.SyncOperations
 {
