@@ -102,8 +102,8 @@ namespace RenriVel.Protocols.Imap
                         // echo for the store.
                         await connection.RunCommandAsync(Command.UidStore(item.uid,
                                 connectionContext.SilentStoreEnabled
-                                    ? ItemName.XGMLabelsSilent
-                                    : ItemName.XGMLabels, labels),
+                                    ? Command.ItemName.XGMLabelsSilent
+                                    : Command.ItemName.XGMLabels, labels),
                                 result =>
                                 {
                                     return true;
