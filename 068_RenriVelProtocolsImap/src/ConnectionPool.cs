@@ -212,7 +212,7 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
                     throw;
                 }
 
-                if (response.IsOk)
+                if (response.IsOK)
                 {
                     acquiredConnection.OpenCount++;
 
@@ -311,7 +311,7 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
                     acquiredConnection.Connection.TimeOut = this.account.ConnectionTimeout;
 
                     // Folder was already saved and active folder reset above.
-                    if (mailFolder.IsMailbox && response.IsOk && !acquiredConnection.IsMoveAllowed && mailFolder.IsActivated)
+                    if (mailFolder.IsMailbox && response.IsOK && !acquiredConnection.IsMoveAllowed && mailFolder.IsActivated)
                     {
                         acquiredConnection.ActiveFolder = mailFolder;
                     }
@@ -329,7 +329,7 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
                                 acquiredConnection.LastRetrieval = DateTime.UtcNow;
                             }
                         }
-                        else if (this.account.AdvancedParameters.O365WorkaroundMode == O365WorkaroundMode.AutomaticO365 && response.IsOk && mailFolder.IsMailbox && !mailFolder.UsageProhibited && mailFolder.ItemsCount == 0 && !mailFolder.IsDeleted)
+                        else if (this.account.AdvancedParameters.O365WorkaroundMode == O365WorkaroundMode.AutomaticO365 && response.IsOK && mailFolder.IsMailbox && !mailFolder.UsageProhibited && mailFolder.ItemsCount == 0 && !mailFolder.IsDeleted)
                         {
                             this.account.Logger?.EnqueueMessage($">>> 2 Folder {mailFolder} check attempt");
 
@@ -391,7 +391,7 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
                 // synchronized, the folder's work is cancelled and a LIST limited to 5 seconds
                 // refreshes its flags. Failures of this step are only logged, so the SELECT error
                 // below still surfaces.
-                if (!response.IsOk && (!mailFolder.IsVisible || this.account.AdvancedParameters.SynchronizeOpenFoldersOnly))
+                if (!response.IsOK && (!mailFolder.IsVisible || this.account.AdvancedParameters.SynchronizeOpenFoldersOnly))
                 {
                     try
                     {
@@ -419,7 +419,7 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
 
                 // A failed SELECT throws here, which routes it through the outer catch that
                 // classifies the error.
-                return !response.IsOk ? throw new FolderOperationException(mailFolder, this.UpdateProtocolError(protocolError ?? acquiredConnection.Connection.FolderInfo.ProtocolError, response.FolderNotClosed)) : acquiredConnection;
+                return !response.IsOK ? throw new FolderOperationException(mailFolder, this.UpdateProtocolError(protocolError ?? acquiredConnection.Connection.FolderInfo.ProtocolError, response.FolderNotClosed)) : acquiredConnection;
             }
             finally
             {
