@@ -11,7 +11,7 @@ namespace RenriVel.Protocols.Imap
     /// <summary>
     /// Encapsulates a pooled connection and exposes convenience properties for IMAP operations.
     /// </summary>
-    internal class ConnectionContext : IDisposable
+    internal class ConnectionContext : IDisposable, IAsyncDisposable
     {
         /// <summary>
         /// This is null once the context has been released and non-null from a successful
@@ -58,6 +58,40 @@ namespace RenriVel.Protocols.Imap
         /// connection's listeners (the folder info of the selected folder).
         /// </summary>
         public Task<BasicResponse> RunCommandAsync(Command command) => Connection.RunCommandAsync(command);
+
+        /// <summary>UID SEARCH among the given uids (narrowed by query when given), as ESEARCH where the server has it.</summary>
+        public async Task<(BasicResponse response, SequenceSet? searchResults)> RunUidSearchUidsCommandAsync(SequenceSet uidSet, string? query = null)
+            => query == null
+                ? await Connection.RunUidSearchUidsCommandAsync(uidSet, Capabilities.CanESearch).ConfigureAwait(false)
+                : await Connection.RunUidSearchUidsCommandAsync(uidSet, query, Capabilities.CanESearch).ConfigureAwait(false);
+
+        /// <summary>UID SEARCH for the query, as ESEARCH where the server has it.</summary>
+        public Task<(BasicResponse, SequenceSet)> RunUidSearchCommandAsync(string query) => Connection.RunUidSearchCommandAsync(query, Capabilities.CanESearch);
+
+        /// <summary>
+        /// The quotas of the folder's quota root (GETQUOTAROOT): STORAGE, which the server counts
+        /// in units of 1024 bytes, and MESSAGE.
+        /// </summary>
+        public async Task<RenriVel.Accounts.Quota.QuotaInformation[]> RunQuotaCommandAsync(Folder folder)
+        {
+            var (_, notification) = await Connection.RunGetQuotaCommandAsync(false, Account.GetSelectPath(folder)).ConfigureAwait(false);
+            if (notification == null)
+                return [];
+
+            var resourceQuotas = new System.Collections.Generic.List<RenriVel.Accounts.Quota.ResourceQuota>();
+            foreach (var quota in notification.Quotas)
+            {
+                if (quota.Name == "STORAGE")
+                    resourceQuotas.Add(new RenriVel.Accounts.Quota.StorageQuota(quota.Usage * 1024UL, quota.Limit * 1024UL));
+                else if (quota.Name == "MESSAGE")
+                    resourceQuotas.Add(new RenriVel.Accounts.Quota.ItemQuota(quota.Usage, quota.Limit));
+            }
+
+            return [new RenriVel.Accounts.Quota.QuotaInformation(notification.QuotaRoot, resourceQuotas.ToArray())];
+        }
+
+        /// <summary>UID SEARCH for the query, as ESEARCH where the server has it.</summary>
+        public Task<(BasicResponse, SequenceSet)> RunUidSearchCommandAsync(IImapSearchQuery query) => Connection.RunUidSearchCommandAsync(query, Capabilities.CanESearch);
         
         /// <summary>
         /// Gets a value indicating whether IMAP IDLE should be used for this connection.
@@ -230,6 +264,8 @@ namespace RenriVel.Protocols.Imap
         /// </para>
         /// </param>
         /// <returns>A <see cref="T:System.Runtime.CompilerServices.ConfiguredValueTaskAwaitable" />.</returns>
+        public ValueTask DisposeAsync() => DisposeInternalAsync();
+
         public ConfiguredValueTaskAwaitable DisposeAsync(bool continueOncapturedContext = false)
         {
             // The default of false lets the release resume without returning to the caller's

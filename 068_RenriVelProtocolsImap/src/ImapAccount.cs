@@ -57,7 +57,7 @@ namespace RenriVel.Protocols.Imap {
         /// <summary>
         /// Weak keys: an entry doesn't keep its Folder alive.
         /// </summary>
-        private readonly ConditionalWeakTable<Folder, FolderInfo> folderInfos = new();
+        private ConditionalWeakTable<Folder, FolderInfo> folderInfos = new();
 
         private bool gmailThrottlingReportPending;
         private readonly System.Threading.Lock gmailThrottlingReportLock = new();
@@ -119,8 +119,8 @@ namespace RenriVel.Protocols.Imap {
                 var isDisabled = cachedServerType switch {
                     ImapServerType.Cyrus => false,
                     ImapServerType.MDaemon => false,
-                    ImapServerType.SurgeMail => !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SurgeMail),
-                    ImapServerType.SmarterMail => !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SmarterMail19),
+                    ImapServerType.SurgeMail => !cachedCapabilities.HasCapability(ImapCapabilities.SurgeMail),
+                    ImapServerType.SmarterMail => !cachedCapabilities.HasCapability(ImapCapabilities.SmarterMail19),
                     _ => true,
                 };
 
@@ -142,7 +142,7 @@ namespace RenriVel.Protocols.Imap {
                     ImapServerType.Cyrus or
                     ImapServerType.SurgeMail or
                     ImapServerType.Idea => true,
-                    ImapServerType.SmarterMail when cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.SmarterMail19) => true,
+                    ImapServerType.SmarterMail when cachedCapabilities.HasCapability(ImapCapabilities.SmarterMail19) => true,
                     _ => false,
                 };
 
@@ -415,7 +415,7 @@ namespace RenriVel.Protocols.Imap {
 
                 RunIfOnline(() => {
                     Queue.AddCommand(new ImapActionCommand(this, (ws, ct) => {
-                        ((IItemSynchronizer<IMailRepositoryItem>)MailSynchronizer).Synchronize(folder, SynchronizationPriority.Interactive, e => {
+                        ((IItemSynchronizer<IMailRepositoryItem>)MailSynchronizer).Synchronize(folder, SynchronizationPriority.Foreground, e => {
                             switch(e.CompletionStatus) {
                                 case CompletionStatus.RanToCompletion:
                                     tcs.TrySetResult(true);
@@ -499,8 +499,8 @@ namespace RenriVel.Protocols.Imap {
             if (GoingOffline && (
                 !onlyAppShutdownOrNoNetwork ||
                 GoingOfflineReason == OfflineReason.ApplicationShutdown ||
-                GoingOfflineReason == OfflineReason.NoNetwork ||
-                GoingOfflineReason == OfflineReason.ManualOffline
+                GoingOfflineReason == OfflineReason.NetworkAvailability ||
+                GoingOfflineReason == OfflineReason.User
             )) {
                 ConnectionPool?.CloseConnectionsAsync(true);
             }
@@ -628,7 +628,7 @@ namespace RenriVel.Protocols.Imap {
             ConnectionPool?.Dispose();
             ConnectionPool = null;
 
-            folderInfos.Clear();
+            folderInfos = new();
             // Passing null resets the append attempt counter.
             SetLastAppendItem(null, out var _);
 
@@ -1470,7 +1470,7 @@ namespace RenriVel.Protocols.Imap {
 
             // ChangedFolders, UnchangedFolders, ActivatedFolders and OfflineFolders are read only
             // after this folder list sync.
-            await FolderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.Interactive).ConfigureAwait(false);
+            await FolderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.Foreground).ConfigureAwait(false);
 
             UpdateMaximumSendingSize();
 
@@ -1637,7 +1637,7 @@ namespace RenriVel.Protocols.Imap {
 
             // Thread ids are only ever switched off here, when the server doesn't announce
             // EMAILTHREADID.
-            if (config.UseThreadId && !cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.ThreadId)) {
+            if (config.UseThreadId && !cachedCapabilities.HasCapability(ImapCapabilities.ThreadId)) {
                 config.UseThreadId = false;
             }
 
@@ -1700,7 +1700,7 @@ namespace RenriVel.Protocols.Imap {
         /// stores null.
         /// </summary>
         private void UpdateMaximumSendingSize() {
-            if (cachedCapabilities.HasCapability<ImapCapabilities>(ImapCapabilities.MultiAppend)) {
+            if (cachedCapabilities.HasCapability(ImapCapabilities.MultiAppend)) {
                 // These servers might limit max upload size for individual folders
                 if (cachedServerType.IsGmail()) {
                     var allMailFolder = GetSpecialFolder(SpecialFolderType.All, false);
@@ -1835,6 +1835,8 @@ namespace RenriVel.Protocols.Imap {
         /// Paths starting with "/" and this account's UID are resolved here. Example: with UID
         /// "u1", "/u1/Inbox" becomes "/Inbox". Other paths go to the binding account.
         /// </summary>
+        private Folder CreateSpecialFolder(string path, char delimiter, FolderType type) => BindingAccountBase.CreateSpecialFolder(path, delimiter, type, GetFolder);
+
         public Folder? GetFolder(string? path) {
             if (string.IsNullOrEmpty(path))
                 return null;
@@ -1982,8 +1984,7 @@ namespace RenriVel.Protocols.Imap {
             var folder0 = GetFolderForSelectPath(path);
             if (folder0 is not null && folder0.AssociatedCategoryName == null) {
                 folder = folder0;
-            } else if (Enum.TryParse(typeof(SpecialFolderType), path, true, out var type0) &&
-                type0 is SpecialFolderType type &&
+            } else if (Enum.TryParse(path, true, out SpecialFolderType type) &&
                 (type == SpecialFolderType.Draft || type == SpecialFolderType.Trash || type == SpecialFolderType.Spam || type == SpecialFolderType.Archive) &&
                 GetSpecialFolder(type, false) is Folder folder1 &&
                 folder1.AssociatedCategoryName == null) {
@@ -2071,7 +2072,7 @@ namespace RenriVel.Protocols.Imap {
                 }
             } else if(e.PropertyName == nameof(ImapSubaccountConfiguration.Namespace) && IMAPConfiguration is ImapSubaccountConfiguration subaccountConfig) {
                 namespaces = new SimpleNamespaceDescriptor(subaccountConfig.Namespace, namespaces?.OtherUserNamespaces, namespaces?.SharedNamespaces);
-                Synchronize(SynchronizationPriority.Interactive);
+                Synchronize(SynchronizationPriority.Foreground);
             }
         }
 

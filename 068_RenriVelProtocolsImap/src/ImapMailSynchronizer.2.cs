@@ -51,7 +51,7 @@ namespace RenriVel.Protocols.Imap
 
                         // Progress is reset to zero before the stream length is known. The size is
                         // reported only once the seekable wrapper has measured it.
-                        uploadContext.SetUploadProgress(item.mailItem, 0);
+                        uploadContext.ReportUploadProgress(item.mailItem, 0);
 
                         long progress = 0;
                         long reportedProgress = 0;
@@ -596,7 +596,7 @@ namespace RenriVel.Protocols.Imap
                         // send NOOP to update message count
                         await context.Connection.RunCommandAsync(NOOP, HandleExistsNotification).ConfigureAwait(false);
 
-                        var uidResult = await ConnectionExtensions.RunUidSearchUidsCommandAsync(context,
+                        var uidResult = await context.RunUidSearchUidsCommandAsync(
                             new SequenceSet(item.uid, item.uid)).ConfigureAwait(false);
 
                         if (uidResult.Item2?.HasSingleValue(out uint u) == true && u == item.uid)

@@ -8,6 +8,7 @@ using RenriVel.Imap.Base;
 using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols.Common;
+using RenriVel.Storage;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
@@ -18,9 +19,6 @@ using System.Collections.Immutable;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 
-using static RenriVel.Imap.Base.ImapParsing;
-using static RenriVel.Storage.Mail.Data.IMailRepositoryItemExtensions;
-using static RenriVel.Storage.Mail.MailStoragePrimitives;
 
 namespace RenriVel.Protocols.Imap
 {
@@ -104,8 +102,8 @@ namespace RenriVel.Protocols.Imap
                         // echo for the store.
                         await connection.RunCommandAsync(Command.UidStore(item.uid,
                                 connectionContext.SilentStoreEnabled
-                                    ? ItemName.XGMLabelsSilent
-                                    : ItemName.XGMLabels, labels),
+                                    ? Command.ItemName.XGMLabelsSilent
+                                    : Command.ItemName.XGMLabels, labels),
                                 result =>
                                 {
                                     return true;
@@ -146,7 +144,7 @@ namespace RenriVel.Protocols.Imap
                     !item.dataObject.Structure.ContentType.MediaType.Equals("multipart/signed", StringComparison.OrdinalIgnoreCase))
                 {
                     // Progress is reset before the total size is known.
-                    uploadContext.SetUploadProgress(item.mailItem, 0);
+                    uploadContext.ReportUploadProgress(item.mailItem, 0);
 
                     long progress = 0, reportedProgress = 0, onePercentProgress = 0;
 
@@ -161,7 +159,7 @@ namespace RenriVel.Protocols.Imap
                         if (onePercentProgress > 0 && progress - reportedProgress > onePercentProgress)
                         {
                             reportedProgress = progress;
-                            uploadContext.SetUploadProgress(item.mailItem, progress);
+                            uploadContext.ReportUploadProgress(item.mailItem, progress);
                         }
                     }
 

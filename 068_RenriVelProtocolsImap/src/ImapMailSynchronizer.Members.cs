@@ -31,6 +31,18 @@ internal partial class ImapMailSynchronizer
     /// <summary>Environment.TickCount of the last store.</summary>
     private int lastUploadTimestamp;
 
+    // State of the server search that SearchForIdsAsync runs: the query and the folders to
+    // search, the hit limit left, the hits found and the folders whose hits are not stored yet.
+    private RenriVel.Imap.Base.IImapSearchQuery searchQuery;
+    private IReadOnlyList<Folder>? folders;
+    private int limit;
+    private int originalLimit;
+    private bool limitReachedReported;
+    private List<RenriVel.Storage.Query.QueryCondition>? result;
+    private List<Folder>? foldersToSynchronize;
+    private List<Folder>? onlyAccountFolderList;
+    private List<Folder>? onlyGmailFoldersList;
+
     /// <summary>Guards the running downloads.</summary>
     private readonly Lock downloadsLock = new Lock();
 
@@ -45,7 +57,24 @@ internal partial class ImapMailSynchronizer
 
     internal CacheContainer Cache { get; } = new CacheContainer();
 
+    private IMailRepository? MailRepository => ImapAccount.MailRepository;
+
     private FolderInfo GetFolderInfo(Folder folder) => ImapAccount.GetFolderInfo(folder);
+
+    /// <summary>
+    /// Synchronizes the folder again after an inconsistency or a server notification, logging the
+    /// reason. With waitForAccountToGoOffline, nothing is started while the account goes offline.
+    /// </summary>
+    internal Task ResynchronizeFolder(Folder folder, string reason, bool waitForAccountToGoOffline)
+    {
+        if (loggingEnabled)
+            TraceLog(reason, $"folder: {folder.ToLogString()}");
+
+        if (waitForAccountToGoOffline && ImapAccount.GoingOffline)
+            return Task.CompletedTask;
+
+        return ImapAccount.ReSynchronizeAsync(folder);
+    }
 
     private void TraceLog(string message, string? parameters = null, [CallerMemberName] string? method = null)
     {

@@ -13,6 +13,7 @@ using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Common;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
@@ -130,7 +131,7 @@ internal partial class ImapMailSynchronizer :
 		{
 			foreach (var (_, ccItem) in items)
 			{
-				uploadContext.SetUploadProgress(ccItem.mailItem, 50);
+				uploadContext.ReportUploadProgress(ccItem.mailItem, 50);
 			}
 		}
 
@@ -213,7 +214,7 @@ internal partial class ImapMailSynchronizer :
 		{
 			foreach (var (_, ccItem) in items)
 			{
-				uploadContext.SetUploadProgress(ccItem.mailItem, 50);
+				uploadContext.ReportUploadProgress(ccItem.mailItem, 50);
 			}
 		}
 

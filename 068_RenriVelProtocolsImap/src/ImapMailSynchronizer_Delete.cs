@@ -3,11 +3,25 @@ using RenriVel.Logging;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Synchronization;
+using RenriVel.Protocols.Common;
 
 namespace RenriVel.Protocols.Imap
 {
     internal partial class ImapMailSynchronizer
     {
+        /// <summary>
+        /// Deletes the items on the server (see DeleteAsync) for the deletion queue: processed items
+        /// are committed, failed ones reverted.
+        /// </summary>
+        protected override void Delete(IItemDeleteContext<MailItem> deleteContext, Folder folder, IEnumerable<MailItem> items, CancellationToken cancellationToken)
+        {
+            var (processedItems, failedItems) = DeleteAsync(folder, items, cancellationToken).GetAwaiter().GetResult();
+            foreach (var item in processedItems ?? [])
+                deleteContext.Commit(item);
+            foreach (var item in failedItems ?? [])
+                deleteContext.Revert(item);
+        }
+
         /// <summary>
         /// Deletes the given items from the folder and returns which were processed and which
         /// failed. On Gmail Trash with MOVE support it goes through the Trash folder; otherwise it
@@ -31,7 +45,7 @@ namespace RenriVel.Protocols.Imap
                 TraceLog("Start", $"folder: {folder.ToLogString()}, items: {loggedUids}", nameof(DeleteAsync));
             }
 
-            ImapFolderSynchronizer fsync = GetFolderInfo(folder);
+            FolderInfo fsync = GetFolderInfo(folder);
 
             // Every path returns inside this block, so the connection context is disposed
             // whichever branch ends the call.
@@ -66,11 +80,11 @@ namespace RenriVel.Protocols.Imap
                         return (null, items);
                     }
 
-                    ImapFolderSynchronizer trashFsync = GetFolderInfo(trashFolder);
+                    FolderInfo trashFsync = GetFolderInfo(trashFolder);
 
                     // The move only relocates the messages; they still have to be expunged from
                     // Trash in the steps below.
-                    MoveResult moveResult = await MoveAsync(folder, items, trashFolder, cancellationToken, false)
+                    MoveResult moveResult = await MoveAsync(folder, items, trashFolder, false, cancellationToken)
                         .ConfigureAwait(false);
 
                     List<(MailItem, uint)>? tempUids = null;
