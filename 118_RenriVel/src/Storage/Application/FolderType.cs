@@ -34,5 +34,21 @@ public enum FolderType
     Appointment = Event,
     EventFolder = Event,
     Im = Chat,
-    IM = Chat
+    IM = Chat,
+    // The names the forms use (older generation of the flags).
+    RootFolder = Root,
+    MailFolder = Mail,
+    Inbox = Mail,
+    Normal = Mail,
+    ContactsFolder = Contact,
+    TaskFolder = Task,
+    NoteFolder = Note,
+    Notebook = Note,
+    Journal = Note,
+    Schedule = Event,
+    Attachment = IndexedAttachment,
+    // No particular type: any folder.
+    Default = None,
+    Null = None,
+    All = Mail | Contact | Event | Task | Note | Chat
 }
