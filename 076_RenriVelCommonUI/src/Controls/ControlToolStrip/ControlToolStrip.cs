@@ -238,6 +238,14 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 
 				Size size = item.AutoSize ? item.GetPreferredSize(Size.Empty) : item.Size;
 				Padding margin = MarginOf(item);
+				if (item.VisualGroupKey != null && shown.Count > 0 && shown[shown.Count - 1].item.VisualGroupKey == item.VisualGroupKey)
+				{
+					var previous = shown[shown.Count - 1];
+					total -= previous.margin.Right + margin.Left;
+					previous.margin.Right = 0;
+					margin.Left = 0;
+					shown[shown.Count - 1] = previous;
+				}
 				shown.Add((item, size, margin));
 				total += size.Width + margin.Horizontal;
 			}
@@ -271,14 +279,34 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				moreButton.Visible = false;
 			}
 
-			int room = area.Width - moreWidth;
+			// Items with an AlignmentKey keep their end of the strip; the others share the room between.
+			var leftItems = shown.Where(s => s.item.AlignmentKey == "left").ToList();
+			var rightItems = shown.Where(s => s.item.AlignmentKey == "right").ToList();
+			int leftWidth = leftItems.Sum(s => s.size.Width + s.margin.Horizontal);
+			int rightWidth = rightItems.Sum(s => s.size.Width + s.margin.Horizontal);
+			shown = shown.Except(leftItems).Except(rightItems).ToList();
+			total -= leftWidth + rightWidth;
+			int room = area.Width - moreWidth - leftWidth - rightWidth;
 			int x = itemsAlignment switch
 			{
-				ToolStripAlignment.RightOrBottom => area.Left + room - total,
-				ToolStripAlignment.Center => centerItemsOnWholeToolbar ? area.Left + (area.Width - total) / 2 : area.Left + (room - total) / 2,
-				_ => area.Left,
+				ToolStripAlignment.RightOrBottom => area.Left + leftWidth + room - total,
+				ToolStripAlignment.Center => centerItemsOnWholeToolbar ? area.Left + (area.Width - total) / 2 : area.Left + leftWidth + (room - total) / 2,
+				_ => area.Left + leftWidth,
 			};
 			int extra = itemsAlignment == ToolStripAlignment.Stretch && shown.Count > 0 ? Math.Max(0, room - total) / shown.Count : 0;
+			int leftX = area.Left, rightX = area.Left + leftWidth + room;
+			foreach (var (item, size, margin) in leftItems)
+			{
+				item.SetBounds(leftX + margin.Left, VerticalPosition(area, Math.Min(size.Height, area.Height - margin.Vertical), margin), size.Width, Math.Min(size.Height, area.Height - margin.Vertical));
+				item.Visible = true;
+				leftX += size.Width + margin.Horizontal;
+			}
+			foreach (var (item, size, margin) in rightItems)
+			{
+				item.SetBounds(rightX + margin.Left, VerticalPosition(area, Math.Min(size.Height, area.Height - margin.Vertical), margin), size.Width, Math.Min(size.Height, area.Height - margin.Vertical));
+				item.Visible = true;
+				rightX += size.Width + margin.Horizontal;
+			}
 
 			foreach (var (item, size, margin) in shown)
 			{

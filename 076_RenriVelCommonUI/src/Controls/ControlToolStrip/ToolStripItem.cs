@@ -65,6 +65,20 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		public string? GroupKey { get; set; }
 
 		/// <summary>
+		/// The key of the items shown as one block: neighbours in the strip with the same key stand
+		/// without the items margin between them.
+		/// </summary>
+		[DefaultValue(null)]
+		public string? VisualGroupKey { get; set; }
+
+		/// <summary>
+		/// "left" or "right": the end of the strip the item keeps whatever the strip's alignment is;
+		/// other values follow <see cref="ControlToolStrip.ItemsAlignment"/>.
+		/// </summary>
+		[DefaultValue(null)]
+		public string? AlignmentKey { get; set; }
+
+		/// <summary>
 		/// Whether the item takes the keyboard focus.
 		/// </summary>
 		[DefaultValue(false)]

@@ -420,6 +420,24 @@ namespace RenriVel.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// The older name of AutoSize.
+		/// </summary>
+		public bool AutoSizing
+		{
+			get { return AutoSize; }
+			set { AutoSize = value; }
+		}
+
+		/// <summary>
+		/// The older switch of ColorStyle: true for the system colors, false for the colors set on the control.
+		/// </summary>
+		public bool UseSystemColors
+		{
+			get { return ColorStyle == ColorDisplayStyle.UseSystemColors; }
+			set { ColorStyle = value ? ColorDisplayStyle.UseSystemColors : ColorDisplayStyle.UseColorsSpecified; }
+		}
+
 		[DefaultValue(typeof(Padding), "3, 3, 3, 3")]
 		public new Padding Padding
 		{

@@ -608,7 +608,7 @@ namespace RenriVel.UI.Forms
             this.textName = new RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox();
             this.labelSignatureName = new RenriVel.Common.UI.Controls.LabelEx();
             this.realPosition1 = new RenriVel.RestoreState.RealPosition(this.components);
-            this.toolStripItemsLoader_EditorItems = new RenriVel.UI.Forms.ToolStripItemsLoader(this.components);
+            this.toolStripItemsLoader_EditorItems = new RenriVel.UI.ToolStripItemsLoader(this.components);
             this.controlToolStrip_Caption = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStrip();
             this.toolStripButton_Menu = new RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
             this.menuItem_Menu_File = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();

@@ -91,7 +91,7 @@ partial class formMain
             //
             // stripButton_Edit
             //
-            this.stripButton_Edit.Command = RenriVel.UI.Forms.FormMainCommand.Open;
+            this.stripButton_Edit.Command = RenriVel.UI.FormMainCommand.Open;
             this.stripButton_Edit.GroupKey = "eventTaskContactNote";
             resources.ApplyResources(this.stripButton_Edit, "stripButton_Edit");
             this.stripButton_Edit.Name = "stripButton_Edit";
@@ -119,7 +119,7 @@ partial class formMain
             //
             // stripButton_ChatThreadReply
             //
-            this.stripButton_ChatThreadReply.Command = RenriVel.UI.Forms.FormMainCommand.ThreadReply;
+            this.stripButton_ChatThreadReply.Command = RenriVel.UI.FormMainCommand.ThreadReply;
             this.stripButton_ChatThreadReply.GroupKey = "chat";
             resources.ApplyResources(this.stripButton_ChatThreadReply, "stripButton_ChatThreadReply");
             this.stripButton_ChatThreadReply.Name = "stripButton_ChatThreadReply";
@@ -127,7 +127,7 @@ partial class formMain
             //
             // stripButton_ChatAddReaction
             //
-            this.stripButton_ChatAddReaction.Command = RenriVel.UI.Forms.FormMainCommand.AddReaction;
+            this.stripButton_ChatAddReaction.Command = RenriVel.UI.FormMainCommand.AddReaction;
             this.stripButton_ChatAddReaction.GroupKey = "chat";
             resources.ApplyResources(this.stripButton_ChatAddReaction, "stripButton_ChatAddReaction");
             this.stripButton_ChatAddReaction.Name = "stripButton_ChatAddReaction";
@@ -135,7 +135,7 @@ partial class formMain
             //
             // stripButton_ChatShareMessage
             //
-            this.stripButton_ChatShareMessage.Command = RenriVel.UI.Forms.FormMainCommand.ShareMessage;
+            this.stripButton_ChatShareMessage.Command = RenriVel.UI.FormMainCommand.ShareMessage;
             this.stripButton_ChatShareMessage.GroupKey = "-";
             resources.ApplyResources(this.stripButton_ChatShareMessage, "stripButton_ChatShareMessage");
             this.stripButton_ChatShareMessage.Name = "stripButton_ChatShareMessage";
@@ -143,7 +143,7 @@ partial class formMain
             //
             // stripButton_ChatSaveMessage
             //
-            this.stripButton_ChatSaveMessage.Command = RenriVel.UI.Forms.FormMainCommand.MarkMessage;
+            this.stripButton_ChatSaveMessage.Command = RenriVel.UI.FormMainCommand.MarkMessage;
             this.stripButton_ChatSaveMessage.GroupKey = "chat";
             resources.ApplyResources(this.stripButton_ChatSaveMessage, "stripButton_ChatSaveMessage");
             this.stripButton_ChatSaveMessage.Name = "stripButton_ChatSaveMessage";
@@ -151,7 +151,7 @@ partial class formMain
             //
             // stripButton_ChatRemindMeMessage
             //
-            this.stripButton_ChatRemindMeMessage.Command = RenriVel.UI.Forms.FormMainCommand.RemindMeMessage;
+            this.stripButton_ChatRemindMeMessage.Command = RenriVel.UI.FormMainCommand.RemindMeMessage;
             this.stripButton_ChatRemindMeMessage.GroupKey = "chat";
             resources.ApplyResources(this.stripButton_ChatRemindMeMessage, "stripButton_ChatRemindMeMessage");
             this.stripButton_ChatRemindMeMessage.Name = "stripButton_ChatRemindMeMessage";
@@ -159,7 +159,7 @@ partial class formMain
             //
             // stripButton_ChatInviteMemberMessage
             //
-            this.stripButton_ChatInviteMemberMessage.Command = RenriVel.UI.Forms.FormMainCommand.InviteMember;
+            this.stripButton_ChatInviteMemberMessage.Command = RenriVel.UI.FormMainCommand.InviteMember;
             this.stripButton_ChatInviteMemberMessage.GroupKey = "chat";
             resources.ApplyResources(this.stripButton_ChatInviteMemberMessage, "stripButton_ChatInviteMemberMessage");
             this.stripButton_ChatInviteMemberMessage.Name = "stripButton_ChatInviteMemberMessage";
@@ -167,7 +167,7 @@ partial class formMain
             //
             // stripButton_ChatAddContacts
             //
-            this.stripButton_ChatAddContacts.Command = RenriVel.UI.Forms.FormMainCommand.AddChatContact;
+            this.stripButton_ChatAddContacts.Command = RenriVel.UI.FormMainCommand.AddChatContact;
             this.stripButton_ChatAddContacts.GroupKey = "chat";
             resources.ApplyResources(this.stripButton_ChatAddContacts, "stripButton_ChatAddContacts");
             this.stripButton_ChatAddContacts.Name = "stripButton_ChatAddContacts";
@@ -175,7 +175,7 @@ partial class formMain
             //
             // stripButton_ChatShowProfile
             //
-            this.stripButton_ChatShowProfile.Command = RenriVel.UI.Forms.FormMainCommand.ChatShowProfile;
+            this.stripButton_ChatShowProfile.Command = RenriVel.UI.FormMainCommand.ChatShowProfile;
             this.stripButton_ChatShowProfile.GroupKey = "chat";
             resources.ApplyResources(this.stripButton_ChatShowProfile, "stripButton_ChatShowProfile");
             this.stripButton_ChatShowProfile.Name = "stripButton_ChatShowProfile";
@@ -202,7 +202,7 @@ partial class formMain
             //
             // stripButton_ChatAuthorizationRequests
             //
-            this.stripButton_ChatAuthorizationRequests.Command = RenriVel.UI.Forms.FormMainCommand.ChatAuthorizationRequests;
+            this.stripButton_ChatAuthorizationRequests.Command = RenriVel.UI.FormMainCommand.ChatAuthorizationRequests;
             this.stripButton_ChatAuthorizationRequests.GroupKey = "chat";
             resources.ApplyResources(this.stripButton_ChatAuthorizationRequests, "stripButton_ChatAuthorizationRequests");
             this.stripButton_ChatAuthorizationRequests.Name = "stripButton_ChatAuthorizationRequests";
@@ -210,7 +210,7 @@ partial class formMain
             // 
             // stripButton_ChatFileTransfers
             //            
-            this.stripButton_ChatFileTransfers.Command = RenriVel.UI.Forms.FormMainCommand.ChatFileTransfers;
+            this.stripButton_ChatFileTransfers.Command = RenriVel.UI.FormMainCommand.ChatFileTransfers;
             this.stripButton_ChatFileTransfers.GroupKey = "chat";
             resources.ApplyResources(this.stripButton_ChatFileTransfers, "stripButton_ChatFileTransfers");
             this.stripButton_ChatFileTransfers.Name = "stripButton_ChatFileTransfers";
