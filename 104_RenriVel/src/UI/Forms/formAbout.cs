@@ -38,6 +38,7 @@ using System.Threading.Tasks;
 using System.Web;
 using Keys = System.Windows.Forms.Keys;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using TaskDialog = RenriVel.Common.UI.TaskDialog;
 
 namespace RenriVel.UI.Forms;
 

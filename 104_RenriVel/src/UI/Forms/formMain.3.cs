@@ -240,7 +240,7 @@ namespace RenriVel.UI.Forms
 				{
 					Program.AccountManager.OnlineChanged -= AccountManager_OnlineChanged;
 					NetworkAvailability.NetworkAvailabilityChanged -= NetworkAvailability_NetworkAvailabilityChanged;
-					UndoManager.Instance.UndoRedoStateChanged -= UndoManager_UndoRedoStateChanged;
+					UndoManager.UndoManager.Instance.UndoRedoStateChanged -= UndoManager_UndoRedoStateChanged;
 					CultureChanger.Instance.CultureChanged -= application_CultureChanged;
 					ShortcutManager.ShortcutsChanged -= ShortcutManager_ShortcutsChanged;
 					CommonTouchManager.TouchInputEnabledChanged -= CommonTouchManager_TouchInputEnabledChanged;
@@ -286,7 +286,7 @@ namespace RenriVel.UI.Forms
 				// pseudo events handlers
 				Program.AccountManager.OnlineChanged += AccountManager_OnlineChanged;
 				NetworkAvailability.NetworkAvailabilityChanged += NetworkAvailability_NetworkAvailabilityChanged;
-				UndoManager.Instance.UndoRedoStateChanged += UndoManager_UndoRedoStateChanged;
+				UndoManager.UndoManager.Instance.UndoRedoStateChanged += UndoManager_UndoRedoStateChanged;
 				CultureChanger.Instance.CultureChanged += application_CultureChanged;
 				ShortcutManager.ShortcutsChanged += ShortcutManager_ShortcutsChanged;
 				CommonTouchManager.TouchInputEnabledChanged += CommonTouchManager_TouchInputEnabledChanged;

@@ -221,7 +221,7 @@ namespace RenriVel.UI.Forms
         /// ensureFolderSelected it also restores or applies a folder selection and refreshes the
         /// view from it.
         /// </summary>
-        internal void ActivateFolders(DisplayItemType displayItemType, bool ensureFolderSelected)
+        internal void ActivateFolders(DisplayItemType displayItemType, bool ensureFolderSelected = false)
         {
             if (displayTypeToSidebarInfo.TryGetValue(displayItemType, out var sidebarBoxInfo))
             {

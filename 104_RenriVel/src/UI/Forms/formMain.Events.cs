@@ -1,0 +1,53 @@
+using System;
+using RenriVel.Accounts;
+using RenriVel.Common.UI;
+using RenriVel.Common.UI.Controls.ControlToolStrip;
+using RenriVel.UI.Shortcuts;
+
+namespace RenriVel.UI.Forms
+{
+	// The handlers of the shared events that formMain hooks in OnLoad (see formMain.3.cs).
+	public partial class formMain
+	{
+		/// <summary>
+		/// The centre tool strip of the caption row.
+		/// </summary>
+		private ControlToolStrip CenterToolBar => toolStrip_Center;
+
+		/// <summary>
+		/// The main form keeps its own toolbar alignment setting (the other forms follow
+		/// ToolbarAlignment_Other in the base form).
+		/// </summary>
+		private void SettingsManager_SettingsChanged(object sender, EventArgs e)
+		{
+			toolStrip_Center.ItemsAlignment = CommonSettings.ToolbarAlignment_Main == CommonSettings.MainToolbarAlignment.Left
+				? ToolStripAlignment.LeftOrTop
+				: ToolStripAlignment.Center;
+		}
+
+		private void AccountManager_OnlineChanged(object sender, OnlineStatusEventArgs e)
+		{
+			this.SafeBeginInvoke(UpdateOnlineState);
+		}
+
+		private void NetworkAvailability_NetworkAvailabilityChanged(object sender, OnlineStatusEventArgs e)
+		{
+			this.SafeBeginInvoke(UpdateOnlineState);
+		}
+
+		/// <summary>
+		/// The offline button (which goes online) shows only while the program is offline; the File
+		/// menu's "Work offline" is ticked while the user keeps it offline.
+		/// </summary>
+		private void UpdateOnlineState()
+		{
+			stripButton_Offline.Visibility = Program.AccountManager.IsOnline ? ToolStripItemVisibility.Hide : ToolStripItemVisibility.Show;
+			menuItem_File_WorkOffline.Checked = !Program.AccountManager.UserOnline;
+		}
+
+		private void ShortcutManager_ShortcutsChanged(object sender, ShortcutsChangedEventArgs e)
+		{
+			ShortcutManager.ApplyShortcuts(this, e.ShortcutsChanged);
+		}
+	}
+}
