@@ -15,6 +15,18 @@ namespace RenriVel.UI;
 public static class PaintUtils
 {
 	/// <summary>
+	/// The size of an image scaled to fit in <paramref name="maxSize"/> (see CommonPaintUtils).
+	/// </summary>
+	public static Size GetScaledImageSize(Size imageSize, Size maxSize, bool enlarge = false) => CommonPaintUtils.GetScaledImageSize(imageSize, maxSize, enlarge);
+
+	/// <summary>
+	/// Fonts through the common font cache.
+	/// </summary>
+	public static Font CreateFont(FontFamily family, float emSize, FontStyle style = FontStyle.Regular) => FontCache.CreateFont(family, emSize, style);
+
+	public static Font CreateFont(Font prototype, FontStyle style) => FontCache.CreateFont(prototype, style);
+
+	/// <summary>
 	/// Lightens (or darkens) every channel of the image by <paramref name="amount"/>.
 	/// </summary>
 	/// <param name="bitmap">Image to lighten.</param>

@@ -19,4 +19,6 @@ public enum VerticalAlignment
     /// The value will be aligned at the center of the cell.
     /// </summary>
     Center = 2,
+
+    Middle = Center,
 }

@@ -9,6 +9,10 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		Text,
 		ImageAndText,
 		// The style a button has unless it is given one.
-		Default = ImageAndText
+		Default = ImageAndText,
+		// The older names of the same styles.
+		ImageOnly = Image,
+		TextOnly = Text,
+		Both = ImageAndText
 	}
 }
