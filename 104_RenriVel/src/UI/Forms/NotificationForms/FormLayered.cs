@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using RenriVel.Common.UI.Forms;
+using WinApi;
 
 namespace RenriVel.UI.Forms.NotificationForms
 {
