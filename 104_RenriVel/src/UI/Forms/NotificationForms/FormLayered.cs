@@ -83,7 +83,7 @@ namespace RenriVel.UI.Forms.NotificationForms
 		{
 			if(m.Msg == WM_SETCURSOR)
 			{
-				Win32.SetCursor(Win32.LoadCursor(IntPtr.Zero, Win32.SystemCursor.IDC_NORMAL));
+				Win32.SetCursor(Win32.LoadCursor(IntPtr.Zero, SystemCursor.IDC_ARROW));
 
 				bool processed = false;
 				// The high word of lParam holds the mouse message that caused WM_SETCURSOR. Any
