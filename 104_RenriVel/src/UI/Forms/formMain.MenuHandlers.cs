@@ -518,7 +518,7 @@ namespace RenriVel.UI.Forms
             return folders.Contacts
                 .Where(f => f.FileAs.Contains(text, StringComparison.CurrentCultureIgnoreCase))
                 .Take(10)
-                .Select(c => new Suggestion(c.FileAs, null, c))
+                .Select(c => new Suggestion(c.FileAs, null, c, 0d))
                 .ToArray();
         }
 
