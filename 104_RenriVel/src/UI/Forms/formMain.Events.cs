@@ -45,6 +45,15 @@ namespace RenriVel.UI.Forms
 			menuItem_File_WorkOffline.Checked = !Program.AccountManager.UserOnline;
 		}
 
+		/// <summary>
+		/// Puts the keyboard focus in the active view, so that the keys act on its items.
+		/// </summary>
+		internal void SetFocusedControl()
+		{
+			if (activeViewControl is System.Windows.Forms.Control control && control.CanSelect)
+				control.Select();
+		}
+
 		private void ShortcutManager_ShortcutsChanged(object sender, ShortcutsChangedEventArgs e)
 		{
 			ShortcutManager.ApplyShortcuts(this, e.ShortcutsChanged);
