@@ -87,7 +87,7 @@ namespace RenriVel.Accounts
         /// Climbs the binding chain from the account until it reaches one of type T. The chain
         /// stops at an account that cannot be bound further, and the result is then null.
         /// </summary>
-        public static T GetBindingAccount<T>(IAccount account) where T : class
+        public static T GetBindingAccount<T>(this IAccount account) where T : class
         {
             T accountAsInstance;
             while ((accountAsInstance = account as T) == null && account is IBindableAccount bindableAccount)
@@ -295,7 +295,7 @@ namespace RenriVel.Accounts
             return configuration.AccountName;
         }
 
-        public static IAccount GetBindingAccount(IAccount account)
+        public static IAccount GetBindingAccount(this IAccount account)
         {
             IAccount parent = account;
             IBindingAccount bindingAccount;
@@ -317,7 +317,7 @@ namespace RenriVel.Accounts
         /// Like GetBindingAccount, but it returns the highest account reached, whether or not that
         /// account is a binding account.
         /// </summary>
-        public static IAccount GetRootAccount(IAccount account)
+        public static IAccount GetRootAccount(this IAccount account)
         {
             IBindableAccount bindableAccount;
             while ((bindableAccount = account as IBindableAccount) != null)
