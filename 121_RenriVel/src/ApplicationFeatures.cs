@@ -6,6 +6,8 @@ namespace RenriVel;
 [Flags]
 public enum ApplicationFeatures : long
 {
+    None = 0,
+
     LicenseMenuItem = 1 << 0,
 
     ShowTeamChatInLeftSpine = 1 << 1,
@@ -57,4 +59,15 @@ public enum ApplicationFeatures : long
     AI = 1L << 32,
 
     Chat = 1L << 33,
+
+    // The features the forms ask for as well (in bits the list above leaves free).
+    QuickActions = 1 << 3,
+
+    DataAccounts = 1 << 5,
+
+    FolderColors = 1 << 6,
+
+    BelvaRex = 1 << 7,
+
+    Weather = 1 << 14,
 }

@@ -26,6 +26,6 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		// The other names the forms give the same places: on the strip, under the more menu.
 		Start = ShowInToolStrip, Left = ShowInToolStrip, Normal = ShowInToolStrip,
 		Push = ShowUnderMore, Middle = ShowUnderMore, Right = ShowUnderMore, Dropdown = ShowUnderMore,
-		Menu = ShowUnderMore, Overflow = ShowUnderMore, End = ShowUnderMore
+		Menu = ShowUnderMore, Overflow = ShowUnderMore, End = ShowUnderMore, Move = ShowUnderMore
 	}
 }
