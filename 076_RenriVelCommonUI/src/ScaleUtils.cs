@@ -59,6 +59,10 @@ namespace RenriVel.Common.UI
         /// <summary>The value, in pixels at 96 DPI, scaled for <paramref name="control"/>.</summary>
         public static int ScaleToSystemDefault(this int value, Control control) => Scale(control, value);
 
+        public static int Scale(this int value, Control control) => Scale(control, value);
+
+        public static Size Scale(this Size size, Control control) => Scale(control, size);
+
         public static float Scale(Control control, float value) => Scale(GetScaleFactor(control), value);
 
         public static Size Scale(Control control, Size size) => Scale(GetScaleFactor(control), size);
@@ -71,37 +75,37 @@ namespace RenriVel.Common.UI
 
         public static Padding Scale(Control control, Padding padding) => Scale(GetScaleFactor(control), padding);
 
-        public static int Scale(SizeF factor, int value)
+        public static int Scale(this SizeF factor, int value)
         {
             return (int)Math.Round(value * factor.Width);
         }
 
-        public static float Scale(SizeF factor, float value)
+        public static float Scale(this SizeF factor, float value)
         {
             return value * factor.Width;
         }
 
-        public static Size Scale(SizeF factor, Size size)
+        public static Size Scale(this SizeF factor, Size size)
         {
             return new Size((int)Math.Round(size.Width * factor.Width), (int)Math.Round(size.Height * factor.Height));
         }
 
-        public static SizeF Scale(SizeF factor, SizeF size)
+        public static SizeF Scale(this SizeF factor, SizeF size)
         {
             return new SizeF(size.Width * factor.Width, size.Height * factor.Height);
         }
 
-        public static Point Scale(SizeF factor, Point point)
+        public static Point Scale(this SizeF factor, Point point)
         {
             return new Point((int)Math.Round(point.X * factor.Width), (int)Math.Round(point.Y * factor.Height));
         }
 
-        public static Rectangle Scale(SizeF factor, Rectangle rect)
+        public static Rectangle Scale(this SizeF factor, Rectangle rect)
         {
             return new Rectangle(Scale(factor, rect.Location), Scale(factor, rect.Size));
         }
 
-        public static Padding Scale(SizeF factor, Padding padding)
+        public static Padding Scale(this SizeF factor, Padding padding)
         {
             return new Padding(
                 (int)Math.Round(padding.Left * factor.Width),
