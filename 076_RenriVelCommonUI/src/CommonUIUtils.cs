@@ -44,6 +44,16 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// Gives the control <paramref name="font"/> when it has another one. The fonts come from
+        /// FontCache and are shared, so the former one is not disposed.
+        /// </summary>
+        public static void AssignFont(this Control control, Font font)
+        {
+            if (!Equals(control.Font, font))
+                control.Font = font;
+        }
+
+        /// <summary>
         /// Gives <paramref name="child"/> the font of <paramref name="parent"/>, its size multiplied
         /// by <paramref name="sizeFactor"/> and in <paramref name="style"/> (Semibold takes the
         /// family's Semibold face where one is installed, else bold; Black is drawn bold).
