@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
@@ -52,6 +53,24 @@ namespace RenriVel.UI.Forms
 		{
 			if (activeViewControl is System.Windows.Forms.Control control && control.CanSelect)
 				control.Select();
+		}
+
+		/// <summary>
+		/// Shows the special folder (e.g. the reply notifications) in the mail folder trees.
+		/// </summary>
+		internal void ShowSpecialFolder(Storage.Application.SpecialFolderType specialFolderType)
+		{
+			foreach (var folders in GetAllControlFolders().OfType<Controls.Folders.controlMailUserFolders>())
+				folders.ShowSpecialFolder(specialFolderType);
+		}
+
+		/// <summary>
+		/// Hides the special folder from the mail folder trees once it holds nothing.
+		/// </summary>
+		internal void HideSpecialFolderIfEmpty(Storage.Application.SpecialFolderType specialFolderType)
+		{
+			foreach (var folders in GetAllControlFolders().OfType<Controls.Folders.controlMailUserFolders>())
+				folders.HideSpecialFolderIfEmpty(specialFolderType);
 		}
 
 		private void ShortcutManager_ShortcutsChanged(object sender, ShortcutsChangedEventArgs e)
