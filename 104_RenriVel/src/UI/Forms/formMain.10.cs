@@ -183,7 +183,7 @@ namespace RenriVel.UI.Forms
                 // Syncing attachments marks the user online and runs a full send and receive for
                 // every account, not only the selected folder.
                 Program.AccountManager.UserOnline = true;
-                Program.AccountManager.SendAndReceiveAll(true);
+                Program.AccountManager.SendAndReceiveAll();
             }
         }
 

@@ -60,13 +60,13 @@ namespace RenriVel.UI.Forms
         {
             // A manual command puts the client online before mail is sent or received.
             RenriVel.Program.AccountManager.UserOnline = true;
-            RenriVel.Program.AccountManager.ReceiveAll(true, false, true);
+            RenriVel.Program.AccountManager.ReceiveAll();
         }
 
         private void menuItem_SendAll_Click(object sender, EventArgs e)
         {
             RenriVel.Program.AccountManager.UserOnline = true;
-            RenriVel.Program.AccountManager.SendAll(true);
+            RenriVel.Program.AccountManager.SendAll();
         }
 
         private void menuItem_SendAndReceiveAll_Click(object sender, EventArgs e)

@@ -149,10 +149,8 @@ namespace RenriVel.UI.Forms
 
 		    public override void Synchronize()
 		    {
-			    // The assignment sets the account manager online and passes the same true value to
-			    // the send-and-receive call.
-			    var userOnline = Program.AccountManager.UserOnline = true;
-			    Program.AccountManager.SendAndReceiveAll(userOnline);
+			    Program.AccountManager.UserOnline = true;
+			    Program.AccountManager.SendAndReceiveAll();
 		    }
 
 			public override Folder? OverrideFolder(Folder? folder)

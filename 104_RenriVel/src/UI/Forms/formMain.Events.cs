@@ -56,6 +56,15 @@ namespace RenriVel.UI.Forms
 		}
 
 		/// <summary>
+		/// A manual send and receive of every account puts the client online first.
+		/// </summary>
+		private void sendReceiveAll()
+		{
+			Program.AccountManager.UserOnline = true;
+			Program.AccountManager.SendAndReceiveAll();
+		}
+
+		/// <summary>
 		/// Shows the special folder (e.g. the reply notifications) in the mail folder trees.
 		/// </summary>
 		internal void ShowSpecialFolder(Storage.Application.SpecialFolderType specialFolderType)
