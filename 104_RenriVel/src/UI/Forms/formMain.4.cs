@@ -619,7 +619,7 @@ namespace RenriVel.UI.Forms
 
         public void AddAccount()
         {
-            this.wizardInitial.NewAccount(this);
+            wizardInitial.NewAccount(this);
         }
 
 
