@@ -1,4 +1,5 @@
 namespace RenriVel.UI.Forms {
+  using CommonOperations = RenriVel.Abstractions.UI.Security.CommonOperations;
   using RenriVel.Collections;
   using RenriVel.Common.UI;
   using RenriVel.Common.UI.Controls;
