@@ -42,5 +42,15 @@ public enum FolderType
     MessageCapable = Mail,
     TaskFolder = Task,
     ContactsFolder = Contact,
-    InstantMessenger = Chat
+    InstantMessenger = Chat,
+    // The names the forms use (older generation of the flags); no particular type: any folder.
+    Normal = Mail,
+    NoteFolder = Note,
+    Notebook = Note,
+    Journal = Note,
+    Schedule = Event,
+    Attachment = IndexedAttachment,
+    Default = None,
+    Null = None,
+    All = Mail | Contact | Event | Task | Note | Chat
 }

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using RenriVel.Common.UI.Forms;
+using WinApi;
 
 namespace RenriVel.UI.Forms.NotificationForms
 {
@@ -82,7 +83,7 @@ namespace RenriVel.UI.Forms.NotificationForms
 		{
 			if(m.Msg == WM_SETCURSOR)
 			{
-				Win32.SetCursor(Win32.LoadCursor(IntPtr.Zero, Win32.SystemCursor.IDC_NORMAL));
+				Win32.SetCursor(Win32.LoadCursor(IntPtr.Zero, SystemCursor.IDC_ARROW));
 
 				bool processed = false;
 				// The high word of lParam holds the mouse message that caused WM_SETCURSOR. Any
