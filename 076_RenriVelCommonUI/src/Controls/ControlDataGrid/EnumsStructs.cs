@@ -72,6 +72,11 @@ public enum EditModeType
     /// User defined edit mode.
     /// </summary>
     UserDefined = 3,
+
+    /// <summary>
+    /// Editable in a text box whose edits are stored into the item as they are made.
+    /// </summary>
+    TextBoxSync = 4,
 }
 
 /// <summary>

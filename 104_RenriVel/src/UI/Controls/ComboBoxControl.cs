@@ -133,6 +133,12 @@ namespace RenriVel.UI.Controls
 		}
 
 		/// <summary>
+		/// Gets or sets whether text too long for the box ends with an ellipsis.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool TextEllipsis { get; set; } = true;
+
+		/// <summary>
 		/// Gets or sets a value indicating whether combo box is editable.
 		/// </summary>
 		/// <value><c>true</c> if editable; otherwise, <c>false</c>.</value>
@@ -392,7 +398,7 @@ namespace RenriVel.UI.Controls
 		/// </summary>
 		protected virtual void DrawContent(Graphics gr, string text)
 		{
-			TextRenderer.DrawText(gr, text, Font, clientAreaRectangle, ForeColor, TextFormatFlags.VerticalCenter);
+			TextRenderer.DrawText(gr, text, Font, clientAreaRectangle, ForeColor, TextFormatFlags.VerticalCenter | (TextEllipsis ? TextFormatFlags.EndEllipsis : 0));
 		}
 
 		/// <summary>

@@ -311,7 +311,7 @@ namespace RenriVel.Common.UI.Controls
             }
             else
             {
-                TextRenderer.DrawText(e.Graphics, Text, Font, clientAreaRectangle, ForeColor, TextFormatFlags.VerticalCenter);
+                TextRenderer.DrawText(e.Graphics, Text, Font, clientAreaRectangle, ForeColor, TextFormatFlags.VerticalCenter | (TextEllipsis ? TextFormatFlags.EndEllipsis : 0));
             }
         }
 

@@ -262,14 +262,15 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// Binds the column to what the getter returns for an item of type T (items of another type
         /// show nothing); the setter, when given, takes edited values.
         /// </summary>
-        public void SetBinding<T, TValue>(Func<T, TValue> getter, Action<T, TValue> setter = null)
+        public DataGridColumn SetBinding<T>(Func<T, object> getter, Action<T, object> setter = null)
         {
             BindingValueGetter = item => item is T typed ? getter(typed) : null;
             BindingValueSetter = setter == null ? null : (item, value) =>
             {
                 if (item is T typed)
-                    setter(typed, (TValue)value);
+                    setter(typed, value);
             };
+            return this;
         }
 
         /// <summary>

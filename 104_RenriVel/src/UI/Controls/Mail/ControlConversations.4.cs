@@ -22,6 +22,7 @@ using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Filter;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
+using ConversationSort = RenriVel.Storage.Mail.Query.ConversationSort;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Categories;

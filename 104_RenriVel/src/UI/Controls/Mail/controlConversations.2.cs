@@ -28,6 +28,7 @@ using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
+using ConversationSort = RenriVel.Storage.Mail.Query.ConversationSort;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using Microsoft.Extensions.DependencyInjection;

@@ -11,6 +11,7 @@ using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
+using MailSort = RenriVel.Storage.Mail.Query.MailSort;
 using RenriVel.Storage.Query;
 using RenriVel.UI.Attachments;
 using RenriVel.UI.Categories;

@@ -23,6 +23,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
+using ConversationSort = RenriVel.Storage.Mail.Query.ConversationSort;
 using RenriVel.Storage.Query;
 using RenriVel.Utils.Threading;
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
+using ConversationSort = RenriVel.Storage.Mail.Query.ConversationSort;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;

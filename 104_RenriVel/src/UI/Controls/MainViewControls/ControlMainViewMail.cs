@@ -40,6 +40,7 @@ namespace RenriVel.UI.Controls.MainViewControls
     using RenriVel.Storage.Mail;
     using RenriVel.Storage.Mail.Data;
     using RenriVel.Storage.Mail.Query;
+using MailSort = RenriVel.Storage.Mail.Query.MailSort;
     using RenriVel.Storage.Query;
     using RenriVel.Storage.Query.TextConversion;
     using RenriVel.Storage.Views;

@@ -21,6 +21,7 @@ using RenriVel.Storage.Application.IM;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
+using MailSort = RenriVel.Storage.Mail.Query.MailSort;
 using RenriVel.UI.Categories;
 using RenriVel.UI.Forms;
 using RenriVel.UI.History;

@@ -10,6 +10,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Mail.Query;
+using MailSort = RenriVel.Storage.Mail.Query.MailSort;
 using RenriVel.Storage.Query;
 using RenriVel.UI.AI;
 using System;
