@@ -187,7 +187,7 @@ namespace RenriVel.UI.Controls
 
                     // In plain-text reading, inline resources have no place in the body, so they
                     // are listed as ordinary attachments.
-                    if (Settings.Instance.GetBoolValue("ReadInPlaintext", false))
+                    if (Program.Settings.GetValue("ReadInPlaintext", false))
                         attachments.AddRange(view.LinkedResources);
 
                     // preload names into cache

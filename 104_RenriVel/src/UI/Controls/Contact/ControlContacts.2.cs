@@ -35,6 +35,10 @@ namespace RenriVel.UI.Controls.Contact
 
         protected partial class ContactItemBehaviour : ItemBehaviour
         {
+            /// <summary>
+            /// Gives the text of an edited cell value; an empty cell gives an empty string.
+            /// </summary>
+            private static string GetContactStringValue(object value) => value as string ?? string.Empty;
 
             /// <summary>
             /// Creates data grid column for specified name.

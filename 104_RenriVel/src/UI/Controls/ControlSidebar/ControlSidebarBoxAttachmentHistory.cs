@@ -85,19 +85,19 @@ namespace RenriVel.UI.Controls.ControlSidebar
         /// This value is used to determine if the width of the control is small enough to use compact layout.
         /// </summary>
         private int compactLayoutMaxWidth
-            = Settings.Instance.GetIntValue("SidebarCompactLayoutWidth", 230);
+            = Program.Settings.GetValue("SidebarCompactLayoutWidth", 230);
 
         /// <summary>
         /// This value is used to determine if small width forces compact layout.
         /// </summary>
         private bool useCompactLayoutForSmallWidth
-            = Settings.Instance.GetBoolValue("UseCompactLayoutInSidebarForSmallWidth", true);
+            = Program.Settings.GetValue("UseCompactLayoutInSidebarForSmallWidth", true);
 
         /// <summary>
         /// This value is used to determine if we always want to use compact layout.
         /// </summary>
         private bool alwaysUseCompactLayout
-            = Settings.Instance.GetBoolValue("AlwaysUseCompactLayoutInSidebar", true);
+            = Program.Settings.GetValue("AlwaysUseCompactLayoutInSidebar", true);
 
 
         /// <summary>
@@ -135,13 +135,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
             InitializeComponent();
 
             // Default values
-            attachmentHistory.SortOrder = (Settings.Instance.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending")
+            attachmentHistory.SortOrder = (Program.Settings.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending")
                      ? SortOrder.Ascending
                      : SortOrder.Descending;
 
             // Restore filter-state
-            toolStripLookButtonShowIncoming.IsChecked = Settings.Instance.GetBoolValue("SidebarAttachmentHistoryShowIncoming", true);
-            toolStripLookButtonShowOutgoing.IsChecked = Settings.Instance.GetBoolValue("SidebarAttachmentHistoryShowOutgoing", true);
+            toolStripLookButtonShowIncoming.IsChecked = Program.Settings.GetValue("SidebarAttachmentHistoryShowIncoming", true);
+            toolStripLookButtonShowOutgoing.IsChecked = Program.Settings.GetValue("SidebarAttachmentHistoryShowOutgoing", true);
 
             // Create the header icons
             filterIcon = new SidebarBoxHeaderIconInfo(Resources.UI.Controls.ControlSidebar_base.Filter, //-V3080
@@ -216,9 +216,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
             // These values are also read in the field initialisers. Any change to a key or default
             // has to be made in both places.
-            compactLayoutMaxWidth = Settings.Instance.GetIntValue("SidebarCompactLayoutWidth", 230);
-            useCompactLayoutForSmallWidth = Settings.Instance.GetBoolValue("UseCompactLayoutInSidebarForSmallWidth", true);
-            alwaysUseCompactLayout = Settings.Instance.GetBoolValue("AlwaysUseCompactLayoutInSidebar", true);
+            compactLayoutMaxWidth = Program.Settings.GetValue("SidebarCompactLayoutWidth", 230);
+            useCompactLayoutForSmallWidth = Program.Settings.GetValue("UseCompactLayoutInSidebarForSmallWidth", true);
+            alwaysUseCompactLayout = Program.Settings.GetValue("AlwaysUseCompactLayoutInSidebar", true);
             
             // The settings just read can switch the layout, so it is re-applied straight away
             // rather than on the next resize.
@@ -446,7 +446,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                                                                    // stay in step. With the date sort, ascending
                                                                    // scrolls to the last row and descending to the
                                                                    // first.
-                                                                   if (Settings.Instance.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending")
+                                                                   if (Program.Settings.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending")
                                                                    {
                                                                        // Ascending
                                                                        if (controlDataGrid.RowCount > 0)
@@ -684,13 +684,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void toolStripLookButtonShowIncoming_ButtonClicked(object sender, EventArgs e)
         {
-            Settings.Instance.SetBoolValue("SidebarAttachmentHistoryShowIncoming", toolStripLookButtonShowIncoming.IsChecked);
+            Program.Settings.SetValue("SidebarAttachmentHistoryShowIncoming", toolStripLookButtonShowIncoming.IsChecked);
             filter();
         }
 
         private void toolStripLookButtonShowOutgoing_ButtonClicked(object sender, EventArgs e)
         {
-            Settings.Instance.SetBoolValue("SidebarAttachmentHistoryShowOutgoing", toolStripLookButtonShowOutgoing.IsChecked);
+            Program.Settings.SetValue("SidebarAttachmentHistoryShowOutgoing", toolStripLookButtonShowOutgoing.IsChecked);
             filter();
         }
 
@@ -800,7 +800,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             // The checkmarks are read from settings each time the submenu opens, so they reflect a
             // change made from either context menu.
             menuItem_Context_SortOrder_Ascending.Checked
-                = (Settings.Instance.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending") ? true : false;
+                = (Program.Settings.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending") ? true : false;
             
             menuItem_Context_SortOrder_Descending.Checked
                 = !menuItem_Context_SortOrder_Ascending.Checked;
@@ -810,13 +810,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             // The stored value and attachmentHistory.SortOrder are set together. ListComplete and
             // the drop-down handlers read only the stored value.
-            Settings.Instance.SetValue("AttachmentHistorySortOrder", "Ascending");
+            Program.Settings.SetValue("AttachmentHistorySortOrder", "Ascending");
             attachmentHistory.SortOrder = SortOrder.Ascending;
         }
 
         private void menuItem_Context_SortOrder_Descending_Click(object sender, EventArgs e)
         {
-            Settings.Instance.SetValue("AttachmentHistorySortOrder", "Descending");
+            Program.Settings.SetValue("AttachmentHistorySortOrder", "Descending");
             attachmentHistory.SortOrder = SortOrder.Descending;
         }
 
@@ -829,10 +829,10 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             // Same as the selected-item menu, for the menu shown when no row is under the pointer.
             menuItem_ContextNoSelectedItem_SortOrder_Ascending.Checked
-                = (Settings.Instance.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending") ? true : false;
+                = (Program.Settings.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending") ? true : false;
             
             menuItem_ContextNoSelectedItem_SortOrder_Descending.Checked
-                = (Settings.Instance.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending") ? false : true;
+                = (Program.Settings.GetValue("AttachmentHistorySortOrder", "Ascending") == "Ascending") ? false : true;
         }
 
         #region Designer generated code

@@ -569,9 +569,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
         /// These three values are read once when the control is created and again in
         /// ReloadSettings. Changing a setting has no effect until ReloadSettings runs.
         /// </summary>
-        private int compactLayoutMaxWidth = Settings.Instance.GetIntValue("SidebarCompactLayoutWidth", 230);
-        private bool useCompactLayoutForSmallWidth = Settings.Instance.GetBoolValue("UseCompactLayoutInSidebarForSmallWidth", true);
-        private bool alwaysUseCompactLayout = Settings.Instance.GetBoolValue("AlwaysUseCompactLayoutInSidebar", true);
+        private int compactLayoutMaxWidth = Program.Settings.GetValue("SidebarCompactLayoutWidth", 230);
+        private bool useCompactLayoutForSmallWidth = Program.Settings.GetValue("UseCompactLayoutInSidebarForSmallWidth", true);
+        private bool alwaysUseCompactLayout = Program.Settings.GetValue("AlwaysUseCompactLayoutInSidebar", true);
 
         private object listLocker;
         protected SidebarBoxHeaderIconInfo filterIcon;
@@ -592,13 +592,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
             // Any stored value other than exactly "Ascending" is read as Descending, including an
             // unknown or misspelled value.
-            this.communicationHistory.SortOrder = Settings.Instance.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending" ? SortOrder.Ascending : SortOrder.Descending;
+            this.communicationHistory.SortOrder = Program.Settings.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending" ? SortOrder.Ascending : SortOrder.Descending;
 
-            toolStripLookButtonShowIncoming.IsChecked = Settings.Instance.GetBoolValue("SidebarCommunicationHistoryShowIncoming", true);
-            toolStripLookButtonShowOutgoing.IsChecked = Settings.Instance.GetBoolValue("SidebarCommunicationHistoryShowOutgoing", true);
-            toolStripLookButtonShowIM.IsChecked = Settings.Instance.GetBoolValue("SidebarCommunicationHistoryShowIM", true);
-            toolStripLookButtonShowSkype.IsChecked = Settings.Instance.GetBoolValue("SidebarCommunicationHistoryShowSkype", true);
-            toolStripLookButtonShowMails.IsChecked = Settings.Instance.GetBoolValue("SidebarCommunicationHistoryShowMails", true);
+            toolStripLookButtonShowIncoming.IsChecked = Program.Settings.GetValue("SidebarCommunicationHistoryShowIncoming", true);
+            toolStripLookButtonShowOutgoing.IsChecked = Program.Settings.GetValue("SidebarCommunicationHistoryShowOutgoing", true);
+            toolStripLookButtonShowIM.IsChecked = Program.Settings.GetValue("SidebarCommunicationHistoryShowIM", true);
+            toolStripLookButtonShowSkype.IsChecked = Program.Settings.GetValue("SidebarCommunicationHistoryShowSkype", true);
+            toolStripLookButtonShowMails.IsChecked = Program.Settings.GetValue("SidebarCommunicationHistoryShowMails", true);
 
             this.listLocker = new object();
             this.filterIcon = new SidebarBoxHeaderIconInfo(Resources.UI.Controls.ControlSidebar_base.Filter, Properties.Resources.zoom_icon, Properties.Resources.zoom_icon, new HeaderIconClickAction(filterIconClick));
@@ -665,9 +665,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
             base.ReloadSettings();
 
             // Reload Settings
-            this.compactLayoutMaxWidth = Settings.Instance.GetIntValue("SidebarCompactLayoutWidth", 230);
-            this.useCompactLayoutForSmallWidth = Settings.Instance.GetBoolValue("UseCompactLayoutInSidebarForSmallWidth", true);
-            this.alwaysUseCompactLayout = Settings.Instance.GetBoolValue("AlwaysUseCompactLayoutInSidebar", true);
+            this.compactLayoutMaxWidth = Program.Settings.GetValue("SidebarCompactLayoutWidth", 230);
+            this.useCompactLayoutForSmallWidth = Program.Settings.GetValue("UseCompactLayoutInSidebarForSmallWidth", true);
+            this.alwaysUseCompactLayout = Program.Settings.GetValue("AlwaysUseCompactLayoutInSidebar", true);
             this.setMultiline();
         }
         #endregion
@@ -844,7 +844,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
                 // When the history finishes loading, the view scrolls to the newest entry: the
                 // last row when ascending, the first row when descending.
-                if (Settings.Instance.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending")
+                if (Program.Settings.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending")
                 {
                     if (controlDataGrid.RowCount > 0)
                     {
@@ -1546,35 +1546,35 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void toolStripLookButtonShowIncoming_ButtonClicked(object sender, EventArgs e)
         {
-            Settings.Instance.SetBoolValue("SidebarCommunicationHistoryShowIncoming", this.toolStripLookButtonShowIncoming.IsChecked);
+            Program.Settings.SetValue("SidebarCommunicationHistoryShowIncoming", this.toolStripLookButtonShowIncoming.IsChecked);
 
             this.filter();
         }
 
         private void toolStripLookButtonShowOutgoing_ButtonClicked(object sender, EventArgs e)
         {
-            Settings.Instance.SetBoolValue("SidebarCommunicationHistoryShowOutgoing", this.toolStripLookButtonShowOutgoing.IsChecked);
+            Program.Settings.SetValue("SidebarCommunicationHistoryShowOutgoing", this.toolStripLookButtonShowOutgoing.IsChecked);
 
             this.filter();
         }
 
         private void toolStripLookButtonShowIM_ButtonClicked(object sender, EventArgs e)
         {
-            Settings.Instance.SetBoolValue("SidebarCommunicationHistoryShowIM", this.toolStripLookButtonShowIM.IsChecked);
+            Program.Settings.SetValue("SidebarCommunicationHistoryShowIM", this.toolStripLookButtonShowIM.IsChecked);
 
             this.filter();
         }
 
         private void toolStripLookButtonShowSkype_ButtonClicked(object sender, EventArgs e)
         {
-            Settings.Instance.SetBoolValue("SidebarCommunicationHistoryShowSkype", this.toolStripLookButtonShowSkype.IsChecked);
+            Program.Settings.SetValue("SidebarCommunicationHistoryShowSkype", this.toolStripLookButtonShowSkype.IsChecked);
 
             this.filter();
         }
 
         private void toolStripLookButtonShowMails_ButtonClicked(object sender, EventArgs e)
         {
-            Settings.Instance.SetBoolValue("SidebarCommunicationHistoryShowMails", this.toolStripLookButtonShowMails.IsChecked);
+            Program.Settings.SetValue("SidebarCommunicationHistoryShowMails", this.toolStripLookButtonShowMails.IsChecked);
 
             this.filter();
         }
@@ -1723,7 +1723,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void menuItem_Context_SortOrder_DropDownOpening(object sender, EventArgs e)
         {
-            this.menuItem_Context_SortOrder_Ascending.Checked = Settings.Instance.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending" ? true : false;
+            this.menuItem_Context_SortOrder_Ascending.Checked = Program.Settings.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending" ? true : false;
             this.menuItem_Context_SortOrder_Descending.Checked = !this.menuItem_Context_SortOrder_Ascending.Checked;
         }
 
@@ -1733,13 +1733,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
         /// </summary>
         private void menuItem_Context_SortOrder_Ascending_Click(object sender, EventArgs e)
         {
-            Settings.Instance.SetValue("CommunicationHistorySortOrder", "Ascending");
+            Program.Settings.SetValue("CommunicationHistorySortOrder", "Ascending");
             this.communicationHistory.SortOrder = SortOrder.Ascending;
         }
 
         private void menuItem_Context_SortOrder_Descending_Click(object sender, EventArgs e)
         {
-            Settings.Instance.SetValue("CommunicationHistorySortOrder", "Descending");
+            Program.Settings.SetValue("CommunicationHistorySortOrder", "Descending");
             this.communicationHistory.SortOrder = SortOrder.Descending;
         }
 
@@ -1747,8 +1747,8 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             // Both checks are derived from the same stored value, so exactly one of the two items
             // is checked.
-            this.menuItem_ContextNoSelectedItem_SortOrder_Ascending.Checked = Settings.Instance.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending" ? true : false;
-            this.menuItem_ContextNoSelectedItem_SortOrder_Descending.Checked = Settings.Instance.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending" ? false : true;
+            this.menuItem_ContextNoSelectedItem_SortOrder_Ascending.Checked = Program.Settings.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending" ? true : false;
+            this.menuItem_ContextNoSelectedItem_SortOrder_Descending.Checked = Program.Settings.GetValue("CommunicationHistorySortOrder", "Ascending") == "Ascending" ? false : true;
         }
     }
 }

@@ -39,13 +39,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				boxType,
 				title,
 				image,
-				Settings.Instance.GetBoolValue(boxType.Name + "_visible", false));
+				Program.Settings.GetValue(boxType.Name + "_visible", false));
 		}
 
 		public static void SaveMinimizedInfo(Type boxType, bool isMinimized)
 		{
 			// This writes the same key that GetInfoForSidebarBox reads for visibility.
-			Settings.Instance.SetBoolValue(boxType.Name + "_visible", isMinimized);
+			Program.Settings.SetValue(boxType.Name + "_visible", isMinimized);
 		}
 
 		public static void SaveInfoForBox(ControlSidebarBox box)
@@ -53,16 +53,16 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			// Settings keys use the type's short Name without the namespace, such as
 			// "<TypeName>_fixedHeight".
 			string type = box.GetType().Name;
-			Settings.Instance.SetBoolValue(type + "_fixedHeight", box.FixedHeight);
-			Settings.Instance.SetIntValue(type + "_preferredHeight", box.PreferredHeight);
+			Program.Settings.SetValue(type + "_fixedHeight", box.FixedHeight);
+			Program.Settings.SetValue(type + "_preferredHeight", box.PreferredHeight);
 		}
 
 		public static void ApplySettingsToBox(ControlSidebarBox box)
 		{
 			string type = box.GetType().Name;
 			// The box's current values are the defaults when nothing has been saved.
-			box.FixedHeight = Settings.Instance.GetBoolValue(type + "_fixedHeight", box.FixedHeight);
-			box.PreferredHeight = Settings.Instance.GetIntValue(type +"_preferredHeight", box.PreferredHeight);
+			box.FixedHeight = Program.Settings.GetValue(type + "_fixedHeight", box.FixedHeight);
+			box.PreferredHeight = Program.Settings.GetValue(type +"_preferredHeight", box.PreferredHeight);
 		}
 	}
 }
