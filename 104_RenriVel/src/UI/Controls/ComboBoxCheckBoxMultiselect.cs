@@ -239,7 +239,7 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
       DisplayMode = DataGridColumn.DisplayModeType.CheckBox,
       HorizontalAlign = HorizontalAlignment.Center,
       ContentHorizontalAlign = HorizontalAlignment.Center,
-      EditMode = EditModeType.Never,
+      EditMode = EditModeType.ReadOnly,
       ContentVerticalAlign = VerticalAlignment.Stretch
     };
 

@@ -388,7 +388,7 @@ namespace RenriVel.UI.Controls
 
 			timeColumn = new DataGridColumn("Date", Resources.UI.Controls.ControlSidebar_base.Date, 50);
 			timeColumn.SetBinding<AttachmentHistoryItem>(item => item.Date, null);
-			timeColumn.GroupIntervalsGenerator = DateTimeGroupUtils.GetGroupIntervalsForLocalDate;
+			timeColumn.GroupIntervalsGenerator = DataGridGroup.GetGroupIntervalsForLocalDate;
 			timeColumn.GroupTextType = DataGridGroupTextType.ColumnNameAndGroupName;
 			timeColumn.UseGroups = true;
 			// The date column is also the sort column and is grouped by local date intervals.

@@ -122,7 +122,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 			DisplayMode = DataGridColumn.DisplayModeType.Image,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
-			ContentVerticalAlign = VerticalAlignment.Middle,
+			ContentVerticalAlign = VerticalAlignment.Center,
 			AllowSelection = false,
 			UseFixedWidth = true,
 			MultiLineContentPosition = new DataGridMultiLineContentPosition(
@@ -141,7 +141,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 			DisplayMode = DataGridColumn.DisplayModeType.Image,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
-			ContentVerticalAlign = VerticalAlignment.Middle,
+			ContentVerticalAlign = VerticalAlignment.Center,
 			AllowSelection = false,
 			UseFixedWidth = true,
 			MultiLineContentPosition = new DataGridMultiLineContentPosition(
@@ -160,7 +160,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 			DisplayMode = DataGridColumn.DisplayModeType.Image,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
-			ContentVerticalAlign = VerticalAlignment.Middle,
+			ContentVerticalAlign = VerticalAlignment.Center,
 			AllowSelection = false,
 			UseFixedWidth = true,
 			MultiLineContentPosition = new DataGridMultiLineContentPosition(
@@ -179,7 +179,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 			DisplayMode = DataGridColumn.DisplayModeType.Image,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
-			ContentVerticalAlign = VerticalAlignment.Middle,
+			ContentVerticalAlign = VerticalAlignment.Center,
 			AllowSelection = false,
 			UseFixedWidth = true,
 			MultiLineContentPosition = new DataGridMultiLineContentPosition(
@@ -198,7 +198,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 			DisplayMode = DataGridColumn.DisplayModeType.Image,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
-			ContentVerticalAlign = VerticalAlignment.Middle,
+			ContentVerticalAlign = VerticalAlignment.Center,
 			AllowSelection = false,
 			UseFixedWidth = true,
 			MultiLineContentPosition = new DataGridMultiLineContentPosition(
@@ -217,7 +217,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 			DisplayMode = DataGridColumn.DisplayModeType.Image,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
-			ContentVerticalAlign = VerticalAlignment.Middle,
+			ContentVerticalAlign = VerticalAlignment.Center,
 			AllowSelection = false,
 			UseFixedWidth = true,
 			MultiLineContentPosition = new DataGridMultiLineContentPosition(

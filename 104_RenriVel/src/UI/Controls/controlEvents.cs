@@ -176,7 +176,7 @@ namespace RenriVel.UI.Controls
 					case SummaryColumnName:
 						column = new DataGridColumn(name, UI_base.Title, 220)
 						{
-							EditMode = EditModeType.InPlaceEdit,
+							EditMode = EditModeType.Editable,
 							UseGroups = false,
 							UseCustomBinding = true,
 						};
@@ -186,7 +186,7 @@ namespace RenriVel.UI.Controls
 					case LocationColumnName:
 						column = new DataGridColumn(name, UI_base.Location, 160)
 						{
-							EditMode = EditModeType.InPlaceEdit,
+							EditMode = EditModeType.Editable,
 						};
 						column.SetBinding<EventItem>(item => item.Location, (item, value) => { item.Location = (string)value ?? string.Empty; });
 						break;
@@ -195,10 +195,10 @@ namespace RenriVel.UI.Controls
 						column = new DataGridColumn(name, UI_base.Start, 120)
 						{
 							DateTimeFormat = "g",
-							EditMode = EditModeType.Readonly,
+							EditMode = EditModeType.ReadOnly,
 							UseLetterLookup = false,
 							GroupIntervals = DataGridGroup.GetGroupIntervalsForLocalDate(),
-							GroupTextType = DataGridGroupTextType.Interval,
+							GroupTextType = DataGridGroupTextType.Intervals,
 						};
 						column.SetBinding<EventItem>(item => item.StartLocal, null);
 						break;
@@ -207,10 +207,10 @@ namespace RenriVel.UI.Controls
 						column = new DataGridColumn(name, UI_base.End, 120)
 						{
 							DateTimeFormat = "g",
-							EditMode = EditModeType.Readonly,
+							EditMode = EditModeType.ReadOnly,
 							UseLetterLookup = false,
 							GroupIntervals = DataGridGroup.GetGroupIntervalsForLocalDate(),
-							GroupTextType = DataGridGroupTextType.Interval,
+							GroupTextType = DataGridGroupTextType.Intervals,
 						};
 						column.SetBinding<EventItem>(item => item.EndLocal, null);
 						break;
@@ -218,7 +218,7 @@ namespace RenriVel.UI.Controls
 					case CATEGORY_COLUMN_NAME:
 						column = new DataGridColumn(name, UI_base.Tag, 90)
 						{
-							EditMode = EditModeType.InPlaceEdit,
+							EditMode = EditModeType.Editable,
 							EditStyle = EditStyleType.DropDown,
 							GroupTextType = DataGridGroupTextType.Text,
 							SortFieldCallback = RenriVel.UI.Categories.CommonOperations.LocalizeCategories,
@@ -231,7 +231,7 @@ namespace RenriVel.UI.Controls
 					case FolderColumnName:
 						column = new DataGridColumn(name, UI_base.Folder, 150)
 						{
-							EditMode = EditModeType.Readonly,
+							EditMode = EditModeType.ReadOnly,
 							GroupTextType = DataGridGroupTextType.Text,
 						};
 						column.SetBinding<EventItem>(item => item.Folder?.DisplayName, null);

@@ -43,6 +43,7 @@ using Xilium.CefGlue.WindowsForms;
 using Xilium.CefGlue;
 using System.Net;
 using System.Web;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 #endregion
 

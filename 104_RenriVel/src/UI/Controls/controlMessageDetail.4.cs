@@ -32,6 +32,7 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
 using RenriVel.VObject;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls
 {

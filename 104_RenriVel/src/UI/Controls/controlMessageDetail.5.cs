@@ -46,6 +46,7 @@ using Xilium.CefGlue.WindowsForms;
 using RenriVel.UI.Schedule;
 using RenriVel.UI.Schedule.Imip;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls
 {

@@ -17,6 +17,7 @@ using RenriVel.Resources.UI;
 using RenriVel.Schedule.Imip;
 using RenriVel.Storage.Contact;
 using RenriVel.Storage.Views;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls
 {

@@ -7,6 +7,7 @@ namespace RenriVel.UI.History
 	{
 		Email,
 		IM,
-		Call
+		Call,
+		RSSItem
 	}
 }

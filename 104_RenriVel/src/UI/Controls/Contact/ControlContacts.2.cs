@@ -21,6 +21,7 @@ using RenriVel.Storage.Contact.Query;
 using RenriVel.UI.Categories;
 using RenriVel.Utils;
 using RenriVel.Interop;
+using GroupInterval = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupInterval;
 
 namespace RenriVel.UI.Controls.Contact
 {
@@ -1611,7 +1612,7 @@ namespace RenriVel.UI.Controls.Contact
                             DateTimeFormat = "g",
                             EditMode = EditModeType.ReadOnly,
                             GroupIntervalsGenerator =
-                                DateTimeGroupUtils.GetGroupIntervalsForUniversalDate,
+                                DataGridGroup.GetGroupIntervalsForUniversalDate,
                             GroupTextType = 
                                 DataGridGroupTextType.ContentAndCount,
                         };
@@ -1632,7 +1633,7 @@ namespace RenriVel.UI.Controls.Contact
                             DateTimeFormat = "g",
                             EditMode = EditModeType.ReadOnly,
                             GroupIntervalsGenerator =
-                                DateTimeGroupUtils.GetGroupIntervalsForUniversalDate,
+                                DataGridGroup.GetGroupIntervalsForUniversalDate,
                             GroupTextType =
                                 DataGridGroupTextType.ContentAndCount,
                         };
@@ -1667,7 +1668,7 @@ namespace RenriVel.UI.Controls.Contact
                         result = new DataGridColumn(
                             name, UI_base.AccountName, 90)
                         {
-                            EditMode = EditModeType.None,
+                            EditMode = EditModeType.ReadOnly,
                             GroupTextType =
                                 DataGridGroupTextType.Content,
                         };
@@ -1681,7 +1682,7 @@ namespace RenriVel.UI.Controls.Contact
                         {
                             GroupTextType =
                                 DataGridGroupTextType.Content,
-                            EditMode = EditModeType.None,
+                            EditMode = EditModeType.ReadOnly,
                             UseFixedWidth = true,
                             DisplayMode = DataGridColumn.DisplayModeType.Image,
                             UseBindingImages = true,

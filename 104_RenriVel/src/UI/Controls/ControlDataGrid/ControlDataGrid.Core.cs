@@ -1354,7 +1354,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 {
                     return image;
                 }
-                return null;
+                return key as Bitmap;
             }
             return column.Image;
         }

@@ -69,6 +69,16 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         public IEnumerable<string> HighlightWords { get; set; }
 
         /// <summary>
+        /// Place of the column in the sort-by context menu; equal values keep the column order.
+        /// </summary>
+        public int ContextMenuOrder { get; set; }
+
+        /// <summary>
+        /// Whether the cell texts may hold emoji.
+        /// </summary>
+        public bool MayContainEmoji { get; set; }
+
+        /// <summary>
         /// Shows the bound boolean value as a check box.
         /// </summary>
         public bool UseBindingCheckBox { get; set; }
@@ -271,6 +281,45 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     setter(typed, value);
             };
             return this;
+        }
+
+        /// <summary>
+        /// Shows the boolean the getter returns as a check box; enabledGetter, when given, tells
+        /// whether an item's check box is enabled, and the setter takes the new state.
+        /// </summary>
+        public void SetBindingCheckBox<T>(Func<T, object> getter, Func<T, object> enabledGetter = null, Action<T, object> setter = null)
+        {
+            SetBinding(getter, setter);
+            CheckBoxEnabledBindingValueGetter = enabledGetter == null ? null : item => item is T typed ? enabledGetter(typed) : null;
+            UseBindingCheckBox = true;
+        }
+
+        /// <summary>
+        /// Shows the image the getter returns for an item.
+        /// </summary>
+        public void SetBindingImage<T>(Func<T, object> getter)
+        {
+            this.bindingImages.Clear();
+            this.useBindingImages = true;
+            SetBinding(getter);
+        }
+
+        /// <summary>
+        /// Shows the image for items for which the getter returns true.
+        /// </summary>
+        public void SetBindingImage<T>(Func<T, object> getter, Image image)
+        {
+            SetBindingImage(null, (Bitmap)image);
+            SetBinding(getter);
+        }
+
+        /// <summary>
+        /// Shows one image for items for which the getter returns true and another for false.
+        /// </summary>
+        public void SetBindingImage<T>(Func<T, object> getter, Image imageWhenTrue, Image imageWhenFalse)
+        {
+            SetBindingImage(null, (Bitmap)imageWhenTrue, (Bitmap)imageWhenFalse);
+            SetBinding(getter);
         }
 
         /// <summary>
@@ -633,6 +682,25 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 this.showGroupItemsCount = value;
                 if (this.ownerDataGrid != null && this.ownerDataGrid.SortColumn == this)
                     this.ownerDataGrid.Invalidate();
+            }
+        }
+
+        /// <summary>
+        /// Makes the group intervals of a column.
+        /// </summary>
+        public delegate IList<DataGridGroupInterval> GroupIntervalsGeneratorDelegate();
+
+        private GroupIntervalsGeneratorDelegate groupIntervalsGenerator;
+        /// <summary>
+        /// Makes the <see cref="GroupIntervals"/> when set (for intervals that depend on the date).
+        /// </summary>
+        public GroupIntervalsGeneratorDelegate GroupIntervalsGenerator
+        {
+            get { return this.groupIntervalsGenerator; }
+            set
+            {
+                this.groupIntervalsGenerator = value;
+                GroupIntervals = value?.Invoke();
             }
         }
 

@@ -32,6 +32,7 @@ using RenriVel.Abstractions;
 using RenriVel.Mail;
 using RenriVel.Protocols.CloudStorage;
 using RenriVel.UI.Mail.ImageHandlers;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail
 {	

@@ -24,6 +24,7 @@ using System.Threading;
 using RenriVel.Schedule.Imip;
 using RenriVel.HtmlOperations;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail
 {

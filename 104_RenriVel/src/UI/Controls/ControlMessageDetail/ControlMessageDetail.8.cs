@@ -31,6 +31,7 @@ using Xilium.CefGlue.WindowsForms;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using NavigationType = Xilium.CefGlue.CefTransitionType;
 using CefFrameLoadEndEventArgs = Xilium.CefGlue.WindowsForms.LoadEndEventArgs;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail
 {

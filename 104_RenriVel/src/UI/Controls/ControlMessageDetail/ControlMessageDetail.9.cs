@@ -29,6 +29,7 @@ using RenriVel.Utils.Text;
 using RenriVel.Emoji;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.UI.Mail.ImageHandlers;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail;
 

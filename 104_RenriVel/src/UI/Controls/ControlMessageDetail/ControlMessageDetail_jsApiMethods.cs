@@ -31,6 +31,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using jsExtModule = System.Func<string, string>;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail;
 

@@ -27,6 +27,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Utils;
 using RenriVel.UI.Controls.ToolStripMenuItems;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail
 {

@@ -1013,7 +1013,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         /// </summary>
         private void showMailForm(CommunicationHistoryItem item)
         {
-            if (item.Type == CommunicationHistoryItemType.Mail || item.Type == CommunicationHistoryItemType.RSSItem)
+            if (item.Type == CommunicationHistoryItemType.Email || item.Type == CommunicationHistoryItemType.RSSItem)
             {
                 CommonOperations.Open(this.ParentForm, null, (MailItem)item.Object);
             }
@@ -1040,7 +1040,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                     List<IMail> temp = new List<IMail>();
                     foreach (CommunicationHistoryItem item in this.controlDataGrid.SelectedItems)
                     {
-                        if (item.Type == CommunicationHistoryItemType.Mail || item.Type == CommunicationHistoryItemType.RSSItem)
+                        if (item.Type == CommunicationHistoryItemType.Email || item.Type == CommunicationHistoryItemType.RSSItem)
                         {
                             temp.Add((IMail)item.Object);
                         }
@@ -1074,7 +1074,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
                         foreach (CommunicationHistoryItem item in this.controlDataGrid.SelectedItems)
                         {
-                            if (item.Type == CommunicationHistoryItemType.Mail || item.Type == CommunicationHistoryItemType.RSSItem)
+                            if (item.Type == CommunicationHistoryItemType.Email || item.Type == CommunicationHistoryItemType.RSSItem)
                             {
                                 templist.Add((MailItem)item.Object);
                             }
@@ -1105,7 +1105,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                     {
                         Cursor.Current = Cursors.WaitCursor;
 
-                        if (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem)
+                        if (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem)
                         {
                             var mail = ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Object as MailItem;
 
@@ -1187,7 +1187,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 {
                     foreach (CommunicationHistoryItem item in this.controlDataGrid.SelectedItems)
                     {
-                        if (item.Type == CommunicationHistoryItemType.Mail || item.Type == CommunicationHistoryItemType.RSSItem)
+                        if (item.Type == CommunicationHistoryItemType.Email || item.Type == CommunicationHistoryItemType.RSSItem)
                         {
                             templist.Add((MailItem)item.Object);
                         }
@@ -1195,7 +1195,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 }
                 else
                 {
-                    if (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem)
+                    if (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem)
                     {
                         templist.Add((MailItem)((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Object);
                     }
@@ -1257,7 +1257,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         public void Reply()
         {
-            if ((this.controlDataGrid.FocusedItem != null) && (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))
+            if ((this.controlDataGrid.FocusedItem != null) && (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))
             {
                 MailItem mail = ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Object as MailItem;
 
@@ -1278,7 +1278,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         public void ReplyAll()
         {
-            if ((this.controlDataGrid.FocusedItem != null) && (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))
+            if ((this.controlDataGrid.FocusedItem != null) && (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))
             {
                 MailItem mail = ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Object as MailItem;
 
@@ -1315,7 +1315,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             // FocusedItem is cast without a null check, so this method and
             // ForwardCurrentAsOriginal expect a focused row.
-            if (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem)
+            if (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem)
             {
                 MailItem mail = ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Object as MailItem;
 
@@ -1342,7 +1342,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
                 foreach (CommunicationHistoryItem item in this.controlDataGrid.SelectedItems)
                 {
-                    if (item.Type == CommunicationHistoryItemType.Mail || item.Type == CommunicationHistoryItemType.RSSItem)
+                    if (item.Type == CommunicationHistoryItemType.Email || item.Type == CommunicationHistoryItemType.RSSItem)
                     {
                         templist.Add((MailItem)item.Object);
                     }
@@ -1365,7 +1365,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         public void ForwardCurrentAsOriginal()
         {
-            if (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem)
+            if (((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem)
             {
                 MailItem mail = ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Object as MailItem;
 
@@ -1387,7 +1387,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         private void menuItem_Context_Print_Click(object sender, EventArgs e)
         {
             if (!((this.controlDataGrid.FocusedItem != null) &&
-                ((((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))))
+                ((((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))))
             {
                 return;
             }
@@ -1431,7 +1431,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         private void menuItem_Context_ShowMailHeader_Click(object sender, EventArgs e)
         {
             if (!((this.controlDataGrid.FocusedItem != null) &&
-                ((((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))))
+                ((((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))))
             {
                 return;
             }
@@ -1447,7 +1447,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         private void menuItem_Context_ShowMailSource_Click(object sender, EventArgs e)
         {
             if (!((this.controlDataGrid.FocusedItem != null) &&
-                ((((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))))
+                ((((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)this.controlDataGrid.FocusedItem).Type == CommunicationHistoryItemType.RSSItem))))
             {
                 return;
             }
@@ -1475,7 +1475,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
             foreach (CommunicationHistoryItem item in this.controlDataGrid.SelectedItems)
             {
-                if (item.Type == CommunicationHistoryItemType.Mail || item.Type == CommunicationHistoryItemType.RSSItem)
+                if (item.Type == CommunicationHistoryItemType.Email || item.Type == CommunicationHistoryItemType.RSSItem)
                 {
                     temp.Add((MailItem)item.Object);
                 }
@@ -1496,7 +1496,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             // The details popup is cancelled for null entries and for any type other than Mail,
             // RSSItem, IM or Call.
-            if (e.Value == null || e.Value.Type != CommunicationHistoryItemType.Mail && e.Value.Type != CommunicationHistoryItemType.RSSItem &&
+            if (e.Value == null || e.Value.Type != CommunicationHistoryItemType.Email && e.Value.Type != CommunicationHistoryItemType.RSSItem &&
                 e.Value.Type != CommunicationHistoryItemType.IM && e.Value.Type != CommunicationHistoryItemType.Call)
             {
                 e.Cancel = true;
@@ -1538,7 +1538,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             object item = this.controlDataGrid.GetItem(this.controlDataGrid.PointToClient(Control.MousePosition));
             // The menu is cancelled over calls and IM entries. With no item under the pointer the
             // menu still opens.
-            if (item != null && ((CommunicationHistoryItem)item).Type != CommunicationHistoryItemType.Mail && ((CommunicationHistoryItem)item).Type != CommunicationHistoryItemType.RSSItem)
+            if (item != null && ((CommunicationHistoryItem)item).Type != CommunicationHistoryItemType.Email && ((CommunicationHistoryItem)item).Type != CommunicationHistoryItemType.RSSItem)
             {
                 e.Cancel = true;
             }
@@ -1587,7 +1587,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 {
                     var item = (CommunicationHistoryItem)this.controlDataGrid.FocusedItem;
 
-                    if (item.Type == CommunicationHistoryItemType.Mail || item.Type == CommunicationHistoryItemType.RSSItem)
+                    if (item.Type == CommunicationHistoryItemType.Email || item.Type == CommunicationHistoryItemType.RSSItem)
                     {
                         RenriVel.UI.Forms.formMail.ShowMailForm((IMail)item.Object);
                         return;
@@ -1612,7 +1612,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
                 foreach (object item in this.controlDataGrid.SelectedItems)
                 {
-                    if (((CommunicationHistoryItem)item).Type == RenriVel.UI.History.CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)item).Type == CommunicationHistoryItemType.RSSItem)
+                    if (((CommunicationHistoryItem)item).Type == RenriVel.UI.History.CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)item).Type == CommunicationHistoryItemType.RSSItem)
                     {
                         list.Add((MailItem)((CommunicationHistoryItem)item).Object);
                     }
@@ -1629,7 +1629,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
                 foreach (object item in this.controlDataGrid.SelectedItems)
                 {
-                    if (((CommunicationHistoryItem)item).Type == RenriVel.UI.History.CommunicationHistoryItemType.Mail || ((CommunicationHistoryItem)item).Type == CommunicationHistoryItemType.RSSItem)
+                    if (((CommunicationHistoryItem)item).Type == RenriVel.UI.History.CommunicationHistoryItemType.Email || ((CommunicationHistoryItem)item).Type == CommunicationHistoryItemType.RSSItem)
                     {
                         list.Add((MailItem)((CommunicationHistoryItem)item).Object);
                     }

@@ -160,7 +160,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				UseFixedWidth = true,
 				AllowSelection = false,
 				ContentHorizontalAlign = HorizontalAlignment.Center,
-				ContentVerticalAlign = VerticalAlignment.Middle,
+				ContentVerticalAlign = VerticalAlignment.Center,
 				UseBindingImages = true
 			};
 			controlDataGridInvitations.Columns.Add(dataGridColumn);
@@ -170,7 +170,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				UseFixedWidth = true,
 				AllowSelection = false,
 				ContentHorizontalAlign = HorizontalAlignment.Center,
-				ContentVerticalAlign = VerticalAlignment.Middle,
+				ContentVerticalAlign = VerticalAlignment.Center,
 				UseBindingImages = true
 			};
 			controlDataGridInvitations.Columns.Add(dataGridColumn);
@@ -189,7 +189,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				UseFixedWidth = true,
 				AllowSelection = false,
 				ContentHorizontalAlign = HorizontalAlignment.Center,
-				ContentVerticalAlign = VerticalAlignment.Middle,
+				ContentVerticalAlign = VerticalAlignment.Center,
 				UseBindingImages = true
 			};
 			controlDataGridInvitations.Columns.Add(dataGridColumn);

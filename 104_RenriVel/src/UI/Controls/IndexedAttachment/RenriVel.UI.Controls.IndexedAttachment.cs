@@ -507,7 +507,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 							UseGroups = false,
 							HorizontalAlign = System.Windows.Forms.HorizontalAlignment.Center,
 							ContentHorizontalAlign = System.Windows.Forms.HorizontalAlignment.Center,
-							ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Middle,
+							ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center,
 							UseFixedWidth = true,
 							AllowSelection = false,
 							ShowSortArrow = false
@@ -528,8 +528,8 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 							EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.ReadOnly,
 							UseGroups = true,
 							UseCustomBinding = true,
-							GroupIntervals = RenriVel.Utils.DateTimeGroupUtils.GetGroupIntervalsForSize(),
-							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.Interval,
+							GroupIntervals = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroup.GetGroupIntervalsForSize(),
+							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.Intervals,
 							UseLetterLookup = false
 						};
 						column.SetBinding<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem>(
@@ -619,8 +619,8 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						{
 							EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.ReadOnly,
 							UseGroups = true,
-							GroupIntervalsGenerator = RenriVel.Utils.DateTimeGroupUtils.GetGroupIntervalsForUniversalDate,
-							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.Interval,
+							GroupIntervalsGenerator = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroup.GetGroupIntervalsForUniversalDate,
+							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.Intervals,
 							UseLetterLookup = false
 						};
 						column.SetBinding<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem>(
@@ -644,7 +644,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 							// make sure if in one scenario we have the heights of
 							// rows natively set by the data grid that the icons is
 							// properly aligned in the middle, which is the expected thing.
-							ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Middle,
+							ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center,
 							DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.UseImage
 						};
 						break;

@@ -324,7 +324,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
 
         var saveAsColumn = new DataGridColumn(CaptionColumnName, string.Empty, 100)
         {
-            EditMode = EditModeType.NotEditable
+            EditMode = EditModeType.ReadOnly
         };
         saveAsColumn.SetBinding<ContactSuggestion>(item => item.DisplayCaption, null);
         dataGrid.Columns.Add(saveAsColumn);
@@ -338,7 +338,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
 
         var emailColumn = new DataGridColumn(nameof(ContactSuggestion.Detail), string.Empty, 50)
         {
-            EditMode = EditModeType.NotEditable
+            EditMode = EditModeType.ReadOnly
         };
         emailColumn.SetBinding<ContactSuggestion>(item => item.Detail, null);
         dataGrid.Columns.Add(emailColumn);

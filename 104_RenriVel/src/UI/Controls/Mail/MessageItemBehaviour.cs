@@ -426,7 +426,7 @@ namespace RenriVel.UI.Controls
                         name == ReceivedColumnName ? UI_base.Received : name == DeliveredColumnName ? UI_base.Delivered : UI_base.Sent, 120)
                     {
                         DateTimeFormat = dateFormat,
-                        GroupIntervalsGenerator = DateTimeGroupUtils.GetGroupIntervalsForUniversalDate,
+                        GroupIntervalsGenerator = DataGridGroup.GetGroupIntervalsForUniversalDate,
                         GroupTextType = DataGridGroupTextType.Full,
                         UseCustomBinding = true,
                         UseLetterLookup = false

@@ -209,7 +209,7 @@ namespace RenriVel.UI.Controls.Mail
                         DataGridColumn prev = new DataGridColumn(column.Name, RenriVel.Resources.UI_base.Preview, 150)
                         {
                             UseLetterLookup = true,
-                            GroupIntervalsGenerator = RenriVel.Utils.DateTimeGroupUtils.GetGroupIntervalsForUniversalDate,
+                            GroupIntervalsGenerator = DataGridGroup.GetGroupIntervalsForUniversalDate,
                             GroupTextType = DataGridGroupTextType.ReceivedDate, MayContainEmoji = true
 
                         };

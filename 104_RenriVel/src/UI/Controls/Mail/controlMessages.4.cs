@@ -24,6 +24,7 @@ using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
+using GroupInterval = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupInterval;
 
 namespace RenriVel.UI.Controls.Mail
 {
@@ -71,7 +72,7 @@ namespace RenriVel.UI.Controls.Mail
                         column = new DataGridColumn(name, UI_base.Size, 70)
                         {
                             ContentHorizontalAlign = HorizontalAlignment.Right,
-                            GroupIntervals = DateTimeGroupUtils.GetGroupIntervalsForSize(),
+                            GroupIntervals = DataGridGroup.GetGroupIntervalsForSize(),
                             GroupTextType = DataGridGroupTextType.Full,
                             UseCustomBinding = true,
                             UseLetterLookup = false

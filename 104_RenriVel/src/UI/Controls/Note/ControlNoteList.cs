@@ -33,6 +33,7 @@ using UIStrings = RenriVel.Resources.UI_base;
 using CommonOperations = RenriVel.UI.Notes.CommonOperations;
 using CategoryOperations = RenriVel.UI.Categories.CommonOperations;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using GroupInterval = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupInterval;
 
 #nullable enable
 
@@ -1165,7 +1166,7 @@ namespace RenriVel.UI.Controls.Note
                             UseGroups = true,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
-                            ContentVerticalAlign = VerticalAlignment.Middle,
+                            ContentVerticalAlign = VerticalAlignment.Center,
                             UseFixedWidth = true,
                             AllowSelection = false,
                             UseLetterLookup = false
@@ -1184,7 +1185,7 @@ namespace RenriVel.UI.Controls.Note
                     case ColumnNameTitle:
                         return new DataGridColumn(name, UIStrings.Title, 300)
                         {
-                            EditMode = EditModeType.Inline,
+                            EditMode = EditModeType.Editable,
                             UseGroups = true,
                             UseCustomBinding = true,
                         }.SetBinding<NoteItem>(item => item.Title, (item, value) => item.Title = (string?)value);
@@ -1192,7 +1193,7 @@ namespace RenriVel.UI.Controls.Note
                     case ColumnNameCreated:
                         var d = new DataGridColumn(name, UIStrings.Created, 150)
                         {
-                            EditMode = EditModeType.None,
+                            EditMode = EditModeType.ReadOnly,
                             UseGroups = true,
                         };
                         // "g" is the short date and time pattern; the other token is the grid's
@@ -1204,10 +1205,10 @@ namespace RenriVel.UI.Controls.Note
                     case ColumnNameLastModified:
                         var e = new DataGridColumn(name, UIStrings.LastModified, 150)
                         {
-                            EditMode = EditModeType.None,
+                            EditMode = EditModeType.ReadOnly,
                             UseGroups = true,
                         };
-                        e.GroupIntervalsGenerator = DateTimeGroupUtils.GetGroupIntervalsForUniversalDate;
+                        e.GroupIntervalsGenerator = DataGridGroup.GetGroupIntervalsForUniversalDate;
                         e.GroupTextType = DataGridGroupTextType.NearestDateInterval;
                         e.DateTimeFormat = Program.Settings.ShowCompleteDateInNotes ? "g" : "[smart2]";
                         e.UseLetterLookup = false;
@@ -1216,7 +1217,7 @@ namespace RenriVel.UI.Controls.Note
                     case CATEGORY_COLUMN_NAME:
                         return new DataGridColumn(name, UIStrings.Tag, 60)
                         {
-                            EditMode = EditModeType.Inline,
+                            EditMode = EditModeType.Editable,
                             EditStyle = EditStyleType.DropDownList,
                             UseGroups = true,
                             SortFieldCallback = CategoryOperations.LocalizeCategories,
@@ -1244,7 +1245,7 @@ namespace RenriVel.UI.Controls.Note
                     case ColumnNameAccountName:
                         return new DataGridColumn(name, UIStrings.AccountName, 90)
                         {
-                            EditMode = EditModeType.None,
+                            EditMode = EditModeType.ReadOnly,
                             GroupTextType = DataGridGroupTextType.FolderPathText
                         };
                     case ColumnNameAccount:
@@ -1253,10 +1254,10 @@ namespace RenriVel.UI.Controls.Note
                         {
                             UseFixedWidth = true,
                             GroupTextType = DataGridGroupTextType.FolderPathText,
-                            EditMode = EditModeType.None,
+                            EditMode = EditModeType.ReadOnly,
                             DisplayMode = DataGridColumn.DisplayModeType.Images,
                             UseBindingImages = true,
-                            ContentVerticalAlign = VerticalAlignment.Middle
+                            ContentVerticalAlign = VerticalAlignment.Center
                         };
 
                         SetColumnImages(accountCol);

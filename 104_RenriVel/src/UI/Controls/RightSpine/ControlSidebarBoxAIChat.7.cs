@@ -1,3 +1,4 @@
+using MailFlags = RenriVel.Storage.MailFlags;
 namespace RenriVel.UI.Controls.RightSpine
 {
     using System;

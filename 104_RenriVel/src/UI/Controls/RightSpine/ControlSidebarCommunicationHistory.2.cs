@@ -40,6 +40,7 @@ using System.Net.Mime;
 using System.Windows.Forms;
 using WinApi;
 using i18n = RenriVel.Resources.UI;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.RightSpine;
 

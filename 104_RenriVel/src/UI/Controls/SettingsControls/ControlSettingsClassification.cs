@@ -21,6 +21,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Storage.Data;
+using GroupInterval = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupInterval;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {

@@ -246,7 +246,7 @@ public class ControlSettingsOnlineMeetings : ControlSettingsBase
 		{
 			UseBindingImages = true,
 			HorizontalAlign = HorizontalAlignment.Center,
-			ContentVerticalAlign = VerticalAlignment.Middle
+			ContentVerticalAlign = VerticalAlignment.Center
 		};
 		dataGrid_OnlineMeeting_Providers.Columns.Add(dataGridColumn);
 		dataGridColumn = new DataGridColumn(Resources.UI.Forms.SettingsOnlineMeetingsProviderName, 150);

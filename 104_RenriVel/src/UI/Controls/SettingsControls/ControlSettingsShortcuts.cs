@@ -104,7 +104,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 
             shortcutColumName.SetBinding<Shortcut>(item => item.Name);
 
-            shortcutColumName.EditMode = EditModeType.None;
+            shortcutColumName.EditMode = EditModeType.ReadOnly;
 
             dataGrid_Shortcuts.Columns.Add(shortcutColumName);
 
@@ -113,7 +113,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 
             shortcutColumShortcut.SetBinding<Shortcut>(item => item.SequenceString);
 
-            shortcutColumShortcut.EditMode = EditModeType.None;
+            shortcutColumShortcut.EditMode = EditModeType.ReadOnly;
 
             dataGrid_Shortcuts.Columns.Add(shortcutColumShortcut);
 

@@ -15,6 +15,7 @@ using RenriVel.Storage.Schedule.Query;
 using RenriVel.Storage.Task.Query;
 using RenriVel.UI.Schedule;
 using RenriVel.Utils;
+using GroupInterval = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupInterval;
 
 namespace RenriVel.UI.Controls.Tasks;
 
@@ -43,7 +44,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
                         UseFixedWidth = true,
-                        EditMode = EditModeType.Readonly,
+                        EditMode = EditModeType.ReadOnly,
                         AllowSelection = false,
                         UseGroups = false,
                     };
@@ -52,7 +53,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case SummaryColumnName:
                     column = new DataGridColumn(name, UI_base.Title, 260)
                     {
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         UseGroups = false,
                         UseCustomBinding = true,
                         ContextMenuOrder = 4
@@ -64,7 +65,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case DescriptionColumnName:
                     column = new DataGridColumn(name, RenriVel.Resources.UI.Forms.Notes, 260)
                     {
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         UseGroups = false,
                         UseCustomBinding = true,
                         ContextMenuOrder = int.MaxValue
@@ -77,7 +78,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case LocationColumnName:
                     column = new DataGridColumn(name, UI_base.Location, 260)
                     {
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         ContextMenuOrder = int.MaxValue
                     };
                     column.SetBinding<RenriVel.Storage.Application.Task.TaskItem>(
@@ -87,7 +88,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case "Percent":
                     column = new DataGridColumn(name, UI_base.Percent, 70)
                     {
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         UseLetterLookup = false,
                         ContextMenuOrder = int.MaxValue,
                     };
@@ -109,20 +110,20 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         new(null, Controls_base.Completed)
                     };
                     column.GroupIntervals = percentIntervals;
-                    column.GroupTextType = DataGridGroupTextType.Interval;
+                    column.GroupTextType = DataGridGroupTextType.Intervals;
                     break;
 
                 case "Start":
                     column = new DataGridColumn(name, UI_base.Start, 70)
                     {
                         DateTimeFormat = "d",
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         UseLetterLookup = false,
                         ContextMenuOrder = int.MaxValue,
                         GroupIntervalsGenerator =
                             new DataGridColumn.GroupIntervalsGeneratorDelegate(
-                                DateTimeGroupUtils.GetGroupIntervalsForLocalDate),
-                        GroupTextType = DataGridGroupTextType.Interval,
+                                DataGridGroup.GetGroupIntervalsForLocalDate),
+                        GroupTextType = DataGridGroupTextType.Intervals,
                     };
                     column.SetBinding<RenriVel.Storage.Application.Task.TaskItem>(
                         item => item.StartLocal, (item, value) => item.StartLocal = (DateTime)value.EnsureNotNull());
@@ -132,7 +133,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Due, 70)
                     {
                         DateTimeFormat = "d",
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         UseLetterLookup = false,
                         ContextMenuOrder = 1,
                         GroupIntervals = parentControl.ActiveFilterType switch
@@ -140,10 +141,10 @@ public partial class controlTasks : controlTasksNonGenericParent,
                             RenriVel.UI.Tasks.FilterType.Tasks => DateTimeGroupUtils.GetGroupIntervalsForAgenda(
                                 true),
                             RenriVel.UI.Tasks.FilterType.ActiveTasks =>
-                                DateTimeGroupUtils.GetGroupIntervalsForUniversalDate(),
+                                DataGridGroup.GetGroupIntervalsForUniversalDate(),
                             _ => DateTimeGroupUtils.GetGroupIntervalsForAgendaWithPast(),
                         },
-                        GroupTextType = DataGridGroupTextType.Interval,
+                        GroupTextType = DataGridGroupTextType.Intervals,
                         UseCustomBinding = true
                     };
                     column.SetBinding<RenriVel.Storage.Application.Task.TaskItem>(
@@ -155,13 +156,13 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Completed, 70)
                     {
                         DateTimeFormat = "d",
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         UseLetterLookup = false,
                         ContextMenuOrder = int.MaxValue,
                         GroupIntervalsGenerator =
-                            new DataGridColumn.GroupIntervalsGeneratorDelegate(DateTimeGroupUtils
+                            new DataGridColumn.GroupIntervalsGeneratorDelegate(DataGridGroup
                                 .GetGroupIntervalsForUniversalDate),
-                        GroupTextType = DataGridGroupTextType.Interval,
+                        GroupTextType = DataGridGroupTextType.Intervals,
                     };
                     column.SetBinding<RenriVel.Storage.Application.Task.TaskItem>(
                         item => item.Completed, (item, value) => item.Completed = (DateTime)value.EnsureNotNull());
@@ -174,9 +175,9 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         UseLetterLookup = false,
                         ContextMenuOrder = 3,
                         GroupIntervalsGenerator =
-                            new DataGridColumn.GroupIntervalsGeneratorDelegate(DateTimeGroupUtils
+                            new DataGridColumn.GroupIntervalsGeneratorDelegate(DataGridGroup
                                 .GetGroupIntervalsForUniversalDate),
-                        GroupTextType = DataGridGroupTextType.Interval,
+                        GroupTextType = DataGridGroupTextType.Intervals,
                     };
                     // Created is read-only. No setter is given, so in-place edits cannot change
                     // it.
@@ -186,7 +187,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case "AccountName":
                     column = new DataGridColumn(name, UI_base.AccountName, 90)
                     {
-                        EditMode = EditModeType.Readonly,
+                        EditMode = EditModeType.ReadOnly,
                         GroupTextType = DataGridGroupTextType.Text,
                         ContextMenuOrder = int.MaxValue,
                     };
@@ -196,7 +197,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.AccountIcon, 24)
                     {
                         GroupTextType = DataGridGroupTextType.Text,
-                        EditMode = EditModeType.Readonly,
+                        EditMode = EditModeType.ReadOnly,
                         UseFixedWidth = true,
                         DisplayMode = DataGridColumn.DisplayModeType.Icon,
                         UseBindingImages = true,
@@ -208,7 +209,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case StatusColumnName:
                     column = new DataGridColumn(name, UI_base.CompletedCheckbox, 24)
                     {
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         DisplayMode = DataGridColumn.DisplayModeType.Icon,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
@@ -235,7 +236,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case RecurringColumnName:
                     column = new DataGridColumn(name, UI_base.Recurring, 24)
                     {
-                        EditMode = EditModeType.Readonly,
+                        EditMode = EditModeType.ReadOnly,
                         DisplayMode = DataGridColumn.DisplayModeType.Icon,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
@@ -256,7 +257,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case AttachmentColumnName:
                     column = new DataGridColumn(name, UI_base.HasAttachment, 24)
                     {
-                        EditMode = EditModeType.Readonly,
+                        EditMode = EditModeType.ReadOnly,
                         DisplayMode = DataGridColumn.DisplayModeType.Icon,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
@@ -277,7 +278,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case ReminderColumnName:
                     column = new DataGridColumn(name, UI_base.Reminder, 24)
                     {
-                        EditMode = EditModeType.Readonly,
+                        EditMode = EditModeType.ReadOnly,
                         DisplayMode = DataGridColumn.DisplayModeType.Icon,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
@@ -301,7 +302,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case CATEGORY_COLUMN_NAME:
                     column = new DataGridColumn(name, UI_base.Tag, 90)
                     {
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         EditStyle = EditStyleType.DropDown,
                         GroupTextType = DataGridGroupTextType.Text,
                         SortFieldCallback = RenriVel.UI.Categories.CommonOperations.LocalizeCategories,
@@ -316,7 +317,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case "Folder":
                     column = new DataGridColumn(name, UI_base.Folder, 150)
                     {
-                        EditMode = EditModeType.Readonly,
+                        EditMode = EditModeType.ReadOnly,
                         GroupTextType = DataGridGroupTextType.Text,
                         ContextMenuOrder = int.MaxValue,
                     };
@@ -331,8 +332,8 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         EditMode = EditModeType.Custom,
                         GroupIntervalsGenerator =
                             new DataGridColumn.GroupIntervalsGeneratorDelegate(
-                                DateTimeGroupUtils.GetGroupIntervalsForLocalDate),
-                        GroupTextType = DataGridGroupTextType.Interval,
+                                DataGridGroup.GetGroupIntervalsForLocalDate),
+                        GroupTextType = DataGridGroupTextType.Intervals,
                         UseLetterLookup = false,
                         ContextMenuOrder = int.MaxValue,
                     };
@@ -350,7 +351,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Status, 120)
                     {
                         UseCustomBinding = true,
-                        EditMode = EditModeType.InPlaceEdit,
+                        EditMode = EditModeType.Editable,
                         GroupTextType = DataGridGroupTextType.Text,
                         UseGroups = true,
                         ContextMenuOrder = 2

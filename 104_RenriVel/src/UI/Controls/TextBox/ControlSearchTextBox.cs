@@ -271,15 +271,15 @@ public class ControlSearchTextBox : ControlSuggestionTextBox<ControlSearchTextBo
         DataGridColumn dataGridColumn2 = new(DetailColumnName, string.Empty, 100);
         dataGridColumn2.UseCustomBinding = true;
         dataGridColumn2.SetBinding((SearchSuggestion item) => item.Detail, null);
-        dataGridColumn2.EditMode = EditModeType.Never;
+        dataGridColumn2.EditMode = EditModeType.ReadOnly;
         dataGrid.Columns.Add(dataGridColumn2);
         DataGridColumn dataGridColumn3 = new(ResetColumnName, string.Empty, 24)
         {
             DisplayMode = DataGridColumn.DisplayModeType.Image,
             HorizontalAlign = HorizontalAlignment.Center,
             ContentHorizontalAlign = HorizontalAlignment.Center,
-            ContentVerticalAlign = VerticalAlignment.Middle,
-            EditMode = EditModeType.Never,
+            ContentVerticalAlign = VerticalAlignment.Center,
+            EditMode = EditModeType.ReadOnly,
             UseFixedWidth = true
         };
         dataGrid.Columns.Add(dataGridColumn3);
