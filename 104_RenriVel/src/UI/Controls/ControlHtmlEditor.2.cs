@@ -606,6 +606,16 @@ namespace RenriVel.UI.Controls
             }
         }
 
+        /// <summary>
+        /// Raised after a formatting command of the editor's menus was applied.
+        /// </summary>
+        public event EventHandler FormattingApplied;
+
+        private void OnFormattingApplied(object sender, EventArgs e)
+        {
+            FormattingApplied?.Invoke(sender, e);
+        }
+
         private void Table_Properties_Click(object sender, EventArgs e)
         {
             htmlEditorBrowser.InsertOrEditTable();

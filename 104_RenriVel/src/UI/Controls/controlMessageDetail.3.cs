@@ -838,7 +838,7 @@ namespace RenriVel.UI.Controls
                 CefDictionaryValue rectDictionaryCopy = message.Arguments.GetDictionary(2).Copy(true);
                 Rectangle rectSource = getRectFromJSRect(rectDictionaryCopy);
 
-                FileItemType type = CommonOperations.GetAttachmentType(attachments[0]);
+                FileItemType type = global::RenriVel.UI.Mail.CommonOperations.GetAttachmentType(attachments[0]);
 
                 if (type == FileItemType.Email || type == FileItemType.OutlookMessage)
                 {
@@ -868,7 +868,7 @@ namespace RenriVel.UI.Controls
 
             if (attachments.Count > 0)
             {
-                CommonOperations.OpenOrSaveAttachment(GetDialogOwner(), attachments[0]);
+                global::RenriVel.UI.Attachments.CommonOperations.OpenOrSaveAttachment(GetDialogOwner(), attachments[0]);
             }
         }
 

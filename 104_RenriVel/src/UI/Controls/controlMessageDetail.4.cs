@@ -339,11 +339,11 @@ namespace RenriVel.UI.Controls
                     {
                         if (info.MailItem.IsDraft)
                         {
-                            CommonOperations.Open(this.ParentForm, info.MailItem);
+                            global::RenriVel.UI.Mail.CommonOperations.Open(this.ParentForm, info.MailItem);
                         }
                         else
                         {
-                            CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, CommonOperations.MailActionType.Reply, this.ParentForm);
+                            CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, global::RenriVel.UI.Mail.CommonOperations.MailActionType.Reply, this.ParentForm);
                         }
                         break;
                     }

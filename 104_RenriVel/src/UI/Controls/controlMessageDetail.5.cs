@@ -137,7 +137,7 @@ namespace RenriVel.UI.Controls
                     List<Attachment> attachments = getAttachmentsFromAttachmentIds(attachmentIds);
                     FormLongOperation.InitOperation(Resources.UI.Forms.RemovingAttachments, new Action<CancellationToken>(cancellationToken =>
                     {
-                        MailItem newMail = CommonOperations.RemoveAttachments(info.MailItem, attachments, cancellationToken);
+                        MailItem newMail = global::RenriVel.UI.Mail.CommonOperations.RemoveAttachments(info.MailItem, attachments, cancellationToken);
                         // The rewrite runs inside a long operation; the refresh is posted back to
                         // the UI thread with the new mail item that replaces the old one.
                         Marshalling.SafeBeginInvoke(this, new MethodInvoker(() => { Refresh(newMail); }));
@@ -195,31 +195,31 @@ namespace RenriVel.UI.Controls
         private void reply(string messageId)
         {
             if (messages.TryGetValue(messageId, out MailInfo info))
-                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, CommonOperations.MailActionType.Reply, ParentForm);
+                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, global::RenriVel.UI.Mail.CommonOperations.MailActionType.Reply, ParentForm);
         }
 
         private void replyAll(string messageId)
         {
             if (messages.TryGetValue(messageId, out MailInfo info))
-                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, CommonOperations.MailActionType.ReplyAll, ParentForm);
+                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, global::RenriVel.UI.Mail.CommonOperations.MailActionType.ReplyAll, ParentForm);
         }
 
         private void forward(string messageId)
         {
             if (messages.TryGetValue(messageId, out MailInfo info))
-                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, CommonOperations.MailActionType.Forward, ParentForm);
+                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, global::RenriVel.UI.Mail.CommonOperations.MailActionType.Forward, ParentForm);
         }
 
         private void forwardAsOriginal(string messageId)
         {
             if (messages.TryGetValue(messageId, out MailInfo info))
-                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, CommonOperations.MailActionType.ForwardAsOriginal, ParentForm);
+                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, global::RenriVel.UI.Mail.CommonOperations.MailActionType.ForwardAsOriginal, ParentForm);
         }
 
         private void forwardAsAttachment(string messageId)
         {
             if (messages.TryGetValue(messageId, out MailInfo info))
-                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, CommonOperations.MailActionType.ForwardAsAttachment, ParentForm);
+                CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, global::RenriVel.UI.Mail.CommonOperations.MailActionType.ForwardAsAttachment, ParentForm);
         }
 
         private void markAsRead(string messageId)
@@ -275,7 +275,7 @@ namespace RenriVel.UI.Controls
         private void saveas(string messageId)
         {
             if (messages.TryGetValue(messageId, out MailInfo info))
-                CommonOperations.SaveAs(GetDialogOwner(), info.Mail);
+                global::RenriVel.UI.Mail.CommonOperations.SaveAs(GetDialogOwner(), info.Mail);
         }
 
         public void ExpandMails(IEnumerable<IMail> mails)

@@ -186,7 +186,7 @@ namespace RenriVel.UI.Controls.Contact
                 return;
             }
 
-            if (BaseCommonOperations.IsRelevantContactChange(e.PropertyNames))
+            if (global::RenriVel.UI.Contacts.BaseCommonOperations.IsRelevantContactChange(e.PropertyNames))
             {
                 Marshalling.SafeBeginInvokeNoCheck(this, () =>
                 {
@@ -565,7 +565,7 @@ namespace RenriVel.UI.Controls.Contact
                     // are fetched and shown.
                     int allMembers = contact.Members.Count;
                     IEnumerable<DistributionMember> members =
-                        CommonOperations.GetDistributionMembers(contact, MaxContactsShow).ToList();
+                        global::RenriVel.UI.Contacts.CommonOperations.GetDistributionMembers(contact, MaxContactsShow).ToList();
 
                     foreach (DistributionMember member in members)
                     {
@@ -618,7 +618,7 @@ namespace RenriVel.UI.Controls.Contact
                                 {
                                     formSendMail.CreateNew(email.Email).Show();
                                 }
-                            }, CommonOperations.GetEmailTypeNameFromPurpose(email.Purpose), email);
+                            }, global::RenriVel.UI.Contacts.CommonOperations.GetEmailTypeNameFromPurpose(email.Purpose), email);
                     }
 
                     foreach (ContactTelephone telephone in contact.Telephones.Take(telephonesShow))
@@ -630,7 +630,7 @@ namespace RenriVel.UI.Controls.Contact
                                 {
                                     UIUtils.OpenUrl("tel:" + Uri.EscapeDataString(telephone.Telephone));
                                 }
-                            }, CommonOperations.GetPhoneTypeNameFromPurpose(telephone.Purpose), telephone);
+                            }, global::RenriVel.UI.Contacts.CommonOperations.GetPhoneTypeNameFromPurpose(telephone.Purpose), telephone);
                     }
 
                     foreach (ContactHomepage webPage in contact.HomePageURLs.Take(webpagesShow))
@@ -649,7 +649,7 @@ namespace RenriVel.UI.Controls.Contact
 
                                 UIUtils.OpenUrl(url);
                             }
-                        }, CommonOperations.GetURLTypeNameFromPurpose(webPage.Purpose));
+                        }, global::RenriVel.UI.Contacts.CommonOperations.GetURLTypeNameFromPurpose(webPage.Purpose));
                     }
 
                     // This is negative or zero whenever everything fit, and then no link is added.

@@ -37,6 +37,7 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
 using RenriVel.UI.Attachments;
 using RenriVel.IM;
+using Notifier = RenriVel.UI.Notifications.Notifier;
 
 namespace RenriVel.UI.Controls.Contact
 {

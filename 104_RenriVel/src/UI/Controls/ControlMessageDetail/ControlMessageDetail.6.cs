@@ -80,6 +80,14 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             toolstrip.Items.Add(CreateStripButton("stripButton_ViewMailSource", menuItem_Actions_ViewMailSource.Text, MultiResImageResources.MessageSource, ToolStripItemPosition.Secondary));
         }
 
+        /// <summary>
+        /// A tool strip button with the name, text, image and place given.
+        /// </summary>
+        static global::RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton CreateStripButton(string name, string text, RenriVel.Common.UI.ImageList.ImageList image, ToolStripItemPosition position)
+        {
+            return new global::RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton { Name = name, Text = text, ImageList = image, Position = position };
+        }
+
         void menuItem_Context_Reply_Click(object sender, EventArgs e)
         {
             reply(menuContext.Tag as string);

@@ -180,7 +180,7 @@ public partial class ControlMessageDetail
 
 	private void refreshCryptoInfo(ICryptographicDecoder decoder, string messageId)
 	{
-		var js = BaseCommonOperations.GetCryptoJS(decoder, messageId, true);
+		var js = global::RenriVel.UI.Mail.BaseCommonOperations.GetCryptoJS(decoder, messageId, true);
 		ExecuteJavaScriptWithTestAssert(js);
 
 		if (tryGetMail(messageId, out MailDisplayInfo displayInfo))

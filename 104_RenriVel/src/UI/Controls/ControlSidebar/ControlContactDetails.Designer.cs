@@ -26,6 +26,7 @@ using RenriVel.Utils;
 using System.IO;
 using System.Collections.ObjectModel;
 using RenriVel.UI.Controls.RightSpine;
+using RenriVel.Resources.UI;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -214,7 +214,7 @@ namespace RenriVel.UI.Controls.Mail
         await CommonOperations.SaveAsAsync(this.FindForm(), (IEnumerable<MailItem>) list);
     }
 
-    public bool HasAttachments(bool fromContextMenu) => BaseCommonOperations.HasAttachments<MailItem>((IMail) null, (IEnumerable<MailItem>) this.GetActionableItems(fromContextMenu));
+    public bool HasAttachments(bool fromContextMenu) => global::RenriVel.UI.Mail.BaseCommonOperations.HasAttachments<MailItem>((IMail) null, (IEnumerable<MailItem>) this.GetActionableItems(fromContextMenu));
 
     public async void SaveAttachments(bool fromContextMenu) => await this.SaveAttachmentsAsync(fromContextMenu);
 

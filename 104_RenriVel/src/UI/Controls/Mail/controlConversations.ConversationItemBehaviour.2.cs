@@ -774,7 +774,7 @@ namespace RenriVel.UI.Controls.Mail
 							break;
 						}
 					case CATEGORY_COLUMN_NAME:
-						ret = CommonOperations.GetCategoryDisplayNames(mail, parentItemList.Folder);
+						ret = global::RenriVel.UI.Categories.CommonOperations.GetCategoryDisplayNames(mail, parentItemList.Folder);
 						break;
 					case ClassificationColumnName:
 						ret = mail.Classification.GetDisplayName();

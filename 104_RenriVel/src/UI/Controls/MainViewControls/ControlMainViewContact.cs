@@ -339,7 +339,7 @@ namespace RenriVel.UI.Controls.MainViewControls
 		/// </summary>
 		protected async void SaveAttachments()
 		{
-			await CommonOperations.SaveAttachmentsAsync(FindForm(), SelectedItems);
+			await global::RenriVel.UI.Attachments.CommonOperations.SaveAttachmentsAsync(FindForm(), SelectedItems);
 		}
 
 		/// <summary>

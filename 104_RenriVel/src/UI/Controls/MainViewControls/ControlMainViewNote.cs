@@ -221,7 +221,7 @@ public partial class ControlMainViewNote : AutomationViewUserControl, IMainViewC
   }
 
   protected async void SaveAttachments() {
-    await CommonOperations.SaveAttachmentsAsync (FindForm(), SelectedItems);
+    await global::RenriVel.UI.Attachments.CommonOperations.SaveAttachmentsAsync (FindForm(), SelectedItems);
   }
 
   protected IEnumerable<NoteItem> SelectedItems {

@@ -23,6 +23,7 @@ using RenriVel.Common.UI.Themes;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Application.Task;
 using ScheduleItem = RenriVel.Storage.Application.Schedule.ScheduleItem<RenriVel.Storage.Application.Task.TaskItem>;
+using FilterType = RenriVel.UI.Tasks.FilterType;
 
 namespace RenriVel.UI.Controls.MainViewControls
 {
@@ -466,7 +467,7 @@ namespace RenriVel.UI.Controls.MainViewControls
                 FilterType filterType = (FilterType)tag;
                 // A null query means the type needs no restriction, so the provider is left
                 // unfiltered for that step.
-                SubViewQuery = CommonOperations.GetQueryForFilteredFolderType(filterType, Program.Settings);
+                SubViewQuery = global::RenriVel.UI.Tasks.CommonOperations.GetQueryForFilteredFolderType(filterType, Program.Settings);
                 if (SubViewQuery != null)
                 {
                     subProvider = typeFilterableProvider.CreateFilteredViewProvider(SubViewQuery);

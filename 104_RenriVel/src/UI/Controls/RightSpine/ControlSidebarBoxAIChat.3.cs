@@ -280,7 +280,7 @@ namespace RenriVel.UI.Controls.RightSpine
                 if (!AppLinkUtils.TryExecuteAppLink(this, uri, out object? result)
                     && result is LocalAttachmentId id && validationUtils.TryGetAttachmentPath(id, out string copyPath))
                 {
-                    CommonOperations.OpenAttachment(this, null, new LocalUserAttachment(copyPath), null);
+                    global::RenriVel.UI.Attachments.CommonOperations.OpenAttachment(this, null, new LocalUserAttachment(copyPath), null);
                 }
             }
             else

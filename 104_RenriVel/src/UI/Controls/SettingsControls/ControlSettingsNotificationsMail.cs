@@ -11,6 +11,7 @@ using RenriVel.QuickActions;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Mail.Notifications;
 using RenriVel.UI.Notifications;
+using Notifier = RenriVel.UI.Notifications.Notifier;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {
