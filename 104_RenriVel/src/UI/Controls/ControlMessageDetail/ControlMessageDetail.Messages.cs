@@ -68,7 +68,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         }
 
         /// <summary>Runs script in the page once its own script has loaded (else not at all).</summary>
-        private void ExecuteJavaScriptWithTest(string js)
+        protected void ExecuteJavaScriptWithTest(string js)
         {
             webBrowser.ExecuteJavaScript("if (typeof(isLoaded) !== 'undefined') {" + js + "}");
         }

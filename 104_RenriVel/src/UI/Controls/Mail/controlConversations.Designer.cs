@@ -274,14 +274,14 @@ namespace RenriVel.UI.Controls.Mail
             this.menuItem_Context_Reply_ReplyWithAI_TellMeMore,
             this.menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse});
             this.menuItem_Context_Reply_ReplyWithAI.Name = "menuItem_Context_Reply_ReplyWithAI";
-            this.menuItem_Context_Reply_ReplyWithAI.Tag = RenriVel.Protocols.AI.ReplyWithAI.Default;
+            this.menuItem_Context_Reply_ReplyWithAI.Tag = RenriVel.Protocols.AI.ReplyWithAI.Reply;
             resources.ApplyResources(this.menuItem_Context_Reply_ReplyWithAI, "menuItem_Context_Reply_ReplyWithAI");
             this.menuItem_Context_Reply_ReplyWithAI.Click += new System.EventHandler(this.menuItem_Context_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Context_Reply_ReplyWithAI_Reply
             // 
             this.menuItem_Context_Reply_ReplyWithAI_Reply.Name = "menuItem_Context_Reply_ReplyWithAI_Reply";
-            this.menuItem_Context_Reply_ReplyWithAI_Reply.Tag = RenriVel.Protocols.AI.ReplyWithAI.Default;
+            this.menuItem_Context_Reply_ReplyWithAI_Reply.Tag = RenriVel.Protocols.AI.ReplyWithAI.Reply;
             resources.ApplyResources(this.menuItem_Context_Reply_ReplyWithAI_Reply, "menuItem_Context_Reply_ReplyWithAI_Reply");
             this.menuItem_Context_Reply_ReplyWithAI_Reply.Click += new System.EventHandler(this.menuItem_Context_Reply_ReplyWithAI_Click);
             // 
@@ -294,7 +294,7 @@ namespace RenriVel.UI.Controls.Mail
             // menuItem_Context_Reply_ReplyWithAI_ThankYou
             // 
             this.menuItem_Context_Reply_ReplyWithAI_ThankYou.Name = "menuItem_Context_Reply_ReplyWithAI_ThankYou";
-            this.menuItem_Context_Reply_ReplyWithAI_ThankYou.Tag = RenriVel.Protocols.AI.ReplyWithAI.ThankSendingInfo;
+            this.menuItem_Context_Reply_ReplyWithAI_ThankYou.Tag = RenriVel.Protocols.AI.ReplyWithAI.ThankYou;
             resources.ApplyResources(this.menuItem_Context_Reply_ReplyWithAI_ThankYou, "menuItem_Context_Reply_ReplyWithAI_ThankYou");
             this.menuItem_Context_Reply_ReplyWithAI_ThankYou.Click += new System.EventHandler(this.menuItem_Context_Reply_ReplyWithAI_Click);
             // 
@@ -304,14 +304,14 @@ namespace RenriVel.UI.Controls.Mail
             this.menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested,
             this.menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure});
             this.menuItem_Context_Reply_ReplyWithAI_TellMeMore.Name = "menuItem_Context_Reply_ReplyWithAI_TellMeMore";
-            this.menuItem_Context_Reply_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Context_Reply_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             resources.ApplyResources(this.menuItem_Context_Reply_ReplyWithAI_TellMeMore, "menuItem_Context_Reply_ReplyWithAI_TellMeMore");
             this.menuItem_Context_Reply_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_Context_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested
             // 
             this.menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested";
-            this.menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             resources.ApplyResources(this.menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested, "menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested");
             this.menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_Context_Reply_ReplyWithAI_Click);
             // 
@@ -328,7 +328,7 @@ namespace RenriVel.UI.Controls.Mail
             this.menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime,
             this.menuItem_Context_Reply_ReplyWithAI_NotInterested_Never});
             this.menuItem_Context_Reply_ReplyWithAI_NotInterested.Name = "menuItem_Context_Reply_ReplyWithAI_NotInterested";
-            this.menuItem_Context_Reply_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+            this.menuItem_Context_Reply_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             resources.ApplyResources(this.menuItem_Context_Reply_ReplyWithAI_NotInterested, "menuItem_Context_Reply_ReplyWithAI_NotInterested");
             this.menuItem_Context_Reply_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_Context_Reply_ReplyWithAI_Click);
             // 
@@ -342,14 +342,14 @@ namespace RenriVel.UI.Controls.Mail
             // menuItem_Context_Reply_ReplyWithAI_NotInterested_Never
             // 
             this.menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Name = "menuItem_Context_Reply_ReplyWithAI_NotInterested_Never";
-            this.menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+            this.menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             resources.ApplyResources(this.menuItem_Context_Reply_ReplyWithAI_NotInterested_Never, "menuItem_Context_Reply_ReplyWithAI_NotInterested_Never");
             this.menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_Context_Reply_ReplyWithAI_Click);
             // 
             // menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse
             // 
             this.menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse.Name = "menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse";
-            this.menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse.Tag = RenriVel.Protocols.AI.ReplyWithAI.ResolveWithSomebodyElse;
+            this.menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse.Tag = RenriVel.Protocols.AI.ReplyWithAI.ResolveWithSomeoneElse;
             resources.ApplyResources(this.menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse, "menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse");
             this.menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse.Click += new System.EventHandler(this.menuItem_Context_Reply_ReplyWithAI_Click);
             // 
@@ -387,14 +387,14 @@ namespace RenriVel.UI.Controls.Mail
             this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore,
             this.menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse});
             this.menuItem_Context_ReplyAll_ReplyWithAI.Name = "menuItem_Context_ReplyAll_ReplyWithAI";
-            this.menuItem_Context_ReplyAll_ReplyWithAI.Tag = RenriVel.Protocols.AI.ReplyWithAI.Default;
+            this.menuItem_Context_ReplyAll_ReplyWithAI.Tag = RenriVel.Protocols.AI.ReplyWithAI.Reply;
             resources.ApplyResources(this.menuItem_Context_ReplyAll_ReplyWithAI, "menuItem_Context_ReplyAll_ReplyWithAI");
             this.menuItem_Context_ReplyAll_ReplyWithAI.Click += new System.EventHandler(this.menuItem_Context_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_Context_ReplyAll_ReplyWithAI_Reply
             // 
             this.menuItem_Context_ReplyAll_ReplyWithAI_Reply.Name = "menuItem_Context_ReplyAll_ReplyWithAI_Reply";
-            this.menuItem_Context_ReplyAll_ReplyWithAI_Reply.Tag = RenriVel.Protocols.AI.ReplyWithAI.Default;
+            this.menuItem_Context_ReplyAll_ReplyWithAI_Reply.Tag = RenriVel.Protocols.AI.ReplyWithAI.Reply;
             resources.ApplyResources(this.menuItem_Context_ReplyAll_ReplyWithAI_Reply, "menuItem_Context_ReplyAll_ReplyWithAI_Reply");
             this.menuItem_Context_ReplyAll_ReplyWithAI_Reply.Click += new System.EventHandler(this.menuItem_Context_ReplyAll_ReplyWithAI_Click);
             // 
@@ -407,7 +407,7 @@ namespace RenriVel.UI.Controls.Mail
             // menuItem_Context_ReplyAll_ReplyWithAI_ThankYou
             // 
             this.menuItem_Context_ReplyAll_ReplyWithAI_ThankYou.Name = "menuItem_Context_ReplyAll_ReplyWithAI_ThankYou";
-            this.menuItem_Context_ReplyAll_ReplyWithAI_ThankYou.Tag = RenriVel.Protocols.AI.ReplyWithAI.ThankSendingInfo;
+            this.menuItem_Context_ReplyAll_ReplyWithAI_ThankYou.Tag = RenriVel.Protocols.AI.ReplyWithAI.ThankYou;
             resources.ApplyResources(this.menuItem_Context_ReplyAll_ReplyWithAI_ThankYou, "menuItem_Context_ReplyAll_ReplyWithAI_ThankYou");
             this.menuItem_Context_ReplyAll_ReplyWithAI_ThankYou.Click += new System.EventHandler(this.menuItem_Context_ReplyAll_ReplyWithAI_Click);
             // 
@@ -417,14 +417,14 @@ namespace RenriVel.UI.Controls.Mail
             this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested,
             this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure});
             this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Name = "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore";
-            this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             resources.ApplyResources(this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore, "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore");
             this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Click += new System.EventHandler(this.menuItem_Context_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested
             // 
             this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested";
-            this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMore;
+            this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = RenriVel.Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             resources.ApplyResources(this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested, "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested");
             this.menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Click += new System.EventHandler(this.menuItem_Context_ReplyAll_ReplyWithAI_Click);
             // 
@@ -441,7 +441,7 @@ namespace RenriVel.UI.Controls.Mail
             this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime,
             this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never});
             this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Name = "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested";
-            this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+            this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             resources.ApplyResources(this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested, "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested");
             this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Click += new System.EventHandler(this.menuItem_Context_ReplyAll_ReplyWithAI_Click);
             // 
@@ -455,14 +455,14 @@ namespace RenriVel.UI.Controls.Mail
             // menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never
             // 
             this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Name = "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never";
-            this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterested;
+            this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = RenriVel.Protocols.AI.ReplyWithAI.NotInterestedNever;
             resources.ApplyResources(this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never, "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never");
             this.menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Click += new System.EventHandler(this.menuItem_Context_ReplyAll_ReplyWithAI_Click);
             // 
             // menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse
             // 
             this.menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse.Name = "menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse";
-            this.menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse.Tag = RenriVel.Protocols.AI.ReplyWithAI.ResolveWithSomebodyElse;
+            this.menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse.Tag = RenriVel.Protocols.AI.ReplyWithAI.ResolveWithSomeoneElse;
             resources.ApplyResources(this.menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse, "menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse");
             this.menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse.Click += new System.EventHandler(this.menuItem_Context_ReplyAll_ReplyWithAI_Click);
             // 

@@ -276,21 +276,21 @@ partial class controlMessages
 		menuItem_Context_Reply_ReplyWithAI_TellMeMore.Name = "menuItem_Context_Reply_ReplyWithAI_TellMeMore";
 		resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_TellMeMore, "menuItem_Context_Reply_ReplyWithAI_TellMeMore");
 		menuItem_Context_Reply_ReplyWithAI_TellMeMore.DropDownItems.AddRange([menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested, menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure]);
-		menuItem_Context_Reply_ReplyWithAI_TellMeMore.Tag = Protocols.AI.ReplyWithAI.TellMeMore;
+		menuItem_Context_Reply_ReplyWithAI_TellMeMore.Tag = Protocols.AI.ReplyWithAI.TellMeMoreInterested;
 		menuItem_Context_Reply_ReplyWithAI_TellMeMore.Click += menuItem_Context_Reply_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested
 		// 
 		menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested";
 		resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested, "menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested");
-		menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Tag = Protocols.AI.ReplyWithAI.TellMeMore;
+		menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Tag = Protocols.AI.ReplyWithAI.TellMeMoreInterested;
 		menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Click += menuItem_Context_Reply_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure
 		// 
 		menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure";
 		resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure, "menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure");
-		menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure.Tag = Protocols.AI.ReplyWithAI.NotSureYet;
+		menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure.Tag = Protocols.AI.ReplyWithAI.TellMeMoreNotSure;
 		menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure.Click += menuItem_Context_Reply_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_Reply_ReplyWithAI_NotInterested
@@ -298,21 +298,21 @@ partial class controlMessages
 		menuItem_Context_Reply_ReplyWithAI_NotInterested.Name = "menuItem_Context_Reply_ReplyWithAI_NotInterested";
 		resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_NotInterested, "menuItem_Context_Reply_ReplyWithAI_NotInterested");
 		menuItem_Context_Reply_ReplyWithAI_NotInterested.DropDownItems.AddRange([menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime, menuItem_Context_Reply_ReplyWithAI_NotInterested_Never]);
-		menuItem_Context_Reply_ReplyWithAI_NotInterested.Tag = Protocols.AI.ReplyWithAI.NotInterested;
+		menuItem_Context_Reply_ReplyWithAI_NotInterested.Tag = Protocols.AI.ReplyWithAI.NotInterestedNever;
 		menuItem_Context_Reply_ReplyWithAI_NotInterested.Click += menuItem_Context_Reply_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime
 		// 
 		menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime";
 		resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime");
-		menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = Protocols.AI.ReplyWithAI.NotInterestedRightNowMaybeInTheFuture;
+		menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Tag = Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
 		menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime.Click += menuItem_Context_Reply_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_Reply_ReplyWithAI_NotInterested_Never
 		// 
 		menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Name = "menuItem_Context_Reply_ReplyWithAI_NotInterested_Never";
 		resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_NotInterested_Never, "menuItem_Context_Reply_ReplyWithAI_NotInterested_Never");
-		menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Tag = Protocols.AI.ReplyWithAI.NotInterested;
+		menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Tag = Protocols.AI.ReplyWithAI.NotInterestedNever;
 		menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Click += menuItem_Context_Reply_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse
@@ -375,21 +375,21 @@ partial class controlMessages
 		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Name = "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore";
 		resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore, "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore");
 		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.DropDownItems.AddRange([menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested, menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure]);
-		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Tag = Protocols.AI.ReplyWithAI.TellMeMore;
+		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Tag = Protocols.AI.ReplyWithAI.TellMeMoreInterested;
 		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested
 		// 
 		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested";
 		resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested, "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested");
-		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = Protocols.AI.ReplyWithAI.TellMeMore;
+		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = Protocols.AI.ReplyWithAI.TellMeMoreInterested;
 		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure
 		// 
 		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Name = "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure";
 		resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure, "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure");
-		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Tag = Protocols.AI.ReplyWithAI.NotSureYet;
+		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Tag = Protocols.AI.ReplyWithAI.TellMeMoreNotSure;
 		menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_ReplyAll_ReplyWithAI_NotInterested
@@ -397,21 +397,21 @@ partial class controlMessages
 		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Name = "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested";
 		resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_NotInterested, "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested");
 		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.DropDownItems.AddRange([menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime, menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never]);
-		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Tag = Protocols.AI.ReplyWithAI.NotInterested;
+		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Tag = Protocols.AI.ReplyWithAI.NotInterestedNever;
 		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime
 		// 
 		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Name = "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime";
 		resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime, "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime");
-		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = Protocols.AI.ReplyWithAI.NotInterestedRightNowMaybeInTheFuture;
+		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Tag = Protocols.AI.ReplyWithAI.NotInterestedMaybeNextTime;
 		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never
 		// 
 		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Name = "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never";
 		resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never, "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never");
-		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = Protocols.AI.ReplyWithAI.NotInterested;
+		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = Protocols.AI.ReplyWithAI.NotInterestedNever;
 		menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
 		// 
 		// menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse

@@ -429,14 +429,14 @@ namespace RenriVel.UI.Controls.RightSpine
             menuItem_Context_Reply_ReplyWithAI_TellMeMore.Name = "menuItem_Context_Reply_ReplyWithAI_TellMeMore";
             resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_TellMeMore, "menuItem_Context_Reply_ReplyWithAI_TellMeMore");
             menuItem_Context_Reply_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested, menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure });
-            menuItem_Context_Reply_ReplyWithAI_TellMeMore.Tag = Protocols.AI.ReplyWithAI.TellMeMore;
+            menuItem_Context_Reply_ReplyWithAI_TellMeMore.Tag = Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             menuItem_Context_Reply_ReplyWithAI_TellMeMore.Click += menuItem_Context_Reply_ReplyWithAI_Click;
             // 
             // menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested
             // 
             menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested";
             resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested, "menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested");
-            menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Tag = Protocols.AI.ReplyWithAI.TellMeMore;
+            menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Tag = Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             menuItem_Context_Reply_ReplyWithAI_TellMeMore_Interested.Click += menuItem_Context_Reply_ReplyWithAI_Click;
             // 
             // menuItem_Context_Reply_ReplyWithAI_TellMeMore_NotSure
@@ -451,7 +451,7 @@ namespace RenriVel.UI.Controls.RightSpine
             menuItem_Context_Reply_ReplyWithAI_NotInterested.Name = "menuItem_Context_Reply_ReplyWithAI_NotInterested";
             resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_NotInterested, "menuItem_Context_Reply_ReplyWithAI_NotInterested");
             menuItem_Context_Reply_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime, menuItem_Context_Reply_ReplyWithAI_NotInterested_Never });
-            menuItem_Context_Reply_ReplyWithAI_NotInterested.Tag = Protocols.AI.ReplyWithAI.NotInterested;
+            menuItem_Context_Reply_ReplyWithAI_NotInterested.Tag = Protocols.AI.ReplyWithAI.NotInterestedNever;
             menuItem_Context_Reply_ReplyWithAI_NotInterested.Click += menuItem_Context_Reply_ReplyWithAI_Click;
             // 
             // menuItem_Context_Reply_ReplyWithAI_NotInterested_MaybeNextTime
@@ -465,7 +465,7 @@ namespace RenriVel.UI.Controls.RightSpine
             // 
             menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Name = "menuItem_Context_Reply_ReplyWithAI_NotInterested_Never";
             resources.ApplyResources(menuItem_Context_Reply_ReplyWithAI_NotInterested_Never, "menuItem_Context_Reply_ReplyWithAI_NotInterested_Never");
-            menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Tag = Protocols.AI.ReplyWithAI.NotInterested;
+            menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Tag = Protocols.AI.ReplyWithAI.NotInterestedNever;
             menuItem_Context_Reply_ReplyWithAI_NotInterested_Never.Click += menuItem_Context_Reply_ReplyWithAI_Click;
             // 
             // menuItem_Context_Reply_ReplyWithAI_ResolveWithSomeoneElse
@@ -704,14 +704,14 @@ namespace RenriVel.UI.Controls.RightSpine
             menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Name = "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore";
             resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore, "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore");
             menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested, menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure });
-            menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Tag = Protocols.AI.ReplyWithAI.TellMeMore;
+            menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Tag = Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
             // 
             // menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested
             // 
             menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Name = "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested";
             resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested, "menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested");
-            menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = Protocols.AI.ReplyWithAI.TellMeMore;
+            menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Tag = Protocols.AI.ReplyWithAI.TellMeMoreInterested;
             menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_Interested.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
             // 
             // menuItem_Context_ReplyAll_ReplyWithAI_TellMeMore_NotSure
@@ -726,7 +726,7 @@ namespace RenriVel.UI.Controls.RightSpine
             menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Name = "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested";
             resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_NotInterested, "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested");
             menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime, menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never });
-            menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Tag = Protocols.AI.ReplyWithAI.NotInterested;
+            menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Tag = Protocols.AI.ReplyWithAI.NotInterestedNever;
             menuItem_Context_ReplyAll_ReplyWithAI_NotInterested.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
             // 
             // menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_MaybeNextTime
@@ -740,7 +740,7 @@ namespace RenriVel.UI.Controls.RightSpine
             // 
             menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Name = "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never";
             resources.ApplyResources(menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never, "menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never");
-            menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = Protocols.AI.ReplyWithAI.NotInterested;
+            menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Tag = Protocols.AI.ReplyWithAI.NotInterestedNever;
             menuItem_Context_ReplyAll_ReplyWithAI_NotInterested_Never.Click += menuItem_Context_ReplyAll_ReplyWithAI_Click;
             // 
             // menuItem_Context_ReplyAll_ReplyWithAI_ResolveWithSomeoneElse
