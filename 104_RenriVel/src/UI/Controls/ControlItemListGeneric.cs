@@ -1094,18 +1094,18 @@ namespace RenriVel.UI.Controls
 			// always has a stable order.
 			SortField primary = behaviourHandler.GetSortField(config.PrimarySortColumn) ?? new SortField("id", SortField.SortOrder.Ascending);
 			var sortOrder = config.PrimarySortOrder;
-			if (sortOrder == ColumnSortOrder.Default && config.PrimarySortColumn != null)
+			if (sortOrder == SortOrder.None && config.PrimarySortColumn != null)
 				sortOrder = GetDefaultSortOrder(config.PrimarySortColumn);
-			if (sortOrder == ColumnSortOrder.Descending)
+			if (sortOrder == SortOrder.Descending)
 				primary = primary.ReverseDirection();
 
 			SortField secondary = behaviourHandler.GetSortField(config.SecondarySortColumn);
 			sortOrder = config.SecondarySortOrder;
-			if (sortOrder == ColumnSortOrder.Default && config.SecondarySortColumn != null)
+			if (sortOrder == SortOrder.None && config.SecondarySortColumn != null)
 				sortOrder = GetDefaultSortOrder(config.SecondarySortColumn);
 			// The secondary field may be null here. ReverseDirection on it relies on a Descending
 			// order never being set without a secondary column.
-			if (sortOrder == ColumnSortOrder.Descending)
+			if (sortOrder == SortOrder.Descending)
 				secondary = secondary.ReverseDirection();
 
 			// A secondary field equal to the primary adds nothing and is dropped. The result has

@@ -537,7 +537,7 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
                 }
 
                 // The column order in the list is the default display order for this kind.
-                return new ColumnConfig(kind, columnItems.ToArray(), sortedItem.Name, ColumnSortOrder.Ascending, multiline);
+                return new ColumnConfig(kind, columnItems.ToArray(), sortedItem.Name, SortOrder.Ascending, multiline);
             }
             else if (isAttachmentConfig)
             {
@@ -560,7 +560,7 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
                     columnItems.Add(new ColumnItem(AccountColumnName, 24));
                 }
 
-                return new ColumnConfig(kind, columnItems.ToArray(), sortedItem.Name, ColumnSortOrder.Ascending, multiline);
+                return new ColumnConfig(kind, columnItems.ToArray(), sortedItem.Name, SortOrder.Ascending, multiline);
             }
 
             // Kinds not handled here have no contact column configuration.

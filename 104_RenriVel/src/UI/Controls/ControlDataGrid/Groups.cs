@@ -119,6 +119,14 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// The group's row at the index.
+        /// </summary>
+        public object this[int index]
+        {
+            get { return this.dataSource[index]; }
+        }
+
+        /// <summary>
         /// Description for Label.
         /// </summary>
         public string Label

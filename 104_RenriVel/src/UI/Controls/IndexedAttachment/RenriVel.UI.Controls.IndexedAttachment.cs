@@ -771,7 +771,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 					columns.Add(new ColumnItem(ColumnNameAccount, 120));
 				}
 				columns.Add(new ColumnItem(ColumnNameAccountIcon, 24));
-				return new ColumnConfig(kind, columns.ToArray(), ColumnNameDate, ColumnSortOrder.Descending, multiline);
+				return new ColumnConfig(kind, columns.ToArray(), ColumnNameDate, SortOrder.Descending, multiline);
 			}
             public override RenriVel.UI.DataObjects.BaseDataObject GetDataObject(System.Collections.Generic.IEnumerable<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem> items)
 			{

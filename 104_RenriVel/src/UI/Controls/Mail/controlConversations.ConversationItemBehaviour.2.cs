@@ -451,7 +451,7 @@ namespace RenriVel.UI.Controls.Mail
 					var defaultSortColumn = send ? (secondarySortColumn?.Name ?? string.Empty) : (primarySortColumn?.Name ?? string.Empty);
 					// The same column is used for both sort slots, with default-valued sort
 					// orders.
-					return new ColumnConfig(kind, columns.ToArray(), new string[] { defaultSortColumn, defaultSortColumn }, new ColumnSortOrder[2], multiline);
+					return new ColumnConfig(kind, columns.ToArray(), new string[] { defaultSortColumn, defaultSortColumn }, new SortOrder[2], multiline);
 				}
 
 				return null;

@@ -728,7 +728,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 				// Both sort slots name the time column of the view, or an empty string when no
 				// time column was added. Two default sort orders go with them.
 				return new(kind, columns.ToArray(), [timeColumnName ?? string.Empty, timeColumnName ?? string.Empty],
-					new ColumnSortOrder[2], multiline);
+					new SortOrder[2], multiline);
 			}
 
 			return null;

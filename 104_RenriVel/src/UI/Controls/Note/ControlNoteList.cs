@@ -1347,7 +1347,7 @@ namespace RenriVel.UI.Controls.Note
 
                 // The default sort is newest last modified first, which matches
                 // GetDefaultSortOrder for that column.
-                return new ColumnConfig(kind, columns.ToArray(), sortCol.Name, ColumnSortOrder.Descending, multiline);
+                return new ColumnConfig(kind, columns.ToArray(), sortCol.Name, SortOrder.Descending, multiline);
             }
 
             public override BaseDataObject GetDataObject(IEnumerable<NoteItem> items)

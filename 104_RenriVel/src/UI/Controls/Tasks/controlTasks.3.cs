@@ -231,9 +231,9 @@ namespace RenriVel.UI.Controls.Tasks
                     // earliest due first and then newest created.
                     var sortOrders = kind switch
                     {
-                        ColumnConfigKind.Widget => new ColumnSortOrder[] { ColumnSortOrder.Descending, ColumnSortOrder.Descending },
-                        ColumnConfigKind.CalendarAgendaLeftSplitter => new ColumnSortOrder[] { ColumnSortOrder.Descending, ColumnSortOrder.Descending },
-                        _ => new ColumnSortOrder[] { ColumnSortOrder.Ascending, ColumnSortOrder.Descending }
+                        ColumnConfigKind.Widget => new SortOrder[] { SortOrder.Descending, SortOrder.Descending },
+                        ColumnConfigKind.CalendarAgendaLeftSplitter => new SortOrder[] { SortOrder.Descending, SortOrder.Descending },
+                        _ => new SortOrder[] { SortOrder.Ascending, SortOrder.Descending }
                     };
 
                     // The sort field names must match columns added above; Completed is added
