@@ -10,6 +10,8 @@ namespace RenriVel.Resources {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     internal class UI_base {
+        internal static string Authorize => "Authorize";
+        internal static string Recommended => "Recommended";
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -5,6 +5,7 @@ namespace RenriVel.Resources.UI
     internal partial class Controls_base
     {
         internal static string UseServerSearch => "Search on server";
+        internal static string UsersAreTyping => "{0} are typing...";
         internal static string StartSearch => "Search";
         internal static string StartSearchWithPrompt => "Search, or ask AI with {0}";
         internal static string SearchedTimeInRecentSearchesSuggestions => "{0} ago";

@@ -145,7 +145,7 @@ namespace RenriVel.UI.Controls
 		{
 			// Height follows the font plus 6 scaled pixels of padding, recomputed on font change
 			// and handle creation.
-			this.Height = this.Font.Height + this.Scale(6);
+			this.Height = this.Font.Height + ScaleUtils.Scale(this, 6);
 		}
 	}
 }

@@ -450,7 +450,7 @@ namespace RenriVel.UI.Controls
 				Rectangle boundsRectangle = new Rectangle(arrowRectangle.Left + arrowRectangle.Width - size.Width - 2,
 						arrowRectangle.Top + (arrowRectangle.Height - size.Height) / 2, size.Width, size.Height);
 				// select image which will be the most appropriate for the desired size to avoid layout problems
-				e.Graphics.DrawImage(MultiResImageResources.ArrowDownGray.GetSuitableImageForSize(size), boundsRectangle);
+				e.Graphics.DrawImage(ImageResources.ArrowDownGray.GetSuitableImageForSize(size), boundsRectangle);
 			}
 			else
 			{
@@ -535,7 +535,7 @@ namespace RenriVel.UI.Controls
 		#endregion // Events
 
 		#region Editing
-		private void enterEditMode()
+		protected void enterEditMode()
 		{
 			string currentText = this.Text;
 

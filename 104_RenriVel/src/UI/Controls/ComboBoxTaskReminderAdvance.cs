@@ -63,9 +63,9 @@ public class ComboBoxTaskReminderAdvance : ComboBoxWithDataGrid
         {
             int selected = SelectedIndex;
 
-			// An unselected or out-of-range index reads as OnTime.
+			// An unselected or out-of-range index reads as None.
 			if (selected < 0 || selected > 10)
-                return TaskReminderAdvance.OnTime;
+                return TaskReminderAdvance.None;
 			else
 				return (TaskReminderAdvance)selected;
         }

@@ -74,7 +74,7 @@ namespace RenriVel.UI.Controls
 
 		public override object GetDataObject()
 		{
-			return ContactDataObject.Create(new ContactItem[] { Contact });
+			return ContactDataObject.Create(new ContactItem[] { Contact }, null);
 		}
 	}
 }

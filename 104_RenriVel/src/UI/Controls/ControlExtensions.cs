@@ -1,3 +1,4 @@
+using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Controls

@@ -344,7 +344,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
         }
 
-        private int CurrentGroupHeaderHeight
+        internal int CurrentGroupHeaderHeight
         {
             get { return Math.Max(1, DisplaySettingsManager.Instance.Scale(groupHeaderHeight)); }
         }

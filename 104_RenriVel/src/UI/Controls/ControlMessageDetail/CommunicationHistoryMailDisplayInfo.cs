@@ -12,7 +12,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
     public class CommunicationHistoryMailDisplayInfo : MailDisplayInfo
     {
         public override MessageDisplayInfoType MessageDisplayInfoType =>
-            MessageDisplayInfoType.CommunicationHistory;
+            MessageDisplayInfoType.CommunicationHistoryMail;
 
         public CommunicationHistoryMailDisplayInfo( ControlMessageDetail owner, IMail mail, SecurityManager securityManager, PassphraseSource passphraseSource )
             : base(owner, mail, securityManager, passphraseSource)

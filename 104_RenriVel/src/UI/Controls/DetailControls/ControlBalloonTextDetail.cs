@@ -513,7 +513,7 @@ public class ControlBalloonTextDetail : ControlBalloonDetail
             var kv = linkPositions.FirstOrDefault(kv => kv.Key.Contains(e.Location));
             if (kv.Value is not null)
             {
-                UIUtils.OpenUrl(kv.Value);
+                UIUtils.OpenUrl(kv.Value.OriginalString);
             }
         }
     }

@@ -3,6 +3,7 @@ using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlTreeView;
 using RenriVel.UI.Controls.ToolStripControls;
+using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
 
 namespace RenriVel.UI.Controls.Folders
 {

@@ -411,7 +411,7 @@ namespace RenriVel.UI.Controls.RightSpine
             // A press on a line is left for the click in OnMouseUp.
             if (mouseOverLine == null && e.Button == MouseButtons.Left && this.Contact != null)
             {
-                var dataObject = ContactDataObject.Create(new[] { this.Contact });
+                var dataObject = ContactDataObject.Create(new[] { this.Contact }, null);
                 BaseDataObject.DoDragDrop(this, dataObject, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link | DragDropEffects.Scroll);
             }
         }
@@ -798,7 +798,7 @@ namespace RenriVel.UI.Controls.RightSpine
                 // is ignored, and nothing is copied.
                 Cursor.Current = Cursors.WaitCursor;
 
-                var dataObject = ContactDataObject.Create(new[] { this.Contact });
+                var dataObject = ContactDataObject.Create(new[] { this.Contact }, null);
                 // Cut only sets the preferred effect to Move. The contact stays here until the
                 // target acts on it.
                 dataObject.PreferredDropEffect = cut ? DragDropEffects.Move : DragDropEffects.Copy;

@@ -65,7 +65,7 @@ public partial class ControlSettingsLayout : ControlSettingsBase
         else if (isMailPanelOnTheBottom)
             Program.Settings.MailPanelPositionOptions = MailPanelPosition.Bottom;
         else
-            Program.Settings.MailPanelPositionOptions = MailPanelPosition.RightOrLeft;
+            Program.Settings.MailPanelPositionOptions = MailPanelPosition.Right;
     }
 
     /// <summary>

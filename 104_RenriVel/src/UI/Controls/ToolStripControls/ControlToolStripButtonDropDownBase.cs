@@ -15,7 +15,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
     public abstract class ControlToolStripButtonDropDownBase : ControlToolStripButton
     {
         private IContainer components;
-        private PopupWindowHelper popupWindowHelper;
+        private RenriVel.Common.UI.PopupWindowHelper popupWindowHelper;
         private Control containedControl;
 
         protected abstract Control CreateDropDownControl();
@@ -32,7 +32,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
             }
         }
 
-        protected PopupWindowHelper popupHelper
+        protected RenriVel.Common.UI.PopupWindowHelper popupHelper
         {
             get { return popupWindowHelper; }
         }
