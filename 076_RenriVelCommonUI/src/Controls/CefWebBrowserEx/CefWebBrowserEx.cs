@@ -172,6 +172,64 @@ public class CefWebBrowserEx : CefWebBrowser
 
     public Keys ZoomOriginalKeys { get; set; } = Keys.Control | Keys.D0;
 
+    private int zoom = 100;
+
+    /// <summary>
+    /// Zoom of the page in percent, kept within MinZoom and MaxZoom; a ZoomChanging handler that
+    /// sets Handled keeps the zoom as it is.
+    /// </summary>
+    [DefaultValue(100)]
+    public int Zoom
+    {
+        get { return zoom; }
+        set
+        {
+            int newZoom = Math.Max(MinZoom, Math.Min(MaxZoom, value));
+            if (newZoom == zoom)
+                return;
+            var e = new ZoomChangingEventArgs(newZoom);
+            OnZoomChanging(e);
+            if (e.Handled)
+                return;
+            zoom = newZoom;
+            // CEF zoom levels are powers of 1.2: level 0 is 100 %, each level up 20 % more.
+            Browser?.GetHost()?.SetZoomLevel(Math.Log(zoom / 100.0) / Math.Log(1.2));
+            OnZoomChanged(EventArgs.Empty);
+        }
+    }
+
+    /// <summary>Zooms in by 10 %; false when the zoom did not change.</summary>
+    public bool ZoomIn()
+    {
+        int old = Zoom;
+        Zoom = old + 10;
+        return Zoom != old;
+    }
+
+    /// <summary>Zooms out by 10 %; false when the zoom did not change.</summary>
+    public bool ZoomOut()
+    {
+        int old = Zoom;
+        Zoom = old - 10;
+        return Zoom != old;
+    }
+
+    /// <summary>Goes back to 100 %; false when the zoom did not change.</summary>
+    public bool ZoomOriginal()
+    {
+        int old = Zoom;
+        Zoom = 100;
+        return Zoom != old;
+    }
+
+    /// <summary>
+    /// Escapes text for use inside a double-quoted JavaScript string literal.
+    /// </summary>
+    public static string FormatStringForJS(string text)
+    {
+        return RenriVel.HtmlOperations.JsUtils.JavaScriptStringEncodeNoXmlEmbed(text, true);
+    }
+
     /// <summary>
     /// The native window of the browser; zero while there is none.
     /// </summary>

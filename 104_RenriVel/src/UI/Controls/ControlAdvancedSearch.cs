@@ -505,7 +505,7 @@ namespace RenriVel.UI.Controls
 		{
 			var type = EmailFieldType.None;
 
-			if (SearchItemType == ItemType.Message)
+			if (SearchItemType == ItemType.Mail)
 			{
 				var hasOnlyIncomingFolders = true;
 				var hasOnlyOutcomingFolders = true;
@@ -547,13 +547,13 @@ namespace RenriVel.UI.Controls
 
 			// Removals run before the ensure calls, so at most one of from, recipient and email
 			// remains afterwards.
-			if (type != EmailFieldType.From) controlSearchComposer.RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "from" }, ItemType.Message), true);
-			if (type != EmailFieldType.Recipients) controlSearchComposer.RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "recipient" }, ItemType.Message), true);
-			if (type != EmailFieldType.Email) controlSearchComposer.RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "email" }, ItemType.Message), true);
+			if (type != EmailFieldType.From) controlSearchComposer.RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "from" }, ItemType.Mail), true);
+			if (type != EmailFieldType.Recipients) controlSearchComposer.RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "recipient" }, ItemType.Mail), true);
+			if (type != EmailFieldType.Email) controlSearchComposer.RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "email" }, ItemType.Mail), true);
 
-			if (type == EmailFieldType.From) controlSearchComposer.EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "from" }, ItemType.Message), true);
-			if (type == EmailFieldType.Recipients) controlSearchComposer.EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "recipient" }, ItemType.Message), true);
-			if (type == EmailFieldType.Email) controlSearchComposer.EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "email" }, ItemType.Message), true);
+			if (type == EmailFieldType.From) controlSearchComposer.EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "from" }, ItemType.Mail), true);
+			if (type == EmailFieldType.Recipients) controlSearchComposer.EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "recipient" }, ItemType.Mail), true);
+			if (type == EmailFieldType.Email) controlSearchComposer.EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "email" }, ItemType.Mail), true);
 		}
 
 		private enum EmailFieldType

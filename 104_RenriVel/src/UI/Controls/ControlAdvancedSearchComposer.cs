@@ -332,13 +332,13 @@ namespace RenriVel.UI.Controls
 		{
 			switch (SearchItemType)
 			{
-				case ItemType.MailMessage:
+				case ItemType.Mail:
 					ensureCondition(QueryTextConverter.GetComposedConditionByKey(new string[0], SearchItemType), true);
 					ensureCondition(QueryTextConverter.GetComposedConditionByKey(new string[] { "read" }, SearchItemType), true);
 					ensureCondition(QueryTextConverter.GetComposedConditionByKey(new string[] { "flag" }, SearchItemType), true);
 					ensureCondition(QueryTextConverter.GetComposedConditionByKey(new string[] { "tag" }, SearchItemType), true);
 					break;
-				case ItemType.CalendarEvent:
+				case ItemType.Event:
 				case ItemType.Task:
 					ensureCondition(QueryTextConverter.GetComposedConditionByKey(new string[0], SearchItemType), true);
 					ensureCondition(QueryTextConverter.GetComposedConditionByKey(new string[] { "flag" }, SearchItemType), true);

@@ -462,7 +462,7 @@ namespace RenriVel.UI.Controls
           {
             MessageBox.Show(Parent,
                             operationException.Message,
-                            Forms.ErrorTitle,
+                            global::RenriVel.Resources.UI.Forms.ErrorTitle,
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Warning);
           }
@@ -470,7 +470,7 @@ namespace RenriVel.UI.Controls
           {
             MessageBox.Show(Parent,
                             operationException.Message,
-                            Forms.ErrorTitle,
+                            global::RenriVel.Resources.UI.Forms.ErrorTitle,
                             MessageBoxButtons.OK,
                             MessageBoxIcon.Warning);
           }

@@ -308,7 +308,7 @@ namespace RenriVel.UI.Controls
 					ListViewItem listViewItem = new ListViewItem(attachment.FileName, iconListManager.AddNonexistingFileIcon(attachment.FileName));
 					// A mail attachment is wrapped around its MIME part's content stream, so the
 					// stream has to stay readable until the item is saved.
-					listViewItem.Tag = new AttachmentInfo(new AttachmentComposer(AttachmentType.Local, attachment.FileName, String.Empty, attachment.MimePart.ContentStream, attachmentsItem), true);
+					listViewItem.Tag = new AttachmentInfo(new AttachmentComposer(AttachmentType.Local, attachment.FileName, String.Empty, attachment.ContentStream, attachmentsItem), true);
 
 					listAttachments.Items.Add(listViewItem);
 				}

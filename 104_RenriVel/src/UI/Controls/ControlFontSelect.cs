@@ -260,7 +260,7 @@ namespace RenriVel.UI.Controls
 			int[] sizeArray = { 8, 9, 10, 11, 12, 14, 16, 18, 20, 22, 24, 26, 28, 36, 48, 72 };
 
 			// Int32.MaxValue lets the single column take whatever width the grid has.
-			ControlDataGrid.DataGridColumn valueColumn = new ControlDataGrid.DataGridColumn(
+			RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn valueColumn = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(
 																					"value",
 																					Int32.MaxValue);
 			valueColumn.Binding = "StringValue";

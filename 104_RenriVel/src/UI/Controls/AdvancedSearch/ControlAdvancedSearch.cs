@@ -263,7 +263,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 		private void refreshIncludeArchiveVisibility()
 		{
-			checkIncludeArchive.Visible = itemType == ItemType.MailMessage;
+			checkIncludeArchive.Visible = itemType == ItemType.Mail;
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -1049,7 +1049,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 		{
 			switch (SearchItemType)
 			{
-				case ItemType.MailMessage:
+				case ItemType.Mail:
 					// An empty key list selects the default condition, the plain text row.
 					// Defaults are marked Edited, so loading a query clears them instead of
 					// removing them.
@@ -1062,20 +1062,20 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "within" }, SearchItemType), true);
 					break;
 
-				case ItemType.CalendarEvent:
-				case ItemType.TaskItem:
+				case ItemType.Event:
+				case ItemType.Task:
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(Array.Empty<string>(), SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "doesnthave" }, SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "tag" }, SearchItemType), true);
 					break;
 
-				case ItemType.ContactItem:
+				case ItemType.Contact:
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(Array.Empty<string>(), SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "doesnthave" }, SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "tag" }, SearchItemType), true);
 					break;
 
-				case ItemType.NoteItem:
+				case ItemType.Note:
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(Array.Empty<string>(), SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "doesnthave" }, SearchItemType), true);
 					EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "title" }, SearchItemType), true);
@@ -1106,7 +1106,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 		{
 			var emailControlType = EmailFieldType.None;
 
-			if (SearchItemType == ItemType.MailMessage)
+			if (SearchItemType == ItemType.Mail)
 			{
 				// folderContainsSent stays true unless a Drafts, Outbox or Sent folder is in
 				// scope. In that case the recipient row replaces the from row. For other item
@@ -1137,22 +1137,22 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			// Only empty rows are removed, so a value the user typed survives a scope change.
 			if (emailControlType != EmailFieldType.From)
 			{
-				RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "from" }, ItemType.MailMessage), true);
+				RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "from" }, ItemType.Mail), true);
 			}
 
 			if (emailControlType != EmailFieldType.Recipients)
 			{
-				RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "recipient" }, ItemType.MailMessage), true);
+				RemoveCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "recipient" }, ItemType.Mail), true);
 			}
 
 			if (emailControlType == EmailFieldType.From)
 			{
-				EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "from" }, ItemType.MailMessage), true);
+				EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "from" }, ItemType.Mail), true);
 			}
 
 			if (emailControlType == EmailFieldType.Recipients)
 			{
-				EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "recipient" }, ItemType.MailMessage), true);
+				EnsureCondition(QueryTextConverter.GetComposedConditionByKey(new[] { "recipient" }, ItemType.Mail), true);
 			}
 		}
 
@@ -1302,7 +1302,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 
 		private static bool SupportsCurrentAccountScope(ItemType itemType)
 		{
-			return itemType is ItemType.MailMessage or ItemType.CalendarEvent or ItemType.TaskItem or ItemType.NoteItem or ItemType.ContactItem or ItemType.DocumentItem;
+			return itemType is ItemType.Mail or ItemType.Event or ItemType.Task or ItemType.Note or ItemType.Contact or ItemType.DocumentItem;
 		}
 
 		private IComposedConditionItem RewriteConditionItem(IComposedConditionItem composedCondition)

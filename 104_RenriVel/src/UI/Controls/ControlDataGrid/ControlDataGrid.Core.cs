@@ -352,7 +352,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// <summary>
         /// Height of the column header strip as shown: 0 when the header is hidden.
         /// </summary>
-        private int ShownColumnHeaderHeight
+        internal int ShownColumnHeaderHeight
         {
             get { return showColumnHeader ? DisplaySettingsManager.Instance.Scale(columnHeaderHeight) : 0; }
         }

@@ -487,7 +487,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             this.controlSidebarSearch.DontShowContextMenuIfMouseOutOfPadding = true;
             this.controlSidebarSearch.MaxEntries = 0;
             this.controlSidebarSearch.Name = "controlSidebarSearch";
-            this.controlSidebarSearch.SearchedItemType = RenriVel.Storage.Application.ItemType.Messages;
+            this.controlSidebarSearch.SearchedItemType = RenriVel.Storage.Application.ItemType.Mail;
             this.controlSidebarSearch.FilterChanged += new System.EventHandler(this.controlSidebarSearch_FilterChanged);
             this.controlSidebarSearch.FilterClear += new System.EventHandler<ControlSearchTextBox.FilterClearEventArgs>(this.controlSidebarSearch_FilterClear);
             this.controlSidebarSearch.KeyDown += new System.Windows.Forms.KeyEventHandler(this.controlSidebarSearch_KeyDown);

@@ -422,7 +422,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			this.InitializeComponent();
 
-			this.menuItem_Context_Categorize.SetCategoryGroup(this, ItemType.ToDoItem, true);
+			this.menuItem_Context_Categorize.SetCategoryGroup(this, ItemType.Task, true);
 
             if (!UIUtils.DesignMode)
 			{

@@ -98,7 +98,7 @@ namespace RenriVel.UI.Controls.Folders
 				switch (ParentItemType)
 				{
 					case ItemType.Mail    : return 0;
-					case ItemType.Appointment : return 1;
+					case ItemType.Event : return 1;
 					case ItemType.Task    : return 2;
 					case ItemType.Contact   : return 3;
 					case ItemType.Note    : return 4;
@@ -133,7 +133,7 @@ namespace RenriVel.UI.Controls.Folders
 
 					break;
 
-				case ItemType.Appointment  : ImageList = MultiResImageResources.Month; break;
+				case ItemType.Event  : ImageList = MultiResImageResources.Month; break;
 				case ItemType.Task   : ImageList = MultiResImageResources.Task; break;
 				case ItemType.Contact: ImageList = MultiResImageResources.UserOutline; break;
 				case ItemType.Note   : ImageList = MultiResImageResources.Note; break;

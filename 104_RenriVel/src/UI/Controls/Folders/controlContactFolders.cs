@@ -50,7 +50,7 @@ namespace RenriVel.UI.Controls.Folders
 
             menuItem_Context_FolderColor.ShowClearColor = true;
         }
-        public override ItemType SearchFolderItemType => ItemType.ContactItem;
+        public override ItemType SearchFolderItemType => ItemType.Contact;
 
         protected override void SpecializeFolderNode(FolderTreeNode folderNode, string changedPropertyName = null)
         {

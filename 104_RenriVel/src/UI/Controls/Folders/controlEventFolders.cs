@@ -30,7 +30,7 @@ namespace RenriVel.UI.Controls.Folders
             this.treeView.KeyDown += new KeyEventHandler(this.treeView_KeyDown);
 		}
 
-		public override ItemType SearchFolderItemType => ItemType.EventItem;
+		public override ItemType SearchFolderItemType => ItemType.Event;
 
 		public override void SelectDefaultFolder()
 		{

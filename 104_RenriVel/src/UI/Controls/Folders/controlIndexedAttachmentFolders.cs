@@ -560,7 +560,7 @@ namespace RenriVel.UI.Controls.Folders
 				return false;
 
 			// Don't show indexed attachments for accounts which support none of the indexed item types
-			if (!AccountUtils.SupportsItemType(account, ItemType.Mail | ItemType.Contact | ItemType.Calendar | ItemType.Task | ItemType.Note))
+			if (!AccountUtils.SupportsItemType(account, ItemType.Mail | ItemType.Contact | ItemType.Event | ItemType.Task | ItemType.Note))
 				return false;
 
 			// Loop every folder and get the folders which the account has
@@ -661,7 +661,7 @@ namespace RenriVel.UI.Controls.Folders
 				{
 					list.Add(calendarAccount);
 
-					var node = new IndexedAttachmentTypeTreeNode(this, calendarAccount, ItemType.Calendar, Forms_base.Calendar);
+					var node = new IndexedAttachmentTypeTreeNode(this, calendarAccount, ItemType.Event, Forms_base.Calendar);
 					fn.Nodes.Add(node);
 				}
 
@@ -778,7 +778,7 @@ namespace RenriVel.UI.Controls.Folders
 			allGlobalFolders.Add(n2);
 
 			// 'Calendar' item type node
-			IndexedAttachmentTypeTreeNode n4 = new IndexedAttachmentTypeTreeNode(this, ItemType.Calendar, Forms_base.Calendar);
+			IndexedAttachmentTypeTreeNode n4 = new IndexedAttachmentTypeTreeNode(this, ItemType.Event, Forms_base.Calendar);
 			allGlobalFolders.Add(n4);
 
 			// 'Tasks' item type node

@@ -206,7 +206,7 @@ public class controlMailUserFolders : controlMailFolders {
         }
         treeView.LabelEdit = true;
         treeView.AllowDrop = true;
-        CategoryTypes = ItemType.MailMessage;
+        CategoryTypes = ItemType.Mail;
     }
 
     #region Smart Folders
@@ -1462,7 +1462,7 @@ public class controlMailUserFolders : controlMailFolders {
 			if (filteredGlobalFoldersOnly && !AccountUtils.IncludeInFilteredGlobalFolders(account)) {
 				continue;
 			}
-			if (!AccountUtils.SupportsItemType(account, ItemType.MailMessage)) {
+			if (!AccountUtils.SupportsItemType(account, ItemType.Mail)) {
 				continue;
 			}
 			if (account.GetSpecialFolder(SpecialFolderType.DeleteFolder, false) is Folder folder) {
@@ -1510,7 +1510,7 @@ public class controlMailUserFolders : controlMailFolders {
 			if (filteredGlobalFoldersOnly && !AccountUtils.IncludeInFilteredGlobalFolders(account)) {
 				continue;
 			}
-			if (!AccountUtils.SupportsItemType(account, ItemType.MailMessage)) {
+			if (!AccountUtils.SupportsItemType(account, ItemType.Mail)) {
 				continue;
 			}
 			if (account.GetSpecialFolder(SpecialFolderType.Spam, false) is Folder folder) {

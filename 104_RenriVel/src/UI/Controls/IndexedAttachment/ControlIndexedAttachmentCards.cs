@@ -490,7 +490,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 	{
 		// Download is offered only for attachments of messages whose flags say they have an
 		// attachment.
-		var containsDownloadable = ActiveItems.Any(i => i.ParentItemType == ItemType.Message && i.Flags.HasFlag(IndexedAttachmentFlags.HasAttachment));
+		var containsDownloadable = ActiveItems.Any(i => i.ParentItemType == ItemType.Mail && i.Flags.HasFlag(IndexedAttachmentFlags.HasAttachment));
 		var containsTnef = ActiveItems.Any(i => i.IsTNEF);
 
 		downloadToolStripMenuItem.Visible = containsDownloadable;
@@ -536,7 +536,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 	{
 		// Only MIME part attachments that pass the same test as the menu visibility are
 		// downloaded.
-		var attachments = ActiveItems.Where(i => i.Attachment != null && i.ParentItemType == ItemType.Message && i.Flags.HasFlag(IndexedAttachmentFlags.HasAttachment)).Select(i => i.Attachment).OfType<Mail.MimePartAttachment>();
+		var attachments = ActiveItems.Where(i => i.Attachment != null && i.ParentItemType == ItemType.Mail && i.Flags.HasFlag(IndexedAttachmentFlags.HasAttachment)).Select(i => i.Attachment).OfType<Mail.MimePartAttachment>();
 		Attachments.CommonOperations.DownloadAttachments(FindForm(), attachments);
 	}
 

@@ -390,7 +390,7 @@ public partial class ControlMainViewNote : AutomationViewUserControl, IMainViewC
       // Only the highlight is derived here. A search term that cannot be converted throws and
       // clears the highlight, and the success flag is not checked.
       controlNoteList.HighlightQuery = Storage.Query.TextConversion.QueryTextConverter.StringToQuery (searchTerm, 
-        ItemType.Notes, ((formMain)FindForm()).GetDefaultCondition(), out success);
+        ItemType.Note, ((formMain)FindForm()).GetDefaultCondition(), out success);
     } catch (Storage.Query.TextConversion.QueryTextConverter.QueryConversionException) {
       controlNoteList.HighlightQuery = null;
     }
