@@ -491,7 +491,7 @@ namespace RenriVel.UI.Controls.Folders
             // the first contact whose homepage matches the channel uid under "MEMBER", or null
             // when no contact matches.
             IContactRepositoryItem? item = ((ItemCollection<ContactItem, IContactRepositoryItem>)account.GetHomeSet(FolderType.Contact)!.First().ContactItems).ItemRepository
-                .Find(new HomepageQuery("MEMBER", teamChannelComponentUid), null, null).FirstOrDefault();
+                .Find(new HomepageQuery("MEMBER", teamChannelComponentUid, true), null, null).FirstOrDefault();
             if (item != null)
             {
                 return item.UniqueId;

@@ -37,7 +37,7 @@ public class ProfilesHeaderPicker : Control
         Size = GetPreferredSize(Size.Empty);
         Padding = new Padding(4);
         AccessibleRole = AccessibleRole.PushButton;
-        AccessibleName = Forms.ManageProfiles;
+        AccessibleName = global::RenriVel.Resources.UI.Forms.ManageProfiles;
 
         menuStripProfiles.Opening += MenuStripProfiles_Opening;
         menuStripProfiles.Closed += MenuStripProfiles_Closed;

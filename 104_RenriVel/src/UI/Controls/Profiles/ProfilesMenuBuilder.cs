@@ -45,7 +45,7 @@ internal static class ProfilesMenuBuilder
         // The separator and the manage entry always follow the profile list, even when the list is
         // empty.
         items.Add("-");
-        var menuManageProfiles = new ToolStripMenuItemEx { Text = Forms.ManageProfiles };
+        var menuManageProfiles = new ToolStripMenuItemEx { Text = global::RenriVel.Resources.UI.Forms.ManageProfiles };
         menuManageProfiles.Click += (s, args) => UISettingsManager.ShowSettings("Profiles");
         items.Add(menuManageProfiles);
     }

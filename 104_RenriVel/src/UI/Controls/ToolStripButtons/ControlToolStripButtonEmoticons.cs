@@ -67,7 +67,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 		/// One list is shared by the drop-down picker and any overflow menu copy, so both show the
 		/// same custom emojis.
 		/// </summary>
-		private readonly CustomEmojiList customEmojis = new(new());
+		private readonly CustomEmojiList customEmojis = new(new Dictionary<string, string>());
 
 		public CustomEmojiList CustomEmojis => customEmojis;
 
