@@ -12,6 +12,9 @@ namespace RenriVel.Resources {
     internal class UI_base {
         internal static string Authorize => "Authorize";
         internal static string Recommended => "Recommended";
+        internal static string Attending => "Attending";
+        internal static string MaybeAttending => "Maybe attending";
+        internal static string NotAttending => "Not attending";
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -6,6 +6,9 @@ namespace RenriVel.Resources.UI
     {
         internal static string UseServerSearch => "Search on server";
         internal static string UsersAreTyping => "{0} are typing...";
+        internal static string BlackWhiteListLocal => "Local";
+        internal static string LocalTags => "Local tags";
+        internal static string TableXbyY => "{0} x {1} table";
         internal static string StartSearch => "Search";
         internal static string StartSearchWithPrompt => "Search, or ask AI with {0}";
         internal static string SearchedTimeInRecentSearchesSuggestions => "{0} ago";

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
+using RenriVel.Utils;
 
 namespace RenriVel.UI.Controls
 {
@@ -174,7 +175,7 @@ namespace RenriVel.UI.Controls
                 }
 
 
-                e.Graphics.DrawTick(glyphRect, tickColor);
+                CommonPaintUtils.DrawTick(e.Graphics, glyphRect, tickColor);
             }
         }
 

@@ -46,7 +46,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid.Automation
                 var relRect = new Rectangle(0, 0, owner.Width, owner.ShownColumnHeaderHeight);
                 // Before the control has a handle, PointToScreen cannot be used, so an empty
                 // rectangle is reported instead.
-                return Utils.ToUiaRect(owner.IsHandleCreated ? new Rectangle(owner.PointToScreen(relRect.Location), relRect.Size) : Rectangle.Empty);
+                return RenriVel.Common.UI.Automation.Utils.ToUiaRect(owner.IsHandleCreated ? new Rectangle(owner.PointToScreen(relRect.Location), relRect.Size) : Rectangle.Empty);
             }
         }
         public IRawElementProviderFragmentRoot FragmentRoot

@@ -41,7 +41,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid.Automation
                 // checked on every call.
                 if (columnIndex < 0 || columnIndex >= owner.Columns.Count)
                 {
-                    return Utils.ToUiaRect(Rectangle.Empty);
+                    return RenriVel.Common.UI.Automation.Utils.ToUiaRect(Rectangle.Empty);
                 }
                 var column = owner.Columns[columnIndex];
                 var x = 0;
@@ -52,7 +52,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid.Automation
                     x += owner.Columns[i].ScaledWidth;
                 }
                 var relRect = new Rectangle(x, 0, column.ScaledWidth, owner.ShownColumnHeaderHeight);
-                return Utils.ToUiaRect(owner.IsHandleCreated ? new Rectangle(owner.PointToScreen(relRect.Location), relRect.Size) : Rectangle.Empty);
+                return RenriVel.Common.UI.Automation.Utils.ToUiaRect(owner.IsHandleCreated ? new Rectangle(owner.PointToScreen(relRect.Location), relRect.Size) : Rectangle.Empty);
             }
         }
         public IRawElementProviderFragmentRoot FragmentRoot

@@ -6,6 +6,8 @@ namespace RenriVel.Resources.UI.Controls {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     internal class ToolStripControls_base {
+        internal static string CustomColor => "Custom color...";
+        internal static string ClearColor => "Clear color";
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -44,7 +44,7 @@ namespace RenriVel.UI.Controls.ToolStripControls
         public ControlToolStripButtonTableDesigner()
             : base()
         {
-            popupHelper.Opening += new EventHandler(popupHelper_Opening);
+            popupHelper.Opening += popupHelper_Opening;
         }
 
         /// <summary>

@@ -354,7 +354,7 @@ public class ToolStripColor : ToolStripMenuItemWithControl
 
                 TextRendererEx.DrawText(
                     e.Graphics,
-                    Resources.UI.Controls.ToolStripControls.CustomColor,
+                    Resources.UI.Controls.ToolStripControls_base.CustomColor,
                     Font,
                     customColorRect,
                     ForeColor,
@@ -365,7 +365,7 @@ public class ToolStripColor : ToolStripMenuItemWithControl
                 {
                     TextRendererEx.DrawText(
                         e.Graphics,
-                        Resources.UI.Controls.ToolStripControls.ClearColor,
+                        Resources.UI.Controls.ToolStripControls_base.ClearColor,
                         Font,
                         clearColorRect,
                         ForeColor,
