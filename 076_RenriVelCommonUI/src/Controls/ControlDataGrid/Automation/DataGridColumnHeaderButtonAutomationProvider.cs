@@ -30,7 +30,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid.Automation
 				// The rectangle is built in the grid's client coordinates and spans the shown
 				// header height from the top edge. It is converted to screen coordinates below.
 				Rectangle rectangle = new Rectangle(width, 0, dataGridColumn.Width, owner.ShownColumnHeaderHeight);
-				return new UiaRect(new Rectangle(this.owner.PointToScreen(rectangle.Location), rectangle.Size));
+				return RenriVel.Common.UI.Automation.Utils.ToUiaRect(new Rectangle(this.owner.PointToScreen(rectangle.Location), rectangle.Size));
 			}
 		}
 		public IRawElementProviderFragmentRoot FragmentRoot

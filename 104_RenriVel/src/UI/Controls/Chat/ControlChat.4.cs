@@ -259,7 +259,7 @@ namespace RenriVel.UI.Controls.Chat {
 			// The avatar and sender header are shown only for the first message or when the
 			// direction differs from the previous message. This keeps consecutive entries from the
 			// same side grouped under one header.
-			if (this.isFirstMessage || (transfer.Direction == FileTransferDirection.Outgoing && this.currentMessageDirection.HasFlag(IM.IMFlags.Incoming)) || transfer.Direction == FileTransferDirection.Incoming && this.currentMessageDirection.HasFlag(IM.IMFlags.Outgoing)) {
+			if (this.isFirstMessage || (transfer.Direction == FileTransferDirection.Outgoing && this.currentMessageDirection.HasFlag(global::RenriVel.IM.IMFlags.Incoming)) || transfer.Direction == FileTransferDirection.Incoming && this.currentMessageDirection.HasFlag(global::RenriVel.IM.IMFlags.Outgoing)) {
 				string base64Avatar1 = InternetProtocol.ImageProtocol.GetImageUrl("avatar_chatavatarme", new Size(ControlChat.AVATAR_SIZE, ControlChat.AVATAR_SIZE), false, null);
 				string base64Avatar2 = InternetProtocol.ImageProtocol.GetImageUrl("avatar_chatavatarother", new Size(ControlChat.AVATAR_SIZE, ControlChat.AVATAR_SIZE), false, null);
 				image = string.Concat(transfer.Direction == FileTransferDirection.Incoming ? "<img src=\"" + base64Avatar2 + "\" class=\"avatar\">" : "<img src=\"" + base64Avatar1 + "\" class=\"avatar\">");
@@ -302,7 +302,7 @@ namespace RenriVel.UI.Controls.Chat {
 
 			var messageHtml = transferHtml.ToString();
 
-			var direction = transfer.Direction == FileTransferDirection.Incoming ? IM.IMFlags.Incoming : IM.IMFlags.Outgoing;
+			var direction = transfer.Direction == FileTransferDirection.Incoming ? global::RenriVel.IM.IMFlags.Incoming : global::RenriVel.IM.IMFlags.Outgoing;
 
 
 			// The version tag is taken from the current UTC binary time, so each rebuild of the

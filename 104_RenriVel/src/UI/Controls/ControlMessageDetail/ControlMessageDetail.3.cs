@@ -141,7 +141,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 				}
 
 				Attachment attachment = attachments[0];
-				UIUtils.FileItemType attachmentType = Mail.CommonOperations.GetAttachmentType(attachment);
+				UIUtils.FileItemType attachmentType = global::RenriVel.UI.Mail.CommonOperations.GetAttachmentType(attachment);
 
 				// Attached messages get a mail preview, but cloud attachments of that type fall
 				// through to the generic or PDF preview.

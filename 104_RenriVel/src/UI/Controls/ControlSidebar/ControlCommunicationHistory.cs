@@ -1873,7 +1873,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			this.menuItem_Context_Separator1 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuItem_Context_Open = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Context_SelectAll = new System.Windows.Forms.ToolStripMenuItem();
-			this.menuItem_Context_Categorize = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+			this.menuItem_Context_Categorize = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
 			this.menuItem_Context_Separator3 = new System.Windows.Forms.ToolStripSeparator();
 			this.menuItem_Context_ReplyAll = new System.Windows.Forms.ToolStripMenuItem();
 			this.menuItem_Context_Separator4 = new System.Windows.Forms.ToolStripSeparator();

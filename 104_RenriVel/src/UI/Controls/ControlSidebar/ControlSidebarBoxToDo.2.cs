@@ -97,7 +97,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 }
                 else
                 {
-                    Mail.CommonOperations.SaveAs(FindForm(), mailsToSave);
+                    global::RenriVel.UI.Mail.CommonOperations.SaveAs(FindForm(), mailsToSave);
                 }
             }
 
@@ -254,7 +254,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                         switch (e.Modifiers)
                         {
                             case Keys.Control:
-                                PerformMailAction(false, Mail.CommonOperations.MailActionType.Forward);
+                                PerformMailAction(false, global::RenriVel.UI.Mail.CommonOperations.MailActionType.Forward);
                                 e.Handled = true;
                                 break;
                             case (Keys.Control | Keys.Shift):
@@ -262,7 +262,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                                 e.Handled = true;
                                 break;
                             case (Keys.Control | Keys.Alt):
-                                PerformMailAction(false, Mail.CommonOperations.MailActionType.ForwardAsAttachment);
+                                PerformMailAction(false, global::RenriVel.UI.Mail.CommonOperations.MailActionType.ForwardAsAttachment);
                                 e.Handled = true;
                                 break;
                         }
@@ -272,11 +272,11 @@ namespace RenriVel.UI.Controls.ControlSidebar
                         switch (e.Modifiers)
                         {
                             case Keys.Control:
-                                PerformMailAction(false, Mail.CommonOperations.MailActionType.ReplyAll);
+                                PerformMailAction(false, global::RenriVel.UI.Mail.CommonOperations.MailActionType.ReplyAll);
                                 e.Handled = true;
                                 break;
                             case (Keys.Control | Keys.Shift):
-                                PerformMailAction(false, Mail.CommonOperations.MailActionType.Reply);
+                                PerformMailAction(false, global::RenriVel.UI.Mail.CommonOperations.MailActionType.Reply);
                                 e.Handled = true;
                                 break;
                         }

@@ -56,7 +56,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             this.menuItem_Context_ForwardAsOriginal = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuItem_Context_Separator4 = new System.Windows.Forms.ToolStripSeparator();
             this.menuItem_Context_MarkAsCompleted = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
-            this.menuItem_Context_Categorize = new RenriVel.UI.Controls.ToolStripControls.ToolStripCategorize();
+            this.menuItem_Context_Categorize = new RenriVel.UI.Controls.ToolStripMenuItems.ToolStripCategorize();
             this.menuItem_Context_Separator5 = new System.Windows.Forms.ToolStripSeparator();
             this.menuItem_Context_SaveAs = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
             this.menuItem_Context_Delete = new RenriVel.Common.UI.Controls.ToolStripMenuItemEx();

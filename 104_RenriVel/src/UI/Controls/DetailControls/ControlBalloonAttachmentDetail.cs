@@ -405,7 +405,7 @@ public partial class ControlBalloonAttachmentDetail : ControlBalloonDetail
             // The sender address is passed only when AdditionalInfo is a mail; otherwise from is
             // null.
             var from = (AdditionalInfo as RenriVel.Mail.IMail)?.Envelope.From.Address;
-            Mail.CommonOperations.OpenAttachment(FindDialogsOwner(), mailAttachment, from, null);
+            global::RenriVel.UI.Mail.CommonOperations.OpenAttachment(FindDialogsOwner(), mailAttachment, from, null);
         }
         else if (fileAttachment is not null)
         {
@@ -417,7 +417,7 @@ public partial class ControlBalloonAttachmentDetail : ControlBalloonDetail
     {
         if (mailAttachment is not null)
         {
-            await Mail.CommonOperations.SaveAttachmentAsync(FindDialogsOwner(), mailAttachment, null);
+            await global::RenriVel.UI.Mail.CommonOperations.SaveAttachmentAsync(FindDialogsOwner(), mailAttachment, null);
         }
         else if (fileAttachment is not null)
         {
@@ -449,7 +449,7 @@ public partial class ControlBalloonAttachmentDetail : ControlBalloonDetail
     private void toolStripButtonQuickLook_Click(object? sender, System.EventArgs e)
     {
         if (mailAttachment is not null)
-            Mail.CommonOperations.PreviewAttachments(FindDialogsOwner(), [mailAttachment]);
+            global::RenriVel.UI.Mail.CommonOperations.PreviewAttachments(FindDialogsOwner(), [mailAttachment]);
         else if (fileAttachment is not null)
             Attachments.CommonOperations.PreviewAttachments(FindDialogsOwner(), [fileAttachment]);
     }

@@ -250,7 +250,7 @@ namespace RenriVel.UI.Controls.Freebusy
 						// picked.
 						foreach (ContactItem item in enumerable)
 						{
-							if (item.Type == Contact.ContactType.Individual)
+							if (item.Type == global::RenriVel.Contact.ContactType.Individual)
 							{
 								if (!string.IsNullOrEmpty(item.FreeBusyURL))
 								{
@@ -440,7 +440,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			if (textBlock is ContactTextBlock contactTextBlock)
 			{
 				ContactItem contact = contactTextBlock.Contact;
-				if (contact.Type == Contact.ContactType.DistributionList)
+				if (contact.Type == global::RenriVel.Contact.ContactType.DistributionList)
 				{
 					foreach (string emailsFromDistributionList in CommonOperations.GetEmailsFromDistributionList(contact))
 					{
@@ -477,7 +477,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			ContactItem contactItem2 = null;
 			foreach (ContactItem item in enumerable)
 			{
-				if (item.Type == Contact.ContactType.Individual)
+				if (item.Type == global::RenriVel.Contact.ContactType.Individual)
 				{
 					if (!string.IsNullOrEmpty(item.FreeBusyURL))
 					{

@@ -187,7 +187,7 @@ namespace RenriVel.UI.Controls.TextBox
             
             // A distribution list is expanded into one attendee per member address; a member that
             // fails to convert adds the list itself to the failed list, once per bad member.
-            if (contactWithAddr.Contact != null && contactWithAddr.Contact.Type == Contact.ContactType.DistributionList)
+            if (contactWithAddr.Contact != null && contactWithAddr.Contact.Type == global::RenriVel.Contact.ContactType.DistributionList)
             {
                 foreach (string email in CommonOperations.GetEmailsFromDistributionList(contactWithAddr.Contact))
                 {
@@ -242,7 +242,7 @@ namespace RenriVel.UI.Controls.TextBox
             
             foreach(ContactItem ci in contacts)
             {
-                if (ci.Type == Contact.ContactType.DistributionList)
+                if (ci.Type == global::RenriVel.Contact.ContactType.DistributionList)
                 {
                     foreach (string email in CommonOperations.GetEmailsFromDistributionList(ci))
                         try
@@ -366,7 +366,7 @@ namespace RenriVel.UI.Controls.TextBox
             ContactItem foundItem = null;
             ContactItem calendarContact = null;
             foreach (ContactItem item in contactItems)
-                if (item.Type == Contact.ContactType.Person)
+                if (item.Type == global::RenriVel.Contact.ContactType.Person)
                 {
                     if (!string.IsNullOrEmpty(item.FreeBusyURL))
                     {
