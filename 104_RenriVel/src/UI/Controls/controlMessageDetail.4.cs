@@ -607,7 +607,7 @@ namespace RenriVel.UI.Controls
 
             if ((message.Flags & MailFlags.Outgoing) == 0)
             {
-                string format = Resources.Mail_base.ThisIsAReceiptForTheMailFullText;
+                string format = global::RenriVel.Mail.Resources.Mail_base.ThisIsAReceiptForTheMailFullText;
                 string recipient = account.MailConfiguration.EmailAddress.ToString();
                 string origintationDate = message.Envelope.OriginationDate.ToLocalTime().ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                 string sendDate = DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);

@@ -719,7 +719,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
     {
         try
         {
-            global::RenriVel.UI.Mail.BaseCommonOperations.SendReadReceipt(message, Program.AccountManager.DefaultLocalAccount, Resources.Mail_base.ThisIsAReceiptForTheMailFullText, Program.Settings.SendImmediately);
+            global::RenriVel.UI.Mail.BaseCommonOperations.SendReadReceipt(message, Program.AccountManager.DefaultLocalAccount, global::RenriVel.Mail.Resources.Mail_base.ThisIsAReceiptForTheMailFullText, Program.Settings.SendImmediately);
             // The message id is JavaScript-encoded because it is placed inside a single-quoted
             // script string.
             this.ExecuteJavaScriptWithTest(string.Format("hideAdditionalInfo('{0}', 'info_receipt');", JsUtils.JavaScriptStringEncodeNoXmlEmbed(messageId, false)));

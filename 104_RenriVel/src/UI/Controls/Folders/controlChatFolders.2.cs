@@ -146,7 +146,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 			// through to the other folders.
 			if (contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.TeamChannel) == true)
 			{
-				if (!IM.Utils.IsChatDisabled(contact))
+				if (!global::RenriVel.IM.Utils.IsChatDisabled(contact))
 				{
 					teamChannel.Add(contact);
 				}
@@ -156,7 +156,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 
 			if (contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.Invited) == true)
 			{
-				if (!IM.Utils.IsChatDisabled(contact))
+				if (!global::RenriVel.IM.Utils.IsChatDisabled(contact))
 				{
 					invited.Add(contact);
 				}
@@ -220,7 +220,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 	private static ChatSpecialFolderType GetSpecialFolderType(IIMAccount account, ContactItem contact)
 	{
 		var im = contact.PrimaryIM;
-		if (im is not null && !IM.Utils.IsChatDisabled(contact))
+		if (im is not null && !global::RenriVel.IM.Utils.IsChatDisabled(contact))
 		{
 			// Guest users
 			if (im.Flags.HasFlag(ContactChatFlags.Invited))
@@ -477,7 +477,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 					.FirstOrDefault(c => c.ComponentUid == homepage.Url) ?? 
 						account.GetHomeSet(FolderType.MyContacts).First().ContactItems.FindItemByComponentUid(homepage.Url);
 
-				if (channel != null && IM.Utils.IsChatDisabled(channel))
+				if (channel != null && global::RenriVel.IM.Utils.IsChatDisabled(channel))
 				{
 					continue;
 				}

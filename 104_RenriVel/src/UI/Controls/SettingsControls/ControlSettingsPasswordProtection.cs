@@ -117,7 +117,7 @@ public class ControlSettingsPasswordProtection : ControlSettingsBase
 		if (check_PasswordProtection_UsePassword.Checked &&
 			(startupPasswordMaskedTextBox_Password.Text != startupPasswordMaskedTextBox_ConfirmPassword.Text))
 		{
-			MessageBox.Show(this, Forms.ApplicationStartupPasswordsDontMatch, Forms.PasswordsDontMatch, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			MessageBox.Show(this, global::RenriVel.Resources.UI.Forms.ApplicationStartupPasswordsDontMatch, global::RenriVel.Resources.UI.Forms.PasswordsDontMatch, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			return false;
 		}
 		// Check if password isn't empty.
@@ -125,7 +125,7 @@ public class ControlSettingsPasswordProtection : ControlSettingsBase
 			(startupPasswordMaskedTextBox_Password.Text == "" ||
 			startupPasswordMaskedTextBox_ConfirmPassword.Text == ""))
 		{
-			MessageBox.Show(this, Forms.ApplicationStartupPasswordCannotBeEmpty, Forms.EmptyPassword, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			MessageBox.Show(this, global::RenriVel.Resources.UI.Forms.ApplicationStartupPasswordCannotBeEmpty, global::RenriVel.Resources.UI.Forms.EmptyPassword, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			return false;
 		}
 

@@ -278,9 +278,9 @@ namespace RenriVel.UI.Controls.SettingsControls
 
             this.combo_SendMessagesBeforeClose.Items.Clear();
 
-            this.combo_SendMessagesBeforeClose.Items.Add(Forms.Close_Ask);
-            this.combo_SendMessagesBeforeClose.Items.Add(Forms.Close_CloseImmediately);
-            this.combo_SendMessagesBeforeClose.Items.Add(Forms.Close_SendAndClose);
+            this.combo_SendMessagesBeforeClose.Items.Add(global::RenriVel.Resources.UI.Forms.Close_Ask);
+            this.combo_SendMessagesBeforeClose.Items.Add(global::RenriVel.Resources.UI.Forms.Close_CloseImmediately);
+            this.combo_SendMessagesBeforeClose.Items.Add(global::RenriVel.Resources.UI.Forms.Close_SendAndClose);
 
             if (selectedIndex < this.combo_SendLater.Items.Count)
                 this.combo_SendMessagesBeforeClose.SelectedIndex = selectedIndex;
@@ -294,11 +294,11 @@ namespace RenriVel.UI.Controls.SettingsControls
 
             this.combo_SendLater.Items.Clear();
 
-            this.combo_SendLater.Items.Add(Forms.SendLaterComboBox1Minute);
-            this.combo_SendLater.Items.Add(Forms.SendLaterComboBox2Minutes);
-            this.combo_SendLater.Items.Add(Forms.SendLaterComboBox3Minutes);
-            this.combo_SendLater.Items.Add(Forms.SendLaterComboBox5Minutes);
-            this.combo_SendLater.Items.Add(Forms.SendLaterComboBox10Minutes);
+            this.combo_SendLater.Items.Add(global::RenriVel.Resources.UI.Forms.SendLaterComboBox1Minute);
+            this.combo_SendLater.Items.Add(global::RenriVel.Resources.UI.Forms.SendLaterComboBox2Minutes);
+            this.combo_SendLater.Items.Add(global::RenriVel.Resources.UI.Forms.SendLaterComboBox3Minutes);
+            this.combo_SendLater.Items.Add(global::RenriVel.Resources.UI.Forms.SendLaterComboBox5Minutes);
+            this.combo_SendLater.Items.Add(global::RenriVel.Resources.UI.Forms.SendLaterComboBox10Minutes);
 
             // The restore only happens if the old index still fits the new list. An index of -1
             // also passes this check.
@@ -314,13 +314,13 @@ namespace RenriVel.UI.Controls.SettingsControls
 
             this.combo_UndoSend.Items.Clear();
 
-            this.combo_UndoSend.Items.Add(Forms._3Seconds);
-            this.combo_UndoSend.Items.Add(Forms._5Seconds);
-            this.combo_UndoSend.Items.Add(Forms._10Seconds);
-            this.combo_UndoSend.Items.Add(Forms._15Seconds);
-            this.combo_UndoSend.Items.Add(Forms._20Seconds);
-            this.combo_UndoSend.Items.Add(Forms._30Seconds);
-            this.combo_UndoSend.Items.Add(Forms._45Seconds);
+            this.combo_UndoSend.Items.Add(global::RenriVel.Resources.UI.Forms._3Seconds);
+            this.combo_UndoSend.Items.Add(global::RenriVel.Resources.UI.Forms._5Seconds);
+            this.combo_UndoSend.Items.Add(global::RenriVel.Resources.UI.Forms._10Seconds);
+            this.combo_UndoSend.Items.Add(global::RenriVel.Resources.UI.Forms._15Seconds);
+            this.combo_UndoSend.Items.Add(global::RenriVel.Resources.UI.Forms._20Seconds);
+            this.combo_UndoSend.Items.Add(global::RenriVel.Resources.UI.Forms._30Seconds);
+            this.combo_UndoSend.Items.Add(global::RenriVel.Resources.UI.Forms._45Seconds);
 
             if (selectedIndex < this.combo_UndoSend.Items.Count)
                 this.combo_UndoSend.SelectedIndex = selectedIndex;
@@ -361,7 +361,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                     MessageBox.Show(
                         this,
                         Forms.UndoSendHasBeenDisabled,
-                        Forms.OptionDisabled,
+                        global::RenriVel.Resources.UI.Forms.OptionDisabled,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Information);
 
@@ -381,8 +381,8 @@ namespace RenriVel.UI.Controls.SettingsControls
             {
                 MessageBox.Show(
                     this,
-                    Forms.SendLaterHasBeenDisabled,
-                    Forms.OptionDisabled,
+                    global::RenriVel.Resources.UI.Forms.SendLaterHasBeenDisabled,
+                    global::RenriVel.Resources.UI.Forms.OptionDisabled,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
 

@@ -108,9 +108,9 @@ public partial class ControlSettingsSigningEncryption : ControlSettingsBase
 
         combo_Signing_PassphraseRemember.Items.Clear();
         combo_Signing_PassphraseRemember.Items.Add(Forms.UntilApplicationExit);
-        combo_Signing_PassphraseRemember.Items.Add(Forms.For5Minutes);
-        combo_Signing_PassphraseRemember.Items.Add(Forms.Never);
-        combo_Signing_PassphraseRemember.Items.Add(Forms.SaveCertificatePasswordForever);
+        combo_Signing_PassphraseRemember.Items.Add(global::RenriVel.Resources.UI.Forms.For5Minutes);
+        combo_Signing_PassphraseRemember.Items.Add(global::RenriVel.Resources.UI.Forms.Never);
+        combo_Signing_PassphraseRemember.Items.Add(global::RenriVel.Resources.UI.Forms.SaveCertificatePasswordForever);
 
         // A selection of -1 (nothing chosen) also passes and is restored as is.
         if (selectedIndex < combo_Signing_PassphraseRemember.Items.Count)
@@ -122,9 +122,9 @@ public partial class ControlSettingsSigningEncryption : ControlSettingsBase
 
 
         combo_Signing_PGPFormat.Items.Clear();
-        combo_Signing_PGPFormat.Items.Add(Forms.AutoSelectPgpMime);
-        combo_Signing_PGPFormat.Items.Add(Forms.OnlyUsePgpMime);
-        combo_Signing_PGPFormat.Items.Add(Forms.OnlyUseInlinePgp);
+        combo_Signing_PGPFormat.Items.Add(global::RenriVel.Resources.UI.Forms.AutoSelectPgpMime);
+        combo_Signing_PGPFormat.Items.Add(global::RenriVel.Resources.UI.Forms.OnlyUsePgpMime);
+        combo_Signing_PGPFormat.Items.Add(global::RenriVel.Resources.UI.Forms.OnlyUseInlinePgp);
 
         if (selectedIndex < combo_Signing_PGPFormat.Items.Count)
         {
@@ -144,7 +144,7 @@ public partial class ControlSettingsSigningEncryption : ControlSettingsBase
         // this in step with that list.
         if (combo_Signing_PassphraseRemember.SelectedIndex == 3)
         {
-            RenriVel.Common.UI.MessageBox.Show(ParentForm, Forms.SaveCertificatePasswordForeverMessage, string.Empty,
+            RenriVel.Common.UI.MessageBox.Show(ParentForm, global::RenriVel.Resources.UI.Forms.SaveCertificatePasswordForeverMessage, string.Empty,
                 System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning);
 
         }

@@ -137,9 +137,9 @@ namespace RenriVel.UI.Controls.SettingsControls
 
             this.comboBoxWithDataGrid1.Items.Clear();
             this.comboBoxWithDataGrid1.Items.Add(Forms.UntilApplicationExit);
-            this.comboBoxWithDataGrid1.Items.Add(Forms.For5Minutes);
-            this.comboBoxWithDataGrid1.Items.Add(Forms.Never);
-            this.comboBoxWithDataGrid1.Items.Add(Forms.SaveCertificatePasswordForever);
+            this.comboBoxWithDataGrid1.Items.Add(global::RenriVel.Resources.UI.Forms.For5Minutes);
+            this.comboBoxWithDataGrid1.Items.Add(global::RenriVel.Resources.UI.Forms.Never);
+            this.comboBoxWithDataGrid1.Items.Add(global::RenriVel.Resources.UI.Forms.SaveCertificatePasswordForever);
 
             if(selectionIndex < comboBoxWithDataGrid1.Items.Count)
             {
@@ -187,12 +187,12 @@ namespace RenriVel.UI.Controls.SettingsControls
         private void button_IM_ClearChatHistory_Click(object sender, EventArgs e)
         {
             // Clearing history cannot be undone, so it runs only after an explicit Yes.
-            if (Common.UI.MessageBox.Show(this.ParentForm, Forms.AreYouSureYouWantToClearChatHistory,
-                            Forms.ClearChatHistory, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) ==
+            if (Common.UI.MessageBox.Show(this.ParentForm, global::RenriVel.Resources.UI.Forms.AreYouSureYouWantToClearChatHistory,
+                            global::RenriVel.Resources.UI.Forms.ClearChatHistory, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) ==
                             DialogResult.Yes)
             {
                 IMManager.Instance.DeleteMessageHistory();
-                Common.UI.MessageBox.Show(Forms.ChatHistoryHasBeenCleared, Forms.ClearChatHistory, MessageBoxButtons.OK);
+                Common.UI.MessageBox.Show(global::RenriVel.Resources.UI.Forms.ChatHistoryHasBeenCleared, global::RenriVel.Resources.UI.Forms.ClearChatHistory, MessageBoxButtons.OK);
             }
         }
 

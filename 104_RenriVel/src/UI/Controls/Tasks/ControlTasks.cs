@@ -237,10 +237,10 @@ namespace RenriVel.UI.Controls.Tasks
 					taskSavedPopup.RunAnimation(Controls_base.OccurrenceDeleted, false);
 				}
 			} catch (OperationException x) {
-				MessageBox.Show(ParentForm, x.Message, Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show(ParentForm, x.Message, global::RenriVel.Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			} catch (TargetInvocationException x) {
 				if (x.InnerException is OperationException ox) {
-					MessageBox.Show(ParentForm, ox.Message, Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					MessageBox.Show(ParentForm, ox.Message, global::RenriVel.Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				} else {
 					throw;
 				}
