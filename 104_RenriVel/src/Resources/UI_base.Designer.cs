@@ -15,6 +15,29 @@ namespace RenriVel.Resources {
         internal static string Attending => "Attending";
         internal static string MaybeAttending => "Maybe attending";
         internal static string NotAttending => "Not attending";
+        internal static string AccountGroupAlreadyExists => "Account group already exists";
+        internal static string AliasAlreadyExists => "Alias already exists";
+        internal static string AliasMustBeDifferent => "Alias must be different";
+        internal static string AlwaysAsk => "Always ask";
+        internal static string AlwaysSend => "Always send";
+        internal static string Avatar => "Avatar";
+        internal static string BrowseChannelsAccountOffline => "Browse channels account offline";
+        internal static string ComboInvitationsIMIPAllCalendars => "Combo invitations IMIP all calendars";
+        internal static string ComboInvitationsIMIPCurrentlySelected => "Combo invitations IMIP currently selected";
+        internal static string ComboInvitationsIMIPDefaultCalendar => "Combo invitations IMIP default calendar";
+        internal static string CompletedCheckbox => "Completed checkbox";
+        internal static string Delete => "Delete";
+        internal static string DeleteAlias => "Delete alias";
+        internal static string DeleteAliasFromAccount => "Delete alias from account";
+        internal static string FolderHiddenTitle => "Folder hidden title";
+        internal static string FolderIsCurrentlyHidden => "Folder is currently hidden";
+        internal static string HasAttachment => "Has attachment";
+        internal static string NeverSend => "Never send";
+        internal static string Preview => "Preview";
+        internal static string Replied => "Replied";
+        internal static string SettingsOnlineMeetingsMeetnRoomNameDescription => "Settings online meetings meetn room name description";
+        internal static string SettingsOnlineMeetingsNextcloudTalkServerDescription => "Settings online meetings nextcloud talk server description";
+        internal static string SettingsOnlineMeetingsSmarterMailServerDescription => "Settings online meetings smarter mail server description";
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -1,5 +1,61 @@
 namespace RenriVel.Resources.UI {
     internal partial class Forms {
+        internal static string SettingsOnlineMeetingsMeetnRoomNameTitle => "Settings online meetings meetn room name title";
+        internal static string SettingsOnlineMeetingsNextcloudTalkServerTitle => "Settings online meetings nextcloud talk server title";
+        internal static string SettingsOnlineMeetingsProviderName => "Settings online meetings provider name";
+        internal static string SettingsOnlineMeetingsProviderUsername => "Settings online meetings provider username";
+        internal static string SettingsOnlineMeetingsSmarterMailServerTitle => "Settings online meetings smarter mail server title";
+        internal static string SomethingWasntSynchronized => "Something wasnt synchronized";
+        internal static string SpecificFolder => "Specific folder";
+        internal static string SpecificFolderFavorites => "Specific folder favorites";
+        internal static string SpecificFolderSearchFolders => "Specific folder search folders";
+        internal static string SpecificFolderTags => "Specific folder tags";
+        internal static string SpellCheckDictionaryNotFound => "Spell check dictionary not found";
+        internal static string StartsOnJan1 => "Starts on jan 1";
+        internal static string StateCounty => "State county";
+        internal static string Street => "Street";
+        internal static string SubfolderOfTheSameNameAlreadyExists => "Subfolder of the same name already exists";
+        internal static string SummarizeButtonGeneratingMessageText => "Summarize button generating message text";
+        internal static string SummarizeButtonReadyText => "Summarize button ready text";
+        internal static string SummarizeMessageFailedText => "Summarize message failed text";
+        internal static string SummarizeMessageSubjectText => "Summarize message subject text";
+        internal static string Tasks => "Tasks";
+        internal static string Theme => "Theme";
+        internal static string ThemeBy0Author => "Theme by 0 author";
+        internal static string ThemeGroupClassic => "Theme group classic";
+        internal static string ThemeGroupDark => "Theme group dark";
+        internal static string ThemeGroupDefaults => "Theme group defaults";
+        internal static string ThemeGroupHighContrast => "Theme group high contrast";
+        internal static string ThemeGroupLight => "Theme group light";
+        internal static string Themes => "Themes";
+        internal static string ThirdPartyAIAuthenticationFailed => "Third party AI authentication failed";
+        internal static string ThirdPartyAIConnectionSucceeded => "Third party AI connection succeeded";
+        internal static string ThirdPartyAIConnectionTimedOut => "Third party AI connection timed out";
+        internal static string ThirdPartyAIInvalidModelsResponse => "Third party AI invalid models response";
+        internal static string ThirdPartyAIModelsEndpointNotFound => "Third party AI models endpoint not found";
+        internal static string ThirdPartyAINoModelsFound => "Third party AI no models found";
+        internal static string ThirdPartyAIPrimaryModelRequired => "Third party AI primary model required";
+        internal static string TranslatingOperationCaption => "Translating operation caption";
+        internal static string TranslationException => "Translation exception";
+        internal static string TwoOrMoreBackups => "Two or more backups";
+        internal static string UpdatingRules => "Updating rules";
+        internal static string WaitingForTheMessageToBeLoaded => "Waiting for the message to be loaded";
+        internal static string WarningSomeFoldersReadOnly => "Warning some folders read only";
+        internal static string WatchForReplyRemoveFromFolderIn1Day => "Watch for reply remove from folder in 1 day";
+        internal static string WatchForReplyRemoveFromFolderIn1Month => "Watch for reply remove from folder in 1 month";
+        internal static string WatchForReplyRemoveFromFolderIn1Week => "Watch for reply remove from folder in 1 week";
+        internal static string WatchForReplyRemoveFromFolderIn2Weeks => "Watch for reply remove from folder in 2 weeks";
+        internal static string WatchForReplyRemoveFromFolderIn3Days => "Watch for reply remove from folder in 3 days";
+        internal static string WatchForReplyRemoveFromFolderNever => "Watch for reply remove from folder never";
+        internal static string WatchForReplyRemoveFromFolderWhenReceived => "Watch for reply remove from folder when received";
+        internal static string WebWidgets => "Web widgets";
+        internal static string Widgets => "Widgets";
+        internal static string WorkDayDurationMustBe => "Work day duration must be";
+        internal static string WorkDayEndMustBeGreater => "Work day end must be greater";
+        internal static string WorkDayHours => "Work day hours";
+        internal static string WorkDaySettingsError => "Work day settings error";
+        internal static string YouAreTryingToAttachDirectory => "You are trying to attach directory";
+        internal static string YouMustSelectAtLeastOne => "You must select at least one";
         
         internal static string Chat {
             get {

@@ -341,7 +341,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 			// The space and Activate link follow both branches, so compact and full layouts end
 			// with the same action.
 			html.Append(' ');
-			appendLink(html, compact, "info:activate/", Resources.UI.Controls_base.Activate);
+			appendLink(html, compact, "info:activate/", global::RenriVel.Resources.UI.Forms.Activate);
 			AppendInfoEnd(html);
 		}
 

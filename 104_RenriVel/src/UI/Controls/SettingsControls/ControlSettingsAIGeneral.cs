@@ -202,7 +202,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             {
                 MessageBox.Show(
                     this,
-                    Resources.UI.Forms.ThirdPartyAIInvalidBaseUrl,
+                    global::RenriVel.Protocols.AI.Resources.Base.ThirdPartyAIInvalidBaseUrl,
                     Resources.UI.Forms.ErrorTitle,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);
@@ -306,7 +306,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                 this.ClearThirdPartyModelSource();
                 MessageBox.Show(
                     this,
-                    Resources.UI.Forms.ThirdPartyAIInvalidBaseUrl,
+                    global::RenriVel.Protocols.AI.Resources.Base.ThirdPartyAIInvalidBaseUrl,
                     Resources.UI.Forms.ErrorTitle,
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Error);

@@ -159,7 +159,7 @@ public class ControlSettingsTasks: ControlSettingsBase
         combo_UpcomingTasksWithin.Items.Add(Resources.UI.Controls_base.Interval3Months);
         combo_UpcomingTasksWithin.Items.Add(Resources.UI.Controls_base.Interval6Months);
         combo_UpcomingTasksWithin.Items.Add(Resources.UI.Controls_base.IntervalYear);
-        combo_UpcomingTasksWithin.Items.Add(Resources.UI.Controls_base.IntervalAll);
+        combo_UpcomingTasksWithin.Items.Add(global::RenriVel.Resources.UI.Tasks.IntervalAll);
 
         if (selectedIndex < this.combo_UpcomingTasksWithin.Items.Count)
         {

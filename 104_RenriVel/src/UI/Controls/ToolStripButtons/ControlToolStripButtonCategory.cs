@@ -449,7 +449,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 		protected override ToolStripItem CreateDropDownMenuItem()
 		{
 			ToolStripMenuItemEx menuItem =
-				new ToolStripMenuItemEx(Resources.UI.Forms.Tag);
+				new ToolStripMenuItemEx(global::RenriVel.Resources.UI_base.Tag);
 
 			menuItem.ImageList = ImageList;
 
