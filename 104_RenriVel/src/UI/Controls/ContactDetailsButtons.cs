@@ -117,13 +117,13 @@ namespace RenriVel.UI.Controls
             // 
             resources.ApplyResources(this.toolStripLookButtonContactDetail, "toolStripLookButtonContactDetail");
             this.toolStripLookButtonContactDetail.Focusable = true;
-            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16);
-            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20);
-            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24);
-            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32);
-            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48);
-            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64);
-            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128);
+            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+            this.toolStripLookButtonContactDetail.ImageList.AddImage(Resources_MultiResImages.Details_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             this.toolStripLookButtonContactDetail.Name = "toolStripLookButtonContactDetail";
             this.toolStripLookButtonContactDetail.Click += new EventHandler(this.toolStripLookButtonContactDetail_ButtonClicked);
             // 
@@ -131,13 +131,13 @@ namespace RenriVel.UI.Controls
             // 
             resources.ApplyResources(this.toolStripLookButtonAddToContacts, "toolStripLookButtonAddToContacts");
             this.toolStripLookButtonAddToContacts.Focusable = true;
-            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16);
-            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20);
-            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24);
-            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32);
-            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48);
-            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64);
-            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128);
+            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+            this.toolStripLookButtonAddToContacts.ImageList.AddImage(Resources_MultiResImages.AddUser_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             this.toolStripLookButtonAddToContacts.Name = "toolStripLookButtonAddToContacts";
             this.toolStripLookButtonAddToContacts.Click += new EventHandler(this.toolStripLookButtonAddToContacts_ButtonClicked);
             // 
@@ -154,13 +154,13 @@ namespace RenriVel.UI.Controls
             // 
             resources.ApplyResources(this.toolStripLookButtonSendMail, "toolStripLookButtonSendMail");
             this.toolStripLookButtonSendMail.Focusable = true;
-            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16);
-            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20);
-            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24);
-            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32);
-            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48);
-            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64);
-            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128);
+            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_16, RenriVel.Common.UI.ImageList.ImageListSize.Size16x16);
+            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_20, RenriVel.Common.UI.ImageList.ImageListSize.Size20x20);
+            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_24, RenriVel.Common.UI.ImageList.ImageListSize.Size24x24);
+            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_32, RenriVel.Common.UI.ImageList.ImageListSize.Size32x32);
+            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_48, RenriVel.Common.UI.ImageList.ImageListSize.Size48x48);
+            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_64, RenriVel.Common.UI.ImageList.ImageListSize.Size64x64);
+            this.toolStripLookButtonSendMail.ImageList.AddImage(Resources_MultiResImages.Mail_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             this.toolStripLookButtonSendMail.Name = "toolStripLookButtonSendMail";
             this.toolStripLookButtonSendMail.DropDownOpening += new CancelEventHandler(this.toolStripLookButtonSendMail_DropDownOpening);
             this.toolStripLookButtonSendMail.Click += new EventHandler(this.toolStripLookButtonSendMail_ButtonClicked);

@@ -238,65 +238,65 @@ namespace RenriVel.UI.Controls.ControlSidebar
             // 
             // menuItem_Context_Accepted
             // 
-            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_16, ImageListSize.Small16);
-            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_20, ImageListSize.Medium20);
-            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_24, ImageListSize.Medium24);
-            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_32, ImageListSize.Medium32);
-            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_48, ImageListSize.Large48);
-            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_64, ImageListSize.ExtraLarge64);
-            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_128, ImageListSize.ExtraLarge128);
+            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_16, ImageListSize.Size16x16);
+            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_20, ImageListSize.Size20x20);
+            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_24, ImageListSize.Size24x24);
+            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_32, ImageListSize.Size32x32);
+            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_48, ImageListSize.Size48x48);
+            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_64, ImageListSize.Size64x64);
+            this.menuItem_Context_Accepted.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Task_128, ImageListSize.Size128x128);
             this.menuItem_Context_Accepted.Name = "menuItem_Context_Accepted";
             resources.ApplyResources(this.menuItem_Context_Accepted, "menuItem_Context_Accepted");
             this.menuItem_Context_Accepted.Click += new System.EventHandler(this.menuItem_Context_Accepted_Click);
             // 
             // menuItem_Context_Declined
             // 
-            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_16, ImageListSize.Small16);
-            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_20, ImageListSize.Medium20);
-            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_24, ImageListSize.Medium24);
-            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_32, ImageListSize.Medium32);
-            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_48, ImageListSize.Large48);
-            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_64, ImageListSize.ExtraLarge64);
-            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_128, ImageListSize.ExtraLarge128);
+            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_16, ImageListSize.Size16x16);
+            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_20, ImageListSize.Size20x20);
+            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_24, ImageListSize.Size24x24);
+            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_32, ImageListSize.Size32x32);
+            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_48, ImageListSize.Size48x48);
+            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_64, ImageListSize.Size64x64);
+            this.menuItem_Context_Declined.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Cross_128, ImageListSize.Size128x128);
             this.menuItem_Context_Declined.Name = "menuItem_Context_Declined";
             resources.ApplyResources(this.menuItem_Context_Declined, "menuItem_Context_Declined");
             this.menuItem_Context_Declined.Click += new System.EventHandler(this.menuItem_Context_Declined_Click);
             // 
             // menuItem_Context_Tentative
             // 
-            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_16, ImageListSize.Small16);
-            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_20, ImageListSize.Medium20);
-            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_24, ImageListSize.Medium24);
-            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_32, ImageListSize.Medium32);
-            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_48, ImageListSize.Large48);
-            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_64, ImageListSize.ExtraLarge64);
-            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_128, ImageListSize.ExtraLarge128);
+            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_16, ImageListSize.Size16x16);
+            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_20, ImageListSize.Size20x20);
+            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_24, ImageListSize.Size24x24);
+            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_32, ImageListSize.Size32x32);
+            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_48, ImageListSize.Size48x48);
+            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_64, ImageListSize.Size64x64);
+            this.menuItem_Context_Tentative.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Tentative_128, ImageListSize.Size128x128);
             this.menuItem_Context_Tentative.Name = "menuItem_Context_Tentative";
             resources.ApplyResources(this.menuItem_Context_Tentative, "menuItem_Context_Tentative");
             this.menuItem_Context_Tentative.Click += new System.EventHandler(this.menuItem_Context_Tentative_Click);
             // 
             // menuItem_Context_Completed
             // 
-            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_16, ImageListSize.Small16);
-            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_20, ImageListSize.Medium20);
-            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_24, ImageListSize.Medium24);
-            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_32, ImageListSize.Medium32);
-            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_48, ImageListSize.Large48);
-            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_64, ImageListSize.ExtraLarge64);
-            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_128, ImageListSize.ExtraLarge128);
+            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_16, ImageListSize.Size16x16);
+            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_20, ImageListSize.Size20x20);
+            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_24, ImageListSize.Size24x24);
+            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_32, ImageListSize.Size32x32);
+            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_48, ImageListSize.Size48x48);
+            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_64, ImageListSize.Size64x64);
+            this.menuItem_Context_Completed.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Completed_128, ImageListSize.Size128x128);
             this.menuItem_Context_Completed.Name = "menuItem_Context_Completed";
             resources.ApplyResources(this.menuItem_Context_Completed, "menuItem_Context_Completed");
             this.menuItem_Context_Completed.Click += new System.EventHandler(this.menuItem_Context_Completed_Click);
             // 
             // menuItem_Context_InProgress
             // 
-            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_16, ImageListSize.Small16);
-            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_20, ImageListSize.Medium20);
-            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_24, ImageListSize.Medium24);
-            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_32, ImageListSize.Medium32);
-            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_48, ImageListSize.Large48);
-            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_64, ImageListSize.ExtraLarge64);
-            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_128, ImageListSize.ExtraLarge128);
+            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_16, ImageListSize.Size16x16);
+            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_20, ImageListSize.Size20x20);
+            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_24, ImageListSize.Size24x24);
+            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_32, ImageListSize.Size32x32);
+            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_48, ImageListSize.Size48x48);
+            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_64, ImageListSize.Size64x64);
+            this.menuItem_Context_InProgress.ImageList.AddImage(global::RenriVel.Resources.MultiResImages.Inprogress_128, ImageListSize.Size128x128);
             this.menuItem_Context_InProgress.Name = "menuItem_Context_InProgress";
             resources.ApplyResources(this.menuItem_Context_InProgress, "menuItem_Context_InProgress");
             this.menuItem_Context_InProgress.Click += new System.EventHandler(this.menuItem_Context_InProgress_Click);

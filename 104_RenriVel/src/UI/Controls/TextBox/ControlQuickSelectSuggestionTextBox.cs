@@ -153,7 +153,7 @@ public class ControlQuickSelectSuggestionTextBox : ControlSuggestionTextBox<Sugg
                             var avatarOrImg = new ImageList();
                             // The account image is fetched at 128 px and wrapped in an image list
                             // so GetSuitableImageForSize can pick a size for the target rectangle.
-                            avatarOrImg.AddImage(AccountAvatarCache.GetAccountImage(folder.Account, new Size(128, 128)), ImageListSize.Px128);
+                            avatarOrImg.AddImage(AccountAvatarCache.GetAccountImage(folder.Account, new Size(128, 128)), ImageListSize.Size128x128);
 
                             img = avatarOrImg.GetSuitableImageForSize(null, targetRect.Size);
                         }
