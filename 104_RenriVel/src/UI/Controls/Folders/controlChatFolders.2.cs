@@ -173,7 +173,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 						users.Add(contact);
 						break;
 					}
-				case ChatSpecialFolderType.Multichats:
+				case ChatSpecialFolderType.Multichat:
 					{
 						multichats.Add(contact);
 						break;
@@ -193,7 +193,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 						external.Add(contact);
 						break;
 					}
-				case ChatSpecialFolderType.Teams:
+				case ChatSpecialFolderType.Team:
 					{
 						teams.Add(contact);
 						break;
@@ -203,7 +203,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 						groups.Add(contact);
 						break;
 					}
-				case ChatSpecialFolderType.TeamChannels:
+				case ChatSpecialFolderType.TeamChannel:
 					{
 						teamChannel.Add(contact);
 						break;
@@ -249,12 +249,12 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 			// Multi-chats
 			else if (im.ContactType == IMContactType.Multichat)
 			{
-				return ChatSpecialFolderType.Multichats;
+				return ChatSpecialFolderType.Multichat;
 			}
 			// Teams
 			else if (im.ContactType == IMContactType.Teams)
 			{
-				return ChatSpecialFolderType.Teams;
+				return ChatSpecialFolderType.Team;
 			}
 			// Channels
 			else if (im.ContactType == IMContactType.Channel)
@@ -264,7 +264,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 			// Team channels
 			else if (im.ContactType == IMContactType.TeamsChannel)
 			{
-				return ChatSpecialFolderType.TeamChannels;
+				return ChatSpecialFolderType.TeamChannel;
 			}
 		}
 
@@ -288,7 +288,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 		// node.
 		var channelsNode = (TreeNodeEx?)FindNodeByType(accountNode, ChatSpecialFolderType.Channels) ?? accountNode;
 		var contactNode = (TreeNodeEx?)FindNodeByType(accountNode, ChatSpecialFolderType.Contacts) ?? accountNode;
-		var multichatNode = (TreeNodeEx?)FindNodeByType(accountNode, ChatSpecialFolderType.Multichats) ?? accountNode;
+		var multichatNode = (TreeNodeEx?)FindNodeByType(accountNode, ChatSpecialFolderType.Multichat) ?? accountNode;
 
 		// Split out contacts into channels, users, groups, multichats, and teams
 		SpecializeContactTypes(account, contacts, out var specialists, out var users, out var multichats, out var externals, out var teams, out var groups, out var teamChannels, out var starred, out var invited);
@@ -346,7 +346,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 		// unchanged.
 		var channelsNode = FindNodeByType(accountNode, ChatSpecialFolderType.Channels);
 		var contactNode = FindNodeByType(accountNode, ChatSpecialFolderType.Contacts);
-		var multichatNode = FindNodeByType(accountNode, ChatSpecialFolderType.Multichats);
+		var multichatNode = FindNodeByType(accountNode, ChatSpecialFolderType.Multichat);
 		var externalNode = FindNodeByType(accountNode, ChatSpecialFolderType.External);
 		var starredNode = FindNodeByType(accountNode, ChatSpecialFolderType.Starred);
 		var invitedNode = FindNodeByType(accountNode, ChatSpecialFolderType.Invited);

@@ -202,10 +202,10 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             {
                 // These override the account-wide choices made above, so New channel and Browse
                 // appear only on the Teams folder, and New chat only on Chats or Bots.
-                menuItem_Context_NewChannel.Visible = chatTreeNode.Type == ChatSpecialFolderType.Teams && supportedActions.HasFlag(ChatChannelActionType.CreateNew);
+                menuItem_Context_NewChannel.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team && supportedActions.HasFlag(ChatChannelActionType.CreateNew);
                 menuItem_Context_NewChat.Visible = (chatTreeNode.Type == ChatSpecialFolderType.Chats || chatTreeNode.Type == ChatSpecialFolderType.Bots) && account.Capabilities.HasFlag(IMAccountCapabilities.ConnectWithChatGPT);
-                menuItem_Context_BrowseChannels.Visible = chatTreeNode.Type == ChatSpecialFolderType.Teams;
-                toolStripMenuItemSeparator4.Visible = chatTreeNode.Type == ChatSpecialFolderType.Teams;
+                menuItem_Context_BrowseChannels.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team;
+                toolStripMenuItemSeparator4.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team;
             }
         }
         else if (treeView.FocusedNode is MoreLessTreeNode)

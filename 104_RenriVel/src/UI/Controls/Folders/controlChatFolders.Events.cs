@@ -155,7 +155,7 @@ namespace RenriVel.UI.Controls.Folders
 							if (im.Flags.HasFlag(ContactChatFlags.Favorite))
 							{
 								ChatAccountTreeNode accountNode = accountToNodes[account];
-								ChatTreeNode nodeFavorites = FindNodeByType(accountNode, ChatSpecialFolderType.Favorites) ?? AddSubNode(accountNode, ChatSpecialFolderType.Favorites)!;
+								ChatTreeNode nodeFavorites = FindNodeByType(accountNode, ChatSpecialFolderType.Favourites) ?? AddSubNode(accountNode, ChatSpecialFolderType.Favourites)!;
 								if (nodeFavorites != null)
 								{
 									itemsToAdd[nodeFavorites] = [contact];
@@ -278,11 +278,11 @@ namespace RenriVel.UI.Controls.Folders
 						parent.Remove();
 					}
 				}
-				else if (treeNode.Contact.PrimaryIM?.ContactType == IMContactType.Channel && currentParentType != ChatSpecialFolderType.Teams)
+				else if (treeNode.Contact.PrimaryIM?.ContactType == IMContactType.Channel && currentParentType != ChatSpecialFolderType.Team)
 				{
 					UpdateNodeParentTeam(treeNode);
 				}
-				else if (treeNode.Contact.PrimaryIM is ContactIM im && im.ContactType != IMContactType.Channel && currentParentType == ChatSpecialFolderType.Teams && !im.Flags.HasFlag(ContactChatFlags.JoinedChannelsOnly))
+				else if (treeNode.Contact.PrimaryIM is ContactIM im && im.ContactType != IMContactType.Channel && currentParentType == ChatSpecialFolderType.Team && !im.Flags.HasFlag(ContactChatFlags.JoinedChannelsOnly))
 				{
 					treeNode.Remove();
 					userToNodes.Remove(treeNode.Contact);
@@ -292,7 +292,7 @@ namespace RenriVel.UI.Controls.Folders
 				}
 				else if (IsParentChanged(currentParentType, currentNodeType, treeNode))
 				{
-					if (currentNodeType == ChatSpecialFolderType.Teams && treeNode != null)
+					if (currentNodeType == ChatSpecialFolderType.Team && treeNode != null)
 					{
 						ChatUserTreeNode changedToTeamNode = treeNode;
 						ChatTeamTreeNode newTeamNode = new ChatTeamTreeNode(this, changedToTeamNode.IMAccount, changedToTeamNode.Contact)!;
@@ -304,7 +304,7 @@ namespace RenriVel.UI.Controls.Folders
 					{
 						bool shouldSelect = treeView.SelectedNode == treeNode;
 						TreeNode? nodeInsertTo;
-						if (currentNodeType != ChatSpecialFolderType.Teams)
+						if (currentNodeType != ChatSpecialFolderType.Team)
 						{
 							nodeInsertTo = FindNodeByType(accountTreeNode, currentNodeType);
 							if (nodeInsertTo == null)
@@ -380,7 +380,7 @@ namespace RenriVel.UI.Controls.Folders
 
 		private bool IsParentChanged(ChatSpecialFolderType currentParentType, ChatSpecialFolderType currentNodeType, ChatUserTreeNode treeNode)
 		{
-			if ((treeNode.Contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.JoinedChannelsOnly) == true || treeNode.Contact.PrimaryIM?.ContactType == IMContactType.Channel) && currentParentType == ChatSpecialFolderType.Teams)
+			if ((treeNode.Contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.JoinedChannelsOnly) == true || treeNode.Contact.PrimaryIM?.ContactType == IMContactType.Channel) && currentParentType == ChatSpecialFolderType.Team)
 				return false;
 			else if ((treeNode.Contact.Folder.Account as IIMAccount)?.SupportsChannels() == false)
 				return false;
@@ -472,7 +472,7 @@ namespace RenriVel.UI.Controls.Folders
 					}
 					else if (contact.PrimaryIM.Flags.HasFlag(ContactChatFlags.Favorite))
 					{
-						nodeToAdd = AddSubNode(accountNode, ChatSpecialFolderType.Favorites);
+						nodeToAdd = AddSubNode(accountNode, ChatSpecialFolderType.Favourites);
 						if (nodeToAdd != null)
 						{
 							nodeToAdd.Expand();

@@ -297,7 +297,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Invitations);
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Questions);
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.NonHuman);
-		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Channel);
+		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Channels);
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Chat);
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Conferences);
 		// When the account supports channels, channel contacts are filtered out of this view.
@@ -408,9 +408,9 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 		if (accountToNodes.TryGetValue(account, out var accountNode))
 		{
 			UpdateNodesSort(accountNode, ChatSpecialFolderType.Chat);
-			UpdateNodesSort(accountNode, ChatSpecialFolderType.Channel);
+			UpdateNodesSort(accountNode, ChatSpecialFolderType.Channels);
 			UpdateNodesSort(accountNode, ChatSpecialFolderType.Conferences);
-			UpdateNodesSort(accountNode, ChatSpecialFolderType.Archived);
+			UpdateNodesSort(accountNode, ChatSpecialFolderType.Archive);
 			UpdateNodesSort(accountNode, ChatSpecialFolderType.Muted);
 			UpdateNodesSort(accountNode, ChatSpecialFolderType.Groups);
 		}
