@@ -67,7 +67,7 @@ namespace RenriVel.UI.Controls.Folders
             {
                 // This is evaluated on every call, so adding or removing an account changes the
                 // result at the next reload.
-                if (!RenriVel.Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Contacts) != 0))
+                if (!RenriVel.Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Contact) != 0))
                 {
                     return false;
                 }
@@ -81,7 +81,7 @@ namespace RenriVel.UI.Controls.Folders
             // path is left to the base class.
             if (folder.Path == "/Local Folders")
             {
-                if (!RenriVel.Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Contacts) != 0))
+                if (!RenriVel.Program.AccountManager.Accounts.Any(acc => (acc.AccountType & AccountType.Contact) != 0))
                 {
                     return false;
                 }
@@ -97,8 +97,8 @@ namespace RenriVel.UI.Controls.Folders
                     // The added account is already in Accounts here, so a count of 1 in both means
                     // the new account is the only one with the Contacts flag.
                     int oldCount = RenriVel.Program.AccountManager.Accounts
-                        .Count(acc => (acc.AccountType & AccountType.Contacts) != 0);
-                    int newCount = e.NewItems?.Count(acc => (acc.AccountType & AccountType.Contacts) != 0)
+                        .Count(acc => (acc.AccountType & AccountType.Contact) != 0);
+                    int newCount = e.NewItems?.Count(acc => (acc.AccountType & AccountType.Contact) != 0)
                         ?? 0;
                     // Only the first contacts-capable account triggers a full reload, because the
                     // local folders were hidden until now; later additions go to the base handler.
