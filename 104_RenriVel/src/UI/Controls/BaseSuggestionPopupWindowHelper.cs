@@ -9,6 +9,7 @@ using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.UI.Themes;
 using RenriVel.Utils.Threading;
 using static RenriVel.Common.UI.Marshalling;
+using RenriVel.UI.Controls.ToolStripControls;
 
 namespace RenriVel.UI.Controls;
 

@@ -18,6 +18,7 @@ using RenriVel.UI.Mail;
 using RenriVel.UI.Themes;
 using RenriVel.Common.UI.Themes;
 using System.IO;
+using ExtendedGraphics = RenriVel.Common.UI.ExtendedGraphics;
 
 namespace RenriVel.UI.Controls
 {

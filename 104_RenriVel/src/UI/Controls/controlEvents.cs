@@ -17,6 +17,7 @@ using RenriVel.Storage.Views;
 using RenriVel.UI.Controls.Calendar;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Schedule;
+using RenriVel.Schedule.Recurrence;
 
 namespace RenriVel.UI.Controls
 {

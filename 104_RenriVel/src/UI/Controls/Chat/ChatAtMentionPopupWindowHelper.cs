@@ -9,6 +9,7 @@ using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Query.TextConversion;
 using RenriVel.UI.Controls.TextBox;
 using RenriVel.Utils;
+using RenriVel.UI.Contacts;
 
 namespace RenriVel.UI.Controls.Chat;
 

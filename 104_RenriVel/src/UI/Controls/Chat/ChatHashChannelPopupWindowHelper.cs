@@ -7,6 +7,7 @@ using RenriVel.Contact;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Query.TextConversion;
 using UiDataGrid = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid;
+using RenriVel.UI.Contacts;
 
 namespace RenriVel.UI.Controls.Chat;
 

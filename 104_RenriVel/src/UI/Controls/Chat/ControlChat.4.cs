@@ -35,6 +35,7 @@ using System.Windows.Forms;
 using static RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStrip;
 using Path = System.IO.Path;
 using Timer = System.Windows.Forms.Timer;
+using RenriVel.UI.Mail.ImageHandlers;
 
 namespace RenriVel.UI.Controls.Chat {
 	public partial class ControlChat : UserControl, IUIDispatcher {

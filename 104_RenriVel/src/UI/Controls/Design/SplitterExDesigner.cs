@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using RenriVel.Common.UI.Controls.SplitterEx;
 
 namespace RenriVel.UI.Controls.Design
 {

@@ -10,6 +10,7 @@ using RenriVel.UI.Attachments;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using RenriVel.Utils.Threading;
+using RenriVel.UI.Mail.ImageHandlers;
 
 namespace RenriVel.UI.Controls.DetailControls;
 

@@ -12,6 +12,7 @@ using RenriVel.UI.Controls.ControlMessageDetail;
 using RenriVel.UI.Mail;
 using RenriVel.Utils;
 using Xilium.CefGlue.WindowsForms;
+using RenriVel.Importers.Msg;
 
 namespace RenriVel.UI.Controls.DetailControls;
 

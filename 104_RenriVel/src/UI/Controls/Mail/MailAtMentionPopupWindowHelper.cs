@@ -12,6 +12,7 @@ using RenriVel.Utils;
 using System.ComponentModel;
 using System.Windows.Forms;
 using RenriVel.UI.Controls.TextBox;
+using RenriVel.UI.Contacts;
 
 namespace RenriVel.UI.Controls.Mail;
 

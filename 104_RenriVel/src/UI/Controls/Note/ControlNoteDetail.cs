@@ -32,6 +32,7 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Note;
 using WinApi;
 using XUI = RenriVel.Common.UI.MessageBox;
+using RenriVel.UI.Mail.ImageHandlers;
 
 namespace RenriVel.UI.Controls.Note
 {

@@ -20,6 +20,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using UIThemes = RenriVel.UI.Themes;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using RenriVel.UI.FileFolderBrowserDialogEx;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {

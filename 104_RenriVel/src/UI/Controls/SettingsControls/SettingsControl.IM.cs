@@ -5,6 +5,7 @@ using RenriVel.Utils;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using RenriVel.UI.FileFolderBrowserDialogEx;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {

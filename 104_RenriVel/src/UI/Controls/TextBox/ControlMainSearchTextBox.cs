@@ -23,6 +23,7 @@ using RenriVel.Utils;
 using static RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using Timer = System.Windows.Forms.Timer;
+using RenriVel.UI.Contacts;
 
 namespace RenriVel.UI.Controls.TextBox
 {

@@ -3,6 +3,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using RenriVel.UI.Themes;
 using RenriVel.Common.UI.Themes;
+using RenriVel.Common.UI;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
