@@ -31,6 +31,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using jsExtModule = System.Func<string, string>;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail;
 
@@ -179,7 +180,7 @@ public partial class ControlMessageDetail
 
 	private void refreshCryptoInfo(ICryptographicDecoder decoder, string messageId)
 	{
-		var js = BaseCommonOperations.GetCryptoJS(decoder, messageId, true);
+		var js = global::RenriVel.UI.Mail.BaseCommonOperations.GetCryptoJS(decoder, messageId, true);
 		ExecuteJavaScriptWithTestAssert(js);
 
 		if (tryGetMail(messageId, out MailDisplayInfo displayInfo))

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
+using ConversationSort = RenriVel.Storage.Mail.Query.ConversationSort;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
@@ -208,7 +209,7 @@ namespace RenriVel.UI.Controls.Mail
                         DataGridColumn prev = new DataGridColumn(column.Name, RenriVel.Resources.UI_base.Preview, 150)
                         {
                             UseLetterLookup = true,
-                            GroupIntervalsGenerator = RenriVel.Utils.DateTimeGroupUtils.GetGroupIntervalsForUniversalDate,
+                            GroupIntervalsGenerator = DataGridGroup.GetGroupIntervalsForUniversalDate,
                             GroupTextType = DataGridGroupTextType.ReceivedDate, MayContainEmoji = true
 
                         };

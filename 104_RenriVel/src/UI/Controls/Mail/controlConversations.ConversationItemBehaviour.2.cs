@@ -20,6 +20,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.Mail
 {
@@ -450,7 +451,7 @@ namespace RenriVel.UI.Controls.Mail
 					var defaultSortColumn = send ? (secondarySortColumn?.Name ?? string.Empty) : (primarySortColumn?.Name ?? string.Empty);
 					// The same column is used for both sort slots, with default-valued sort
 					// orders.
-					return new ColumnConfig(kind, columns.ToArray(), new string[] { defaultSortColumn, defaultSortColumn }, new ColumnSortOrder[2], multiline);
+					return new ColumnConfig(kind, columns.ToArray(), new string[] { defaultSortColumn, defaultSortColumn }, new SortOrder[2], multiline);
 				}
 
 				return null;
@@ -773,7 +774,7 @@ namespace RenriVel.UI.Controls.Mail
 							break;
 						}
 					case CATEGORY_COLUMN_NAME:
-						ret = CommonOperations.GetCategoryDisplayNames(mail, parentItemList.Folder);
+						ret = global::RenriVel.UI.Categories.CommonOperations.GetCategoryDisplayNames(mail, parentItemList.Folder);
 						break;
 					case ClassificationColumnName:
 						ret = mail.Classification.GetDisplayName();

@@ -21,6 +21,7 @@ using RenriVel.Storage.Application.IM;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
+using MailSort = RenriVel.Storage.Mail.Query.MailSort;
 using RenriVel.UI.Categories;
 using RenriVel.UI.Forms;
 using RenriVel.UI.History;
@@ -39,6 +40,7 @@ using System.Net.Mime;
 using System.Windows.Forms;
 using WinApi;
 using i18n = RenriVel.Resources.UI;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.RightSpine;
 
