@@ -32,6 +32,7 @@ using RenriVel.UI.Forms;
 using RenriVel.UI.Mail;
 using RenriVel.VObject;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls
 {
@@ -338,11 +339,11 @@ namespace RenriVel.UI.Controls
                     {
                         if (info.MailItem.IsDraft)
                         {
-                            CommonOperations.Open(this.ParentForm, info.MailItem);
+                            global::RenriVel.UI.Mail.CommonOperations.Open(this.ParentForm, info.MailItem);
                         }
                         else
                         {
-                            CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, CommonOperations.MailActionType.Reply, this.ParentForm);
+                            CommonOperations.PerformMailAction(new List<IMail> { info.Mail }, global::RenriVel.UI.Mail.CommonOperations.MailActionType.Reply, this.ParentForm);
                         }
                         break;
                     }
@@ -606,7 +607,7 @@ namespace RenriVel.UI.Controls
 
             if ((message.Flags & MailFlags.Outgoing) == 0)
             {
-                string format = Resources.Mail_base.ThisIsAReceiptForTheMailFullText;
+                string format = global::RenriVel.Mail.Resources.Mail_base.ThisIsAReceiptForTheMailFullText;
                 string recipient = account.MailConfiguration.EmailAddress.ToString();
                 string origintationDate = message.Envelope.OriginationDate.ToLocalTime().ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);
                 string sendDate = DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture);

@@ -344,7 +344,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
         }
 
-        private int CurrentGroupHeaderHeight
+        internal int CurrentGroupHeaderHeight
         {
             get { return Math.Max(1, DisplaySettingsManager.Instance.Scale(groupHeaderHeight)); }
         }
@@ -352,7 +352,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         /// <summary>
         /// Height of the column header strip as shown: 0 when the header is hidden.
         /// </summary>
-        private int ShownColumnHeaderHeight
+        internal int ShownColumnHeaderHeight
         {
             get { return showColumnHeader ? DisplaySettingsManager.Instance.Scale(columnHeaderHeight) : 0; }
         }
@@ -1354,7 +1354,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 {
                     return image;
                 }
-                return null;
+                return key as Bitmap;
             }
             return column.Image;
         }

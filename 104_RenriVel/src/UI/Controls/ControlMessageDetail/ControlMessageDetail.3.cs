@@ -32,6 +32,7 @@ using RenriVel.Abstractions;
 using RenriVel.Mail;
 using RenriVel.Protocols.CloudStorage;
 using RenriVel.UI.Mail.ImageHandlers;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail
 {	
@@ -140,7 +141,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 				}
 
 				Attachment attachment = attachments[0];
-				UIUtils.FileItemType attachmentType = Mail.CommonOperations.GetAttachmentType(attachment);
+				UIUtils.FileItemType attachmentType = global::RenriVel.UI.Mail.CommonOperations.GetAttachmentType(attachment);
 
 				// Attached messages get a mail preview, but cloud attachments of that type fall
 				// through to the generic or PDF preview.

@@ -12,6 +12,7 @@ using RenriVel.Utils;
 using System.ComponentModel;
 using System.Windows.Forms;
 using RenriVel.UI.Controls.TextBox;
+using RenriVel.UI.Contacts;
 
 namespace RenriVel.UI.Controls.Mail;
 
@@ -324,7 +325,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
 
         var saveAsColumn = new DataGridColumn(CaptionColumnName, string.Empty, 100)
         {
-            EditMode = EditModeType.NotEditable
+            EditMode = EditModeType.ReadOnly
         };
         saveAsColumn.SetBinding<ContactSuggestion>(item => item.DisplayCaption, null);
         dataGrid.Columns.Add(saveAsColumn);
@@ -338,7 +339,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
 
         var emailColumn = new DataGridColumn(nameof(ContactSuggestion.Detail), string.Empty, 50)
         {
-            EditMode = EditModeType.NotEditable
+            EditMode = EditModeType.ReadOnly
         };
         emailColumn.SetBinding<ContactSuggestion>(item => item.Detail, null);
         dataGrid.Columns.Add(emailColumn);

@@ -28,6 +28,7 @@ using RenriVel.Storage.Application.Snippet;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
+using ConversationSort = RenriVel.Storage.Mail.Query.ConversationSort;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using Microsoft.Extensions.DependencyInjection;
@@ -213,7 +214,7 @@ namespace RenriVel.UI.Controls.Mail
         await CommonOperations.SaveAsAsync(this.FindForm(), (IEnumerable<MailItem>) list);
     }
 
-    public bool HasAttachments(bool fromContextMenu) => BaseCommonOperations.HasAttachments<MailItem>((IMail) null, (IEnumerable<MailItem>) this.GetActionableItems(fromContextMenu));
+    public bool HasAttachments(bool fromContextMenu) => global::RenriVel.UI.Mail.BaseCommonOperations.HasAttachments<MailItem>((IMail) null, (IEnumerable<MailItem>) this.GetActionableItems(fromContextMenu));
 
     public async void SaveAttachments(bool fromContextMenu) => await this.SaveAttachmentsAsync(fromContextMenu);
 
