@@ -16,7 +16,7 @@ namespace RenriVel.Storage.QuickAction.Data
     /// <param name="dataStore">The data store instance used to manage access to the underlying database and its tables.</param>
     /// <param name="dbLocation">The file path to the database containing the quick action entries.</param>
     public partial class DbQuickActionRepository(DataStore dataStore, string dbLocation)
-        : DbRepository<IQuickActionRepositoryItem>(dataStore, dbLocation, "QuickActions", dependentTableLocks: ["quickActions"])
+        : DbRepository<IQuickActionRepositoryItem>(dataStore, dbLocation, "QuickActions", readWriteDatabaseNames: ["quickActions"])
     {
         /// <summary>
         /// Maps each requested id to its slot in the caller's array. It holds at most 20 entries,

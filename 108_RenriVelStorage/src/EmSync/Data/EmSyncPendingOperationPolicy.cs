@@ -14,28 +14,28 @@ internal static class EmSyncPendingOperationPolicy
         Operation incomingOperation,
         long incomingVersion)
     {
-        var latestKnownVersion = long.Max(existingVersion, incomingVersion);
+        var latestKnownVersion = Math.Max(existingVersion, incomingVersion);
 
-        if (incomingOperation is not (Operation.Created or Operation.Updated or Operation.Deleted or Operation.Synced))
+        if (incomingOperation is not (Operation.Create or Operation.Update or Operation.Delete or Operation.Synced))
         {
             throw new ArgumentOutOfRangeException(nameof(incomingOperation), incomingOperation, null);
         }
 
         // Deleting an item whose pending entry is Created or Synced drops the entry instead of
         // queueing a delete.
-        if (incomingOperation == Operation.Deleted)
+        if (incomingOperation == Operation.Delete)
         {
-            return existingOperation is Operation.Created or Operation.Synced
+            return existingOperation is Operation.Create or Operation.Synced
                 ? EmSyncPendingOperationTransition.Remove
-                : EmSyncPendingOperationTransition.Upsert(Operation.Deleted, latestKnownVersion);
+                : EmSyncPendingOperationTransition.Upsert(Operation.Delete, latestKnownVersion);
         }
 
         // An unknown existing operation is rejected only here; the delete path above accepts it.
         var mergedOperation = existingOperation switch
         {
-            Operation.Created => incomingOperation == Operation.Synced ? Operation.Synced : Operation.Created,
-            Operation.Updated => incomingOperation == Operation.Synced ? Operation.Synced : Operation.Updated,
-            Operation.Deleted => ResolveLiveIntentAfterDelete(incomingOperation, latestKnownVersion),
+            Operation.Create => incomingOperation == Operation.Synced ? Operation.Synced : Operation.Create,
+            Operation.Update => incomingOperation == Operation.Synced ? Operation.Synced : Operation.Update,
+            Operation.Delete => ResolveLiveIntentAfterDelete(incomingOperation, latestKnownVersion),
             Operation.Synced => Operation.Synced,
             _ => throw new ArgumentOutOfRangeException(nameof(existingOperation), existingOperation, null)
         };
@@ -48,7 +48,7 @@ internal static class EmSyncPendingOperationPolicy
         // Version 0 means recreate. Deleted v3 then Created v0 gives Updated v3.
         return incomingOperation switch
         {
-            Operation.Created or Operation.Updated => version > 0 ? Operation.Updated : Operation.Created,
+            Operation.Create or Operation.Update => version > 0 ? Operation.Update : Operation.Create,
             Operation.Synced => Operation.Synced,
             _ => throw new ArgumentOutOfRangeException(nameof(incomingOperation), incomingOperation, null)
         };

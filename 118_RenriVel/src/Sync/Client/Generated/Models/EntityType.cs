@@ -39,5 +39,8 @@ namespace RenriVel.Sync.Client.Generated.Models
 		Delete,
 		[EnumMember(Value = "restore")]
 		Restore,
+		// A pending entry the server has confirmed (EmSyncPendingOperationPolicy).
+		[EnumMember(Value = "synced")]
+		Synced,
 	}
 }
