@@ -123,6 +123,11 @@ namespace RenriVel.Storage
 		NoteAttached = HasNote,
 		Pinned = 0x800000000,
 		MessagePinned = Pinned,
+		/// <summary>
+		/// Notes: set on invalidated items (DbNoteRepository). Contacts: an avatar lookup is tried.
+		/// </summary>
+		Modified = 0x1000000000,
+		HasAvatar = 0x2000000000,
 	}
 
 	/// <summary>

@@ -276,7 +276,7 @@ namespace RenriVel.Storage.Note.Data
 						case "categoryNames":
 							// Category changes go through the base class with no transaction
 							// passed in.
-							item.CategoryNames.Commit
+							((ImmutableValueSet<string>)item.CategoryNames).Commit
 							(
 								ids => base.RemoveCategoryNames(ids),
 								value => base.StoreCategoryName(item.Oid, value)

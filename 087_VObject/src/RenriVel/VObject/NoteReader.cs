@@ -37,6 +37,38 @@ namespace RenriVel.VObject
             if (line == null || !line.Trim().Equals("BEGIN:" + note.Name, StringComparison.OrdinalIgnoreCase))
                 throw new FormatException();
 
+            LoadProperties(note);
+        }
+
+        /// <summary>
+        /// Reads the next component, a VNOTE or a VJOURNAL as its BEGIN line names it; null at the end of the text.
+        /// </summary>
+        /// <exception cref="FormatException">The text is not a well-formed VNOTE or VJOURNAL.</exception>
+        public NoteBase ReadNote()
+        {
+            string line;
+            do
+            {
+                line = ReadLine();
+            } while (line == string.Empty);
+
+            if (line == null)
+                return null;
+            line = line.Trim();
+            if (!line.StartsWith("BEGIN:", StringComparison.OrdinalIgnoreCase))
+                throw new FormatException();
+            string name = line.Substring(6).ToUpperInvariant();
+            if (name != NoteBase.NoteName && name != NoteBase.JournalName)
+                throw new FormatException();
+
+            var note = NoteBase.Create(name);
+            LoadProperties(note);
+            return note;
+        }
+
+        private void LoadProperties(NoteBase note)
+        {
+            string line;
             note.Properties.Clear();
             var parameterFactory = NoteParameterFactoryBase.Create(note);
             while ((line = ReadLineUpToValue()) != null)
