@@ -269,7 +269,7 @@ namespace RenriVel.HtmlConversion
         /// The plain text of HTML. With <paramref name="copyLinksToEnd"/> link targets are listed
         /// after the text and referred to by number; otherwise they follow the link text.
         /// </summary>
-        public static string MakePlainText(string html, bool copyLinksToEnd = false)
+        public static string MakePlainText(this string html, bool copyLinksToEnd = false)
         {
             if (string.IsNullOrEmpty(html))
                 return string.Empty;

@@ -760,7 +760,7 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
             return null;
         // Entries are DateTime.ToBinary values joined by commas. FromBinary restores both the
         // ticks and the DateTimeKind.
-        return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) => DateTime.FromBinary(long.Parse(s)));
+        return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) => DateTime.FromBinary(long.Parse(s.ToString())));
     }
 
     [return: NotNullIfNotNull("data")]
@@ -769,7 +769,7 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
         if (data == null)
             return null;
 
-        return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) => Int32.Parse(s));
+        return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) => Int32.Parse(s.ToString()));
     }
 
     [return: NotNullIfNotNull("data")]
@@ -784,7 +784,7 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
         return data.AsSpan().Split(',', StringSplitOptions.RemoveEmptyEntries, (s, _, _) =>
         {
             var offset = s.IndexOf(';');
-            return new WeekDayNum(Int32.Parse(s.Slice(0, offset), NumberStyles.Any, CultureInfo.InvariantCulture), (DayOfWeek)Int32.Parse(s.Slice(offset + 1)));
+            return new WeekDayNum(Int32.Parse(s.Slice(0, offset).ToString(), NumberStyles.Any, CultureInfo.InvariantCulture), (DayOfWeek)Int32.Parse(s.Slice(offset + 1).ToString()));
         });
     }
 
@@ -924,7 +924,7 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
             query.Conditions.OfType<UidQuery>().Any())
         {
             var queryContext = base.GetQueryContext(condition);
-            queryContext.IndexedBy = "idx_" + indexTable + "ComponentUid";
+            queryContext = queryContext with { IndexedBy = "idx_" + indexTable + "ComponentUid" };
             return queryContext;
         }
 
@@ -950,7 +950,7 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
         if (query is SummaryQuery summaryQuery)
         {
             var value = summaryQuery.Value;
-            switch (query.Match)
+            switch (summaryQuery.Match)
             {
                 case QueryMatchType.MatchExact:
                 case QueryMatchType.MatchStartsWith:
@@ -977,7 +977,7 @@ public abstract partial class DbScheduleRepository : DbItemRepository<IScheduleR
         if (query is DescriptionQuery descriptionQuery)
         {
             var value = descriptionQuery.Value;
-            switch (query.Match)
+            switch (descriptionQuery.Match)
             {
                 case QueryMatchType.MatchExact:
                 case QueryMatchType.MatchStartsWith:

@@ -543,7 +543,7 @@ namespace RenriVel.Storage.Contact.Data
             if (condition is BooleanQuery { IsMatchAll: true, Conditions: var conditions } && conditions.OfType<RenriVel.Storage.Contact.Query.UidQuery>().Any())
             {
                 QueryContext queryContext = base.GetQueryContext(condition);
-                queryContext.IndexedBy = "idx_ContactItemsComponentUid";
+                queryContext = queryContext with { IndexedBy = "idx_ContactItemsComponentUid" };
                 return queryContext;
             }
 
