@@ -33,6 +33,22 @@ internal class DbScheduleRepositoryItem : ScheduleRepositoryItem {
             calendarCache = new WeakReference(calendar);
     }
 
+    /// <summary>
+    /// The stored form of <paramref name="item"/> under its new key, with the stored categories and attendees and
+    /// copies of its reminders.
+    /// </summary>
+    public DbScheduleRepositoryItem(ulong oid, DbScheduleRepository store, IScheduleRepositoryItem item, ISet<string> categoryNames, ImmutableValueCollection<Attendee> attendees)
+        : this(oid, item.ParentItem, store, item.Flags, item.Type, item.Recurrence == null ? null : new RepositoryRecurrenceRule(item.Recurrence), item.Created,
+            item.Start, item.StartUtc, item.StartLocal, item.StartTimeZone, item.End, item.EndUtc, item.EndLocal, item.EndTimeZone, item.Completed,
+            item.Summary, item.Location, attendees, item.OrganizerDisplayName, item.OrganizerAddress, item.OrganizerSentBy, item.Class, categoryNames,
+            item.Transparency, item.NextReminder, item.PercentComplete, item.Status, item.ComponentUid, item.ComponentSequence, item.ComponentDtStamp,
+            item.LastModified, item.OnlineMeetingConfigurationUid, item.OnlineMeetingId, item.OnlineMeetingUri, item.Calendar, item.Method,
+            item.RecurrenceId, item.RecurrenceIdUtc, item.RecurrenceIdTimeZone, item.FolderId, item.UniqueId, item.VersionId, item.SynchronizationFlags, item.OldFolderId) {
+        ScheduleReminders.Clear();
+        foreach (ScheduleReminder reminder in item.ScheduleReminders)
+            ScheduleReminders.Add(reminder.Copy());
+    }
+
     private readonly DbScheduleRepository store;
     protected WeakReference? calendarCache;
 

@@ -179,6 +179,11 @@ public partial class DbContactRepository : DbItemRepository<IContactRepositoryIt
     SqliteCommand __UpdateContactLastSendCommand0;
     [EditorBrowsable(EditorBrowsableState.Never)]
     SqliteCommand __UpdateContactSendCountCommand0;
+    /// <summary>
+    /// The locks of the commands written out in full, each held while its command is created, bound and run.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    readonly object __UpdateNameIndexCommand0Lock = new(), __UpdateContactFileAsCommand0Lock = new(), __UpdateNameIndexFileAsCommand0Lock = new(), __UpdateContactListSubscribeCommand0Lock = new(), __UpdateContactListUnsubscribeCommand0Lock = new(), __UpdateContactListHelpCommand0Lock = new(), __UpdateContactCommentCommand0Lock = new(), __UpdateCommentIndexCommand0Lock = new(), __UpdateContactDescriptionCommand0Lock = new(), __UpdateNameIndexOrganizationCommand0Lock = new(), __UpdateContactOrganizationCommand0Lock = new(), __UpdateContactTitleCommand0Lock = new(), __UpdateNameIndexTitleCommand0Lock = new(), __UpdateContactAssistantsNameCommand0Lock = new(), __UpdateContactAssistantsPhoneCommand0Lock = new(), __UpdateContactManagersNameCommand0Lock = new(), __UpdateContactManagersPhoneCommand0Lock = new();
     #endregion
     #endregion
 }
