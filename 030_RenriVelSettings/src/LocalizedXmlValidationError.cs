@@ -6,7 +6,7 @@ namespace RenriVel.Settings
     /// Wraps an XmlValidationError so its message can be shown in the user's language, falling back
     /// to the original text whenever no translation applies.
     /// </summary>
-    public class LocalizedXmlValidationError : XmlValidationError
+    public class LocalizedXmlValidationError : RenriVel.XmlValidationError
     {
         public bool AlwaysTrue
         {
@@ -45,6 +45,6 @@ namespace RenriVel.Settings
             }
         }
 
-        public LocalizedXmlValidationError(XmlValidationError error) : base(error) { }
+        public LocalizedXmlValidationError(RenriVel.XmlValidationError error) : base(error) { }
     }
 }

@@ -23,7 +23,7 @@ namespace RenriVel.Settings
                 XmlReaderSettings xmlSchema = new XmlReaderSettings();
                 xmlSchema.Schemas.XmlResolver = null;
                 xmlSchema.ValidationType = ValidationType.Schema;
-                xmlSchema.Schemas.Add(ServerSettings.SchemaSet);
+                xmlSchema.Schemas.Add(Schema.ServerSettings.SchemaSet);
                 xmlSchema.ValidationEventHandler += (sender, args) =>
                 {
                     validationErrors.Add(new XmlValidationError(args.Exception));

@@ -14,6 +14,11 @@ namespace RenriVel {
         public int Row { get; set; }
         public string Message { get; set; }
 
+        public XmlValidationError() { }
+        public XmlValidationError(XmlValidationError error) {
+            Res = error.Res; Args = error.Args; Line = error.Line; Row = error.Row; Message = error.Message;
+        }
+
         public string TranslatedMessage {
             get {
                 // Without a resource id, the raw message is shown; unrecognized ids also fall back

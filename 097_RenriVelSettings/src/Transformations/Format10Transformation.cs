@@ -64,7 +64,7 @@ namespace RenriVel.Settings.Transformations
             string settingsNamespace = "http://licensing.zaltavik.com/XSD/settings";
             // Only the complex type named SettingsType in the settings target namespace is
             // searched; other types and namespaces contribute nothing.
-            return ServerSettings.SchemaSet.Schemas()
+            return Schema.ServerSettings.SchemaSet.Schemas()
             .OfType<XmlSchema>()
             .Where(x => x.TargetNamespace == settingsNamespace)
             .SelectMany(x => x.Items.OfType<XmlSchemaObject>())
