@@ -374,10 +374,10 @@ namespace RenriVel.Security
 
         #region Validation
 
-        /// <summary>Checks the validity period against the current time.</summary>
-        public bool ValidateExpiration()
+        /// <summary>Checks the validity period against the given time (the current time by default).</summary>
+        public bool ValidateExpiration(DateTime? effectiveDateUtc = null)
         {
-            var now = DateTime.UtcNow;
+            var now = effectiveDateUtc ?? DateTime.UtcNow;
             return NotBefore <= now && now <= NotAfter;
         }
 

@@ -65,7 +65,7 @@ namespace RenriVel.Security
             // The host is hashed so the policy key has a fixed length and no host characters;
             // uppercase hex of SHA-1 gives 40 characters.
             byte[] hostHash = SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(host));
-            string hostHashString = Utils.HexConverter.ToString(hostHash, Utils.HexConverter.Casing.Upper);
+            string hostHashString = BitConverter.ToString(hostHash).Replace("-", "");
 
             // The key pairs certificate hash and host, so the same certificate on another host
             // needs its own decision. With no certificate, the key starts with "_".
@@ -88,13 +88,15 @@ namespace RenriVel.Security
                     {
                         // This changes the caller's chain policy, so later Build calls on the same
                         // chain also use these roots.
-                        chain.ChainPolicy.CustomTrustStore.Add(root);
+                        chain.ChainPolicy.ExtraStore.Add(new X509Certificate2(root));
                     }
 
-                    chain.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+                    // Net48 has no custom root trust: an unknown root is allowed, and the chain
+                    // must then end at one of the given roots.
+                    chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllowUnknownCertificateAuthority;
                     chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
 
-                    if (chain.Build(certificate2))
+                    if (chain.Build(certificate2) && trustedRoots.Any(r => r.Equals(chain.ChainElements[chain.ChainElements.Count - 1].Certificate)))
                     {
                         perSessionPolicy.TryAdd(name, true);
                         return true;

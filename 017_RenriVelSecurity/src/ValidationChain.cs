@@ -95,13 +95,14 @@ namespace RenriVel.Security
             x509ChainPolicy.UrlRetrievalTimeout = TimeSpan.FromSeconds(4);
             // The policy takes local time, so the UTC date is converted here.
             x509ChainPolicy.VerificationTime = effectiveDateUtc.ToLocalTime();
-            // Issuers are never fetched from the network. Only the system stores and the local
-            // parents gathered below can complete the chain.
-            x509ChainPolicy.DisableCertificateDownloads = true;
+            // Net48 has no switch to stop the chain from fetching issuers; the system stores and
+            // the local parents gathered below are offered to complete it.
             if (securityManager.TestRootCertificate != null)
             {
-                x509ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
-                x509ChainPolicy.CustomTrustStore.Add(securityManager.TestRootCertificate);
+                // Net48 has no custom root trust: the test root goes into the extra store and an
+                // unknown root is allowed (as on macOS below).
+                x509ChainPolicy.ExtraStore.Add(securityManager.TestRootCertificate);
+                x509ChainPolicy.VerificationFlags = X509VerificationFlags.AllowUnknownCertificateAuthority;
                 // A test root has no revocation endpoints, so revocation checking is turned off
                 // for it.
                 x509ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
@@ -115,16 +116,16 @@ namespace RenriVel.Security
 
             List<X509Certificate2> mutableLocalParents = new List<X509Certificate2>();
             Certificate? certificateParent;
-            // The walk goes up through parents until it reaches one already flagged as validated,
+            // The walk goes up through parents until it reaches one already trusted,
             // or finds none. Every step searches by the leaf's issuer name, not the current
             // source's, so above the first level candidates can only match where the issuer names
             // coincide.
-            for (Certificate? source = certificate; source != null && (source.Flags & SecurityFlags.CertificateValidated) == 0; source = certificateParent)
+            for (Certificate? source = certificate; source != null && !source.IsTrusted; source = certificateParent)
             {
-                IEnumerable<Certificate> candidates = securityManager.FindCertificatesBySubject(certificate.IssuerName);
+                IEnumerable<Certificate> candidates = securityManager.FindCertificatesBySubject(certificate.Issuer);
                 if (additionalCertificates != null)
                 {
-                    candidates = candidates.Union(additionalCertificates.Where((Certificate c) => c.Subject == certificate.IssuerName));
+                    candidates = candidates.Union(additionalCertificates.Where((Certificate c) => c.Subject == certificate.Issuer));
                 }
 
                 // A parent whose signature matches and that is valid on the date wins. Otherwise

@@ -54,7 +54,7 @@ namespace RenriVel.Security
                 ValidationErrorType.Untrusted => Security_base.ValidationErrorUntrusted,
                 ValidationErrorType.ValidationError => bare ? (message ?? string.Empty) : string.Format(Security_base.ValidationErrorError, message),
                 ValidationErrorType.MissingReferencedCertificate => Security_base.ValidationErrorMissingReferenced,
-                ValidationErrorType.NoError => (certificate != null && (certificate.Flags & SecurityFlags.CertificateValid) != 0) ? Security_base.ValidationErrorCertificateValid : Security_base.ValidationErrorCertificateChainValid,
+                ValidationErrorType.NoError => (certificate != null && certificate.IsTrusted) ? Security_base.ValidationErrorCertificateValid : Security_base.ValidationErrorCertificateChainValid,
                 _ => Security_base.ValidationErrorUnknown,
             };
         }
