@@ -12,6 +12,7 @@ using RenriVel.Streams;
 using RenriVel.Utils.Buffers;
 using Org.BouncyCastle.Bcpg;
 using Org.BouncyCastle.Bcpg.OpenPgp;
+using Org.BouncyCastle.Bcpg.Sig;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Math;
@@ -1142,16 +1143,16 @@ namespace RenriVel.Security
                             // The decoder and encoder keep state between segments (flush false). A
                             // multi-byte character split across two segments is therefore
                             // completed on the next call and not corrupted.
-                            int charCount = decoder.GetChars(mem.Span, charBuffer, false);
-                            int byteCount = encoder.GetBytes(charBuffer.AsSpan(0, charCount), byteBuffer, false);
+                            int charCount = decoder.GetChars(mem.ToArray(), 0, mem.Length, charBuffer, 0, false);
+                            int byteCount = encoder.GetBytes(charBuffer, 0, charCount, byteBuffer, 0, false);
                             if (byteCount > 0)
                                 await writer.WriteAsync(byteBuffer.AsMemory(0, byteCount)).ConfigureAwait(false);
                         }
 
                         if (rr.IsCompleted)
                         {
-                            int charCount = decoder.GetChars(new ReadOnlySpan<byte>(), charBuffer, true);
-                            int byteCount = encoder.GetBytes(charBuffer.AsSpan(0, charCount), byteBuffer, true);
+                            int charCount = decoder.GetChars(new byte[0], 0, 0, charBuffer, 0, true);
+                            int byteCount = encoder.GetBytes(charBuffer, 0, charCount, byteBuffer, 0, true);
                             if (byteCount > 0)
                                 await writer.WriteAsync(byteBuffer.AsMemory(0, byteCount)).ConfigureAwait(false);
 
@@ -1196,7 +1197,7 @@ namespace RenriVel.Security
                 ReadOnlySpan<char> buffer = remain.Length <= 32768 ? remain : remain.Slice(0, 32768);
                 bool flush = buffer.Length == remain.Length;
 
-                int byteCount = encoder.GetByteCount(buffer, flush);
+                int byteCount = encoder.GetByteCount(buffer.ToArray(), 0, buffer.Length, flush);
                 // Each chunk must encode to at most 65536 bytes, so the char slice is shortened
                 // 1000 chars at a time until it fits. Example: 32768 chars of three-byte text need
                 // 98304 bytes, so the slice is cut down to 21768 chars (65304 bytes). flush is
@@ -1204,13 +1205,13 @@ namespace RenriVel.Security
                 while (byteCount > 65536)
                 {
                     buffer = buffer.Slice(0, buffer.Length - 1000);
-                    byteCount = encoder.GetByteCount(buffer, flush = false);
+                    byteCount = encoder.GetByteCount(buffer.ToArray(), 0, buffer.Length, flush = false);
                 }
 
                 byte[] byteArray = ArrayPool<byte>.Shared.Rent(byteCount);
                 arrays.Add(byteArray);
 
-                int bytesUsed = encoder.GetBytes(buffer, byteArray, flush);
+                int bytesUsed = encoder.GetBytes(buffer.ToArray(), 0, buffer.Length, byteArray, 0, flush);
                 Memory<byte> memory = byteArray.AsMemory(0, bytesUsed);
                 segments.Add(memory);
 

@@ -127,9 +127,19 @@ namespace RenriVel.Security.Utils
                 return false;
             }
 
-            // X.509 stores ECDSA signatures as a DER SEQUENCE of r and s, not the raw
-            // concatenation.
-            return key.VerifyData(tbs, signature, hash, DSASignatureFormat.Rfc3279DerSequence);
+            // X.509 stores ECDSA signatures as a DER SEQUENCE of r and s; net48 verifies only the
+            // raw concatenation of r and s, each padded to the key's size.
+            AsnReader rs = new AsnReader(signature, AsnEncodingRules.DER).ReadSequence();
+            int size = (key.KeySize + 7) / 8;
+            byte[] raw = new byte[2 * size];
+            for (int i = 0; i < 2; i++)
+            {
+                byte[] v = rs.ReadIntegerBytes().ToArray();
+                int skip = 0;
+                while (skip < v.Length - 1 && v[skip] == 0) skip++;
+                Buffer.BlockCopy(v, skip, raw, (i + 1) * size - (v.Length - skip), v.Length - skip);
+            }
+            return key.VerifyData(tbs, raw, hash);
         }
 
         // RSASSA-PSS-params ::= SEQUENCE { hashAlgorithm [0] EXPLICIT OID, maskGenAlgorithm [1] EXPLICIT OID, saltLength [2] INTEGER, trailerField [3] INTEGER DEFAULT 1 }
