@@ -1905,12 +1905,12 @@ public class SettingsImporter
 
             // POP3 defaults to port 110 only when the TLS type is None; otherwise, Auto included,
             // it defaults to 995.
-            var account = new Pop3AccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)),
+            var account = new Pop3AccountConfiguration(name, username, null, false,
                 enabled, 0, server, (port != null) ? port.Value : tlsType == TlsType.NoTls ? 110 : 995, tlsType, credentialsMode,
                 leaveMessagesOnServer, deleteMessageDays,
                 removeWhenDeleted, new NotificationSettingCollection())
             {
+                Credentials = new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)),
                 ConfigurationUID = uid
             };
             ImportMailNotificationSettings(account, protocol, namespaceManager);
@@ -1995,9 +1995,9 @@ public class SettingsImporter
         }
         else if (type.Equals("EXCH-OAB", StringComparison.InvariantCultureIgnoreCase))
         {
-            var account = new OabAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)), enabled, server)
+            var account = new OabAccountConfiguration(name, username, null, false, enabled, server, 0)
             {
+                Credentials = new CredentialsConfiguration(SecretType.Password, username, password, !Sensitive.IsClear(password)),
                 AccountCredentialsModel = credentialsMode,
                 ConfigurationUID = uid,
                 AvatarType = avatarType,
@@ -2023,9 +2023,10 @@ public class SettingsImporter
             string settingsUid = GetConfigurationUid(settingsNode);
 
             //Google Calendar
-            var calendarAccount = new GdataCalendarAccountConfiguration(name, new CredentialsConfiguration(SecretType.OAuthRefreshToken, username, Sensitive.None, false),
+            var calendarAccount = new GdataCalendarAccountConfiguration(name, username,
                 calendarEnabled, 0)
             {
+                Credentials = new CredentialsConfiguration(SecretType.OAuthRefreshToken, username, Sensitive.None, false),
                 ConfigurationUID = calendarUid,
                 AvatarType = avatarType,
                 Avatar = avatar,
@@ -2036,8 +2037,9 @@ public class SettingsImporter
 
             //Google Contacts
             var contactsAccount = new GdataContactsAccountConfiguration(name,
-                new CredentialsConfiguration(SecretType.OAuthRefreshToken, username, Sensitive.None, false), contactsEnabled, 0)
+                username, contactsEnabled, 0)
             {
+                Credentials = new CredentialsConfiguration(SecretType.OAuthRefreshToken, username, Sensitive.None, false),
                 ConfigurationUID = contactsUid,
                 AvatarType = calendarAccount.AvatarType,
                 Avatar = calendarAccount.Avatar,
@@ -2048,8 +2050,9 @@ public class SettingsImporter
 
             //Google Settings
             var settingsAccount =
-                new GdataSettingsAccountConfiguration(name, new CredentialsConfiguration(SecretType.OAuthRefreshToken, username, Sensitive.None, false), settingsEnabled, 0)
+                new GdataSettingsAccountConfiguration(name, username, settingsEnabled, 0)
                 {
+                    Credentials = new CredentialsConfiguration(SecretType.OAuthRefreshToken, username, Sensitive.None, false),
                     ConfigurationUID = settingsUid,
                     AccountCredentialsModel = credentialsMode
                 };

@@ -15,7 +15,8 @@ namespace RenriVel.Protocols.Pop3
     public sealed class Pop3AccountConfiguration :
         AccountConfiguration,
         IBindableAccountConfiguration,
-        IAccountWithNotificationConfiguration
+        IAccountWithNotificationConfiguration,
+        IAccountConfigurationWithMailNotificationSettings
     {
         public Pop3AccountConfiguration(
             string accountName, string username,
@@ -211,6 +212,28 @@ namespace RenriVel.Protocols.Pop3
 
                 return notificationSettings;
             }
+            set
+            {
+                // As for IMAP: null becomes an empty collection, and the old one stops forwarding.
+                if (notificationSettings != null) notificationSettings.PropertyChanged -= notificationSettings_PropertyChanged;
+                notificationSettings = value ?? new NotificationSettingCollection();
+                notificationSettings.PropertyChanged += notificationSettings_PropertyChanged;
+                OnPropertyChanged(NotificationSettingCollection.CollectionName);
+            }
+        }
+
+        private System.Collections.Immutable.ImmutableHashSet<RenriVel.Mail.Classification.MailClassification> notificationsClassificationBlacklist;
+        public System.Collections.Immutable.ImmutableHashSet<RenriVel.Mail.Classification.MailClassification> NotificationsClassificationBlacklist
+        {
+            get => notificationsClassificationBlacklist;
+            set { notificationsClassificationBlacklist = value; OnPropertyChanged(nameof(NotificationsClassificationBlacklist)); }
+        }
+
+        private System.Collections.Generic.IReadOnlyList<System.Text.Json.JsonElement> customNotificationActions;
+        public System.Collections.Generic.IReadOnlyList<System.Text.Json.JsonElement> CustomNotificationActions
+        {
+            get => customNotificationActions;
+            set { customNotificationActions = value; OnPropertyChanged(nameof(CustomNotificationActions)); }
         }
 
         private void notificationSettings_PropertyChanged(object sender, PropertyChangedEventArgs e)
