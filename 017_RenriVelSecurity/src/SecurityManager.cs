@@ -286,7 +286,7 @@ namespace RenriVel.Security
                                 out reference)
                             || !reference.IsAlive)
                         {
-                            var cert = CertificatesClientConverter.ConvertFromSystemCertificate(systemCert);
+                            var cert = Certificate.FromSystemX509(systemCert);
                             reference = new WeakReference(cert);
                             systemCertificatesCache[(store, systemCert.Thumbprint)] = reference;
                         }
@@ -502,7 +502,7 @@ namespace RenriVel.Security
             // PGP key ids are stored as serial numbers in uppercase hex without padding, so the
             // lookup must format the same way, e.g. 0x1A2B gives "1A2B".
             foreach (var cert in certificateItemStore.FindCertificatesBySerialNumber(keyId.ToString("X"))
-                .Where(c => (c.Flags & CertificateFlags.PGP) != 0))
+                .Where(c => c.IsPgpCertificate))
             {
                 if (options == PgpCertificateFindOptions.WithPublicKeyList && cert.PgpPublicKeyList == null)
                     continue;
@@ -566,9 +566,9 @@ namespace RenriVel.Security
         {
             var validCertificate = FindCertificatesByEmail(address, validationOptions, findType, intent,
                 effectiveDate, out var failedCertificate, findFirstOnly: false);
-            // IsEmpty enumerates the ordered result and the Select below enumerates it again; both
+            // Any enumerates the ordered result and the Select below enumerates it again; both
             // run over the list already built, not a new search.
-            if (validCertificate.IsEmpty())
+            if (!validCertificate.Any())
                 return failedCertificate != null ? [failedCertificate] : Enumerable.Empty<FoundCertificate>();
             return validCertificate.Select(c => new FoundCertificate(c, CertificateRejectReason.Accepted, ValidationErrorType.NoError));
         }
@@ -774,7 +774,7 @@ namespace RenriVel.Security
             {
                 case CertificateFindType.PGP:
                     return cert.IsPgpCertificate;
-                case CertificateFindType.SMIME:
+                case CertificateFindType.SMime:
                     return !cert.IsPgpCertificate;
                 case CertificateFindType.Both:
                     return true;
@@ -795,7 +795,7 @@ namespace RenriVel.Security
                 return CertificateRejectReason.PrivateKeyMissingForSigning;
             if (cert.IsPgpCertificate && !cert.HasPgpSigningKey)
                 return CertificateRejectReason.PrivateKeyMissingForSigning;
-            if (cert.IsPgpCertificate && !fast && !cert.TryGetPgpSecretSigningKey(effectiveDate, out _, out var rejectReason))
+            if (cert.IsPgpCertificate && !fast && !cert.TryGetPgpSecretSigningKey(effectiveDate ?? DateTime.UtcNow, out _, out var rejectReason))
                 return rejectReason;
             if (CertificateIsRestrictedByKeyUsageFor(cert.X509Certificate, CertificateUseIntent.Signing))
                 return CertificateRejectReason.RestrictedByKeyUsage;
@@ -805,7 +805,7 @@ namespace RenriVel.Security
         private CertificateRejectReason IsForEncryption(Certificate cert, CertificateValidationOptions validationOptions, DateTime? effectiveDate = null)
         {
             var fast = validationOptions is CertificateValidationOptions.FastValidation or CertificateValidationOptions.NoValidation;
-            if (cert.IsPgpCertificate && !fast && !cert.TryGetPgpPublicEncryptionKey(effectiveDate, out _, out var rejectReason))
+            if (cert.IsPgpCertificate && !fast && !cert.TryGetPgpPublicEncryptionKey(effectiveDate ?? DateTime.UtcNow, out _, out var rejectReason))
                 return rejectReason;
             if (CertificateIsRestrictedByKeyUsageFor(cert.X509Certificate, CertificateUseIntent.Encryption))
                 return CertificateRejectReason.RestrictedByKeyUsage;
@@ -818,13 +818,13 @@ namespace RenriVel.Security
             // only with normal validation.
             ValidationError validError = options switch
             {
-                CertificateValidationOptions.NormalValidation
+                CertificateValidationOptions.FullValidation
                     => cert.Validate(effectiveDate, this),
                 CertificateValidationOptions.FastValidation
                     => new ValidationError(cert,
                         cert.ValidateExpiration(effectiveDate)
                             ? ValidationErrorType.NoError
-                            : ValidationErrorType.Expired),
+                            : ValidationErrorType.DateExpired),
                 CertificateValidationOptions.NoValidation  // don't validate anything
                     => new ValidationError(cert, ValidationErrorType.NoError),
                 _ => throw new NotSupportedException($"Behavior of {options} from {nameof(CertificateValidationOptions)} is not implemented")
