@@ -25,6 +25,9 @@ namespace RenriVel.Protocols.Gdata
 
 		#endregion
 
+		/// <summary>Whether Gmail labels without a colour of their own are shown in a random colour (off unless set).</summary>
+		public bool ShowRandomColorForLabelsWithoutColor { get; set; }
+
 		#region Protocol Overrides
 
 		public override AccountType AccountType
