@@ -14,7 +14,7 @@ namespace RenriVel.Protocols.Jabber;
 /// XMPP account settings. Each setter that compares old and new raises PropertyChanged only when
 /// the value actually changes, so assigning the same value is silent.
 /// </summary>
-public sealed class JabberAccountConfiguration : AccountConfiguration, IAccountConfigurationWithIM
+public sealed class JabberAccountConfiguration : AccountConfiguration, IAccountConfigurationWithIM, IBindableAccountConfiguration
 {
     #region Fields
 

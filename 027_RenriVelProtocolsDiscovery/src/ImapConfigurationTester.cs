@@ -186,9 +186,9 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
         targetImapConfiguration.AdvancedParameters = string.IsNullOrWhiteSpace(inputConfiguration.AdvancedParameters) ? bindingConfiguration is IAccountConfigurationWithAdvancedParameters accountConfigurationWithAdvancedParameters
             ? accountConfigurationWithAdvancedParameters.AdvancedParameters : inputConfiguration.AdvancedParameters : inputConfiguration.AdvancedParameters;
         targetImapConfiguration.NotificationSettings.ApplyFrom(inputConfiguration.NotificationSettings);
-        // Unspecified server types and null provider names do not overwrite values the target
+        // Unknown server types and null provider names do not overwrite values the target
         // already has.
-        if (inputConfiguration.ServerType != ImapServerType.Unspecified)
+        if (inputConfiguration.ServerType != ImapServerType.Unknown)
             targetImapConfiguration.ServerType = inputConfiguration.ServerType;
         if (inputConfiguration.ProviderName != null)
             targetImapConfiguration.ProviderName = inputConfiguration.ProviderName;
@@ -449,7 +449,7 @@ public class ImapConfigurationTester : BaseMailConfigurationTester<ImapAccountCo
                     var (_, id) = await this.connection.RunCommandAsync<IdNotification>(cmd).ConfigureAwait(false);
                     // A NIL answer to the client's own ID gives nothing to go on, so a bare ID NIL
                     // is sent once more, and only while the server type is still unknown.
-                    if (this.imapConfiguration.ServerType == ImapServerType.Unspecified && id?.WasNil == true)
+                    if (this.imapConfiguration.ServerType == ImapServerType.Unknown && id?.WasNil == true)
                     {
                         // try id NIL in order to obtain more information
                         (_, id) = await this.connection.RunCommandAsync<IdNotification>(Command.ID_NIL).ConfigureAwait(false);

@@ -9,10 +9,10 @@ public static class AccountConfigurationExtensions
 
     public static AuthType GetAuthType(this CredentialsConfiguration credConfig)
     {
-        // Secret types other than OAuth2 and Password map to None.
+        // Secret types other than OAuth refresh token and Password map to None.
         return credConfig.Type switch
         {
-            SecretType.OAuth2 => AuthType.OAuth2,
+            SecretType.OAuthRefreshToken => AuthType.OAuth,
             SecretType.Password => AuthType.Password,
             _ => AuthType.None,
         };
@@ -29,8 +29,8 @@ public static class AccountConfigurationExtensions
 
     public static OAuthDto? GetOAuth(this MailAccountConfiguration mailConfig)
     {
-        // Null unless OAuth2, in which case the revealed secret is sent as the refresh token.
-        if (mailConfig.Credentials.Type != SecretType.OAuth2)
+        // Null unless an OAuth refresh token, in which case the revealed secret is sent as the refresh token.
+        if (mailConfig.Credentials.Type != SecretType.OAuthRefreshToken)
             return null;
 
         return new OAuthDto

@@ -37,12 +37,12 @@ public class AccountPushRegistrar(
 	/// Holds raw requests from events and public calls. The loop drains and merges them into
 	/// pendingChanges before any service call is made.
 	/// </summary>
-	private readonly ChangeQueue<RegistrationChange> requestedChanges = [];
+	private readonly ChangeQueue<RegistrationChange> requestedChanges = new();
 	/// <summary>
 	/// Holds the merged changes that are ready to send, in order. They are only sent once a
 	/// Firebase token is known.
 	/// </summary>
-	private readonly ChangeQueue<RegistrationChange> pendingChanges = [];
+	private readonly ChangeQueue<RegistrationChange> pendingChanges = new();
 	/// <summary>
 	/// Keyed by the mail configuration whose PropertyChanged is hooked. The value is the account to
 	/// register when that configuration's notification setting changes.
@@ -122,7 +122,7 @@ public class AccountPushRegistrar(
 		CancellationTokenSource cts = new();
 		this.ctsStop = cts;
 		// LongRunning keeps the long-lived loop off the shared thread pool queue.
-		return this.runner = TaskFactory.Run(() => RunInternalAsync(cts), TaskCreationOptions.LongRunning);
+		return this.runner = Task.Factory.StartNew(() => RunInternalAsync(cts), TaskCreationOptions.LongRunning).Unwrap();
 	}
 
 	private async Task RunInternalAsync(CancellationTokenSource cts)
@@ -823,7 +823,7 @@ public class AccountPushRegistrar(
 				case ImapAccountConfiguration imapConfig:
 					bool ssl = imapConfig.SSL == TlsType.UseTlsOnSpecialPort;
 
-					accountDto.Type = AccountType.Imap;
+					accountDto.Type = Push.Api.Contracts.AccountType.Imap;
 					accountDto.Host = imapConfig.Host;
 					accountDto.Port = (int)imapConfig.Port;
 					accountDto.Options.Add("TlsOnConnect", ssl);
@@ -836,14 +836,14 @@ public class AccountPushRegistrar(
 					
 					break;
 				case Protocols.Exchange.ExchangeAccountConfiguration exchangeConfig:
-					accountDto.Type = AccountType.Exchange;
+					accountDto.Type = Push.Api.Contracts.AccountType.Ews;
 					accountDto.Host = exchangeConfig.Server;
 					if (exchangeConfig.EnablePushNotificationsRemoteLogs)
 						accountDto.Options.Add("LogProtocol", true);
 
 					break;
 				case MSGraphAccountConfiguration msGraphConfig:
-					accountDto.Type = AccountType.MSGraph;
+					accountDto.Type = Push.Api.Contracts.AccountType.Graph;
 					accountDto.Host = "graph.microsoft.com";
 					accountDto.Port = 443;
 					if (msGraphConfig.EnablePushNotificationsRemoteLogs)

@@ -29,6 +29,26 @@ public class ChangeQueue<T>
         this.writer.WriteAsync(item).Await();
     }
 
+    public bool TryTake(out T item) => this.reader.TryRead(out item);
+
+    /// <summary>
+    /// Waits up to timeToWait for an item to become readable; false on timeout or cancellation.
+    /// </summary>
+    public async ValueTask<bool> WaitToReadAsync(TimeSpan timeToWait, CancellationToken cancellationToken)
+    {
+        using var tokenSource = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+        tokenSource.CancelAfter(timeToWait);
+
+        try
+        {
+            return await this.reader.WaitToReadAsync(tokenSource.Token);
+        }
+        catch (OperationCanceledException)
+        {
+            return false;
+        }
+    }
+
     public async ValueTask<T?> TakeAsync(CancellationToken cancellationToken)
     {
         return await reader.ReadAsync(cancellationToken);
@@ -45,7 +65,7 @@ public class ChangeQueue<T>
     {
         // Timeout or caller cancellation both end the wait and return default.
         using var tokenSource = new CancellationTokenSource(timeToWait);
-        await using var cancellationTokenRegistration = cancellationToken.Register(tokenSource.Cancel);
+        using var cancellationTokenRegistration = cancellationToken.Register(tokenSource.Cancel);
 
         try
         {

@@ -358,7 +358,7 @@ namespace RenriVel.Filters
 
 					if (useDefaultBlacklist)
 					{
-						ImmutableHashSet<MailClassification>? defaultBlacklist = BaseCommonOperations.GetDefaultMailNotificationClassificationBlacklist(settings);
+						ImmutableHashSet<MailClassification>? defaultBlacklist = RenriVel.UI.Mail.BaseCommonOperations.GetDefaultMailNotificationClassificationBlacklist(settings);
 						if (defaultBlacklist != null && defaultBlacklist.Count > 0)
 						{
 							MailClassification classification = GetClassification();
@@ -518,7 +518,7 @@ namespace RenriVel.Filters
 					_ = Task.Run(async () =>
 					{
 						await Task.Delay(5000).ConfigureAwait(false);
-						receiveAccount?.GetSpecialFolder(SpecialFolderType.Sent)?.Synchronize(true, false);
+						receiveAccount?.GetSpecialFolder(SpecialFolderType.Sent)?.SynchronizeAsync(true, false);
 					});
 				}
 				else if (mailAccount.Accounts.OfType<ImapAccount>().FirstOrDefault() is ImapAccount imapTransport && copyToSent)

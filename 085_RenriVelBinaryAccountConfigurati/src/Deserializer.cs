@@ -79,16 +79,16 @@ namespace RenriVel.BinaryAccountConfiguration
         /// </summary>
         private static MailAccountConfiguration AdoptOrphanedCalDav(CalDavAccountConfiguration conf)
         {
-            if (!MailAddress.TryCreate(conf.Username, out MailAddress addr))
+            if (!RenriVel.Mail.MailAddress.TryCreate(conf.Username, out RenriVel.Mail.MailAddress addr))
             {
-                addr = MailAddress.Invalid;
+                addr = RenriVel.Mail.MailAddress.Invalid;
             }
 
             MailAccountConfiguration configuration = new MailAccountConfiguration(
                 conf.AccountName,
                 conf.DisplayName ?? string.Empty,
                 addr.Address,
-                AuthenticationSource.UserPass,
+                AuthenticationSource.Stored,
                 conf.Username,
                 conf.Password,
                 conf.PasswordIsSet,

@@ -39,8 +39,7 @@ namespace RenriVel.Accounts.AutoDiscover.Xml
 						{
 							protocols = new List<ProtocolXml>();
 						}
-						ProtocolXml protocol = new ProtocolXml();
-						protocol.ReadXml(reader);
+						ProtocolXml protocol = (ProtocolXml)new XmlSerializer(typeof(ProtocolXml)).Deserialize(reader);
 						protocols.Add(protocol);
 					}
 					else

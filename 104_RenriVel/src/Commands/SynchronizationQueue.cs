@@ -382,7 +382,7 @@ namespace RenriVel.Commands
 
 		private readonly List<Exception> exceptions;
 
-		public TestWorkerStatus(IAccount account)
+		public TestWorkerStatus(IAccountConfiguration configuration)
 		{
 			this.exceptions = new List<Exception>();
 		}

@@ -14,6 +14,8 @@ namespace RenriVel.Protocols.Gdata
         protected string bindingConfigurationUID;
         CredentialsModelTypes accountCredentialsModel;
 
+        protected GdataAccountConfiguration() { }
+
         protected GdataAccountConfiguration(string accountName, string userName, bool enabled, int priority)
             : base(accountName, userName, "", false, enabled, priority)
         {

@@ -15,6 +15,8 @@ namespace RenriVel.Protocols.Gdata
         string defaultTasksId;
         bool disableHTMLSupportForEvents;
 
+        public GdataCalendarAccountConfiguration() { }
+
         public GdataCalendarAccountConfiguration(string accountName, string userName, bool enabled, int priority)
             : base(accountName, userName, enabled, priority)
         {

@@ -28,6 +28,8 @@ namespace RenriVel.Protocols.Gdata
 
 		#region Methods
 
+		public GdataContactsAccountConfiguration() { }
+
 		public GdataContactsAccountConfiguration(string accountName, string userName, bool enabled, int priority) :
 			base(accountName, userName, enabled, priority)
 		{

@@ -18,6 +18,10 @@ namespace RenriVel.Protocols.Gdata
 	{
 		#region Methods
 
+		public GdataSettingsAccountConfiguration() { }
+
+		public MailAddress[] Aliases { get; set; } = [];
+
 		public GdataSettingsAccountConfiguration(string accountName, string userName, bool enabled, int priority) :
 			base(accountName, userName, enabled, priority)
 		{

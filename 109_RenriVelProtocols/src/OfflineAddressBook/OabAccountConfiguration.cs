@@ -12,6 +12,8 @@ namespace RenriVel.Protocols.OfflineAddressBook {
 
 		string server;
 
+		public OabAccountConfiguration() { }
+
 		public OabAccountConfiguration(string accountName, string username, string password, bool passwordIsSet, bool enabled, string server, int priority)
 			: base(accountName, username, password, passwordIsSet, enabled, priority) {
 			this.server = server;

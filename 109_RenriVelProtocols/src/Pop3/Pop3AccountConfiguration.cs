@@ -17,6 +17,8 @@ namespace RenriVel.Protocols.Pop3
         IBindableAccountConfiguration,
         IAccountWithNotificationConfiguration
     {
+        public Pop3AccountConfiguration() { }
+
         public Pop3AccountConfiguration(
             string accountName, string username,
             string password, bool passwordIsSet,
@@ -43,6 +45,21 @@ namespace RenriVel.Protocols.Pop3
 
             // Changes inside the notification settings are reported as changes of this
             // configuration. The collection must not be null here.
+            notificationSettings.PropertyChanged += notificationSettings_PropertyChanged;
+        }
+
+        public Pop3AccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, int priority, string host, int port, TlsType sSL,
+            CredentialsModelTypes accountCredentialsModel, bool leaveMessagesOnServer, int deleteMessageInDays, bool removeWhenDeleted, NotificationSettingCollection notificationSettings)
+            : base(accountName, credentials, enabled, priority)
+        {
+            this.host = host;
+            this.port = port;
+            this.sSL = sSL;
+            this.accountCredentialsModel = accountCredentialsModel;
+            this.leaveMessagesOnServer = leaveMessagesOnServer;
+            this.deleteMessageInDays = deleteMessageInDays;
+            this.removeWhenDeleted = removeWhenDeleted;
+            this.notificationSettings = notificationSettings;
             notificationSettings.PropertyChanged += notificationSettings_PropertyChanged;
         }
 

@@ -13,6 +13,8 @@ namespace RenriVel.Protocols.WebCal
 		/// Server and user name are empty because feeds are reached through their URLs; credentials
 		/// come from the binding account.
 		/// </summary>
+		public WebCalAccountConfiguration() { }
+
 		public WebCalAccountConfiguration(String accountName, bool enabled, int priority)
 			: base(accountName, String.Empty, String.Empty, false, enabled, priority)
 		{

@@ -33,6 +33,15 @@ public class BaseCommonOperations
 
     private static readonly string[] preferHtmlMimeParts = new string[2] { "text/html", "text/plain" };
 
+    /// <summary>The default classifications whose new mails raise no notification (null when not set; stored as comma-separated names).</summary>
+    public static System.Collections.Immutable.ImmutableHashSet<RenriVel.Mail.Classification.MailClassification>? GetDefaultMailNotificationClassificationBlacklist(RenriVel.Settings.Settings settings)
+        => settings.DefaultMailNotificationClassificationBlacklist is string value
+            ? System.Collections.Immutable.ImmutableHashSet.CreateRange(value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => Enum.TryParse(s.Trim(), out RenriVel.Mail.Classification.MailClassification c) ? (RenriVel.Mail.Classification.MailClassification?)c : null).Where(c => c.HasValue).Select(c => c!.Value))
+            : null;
+
+    public static void SetDefaultMailNotificationClassificationBlacklist(RenriVel.Settings.Settings settings, System.Collections.Immutable.ImmutableHashSet<RenriVel.Mail.Classification.MailClassification>? blacklist)
+        => settings.DefaultMailNotificationClassificationBlacklist = blacklist is null ? null : string.Join(",", blacklist);
+
     public static bool HasAttachments<T>(IMail? mail = null, IEnumerable<T>? mails = null) where T : IMail
     {
         if (mail != null)
