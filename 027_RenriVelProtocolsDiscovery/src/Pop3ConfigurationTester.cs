@@ -311,7 +311,7 @@ public class Pop3ConfigurationTester : BaseMailConfigurationTester<Pop3AccountCo
     /// <inheritdoc/>
     public override Task<ConfigurationTestResult> TestConfiguration(Pop3AccountConfiguration configuration, CancellationToken token, Action<ConfigurationTestProgress>? progress) =>
         // Create work task (do Syncronous Work)
-        Task.Run(() =>
+        Task.Run<ConfigurationTestResult>(() =>
         {
             configuration.Enabled = true;
 

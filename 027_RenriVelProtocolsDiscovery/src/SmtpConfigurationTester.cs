@@ -360,7 +360,7 @@ public class SmtpConfigurationTester : BaseMailConfigurationTester<SmtpAccountCo
     /// <inheritdoc/>
     public override Task<ConfigurationTestResult> TestConfiguration(SmtpAccountConfiguration configuration, CancellationToken token, Action<ConfigurationTestProgress>? progress) =>
         // Create work task (do Syncronous Work)
-        Task.Run(() =>
+        Task.Run<ConfigurationTestResult>(() =>
         {
             // The test mail is addressed from and to the user's own address, so a successful test
             // sends one real message to the user.

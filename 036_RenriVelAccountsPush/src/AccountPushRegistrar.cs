@@ -102,7 +102,7 @@ public class AccountPushRegistrar(
 	/// </summary>
 	private DateTimeOffset lastSynchronizationTime = DateTimeOffset.MaxValue;
 	private int backgroundSynchronizationCount = 0;
-	private volatile bool isGraphPushBannerEvaluated;
+	private volatile int isGraphPushBannerEvaluated;
 
 	/// <summary>
 	/// Starts the loop at most once. A repeated call returns the running task, and after Disable
@@ -293,7 +293,7 @@ public class AccountPushRegistrar(
 	/// </summary>
 	private void TryEnableGraphPush()
 	{
-		if (this.isGraphPushBannerEvaluated)
+		if (this.isGraphPushBannerEvaluated != 0)
 			return;
 
 		if (string.IsNullOrEmpty(this.firebaseToken))
@@ -307,7 +307,7 @@ public class AccountPushRegistrar(
 
 		// The flag is set only after the transient checks above. If any of them fails, the
 		// evaluation is simply tried again on a later pass.
-		if (Interlocked.Exchange(ref this.isGraphPushBannerEvaluated, true))
+		if (Interlocked.Exchange(ref this.isGraphPushBannerEvaluated, 1) != 0)
 			return; // Raced with a concurrent call.
 
 		if (this.settings.GraphPushBanner110Processed)
@@ -351,7 +351,7 @@ public class AccountPushRegistrar(
 	/// </summary>
 	private void SkipGraphPushEnablingOnPushChange()
 	{
-		if (Interlocked.Exchange(ref this.isGraphPushBannerEvaluated, true))
+		if (Interlocked.Exchange(ref this.isGraphPushBannerEvaluated, 1) != 0)
 			return; // Banner was already evaluated (shown or skipped) - nothing to suppress.
 
 		Console.WriteLine($"{nameof(AccountPushRegistrar)}: Graph account push changed before the evaluation, skipping the push enabling.");
@@ -746,7 +746,7 @@ public class AccountPushRegistrar(
 			oauth = mailConfig.GetOAuth();
 
 			if (string.IsNullOrEmpty(oauth.RefreshToken))
-				hasShownAuthError = this.interactionController.ReacquireCredentials(mailAccount.Credentials, null, CancellationToken.None, allowUISwitch: false);
+				hasShownAuthError = this.interactionController.ReacquireCredentials(mailAccount.Credentials, null, CancellationToken.None);
 
 			if (!string.IsNullOrEmpty(oauth.RefreshToken) || !hasShownAuthError)
 				break;
@@ -823,7 +823,7 @@ public class AccountPushRegistrar(
 				case ImapAccountConfiguration imapConfig:
 					bool ssl = imapConfig.SSL == TlsType.UseTlsOnSpecialPort;
 
-					accountDto.Type = Push.Api.Contracts.AccountType.Imap;
+					accountDto.Type = RenriVel.Push.Api.Contracts.AccountType.Imap;
 					accountDto.Host = imapConfig.Host;
 					accountDto.Port = (int)imapConfig.Port;
 					accountDto.Options.Add("TlsOnConnect", ssl);
@@ -836,14 +836,14 @@ public class AccountPushRegistrar(
 					
 					break;
 				case Protocols.Exchange.ExchangeAccountConfiguration exchangeConfig:
-					accountDto.Type = Push.Api.Contracts.AccountType.Ews;
+					accountDto.Type = RenriVel.Push.Api.Contracts.AccountType.Ews;
 					accountDto.Host = exchangeConfig.Server;
 					if (exchangeConfig.EnablePushNotificationsRemoteLogs)
 						accountDto.Options.Add("LogProtocol", true);
 
 					break;
 				case MSGraphAccountConfiguration msGraphConfig:
-					accountDto.Type = Push.Api.Contracts.AccountType.Graph;
+					accountDto.Type = RenriVel.Push.Api.Contracts.AccountType.Graph;
 					accountDto.Host = "graph.microsoft.com";
 					accountDto.Port = 443;
 					if (msGraphConfig.EnablePushNotificationsRemoteLogs)

@@ -15,6 +15,6 @@ namespace RenriVel.Accounts.Push;
 internal record RemoveAccountRegistrationChange(
         IAccount Account,
         string Tag)
-    : RegistrationChange(Tag)
+    : RegistrationChange
 {
 }
