@@ -911,7 +911,7 @@ namespace RenriVel.Protocols.CalDav
         ///     Gets the method of handling recurring tasks.
         /// </summary>
         public Schedule.Task.TaskOccurrenceMode TaskOccurrenceMode =>
-            this.CalDavConfiguration.HackOptions.HasFlag(HackOptions.TaskOccurrenceAsSingleItem) ? Schedule.Task.TaskOccurrenceMode.Single : Schedule.Task.TaskOccurrenceMode.None;
+            this.CalDavConfiguration.HackOptions.HasFlag(HackOptions.TaskOccurrenceAsSingleItem) ? Schedule.Task.TaskOccurrenceMode.OccurrenceAsSingleItem : Schedule.Task.TaskOccurrenceMode.None;
 
         /// <summary>
         /// Free/busy needs scheduling support and a schedule outbox; the first user address is the
@@ -922,13 +922,13 @@ namespace RenriVel.Protocols.CalDav
             if ((this.CalDavConfiguration.DavOptions & (DavOptions.CalendarSchedule | DavOptions.CalendarAutoSchedule)) == 0 ||
                  this.CalDavConfiguration.ScheduleOutboxUri == null)
             {
-                return new FreebusyInfo();
+                return new Schedule.Freebusy.FreebusyInfo();
             }
 
             var primaryAddresses = new List<Uri>(UserAddresses);
             if (primaryAddresses.Count == 0)
             {
-                return new FreebusyInfo();
+                return new Schedule.Freebusy.FreebusyInfo();
             }
 
             return new Synchronizer.FreebusyInfo(this.synchronizer, primaryAddresses[0], attendees);
@@ -1321,13 +1321,13 @@ namespace RenriVel.Protocols.CalDav
 
         #region IContactAccount members
 
-        public Schedule.Event.UnsupportedFields UnsupportedEventFields => this.CalDavConfiguration.UnsupportedEventFields;
+        public Schedule.Event.UnsupportedFields UnsupportedEventFields => this.CalDavConfiguration.UnsupportedEventFields.GetValueOrDefault();
 
-        public Schedule.Task.UnsupportedFields UnsupportedTaskFields => this.CalDavConfiguration.UnsupportedTaskFields;
+        public Schedule.Task.UnsupportedFields UnsupportedTaskFields => this.CalDavConfiguration.UnsupportedTaskFields.GetValueOrDefault();
 
-        public RenriVel.Contact.UnsupportedFields UnsupportedContactFields => this.CalDavConfiguration.UnsupportedContactFields;
+        public RenriVel.Contact.UnsupportedFields UnsupportedContactFields => this.CalDavConfiguration.UnsupportedContactFields.GetValueOrDefault();
 
-        public RenriVel.Note.UnsupportedFields UnsupportedNoteFields => RenriVel.Note.UnsupportedFields.None;
+        public RenriVel.Note.UnsupportedFields UnsupportedNoteFields => default;
 
         public Dictionary<string, Dictionary<string, int>> MaximumAllowedFields => this.CalDavConfiguration.MaximumAllowedFields;
 
@@ -1380,7 +1380,7 @@ namespace RenriVel.Protocols.CalDav
             }
         }
 
-        public OnlineMeetingProperties OnlineMeetingProperties => this.CalDavConfiguration.OnlineMeetingProperties;
+        public OnlineMeetingProperties OnlineMeetingProperties => this.CalDavConfiguration.OnlineMeetingProperties.GetValueOrDefault();
 
         public string OnlineMeetingProviderNameWithUsername =>
             this.OnlineMeetingProviderName + " - " + this.OnlineMeetingUsername;

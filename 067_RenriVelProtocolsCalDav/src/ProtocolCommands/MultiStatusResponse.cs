@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Http;
 using System.Diagnostics.CodeAnalysis;
+using System.Xml;
 
 namespace RenriVel.Protocols.CalDav.ProtocolCommands
 {

@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Http;
+using System.Text;
 namespace RenriVel.Protocols.CalDav.ProtocolCommands
 {
     /// <summary>
