@@ -707,7 +707,7 @@ namespace RenriVel.Protocols.CalDav
                     RunIfOnline(() =>
                     {
                         var accountSyncTasks = new List<Task>();
-                        bool forced = priority == SynchronizationPriority.Manual || priority == SynchronizationPriority.Forced;
+                        bool forced = priority == SynchronizationPriority.ForegroundForced || priority == SynchronizationPriority.BackgroundForced;
 
                         foreach (var folder in GetHomeSet(FolderType.Contact | FolderType.Event | FolderType.Task | FolderType.Note))
                         {
@@ -966,12 +966,12 @@ namespace RenriVel.Protocols.CalDav
         /// </summary>
         private void RemoveInvitations(IScheduleObject scheduleObject, ItipAction action)
         {
-            if (action.Type == ItipActionType.Reject ||
+            if (action.Type == ItipActionType.Decline ||
                  action.Type == ItipActionType.Tentative ||
-                 action.Type == ItipActionType.Action ||
+                 action.Type == ItipActionType.InProcess ||
                  action.Type == ItipActionType.Accept ||
-                 action.Type == ItipActionType.Reply ||
-                 action.Type == ItipActionType.Propose)
+                 action.Type == ItipActionType.Completed ||
+                 action.Type == ItipActionType.ReplyDelegate)
             {
                 var invitationBox = GetSpecialFolder(SpecialFolderType.ScheduleInbox, false);
 
@@ -1060,7 +1060,7 @@ namespace RenriVel.Protocols.CalDav
 
                 if ((action.Type == ItipActionType.Request || action.Type == ItipActionType.Update) && updated)
                 {
-                    if (options.Options.HasFlag(ItipProcessingOptions.DoNotProcess))
+                    if (options.Options.HasFlag(ItipProcessingOptions.DoNotSendReply))
                     {
                         return null;
                     }
@@ -1070,7 +1070,7 @@ namespace RenriVel.Protocols.CalDav
                     // The choice dialog appears only when the caller asked for the ITIP view and
                     // the account enables additional prompts; otherwise processing proceeds
                     // without asking.
-                    bool show = !options.Options.HasFlag(ItipProcessingOptions.OpenITPView) ||
+                    bool show = !options.Options.HasFlag(ItipProcessingOptions.ShowReplyUI) ||
                                 (this.CalDavConfiguration.HackOptions & HackOptions.AdditionalSchedulePrompts) == 0;
                     if (!show)
                     {
@@ -1215,6 +1215,8 @@ namespace RenriVel.Protocols.CalDav
 
             return BindingAccount.GetFolder(path);
         }
+
+        private Storage.Application.Folder CreateSpecialFolder(string path, char delimiter, CalendarType type) => BindingAccountBase.CreateSpecialFolder(path, delimiter, type, GetFolder);
 
         #endregion IContactAccount members
 
@@ -1536,7 +1538,7 @@ namespace RenriVel.Protocols.CalDav
 
             OnHomeSetChanged();
 
-            Synchronize(SynchronizationPriority.Forced);
+            Synchronize(SynchronizationPriority.BackgroundForced);
         }
 
         #endregion IAccountBootstrap members

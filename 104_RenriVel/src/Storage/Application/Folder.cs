@@ -987,6 +987,9 @@ namespace RenriVel.Storage.Application
 				collection.Synchronize(SynchronizationPriority.Background, null);
 		}
 
+		/// <summary>Starts synchronizing the folder's item collections without waiting for them.</summary>
+		public void Synchronize(bool forced, bool subfolders) => SynchronizeAsync(forced, subfolders);
+
 		/// <summary>Synchronizes the folder's item collections and completes when all have finished.</summary>
 		public System.Threading.Tasks.Task SynchronizeAsync(bool forced, bool subfolders)
 		{
