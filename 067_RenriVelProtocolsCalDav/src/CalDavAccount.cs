@@ -1251,12 +1251,13 @@ namespace RenriVel.Protocols.CalDav
             if (this.accounts.All(a => ((CalDavAccount)a).CalDavConfiguration.PrincipalUri != principal.UniqueId))
             {
                 var configuration = new CalDavAccountConfiguration(
-                    name: principal.DisplayName,
-                    credentialsConfiguration: CredentialsConfiguration.None,
-                    offlineAccess: true,
+                    accountName: principal.DisplayName,
+                    credentials: CredentialsConfiguration.None,
+                    enabled: true,
                     host: CalDavConfiguration.Host,
-                    credentialsModelType: CredentialsModelTypes.UseAccountDefaults,
-                    notificationSettings: new NotificationSettingCollection())
+                    accountCredentialsModel: CredentialsModelTypes.UseAccountDefaults,
+                    notificationSettings: new NotificationSettingCollection(),
+                    priority: 0)
                 {
                     UseSrvBootstrap = true,
                     DavOptionsMask = CalDavConfiguration.DavOptionsMask,
@@ -1403,9 +1404,9 @@ namespace RenriVel.Protocols.CalDav
                 eventItem.OnlineMeetingConfigurationUid = Configuration.ConfigurationUID;
                 // For this provider the meeting is marked on the event by an indication URI
                 // carrying the options; no meeting is created now, so the result is null.
-                eventItem.OnlineMeetingUri = CommonOperations.BuildUriWithParameters(ScheduleUtils.ZaltaVexBookIndicationUri, onlineMeetingOptions);
+                eventItem.OnlineMeetingUri = CommonOperations.BuildUriWithParameters(ScheduleUtils.IceWarpBookIndicationUri, onlineMeetingOptions);
 
-                if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.ConferencePassword) &&
+                if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.SetPassword) &&
                     !string.IsNullOrWhiteSpace(onlineMeetingOptions.RequestedPassword))
                 {
                     eventItem.Description = eventItem.Description + "<br/><br/>" + string.Format(RenriVel.Protocols.OnlineMeeting.Resources.Base.UseThisPasswordForMeeting, onlineMeetingOptions.RequestedPassword) + "<br/><br/>";
@@ -1441,7 +1442,7 @@ namespace RenriVel.Protocols.CalDav
 
             if (this.OnlineMeetingProvider == OnlineMeetingProviderType.ZaltaVex)
             {
-                return await ZaltaVexOnlineMeeting.ScheduleZaltaVexInstantMeeting(this, cancellationToken).ConfigureAwait(false);
+                return await OnlineMeeting.IceWarp.IceWarpOnlineMeeting.ScheduleIceWarpInstantMeeting(this, cancellationToken).ConfigureAwait(false);
             }
 
             throw new NotImplementedException();
@@ -1507,7 +1508,7 @@ namespace RenriVel.Protocols.CalDav
         {
             // Forwarding is allowed only when the original calendar's event has the
             // automatic-forward property with integer value 1.
-            if (item.OriginalCalendar?.Components.Find<Event>()?.Properties.Find<XZaltaVexAttendeeAutomaticForward>() is not { } forwardProperty)
+            if (item.OriginalCalendar?.Components.Find<Event>()?.Properties.Find<XIceWarpAttendeeAutomaticForward>() is not { } forwardProperty)
             {
                 return false;
             }

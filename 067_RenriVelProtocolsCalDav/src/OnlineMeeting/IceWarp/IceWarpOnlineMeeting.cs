@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using RenriVel.Accounts.OnlineMeeting;
 using RenriVel.Protocols.CalDav.OnlineMeeting.IceWarp.Objects;
 using RenriVel.Protocols.CalDav.Resources;
+using RenriVel.Resources.Protocols;
 
 namespace RenriVel.Protocols.CalDav.OnlineMeeting.IceWarp
 {

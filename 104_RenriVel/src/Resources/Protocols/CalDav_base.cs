@@ -62,6 +62,12 @@ namespace RenriVel.Resources.Protocols {
 			}
 		}
 		
+		internal static string IceWarpInstantMeetingName {
+			get {
+				return ResourceManager.GetString("IceWarpInstantMeetingName", resourceCulture);
+			}
+		}
+		
 		internal static string DelegationListError {
 			get {
 				return ResourceManager.GetString("DelegationListError", resourceCulture);
