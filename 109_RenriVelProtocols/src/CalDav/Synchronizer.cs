@@ -39,6 +39,30 @@ namespace RenriVel.Protocols.CalDav
         bool global::RenriVel.Storage.Synchronization.IAccessControlSynchronizer.IsFolderReadable(Folder folder) => true;
 
         /// <summary>
+        /// Relative paths resolve against the first home set when there is one, otherwise against
+        /// Host; an absolute URI is returned unchanged. A malformed host or path is a ConnectionException.
+        /// </summary>
+        public static Uri GetAbsolutePath(CalDavAccount account, Uri relativePath)
+        {
+            return relativePath.IsAbsoluteUri ? relativePath : GetAbsolutePath(account, relativePath.OriginalString);
+        }
+
+        public static Uri GetAbsolutePath(CalDavAccount account, string relativePath)
+        {
+            try
+            {
+                var homeSet = account.CalDavConfiguration.HomeSet;
+                return homeSet.Length > 0
+                    ? new Uri(new Uri(new Uri(account.CalDavConfiguration.Host), homeSet[0]), relativePath)
+                    : new Uri(new Uri(account.CalDavConfiguration.Host), relativePath);
+            }
+            catch (FormatException)
+            {
+                throw new ConnectionException(account, global::RenriVel.Resources.Protocols.CalDav.Synchronizer.InvalidHostOrPath);
+            }
+        }
+
+        /// <summary>
         /// Scope guard for online work. When the current thread is already running this
         /// synchronizer's own queue, it takes no lock and counts as online. Otherwise it holds
         /// onlineLock from construction until Dispose, so it must be used in a using block.
