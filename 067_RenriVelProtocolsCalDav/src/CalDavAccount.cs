@@ -758,7 +758,7 @@ namespace RenriVel.Protocols.CalDav
                                                 // Unlike special folders, known calendars without a
                                                 // stored listSyncToken are skipped; filter folders
                                                 // and those already handled above are excluded too.
-                                                if ((calendar.Flags & FolderFlags.Filter) == 0 &&
+                                                if ((calendar.Flags & Storage.FolderFlags.Virtual) == 0 &&
                                                     calendar.UniqueId != null && !synchronizedListSyncTokenSet.Contains(calendar.UniqueId) &&
                                                     calendar.Properties.TryGetValue("listSyncToken", out string? listSyncToken) &&
                                                     listSyncToken != (string?)calendar.ContentVersionId

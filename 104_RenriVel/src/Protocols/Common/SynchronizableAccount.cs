@@ -268,6 +268,20 @@ namespace RenriVel.Protocols.Common
             HomeSetChanged?.Invoke(this);
         }
 
+        /// <summary>Completes tcs when task completes: with its faults, as canceled, or with success.</summary>
+        protected static void ResolveTCS(Task task, TaskCompletionSource tcs)
+        {
+            task.ContinueWith(t =>
+            {
+                if (t.IsFaulted)
+                    tcs.TrySetException(t.Exception.InnerExceptions);
+                else if (t.IsCanceled)
+                    tcs.TrySetCanceled();
+                else
+                    tcs.TrySetResult();
+            }, TaskScheduler.Default);
+        }
+
         /// <summary>
         /// Checks if specified folder can act as special folder and raise proper notification.
         /// </summary>
