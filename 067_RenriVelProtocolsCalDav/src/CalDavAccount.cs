@@ -707,7 +707,7 @@ namespace RenriVel.Protocols.CalDav
                     RunIfOnline(() =>
                     {
                         var accountSyncTasks = new List<Task>();
-                        bool forced = priority == SynchronizationPriority.Manual || priority == SynchronizationPriority.Forced;
+                        bool forced = priority == SynchronizationPriority.ForegroundForced || priority == SynchronizationPriority.BackgroundForced;
 
                         foreach (var folder in GetHomeSet(FolderType.Contact | FolderType.Event | FolderType.Task | FolderType.Note))
                         {
@@ -758,7 +758,7 @@ namespace RenriVel.Protocols.CalDav
                                                 // Unlike special folders, known calendars without a
                                                 // stored listSyncToken are skipped; filter folders
                                                 // and those already handled above are excluded too.
-                                                if ((calendar.Flags & FolderFlags.Filter) == 0 &&
+                                                if ((calendar.Flags & Storage.FolderFlags.Virtual) == 0 &&
                                                     calendar.UniqueId != null && !synchronizedListSyncTokenSet.Contains(calendar.UniqueId) &&
                                                     calendar.Properties.TryGetValue("listSyncToken", out string? listSyncToken) &&
                                                     listSyncToken != (string?)calendar.ContentVersionId
@@ -911,7 +911,7 @@ namespace RenriVel.Protocols.CalDav
         ///     Gets the method of handling recurring tasks.
         /// </summary>
         public Schedule.Task.TaskOccurrenceMode TaskOccurrenceMode =>
-            this.CalDavConfiguration.HackOptions.HasFlag(HackOptions.TaskOccurrenceAsSingleItem) ? Schedule.Task.TaskOccurrenceMode.Single : Schedule.Task.TaskOccurrenceMode.None;
+            this.CalDavConfiguration.HackOptions.HasFlag(HackOptions.TaskOccurrenceAsSingleItem) ? Schedule.Task.TaskOccurrenceMode.OccurrenceAsSingleItem : Schedule.Task.TaskOccurrenceMode.None;
 
         /// <summary>
         /// Free/busy needs scheduling support and a schedule outbox; the first user address is the
@@ -922,13 +922,13 @@ namespace RenriVel.Protocols.CalDav
             if ((this.CalDavConfiguration.DavOptions & (DavOptions.CalendarSchedule | DavOptions.CalendarAutoSchedule)) == 0 ||
                  this.CalDavConfiguration.ScheduleOutboxUri == null)
             {
-                return new FreebusyInfo();
+                return new Schedule.Freebusy.FreebusyInfo();
             }
 
             var primaryAddresses = new List<Uri>(UserAddresses);
             if (primaryAddresses.Count == 0)
             {
-                return new FreebusyInfo();
+                return new Schedule.Freebusy.FreebusyInfo();
             }
 
             return new Synchronizer.FreebusyInfo(this.synchronizer, primaryAddresses[0], attendees);
@@ -966,12 +966,12 @@ namespace RenriVel.Protocols.CalDav
         /// </summary>
         private void RemoveInvitations(IScheduleObject scheduleObject, ItipAction action)
         {
-            if (action.Type == ItipActionType.Reject ||
+            if (action.Type == ItipActionType.Decline ||
                  action.Type == ItipActionType.Tentative ||
-                 action.Type == ItipActionType.Action ||
+                 action.Type == ItipActionType.InProcess ||
                  action.Type == ItipActionType.Accept ||
-                 action.Type == ItipActionType.Reply ||
-                 action.Type == ItipActionType.Propose)
+                 action.Type == ItipActionType.Completed ||
+                 action.Type == ItipActionType.ReplyDelegate)
             {
                 var invitationBox = GetSpecialFolder(SpecialFolderType.ScheduleInbox, false);
 
@@ -1060,7 +1060,7 @@ namespace RenriVel.Protocols.CalDav
 
                 if ((action.Type == ItipActionType.Request || action.Type == ItipActionType.Update) && updated)
                 {
-                    if (options.Options.HasFlag(ItipProcessingOptions.DoNotProcess))
+                    if (options.Options.HasFlag(ItipProcessingOptions.DoNotSendReply))
                     {
                         return null;
                     }
@@ -1070,7 +1070,7 @@ namespace RenriVel.Protocols.CalDav
                     // The choice dialog appears only when the caller asked for the ITIP view and
                     // the account enables additional prompts; otherwise processing proceeds
                     // without asking.
-                    bool show = !options.Options.HasFlag(ItipProcessingOptions.OpenITPView) ||
+                    bool show = !options.Options.HasFlag(ItipProcessingOptions.ShowReplyUI) ||
                                 (this.CalDavConfiguration.HackOptions & HackOptions.AdditionalSchedulePrompts) == 0;
                     if (!show)
                     {
@@ -1216,6 +1216,8 @@ namespace RenriVel.Protocols.CalDav
             return BindingAccount.GetFolder(path);
         }
 
+        private Storage.Application.Folder CreateSpecialFolder(string path, char delimiter, CalendarType type) => BindingAccountBase.CreateSpecialFolder(path, delimiter, type, GetFolder);
+
         #endregion IContactAccount members
 
         public bool EnableAuthLog => this.BindingAccount?.EnableAuthLog ?? false;
@@ -1249,12 +1251,13 @@ namespace RenriVel.Protocols.CalDav
             if (this.accounts.All(a => ((CalDavAccount)a).CalDavConfiguration.PrincipalUri != principal.UniqueId))
             {
                 var configuration = new CalDavAccountConfiguration(
-                    name: principal.DisplayName,
-                    credentialsConfiguration: CredentialsConfiguration.None,
-                    offlineAccess: true,
+                    accountName: principal.DisplayName,
+                    credentials: CredentialsConfiguration.None,
+                    enabled: true,
                     host: CalDavConfiguration.Host,
-                    credentialsModelType: CredentialsModelTypes.UseAccountDefaults,
-                    notificationSettings: new NotificationSettingCollection())
+                    accountCredentialsModel: CredentialsModelTypes.UseAccountDefaults,
+                    notificationSettings: new NotificationSettingCollection(),
+                    priority: 0)
                 {
                     UseSrvBootstrap = true,
                     DavOptionsMask = CalDavConfiguration.DavOptionsMask,
@@ -1321,13 +1324,13 @@ namespace RenriVel.Protocols.CalDav
 
         #region IContactAccount members
 
-        public Schedule.Event.UnsupportedFields UnsupportedEventFields => this.CalDavConfiguration.UnsupportedEventFields;
+        public Schedule.Event.UnsupportedFields UnsupportedEventFields => this.CalDavConfiguration.UnsupportedEventFields.GetValueOrDefault();
 
-        public Schedule.Task.UnsupportedFields UnsupportedTaskFields => this.CalDavConfiguration.UnsupportedTaskFields;
+        public Schedule.Task.UnsupportedFields UnsupportedTaskFields => this.CalDavConfiguration.UnsupportedTaskFields.GetValueOrDefault();
 
-        public RenriVel.Contact.UnsupportedFields UnsupportedContactFields => this.CalDavConfiguration.UnsupportedContactFields;
+        public RenriVel.Contact.UnsupportedFields UnsupportedContactFields => this.CalDavConfiguration.UnsupportedContactFields.GetValueOrDefault();
 
-        public RenriVel.Note.UnsupportedFields UnsupportedNoteFields => RenriVel.Note.UnsupportedFields.None;
+        public RenriVel.Note.UnsupportedFields UnsupportedNoteFields => default;
 
         public Dictionary<string, Dictionary<string, int>> MaximumAllowedFields => this.CalDavConfiguration.MaximumAllowedFields;
 
@@ -1380,7 +1383,7 @@ namespace RenriVel.Protocols.CalDav
             }
         }
 
-        public OnlineMeetingProperties OnlineMeetingProperties => this.CalDavConfiguration.OnlineMeetingProperties;
+        public OnlineMeetingProperties OnlineMeetingProperties => this.CalDavConfiguration.OnlineMeetingProperties.GetValueOrDefault();
 
         public string OnlineMeetingProviderNameWithUsername =>
             this.OnlineMeetingProviderName + " - " + this.OnlineMeetingUsername;
@@ -1401,9 +1404,9 @@ namespace RenriVel.Protocols.CalDav
                 eventItem.OnlineMeetingConfigurationUid = Configuration.ConfigurationUID;
                 // For this provider the meeting is marked on the event by an indication URI
                 // carrying the options; no meeting is created now, so the result is null.
-                eventItem.OnlineMeetingUri = CommonOperations.BuildUriWithParameters(ScheduleUtils.ZaltaVexBookIndicationUri, onlineMeetingOptions);
+                eventItem.OnlineMeetingUri = CommonOperations.BuildUriWithParameters(ScheduleUtils.IceWarpBookIndicationUri, onlineMeetingOptions);
 
-                if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.ConferencePassword) &&
+                if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.SetPassword) &&
                     !string.IsNullOrWhiteSpace(onlineMeetingOptions.RequestedPassword))
                 {
                     eventItem.Description = eventItem.Description + "<br/><br/>" + string.Format(RenriVel.Protocols.OnlineMeeting.Resources.Base.UseThisPasswordForMeeting, onlineMeetingOptions.RequestedPassword) + "<br/><br/>";
@@ -1439,7 +1442,7 @@ namespace RenriVel.Protocols.CalDav
 
             if (this.OnlineMeetingProvider == OnlineMeetingProviderType.ZaltaVex)
             {
-                return await ZaltaVexOnlineMeeting.ScheduleZaltaVexInstantMeeting(this, cancellationToken).ConfigureAwait(false);
+                return await OnlineMeeting.IceWarp.IceWarpOnlineMeeting.ScheduleIceWarpInstantMeeting(this, cancellationToken).ConfigureAwait(false);
             }
 
             throw new NotImplementedException();
@@ -1505,7 +1508,7 @@ namespace RenriVel.Protocols.CalDav
         {
             // Forwarding is allowed only when the original calendar's event has the
             // automatic-forward property with integer value 1.
-            if (item.OriginalCalendar?.Components.Find<Event>()?.Properties.Find<XZaltaVexAttendeeAutomaticForward>() is not { } forwardProperty)
+            if (item.OriginalCalendar?.Components.Find<Event>()?.Properties.Find<XIceWarpAttendeeAutomaticForward>() is not { } forwardProperty)
             {
                 return false;
             }
@@ -1536,7 +1539,7 @@ namespace RenriVel.Protocols.CalDav
 
             OnHomeSetChanged();
 
-            Synchronize(SynchronizationPriority.Forced);
+            Synchronize(SynchronizationPriority.BackgroundForced);
         }
 
         #endregion IAccountBootstrap members

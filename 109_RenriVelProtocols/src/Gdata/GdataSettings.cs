@@ -18,12 +18,19 @@ namespace RenriVel.Protocols.Gdata
 	{
 		#region Methods
 
+		public GdataSettingsAccountConfiguration() { }
+
+		public MailAddress[] Aliases { get; set; } = [];
+
 		public GdataSettingsAccountConfiguration(string accountName, string userName, bool enabled, int priority) :
 			base(accountName, userName, enabled, priority)
 		{
 		}
 
 		#endregion
+
+		/// <summary>Whether Gmail labels without a colour of their own are shown in a random colour (off unless set).</summary>
+		public bool ShowRandomColorForLabelsWithoutColor { get; set; }
 
 		#region Protocol Overrides
 

@@ -15,8 +15,11 @@ namespace RenriVel.Protocols.Pop3
     public sealed class Pop3AccountConfiguration :
         AccountConfiguration,
         IBindableAccountConfiguration,
-        IAccountWithNotificationConfiguration
+        IAccountWithNotificationConfiguration,
+        IAccountConfigurationWithMailNotificationSettings
     {
+        public Pop3AccountConfiguration() { }
+
         public Pop3AccountConfiguration(
             string accountName, string username,
             string password, bool passwordIsSet,
@@ -43,6 +46,21 @@ namespace RenriVel.Protocols.Pop3
 
             // Changes inside the notification settings are reported as changes of this
             // configuration. The collection must not be null here.
+            notificationSettings.PropertyChanged += notificationSettings_PropertyChanged;
+        }
+
+        public Pop3AccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, int priority, string host, int port, TlsType sSL,
+            CredentialsModelTypes accountCredentialsModel, bool leaveMessagesOnServer, int deleteMessageInDays, bool removeWhenDeleted, NotificationSettingCollection notificationSettings)
+            : base(accountName, credentials, enabled, priority)
+        {
+            this.host = host;
+            this.port = port;
+            this.sSL = sSL;
+            this.accountCredentialsModel = accountCredentialsModel;
+            this.leaveMessagesOnServer = leaveMessagesOnServer;
+            this.deleteMessageInDays = deleteMessageInDays;
+            this.removeWhenDeleted = removeWhenDeleted;
+            this.notificationSettings = notificationSettings;
             notificationSettings.PropertyChanged += notificationSettings_PropertyChanged;
         }
 
@@ -211,6 +229,28 @@ namespace RenriVel.Protocols.Pop3
 
                 return notificationSettings;
             }
+            set
+            {
+                // As for IMAP: null becomes an empty collection, and the old one stops forwarding.
+                if (notificationSettings != null) notificationSettings.PropertyChanged -= notificationSettings_PropertyChanged;
+                notificationSettings = value ?? new NotificationSettingCollection();
+                notificationSettings.PropertyChanged += notificationSettings_PropertyChanged;
+                OnPropertyChanged(NotificationSettingCollection.CollectionName);
+            }
+        }
+
+        private System.Collections.Immutable.ImmutableHashSet<RenriVel.Mail.Classification.MailClassification> notificationsClassificationBlacklist;
+        public System.Collections.Immutable.ImmutableHashSet<RenriVel.Mail.Classification.MailClassification> NotificationsClassificationBlacklist
+        {
+            get => notificationsClassificationBlacklist;
+            set { notificationsClassificationBlacklist = value; OnPropertyChanged(nameof(NotificationsClassificationBlacklist)); }
+        }
+
+        private System.Collections.Generic.IReadOnlyList<System.Text.Json.JsonElement> customNotificationActions;
+        public System.Collections.Generic.IReadOnlyList<System.Text.Json.JsonElement> CustomNotificationActions
+        {
+            get => customNotificationActions;
+            set { customNotificationActions = value; OnPropertyChanged(nameof(CustomNotificationActions)); }
         }
 
         private void notificationSettings_PropertyChanged(object sender, PropertyChangedEventArgs e)
