@@ -91,7 +91,7 @@ namespace DbRepair
             try
             {
                 SetStatus("Checking for missing data files...");
-                using (var dataStore = new DataStore(databaseDirectory, DataStoreOptions.Repair))
+                using (var dataStore = new DataStore(databaseDirectory, DataStoreOptions.NoCompactor))
                 {
                     new MissingFilesChecker(dataStore).CheckMissingFiles();
                 }

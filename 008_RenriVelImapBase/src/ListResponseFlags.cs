@@ -58,5 +58,4 @@ public enum ListResponseFlags : long
     /// <summary>
     /// Attributes of a name that is no folder to synchronize.
     /// </summary>
-    AllProblems = NonExistent,
 }

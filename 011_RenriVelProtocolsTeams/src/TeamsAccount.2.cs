@@ -85,7 +85,7 @@ public sealed partial class TeamsAccount : SynchronizableAccount, IIMAccount, IC
 
         try
         {
-            if (user.ContactType == IMContactType.Channel)
+            if (user.ContactType == IMContactType.Room)
             {
                 var teamId = FindTeamId(contact.ComponentUid);
 
@@ -95,7 +95,7 @@ public sealed partial class TeamsAccount : SynchronizableAccount, IIMAccount, IC
 
                 // A reply is read back through its parent's Replies, with Thread as the parent id;
                 // a top-level message is read directly.
-                if (message.MessageType.HasFlag(MessageType.Reply))
+                if (message.MessageType.HasFlag(MessageType.ThreadReply))
                 {
                     updatedMessage = await GraphClient.Teams[teamId].Channels[user.Uin].Messages[message.Thread].Replies[reaction.MessageId]
                         .GetAsync(null, ct)

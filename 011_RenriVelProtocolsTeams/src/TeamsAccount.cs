@@ -21,7 +21,7 @@ namespace RenriVel.Protocols.Teams
             {
                 var contact = nt.ContactsFolder.ContactItems.FindItemByUniqueId(channelId);
 
-                if (contact.PrimaryIM.ContactType == IMContactType.Group || contact.PrimaryIM.ContactType == IMContactType.Meeting)
+                if (contact.PrimaryIM.ContactType == IMContactType.Multichat || contact.PrimaryIM.ContactType == IMContactType.Meeting)
                 {
                     var requestBody = new Microsoft.Graph.Chats.Item.HideForUser.HideForUserPostRequestBody
                     {
@@ -57,7 +57,7 @@ namespace RenriVel.Protocols.Teams
                         nt.ContactsFolder.ContactItems.Remove(contact);
                     }
                 }
-                else if (contact.PrimaryIM.ContactType == IMContactType.Channel)
+                else if (contact.PrimaryIM.ContactType == IMContactType.Room)
                 {
                     // Here channelId is used as a team id, and the user's membership is removed
                     // from the whole team. The local contact is not removed on this path.

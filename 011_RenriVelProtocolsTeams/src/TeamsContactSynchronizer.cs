@@ -291,7 +291,7 @@ namespace RenriVel.Protocols.Teams
                     }
                 }
 
-                var channels = joinedTeams.Where(t => t.ContactType == IMContactType.Channel);
+                var channels = joinedTeams.Where(t => t.ContactType == IMContactType.Room);
                 foreach (var channel in channels)
                 {
                     var contact = FindContact(channel.Id);
@@ -533,7 +533,7 @@ namespace RenriVel.Protocols.Teams
             // every run and UpdateChat runs for each known team.
             synchronizeContext.Synchronize(
                 SynchronizationType.Normal,
-                channels.Where(t => t.ContactType == IMContactType.Channel),
+                channels.Where(t => t.ContactType == IMContactType.Room),
                 static t => new UniqueId(t.Id),
                 static t => new VersionId(t.Updated.ToString("u")),
                 static (t, v) => t.Updated.ToString("u") != v,
@@ -543,7 +543,7 @@ namespace RenriVel.Protocols.Teams
 
             // Team contacts missing from the list are removed, along with the channel contacts
             // they link to.
-            CheckRemovedTeams(channels.Where(t => t.ContactType == IMContactType.Channel));
+            CheckRemovedTeams(channels.Where(t => t.ContactType == IMContactType.Room));
             // Channel contacts missing from the list are removed, and their link on the team
             // contact is dropped.
             CheckRemovedTeamChannels(channels.Where(t => t.ContactType == IMContactType.TeamsChannel));
@@ -560,7 +560,7 @@ namespace RenriVel.Protocols.Teams
 
             using var enumerator = folder.ItemRepository.Find(BooleanQuery.MatchAny
                 (
-                new ImContactTypeQuery(IMContactType.Group),
+                new ImContactTypeQuery(IMContactType.Multichat),
                 new ImContactTypeQuery(IMContactType.Personal)
                 )
             ).GetEnumerator();
@@ -588,7 +588,7 @@ namespace RenriVel.Protocols.Teams
         {
             var folder = TeamsAccount.ContactsFolder.ContactItems;
 
-            using var enumerator = folder.ItemRepository.Find(new ImContactTypeQuery(IMContactType.Channel)).GetEnumerator();
+            using var enumerator = folder.ItemRepository.Find(new ImContactTypeQuery(IMContactType.Room)).GetEnumerator();
 
             while (enumerator.MoveNext())
             {
@@ -1046,14 +1046,14 @@ namespace RenriVel.Protocols.Teams
         {
             var name = chat.Topic;
             var lastMessageDate = chat.LastMessagePreview?.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc;
-            var contactType = chat.ChatType == ChatType.OneOnOne ? IMContactType.Personal : IMContactType.Group;
+            var contactType = chat.ChatType == ChatType.OneOnOne ? IMContactType.Personal : IMContactType.Multichat;
 
             var members = new List<Membership>();
 
             if (chat.Members?.Count > 0)
             {
                 // Chat caption.
-                if (contactType == IMContactType.Group && chat.Members.Count == 1)
+                if (contactType == IMContactType.Multichat && chat.Members.Count == 1)
                 {
                     // Use current account name, the chat caption is not accessible otherwise.
                     name = TeamsConfiguration.UserName ?? "";
@@ -1253,7 +1253,7 @@ namespace RenriVel.Protocols.Teams
                         null,
                         null,
                         ChatVisibility.InContactList,
-                        chat.IsArchived ? ContactChatFlags.Archived : ContactChatFlags.None,
+                        chat.IsArchived ? ContactChatFlags.IsArchived : ContactChatFlags.None,
                         ChatChannelActionType.None)
             };
             var cn = new RenriVel.Contact.ContactName(
@@ -1368,9 +1368,9 @@ namespace RenriVel.Protocols.Teams
 
             // Update archived state.
             if (chat.IsArchived)
-                updatedInfo = updatedInfo.WithFlags(updatedInfo.Flags | ContactChatFlags.Archived);
+                updatedInfo = updatedInfo.WithFlags(updatedInfo.Flags | ContactChatFlags.IsArchived);
             else
-                updatedInfo = updatedInfo.WithFlags(updatedInfo.Flags & ~ContactChatFlags.Archived);
+                updatedInfo = updatedInfo.WithFlags(updatedInfo.Flags & ~ContactChatFlags.IsArchived);
 
             if (contact.PrivacyClass.Class != chat.ContactClass)
                 contact.PrivacyClass = new RenriVel.Contact.ContactClass(chat.ContactClass);
@@ -1468,7 +1468,7 @@ namespace RenriVel.Protocols.Teams
                 var teamType = team.Visibility == TeamVisibilityType.Private ? StandardContactClass.Private : StandardContactClass.Personal;
                 // Updated is DateTime.UtcNow, so each pass sees the team as newer than any stored
                 // contact.
-                var teamItem = new TeamsChat(team.Id, team.DisplayName, null, team.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc, DateTime.UtcNow, null, IMContactType.Channel, teamType, DefaultDateTimeUtc, null, null, team.IsArchived ?? false);
+                var teamItem = new TeamsChat(team.Id, team.DisplayName, null, team.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc, DateTime.UtcNow, null, IMContactType.Room, teamType, DefaultDateTimeUtc, null, null, team.IsArchived ?? false);
                 channelsList.Add(teamItem);
 
                 var membersRequest = Client.Teams[team.Id].Members.ToGetRequestInformation();

@@ -26,7 +26,7 @@ namespace RenriVel.Protocols.Jabber
                     return Im.Availability.Away;
                 case IM.OnlineStatus.DoNotDisturb:
                     return Im.Availability.Dnd;
-                case IM.OnlineStatus.ExtendedAway:
+                case IM.OnlineStatus.NotAvailable:
                     return Im.Availability.Xa;
                 case IM.OnlineStatus.Offline:
                     return Im.Availability.Offline;
@@ -64,7 +64,7 @@ namespace RenriVel.Protocols.Jabber
                 case Im.Availability.Dnd:
                     return IM.OnlineStatus.DoNotDisturb;
                 case Im.Availability.Xa:
-                    return IM.OnlineStatus.ExtendedAway;
+                    return IM.OnlineStatus.NotAvailable;
                 default:
                     throw new NotImplementedException();
             }

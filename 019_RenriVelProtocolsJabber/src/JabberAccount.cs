@@ -137,7 +137,7 @@ namespace RenriVel.Protocols.Jabber
 
 		public override bool TryGetItemSynchronizer<T>(Storage.Application.Folder folder, FolderType resourceType, [NotNullWhen(true)] out IItemSynchronizer<T> synchronizer)
 		{
-			if (resourceType == FolderType.Contacts)
+			if (resourceType == FolderType.Contact)
 			{
 				synchronizer = this.rosterSynchronizer as IItemSynchronizer<T>;
 				if (synchronizer != null)
@@ -479,8 +479,8 @@ namespace RenriVel.Protocols.Jabber
 			var result = await this.JabberClient.RequestArchivedMessages(null, null, request.Im.Uin, request.QueryId, request.EndDate, request.StartDate, request.LastMessageId, cancellationToken).ConfigureAwait(false);
 			var messages = result.Messages.Select(m =>
 			{
-				var flags = ((Stanza)m).From.GetBareJid() == this.JabberClient.Jid.GetBareJid() ? IMFlags.To : IMFlags.From;
-				var contactJid = flags == IMFlags.From ? ((Stanza)m).From.GetBareJid() : ((Stanza)m).To.GetBareJid();
+				var flags = ((Stanza)m).From.GetBareJid() == this.JabberClient.Jid.GetBareJid() ? IMFlags.Outgoing : IMFlags.Incoming;
+				var contactJid = flags == IMFlags.Incoming ? ((Stanza)m).From.GetBareJid() : ((Stanza)m).To.GetBareJid();
 				var contact = this.GetContactForJid(contactJid);
 				if (contact != null && contact.PrimaryIM != null)
 				{
@@ -678,7 +678,7 @@ namespace RenriVel.Protocols.Jabber
 
 		public override IEnumerable<Storage.Application.Folder> GetHomeSet(FolderType folderType)
 		{
-			if (folderType.HasFlag(FolderType.Contacts) || folderType.HasFlag(FolderType.IMChannels))
+			if (folderType.HasFlag(FolderType.Contact) || folderType.HasFlag(FolderType.IMChannels))
 			{
 				if (this.AccountFolder != null)
 				{
@@ -716,7 +716,7 @@ namespace RenriVel.Protocols.Jabber
 			}
 		}
 
-		public Storage.Application.Folder ContactsFolder => this.GetHomeFolder(FolderType.Contacts);
+		public Storage.Application.Folder ContactsFolder => this.GetHomeFolder(FolderType.Contact);
 
 		public ExtendedOnlineStatus Status
 		{
@@ -737,7 +737,7 @@ namespace RenriVel.Protocols.Jabber
 		public ReadOnlyDictionary<string, string> CustomEmoji { get; } = new ReadOnlyDictionary<string, string>(new Dictionary<string, string>());
 
 		public ChatSpecialFolderType SupportedSpecialFolderTypes => ChatSpecialFolderType.RecentChats | ChatSpecialFolderType.Directory;
-		public ChatAllowedTextFormatting AllowedTextFormatting => ChatAllowedTextFormatting.Plain;
+		public ChatAllowedTextFormatting AllowedTextFormatting => ChatAllowedTextFormatting.None;
 
 		public ExtendedOnlineStatus GetUinOnlineStatus(ContactIM user)
 		{
@@ -748,7 +748,7 @@ namespace RenriVel.Protocols.Jabber
 		{
 			lock (this.onlineStatuses)
 			{
-				this.onlineStatuses[jid.GetBareJid()] = new ExtendedOnlineStatus(OnlineStatus.Unauthorized, string.Empty);
+				this.onlineStatuses[jid.GetBareJid()] = new ExtendedOnlineStatus(OnlineStatus.NotAuthorized, string.Empty);
 			}
 		}
 
@@ -770,7 +770,7 @@ namespace RenriVel.Protocols.Jabber
 				}
 				if (msg.Channel is not null)
 				{
-					var newMessage = new IMMessageComposer(msg.Channel.PrimaryIM.ContactOid, msg.Channel, msg.Channel, msg.IMType, msg.UserUIN, msg.Flags, msg.Time, msg.Thread, msg.Subject, messageText, msg.MessageType | MessageType.History, msg.UniqueId, msg.ThreadInfo, msg.Attachments, msg.Reactions);
+					var newMessage = new IMMessageComposer(msg.Channel.PrimaryIM.ContactOid, msg.Channel, msg.Channel, msg.IMType, msg.UserUIN, msg.Flags, msg.Time, msg.Thread, msg.Subject, messageText, msg.MessageType | MessageType.Archive, msg.UniqueId, msg.ThreadInfo, msg.Attachments, msg.Reactions);
 					IIMMessage message = new IMHistory(this).AddIMMessage(newMessage);
 					this.MessageReceived?.Invoke(this, new ItemWithAccountEventArgs<IIMMessage>(this, message));
 				}

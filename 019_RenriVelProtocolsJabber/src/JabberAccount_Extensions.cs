@@ -91,10 +91,10 @@ namespace RenriVel.Protocols.Jabber
 
 		private void HandleIceWarpOOBTransfer(SITransferRequest transfer, Jid bareJid, ContactItem contact)
 		{
-			var message = this.CreateMessageFromIceWarpOOBTransfer(transfer, IMFlags.From, MessageType.Ordinary, bareJid, contact);
+			var message = this.CreateMessageFromIceWarpOOBTransfer(transfer, IMFlags.Incoming, MessageType.Standard, bareJid, contact);
 			this.MessageReceived?.Invoke(this, new ItemWithAccountEventArgs<IIMMessage>(this, message));
 
-			SetUnread(contact, contact.PrimaryIM, IMFlags.From, message.Time);
+			SetUnread(contact, contact.PrimaryIM, IMFlags.Incoming, message.Time);
 		}
 
 		private IIMMessage CreateMessageFromIceWarpOOBTransfer(SITransferRequest transfer, IMFlags direction, MessageType messageType, Jid bareJid, ContactItem contact)
@@ -274,8 +274,8 @@ namespace RenriVel.Protocols.Jabber
 		{
 			if (e.CarbonCopy)
 			{
-				var direction = e.Message.From.GetBareJid() == this.JabberClient.Jid.GetBareJid() ? IMFlags.To : IMFlags.From;
-				var contact = this.GetContactForJid(direction == IMFlags.From ? e.Message.From.GetBareJid() : e.Message.To.GetBareJid());
+				var direction = e.Message.From.GetBareJid() == this.JabberClient.Jid.GetBareJid() ? IMFlags.Outgoing : IMFlags.Incoming;
+				var contact = this.GetContactForJid(direction == IMFlags.Incoming ? e.Message.From.GetBareJid() : e.Message.To.GetBareJid());
 				if (contact != null && contact.PrimaryIM != null)
 				{
 					var im = contact.PrimaryIM;
@@ -291,17 +291,17 @@ namespace RenriVel.Protocols.Jabber
 				if (contact?.PrimaryIM != null && e.Message.Body != null)
 				{
 					var body = (e.Message.Type == Sharp.Xmpp.Im.MessageType.Error) ? $"{Jabber_base.CantSend}: {e.Message.Body}" : e.Message.Body;
-					var message = new IMMessageComposer(contact.DataObject.Oid, contact, contact, IMType.Jabber, e.Jid.GetBareJid(), IMFlags.From,
-						e.Message.Timestamp.ToUniversalTime(), e.Message.Thread ?? string.Empty, e.Message.Subject ?? string.Empty, body, MessageType.Ordinary, GenerateMessageUniqueId(e.Message));
+					var message = new IMMessageComposer(contact.DataObject.Oid, contact, contact, IMType.Jabber, e.Jid.GetBareJid(), IMFlags.Incoming,
+						e.Message.Timestamp.ToUniversalTime(), e.Message.Thread ?? string.Empty, e.Message.Subject ?? string.Empty, body, MessageType.Standard, GenerateMessageUniqueId(e.Message));
 					this.MessageReceived?.Invoke(this, new ItemWithAccountEventArgs<IIMMessage>(this, message));
-					SetUnread(contact, contact.PrimaryIM, IMFlags.From, message.Time);
+					SetUnread(contact, contact.PrimaryIM, IMFlags.Incoming, message.Time);
 				}
 			}
 		}
 
 		private static void SetUnread(ContactItem contact, ContactIM im, IMFlags direction, DateTime latestMessageTime)
 		{
-			if (im.UnreadCount != -1 && direction == IMFlags.From)
+			if (im.UnreadCount != -1 && direction == IMFlags.Incoming)
 			{
 				contact.BeginUpdate();
 				contact.InstantMessengers.Remove(im);
@@ -398,7 +398,7 @@ namespace RenriVel.Protocols.Jabber
 
 		private void JabberClient_SubscriptionRequest(Jid from)
 		{
-			var args = new ContactIM((string)from, RenriVel.IM.Utils.GuessIMType((string)from), from, string.Empty, (string)from, string.Empty, string.Empty, string.Empty, null, null, 0, IMContactType.Buddy);
+			var args = new ContactIM((string)from, RenriVel.IM.Utils.GuessIMType((string)from), from, string.Empty, (string)from, string.Empty, string.Empty, string.Empty, null, null, 0, IMContactType.Contact);
 			this.Controller.ShowIMContactAuthorization(this, args);
 		}
 

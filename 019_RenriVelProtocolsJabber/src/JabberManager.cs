@@ -290,7 +290,7 @@ namespace RenriVel.Protocols.Jabber
         #region Private helper methods
         private ContactItem GetContactItemForUin(string useruin, bool create = true)
         {
-            Folder home = account.GetHomeSet(FolderType.InstantMessenger).First();
+            Folder home = account.GetHomeSet(FolderType.Chat).First();
             var contact = home.ContactItems.FindItemsByUin(useruin).FirstOrDefault();
             if (contact == null && create)
             {
@@ -385,7 +385,7 @@ namespace RenriVel.Protocols.Jabber
                                 var i = (jabber.protocol.iq.Item)node;
                                 if (i.JID != null && i.Subscription == Subscription.remove)
                                 {
-                                    contactsToRemove.AddRange(account.GetHomeSet(FolderType.InstantMessenger).First().ContactItems.FindItemsByUin(i.JID.Bare));
+                                    contactsToRemove.AddRange(account.GetHomeSet(FolderType.Chat).First().ContactItems.FindItemsByUin(i.JID.Bare));
                                 }
                             }
                         }
@@ -396,7 +396,7 @@ namespace RenriVel.Protocols.Jabber
                     }
                     if (contactsToRemove.Count > 0)
                     {
-                        account.GetHomeSet(FolderType.InstantMessenger).First().ContactItems.RemoveRange(contactsToRemove);
+                        account.GetHomeSet(FolderType.Chat).First().ContactItems.RemoveRange(contactsToRemove);
                     }
                 }
 			}
@@ -617,10 +617,10 @@ namespace RenriVel.Protocols.Jabber
 				if (ri.Subscription == Subscription.none || ri.Subscription == Subscription.remove)
 				{
 					List<ContactItem> ctc = new List<ContactItem>();
-					ctc.AddRange(account.GetHomeSet(FolderType.InstantMessenger).First().ContactItems.FindItemsByUin(ri.JID.Bare));
+					ctc.AddRange(account.GetHomeSet(FolderType.Chat).First().ContactItems.FindItemsByUin(ri.JID.Bare));
 					if (ctc.Count > 0)
 					{
-						account.GetHomeSet(FolderType.InstantMessenger).First().ContactItems.RemoveRange(ctc);
+						account.GetHomeSet(FolderType.Chat).First().ContactItems.RemoveRange(ctc);
 					}
 
 					lock (subscribedServicesLocker)
@@ -634,7 +634,7 @@ namespace RenriVel.Protocols.Jabber
 				}
 
 				//direct user contacts does not have user field set
-				if (account.GetHomeSet(FolderType.InstantMessenger).First().ContactItems.FindItemsByUin(ri.JID.Bare).FirstOrDefault() == null && ri.JID.User == null)
+				if (account.GetHomeSet(FolderType.Chat).First().ContactItems.FindItemsByUin(ri.JID.Bare).FirstOrDefault() == null && ri.JID.User == null)
 				{
 					//no user field, contact is in a group which is actually a service. query this service's registration
 					RegisterIQ registerQuery = new RegisterIQ(jabberClient.Document);
@@ -722,7 +722,7 @@ namespace RenriVel.Protocols.Jabber
 
 				// remove all uins we have in our contact folder and that are not present in the rostermanager's collection
 				List<ContactItem> contactsToRemove = new List<ContactItem>();
-				foreach (ContactItem ci in account.GetHomeSet(FolderType.InstantMessenger).First().ContactItems)
+				foreach (ContactItem ci in account.GetHomeSet(FolderType.Chat).First().ContactItems)
 				{
 					// Run at roster end. A contact stays only if at least one of its IMs is in the
 					// received roster.
@@ -734,7 +734,7 @@ namespace RenriVel.Protocols.Jabber
 
 				if (contactsToRemove.Count > 0)
 				{
-					account.GetHomeSet(FolderType.InstantMessenger).First().ContactItems.RemoveRange(contactsToRemove);
+					account.GetHomeSet(FolderType.Chat).First().ContactItems.RemoveRange(contactsToRemove);
 				}
 			}
         }
@@ -764,7 +764,7 @@ namespace RenriVel.Protocols.Jabber
                 rootServiceNode = null;
 
                 //report all the contacts we have cached with an unknown status
-                IEnumerable<Folder> homeSet = account.GetHomeSet(FolderType.InstantMessenger);
+                IEnumerable<Folder> homeSet = account.GetHomeSet(FolderType.Chat);
                 if (homeSet.Any())
                 {
                     foreach (var contact in homeSet.First().ContactItems)
@@ -1255,7 +1255,7 @@ namespace RenriVel.Protocols.Jabber
 							string msgtext = msg.Type != MessageType.error ? msg.Body : string.Format("{0}: {1}", RenriVel.Protocols.Jabber.Resources.Jabber_base.CantSend, msg.Body);
 
 							account.OnMessageReceived(new ItemWithAccountEventArgs<IIMMessage>(account,
-								new IMMessageComposer(contact, IMType.Jabber, uin, IMFlags.Received,
+								new IMMessageComposer(contact, IMType.Jabber, uin, IMFlags.Incoming,
 									DateTime.UtcNow, msg.Thread, msg.Subject, msgtext)));
 						}
 					}
@@ -1443,7 +1443,7 @@ namespace RenriVel.Protocols.Jabber
         private void DownloadContactsAvatars()
         {
             //request vcards for contacts
-            foreach (ContactItem item in account.GetHomeSet(FolderType.InstantMessenger).First().ContactItems)
+            foreach (ContactItem item in account.GetHomeSet(FolderType.Chat).First().ContactItems)
             {
                 // A null hash means never fetched. An empty string means fetched with no photo, so
                 // those contacts are not asked again.

@@ -120,7 +120,7 @@ namespace RenriVel.Protocols.Jabber
 
 			var im = new ContactIM(displayName, IM.Utils.GuessIMType(uin), uin, string.Empty, uin, string.Empty,
 				string.Empty, rosterItem.Groups.FirstOrDefault() ?? string.Empty, null, null, 0,
-				IMContactType.Private, ChatNotificationsType.ShowNewChatWindows, null, null, ChatVisibility.Roster,
+				IMContactType.Contact, ChatNotificationsType.ShowNewChatWindows, null, null, ChatVisibility.Show,
 				ContactChatFlags.None, ChatChannelActionType.None);
 
 			contact.InstantMessengers.Add(im);

@@ -85,7 +85,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
     protected override async Task AfterUploadCommittedAsync(Folder folder, EventItem item, Event updatedGraphItem,
         CancellationToken cancellationToken)
     {
-        if (item.Type != RecurringItemType.Exception)
+        if (item.Type != RecurringItemType.Overridden)
             return;
 
         await occurrenceHandler.AfterOverrideUploadCommittedAsync(folder, item, cancellationToken).ConfigureAwait(false);
@@ -117,7 +117,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         Microsoft.Graph.Models.TimeSlot? proposedNewTime,
         CancellationToken cancellationToken)
     {
-        if (actionType == ItipActionType.Accept)
+        if (actionType == ItipActionType.ReplyAccept)
         {
             await UserItemRequestBuilder
                 .Events[eventId]
@@ -147,7 +147,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
                 .PostAsync(body, cancellationToken: cancellationToken)
                 .ConfigureAwait(false);
         }
-        else if (actionType == ItipActionType.Decline)
+        else if (actionType == ItipActionType.ReplyDecline)
         {
             await UserItemRequestBuilder
                 .Events[eventId]
@@ -334,7 +334,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         if (e.Type == EventType.Occurrence)
             yield break;
 
-        var eventType = e.Type == EventType.Exception ? RecurringItemType.Exception : (RecurringItemType?)null;
+        var eventType = e.Type == EventType.Exception ? RecurringItemType.Overridden : (RecurringItemType?)null;
         var newEvent = CreateEventItem(folder, e, eventType);
         yield return newEvent;
 
@@ -345,7 +345,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         {
             foreach (var exception in e.ExceptionOccurrences)
             {
-                yield return CreateEventItem(folder, exception, RecurringItemType.Exception,
+                yield return CreateEventItem(folder, exception, RecurringItemType.Overridden,
                     newEvent.ComponentUid,
                     e.Recurrence?.Range?.RecurrenceTimeZone);
             }
@@ -644,7 +644,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         string? serverEventId = item.DataObject.UniqueId?.ToString();
         // A local exception with no server ID is first mapped to the server occurrence it
         // overrides, so it can be patched rather than created.
-        if (serverEventId is null && item.Type == RecurringItemType.Exception)
+        if (serverEventId is null && item.Type == RecurringItemType.Overridden)
             serverEventId = await occurrenceHandler.ResolveOccurrenceIdAsync(item, cancellationToken)
                 .ConfigureAwait(false);
 
@@ -791,8 +791,8 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
         return partStatus switch
         {
             StandardAttendeePartStatus.Tentative => ItipActionType.TentativelyAccept,
-            StandardAttendeePartStatus.Accepted => ItipActionType.Accept,
-            StandardAttendeePartStatus.Declined => ItipActionType.Decline,
+            StandardAttendeePartStatus.Accepted => ItipActionType.ReplyAccept,
+            StandardAttendeePartStatus.Declined => ItipActionType.ReplyDecline,
             _ => null
         };
     }

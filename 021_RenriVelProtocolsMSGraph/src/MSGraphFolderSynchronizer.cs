@@ -84,7 +84,7 @@ namespace RenriVel.Protocols.MSGraph
         private Microsoft.Graph.Beta.Users.Item.UserItemRequestBuilder UserItemRequestBuilder => MSGraphAccount.UserItemRequestBuilder;
 
         public MSGraphFolderSynchronizer(MSGraphAccount account)
-            : base(account, Storage.Application.FolderType.Mail | Storage.Application.FolderType.Calendar | Storage.Application.FolderType.Tasks | Storage.Application.FolderType.Contacts | Storage.Application.FolderType.Notes)
+            : base(account, Storage.Application.FolderType.Mail | Storage.Application.FolderType.Event | Storage.Application.FolderType.Task | Storage.Application.FolderType.Contact | Storage.Application.FolderType.Note)
         {
         }
 
@@ -297,13 +297,13 @@ namespace RenriVel.Protocols.MSGraph
                 case Storage.Application.FolderType.Mail:
                     await UserItemRequestBuilder.MailFolders[(string)folder.dataObject.UniqueId].DeleteAsync(cancellationToken: cancellationToken);
                     break;
-                case Storage.Application.FolderType.Calendar:
+                case Storage.Application.FolderType.Event:
                     await UserItemRequestBuilder.Calendars[(string)folder.dataObject.UniqueId].DeleteAsync(cancellationToken: cancellationToken);
                     break;
-                case Storage.Application.FolderType.Tasks:
+                case Storage.Application.FolderType.Task:
                     await UserItemRequestBuilder.Todo.Lists[(string)folder.dataObject.UniqueId].DeleteAsync(cancellationToken: cancellationToken);
                     break;
-                case Storage.Application.FolderType.Contacts:
+                case Storage.Application.FolderType.Contact:
                     await UserItemRequestBuilder.ContactFolders[(string)folder.dataObject.UniqueId].DeleteAsync(cancellationToken: cancellationToken);
                     break;
                 default:
@@ -344,7 +344,7 @@ namespace RenriVel.Protocols.MSGraph
                 return;
             }
 
-            if (folder.Type == Storage.Application.FolderType.Calendar)
+            if (folder.Type == Storage.Application.FolderType.Event)
             {
                 if (folder.ParentFolder?.Type == Storage.Application.FolderType.Base)
                 {
@@ -352,7 +352,7 @@ namespace RenriVel.Protocols.MSGraph
                 }
             }
 
-            if (folder.Type == Storage.Application.FolderType.Calendar)
+            if (folder.Type == Storage.Application.FolderType.Event)
             {
                 if ((folder.ParentFolder?.CustomType?.Contains("account-root") ?? false))
                 {
@@ -361,7 +361,7 @@ namespace RenriVel.Protocols.MSGraph
                 }
             }
 
-            if (folder.Type == Storage.Application.FolderType.Tasks)
+            if (folder.Type == Storage.Application.FolderType.Task)
             {
                 if (folder.ParentFolder?.Type == Storage.Application.FolderType.Base)
                 {
@@ -1195,7 +1195,7 @@ namespace RenriVel.Protocols.MSGraph
         private Folder ConvertEventFolder(Calendar calendar)
         {
             var displayName = calendar.Name;
-            var result = new Folder(account, Storage.Application.FolderType.Calendar, SanitizeFolderName(calendar.Id ?? displayName));
+            var result = new Folder(account, Storage.Application.FolderType.Event, SanitizeFolderName(calendar.Id ?? displayName));
             result.dataObject.DisplayName = displayName;
             if (!string.IsNullOrEmpty(calendar.CalendarGroupId))
             {
@@ -1321,7 +1321,7 @@ namespace RenriVel.Protocols.MSGraph
         private Folder ConvertTaskFolder(TodoTaskList todoTaskList)
         {
             var displayName = todoTaskList.DisplayName;
-            var result = new Folder(account, Storage.Application.FolderType.Tasks, SanitizeFolderName(todoTaskList.Id ?? displayName));
+            var result = new Folder(account, Storage.Application.FolderType.Task, SanitizeFolderName(todoTaskList.Id ?? displayName));
             result.dataObject.DisplayName = displayName;
             result.dataObject.UniqueId = todoTaskList.Id;
             result.dataObject.VersionId = null;
@@ -1335,7 +1335,7 @@ namespace RenriVel.Protocols.MSGraph
         private Folder ConvertContactFolder(ContactFolder contactList)
         {
             var displayName = contactList.DisplayName;
-            var result = new Folder(account, Storage.Application.FolderType.Contacts, SanitizeFolderName(contactList.Id ?? displayName));
+            var result = new Folder(account, Storage.Application.FolderType.Contact, SanitizeFolderName(contactList.Id ?? displayName));
             result.dataObject.DisplayName = displayName;
             result.dataObject.UniqueId = contactList.Id;
             if (contactList.WellKnownName == "contacts")
@@ -1355,7 +1355,7 @@ namespace RenriVel.Protocols.MSGraph
         private Folder CreateDistributionListFolder()
         {
             var displayName = MSGraph_base.DistributionListsFolderName;
-            var result = new Folder(account, Storage.Application.FolderType.Contacts, DistributionListFolderId)
+            var result = new Folder(account, Storage.Application.FolderType.Contact, DistributionListFolderId)
             {
                 dataObject = { DisplayName = displayName }
             };
@@ -1384,7 +1384,7 @@ namespace RenriVel.Protocols.MSGraph
 
         private Folder ConvertNotebookSectionFolder(OnenoteSection section)
         {
-            var folder = new Folder(account, Storage.Application.FolderType.Notes, section.Id)
+            var folder = new Folder(account, Storage.Application.FolderType.Note, section.Id)
             {
                 dataObject = { Properties = { ["customFolderType"] = "section" }, DisplayName = section.DisplayName }
             };
@@ -1403,16 +1403,16 @@ namespace RenriVel.Protocols.MSGraph
                 case Storage.Application.FolderType.Mail:
                     UploadMailFolder(uploadContext, folder, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
                     break;
-                case Storage.Application.FolderType.Calendar:
+                case Storage.Application.FolderType.Event:
                     UploadCalendarAsync(uploadContext, folder, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
                     break;
-                case Storage.Application.FolderType.Tasks:
+                case Storage.Application.FolderType.Task:
                     UploadTodoListAsync(uploadContext, folder, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
                     break;
-                case Storage.Application.FolderType.Contacts:
+                case Storage.Application.FolderType.Contact:
                     UploadContactFolderAsync(uploadContext, folder, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
                     break;
-                case Storage.Application.FolderType.Notes:
+                case Storage.Application.FolderType.Note:
                     UploadNoteFolderAsync(uploadContext, folder, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
                     break;
                 default:
@@ -1433,7 +1433,7 @@ namespace RenriVel.Protocols.MSGraph
                 };
 
                 // Only custom folders are renamed. Special folders keep their server names.
-                if (folder.SpecialType == SpecialFolderType.Custom)
+                if (folder.SpecialType == SpecialFolderType.Undefined)
                 {
                     update.DisplayName = folder.DisplayName;
                 }
@@ -2131,7 +2131,7 @@ namespace RenriVel.Protocols.MSGraph
         public bool HasSharing(Folder folder)
         {
             return MSGraphAccount.MSGraphConfiguration.MailboxId == null &&
-                   folder.Type.HasFlag(Storage.Application.FolderType.Calendar) &&
+                   folder.Type.HasFlag(Storage.Application.FolderType.Event) &&
                    !MSGraphAccount.MSGraphConfiguration.IsPersonalAccount &&
                    folder.dataObject.Properties.TryGetValue(CalendarOwnerAddressPropertyName, out object ownerAddress) &&
                    ownerAddress != null &&

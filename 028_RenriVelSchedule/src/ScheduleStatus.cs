@@ -37,9 +37,5 @@ namespace RenriVel.Schedule
         /// Deferred (a task put off).
         /// </summary>
         Deferred,
-        // The task status names the task forms and lists use for the values above.
-        NotStarted = NoStatus,
-        InProgress = InProcess,
-        Canceled = Cancelled
     }
 }

@@ -326,7 +326,7 @@ namespace RenriVel.Settings
             return folderType switch
             {
                 FolderType.Mail => AccountType.Mail,
-                FolderType.Calendar => AccountType.Calendar,
+                FolderType.Event => AccountType.Calendar,
                 FolderType.Task => AccountType.Calendar,
                 FolderType.Contact => AccountType.Contact,
                 _ => default

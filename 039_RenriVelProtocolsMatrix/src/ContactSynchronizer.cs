@@ -229,7 +229,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
             if (room != null)
             {
-                room.Subscription = doNotNotify ? ChatNotificationsType.Nothing : ChatNotificationsType.Everything;
+                room.Subscription = doNotNotify ? ChatNotificationsType.None : ChatNotificationsType.All;
             }
         }
     }
@@ -322,7 +322,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
             Disabled = roomMetadata.IsDisabled,
             Permissions = permissions,
             EncryptionAlgorithm = roomMetadata.EncryptionAlgorithm,
-            Subscription = ChatNotificationsType.Everything,
+            Subscription = ChatNotificationsType.All,
             IsInvited = roomMetadata.IsInvited,
             ParentId = roomState.ParentIdEvent?.StateKey
         };
@@ -390,7 +390,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         // so 2 joined users plus 1 who left gives 3, which makes it a Group.
         if (roomState.Members.FirstOrDefault(m => m.Key == MatrixAccount.UserUin).Value?.IsDirect ?? false)
         {
-            roomMetadata.ContactType = roomState.Members.Count > 2 ? RenriVel.Contact.IMContactType.Group : RenriVel.Contact.IMContactType.Person;
+            roomMetadata.ContactType = roomState.Members.Count > 2 ? RenriVel.Contact.IMContactType.Multichat : RenriVel.Contact.IMContactType.Chat;
         }
 
         return roomMetadata;
@@ -407,11 +407,11 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
             if (isDirect || isDirectChannel)
             {
-                metadata.ContactType = members.Count > 2 ? RenriVel.Contact.IMContactType.Group : RenriVel.Contact.IMContactType.Person;
+                metadata.ContactType = members.Count > 2 ? RenriVel.Contact.IMContactType.Multichat : RenriVel.Contact.IMContactType.Chat;
             }
         }
 
-        if (metadata.ContactType != RenriVel.Contact.IMContactType.Person)
+        if (metadata.ContactType != RenriVel.Contact.IMContactType.Chat)
         {
             return;
         }
@@ -531,25 +531,25 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
             priority = content.UsersDefault;
         }
 
-        UpdatePermission("m.room.name", ChatChannelActionType.RenameGroup);
-        UpdatePermission("m.room.redaction", ChatChannelActionType.DeleteOwnMessage);
+        UpdatePermission("m.room.name", ChatChannelActionType.CanChangeChannelName);
+        UpdatePermission("m.room.redaction", ChatChannelActionType.DeleteMessage);
         UpdatePermission("m.room.redaction", ChatChannelActionType.DeleteOtherMessage);
-        UpdatePermission("m.room.topic", ChatChannelActionType.ChangeTopic);
+        UpdatePermission("m.room.topic", ChatChannelActionType.CanChangeTopic);
 
         if (priority >= content.Invite)
         {
-            action |= ChatChannelActionType.AddMember;
+            action |= ChatChannelActionType.InviteChannelMember;
         }
 
         if (priority >= content.Kick)
         {
-            action |= ChatChannelActionType.KickMember;
+            action |= ChatChannelActionType.KickChannelMember;
         }
 
         // Leave is granted only when the power level is negative.
         if (priority < 0)
         {
-            action |= ChatChannelActionType.Leave;
+            action |= ChatChannelActionType.LeaveChannel;
         }
 
         // m.space.child is a state event. When it is not listed, state_default applies instead of
@@ -722,7 +722,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
         var versionId = ComputeHash(uin + name + avatarUrl);
         var contactName = new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty);
-        var im = new RenriVel.Contact.ContactIM(name, IMType.Matrix, uin, string.Empty, uin, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.Nothing, null, null, ChatVisibility.Default, ContactChatFlags.None, ChatChannelActionType.None);
+        var im = new RenriVel.Contact.ContactIM(name, IMType.Matrix, uin, string.Empty, uin, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.None, null, null, ChatVisibility.Unknown, ContactChatFlags.None, ChatChannelActionType.None);
         byte[]? avatar = await GetAvatar(avatarUrl, cancellationToken).ConfigureAwait(false);
 
         var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Person, Gender.Unknown, default, contactName, name, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
@@ -743,7 +743,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         foreach (var user in users)
         {
             var contactName = new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, user.DisplayName, user.DisplayName, string.Empty, string.Empty);
-            var im = new RenriVel.Contact.ContactIM(user.DisplayName, IMType.Matrix, user.UserId, string.Empty, user.UserId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.Nothing, null, null, ChatVisibility.Default, ContactChatFlags.None, ChatChannelActionType.None);
+            var im = new RenriVel.Contact.ContactIM(user.DisplayName, IMType.Matrix, user.UserId, string.Empty, user.UserId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.None, null, null, ChatVisibility.Unknown, ContactChatFlags.None, ChatChannelActionType.None);
             byte[]? avatar = null;
             string avatarHash = ComputeHash(user.AvatarUrl);
             var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Person, Gender.Unknown, default, contactName, user.DisplayName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
@@ -825,7 +825,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
                 if (im == null) return false;
 
-                return im.ContactType == RenriVel.Contact.IMContactType.Person;
+                return im.ContactType == RenriVel.Contact.IMContactType.Chat;
             });
 
             foreach (var message in messages)
@@ -918,9 +918,9 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
         if (im != null)
         {
-            if (!im.Flags.HasFlag(ContactChatFlags.Encrypted))
+            if (!im.Flags.HasFlag(ContactChatFlags.IsEncrypted))
             {
-                contact.UpdatePrimaryIM(im.WithFlags(im.Flags | ContactChatFlags.Encrypted));
+                contact.UpdatePrimaryIM(im.WithFlags(im.Flags | ContactChatFlags.IsEncrypted));
             }
         }
     }
@@ -995,7 +995,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
             [new RenriVel.Contact.ContactIM(name, IMType.Matrix, 
                 room.Id, string.Empty, room.SpecificId ?? room.Id, string.Empty, string.Empty, string.Empty,
                 null, 
-                null, 0, room.ContactType, room.Subscription, null, room.Creator, ChatVisibility.Default, flags, room.Permissions)], 
+                null, 0, room.ContactType, room.Subscription, null, room.Creator, ChatVisibility.Unknown, flags, room.Permissions)], 
             room.Topic ?? string.Empty, string.Empty, string.Empty, string.Empty, 
             null, null, null,
             room.Avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty,
@@ -1014,17 +1014,17 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
         if (!room.EncryptionAlgorithm.IsNullOrEmpty())
         {
-            flags |= ContactChatFlags.Encrypted;
+            flags |= ContactChatFlags.IsEncrypted;
         }
 
         if (room.Disabled)
         {
-            flags |= ContactChatFlags.Disabled;
+            flags |= ContactChatFlags.IsDisabled;
         }
 
         if (room.IsInvited)
         {
-            flags |= ContactChatFlags.Invited;
+            flags |= ContactChatFlags.IsInvited;
         }
 
         return flags;
@@ -1092,11 +1092,11 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         // A SpaceChannel is stored as a disabled contact of the Contact class.
         if (contactClass == StandardContactClass.SpaceChannel)
         {
-            flags |= ContactChatFlags.Disabled;
+            flags |= ContactChatFlags.IsDisabled;
             contactClass = StandardContactClass.Contact;
         }
 
-        var im = new RenriVel.Contact.ContactIM(roomName, IMType.Matrix, roomId, string.Empty, roomId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Room, ChatNotificationsType.Everything, null, null, ChatVisibility.Default, flags, ChatChannelActionType.None);
+        var im = new RenriVel.Contact.ContactIM(roomName, IMType.Matrix, roomId, string.Empty, roomId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Room, ChatNotificationsType.All, null, null, ChatVisibility.Unknown, flags, ChatChannelActionType.None);
         var name = new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, roomName, roomName, string.Empty, string.Empty);
         var contact = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Unspecified, Gender.Unknown, default, name, roomName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], topic, string.Empty, string.Empty, string.Empty, null, null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, createdAt, createdAt, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(contactClass));
         var room = new ContactItem(contact, roomId, versionId);
@@ -1132,7 +1132,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         if (im != null)
         {
             // A channel attached to a parent becomes a Channel. Detaching it returns it to Room.
-            channel.UpdatePrimaryIM(im.WithContactType(deleted ? RenriVel.Contact.IMContactType.Room : RenriVel.Contact.IMContactType.Channel));
+            channel.UpdatePrimaryIM(im.WithContactType(deleted ? RenriVel.Contact.IMContactType.Room : RenriVel.Contact.IMContactType.Room));
         }
     }
 
@@ -1269,8 +1269,8 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
     private void UpdateRoomFlags(ContactItem contact, MatrixRoom room)
     {
-        UpdateRoomFlag(contact, ContactChatFlags.Disabled, room.Disabled);
-        UpdateRoomFlag(contact, ContactChatFlags.Invited, room.IsInvited);
+        UpdateRoomFlag(contact, ContactChatFlags.IsDisabled, room.Disabled);
+        UpdateRoomFlag(contact, ContactChatFlags.IsInvited, room.IsInvited);
     }
 
     private static void UpdateRoomSubscription(ContactItem contact, MatrixRoom room)
@@ -1482,9 +1482,9 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
         // The channel stays a Person chat only while it is not already a Group and has at most one
         // USER entry. Once it is a Group, it never reverts to a Person chat here.
-        var contactType = im.ContactType != RenriVel.Contact.IMContactType.Group && channel.URIs.Count(u => u.Purpose == "USER") <= 1
-            ? RenriVel.Contact.IMContactType.Person
-            : RenriVel.Contact.IMContactType.Group;
+        var contactType = im.ContactType != RenriVel.Contact.IMContactType.Multichat && channel.URIs.Count(u => u.Purpose == "USER") <= 1
+            ? RenriVel.Contact.IMContactType.Chat
+            : RenriVel.Contact.IMContactType.Multichat;
 
         channel.BeginUpdate();
 
@@ -1512,7 +1512,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
     private static bool ShouldResetRoomEncryptionKey(ContactItem channel, string? membership)
     {
-        bool isEncryptedRoom = channel.PrimaryIM?.Flags.HasFlag(ContactChatFlags.Encrypted) ?? false;
+        bool isEncryptedRoom = channel.PrimaryIM?.Flags.HasFlag(ContactChatFlags.IsEncrypted) ?? false;
 
         if (isEncryptedRoom)
         {
@@ -1551,7 +1551,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         {
             // When the account itself joins or is invited, the Disabled flag is cleared so that
             // the room becomes usable.
-            updateContext.Channel.UpdatePrimaryIM(updateContext.Channel.PrimaryIM.WithFlags(updateContext.Channel.PrimaryIM.Flags & ~ContactChatFlags.Disabled));
+            updateContext.Channel.UpdatePrimaryIM(updateContext.Channel.PrimaryIM.WithFlags(updateContext.Channel.PrimaryIM.Flags & ~ContactChatFlags.IsDisabled));
         }
 
         updateContext.Channel.EndUpdate();

@@ -28,7 +28,7 @@ internal sealed class DeviceTrustSynchronizer
     public async Task InitializeDeviceTrustSnapshot(CancellationToken cancellationToken)
     {
         var contactFolder = account.ContactsFolder.CreateFilteredFolder(
-            new ImContactTypeQuery(IMContactType.Matrix),
+            new ImContactTypeQuery(IMContactType.Contact),
             false);
 
         // Contacts without a primary IM address are dropped, so only real Matrix user IDs are

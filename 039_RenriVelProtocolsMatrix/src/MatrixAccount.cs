@@ -559,7 +559,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 						thread ?? string.Empty,
 						string.Empty,
 						description,
-						MessageType.Text);
+						MessageType.Standard);
 
 					await messageSendOperations.SendMessageAsync(message, null).ConfigureAwait(false);
 				}
@@ -708,7 +708,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 		{
 			// Rooms without the Encrypted flag return false here, and nothing is sent by this
 			// method.
-			if (!im.Flags.HasFlag(ContactChatFlags.Encrypted))
+			if (!im.Flags.HasFlag(ContactChatFlags.IsEncrypted))
 			{
 				return false;
 			}
@@ -1590,7 +1590,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 		}
 
 		// An enabled dont_notify mutes the room. Anything else maps to mention-only notifications.
-		var status = dontNotify && isEnabled ? ChatNotificationsType.None : ChatNotificationsType.Mentioned;
+		var status = dontNotify && isEnabled ? ChatNotificationsType.None : ChatNotificationsType.Mentions;
 
 		var item = ContactsFolder.ContactItems.FindItemByUniqueId(roomId);
 		// The contact is updated only when the level actually changes, which avoids needless

@@ -38,7 +38,7 @@ namespace RenriVel.Protocols.Matrix
 		/// <summary>
 		/// Gets the current user status.
 		/// </summary>
-		private OnlineStatus userStatus = OnlineStatus.Available;
+		private OnlineStatus userStatus = OnlineStatus.Online;
 
 		/// <inheritdoc />
 		public OnlineStatus UserStatus

@@ -50,7 +50,7 @@ namespace RenriVel.Protocols.Matrix
 			Stream decryptedStream = stream;
 			// Decryption needs the channel's primary IM identity; without it the raw downloaded
 			// stream is used as is.
-			if (msg.Flags.HasFlag(IMFlags.Encrypted) && msg.Channel?.PrimaryIM != null)
+			if (msg.Flags.HasFlag(IMFlags.IsEncrypted) && msg.Channel?.PrimaryIM != null)
 			{
 				var encryptedContent = JsonSerializer.Deserialize(msg.Message, MatrixJsonSourceGenerationContext.Default.EncryptedMessageContent)!;
 				var decryptedContent = (await messageSynchronizer.DecryptMessageContent(encryptedContent, msg.Channel.PrimaryIM.Uin, cts.Token).ConfigureAwait(false))?.MatrixContent as MessageContent;

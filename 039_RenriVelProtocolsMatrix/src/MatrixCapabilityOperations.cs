@@ -35,7 +35,7 @@ namespace RenriVel.Protocols.Matrix
 			// For an empty channel the default set is replaced entirely, not extended.
 			if (channel.IsEmpty)
 			{
-				actionTypes = ChatChannelActionType.Invite | ChatChannelActionType.EditDescription | ChatChannelActionType.JoinPrivate | ChatChannelActionType.Mute | ChatChannelActionType.Leave;
+				actionTypes = ChatChannelActionType.InviteChannelMember | ChatChannelActionType.CanChangeDescription | ChatChannelActionType.JoinPrivate | ChatChannelActionType.Mute | ChatChannelActionType.LeaveChannel;
 				if (channel.IsPrivate)
 				{
 					actionTypes |= ChatChannelActionType.Discover;
@@ -45,7 +45,7 @@ namespace RenriVel.Protocols.Matrix
 			}
 
 			if (!channel.IsMember)
-				actionTypes |= ChatChannelActionType.Join;
+				actionTypes |= ChatChannelActionType.JoinChannel;
 
 			var contactItem = account.ContactsFolder.ContactItems.FindItemByUniqueId(channel.Uid);
 			// Without a stored contact or IM identity, no server permissions can be merged in, so
@@ -74,7 +74,7 @@ namespace RenriVel.Protocols.Matrix
 			// Public channels that are flagged public do not offer Join.
 			if (contactItem.PrivacyClass.Class == StandardContactClass.Public && contactItem.PrimaryIM.Flags.HasFlag(ContactChatFlags.IsPublic))
 			{
-				effectiveActionTypes &= ~ChatChannelActionType.Join;
+				effectiveActionTypes &= ~ChatChannelActionType.JoinChannel;
 			}
 
 			return effectiveActionTypes;
@@ -90,13 +90,13 @@ namespace RenriVel.Protocols.Matrix
 
 			if (message.Sender?.PrimaryIM?.Uin == account.UserUin)
 			{
-				messageActionType |= ChatMessageActionType.Delete | ChatMessageActionType.Edit;
+				messageActionType |= ChatMessageActionType.DeleteMessage | ChatMessageActionType.EditMessage;
 			}
 
 			// Delete is withdrawn from messages that failed to decrypt, even for the sender's own.
 			if (message.Flags.HasFlag(IMFlags.DecryptionFailed))
 			{
-				messageActionType &= ~ChatMessageActionType.Delete;
+				messageActionType &= ~ChatMessageActionType.DeleteMessage;
 			}
 
 			return messageActionType;

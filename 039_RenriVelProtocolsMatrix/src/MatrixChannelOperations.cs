@@ -58,7 +58,7 @@ namespace RenriVel.Protocols.Matrix
                 {
                     Uid = room.RoomId,
                     Name = room.Name,
-                    ContactType = room.RoomType == "m.space" ? IMContactType.Space : IMContactType.Channel,
+                    ContactType = room.RoomType == "m.space" ? IMContactType.Space : IMContactType.Room,
                     MembersCount = room.NumJoinedMembers,
                     IsMember = !Utils.IsChatDisabled(channelContact),
                 };
@@ -289,7 +289,7 @@ namespace RenriVel.Protocols.Matrix
                     var im = currentRoom.PrimaryIM;
                     // The contact type is only switched when the mapped room is Chat or GroupChat.
                     // Other mapped types leave the stored type unchanged.
-                    if (im != null && im.ContactType != room.ContactType && room.ContactType is IMContactType.Chat or IMContactType.GroupChat)
+                    if (im != null && im.ContactType != room.ContactType && room.ContactType is IMContactType.Chat or IMContactType.Multichat)
                     {
                         currentRoom.UpdatePrimaryIM(im.WithContactType(room.ContactType));
                     }
@@ -449,7 +449,7 @@ namespace RenriVel.Protocols.Matrix
         {
             // Only Channel and Space contacts are considered. With search text, the name filter
             // must also match.
-            var filterImQuery = BooleanQuery.MatchAny(new ImContactTypeQuery(IMContactType.Channel), new ImContactTypeQuery(IMContactType.Space));
+            var filterImQuery = BooleanQuery.MatchAny(new ImContactTypeQuery(IMContactType.Room), new ImContactTypeQuery(IMContactType.Space));
             var filterQuery = !string.IsNullOrEmpty(searchText) ? BooleanQuery.MatchAll(filterImQuery, new NameQuery(searchText, true)) : filterImQuery;
             var findFolder = account.ContactsFolder.CreateFilteredFolder(filterQuery, false);
 
@@ -463,7 +463,7 @@ namespace RenriVel.Protocols.Matrix
 
                 switch (im.ContactType)
                 {
-                    case IMContactType.Channel:
+                    case IMContactType.Room:
                     case IMContactType.Space:
                         {
                             // Local entries appear only if they have an id, are not already
@@ -479,7 +479,7 @@ namespace RenriVel.Protocols.Matrix
                                         Name = contact.Name.DisplayName,
                                         ContactType = im.ContactType,
                                         IsMember = true,
-                                        IsArchived = im.Flags.HasFlag(ContactChatFlags.Archived),
+                                        IsArchived = im.Flags.HasFlag(ContactChatFlags.IsArchived),
                                         IsPrivate = contact.PrivacyClass.Class == StandardContactClass.Private && !(im.ContactType is IMContactType.Space),
                                         MembersCount = membersCount
                                     });

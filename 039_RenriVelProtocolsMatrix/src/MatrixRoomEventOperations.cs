@@ -100,7 +100,7 @@ namespace RenriVel.Protocols.Matrix
             {
                 // Leaving a room archives it and clears Blocked. The contact is kept rather than
                 // deleted.
-                var newFlags = (channelIm.Flags | ContactChatFlags.Archive) & ~ContactChatFlags.Blocked;
+                var newFlags = (channelIm.Flags | ContactChatFlags.IsArchived) & ~ContactChatFlags.Blocked;
                 if (channelIm.Flags != newFlags)
                 {
                     channel.UpdatePrimaryIM(channelIm.WithFlags(newFlags));

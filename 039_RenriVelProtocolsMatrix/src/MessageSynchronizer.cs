@@ -167,12 +167,12 @@ namespace RenriVel.Protocols.Matrix
                 string? from = null;
                 string? to = null;
                 bool forword = false;
-                if (direction == MessagesDirection.OlderFirst)
+                if (direction == MessagesDirection.Older)
                 {
                     from = context.PrevCursor;
                     forword = false;
                 }
-                else if (direction == MessagesDirection.NewestFirst)
+                else if (direction == MessagesDirection.Latter)
                 {
                     from = context.NextCursor;
                     forword = true;
@@ -189,11 +189,11 @@ namespace RenriVel.Protocols.Matrix
 
                 context.NextCursor = response.End;
                 context.HasLatterMessages = response.End != null;
-                if (direction == MessagesDirection.OlderFirst)
+                if (direction == MessagesDirection.Older)
                 {
                     context.OldestMessage = messages.MinBy(m => m.Time) ?? context.OldestMessage;
                 }
-                else if (direction == MessagesDirection.NewestFirst)
+                else if (direction == MessagesDirection.Latter)
                 {
                     context.LatestMessage = messages.MaxBy(m => m.Time) ?? context.LatestMessage;
                 }
@@ -340,7 +340,7 @@ namespace RenriVel.Protocols.Matrix
             var message = account.ChatMessagesFolder.ChatMessageItems.FindItemByUniqueId(redactionContent.Redacts!);
             if (message != null)
             {
-                message.Flags |= IMFlags.MessageDeleted;
+                message.Flags |= IMFlags.Deleted;
                 if (message.MessageType.HasFlag(MessageType.ThreadReply))
                 {
                     threadMessageUpdater.DecrementReplyCount(message.Thread);
@@ -374,7 +374,7 @@ namespace RenriVel.Protocols.Matrix
 
         private async Task<IIMMessage?> MapEventToMessage(MessageEvent messageEvent, 
             ContactIM im, ContactItem channel, bool removeReplyReactionsCache, CancellationToken cancellationToken,
-            MessageType defaultMessageType = MessageType.History)
+            MessageType defaultMessageType = MessageType.Archive)
         {
             var sender = await contactSynchronizer.GetOrSyncContact(messageEvent.Sender!, cancellationToken).ConfigureAwait(false);
             if (sender == null) { sender = channel; }
@@ -387,7 +387,7 @@ namespace RenriVel.Protocols.Matrix
 
         private async Task<IIMMessage?> MapEventToMessage(MessageEvent messageEvent,
             ContactIM im, ContactItem channel, ContactItem sender, bool removeReplyReactionsCache, CancellationToken cancellationToken,
-            MessageType defaultMessageType = MessageType.History)
+            MessageType defaultMessageType = MessageType.Archive)
         {
             return await MapEventToMessage(
                 messageEvent,
@@ -510,12 +510,12 @@ namespace RenriVel.Protocols.Matrix
             var attachments = await GetAttachmentsAsync(parseState.Content, cancellationToken).ConfigureAwait(false);
             if (attachments.Count > 0)
             {
-                parseState.Flags |= IMFlags.ContainsAttachment;
+                parseState.Flags |= IMFlags.HasAttachment;
             }
             if (messageEvent.RedactedBecause?.Type == "m.room.redaction" &&
                 messageEvent.RedactedBecause.Redacts == parseState.EventId)
             {
-                parseState.Flags |= IMFlags.MessageDeleted;
+                parseState.Flags |= IMFlags.Deleted;
             }
             if (formattedText.IsHtml)
             {
@@ -962,7 +962,7 @@ namespace RenriVel.Protocols.Matrix
                     channel,
                     im,
                     sender,
-                    IMFlags.Encrypted);
+                    IMFlags.IsEncrypted);
             }
 
             var messageContent = CreateEncryptedMessageContent(content, decryptedContent);
@@ -975,7 +975,7 @@ namespace RenriVel.Protocols.Matrix
                 return null;
             }
             
-            return await ParseMessage(messageContent, messageEvent, channel, sender, cancellationToken, MessageType.None, IMFlags.Encrypted, encryptedThreadInfo).ConfigureAwait(false);
+            return await ParseMessage(messageContent, messageEvent, channel, sender, cancellationToken, MessageType.None, IMFlags.IsEncrypted, encryptedThreadInfo).ConfigureAwait(false);
         }
 
         private MessageContent CreateEncryptedMessageContent(EncryptedMessageContent encryptedContent, MessageContent decryptedContent)

@@ -168,8 +168,8 @@ internal sealed class SystemMessageMapper
         // Messages from the account's own user are marked Sent, all others Received.
         // ChangedUserInfo is always set.
         IMFlags flags = sender.PrimaryIM.Uin == account.UserUin
-            ? IMFlags.Sent | IMFlags.ChangedUserInfo
-            : IMFlags.Received | IMFlags.ChangedUserInfo;
+            ? IMFlags.Outgoing | IMFlags.ChangedUserInfo
+            : IMFlags.Incoming | IMFlags.ChangedUserInfo;
 
         // defaultFlags can only add flags. It cannot clear the ones chosen above.
         flags |= defaultFlags;

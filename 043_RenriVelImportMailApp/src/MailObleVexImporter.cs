@@ -278,7 +278,7 @@ namespace RenriVel.Import.MailApp
                                             MailFlags flags = MailFlags.None;
                                             if (reader.GetString(0) == "1")
                                             {
-                                                flags |= MailFlags.Seen;
+                                                flags |= MailFlags.HasBeenRead;
                                             }
                                             if (reader.GetString(1) == "1")
                                             {

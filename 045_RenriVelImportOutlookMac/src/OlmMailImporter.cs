@@ -228,7 +228,7 @@ namespace RenriVel.Import.OutlookMac
 
                                         if (isRead)
                                         {
-                                            mailItem.Flags |= MailFlags.Seen;
+                                            mailItem.Flags |= MailFlags.HasBeenRead;
                                         }
 
                                         if (isOutgoing)

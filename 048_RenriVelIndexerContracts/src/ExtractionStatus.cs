@@ -11,10 +11,4 @@ public enum ExtractionStatus
     Invalid = 3,
     Failed = 4,
 
-    // Names the server and the client use for the same values.
-    Running = Processing,
-    Done = Extracted,
-    Completed = Extracted,
-    Error = Failed,
-    NotFound = Invalid,
 }

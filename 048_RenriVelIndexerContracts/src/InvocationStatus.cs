@@ -38,12 +38,4 @@ public enum InvocationStatus
     // Failure: the pipe broke and the retries were used up
     IoFailure = 9,
 
-    // Names the client uses for the same values.
-    Success = Ok,
-    ServerStarted = OkServerStarted,
-    ServerProcessFailure = ServerStartingError,
-    Timeout = ServerNotResponding,
-    OtherFailure = ServerUnexpectedError,
-    ServerUnavailable = ServerClosed,
-    NoClientInitialized = ClientInvalid,
 }

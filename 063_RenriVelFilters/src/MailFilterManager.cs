@@ -208,7 +208,7 @@ namespace RenriVel.Filters
 						}
 					}
 
-					if (filterArgs.Action == MailAction.Delete)
+					if (filterArgs.Action == MailAction.DeletePermanent)
 					{
 						// This removes from the collection the view enumerates; the view is built
 						// with a discarding dispatcher.
@@ -253,7 +253,7 @@ namespace RenriVel.Filters
 				}
 
 				// Delete removes the item from its own folder after all rules have run.
-				if (filterArgs.Action == MailAction.Delete)
+				if (filterArgs.Action == MailAction.DeletePermanent)
 				{
 					item.Folder.MailItems.Remove(item);
 				}
@@ -541,7 +541,7 @@ namespace RenriVel.Filters
 				if (filterArgs.Action == MailAction.SaveOnly && (!copyToSent || (copyToSentConditionally && IsOrdinarySentItem())))
 				{
 					// The sent copy is not kept locally.
-					itemAction.Action = MailAction.Delete;
+					itemAction.Action = MailAction.DeletePermanent;
 				}
 				else
 				{
@@ -551,7 +551,7 @@ namespace RenriVel.Filters
 				// Reply-notification settings are stored only for copies that are kept. When
 				// receiveAccount is null, as it always is outside the special providers, nothing
 				// is stored.
-				if (itemAction.Action != MailAction.Delete && !notifyScheduled)
+				if (itemAction.Action != MailAction.DeletePermanent && !notifyScheduled)
 				{
 					receiveAccount?.StoreMessageIdReplyNotificationSettings(itemAction.Item, null);
 				}
@@ -614,7 +614,7 @@ namespace RenriVel.Filters
 				// SkipNotificationAction, so the checks below must come after this call.
 				OnReceivedMessage(filterArgs);
 
-				if (filterArgs.Action == MailAction.Delete)
+				if (filterArgs.Action == MailAction.DeletePermanent)
 				{
 					(inboxFolder ?? mailItem.Folder).MailItems.Remove(mailItem);
 				}

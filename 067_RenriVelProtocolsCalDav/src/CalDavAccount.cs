@@ -966,11 +966,11 @@ namespace RenriVel.Protocols.CalDav
         /// </summary>
         private void RemoveInvitations(IScheduleObject scheduleObject, ItipAction action)
         {
-            if (action.Type == ItipActionType.Decline ||
-                 action.Type == ItipActionType.Tentative ||
-                 action.Type == ItipActionType.InProcess ||
-                 action.Type == ItipActionType.Accept ||
-                 action.Type == ItipActionType.Completed ||
+            if (action.Type == ItipActionType.ReplyDecline ||
+                 action.Type == ItipActionType.ReplyTentative ||
+                 action.Type == ItipActionType.ReplyInProcess ||
+                 action.Type == ItipActionType.ReplyAccept ||
+                 action.Type == ItipActionType.ReplyCompleted ||
                  action.Type == ItipActionType.ReplyDelegate)
             {
                 var invitationBox = GetSpecialFolder(SpecialFolderType.ScheduleInbox, false);

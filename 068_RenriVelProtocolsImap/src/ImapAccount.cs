@@ -662,7 +662,7 @@ namespace RenriVel.Protocols.Imap {
         public override AccountType AccountType => AccountType.Mail;
 
         public override IEnumerable<Folder> GetHomeSet(FolderType folderType) {
-            if (folderType.HasFlag(FolderType.Normal) || folderType.HasFlag(FolderType.Mail)) {
+            if (folderType.HasFlag(FolderType.Mail) || folderType.HasFlag(FolderType.Mail)) {
                 if (AccountFolder != null)
                     yield return AccountFolder;
             }

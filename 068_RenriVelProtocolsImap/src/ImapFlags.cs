@@ -32,7 +32,7 @@ public static class ImapFlags
             yield return "\\Deleted";
         }
 
-        if ((flags & MailFlags.Seen) != 0)
+        if ((flags & MailFlags.HasBeenRead) != 0)
         {
             yield return "\\Seen";
         }
@@ -42,7 +42,7 @@ public static class ImapFlags
             yield return "\\Flagged";
         }
 
-        if ((flags & MailFlags.Answered) != 0)
+        if ((flags & MailFlags.RepliedTo) != 0)
         {
             yield return "\\Answered";
         }
@@ -57,7 +57,7 @@ public static class ImapFlags
             yield return "$Forwarded";
         }
 
-        if ((flags & MailFlags.MDNSent) != 0)
+        if ((flags & MailFlags.DispositionNotified) != 0)
         {
             yield return "$MDNSent";
         }
@@ -112,7 +112,7 @@ public static class ImapFlags
     {
         if (w.Equals("\\Seen".AsSpan(), StringComparison.OrdinalIgnoreCase))
         {
-            flags |= MailFlags.Seen;
+            flags |= MailFlags.HasBeenRead;
         }
         else if (w.Equals("\\Deleted".AsSpan(), StringComparison.OrdinalIgnoreCase))
         {
@@ -124,7 +124,7 @@ public static class ImapFlags
         }
         else if (w.Equals("\\Answered".AsSpan(), StringComparison.OrdinalIgnoreCase))
         {
-            flags |= MailFlags.Answered;
+            flags |= MailFlags.RepliedTo;
         }
         else if (w.Equals("\\Draft".AsSpan(), StringComparison.OrdinalIgnoreCase))
         {
@@ -136,7 +136,7 @@ public static class ImapFlags
         }
         else if (w.Equals("$MDNSent".AsSpan(), StringComparison.OrdinalIgnoreCase))
         {
-            flags |= MailFlags.MDNSent;
+            flags |= MailFlags.DispositionNotified;
         }
         else if (w.Equals("$MDNReceived".AsSpan(), StringComparison.OrdinalIgnoreCase))
         {
@@ -161,11 +161,11 @@ public static class ImapFlags
         }
         else if (imapFlag.Equals("\\seen", StringComparison.OrdinalIgnoreCase))
         {
-            flag = MailFlags.Seen;
+            flag = MailFlags.HasBeenRead;
         }
         else if (imapFlag.Equals("\\answered", StringComparison.OrdinalIgnoreCase))
         {
-            flag = MailFlags.Answered;
+            flag = MailFlags.RepliedTo;
         }
         else if (imapFlag.Equals("\\draft", StringComparison.OrdinalIgnoreCase))
         {
@@ -185,7 +185,7 @@ public static class ImapFlags
         }
         else if (imapFlag.Equals("$mdnsent", StringComparison.OrdinalIgnoreCase))
         {
-            flag = MailFlags.MDNSent;
+            flag = MailFlags.DispositionNotified;
         }
         else if (imapFlag.Equals("$mdnreceived", StringComparison.OrdinalIgnoreCase))
         {

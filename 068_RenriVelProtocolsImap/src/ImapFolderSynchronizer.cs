@@ -365,7 +365,7 @@ namespace RenriVel.Protocols.Imap
                 {
                     return;
                 }
-                if ((flags & ListResponseFlags.AllProblems) != ListResponseFlags.None)
+                if ((flags & ListResponseFlags.NonExistent) != ListResponseFlags.None)
                 {
                     return;
                 }

@@ -110,11 +110,11 @@ namespace RenriVel.Protocols.Imap
 			switch (diff)
 			{
 				case ReadStoreDiff:
-					response = await context.Connection.RunCommandAsync(Command.UidStore(uids, context.PlusFlagsSilent, ImapFlags.EnumerateMailFlags(MailFlags.Seen)), notificationParser).ConfigureAwait(false);
+					response = await context.Connection.RunCommandAsync(Command.UidStore(uids, context.PlusFlagsSilent, ImapFlags.EnumerateMailFlags(MailFlags.HasBeenRead)), notificationParser).ConfigureAwait(false);
 					break;
 
 				case UnReadStoreDiff:
-					response = await context.Connection.RunCommandAsync(Command.UidStore(uids, context.MinusFlagsSilent, ImapFlags.EnumerateMailFlags(MailFlags.Seen)), notificationParser).ConfigureAwait(false);
+					response = await context.Connection.RunCommandAsync(Command.UidStore(uids, context.MinusFlagsSilent, ImapFlags.EnumerateMailFlags(MailFlags.HasBeenRead)), notificationParser).ConfigureAwait(false);
 					break;
 
 				case PinnedStoreDiff:
@@ -164,7 +164,7 @@ namespace RenriVel.Protocols.Imap
 					break;
 
 				case RepliedStoreDiff:
-					response = await context.Connection.RunCommandAsync(Command.UidStore(uids, context.PlusFlagsSilent, ImapFlags.EnumerateMailFlags(MailFlags.Answered)), notificationParser).ConfigureAwait(false);
+					response = await context.Connection.RunCommandAsync(Command.UidStore(uids, context.PlusFlagsSilent, ImapFlags.EnumerateMailFlags(MailFlags.RepliedTo)), notificationParser).ConfigureAwait(false);
 					break;
 
 				case AddedTagStoreDiff added:

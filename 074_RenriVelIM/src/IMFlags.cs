@@ -16,8 +16,6 @@ public enum IMFlags
     /// Message sent
     /// </summary>
     Outgoing = 2,
-    From = Incoming,
-    To = Outgoing,
     HasAttachment = 4,
     IsStarred = 8,
     IsLocked = 16,
@@ -98,20 +96,4 @@ public enum IMFlags
     /// </summary>
     NotYetSent = 2097152,
 
-    // The names other parts of the program use for the flags above.
-    Received = Incoming,
-    Sent = Outgoing,
-    Own = Outgoing,
-    Out = Outgoing,
-    Starred = IsStarred,
-    Locked = IsLocked,
-    Encrypted = IsEncrypted,
-    MessageDeleted = Deleted,
-    ContainsAttachment = HasAttachment,
-    Attachments = HasAttachments,
-    SeenMention = HasMentionMe,
-    ToMe = HasMentionMe,
-    ServiceMessage = System,
-    ReplyTo = ThreadReply,
-    Seen = Read,
 }

@@ -68,12 +68,4 @@ public enum MessageType
     /// </summary>
     Reaction = 131072,
 
-    History = Archive,
-    Search = SearchResult,
-    Ordinary = Standard,
-    Text = Standard,
-    Regular = Standard,
-    IncomingMessage = Standard,
-    OutgoingMessage = Standard,
-    Reply = ThreadReply
 }

@@ -20,8 +20,4 @@ public enum MessagesDirection
     /// </summary>
     Latter,
 
-    // The names other parts of the program use for the values above.
-    OlderFirst = Older,
-    Newer = Latter,
-    NewestFirst = Latter
 }

@@ -63,12 +63,4 @@ public enum OnlineStatus
     Connecting,
     OfflineUnknown,
 
-    // The names other parts of the program use for the values above.
-    Available = Online,
-    Free = Online,
-    ExtendedAway = NotAvailable,
-    Notavailable = NotAvailable,
-    DND = DoNotDisturb,
-    Unauthorized = NotAuthorized,
-    Snoozed = Snooze
 }

@@ -48,7 +48,7 @@ public static class Utils
     {
         // A disabled primary IM decides first. A contact without PrimaryIM falls through to the
         // privacy check.
-        if (contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.Disabled) == true) return true;
+        if (contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.IsDisabled) == true) return true;
 
         //Emailing only
         return contact.PrivacyClass.Class == StandardContactClass.Disabled;

@@ -356,7 +356,7 @@ namespace RenriVel.Import.Pst
                     firstAppearance: null,
                     lastAppearance: null,
                     pos: 0,
-                    contactType: IMContactType.Private,
+                    contactType: IMContactType.Contact,
                     default(ChatNotificationsType),
                     null,
                     null,

@@ -99,7 +99,7 @@ class MessageSynchronizer
             // reused as is and never rebuilt from the server copy.
             if (ChatFolder.ChatMessageItems.GetCount(new UniqueIdQuery<string>(item.ts.ToString())) == 0)
             {
-                var task = GetRepositoryMessage(item, channel, MessageType.History, cancellationToken);
+                var task = GetRepositoryMessage(item, channel, MessageType.Archive, cancellationToken);
                 tasks.Add(task);
             }
             else
@@ -158,14 +158,14 @@ class MessageSynchronizer
 
         var thread = item.thread_ts?.ToString() ?? string.Empty;
 
-        MessageType type = MessageType.Text;
+        MessageType type = MessageType.Standard;
         if (isSubThread)
             type = MessageType.SubThread;
         else if (thread != string.Empty)
         {
             // A message whose thread_ts equals its own ts is the thread root; any other message
             // with a thread_ts is a reply.
-            var tsType = item.thread_ts == item.ts ? MessageType.Thread : MessageType.Reply;
+            var tsType = item.thread_ts == item.ts ? MessageType.Thread : MessageType.ThreadReply;
             type = tsType;
         }
         // The caller's type (History, Search) is OR-ed onto the derived type, so a search hit that
@@ -175,7 +175,7 @@ class MessageSynchronizer
             type |= defaultMessageType;
         }
 
-        var flags = item.user != null && item.user == Account.SlackConfiguration.UserId ? IMFlags.Sent : IMFlags.Received;
+        var flags = item.user != null && item.user == Account.SlackConfiguration.UserId ? IMFlags.Outgoing : IMFlags.Incoming;
 
         // The channel is filled in before attachments are built, because ComposeInlineAttachments
         // needs it to re-query the message.
@@ -184,11 +184,11 @@ class MessageSynchronizer
 
         var files = await ComposeAttachments(item, cancellationToken).ConfigureAwait(false);
         if (files.Any())
-            flags |= IMFlags.Attachments;
+            flags |= IMFlags.HasAttachments;
         if (item.is_starred)
-            flags |= IMFlags.Starred;
+            flags |= IMFlags.IsStarred;
         if (item.is_locked)
-            flags |= IMFlags.Locked;
+            flags |= IMFlags.IsLocked;
         if (isSystemMessage)
             flags |= IMFlags.System;
         if (item.edited?.ts != null)
@@ -197,10 +197,10 @@ class MessageSynchronizer
             flags |= IMFlags.Deleted;
 
         if (MessageHasMentionMe(item))
-            flags |= IMFlags.SeenMention;
+            flags |= IMFlags.HasMentionMe;
 
         // if this is a reply, update the root item
-        if (type.HasFlag(MessageType.Reply))
+        if (type.HasFlag(MessageType.ThreadReply))
         {
             // Only a root already in the store is marked; a root not yet stored is not fetched
             // here.
@@ -221,7 +221,7 @@ class MessageSynchronizer
         var users = item.reply_users ?? [];
 
         // if we are mentioned, are the author or replied, we subscribe to this thread
-        if (flags.HasFlag(IMFlags.SeenMention) || item.user == Account.UserUin || users.Contains(Account.UserUin))
+        if (flags.HasFlag(IMFlags.HasMentionMe) || item.user == Account.UserUin || users.Contains(Account.UserUin))
             subscription = ChatNotificationsType.Yes;
 
         // Thread details are only attached to a thread root; for a message with no thread_ts both
@@ -464,7 +464,7 @@ class MessageSynchronizer
         {
             // UpdateThread either refreshes a stored root or fetches and stores a missing one, so
             // a new reply always has its root.
-            if (loadThreadReplies && message.MessageType.HasFlag(MessageType.Reply))
+            if (loadThreadReplies && message.MessageType.HasFlag(MessageType.ThreadReply))
             {
                 await UpdateThread(channel, message.Thread, cancellationToken).ConfigureAwait(false);
             }
@@ -683,9 +683,9 @@ class MessageSynchronizer
                         // The file creation timestamp is used as the message's unique id, so
                         // starring the same file again finds the stored copy.
                         var message = new IMMessageComposer(channel.DataObject.Oid, sender, channel, IMType.Slack, sender.GetContactIM().Uin,
-                            IMFlags.Attachments | IMFlags.Starred | IMFlags.Seen,
+                            IMFlags.HasAttachments | IMFlags.IsStarred | IMFlags.Read,
                             file.created.Date, string.Empty, string.Empty, string.Empty,
-                            MessageType.Search, file.created.ToString(), null,
+                            MessageType.SearchResult, file.created.ToString(), null,
                             new[] { attachment }, null);
 
                         var composedFile = StoreStarredFile(message);
@@ -733,7 +733,7 @@ class MessageSynchronizer
 
         // loadThreadReplies is false, so storing a search result never fetches or refreshes thread
         // roots.
-        var message = await ProcessNewMessage(item, MessageType.Search | MessageType.History, false, cancellationToken).ConfigureAwait(false);
+        var message = await ProcessNewMessage(item, MessageType.SearchResult | MessageType.Archive, false, cancellationToken).ConfigureAwait(false);
         if (message != null)
         {
             var history = new IMHistory(Account);

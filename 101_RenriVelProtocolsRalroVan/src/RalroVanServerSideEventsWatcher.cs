@@ -344,7 +344,7 @@ namespace RenriVel.Protocols.RalroVan
 							{
 								var folder = account.FolderCache.GetFolderByUniqueId(parsedData.FolderId.ToString());
 								// A folder id that is not a calendar folder is treated as unknown.
-								if (folder == null || !folder.Type.HasFlag(FolderType.Calendar))
+								if (folder == null || !folder.Type.HasFlag(FolderType.Event))
 									folder = FindFolderForItemId(account, remoteId);
 
                                 if (folder != null)

@@ -244,7 +244,7 @@ public class RenriVelApplication : MarshalByRefObject, IRenriVelApplication, IDi
 		// When activation reports failure, a new main window opens on the email view.
 		if (!UI.UIUtils.ActivateApplication())
 		{
-			NewFormMain(UIElement.EmailView);
+			NewFormMain(UIElement.Mail);
 		}
 	}
 

@@ -26,7 +26,4 @@ public enum ChatAllowedTextFormatting
     Markdown = 65536,
     UploadedFiles = 131072,
 
-    // The names other parts of the program use for plain text (no formatting allowed).
-    Plain = None,
-    PlainText = None,
 }

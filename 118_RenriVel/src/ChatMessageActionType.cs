@@ -18,12 +18,4 @@ public enum ChatMessageActionType
     Select = 256,
     ShowInContext = 512,
 
-    // The names other parts of the program use for the values above.
-    CanRemindMeLater = RemindMe,
-    CanAddReaction = Reactions,
-    CanMarkMessageAsFlagged = SaveMessage,
-    Edit = EditMessage,
-    ChangeMessage = EditMessage,
-    Delete = DeleteMessage,
-    CanDelete = DeleteMessage
 }

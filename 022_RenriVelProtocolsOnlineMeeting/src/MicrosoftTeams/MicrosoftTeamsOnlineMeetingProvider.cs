@@ -239,7 +239,7 @@ public partial class MicrosoftTeamsOnlineMeetingProvider : OnlineMeetingProvider
             Subject = eventItem.Summary,
             Body = new Body(eventItem.Description, "html"),
             IsAllDay = ScheduleUtils.IsAllDay(eventItem),
-            Recurrence = (eventItem.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Series) ?
+            Recurrence = (eventItem.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Recurring) ?
                 ConvertRecurrence(eventItem.Recurrence) : null,
         };
         // With a recurrence, the end is moved to cover the whole recurrence, counted from the

@@ -73,7 +73,7 @@ namespace RenriVel.Protocols.OnlineMeeting.NextcloudTalk
         public override async Task<OnlineMeetingInfo> ScheduleOnlineMeetingAsync(EventItem eventItem, OnlineMeetingOptions? onlineMeetingOptions, CancellationToken cancellationToken)
         {
             // Nextcloud Talk does not support recurring meetings, return a failed result
-            if (eventItem.Type == Schedule.Recurrence.RecurringItemType.Recurrence && eventItem.Recurrence.Frequency != Schedule.Recurrence.RecurrenceFrequency.None)
+            if (eventItem.Type == Schedule.Recurrence.RecurringItemType.Recurrence && eventItem.Recurrence.Frequency != Schedule.Recurrence.RecurrenceFrequency.NoRecurrence)
             {
                 // Only an event that is itself a recurrence with a real frequency is rejected.
                 // Single events and occurrences go through.

@@ -176,7 +176,7 @@ public class SmarterMailOnlineMeetingProvider : OnlineMeetingProviderBase
 
 		// Recurring items send only title and description, with no start, end or time zones. A
 		// recurrence with frequency None is treated as a single event.
-		if (eventItem.Type == Schedule.Recurrence.RecurringItemType.Recurring && eventItem.Recurrence != null && eventItem.Recurrence?.Frequency != Schedule.Recurrence.RecurrenceFrequency.None)
+		if (eventItem.Type == Schedule.Recurrence.RecurringItemType.Recurring && eventItem.Recurrence != null && eventItem.Recurrence?.Frequency != Schedule.Recurrence.RecurrenceFrequency.NoRecurrence)
         {
             meetingRequest = new MeetingRequest
             {

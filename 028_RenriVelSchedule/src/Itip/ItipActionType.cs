@@ -83,12 +83,5 @@ namespace RenriVel.Schedule.Itip
         None,
         ReplyDelegating,
         Update,
-        Accept = ReplyAccept,
-        Decline = ReplyDecline,
-        Tentative = ReplyTentative,
-        InProcess = ReplyInProcess,
-        Completed = ReplyCompleted,
-        ReplyDelegated = ReplyDelegate,
-        Confirm = Request
     }
 }

@@ -40,7 +40,5 @@ namespace RenriVel.Schedule.Recurrence
         /// Every Year.
         /// </summary>
         Yearly,
-        // The name the composers and protocols use for no recurrence.
-        None = NoRecurrence
     }
     }

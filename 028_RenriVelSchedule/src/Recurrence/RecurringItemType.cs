@@ -21,9 +21,5 @@ namespace RenriVel.Schedule.Recurrence
         /// Modified story of a recurring scheduling object.
         /// </summary>
         Overridden,
-        // The names the schedule item, its storage and the protocols use for the values above.
-        Master = Recurring,
-        Series = Recurring,
-        Exception = Overridden
     }
     }

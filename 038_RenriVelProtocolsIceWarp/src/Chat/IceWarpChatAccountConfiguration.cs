@@ -45,7 +45,7 @@ namespace RenriVel.Protocols.IceWarp.Chat
         {
             this.server = server;
 
-            userStatus = OnlineStatus.Available;
+            userStatus = OnlineStatus.Online;
             ignoredContacts = Enumerable.Empty<string>();
             notificationSettings = new NotificationSettingCollection();
         }

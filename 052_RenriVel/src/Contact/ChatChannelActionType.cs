@@ -37,16 +37,5 @@ namespace RenriVel.Contact
 		Discover = 0x2000000,
 		ViewProfile = 0x4000000,
 
-		// The names other parts of the program use for the values above.
-		AddMember = InviteChannelMember,
-		Invite = InviteChannelMember,
-		KickMember = KickChannelMember,
-		RenameGroup = CanChangeChannelName,
-		ChangeTopic = CanChangeTopic,
-		EditDescription = CanChangeDescription,
-		Join = JoinChannel,
-		Leave = LeaveChannel,
-		DeleteOwnMessage = DeleteMessage,
-		SendReaction = Reactions
 	}
 }

@@ -19,9 +19,5 @@ namespace RenriVel.Contact
 		/// </summary>
 		ShowNewChatWindows = 4,
 
-		// The names the protocols use for the values above.
-		Nothing = None,
-		Mentioned = Mentions,
-		Everything = All
 	}
 }

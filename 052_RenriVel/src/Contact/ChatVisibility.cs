@@ -10,9 +10,5 @@ namespace RenriVel.Contact
 		ShowIfUnread = 2,
 		Hide = 3,
 
-		// The names the protocols use for the values above.
-		Default = Unknown,
-		Roster = Show,
-		Hidden = Hide
 	}
 }

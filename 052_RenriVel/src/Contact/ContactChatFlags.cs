@@ -44,11 +44,5 @@ namespace RenriVel.Contact
 		/// </summary>
 		Blocked = 0x2000,
 
-		// The names the protocols use for the values above.
-		Encrypted = IsEncrypted,
-		Disabled = IsDisabled,
-		Invited = IsInvited,
-		Archived = IsArchived,
-		Archive = IsArchived
 	}
 }

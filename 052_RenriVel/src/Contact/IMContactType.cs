@@ -26,13 +26,5 @@ namespace RenriVel.Contact
 		/// </summary>
 		Space = 0x100,
 
-		// The names the protocols use for the values above.
-		Person = Chat,
-		Group = Multichat,
-		GroupChat = Multichat,
-		Channel = Room,
-		Private = Contact,
-		Buddy = Contact,
-		Matrix = Contact
 	}
 }

@@ -59,7 +59,7 @@ namespace RenriVel.Filters.Sieve
 
                 // Answered takes precedence: Forwarded is cleared, which also changes this
                 // instance's Flags.
-                if (Flags.HasFlag(MailFlags.Answered))
+                if (Flags.HasFlag(MailFlags.RepliedTo))
                 {
                     Flags &= ~MailFlags.Forwarded;
                 }

@@ -1927,7 +1927,7 @@ namespace RenriVel.Filters.Sieve
         /// <summary>
         /// The flags imap4flags sets and removes: the ones IMAP keeps as system flags and keywords.
         /// </summary>
-        private const MailFlags SupportedFlags = MailFlags.Seen | MailFlags.Flagged | MailFlags.Answered | MailFlags.Forwarded | MailFlags.Deleted | MailFlags.Draft | MailFlags.MDNSent | MailFlags.Delivered;
+        private const MailFlags SupportedFlags = MailFlags.HasBeenRead | MailFlags.Flagged | MailFlags.RepliedTo | MailFlags.Forwarded | MailFlags.Deleted | MailFlags.Draft | MailFlags.DispositionNotified | MailFlags.Delivered;
 
         internal static MailFlags ImapFlagsToMailFlags(string[] list)
         {

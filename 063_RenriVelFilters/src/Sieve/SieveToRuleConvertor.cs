@@ -731,7 +731,7 @@ namespace RenriVel.Filters.Sieve
             {
                 var mailFlag = RenriVel.Protocols.Imap.ImapFlags.ToMailFlags(flag);
 
-                if (mailFlag == Storage.MailFlags.Seen)
+                if (mailFlag == Storage.MailFlags.HasBeenRead)
                 {
                     rule.markAsRead = true;
                 }

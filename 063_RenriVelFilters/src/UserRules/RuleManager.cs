@@ -300,7 +300,7 @@ namespace RenriVel.Filters.UserRules
         {
             var errors = new List<RuleExecutionException>();
             IMail message = filterArgs.TargetMail;
-            MailAction action = MailAction.None;
+            MailAction action = MailAction.Keep;
 
             foreach (LocalRule rule in GetRules())
             {
@@ -337,9 +337,9 @@ namespace RenriVel.Filters.UserRules
 
                 // A mail copied elsewhere without a keep is deleted where it came in; a sent one is
                 // only saved in the copies.
-                if (action == MailAction.None && result.Action.HasFlag(MailAction.Copied))
+                if (action == MailAction.Keep && result.Action.HasFlag(MailAction.Copied))
                 {
-                    action = invocation == RuleInvocation.OnSend ? MailAction.SaveOnly : MailAction.Delete;
+                    action = invocation == RuleInvocation.OnSend ? MailAction.SaveOnly : MailAction.DeletePermanent;
                 }
 
                 if (result.TerminateProcessing)
@@ -348,7 +348,7 @@ namespace RenriVel.Filters.UserRules
                 }
             }
 
-            if (action != MailAction.None)
+            if (action != MailAction.Keep)
             {
                 filterArgs.Action = action;
             }
@@ -914,7 +914,7 @@ namespace RenriVel.Filters.UserRules
             }
             catch (Exception e)
             {
-                result.Action = MailAction.Nothing;
+                result.Action = MailAction.Keep;
                 result.Exception = e;
             }
 

@@ -48,7 +48,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 
             // A missing callback payload and any non-success status are both reported as the same
             // failure.
-            if (completionEventArgs is null || completionEventArgs.CompletionStatus != Commands.CompletionStatus.Success)
+            if (completionEventArgs is null || completionEventArgs.CompletionStatus != Commands.CompletionStatus.RanToCompletion)
                 throw new OperationException("Unable to get free/busy information");
 
             // A successful result with no data yields an empty sequence rather than null.

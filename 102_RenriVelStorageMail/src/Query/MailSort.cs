@@ -16,7 +16,7 @@ namespace RenriVel.Storage.Mail.Query
         /// </summary>
         public static SortField GetCategorySort(Func<string, string> localizeCategory)
         {
-            return new SortField("categoryNames", "(COALESCE((SELECT group_concat(categoryName, ',') FROM (SELECT categoryName FROM MailCategoryNames WHERE id = MailItems.id ORDER BY categoryName DESC)),''))", SortField.SortOrder.ASC, nameList =>
+            return new SortField("categoryNames", "(COALESCE((SELECT group_concat(categoryName, ',') FROM (SELECT categoryName FROM MailCategoryNames WHERE id = MailItems.id ORDER BY categoryName DESC)),''))", SortField.SortOrder.Ascending, nameList =>
             {
                 return string.Join(", ", ((string)nameList).Split(',').Select(localizeCategory).Where(name => name != null).OrderBy(c => c));
             });
@@ -27,7 +27,7 @@ namespace RenriVel.Storage.Mail.Query
         /// </summary>
         public static SortField GetAccountSort(Func<string, string> localizeAccount)
         {
-            return new SortField("account", SortField.SortOrder.ASC, sender =>
+            return new SortField("account", SortField.SortOrder.Ascending, sender =>
             {
                 return localizeAccount((string)sender);
             });
@@ -83,9 +83,9 @@ namespace RenriVel.Storage.Mail.Query
 
         public static readonly SortField Size = new SortField("size");
 
-        public static readonly SortField OriginationDate = new SortField("date", SortField.SortOrder.ASC, ItemSort.FixupDate);
+        public static readonly SortField OriginationDate = new SortField("date", SortField.SortOrder.Ascending, ItemSort.FixupDate);
 
-        public static readonly SortField ReceivedDate = new SortField("receivedDate", SortField.SortOrder.ASC, ItemSort.FixupDate);
+        public static readonly SortField ReceivedDate = new SortField("receivedDate", SortField.SortOrder.Ascending, ItemSort.FixupDate);
 
         /// <summary>
         /// When bit 1 is set, nullif gives NULL and flags &amp; 26 is used. For example, flags = 2
@@ -103,9 +103,9 @@ namespace RenriVel.Storage.Mail.Query
         public static readonly SortField Folder = new SortField("folder",
             $"");
 
-        public static readonly SortField ShowAfterDate = new SortField("showAfterDate", SortField.SortOrder.ASC, ItemSort.FixupDate);
+        public static readonly SortField ShowAfterDate = new SortField("showAfterDate", SortField.SortOrder.Ascending, ItemSort.FixupDate);
 
-        public static readonly SortField SendAfterDate = new SortField("sendAfter", SortField.SortOrder.ASC, ItemSort.FixupDate);
+        public static readonly SortField SendAfterDate = new SortField("sendAfter", SortField.SortOrder.Ascending, ItemSort.FixupDate);
 
         /// <summary>
         /// True when showAfterDate is not later than receivedDate.
@@ -145,6 +145,6 @@ END");
         /// <summary>
         /// Sorts by the date part of showAfterDate only.
         /// </summary>
-        public static readonly SortField TodoSort = new SortField("showAfterDate", SortField.SortOrder.ASC, ItemSort.DateOnly);
+        public static readonly SortField TodoSort = new SortField("showAfterDate", SortField.SortOrder.Ascending, ItemSort.DateOnly);
     }
 }

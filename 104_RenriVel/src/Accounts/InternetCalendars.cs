@@ -45,7 +45,7 @@ internal static class InternetCalendars
 			}
 		}
 
-		var newFolder = new Folder(webCalAccount, FolderType.Calendar, name, '/', (FolderFlags)4352);
+		var newFolder = new Folder(webCalAccount, FolderType.Event, name, '/', (FolderFlags)4352);
 		if (localizedName != null)
 		{
 			newFolder.dataObject.DisplayName = localizedName!;

@@ -8,9 +8,5 @@ namespace RenriVel.Commands
         RanToCompletion,
         Aborted,
         Faulted,
-        // The names the account and synchronizer code uses for the same outcomes.
-        Success = RanToCompletion,
-        Successful = RanToCompletion,
-        Canceled = Aborted
     }
 }

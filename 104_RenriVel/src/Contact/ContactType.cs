@@ -8,8 +8,5 @@ namespace RenriVel.Contact
         Contact,
         DistributionList,
         Organization,
-        // The names the protocols and contact views use for an ordinary contact.
-        Normal = Contact,
-        Regular = Contact
     }
 }

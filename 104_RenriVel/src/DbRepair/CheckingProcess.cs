@@ -26,7 +26,7 @@ namespace RenriVel.DbRepair
         {
             this.view = view;
             this.repairOptions = repairOptions;
-            dataStore = new DataStore(dbLocation, DataStoreOptions.Repair);
+            dataStore = new DataStore(dbLocation, DataStoreOptions.NoCompactor);
             consistencyChecker = new ConsistencyChecker(dataStore, mailClassifier);
             corruptionChecker = new CorruptionChecker(dataStore, corruptionCheckMode);
 

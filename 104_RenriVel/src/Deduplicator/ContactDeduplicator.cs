@@ -546,7 +546,7 @@ namespace RenriVel.Deduplicator
                         {
                             Program.ErrorReporterFactory.Create().ReportException(
                                 ex,
-                                ErrorReporter.ReporterMode.BugTracker);
+                                ErrorReporter.ReporterMode.ShowForm);
                         }
                     }
                 }
@@ -632,7 +632,7 @@ namespace RenriVel.Deduplicator
                         {
                             Program.ErrorReporterFactory.Create().ReportException(
                                 ex,
-                                ErrorReporter.ReporterMode.BugTracker);
+                                ErrorReporter.ReporterMode.ShowForm);
                         }
 
                         progress += items.Count;
@@ -669,7 +669,7 @@ namespace RenriVel.Deduplicator
                     {
                         Program.ErrorReporterFactory.Create().ReportException(
                             ex,
-                            ErrorReporter.ReporterMode.BugTracker);
+                            ErrorReporter.ReporterMode.ShowForm);
                     }
 
                     progress += items.Count;

@@ -106,7 +106,7 @@ namespace RenriVel.Deduplicator
 
             worker.ReportProgress(0, Deduplicator_base.FindingDuplicatesInSelectedFolders);
 
-            if (folderSearchMode == FolderSearchMode.SearchOverAll)
+            if (folderSearchMode == FolderSearchMode.AllFolders)
             {
                 // In all-folders mode, the internal pass starts at 10% because of the report
                 // above, and its own 0 to 100 progress is later clamped at 100.
@@ -160,7 +160,7 @@ namespace RenriVel.Deduplicator
         {
             if (worker is not null)
             {
-                string text = folderSearchMode == FolderSearchMode.SearchOverAll
+                string text = folderSearchMode == FolderSearchMode.AllFolders
                     ? Deduplicator_base.FindingDuplicatesInSelectedFolders
                     : string.Format(Deduplicator_base.FindingDuplicatesIn, folder.DisplayName);
 

@@ -8,7 +8,6 @@ namespace RenriVel.Deduplicator
     {
         IndividualFolders,
         AllFolders,
-        SearchOverAll = AllFolders,
     }
 
     /// <summary>

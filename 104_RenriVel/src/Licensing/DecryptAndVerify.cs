@@ -59,7 +59,7 @@ namespace RenriVel.Licensing
       }
       catch (Exception ex)
       {
-        Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.FatalCrash);
+        Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.ShowForm);
       }
       decryptedText = (string?) null;
       return false;
@@ -118,7 +118,7 @@ namespace RenriVel.Licensing
       }
       catch (Exception ex)
       {
-        Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.FatalCrash);
+        Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.ShowForm);
         decryptedText = (string?) null;
         return false;
       }

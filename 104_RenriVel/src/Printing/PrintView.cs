@@ -14,7 +14,6 @@ namespace RenriVel.Printing
 		PrintPreview,
 		PrintToPdf,
 		PrintToHtml,
-		DirectPrint = Print
 	}
 
 	/// <summary>

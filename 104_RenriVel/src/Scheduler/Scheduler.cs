@@ -138,7 +138,7 @@ namespace RenriVel.Scheduler
                 catch (Exception ex)
                 {
                     // Sent to both the memory-mode error report and the injected reporter.
-                    Program.ErrorReporterFactory.Create().ReportException(ex, ErrorReporter.ReporterMode.Memory);
+                    Program.ErrorReporterFactory.Create().ReportException(ex, ErrorReporter.ReporterMode.Silent);
                     exceptionReporter.ReportException(ex);
                 }
             }
@@ -194,7 +194,7 @@ namespace RenriVel.Scheduler
                         {
                             if (!(ex is SchedulerException))
                             {
-                                Program.ErrorReporterFactory.Create().ReportException(ex, ErrorReporter.ReporterMode.Memory);
+                                Program.ErrorReporterFactory.Create().ReportException(ex, ErrorReporter.ReporterMode.Silent);
                             }
                             exceptionReporter.ReportException(ex);
                         });

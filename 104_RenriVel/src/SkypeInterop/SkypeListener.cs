@@ -49,11 +49,11 @@ public static class SkypeListener
         }
         catch (InvalidOperationException ex)
         {
-            Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Automatic);
+            Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Silent);
         }
         catch (Win32Exception ex)
         {
-            Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Automatic);
+            Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Silent);
         }
     }
 

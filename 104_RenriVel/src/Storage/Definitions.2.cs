@@ -103,26 +103,18 @@ namespace RenriVel.Storage
 		/// Mail items: the flag bit, MailFlags.Flagged.
 		/// </summary>
 		Flagged = 0x00000004,
-		Seen = Read,
-		HasAttachment = HasAttachments,
 		/// <summary>
 		/// Mail items: the message is encrypted, MailFlags.IsEncrypted.
 		/// </summary>
 		IsEncrypted = 0x04000000,
-		Encrypted = IsEncrypted,
-		MessageEncrypted = IsEncrypted,
 		/// <summary>
 		/// Mail items: the bits of MailFlags.IsSigned, TrackingPixelDetected, HasNotes and Pinned
 		/// (the bits MailSort reads).
 		/// </summary>
 		Signed = 0x02000000,
-		MessageSigned = Signed,
 		TrackingPixelDetected = 0x40000000,
-		ContainsTrackingPixel = TrackingPixelDetected,
 		HasNote = 0x80000000,
-		NoteAttached = HasNote,
 		Pinned = 0x800000000,
-		MessagePinned = Pinned,
 		/// <summary>
 		/// Notes: set on invalidated items (DbNoteRepository). Contacts: an avatar lookup is tried.
 		/// </summary>

@@ -70,16 +70,10 @@ namespace RenriVel.Storage
 		/// </summary>
 		Sent = 0x00000001,
 		HasBeenRead = 0x00000002,
-		Seen = HasBeenRead,
-		Read = HasBeenRead,
-		IsRead = HasBeenRead,
 		Flagged = 0x00000004,
 		Forwarded = 0x00000008,
 		RepliedTo = 0x00000010,
-		Answered = RepliedTo,
-		Replied = RepliedTo,
 		DispositionNotified = 0x00000020,
-		MDNSent = DispositionNotified,
 		Delivered = 0x00000080,
 		DisplayUnsafeContent = 0x00000100,
 		/// <summary>
@@ -107,7 +101,6 @@ namespace RenriVel.Storage
 		/// Same bit value as ItemFlags.Recent: the message is new since the user last looked.
 		/// </summary>
 		Recent = 0x00400000,
-		IsRecent = Recent,
 		/// <summary>
 		/// The message is signed / encrypted; the bits MailSort.IsSigned and IsEncrypted read
 		/// (IsEncrypted also 105's ItemFlags.IsEncrypted).

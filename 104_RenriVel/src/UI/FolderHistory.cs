@@ -61,7 +61,7 @@ namespace RenriVel.UI
                 // Attaches the raw saved text to the exception so the report shows what could not
                 // be read.
                 ex.Data["serialized"] = serialized;
-                errorReporterFactory.Create().ReportException(ex, ReporterMode.Startup);
+                errorReporterFactory.Create().ReportException(ex, ReporterMode.ShowForm);
             }
         }
 

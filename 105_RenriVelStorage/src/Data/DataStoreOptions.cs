@@ -51,7 +51,6 @@ public enum DataStoreOptions
     /// <summary>
     /// The store the repair tool opens: no compactor runs while it checks and repairs.
     /// </summary>
-    Repair = NoCompactor,
 
     /// <summary>
     /// The store the backup tool reads while the program may still run: no compactor and no checkpoint on close.

@@ -45,7 +45,7 @@ namespace RenriVel.Protocols.AirSync
 		/// and tasks set.
 		/// </summary>
 		public AirSyncFolderSynchronizer(AirSyncAccount account)
-			: base(account, account.AirSyncConfiguration.Server == "m.hotmail.com" ? FolderType.None : FolderType.Contacts | FolderType.Calendar | FolderType.Tasks)
+			: base(account, account.AirSyncConfiguration.Server == "m.hotmail.com" ? FolderType.None : FolderType.Contact | FolderType.Event | FolderType.Task)
 		{
 		}
 
@@ -268,19 +268,19 @@ namespace RenriVel.Protocols.AirSync
 						{
 							case FolderClass.Calendar:
 							case FolderClass.UserCreatedCalendar:
-								syncFolderType = FolderType.Calendar;
+								syncFolderType = FolderType.Event;
 								break;
 							case FolderClass.Contacts:
 							case FolderClass.UserCreatedContacts:
-								syncFolderType = FolderType.Contacts;
+								syncFolderType = FolderType.Contact;
 								break;
 							case FolderClass.Tasks:
 							case FolderClass.UserCreatedTasks:
-								syncFolderType = FolderType.Tasks;
+								syncFolderType = FolderType.Task;
 								break;
 							case FolderClass.Generic:
 								// Generic folders may hold any of the three kinds.
-								syncFolderType = FolderType.Contacts | FolderType.Calendar | FolderType.Tasks;
+								syncFolderType = FolderType.Contact | FolderType.Event | FolderType.Task;
 								break;
 							default:
 								// Mail and other folder types are skipped entirely.
@@ -395,10 +395,10 @@ namespace RenriVel.Protocols.AirSync
 					// Tasks and any other type are created as Generic.
 					switch (folder.Type)
 					{
-						case FolderType.Contacts:
+						case FolderType.Contact:
 							writer.WriteElementString("Type", FolderClass.UserCreatedContacts.ToString());
 							break;
-						case FolderType.Calendar:
+						case FolderType.Event:
 							writer.WriteElementString("Type", FolderClass.UserCreatedCalendar.ToString());
 							break;
 						default:

@@ -293,7 +293,7 @@ namespace RenriVel.Protocols.CalDav
             {
                 // Every item type except recurrence exceptions counts as primary, including
                 // non-recurring items.
-                return item.Type != RecurringItemType.Exception;
+                return item.Type != RecurringItemType.Overridden;
             }
 
             public override IScheduleRepositoryItem GetPrimary(IScheduleRepositoryItem item)

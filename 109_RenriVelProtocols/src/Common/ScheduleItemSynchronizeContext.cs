@@ -318,7 +318,7 @@ namespace RenriVel.Protocols.Common
                     new ParentQuery(masterOids.Select(k => k.Oid).ToArray()),
                     new SyncFolderIdQuery(0),
                     new NotQuery(new EmptyUniqueIdQuery())
-                ), CancellationToken.None, new SortField("uniqueId", SortField.SortOrder.ASC));
+                ), CancellationToken.None, new SortField("uniqueId", SortField.SortOrder.Ascending));
             // The capacity is sized for the obsolete uids plus one per child occurrence.
             List<UniqueId> obsoleteUids = new List<UniqueId>(obsoleteItems.Count + occurrenceOids.Count);
             obsoleteUids.AddRange(obsoleteItems);

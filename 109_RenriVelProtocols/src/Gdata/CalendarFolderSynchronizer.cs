@@ -16,7 +16,7 @@ namespace RenriVel.Protocols.Gdata
   internal class CalendarFolderSynchronizer : Common.FolderSynchronizer
   {
     public CalendarFolderSynchronizer(GdataAccount account)
-      : base(account, FolderType.Calendar)
+      : base(account, FolderType.Event)
     {
     }
 
@@ -45,7 +45,7 @@ namespace RenriVel.Protocols.Gdata
 
     private Folder CalendarToFolder(CalendarListEntry calendar)
     {
-      Folder folder = new Folder(account, FolderType.Calendar, calendar.Id);
+      Folder folder = new Folder(account, FolderType.Event, calendar.Id);
       // Only a popup reminder maps to the folder's single default reminder; other methods are
       // ignored.
       EventReminder defaultReminder = calendar.DefaultReminders == null ? null : calendar.DefaultReminders.FirstOrDefault(r => r.Method == "popup");

@@ -195,7 +195,7 @@ namespace RenriVel.Protocols.Gdata
 				contact.Name.FullName ?? contact.Title ?? string.Empty,
 				contact.ContactEntry.Nickname ?? string.Empty, string.Empty, string.Empty);
 
-			ContactType type = ContactType.Normal;
+			ContactType type = ContactType.Contact;
 
 			// Our contact kind travels as an extended property. A missing or unknown value leaves
 			// the contact Normal, and if the property appears more than once the last one wins.
@@ -624,7 +624,7 @@ namespace RenriVel.Protocols.Gdata
 			ct.Content = contact.Comment;
 
 			// Only non-Normal kinds are tagged. ToContact treats a missing tag as Normal.
-			if (contact.Type != ContactType.Normal)
+			if (contact.Type != ContactType.Contact)
 			{
 				ct.ExtendedProperties.Add(new ExtendedProperty(contact.Type.ToString(), "http://zaltavik.com/ns/#kind"));
 			}

@@ -101,7 +101,7 @@ namespace RenriVel.Protocols.Gdata
                     }
                 }
             }
-            if (evnt.Type == Schedule.Recurrence.RecurringItemType.Master)
+            if (evnt.Type == Schedule.Recurrence.RecurringItemType.Recurring)
             {
                 // Master items take their times from the recurrence start and duration, not from
                 // the current instance's StartUtc and EndUtc.
@@ -145,7 +145,7 @@ namespace RenriVel.Protocols.Gdata
                 var useDate = evnt.StartUtc.TimeOfDay == TimeSpan.Zero && evnt.EndUtc.TimeOfDay == TimeSpan.Zero;
                 data.Start = ConvertDateTime(evnt.StartUtc, evnt.StartTimeZone, useDate);
                 data.End = ConvertDateTime(evnt.EndUtc, evnt.EndTimeZone, useDate);
-                if (evnt.Type == Schedule.Recurrence.RecurringItemType.Exception)
+                if (evnt.Type == Schedule.Recurrence.RecurringItemType.Overridden)
                 {
                     // An exception points back at its series by the parent's stored id and the
                     // original instance start.

@@ -34,7 +34,7 @@ namespace RenriVel.Protocols.Gdata
         /// </summary>
         public void SynchronizeSubfolders(Folder folder, SynchronizationPriority priority, Action<RenriVel.Commands.CompletionEventArgs> completed)
 		{
-			if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.Success));
+			if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.RanToCompletion));
 		}
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace RenriVel.Protocols.Gdata
         /// </summary>
         public RenriVel.Commands.Command RunEnqueueGetFolderList(Folder homeFolder, Action<RenriVel.Commands.CompletionEventArgs> completed, bool runInPlace = false, bool prioritize = false)
         {
-            if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.Success));
+            if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.RanToCompletion));
             return null;
         }
 
@@ -63,12 +63,12 @@ namespace RenriVel.Protocols.Gdata
             // An allowed name is returned as it is, without going to the server.
             if (allowedNames.Contains(folder.Name)) return folder;
 
-            if (folder.Type == FolderType.Contacts)
+            if (folder.Type == FolderType.Contact)
                 throw new OperationException(Synchronizer.NoMkcol);
 
             // Any folder with the calendar or tasks flag set, alone or together, gets this
             // message.
-            if ((folder.Type & (FolderType.Calendar | FolderType.Tasks)) != 0)
+            if ((folder.Type & (FolderType.Event | FolderType.Task)) != 0)
                 throw new OperationException(Synchronizer.NoMkcalendar);    
             
             ThrowNotSupportedException();

@@ -37,18 +37,18 @@ namespace RenriVel.Protocols.Gdata
             switch (type)
             {
                 case SpecialFolderType.DefaultContacts:
-                    if (folder != null && (folder.Type & FolderType.Contacts) != 0) return folder;
-                    if (create) return CreateSpecialFolder(specialFolderPath, '/', FolderType.Contacts);
+                    if (folder != null && (folder.Type & FolderType.Contact) != 0) return folder;
+                    if (create) return CreateSpecialFolder(specialFolderPath, '/', FolderType.Contact);
                     break;
 
                 case SpecialFolderType.DefaultCalendar:
-                    if (folder != null && (folder.Type & FolderType.Calendar) != 0) return folder;
-                    if (create) return CreateSpecialFolder(specialFolderPath, '/', FolderType.Calendar);
+                    if (folder != null && (folder.Type & FolderType.Event) != 0) return folder;
+                    if (create) return CreateSpecialFolder(specialFolderPath, '/', FolderType.Event);
                     break;
 
                 case SpecialFolderType.DefaultTasks:
-                    if (folder != null && (folder.Type & FolderType.Tasks) != 0) return folder;
-                    if (create) return CreateSpecialFolder(specialFolderPath, '/', FolderType.Tasks);
+                    if (folder != null && (folder.Type & FolderType.Task) != 0) return folder;
+                    if (create) return CreateSpecialFolder(specialFolderPath, '/', FolderType.Task);
                     break;
             }
 

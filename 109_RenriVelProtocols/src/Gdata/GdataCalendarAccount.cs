@@ -118,7 +118,7 @@ namespace RenriVel.Protocols.Gdata
 		/// </summary>
 		public override IFolderSynchronizer GetFolderSynchronizer(Folder folder)
 		{
-			if((folder.Type & FolderType.Account) != 0)
+			if((folder.Type & FolderType.Root) != 0)
 			{
 				return rootFolderSynchronizer;
 			}
@@ -142,10 +142,10 @@ namespace RenriVel.Protocols.Gdata
 		/// </summary>
 		public override IItemSynchronizer<T> GetItemSynchronizer<T>(Folder folder, FolderType resourceType)
 		{
-            if(resourceType == FolderType.Tasks && Equals(folder.ParentFolder, tasksHomeFolder))
+            if(resourceType == FolderType.Task && Equals(folder.ParentFolder, tasksHomeFolder))
                 return taskItemSynchronizer as IItemSynchronizer<T>;
             
-            if(resourceType == FolderType.Calendar &&  Equals(folder.ParentFolder, calendarsHomeFolder))
+            if(resourceType == FolderType.Event &&  Equals(folder.ParentFolder, calendarsHomeFolder))
                 return calendarItemSynchronizer as IItemSynchronizer<T>;
 
 		    return null;
@@ -156,10 +156,10 @@ namespace RenriVel.Protocols.Gdata
 		/// </summary>
 		public override IEnumerable<Folder> GetHomeSet(FolderType folderType)
 		{
-			if((folderType & FolderType.Tasks) != 0)
+			if((folderType & FolderType.Task) != 0)
 				yield return tasksHomeFolder;
 
-			if((folderType & FolderType.Calendar) != 0)
+			if((folderType & FolderType.Event) != 0)
 				yield return calendarsHomeFolder;
 		}
 
@@ -488,7 +488,7 @@ namespace RenriVel.Protocols.Gdata
         public Uri GetPrimaryUserAddress(Folder folder)
         {
             if (folder != null && folder.Account == this && folder.dataObject.UniqueId != null &&
-                (folder.Type & FolderType.Calendar) != 0)
+                (folder.Type & FolderType.Event) != 0)
             {
                 string uid = folder.dataObject.UniqueId;
                 Uri sendByUri;

@@ -127,7 +127,7 @@ namespace RenriVel.Protocols.Gdata
 		{
 			// Root folders are checked first, before the parent test, so the account root never
 			// reaches the name match below.
-			if ((folder.Type & FolderType.RootFolder) != 0)
+			if ((folder.Type & FolderType.Root) != 0)
 			{
 				return rootFolderSynchronizer;
 			}

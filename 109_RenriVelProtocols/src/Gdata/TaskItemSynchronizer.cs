@@ -138,7 +138,7 @@ namespace RenriVel.Protocols.Gdata
             var completed = task.Completed == null ? DateTime.MaxValue : DateTime.Parse(task.Completed, (IFormatProvider)CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
 
             // Any status other than "needsAction" becomes Completed.
-            return new RenriVel.Schedule.Task.TaskComposer(null, null, DateTime.MinValue, DateTime.MinValue, DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Utc), TimeZoneInfo.Utc, DateTime.SpecifyKind(due, DateTimeKind.Unspecified), DateTime.SpecifyKind(due, DateTimeKind.Utc), RenriVel.Schedule.TimeZone.TimeZoneConvert.Floating, completed, 0, task.Status == "needsAction" ? RenriVel.Schedule.ScheduleStatus.NotStarted : RenriVel.Schedule.ScheduleStatus.Completed, task.Title, task.Notes, String.Empty, null, null, null, null, null, RenriVel.Schedule.ScheduleClass.None, 0, new TimeSpan(-1), DateTime.MaxValue, DateTime.MinValue, DateTime.MinValue, TimeZoneInfo.Utc, null);
+            return new RenriVel.Schedule.Task.TaskComposer(null, null, DateTime.MinValue, DateTime.MinValue, DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Utc), TimeZoneInfo.Utc, DateTime.SpecifyKind(due, DateTimeKind.Unspecified), DateTime.SpecifyKind(due, DateTimeKind.Utc), RenriVel.Schedule.TimeZone.TimeZoneConvert.Floating, completed, 0, task.Status == "needsAction" ? RenriVel.Schedule.ScheduleStatus.NoStatus : RenriVel.Schedule.ScheduleStatus.Completed, task.Title, task.Notes, String.Empty, null, null, null, null, null, RenriVel.Schedule.ScheduleClass.None, 0, new TimeSpan(-1), DateTime.MaxValue, DateTime.MinValue, DateTime.MinValue, TimeZoneInfo.Utc, null);
         }
 
         void UpdateTask(TaskItem taskItem, Task task)
@@ -155,7 +155,7 @@ namespace RenriVel.Protocols.Gdata
             }
 
             taskItem.Completed = completed;
-            taskItem.Status = task.Status == "needsAction" ? RenriVel.Schedule.ScheduleStatus.NotStarted : RenriVel.Schedule.ScheduleStatus.Completed;
+            taskItem.Status = task.Status == "needsAction" ? RenriVel.Schedule.ScheduleStatus.NoStatus : RenriVel.Schedule.ScheduleStatus.Completed;
             taskItem.Summary = task.Title;
             taskItem.Description = task.Notes;
 

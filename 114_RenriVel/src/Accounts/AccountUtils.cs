@@ -23,7 +23,6 @@ namespace RenriVel.Accounts
         public enum RemoveFolderFlags
         {
             None = 0,
-            Default = None,
             IgnoreActions = 1 << 0,
             IgnoreCopies = 1 << 1,
             RemoveTopFolder = 1 << 2,

@@ -8,7 +8,4 @@ public enum ItemExportType
     SingleFile,
     SeparatedFiles,
     SeparatedItems,
-    // The names the export wizard uses for the first two.
-    AsSingleFile = SingleFile,
-    Separately = SeparatedFiles,
 }

@@ -68,7 +68,7 @@ namespace RenriVel.Filters
             // Defaults before any handler runs: no mail action, notify the user, leave the folder
             // collapsed. A handler that changes nothing therefore still triggers a success
             // notification unless it sets Notify to false.
-            Action = Accs.MailAction.None;
+            Action = Accs.MailAction.Keep;
             Notify = true;
             ExpandFolder = false;
 		}

@@ -126,7 +126,7 @@ namespace RenriVel.Utils
                 // For Gdata accounts the folder id part is ignored.
                 if (account is GdataContactsAccount)
                 {
-                    folder = accountWithFolder.GetSpecialFolder(Storage.Application.SpecialFolderType.Contact, false);
+                    folder = accountWithFolder.GetSpecialFolder(Storage.Application.SpecialFolderType.DefaultContacts, false);
                 }
                 else
                 {

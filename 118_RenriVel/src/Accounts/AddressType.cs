@@ -12,8 +12,6 @@ public enum AddressType
     // The names the address boxes use: a box that picks the sender (From) looks up the
     // server's addresses only.
     None = 0,
-    Email = EmailAddress,
-    To = EmailAddress,
     From = 2 << 2,
     Both = EmailAddress | CalendarAddress,
     All = EmailAddress | CalendarAddress | LocationAddress

@@ -1049,7 +1049,7 @@ namespace RenriVel.Accounts
                                 // The sync time is saved only after a successful run, because
                                 // GetRecentFlagSettings uses it to decide which messages are new
                                 // next time.
-                                if (e.CompletionStatus == CompletionStatus.Successful)
+                                if (e.CompletionStatus == CompletionStatus.RanToCompletion)
                                 {
                                     inbox.dataObject.Properties["lastSyncFinishedAt"] = DateTime.UtcNow.Ticks;
                                     inbox.ItemRepositories.FolderRepository.ModifyItem(inbox.dataObject, MODIFIED_PROPERTIES);
@@ -1112,7 +1112,7 @@ namespace RenriVel.Accounts
                         {
                             try
                             {
-                                if (e.CompletionStatus == CompletionStatus.Successful)
+                                if (e.CompletionStatus == CompletionStatus.RanToCompletion)
                                 {
                                     inbox.dataObject.Properties["lastSyncFinishedAt"] = DateTime.UtcNow.Ticks;
                                     inbox.ItemRepositories.FolderRepository.ModifyItem(inbox.dataObject, MODIFIED_PROPERTIES);
@@ -1125,11 +1125,11 @@ namespace RenriVel.Accounts
                             }
                             finally
                             {
-                                if (e.CompletionStatus == CompletionStatus.Successful)
+                                if (e.CompletionStatus == CompletionStatus.RanToCompletion)
                                 {
                                     tcs.TrySetResult();
                                 }
-                                else if (e.CompletionStatus == CompletionStatus.Canceled)
+                                else if (e.CompletionStatus == CompletionStatus.Aborted)
                                 {
                                     tcs.TrySetCanceled();
                                 }
@@ -1188,9 +1188,9 @@ namespace RenriVel.Accounts
             foreach (var item in items.Items)
             {
                 // Only unread messages received strictly after the cutoff get the recent flag.
-                if (((MailFlags)item.DataObject.Flags & MailFlags.IsRead) == 0 && item.ReceivedDate > recentMessagesTimeLimit)
+                if (((MailFlags)item.DataObject.Flags & MailFlags.HasBeenRead) == 0 && item.ReceivedDate > recentMessagesTimeLimit)
                 {
-                    item.DataObject.Flags |= MailFlags.IsRecent;
+                    item.DataObject.Flags |= MailFlags.Recent;
                 }
             }
         }
@@ -1237,7 +1237,7 @@ namespace RenriVel.Accounts
             foreach (var mailItemActionPair in result)
             {
                 // Sent items are marked read before filing, so the copy in Sent shows as read.
-                mailItemActionPair.Item.Flags |= MailFlags.IsRead;
+                mailItemActionPair.Item.Flags |= MailFlags.HasBeenRead;
                 if (mailItemActionPair.Item.Folder.Equals(outbox))
                 {
                     //remove the item from the outbox, move to other folder, even to other account
@@ -1521,7 +1521,7 @@ namespace RenriVel.Accounts
                         // A cancellation caused by the sub-account being offline surfaces as
                         // AccountOfflineException carrying the offline reason. Only a real
                         // cancellation surfaces as cancelled.
-                        if (e.CompletionStatus == CompletionStatus.Canceled)
+                        if (e.CompletionStatus == CompletionStatus.Aborted)
                         {
                             if (!sendAccount.GetOnlineState(out var offlineReason))
                             {

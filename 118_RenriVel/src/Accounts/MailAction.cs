@@ -12,7 +12,4 @@ public enum MailAction
     SaveOnly = 2,
     Processed = 4,
     Copied = 8,
-    None = Keep,
-    Nothing = Keep,
-    Delete = DeletePermanent
 }

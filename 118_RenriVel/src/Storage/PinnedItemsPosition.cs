@@ -20,9 +20,4 @@ public enum PinnedItemsPosition
     /// </summary>
     End,
 
-    // The names the views use for the same values.
-    ByDate = None,
-    Start = Top,
-    AtStart = Top,
-    AtEnd = End
 }

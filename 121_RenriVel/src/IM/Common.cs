@@ -20,7 +20,7 @@ internal static class Common
             OnlineStatus.FreeForChat => 8,
             OnlineStatus.Online => 7,
             OnlineStatus.Away => 6,
-            OnlineStatus.ExtendedAway => 5,
+            OnlineStatus.NotAvailable => 5,
             OnlineStatus.DoNotDisturb => 4,
             OnlineStatus.Invisible => 3,
             OnlineStatus.Unknown or OnlineStatus.Offline or OnlineStatus.Unavailable => 1,

@@ -44,7 +44,7 @@ namespace NSkype.Connector
             if (StatusChangedSync != null)
                 StatusChangedSync(this, e);
 
-            if (e.Status == ConnectorStatus.Initial)
+            if (e.Status == ConnectorStatus.Attached)
             {
                 // We don't make it wait, we don't care if the daemon responds. Fire'n'forget, hah.
                 SendCommand("NAME " + Application.ProductName);
@@ -81,7 +81,7 @@ namespace NSkype.Connector
                 throw new ArgumentNullException("command");
             if (responseHeaders == null)
                 throw new ArgumentNullException("responseHeaders");
-            if (status != ConnectorStatus.Initial)
+            if (status != ConnectorStatus.Attached)
                 throw new NotAttachedException(status);
 
             object notifyLock = new object();

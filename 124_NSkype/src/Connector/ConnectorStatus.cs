@@ -10,7 +10,6 @@ namespace NSkype.Connector
 		Attached = 0,
 
 		/// <summary>The state commands need: attached (the same value as Attached).</summary>
-		Initial = Attached,
 
 		/// <summary>User has not approved application to access the API yet.</summary>
 		PendingAuthorization = 1,

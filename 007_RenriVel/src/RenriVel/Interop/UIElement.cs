@@ -13,6 +13,5 @@ namespace RenriVel.Interop
         Attachment,
         Note,
         Chat,
-        EmailView = Mail,
     }
 }

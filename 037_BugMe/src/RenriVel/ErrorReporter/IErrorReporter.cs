@@ -8,18 +8,6 @@ namespace RenriVel.ErrorReporter
         ShowForm,
         Silent,
 
-        // Names the callers use: the ones that show the error form, and the ones reported without it.
-        Show = ShowForm,
-        Manual = ShowForm,
-        BugTracker = ShowForm,
-        FatalCrash = ShowForm,
-        Startup = ShowForm,
-        InStartup = ShowForm,
-        Automatic = Silent,
-        Background = Silent,
-        Unattended = Silent,
-        Memory = Silent,
-        Log = Silent,
     }
 
     public interface IErrorReporterFactory

@@ -20,5 +20,4 @@ public enum VerticalAlignment
     /// </summary>
     Center = 2,
 
-    Middle = Center,
 }

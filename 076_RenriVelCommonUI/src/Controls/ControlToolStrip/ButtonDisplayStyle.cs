@@ -8,11 +8,5 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		Image,
 		Text,
 		ImageAndText,
-		// The style a button has unless it is given one.
-		Default = ImageAndText,
-		// The older names of the same styles.
-		ImageOnly = Image,
-		TextOnly = Text,
-		Both = ImageAndText
 	}
 }

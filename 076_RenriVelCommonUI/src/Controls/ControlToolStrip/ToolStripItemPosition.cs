@@ -22,10 +22,5 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// </summary>
 		ShowNowhere,
 
-		Toolbar = ShowInToolStrip,
-		// The other names the forms give the same places: on the strip, under the more menu.
-		Start = ShowInToolStrip, Left = ShowInToolStrip, Normal = ShowInToolStrip, Default = ShowInToolStrip, Secondary = ShowUnderMore,
-		Push = ShowUnderMore, Middle = ShowUnderMore, Right = ShowUnderMore, Dropdown = ShowUnderMore,
-		Menu = ShowUnderMore, Overflow = ShowUnderMore, End = ShowUnderMore, Move = ShowUnderMore
 	}
 }

@@ -7,10 +7,6 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 	{
 		Show,
 		Hide,
-		Embedded = Show,
 
-		// The other names callers give the same two states.
-		Visible = Show, Always = Show, AlwaysVisible = Show, Full = Show, Default = Show,
-		Hidden = Hide, Never = Hide, Collapsed = Hide, Gone = Hide, ForcedHidden = Hide, Disabled = Hide
 	}
 }

@@ -122,8 +122,8 @@ internal static partial class EmailTools
                 mailItem.IsDraft = true;
                 // The Drafts folder is requested with true as the second argument. A null result
                 // becomes a tool error naming the account.
-                var account = context.Account.GetSpecialFolder(SpecialFolderType.Drafts, true)
-                    ?? throw utils.CreateException($"Account '{context.AccountId}' does not have a `{(nameof(SpecialFolderType.Drafts))}` folder.");
+                var account = context.Account.GetSpecialFolder(SpecialFolderType.Draft, true)
+                    ?? throw utils.CreateException($"Account '{context.AccountId}' does not have a `{(nameof(SpecialFolderType.Draft))}` folder.");
 
                 account.MailItems.Add(mailItem, cancellationToken);
                 // The compose window has to be created on the UI thread; this waits until the

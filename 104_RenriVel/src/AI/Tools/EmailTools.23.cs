@@ -379,9 +379,9 @@ namespace RenriVel.AI.Tools
 				if(Pinned != null)
 				{
 					if(Pinned == true)
-						queries.Add(new ItemFlagsQuery(ItemFlags.MessagePinned));
+						queries.Add(new ItemFlagsQuery(ItemFlags.Pinned));
 					else
-						queries.Add(new NotQuery(new ItemFlagsQuery(ItemFlags.MessagePinned)));
+						queries.Add(new NotQuery(new ItemFlagsQuery(ItemFlags.Pinned)));
 				}
 
 				// Null and an empty array differ: null leaves tags unfiltered, while an empty

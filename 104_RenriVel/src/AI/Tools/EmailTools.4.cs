@@ -396,7 +396,7 @@ internal static partial class EmailTools
         // checks.
         if (sortBy is null)
         {
-            return [GetSort(utils, EmailSearchSortBy.ReceivedDate, SortField.SortOrder.DESC)];
+            return [GetSort(utils, EmailSearchSortBy.ReceivedDate, SortField.SortOrder.Descending)];
         }
 
         if (sortBy.Count == 0)
@@ -437,7 +437,7 @@ internal static partial class EmailTools
         // gives no sorting.
         if (sortBy is null)
         {
-            return [GetSort(utils, ConversationSearchSortBy.ReceivedDate, SortField.SortOrder.DESC)];
+            return [GetSort(utils, ConversationSearchSortBy.ReceivedDate, SortField.SortOrder.Descending)];
         }
 
         if (sortBy.Count == 0)

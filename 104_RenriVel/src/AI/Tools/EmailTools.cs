@@ -217,7 +217,7 @@ internal static partial class EmailTools
                         context.ResponseType,
                         decodedMail ?? context.OriginalMail,
                         replyForwardStyle,
-                        MessageFormatType.Html,
+                        MessageFormatType.HTML,
                         template, context.Signature,
                         context.SignaturePosition,
                         AppendEmSignature,
@@ -271,7 +271,7 @@ internal static partial class EmailTools
                     RenriVel.UI.Mail.Composing.ReplyForwardStyle replyForwardStyle = RenriVel.UI.Mail.Composing.Utils.GetReplyOrForwardStyle(Program.Settings, context.ResponseType);
 
                     Stream? document = new MessageResponseComposer(context.ResponseType, decodedMail ?? context.OriginalMail,
-                        replyForwardStyle, MessageFormatType.Html, template, context.Signature, context.SignaturePosition,
+                        replyForwardStyle, MessageFormatType.HTML, template, context.Signature, context.SignaturePosition,
                         AppendEmSignature, MailCss.Provider).ComposeReplyForwardOrMapi(Program.Settings,
                         DummyPassphraseSourceUIInteraction.Instance, Program.SecurityManager, Program.PassphraseSource,
                         new DefaultFontStyleProvider(), out bool canEmbedImages);

@@ -270,7 +270,7 @@ namespace RenriVel.Exporters.Ics
                                     // the whole series is exported. checkDuplicate ensures each
                                     // series is merged only once, however many of its items were
                                     // selected.
-                                    if (scheduleItem.Type == RecurringItemType.Exception || scheduleItem.Type == RecurringItemType.Occurrence)
+                                    if (scheduleItem.Type == RecurringItemType.Overridden || scheduleItem.Type == RecurringItemType.Occurrence)
                                     {
                                         objectToaadd = scheduleItem.ParentItem;
                                     }

@@ -81,7 +81,7 @@ public class NoteExport : IExporterJob
 		ManualResetEvent completedEvent = new ManualResetEvent(false);
 		foreach (Folder folder in sourceFolders)
 		{
-			if ((folder.Type & FolderType.Notes) != 0)
+			if ((folder.Type & FolderType.Note) != 0)
 			{
 				// Copy of the loop variable, captured by the completion delegate so the callback
 				// reads this folder's collection.
@@ -141,7 +141,7 @@ public class NoteExport : IExporterJob
 						Directory.CreateDirectory(destination);
 						foreach (Folder node in sourceFolders)
 						{
-							if ((node.Type & FolderType.Notes) != 0)
+							if ((node.Type & FolderType.Note) != 0)
 							{
 								string exportDestination = ExportUtils.CreateDirectoryForFolder(node, destination);
 								e.Cancel = !ExportFolder(worker, node, exportDestination);
@@ -173,7 +173,7 @@ public class NoteExport : IExporterJob
 									// it is reset per folder, so each folder's first note reports
 									// too.
 									DateTime progressReportedTime = DateTime.MinValue;
-									if ((node.Type & FolderType.Notes) != 0)
+									if ((node.Type & FolderType.Note) != 0)
 									{
 										foreach (NoteItem item in node.NoteItems)
 										{
@@ -295,7 +295,7 @@ public class NoteExport : IExporterJob
 	/// </summary>
 	private bool ExportFolder(BackgroundWorker worker, Folder folder, string directory)
 	{
-		if ((folder.Type & FolderType.Notes) != 0)
+		if ((folder.Type & FolderType.Note) != 0)
 		{
 			DateTime progressReportedTime = DateTime.MinValue;
 			foreach (NoteItem item in folder.NoteItems)

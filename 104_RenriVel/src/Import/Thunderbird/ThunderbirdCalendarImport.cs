@@ -138,7 +138,7 @@ namespace RenriVel.Import.Thunderbird
 
                         // Only recurring masters with a non-empty UID are registered. Plain events
                         // cannot be parents.
-                        if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Master && !String.IsNullOrEmpty(item.ComponentUid))
+                        if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Recurring && !String.IsNullOrEmpty(item.ComponentUid))
                             recurrenceDictionary[item.ComponentUid] = item;
 
                         importedItemCount++;
@@ -192,7 +192,7 @@ namespace RenriVel.Import.Thunderbird
                         var item = new TaskItem(composer);
                         importQueue.Add(item, 100 + (int)item.Attachments.Sum(a => a.Size));
 
-                        if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Master && !String.IsNullOrEmpty(item.ComponentUid))
+                        if (item.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Recurring && !String.IsNullOrEmpty(item.ComponentUid))
                             recurrenceDictionary[item.ComponentUid] = item;
 
                         importedItemCount++;

@@ -54,7 +54,7 @@ namespace RenriVel.Import.Thunderbird {
 					// The two address books of the profile go to collected contacts and the
 					// recipients history instead of ordinary folders.
 					if (string.Equals(folder.FolderPath, $"{folder.Account.Profile.Path}\\abook.mab", System.StringComparison.OrdinalIgnoreCase)) {
-						targetFolder = target.GetTargetFolder(SpecialFolderType.Contacts);
+						targetFolder = target.GetTargetFolder(SpecialFolderType.DefaultContacts);
 					} else if (string.Equals(folder.FolderPath, $"{folder.Account.Profile.Path}\\history.mab", System.StringComparison.OrdinalIgnoreCase)) {
 						targetFolder = Program.AccountManager.RecipientsHistoryFolder;
 					}

@@ -117,7 +117,7 @@ namespace RenriVel.Import.Thunderbird
 				if (string.Equals(FolderPath, $@"{Account.AccountData.Directory}\Drafts", StringComparison.OrdinalIgnoreCase))
 					return SpecialFolderType.Draft;
 
-				return SpecialFolderType.None;
+				return SpecialFolderType.Undefined;
 			}
 		}
 

@@ -196,14 +196,14 @@ namespace RenriVel.Import.Thunderbird
                                     {
                                         // An ICS calendar uses its URI as the folder path, while a
                                         // storage calendar below uses its calendar ID.
-                                        var calicsfolder = new ThunderbirdImportFolder(url, calendarName, FolderType.Calendar, localAccount);
+                                        var calicsfolder = new ThunderbirdImportFolder(url, calendarName, FolderType.Event, localAccount);
                                         calicsfolder.IsIcs = true;
                                         localAccount.RootFolder.Subfolders.Add(calicsfolder);
                                     }
                                     else if (type == "storage")
                                     {
                                         //Folder to use as calendar
-                                        localAccount.RootFolder.Subfolders.Add(new ThunderbirdImportFolder(calendar, calendarName, FolderType.Calendar, localAccount));
+                                        localAccount.RootFolder.Subfolders.Add(new ThunderbirdImportFolder(calendar, calendarName, FolderType.Event, localAccount));
                                     }
                                 }
                             }
@@ -283,13 +283,13 @@ namespace RenriVel.Import.Thunderbird
                         // absent, so at most one default book is added.
                         if (File.Exists(address_book))
                         {
-                            folder.Subfolders.Add(new ThunderbirdImportFolder(address_book, LocalizedNames.Contacts, FolderType.Contacts, account));
+                            folder.Subfolders.Add(new ThunderbirdImportFolder(address_book, LocalizedNames.Contacts, FolderType.Contact, account));
                         } else
                         {
                             address_book = Path.Combine(account.AccountData.Profile.Path, "abook.sqlite");
                             if (File.Exists(address_book))
                             {
-                                folder.Subfolders.Add(new ThunderbirdImportFolder(address_book, LocalizedNames.Contacts, FolderType.Contacts, account));
+                                folder.Subfolders.Add(new ThunderbirdImportFolder(address_book, LocalizedNames.Contacts, FolderType.Contact, account));
                             }
                         }
 
@@ -336,7 +336,7 @@ namespace RenriVel.Import.Thunderbird
                                     if (otherSections[key].ContainsKey("filename"))
                                     {
                                         // The filename entry is relative to the profile directory.
-                                        folder.Subfolders.Add(new ThunderbirdImportFolder(Path.Combine(account.AccountData.Profile.Path, otherSections[key]["filename"]), description, FolderType.Contacts, account));
+                                        folder.Subfolders.Add(new ThunderbirdImportFolder(Path.Combine(account.AccountData.Profile.Path, otherSections[key]["filename"]), description, FolderType.Contact, account));
                                     }
                                 }
                             }
@@ -348,14 +348,14 @@ namespace RenriVel.Import.Thunderbird
                         // history.mab is absent.
                         if (File.Exists(collected_addresses))
                         {
-                            folder.Subfolders.Add(new ThunderbirdImportFolder(collected_addresses, RenriVel.Resources.Importers.Thunderbird.CollectedAddresses, FolderType.Contacts, account));
+                            folder.Subfolders.Add(new ThunderbirdImportFolder(collected_addresses, RenriVel.Resources.Importers.Thunderbird.CollectedAddresses, FolderType.Contact, account));
                         }
                         else
                         {
                             collected_addresses = Path.Combine(account.AccountData.Profile.Path, "history.sqlite");
                             if (File.Exists(collected_addresses))
                             {
-                                folder.Subfolders.Add(new ThunderbirdImportFolder(collected_addresses, RenriVel.Resources.Importers.Thunderbird.CollectedAddresses, FolderType.Contacts, account));
+                                folder.Subfolders.Add(new ThunderbirdImportFolder(collected_addresses, RenriVel.Resources.Importers.Thunderbird.CollectedAddresses, FolderType.Contact, account));
                             }
                         }
                     }

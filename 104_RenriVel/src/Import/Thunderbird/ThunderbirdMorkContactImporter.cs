@@ -29,7 +29,7 @@ namespace RenriVel.Import.Thunderbird
             var parsedFile = morkParser.Parse();
 
             // The queue is disposed only after every table has been loaded.
-            using (var importQueue = target.GetImportQueue(FolderType.Contacts))
+            using (var importQueue = target.GetImportQueue(FolderType.Contact))
             {
                 foreach (var parsedFileTable in parsedFile.Tables)
                 {

@@ -169,7 +169,7 @@ internal class ThunderbirdSqlContactImporter(string file) : Importer
     {
         // Name and address parts arrive as separate rows in any order, so they are gathered in
         // locals and combined after the last row. Parts that never arrive stay empty strings.
-        var composer = new ContactComposer(ContactType.Regular);
+        var composer = new ContactComposer(ContactType.Contact);
         var displayName = string.Empty;
         var firstName = string.Empty;
         var middleName = string.Empty;

@@ -1698,12 +1698,12 @@ namespace RenriVel.Import.Version6 // Version 6.0
         private static void FixupImportedAccountFolders(IAccountWithFolder account)
         {
             // Both Deleted Items and Drafts are left out of to-do and history.
-            if (account.GetSpecialFolder(SpecialFolderType.DeletedItems, false) is Folder older2007)
+            if (account.GetSpecialFolder(SpecialFolderType.Trash, false) is Folder older2007)
             {
                 older2007.ExcludeFromToDo = true;
                 older2007.ExcludeFromHistory = true;
             }
-            if (account.GetSpecialFolder(SpecialFolderType.Drafts, false) is Folder newer2007)
+            if (account.GetSpecialFolder(SpecialFolderType.Draft, false) is Folder newer2007)
             {
                 newer2007.ExcludeFromToDo = true;
                 newer2007.ExcludeFromHistory = true;

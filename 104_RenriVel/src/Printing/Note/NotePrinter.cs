@@ -33,13 +33,13 @@ public class NotePrinter : BrowserPrinter
 
     public static void PrintMultiple(Control owner, List<NoteItem> notes, bool showPreview)
     {
-        PrintMultiple(owner, notes, showPreview ? PrintStyle.PrintPreview : PrintStyle.DirectPrint, null, null, null);
+        PrintMultiple(owner, notes, showPreview ? PrintStyle.PrintPreview : PrintStyle.Print, null, null, null);
     }
 
     public static void PrintMultipleWithSelected(Control owner, List<NoteItem> notes, bool showPreview,
         NoteItem currentlyShownNote, CefWebBrowserEx? currentBrowser, CefFrame? frame)
     {
-        PrintMultiple(owner, notes, showPreview ? PrintStyle.PrintPreview : PrintStyle.DirectPrint, currentlyShownNote, currentBrowser, frame);
+        PrintMultiple(owner, notes, showPreview ? PrintStyle.PrintPreview : PrintStyle.Print, currentlyShownNote, currentBrowser, frame);
     }
 
     public static void PrintToPdf(Control owner, IEnumerable<NoteItem> notes, string filePath)
@@ -89,7 +89,7 @@ public class NotePrinter : BrowserPrinter
         {
             // A missing printer is reported only for direct printing, and not on macOS. A failure
             // while listing printers is swallowed, so printing goes ahead.
-            if (printStyle == PrintStyle.DirectPrint && PrinterSettings.InstalledPrinters.Count == 0 && !OperatingSystem.IsMacOS())
+            if (printStyle == PrintStyle.Print && PrinterSettings.InstalledPrinters.Count == 0 && !OperatingSystem.IsMacOS())
             {
                 RenriVel.Common.UI.MessageBox.Show(owner, 
                     Resources.Printing_base.CannotPrintNoPrinter, 

@@ -70,7 +70,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
             // unsaved selection for this folder is dropped whenever the configuration or the
             // account reports a change.
             var folder = Program.AccountManager.GetFolder(defaultCalendarFolderPath = accountConfiguration.DefaultCalendarPath);
-            if ((account.AllowedFolderTypes & FolderType.Calendar) != 0)
+            if ((account.AllowedFolderTypes & FolderType.Event) != 0)
                 text_DefaultCalendar.Text = GetFolderDisplayPath(folder);
 
             // The chained assignment makes this row and the whole folder group share one
@@ -87,7 +87,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
         using (new LayoutSuspender(this))
         {
             var folder = Program.AccountManager.GetFolder(defaultTaskFolderPath = accountConfiguration.DefaultTasksPath);
-            if ((account.AllowedFolderTypes & FolderType.Tasks) != 0)
+            if ((account.AllowedFolderTypes & FolderType.Task) != 0)
                 text_DefaultTasks.Text = GetFolderDisplayPath(folder);
 
             label_Task.Visible = 
@@ -102,7 +102,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
         using (new LayoutSuspender(this))
         {
             var folder = Program.AccountManager.GetFolder(defaultContactFolderPath = accountConfiguration.DefaultContactsPath);
-            if ((account.AllowedFolderTypes & FolderType.Contacts) != 0)
+            if ((account.AllowedFolderTypes & FolderType.Contact) != 0)
                 text_DefaultContacts.Text = GetFolderDisplayPath(folder);
 
             label_Contact.Visible = 
@@ -117,7 +117,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
         using (new LayoutSuspender(this))
         {
             var folder = Program.AccountManager.GetFolder(defaultNoteFolderPath = accountConfiguration.DefaultNotesPath);
-            if ((account.AllowedFolderTypes & FolderType.Notes) != 0)
+            if ((account.AllowedFolderTypes & FolderType.Note) != 0)
                 text_DefaultNotes.Text = GetFolderDisplayPath(folder);
 
             label_Note.Visible = 
@@ -470,7 +470,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
         // The dialog opens on the pending selection, which may not yet be saved.
         var folder = Program.AccountManager.GetFolder(defaultCalendarFolderPath);
 
-        if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, folder, FolderType.Calendar,
+        if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, folder, FolderType.Event,
                 Accounts_base.TheFolderYouSelectedDoesnt, out Folder selectFolder))
         {
             // The choice is kept only in the field until Apply writes it through
@@ -484,7 +484,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
     {
         var folder = Program.AccountManager.GetFolder(defaultTaskFolderPath);
 
-        if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, folder, FolderType.Tasks,
+        if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, folder, FolderType.Task,
                 Accounts_base.TheFolderYouSelectedDoesntTask, out Folder selectFolder))
         {
             defaultTaskFolderPath = selectFolder.Path;
@@ -496,7 +496,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
     {
         var folder = Program.AccountManager.GetFolder(defaultNoteFolderPath);
 
-        if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, folder, FolderType.Notes,
+        if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, folder, FolderType.Note,
                 Accounts_base.TheFolderYouSelectedDoesntNote, out Folder selectFolder))
         {
             defaultNoteFolderPath = selectFolder.Path;
@@ -508,7 +508,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
     {
         var folder = Program.AccountManager.GetFolder(defaultContactFolderPath);
 
-        if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, folder, FolderType.Contacts,
+        if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, folder, FolderType.Contact,
                 Accounts_base.TheFolderYouSelectedDoesntContact, out Folder selectFolder))
         {
             defaultContactFolderPath = selectFolder.Path;

@@ -61,7 +61,7 @@ namespace RenriVel.Protocols.CalDav
                 // The folder is resolved even when its type is not allowed, so Close still
                 // compares its path against the configured one.
                 defaultCalendarFolder = Program.AccountManager.GetFolder(accountConfiguration.DefaultCalendarPath);
-                if ((account.AllowedFolderTypes & (FolderType.Calendar)) != 0) {
+                if ((account.AllowedFolderTypes & (FolderType.Event)) != 0) {
                     text_DefaultCalendar.Text = GetFolderDisplayPath(defaultCalendarFolder);
                     isVisible = true;
                 }
@@ -72,7 +72,7 @@ namespace RenriVel.Protocols.CalDav
                 }
 
                 defaultTaskFolder = Program.AccountManager.GetFolder(accountConfiguration.DefaultTasksPath);
-                if ((account.AllowedFolderTypes & (FolderType.Tasks)) != 0) {
+                if ((account.AllowedFolderTypes & (FolderType.Task)) != 0) {
                     text_DefaultTasks.Text = GetFolderDisplayPath(defaultTaskFolder);
                     isVisible = true;
                 }
@@ -310,7 +310,7 @@ namespace RenriVel.Protocols.CalDav
             Folder folder;
             // The field and the box update only when the dialog confirms a folder. Cancelling
             // keeps the previous choice.
-            if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, defaultCalendarFolder, (FolderType.Calendar), RenriVel.Resources.Accounts_base.TheFolderYouSelectedDoesnt, out folder)) {
+            if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, defaultCalendarFolder, (FolderType.Event), RenriVel.Resources.Accounts_base.TheFolderYouSelectedDoesnt, out folder)) {
                 defaultCalendarFolder = folder;
                 text_DefaultCalendar.Text = GetFolderDisplayPath(defaultCalendarFolder);
             }
@@ -319,7 +319,7 @@ namespace RenriVel.Protocols.CalDav
         private void button_SelectTask_Click(object sender, EventArgs e)
         {
             Folder folder;
-            if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, defaultTaskFolder, FolderType.Tasks, RenriVel.Resources.Accounts_base.TheFolderYouSelectedDoesntTask, out folder))
+            if (CommonOperations.ShowDefaultFolderDialog(TopLevelControl, account, defaultTaskFolder, FolderType.Task, RenriVel.Resources.Accounts_base.TheFolderYouSelectedDoesntTask, out folder))
             {
                 defaultTaskFolder = folder;
                 text_DefaultTasks.Text = GetFolderDisplayPath(defaultTaskFolder);

@@ -27,7 +27,7 @@ namespace RenriVel.Protocols.Common
 
         public void Commit()
         {
-            this.folderSynchronizer.RemoveFolderFromDb(this.folder.dataObject, RenriVel.Accounts.AccountUtils.RemoveFolderFlags.Default);
+            this.folderSynchronizer.RemoveFolderFromDb(this.folder.dataObject, RenriVel.Accounts.AccountUtils.RemoveFolderFlags.None);
             // Clearing the folder marks the context as finished; a second Commit or Revert would
             // throw.
             this.folder = null;

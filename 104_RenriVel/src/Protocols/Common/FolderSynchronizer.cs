@@ -185,7 +185,7 @@ namespace RenriVel.Protocols.Common
                                         // Adding before the removal keeps the server folder in the
                                         // create list even though its local row goes away.
                                         addFolders.Add(folder);
-                                        RemoveFolderFromDb(dbfolder.dataObject, AccountUtils.RemoveFolderFlags.Default);
+                                        RemoveFolderFromDb(dbfolder.dataObject, AccountUtils.RemoveFolderFlags.None);
                                     }
                                 }
                             }
@@ -201,7 +201,7 @@ namespace RenriVel.Protocols.Common
                                 foreach (var folder in account.ItemRepositories.FolderRepository.Find(
                                     new QueryDefinition(new IntegerListQuery("id", removedFolders))))
                                 {
-                                    RemoveFolderFromDb(folder, AccountUtils.RemoveFolderFlags.Default);
+                                    RemoveFolderFromDb(folder, AccountUtils.RemoveFolderFlags.None);
                                 }
                             }
                         }
@@ -261,7 +261,7 @@ namespace RenriVel.Protocols.Common
                                         exc.Data["accountProtocol"] = account.ProtocolName;
                                         exc.Data["accountQueue"] = account.Queue == null ? "null" : account.Queue.GetHashCode().ToString();
                                         exc.Data["folderName"] = folderInfo.Folder.Name;
-                                        Program.ErrorReporterFactory.Create().ReportException(exc, RenriVel.ErrorReporter.ReporterMode.Background);
+                                        Program.ErrorReporterFactory.Create().ReportException(exc, RenriVel.ErrorReporter.ReporterMode.Silent);
                                         return;
                                     }
                                 }

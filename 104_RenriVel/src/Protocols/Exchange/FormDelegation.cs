@@ -63,7 +63,7 @@ namespace RenriVel.Protocols.Exchange
             buttonOk.Enabled = false;
             if (mine)
             {
-                var folder = account.GetHomeSet(FolderType.Default).First();
+                var folder = account.GetHomeSet(FolderType.None).First();
                 ExchangeFolderSynchronizer synchronizer = (ExchangeFolderSynchronizer)account.GetFolderSynchronizer(folder);
                 synchronizer.GetDelegatesAsync(cancellationTokenSource.Token, GetDelegatesAsyncCompleted);
                 // Editing stays disabled until the delegate list arrives, and
@@ -112,7 +112,7 @@ namespace RenriVel.Protocols.Exchange
             // with no information, leaves the loading text and disabled buttons in place.
             this.SafeInvoke(delegate
             {
-                if (e.CompletionStatus == CompletionStatus.Successful && delegateInformation != null)
+                if (e.CompletionStatus == CompletionStatus.RanToCompletion && delegateInformation != null)
                 {
                     foreach (DelegateUserResponse userResponse in delegateInformation.DelegateUserResponses)
                     {
@@ -154,7 +154,7 @@ namespace RenriVel.Protocols.Exchange
                 // DisplayName was filled with the principal's unique id only so the grid had a
                 // name to show, so it is cleared before the new delegates are sent.
                 addedDelegateUsers.ForEach((u) => u.UserId.DisplayName = null);
-                var folder = account.GetHomeSet(FolderType.Default).First();
+                var folder = account.GetHomeSet(FolderType.None).First();
                 ExchangeFolderSynchronizer synchronizer = (ExchangeFolderSynchronizer)account.GetFolderSynchronizer(folder);
                 // The form's own token is cancelled when the form closes, which follows right
                 // after OK, so it must not be passed to this update.
@@ -205,7 +205,7 @@ namespace RenriVel.Protocols.Exchange
 
         private void buttonAdd_Click(object sender, EventArgs e)
         {
-            using (FormSelectPrincipal principalForm = new FormSelectPrincipal(account.GetHomeSet(FolderType.Default).First()))
+            using (FormSelectPrincipal principalForm = new FormSelectPrincipal(account.GetHomeSet(FolderType.None).First()))
             {
                 if (principalForm.ShowDialog() == DialogResult.OK)
                 {

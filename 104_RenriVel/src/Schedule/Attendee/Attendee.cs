@@ -68,8 +68,5 @@ namespace RenriVel.Schedule.Attendee
 		RequiredParticipant,
 		OptionalParticipant,
 		NonParticipant,
-		// The short names the protocols use.
-		Required = RequiredParticipant,
-		Optional = OptionalParticipant
 	}
 }

@@ -162,11 +162,11 @@ namespace RenriVel.Schedule.Imip
             // fallback account's folder is created or used instead.
             if (calendar.Components.Find<ScheduleComponent>() is VObject.CalendarComponents.Event)
             {
-                store = (account.GetSpecialFolder(SpecialFolderType.Calendar, false) ?? RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Calendar, true)).EventItems;
+                store = (account.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false) ?? RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultCalendar, true)).EventItems;
             }
             else if (calendar.Components.Find<ScheduleComponent>() is Todo)
             {
-                store = (account.GetSpecialFolder(SpecialFolderType.Tasks, false) ?? RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Tasks, true)).TaskItems;
+                store = (account.GetSpecialFolder(SpecialFolderType.DefaultTasks, false) ?? RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultTasks, true)).TaskItems;
             }
             else
             {
@@ -381,7 +381,7 @@ namespace RenriVel.Schedule.Imip
                     }
                 }
             }
-            else if (action.Type == ItipActionType.Accept || action.Type == ItipActionType.Tentative || action.Type == ItipActionType.Decline || action.Type == ItipActionType.ReplyCompleted || action.Type == ItipActionType.ReplyDelegated || action.Type == ItipActionType.ReplyDelegating || action.Type == ItipActionType.Refresh)
+            else if (action.Type == ItipActionType.ReplyAccept || action.Type == ItipActionType.ReplyTentative || action.Type == ItipActionType.ReplyDecline || action.Type == ItipActionType.ReplyCompleted || action.Type == ItipActionType.ReplyDelegate || action.Type == ItipActionType.ReplyDelegating || action.Type == ItipActionType.Refresh)
             {
                 var mail = CreateAttendeeMail(response, action.Type, mailAccount);
                 GetOutboxOrThrow().MailItems.Add(mail);
@@ -466,19 +466,19 @@ namespace RenriVel.Schedule.Imip
             var summary = scheduleComponent.Summary != null ? (string)scheduleComponent.Summary : string.Empty;
 
             switch (action) {
-                case ItipActionType.Accept:
+                case ItipActionType.ReplyAccept:
                     subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyAcceptSubject, summary);
                     break;
-                case ItipActionType.Tentative:
+                case ItipActionType.ReplyTentative:
                     subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyTentativeSubject, summary);
                     break;
-                case ItipActionType.Decline:
+                case ItipActionType.ReplyDecline:
                     subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyDeclineSubject, summary);
                     break;
                 case ItipActionType.ReplyCompleted:
                     subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyCompletedSubject, summary);
                     break;
-                case ItipActionType.ReplyDelegated:
+                case ItipActionType.ReplyDelegate:
                     subject = string.Format(RenriVel.Resources.Schedule.Itip_base.AttendeeReplyInProcessSubject, summary);
                     break;
                 case ItipActionType.ReplyDelegating:

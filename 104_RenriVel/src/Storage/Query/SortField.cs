@@ -15,8 +15,6 @@ namespace RenriVel.Storage.Query
         {
             Ascending,
             Descending,
-            ASC = Ascending,
-            DESC = Descending
         }
 
         private string[] fields;

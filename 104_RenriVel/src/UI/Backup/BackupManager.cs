@@ -169,7 +169,7 @@ namespace RenriVel.UI.Backup
             }
             catch (Exception exc)
             {
-                Program.ErrorReporterFactory.Create().ReportException(exc, ReporterMode.Show);
+                Program.ErrorReporterFactory.Create().ReportException(exc, ReporterMode.ShowForm);
             }
         }
 

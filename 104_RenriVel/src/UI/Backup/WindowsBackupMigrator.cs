@@ -32,7 +32,7 @@ internal sealed class WindowsBackupMigrator
     {
         void ReportMigrationException(Exception exception)
         {
-            Program.ErrorReporterFactory.Create().ReportException(exception, ReporterMode.Show);
+            Program.ErrorReporterFactory.Create().ReportException(exception, ReporterMode.ShowForm);
         }
 
         // Unpackaged installs have nothing to migrate and report Completed.

@@ -327,12 +327,12 @@ namespace RenriVel.UI.Contacts
             // that contact has no mail account, the default local account's calendar is used.
             var acc = AccountUtils.GetMailAccount(cList[0]) ?? Program.AccountManager.DefaultLocalAccount;
 
-            formEvent.ShowEventForm(acc.GetSpecialFolder(SpecialFolderType.Calendar), cList);
+            formEvent.ShowEventForm(acc.GetSpecialFolder(SpecialFolderType.DefaultCalendar), cList);
         }
 
         public static void CreateContactInFolder(IWin32Window owner, ICollection<MailAddress> addresses)
         {
-            var folder = UIUtils.GetDefaultFolderForSelectedAccount(owner, RenriVel.Storage.Application.ItemType.Contact, RenriVel.Storage.Application.SpecialFolderType.Contact, out var isCanceled);
+            var folder = UIUtils.GetDefaultFolderForSelectedAccount(owner, RenriVel.Storage.Application.ItemType.Contact, RenriVel.Storage.Application.SpecialFolderType.DefaultContacts, out var isCanceled);
             // Returns only when the user cancelled the folder choice. A null folder that was not
             // cancelled still opens the creation form.
             if (folder == null && isCanceled)
@@ -352,7 +352,7 @@ namespace RenriVel.UI.Contacts
 
         public static formContact ShowContactFromMailAddress(IWin32Window owner, MailAddress address)
         {
-            var folder = UIUtils.GetDefaultFolderForSelectedAccount(owner, RenriVel.Storage.Application.ItemType.Contact, RenriVel.Storage.Application.SpecialFolderType.Contact, out var isCanceled);
+            var folder = UIUtils.GetDefaultFolderForSelectedAccount(owner, RenriVel.Storage.Application.ItemType.Contact, RenriVel.Storage.Application.SpecialFolderType.DefaultContacts, out var isCanceled);
 
             if (folder == null && isCanceled)
             {

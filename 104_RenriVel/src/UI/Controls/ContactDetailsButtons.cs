@@ -236,7 +236,7 @@ namespace RenriVel.UI.Controls
                     // the loop ends even if the row still overflows.
                     if (mostRightButton.Right + mostRightButton.Margin.Right >= this.Width && firstMayHideableButton != null && firstMayHideableButton.Style == ButtonDisplayStyle.Complete)
                     {
-                        firstMayHideableButton.Style = ButtonDisplayStyle.ImageOnly;
+                        firstMayHideableButton.Style = ButtonDisplayStyle.Image;
                         // Width must be set by hand after the style change so the next pass
                         // positions the following buttons from the narrower size.
                         firstMayHideableButton.Width = firstMayHideableButton.GetPreferredSize(Size.Empty).Width;

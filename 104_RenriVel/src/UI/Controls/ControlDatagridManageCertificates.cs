@@ -119,7 +119,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 		// Keybook cert upload status (uploaded + verified)
 		column = new DataGridColumn(KeybookUploadedOnlyColumnName, string.Empty, 24)
 		{
-			DisplayMode = DataGridColumn.DisplayModeType.Image,
+			DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
 			ContentVerticalAlign = VerticalAlignment.Center,
@@ -138,7 +138,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 
 		column = new DataGridColumn(KeybookUploadedVerifiedColumnName, string.Empty, 24)
 		{
-			DisplayMode = DataGridColumn.DisplayModeType.Image,
+			DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
 			ContentVerticalAlign = VerticalAlignment.Center,
@@ -157,7 +157,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 
 		column = new DataGridColumn(OpenPGPOrgUploadedOnlyColumnName, string.Empty, 24)
 		{
-			DisplayMode = DataGridColumn.DisplayModeType.Image,
+			DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
 			ContentVerticalAlign = VerticalAlignment.Center,
@@ -176,7 +176,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 
 		column = new DataGridColumn(OpenPGPOrgUploadedVerifiedColumnName, string.Empty, 24)
 		{
-			DisplayMode = DataGridColumn.DisplayModeType.Image,
+			DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
 			ContentVerticalAlign = VerticalAlignment.Center,
@@ -195,7 +195,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 
 		column = new DataGridColumn(EncryptedColumnName, string.Empty, 24)
 		{
-			DisplayMode = DataGridColumn.DisplayModeType.Image,
+			DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
 			ContentVerticalAlign = VerticalAlignment.Center,
@@ -214,7 +214,7 @@ public class ControlDatagridManageCertificates : ControlDataGrid
 
 		column = new DataGridColumn(SignedColumnName, string.Empty, 24)
 		{
-			DisplayMode = DataGridColumn.DisplayModeType.Image,
+			DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
 			HorizontalAlign = HorizontalAlignment.Center,
 			ContentHorizontalAlign = HorizontalAlignment.Center,
 			ContentVerticalAlign = VerticalAlignment.Center,

@@ -127,7 +127,7 @@ namespace RenriVel.UI.Controls
             stripSeparator_Customize.Visible = stripButton_Customize.Visible =
                (menuItem_Customize.Visible = menuItem_Separator.Visible = ToolBarCustomizeNeeded != null);
             stripButton_Customize.Visibility = stripSeparator_Customize.Visibility =
-                ToolBarCustomizeNeeded != null ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hidden;
+                ToolBarCustomizeNeeded != null ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
 
             // Add is disabled when every hidden item was filtered out.
             menuItem_AddButton.Enabled = menuItem_AddButton.DropDownItems.Count > 0;

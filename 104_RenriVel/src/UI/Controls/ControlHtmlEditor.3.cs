@@ -68,7 +68,7 @@ public partial class ControlHtmlEditor : UserControl, IRoundedCornersControl, II
     {
         // Never hides the button outright, while Always keeps it shown regardless of other
         // visibility rules.
-        stripButton.Visibility = visible ? ToolStripItemVisibility.Always : ToolStripItemVisibility.Never;
+        stripButton.Visibility = visible ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
     }
 
     void setTranslateToolStripMenuItemVisibility(string text)

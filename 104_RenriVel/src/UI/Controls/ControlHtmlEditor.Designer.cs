@@ -314,24 +314,24 @@ partial class ControlHtmlEditor {
         // 
         resources.ApplyResources(stripButton_Cut, "stripButton_Cut");
         stripButton_Cut.Name = "stripButton_Cut";
-        stripButton_Cut.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_Cut.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Cut.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_Cut.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Cut.Click += stripButtonCut_Click;
         // 
         // stripButton_Copy
         // 
         resources.ApplyResources(stripButton_Copy, "stripButton_Copy");
         stripButton_Copy.Name = "stripButton_Copy";
-        stripButton_Copy.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_Copy.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Copy.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_Copy.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Copy.Click += stripButtonCopy_Click;
         // 
         // stripButton_Paste
         // 
         resources.ApplyResources(stripButton_Paste, "stripButton_Paste");
         stripButton_Paste.Name = "stripButton_Paste";
-        stripButton_Paste.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_Paste.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Paste.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_Paste.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Paste.Click += stripButtonPaste_Click;
         // 
         // stripButton_Bold
@@ -339,7 +339,7 @@ partial class ControlHtmlEditor {
         stripButton_Bold.CheckOnClick = true;
         resources.ApplyResources(stripButton_Bold, "stripButton_Bold");
         stripButton_Bold.Name = "stripButton_Bold";
-        stripButton_Bold.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Bold.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Bold.Click += stripButtonBold_Click;
         // 
         // stripButton_Italic
@@ -347,7 +347,7 @@ partial class ControlHtmlEditor {
         stripButton_Italic.CheckOnClick = true;
         resources.ApplyResources(stripButton_Italic, "stripButton_Italic");
         stripButton_Italic.Name = "stripButton_Italic";
-        stripButton_Italic.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Italic.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Italic.Click += stripButtonItalic_Click;
         // 
         // stripButton_Underline
@@ -355,7 +355,7 @@ partial class ControlHtmlEditor {
         stripButton_Underline.CheckOnClick = true;
         resources.ApplyResources(stripButton_Underline, "stripButton_Underline");
         stripButton_Underline.Name = "stripButton_Underline";
-        stripButton_Underline.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Underline.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Underline.Click += stripButtonUnderline_Click;
         // 
         // stripButton_Strikeout
@@ -363,8 +363,8 @@ partial class ControlHtmlEditor {
         stripButton_Strikeout.CheckOnClick = true;
         resources.ApplyResources(stripButton_Strikeout, "stripButton_Strikeout");
         stripButton_Strikeout.Name = "stripButton_Strikeout";
-        stripButton_Strikeout.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_Strikeout.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Strikeout.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_Strikeout.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Strikeout.Click += stripButtonStrikeout_Click;
         // 
         // stripButton_PaintFormat
@@ -372,15 +372,15 @@ partial class ControlHtmlEditor {
         stripButton_PaintFormat.CheckOnClick = true;
         resources.ApplyResources(stripButton_PaintFormat, "stripButton_PaintFormat");
         stripButton_PaintFormat.Name = "stripButton_PaintFormat";
-        stripButton_PaintFormat.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_PaintFormat.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_PaintFormat.Click += stripButton_PaintFormat_Click;
         // 
         // stripButton_RemoveFormat
         // 
         resources.ApplyResources(stripButton_RemoveFormat, "stripButton_RemoveFormat");
         stripButton_RemoveFormat.Name = "stripButton_RemoveFormat";
-        stripButton_RemoveFormat.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_RemoveFormat.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_RemoveFormat.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_RemoveFormat.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_RemoveFormat.Click += stripButton_RemoveFormat_Click;
         // 
         // stripButton_Font
@@ -388,7 +388,7 @@ partial class ControlHtmlEditor {
         stripButton_Font.DropDownSplit = false;
         resources.ApplyResources(stripButton_Font, "stripButton_Font");
         stripButton_Font.Name = "stripButton_Font";
-        stripButton_Font.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Font.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Font.SelectedFontChanged += stripButton_Font_SelectedFontChanged;
         stripButton_Font.SelectedFontSizeChanged += stripButton_Font_SelectedFontSizeChanged;
         stripButton_Font.SelectedTextColorChanged += stripButton_Font_SelectedTextColorChanged;
@@ -398,16 +398,16 @@ partial class ControlHtmlEditor {
         // 
         resources.ApplyResources(stripButton_Undo, "stripButton_Undo");
         stripButton_Undo.Name = "stripButton_Undo";
-        stripButton_Undo.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_Undo.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Undo.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_Undo.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Undo.Click += stripButtonUndo_Click;
         // 
         // stripButton_Redo
         // 
         resources.ApplyResources(stripButton_Redo, "stripButton_Redo");
         stripButton_Redo.Name = "stripButton_Redo";
-        stripButton_Redo.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_Redo.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Redo.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_Redo.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Redo.Click += stripButtonRedo_Click;
         // 
         // stripButton_UnorderedList
@@ -415,7 +415,7 @@ partial class ControlHtmlEditor {
         stripButton_UnorderedList.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { toolStripMenuItem_Bullets_Disc, toolStripMenuItem_Bullets_Circle, toolStripMenuItem_Bullets_Square });
         resources.ApplyResources(stripButton_UnorderedList, "stripButton_UnorderedList");
         stripButton_UnorderedList.Name = "stripButton_UnorderedList";
-        stripButton_UnorderedList.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_UnorderedList.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_UnorderedList.DropDownItemClicked += stripButton_UnorderedList_DropDownItemClicked;
         stripButton_UnorderedList.Click += stripButton_UnorderedList_Click;
         // 
@@ -442,7 +442,7 @@ partial class ControlHtmlEditor {
         stripButton_OrderedList.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { toolStripMenuItem_Numbering_Decimal, toolStripMenuItem_Numbering_LowLatin, toolStripMenuItem_Numbering_UpperLatin, toolStripMenuItem_Numbering_LowRoman, toolStripMenuItem_Numbering_UpperRoman });
         resources.ApplyResources(stripButton_OrderedList, "stripButton_OrderedList");
         stripButton_OrderedList.Name = "stripButton_OrderedList";
-        stripButton_OrderedList.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_OrderedList.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_OrderedList.DropDownItemClicked += stripButton_OrderedList_DropDownItemClicked;
         stripButton_OrderedList.Click += stripButton_OrderedList_Click;
         // 
@@ -480,32 +480,32 @@ partial class ControlHtmlEditor {
         // 
         resources.ApplyResources(stripButton_FontIncrease, "stripButton_FontIncrease");
         stripButton_FontIncrease.Name = "stripButton_FontIncrease";
-        stripButton_FontIncrease.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_FontIncrease.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_FontIncrease.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_FontIncrease.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_FontIncrease.Click += stripButton_FontIncrease_Click;
         // 
         // stripButton_FontDecrease
         // 
         resources.ApplyResources(stripButton_FontDecrease, "stripButton_FontDecrease");
         stripButton_FontDecrease.Name = "stripButton_FontDecrease";
-        stripButton_FontDecrease.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_FontDecrease.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_FontDecrease.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_FontDecrease.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_FontDecrease.Click += stripButton_FontDecrease_Click;
         // 
         // stripButton_Outdent
         // 
         resources.ApplyResources(stripButton_Outdent, "stripButton_Outdent");
         stripButton_Outdent.Name = "stripButton_Outdent";
-        stripButton_Outdent.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_Outdent.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Outdent.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_Outdent.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Outdent.Click += stripButton_Outdent_Click;
         // 
         // stripButton_Indent
         // 
         resources.ApplyResources(stripButton_Indent, "stripButton_Indent");
         stripButton_Indent.Name = "stripButton_Indent";
-        stripButton_Indent.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_Indent.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Indent.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_Indent.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Indent.Click += stripButton_Indent_Click;
         // 
         // stripButton_TextAlign
@@ -513,7 +513,7 @@ partial class ControlHtmlEditor {
         stripButton_TextAlign.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_TextAlign_Left, menuItem_TextAlign_Center, menuItem_TextAlign_Right, menuItem_TextAlign_Justify });
         resources.ApplyResources(stripButton_TextAlign, "stripButton_TextAlign");
         stripButton_TextAlign.Name = "stripButton_TextAlign";
-        stripButton_TextAlign.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_TextAlign.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_TextAlign.DropDownItemClicked += stripButton_TextAlign_DropDownItemClicked;
         stripButton_TextAlign.Click += stripButton_TextAlign_Click;
         // 
@@ -542,8 +542,8 @@ partial class ControlHtmlEditor {
         stripButton_LeftToRight.CheckOnClick = true;
         resources.ApplyResources(stripButton_LeftToRight, "stripButton_LeftToRight");
         stripButton_LeftToRight.Name = "stripButton_LeftToRight";
-        stripButton_LeftToRight.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_LeftToRight.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_LeftToRight.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_LeftToRight.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_LeftToRight.Click += stripButton_LeftToRight_Click;
         // 
         // stripButton_RightToLeft
@@ -551,24 +551,24 @@ partial class ControlHtmlEditor {
         stripButton_RightToLeft.CheckOnClick = true;
         resources.ApplyResources(stripButton_RightToLeft, "stripButton_RightToLeft");
         stripButton_RightToLeft.Name = "stripButton_RightToLeft";
-        stripButton_RightToLeft.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_RightToLeft.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_RightToLeft.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_RightToLeft.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_RightToLeft.Click += stripButton_RightToLeft_Click;
         // 
         // stripButton_InsertLink
         // 
         resources.ApplyResources(stripButton_InsertLink, "stripButton_InsertLink");
         stripButton_InsertLink.Name = "stripButton_InsertLink";
-        stripButton_InsertLink.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_InsertLink.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_InsertLink.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_InsertLink.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_InsertLink.Click += stripButton_InsertLink_Click;
         // 
         // stripButton_InsertImage
         // 
         resources.ApplyResources(stripButton_InsertImage, "stripButton_InsertImage");
         stripButton_InsertImage.Name = "stripButton_InsertImage";
-        stripButton_InsertImage.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_InsertImage.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_InsertImage.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_InsertImage.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_InsertImage.Click += stripButton_InsertImage_Click;
         // 
         // stripButton_InsertTable
@@ -576,8 +576,8 @@ partial class ControlHtmlEditor {
         stripButton_InsertTable.DropDownSplit = false;
         resources.ApplyResources(stripButton_InsertTable, "stripButton_InsertTable");
         stripButton_InsertTable.Name = "stripButton_InsertTable";
-        stripButton_InsertTable.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_InsertTable.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_InsertTable.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_InsertTable.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_InsertTable.InsertTableNeeded += stripButton_InsertTable_InsertTableNeeded;
         stripButton_InsertTable.TableSizeSelected += stripButton_InsertTable_TableSizeSelected;
         // 
@@ -585,24 +585,24 @@ partial class ControlHtmlEditor {
         // 
         resources.ApplyResources(stripButton_InsertSymbol, "stripButton_InsertSymbol");
         stripButton_InsertSymbol.Name = "stripButton_InsertSymbol";
-        stripButton_InsertSymbol.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_InsertSymbol.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_InsertSymbol.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_InsertSymbol.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_InsertSymbol.Click += stripButton_InsertSymbol_Click;
         // 
         // stripButton_InsertVariable
         // 
         resources.ApplyResources(stripButton_InsertVariable, "stripButton_InsertVariable");
         stripButton_InsertVariable.Name = "stripButton_InsertVariable";
-        stripButton_InsertVariable.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_InsertVariable.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_InsertVariable.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_InsertVariable.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_InsertVariable.Click += stripButton_InsertVariable_Click;
         // 
         // stripButton_InsertPlaceholder
         // 
         resources.ApplyResources(stripButton_InsertPlaceholder, "stripButton_InsertPlaceholder");
         stripButton_InsertPlaceholder.Name = "stripButton_InsertPlaceholder";
-        stripButton_InsertPlaceholder.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_InsertPlaceholder.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_InsertPlaceholder.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_InsertPlaceholder.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_InsertPlaceholder.Click += stripButton_InsertPlaceholder_Click;
         // 
         // stripButton_AddMention
@@ -610,8 +610,8 @@ partial class ControlHtmlEditor {
         resources.ApplyResources(stripButton_AddMention, "stripButton_AddMention");
         stripButton_AddMention.GroupKey = "addMention";
         stripButton_AddMention.Name = "stripButton_AddMention";
-        stripButton_AddMention.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Menu;
-        stripButton_AddMention.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_AddMention.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
+        stripButton_AddMention.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_AddMention.Click += stripButton_AddMention_Click;
         // 
         // stripButton_Spellcheck
@@ -619,8 +619,8 @@ partial class ControlHtmlEditor {
         stripButton_Spellcheck.DropDownSplit = false;
         resources.ApplyResources(stripButton_Spellcheck, "stripButton_Spellcheck");
         stripButton_Spellcheck.Name = "stripButton_Spellcheck";
-        stripButton_Spellcheck.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
-        stripButton_Spellcheck.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Spellcheck.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
+        stripButton_Spellcheck.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Spellcheck.DropDownOpening += stripButton_Spellcheck_DropDownOpening;
         // 
         // stripButton_Emoticons
@@ -628,7 +628,7 @@ partial class ControlHtmlEditor {
         stripButton_Emoticons.DropDownArrowVisible = false;
         resources.ApplyResources(stripButton_Emoticons, "stripButton_Emoticons");
         stripButton_Emoticons.Name = "stripButton_Emoticons";
-        stripButton_Emoticons.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Emoticons.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Emoticons.ItemSelected += stripButton_Emoticons_ItemSelected;
         stripButton_Emoticons.EmoticonSelected += stripButton_Emoticons_EmoticonSelected;
         // 
@@ -637,7 +637,7 @@ partial class ControlHtmlEditor {
         stripSeparator_Customize.GroupKey = "customize";
         resources.ApplyResources(stripSeparator_Customize, "stripSeparator_Customize");
         stripSeparator_Customize.Name = "stripSeparator_Customize";
-        stripSeparator_Customize.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
+        stripSeparator_Customize.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
         stripSeparator_Customize.TabStop = false;
         // 
         // stripButton_Customize
@@ -645,7 +645,7 @@ partial class ControlHtmlEditor {
         resources.ApplyResources(stripButton_Customize, "stripButton_Customize");
         stripButton_Customize.GroupKey = "customize";
         stripButton_Customize.Name = "stripButton_Customize";
-        stripButton_Customize.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Toolbar;
+        stripButton_Customize.Position = Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowInToolStrip;
         stripButton_Customize.Click += stripButton_Customize_Click;
         // 
         // menuItem_TablePopup_SplitMerge_Horizontally
@@ -1608,14 +1608,14 @@ partial class ControlHtmlEditor {
         // 
         resources.ApplyResources(stripButton_Table_Shading, "stripButton_Table_Shading");
         stripButton_Table_Shading.Name = "stripButton_Table_Shading";
-        stripButton_Table_Shading.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Table_Shading.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Table_Shading.ColorChanged += StripButton_Table_Shading_ColorChanged;
         // 
         // stripButton_Table_Border
         // 
         resources.ApplyResources(stripButton_Table_Border, "stripButton_Table_Border");
         stripButton_Table_Border.Name = "stripButton_Table_Border";
-        stripButton_Table_Border.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Table_Border.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Table_Border.DropDownOpening += stripButton_Table_Border_DropDownOpening;
         stripButton_Table_Border.DropDownItemClicked += Table_Border_DropDownItemClicked;
         // 
@@ -1623,7 +1623,7 @@ partial class ControlHtmlEditor {
         // 
         resources.ApplyResources(stripButton_Table_Align, "stripButton_Table_Align");
         stripButton_Table_Align.Name = "stripButton_Table_Align";
-        stripButton_Table_Align.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Table_Align.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Table_Align.DropDownItemClicked += Table_Align_DropDownItemClicked;
         // 
         // separator_Table_Popup
@@ -1655,7 +1655,7 @@ partial class ControlHtmlEditor {
         // 
         resources.ApplyResources(stripButton_Table_Properties, "stripButton_Table_Properties");
         stripButton_Table_Properties.Name = "stripButton_Table_Properties";
-        stripButton_Table_Properties.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Default;
+        stripButton_Table_Properties.Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
         stripButton_Table_Properties.Click += Table_Properties_Click;
         // 
         // ControlHtmlEditor

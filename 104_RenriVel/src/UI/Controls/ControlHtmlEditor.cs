@@ -399,7 +399,7 @@ namespace RenriVel.UI.Controls
 				// A false value maps to ToolStripItemVisibility.Hidden rather than to the Visible
 				// property. This is the same setting that ShowInsertPlaceholder and
 				// AllowImageInsertion use for their buttons.
-				ToolStripItemVisibility visibility = (value ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden);
+				ToolStripItemVisibility visibility = (value ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide);
 				// Only the toolbar button is affected. The Insert Variable context menu item is
 				// not changed by this setter.
 				stripButton_InsertVariable.Visibility = visibility;
@@ -416,7 +416,7 @@ namespace RenriVel.UI.Controls
 			set
 			{
 				showInsertPlaceholder = value;
-				ToolStripItemVisibility visibility = (value ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden);
+				ToolStripItemVisibility visibility = (value ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide);
 				// Only the toolbar button is affected. The Insert Placeholder context menu item is
 				// not changed by this setter.
 				stripButton_InsertPlaceholder.Visibility = visibility;
@@ -451,7 +451,7 @@ namespace RenriVel.UI.Controls
 				// Both ways in are switched together: the toolbar image button and the Insert
 				// Image context menu item. The Insert Image As Link item is left as it is.
 				allowImageInsertion = value;
-				ToolStripItemVisibility visibility = (value ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden);
+				ToolStripItemVisibility visibility = (value ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide);
 				stripButton_InsertImage.Visibility = visibility;
 				menuItem_Context_Insert_Image.Visible = value;
 			}
@@ -597,15 +597,15 @@ namespace RenriVel.UI.Controls
 				stripButton_AddMention.Visible = value;
 				if (value)
 				{
-					stripButton_AddMention.Visibility = ToolStripItemVisibility.Visible;
+					stripButton_AddMention.Visibility = ToolStripItemVisibility.Show;
 					// Enabling mentions both shows the button and places it on the right side of
 					// the strip. Changing only Visible would not restore its Visibility or its
 					// Position.
-					stripButton_AddMention.Position = ToolStripItemPosition.Right;
+					stripButton_AddMention.Position = ToolStripItemPosition.ShowUnderMore;
 				}
 				else
 				{
-					stripButton_AddMention.Visibility = ToolStripItemVisibility.Hidden;
+					stripButton_AddMention.Visibility = ToolStripItemVisibility.Hide;
 					// Disabling mentions sets Position to Hidden as well as Visibility, so the
 					// button also leaves its position on the strip.
 					stripButton_AddMention.Position = ToolStripItemPosition.Hidden;

@@ -142,7 +142,7 @@ namespace RenriVel.UI.Controls
 			        innerHtml.AppendLine(mailAppend);
 
 			        bool isCurrent = currentMailInfo.Mail.Equals(currentMail);
-			        bool autoExpand = currentMailInfo.MailItem != null && (currentMailInfo.MailItem.Flags & MailFlags.Seen) == 0;
+			        bool autoExpand = currentMailInfo.MailItem != null && (currentMailInfo.MailItem.Flags & MailFlags.HasBeenRead) == 0;
 
 			        // A single mail is always expanded. Otherwise the current mail and unread
 			        // mails are expanded, but only when expandAutomatically is set.
@@ -291,7 +291,7 @@ namespace RenriVel.UI.Controls
 
                             // Headers are read only for received mail. Drafts, Outbox and Sent are
                             // excluded.
-                            if (folderType != RenriVel.Storage.Application.SpecialFolderType.Drafts &&
+                            if (folderType != RenriVel.Storage.Application.SpecialFolderType.Draft &&
                                 folderType != RenriVel.Storage.Application.SpecialFolderType.Outbox &&
                                 folderType != RenriVel.Storage.Application.SpecialFolderType.Sent)
                             {

@@ -529,7 +529,7 @@ namespace RenriVel.UI.Controls
                     {
                         if (this.AutoMarkAsRead)
                         {
-                            item.Key.Flags |= MailFlags.Seen;
+                            item.Key.Flags |= MailFlags.HasBeenRead;
                         }
                     }
                     catch (System.ObjectDisposedException)
@@ -548,19 +548,19 @@ namespace RenriVel.UI.Controls
         {
             try
             {
-                if (mail != null && ((mail.Flags & MailFlags.Seen) == 0))
+                if (mail != null && ((mail.Flags & MailFlags.HasBeenRead) == 0))
                 {
                     if (this.Visible)
                     {
                         if (this.IsSeparateWindow && Program.Settings.GetValue<bool>("MarkMessagesReadSeparateWindow", true))
                         {
-                            mail.Flags |= MailFlags.Seen;
+                            mail.Flags |= MailFlags.HasBeenRead;
                         }
                         else if (this.autoMarkAsRead && Program.Settings.GetValue<bool>("MarkMessagesRead", true))
                         {
                             if (Program.Settings.GetValue<int>("MarkInterval", 5) == 0)
                             {
-                                mail.Flags |= MailFlags.Seen;
+                                mail.Flags |= MailFlags.HasBeenRead;
                             }
                             else
                             {
@@ -615,7 +615,7 @@ namespace RenriVel.UI.Controls
 
                 MailItem item = new MailItem(new ReceiptMail(message, account.MailConfiguration.EmailAddress, body), account.Configuration.ConfigurationUID, DateTime.UtcNow, null, null);
                 item.Flags |= MailFlags.ClientOnlyMessage;
-                account.GetSpecialFolder(SpecialFolderType.Outgoing, true).MailItems.Add(item);
+                account.GetSpecialFolder(SpecialFolderType.Outbox, true).MailItems.Add(item);
                 if (Program.Settings.GetValue<bool>("SendImmediately", true))
                 {
                     account.Send();
@@ -652,7 +652,7 @@ namespace RenriVel.UI.Controls
                                 MailAddress from = account.MailConfiguration.EmailAddress;
                                 MailComposer.MimePart mimePart = new MailComposer.MimePart(Stream.Null) { ContentTransferEncoding = ContentTransferEncoding.SevenBit, MediaType = "text/plain", CharSet = "utf-8" };
                                 MailItem item = new MailItem(new MailComposer(new MailEnvelope(DateTime.Now, parser.Subject ?? string.Empty, from, from, from, new MailAddressCollection(new MailAddress[] { MailAddress.Parse(parser.To) }), new MailAddressCollection(), new MailAddressCollection(), new MessageIdCollection(), new MessageIdCollection(), new MessageId()), mimePart), account.Configuration.ConfigurationUID, DateTime.UtcNow, null, null);
-                                account.GetSpecialFolder(SpecialFolderType.Outgoing, true).MailItems.Add(item);
+                                account.GetSpecialFolder(SpecialFolderType.Outbox, true).MailItems.Add(item);
 
                                 if (Program.Settings.GetValue<bool>("SendImmediately", true))
                                 {

@@ -225,13 +225,13 @@ namespace RenriVel.UI.Controls
         private void markAsRead(string messageId)
         {
             if (messages.TryGetValue(messageId, out MailInfo info) && info.MailItem != null)
-                info.MailItem.Flags |= MailFlags.Read;
+                info.MailItem.Flags |= MailFlags.HasBeenRead;
         }
 
         private void markAsUnread(string messageId)
         {
             if (messages.TryGetValue(messageId, out MailInfo info) && info.MailItem != null)
-                info.MailItem.Flags &= ~MailFlags.Read;
+                info.MailItem.Flags &= ~MailFlags.HasBeenRead;
         }
 
         private void viewSource(string messageId)
@@ -444,7 +444,7 @@ namespace RenriVel.UI.Controls
                     
                     // A receipt is offered only when the mail is not yet answered and the
                     // notification header holds a parsable address.
-                    if (!mailItem.Flags.HasFlag(MailFlags.Answered) && mailItem.Headers.TryGetValue("disposition-notification-to", out string readValue) && MailAddress.TryParse(readValue, out MailAddress mailFrom))
+                    if (!mailItem.Flags.HasFlag(MailFlags.RepliedTo) && mailItem.Headers.TryGetValue("disposition-notification-to", out string readValue) && MailAddress.TryParse(readValue, out MailAddress mailFrom))
                     {
                         // Mode 1 sends the receipt without asking, mode 2 (the default) shows a
                         // prompt in the page; any other value does nothing.

@@ -37,8 +37,8 @@ namespace RenriVel.UI.Controls
             {
                 menuItem_Actions_CreateMeetingFromMessage.Enabled = !ImipProcessor.IsImipByHeader(mailInfo.Mail);
                 menuItem_Actions_Flag.Checked = (mailInfo.MailItem!=null) && mailInfo.MailItem.Flagged;
-                menuItem_Actions_MarkAsRead.Enabled = (mailInfo.MailItem!=null) && ((mailInfo.MailItem.Flags & MailFlags.Seen) == 0);
-                menuItem_Actions_MarkAsUnread.Enabled = (mailInfo.MailItem!=null) && ((mailInfo.MailItem.Flags & MailFlags.Seen) != 0);
+                menuItem_Actions_MarkAsRead.Enabled = (mailInfo.MailItem!=null) && ((mailInfo.MailItem.Flags & MailFlags.HasBeenRead) == 0);
+                menuItem_Actions_MarkAsUnread.Enabled = (mailInfo.MailItem!=null) && ((mailInfo.MailItem.Flags & MailFlags.HasBeenRead) != 0);
                 // Set on every opening and cleared when the tag names no known message, so it
                 // never keeps a stale item from an earlier opening.
                 contextMenuMailItem = mailInfo.MailItem;

@@ -115,7 +115,7 @@ namespace RenriVel.UI.Controls
                                 {
                                     // The first unseen mail in date order is opened; with none
                                     // unread the newest one is opened.
-                                    MailInfo mail = currentMails.Where(m => m.MailItem != null && ((m.MailItem.Flags & MailFlags.Seen) == 0)).FirstOrDefault();
+                                    MailInfo mail = currentMails.Where(m => m.MailItem != null && ((m.MailItem.Flags & MailFlags.HasBeenRead) == 0)).FirstOrDefault();
                                     if (mail != null)
                                         currentMail = mail.Mail;
                                     else

@@ -597,7 +597,7 @@ namespace RenriVel.UI.DataObjects
                     }
                 }
             }
-            else if ((folder.Type & FolderType.Calendar) != 0)
+            else if ((folder.Type & FolderType.Event) != 0)
             {
                 if (IsMailDataObject(dataObject))
                 {
@@ -618,7 +618,7 @@ namespace RenriVel.UI.DataObjects
                     return DragDropEffects.Copy;
                 }
             }
-            else if ((folder.Type & FolderType.Tasks) != 0)
+            else if ((folder.Type & FolderType.Task) != 0)
             {
                 if (IsMailDataObject(dataObject))
                 {

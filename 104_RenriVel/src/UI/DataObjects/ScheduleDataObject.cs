@@ -256,7 +256,7 @@ namespace RenriVel.UI.DataObjects
 									// rather than being silently skipped.
 									switch ((item as IRecurringItem)!.Type)
 									{
-										case RecurringItemType.Exception:
+										case RecurringItemType.Overridden:
 										case RecurringItemType.Occurrence:
 											hasRecurringItems = true;
 											// Occurrences and exceptions are grouped under their

@@ -529,7 +529,7 @@ namespace RenriVel.UI.Forms
             catch (ArgumentException ex)
             {
                 ex.Data["IsDisposed"] = IsDisposed;
-                Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Background);
+                Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Silent);
             }
         }
 

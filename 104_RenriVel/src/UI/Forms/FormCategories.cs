@@ -248,7 +248,7 @@ namespace RenriVel.UI.Forms
 			// With no account, or the local account, every item-type tab is offered.
 			if (account is null or AccountManager)
 			{
-				stripButton_Mails.Visibility = stripButton_Events.Visibility = stripButton_Contacts.Visibility = stripButton_Notes.Visibility = stripButton_Tasks.Visibility = ToolStripItemVisibility.Visible;
+				stripButton_Mails.Visibility = stripButton_Events.Visibility = stripButton_Contacts.Visibility = stripButton_Notes.Visibility = stripButton_Tasks.Visibility = ToolStripItemVisibility.Show;
 			}
 			else
 			{
@@ -261,11 +261,11 @@ namespace RenriVel.UI.Forms
 					current = 0;
 				}
 
-				stripButton_Mails.Visibility = (types & ItemType.Mail) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
-				stripButton_Events.Visibility = (types & ItemType.Event) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
-				stripButton_Contacts.Visibility = (types & ItemType.Contact) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
-				stripButton_Notes.Visibility = (types & ItemType.Note) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
-				stripButton_Tasks.Visibility = (types & ItemType.Task) != 0 ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hide;
+				stripButton_Mails.Visibility = (types & ItemType.Mail) != 0 ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
+				stripButton_Events.Visibility = (types & ItemType.Event) != 0 ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
+				stripButton_Contacts.Visibility = (types & ItemType.Contact) != 0 ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
+				stripButton_Notes.Visibility = (types & ItemType.Note) != 0 ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
+				stripButton_Tasks.Visibility = (types & ItemType.Task) != 0 ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
 
 				if (current == 0)
 				{

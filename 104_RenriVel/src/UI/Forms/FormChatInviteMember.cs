@@ -157,7 +157,7 @@ namespace RenriVel.UI.Forms
 						// opened through OpenMultichat.
 						if(im.Uin != im.SpecificUin)
 						{
-							var foundContact = selectedContact.Folder.Account.GetHomeSet(FolderType.Contacts).First().ContactItems.FindItemByUniqueId(im.SpecificUin);
+							var foundContact = selectedContact.Folder.Account.GetHomeSet(FolderType.Contact).First().ContactItems.FindItemByUniqueId(im.SpecificUin);
 							if(foundContact == null)
 							{
 								channel = await selectedAccount.OpenMultichat(im);
@@ -242,7 +242,7 @@ namespace RenriVel.UI.Forms
 					controlContactTextBox1.Visible = true;
 					toolStripLookButtonTo.Visible = true;
 
-					controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(imAccount.GetHomeSet(FolderType.Contacts).First(), null, IMContactType.XmppIceWarpTeamchatUser, OnlineStatusLocalizer.Instance);
+					controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(imAccount.GetHomeSet(FolderType.Contact).First(), null, IMContactType.XmppIceWarpTeamchatUser, OnlineStatusLocalizer.Instance);
 					// Channel creation needs exactly one contact, so OK stays off until the
 					// TextChanged handler in ShowAccountSelection sees one.
 					controlButtonOk.Enabled = false;
@@ -255,7 +255,7 @@ namespace RenriVel.UI.Forms
 					if (!imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Directory))
 						contactType = IMContactType.IceWarpChatUser;
 						
-					controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(imAccount.GetHomeSet(FolderType.Contacts).First(), null, contactType, OnlineStatusLocalizer.Instance)
+					controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(imAccount.GetHomeSet(FolderType.Contact).First(), null, contactType, OnlineStatusLocalizer.Instance)
 					{
 						ShowContacts = imAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Directory)
 					};
@@ -273,8 +273,8 @@ namespace RenriVel.UI.Forms
 
 			// The binding mail account's contacts are preferred; the IM account's own contacts are
 			// the fallback, and with neither the picker is not shown.
-			var chatContactsHome = (selectedAccount.GetBindingAccount() as MailAccount)?.GetHomeSet(FolderType.Contacts).FirstOrDefault()
-								   ?? selectedAccount.GetHomeSet(FolderType.Contacts).FirstOrDefault();
+			var chatContactsHome = (selectedAccount.GetBindingAccount() as MailAccount)?.GetHomeSet(FolderType.Contact).FirstOrDefault()
+								   ?? selectedAccount.GetHomeSet(FolderType.Contact).FirstOrDefault();
 
 			if (chatContactsHome == null)
 				return;
@@ -407,7 +407,7 @@ namespace RenriVel.UI.Forms
 			formChatInvite.comboBoxWithDataGrid1.Enabled = false;
 			formChatInvite.toolStripLookButtonTo.Enabled = false;
 
-			formChatInvite.controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(account.GetHomeSet(FolderType.Contacts).First(), null, IMContactType.XmppUser, OnlineStatusLocalizer.Instance);
+			formChatInvite.controlContactTextBox1.SuggestionProvider = new ChatContactSuggestionProvider(account.GetHomeSet(FolderType.Contact).First(), null, IMContactType.XmppUser, OnlineStatusLocalizer.Instance);
 
 			formChatInvite.StartPosition = FormStartPosition.CenterParent;
 			formChatInvite.ShowDialog(owner);

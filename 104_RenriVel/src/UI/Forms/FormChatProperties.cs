@@ -101,7 +101,7 @@ namespace RenriVel.UI.Forms
             {
                 Uid = string.Empty,
                 Name = string.Empty,
-                ContactType = parentId.IsNullOrEmpty() ? IMContactType.Channel : IMContactType.Thread,
+                ContactType = parentId.IsNullOrEmpty() ? IMContactType.Room : IMContactType.Thread,
                 IsPrivate = isPrivate
             };
 
@@ -439,7 +439,7 @@ namespace RenriVel.UI.Forms
                 return null;
             }
 
-            Folder folder = account.GetHomeSet(FolderType.ContactsFolder).First();
+            Folder folder = account.GetHomeSet(FolderType.Contact).First();
 
             foreach (ContactHomepage? cp in team.URIs)
             {
@@ -587,7 +587,7 @@ namespace RenriVel.UI.Forms
             // the invitation below.
             string uid = await account!.CreateChannel(channelInfo);
 
-            Folder folder = account!.GetHomeSet(FolderType.ContactsFolder).First();
+            Folder folder = account!.GetHomeSet(FolderType.Contact).First();
 
             ContactItem? channel = null;
 
@@ -699,7 +699,7 @@ namespace RenriVel.UI.Forms
                 controlTextBoxCreator.Visible = true;
                 labelCreatedBy.Visible = true;
 
-                Folder folder = account!.GetHomeSet(FolderType.ContactsFolder).First();
+                Folder folder = account!.GetHomeSet(FolderType.Contact).First();
 
                 ContactItem? contact = folder.ContactItems.FindItemByUniqueId(channel.Creator);
 

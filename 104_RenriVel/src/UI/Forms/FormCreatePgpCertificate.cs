@@ -196,7 +196,7 @@ namespace RenriVel.UI.Forms
                 ex.Data["Email"] = comboEmail.Text;
                 ex.Data["Username"] = textUsername.Text;
 
-                Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Manual);
+                Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.ShowForm);
 
                 Common.UI.MessageBox.Show(this, Resources.UI.Forms.PgpKeypairCreationFailed, Resources.UI.Forms.PgpKeypairCreationFailedCaption,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);

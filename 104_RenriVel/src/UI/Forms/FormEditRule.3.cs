@@ -624,7 +624,7 @@ public partial class FormEditRule : BorderlessBaseForm
 		var options = new formSelectFolder.FormSelectFolderOptions
 		{
 			Folder = folderTextBox.SelectedFolder,
-			FolderType = FolderType.Inbox,
+			FolderType = FolderType.Mail,
 			DefaultTypeOnly = true,
 			ShowArchive = account is null,
 			AccountPredicate = account is not null

@@ -298,7 +298,7 @@ public partial class FormEditRule : BorderlessBaseForm
 
 		public TextBoxSelectMailFolder(bool showArchive, Func<RenriVel.Accounts.IAccount, bool> accountPredicate) : base(CreateControl(showArchive, accountPredicate))
 		{
-			folderType = RenriVel.Storage.Application.FolderType.Inbox;
+			folderType = RenriVel.Storage.Application.FolderType.Mail;
 		}
 	}
 

@@ -775,7 +775,7 @@ namespace RenriVel.UI.Forms
             // 
             // toolStripItemsLoader_EditorItems
             // 
-            this.toolStripItemsLoader_EditorItems.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Right;
+            this.toolStripItemsLoader_EditorItems.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.toolStripItemsLoader_EditorItems.IgnoredGroups = "customize;addMention";
             this.toolStripItemsLoader_EditorItems.SettingsKey = "toolStripItems_HtmlEditor";
             // 

@@ -97,7 +97,7 @@ public class FormEditToolStripItemsGeneric : FormEditItems<ToolStripItem>
             }
             // Separators are never listed. Shown means position Normal, available means the
             // loader's hidden position, and items at any other position appear in neither list.
-            itemsToShow.AddRange(loader.Items.Where(item => item.Position == ToolStripItemPosition.Normal
+            itemsToShow.AddRange(loader.Items.Where(item => item.Position == ToolStripItemPosition.ShowInToolStrip
                                                             && item is not ControlToolStripSeparator));
             itemsToHide.AddRange(loader.Items.Where(item => item.Position == loader.HiddenItemPosition
                                                             && item is not ControlToolStripSeparator));

@@ -203,7 +203,7 @@ namespace RenriVel.UI.Forms
 			this.textName.Text = folder.DisplayName;
 
 			// Root folders show the binding configuration UID, when there is one, before the name.
-			if ((folder.Type & FolderType.RootFolder) != 0)
+			if ((folder.Type & FolderType.Root) != 0)
 			{
 				var bindingConfiguration = folder.Account.Configuration as IBindableAccountConfiguration;
 				string bindingAccountUID = bindingConfiguration?.BindingConfigurationUID != null
@@ -232,7 +232,7 @@ namespace RenriVel.UI.Forms
 				}
 			}
 
-			if (folder.IsPhysical && ((folder.Type & FolderType.RootFolder) == 0) && folder.Account is ISynchronizableAccount)
+			if (folder.IsPhysical && ((folder.Type & FolderType.Root) == 0) && folder.Account is ISynchronizableAccount)
 			{
 				if (folder.Account is WebCalAccount)
 				{
@@ -260,32 +260,32 @@ namespace RenriVel.UI.Forms
 
 			List<string> types = new List<string>(5);
 
-			if ((folder.Type & FolderType.RootFolder) != 0)
+			if ((folder.Type & FolderType.Root) != 0)
 			{
 				types.Add("Account Root");
 			}
 
-			if ((folder.Type & FolderType.MailFolder) != 0)
+			if ((folder.Type & FolderType.Mail) != 0)
 			{
 				types.Add("Mail");
 			}
 
-			if ((folder.Type & FolderType.ContactFolder) != 0)
+			if ((folder.Type & FolderType.Contact) != 0)
 			{
 				types.Add("Contact");
 			}
 
-			if ((folder.Type & FolderType.EventFolder) != 0)
+			if ((folder.Type & FolderType.Event) != 0)
 			{
 				types.Add("Event");
 			}
 
-			if ((folder.Type & FolderType.TaskFolder) != 0)
+			if ((folder.Type & FolderType.Task) != 0)
 			{
 				types.Add("Task");
 			}
 
-			if ((folder.Type & FolderType.NoteFolder) != 0)
+			if ((folder.Type & FolderType.Note) != 0)
 			{
 				types.Add("Note");
 			}
@@ -294,7 +294,7 @@ namespace RenriVel.UI.Forms
 
 			// The trash folder can't be set to another color.
 			bool isTrash = folder.SpecialType == SpecialFolderType.Trash;
-			if ((folder.Type & FolderType.EventFolder) == 0 || isTrash)
+			if ((folder.Type & FolderType.Event) == 0 || isTrash)
 			{
 				// Hide color-related controls
 				labelColor.Visible = false;
@@ -306,7 +306,7 @@ namespace RenriVel.UI.Forms
 			}
 
 			// Only show Default Reminder controls when the folder is an event or task folder and not the trash folder
-			if ((folder.Type & (FolderType.EventFolder | FolderType.TaskFolder)) == 0 || isTrash)
+			if ((folder.Type & (FolderType.Event | FolderType.Task)) == 0 || isTrash)
 			{
 				cbProcessReminders.Visible = false;
 				separatorReminders.Visible = false;
@@ -325,7 +325,7 @@ namespace RenriVel.UI.Forms
 				cbProcessReminders.Checked = !folder.ExcludeFromReminders;
 				cbProcessReminders.Enabled = comboBoxReminderAdvance1.Enabled = comboBoxTaskReminderAdvance.Enabled = comboBoxDefaultMeetingDuration.Enabled = !folder.IsReadOnly;
 
-				if ((folder.Type & FolderType.EventFolder) != 0)
+				if ((folder.Type & FolderType.Event) != 0)
 				{
 					if (folder.Account is ISchedulingAccount schedulingAccount &&
 						schedulingAccount.UnsupportedEventFields.HasFlag(RenriVel.Schedule.Event.UnsupportedFields.Reminder))
@@ -376,7 +376,7 @@ namespace RenriVel.UI.Forms
 				}
 			}
 
-			if ((folder.Type & (FolderType.MailFolder | FolderType.ContactFolder | FolderType.EventFolder | FolderType.TaskFolder)) == 0)
+			if ((folder.Type & (FolderType.Mail | FolderType.Contact | FolderType.Event | FolderType.Task)) == 0)
 			{
 				// Hide the "Show in To Do checkbox"
 				cbShowInToDo.Visible = false;
@@ -386,7 +386,7 @@ namespace RenriVel.UI.Forms
 				cbShowInToDo.Checked = !folder.ExcludeFromToDo;
 			}
 
-			if ((folder.Type & FolderType.TaskFolder) == 0 || isTrash)
+			if ((folder.Type & FolderType.Task) == 0 || isTrash)
 			{
 				// Hide the "Show in calendar task advance"
 				cbShowInCalendarTasks.Visible = false;
@@ -396,7 +396,7 @@ namespace RenriVel.UI.Forms
 				cbShowInCalendarTasks.Checked = !folder.ExcludeFromCalendarTasks;
 			}
 
-			if ((folder.Type & FolderType.MailFolder) == 0)
+			if ((folder.Type & FolderType.Mail) == 0)
 			{
 				// Hide the "Show in history checkbox"
 				cbShowInHistory.Visible = false;
@@ -406,7 +406,7 @@ namespace RenriVel.UI.Forms
 				cbShowInHistory.Checked = !folder.ExcludeFromHistory;
 			}
 
-			if ((folder.Type & FolderType.ContactFolder) == 0 || isTrash)
+			if ((folder.Type & FolderType.Contact) == 0 || isTrash)
 			{
 				//Hide the "Show in all contacts checkbox"
 				cbShowInAllContacts.Visible = false;
@@ -417,7 +417,7 @@ namespace RenriVel.UI.Forms
 			}
 
 			// Hide the Items count for Account Root Folders, Mail Folders
-			if (((folder.Type & FolderType.MailFolder) != 0 || (folder.Type & FolderType.RootFolder) != 0))
+			if (((folder.Type & FolderType.Mail) != 0 || (folder.Type & FolderType.Root) != 0))
 			{
 				labelItems.Visible = labelItemsCount.Visible = false;
 			}
@@ -425,16 +425,16 @@ namespace RenriVel.UI.Forms
 			{
 				int count = 0;
 
-				if ((folder.Type & FolderType.EventFolder) != 0) count += folder.EventItems.Count;
-				if ((folder.Type & FolderType.TaskFolder) != 0) count += folder.TaskItems.Count;
-				if ((folder.Type & FolderType.ContactFolder) != 0) count += folder.ContactItems.Count;
-				if ((folder.Type & FolderType.NoteFolder) != 0) count += folder.NoteItems.Count;
+				if ((folder.Type & FolderType.Event) != 0) count += folder.EventItems.Count;
+				if ((folder.Type & FolderType.Task) != 0) count += folder.TaskItems.Count;
+				if ((folder.Type & FolderType.Contact) != 0) count += folder.ContactItems.Count;
+				if ((folder.Type & FolderType.Note) != 0) count += folder.NoteItems.Count;
 
 				this.labelItemsCount.Text = count.ToString();
 			}
 
 			// Hide the Messages count
-			if ((folder.Type & FolderType.MailFolder) == 0)
+			if ((folder.Type & FolderType.Mail) == 0)
 			{
 				this.labelUnreadCount.Visible = this.labelMessagesCount.Visible = false;
 				this.labelMessages.Visible = this.labelUnreadMessages.Visible = false;
@@ -447,7 +447,7 @@ namespace RenriVel.UI.Forms
 				this.labelUnreadCount.Text = folder.CreateFilteredFolder(new NotQuery(new ItemFlagsQuery(ItemFlags.Read)), false).MailItems.Count.ToString();
 			}
 
-			if (((folder.Type & FolderType.RootFolder) == 0) || (folder.Account is IBindableAccount bindableRootAccount && bindableRootAccount.BindingAccount is not MailAccount))
+			if (((folder.Type & FolderType.Root) == 0) || (folder.Account is IBindableAccount bindableRootAccount && bindableRootAccount.BindingAccount is not MailAccount))
 			{
 				// The delegation tab is kept only for root folders whose binding account is a mail
 				// account or which are not bindable, and only on Exchange, non-personal Graph, or
@@ -559,18 +559,18 @@ namespace RenriVel.UI.Forms
 
 			if (form.ShowDialog(owner) == DialogResult.OK)
 			{
-				if ((folder.Type & FolderType.EventFolder) != 0)
+				if ((folder.Type & FolderType.Event) != 0)
 				{
 					CommonOperations.SetFolderColorWithWarning(folder, form.colorPresetSelector1.SelectedColor);
 				}
 
-				if ((folder.Type & (FolderType.EventFolder | FolderType.TaskFolder)) != 0)
+				if ((folder.Type & (FolderType.Event | FolderType.Task)) != 0)
 				{
 					folder.ExcludeFromReminders = !form.cbProcessReminders.Checked;
 
 					try
 					{
-						if ((folder.Type & FolderType.EventFolder) != 0)
+						if ((folder.Type & FolderType.Event) != 0)
 						{
 							folder.DefaultReminderAdvance = form.comboBoxReminderAdvance1.SelectedAdvance;
 							folder.DefaultMeetingLength = form.comboBoxDefaultMeetingDuration.SelectedAdvance;
@@ -586,22 +586,22 @@ namespace RenriVel.UI.Forms
 					}
 				}
 
-				if ((folder.Type & (FolderType.MailFolder | FolderType.ContactFolder | FolderType.EventFolder | FolderType.TaskFolder)) != 0)
+				if ((folder.Type & (FolderType.Mail | FolderType.Contact | FolderType.Event | FolderType.Task)) != 0)
 				{
 					folder.ExcludeFromToDo = !form.cbShowInToDo.Checked;
 				}
 
-				if ((folder.Type & FolderType.TaskFolder) != 0)
+				if ((folder.Type & FolderType.Task) != 0)
 				{
 					folder.ExcludeFromCalendarTasks = !form.cbShowInCalendarTasks.Checked;
 				}
 
-				if ((folder.Type & FolderType.MailFolder) != 0)
+				if ((folder.Type & FolderType.Mail) != 0)
 				{
 					folder.ExcludeFromHistory = !form.cbShowInHistory.Checked;
 				}
 
-				if ((folder.Type & FolderType.ContactFolder) != 0)
+				if ((folder.Type & FolderType.Contact) != 0)
 				{
 					folder.ExcludeFromAllContacts = !form.cbShowInAllContacts.Checked;
 				}
@@ -655,7 +655,7 @@ namespace RenriVel.UI.Forms
 					return true;
 				}
 
-				if (!(folder.Account is ISynchronizableAccount) || !folder.IsPhysical || folder.Type == FolderType.RootFolder)
+				if (!(folder.Account is ISynchronizableAccount) || !folder.IsPhysical || folder.Type == FolderType.Root)
 				{
 					return false;
 				}
@@ -678,12 +678,12 @@ namespace RenriVel.UI.Forms
 					return false;
 				}
 
-				if (!folder.Type.HasFlag(FolderType.MailFolder))
+				if (!folder.Type.HasFlag(FolderType.Mail))
 				{
 					return false;
 				}
 
-				if (folder.Type == FolderType.RootFolder)
+				if (folder.Type == FolderType.Root)
 				{
 					return false;
 				}
@@ -1637,7 +1637,7 @@ namespace RenriVel.UI.Forms
 			}
 
 			// Except for the Inbox that cannot be switched off
-			if (homeFolder.Account is ExchangeAccount && (homeFolder.Type & FolderType.RootFolder) == 0 && homeFolder.SpecialType != SpecialFolderType.Inbox)
+			if (homeFolder.Account is ExchangeAccount && (homeFolder.Type & FolderType.Root) == 0 && homeFolder.SpecialType != SpecialFolderType.Inbox)
 			{
 				checkSynchronize.Checked = true;
 				checkSynchronize.Enabled = false;
@@ -1669,7 +1669,7 @@ namespace RenriVel.UI.Forms
 
 				// For the same Exchange folders, Complete is saved as None, paired with the locked
 				// checkbox set at load.
-				if (homeFolder.Account is ExchangeAccount && (homeFolder.Type & FolderType.RootFolder) == 0 && homeFolder.SpecialType != SpecialFolderType.Inbox && mode == OfflineSynchronizationMode.Complete)
+				if (homeFolder.Account is ExchangeAccount && (homeFolder.Type & FolderType.Root) == 0 && homeFolder.SpecialType != SpecialFolderType.Inbox && mode == OfflineSynchronizationMode.Complete)
 				{
 					mode = OfflineSynchronizationMode.None;
 				}
@@ -1680,7 +1680,7 @@ namespace RenriVel.UI.Forms
 
 					// Turning sync on at the account root switches the scope to all folders and
 					// syncs the whole account; any other change applies to this folder only.
-					if ((homeFolder.Type & FolderType.RootFolder) != 0 && checkSynchronize.Checked)
+					if ((homeFolder.Type & FolderType.Root) != 0 && checkSynchronize.Checked)
 					{
 						var account = folder.Account as ISynchronizableAccount;
 						homeFolder.OfflineSynchronizationScope = OfflineSynchronizationScope.AllFolders;

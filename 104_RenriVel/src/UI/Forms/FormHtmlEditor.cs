@@ -214,7 +214,7 @@ public class FormHtmlEditor : BorderlessBaseFormWithToolbar
 		htmlEditorControl.ToolBarChanged += htmlEditorControl_ToolBarChanged;
 		htmlEditorControl.KeyDown += htmlEditorControl_KeyDown;
 		realPosition1.Parent = this;
-		toolStripItemsLoader_EditorItems.HiddenItemPosition = ToolStripItemPosition.Overflow;
+		toolStripItemsLoader_EditorItems.HiddenItemPosition = ToolStripItemPosition.ShowUnderMore;
 		toolStripItemsLoader_EditorItems.IgnoredGroups = "customize;addMention";
 		toolStripItemsLoader_EditorItems.SettingsKey = "toolStripItems_HtmlEditor";
 		resources.ApplyResources(tableLayoutPanel1, "tableLayoutPanel1");

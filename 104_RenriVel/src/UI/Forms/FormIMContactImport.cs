@@ -184,7 +184,7 @@ namespace RenriVel.UI.Forms
         {
             listIMContacts = new List<UIIMContact>();
 
-            foreach (Folder homeFolder in ((IAccountWithFolder)account).GetHomeSet(FolderType.Contacts))
+            foreach (Folder homeFolder in ((IAccountWithFolder)account).GetHomeSet(FolderType.Contact))
             {
                 foreach (IContact contact in homeFolder.CreateFilteredFolder(new ImContactTypeQuery(IMContactType.Jabber), false).ContactItems)
                 {
@@ -293,7 +293,7 @@ namespace RenriVel.UI.Forms
                         newContactFolder = RenriVel.Program.AccountManager.FallbackMailAccount
                             .GetSpecialFolder(SpecialFolderType.DefaultContacts, true);
 
-                        using (formSelectFolder frm = new formSelectFolder(newContactFolder, FolderType.Contacts, false, false))
+                        using (formSelectFolder frm = new formSelectFolder(newContactFolder, FolderType.Contact, false, false))
                         {
                             // Cancelling the folder dialog returns before anything is written, so
                             // no contacts are created or merged at all.
@@ -325,7 +325,7 @@ namespace RenriVel.UI.Forms
                     {
                         string displayAs = item.DisplayAs ?? string.Empty;
 
-                        ContactComposer ct = new ContactComposer(ContactType.Normal, Gender.Unspecified, DateTime.MinValue,
+                        ContactComposer ct = new ContactComposer(ContactType.Contact, Gender.Unspecified, DateTime.MinValue,
                             new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, displayAs, displayAs, string.Empty, string.Empty),
                             displayAs, string.Empty, string.Empty, string.Empty, null, null, null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, null,
                             null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,

@@ -165,7 +165,7 @@ namespace RenriVel.UI.Forms
 			column.ToolTipText = RenriVel.Resources.UI.Forms.ContactPresence;
 			column.UseFixedWidth = true;
 			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ValueImage;
-			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Middle;
+			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
 			column.EditMode = EditModeType.OnClick;
 			column.EditStyle = EditStyleType.CheckBox;
 			controlDataGridRules.Columns.Add(column);
@@ -174,7 +174,7 @@ namespace RenriVel.UI.Forms
 			column.ToolTipText = RenriVel.Resources.UI.Forms.UserPresence;
 			column.UseFixedWidth = true;
 			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ValueImage;
-			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Middle;
+			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
 			column.EditMode = EditModeType.OnClick;
 			column.EditStyle = EditStyleType.CheckBox;
 			controlDataGridRules.Columns.Add(column);
@@ -183,7 +183,7 @@ namespace RenriVel.UI.Forms
 			column.ToolTipText = RenriVel.Resources.UI.Forms.Messages;
 			column.UseFixedWidth = true;
 			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ValueImage;
-			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Middle;
+			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
 			column.EditMode = EditModeType.OnClick;
 			column.EditStyle = EditStyleType.CheckBox;
 			controlDataGridRules.Columns.Add(column);
@@ -301,7 +301,7 @@ namespace RenriVel.UI.Forms
 			bool defaultAllowPresenceOut = (list.Flags & PrivacyListFlags.AllowPresenceOut) != 0;
 			bool defaultAllowMessages = (list.Flags & PrivacyListFlags.AllowMessages) != 0;
 
-			foreach (Folder contactFolder in ((JabberAccount)comboAccounts.SelectedItem).GetHomeSet(FolderType.Contacts))
+			foreach (Folder contactFolder in ((JabberAccount)comboAccounts.SelectedItem).GetHomeSet(FolderType.Contact))
 			{
 				foreach (ContactItem contactItem in contactFolder.ContactItems)
 				{

@@ -489,7 +489,7 @@ namespace RenriVel.UI.Forms
 			this.stripButton_Operations.AllowImageInvert = false;
 			resources.ApplyResources(this.stripButton_Operations, "stripButton_Operations");
 			this.stripButton_Operations.Name = "stripButton_Operations";
-			this.stripButton_Operations.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Always;
+			this.stripButton_Operations.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show;
 			this.stripButton_Operations.Click += new System.EventHandler(this.stripButton_Operations_Click);
 			//
 			// contextMenu_Customize
@@ -786,7 +786,7 @@ namespace RenriVel.UI.Forms
 			this.stripButton_ReplyWithAI.GroupKey = "mail";
 			resources.ApplyResources(this.stripButton_ReplyWithAI, "stripButton_ReplyWithAI");
 			this.stripButton_ReplyWithAI.Name = "stripButton_ReplyWithAI";
-			this.stripButton_ReplyWithAI.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Right;
+			this.stripButton_ReplyWithAI.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
 			this.stripButton_ReplyWithAI.Tag = "mail";
 			this.stripButton_ReplyWithAI.Click += new System.EventHandler(this.stripButton_ReplyWithAI_Click);
 			//
@@ -877,7 +877,7 @@ namespace RenriVel.UI.Forms
 			this.stripButton_ReplyAllWithAI.GroupKey = "mail";
 			resources.ApplyResources(this.stripButton_ReplyAllWithAI, "stripButton_ReplyAllWithAI");
 			this.stripButton_ReplyAllWithAI.Name = "stripButton_ReplyAllWithAI";
-			this.stripButton_ReplyAllWithAI.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Right;
+			this.stripButton_ReplyAllWithAI.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
 			this.stripButton_ReplyAllWithAI.Tag = "mail";
 			this.stripButton_ReplyAllWithAI.Click += new System.EventHandler(this.stripButton_ReplyAllWithAI_Click);
 			//

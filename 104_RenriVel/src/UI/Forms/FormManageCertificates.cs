@@ -73,8 +73,8 @@ namespace RenriVel.UI.Forms
             stripButton_OtherCertificates.PerformAction();
             stripButton_ActionButton.Text = Resources.UI.Forms.Close;
             stripButton_ActionButton.ImageList = ImageResources.Cross;
-            stripButton_Delete.Visibility = ToolStripItemVisibility.Never;
-            stripButton_MyCertificates.Visibility = ToolStripItemVisibility.Never;
+            stripButton_Delete.Visibility = ToolStripItemVisibility.Hide;
+            stripButton_MyCertificates.Visibility = ToolStripItemVisibility.Hide;
             stripButton_OtherCertificates.Text = Resources.UI.Forms.FormManageCertificatesTabTitleKeybook;
             Text = String.Format(Resources.UI.Forms.FormManageCertificatesKeybookWindowTitleWithEmail, email,
                 lookupService.Name);
@@ -136,14 +136,14 @@ namespace RenriVel.UI.Forms
                 securityManager = Program.SecurityManager;
 
                 stripButton_KeybookAction.Visibility = Program.KeybookCertificateStorageService.IsEnabled
-                    ? ToolStripItemVisibility.Always
-                    : ToolStripItemVisibility.Never;
+                    ? ToolStripItemVisibility.Show
+                    : ToolStripItemVisibility.Hide;
 
                 // Throws at construction if no storage service has the openpgp.org provider name.
                 ICertificateStorageService openpgpOrgService = Program.CertificateStorageServices.First(cs => cs.Name == OpenPGPOrgServiceBase.ProviderName);
                 stripButton_OpenPGPOrgAction.Visibility = openpgpOrgService.IsEnabled
-                    ? ToolStripItemVisibility.Always
-                    : ToolStripItemVisibility.Never;
+                    ? ToolStripItemVisibility.Show
+                    : ToolStripItemVisibility.Hide;
 
                 label_InfoBottom.Visible = linkLabel_MoreInfoBottom.Visible = pictureBox_Info_Bottom.Visible =
                     BrandingUtils.Features.HasFlag(ApplicationFeatures.KeybookSupport);
@@ -371,16 +371,16 @@ namespace RenriVel.UI.Forms
                 if (lookupService is KeybookCertificateStorageServiceBase)
                 {
                     stripButton_KeybookAction.Text = Resources.UI.Forms.FormManageCertificatesMenuTextRemoveFromEmKeybook;
-                    stripButton_OpenPGPOrgAction.Visibility = ToolStripItemVisibility.Never;
+                    stripButton_OpenPGPOrgAction.Visibility = ToolStripItemVisibility.Hide;
                 }
                 else if (lookupService is OpenPGPOrgServiceBase)
                 {
                     stripButton_OpenPGPOrgAction.Text = Resources.UI.Forms.FormManageCertificatesMenuTextRemoveFromOpenPGPOrg;
-                    stripButton_KeybookAction.Visibility = ToolStripItemVisibility.Never;
+                    stripButton_KeybookAction.Visibility = ToolStripItemVisibility.Hide;
                 }
                 else
                 {
-                    stripButton_KeybookAction.Visibility = stripButton_OpenPGPOrgAction.Visibility = ToolStripItemVisibility.Never;
+                    stripButton_KeybookAction.Visibility = stripButton_OpenPGPOrgAction.Visibility = ToolStripItemVisibility.Hide;
                 }
             }
 
@@ -1302,7 +1302,7 @@ namespace RenriVel.UI.Forms
             stripButton_MyCertificates.FocusRingPadding = new Padding(0, 0, 0, 8);
             resources.ApplyResources(stripButton_MyCertificates, "stripButton_MyCertificates");
             stripButton_MyCertificates.Name = "stripButton_MyCertificates";
-            stripButton_MyCertificates.Style = ButtonDisplayStyle.TextOnly;
+            stripButton_MyCertificates.Style = ButtonDisplayStyle.Text;
             stripButton_MyCertificates.Tag = "tabMyCertificates";
             // 
             // stripButton_OtherCertificates
@@ -1311,7 +1311,7 @@ namespace RenriVel.UI.Forms
             stripButton_OtherCertificates.FocusRingPadding = new Padding(0, 0, 0, 8);
             resources.ApplyResources(stripButton_OtherCertificates, "stripButton_OtherCertificates");
             stripButton_OtherCertificates.Name = "stripButton_OtherCertificates";
-            stripButton_OtherCertificates.Style = ButtonDisplayStyle.TextOnly;
+            stripButton_OtherCertificates.Style = ButtonDisplayStyle.Text;
             stripButton_OtherCertificates.Tag = "tabOthersCertificates";
             // 
             // tabMyCertificates

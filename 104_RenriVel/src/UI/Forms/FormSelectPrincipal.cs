@@ -65,7 +65,7 @@ namespace RenriVel.UI.Forms
 
             folder.GetPrincipalsAsync(text, cancellationTokenSource.Token, (eventArgs, principals) =>
             {
-                if (eventArgs.CompletionStatus == CompletionStatus.Success)
+                if (eventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
                 {
                     context.Post(a =>
                     {

@@ -113,7 +113,7 @@ namespace RenriVel.UI.Forms
 
             folder.GetPrincipalsAsync(text, cancellationTokenSource.Token, (eventArgs, principals) =>
             {
-                if (eventArgs.CompletionStatus == CompletionStatus.Success)
+                if (eventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
                 {
                     // The completion can run on a worker thread. The grid and buttons are only
                     // touched through the context captured at construction, which is the UI
@@ -179,7 +179,7 @@ namespace RenriVel.UI.Forms
         {
             // On failure the permission list stays empty and disabled, so OK can never become
             // enabled.
-            if (e.CompletionStatus != CompletionStatus.Success)
+            if (e.CompletionStatus != CompletionStatus.RanToCompletion)
                 return;
 
             context.Post(a =>
@@ -348,7 +348,7 @@ namespace RenriVel.UI.Forms
                 {
                     this.context.Post(a =>
                     {
-                        if (ce.CompletionStatus == CompletionStatus.Success)
+                        if (ce.CompletionStatus == CompletionStatus.RanToCompletion)
                         {
                             // The dialog closes only after a successful share. A cancelled result
                             // with no exception leaves the dialog open and OK disabled.

@@ -86,7 +86,7 @@ partial class formMain
             //            
             resources.ApplyResources(this.stripButton_Offline, "stripButton_Offline");
             this.stripButton_Offline.Name = "stripButton_Offline";
-            this.stripButton_Offline.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Always;
+            this.stripButton_Offline.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show;
             this.stripButton_Offline.Click += new System.EventHandler(this.stripButton_Offline_Click);
             //
             // stripButton_Edit

@@ -262,12 +262,12 @@ public partial class formAccounts : BorderlessBaseFormWithToolbar
 
             if (!FormQRExport.QRExportAvailable)
             {
-                stripButton_QRExport.Visibility = ToolStripItemVisibility.Disabled;
+                stripButton_QRExport.Visibility = ToolStripItemVisibility.Hide;
             }
 
             if (!wizardExport.XmlExportAvailable)
             {
-                stripButton_SaveAs.Visibility = ToolStripItemVisibility.Disabled;
+                stripButton_SaveAs.Visibility = ToolStripItemVisibility.Hide;
             }
         }
 

@@ -207,7 +207,7 @@ namespace RenriVel.UI.Forms
         private void btSelectFolder_Click(object sender, System.EventArgs e)
         {
 			var options = new Forms.formSelectFolder.FormSelectFolderOptions();
-			options.FolderType = global::RenriVel.Storage.Application.FolderType.Inbox;
+			options.FolderType = global::RenriVel.Storage.Application.FolderType.Mail;
 			options.Checkboxes = true;
 			options.DefaultTypeOnly = true;
 			options.AllowRootAccountSelection = true;
@@ -232,8 +232,8 @@ namespace RenriVel.UI.Forms
                     {
                         // Only folders whose type has the Default or Inbox flag are kept; anything
                         // else ticked in the picker is dropped silently.
-                        if (folder.Type.HasFlag(RenriVel.Storage.Application.FolderType.Default)
-                            || folder.Type.HasFlag(RenriVel.Storage.Application.FolderType.Inbox))
+                        if (folder.Type.HasFlag(RenriVel.Storage.Application.FolderType.None)
+                            || folder.Type.HasFlag(RenriVel.Storage.Application.FolderType.Mail))
                         {
                             this.processedFolders.Add(folder);
                         }
@@ -330,7 +330,7 @@ namespace RenriVel.UI.Forms
             // Hide account selection if there is only one account available
             if (this.stripButtonAccounts.DropDown.EnsureNotNull().Items.Count == 1)
             {
-                this.stripButtonAccounts.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.ForcedHidden;
+                this.stripButtonAccounts.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Hide;
             }
 
             // Rules passed to the constructor are kept; otherwise they are loaded for the account

@@ -122,7 +122,7 @@ namespace RenriVel.UI.Forms
             this.toolStripLookButtonShowIncoming.ImageList.AddImage(Resources_MultiResImages.Down_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             resources.ApplyResources(this.toolStripLookButtonShowIncoming, "toolStripLookButtonShowIncoming");
             this.toolStripLookButtonShowIncoming.Name = "toolStripLookButtonShowIncoming";
-            this.toolStripLookButtonShowIncoming.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Both;
+            this.toolStripLookButtonShowIncoming.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             this.toolStripLookButtonShowIncoming.Click += new System.EventHandler(this.toolStripLookButtonShowIncoming_ButtonClicked);
             // 
             // toolStripLookButtonShowOutgoing
@@ -137,7 +137,7 @@ namespace RenriVel.UI.Forms
             this.toolStripLookButtonShowOutgoing.ImageList.AddImage(Resources_MultiResImages.Up_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             resources.ApplyResources(this.toolStripLookButtonShowOutgoing, "toolStripLookButtonShowOutgoing");
             this.toolStripLookButtonShowOutgoing.Name = "toolStripLookButtonShowOutgoing";
-            this.toolStripLookButtonShowOutgoing.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Both;
+            this.toolStripLookButtonShowOutgoing.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             this.toolStripLookButtonShowOutgoing.Click += new System.EventHandler(this.toolStripLookButtonShowOutgoing_ButtonClicked);
             // 
             // toolStripLookButtonShowIM
@@ -152,7 +152,7 @@ namespace RenriVel.UI.Forms
             this.toolStripLookButtonShowIM.ImageList.AddImage(Resources_MultiResImages.Chat_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             resources.ApplyResources(this.toolStripLookButtonShowIM, "toolStripLookButtonShowIM");
             this.toolStripLookButtonShowIM.Name = "toolStripLookButtonShowIM";
-            this.toolStripLookButtonShowIM.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Both;
+            this.toolStripLookButtonShowIM.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             this.toolStripLookButtonShowIM.Click += new System.EventHandler(this.toolStripLookButtonShowIM_ButtonClicked);
             // 
             // toolStripLookButtonShowMails
@@ -167,7 +167,7 @@ namespace RenriVel.UI.Forms
             this.toolStripLookButtonShowMails.ImageList.AddImage(Resources_MultiResImages.Mail_128, RenriVel.Common.UI.ImageList.ImageListSize.Size128x128);
             resources.ApplyResources(this.toolStripLookButtonShowMails, "toolStripLookButtonShowMails");
             this.toolStripLookButtonShowMails.Name = "toolStripLookButtonShowMails";
-            this.toolStripLookButtonShowMails.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Both;
+            this.toolStripLookButtonShowMails.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             this.toolStripLookButtonShowMails.Click += new System.EventHandler(this.toolStripLookButtonShowMails_ButtonClicked);
             // 
             // panelSplit

@@ -977,7 +977,7 @@ namespace RenriVel.UI.Forms
 			// 
 			// toolStripItemsLoader_HtmlEditor
 			// 
-			this.toolStripItemsLoader_HtmlEditor.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.End;
+			this.toolStripItemsLoader_HtmlEditor.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
 			this.toolStripItemsLoader_HtmlEditor.IgnoredGroups = "customize;addMention";
 			this.toolStripItemsLoader_HtmlEditor.SettingsKey = "toolStripItems_HtmlEditor";
 			// 

@@ -204,14 +204,14 @@ namespace RenriVel.UI.Forms
 			// 
 			resources.ApplyResources(stripButton_MoveUp, "stripButton_MoveUp");
 			stripButton_MoveUp.Name = "stripButton_MoveUp";
-			stripButton_MoveUp.Style = ButtonDisplayStyle.TextOnly;
+			stripButton_MoveUp.Style = ButtonDisplayStyle.Text;
 			stripButton_MoveUp.Click += buttonMoveUp_Click;
 			// 
 			// stripButton_MoveDown
 			// 
 			resources.ApplyResources(stripButton_MoveDown, "stripButton_MoveDown");
 			stripButton_MoveDown.Name = "stripButton_MoveDown";
-			stripButton_MoveDown.Style = ButtonDisplayStyle.TextOnly;
+			stripButton_MoveDown.Style = ButtonDisplayStyle.Text;
 			stripButton_MoveDown.Click += buttonMoveDown_Click;
 			// 
 			// panelPadding

@@ -137,7 +137,7 @@ namespace RenriVel.UI.Forms
                     attendeeAddress,
                     new AttendeeType(StandardAttendeeType.Individual),
                     new AttendeeRole(detectedAttendee.Role == RenriVel.Protocols.AI.zaltaVikService.DetectedAttendeeRole.Optional
-                        ? StandardAttendeeRole.Optional
+                        ? StandardAttendeeRole.OptionalParticipant
                         : StandardAttendeeRole.RequiredParticipant),
                     new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction),
                     true));
@@ -280,12 +280,12 @@ namespace RenriVel.UI.Forms
                 stripButton_Signatures.ImageList = MultiResImageResources.Signature;
 
                 Program.MoveToFolderHistory.SetupMenuItemEvents(menuItem_Menu_Event_MoveToFolder,
-                    FolderType.Calendar,
+                    FolderType.Event,
                     f => MoveOrCopyToFolder(f, true)
                     );
 
                 Program.CopyToFolderHistory.SetupMenuItemEvents(menuItem_Menu_Event_CopyToFolder,
-                    FolderType.Calendar,
+                    FolderType.Event,
                     f => MoveOrCopyToFolder(f, false)
                     );
 
@@ -372,7 +372,7 @@ namespace RenriVel.UI.Forms
         formEvent(Folder folder, IEnumerable<IContact> attendees) : this()
         {
             if (folder != null)
-                folder = AccountUtils.GetSubstituteFolder(folder, FolderType.Calendar);
+                folder = AccountUtils.GetSubstituteFolder(folder, FolderType.Event);
             this.folder = folder;
             comboRecurrence.Account = folder?.Account;
             InitializeTimeZoneSelectors();
@@ -442,7 +442,7 @@ namespace RenriVel.UI.Forms
                         throw new ArgumentException("this.evnt.Folder.IsPhysical && targetFolder != null");
 
                     folder = this.evnt.Folder.IsPhysical ?
-                        AccountUtils.GetSubstituteFolder(this.evnt.Folder, FolderType.Calendar) : UIUtils.GetDefaultFolderCalendar();
+                        AccountUtils.GetSubstituteFolder(this.evnt.Folder, FolderType.Event) : UIUtils.GetDefaultFolderCalendar();
                 }
                 else
                 {
@@ -529,7 +529,7 @@ namespace RenriVel.UI.Forms
         void initForm(Folder folder, DateTime start, DateTime end, bool allday)
         {
             if (folder != null)
-                folder = AccountUtils.GetSubstituteFolder(folder, FolderType.Calendar);
+                folder = AccountUtils.GetSubstituteFolder(folder, FolderType.Event);
             this.folder = folder;
             comboRecurrence.Account = folder?.Account;
             InitializeTimeZoneSelectors();

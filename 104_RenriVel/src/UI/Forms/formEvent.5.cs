@@ -631,7 +631,7 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 			// Outside advanced mode, or when the store has no attachments, every attachment
 			// control is hidden.
 			label_Attachments.Visible = (controlAttachments.Visible = (toolStripButton_BrowseFiles.Visible = false));
-			stripButton_Attachment.Visibility = ToolStripItemVisibility.Hidden;
+			stripButton_Attachment.Visibility = ToolStripItemVisibility.Hide;
 			return;
 		}
 		controlAttachments.Visible = controlAttachments.HasItems;
@@ -639,7 +639,7 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 		{
 			label_Attachments.Visible = controlAttachments.Visible;
 			toolStripButton_BrowseFiles.Visible = false;
-			stripButton_Attachment.Visibility = (readOnly ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden);
+			stripButton_Attachment.Visibility = (readOnly ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide);
 		}
 		else
 		{

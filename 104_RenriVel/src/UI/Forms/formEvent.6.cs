@@ -495,7 +495,7 @@ namespace RenriVel.UI.Forms {
             if (selectedProvider == null)
             {
                 UIUtils.OpenOnlineMeetingProvidersSettings(this);
-                stripButton_OnlineMeetingProperties.Visibility = ToolStripItemVisibility.Gone;
+                stripButton_OnlineMeetingProperties.Visibility = ToolStripItemVisibility.Hide;
                 return;
             }
             
@@ -513,7 +513,7 @@ namespace RenriVel.UI.Forms {
                     Width += stripButton_OnlineMeetingProperties.Width;
                 }
                     
-                stripButton_OnlineMeetingProperties.Visibility = addOwnProperties ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Gone;
+                stripButton_OnlineMeetingProperties.Visibility = addOwnProperties ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
                 menuItem_OnlineMeetingProperties_Recording.Available = providerProperties.HasFlag(OnlineMeetingProperties.Recording);
                 menuItem_OnlineMeetingProperties_LobbyMode.Available = providerProperties.HasFlag(OnlineMeetingProperties.LobbyMode);
                 menuItem_OnlineMeetingProperties_SetCustomPassword.Available = providerProperties.HasFlag(OnlineMeetingProperties.PasswordWriteable);
@@ -529,7 +529,7 @@ namespace RenriVel.UI.Forms {
             }
             else
             {
-                stripButton_OnlineMeetingProperties.Visibility = ToolStripItemVisibility.Gone;
+                stripButton_OnlineMeetingProperties.Visibility = ToolStripItemVisibility.Hide;
             }
         }
     }

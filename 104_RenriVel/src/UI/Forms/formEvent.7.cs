@@ -462,17 +462,17 @@ namespace RenriVel.UI.Forms
 
         private void SetOnlineMeetingFormMode()
         {
-            stripButton_StandardEvent.Visibility  = formOnlineMeetingMode == OnlineMeetingMode.ReadOnly ? ToolStripItemVisibility.Hidden : ToolStripItemVisibility.Visible;
+            stripButton_StandardEvent.Visibility  = formOnlineMeetingMode == OnlineMeetingMode.ReadOnly ? ToolStripItemVisibility.Hide : ToolStripItemVisibility.Show;
             stripButton_OnlineMeeting.Visibility = stripButton_StandardEvent.Visibility;
             stripButton_StandardEvent.Checked = formOnlineMeetingMode == OnlineMeetingMode.StandardEvent;
             stripButton_OnlineMeeting.Checked = formOnlineMeetingMode == OnlineMeetingMode.Online;
-            stripButton_OnlineMeetingProperties.Visibility = stripButton_OnlineMeeting.Checked ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden;
+            stripButton_OnlineMeetingProperties.Visibility = stripButton_OnlineMeeting.Checked ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
             tableLayout_Main.SuspendLayout();
 
             // The Join button and the online link are offered only for read-only events that carry
             // a meeting URI.
             bool readOnlyOnlineMeeting = formOnlineMeetingMode == OnlineMeetingMode.ReadOnly && evnt != null && evnt.OnlineMeetingUri != null;
-            stripButton_JoinOnlineMeeting.Visibility = readOnlyOnlineMeeting ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden;
+            stripButton_JoinOnlineMeeting.Visibility = readOnlyOnlineMeeting ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
             if (readOnlyOnlineMeeting)
             {
                 stripButton_JoinOnlineMeeting.Enabled = evnt.OnlineMeetingUri != null && evnt.OnlineMeetingUri.Scheme != "zaltavik";

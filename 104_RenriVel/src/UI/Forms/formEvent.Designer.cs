@@ -555,7 +555,7 @@ namespace RenriVel.UI.Forms
 			resources.ApplyResources(this.controlAttendeeTextBox, "controlAttendeeTextBox");
 			this.controlAttendeeTextBox.DontShowContextMenuIfMouseOutOfPadding = true;
 			this.controlAttendeeTextBox.ExpandDistributionListAfterSuggestionSelected = true;
-			this.controlAttendeeTextBox.LookupAddressType = global::RenriVel.Accounts.AddressType.Email;
+			this.controlAttendeeTextBox.LookupAddressType = global::RenriVel.Accounts.AddressType.EmailAddress;
 			this.controlAttendeeTextBox.Name = "controlAttendeeTextBox";
 			this.controlAttendeeTextBox.SelectableTextBlockStyle = global::RenriVel.Common.UI.Controls.ControlTextBox.TextBlockStyle.SelectableLabel;
 			this.controlAttendeeTextBox.ShowOnlineStatuses = false;

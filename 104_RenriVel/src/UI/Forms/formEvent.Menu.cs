@@ -210,11 +210,11 @@ namespace RenriVel.UI.Forms
 				// Occurrences and exceptions of a recurring series are copied as separate
 				// non-recurring events. Moving one removes it from the source folder and closes
 				// the form.
-				if (evnt.Type == RecurringItemType.Occurrence || evnt.Type == RecurringItemType.Exception)
+				if (evnt.Type == RecurringItemType.Occurrence || evnt.Type == RecurringItemType.Overridden)
 				{
 					if (targetFolder == null)
 					{
-						using (formSelectFolder formSelectFolder = new formSelectFolder(formSelectFolder.LastSelectedEventFolder, FolderType.Schedule))
+						using (formSelectFolder formSelectFolder = new formSelectFolder(formSelectFolder.LastSelectedEventFolder, FolderType.Event))
 						{
 							if (formSelectFolder.ShowDialog(this) == DialogResult.OK && formSelectFolder.SelectedFolder != null)
 							{

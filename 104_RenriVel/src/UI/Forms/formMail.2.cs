@@ -152,10 +152,10 @@ namespace RenriVel.UI.Forms
 				menuItem_Actions_ForwardAsOriginal.ImageList = MultiResImageResources.ForwardAsOriginal;
 				menuItem_Forward_Forward.ImageList = MultiResImageResources.Forward;
 
-				Program.MoveToFolderHistory.SetupStripButtonEvents(stripButton_MoveToFolder, FolderType.Normal, f => MoveOrCopyToFolder(true, f));
-				Program.CopyToFolderHistory.SetupStripButtonEvents(stripButton_CopyToFolder, FolderType.Normal, f => MoveOrCopyToFolder(false, f));
-				Program.MoveToFolderHistory.SetupMenuItemEvents(menuItem_Actions_MoveToFolder, FolderType.Normal, f => MoveOrCopyToFolder(true, f));
-				Program.CopyToFolderHistory.SetupMenuItemEvents(menuItem_Actions_CopyToFolder, FolderType.Normal, f => MoveOrCopyToFolder(false, f));
+				Program.MoveToFolderHistory.SetupStripButtonEvents(stripButton_MoveToFolder, FolderType.Mail, f => MoveOrCopyToFolder(true, f));
+				Program.CopyToFolderHistory.SetupStripButtonEvents(stripButton_CopyToFolder, FolderType.Mail, f => MoveOrCopyToFolder(false, f));
+				Program.MoveToFolderHistory.SetupMenuItemEvents(menuItem_Actions_MoveToFolder, FolderType.Mail, f => MoveOrCopyToFolder(true, f));
+				Program.CopyToFolderHistory.SetupMenuItemEvents(menuItem_Actions_CopyToFolder, FolderType.Mail, f => MoveOrCopyToFolder(false, f));
 				// One empty placeholder item is added so the Classification menu shows a drop-down
 				// arrow before its real entries exist.
 				menuItem_Actions_Classification.DropDownItems.Add(string.Empty);
@@ -328,7 +328,7 @@ namespace RenriVel.UI.Forms
 				menuItem_Actions_ReplyAll_ReplyWithAI.Available = enabled;
 
 			stripButton_ReplyWithAI.Visibility =
-				stripButton_ReplyAllWithAI.Visibility = enabled ? Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Visible : Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Collapsed;
+				stripButton_ReplyAllWithAI.Visibility = enabled ? Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show : Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Hide;
 
 			// While AI is off, the AI toolbar group is ignored by the loader, so a saved toolbar
 			// layout cannot bring those buttons back.
@@ -480,7 +480,7 @@ namespace RenriVel.UI.Forms
 			// read-only. Otherwise they keep their previous state.
 			if(storedMail != null && storedMail.Folder?.IsReadOnly != true)
 			{
-				stripButton_Tag.Visibility = Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Visible;
+				stripButton_Tag.Visibility = Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show;
 				stripButton_Tag.SetSource(storedMail, ItemType.Mail, storedMail.Folder.Account as RenriVel.Accounts.ICategoryAccount);
 				menuItem_Mark_FollowUp.Checked = stripButton_FollowUp.Checked = storedMail.Flagged;
 				stripButton_Pin.Checked = storedMail.IsPinned;
@@ -523,8 +523,8 @@ namespace RenriVel.UI.Forms
 				menuItem_Actions_MoveToArchive.Visible = state.Visible;
 
 			stripButton_MoveToArchive.Visibility = state.Visible
-				? Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Visible
-				: Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Collapsed;
+				? Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show
+				: Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Hide;
 
 			// Visibility and enabled state are set separately, so a visible archive button can
 			// still be disabled.
@@ -539,7 +539,7 @@ namespace RenriVel.UI.Forms
 			messageItem = this.conversation = conversation;
 			Text = conversation.Subject;
 
-			stripButton_Tag.Visibility = Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Visible;
+			stripButton_Tag.Visibility = Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show;
 			stripButton_Tag.SetSource(conversation, ItemType.Mail, conversation.Folder?.Account as RenriVel.Accounts.ICategoryAccount);
 			menuItem_Mark_FollowUp.Checked = stripButton_FollowUp.Checked = conversation.IsFlagged;
 			stripButton_Pin.Checked = conversation.IsPinned;

@@ -81,8 +81,8 @@ namespace RenriVel.UI.Forms
 			{
 				// A paired menu item only shows when its button sits in overflow and is visible,
 				// so each action appears in one place.
-				control.MenuItem.Available = control.Button.Position == ToolStripItemPosition.Overflow
-					&& control.Button.Visibility == ToolStripItemVisibility.Visible;
+				control.MenuItem.Available = control.Button.Position == ToolStripItemPosition.ShowUnderMore
+					&& control.Button.Visibility == ToolStripItemVisibility.Show;
 			}
 
 

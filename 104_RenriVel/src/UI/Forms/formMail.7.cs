@@ -844,21 +844,21 @@ namespace RenriVel.UI.Forms {
             // menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes
             // 
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes.Name = "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes";
-            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Minutes_30;
+            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In30Minutes;
             resources.ApplyResources(this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes, "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes");
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
             // menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour
             // 
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour.Name = "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour";
-            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Hour_1;
+            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In1Hour;
             resources.ApplyResources(this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour, "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour");
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
             // menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours
             // 
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours.Name = "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours";
-            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Hours_3;
+            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In3Hours;
             resources.ApplyResources(this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours, "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours");
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
@@ -879,14 +879,14 @@ namespace RenriVel.UI.Forms {
             // menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days
             // 
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days.Name = "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days";
-            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Days_3;
+            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In3Days;
             resources.ApplyResources(this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days, "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days");
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
             // menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek
             // 
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek.Name = "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek";
-            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Week_1;
+            this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.InAWeek;
             resources.ApplyResources(this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek, "menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek");
             this.menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
@@ -1657,21 +1657,21 @@ namespace RenriVel.UI.Forms {
             // menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes";
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Minutes_30;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In30Minutes;
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes, "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes");
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn30Minutes.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
             // menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour";
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Hour_1;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In1Hour;
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour, "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour");
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn1Hour.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
             // menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours";
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Hours_3;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In3Hours;
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours, "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours");
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Hours.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
@@ -1692,14 +1692,14 @@ namespace RenriVel.UI.Forms {
             // menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days";
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Days_3;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In3Days;
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days, "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days");
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyIn3Days.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
             // menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek";
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Week_1;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.InAWeek;
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek, "menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek");
             this.menuItem_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyInAWeek.Click += new System.EventHandler(this.menuItem_Context_WatchForNotRepliedSetTime);
             // 
@@ -1772,7 +1772,7 @@ namespace RenriVel.UI.Forms {
             // 
             resources.ApplyResources(this.stripButton_Tag, "stripButton_Tag");
             this.stripButton_Tag.Name = "stripButton_Tag";
-            this.stripButton_Tag.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_Tag.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Tag.CategoriesChanged += new System.EventHandler<RenriVel.UI.Categories.CategoryChangedEventArgs>(this.StripButton_Category_CategoriesChanged);
             // 
             // stripButton_ReplyWithAI
@@ -1787,7 +1787,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_ReplyWithAI.GroupKey = AIToolStripGroupKey;
             resources.ApplyResources(this.stripButton_ReplyWithAI, "stripButton_ReplyWithAI");
             this.stripButton_ReplyWithAI.Name = "stripButton_ReplyWithAI";
-            this.stripButton_ReplyWithAI.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_ReplyWithAI.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_ReplyWithAI.Click += new System.EventHandler(this.stripButton_ReplyWithAI_Click);
             // 
             // menuItem_ReplyWithAI_Reply
@@ -1877,7 +1877,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_ReplyAllWithAI.GroupKey = AIToolStripGroupKey;
             resources.ApplyResources(this.stripButton_ReplyAllWithAI, "stripButton_ReplyAllWithAI");
             this.stripButton_ReplyAllWithAI.Name = "stripButton_ReplyAllWithAI";
-            this.stripButton_ReplyAllWithAI.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_ReplyAllWithAI.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_ReplyAllWithAI.Click += new System.EventHandler(this.stripButton_ReplyAllWithAI_Click);
             // 
             // menuItem_ReplyAllWithAI_Reply
@@ -1960,7 +1960,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_ForwardAsAttachment.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_ForwardAsAttachment, "stripButton_ForwardAsAttachment");
             this.stripButton_ForwardAsAttachment.Name = "stripButton_ForwardAsAttachment";
-            this.stripButton_ForwardAsAttachment.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_ForwardAsAttachment.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_ForwardAsAttachment.Tag = "mail";
             this.stripButton_ForwardAsAttachment.Click += new System.EventHandler(this.stripButton_ForwardAsAttachment_Click);
             // 
@@ -1969,7 +1969,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_ForwardAsOriginal.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_ForwardAsOriginal, "stripButton_ForwardAsOriginal");
             this.stripButton_ForwardAsOriginal.Name = "stripButton_ForwardAsOriginal";
-            this.stripButton_ForwardAsOriginal.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_ForwardAsOriginal.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_ForwardAsOriginal.Tag = "mail";
             this.stripButton_ForwardAsOriginal.Click += new System.EventHandler(this.stripButton_ForwardAsOriginal_Click);
             // 
@@ -1978,7 +1978,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_Resend.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_Resend, "stripButton_Resend");
             this.stripButton_Resend.Name = "stripButton_Resend";
-            this.stripButton_Resend.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_Resend.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Resend.Tag = "mail";
             this.stripButton_Resend.Click += new System.EventHandler(this.stripButton_Resend_Click);
             // 
@@ -1987,7 +1987,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_FollowUp.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_FollowUp, "stripButton_FollowUp");
             this.stripButton_FollowUp.Name = "stripButton_FollowUp";
-            this.stripButton_FollowUp.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_FollowUp.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_FollowUp.Tag = "mail";
             this.stripButton_FollowUp.Click += new System.EventHandler(this.stripButton_FollowUp_Click);
             // 
@@ -1996,7 +1996,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_MarkAsRead.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_MarkAsRead, "stripButton_MarkAsRead");
             this.stripButton_MarkAsRead.Name = "stripButton_MarkAsRead";
-            this.stripButton_MarkAsRead.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_MarkAsRead.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_MarkAsRead.Tag = "mail";
             this.stripButton_MarkAsRead.Click += new System.EventHandler(this.stripButton_MarkAsRead_Click);
             // 
@@ -2005,7 +2005,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_MarkAsUnread.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_MarkAsUnread, "stripButton_MarkAsUnread");
             this.stripButton_MarkAsUnread.Name = "stripButton_MarkAsUnread";
-            this.stripButton_MarkAsUnread.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_MarkAsUnread.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_MarkAsUnread.Tag = "mail";
             this.stripButton_MarkAsUnread.Click += new System.EventHandler(this.stripButton_MarkAsUnread_Click);
             // 
@@ -2018,7 +2018,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_MoveToJunk.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_MoveToJunk, "stripButton_MoveToJunk");
             this.stripButton_MoveToJunk.Name = "stripButton_MoveToJunk";
-            this.stripButton_MoveToJunk.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_MoveToJunk.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_MoveToJunk.Tag = "mail";
             this.stripButton_MoveToJunk.Click += new System.EventHandler(this.stripButton_MoveToJunk_Click);
             // 
@@ -2049,7 +2049,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_MoveToInbox.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_MoveToInbox, "stripButton_MoveToInbox");
             this.stripButton_MoveToInbox.Name = "stripButton_MoveToInbox";
-            this.stripButton_MoveToInbox.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_MoveToInbox.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_MoveToInbox.Tag = "mail";
             this.stripButton_MoveToInbox.Click += new System.EventHandler(this.stripButton_MoveToInbox_Click);
             // 
@@ -2076,7 +2076,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_CreateTaskFromMessage.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_CreateTaskFromMessage, "stripButton_CreateTaskFromMessage");
             this.stripButton_CreateTaskFromMessage.Name = "stripButton_CreateTaskFromMessage";
-            this.stripButton_CreateTaskFromMessage.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_CreateTaskFromMessage.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_CreateTaskFromMessage.Tag = "mail";
             this.stripButton_CreateTaskFromMessage.Click += new System.EventHandler(this.stripButton_CreateTaskFromMessage_Click);
             // 
@@ -2085,7 +2085,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_CreateEventFromMessage.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_CreateEventFromMessage, "stripButton_CreateEventFromMessage");
             this.stripButton_CreateEventFromMessage.Name = "stripButton_CreateEventFromMessage";
-            this.stripButton_CreateEventFromMessage.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_CreateEventFromMessage.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_CreateEventFromMessage.Tag = "mail";
             this.stripButton_CreateEventFromMessage.Click += new System.EventHandler(this.stripButton_CreateEventFromMessage_Click);
             // 
@@ -2093,7 +2093,7 @@ namespace RenriVel.UI.Forms {
             // 
             resources.ApplyResources(this.stripButton_CopyToFolder, "stripButton_CopyToFolder");
             this.stripButton_CopyToFolder.Name = "stripButton_CopyToFolder";
-            this.stripButton_CopyToFolder.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_CopyToFolder.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_CopyToFolder.Tag = "mail;event;task;contact";
             this.stripButton_CopyToFolder.Click += new System.EventHandler(this.stripButton_CopyToFolder_Click);
             this.stripButton_CopyToFolder.RefreshToolstripItemsAfterOpening = true;
@@ -2102,7 +2102,7 @@ namespace RenriVel.UI.Forms {
             // 
             resources.ApplyResources(this.stripButton_MoveToFolder, "stripButton_MoveToFolder");
             this.stripButton_MoveToFolder.Name = "stripButton_MoveToFolder";
-            this.stripButton_MoveToFolder.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_MoveToFolder.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_MoveToFolder.Tag = "mail;event;task;contact";
             this.stripButton_MoveToFolder.Click += new System.EventHandler(this.stripButton_MoveToFolder_Click);
             this.stripButton_MoveToFolder.RefreshToolstripItemsAfterOpening = true;
@@ -2111,7 +2111,7 @@ namespace RenriVel.UI.Forms {
             // 
             resources.ApplyResources(this.stripButton_Print, "stripButton_Print");
             this.stripButton_Print.Name = "stripButton_Print";
-            this.stripButton_Print.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_Print.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Print.Tag = "mail;event;task;contact";
             this.stripButton_Print.Click += new System.EventHandler(this.stripButton_Print_Click);
             // 
@@ -2120,7 +2120,7 @@ namespace RenriVel.UI.Forms {
             this.stripButton_EditNote.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_EditNote, "stripButton_EditNote");
             this.stripButton_EditNote.Name = "stripButton_EditNote";
-            this.stripButton_EditNote.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Middle;
+            this.stripButton_EditNote.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_EditNote.Tag = "mail";
             this.stripButton_EditNote.Click += new System.EventHandler(this.stripButton_EditNote_Click);
             // 

@@ -146,7 +146,7 @@ public partial class formMail
 	private void menuItem_Context_WatchForReply_NotifyWhenNotReplied_DropDownOpening(object sender, EventArgs e)
 	{
 		DateTime dateTime = default(DateTime);
-		dateTime = (MailNotificationNotifyWhenNotRepliedOptions.Never.GetNotifyTimeWhenNotRepliedFromOption(dateTime));
+		dateTime = (MailNotificationNotifyWhenNotRepliedOptions.None.GetNotifyTimeWhenNotRepliedFromOption(dateTime));
 		menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyLaterToday.Visible = dateTime.Day == DateTime.UtcNow.Day;
 	}
 

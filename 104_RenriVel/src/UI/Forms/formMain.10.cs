@@ -202,7 +202,7 @@ namespace RenriVel.UI.Forms
             private readonly AggregatedFolderHelper selectedNoteFolderHelper = new AggregatedFolderHelper(Program.AccountManager!);
 
             public ChatFolderSelectHandler(formMain formMain)
-                : base(formMain, FolderType.IM, DisplayItemType.Chat)
+                : base(formMain, FolderType.Chat, DisplayItemType.Chat)
             {
             }
 
@@ -409,14 +409,14 @@ namespace RenriVel.UI.Forms
                         formMain.menuItem_Mark_MoveToInbox.Visible = formMain.menuItem_Actions_MoveToInbox.Visible = !isCurrentFolderJunk && !isFolderReadOnly;
 
                         formMain.stripButton_MoveToJunk.Visibility = isCurrentFolderJunk && !isFolderReadOnly
-                            ? ToolStripItemVisibility.AlwaysVisible
-                            : ToolStripItemVisibility.Hidden;
+                            ? ToolStripItemVisibility.Show
+                            : ToolStripItemVisibility.Hide;
                         // Inbox visibility is the exact negation of the junk button's condition,
                         // so in a read-only folder the Inbox button stays visible even though its
                         // menu items are hidden.
                         formMain.stripButton_MoveToInbox.Visibility = isCurrentFolderJunk && !isFolderReadOnly
-                            ? ToolStripItemVisibility.Hidden
-                            : ToolStripItemVisibility.AlwaysVisible;
+                            ? ToolStripItemVisibility.Hide
+                            : ToolStripItemVisibility.Show;
 
                         // The archive state is computed from the limited selection of the mail
                         // view only; any other active view, or no selection, passes an empty
@@ -433,8 +433,8 @@ namespace RenriVel.UI.Forms
                         formMain.toolStripSeparator12.Visible = archiveButtonState.Visible;
                         formMain.menuItem_Actions_MoveToArchive.Available =  archiveButtonState.Visible;
                         formMain.stripButton_Archive.Visibility = archiveButtonState.Visible
-                            ? ToolStripItemVisibility.AlwaysVisible
-                            : ToolStripItemVisibility.Hidden;
+                            ? ToolStripItemVisibility.Show
+                            : ToolStripItemVisibility.Hide;
                         // One Enabled value drives the toolbar button and both menu entries, so
                         // they can never disagree about archiving.
                         formMain.stripButton_Archive.Enabled =
@@ -448,13 +448,13 @@ namespace RenriVel.UI.Forms
                             SpecialFolderType.Archive)
                         {
                             formMain.stripButton_Snooze.Visibility =
-                                ToolStripItemVisibility.Hidden;
+                                ToolStripItemVisibility.Hide;
                             formMain.menuItem_Actions_Snooze.Visible = false;
                         }
                         else
                         {
                             formMain.stripButton_Snooze.Visibility =
-                                ToolStripItemVisibility.AlwaysVisible;
+                                ToolStripItemVisibility.Show;
                             formMain.menuItem_Actions_Snooze.Visible = true;
                         }
 
@@ -537,7 +537,7 @@ namespace RenriVel.UI.Forms
                         // The past-items button and the column menu are shown only in the detail
                         // (agenda) view.
                         bool showOldItemsVisibility = (e.Value as string) == "Detail View";
-                        formMain.stripButton_HidePast.Visibility = showOldItemsVisibility ? ToolStripItemVisibility.AlwaysVisible : ToolStripItemVisibility.Hidden;
+                        formMain.stripButton_HidePast.Visibility = showOldItemsVisibility ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
                         formMain.menuItem_View_Columns.Visible = showOldItemsVisibility;
 
                         formMain.toolStrip_Center.ResumeLayout();

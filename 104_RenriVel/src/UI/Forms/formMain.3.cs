@@ -421,11 +421,11 @@ namespace RenriVel.UI.Forms
 			if (e.NewCount > 0)
 			{
 				stripButton_Operations.Text = e.NewCount.ToString();
-				stripButton_Operations.Visibility = ToolStripItemVisibility.Visible;
+				stripButton_Operations.Visibility = ToolStripItemVisibility.Show;
 			}
 			else
 			{
-				stripButton_Operations.Visibility = ToolStripItemVisibility.Collapsed;
+				stripButton_Operations.Visibility = ToolStripItemVisibility.Hide;
 			}
 		}
 

@@ -298,7 +298,7 @@ namespace RenriVel.UI.Forms
                             if (!accountId.IsNullOrEmpty() && !contactUid.IsNullOrEmpty() && Program.AccountManager.GetAccountById(accountId) is IIMAccount imAccount)
                             {
                                 // First() throws if the account has no calendar home set.
-                                var contact = imAccount.GetHomeSet(FolderType.Calendar).First().ContactItems.FindItemByComponentUid(contactUid);
+                                var contact = imAccount.GetHomeSet(FolderType.Event).First().ContactItems.FindItemByComponentUid(contactUid);
 
                                 if (contact != null)
                                 {
@@ -361,7 +361,7 @@ namespace RenriVel.UI.Forms
                 // folder must share at least one type flag with the view's folder type, or the
                 // NoItems view is shown. && binds tighter than ||, so a null folder only passes in
                 // the FolderType.Null case.
-                if (folder != null && (folder.Type & folderType) != 0 || folderType == FolderType.Null)
+                if (folder != null && (folder.Type & folderType) != 0 || folderType == FolderType.None)
                 {
                     var displayItemView = displayItemViewToDisplayItemType.Where(kvp => kvp.Value == activatedItemType).FirstOrDefault().Key;
 

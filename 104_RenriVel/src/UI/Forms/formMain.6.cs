@@ -95,7 +95,7 @@ namespace RenriVel.UI.Forms
                     selectedCount++;
 
                     bool messageFlagged = message.Flags.HasFlag(RenriVel.Storage.MailFlags.Flagged);
-                    if (message.Flags.HasFlag(RenriVel.Storage.MailFlags.Seen))
+                    if (message.Flags.HasFlag(RenriVel.Storage.MailFlags.HasBeenRead))
                     {
                         anyRead = true;
                     }
@@ -134,7 +134,7 @@ namespace RenriVel.UI.Forms
                 
                 // The note button text is refreshed only when it is shown in place, not moved, or
                 // when it has no text yet; the menu item below is always refreshed.
-                if ((stripButton_EditNote.Visibility == RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show && stripButton_EditNote.Position != RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Move) || stripButton_EditNote.Text.IsNullOrEmpty())
+                if ((stripButton_EditNote.Visibility == RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show && stripButton_EditNote.Position != RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore) || stripButton_EditNote.Text.IsNullOrEmpty())
                 {
                     stripButton_EditNote.Text = anyDrafts ? Resources.UI.Controls_base.EditNote : Resources.UI.Controls_base.AddNote;
                 }
@@ -352,7 +352,7 @@ namespace RenriVel.UI.Forms
                     // later comes from the selected message's actions.
                     stripButton_DeleteChatMessage.Visibility = GetVisibility(channelActions.HasFlag(RenriVel.Contact.ChatChannelActionType.DeleteMessage));
 
-                    stripButton_ChatAddReaction.Visibility = GetVisibility(channelActions.HasFlag(RenriVel.Contact.ChatChannelActionType.SendReaction));
+                    stripButton_ChatAddReaction.Visibility = GetVisibility(channelActions.HasFlag(RenriVel.Contact.ChatChannelActionType.Reactions));
                     stripButton_ChatThreadReply.Visibility = GetVisibility(channelsSupported);
                     stripButton_ChatInviteMemberMessage.Visibility = GetVisibility(channelsSupported);
 
@@ -388,13 +388,13 @@ namespace RenriVel.UI.Forms
 
                 // Service messages and drafts get no thread reply or share.
                 bool showChatMessageActions = message is not null && 
-                    !message.Flags.HasFlag(RenriVel.IM.IMFlags.ServiceMessage) &&
+                    !message.Flags.HasFlag(RenriVel.IM.IMFlags.System) &&
                     !message.Flags.HasFlag(RenriVel.IM.IMFlags.Draft);
 
 
                 // Chat message action buttons
 
-                stripButton_DeleteChatMessage.Enabled = messageActions.HasFlag(RenriVel.ChatMessageActionType.CanDelete);
+                stripButton_DeleteChatMessage.Enabled = messageActions.HasFlag(RenriVel.ChatMessageActionType.DeleteMessage);
 
                 // Thread reply needs the selected channel to be a contact that the account can
                 // reply to through its primary IM.
@@ -403,12 +403,12 @@ namespace RenriVel.UI.Forms
                     controlMainViewChat.SelectedChannel is RenriVel.Storage.Application.Contact.ContactItem contact &&
                     controlMainViewChat.SelectedAccount?.CanReplyToMessage(contact.PrimaryIM) == true;
 
-                stripButton_ChatAddReaction.Enabled = messageActions.HasFlag(RenriVel.ChatMessageActionType.CanAddReaction);
+                stripButton_ChatAddReaction.Enabled = messageActions.HasFlag(RenriVel.ChatMessageActionType.Reactions);
                     
                 stripButton_ChatShareMessage.Enabled =
                     showChatMessageActions && channelsSupported;
-                stripButton_ChatSaveMessage.Enabled = messageActions.HasFlag(RenriVel.ChatMessageActionType.CanMarkMessageAsFlagged);
-                stripButton_ChatRemindMeMessage.Enabled = messageActions.HasFlag(RenriVel.ChatMessageActionType.CanRemindMeLater);
+                stripButton_ChatSaveMessage.Enabled = messageActions.HasFlag(RenriVel.ChatMessageActionType.SaveMessage);
+                stripButton_ChatRemindMeMessage.Enabled = messageActions.HasFlag(RenriVel.ChatMessageActionType.RemindMe);
 
                 // Inviting needs the invite capability and a selected channel; rooms are then
                 // excluded below.

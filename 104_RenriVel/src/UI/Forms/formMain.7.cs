@@ -110,8 +110,8 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 					menuItem_Actions_WatchForReply.Visible = isWatchForReplyAvailable;
 					stripButton_WatchForReply.Visible = isWatchForReplyAvailable;
 					stripButton_WatchForReply.Visibility = isWatchForReplyAvailable
-						? ToolStripItemVisibility.Always
-						: ToolStripItemVisibility.Never;
+						? ToolStripItemVisibility.Show
+						: ToolStripItemVisibility.Hide;
 
 					if (folder.AssociatedCategoryName == "\\WatchForReply")
 					{
@@ -138,7 +138,7 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 				stripButton_WatchForReply.Visible = false;
 
 			// double-sure set
-			stripButton_WatchForReply.Visibility = ToolStripItemVisibility.Never;
+			stripButton_WatchForReply.Visibility = ToolStripItemVisibility.Hide;
 		}
 
 		// Item types without a folder type of their own, such as chat, map to FolderType.All.
@@ -222,8 +222,8 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 		// Visible only in the mail view when the message detail can summarize the current message.
 		bool visibility = activeViewControl is ControlMainViewMail mainViewMail && mainViewMail.MessageDetail.CanSummarizeCurrentMessage();
 		stripButton_SummarizeMessage.Visibility = visibility
-			? ToolStripItemVisibility.Always
-			: ToolStripItemVisibility.Never;
+			? ToolStripItemVisibility.Show
+			: ToolStripItemVisibility.Hide;
 	}
 
 	private void menuItem_ChatStatusChange_Click(object sender, EventArgs e)

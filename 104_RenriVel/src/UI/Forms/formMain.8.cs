@@ -240,8 +240,8 @@ namespace RenriVel.UI.Forms
             {
                 // A menu entry is shown only when its button is set to live in the menu and is
                 // visible, so each command appears in exactly one place.
-                pair.MenuItem.Available = pair.Button.Position == ControlToolStrip.ToolStripItemPosition.Menu &&
-                    pair.Button.Visibility == ControlToolStrip.ToolStripItemVisibility.Visible;
+                pair.MenuItem.Available = pair.Button.Position == ControlToolStrip.ToolStripItemPosition.ShowUnderMore &&
+                    pair.Button.Visibility == ControlToolStrip.ToolStripItemVisibility.Show;
             }
         }
 
@@ -305,8 +305,8 @@ namespace RenriVel.UI.Forms
             {
                 // Categories are listed under the mark menu whenever the tag button is not on the
                 // toolbar itself.
-                return this.stripButton_Tag.Visibility == ControlToolStrip.ToolStripItemVisibility.Hidden ||
-                    this.stripButton_Tag.Position == ControlToolStrip.ToolStripItemPosition.Menu;
+                return this.stripButton_Tag.Visibility == ControlToolStrip.ToolStripItemVisibility.Hide ||
+                    this.stripButton_Tag.Position == ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             }
         }
 
@@ -327,9 +327,9 @@ namespace RenriVel.UI.Forms
         {
             if (!visible)
             {
-                return ControlToolStrip.ToolStripItemVisibility.Hidden;
+                return ControlToolStrip.ToolStripItemVisibility.Hide;
             }
-            return ControlToolStrip.ToolStripItemVisibility.Visible;
+            return ControlToolStrip.ToolStripItemVisibility.Show;
         }
 
         #endregion

@@ -210,7 +210,7 @@ namespace RenriVel.UI.Forms
             private readonly AggregatedFolderHelper agendaEventFolderHelper = new AggregatedFolderHelper(Program.AccountManager);
 
             public EventFolderSelectHandler(formMain formMain)
-	            : base(formMain, FolderType.Appointment, DisplayItemType.Event)
+	            : base(formMain, FolderType.Event, DisplayItemType.Event)
             {
             }
 	        

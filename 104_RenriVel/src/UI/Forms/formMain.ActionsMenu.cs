@@ -18,7 +18,7 @@ namespace RenriVel.UI.Forms
 			// that is all read is marked unread.
 			if (activeViewControl is ControlMainViewMail mailView)
 			{
-				bool anyUnread = mailView.SelectedMessagesLimited.Any(message => !message.Flags.HasFlag(RenriVel.Storage.MailFlags.Seen));
+				bool anyUnread = mailView.SelectedMessagesLimited.Any(message => !message.Flags.HasFlag(RenriVel.Storage.MailFlags.HasBeenRead));
 				activeViewControl.PerformCommand(anyUnread ? FormMainCommand.MarkAsRead : FormMainCommand.MarkAsUnread);
 			}
 		}

@@ -365,9 +365,9 @@ namespace RenriVel.UI.Forms
 
             // The Quick Actions button is moved to the left group and the layout is saved.
             // Separators are left out of both saved lists.
-            stripButton_QuickActions.Position = ToolStripItemPosition.Left;
+            stripButton_QuickActions.Position = ToolStripItemPosition.ShowInToolStrip;
 
-            var mailItems = toolStripItemsLoader_Mail.Items.Where(item => item.Position == ToolStripItemPosition.Left && !(item is ControlToolStripSeparator));
+            var mailItems = toolStripItemsLoader_Mail.Items.Where(item => item.Position == ToolStripItemPosition.ShowInToolStrip && !(item is ControlToolStripSeparator));
             var hiddenItems = toolStripItemsLoader_Mail.Items.Where(item => item.Position == toolStripItemsLoader_Mail.HiddenItemPosition && !(item is ControlToolStripSeparator));
 
             toolStripItemsLoader_Mail.Save(mailItems, hiddenItems);

@@ -29,7 +29,7 @@ namespace RenriVel.UI.Forms
             controlFolders1.AllowFolderContextMenu = false;
             // This mapping mirrors the FolderType setter, and the two must stay in sync. Calendar
             // is tested first, so a value with several bits set prefers Calendar.
-            if ((folderType & FolderType.Calendar) != 0)
+            if ((folderType & FolderType.Event) != 0)
             {
                 comboType.SelectedIndex = 1;
                 var colors = new System.Collections.Generic.List<Color>(colorPresetSelector.Colors);
@@ -71,7 +71,7 @@ namespace RenriVel.UI.Forms
             {
                 comboType.SelectedIndex = 3;
             }
-            else if ((folderType & FolderType.Journal) != 0)
+            else if ((folderType & FolderType.Note) != 0)
             {
                 comboType.SelectedIndex = 4;
             }
@@ -92,9 +92,9 @@ namespace RenriVel.UI.Forms
             FolderType folderType;
             // baseFolder is dereferenced here, so this overload needs a non-null folder. The
             // constructor itself tolerates null.
-            if ((baseFolder.Type & FolderType.Calendar) != 0)
+            if ((baseFolder.Type & FolderType.Event) != 0)
             {
-                folderType = FolderType.Calendar;
+                folderType = FolderType.Event;
             }
             else if ((baseFolder.Type & FolderType.Contact) != 0)
             {
@@ -106,15 +106,15 @@ namespace RenriVel.UI.Forms
             }
             else if (baseFolder.Account is CalDavAccount)
             {
-                folderType = FolderType.Calendar;
+                folderType = FolderType.Event;
             }
-            else if ((baseFolder.Type & FolderType.Journal) != 0)
+            else if ((baseFolder.Type & FolderType.Note) != 0)
             {
-                folderType = FolderType.Journal;
+                folderType = FolderType.Note;
             }
             else
             {
-                folderType = FolderType.Inbox;
+                folderType = FolderType.Mail;
             }
 
             return Show(parent, baseFolder, folderType);
@@ -165,7 +165,7 @@ namespace RenriVel.UI.Forms
                                 result = substituteFolder.CreateFolder(newFolderType, folderName);
                                 // A colour is applied only to calendars. The selector is hidden
                                 // for other types.
-                                if (newFolderType == FolderType.Calendar)
+                                if (newFolderType == FolderType.Event)
                                 {
                                     CommonOperations.SetFolderColorWithWarning(result, dialog.colorPresetSelector.SelectedColor);
                                 }
@@ -215,22 +215,22 @@ namespace RenriVel.UI.Forms
                 switch (comboType.SelectedIndex)
                 {
                     case 0:
-                        return FolderType.Inbox;
+                        return FolderType.Mail;
                     case 1:
-                        return FolderType.Calendar;
+                        return FolderType.Event;
                     case 2:
                         return FolderType.Contact;
                     case 3:
                         return FolderType.Task;
                     case 4:
-                        return FolderType.Journal;
+                        return FolderType.Note;
                     default:
                         throw new InvalidOperationException("Unknown Folder Type");
                 }
             }
             set
             {
-                if ((value & FolderType.Calendar) != 0)
+                if ((value & FolderType.Event) != 0)
                 {
                     comboType.SelectedIndex = 1;
                 }
@@ -242,7 +242,7 @@ namespace RenriVel.UI.Forms
                 {
                     comboType.SelectedIndex = 3;
                 }
-                else if ((value & FolderType.Journal) != 0)
+                else if ((value & FolderType.Note) != 0)
                 {
                     comboType.SelectedIndex = 4;
                 }

@@ -113,7 +113,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         stripButton_MoveUp.ImageList = MultiResImageResources.Up;
         stripButton_MoveDown.ImageList = MultiResImageResources.Down;
 
-        iconColumn = new DataGridColumn(string.Empty, string.Empty, 24) { UseFixedWidth = true, UseBindingImages = true, UseCustomBinding = true, ContentVerticalAlign = VerticalAlignment.Middle };
+        iconColumn = new DataGridColumn(string.Empty, string.Empty, 24) { UseFixedWidth = true, UseBindingImages = true, UseCustomBinding = true, ContentVerticalAlign = VerticalAlignment.Center };
 
         actionTypeColumn = new DataGridColumn(string.Empty, 200)
         {
@@ -452,7 +452,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         else if (actionType == ActionType.NotifyWhenNotReplied)
         {
             List<string> dropdownContents = Enum.GetValues<RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions>()
-                .Except([RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.dontNotify]).Select(v => RenriVel.Reminders.Common.GetWatchForNotRepliedText(v)).ToList();
+                .Except([RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.None]).Select(v => RenriVel.Reminders.Common.GetWatchForNotRepliedText(v)).ToList();
 
             using wizardRuleFormDropdownSelector formDropDownselector = new();
             formDropDownselector.SetDataSource(dropdownContents, existingData is not null ? RenriVel.Reminders.Common.GetWatchForNotRepliedText((RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions)existingData) : null);
@@ -1248,14 +1248,14 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         // 
         resources.ApplyResources(this.stripButton_MoveUp, "stripButton_MoveUp");
         this.stripButton_MoveUp.Name = "stripButton_MoveUp";
-        this.stripButton_MoveUp.Style = ButtonDisplayStyle.ImageOnly;
+        this.stripButton_MoveUp.Style = ButtonDisplayStyle.Image;
         this.stripButton_MoveUp.Click += new System.EventHandler(this.stripButtonMoveUp_Click);
         // 
         // stripButton_MoveDown
         // 
         resources.ApplyResources(this.stripButton_MoveDown, "stripButton_MoveDown");
         this.stripButton_MoveDown.Name = "stripButton_MoveDown";
-        this.stripButton_MoveDown.Style = ButtonDisplayStyle.ImageOnly;
+        this.stripButton_MoveDown.Style = ButtonDisplayStyle.Image;
         this.stripButton_MoveDown.Click += new System.EventHandler(this.stripButtonMoveDown_Click);
         // 
         // realPosition

@@ -93,7 +93,7 @@ namespace RenriVel.UI.Forms
             // 
             resources.ApplyResources(this.stripButton_MoveUp, "stripButton_MoveUp");
             this.stripButton_MoveUp.Name = "stripButton_MoveUp";
-            this.stripButton_MoveUp.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageOnly;
+            this.stripButton_MoveUp.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_MoveUp.Click += new System.EventHandler(this.stripButtonMoveUp_Click);
             // 
             // stripButton_Duplicate
@@ -106,7 +106,7 @@ namespace RenriVel.UI.Forms
             // 
             resources.ApplyResources(this.stripButton_MoveDown, "stripButton_MoveDown");
             this.stripButton_MoveDown.Name = "stripButton_MoveDown";
-            this.stripButton_MoveDown.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageOnly;
+            this.stripButton_MoveDown.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_MoveDown.Click += new System.EventHandler(this.stripButtonMoveDown_Click);
             // 
             // realPosition

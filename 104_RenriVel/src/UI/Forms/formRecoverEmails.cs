@@ -185,7 +185,7 @@ namespace RenriVel.UI.Forms
 
             // The picker only lists folders whose binding mail account is the same as this
             // folder's. The loop below checks the chosen folder as well.
-            using var frm = new formSelectFolder(new formSelectFolder.FormSelectFolderOptions() { FolderType = FolderType.Inbox, DefaultTypeOnly = true, ShowArchive = false, AccountPredicate = (a) => AccountUtils.GetBindingAccount<MailAccount>(a) == AccountUtils.GetBindingAccount<MailAccount>(folder.Account) });
+            using var frm = new formSelectFolder(new formSelectFolder.FormSelectFolderOptions() { FolderType = FolderType.Mail, DefaultTypeOnly = true, ShowArchive = false, AccountPredicate = (a) => AccountUtils.GetBindingAccount<MailAccount>(a) == AccountUtils.GetBindingAccount<MailAccount>(folder.Account) });
             // Repeats until the user cancels or picks a folder that is not virtual and belongs to
             // this exact account. Otherwise an error is shown and the picker opens again.
             while (true)

@@ -274,7 +274,7 @@ namespace RenriVel.UI.Forms
 				}
 
 				// Hide mark as completed for reminders without tasks.
-				stripButton_MarkAsCompleted.Visibility = ItemList.Any(item => item is TaskItem) ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Collapsed;
+				stripButton_MarkAsCompleted.Visibility = ItemList.Any(item => item is TaskItem) ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
 				stripButton_MarkAsCompleted.Enabled = dataGridItems.SelectedItems.Any(item => item is TaskItem);
 			}
 			populateButtons();
@@ -487,7 +487,7 @@ namespace RenriVel.UI.Forms
 				UpdateCaption();
 			}
 			stripButton_SnoozeAll.Enabled = ItemList.Any();
-			stripButton_MarkAsCompleted.Visibility = ItemList.Any(item => item is TaskItem) ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Collapsed;
+			stripButton_MarkAsCompleted.Visibility = ItemList.Any(item => item is TaskItem) ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
 			refreshTimerInterval();
 		}
 

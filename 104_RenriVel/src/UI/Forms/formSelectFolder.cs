@@ -104,7 +104,7 @@ namespace RenriVel.UI.Forms
                 {
                     if (
                         (
-                            folder.Type != FolderType.Account ||
+                            folder.Type != FolderType.Root ||
                             AllowRootAccountSelection
                         ) &&
                         folder.Type != FolderType.Root
@@ -180,7 +180,7 @@ namespace RenriVel.UI.Forms
 
         public formSelectFolder(FormSelectFolderOptions options)
         {
-            if (options.FolderType == FolderType.Attachment)
+            if (options.FolderType == FolderType.IndexedAttachment)
             {
                 this.controlFolders1 = new controlIndexedAttachmentFolders();
             }
@@ -202,14 +202,14 @@ namespace RenriVel.UI.Forms
                 {
                     // FolderType.Default maps to mail items; any other folder type is cast
                     // straight to ItemType, which relies on the two enums sharing values.
-                    sf.SearchFolderItemType = options.FolderType == FolderType.Default ? ItemType.Mail : (ItemType)options.FolderType;
+                    sf.SearchFolderItemType = options.FolderType == FolderType.None ? ItemType.Mail : (ItemType)options.FolderType;
                     sf.ShowSearchFolders = true;
                 }
 
                 if (options.SpecialFoldersType is not null &&
                     (options.SpecialFoldersType & SpecialFoldersType.Tags) is not SpecialFoldersType.None)
                 {
-                    sf.CategoryTypes = options.FolderType == FolderType.Default ? ItemType.Mail : (ItemType)options.FolderType;
+                    sf.CategoryTypes = options.FolderType == FolderType.None ? ItemType.Mail : (ItemType)options.FolderType;
                     sf.ShowCategoryFolders = true;
                 }
 
@@ -347,7 +347,7 @@ namespace RenriVel.UI.Forms
             // Type checks and the remembered folders apply only when a specific folder type was
             // requested; with FolderType.Default any folder is accepted and no LastSelected* value
             // changes.
-            if (selectedFolder != null && controlFolders1.DefaultFolderType != FolderType.Default)
+            if (selectedFolder != null && controlFolders1.DefaultFolderType != FolderType.None)
             {
                 bool wrongFolder = false;
                 bool rootSelected = false;
@@ -365,7 +365,7 @@ namespace RenriVel.UI.Forms
                                 (folder.Type & controlFolders1.DefaultFolderType) == 0 &&
 
                                 // and it's not account folder
-                                folder.Type != FolderType.Account &&
+                                folder.Type != FolderType.Root &&
 
                                 // and it's not root folder (which doesn't have any type)
                                 folder.Type != FolderType.Root
@@ -428,7 +428,7 @@ namespace RenriVel.UI.Forms
                     LastSelectedContactFolder = selectedFolder;
                 }
 
-                if ((selectedFolder.Type & FolderType.Notebook) != 0)
+                if ((selectedFolder.Type & FolderType.Note) != 0)
                 {
                     LastSelectedNoteFolder = selectedFolder;
                 }
@@ -443,11 +443,11 @@ namespace RenriVel.UI.Forms
             {
                 // The Account bit is cleared so the new folder gets a content type; if nothing
                 // else is left, the type-less overload is used.
-                FolderType folderType = controlFolders1.DefaultFolderType & (~FolderType.Account);
+                FolderType folderType = controlFolders1.DefaultFolderType & (~FolderType.Root);
 
                 Folder folder;
 
-                if (folderType != FolderType.Default)
+                if (folderType != FolderType.None)
                 {
                     folder = formNewFolder.Show(this, controlFolders1.SelectedFolder, folderType);
                 }

@@ -69,7 +69,7 @@ namespace RenriVel.UI.Forms
                     htmlMessage = true;
             }
 
-            return htmlMessage ? MessageFormatType.PlainText : MessageFormatType.Html;
+            return htmlMessage ? MessageFormatType.PlainText : MessageFormatType.HTML;
         }
 
         private class DummyCategorizableItem : ICategorizableItem

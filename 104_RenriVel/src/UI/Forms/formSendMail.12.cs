@@ -283,7 +283,7 @@ namespace RenriVel.UI.Forms
                             {
                                 case SendResponseType.Reply:
                                 {
-                                    origMail.Flags |= RenriVel.Storage.MailFlags.Answered;
+                                    origMail.Flags |= RenriVel.Storage.MailFlags.RepliedTo;
                                     origMail.ReplyDate = DateTime.UtcNow;
                                     break;
                                 }
@@ -305,7 +305,7 @@ namespace RenriVel.UI.Forms
                                     QueryCondition filter = new MessageIdQuery(origMail.Envelope.InReplyTo);
                                     foreach (var item in allItems.CreateFilteredFolder(filter, false).MailItems)
                                     {
-                                        item.Flags |= RenriVel.Storage.MailFlags.Answered;
+                                        item.Flags |= RenriVel.Storage.MailFlags.RepliedTo;
                                         item.ReplyDate = replyDate;
                                     }
                                     #endregion

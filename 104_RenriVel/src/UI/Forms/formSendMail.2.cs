@@ -175,17 +175,17 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
                     NewMail.SetMessageFormat(getMessageFormatFromMail(decodedMailView));
                     break;
                 case (int)SendResponseMessageFormatType.Html:
-                    NewMail.SetMessageFormat(MessageFormatType.Html);
+                    NewMail.SetMessageFormat(MessageFormatType.HTML);
                     break;
                 case (int)SendResponseMessageFormatType.Plain:
-                    NewMail.SetMessageFormat(MessageFormatType.Plain);
+                    NewMail.SetMessageFormat(MessageFormatType.PlainText);
                     break;
             }
 
             // A reply that ended up plain only because of the "Same" setting is switched back to
             // HTML when the signature carries markup. An explicit Plain setting is always
             // honoured.
-            if (NewMail.MessageFormat == MessageFormatType.Plain && Program.Settings.ReplyMailFormat != (int)SendResponseMessageFormatType.Plain && signatureSnippet is not null)
+            if (NewMail.MessageFormat == MessageFormatType.PlainText && Program.Settings.ReplyMailFormat != (int)SendResponseMessageFormatType.Plain && signatureSnippet is not null)
             {
                 var plaintextCountOfSignature = HtmlConversion.HtmlConversion.HtmlUnescape(signatureSnippet.Body);
                 var plaintextBodyOfSignature = HtmlConversion.HtmlConversion.MakePlainTextFromHtml(signatureSnippet.Body, false);
@@ -194,7 +194,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
                 // the signature holds formatting or tags that plain text would lose.
                 if (plaintextCountOfSignature != plaintextBodyOfSignature)
                 {
-                    NewMail.SetMessageFormat(MessageFormatType.Html);
+                    NewMail.SetMessageFormat(MessageFormatType.HTML);
                 }
             }
         }
@@ -272,10 +272,10 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
 
             switch (messageFormat)
             {
-                case MessageFormatType.Html:
+                case MessageFormatType.HTML:
                     ToHtml(onFinished);
                     break;
-                case MessageFormatType.Plain:
+                case MessageFormatType.PlainText:
                     ToPlain(onFinished);
                     break;
             }

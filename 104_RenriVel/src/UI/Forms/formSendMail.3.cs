@@ -293,7 +293,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
 
             if (Program.MailClassificationFeature.ReclassificationEnabled)
             {
-                stripButton_Classification.Visibility = ToolStripItemVisibility.Visible;
+                stripButton_Classification.Visibility = ToolStripItemVisibility.Show;
                 // Reclassification is shown but disabled for Google accounts and EWS accounts.
                 stripButton_Classification.Enabled =
                     stripButton_Accounts.SelectedAccount?.IsGoogle() != true &&
@@ -301,7 +301,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
             }
             else
             {
-                stripButton_Classification.Visibility = ToolStripItemVisibility.Collapsed;
+                stripButton_Classification.Visibility = ToolStripItemVisibility.Hide;
             }
         }
 

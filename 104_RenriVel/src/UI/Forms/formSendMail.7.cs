@@ -402,7 +402,7 @@ namespace RenriVel.UI.Forms
 
 			// Snippet styles are scoped to a random element id, so they apply only to the inserted
 			// span.
-			if (messageFormat == MessageFormatType.Html && !string.IsNullOrEmpty(quickText.Styles))
+			if (messageFormat == MessageFormatType.HTML && !string.IsNullOrEmpty(quickText.Styles))
 			{
 				string id = HtmlUtils.GetRandomTagId();
 				controlMessageEditor.WebBrowser.InsertStyle(CssUtils.WrapStyles(quickText.Styles, id));

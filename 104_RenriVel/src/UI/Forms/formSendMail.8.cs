@@ -285,7 +285,7 @@ namespace RenriVel.UI.Forms
                 catch (Exception ex)
                 {
                     MessageBox.Show(this, Resources.UI.Forms.ErrorAddingAttachmentTitle + Environment.NewLine + ex.Message, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Background);
+                    Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Silent);
                 }
 
                 // When saving to temp fails, attachments stays null and the method falls through
@@ -418,13 +418,13 @@ namespace RenriVel.UI.Forms
 
             if (visible)
             {
-                stripButton_Sign.Visibility = ToolStripItemVisibility.Always;
-                stripButton_Encrypt.Visibility = ToolStripItemVisibility.Always;
+                stripButton_Sign.Visibility = ToolStripItemVisibility.Show;
+                stripButton_Encrypt.Visibility = ToolStripItemVisibility.Show;
             }
             else
             {
-                stripButton_Sign.Visibility = ToolStripItemVisibility.Never;
-                stripButton_Encrypt.Visibility = ToolStripItemVisibility.Never;
+                stripButton_Sign.Visibility = ToolStripItemVisibility.Hide;
+                stripButton_Encrypt.Visibility = ToolStripItemVisibility.Hide;
             }
         }
 

@@ -955,7 +955,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_Save.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_Save, "stripButton_Save");
             this.stripButton_Save.Name = "stripButton_Save";
-            this.stripButton_Save.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_Save.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Save.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_Save.Click += new System.EventHandler(this.stripButton_Save_Click);
             // 
@@ -964,7 +964,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_Spellcheck.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_Spellcheck, "stripButton_Spellcheck");
             this.stripButton_Spellcheck.Name = "stripButton_Spellcheck";
-            this.stripButton_Spellcheck.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_Spellcheck.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Spellcheck.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_Spellcheck.Click += new System.EventHandler(this.stripButton_Spellcheck_Click);
             // 
@@ -973,7 +973,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_Print.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_Print, "stripButton_Print");
             this.stripButton_Print.Name = "stripButton_Print";
-            this.stripButton_Print.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_Print.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Print.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_Print.Click += new System.EventHandler(this.stripButton_Print_Click);
             // 
@@ -985,7 +985,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_Format.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_Format, "stripButton_Format");
             this.stripButton_Format.Name = "stripButton_Format";
-            this.stripButton_Format.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_Format.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Format.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_Format.Click += new System.EventHandler(this.stripButton_Format_Click);
             // 
@@ -1093,21 +1093,21 @@ namespace RenriVel.UI.Forms
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn30Minutes.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn30Minutes";
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn30Minutes, "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn30Minutes");
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn30Minutes.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.ThirtyMinutes;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn30Minutes.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In30Minutes;
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn30Minutes.Click += new System.EventHandler(this.WatchForReplyNotifyTimeChanged);
             // 
             // menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn1Hour
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn1Hour.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn1Hour";
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn1Hour, "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn1Hour");
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn1Hour.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.OneHour;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn1Hour.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In1Hour;
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn1Hour.Click += new System.EventHandler(this.WatchForReplyNotifyTimeChanged);
             // 
             // menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3Hours
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3Hours.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3Hours";
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3Hours, "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3Hours");
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3Hours.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.ThreeHours;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3Hours.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In3Hours;
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3Hours.Click += new System.EventHandler(this.WatchForReplyNotifyTimeChanged);
             // 
             // menuItem_WatchForReply_NotifyWhenNotReplied_NotifyLaterToday
@@ -1128,14 +1128,14 @@ namespace RenriVel.UI.Forms
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3days.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3days";
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3days, "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3days");
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3days.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.ThreeDays;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3days.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.In3Days;
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyIn3days.Click += new System.EventHandler(this.WatchForReplyNotifyTimeChanged);
             // 
             // menuItem_WatchForReply_NotifyWhenNotReplied_NotifyInAWeek
             // 
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyInAWeek.Name = "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyInAWeek";
             resources.ApplyResources(this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyInAWeek, "menuItem_WatchForReply_NotifyWhenNotReplied_NotifyInAWeek");
-            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyInAWeek.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.AWeek;
+            this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyInAWeek.Tag = RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.InAWeek;
             this.menuItem_WatchForReply_NotifyWhenNotReplied_NotifyInAWeek.Click += new System.EventHandler(this.WatchForReplyNotifyTimeChanged);
             // 
             // menuItem_WatchForReply_NotifyWhenNotReplied_NotifyPickDateAndTime
@@ -1391,7 +1391,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_Flag.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_Flag, "stripButton_Flag");
             this.stripButton_Flag.Name = "stripButton_Flag";
-            this.stripButton_Flag.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_Flag.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Flag.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_Flag.Click += new System.EventHandler(this.stripButton_Flag_Click);
             // 
@@ -1401,7 +1401,7 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(this.stripButton_Category, "stripButton_Category");
             this.stripButton_Category.GroupKey = "mail";
             this.stripButton_Category.Name = "stripButton_Category";
-            this.stripButton_Category.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_Category.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Category.CategoriesChanged += new System.EventHandler<RenriVel.UI.Categories.CategoryChangedEventArgs>(this.stripButton_Category_CategoriesChanged);
             // 
             // stripButton_Classification
@@ -1409,7 +1409,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_Classification.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_Classification, "stripButton_Classification");
             this.stripButton_Classification.Name = "stripButton_Classification";
-            this.stripButton_Classification.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_Classification.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Classification.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_Classification.DropDownOpening += new System.ComponentModel.CancelEventHandler(this.menuItem_Main_Message_Classification_DropDownOpening);
             this.stripButton_Classification.DropDownItemClicked += new System.EventHandler<System.Windows.Forms.ToolStripItemClickedEventArgs>(this.menuItem_Main_Message_Classification_DropDownItemClicked);
@@ -1419,7 +1419,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_AddNote.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_AddNote, "stripButton_AddNote");
             this.stripButton_AddNote.Name = "stripButton_AddNote";
-            this.stripButton_AddNote.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_AddNote.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_AddNote.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_AddNote.Click += new System.EventHandler(this.stripButton_AddNote_Click);
             // 
@@ -1428,7 +1428,7 @@ namespace RenriVel.UI.Forms
             this.stripSeparator_Mail2.GroupKey = "mail";
             resources.ApplyResources(this.stripSeparator_Mail2, "stripSeparator_Mail2");
             this.stripSeparator_Mail2.Name = "stripSeparator_Mail2";
-            this.stripSeparator_Mail2.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripSeparator_Mail2.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             // 
             // stripButton_ReceiptRead
             // 
@@ -1436,7 +1436,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_ReceiptRead.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_ReceiptRead, "stripButton_ReceiptRead");
             this.stripButton_ReceiptRead.Name = "stripButton_ReceiptRead";
-            this.stripButton_ReceiptRead.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_ReceiptRead.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_ReceiptRead.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_ReceiptRead.Click += new System.EventHandler(this.stripButton_ReceiptRead_Click);
             // 
@@ -1446,7 +1446,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_ReceiptDelivery.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_ReceiptDelivery, "stripButton_ReceiptDelivery");
             this.stripButton_ReceiptDelivery.Name = "stripButton_ReceiptDelivery";
-            this.stripButton_ReceiptDelivery.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_ReceiptDelivery.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_ReceiptDelivery.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_ReceiptDelivery.Click += new System.EventHandler(this.stripButton_ReceiptDelivery_Click);
             // 
@@ -1455,7 +1455,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_ReplyTo.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_ReplyTo, "stripButton_ReplyTo");
             this.stripButton_ReplyTo.Name = "stripButton_ReplyTo";
-            this.stripButton_ReplyTo.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_ReplyTo.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_ReplyTo.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_ReplyTo.DropDownOpening += new System.ComponentModel.CancelEventHandler(this.stripButton_ReplyTo_DropDownOpening);
             this.stripButton_ReplyTo.DropDownItemClicked += new System.EventHandler<System.Windows.Forms.ToolStripItemClickedEventArgs>(this.ReplyTo_DropDownItemClicked);
@@ -1466,7 +1466,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_Translate.GroupKey = "mail";
             resources.ApplyResources(this.stripButton_Translate, "stripButton_Translate");
             this.stripButton_Translate.Name = "stripButton_Translate";
-            this.stripButton_Translate.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.stripButton_Translate.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.stripButton_Translate.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_Translate.Click += new System.EventHandler(this.stripButton_Translate_Click);
             // 
@@ -1491,13 +1491,13 @@ namespace RenriVel.UI.Forms
             // 
             // toolStripItemsLoader_MailItems
             // 
-            this.toolStripItemsLoader_MailItems.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.toolStripItemsLoader_MailItems.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.toolStripItemsLoader_MailItems.IgnoredGroups = "customize";
             this.toolStripItemsLoader_MailItems.SettingsKey = "toolStripItems_formSendMail";
             // 
             // toolStripItemsLoader_EditorItems
             // 
-            this.toolStripItemsLoader_EditorItems.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
+            this.toolStripItemsLoader_EditorItems.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.toolStripItemsLoader_EditorItems.IgnoredGroups = "customize;mail";
             this.toolStripItemsLoader_EditorItems.SettingsKey = "toolStripItems_HtmlEditor";
             // 

@@ -150,7 +150,7 @@ namespace RenriVel.UI.Forms
 				if (task != null)
 				{
 					if (task.Type == RecurringItemType.Occurrence
-						|| task.Type == RecurringItemType.Exception)
+						|| task.Type == RecurringItemType.Overridden)
 					{
 						if (start == default)
 						{
@@ -169,7 +169,7 @@ namespace RenriVel.UI.Forms
 					{
 						// A master's own Start/End are left untouched here. Only the time zones
 						// are updated for it.
-						if (task.Type != RecurringItemType.Master)
+						if (task.Type != RecurringItemType.Recurring)
 						{
 							task.Start = this.Start;
 							task.End = this.Due;
@@ -206,7 +206,7 @@ namespace RenriVel.UI.Forms
 							task.HasReminder = false;
 							task.NextReminderLocal = reminderDateTime;
 						}
-						else if (task.Type == RecurringItemType.Master)
+						else if (task.Type == RecurringItemType.Recurring)
 						{
 							// For a master, the advance is measured from the recurrence start,
 							// converted to local time. Example: a recurrence start at 09:00 and a
@@ -232,7 +232,7 @@ namespace RenriVel.UI.Forms
 					}
 
 					this.SaveAdditionalReminders(task, start,
-						task.Type == RecurringItemType.Master
+						task.Type == RecurringItemType.Recurring
 							? task.RecurrenceIdTimeZone.ConvertTimeToLocalTimeZone(task.Recurrence!.RecurrenceStart) : task.StartLocal, existingReminder);
 
 					if (this.schedulingChanged)

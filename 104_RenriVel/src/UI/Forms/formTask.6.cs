@@ -101,7 +101,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
         if (formMode != FormMode.Advanced || !supportsAttachments)
         {
             controlAttachments.Visible = toolStripButton_BrowseFiles.Visible = label_Attachments.Visible = false;
-            stripButton_Attachment.Visibility = ToolStripItemVisibility.Hidden;
+            stripButton_Attachment.Visibility = ToolStripItemVisibility.Hide;
             return;
         }
 
@@ -113,7 +113,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
         {
             label_Attachments.Visible = controlAttachments.Visible;
             toolStripButton_BrowseFiles.Visible = false;
-            stripButton_Attachment.Visibility = ToolStripItemVisibility.Visible;
+            stripButton_Attachment.Visibility = ToolStripItemVisibility.Show;
         }
         else
         {
@@ -572,7 +572,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
         // An occurrence or exception cannot be moved alone, so a standalone non-recurring copy is
         // added to the target; a move then removes the original from its source folder.
-        if (task.Type == RecurringItemType.Occurrence || task.Type == RecurringItemType.Exception)
+        if (task.Type == RecurringItemType.Occurrence || task.Type == RecurringItemType.Overridden)
         {
             if (targetFolder == null)
             {

@@ -276,8 +276,8 @@ namespace RenriVel.UI.Forms
             if (!(UIUtils.DesignMode))
             {
                 setFormMode(Program.Settings.TaskDetailShowInAdvancedMode ? FormMode.Advanced : FormMode.Simple);
-                Program.MoveToFolderHistory.SetupMenuItemEvents(menuItem_Menu_Task_MoveToFolder, FolderType.Tasks, f => MoveOrCopyToFolder(f, true));
-                Program.CopyToFolderHistory.SetupMenuItemEvents(menuItem_Menu_Task_CopyToFolder, FolderType.Tasks, f => MoveOrCopyToFolder(f, false));
+                Program.MoveToFolderHistory.SetupMenuItemEvents(menuItem_Menu_Task_MoveToFolder, FolderType.Task, f => MoveOrCopyToFolder(f, true));
+                Program.CopyToFolderHistory.SetupMenuItemEvents(menuItem_Menu_Task_CopyToFolder, FolderType.Task, f => MoveOrCopyToFolder(f, false));
                 
                 // QuickText sada
                 stripButton_QuickTexts.ImageList = MultiResImageResources.Quicktext;
@@ -343,7 +343,7 @@ namespace RenriVel.UI.Forms
             {
                 // The folder parameter is replaced by a folder that holds tasks. Everything below
                 // uses the substitute, and a null folder leaves the reminder unset.
-                folder = AccountUtils.GetSubstituteFolder(folder, FolderType.Tasks);
+                folder = AccountUtils.GetSubstituteFolder(folder, FolderType.Task);
             }
 
             // This marks a form built for a new task rather than for an existing TaskItem.

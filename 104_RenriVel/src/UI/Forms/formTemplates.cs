@@ -103,7 +103,7 @@ namespace RenriVel.UI.Forms
 
 				if (!FormQRExport.QRExportAvailable)
 				{
-					stripButton_QRExport.Visibility = ToolStripItemVisibility.Collapsed;
+					stripButton_QRExport.Visibility = ToolStripItemVisibility.Hide;
 				}
 			}
 

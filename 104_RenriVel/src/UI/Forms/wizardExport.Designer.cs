@@ -538,7 +538,7 @@ namespace RenriVel.UI.Forms
 			this.controlNoteFolders1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.controlNoteFolders1.CategoryTypes = RenriVel.Storage.Application.ItemType.Note;
 			this.controlNoteFolders1.CheckSubfolders = true;
-			this.controlNoteFolders1.DefaultFolderType = RenriVel.Storage.Application.FolderType.Notes;
+			this.controlNoteFolders1.DefaultFolderType = RenriVel.Storage.Application.FolderType.Note;
 			this.controlNoteFolders1.FilterFolderType = true;
 			this.controlNoteFolders1.HideSelection = false;
 			this.controlNoteFolders1.Name = "controlNoteFolders1";
@@ -590,7 +590,7 @@ namespace RenriVel.UI.Forms
 			this.controlEventFolders1.AllowRoundedCorners = true;
 			this.controlEventFolders1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.controlEventFolders1.CheckSubfolders = true;
-			this.controlEventFolders1.DefaultFolderType = RenriVel.Storage.Application.FolderType.Calendar;
+			this.controlEventFolders1.DefaultFolderType = RenriVel.Storage.Application.FolderType.Event;
 			resources.ApplyResources(this.controlEventFolders1, "controlEventFolders1");
 			this.controlEventFolders1.FilterFolderType = true;
 			this.controlEventFolders1.HideSelection = false;
@@ -641,7 +641,7 @@ namespace RenriVel.UI.Forms
 			this.controlTaskFolders1.AllowRoundedCorners = true;
 			this.controlTaskFolders1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.controlTaskFolders1.CheckSubfolders = true;
-			this.controlTaskFolders1.DefaultFolderType = RenriVel.Storage.Application.FolderType.Tasks;
+			this.controlTaskFolders1.DefaultFolderType = RenriVel.Storage.Application.FolderType.Task;
 			resources.ApplyResources(this.controlTaskFolders1, "controlTaskFolders1");
 			this.controlTaskFolders1.FilterFolderType = true;
 			this.controlTaskFolders1.HideSelection = false;
@@ -693,7 +693,7 @@ namespace RenriVel.UI.Forms
 			this.controlContactFolders1.AllowRoundedCorners = true;
 			this.controlContactFolders1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.controlContactFolders1.CheckSubfolders = true;
-			this.controlContactFolders1.DefaultFolderType = RenriVel.Storage.Application.FolderType.Contacts;
+			this.controlContactFolders1.DefaultFolderType = RenriVel.Storage.Application.FolderType.Contact;
 			resources.ApplyResources(this.controlContactFolders1, "controlContactFolders1");
 			this.controlContactFolders1.FilterFolderType = true;
 			this.controlContactFolders1.HideSelection = false;

@@ -436,7 +436,7 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 
-				this.exporter = new VcfExport(checkedFolders, ItemExportType.Separately, this.text_vcf_DestinationDir.Text);
+				this.exporter = new VcfExport(checkedFolders, ItemExportType.SeparatedFiles, this.text_vcf_DestinationDir.Text);
 			}
 			else
 			{
@@ -455,7 +455,7 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 
-				this.exporter = new VcfExport(checkedFolders, ItemExportType.AsSingleFile, this.text_vcf_DestinationFile.Text);
+				this.exporter = new VcfExport(checkedFolders, ItemExportType.SingleFile, this.text_vcf_DestinationFile.Text);
 			}
 		}
 
@@ -575,7 +575,7 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 
-				this.exporter = new IcsExport<RenriVel.Storage.Application.Task.TaskItem>(checkedFolders, ItemExportType.Separately, this.text_tasks_DestinationDir.Text);
+				this.exporter = new IcsExport<RenriVel.Storage.Application.Task.TaskItem>(checkedFolders, ItemExportType.SeparatedFiles, this.text_tasks_DestinationDir.Text);
 			}
 			else
 			{
@@ -592,7 +592,7 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 
-				this.exporter = new IcsExport<RenriVel.Storage.Application.Task.TaskItem>(checkedFolders, ItemExportType.AsSingleFile, this.text_tasks_DestinationFile.Text);
+				this.exporter = new IcsExport<RenriVel.Storage.Application.Task.TaskItem>(checkedFolders, ItemExportType.SingleFile, this.text_tasks_DestinationFile.Text);
 			}
 		}
 
@@ -684,7 +684,7 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 
-				this.exporter = new IcsExport<RenriVel.Storage.Application.Event.EventItem>(checkedFolders, ItemExportType.Separately, this.text_events_DestinationDir.Text);
+				this.exporter = new IcsExport<RenriVel.Storage.Application.Event.EventItem>(checkedFolders, ItemExportType.SeparatedFiles, this.text_events_DestinationDir.Text);
 			}
 			else
 			{
@@ -701,7 +701,7 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 
-				this.exporter = new IcsExport<RenriVel.Storage.Application.Event.EventItem>(checkedFolders, ItemExportType.AsSingleFile, this.text_events_DestinationFile.Text);
+				this.exporter = new IcsExport<RenriVel.Storage.Application.Event.EventItem>(checkedFolders, ItemExportType.SingleFile, this.text_events_DestinationFile.Text);
 			}
 		}
 
@@ -752,7 +752,7 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 
-				this.exporter = new NoteExport(checkedFolders, ItemExportType.Separately, this.text_notes_DestinationDir.Text);
+				this.exporter = new NoteExport(checkedFolders, ItemExportType.SeparatedFiles, this.text_notes_DestinationDir.Text);
 			}
 			else
 			{
@@ -769,7 +769,7 @@ namespace RenriVel.UI.Forms
 					return;
 				}
 
-				this.exporter = new NoteExport(checkedFolders, ItemExportType.AsSingleFile, this.text_notes_DestinationFile.Text);
+				this.exporter = new NoteExport(checkedFolders, ItemExportType.SingleFile, this.text_notes_DestinationFile.Text);
 			}
 		}
 

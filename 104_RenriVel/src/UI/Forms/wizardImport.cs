@@ -242,7 +242,7 @@ namespace RenriVel.UI.Forms
 					// With no folder picked, the import goes to the first local folder flagged
 					// Inbox. FirstOrDefault yields null if there is none.
 					importerJob = new ImporterJob(UI_base.Import, (Importer) folderImporter,
-						new DesktopUIImportTarget(new ImportTargetFolder(selectedMailFolder ?? RenriVel.Program.AccountManager.LocalFolders.Subfolders.FirstOrDefault(x => x.Type.HasFlag(FolderType.Inbox)))));
+						new DesktopUIImportTarget(new ImportTargetFolder(selectedMailFolder ?? RenriVel.Program.AccountManager.LocalFolders.Subfolders.FirstOrDefault(x => x.Type.HasFlag(FolderType.Mail)))));
 				}
 				else if (radio_WindowsMailSelectFolder_DefaultFolders.Checked)
 				{
@@ -434,19 +434,19 @@ namespace RenriVel.UI.Forms
 
 				switch (subdir.FolderType)
 				{
-					case FolderType.Contacts:
+					case FolderType.Contact:
 						iconIndex = (int)CustomIcons.Contacts;
 						break;
 
-					case FolderType.Calendar:
+					case FolderType.Event:
 						iconIndex = (int)CustomIcons.Calendar;
 						break;
 
-					case FolderType.Tasks:
+					case FolderType.Task:
 						iconIndex = (int)CustomIcons.Tasks;
 						break;
 
-					case FolderType.Notes:
+					case FolderType.Note:
 						iconIndex = (int)CustomIcons.Notes;
 						break;
 				}
@@ -502,7 +502,7 @@ namespace RenriVel.UI.Forms
 
 					var col_Mails = new DataGridColumn(Resources.UI.Forms.Messages, 25)
 					{
-						Image = icon, DisplayMode = DataGridColumn.DisplayModeType.Image
+						Image = icon, DisplayMode = DataGridColumn.DisplayModeType.ImageOnly
 					};
 
 					col_Mails.SetBindingImage<UIImportAccount>(item => item.ImportMails, icon);
@@ -525,7 +525,7 @@ namespace RenriVel.UI.Forms
 
 					var col_Calendar = new DataGridColumn(Resources.UI.Forms.Calendar, 25)
 					{
-						Image = icon, DisplayMode = DataGridColumn.DisplayModeType.Image
+						Image = icon, DisplayMode = DataGridColumn.DisplayModeType.ImageOnly
 					};
 
 					col_Calendar.SetBindingImage<UIImportAccount>(item => item.ImportCalendars, icon);
@@ -548,7 +548,7 @@ namespace RenriVel.UI.Forms
 
 					var col_Contacts = new DataGridColumn(Resources.UI.Forms.Contacts, 25)
 					{
-						Image = icon, DisplayMode = DataGridColumn.DisplayModeType.Image
+						Image = icon, DisplayMode = DataGridColumn.DisplayModeType.ImageOnly
 					};
 
 					col_Contacts.SetBindingImage<UIImportAccount>(item => item.ImportContacts, icon);
@@ -602,7 +602,7 @@ namespace RenriVel.UI.Forms
 		{
 			// The expand mask starts at Inbox and adds the type of every checked top-level source
 			// folder, so the picker opens the matching local folders.
-			FolderType expandType = FolderType.Inbox;
+			FolderType expandType = FolderType.Mail;
 
 			if (folderImporter != null)
 			{
@@ -675,7 +675,7 @@ namespace RenriVel.UI.Forms
 			{
 				text_WindowsMailSelectFolder_SpecificFolder.Text =
 					(RenriVel.Program
-						.AccountManager.LocalFolders.Subfolders.FirstOrDefault(x => x.Type.HasFlag(FolderType.Inbox)))?.DisplayName ?? string.Empty;
+						.AccountManager.LocalFolders.Subfolders.FirstOrDefault(x => x.Type.HasFlag(FolderType.Mail)))?.DisplayName ?? string.Empty;
 			}
 		}
 		

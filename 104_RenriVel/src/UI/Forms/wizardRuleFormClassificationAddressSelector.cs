@@ -166,9 +166,9 @@ namespace RenriVel.UI.Forms
 				TopMost = false;
 
 				stripButton_ActionButton.Click += StripButton_ActionButton_Click;
-				stripButton_Export.Visibility = ToolStripItemVisibility.Hidden;
+				stripButton_Export.Visibility = ToolStripItemVisibility.Hide;
 				stripButton_Export.Visible = false;
-				stripButton_Import.Visibility = ToolStripItemVisibility.Hidden;
+				stripButton_Import.Visibility = ToolStripItemVisibility.Hide;
 				stripButton_Import.Visible = false;
 			}
 		}

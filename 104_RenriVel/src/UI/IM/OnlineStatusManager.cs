@@ -133,12 +133,12 @@ namespace RenriVel.UI.IM
             typingImageList.AddImage(delegate { return OnlineStatus.Typing_128; }, ImageListSize.Size128x128);
 
             // Snoozed and Unknown get no list of their own, so they show the Offline images.
-            onlineImageLists.Add((int)IMOnlineStatus.Free, onlineImageList);
+            onlineImageLists.Add((int)IMOnlineStatus.Online, onlineImageList);
             onlineImageLists.Add((int)IMOnlineStatus.Offline, offlineImageList);
             onlineImageLists.Add((int)IMOnlineStatus.Away, awayImageList);
-            onlineImageLists.Add((int)IMOnlineStatus.DND, dndImageList);
-            onlineImageLists.Add((int)IMOnlineStatus.Notavailable, naImageList);
-            onlineImageLists.Add((int)IMOnlineStatus.Unauthorized, unauthorizedImageList);
+            onlineImageLists.Add((int)IMOnlineStatus.DoNotDisturb, dndImageList);
+            onlineImageLists.Add((int)IMOnlineStatus.NotAvailable, naImageList);
+            onlineImageLists.Add((int)IMOnlineStatus.NotAuthorized, unauthorizedImageList);
             onlineImageLists.Add((int)IMOnlineStatus.FreeForChat, freeForChatImageList);
         }
 
@@ -230,7 +230,7 @@ namespace RenriVel.UI.IM
                 var onlineStatus = imAccount.GetUinOnlineStatus(im);
                 // Snoozed takes priority over the reported status. It maps to the Offline images
                 // because no Snoozed list is registered.
-                return GetOnlineStatusImageList(onlineStatus.Snoozed ? IMOnlineStatus.Snoozed : onlineStatus.Status);
+                return GetOnlineStatusImageList(onlineStatus.Snoozed ? IMOnlineStatus.Snooze : onlineStatus.Status);
             }
             return GetOnlineStatusImageList(IMOnlineStatus.Unknown);
         }
@@ -273,14 +273,14 @@ namespace RenriVel.UI.IM
         {
             switch (status)
             {
-                case IMOnlineStatus.Free:
+                case IMOnlineStatus.Online:
                 case IMOnlineStatus.FreeForChat:
                     return Color.FromArgb(0x88, 0xBF, 0x2E);
                 case IMOnlineStatus.Away:
                     return Color.FromArgb(0xFF, 0xCD, 0x25);
-                case IMOnlineStatus.Notavailable:
+                case IMOnlineStatus.NotAvailable:
                     return Color.FromArgb(0xFF, 0x63, 0x25);
-                case IMOnlineStatus.DND:
+                case IMOnlineStatus.DoNotDisturb:
                     return Color.FromArgb(0xFA, 0x4D, 0x34);
                 default:
                     return Color.FromArgb(0xAA, 0xAA, 0xAA);

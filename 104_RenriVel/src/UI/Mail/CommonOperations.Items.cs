@@ -151,7 +151,7 @@ namespace RenriVel.UI.Mail
         {
             ImageList image = mail.IsUnread ? MultiResImageResources.Unread
                 : mail.Flags.HasFlag(MailFlags.Forwarded) ? MultiResImageResources.Forward
-                : mail.Flags.HasFlag(MailFlags.Answered) ? MultiResImageResources.Reply
+                : mail.Flags.HasFlag(MailFlags.RepliedTo) ? MultiResImageResources.Reply
                 : MultiResImageResources.Read;
             return image.GetSuitableImageForSize(size);
         }
@@ -166,7 +166,7 @@ namespace RenriVel.UI.Mail
                 return MultiResImageResources.Unread.GetSuitableImageForSize(size);
 
             ImageList image = mail.Flags.HasFlag(MailFlags.Forwarded) ? MultiResImageResources.Forward
-                : mail.Flags.HasFlag(MailFlags.Answered) ? MultiResImageResources.Reply
+                : mail.Flags.HasFlag(MailFlags.RepliedTo) ? MultiResImageResources.Reply
                 : MultiResImageResources.Read;
             return image.GetSuitableImageForSizeRecolored(null, size, Color.Black, tintColor);
         }

@@ -107,22 +107,22 @@ public class PlatformVariableContainer : VariableContainer
         // Date placeholders read DateTime.Now each time they are resolved, so recipients in a long
         // send can get different values. They do not depend on the recipient, and SupportsFallback
         // is off.
-        DateVariable = new Variable("Date", () => Resources.UI.MassMail.Date, DateCategory, o => DateTimeUtils.ToShortDateString(DateTime.Now), VariableType.Variable)
+        DateVariable = new Variable("Date", () => Resources.UI.MassMail.Date, DateCategory, o => DateTimeUtils.ToShortDateString(DateTime.Now), VariableType.General)
         {
             SupportsFallback = false
         };
-        LongDateVariable = new Variable("Long Date", () => Resources.UI.MassMail.LongDate, DateCategory, o => DateTimeUtils.DateTimeToShortDate(DateTime.Now), VariableType.Variable)
+        LongDateVariable = new Variable("Long Date", () => Resources.UI.MassMail.LongDate, DateCategory, o => DateTimeUtils.DateTimeToShortDate(DateTime.Now), VariableType.General)
         {
             SupportsFallback = false
         };
         // The "g" format gives the culture's general short date and short time.
-        DateTimeVariable = new Variable("Date and Time", () => Resources.UI.MassMail.DateAndTime, DateCategory, o => DateTimeUtils.ToSafeString(DateTime.Now, "g"), VariableType.Variable)
+        DateTimeVariable = new Variable("Date and Time", () => Resources.UI.MassMail.DateAndTime, DateCategory, o => DateTimeUtils.ToSafeString(DateTime.Now, "g"), VariableType.General)
         {
             SupportsFallback = false
         };
         // This resolver takes a second key argument, unlike the single-argument date resolvers;
         // the key is not used.
-        MonthVariable = new Variable("month", () => Resources.UI.MassMail.Month, DateCategory, (o, key) => DateTimeUtils.ToSafeString(DateTime.Now, "MMMM"), VariableType.Variable)
+        MonthVariable = new Variable("month", () => Resources.UI.MassMail.Month, DateCategory, (o, key) => DateTimeUtils.ToSafeString(DateTime.Now, "MMMM"), VariableType.General)
         {
             SupportsFallback = false
         };
@@ -139,7 +139,7 @@ public class PlatformVariableContainer : VariableContainer
 
             var recipient = o as MailAddress;
             return recipient?.Name;
-        }, VariableType.RecipientSpecificVariable);
+        }, VariableType.RecipientSpecific);
         FirstNameVariable = new Variable("Given Name", () => Resources.UI.MassMail.GivenName, ContactCategory, o =>
         {
             var contact = o as ContactItem;
@@ -159,8 +159,8 @@ public class PlatformVariableContainer : VariableContainer
             }
 
             return null;
-        }, VariableType.RecipientSpecificVariable);
-        MiddleNameVariable = new Variable("Middle Name", () => Resources.UI.MassMail.MiddleName, ContactCategory, o => GetContactValue(o, c => c.Name.MiddleName), VariableType.RecipientSpecificVariable);
+        }, VariableType.RecipientSpecific);
+        MiddleNameVariable = new Variable("Middle Name", () => Resources.UI.MassMail.MiddleName, ContactCategory, o => GetContactValue(o, c => c.Name.MiddleName), VariableType.RecipientSpecific);
         SurnameVariable = new Variable("Surname", () => Resources.UI.MassMail.Surname, ContactCategory, o =>
         {
             var contact = o as ContactItem;
@@ -179,21 +179,21 @@ public class PlatformVariableContainer : VariableContainer
             }
 
             return null;
-        }, VariableType.RecipientSpecificVariable);
-        NicknameVariable = new Variable("Nickname", () => Resources.UI.MassMail.Nickname, ContactCategory, o => GetContactValue(o, c => c.Name.NickName), VariableType.RecipientSpecificVariable);
-        SalutationVariable = new Variable("Salutation", () => Resources.UI.MassMail.Salutation, ContactCategory, o => GetContactValue(o, c => c.Name.Salutation), VariableType.RecipientSpecificVariable);
-        PrefixVariable = new Variable("Prefix", () => Resources.UI.MassMail.Prefix, ContactCategory, o => GetContactValue(o, c => c.Name.Prefix), VariableType.RecipientSpecificVariable);
-        SuffixVariable = new Variable("Suffix", () => Resources.UI.MassMail.Suffix, ContactCategory, o => GetContactValue(o, c => c.Name.Suffix), VariableType.RecipientSpecificVariable);
-        TitleVariable = new Variable("Job Title", () => Resources.UI.MassMail.Title, ContactCategory, o => GetContactValue(o, c => c.Title), VariableType.RecipientSpecificVariable);
-        CompanyVariable = new Variable("Company", () => Resources.UI.MassMail.Company, ContactCategory, o => GetContactValue(o, c => c.Organization), VariableType.RecipientSpecificVariable);
-        DepartmentVariable = new Variable("Department", () => Resources.UI.MassMail.Department, ContactCategory, o => GetContactValue(o, c => c.Department), VariableType.RecipientSpecificVariable);
-        ProfessionVariable = new Variable("Profession", () => Resources.UI.MassMail.Profession, ContactCategory, o => GetContactValue(o, c => c.Profession), VariableType.RecipientSpecificVariable);
-        OfficeVariable = new Variable("Office", () => Resources.UI.MassMail.Office, ContactCategory, o => GetContactValue(o, c => c.Office), VariableType.RecipientSpecificVariable);
-        ManagerNameVariable = new Variable("Manager Name", () => Resources.UI.MassMail.ManagerName, ContactCategory, o => GetContactValue(o, c => c.ManagersName), VariableType.RecipientSpecificVariable);
-        ManagerPhoneVariable = new Variable("Manager Phone", () => Resources.UI.MassMail.ManagerPhone, ContactCategory, o => GetContactValue(o, c => c.ManagersPhone), VariableType.RecipientSpecificVariable);
-        ReferredByVariable = new Variable("Referred By", () => Resources.UI.MassMail.ReferredBy, ContactCategory, o => GetContactValue(o, c => c.ReferredBy), VariableType.RecipientSpecificVariable);
-        BankAccountVariable = new Variable("Bank Account", () => Resources.UI.MassMail.BankAccount, ContactCategory, o => GetContactValue(o, c => c.BankAccount), VariableType.RecipientSpecificVariable);
-        NotesVariable = new Variable("Notes", () => Resources.UI.MassMail.Notes, ContactCategory, o => GetContactValue(o, c => c.Comment), VariableType.RecipientSpecificVariable);
+        }, VariableType.RecipientSpecific);
+        NicknameVariable = new Variable("Nickname", () => Resources.UI.MassMail.Nickname, ContactCategory, o => GetContactValue(o, c => c.Name.NickName), VariableType.RecipientSpecific);
+        SalutationVariable = new Variable("Salutation", () => Resources.UI.MassMail.Salutation, ContactCategory, o => GetContactValue(o, c => c.Name.Salutation), VariableType.RecipientSpecific);
+        PrefixVariable = new Variable("Prefix", () => Resources.UI.MassMail.Prefix, ContactCategory, o => GetContactValue(o, c => c.Name.Prefix), VariableType.RecipientSpecific);
+        SuffixVariable = new Variable("Suffix", () => Resources.UI.MassMail.Suffix, ContactCategory, o => GetContactValue(o, c => c.Name.Suffix), VariableType.RecipientSpecific);
+        TitleVariable = new Variable("Job Title", () => Resources.UI.MassMail.Title, ContactCategory, o => GetContactValue(o, c => c.Title), VariableType.RecipientSpecific);
+        CompanyVariable = new Variable("Company", () => Resources.UI.MassMail.Company, ContactCategory, o => GetContactValue(o, c => c.Organization), VariableType.RecipientSpecific);
+        DepartmentVariable = new Variable("Department", () => Resources.UI.MassMail.Department, ContactCategory, o => GetContactValue(o, c => c.Department), VariableType.RecipientSpecific);
+        ProfessionVariable = new Variable("Profession", () => Resources.UI.MassMail.Profession, ContactCategory, o => GetContactValue(o, c => c.Profession), VariableType.RecipientSpecific);
+        OfficeVariable = new Variable("Office", () => Resources.UI.MassMail.Office, ContactCategory, o => GetContactValue(o, c => c.Office), VariableType.RecipientSpecific);
+        ManagerNameVariable = new Variable("Manager Name", () => Resources.UI.MassMail.ManagerName, ContactCategory, o => GetContactValue(o, c => c.ManagersName), VariableType.RecipientSpecific);
+        ManagerPhoneVariable = new Variable("Manager Phone", () => Resources.UI.MassMail.ManagerPhone, ContactCategory, o => GetContactValue(o, c => c.ManagersPhone), VariableType.RecipientSpecific);
+        ReferredByVariable = new Variable("Referred By", () => Resources.UI.MassMail.ReferredBy, ContactCategory, o => GetContactValue(o, c => c.ReferredBy), VariableType.RecipientSpecific);
+        BankAccountVariable = new Variable("Bank Account", () => Resources.UI.MassMail.BankAccount, ContactCategory, o => GetContactValue(o, c => c.BankAccount), VariableType.RecipientSpecific);
+        NotesVariable = new Variable("Notes", () => Resources.UI.MassMail.Notes, ContactCategory, o => GetContactValue(o, c => c.Comment), VariableType.RecipientSpecific);
         // Birthday belongs to the date category but is still recipient-specific, so it is included
         // in RecipientSpecificVariables.
         BirthdayVariable = new Variable("Birthday", () => Resources.UI.MassMail.Birthday, DateCategory, o =>
@@ -213,27 +213,27 @@ public class PlatformVariableContainer : VariableContainer
             }
 
             return FormatBirthday(contact.Birthday);
-        }, VariableType.RecipientSpecificVariable);
-        WebpageVariable = new Variable("Webpage", () => Resources.UI.MassMail.Webpage, ContactCategory, o => GetContactValue(o, c => c.WebPage), VariableType.RecipientSpecificVariable);
-        Webpage2Variable = new Variable("Webpage2", () => Resources.UI.MassMail.Webpage2, ContactCategory, o => GetContactValue(o, c => c.WebPage2), VariableType.RecipientSpecificVariable);
+        }, VariableType.RecipientSpecific);
+        WebpageVariable = new Variable("Webpage", () => Resources.UI.MassMail.Webpage, ContactCategory, o => GetContactValue(o, c => c.WebPage), VariableType.RecipientSpecific);
+        Webpage2Variable = new Variable("Webpage2", () => Resources.UI.MassMail.Webpage2, ContactCategory, o => GetContactValue(o, c => c.WebPage2), VariableType.RecipientSpecific);
         // Only the first address with purpose "HOME_1" is used. A contact with no such address
         // yields an empty string, while a non-contact recipient yields null, so callers can tell
         // "contact without address" from "not a contact".
-        HomeAddressVariable = new Variable("Home Address", () => Resources.UI.MassMail.HomeAddress, AddressCategory, (o, key) => o is ContactItem contact ? contact.Addresses.Where(a => a.Purpose == "HOME_1").Select(a => a.ToString(false)).FirstOrDefault() ?? string.Empty : null, VariableType.RecipientSpecificVariable);
+        HomeAddressVariable = new Variable("Home Address", () => Resources.UI.MassMail.HomeAddress, AddressCategory, (o, key) => o is ContactItem contact ? contact.Addresses.Where(a => a.Purpose == "HOME_1").Select(a => a.ToString(false)).FirstOrDefault() ?? string.Empty : null, VariableType.RecipientSpecific);
         // Same lookup as the multi-line home address, but ToString(true) asks for the single-line
         // form. Keep the purpose string in step with the variable above.
-        HomeAddressVariableSingleline = new Variable("Home Address Singleline", () => Resources.UI.MassMail.HomeAddress_Singleline, AddressCategory, (o, key) => o is ContactItem contact ? contact.Addresses.Where(a => a.Purpose == "HOME_1").Select(a => a.ToString(true)).FirstOrDefault() ?? string.Empty : null, VariableType.RecipientSpecificVariable);
+        HomeAddressVariableSingleline = new Variable("Home Address Singleline", () => Resources.UI.MassMail.HomeAddress_Singleline, AddressCategory, (o, key) => o is ContactItem contact ? contact.Addresses.Where(a => a.Purpose == "HOME_1").Select(a => a.ToString(true)).FirstOrDefault() ?? string.Empty : null, VariableType.RecipientSpecific);
         // Only the first "WORK_1" address is used. A contact without one yields an empty string,
         // and anything that is not a contact yields null.
-        WorkAddressVariable = new Variable("Work Address", () => Resources.UI.MassMail.WorkAddress, AddressCategory, (o, key) => o is ContactItem contact ? contact.Addresses.Where(a => a.Purpose == "WORK_1").Select(a => a.ToString(false)).FirstOrDefault() ?? string.Empty : null, VariableType.RecipientSpecificVariable);
-        WorkAddressVariableSingleline = new Variable("Work Address Singleline", () => Resources.UI.MassMail.WorkAddress_Singleline, AddressCategory, (o, key) => o is ContactItem contact ? contact.Addresses.Where(a => a.Purpose == "WORK_1").Select(a => a.ToString(true)).FirstOrDefault() ?? string.Empty : null, VariableType.RecipientSpecificVariable);
+        WorkAddressVariable = new Variable("Work Address", () => Resources.UI.MassMail.WorkAddress, AddressCategory, (o, key) => o is ContactItem contact ? contact.Addresses.Where(a => a.Purpose == "WORK_1").Select(a => a.ToString(false)).FirstOrDefault() ?? string.Empty : null, VariableType.RecipientSpecific);
+        WorkAddressVariableSingleline = new Variable("Work Address Singleline", () => Resources.UI.MassMail.WorkAddress_Singleline, AddressCategory, (o, key) => o is ContactItem contact ? contact.Addresses.Where(a => a.Purpose == "WORK_1").Select(a => a.ToString(true)).FirstOrDefault() ?? string.Empty : null, VariableType.RecipientSpecific);
         // These read the contact's WorkAddress object directly, not the "WORK_1" entry in
         // Addresses used by the whole-address placeholders.
-        WorkStreetVariable = new Variable("Work Street", () => Resources.UI.MassMail.WorkStreet, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.Street), VariableType.RecipientSpecificVariable);
-        WorkCityVariable = new Variable("Work City", () => Resources.UI.MassMail.WorkCity, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.City), VariableType.RecipientSpecificVariable);
-        WorkCountyVariable = new Variable("Work County", () => Resources.UI.MassMail.WorkCounty, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.County), VariableType.RecipientSpecificVariable);
-        WorkZipVariable = new Variable("Work ZIP", () => Resources.UI.MassMail.WorkZip, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.Zip), VariableType.RecipientSpecificVariable);
-        WorkCountryVariable = new Variable("Work Country", () => Resources.UI.MassMail.WorkCountry, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.Country), VariableType.RecipientSpecificVariable);
+        WorkStreetVariable = new Variable("Work Street", () => Resources.UI.MassMail.WorkStreet, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.Street), VariableType.RecipientSpecific);
+        WorkCityVariable = new Variable("Work City", () => Resources.UI.MassMail.WorkCity, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.City), VariableType.RecipientSpecific);
+        WorkCountyVariable = new Variable("Work County", () => Resources.UI.MassMail.WorkCounty, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.County), VariableType.RecipientSpecific);
+        WorkZipVariable = new Variable("Work ZIP", () => Resources.UI.MassMail.WorkZip, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.Zip), VariableType.RecipientSpecific);
+        WorkCountryVariable = new Variable("Work Country", () => Resources.UI.MassMail.WorkCountry, AddressCategory, o => GetContactValue(o, c => c.WorkAddress.Country), VariableType.RecipientSpecific);
         MailAddressVariable = new Variable("Email Address", () => Resources.UI.MassMail.EmailAddress, EmailCatetegory, o =>
         {
             // A plain address is checked before a contact, so for MailAddress recipients the typed
@@ -251,17 +251,17 @@ public class PlatformVariableContainer : VariableContainer
             }
 
             return null;
-        }, VariableType.RecipientSpecificVariable)
+        }, VariableType.RecipientSpecific)
         {
             // Fallback is disabled for the e-mail placeholders, matching the date placeholders
             // above.
             SupportsFallback = false
         };
-        WorkMailAddressVariable = new Variable("Work Email Address", () => Resources.UI.MassMail.WorkEmailAddress, EmailCatetegory, o => GetContactValue(o, c => c.WorkEmailAddress), VariableType.RecipientSpecificVariable)
+        WorkMailAddressVariable = new Variable("Work Email Address", () => Resources.UI.MassMail.WorkEmailAddress, EmailCatetegory, o => GetContactValue(o, c => c.WorkEmailAddress), VariableType.RecipientSpecific)
         {
             SupportsFallback = false
         };
-        HomeMailAddressVariable = new Variable("Home Email Address", () => Resources.UI.MassMail.HomeEmail, EmailCatetegory, o => GetContactValue(o, c => c.HomeEmailAddress), VariableType.RecipientSpecificVariable)
+        HomeMailAddressVariable = new Variable("Home Email Address", () => Resources.UI.MassMail.HomeEmail, EmailCatetegory, o => GetContactValue(o, c => c.HomeEmailAddress), VariableType.RecipientSpecific)
         {
             SupportsFallback = false
         };
@@ -289,19 +289,19 @@ public class PlatformVariableContainer : VariableContainer
             }
 
             return purpose;
-        }, VariableType.RecipientSpecificVariable)
+        }, VariableType.RecipientSpecific)
         {
             SupportsFallback = false
         };
-        MobilePhoneVariable = new Variable("Mobile Phone", () => Resources.UI.MassMail.MobilePhone, PhoneCategory, o => GetContactValue(o, c => c.MobilePhone), VariableType.RecipientSpecificVariable);
-        HomePhoneVariable = new Variable("Home Phone", () => Resources.UI.MassMail.HomePhone, PhoneCategory, o => GetContactValue(o, c => c.HomePhone), VariableType.RecipientSpecificVariable);
-        WorkPhoneVariable = new Variable("Work Phone", () => Resources.UI.MassMail.WorkPhone, PhoneCategory, o => GetContactValue(o, c => c.WorkPhone), VariableType.RecipientSpecificVariable);
-        FaxWorkVariable = new Variable("Fax", () => Resources.UI.MassMail.WorkFax, PhoneCategory, o => GetContactValue(o, c => c.FaxWork), VariableType.RecipientSpecificVariable);
-        HomeFaxVariable = new Variable("Home Fax", () => Resources.UI.MassMail.HomeFax, PhoneCategory, o => GetContactValue(o, c => c.HomeFax), VariableType.RecipientSpecificVariable);
-        CompanyPhoneVariable = new Variable("Company Phone", () => Resources.UI.MassMail.CompanyPhone, PhoneCategory, o => GetContactValue(o, c => c.CompanyPhone), VariableType.RecipientSpecificVariable);
-        FreeBusyUrlVariable = new Variable("Freebusy URL", () => Resources.UI.MassMail.FreeBusyURL, ContactCategory, o => GetContactValue(o, c => c.FreeBusyURL), VariableType.RecipientSpecificVariable);
-        CalendarUriVariable = new Variable("Calendar URI", () => Resources.UI.MassMail.CalendarURI, ContactCategory, o => GetContactValue(o, c => c.CalendarURI), VariableType.RecipientSpecificVariable);
-        CalendarRequestUriVariable = new Variable("Calendar Request URI", () => Resources.UI.MassMail.CalendarRequestURI, ContactCategory, o => GetContactValue(o, c => c.CalendarRequestURI), VariableType.RecipientSpecificVariable);
+        MobilePhoneVariable = new Variable("Mobile Phone", () => Resources.UI.MassMail.MobilePhone, PhoneCategory, o => GetContactValue(o, c => c.MobilePhone), VariableType.RecipientSpecific);
+        HomePhoneVariable = new Variable("Home Phone", () => Resources.UI.MassMail.HomePhone, PhoneCategory, o => GetContactValue(o, c => c.HomePhone), VariableType.RecipientSpecific);
+        WorkPhoneVariable = new Variable("Work Phone", () => Resources.UI.MassMail.WorkPhone, PhoneCategory, o => GetContactValue(o, c => c.WorkPhone), VariableType.RecipientSpecific);
+        FaxWorkVariable = new Variable("Fax", () => Resources.UI.MassMail.WorkFax, PhoneCategory, o => GetContactValue(o, c => c.FaxWork), VariableType.RecipientSpecific);
+        HomeFaxVariable = new Variable("Home Fax", () => Resources.UI.MassMail.HomeFax, PhoneCategory, o => GetContactValue(o, c => c.HomeFax), VariableType.RecipientSpecific);
+        CompanyPhoneVariable = new Variable("Company Phone", () => Resources.UI.MassMail.CompanyPhone, PhoneCategory, o => GetContactValue(o, c => c.CompanyPhone), VariableType.RecipientSpecific);
+        FreeBusyUrlVariable = new Variable("Freebusy URL", () => Resources.UI.MassMail.FreeBusyURL, ContactCategory, o => GetContactValue(o, c => c.FreeBusyURL), VariableType.RecipientSpecific);
+        CalendarUriVariable = new Variable("Calendar URI", () => Resources.UI.MassMail.CalendarURI, ContactCategory, o => GetContactValue(o, c => c.CalendarURI), VariableType.RecipientSpecific);
+        CalendarRequestUriVariable = new Variable("Calendar Request URI", () => Resources.UI.MassMail.CalendarRequestURI, ContactCategory, o => GetContactValue(o, c => c.CalendarRequestURI), VariableType.RecipientSpecific);
         // This order is the order AllVariables exposes. Every field created above must be added
         // here, or it will not be offered in the template editor.
         allVariables =
@@ -357,7 +357,7 @@ public class PlatformVariableContainer : VariableContainer
         // Evaluated lazily by LINQ, so each enumeration re-filters allVariables. The result always
         // matches the list built just above, because allVariables is readonly and never changed
         // after construction.
-        recipientSpecificVariables = allVariables.Where(v => v.VariableType == VariableType.RecipientSpecificVariable);
+        recipientSpecificVariables = allVariables.Where(v => v.VariableType == VariableType.RecipientSpecific);
     }
 
     /// <summary>

@@ -50,8 +50,8 @@ namespace RenriVel.UI.Notifications
         {
             var im = message.Channel?.PrimaryIM;
             if (im == null || 
-                im.ContactType != RenriVel.Contact.IMContactType.GroupChat && 
-                im.ContactType != RenriVel.Contact.IMContactType.Channel && 
+                im.ContactType != RenriVel.Contact.IMContactType.Multichat && 
+                im.ContactType != RenriVel.Contact.IMContactType.Room && 
                 im.ContactType != RenriVel.Contact.IMContactType.IMGroup)
             {
                 return false;

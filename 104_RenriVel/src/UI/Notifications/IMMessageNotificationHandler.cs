@@ -30,8 +30,8 @@ public class IMMessageNotificationHandler
     {
         // Own outgoing messages never alert; one flagged as also addressed to the user still can.
         if (message.Channel == null ||
-            (message.Flags.HasFlag(IMFlags.Out) &&
-            !message.Flags.HasFlag(IMFlags.ToMe)))
+            (message.Flags.HasFlag(IMFlags.Outgoing) &&
+            !message.Flags.HasFlag(IMFlags.HasMentionMe)))
         {
             return false;
         }

@@ -32,7 +32,7 @@ public class IMCallOutStatusNotificationHandler()
 /// </summary>
 public class IMDoNotDisturbStatusNotificationHandler()
     : IMParticularStatusNotificationHandler(
-        OnlineStatus.DND)
+        OnlineStatus.DoNotDisturb)
 {
     public override bool DefaultShowPopup => false;
     public override bool DefaultPlaySound => false;

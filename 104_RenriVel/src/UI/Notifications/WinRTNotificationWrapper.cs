@@ -206,7 +206,7 @@ namespace RenriVel.UI.Notifications
                     }
                 }
             }
-            Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Log);
+            Program.ErrorReporterFactory.Create().ReportException(ex, ReporterMode.Silent);
         }
 
         /// <summary>

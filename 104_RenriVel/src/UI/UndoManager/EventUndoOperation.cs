@@ -60,7 +60,7 @@ namespace RenriVel.UI.UndoManager
         {
             // The calendar trash is looked up, and the original folder is given as the fallback
             // context.
-            var trashFolder = MoveToTrashHelper.GetTrashFolderWithFallback(Storage.Application.FolderType.Calendar, originalFolder);
+            var trashFolder = MoveToTrashHelper.GetTrashFolderWithFallback(Storage.Application.FolderType.Event, originalFolder);
             // Events flagged as trashed are excluded, so only items still marked as normal are
             // moved back.
             var query = new QueryDefinition(BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Trashed)), new UidQuery(itemIds)));
@@ -86,7 +86,7 @@ namespace RenriVel.UI.UndoManager
         {
             Folder trashFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Trash, true);
 
-            if ((trashFolder.Type & Storage.Application.FolderType.Calendar) != 0)
+            if ((trashFolder.Type & Storage.Application.FolderType.Event) != 0)
             {
                 trashFolder.EventItems.Clear();
             }

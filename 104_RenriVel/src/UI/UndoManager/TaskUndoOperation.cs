@@ -58,7 +58,7 @@ namespace RenriVel.UI.UndoManager
         {
             // The tasks trash is looked up, and the original folder is given as the fallback
             // context.
-            var trashFolder = MoveToTrashHelper.GetTrashFolderWithFallback(Storage.Application.FolderType.Tasks, originalFolder);
+            var trashFolder = MoveToTrashHelper.GetTrashFolderWithFallback(Storage.Application.FolderType.Task, originalFolder);
             // The trashed-flag exclusion keeps tasks already marked as trashed out of the restore.
             var query = new QueryDefinition(BooleanQuery.MatchAll(new NotQuery(new ItemFlagsQuery(Storage.ItemFlags.Trashed)), new UidQuery(itemIds)));
             var newFolder = trashFolder.CreateFilteredFolder(query);
@@ -82,7 +82,7 @@ namespace RenriVel.UI.UndoManager
         {
             Folder trashFolder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Trash, true);
 
-            if ((trashFolder.Type & Storage.Application.FolderType.Tasks) != 0)
+            if ((trashFolder.Type & Storage.Application.FolderType.Task) != 0)
             {
                 trashFolder.TaskItems.Clear();
             }

@@ -67,7 +67,7 @@ public static class FolderExtensions
             return false;
         }
 
-        if (folder.AssociatedCategoryName is not null || folder.SpecialType == SpecialFolderType.AllMail)
+        if (folder.AssociatedCategoryName is not null || folder.SpecialType == SpecialFolderType.All)
         {
             return true;
         }
@@ -95,17 +95,17 @@ public static class FolderExtensions
         }
 
         // Don't allow Read Receipts folder and no matter what categories are assigned
-        if (folder.AssociatedCategoryName is not null && rootType != SpecialFolderType.RegularFolder)
+        if (folder.AssociatedCategoryName is not null && rootType != SpecialFolderType.Undefined)
         {
             return false;
         }
 
         // The first ancestor with a type other than None decides the root type. If none is found,
         // folder ends up null and the method returns false.
-        var rootFolderType = SpecialFolderType.None;
+        var rootFolderType = SpecialFolderType.Undefined;
         while (folder is not null)
         {
-            if (folder.SpecialType != SpecialFolderType.None)
+            if (folder.SpecialType != SpecialFolderType.Undefined)
             {
                 rootFolderType = folder.SpecialType;
                 break;
@@ -130,8 +130,8 @@ public static class FolderExtensions
         switch (rootFolderType)
         {
             case SpecialFolderType.Inbox:
-            case SpecialFolderType.None:
-            case SpecialFolderType.RegularFolder:
+            case SpecialFolderType.Undefined:
+            case SpecialFolderType.Undefined:
             case SpecialFolderType.Sent:
             {
                 return folder.Account.CanHaveSpecialFolder(SpecialFolderType.Archive);

@@ -29,7 +29,7 @@ namespace RenriVel.UI.Commands
                     item != null &&
                     item.Folder != null &&
                     (
-                        item.Folder.SpecialType != SpecialFolderType.AllMail ||
+                        item.Folder.SpecialType != SpecialFolderType.All ||
                         item.CategoryNames.Contains("\\Inbox")
                     ))];
 

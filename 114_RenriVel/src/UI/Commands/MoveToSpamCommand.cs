@@ -118,7 +118,7 @@ namespace RenriVel.UI.Commands
             {
                 Folder sourceFolder = group.Key;
                 // Falls back to the account's Inbox when there is no special spam folder.
-                Folder spamFolder = sourceFolder.GetSpecialFolderWithFallback(SpecialFolderType.Spam, FolderType.Inbox);
+                Folder spamFolder = sourceFolder.GetSpecialFolderWithFallback(SpecialFolderType.Spam, FolderType.Mail);
                 // A fallback folder in another account is only used if the source account allows
                 // that move. Local Folders and Archive use the local-folders permission; any other
                 // account uses the other-accounts permission.

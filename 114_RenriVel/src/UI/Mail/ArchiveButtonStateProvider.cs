@@ -56,7 +56,7 @@ namespace RenriVel.UI.Mail
 				    accountManager.GlobalFolders.IsSpecialGlobalFolder(folder, out folderType))
 				{
 					// The global All Mail folder does not count as special.
-					return folderType != SpecialFolderType.AllMail;
+					return folderType != SpecialFolderType.All;
 				}
 
 				folder = folder.FilterParent;

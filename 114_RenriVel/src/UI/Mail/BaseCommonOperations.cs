@@ -773,10 +773,10 @@ public class BaseCommonOperations
             MailAccount? bindingAccount = AccountUtils.GetBindingAccount<MailAccount>(accountManager.GetAccountById(accountKey));
             if (bindingAccount != null)
             {
-                return bindingAccount.GetSpecialFolder(SpecialFolderType.Drafts);
+                return bindingAccount.GetSpecialFolder(SpecialFolderType.Draft);
             }
             // Without a binding account, the fallback account's Drafts folder is used.
-            return accountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Drafts);
+            return accountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Draft);
         }
     }
 

@@ -7,7 +7,4 @@ public enum MessageFormatType
 {
     HTML,
     PlainText,
-    // The names the compose form uses.
-    Html = HTML,
-    Plain = PlainText,
 }

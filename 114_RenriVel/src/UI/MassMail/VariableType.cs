@@ -7,7 +7,4 @@ public enum VariableType
 {
     General,
     RecipientSpecific,
-    // The names the mass mail variable lists use.
-    Variable = General,
-    RecipientSpecificVariable = RecipientSpecific
 }

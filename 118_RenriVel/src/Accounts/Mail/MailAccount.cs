@@ -616,11 +616,11 @@ namespace RenriVel.Accounts.Mail
 					// Completed maps onto the task: success sets the result, cancellation cancels
 					// it, any other status faults it, with a generic exception when the command
 					// reports none.
-					if (e.CompletionStatus == CompletionStatus.Success)
+					if (e.CompletionStatus == CompletionStatus.RanToCompletion)
 					{
 						tcs.TrySetResult();
 					}
-					else if (e.CompletionStatus == CompletionStatus.Canceled)
+					else if (e.CompletionStatus == CompletionStatus.Aborted)
 					{
 						tcs.TrySetHandledCanceled();
 					}
@@ -649,11 +649,11 @@ namespace RenriVel.Accounts.Mail
 				var command = new ActionCommand(async (ws, ct) => result = await action(ws, ct).ConfigureAwait(false), cancellationToken);
 				command.Completed += (s, e) =>
 				{
-					if (e.CompletionStatus == CompletionStatus.Success)
+					if (e.CompletionStatus == CompletionStatus.RanToCompletion)
 					{
 						tcs.TrySetResult(result!);
 					}
-					else if (e.CompletionStatus == CompletionStatus.Canceled)
+					else if (e.CompletionStatus == CompletionStatus.Aborted)
 					{
 						tcs.TrySetHandledCanceled();
 					}

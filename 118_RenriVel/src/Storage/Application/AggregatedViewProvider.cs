@@ -522,7 +522,7 @@ namespace RenriVel.Storage.Application
             List<SortField> sortFieldList = sortFields.ToList();
             // The pinned sort is added only to the merging comparer; each folder view still gets
             // the original sort fields.
-            if (viewModifiers.PinnedPosition != PinnedItemsPosition.ByDate)
+            if (viewModifiers.PinnedPosition != PinnedItemsPosition.None)
                 sortFieldList.Insert(0, viewModifiers.PinnedPosition == PinnedItemsPosition.End ? MailSort.Pinned : MailSort.Pinned.ReverseDirection());
             SortKeyComparer sortComparer = new SortKeyComparer(sortFieldList.ToArray());
             var result = new AggregatedCollectionView<MailItem>(dispatcher, (a, b) => sortComparer.Compare(a.SortKey, b.SortKey), new MailItem(), loadItem: true, FolderSet.Select(f => f.CreateMailView(dispatcher, cancellationToken, viewModifiers, sortFields)));
@@ -538,7 +538,7 @@ namespace RenriVel.Storage.Application
         {
             RecreateRelativeFolders();
             List<SortField> sortFieldList = sortFields.ToList();
-            if (viewModifiers.PinnedPosition != PinnedItemsPosition.ByDate)
+            if (viewModifiers.PinnedPosition != PinnedItemsPosition.None)
                 sortFieldList.Insert(0, viewModifiers.PinnedPosition == PinnedItemsPosition.End ? ConversationSort.HasPinnedMessages : ConversationSort.HasPinnedMessages.ReverseDirection());
             SortKeyComparer sortComparer = new SortKeyComparer(sortFieldList.ToArray());
             var result = new AggregatedCollectionView<ConversationItem>(dispatcher, (a, b) => sortComparer.Compare(a.SortKey, b.SortKey), new RenriVel.Storage.Application.Conversation.ConversationItem(), loadItem: true, FolderSet.Select(f => f.CreateConversationView(dispatcher, cancellationToken, viewModifiers, sortFields)));

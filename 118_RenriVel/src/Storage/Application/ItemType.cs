@@ -22,11 +22,7 @@ public enum ItemType
     All = AllWithoutIndexedAttachments | IndexedAttachment | 0x80,
     Chat = ChatSlack|ChatTeams,
     // The names other generations of the search and import code use for the same flags.
-    Message = Mail,
-    MailMessage = Mail,
     Schedule = Event | Task,
-    EventTask = Schedule,
-    Todo = Schedule,
 
     /// <summary>
     /// None = 0, so it cannot be tested with HasFlag.

@@ -36,28 +36,5 @@ namespace RenriVel.Storage.Application {
 		Birthdays = 25,
 		Search = 26,
 		IndexedAttachments = 27,
-		// The names the folder views use for the same values.
-		Root = AccountRoot,
-		Drafts = Draft,
-		Junk = Spam,
-		AllMail = All,
-		DeleteFolder = Trash,
-		HasReplyNotificationSet = ReplyNotification,
-		Category = Tag,
-		Calendar = DefaultCalendar,
-		Tasks = DefaultTasks,
-		Contacts = DefaultContacts,
-		Notes = DefaultNotes,
-		None = Undefined,
-		Custom = Undefined,
-		// The names the message views, importers and contact code use for the same values.
-		WatchForReply = ReplyNotification,
-		WatchForReplies = ReplyNotification,
-		Outgoing = Outbox,
-		SentItems = Sent,
-		DeletedItems = Trash,
-		JunkEmail = Spam,
-		Contact = DefaultContacts,
-		RegularFolder = Undefined,
 	}
 }

@@ -23,7 +23,7 @@ public static class FolderSynchronizerExtensions
 			{
 				switch (e.CompletionStatus)
 				{
-					case CompletionStatus.Success: tcs.TrySetResult(); break;
+					case CompletionStatus.RanToCompletion: tcs.TrySetResult(); break;
 					case CompletionStatus.Aborted: tcs.TrySetCanceled(); break;
 					case CompletionStatus.Faulted:
 						// A failure reported without an exception still faults the task instead of

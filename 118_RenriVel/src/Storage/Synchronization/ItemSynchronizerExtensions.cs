@@ -35,7 +35,7 @@ public static class ItemSynchronizerExtensions
         {
             switch (e.CompletionStatus)
             {
-                case RenriVel.Commands.CompletionStatus.Success:
+                case RenriVel.Commands.CompletionStatus.RanToCompletion:
                     tcs.TrySetResult();
                     break;
                 case RenriVel.Commands.CompletionStatus.Aborted:
@@ -80,7 +80,7 @@ public static class ItemSynchronizerExtensions
             {
                 switch (e.CompletionStatus)
                 {
-                    case RenriVel.Commands.CompletionStatus.Success:
+                    case RenriVel.Commands.CompletionStatus.RanToCompletion:
                         tcs.TrySetResult();
                         break;
                     case RenriVel.Commands.CompletionStatus.Aborted:

@@ -77,7 +77,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
             this.isClosed = true;
             DisposeServerProcess();
 
-            return InvocationStatus.ServerUnavailable;
+            return InvocationStatus.ServerClosed;
         }
 
         InvocationStatus result;
@@ -86,7 +86,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
             // Runs inside ipcClientLock so no other call can reach the server between the close
             // request and the process disposal.
             result = TryInvoke(c => c.Close(), out _, false, ServerStartStopTimeout);
-            if (result != InvocationStatus.Success)
+            if (result != InvocationStatus.Ok)
             {
                 return result;
             }
@@ -110,7 +110,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
 
         // Ping may start the server, so ServerStarted counts as usable here too.
         var invokeStatus = Ping();
-        if (invokeStatus is not (InvocationStatus.Success or InvocationStatus.ServerStarted))
+        if (invokeStatus is not (InvocationStatus.Ok or InvocationStatus.OkServerStarted))
         {
             return null;
         }
@@ -120,7 +120,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
             out var pendingId,
             false);
         // An empty id means the server accepted no extraction to poll for.
-        if (invokeStatus != InvocationStatus.Success || pendingId == Guid.Empty)
+        if (invokeStatus != InvocationStatus.Ok || pendingId == Guid.Empty)
         {
             return null;
         }
@@ -152,15 +152,15 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
                 false,
                 ExtractionResultPollTimeout);
         } while (extractionCts?.IsCancellationRequested != true &&
-                 result.Status is ExtractionStatus.Pending or ExtractionStatus.Running &&
-                 invokeStatus == InvocationStatus.Success);
+                 result.Status is ExtractionStatus.Pending or ExtractionStatus.Processing &&
+                 invokeStatus == InvocationStatus.Ok);
 
         // Cleared before the early returns so a later abort does not cancel a disposed source.
         SetExtractionCancellation(null);
 
         // A zero length is treated like a failure, so an empty document yields null rather than
         // "".
-        if (result.Status != ExtractionStatus.Completed || result.ContentLength == 0)
+        if (result.Status != ExtractionStatus.Extracted || result.ContentLength == 0)
         {
             return null;
         }
@@ -177,7 +177,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
     {
         if (this.isClosed || !IsServerAlive)
         {
-            return InvocationStatus.ServerUnavailable;
+            return InvocationStatus.ServerClosed;
         }
 
         // Cancel the current extraction (if any) because indexing it
@@ -250,7 +250,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
     {
         if (this.isClosed)
         {
-            return InvocationStatus.ServerUnavailable;
+            return InvocationStatus.ServerClosed;
         }
 
         try
@@ -266,7 +266,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
         {
             DisposeServerProcess();
 
-            return InvocationStatus.ServerProcessFailure;
+            return InvocationStatus.ServerStartingError;
         }
 
         // Releases the handle of a server that has already exited before starting a new one.
@@ -276,7 +276,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
                 IndexerServerProcess.CreateStartInfo(this.config, Environment.ProcessId, this.serverBaseDirectory),
                 out var serverProcess) || serverProcess is null)
         {
-            return InvocationStatus.ServerProcessFailure;
+            return InvocationStatus.ServerStartingError;
         }
 
         this.serverProcess = serverProcess;
@@ -284,7 +284,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
         if (!this.IsServerAlive)
         {
             DisposeServerProcess();
-            return InvocationStatus.ServerProcessFailure;
+            return InvocationStatus.ServerStartingError;
         }
 
         // Registered so the server is torn down when this process ends.
@@ -292,12 +292,12 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
 
         // Confirms the new server answers its pipe before reporting it as started.
         var status = TryInvoke(c => c.Ping(), out _, false, ServerStartStopTimeout);
-        if (status != InvocationStatus.Success)
+        if (status != InvocationStatus.Ok)
         {
             return status;
         }
 
-        return InvocationStatus.ServerStarted;
+        return InvocationStatus.OkServerStarted;
     }
 
     /// <summary>
@@ -316,7 +316,7 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
 
         if (this.isClosed)
         {
-            return InvocationStatus.ServerUnavailable;
+            return InvocationStatus.ServerClosed;
         }
 
         // Serialises all pipe calls; Close also holds this lock around its own TryInvoke.
@@ -331,17 +331,17 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
                 {
                     result = callback(ipcClient);
 
-                    return serverStarted ? InvocationStatus.ServerStarted : InvocationStatus.Success;
+                    return serverStarted ? InvocationStatus.OkServerStarted : InvocationStatus.Ok;
                 }
                 catch (InvalidOperationException)
                 {
-                    return InvocationStatus.NoClientInitialized;
+                    return InvocationStatus.ClientInvalid;
                 }
                 catch (Exception ex) when (ex is TaskCanceledException or OperationCanceledException or TimeoutException)
                 {
                     if (!allowServerStart)
                     {
-                        return InvocationStatus.Timeout;
+                        return InvocationStatus.ServerNotResponding;
                     }
 
                     // There is no IPC client instance available, the pipe is broken etc.
@@ -350,10 +350,10 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
                     // not help.
                     if (startStatus == InvocationStatus.ServerAlreadyRunning)
                     {
-                        return InvocationStatus.Timeout;
+                        return InvocationStatus.ServerNotResponding;
                     }
 
-                    if (startStatus != InvocationStatus.ServerStarted)
+                    if (startStatus != InvocationStatus.OkServerStarted)
                     {
                         return startStatus;
                     }
@@ -373,14 +373,14 @@ public class ExternalItemIndexerClient : IExternalItemIndexerClient, IDisposable
                 }
                 catch (Exception)
                 {
-                    return InvocationStatus.OtherFailure;
+                    return InvocationStatus.ServerUnexpectedError;
                 }
             } while (retry && retryCount-- > 0 && allowServerStart);
         }
 
         // Reached when a retry is requested but the loop ends without a result, e.g. the retry
         // count is spent.
-        return InvocationStatus.Timeout;
+        return InvocationStatus.ServerNotResponding;
     }
 
     private CancellationTokenSource? CreateCancellation(int timeoutMs = 0)

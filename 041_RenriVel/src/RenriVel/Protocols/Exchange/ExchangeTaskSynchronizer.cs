@@ -71,7 +71,7 @@ internal class ExchangeTaskSynchronizer : ExchangeScheduleSynchronizer<TaskItem>
             }
 
             // Any server status not matched below stays NotStarted.
-            var scheduleStatus = ScheduleStatus.NotStarted;
+            var scheduleStatus = ScheduleStatus.NoStatus;
 
             switch (i.Status)
             {
@@ -85,7 +85,7 @@ internal class ExchangeTaskSynchronizer : ExchangeScheduleSynchronizer<TaskItem>
                     scheduleStatus = ScheduleStatus.InProcess;
                     break;
                 case Microsoft.Exchange.WebServices.Data.TaskStatus.NotStarted:
-                    scheduleStatus = ScheduleStatus.NotStarted;
+                    scheduleStatus = ScheduleStatus.NoStatus;
                     break;
                 case Microsoft.Exchange.WebServices.Data.TaskStatus.Completed:
                     scheduleStatus = ScheduleStatus.Completed;

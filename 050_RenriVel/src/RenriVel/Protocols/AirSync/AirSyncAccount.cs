@@ -140,9 +140,9 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
     /// </summary>
     private string? GetSpecialFolderAccountPath(SpecialFolderType type) => type switch
     {
-        SpecialFolderType.Contacts => AirSyncConfiguration.ContactsPath,
-        SpecialFolderType.Calendar => AirSyncConfiguration.CalendarPath,
-        SpecialFolderType.Tasks => AirSyncConfiguration.TasksPath,
+        SpecialFolderType.DefaultContacts => AirSyncConfiguration.ContactsPath,
+        SpecialFolderType.DefaultCalendar => AirSyncConfiguration.CalendarPath,
+        SpecialFolderType.DefaultTasks => AirSyncConfiguration.TasksPath,
         _ => null
     };
 
@@ -171,7 +171,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
 
         switch (type)
         {
-            case SpecialFolderType.Contacts:
+            case SpecialFolderType.DefaultContacts:
                 // A folder that exists at the configured path but is not of the expected type is
                 // not returned. With create set, a folder of the right type is created at that
                 // path.
@@ -181,14 +181,14 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
                     return CreateSpecialFolder(pathName, base.AccountFolder.Delimiter, FolderType.Contact);
                 break;
 
-            case SpecialFolderType.Calendar:
+            case SpecialFolderType.DefaultCalendar:
                 if (folder != null && (folder.Type & FolderType.Event) != 0)
                     return folder;
                 if (create)
                     return CreateSpecialFolder(pathName, base.AccountFolder.Delimiter, FolderType.Event);
                 break;
 
-            case SpecialFolderType.Tasks:
+            case SpecialFolderType.DefaultTasks:
                 if (folder != null && (folder.Type & FolderType.Task) != 0)
                     return folder;
                 if (create)
@@ -202,7 +202,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
     public override SpecialFolderType GetSpecialFolderType(Folder folder)
     {
         if (IsDisposed)
-            return SpecialFolderType.None;
+            return SpecialFolderType.Undefined;
 
         string pathName = folder.Path;
         string accountFolderPath = AccountFolder.Path + AccountFolder.Delimiter;
@@ -210,7 +210,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         // This is an ordinal, culture-aware prefix test on the root plus its delimiter. A sibling
         // folder such as "AccX" therefore does not match "Acc".
         if (!pathName.StartsWith(accountFolderPath))
-            return SpecialFolderType.None;
+            return SpecialFolderType.Undefined;
 
         // The cut is one character short, so the delimiter is kept. With root "Acc" and delimiter
         // "/", "Acc/Contacts" becomes "/Contacts". This matches configured paths, which are joined
@@ -218,14 +218,14 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         pathName = pathName.Substring(accountFolderPath.Length - 1);
 
         // Check each configured special folder path
-        foreach (SpecialFolderType type in new[] { SpecialFolderType.Contacts, SpecialFolderType.Calendar, SpecialFolderType.Tasks })
+        foreach (SpecialFolderType type in new[] { SpecialFolderType.DefaultContacts, SpecialFolderType.DefaultCalendar, SpecialFolderType.DefaultTasks })
         {
             string? configured = this.GetSpecialFolderAccountPath(type);
             if (pathName.Equals(configured, StringComparison.OrdinalIgnoreCase))
                 return type;
         }
 
-        return SpecialFolderType.None;
+        return SpecialFolderType.Undefined;
     }
 
     internal void ChangeSpecialFolder(SpecialFolderType type, string? newPath)
@@ -239,13 +239,13 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
 
         switch (type)
         {
-            case SpecialFolderType.Contacts:
+            case SpecialFolderType.DefaultContacts:
                 AirSyncConfiguration.ContactsPath = newPath;
                 break;
-            case SpecialFolderType.Calendar:
+            case SpecialFolderType.DefaultCalendar:
                 AirSyncConfiguration.CalendarPath = newPath;
                 break;
-            case SpecialFolderType.Tasks:
+            case SpecialFolderType.DefaultTasks:
                 AirSyncConfiguration.TasksPath = newPath;
                 break;
         }
@@ -306,16 +306,16 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
 
         RunIfOnline(() => folderSynchronizer.SynchronizeSubfolders(AccountFolder, priority, e =>
         {
-            if (e.CompletionStatus == CompletionStatus.Success)
+            if (e.CompletionStatus == CompletionStatus.RanToCompletion)
             {
                 var tasks = new List<Task>();
 
                 // Item folders are synced only after the folder tree is synced, so the special
                 // folders are looked up against the refreshed cache. Folders that are absent are
                 // skipped, and an empty list still completes.
-                Folder? calendarFolder = GetSpecialFolder(SpecialFolderType.Calendar, false);
-                Folder? contactsFolder = GetSpecialFolder(SpecialFolderType.Contacts, false);
-                Folder? tasksFolder = GetSpecialFolder(SpecialFolderType.Tasks, false);
+                Folder? calendarFolder = GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
+                Folder? contactsFolder = GetSpecialFolder(SpecialFolderType.DefaultContacts, false);
+                Folder? tasksFolder = GetSpecialFolder(SpecialFolderType.DefaultTasks, false);
 
                 if (calendarFolder != null)
                     tasks.Add(calendarFolder.SynchronizeAsync(true, false));

@@ -95,7 +95,7 @@ namespace RenriVel.Protocols.AirSync
 			// keep them in the application data, so nothing is written here.
 			if(version.Major < 16)
 				return;
-			if(item.Type != RecurringItemType.Master)
+			if(item.Type != RecurringItemType.Recurring)
 				return;
 			// A master the server has not assigned an id to yet has no instance to delete. Its
 			// deleted occurrences go inside the Exceptions element that ConvertApplicationData
@@ -300,7 +300,7 @@ namespace RenriVel.Protocols.AirSync
 
 			// For recurring events, a recurrence is included only for the master event.
 			// Exceptions are supplied separately.
-			if(item.Type == RecurringItemType.Master) {
+			if(item.Type == RecurringItemType.Recurring) {
 				// The casts truncate silently. Interval and Count above 65535, or a month day or
 				// month above 255, wrap around. Only the first BYMONTHDAY and BYMONTH values are
 				// sent.

@@ -265,7 +265,7 @@ namespace RenriVel.Protocols.AirSync
             // format does not carry are left empty. The avatar is set separately after the picture
             // is decoded.
             var composer = new ContactComposer(
-                ContactType.Normal, 
+                ContactType.Contact, 
                 Gender.Unspecified, 
                 ConvertDateFromAirSync(contact.Birthday), 
                 new ContactName(contact.Title ?? string.Empty, contact.FirstName ?? string.Empty, contact.MiddleName ?? string.Empty, contact.LastName ?? string.Empty, contact.Suffix ?? string.Empty, displayName, contact.NickName ?? string.Empty, string.Empty, string.Empty),

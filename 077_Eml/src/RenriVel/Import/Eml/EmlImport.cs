@@ -140,17 +140,17 @@ namespace RenriVel.Import.Eml
 
             if ((status & MozillaStatus.MdnReportSent) != 0)
             {
-                mf |= MailFlags.MDNSent;
+                mf |= MailFlags.DispositionNotified;
             }
 
             if ((status & MozillaStatus.HasBeenRead) != 0)
             {
-                mf |= MailFlags.Seen;
+                mf |= MailFlags.HasBeenRead;
             }
 
             if ((status & MozillaStatus.RepliedTo) != 0)
             {
-                mf |= MailFlags.Answered;
+                mf |= MailFlags.RepliedTo;
             }
 
             return mf;

@@ -228,7 +228,7 @@ internal class DbScheduleRepository : DbItemRepository<IScheduleRepositoryItem>
 
 		RepositoryRecurrenceRule? recurrence = null;
 		// An exception (one overridden occurrence) carries no rule of its own.
-		if (type != RecurringItemType.Exception && !reader.IsDBNull(ordinalFrequency))
+		if (type != RecurringItemType.Overridden && !reader.IsDBNull(ordinalFrequency))
 		{
 			DateTime until;
 			// A floating (-2) item with an until at midnight keeps it as a date; any other until

@@ -1116,7 +1116,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 				{
 					foreach (var folder in ActiveQueryFolders)
 					{
-						if (folder.SpecialType == SpecialFolderType.Drafts || folder.SpecialType == SpecialFolderType.Outbox
+						if (folder.SpecialType == SpecialFolderType.Draft || folder.SpecialType == SpecialFolderType.Outbox
 							|| folder.SpecialType == SpecialFolderType.Sent)
 						{
 							folderContainsSent = false;
@@ -1275,7 +1275,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			// The dialog starts on the calendar home folder of the current account, if any.
 			formSelectFolder.FormSelectFolderOptions options = new()
 			{
-				Folder = selectedAccount?.GetHomeSet(FolderType.Calendar).FirstOrDefault(),
+				Folder = selectedAccount?.GetHomeSet(FolderType.Event).FirstOrDefault(),
 				FolderType = FolderType.None,
 				DefaultTypeOnly = false,
 				ShowAccountNodes = true,
@@ -1949,11 +1949,11 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 								// NotStarted.
 								ScheduleStatus token = selected switch
 								{
-									1 => ScheduleStatus.InProgress,
+									1 => ScheduleStatus.InProcess,
 									2 => ScheduleStatus.Completed,
 									3 => ScheduleStatus.Deferred,
 									4 => ScheduleStatus.WaitingOnOthers,
-									_ => ScheduleStatus.NotStarted
+									_ => ScheduleStatus.NoStatus
 								};
 
 								var item = QueryTextConverter.ValuesStatus.FirstOrDefault(kv => kv.Item2 == token);
@@ -2037,7 +2037,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 		private static string StatusToText(ScheduleStatus status) => status switch
 		{
 			ScheduleStatus.WaitingOnOthers => Resources.UI.Tasks.UserStatusWaitingOnSomeoneElse,
-			ScheduleStatus.InProgress => Resources.UI.Tasks.UserStatusInProgress,
+			ScheduleStatus.InProcess => Resources.UI.Tasks.UserStatusInProgress,
 			ScheduleStatus.Completed => Resources.UI.Tasks.UserStatusCompleted,
 			ScheduleStatus.Deferred => Resources.UI.Tasks.UserStatusDeferred,
 			_ => Resources.UI.Tasks.UserStatusNotStarted
@@ -2267,8 +2267,8 @@ namespace RenriVel.UI.Controls.AdvancedSearch
 			ScheduleStatus? status = kvp?.Item2 ?? (Enum.TryParse(value, true, out ScheduleStatus parsedStatus) ? parsedStatus : null);
 			return status switch
 			{
-				ScheduleStatus.NotStarted => 0,
-				ScheduleStatus.InProgress => 1,
+				ScheduleStatus.NoStatus => 0,
+				ScheduleStatus.InProcess => 1,
 				ScheduleStatus.Completed => 2,
 				ScheduleStatus.Deferred => 3,
 				ScheduleStatus.WaitingOnOthers => 4,

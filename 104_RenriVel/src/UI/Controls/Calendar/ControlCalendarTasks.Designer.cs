@@ -1759,7 +1759,7 @@ public partial class ControlCalendarTasks
 		var @class = ScheduleClass.None;
 		var transparency = ScheduleTransparency.Opaque;
 		var percentComplete = 0;
-		var status = ScheduleStatus.NotStarted;
+		var status = ScheduleStatus.NoStatus;
 		var location = "";
 		var summary = textBox.Text;
 		var innerDescription = "";
@@ -2025,7 +2025,7 @@ public partial class ControlCalendarTasks
 	{
 		if (selectedTask != null)
 		{
-			selectedTask.UserStatus = ScheduleStatus.InProgress;
+			selectedTask.UserStatus = ScheduleStatus.InProcess;
 		}
 	}
 
@@ -2033,7 +2033,7 @@ public partial class ControlCalendarTasks
 	{
 		if (selectedTask != null)
 		{
-			selectedTask.UserStatus = ScheduleStatus.NotStarted;
+			selectedTask.UserStatus = ScheduleStatus.NoStatus;
 		}
 	}
 
@@ -2095,7 +2095,7 @@ public partial class ControlCalendarTasks
 			var currentlySelected = new List<Folder>();
 			foreach (Folder folder in freshDialog.Folders)
 			{
-				if (!folder.ExcludeFromCalendarTasks && folder.Type != FolderType.None && folder.SpecialType != SpecialFolderType.None && folder.SpecialType != SpecialFolderType.User)
+				if (!folder.ExcludeFromCalendarTasks && folder.Type != FolderType.None && folder.SpecialType != SpecialFolderType.Undefined && folder.SpecialType != SpecialFolderType.User)
 				{
 					currentlySelected.Add(folder);
 				}

@@ -1375,13 +1375,13 @@ namespace RenriVel.UI.Controls.Calendar
 			resourceManager.ApplyResources(this.controlButtonRight, "controlButtonRight");
 			this.controlButtonRight.CanUseNativeControl = false;
 			this.controlButtonRight.Name = "controlButtonRight";
-			this.controlButtonRight.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageOnly;
+			this.controlButtonRight.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
 			this.controlButtonRight.Click += this.controlButtonRight_Click;
 
 			resourceManager.ApplyResources(this.controlButtonLeft, "controlButtonLeft");
 			this.controlButtonLeft.CanUseNativeControl = false;
 			this.controlButtonLeft.Name = "controlButtonLeft";
-			this.controlButtonLeft.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageOnly;
+			this.controlButtonLeft.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
 			this.controlButtonLeft.Click += this.controlButtonLeft_Click;
 
 			this.AllowDrop = true;

@@ -123,7 +123,7 @@ internal partial class BalloonReactionsDetail : ControlBalloonDetail
 
 		// Reacting users are resolved through the first contacts folder; users not found there are
 		// dropped by OfType.
-		var contacs = account.GetHomeSet(FolderType.Contacts).First().ContactItems;
+		var contacs = account.GetHomeSet(FolderType.Contact).First().ContactItems;
 		var contacts = reactions.Select(r => contacs.FindItemByUniqueId(r.UserUin)).OfType<ContactItem>();
 		reactionUsers.Clear();
 		reactionUsers.AddRange(contacts);

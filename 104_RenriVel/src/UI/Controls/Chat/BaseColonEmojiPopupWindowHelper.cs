@@ -135,7 +135,7 @@ namespace RenriVel.UI.Controls.Chat
             // Fixed 28-pixel image column holding the 24-pixel avatar with a margin.
             result.Columns.Add(new DataGridColumn("Avatar", string.Empty, 28)
             {
-                DisplayMode = DataGridColumn.DisplayModeType.Image,
+                DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                 UseFixedWidth = true,
                 AllowSelection = false
             });

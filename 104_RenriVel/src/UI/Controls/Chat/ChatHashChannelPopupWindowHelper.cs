@@ -255,7 +255,7 @@ internal class ChatHashChannelPopupWindowHelper : BaseSuggestionPopupWindowHelpe
                 imageList = MultiResImageResources.Encryption;
             }
         }
-        else if (contactType == IMContactType.Channel)
+        else if (contactType == IMContactType.Room)
         {
             imageList = MultiResImageResources.Multichat;
         }

@@ -234,13 +234,13 @@ namespace RenriVel.UI.Controls.Chat
       this.controlAttachments.Enabled = this.stripButton_Attachment.Enabled = true;
       // The separator is hidden for plain-text accounts because the formatting bar is not used
       // there.
-      this.SetVisibility(this.toolStripSeparator, (sendAttachmentsAllowed || emojisAllowed) && properties.IMAccount.AllowedTextFormatting != ChatAllowedTextFormatting.PlainText); // If it's PlainText this bar is obsolete
+      this.SetVisibility(this.toolStripSeparator, (sendAttachmentsAllowed || emojisAllowed) && properties.IMAccount.AllowedTextFormatting != ChatAllowedTextFormatting.None); // If it's PlainText this bar is obsolete
       this.SetVisibility(this.stripButton_Mentions, emojisAllowed);
       this.SetVisibility(this.stripButton_Attachment, sendAttachmentsAllowed);
       this.UpdateControlsVisibility();
 
       this.textMessage.SetAllowedTextFormatting(properties.IMAccount.AllowedTextFormatting);
-      this.textMessage.WebBrowser.ShortcutsFormattingEnabled = properties.IMAccount.AllowedTextFormatting != ChatAllowedTextFormatting.PlainText;
+      this.textMessage.WebBrowser.ShortcutsFormattingEnabled = properties.IMAccount.AllowedTextFormatting != ChatAllowedTextFormatting.None;
       this.textMessage.WebBrowser.EnablePaste = sendAttachmentsAllowed;
 
       this.ClearTextMessage(true);
@@ -466,7 +466,7 @@ namespace RenriVel.UI.Controls.Chat
 
     private void SetVisibility(ToolStripItem item, bool visible)
     {
-      item.Visibility = visible ? ToolStripItemVisibility.Default : ToolStripItemVisibility.Hidden;
+      item.Visibility = visible ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
     }
 
     protected override bool ProcessCmdKey(ref Message msg, Keys keyData)

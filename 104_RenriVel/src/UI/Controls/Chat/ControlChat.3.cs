@@ -49,7 +49,7 @@ namespace RenriVel.UI.Controls.Chat
 		private QueryCondition? GetStandardFilterQuery(ContactIM im, DateTime newerThan)
 		{
 			QueryCondition messageTypeFilter = BooleanQuery.MatchAny(
-				new MessageTypeQuery(MessageType.Regular),
+				new MessageTypeQuery(MessageType.Standard),
 				new MessageTypeQuery(MessageType.ThreadInfo),
 				new MessageTypeQuery(MessageType.IMAction));
 			UserQuery userQuery = this.GetUserQuery(im);
@@ -123,8 +123,8 @@ namespace RenriVel.UI.Controls.Chat
 			// A message is dropped from the view when it is a reply with no remaining replies of
 			// its own, or when the starred filter is on and it is no longer starred; every other
 			// change falls through to an in-place update or an insert.
-			if (((message.Flags & IMFlags.ReplyTo) != IMFlags.None && (message.ThreadInfo is null || message.ThreadInfo.ReplyCount == 0)) ||
-			    (properties.ShowStarred && (message.Flags & IMFlags.Starred) == IMFlags.None))
+			if (((message.Flags & IMFlags.ThreadReply) != IMFlags.None && (message.ThreadInfo is null || message.ThreadInfo.ReplyCount == 0)) ||
+			    (properties.ShowStarred && (message.Flags & IMFlags.IsStarred) == IMFlags.None))
 			{
 				this.messages.RemoveAll(m => m.UniqueId == message.UniqueId);
 				// After a deletion, the avatars, the "new messages" separator and the date headers

@@ -28,7 +28,7 @@ namespace RenriVel.UI.Controls.Chat
                 // message's channel.
                 string? thread = (ContactIM ?? message.Channel?.PrimaryIM)?.Uin;
                 if (thread != null &&
-                    HistoryProvider?.GetSupportedMessageActions(message).HasFlag(ChatMessageActionType.Delete) == true &&
+                    HistoryProvider?.GetSupportedMessageActions(message).HasFlag(ChatMessageActionType.DeleteMessage) == true &&
                     chatProperties?.IMAccount is IIMAccount imAccount)
                 {
                     // Server failures are shown to the user instead of escaping this async method.
@@ -90,7 +90,7 @@ namespace RenriVel.UI.Controls.Chat
                     // this is an edit.
                     IMMessageComposer message = new IMMessageComposer(contactIM.ContactOid, channel, channel,
                         contactIM.IMType, contactIM.SpecificUin, IMFlags.Outgoing, DateTime.UtcNow,
-                        thread ?? string.Empty, string.Empty, text, MessageType.Text, editingMessageId,
+                        thread ?? string.Empty, string.Empty, text, MessageType.Standard, editingMessageId,
                         null, null, null);
 
                     // Checked before touching attachments, so the typed text and files stay in

@@ -410,9 +410,9 @@ namespace RenriVel.UI.Controls.Chat
 			this.textMessage.WebBrowser.ColonEmojisEnabled = true;
 			this.stripButton_Attachment.ImageList = MultiResImageResources.Attachment;
 			this.stripButton_Mentions.ImageList = MultiResImageResources.Mention;
-			this.toolStripSeparator.Visibility = ToolStripItemVisibility.Visible;
-			this.stripButton_Mentions.Visibility = ToolStripItemVisibility.Visible;
-			this.stripButton_Attachment.Visibility = ToolStripItemVisibility.Visible;
+			this.toolStripSeparator.Visibility = ToolStripItemVisibility.Show;
+			this.stripButton_Mentions.Visibility = ToolStripItemVisibility.Show;
+			this.stripButton_Attachment.Visibility = ToolStripItemVisibility.Show;
 			// Inserted at index 0 in reverse order, so the final order is attachment, mentions,
 			// separator.
 			this.textMessage.Toolbar.Items.Insert(0, this.toolStripSeparator);
@@ -451,10 +451,10 @@ namespace RenriVel.UI.Controls.Chat
 
 					// Picks the newest own message by time across the loaded messages; with none
 					// loaded, MaxBy yields null and nothing is edited.
-					IIMMessage lastOwnMessage = messages.Where(m => m.Flags.HasFlag(IMFlags.Own)).MaxBy(m => m.Time);
+					IIMMessage lastOwnMessage = messages.Where(m => m.Flags.HasFlag(IMFlags.Outgoing)).MaxBy(m => m.Time);
 					// Editing starts only when the account allows changing that message; a null
 					// Account compares as not true and is skipped.
-					if (lastOwnMessage != null && Account?.GetSupportedMessageActions(lastOwnMessage).HasFlag(ChatMessageActionType.ChangeMessage) == true)
+					if (lastOwnMessage != null && Account?.GetSupportedMessageActions(lastOwnMessage).HasFlag(ChatMessageActionType.EditMessage) == true)
 					{
 						StartMessageEditing(lastOwnMessage);
 					}

@@ -62,7 +62,7 @@ namespace RenriVel.UI.Controls.Contact
                         result = new DataGridColumn(
                             name, UI_base.Icon, IMAGE_COLUMN_SIZE)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.Image,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -87,7 +87,7 @@ namespace RenriVel.UI.Controls.Contact
                         result = new DataGridColumn(
                             name, UI_base.Attachment, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.Image,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -1684,7 +1684,7 @@ namespace RenriVel.UI.Controls.Contact
                                 DataGridGroupTextType.Content,
                             EditMode = EditModeType.ReadOnly,
                             UseFixedWidth = true,
-                            DisplayMode = DataGridColumn.DisplayModeType.Image,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                             UseBindingImages = true,
                             ContentVerticalAlign =
                                 VerticalAlignment.Center,

@@ -755,9 +755,6 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             /// <summary>
             /// The names the column users give image-only and image-or-text columns.
             /// </summary>
-            Image = ImageOnly,
-            Icon = ImageOnly,
-            ImageOrText = ImageAndText,
         }
         /// <summary>
         /// Shared by all public constructors and fills in every default. The index starts at -1 and

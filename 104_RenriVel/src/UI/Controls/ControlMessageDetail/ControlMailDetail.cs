@@ -807,7 +807,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 						else if (items.Count > 0)
 						{
 							//expand first unread
-							MailDisplayInfo? first = items.FirstOrDefault(m => m.MailItem != null && (m.MailItem.Flags & MailFlags.Seen) == 0);
+							MailDisplayInfo? first = items.FirstOrDefault(m => m.MailItem != null && (m.MailItem.Flags & MailFlags.HasBeenRead) == 0);
 							if (first != null)
 								CurrentMailInfo = first;
 							else if (LatestOnTop)

@@ -58,26 +58,26 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         /// </summary>
         void InitDefaultToolStripItems(ControlToolStrip toolstrip)
         {
-            toolstrip.Items.Add(CreateStripButton("stripButton_Reply", menuItem_Actions_Reply.Text, MultiResImageResources.Reply, ToolStripItemPosition.Default));
-            toolstrip.Items.Add(CreateStripButton("stripButton_ReplyAll", menuItem_Actions_ReplyAll.Text, MultiResImageResources.ReplyAll, ToolStripItemPosition.Default));
-            toolstrip.Items.Add(CreateStripButton("stripButton_Forward", menuItem_Actions_Forward.Text, MultiResImageResources.Forward, ToolStripItemPosition.Default));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Reply", menuItem_Actions_Reply.Text, MultiResImageResources.Reply, ToolStripItemPosition.ShowInToolStrip));
+            toolstrip.Items.Add(CreateStripButton("stripButton_ReplyAll", menuItem_Actions_ReplyAll.Text, MultiResImageResources.ReplyAll, ToolStripItemPosition.ShowInToolStrip));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Forward", menuItem_Actions_Forward.Text, MultiResImageResources.Forward, ToolStripItemPosition.ShowInToolStrip));
 
-            toolstrip.Items.Add(CreateStripButton("stripButton_Archive", menuItem_Actions_MoveToArchive.Text, MultiResImageResources.Archive, ToolStripItemPosition.Secondary));
-            toolstrip.Items.Add(CreateStripButton("stripButton_Junk", menuItem_Actions_MoveToJunk.Text, MultiResImageResources.Junk, ToolStripItemPosition.Secondary));
-            toolstrip.Items.Add(CreateStripButton("stripButton_Snooze", menuItem_Actions_Snooze.Text, MultiResImageResources.Snooze, ToolStripItemPosition.Secondary));
-            toolstrip.Items.Add(CreateStripButton("stripButton_Delete", menuItem_Actions_Delete.Text, MultiResImageResources.Trash, ToolStripItemPosition.Secondary));
-            toolstrip.Items.Add(CreateStripButton("stripButton_Flag", menuItem_Actions_Flag.Text, MultiResImageResources.FlagBlack2, ToolStripItemPosition.Secondary));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Archive", menuItem_Actions_MoveToArchive.Text, MultiResImageResources.Archive, ToolStripItemPosition.ShowUnderMore));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Junk", menuItem_Actions_MoveToJunk.Text, MultiResImageResources.Junk, ToolStripItemPosition.ShowUnderMore));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Snooze", menuItem_Actions_Snooze.Text, MultiResImageResources.Snooze, ToolStripItemPosition.ShowUnderMore));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Delete", menuItem_Actions_Delete.Text, MultiResImageResources.Trash, ToolStripItemPosition.ShowUnderMore));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Flag", menuItem_Actions_Flag.Text, MultiResImageResources.FlagBlack2, ToolStripItemPosition.ShowUnderMore));
 
-            toolstrip.Items.Add(CreateStripButton("stripButton_Print", menuItem_Actions_Print.Text, MultiResImageResources.Print, ToolStripItemPosition.Secondary));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Print", menuItem_Actions_Print.Text, MultiResImageResources.Print, ToolStripItemPosition.ShowUnderMore));
 
-            toolstrip.Items.Add(CreateStripButton("stripButton_EditNote", menuItem_Actions_EditNote.Text, MultiResImageResources.Note, ToolStripItemPosition.Secondary));
+            toolstrip.Items.Add(CreateStripButton("stripButton_EditNote", menuItem_Actions_EditNote.Text, MultiResImageResources.Note, ToolStripItemPosition.ShowUnderMore));
 
-            toolstrip.Items.Add(CreateStripButton("stripButton_Task", menuItem_Actions_CreateTaskFromMessage.Text, MultiResImageResources.CreateTask, ToolStripItemPosition.Secondary));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Task", menuItem_Actions_CreateTaskFromMessage.Text, MultiResImageResources.CreateTask, ToolStripItemPosition.ShowUnderMore));
 
-            toolstrip.Items.Add(CreateStripButton("stripButton_Properties", menuItem_Actions_Properties.Text, MultiResImageResources.Details, ToolStripItemPosition.Secondary));
-            toolstrip.Items.Add(CreateStripButton("stripButton_ViewMailHeader", menuItem_Actions_ViewMailHeader.Text, MultiResImageResources.MessageHeader, ToolStripItemPosition.Secondary));
+            toolstrip.Items.Add(CreateStripButton("stripButton_Properties", menuItem_Actions_Properties.Text, MultiResImageResources.Details, ToolStripItemPosition.ShowUnderMore));
+            toolstrip.Items.Add(CreateStripButton("stripButton_ViewMailHeader", menuItem_Actions_ViewMailHeader.Text, MultiResImageResources.MessageHeader, ToolStripItemPosition.ShowUnderMore));
 
-            toolstrip.Items.Add(CreateStripButton("stripButton_ViewMailSource", menuItem_Actions_ViewMailSource.Text, MultiResImageResources.MessageSource, ToolStripItemPosition.Secondary));
+            toolstrip.Items.Add(CreateStripButton("stripButton_ViewMailSource", menuItem_Actions_ViewMailSource.Text, MultiResImageResources.MessageSource, ToolStripItemPosition.ShowUnderMore));
         }
 
         /// <summary>
@@ -497,11 +497,11 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             {
                 if (!menuItem_Context_WatchForReply_NotifyWhenReplied.Checked)
                 {
-                    form.ShowSpecialFolder(SpecialFolderType.WatchForReplies);
+                    form.ShowSpecialFolder(SpecialFolderType.ReplyNotification);
                 }
                 else
                 {
-                    form.HideSpecialFolderIfEmpty(SpecialFolderType.WatchForReplies);
+                    form.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
                 }
             }
         }
@@ -545,11 +545,11 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             {
                 if (remindWhenUserNotRepliesUntil.HasValue)
                 {
-                    form.ShowSpecialFolder(SpecialFolderType.WatchForReplies);
+                    form.ShowSpecialFolder(SpecialFolderType.ReplyNotification);
                 }
                 else
                 {
-                    form.HideSpecialFolderIfEmpty(SpecialFolderType.WatchForReplies);
+                    form.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
                 }
             }
         }
@@ -564,7 +564,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
             foreach (formMain form in UIUtils.FindMainForms(ItemType.Mail))
             {
-                form.HideSpecialFolderIfEmpty(SpecialFolderType.WatchForReplies);
+                form.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
             }
         }
 

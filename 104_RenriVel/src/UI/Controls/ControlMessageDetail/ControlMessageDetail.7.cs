@@ -130,11 +130,11 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             {
                 if (!this.menuItem_Actions_WatchForReply_NotifyWhenReplied.Checked)
                 {
-                    mainForm.ShowSpecialFolder(SpecialFolderType.WatchForReply);
+                    mainForm.ShowSpecialFolder(SpecialFolderType.ReplyNotification);
                 }
                 else
                 {
-                    mainForm.HideSpecialFolderIfEmpty(SpecialFolderType.WatchForReply);
+                    mainForm.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
                 }
             }
         }

@@ -341,7 +341,7 @@ public partial class ControlMessageDetail
 		if (tryGetMail(messageId, out MailDisplayInfo info))
 			if (info.MailItem != null)
 			{
-				info.MailItem.Flags |= MailFlags.Seen;
+				info.MailItem.Flags |= MailFlags.HasBeenRead;
 			}
 	}
 
@@ -350,7 +350,7 @@ public partial class ControlMessageDetail
 		if (tryGetMail(messageId, out MailDisplayInfo info))
 			if (info.MailItem != null)
 			{
-				info.MailItem.Flags &= ~MailFlags.Seen;
+				info.MailItem.Flags &= ~MailFlags.HasBeenRead;
 			}
 	}
 

@@ -849,7 +849,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				{
 					// Only folders currently in history with a real type and special type count as
 					// known; these are preselected in the dialog.
-					if (!folder.ExcludeFromHistory && folder.Type != FolderType.None && folder.SpecialType != SpecialFolderType.None && folder.SpecialType != SpecialFolderType.AttachmentHistoryExclude)
+					if (!folder.ExcludeFromHistory && folder.Type != FolderType.None && folder.SpecialType != SpecialFolderType.Undefined && folder.SpecialType != SpecialFolderType.AttachmentHistoryExclude)
 						knownFolders.Add(folder);
 				}
 

@@ -1504,7 +1504,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				var defaultSelected = new List<Folder>();
 				foreach (var folder in form.Folders)
 				{
-					if (!folder.ExcludeFromHistory && folder.Type != FolderType.Root && folder.SpecialType != SpecialFolderType.None && folder.SpecialType != SpecialFolderType.Conversation)
+					if (!folder.ExcludeFromHistory && folder.Type != FolderType.Root && folder.SpecialType != SpecialFolderType.Undefined && folder.SpecialType != SpecialFolderType.Conversation)
 					{
 						defaultSelected.Add(folder);
 					}

@@ -629,7 +629,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				int itemIndex = 0;
 				menuItem_Contact_SendMail.Enabled = contact.Emails.Count > 0;
 				menuItem_Contact_SendMail.DropDownItems.Clear();
-				if (contact.Emails.Count > 1 && contact.Type == ContactType.Normal)
+				if (contact.Emails.Count > 1 && contact.Type == ContactType.Contact)
 				{
 					menuBuilder.CreateMailContextMenu(contact.Emails, menuItem_Contact_SendMail.DropDownItems, ref itemIndex);
 				}

@@ -71,17 +71,17 @@ namespace RenriVel.UI.Controls.ControlSidebar
             var type = FolderType.None;
             if (mailList.Count > 0)
             {
-                type |= FolderType.MailFolder;
+                type |= FolderType.Mail;
             }
 
             if (taskList.Count > 0)
             {
-                type |= FolderType.TaskFolder;
+                type |= FolderType.Task;
             }
 
             if (contactList.Count > 0)
             {
-                type |= FolderType.ContactFolder;
+                type |= FolderType.Contact;
             }
 
             if (eventList.Count > 0)

@@ -287,7 +287,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			base.CustomizeMoreButton(moreButton);
 
 			moreButton.ImageList = ImageResources.Dots;
-			moreButton.Style = ButtonDisplayStyle.Default;
+			moreButton.Style = ButtonDisplayStyle.ImageAndText;
 		}
 
 		#endregion

@@ -98,7 +98,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		protected void SetButtonProperties(ControlToolStripButton button)
 		{
 			button.ColorStyle = ColorStyle.Primary;
-			button.Style = ButtonDisplayStyle.Default;
+			button.Style = ButtonDisplayStyle.ImageAndText;
 			button.ImageSize = imageSize;
 			button.AllowImageInvert = AllowImageInvert;
 

@@ -63,7 +63,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 TaskItem item = new TaskItem(new TaskComposer(null, null, 
                     now, DateTime.SpecifyKind(now, DateTimeKind.Unspecified), now.ToUniversalTime(), TimeZoneInfo.Local, 
                     DateTime.SpecifyKind(endDate, DateTimeKind.Unspecified), endDate.ToUniversalTime(), TimeZoneInfo.Local,
-                    DateTime.MaxValue, 0, ScheduleStatus.NotStarted, Text, String.Empty, String.Empty, null, null, 
+                    DateTime.MaxValue, 0, ScheduleStatus.NoStatus, Text, String.Empty, String.Empty, null, null, 
                     null, String.Empty, null, new ScheduleClass(StandardScheduleClass.Public),
                     ScheduleTransparency.Opaque, reminderAdvance, new DateTime(), DateTime.MinValue, 
                     DateTime.MinValue, TimeZoneInfo.Local, null));

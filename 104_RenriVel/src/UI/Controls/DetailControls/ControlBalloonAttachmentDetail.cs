@@ -460,7 +460,7 @@ public partial class ControlBalloonAttachmentDetail : ControlBalloonDetail
         set
         {
             toolStripLookButtonCopyCloudLink.Visible = value;
-            toolStripLookButtonCopyCloudLink.Visibility = value ? Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Embedded : Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Hidden;
+            toolStripLookButtonCopyCloudLink.Visibility = value ? Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show : Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Hide;
         }
     }
 
@@ -469,7 +469,7 @@ public partial class ControlBalloonAttachmentDetail : ControlBalloonDetail
         set
         {
             toolStripButtonQuickLook.Visible = value;
-            toolStripButtonQuickLook.Visibility = value ? Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Embedded : Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Hidden;
+            toolStripButtonQuickLook.Visibility = value ? Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show : Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Hide;
         }
     }
 }

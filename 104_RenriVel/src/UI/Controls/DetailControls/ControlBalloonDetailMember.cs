@@ -50,7 +50,7 @@ namespace RenriVel.UI.Controls.DetailControls
                     // Snoozed is reported only when the account has the Snooze4Hours capability;
                     // otherwise the plain status is used even if the status says it is snoozed.
                     var onlineStatus = (status.Snoozed && account.Capabilities.HasFlag(IMAccountCapabilities.Snooze4Hours))
-                        ? OnlineStatus.Snoozed
+                        ? OnlineStatus.Snooze
                         : status.Status;
 
                     bool isIMContact = contact.PrimaryIM != null && contact.PrimaryIM.ContactType == IMContactType.IM;

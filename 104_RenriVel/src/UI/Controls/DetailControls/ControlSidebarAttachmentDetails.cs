@@ -128,11 +128,11 @@ public class ControlSidebarAttachmentDetails : ControlBalloonAttachmentDetail
             // Open is always counted; the other two buttons count only when their visibility is
             // Always. This count must stay in step with GetPreferredSize.
             var visibleButtonCount = 1;
-            if (toolStripLookButtonCopyCloudLink.Visibility == ToolStripItemVisibility.Always)
+            if (toolStripLookButtonCopyCloudLink.Visibility == ToolStripItemVisibility.Show)
             {
                 visibleButtonCount++;
             }
-            if (toolStripButtonQuickLook.Visibility == ToolStripItemVisibility.Always)
+            if (toolStripButtonQuickLook.Visibility == ToolStripItemVisibility.Show)
             {
                 visibleButtonCount++;
             }
@@ -171,11 +171,11 @@ public class ControlSidebarAttachmentDetails : ControlBalloonAttachmentDetail
         if (flowLayoutPanelButtons is not null)
         {
             var visibleButtonCount = 1;
-            if (toolStripLookButtonCopyCloudLink.Visibility == ToolStripItemVisibility.Always)
+            if (toolStripLookButtonCopyCloudLink.Visibility == ToolStripItemVisibility.Show)
             {
                 visibleButtonCount++;
             }
-            if (toolStripButtonQuickLook.Visibility == ToolStripItemVisibility.Always)
+            if (toolStripButtonQuickLook.Visibility == ToolStripItemVisibility.Show)
             {
                 visibleButtonCount++;
             }

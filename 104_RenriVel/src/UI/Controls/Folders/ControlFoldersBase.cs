@@ -796,7 +796,7 @@ namespace RenriVel.UI.Controls.Folders
 			displayName = null;
 			if (node is FolderTreeNode folderNode && folderNode.Folder is { } folder)
 			{
-				if (folder.SpecialType == SpecialFolderType.Custom && folder.HasPhysicalDataObject)
+				if (folder.SpecialType == SpecialFolderType.Undefined && folder.HasPhysicalDataObject)
 				{
 					if (node.Text != folder.DisplayName)
 						displayName = folder.DisplayName;

@@ -113,7 +113,7 @@ namespace RenriVel.UI.Controls.Folders
 		private void ApplyFolderAppearance()
 		{
 			if ((folder.dataObject.Flags & MessageFolderFlags.NoSelect) != 0 &&
-				(folder.SpecialType != SpecialFolderType.Root))
+				(folder.SpecialType != SpecialFolderType.AccountRoot))
 			{
 				NodeFont = parentControl.FontNoSelect;
 				ForeColor = SystemColors.GrayText;

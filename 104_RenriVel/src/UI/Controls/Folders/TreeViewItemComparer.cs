@@ -33,7 +33,7 @@ namespace RenriVel.UI.Controls.Folders
 		{
 			Folder f = (Folder)folder;
 
-			if ((f.Type & FolderType.Account) != 0)
+			if ((f.Type & FolderType.Root) != 0)
 			{
 				if (!f.Account.IsSet() || f.Account.Equals(Program.AccountManager.FallbackMailAccount))
 				{
@@ -119,7 +119,7 @@ namespace RenriVel.UI.Controls.Folders
 
 			if ((priority & (int) FolderType.Drafts) != 0)
 			{
-				priority = (priority & ~(int) FolderType.Drafts) | (int) FolderType.Inbox;
+				priority = (priority & ~(int) FolderType.Drafts) | (int) FolderType.Mail;
 			}
 
 			if (correctType == FolderType.None) // No default folder.

@@ -154,7 +154,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 				continue;
 			}
 
-			if (contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.Invited) == true)
+			if (contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.IsInvited) == true)
 			{
 				if (!global::RenriVel.IM.Utils.IsChatDisabled(contact))
 				{
@@ -223,7 +223,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 		if (im is not null && !global::RenriVel.IM.Utils.IsChatDisabled(contact))
 		{
 			// Guest users
-			if (im.Flags.HasFlag(ContactChatFlags.Invited))
+			if (im.Flags.HasFlag(ContactChatFlags.IsInvited))
 			{
 				return ChatSpecialFolderType.Invited;
 			}
@@ -257,7 +257,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 				return ChatSpecialFolderType.Team;
 			}
 			// Channels
-			else if (im.ContactType == IMContactType.Channel)
+			else if (im.ContactType == IMContactType.Room)
 			{
 				return ChatSpecialFolderType.Channels;
 			}

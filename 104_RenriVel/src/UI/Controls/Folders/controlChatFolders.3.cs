@@ -85,7 +85,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             menuItem_Context_ShowChannel.Checked = contact.Visibility == ChatVisibility.Visible;
             // Favorite counts as "show unread" here, so either state checks this item.
             menuItem_Context_ShowUnreadChannel.Checked = contact.Visibility == ChatVisibility.ShowOnlyWithMessages || contact.Visibility == ChatVisibility.Favorite;
-            menuItem_Context_HideChannel.Checked = contact.Visibility == ChatVisibility.Hidden;
+            menuItem_Context_HideChannel.Checked = contact.Visibility == ChatVisibility.Hide;
 
             menuItem_Context_EnableMoreFeature.Visible = CommonSettings.AlwaysShowAllFolders;
             // Checked is always false while the item is visible, since visibility requires
@@ -133,7 +133,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             // particular channel.
             var supportedActions = chatAccountTreeNode.IMAccount.GetSupportedChannelActions(ChannelInfo.Empty, null);
             ShowStatusOnlineMenu(chatAccountTreeNode.IMAccount);
-            menuItem_Context_Snooze.Visible = supportedStates.Contains(OnlineStatus.Snoozed);
+            menuItem_Context_Snooze.Visible = supportedStates.Contains(OnlineStatus.Snooze);
             menuItem_Context_Snooze.Checked = chatAccountTreeNode.IMAccount.Status.Snoozed;
 
             //new
@@ -240,7 +240,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             menuItem_Context_Away.Visible = supportedStates.Contains(OnlineStatus.Away);
             menuItem_Context_NotAvailable.Visible = supportedStates.Contains(OnlineStatus.NotAvailable);
             menuItem_Context_DoNotDisturb.Visible = supportedStates.Contains(OnlineStatus.DoNotDisturb);
-            menuItem_Context_Snooze.Visible = supportedStates.Contains(OnlineStatus.Snoozed);
+            menuItem_Context_Snooze.Visible = supportedStates.Contains(OnlineStatus.Snooze);
             menuItem_Context_Snooze.Checked = account.Status.Snoozed;
             menuItem_Context_Offline.Visible = supportedStates.Contains(OnlineStatus.Offline);
         }

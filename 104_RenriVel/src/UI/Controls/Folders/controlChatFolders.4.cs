@@ -268,7 +268,7 @@ namespace RenriVel.UI.Controls.Folders
     {
       if (menuContext.Tag is Contact.ContactItem contactItem)
       {
-        SetChatVisibility(contactItem, ChatVisibility.Hidden);
+        SetChatVisibility(contactItem, ChatVisibility.Hide);
       }
     }
 
@@ -336,7 +336,7 @@ namespace RenriVel.UI.Controls.Folders
       // the last chosen option.
       menuItem_Context_ShowChannel.Checked = visibility == ChatVisibility.Visibile;
       menuItem_Context_ShowUnreadChannel.Checked = visibility == ChatVisibility.VisibileWithUnreadMessages;
-      menuItem_Context_HideChannel.Checked = visibility == ChatVisibility.Hidden;
+      menuItem_Context_HideChannel.Checked = visibility == ChatVisibility.Hide;
 
       // Nothing is saved or re-sorted when the chosen visibility equals the stored one.
       if (im.Visibility == visibility)
@@ -349,9 +349,9 @@ namespace RenriVel.UI.Controls.Folders
       switch (im.ContactType)
       {
         case IMContactType.Chat:
-        case IMContactType.Channel:
+        case IMContactType.Room:
         case IMContactType.Contact:
-        case IMContactType.Group:
+        case IMContactType.Multichat:
         case IMContactType.Meeting:
           {
             // save visibility of a chat

@@ -278,11 +278,11 @@ namespace RenriVel.UI.Controls.Folders
 						parent.Remove();
 					}
 				}
-				else if (treeNode.Contact.PrimaryIM?.ContactType == IMContactType.Channel && currentParentType != ChatSpecialFolderType.Team)
+				else if (treeNode.Contact.PrimaryIM?.ContactType == IMContactType.Room && currentParentType != ChatSpecialFolderType.Team)
 				{
 					UpdateNodeParentTeam(treeNode);
 				}
-				else if (treeNode.Contact.PrimaryIM is ContactIM im && im.ContactType != IMContactType.Channel && currentParentType == ChatSpecialFolderType.Team && !im.Flags.HasFlag(ContactChatFlags.JoinedChannelsOnly))
+				else if (treeNode.Contact.PrimaryIM is ContactIM im && im.ContactType != IMContactType.Room && currentParentType == ChatSpecialFolderType.Team && !im.Flags.HasFlag(ContactChatFlags.JoinedChannelsOnly))
 				{
 					treeNode.Remove();
 					userToNodes.Remove(treeNode.Contact);
@@ -380,7 +380,7 @@ namespace RenriVel.UI.Controls.Folders
 
 		private bool IsParentChanged(ChatSpecialFolderType currentParentType, ChatSpecialFolderType currentNodeType, ChatUserTreeNode treeNode)
 		{
-			if ((treeNode.Contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.JoinedChannelsOnly) == true || treeNode.Contact.PrimaryIM?.ContactType == IMContactType.Channel) && currentParentType == ChatSpecialFolderType.Team)
+			if ((treeNode.Contact.PrimaryIM?.Flags.HasFlag(ContactChatFlags.JoinedChannelsOnly) == true || treeNode.Contact.PrimaryIM?.ContactType == IMContactType.Room) && currentParentType == ChatSpecialFolderType.Team)
 				return false;
 			else if ((treeNode.Contact.Folder.Account as IIMAccount)?.SupportsChannels() == false)
 				return false;

@@ -83,7 +83,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 			}
 			// When only detaching callbacks, the nodes stay in the tree and just the account event
 			// handlers are removed.
-			if (item.GetHomeSet(FolderType.Im).FirstOrDefault()?.Account is IIMAccount imAccount)
+			if (item.GetHomeSet(FolderType.Chat).FirstOrDefault()?.Account is IIMAccount imAccount)
 			{
 				RemoveAccountEvents(imAccount);
 			}
@@ -285,7 +285,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 	private FolderTreeNode CreateNodeForAccount(IIMAccount imAccount)
 	{
 		treeView.BeginUpdate();
-		IEnumerable<Folder> homeSet = imAccount.GetHomeSet(FolderType.Im);
+		IEnumerable<Folder> homeSet = imAccount.GetHomeSet(FolderType.Chat);
 		Folder folder = homeSet.First();
 		ChatAccountTreeNode chatAccountTreeNode = new ChatAccountTreeNode(this, folder, imAccount)
 		{
@@ -301,7 +301,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Chat);
 		AddSubNode(chatAccountTreeNode, ChatSpecialFolderType.Conferences);
 		// When the account supports channels, channel contacts are filtered out of this view.
-		QueryCondition filter = ((!imAccount.SupportsChannels()) ? ((QueryCondition)new TrueQuery()) : new NotQuery(new ImContactTypeQuery(IMContactType.Channel)));
+		QueryCondition filter = ((!imAccount.SupportsChannels()) ? ((QueryCondition)new TrueQuery()) : new NotQuery(new ImContactTypeQuery(IMContactType.Room)));
 		ICollectionView<ContactItem> collectionView = folder.CreateFilteredFolder(filter).CreateContactView(this);
 		if (collectionView != null)
 		{
@@ -315,7 +315,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 
 	private void AddRootAccount(IAccountWithFolder rootAccount)
 	{
-		IEnumerable<Folder> homeSet = rootAccount.GetHomeSet(FolderType.Im);
+		IEnumerable<Folder> homeSet = rootAccount.GetHomeSet(FolderType.Chat);
 		IIMAccount imAccount = homeSet.FirstOrDefault()?.Account as IIMAccount;
 		// An empty tree means every account was unloaded, so leftover contact views are discarded.
 		// Otherwise the duplicate check below would skip accounts that are being re-added.
@@ -353,7 +353,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 
 	private bool RemoveRootAccount(IAccountWithFolder rootAccount)
 	{
-		IEnumerable<Folder> homeSet = rootAccount.GetHomeSet(FolderType.Im);
+		IEnumerable<Folder> homeSet = rootAccount.GetHomeSet(FolderType.Chat);
 		if (!(homeSet.FirstOrDefault()?.Account is IIMAccount imAccount))
 		{
 			return false;
@@ -473,14 +473,14 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 			case ChatVisibility.Favorite:
 				mainNodes.Add(node);
 				continue;
-			case ChatVisibility.Hidden:
+			case ChatVisibility.Hide:
 				moreNodes.Add(node);
 				continue;
 			// Visibility values not listed here are neither shown nor moved. A contact already
 			// under one of the two parents keeps its place.
 			default:
 				continue;
-			case ChatVisibility.Default:
+			case ChatVisibility.Unknown:
 			case ChatVisibility.FriendsOnly:
 				break;
 			}
@@ -494,7 +494,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 		// The most recently used read chats fill the remaining slots first. For example, with
 		// limit 10 and 14 such chats, the 10 newest stay visible and 4 go under "more". If a
 		// selected contact took a slot, only 9 stay.
-		foreach (ChatUserTreeNode node in candidates.Where((ChatUserTreeNode n) => n.Contact.PrimaryIM.EnsureNotNull().Visibility is ChatVisibility.Default or ChatVisibility.FriendsOnly && n.Contact.PrimaryIM.EnsureNotNull().UnreadCount == 0).OrderByDescending((ChatUserTreeNode n) => n.Contact.LastSend))
+		foreach (ChatUserTreeNode node in candidates.Where((ChatUserTreeNode n) => n.Contact.PrimaryIM.EnsureNotNull().Visibility is ChatVisibility.Unknown or ChatVisibility.FriendsOnly && n.Contact.PrimaryIM.EnsureNotNull().UnreadCount == 0).OrderByDescending((ChatUserTreeNode n) => n.Contact.LastSend))
 		{
 			if (!mainNodes.Contains(node))
 			{

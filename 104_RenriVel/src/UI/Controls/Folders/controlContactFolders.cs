@@ -38,7 +38,7 @@ namespace RenriVel.UI.Controls.Folders
             
             //Setting properties
             this.FilterFolderType = true;
-            this.DefaultFolderType = FolderType.ContactFolder;
+            this.DefaultFolderType = FolderType.Contact;
             ShowTrashInLocalAccounts = false;
 
             this.treeView.KeyDown += new KeyEventHandler(this.treeView_KeyDown);
@@ -55,7 +55,7 @@ namespace RenriVel.UI.Controls.Folders
         protected override void SpecializeFolderNode(FolderTreeNode folderNode, string changedPropertyName = null)
         {
             // Only contact folders get a checkbox; other folder types in the tree stay unchecked.
-            folderNode.ShowCheckbox = (folderNode.Folder.Type & FolderType.ContactFolder) != 0;
+            folderNode.ShowCheckbox = (folderNode.Folder.Type & FolderType.Contact) != 0;
             base.SpecializeFolderNode(folderNode);
         }
 
@@ -151,7 +151,7 @@ namespace RenriVel.UI.Controls.Folders
 		{
 			// The local account's contacts folder is tried first without creating it; the fallback
 			// mail account's folder may be created, since true is passed there.
-			Folder folder = RenriVel.Program.AccountManager.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.Contacts, false);
+			Folder folder = RenriVel.Program.AccountManager.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.DefaultContacts, false);
 			if (folder != null)
 			{
 				// A folder the tree would hide is dropped so selection never lands on an invisible
@@ -163,7 +163,7 @@ namespace RenriVel.UI.Controls.Folders
 			}
 			if (folder == null)
 			{
-				folder = RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Contacts, true);
+				folder = RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultContacts, true);
 				if (folder != null)
 				{
 					if (!ShouldDisplayFolder(folder))
@@ -208,7 +208,7 @@ namespace RenriVel.UI.Controls.Folders
             // Search folders (QueryTextAndFolders set) are not counted here, and
             // SupportsCountBalloon below hides their balloon as well.
             if (GetFolderForTreeNode(node) != null &&
-                    (node.Folder.Type & FolderType.ContactFolder) != 0 &&
+                    (node.Folder.Type & FolderType.Contact) != 0 &&
                     node.Folder.QueryTextAndFolders == null)
 			{
                 try

@@ -24,7 +24,7 @@ namespace RenriVel.UI.Controls.Folders
             this.menuItem_Context_NewDistributionList.Visible = false;
 			//Setting filter folder type
 			this.FilterFolderType = true;
-			this.DefaultFolderType = FolderType.EventFolder;
+			this.DefaultFolderType = FolderType.Event;
 			ShowTrashInLocalAccounts = false;
 
             this.treeView.KeyDown += new KeyEventHandler(this.treeView_KeyDown);
@@ -35,7 +35,7 @@ namespace RenriVel.UI.Controls.Folders
 		public override void SelectDefaultFolder()
 		{
             //Default event folder
-            Folder folder = RenriVel.Program.AccountManager.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.Calendar, false);
+            Folder folder = RenriVel.Program.AccountManager.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
 			if(folder != null)
 			{
 				if (!ShouldDisplayFolder(folder))
@@ -47,7 +47,7 @@ namespace RenriVel.UI.Controls.Folders
 			{
 				// Passing true here may create the fallback account's calendar folder, unlike the
 				// local lookup above.
-				folder = RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Calendar, true);
+				folder = RenriVel.Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultCalendar, true);
 				if (folder != null)
 				{
 					if (!ShouldDisplayFolder(folder))
@@ -69,7 +69,7 @@ namespace RenriVel.UI.Controls.Folders
 		protected override void SpecializeFolderNode(FolderTreeNode folderNode, string changedPropertyName = null)
 		{
             // Checkboxes appear only on event folders.
-            folderNode.ShowCheckbox = (folderNode.Folder.Type & FolderType.EventFolder) != 0;
+            folderNode.ShowCheckbox = (folderNode.Folder.Type & FolderType.Event) != 0;
             base.SpecializeFolderNode(folderNode);
 		}
 
@@ -168,7 +168,7 @@ namespace RenriVel.UI.Controls.Folders
         protected override Task<FolderCountInfo> GetFolderItemCountAsync(FolderTreeNode node)
         {
             if (GetFolderForTreeNode(node) != null &&
-                    (node.Folder.Type & FolderType.EventFolder) != 0 &&
+                    (node.Folder.Type & FolderType.Event) != 0 &&
                     node.Folder.QueryTextAndFolders == null)
 			{
                 try

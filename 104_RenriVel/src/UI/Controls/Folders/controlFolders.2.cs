@@ -243,7 +243,7 @@ public partial class controlFolders : ControlFoldersBase
 
         if (ShowOnlyAccountNodes)
         {
-            if (folder.Type != FolderType.Account)
+            if (folder.Type != FolderType.Root)
                 return false;
 
             // Without a predicate, every account passes.
@@ -258,7 +258,7 @@ public partial class controlFolders : ControlFoldersBase
         
         if (filterFolderType)
         {
-            if (folder.Type == FolderType.Account)
+            if (folder.Type == FolderType.Root)
             {
                 if (folder.Account == Program.AccountManager.FallbackMailAccount)
                     return true;
@@ -285,7 +285,7 @@ public partial class controlFolders : ControlFoldersBase
 
             if (folder.Account.SupportsItemType(DefaultFolderType))
             {
-                if (folder.SpecialType == SpecialFolderType.Category)
+                if (folder.SpecialType == SpecialFolderType.Tag)
                 {
                     foreach (var sf in folder.Subfolders)
                         if (ShouldDisplayFolder(sf))
@@ -308,7 +308,7 @@ public partial class controlFolders : ControlFoldersBase
         }
         
         if (ShowOnlyAccountNodes)
-            return folder.Type == FolderType.Account;
+            return folder.Type == FolderType.Root;
 
         if (filterFolderType)
             return folder.Account.SupportsItemType(DefaultFolderType);
@@ -326,7 +326,7 @@ public partial class controlFolders : ControlFoldersBase
         if (CommonSettings.AlwaysShowAllFolders)
             return false; // Force show this node
 
-        if (folder.SpecialType == SpecialFolderType.Category)
+        if (folder.SpecialType == SpecialFolderType.Tag)
             return false;
 
         if (folder.Visibility == FolderVisibility.Hidden)
@@ -501,12 +501,12 @@ public partial class controlFolders : ControlFoldersBase
                 // The bit count ignores the Account flag, so an account folder holding only mail
                 // still counts as one type; two or more item types across the folder and its
                 // descendants switch the prompt to the warning that lists them.
-                if (BitOperations.PopCount((uint)folderDescendantsTypes & ~(uint)FolderType.Account) > 1)
+                if (BitOperations.PopCount((uint)folderDescendantsTypes & ~(uint)FolderType.Root) > 1)
                 {
                     var types = new StringBuilder();
                     if (folderDescendantsTypes.HasFlag(FolderType.Contact))
                         types.Append(Controls_base.contacts);
-                    if (folderDescendantsTypes.HasFlag(FolderType.Calendar))
+                    if (folderDescendantsTypes.HasFlag(FolderType.Event))
                         types.Append(Controls_base.events);
                     if (folderDescendantsTypes.HasFlag(FolderType.Task))
                         types.Append(Controls_base.tasks);
@@ -600,8 +600,8 @@ public partial class controlFolders : ControlFoldersBase
         if (node is FolderTreeNode fn)
         {
             var folder = fn.Folder;
-            if (folder.SpecialType != SpecialFolderType.None &&
-                folder.SpecialType != SpecialFolderType.Category &&
+            if (folder.SpecialType != SpecialFolderType.Undefined &&
+                folder.SpecialType != SpecialFolderType.Tag &&
                 treeView.ShouldDisplayNode(node))
             {
                 treeView.SelectedNode = node;
@@ -720,7 +720,7 @@ public partial class controlFolders : ControlFoldersBase
                 // ancestor becomes a root-level node.
                 if (realNearestParent is not null && target is null)
                 {
-                    if (realNearestParent.Type.HasFlag(FolderType.Account) && realNearestParent.Account.IsSet())
+                    if (realNearestParent.Type.HasFlag(FolderType.Root) && realNearestParent.Account.IsSet())
                     {
                         // HACK: this is to prevent the case that the user connects a new account, we need to auto expand its home folder
                         // this would be done like any other sub folder but the problem is that at first the home folder is not a mail folder,
@@ -873,7 +873,7 @@ public partial class controlFolders : ControlFoldersBase
     {
         if (e.Node is RootFolderTreeNode node &&
             byMouse &&
-            node.Folder.SpecialType == SpecialFolderType.None &&
+            node.Folder.SpecialType == SpecialFolderType.Undefined &&
             node.ShowWarning &&
             node.WarningBounds.Contains(e.Action.MouseArgs.EnsureNotNull().Location)
            )

@@ -149,15 +149,15 @@ namespace RenriVel.UI.Controls.Folders
             bool isSearchFolder = node is SearchSpecialFolderTreeNode;
             bool isSearchRoot = node != null && node == searchRootNode;
             bool isCategoryWithoutName = node is CategorySpecialFolderTreeNode categoryNode && categoryNode.Folder?.AssociatedCategoryName == null;
-            bool canManageMail = folder != null && ((folder.Type & FolderType.MailItems) != 0);
-            bool canManageCalendars = folder != null && ((folder.Type & FolderType.Appointment) != 0);
+            bool canManageMail = folder != null && ((folder.Type & FolderType.Mail) != 0);
+            bool canManageCalendars = folder != null && ((folder.Type & FolderType.Event) != 0);
             bool canManageTasks = folder != null && ((folder.Type & FolderType.Task) != 0);
-            bool canManageContacts = folder != null && ((folder.Type & FolderType.Contacts) != 0);
+            bool canManageContacts = folder != null && ((folder.Type & FolderType.Contact) != 0);
             bool canManageNotes = folder != null && ((folder.Type & FolderType.Note) != 0);
             bool hasUnknownType = folder != null && ((folder.Type & FolderType.Unknown) != 0);
             bool isUndefinedSpecialType = folder != null && folder.SpecialType == SpecialFolderType.Undefined;
-            bool isDeletedItems = folder != null && folder.SpecialType == SpecialFolderType.DeletedItems;
-            bool isJunk = folder != null && folder.SpecialType == SpecialFolderType.Junk;
+            bool isDeletedItems = folder != null && folder.SpecialType == SpecialFolderType.Trash;
+            bool isJunk = folder != null && folder.SpecialType == SpecialFolderType.Spam;
             bool isDataFile = folder?.Account is DataFileAccount;
             bool isGroup = node is AccountGroupTreeNode;
             bool isReadOnly = folder != null && folder.IsReadOnly;
@@ -174,7 +174,7 @@ namespace RenriVel.UI.Controls.Folders
             }
 
             // Get the current default type associated with the selected folder or item
-            var defaultFolderType = FolderType.Appointment | FolderType.Contacts | FolderType.MailItems | FolderType.Note | FolderType.Task;
+            var defaultFolderType = FolderType.Event | FolderType.Contact | FolderType.Mail | FolderType.Note | FolderType.Task;
             // Start from every item kind and narrow it; the menu gets a specific label only when
             // exactly one bit survives. For example, a control default of Appointment|Task with a
             // folder of Task leaves Task, so "New task" is shown, while a default of Appointment
@@ -192,17 +192,17 @@ namespace RenriVel.UI.Controls.Folders
             // Set item menu items depending on the default type
             switch (defaultFolderType)
             {
-                case FolderType.Appointment:
+                case FolderType.Event:
                     menuItem_Context_NewItem.Text = Controls_base.NewEvent;
                     menuItem_Context_NewFolder.Text = Controls_base.NewCalendar;
                     break;
 
-                case FolderType.Contacts:
+                case FolderType.Contact:
                     menuItem_Context_NewItem.Text = Controls_base.NewContact;
                     menuItem_Context_NewFolder.Text = Controls_base.NewContactFolder;
                     break;
 
-                case FolderType.MailItems:
+                case FolderType.Mail:
                     menuItem_Context_NewItem.Text = Controls_base.NewMail;
                     menuItem_Context_NewFolder.Text = Controls_base.NewFolder;
                     break;
@@ -297,7 +297,7 @@ namespace RenriVel.UI.Controls.Folders
             menuItem_Context_ManageCategories.Visible = false;
 
             var hasFeatureEmDownloadHolidays = BrandingUtils.Features.HasFlag(ApplicationFeatures.EmDownloadHolidays);
-            menuItem_Context_ImportHolidays.Enabled = menuItem_Context_ImportHolidays.Visible = hasFeatureEmDownloadHolidays && (canManageCalendars || hasUnknownType) && !isSearchFolder && DefaultFolderType == FolderType.Appointment;
+            menuItem_Context_ImportHolidays.Enabled = menuItem_Context_ImportHolidays.Visible = hasFeatureEmDownloadHolidays && (canManageCalendars || hasUnknownType) && !isSearchFolder && DefaultFolderType == FolderType.Event;
 
             if (folder != null)
             {
@@ -309,7 +309,7 @@ namespace RenriVel.UI.Controls.Folders
                     }
                     else
                     {
-                        menuItem_Context_FolderColor.Visible = (canManageCalendars && (isUndefinedSpecialType || folder.SpecialType == SpecialFolderType.Contacts)) || (canManageMail && !(node is CategorySpecialFolderTreeNode) &&
+                        menuItem_Context_FolderColor.Visible = (canManageCalendars && (isUndefinedSpecialType || folder.SpecialType == SpecialFolderType.DefaultContacts)) || (canManageMail && !(node is CategorySpecialFolderTreeNode) &&
                                                                                     !(node is InboxesRootTreeNode) && !(node is InboxesFolderTreeNode)) || canManageContacts || canManageTasks || (canManageNotes && !(node is CategorySpecialFolderTreeNode));
                     }
 
@@ -324,7 +324,7 @@ namespace RenriVel.UI.Controls.Folders
                 }
                 else
                 {
-                    menuItem_Context_FolderColor.Visible = canManageCalendars && (isUndefinedSpecialType || folder.SpecialType == SpecialFolderType.Contacts);
+                    menuItem_Context_FolderColor.Visible = canManageCalendars && (isUndefinedSpecialType || folder.SpecialType == SpecialFolderType.DefaultContacts);
 
                     if (canManageCalendars)
                     {

@@ -193,7 +193,7 @@ namespace RenriVel.UI.Controls.Folders
                 return null;
             // If the account has no Root special folder, the first Mails home-set folder of type
             // Root is used instead.
-            return rootAccount.GetSpecialFolder(SpecialFolderType.Root, false) ?? rootAccount.GetHomeSet(FolderType.Mails).FirstOrDefault(folder => folder.Type == FolderType.Root);
+            return rootAccount.GetSpecialFolder(SpecialFolderType.AccountRoot, false) ?? rootAccount.GetHomeSet(FolderType.Mail).FirstOrDefault(folder => folder.Type == FolderType.Root);
         }
         private bool IsMailAccountTreeRootFolder(Folder folder)
         {
@@ -248,7 +248,7 @@ namespace RenriVel.UI.Controls.Folders
                 parentNode = EnsureDataFileRootNode();
             else if (rootAccount.Configuration.AccountGroup != null && accountGroupToNode.TryGetValue(rootAccount.Configuration.AccountGroup, out AccountGroupTreeNode? accountGroup))
                 parentNode = accountGroup;
-            else if (account is ImapAccount imapAccount && imapAccount.BindingAccount is ImapAccount bindingImapAccount && bindingImapAccount.GetHomeSet(FolderType.Mails).FirstOrDefault() != null)
+            else if (account is ImapAccount imapAccount && imapAccount.BindingAccount is ImapAccount bindingImapAccount && bindingImapAccount.GetHomeSet(FolderType.Mail).FirstOrDefault() != null)
                 expandPaths.Remove(homeFolder!.Path!);
             var nodeFolderToLoad = GetAccountFolderNodeToLoad(homeFolder);
             AddNodeSubfolder(parentNode, nodeFolderToLoad, false);

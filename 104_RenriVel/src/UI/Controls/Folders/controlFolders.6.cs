@@ -337,7 +337,7 @@ namespace RenriVel.UI.Controls.Folders
 
 				// The junk type is fixed up only the first time it is set, when there is no old
 				// path.
-				if (type == SpecialFolderType.Junk && oldPath == null)
+				if (type == SpecialFolderType.Spam && oldPath == null)
 				{
 					/// The issue is that the IMAP junk folder is initially set to something unrelated,
 					/// and then later replaced with the real Junk folder.
@@ -527,7 +527,7 @@ namespace RenriVel.UI.Controls.Folders
 				}
 				catch (InvalidOperationException) { }
 			}
-			else if (type.HasFlag(FolderType.Calendar))
+			else if (type.HasFlag(FolderType.Event))
 			{
 				// The work day start is stored as "H:mm". For example, "8:30" gives a new event at
 				// 08:30 today.

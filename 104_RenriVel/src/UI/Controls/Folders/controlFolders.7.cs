@@ -42,7 +42,7 @@ namespace RenriVel.UI.Controls.Folders
                 await Task.Run(() =>
                 {
                     allCount = FolderCount.All(folder.MailItems.GetCount(null));
-                    if (folder.SpecialType is not (SpecialFolderType.Drafts or SpecialFolderType.Sent))
+                    if (folder.SpecialType is not (SpecialFolderType.Draft or SpecialFolderType.Sent))
                         unread = FolderCount.Unread(folder.MailItems.CountUnseen);
                 }).ConfigureAwait(false);
                 return new FolderCountInfo(allCount, unread);

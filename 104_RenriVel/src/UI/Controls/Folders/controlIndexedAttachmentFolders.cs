@@ -596,7 +596,7 @@ namespace RenriVel.UI.Controls.Folders
 		/// </summary>
 		protected IEnumerable<Folder> GetAllHomeSets(IAccountWithFolder account)
 		{
-			foreach (var folder in account.GetHomeSet(FolderType.Mail | FolderType.Contact | FolderType.Calendar | FolderType.Task | FolderType.Note))
+			foreach (var folder in account.GetHomeSet(FolderType.Mail | FolderType.Contact | FolderType.Event | FolderType.Task | FolderType.Note))
 				yield return folder;
 		}
 
@@ -655,7 +655,7 @@ namespace RenriVel.UI.Controls.Folders
 			if (account.AccountType.HasFlag(AccountType.Calendar))
 			{
 				// Calendar
-				var calendarAccount = account.GetHomeSet(FolderType.Calendar).FirstOrDefault()?.Account;
+				var calendarAccount = account.GetHomeSet(FolderType.Event).FirstOrDefault()?.Account;
 
 				if (calendarAccount != null)
 				{

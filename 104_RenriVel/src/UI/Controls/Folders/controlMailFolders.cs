@@ -190,7 +190,7 @@ namespace RenriVel.UI.Controls.Folders
 		public virtual void EmptyDeletedFolder()
 		{
 			var account = SelectedFolder?.Account;
-			var deleted = account?.GetSpecialFolder(SpecialFolderType.DeleteFolder, false);
+			var deleted = account?.GetSpecialFolder(SpecialFolderType.Trash, false);
 			if (deleted != null)
 				EmptyFolder(deleted, RenriVel.Resources.UI.Controls_base.EmptyFolder, RenriVel.Resources.UI.Controls_base.AreYouSureYouWantToEmpty,
 					RenriVel.Resources.UI.Controls_base.EmptyingFolder);

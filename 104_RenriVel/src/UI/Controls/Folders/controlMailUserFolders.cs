@@ -487,8 +487,8 @@ public class controlMailUserFolders : controlMailFolders {
 			SpecialFolderType.Inbox,
 			SpecialFolderType.Outbox,
 			SpecialFolderType.Sent,
-			SpecialFolderType.DeleteFolder,
-			SpecialFolderType.Drafts,
+			SpecialFolderType.Trash,
+			SpecialFolderType.Draft,
 			SpecialFolderType.Spam,
 			SpecialFolderType.Archive
 		}) {
@@ -506,7 +506,7 @@ public class controlMailUserFolders : controlMailFolders {
 		foreach (var (queryFlag, specialType) in new[] {
 			(MailQueryFlag.Unread, SpecialFolderType.Unread),
 			(MailQueryFlag.Flagged, SpecialFolderType.Flagged),
-			(MailQueryFlag.HasReplyNotificationSet, SpecialFolderType.HasReplyNotificationSet),
+			(MailQueryFlag.HasReplyNotificationSet, SpecialFolderType.ReplyNotification),
 			(MailQueryFlag.Snoozed, SpecialFolderType.Snoozed),
 			(MailQueryFlag.Pinned, SpecialFolderType.Pinned)
 		}) {
@@ -559,7 +559,7 @@ public class controlMailUserFolders : controlMailFolders {
 			}
 		} catch (Exception ex) {
 			ex.Data["FavoriteFoldersList"] = Program.Settings.FavoriteFoldersList;
-			Program.ErrorReporterFactory.Create().ReportException(ex, ErrorReporter.ReporterMode.InStartup);
+			Program.ErrorReporterFactory.Create().ReportException(ex, ErrorReporter.ReporterMode.ShowForm);
 			Program.Settings.FavoriteFoldersList = string.Empty;
 		}
 
@@ -923,11 +923,11 @@ public class controlMailUserFolders : controlMailFolders {
 
 	protected override void EmptyFolder(Folder folder, string? title, string? question, string? longOperationText, bool askUser = true) {
 		// Special handling for global 'Deleted' and 'Junk' folders
-		if (folder == Program.AccountManager.GlobalFolders[SpecialFolderType.DeleteFolder]) {
+		if (folder == Program.AccountManager.GlobalFolders[SpecialFolderType.Trash]) {
 			EmptyDeletedFolder();
 			return;
 		}
-		if (folder == Program.AccountManager.FilteredGlobalFolders[SpecialFolderType.DeleteFolder]) {
+		if (folder == Program.AccountManager.FilteredGlobalFolders[SpecialFolderType.Trash]) {
 			EmptyDeletedFolder(filteredGlobalFoldersOnly: true);
 			return;
 		}
@@ -1005,7 +1005,7 @@ public class controlMailUserFolders : controlMailFolders {
 					return;
 				}
 				FlagFilterSpecialFolderTreeNode? reply
-					= GetNodeFromSpecialFolderType(SpecialFolderType.HasReplyNotificationSet);
+					= GetNodeFromSpecialFolderType(SpecialFolderType.ReplyNotification);
 				FlagFilterSpecialFolderTreeNode? snoozed
 					= GetNodeFromSpecialFolderType(SpecialFolderType.Snoozed);
 				List<GlobalFolderTreeNode> nodesToRefresh = new();
@@ -1118,7 +1118,7 @@ public class controlMailUserFolders : controlMailFolders {
 		SpecialFolderType specialFolderType) {
 		MailQueryFlag queryFlag;
 		switch (specialFolderType) {
-			case SpecialFolderType.HasReplyNotificationSet:
+			case SpecialFolderType.ReplyNotification:
 				queryFlag = MailQueryFlag.HasReplyNotificationSet;
 				break;
 			case SpecialFolderType.Snoozed:
@@ -1273,7 +1273,7 @@ public class controlMailUserFolders : controlMailFolders {
 		// Archive and AllMail items can also sit in the Inbox, Sent or Drafts folders through
 		// labels. The label names map them to those global nodes, to the account's Inboxes node
 		// and to every favorite of the same account, so all of their counts are refreshed.
-		if (specialType is SpecialFolderType.Archive or SpecialFolderType.AllMail) {
+		if (specialType is SpecialFolderType.Archive or SpecialFolderType.All) {
 			mail.CategoryNames.ForEach(categoryName => {
 				if (categoryName.Equals("\\Inbox", StringComparison.OrdinalIgnoreCase)) {
 					if (globalFolders.TryGetValue(SpecialFolderType.Inbox, out folderNode)) {
@@ -1290,7 +1290,7 @@ public class controlMailUserFolders : controlMailFolders {
 					nodes.TryAdd(folderNode, null);
 				}
 				if (categoryName.Equals("\\Draft", StringComparison.OrdinalIgnoreCase)
-					&& globalFolders.TryGetValue(SpecialFolderType.Drafts, out folderNode)) {
+					&& globalFolders.TryGetValue(SpecialFolderType.Draft, out folderNode)) {
 					nodes.TryAdd(folderNode, null);
 				}
 			});
@@ -1465,7 +1465,7 @@ public class controlMailUserFolders : controlMailFolders {
 			if (!AccountUtils.SupportsItemType(account, ItemType.Mail)) {
 				continue;
 			}
-			if (account.GetSpecialFolder(SpecialFolderType.DeleteFolder, false) is Folder folder) {
+			if (account.GetSpecialFolder(SpecialFolderType.Trash, false) is Folder folder) {
 				folders.Add(folder);
 			}
 		}
@@ -1661,7 +1661,7 @@ public class controlMailUserFolders : controlMailFolders {
 		// A node can be reordered within Favorites only if it is a mail folder and either already
 		// sits there, is a real folder, or is a category. Root nodes can never be moved into it.
 		if (targetNode.Parent == smartRootNode &&
-			(node is not FolderTreeNode folderNode || folderNode.Folder.Type.HasFlag(FolderType.MessageCapable))
+			(node is not FolderTreeNode folderNode || folderNode.Folder.Type.HasFlag(FolderType.Mail))
 			&& (node.Parent == targetNode.Parent || ((node as FolderTreeNode)?.Folder.HasPhysicalDataObject ?? false) || (node as CategorySpecialFolderTreeNode)?.Category != null)
 			&& !RootCollection.Contains(node)) {
 			return true;
@@ -1775,7 +1775,7 @@ public class controlMailUserFolders : controlMailFolders {
 			}
 
 			menuItem_Context_IncludedAccounts.Visible = node is GlobalFolderTreeNode n && n.SpecialType != SpecialFolderType.Outbox;
-			menuItem_Context_Mail_EmptyDeleted.Visible = folder != null && folder == Program.AccountManager.FilteredGlobalFolders[SpecialFolderType.DeleteFolder];
+			menuItem_Context_Mail_EmptyDeleted.Visible = folder != null && folder == Program.AccountManager.FilteredGlobalFolders[SpecialFolderType.Trash];
 			menuItem_Context_Mail_DeleteJunkMessages.Visible = folder != null && folder == Program.AccountManager.FilteredGlobalFolders[SpecialFolderType.Spam];
 
 			return true;
@@ -1785,7 +1785,7 @@ public class controlMailUserFolders : controlMailFolders {
 			base.FilterContextMenuItems(node, folder);
 
 			bool isCategoryRoot = node != null && node == categoryRootNode;
-			bool isMessageFolder = folder != null && folder.Type.HasFlag(FolderType.MessageCapable);
+			bool isMessageFolder = folder != null && folder.Type.HasFlag(FolderType.Mail);
 			menuItem_Context_NewFolder.Visible = hasPhysicalDataObject && folder?.IsReadOnly != true;
 			menuItem_Context_ManageCategories.Enabled = true;
 			menuItem_Context_ManageCategories.Visible = (isCategory || isCategoryRoot) && !hasPhysicalDataObject;
@@ -1820,7 +1820,7 @@ public class controlMailUserFolders : controlMailFolders {
 		base.FilterContextMenuItems(node, folder);
 
 		bool hasPhysicalDataObject2 = folder != null && folder.HasPhysicalDataObject;
-		bool isFolder = folder != null && folder.Type.HasFlag(FolderType.MessageCapable);
+		bool isFolder = folder != null && folder.Type.HasFlag(FolderType.Mail);
 
 		if (folder?.IsReadOnly == true) {
 			// Hide menu items not suitable for read-only account root folder
@@ -1886,7 +1886,7 @@ public class controlMailUserFolders : controlMailFolders {
 				   or ExchangeAccount
 				   or IMAPAccount);
 		formSelectFolder.FormSelectFolderOptions options = new() {
-			FolderType = FolderType.MessageCapable,
+			FolderType = FolderType.Mail,
 			Checkboxes = true,
 			DefaultTypeOnly = true,
 			ShowArchive = false,
@@ -2002,7 +2002,7 @@ public class controlMailUserFolders : controlMailFolders {
 	}
 
 	private static bool IsVisibleFilteredGlobalFoldersAccountRoot(Folder folder) {
-		return folder.Type == FolderType.AccountRoot && IsVisibleFilteredGlobalFoldersAccount(folder.Account);
+		return folder.Type == FolderType.Root && IsVisibleFilteredGlobalFoldersAccount(folder.Account);
 	}
 
 	private static IReadOnlyList<IAccount> GetVisibleFilteredGlobalFoldersAccounts(AccountGroupTreeNode accountGroupNode) {
@@ -2276,7 +2276,7 @@ public class controlMailUserFolders : controlMailFolders {
 		// can change which items carry that category.
 		return nodeFolder.AssociatedCategoryName != null
 			&& nodeFolder.Account == folder.Account
-			&& folder.SpecialType == SpecialFolderType.AllMail;
+			&& folder.SpecialType == SpecialFolderType.All;
 	}
 
 #region "Inner Classes"
@@ -2300,7 +2300,7 @@ public class controlMailUserFolders : controlMailFolders {
 			Folder folder,
 			SpecialFolderType type
 		) : base(control, folder, type, $"Global_{type}_") {
-			if (type is SpecialFolderType.Drafts or SpecialFolderType.Outbox or SpecialFolderType.Sent or SpecialFolderType.HasReplyNotificationSet) {
+			if (type is SpecialFolderType.Draft or SpecialFolderType.Outbox or SpecialFolderType.Sent or SpecialFolderType.ReplyNotification) {
 				// To make sure it is applied
 				(folder.dataObject.Properties as IDictionary<string, object?>)!["outgoingColumnConfig"] = true;
 			}
@@ -2326,7 +2326,7 @@ public class controlMailUserFolders : controlMailFolders {
 
 		public override bool ShowUnreadCounts => true;
 
-		public override bool CountAll => SpecialType == SpecialFolderType.Drafts || SpecialType == SpecialFolderType.Outbox;
+		public override bool CountAll => SpecialType == SpecialFolderType.Draft || SpecialType == SpecialFolderType.Outbox;
 
 		public override void DragOver(DragEventArgs e) {
 			base.DragOver(e);
@@ -2339,8 +2339,8 @@ public class controlMailUserFolders : controlMailFolders {
 					// Only real message folders that are not account roots can be dropped onto a
 					// global node to add them as favorites. This matches the checks in DragDrop.
 					if (draggedFolder.HasPhysicalDataObject // Only real physical objects can be added to favorites
-						&& draggedFolder.Type != FolderType.AccountRoot
-						&& draggedFolder.Type.HasFlag(FolderType.MessageCapable)
+						&& draggedFolder.Type != FolderType.Root
+						&& draggedFolder.Type.HasFlag(FolderType.Mail)
 					) {
 						e.Effect = DragDropEffects.Move;
 					}
@@ -2353,7 +2353,7 @@ public class controlMailUserFolders : controlMailFolders {
 			if (e.Data!.GetDataPresent(typeof(TreeNodeDataObject))) {
 				FolderTreeNode? draggedNode;
 				draggedNode = ((TreeNodeDataObject)e.Data.GetData(typeof(TreeNodeDataObject))!).Node as FolderTreeNode;
-				if (draggedNode!.Folder.Type != FolderType.AccountRoot && draggedNode.Folder.Type.HasFlag(FolderType.MessageCapable)) {
+				if (draggedNode!.Folder.Type != FolderType.Root && draggedNode.Folder.Type.HasFlag(FolderType.Mail)) {
 					if (draggedNode is CategorySpecialFolderTreeNode catNode
 						&& catNode.Category != null) {
 						((controlMailUserFolders)parentControl).AddFavoriteCategory(catNode.Category);
@@ -2399,7 +2399,7 @@ public class controlMailUserFolders : controlMailFolders {
 			 {
 				 MailQueryFlag.Flagged => SpecialFolderType.Flagged,
 				 MailQueryFlag.Unread => SpecialFolderType.Unread,
-				 MailQueryFlag.HasReplyNotificationSet => SpecialFolderType.HasReplyNotificationSet,
+				 MailQueryFlag.HasReplyNotificationSet => SpecialFolderType.ReplyNotification,
 				 MailQueryFlag.Snoozed => SpecialFolderType.Snoozed,
 				 MailQueryFlag.Pinned => SpecialFolderType.Pinned,
 				 _ => throw new NotImplementedException($"Unknown {nameof(MailQueryFlag)} '{queryFlag.ToString()}'.")
@@ -2420,7 +2420,7 @@ public class controlMailUserFolders : controlMailFolders {
 					// not already snoozed and not waiting for a reply.
 					bool valid = MailDataObject.GetMails(e.Data).OfType<MailItem>().Any(
 						(MailItem m) => {
-							return !m.Flags.HasFlag(MailFlags.Read)
+							return !m.Flags.HasFlag(MailFlags.HasBeenRead)
 								&& m.Folder.SpecialType != SpecialFolderType.Spam
 								&& !m.IsSnoozed
 								&& !m.Flags.HasFlag(MailFlags.ExpectsReply);
@@ -2431,18 +2431,18 @@ public class controlMailUserFolders : controlMailFolders {
 					if (MailDataObject.IsMailDataObject(e.Data)) {
 						bool valid = MailDataObject.GetMails(e.Data).OfType<MailItem>().Any(
 							(MailItem m) => {
-								return !m.Flags.HasFlag(MailFlags.Read)
+								return !m.Flags.HasFlag(MailFlags.HasBeenRead)
 									&& m.Folder.SpecialType != SpecialFolderType.Spam
 									&& !m.IsPinned;
 							}
 						);
 						e.Effect = valid ? DragDropEffects.Link : DragDropEffects.None;
 					}
-				} else if (SpecialType == SpecialFolderType.HasReplyNotificationSet) {
+				} else if (SpecialType == SpecialFolderType.ReplyNotification) {
 					if (MailDataObject.IsMailDataObject(e.Data)) {
 						bool valid = MailDataObject.GetMails(e.Data).OfType<MailItem>().Any(
 							(MailItem m) => {
-								return !m.Flags.HasFlag(MailFlags.Read)
+								return !m.Flags.HasFlag(MailFlags.HasBeenRead)
 									&& m.Folder.SpecialType != SpecialFolderType.Spam
 									&& m.Flags.HasFlag(MailFlags.ExpectsReply);
 							}
@@ -2456,7 +2456,7 @@ public class controlMailUserFolders : controlMailFolders {
 						canDrop = true;
 					} else if (e.Data.GetDataPresent(typeof(FolderTreeNode))
 						&& ((FolderTreeNode)e.Data.GetData(typeof(FolderTreeNode))!).Folder.Type.HasFlag(
-							FolderType.MessageCapable
+							FolderType.Mail
 						)
 					) {
 						// Or another folder dragged, as long as it is a mail folder
@@ -2483,11 +2483,11 @@ public class controlMailUserFolders : controlMailFolders {
 							node = (SpecialFolderTreeNode?)e.Data.GetData(typeof(SpecialFolderTreeNode));
 						}
 						if (node != null && node.Folder is { } folder
-							&& ((folder.Type & FolderType.MessageCapable) > 0)) {
+							&& ((folder.Type & FolderType.Mail) > 0)) {
 							items = folder.MailItems;
 						}
 					}
-					if (null != items && (Folder.Type & FolderType.MessageCapable) > 0) {
+					if (null != items && (Folder.Type & FolderType.Mail) > 0) {
 						switch (SpecialType) {
 							case SpecialFolderType.Snoozed: {
 								DateTime? snoozeDate = RenriVel.Reminders.Common.GetSnoozeTimeFromOption(RenriVel.Reminders.Common.SnoozeOptions.FiveMinutes);
@@ -2519,7 +2519,7 @@ public class controlMailUserFolders : controlMailFolders {
 								items.ForEachFolder((f, itemsForFolder) => f.MailItems.Flag(itemsForFolder));
 								break;
 
-							case SpecialFolderType.HasReplyNotificationSet:
+							case SpecialFolderType.ReplyNotification:
 								// When the feature is restricted, the check runs once without a
 								// dialog on the operation thread. The dialog is then shown on the
 								// UI thread, and no mail is changed.

@@ -35,7 +35,7 @@ namespace RenriVel.UI.Controls.Folders
             menuItem_Context_NewDistributionList.Visible = false;
             menuItem_Context_FolderColor.ShowClearColor = true;
             FilterFolderType = true;
-            DefaultFolderType = FolderType.Notes;
+            DefaultFolderType = FolderType.Note;
 
             ShowTrashInLocalAccounts = false;
             SelectableAccountFolders = false;
@@ -58,7 +58,7 @@ namespace RenriVel.UI.Controls.Folders
         {
             // Checkboxes appear only on folders whose type includes the Notes flag; mixed-type
             // folders with Notes set still qualify.
-            folderNode.ShowCheckbox = (folderNode.Folder.Type & FolderType.Notes) > 0;
+            folderNode.ShowCheckbox = (folderNode.Folder.Type & FolderType.Note) > 0;
 
             base.SpecializeFolderNode(folderNode);
         }
@@ -67,13 +67,13 @@ namespace RenriVel.UI.Controls.Folders
         {
             // Local account notes folder first, then the fallback mail account's; a folder the
             // filter would hide is treated as absent so a hidden node is never selected.
-            Folder folder = Program.AccountManager.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.Notes);
+            Folder folder = Program.AccountManager.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.DefaultNotes);
             if (folder != null && !ShouldDisplayFolder(folder))
                 folder = null;
 
             if (folder == null)
             {
-                folder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Notes, true);
+                folder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultNotes, true);
                 if (folder != null && !ShouldDisplayFolder(folder))
                     folder = null;
             }
@@ -259,7 +259,7 @@ namespace RenriVel.UI.Controls.Folders
         {
             // Plain note folders are counted from the in-memory item list; search folders with a
             // query go to the base.
-            if (GetFolderForTreeNode(node) != null && (node.Folder.Type & FolderType.Notes) > 0 && node.Folder.QueryTextAndFolders == null)
+            if (GetFolderForTreeNode(node) != null && (node.Folder.Type & FolderType.Note) > 0 && node.Folder.QueryTextAndFolders == null)
             {
                 try
                 {

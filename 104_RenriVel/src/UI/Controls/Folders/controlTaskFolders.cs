@@ -24,7 +24,7 @@ namespace RenriVel.UI.Controls.Folders
             menuItem_Context_NewDistributionList.Visible = false;
             menuItem_Context_FolderColor.ShowClearColor = true;
             FilterFolderType = true;
-            DefaultFolderType = FolderType.Tasks;
+            DefaultFolderType = FolderType.Task;
 
             ShowTrashInLocalAccounts = false;
             SelectableAccountFolders = false;
@@ -39,13 +39,13 @@ namespace RenriVel.UI.Controls.Folders
         {
             // Same selection order as notes: local tasks folder, then the fallback account's,
             // skipping folders the filter hides.
-            Folder folder = Program.AccountManager.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.Tasks);
+            Folder folder = Program.AccountManager.DefaultLocalAccount.GetSpecialFolder(SpecialFolderType.DefaultTasks);
             if (folder != null && !ShouldDisplayFolder(folder))
                 folder = null;
 
             if (folder == null)
             {
-                folder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Tasks, true);
+                folder = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultTasks, true);
 
                 if (folder != null && !ShouldDisplayFolder(folder))
                     folder = null;
@@ -104,7 +104,7 @@ namespace RenriVel.UI.Controls.Folders
 
         protected override void SpecializeFolderNode(FolderTreeNode folderNode, string changedPropertyName = null)
         {
-            folderNode.ShowCheckbox = (folderNode.Folder.Type & FolderType.Tasks) > 0;
+            folderNode.ShowCheckbox = (folderNode.Folder.Type & FolderType.Task) > 0;
 
             base.SpecializeFolderNode(folderNode);
         }
@@ -113,7 +113,7 @@ namespace RenriVel.UI.Controls.Folders
         {
             // A task folder without a query is counted from TaskItems; disposal falls back to the
             // base count.
-            if (GetFolderForTreeNode(node) != null && (node.Folder.Type & FolderType.Tasks) > 0 && node.Folder.QueryTextAndFolders == null)
+            if (GetFolderForTreeNode(node) != null && (node.Folder.Type & FolderType.Task) > 0 && node.Folder.QueryTextAndFolders == null)
             {
                 try
                 {

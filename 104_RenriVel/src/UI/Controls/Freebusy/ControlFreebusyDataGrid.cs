@@ -386,7 +386,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			dictionary.Add(new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), ProcessImage(MultiResImageResources.InProgress.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.Resource), ProcessImage(MultiResImageResources.FBHome.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.RequiredParticipant), ProcessImage(MultiResImageResources.FBArrow.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
-			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.Optional), ProcessImage(MultiResImageResources.Info.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
+			dictionary2.Add(new AttendeeRole(StandardAttendeeRole.OptionalParticipant), ProcessImage(MultiResImageResources.Info.GetSuitableImageForSize(size, autoUpScale: false).EnsureNotNull()));
 			foreach (DataGridColumn column in controlDataGridInvitations.Columns)
 			{
 				string name = column.Name;
@@ -520,7 +520,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				attendeeRole = new AttendeeRole(StandardAttendeeRole.RequiredParticipant);
 				break;
 			case 1:
-				attendeeRole = new AttendeeRole(StandardAttendeeRole.Optional);
+				attendeeRole = new AttendeeRole(StandardAttendeeRole.OptionalParticipant);
 				break;
 			case 2:
 				attendeeRole = new AttendeeRole(StandardAttendeeRole.Resource);
@@ -809,10 +809,10 @@ namespace RenriVel.UI.Controls.Freebusy
 				string text2 = "";
 				switch (((FreebusyAttendees)e.BoundObject).Role.Role)
 				{
-				case StandardAttendeeRole.Required:
+				case StandardAttendeeRole.RequiredParticipant:
 					text2 = menuItem_Role_Required.Text.EnsureNotNull();
 					break;
-				case StandardAttendeeRole.Optional:
+				case StandardAttendeeRole.OptionalParticipant:
 					text2 = menuItem_Role_Optional.Text.EnsureNotNull();
 					break;
 				case StandardAttendeeRole.Resource:

@@ -571,7 +571,7 @@ namespace RenriVel.UI.Controls.LeftSpine
 		{
 			if (account is IAccountWithFolder iAccountWithFolder)
 			{
-				return iAccountWithFolder.GetSpecialFolder(SpecialFolderType.Tasks, false);
+				return iAccountWithFolder.GetSpecialFolder(SpecialFolderType.DefaultTasks, false);
 			}
 			return null;
 		}

@@ -281,10 +281,10 @@ namespace RenriVel.UI.Controls.Mail
 
       //Simple folders
       foreach (var type in new[] {
-        SpecialFolderType.Drafts,
+        SpecialFolderType.Draft,
         SpecialFolderType.Inbox,
         SpecialFolderType.Outbox,
-        SpecialFolderType.SentItems,
+        SpecialFolderType.Sent,
         SpecialFolderType.Deleted,
         SpecialFolderType.Journal})
       {

@@ -544,7 +544,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         {
             this.ResetFilterContextChecked();
             this.menuItem_Filter_Encrypted.Checked = true;
-            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.MessageEncrypted);
+            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.IsEncrypted);
             this.ChangeFilter(new RenriVel.Storage.Filter.Filter(query, sender.GetToolStripMenuItemExText()));
         }
     }
@@ -559,7 +559,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         {
             this.ResetFilterContextChecked();
             this.menuItem_Filter_Signed.Checked = true;
-            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.MessageSigned);
+            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.Signed);
             this.ChangeFilter(new RenriVel.Storage.Filter.Filter(query, sender.GetToolStripMenuItemExText()));
         }
     }
@@ -589,7 +589,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         {
             this.ResetFilterContextChecked();
             this.menuItem_Filter_WithNote.Checked = true;
-            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.NoteAttached);
+            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.HasNote);
             this.ChangeFilter(new RenriVel.Storage.Filter.Filter(query, sender.GetToolStripMenuItemExText()));
         }
     }
@@ -604,7 +604,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         {
             this.ResetFilterContextChecked();
             this.menuItem_Filter_TrackingPixel.Checked = true;
-            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.ContainsTrackingPixel);
+            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.TrackingPixelDetected);
             this.ChangeFilter(new RenriVel.Storage.Filter.Filter(query, sender.GetToolStripMenuItemExText()));
         }
     }

@@ -332,7 +332,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
 
         dataGrid.Columns.Add(new DataGridColumn(nameof(ContactSuggestion.Avatar), string.Empty, AVATAR_SIZE)
         {
-            DisplayMode = DataGridColumn.DisplayModeType.Icon,
+            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
             UseFixedWidth = true,
             AllowSelection = false
         });

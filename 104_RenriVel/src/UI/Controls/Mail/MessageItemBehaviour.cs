@@ -477,7 +477,7 @@ namespace RenriVel.UI.Controls
         {
             return new DataGridColumn(name, text, 24)
             {
-                DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                 HorizontalAlign = HorizontalAlignment.Center,
                 ContentHorizontalAlign = HorizontalAlignment.Center,
                 ContentVerticalAlign = VerticalAlignment.Center,

@@ -39,7 +39,7 @@ namespace RenriVel.UI.Controls.Mail
                     case MessageItemBehaviour<ConversationItem, MailItem>.AvatarColumnName:
                         return new DataGridColumn(column.Name, RenriVel.Resources.UI_base.Avatar, 30)
                                    {
-                                       DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                                       DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                                        HorizontalAlign = HorizontalAlignment.Center,
                                        ContentHorizontalAlign = HorizontalAlignment.Center,
                                        ContentVerticalAlign = VerticalAlignment.Center,
@@ -50,7 +50,7 @@ namespace RenriVel.UI.Controls.Mail
                     case MessageItemBehaviour<ConversationItem, MailItem>.AttachmentColumnName:
                         var attachmentCol = new DataGridColumn(column.Name, RenriVel.Resources.UI_base.Attachment, 24)
                                                 {
-                                                    DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                                                    DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                                                     HorizontalAlign = HorizontalAlignment.Center,
                                                     ContentHorizontalAlign = HorizontalAlignment.Center,
                                                     ContentVerticalAlign = VerticalAlignment.Center,
@@ -80,7 +80,7 @@ namespace RenriVel.UI.Controls.Mail
                     case MessageItemBehaviour<ConversationItem, MailItem>.FlagColumnName:
                         DataGridColumn flagged = new DataGridColumn(column.Name, RenriVel.Resources.UI_base.Flag, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -96,7 +96,7 @@ namespace RenriVel.UI.Controls.Mail
                     case PinColumnName:
                         var pinned = new DataGridColumn(column.Name, RenriVel.Resources.UI_base.Pin, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -109,7 +109,7 @@ namespace RenriVel.UI.Controls.Mail
                     case SnoozedColumnName:
                         var snoozed = new DataGridColumn(column.Name, RenriVel.Resources.UI_base.Snoozed, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -135,7 +135,7 @@ namespace RenriVel.UI.Controls.Mail
                     case MessageItemBehaviour<ConversationItem, MailItem>.IconColumnName:
                         var col = new DataGridColumn(column.Name, RenriVel.Resources.UI.Controls_base.ReadStatus, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -178,7 +178,7 @@ namespace RenriVel.UI.Controls.Mail
                     case EncryptedColumnName:
                         var encryp = new DataGridColumn(column.Name, RenriVel.Resources.UI.Controls_base.Encrypted2, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -192,7 +192,7 @@ namespace RenriVel.UI.Controls.Mail
                     case SignedColumnName:
                         var sign = new DataGridColumn(column.Name, RenriVel.Resources.UI.Controls_base.Signed, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -219,7 +219,7 @@ namespace RenriVel.UI.Controls.Mail
                     case MessageItemBehaviour<ConversationItem, MailItem>.TrackingPixelColumnName:
                         var tracking = new DataGridColumn(column.Name, RenriVel.Resources.UI.Controls_base.TrackingPixel, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -243,7 +243,7 @@ namespace RenriVel.UI.Controls.Mail
                     case MessageItemBehaviour<ConversationItem, MailItem>.NoteColumnName:
                         var note = new DataGridColumn(column.Name, RenriVel.Resources.UI.Forms.Notes, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -265,7 +265,7 @@ namespace RenriVel.UI.Controls.Mail
                     case MessageItemBehaviour<ConversationItem, MailItem>.SyncStateColumnName:
                         var sync = new DataGridColumn(column.Name, RenriVel.Resources.UI.Mail.SyncState_Column, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.ImageOrText,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,

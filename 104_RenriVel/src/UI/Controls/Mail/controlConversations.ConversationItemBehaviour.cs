@@ -435,7 +435,7 @@ namespace RenriVel.UI.Controls.Mail
         // Addresses are captured when the view is created. Accounts added later have none until
         // the next view is created.
         accountAddresses = GetAccountAddresses(viewProvider);
-        return viewProvider.CreateConversationView(dispatcher, cancellationToken, parentItemList.ViewModifiers with { PinnedPosition = IsPinnedGroupAtEnd(sortFields) ? PinnedItemsPosition.AtEnd : PinnedItemsPosition.AtStart }, sortFields);
+        return viewProvider.CreateConversationView(dispatcher, cancellationToken, parentItemList.ViewModifiers with { PinnedPosition = IsPinnedGroupAtEnd(sortFields) ? PinnedItemsPosition.End : PinnedItemsPosition.Top }, sortFields);
       }
 
       /// <summary>

@@ -230,7 +230,7 @@ namespace RenriVel.UI.Controls.Mail
 		private void menuItem_Context_WatchForReply_NotifyWhenNotReplied_DropDownOpening(object sender, System.EventArgs e)
 		{
 			var time = RenriVel.Reminders.Common.GetNotifyTimeWhenNotRepliedFromOption(
-				RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Later_Today,
+				RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.LaterToday,
 				default(DateTime));
 
 			// Later today is offered only while the computed time still falls on today's UTC day;
@@ -482,7 +482,7 @@ namespace RenriVel.UI.Controls.Mail
 			ResetFilterContextChecked();
 			menuItem_Filter_Encrypted.Checked = true;
 
-			var queryCondition = new ItemFlagsQuery(ItemFlags.Encrypted);
+			var queryCondition = new ItemFlagsQuery(ItemFlags.IsEncrypted);
 
 			ChangeFilter(new Filter(queryCondition, sender.GetToolStripMenuItemExText()));
 		}

@@ -250,7 +250,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 			// action flags. Rows that are not mail leave the value unchanged.
 			if (((e.BoundObject as MailItem)?.ActionFlags) is { } flags)
 			{
-				e.Value = (((flags & MailFlags.Seen) == 0) ? Controls_base.UnreadMessage : Controls_base.ReadMessage);
+				e.Value = (((flags & MailFlags.HasBeenRead) == 0) ? Controls_base.UnreadMessage : Controls_base.ReadMessage);
 			}
 		}
 
@@ -316,7 +316,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 			{
 				PinnedPosition = IsPinnedGroupAtEnd(sortFields)
 					? PinnedItemsPosition.End
-					: PinnedItemsPosition.Start
+					: PinnedItemsPosition.Top
 			};
 			return viewProvider.CreateMailView(dispatcher, cancellationToken, modifiers, sortFields);
 		}

@@ -669,7 +669,7 @@ partial class controlMessages
 		// 
 		menuItem_Context_WatchForReply_NotifyWhenNotReplied_SeparatorNoNotification.Name = "menuItem_Context_WatchForReply_NotifyWhenNotReplied_SeparatorNoNotification";
 		resources.ApplyResources(menuItem_Context_WatchForReply_NotifyWhenNotReplied_SeparatorNoNotification, "menuItem_Context_WatchForReply_NotifyWhenNotReplied_SeparatorNoNotification");
-		menuItem_Context_WatchForReply_NotifyWhenNotReplied_SeparatorNoNotification.Tag = Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.Never;
+		menuItem_Context_WatchForReply_NotifyWhenNotReplied_SeparatorNoNotification.Tag = Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.None;
 		// 
 		// menuItem_Context_WatchForReply_NotifyWhenNotReplied_NoNotification
 		// 

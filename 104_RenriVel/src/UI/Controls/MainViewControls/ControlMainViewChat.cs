@@ -292,7 +292,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 	{
 		if (this.viewProvider is AggregatedFolderHelper aggregatedFolderHelper)
 		{
-			Folder folder = account.GetHomeSet(FolderType.Inbox).FirstOrDefault();
+			Folder folder = account.GetHomeSet(FolderType.Mail).FirstOrDefault();
 			if (folder != null)
 				aggregatedFolderHelper.ClearAndAdd(folder);
 		}
@@ -763,7 +763,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 				AvatarPaintUtils.DrawOnlineStatusWithAvatar(
 					e.Graphics,
 					null,
-					onlineStatus.Snoozed ? OnlineStatus.Snoozed : onlineStatus.Status,
+					onlineStatus.Snoozed ? OnlineStatus.Snooze : onlineStatus.Status,
 					new Rectangle(0, 0, this.pictureBoxEx1.Width - 2, this.pictureBoxEx1.Height),
 					this.BackColor,
 					scaleFactor: ScaleUtils.GetScaleFactor(this),

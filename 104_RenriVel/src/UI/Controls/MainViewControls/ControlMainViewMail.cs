@@ -206,7 +206,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                 // Only a visible button can stay selected. The reset above has unchecked every
                 // button, and if the previously checked button is still visible, it is re-checked
                 // below.
-                if (userSelectedButton != null && userSelectedButton.Visibility == ToolStripItemVisibility.Default)
+                if (userSelectedButton != null && userSelectedButton.Visibility == ToolStripItemVisibility.Show)
                 {
                     // Staying on a specialised tab keeps its filter, so no reload is needed.
                     // Primary and others depend on the set of visible tabs, so their queries must
@@ -425,7 +425,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                 item.Checked = false;
                 if (availableClassifications?.Contains(classificationTab) == true)
                 {
-                    item.Visibility = ToolStripItemVisibility.Default;
+                    item.Visibility = ToolStripItemVisibility.Show;
                 }
                 else
                 {
@@ -445,11 +445,11 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             var activeTab = Program.Settings.DefaultMailClassificationTab;
             // The comparison ignores case because the setting may not match the lower-case
             // ClassificationTab names.
-            var classificationButton = this.classificationButtons.FirstOrDefault( b => b.Visibility == ToolStripItemVisibility.Default && string.Equals(b.ClassificationTab, activeTab, StringComparison.OrdinalIgnoreCase));
+            var classificationButton = this.classificationButtons.FirstOrDefault( b => b.Visibility == ToolStripItemVisibility.Show && string.Equals(b.ClassificationTab, activeTab, StringComparison.OrdinalIgnoreCase));
 
             if (classificationButton == null)
             {
-                classificationButton = this.classificationButtons.FirstOrDefault(b => b.Visibility == ToolStripItemVisibility.Default);
+                classificationButton = this.classificationButtons.FirstOrDefault(b => b.Visibility == ToolStripItemVisibility.Show);
 
             }
 
@@ -2173,7 +2173,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
 
             if (mail != null)
             {
-                if (mail.Folder?.SpecialType is SpecialFolderType.Sent or SpecialFolderType.Outbox or SpecialFolderType.Drafts || (mail.Flags & MessageFlag.OwnOutgoing) != 0)
+                if (mail.Folder?.SpecialType is SpecialFolderType.Sent or SpecialFolderType.Outbox or SpecialFolderType.Draft || (mail.Flags & MessageFlag.OwnOutgoing) != 0)
                 {
                     if (mail.Envelope.To.Count > 0)
                     {

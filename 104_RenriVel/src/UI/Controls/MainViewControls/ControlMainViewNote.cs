@@ -61,7 +61,7 @@ public partial class ControlMainViewNote : AutomationViewUserControl, IMainViewC
   internal NoteViewCommandContext CreateNoteViewCommandContext() {
     Form form = FindForm();
     var host = form as formMain;
-    Folder folder = UIUtils.GetSelectedFolderAmongAllMainForms (FolderType.Notes, host);
+    Folder folder = UIUtils.GetSelectedFolderAmongAllMainForms (FolderType.Note, host);
     // The selection is copied with ToArray, so later selection changes do not alter the context.
     return new NoteViewCommandContext (this, form, folder, SelectedItems.ToArray());
   }

@@ -62,7 +62,7 @@ namespace RenriVel.UI.Controls.MainViewControls
         {
             Form form = FindForm();
             formMain mainForm = form as formMain;
-            Folder folder = UIUtils.GetSelectedFolderAmongAllMainForms(FolderType.Tasks, mainForm);
+            Folder folder = UIUtils.GetSelectedFolderAmongAllMainForms(FolderType.Task, mainForm);
             return new TaskViewCommandContext(this, controlTasks1, form, folder);
         }
 

@@ -99,7 +99,7 @@ namespace RenriVel.UI.Controls.Note
             // 
             // toolStripItemsLoader_HtmlEditor
             // 
-            this.toolStripItemsLoader_HtmlEditor.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Overflow;
+            this.toolStripItemsLoader_HtmlEditor.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.toolStripItemsLoader_HtmlEditor.SettingsKey = "toolStripItems_NoteEditor";
             this.toolStripItemsLoader_HtmlEditor.IgnoredGroups = "customize;addMention";
             this.toolStripItemsLoader_HtmlEditor.ToolStrip = this.controlBody.Toolbar;

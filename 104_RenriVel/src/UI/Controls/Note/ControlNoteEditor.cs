@@ -106,14 +106,14 @@ namespace RenriVel.UI.Controls.Note
 		public void SetToolstripButtonsVisibility(bool supportsAttachments, bool supportsPrivacyClass)
 		{
 			this.stripButton_Attachment.Visibility
-				= supportsAttachments ? ToolStripItemVisibility.Always : ToolStripItemVisibility.None;
+				= supportsAttachments ? ToolStripItemVisibility.Show : ToolStripItemVisibility.None;
 
 			this.stripButton_PrivacyClass.Visibility
-				= supportsPrivacyClass ? ToolStripItemVisibility.Always : ToolStripItemVisibility.None;
+				= supportsPrivacyClass ? ToolStripItemVisibility.Show : ToolStripItemVisibility.None;
 
 			this.strip_Separator.Visibility =
 				(supportsAttachments || supportsPrivacyClass ?
-				 ToolStripItemVisibility.Always : ToolStripItemVisibility.None);
+				 ToolStripItemVisibility.Show : ToolStripItemVisibility.None);
 
 			// Unsubscribing first keeps at most one handler attached, since the constructor
 			// already subscribed. Calling this method several times never stacks duplicate dialog
@@ -379,7 +379,7 @@ namespace RenriVel.UI.Controls.Note
 			// 
 			stripButton_Attachment.GroupKey = "group1";
 			stripButton_Attachment.Name = "stripButton_Attachment";
-			stripButton_Attachment.Style = ButtonDisplayStyle.ImageOnly;
+			stripButton_Attachment.Style = ButtonDisplayStyle.Image;
 			stripButton_Attachment.Click += this.stripButton_Attachment_Click;
 			//
 			// stripButton_PrivacyClass
@@ -387,7 +387,7 @@ namespace RenriVel.UI.Controls.Note
 			stripButton_PrivacyClass.GroupKey = "group1";
 			stripButton_PrivacyClass.Name = "stripButton_PrivacyClass";
 			stripButton_PrivacyClass.CheckOnClick = true;
-			stripButton_PrivacyClass.Style = ButtonDisplayStyle.ImageOnly;
+			stripButton_PrivacyClass.Style = ButtonDisplayStyle.Image;
 			stripButton_PrivacyClass.Click += this.stripButton_PrivacyClass_Click;
 			//
 			// strip_Separator

@@ -95,7 +95,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 			// When no button is visible, the contact-details button stands in, so the width test
 			// below always has a button to measure.
-			ControlToolStripButton lastVisibleButton = buttons.LastOrDefault(b => b.Visibility == ToolStripItemVisibility.Visible) ?? toolStripLookButtonContactDetail;
+			ControlToolStripButton lastVisibleButton = buttons.LastOrDefault(b => b.Visibility == ToolStripItemVisibility.Show) ?? toolStripLookButtonContactDetail;
 			// Ends once the last visible button plus its right margin fits inside Width, or once
 			// no visible button still shows text. Each pass switches one more button to icon only,
 			// starting from the right, so there are at most four passes.
@@ -104,7 +104,7 @@ namespace RenriVel.UI.Controls.RightSpine
 				ControlToolStripButton lastButton = null;
 				foreach (ControlToolStripButton button in buttons)
 				{
-					if (button.Visibility == ToolStripItemVisibility.Visible)
+					if (button.Visibility == ToolStripItemVisibility.Show)
 					{
 						// The gap between neighbours is the larger of the two facing margins
 						// rather than their sum. Hidden buttons are skipped, so the visible ones
@@ -116,11 +116,11 @@ namespace RenriVel.UI.Controls.RightSpine
 					}
 				}
 
-				ControlToolStripButton lastVisibleButtonWithTextStyle = buttons.LastOrDefault(b => b.Style == ButtonDisplayStyle.ImageAndText && b.Visibility == ToolStripItemVisibility.Visible);
+				ControlToolStripButton lastVisibleButtonWithTextStyle = buttons.LastOrDefault(b => b.Style == ButtonDisplayStyle.ImageAndText && b.Visibility == ToolStripItemVisibility.Show);
 				if (lastVisibleButton.Right + lastVisibleButton.Margin.Right < Width || lastVisibleButtonWithTextStyle == null || lastVisibleButtonWithTextStyle.Style != ButtonDisplayStyle.ImageAndText)
 					break;
 
-				lastVisibleButtonWithTextStyle.Style = ButtonDisplayStyle.ImageOnly;
+				lastVisibleButtonWithTextStyle.Style = ButtonDisplayStyle.Image;
 				// The width must be taken again from the preferred size of the icon-only style, or
 				// the next pass would still measure the old width that included the text.
 				lastVisibleButtonWithTextStyle.Width = lastVisibleButtonWithTextStyle.GetPreferredSize(Size.Empty).Width;
@@ -206,7 +206,7 @@ namespace RenriVel.UI.Controls.RightSpine
 		private void setButtonVisible(ControlToolStripButton button, bool visible)
 		{
 			// Both flags are set because OnLayout reads Visibility rather than Visible.
-			button.Visibility = visible ? ToolStripItemVisibility.Visible : ToolStripItemVisibility.Hidden;
+			button.Visibility = visible ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
 			button.Visible = visible;
 		}
 

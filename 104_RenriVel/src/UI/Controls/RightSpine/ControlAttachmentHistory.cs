@@ -943,7 +943,7 @@ namespace RenriVel.UI.Controls.RightSpine
                     // The dialog is preselected with folders that currently count toward history.
                     // Folders that are already excluded, of type Email, without a special type, or
                     // of the Importance type are left unselected.
-                    if (!folder.ExcludeFromHistory && folder.Type != FolderType.Email && folder.SpecialType != SpecialFolderType.None &&
+                    if (!folder.ExcludeFromHistory && folder.Type != FolderType.Email && folder.SpecialType != SpecialFolderType.Undefined &&
                         folder.SpecialType != SpecialFolderType.Importance)
                     {
                         foldersToExclude.Add(folder);

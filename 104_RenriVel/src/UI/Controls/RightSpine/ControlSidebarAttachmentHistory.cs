@@ -314,7 +314,7 @@ namespace RenriVel.UI.Controls.RightSpine
                     // list bounds what can be excluded below, so folders already excluded, and the
                     // root, outbox and unknown-type folders, are never set excluded by this
                     // dialog.
-                    if (!folder.ExcludeFromHistory && folder.Type != FolderType.Unknown && folder.SpecialType != SpecialFolderType.Root && folder.SpecialType != SpecialFolderType.Outbox)
+                    if (!folder.ExcludeFromHistory && folder.Type != FolderType.Unknown && folder.SpecialType != SpecialFolderType.AccountRoot && folder.SpecialType != SpecialFolderType.Outbox)
                         includedFolders.Add(folder);
                 }
                 dialog.SelectedFolders = includedFolders;

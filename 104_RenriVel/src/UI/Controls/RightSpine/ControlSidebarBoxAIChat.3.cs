@@ -121,7 +121,7 @@ namespace RenriVel.UI.Controls.RightSpine
         {
             foreach (RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem item in editorPrompt.Toolbar.Items.OfType<RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItem>())
             {
-                item.Visibility = ToolStripItemVisibility.Never;
+                item.Visibility = ToolStripItemVisibility.Hide;
             }
             editorPrompt.Toolbar.MoreButtonKind = MoreButtonVisibility.Always;
             editorPrompt.ToolbarButtons.MoreButtonKind = MoreButtonVisibility.Always;

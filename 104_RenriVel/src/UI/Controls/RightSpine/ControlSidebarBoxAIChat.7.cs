@@ -325,10 +325,10 @@ namespace RenriVel.UI.Controls.RightSpine
                 string iconName = folder.SpecialType switch
                 {
                     SpecialFolderType.Inbox => "aichat_inbox",
-                    SpecialFolderType.Drafts => "aichat_drafts",
+                    SpecialFolderType.Draft => "aichat_drafts",
                     SpecialFolderType.Sent => "aichat_sent",
                     SpecialFolderType.Trash => "aichat_trash",
-                    SpecialFolderType.Junk => "aichat_spam",
+                    SpecialFolderType.Spam => "aichat_spam",
                     SpecialFolderType.Archive => "aichat_archive",
                     _ => "aichat_folder"
                 };

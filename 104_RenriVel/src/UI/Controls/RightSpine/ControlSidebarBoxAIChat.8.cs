@@ -641,7 +641,7 @@ namespace RenriVel.UI.Controls.RightSpine
 					{
 						allCount = GetFolderCountByKind(folder, this.UseConversations, FolderCountKind.All);
 						// Drafts and Sent get no unread count, which stays FolderCount.None.
-						if (folder.SpecialType is not (SpecialFolderType.Drafts or SpecialFolderType.Sent))
+						if (folder.SpecialType is not (SpecialFolderType.Draft or SpecialFolderType.Sent))
 						{
 							unread = GetFolderCountByKind(folder, this.UseConversations, FolderCountKind.Unread);
 						}

@@ -236,7 +236,7 @@ namespace RenriVel.UI.Controls.RightSpine
 		{
 			formSelectFolder formSelectFolder = new formSelectFolder(new formSelectFolder.FormSelectFolderOptions
 			{
-				FolderType = FolderType.Calendar,
+				FolderType = FolderType.Event,
 				Checkboxes = true,
 				CheckSubfolders = true,
 				DefaultTypeOnly = true,
@@ -250,7 +250,7 @@ namespace RenriVel.UI.Controls.RightSpine
 				List<Folder> list = new List<Folder>();
 				foreach (Folder folder in formSelectFolder.Folders)
 				{
-					if (!folder.ExcludeFromSidebarCalendar && (folder.Type & FolderType.Calendar) != 0 && folder.SpecialType != SpecialFolderType.Holidays && folder.SpecialType != SpecialFolderType.Tasks)
+					if (!folder.ExcludeFromSidebarCalendar && (folder.Type & FolderType.Event) != 0 && folder.SpecialType != SpecialFolderType.Holidays && folder.SpecialType != SpecialFolderType.DefaultTasks)
 					{
 						list.Add(folder);
 					}
@@ -287,7 +287,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 		private void menuItem_Options_ChooseFolderForNewEvents_Click(object sender, EventArgs e)
 		{
-			using (formSelectFolder formSelectFolder = new formSelectFolder(new formSelectFolder.FormSelectFolderOptions(){ FolderType = FolderType.Calendar, Checkboxes = false, CheckSubfolders = true, DefaultTypeOnly = true, ShowArchive = true, Folder = controlCalendar.FolderNew }))
+			using (formSelectFolder formSelectFolder = new formSelectFolder(new formSelectFolder.FormSelectFolderOptions(){ FolderType = FolderType.Event, Checkboxes = false, CheckSubfolders = true, DefaultTypeOnly = true, ShowArchive = true, Folder = controlCalendar.FolderNew }))
 			{
 				if (formSelectFolder.ShowDialog() == DialogResult.OK)
 				{
@@ -317,7 +317,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			{
 				// Read-only boxes keep their previous target folder. Otherwise the stored path is
 				// used, falling back to the default calendar when the path does not resolve.
-				controlCalendar.FolderNew = Program.AccountManager.GetFolder(Program.Settings.SidebarCalendarNewFolder) ?? UIUtils.GetDefaultFolder(this, Program.AccountManager.DefaultLocalAccount, ItemType.Event, SpecialFolderType.Calendar);
+				controlCalendar.FolderNew = Program.AccountManager.GetFolder(Program.Settings.SidebarCalendarNewFolder) ?? UIUtils.GetDefaultFolder(this, Program.AccountManager.DefaultLocalAccount, ItemType.Event, SpecialFolderType.DefaultCalendar);
 			}
 		}
 
@@ -338,7 +338,7 @@ namespace RenriVel.UI.Controls.RightSpine
 					setFolders();
 				});
 			}
-			else if (e.PropertyName == "Color" && sender is Folder folder && (folder.Type & FolderType.Calendar) != 0)
+			else if (e.PropertyName == "Color" && sender is Folder folder && (folder.Type & FolderType.Event) != 0)
 			{
 				Marshalling.SafeBeginInvoke(this, delegate
 				{

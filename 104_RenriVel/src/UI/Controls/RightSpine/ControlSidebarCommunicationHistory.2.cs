@@ -285,7 +285,7 @@ public partial class ControlSidebarCommunicationHistory
     {
         using (var form = new formSelectFolder(new formSelectFolder.FormSelectFolderOptions()
         {
-            FolderType = FolderType.MailFolder,
+            FolderType = FolderType.Mail,
             Checkboxes = true,
             CheckSubfolders = true,
             DefaultTypeOnly = true,
@@ -301,8 +301,8 @@ public partial class ControlSidebarCommunicationHistory
                 // which folders were unchecked.
                 if (!folder.ExcludeFromHistory
                     && folder.Type != FolderType.Virtual
-                    && folder.SpecialType != SpecialFolderType.None
-                    && folder.SpecialType != SpecialFolderType.Notes
+                    && folder.SpecialType != SpecialFolderType.Undefined
+                    && folder.SpecialType != SpecialFolderType.DefaultNotes
                     )
                 {
                     originalFolders.Add(folder);
@@ -430,7 +430,7 @@ public partial class ControlSidebarCommunicationHistory
                 // An Inbox-tagged mail in a Gmail all-mail or label folder also counts as
                 // archivable, even though its folder itself is not archivable.
                 hasMovableFolders |= mail.Folder.IsArchivableFolder() || (mail.Folder.IsGmailAllOrLabelFolder() && mail.CategoryNames.Contains("\\Inbox"));
-                if (((MailFlags)mail.Flags & MailFlags.Seen) != 0)
+                if (((MailFlags)mail.Flags & MailFlags.HasBeenRead) != 0)
                 {
                     hasSeen = true;
                 }

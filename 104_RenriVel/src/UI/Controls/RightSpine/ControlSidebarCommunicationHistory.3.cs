@@ -321,16 +321,16 @@ namespace RenriVel.UI.Controls.RightSpine
 			// watching stops, the folder is hidden only if nothing is left in it.
 			foreach (formMain item2 in UIUtils.FindMainForms(ItemType.Mail)) {
 				if (!menuItem_Context_WatchForReply_NotifyWhenReplied.Checked) {
-					item2.ShowSpecialFolder(SpecialFolderType.WatchForReply);
+					item2.ShowSpecialFolder(SpecialFolderType.ReplyNotification);
 				} else {
-					item2.HideSpecialFolderIfEmpty(SpecialFolderType.WatchForReply);
+					item2.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
 				}
 			}
 		}
 
 		private void menuItem_Context_WatchForReply_NotifyWhenNotReplied_DropDownOpening(object sender, EventArgs e)
 		{
-			DateTime notifyTimeWhenNotRepliedFromOption = RenriVel.Reminders.Common.GetNotifyTimeWhenNotRepliedFromOption(RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.NotifyLaterToday);
+			DateTime notifyTimeWhenNotRepliedFromOption = RenriVel.Reminders.Common.GetNotifyTimeWhenNotRepliedFromOption(RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.LaterToday);
 			((ToolStripItem)menuItem_Context_WatchForReply_NotifyWhenNotReplied_WatchForReplyNotifyLaterToday).Visible = notifyTimeWhenNotRepliedFromOption.Day == DateTime.UtcNow.Day;
 		}
 
@@ -347,9 +347,9 @@ namespace RenriVel.UI.Controls.RightSpine
 					// The watch folder is shown when a reminder time was set. When the reminder
 					// was cleared, the folder is hidden only if it is empty.
 					if (snoozeUntil.HasValue) {
-						item2.ShowSpecialFolder(SpecialFolderType.WatchForReply);
+						item2.ShowSpecialFolder(SpecialFolderType.ReplyNotification);
 					} else {
-						item2.HideSpecialFolderIfEmpty(SpecialFolderType.WatchForReply);
+						item2.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
 					}
 				}
 			}
@@ -361,7 +361,7 @@ namespace RenriVel.UI.Controls.RightSpine
 				item.ClearNotifications();
 			}
 			foreach (formMain item2 in UIUtils.FindMainForms(ItemType.Mail)) {
-				item2.HideSpecialFolderIfEmpty(SpecialFolderType.WatchForReply);
+				item2.HideSpecialFolderIfEmpty(SpecialFolderType.ReplyNotification);
 			}
 		}
 

@@ -186,7 +186,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 				{
 					// Only SystemException is caught. It is reported without user interaction and
 					// then shown with its message.
-					Program.ErrorReporterFactory.Create().ReportException(ex, ErrorReporter.ReporterMode.Unattended);
+					Program.ErrorReporterFactory.Create().ReportException(ex, ErrorReporter.ReporterMode.Silent);
 					Common.UI.MessageBox.Show(ParentForm,
 						string.Format(Resources.UI.Forms.BackupTaskNotCreatedWithReason, BrandingUtils.BrandName, ex.Message),
 						Resources.UI.Forms.ErrorTitle,

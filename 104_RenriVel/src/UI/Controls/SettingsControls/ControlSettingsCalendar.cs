@@ -580,7 +580,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 		private void button_SetDefaultMeetingLength_Click(object sender, EventArgs e)
 		{
-			var allFolders = Program.AccountManager.AllFolders(FolderType.Calendar);
+			var allFolders = Program.AccountManager.AllFolders(FolderType.Event);
 
 			// Each calendar is counted once, so a folder listed twice does not bias the suggested
 			// length.

@@ -128,7 +128,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                     AllowRoundedCorners = false,
                     FocusRingPadding = new Padding(0, 0, 0, 8),
                     Name = $"stripButton_Rules_{item}",
-                    Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.TextOnly,
+                    Style = Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Text,
                     Tag = item,
                     Text = item.GetDisplayName(),
                     Margin = new Padding(3, 3, 3, 0),

@@ -40,8 +40,8 @@ namespace RenriVel.UI.Controls.SettingsControls
 			this.check_ShowFolders_Favorites_Outbox.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Outbox.ToString(), false);
 			this.check_ShowFolders_Favorites_Sent.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Sent.ToString(), false);
 			this.check_ShowFolders_Favorites_Trash.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Trash.ToString(), false);
-			this.check_ShowFolders_Favorites_Drafts.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Drafts.ToString(), false);
-			this.check_ShowFolders_Favorites_JunkEmail.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.JunkEmail.ToString(), false);
+			this.check_ShowFolders_Favorites_Drafts.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Draft.ToString(), false);
+			this.check_ShowFolders_Favorites_JunkEmail.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Spam.ToString(), false);
 			this.check_ShowFolders_Favorites_Archive.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Archive.ToString(), false);
 			this.check_ShowFolders_Favorites_Unread.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Unread.ToString(), true);
 			this.check_ShowFolders_Favorites_Flagged.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Flagged.ToString(), true);
@@ -75,8 +75,8 @@ namespace RenriVel.UI.Controls.SettingsControls
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Outbox.ToString(), this.check_ShowFolders_Favorites_Outbox.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Sent.ToString(), this.check_ShowFolders_Favorites_Sent.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Trash.ToString(), this.check_ShowFolders_Favorites_Trash.Checked);
-			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Drafts.ToString(), this.check_ShowFolders_Favorites_Drafts.Checked);
-			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.JunkEmail.ToString(), this.check_ShowFolders_Favorites_JunkEmail.Checked);
+			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Draft.ToString(), this.check_ShowFolders_Favorites_Drafts.Checked);
+			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Spam.ToString(), this.check_ShowFolders_Favorites_JunkEmail.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Archive.ToString(), this.check_ShowFolders_Favorites_Archive.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Unread.ToString(), this.check_ShowFolders_Favorites_Unread.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Flagged.ToString(), this.check_ShowFolders_Favorites_Flagged.Checked);

@@ -68,7 +68,7 @@ namespace RenriVel.UI.Controls.SettingsControls
         private void button_Calendar_SetReminderAdvance_Click(object sender, EventArgs e)
         {
             // determine most used value by folders
-            var folders = Program.AccountManager.AllFolders(FolderType.Appointment);
+            var folders = Program.AccountManager.AllFolders(FolderType.Event);
 
             var dict = new Dictionary<TimeSpan, int>();
 

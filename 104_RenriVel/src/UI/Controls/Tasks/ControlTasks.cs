@@ -439,7 +439,7 @@ namespace RenriVel.UI.Controls.Tasks
 			// appended at the end is itself of type Master, so it is removed again when the loop
 			// reaches it.
 			for (int i = 0; i < selectedTasks.Count;) {
-				if (selectedTasks[i].Type == RecurringItemType.Master || selectedTasks[i].Type == RecurringItemType.Occurrence) {
+				if (selectedTasks[i].Type == RecurringItemType.Recurring || selectedTasks[i].Type == RecurringItemType.Occurrence) {
 					var master = selectedTasks[i].ParentItem as TaskItem;
 					if (master != null && !selectedTasks.Contains(master)) {
 						selectedTasks.Add(master);

@@ -63,7 +63,7 @@ namespace RenriVel.UI.Controls.Tasks
             ResetFilterContextChecked();
 
             menuItem_Filter_WithAttachments.Checked = true;
-            var query = new ItemFlagsQuery(ItemFlags.HasAttachment);
+            var query = new ItemFlagsQuery(ItemFlags.HasAttachments);
             ChangeFilter(new Filter(query, sender.GetToolStripMenuItemExText()));
         }
 

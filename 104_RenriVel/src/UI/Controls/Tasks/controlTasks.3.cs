@@ -82,9 +82,9 @@ namespace RenriVel.UI.Controls.Tasks
                 // Status choices offered to the user, in the order they appear in the list, from
                 // not started through to completed.
                 listScheduleStatus = new BindableList<UIScheduleStatus> {
-                    new UIScheduleStatus(ScheduleStatus.NotStarted),
+                    new UIScheduleStatus(ScheduleStatus.NoStatus),
                     new UIScheduleStatus(ScheduleStatus.Waiting),
-                    new UIScheduleStatus(ScheduleStatus.InProgress),
+                    new UIScheduleStatus(ScheduleStatus.InProcess),
                     new UIScheduleStatus(ScheduleStatus.Deferred),
                     new UIScheduleStatus(ScheduleStatus.Completed)
                 };

@@ -40,7 +40,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Icon,
                         22)
                     {
-                        DisplayMode = DataGridColumn.DisplayModeType.Icon,
+                        DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
                         UseFixedWidth = true,
@@ -199,7 +199,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         GroupTextType = DataGridGroupTextType.Text,
                         EditMode = EditModeType.ReadOnly,
                         UseFixedWidth = true,
-                        DisplayMode = DataGridColumn.DisplayModeType.Icon,
+                        DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                         UseBindingImages = true,
                         ContentVerticalAlign = VerticalAlignment.Center,
                         ContextMenuOrder = int.MaxValue,
@@ -210,7 +210,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.CompletedCheckbox, 24)
                     {
                         EditMode = EditModeType.Editable,
-                        DisplayMode = DataGridColumn.DisplayModeType.Icon,
+                        DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
                         ContentVerticalAlign = VerticalAlignment.Center,
@@ -237,7 +237,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Recurring, 24)
                     {
                         EditMode = EditModeType.ReadOnly,
-                        DisplayMode = DataGridColumn.DisplayModeType.Icon,
+                        DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
                         ContentVerticalAlign = VerticalAlignment.Center,
@@ -258,7 +258,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.HasAttachment, 24)
                     {
                         EditMode = EditModeType.ReadOnly,
-                        DisplayMode = DataGridColumn.DisplayModeType.Icon,
+                        DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
                         ContentVerticalAlign = VerticalAlignment.Center,
@@ -279,7 +279,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Reminder, 24)
                     {
                         EditMode = EditModeType.ReadOnly,
-                        DisplayMode = DataGridColumn.DisplayModeType.Icon,
+                        DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                         HorizontalAlign = HorizontalAlignment.Center,
                         ContentHorizontalAlign = HorizontalAlignment.Center,
                         ContentVerticalAlign = VerticalAlignment.Center,

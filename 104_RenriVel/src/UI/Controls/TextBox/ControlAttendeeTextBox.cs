@@ -386,7 +386,7 @@ namespace RenriVel.UI.Controls.TextBox
             // of unknown type and awaiting a response.
             return new Attendee(uri.ToString(), uri, 
                             new AttendeeType(StandardAttendeeType.Unknown), 
-                            new AttendeeRole(StandardAttendeeRole.Required),
+                            new AttendeeRole(StandardAttendeeRole.RequiredParticipant),
                             new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction),
                             true, new Uri[0], new Uri[0], null, 0, DateTime.MinValue);
         }
@@ -396,7 +396,7 @@ namespace RenriVel.UI.Controls.TextBox
             // The contact's display name wins over the name carried in the address.
             return new Attendee(ci == null ? mail.Name : ci.Name.DisplayName, new Uri("mailto:" + mail.Address), 
                                 new AttendeeType(StandardAttendeeType.Unknown),
-                                new AttendeeRole(StandardAttendeeRole.Required),
+                                new AttendeeRole(StandardAttendeeRole.RequiredParticipant),
                                 new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction),
                                 true, new Uri[0], new Uri[0], null, 0, DateTime.MinValue);
         }

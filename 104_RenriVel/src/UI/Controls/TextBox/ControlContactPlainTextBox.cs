@@ -166,8 +166,8 @@ namespace RenriVel.UI.Controls.TextBox
         [DefaultValue(true)]
         public bool ShowSentSuggestions { get; set; } = true;
 
-        [DefaultValue(AddressType.To)]
-        public AddressType LookupAddressType { get; set; } = AddressType.To;
+        [DefaultValue(AddressType.EmailAddress)]
+        public AddressType LookupAddressType { get; set; } = AddressType.EmailAddress;
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public ISet<IAccount> SuggestionsContactsAccounts { get; set; }
@@ -377,7 +377,7 @@ namespace RenriVel.UI.Controls.TextBox
                 dataGrid.Columns.Add(column);
 
                 column = new DataGridColumn("Avatar", string.Empty, AVATAR_SIZE);
-                column.DisplayMode = DataGridColumn.DisplayModeType.Image;
+                column.DisplayMode = DataGridColumn.DisplayModeType.ImageOnly;
                 column.UseFixedWidth = true;
                 column.AllowSelection = false;
                 dataGrid.Columns.Add(column);
@@ -393,7 +393,7 @@ namespace RenriVel.UI.Controls.TextBox
             if (ShowRecipientsHistory)
             {
                 DataGridColumn column = new DataGridColumn("Reset", String.Empty, ResetButtonWidth);
-                column.DisplayMode = DataGridColumn.DisplayModeType.Image;
+                column.DisplayMode = DataGridColumn.DisplayModeType.ImageOnly;
                 column.HorizontalAlign = HorizontalAlignment.Center;
                 column.ContentHorizontalAlign = HorizontalAlignment.Center;
                 column.ContentVerticalAlign = VerticalAlignment.Center;
@@ -1143,7 +1143,7 @@ namespace RenriVel.UI.Controls.TextBox
         /// </summary>
         private List<ContactSuggestion> AppendAsyncSuggestions(AsyncSuggestionContext context, List<ContactSuggestion> existingSuggestions, CompletionEventArgs e, IAddressLookupAccount addressLookupAccount, AddressLookup[] lookups)
         {
-            if (e.CompletionStatus == CompletionStatus.Success && lookups.Length > 0)
+            if (e.CompletionStatus == CompletionStatus.RanToCompletion && lookups.Length > 0)
             {
                 //check if we are still relevant
                 if (suggestionContext != context)

@@ -275,7 +275,7 @@ public class ControlSearchTextBox : ControlSuggestionTextBox<ControlSearchTextBo
         dataGrid.Columns.Add(dataGridColumn2);
         DataGridColumn dataGridColumn3 = new(ResetColumnName, string.Empty, 24)
         {
-            DisplayMode = DataGridColumn.DisplayModeType.Image,
+            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
             HorizontalAlign = HorizontalAlignment.Center,
             ContentHorizontalAlign = HorizontalAlignment.Center,
             ContentVerticalAlign = VerticalAlignment.Center,

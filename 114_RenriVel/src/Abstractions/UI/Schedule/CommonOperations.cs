@@ -34,7 +34,7 @@ public static partial class CommonOperations
     {
         // For a recurring master, only the rule's start and Until are shifted. The occurrences
         // move with the rule, and the master's own start and end are not touched.
-        if (scheduleObject.Type == RecurringItemType.Master)
+        if (scheduleObject.Type == RecurringItemType.Recurring)
         {
             // Recurrent object. Apply offset to the recurrence rule.
             scheduleObject.BeginUpdate();
@@ -330,7 +330,7 @@ public static partial class CommonOperations
         {
             // Exceptions and single occurrences are removed directly and without undo. Everything
             // else goes through the trash command.
-            if ((item.Type == RecurringItemType.Exception || item.Type == RecurringItemType.Occurrence))
+            if ((item.Type == RecurringItemType.Overridden || item.Type == RecurringItemType.Occurrence))
             {
                 occurrences.Add(item);
             }
@@ -438,7 +438,7 @@ public static partial class CommonOperations
 
         if (selectedOption == CalendarsInIMIPPreview.PreferredCalendar)
         {
-            return schedulingAccountWithFolder.GetSpecialFolder(SpecialFolderType.Calendar, false);
+            return schedulingAccountWithFolder.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
         }
         else if (selectedOption == CalendarsInIMIPPreview.AllCalendarsInTheAccount)
         {

@@ -651,7 +651,7 @@ namespace RenriVel.Security.CertificateStorage.Keybook
                                  // Reserved1 is the "processed" marker. WriteHTMLUserInterface
                                  // checks it to show the processed text instead of the confirm
                                  // button, so it must be set before the mail is moved.
-                                 mail.Flags |= MailFlags.Reserved1 | MailFlags.Seen;
+                                 mail.Flags |= MailFlags.Reserved1 | MailFlags.HasBeenRead;
                                  folder.MailItems.Move( mail, folder.Account.GetSpecialFolder( SpecialFolderType.Archive, true ) );
                              }
                              break;
@@ -870,7 +870,7 @@ namespace RenriVel.Security.CertificateStorage.Keybook
                      {
                          // Mark message and move it to archive.
                          var folder = mail.Folder;
-                         mail.Flags |= MailFlags.Reserved1 | MailFlags.Seen;
+                         mail.Flags |= MailFlags.Reserved1 | MailFlags.HasBeenRead;
                          folder.MailItems.Move( mail, folder.Account.GetSpecialFolder( SpecialFolderType.Archive, true ) );
                      }
                  }

@@ -1954,7 +1954,7 @@ public static class QueryTextConverter
 							"summary",
 							TextConversion_base.NameSummary,
 							TextConversion_base.DescriptionSummary,
-							ItemType.Todo,
+							ItemType.Schedule,
 							ConditionValueType.Text,
 							1),
 						new ConditionItem(
@@ -1963,7 +1963,7 @@ public static class QueryTextConverter
 							"description",
 							TextConversion_base.NameDescriptionEventTask,
 							TextConversion_base.DescriptionDescriptionEventTask,
-							ItemType.Todo,
+							ItemType.Schedule,
 							ConditionValueType.Text,
 							1),
 						new ConditionItem(
@@ -1972,7 +1972,7 @@ public static class QueryTextConverter
 							"location",
 							TextConversion_base.NameLocationEventTask,
 							TextConversion_base.DescriptionLocationEventTask,
-							ItemType.Todo,
+							ItemType.Schedule,
 							ConditionValueType.Text,
 							1),
 						new ConditionItem(
@@ -2414,14 +2414,14 @@ public static class QueryTextConverter
 							TextConversion_base.DescriptionRead,
 							ItemType.Mail,
 							ConditionValueType.Flag,
-							(ulong)ItemFlags.Seen),
+							(ulong)ItemFlags.Read),
 						new ConditionItem(
 							true,
 							"flags",
 							"flag",
 							TextConversion_base.NameIsFlagged,
 							TextConversion_base.DescriptionFlagEventTaskContact,
-							ItemType.Todo,
+							ItemType.Schedule,
 							ConditionValueType.Flag,
 							(ulong)ItemFlags.Flagged),
 						new ConditionItem(
@@ -2441,7 +2441,7 @@ public static class QueryTextConverter
 							TextConversion_base.DescriptionEncrypted,
 							ItemType.Mail,
 							ConditionValueType.Flag,
-							(ulong)ItemFlags.Encrypted),
+							(ulong)ItemFlags.IsEncrypted),
 						new ConditionItem(
 							true,
 							"flags",
@@ -2457,7 +2457,7 @@ public static class QueryTextConverter
 							"attachment",
 							TextConversion_base.NameHasAttachment,
 							TextConversion_base.DescriptionAttachmentEventTask,
-							ItemType.Todo,
+							ItemType.Schedule,
 							ConditionValueType.Flag,
 							(ulong)ItemFlags.HasAttachments),
 						new ConditionItem(
@@ -2503,7 +2503,7 @@ public static class QueryTextConverter
 							"before",
 							TextConversion_base.NameBeforeSchedule,
 							TextConversion_base.DescriptionBeforeSchedule,
-							ItemType.Todo,
+							ItemType.Schedule,
 							ConditionValueType.Date,
 							(ulong)DateConditionValueSubType.Smaller,
 							(ulong)DateConditionValueTag.Inclusive),
@@ -2513,7 +2513,7 @@ public static class QueryTextConverter
 							"after",
 							TextConversion_base.NameAfterSchedule,
 							TextConversion_base.DescriptionAfterSchedule,
-							ItemType.Todo,
+							ItemType.Schedule,
 							ConditionValueType.Date,
 							(ulong)DateConditionValueSubType.Greater,
 							(ulong)DateConditionValueTag.Inclusive),
@@ -2615,7 +2615,7 @@ public static class QueryTextConverter
 							"tag",
 							TextConversion_base.NameCategory,
 							TextConversion_base.DescriptionCategory,
-							ItemType.Mail | ItemType.Todo | ItemType.Note | ItemType.Contact,
+							ItemType.Mail | ItemType.Schedule | ItemType.Note | ItemType.Contact,
 							ConditionValueType.Category)
 					}.AsReadOnly();
 				}
@@ -2687,9 +2687,9 @@ public static class QueryTextConverter
 						new ComposedConditionItem(
 							new []
 							{
-								GetConditionByKey("summary", ItemType.Todo),
-								GetConditionByKey("description", ItemType.Todo),
-								GetConditionByKey("location", ItemType.Todo),
+								GetConditionByKey("summary", ItemType.Schedule),
+								GetConditionByKey("description", ItemType.Schedule),
+								GetConditionByKey("location", ItemType.Schedule),
 							},
 							true,
 							TextConversion_base.NameKeywords,

@@ -410,12 +410,12 @@ public class BaseCryptoComposeProcess
             // A pair can be marked as not to be sent, and it is then also marked read.
             if (pair.Recipient.DontSend)
             {
-                result.Flags |= MailFlags.DontSend | MailFlags.Read;
+                result.Flags |= MailFlags.DontSend | MailFlags.HasBeenRead;
             }
 
             if (pair.Recipient.DontShow)
             {
-                result.Flags |= MailFlags.DontShow | MailFlags.Read;
+                result.Flags |= MailFlags.DontShow | MailFlags.HasBeenRead;
             }
 
             // Headers already produced by composing take precedence. Only keys that are missing

@@ -96,8 +96,8 @@ public class IMHistory
     /// </summary>
     private static QueryCondition GetMessagesWithThreadsQuery()
     {
-        QueryCondition messageTypesQuery = BooleanQuery.MatchAny(new MessageTypeQuery(MessageType.IncomingMessage),
-            new MessageTypeQuery(MessageType.OutgoingMessage),
+        QueryCondition messageTypesQuery = BooleanQuery.MatchAny(new MessageTypeQuery(MessageType.Standard),
+            new MessageTypeQuery(MessageType.Standard),
             new MessageTypeQuery(MessageType.Thread));
 
         // Keeps a message unless it carries the ThreadReply flag, and keeps a flagged message only

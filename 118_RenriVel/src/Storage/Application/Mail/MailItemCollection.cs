@@ -390,12 +390,12 @@ namespace RenriVel.Storage.Application.Mail
 		public void MarkAsRead(IReadOnlyList<MailItem> items)
 		{
 			// Reading a message also clears its recent flag.
-			SetFlags(items, MailFlags.Seen, MailFlags.Recent);
+			SetFlags(items, MailFlags.HasBeenRead, MailFlags.Recent);
 		}
 
 		public void MarkAsUnread(IReadOnlyList<MailItem> items)
 		{
-			SetFlags(items, MailFlags.None, MailFlags.Seen);
+			SetFlags(items, MailFlags.None, MailFlags.HasBeenRead);
 		}
 
 		public void RemoveRecentFlag(IReadOnlyList<MailItem> items)
@@ -514,7 +514,7 @@ namespace RenriVel.Storage.Application.Mail
 
 					// Only unseen mail with no reply or forward becomes recent again, and only in
 					// inbox, all or undefined folders.
-					if (markFolderAsRecent && !updatedItem.Item.Flags.HasFlag(MailFlags.Seen) && !updatedItem.Item.Flags.HasFlag(MailFlags.Replied) &&
+					if (markFolderAsRecent && !updatedItem.Item.Flags.HasFlag(MailFlags.HasBeenRead) && !updatedItem.Item.Flags.HasFlag(MailFlags.RepliedTo) &&
 					     !updatedItem.Item.Flags.HasFlag(MailFlags.Forwarded))
 					{
 						updatedItem.Item.Flags |= MailFlags.Recent;

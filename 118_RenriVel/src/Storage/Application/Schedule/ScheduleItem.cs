@@ -2255,17 +2255,17 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				{
 					ItipActionType itipActionType;
 					if (attendee.PartStatus.PartStatus is StandardAttendeePartStatus.Tentative)
-						itipActionType = ItipActionType.Tentative;
+						itipActionType = ItipActionType.ReplyTentative;
 					else if (attendee.PartStatus.PartStatus is StandardAttendeePartStatus.Declined)
-						itipActionType = ItipActionType.Decline;
+						itipActionType = ItipActionType.ReplyDecline;
 					else if (attendee.PartStatus.PartStatus is StandardAttendeePartStatus.Accepted)
-						itipActionType = ItipActionType.Accept;
+						itipActionType = ItipActionType.ReplyAccept;
 					else if (attendee.PartStatus.PartStatus is StandardAttendeePartStatus.InProcess)
-						itipActionType = ItipActionType.InProcess;
+						itipActionType = ItipActionType.ReplyInProcess;
 					else if (attendee.PartStatus.PartStatus is StandardAttendeePartStatus.Completed)
-						itipActionType = ItipActionType.Completed;
+						itipActionType = ItipActionType.ReplyCompleted;
 					else if (attendee.PartStatus.PartStatus is StandardAttendeePartStatus.NeedsAction)
-						itipActionType = ItipActionType.Accept;
+						itipActionType = ItipActionType.ReplyAccept;
 					else
 						throw new NotImplementedException($"{nameof(attendee.PartStatus.PartStatus)}={attendee.PartStatus.PartStatus}");
 					changed |= AddSchedulingAction(new ItipAction(itipActionType));
@@ -2286,7 +2286,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 					if (!Equals(oldAttendee.Role, existingAttendee.Role) 
 						|| !Equals(oldAttendee.Type, existingAttendee.Type))
 					{
-						changed |= AddSchedulingAction(new ItipAction(ItipActionType.Confirm));
+						changed |= AddSchedulingAction(new ItipAction(ItipActionType.Request));
 					}
 				}
 
@@ -2353,12 +2353,12 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			// is needed, or two when the user is an attendee, as one entry is then the user. Add
 			// and Remove aimed at the organizer's own address are dropped.
 			actions = actions
-				.Where(action => ((action.Type != ItipActionType.Confirm && action.Type != ItipActionType.Cancel)
+				.Where(action => ((action.Type != ItipActionType.Request && action.Type != ItipActionType.Cancel)
 						|| (attendee != null ? Attendees.Count >= 2 : Attendees.Count >= 1))
 					&& ((action.Type != ItipActionType.Add && action.Type != ItipActionType.Remove)
 						|| !UriCompare.UriEquals(action.CalendarUser, OrganizerAddress)))
 				.ToList();
-			updateSequence |= actions.Any(a => a.Type == ItipActionType.Confirm);
+			updateSequence |= actions.Any(a => a.Type == ItipActionType.Request);
 
 			if (updateSequence)
 				UpdateSequence();
@@ -2430,7 +2430,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	{
 		var userRole = GetScheduleUserRole(out var schedulingAccount, out var attendee);
 		if (userRole == ScheduleUserRole.Organizer && !SchedulingSuspended)
-			AddSchedulingAction(new ItipAction(ItipActionType.Confirm));
+			AddSchedulingAction(new ItipAction(ItipActionType.Request));
 	}
 
 	public void SetStartAndEnd(DateTime start, DateTime end)
@@ -2626,7 +2626,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	/// </summary>
 	protected bool AddSchedulingAction(ItipAction action)
 	{
-		if (action.Type == ItipActionType.Confirm)
+		if (action.Type == ItipActionType.Request)
 		{
 			var copy = new List<RenriVel.Schedule.Attendee.Attendee>();
 			foreach (var attendee in Attendees)
@@ -2646,7 +2646,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			foreach (var attendee in copy)
 				Attendees.Add(attendee);
 
-			if (actions.Find(enlistedAction => enlistedAction.Type == ItipActionType.Confirm
+			if (actions.Find(enlistedAction => enlistedAction.Type == ItipActionType.Request
 				|| enlistedAction.Type == ItipActionType.Cancel) == null)
 			{
 				actions.RemoveAll(enlistedAction => enlistedAction.Type == ItipActionType.Add);
@@ -2657,7 +2657,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		else if (action.Type == ItipActionType.Add)
 		{
 			if (actions.Find(enlistedAction =>
-						enlistedAction.Type == ItipActionType.Confirm
+						enlistedAction.Type == ItipActionType.Request
 						|| (enlistedAction.Type == ItipActionType.Add
 						&& UriCompare.UriEquals(enlistedAction.CalendarUser, action.CalendarUser))
 						|| enlistedAction.Type == ItipActionType.Cancel)
@@ -2678,27 +2678,27 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 					=> enlistedAction.Type == ItipActionType.Update) == null)
 			{
 				actions.RemoveAll(enlistedAction
-					=> enlistedAction.Type == ItipActionType.Completed
-					|| enlistedAction.Type == ItipActionType.Decline
-					|| enlistedAction.Type == ItipActionType.Accept
-					|| enlistedAction.Type == ItipActionType.Tentative
-					|| enlistedAction.Type == ItipActionType.InProcess);
+					=> enlistedAction.Type == ItipActionType.ReplyCompleted
+					|| enlistedAction.Type == ItipActionType.ReplyDecline
+					|| enlistedAction.Type == ItipActionType.ReplyAccept
+					|| enlistedAction.Type == ItipActionType.ReplyTentative
+					|| enlistedAction.Type == ItipActionType.ReplyInProcess);
 				actions.Add(action);
 			}
 		}
-		else if (action.Type == ItipActionType.Completed || action.Type == ItipActionType.Decline
-			|| action.Type == ItipActionType.Accept || action.Type == ItipActionType.InProcess
-			|| action.Type == ItipActionType.Tentative)
+		else if (action.Type == ItipActionType.ReplyCompleted || action.Type == ItipActionType.ReplyDecline
+			|| action.Type == ItipActionType.ReplyAccept || action.Type == ItipActionType.ReplyInProcess
+			|| action.Type == ItipActionType.ReplyTentative)
 		{
 			if (actions.Find(enlistedAction
 					=> enlistedAction.Type == ItipActionType.Update) == null)
 			{
 				actions.RemoveAll(enlistedAction
-					=> enlistedAction.Type == ItipActionType.Decline
-					|| enlistedAction.Type == ItipActionType.Accept
-					|| enlistedAction.Type == ItipActionType.Completed
-					|| enlistedAction.Type == ItipActionType.InProcess
-					|| enlistedAction.Type == ItipActionType.Tentative);
+					=> enlistedAction.Type == ItipActionType.ReplyDecline
+					|| enlistedAction.Type == ItipActionType.ReplyAccept
+					|| enlistedAction.Type == ItipActionType.ReplyCompleted
+					|| enlistedAction.Type == ItipActionType.ReplyInProcess
+					|| enlistedAction.Type == ItipActionType.ReplyTentative);
 				actions.Add(action);
 			}
 		}
@@ -2748,7 +2748,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
 		{
 			if (action != null && IsSchedulingRequestChange(action.Fields))
-				AddSchedulingAction(new ItipAction(ItipActionType.Confirm));
+				AddSchedulingAction(new ItipAction(ItipActionType.Request));
 		}
 	}
 
@@ -2765,7 +2765,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		}
 		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
 		{
-			AddSchedulingAction(new ItipAction(ItipActionType.Confirm));
+			AddSchedulingAction(new ItipAction(ItipActionType.Request));
 		}
 	}
 
@@ -2782,7 +2782,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		}
 		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
 		{
-			AddSchedulingAction(new ItipAction(ItipActionType.Confirm));
+			AddSchedulingAction(new ItipAction(ItipActionType.Request));
 		}
 	}
 
@@ -2797,7 +2797,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		var userRole = GetScheduleUserRole();
 		if (userRole == ScheduleUserRole.Attendee)
 		{
-			AddSchedulingAction(new ItipAction(ItipActionType.Decline));
+			AddSchedulingAction(new ItipAction(ItipActionType.ReplyDecline));
 		}
 		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
 		{

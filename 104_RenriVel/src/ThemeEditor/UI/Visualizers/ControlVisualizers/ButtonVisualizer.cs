@@ -55,7 +55,7 @@ namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
             control.DropDownItems.Add(RenriVel.ThemeEditor.Resources.DataProviders.Item2);
             control.DropDownItems.Add(RenriVel.ThemeEditor.Resources.DataProviders.Item3);
 
-            control.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.TextOnly;
+            control.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Text;
             // Padding is 14 horizontal and 7 vertical, in unscaled pixels.
             control.Padding = new System.Windows.Forms.Padding() { Left = 14, Top = 7, Right = 14, Bottom = 7 };
             control.ToolStripStyle = false;

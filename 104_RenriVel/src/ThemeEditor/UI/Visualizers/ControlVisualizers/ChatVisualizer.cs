@@ -89,8 +89,8 @@ namespace RenriVel.ThemeEditor.UI.Visualizers.ControlVisualizers
 
                 // The timestamp is 15 minutes before now, so this received message sorts before
                 // the sent reply.
-                var imMsg1 = new IMMessageComposer(secondContact.DataObject.Oid, contacts, secondContact, IMType.Jabber, contacts.PrimaryIM.Uin, IMFlags.Received, DateTime.UtcNow.AddMinutes(-15), string.Empty, string.Empty, $"Hello <a class=\"mention\" href=\"contact://{firstContact.PrimaryIM.Uin}\" contact=\"{firstContact.PrimaryIM.Uin}\">Robin Hale</a>, how are you?", MessageType.Text);
-                var imMsg2 = new IMMessageComposer(secondContact.DataObject.Oid, firstContact, secondContact, IMType.Jabber, firstContact.PrimaryIM.Uin, IMFlags.Sent, DateTime.UtcNow, string.Empty, string.Empty, $"I'm fine, thanks for asking <a class=\"mention_me\" href=\"contact://{contacts.PrimaryIM.Uin}\" contact=\"{contacts.PrimaryIM.Uin}\">John Doe</a>.", MessageType.Text);
+                var imMsg1 = new IMMessageComposer(secondContact.DataObject.Oid, contacts, secondContact, IMType.Jabber, contacts.PrimaryIM.Uin, IMFlags.Incoming, DateTime.UtcNow.AddMinutes(-15), string.Empty, string.Empty, $"Hello <a class=\"mention\" href=\"contact://{firstContact.PrimaryIM.Uin}\" contact=\"{firstContact.PrimaryIM.Uin}\">Robin Hale</a>, how are you?", MessageType.Standard);
+                var imMsg2 = new IMMessageComposer(secondContact.DataObject.Oid, firstContact, secondContact, IMType.Jabber, firstContact.PrimaryIM.Uin, IMFlags.Outgoing, DateTime.UtcNow, string.Empty, string.Empty, $"I'm fine, thanks for asking <a class=\"mention_me\" href=\"contact://{contacts.PrimaryIM.Uin}\" contact=\"{contacts.PrimaryIM.Uin}\">John Doe</a>.", MessageType.Standard);
 
                 return Task.FromResult(new ChatPage(new List<IIMMessage>()
                 {

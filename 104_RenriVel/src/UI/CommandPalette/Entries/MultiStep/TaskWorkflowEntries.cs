@@ -25,10 +25,10 @@ internal sealed class SetTaskStatusEntry : CommandPaletteMultiStepEntry
 		{
 			return new CommandPaletteStep(CommandPaletteResources.GetString("Step_TaskStatus_Placeholder"), new CommandPaletteStepOption[5]
 			{
-				CreateStatusOption(ScheduleStatus.InProgress, MultiResImageResources.InProgress),
+				CreateStatusOption(ScheduleStatus.InProcess, MultiResImageResources.InProgress),
 				CreateStatusOption(ScheduleStatus.Completed, MultiResImageResources.Completed),
 				CreateStatusOption(ScheduleStatus.WaitingOn, MultiResImageResources.Task),
-				CreateStatusOption(ScheduleStatus.NotStarted, MultiResImageResources.Task),
+				CreateStatusOption(ScheduleStatus.NoStatus, MultiResImageResources.Task),
 				CreateStatusOption(ScheduleStatus.Deferred, MultiResImageResources.Task)
 			});
 		}

@@ -49,7 +49,7 @@ public class EmailWithAttachmentHistoryProvider(
         }
 
         // Only messages flagged as having attachments are kept.
-        query = BooleanQuery.MatchAll(new ItemFlagsQuery(ItemFlags.HasAttachment), query);
+        query = BooleanQuery.MatchAll(new ItemFlagsQuery(ItemFlags.HasAttachments), query);
 
         // The text filter narrows the query only when canonical search is requested.
         if (!string.IsNullOrEmpty(request.Filter) && request.UseCanonicalSearch)
