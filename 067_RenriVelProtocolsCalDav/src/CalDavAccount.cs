@@ -308,7 +308,7 @@ namespace RenriVel.Protocols.CalDav
                             // Going for "historical type" from the available folders:
                             foreach (var subfolder in subfolders)
                             {
-                                if ((subfolder.Flags & FolderFlags.Calendar) != 0)
+                                if ((subfolder.Flags & Storage.FolderFlags.Calendar) != 0)
                                 {
                                     yield return subfolder;
 
@@ -549,7 +549,7 @@ namespace RenriVel.Protocols.CalDav
             // one also flagged as a calendar is treated as an ordinary calendar.
             if (folder.CustomType != null
                 && folder.CustomType.Contains("account-root")
-                && (folder.Flags & FolderFlags.Calendar) == 0)
+                && (folder.Flags & Storage.FolderFlags.Calendar) == 0)
             {
                 return SpecialFolderType.AccountRoot;
             }

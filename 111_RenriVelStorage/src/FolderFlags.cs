@@ -96,6 +96,11 @@ namespace RenriVel.Storage
 		/// <summary>
 		/// A holder folder whose subfolders keep their items where they are stored (the search folder holders).
 		/// </summary>
-		TransparentStorage=262144
+		TransparentStorage=262144,
+
+		/// <summary>
+		/// A CalDAV folder that held calendars in earlier versions; the account looks for its home set there first.
+		/// </summary>
+		Calendar=524288
 	}
 }

@@ -83,6 +83,14 @@ namespace RenriVel.Schedule.Itip
         None,
         ReplyDelegating,
         Update,
+        /// <summary>
+        /// The organizer's request that is only read (no scheduling message goes out for it).
+        /// </summary>
+        RequestRead,
+        /// <summary>
+        /// The organizer publishes the item (METHOD:PUBLISH) without asking for replies.
+        /// </summary>
+        RequestPublish,
         Accept = ReplyAccept,
         Decline = ReplyDecline,
         Tentative = ReplyTentative,

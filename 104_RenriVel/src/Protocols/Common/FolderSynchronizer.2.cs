@@ -102,5 +102,7 @@ namespace RenriVel.Protocols.Common
     internal static class SynchronizationFlags
     {
         public const ulong ItemIsOutdated = 1;
+        /// <summary>An item whose scheduling the server does, so the client sends no scheduling messages for it.</summary>
+        public const ulong IgnoreScheduling = 2;
     }
 }

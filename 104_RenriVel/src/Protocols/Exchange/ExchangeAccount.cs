@@ -57,6 +57,14 @@ namespace RenriVel.Protocols.Exchange
 
 		private AccountList accounts;
 
+		/// <summary>The kind of Exchange server the account talks to.</summary>
+		public enum EwsAccountType { Default, Basic, AutoDiscover, Online, Office365, OutlookRPC }
+
+		/// <summary>Office 365 when the EWS server is Microsoft's online service, otherwise Default.</summary>
+		public EwsAccountType ExchangeAccountType =>
+			Uri.TryCreate(ExchangeConfiguration.Server, UriKind.Absolute, out Uri serverUri) && serverUri.Host.EndsWith("office365.com", StringComparison.OrdinalIgnoreCase)
+				? EwsAccountType.Office365 : EwsAccountType.Default;
+
 		public ExchangeAccount(ExchangeAccountConfiguration configuration)
 		{
 			this.configuration = configuration;
