@@ -74,8 +74,7 @@ namespace RenriVel.Schedule.Itip
         /// </summary>
         AcceptCounter,
 
-        // The names the schedule item and the iMIP processor use: the attendee replies under their
-        // short names, Confirm for the organizer's request, and the actions only they take.
+        // The actions only the schedule item and the iMIP processor take.
         Add,
         PollStatus,
         CreateItem,
@@ -83,5 +82,13 @@ namespace RenriVel.Schedule.Itip
         None,
         ReplyDelegating,
         Update,
+        /// <summary>
+        /// The organizer's request that is only read (no scheduling message goes out for it).
+        /// </summary>
+        RequestRead,
+        /// <summary>
+        /// The organizer publishes the item (METHOD:PUBLISH) without asking for replies.
+        /// </summary>
+        RequestPublish,
     }
 }
