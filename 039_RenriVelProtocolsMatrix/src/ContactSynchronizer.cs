@@ -725,7 +725,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         var im = new RenriVel.Contact.ContactIM(name, IMType.Matrix, uin, string.Empty, uin, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.Nothing, null, null, ChatVisibility.Default, ContactChatFlags.None, ChatChannelActionType.None);
         byte[]? avatar = await GetAvatar(avatarUrl, cancellationToken).ConfigureAwait(false);
 
-        var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Person, Gender.Unknown, default, contactName, name, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
+        var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Contact, Gender.Unknown, default, contactName, name, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
 
         composer.AvatarHash = ComputeHash(avatarUrl);
 
@@ -746,7 +746,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
             var im = new RenriVel.Contact.ContactIM(user.DisplayName, IMType.Matrix, user.UserId, string.Empty, user.UserId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.Nothing, null, null, ChatVisibility.Default, ContactChatFlags.None, ChatChannelActionType.None);
             byte[]? avatar = null;
             string avatarHash = ComputeHash(user.AvatarUrl);
-            var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Person, Gender.Unknown, default, contactName, user.DisplayName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
+            var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Contact, Gender.Unknown, default, contactName, user.DisplayName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
             var contact = new ContactItem(composer, user.UserId, user.VersionId);
 
             contact.AvatarHash = avatarHash;
@@ -987,7 +987,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         var name = ResolveRoomDisplayName(room);
         var uris = new ContactClass(room.ContactClass);
         var contact = new RenriVel.Contact.ContactComposer(
-            RenriVel.Contact.ContactType.Unspecified, 
+            RenriVel.Contact.ContactType.Contact, 
             Gender.Unknown, 
             default, 
             new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty), 
@@ -1098,7 +1098,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
         var im = new RenriVel.Contact.ContactIM(roomName, IMType.Matrix, roomId, string.Empty, roomId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Room, ChatNotificationsType.Everything, null, null, ChatVisibility.Default, flags, ChatChannelActionType.None);
         var name = new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, roomName, roomName, string.Empty, string.Empty);
-        var contact = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Unspecified, Gender.Unknown, default, name, roomName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], topic, string.Empty, string.Empty, string.Empty, null, null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, createdAt, createdAt, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(contactClass));
+        var contact = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Contact, Gender.Unknown, default, name, roomName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], topic, string.Empty, string.Empty, string.Empty, null, null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, createdAt, createdAt, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(contactClass));
         var room = new ContactItem(contact, roomId, versionId);
 
         ContactsFolder.ContactItems.Add(room);

@@ -108,9 +108,9 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 	public IAccountConfigurationWithIM IMConfiguration => MatrixConfiguration;
 
 	public IMAccountCapabilities Capabilities =>
-		IMAccountCapabilities.MessageHistory |
+		IMAccountCapabilities.MessageArchive |
 		IMAccountCapabilities.FileTransfer |
-		IMAccountCapabilities.Channels |
+		IMAccountCapabilities.SupportsChannels |
 		IMAccountCapabilities.Reactions |
 		IMAccountCapabilities.EditMessages |
 		IMAccountCapabilities.DeleteMessages |
@@ -614,8 +614,8 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 		// 48 random bytes are split into a 32-byte AES-256 key and a 16-byte CTR IV. For example,
 		// bytes 0..31 become the key and bytes 32..47 the IV.
 		var keypair = CryptoUtility.GetSecureRandom(48);
-		var secretKey = keypair[..32];
-		var secretIv = keypair[32..];
+		var secretKey = keypair.Take(..32).ToArray();
+		var secretIv = keypair.Take(32..).ToArray();
 		var encryptedFileBytes = CryptoUtility.AesCtr(secretKey, secretIv, fileBytes, true);
 		// The SHA-256 is computed over the ciphertext, as uploaded. AES-CTR keeps the length, so
 		// Size equals the plaintext length as well.
@@ -1627,7 +1627,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 			return;
 		}
 
-		GoOffline(OfflineReason.CredentialsNotProvided);
+		GoOffline(OfflineReason.LoginCanceled);
 	}
 
 	private async Task InitAuthToken(HttpClient httpClient)
@@ -2184,7 +2184,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 
 	internal void OnArchiveMessagesLoaded(ContactIM channel, IEnumerable<IIMMessage> messages, string requestId)
 	{
-		ArchiveMessagesLoaded?.Invoke(this, new IMChatArchiveLoadedEventArgs(channel, messages, requestId, IMChatArchiveLoadError.Other));
+		ArchiveMessagesLoaded?.Invoke(this, new IMChatArchiveLoadedEventArgs(channel, messages, requestId, IMChatArchiveLoadError.Unknown));
 	}
 
 	internal void OnArchiveMessagesAccessDenied(ContactIM channel, string requestId)

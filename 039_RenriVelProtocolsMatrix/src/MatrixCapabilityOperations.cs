@@ -52,7 +52,7 @@ namespace RenriVel.Protocols.Matrix
 			// only the base actions are offered.
 			if (contactItem?.PrimaryIM == null)
 			{
-				if (channel.ContactType == IMContactType.p2p)
+				if (channel.ContactType == IMContactType.Chat)
 				{
 					actionTypes |= ChatChannelActionType.JoinPrivate;
 				}

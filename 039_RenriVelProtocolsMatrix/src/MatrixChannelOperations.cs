@@ -60,7 +60,7 @@ namespace RenriVel.Protocols.Matrix
                     Name = room.Name,
                     ContactType = room.RoomType == "m.space" ? IMContactType.Space : IMContactType.Channel,
                     MembersCount = room.NumJoinedMembers,
-                    IsMember = !Utils.IsChatDisabled(channelContact),
+                    IsMember = !global::RenriVel.IM.Utils.IsChatDisabled(channelContact),
                 };
 
                 // This caches the server's joined-member count by room id. GetChannelMembersCount

@@ -90,7 +90,7 @@ internal sealed class MatrixFileTransferOperations
 	{
 		// Returning false sends the file through the plain upload path. Encryption is used only
 		// when the contact is flagged E2EE and the account is verified.
-		if (!user.Flags.HasFlag(ContactChatFlags.E2EE) || !account.MatrixConfiguration.IsVerified)
+		if (!user.Flags.HasFlag(ContactChatFlags.IsEncrypted) || !account.MatrixConfiguration.IsVerified)
 			return false;
 		var contactItem = account.ContactsFolder.ContactItems.FindItemByUniqueId(user.Uin);
 		// A contact with no contact item also falls back to the plain path.

@@ -96,6 +96,7 @@ namespace RenriVel.Storage
 		/// <summary>
 		/// A holder folder whose subfolders keep their items where they are stored (the search folder holders).
 		/// </summary>
-		TransparentStorage=262144
+		TransparentStorage=262144,
+		ContainsMailAccount=524288
 	}
 }

@@ -16,7 +16,7 @@ public static class KeyBackupRestorer
 		var (aesKey, macKey, ivBytes) = DeriveKeys(sharedSecret, "");
 
 		byte[] macComputed = CryptoUtility.HmacSha256(macKey, []);
-		if (!macComputed[..8].SequenceEqual(macReceived))
+		if (!macComputed.Take(..8).SequenceEqual(macReceived))
 		{
 			throw new InvalidOperationException("Backup MAC mismatch");
 		}
@@ -40,7 +40,7 @@ public static class KeyBackupRestorer
 		byte[] ciphertext = CryptoUtility.AesCbc(aesKey, ivBytes, plaintextBytes, true);
 
 		byte[] macFull = CryptoUtility.HmacSha256(macKey, []);
-		byte[] macTruncated = macFull[..8];
+		byte[] macTruncated = macFull.Take(..8).ToArray();
 
 		return new SessionData
 		{
@@ -105,9 +105,9 @@ public static class KeyBackupRestorer
 		byte[] info = Encoding.UTF8.GetBytes(name);
 		byte[] derived = CryptoUtility.HKDF(zeroSalt, key, info, 80);
 
-		byte[] aesKey = derived[..32];
-		byte[] macKey = derived[32..64];
-		byte[] ivBytes = derived[64..80];
+		byte[] aesKey = derived.Take(..32).ToArray();
+		byte[] macKey = derived.Take(32..64).ToArray();
+		byte[] ivBytes = derived.Take(64..80).ToArray();
 
 		return (aesKey, macKey, ivBytes);
 	}

@@ -277,7 +277,7 @@ public class OlmSession
 	private static bool VerifyMac(byte[] rawMessage,
 		byte[] macKey, byte[] expectedMac)
 	{
-		byte[] computedMac = CryptoUtility.HmacSha256(macKey, rawMessage)[..TruncatedMacLength];
+		byte[] computedMac = CryptoUtility.HmacSha256(macKey, rawMessage).Take(..TruncatedMacLength).ToArray();
 
 		// This is a plain span comparison, not a constant-time one.
 		return computedMac.AsSpan().SequenceEqual(expectedMac);
@@ -565,7 +565,7 @@ public class OlmSession
 
 		// The MAC covers the whole encoded message, including the type byte, and is appended
 		// without a length prefix.
-		byte[] mac = CryptoUtility.HmacSha256(macKey, message)[..TruncatedMacLength];
+		byte[] mac = CryptoUtility.HmacSha256(macKey, message).Take(..TruncatedMacLength).ToArray();
 
 		// The index written into the message is the one in use before this increment.
 		this._senderChainKey = nextChainKey;
@@ -687,8 +687,8 @@ public class OlmSession
 		);
 
 		return (
-			derived[..RootOrChainKeyLength],
-			derived[RootOrChainKeyLength..HkdfOutputLength]
+			derived.Take(..RootOrChainKeyLength).ToArray(),
+			derived.Take(RootOrChainKeyLength..HkdfOutputLength).ToArray()
 		);
 	}
 }

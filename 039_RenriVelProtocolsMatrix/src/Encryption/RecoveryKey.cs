@@ -43,14 +43,14 @@ internal class RecoveryKey
          throw new ArgumentException("Recovery key must start with 0x8B and 0x01", nameof(passPhrase));
       }
 
-      var expectedParity = decoded[..^1].Aggregate((a, b) => (byte)(a ^ b));
+      var expectedParity = decoded.Take(..^1).Aggregate((a, b) => (byte)(a ^ b));
       if (decoded[OLM_RECOVERY_KEY_EXPECTED_PARITY_BYTE_POSITION] != expectedParity)
       {
          throw new ArgumentException("Recovery key parity byte does not match the calculated parity",
             nameof(passPhrase));
       }
 
-      var privateKey = decoded[OLM_RECOVERY_KEY_PREFIX_EXPECTED_LENGTH..OLM_RECOVERY_KEY_EXPECTED_PARITY_BYTE_POSITION];
+      var privateKey = decoded.Take(OLM_RECOVERY_KEY_PREFIX_EXPECTED_LENGTH..OLM_RECOVERY_KEY_EXPECTED_PARITY_BYTE_POSITION).ToArray();
 
       return new RecoveryKey(privateKey);
    }

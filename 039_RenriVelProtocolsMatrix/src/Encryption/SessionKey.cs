@@ -52,17 +52,17 @@ public class SessionKey
 
         for (var i = 0; i < 4; i++)
         {
-            ratchets[i] = sessionKeyBase64[offset..(offset + 32)];
+            ratchets[i] = sessionKeyBase64.Take(offset..(offset + 32)).ToArray();
             offset += 32;
         }
         
-        var publicKey = sessionKeyBase64[offset..(offset + 32)];
+        var publicKey = sessionKeyBase64.Take(offset..(offset + 32)).ToArray();
         offset += 32;
         
         // Version 1 exports carry no signature, so Signature stays null for them.
         byte[] signature = null;
         if (version == 2)
-            signature = sessionKeyBase64[offset..(offset + 64)];
+            signature = sessionKeyBase64.Take(offset..(offset + 64)).ToArray();
 
         var ratchet = new Ratchet(keyIndex, ratchets);
 

@@ -9,6 +9,11 @@ namespace RenriVel.Contact
 		Public = 1,
 		Private = 2,
 		Confidential = 3,
-		Disabled = 4
+		Disabled = 4,
+		Contact = 5,
+		Channel = 6,
+		Group = 7,
+		SpaceChannel = 8,
+		Default = 9
 	}
 }

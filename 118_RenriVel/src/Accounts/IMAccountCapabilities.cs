@@ -33,4 +33,14 @@ public enum IMAccountCapabilities
     ShowUserIds = 1 << 16,          // shows account ID instead of nickname
     HideUserStatus = 1 << 17,       // for example does not report host status
     ReadOnlyProfile = 1 << 18,      // the own profile cannot be edited from the client
+    Reactions = 1 << 19,
+    EditMessages = 1 << 20,
+    DeleteMessages = 1 << 21,
+    Threads = 1 << 22,
+    ChannelMembers = 1 << 23,
+    CreateChannels = 1 << 24,
+    JoinChannels = 1 << 25,
+    InviteMembers = 1 << 26,
+    SearchUsers = 1 << 27,
+    RosterExport = 1 << 28,
 }
