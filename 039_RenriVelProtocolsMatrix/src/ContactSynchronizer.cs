@@ -148,7 +148,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         var syncToken = MatrixConfiguration.SyncToken;
         bool isFirstSync = syncToken.IsNullOrEmpty();
 
-        var syncResponse = await Client.GetSyncResponse(syncToken, cancellationToken: cancellationToken).ConfigureAwait(false);
+        var syncResponse = await Client.GetSyncResponse(syncToken, 0, cancellationToken: cancellationToken).ConfigureAwait(false);
 
         var pushRules = syncResponse.AccountData?.Events.FirstOrDefault(e => e.Type == "m.push_rules"); // Contains notification configuration
 
@@ -1423,7 +1423,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
         // The channel-members notification is raised even when neither list gained an entry,
         // because a membership event can still change the member count shown for the room.
-        MatrixAccount.OnChannelMembersChanged(updateContext.Channel, removedMembers, addedMembers); // Note: always inform about changes due to member count changes
+        MatrixAccount.OnChannelMembersChanged(updateContext.Channel, removedMembers, addedMembers, null); // Note: always inform about changes due to member count changes
     }
 
     private async Task<RoomMemberUpdateContext?> CreateRoomMemberUpdateContext(MessageEvent evt, RoomMemberContent? content, string roomId, CancellationToken cancellationToken)

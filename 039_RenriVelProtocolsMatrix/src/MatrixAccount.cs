@@ -577,7 +577,7 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 			// shown instead.
 			if (ex.UploadSizeLimit >= 0)
 			{
-				var size = FormatHelpers.SizeToString(ex.UploadSizeLimit);
+				var size = RenriVel.Utils.BaseTextHelpers.SizeToString(ex.UploadSizeLimit);
 				Controller.ShowErrorMessage(string.Format(Base.UploadFileLimitError, size));
 			}
 			else
@@ -2028,6 +2028,21 @@ public sealed partial class MatrixAccount : SynchronizableAccount, IIMAccount
 		var syncState = GetOneTimeKeySyncState(syncResponse);
 		var keyUpload = BuildOneTimeKeyUpload(syncState);
 		await ChatClient.UploadVerificationKeys(keyUpload, cancellationToken).ConfigureAwait(false);
+	}
+
+	/// <summary>
+	/// The server's count of this device's signed_curve25519 one-time keys (0 when missing), and a
+	/// fallback rotation when the server lists unused fallback key types without signed_curve25519.
+	/// </summary>
+	private OneTimeKeySyncState GetOneTimeKeySyncState(SyncResponse syncResponse)
+	{
+		return new OneTimeKeySyncState
+		{
+			DeviceId = MatrixConfiguration.DeviceId!,
+			OneTimeKeysCount = syncResponse.DeviceOneTimeKeysCount != null && syncResponse.DeviceOneTimeKeysCount.TryGetValue("signed_curve25519", out var count) ? count : 0,
+			ShouldRotateFallback = syncResponse.DeviceUnusedFallbackKeyTypes is { } unused && !unused.Contains("signed_curve25519"),
+			UserId = UserUin!,
+		};
 	}
 
 	private sealed class OneTimeKeySyncState

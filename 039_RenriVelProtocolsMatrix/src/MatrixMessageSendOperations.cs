@@ -50,6 +50,36 @@ namespace RenriVel.Protocols.Matrix
             }
         }
 
+        /// <summary>
+        /// Sends the message to its channel's room: through the encrypted path when the room is
+        /// encrypted, else as plain text (an edit of the message with that UniqueId when it has one).
+        /// A message whose channel is unknown or whose send fails completes with the error.
+        /// </summary>
+        private async Task SendMessageCoreAsync(IIMMessage msg, Action<CompletionEventArgs> completed)
+        {
+            try
+            {
+                var im = msg.Channel?.PrimaryIM as ContactIM;
+                var channel = im?.Uin == null ? null : account.ContactsFolder.ContactItems.FindItemByUniqueId(im.Uin);
+                if (channel == null || im == null)
+                    throw new InvalidOperationException("The channel of the message is not known.");
+
+                if (!await sendEncryptedMessageAsync(msg, channel, im).ConfigureAwait(false))
+                {
+                    var text = messageSynchronizer.ToMatrixHtml(msg.Message, out var isHtml, out var mentions);
+                    if (msg.UniqueId is not null)
+                        await account.ChatClient.EditMessage(im.Uin!, msg.UniqueId, text, isHtml, msg.Thread, mentions, account.CancellationToken).ConfigureAwait(false);
+                    else
+                        await account.ChatClient.SendMessage(im.Uin!, text, isHtml, msg.Thread, account.CancellationToken).ConfigureAwait(false);
+                }
+                completed?.Invoke(CompletionEventArgs.Completed);
+            }
+            catch (Exception ex)
+            {
+                completed?.Invoke(new CompletionEventArgs(ex));
+            }
+        }
+
         public void Dispose()
         {
             sendMessageSemaphore.Dispose();

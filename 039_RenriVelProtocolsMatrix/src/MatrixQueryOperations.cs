@@ -68,6 +68,24 @@ namespace RenriVel.Protocols.Matrix
             return new ChatPage<IContact>(contacts, null);
         }
 
+        /// <summary>
+        /// Loads the next page of older messages of the channel and reports them through the
+        /// account's archive-loaded event; an unknown channel or a disconnected account reports none.
+        /// </summary>
+        public async Task GetArchivedMessages(ContactIM user, string requestId, CancellationToken cancellationToken)
+        {
+            var channel = account.IsConnected() ? account.ContactsFolder.ContactItems.FindItemByUniqueId(user.Uin) : null;
+            if (channel == null)
+            {
+                account.OnArchiveMessagesLoaded(user, [], requestId);
+                return;
+            }
+
+            using var cts = CancellationTokenSource.CreateLinkedTokenSource(account.CancellationToken, cancellationToken);
+            var messages = await messageSynchronizer.GetArchivedMessages(user, channel, requestId, cts.Token).ConfigureAwait(false);
+            account.OnArchiveMessagesLoaded(user, messages, requestId);
+        }
+
         public async Task<ChatPage> GetMessages(ContactIM user, ChatMessagesContext context, MessagesDirection direction, int? pageSize, CancellationToken cancellationToken)
         {
             if (!account.IsConnected())

@@ -478,7 +478,7 @@ public class OlmSession
 			aesKey,
 			aesInitialisationVector,
 			message.CipherText,
-			encrypt: false
+			forEncryption: false
 		);
 	}
 
@@ -554,7 +554,7 @@ public class OlmSession
 			);
 
 		byte[] ciphertext = CryptoUtility.AesCbc(
-			aesKey, aesInitialisationVector, plaintext, encrypt: true
+			aesKey, aesInitialisationVector, plaintext, forEncryption: true
 		);
 
 		byte[] message = CreateProtobufOlmMessage(
@@ -683,7 +683,7 @@ public class OlmSession
 	{
 		byte[] derived = CryptoUtility.HKDF(
 			salt, sharedSecret, Encoding.UTF8.GetBytes(info),
-			outputLength: HkdfOutputLength
+			length: HkdfOutputLength
 		);
 
 		return (

@@ -98,6 +98,11 @@ namespace RenriVel.Protocols.Common
         public abstract IEnumerable<Folder> GetHomeSet(FolderType folderType);
 
         /// <summary>
+        /// The first folder of the home set for the given type, or null when there is none.
+        /// </summary>
+        public Folder GetHomeFolder(FolderType folderType) => GetHomeSet(folderType).FirstOrDefault();
+
+        /// <summary>
         /// Pobranie specjalnego folderu danego typu.
         /// </summary>
         /// <param name="type">Typ specjalnego folderu.</param>
