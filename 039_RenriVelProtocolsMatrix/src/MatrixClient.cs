@@ -522,7 +522,7 @@ namespace RenriVel.Protocols.Matrix
             }
             catch (Exception e)
             {
-                throw CreateException(e, json);
+                throw CreateException(e, json, response.StatusCode);
             }
 
             return Deserialize(json, MatrixJsonSourceGenerationContext.Default.MessageEvent);
@@ -855,7 +855,7 @@ namespace RenriVel.Protocols.Matrix
             {
                 // Every non-success status becomes a MatrixException that carries the body along
                 // with any errcode and error text the server returned.
-                throw CreateException(e, json);
+                throw CreateException(e, json, response.StatusCode);
             }
 
             var result = Deserialize(json, responseTypeInfo);
@@ -868,11 +868,12 @@ namespace RenriVel.Protocols.Matrix
         /// The body may not be a JSON error object, for example an HTML gateway page. In that case
         /// ErrorCode and ServerMessage stay null, while JsonResponse still holds the raw text.
         /// </summary>
-        internal static MatrixException CreateException(Exception ex, string body)
+        internal static MatrixException CreateException(Exception ex, string body, System.Net.HttpStatusCode? statusCode = null)
         {
             MatrixException exception = new(ex.Message, ex)
             {
-                JsonResponse = body
+                JsonResponse = body,
+                StatusCode = statusCode
             };
 
             var errorResponse = TryDeserializeError(body);

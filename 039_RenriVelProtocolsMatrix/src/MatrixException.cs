@@ -10,9 +10,9 @@ public class MatrixException : Exception
 	public string? ErrorCode { get; set; }
 	public string? ServerMessage { get; set; }
 	/// <summary>
-	/// Null unless the inner exception is an HttpRequestException that carries a status code.
+	/// The status code of the failed response; null when the error came without one.
 	/// </summary>
-	public HttpStatusCode? StatusCode => (InnerException as HttpRequestException)?.StatusCode;
+	public HttpStatusCode? StatusCode { get; set; }
 
 	public MatrixException()
 	{

@@ -50,4 +50,14 @@ public class MessageEvent : BaseMatrixEvent
       get;
       set;
    }
+
+   /// <summary>
+   /// For a redaction event, the id of the event it redacts.
+   /// </summary>
+   [JsonPropertyName("redacts")]
+   public string? Redacts
+   {
+      get;
+      set;
+   }
 }

@@ -278,10 +278,10 @@ namespace RenriVel.Protocols.Matrix
             messages.Sort((m1, m2) => m1.Time.CompareTo(m2.Time));
             return new ChatPage(
                 messages: messages,
-                cursor: resp.NextBatch,
-                hasMore: hasMore,
-                oldest: oldest,
-                latest: latest);
+                nextPageCursor: resp.NextBatch,
+                hasMorePages: hasMore,
+                oldestMessage: oldest,
+                latestMessage: latest);
         }
 
         public async Task ProcessMessageEvent(MessageEvent messageEvent, string roomId, CancellationToken cancellationToken)
@@ -667,7 +667,7 @@ namespace RenriVel.Protocols.Matrix
         {
             var key = Microsoft.IdentityModel.Tokens.Base64UrlEncoder.DecodeBytes(base64Key);
             var iv = Encryption.Base64.AsArray(base64Iv);
-            return key.AesCtr(iv, cipherText, false);
+            return Encryption.CryptoUtility.AesCtr(key, iv, cipherText, false);
         }
 
         private async Task UpdateMessage(MessageContent content, MessageEvent messageEvent, IMMessage message, CancellationToken cancellationToken)
@@ -714,8 +714,8 @@ namespace RenriVel.Protocols.Matrix
             }
 
             var (repliedText, repliedIsHtml) = await FormatMessageBody(roomId, repliedContent, cancellationToken).ConfigureAwait(false);
-            var repliedUser = account.ContactsFolder.ContactItems.FindItemByUniqueId(repliedEvent.UserId ?? string.Empty);
-            var displayName = HttpUtility.HtmlEncode(repliedUser?.FileAs ?? repliedEvent.UserId);
+            var repliedUser = account.ContactsFolder.ContactItems.FindItemByUniqueId(repliedEvent.Sender ?? string.Empty);
+            var displayName = HttpUtility.HtmlEncode(repliedUser?.FileAs ?? repliedEvent.Sender);
             
             var maxSize = 1000000;
             string avatarImg = repliedUser?.Avatar is { } a && a.Length < maxSize

@@ -110,6 +110,6 @@ internal sealed class ReactionProcessor
         // A skin tone is appended after "::". For example, short name "wave" with tone "T" gives
         // "wave::T".
         string emojiText = string.IsNullOrEmpty(diffTone) ? slackEmoji.short_name : slackEmoji.short_name + "::" + diffTone;
-        return new ItemReaction(sender.PrimaryIM.ContactOid, sender.PrimaryIM.Uin, emojiText);
+        return new ItemReaction(sender.PrimaryIM.ContactOid, sender.PrimaryIM.Uin, emojiText, null);
     }
 }
