@@ -215,7 +215,7 @@ namespace RenriVel.Protocols.Jabber
 				if (!this.IsOnline)
 				{
 					WriteLogSafe("GoOnlineInt not online after ChangeIMOnlineStatus, going offline");
-					this.GoOffline(OfflineReason.Client);
+					this.GoOffline(OfflineReason.BrokenConnection);
 				}
 				else
 				{
@@ -292,7 +292,7 @@ namespace RenriVel.Protocols.Jabber
 					}
 					finally
 					{
-						cancelRegistration.Unregister();
+						cancelRegistration.Dispose();
 					}
 				}
 			}
@@ -678,7 +678,7 @@ namespace RenriVel.Protocols.Jabber
 
 		public override IEnumerable<Storage.Application.Folder> GetHomeSet(FolderType folderType)
 		{
-			if (folderType.HasFlag(FolderType.Contacts) || folderType.HasFlag(FolderType.IMChannels))
+			if (folderType.HasFlag(FolderType.Contacts) || folderType.HasFlag(FolderType.Chat))
 			{
 				if (this.AccountFolder != null)
 				{
@@ -777,7 +777,7 @@ namespace RenriVel.Protocols.Jabber
 				completed?.Invoke(new CompletionEventArgs(CompletionStatus.RanToCompletion));
 			});
 
-			RunIfOnline(sendMethod, () => completed?.Invoke(new CompletionEventArgs(CompletionStatus.Failure)));
+			RunIfOnline(sendMethod, () => completed?.Invoke(new CompletionEventArgs(CompletionStatus.Aborted)));
 		}
 
 		private string FormatMessageText(string message)

@@ -78,7 +78,7 @@ namespace RenriVel.Protocols.Jabber
 					}
 					else
 					{
-						var args = new FileTransferRequestEventArgs(new FileTransferInfo(this, contact.PrimaryIM, DateTime.Now, RenriVel.IM.FileTransferType.Incoming, transfer.TransferDetails.Name, transfer.TransferDetails.Description, transfer));
+						var args = new FileTransferRequestEventArgs(new FileTransferInfo(this, contact.PrimaryIM, DateTime.Now, RenriVel.IM.FileTransferType.SocksProxy, transfer.TransferDetails.Name, transfer.TransferDetails.Description, transfer));
 						this.Controller.OnIncomingTransferRequested(args);
 					}
 				}
@@ -319,7 +319,7 @@ namespace RenriVel.Protocols.Jabber
 		private void JabberClient_Error(object sender, Sharp.Xmpp.Im.ErrorEventArgs e)
 		{
 			this.WorkerStatus.ReportException(e.Exception);
-			this.GoOfflineAsync(OfflineReason.NetworkAvailability);
+			this.GoOffline(OfflineReason.NetworkAvailability);
 		}
 
 		private void JabberClient_PresencePhotoHashReceived(object sender, PresencePhotoHashEventArgs e)
@@ -467,7 +467,7 @@ namespace RenriVel.Protocols.Jabber
 				catch (Exception e) when (e is XmppDisconnectionException || e is NullReferenceException)
 				{
 					this.WorkerStatus.ReportException(e);
-					this.GoOfflineAsync(OfflineReason.NetworkAvailability);
+					this.GoOffline(OfflineReason.NetworkAvailability);
 				}
 			}
 		}

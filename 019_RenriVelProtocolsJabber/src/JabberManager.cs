@@ -1747,7 +1747,7 @@ namespace RenriVel.Protocols.Jabber
 		{
 			switch (type)
 			{
-				case FileTransferType.Jabber_OOB:
+				case FileTransferType.OutOfBand:
 
 					// OOB offers arrive either as an IQ or as a message, and any other data is
 					// ignored.
@@ -1761,7 +1761,7 @@ namespace RenriVel.Protocols.Jabber
 					}
 					break;
 
-				case FileTransferType.Jabber_SI:
+				case FileTransferType.SocksProxy:
 
 					// SI data must be the offering IQ.
 					siManager.StartReceivingFile(originalName, fileName, (IQ)data);
@@ -1779,14 +1779,14 @@ namespace RenriVel.Protocols.Jabber
 		{
 			switch (type)
 			{
-				case FileTransferType.Jabber_OOB:
+				case FileTransferType.OutOfBand:
 					if (data is IQ)
 					{
 						oobManager.DeclineFile((IQ)data);
 					}
 					break;
 
-				case FileTransferType.Jabber_SI:
+				case FileTransferType.SocksProxy:
 					siManager.DeclineFile((IQ)data);
 					break;
 			}

@@ -61,7 +61,7 @@ namespace RenriVel.Protocols.Jabber
                         var contact = jabberManager.GetContactIM(msg.From);
                         jabberManager.JabberController
                             .OnIncomingTransferRequested(new FileTransferRequestEventArgs(
-                                new FileTransferInfo(account, contact, DateTime.Now, FileTransferType.Incoming, fileName, oob.Desc, msg)));
+                                new FileTransferInfo(account, contact, DateTime.Now, FileTransferType.OutOfBand, fileName, oob.Desc, msg)));
                     }
                 }
             }
@@ -217,7 +217,7 @@ namespace RenriVel.Protocols.Jabber
                             var contact = jabberManager.GetContactIM(iq.From);
                             jabberManager.JabberController
                                 .OnIncomingTransferRequested(new FileTransferRequestEventArgs(
-                                    new FileTransferInfo(account, contact, DateTime.Now, FileTransferType.Incoming, fileName, oob.Desc, iq)));
+                                    new FileTransferInfo(account, contact, DateTime.Now, FileTransferType.OutOfBand, fileName, oob.Desc, iq)));
                         }
                     }
                 }

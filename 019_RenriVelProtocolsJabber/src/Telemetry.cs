@@ -1,3 +1,4 @@
+using RenriVel.Accounts;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Data;
 

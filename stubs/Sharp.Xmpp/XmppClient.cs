@@ -621,6 +621,11 @@ namespace Sharp.Xmpp.Client
         public void RefuseSubscriptionRequest(Jid jid) => client.SendPresence(jid, "unsubscribed");
     }
 
+    public class XmppDisconnectionException : Exception
+    {
+        public XmppDisconnectionException(string message) : base(message) { }
+    }
+
     public class XmppException : Exception
     {
         public XmppException(string condition, XmlElement stanza) : base(condition)
