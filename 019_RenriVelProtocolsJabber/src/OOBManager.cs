@@ -258,7 +258,7 @@ namespace RenriVel.Protocols.Jabber
                             }
                             else
                             {
-                                worker.ReportProgress(ea.ProgressPercentage(client), new FileTransferProgressInfo(ea.BytesReceived, ea.TotalBytesToReceive(client), String.Empty));
+                                worker.ReportProgress(ea.ProgressPercentage, new FileTransferProgressInfo(ea.BytesReceived, ea.TotalBytesToReceive, String.Empty));
                             }
                         };
                         client.DownloadFileAsync(new Uri(oobQuery.Url), fileName);
@@ -334,7 +334,7 @@ namespace RenriVel.Protocols.Jabber
                             {
                                 try
                                 {
-                                    worker.ReportProgress(ea.ProgressPercentage(client), new FileTransferProgressInfo(ea.BytesReceived, ea.TotalBytesToReceive(client), String.Empty));
+                                    worker.ReportProgress(ea.ProgressPercentage, new FileTransferProgressInfo(ea.BytesReceived, ea.TotalBytesToReceive, String.Empty));
                                 }
                                 catch (InvalidOperationException)
                                 {

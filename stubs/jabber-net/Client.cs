@@ -143,6 +143,7 @@ namespace jabber.client
 {
     using jabber.connection;
 
+    public delegate void IQHandler(object sender, IQ iq);
     public delegate void PresenceHandler(object sender, Presence pres);
     public delegate void MessageHandler(object sender, Message msg);
     public delegate void RosterItemHandler(object sender, Item ri);

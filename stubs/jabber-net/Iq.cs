@@ -218,11 +218,13 @@ namespace jabber.protocol.iq
         public OpenIBB(XmlDocument doc) : base("open", URI.IBB, doc) { }
         public string SID { get => GetAttr("sid"); set => SetAttr("sid", value); }
         public int BlockSize { get => GetIntAttr("block-size"); set => SetAttr("block-size", value.ToString()); }
+        public string Stanza { get => GetAttr("stanza"); set => SetAttr("stanza", value); }
     }
 
     public class OpenIBBIQ : TypedIQ<OpenIBB>
     {
         public OpenIBBIQ(XmlDocument doc) : base(doc) { Instruction = new OpenIBB(doc); }
+        public OpenIBB Open => Instruction;
     }
 
     public class IBBData : Element

@@ -93,8 +93,6 @@ namespace jabber.protocol.client
     public enum ErrorType { cancel, @continue, modify, auth, wait }
     public enum ChatStateType { active, composing, paused, inactive, gone }
 
-    public delegate void IQHandler(object sender, IQ iq);
-
     /// <summary>An error child of a stanza.</summary>
     public class Error : Element
     {
@@ -121,6 +119,9 @@ namespace jabber.protocol.client
         public IQ(XmlDocument doc) : base("iq", doc) { ID = NextID(); }
 
         public IQType Type { get => (IQType)GetEnumAttr("type", typeof(IQType)); set => SetEnumAttr("type", value); }
+
+        /// <summary>Set by a handler that has answered the IQ.</summary>
+        public bool Handled { get; set; }
 
         public XmlElement Query
         {
@@ -181,6 +182,9 @@ namespace jabber.protocol.client
         public string Subject { get => GetElem("subject"); set => SetElem("subject", value); }
         public string Thread { get => GetElem("thread"); set => SetElem("thread", value); }
         public Error Error => this["error"] is XmlElement e ? (Error)IQ.Wrap(e, new Error(OwnerDocument)) : null;
+
+        /// <summary>The jabber:x:oob child (url, desc), or null.</summary>
+        public jabber.protocol.iq.OOB XOOB => this["x", URI.XOOB] is XmlElement x ? (jabber.protocol.iq.OOB)IQ.Wrap(x, new jabber.protocol.iq.OOB(OwnerDocument)) : null;
 
         public ChatStateType? ChatState
         {
