@@ -421,6 +421,17 @@ namespace RenriVel.Protocols.Jabber
 			this.rosterSynchronizer.Synchronize(this.ContactsFolder, SynchronizationPriority.Background, RosterSynchronized);
 		}
 
+		public event EventHandler<ItemWithAccountEventArgs<IIMMessage>> MessageSent;
+
+		/// <summary>The password is asked for whenever none is stored.</summary>
+		public bool AskForCredentials => true;
+
+		internal void OnMessageSent(ItemWithAccountEventArgs<IIMMessage> e) => this.MessageSent?.Invoke(this, e);
+
+		internal void OnMessageReceived(ItemWithAccountEventArgs<IIMMessage> e) => this.MessageReceived?.Invoke(this, e);
+
+		internal void OnChatStateChanged(IMChatStateChangedEventArgs e) => this.ChatStateChanged?.Invoke(this, e);
+
 		private void OnStatusChanged(Jid jid, ExtendedOnlineStatus onlineStatus)
 		{
 			var contact = GetContactForJid(jid);

@@ -295,7 +295,7 @@ namespace RenriVel.Protocols.Jabber
             if (contact == null && create)
             {
                 //let's silently add a new contact in local folder
-                ContactComposer item = new ContactComposer(RenriVel.Contact.ContactType.Manually, Gender.Unknown, DateTime.MinValue,
+                ContactComposer item = new ContactComposer(RenriVel.Contact.ContactType.Contact, Gender.Unknown, DateTime.MinValue,
                     new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, useruin, string.Empty, string.Empty),
                     useruin, string.Empty, string.Empty, string.Empty,
                     null, null, null, null, null,
@@ -303,8 +303,8 @@ namespace RenriVel.Protocols.Jabber
                     null, null, null, null,
                     string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty,
                     DateTime.MinValue, string.Empty, string.Empty, DateTime.MinValue, DateTime.MinValue,
-                    string.Empty, string.Empty, string.Empty, ContactClass.None);
-                ContactIM im = new ContactIM(useruin, Utils.GuessIMType(useruin), useruin, string.Empty, useruin, string.Empty, string.Empty, string.Empty);
+                    string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, ContactClass.None);
+                ContactIM im = new ContactIM(useruin, global::RenriVel.IM.Utils.GuessIMType(useruin), useruin, string.Empty, useruin, string.Empty, string.Empty, string.Empty, null);
                 item.InstantMessengers.Add(im);
                 contact = new ContactItem(item);
                 home.ContactItems.Add(contact);
@@ -702,7 +702,7 @@ namespace RenriVel.Protocols.Jabber
                 // group differs. Only the first roster group is kept locally.
                 if (im.DisplayName != userName || im.Group != groupName)
                 {
-                    contact.InstantMessengers.Add(new ContactIM(userName, im.IMType, im.Uin, im.Uri, im.SpecificUin, im.Purpose, im.Description, groupName));
+                    contact.InstantMessengers.Add(new ContactIM(userName, im.IMType, im.Uin, im.Uri, im.SpecificUin, im.Purpose, im.Description, groupName, null));
                     contact.InstantMessengers.Remove(im);
                 }
 
@@ -891,7 +891,7 @@ namespace RenriVel.Protocols.Jabber
             Exception trueException;
             // Socket-level failures become ConnectionException and everything else becomes
             // OperationException.
-            if (ex is IOException || ex is AsyncSocketConnectionException || ex is SocketException)
+            if (ex is IOException || ex is AsyncSocketConnectionException || ex is System.Net.Sockets.SocketException)
             {
                 trueException = new ConnectionException(account, string.Empty, ex.Message);
             }
@@ -900,7 +900,7 @@ namespace RenriVel.Protocols.Jabber
                 trueException = new OperationException(account, ex.Message, ex);
             }
             account.WorkerStatus.ReportException(trueException);
-            account.GoOfflineAsync(OfflineReason.ConnectionFailure);
+            account.GoOffline(OfflineReason.BrokenConnection);
 
             // Runs the disconnect handling directly, so cached statuses are cleared and any waiter
             // in Disconnect is released.
@@ -916,7 +916,7 @@ namespace RenriVel.Protocols.Jabber
             if (pres.From != null)
             {
                 string jid = pres.From.Bare;
-                ContactIM im = new ContactIM(jid, Utils.GuessIMType(jid), jid, string.Empty, jid, string.Empty, string.Empty, string.Empty);
+                ContactIM im = new ContactIM(jid, global::RenriVel.IM.Utils.GuessIMType(jid), jid, string.Empty, jid, string.Empty, string.Empty, string.Empty, null);
                 JabberController.AddContactAndShow(im, account, manager, pres);
             }
         }
@@ -1022,11 +1022,11 @@ namespace RenriVel.Protocols.Jabber
                                 break;
 
                             case "xa":
-                                status = OnlineStatus.Extend;
+                                status = OnlineStatus.NotAvailable;
                                 break;
 
                             case "chat":
-                                status = OnlineStatus.Chat;
+                                status = OnlineStatus.FreeForChat;
                                 break;
 
                             default:
@@ -1252,7 +1252,7 @@ namespace RenriVel.Protocols.Jabber
 						{
 							// Error messages are shown with the localized "can't send" prefix in
 							// front of the original body.
-							string msgtext = msg.Type != MessageType.error ? msg.Body : string.Format("{0}: {1}", RenriVel.Protocols.Jabber.Resources.Jabber_base.CantSend, msg.Body);
+							string msgtext = msg.Type != jabber.protocol.client.MessageType.error ? msg.Body : string.Format("{0}: {1}", RenriVel.Protocols.Jabber.Resources.Jabber_base.CantSend, msg.Body);
 
 							account.OnMessageReceived(new ItemWithAccountEventArgs<IIMMessage>(account,
 								new IMMessageComposer(contact, IMType.Jabber, uin, IMFlags.Received,
@@ -1275,6 +1275,22 @@ namespace RenriVel.Protocols.Jabber
                     }
 				}
 			}));
+        }
+
+        /// <summary>
+        /// A message without a chat state maps to Unknown.
+        /// </summary>
+        private ChatStateType transformChatStateEnum(jabber.protocol.client.ChatStateType? chatState)
+        {
+            switch (chatState)
+            {
+                case jabber.protocol.client.ChatStateType.active: return ChatStateType.Active;
+                case jabber.protocol.client.ChatStateType.composing: return ChatStateType.Composing;
+                case jabber.protocol.client.ChatStateType.gone: return ChatStateType.Gone;
+                case jabber.protocol.client.ChatStateType.inactive: return ChatStateType.Inactive;
+                case jabber.protocol.client.ChatStateType.paused: return ChatStateType.Paused;
+                default: return ChatStateType.Unknown;
+            }
         }
 
         /// <summary>
@@ -1322,7 +1338,7 @@ namespace RenriVel.Protocols.Jabber
 			msg.To = (JID)message.UserUIN;
 			msg.From = jabberClient.JID;
 			msg.Body = message.Message;
-			msg.Type = MessageType.chat;
+			msg.Type = jabber.protocol.client.MessageType.chat;
             // Every outgoing message also marks our chat state as active.
             msg.ChatState = jabber.protocol.client.ChatStateType.active;
 			jabberClient.Write(msg);
@@ -1339,7 +1355,7 @@ namespace RenriVel.Protocols.Jabber
 			Message msg = new Message(jabberClient.Document);
 			msg.To = (JID)user.Uin;
 			msg.From = jabberClient.JID;
-			msg.Type = MessageType.chat;
+			msg.Type = jabber.protocol.client.MessageType.chat;
             msg.ChatState = transformChatStateEnum(chatState);
 
 			jabberClient.Write(msg);
@@ -1403,7 +1419,7 @@ namespace RenriVel.Protocols.Jabber
 					jabberClient.Presence(PresenceType.available, newStatus.Text, null, 0, avatarHash);
 					break;
 
-				case OnlineStatus.Chat:
+				case OnlineStatus.FreeForChat:
 
 					jabberClient.Presence(PresenceType.available, newStatus.Text, "chat", 0, avatarHash);
 					break;
@@ -1413,7 +1429,7 @@ namespace RenriVel.Protocols.Jabber
 					jabberClient.Presence(PresenceType.available, newStatus.Text, "away", 0, avatarHash);
 					break;
 
-				case OnlineStatus.Extend:
+				case OnlineStatus.NotAvailable:
 
 					jabberClient.Presence(PresenceType.available, newStatus.Text, "xa", 0, avatarHash);
 					break;

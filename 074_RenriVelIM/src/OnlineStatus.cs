@@ -62,6 +62,7 @@ public enum OnlineStatus
     NotSupported,
     Connecting,
     OfflineUnknown,
+    Blocked,
 
     // The names other parts of the program use for the values above.
     Available = Online,

@@ -28,13 +28,19 @@ namespace jabber.protocol.iq
         public string Nickname { get => GetAttr("name"); set => SetAttr("name", value); }
         public Subscription Subscription { get => (Subscription)GetEnumAttr("subscription", typeof(Subscription)); set => SetEnumAttr("subscription", value); }
         public Ask Ask { get => HasAttribute("ask") ? (Ask)GetEnumAttr("ask", typeof(Ask)) : Ask.none; set { if (value == Ask.none) RemoveAttribute("ask"); else SetEnumAttr("ask", value); } }
-        public string[] GetGroups() => ChildNodes.OfType<XmlElement>().Where(e => e.LocalName == "group").Select(e => e.InnerText).ToArray();
-        public bool HasGroup(string name) => GetGroups().Contains(name);
+        public Group[] GetGroups() => ChildNodes.OfType<XmlElement>().Where(e => e.LocalName == "group").Select(e => (Group)IQ.Wrap(e, new Group(OwnerDocument))).ToArray();
+        public bool HasGroup(string name) => GetGroups().Any(g => g.GroupName == name);
         public void AddGroup(string name) { if (!HasGroup(name)) AppendChild(OwnerDocument.CreateElement("group", URI.ROSTER)).InnerText = name; }
         public void RemoveGroup(string name)
         {
             foreach (var g in ChildNodes.OfType<XmlElement>().Where(e => e.LocalName == "group" && e.InnerText == name).ToList()) RemoveChild(g);
         }
+    }
+
+    public class Group : Element
+    {
+        public Group(XmlDocument doc) : base("group", URI.ROSTER, doc) { }
+        public string GroupName { get => InnerText; set => InnerText = value; }
     }
 
     public class RosterIQ : TypedIQ<Roster>
@@ -47,6 +53,39 @@ namespace jabber.protocol.iq
         public VCard(XmlDocument doc) : base("vCard", URI.VCARD, doc) { }
         public string FullName { get => GetElem("FN"); set => SetElem("FN", value); }
         public string Nickname { get => GetElem("NICKNAME"); set => SetElem("NICKNAME", value); }
+        public string Description { get => GetElem("DESC"); set => SetElem("DESC", value); }
+
+        /// <summary>BDAY parsed as a date; DateTime.MinValue when missing or unreadable.</summary>
+        public DateTime Birthday => DateTime.TryParse(GetElem("BDAY"), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var d) ? d : DateTime.MinValue;
+
+        public VOrganization Organization => this["ORG", URI.VCARD] is XmlElement e ? (VOrganization)IQ.Wrap(e, new VOrganization(OwnerDocument)) : null;
+
+        public VPhoto Photo => this["PHOTO", URI.VCARD] is XmlElement e ? (VPhoto)IQ.Wrap(e, new VPhoto(OwnerDocument)) : null;
+
+        public class VOrganization : Element
+        {
+            public VOrganization(XmlDocument doc) : base("ORG", URI.VCARD, doc) { }
+            public string OrgName => GetElem("ORGNAME");
+        }
+
+        public class VPhoto : Element
+        {
+            public VPhoto(XmlDocument doc) : base("PHOTO", URI.VCARD, doc) { }
+
+            /// <summary>The decoded BINVAL; null when there is none or it is not base64.</summary>
+            public byte[] RawData
+            {
+                get
+                {
+                    var binval = GetElem("BINVAL");
+                    if (string.IsNullOrWhiteSpace(binval)) return null;
+                    try { return Convert.FromBase64String(binval); } catch (FormatException) { return null; }
+                }
+            }
+
+            /// <summary>The image bytes, as the contact avatar takes them; null without a photo.</summary>
+            public byte[] Bitmap => RawData;
+        }
     }
 
     public class Register : Element

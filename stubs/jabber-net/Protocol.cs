@@ -91,7 +91,7 @@ namespace jabber.protocol.client
     public enum MessageType { normal, error, chat, groupchat, headline }
     public enum PresenceType { available, unavailable, subscribe, subscribed, unsubscribe, unsubscribed, probe, error, invisible }
     public enum ErrorType { cancel, @continue, modify, auth, wait }
-    public enum ChatStateType { active, composing, paused, inactive, gone }
+    public enum ChatStateType { active, composing, paused, inactive, gone, BLANK }
 
     /// <summary>An error child of a stanza.</summary>
     public class Error : Element
@@ -196,7 +196,7 @@ namespace jabber.protocol.client
             set
             {
                 foreach (var c in ChildNodes.OfType<XmlElement>().Where(c => c.NamespaceURI == URI.CHATSTATES).ToList()) RemoveChild(c);
-                if (value != null) AppendChild(OwnerDocument.CreateElement(value.ToString(), URI.CHATSTATES));
+                if (value != null && value != ChatStateType.BLANK) AppendChild(OwnerDocument.CreateElement(value.ToString(), URI.CHATSTATES));
             }
         }
     }
