@@ -152,18 +152,18 @@ namespace jabber.client
     public delegate bool RegisterInfoHandler(object sender, Register register);
 
     /// <summary>The user's credentials as the client signs in with them.</summary>
-    public class ClientCredential
-    {
-        public string AuthenticationId { get; set; }
-        public string Password { get; set; }
-    }
-
     /// <summary>A client connection: connects, signs in (SASL PLAIN after STARTTLS) and binds its resource
     /// through stubs/Sharp.Xmpp, then raises OnMessage/OnPresence/OnIQ for what arrives.</summary>
     public class JabberClient : XmppStream
     {
         Sharp.Xmpp.Client.XmppClient client;
         StringBuilder diagnosticLog;
+        readonly System.IO.TextWriter loggingStream;
+
+        public JabberClient() { }
+
+        /// <summary>A client that also writes the XML it sends and receives to the given log.</summary>
+        public JabberClient(System.IO.TextWriter loggingStream) { this.loggingStream = loggingStream; }
 
         public string User { get; set; }
         public string Password { get; set; }
@@ -173,7 +173,12 @@ namespace jabber.client
         public bool PlaintextAuth { get; set; }
         public string OAuthAccessToken { get; set; }
         public string OAuthApiKey { get; set; }
-        public ClientCredential Credential => User == null ? null : new ClientCredential { AuthenticationId = User, Password = Password };
+        /// <summary>The sign-in name and password, as the program's own credential type.</summary>
+        public RenriVel.Authentication.ClientCredential Credential
+        {
+            get => User == null ? null : new RenriVel.Authentication.ClientCredential(User, Password);
+            set { User = value?.AuthenticationId; Password = value?.Password; }
+        }
         public JID JID => client?.Jid != null ? new JID(client.Jid.ToString()) : new JID(User, Server, Resource);
         public override bool IsAuthenticated => client?.Authenticated ?? false;
 
@@ -191,7 +196,7 @@ namespace jabber.client
         {
             Close();
             var c = new Sharp.Xmpp.Client.XmppClient(NetworkHost, Server, new NetworkCredential(User, Password), Port, !SSL,
-                ValidateCertificate, txt => { lock (this) diagnosticLog?.AppendLine(txt); RaiseReadText(txt); });
+                ValidateCertificate, txt => { lock (this) { diagnosticLog?.AppendLine(txt); loggingStream?.WriteLine(txt); } RaiseReadText(txt); });
             c.StanzaReceived += Received;
             c.Error += (s, e) => { RaiseError(e.Exception); if (!c.Connected) Closed(c); };
             client = c;
@@ -344,6 +349,9 @@ namespace jabber.client
         }
 
         public Item this[JID jid] { get { lock (items) return items.TryGetValue(jid.Bare, out var i) ? i : null; } }
+
+        /// <summary>The JIDs of the roster items, as they stand when enumeration starts.</summary>
+        public IEnumerator<JID> GetEnumerator() { lock (items) return items.Keys.Select(k => new JID(k)).ToList().GetEnumerator(); }
         public bool Contains(JID jid) { lock (items) return items.ContainsKey(jid.Bare); }
 
         void Roster(IQ iq, bool full)

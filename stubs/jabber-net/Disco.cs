@@ -33,6 +33,7 @@ namespace jabber.connection
         public string Key => JID + "\u0000" + Node;
         public IEnumerable<DiscoNode> Children => children;
         public string[] FeatureNames => features.ToArray();
+        public string[] Features => FeatureNames;
         public bool HasFeature(string feature) => features.Contains(feature);
     }
 
