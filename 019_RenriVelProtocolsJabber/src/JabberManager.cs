@@ -336,10 +336,10 @@ namespace RenriVel.Protocols.Jabber
                             {
                                 var contact = GetContactItemForUin(iq.Query.Attributes["to"].Value);
                                 account.OnMessageSent(new ItemWithAccountEventArgs<IIMMessage>(account,
-                                    new IMMessageComposer(contact, IMType.Jabber,
-                                        iq.Query.Attributes["to"].Value, IMFlags.Replied, DateTime.UtcNow,
+                                    new IMMessageComposer(contact?.DataObject.Oid ?? 0, contact, contact, IMType.Jabber,
+                                        iq.Query.Attributes["to"].Value, IMFlags.Outgoing, DateTime.UtcNow,
                                         string.Empty,
-                                        string.Empty, iq.Query["body"].InnerText)));
+                                        string.Empty, iq.Query["body"].InnerText, RenriVel.IM.MessageType.Standard)));
                             }
                         }
 
@@ -422,7 +422,7 @@ namespace RenriVel.Protocols.Jabber
 
 			//reask for account password
 
-            if (account.Controller.ReacquireCredentials(account.Credentials, account.Configuration.ProtocolName, null, CancellationToken.None, false))
+            if (account.Controller.ReacquireCredentials(account.Credentials, null, CancellationToken.None, false))
             {
                 Disconnect();
                 Connect();
@@ -442,7 +442,7 @@ namespace RenriVel.Protocols.Jabber
             // the controller supplies one.
             if (account.AskForCredentials && string.IsNullOrEmpty(account.Credentials.Password))
             {
-                if (!account.Controller.ReacquireCredentials(account.Credentials, account.Configuration.ProtocolName, null, CancellationToken.None, false))
+                if (!account.Controller.ReacquireCredentials(account.Credentials, null, CancellationToken.None, false))
                 {
                     //no password retrieved, stop connecting
                     return;
@@ -1255,8 +1255,8 @@ namespace RenriVel.Protocols.Jabber
 							string msgtext = msg.Type != jabber.protocol.client.MessageType.error ? msg.Body : string.Format("{0}: {1}", RenriVel.Protocols.Jabber.Resources.Jabber_base.CantSend, msg.Body);
 
 							account.OnMessageReceived(new ItemWithAccountEventArgs<IIMMessage>(account,
-								new IMMessageComposer(contact, IMType.Jabber, uin, IMFlags.Received,
-									DateTime.UtcNow, msg.Thread, msg.Subject, msgtext)));
+								new IMMessageComposer(contact?.DataObject.Oid ?? 0, contact, contact, IMType.Jabber, uin, IMFlags.Received,
+									DateTime.UtcNow, msg.Thread, msg.Subject, msgtext, RenriVel.IM.MessageType.Standard)));
 						}
 					}
 

@@ -11,8 +11,9 @@ namespace jabber.protocol.iq
     public enum Subscription { none, to, from, both, remove }
     public enum Ask { none, subscribe, unsubscribe }
     public enum ByteStreamMode { tcp, udp }
-    public enum PrivacyItemAction { allow, deny }
-    [Flags] public enum PrivacyItemRights { None = 0, Inbound = 1, Outbound = 2, Messages = 4, IQ = 8 }
+    public enum PrivacyItemAction { allow, block }
+    // subscription: inbound subscription requests, which travel as presence-in stanzas.
+    [Flags] public enum PrivacyItemRights { None = 0, presenceIn = 1, presenceOut = 2, message = 4, iq = 8, subscription = 16 }
 
     public class Roster : Element
     {
@@ -307,6 +308,13 @@ namespace jabber.protocol.iq
 
         public string PrivacyListName { get => this["list", URI.PRIVACY]?.GetAttribute("name"); set => List.SetAttribute("name", value); }
 
+        /// <summary>The name of the list made active (the &lt;active/&gt; child).</summary>
+        public string ActiveName
+        {
+            get => this["active", URI.PRIVACY]?.GetAttribute("name");
+            set => ((XmlElement)(this["active", URI.PRIVACY] ?? AppendChild(OwnerDocument.CreateElement("active", URI.PRIVACY)))).SetAttribute("name", value);
+        }
+
         public void AddPrivacyItem(string jid, PrivacyItemAction action, PrivacyItemRights rights) => Add(jid, action, rights);
         public void AddPrivacyItem(PrivacyItemAction action, PrivacyItemRights rights) => Add(null, action, rights);
 
@@ -315,12 +323,12 @@ namespace jabber.protocol.iq
             var list = List;
             var item = (XmlElement)list.AppendChild(OwnerDocument.CreateElement("item", URI.PRIVACY));
             if (jid != null) { item.SetAttribute("type", "jid"); item.SetAttribute("value", jid); }
-            item.SetAttribute("action", action.ToString());
+            item.SetAttribute("action", action == PrivacyItemAction.allow ? "allow" : "deny");
             item.SetAttribute("order", list.ChildNodes.Count.ToString());
-            if ((rights & PrivacyItemRights.Inbound) != 0) item.AppendChild(OwnerDocument.CreateElement("presence-in", URI.PRIVACY));
-            if ((rights & PrivacyItemRights.Outbound) != 0) item.AppendChild(OwnerDocument.CreateElement("presence-out", URI.PRIVACY));
-            if ((rights & PrivacyItemRights.Messages) != 0) item.AppendChild(OwnerDocument.CreateElement("message", URI.PRIVACY));
-            if ((rights & PrivacyItemRights.IQ) != 0) item.AppendChild(OwnerDocument.CreateElement("iq", URI.PRIVACY));
+            if ((rights & (PrivacyItemRights.presenceIn | PrivacyItemRights.subscription)) != 0) item.AppendChild(OwnerDocument.CreateElement("presence-in", URI.PRIVACY));
+            if ((rights & PrivacyItemRights.presenceOut) != 0) item.AppendChild(OwnerDocument.CreateElement("presence-out", URI.PRIVACY));
+            if ((rights & PrivacyItemRights.message) != 0) item.AppendChild(OwnerDocument.CreateElement("message", URI.PRIVACY));
+            if ((rights & PrivacyItemRights.iq) != 0) item.AppendChild(OwnerDocument.CreateElement("iq", URI.PRIVACY));
         }
     }
 
