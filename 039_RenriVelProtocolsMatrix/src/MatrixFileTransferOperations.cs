@@ -43,11 +43,10 @@ internal sealed class MatrixFileTransferOperations
 		// Linked so that either the caller's token or cancelling the transfer stops the upload.
 		using var cts = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
 
-		var fileTransfer = new IMFileTransfer(account, user, [fileName]);
-		((IMUser)user).AddFileTransfer(fileTransfer);
+		var fileTransfer = account.Controller.AddIMFileTransfer(account, fileName, fileName, stream.Length, FileTransferDirection.Outgoing, Guid.NewGuid().ToString(), null, user.Uin, thread);
 
 		void cts_Cancelled(object? s, EventArgs e) => cts.Cancel();
-		fileTransfer.Cancelled += cts_Cancelled;
+		fileTransfer.Canceled += cts_Cancelled;
 
 		// The stream must support Length; the size drives both progress and the attachment info.
 		long fileSize = stream.Length;
@@ -73,10 +72,10 @@ internal sealed class MatrixFileTransferOperations
 		}
 		finally
 		{
-			// Runs on every exit, so the transfer is always detached and removed, even after a
+			// Runs on every exit, so the transfer is always detached and ended, even after a
 			// failure.
-			fileTransfer.Cancelled -= cts_Cancelled;
-			((IMUser)user).RemoveFileTransfer(fileTransfer);
+			fileTransfer.Canceled -= cts_Cancelled;
+			fileTransfer.Complete();
 		}
 	}
 
