@@ -61,7 +61,7 @@ namespace RenriVel.Protocols.Jabber
                         var contact = jabberManager.GetContactIM(msg.From);
                         jabberManager.JabberController
                             .OnIncomingTransferRequested(new FileTransferRequestEventArgs(
-                                new FileTransferInfo(account, contact, DateTime.Now, FileTransferType.Incoming, fileName, oob.Desc, msg)));
+                                new FileTransferInfo(account, contact, DateTime.Now, FileTransferType.OutOfBand, fileName, oob.Desc, msg)));
                     }
                 }
             }
@@ -217,7 +217,7 @@ namespace RenriVel.Protocols.Jabber
                             var contact = jabberManager.GetContactIM(iq.From);
                             jabberManager.JabberController
                                 .OnIncomingTransferRequested(new FileTransferRequestEventArgs(
-                                    new FileTransferInfo(account, contact, DateTime.Now, FileTransferType.Incoming, fileName, oob.Desc, iq)));
+                                    new FileTransferInfo(account, contact, DateTime.Now, FileTransferType.OutOfBand, fileName, oob.Desc, iq)));
                         }
                     }
                 }
@@ -258,7 +258,7 @@ namespace RenriVel.Protocols.Jabber
                             }
                             else
                             {
-                                worker.ReportProgress(ea.ProgressPercentage(client), new FileTransferProgressInfo(ea.BytesReceived, ea.TotalBytesToReceive(client), String.Empty));
+                                worker.ReportProgress(ea.ProgressPercentage, new FileTransferProgressInfo(ea.BytesReceived, ea.TotalBytesToReceive, String.Empty));
                             }
                         };
                         client.DownloadFileAsync(new Uri(oobQuery.Url), fileName);
@@ -334,7 +334,7 @@ namespace RenriVel.Protocols.Jabber
                             {
                                 try
                                 {
-                                    worker.ReportProgress(ea.ProgressPercentage(client), new FileTransferProgressInfo(ea.BytesReceived, ea.TotalBytesToReceive(client), String.Empty));
+                                    worker.ReportProgress(ea.ProgressPercentage, new FileTransferProgressInfo(ea.BytesReceived, ea.TotalBytesToReceive, String.Empty));
                                 }
                                 catch (InvalidOperationException)
                                 {

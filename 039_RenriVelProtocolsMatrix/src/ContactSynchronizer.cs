@@ -148,7 +148,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         var syncToken = MatrixConfiguration.SyncToken;
         bool isFirstSync = syncToken.IsNullOrEmpty();
 
-        var syncResponse = await Client.GetSyncResponse(syncToken, cancellationToken: cancellationToken).ConfigureAwait(false);
+        var syncResponse = await Client.GetSyncResponse(syncToken, 0, cancellationToken: cancellationToken).ConfigureAwait(false);
 
         var pushRules = syncResponse.AccountData?.Events.FirstOrDefault(e => e.Type == "m.push_rules"); // Contains notification configuration
 
@@ -725,7 +725,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         var im = new RenriVel.Contact.ContactIM(name, IMType.Matrix, uin, string.Empty, uin, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.None, null, null, ChatVisibility.Unknown, ContactChatFlags.None, ChatChannelActionType.None);
         byte[]? avatar = await GetAvatar(avatarUrl, cancellationToken).ConfigureAwait(false);
 
-        var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Person, Gender.Unknown, default, contactName, name, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
+        var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Contact, Gender.Unknown, default, contactName, name, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
 
         composer.AvatarHash = ComputeHash(avatarUrl);
 
@@ -746,7 +746,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
             var im = new RenriVel.Contact.ContactIM(user.DisplayName, IMType.Matrix, user.UserId, string.Empty, user.UserId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Contact, ChatNotificationsType.None, null, null, ChatVisibility.Unknown, ContactChatFlags.None, ChatChannelActionType.None);
             byte[]? avatar = null;
             string avatarHash = ComputeHash(user.AvatarUrl);
-            var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Person, Gender.Unknown, default, contactName, user.DisplayName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
+            var composer = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Contact, Gender.Unknown, default, contactName, user.DisplayName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], string.Empty, string.Empty, string.Empty, string.Empty, null, null, null, avatar, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, DateTime.Now, DateTime.Now, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(StandardContactClass.Contact));
             var contact = new ContactItem(composer, user.UserId, user.VersionId);
 
             contact.AvatarHash = avatarHash;
@@ -987,7 +987,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
         var name = ResolveRoomDisplayName(room);
         var uris = new ContactClass(room.ContactClass);
         var contact = new RenriVel.Contact.ContactComposer(
-            RenriVel.Contact.ContactType.Unspecified, 
+            RenriVel.Contact.ContactType.Contact, 
             Gender.Unknown, 
             default, 
             new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty), 
@@ -1098,7 +1098,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
         var im = new RenriVel.Contact.ContactIM(roomName, IMType.Matrix, roomId, string.Empty, roomId, string.Empty, string.Empty, string.Empty, null, null, 0, RenriVel.Contact.IMContactType.Room, ChatNotificationsType.All, null, null, ChatVisibility.Unknown, flags, ChatChannelActionType.None);
         var name = new RenriVel.Contact.ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, roomName, roomName, string.Empty, string.Empty);
-        var contact = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Unspecified, Gender.Unknown, default, name, roomName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], topic, string.Empty, string.Empty, string.Empty, null, null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, createdAt, createdAt, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(contactClass));
+        var contact = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Contact, Gender.Unknown, default, name, roomName, string.Empty, string.Empty, string.Empty, null, null, null, null, [im], topic, string.Empty, string.Empty, string.Empty, null, null, null, null, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, default, string.Empty, string.Empty, createdAt, createdAt, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, new RenriVel.Contact.ContactClass(contactClass));
         var room = new ContactItem(contact, roomId, versionId);
 
         ContactsFolder.ContactItems.Add(room);
@@ -1423,7 +1423,7 @@ internal class ContactSynchronizer : ItemSynchronizer<ContactItem, RenriVel.Stor
 
         // The channel-members notification is raised even when neither list gained an entry,
         // because a membership event can still change the member count shown for the room.
-        MatrixAccount.OnChannelMembersChanged(updateContext.Channel, removedMembers, addedMembers); // Note: always inform about changes due to member count changes
+        MatrixAccount.OnChannelMembersChanged(updateContext.Channel, removedMembers, addedMembers, null); // Note: always inform about changes due to member count changes
     }
 
     private async Task<RoomMemberUpdateContext?> CreateRoomMemberUpdateContext(MessageEvent evt, RoomMemberContent? content, string roomId, CancellationToken cancellationToken)

@@ -62,5 +62,6 @@ public enum OnlineStatus
     NotSupported,
     Connecting,
     OfflineUnknown,
+    Blocked,
 
 }

@@ -101,6 +101,7 @@ namespace RenriVel.Storage
 		/// <summary>
 		/// A CalDAV folder that held calendars in earlier versions; the account looks for its home set there first.
 		/// </summary>
-		Calendar=524288
+		Calendar=524288,
+		ContainsMailAccount=1048576
 	}
 }

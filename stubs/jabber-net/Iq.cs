@@ -11,8 +11,9 @@ namespace jabber.protocol.iq
     public enum Subscription { none, to, from, both, remove }
     public enum Ask { none, subscribe, unsubscribe }
     public enum ByteStreamMode { tcp, udp }
-    public enum PrivacyItemAction { allow, deny }
-    [Flags] public enum PrivacyItemRights { None = 0, Inbound = 1, Outbound = 2, Messages = 4, IQ = 8 }
+    public enum PrivacyItemAction { allow, block }
+    // subscription: inbound subscription requests, which travel as presence-in stanzas.
+    [Flags] public enum PrivacyItemRights { None = 0, presenceIn = 1, presenceOut = 2, message = 4, iq = 8, subscription = 16 }
 
     public class Roster : Element
     {
@@ -28,13 +29,19 @@ namespace jabber.protocol.iq
         public string Nickname { get => GetAttr("name"); set => SetAttr("name", value); }
         public Subscription Subscription { get => (Subscription)GetEnumAttr("subscription", typeof(Subscription)); set => SetEnumAttr("subscription", value); }
         public Ask Ask { get => HasAttribute("ask") ? (Ask)GetEnumAttr("ask", typeof(Ask)) : Ask.none; set { if (value == Ask.none) RemoveAttribute("ask"); else SetEnumAttr("ask", value); } }
-        public string[] GetGroups() => ChildNodes.OfType<XmlElement>().Where(e => e.LocalName == "group").Select(e => e.InnerText).ToArray();
-        public bool HasGroup(string name) => GetGroups().Contains(name);
+        public Group[] GetGroups() => ChildNodes.OfType<XmlElement>().Where(e => e.LocalName == "group").Select(e => (Group)IQ.Wrap(e, new Group(OwnerDocument))).ToArray();
+        public bool HasGroup(string name) => GetGroups().Any(g => g.GroupName == name);
         public void AddGroup(string name) { if (!HasGroup(name)) AppendChild(OwnerDocument.CreateElement("group", URI.ROSTER)).InnerText = name; }
         public void RemoveGroup(string name)
         {
             foreach (var g in ChildNodes.OfType<XmlElement>().Where(e => e.LocalName == "group" && e.InnerText == name).ToList()) RemoveChild(g);
         }
+    }
+
+    public class Group : Element
+    {
+        public Group(XmlDocument doc) : base("group", URI.ROSTER, doc) { }
+        public string GroupName { get => InnerText; set => InnerText = value; }
     }
 
     public class RosterIQ : TypedIQ<Roster>
@@ -47,6 +54,39 @@ namespace jabber.protocol.iq
         public VCard(XmlDocument doc) : base("vCard", URI.VCARD, doc) { }
         public string FullName { get => GetElem("FN"); set => SetElem("FN", value); }
         public string Nickname { get => GetElem("NICKNAME"); set => SetElem("NICKNAME", value); }
+        public string Description { get => GetElem("DESC"); set => SetElem("DESC", value); }
+
+        /// <summary>BDAY parsed as a date; DateTime.MinValue when missing or unreadable.</summary>
+        public DateTime Birthday => DateTime.TryParse(GetElem("BDAY"), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var d) ? d : DateTime.MinValue;
+
+        public VOrganization Organization => this["ORG", URI.VCARD] is XmlElement e ? (VOrganization)IQ.Wrap(e, new VOrganization(OwnerDocument)) : null;
+
+        public VPhoto Photo => this["PHOTO", URI.VCARD] is XmlElement e ? (VPhoto)IQ.Wrap(e, new VPhoto(OwnerDocument)) : null;
+
+        public class VOrganization : Element
+        {
+            public VOrganization(XmlDocument doc) : base("ORG", URI.VCARD, doc) { }
+            public string OrgName => GetElem("ORGNAME");
+        }
+
+        public class VPhoto : Element
+        {
+            public VPhoto(XmlDocument doc) : base("PHOTO", URI.VCARD, doc) { }
+
+            /// <summary>The decoded BINVAL; null when there is none or it is not base64.</summary>
+            public byte[] RawData
+            {
+                get
+                {
+                    var binval = GetElem("BINVAL");
+                    if (string.IsNullOrWhiteSpace(binval)) return null;
+                    try { return Convert.FromBase64String(binval); } catch (FormatException) { return null; }
+                }
+            }
+
+            /// <summary>The image bytes, as the contact avatar takes them; null without a photo.</summary>
+            public byte[] Bitmap => RawData;
+        }
     }
 
     public class Register : Element
@@ -218,11 +258,13 @@ namespace jabber.protocol.iq
         public OpenIBB(XmlDocument doc) : base("open", URI.IBB, doc) { }
         public string SID { get => GetAttr("sid"); set => SetAttr("sid", value); }
         public int BlockSize { get => GetIntAttr("block-size"); set => SetAttr("block-size", value.ToString()); }
+        public string Stanza { get => GetAttr("stanza"); set => SetAttr("stanza", value); }
     }
 
     public class OpenIBBIQ : TypedIQ<OpenIBB>
     {
         public OpenIBBIQ(XmlDocument doc) : base(doc) { Instruction = new OpenIBB(doc); }
+        public OpenIBB Open => Instruction;
     }
 
     public class IBBData : Element
@@ -266,6 +308,13 @@ namespace jabber.protocol.iq
 
         public string PrivacyListName { get => this["list", URI.PRIVACY]?.GetAttribute("name"); set => List.SetAttribute("name", value); }
 
+        /// <summary>The name of the list made active (the &lt;active/&gt; child).</summary>
+        public string ActiveName
+        {
+            get => this["active", URI.PRIVACY]?.GetAttribute("name");
+            set => ((XmlElement)(this["active", URI.PRIVACY] ?? AppendChild(OwnerDocument.CreateElement("active", URI.PRIVACY)))).SetAttribute("name", value);
+        }
+
         public void AddPrivacyItem(string jid, PrivacyItemAction action, PrivacyItemRights rights) => Add(jid, action, rights);
         public void AddPrivacyItem(PrivacyItemAction action, PrivacyItemRights rights) => Add(null, action, rights);
 
@@ -274,12 +323,12 @@ namespace jabber.protocol.iq
             var list = List;
             var item = (XmlElement)list.AppendChild(OwnerDocument.CreateElement("item", URI.PRIVACY));
             if (jid != null) { item.SetAttribute("type", "jid"); item.SetAttribute("value", jid); }
-            item.SetAttribute("action", action.ToString());
+            item.SetAttribute("action", action == PrivacyItemAction.allow ? "allow" : "deny");
             item.SetAttribute("order", list.ChildNodes.Count.ToString());
-            if ((rights & PrivacyItemRights.Inbound) != 0) item.AppendChild(OwnerDocument.CreateElement("presence-in", URI.PRIVACY));
-            if ((rights & PrivacyItemRights.Outbound) != 0) item.AppendChild(OwnerDocument.CreateElement("presence-out", URI.PRIVACY));
-            if ((rights & PrivacyItemRights.Messages) != 0) item.AppendChild(OwnerDocument.CreateElement("message", URI.PRIVACY));
-            if ((rights & PrivacyItemRights.IQ) != 0) item.AppendChild(OwnerDocument.CreateElement("iq", URI.PRIVACY));
+            if ((rights & (PrivacyItemRights.presenceIn | PrivacyItemRights.subscription)) != 0) item.AppendChild(OwnerDocument.CreateElement("presence-in", URI.PRIVACY));
+            if ((rights & PrivacyItemRights.presenceOut) != 0) item.AppendChild(OwnerDocument.CreateElement("presence-out", URI.PRIVACY));
+            if ((rights & PrivacyItemRights.message) != 0) item.AppendChild(OwnerDocument.CreateElement("message", URI.PRIVACY));
+            if ((rights & PrivacyItemRights.iq) != 0) item.AppendChild(OwnerDocument.CreateElement("iq", URI.PRIVACY));
         }
     }
 
