@@ -2,6 +2,7 @@
 // does not hold: an account over the provider's configuration with the HTTP client, configuration and
 // interaction controller its providers use; each provider schedules and deletes its meetings itself.
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Threading;
 using System.Threading.Tasks;
 using RenriVel.Accounts;
@@ -60,6 +61,30 @@ public abstract class OnlineMeetingProviderBase : AccountBase, IOnlineMeetingPro
 
     /// <summary>Providers that sign in (OAuth) acquire their credentials here; the others have nothing to acquire.</summary>
     public virtual bool AcquireOnlineMeeetingProviderCredentials() => true;
+
+    /// <summary>
+    /// The account's credentials, asking the user (or fetching an OAuth access token) when none are at hand or when
+    /// reacquire is set; null when none could be had.
+    /// </summary>
+    protected Credentials? GetCredentials(CancellationToken cancellationToken, bool reacquire = false)
+    {
+        if (!reacquire && Credentials.OAuthHelper == null && Credentials.PasswordIsSet)
+            return Credentials;
+        return Credentials.ReacquireCredentials(login => { login(); return true; }, cancellationToken, string.Empty, reacquire) ? Credentials : null;
+    }
+
+    /// <summary>Forgets the credentials held for the provider, so the next request asks again.</summary>
+    public virtual void ClearSavedCredentials() => Credentials.Clear();
+
+    /// <summary>Puts the OAuth access token on the HTTP client as a bearer token; false when none could be had.</summary>
+    protected virtual bool SetHttpClientAuthentication(CancellationToken cancellationToken, bool refreshToken = false)
+    {
+        Credentials? credentials = GetCredentials(cancellationToken, refreshToken);
+        if (cancellationToken.IsCancellationRequested || credentials == null)
+            return false;
+        httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", credentials.GetClientCredential().Password);
+        return true;
+    }
 
     /// <summary>Reads the signed-in user's name from the provider into the credentials; providers that know none do nothing.</summary>
     protected virtual Task GetUsernameAsync(CancellationToken cancellationToken) => Task.CompletedTask;
