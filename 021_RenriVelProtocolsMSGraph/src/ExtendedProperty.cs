@@ -170,7 +170,7 @@ internal class ExtendedProperty
     /// on an MS Graph item.
     /// </returns>
     internal static string ExtendedPropertiesExpandString(
-        IEnumerable<ExtendedProperty> extendedProperties)
+        params ExtendedProperty[] extendedProperties)
     {
         // Each property becomes one equality clause on its identifier string; an empty sequence
         // gives an empty filter.

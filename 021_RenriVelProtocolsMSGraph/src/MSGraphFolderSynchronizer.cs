@@ -1183,7 +1183,7 @@ namespace RenriVel.Protocols.MSGraph
 
             // The client's own colour property is used when present. Mail folders have no other
             // colour source.
-            var folderColor = mailFolder.SingleValueExtendedProperties.GetExtendedPropertyValue(folderColorProperty, default(int?));
+            var folderColor = ExtendedProperty.GetExtendedPropertyValue(mailFolder.SingleValueExtendedProperties, folderColorProperty, default(int?));
             if (folderColor != null)
             {
                 result.Color = folderColor;
@@ -1216,7 +1216,7 @@ namespace RenriVel.Protocols.MSGraph
 
             // The client's colour property takes precedence. Graph's hexColor is used only when
             // that property is absent.
-            var folderColor = calendar.SingleValueExtendedProperties.GetExtendedPropertyValue(folderColorProperty, default(int?));
+            var folderColor = ExtendedProperty.GetExtendedPropertyValue(calendar.SingleValueExtendedProperties, folderColorProperty, default(int?));
             if (folderColor != null)
             {
                 result.Color = folderColor;

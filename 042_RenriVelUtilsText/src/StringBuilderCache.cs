@@ -39,7 +39,7 @@ namespace RenriVel.Utils.Text
             }
         }
 
-        public static string GetStringAndRelease(StringBuilder sb)
+        public static string GetStringAndRelease(this StringBuilder sb)
         {
             string result = sb.ToString();
             Release(sb);

@@ -93,7 +93,7 @@ public class VivomeetingsOnlineMeetingProvider : OnlineMeetingProviderBase
 			{
 				ClearSavedCredentials();
 
-				if (!SetHttpClientAuthentication(cancellationToken, force: true))
+				if (!SetHttpClientAuthentication(cancellationToken, refreshToken: true))
 				{
 					return new("Auth Error");
 				}
@@ -170,7 +170,7 @@ public class VivomeetingsOnlineMeetingProvider : OnlineMeetingProviderBase
 			{
 				ClearSavedCredentials();
 
-				if (!SetHttpClientAuthentication(cancellationToken, force: true))
+				if (!SetHttpClientAuthentication(cancellationToken, refreshToken: true))
 				{
 					return new("Auth Error");
 				}

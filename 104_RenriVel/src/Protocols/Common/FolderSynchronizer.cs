@@ -867,6 +867,12 @@ namespace RenriVel.Protocols.Common
 
         #endregion
 
+        /// <summary>Refuses a change to a folder the server keeps read-only.</summary>
+        protected void ThrowReadOnlyException(Folder folder)
+        {
+            throw new OperationException(account, RenriVel.Resources.UI_base.WarningFolderReadOnly + " (" + folder.Name + ")");
+        }
+
         private static void ThrowNotSupportedException()
         {
             var notSupportedException = new NotSupportedException();
