@@ -1342,7 +1342,7 @@ namespace RenriVel.Protocols.MSGraph
             {
                 result.dataObject.Properties["isDefaultGraphFolder"] = true;
             }
-            var folderColor = contactList.SingleValueExtendedProperties.GetExtendedPropertyValue(folderColorProperty, default(int?));
+            var folderColor = ExtendedProperty.GetExtendedPropertyValue(contactList.SingleValueExtendedProperties, folderColorProperty, default(int?));
             // Unlike mail folders, a missing colour here clears any previous colour to null.
             result.Color = folderColor;
             return result;
