@@ -102,15 +102,15 @@ namespace RenriVel.Protocols.MSGraph
 								start = TimeZoneConvert.ConvertTimeToTimeZone(startTimeZone, start, TimeZoneInfo.Utc);
 								end = TimeZoneConvert.ConvertTimeToTimeZone(endTimeZone, end, TimeZoneInfo.Utc);
 								// Out-of-office and working-elsewhere both map to BusyUnavailable;
-								// any status not listed becomes Undefined.
+								// any status not listed becomes None.
 								FreebusyType freebusyType = s.Status switch
 								{
 									Microsoft.Graph.Models.FreeBusyStatus.Free => new FreebusyType(StandardFreebusyType.Free),
-									Microsoft.Graph.Models.FreeBusyStatus.Tentative => new FreebusyType(StandardFreebusyType.Tentative),
+									Microsoft.Graph.Models.FreeBusyStatus.Tentative => new FreebusyType(StandardFreebusyType.BusyTentative),
 									Microsoft.Graph.Models.FreeBusyStatus.Busy => new FreebusyType(StandardFreebusyType.Busy),
 									Microsoft.Graph.Models.FreeBusyStatus.Oof => new FreebusyType(StandardFreebusyType.BusyUnavailable),
 									Microsoft.Graph.Models.FreeBusyStatus.WorkingElsewhere => new FreebusyType(StandardFreebusyType.BusyUnavailable),
-									_ => new FreebusyType(StandardFreebusyType.Undefined),
+									_ => new FreebusyType(StandardFreebusyType.None),
 								};
 								return new FreebusyPeriod(start, end, freebusyType);
 							}));

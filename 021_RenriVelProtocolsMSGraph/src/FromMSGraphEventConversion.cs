@@ -26,15 +26,15 @@ internal static class FromMSGraphEventConversion
 
     public static ScheduleTransparency ConvertBusyStatus(FreeBusyStatus? showAs)
     {
-        // Out-of-office and working-elsewhere both collapse to Other, so they cannot be told apart
+        // Out-of-office and working-elsewhere both collapse to OutOfOffice, so they cannot be told apart
         // afterwards; null or unknown yields None.
         return showAs switch
         {
             Microsoft.Graph.Models.FreeBusyStatus.Free => ScheduleTransparency.Transparent,
             Microsoft.Graph.Models.FreeBusyStatus.Tentative => ScheduleTransparency.Tentative,
             Microsoft.Graph.Models.FreeBusyStatus.Busy => ScheduleTransparency.Opaque,
-            Microsoft.Graph.Models.FreeBusyStatus.Oof => ScheduleTransparency.Other,
-            Microsoft.Graph.Models.FreeBusyStatus.WorkingElsewhere => ScheduleTransparency.Other,
+            Microsoft.Graph.Models.FreeBusyStatus.Oof => ScheduleTransparency.OutOfOffice,
+            Microsoft.Graph.Models.FreeBusyStatus.WorkingElsewhere => ScheduleTransparency.OutOfOffice,
             _ => ScheduleTransparency.None
         };
     }

@@ -65,7 +65,7 @@ internal static class FromMSGraphMailConversion
         {
             if (mimecontent is byte[] rawMime)
             {
-                return new RenriVel.Mail.MimePart(rawMime);
+                return new MimePart(rawMime);
             }
         }
 

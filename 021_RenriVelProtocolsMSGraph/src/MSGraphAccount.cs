@@ -261,7 +261,7 @@ namespace RenriVel.Protocols.MSGraph
             if (AccountFolder == null)
                 return;
 
-            await folderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.Interactive).ConfigureAwait(false);
+            await folderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, SynchronizationPriority.Foreground).ConfigureAwait(false);
 
             foreach (var folderId in MSGraphConfiguration.SpecialFolderIds.Values.Distinct())
             {

@@ -15,7 +15,7 @@ internal static class ToMSGraphTaskConversion
         {
             ScheduleStatus.InProcess => Graph.TaskStatus.InProgress,
             ScheduleStatus.Completed => Graph.TaskStatus.Completed,
-            ScheduleStatus.Failed => Graph.TaskStatus.Deferred,
+            ScheduleStatus.Deferred => Graph.TaskStatus.Deferred,
             ScheduleStatus.WaitingOnOthers => Graph.TaskStatus.WaitingOnOthers,
             _ => Graph.TaskStatus.NotStarted,
         };

@@ -40,7 +40,7 @@ internal sealed class UploadedSeriesRefreshContext
         // filter mean no item is skipped and nothing is excluded, and items pass through without
         // conversion.
         Synchronize(
-            SynchronizationType.Reset,
+            SynchronizationType.Partial,
             items: items,
             (item) =>
             {
