@@ -115,7 +115,7 @@ namespace RenriVel.Protocols.MSGraph
                             AccountUtils.RemoveFolderData(account.ItemRepositories, Storage.Query.BooleanQuery.MatchAll(new Storage.Query.SyncFlagsQuery(32ul), new Storage.Query.FolderIdQuery(folder.Oid)));
                         }
                     }
-                }, CancellationToken.None, Commands.OperationPriority.Low, false, null, string.Empty);
+                }, CancellationToken.None, Commands.OperationPriority.Background, false, null, string.Empty);
             }
         }
 
@@ -346,7 +346,7 @@ namespace RenriVel.Protocols.MSGraph
 
             if (folder.Type == Storage.Application.FolderType.Calendar)
             {
-                if (folder.ParentFolder?.Type == Storage.Application.FolderType.Base)
+                if (folder.ParentFolder?.Type == Storage.Application.FolderType.Root)
                 {
                     throw new Storage.Application.OperationException(MSGraph_base.CannotCreateEventFolderAtRoot);
                 }
@@ -363,7 +363,7 @@ namespace RenriVel.Protocols.MSGraph
 
             if (folder.Type == Storage.Application.FolderType.Tasks)
             {
-                if (folder.ParentFolder?.Type == Storage.Application.FolderType.Base)
+                if (folder.ParentFolder?.Type == Storage.Application.FolderType.Root)
                 {
                     // https://learn.microsoft.com/en-us/graph/api/todo-post-lists?view=graph-rest-beta&tabs=http
                     return;
@@ -1178,7 +1178,7 @@ namespace RenriVel.Protocols.MSGraph
             result.dataObject.VersionId = null;
             if (mailFolder.UnreadItemCount > 0)
             {
-                result.Flags |= Storage.FolderFlags.HasUnreadItems;
+                result.Flags |= Storage.FolderFlags.HasUnseen;
             }
 
             // The client's own colour property is used when present. Mail folders have no other
@@ -1256,11 +1256,6 @@ namespace RenriVel.Protocols.MSGraph
             result.dataObject.Properties[CalendarGroupIdPropertyName] = calendarGroup.Id;
             result.dataObject.UniqueId = calendarGroup.Id;
             result.dataObject.VersionId = calendarGroup.ChangeKey;
-            result.Flags |= Storage.FolderFlags.CanBeDeleted | Storage.FolderFlags.CanBeRenamed | Storage.FolderFlags.CanHaveSubFolders;
-            if (isDefaultCalendarGroup)
-            {
-                result.Flags |= Storage.FolderFlags.StartupDefault;
-            }
 
             return result;
         }
@@ -1310,7 +1305,7 @@ namespace RenriVel.Protocols.MSGraph
             var accountRootFolder = (MSGraphAccount as RenriVel.Protocols.Common.SynchronizableAccount).GetSpecialFolder(Storage.Application.SpecialFolderType.DefaultCalendar) as Folder;
             string defaultCalendarGroupId = (accountRootFolder != null) ? GetCalendarGroupId(accountRootFolder) : null;
 
-            if (folder.ParentFolder == null || folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Base))
+            if (folder.ParentFolder == null || folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Root))
             {
                 return defaultCalendarGroupId;
             }
@@ -1361,7 +1356,7 @@ namespace RenriVel.Protocols.MSGraph
             };
             result.dataObject.UniqueId = DistributionListFolderId;
             result.dataObject.Properties["customFolderType"] = DistributionListFolderType;
-            result.Flags |= Storage.FolderFlags.IsSmart;
+            result.Flags |= Storage.FolderFlags.Virtual;
             return result;
         }
 
@@ -1476,7 +1471,7 @@ namespace RenriVel.Protocols.MSGraph
 
                     MailFolder rep;
 
-                    if (folder.ParentFolder != null && !folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Base))
+                    if (folder.ParentFolder != null && !folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Root))
                     {
                         // The parent has not been created yet, so the upload returns without
                         // Commit or FailedToCreate. The folder stays pending.
@@ -1750,7 +1745,7 @@ namespace RenriVel.Protocols.MSGraph
 
                     ContactFolder rep;
 
-                    if (folder.ParentFolder != null && !folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Base))
+                    if (folder.ParentFolder != null && !folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Root))
                     {
                         if (folder.ParentFolder.dataObject.UniqueId == null)
                         {
@@ -1896,7 +1891,7 @@ namespace RenriVel.Protocols.MSGraph
             {
                 string destinationFolderId;
                 // Moving onto the account base targets the message root.
-                if (folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Base))
+                if (folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Root))
                 {
                     destinationFolderId = "msgfolderroot";
                 }
@@ -1968,7 +1963,7 @@ namespace RenriVel.Protocols.MSGraph
                 {
                     completed(status, principals);
                 }
-                else if (status.CompletionStatus == Commands.CompletionStatus.Cancelled)
+                else if (status.CompletionStatus == Commands.CompletionStatus.Aborted)
                 {
                     completed(status, Array.Empty<Accounts.AccessControl.PrincipalReference>());
                 }
@@ -1995,7 +1990,7 @@ namespace RenriVel.Protocols.MSGraph
             {
                 if (aces != null)
                 {
-                    completed(status, new Accounts.AccessControl.PrivilegeMap(MSGraphPrivileges.All.AggregatedPrivileges.ToArray()), new Accounts.AccessControl.Restrictions(Accounts.AccessControl.Restriction.OnlyStandardContents), new Accounts.AccessControl.AccessControlList(aces));
+                    completed(status, new Accounts.AccessControl.PrivilegeMap(MSGraphPrivileges.All.AggregatedPrivileges.ToArray()), new Accounts.AccessControl.Restrictions(Accounts.AccessControl.Restriction.GrantOnly), new Accounts.AccessControl.AccessControlList(aces));
                 }
                 else
                 {
@@ -2016,7 +2011,7 @@ namespace RenriVel.Protocols.MSGraph
             var address = permission.EmailAddress?.Address;
             if (string.IsNullOrEmpty(address))
             {
-                principal = new Accounts.AccessControl.PrincipalReference(Accounts.AccessControl.PrincipalReferenceType.Me);
+                principal = new Accounts.AccessControl.PrincipalReference(Accounts.AccessControl.PrincipalReferenceType.Self);
             }
             else
             {
@@ -2043,7 +2038,7 @@ namespace RenriVel.Protocols.MSGraph
                     privileges.Add(MSGraphPrivileges.Custom); break;
             }
 
-            return new Accounts.AccessControl.AccessControlEntry(principal, Accounts.AccessControl.AccessControlType.Allow, privileges, string.IsNullOrEmpty(address)); // Cannot set an ACE for any. It will result in duplicates.
+            return new Accounts.AccessControl.AccessControlEntry(principal, Accounts.AccessControl.AccessControlType.Grant, privileges, string.IsNullOrEmpty(address), string.Empty); // Cannot set an ACE for any. It will result in duplicates.
         }
 
         public void SetAclAsync(Folder folder, Accounts.AccessControl.AccessControlList acl, CancellationToken cancellationToken, Action<Commands.CompletionEventArgs> completed)
