@@ -1877,7 +1877,7 @@ namespace RenriVel.Protocols.MSGraph
         internal static string SanitizeFolderName(string name)
         {
             var bytes = Encoding.UTF8.GetBytes(name);
-            return HexConvert.ToHex(bytes);
+            return bytes.ToHex();
         }
 
         protected override void Move(FolderMoveContext moveContext, Folder folder, Folder oldParentFolder, CancellationToken cancellationToken)
@@ -1907,7 +1907,7 @@ namespace RenriVel.Protocols.MSGraph
 
                 await UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Move.PostAsync(moveBody, cancellationToken: cancellationToken);
                 // A folder that has no server id yet is not moved and not committed.
-                moveContext.Commit(false);
+                moveContext.Commit();
             }
         }
 

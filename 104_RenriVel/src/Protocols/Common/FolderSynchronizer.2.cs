@@ -66,6 +66,27 @@ namespace RenriVel.Protocols.Common
         }
 
         /// <summary>
+        /// Stores the server's answer to the upload with the named properties it changed; outdated keeps the folder
+        /// marked for another upload.
+        /// </summary>
+        public void Commit(bool outdated, params string[] changedProperties)
+        {
+            if (outdated)
+                folder.dataObject.SynchronizationFlags |= SynchronizationFlags.ItemIsOutdated;
+            folder.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, ["uniqueId", "versionId", "syncFlags", .. changedProperties]);
+            this.folder = null;
+        }
+
+        /// <summary>The server refused to create the folder: it is marked so and the refusal is reported.</summary>
+        public void FailedToCreate(string message)
+        {
+            folder.dataObject.Flags |= FolderFlags.FailedToCreate;
+            folder.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "flags");
+            this.folder = null;
+            throw new OperationException(message);
+        }
+
+        /// <summary>
         /// Server state wins: the local folder is overwritten from the server folder and only the
         /// sync flags are persisted.
         /// </summary>
