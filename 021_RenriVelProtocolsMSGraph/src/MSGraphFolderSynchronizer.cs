@@ -138,7 +138,7 @@ namespace RenriVel.Protocols.MSGraph
             return RunRequest(async (Commands.WorkerStatus status, CancellationToken ct) =>
             {
                 return await GetArchiveFolderRootAsync(ct).ConfigureAwait(false);
-            }, cancellationToken);
+            }, cancellationToken, Commands.OperationPriority.Normal, string.Empty);
         }
 
         internal async Task<string> GetArchiveFolderRootAsync(CancellationToken cancellationToken)
@@ -150,7 +150,7 @@ namespace RenriVel.Protocols.MSGraph
         {
             return RunRequest(
                 async (Commands.WorkerStatus status, CancellationToken ct) => { return await GetPublicFoldersInternalAsync(parentFolderId, listedFolderIds, ct).ConfigureAwait(false); },
-            cancellationToken);
+            cancellationToken, Commands.OperationPriority.Normal, string.Empty);
         }
 
         /// <summary>
@@ -271,7 +271,7 @@ namespace RenriVel.Protocols.MSGraph
                 {
                     MSGraphAccount.MSGraphConfiguration.IsPersonalAccount = true;
                 }
-            });
+            }, CancellationToken.None, Commands.OperationPriority.Normal, string.Empty);
         }
 
         protected override void Delete(IFolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken)
@@ -1302,7 +1302,7 @@ namespace RenriVel.Protocols.MSGraph
         /// </summary>
         private string ResolveCalendarGroupId(Folder folder)
         {
-            var accountRootFolder = (MSGraphAccount as RenriVel.Protocols.Common.SynchronizableAccount).GetSpecialFolder(Storage.Application.SpecialFolderType.DefaultCalendar) as Folder;
+            var accountRootFolder = (MSGraphAccount as RenriVel.Protocols.Common.SynchronizableAccount).GetSpecialFolder(Storage.Application.SpecialFolderType.DefaultCalendar, false) as Folder;
             string defaultCalendarGroupId = (accountRootFolder != null) ? GetCalendarGroupId(accountRootFolder) : null;
 
             if (folder.ParentFolder == null || folder.ParentFolder.Type.HasFlag(Storage.Application.FolderType.Root))
