@@ -112,7 +112,7 @@ namespace RenriVel.Protocols.MSGraph
                         // only when no such limit exists. A null limit list also leads to removal.
                         if (limits == null || !limits.Any(limit => limit.Item1 == int.MaxValue))
                         {
-                            AccountUtils.RemoveFolderData(account.ItemRepositories, Storage.Query.BooleanQuery.MatchAll(new Storage.Query.SyncFlagsQuery(32ul), new Storage.Query.FolderIdQuery(folder.Oid)));
+                            Accounts.AccountUtils.RemoveFolderData(account.ItemRepositories, Storage.Query.BooleanQuery.MatchAll(new Storage.Query.SyncFlagsQuery(32ul), new Storage.Query.FolderIdQuery(folder.Oid)));
                         }
                     }
                 }, CancellationToken.None, Commands.OperationPriority.Background, false, null, string.Empty);

@@ -43,6 +43,29 @@ namespace RenriVel.Accounts
         }
 
         /// <summary>
+        /// Removes the stored items (mails, events, tasks, contacts, notes, chat messages) that match the condition,
+        /// e.g. those of one folder; the folders themselves stay.
+        /// </summary>
+        public static void RemoveFolderData(IItemRepositories repositories, Storage.Query.QueryCondition condition)
+        {
+            RemoveItems(repositories.MailRepository, condition);
+            RemoveItems(repositories.EventRepository, condition);
+            RemoveItems(repositories.TaskRepository, condition);
+            RemoveItems(repositories.ContactRepository, condition);
+            RemoveItems(repositories.NoteRepository, condition);
+            RemoveItems(repositories.IMMessageRepository, condition);
+        }
+
+        private static void RemoveItems<T>(Storage.Data.IRepository<T>? repository, Storage.Query.QueryCondition condition)
+        {
+            if (repository == null)
+                return;
+            var items = repository.Find(condition).ToList();
+            if (items.Count > 0)
+                repository.Remove(null, items);
+        }
+
+        /// <summary>
         /// Removes a folder of the local store with its items and subfolders, children first. A
         /// folder that keepFolder accepts (asked unless flags has IgnoreActions), or that holds a
         /// kept subfolder, stays and is handed to keptFolder; every removed folder's id is handed to
