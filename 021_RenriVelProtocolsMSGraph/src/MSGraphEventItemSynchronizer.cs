@@ -103,7 +103,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
             // Even when the organizer requests a response, the user's option to not respond
             // suppresses the notice. The status is still recorded on the server.
             bool sendUpdate = sendResponse
-                              && !options.Options.HasFlag(ItipProcessingOptions.DoNotSendResponseToOrganizer);
+                              && !options.Options.HasFlag(ItipProcessingOptions.DoNotSendReply);
             string? comment = string.IsNullOrWhiteSpace(options.Comment) ? null : options.Comment;
             await PostReplyAsync(eventId!, action.Type, comment, sendUpdate, null, cancellationToken).ConfigureAwait(false);
         }, CancellationToken.None, OperationPriority.Normal, completed);
@@ -129,7 +129,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
                 }, cancellationToken: cancellationToken)
                 .ConfigureAwait(false);
         }
-        else if (actionType == ItipActionType.TentativelyAccept)
+        else if (actionType == ItipActionType.ReplyTentative)
         {
             var body = new Microsoft.Graph.Users.Item.Events.Item.TentativelyAccept.TentativelyAcceptPostRequestBody
             {
@@ -436,7 +436,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
                 evtComposer.OnlineMeetingUri = uri;
         }
 
-        if (evtComposer.Type is RecurringItemType.None or RecurringItemType.Recurring)
+        if (evtComposer.Type is RecurringItemType.Single or RecurringItemType.Recurring)
             evtComposer.Recurrence.CalculateRuleBoundaries();
 
         var newEvent = new EventItem(evtComposer, e.Id, e.ChangeKey);
@@ -786,11 +786,11 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
     private static ItipActionType? GetReplyActionType(StandardAttendeePartStatus partStatus, bool proposesNewTime)
     {
         if (proposesNewTime)
-            return ItipActionType.TentativelyAccept;
+            return ItipActionType.ReplyTentative;
 
         return partStatus switch
         {
-            StandardAttendeePartStatus.Tentative => ItipActionType.TentativelyAccept,
+            StandardAttendeePartStatus.Tentative => ItipActionType.ReplyTentative,
             StandardAttendeePartStatus.Accepted => ItipActionType.Accept,
             StandardAttendeePartStatus.Declined => ItipActionType.Decline,
             _ => null

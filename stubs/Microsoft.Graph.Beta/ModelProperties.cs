@@ -1,6 +1,6 @@
 // Stand-in for what Microsoft.Graph.Beta (not served by any registry here) has beyond the served Microsoft.Graph
 // 5.x package on models both share: the beta-only properties the MS Graph synchronizers read (calendarGroupId of a
-// calendar, wellKnownName of a mail or contact folder, inPlaceArchiveMailboxId of the exchange settings), taken from the JSON the server sent, which the v1 models
+// calendar, wellKnownName of a mail or contact folder, inPlaceArchiveMailboxId of the exchange settings, uid of an event), taken from the JSON the server sent, which the v1 models
 // keep in AdditionalData.
 using Microsoft.Kiota.Abstractions.Serialization;
 
@@ -21,6 +21,11 @@ namespace Microsoft.Graph.Models
         extension(ContactFolder folder)
         {
             public string? WellKnownName => GetString(folder.AdditionalData, "wellKnownName");
+        }
+
+        extension(Event e)
+        {
+            public string? Uid => GetString(e.AdditionalData, "uid");
         }
 
         extension(ExchangeSettings settings)
