@@ -106,7 +106,7 @@ internal class MSGraphEventItemSynchronizer : MSGraphItemSynchronizer<EventItem,
                               && !options.Options.HasFlag(ItipProcessingOptions.DoNotSendReply);
             string? comment = string.IsNullOrWhiteSpace(options.Comment) ? null : options.Comment;
             await PostReplyAsync(eventId!, action.Type, comment, sendUpdate, null, cancellationToken).ConfigureAwait(false);
-        }, CancellationToken.None, OperationPriority.Normal, completed);
+        }, CancellationToken.None, OperationPriority.Normal, completed, string.Empty);
     }
 
     private async Task PostReplyAsync(
