@@ -23,7 +23,7 @@ public class KMeetAccountConfiguration : OnlineMeetingProviderConfigurationBase
 
 public class KMeetOnlineMeetingProvider : OnlineMeetingProviderBase
 {
-    public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.CreateMeeting;
+    public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.InstantMeeting;
 
     public KMeetOnlineMeetingProvider(IInteractionController interactionController, KMeetAccountConfiguration configuration) : base(interactionController, configuration) { }
 

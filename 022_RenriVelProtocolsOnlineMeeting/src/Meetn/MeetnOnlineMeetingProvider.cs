@@ -20,13 +20,16 @@ public class MeetnAccountConfiguration : OnlineMeetingProviderConfigurationBase
     public override string AccountName { get => "Meetn"; set { } }
     public override IAccount CreateAccount(DataStore localDataStore, DataStore roamingDataStore, IBindingAccount bindingAccount, IInteractionController interactionController)
      => new MeetnOnlineMeetingProvider(interactionController, this);
+
+    /// <summary>The user's own meetn.com room, which every meeting links to.</summary>
+    public string RoomName { get; set; } = string.Empty;
 }
 
 public class MeetnOnlineMeetingProvider : OnlineMeetingProviderBase
 {
     public MeetnAccountConfiguration MeetnAccountConfiguration => (MeetnAccountConfiguration)baseConfiguration;
 
-    public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.CreateMeeting;
+    public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.InstantMeeting;
 
     public MeetnOnlineMeetingProvider(IInteractionController interactionController, MeetnAccountConfiguration configuration) : base(interactionController, configuration) { }
 

@@ -30,11 +30,9 @@ public partial class MicrosoftTeamsOnlineMeetingProvider : OnlineMeetingProvider
     private static readonly Regex dataTypeRegEx = new(@"^data:(?<mediatype>[^;,]*)(;charset=(?<charset>[^;,]*))?(;base64)?,(?<data>.*)$", RegexOptions.IgnoreCase);
     private static Regex DataTypeRegEx() => dataTypeRegEx;
 
-    public override RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties OnlineMeetingProperties { get; } = RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Options
-        | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.PreJoin
-        | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.AutomaticallyRecord
-        | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.PasscodeRequired
-        | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.JoinInformation;
+    public override RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties OnlineMeetingProperties { get; } = RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Lobby
+        | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Recording
+        | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.ServerGeneratedPassword;
 
     public MicrosoftTeamsOnlineMeetingProvider(IInteractionController interactionController, MicrosoftTeamsAccountConfiguration configuration) : base(interactionController, configuration)
     {
@@ -71,14 +69,14 @@ public partial class MicrosoftTeamsOnlineMeetingProvider : OnlineMeetingProvider
             {
                 meeting.Subject = Base.MSTeamsInstantMeeting;
             }
-            if (eventItem.Recurrence.Frequency != RecurrenceFrequency.Once)
+            if (eventItem.Recurrence.Frequency != RecurrenceFrequency.NoRecurrence)
             {
                 meeting.EndDateTime = meeting.StartDateTime + eventItem.Recurrence.RecurrenceDuration;
             }
-            meeting.RecordAutomatically = onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.AutomaticallyRecord);
-            // With PreJoin set, everyone bypasses the lobby; otherwise only the organizer does.
-            meeting.LobbyBypassSettings.Scope = onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.PreJoin) ? LobbyBypassSettingsScope.everyone : LobbyBypassSettingsScope.organizer;
-            meeting.JoinMeetingIdSettings.IsPasscodeRequired = onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.PasscodeRequired);
+            meeting.RecordAutomatically = onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Recording);
+            // With the lobby on, only the organizer bypasses it; otherwise everyone does.
+            meeting.LobbyBypassSettings.Scope = onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Lobby) ? LobbyBypassSettingsScope.organizer : LobbyBypassSettingsScope.everyone;
+            meeting.JoinMeetingIdSettings.IsPasscodeRequired = onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.ServerGeneratedPassword);
             using var content = JsonContent.Create(meeting, MicrosoftTeamsJsonSourceGenerationContext.Default.OnlineMeeting);
             using var meetingResponse = await httpClient.PostAsync("onlineMeetings", content, cancellationToken).ConfigureAwait(false);
             // A 401 clears the stored credentials and forces a new sign-in, then repeats the whole
@@ -224,7 +222,7 @@ public partial class MicrosoftTeamsOnlineMeetingProvider : OnlineMeetingProvider
         {
             return new OnlineMeetingInfo("Calendar null");
         }
-        else if (calendar == null || calendar.DefaultOnlineMeetingProvider == OnlineMeetingProvider.Unknown)
+        else if (calendar == null || calendar.DefaultOnlineMeetingProvider == OnlineMeetingProvider.unknown)
         {
             return new OnlineMeetingInfo(Base.MSTeamsNoDefaultCalendar);
         }
@@ -281,7 +279,7 @@ public partial class MicrosoftTeamsOnlineMeetingProvider : OnlineMeetingProvider
     /// </summary>
     internal static PatternedRecurrence? ConvertRecurrence(IRecurrenceRule recurrence)
     {
-        if (recurrence.Frequency == RecurrenceFrequency.Once)
+        if (recurrence.Frequency == RecurrenceFrequency.NoRecurrence)
         {
             return null;
         }
@@ -486,7 +484,7 @@ public partial class MicrosoftTeamsOnlineMeetingProvider : OnlineMeetingProvider
         {
             return new OnlineMeetingInfo("DefaultCalendar null");
         }
-        else if (calendar.DefaultOnlineMeetingProvider == OnlineMeetingProvider.Unknown)
+        else if (calendar.DefaultOnlineMeetingProvider == OnlineMeetingProvider.unknown)
         {
             return new OnlineMeetingInfo($"Meeting provider error {calendar.DefaultOnlineMeetingProvider}");
         }

@@ -24,7 +24,7 @@ namespace RenriVel.Protocols.OnlineMeeting.NextcloudTalk
         /// <summary>
         /// Only duration is declared as a supported property for this provider.
         /// </summary>
-        public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.Duration;
+        public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.None;
 
         private NextCloudTalkAccountConfiguration NextCloudTalkAccountConfiguration
             => (NextCloudTalkAccountConfiguration)(object)baseConfiguration;
@@ -73,7 +73,7 @@ namespace RenriVel.Protocols.OnlineMeeting.NextcloudTalk
         public override async Task<OnlineMeetingInfo> ScheduleOnlineMeetingAsync(EventItem eventItem, OnlineMeetingOptions? onlineMeetingOptions, CancellationToken cancellationToken)
         {
             // Nextcloud Talk does not support recurring meetings, return a failed result
-            if (eventItem.Type == Schedule.Recurrence.RecurringItemType.Recurrence && eventItem.Recurrence.Frequency != Schedule.Recurrence.RecurrenceFrequency.None)
+            if (eventItem.Type == Schedule.Recurrence.RecurringItemType.Recurring && eventItem.Recurrence.Frequency != Schedule.Recurrence.RecurrenceFrequency.None)
             {
                 // Only an event that is itself a recurrence with a real frequency is rejected.
                 // Single events and occurrences go through.

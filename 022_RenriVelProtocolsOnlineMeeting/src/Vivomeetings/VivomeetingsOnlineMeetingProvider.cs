@@ -17,7 +17,7 @@ namespace RenriVel.Protocols.OnlineMeeting.Vivomeetings;
 
 public class VivomeetingsOnlineMeetingProvider : OnlineMeetingProviderBase
 {
-	public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.DeleteMeeting;
+	public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.None;
 
 	public VivomeetingsOnlineMeetingProvider(IInteractionController interactionController, VivomeetingsAccountConfiguration configuration) : base(interactionController, configuration)
 	{
@@ -140,7 +140,7 @@ public class VivomeetingsOnlineMeetingProvider : OnlineMeetingProviderBase
 
 		// Recurring masters are refused unless the recurrence is daily. Single events, occurrences
 		// and masters with no recurrence set are allowed through.
-		if (eventItem.Type == RecurringItemType.RecurringMaster && eventItem.Recurrence != null && eventItem.Recurrence is not { Frequency: RecurrenceFrequency.Daily })
+		if (eventItem.Type == RecurringItemType.Recurring && eventItem.Recurrence != null && eventItem.Recurrence is not { Frequency: RecurrenceFrequency.Daily })
 		{
 			return new(Resources.Base.RecurrenceUnsupported);
 		}

@@ -42,7 +42,7 @@ namespace RenriVel.Protocols.OnlineMeeting.Webex
 		/// <summary>
 		/// Settings this provider can apply when scheduling a meeting.
 		/// </summary>
-		public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.MeetingType | OnlineMeetingProperties.AutoRecord | OnlineMeetingProperties.JoinBeforeHost | OnlineMeetingProperties.RequestedPassword;
+		public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.Recording | OnlineMeetingProperties.Lobby | OnlineMeetingProperties.SetPassword;
 
 		/// <summary>
 		/// Constructs a new instance of type WebexOnlineMeetingProvider.
@@ -181,13 +181,14 @@ namespace RenriVel.Protocols.OnlineMeeting.Webex
 				meeting.Recurrence = builder.GetStringAndRelease();
 			}
 
-			if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.AutoRecord))
+			if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.Recording))
 				meeting.EnabledAutoRecordMeeting = true;
 
-			if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.JoinBeforeHost))
+			// Without the lobby, attendees may join before the host.
+			if (!onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.Lobby))
 				meeting.EnabledJoinBeforeHost = true;
 
-			if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.RequestedPassword))
+			if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.SetPassword))
 			{
 				// A password is sent only when one is requested and not blank; otherwise the
 				// service's own handling applies.

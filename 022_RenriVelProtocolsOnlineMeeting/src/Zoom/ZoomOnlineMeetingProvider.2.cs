@@ -21,8 +21,8 @@ namespace RenriVel.Protocols.OnlineMeeting.Zoom;
 public class ZoomOnlineMeetingProvider : OnlineMeetingProviderBase
 {
 	/// <inheritdoc />
-	public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.EnableCloudRecording | OnlineMeetingProperties.DisableLocalRecording |
-		OnlineMeetingProperties.EnableWaitingRoom | OnlineMeetingProperties.EnablePassword;
+	public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.Recording |
+		OnlineMeetingProperties.Lobby | OnlineMeetingProperties.SetPassword;
 
 	/// <summary>
 	/// Initializes a new instance of the <see cref="ZoomOnlineMeetingProvider"/>.
@@ -67,7 +67,7 @@ public class ZoomOnlineMeetingProvider : OnlineMeetingProviderBase
 		// Only recurring items with a real frequency become recurring meetings; all others are
 		// sent as single scheduled meetings.
 		if (scheduleItem.Type == RenriVel.Schedule.Recurrence.RecurringItemType.Recurring
-			&& scheduleItem.Recurrence.Frequency != RenriVel.Schedule.Recurrence.RecurrenceFrequency.NoFrequency)
+			&& scheduleItem.Recurrence.Frequency != RenriVel.Schedule.Recurrence.RecurrenceFrequency.NoRecurrence)
 		{
 			var recurrenceRule = scheduleItem.Recurrence;
 
@@ -127,11 +127,11 @@ public class ZoomOnlineMeetingProvider : OnlineMeetingProviderBase
 			}
 		}
 
-		if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.EnableCloudRecording))
+		if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.Recording))
 			meeting.AutoRecording = "local";
-		if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.EnableWaitingRoom))
+		if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.Lobby))
 			meeting.WaitingRoom = true;
-		if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.EnablePassword) && !string.IsNullOrWhiteSpace(onlineMeetingOptions.RequestedPassword))
+		if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.SetPassword) && !string.IsNullOrWhiteSpace(onlineMeetingOptions.RequestedPassword))
 			meeting.Password = onlineMeetingOptions.RequestedPassword;
 
 		var meetingInvitees = CreateMeetingInvitees(scheduleItem);
