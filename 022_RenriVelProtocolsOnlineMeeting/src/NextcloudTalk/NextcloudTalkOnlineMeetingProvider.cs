@@ -14,6 +14,8 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -22,9 +24,12 @@ namespace RenriVel.Protocols.OnlineMeeting.NextcloudTalk
     internal class NextcloudTalkOnlineMeetingProvider : OnlineMeetingProviderBase
     {
         /// <summary>
-        /// Only duration is declared as a supported property for this provider.
+        /// No meeting property is declared as supported by this provider.
         /// </summary>
         public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.None;
+
+        private static readonly JsonSerializerOptions RequestJsonSerializerOptions = new() { DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull };
+        private static readonly JsonSerializerOptions ResponseJsonSerializerOptions = new() { PropertyNameCaseInsensitive = true };
 
         private NextCloudTalkAccountConfiguration NextCloudTalkAccountConfiguration
             => (NextCloudTalkAccountConfiguration)(object)baseConfiguration;
