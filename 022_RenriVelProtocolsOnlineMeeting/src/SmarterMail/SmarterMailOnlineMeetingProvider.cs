@@ -50,14 +50,14 @@ public class SmarterMailOnlineMeetingProvider : OnlineMeetingProviderBase
 
 	public override bool OnlineMeetingEnabled
     {
-        get => baseConfiguration.OnlineMeetingEnabled;
-        set => baseConfiguration.OnlineMeetingEnabled = value;
+        get => baseConfiguration.Enabled;
+        set => baseConfiguration.Enabled = value;
     }
 
     /// <summary>
-    /// These are the three options that ScheduleOnlineMeetingAsync acts on.
+    /// These are the two options that ScheduleOnlineMeetingAsync acts on.
     /// </summary>
-    public override OnlineMeetingProperties OnlineMeetingProperties => RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.CanConfigureMeeting | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.OwnerCanStart | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Password;
+    public override OnlineMeetingProperties OnlineMeetingProperties => RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Lobby | RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.SetPassword;
 
     public override async Task DeleteOnlineMeetingAsync(EventItem eventItem, CancellationToken cancellationToken)
     {
@@ -150,7 +150,7 @@ public class SmarterMailOnlineMeetingProvider : OnlineMeetingProviderBase
 
             // Instant meetings are not tied to an event, so only the link is returned. Uri
             // converts to OnlineMeetingInfo.
-            return new Uri($"{baseConfiguration.ServerRoot}/interface/meeting#/{createdMeeting.FullId}");
+            return new Uri($"{((SmarterMailAccountConfiguration)baseConfiguration).ServerRoot}/interface/meeting#/{createdMeeting.FullId}");
         }
         catch (HttpRequestException ex)
         {
@@ -213,13 +213,13 @@ public class SmarterMailOnlineMeetingProvider : OnlineMeetingProviderBase
 			};
 		}
 
-        // When the owner must start the meeting, attendees are explicitly denied start rights.
-        if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.OwnerCanStart))
+        // With the lobby on, the owner must start the meeting: attendees are explicitly denied start rights.
+        if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Lobby))
             meetingRequest.AttendeesCanStart = false;
 
         // The password is sent only when the option is enabled and the requested value is not
         // blank.
-        if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.Password)
+        if (onlineMeetingOptions.OnlineMeetingProperties.HasFlag(RenriVel.Schedule.OnlineMeeting.OnlineMeetingProperties.SetPassword)
             && !string.IsNullOrWhiteSpace(onlineMeetingOptions.RequestedPassword))
             meetingRequest.Password = onlineMeetingOptions.RequestedPassword;
 
@@ -257,7 +257,7 @@ public class SmarterMailOnlineMeetingProvider : OnlineMeetingProviderBase
             onlineMeetingOptions.JoinMeetingId = createdMeeting.Id.ToString();
 			eventItem.OnlineMeetingConfigurationUid = baseConfiguration.ConfigurationUID;
 			eventItem.OnlineMeetingId = createdMeeting.FullId;
-            eventItem.OnlineMeetingUri = new Uri($"{baseConfiguration.ServerRoot}/interface/meeting#/{createdMeeting.FullId}");
+            eventItem.OnlineMeetingUri = new Uri($"{((SmarterMailAccountConfiguration)baseConfiguration).ServerRoot}/interface/meeting#/{createdMeeting.FullId}");
             return eventItem.OnlineMeetingUri;
         }
         catch (HttpRequestException ex)
