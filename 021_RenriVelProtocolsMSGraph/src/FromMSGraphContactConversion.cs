@@ -219,6 +219,6 @@ internal static class FromMSGraphContactConversion
 
         // The lambda captures counter and bumps it once per element while the collection
         // expression enumerates, so every handle gets OTHER_1, OTHER_2 and so on in input order.
-        return [.. imAddresses.Select(i => new ContactIM(i, IMType.Other, i, i, string.Empty, $"OTHER_{counter++}"))];
+        return [.. imAddresses.Select(i => new ContactIM(i, IMType.Unknown, i, i, string.Empty, $"OTHER_{counter++}"))];
     }
 }
