@@ -56,15 +56,6 @@ namespace RenriVel.Accounts
             RemoveItems(repositories.IMMessageRepository, condition);
         }
 
-        private static void RemoveItems<T>(Storage.Data.IRepository<T>? repository, Storage.Query.QueryCondition condition)
-        {
-            if (repository == null)
-                return;
-            var items = repository.Find(condition).ToList();
-            if (items.Count > 0)
-                repository.Remove(null, items);
-        }
-
         /// <summary>
         /// Removes a folder of the local store with its items and subfolders, children first. A
         /// folder that keepFolder accepts (asked unless flags has IgnoreActions), or that holds a
