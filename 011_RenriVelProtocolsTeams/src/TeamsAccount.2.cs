@@ -197,7 +197,7 @@ public sealed partial class TeamsAccount : SynchronizableAccount, IIMAccount, IC
     {
         var chat = users.Length == 1 ? ContactsFolder.ContactItems.FindItemByUniqueId(users[0].SpecificUin) : null;
 
-        if (chat?.PrimaryIM?.ContactType == IMContactType.User)
+        if (chat?.PrimaryIM?.ContactType == IMContactType.Contact)
         {
             return chat;
         }

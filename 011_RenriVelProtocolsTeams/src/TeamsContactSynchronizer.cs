@@ -243,7 +243,7 @@ namespace RenriVel.Protocols.Teams
                 try
                 {
                     // The list mixes team entries (IMContactType.Channel, built from Team objects)
-                    // and channel entries (IMContactType.TeamsChannel, built from Channel objects,
+                    // and channel entries (IMContactType.TeamChannel, built from Channel objects,
                     // whose ParentId holds the team id).
                     joinedTeams = await GetTeams(null, cancellationToken).ConfigureAwait(false);
                     // Contacts of teams that no longer appear are removed first, together with the
@@ -256,7 +256,7 @@ namespace RenriVel.Protocols.Teams
                     return;
                 }
 
-                var teams = joinedTeams.Where(t => t.ContactType == IMContactType.TeamsChannel);
+                var teams = joinedTeams.Where(t => t.ContactType == IMContactType.TeamChannel);
 
                 foreach (var team in teams)
                 {
@@ -351,11 +351,11 @@ namespace RenriVel.Protocols.Teams
                         var c = TeamsAccount.ContactsFolder.ContactItems.FindItemByUniqueId(pim.SpecificUin);
                         if (c != null)
                             TeamsAccount.OnStatusChanged(c, extPresence);
-                        // For the account's own user, ConnectedRtm (the mapping of "Offline") is
+                        // For the account's own user, Invisible (the mapping of "Offline") is
                         // shown as Online for the account status.
                         if (pim.Uin == TeamsAccount.UserUin)
                         {
-                            if (extPresence.Status == OnlineStatus.ConnectedRtm)
+                            if (extPresence.Status == OnlineStatus.Invisible)
                                 extPresence.Status = OnlineStatus.Online;
                             TeamsAccount.Status = extPresence;
                         }
@@ -365,7 +365,7 @@ namespace RenriVel.Protocols.Teams
         }
 
         /// <summary>
-        /// Maps an availability string to a status and a chat state. "Offline" maps to ConnectedRtm
+        /// Maps an availability string to a status and a chat state. "Offline" maps to Invisible
         /// rather than Offline. Unknown or null strings keep the defaults, Offline and Inactive.
         /// </summary>
         private static ExtendedOnlineStatus GetExtendedOnlineStatus(string availability, string text)
@@ -383,7 +383,7 @@ namespace RenriVel.Protocols.Teams
                 case "BusyIdle":
                 case "DoNotDisturb":
                     chatState = ChatStateType.Active;
-                    status = OnlineStatus.Dnd;
+                    status = OnlineStatus.DoNotDisturb;
                     break;
                 case "Away":
                 case "BeRightBack":
@@ -392,7 +392,7 @@ namespace RenriVel.Protocols.Teams
                     break;
                 case "Offline":
                     chatState = ChatStateType.Paused;
-                    status = OnlineStatus.ConnectedRtm;
+                    status = OnlineStatus.Invisible;
                     break;
                 case "PresenceUnknown":
                     chatState = ChatStateType.Away;
@@ -518,7 +518,7 @@ namespace RenriVel.Protocols.Teams
             // minimum time, their version string never changes between runs.
             synchronizeContext.Synchronize(
                 SynchronizationType.Normal,
-                channels.Where(t => t.ContactType == IMContactType.TeamsChannel),
+                channels.Where(t => t.ContactType == IMContactType.TeamChannel),
                 static t => new UniqueId(t.Id),
                 static t => new VersionId(t.Updated.ToString("u")),
                 static (t, v) => t.Updated.ToString("u") != v,
@@ -527,7 +527,7 @@ namespace RenriVel.Protocols.Teams
                 UpdateChat);
 
             // Link channels to teams. This only adds a link where the team contact already exists.
-            CheckCreatedChannelsTeam(channels.Where(t => t.ContactType == IMContactType.TeamsChannel));
+            CheckCreatedChannelsTeam(channels.Where(t => t.ContactType == IMContactType.TeamChannel));
 
             // Team entries carry Updated = DateTime.UtcNow, so their version string differs on
             // every run and UpdateChat runs for each known team.
@@ -546,7 +546,7 @@ namespace RenriVel.Protocols.Teams
             CheckRemovedTeams(channels.Where(t => t.ContactType == IMContactType.Channel));
             // Channel contacts missing from the list are removed, and their link on the team
             // contact is dropped.
-            CheckRemovedTeamChannels(channels.Where(t => t.ContactType == IMContactType.TeamsChannel));
+            CheckRemovedTeamChannels(channels.Where(t => t.ContactType == IMContactType.TeamChannel));
             CheckContactSpecialIds();
         }
 
@@ -561,7 +561,7 @@ namespace RenriVel.Protocols.Teams
             using var enumerator = folder.ItemRepository.Find(BooleanQuery.MatchAny
                 (
                 new ImContactTypeQuery(IMContactType.Group),
-                new ImContactTypeQuery(IMContactType.Personal)
+                new ImContactTypeQuery(IMContactType.Chat)
                 )
             ).GetEnumerator();
 
@@ -612,7 +612,7 @@ namespace RenriVel.Protocols.Teams
         }
 
         /// <summary>
-        /// Removes channel contacts (IMContactType.TeamsChannel) not in channels. The MEMBER link
+        /// Removes channel contacts (IMContactType.TeamChannel) not in channels. The MEMBER link
         /// on the owning team is removed first, so the team keeps no entry pointing at a missing
         /// contact.
         /// </summary>
@@ -620,7 +620,7 @@ namespace RenriVel.Protocols.Teams
         {
             var folder = TeamsAccount.ContactsFolder.ContactItems;
 
-            using var enumerator = folder.ItemRepository.Find(new ImContactTypeQuery(IMContactType.TeamsChannel)).GetEnumerator();
+            using var enumerator = folder.ItemRepository.Find(new ImContactTypeQuery(IMContactType.TeamChannel)).GetEnumerator();
 
             while (enumerator.MoveNext())
             {
@@ -676,7 +676,7 @@ namespace RenriVel.Protocols.Teams
             // Cross-link each chat contact with the contact of the same name through their specific uins.
             foreach (var contact in TeamsAccount.ContactsFolder.ContactItems.Where(c => c.PrimaryIM?.ContactType == IMContactType.Skype))
             {
-                var eqNameItem = TeamsAccount.ContactsFolder.ContactItems.FindItemsByName(contact.FileAs, contact.Name.NickName).FirstOrDefault(c => c.PrimaryIM?.ContactType == IMContactType.Personal);
+                var eqNameItem = TeamsAccount.ContactsFolder.ContactItems.FindItemsByName(contact.FileAs, contact.Name.NickName).FirstOrDefault(c => c.PrimaryIM?.ContactType == IMContactType.Chat);
                 if (eqNameItem == null)
                     continue;
 
@@ -824,11 +824,11 @@ namespace RenriVel.Protocols.Teams
                         null,
                         null,
                         0,
-                        IMContactType.User,
+                        IMContactType.Contact,
                         ChatNotificationsType.None,
                         null,
                         null,
-                        ChatVisibility.InContactList,
+                        ChatVisibility.Show,
                         ContactChatFlags.None,
                         ChatChannelActionType.None)
             };
@@ -846,7 +846,7 @@ namespace RenriVel.Protocols.Teams
             );
             var ci = new ContactComposer(
                 ContactType.Contact,
-                Gender.NotSet,
+                Gender.Unknown,
                 new DateTime(),
                 cn,
                 user.DisplayName,
@@ -885,7 +885,7 @@ namespace RenriVel.Protocols.Teams
                 string.Empty,
                 string.Empty,
                 string.Empty,
-                new ContactClass(StandardContactClass.Personal));
+                new ContactClass(StandardContactClass.Public));
 
             //we don't use the contact.ComponentUid as UniqueId cause when we do a Sync for the first time
             //we can't be sure if the UniqueId is set to the ComponentUid.
@@ -1025,7 +1025,7 @@ namespace RenriVel.Protocols.Teams
             // The notes chat uses fixed minimum timestamps, so its version string ("u") is the
             // same on every run.
             var time = new DateTime().ToUniversalTime();
-            var notes = new TeamsChat("48:notes", name, name, time, time, null, IMContactType.Personal, StandardContactClass.Personal, time);
+            var notes = new TeamsChat("48:notes", name, name, time, time, null, IMContactType.Chat, StandardContactClass.Public, time);
             // The own user is the only member, when its id is known. ConvertChat then sets the
             // chat's normal uin to the user id.
             if (!TeamsAccount.UserUin.IsNullOrEmpty())
@@ -1046,7 +1046,7 @@ namespace RenriVel.Protocols.Teams
         {
             var name = chat.Topic;
             var lastMessageDate = chat.LastMessagePreview?.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc;
-            var contactType = chat.ChatType == ChatType.OneOnOne ? IMContactType.Personal : IMContactType.Group;
+            var contactType = chat.ChatType == ChatType.OneOnOne ? IMContactType.Chat : IMContactType.Group;
 
             var members = new List<Membership>();
 
@@ -1091,7 +1091,7 @@ namespace RenriVel.Protocols.Teams
             DateTime? lastReadDateTime = chat.Viewpoint?.LastMessageReadDateTime?.UtcDateTime;
             var date = chat.LastUpdatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc;
 
-            var contactClass = isMemberOfChat ? StandardContactClass.Personal : StandardContactClass.External;
+            var contactClass = isMemberOfChat ? StandardContactClass.Public : StandardContactClass.External;
             var item = new TeamsChat(chat.Id, name, null, chat.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc, date, null, contactType, contactClass, lastMessageDate, null, lastReadDateTime);
             item.Members.AddRange(members);
 
@@ -1190,7 +1190,7 @@ namespace RenriVel.Protocols.Teams
                 {
                     uris.Add(new RenriVel.Contact.ContactHomepage(item.ComponentUid, "MEMBER", member.MemberId));
                     // If contact type personal get normal member uin
-                    if (chat.ContactType == IMContactType.Personal)
+                    if (chat.ContactType == IMContactType.Chat)
                     {
                         // One on one chat
                         if (chat.Members.Count > 1)
@@ -1207,13 +1207,13 @@ namespace RenriVel.Protocols.Teams
                         }
                     }
                 }
-                else if (chat.ContactType == IMContactType.Personal && member.UserId != null && member.UserId != chat.Id && member.UserId != TeamsAccount.UserUin)
+                else if (chat.ContactType == IMContactType.Chat && member.UserId != null && member.UserId != chat.Id && member.UserId != TeamsAccount.UserUin)
                 {
                     normalUin = member.UserId;
                 }
             }
 
-            if (chat.ContactType == IMContactType.Personal)
+            if (chat.ContactType == IMContactType.Chat)
             {
                 var item = FindContact(normalUin);
                 if (item != null)
@@ -1249,10 +1249,10 @@ namespace RenriVel.Protocols.Teams
                         lr,
                         0,
                         chat.ContactType,
-                        RenriVel.Contact.ChatNotificationsType.Optimized,
+                        RenriVel.Contact.ChatNotificationsType.Default,
                         null,
                         null,
-                        ChatVisibility.InContactList,
+                        ChatVisibility.Show,
                         chat.IsArchived ? ContactChatFlags.Archived : ContactChatFlags.None,
                         ChatChannelActionType.None)
             };
@@ -1268,8 +1268,8 @@ namespace RenriVel.Protocols.Teams
                 string.Empty
             );
             var ci = new ContactComposer(
-                ContactType.ContactGroup,
-                Gender.NotSet,
+                ContactType.DistributionList,
+                Gender.Unknown,
                 new DateTime(),
                 cn,
                 chat.Name,
@@ -1465,7 +1465,7 @@ namespace RenriVel.Protocols.Teams
             // 3 requests per team.
             foreach (var team in chunk)
             {
-                var teamType = team.Visibility == TeamVisibilityType.Private ? StandardContactClass.Private : StandardContactClass.Personal;
+                var teamType = team.Visibility == TeamVisibilityType.Private ? StandardContactClass.Private : StandardContactClass.Public;
                 // Updated is DateTime.UtcNow, so each pass sees the team as newer than any stored
                 // contact.
                 var teamItem = new TeamsChat(team.Id, team.DisplayName, null, team.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc, DateTime.UtcNow, null, IMContactType.Channel, teamType, DefaultDateTimeUtc, null, null, team.IsArchived ?? false);
@@ -1595,8 +1595,8 @@ namespace RenriVel.Protocols.Teams
         /// </summary>
         internal TeamsChat MapToTeamChat(Microsoft.Graph.Models.Channel channel, List<ConversationMember> members, string parentId)
         {
-            var teamType = channel.MembershipType == ChannelMembershipType.Private ? StandardContactClass.Private : StandardContactClass.Personal;
-            var item = new TeamsChat(channel.Id, channel.DisplayName, channel.Description, channel.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc, DefaultDateTimeUtc, null, IMContactType.TeamsChannel, teamType, DefaultDateTimeUtc, parentId);
+            var teamType = channel.MembershipType == ChannelMembershipType.Private ? StandardContactClass.Private : StandardContactClass.Public;
+            var item = new TeamsChat(channel.Id, channel.DisplayName, channel.Description, channel.CreatedDateTime?.UtcDateTime ?? DefaultDateTimeUtc, DefaultDateTimeUtc, null, IMContactType.TeamChannel, teamType, DefaultDateTimeUtc, parentId);
             item.Members.AddRange(members.Select(m => new Membership(m.Id ?? string.Empty, m.GetUserId(), m.DisplayName ?? string.Empty)));
 
             return item;
