@@ -125,7 +125,7 @@ class MessageTextFormatter
 				}
 				else if (reader.NodeType is XmlNodeType.Text or XmlNodeType.Whitespace)
 				{
-					string text = reader.NodeType == XmlNodeType.Whitespace ? reader.Value : HtmlEscape(reader.Value);
+					string text = reader.NodeType == XmlNodeType.Whitespace ? reader.Value : reader.Value.HtmlEscape();
 					sb.Append(text);
 
 					if (currentMention is not null && isMention)
@@ -202,7 +202,7 @@ class MessageTextFormatter
 
 		if (message.Body.ContentType == BodyType.Text)
 		{
-			sb.Append(MakePlainText(message.Body.Content, true));
+			sb.Append(message.Body.Content.MakePlainText(true));
 			return sb.GetStringAndRelease();
 		}
 

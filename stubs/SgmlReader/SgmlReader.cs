@@ -40,6 +40,11 @@ namespace Sgml
         public string DocType { get; set; }
 
         /// <summary>
+        /// Whether the document is read as HTML, i.e. its document type is HTML.
+        /// </summary>
+        public bool IsHtml => string.Equals(DocType, "html", StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
         /// Whether the input is a fragment without a single root element.
         /// </summary>
         public bool Fragment { get; set; }
