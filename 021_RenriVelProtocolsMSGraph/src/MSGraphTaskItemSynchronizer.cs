@@ -229,7 +229,7 @@ namespace RenriVel.Protocols.MSGraph
                         string name = taskFileAttachment.Name ?? string.Empty;
 
                         Attachments.Add(new AttachmentComposer(
-                            AttachmentType.Attachment,
+                            AttachmentType.Local,
                             name,
                             taskFileAttachment.Id,
                             contentStream,
