@@ -14,6 +14,8 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Net.Http.Json;
 using System.Text;
+using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -22,9 +24,12 @@ namespace RenriVel.Protocols.OnlineMeeting.NextcloudTalk
     internal class NextcloudTalkOnlineMeetingProvider : OnlineMeetingProviderBase
     {
         /// <summary>
-        /// Only duration is declared as a supported property for this provider.
+        /// No meeting property is declared as supported by this provider.
         /// </summary>
-        public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.Duration;
+        public override OnlineMeetingProperties OnlineMeetingProperties => OnlineMeetingProperties.None;
+
+        private static readonly JsonSerializerOptions RequestJsonSerializerOptions = new() { DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull };
+        private static readonly JsonSerializerOptions ResponseJsonSerializerOptions = new() { PropertyNameCaseInsensitive = true };
 
         private NextCloudTalkAccountConfiguration NextCloudTalkAccountConfiguration
             => (NextCloudTalkAccountConfiguration)(object)baseConfiguration;
@@ -73,7 +78,7 @@ namespace RenriVel.Protocols.OnlineMeeting.NextcloudTalk
         public override async Task<OnlineMeetingInfo> ScheduleOnlineMeetingAsync(EventItem eventItem, OnlineMeetingOptions? onlineMeetingOptions, CancellationToken cancellationToken)
         {
             // Nextcloud Talk does not support recurring meetings, return a failed result
-            if (eventItem.Type == Schedule.Recurrence.RecurringItemType.Recurrence && eventItem.Recurrence.Frequency != Schedule.Recurrence.RecurrenceFrequency.NoRecurrence)
+            if (eventItem.Type == Schedule.Recurrence.RecurringItemType.Recurring && eventItem.Recurrence.Frequency != Schedule.Recurrence.RecurrenceFrequency.NoRecurrence)
             {
                 // Only an event that is itself a recurrence with a real frequency is rejected.
                 // Single events and occurrences go through.
