@@ -124,7 +124,7 @@ public sealed class OabAccount : SynchronizableAccount
                 // the refresh.
                 _ = folderSynchronizer.SynchronizeSubfoldersAsync(AccountFolder, priority, cancellationToken).ContinueWith((t) =>
                 {
-                    if (t.IsCompletedSuccessfully)
+                    if (t.Status == TaskStatus.RanToCompletion)
                     {
                         // Both forced priorities force every subfolder's contact sync; other
                         // priorities let folders decide.

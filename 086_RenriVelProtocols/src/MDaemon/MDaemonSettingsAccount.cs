@@ -16,6 +16,7 @@ using RenriVel.Accounts;
 using RenriVel.Commands;
 using RenriVel.Mail;
 using RenriVel.Protocols.Common;
+using RenriVel.Protocols.GarviLix.Classes;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Synchronization;

@@ -296,7 +296,7 @@ namespace RenriVel.Protocols.ImageWay
             using HttpResponseMessage response = await httpClient!.GetAsync("?" + CreateQueryStringFromDictionary(query), cancellationToken)
                 .ConfigureAwait(false);
             var result = new AutomaticRepliesResponse();
-            await using Stream s = await response.Content.ReadAsStreamAsync(cancellationToken).ConfigureAwait(false);
+            using Stream s = await response.Content.ReadAsStreamAsync(cancellationToken).ConfigureAwait(false);
             using XmlReader reader = XmlReader.Create(s);
             // Fields are read only if an rss element is found. Otherwise the returned object keeps
             // its defaults.
@@ -428,7 +428,7 @@ namespace RenriVel.Protocols.ImageWay
                         "monthly" => 5,
                         _ => -1
                     },
-                    ExternalAudience = AutomaticRepliesExternalAudience.AllExternalSenders
+                    ExternalAudience = AutomaticRepliesExternalAudience.All
                 };
 
                 // A disabled reply always shows option 0, whatever frequency the server still
