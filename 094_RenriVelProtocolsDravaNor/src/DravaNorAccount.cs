@@ -71,7 +71,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
 
     private GeneratedClient InitializeHttpClient()
     {
-        var httpClient = Controller.CreateHttpClient(sslCertificateValidatorWithCertificatesData: true, writeVerboseOutput: false);
+        var httpClient = Controller.CreateHttpClient(null, null);
         httpClient.BaseAddress = new Uri(DravaNorConfiguration.ServerUrl);
 
         tokenProvider = new DravaNorTokenProvider(this, httpClient);
@@ -121,7 +121,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 return;
             }
 
-            Queue.AddCommand(command, OperationPriority.Immediate, cancellable: false);
+            Queue.AddCommand(command, OperationPriority.Foreground, cancellable: false);
         }
         catch
         {
@@ -287,7 +287,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
         }
 
         if (removed)
-            Synchronizer?.ConfirmUpdateOnServer(confirmation, removeLocalData: true);
+            Synchronizer?.ConfirmUpdateOnServer(confirmation, clearLocalChanges: true);
 
         EntityChangeConfirmation? pendingConfirmation = null;
         try
@@ -453,7 +453,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
 
     private static bool IsDivergentContentCreateConflict(SyncOperation operation, ConflictRecord conflict)
     {
-        return operation.Operation == Operation.Insert
+        return operation.Operation == Operation.Create
                && operation.EntityType is EntityType.Signature or EntityType.QuickText or EntityType.Template
                && conflict.Reason == ConflictReason.AlreadyActive
                && GetServerEntityState(conflict) == ServerEntityState.Active;
@@ -821,7 +821,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
             Version = serverState == ServerEntityState.Missing ? 0 : serverVersion,
             Operation = serverState switch
             {
-                ServerEntityState.Missing => Operation.Insert,
+                ServerEntityState.Missing => Operation.Create,
                 ServerEntityState.Deleted => Operation.Restore,
                 ServerEntityState.Active => Operation.Update,
                 _ => throw new ArgumentOutOfRangeException(nameof(serverState))
@@ -909,8 +909,8 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
     {
         // Only High maps to regular synchronization. Every other priority runs as low priority.
         var operationPriority = priority == SynchronizationPriority.Foreground
-            ? OperationPriority.RegularSynchronization
-            : OperationPriority.LowPriority;
+            ? OperationPriority.Normal
+            : OperationPriority.Background;
 
         Queue?.AddCommand(new DravaNorIncrementalSyncCommand(this), operationPriority);
     }
@@ -967,7 +967,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
 
         try
         {
-            queue.AddCommand(command, OperationPriority.RegularSynchronization);
+            queue.AddCommand(command, OperationPriority.Normal);
         }
         catch (Exception ex)
         {
@@ -2240,7 +2240,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 failures.Add((entityType, new EmSyncInvalidEntityItem(
                     changedItem.Id,
                     changedItem.Version,
-                    EmSyncInvalidEntityReason.Undecryptable)));
+                    EmSyncInvalidEntityReason.ItemDecryptionFailed)));
             }
         }
 

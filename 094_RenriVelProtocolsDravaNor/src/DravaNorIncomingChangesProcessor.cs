@@ -18,9 +18,9 @@ internal static class DravaNorIncomingChangesProcessor
         // With no synchronizer nothing can be applied, so the pull is allowed to continue as if
         // every change were handled.
         if (synchronizer == null)
-            return EmSyncIncomingChangeDisposition.Continue;
+            return EmSyncIncomingChangeDisposition.Applied;
 
-        var result = EmSyncIncomingChangeDisposition.Continue;
+        var result = EmSyncIncomingChangeDisposition.Applied;
         // Items with no entity fall into the default enum bucket; types with no case below are
         // skipped without error.
         var changesByEntity = serverChanges
@@ -49,7 +49,7 @@ internal static class DravaNorIncomingChangesProcessor
                         // Only a wait result is kept, so one entity type asking for conflict
                         // resolution is never reset to Continue by a later type.
                         var settingsResult = synchronizer.UpdateSettings(entityChanges, restoreSettingsDuringInitialSetup);
-                        if (settingsResult.Disposition == EmSyncIncomingChangeDisposition.WaitForConflictResolution)
+                        if (settingsResult.Disposition == EmSyncIncomingChangeDisposition.AwaitingConflictResolution)
                             result = settingsResult.Disposition;
 
                         var invalidSettings = settingsResult.InvalidSettings;
@@ -58,7 +58,7 @@ internal static class DravaNorIncomingChangesProcessor
                         if (invalidSettings != null &&
                             !synchronizer.GetPendingInvalidEntityIncidents().Any(candidate => candidate.EntityType == EntityType.Settings))
                         {
-                            synchronizer.HandleInvalidSettingsIncident(invalidSettings, promptViaNotification: true);
+                            synchronizer.HandleInvalidSettingsIncident(invalidSettings, notify: true);
                         }
                     }
                     break;
@@ -66,7 +66,7 @@ internal static class DravaNorIncomingChangesProcessor
                     if (accountConfig.SyncAccounts)
                     {
                         var accountResult = synchronizer.UpdateAccounts(entityChanges);
-                        if (accountResult == EmSyncIncomingChangeDisposition.WaitForConflictResolution)
+                        if (accountResult == EmSyncIncomingChangeDisposition.AwaitingConflictResolution)
                             result = accountResult;
                     }
                     break;

@@ -68,7 +68,7 @@ public class DravaNorIncrementalSyncCommand : DravaNorCommand
                     var disposition = UpdateClientData(serverChanges);
                     // While conflicts wait, the outcome says so instead of partial, even if
                     // decryption also failed.
-                    if (disposition != EmSyncIncomingChangeDisposition.Continue)
+                    if (disposition != EmSyncIncomingChangeDisposition.Applied)
                     {
                         outcome = "waiting for conflict resolution";
                     }
@@ -82,7 +82,7 @@ public class DravaNorIncrementalSyncCommand : DravaNorCommand
                     // The cursor advances only when nothing waits on conflict resolution, so the
                     // same changes are pulled again after the user decides. Decrypted user data
                     // always carries a version, defaulting to 0 when the server sent none.
-                    if (disposition == EmSyncIncomingChangeDisposition.Continue)
+                    if (disposition == EmSyncIncomingChangeDisposition.Applied)
                         account.DravaNorConfiguration.LatestVersion = decryptedResponse.User.GlobalVersion!.Value;
                 }
 
@@ -163,7 +163,7 @@ public class DravaNorIncrementalSyncCommand : DravaNorCommand
         // the pull.
         decryptionFailureCount = decryptedItems.Incidents.Sum(incident => incident.Items.Count);
         foreach (var incident in decryptedItems.Incidents)
-            Synchronizer?.HandleInvalidEntityIncident(incident, promptViaNotification: true);
+            Synchronizer?.HandleInvalidEntityIncident(incident, notify: true);
 
         var responseItems = decryptedItems.Items.Select(x => (ChangedItem)x).ToList();
         return new SyncResponseFolder { Items = responseItems, GlobalVersion = responseUser?.GlobalVersion ?? 0 };

@@ -167,17 +167,17 @@ public class DravaNorPushChangesCommand : DravaNorCommand
         var conflicts = response?.User?.Conflicts ?? [];
         var items = DecryptResponseItems(response?.User?.Items, conflicts);
         bool accepted = ProcessChangeResults(response?.User?.Accepted, conflicts);
-        var disposition = DravaNorIncomingChangesProcessor.UpdateClientData(Synchronizer, account.DravaNorConfiguration, items, processedChangesSinceLastCheck: false);
+        var disposition = DravaNorIncomingChangesProcessor.UpdateClientData(Synchronizer, account.DravaNorConfiguration, items);
         // Continuing needs both conditions: incoming items applied without a pause, and every sent
         // change either accepted or its conflict fully processed. One missing acknowledgement
         // stops the loop for this round.
-        ShouldContinue = disposition == EmSyncIncomingChangeDisposition.Continue && accepted;
+        ShouldContinue = disposition == EmSyncIncomingChangeDisposition.Applied && accepted;
 
         if (ShouldContinue)
         {
             outcome = "success";
         }
-        else if (disposition != EmSyncIncomingChangeDisposition.Continue)
+        else if (disposition != EmSyncIncomingChangeDisposition.Applied)
         {
             outcome = "waiting for conflict resolution";
         }
@@ -198,7 +198,7 @@ public class DravaNorPushChangesCommand : DravaNorCommand
 
         // The cursor only moves forward when incoming changes were applied without waiting;
         // otherwise items not yet taken in could be skipped on the next pull.
-        if (disposition == EmSyncIncomingChangeDisposition.Continue)
+        if (disposition == EmSyncIncomingChangeDisposition.Applied)
         {
             // Example: GlobalVersion 40 with incoming item versions 38 and 42 moves the cursor to
             // 42; with no GlobalVersion the current cursor is the floor.
@@ -313,21 +313,21 @@ public class DravaNorPushChangesCommand : DravaNorCommand
                 change,
                 decryptedConflict,
                 () => Synchronizer?.ProcessConflict(decryptedConflict, operation)
-                      ?? EmSyncConflictProcessingResult.RetainedUnresolved);
+                      ?? EmSyncConflictProcessingResult.Retain);
             account.Logger.LogInformation(
                 "dravaNor: Push conflict processed. Operation={OperationId} Entity={Entity} Id={Id} Result={Result}",
                 operationId,
                 operation.EntityType,
                 operation.Id,
                 processed);
-            if (processed == EmSyncConflictProcessingResult.RetainedUnresolved)
+            if (processed == EmSyncConflictProcessingResult.Retain)
             {
                 outcome = "waiting for conflict resolution";
             }
 
-            // Only a conflict reported as Processed counts as settled; any other result stops
+            // Only a conflict reported as Resolved counts as settled; any other result stops
             // continuation.
-            result &= processed == EmSyncConflictProcessingResult.Processed;
+            result &= processed == EmSyncConflictProcessingResult.Resolved;
         }
 
         return result;
@@ -357,7 +357,7 @@ public class DravaNorPushChangesCommand : DravaNorCommand
         // does not discard the rest of the reply.
         foreach (var incident in result.Incidents)
         {
-            Synchronizer?.HandleInvalidEntityIncident(incident, isIncoming: true);
+            Synchronizer?.HandleInvalidEntityIncident(incident);
         }
 
         return result.Items.Select(item => (ChangedItem)item).ToList();
@@ -380,7 +380,7 @@ public class DravaNorPushChangesCommand : DravaNorCommand
         }, operationId);
         foreach (var incident in result.Incidents)
         {
-            Synchronizer?.HandleInvalidEntityIncident(incident, isIncoming: true);
+            Synchronizer?.HandleInvalidEntityIncident(incident);
         }
 
         var decryptedServerItem = result.Items.FirstOrDefault();

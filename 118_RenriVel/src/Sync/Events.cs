@@ -24,12 +24,14 @@ namespace RenriVel.Sync
     }
 
     /// <summary>
-    /// Retain keeps the conflict record for later processing instead of marking it resolved.
+    /// Retain keeps the conflict record for later processing instead of marking it resolved;
+    /// Cancelled means the sync state changed meanwhile, so the conflict was not processed.
     /// </summary>
     public enum EmSyncConflictProcessingResult
     {
         Resolved,
-        Retain
+        Retain,
+        Cancelled
     }
 
     public enum EmSyncConflictResolution
