@@ -121,7 +121,7 @@ public class DravaNorAccount : AccountBase, IAccount, IBindableAccount, ISynchro
                 return;
             }
 
-            Queue.AddCommand(command, OperationPriority.Foreground, cancellable: false);
+            Queue.AddCommand(command, OperationPriority.Foreground);
         }
         catch
         {
