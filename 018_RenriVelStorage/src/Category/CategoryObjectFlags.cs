@@ -23,6 +23,20 @@ public enum CategoryObjectFlags : int
   /// Set on a category whose rename has not been carried out yet; a successful rename clears it.
   /// </summary>
   PendingRename = 0x1 << 8,
+  /// <summary>
+  /// A Gmail label as the server lists it; UseInClientOnly and HiddenFromUser mark Gmail's system
+  /// labels (INBOX, SENT, DRAFT, IMPORTANT), which the client uses but does not show.
+  /// </summary>
+  Server = 0x1 << 9,
+  UseInClientOnly = 0x1 << 10,
+  HiddenFromUser = 0x1 << 11,
+  /// <summary>
+  /// The options an Exchange server category carries.
+  /// </summary>
+  DisableDeleteNotification = 0x1 << 12,
+  DisableUndoAll = 0x1 << 13,
+  DisableUndoNoteClassTestFailed = 0x1 << 14,
+  DisableUndoNothing = 0x1 << 15,
   Mail = 0x20000,
   Contact = 0x40000,
   Event = 0x80000,

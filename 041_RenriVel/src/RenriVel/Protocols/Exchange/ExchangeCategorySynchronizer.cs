@@ -97,7 +97,7 @@ namespace RenriVel.Protocols.Exchange
                     .Select(c =>
                     {
                         ICategoryRepositoryItem item = new CategoryRepositoryItem(0, c.Id.ToString(), c.RenameOnFirstUse == 1
-                            ? CategoryObjectFlags.RenameOnFirstUse | baseFlags
+                            ? CategoryObjectFlags.NeverUsed | baseFlags
                             : baseFlags, c.Name,
                             GetColorFromIndex(c.ColorIndex), 0, 0);
                         // A ColorIndex of -1 marks a category with no colour; GetColorFromIndex
