@@ -19,7 +19,7 @@ public abstract class CloudStorageProviderBase : AccountBase, ICloudStorageProvi
     /// <summary>The account's protocol log, or null when logging is off.</summary>
     protected readonly TextWriter? loggingWriter;
     /// <summary>An HTTP client writing to the protocol log; providers set its base address.</summary>
-    protected readonly HttpClient httpClient;
+    protected HttpClient httpClient;
 
     protected CloudStorageProviderBase(IInteractionController interactionController, CloudStorageProviderConfigurationBase configuration)
         : base(null!, configuration, interactionController)
@@ -47,13 +47,24 @@ public abstract class CloudStorageProviderBase : AccountBase, ICloudStorageProvi
     /// </summary>
     public virtual bool AcquireCredentials(bool reacquire = false)
     {
-        if (!reacquire && Credentials.PasswordIsSet)
-            return true;
-        return Credentials.ReacquireCredentials(login => { login(); return true; }, CancellationToken.None, string.Empty, reacquire);
+        return Credentials(CancellationToken.None, reacquire) != null;
+    }
+
+    /// <summary>
+    /// The account's credentials, asked anew from the user when reacquire is set or none are saved; null when none
+    /// could be had or the operation was cancelled.
+    /// </summary>
+    protected new Credentials? Credentials(CancellationToken cancellationToken, bool reacquire)
+    {
+        var credentials = base.Credentials;
+        if ((reacquire || !credentials.PasswordIsSet)
+            && !credentials.ReacquireCredentials(login => { login(); return true; }, cancellationToken, string.Empty, reacquire))
+            return null;
+        return cancellationToken.IsCancellationRequested ? null : credentials;
     }
 
     /// <summary>Forgets the credentials held for the account, so the next request asks again.</summary>
-    public virtual void ClearSavedCredentials() => Credentials.Clear();
+    public virtual void ClearSavedCredentials() => base.Credentials.Clear();
 
     /// <summary>Whether the file lies in the provider's local folder.</summary>
     public virtual bool IsFileInCloudStorage(string fullFilePath)

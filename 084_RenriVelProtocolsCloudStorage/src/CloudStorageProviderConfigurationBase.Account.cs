@@ -13,6 +13,8 @@ namespace RenriVel.Protocols.CloudStorage
     public abstract partial class CloudStorageProviderConfigurationBase
     {
         private Dictionary<string, object> transientData;
+        private Accounts.CredentialsConfiguration credentials;
+        private string providerRootPath;
 
         public abstract string AccountName { get; set; }
 

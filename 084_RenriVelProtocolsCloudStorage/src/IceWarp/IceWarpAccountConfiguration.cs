@@ -15,6 +15,9 @@ namespace RenriVel.Protocols.CloudStorage.IceWarp
 		[JsonIgnore]
 		public override string AccountName { get { return "IceWarp"; } set { throw new NotImplementedException(); } }
 
+		private string serverHost;
+		private string mountPoint;
+
 		public string ServerHost
 		{
 			get { return serverHost; }

@@ -43,6 +43,9 @@ using IceWarpJsonSourceGenerationContext = CloudStorageIceWarpJsonSourceGenerati
 /// </summary>
 public class IceWarpCloudStorageProvider: CloudStorageProviderBase
 {
+   private readonly AsyncLock folderCreateLock;
+   private readonly object httpClientSetupLock = new();
+
    private string ServerHost => (baseConfiguration as IceWarpAccountConfiguration)?.ServerHost ?? string.Empty;
 
    private string MountPoint => (baseConfiguration as IceWarpAccountConfiguration)?.MountPoint ?? string.Empty;
@@ -557,7 +560,7 @@ public class IceWarpCloudStorageProvider: CloudStorageProviderBase
             httpClient?.Dispose();
 
             httpClient = interactionController.CreateHttpClient(
-               credentials.GetCredentials(new Uri(ServerHost), false), loggingWriter, useRawCredentials: true);
+               credentials.GetCredentials(new Uri(ServerHost), false), loggingWriter);
 
             // The base address lets the token requests use relative paths on the same server.
             httpClient.BaseAddress = new Uri(ServerHost);

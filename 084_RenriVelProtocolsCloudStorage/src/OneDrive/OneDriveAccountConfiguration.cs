@@ -18,6 +18,8 @@ public partial class OneDriveAccountConfiguration : CloudStorageProviderConfigur
         return false;
     }
 
+    private Secret<char> oAuthRefreshToken;
+
     #region Configuration properties
 
     /// <inheritdoc />

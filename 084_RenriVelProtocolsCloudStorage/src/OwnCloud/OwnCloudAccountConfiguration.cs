@@ -16,6 +16,8 @@ public class OwnCloudAccountConfiguration : CloudStorageProviderConfigurationBas
     [JsonIgnore]
     public override string AccountName { get => "ownCloud"; set => throw new NotSupportedException(); }
 
+    private string? serverHost;
+
     /// <summary>
     /// Gets or sets the server host.
     /// </summary>

@@ -43,4 +43,11 @@ public class SharedLink
             CanEdit = CanEdit
         };
     }
+
+    // Copies with one property changed, so a link handed out by a provider is never altered in place.
+    public SharedLink WithFullFilePath(string fullFilePath) { var c = Clone(); c.FullFilePath = fullFilePath; return c; }
+    public SharedLink WithPasswordProtection(bool passwordProtected) { var c = Clone(); c.PasswordProtected = passwordProtected; return c; }
+    public SharedLink WithExpirationDate(DateTime? expirationDate) { var c = Clone(); c.ExpirationDate = expirationDate; return c; }
+    public SharedLink WithIsNew(bool? isNew) { var c = Clone(); c.IsNew = isNew; return c; }
+    public SharedLink WithErrorMessage(string? errorMessage) { var c = Clone(); c.LastErrorMessage = errorMessage!; return c; }
 }
