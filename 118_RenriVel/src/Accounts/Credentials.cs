@@ -993,7 +993,7 @@ namespace RenriVel.Accounts
                 return new ClientCredential(UserName, Password);
         }
 
-        public ICredentials GetCredentials(Uri baseUri, bool noNegotiateHack = false)
+        public System.Net.ICredentials GetCredentials(Uri baseUri, bool noNegotiateHack = false)
         {
             var mailAccountConfiguration = AccountConfiguration as MailAccountConfiguration;
 
