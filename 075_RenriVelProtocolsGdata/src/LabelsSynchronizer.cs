@@ -377,7 +377,7 @@ internal sealed class LabelsSynchronizer : CategoriesSynchronizer
                     throw;
                 }
             }
-        }, cancellationToken, OperationPriority.Background);
+        }, cancellationToken, OperationPriority.Background, string.Empty);
     }
 
     /// <summary>
