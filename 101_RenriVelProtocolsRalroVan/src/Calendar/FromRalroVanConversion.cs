@@ -67,7 +67,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
         {
             "REQ" => new AttendeeRole(StandardAttendeeRole.RequiredParticipant),
             "OPT" => new AttendeeRole(StandardAttendeeRole.OptionalParticipant),
-            _ => new AttendeeRole(StandardAttendeeRole.Unknown),
+            _ => new AttendeeRole(StandardAttendeeRole.None),
         };
 
         private static AttendeePartStatus ConvertAttendeeParticipationStatus(string partStatus) => partStatus switch
@@ -87,7 +87,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
             "NEED" => ScheduleStatus.WaitingOnOthers,
             "COMP" => ScheduleStatus.Completed,
             "INPR" => ScheduleStatus.InProcess,
-            _ => ScheduleStatus.Draft,
+            _ => ScheduleStatus.NoStatus,
         };
 
         internal static List<IAttachment>? ConvertAttachments(List<Attachment> attachments, HttpClient httpClient, string OwnerEmail, CancellationToken cancellationToken)
@@ -114,7 +114,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
                         response.EnsureSuccessStatusCode();
 
                         // The response stream is passed on directly without being copied.
-                        result.Add(new AttachmentComposer(AttachmentType.CleanData, attachment.Name, null, response.Content.ReadAsStream(), null, attachment.ContentType));
+                        result.Add(new AttachmentComposer(AttachmentType.Local, attachment.Name, null, response.Content.ReadAsStream(), null, attachment.ContentType));
                         break;
                     }
                     catch
@@ -162,7 +162,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
                 }
             }
 
-            if (recurrence.Frequency == Objects.Frequency.DAYLY)
+            if (recurrence.Frequency == Objects.Frequency.DAY)
             {
                 rule = new RecurrenceRuleComposer(
                     RecurrenceFrequency.Daily,

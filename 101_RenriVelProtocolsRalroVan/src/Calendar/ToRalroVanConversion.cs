@@ -17,11 +17,11 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 		{
 			switch(cl.Class)
 			{
-				case StandardScheduleClass.PUBLIC:
+				case StandardScheduleClass.Public:
 					return "PUB";
-				case StandardScheduleClass.PRIVATE:
+				case StandardScheduleClass.Private:
 					return "PRI";
-				case StandardScheduleClass.CONFIDENTIAL:
+				case StandardScheduleClass.Confidential:
 					return "CON";
 				// The zero value of the class enum is read as public, while any other unknown
 				// value is sent as private.
@@ -36,13 +36,13 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 		{
 			switch(tr)
 			{
-				case ScheduleTransparency.TRANSPARENT:
+				case ScheduleTransparency.Transparent:
 					return "FREE";
-				case ScheduleTransparency.OPAQUE:
+				case ScheduleTransparency.Opaque:
 					return "BUSY";
-				case ScheduleTransparency.TENTATIVE:
+				case ScheduleTransparency.Tentative:
 					return "TENTATIVE";
-				case ScheduleTransparency.OUT_OF_OFFICE:
+				case ScheduleTransparency.OutOfOffice:
 					return "OUT_OF_OFFICE";
 				default:
 					return "BUSY";
@@ -65,9 +65,9 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 		{
 			switch(role.Role)
 			{
-				case StandardAttendeeRole.OPTIONAL:
+				case StandardAttendeeRole.OptionalParticipant:
 					return "OPT";
-				case StandardAttendeeRole.REQUIRED:
+				case StandardAttendeeRole.RequiredParticipant:
 					return "REQ";
 				default:
 					return "REQ";
@@ -78,17 +78,17 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 		{
 			switch(partStatus.PartStatus)
 			{
-				case StandardAttendeePartStatus.ACCEPTED:
+				case StandardAttendeePartStatus.Accepted:
 					return "AC";
-				case StandardAttendeePartStatus.COMPLETED:
+				case StandardAttendeePartStatus.Completed:
 					return "CO";
-				case StandardAttendeePartStatus.DECLINED:
+				case StandardAttendeePartStatus.Declined:
 					return "DE";
-				case StandardAttendeePartStatus.INPROCESS:
+				case StandardAttendeePartStatus.InProcess:
 					return "IN";
-				case StandardAttendeePartStatus.NEED_ACTION:
+				case StandardAttendeePartStatus.NeedsAction:
 					return "NE";
-				case StandardAttendeePartStatus.TENTATIVE:
+				case StandardAttendeePartStatus.Tentative:
 					return "TE";
 				default:
 					// An unknown status sends its custom text as it is, or NE when there is none.
@@ -101,7 +101,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 			ScheduleRecurrenceRule<EventItem> rrule = item.Recurrence;
 
 			// A rule with no frequency writes no fields at all, not even the end time.
-			if(rrule.Frequency == RecurrenceFrequency.NONE)
+			if(rrule.Frequency == RecurrenceFrequency.NoRecurrence)
 			{
 				return;
 			}
@@ -121,11 +121,11 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 				appointment.Add(new StringContent(fakedEnd.AddSeconds(-1).ToString("yyyyMMdd")), "end_time_all_day");
 			}
 
-			if(rrule.Frequency == RecurrenceFrequency.DAILY)
+			if(rrule.Frequency == RecurrenceFrequency.Daily)
 			{
 				appointment.Add(new StringContent(Frequency.DAY.ToString()), "recurrence_freq");
 			}
-			else if(rrule.Frequency == RecurrenceFrequency.WEEKLY)
+			else if(rrule.Frequency == RecurrenceFrequency.Weekly)
 			{
 				appointment.Add(new StringContent(Frequency.WEEK.ToString()), "recurrence_freq");
 
@@ -136,7 +136,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 					appointment.Add(new StringContent(rrule.ByDay[i].Day.ToString().ToUpperInvariant().Substring(0, 2)), $"recurrence_days[{i}]");
 				}
 			}
-			else if(rrule.Frequency == RecurrenceFrequency.MONTHLY)
+			else if(rrule.Frequency == RecurrenceFrequency.Monthly)
 			{
 				appointment.Add(new StringContent(Frequency.MONTH.ToString()), "recurrence_freq");
 
@@ -209,7 +209,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
 					appointment.Add(new StringContent(refer.ToString()), "recurrence_pos_list[0]");
 				}
 			}
-			else if(rrule.Frequency == RecurrenceFrequency.YEARLY)
+			else if(rrule.Frequency == RecurrenceFrequency.Yearly)
 			{
 				appointment.Add(new StringContent(Frequency.YEAR.ToString()), "recurrence_freq");
 				// Only the last month is sent; Last() throws when ByMonth is empty.
