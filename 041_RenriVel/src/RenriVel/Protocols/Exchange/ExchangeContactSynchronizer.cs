@@ -265,7 +265,7 @@ namespace RenriVel.Protocols.Exchange
 				{
 					if (contact.ImAddresses.TryGetValue(imKey.Key, out string result6) && !string.IsNullOrEmpty(result6))
 					{
-						list4.Add(new ContactIM(result6, IMType.Other, result6, result6, string.Empty, imKey.Value, string.Empty, string.Empty, null, null, 0, IMContactType.Contact, default(ChatNotificationsType), null, null, default(ChatVisibility), default(ContactChatFlags), default(ChatChannelActionType)));
+						list4.Add(new ContactIM(result6, IMType.Unknown, result6, result6, string.Empty, imKey.Value, string.Empty, string.Empty, null, null, 0, IMContactType.Contact, default(ChatNotificationsType), null, null, default(ChatVisibility), default(ContactChatFlags), default(ChatChannelActionType)));
 					}
 				}
 				string relationship = string.Empty;
@@ -316,7 +316,7 @@ namespace RenriVel.Protocols.Exchange
 				{
 					name = new ContactName(string.Empty, contact.GivenName ?? string.Empty, contact.MiddleName ?? string.Empty, contact.Surname ?? string.Empty, string.Empty, contact.DisplayName ?? string.Empty, contact.NickName ?? string.Empty, contact.Initials ?? string.Empty, string.Empty);
 				}
-				Gender gender = Gender.Unspecified;
+				Gender gender = Gender.Unknown;
 				if (contact.TryGetProperty<short>(GenderProperty, out short value2))
 				{
 					switch (value2)
@@ -332,7 +332,7 @@ namespace RenriVel.Protocols.Exchange
 				// Categories are mapped back from the full-width comma and semicolon that replace
 				// ',' and ';' on upload, so a local category name keeps its plain punctuation
 				// after a round trip.
-				ContactComposer newContact = new ContactComposer(ContactType.SingleUser, gender, birthday.Date, name, contact.FileAs ?? string.Empty, string.Empty, string.Empty, string.Empty, list, list5, list2, list3, list4, GetBody(contact), string.Empty, contact.CompanyName ?? string.Empty, contact.JobTitle ?? string.Empty, Array.Empty<string>(), null, item.Categories?.Select((string a) => a.Replace('，', ',').Replace('﹔', ';')).ToList(), null, contact.AssistantName ?? string.Empty, (value != null && !string.IsNullOrEmpty(value)) ? value : string.Empty, contact.Manager ?? string.Empty, string.Empty, string.Empty, contact.SpouseName ?? string.Empty, relationship, anniversary.Date, string.Empty, contact.Department ?? string.Empty, DateTime.MinValue, item.LastModifiedTime, contact.Profession ?? string.Empty, contact.OfficeLocation ?? string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, SensitivityToContactClass(sensitivity));
+				ContactComposer newContact = new ContactComposer(ContactType.Contact, gender, birthday.Date, name, contact.FileAs ?? string.Empty, string.Empty, string.Empty, string.Empty, list, list5, list2, list3, list4, GetBody(contact), string.Empty, contact.CompanyName ?? string.Empty, contact.JobTitle ?? string.Empty, Array.Empty<string>(), null, item.Categories?.Select((string a) => a.Replace('，', ',').Replace('﹔', ';')).ToList(), null, contact.AssistantName ?? string.Empty, (value != null && !string.IsNullOrEmpty(value)) ? value : string.Empty, contact.Manager ?? string.Empty, string.Empty, string.Empty, contact.SpouseName ?? string.Empty, relationship, anniversary.Date, string.Empty, contact.Department ?? string.Empty, DateTime.MinValue, item.LastModifiedTime, contact.Profession ?? string.Empty, contact.OfficeLocation ?? string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, SensitivityToContactClass(sensitivity));
 				ProcessAttachments(contact.Attachments, newContact);
 				yield return new ContactItem(newContact, (UniqueId)item.Id.UniqueId, (VersionId)item.Id.ChangeKey);
 			}
@@ -341,8 +341,8 @@ namespace RenriVel.Protocols.Exchange
 				// Group members and the other first-class properties are not in the sync property
 				// set, so the group is loaded again before it is read.
 				contactGroup.Load(PropertySet.FirstClassProperties);
-				ContactType contactType = ContactType.ContactGroup;
-				Gender gender2 = Gender.Unspecified;
+				ContactType contactType = ContactType.DistributionList;
+				Gender gender2 = Gender.Unknown;
 				DateTime dateTime = DateTime.MinValue;
 				ContactName name2 = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, contactGroup.DisplayName ?? string.Empty, string.Empty, string.Empty, string.Empty);
 				string fileAs = contactGroup.FileAs;
@@ -418,7 +418,7 @@ namespace RenriVel.Protocols.Exchange
 		protected override Item ConvertApplicationData(ExchangeService service, ContactItem item, Func<ContactItem, IEnumerable<ContactItem>> getChildren, out List<string> additionalProperties)
 		{
 			additionalProperties = new List<string>();
-			if (item.Type == ContactType.ContactGroup)
+			if (item.Type == ContactType.DistributionList)
 			{
 				ContactGroup contactGroup;
 				// Items with a server id are bound and updated in place. Items without one are
@@ -632,7 +632,7 @@ namespace RenriVel.Protocols.Exchange
 			// male, and any other value as unspecified.
 			switch (item.Gender)
 			{
-			case Gender.Unspecified:
+			case Gender.Unknown:
 				contact.SetExtendedProperty(GenderProperty, 0);
 				break;
 			case Gender.Female:

@@ -32,9 +32,9 @@ internal class ExchangeRule : IRule, IEquatable<IRule>, IEquatable<ExchangeRule>
 		set => ServerRule.IsEnabled = value;
 	}
 
-	public RuleInvocation Invocation => RuleInvocation.Stored;
+	public RuleInvocation Invocation => RuleInvocation.Server;
 
-	public RuleScope Scope => RuleScope.Server;
+	public RuleScope Scope => RuleScope.ServerAccount;
 
 	public string AccountId => Account.Configuration.ConfigurationUID;
 

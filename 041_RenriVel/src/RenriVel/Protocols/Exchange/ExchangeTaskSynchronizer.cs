@@ -76,7 +76,7 @@ internal class ExchangeTaskSynchronizer : ExchangeScheduleSynchronizer<TaskItem>
             switch (i.Status)
             {
                 case Microsoft.Exchange.WebServices.Data.TaskStatus.WaitingOnOthers:
-                    scheduleStatus = ScheduleStatus.WaitingForOthers;
+                    scheduleStatus = ScheduleStatus.WaitingOnOthers;
                     break;
                 case Microsoft.Exchange.WebServices.Data.TaskStatus.Deferred:
                     scheduleStatus = ScheduleStatus.Deferred;
@@ -383,7 +383,7 @@ internal class ExchangeTaskSynchronizer : ExchangeScheduleSynchronizer<TaskItem>
         // Statuses without a server counterpart are sent as NotStarted.
         var taskStatus = item.UserStatus switch
         {
-            ScheduleStatus.WaitingForOthers => Microsoft.Exchange.WebServices.Data.TaskStatus.WaitingOnOthers,
+            ScheduleStatus.WaitingOnOthers => Microsoft.Exchange.WebServices.Data.TaskStatus.WaitingOnOthers,
             ScheduleStatus.Completed => Microsoft.Exchange.WebServices.Data.TaskStatus.Completed,
             ScheduleStatus.InProcess => Microsoft.Exchange.WebServices.Data.TaskStatus.InProgress,
             ScheduleStatus.Deferred => Microsoft.Exchange.WebServices.Data.TaskStatus.Deferred,
@@ -446,7 +446,7 @@ internal class ExchangeTaskSynchronizer : ExchangeScheduleSynchronizer<TaskItem>
         // Exchange Server destroys recurrence exceptions when an item is updated.
         // Work around this by replacing the local data object with the
         // updated item downloaded from the server.
-        if (item.DataObject.UniqueId != null && ((wasNew && item.Type == RecurringItemType.RecurrenceException) || (!wasNew && item.Type == RecurringItemType.Occurrence)))
+        if (item.DataObject.UniqueId != null && ((wasNew && item.Type == RecurringItemType.Overridden) || (!wasNew && item.Type == RecurringItemType.Occurrence)))
         {
             var exchangeService = ((ExchangeAccount)account).ExchangeService;
             var properties = GetPropertySet(exchangeService, "IPM.Task");

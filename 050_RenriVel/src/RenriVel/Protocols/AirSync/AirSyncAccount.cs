@@ -275,7 +275,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         this.folderSynchronizer.GoOnlinePost();
 
         if (Controller.AutoSynchronize)
-            Synchronize(SynchronizationPriority.Automatic);
+            Synchronize(SynchronizationPriority.Background);
     }
 
     protected override void GoOfflineInt(OfflineReason reason)

@@ -63,7 +63,7 @@ namespace RenriVel.Protocols.AirSync
 		///<inheritdoc/>
 		protected override (string, string) GetUploadServerId(EventItem item)
 		{
-			if(item.Type == RecurringItemType.Member) {
+			if(item.Type == RecurringItemType.Occurrence) {
 				// An occurrence is addressed through its parent's server id plus the UTC
 				// recurrence id in basic ISO form, for example 2024-03-05 09:00 UTC becomes
 				// "20240305T090000Z". The parent must therefore be an EventItem with a stored id,
@@ -262,7 +262,7 @@ namespace RenriVel.Protocols.AirSync
 
 			SetBody(NullIfEmpty(item.Description), version, ref result.Body, ref result.BodyOld, 2);
 
-			if(item.Type != RecurringItemType.Member) {
+			if(item.Type != RecurringItemType.Occurrence) {
 				int year = item.Start.Year;
 
 				// A floating event has no zone of its own. Older versions receive the device's
@@ -289,7 +289,7 @@ namespace RenriVel.Protocols.AirSync
 			if(version.Major >= 16) {
 				// From version 16 the client UID is only accepted when an item is created, and
 				// never for single occurrences.
-				if(item.DataObject.UniqueId == null && item.Type != RecurringItemType.Member) {
+				if(item.DataObject.UniqueId == null && item.Type != RecurringItemType.Occurrence) {
 					result.ClientUid = NullIfEmpty(item.ComponentUid);
 				}
 			} else {
@@ -403,7 +403,7 @@ namespace RenriVel.Protocols.AirSync
 			case 3:
 				return ScheduleTransparency.OutOfOffice;
 			default:
-				return ScheduleTransparency.Undefined;
+				return ScheduleTransparency.None;
 			}
 		}
 
@@ -428,7 +428,7 @@ namespace RenriVel.Protocols.AirSync
 		{
 			switch(sensitivity) {
 			case 0:
-				return new ScheduleClass(StandardScheduleClass.Standard);
+				return new ScheduleClass(StandardScheduleClass.Public);
 			case 1:
 				return new ScheduleClass(StandardScheduleClass.Private);
 			case 2:
@@ -438,15 +438,15 @@ namespace RenriVel.Protocols.AirSync
 			case 3:
 				return new ScheduleClass(StandardScheduleClass.Confidential);
 			default:
-				return new ScheduleClass(StandardScheduleClass.ClassUndefined);
+				return new ScheduleClass(StandardScheduleClass.None);
 			}
 		}
 
 		private byte ScheduleClassToSensitivity(ScheduleClass scheduleClass)
 		{
 			switch(scheduleClass.Class) {
-			case StandardScheduleClass.ClassUndefined:
-			case StandardScheduleClass.Standard:
+			case StandardScheduleClass.None:
+			case StandardScheduleClass.Public:
 				return 0;
 			case StandardScheduleClass.Private:
 				return 2;
@@ -463,7 +463,7 @@ namespace RenriVel.Protocols.AirSync
 			case 3:
 				return new AttendeeType(StandardAttendeeType.Resource);
 			default:
-				return new AttendeeType(StandardAttendeeType.IndividualOrUnknown);
+				return new AttendeeType(StandardAttendeeType.Individual);
 			}
 		}
 
@@ -473,7 +473,7 @@ namespace RenriVel.Protocols.AirSync
 				return new AttendeeRole(StandardAttendeeRole.RequiredParticipant);
 			if(attendeeType == 2)
 				return new AttendeeRole(StandardAttendeeRole.OptionalParticipant);
-			return new AttendeeRole(StandardAttendeeRole.Unknown);
+			return new AttendeeRole(StandardAttendeeRole.None);
 		}
 
 		private AttendeePartStatus AttendeeStatusToAttendeePartStatus(byte? attendeeStatus)
@@ -488,7 +488,7 @@ namespace RenriVel.Protocols.AirSync
 			case 5:
 				return new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction);
 			default:
-				return new AttendeePartStatus(StandardAttendeePartStatus.Unknown);
+				return new AttendeePartStatus(StandardAttendeePartStatus.None);
 			}
 		}
 
@@ -677,7 +677,7 @@ namespace RenriVel.Protocols.AirSync
 			AttendeePartStatus ownAttendeeStatus = ResponseTypeToAttendeePartStatus(calendar.ResponseType);
 			// The server's response type fills in the user's own status only when the local
 			// attendee list leaves it Unknown. A status already present is kept.
-			if(ownAttendeeStatus != null && ownAttendee != null && ownAttendee.PartStatus.PartStatus == StandardAttendeePartStatus.Unknown) {
+			if(ownAttendeeStatus != null && ownAttendee != null && ownAttendee.PartStatus.PartStatus == StandardAttendeePartStatus.None) {
 				item.Attendees.Remove(ownAttendee);
 				ownAttendee = ownAttendee.WithPartStatusAndRsvp(ownAttendeeStatus, ownAttendee.Rsvp);
 				item.Attendees.Add(ownAttendee);

@@ -266,7 +266,7 @@ namespace RenriVel.Protocols.AirSync
             // is decoded.
             var composer = new ContactComposer(
                 ContactType.Normal, 
-                Gender.Unspecified, 
+                Gender.Unknown, 
                 ConvertDateFromAirSync(contact.Birthday), 
                 new ContactName(contact.Title ?? string.Empty, contact.FirstName ?? string.Empty, contact.MiddleName ?? string.Empty, contact.LastName ?? string.Empty, contact.Suffix ?? string.Empty, displayName, contact.NickName ?? string.Empty, string.Empty, string.Empty),
                 contact.FileAs ?? string.Empty,
