@@ -284,7 +284,7 @@ namespace RenriVel.Protocols.Exchange
                 var exchangeService = ExchangeAccount.ExchangeService;
                 // Binds the caller's own Calendar folder with no mailbox id, unlike the read,
                 // which uses the configured MailboxId.
-                var folder = Folder.Bind(exchangeService, new FolderId(WellKnownFolderName.Calendar), PropertySet.IdOnly);
+                var folder = Microsoft.Exchange.WebServices.Data.Folder.Bind(exchangeService, new FolderId(WellKnownFolderName.Calendar), PropertySet.IdOnly);
                 try
                 {
                     var userConfiguration = UserConfiguration.Bind(exchangeService,

@@ -74,7 +74,7 @@ namespace RenriVel.Protocols.Exchange
                         }
                         else if (resultsEnumerator.Current.Result == ServiceResult.Error)
                         {
-                            deleteContext.Error(itemsEnumerator.Current, string.Format(Resources.Protocols.Common.DeleteItemFailed, itemsEnumerator.Current.ItemTitle, resultsEnumerator.Current.ErrorMessage), false);
+                            deleteContext.Error(itemsEnumerator.Current, string.Format(Protocols.Resources.Protocols.Common.DeleteItemFailed, itemsEnumerator.Current.ItemTitle, resultsEnumerator.Current.ErrorMessage), false);
                         }
                     }
                 }

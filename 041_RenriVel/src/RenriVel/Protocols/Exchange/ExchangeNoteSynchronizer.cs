@@ -95,7 +95,7 @@ internal class ExchangeNoteSynchronizer : ExchangeItemSynchronizer<NoteItem, Sto
 			// Rewind after loading so readers of the attachment start at the first byte.
 			contentStream.Position = 0;
 
-			return new AttachmentComposer(AttachmentType.File, a.Name, a.Id, contentStream, null, a.ContentType);
+			return new AttachmentComposer(AttachmentType.Local, a.Name, a.Id, contentStream, null, a.ContentType);
 		}).Where(a => a is not null).Cast<AttachmentComposer>())
 		{
 			item.Attachments.Add(attachmentItem);
@@ -170,8 +170,8 @@ internal class ExchangeNoteSynchronizer : ExchangeItemSynchronizer<NoteItem, Sto
 			{
 				var context = new ItemSynchronizeContext<NoteItem, Storage.Note.Data.INoteRepositoryItem>(status, folderItem.Key);
 				// itemIds spans every folder, while the search is run per folder group.
-				return Task.FromResult(SearchAndDownloadNewItems(folderItem.Key, 0, service, itemIds, context, cancellationToken).Count);
-			}, CancellationToken.None, OperationPriority.Normal, Resources.Protocols.Common.SearchError);
+				return System.Threading.Tasks.Task.FromResult(SearchAndDownloadNewItems(folderItem.Key, 0, service, itemIds, context, cancellationToken).Count);
+			}, CancellationToken.None, OperationPriority.Normal, Protocols.Resources.Protocols.Common.SearchError);
 		}
 
 		return repairedCount;

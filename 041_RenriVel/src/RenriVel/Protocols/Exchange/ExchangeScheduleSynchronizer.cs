@@ -319,7 +319,7 @@ namespace RenriVel.Protocols.Exchange
 
                     // The same full itemIds list is passed for every folder, so the search in each
                     // folder covers all requested ids.
-                    return Task.FromResult(SearchAndDownloadNewItems(fg.Key, 0, service, itemIds, context, cancellationToken).Count);
+                    return System.Threading.Tasks.Task.FromResult(SearchAndDownloadNewItems(fg.Key, 0, service, itemIds, context, cancellationToken).Count);
                 }, CancellationToken.None, OperationPriority.ShortOperation, Protocols.Resources.Protocols.Common.SearchError);
                 // The count is kept per folder and added to the total after the request for that
                 // folder finishes.

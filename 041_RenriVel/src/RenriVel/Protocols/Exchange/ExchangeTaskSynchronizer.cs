@@ -212,7 +212,7 @@ internal class ExchangeTaskSynchronizer : ExchangeScheduleSynchronizer<TaskItem>
                 // rather than at the end.
                 contentStream.Position = 0;
 
-                return new AttachmentComposer(AttachmentType.Attachment, a.Name, a.Id, contentStream, null, a.ContentType);
+                return new AttachmentComposer(AttachmentType.Local, a.Name, a.Id, contentStream, null, a.ContentType);
             })
                 .Where(a => a != null);
 
