@@ -358,7 +358,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
     /// <inheritdoc />
     public IFreebusyInfo GetFreebusyInfo(params Uri[] attendees)
     {
-        return new FreebusyInfo();
+        return new RenriVel.Schedule.Freebusy.FreebusyInfo();
     }
 
     /// <inheritdoc />

@@ -23,6 +23,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Schedule.Data;
+using Calendar = RenriVel.Protocols.AirSync.ApplicationData.Calendar;
 
 namespace RenriVel.Protocols.AirSync
 {
