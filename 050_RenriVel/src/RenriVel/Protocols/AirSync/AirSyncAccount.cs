@@ -288,7 +288,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         this.httpClient = null;
     }
 
-    public override AccountType AccountType => AccountType.AirSync;
+    public override AccountType AccountType => AccountType.Mail | AccountType.Contact | AccountType.Calendar;
 
     public override void Synchronize(SynchronizationPriority priority)
     {
