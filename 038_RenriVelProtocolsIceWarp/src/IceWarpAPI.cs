@@ -669,7 +669,7 @@ namespace RenriVel.Protocols.IceWarp
 
                     using (var textReader = new StringReader(signature))
                     {
-                        using (var htmlComposer = new HtmlComposer(textReader) { WriteBodyOnly = true })
+                        using (var htmlComposer = new RenriVel.Utils.HtmlComposer(textReader) { WriteBodyOnly = true })
                         {
                             while (htmlComposer.Read())
                             {
@@ -678,7 +678,7 @@ namespace RenriVel.Protocols.IceWarp
                                 // Only opening and closing tags the composer recognizes are marked
                                 // handled. All other fragments are left to the composer's default
                                 // processing.
-                                if ((type == HtmlFragmentType.OpeningTag || type == HtmlFragmentType.ClosingTag) && htmlComposer.IsTagDefined)
+                                if ((type == RenriVel.Utils.HtmlFragmentType.Element || type == RenriVel.Utils.HtmlFragmentType.EndElement) && htmlComposer.IsTagDefined)
                                     htmlComposer.Handled = true;
                             }
 
