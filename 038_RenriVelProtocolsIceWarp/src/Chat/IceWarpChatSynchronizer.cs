@@ -102,7 +102,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
     {
         var toRemove = new List<ContactItem>();
 
-        foreach (var channel in ChatAccount.ContactsFolder.CreateFilteredFolder(new ImContactTypeQuery(IMContactType.IceWarpChannel), false).ContactItems)
+        foreach (var channel in ChatAccount.ContactsFolder.CreateFilteredFolder(new ImContactTypeQuery(IMContactType.Room), false).ContactItems)
         {
             // A channel contact with no primary IM compares a null Uin against the ids, matches
             // nothing and is removed.
@@ -126,7 +126,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
     /// </summary>
     private async Task SyncUserStatuses(IItemSynchronizeContext<ContactItem> synchronizeContext, CancellationToken cancellationToken)
     {
-        foreach (var user in ChatAccount.ContactsFolder.CreateFilteredFolder(new ImContactTypeQuery(IMContactType.IceWarp), false).ContactItems)
+        foreach (var user in ChatAccount.ContactsFolder.CreateFilteredFolder(new ImContactTypeQuery(IMContactType.Contact), false).ContactItems)
         {
             var im = user.PrimaryIM;
             if (im is not null)
@@ -248,7 +248,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         List<string> memberIds = channel.Members.Select(ch => ch.Email).ToList();
         ChannelUser user = ChannelUser.FromChannel(channel, memberIds);
         var contact = ConvertChannel(user);
-        ChatAccount.GetHomeFolder(FolderType.ImChannel).ContactItems.Add(contact);
+        ChatAccount.GetHomeFolder(FolderType.Chat).ContactItems.Add(contact);
         return contact;
     }
     #region User
@@ -344,7 +344,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         var name = user.RealName ?? user.LoginName;
         var displayName = user.DisplayName ?? name;
         var email = user.Email ?? string.Empty;
-        var type = user.IsBot ? IMContactType.Bot : IMContactType.IceWarp;
+        var type = user.IsBot ? IMContactType.Bot : IMContactType.Contact;
 
         var now = DateTime.UtcNow;
 
@@ -355,7 +355,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
 
         var cName = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, displayName, string.Empty, string.Empty);
         var contact = new ContactItem(new ContactComposer(
-            ContactType.Person,
+            ContactType.Contact,
             Gender.Unknown,
             default,
             cName,
@@ -565,7 +565,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         }
 
         var contact = new ContactItem(new ContactComposer(
-            ContactType.Person,
+            ContactType.Contact,
             Gender.None,
             default,
             cName,
@@ -633,7 +633,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         }
 
         var contact = new ContactItem(new ContactComposer(
-            ContactType.Person,
+            ContactType.Contact,
             Gender.None,
             default,
             name,
@@ -740,7 +740,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
 
         var cName = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty);
         var contact = new ContactItem(new ContactComposer(
-            ContactType.Person,
+            ContactType.Contact,
             Gender.Unknown,
             default,
             cName,

@@ -25,7 +25,7 @@ namespace RenriVel.Protocols.IceWarp.Chat
         public StandardContactClass ContactClass
         {
             // Deleted users are shown as unknown contacts rather than public ones.
-            get { return Deleted ? StandardContactClass.UnknownContact : StandardContactClass.PublicContact; }
+            get { return Deleted ? StandardContactClass.None : StandardContactClass.Public; }
         }
 
         public static User FromMember(IceWarpChannelMember member)
