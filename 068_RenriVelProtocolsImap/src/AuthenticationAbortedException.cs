@@ -10,4 +10,9 @@ public class AuthenticationAbortedException : AbortedException
         : base("Authentication was aborted.")
     {
     }
+
+    public AuthenticationAbortedException(Exception innerException)
+        : base("Authentication was aborted.", innerException)
+    {
+    }
 }

@@ -271,7 +271,7 @@ namespace RenriVel.Protocols.Exchange
 				string relationship = string.Empty;
 				if (contact.Children != null)
 				{
-					relationship = contact.Children.JoinFast(", ");
+					relationship = string.Join(", ", contact.Children);
 				}
 				DateTime birthday = DateTime.MinValue;
 				DateTime anniversary = DateTime.MinValue;

@@ -90,7 +90,7 @@ namespace RenriVel.Protocols.Exchange
                         {
                             // Rethrows the inner exception with its original stack, so the outer
                             // catch blocks classify it (for example WebException or IOException).
-                            ExceptionDispatchInfo.Throw(e.InnerException);
+                            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                         }
                         catch (ServiceLocalException e)
                         {

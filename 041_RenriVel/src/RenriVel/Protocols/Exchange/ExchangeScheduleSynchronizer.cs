@@ -100,7 +100,7 @@ namespace RenriVel.Protocols.Exchange
 
                 for (DateTime end = recurrenceId; ruleDate <= end; ruleDate = ruleDate.AddDays(1.0))
                 {
-                    if (weeklyPattern.DaysOfTheWeek.Contains(ruleDate.DayOfWeek))
+                    if (weeklyPattern.DaysOfTheWeek.Contains((DayOfTheWeek)ruleDate.DayOfWeek))
                         ++number;
                 }
 
@@ -152,7 +152,7 @@ namespace RenriVel.Protocols.Exchange
             }
             else if (recurrence is Recurrence.WeeklyPattern weeklyPattern)
             {
-                recurrenceRule = new RecurrenceRuleComposer(RecurrenceFrequency.Weekly, recurrenceEnd, weeklyPattern.NumberOfOccurrences ?? 0, weeklyPattern.Interval, days: weeklyPattern.DaysOfTheWeek.Select(d => new WeekDayNum(0, d)).ToArray(), instances: deletedOccurrencesUtc, recurrenceDates: modifiedOccurrencesUtc, weekStart: exchangeVersion >= ExchangeVersion.Exchange2013 ? (DayOfWeek)weeklyPattern.FirstDayOfWeek : DayOfWeek.Sunday);
+                recurrenceRule = new RecurrenceRuleComposer(RecurrenceFrequency.Weekly, recurrenceEnd, weeklyPattern.NumberOfOccurrences ?? 0, weeklyPattern.Interval, days: weeklyPattern.DaysOfTheWeek.Select(d => new WeekDayNum(0, (DayOfWeek)d)).ToArray(), instances: deletedOccurrencesUtc, recurrenceDates: modifiedOccurrencesUtc, weekStart: exchangeVersion >= ExchangeVersion.Exchange2013 ? (DayOfWeek)weeklyPattern.FirstDayOfWeek : DayOfWeek.Sunday);
             }
             else if (recurrence is Recurrence.MonthlyPattern monthlyPattern)
             {
@@ -211,7 +211,7 @@ namespace RenriVel.Protocols.Exchange
                 }
                 else
                 {
-                    days = [new WeekDayNum(index, monthlyRelativePattern.DayOfTheWeek)];
+                    days = [new WeekDayNum(index, (DayOfWeek)monthlyRelativePattern.DayOfTheWeek)];
                 }
 
                 recurrenceRule = new RecurrenceRuleComposer(RecurrenceFrequency.Monthly, recurrenceEnd, monthlyRelativePattern.NumberOfOccurrences ?? 0, monthlyRelativePattern.Interval, days: days, badMonthDays: badMonthDays, instances: deletedOccurrencesUtc, recurrenceDates: modifiedOccurrencesUtc);
@@ -244,7 +244,7 @@ namespace RenriVel.Protocols.Exchange
                 }
                 else
                 {
-                    days = [new WeekDayNum(index, yearlyRelativePattern.DayOfTheWeek)];
+                    days = [new WeekDayNum(index, (DayOfWeek)yearlyRelativePattern.DayOfTheWeek)];
                 }
 
                 recurrenceRule = new RecurrenceRuleComposer(RecurrenceFrequency.Yearly, recurrenceEnd, yearlyRelativePattern.NumberOfOccurrences ?? 0, 1, days: days, months: [(int)yearlyRelativePattern.Month], badMonthDays: badMonthDays, instances: deletedOccurrencesUtc, recurrenceDates: modifiedOccurrencesUtc);
