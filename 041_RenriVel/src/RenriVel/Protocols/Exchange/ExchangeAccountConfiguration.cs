@@ -90,7 +90,7 @@ namespace RenriVel.Protocols.Exchange
             // Subscribed here so that changes inside the collection surface as property changes of
             // this configuration; the NotificationSettings setter moves the subscription when the
             // collection is replaced.
-            notificationSettings = [];
+            notificationSettings = new();
             notificationSettings.PropertyChanged += this.notificationSettings_PropertyChanged;
         }
 
@@ -495,12 +495,12 @@ namespace RenriVel.Protocols.Exchange
         {
             // Reads as an empty collection when the field is null; the getter never stores that
             // empty instance.
-            get => notificationSettings ?? [];
+            get => notificationSettings ?? new();
             set
             {
                 // A null value becomes an empty collection, so the field is never null after this
                 // setter runs.
-                value ??= [];
+                value ??= new();
 
                 if (notificationSettings == value)
                     return;

@@ -66,7 +66,7 @@ namespace RenriVel.Protocols.Exchange
                     }).Where(a => a != null).ToArray());
                 else
                     completed(ce, []);
-            });
+            }, string.Empty);
         }
     }
 }
