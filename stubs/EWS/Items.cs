@@ -24,6 +24,7 @@ namespace Microsoft.Exchange.WebServices.Data
             return false;
         }
         internal void SetProperty(PropertyDefinitionBase propertyDefinition, object value) => properties[propertyDefinition] = value;
+        internal IEnumerable<KeyValuePair<PropertyDefinitionBase, object>> Properties => properties;
         internal abstract ServiceId GetId();
         ServiceId Id => GetId();
         public void Load() => throw ExchangeService.Unreachable();
@@ -57,6 +58,9 @@ namespace Microsoft.Exchange.WebServices.Data
         public bool HasAttachments => Attachments.Count > 0;
         public void SetExtendedProperty(ExtendedPropertyDefinition extendedPropertyDefinition, object value) => SetProperty(extendedPropertyDefinition, value);
         public bool RemoveExtendedProperty(ExtendedPropertyDefinition extendedPropertyDefinition) { SetProperty(extendedPropertyDefinition, null); return true; }
+        public ExtendedPropertyCollection ExtendedProperties => new ExtendedPropertyCollection(Properties
+            .Where(p => p.Key is ExtendedPropertyDefinition && p.Value != null)
+            .Select(p => new ExtendedProperty((ExtendedPropertyDefinition)p.Key, p.Value)).ToList());
         public void Save() => throw ExchangeService.Unreachable();
         public void Save(FolderId parentFolderId) => throw ExchangeService.Unreachable();
         public void Save(WellKnownFolderName parentFolderName) => throw ExchangeService.Unreachable();
@@ -66,6 +70,24 @@ namespace Microsoft.Exchange.WebServices.Data
         public void Delete(DeleteMode deleteMode, bool suppressReadReceipts) => throw ExchangeService.Unreachable();
         public Item Move(FolderId destinationFolderId) => throw ExchangeService.Unreachable();
         public Item Copy(FolderId destinationFolderId) => throw ExchangeService.Unreachable();
+    }
+
+    /// <summary>An extended (MAPI) property an item holds, with its value.</summary>
+    public sealed class ExtendedProperty
+    {
+        internal ExtendedProperty(ExtendedPropertyDefinition propertyDefinition, object value) { PropertyDefinition = propertyDefinition; Value = value; }
+        public ExtendedPropertyDefinition PropertyDefinition { get; }
+        public object Value { get; }
+    }
+
+    /// <summary>The extended properties an item holds.</summary>
+    public sealed class ExtendedPropertyCollection : IEnumerable<ExtendedProperty>
+    {
+        readonly List<ExtendedProperty> items;
+        internal ExtendedPropertyCollection(List<ExtendedProperty> items) { this.items = items; }
+        public int Count => items.Count;
+        public IEnumerator<ExtendedProperty> GetEnumerator() => items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class EmailMessage : Item

@@ -693,7 +693,7 @@ namespace RenriVel.Protocols.Exchange
 			List<IGrouping<global::RenriVel.Storage.Application.Folder, ContactItem>> list2 = list.GroupBy((ContactItem i) => i.Folder).ToList();
 			foreach (IGrouping<global::RenriVel.Storage.Application.Folder, ContactItem> folderItems in list2)
 			{
-				IContactRepository contactRepository = account.ItemRepositories.ContactRepository;
+				var contactRepository = account.ItemRepositories.ContactRepository;
 				if (contactRepository != null)
 				{
 					// Local copies are removed before the download starts.
