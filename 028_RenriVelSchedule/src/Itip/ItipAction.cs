@@ -20,5 +20,12 @@ namespace RenriVel.Schedule.Itip
 		public string? CalendarUserName { get; }
 
 		public Uri? CalendarUser { get; }
+
+		/// <summary>
+		/// Whether the action is an attendee's reply to the organizer (accept, decline, tentative, delegate, completed,
+		/// in process).
+		/// </summary>
+		public bool IsReplyAction() => Type is ItipActionType.ReplyAccept or ItipActionType.ReplyDecline or ItipActionType.ReplyTentative
+			or ItipActionType.ReplyDelegate or ItipActionType.ReplyDelegating or ItipActionType.ReplyCompleted or ItipActionType.ReplyInProcess;
 	}
 }
