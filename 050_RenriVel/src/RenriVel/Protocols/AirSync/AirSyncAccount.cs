@@ -403,7 +403,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
                         // synchronization flags. When the server response is skipped, the bit is
                         // cleared, so an earlier pending reply is not sent. Other flag bits are
                         // left untouched.
-                        if (options.Options.HasFlag(ItipProcessingOptions.SkipServerResponse))
+                        if (options.Options.HasFlag(ItipProcessingOptions.DoNotSendReply))
                         {
                             dataObject.SynchronizationFlags &= ~ReplyUploadFlag;
                         }
@@ -513,7 +513,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
 
     /// <inheritdoc />
     public Contact.UnsupportedFields UnsupportedContactFields => Contact.UnsupportedFields.Nickname |
-        Contact.UnsupportedFields.NamePrefix | Contact.UnsupportedFields.NameSuffix |
+        Contact.UnsupportedFields.Prefix | Contact.UnsupportedFields.Suffix |
         Contact.UnsupportedFields.Website | Contact.UnsupportedFields.Spouse |
         Contact.UnsupportedFields.Anniversary | Contact.UnsupportedFields.Hobbies |
         Contact.UnsupportedFields.Children;
