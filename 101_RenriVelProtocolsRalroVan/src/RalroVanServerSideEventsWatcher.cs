@@ -18,6 +18,7 @@ using LaunchDarkly.Logging;
 using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
+using ItemType = RenriVel.Protocols.RalroVan.Objects.ItemType;
 
 namespace RenriVel.Protocols.RalroVan
 {
@@ -178,7 +179,7 @@ namespace RenriVel.Protocols.RalroVan
                     return;
 
                 // Item types outside these four are dropped without being queued.
-                if (serverSentEvent.ItemType == ItemType.MAIL || serverSentEvent.ItemType == ItemType.FOLDER || serverSentEvent.ItemType == ItemType.CALENDAR || serverSentEvent.ItemType == ItemType.CONTACT)
+                if (serverSentEvent.ItemType == ItemType.MESSAGE || serverSentEvent.ItemType == ItemType.FOLDER || serverSentEvent.ItemType == ItemType.CALENDAR || serverSentEvent.ItemType == ItemType.CONTACT)
                 {
                     queue.Enqueue(serverSentEvent);
                     messageQueued.Set();
@@ -205,7 +206,7 @@ namespace RenriVel.Protocols.RalroVan
 					// stay there.
 					while (queue.TryDequeue(out var parsedData))
 					{
-						if (parsedData.ItemType == ItemType.MAIL)
+						if (parsedData.ItemType == ItemType.MESSAGE)
 						{
                             RalroVanAccount? account;
 							// The first address of the set identifies the main account. Other

@@ -19,7 +19,8 @@ internal enum EventType
     UNREAD,
     FLAG,
     UNFLAG,
-    IMAP_COPY
+    IMAP_COPY,
+    CONNECTION
 }
 
 /// <summary>
