@@ -47,7 +47,7 @@ namespace RenriVel.Protocols.RalroVan
                     resolvedNames = httpResponse.Content.ReadFromJsonAsync<List<Autocomplete>>(RalroVanJsonSourceGenerationContext.Default.ListAutocomplete, ct).ConfigureAwait(continueOnCapturedContext: false).GetAwaiter().GetResult();
                 }),
                 cancellationToken,
-                OperationPriority.UserActivated,
+                OperationPriority.Foreground,
                 new Action<CompletionEventArgs>(
                     e =>
                     {
