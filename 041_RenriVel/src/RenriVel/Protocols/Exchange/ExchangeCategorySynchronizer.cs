@@ -97,7 +97,7 @@ namespace RenriVel.Protocols.Exchange
                     .Select(c =>
                     {
                         ICategoryRepositoryItem item = new CategoryRepositoryItem(0, c.Id.ToString(), c.RenameOnFirstUse == 1
-                            ? CategoryObjectFlags.RenameOnFirstUse | baseFlags
+                            ? CategoryObjectFlags.NeverUsed | baseFlags
                             : baseFlags, c.Name,
                             GetColorFromIndex(c.ColorIndex), 0, 0);
                         // A ColorIndex of -1 marks a category with no colour; GetColorFromIndex
@@ -284,7 +284,7 @@ namespace RenriVel.Protocols.Exchange
                 var exchangeService = ExchangeAccount.ExchangeService;
                 // Binds the caller's own Calendar folder with no mailbox id, unlike the read,
                 // which uses the configured MailboxId.
-                var folder = Folder.Bind(exchangeService, new FolderId(WellKnownFolderName.Calendar), PropertySet.IdOnly);
+                var folder = Microsoft.Exchange.WebServices.Data.Folder.Bind(exchangeService, new FolderId(WellKnownFolderName.Calendar), PropertySet.IdOnly);
                 try
                 {
                     var userConfiguration = UserConfiguration.Bind(exchangeService,

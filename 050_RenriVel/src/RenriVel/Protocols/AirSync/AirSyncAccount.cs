@@ -275,7 +275,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         this.folderSynchronizer.GoOnlinePost();
 
         if (Controller.AutoSynchronize)
-            Synchronize(SynchronizationPriority.Automatic);
+            Synchronize(SynchronizationPriority.Background);
     }
 
     protected override void GoOfflineInt(OfflineReason reason)
@@ -288,7 +288,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         this.httpClient = null;
     }
 
-    public override AccountType AccountType => AccountType.AirSync;
+    public override AccountType AccountType => AccountType.Mail | AccountType.Contact | AccountType.Calendar;
 
     public override void Synchronize(SynchronizationPriority priority)
     {
@@ -358,7 +358,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
     /// <inheritdoc />
     public IFreebusyInfo GetFreebusyInfo(params Uri[] attendees)
     {
-        return new FreebusyInfo();
+        return new RenriVel.Schedule.Freebusy.FreebusyInfo();
     }
 
     /// <inheritdoc />
@@ -403,7 +403,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
                         // synchronization flags. When the server response is skipped, the bit is
                         // cleared, so an earlier pending reply is not sent. Other flag bits are
                         // left untouched.
-                        if (options.Options.HasFlag(ItipProcessingOptions.SkipServerResponse))
+                        if (options.Options.HasFlag(ItipProcessingOptions.DoNotSendReply))
                         {
                             dataObject.SynchronizationFlags &= ~ReplyUploadFlag;
                         }
@@ -513,7 +513,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
 
     /// <inheritdoc />
     public Contact.UnsupportedFields UnsupportedContactFields => Contact.UnsupportedFields.Nickname |
-        Contact.UnsupportedFields.NamePrefix | Contact.UnsupportedFields.NameSuffix |
+        Contact.UnsupportedFields.Prefix | Contact.UnsupportedFields.Suffix |
         Contact.UnsupportedFields.Website | Contact.UnsupportedFields.Spouse |
         Contact.UnsupportedFields.Anniversary | Contact.UnsupportedFields.Hobbies |
         Contact.UnsupportedFields.Children;
