@@ -14,6 +14,8 @@ namespace System.Windows.Automation.Provider
 		public double top;
 		public double width;
 		public double height;
+
+		public static readonly UiaRect Empty;
 	}
 
 	[ComVisible(true)]

@@ -125,7 +125,7 @@ namespace RenriVel.Common.UI.Controls.Automation
                 // The bounds come from the popup helper. With no popup, the rectangle is empty.
                 if (Owner.PopupHelper != null)
                 {
-                    return Utils.ToUiaRect(owner.PopupHelper.Bounds);
+                    return RenriVel.Common.UI.Automation.Utils.ToUiaRect(owner.PopupHelper.Bounds);
                 }
 
                 return UiaRect.Empty;

@@ -97,6 +97,28 @@ namespace RenriVel.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// Whether the drop-down portion is shown.
+		/// </summary>
+		public bool IsDropDownOpen => popupHelper.Visible;
+
+		/// <summary>
+		/// The texts of the items to choose from, or null when the box has no item list.
+		/// </summary>
+		public virtual IEnumerable<string> GetItems() => null;
+
+		/// <summary>
+		/// The index of the selected item, -1 when none (or the box has no item list).
+		/// </summary>
+		public virtual int GetSelectedIndex() => -1;
+
+		/// <summary>
+		/// Selects the item at <paramref name="index"/>; a box without an item list has none to select.
+		/// </summary>
+		public virtual void SetSelectedIndex(int index)
+		{
+		}
+
 		#region Public Properties
 		/// <summary>
 		/// Gets the background color to use.
@@ -633,7 +655,7 @@ namespace RenriVel.UI.Controls
 		/// <summary>
 		/// Shows the drop down portion of the combo box.
 		/// </summary>
-		protected virtual void ShowDropDown()
+		protected internal virtual void ShowDropDown()
 		{
 			if (!CanShowDropDown())
 				return;
@@ -709,7 +731,7 @@ namespace RenriVel.UI.Controls
 		/// Hides the drop down portion of the combo box.
 		/// </summary>
 		/// <param name="closeReason">Drop down window close reason.</param>
-		protected void HideDropDown(ToolStripDropDownCloseReason closeReason)
+		protected internal void HideDropDown(ToolStripDropDownCloseReason closeReason)
 		{
 			buttonPushed = false;
 			popupHelper.Close(closeReason);

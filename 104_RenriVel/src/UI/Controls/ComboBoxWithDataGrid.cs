@@ -119,6 +119,12 @@ namespace RenriVel.Common.UI.Controls
             get { return items; }
             set { items = value; }
         }
+
+        public override IEnumerable<string> GetItems() => Items;
+
+        public override int GetSelectedIndex() => SelectedIndex;
+
+        public override void SetSelectedIndex(int index) => SelectedIndex = index;
         #endregion
 
         public event EventHandler<EventArgs> SelectedIndexChanged;

@@ -147,7 +147,7 @@ namespace RenriVel.UI.Controls
         /// <summary>
         /// Shows the drop-down panel.
         /// </summary>
-        protected override void ShowDropDown()
+        protected internal override void ShowDropDown()
         {
             EnsureDropDownScaled();
             base.ShowDropDown();

@@ -226,7 +226,7 @@ namespace RenriVel.UI.Controls
 
 		#region FolderPopup open & close...
 
-		protected override void ShowDropDown()
+		protected internal override void ShowDropDown()
 		{
 			dropDownDpiScaler.EnsureScaled(SyncDropDownFont);
 			controlFolders.CreateControl();

@@ -1169,6 +1169,15 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// The column under <paramref name="location"/> (header strip included), null when none.
+        /// </summary>
+        public DataGridColumn GetColumn(Point location)
+        {
+            int index = getColumnIndex(location, true);
+            return index < 0 ? null : columns[index];
+        }
+
+        /// <summary>
         /// Display position the dragged column would take if dropped at <paramref name="location"/>.
         /// </summary>
         private int getColumnIndexForColumnReordering(Point location)
