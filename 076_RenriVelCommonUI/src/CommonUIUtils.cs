@@ -439,6 +439,26 @@ namespace RenriVel.Common.UI
         /// True when <paramref name="control"/> (or, with <paramref name="recursive"/>, any
         /// control inside it) takes text input.
         /// </summary>
+        /// <summary>
+        /// Has the window manager round the corners of <paramref name="control"/>'s window (given
+        /// corners, radius and border); true when it did. Stand-in: that is the Windows desktop
+        /// window manager's work, which this host lacks, so it never does and the caller falls back
+        /// to its own window region.
+        /// </summary>
+        public static bool SetRoundedCorners(Control control, int radius, int borderWidth, Color borderColor, Controls.RoundedCornerSides sides)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Has the window manager round the corners of <paramref name="control"/>'s window in
+        /// <paramref name="cornerStyle"/>; true when it did. Stand-in, see the overload above.
+        /// </summary>
+        public static bool SetRoundedCorners(Control control, Controls.RoundedCorners cornerStyle, IColorTheme theme)
+        {
+            return false;
+        }
+
         public static bool ContainsEditableControl(Control control, bool recursive)
         {
             if (control is TextBoxBase { ReadOnly: false } or ComboBox { DropDownStyle: not ComboBoxStyle.DropDownList } or Controls.IInputControl)

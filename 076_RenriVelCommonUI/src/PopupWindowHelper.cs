@@ -553,7 +553,7 @@ namespace RenriVel.Common.UI
                     ("Shadow.SourceFormState", sourceForm?.WindowState.ToString() ?? "null"),
                     ("Shadow.SourceFormBounds", sourceForm?.Bounds.ToString() ?? "null"),
                     ("Shadow.SourceFormRestoreBounds", sourceForm?.RestoreBounds.ToString() ?? "null"));
-                ErrorReporting.SilentErrorReport?.Invoke(exception);
+                RenriVel.Security.Utils.Tracing.SilentErrorReport?.Invoke(exception);
             }
             catch (Exception)
             {
@@ -1031,7 +1031,7 @@ namespace RenriVel.Common.UI
         {
             if (m.Msg == 0x00000021 /*WM_MOUSEACTIVATE*/)
             {
-                m.Result = (int)(CommonUIUtils.ContainsEditableControl(this, true) ? MouseActivateConstants.MA_ACTIVATE : MouseActivateConstants.MA_NOACTIVATE);
+                m.Result = (IntPtr)(int)(CommonUIUtils.ContainsEditableControl(this, true) ? MouseActivateConstants.MA_ACTIVATE : MouseActivateConstants.MA_NOACTIVATE);
             }
             else
             {
@@ -1148,7 +1148,7 @@ namespace RenriVel.Common.UI
             {
                 if (m.Msg == 0x00000021 /*WM_MOUSEACTIVATE*/)
                 {
-                    m.Result = (int)MouseActivateConstants.MA_NOACTIVATE;
+                    m.Result = (IntPtr)(int)MouseActivateConstants.MA_NOACTIVATE;
                 }
                 else
                 {
