@@ -15,4 +15,13 @@ public static class HtmlUtils
 	{
 		return "id" + Guid.NewGuid().ToString("N");
 	}
+
+	/// <summary>
+	/// Keeps runs of spaces in HTML text: every second space of a run becomes &amp;nbsp;, so the
+	/// browser does not fold them into one.
+	/// </summary>
+	public static string ReplaceMultipleSpaces(string html)
+	{
+		return html.Replace("  ", " &nbsp;");
+	}
 }

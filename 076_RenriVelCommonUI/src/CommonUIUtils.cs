@@ -128,7 +128,7 @@ namespace RenriVel.Common.UI
         /// <summary>
         /// The unit the UI fonts are given in.
         /// </summary>
-        public static GraphicsUnit UIFontUnit => GraphicsUnit.Point;
+        public static RenriVel.HtmlOperations.GraphicsUnit UIFontUnit => RenriVel.HtmlOperations.GraphicsUnit.Point;
 
         public static Size Mul(Size size, int factor)
         {

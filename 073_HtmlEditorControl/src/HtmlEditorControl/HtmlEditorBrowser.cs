@@ -548,6 +548,33 @@ namespace HtmlEditorControl
 			WebBrowser.ExecuteJavaScript("document.dispatchEvent(new CustomEvent('" + eventName + "'));");
 		}
 
+		/// <summary>
+		/// A colour as the page reports it (rgb(r, g, b), rgba(r, g, b, a), #hex or a name); empty when
+		/// the text is empty or unreadable.
+		/// </summary>
+		private static Color GetColorFromString(string? value)
+		{
+			if (string.IsNullOrWhiteSpace(value))
+			{
+				return Color.Empty;
+			}
+			value = value!.Trim();
+			try
+			{
+				if (value.StartsWith("rgb", StringComparison.OrdinalIgnoreCase))
+				{
+					string[] parts = value.Substring(value.IndexOf('(') + 1).TrimEnd(')').Split(',');
+					int alpha = parts.Length > 3 ? (int)Math.Round(float.Parse(parts[3].Trim(), CultureInfo.InvariantCulture) * 255) : 255;
+					return Color.FromArgb(alpha, int.Parse(parts[0].Trim()), int.Parse(parts[1].Trim()), int.Parse(parts[2].Trim()));
+				}
+				return CommonPaintUtils.ColorFromHtml(value);
+			}
+			catch (Exception)
+			{
+				return Color.Empty;
+			}
+		}
+
 		public static string HtmlEscapePlain(string str)
 		{
 			return HtmlUtils.ReplaceMultipleSpaces(HtmlConversion.HtmlEscape(str));
@@ -1253,7 +1280,7 @@ namespace HtmlEditorControl
 							// stays readable.
 							if (href.Length > 128)
 							{
-								href = string.Concat(href.AsSpan(0, 128), "…");
+								href = href.Substring(0, 128) + "…";
 							}
 
 							var text = htmleditorcontrol_base.CtrlClickToFollowLink;
@@ -2392,7 +2419,7 @@ fontUnits = '" + (CommonUIUtils.UIFontUnit == GraphicsUnit.Pixel ? "px" : "pt") 
 		public void InsertDateTime()
 		{
 			DateTime dt = DateTime.Now;
-			SetSelectedText(DateTimeUtils.ToLongDateString(dt) + " " + DateTimeUtils.ToLongTimeString(dt));
+			SetSelectedText(RenriVel.Utils.DateTimeUtils.ToLongDateString(dt) + " " + RenriVel.Utils.DateTimeUtils.ToLongTimeString(dt));
 		}
 
 		public void InsertOrEditTable()

@@ -272,6 +272,32 @@ public class CefWebBrowserEx : CefWebBrowser
     }
 
     /// <summary>
+    /// Evaluates several scripts in the page at once; <paramref name="callback"/> gets the reply
+    /// message, whose argument i holds the result of script i.
+    /// </summary>
+    public void EvaluateJavaScript(string[] javaScripts, Action<CefProcessMessage> callback)
+    {
+        string guid = CefMessagesConstants.Guid + Guid.NewGuid().ToString("N");
+
+        lock (evaluationCallbacks)
+        {
+            evaluationCallbacks[guid] = callback;
+        }
+
+        WithMainFrame(frame =>
+        {
+            using var message = CefProcessMessage.Create(CefMessages.EvalJSString);
+            for (int i = 0; i < javaScripts.Length; i++)
+            {
+                message.Arguments.SetString(i, javaScripts[i]);
+            }
+            // The id goes after the scripts, so the results keep the scripts' indexes.
+            message.Arguments.SetString(javaScripts.Length, guid);
+            frame.SendProcessMessage(CefProcessId.Renderer, message);
+        });
+    }
+
+    /// <summary>
     /// Makes a global function <paramref name="name"/> in every page; a call sends FunctionCallback
     /// with the listed properties (dotted paths) of the calling element.
     /// </summary>
@@ -633,7 +659,12 @@ public class CefWebBrowserEx : CefWebBrowser
         {
             case CefMessages.EvalJSString:
             {
+                // The id is the first argument of a single script's reply and the last of several.
                 string guid = message.Arguments.Count > 0 ? message.Arguments.GetString(0) : null;
+                if (guid == null || !guid.StartsWith(CefMessagesConstants.Guid))
+                {
+                    guid = message.Arguments.Count > 0 && message.Arguments.GetValueType(message.Arguments.Count - 1) == CefValueType.String ? message.Arguments.GetString(message.Arguments.Count - 1) : null;
+                }
                 Action<CefProcessMessage> callback = null;
 
                 lock (evaluationCallbacks)
