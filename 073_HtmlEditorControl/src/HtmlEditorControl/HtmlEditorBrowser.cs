@@ -7,7 +7,7 @@ using RenriVel.HtmlConversion;
 using RenriVel.HtmlOperations;
 using RenriVel.UI;
 using RenriVel.Utils;
-using RenriVel.Utils.Text;
+using StringBuilderCache = RenriVel.Utils.Text.StringBuilderCache;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
