@@ -42,6 +42,34 @@ namespace RenriVel.Common.UI
             });
         }
 
+        /// <summary>
+        /// The size the image shows at once turned as its EXIF orientation says (width and height
+        /// swapped for the orientations 5 to 8, which turn it a quarter).
+        /// </summary>
+        public static Size GetImageSizeWithExifRotation(this Image image)
+        {
+            const int ExifOrientationId = 0x0112;
+            if (Array.IndexOf(image.PropertyIdList, ExifOrientationId) >= 0)
+            {
+                byte[]? value = image.GetPropertyItem(ExifOrientationId)?.Value;
+                if (value != null && value.Length > 0 && value[0] >= 5 && value[0] <= 8)
+                {
+                    return new Size(image.Height, image.Width);
+                }
+            }
+            return image.Size;
+        }
+
+        /// <summary>
+        /// Saves the image as a PNG file in the application's temporary folder; returns its path.
+        /// </summary>
+        public static string SaveToTemporaryFile(this Image image)
+        {
+            string fileName = RenriVel.Utils.TemporaryFilesManager.GetTemporaryFileName("image.png", true);
+            image.Save(fileName, ImageFormat.Png);
+            return fileName;
+        }
+
         private static Bitmap CreateShadowBitmap(Size size, int shadowSize, int maxAlpha, Func<int, Region> createRegion)
         {
             Bitmap bitmap = new Bitmap(Math.Max(1, size.Width), Math.Max(1, size.Height), PixelFormat.Format32bppArgb);

@@ -877,6 +877,7 @@ namespace HtmlEditorControl
 		}
 
 		public delegate void StringDelegate(string word);
+		public delegate void MessageDelegate(CefProcessMessage message);
 		public void GetWordAt(Point p, bool moveCaret, bool selectWord, bool preserveSelectionAtPoint, StringDelegate callback)
 		{
 			string javaScript = $@"
@@ -1600,7 +1601,7 @@ namespace HtmlEditorControl
 				StreamReader tableStreamReader = new StreamReader(asembly.GetManifestResourceStream("HtmlEditorControl.HtmlEditorBrowser_table.js"));
 				StreamReader mainStreamReader = new StreamReader(asembly.GetManifestResourceStream("HtmlEditorControl.HtmlEditorBrowser_main.js"));
 				StreamReader imageStreamReader = new StreamReader(asembly.GetManifestResourceStream("HtmlEditorControl.HtmlEditorBrowser_image.js"));
-				StreamReader sharedStreamReader = new StreamReader(typeof(WebBrowserJsUtils).Assembly.GetManifestResourceStream("RenriVel.SharedJS.HtmlEditor_shared.js"));
+				StreamReader sharedStreamReader = new StreamReader(typeof(RenriVel.SharedJS.JSSnippets).Assembly.GetManifestResourceStream("RenriVel.SharedJS.HtmlEditor_shared.js"));
 
 				// The order of injection matters if later scripts use functions from earlier ones;
 				// the settings script below assumes all four are present.
