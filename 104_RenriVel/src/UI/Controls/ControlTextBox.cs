@@ -944,6 +944,61 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         }
 
         /// <summary>
+        /// Absolute character index where the selection begins (the lesser of its two ends).
+        /// </summary>
+        [Browsable(false)]
+        public int SelectionStart => System.Math.Min(getAbsoluteCharIndexFromTextPosition(selStart), getAbsoluteCharIndexFromTextPosition(selEnd));
+
+        /// <summary>
+        /// Absolute character index where the selection ends (the greater of its two ends).
+        /// </summary>
+        [Browsable(false)]
+        public int SelectionEnd => System.Math.Max(getAbsoluteCharIndexFromTextPosition(selStart), getAbsoluteCharIndexFromTextPosition(selEnd));
+
+        /// <summary>
+        /// Selects the text from absolute character index <paramref name="start"/> to <paramref name="end"/>.
+        /// </summary>
+        public void SetSelection(int start, int end)
+        {
+            setSelection(getTextPositionFromAbsoluteCharIndex(start), getTextPositionFromAbsoluteCharIndex(end));
+        }
+
+        private TextSelectionManager selectionManager;
+
+        /// <summary>
+        /// Moves text positions the way the arrow keys move the caret.
+        /// </summary>
+        internal TextSelectionManager SelectionManager => selectionManager ??= new TextSelectionManager(this);
+
+        /// <summary>
+        /// Steps a text position one character, or with Ctrl one word, to the left or right, as the
+        /// arrow keys move the caret (for UI Automation's text ranges).
+        /// </summary>
+        internal sealed class TextSelectionManager
+        {
+            private readonly ControlTextBox owner;
+
+            public TextSelectionManager(ControlTextBox owner)
+            {
+                this.owner = owner;
+            }
+
+            public TextPosition GetSelectionPivotLeft(bool extendSelection, bool wholeWord, TextPosition position)
+            {
+                return wholeWord
+                    ? owner.findDelimiterOnLeft(position)
+                    : owner.getTextPositionFromAbsoluteCharIndex(System.Math.Max(0, owner.getAbsoluteCharIndexFromTextPosition(position) - 1));
+            }
+
+            public TextPosition GetSelectionPivotRight(bool extendSelection, bool wholeWord, TextPosition position)
+            {
+                return wholeWord
+                    ? owner.findDelimiterOnRight(position)
+                    : owner.getTextPositionFromAbsoluteCharIndex(System.Math.Min(owner.Text.Length, owner.getAbsoluteCharIndexFromTextPosition(position) + 1));
+            }
+        }
+
+        /// <summary>
         /// Selects all text in the edit box.
         /// </summary>
         public void SelectAll()
@@ -3456,7 +3511,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// a text block and its relative character index (position).
         /// </summary>
         /// <param name="charIndex">The character index (position) to search for.</param>
-        protected TextPosition getTextPositionFromAbsoluteCharIndex(int charIndex)
+        protected internal TextPosition getTextPositionFromAbsoluteCharIndex(int charIndex)
         {
             return getTextPositionFromAbsoluteCharIndex(charIndex, false);
         }
@@ -3494,7 +3549,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         /// <param name="textPos">Text position which indexof is to be retrived.</param>
         /// <returns>Absolute char index for given text position.</returns>
-        protected int getAbsoluteCharIndexFromTextPosition(TextPosition textPos)
+        protected internal int getAbsoluteCharIndexFromTextPosition(TextPosition textPos)
         {
             int pos = 0;
             foreach(TextBlock block in textBlocks)
@@ -4364,7 +4419,12 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             return false;
         }
 
-        protected TextPosition findDelimiterOnLeft()
+        protected TextPosition findDelimiterOnLeft() => findDelimiterOnLeft(selEnd);
+
+        /// <summary>
+        /// The Ctrl+Left stop before <paramref name="selEnd"/>.
+        /// </summary>
+        protected TextPosition findDelimiterOnLeft(TextPosition selEnd)
         {
             bool moveMade = false;
             bool spaceChars = false;
@@ -4456,7 +4516,12 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             return foundPos;
         }
 
-        protected TextPosition findDelimiterOnRight()
+        protected TextPosition findDelimiterOnRight() => findDelimiterOnRight(selEnd);
+
+        /// <summary>
+        /// The Ctrl+Right stop after <paramref name="selEnd"/>.
+        /// </summary>
+        protected TextPosition findDelimiterOnRight(TextPosition selEnd)
         {
             bool moveMade = false;
             bool spaceChars = false;
