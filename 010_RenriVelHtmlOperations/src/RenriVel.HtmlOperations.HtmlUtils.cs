@@ -24,4 +24,20 @@ public static class HtmlUtils
 	{
 		return html.Replace("  ", " &nbsp;");
 	}
+
+	/// <summary>
+	/// The HTML laid out for reading (an element a line, indented by nesting), as the source editor
+	/// shows it.
+	/// </summary>
+	public static string FormatHtml(string html)
+	{
+		var document = new AngleSharp.Html.Parser.HtmlParser().ParseDocument("<body>" + html + "</body>");
+		var formatter = new AngleSharp.Html.PrettyMarkupFormatter();
+		var builder = new System.Text.StringBuilder();
+		foreach (var node in document.Body!.ChildNodes)
+		{
+			builder.Append(AngleSharp.FormatExtensions.ToHtml(node, formatter));
+		}
+		return builder.ToString().Trim();
+	}
 }
