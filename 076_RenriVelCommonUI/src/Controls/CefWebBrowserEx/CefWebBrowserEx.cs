@@ -231,6 +231,13 @@ public class CefWebBrowserEx : CefWebBrowser
     }
 
     /// <summary>
+    /// Whether a drag that the page started (CEF's drag start, which runs the drag from this control)
+    /// is in progress. The CEF host here starts no drags, so it stays false.
+    /// </summary>
+    [Browsable(false)]
+    protected bool IsDragging { get; set; }
+
+    /// <summary>
     /// The native window of the browser; zero while there is none.
     /// </summary>
     [Browsable(false)]
