@@ -7,7 +7,7 @@ using RenriVel.HtmlConversion;
 using RenriVel.HtmlOperations;
 using RenriVel.UI;
 using RenriVel.Utils;
-using RenriVel.Utils.Text;
+using StringBuilderCache = RenriVel.Utils.Text.StringBuilderCache;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -548,6 +548,33 @@ namespace HtmlEditorControl
 			WebBrowser.ExecuteJavaScript("document.dispatchEvent(new CustomEvent('" + eventName + "'));");
 		}
 
+		/// <summary>
+		/// A colour as the page reports it (rgb(r, g, b), rgba(r, g, b, a), #hex or a name); empty when
+		/// the text is empty or unreadable.
+		/// </summary>
+		private static Color GetColorFromString(string? value)
+		{
+			if (string.IsNullOrWhiteSpace(value))
+			{
+				return Color.Empty;
+			}
+			value = value!.Trim();
+			try
+			{
+				if (value.StartsWith("rgb", StringComparison.OrdinalIgnoreCase))
+				{
+					string[] parts = value.Substring(value.IndexOf('(') + 1).TrimEnd(')').Split(',');
+					int alpha = parts.Length > 3 ? (int)Math.Round(float.Parse(parts[3].Trim(), CultureInfo.InvariantCulture) * 255) : 255;
+					return Color.FromArgb(alpha, int.Parse(parts[0].Trim()), int.Parse(parts[1].Trim()), int.Parse(parts[2].Trim()));
+				}
+				return CommonPaintUtils.ColorFromHtml(value);
+			}
+			catch (Exception)
+			{
+				return Color.Empty;
+			}
+		}
+
 		public static string HtmlEscapePlain(string str)
 		{
 			return HtmlUtils.ReplaceMultipleSpaces(HtmlConversion.HtmlEscape(str));
@@ -850,6 +877,7 @@ namespace HtmlEditorControl
 		}
 
 		public delegate void StringDelegate(string word);
+		public delegate void MessageDelegate(CefProcessMessage message);
 		public void GetWordAt(Point p, bool moveCaret, bool selectWord, bool preserveSelectionAtPoint, StringDelegate callback)
 		{
 			string javaScript = $@"
@@ -1253,7 +1281,7 @@ namespace HtmlEditorControl
 							// stays readable.
 							if (href.Length > 128)
 							{
-								href = string.Concat(href.AsSpan(0, 128), "…");
+								href = href.Substring(0, 128) + "…";
 							}
 
 							var text = htmleditorcontrol_base.CtrlClickToFollowLink;
@@ -1573,7 +1601,7 @@ namespace HtmlEditorControl
 				StreamReader tableStreamReader = new StreamReader(asembly.GetManifestResourceStream("HtmlEditorControl.HtmlEditorBrowser_table.js"));
 				StreamReader mainStreamReader = new StreamReader(asembly.GetManifestResourceStream("HtmlEditorControl.HtmlEditorBrowser_main.js"));
 				StreamReader imageStreamReader = new StreamReader(asembly.GetManifestResourceStream("HtmlEditorControl.HtmlEditorBrowser_image.js"));
-				StreamReader sharedStreamReader = new StreamReader(typeof(WebBrowserJsUtils).Assembly.GetManifestResourceStream("RenriVel.SharedJS.HtmlEditor_shared.js"));
+				StreamReader sharedStreamReader = new StreamReader(typeof(RenriVel.SharedJS.JSSnippets).Assembly.GetManifestResourceStream("RenriVel.SharedJS.HtmlEditor_shared.js"));
 
 				// The order of injection matters if later scripts use functions from earlier ones;
 				// the settings script below assumes all four are present.
@@ -2392,7 +2420,7 @@ fontUnits = '" + (CommonUIUtils.UIFontUnit == GraphicsUnit.Pixel ? "px" : "pt") 
 		public void InsertDateTime()
 		{
 			DateTime dt = DateTime.Now;
-			SetSelectedText(DateTimeUtils.ToLongDateString(dt) + " " + DateTimeUtils.ToLongTimeString(dt));
+			SetSelectedText(RenriVel.Utils.DateTimeUtils.ToLongDateString(dt) + " " + RenriVel.Utils.DateTimeUtils.ToLongTimeString(dt));
 		}
 
 		public void InsertOrEditTable()
