@@ -8,6 +8,7 @@ namespace RenriVel.Commands
         Foreground,
         ForegroundLow,
         Normal,
+        AfterNormal,
         Background
     }
 }

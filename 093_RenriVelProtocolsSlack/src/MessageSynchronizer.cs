@@ -46,7 +46,7 @@ class MessageSynchronizer
         var imContact = channel.GetContactIM();
         // Mpim and huddle contacts are not synced here; GetMessages reads Mpim history through
         // SpecificUin instead.
-        if (imContact.ContactType == IMContactType.Mpim || imContact.ContactType == IMContactType.Huddle)
+        if (imContact.ContactType == IMContactType.Multichat || imContact.ContactType == IMContactType.Huddle)
             return Enumerable.Empty<IIMMessage>();
 
         if (imContact.LastMessage != null)
@@ -72,8 +72,8 @@ class MessageSynchronizer
     internal async Task<ChatPage> GetMessages(ContactIM user, string? oldest, string? latest, string? cursor, int? pageSize, CancellationToken cancellationToken)
     {
         // Mpim history and contact lookup use SpecificUin; every other type uses Uin.
-        var uin = user.ContactType == IMContactType.Mpim ? user.SpecificUin : user.Uin;
-        var result = await ChatClient.GetCommunicationHistoryAsync(uin, latest, oldest, inclusive: true, new PageInfo(cursor, pageSize ?? 20), true, cancellationToken).ConfigureAwait(false);
+        var uin = user.ContactType == IMContactType.Multichat ? user.SpecificUin : user.Uin;
+        var result = await ChatClient.GetCommunicationHistoryAsync(uin, latest, oldest, true, new PageInfo(cursor, pageSize ?? 20), true, cancellationToken).ConfigureAwait(false);
         cursor = result.response_metadata?.next_cursor;
 
         var contact = ContactsFolder.ContactItems.FindItemByUniqueId(uin);
@@ -187,7 +187,7 @@ class MessageSynchronizer
             flags |= IMFlags.Attachments;
         if (item.is_starred)
             flags |= IMFlags.Starred;
-        if (item.is_locked)
+        if (item.is_locked == true)
             flags |= IMFlags.Locked;
         if (isSystemMessage)
             flags |= IMFlags.System;
@@ -216,26 +216,26 @@ class MessageSynchronizer
 
         var message = isSystemMessage ? textFormatter.GetSystemMessageText(item) : textFormatter.FormatText(item);
 
-        // default to Unknown unless the server reports a subscription
-        var subscription = item.subscribed.GetValueOrDefault() ? ChatNotificationsType.Yes : ChatNotificationsType.Unknown;
+        // default to Default unless the server reports a subscription
+        var subscription = item.subscribed.GetValueOrDefault() ? ChatNotificationsType.All : ChatNotificationsType.Default;
         var users = item.reply_users ?? [];
 
         // if we are mentioned, are the author or replied, we subscribe to this thread
         if (flags.HasFlag(IMFlags.SeenMention) || item.user == Account.UserUin || users.Contains(Account.UserUin))
-            subscription = ChatNotificationsType.Yes;
+            subscription = ChatNotificationsType.All;
 
         // Thread details are only attached to a thread root; for a message with no thread_ts both
         // sides are null, so it also gets ThreadInfo with zero or default reply values.
         ThreadInfo? threadInfo = item.thread_ts == item.ts ? new ThreadInfo(
-            LocalId: 0,
-            ItemId: 0,
+            Oid: 0,
+            ParentId: 0,
             Subscription: subscription,
-            ReplyCount: item.reply_count,
-            ReplyUsersCount: item.reply_users_count,
+            ReplyCount: item.reply_count ?? 0,
+            ReplyUsersCount: item.reply_users_count ?? 0,
             ReplyUsers: item.reply_users ?? [],
             LastReply: item.latest_reply?.Date ?? DateTime.MinValue,
             LastRead: item.last_read?.Date ?? DateTime.MinValue,
-            Ignored: null
+            LastMessage: null
             ) : null;
 
         return new IMMessageComposer(channel.DataObject.Oid, contactItem, channel, IMType.Slack, contactItem.DataObject.UniqueId,
@@ -400,7 +400,7 @@ class MessageSynchronizer
         {
             // The preview stream is disposed right after this returns, so the attachment must have
             // consumed it by then.
-            return AttachmentComposer.CreateWebReferenceWithPreview(file.name!, file.name!, file.url_private_download, previewImage: thumb, mimeType: file.mimetype);
+            return AttachmentComposer.CreateWebReferenceWithPreview(file.name!, file.name!, file.url_private_download, thumb, file.mimetype);
         }
         finally
         {
@@ -628,9 +628,9 @@ class MessageSynchronizer
         return new ChatPage(
             (await Task.WhenAll(preload).ConfigureAwait(false)).OfType<IIMMessage>(),
             response.messages.paging.next_cursor,
-            last: null,
-            first: null,
-            hasMore: !string.IsNullOrEmpty(response.messages.paging.next_cursor)
+            latestMessage: null,
+            oldestMessage: null,
+            hasMorePages: !string.IsNullOrEmpty(response.messages.paging.next_cursor)
             );
     }
 
@@ -764,8 +764,8 @@ class MessageSynchronizer
     internal Task UpdateThreadSubscriptions(ThreadSubscriptionEvent evt, CancellationToken cancellationToken)
     {
         // update thread item
-        var subscription = evt.type == "thread_subscribed" ? ChatNotificationsType.Yes : ChatNotificationsType.Unknown;
-        var threadRoot = ChatFolder.ChatMessageItems.FindItemByUniqueId(evt.subscription.thread_ts, false);
+        var subscription = evt.type == "thread_subscribed" ? ChatNotificationsType.All : ChatNotificationsType.Default;
+        var threadRoot = ChatFolder.ChatMessageItems.FindItemByUniqueId(evt.subscription.thread_ts.ToString(), false);
         if (threadRoot != null)
         {
             // A root without thread details gets new ones holding only the subscription, with

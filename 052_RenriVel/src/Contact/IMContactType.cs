@@ -26,6 +26,11 @@ namespace RenriVel.Contact
 		/// </summary>
 		Space = 0x100,
 
+		/// <summary>
+		/// A Slack huddle conversation.
+		/// </summary>
+		Huddle = 0x200,
+
 		// The names the protocols use for the values above.
 		Person = Chat,
 		Group = Multichat,

@@ -186,10 +186,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackCommunicationHistory
 	{
-		public class Rootobject
+		public class Rootobject : SlackRootWithPage
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public Message[] messages { get; set; }
@@ -241,7 +239,7 @@ namespace RenriVel.Protocols.Slack.Client
 	
 			public string delete_original { get; set; }
 	
-			public string subscribed { get; set; }
+			public bool? subscribed { get; set; }
 	
 			public string username { get; set; }
 			
@@ -262,6 +260,12 @@ namespace RenriVel.Protocols.Slack.Client
 			public int? reply_users_count { get; set; }
 	
 			public Timestamp? latest_reply { get; set; }
+
+			public Timestamp? last_read { get; set; }
+
+			public string channel { get; set; }
+
+			public bool is_starred { get; set; }
 	
 			public string[] reply_users { get; set; }
 	
@@ -280,9 +284,13 @@ namespace RenriVel.Protocols.Slack.Client
 		{
 			public string id { get; set; }
 	
-			public int created { get; set; }
+			public Timestamp created { get; set; }
 	
-			public int timestamp { get; set; }
+			public Timestamp timestamp { get; set; }
+
+			public string file_access { get; set; }
+
+			public string[] channels { get; set; }
 			
 			public string name { get; set; }
 	
@@ -691,6 +699,10 @@ namespace RenriVel.Protocols.Slack.Client
 			public bool ok { get; set; }
 	
 			public string requestId { get; set; }
+
+			public Mention[] mentions { get; set; }
+
+			public bool has_more { get; set; }
 	
 			/// <summary>
 			/// items and item are filled independently, each from its own key. Either can be null
@@ -708,6 +720,10 @@ namespace RenriVel.Protocols.Slack.Client
 			public string type { get; set; }
 	
 			public MentionItem item { get; set; }
+
+			public SlackCommunicationHistory.Message message { get; set; }
+
+			public string channel { get; set; }
 	
 			public Timestamp date_create { get; set; }
 	
@@ -731,6 +747,8 @@ namespace RenriVel.Protocols.Slack.Client
 			public SlackCommunicationHistory.Message message { get; set; }
 	
 			public string channel_id { get; set; }
+
+			public string channel { get; set; }
 		}
 	}
 
@@ -830,7 +848,32 @@ namespace RenriVel.Protocols.Slack.Client
 	
 			public Timestamp ts { get; set; }
 
-			public string channel { get; set; }
+			public Channel channel { get; set; }
+
+			public string permalink { get; set; }
+
+			public SlackCommunicationHistory.Attachment[] attachments { get; set; }
+
+			public SlackCommunicationHistory.Block[] blocks { get; set; }
+
+			public string team { get; set; }
+
+			public string text { get; set; }
+
+			public string user { get; set; }
+
+			public string username { get; set; }
+
+			public SlackCommunicationHistory.File[] files { get; set; }
+
+			public bool no_reactions { get; set; }
+		}
+
+		public class Channel
+		{
+			public string id { get; set; }
+
+			public string name { get; set; }
 		}
 		
 		/// <summary>
@@ -861,6 +904,8 @@ namespace RenriVel.Protocols.Slack.Client
 			public string page { get; set; }
 	
 			public string pages { get; set; }
+
+			public string next_cursor { get; set; }
 		}
 	}
 
@@ -882,10 +927,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackStars
 	{
-		public class Rootobject
+		public class Rootobject : SlackRootWithPage
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public Star[] items { get; set; }
@@ -907,10 +950,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackThreadHistory
 	{
-		public class Rootobject
+		public class Rootobject : SlackRootWithPage
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public  SlackCommunicationHistory.Message[] messages { get; set; }
@@ -1109,7 +1150,7 @@ namespace RenriVel.Protocols.Slack.Client
 	/// Only type and team_domain are bound. Every other member of an event is skipped when read
 	/// into this shape.
 	/// </summary>
-	public class SlackEvent
+	public class SlackEvent : SlackJson
 	{
 		public string type { get; set; }
 
@@ -1328,24 +1369,23 @@ namespace RenriVel.Protocols.Slack.Client
 		public DndStatus dnd_status { get; set; }
 	}
 
-	public class SlackMessageEvent
+	public class SlackMessageEvent : SlackEvent
 	{
 		public int subhidden { get; set; }
 
 		public string subtype { get; set; }
 
-		public int hidden { get; set; }
+		public bool hidden { get; set; }
 
 		public string source_team { get; set; }
 
-		/// <summary>
-		/// The nested "message" object binds to this same shape, so it can nest again. The
-		/// serializer's default maximum depth of 64 bounds how deep that goes before reading
-		/// throws.
-		/// </summary>
-		public SlackMessageEvent message { get; set; }
+		public SlackCommunicationHistory.Message message { get; set; }
 
-		public string previous_message { get; set; }
+		public SlackCommunicationHistory.Message previous_message { get; set; }
+
+		public string ts { get; set; }
+
+		public string deleted_ts { get; set; }
 
 		public string upload { get; set; }
 
@@ -1382,7 +1422,7 @@ namespace RenriVel.Protocols.Slack.Client
 	{
 		public string name { get; set; }
 
-		public string value { get; set; }
+		public object value { get; set; }
 	}
 
 	public class SlackStarAddedEvent
@@ -1422,7 +1462,7 @@ namespace RenriVel.Protocols.Slack.Client
 		}
 	}
 
-	public class SlackTypingEvent
+	public class SlackTypingEvent : SlackEvent
 	{
 		public string channel { get; set; }
 
@@ -1438,13 +1478,18 @@ namespace RenriVel.Protocols.Slack.Client
 		public SlackUser.Member user { get; set; }
 	}
 
-	public class ThreadSubscriptionEvent
+	public class ThreadSubscriptionEvent : SlackEvent
 	{
-		public Timestamp date_read { get; set; }
+		public ThreadSubscription subscription { get; set; }
 
-		public string channel { get; set; }
+		public class ThreadSubscription
+		{
+			public Timestamp date_read { get; set; }
 
-		public Timestamp thread_ts { get; set; }
+			public string channel { get; set; }
+
+			public Timestamp thread_ts { get; set; }
+		}
 	}
 
 	public class UpdateThreadEvent
@@ -1452,6 +1497,8 @@ namespace RenriVel.Protocols.Slack.Client
 		public string type { get; set; }
 
 		public int unread_replies { get; set; }
+
+		public Dictionary<string, int> unread_count_by_channel { get; set; }
 
 		public string channel { get; set; }
 

@@ -329,7 +329,7 @@ namespace RenriVel.Protocols.Slack.Client
         }
 
         public async Task<Stream> GetContentStreamAsync(string url, CancellationToken cancellationToken,
-            Action<long, int> onProgressChaged)
+            Action<long, int>? onProgressChaged = null)
         {
             // ResponseHeadersRead returns once the headers are in, so the body streams on demand
             // instead of being buffered in memory.
@@ -527,7 +527,7 @@ namespace RenriVel.Protocols.Slack.Client
             var parameters = new Dictionary<string, string>
             {
                 { "text", note },
-                { "time", ((int)time.TotalSeconds).ToString() }
+                { "time", ((int)time.TimeSpan.TotalSeconds).ToString() }
             };
             return ExecuteRequest("reminders.add",
                 SlackJsonSourceGenerationContext.Default.EmptyResponse, cancellationToken, parameters,
