@@ -848,7 +848,7 @@ namespace RenriVel.Protocols.Slack.Client
 	
 			public Timestamp ts { get; set; }
 
-			public Channel channel { get; set; }
+			public MatchChannel channel { get; set; }
 
 			public string permalink { get; set; }
 
@@ -869,7 +869,7 @@ namespace RenriVel.Protocols.Slack.Client
 			public bool no_reactions { get; set; }
 		}
 
-		public class Channel
+		public class MatchChannel
 		{
 			public string id { get; set; }
 
