@@ -808,7 +808,7 @@ class MessageSynchronizer
 
     public Task ProcessReactionChanged(ReactionChange reaction, CancellationToken cancellationToken)
     {
-        var item = ChatFolder.ChatMessageItems.FindItemByUniqueId(reaction.item.ts, loadFullItem: false);
+        var item = ChatFolder.ChatMessageItems.FindItemByUniqueId(reaction.item.ts.ToString(), loadFullItem: false);
         if (item != null)
         {
             var user = ContactsFolder.ContactItems.FindItemByUniqueId(reaction.user);
