@@ -26,5 +26,9 @@ namespace RenriVel.Contact
 		/// </summary>
 		Space = 0x100,
 
+		/// <summary>
+		/// A Slack huddle conversation.
+		/// </summary>
+		Huddle = 0x200,
 	}
 }
