@@ -53,6 +53,7 @@ namespace RenriVel.Mapi.Base
         OtherAddressPostOfficeBox = 0x3A64,
         UserX509Certificate = 0x3A70,
         ActiveDirectoryX509Certificate = 0x8C6A,
+        ContactLinkEntry = 0x8585,
         NonTransmittableProperties = 0x6600,
         RtfCompressed = 0x1009,
         Html = 0x1013,

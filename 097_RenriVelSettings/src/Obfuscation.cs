@@ -5,11 +5,14 @@ namespace RenriVel.Settings
 {
     public static class Obfuscation
     {
+        /// <summary>The established key of the one-argument methods, used when no password is given.</summary>
+        public const string DefaultPassword = "RenriVel";
+
         public static string ObfuscateString(string originalString) => 
-            Convert.ToBase64String(XORArray(Encoding.UTF8.GetBytes(originalString), "RenriVel"));
+            Convert.ToBase64String(XORArray(Encoding.UTF8.GetBytes(originalString), DefaultPassword));
         
         public static string DeobfuscateString(string originalString) =>
-            Encoding.UTF8.GetString(XORArray(Convert.FromBase64String(originalString), "RenriVel"));
+            Encoding.UTF8.GetString(XORArray(Convert.FromBase64String(originalString), DefaultPassword));
 
         public static string ObfuscateString(string originalString, string pass) =>
             Convert.ToBase64String(XORArray(Encoding.UTF8.GetBytes(originalString), pass));

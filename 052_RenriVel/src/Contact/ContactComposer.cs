@@ -411,7 +411,7 @@ public sealed class ContactComposer : IContact, RenriVel.Attachments.IAttachment
     set => avatarHash = value;
   }
 
-  public static string UnnamedContactCaption => RenriVel.Contact.Resources.Contact.NoName;
+  public static string UnnamedContactCaption => RenriVel.Resources.Contact_base.NoName;
 
   /// <summary>
   /// Takes the first non-blank of display name, file-as name and organization, trimmed. Returns

@@ -1511,7 +1511,7 @@ namespace RenriVel.Contact {
             card.Properties.RemoveAll("ATTACH");
             foreach (Attachments.IAttachment att in attachments) {
                 VObject.Property attachmentProperty;
-                if (att.AttachmentType == Attachments.AttachmentType.Attachment) {
+                if (att.AttachmentType == Attachments.AttachmentType.Local) {
                     if (version.Major == 4) {
                         using (var reader = new StreamReader(new Streams.Base64EncodeStream(att.ContentStream))) {
                             var sb = Utils.Text.StringBuilderCache.Acquire(16);

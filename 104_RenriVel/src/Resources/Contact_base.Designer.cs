@@ -44,6 +44,9 @@ namespace RenriVel.Resources {
             }
         }
         
+        /// <summary>The caption of a contact with no name (no .resx in the first commit: plain text).</summary>
+        internal static string NoName => "(No name)";
+        
         internal static string Role {
             get {
                 return ResourceManager.GetString("Role", resourceCulture);

@@ -317,7 +317,7 @@ namespace RenriVel.Importers.Mapi
 			// PR_ADDRTYPE or forced by PR_SMTP_ADDRESS, whichever comes later in the record wins.
 			if( object.Equals((object)addrtype, "SMTP" ) && smtp != null)
 				{
-				contact.Emails.Add(new ContactEmail((MailAddress)smtp, "EMAIL_1", "", 1));
+				contact.Emails.Add(new ContactEmail(MailAddress.CreateFromValid(null, smtp), "EMAIL_1", "", 1));
 				}
 
 			// An address block is added only when at least one of its six parts was present;

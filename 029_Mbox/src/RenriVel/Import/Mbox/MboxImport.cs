@@ -9,6 +9,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;
 using RenriVel.Streams;
+using MailFlags = RenriVel.Storage.MailFlags;
 
 /// <summary>
 /// Provides a class that allows mailbox files to be imported.

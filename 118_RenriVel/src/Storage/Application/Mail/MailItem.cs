@@ -57,6 +57,12 @@ namespace RenriVel.Storage.Application.Mail
 		{
 		}
 
+		/// <summary>A new imported message not bound to an account, received at receivedDate.</summary>
+		public MailItem(IMail mail, DateTime receivedDate)
+			: this(mail, (string)null, receivedDate)
+		{
+		}
+
 		/// <summary>
 		/// A new message from a mail; a stored message is copied with its account, dates, state and
 		/// categories, to be stored again (in another folder or store).
