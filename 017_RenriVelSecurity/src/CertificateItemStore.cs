@@ -7,13 +7,11 @@ using RenriVel.Storage.Certificate.Query;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Resources;
-using RenriVel.Storage.Certificate.Data.CertificateFolder;
 using RenriVel.Utils;
-using RenriVel.Storage.Streams;
-using RenriVel.Storage.Utils;
 using System.Runtime.CompilerServices;
 using RenriVel.Storage;
 using RenriVel.Collections;
+using CertificateObjectFlags = RenriVel.Storage.Certificate.CertificateObjectFlags;
 
 namespace RenriVel.Security
 {
@@ -126,7 +124,7 @@ namespace RenriVel.Security
         }
         public static readonly QueryCondition QueryPersonalCertificates = new CertificateFlagsQuery(CertificateObjectFlags.HasPrivateKey);
         public static readonly QueryCondition QueryOtherCertificates = new NotQuery(new CertificateFlagsQuery(CertificateObjectFlags.HasPrivateKey));
-        public static readonly QueryCondition QueryPgpCertificates = new CertificateFlagsQuery(CertificateObjectFlags.Pgp);
+        public static readonly QueryCondition QueryPgpCertificates = new CertificateFlagsQuery(CertificateObjectFlags.IsPGPCertificate);
         /// <summary>
         /// S/MIME is defined as "not PGP", so any item without the PGP flag counts as S/MIME.
         /// </summary>
@@ -197,7 +195,7 @@ namespace RenriVel.Security
 
             // Only the first item returned by the repository is used; if none comes back, the item
             // stays unbound.
-            foreach (var added in repository.Add(item.dataObject))
+            foreach (var added in repository.Add(new[] { item.dataObject }))
             {
                 item.repository = repository;
                 item.dataObject = added;
@@ -212,7 +210,7 @@ namespace RenriVel.Security
         {
             using (staticLock.EnterScope())
             {
-                repository.Remove(item.dataObject);
+                repository.Remove(new[] { item.dataObject });
             }
 
             return true;

@@ -153,7 +153,7 @@ namespace RenriVel.Security
         /// <summary>
         /// Unlike AllCertificates, this goes through the store's query path with no filter.
         /// </summary>
-        public IEnumerable<Certificate> LocalCertificates => certificateItemStore.Find();
+        public IEnumerable<Certificate> LocalCertificates => certificateItemStore.Find(null);
 
         public IEnumerable<Certificate> PersonalCertificates =>
             certificateItemStore.Find(CertificateItemStore.QueryPersonalCertificates);
