@@ -119,9 +119,9 @@ public class MailAppAccountData
 					accountData.Id = reader.GetString(1);
 					accountData.AccountName = reader.IsDBNull(2) ? string.Empty : reader.GetString(2);
 					accountData.UserName = reader.IsDBNull(3) ? string.Empty : reader.GetString(3);
-					// Only the exact value "parent" maps to CreatedBySystem; a NULL or any other
-					// value, including a different case, gives CreatedBySecurity.
-					accountData.CredentialsModel = reader.IsDBNull(4) || reader.GetString(4) != "parent" ? CredentialsModelTypes.CreatedBySecurity : CredentialsModelTypes.CreatedBySystem;
+					// Only the exact value "parent" maps to UseBindingAccount (the parent's credentials);
+					// a NULL or any other value, including a different case, gives UseAccountDefaults.
+					accountData.CredentialsModel = reader.IsDBNull(4) || reader.GetString(4) != "parent" ? CredentialsModelTypes.UseAccountDefaults : CredentialsModelTypes.UseBindingAccount;
 				}
 			}
 		}

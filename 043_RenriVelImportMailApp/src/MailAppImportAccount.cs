@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using RenriVel.Accounts;
+using RenriVel.Accounts.Mail;
 using RenriVel.Protocols.AirSync;
 using RenriVel.Protocols.CalDav;
 using RenriVel.Protocols.Exchange;
@@ -54,13 +55,13 @@ namespace RenriVel.Import.MailApp
             {
                 emailAddress = AccountData.UserName;
             }
-            var compoundAccount = new BindingAccountConfiguration(AccountData.AccountName, AccountData.UserDisplayName, emailAddress, AuthenticationSource.System,
-                new CredentialsConfiguration(SecretType.UserName, AccountData.UserName, Sensitive.None), true, ConfigurationFlags.None);
+            var compoundAccount = new MailAccountConfiguration(AccountData.AccountName, AccountData.UserDisplayName, emailAddress, AuthenticationSource.Stored,
+                new CredentialsConfiguration(SecretType.None, AccountData.UserName, Sensitive.None, false), true, true, 0);
             var accounts = new List<MailAppAccountData>();
             accounts.AddRange(AccountData.SubaccountsData);
             // A compound account is only a container; only its sub-accounts become server
             // configurations. Any other type also configures itself.
-            if (AccountData.AccountType != MailAppAccountType.Compound)
+            if (AccountData.AccountType != MailAppAccountType.Unknown)
             {
                 accounts.Add(AccountData);
             }
@@ -173,8 +174,8 @@ namespace RenriVel.Import.MailApp
                     port = accountData.Port.Value;
                 }
             }
-            return new Pop3AccountConfiguration(accountData.AccountName, new CredentialsConfiguration(SecretType.UserName, accountData.UserName, Sensitive.None), true, ConfigurationFlags.None, accountData.ServerName ?? string.Empty, port, tls,
-                accountData.CredentialsModel, true, FetchFlags.Default, true, new NotificationSettingCollection());
+            return new Pop3AccountConfiguration(accountData.AccountName, new CredentialsConfiguration(SecretType.None, accountData.UserName, Sensitive.None, false), true, 0, accountData.ServerName ?? string.Empty, port, tls,
+                accountData.CredentialsModel, true, 7, true, new NotificationSettingCollection());
         }
 
         private static IBindableAccountConfiguration CreateImapAccount(MailAppAccountData accountData, MailAppAccountData parent)
@@ -192,13 +193,13 @@ namespace RenriVel.Import.MailApp
             {
                 tls = TlsType.UseTlsOnSpecialPort;
             }
-            return new ImapAccountConfiguration(accountData.AccountName ?? parent.AccountName, new CredentialsConfiguration(SecretType.UserName, accountData.UserName ?? parent.UserName, Sensitive.None), true, ConfigurationFlags.None, accountData.ServerName ?? parent.ServerName ?? string.Empty, port, tls,
+            return new ImapAccountConfiguration(accountData.AccountName ?? parent.AccountName, new CredentialsConfiguration(SecretType.None, accountData.UserName ?? parent.UserName, Sensitive.None, false), true, 0, accountData.ServerName ?? parent.ServerName ?? string.Empty, port, tls,
                 accountData.CredentialsModel, new NotificationSettingCollection());
         }
 
         private static IBindableAccountConfiguration CreateCalDAVAccount(MailAppAccountData accountData)
         {
-            return new CalDavAccountConfiguration(accountData.AccountName, new CredentialsConfiguration(SecretType.UserName, accountData.UserName, Sensitive.None), true, accountData.ServerName ?? string.Empty, accountData.CredentialsModel, new NotificationSettingCollection(), ConfigurationFlags.None);
+            return new CalDavAccountConfiguration(accountData.AccountName, new CredentialsConfiguration(SecretType.None, accountData.UserName, Sensitive.None, false), true, accountData.ServerName ?? string.Empty, accountData.CredentialsModel, new NotificationSettingCollection(), 0);
         }
 
         private static IBindableAccountConfiguration CreateAirSyncAccount(MailAppAccountData accountData)
@@ -208,16 +209,16 @@ namespace RenriVel.Import.MailApp
             {
                 return null;
             }
-            return new AirSyncAccountConfiguration(accountData.AccountName, new CredentialsConfiguration(SecretType.UserName, accountData.UserName, Sensitive.None), true, "m.hotmail.com", ConfigurationFlags.None)
+            return new AirSyncAccountConfiguration(accountData.AccountName, new CredentialsConfiguration(SecretType.None, accountData.UserName, Sensitive.None, false), true, "m.hotmail.com", 0)
             {
-                AccountCredentialsModel = CredentialsModelTypes.OpenId
+                AccountCredentialsModel = CredentialsModelTypes.OAuth
             };
         }
 
         private static IBindableAccountConfiguration CreateExchangeAccount(MailAppAccountData accountData)
         {
             string userName = accountData.UserName;
-            return new ExchangeAccountConfiguration(accountData.AccountName, new CredentialsConfiguration(SecretType.UserName, userName, Sensitive.None), true, accountData.ServerName ?? string.Empty, ConfigurationFlags.None, true);
+            return new ExchangeAccountConfiguration(accountData.AccountName, new CredentialsConfiguration(SecretType.None, userName, Sensitive.None, false), true, accountData.ServerName ?? string.Empty, 0, true);
         }
 
         private static IBindableAccountConfiguration CreateSmtpAccount(MailAppAccountData accountData, MailAppAccountData parent)
@@ -227,7 +228,7 @@ namespace RenriVel.Import.MailApp
             // Anonymous sending clears both the authentication model and the user name.
             if (accountData.AllowAnonymous ?? parent.AllowAnonymous ?? false)
             {
-                auth = CredentialsModelTypes.None;
+                auth = CredentialsModelTypes.Anonymous;
             }
             else
             {
@@ -249,7 +250,7 @@ namespace RenriVel.Import.MailApp
             }
             // The outgoing server is preferred and the incoming server name is the fallback, each
             // checked on the sub-account before the parent.
-            return new SmtpAccountConfiguration(accountData.AccountName ?? parent.AccountName, new CredentialsConfiguration(SecretType.UserName, userName, Sensitive.From(accountData.Password), string.IsNullOrEmpty(accountData.Password)), true, ConfigurationFlags.None, accountData.OutgoingServer ?? parent.OutgoingServer ?? accountData.ServerName ?? parent.ServerName ?? string.Empty, port, tls, auth);
+            return new SmtpAccountConfiguration(accountData.AccountName ?? parent.AccountName, new CredentialsConfiguration(SecretType.Password, userName, Sensitive.From(accountData.Password), !string.IsNullOrEmpty(accountData.Password)), true, 0, accountData.OutgoingServer ?? parent.OutgoingServer ?? accountData.ServerName ?? parent.ServerName ?? string.Empty, port, tls, auth);
         }
 
         /// <summary>

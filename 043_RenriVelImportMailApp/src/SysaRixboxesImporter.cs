@@ -186,7 +186,7 @@ namespace RenriVel.Import.MailApp
 			if (string.IsNullOrEmpty(criteria))
 				return null;
 
-			QueryTextAndFolders result = new QueryTextAndFolders(criteria, null, true, searchAllAccounts, false, null);
+			QueryTextAndFolders result = new QueryTextAndFolders(criteria, null, true, searchAllAccounts, false);
 
 			return result;
 		}

@@ -53,7 +53,7 @@ sealed class GalleFenContactImporter: Importer {
 		// variant always imports as an individual, even if Kind fields are present.
 		var contactType = db.Variant == GalleFenSchemaVariant.Classic
 			? GetContactType(fields)
-			: ContactType.Individual;
+			: ContactType.Contact;
 		
 		var composer = new ContactComposer(contactType);
 		PopulateName(composer, mbContact);
@@ -66,18 +66,18 @@ sealed class GalleFenContactImporter: Importer {
 	}
 	
 	private static void PopulateName(ContactComposer composer, GalleFenLocalContact mbContact) {
-		// The source nickname is stored as niceName. The nickname, call name and comment stay
-		// empty, and null parts become empty strings.
+		// The source nickname is stored as nickName. The display name, initials and salutation
+		// stay empty, and null parts become empty strings.
 		var name = new ContactName(
 			prefix: mbContact.NamePrefix ?? string.Empty,
 			firstName: mbContact.FirstName ?? string.Empty,
 			middleName: mbContact.MiddleName ?? string.Empty,
 			lastName: mbContact.LastName ?? string.Empty,
 			suffix: mbContact.NameSuffix ?? string.Empty,
-			nickname: string.Empty,
-			niceName: mbContact.NickName ?? string.Empty,
-			callName: string.Empty,
-			comment: string.Empty);
+			displayName: string.Empty,
+			nickName: mbContact.NickName ?? string.Empty,
+			initials: string.Empty,
+			salutation: string.Empty);
 		
 		// A display name is derived from the parts set above, so it must be applied after they are
 		// all filled in.
@@ -169,13 +169,15 @@ sealed class GalleFenContactImporter: Importer {
 			string addressPurpose = addressPurposes.GetPurposeWithCounter(baseAddressPurpose);
 			
 			composer.Addresses.Add(new ContactAddress(
-				purpose: addressPurpose,
+				mailingName: string.Empty,
 				street: address.Street ?? string.Empty,
 				city: address.City ?? string.Empty,
-				region: address.Region ?? string.Empty,
+				county: address.Region ?? string.Empty,
 				country: address.Country ?? string.Empty,
-				zipCode: address.Postcode ?? string.Empty,
-				description: address.CustomLabel ?? string.Empty));
+				zip: address.Postcode ?? string.Empty,
+				purpose: addressPurpose,
+				description: address.CustomLabel ?? string.Empty,
+				geo: string.Empty));
 		}
 	}
 	
@@ -207,8 +209,10 @@ sealed class GalleFenContactImporter: Importer {
 		string baseTelephonePurpose = GetPhoneBasePurpose(field.Type, field.CustomLabel);
 		string telephonePurpose = purposes.GetPurposeWithCounter(baseTelephonePurpose);
 		composer.Telephones.Add(new ContactTelephone(
-			purpose: telephonePurpose,
+			prefix: string.Empty,
 			telephone: field.Value,
+			suffix: string.Empty,
+			purpose: telephonePurpose,
 			description: field.CustomLabel ?? string.Empty));
 	}
 	
@@ -244,18 +248,20 @@ sealed class GalleFenContactImporter: Importer {
 			
 			// An unrecognised service gets an empty URI, because there is no scheme to generate
 			// one with.
-			string uri = imType != IMType.Other
+			string uri = imType != IMType.Unknown
 				? ContactIM.GenerateURI(imType, field.Value)
 				: string.Empty;
 			
 			composer.InstantMessengers.Add(new ContactIM(
-				provider: field.Value,
-				type: imType,
+				displayName: field.Value,
+				iMType: imType,
 				uin: field.Value,
 				uri: uri,
-				name: field.Value,
+				specificUin: field.Value,
 				purpose: imPurpose,
-				description: field.CustomLabel ?? string.Empty));
+				description: field.CustomLabel ?? string.Empty,
+				group: string.Empty,
+				lastMessage: string.Empty));
 		}
 	}
 	
@@ -288,10 +294,10 @@ sealed class GalleFenContactImporter: Importer {
 				return ContactType.DistributionList;
 			
 			if( field.Value.Equals("Organization", StringComparison.OrdinalIgnoreCase) )
-				return ContactType.Corporation;
+				return ContactType.Organization;
 		}
 		
-		return ContactType.Individual;
+		return ContactType.Contact;
 	}
 	
 	private static string GetEmailBasePurpose(byte? type, string? customLabel) {
@@ -426,7 +432,7 @@ sealed class GalleFenContactImporter: Importer {
 	}
 	
 	private static IMType GetImType(string? customLabel) {
-		// A null label yields Other, just like an unknown one.
+		// A null label yields Unknown, just like an unknown one.
 		return customLabel?.Trim().ToLowerInvariant() switch {
 			"aim" => IMType.AIM,
 			"icq" => IMType.ICQ,
@@ -436,8 +442,8 @@ sealed class GalleFenContactImporter: Importer {
 			"skype" => IMType.Skype,
 			"yahoo" or "ymsgr" => IMType.Yahoo,
 			"google" or "googletalk" => IMType.GoogleTalk,
-			"gadu" or "gadugadu" => IMType.Gadu,
-			_ => IMType.Other
+			"gadu" or "gadugadu" => IMType.GaduGadu,
+			_ => IMType.Unknown
 		};
 	}
 	

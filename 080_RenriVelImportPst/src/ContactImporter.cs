@@ -311,15 +311,15 @@ namespace RenriVel.Import.Pst
 
                 int preference = i == 0 || composer.Addresses.Count == 0 ? 1 : 100;
                 composer.Addresses.Add(new ContactAddress(
-                    addressName: string.Empty,
+                    mailingName: string.Empty,
                     street: street ?? string.Empty,
-                    locality: city ?? string.Empty,
-                    region: state ?? string.Empty,
+                    city: city ?? string.Empty,
+                    county: state ?? string.Empty,
                     country: country ?? string.Empty,
-                    postalCode: postalCode ?? string.Empty,
+                    zip: postalCode ?? string.Empty,
                     purpose: purp ?? string.Empty,
-                    location: string.Empty,
                     description: string.Empty,
+                    geo: string.Empty,
                     preference));
             }
         }
@@ -345,24 +345,9 @@ namespace RenriVel.Import.Pst
             if (!string.IsNullOrEmpty(contact.InstantMessengerAddress))
             {
                 composer.InstantMessengers.Add(new ContactIM(
-                    id: contact.InstantMessengerAddress,
-                    type: IMType.Unknown,
-                    text: contact.InstantMessengerAddress,
-                    personalName: string.Empty,
-                    personalServiceName: string.Empty,
-                    personalImageName: string.Empty,
-                    personalHomePageName: string.Empty,
-                    imageUri: string.Empty,
-                    firstAppearance: null,
-                    lastAppearance: null,
-                    pos: 0,
-                    contactType: IMContactType.Private,
-                    default(ChatNotificationsType),
-                    null,
-                    null,
-                    default(ChatVisibility),
-                    default(ContactChatFlags),
-                    default(ChatChannelActionType)));
+                    displayName: contact.InstantMessengerAddress,
+                    iMType: IMType.Unknown,
+                    uin: contact.InstantMessengerAddress));
             }
         }
 

@@ -77,12 +77,12 @@ namespace RenriVel.Import.Pst.Rule
                     }
                 }
 
-                RuleScope scope = RuleScope.Just_For_Me;
-                RuleType type = RuleType.User;
+                RuleScope scope = RuleScope.AllAccounts;
+                RuleType type = RuleType.Composed;
 
                 // The script is generated after all elements are applied, since ToSieve reads the
                 // finished UIRule state.
-                string sieveScript = uiRule.ToSieve(RenriVel.Accounts.Rules.SieveConversionOptions.ForImport);
+                string sieveScript = uiRule.ToSieve(RenriVel.Accounts.Rules.SieveConversionOptions.EmExtensions);
                 // No file name is given for imported rules; the rule content travels in the
                 // serialized contents and the Sieve script.
                 string fileName = null;
