@@ -24,6 +24,8 @@ namespace XstReader
         public IEnumerable<MapiItem> ReadRuleItems(Folder folder) => throw new NotSupportedException();
 
         public void ReadItemDetails<T>(T item, PropertyGetters<T> mappers) where T : MapiItem => throw new NotSupportedException();
+
+        public void SaveAttachment(System.IO.Stream stream, Attachment attachment) => throw new NotSupportedException();
     }
 
     /// <summary>
