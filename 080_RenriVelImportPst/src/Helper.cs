@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using RenriVel.Import.Pst.Dto;
 using RenriVel.Schedule;
+using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Storage.Application;
 using XstReader;
@@ -47,6 +48,30 @@ namespace RenriVel.Import.Pst
             {
                 if (!string.IsNullOrEmpty(category))
                     categories.Add(category);
+            }
+        }
+
+        /// <summary>
+        /// Adds the item's recipients with an address as attendees waiting for an answer: To as
+        /// required, Cc as optional and Bcc (resources) as non-participants; the originator is
+        /// the organizer, not an attendee.
+        /// </summary>
+        public static void FetchAttendee(PstItem item, ICollection<Attendee> attendees)
+        {
+            foreach (Recipient recipient in item.Recipients)
+            {
+                if (recipient.RecipientType == RecipientType.Originator || string.IsNullOrEmpty(recipient.EmailAddress)
+                    || !Uri.TryCreate("mailto:" + recipient.EmailAddress, UriKind.Absolute, out Uri address))
+                    continue;
+
+                StandardAttendeeRole role = recipient.RecipientType switch
+                {
+                    RecipientType.Cc => StandardAttendeeRole.OptionalParticipant,
+                    RecipientType.Bcc => StandardAttendeeRole.NonParticipant,
+                    _ => StandardAttendeeRole.RequiredParticipant
+                };
+                attendees.Add(new Attendee(recipient.DisplayName, address, new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(role),
+                    new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), true, Array.Empty<Uri>(), Array.Empty<Uri>(), null, 0, DateTime.MinValue));
             }
         }
 

@@ -79,6 +79,17 @@ namespace XstReader
 
     public class Recipient
     {
+        public RecipientType RecipientType { get; set; }
+        public string DisplayName { get; set; }
+        public string EmailAddress { get; set; }
+    }
+
+    public enum RecipientType
+    {
+        Originator,
+        To,
+        Cc,
+        Bcc,
     }
 
     public class Property
