@@ -24,6 +24,8 @@ namespace XstReader
         public IEnumerable<MapiItem> ReadRuleItems(Folder folder) => throw new NotSupportedException();
 
         public void ReadItemDetails<T>(T item, PropertyGetters<T> mappers) where T : MapiItem => throw new NotSupportedException();
+
+        public void SaveAttachment(System.IO.Stream stream, Attachment attachment) => throw new NotSupportedException();
     }
 
     /// <summary>
@@ -77,6 +79,17 @@ namespace XstReader
 
     public class Recipient
     {
+        public RecipientType RecipientType { get; set; }
+        public string DisplayName { get; set; }
+        public string EmailAddress { get; set; }
+    }
+
+    public enum RecipientType
+    {
+        Originator,
+        To,
+        Cc,
+        Bcc,
     }
 
     public class Property
