@@ -17,6 +17,7 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
+using SmarterMailJsonSourceGenerationContext = RenriVel.Protocols.OnlineMeeting.SmarterMail.SmarterMailMeetingJsonSourceGenerationContext;
 
 namespace RenriVel.Protocols.OnlineMeeting.SmarterMail
 {

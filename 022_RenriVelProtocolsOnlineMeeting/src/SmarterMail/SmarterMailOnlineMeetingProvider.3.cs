@@ -17,6 +17,7 @@ using RenriVel.Protocols.Common;
 using RenriVel.Schedule.OnlineMeeting;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.TimeZone;
+using SmarterMailJsonSourceGenerationContext = RenriVel.Protocols.OnlineMeeting.SmarterMail.SmarterMailMeetingJsonSourceGenerationContext;
 
 namespace RenriVel.Protocols.OnlineMeeting.SmarterMail
 {

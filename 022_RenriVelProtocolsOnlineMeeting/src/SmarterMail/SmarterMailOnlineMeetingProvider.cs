@@ -11,6 +11,7 @@ using System.Net.Http.Json;
 using System.Security.Cryptography;
 using System.Text.Json;
 using static RenriVel.Protocols.OnlineMeeting.Resources.Base;
+using SmarterMailJsonSourceGenerationContext = RenriVel.Protocols.OnlineMeeting.SmarterMail.SmarterMailMeetingJsonSourceGenerationContext;
 
 namespace RenriVel.Protocols.OnlineMeeting.SmarterMail;
 /// <summary>

@@ -62,9 +62,11 @@ internal class ErrorMessage
     public string? Message { get; set; }
 }
 
+// Named apart from 064's SmarterMailJsonSourceGenerationContext: the JSON source generator needs distinct names;
+// the providers reach it under that name through a using alias.
 [JsonSourceGenerationOptions(DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull, PropertyNamingPolicy = JsonKnownNamingPolicy.CamelCase, PropertyNameCaseInsensitive = true)]
 [JsonSerializable(typeof(MeetingRequest))]
 [JsonSerializable(typeof(DeleteMeetingRequest))]
 [JsonSerializable(typeof(MeetingResponse))]
 [JsonSerializable(typeof(ErrorMessage))]
-internal partial class SmarterMailJsonSourceGenerationContext : JsonSerializerContext;
+internal partial class SmarterMailMeetingJsonSourceGenerationContext : JsonSerializerContext;
