@@ -79,6 +79,11 @@ public sealed class MailAddress : IEquatable<MailAddress>
     }
 
     /// <summary>
+    /// The address with its domain in ASCII (punycode) form, as the SMTP envelope needs it.
+    /// </summary>
+    public string IdnAddress => Host.Length == 0 ? address : User + "@" + IdnHost;
+
+    /// <summary>
     /// Checks the address for a valid addr-spec and throws <see cref="FormatException"/> if it is
     /// not one. An empty address is taken as no address.
     /// </summary>

@@ -34,5 +34,33 @@ namespace RenriVel.Utils
             tcpClient.Client.Blocking = true;
             return tcpClient;
         }
+
+        /// <summary>
+        /// Connects within timeout milliseconds (no limit when zero or less); throws SocketException
+        /// with TimedOut when not connected in time and OperationCanceledException when cancelled.
+        /// </summary>
+        public static System.Net.Sockets.TcpClient CreateTcpClient(String hostname, Int32 port, Int32 timeout, System.Threading.CancellationToken cancellationToken)
+        {
+            var tcpClient = new System.Net.Sockets.TcpClient();
+            var connect = tcpClient.ConnectAsync(hostname, port);
+
+            try
+            {
+                if (!connect.Wait(timeout > 0 ? timeout : System.Threading.Timeout.Infinite, cancellationToken))
+                    throw new System.Net.Sockets.SocketException((int)System.Net.Sockets.SocketError.TimedOut);
+            }
+            catch (AggregateException ex)
+            {
+                tcpClient.Close();
+                throw ex.InnerException;
+            }
+            catch
+            {
+                tcpClient.Close();
+                throw;
+            }
+
+            return tcpClient;
+        }
     }
 }

@@ -18,6 +18,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Utils;
 using RenriVel.Utils.Text;
 using System.Globalization;
 using System.Net;
@@ -189,7 +190,7 @@ namespace RenriVel.Protocols.Smtp
         
         private void Connect(WorkerStatus status)
         {
-			status.InitStatus(0, 100, WorkerStatus.WorkerStatusType.Indeterminate, WorkerStatus.WorkerProgressType.Percentage, Resources.Smtp_base.ConnectingCaption, String.Format(Resources.Smtp_base.ConnectingDetail, accountConfiguration.AccountName));
+			status.InitStatus(0, 100, WorkerStatus.WorkerStatusType.Send, WorkerStatus.WorkerProgressType.Percent, Resources.Smtp_base.ConnectingCaption, String.Format(Resources.Smtp_base.ConnectingDetail, accountConfiguration.AccountName));
 
 			try
             {
@@ -786,7 +787,7 @@ namespace RenriVel.Protocols.Smtp
 
                 // DSN parameters are added only for MailItem messages that allow delivery reports
                 // and only when the server supports DSN.
-                bool useDeliveryStatus = (mailItem != null && (mailItem.Flags & MailFlags.AllowDeliveryReport) != 0 && capabilityDsn == true);
+                bool useDeliveryStatus = (mailItem != null && (mailItem.Flags & MailFlags.RequestDsn) != 0 && capabilityDsn == true);
 
                 if (mail is MailItem item)
                 {
@@ -917,7 +918,7 @@ namespace RenriVel.Protocols.Smtp
 
                     if (actualAccount != null)
                     {
-                        account = AccountUtils.GetAccount<IAccountWithFolder>(actualAccount);
+                        account = AccountUtils.GetBindingAccount<IAccountWithFolder>(actualAccount);
                     }
                     else
                     {
@@ -928,7 +929,7 @@ namespace RenriVel.Protocols.Smtp
 
                     if (inbox != null)
                     {
-                        inbox?.MailItems.Add(new MailItem(composer, MailClassification.Notification));
+                        inbox?.MailItems.Add(new MailItem(composer, account.Configuration.ConfigurationUID, DateTime.UtcNow, classification: MailClassification.Updates));
                     }
                     else
                     {
@@ -980,7 +981,7 @@ namespace RenriVel.Protocols.Smtp
                     account?.LoggingWriter?.WriteLine("SMTP C: >>> RAW DATA START");
                 }
 
-                using (var data = new MailView(mail).GetStream(StreamOptions.Original))
+                using (var data = new MailView(mail).GetStream(0))
                 {
                     uploadedBytes = CopyMessageData(status, uploadedBytes, totalBytes, logData, data);
 
@@ -1042,6 +1043,48 @@ namespace RenriVel.Protocols.Smtp
             {
                 account?.LoggingWriter?.Write(Encoding.ASCII.GetString(s));
             }
+        }
+
+        /// <summary>
+        /// Sends the message bytes after DATA, doubling a "." at the start of a line (dot
+        /// stuffing); the progress follows the bytes sent. Returns the bytes uploaded so far.
+        /// </summary>
+        private long CopyMessageData(WorkerStatus status, long uploadedBytes, long totalBytes, bool logData, Stream data)
+        {
+            var state = new DataWriteState { logData = logData };
+            byte[] buffer = new byte[81920];
+            byte[] dot = { (byte)'.' };
+            bool lineStart = true;
+            int read;
+
+            while ((read = data.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                if (IsAborted())
+                {
+                    throw new CommandAbortedException();
+                }
+
+                int start = 0;
+
+                for (int i = 0; i < read; i++)
+                {
+                    if (lineStart && buffer[i] == (byte)'.')
+                    {
+                        WriteMessageData(new Span<byte>(buffer, start, i - start), ref state);
+                        WriteMessageData(new Span<byte>(dot), ref state);
+                        start = i;
+                    }
+
+                    lineStart = buffer[i] == (byte)'\n';
+                }
+
+                WriteMessageData(new Span<byte>(buffer, start, read - start), ref state);
+
+                uploadedBytes += read;
+                status.Progress = (int)Math.Max(0, Math.Min(uploadedBytes * 100 / totalBytes, 100));
+            }
+
+            return uploadedBytes;
         }
 
         /// <summary>

@@ -211,7 +211,14 @@ namespace RenriVel.Storage.Application.Mail
 		/// <summary>The folder of the message.</summary>
 		public Folder Parent => Folder;
 
-		public bool HasSendingFailed => (Flags & MailFlags.SendingFailed) != 0;
+		public bool HasSendingFailed
+		{
+			get => (Flags & MailFlags.SendingFailed) != 0;
+			set => SetFlag(MailFlags.SendingFailed, value);
+		}
+
+		/// <summary>The URL of the message on its server (for BURL), null when its structure has none.</summary>
+		public Uri GetUrl() => (Structure as IMimePartWithUrl)?.GetUrl();
 
 		public bool IsDraft => Folder?.SpecialType == SpecialFolderType.Draft;
 
