@@ -66,7 +66,7 @@ namespace RenriVel.Protocols.AirSync
 						// Retries without limit for as long as the user supplies new credentials.
 						if ((int)response.StatusCode == 401)
 						{
-							if (account.Controller.ReacquireCredentials(account.Credentials, account.Configuration.ProtocolName, null, CancellationToken))
+							if (account.Controller.ReacquireCredentials(account.Credentials, null, CancellationToken))
 								continue;
 
 							throw new AbortedException("Authentication aborted");
@@ -86,7 +86,7 @@ namespace RenriVel.Protocols.AirSync
 								if (account.LoggingStream != null)
 									account.LoggingStream.WriteLine("Service unavailable: " + ex.Message);
 
-								account.ChangeOnlineStateAsync(false, OfflineReason.Other); // Service is not available at the moment
+								account.GoOffline(OfflineReason.BrokenConnection); // Service is not available at the moment
 								throw new AbortedException("Service unavailable");
 							}
 						}

@@ -50,7 +50,7 @@ public class ItemSynchronizeContext<TItem, TStorageItem>(WorkerStatus workerStat
             ? new UniqueIdQuery<string>([.. obsoleteItems.Select(i => i.StringValue)])
             : new UniqueIdQuery<ulong>([.. obsoleteItems.Select(i => UniqueId.ToQueryValue(i.LongValue))]);
 
-        var itemsToRemove = Repository.Find(BooleanQuery.MatchAll(Folder.Query, query, new SyncFolderIdQuery(0UL)));
+        var itemsToRemove = Repository.Find(BooleanQuery.MatchAll(Folder.Query.Condition, query, new SyncFolderIdQuery(0UL)));
         Repository.Remove(itemsToRemove);
     }
 
@@ -256,7 +256,7 @@ public class ItemSynchronizeContext<TItem, TStorageItem>(WorkerStatus workerStat
         uidToOid = uniqueIdToOid = [];
 
         var condition = BooleanQuery.MatchAll(
-            Folder.Query,
+            Folder.Query.Condition,
             new NotQuery(new EmptyUniqueIdQuery()),
             new SyncFolderIdQuery(0UL)
         );

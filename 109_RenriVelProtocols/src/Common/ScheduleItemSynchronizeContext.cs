@@ -56,7 +56,7 @@ namespace RenriVel.Protocols.Common
                 // items that are still regular are relinked, so an orphan already relinked or
                 // changed elsewhere is left alone.
                 if (orphan.Status != ScheduleStatus.Cancelled && orphan.DataObject.Oid != 0 &&
-                    Repository.TryFindByOid<IScheduleRepositoryItem>(orphan.DataObject.Oid, out var current) &&
+                    Repository.FindByOid(orphan.DataObject.Oid) is IScheduleRepositoryItem current &&
                     current.Type == RecurringItemType.Single)
                 {
                     current.Type = RecurringItemType.Occurrence;
@@ -308,13 +308,13 @@ namespace RenriVel.Protocols.Common
             // SyncFolderIdQuery(0) matches the same value in both queries, so masters and children
             // are searched within the same scope.
             List<SortKey> masterOids = Repository.FindOids(BooleanQuery
-                    .MatchAll(Folder.Query, uidQuery, new SyncFolderIdQuery(0)),
+                    .MatchAll(Folder.Query.Condition, uidQuery, new SyncFolderIdQuery(0)),
                 CancellationToken.None);
 
             // find child occurrences with uniqueIds
             List<SortKey> occurrenceOids = Repository.FindOids(BooleanQuery
                 .MatchAll(
-                    Folder.Query,
+                    Folder.Query.Condition,
                     new ParentQuery(masterOids.Select(k => k.Oid).ToArray()),
                     new SyncFolderIdQuery(0),
                     new NotQuery(new EmptyUniqueIdQuery())
@@ -336,7 +336,7 @@ namespace RenriVel.Protocols.Common
 
             // remove remaining child items of the found items
             var masters = Repository
-                .Find(BooleanQuery.MatchAll(Folder.Query,
+                .Find(BooleanQuery.MatchAll(Folder.Query.Condition,
                     new ParentQuery(masterOids.Select(k => k.Oid).ToArray()), new SyncFolderIdQuery(0)));
             // This removes children still linked to the removed masters, including those with no
             // unique id.

@@ -48,7 +48,7 @@ namespace RenriVel.Protocols.Gdata
 				try
 				{
 					if (!account.Credentials.PasswordIsSet &&
-						!account.Controller.ReacquireCredentials(account.Credentials, account.Configuration.ProtocolName, null, CancellationToken))
+						!account.Controller.ReacquireCredentials(account.Credentials, null, CancellationToken))
 					{
 						throw new AbortedException("Authentication aborted");
 					}
@@ -57,7 +57,7 @@ namespace RenriVel.Protocols.Gdata
 				}
 				catch (Google.GData.Client.InvalidCredentialsException)
 				{
-					if (!account.Controller.ReacquireCredentials(account.Credentials, account.Configuration.ProtocolName, null, CancellationToken))
+					if (!account.Controller.ReacquireCredentials(account.Credentials, null, CancellationToken))
 					{
 						throw new AbortedException("Authentication aborted");
 					}
@@ -70,7 +70,7 @@ namespace RenriVel.Protocols.Gdata
 					// null argument is an ordinary failure.
 					if (e.ParamName == "refresh_token")
 					{
-						if (!account.Controller.ReacquireCredentials(account.Credentials, account.Configuration.ProtocolName, null, CancellationToken))
+						if (!account.Controller.ReacquireCredentials(account.Credentials, null, CancellationToken))
 						{
 							throw new AbortedException("Authentication aborted");
 						}
@@ -124,7 +124,7 @@ namespace RenriVel.Protocols.Gdata
 						// credentials are asked for instead of failing.
 						if (responseString != null && responseString.TrimEnd().EndsWith("=BadAuthentication"))
 						{
-							if (!account.Controller.ReacquireCredentials(account.Credentials, account.Configuration.ProtocolName, null, CancellationToken))
+							if (!account.Controller.ReacquireCredentials(account.Credentials, null, CancellationToken))
 							{
 								throw new AbortedException("Authentication aborted");
 							}

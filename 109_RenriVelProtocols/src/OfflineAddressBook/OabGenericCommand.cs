@@ -65,7 +65,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
 						{
 							if (response.StatusCode == HttpStatusCode.Unauthorized)
 							{
-								if (!account.Controller.ReacquireCredentials(account.Credentials, account.Configuration.ProtocolName, null, CancellationToken))
+								if (!account.Controller.ReacquireCredentials(account.Credentials, null, CancellationToken))
 								{
 									throw new AbortedException("Authentication aborted");
 								}
@@ -92,7 +92,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
 						}
 						if (account.OabConfiguration.FirstUse)
 						{
-							account.ChangeOnlineStateAsync(false, OfflineReason.UnknownError);
+							account.GoOffline(OfflineReason.BrokenConnection);
 							throw new System.OperationCanceledException();
 						}
 						throw new OperationException(

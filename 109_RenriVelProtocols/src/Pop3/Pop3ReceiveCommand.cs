@@ -15,6 +15,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Query;
 using RenriVel.Protocols.Resources.Protocols;
+using RenriVel.Utils;
 
 using System.Runtime.InteropServices;
 
@@ -76,7 +77,7 @@ namespace RenriVel.Protocols.Pop3 {
 
 					response = SendCommand("LIST");
 					if (string.IsNullOrEmpty(response) || response[0] != '+') {
-						throw new OperationException(string.Format(Protocols.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
+						throw new OperationException(string.Format(RenriVel.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
 					}
 
 					while (true) {
@@ -90,7 +91,7 @@ namespace RenriVel.Protocols.Pop3 {
 						}
 						int index = response.IndexOf(' ');
 						if (index < 0) {
-							throw new OperationException(string.Format(Protocols.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
+							throw new OperationException(string.Format(RenriVel.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
 						}
 						long size;
 						if (!long.TryParse(response.Substring(index + 1), out size)) {
@@ -101,7 +102,7 @@ namespace RenriVel.Protocols.Pop3 {
 
 					response = SendCommand("UIDL");
 					if (string.IsNullOrEmpty(response) || response[0] != '+') {
-						throw new OperationException(string.Format(Protocols.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
+						throw new OperationException(string.Format(RenriVel.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
 					}
 
 					while (true) {
@@ -114,7 +115,7 @@ namespace RenriVel.Protocols.Pop3 {
 						}
 						int index = response.IndexOf(' ');
 						if (index < 0) {
-							throw new OperationException(string.Format(Protocols.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
+							throw new OperationException(string.Format(RenriVel.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
 						}
 
 						string uid = response.Substring(index + 1);
@@ -122,7 +123,7 @@ namespace RenriVel.Protocols.Pop3 {
 						uids[id] = uid;
 
 						if (!mailSizes.ContainsKey(id)) {
-							throw new OperationException(string.Format(Protocols.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
+							throw new OperationException(string.Format(RenriVel.Resources.Protocols.Pop3_base.MessageListingFailedWith3, response));
 						}
 					}
 
@@ -139,7 +140,7 @@ namespace RenriVel.Protocols.Pop3 {
 						}
 					}
 
-					status.UpdateStatus(Protocols.Resources.Protocols.Pop3_base.DownloadingMessagesCaption, String.Format(Protocols.Resources.Protocols.Pop3_base.DownloadingMessagesDetail, accountConfiguration.AccountName));
+					status.UpdateStatus(RenriVel.Resources.Protocols.Pop3_base.DownloadingMessagesCaption, String.Format(RenriVel.Resources.Protocols.Pop3_base.DownloadingMessagesDetail, accountConfiguration.AccountName));
 					status.Progress = 0;
 					status.ProgressMaximum = (totalMessages != 0) ? 100 : 0;
 
@@ -154,13 +155,13 @@ namespace RenriVel.Protocols.Pop3 {
 						string uid = uids[id];
 						response = SendCommand("RETR " + id);
 						if (string.IsNullOrEmpty(response) || response[0] != '+') {
-							throw new OperationException(string.Format(Protocols.Resources.Protocols.Pop3_base.CanTRetrievePOP3Message3, response));
+							throw new OperationException(string.Format(RenriVel.Resources.Protocols.Pop3_base.CanTRetrievePOP3Message3, response));
 						}
 
 						IMail msg = ReadMail(mailSizes[id], ref downloadedBytes, totalSize, status);
 						DateTime receivedDate = DateTime.UtcNow;
 						//Parse the mail header to get the Received: with the correct timestamp. If it doesn't work the message will be timestamped with the current time.
-						string[] receivedHeader = msg.Headers.GetValues("Received");
+						string[] receivedHeader = msg.Headers.GetValues("Received").ToArray();
 						if (receivedHeader.Length > 0) {
 							int dateStart = receivedHeader[0].LastIndexOf(";", StringComparison.Ordinal);
 							if (dateStart != -1) {
@@ -188,7 +189,7 @@ namespace RenriVel.Protocols.Pop3 {
 							if (DecideMailDelete(uid, reportDate)) {
 								response = SendCommand("DELE " + id);
 								if (string.IsNullOrEmpty(response) || response[0] != '+') {
-									throw new OperationException(string.Format(Protocols.Resources.Protocols.Pop3_base.CanTDeletePOP3Message3, response));
+									throw new OperationException(string.Format(RenriVel.Resources.Protocols.Pop3_base.CanTDeletePOP3Message3, response));
 								}
 							}
 						} finally {
@@ -206,7 +207,7 @@ namespace RenriVel.Protocols.Pop3 {
 							if (DecideMailDelete(uid.Value, archivedUids[uid.Value], true)) {
 								response = SendCommand("DELE " + uid.Key);
 								if (string.IsNullOrEmpty(response) || response[0] != '+') {
-									throw new OperationException(string.Format(Protocols.Resources.Protocols.Pop3_base.CanTDeletePOP3Message3, response));
+									throw new OperationException(string.Format(RenriVel.Resources.Protocols.Pop3_base.CanTDeletePOP3Message3, response));
 								}
 							}
 						}
@@ -221,7 +222,7 @@ namespace RenriVel.Protocols.Pop3 {
 						recList.Clear();
 					}
 
-					status.UpdateStatus(Protocols.Resources.Protocols.Pop3_base.DisconnectedCaption, String.Format(Protocols.Resources.Protocols.Pop3_base.DisconnectedDetail, accountConfiguration.AccountName));
+					status.UpdateStatus(RenriVel.Resources.Protocols.Pop3_base.DisconnectedCaption, String.Format(RenriVel.Resources.Protocols.Pop3_base.DisconnectedDetail, accountConfiguration.AccountName));
 				} finally {
 					//end connection
 					EndConnection();
@@ -230,9 +231,9 @@ namespace RenriVel.Protocols.Pop3 {
 				status.Detail = Protocols.Resources.Protocols.Common.Done;
 			} catch (Exception ex) {
 				if (ex is System.Net.Sockets.SocketException || ex is IOException) {
-					throw new Accounts.SocketException(account, String.Format(Protocols.Resources.Protocols.Pop3_base.SocketException, accountConfiguration.AccountName, ex.Message));
+					throw new Accounts.SocketException(account, String.Format(RenriVel.Resources.Protocols.Pop3_base.SocketException, accountConfiguration.AccountName, ex.Message));
 				} else if (ex is AuthenticationException) {
-					throw new Accounts.ConnectionException(account, String.Format(Protocols.Resources.Protocols.Pop3_base.SocketException, accountConfiguration.AccountName, ex.Message), ex);
+					throw new Accounts.ConnectionException(account, String.Format(RenriVel.Resources.Protocols.Pop3_base.SocketException, accountConfiguration.AccountName, ex.Message), ex);
 				} else {
 					throw;
 				}
@@ -259,7 +260,7 @@ namespace RenriVel.Protocols.Pop3 {
 		//Function SendCommand
 
 		public void Connect(WorkerStatus status) {
-			status.UpdateStatus(Protocols.Resources.Protocols.Pop3_base.ConnectingCaption, string.Format(Protocols.Resources.Protocols.Pop3_base.ConnectingDetail, accountConfiguration.AccountName));
+			status.UpdateStatus(RenriVel.Resources.Protocols.Pop3_base.ConnectingCaption, string.Format(RenriVel.Resources.Protocols.Pop3_base.ConnectingDetail, accountConfiguration.AccountName));
 			status.Progress = 0;
 			status.ProgressMaximum = 100;
 
@@ -316,14 +317,14 @@ namespace RenriVel.Protocols.Pop3 {
 					account.LoggingWriter.WriteLine("POP3 S: " + response);
 				}
 				if (string.IsNullOrEmpty(response) || response[0] != '+') {
-					throw new ConnectionException(account, Protocols.Resources.Protocols.Pop3_base.InvalidFirstReply + response);
+					throw new ConnectionException(account, RenriVel.Resources.Protocols.Pop3_base.InvalidFirstReply + response);
 				}
 
 				if ((accountConfiguration.SSL == TlsType.UseTlsAlways) || (accountConfiguration.SSL == TlsType.UseTlsIfAvailable)) {
 					response = SendCommand("STLS");
 					if (string.IsNullOrEmpty(response)) {
 						//if response starts with -ERR, it is not an error, it just means that STARTTLS is not supported
-						throw new ConnectionException(account, Protocols.Resources.Protocols.Pop3_base.CanTOpenTLSSSLSession);
+						throw new ConnectionException(account, RenriVel.Resources.Protocols.Pop3_base.CanTOpenTLSSSLSession);
 					}
 					if (response[0] == '+') {
 						var stream = new SslStream(netStream, false, CertificateValidationCallback);
@@ -332,20 +333,20 @@ namespace RenriVel.Protocols.Pop3 {
 						netStream = stream;
 						wrStream = new StreamWriter(netStream);
 					} else if (accountConfiguration.SSL == TlsType.UseTlsAlways) {
-						throw new ConnectionException(account, Protocols.Resources.Protocols.Pop3_base.CanTOpenTLSSSLSession);
+						throw new ConnectionException(account, RenriVel.Resources.Protocols.Pop3_base.CanTOpenTLSSSLSession);
 					}
 				}
 				rdStream = new StreamReader(netStream, encoding, false, 65536);
 				Authenticate(status);
 			} catch (IOException ex) {
-				throw new Accounts.SocketException(account, string.Format(Protocols.Resources.Protocols.Pop3_base.ConnectFailedWithReason3, ex.Message));
+				throw new Accounts.SocketException(account, string.Format(RenriVel.Resources.Protocols.Pop3_base.ConnectFailedWithReason3, ex.Message));
 			} catch(System.Runtime.InteropServices.SEHException ex) {
-				throw new Accounts.SocketException(account, string.Format(Protocols.Resources.Protocols.Pop3_base.ConnectFailedWithReason3, ex.Message));
+				throw new Accounts.SocketException(account, string.Format(RenriVel.Resources.Protocols.Pop3_base.ConnectFailedWithReason3, ex.Message));
 			} catch(ArgumentOutOfRangeException ex) {//Connection is broken, exception occurs when the socket is read.
-				throw new Accounts.SocketException(account, string.Format(Protocols.Resources.Protocols.Pop3_base.ConnectFailedWithReason3, ex.Message));
+				throw new Accounts.SocketException(account, string.Format(RenriVel.Resources.Protocols.Pop3_base.ConnectFailedWithReason3, ex.Message));
 			}
 				
-			status.UpdateStatus(Protocols.Resources.Protocols.Pop3_base.ConnectedCaption, string.Format(Protocols.Resources.Protocols.Pop3_base.ConnectedDetail, accountConfiguration.AccountName));
+			status.UpdateStatus(RenriVel.Resources.Protocols.Pop3_base.ConnectedCaption, string.Format(RenriVel.Resources.Protocols.Pop3_base.ConnectedDetail, accountConfiguration.AccountName));
 		}
 		//Function Connect
 
@@ -355,21 +356,21 @@ namespace RenriVel.Protocols.Pop3 {
 			bool authenticated = false;
 			while (!authenticated) {
 				if (!credentials.PasswordIsSet || (attempts > 0)) {
-					if (!interactionController.ReacquireCredentials(credentials, Protocols.Resources.Protocols.Pop3_base.POP3Receive, message, CancellationToken)) {
-						throw new AbortedException(Protocols.Resources.Protocols.Pop3_base.AuthenticationAborted);
+					if (!interactionController.ReacquireCredentials(credentials, message, CancellationToken)) {
+						throw new AbortedException(RenriVel.Resources.Protocols.Pop3_base.AuthenticationAborted);
 					}
 				}
 				attempts++;
 				string response = SendCommand("USER " + credentials.UserName);
 				if (string.IsNullOrEmpty(response)) {
-					throw new ConnectionException(account, Protocols.Resources.Protocols.Pop3_base.ProtocolErrorOccurred);
+					throw new ConnectionException(account, RenriVel.Resources.Protocols.Pop3_base.ProtocolErrorOccurred);
 				}
 				if (response[0] != '+') {
 					continue;
 				}
 				response = SendCommand("PASS " + credentials.Password);
 				if (string.IsNullOrEmpty(response)) {
-					throw new ConnectionException(account, Protocols.Resources.Protocols.Pop3_base.ProtocolErrorOccurred);
+					throw new ConnectionException(account, RenriVel.Resources.Protocols.Pop3_base.ProtocolErrorOccurred);
 				}
 				if (response[0] != '+') {
 					if (!response.StartsWith("-ERR ")) {
@@ -386,8 +387,8 @@ namespace RenriVel.Protocols.Pop3 {
 					if (!message.StartsWith("[IN-USE") && !message.StartsWith("[LOGIN-DELAY") && !message.StartsWith("[SYS") && (!message.Contains("Mailbox in use"))) {
 						continue;
 					}
-					string fullErrorMessage = string.Format(Protocols.Resources.Protocols.Pop3_base.LoginFailed, message);
-					status.UpdateStatus(Protocols.Resources.Protocols.Pop3_base.ConnectingCaption, fullErrorMessage);
+					string fullErrorMessage = string.Format(RenriVel.Resources.Protocols.Pop3_base.LoginFailed, message);
+					status.UpdateStatus(RenriVel.Resources.Protocols.Pop3_base.ConnectingCaption, fullErrorMessage);
 					throw new AbortedException(fullErrorMessage);
 				}
 				authenticated = true;
@@ -411,12 +412,12 @@ namespace RenriVel.Protocols.Pop3 {
 			long previousDownloadedBytes = downloadedBytes + messageSize;
 			while (true) {
 				if (IsAborted()) {
-					throw new AbortedException(Protocols.Resources.Protocols.Pop3_base.MailReceiveAborted);
+					throw new AbortedException(RenriVel.Resources.Protocols.Pop3_base.MailReceiveAborted);
 				}
 				bufStr = ReadLine();
 
 				if (bufStr == null) {
-					throw new OperationException(Protocols.Resources.Protocols.Pop3_base.ConnectionTerminatedPrematurely);
+					throw new OperationException(RenriVel.Resources.Protocols.Pop3_base.ConnectionTerminatedPrematurely);
 				} else if (bufStr == ".") {
 					break;
 				} else if ((bufStr.Length > 0) && (bufStr[0] == '.')) {
@@ -466,7 +467,7 @@ namespace RenriVel.Protocols.Pop3 {
 			}
 
 			//check whether it has been deleted locally
-			if (checkWhetherDeleted && accountConfiguration.RemoveWhenDeleted && (((IAccountWithFolder)account.BindingAccount).ItemRepositories.MailRepository.GetCount(new QueryDefinition(BooleanQuery.MatchAll(new QueryCondition[] { new AccountIdQuery(accountConfiguration.ConfigurationUID), new UniqueIdQuery<string>(uid) })))) == 0) {
+			if (checkWhetherDeleted && accountConfiguration.RemoveWhenDeleted && (((IAccountWithFolder)account.BindingAccount).ItemRepositories.MailRepository.GetCount(BooleanQuery.MatchAll(new QueryCondition[] { new AccountIdQuery(accountConfiguration.ConfigurationUID), new UniqueIdQuery<string>(uid) }))) == 0) {
 				return true;
 			}
 

@@ -1,0 +1,7 @@
+namespace RenriVel.Storage.Query;
+
+/// <summary>
+/// Matches items that have no unique id yet (never stored on the server).
+/// </summary>
+public class EmptyUniqueIdQuery()
+    : IsNullQuery("uniqueId");
