@@ -9,6 +9,7 @@ using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.Attachments;
 using RenriVel.Protocols.AirSync.ApplicationData;
+using Task = RenriVel.Protocols.AirSync.ApplicationData.Task;
 
 namespace RenriVel.Protocols.AirSync
 {

@@ -109,6 +109,17 @@ namespace RenriVel.Protocols.Common
         }
 
         /// <summary>
+        /// Wraps a stored record of folder in a new item through TItem's (Folder, storage item)
+        /// constructor.
+        /// </summary>
+        protected TItem StorageItemToItem(Folder folder, TStorageItem storageItem)
+        {
+            return (TItem)Activator.CreateInstance(typeof(TItem),
+                System.Reflection.BindingFlags.CreateInstance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance,
+                null, [folder, storageItem], null);
+        }
+
+        /// <summary>
         /// Implement this in derived classes to synchronize items of a specific type.
         /// </summary>
         protected abstract void Synchronize(IItemSynchronizeContext<TItem> synchronizeContext, Folder folder, CancellationToken cancellationToken);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using RenriVel.Accounts;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Synchronization;
 using System.Threading;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using RenriVel.Accounts;
 using RenriVel.Storage.Application;
 using RenriVel.Commands;
 using RenriVel.Storage.Data;
