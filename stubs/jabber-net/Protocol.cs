@@ -24,6 +24,11 @@ namespace jabber.protocol
     /// <summary>An XML element with typed helpers for its children and attributes.</summary>
     public class Element : XmlElement
     {
+        static int nextId;
+
+        /// <summary>A new stanza id, unique in this process.</summary>
+        public static string NextID() => "JN_" + Interlocked.Increment(ref nextId);
+
         public Element(string localName, XmlDocument doc) : base("", localName, URI.CLIENT, doc) { }
         public Element(string localName, string ns, XmlDocument doc) : base("", localName, ns, doc) { }
         public Element(string prefix, XmlQualifiedName qname, XmlDocument doc) : base(prefix, qname.Name, qname.Namespace, doc) { }
@@ -71,8 +76,6 @@ namespace jabber.protocol
     /// <summary>A top-level stanza with to, from and id.</summary>
     public class Packet : Element
     {
-        static int nextId;
-
         public Packet(string localName, XmlDocument doc) : base(localName, URI.CLIENT, doc) { }
 
         public JID To { get => GetAttr("to"); set => SetAttr("to", value?.ToString()); }
@@ -80,8 +83,14 @@ namespace jabber.protocol
         public string ID { get => GetAttr("id"); set => SetAttr("id", value); }
 
         public void Swap() { var to = GetAttr("to"); SetAttr("to", GetAttr("from")); SetAttr("from", to); }
+    }
 
-        public static string NextID() => "JN_" + Interlocked.Increment(ref nextId);
+    /// <summary>A stanza that breaks the protocol (e.g. a reply of the wrong kind).</summary>
+    public class BadProtocolException : Exception
+    {
+        public BadProtocolException(XmlElement protocol, string message) : base(message) { Protocol = protocol; }
+
+        public XmlElement Protocol { get; }
     }
 }
 

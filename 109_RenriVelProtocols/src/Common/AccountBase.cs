@@ -44,7 +44,7 @@ namespace RenriVel.Protocols.Common
         public virtual string ProtocolName => AccountType.ToString();
 
         /// <summary>A disabled binding account disables this account too.</summary>
-        public virtual bool Enabled => (BindingAccount == null || BindingAccount.Enabled) && Configuration.Enabled;
+        public virtual bool Enabled => (BindingAccount == null || BindingAccount.Configuration.Enabled) && Configuration.Enabled;
 
         /// <summary>
         /// The credentials: those of the binding account when the configuration says to use them,

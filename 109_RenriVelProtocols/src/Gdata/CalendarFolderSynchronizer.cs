@@ -34,7 +34,7 @@ namespace RenriVel.Protocols.Gdata
 
             ((GdataAccount)account).UpdateDefaultPath(SpecialFolderType.DefaultCalendar, calendar.Id);
           }
-        }, null, RenriVel.Protocols.Resources.Protocols.Gdata_base.DefaultCalendarError);
+        }, null, global::RenriVel.Resources.Protocols.Gdata_base.DefaultCalendarError);
       base.GoOnlinePre();
     }
 

@@ -356,7 +356,7 @@ namespace RenriVel.Protocols.Gdata
                         {
                             // On PreconditionFailed the error is reported and the item is left as
                             // it is, without a retry.
-                            uploadContext.Error(item, String.Format(Resources.Protocols.Gdata_base.UploadEventError, item.Summary, item.StartLocal, folder.DisplayPath, ex.RequestError.Message), true);
+                            uploadContext.Error(item, String.Format(global::RenriVel.Resources.Protocols.Gdata_base.UploadEventError, item.Summary, item.StartLocal, folder.DisplayPath, ex.RequestError.Message), true);
                         }
                         else
                         {
@@ -558,7 +558,7 @@ namespace RenriVel.Protocols.Gdata
                         }
                     }
                 },
-                Protocols.Resources.Protocols.Gdata_base.FreeBusyError
+                global::RenriVel.Resources.Protocols.Gdata_base.FreeBusyError
             );
         }
     }

@@ -50,14 +50,14 @@ namespace RenriVel.Protocols.Gdata
 					// new service is built on every request.
 					settingsService.RetrieveVacation(credential.AuthenticationId);
 				}, cancellationToken1, Commands.OperationPriority.Highest, (c) => completed(c, settings)
-                , Resources.Protocols.Common.AutomaticRepliesGetError);
+                , global::RenriVel.Protocols.Resources.Protocols.Common.AutomaticRepliesGetError);
 		}
 
 		public void SetAutomaticRepliesSettingsAsync(AutomaticRepliesSettings settings, CancellationToken cancellationToken1, Action<CompletionEventArgs> completed)
 		{
 			RunRequest((status, cancellationToken) =>
 			{
-			}, cancellationToken1, Commands.OperationPriority.Highest, completed, Resources.Protocols.Common.AutomaticRepliesSetError);
+			}, cancellationToken1, Commands.OperationPriority.Highest, completed, global::RenriVel.Protocols.Resources.Protocols.Common.AutomaticRepliesSetError);
 		}
 
         protected override Command CreateRequestCommand(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object[] errorParams)

@@ -40,7 +40,7 @@ namespace RenriVel.Protocols.Gdata
                     }
                 },
                 null,
-                Resources.Protocols.Gdata_base.DefaultTaskListError);
+                global::RenriVel.Resources.Protocols.Gdata_base.DefaultTaskListError);
 
             // The base step runs after the default-list request, so the default path is set up
             // before it.

@@ -397,7 +397,7 @@ namespace RenriVel.Protocols.Jabber
                 if (register.Form == null)
                 {
                     // An empty instruction text is replaced with the default text from resources.
-                    this.invokeCreateStandardLoginControls(register.Instructions == String.Empty ? Resources.Protocols.Jabber_base.StandardLoginFormInstructions : register.Instructions);
+                    this.invokeCreateStandardLoginControls(register.Instructions == String.Empty ? Resources.Jabber_base.StandardLoginFormInstructions : register.Instructions);
                 }
                 else
                 {

@@ -25,6 +25,11 @@ namespace RenriVel.Protocols.AirSync.ApplicationData
         public DateTime ExceptionId => this.instanceId != default ? this.instanceId : this.exceptionStartTime;
 
         /// <summary>
+        /// The wire form of the exception start time (15.0): UTC, as "yyyyMMddTHHmmssZ".
+        /// </summary>
+        public string XmlExceptionStartTime => this.exceptionStartTime.ToUniversalTime().ToString("yyyyMMddTHHmmss'Z'", System.Globalization.CultureInfo.InvariantCulture);
+
+        /// <summary>
         /// Stores the id in the field that matches the protocol version. Only the major number
         /// counts, so 16.1 goes to instanceId and 14.1 goes to exceptionStartTime. The other field
         /// is left as it was.
