@@ -96,6 +96,34 @@ namespace RenriVel.Storage
 		/// <summary>
 		/// A holder folder whose subfolders keep their items where they are stored (the search folder holders).
 		/// </summary>
-		TransparentStorage=262144
+		TransparentStorage=262144,
+		/// <summary>
+		/// The server allows subfolders under this folder (IMAP: it has no \NoInferiors).
+		/// </summary>
+		SubfolderCreationAllowed=16777216,
+		/// <summary>
+		/// Local changes of the folder are not uploaded to the server.
+		/// </summary>
+		PreventUpdate=33554432,
+		/// <summary>
+		/// Synchronization of the folder is suspended.
+		/// </summary>
+		SynchronizationSuspended=67108864,
+		/// <summary>
+		/// Synchronization of the folder was suspended because it kept repeating without progress.
+		/// </summary>
+		SynchronizationSuspiciousLoop=134217728,
+		/// <summary>
+		/// The folder has not been synchronized yet.
+		/// </summary>
+		NotSynchronized=268435456,
+		/// <summary>
+		/// The folder is hidden from the folder views and not synchronized.
+		/// </summary>
+		Hidden=536870912,
+		/// <summary>
+		/// The folder does not exist on the server (a placeholder of the local tree).
+		/// </summary>
+		NonExistent=1073741824
 	}
 }

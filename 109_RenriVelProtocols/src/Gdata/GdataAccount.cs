@@ -20,6 +20,8 @@ namespace RenriVel.Protocols.Gdata
         {
         }
 
+        private Folder CreateSpecialFolder(string path, char delimiter, FolderType type) => BindingAccountBase.CreateSpecialFolder(path, delimiter, type, FolderCache.GetFolder);
+
         public override Folder GetSpecialFolder(SpecialFolderType type, bool create)
         {
             string specialFolderPath = GetSpecialFolderPath(type);

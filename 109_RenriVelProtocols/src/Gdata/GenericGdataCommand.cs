@@ -136,7 +136,7 @@ namespace RenriVel.Protocols.Gdata
 					{
 					}
 
-					throw new OperationException(string.Format(errorString, (new object[] { e.Message }).Concat(errorParams).ToArray()), responseString ?? string.Empty);
+					throw new OperationException(account, string.Format(errorString, (new object[] { e.Message }).Concat(errorParams).ToArray()), responseString ?? string.Empty);
 				}
 				catch (Google.GData.Client.CaptchaRequiredException e)
 				{

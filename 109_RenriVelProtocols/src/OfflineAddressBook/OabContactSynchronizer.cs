@@ -76,7 +76,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
 				if (synchronizeContext.ContentVersionId == null || System.Convert.ToInt32(synchronizeContext.ContentVersionId) != currentVersion)
 				{
 					synchronizeContext.ItemCountEstimate = (int)reader.TotalRecords;
-					synchronizeContext.Synchronize(SynchronizationType.Slow, reader.ReadAllRecords().Select(RecordToContact).Where(c => c != null), new System.Func<RenriVel.Contact.IContact, object>(c => c.ComponentUid), (c, v) => true, c => false, ContactsToItems);
+					synchronizeContext.Synchronize(SynchronizationType.Slow, reader.ReadAllRecords().Select(RecordToContact).Where(c => c != null), new System.Func<RenriVel.Contact.IContact, RenriVel.Storage.Data.UniqueId>(c => c.ComponentUid), c => null, (c, v) => true, c => false, ContactsToItems);
 					synchronizeContext.ContentVersionId = currentVersion;
 				}
 			}

@@ -61,7 +61,7 @@ namespace RenriVel.Protocols.WebCal
 		{
 			// Every folder of this account reports the same special type, whatever folder is
 			// passed.
-			return SpecialFolderType.WebCalendar;
+			return SpecialFolderType.DefaultCalendar;
 		}
 
 		public WebCalAccountConfiguration WebCalConfiguration
@@ -79,7 +79,7 @@ namespace RenriVel.Protocols.WebCal
 			// The calendar synchronizer is set online before the sync starts, so the sync that
 			// follows can run its requests.
 			calendarSynchronizer.GoOnline();
-			Synchronize(SynchronizationPriority.Normal);
+			Synchronize(SynchronizationPriority.Background);
 		}
 		protected override void GoOfflineInt(OfflineReason reason)
 		{
@@ -103,7 +103,7 @@ namespace RenriVel.Protocols.WebCal
 					{
 						foreach (Folder folder in AccountFolder.Subfolders)
 						{
-							folder.Synchronize(priority);
+							folder.Synchronize(priority == SynchronizationPriority.BackgroundForced || priority == SynchronizationPriority.ForegroundForced, false);
 						}
 					}
 				});

@@ -44,7 +44,7 @@ namespace RenriVel.Protocols.WebCal
 		{
 			ThrowNotSupportedException();
 			// This line is never reached, because the call before it always throws.
-			return RenriVel.Storage.Synchronization.MoveResult.NotSupported;
+			return default;
 		}
 
 		public RenriVel.Storage.Synchronization.RemoveResult Remove(RenriVel.Storage.Application.Folder folder)
@@ -57,7 +57,7 @@ namespace RenriVel.Protocols.WebCal
 				f => { },
 				AccountUtils.RemoveFolderFlags.RemoveFromDB | AccountUtils.RemoveFolderFlags.RemoveFromFolderManager | AccountUtils.RemoveFolderFlags.DeleteSubfolders | AccountUtils.RemoveFolderFlags.AllowDeletedRelatedItem
 			);
-			return RenriVel.Storage.Synchronization.RemoveResult.RemovedFromDB;
+			return RenriVel.Storage.Synchronization.RemoveResult.Removed;
 		}
 
 		public bool Rename(RenriVel.Storage.Application.Folder folder, string newName)

@@ -44,7 +44,7 @@ namespace RenriVel.Protocols.CalDav.AccessControl
 			// A privilege set has no principal, so it becomes one protected grant entry for the
 			// current user.
 			List<Privilege> privileges = ReadPrivileges (reader, map);
-			PrincipalReference current = new PrincipalReference (PrincipalReferenceType.Current);
+			PrincipalReference current = new PrincipalReference (PrincipalReferenceType.Self);
 			AccessControlEntry ace = new AccessControlEntry (current, AccessControlType.Grant, privileges, true, null);
 			return new AccessControlList (new List<AccessControlEntry> { ace });
 		}
@@ -160,7 +160,7 @@ namespace RenriVel.Protocols.CalDav.AccessControl
 				reader.Skip ();
 				break;
 			case "self":
-				principalReference = new PrincipalReference (PrincipalReferenceType.Current, invert);
+				principalReference = new PrincipalReference (PrincipalReferenceType.Self, invert);
 				reader.Skip ();
 				break;
 			// A property other than owner or group leaves the reference null.
@@ -242,7 +242,7 @@ namespace RenriVel.Protocols.CalDav.AccessControl
 				writer.WriteElementString ("group", "DAV:", string.Empty);
 				writer.WriteEndElement ();
 				break;
-			case PrincipalReferenceType.Principal:
+			case PrincipalReferenceType.Uri:
 				writer.WriteElementString ("href", "DAV:", principal.ReferencedPrincipal.UniqueId);
 				break;
 			}
