@@ -21,13 +21,19 @@ namespace jabber.protocol
             BOB = "urn:xmpp:bob", PUBSUB = "http://jabber.org/protocol/pubsub", STANZAS = "urn:ietf:params:xml:ns:xmpp-stanzas";
     }
 
+    /// <summary>A stanza that breaks the protocol (e.g. a reply of the wrong kind).</summary>
+    public class BadProtocolException : Exception
+    {
+        public BadProtocolException(XmlElement protocol, string message) : base(message) { Protocol = protocol; }
+
+        public XmlElement Protocol { get; }
+    }
+
     /// <summary>An XML element with typed helpers for its children and attributes.</summary>
     public class Element : XmlElement
     {
-        static int nextId;
-
-        /// <summary>A new stanza id, unique in this process.</summary>
-        public static string NextID() => "JN_" + Interlocked.Increment(ref nextId);
+        /// <summary>A new stanza id, unique in this process (the same sequence as Packet's).</summary>
+        public static string NextID() => Packet.NextID();
 
         public Element(string localName, XmlDocument doc) : base("", localName, URI.CLIENT, doc) { }
         public Element(string localName, string ns, XmlDocument doc) : base("", localName, ns, doc) { }
@@ -76,6 +82,8 @@ namespace jabber.protocol
     /// <summary>A top-level stanza with to, from and id.</summary>
     public class Packet : Element
     {
+        static int nextId;
+
         public Packet(string localName, XmlDocument doc) : base(localName, URI.CLIENT, doc) { }
 
         public JID To { get => GetAttr("to"); set => SetAttr("to", value?.ToString()); }
@@ -83,14 +91,8 @@ namespace jabber.protocol
         public string ID { get => GetAttr("id"); set => SetAttr("id", value); }
 
         public void Swap() { var to = GetAttr("to"); SetAttr("to", GetAttr("from")); SetAttr("from", to); }
-    }
 
-    /// <summary>A stanza that breaks the protocol (e.g. a reply of the wrong kind).</summary>
-    public class BadProtocolException : Exception
-    {
-        public BadProtocolException(XmlElement protocol, string message) : base(message) { Protocol = protocol; }
-
-        public XmlElement Protocol { get; }
+        public static string NextID() => "JN_" + Interlocked.Increment(ref nextId);
     }
 }
 

@@ -14,6 +14,8 @@ using System.Threading;
 
 namespace RenriVel.Protocols.Gdata
 {
+    using Contact = Google.Contacts.Contact;
+
     /// <summary>
     /// Read-only mirror of the domain's shared directory (gal feed). Local changes are never sent
     /// back, so Delete and Upload refuse to run.

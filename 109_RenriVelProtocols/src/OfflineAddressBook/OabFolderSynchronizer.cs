@@ -350,7 +350,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
 						}
 					}
 
-					var folder = new RenriVel.Storage.Application.Folder(account, RenriVel.Storage.Application.FolderType.OabContacts, set);
+					var folder = new RenriVel.Storage.Application.Folder(account, RenriVel.Storage.Application.FolderType.Contact, set);
 					folder.dataObject.Properties["displayName"] = fullName;
 					folder.dataObject.UniqueId = set;
 					folder.dataObject.VersionId = null;
