@@ -448,7 +448,7 @@ namespace RenriVel.Protocols.Common
                         Delete(iduc, folder, chunk, cancellationToken);
                     }
                 }
-            }, default, priority: OperationPriority.Background, runInPlace: ThreadSynchronizerContext.CurrentContext?.RunUploadInPlace, completed: completed, errorMessage: Protocols.Resources.Protocols.Common.DeleteItemsError, folder.DisplayPath);
+            }, default, priority: OperationPriority.Background, runInPlace: ThreadSynchronizerContext.CurrentContext?.RunUploadInPlace, completed: completed, errorFormat: Protocols.Resources.Protocols.Common.DeleteItemsError, folder.DisplayPath);
         }
 
         private void EnqueueUpload(Folder folder, IEnumerable<TItem> items, Action<CompletionEventArgs> completed = null, CancellationToken cancellationToken = default)
@@ -485,7 +485,7 @@ namespace RenriVel.Protocols.Common
                         Upload((IItemUploadContext<TItem>)iuc, folder, chunk, cancellationToken);
                     }
                 }
-            }, cancellationToken, priority: OperationPriority.Background, runInPlace: ThreadSynchronizerContext.CurrentContext?.RunUploadInPlace, completed: completed, errorMessage: Protocols.Resources.Protocols.Common.UploadItemsError, folder.DisplayPath);
+            }, cancellationToken, priority: OperationPriority.Background, runInPlace: ThreadSynchronizerContext.CurrentContext?.RunUploadInPlace, completed: completed, errorFormat: Protocols.Resources.Protocols.Common.UploadItemsError, folder.DisplayPath);
         }
 
         private void EnqueueMove(Folder folder, IEnumerable<TItem> items, Folder targetFolder)
@@ -525,7 +525,7 @@ namespace RenriVel.Protocols.Common
                     if (itemMoveContext.ItemsToUpload != null)
                         EnqueueUpload(targetFolder, itemMoveContext.ItemsToUpload);
                 }
-            }, default, priority: OperationPriority.Background, runInPlace: ThreadSynchronizerContext.CurrentContext?.RunUploadInPlace, completed: null, errorMessage: Protocols.Resources.Protocols.Common.MoveItemsError, folder.DisplayPath, targetFolder.DisplayPath);
+            }, default, priority: OperationPriority.Background, runInPlace: ThreadSynchronizerContext.CurrentContext?.RunUploadInPlace, completed: null, errorFormat: Protocols.Resources.Protocols.Common.MoveItemsError, folder.DisplayPath, targetFolder.DisplayPath);
         }
 
         private void EnqueueSynchronize(Folder folder, bool fast, bool rerunIfActive, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
@@ -1526,7 +1526,7 @@ namespace RenriVel.Protocols.Common
             {
                 // lastUpdated is written only on success, so a failed sync does not postpone the
                 // next background sync through the 15-minute rule.
-                if (c.CompletionStatus == CompletionStatus.Completed)
+                if (c.CompletionStatus == CompletionStatus.RanToCompletion)
                 {
                     folder.dataObject.Properties["lastUpdated"] = DateTime.UtcNow.Ticks;
                     account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, MODIFIED_PROPERTIES);
@@ -1573,11 +1573,11 @@ namespace RenriVel.Protocols.Common
         };
 
         /// <summary>
-        /// ConditionalWeakTable keys on Folder identity and does not keep a folder alive; the
-        /// tables are guarded by locking on activeSlowSynchronizeCommands or
-        /// activeFastSynchronizeCommands.
+        /// Keyed on Folder identity; an entry lives until its sync completes or the synchronizer
+        /// goes offline (net48's ConditionalWeakTable cannot be cleared). The tables are guarded
+        /// by locking on activeSlowSynchronizeCommands or activeFastSynchronizeCommands.
         /// </summary>
-        private readonly ConditionalWeakTable<Folder, Command> activeSlowSynchronizeCommands = new();
+        private readonly Dictionary<Folder, Command> activeSlowSynchronizeCommands = new();
         /// <summary>
         /// Callbacks of callers that asked for a rerun while a slow sync was running.
         /// </summary>
@@ -1585,12 +1585,12 @@ namespace RenriVel.Protocols.Common
         /// <summary>
         /// Holds the callback chain of the fast sync now running for each folder.
         /// </summary>
-        private readonly ConditionalWeakTable<Folder, StrongBox<Action<CompletionEventArgs>>> activeFastSynchronizeCommands = new();
+        private readonly Dictionary<Folder, StrongBox<Action<CompletionEventArgs>>> activeFastSynchronizeCommands = new();
         /// <summary>
         /// Holds the shared result box of fast syncs that are queued but not yet started for each
         /// folder.
         /// </summary>
-        private readonly ConditionalWeakTable<Folder, StrongBox<CompletionEventArgs>> pendingFastSynchronizeCommands = new();
+        private readonly Dictionary<Folder, StrongBox<CompletionEventArgs>> pendingFastSynchronizeCommands = new();
         /// <summary>
         /// A HashSet keyed by folder; access always locks the set itself.
         /// </summary>

@@ -35,7 +35,7 @@ namespace RenriVel.Protocols.Gdata
         /// </summary>
         public void SynchronizeSubfolders(Folder folder, SynchronizationPriority priority, Action<RenriVel.Commands.CompletionEventArgs> completed)
 		{
-			if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.Success));
+			if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.RanToCompletion));
 		}
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace RenriVel.Protocols.Gdata
         /// </summary>
         public RenriVel.Commands.Command RunEnqueueGetFolderList(Folder homeFolder, Action<RenriVel.Commands.CompletionEventArgs> completed, bool runInPlace = false, bool prioritize = false)
         {
-            if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.Success));
+            if (completed != null) completed(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.RanToCompletion));
             return null;
         }
 

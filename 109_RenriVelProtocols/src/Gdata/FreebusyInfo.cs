@@ -43,7 +43,7 @@ namespace RenriVel.Protocols.Gdata
             // Blocks the calling thread, with no timeout, until the callback has run.
             completedEvent.WaitOne();
 
-            if(completionEventArgs.CompletionStatus != CompletionStatus.Success) 
+            if(completionEventArgs.CompletionStatus != CompletionStatus.RanToCompletion) 
                 throw new OperationException("Unable to get free/busy information");
 
             return completionEventArgs.FreebusyInfo;

@@ -99,7 +99,7 @@ namespace RenriVel.Protocols.WebCal
 				// own, and nothing is synced if it reports failure.
 				folderSynchronizer.SynchronizeSubfolders(AccountFolder, priority, e =>
 				{
-					if (e.CompletionStatus == Commands.CompletionStatus.Success)
+					if (e.CompletionStatus == Commands.CompletionStatus.RanToCompletion)
 					{
 						foreach (Folder folder in AccountFolder.Subfolders)
 						{

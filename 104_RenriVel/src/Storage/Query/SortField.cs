@@ -114,6 +114,12 @@ namespace RenriVel.Storage.Query
             return new SortField(this.fields, this.expression, this.sort == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending, this.localizationCallback);
         }
 
+        /// <summary>The same field sorted in the given direction.</summary>
+        public SortField WithDirection(SortOrder sort)
+        {
+            return new SortField(this.fields, this.expression, sort, this.localizationCallback);
+        }
+
         #region Overrides (equality)
 
         /// <summary>
