@@ -141,7 +141,7 @@ namespace RenriVel.Protocols.AirSync
 			{
 				AccountUtils.DeleteAccountData(account.GetHomeSet(FolderType.Mail).First(), false);
 				account.Credentials.Password = "";
-				account.ChangeOnlineStateAsync(false, OfflineReason.Other);
+				account.GoOffline(OfflineReason.Restriction);
 				status.ReportException(new OperationException(account, Resources.Protocols.Common.AccountWiped));
 
 				using (var writer = request.GetXmlWriter(cancellationToken))
@@ -431,14 +431,14 @@ namespace RenriVel.Protocols.AirSync
 					{
 						// After a failed create, the folder is flagged so no subfolders are
 						// created under it. The flag is written to storage only once.
-						if ((folder.dataObject.Flags & FolderFlags.CantCreateSubchild) == 0)
+						if ((folder.dataObject.Flags & FolderFlags.NoInferiors) == 0)
 						{
-							folder.dataObject.Flags |= FolderFlags.CantCreateSubchild;
+							folder.dataObject.Flags |= FolderFlags.NoInferiors;
 							account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "flags");
 						}
-						throw new OperationException(account, String.Format(Resources.Protocols.CalDav.Synchronizer.CannotCreateFolder, folder.DisplayPath, (FolderSyncStatus)status, status));
+						throw new OperationException(account, String.Format(global::RenriVel.Resources.Protocols.CalDav.Synchronizer.CannotCreateFolder, folder.DisplayPath, (FolderSyncStatus)status, status));
 					}
-					throw new OperationException(account, String.Format(Resources.Protocols.CalDav.Synchronizer.RenameFailedDueToError, "", folder.DisplayPath, (FolderSyncStatus)status, status));
+					throw new OperationException(account, String.Format(global::RenriVel.Resources.Protocols.CalDav.Synchronizer.RenameFailedDueToError, "", folder.DisplayPath, (FolderSyncStatus)status, status));
 				}
 			}
 		}
@@ -484,7 +484,7 @@ namespace RenriVel.Protocols.AirSync
 						deleteContext.Commit();
 						return;
 					}
-					if (status == (int)FolderSyncStatus.SystemFolder)
+					if (status == (int)FolderSyncStatus.ParentIsSpecial)
 						deleteContext.Revert();
 				}
 			}
