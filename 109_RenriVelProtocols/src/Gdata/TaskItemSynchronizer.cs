@@ -10,6 +10,7 @@ using Google.Apis.Tasks.v1.Data;
 using RenriVel.Commands;
 using RenriVel.Protocols.Common;
 using RenriVel.Schedule.Recurrence;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Schedule;
 using RenriVel.Storage.Application.Task;
@@ -123,9 +124,9 @@ namespace RenriVel.Protocols.Gdata
                 Status = task.Status == RenriVel.Schedule.ScheduleStatus.Completed ? "completed" : "needsAction",
                 Title = task.Summary,
                 Notes = String.IsNullOrEmpty(task.Description) ? null : task.Description,
-                Due = task.EndUtc == DateTime.MinValue || task.Type == RecurringItemType.Repeating ? null : task.End.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffZ", (IFormatProvider) CultureInfo.InvariantCulture),
+                Due = task.EndUtc == DateTime.MinValue || task.Type == RecurringItemType.Recurring ? null : task.End.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffZ", (IFormatProvider) CultureInfo.InvariantCulture),
                 Completed = task.Completed == DateTime.MaxValue ? null : task.Completed.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffK", (IFormatProvider) CultureInfo.InvariantCulture),
-                Id = task.DataObject.UniqueId as string,
+                Id = task.DataObject.UniqueId?.StringValue,
                 Kind = "tasks#task"
             };
         }
@@ -149,7 +150,7 @@ namespace RenriVel.Protocols.Gdata
             taskItem.BeginUpdate();
 
             // Repeating items keep their local end because their Due is never uploaded.
-            if (taskItem.Type != RecurringItemType.Repeating)
+            if (taskItem.Type != RecurringItemType.Recurring)
             {
                 taskItem.EndUtc = due;
             }
@@ -209,7 +210,7 @@ namespace RenriVel.Protocols.Gdata
                 {
                     synchronizeContext.ItemCountEstimate += response.Items.Count;
                     // An item counts as changed when its ETag differs from the stored version id.
-                    synchronizeContext.Synchronize(type, response.Items, e => e.Id, (e, v) => !Equals(e.ETag, v),
+                    synchronizeContext.Synchronize(type, response.Items, e => e.Id, e => e.ETag, (e, v) => !Equals((VersionId)e.ETag, v),
                         e => (e.Deleted == true) || IsEmptyTask(e), TasksToItems, UpdateTask);
 
                     // The newest Updated time of this page's items, in ticks, becomes the
