@@ -14,7 +14,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using TimeZone = RenriVel.Schedule.TimeZone.TimeZoneConvert;
 using Event = Google.Apis.Calendar.v3.Data.Event;
 using Calendar = RenriVel.VObject.Calendar;
 using DateTime = System.DateTime;
@@ -25,6 +24,8 @@ using TzId = RenriVel.VObject.CalendarParameters.TzId;
 
 namespace RenriVel.Protocols.Gdata
 {
+    using TimeZone = RenriVel.Schedule.TimeZone.TimeZoneConvert;
+
     internal static class EventConvert
     {
         /// <summary>
