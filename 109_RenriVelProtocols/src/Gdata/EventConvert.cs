@@ -21,6 +21,7 @@ using Uri = System.Uri;
 using Alarm = RenriVel.VObject.CalendarComponents.Alarm;
 using PropertyCollection = RenriVel.VObject.PropertyCollection;
 using TzId = RenriVel.VObject.CalendarParameters.TzId;
+using XParameter = RenriVel.VObject.SharedParameters.XParameter;
 
 namespace RenriVel.Protocols.Gdata
 {
@@ -51,7 +52,7 @@ namespace RenriVel.Protocols.Gdata
                 Sequence = evnt.ComponentSequence,
                 ICalUID = evnt.ComponentUid,
                 Visibility = ScheduleClassToVisibility(evnt.Class.Class),
-                Transparency = evnt.Transparency == ScheduleTransparency.Unknown ? null : (evnt.Transparency == ScheduleTransparency.Opaque ? "opaque" : "transparent")
+                Transparency = evnt.Transparency == ScheduleTransparency.None ? null : (evnt.Transparency == ScheduleTransparency.Opaque ? "opaque" : "transparent")
             };
             data.Status = ScheduleStatusToStatus(evnt.Status);
             data.ExtendedProperties = new Event.ExtendedPropertiesData();
@@ -155,7 +156,7 @@ namespace RenriVel.Protocols.Gdata
                 }
                 else if (evnt.RecurrenceId != DateTime.MinValue && evnt is Storage.Application.Event.EventItem) // cancelled instance
                 {
-                    var id = ((Storage.Application.Event.EventItem)evnt).DataObject.UniqueId as string;
+                    var id = ((Storage.Application.Event.EventItem)evnt).DataObject.UniqueId?.StringValue;
                     if (id != null)
                     {
                         // The stored id carries the occurrence suffix after its last underscore;
@@ -350,9 +351,8 @@ namespace RenriVel.Protocols.Gdata
         {
             try
             {
-                string[] ids;
-                if (timezoneName != null && TimeZone.TryGetSystemName(timezoneName, out ids))
-                    return TimeZone.FindSystemTimeZoneByIds(ids);
+                if (timezoneName != null && TimeZone.TryGetTimeZoneInfo(timezoneName, out var timeZoneInfo))
+                    return timeZoneInfo;
             }
             catch (TimeZoneNotFoundException) { }
             return null; // use default
@@ -376,21 +376,21 @@ namespace RenriVel.Protocols.Gdata
         private static string GetOlsonTimeZone(System.TimeZoneInfo timeZone)
         {
             string olsonName;
-            if (TimeZone.TryGetOlsonName(timeZone, out olsonName))
+            if (TimeZone.TryGetOlsonName(timeZone.Id, out olsonName))
             {
                 return olsonName;
             } // try to locate Olson zone with matching UTC offset, DST support and date of last DST change
             foreach (var systemTimeZone in System.TimeZoneInfo.GetSystemTimeZones())
             {
                 if (systemTimeZone.BaseUtcOffset == timeZone.BaseUtcOffset && systemTimeZone.SupportsDaylightSavingTime == timeZone.SupportsDaylightSavingTime
-                    && FuzzyEqualsAdjustmentRule(systemTimeZone.GetAdjustmentRules().LastOrDefault(), timeZone.GetAdjustmentRules().LastOrDefault()) && TimeZone.TryGetOlsonName(systemTimeZone, out olsonName))
+                    && FuzzyEqualsAdjustmentRule(systemTimeZone.GetAdjustmentRules().LastOrDefault(), timeZone.GetAdjustmentRules().LastOrDefault()) && TimeZone.TryGetOlsonName(systemTimeZone.Id, out olsonName))
                 {
                     return olsonName;
                 }
             } // try hard(er) action - only UTC offset and DST support
             foreach (var systemTimeZone in System.TimeZoneInfo.GetSystemTimeZones())
             {
-                if (systemTimeZone.BaseUtcOffset == timeZone.BaseUtcOffset && systemTimeZone.SupportsDaylightSavingTime == timeZone.SupportsDaylightSavingTime && TimeZone.TryGetOlsonName(systemTimeZone, out olsonName))
+                if (systemTimeZone.BaseUtcOffset == timeZone.BaseUtcOffset && systemTimeZone.SupportsDaylightSavingTime == timeZone.SupportsDaylightSavingTime && TimeZone.TryGetOlsonName(systemTimeZone.Id, out olsonName))
                 {
                     return olsonName;
                 }
@@ -498,7 +498,7 @@ namespace RenriVel.Protocols.Gdata
                 case "confidential":
                     return StandardScheduleClass.Confidential;
                 default:
-                    return StandardScheduleClass.Unknown;
+                    return StandardScheduleClass.None;
             }
         }
 
@@ -507,13 +507,13 @@ namespace RenriVel.Protocols.Gdata
             switch (status)
             {
                 case "confirmed":
-                    return ScheduleStatus.Final;
+                    return ScheduleStatus.Confirmed;
                 case "tentative":
                     return ScheduleStatus.Tentative;
                 case "cancelled":
                     return ScheduleStatus.Cancelled;
                 default:
-                    return ScheduleStatus.Ignore;
+                    return ScheduleStatus.NoStatus;
             }
         }
 
@@ -626,7 +626,7 @@ namespace RenriVel.Protocols.Gdata
             {
                 foreach (var attendee in evnt.Attendees)
                 {
-                    attendees.Add(new Schedule.Attendee.Attendee(attendee.DisplayName ?? "", GetAttendeeUri(attendee), new Schedule.Attendee.AttendeeType(attendee.Resource == true ? StandardAttendeeType.Resource : StandardAttendeeType.Individual), new Schedule.Attendee.AttendeeRole(attendee.Optional == true ? StandardAttendeeRole.OptionalParticipant : StandardAttendeeRole.RequiredPresence), new Schedule.Attendee.AttendeePartStatus(ResponseStatusToPartStatus(attendee.ResponseStatus)), true, new Uri[0], new Uri[0], null, int.MinValue, DateTime.MinValue));
+                    attendees.Add(new Schedule.Attendee.Attendee(attendee.DisplayName ?? "", GetAttendeeUri(attendee), new Schedule.Attendee.AttendeeType(attendee.Resource == true ? StandardAttendeeType.Resource : StandardAttendeeType.Individual), new Schedule.Attendee.AttendeeRole(attendee.Optional == true ? StandardAttendeeRole.OptionalParticipant : StandardAttendeeRole.RequiredParticipant), new Schedule.Attendee.AttendeePartStatus(ResponseStatusToPartStatus(attendee.ResponseStatus)), true, new Uri[0], new Uri[0], null, int.MinValue, DateTime.MinValue));
                 }
             }
             if (evnt.Reminders != null)
@@ -914,7 +914,7 @@ namespace RenriVel.Protocols.Gdata
             DateTime.TryParse(evnt.Updated, null, DateTimeStyles.AdjustToUniversal, out dateModified);
             // Local times are given unspecified kind and UTC times UTC kind, so the composer does
             // not convert them again.
-            var e = new Schedule.Event.EventComposer(null, null, dateCreated, DateTime.SpecifyKind(TimeZone.ConvertTimeFromUtc(startTimezone, start), DateTimeKind.Unspecified), DateTime.SpecifyKind(start, DateTimeKind.Utc), startTimezone, DateTime.SpecifyKind(TimeZone.ConvertTimeFromUtc(endTimezone, end), DateTimeKind.Unspecified), DateTime.SpecifyKind(end, DateTimeKind.Utc), endTimezone, scheduleStatus, evnt.Summary ?? "", evnt.Description ?? "", evnt.Location  ?? "", calendar, categories, attendees, evnt.Organizer == null ? "" : evnt.Organizer.DisplayName, organizerUri, new Schedule.ScheduleClass(VisibilityToScheduleClass(evnt.Visibility)), evnt.Transparency == null ? ScheduleTransparency.Unknown : (evnt.Transparency == "opaque" ? ScheduleTransparency.Opaque : ScheduleTransparency.Transparent), reminderAdvance, DateTime.MaxValue, DateTime.SpecifyKind(TimeZone.ConvertTimeFromUtc(recurrenceIdTimezone, recurrenceId), DateTimeKind.Unspecified), DateTime.SpecifyKind(recurrenceId, DateTimeKind.Utc), recurrenceIdTimezone, null, evnt.ICalUID, evnt.Sequence == null ? 0 : (int)evnt.Sequence, dateModified);
+            var e = new Schedule.Event.EventComposer(null, null, dateCreated, DateTime.SpecifyKind(TimeZone.ConvertTimeFromUtc(startTimezone, start), DateTimeKind.Unspecified), DateTime.SpecifyKind(start, DateTimeKind.Utc), startTimezone, DateTime.SpecifyKind(TimeZone.ConvertTimeFromUtc(endTimezone, end), DateTimeKind.Unspecified), DateTime.SpecifyKind(end, DateTimeKind.Utc), endTimezone, scheduleStatus, evnt.Summary ?? "", evnt.Description ?? "", evnt.Location  ?? "", calendar, categories, attendees, evnt.Organizer == null ? "" : evnt.Organizer.DisplayName, organizerUri, new Schedule.ScheduleClass(VisibilityToScheduleClass(evnt.Visibility)), evnt.Transparency == null ? ScheduleTransparency.None : (evnt.Transparency == "opaque" ? ScheduleTransparency.Opaque : ScheduleTransparency.Transparent), reminderAdvance, DateTime.MaxValue, DateTime.SpecifyKind(TimeZone.ConvertTimeFromUtc(recurrenceIdTimezone, recurrenceId), DateTimeKind.Unspecified), DateTime.SpecifyKind(recurrenceId, DateTimeKind.Utc), recurrenceIdTimezone, null, evnt.ICalUID, evnt.Sequence == null ? 0 : (int)evnt.Sequence, dateModified);
             if (evnt.Recurrence != null)
             {
                 ScheduleConvert.UpdateRecurrence(e, calendar, calendarEvent);
