@@ -206,7 +206,7 @@ namespace RenriVel.Protocols.Gdata
                         Uri.TryCreate("mailto:" + (string)folder.dataObject.UniqueId, UriKind.Absolute, out Uri organizerAddress);
                         // A non-participant is added as a needs-action individual so the event
                         // still lists the calendar's own address.
-                        eventItem.Attendees.Add(new Attendee.Attendee("", organizerAddress, new Attendee.AttendeeType(Attendee.StandardAttendeeType.Individual), new Attendee.AttendeeRole(Attendee.StandardAttendeeRole.RequestParticipant), new Attendee.AttendeePartStatus(Attendee.StandardAttendeePartStatus.NeedsAction), false, new Uri[] { }, new Uri[] { }, null, int.MinValue, DateTime.MinValue, "", Attendee.ScheduleAgent.Client));
+                        eventItem.Attendees.Add(new Attendee.Attendee("", organizerAddress, new Attendee.AttendeeType(Attendee.StandardAttendeeType.Individual), new Attendee.AttendeeRole(Attendee.StandardAttendeeRole.RequiredParticipant), new Attendee.AttendeePartStatus(Attendee.StandardAttendeePartStatus.NeedsAction), false, new Uri[] { }, new Uri[] { }, null, int.MinValue, DateTime.MinValue, "", Attendee.ScheduleAgent.Client));
                     }
 
                     eventItem.EndUpdate();

@@ -123,7 +123,7 @@ namespace RenriVel.Protocols.Gdata
                 }
                 data.Recurrence = new List<string>();
                 var rrule = ScheduleConvert.ConvertRecurrence(evnt.Recurrence);
-                data.Recurrence.Add(rrule.Compose());
+                data.Recurrence.Add(rrule.ComposeCalendar().TrimEnd());
                 foreach (var exId in evnt.Recurrence.ExceptionRecurrenceIds)
                 {
                     if (useDate)
@@ -138,7 +138,7 @@ namespace RenriVel.Protocols.Gdata
                         // Timed exceptions carry the same zone name as the series start so the
                         // service matches them against the right instances.
                         exDate.Parameters.Add(new TzId(data.Start.TimeZone));
-                        data.Recurrence.Add(exDate.Compose());
+                        data.Recurrence.Add(exDate.ComposeCalendar().TrimEnd());
                     }
                 }
             }
