@@ -11,6 +11,8 @@ namespace RenriVel.Protocols.Resources.Protocols {
 
 		public static string AutomaticRepliesSetError => "Unable to set the automatic replies: {0}";
 
+		public static string DeletingTags => "Deleting tags";
+
 		public static string DeleteFolder => "Deleting folder {0}";
 
 		public static string DeleteFolderError => "Unable to delete folder {1}: {0}";
@@ -45,6 +47,8 @@ namespace RenriVel.Protocols.Resources.Protocols {
 
 		public static string ServerRulesGetError => "Unable to get the server rules: {0}";
 
+		public static string SynchronizingTags => "Synchronizing tags";
+
 		public static string SynchronizeFolders => "Synchronizing folders";
 
 		public static string SynchronizeFoldersError => "Unable to synchronize folders: {0}";
@@ -64,6 +68,10 @@ namespace RenriVel.Protocols.Resources.Protocols {
 		public static string UnableToSetAcl => "Unable to set the folder permissions: {0}";
 
 		public static string UnsupportedRecurrencePattern => "The recurrence pattern is not supported.";
+
+		public static string UploadingTags => "Uploading tags";
+
+		public static string UploadingTagsFailed => "Unable to upload the tags: {0}";
 
 		public static string UploadFolder => "Uploading folder {0}";
 
