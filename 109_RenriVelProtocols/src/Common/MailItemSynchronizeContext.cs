@@ -1,6 +1,7 @@
 using System;
 using System.Buffers;
 using System.Threading;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
@@ -47,9 +48,9 @@ namespace RenriVel.Protocols.Common
             // apart from normal ones.
             ConversationKind ckind = Folder.SpecialType switch
             {
-                SpecialFolderType.Trash => ConversationKind.Trash,
-                SpecialFolderType.Spam => ConversationKind.SpamJunk,
-                _ => ConversationKind.Normal
+                SpecialFolderType.Trash => ConversationKind.Deleted,
+                SpecialFolderType.Spam => ConversationKind.Spam,
+                _ => ConversationKind.Undefined
             };
             // Shared fallback id with no value, assigned to messages that arrive without a
             // conversation id.
@@ -144,7 +145,7 @@ namespace RenriVel.Protocols.Common
                 using var synchronizationContext = new ThreadSynchronizerContext(waitForComplete: false);
                 // If no binding account resolves, the notification is skipped and the method
                 // simply returns.
-                if (AccountUtils.GetAccount<BindingAccountBase>(Folder.Account) is not BindingAccountBase account)
+                if (AccountUtils.GetBindingAccount<BindingAccountBase>(Folder.Account) is not BindingAccountBase account)
                     return;
                 account.OnReceivedMessages(Folder.Account, newItemsList);
             }
