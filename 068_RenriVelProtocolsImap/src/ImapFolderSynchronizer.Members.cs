@@ -1,3 +1,4 @@
+using RenriVel.Accounts;
 using RenriVel.Accounts.AccessControl;
 using RenriVel.Accounts.Quota;
 using RenriVel.Commands;
@@ -88,7 +89,7 @@ internal partial class ImapFolderSynchronizer
             result = GetAclAsync(folder, ct).GetAwaiter().GetResult();
         }, cancellationToken, OperationPriority.Foreground, c =>
         {
-            completed(c, result?.Privileges, result is null ? null : new Restrictions(Restriction.Invariant), result?.Acl);
+            completed(c, result?.Privileges, result is null ? null : new Restrictions(Restriction.GrantOnly), result?.Acl);
         }, "{0}");
     }
 

@@ -76,6 +76,18 @@ internal partial class ImapMailSynchronizer
         return ImapAccount.ReSynchronizeAsync(folder);
     }
 
+    /// <summary>
+    /// Fast synchronizes the folder and completes when that sync has run, logging the reason (the
+    /// server notification or operation that asked for it).
+    /// </summary>
+    internal Task SynchronizeFolderFastAsync(Folder folder, string reason, CancellationToken cancellationToken = default)
+    {
+        if (loggingEnabled)
+            TraceLog(reason, $"folder: {folder.ToLogString()}");
+
+        return SynchronizeFastAsync(folder, cancellationToken);
+    }
+
     private void TraceLog(string message, string? parameters = null, [CallerMemberName] string? method = null)
     {
         ImapAccount.Logger?.EnqueueMessage($">>> {nameof(ImapMailSynchronizer)}.{method}({parameters}): {message}");

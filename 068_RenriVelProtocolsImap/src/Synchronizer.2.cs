@@ -368,7 +368,7 @@ namespace RenriVel.Protocols.Imap
 
                 getAclCommand.Completed += (sender, eventArgs) =>
                 {
-                    completed(eventArgs, getAclCommand.PrivilegeMap, new Restrictions(Restriction.Invariant), getAclCommand.AccessControlList);
+                    completed(eventArgs, getAclCommand.PrivilegeMap, new Restrictions(Restriction.GrantOnly), getAclCommand.AccessControlList);
                 };
             }
         }
