@@ -19,7 +19,7 @@ internal static class FolderInfoUtils
         if (!HasAccessRights(folder.dataObject, requiredRight, out var myRights))
         {
             // myRights is null when the property was absent, so an empty string is passed instead.
-            throw new AccessRightsException(account, folder, Imap.InsufficientAccessRights, requiredRight, myRights ?? string.Empty);
+            throw new AccessRightsException(account, folder, Resources.Imap.InsufficientAccessRights, requiredRight, myRights ?? string.Empty);
         }
     }
 }

@@ -51,7 +51,7 @@ public class IceWarpArchiveImapAccountConfiguration : ImapSubaccountConfiguratio
 	/// <summary>
 	/// The account name comes from a localized resource, not from the caller.
 	/// </summary>
-	public IceWarpArchiveImapAccountConfiguration(ImapAccountConfiguration bindingConfig, Namespace @namespace) : base(Imap.IwRemoteArchiveAccountName, bindingConfig, @namespace)
+	public IceWarpArchiveImapAccountConfiguration(ImapAccountConfiguration bindingConfig, Namespace @namespace) : base(Resources.Imap.IwRemoteArchiveAccountName, bindingConfig, @namespace)
 	{
 		CreateLocalizedSpecialFolders = false;
 	}

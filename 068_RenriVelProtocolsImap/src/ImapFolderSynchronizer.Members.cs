@@ -122,7 +122,7 @@ internal partial class ImapFolderSynchronizer
                                 {
                                     // Addresses come as "mailto:" URIs; the scheme is cut off.
                                     string address = lookup.Addresses[0].ToString().Substring(7);
-                                    principals.Add(new PrincipalReference(new Principal(address, lookup.DisplayName, null)));
+                                    principals.Add(new PrincipalReference(new Principal(address, lookup.DisplayName)));
                                 }
                             }
                         }

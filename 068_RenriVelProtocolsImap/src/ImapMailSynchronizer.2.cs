@@ -46,7 +46,7 @@ namespace RenriVel.Protocols.Imap
                         // NewlineStream, so the literal the server receives always ends in a line
                         // break.
                         rawStream.AddStream(new RenriVel.Mail.MailView(item.dataObject.Structure)
-                            .GetStream(StreamOptions.AsMime));
+                            .GetStream(0));
                         rawStream.AddStream(new NewlineStream());
 
                         // Progress is reset to zero before the stream length is known. The size is
@@ -108,12 +108,12 @@ namespace RenriVel.Protocols.Imap
 
                     if (ex.InnerException is ImapException ie)
                     {
-                        return (null, AppendResult.UnknownFailure(string.Format(Imap.SourceMessageNotDownloadedWithDetail,
+                        return (null, AppendResult.UnknownFailure(string.Format(Resources.Imap.SourceMessageNotDownloadedWithDetail,
                             ie.AccountName, ie.Message), false));
                     }
                     else
                     {
-                        return (null, AppendResult.UnknownFailure(Imap.SourceMessageNotDownloaded, false));
+                        return (null, AppendResult.UnknownFailure(Resources.Imap.SourceMessageNotDownloaded, false));
                     }
                 }
                 catch (ByeException ex) when (ex.Message.Contains("Invalid character", StringComparison.OrdinalIgnoreCase)
