@@ -1,3 +1,4 @@
+using RenriVel.Accounts;
 using RenriVel.Imap.Base;
 using RenriVel.Protocols.Common;
 using RenriVel.Storage.Data;
