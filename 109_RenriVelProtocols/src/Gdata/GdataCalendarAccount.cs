@@ -97,7 +97,7 @@ namespace RenriVel.Protocols.Gdata
             // GetItemSynchronizer and the special-folder lookups can use them from the start.
             this.tasksHomeFolder = AccountFolder.CreateFolder(new Folder(
                 this,
-                FolderType.Unknown,
+                FolderType.None,
                 "Tasks",
                 '/',
                 FolderFlags.Synchronize
@@ -105,7 +105,7 @@ namespace RenriVel.Protocols.Gdata
 
             this.calendarsHomeFolder = AccountFolder.CreateFolder(new Folder(
                 this,
-                FolderType.Unknown,
+                FolderType.None,
                 "Calendars",
                 '/',
                 FolderFlags.Synchronize
@@ -282,7 +282,7 @@ namespace RenriVel.Protocols.Gdata
             calendarFolderSynchronizer.GoOnlinePost();
 
             // Do an initial sync
-            Synchronize(SynchronizationPriority.BestEffort);
+            Synchronize(SynchronizationPriority.Background);
         }
 
         protected override void GoOfflineInt(OfflineReason reason)
@@ -312,7 +312,7 @@ namespace RenriVel.Protocols.Gdata
         public override void Synchronize(SynchronizationPriority priority)
         {
             // Synchronize the tasks
-            taskFolderSynchronizer.SynchronizeSubfolders(tasksHomeFolder, priority, e =>
+            ((IFolderSynchronizer)taskFolderSynchronizer).SynchronizeSubfolders(tasksHomeFolder, priority, e =>
             {
                 if (e.CompletionStatus == CompletionStatus.RanToCompletion)
                 {
@@ -341,7 +341,7 @@ namespace RenriVel.Protocols.Gdata
                 // sync also waits. A sync started at 10:00 allows the next one at 10:15.
                 lastCalendarSync = DateTime.Now;
 
-                calendarFolderSynchronizer.SynchronizeSubfolders(calendarsHomeFolder, priority, e =>
+                ((IFolderSynchronizer)calendarFolderSynchronizer).SynchronizeSubfolders(calendarsHomeFolder, priority, e =>
                 {
                     if (e.CompletionStatus == CompletionStatus.RanToCompletion)
                     {

@@ -185,7 +185,7 @@ namespace RenriVel.Protocols.Gdata
 
 			// The default folder path is the id joined to the home path with the folder delimiter;
 			// with no id stored there is no default and the result is null.
-			if (type == SpecialFolderType.Default && configuration.DefaultContactsId != null)
+			if (type == SpecialFolderType.DefaultContacts && configuration.DefaultContactsId != null)
 			{
 				return contactsHomeFolder.Path + contactsHomeFolder.Delimiter + configuration.DefaultContactsId;
 			}
@@ -205,7 +205,7 @@ namespace RenriVel.Protocols.Gdata
 			// and its name equals the stored id.
 			if (folder.ParentFolder.Equals(contactsHomeFolder) && folder.Name == configuration.DefaultContactsId)
 			{
-				return SpecialFolderType.Default;
+				return SpecialFolderType.DefaultContacts;
 			}
 			else if (folder.Equals(contactsHomeFolder))
 			{
@@ -223,7 +223,7 @@ namespace RenriVel.Protocols.Gdata
             string newPath = null;
 			// Only the Default special folder can be moved; any other type, or an unchanged id,
 			// returns without raising the change event.
-			if (specialFolderType == SpecialFolderType.Default)
+			if (specialFolderType == SpecialFolderType.DefaultContacts)
 			{
 				if (configuration.DefaultContactsId != id)
 				{
@@ -288,7 +288,7 @@ namespace RenriVel.Protocols.Gdata
 
 			// The priority passed in is ignored; folders and items are always queued at Active
 			// priority.
-			Synchronize(SynchronizationPriority.Default);
+			Synchronize(SynchronizationPriority.Background);
 		}
 
 		protected override void GoOfflineInt(OfflineReason reason)
@@ -307,12 +307,12 @@ namespace RenriVel.Protocols.Gdata
 		{
 			// Sub-folders are refreshed before the home folder itself, so items are synchronized
 			// against a current folder list.
-			contactFolderSynchronizer.SynchronizeSubfolders(contactsHomeFolder, SynchronizationPriority.Active);
-			contactsHomeFolder.Synchronize(SynchronizationPriority.Active);
+			((IFolderSynchronizer)contactFolderSynchronizer).SynchronizeSubfolders(contactsHomeFolder, SynchronizationPriority.Foreground, null);
+			contactsHomeFolder.Synchronize(false, false);
 
 			if (directoryHomeFolder != null)
 			{
-				directoryHomeFolder.Synchronize(SynchronizationPriority.Active);
+				directoryHomeFolder.Synchronize(false, false);
 			}
 		}
 
