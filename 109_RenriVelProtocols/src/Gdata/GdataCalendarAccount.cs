@@ -328,7 +328,7 @@ namespace RenriVel.Protocols.Gdata
                             || (long)h >= (long)l
                             )
                         {
-                            taskList.Synchronize(priority);
+                            taskList.Synchronize(priority == SynchronizationPriority.BackgroundForced || priority == SynchronizationPriority.ForegroundForced, false);
                         }
                     }
                 }
@@ -350,7 +350,7 @@ namespace RenriVel.Protocols.Gdata
                         var primaryCalendar = GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
 
                         if (primaryCalendar != null)
-                            primaryCalendar.Synchronize(priority);
+                            primaryCalendar.Synchronize(priority == SynchronizationPriority.BackgroundForced || priority == SynchronizationPriority.ForegroundForced, false);
                     }
                 });
             }
