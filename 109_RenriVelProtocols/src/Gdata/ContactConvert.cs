@@ -119,7 +119,7 @@ namespace RenriVel.Protocols.Gdata
 				case "http://schemas.google.com/g/2005#ICQ": return IMType.ICQ;
 				case "http://schemas.google.com/g/2005#JABBER": return IMType.Jabber;
 			}
-			return IMType.Unspecified;
+			return IMType.Unknown;
 		}
 
 		/// <summary>
@@ -385,7 +385,7 @@ namespace RenriVel.Protocols.Gdata
 
 			return new ContactComposer(
 				type,
-				Gender.Undefined,
+				Gender.Unknown,
 				anniversary,
 				name,
 				fileAs,
