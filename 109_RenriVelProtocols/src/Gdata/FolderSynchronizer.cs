@@ -65,12 +65,12 @@ namespace RenriVel.Protocols.Gdata
             if (allowedNames.Contains(folder.Name)) return folder;
 
             if (folder.Type == FolderType.Contacts)
-                throw new OperationException(Synchronizer.NoMkcol);
+                throw new OperationException(global::RenriVel.Resources.Protocols.CalDav.Synchronizer.NoMkcol);
 
             // Any folder with the calendar or tasks flag set, alone or together, gets this
             // message.
             if ((folder.Type & (FolderType.Calendar | FolderType.Tasks)) != 0)
-                throw new OperationException(Synchronizer.NoMkcalendar);    
+                throw new OperationException(global::RenriVel.Resources.Protocols.CalDav.Synchronizer.NoMkcalendar);    
             
             ThrowNotSupportedException();
             return null;
@@ -93,12 +93,12 @@ namespace RenriVel.Protocols.Gdata
                       | AccountUtils.RemoveFolderFlags.RemoveSubfolders
                       | AccountUtils.RemoveFolderFlags.RemoveSynchronizationSettings);
 
-                return RemoveResult.CouldBeEmpty;
+                return RemoveResult.Removed;
             }
 
             ThrowNotSupportedException();
 
-			return RemoveResult.CouldBeEmpty;
+			return RemoveResult.Removed;
 		}
 
         public void Copy(Folder folder, Folder targetFolder, CancellationToken cancellationToken)
@@ -115,7 +115,7 @@ namespace RenriVel.Protocols.Gdata
                 ThrowNotSupportedException();
             }
 
-            return MoveResult.CouldBeEmpty;
+            return MoveResult.DeleteAndCopy;
         }
 
 		public bool Rename(Folder folder, string newName)
