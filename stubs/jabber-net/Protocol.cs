@@ -21,9 +21,20 @@ namespace jabber.protocol
             BOB = "urn:xmpp:bob", PUBSUB = "http://jabber.org/protocol/pubsub", STANZAS = "urn:ietf:params:xml:ns:xmpp-stanzas";
     }
 
+    /// <summary>A stanza that breaks the protocol (e.g. a reply of the wrong kind).</summary>
+    public class BadProtocolException : Exception
+    {
+        public BadProtocolException(XmlElement protocol, string message) : base(message) { Protocol = protocol; }
+
+        public XmlElement Protocol { get; }
+    }
+
     /// <summary>An XML element with typed helpers for its children and attributes.</summary>
     public class Element : XmlElement
     {
+        /// <summary>A new stanza id, unique in this process (the same sequence as Packet's).</summary>
+        public static string NextID() => Packet.NextID();
+
         public Element(string localName, XmlDocument doc) : base("", localName, URI.CLIENT, doc) { }
         public Element(string localName, string ns, XmlDocument doc) : base("", localName, ns, doc) { }
         public Element(string prefix, XmlQualifiedName qname, XmlDocument doc) : base(prefix, qname.Name, qname.Namespace, doc) { }

@@ -206,7 +206,7 @@ namespace RenriVel.Protocols.Gdata
                         Uri.TryCreate("mailto:" + (string)folder.dataObject.UniqueId, UriKind.Absolute, out Uri organizerAddress);
                         // A non-participant is added as a needs-action individual so the event
                         // still lists the calendar's own address.
-                        eventItem.Attendees.Add(new Attendee.Attendee("", organizerAddress, new Attendee.AttendeeType(Attendee.StandardAttendeeType.Individual), new Attendee.AttendeeRole(Attendee.StandardAttendeeRole.RequestParticipant), new Attendee.AttendeePartStatus(Attendee.StandardAttendeePartStatus.NeedsAction), false, new Uri[] { }, new Uri[] { }, null, int.MinValue, DateTime.MinValue, "", Attendee.ScheduleAgent.Client));
+                        eventItem.Attendees.Add(new Attendee.Attendee("", organizerAddress, new Attendee.AttendeeType(Attendee.StandardAttendeeType.Individual), new Attendee.AttendeeRole(Attendee.StandardAttendeeRole.RequiredParticipant), new Attendee.AttendeePartStatus(Attendee.StandardAttendeePartStatus.NeedsAction), false, new Uri[] { }, new Uri[] { }, null, int.MinValue, DateTime.MinValue, "", Attendee.ScheduleAgent.Client));
                     }
 
                     eventItem.EndUpdate();
@@ -356,7 +356,7 @@ namespace RenriVel.Protocols.Gdata
                         {
                             // On PreconditionFailed the error is reported and the item is left as
                             // it is, without a retry.
-                            uploadContext.Error(item, String.Format(Resources.Protocols.Gdata_base.UploadEventError, item.Summary, item.StartLocal, folder.DisplayPath, ex.RequestError.Message), true);
+                            uploadContext.Error(item, String.Format(global::RenriVel.Resources.Protocols.Gdata_base.UploadEventError, item.Summary, item.StartLocal, folder.DisplayPath, ex.RequestError.Message), true);
                         }
                         else
                         {
@@ -558,7 +558,7 @@ namespace RenriVel.Protocols.Gdata
                         }
                     }
                 },
-                Protocols.Resources.Protocols.Gdata_base.FreeBusyError
+                global::RenriVel.Resources.Protocols.Gdata_base.FreeBusyError
             );
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using RenriVel.Accounts;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Synchronization;
 using System.Threading;
@@ -64,12 +65,12 @@ namespace RenriVel.Protocols.Gdata
             if (allowedNames.Contains(folder.Name)) return folder;
 
             if (folder.Type == FolderType.Contact)
-                throw new OperationException(Synchronizer.NoMkcol);
+                throw new OperationException(global::RenriVel.Resources.Protocols.CalDav.Synchronizer.NoMkcol);
 
             // Any folder with the calendar or tasks flag set, alone or together, gets this
             // message.
             if ((folder.Type & (FolderType.Event | FolderType.Task)) != 0)
-                throw new OperationException(Synchronizer.NoMkcalendar);    
+                throw new OperationException(global::RenriVel.Resources.Protocols.CalDav.Synchronizer.NoMkcalendar);    
             
             ThrowNotSupportedException();
             return null;
@@ -92,12 +93,12 @@ namespace RenriVel.Protocols.Gdata
                       | AccountUtils.RemoveFolderFlags.RemoveSubfolders
                       | AccountUtils.RemoveFolderFlags.RemoveSynchronizationSettings);
 
-                return RemoveResult.CouldBeEmpty;
+                return RemoveResult.Removed;
             }
 
             ThrowNotSupportedException();
 
-			return RemoveResult.CouldBeEmpty;
+			return RemoveResult.Removed;
 		}
 
         public void Copy(Folder folder, Folder targetFolder, CancellationToken cancellationToken)
@@ -114,7 +115,7 @@ namespace RenriVel.Protocols.Gdata
                 ThrowNotSupportedException();
             }
 
-            return MoveResult.CouldBeEmpty;
+            return MoveResult.DeleteAndCopy;
         }
 
 		public bool Rename(Folder folder, string newName)

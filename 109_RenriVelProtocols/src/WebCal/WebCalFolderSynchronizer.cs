@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using RenriVel.Accounts;
 using RenriVel.Storage.Application;
 using RenriVel.Commands;
 using RenriVel.Storage.Data;
@@ -43,7 +44,7 @@ namespace RenriVel.Protocols.WebCal
 		{
 			ThrowNotSupportedException();
 			// This line is never reached, because the call before it always throws.
-			return RenriVel.Storage.Synchronization.MoveResult.NotSupported;
+			return default;
 		}
 
 		public RenriVel.Storage.Synchronization.RemoveResult Remove(RenriVel.Storage.Application.Folder folder)
@@ -56,7 +57,7 @@ namespace RenriVel.Protocols.WebCal
 				f => { },
 				AccountUtils.RemoveFolderFlags.RemoveFromDB | AccountUtils.RemoveFolderFlags.RemoveFromFolderManager | AccountUtils.RemoveFolderFlags.DeleteSubfolders | AccountUtils.RemoveFolderFlags.AllowDeletedRelatedItem
 			);
-			return RenriVel.Storage.Synchronization.RemoveResult.RemovedFromDB;
+			return RenriVel.Storage.Synchronization.RemoveResult.Removed;
 		}
 
 		public bool Rename(RenriVel.Storage.Application.Folder folder, string newName)
