@@ -55,7 +55,7 @@ internal static class Common
             }
         }
 
-        foreach (var imAccount in Mobile.App.AccountManager.LocalIMAccounts)
+        foreach (var imAccount in Program.AccountManager.LocalIMAccounts)
         {
             foreach (var folder in imAccount.GetHomeSet(FolderType.Contact))
             {

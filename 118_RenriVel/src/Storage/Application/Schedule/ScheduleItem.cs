@@ -2206,7 +2206,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			{
 				var role = AccountScheduleRole.GetRoleForAccount(this, schedulingAccount,
 					out matchedAttendee);
-				if (role != ScheduleUserRole.None)
+				if (role != ScheduleUserRole.Independent)
 				{
 					matchedAccount = schedulingAccount;
 					return role;
@@ -2216,7 +2216,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				{
 					matchedAccount = null;
 					matchedAttendee = null;
-					return ScheduleUserRole.None;
+					return ScheduleUserRole.Independent;
 				}
 			}
 
@@ -2228,7 +2228,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 		matchedAccount = null;
 		matchedAttendee = null;
-		return ScheduleUserRole.None;
+		return ScheduleUserRole.Independent;
 	}
 
 	/// <summary>
@@ -2365,7 +2365,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 			if (actions.Count > 0)
 			{
-				if (userRole != ScheduleUserRole.None)
+				if (userRole != ScheduleUserRole.Independent)
 				{
 					var primaryAddress = schedulingAccount!.GetPrimaryUserAddress(folder);
 					var itipContext = ItipProcessor.CreateContext((ItipStore) Items!,
@@ -2745,7 +2745,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			if (action != null && IsSchedulingCounterChange(action.Fields))
 				AddSchedulingAction(new ItipAction(ItipActionType.Update));
 		}
-		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
+		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.Independent)
 		{
 			if (action != null && IsSchedulingRequestChange(action.Fields))
 				AddSchedulingAction(new ItipAction(ItipActionType.Confirm));
@@ -2763,7 +2763,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Update));
 		}
-		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
+		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.Independent)
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Confirm));
 		}
@@ -2780,7 +2780,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Update));
 		}
-		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
+		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.Independent)
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Confirm));
 		}
@@ -2799,7 +2799,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Decline));
 		}
-		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
+		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.Independent)
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Cancel));
 		}

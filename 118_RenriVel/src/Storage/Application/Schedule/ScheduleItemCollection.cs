@@ -666,7 +666,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 		// Response flags apply only in accounts that support invites, outside folders flagged
 		// NotRecipientFolder, and only when the user has an invited role.
 		if (this.Folder.Account is ISchedulingAccount account && account.SupportsInvites && !Folder.Flags.HasFlag(FolderFlags.NotRecipientFolder)
-			&& AccountScheduleRole.GetRoleForAccount(item, account, out var attendee) != ScheduleUserRole.NotInvited)
+			&& AccountScheduleRole.GetRoleForAccount(item, account, out var attendee) != ScheduleUserRole.Independent)
 		{
 			if (attendee is not null)
 			{
