@@ -10,6 +10,7 @@ namespace RenriVel.Schedule.Event {
     [Flags]
     [JsonConverter(typeof(JsonStringEnumConverter<UnsupportedFields>))]
     public enum UnsupportedFields : ulong {
+        None = 0,
         Attachments = 1,
         PrivateEvent = 2,
         Reminder = 4,

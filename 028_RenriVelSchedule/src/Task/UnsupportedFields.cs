@@ -11,6 +11,7 @@ namespace RenriVel.Schedule.Task {
     [Flags]
     [JsonConverter(typeof(JsonStringEnumConverter<UnsupportedFields>))]
     public enum UnsupportedFields {
+        None = 0,
         Location = 1,
         Category = 2,
         Start = 4,

@@ -16,7 +16,7 @@ namespace RenriVel.Storage
         /// Gets the items.
         /// </summary>
         /// <value>The items.</value>
-        public IList<T> Items
+        public System.Collections.ObjectModel.ReadOnlyCollection<T> Items
         {
             get
             {

@@ -9,6 +9,7 @@ namespace RenriVel.Accounts;
 [Flags, JsonConverter(typeof(JsonStringEnumConverter<AccountType>))]
 public enum AccountType
 {
+    None = 0,
     Mail = 1 << 1,
     Contact = 1 << 2,
     Calendar = 1 << 3,

@@ -2,6 +2,7 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Collections;
 using RenriVel.Commands;
 using RenriVel.Mail;
+using RenriVel.Protocols;
 using RenriVel.Resources;
 using RenriVel.Resources.Schedule;
 using RenriVel.Resources.Storage;
@@ -819,7 +820,7 @@ namespace RenriVel.Accounts
             var error = errors?.Find(r => r.Item1 == pathOwner).Item2;
             if (error is not null)
             {
-                ExceptionDispatchInfo.Throw(error);
+                ExceptionDispatchInfo.Capture(error).Throw();
             }
 
             // Local and configured paths are always '/'-separated, so '/' is passed as the
