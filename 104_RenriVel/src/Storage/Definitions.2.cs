@@ -128,6 +128,8 @@ namespace RenriVel.Storage
 		/// </summary>
 		Modified = 0x1000000000,
 		HasAvatar = 0x2000000000,
+		WatchForReply = 0x4000000000,
+		SnoozeTrigger = 0x8000000000,
 	}
 
 	/// <summary>

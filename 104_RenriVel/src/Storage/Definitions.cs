@@ -88,6 +88,20 @@ namespace RenriVel.Storage
 		SyncHack = 0x00000200,
 		DontSend = 0x00000400,
 		DontMoveToSent = 0x00000800,
+		DontKeepCopies = 0x00000040,
+		MeetingRequestResponseSent = 0x01000000,
+		/// <summary>
+		/// The message waits in the outbox until its SendAfter time.
+		/// </summary>
+		SendAfter = 0x08000000,
+		/// <summary>
+		/// The message carries PGP/MIME parts that stand in for its attachments.
+		/// </summary>
+		SpecialAttachments = 0x20000000,
+		/// <summary>
+		/// Marks the messages the Keybook certificate service handled.
+		/// </summary>
+		Reserved1 = 0x100000000,
 		SchedulingProcessed = 0x00001000,
 		MarkForDownload = 0x00002000,
 		RequestDsn = 0x00004000,

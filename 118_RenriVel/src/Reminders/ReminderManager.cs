@@ -1666,17 +1666,17 @@ public abstract partial class ReminderManager : IDisposable
         timerWatchForReplyRemoveFromFolder.Enabled = false;
         if (disposing) return;
 
-        if (settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption == MailNotificationNotifyWhenRepliedClearFolderOptions.NoReminderMoveToFolder)
+        if (settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption == MailNotificationNotifyWhenRepliedClearFolderOptions.Never)
         {
             return;
         }
 
-        // The cutoff is now minus the wait chosen in settings. "Wait forever" sets the cutoff to
+        // The cutoff is now minus the wait chosen in settings. "When received" sets the cutoff to
         // DateTime.MaxValue. Replied mail at or before the cutoff is cleared. The first later
         // entry sets the timer for when it will reach the cutoff, for example replied at 10:00
         // with a one-day wait gives an interval of 24 hours counted from 10:00 the previous day.
         var removeUnrepliedMailsBeforeThisDate = DateTime.UtcNow;
-        if (settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption == MailNotificationNotifyWhenRepliedClearFolderOptions.WaitForeverMoveToFolder)
+        if (settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption == MailNotificationNotifyWhenRepliedClearFolderOptions.WhenReceived)
         {
             removeUnrepliedMailsBeforeThisDate = DateTime.MaxValue;
         }
@@ -1684,13 +1684,13 @@ public abstract partial class ReminderManager : IDisposable
         {
             removeUnrepliedMailsBeforeThisDate = settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption switch
             {
-                MailNotificationNotifyWhenRepliedClearFolderOptions.NoReminderMoveToFolder => throw new ArgumentOutOfRangeException(),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitForeverMoveToFolder => throw new ArgumentOutOfRangeException(),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitOneDayMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(1),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitThreeDaysMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(3),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitSevenDaysMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(7),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitFourteenDaysMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(14),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitThirtyDaysMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(30),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.Never => throw new ArgumentOutOfRangeException(),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.WhenReceived => throw new ArgumentOutOfRangeException(),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In1Day => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(1),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In3Days => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(3),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In1Week => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(7),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In2Weeks => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(14),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In1Month => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(30),
                 _ => throw new ArgumentOutOfRangeException()
             };
         }
