@@ -179,6 +179,16 @@ public abstract partial class ReminderManager : IDisposable
         Task.Run(ProcessConversationCallbackUpdates);
     }
 
+    /// <summary>
+    /// The item's Oid for the log, with "E" for an event and "T" for a task in front.
+    /// </summary>
+    private static string GetTypedItemOid(IScheduleObject obj) => obj switch
+    {
+        EventItem eventItem => $"E{eventItem.DataObject?.Oid}",
+        TaskItem taskItem => $"T{taskItem.DataObject?.Oid}",
+        _ => string.Empty
+    };
+
     protected string GetScheduleObjectInfo(IScheduleObject? obj)
     {
         ulong scheduleOid = (obj as RenriVel.Storage.Application.Event.EventItem)?.DataObject?.Oid ??
@@ -474,7 +484,7 @@ public abstract partial class ReminderManager : IDisposable
                                 Logger?.Invoke("Reminders - ReminderManager.Account_OnlineChanged starting synchronization of account " + mailAccount.Configuration.AccountName);
                                 // WaitAsync lets a change to offline end the wait without
                                 // cancelling the sync itself.
-                                await account.SynchronizeAsync().WaitAsync(cts.Token);
+                                await account.SynchronizeAsync(SynchronizationPriority.Background).WaitAsync(cts.Token);
                                 Logger?.Invoke("Reminders - ReminderManager.Account_OnlineChanged account " + mailAccount.Configuration.AccountName + " was synchronized, resuming reminders");
                             }
                             catch
@@ -1504,16 +1514,16 @@ public abstract partial class ReminderManager : IDisposable
                 // from it, so every known account reloads.
                 if (mailItems.Count == 0)
                 {
-                    foreach (var account in nextSnoozeTriggerForAccount.Keys.ToList())
+                    foreach (var knownAccount in nextSnoozeTriggerForAccount.Keys.ToList())
                     {
-                        LoadSnoozeReminders(account);
+                        LoadSnoozeReminders(knownAccount);
                     }
                     return;
                 }
 
                 var account = mailItems.First().Folder.Account;
 
-                mailItems.ForEachFolder((f, i) => f.MailItems.Snooze(i));
+                mailItems.ForEachFolder((f, i) => f.MailItems.Snooze(i, null));
 
                 LoadSnoozeReminders(account);
             });
