@@ -16,6 +16,10 @@ namespace RenriVel.Schedule
         /// <summary>
         /// The any.
         /// </summary> 
-        Any
+        Any,
+        /// <summary>
+        /// The next occurrence of a series after the one reminded: matched by start, like Start.
+        /// </summary>
+        RecurringUpdate
     }
 }

@@ -73,7 +73,7 @@ public static class ScheduleReminderCalculator
 		bool shouldRemind = boundaryType switch
 		{
 			ReminderBoundaryType.Reminder => matchesReminder,
-			ReminderBoundaryType.Start => matchesStart,
+			ReminderBoundaryType.Start or ReminderBoundaryType.RecurringUpdate => matchesStart,
 			ReminderBoundaryType.Any => matchesReminder || matchesStart,
 			_ => false
 		};
@@ -117,7 +117,7 @@ public static class ScheduleReminderCalculator
 			}
 		}
 
-		if (boundaryType is ReminderBoundaryType.Start or ReminderBoundaryType.Any)
+		if (boundaryType is ReminderBoundaryType.Start or ReminderBoundaryType.Any or ReminderBoundaryType.RecurringUpdate)
 		{
 			DateTime startOccurrence = FirstOccurrenceFrom(recurrence, boundary);
 			// FirstOrDefault yields MinValue when nothing is found, so MinValue means no

@@ -37,8 +37,8 @@ public class ContactItemCollection
         // Only new groups are refused: a group whose data object already has a UniqueId is let
         // through even when the account flags distribution lists as unsupported.
         if (folder.Account is IContactAccount contactAccount
-            && contactAccount.UnsupportedContactFields.HasFlag(UnsupportedFields.SupportsDistributionLists)
-            && items.Any(i => i.Type == ContactType.Group
+            && contactAccount.UnsupportedContactFields.HasFlag(UnsupportedFields.DistributionList)
+            && items.Any(i => i.Type == ContactType.DistributionList
                               && ((ISynchronizableRepositoryItem)i.DataObject).UniqueId is null))
         {
             // Thrown before base.AddingItems, so nothing from the batch is added when any item is
@@ -82,7 +82,7 @@ public class ContactItemCollection
         //create query
         QueryCondition query = folder.Query is null ?
             BooleanQuery.MatchAll(new ImUinQuery(uin)) :
-            BooleanQuery.MatchAll(new ImUinQuery(uin), folder.Query);
+            BooleanQuery.MatchAll(new ImUinQuery(uin), folder.Query.Condition);
 
         //search items
         foreach (IContactRepositoryItem contactItem in itemRepository.Find(query))
@@ -106,7 +106,7 @@ public class ContactItemCollection
 
         //search items
         if (folder.Query is not null)
-            query = BooleanQuery.MatchAll(query, folder.Query);
+            query = BooleanQuery.MatchAll(query, folder.Query.Condition);
 
         // The id match runs first and the e-mail match second; a contact matching both is yielded
         // twice, as nothing removes duplicates.
@@ -117,11 +117,11 @@ public class ContactItemCollection
         }
 
         //search for e-mail address
-        query = new MailAddressQuery(uinOrMail);
+        query = new RenriVel.Storage.Contact.Query.MailAddressQuery(uinOrMail);
 
         //search items
         if (folder.Query is not null)
-            query = BooleanQuery.MatchAll(query, folder.Query);
+            query = BooleanQuery.MatchAll(query, folder.Query.Condition);
 
         foreach (IContactRepositoryItem contactItem in itemRepository.Find(query))
         {
@@ -152,7 +152,7 @@ public class ContactItemCollection
             QueryCondition query = BooleanQuery.MatchAll(new FirstNameQuery(firstName), new LastNameQuery(surname));
 
             if (folder.Query is not null)
-                query = BooleanQuery.MatchAll(query, folder.Query);
+                query = BooleanQuery.MatchAll(query, folder.Query.Condition);
 
             // Matches first name then surname in the given order; the swapped search below catches
             // names entered surname first, and a contact can be yielded by both.
@@ -166,7 +166,7 @@ public class ContactItemCollection
             query = BooleanQuery.MatchAll(new FirstNameQuery(surname), new LastNameQuery(firstName));
 
             if (folder.Query is not null)
-                query = BooleanQuery.MatchAll(query, folder.Query);
+                query = BooleanQuery.MatchAll(query, folder.Query.Condition);
 
             // With one word the swap searches the word as first name and an empty surname.
             foreach (IContactRepositoryItem contactItem in itemRepository.Find(query))
@@ -181,7 +181,7 @@ public class ContactItemCollection
         {
             // An empty nickname runs no nickname search.
             QueryCondition query = folder.Query is not null ?
-                BooleanQuery.MatchAll(new NickNameQuery(nickName), folder.Query) :
+                BooleanQuery.MatchAll(new NickNameQuery(nickName), folder.Query.Condition) :
                 BooleanQuery.MatchAll(new NickNameQuery(nickName));
 
             foreach (IContactRepositoryItem contactItem in itemRepository.Find(query))
@@ -201,7 +201,7 @@ public class ContactItemCollection
     {
         QueryCondition query = folder.Query is null ?
                BooleanQuery.MatchAll(new UidQuery(uid)) :
-               BooleanQuery.MatchAll(new UidQuery(uid), folder.Query);
+               BooleanQuery.MatchAll(new UidQuery(uid), folder.Query.Condition);
 
         // Only the first record that yields an item object is returned; later matches are ignored.
         foreach (var item in itemRepository.Find(query))
@@ -223,7 +223,7 @@ public class ContactItemCollection
     {
         QueryCondition query = folder.Query is null ?
                BooleanQuery.MatchAll(new UniqueIdQuery<string>(uid)) :
-               BooleanQuery.MatchAll(new UniqueIdQuery<string>(uid), folder.Query);
+               BooleanQuery.MatchAll(new UniqueIdQuery<string>(uid), folder.Query.Condition);
 
         foreach (var item in itemRepository.Find(query))
         {
@@ -242,7 +242,7 @@ public class ContactItemCollection
     {
         QueryCondition query = folder.Query is null ?
                BooleanQuery.MatchAll(new SpecificIdQuery(uid)) :
-               BooleanQuery.MatchAll(new SpecificIdQuery(uid), folder.Query);
+               BooleanQuery.MatchAll(new SpecificIdQuery(uid), folder.Query.Condition);
 
         foreach (var item in itemRepository.Find(query))
         {

@@ -300,10 +300,10 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		// occurrence is recalculated from its current NextReminder so a pending alarm keeps its
 		// time.
 		if (item.NextReminder == DateTime.MinValue || HasUncalculatedRelativeReminder())
-			UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false,
+			UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any, invokeUpdate: false,
 				invokeUpdateField: false);
 		if (Type == RecurringItemType.Recurring && NeedsRemindedOccurrenceRepair())
-			UpdateNextReminder(NextReminder, ReminderBoundaryType.Create, invokeUpdate: false,
+			UpdateNextReminder(NextReminder, ReminderBoundaryType.Any, invokeUpdate: false,
 				invokeUpdateField: false);
 
 		if (item.Attachments.Count > 0)
@@ -1645,7 +1645,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				if (dataObject == null)
 				{
 					CreateOccurrenceDataObject();
-					UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false,
+					UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any, invokeUpdate: false,
 						invokeUpdateField: false);
 				}
 			}
@@ -1855,7 +1855,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 					.Where(r => r >= Start && r < End).ToArray();
 
 			if (!suppressLegacySync)
-				UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false);
+				UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any, invokeUpdate: false);
 		}
 		else if (Type == RecurringItemType.Recurring)
 		{
@@ -1897,7 +1897,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		else if (!suppressLegacySync)
 		{
 			if (action.Fields.Contains("start") || action.Fields.Contains("scheduleReminders") || action.Fields.Contains("status"))
-				UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false);
+				UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any, invokeUpdate: false);
 		}
 
 		SchedulingUpdateOnModify(action);
