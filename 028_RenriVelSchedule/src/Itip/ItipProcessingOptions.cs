@@ -15,6 +15,10 @@ namespace RenriVel.Schedule.Itip
         /// Bit flags; values must stay distinct powers of two so the options can be combined.
         /// </summary>
         ShowReplyUI = 2,
-        DoNotSendReply = 4
+        DoNotSendReply = 4,
+        /// <summary>
+        /// The iTIP action comes from a change made here (not from a received message).
+        /// </summary>
+        LocallyProcessedItip = 8
     }
     }

@@ -30,6 +30,8 @@ namespace RenriVel.Resources.Schedule {
 			}
 		}
 		
+		internal static string SchedulingErrorTitle => "Scheduling error";
+		
 		internal static string AttendeeReplyAcceptSubject => ResourceManager.GetString("AttendeeReplyAcceptSubject", resourceCulture);
 		
 		internal static string AttendeeReplyCompletedSubject => ResourceManager.GetString("AttendeeReplyCompletedSubject", resourceCulture);

@@ -242,9 +242,9 @@ namespace RenriVel.Accounts.Mail
 		public override async Task<string?> PerformScheduling(IScheduleObject scheduleObject, bool newObject, ItipAction action, ItipContext context, ItipOptions options)
 		{
 			string? result = null;
-			// With NoAction nothing is sent and null is returned. A supplied comment is sent at
+			// With DoNotSendReply nothing is sent and null is returned. A supplied comment is sent at
 			// once with no dialog and no error handling here.
-			if (options.Options.HasFlag(ItipProcessingOptions.NoAction))
+			if (options.Options.HasFlag(ItipProcessingOptions.DoNotSendReply))
 			{
 				return result;
 			}
@@ -252,14 +252,14 @@ namespace RenriVel.Accounts.Mail
 			{
 				result = options.Comment;
 				scheduleObject.Comment = result;
-				ImipProcessor.Respond(scheduleObject, result, action, context, this);
+				ImipProcessor.Respond(scheduleObject, action, context, this);
 				return result;
 			}
 			string? comment = null;
-			// The dialog is shown only when ShowConfirmationDialog is set. A declined dialog or a
+			// The dialog is shown only when ShowReplyUI is set. A declined dialog or a
 			// scheduling error gives null, while a confirmed send with no comment gives an empty
 			// string.
-			bool confirmed = !options.Options.HasFlag(ItipProcessingOptions.ShowConfirmationDialog);
+			bool confirmed = !options.Options.HasFlag(ItipProcessingOptions.ShowReplyUI);
 			if (!confirmed)
 			{
 				(confirmed, comment) = await controller!.ShowImipActionChoiceDialog(scheduleObject, action).ConfigureAwait(true);
@@ -270,7 +270,7 @@ namespace RenriVel.Accounts.Mail
 				try
 				{
 					scheduleObject.Comment = result;
-					ImipProcessor.Respond(scheduleObject, result, action, context, this);
+					ImipProcessor.Respond(scheduleObject, action, context, this);
 				}
 				catch (OperationException ex)
 				{

@@ -2550,7 +2550,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 		dataObject.StartLocal = StartTimeZone.ConvertTimeToLocalTimeZone(dataObject.Start);
 
-		dateTime = e.EndBoundary.ConvertTimeToTimeZone(StartTimeZone, EndTimeZone);
+		dateTime = StartTimeZone.ConvertTimeToTimeZone(e.EndBoundary, EndTimeZone);
 		if (dataObject.End != dateTime)
 		{
 			dataObject.End = dateTime.SpecifyUnspecified();

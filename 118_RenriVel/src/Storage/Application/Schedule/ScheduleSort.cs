@@ -30,5 +30,6 @@ namespace RenriVel.Storage.Application.Schedule
         public static readonly SortField Uid = new SortField("componentUid");
         public static readonly SortField RecurrenceId = new SortField("recurrenceIdUtc");
         public static readonly SortField Updated = new SortField("lastModified");
+        public static readonly SortField TodoGroup = new SortField("todoGroup", "2");
     }
 }
