@@ -13,5 +13,9 @@ namespace RenriVel.Collections
         Replace = 2,
         Move = 3,
         Reset = 4,
+        /// <summary>
+        /// Items changed in place (their properties), neither added nor removed.
+        /// </summary>
+        Modified = 5,
     }
 }

@@ -1640,7 +1640,7 @@ namespace RenriVel.Accounts
 
         public bool SupportsYearlyInterval => true;
 
-        public TaskOccurrenceMode TaskOccurrenceMode => TaskOccurrenceMode.RegenerateMaster;
+        public TaskOccurrenceMode TaskOccurrenceMode => TaskOccurrenceMode.None;
 
         public IFreebusyInfo GetFreebusyInfo(params Uri[] attendees)
         {

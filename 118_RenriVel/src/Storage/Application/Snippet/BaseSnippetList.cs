@@ -37,7 +37,7 @@ public abstract class BaseSnippetList :
 	/// Queries the repository on every call; the cast to int loses the value if the store ever
 	/// holds more than int.MaxValue items.
 	/// </summary>
-	public int Count => (int)repository.GetCount();
+	public int Count => (int)repository.GetCount(null);
 
 	public bool IsReadOnly => false;
 
@@ -63,7 +63,7 @@ public abstract class BaseSnippetList :
 			// Wrappers are built only when someone is listening, which avoids the allocation when
 			// nobody subscribes.
 			var items = e.Items.Select(i => new Snippet(repository, i)).ToList();
-			CollectionChanged(this, NotifySnippetListChangedEventArgs.Modified(items, e.PropertyNames));
+			CollectionChanged(this, NotifySnippetListChangedEventArgs.Modified(items, e.PropertyNames.ToList()));
 		}
 	}
 
@@ -302,12 +302,12 @@ public abstract class BaseSnippetList :
 	public class NotifySnippetListChangedEventArgs : NotifyCollectionChangedEventArgs<Snippet>
 	{
 		private NotifySnippetListChangedEventArgs(NotifyCollectionChangedAction action,
-			IReadOnlyList<Snippet> changedItems) : base(action, changedItems)
+			IReadOnlyList<Snippet> changedItems) : base(action, changedItems.ToList())
 		{
 		}
 
 		private NotifySnippetListChangedEventArgs(NotifyCollectionChangedAction action,
-			IReadOnlyList<Snippet> newItems, IReadOnlyList<Snippet> oldItems) : base(action, newItems, oldItems)
+			IReadOnlyList<Snippet> newItems, IReadOnlyList<Snippet> oldItems) : base(action, newItems.ToList(), oldItems.ToList())
 		{
 		}
 

@@ -27,10 +27,10 @@ namespace RenriVel.Storage.Application.Template
             NotifyCollectionChangedEventArgs<Template>
         {
             public Collections.IReadOnlyList<string> PropertyNames { get; private set; } = [];
-            NotifyTemplateListChangedEventArgs(NotifyCollectionChangedAction action, Collections.IReadOnlyList<Template> changedItems) : base(action, changedItems)
+            NotifyTemplateListChangedEventArgs(NotifyCollectionChangedAction action, Collections.IReadOnlyList<Template> changedItems) : base(action, changedItems.ToList())
             {
             }
-            NotifyTemplateListChangedEventArgs(NotifyCollectionChangedAction action, Collections.IReadOnlyList<Template> newItems, Collections.IReadOnlyList<Template> oldItems) : base(action, newItems, oldItems)
+            NotifyTemplateListChangedEventArgs(NotifyCollectionChangedAction action, Collections.IReadOnlyList<Template> newItems, Collections.IReadOnlyList<Template> oldItems) : base(action, newItems.ToList(), oldItems.ToList())
             {
             }
             public static NotifyTemplateListChangedEventArgs Add(Collections.IReadOnlyList<Template> newItems)
@@ -167,7 +167,7 @@ namespace RenriVel.Storage.Application.Template
                 this,
                 NotifyTemplateListChangedEventArgs.Modified(
                 [.. e.Items.Select(i => new Template(repository, i))],
-                e.PropertyNames));
+                e.PropertyNames.ToList()));
         }
         void Repository_AddedItems(object? sender,
             ItemEventArgs<ITemplateRepositoryItem> e)
@@ -209,7 +209,7 @@ namespace RenriVel.Storage.Application.Template
         /// <summary>
         /// The repository count is cast to int and would wrap above int.MaxValue.
         /// </summary>
-        public int Count => (int)repository.GetCount();
+        public int Count => (int)repository.GetCount(null);
 
         public bool IsReadOnly => false;
 
