@@ -28,6 +28,12 @@ namespace RenriVel.Accounts
             this.account = account;
         }
 
+        public AccountException(IAccount account, string message, string serverMessage, Exception innerException) :
+            base(message + " (" + serverMessage + ")", innerException)
+        {
+            this.account = account;
+        }
+
         public AccountException(IAccount account, string message, Exception innerException) :
             base(message, innerException)
         {

@@ -328,6 +328,15 @@ namespace RenriVel.Accounts
             return current;
         }
 
+        /// <summary>
+        /// The folder a sent mail is filed into: the account's Sent folder, created when missing (null when
+        /// it cannot be created).
+        /// </summary>
+        public static Folder? GetFolderForSentMail(this IAccountWithFolder account, MailItem mailItem)
+        {
+            return account.GetSpecialFolder(SpecialFolderType.Sent, true);
+        }
+
         public static IAccount GetBindingAccount(this IAccount account)
         {
             IAccount parent = account;
