@@ -306,7 +306,7 @@ namespace RenriVel.Accounts
 
             // The challenge hashes the ASCII bytes of the verifier, not the raw random bytes. This
             // matches S256, where the challenge is BASE64URL(SHA256(verifier)).
-            sha256.TryComputeHash(utf8bytes, hashBytes, out _);
+            sha256.ComputeHash(utf8bytes.ToArray()).AsSpan().CopyTo(hashBytes);
             Base64.EncodeToUtf8(hashBytes, utf8bytes, out _, out _, true);
             // A 32-byte digest encodes to 44 Base64 characters, and the last one is always '='.
             // Only the first 43 are kept, so the result is the unpadded form. The check at index
@@ -993,7 +993,7 @@ namespace RenriVel.Accounts
                 return new ClientCredential(UserName, Password);
         }
 
-        public ICredentials GetCredentials(Uri baseUri, bool noNegotiateHack = false)
+        public System.Net.ICredentials GetCredentials(Uri baseUri, bool noNegotiateHack = false)
         {
             var mailAccountConfiguration = AccountConfiguration as MailAccountConfiguration;
 

@@ -23,7 +23,7 @@ namespace RenriVel.Accounts
         /// <see cref="LocalFoldersFilteredGlobalFoldersConfiguration"/> class.
         /// </summary>
         public LocalFoldersFilteredGlobalFoldersConfiguration(Settings.Settings settings)
-            : base("Local Folders", CredentialsConfiguration.None)
+            : base("Local Folders", CredentialsConfiguration.None, true, 0)
         {
             this.appSettings = settings;
             ConfigurationUID = "Local Folders";

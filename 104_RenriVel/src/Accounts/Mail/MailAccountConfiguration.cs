@@ -85,6 +85,11 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
 
     public bool SaveSentReplyToOriginalFolder { get; set; }
 
+    /// <summary>
+    /// With OAuth, the user name is taken from the preferred_username of the access token.
+    /// </summary>
+    public bool OAuthEmailAddressAsUsername { get; set; }
+
     public bool UseSeparateFolderTree
     {
         get { return useSeparateFolderTree; }

@@ -1,0 +1,11 @@
+namespace RenriVel.Resources;
+
+/// <summary>
+/// Texts of the data file (.emdf) account: its file type name and the error when it cannot be opened.
+/// </summary>
+internal static class DataFile
+{
+    internal static string BrandDataFile => "{0} Data File";
+
+    internal static string FailedToOpen => "The data file \"{0}\" could not be opened.";
+}
