@@ -101,6 +101,16 @@ namespace RenriVel.Storage
 		/// <summary>
 		/// A CalDAV folder that held calendars in earlier versions; the account looks for its home set there first.
 		/// </summary>
-		Calendar=524288
+		Calendar=524288,
+
+		/// <summary>
+		/// A folder of another user's mailbox opened for browsing (its invitations are not the user's).
+		/// </summary>
+		BrowsableFolder=1048576,
+
+		/// <summary>
+		/// A folder shared to the user by another user (left out of the all-contacts view).
+		/// </summary>
+		IsSharedFolder=2097152
 	}
 }

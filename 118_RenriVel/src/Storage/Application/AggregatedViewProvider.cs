@@ -40,7 +40,7 @@ namespace RenriVel.Storage.Application
 
             public void Add(Folder folder)
             {
-                if (folder.Flags.HasFlag(FolderFlags.Online))
+                if (folder.Flags.HasFlag(FolderFlags.OnlineOnly))
                 {
                     onlineFolders.Add(folder);
                     // When the first folder for an account is online-only, the combined folder
@@ -268,7 +268,7 @@ namespace RenriVel.Storage.Application
 
             // Offline physical folders of one account are joined into one folder-id query, so each
             // account queries its storage once rather than once per folder.
-            foreach (var accountFolders in physicalFolders.Where(f => !f.Flags.HasFlag(FolderFlags.Online)).GroupBy(f => f.Account))
+            foreach (var accountFolders in physicalFolders.Where(f => !f.Flags.HasFlag(FolderFlags.OnlineOnly)).GroupBy(f => f.Account))
             {
                 IAccountWithFolder account = accountFolders.Key;
                 if (!cache2.TryGetValue(account, out AggregatedFolder accountAggregatedFolder))
@@ -291,7 +291,7 @@ namespace RenriVel.Storage.Application
 
             // Online folders keep their own filtered folders, since AggregatedFolder holds them
             // apart from the merged query.
-            foreach (Folder f in physicalFolders.Where(f => f.Flags.HasFlag(FolderFlags.Online)))
+            foreach (Folder f in physicalFolders.Where(f => f.Flags.HasFlag(FolderFlags.OnlineOnly)))
             {
                 IAccountWithFolder account = f.Account;
                 if (!cache2.TryGetValue(account, out AggregatedFolder accountAggregatedFolder))

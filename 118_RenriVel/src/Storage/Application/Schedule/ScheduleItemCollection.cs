@@ -664,8 +664,8 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 		var result = base.CreateStorageObject(item);
 
 		// Response flags apply only in accounts that support invites, outside folders flagged
-		// NotRecipientFolder, and only when the user has an invited role.
-		if (this.Folder.Account is ISchedulingAccount account && account.SupportsInvites && !Folder.Flags.HasFlag(FolderFlags.NotRecipientFolder)
+		// ExcludeFromInvites, and only when the user has an invited role.
+		if (this.Folder.Account is ISchedulingAccount account && account.SupportsInvites && !Folder.Flags.HasFlag(FolderFlags.ExcludeFromInvites)
 			&& AccountScheduleRole.GetRoleForAccount(item, account, out var attendee) != ScheduleUserRole.Independent)
 		{
 			if (attendee is not null)
