@@ -15,6 +15,8 @@ using RenriVel.UI.Forms;
 
 namespace RenriVel.Accounts.AutoDiscover
 {
+    using ICredentials = System.Net.ICredentials;
+
     /// <summary>
     /// One progress report: the provider being asked, plus full and short status text.
     /// </summary>

@@ -3,6 +3,8 @@ using RenriVel.Mail;
 
 namespace RenriVel.Accounts.AutoDiscover
 {
+    using ICredentials = System.Net.ICredentials;
+
     /// <summary>
     /// Immutable input for one provider attempt. AllowHost carries the user's answer to the
     /// send-credentials prompt for this request only.

@@ -122,7 +122,7 @@ namespace RenriVel.Accounts.AutoDiscover
         {
             try
             {
-                await using var responseStream = await response.Content.ReadAsStreamAsync();
+                using var responseStream = await response.Content.ReadAsStreamAsync();
                 return DeserializeResponseXml(responseStream);
             }
             catch

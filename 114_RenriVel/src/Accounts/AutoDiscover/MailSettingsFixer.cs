@@ -37,7 +37,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
             progress?.Invoke(new AutoDiscoverProgress(this, AutoDiscover_base.ObtainingMXRecords, AutoDiscover_base.ObtainingMXRecords));
 
-            var mxRecord = await ConfigurationTesterBase.GetBestMxRecordAsync(email.Host);
+            var mxRecord = await ConfigurationTesterBase.GetBestMxRecordAsync(email.Host, token);
             if (mxRecord is not null && !providerStatus.AdditionalServers.Contains(mxRecord))
                 providerStatus.AdditionalServers.Insert(providerStatus.AdditionalServers.Count > 0 ? 1 : 0, mxRecord);
 

@@ -36,7 +36,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
             // When there is no MX record, MxRecords stays null and the candidates come from the
             // address alone.
-            var mxRecord = await ConfigurationTesterBase.GetBestMxRecordAsync(email.Host);
+            var mxRecord = await ConfigurationTesterBase.GetBestMxRecordAsync(email.Host, token);
 
             if (mxRecord != null)
                 status.MxRecords = new[] {mxRecord};

@@ -8,6 +8,8 @@ using static RenriVel.Accounts.AutoDiscover.XmlProviderAutodiscover;
 
 namespace RenriVel.Accounts.AutoDiscover
 {
+    using ICredentials = System.Net.ICredentials;
+
     /// <summary>
     /// Arguments carrying data for the <see cref="Discoverable.TryCreateAccount"/> event.
     /// </summary>

@@ -227,7 +227,7 @@ namespace RenriVel.Accounts.AutoDiscover
         /// </summary>
         private static bool IsDiscoveryUseful(Task<AutoDiscoverResult> discovery)
         {
-            return discovery.IsCompletedSuccessfully &&
+            return discovery.Status == TaskStatus.RanToCompletion &&
                 discovery.Result.Status switch
                 {
                     AutoDiscoverStatus.OK => true,

@@ -127,11 +127,11 @@ namespace RenriVel.Storage.Application
         }
 
         /// <summary>
-        /// High and Maximum both count as high priority.
+        /// Foreground and ForegroundForced both count as high priority.
         /// </summary>
         public void Synchronize(SynchronizationPriority priority)
         {
-            var isHighPriority = priority == SynchronizationPriority.High || priority == SynchronizationPriority.Maximum;
+            var isHighPriority = priority == SynchronizationPriority.Foreground || priority == SynchronizationPriority.ForegroundForced;
             foreach (var folder in AggregatedFolders)
                 folder.Synchronize(isHighPriority, folder == oldSelectedFolder);
         }

@@ -40,7 +40,7 @@ public static class FolderExtensions
                 return true;
             }
 
-            if (folder.RestrictionQuery != null && AllSpamFoldersInQuery(folder.Account, folder.RestrictionQuery))
+            if (folder.RestrictionQuery != null && AllSpamFoldersInQuery(folder.Account, folder.RestrictionQuery.Condition))
             {
                 // This means that the system restricted a specific folder to show just spam messages
                 return true;
