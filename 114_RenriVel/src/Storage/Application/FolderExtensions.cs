@@ -62,7 +62,7 @@ public static class FolderExtensions
 
         // Only Google IMAP accounts have "all mail" and label folders; every other account type
         // returns false.
-        if (folder.Account is not ImapAccount imapAccount || imapAccount.IMAPConfiguration.ServerType != ImapServerType.Google)
+        if (folder.Account is not ImapAccount imapAccount || imapAccount.IMAPConfiguration.ServerType != ImapServerType.Gmail)
         {
             return false;
         }
@@ -89,7 +89,7 @@ public static class FolderExtensions
         SpecialFolderType rootType = folder.SpecialType;
 
         // Exchange Outlook will send move request to archive special folder with messages from from "categorized" folders
-        if (folder.AssociatedCategoryName is not null && rootType == SpecialFolderType.Categories)
+        if (folder.AssociatedCategoryName is not null && rootType == SpecialFolderType.Tag)
         {
             return true;
         }
@@ -131,7 +131,6 @@ public static class FolderExtensions
         {
             case SpecialFolderType.Inbox:
             case SpecialFolderType.None:
-            case SpecialFolderType.RegularFolder:
             case SpecialFolderType.Sent:
             {
                 return folder.Account.CanHaveSpecialFolder(SpecialFolderType.Archive);
@@ -243,7 +242,7 @@ public static class FolderExtensions
 
         Folder trashFolder = folder.GetSpecialFolderWithFallback(SpecialFolderType.Trash, folder.Type);
         if (
-            (trashFolder.dataObject.Flags & FolderFlag.ReadOnly) !=
+            (trashFolder.dataObject.Flags & FolderFlags.ReadOnly) !=
             0) // We are trying to move the folder to a read-only trash FolderID...
         {
             // A read-only trash cannot take the folder itself, so only its messages are moved.
