@@ -2,6 +2,7 @@ using RenriVel.Abstractions.Licensing;
 using RenriVel.Accounts;
 using RenriVel.Contact;
 using RenriVel.Resources.UI;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;

@@ -44,7 +44,7 @@ namespace RenriVel.Utils
             // Duplicates are dropped first, so each recipient's count rises at most once per call.
             foreach (MailAddress address in addresses.Distinct(new MailAddressEqualityComparer()))
             {
-                Folder queryFolder = accountManager.RecipientsHistoryFolder.CreateFilteredFolder(new MailAddressQuery(address.Address), false);
+                Folder queryFolder = accountManager.RecipientsHistoryFolder.CreateFilteredFolder(new RenriVel.Storage.Contact.Query.MailAddressQuery(address.Address), false);
                 bool match = false;
 
                 foreach (Storage.Application.Contact.ContactItem contactItem in queryFolder.ContactItems)

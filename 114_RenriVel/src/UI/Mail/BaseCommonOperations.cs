@@ -662,7 +662,7 @@ public class BaseCommonOperations
 
     public static bool IsUnsafeContentWhitelistedAddress(string address, AccountManager accountManager)
     {
-        return accountManager.UnsafeContentWhitelistFolder.CreateFilteredFolder(new MailAddressQuery(address)).ContactItems.Any();
+        return accountManager.UnsafeContentWhitelistFolder.CreateFilteredFolder(new RenriVel.Storage.Contact.Query.MailAddressQuery(address)).ContactItems.Any();
     }
 
     public static bool IsUnsafeContentWhitelistedContact(string address, AccountManager accountManager)

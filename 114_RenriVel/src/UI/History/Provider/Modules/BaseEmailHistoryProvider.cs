@@ -8,6 +8,8 @@ using RenriVel.Storage;
 using RenriVel.Storage.Mail;
 using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
+using MailAddressQuery = RenriVel.Storage.Mail.Query.MailAddressQuery;
+using MailAddressType = RenriVel.Storage.Mail.MailAddressType;
 
 namespace RenriVel.UI.History.Provider.Modules
 {
