@@ -5,6 +5,24 @@ namespace RenriVel.Resources.UI
     internal partial class Controls_base
     {
         internal static string UseServerSearch => "Search on server";
+        internal static string Now => "Now";
+        internal static string IntervalMinuteAgo => "A minute ago";
+        internal static string IntervalMinutesAgo => "{0} minutes ago";
+        internal static string IntervalHourAgo => "An hour ago";
+        internal static string IntervalHoursAgo => "{0} hours ago";
+        internal static string IntervalDayAgo => "Yesterday";
+        internal static string IntervalDaysAgo => "{0} days ago";
+        internal static string IntervalMonthAgo => "A month ago";
+        internal static string IntervalMonthsAgo => "{0} months ago";
+        internal static string IntervalYearAgo => "A year ago";
+        internal static string IntervalYearsAgo => "{0} years ago";
+        internal static string IntervalAtTime => "At {0}";
+        internal static string LastWeekDayName => "Last {0}";
+        internal static string AndMore => "and {0} more";
+        internal static string MailSnoozed => "Snoozed";
+        internal static string MailPinned => "Pinned";
+        internal static string MailUnpinned => "Unpinned";
+        internal static string ChatAccountIsOfflineMessage => "The account is offline.";
         internal static string UsersAreTyping => "{0} are typing...";
         internal static string BlackWhiteListLocal => "Local";
         internal static string LocalTags => "Local tags";
