@@ -17,6 +17,7 @@ using RenriVel.Streams;
 using RenriVel.UI.Security;
 using RenriVel.Utils;
 using RenriVel.Utils.Text;
+using HtmlFragmentType = RenriVel.Utils.HtmlFragmentType;
 
 #nullable enable
 
