@@ -16,10 +16,7 @@ public static class EmSyncLog {
         if (exception is ApiException apiException) {
             builder.Append("; HTTP=").Append(apiException.ResponseStatusCode);
         }
-        // A null StatusCode adds nothing to the entry.
-        if (exception is HttpRequestException { StatusCode: var httpStatus } && httpStatus.HasValue) {
-            builder.Append("; HTTP=").Append((int)httpStatus.Value);
-        }
+        // (net48's HttpRequestException carries no StatusCode, so only the Kiota ApiException gives the HTTP code.)
         builder.AppendLine().Append(new StackTrace(exception, fNeedFileInfo: true));
         // Every inner exception of an AggregateException is listed; otherwise only the single
         // InnerException chain is followed.

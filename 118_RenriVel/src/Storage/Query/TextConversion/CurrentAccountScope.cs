@@ -57,8 +57,8 @@ public static class CurrentAccountScope
             return true;
         }
 
-        var trashFolder = account.GetSpecialFolder(SpecialFolderType.Trash, inAccountSubtreeOnly: false);
-        var spamFolder = account.GetSpecialFolder(SpecialFolderType.Spam, inAccountSubtreeOnly: false);
+        var trashFolder = account.GetSpecialFolder(SpecialFolderType.Trash, false);
+        var spamFolder = account.GetSpecialFolder(SpecialFolderType.Spam, false);
         // With neither special folder present there is nothing to exclude, so the unfiltered
         // folder is returned.
         if (trashFolder is null && spamFolder is null)
@@ -71,7 +71,7 @@ public static class CurrentAccountScope
         // excluded.
         folder = allItemsFolder.CreateFilteredFolder(
             new ExcludeTrashAndSpamQuery(trashFolder?.Oid, spamFolder?.Oid),
-            query: false);
+            false);
         return true;
     }
 
