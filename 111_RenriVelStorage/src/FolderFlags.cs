@@ -130,6 +130,16 @@ namespace RenriVel.Storage
 		/// <summary>
 		/// The folder does not exist on the server (a placeholder of the local tree).
 		/// </summary>
-		NonExistent=1073741824
+		NonExistent=1073741824,
+
+		/// <summary>
+		/// A folder of another user's mailbox opened for browsing (its invitations are not the user's).
+		/// </summary>
+		BrowsableFolder=2097152,
+
+		/// <summary>
+		/// A folder shared to the user by another user (left out of the all-contacts view).
+		/// </summary>
+		IsSharedFolder=4194304
 	}
 }

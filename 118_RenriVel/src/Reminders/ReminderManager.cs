@@ -179,6 +179,16 @@ public abstract partial class ReminderManager : IDisposable
         Task.Run(ProcessConversationCallbackUpdates);
     }
 
+    /// <summary>
+    /// The item's Oid for the log, with "E" for an event and "T" for a task in front.
+    /// </summary>
+    private static string GetTypedItemOid(IScheduleObject obj) => obj switch
+    {
+        EventItem eventItem => $"E{eventItem.DataObject?.Oid}",
+        TaskItem taskItem => $"T{taskItem.DataObject?.Oid}",
+        _ => string.Empty
+    };
+
     protected string GetScheduleObjectInfo(IScheduleObject? obj)
     {
         ulong scheduleOid = (obj as RenriVel.Storage.Application.Event.EventItem)?.DataObject?.Oid ??
@@ -474,7 +484,7 @@ public abstract partial class ReminderManager : IDisposable
                                 Logger?.Invoke("Reminders - ReminderManager.Account_OnlineChanged starting synchronization of account " + mailAccount.Configuration.AccountName);
                                 // WaitAsync lets a change to offline end the wait without
                                 // cancelling the sync itself.
-                                await account.SynchronizeAsync().WaitAsync(cts.Token);
+                                await account.SynchronizeAsync(SynchronizationPriority.Background).WaitAsync(cts.Token);
                                 Logger?.Invoke("Reminders - ReminderManager.Account_OnlineChanged account " + mailAccount.Configuration.AccountName + " was synchronized, resuming reminders");
                             }
                             catch
@@ -1504,16 +1514,16 @@ public abstract partial class ReminderManager : IDisposable
                 // from it, so every known account reloads.
                 if (mailItems.Count == 0)
                 {
-                    foreach (var account in nextSnoozeTriggerForAccount.Keys.ToList())
+                    foreach (var knownAccount in nextSnoozeTriggerForAccount.Keys.ToList())
                     {
-                        LoadSnoozeReminders(account);
+                        LoadSnoozeReminders(knownAccount);
                     }
                     return;
                 }
 
                 var account = mailItems.First().Folder.Account;
 
-                mailItems.ForEachFolder((f, i) => f.MailItems.Snooze(i));
+                mailItems.ForEachFolder((f, i) => f.MailItems.Snooze(i, null));
 
                 LoadSnoozeReminders(account);
             });
@@ -1666,17 +1676,17 @@ public abstract partial class ReminderManager : IDisposable
         timerWatchForReplyRemoveFromFolder.Enabled = false;
         if (disposing) return;
 
-        if (settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption == MailNotificationNotifyWhenRepliedClearFolderOptions.NoReminderMoveToFolder)
+        if (settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption == MailNotificationNotifyWhenRepliedClearFolderOptions.Never)
         {
             return;
         }
 
-        // The cutoff is now minus the wait chosen in settings. "Wait forever" sets the cutoff to
+        // The cutoff is now minus the wait chosen in settings. "When received" sets the cutoff to
         // DateTime.MaxValue. Replied mail at or before the cutoff is cleared. The first later
         // entry sets the timer for when it will reach the cutoff, for example replied at 10:00
         // with a one-day wait gives an interval of 24 hours counted from 10:00 the previous day.
         var removeUnrepliedMailsBeforeThisDate = DateTime.UtcNow;
-        if (settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption == MailNotificationNotifyWhenRepliedClearFolderOptions.WaitForeverMoveToFolder)
+        if (settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption == MailNotificationNotifyWhenRepliedClearFolderOptions.WhenReceived)
         {
             removeUnrepliedMailsBeforeThisDate = DateTime.MaxValue;
         }
@@ -1684,13 +1694,13 @@ public abstract partial class ReminderManager : IDisposable
         {
             removeUnrepliedMailsBeforeThisDate = settings.RemoveWatchForReplyFromUnrepliedFolderSelectedOption switch
             {
-                MailNotificationNotifyWhenRepliedClearFolderOptions.NoReminderMoveToFolder => throw new ArgumentOutOfRangeException(),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitForeverMoveToFolder => throw new ArgumentOutOfRangeException(),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitOneDayMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(1),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitThreeDaysMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(3),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitSevenDaysMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(7),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitFourteenDaysMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(14),
-                MailNotificationNotifyWhenRepliedClearFolderOptions.WaitThirtyDaysMoveToFolder => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(30),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.Never => throw new ArgumentOutOfRangeException(),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.WhenReceived => throw new ArgumentOutOfRangeException(),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In1Day => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(1),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In3Days => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(3),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In1Week => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(7),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In2Weeks => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(14),
+                MailNotificationNotifyWhenRepliedClearFolderOptions.In1Month => removeUnrepliedMailsBeforeThisDate - TimeSpan.FromDays(30),
                 _ => throw new ArgumentOutOfRangeException()
             };
         }

@@ -300,10 +300,10 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		// occurrence is recalculated from its current NextReminder so a pending alarm keeps its
 		// time.
 		if (item.NextReminder == DateTime.MinValue || HasUncalculatedRelativeReminder())
-			UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false,
+			UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any, invokeUpdate: false,
 				invokeUpdateField: false);
 		if (Type == RecurringItemType.Recurring && NeedsRemindedOccurrenceRepair())
-			UpdateNextReminder(NextReminder, ReminderBoundaryType.Create, invokeUpdate: false,
+			UpdateNextReminder(NextReminder, ReminderBoundaryType.Any, invokeUpdate: false,
 				invokeUpdateField: false);
 
 		if (item.Attachments.Count > 0)
@@ -1645,7 +1645,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				if (dataObject == null)
 				{
 					CreateOccurrenceDataObject();
-					UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false,
+					UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any, invokeUpdate: false,
 						invokeUpdateField: false);
 				}
 			}
@@ -1855,7 +1855,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 					.Where(r => r >= Start && r < End).ToArray();
 
 			if (!suppressLegacySync)
-				UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false);
+				UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any, invokeUpdate: false);
 		}
 		else if (Type == RecurringItemType.Recurring)
 		{
@@ -1897,7 +1897,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		else if (!suppressLegacySync)
 		{
 			if (action.Fields.Contains("start") || action.Fields.Contains("scheduleReminders") || action.Fields.Contains("status"))
-				UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Create, invokeUpdate: false);
+				UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any, invokeUpdate: false);
 		}
 
 		SchedulingUpdateOnModify(action);
@@ -2206,7 +2206,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			{
 				var role = AccountScheduleRole.GetRoleForAccount(this, schedulingAccount,
 					out matchedAttendee);
-				if (role != ScheduleUserRole.None)
+				if (role != ScheduleUserRole.Independent)
 				{
 					matchedAccount = schedulingAccount;
 					return role;
@@ -2216,7 +2216,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				{
 					matchedAccount = null;
 					matchedAttendee = null;
-					return ScheduleUserRole.None;
+					return ScheduleUserRole.Independent;
 				}
 			}
 
@@ -2228,7 +2228,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 		matchedAccount = null;
 		matchedAttendee = null;
-		return ScheduleUserRole.None;
+		return ScheduleUserRole.Independent;
 	}
 
 	/// <summary>
@@ -2365,7 +2365,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 			if (actions.Count > 0)
 			{
-				if (userRole != ScheduleUserRole.None)
+				if (userRole != ScheduleUserRole.Independent)
 				{
 					var primaryAddress = schedulingAccount!.GetPrimaryUserAddress(folder);
 					var itipContext = ItipProcessor.CreateContext((ItipStore) Items!,
@@ -2550,7 +2550,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 
 		dataObject.StartLocal = StartTimeZone.ConvertTimeToLocalTimeZone(dataObject.Start);
 
-		dateTime = e.EndBoundary.ConvertTimeToTimeZone(StartTimeZone, EndTimeZone);
+		dateTime = StartTimeZone.ConvertTimeToTimeZone(e.EndBoundary, EndTimeZone);
 		if (dataObject.End != dateTime)
 		{
 			dataObject.End = dateTime.SpecifyUnspecified();
@@ -2745,7 +2745,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			if (action != null && IsSchedulingCounterChange(action.Fields))
 				AddSchedulingAction(new ItipAction(ItipActionType.Update));
 		}
-		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
+		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.Independent)
 		{
 			if (action != null && IsSchedulingRequestChange(action.Fields))
 				AddSchedulingAction(new ItipAction(ItipActionType.Request));
@@ -2763,7 +2763,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Update));
 		}
-		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
+		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.Independent)
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Request));
 		}
@@ -2780,7 +2780,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Update));
 		}
-		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
+		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.Independent)
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Request));
 		}
@@ -2799,7 +2799,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.ReplyDecline));
 		}
-		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.None)
+		else if (userRole == ScheduleUserRole.Organizer || userRole == ScheduleUserRole.Independent)
 		{
 			AddSchedulingAction(new ItipAction(ItipActionType.Cancel));
 		}
