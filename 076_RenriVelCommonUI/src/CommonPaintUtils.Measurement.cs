@@ -26,5 +26,14 @@ namespace RenriVel.Common.UI
         {
             return control.CreateGraphics();
         }
+
+        /// <summary>
+        /// Selects <paramref name="font"/> into the device context <paramref name="hdc"/>, so GDI
+        /// measures text in it; returns the object it replaced.
+        /// </summary>
+        public static System.IntPtr SelectFontWinAPI(System.IntPtr hdc, Font font)
+        {
+            return WinApi.Win32.SelectObject(hdc, font.ToHfont());
+        }
     }
 }

@@ -140,6 +140,11 @@ namespace RenriVel.Common.UI
             return new Rectangle(rect.X + dx, rect.Y + dy, rect.Width - 2 * dx, rect.Height - 2 * dy);
         }
 
+        public static Rectangle Inset(Rectangle rect, int left, int top, int right, int bottom)
+        {
+            return new Rectangle(rect.X + left, rect.Y + top, rect.Width - left - right, rect.Height - top - bottom);
+        }
+
         public static Rectangle Move(Rectangle rect, int dx, int dy)
         {
             rect.Offset(dx, dy);

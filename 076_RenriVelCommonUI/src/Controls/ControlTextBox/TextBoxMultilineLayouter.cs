@@ -352,13 +352,13 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 {
                     // Single-line blocks carry their x in Bounds.Left, multi-line blocks in
                     // MultilineFirstLineOffset; both are checked when cached lines are reused.
-                    block.MultilineFirstLineOffset = blockLines.Count == 1 ? 0 : curMaxX;
+                    block.MultilineFirstLineOffset = blockLines.Count == 1 ? 0 : (int)curMaxX;
 
-                    block.Bounds = new RectangleF(
+                    block.Bounds = Rectangle.Round(new RectangleF(
                         blockLines.Count == 1 ? curMaxX + textBox.Padding.Left + borderWidth : textBox.Padding.Left + borderWidth,
                         curY,
                         blockLines.Count == 1 ? blockLines[0].TextWidth + blockLines[0].Offset + rightPadding : clientWidth,
-                        blockLines.Count * lineHeight - 2); // -2 to remove extra padding after text
+                        blockLines.Count * lineHeight - 2)); // -2 to remove extra padding after text
                     block.LastLayoutedText = block.Text;
                 }
                 if (blockLines.Count > 1)
@@ -472,7 +472,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     {
                         TextBlock offscreenBlock = textBox.TextBlocks[bi];
                         offscreenBlock.NeedsLayout = true;
-                        offscreenBlock.Bounds = RectangleF.Empty;
+                        offscreenBlock.Bounds = Rectangle.Empty;
                         offscreenBlock.MultilineFirstLineOffset = 0;
                     }
                 }

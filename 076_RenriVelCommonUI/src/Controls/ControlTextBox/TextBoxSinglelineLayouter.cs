@@ -42,7 +42,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             {
                 // Width is rounded up so a block never clips its measured text; block padding is
                 // added before rounding.
-                textBlock.Bounds = new RectangleF(currentMoveX, yPos, (float)Math.Ceiling(textBlock.CachedObject.TextWidth + textBlockRenderer.GetTextBlockPadding(textBlock, LineType.Single).Total), lh);
+                textBlock.Bounds = Rectangle.Round(new RectangleF(currentMoveX, yPos, (float)Math.Ceiling(textBlock.CachedObject.TextWidth + textBlockRenderer.GetTextBlockPadding(textBlock, LineType.Single).Total), lh));
                 // The next block starts after this one's width plus its right margin; the left
                 // margin is not applied.
                 currentMoveX += textBlock.Bounds.Width + textBlockRenderer.GetTextBlockMargin(textBlock).Right;

@@ -2809,7 +2809,46 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
         }
                 
-        private int getSinglelineY()
+        /// <summary>
+        /// Height of one row of text, for the layouters.
+        /// </summary>
+        internal int GetLineHeightInternal() => lineHeight;
+
+        /// <summary>
+        /// Height of a single-line text box (the first row of a multi-line one), for the layouters.
+        /// </summary>
+        internal int GetSingleLineHeightInternal() => singlelineHeight;
+
+        /// <summary>
+        /// MultilineMaxLinesCount, with zero or less meaning no limit (int.MaxValue).
+        /// </summary>
+        internal int EffectiveMultilineMaxLinesCount => multilineMaxLinesCount > 0 ? multilineMaxLinesCount : int.MaxValue;
+
+        /// <summary>
+        /// Gets or sets the space kept free at the right end of the first line.
+        /// </summary>
+        [DefaultValue(0)]
+        public int FirstLineRightPadding { get; set; }
+
+        /// <summary>
+        /// The vertical scroll bar's settings.
+        /// </summary>
+        internal ScrollInfo VScrollInfo => ScrollInfo.FromScrollBar(scrollbar);
+
+        internal ScrollInfo GetScrollBarInfo() => VScrollInfo;
+
+        /// <summary>
+        /// Gives the vertical scroll bar the settings of <paramref name="info"/>, then repaints when
+        /// <paramref name="invalidate"/>.
+        /// </summary>
+        internal void ApplyVScrollInfo(ScrollInfo info, bool invalidate)
+        {
+            info.ApplyToScrollBar(scrollbar);
+            if (invalidate)
+                Invalidate();
+        }
+
+        internal int getSinglelineY()
         {
             if (Height >= singlelineHeight)
             {
@@ -7444,6 +7483,16 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     return offset; 
                 }
             }
+
+            /// <summary>
+            /// Gets the length of the text of current line.
+            /// </summary>
+            public int Length => text.Length;
+
+            /// <summary>
+            /// A line without text.
+            /// </summary>
+            public static readonly Line Empty = new Line(string.Empty, 0);
             
             /// <summary>
             /// Gets or sets a new line length after current Line. Zero indicates that newline separation character is not found.
@@ -7502,6 +7551,13 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             {
                 this.offset = offset;
             }
+
+            /// <summary>
+            /// Initializes a new instance of the Line class with the <paramref name="length"/> characters of <paramref name="text"/> from <paramref name="startIndex"/>.
+            /// </summary>
+            public Line(string text, int startIndex, int length, float textWidth, int offset = 0) : this(text.Substring(startIndex, length), (int)textWidth, offset)
+            {
+            }
         }
         
         public enum TextBlockStyle
@@ -7543,6 +7599,16 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
             }
             
+            /// <summary>
+            /// Gets or sets the measurements of the displayed text that the layouters keep between passes.
+            /// </summary>
+            internal TextBlockCachedExtents CachedObject { get; set; }
+
+            /// <summary>
+            /// Gets a value indicating whether the text ends with a line break.
+            /// </summary>
+            public bool TextEndsWithNewLine => text.EndsWith(Environment.NewLine, StringComparison.Ordinal);
+
             /// <summary>
             /// Gets or sets a value indicating whether TextBlock needs layout.
             /// </summary>
