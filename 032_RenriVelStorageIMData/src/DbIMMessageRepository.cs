@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Text.Json;
 using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Storage.Data;
@@ -15,7 +16,7 @@ namespace RenriVel.Storage.IM.Data
     /// </summary>
     public class DbIMMessageRepository : DbRepository<IIMMessageRepositoryItem>
     {
-        private const string Columns = "\"id\", \"accountId\", \"contactId\", \"iMType\", \"userUin\", \"flags\", \"type\", \"time\", \"thread\", \"subject\", \"message\"";
+        private const string Columns = "\"id\", \"accountId\", \"contactId\", \"iMType\", \"userUin\", \"flags\", \"type\", \"time\", \"thread\", \"subject\", \"message\", \"uniqueId\", \"folder\", \"threadInfo\"";
 
         public DbIMMessageRepository(DataStore dataStore, string dbLocation, SingleFileDatabaseContext singleFileDatabaseContext)
             : base(dataStore, dbLocation, "IMMessages", singleFileDatabaseContext, new[] { "im_data" }, new string[0], false)
@@ -73,7 +74,10 @@ namespace RenriVel.Storage.IM.Data
                 DateTime.SpecifyKind(reader.GetDateTime(reader.GetOrdinal("time")), DateTimeKind.Utc),
                 reader["thread"] is DBNull ? null : (string)reader["thread"],
                 reader["subject"] is DBNull ? null : (string)reader["subject"],
-                (string)reader["message"]);
+                (string)reader["message"],
+                reader["uniqueId"] is DBNull ? null : (string)reader["uniqueId"],
+                reader["folder"] is DBNull ? 0 : (ulong)(long)reader["folder"],
+                reader["threadInfo"] is DBNull ? null : JsonSerializer.Deserialize<ThreadInfo>((string)reader["threadInfo"]));
         }
 
         /// <summary>
@@ -86,7 +90,7 @@ namespace RenriVel.Storage.IM.Data
             DateTime time = message.Time.ToUniversalTime();
             using (IDbCommand command = this.databaseConnection.CreateCommand())
             {
-                command.CommandText = "INSERT INTO " + this.indexTable + " (" + Columns + ") VALUES (@id, @accountId, @contactId, @iMType, @userUin, @flags, @type, @time, @thread, @subject, @message)";
+                command.CommandText = "INSERT INTO " + this.indexTable + " (" + Columns + ") VALUES (@id, @accountId, @contactId, @iMType, @userUin, @flags, @type, @time, @thread, @subject, @message, @uniqueId, @folder, @threadInfo)";
                 command.AddParameter("@id", id);
                 command.AddParameter("@accountId", message.AccountId);
                 command.AddParameter("@contactId", message.UserIMId);
@@ -98,14 +102,17 @@ namespace RenriVel.Storage.IM.Data
                 command.AddParameter("@thread", message.Thread);
                 command.AddParameter("@subject", message.Subject);
                 command.AddParameter("@message", message.Message);
+                command.AddParameter("@uniqueId", message.UniqueId);
+                command.AddParameter("@folder", message.FolderId);
+                command.AddParameter("@threadInfo", message.ThreadInfo == null ? null : JsonSerializer.Serialize(message.ThreadInfo));
                 command.ExecuteNonQuery();
             }
             return new IMMessageRepositoryItem(id, message.AccountId, message.UserIMId, message.IMType, message.UserUIN, message.Flags,
-                message.Type, time, message.Thread, message.Subject, message.Message);
+                message.Type, time, message.Thread, message.Subject, message.Message, message.UniqueId, message.FolderId, message.ThreadInfo);
         }
 
         /// <summary>
-        /// Only the account id of a stored message can change (IMMessageRepositoryItem.AccountId);
+        /// The account id, flags, subject, text, folder and thread info of a stored message can change;
         /// any other property name throws NotSupportedException.
         /// </summary>
         protected override void Update(IEnumerable<IIMMessageRepositoryItem> messages, IEnumerable<string> propertyNames)
@@ -114,15 +121,21 @@ namespace RenriVel.Storage.IM.Data
             {
                 foreach (string propertyName in propertyNames)
                 {
-                    if (propertyName != "accountId")
+                    object value = propertyName switch
                     {
-                        throw new NotSupportedException();
-                    }
+                        "accountId" => message.AccountId,
+                        "flags" => (long)message.Flags,
+                        "subject" => message.Subject,
+                        "message" => message.Message,
+                        "folder" => message.FolderId,
+                        "threadInfo" => message.ThreadInfo == null ? null : JsonSerializer.Serialize(message.ThreadInfo),
+                        _ => throw new NotSupportedException()
+                    };
                     using (IDbCommand command = this.databaseConnection.CreateCommand())
                     {
-                        command.CommandText = "UPDATE " + this.indexTable + " SET accountId=@accountId WHERE id=@id";
+                        command.CommandText = "UPDATE " + this.indexTable + " SET " + propertyName + "=@value WHERE id=@id";
                         command.AddParameter("@id", message.Oid);
-                        command.AddParameter("@accountId", message.AccountId);
+                        command.AddParameter("@value", value);
                         command.ExecuteNonQuery();
                     }
                 }

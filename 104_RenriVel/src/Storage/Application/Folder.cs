@@ -904,6 +904,13 @@ namespace RenriVel.Storage.Application
 		public NoteItemCollection NoteItems => GetCollection(CreateNoteItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 		public IndexedAttachmentItemCollection IndexedAttachmentItems => GetCollection(CreateIndexedAttachmentItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 
+		private IM.ChatMessageItemCollection chatMessageItems;
+
+		/// <summary>
+		/// The chat messages of the folder; the account's synchronizer fills them, so the folder has nothing to synchronize for them.
+		/// </summary>
+		public IM.ChatMessageItemCollection ChatMessageItems => LazyInitializer.EnsureInitialized(ref chatMessageItems, () => new IM.ChatMessageItemCollection(this));
+
 		/// <summary>
 		/// The item collection of this folder for the given item type.
 		/// </summary>

@@ -27,7 +27,7 @@ namespace RenriVel.Storage.Data
 		/// <summary>
 		/// Gets the flags that determines the state of the item.
 		/// </summary>
-		IMFlags Flags { get;}
+		IMFlags Flags { get; set; }
 		
 		/// <summary>
 		/// Messsage type (normal,groupchat,headline,error).
@@ -47,11 +47,26 @@ namespace RenriVel.Storage.Data
 		/// <summary>
 		/// Subject of the message, where the protocol has one.
 		/// </summary>
-		string Subject { get;}
+		string Subject { get; set; }
 
 		/// <summary>
 		/// Text of message.
 		/// </summary>
-		string Message { get;}
+		string Message { get; set; }
+
+		/// <summary>
+		/// Oid of the chat folder that holds the message.
+		/// </summary>
+		ulong FolderId { get; set; }
+
+		/// <summary>
+		/// The protocol's id of the message (the chat lists find a message by it).
+		/// </summary>
+		string UniqueId { get; }
+
+		/// <summary>
+		/// Replies count and subscription of the thread the message starts; null for other messages.
+		/// </summary>
+		ThreadInfo ThreadInfo { get; set; }
 	}
 }

@@ -9,7 +9,7 @@ using RenriVel.IM;
 namespace RenriVel.Storage.Data
 {
 	/// <summary>
-	/// A saved chat message; everything except AccountId is fixed at construction.
+	/// A saved chat message; the account, flags, subject, text, folder and thread info can change after construction.
 	/// </summary>
 	public class IMMessageRepositoryItem : RepositoryItem, IIMMessageRepositoryItem
 	{
@@ -19,13 +19,13 @@ namespace RenriVel.Storage.Data
 		/// Oid 0 creates a message that has not yet been stored.
 		/// </summary>
 		public IMMessageRepositoryItem(string accountId, ulong userIMId, IMType iMType, string userUIN, IMFlags flags, MessageType type,
-			DateTime time, string thread, string subject, string message)
-			: this(0, accountId, userIMId, iMType, userUIN, flags, type, time, thread, subject, message)
+			DateTime time, string thread, string subject, string message, string uniqueId = null, ulong folderId = 0, ThreadInfo threadInfo = null)
+			: this(0, accountId, userIMId, iMType, userUIN, flags, type, time, thread, subject, message, uniqueId, folderId, threadInfo)
 		{
 		}
 
 		public IMMessageRepositoryItem(ulong oid, string accountId, ulong userIMId, IMType iMType, string userUIN, IMFlags flags, MessageType type,
-			DateTime time, string thread, string subject, string message)
+			DateTime time, string thread, string subject, string message, string uniqueId = null, ulong folderId = 0, ThreadInfo threadInfo = null)
 			: base(oid)
 		{
 			this.accountId = accountId;
@@ -38,6 +38,9 @@ namespace RenriVel.Storage.Data
 			this.thread = thread;
 			this.subject = subject;
 			this.message = message;
+			this.uniqueId = uniqueId;
+			this.folderId = folderId;
+			this.threadInfo = threadInfo;
 		}
 
 		#endregion
@@ -45,8 +48,7 @@ namespace RenriVel.Storage.Data
 		#region Public Properties
 
 		/// <summary>
-		/// The only settable property, so a stored message can be moved to another account without
-		/// rebuilding it.
+		/// Settable, so a stored message can be moved to another account without rebuilding it.
 		/// </summary>
 		public string AccountId
 		{
@@ -60,7 +62,11 @@ namespace RenriVel.Storage.Data
 
 		public IMType IMType => iMType;
 
-		public IMFlags Flags => flags;
+		public IMFlags Flags
+		{
+			get => flags;
+			set => flags = value;
+		}
 
 		public MessageType Type => type;
 
@@ -68,9 +74,31 @@ namespace RenriVel.Storage.Data
 
 		public string Thread => thread;
 
-		public string Subject => subject;
+		public string Subject
+		{
+			get => subject;
+			set => subject = value;
+		}
 
-		public string Message => message;
+		public string Message
+		{
+			get => message;
+			set => message = value;
+		}
+
+		public ulong FolderId
+		{
+			get => folderId;
+			set => folderId = value;
+		}
+
+		public string UniqueId => uniqueId;
+
+		public ThreadInfo ThreadInfo
+		{
+			get => threadInfo;
+			set => threadInfo = value;
+		}
 
 		#endregion
 
@@ -80,7 +108,7 @@ namespace RenriVel.Storage.Data
 		public override IRepositoryItem Copy()
 		{
 			return new IMMessageRepositoryItem(0, AccountId, userIMId, iMType, userUIN, flags, type,
-				time, thread, subject, message);
+				time, thread, subject, message, uniqueId, folderId, threadInfo);
 		}
 
 		#region Private Data Members
@@ -95,6 +123,9 @@ namespace RenriVel.Storage.Data
 		private string thread;
 		private string subject;
 		private string message;
+		private string uniqueId;
+		private ulong folderId;
+		private ThreadInfo threadInfo;
 
 		#endregion
 	}

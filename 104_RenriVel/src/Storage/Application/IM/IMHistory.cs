@@ -51,7 +51,8 @@ namespace RenriVel.Storage.Application.IM
 		/// </summary>
 		public IMMessage(IIMAccount account, IIMMessage message)
 			: this(account, new IMMessageRepositoryItem(account.Configuration.ConfigurationUID, message.ContactId, message.IMType,
-				message.UserUIN, message.Flags, message.MessageType, message.Time, message.Thread, message.Subject, message.Message))
+				message.UserUIN, message.Flags, message.MessageType, message.Time, message.Thread, message.Subject, message.Message,
+				message.UniqueId, account.GetHomeSet(FolderType.Chat).FirstOrDefault()?.dataObject.Oid ?? 0, message.ThreadInfo))
 		{
 			this.message = message;
 			foreach (ItemReaction reaction in message.Reactions)
@@ -64,6 +65,17 @@ namespace RenriVel.Storage.Application.IM
 			// Without an account given, the account is looked up on each read, so it follows later
 			// changes and may be missing.
 			get { return account ?? (IIMAccount)Program.AccountManager.GetAccountById(dataObject.AccountId); }
+		}
+
+		/// <summary>
+		/// The chat folder that holds the message (its account's chat folder when none is stored).
+		/// </summary>
+		public Folder Folder {
+			get { return Folder.GetFolderObjectByOid(dataObject.FolderId) ?? Account?.GetHomeSet(FolderType.Chat).FirstOrDefault(); }
+		}
+
+		public string AccountId {
+			get { return dataObject.AccountId; }
 		}
 
 		public ulong ContactId {
@@ -96,6 +108,7 @@ namespace RenriVel.Storage.Application.IM
 
 		public IMFlags Flags {
 			get { return dataObject.Flags; }
+			set { dataObject.Flags = value; Changed("flags"); }
 		}
 
 		public MessageType Type {
@@ -112,10 +125,12 @@ namespace RenriVel.Storage.Application.IM
 
 		public string Subject {
 			get { return dataObject.Subject; }
+			set { dataObject.Subject = value; Changed("subject"); }
 		}
 
 		public string Message {
 			get { return dataObject.Message; }
+			set { dataObject.Message = value; Changed("message"); }
 		}
 
 		public MessageType MessageType {
@@ -123,11 +138,12 @@ namespace RenriVel.Storage.Application.IM
 		}
 
 		public string UniqueId {
-			get { return message?.UniqueId; }
+			get { return dataObject.UniqueId; }
 		}
 
 		public ThreadInfo ThreadInfo {
-			get { return message?.ThreadInfo; }
+			get { return dataObject.ThreadInfo; }
+			set { dataObject.ThreadInfo = value; Changed("threadInfo"); }
 		}
 
 		public ICollection<IAttachment> Attachments {
@@ -157,6 +173,56 @@ namespace RenriVel.Storage.Application.IM
 		bool ICommunicationItem.IsIncoming {
 			get { return (Flags & IMFlags.Incoming) != 0; }
 		}
+
+		#region Updates
+
+		private readonly HashSet<string> changedFields = new HashSet<string>();
+
+		private int updateCount;
+
+		/// <summary>
+		/// Holds the changes made until the matching <see cref="EndUpdate"/>, which stores them at once.
+		/// </summary>
+		public void BeginUpdate()
+		{
+			lock (changedFields)
+			{
+				updateCount++;
+			}
+		}
+
+		/// <summary>
+		/// Stores the changes made since the outermost <see cref="BeginUpdate"/>.
+		/// </summary>
+		public void EndUpdate()
+		{
+			string[] fields;
+			lock (changedFields)
+			{
+				if (--updateCount > 0)
+					return;
+				fields = changedFields.ToArray();
+				changedFields.Clear();
+			}
+			// A message not stored yet is written whole when it is added to its folder.
+			if (fields.Length > 0 && dataObject.Oid != 0)
+				Account?.ItemRepositories.IMMessageRepository.Modify(this, new[] { dataObject }, fields);
+		}
+
+		/// <summary>
+		/// Stores a changed field at once, or at the end of the update in progress.
+		/// </summary>
+		private void Changed(string field)
+		{
+			lock (changedFields)
+			{
+				changedFields.Add(field);
+			}
+			BeginUpdate();
+			EndUpdate();
+		}
+
+		#endregion
 
 		/// <summary>
 		/// Orders by database oid, not time. Any object that is not an IMMessage sorts first, which
