@@ -112,7 +112,7 @@ namespace RenriVel.Storage.IM.Data
         }
 
         /// <summary>
-        /// The account id, flags, subject, text, folder and thread info of a stored message can change;
+        /// The account id, flags, type, thread, subject, text, folder and thread info of a stored message can change;
         /// any other property name throws NotSupportedException.
         /// </summary>
         protected override void Update(IEnumerable<IIMMessageRepositoryItem> messages, IEnumerable<string> propertyNames)
@@ -125,6 +125,8 @@ namespace RenriVel.Storage.IM.Data
                     {
                         "accountId" => message.AccountId,
                         "flags" => (long)message.Flags,
+                        "type" => (long)message.Type,
+                        "thread" => message.Thread,
                         "subject" => message.Subject,
                         "message" => message.Message,
                         "folder" => message.FolderId,

@@ -31,6 +31,21 @@ namespace RenriVel.Contact
 		/// </summary>
 		Huddle = 0x200,
 
+		/// <summary>
+		/// A conversation made of the mails exchanged with a contact, not a chat partner.
+		/// </summary>
+		Mail = 0x400,
+
+		/// <summary>
+		/// A conversation gathering the contacts of a category, not a chat partner.
+		/// </summary>
+		Category = 0x800,
+
+		/// <summary>
+		/// The default conversation of a Teams account, not a chat partner.
+		/// </summary>
+		TeamsDefault = 0x1000,
+
 		// The names the protocols use for the values above.
 		Person = Chat,
 		Group = Multichat,

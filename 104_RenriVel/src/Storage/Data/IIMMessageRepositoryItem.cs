@@ -32,7 +32,7 @@ namespace RenriVel.Storage.Data
 		/// <summary>
 		/// Messsage type (normal,groupchat,headline,error).
 		/// </summary>
-		MessageType Type { get;}
+		MessageType Type { get; set; }
 		
 		/// <summary>
 		/// Sending time.
@@ -42,7 +42,7 @@ namespace RenriVel.Storage.Data
 		/// <summary>
 		/// Message thread ID.
 		/// </summary>
-		string Thread { get;}
+		string Thread { get; set; }
 
 		/// <summary>
 		/// Subject of the message, where the protocol has one.

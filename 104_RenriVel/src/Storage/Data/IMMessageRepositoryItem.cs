@@ -9,7 +9,7 @@ using RenriVel.IM;
 namespace RenriVel.Storage.Data
 {
 	/// <summary>
-	/// A saved chat message; the account, flags, subject, text, folder and thread info can change after construction.
+	/// A saved chat message; the account, flags, type, thread, subject, text, folder and thread info can change after construction.
 	/// </summary>
 	public class IMMessageRepositoryItem : RepositoryItem, IIMMessageRepositoryItem
 	{
@@ -68,11 +68,19 @@ namespace RenriVel.Storage.Data
 			set => flags = value;
 		}
 
-		public MessageType Type => type;
+		public MessageType Type
+		{
+			get => type;
+			set => type = value;
+		}
 
 		public DateTime Time => time;
 
-		public string Thread => thread;
+		public string Thread
+		{
+			get => thread;
+			set => thread = value;
+		}
 
 		public string Subject
 		{

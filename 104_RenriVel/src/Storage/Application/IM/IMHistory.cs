@@ -32,6 +32,8 @@ namespace RenriVel.Storage.Application.IM
 
 		private readonly ICollection<ItemReaction> reactions = new List<ItemReaction>();
 
+		internal IIMMessageRepositoryItem DataObject => dataObject;
+
 		internal IMMessage(IIMMessageRepositoryItem storageItem)
 		{
 			dataObject = storageItem;
@@ -113,6 +115,7 @@ namespace RenriVel.Storage.Application.IM
 
 		public MessageType Type {
 			get { return dataObject.Type; }
+			set { dataObject.Type = value; Changed("type"); }
 		}
 
 		public DateTime Time {
@@ -121,6 +124,7 @@ namespace RenriVel.Storage.Application.IM
 
 		public string Thread {
 			get { return dataObject.Thread; }
+			set { dataObject.Thread = value; Changed("thread"); }
 		}
 
 		public string Subject {
@@ -135,6 +139,7 @@ namespace RenriVel.Storage.Application.IM
 
 		public MessageType MessageType {
 			get { return Type; }
+			set { Type = value; }
 		}
 
 		public string UniqueId {
