@@ -44,7 +44,7 @@ internal sealed class ThreadMessageUpdater
             if (threadMsg.ThreadInfo == null)
             {
                 threadMsg.BeginUpdate();
-                threadMsg.ThreadInfo = new ThreadInfo(0, 0, threadType, 1, 0, [], message.Time, default);
+                threadMsg.ThreadInfo = new RenriVel.IM.ThreadInfo(0, 0, threadType, 1, 0, [], message.Time, default, null);
                 threadMsg.Thread = message.Thread;
                 threadMsg.MessageType |= MessageType.Thread;
                 threadMsg.EndUpdate();

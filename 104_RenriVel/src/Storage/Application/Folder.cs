@@ -949,6 +949,9 @@ namespace RenriVel.Storage.Application
 		public Views.ICollectionView<NoteItem> CreateNoteView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
 			=> new Views.ItemCollectionView<NoteItem, RenriVel.Storage.Note.Data.INoteRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
 
+		public RenriVel.Storage.Views.ICollectionView<IM.IMMessage> CreateChatMessageView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, params SortField[] sortFields)
+			=> new IM.ChatMessageCollectionView(ChatMessageItems, dispatcher, cancellationToken, sortFields);
+
 		public Views.ICollectionView<IndexedAttachmentItem> CreateIndexedAttachmentView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
 			=> new Views.ItemCollectionView<IndexedAttachmentItem, RenriVel.Storage.IndexedAttachment.Data.IIndexedAttachmentRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
 

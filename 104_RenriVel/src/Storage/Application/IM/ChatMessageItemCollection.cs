@@ -60,6 +60,14 @@ namespace RenriVel.Storage.Application.IM
 		}
 
 		/// <summary>
+		/// The messages of the folder that match the condition (all of them for null).
+		/// </summary>
+		internal IEnumerable<IMMessage> FindItems(QueryCondition condition)
+		{
+			return ItemRepository?.Find(GetCondition(condition)).Select(storageItem => new IMMessage(Account, storageItem)) ?? Enumerable.Empty<IMMessage>();
+		}
+
+		/// <summary>
 		/// Stores the message in the folder.
 		/// </summary>
 		public void Add(IMMessage item)

@@ -179,6 +179,25 @@ namespace RenriVel.Storage.Application.IM
 			get { return (Flags & IMFlags.Incoming) != 0; }
 		}
 
+		/// <summary>
+		/// The value of the message for a sort field, by the repository's column names.
+		/// </summary>
+		public IComparable GetKeyFromObject(SortField field)
+		{
+			switch (field.Fields[0])
+			{
+				case "time": return Time;
+				case "subject": return Subject;
+				case "message": return Message;
+				case "thread": return Thread;
+				case "uniqueId": return UniqueId;
+				case "flags": return (long)Flags;
+				case "type": return (long)Type;
+				case "id": return dataObject.Oid;
+				default: throw new NotSupportedException($"Chat messages cannot be sorted by {field.Fields[0]}.");
+			}
+		}
+
 		#region Updates
 
 		private readonly HashSet<string> changedFields = new HashSet<string>();
