@@ -904,6 +904,13 @@ namespace RenriVel.Storage.Application
 		public NoteItemCollection NoteItems => GetCollection(CreateNoteItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 		public IndexedAttachmentItemCollection IndexedAttachmentItems => GetCollection(CreateIndexedAttachmentItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 
+		private Conversation.ConversationItemCollection conversationItems;
+
+		/// <summary>
+		/// The mail conversations of the folder, composed from its messages, which the folder synchronizes.
+		/// </summary>
+		public Conversation.ConversationItemCollection ConversationItems => LazyInitializer.EnsureInitialized(ref conversationItems, () => new Conversation.ConversationItemCollection(this));
+
 		private IM.ChatMessageItemCollection chatMessageItems;
 
 		/// <summary>

@@ -120,8 +120,9 @@ namespace RenriVel.Storage.Application.Conversation
 				? Enumerable.Empty<MailItem>()
 				: folder.CreateFilteredFolder(new ConversationIdQuery(ConversationId), false).MailItems;
 
+		/// <summary>A conversation is the same whichever folder shows it.</summary>
 		public override bool Equals(object obj) =>
-			obj is ConversationItem other && other.folder == folder && Equals(other.ConversationId, ConversationId);
+			obj is ConversationItem other && Equals(other.ConversationId, ConversationId);
 
 		public override int GetHashCode() => ConversationId.GetHashCode();
 
