@@ -956,6 +956,12 @@ namespace RenriVel.Storage.Application
 		public Views.ICollectionView<NoteItem> CreateNoteView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
 			=> new Views.ItemCollectionView<NoteItem, RenriVel.Storage.Note.Data.INoteRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
 
+		/// <summary>
+		/// The folder's conversations; the view modifiers concern the views that join several folders.
+		/// </summary>
+		public RenriVel.Storage.Views.ICollectionView<Conversation.ConversationItem> CreateConversationView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, ViewModifiers viewModifiers = null, params SortField[] sortFields)
+			=> new Conversation.ConversationCollectionView(ConversationItems, dispatcher, cancellationToken, sortFields);
+
 		public RenriVel.Storage.Views.ICollectionView<IM.IMMessage> CreateChatMessageView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, params SortField[] sortFields)
 			=> new IM.ChatMessageCollectionView(ChatMessageItems, dispatcher, cancellationToken, sortFields);
 

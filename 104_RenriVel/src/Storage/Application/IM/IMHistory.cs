@@ -34,6 +34,13 @@ namespace RenriVel.Storage.Application.IM
 
 		internal IIMMessageRepositoryItem DataObject => dataObject;
 
+		/// <summary>
+		/// A message bound to no stored message, where a view needs an instance of the item type.
+		/// </summary>
+		public IMMessage()
+		{
+		}
+
 		internal IMMessage(IIMMessageRepositoryItem storageItem)
 		{
 			dataObject = storageItem;

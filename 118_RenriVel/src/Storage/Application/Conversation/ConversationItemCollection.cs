@@ -33,7 +33,7 @@ namespace RenriVel.Storage.Application.Conversation
 				accountFolder = accountFolder.FilterParent;
 		}
 
-		private IMailRepository MailRepository => accountFolder.ItemRepositories?.MailRepository;
+		internal IMailRepository MailRepository => accountFolder.ItemRepositories?.MailRepository;
 
 		/// <summary>
 		/// The folder's query joined with the condition.
@@ -61,7 +61,7 @@ namespace RenriVel.Storage.Application.Conversation
 				.Distinct();
 		}
 
-		private IEnumerable<ConversationItem> FindItems(QueryCondition condition, OrderModifier order = null)
+		internal IEnumerable<ConversationItem> FindItems(QueryCondition condition, OrderModifier order = null)
 		{
 			var repository = MailRepository;
 			foreach (var conversationId in FindConversationIds(condition, order))
