@@ -31,6 +31,12 @@ namespace RenriVel.Protocols.Teams;
 
 public sealed partial class TeamsAccount : SynchronizableAccount, IIMAccount, IChatAccountWithSearch
 {
+    /// <summary>The account's contacts folder, which holds its users, chats, teams and channels.</summary>
+    public Storage.Application.Folder ContactsFolder => GetHomeSet(Storage.Application.FolderType.Contact).FirstOrDefault();
+
+    /// <summary>The account's chat folder, which holds its chat messages.</summary>
+    public Storage.Application.Folder ChatFolder => GetHomeSet(Storage.Application.FolderType.Chat).FirstOrDefault();
+
     Dictionary<string, string> global::RenriVel.Accounts.IIMAccount.AllowedReactions => new();
     Task global::RenriVel.Accounts.IIMAccount.ArchiveChannel(string channelId) => throw new NotSupportedException();
     bool global::RenriVel.Accounts.IIMAccount.CanReplyToMessage(ContactIM channel) =>
