@@ -61,7 +61,7 @@ namespace RenriVel.Storage.Application.IM
 		public IMMessage(IIMAccount account, IIMMessage message)
 			: this(account, new IMMessageRepositoryItem(account.Configuration.ConfigurationUID, message.ContactId, message.IMType,
 				message.UserUIN, message.Flags, message.MessageType, message.Time, message.Thread, message.Subject, message.Message,
-				message.UniqueId, account.GetHomeSet(FolderType.Chat).FirstOrDefault()?.dataObject.Oid ?? 0, message.ThreadInfo))
+				message.UniqueId, threadInfo: message.ThreadInfo))
 		{
 			this.message = message;
 			foreach (ItemReaction reaction in message.Reactions)
