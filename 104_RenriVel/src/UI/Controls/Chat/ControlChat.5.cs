@@ -256,6 +256,13 @@ public partial class ControlChat : UserControl, IUIDispatcher
             RenriVel.Resources.UI.Chat.MessageDeleteQuestionTitle, MessageBoxButtons.YesNo,
             MessageBoxIcon.Question);
 
+    /// <summary>
+    /// The stored message of the chat folder with the message id (a draft's id is its key); null when
+    /// there is none.
+    /// </summary>
+    private IMMessage? FindMessage(string messageId, bool recalculateMessage = true) =>
+        this.chatProperties?.ChatFolder.ChatMessageItems.FindItemByUniqueId(messageId, recalculateMessage);
+
     private IMMessage? GetMessageFromHtmlElementSourceId(string elementId)
     {
         if (string.IsNullOrEmpty(elementId))
