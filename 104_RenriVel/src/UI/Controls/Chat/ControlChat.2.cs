@@ -444,7 +444,7 @@ namespace RenriVel.UI.Controls.Chat
             var composer = new IMMessageComposer((ulong)this.chatProperties.Contact.GetHashCode(),
               this.chatProperties.Contact,
               this.chatProperties.Contact,
-              IMType.Out,
+              this.chatProperties.ContactIM.IMType,
               this.chatProperties.ContactIM.Uin,
               IMFlags.Draft,
               date,
