@@ -802,7 +802,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			{
 				var msg = ((IMMessage)e.BoundObject);
 
-				IMManager.Instance.StartChat(msg.Account, msg.Contact);
+				IMManager.Instance.StartChat(msg.Account, msg.Channel);
 
 			}
 		}
@@ -991,7 +991,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			{
 				if (!sentTo.Contains(item.UserUIN))
 				{
-					IMManager.Instance.StartChat(item.Account, item.Contact);
+					IMManager.Instance.StartChat(item.Account, item.Channel);
 					sentTo.Add(item.UserUIN);
 				}
 			}
