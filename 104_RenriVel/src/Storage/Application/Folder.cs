@@ -904,6 +904,20 @@ namespace RenriVel.Storage.Application
 		public NoteItemCollection NoteItems => GetCollection(CreateNoteItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 		public IndexedAttachmentItemCollection IndexedAttachmentItems => GetCollection(CreateIndexedAttachmentItemsCollection, c => new CollectionEntry { QueryUpdating = c.FolderQueryUpdating, QueryUpdated = c.FolderQueryUpdated, Synchronize = c.Synchronize });
 
+		private Conversation.ConversationItemCollection conversationItems;
+
+		/// <summary>
+		/// The mail conversations of the folder, composed from its messages, which the folder synchronizes.
+		/// </summary>
+		public Conversation.ConversationItemCollection ConversationItems => LazyInitializer.EnsureInitialized(ref conversationItems, () => new Conversation.ConversationItemCollection(this));
+
+		private IM.ChatMessageItemCollection chatMessageItems;
+
+		/// <summary>
+		/// The chat messages of the folder; the account's synchronizer fills them, so the folder has nothing to synchronize for them.
+		/// </summary>
+		public IM.ChatMessageItemCollection ChatMessageItems => LazyInitializer.EnsureInitialized(ref chatMessageItems, () => new IM.ChatMessageItemCollection(this));
+
 		/// <summary>
 		/// The item collection of this folder for the given item type.
 		/// </summary>
@@ -941,6 +955,15 @@ namespace RenriVel.Storage.Application
 
 		public Views.ICollectionView<NoteItem> CreateNoteView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
 			=> new Views.ItemCollectionView<NoteItem, RenriVel.Storage.Note.Data.INoteRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
+
+		/// <summary>
+		/// The folder's conversations; the view modifiers concern the views that join several folders.
+		/// </summary>
+		public RenriVel.Storage.Views.ICollectionView<Conversation.ConversationItem> CreateConversationView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, ViewModifiers viewModifiers = null, params SortField[] sortFields)
+			=> new Conversation.ConversationCollectionView(ConversationItems, dispatcher, cancellationToken, sortFields);
+
+		public RenriVel.Storage.Views.ICollectionView<IM.IMMessage> CreateChatMessageView(RenriVel.Storage.Views.IUIDispatcher dispatcher, CancellationToken cancellationToken = default, params SortField[] sortFields)
+			=> new IM.ChatMessageCollectionView(ChatMessageItems, dispatcher, cancellationToken, sortFields);
 
 		public Views.ICollectionView<IndexedAttachmentItem> CreateIndexedAttachmentView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, params SortField[] sortFields)
 			=> new Views.ItemCollectionView<IndexedAttachmentItem, RenriVel.Storage.IndexedAttachment.Data.IIndexedAttachmentRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
