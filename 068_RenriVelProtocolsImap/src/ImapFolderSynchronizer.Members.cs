@@ -111,7 +111,7 @@ internal partial class ImapFolderSynchronizer
             {
                 if (childAccount is IAddressLookupAccount addressBookAccount)
                 {
-                    addressBookAccount.LookupAddressesAsync(AddressType.Email, searchString, cancellationToken, (e, lookupList) =>
+                    addressBookAccount.LookupAddressesAsync(AddressType.EmailAddress, searchString, cancellationToken, (e, lookupList) =>
                     {
                         var principals = new List<PrincipalReference>();
                         if (lookupList.Length > 0)

@@ -37,7 +37,7 @@ public static class CommonOperations
             // the long-operation wrapper.
             if (command.Items.Count == 1)
             {
-                command.Items[0].Flags |= MailFlags.Read;
+                command.Items[0].Flags |= MailFlags.HasBeenRead;
             }
             else
             {
@@ -80,7 +80,7 @@ public static class CommonOperations
 
             if (command.Items.Count == 1)
             {
-                command.Items[0].Flags &= ~MailFlags.Read;
+                command.Items[0].Flags &= ~MailFlags.HasBeenRead;
             }
             else
             {
