@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace RenriVel.Common.UI.Controls
 {
-    public class PreferredSizeControl : AutomationViewUserControl
+    public class PreferredSizeControl : UserControl
     {
         #region Public Override Methods
 
