@@ -1,7 +1,7 @@
 namespace RenriVel.Storage.Schedule;
 
 /// <summary>
-/// Values are bit masks; bits 0 to 2 and 13 to 15 have no named flag here, so combine with bitwise
+/// Values are bit masks; bits 0 to 2 and 15 have no named flag here, so combine with bitwise
 /// OR and test with HasFlag.
 /// </summary>
 [Flags]
@@ -28,6 +28,8 @@ public enum ScheduleObjectFlags : int
     /// Marks an item related to the one being processed; never stored.
     /// </summary>
     Related = 0x01 << 12,
+    OriginalIsDeleted = 0x01 << 13,
+    DragAndDropPasted = 0x01 << 14,
     Deleted = 0x01 << 16,
     HasAttachments = 0x01 << 17,
 }

@@ -1,5 +1,31 @@
 namespace RenriVel.Resources.UI {
     internal partial class Forms {
+        internal static string SorbetTheme => "Sorbet theme";
+        internal static string LagoonTheme => "Lagoon theme";
+        internal static string MeadowTheme => "Meadow theme";
+        internal static string PorcelainTheme => "Porcelain theme";
+        internal static string ApricotTheme => "Apricot theme";
+        internal static string GlacierTheme => "Glacier theme";
+        internal static string LinenTheme => "Linen theme";
+        internal static string PistachioTheme => "Pistachio theme";
+        internal static string SignalTheme => "Signal theme";
+        internal static string GraphiteTheme => "Graphite theme";
+        internal static string NocturneTheme => "Nocturne theme";
+        internal static string PineTheme => "Pine theme";
+        internal static string AmethystTheme => "Amethyst theme";
+        internal static string CacaoTheme => "Cacao theme";
+        internal static string CobaltTheme => "Cobalt theme";
+        internal static string DeepwaterTheme => "Deepwater theme";
+        internal static string EmberTheme => "Ember theme";
+        internal static string MossTheme => "Moss theme";
+        internal static string ObsidianTheme => "Obsidian theme";
+        internal static string VelvetTheme => "Velvet theme";
+        internal static string HCBlackTheme => "High contrast black theme";
+        internal static string HCIvoryTheme => "High contrast ivory theme";
+        internal static string HCNightTheme => "High contrast night theme";
+        internal static string HCPaperTheme => "High contrast paper theme";
+        internal static string YellowJacketTheme => "Yellow jacket theme";
+        internal static string ViolaTheme => "Viola theme";
 
         internal static string ProfilesCannotDeleteCurrentProfile {
             get {

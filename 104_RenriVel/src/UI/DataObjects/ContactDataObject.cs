@@ -10,6 +10,7 @@ using RenriVel.Import;
 using RenriVel.Import.Vcf;
 using RenriVel.Logging;
 using RenriVel.Resources;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Streams;
@@ -171,7 +172,7 @@ public class ContactDataObject : BaseDataObject
             return ItemType.Contact;
         }
 
-        return ItemType.Unknown;
+        return ItemType.None;
     }
 
     /// <summary>
@@ -187,13 +188,13 @@ public class ContactDataObject : BaseDataObject
         {
             foreach (IContact item in items)
             {
-                // Contacts flagged as imported are left out; contacts that are not ContactItem
+                // Contacts flagged as deleted are left out; contacts that are not ContactItem
                 // instances are always returned.
                 if (item is not ContactItem contact)
                 {
                     yield return item;
                 }
-                else if ((contact.Flags & ItemFlags.Imported) == 0)
+                else if ((contact.Flags & ItemFlags.Deleted) == 0)
                 {
                     yield return item;
                 }
@@ -249,7 +250,7 @@ public class ContactDataObject : BaseDataObject
     {
         // Only physical or category folders that hold contacts can take the paste; anything else
         // is refused before the data is read.
-        if (((folder.Type & ItemType.Contact) == 0) || !folder.IsPhysicalOrCategory)
+        if (((folder.Type & FolderType.Contact) == 0) || !folder.IsPhysicalOrCategory)
         {
             return DragDropEffects.None;
         }
@@ -285,14 +286,14 @@ public class ContactDataObject : BaseDataObject
                 List<ContactItem> newContacts = new List<ContactItem>();
 
                 // Foreign contacts are turned into new items to add, while stored contacts not
-                // flagged as imported are copied or moved; imported ones are skipped.
+                // flagged as deleted are copied or moved; deleted ones are skipped.
                 foreach (IContact contact in contacts)
                 {
                     if (contact is not ContactItem item)
                     {
                         newContacts.Add(new ContactItem(contact));
                     }
-                    else if ((item.Flags & ItemFlags.Imported) == 0)
+                    else if ((item.Flags & ItemFlags.Deleted) == 0)
                     {
                         alive.Add(item);
                     }

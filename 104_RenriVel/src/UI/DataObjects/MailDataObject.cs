@@ -183,14 +183,14 @@ namespace RenriVel.UI.DataObjects
 
                 // A prefetch is requested only for stored items that are not yet fully downloaded.
                 // Other mails and items without a data object are written as they are.
-                if (dataObject != null && dataObject.DownloadState != MailDownloadState.Full)
+                if (dataObject != null && dataObject.DownloadState != MailDownloadState.FullyDownloaded)
                 {
                     using var completed = new ManualResetEventSlim();
 
                     // Blocks the calling thread until the prefetch callback fires, because the
                     // stream built below must hold the whole message. The wait has no timeout, so
                     // if the callback never runs, this call never returns.
-                    mailItem.Folder.MailItems.Prefetch([mailItem], PrefetchType.Full, SynchronizationPriority.High, _ =>
+                    mailItem.Folder.MailItems.Prefetch([mailItem], PrefetchType.BodyAndAttachments, SynchronizationPriority.Foreground, _ =>
                     {
                         completed.Set();
                     });
@@ -354,7 +354,7 @@ namespace RenriVel.UI.DataObjects
                     {
                         yield return mail;
                     }
-                    else if ((mailItem.Flags & Flags.Null) == 0)
+                    else if ((mailItem.Flags & RenriVel.Storage.MailFlags.Deleted) == 0)
                     {
                         returnedMailItems.Add(mailItem);
                         yield return mailItem;

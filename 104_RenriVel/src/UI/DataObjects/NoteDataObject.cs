@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Note;
 using RenriVel.Resources;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Note.Data;
@@ -83,8 +84,8 @@ namespace RenriVel.UI.DataObjects
             foreach (INote item in items)
             {
                 sb.AppendLine(item.Title);
-                sb.AppendLine(item.Created.DateTimeToString2(true));
-                sb.AppendLine(item.LastModified.DateTimeToString2(true));
+                sb.AppendLine(DateTimeUtils.DateTimeToString2(item.Created, true));
+                sb.AppendLine(DateTimeUtils.DateTimeToString2(item.LastModified, true));
                 sb.AppendLine();
             }
 
@@ -120,7 +121,7 @@ namespace RenriVel.UI.DataObjects
         {
             if (!IsNoteDataObject(dataObject)) return ItemType.None;
 
-            return ItemType.NoteItem;
+            return ItemType.Note;
         }
 
         public static DragDropEffects PasteFromDataObject(IDataObject dataObject,
@@ -128,7 +129,7 @@ namespace RenriVel.UI.DataObjects
         {
             // The target must accept notes and be a physical or category folder; otherwise the
             // drop is refused before the payload is read.
-            if ((folder.Type & ItemType.NoteItem) == ItemType.None
+            if ((folder.Type & FolderType.Note) == FolderType.None
                 || !folder.IsPhysicalOrCategory) return DragDropEffects.None;
 
             dataObject = UnwrapDataObject(dataObject);

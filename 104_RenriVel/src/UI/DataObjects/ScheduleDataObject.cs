@@ -56,7 +56,7 @@ namespace RenriVel.UI.DataObjects
 					ChangeTimeUtc = item.LastModified == DateTime.MinValue ? null : item.LastModified.ToUniversalTime(),
 					GetStream = () =>
 					{
-						var calendar = itemCopy.GetCalendar(CalendarScope.Appointment);
+						var calendar = itemCopy.GetCalendar(CalendarScope.Graph);
 						return new ScatteredMemoryStream(Encoding.UTF8.GetBytes(calendar.Compose()));
 					}
 				};
@@ -193,7 +193,7 @@ namespace RenriVel.UI.DataObjects
 
 		public static System.Windows.Forms.DragDropEffects PasteFromDataObject(System.Windows.Forms.IWin32Window owner, System.Windows.Forms.IDataObject dataObject, Storage.Application.Folder folder, System.Windows.Forms.DragDropEffects effect, DateTime baseDate, bool dateOnly)
 		{
-			if ((folder.Type & (ItemType.Event | ItemType.Task)) == 0 || !folder.IsPhysical)
+			if ((folder.Type & (FolderType.Event | FolderType.Task)) == 0 || !folder.IsPhysical)
 			{
 				return System.Windows.Forms.DragDropEffects.None;
 			}
@@ -237,9 +237,9 @@ namespace RenriVel.UI.DataObjects
 							// folder cannot hold, are dropped here before any counting, so
 							// hasEvents and hasTasks reflect only items that will actually be
 							// pasted.
-							if (item is not TaskItem || ((item as TaskItem)!.Flags & ScheduleObjectFlags.OriginalIsDeleted) == 0 && (folder.Type & ItemType.Task) != 0)
+							if (item is not TaskItem || ((item as TaskItem)!.Flags & ScheduleObjectFlags.OriginalIsDeleted) == 0 && (folder.Type & FolderType.Task) != 0)
 							{
-								if (item is not EventItem || ((item as EventItem)!.Flags & ScheduleObjectFlags.OriginalIsDeleted) == 0 && (folder.Type & ItemType.Event) != 0)
+								if (item is not EventItem || ((item as EventItem)!.Flags & ScheduleObjectFlags.OriginalIsDeleted) == 0 && (folder.Type & FolderType.Event) != 0)
 								{
 									if (item is RenriVel.Schedule.Task.ITask)
 									{
@@ -264,7 +264,7 @@ namespace RenriVel.UI.DataObjects
 											// one dictionary entry and the parent is written at
 											// most once when recurrences are not pasted as new
 											// items.
-											var parent = (item as IRecurringItem)!.ParentItem!;
+											var parent = (IScheduleObject)(item as IRecurringItem)!.ParentItem!;
 
 											if (recurringItems.ContainsKey(parent))
 											{
@@ -275,7 +275,7 @@ namespace RenriVel.UI.DataObjects
 												recurringItems.Add(parent, new List<IScheduleObject>(new[] { item }));
 											}
 											break;
-										case RecurringItemType.RecurringParent:
+										case RecurringItemType.Recurring:
 											// A parent selected together with some of its own
 											// occurrences keeps the occurrence list already
 											// gathered; an empty list means the whole series was
@@ -285,7 +285,7 @@ namespace RenriVel.UI.DataObjects
 												recurringItems.Add(item, new List<IScheduleObject>());
 											}
 											break;
-										case RecurringItemType.None:
+										case RecurringItemType.Single:
 											singleItems.Add(item);
 											break;
 										default:
@@ -362,19 +362,19 @@ namespace RenriVel.UI.DataObjects
 							{
 								if (item is EventItem)
 								{
-									events.Add(CommonOperations.CreateCopy((item as EventItem)!, folder));
+									events.Add(Abstractions.UI.Schedule.CommonOperations.CreateCopy((item as EventItem)!, folder));
 								}
 								else if (item is TaskItem)
 								{
-									tasks.Add(CommonOperations.CreateCopy((item as TaskItem)!, folder));
+									tasks.Add(Abstractions.UI.Schedule.CommonOperations.CreateCopy((item as TaskItem)!, folder));
 								}
 								else if (item is RenriVel.Schedule.Event.IEvent)
 								{
-									events.Add(CommonOperations.CreateCopy(new EventItem((RenriVel.Schedule.Event.IEvent)item, false), folder));
+									events.Add(Abstractions.UI.Schedule.CommonOperations.CreateCopy(new EventItem((RenriVel.Schedule.Event.IEvent)item, false), folder));
 								}
 								else if (item is RenriVel.Schedule.Task.ITask)
 								{
-									tasks.Add(CommonOperations.CreateCopy(new TaskItem((RenriVel.Schedule.Task.ITask)item), folder));
+									tasks.Add(Abstractions.UI.Schedule.CommonOperations.CreateCopy(new TaskItem((RenriVel.Schedule.Task.ITask)item), folder));
 								}
 							}
 
@@ -389,11 +389,11 @@ namespace RenriVel.UI.DataObjects
 											{
 												if (recurrence is EventItem)
 												{
-													events.Add(CommonOperations.CreateNonrecurring((recurrence as EventItem)!, folder));
+													events.Add(Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring((recurrence as EventItem)!, folder));
 												}
 												else if (recurrence is TaskItem)
 												{
-													tasks.Add(CommonOperations.CreateNonrecurring((recurrence as TaskItem)!, folder));
+													tasks.Add(Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring((recurrence as TaskItem)!, folder));
 												}
 											}
 										}
@@ -401,11 +401,11 @@ namespace RenriVel.UI.DataObjects
 										{
 											if (item.Key is EventItem)
 											{
-												events.Add(CommonOperations.CreateNonrecurring((item.Key as EventItem)!, folder));
+												events.Add(Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring((item.Key as EventItem)!, folder));
 											}
 											else if (item.Key is TaskItem)
 											{
-												tasks.Add(CommonOperations.CreateNonrecurring((item.Key as TaskItem)!, folder));
+												tasks.Add(Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring((item.Key as TaskItem)!, folder));
 											}
 										}
 									}
@@ -415,19 +415,19 @@ namespace RenriVel.UI.DataObjects
 									{
 										if (item is EventItem)
 										{
-											events.Add(CommonOperations.CreateCopy((item as EventItem)!, folder));
+											events.Add(Abstractions.UI.Schedule.CommonOperations.CreateCopy((item as EventItem)!, folder));
 										}
 										else if (item is TaskItem)
 										{
-											tasks.Add(CommonOperations.CreateCopy((item as TaskItem)!, folder));
+											tasks.Add(Abstractions.UI.Schedule.CommonOperations.CreateCopy((item as TaskItem)!, folder));
 										}
 										else if (item is RenriVel.Schedule.Event.IEvent)
 										{
-											events.Add(CommonOperations.CreateCopy(new EventItem((RenriVel.Schedule.Event.IEvent)item, false), folder));
+											events.Add(Abstractions.UI.Schedule.CommonOperations.CreateCopy(new EventItem((RenriVel.Schedule.Event.IEvent)item, false), folder));
 										}
 										else if (item is RenriVel.Schedule.Task.ITask)
 										{
-											tasks.Add(CommonOperations.CreateCopy(new TaskItem((RenriVel.Schedule.Task.ITask)item), folder));
+											tasks.Add(Abstractions.UI.Schedule.CommonOperations.CreateCopy(new TaskItem((RenriVel.Schedule.Task.ITask)item), folder));
 										}
 									}
 									break;
@@ -484,11 +484,11 @@ namespace RenriVel.UI.DataObjects
 												// folder after the copies are added.
 												if (recurrence is EventItem)
 												{
-													events.Add(CommonOperations.CreateNonrecurring((recurrence as EventItem)!, folder));
+													events.Add(Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring((recurrence as EventItem)!, folder));
 												}
 												else if (recurrence is TaskItem)
 												{
-													tasks.Add(CommonOperations.CreateNonrecurring((recurrence as TaskItem)!, folder));
+													tasks.Add(Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring((recurrence as TaskItem)!, folder));
 												}
 											}
 										}
@@ -617,7 +617,7 @@ namespace RenriVel.UI.DataObjects
 
 						// Save to folder repositories
 
-						if ((folder.Type & ItemType.Event) != 0 & hasEvents)
+						if ((folder.Type & FolderType.Event) != 0 & hasEvents)
 						{
 							if (eventMoves.Count > 0)
 							{
@@ -647,7 +647,7 @@ namespace RenriVel.UI.DataObjects
 							}
 						}
 
-						if ((folder.Type & ItemType.Task) != 0 & hasTasks)
+						if ((folder.Type & FolderType.Task) != 0 & hasTasks)
 						{
 							if (taskMoves.Count > 0)
 							{

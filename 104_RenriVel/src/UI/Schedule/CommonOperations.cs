@@ -33,5 +33,25 @@ namespace RenriVel.UI.Schedule
 					break;
 			}
 		}
+
+		/// <summary>
+		/// Asks whether pasted occurrences of a recurring event or task become standalone items
+		/// (Yes), keep their series (No), or the paste is cancelled.
+		/// </summary>
+		public static DialogResult ShowPasteRecurringObjectDialog<TItem>(IWin32Window owner)
+		{
+			string kind = typeof(TItem) == typeof(TaskItem) ? "tasks" : "events";
+			return RenriVel.Common.UI.MessageBox.Show(owner, $"Some of the pasted {kind} are recurring. Paste them as separate, non-recurring {kind}?", Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+		}
+
+		/// <summary>
+		/// Asks whether pasted recurring events or tasks are moved to the target date (Yes), keep
+		/// their own dates (No), or the paste is cancelled.
+		/// </summary>
+		public static DialogResult ShowTimeShiftRecurringObjectDialog<TItem>(IWin32Window owner)
+		{
+			string kind = typeof(TItem) == typeof(TaskItem) ? "tasks" : "events";
+			return RenriVel.Common.UI.MessageBox.Show(owner, $"Move the pasted recurring {kind} to the selected date?", Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+		}
 	}
 }

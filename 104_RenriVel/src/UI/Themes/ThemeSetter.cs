@@ -272,16 +272,16 @@ namespace RenriVel.UI.Themes
 				}
 				else if ( control is CefWebBrowserEx controlCefWebBrowser )
 				{
-					// Narrow scrollbars are used when the setting is Slim, or when it is Auto and
+					// Narrow scrollbars are used when the setting is narrow, or when it follows the theme and
 					// the theme does not ask for system scrollbars. With no settings loaded, both
 					// tests are false.
-					controlCefWebBrowser.UseNarrowScrollbars = Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.Slim || 
-						(Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.Auto && !theme.UseSystemScrollbar);
+					controlCefWebBrowser.UseNarrowScrollbars = Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.UseNarrowScrollbars || 
+						(Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.UseThemeColors && !theme.UseSystemScrollbar);
 				}
 				else if ( control is ControlScrollBar controlScrollBar )
 				{
-					bool useCompact = Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.Slim ||
-						(Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.Auto && !theme.UseSystemScrollbar);
+					bool useCompact = Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.UseNarrowScrollbars ||
+						(Program.TrySettings?.ScrollbarsStyleOptions == ScrollbarsStyleOptions.UseThemeColors && !theme.UseSystemScrollbar);
 					controlScrollBar.UseSlimStyle = useCompact;
 					// A ScrollPanel parent keeps control of auto-hiding, so only the style is
 					// changed there.

@@ -130,5 +130,7 @@ namespace RenriVel.Resources.UI {
                 return ResourceManager.GetString("TemplateFile", resourceCulture);
             }
         }
+        internal static string MoveMails => "Moving messages";
+        internal static string CopyMails => "Copying messages";
     }
 }

@@ -260,6 +260,31 @@ public static partial class CommonOperations
         }
         return relevantPropertiesChanged;
     }
+    /// <summary>
+    /// A new item copied from item for folder; within the same account the copy gets a new uid so
+    /// it does not collide with the source.
+    /// </summary>
+    public static TItem CreateCopy<TItem>(TItem item, Folder folder)
+        where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
+        => CreateCopy(item, folder, makeSingleFromOccurrence: false);
+
+    /// <summary>
+    /// Like CreateCopy, but an occurrence or exception becomes a standalone, non-recurring item.
+    /// </summary>
+    public static TItem CreateNonrecurring<TItem>(TItem item, Folder folder)
+        where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
+        => CreateCopy(item, folder, makeSingleFromOccurrence: true);
+
+    private static TItem CreateCopy<TItem>(TItem item, Folder folder, bool makeSingleFromOccurrence)
+        where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
+    {
+        var copy = (TItem)(item is RenriVel.Schedule.Task.ITask task ? (object)new TaskItem(task, makeSingleFromOccurrence) : new EventItem((RenriVel.Schedule.Event.IEvent)item, makeSingleFromOccurrence));
+        if (Equals(item.Folder?.Account, folder.Account))
+        {
+            copy.ResetUid();
+        }
+        return copy;
+    }
     public static TItem CreateFollowingSeries<TItem>(TItem recurringItem, TItem occurrence)
         where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
     {
