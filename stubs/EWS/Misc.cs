@@ -58,6 +58,7 @@ namespace Microsoft.Exchange.WebServices.Data
         public EmailAddress Add(string smtpAddress) { var a = new EmailAddress(smtpAddress); Items.Add(a); return a; }
         public EmailAddress Add(string name, string smtpAddress) { var a = new EmailAddress(name, smtpAddress); Items.Add(a); return a; }
         public void AddRange(IEnumerable<EmailAddress> emailAddresses) => Items.AddRange(emailAddresses);
+        public void AddRange(IEnumerable<string> smtpAddresses) { foreach (var a in smtpAddresses) Add(a); }
         public void Clear() => Items.Clear();
         public bool Remove(EmailAddress emailAddress) => Items.Remove(emailAddress);
     }

@@ -32,16 +32,16 @@ namespace RenriVel.Categories
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.MailItems.AddItemsCategories(g, categories));
+                        g => g.Key.MailItems.AddItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.EventList.Count)
                     separator.EventList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.EventItems.AddItemsCategories(g, categories));
+                        g => g.Key.EventItems.AddItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.TaskList.Count)
                     separator.TaskList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.TaskItems.AddItemsCategories(g, categories));
+                        g => g.Key.TaskItems.AddItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.ContactList.Count)
                     separator.ContactList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.ContactItems.AddItemsCategories(g, categories));
+                        g => g.Key.ContactItems.AddItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 // These items have no folder collection, so their Categories list is changed
                 // directly. AddRange is not checked here for categories the item already has.
                 if (0 < separator.OtherList.Count)
@@ -62,16 +62,16 @@ namespace RenriVel.Categories
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.MailItems.SetItemsCategories(g, categories));
+                        g => g.Key.MailItems.SetItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.EventList.Count)
                     separator.EventList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.EventItems.SetItemsCategories(g, categories));
+                        g => g.Key.EventItems.SetItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.TaskList.Count)
                     separator.TaskList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.TaskItems.SetItemsCategories(g, categories));
+                        g => g.Key.TaskItems.SetItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.ContactList.Count)
                     separator.ContactList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.ContactItems.SetItemsCategories(g, categories));
+                        g => g.Key.ContactItems.SetItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 // Clear then AddRange gives the same replace behaviour as SetItemsCategories for
                 // the other lists. An empty categories sequence leaves the item with none.
                 if (0 < separator.OtherList.Count)
@@ -95,16 +95,16 @@ namespace RenriVel.Categories
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.MailItems.RemoveItemsCategories(g, categories));
+                        g => g.Key.MailItems.RemoveItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.EventList.Count)
                     separator.EventList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.EventItems.RemoveItemsCategories(g, categories));
+                        g => g.Key.EventItems.RemoveItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.TaskList.Count)
                     separator.TaskList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.TaskItems.RemoveItemsCategories(g, categories));
+                        g => g.Key.TaskItems.RemoveItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.ContactList.Count)
                     separator.ContactList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.ContactItems.RemoveItemsCategories(g, categories));
+                        g => g.Key.ContactItems.RemoveItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.OtherList.Count)
                     foreach (ICategorizableItem item in separator.OtherList)
                         foreach (ICategory category in categories)
@@ -134,16 +134,16 @@ namespace RenriVel.Categories
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.MailItems.ClearItemsCategories(g));
+                        g => g.Key.MailItems.ClearItemsCategories(g.ToList()));
                 if (0 < separator.EventList.Count)
                     separator.EventList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.EventItems.ClearItemsCategories(g));
+                        g => g.Key.EventItems.ClearItemsCategories(g.ToList()));
                 if (0 < separator.TaskList.Count)
                     separator.TaskList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.TaskItems.ClearItemsCategories(g));
+                        g => g.Key.TaskItems.ClearItemsCategories(g.ToList()));
                 if (0 < separator.ContactList.Count)
                     separator.ContactList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.ContactItems.ClearItemsCategories(g));
+                        g => g.Key.ContactItems.ClearItemsCategories(g.ToList()));
                 if (0 < separator.OtherList.Count)
                     foreach (ICategorizableItem item in separator.OtherList)
                         item.Categories.Clear();

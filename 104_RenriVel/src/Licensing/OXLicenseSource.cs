@@ -652,10 +652,10 @@ namespace RenriVel.Licensing
         {
             MethodInvoker forceOfflineDelegate = delegate
             {
-                new RenriVel.UI.LongOperationService().InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate
+                new RenriVel.UI.LongOperationService().InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate ()
                 {
                     this.accountManager.ForcedOffline = true;
-                }, false);
+                });
                 RenriVel.Common.UI.MessageBox.Show(this.licensingManager.InvokeControl, string.Format(RenriVel.Resources.Licensing_base.OXDoesntHave1, BrandingUtils.BrandFullName), BrandingUtils.BrandFullName, MessageBoxButtons.OK);
             };
             if (this.licensingManager.InvokeControl != null)
@@ -674,7 +674,7 @@ namespace RenriVel.Licensing
         {
             MethodInvoker forceOfflineDelegate = delegate
             {
-                RenriVel.UI.Forms.FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate
+                RenriVel.UI.Forms.FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate ()
                 {
                     this.accountManager.ForcedOffline = true;
                 });
@@ -694,7 +694,7 @@ namespace RenriVel.Licensing
 
             MethodInvoker forceOfflineDelegate = delegate
             {
-                RenriVel.UI.Forms.FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate
+                RenriVel.UI.Forms.FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate ()
                 {
                     this.accountManager.ForcedOffline = true;
                 });

@@ -107,9 +107,9 @@ public record Subscription
                         subscription.TypeAsString = reader.Value;
 
                         // Names not defined in SubscriptionType, including empty text, fall back
-                        // to Free; TypeAsString still keeps the raw text.
-                        subscription.Type = Enum.TryParse(typeof(SubscriptionType), subscription.TypeAsString, out var value) ?
-                            (SubscriptionType)value : SubscriptionType.Free;
+                        // to Unknown; TypeAsString still keeps the raw text.
+                        subscription.Type = Enum.TryParse(subscription.TypeAsString, out SubscriptionType value) ?
+                            value : SubscriptionType.Unknown;
                     }
                     else if (node == "ActivationDate")
                     {

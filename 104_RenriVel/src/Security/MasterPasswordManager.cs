@@ -219,7 +219,7 @@ namespace RenriVel.Security
 
                 RaiseMasterPasswordChanged(new MasterPasswordChangedEventArgs(this, oldKey)
                 {
-                    ChangeType = MasterPasswordChange.ProtectionEnabled
+                    ChangeType = MasterPasswordChange.Set
                 });
             }
         }
@@ -281,7 +281,7 @@ namespace RenriVel.Security
 
                 RaiseMasterPasswordChanged(new MasterPasswordChangedEventArgs(this, oldKey)
                 {
-                    ChangeType = MasterPasswordChange.ProtectionEnabled
+                    ChangeType = MasterPasswordChange.Set
                 });
             }
         }
@@ -299,14 +299,14 @@ namespace RenriVel.Security
 
             lock (instanceLock)
             {
-                if (passwordUpdateType == MasterPasswordChange.ProtectionEnabled || passwordUpdateType == MasterPasswordChange.ProtectionDisabled)
+                if (passwordUpdateType == MasterPasswordChange.Set || passwordUpdateType == MasterPasswordChange.Cleared)
                 {
-                    if (passwordUpdateType == MasterPasswordChange.ProtectionEnabled)
+                    if (passwordUpdateType == MasterPasswordChange.Set)
                     {
                         masterPassword = password;
                         programSettings.StartupPasswordHash = GetPasswordHash(password);
                     }
-                    else if (passwordUpdateType == MasterPasswordChange.ProtectionDisabled)
+                    else if (passwordUpdateType == MasterPasswordChange.Cleared)
                     {
                         // Disabling clears the password and hash, so the default key is used from
                         // now on.
@@ -315,7 +315,7 @@ namespace RenriVel.Security
                     }
                     programSettings.UsePasswordProtectedStartup = isStartupPasswordProtected;
                 }
-                else if (passwordUpdateType == MasterPasswordChange.PasswordChanged)
+                else if (passwordUpdateType == MasterPasswordChange.Updated)
                 {
                     masterPassword = password;
                     programSettings.StartupPasswordHash = GetPasswordHash(password);
@@ -350,11 +350,11 @@ namespace RenriVel.Security
             // means keep the current one.
             if (IsStartupPasswordProtected != isStartupPasswordProtected)
             {
-                change = isStartupPasswordProtected ? MasterPasswordChange.ProtectionEnabled : MasterPasswordChange.ProtectionDisabled;
+                change = isStartupPasswordProtected ? MasterPasswordChange.Set : MasterPasswordChange.Cleared;
             }
             else if (!string.IsNullOrEmpty(password) && masterPassword != password)
             {
-                change = MasterPasswordChange.PasswordChanged;
+                change = MasterPasswordChange.Updated;
             }
             return change;
         }

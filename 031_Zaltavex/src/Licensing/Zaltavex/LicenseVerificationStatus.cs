@@ -4,5 +4,6 @@ public enum LicenseVerificationStatus
 {
     Verified = 0,
     Invalid = 1,
-    CouldNotVerify = 2
+    CouldNotVerify = 2,
+    NotFound = 3
 }

@@ -164,7 +164,7 @@ public class MicrosoftStoreLicenseSource : ILicenseSource, IDisposable, IAIError
 		{
 			Marshalling.SafeBeginInvoke(Marshalling.InvokeForm, delegate
 			{
-				RenriVel.Program.LongOperationService.InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate
+				RenriVel.Program.LongOperationService.InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate ()
 				{
 					accountManager.ForcedOffline = true;
 				});
@@ -205,12 +205,12 @@ public class MicrosoftStoreLicenseSource : ILicenseSource, IDisposable, IAIError
 				// Despite its name, this holds the previous ForcedOffline flag, and that flag is
 				// restored afterwards.
 				bool wasOnline = accountManager.ForcedOffline;
-				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate
+				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.GoingOffline, delegate ()
 				{
 					accountManager.ForcedOffline = true;
 				});
 				licensingManager.ResetRestrictions();
-				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.GoingOnline, delegate
+				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.GoingOnline, delegate ()
 				{
 					accountManager.ForcedOffline = wasOnline;
 				});

@@ -4,6 +4,14 @@ namespace RenriVel.Resources.UI
     // English form: the first commit has no .resx for them.
     internal partial class Controls_base
     {
+        internal static string CreateLocalRuleDescription => "The rule is kept and run by {0} on this computer.";
+        internal static string CreateServerRuleDescription => "The rule is kept and run on the server, also when {0} is not running.";
+        internal static string CreateRuleFromFrom => "Move messages from {0}...";
+        internal static string CreateRuleFromSubject => "Move messages with subject \"{0}\"...";
+        internal static string CreateRuleBasedOnFrom => "Create rule based on sender...";
+        internal static string CreateRuleBasedOnSubject => "Create rule based on subject...";
+        internal static string CreateRuleBasedOnMessage => "Create rule based on message...";
+        internal static string CreateRuleManageRules => "Manage rules...";
         internal static string UseServerSearch => "Search on server";
         internal static string UsersAreTyping => "{0} are typing...";
         internal static string BlackWhiteListLocal => "Local";

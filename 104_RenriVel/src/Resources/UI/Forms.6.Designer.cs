@@ -1,5 +1,13 @@
 namespace RenriVel.Resources.UI {
     internal partial class Forms {
+        internal static string StartupPasswordPrompt => "Enter the password to start the program:";
+        internal static string StartupPasswordCaption => "Startup password";
+        internal static string UnsupportedFeature => "Unsupported feature";
+        internal static string YourLicenseIsRestrictedCustomUserRestriction => "Your {0} license is restricted by your settings to {1} accounts.";
+        internal static string GartavikLicenseCannotBeActivatedLabel => "The {0} license cannot be activated.";
+        internal static string GartavikLicenseCannotBeActivatedTitle => "License cannot be activated";
+        internal static string GartavikEnterLicenseKeyButton => "Enter license key";
+        internal static string GartavikLaterButton => "Later";
         internal static string SorbetTheme => "Sorbet theme";
         internal static string LagoonTheme => "Lagoon theme";
         internal static string MeadowTheme => "Meadow theme";

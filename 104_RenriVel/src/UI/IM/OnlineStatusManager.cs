@@ -40,17 +40,17 @@ namespace RenriVel.UI.IM
             onlineImageLists = new Dictionary<int, ImageList>();
             serviceBitmaps = new Dictionary<int, Bitmap>();
             // Every lookup must build its key with the same shift and low value, or TryGetValue
-            // misses and the Gallefen icon is used instead.
-            serviceBitmaps.Add(((int)IMType.Icq << 16) + 7, OnlineStatus.icq_online);
-            serviceBitmaps.Add(((int)IMType.Aim << 16) + 7, OnlineStatus.aim_online);
-            serviceBitmaps.Add(((int)IMType.Gtalk << 16) + 7, OnlineStatus.gtalk_online);
-            serviceBitmaps.Add(((int)IMType.Irc << 16) + 7, OnlineStatus.irc_online);
-            serviceBitmaps.Add(((int)IMType.Msn << 16) + 7, OnlineStatus.msn_online);
+            // misses and the Unknown icon is used instead.
+            serviceBitmaps.Add(((int)IMType.ICQ << 16) + 7, OnlineStatus.icq_online);
+            serviceBitmaps.Add(((int)IMType.AIM << 16) + 7, OnlineStatus.aim_online);
+            serviceBitmaps.Add(((int)IMType.GoogleTalk << 16) + 7, OnlineStatus.gtalk_online);
+            serviceBitmaps.Add(((int)IMType.IRC << 16) + 7, OnlineStatus.irc_online);
+            serviceBitmaps.Add(((int)IMType.MSN << 16) + 7, OnlineStatus.msn_online);
             serviceBitmaps.Add(((int)IMType.Yahoo << 16) + 7, OnlineStatus.yahoo_online);
             serviceBitmaps.Add(((int)IMType.Jabber << 16) + 7, OnlineStatus.jabber_online);
             // The lookup falls back to this entry, so it must stay registered. It reuses the
             // generic 16-pixel online bitmap.
-            serviceBitmaps.Add(((int)IMType.Gallefen << 16) + 7, OnlineStatus.Online_16);
+            serviceBitmaps.Add(((int)IMType.Unknown << 16) + 7, OnlineStatus.Online_16);
 
             // Online images
             ImageList onlineImageList = new ImageList();
@@ -161,18 +161,18 @@ namespace RenriVel.UI.IM
         {
             // This start value is always overwritten, because the final else picks Jabber for any
             // unmatched domain.
-            IMType service = IMType.Gallefen;
+            IMType service = IMType.Unknown;
             // The checks run in this order, and the first one that matches wins. If a domain
             // contains more than one service string, the earlier check decides.
             if (RenriVel.IM.Utils.TestForServiceString(jid.Domain, "icq"))
             {
                 key = "icq";
-                service = IMType.Icq;
+                service = IMType.ICQ;
             }
             else if (RenriVel.IM.Utils.TestForServiceString(jid.Domain, "aim"))
             {
                 key = "aim";
-                service = IMType.Aim;
+                service = IMType.AIM;
             }
             else if (RenriVel.IM.Utils.TestForServiceString(jid.Domain, "yahoo"))
             {
@@ -182,7 +182,7 @@ namespace RenriVel.UI.IM
             else if (RenriVel.IM.Utils.TestForServiceString(jid.Domain, "msn"))
             {
                 key = "msn";
-                service = IMType.Msn;
+                service = IMType.MSN;
             }
             else
             {
@@ -197,8 +197,8 @@ namespace RenriVel.UI.IM
                 return img;
             }
 
-            // Throws KeyNotFoundException if the Gallefen entry is ever removed from the table.
-            return serviceBitmaps[((int)IMType.Gallefen << 16) + 7];
+            // Throws KeyNotFoundException if the Unknown entry is ever removed from the table.
+            return serviceBitmaps[((int)IMType.Unknown << 16) + 7];
         }
 
         /// <summary>

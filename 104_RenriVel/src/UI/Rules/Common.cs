@@ -515,15 +515,15 @@ namespace RenriVel.UI.Rules
 				// example, "/Account/Inbox/Sub" becomes "Inbox/Sub". If no '/' is found, IndexOf
 				// gives -1, the +1 makes it 0, and the whole string is kept.
 				serverRule.MoveToFolderName = composedRule.moveToFolderData[(composedRule.moveToFolderData.IndexOf("/", 1, StringComparison.Ordinal) + 1)..];
-				// A folder that cannot be resolved is sent as SpecialFolderType.Other rather than
+				// A folder that cannot be resolved is sent as SpecialFolderType.Undefined rather than
 				// failing the conversion.
-				serverRule.MoveToFolderType = Program.AccountManager.GetFolder(composedRule.moveToFolderData)?.SpecialType ?? SpecialFolderType.Other;
+				serverRule.MoveToFolderType = Program.AccountManager.GetFolder(composedRule.moveToFolderData)?.SpecialType ?? SpecialFolderType.Undefined;
 			}
 
 			if (composedRule.moveCopyToFolder)
 			{
 				serverRule.CopyToFolderName = composedRule.moveCopyToFolderData[(composedRule.moveCopyToFolderData.IndexOf("/", 1, StringComparison.Ordinal) + 1)..];
-				serverRule.CopyToFolderType = Program.AccountManager.GetFolder(composedRule.moveCopyToFolderData)?.SpecialType ?? SpecialFolderType.Other;
+				serverRule.CopyToFolderType = Program.AccountManager.GetFolder(composedRule.moveCopyToFolderData)?.SpecialType ?? SpecialFolderType.Undefined;
 			}
 
 			return serverRule;
