@@ -30,5 +30,12 @@ namespace RenriVel.Contact
 		/// A Slack huddle conversation.
 		/// </summary>
 		Huddle = 0x200,
+
+		/// <summary>
+		/// Contacts that are not chat partners: a mail address, a category, the Teams default contact.
+		/// </summary>
+		Mail = 0x400,
+		Category = 0x800,
+		TeamsDefault = 0x1000,
 	}
 }

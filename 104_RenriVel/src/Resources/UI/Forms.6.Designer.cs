@@ -1,5 +1,13 @@
 namespace RenriVel.Resources.UI {
     internal partial class Forms {
+        internal static string URLWebPage => "Web page";
+        internal static string URLFreeBusy => "Free/busy";
+        internal static string URICalendar => "Calendar";
+        internal static string URICalendarRequest => "Calendar request";
+        internal static string URIHomepage => "Home page";
+        internal static string URIWork => "Work";
+        internal static string URIProfile => "Profile";
+        internal static string URIOther => "Other";
         internal static string StartupPasswordPrompt => "Enter the password to start the program:";
         internal static string StartupPasswordCaption => "Startup password";
         internal static string UnsupportedFeature => "Unsupported feature";

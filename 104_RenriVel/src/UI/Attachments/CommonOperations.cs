@@ -161,7 +161,7 @@ namespace RenriVel.UI.Attachments
 				// open email
 				OpenAttachment(owner, attachment, credentialsHost, credentials, fromAddress);
 			}
-			else if (attachment.AttachmentType == AttachmentType.ReferenceType && attachment.ReferenceUri != null)
+			else if (attachment.AttachmentType == AttachmentType.Reference && attachment.ReferenceUri != null)
 			{
 				UIUtils.OpenUrl(attachment.ReferenceUri);
 			}
@@ -281,7 +281,7 @@ namespace RenriVel.UI.Attachments
 			Accounts.Credentials credentials,
 			string fromAddress)
 		{
-			if (attachment.AttachmentType == AttachmentType.ReferenceType && attachment.ReferenceUri != null)
+			if (attachment.AttachmentType == AttachmentType.Reference && attachment.ReferenceUri != null)
 			{
 				UIUtils.OpenUrl(attachment.ReferenceUri);
 			}
@@ -368,7 +368,7 @@ namespace RenriVel.UI.Attachments
 			string credentialsHost,
 			Accounts.Credentials credentials)
 		{
-			if (attachment.AttachmentType == AttachmentType.ReferenceType && attachment.ReferenceUri != null)
+			if (attachment.AttachmentType == AttachmentType.Reference && attachment.ReferenceUri != null)
 			{
 				UIUtils.OpenUrl(attachment.ReferenceUri);
 			}
@@ -400,7 +400,7 @@ namespace RenriVel.UI.Attachments
 			string credentialsHost,
 			Accounts.Credentials credentials)
 		{
-			if (attachment.AttachmentType == AttachmentType.ReferenceType && attachment.ReferenceUri != null)
+			if (attachment.AttachmentType == AttachmentType.Reference && attachment.ReferenceUri != null)
 			{
 				UIUtils.OpenUrl(attachment.ReferenceUri);
 			}
@@ -525,7 +525,7 @@ namespace RenriVel.UI.Attachments
 				var localPosition = position;
 				var localTotalSize = totalSize;
 
-				if (attachment.AttachmentType == AttachmentType.StreamType)
+				if (attachment.AttachmentType == AttachmentType.Local)
 				{
 					using (var outputStream = File.Open(filename, FileMode.Create, FileAccess.ReadWrite))
 					using (Stream inputStream = attachment.ContentStream)

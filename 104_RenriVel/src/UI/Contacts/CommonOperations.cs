@@ -694,7 +694,7 @@ namespace RenriVel.UI.Contacts
             }
             else
             {
-                if (contact.Type == ContactType.PersonalContact)
+                if (contact.Type == ContactType.Contact)
                 {
                     formContact.ShowContactForm(contact, null, formContact.UIContactPage.General);
                 }

@@ -52,7 +52,7 @@ namespace RenriVel.UI.Notifications
             if (im == null || 
                 im.ContactType != RenriVel.Contact.IMContactType.Multichat && 
                 im.ContactType != RenriVel.Contact.IMContactType.Room && 
-                im.ContactType != RenriVel.Contact.IMContactType.IMGroup)
+                im.ContactType != RenriVel.Contact.IMContactType.TeamChannel)
             {
                 return false;
             }
@@ -63,13 +63,13 @@ namespace RenriVel.UI.Notifications
             {
                 // Assumes the account has a folder home set with at least one chat messages
                 // folder, since the cast and First() throw otherwise.
-                var thread = ((IAccountWithFolder)account).GetHomeSet(RenriVel.Storage.Application.FolderType.ChatMessages).First().ChatMessageItems.FindItemByUniqueId(message.Thread, false);
+                var thread = ((IAccountWithFolder)account).GetHomeSet(RenriVel.Storage.Application.FolderType.Chat).First().ChatMessageItems.FindItemByUniqueId(message.Thread, false);
                 // A thread that cannot be found, or has no thread info, counts as not subscribed,
                 // so the message is suppressed.
-                subscribedToThread = thread?.ThreadInfo?.Subscription == RenriVel.Contact.ChatNotificationsType.AllMessages;
+                subscribedToThread = thread?.ThreadInfo?.Subscription == RenriVel.Contact.ChatNotificationsType.All;
             }
 
-            return im?.Subscription == RenriVel.Contact.ChatNotificationsType.AllMessages && subscribedToThread;
+            return im?.Subscription == RenriVel.Contact.ChatNotificationsType.All && subscribedToThread;
         }
     }
 }

@@ -64,20 +64,20 @@ public class IMMessageNotificationHandler
             // Throws if the account has no chat message home set; a thread that cannot be found
             // counts as unsubscribed.
             var tread = account.GetHomeSet(
-                    FolderType.ChatMessageItems)
+                    FolderType.Chat)
                 .First()
                 .ChatMessageItems
                 .FindItemByUniqueId(message.Thread);
 
             thread_subscribed =
                 tread?.ThreadInfo?.Subscription ==
-                ChatNotificationsType.Subscribed;
+                ChatNotificationsType.All;
         }
 
         // Both the contact and, if present, the thread must be subscribed.
         return message.Channel.PrimaryIM is
             {
-                Subscription: ChatNotificationsType.Subscribed,
+                Subscription: ChatNotificationsType.All,
             } &&
             thread_subscribed;
     }

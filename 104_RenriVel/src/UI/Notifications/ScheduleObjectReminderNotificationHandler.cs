@@ -12,6 +12,7 @@ using RenriVel.Mail;
 using RenriVel.Reminders;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Event;
+using RenriVel.Schedule.Recurrence;
 using RenriVel.Security;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
@@ -168,13 +169,13 @@ namespace RenriVel.UI.Notifications
 					visual.ItemId = $"{itemIdTypeEvent}#{eventItem.AccountId}#{eventItem.ComponentUid}";
 					// Occurrences of a recurring event share a ComponentUid, so the recurrence id
 					// is appended to tell them apart.
-					if (eventItem.Type == RecurringItemType.Occurence)
+					if (eventItem.Type == RecurringItemType.Occurrence)
 						visual.ItemId += $"#{eventItem.RecurrenceIdUtc}";
 				}
 				if (reminderItem.Item is TaskItem taskItem)
 				{
 					visual.ItemId = $"{itemIdTypeTask}#{taskItem.AccountId}#{taskItem.ComponentUid}";
-					if (taskItem.Type == RecurringItemType.Occurence)
+					if (taskItem.Type == RecurringItemType.Occurrence)
 						visual.ItemId += $"#{taskItem.RecurrenceIdUtc}";
 				}
 			}
@@ -260,10 +261,10 @@ namespace RenriVel.UI.Notifications
 
 		private void PerformActionMail(string action, string messageId)
 		{
-			var q = new MessageIdQuery(Mail.MessageId.FromEncodedString(messageId));
-			// Only accounts flagged as visible mail are searched. Every match across accounts gets
+			var q = new MessageIdQuery(RenriVel.Mail.MessageId.FromEncodedString(messageId));
+			// Only mail accounts are searched. Every match across accounts gets
 			// the action, so the same message id in two accounts is handled twice.
-			foreach (var ac in Program.AccountManager.AccountsWithFolders.Where(a => (a.AccountType & AccountType.VisibleMail) != 0))
+			foreach (var ac in Program.AccountManager.AccountsWithFolders.Where(a => (a.AccountType & AccountType.Mail) != 0))
 			{
 				var mailItem = ac.FolderCache.AllItemFolder.CreateFilteredFolder(q, false).MailItems.FirstOrDefault();
 				if (mailItem != null)

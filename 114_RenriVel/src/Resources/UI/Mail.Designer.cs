@@ -132,5 +132,7 @@ namespace RenriVel.Resources.UI {
         }
         internal static string MoveMails => "Moving messages";
         internal static string CopyMails => "Copying messages";
+        internal static string Downloading => "Downloading...";
+        internal static string TheAttachmentCannotBeDownloaded => "The attachment cannot be downloaded.";
     }
 }
