@@ -15,6 +15,7 @@ namespace RenriVel.Resources {
         internal static string Attending => "Attending";
         internal static string MaybeAttending => "Maybe attending";
         internal static string NotAttending => "Not attending";
+        internal static string NewChatMessage => "New chat message";
         internal static string AccountGroupAlreadyExists => "Account group already exists";
         internal static string AliasAlreadyExists => "Alias already exists";
         internal static string AliasMustBeDifferent => "Alias must be different";

@@ -164,7 +164,7 @@ namespace RenriVel.UI
 
                 if (hasChatFeature)
                 {
-                    newWindowItems.Add(new(Resources.UI_base.Chat, cliParameters + NewMainFormChatParameter, -1));
+                    newWindowItems.Add(new(Resources.UI.Forms.Chat, cliParameters + NewMainFormChatParameter, -1));
                 }
 
                 // Without the icons library, every item keeps IconIndex -1, and CreateShellLinks

@@ -1195,5 +1195,11 @@ namespace RenriVel.Resources {
                 return ResourceManager.GetString("emKeybookSearchNotFoundMessageBoxDescriptonWithEmail", resourceCulture);
             }
         }
+        public static string InAppNotificationKeybookDeleteRequestRegisteredTitle => "Key deletion requested";
+        public static string eMKeybookDeleteRequestRegistered => "The request to delete your public key from the key server was registered. Confirm it with the link in the e-mail sent to you.";
+        public static string eMKeybookStoreErrorMoreThenOneEmail => "The certificate holds more than one e-mail address and cannot be stored on the key server.";
+        public static string eMKeybookUploadNotVerifiedDesciption => "The public key {0} for {1} has not been verified on the key server yet. Keep waiting for the verification e-mail?";
+        public static string eMKeybookUploadNotVerifiedCaption => "Public key not verified";
+        public static string eMKeybookUploadingPublicKeyFailedDescription => "Uploading the public key to the key server failed.";
     }
 }

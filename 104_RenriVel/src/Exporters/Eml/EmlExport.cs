@@ -66,7 +66,7 @@ namespace RenriVel.Exporters.Eml
                         var folder = folderReference;
                         // Callbacks may run on other threads, hence Interlocked for the sum and
                         // the lock around Signal.
-                        folder.MailItems.Synchronize(SynchronizationPriority.Immediate, (a) =>
+                        folder.MailItems.Synchronize(SynchronizationPriority.ForegroundForced, (a) =>
                         {
                             Interlocked.Add(ref ret, folder.MailItems.Count);
                             lock (completedEvent)
@@ -183,7 +183,7 @@ namespace RenriVel.Exporters.Eml
                         cancellationToken.ThrowIfCancellationRequested();
 
                         // Collect items already downloaded locally
-                        if (item.DataObject.DownloadState == MailDownloadState.Full)
+                        if (item.DataObject.DownloadState == RenriVel.Storage.Mail.MailDownloadState.FullyDownloaded)
                         {
                             itemsToExport.Add(item);
                         }
@@ -330,7 +330,7 @@ namespace RenriVel.Exporters.Eml
                                 prefetchComplete.Set();
                         }
                     }
-                    folder.MailItems.Prefetch(itemsForPrefetch, PrefetchType.FullFill, SynchronizationPriority.Background,
+                    folder.MailItems.Prefetch(itemsForPrefetch, PrefetchType.BodyAndAttachments, SynchronizationPriority.Background,
                         cancellationToken, CompleteAction);
                 }
             }

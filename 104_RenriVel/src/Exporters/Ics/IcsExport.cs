@@ -272,12 +272,12 @@ namespace RenriVel.Exporters.Ics
                                     // selected.
                                     if (scheduleItem.Type == RecurringItemType.Overridden || scheduleItem.Type == RecurringItemType.Occurrence)
                                     {
-                                        objectToaadd = scheduleItem.ParentItem;
+                                        objectToaadd = (IScheduleObject)scheduleItem.ParentItem;
                                     }
                                     if (!checkDuplicate.ContainsKey(objectToaadd))
                                     {
                                         checkDuplicate.Add(objectToaadd, null);
-                                        ScheduleUtils.MergeCalendars(calendar, objectToaadd.GetCalendar(CalendarScope.Series, ScheduleConvertOptions.None));
+                                        ScheduleUtils.MergeCalendars(calendar, objectToaadd.GetCalendar(CalendarScope.Graph, ScheduleConvertOptions.None));
                                     }
 
                                     // Every selected item is counted, matching totalCount, which
@@ -360,7 +360,7 @@ namespace RenriVel.Exporters.Ics
 
                 if (scheduleItem.Type == RecurringItemType.Occurrence)
                 {
-                    var parentItem = scheduleItem.ParentItem;
+                    var parentItem = (IScheduleObject)scheduleItem.ParentItem;
                     if (parentsOccurences.ContainsKey(parentItem))
                     {
                         parentsOccurences[parentItem].Add(scheduleItem);

@@ -1,5 +1,7 @@
 namespace RenriVel.Resources.UI {
     internal partial class Forms {
+        internal static string SignatureSaveDialogTitle => "Saving signature";
+        internal static string SignatureSaveMessage => "The signature could not be saved.";
         internal static string URLWebPage => "Web page";
         internal static string URLFreeBusy => "Free/busy";
         internal static string URICalendar => "Calendar";

@@ -119,10 +119,10 @@ namespace RenriVel.UI.Importers
                 // as an informational message.
                 if (errLog.Length > 0)
                 {
-                    Marshalling.SafeInvoke(Marshalling.InvokeForm, () => RenriVel.Common.UI.MessageBox.Show(owner, errLog.ToString(), Forms.ErrorsImport, MessageBoxButtons.OK, MessageBoxIcon.Information));
+                    Marshalling.SafeInvoke(Marshalling.InvokeForm, () => RenriVel.Common.UI.MessageBox.Show(owner, errLog.ToString(), RenriVel.Resources.UI.Forms.ErrorsImport, MessageBoxButtons.OK, MessageBoxIcon.Information));
                 }
 
-                worker.ReportProgress(100, Forms.Completed);
+                worker.ReportProgress(100, RenriVel.Resources.UI.Forms.Completed);
             }
             catch (OperationCanceledException)
             {
@@ -134,7 +134,7 @@ namespace RenriVel.UI.Importers
                 // Any other failure also ends the job as cancelled, so "Completed" is never
                 // reported. The message box is marshalled to the UI thread.
                 e.Cancel = true;
-                Marshalling.SafeInvoke(Marshalling.InvokeForm, () => RenriVel.Common.UI.MessageBox.Show(owner, string.Format(Forms.ErrorWhenPreparingImport, ex.Message), Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error));
+                Marshalling.SafeInvoke(Marshalling.InvokeForm, () => RenriVel.Common.UI.MessageBox.Show(owner, string.Format(RenriVel.Resources.UI.Forms.ErrorWhenPreparingImport, ex.Message), RenriVel.Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error));
             }
         }
 

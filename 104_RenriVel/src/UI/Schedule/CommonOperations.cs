@@ -53,5 +53,16 @@ namespace RenriVel.UI.Schedule
 			string kind = typeof(TItem) == typeof(TaskItem) ? "tasks" : "events";
 			return RenriVel.Common.UI.MessageBox.Show(owner, $"Move the pasted recurring {kind} to the selected date?", Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
 		}
+
+		/// <summary>
+		/// The file name is the creation date prefix followed by the summary, with "event" used
+		/// when the summary is blank, as for contacts.
+		/// </summary>
+		public static string GenerateFilename(RenriVel.Schedule.IScheduleObject scheduleObject)
+		{
+			var trim = string.IsNullOrWhiteSpace(scheduleObject.Summary) ? "event" : scheduleObject.Summary.Trim();
+			var name = $"{RenriVel.Utils.PathUtils.GetDatePrefix(scheduleObject.Created)} {trim}".Trim();
+			return RenriVel.Utils.PathUtils.CreateValidFilename(name + ".ics");
+		}
 	}
 }

@@ -91,14 +91,14 @@ namespace RenriVel.UI.UndoManager
                     items
                         .GroupBy(m => m.Folder)
                         .ToList()
-                        .ForEach(g => g.Key.MailItems.Flag(g));
+                        .ForEach(g => g.Key.MailItems.Flag(g.ToList()));
                 }
                 else
                 {
                     items
                         .GroupBy(m => m.Folder)
                         .ToList()
-                        .ForEach(g => g.Key.MailItems.UnFlag(g));
+                        .ForEach(g => g.Key.MailItems.UnFlag(g.ToList()));
                 }
 
                 // Switching the state makes Redo the only available step next, so undo and redo
@@ -119,14 +119,14 @@ namespace RenriVel.UI.UndoManager
                     items
                         .GroupBy(m => m.Folder)
                         .ToList()
-                        .ForEach(g => g.Key.MailItems.UnFlag(g));
+                        .ForEach(g => g.Key.MailItems.UnFlag(g.ToList()));
                 }
                 else
                 {
                     items
                         .GroupBy(m => m.Folder)
                         .ToList()
-                        .ForEach(g => g.Key.MailItems.Flag(g));
+                        .ForEach(g => g.Key.MailItems.Flag(g.ToList()));
                 }
 
                 // Switching back makes Undo available again for the next call.
