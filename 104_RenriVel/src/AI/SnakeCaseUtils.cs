@@ -56,7 +56,7 @@ internal static partial class SnakeCaseUtils
 			// A missing, undefined or JSON null return schema gives null. Return schemas drop
 			// nullable properties from required; input schemas keep required as given.
 			var returnJsonSchema = tool.ReturnJsonSchema is null or { ValueKind: JsonValueKind.Undefined or JsonValueKind.Null }
-				? null
+				? (JsonElement?)null
 				: NormalizeJsonSchema(tool.ReturnJsonSchema.Value, knownNames, makeNullableOutputPropertiesOptional: true);
 			if (includeReturnSchemaInDescription)
 			{
@@ -426,7 +426,7 @@ internal static partial class SnakeCaseUtils
 		var sourceDefinitionNames = new Dictionary<string, string>(StringComparer.Ordinal);
 		CollectDefinitionNames(schema, sourceDefinitionNames);
 		// Copied so names collected from this schema do not leak into the shared dictionary.
-		var knownNames = new Dictionary<string, string>(initialKnownNames, StringComparer.Ordinal);
+		var knownNames = initialKnownNames.ToDictionary(p => p.Key, p => p.Value, StringComparer.Ordinal);
 		foreach (var (sourceName, normalizedName) in sourceDefinitionNames)
 		{
 			AddKnownName(knownNames, sourceName, normalizedName);
@@ -691,7 +691,7 @@ internal static partial class SnakeCaseUtils
 		JsonElement inputSchema,
 		JsonElement? outputSchema)
 	{
-		var knownNames = new Dictionary<string, string>(typeIdentifierMappings, StringComparer.Ordinal);
+		var knownNames = typeIdentifierMappings.ToDictionary(p => p.Key, p => p.Value, StringComparer.Ordinal);
 		foreach (var (sourceName, normalizedName) in initialKnownNames)
 		{
 			AddKnownName(knownNames, sourceName, normalizedName);

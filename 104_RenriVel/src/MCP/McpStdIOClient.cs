@@ -1,3 +1,4 @@
+using RenriVel.Utils.Threading;
 using RenriVel.Settings;
 using System.IO.Pipes;
 using System.Security.Principal;

@@ -87,7 +87,7 @@ namespace RenriVel.RestoreState
 
         private int? ReadInt(string key)
         {
-            var text = RenriVel.Program.Settings?.GetValue(KeyName(key), null);
+            var text = RenriVel.Program.Settings?.GetValue<string>(KeyName(key), null);
             return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out var value) ? value : (int?)null;
         }
 

@@ -183,6 +183,21 @@ namespace RenriVel.Storage.Application.Contact
 
 		public string FreeBusyURL { get => GetHomepage("FBURL_1"); set => SetHomepage("FBURL_1", value); }
 
+		public string WebPage2 => GetHomepage("URL_2");
+
+		public string CalendarURI => GetHomepage("CALURI_1");
+
+		public string CalendarRequestURI => GetHomepage("CALADRURI_1");
+
+		public string CompanyPhone => GetTelephone("COMPANY_1");
+
+		public string WorkEmailAddress => dataObject.Emails.FirstOrDefault(e => e.Purpose == "WORK_1")?.Email?.Address ?? string.Empty;
+
+		public string HomeEmailAddress => dataObject.Emails.FirstOrDefault(e => e.Purpose == "HOME_1")?.Email?.Address ?? string.Empty;
+
+		/// <summary>The "display as" text (description) of the primary, that is the first, e-mail address.</summary>
+		public string PrimaryEmailDisplayAs => dataObject.Emails.FirstOrDefault()?.Description ?? string.Empty;
+
 		/// <summary>The address of the purpose, or an empty one of that purpose when the contact has none.</summary>
 		public ContactAddress WorkAddress => GetAddress("WORK_1");
 
