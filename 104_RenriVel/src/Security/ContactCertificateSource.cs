@@ -46,7 +46,7 @@ namespace RenriVel.Security
 			// Find all contacts with specific email
 			Folder folder = this.allContactsFolder.CreateFilteredFolder(
 				new QueryDefinition(
-					new MailAddressQuery(email)
+					new RenriVel.Storage.Contact.Query.MailAddressQuery(email)
 				), false);
 
 			// The contact view is disposed when enumeration finishes or the caller stops early,

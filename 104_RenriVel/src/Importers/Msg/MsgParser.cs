@@ -10,6 +10,7 @@ using static RenriVel.Mail.MailComposer;
 
 using OutlookStorage;
 using Message = OutlookStorage.Message;
+using Attachment = OutlookStorage.Attachment;
 
 using RtfToHtml;
 
