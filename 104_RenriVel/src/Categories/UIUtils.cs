@@ -25,7 +25,7 @@ namespace RenriVel.Categories
         {
             // The delegate is run by FormLongOperation behind a progress window, and items is only
             // enumerated when it runs. The sequence must still be valid then.
-            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate {
+            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate () {
                 // Each item goes into exactly one typed list. Mail, event, task and contact items
                 // are stored through their folder's collection, and anything else is changed in
                 // memory.
@@ -58,7 +58,7 @@ namespace RenriVel.Categories
 
         public static void SetCategories(IEnumerable<ICategorizableItem> items, IEnumerable<ICategory> categories)
         {
-            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate {
+            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate () {
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
@@ -91,7 +91,7 @@ namespace RenriVel.Categories
 
         public static void RemoveCategories(IEnumerable<ICategorizableItem> items, IEnumerable<ICategory> categories)
         {
-            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate {
+            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate () {
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
@@ -130,7 +130,7 @@ namespace RenriVel.Categories
 
         public static void ClearCategories(IEnumerable<ICategorizableItem> items)
         {
-            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate {
+            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate () {
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(

@@ -45,9 +45,7 @@ namespace RenriVel.Security
 		{
 			// Find all contacts with specific email
 			Folder folder = this.allContactsFolder.CreateFilteredFolder(
-				new QueryDefinition(
-					new RenriVel.Storage.Contact.Query.MailAddressQuery(email)
-				), false);
+				new RenriVel.Storage.Contact.Query.MailAddressQuery(email), false);
 
 			// The contact view is disposed when enumeration finishes or the caller stops early,
 			// because the using block sits inside the iterator.

@@ -77,7 +77,7 @@ namespace RenriVel.Exporters.Eml
                                 if (!eventDisposed)
                                     completedEvent.Signal();
                             }
-                        }, true);
+                        });
                     }
 
                     // wait for all folders to be merged
@@ -276,7 +276,7 @@ namespace RenriVel.Exporters.Eml
                                 FileAccess.Write))
                             using (var itemStream = new Mail.MailView(item).Stream)
                             {
-                                Utils.Utils.CopyStream(itemStream, stream, worker);
+                                Utils.Utils.CopyStream(itemStream, stream);
                             }
                         }
                         else if (dataFileAccount != null)
@@ -331,7 +331,7 @@ namespace RenriVel.Exporters.Eml
                         }
                     }
                     folder.MailItems.Prefetch(itemsForPrefetch, PrefetchType.BodyAndAttachments, SynchronizationPriority.Background,
-                        cancellationToken, CompleteAction);
+                        CompleteAction);
                 }
             }
         }

@@ -3,6 +3,7 @@ using RenriVel.Accounts.Mail;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.TaskDialog;
 using RenriVel.Contact;
+using RenriVel.Exporters.Vcf;
 using RenriVel.IM;
 using RenriVel.Mail;
 using RenriVel.Printing.Contact;
@@ -117,11 +118,11 @@ namespace RenriVel.UI.Contacts
 
             if (fileExtension == ".pdf")
             {
-                ContactPrinter.PrintToPdf(owner is Control ? (Control)owner : UIUtils.FindMainForm(), itemList, new ContactCardView(), fileName);
+                ContactPrinter.PrintToPdf(owner is Control ? (Control)owner : UIUtils.FindMainForm(), itemList, new ContactDetailView(), fileName);
             }
             else if (fileExtension == ".html")
             {
-                ContactPrinter.SaveToHtml(owner is Control ? (Control)owner : UIUtils.FindMainForm(), itemList, new ContactCardView(), fileName);
+                ContactPrinter.SaveToHtml(owner is Control ? (Control)owner : UIUtils.FindMainForm(), itemList, new ContactDetailView(), fileName);
             }
             else
             {
@@ -622,7 +623,7 @@ namespace RenriVel.UI.Contacts
             // any contact without an address.
             if (focused != null && BaseCommonOperations.HasMailAddress(focused))
             {
-                sfe = selectedEmail != null ? formSendMail.CreateNew(selectedEmail.Email) : formSendMail.CreateNew(focused);
+                sfe = selectedEmail != null ? formSendMail.CreateNew(selectedEmail.Email) : formSendMail.CreateNew(new List<ContactItem> { focused });
             }
             else
             {

@@ -141,7 +141,7 @@ namespace RenriVel.UI.UndoManager
                     // no longer match anything simply give no items.
                     var searchFilter = new QueryDefinition(originalFolder.GetItems<MailItem>().GetItemsByPersistentIdsQuery(persistentIds));
 
-                    Folder filteredSpamFolder = originalFolder.CreateFilteredFolder(searchFilter, false);
+                    Folder filteredSpamFolder = originalFolder.CreateFilteredFolder(searchFilter.Condition, false);
 
                     itemsFromSpamFolders = itemsFromSpamFolders.Concat(filteredSpamFolder.MailItems);
                 }
@@ -171,7 +171,7 @@ namespace RenriVel.UI.UndoManager
 
                     var searchFilter = new QueryDefinition(originalFolder.GetItems<MailItem>().GetItemsByPersistentIdsQuery(persistentIds));
 
-                    Folder filteredSpamFolder = spamFolder.CreateFilteredFolder(searchFilter, false);
+                    Folder filteredSpamFolder = spamFolder.CreateFilteredFolder(searchFilter.Condition, false);
 
 
                     // Each item is keyed to the folder it should return to, and this map tells the

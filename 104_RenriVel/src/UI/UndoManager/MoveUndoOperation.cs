@@ -124,7 +124,7 @@ namespace RenriVel.UI.UndoManager
 
                     var searchFilter = new QueryDefinition(originalFolder.GetItems<TItem>().GetItemsByPersistentIdsQuery(originalFoldersToPersistentIds[originalFolder]));
 
-                    Folder filteredTargetFolder = originalToTargetFolderMap[originalFolder].CreateFilteredFolder(searchFilter, false);
+                    Folder filteredTargetFolder = originalToTargetFolderMap[originalFolder].CreateFilteredFolder(searchFilter.Condition, false);
 
                     // Only starts a long operation when some tracked items are still in the target
                     // folder.
@@ -162,7 +162,7 @@ namespace RenriVel.UI.UndoManager
                             new NotQuery(new ItemFlagsQuery(ItemFlags.Deleted)),
                             filterCondition));
 
-                    var originalFilteredFolder = originalFolder.CreateFilteredFolder(filter, false);
+                    var originalFilteredFolder = originalFolder.CreateFilteredFolder(filter.Condition, false);
 
                     if (originalFilteredFolder.GetItems<TItem>().Count > 0)
                     {
@@ -181,7 +181,7 @@ namespace RenriVel.UI.UndoManager
         {
             // Notes skip trash clearing. For other item types the trash is emptied once the undo
             // is gone, because a move can no longer be undone from it.
-            if (ItemTypeInfo<TItem>.ItemType != Storage.Application.ItemType.Note)
+            if (typeof(TItem) != typeof(Storage.Application.Note.NoteItem))
             {
                 ClearTrash();
             }
@@ -192,7 +192,7 @@ namespace RenriVel.UI.UndoManager
             // Always the trash of the fallback mail account, whatever account the items came from.
             Folder trash = Program.AccountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Trash);
             // Clears only when the trash folder holds this item type.
-            if (trash.Type.HasFlag(ItemTypeInfo<TItem>.ItemType))
+            if (trash.SupportsItems<TItem>())
                 trash.GetItems<TItem>().Clear();
         }
     }
