@@ -476,10 +476,25 @@ namespace RenriVel.Import.Version6 // Version 6.0
         {
             // A mail whose body is dropped but had been downloaded is marked for download again,
             // so the body is fetched anew.
-            if (!copyMailContent && item.DownloadState >= DownloadState.Body)
+            if (!copyMailContent && item.DownloadState >= RenriVel.Storage.Mail.MailDownloadState.BodyDownloaded)
             {
-                item.Flags |= RenriVel.Storage.Mail.MailFlags.MarkedForDownload;
+                item.Flags |= RenriVel.Storage.MailFlags.MarkForDownload;
             }
+            return item;
+        }
+
+        /// <summary>
+        /// Points the item at its target folder. With new ids the target folders were given new
+        /// oids, so a pending move, which names a legacy folder id, is dropped.
+        /// </summary>
+        private static T UpdateFolderId<T>(T item, Func<ulong, ulong> folderIdMap, bool newIds) where T : IRepositoryItemWithFolder
+        {
+            item.FolderId = folderIdMap(item.FolderId);
+            if (newIds)
+            {
+                item.MoveFolderId = 0;
+            }
+
             return item;
         }
 
@@ -568,7 +583,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
                             // Each attachment's item id is rewritten from the legacy contact oid
                             // to the new one. An attachment whose owner is missing from the map
                             // would throw here.
-                            itemRepositories.AttachmentRepository.Add(scope, attachments.Find(new AttachmentItemIdQuery(oidMap.Keys.ToArray(), AttachmentsItemType.Contact)).Select(a => ((DbAttachmentRepositoryItem)a).UpdateItemId(oidMap[a.AttachmentsItemOid])));
+                            itemRepositories.AttachmentRepository.Add(scope, attachments.Find(new AttachmentItemIdQuery(oidMap.Keys.ToArray(), RenriVel.Storage.Attachment.AttachmentsItemType.Contact)).Select(a => ((DbAttachmentRepositoryItem)a).UpdateItemId(oidMap[a.AttachmentsItemOid])));
                             info.DeltaImportedItems += (ulong)addedContacts.Count();
                         }
                         oidMap.Clear();
@@ -628,7 +643,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
                                     // parent sorts before its children in the Find order.
                                     // Otherwise the lookup throws.
                                     e.ParentItem = oidMap[parentIdMap[legacyOid]];
-                                    e.Type = RecurringItemType.RecurrenceChild;
+                                    e.Type = RenriVel.Schedule.Recurrence.RecurringItemType.Overridden;
                                     addParentIds.Add(e);
                                 }
                             }
@@ -637,7 +652,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
                             itemRepositories.EventRepository.Modify(scope, addParentIds, new string[] { "parent", "type" });
                             // oidMap grows across chunks, so this query also looks up attachments
                             // of events from earlier chunks.
-                            itemRepositories.AttachmentRepository.Add(scope, attachments.Find(new AttachmentItemIdQuery(oidMap.Keys.ToArray(), AttachmentsItemType.Calendar)).Select(a => ((DbAttachmentRepositoryItem)a).UpdateItemId(oidMap[a.AttachmentsItemOid])));
+                            itemRepositories.AttachmentRepository.Add(scope, attachments.Find(new AttachmentItemIdQuery(oidMap.Keys.ToArray(), RenriVel.Storage.Attachment.AttachmentsItemType.Event)).Select(a => ((DbAttachmentRepositoryItem)a).UpdateItemId(oidMap[a.AttachmentsItemOid])));
                             info.DeltaImportedItems += (ulong)addedEvents.Count();
                         }
                         info.UpdateProgress();
@@ -683,12 +698,12 @@ namespace RenriVel.Import.Version6 // Version 6.0
                                     if (parentIdMap.ContainsKey(legacyOid))
                                     {
                                         t.ParentItem = oidMap[parentIdMap[legacyOid]];
-                                        t.Type = RecurringItemType.RecurrenceChild;
+                                        t.Type = RenriVel.Schedule.Recurrence.RecurringItemType.Overridden;
                                         addParentIds.Add(t);
                                     }
                                 }
                                 itemRepositories.TaskRepository.Modify(scope, addParentIds, new string[] { "parent", "type" });
-                                itemRepositories.AttachmentRepository.Add(scope, attachments.Find(new AttachmentItemIdQuery(oidMap.Keys.ToArray(), AttachmentsItemType.Task)).Select(a => ((DbAttachmentRepositoryItem)a).UpdateItemId(oidMap[a.AttachmentsItemOid])));
+                                itemRepositories.AttachmentRepository.Add(scope, attachments.Find(new AttachmentItemIdQuery(oidMap.Keys.ToArray(), RenriVel.Storage.Attachment.AttachmentsItemType.Task)).Select(a => ((DbAttachmentRepositoryItem)a).UpdateItemId(oidMap[a.AttachmentsItemOid])));
                                 info.DeltaImportedItems += (ulong)addedTasks.Count();
                             }
                             info.UpdateProgress();
@@ -813,9 +828,9 @@ namespace RenriVel.Import.Version6 // Version 6.0
                 var safeFolders = new List<ulong>();
                 // Mail and contacts are treated as one group: either flag keeps both item types.
                 // Scheduling and IM are each kept only if their own flag is set.
-                var itemType = (accountType.HasFlag(AccountType.Mail) || accountType.HasFlag(AccountType.Contacts) ? ItemType.Mail | ItemType.Contact : ItemType.None) |
-                               (accountType.HasFlag(AccountType.Scheduling) ? ItemType.Schedule : ItemType.None) |
-                               (accountType.HasFlag(AccountType.InstantMessaging) ? ItemType.IM : ItemType.None);
+                var itemType = (accountType.HasFlag(AccountType.Mail) || accountType.HasFlag(AccountType.Contact) ? ItemType.Mail | ItemType.Contact : ItemType.None) |
+                               (accountType.HasFlag(AccountType.Calendar) ? ItemType.Schedule : ItemType.None) |
+                               (accountType.HasFlag(AccountType.Chat) ? ItemType.Chat : ItemType.None);
                 using (var folders = new DbFolderRepository(sourceDataStore))
                 {
                     var accountFolder = folders.Find(new FolderPathQuery("/ACCOUNT:" + legacyAccountId)).FirstOrDefault();
@@ -974,7 +989,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
                     VerificationText = Resources.Importers.Version6.DoNotAskMeAgainDuringMigration,
                     MainIcon = MessageBoxIcon.Question,
                     WindowTitle = BrandingUtils.BrandName,
-                    CommonButtons = TaskDialogCommonButtons.YesNo
+                    CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No
                 };
 
                 var resultLocal = (DialogResult)dialog.Show(owner);
@@ -1044,7 +1059,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
 
         private void CopyIMAccountData(DataStore sourceDataStore, string legacyAccountId, DataStore targetDataStore, string accountPath, ProgressInfo info)
         {
-            var targetRepositories = new ItemRepositories(targetDataStore, mailClassifier, null, accountPath, AccountType.InstantMessaging, null, null);
+            var targetRepositories = new ItemRepositories(targetDataStore, mailClassifier, null, accountPath, AccountType.Chat, null, null);
             try
             {
                 using (var messages = new DbIMMessageRepository(sourceDataStore))
@@ -1074,7 +1089,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
         {
             if (accountConfiguration is RenriVel.Accounts.Mail.MailAccountConfiguration && ((RenriVel.Accounts.Mail.MailAccountConfiguration)accountConfiguration).UseSeparateFolderTree)
             {
-                return AccountType.IMAP;
+                return AccountType.Mail;
             }
             return accountConfiguration.AccountType;
         }
@@ -1351,7 +1366,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
                         if (office365Exchange != null)
                         {
                             // We provide .ProviderName = "Microsoft Online" so office365Exchange must use OAuth because it already is an online account
-                            mail.Credentials = office365Exchange.Credentials = new CredentialsConfiguration(SecretType.OAuth, office365Exchange.Credentials.Username, Sensitive.None);
+                            mail.Credentials = office365Exchange.Credentials = new CredentialsConfiguration(SecretType.OAuthRefreshToken, office365Exchange.Credentials.Username, Sensitive.None, false);
                             mail.ProviderName = "Microsoft Online";
                         }
                     }
@@ -1943,7 +1958,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
                             MainIcon = MessageBoxIcon.Information,
                             WindowTitle = BrandingUtils.BrandName,
                             Content = string.Format(Resources.Importers.Version6.ToMigrateToTheNewVersion, BrandingUtils.BrandName, BaseTextHelpers.SizeToString(V6DBSize), BaseTextHelpers.SizeToString(V6DBSize - V7DriveFreeSpace + safetyMargin)),
-                            CommonButtons = TaskDialogCommonButtons.OKCancel
+                            CommonButtons = TaskDialogCommonButtons.Ok | TaskDialogCommonButtons.Cancel
                         };
 
                         var resultLocal = (DialogResult)dialog.Show(owner);
@@ -1972,7 +1987,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
                     WindowTitle = BrandingUtils.BrandName,
                     Content = string.Format(Resources.Importers.Version6.SomeRulesMustBeSkippedDetail, count),
                     CommonButtons =
-                        TaskDialogCommonButtons.OKCancel
+                        TaskDialogCommonButtons.Ok | TaskDialogCommonButtons.Cancel
                 };
 
                 var result = (DialogResult)dialog.Show(owner);
@@ -2004,7 +2019,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
                         MainIcon = MessageBoxIcon.Question,
                         WindowTitle = BrandingUtils.BrandName,
                         Content = string.Format(Resources.Importers.Version6.PleaseFreeUp, BaseTextHelpers.SizeToString(safetyMargin - V7DriveFreeSpace)),
-                        CommonButtons = TaskDialogCommonButtons.CancelTryAgain
+                        CommonButtons = TaskDialogCommonButtons.Cancel | TaskDialogCommonButtons.Retry
                     };
 
                     if ((DialogResult)dialog.Show(owner) == DialogResult.Retry)
