@@ -16,4 +16,29 @@ public static class EnumerableExtensions
         T single = enumerator.Current;
         return enumerator.MoveNext() ? default : single;
     }
+
+    /// <summary>
+    /// Splits the sequence into chunks of at most maxCount elements whose sizes add up to at most
+    /// maxSize, whichever limit is reached first; an element larger than maxSize forms a chunk on
+    /// its own.
+    /// </summary>
+    public static IEnumerable<T[]> ChunkWithSize<T>(this IEnumerable<T> source, int maxCount, System.Func<T, long> size, long maxSize)
+    {
+        var chunk = new List<T>(maxCount);
+        long chunkSize = 0;
+        foreach (T item in source)
+        {
+            long itemSize = size(item);
+            if (chunk.Count > 0 && (chunk.Count >= maxCount || chunkSize + itemSize > maxSize))
+            {
+                yield return chunk.ToArray();
+                chunk.Clear();
+                chunkSize = 0;
+            }
+            chunk.Add(item);
+            chunkSize += itemSize;
+        }
+        if (chunk.Count > 0)
+            yield return chunk.ToArray();
+    }
 }

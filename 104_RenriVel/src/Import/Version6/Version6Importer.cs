@@ -146,7 +146,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
                         if (timeElapsed.TotalSeconds * itemsLeft / Math.Max(importedItemsCurrent, 1ul) < TimeSpan.MaxValue.TotalSeconds)
                         {
                             var timeLeft = TimeSpan.FromSeconds(timeElapsed.TotalSeconds * itemsLeft / Math.Max(importedItemsCurrent, 1ul));
-                            statusText = $"{ StatusText }\n{ string.Format(Resources.Importers.Version6.EstimatedTime, timeLeft.SpanToString(2)) }";
+                            statusText = $"{ StatusText }\n{ string.Format(Resources.Importers.Version6.EstimatedTime, RenriVel.Utils.BaseTextHelpers.SpanToString(timeLeft, 2)) }";
                         }
                         else
                         {
