@@ -49,7 +49,8 @@ internal class DbRuleRepository : DbRepositoryV6<IRuleRepositoryItem>
     protected override IRuleRepositoryItem Load(IDataReader reader)
     {
         // Null columns fall back to defaults: empty name and code, order 0, inactive, invocation
-        // and type 0, and scope 2. The account and the compose XML stay null. The stored account
+        // and type 0, and scope 2. The account and the compose XML stay null. The sieve code
+        // version is 0, older than any current one, so the rule manager regenerates the code. The stored account
         // id is mapped to a Guid through idToGuidMap.
         var ruleRepositoryItem = new RuleRepositoryItem(
             (ulong)reader.GetInt64(this.ordinalId),
@@ -61,7 +62,8 @@ internal class DbRuleRepository : DbRepositoryV6<IRuleRepositoryItem>
             (RuleType)(reader.IsDBNull(this.ordinalType) ? 0 : reader.GetInt32(this.ordinalType)),
             reader.IsDBNull(this.ordinalBoundAccount) ? null : this.idToGuidMap.GetGuid((ulong)reader.GetInt32(this.ordinalBoundAccount)),
             reader.IsDBNull(this.ordinalCode) ? string.Empty : reader.GetString(this.ordinalCode),
-            reader.IsDBNull(this.ordinalComposeRuleXml) ? null : reader.GetString(this.ordinalComposeRuleXml)
+            reader.IsDBNull(this.ordinalComposeRuleXml) ? null : reader.GetString(this.ordinalComposeRuleXml),
+            0
         );
 
         return ruleRepositoryItem;

@@ -43,6 +43,6 @@ internal class DbSignatureRepository : DbRepositoryV6<ISnippetRepositoryItem>
 			reader.GetBoolean(ordinalAllowEdit),
 			reader.GetString(ordinalBody),
 			reader.GetString(ordinalStyles),
-			null, null, null);
+			null, null, null, null);
 	}
 }

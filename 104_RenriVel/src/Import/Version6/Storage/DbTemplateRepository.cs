@@ -79,6 +79,6 @@ internal class DbTemplateRepository : DbRepositoryV6<ITemplateRepositoryItem>
 			reader.IsDBNull(ordinalTextColor)? null : reader.GetInt32(ordinalTextColor),
 			reader.GetBoolean(ordinalUseBackground)? reader.GetInt32(ordinalBackgroundColor) : null,
 			reader.GetBoolean(ordinalUseBackground) && reader.GetBoolean(ordinalUseBackgroundPicture)? reader.GetString(ordinalBackgroundPictureFilename) : null,
-			null, null, null, new List<ITemplateAttachmentRepositoryItem>());
+			null, null, null, null, new List<ITemplateAttachmentRepositoryItem>());
 	}
 }
