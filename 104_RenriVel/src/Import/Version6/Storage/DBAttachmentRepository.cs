@@ -30,7 +30,7 @@ namespace RenriVel.Import.Version6.Storage
 				this,
 				(ulong)(long)reader["attachmentsItemId"],
 				(AttachmentsItemType)(int)(long)reader["type"],
-				reader["attachmentType"] is DBNull ? AttachmentType.File : (AttachmentType)(int)(long)reader["attachmentType"],
+				reader["attachmentType"] is DBNull ? AttachmentType.Local : (AttachmentType)(int)(long)reader["attachmentType"],
 				filename,
 				(long)reader["size"],
 				(string)reader["description"],

@@ -438,8 +438,8 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
                 string.Empty,
                 string.Empty,
                 (ulong)reader.GetInt64(this.ordinalFolder),
-                reader[this.ordinalUniqueId] is DBNull ? null : reader[this.ordinalUniqueId],
-                reader[this.ordinalVersionId] is DBNull ? null : reader[this.ordinalVersionId],
+                reader[this.ordinalUniqueId] is DBNull ? null : (string)reader[this.ordinalUniqueId],
+                reader[this.ordinalVersionId] is DBNull ? null : (string)reader[this.ordinalVersionId],
                 (ulong) reader.GetInt64(this.ordinalSyncFlags),
                 (ulong) reader.GetInt64(this.ordinalSyncFolder),
                 ContactClass.FromString(reader.GetString(this.ordinalClass)),
@@ -960,7 +960,7 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
                         ChatNotificationsType.All,
                         null,
                         null,
-                        ChatVisibility.All,
+                        ChatVisibility.Show,
                         ContactChatFlags.None
                     ));
                 }
