@@ -26,6 +26,24 @@ namespace RenriVel.Import.Version6.Storage
 		private static string Quote(string identifier) => "\"" + identifier.Replace("\"", "\"\"") + "\"";
 
 		/// <summary>
+		/// Opens the blob of the row read-only; false when the row holds none (a null value or no
+		/// row).
+		/// </summary>
+		private bool TryCreateBlobStream(string databaseName, string tableName, string columnName, long rowId, out Stream stream)
+		{
+			try
+			{
+				stream = new Microsoft.Data.Sqlite.SqliteBlob((Microsoft.Data.Sqlite.SqliteConnection)databaseConnection, databaseName, tableName, columnName, rowId, true);
+				return true;
+			}
+			catch (Microsoft.Data.Sqlite.SqliteException)
+			{
+				stream = null;
+				return false;
+			}
+		}
+
+		/// <summary>
 		/// Orders part names so that every parent comes before its children. "TEXT" sorts first,
 		/// and numeric parts compare by value, so 2 comes before 10. For example, TEXT &lt; 1 &lt;
 		/// 1.2 &lt; 1.10 &lt; 2.
@@ -280,7 +298,7 @@ namespace RenriVel.Import.Version6.Storage
 						{
 							// The header blob is copied into memory so the stream can close before
 							// the lock is released.
-							using (Stream stream = ((SQLiteConnection)databaseConnection).CreateBlobStream("mail_data", "LocalMailContents", "partHeader", rowId, true))
+							using (Stream stream = new Microsoft.Data.Sqlite.SqliteBlob((Microsoft.Data.Sqlite.SqliteConnection)databaseConnection, "mail_data", "LocalMailContents", "partHeader", rowId, true))
 							{
 								ScatteredMemoryStream headerStream = new ScatteredMemoryStream((int)stream.Length);
 
@@ -297,16 +315,16 @@ namespace RenriVel.Import.Version6.Storage
 							// If no index row exists, the code falls through to the raw body blob.
 							if (mimePart.ContentType.MediaType.Equals("text/plain", StringComparison.OrdinalIgnoreCase) && !mimePart.contentIsEncoded)
 							{
-								this.AddParameter(loadPartFtiCommand, "@id", mimePart.messageId);
-								this.AddParameter(loadPartFtiCommand, "@partName", mimePart.partName);
+								AddParameter(loadPartFtiCommand, "@id", mimePart.messageId);
+								AddParameter(loadPartFtiCommand, "@partName", mimePart.partName);
 
 								object rowid = loadPartFtiCommand.ExecuteScalar();
 
-								this.ClearParameters(loadPartFtiCommand);
+								loadPartFtiCommand.Parameters.Clear();
 
 								if (rowid is long)
 								{
-									using (Stream stream = ((SQLiteConnection)databaseConnection).CreateBlobStream("mail_fti", "LocalMailsIndex3_content", "c2content", (long)rowid, true))
+									using (Stream stream = new Microsoft.Data.Sqlite.SqliteBlob((Microsoft.Data.Sqlite.SqliteConnection)databaseConnection, "mail_fti", "LocalMailsIndex3_content", "c2content", (long)rowid, true))
 									{
 										ScatteredMemoryStream contentStream = new ScatteredMemoryStream((int)stream.Length);
 
@@ -330,7 +348,7 @@ namespace RenriVel.Import.Version6.Storage
 								}
 							}
 
-							using (Stream stream = ((SQLiteConnection)databaseConnection).CreateBlobStream("mail_data", "LocalMailContents", "partBody", rowId, true))
+							using (Stream stream = new Microsoft.Data.Sqlite.SqliteBlob((Microsoft.Data.Sqlite.SqliteConnection)databaseConnection, "mail_data", "LocalMailContents", "partBody", rowId, true))
 							{
 								ScatteredMemoryStream contentStream = new ScatteredMemoryStream((int)stream.Length);
 
@@ -353,7 +371,7 @@ namespace RenriVel.Import.Version6.Storage
 				finally
 				{
 					// Runs even on the early returns, so the shared command keeps no parameters.
-					ClearParameters(loadPartContentCommand);
+					loadPartContentCommand.Parameters.Clear();
 				}
 			}
 		}
@@ -392,12 +410,12 @@ namespace RenriVel.Import.Version6.Storage
 								{
 									Stream stream;
 
-									if (isHeaderDownloaded = ((SQLiteConnection)databaseConnection).TryCreateBlobStream("mail_data", "LocalMailContents", "partHeader", rowId, true, out stream))
+									if (isHeaderDownloaded = TryCreateBlobStream("mail_data", "LocalMailContents", "partHeader", rowId, out stream))
 									{
 										stream.Close();
 									}
 
-									if (isContentDownloaded = ((SQLiteConnection)databaseConnection).TryCreateBlobStream("mail_data", "LocalMailContents", "partBody", rowId, true, out stream))
+									if (isContentDownloaded = TryCreateBlobStream("mail_data", "LocalMailContents", "partBody", rowId, out stream))
 									{
 										stream.Close();
 									}
@@ -431,7 +449,7 @@ namespace RenriVel.Import.Version6.Storage
 					}
 					finally
 					{
-						ClearParameters(loadPartCommand);
+						loadPartCommand.Parameters.Clear();
 					}
 				}
 
@@ -549,7 +567,7 @@ namespace RenriVel.Import.Version6.Storage
 
 			// The parameter is cleared so the next Load can add it again. This command has no
 			// lock, unlike the part and category loaders.
-			this.ClearParameters(loadAddressesCommand);
+			loadAddressesCommand.Parameters.Clear();
 
 			// From, ReplyTo and Sender are all required; a message missing any of them is rejected
 			// as invalid data.
@@ -577,7 +595,7 @@ namespace RenriVel.Import.Version6.Storage
 			bool currentLoadContent = loadContent || reader.IsDBNull(ordinalUniqueId);
 			// When content is not loaded, the message is reported as completely downloaded instead
 			// of using the stored state.
-			MailDownloadState mailDownloadState = currentLoadContent ? (MailDownloadState)reader.GetInt64(ordinalDownloadState) : MailDownloadState.Complete;
+			MailDownloadState mailDownloadState = currentLoadContent ? (MailDownloadState)reader.GetInt64(ordinalDownloadState) : MailDownloadState.FullyDownloaded;
 
 			return new MailRepositoryItem(
 				id,
@@ -592,7 +610,7 @@ namespace RenriVel.Import.Version6.Storage
 					bcc,
 					inReplyTo,
 					references,
-					reader.IsDBNull(ordinalMessageId) ? new MessageId(null) : FixMessageId(reader.GetString(ordinalMessageId)),
+					reader.IsDBNull(ordinalMessageId) ? new MessageId((string)null) : FixMessageId(reader.GetString(ordinalMessageId)),
 					(MailImportance)reader.GetInt64(ordinalImportance)),
 				LoadMimePart(id, currentLoadContent),
 				(MailFlags)reader.GetInt64(ordinalFlags),
