@@ -956,7 +956,7 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
                         null,
                         null,
                         0,
-                        IMContactType.Default,
+                        IMContactType.Contact,
                         ChatNotificationsType.All,
                         null,
                         null,

@@ -619,8 +619,8 @@ namespace RenriVel.Import.Version6.Storage
 				new TimeSpan(reader.GetInt64(ordinalEditTime)),
 				reader.GetString(ordinalAccount),
 				(ulong)reader.GetInt64(ordinalFolder),
-				reader.IsDBNull(ordinalUniqueId) ? null : reader.GetValue(ordinalUniqueId),
-				reader.IsDBNull(ordinalVersionId) ? null : reader.GetValue(ordinalVersionId),
+				reader.IsDBNull(ordinalUniqueId) ? null : (string)reader.GetValue(ordinalUniqueId),
+				reader.IsDBNull(ordinalVersionId) ? null : (string)reader.GetValue(ordinalVersionId),
 				(ulong)reader.GetInt64(ordinalSynchronizationFlags),
 				(ulong)reader.GetInt64(ordinalOldFolderId),
 				DateTime.SpecifyKind(reader.GetDateTime(ordinalReceivedDate), DateTimeKind.Utc),
@@ -629,7 +629,9 @@ namespace RenriVel.Import.Version6.Storage
 				mailDownloadState,
 				null,
 				DateTime.MinValue,
-				LoadCategoryNames(id));
+				LoadCategoryNames(id),
+				DateTime.SpecifyKind(reader.GetDateTime(ordinalReceivedDate), DateTimeKind.Utc),
+				RenriVel.Mail.Classification.MailClassification.None);
 		}
 
 		protected override IMailRepositoryItem Store(IMailRepositoryItem mail)
