@@ -70,7 +70,7 @@ internal class AirSyncAccountConfiguration : AccountConfiguration
             yield return new ImapAccountConfiguration(
                 AccountName,
                 new CredentialsConfiguration(
-                    SecretType.GenericCredential,
+                    SecretType.Password,
                     Username,
                     Sensitive.From(Password),
                     PasswordIsSet),
@@ -79,7 +79,7 @@ internal class AirSyncAccountConfiguration : AccountConfiguration
                 "imap-mail.outlook.com",
                 993,
                 TlsType.UseTlsOnSpecialPort,
-                CredentialsModelTypes.Common,
+                CredentialsModelTypes.UseAccountDefaults,
                 NotificationSettings)
             {
                 // The stored binding UID must parse as an unsigned integer; an empty value, which
@@ -93,7 +93,7 @@ internal class AirSyncAccountConfiguration : AccountConfiguration
             yield return new SmtpAccountConfiguration(
                 AccountName,
                 new CredentialsConfiguration(
-                    SecretType.GenericCredential,
+                    SecretType.Password,
                     Username,
                     Sensitive.From(Password),
                     PasswordIsSet),
@@ -102,7 +102,7 @@ internal class AirSyncAccountConfiguration : AccountConfiguration
                 "smtp-mail.outlook.com",
                 25,
                 TlsType.UseTlsAlways,
-                CredentialsModelTypes.Common)
+                CredentialsModelTypes.UseAccountDefaults)
             {
                 BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID))
             };
@@ -113,7 +113,7 @@ internal class AirSyncAccountConfiguration : AccountConfiguration
         yield return UpdateNotificationSettings(new RenriVel.Protocols.AirSync.AirSyncAccountConfiguration(
                 AccountName,
                 new CredentialsConfiguration(
-                    SecretType.GenericCredential,
+                    SecretType.Password,
                     Username,
                     Sensitive.From(Password),
                     PasswordIsSet),
