@@ -943,6 +943,13 @@ public static partial class BaseTextHelpers
 
 	#region String helpers
 	/// <summary>
+	/// The first letter of the text as one text element, so a surrogate pair or a letter with its
+	/// combining marks stays whole; empty for empty text.
+	/// </summary>
+	public static string GetFirstLetter(this string s) =>
+		string.IsNullOrEmpty(s) ? string.Empty : System.Globalization.StringInfo.GetNextTextElement(s, 0);
+
+	/// <summary>
 	/// Upper-cases the first character after whitespace and lower-cases the rest, so "hELLO wORLD"
 	/// becomes "Hello World". Case mapping uses the current culture, and the length is unchanged.
 	/// </summary>

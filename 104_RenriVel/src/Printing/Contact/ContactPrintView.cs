@@ -4,6 +4,7 @@ using RenriVel.Contact;
 using RenriVel.HtmlConversion;
 using RenriVel.UI;
 using RenriVel.UI.Contacts;
+using RenriVel.Utils;
 using RenriVel.Utils.Buffers;
 using RenriVel.Utils.Text;
 using System.IO;
