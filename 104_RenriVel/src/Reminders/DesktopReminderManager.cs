@@ -40,7 +40,7 @@ namespace RenriVel.Reminders
 
         protected override String FormatAllDayDateTime(DateTime dt)
         {
-            return dt.ToSafeString(DateTimeUtils.GetLongDateWithoutYearPattern());
+            return dt.ToSafeString(RenriVel.Utils.DateTimeUtils.GetLongDateWithoutYearPattern());
         }
 
         protected override String FormatScheduleDateTime(DateTime dt)
