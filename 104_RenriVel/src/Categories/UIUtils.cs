@@ -25,23 +25,23 @@ namespace RenriVel.Categories
         {
             // The delegate is run by FormLongOperation behind a progress window, and items is only
             // enumerated when it runs. The sequence must still be valid then.
-            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate {
+            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate () {
                 // Each item goes into exactly one typed list. Mail, event, task and contact items
                 // are stored through their folder's collection, and anything else is changed in
                 // memory.
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.MailItems.AddItemsCategories(g, categories));
+                        g => g.Key.MailItems.AddItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.EventList.Count)
                     separator.EventList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.EventItems.AddItemsCategories(g, categories));
+                        g => g.Key.EventItems.AddItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.TaskList.Count)
                     separator.TaskList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.TaskItems.AddItemsCategories(g, categories));
+                        g => g.Key.TaskItems.AddItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.ContactList.Count)
                     separator.ContactList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.ContactItems.AddItemsCategories(g, categories));
+                        g => g.Key.ContactItems.AddItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 // These items have no folder collection, so their Categories list is changed
                 // directly. AddRange is not checked here for categories the item already has.
                 if (0 < separator.OtherList.Count)
@@ -58,20 +58,20 @@ namespace RenriVel.Categories
 
         public static void SetCategories(IEnumerable<ICategorizableItem> items, IEnumerable<ICategory> categories)
         {
-            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate {
+            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate () {
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.MailItems.SetItemsCategories(g, categories));
+                        g => g.Key.MailItems.SetItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.EventList.Count)
                     separator.EventList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.EventItems.SetItemsCategories(g, categories));
+                        g => g.Key.EventItems.SetItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.TaskList.Count)
                     separator.TaskList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.TaskItems.SetItemsCategories(g, categories));
+                        g => g.Key.TaskItems.SetItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.ContactList.Count)
                     separator.ContactList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.ContactItems.SetItemsCategories(g, categories));
+                        g => g.Key.ContactItems.SetItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 // Clear then AddRange gives the same replace behaviour as SetItemsCategories for
                 // the other lists. An empty categories sequence leaves the item with none.
                 if (0 < separator.OtherList.Count)
@@ -91,20 +91,20 @@ namespace RenriVel.Categories
 
         public static void RemoveCategories(IEnumerable<ICategorizableItem> items, IEnumerable<ICategory> categories)
         {
-            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate {
+            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate () {
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.MailItems.RemoveItemsCategories(g, categories));
+                        g => g.Key.MailItems.RemoveItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.EventList.Count)
                     separator.EventList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.EventItems.RemoveItemsCategories(g, categories));
+                        g => g.Key.EventItems.RemoveItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.TaskList.Count)
                     separator.TaskList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.TaskItems.RemoveItemsCategories(g, categories));
+                        g => g.Key.TaskItems.RemoveItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.ContactList.Count)
                     separator.ContactList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.ContactItems.RemoveItemsCategories(g, categories));
+                        g => g.Key.ContactItems.RemoveItemsCategories(g.ToList(), categories.Select(c => c.Name).ToList()));
                 if (0 < separator.OtherList.Count)
                     foreach (ICategorizableItem item in separator.OtherList)
                         foreach (ICategory category in categories)
@@ -130,20 +130,20 @@ namespace RenriVel.Categories
 
         public static void ClearCategories(IEnumerable<ICategorizableItem> items)
         {
-            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate {
+            FormLongOperation.InitOperation(ToolStripControls_base.CategorizingItems, delegate () {
                 CategoryItemSeparator separator = new CategoryItemSeparator(items);
                 if (0 < separator.MailList.Count)
                     separator.MailList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.MailItems.ClearItemsCategories(g));
+                        g => g.Key.MailItems.ClearItemsCategories(g.ToList()));
                 if (0 < separator.EventList.Count)
                     separator.EventList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.EventItems.ClearItemsCategories(g));
+                        g => g.Key.EventItems.ClearItemsCategories(g.ToList()));
                 if (0 < separator.TaskList.Count)
                     separator.TaskList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.TaskItems.ClearItemsCategories(g));
+                        g => g.Key.TaskItems.ClearItemsCategories(g.ToList()));
                 if (0 < separator.ContactList.Count)
                     separator.ContactList.GroupBy(i => i.Folder).ToList().ForEach(
-                        g => g.Key.ContactItems.ClearItemsCategories(g));
+                        g => g.Key.ContactItems.ClearItemsCategories(g.ToList()));
                 if (0 < separator.OtherList.Count)
                     foreach (ICategorizableItem item in separator.OtherList)
                         item.Categories.Clear();

@@ -33,6 +33,7 @@ namespace RenriVel.Resources {
         internal static string Day => "day";
         internal static string Days => "days";
         internal static string DayAbbreviation => "d";
+        internal static string NewChatMessage => "New chat message";
         internal static string AccountGroupAlreadyExists => "Account group already exists";
         internal static string AliasAlreadyExists => "Alias already exists";
         internal static string AliasMustBeDifferent => "Alias must be different";

@@ -66,7 +66,7 @@ namespace RenriVel.Exporters.Eml
                         var folder = folderReference;
                         // Callbacks may run on other threads, hence Interlocked for the sum and
                         // the lock around Signal.
-                        folder.MailItems.Synchronize(SynchronizationPriority.Immediate, (a) =>
+                        folder.MailItems.Synchronize(SynchronizationPriority.ForegroundForced, (a) =>
                         {
                             Interlocked.Add(ref ret, folder.MailItems.Count);
                             lock (completedEvent)
@@ -77,7 +77,7 @@ namespace RenriVel.Exporters.Eml
                                 if (!eventDisposed)
                                     completedEvent.Signal();
                             }
-                        }, true);
+                        });
                     }
 
                     // wait for all folders to be merged
@@ -183,7 +183,7 @@ namespace RenriVel.Exporters.Eml
                         cancellationToken.ThrowIfCancellationRequested();
 
                         // Collect items already downloaded locally
-                        if (item.DataObject.DownloadState == MailDownloadState.Full)
+                        if (item.DataObject.DownloadState == RenriVel.Storage.Mail.MailDownloadState.FullyDownloaded)
                         {
                             itemsToExport.Add(item);
                         }
@@ -276,7 +276,7 @@ namespace RenriVel.Exporters.Eml
                                 FileAccess.Write))
                             using (var itemStream = new Mail.MailView(item).Stream)
                             {
-                                Utils.Utils.CopyStream(itemStream, stream, worker);
+                                Utils.Utils.CopyStream(itemStream, stream);
                             }
                         }
                         else if (dataFileAccount != null)
@@ -330,8 +330,8 @@ namespace RenriVel.Exporters.Eml
                                 prefetchComplete.Set();
                         }
                     }
-                    folder.MailItems.Prefetch(itemsForPrefetch, PrefetchType.FullFill, SynchronizationPriority.Background,
-                        cancellationToken, CompleteAction);
+                    folder.MailItems.Prefetch(itemsForPrefetch, PrefetchType.BodyAndAttachments, SynchronizationPriority.Background,
+                        CompleteAction);
                 }
             }
         }

@@ -1,5 +1,49 @@
 namespace RenriVel.Resources.UI {
     internal partial class Forms {
+        internal static string SignatureSaveDialogTitle => "Saving signature";
+        internal static string SignatureSaveMessage => "The signature could not be saved.";
+        internal static string URLWebPage => "Web page";
+        internal static string URLFreeBusy => "Free/busy";
+        internal static string URICalendar => "Calendar";
+        internal static string URICalendarRequest => "Calendar request";
+        internal static string URIHomepage => "Home page";
+        internal static string URIWork => "Work";
+        internal static string URIProfile => "Profile";
+        internal static string URIOther => "Other";
+        internal static string StartupPasswordPrompt => "Enter the password to start the program:";
+        internal static string StartupPasswordCaption => "Startup password";
+        internal static string UnsupportedFeature => "Unsupported feature";
+        internal static string YourLicenseIsRestrictedCustomUserRestriction => "Your {0} license is restricted by your settings to {1} accounts.";
+        internal static string GartavikLicenseCannotBeActivatedLabel => "The {0} license cannot be activated.";
+        internal static string GartavikLicenseCannotBeActivatedTitle => "License cannot be activated";
+        internal static string GartavikEnterLicenseKeyButton => "Enter license key";
+        internal static string GartavikLaterButton => "Later";
+        internal static string SorbetTheme => "Sorbet theme";
+        internal static string LagoonTheme => "Lagoon theme";
+        internal static string MeadowTheme => "Meadow theme";
+        internal static string PorcelainTheme => "Porcelain theme";
+        internal static string ApricotTheme => "Apricot theme";
+        internal static string GlacierTheme => "Glacier theme";
+        internal static string LinenTheme => "Linen theme";
+        internal static string PistachioTheme => "Pistachio theme";
+        internal static string SignalTheme => "Signal theme";
+        internal static string GraphiteTheme => "Graphite theme";
+        internal static string NocturneTheme => "Nocturne theme";
+        internal static string PineTheme => "Pine theme";
+        internal static string AmethystTheme => "Amethyst theme";
+        internal static string CacaoTheme => "Cacao theme";
+        internal static string CobaltTheme => "Cobalt theme";
+        internal static string DeepwaterTheme => "Deepwater theme";
+        internal static string EmberTheme => "Ember theme";
+        internal static string MossTheme => "Moss theme";
+        internal static string ObsidianTheme => "Obsidian theme";
+        internal static string VelvetTheme => "Velvet theme";
+        internal static string HCBlackTheme => "High contrast black theme";
+        internal static string HCIvoryTheme => "High contrast ivory theme";
+        internal static string HCNightTheme => "High contrast night theme";
+        internal static string HCPaperTheme => "High contrast paper theme";
+        internal static string YellowJacketTheme => "Yellow jacket theme";
+        internal static string ViolaTheme => "Viola theme";
 
         internal static string ProfilesCannotDeleteCurrentProfile {
             get {

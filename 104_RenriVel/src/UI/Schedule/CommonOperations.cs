@@ -33,5 +33,36 @@ namespace RenriVel.UI.Schedule
 					break;
 			}
 		}
+
+		/// <summary>
+		/// Asks whether pasted occurrences of a recurring event or task become standalone items
+		/// (Yes), keep their series (No), or the paste is cancelled.
+		/// </summary>
+		public static DialogResult ShowPasteRecurringObjectDialog<TItem>(IWin32Window owner)
+		{
+			string kind = typeof(TItem) == typeof(TaskItem) ? "tasks" : "events";
+			return RenriVel.Common.UI.MessageBox.Show(owner, $"Some of the pasted {kind} are recurring. Paste them as separate, non-recurring {kind}?", Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+		}
+
+		/// <summary>
+		/// Asks whether pasted recurring events or tasks are moved to the target date (Yes), keep
+		/// their own dates (No), or the paste is cancelled.
+		/// </summary>
+		public static DialogResult ShowTimeShiftRecurringObjectDialog<TItem>(IWin32Window owner)
+		{
+			string kind = typeof(TItem) == typeof(TaskItem) ? "tasks" : "events";
+			return RenriVel.Common.UI.MessageBox.Show(owner, $"Move the pasted recurring {kind} to the selected date?", Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+		}
+
+		/// <summary>
+		/// The file name is the creation date prefix followed by the summary, with "event" used
+		/// when the summary is blank, as for contacts.
+		/// </summary>
+		public static string GenerateFilename(RenriVel.Schedule.IScheduleObject scheduleObject)
+		{
+			var trim = string.IsNullOrWhiteSpace(scheduleObject.Summary) ? "event" : scheduleObject.Summary.Trim();
+			var name = $"{RenriVel.Utils.PathUtils.GetDatePrefix(scheduleObject.Created)} {trim}".Trim();
+			return RenriVel.Utils.PathUtils.CreateValidFilename(name + ".ics");
+		}
 	}
 }

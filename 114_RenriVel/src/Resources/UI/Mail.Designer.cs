@@ -130,5 +130,9 @@ namespace RenriVel.Resources.UI {
                 return ResourceManager.GetString("TemplateFile", resourceCulture);
             }
         }
+        internal static string MoveMails => "Moving messages";
+        internal static string CopyMails => "Copying messages";
+        internal static string Downloading => "Downloading...";
+        internal static string TheAttachmentCannotBeDownloaded => "The attachment cannot be downloaded.";
     }
 }
