@@ -44,6 +44,15 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// Gives <paramref name="control"/> the DPI its parent shows at (for a control added in code).
+        /// </summary>
+        public static void SetDpiByParent(Control control)
+        {
+            if (control.Parent != null)
+                ChangeDeviceDpi(control, control.Parent.GetDeviceDpi());
+        }
+
+        /// <summary>
         /// Gives the control <paramref name="font"/> when it has another one. The fonts come from
         /// FontCache and are shared, so the former one is not disposed.
         /// </summary>

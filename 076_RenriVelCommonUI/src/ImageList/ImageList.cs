@@ -48,6 +48,11 @@ namespace RenriVel.Common.UI.ImageList
         }
 
         /// <summary>
+        /// Adds a ready image of a standard size.
+        /// </summary>
+        public void AddImage(Image image, ImageListSize size) => AddImage(() => image, size);
+
+        /// <summary>
         /// Adds a ready image of any size.
         /// </summary>
         public void AddImageCustomSize(Image image, Size size)

@@ -47,6 +47,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		private ToolStripDropDown? dropDown;
 		private IButtonBaseColors? colors;
 		private bool mouseDownOnArrow;
+		/// <summary>The image rectangle of the last paint (empty when no image was drawn).</summary>
+		protected Rectangle lastPaintImageRect;
 
 		public ControlToolStripButton()
 		{
@@ -551,6 +553,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				g.FillPolygon(arrowBrush, new[] { new Point(cx - half, cy - half / 2), new Point(cx + half + 1, cy - half / 2), new Point(cx, cy + half / 2 + 1) });
 			}
 
+			lastPaintImageRect = default;
 			if (ShowsImage)
 			{
 				Size size = ScaleUtils.Scale(this, ImageSize);
@@ -568,6 +571,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				{
 					int x = ShowsText ? content.Left : content.Left + (content.Width - size.Width) / 2;
 					var imageRect = new Rectangle(x, content.Top + (content.Height - size.Height) / 2, size.Width, size.Height);
+					lastPaintImageRect = imageRect;
 					if (Enabled)
 					{
 						g.DrawImage(img, imageRect);

@@ -108,6 +108,12 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// <summary>
 		/// The tool strip that holds the item, or null.
 		/// </summary>
+		[Browsable(false)]
+		public ControlToolStrip? ToolStrip => GetCurrentParent();
+
+		/// <summary>
+		/// The tool strip that holds the item, or null.
+		/// </summary>
 		public ControlToolStrip? GetCurrentParent()
 		{
 			return Owner ?? Parent as ControlToolStrip;

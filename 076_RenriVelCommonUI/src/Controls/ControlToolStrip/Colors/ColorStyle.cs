@@ -7,6 +7,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip.Colors
 	public enum ColorStyle
 	{
 		UseThemeColors,
-		UseColorsSpecified
+		UseColorsSpecified,
+		// The palettes the buttons name: the theme's primary, its fore colour, light, overlay and blue.
+		Primary, ForeColor, Light, Overlay, Blue
 	}
 }

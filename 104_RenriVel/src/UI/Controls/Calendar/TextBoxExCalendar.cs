@@ -22,6 +22,11 @@ namespace RenriVel.UI.Controls.Calendar
         #region Properties
 
         /// <summary>
+        /// Gets or sets the hint text shown while the text box is empty.
+        /// </summary>
+        public string PlaceholderText { get; set; } = string.Empty;
+
+        /// <summary>
         /// Gets or sets the color of the placeholder text in the text box.
         /// </summary>
         [DefaultValue(typeof(Color), "System.Drawing.Color.Empty")]

@@ -7,6 +7,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
     using Accounts;
     using Forms;
     using Mail;
+    using RenriVel.UI.Controls.Folders;
     using Storage.Application;
 
     public class ControlSidebarBoxContactsPanel : LeftSpineSidebarBox

@@ -141,7 +141,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				var maxVisibleCount = MaxVisibleVerticalItems;
 
 				item.Position = maxVisibleCount >= 0 && (showMoreButton ? i >= maxVisibleCount - 1 : i >= maxVisibleCount) ?
-					ToolStripItemPosition.MoreButton : ToolStripItemPosition.ToolStrip;
+					ToolStripItemPosition.ShowUnderMore : ToolStripItemPosition.ShowInToolStrip;
 			}
 
 			PerformLayout();

@@ -303,7 +303,7 @@ namespace RenriVel.UI.Controls.LeftSpine
 
 		private void MailUserFolders_SmartFolderAdded(object sender, SmartFolderNodeEventArgs e)
 		{
-			if (e.Kind == FolderKind.Mail)
+			if (e.Kind == SmartFolderNodeKind.GlobalFolder)
 			{
 				SidebarAdditionalInfoWithImage item;
 				if (e.TreeNode is SpecialFolderTreeNode specialTreeNode && specialTreeNode.SpecialType == SpecialFolderType.Inbox)
@@ -387,7 +387,7 @@ namespace RenriVel.UI.Controls.LeftSpine
 
 		private void MailUserFolders_SmartFolderRemoved(object sender, SmartFolderNodeEventArgs e)
 		{
-			if (e.Kind == FolderKind.Mail)
+			if (e.Kind == SmartFolderNodeKind.GlobalFolder)
 			{
 				// Nodes that were never registered are ignored. An entry that was recorded while
 				// the box was collapsed is still passed to RemoveFolderInfo.
@@ -516,7 +516,7 @@ namespace RenriVel.UI.Controls.LeftSpine
 		{
 			if (account is IAccountWithFolder iAccountWithFolder)
 			{
-				return iAccountWithFolder.GetSpecialFolder(SpecialFolderType.Label, false);
+				return iAccountWithFolder.GetSpecialFolder(SpecialFolderType.DefaultNotes, false);
 			}
 			return null;
 		}

@@ -42,7 +42,7 @@ public partial class ControlMainViewIndexedAttachment
             this.controlAttachmentList.GridRowHeight = 19;
             this.controlAttachmentList.GridStyle = Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.None;
             this.controlAttachmentList.HandleShortcuts = false;
-            this.controlAttachmentList.HighLightedFontStyle = Common.UI.FontStyleEx.Bold;
+            this.controlAttachmentList.HighLightedFontStyle = RenriVel.UI.FontStyleEx.Bold;
             this.controlAttachmentList.HighlightQuery = null;
             this.controlAttachmentList.Name = "controlAttachmentList";
             this.controlAttachmentList.NoDataContextMenuStrip = null;

@@ -44,13 +44,13 @@ namespace RenriVel.UI.Controls.MainViewControls {
       this.controlNoteList.GridRowHeight = 19;
       this.controlNoteList.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.PluggableSelectionRow;
       this.controlNoteList.HandleShortcuts = false;
-      this.controlNoteList.HighLightedFontStyle = RenriVel.Common.UI.FontStyleEx.Bold;
+      this.controlNoteList.HighLightedFontStyle = RenriVel.UI.FontStyleEx.Bold;
       this.controlNoteList.HighlightQuery = null;
       this.controlNoteList.Name = "controlNoteList";
       this.controlNoteList.RestoreLastSelectedItem = true;
       this.controlNoteList.ShowInAutomationControlView = false;
       this.controlNoteList.SubItemsContextMenuStrip = null;
-      this.controlNoteList.ItemsCountChanged += new System.EventHandler<RenriVel.UI.Controls.ItemsCountChangedEventArgs>(this.controlNoteList_ItemsCountChanged);
+      this.controlNoteList.ItemsCountChanged += new System.EventHandler<RenriVel.UI.ItemsCountChangedEventArgs>(this.controlNoteList_ItemsCountChanged);
       // 
       // controlNoteDetail
       // 

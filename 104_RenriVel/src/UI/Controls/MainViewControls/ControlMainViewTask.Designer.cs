@@ -37,14 +37,14 @@ namespace RenriVel.UI.Controls.MainViewControls
             this.controlTasks1.GridRowHeight = 19;
             this.controlTasks1.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.DisplayGridLines;
             this.controlTasks1.HandleShortcuts = false;
-            this.controlTasks1.HighLightedFontStyle = RenriVel.Common.UI.FontStyleEx.Italic;
+            this.controlTasks1.HighLightedFontStyle = RenriVel.UI.FontStyleEx.Italic;
             this.controlTasks1.HighlightQuery = null;
             this.controlTasks1.Name = "controlTasks1";
             this.controlTasks1.RestoreLastSelectedItem = true;
             this.controlTasks1.ShowInAutomationControlView = false;
             this.controlTasks1.SubItemsContextMenuStrip = null;
             this.controlTasks1.ViewType = RenriVel.UI.Controls.Tasks.controlTasks.TaskViewType.ListWithDetail;
-            this.controlTasks1.ItemsCountChanged += new System.EventHandler<RenriVel.UI.Controls.MainViewControls.ItemsCountChangedEventArgs>(this.controlTasks1_ItemsCountChanged);
+            this.controlTasks1.ItemsCountChanged += new System.EventHandler<RenriVel.UI.ItemsCountChangedEventArgs>(this.controlTasks1_ItemsCountChanged);
             this.controlTasks1.SelectedItemsChanged += new System.EventHandler<System.EventArgs>(this.controlTasks1_SelectedItemsChanged);
             // 
             // controlTaskDetail
