@@ -8,6 +8,7 @@ using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Query.TextConversion;
 using UiDataGrid = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid;
 using RenriVel.UI.Contacts;
+using ImageList = RenriVel.Common.UI.ImageList.ImageList;
 
 namespace RenriVel.UI.Controls.Chat;
 

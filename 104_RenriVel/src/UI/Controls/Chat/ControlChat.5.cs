@@ -28,6 +28,7 @@ using RenriVel.Interop;
 using RenriVel.QuickActions;
 using RenriVel.Resources.UI;
 using System.Collections.Frozen;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 using System.Collections.Immutable;
 using System.Globalization;
 using RenriVel.Protocols.AI;

@@ -1254,7 +1254,7 @@ namespace RenriVel.UI.Controls.Contact
             // In a read-only folder only the copy item stays visible, since copying does not
             // change the contact.
             bool readOnly = contact?.Folder.IsReadOnly == true;
-            foreach (ToolStripItem item in contextMenu_Avatar.Items)
+            foreach (System.Windows.Forms.ToolStripItem item in contextMenu_Avatar.Items)
             {
                 if (item == menuItem_Avatar_Copy)
                     continue; // Vždycky povoleno
@@ -1764,7 +1764,7 @@ namespace RenriVel.UI.Controls.Contact
             // stripButton_CommunicationHistory
             // 
             resources.ApplyResources(stripButton_CommunicationHistory, "stripButton_CommunicationHistory");
-            stripButton_CommunicationHistory.DropDownItems.AddRange(new ToolStripItem[] { menuItem_CommunicationHistory_ShowIncoming, menuItem_CommunicationHistory_ShowOutgoing, separator_CommunicationHistory, menuItem_CommunicationHistory_ShowEmails, menuItem_CommunicationHistory_ShowIM });
+            stripButton_CommunicationHistory.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_CommunicationHistory_ShowIncoming, menuItem_CommunicationHistory_ShowOutgoing, separator_CommunicationHistory, menuItem_CommunicationHistory_ShowEmails, menuItem_CommunicationHistory_ShowIM });
             stripButton_CommunicationHistory.DropDownSplit = false;
             stripButton_CommunicationHistory.Name = "stripButton_CommunicationHistory";
             stripButton_CommunicationHistory.Style = ButtonDisplayStyle.Image;
@@ -1838,7 +1838,7 @@ namespace RenriVel.UI.Controls.Contact
             // stripButton_AttachmentHistory
             // 
             resources.ApplyResources(stripButton_AttachmentHistory, "stripButton_AttachmentHistory");
-            stripButton_AttachmentHistory.DropDownItems.AddRange(new ToolStripItem[] { menuItem_AttachmentHistory_ShowIncoming, menuItem_AttachmentHistory_ShowOutgoing, separator_AttachmentHistory, menuItem_AttachmentHistory_ShowOnlyMyConversations, menuItem_AttachmentHistory_ShowWholeDomain });
+            stripButton_AttachmentHistory.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_AttachmentHistory_ShowIncoming, menuItem_AttachmentHistory_ShowOutgoing, separator_AttachmentHistory, menuItem_AttachmentHistory_ShowOnlyMyConversations, menuItem_AttachmentHistory_ShowWholeDomain });
             stripButton_AttachmentHistory.DropDownSplit = false;
             stripButton_AttachmentHistory.Name = "stripButton_AttachmentHistory";
             stripButton_AttachmentHistory.Style = ButtonDisplayStyle.Image;
@@ -1917,7 +1917,7 @@ namespace RenriVel.UI.Controls.Contact
             // 
             // contextMenu_Avatar
             // 
-            contextMenu_Avatar.Items.AddRange(new ToolStripItem[] { menuItem_Avatar_ChangePicture, menuItem_Avatar_RemovePicture, menuItem_Avatar_Separator1, menuItem_Avatar_Copy });
+            contextMenu_Avatar.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_Avatar_ChangePicture, menuItem_Avatar_RemovePicture, menuItem_Avatar_Separator1, menuItem_Avatar_Copy });
             contextMenu_Avatar.Name = "contextMenu_Avatar";
             resources.ApplyResources(contextMenu_Avatar, "contextMenu_Avatar");
             contextMenu_Avatar.Opening += contextMenu_Avatar_Opening;

@@ -71,7 +71,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                         filterRepresentation.EventWindowLength != Int32.MaxValue
                             ? filterRepresentation.Today.AddDays(filterRepresentation.EventWindowLength).AddTicks(-1)
                             : DateTime.MaxValue)
-                    , ScheduleSort.Start, ScheduleSort.Summary);
+                    , RenriVel.Storage.Schedule.Query.ScheduleSort.Start, RenriVel.Storage.Schedule.Query.ScheduleSort.Summary);
 
                 // Checked only after each yield, so an account's view is still returned before
                 // cancellation is noticed.

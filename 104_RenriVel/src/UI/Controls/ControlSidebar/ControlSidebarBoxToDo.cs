@@ -27,6 +27,7 @@ using RenriVel.Schedule;
 using RenriVel.UI.Commands;
 using RenriVel.UI.Controls.RightSpine;
 using RenriVel.UI.Controls.ToolStripMenuItems;
+using VerticalAlignment = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

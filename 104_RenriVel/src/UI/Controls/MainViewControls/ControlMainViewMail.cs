@@ -113,7 +113,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                 this.stripButton_Classification_All.ClassificationTab = "all";
                 this.stripButton_Classification_All.ToolTipText = this.stripButton_Classification_All.Text;
 
-                this.stripButton_Classification_Primary.ClassificationTab = MailClassification.Primary.ToString().ToLower();
+                this.stripButton_Classification_Primary.ClassificationTab = MailClassification.Personal.ToString().ToLower();
 
                 this.stripButton_Classification_Promotions.ClassificationTab = MailClassification.Promotions.ToString().ToLower();
                 this.stripButton_Classification_Promotions.ToolTipText = MailClassification.Promotions.GetDescription();
@@ -432,7 +432,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                     item.Visibility = ToolStripItemVisibility.Minimized;
                 }
 
-                if (classificationTab == nameof(MailClassification.Primary).ToLower() && availableClassifications is { Count: > 0 })
+                if (classificationTab == nameof(MailClassification.Personal).ToLower() && availableClassifications is { Count: > 0 })
                 {
                     item.ToolTipText = GetPrimaryTooltip(availableClassifications, others);
                 }
@@ -479,7 +479,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                     return;
                 }
 
-                if (classificationTab == nameof(MailClassification.Primary).ToLower() && availableClassifications is { Count: > 0 })
+                if (classificationTab == nameof(MailClassification.Personal).ToLower() && availableClassifications is { Count: > 0 })
                 {
                     item.ToolTipText = GetPrimaryTooltip(availableClassifications, others);
                 }
@@ -949,7 +949,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                     {
                         switch (action.ActionType)
                         {
-                            case ActionType.New:
+                            case ActionType.CreateBlankEmail:
                                 MailAccount? account = null;
                                 MailAddress? fromAddress = null;
                                 Control? control = this.Parent;
@@ -968,47 +968,47 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                 var form = formSendMail.CreateNew(template, account, fromAddress);
                                 HandleNewForms(new List<formSendMail>() { form }, newMailForms, newMailFormsWaitEvents);
                                 break;
-                            case ActionType.Reply:
+                            case ActionType.CreateReply:
                                 var forms = await this.controlMessages.PerformMailAction(false, CommonOperations.MailActionType.Reply, template: template, signature: signatureToUse, fromAction: false);
                                 // A Reply, Forward or similar action can open several composer
                                 // forms. Block.Subject, when set, overrides the subject that the
                                 // reply or forward produced.
                                 HandleNewForms(forms, newMailForms, newMailFormsWaitEvents, block.Subject);
                                 break;
-                            case ActionType.ReplyAll:
+                            case ActionType.CreateReplyAll:
                                 forms = await this.controlMessages.PerformMailAction(false, CommonOperations.MailActionType.ReplyAll, template: template, signature: signatureToUse, fromAction: false);
                                 HandleNewForms(forms, newMailForms, newMailFormsWaitEvents, block.Subject);
                                 break;
-                            case ActionType.Forward:
+                            case ActionType.CreateForward:
                                 forms = await this.controlMessages.PerformMailAction(false, CommonOperations.MailActionType.Forward, template: template, signature: signatureToUse, fromAction: false);
                                 HandleNewForms(forms, newMailForms, newMailFormsWaitEvents, block.Subject);
                                 break;
-                            case ActionType.ForwardAsAttachment:
+                            case ActionType.CreateForwardAsAttachment:
                                 forms = await this.controlMessages.PerformMailAction(false, CommonOperations.MailActionType.ForwardAsAttachment, template: template, signature: signatureToUse, fromAction: false);
                                 HandleNewForms(forms, newMailForms, newMailFormsWaitEvents, block.Subject);
                                 break;
-                            case ActionType.ForwardOriginal:
+                            case ActionType.CreateForwardAsOriginal:
                                 forms = await this.controlMessages.PerformMailAction(false, CommonOperations.MailActionType.ForwardAsOriginal, template: template, signature: signatureToUse, fromAction: false);
                                 HandleNewForms(forms, newMailForms, newMailFormsWaitEvents, block.Subject);
                                 break;
-                            case ActionType.AddTo:
-                            case ActionType.AddCc:
-                            case ActionType.AddBcc:
+                            case ActionType.AddToAddress:
+                            case ActionType.AddCCAddress:
+                            case ActionType.AddBccAddress:
                                 if (action.ActionData is string[] contacts)
                                 {
                                     var mailAddresses = contacts.Select(MailAddress.Create);
                                     foreach (var newForm in newMailForms)
                                     {
-                                        if (action.ActionType == ActionType.AddTo)
+                                        if (action.ActionType == ActionType.AddToAddress)
                                         {
                                             newForm.textTo.AddMailAddresses(mailAddresses, true, false);
                                         }
-                                        else if (action.ActionType == ActionType.AddCc)
+                                        else if (action.ActionType == ActionType.AddCCAddress)
                                         {
                                             newForm.textCC.AddMailAddresses(mailAddresses, true, false);
                                             newForm.ShowCcBcc();
                                         }
-                                        else if (action.ActionType == ActionType.AddBcc)
+                                        else if (action.ActionType == ActionType.AddBccAddress)
                                         {
                                             newForm.textBCC.AddMailAddresses(mailAddresses, true, false);
                                             newForm.ShowCcBcc();
@@ -1016,7 +1016,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                     }
                                 }
                                 break;
-                            case ActionType.ReplyFrom:
+                            case ActionType.SetReplyToAddress:
                                 if (action.ActionData?.ToString() is { } replyToAddress && MailAddress.TryCreate(replyToAddress, out var mailAddress))
                                 {
                                     foreach (var newForm in newMailForms)
@@ -1053,7 +1053,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                     }
                                 }
                                 break;
-                            case ActionType.AddSignature:
+                            case ActionType.UseSignature:
                                 if (signatureToUse != null)
                                 {
                                     foreach (var newForm in newMailForms)
@@ -1114,7 +1114,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                     }
                                 }
                                 break;
-                            case ActionType.AddImportance:
+                            case ActionType.SetImportance:
                                 if (action.ActionData is int importanceInt)
                                 {
                                     var importance = (MailImportance)importanceInt;
@@ -1149,19 +1149,19 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                     this.controlMessages.MoveToJunk(toJunkBulk: false, type);
                                 }
                                 break;
-                            case ActionType.MoveToArchive:
+                            case ActionType.Archive:
                                 this.controlMessages.MoveToArchive(toArchiveOnly: false);
                                 break;
-                            case ActionType.MoveToDeleted:
+                            case ActionType.Delete:
                                 this.controlMessages.Delete(false, toTrashOnly: false, fusePressed: true);
                                 break;
-                            case ActionType.Delete:
+                            case ActionType.DeletePermanently:
                                 this.controlMessages.Delete(true, toTrashOnly: false, fusePressed: true);
                                 break;
                             case ActionType.Translate:
                                 this.controlMessages.Translate();
                                 break;
-                            case ActionType.AddTags:
+                            case ActionType.Tag:
                                 if (action.ActionData is string[] categories)
                                 {
                                     // New-mail blocks tag the composer's categories and keep the
@@ -1181,7 +1181,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                     }
                                 }
                                 break;
-                            case ActionType.RemoveTags:
+                            case ActionType.Untag:
                                 if (action.ActionData is string[] categoriesToRemove)
                                 {
                                     this.controlMessages.RemoveTags(categoriesToRemove);
@@ -1190,7 +1190,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                             // This case only applies when the classification is non-negative and
                             // reclassification is enabled. Otherwise no case matches and the
                             // action is silently skipped.
-                            case ActionType.AddClassification when action.ActionData is ClassificationQuickActionData data && (int)data.Classification >= 0 && Program.MailClassificationFeature.ReclassificationEnabled:
+                            case ActionType.Classification when action.ActionData is ClassificationQuickActionData data && (int)data.Classification >= 0 && Program.MailClassificationFeature.ReclassificationEnabled:
                                 if (block.IsNewMailBlock)
                                 {
                                     foreach (var newForm in newMailForms)
@@ -1396,7 +1396,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                             case ActionType.MarkAsUnread:
                                 this.controlMessages.MarkAsUnread(false);
                                 break;
-                            case ActionType.WatchForReply:
+                            case ActionType.SetWatchForReply:
                                 if (block.IsNewMailBlock)
                                 {
                                     foreach (var newForm in newMailForms)
@@ -1412,7 +1412,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                             // The integer in ActionData is cast to the not-replied option. New
                             // mails store it by name, and existing mails get a computed notify
                             // time.
-                            case ActionType.WatchForNotReplied when action.ActionData is int numb:
+                            case ActionType.SetWatchForNotReplied when action.ActionData is int numb:
                                 var notifyWhenNotRepliedOption = (MailNotificationNotifyWhenNotRepliedOptions)numb;
                                 if (block.IsNewMailBlock)
                                 {
@@ -1439,7 +1439,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                 break;
                             // SendLater also counts as a send action, so the form is sent once
                             // loaded, with the chosen delay applied.
-                            case ActionType.SendLater when action.ActionData is int sendLaterTime:
+                            case ActionType.SendDelayed when action.ActionData is int sendLaterTime:
                                 foreach (var newForm in newMailForms)
                                 {
                                     newForm.SetSendLaterOption((SendLaterOption)sendLaterTime);
@@ -1449,10 +1449,10 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                             case ActionType.SaveAsDraft:
                                 saveAsDraft = true;
                                 break;
-                            case ActionType.CreateTaskFromMessage:
+                            case ActionType.CreateTaskWithText:
                                 this.controlMessages.CreateTaskFromCurrentMessage();
                                 break;
-                            case ActionType.CreateEventFromMessage:
+                            case ActionType.CreateEventWithText:
                                 this.controlMessages.CreateMeetingFromCurrentMessage();
                                 break;
                         }
@@ -2036,7 +2036,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                 {
                     // Any exact address query counts as a hit, but a fuzzy one has to match the
                     // conversation's parties.
-                    var addr = ExtractQuery<MailAddressQuery>(this.searchCondition).Any() ||
+                    var addr = ExtractQuery<RenriVel.Storage.Query.MailAddressQuery>(this.searchCondition).Any() ||
                                ExtractQuery<FuzzyMailAddressQuery>(this.searchCondition).Any(q => MatchAddress(q, c));
                     var subject = ExtractQuery<SubjectQuery>(this.searchCondition).Any(q => (q.Match == QueryMatchType.Contains || q.Match == QueryMatchType.Queries) && c.Subject.Contains(q.Value));
                     controlMessageDetail.ExpandAutomatically = addr || subject;

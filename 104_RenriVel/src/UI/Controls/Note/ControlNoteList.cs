@@ -34,6 +34,7 @@ using CommonOperations = RenriVel.UI.Notes.CommonOperations;
 using CategoryOperations = RenriVel.UI.Categories.CommonOperations;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using GroupInterval = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupInterval;
+using NoteSort = RenriVel.Storage.Note.Query.NoteSort;
 
 #nullable enable
 

@@ -29,6 +29,7 @@ using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
+using Keys = System.Windows.Forms.Keys;
 
 namespace RenriVel.UI.Controls.RightSpine
 {

@@ -294,7 +294,7 @@ public class RightSpine : ControlSidebar.ControlSidebar
         // 
         // contextMenuStrip_Customize
         // 
-        contextMenuStrip_Customize.Items.AddRange(new ToolStripItem[] { customizeToolStripMenuItem });
+        contextMenuStrip_Customize.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { customizeToolStripMenuItem });
         contextMenuStrip_Customize.Name = "contextMenuStrip_Customize";
         resources.ApplyResources(contextMenuStrip_Customize, "contextMenuStrip_Customize");
         // 

@@ -21,7 +21,7 @@ namespace RenriVel.UI.Controls.ControlSidebar.ControlSidebarWithAdditionalInfo
             // The circle uses the DPI-scaled image size, centred in the button.
             Size imageSize = ScaleUtils.Scale(this, ImageSize);
             Rectangle moreRect = new Rectangle((this.Width - imageSize.Width) / 2, (this.Height - imageSize.Height) / 2, imageSize.Width, imageSize.Height);
-            Color foreColor = (State & ButtonState.MouseOver) != 0 ? HoverForeColor : ForeColor;
+            Color foreColor = (State & RenriVel.Common.UI.Controls.ControlToolStrip.ButtonState.MouseOver) != 0 ? HoverForeColor : ForeColor;
             float dotPenThickness = ScaleUtils.Scale(this, 1.5f);
 
             using (Pen dotPen = new Pen(foreColor, dotPenThickness))
