@@ -41,6 +41,12 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// </summary>
 		public event EventHandler<ToolStripItemEventArgs>? ItemClicked;
 
+		/// <summary>
+		/// Raised, with the "More" button as sender, when its drop-down opens, after the hidden items are
+		/// put in it; handlers may add their own entries.
+		/// </summary>
+		public event CancelEventHandler? MoreDropDownOpening;
+
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		[Editor(typeof(ToolStripItemCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
 		public ControlToolStripItemCollection Items => items;
@@ -162,6 +168,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				}
 			}
 
+			MoreDropDownOpening?.Invoke(button, e);
 			e.Cancel = button.DropDownItems.Count == 0;
 		}
 

@@ -1948,7 +1948,7 @@ public partial class ControlCalendarTasks
 		menuItem_Context_Tag.RefreshState();
 		if (selectedTask != null)
 		{
-			if (selectedTask.Status == ScheduleStatus.Complete)
+			if (selectedTask.Status == ScheduleStatus.Completed)
 			{
 				menuItem_Context_Due.Visible = false;
 			}
@@ -2041,7 +2041,7 @@ public partial class ControlCalendarTasks
 	{
 		if (selectedTask != null)
 		{
-			selectedTask.UserStatus = ScheduleStatus.Complete;
+			selectedTask.UserStatus = ScheduleStatus.Completed;
 		}
 	}
 
@@ -2057,7 +2057,7 @@ public partial class ControlCalendarTasks
 	{
 		if (selectedTask != null)
 		{
-			selectedTask.UserStatus = ScheduleStatus.Waiting;
+			selectedTask.UserStatus = ScheduleStatus.WaitingOnOthers;
 		}
 	}
 

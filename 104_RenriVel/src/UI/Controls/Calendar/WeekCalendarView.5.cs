@@ -708,7 +708,7 @@ namespace RenriVel.UI.Controls.Calendar
                     DateTime.SpecifyKind(end, DateTimeKind.Unspecified),
                     TimeZoneConvert.ConvertTimeToUtc(end, stz),
                     stz,
-                    ScheduleStatus.TentativelyAccepted,
+                    ScheduleStatus.Tentative,
                     subject,
                     string.Empty,
                     body,

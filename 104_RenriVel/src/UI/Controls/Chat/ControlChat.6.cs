@@ -328,7 +328,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
 			ContactIM primaryIM = contactItem.PrimaryIM;
 			// A pending invitation shows the invite prompt instead of loading history. The
 			// creator's id is replaced by the contact's display name when it is known.
-			if (primaryIM != null && primaryIM.Flags.HasFlag(ContactChatFlags.Invitation))
+			if (primaryIM != null && primaryIM.Flags.HasFlag(ContactChatFlags.IsInvited))
 			{
 				string str = primaryIM.Creator;
 				if (str != null)

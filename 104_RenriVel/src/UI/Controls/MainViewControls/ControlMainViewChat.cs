@@ -17,7 +17,7 @@ using RenriVel.UI.Controls.Chat;
 using RenriVel.UI.Forms;
 using RenriVel.UI.Themes;
 using RenriVel.Utils;
-using Resources = RenriVel.Resources.UI.Chat;
+using ChatResources = RenriVel.Resources.UI.Chat;
 
 namespace RenriVel.UI.Controls.MainViewControls;
 
@@ -259,7 +259,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 	public void SelectSpecialChannel(IIMAccount account, ChatSpecialFolderType type)
 	{
 		// Special folder types that are flagged as non-selectable are ignored.
-		if (ChatSpecialFolderType.NonSelectable.HasFlag(type))
+		if (ChatSpecialFolderType.FolderCategories.HasFlag(type))
 			return;
 
 		this.selectedSpecialChannel = type;
@@ -326,14 +326,14 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 
 		if (account == null)
 		{
-			Common.UI.MessageBox.Show(this.ParentForm, Resources.NoSearchAccountSelected, Resources.Error,
+			Common.UI.MessageBox.Show(this.ParentForm, ChatResources.NoSearchAccountSelected, ChatResources.Error,
 				buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Error);
 			return;
 		}
 
 		if (account is not IChatAccountWithSearch)
 		{
-			Common.UI.MessageBox.Show(this.ParentForm, Resources.SearchNotSupported.F(account), Resources.Error,
+			Common.UI.MessageBox.Show(this.ParentForm, ChatResources.SearchNotSupported.F(account), ChatResources.Error,
 				buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Error);
 			return;
 		}
@@ -347,14 +347,14 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 
 		if (account == null)
 		{
-			Common.UI.MessageBox.Show(this.ParentForm, Resources.NoSearchAccountSelected, Resources.Error,
+			Common.UI.MessageBox.Show(this.ParentForm, ChatResources.NoSearchAccountSelected, ChatResources.Error,
 				buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Error);
 			return;
 		}
 
 		if (account is not IChatAccountWithSearch)
 		{
-			Common.UI.MessageBox.Show(this.ParentForm, Resources.SearchNotSupported.F(account), Resources.Error,
+			Common.UI.MessageBox.Show(this.ParentForm, ChatResources.SearchNotSupported.F(account), ChatResources.Error,
 				buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Error);
 			return;
 		}
@@ -697,7 +697,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 		}
 
 		string fileAs = contact.FileAs;
-		if (contactIM.Flags.HasFlag(ContactChatFlags.EndToEndEncrypted))
+		if (contactIM.Flags.HasFlag(ContactChatFlags.IsEncrypted))
 			fileAs += " 🔒";
 
 		this.labelChannelName.Text = fileAs;
@@ -735,7 +735,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 			// image.
 			if (contactIM.ContactType is IMContactType.ReadOnlyChannel or IMContactType.OneWayChannel)
 			{
-				MultiResImageBase image = selectedContact.PrivacyClass.Class == StandardContactClass.Private
+				RenriVel.Common.UI.ImageList.ImageList image = selectedContact.PrivacyClass.Class == StandardContactClass.Private
 					? MultiResImageResources.Encryption
 					: MultiResImageResources.Topic;
 
@@ -744,7 +744,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 				if (imgEncryption != null)
 					e.Graphics.DrawImage(imgEncryption, new Point(0, 0));
 			}
-			else if (contactIM.ContactType == IMContactType.ChatRoom)
+			else if (contactIM.ContactType == IMContactType.Room)
 			{
 				Image imgMulti = MultiResImageResources.Multichat.GetSuitableImageForSize(this.pictureBoxEx1.Size, theme.IsDarkTheme);
 				if (imgMulti != null)
@@ -861,27 +861,27 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 		IColorTheme theme = ThemeManager.Instance.GetActiveTheme(this);
 
 		if (specialFolder == ChatSpecialFolderType.None && this.search)
-			return AdvancedSearch.GetSuitableImageForSize(this.pictureBoxEx1.Size, theme.IsDarkTheme);
+			return MultiResImageResources.AdvancedSearch.GetSuitableImageForSize(this.pictureBoxEx1.Size, theme.IsDarkTheme);
 
 		return specialFolder switch
 		{
 			ChatSpecialFolderType.Channels => MultiResImageResources.Topic.GetSuitableImageForSize(this.pictureBoxEx1.Size,
 				theme.IsDarkTheme),
-			ChatSpecialFolderType.Chats => MultiResImageResources.Topic.GetSuitableImageForSize(this.pictureBoxEx1.Size,
+			ChatSpecialFolderType.DirectMessages => MultiResImageResources.Topic.GetSuitableImageForSize(this.pictureBoxEx1.Size,
 				theme.IsDarkTheme),
-			ChatSpecialFolderType.Programs => MultiResImageResources.Chat.GetSuitableImageForSize(this.pictureBoxEx1.Size,
+			ChatSpecialFolderType.Multichat => MultiResImageResources.Chat.GetSuitableImageForSize(this.pictureBoxEx1.Size,
 				theme.IsDarkTheme),
 			ChatSpecialFolderType.Threads => MultiResImageResources.Threads.GetSuitableImageForSize(this.pictureBoxEx1.Size,
 				theme.IsDarkTheme),
 			ChatSpecialFolderType.Mentions => MultiResImageResources.Mention.GetSuitableImageForSize(this.pictureBoxEx1.Size,
 				theme.IsDarkTheme),
-			ChatSpecialFolderType.NamedMentions => MultiResImageResources.Mention.GetSuitableImageForSize(
+			ChatSpecialFolderType.MentionsReactions => MultiResImageResources.Mention.GetSuitableImageForSize(
 				this.pictureBoxEx1.Size,
 				theme.IsDarkTheme),
 			ChatSpecialFolderType.Drafts => MultiResImageResources.FolderDraft.GetSuitableImageForSize(
 				this.pictureBoxEx1.Size,
 				theme.IsDarkTheme),
-			ChatSpecialFolderType.Restricted => MultiResImageResources.Star.GetSuitableImageForSize(this.pictureBoxEx1.Size,
+			ChatSpecialFolderType.StarredMessages => MultiResImageResources.Star.GetSuitableImageForSize(this.pictureBoxEx1.Size,
 				theme.IsDarkTheme),
 			ChatSpecialFolderType.Stars => MultiResImageResources.Star.GetSuitableImageForSize(this.pictureBoxEx1.Size,
 				theme.IsDarkTheme),
@@ -976,8 +976,8 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 		ChatSpecialFolderType.Mentions => RenriVel.Resources.UI.Controls_base.ChatNodeMentionsReactions,
 		ChatSpecialFolderType.Drafts => RenriVel.Resources.UI.Controls_base.ChatNodeDrafts,
 		ChatSpecialFolderType.Channels => RenriVel.Resources.UI.Controls_base.ChatNodeChannels,
-		ChatSpecialFolderType.Chats => RenriVel.Resources.UI.Controls_base.ChatNodeMessages,
-		ChatSpecialFolderType.Programs => RenriVel.Resources.UI.Controls_base.ChatNodeMultichat,
+		ChatSpecialFolderType.DirectMessages => RenriVel.Resources.UI.Controls_base.ChatNodeMessages,
+		ChatSpecialFolderType.Multichat => RenriVel.Resources.UI.Controls_base.ChatNodeMultichat,
 		ChatSpecialFolderType.Stars => RenriVel.Resources.UI.Controls_base.ChatNodeStars,
 		_ => type.ToString()
 	};

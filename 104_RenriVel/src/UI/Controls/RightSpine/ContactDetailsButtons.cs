@@ -158,7 +158,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			setButtonVisible(toolStripLookButtonSendMail, contact.Emails.Count > 0);
 			// The placeholder item only gives the button a drop-down; the real address entries are
 			// built when it opens, and only Main contacts with more than one address get one.
-			if (contact.Emails.Count > 1 && contact.Type == RenriVel.Contact.ContactType.Main)
+			if (contact.Emails.Count > 1 && contact.Type == RenriVel.Contact.ContactType.Contact)
 				toolStripLookButtonSendMail.DropDownItems.Add("dummy");
 
 			setButtonVisible(toolStripLookButtonAddToContacts, false);

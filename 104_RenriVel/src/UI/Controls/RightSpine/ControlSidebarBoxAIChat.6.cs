@@ -115,7 +115,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			// the text has no placeholder, the whole text becomes the prefix and the suffix stays
 			// empty. The prefix starts with ", " so it reads as a continuation of the usage line,
 			// for example "Usage: 1200 tokens, " followed by the prefix.
-			var tokenSuffix = AIChatContextUsage.Split( "{0}", 2, StringSplitOptions.None );
+			var tokenSuffix = RenriVel.Resources.UI.AIAssistant.AIChatContextUsage.Split( "{0}", 2, StringSplitOptions.None );
 			string contextUsagePrefixHtml = $", {tokenSuffix[0]}";
 			string contextUsageSuffixHtml = tokenSuffix.Length == 2 ? tokenSuffix[1] : string.Empty;
 
@@ -222,8 +222,8 @@ $@"{{
 	document.body.style.setProperty('--response-error-custom-ai-fix-it-prefix-text', `'${{CSS.escape('{JsUtils.JavaScriptStringEncode(responseErrorFixItPrefixHtml)}')}}'`);
 	document.body.style.setProperty('--response-error-custom-ai-fix-it-suffix-text', `'${{CSS.escape('{JsUtils.JavaScriptStringEncode(responseErrorFixItSuffixHtml)}')}}'`);
 	document.body.style.setProperty('--response-error-custom-ai-fix-it-in-settings-text', `'${{CSS.escape('{JsUtils.JavaScriptStringEncode(AIChatErrorCustomAIFixItInSettings)}')}}'`);
-	window.aiChatImportanceHighTitle = '{JsUtils.JavaScriptStringEncode(Mail.Resources.Mail_base.HighImportance)}';
-	window.aiChatImportanceLowTitle = '{JsUtils.JavaScriptStringEncode(Mail.Resources.Mail_base.LowImportance)}';
+	window.aiChatImportanceHighTitle = '{JsUtils.JavaScriptStringEncode(RenriVel.Mail.Resources.Mail_base.HighImportance)}';
+	window.aiChatImportanceLowTitle = '{JsUtils.JavaScriptStringEncode(RenriVel.Mail.Resources.Mail_base.LowImportance)}';
 	window.aiChatFlaggedTitle = '{JsUtils.JavaScriptStringEncode(Controls_base.Flagged)}';
 	window.aiChatUsageBreakdownText = '{JsUtils.JavaScriptStringEncode(AIChatUsageBreakdown)}';
 	window.aiChatUsageDetailsText = '{JsUtils.JavaScriptStringEncode(AIChatUsageDetails)}';

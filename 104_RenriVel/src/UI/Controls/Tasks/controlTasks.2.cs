@@ -49,7 +49,7 @@ namespace RenriVel.UI.Controls.Tasks
             ResetFilterContextChecked();
 
             menuItem_Filter_WaitingForSomeoneElse.Checked = true;
-            var query = new StatusQuery(ScheduleStatus.WaitingForSomeoneElse);
+            var query = new StatusQuery(ScheduleStatus.WaitingOnOthers);
             ChangeFilter(new Filter(query, sender.GetToolStripMenuItemExText()));
         }
 
@@ -77,7 +77,7 @@ namespace RenriVel.UI.Controls.Tasks
             ResetFilterContextChecked();
 
             menuItem_Filter_Recurrent.Checked = true;
-            var query = new RecurringItemTypeQuery(RecurringItemType.RecurringItem);
+            var query = new RecurringItemTypeQuery(RecurringItemType.Recurring);
             ChangeFilter(new Filter(query, sender.GetToolStripMenuItemExText()));
         }
 

@@ -83,7 +83,7 @@ namespace RenriVel.UI.Controls.Tasks
                 // not started through to completed.
                 listScheduleStatus = new BindableList<UIScheduleStatus> {
                     new UIScheduleStatus(ScheduleStatus.NotStarted),
-                    new UIScheduleStatus(ScheduleStatus.Waiting),
+                    new UIScheduleStatus(ScheduleStatus.WaitingOnOthers),
                     new UIScheduleStatus(ScheduleStatus.InProgress),
                     new UIScheduleStatus(ScheduleStatus.Deferred),
                     new UIScheduleStatus(ScheduleStatus.Completed)
