@@ -27,6 +27,21 @@ namespace RenriVel.Storage.Application
 	/// </summary>
 	public partial class Folder : INotifyPropertyChanged
 	{
+		#region Last active items
+
+		// The item each list of this folder last had focused, and whether it was in view, so that
+		// coming back to the folder focuses (and scrolls to) it again.
+		public MailItem LastActiveMail { get; set; }
+		public Conversation.ConversationItem LastActiveConversation { get; set; }
+		public EventItem LastActiveEvent { get; set; }
+		public ContactItem LastActiveContact { get; set; }
+		public TaskItem LastActiveTask { get; set; }
+		public bool LastTaskEnsureVisible { get; set; }
+		public NoteItem LastActiveNote { get; set; }
+		public bool LastNoteEnsureVisible { get; set; }
+
+		#endregion
+
 		#region Task queue
 
 		/// <summary>

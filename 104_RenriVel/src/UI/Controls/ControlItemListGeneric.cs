@@ -343,6 +343,13 @@ namespace RenriVel.UI.Controls
 			set { folderNew = value; }
 		}
 
+		/// <summary>
+		/// The item last focused in <see cref="FolderColumns"/> and whether it was in view, kept by the
+		/// folder so that the list focuses it again; a list that keeps none leaves these as they are.
+		/// </summary>
+		protected virtual TBaseItem? FolderColumnsLastItem { get => null; set { } }
+		protected virtual bool FolderColumnsEnsureVisible { get => false; set { } }
+
 		/// <remarks>
 		/// Think again before you change its type to <see cref="IViewProvider"/>:
 		/// see <see cref="CommonOperations.GetQueryColumnConfig"/>.
