@@ -11,6 +11,25 @@ namespace RenriVel.UI.Schedule
 	public static partial class CommonOperations
 	{
 		/// <summary>
+		/// The name a task list and the task menus show for a task's status.
+		/// </summary>
+		public static string MapScheduleStatusToTaskStatus(RenriVel.Schedule.ScheduleStatus status)
+		{
+			switch (status)
+			{
+				case RenriVel.Schedule.ScheduleStatus.NoStatus: return "Not started";
+				case RenriVel.Schedule.ScheduleStatus.WaitingOnOthers: return "Waiting on someone else";
+				case RenriVel.Schedule.ScheduleStatus.InProcess: return "In progress";
+				case RenriVel.Schedule.ScheduleStatus.Completed: return RenriVel.Resources.UI_base.Completed;
+				case RenriVel.Schedule.ScheduleStatus.Cancelled: return "Cancelled";
+				case RenriVel.Schedule.ScheduleStatus.Tentative: return "Tentative";
+				case RenriVel.Schedule.ScheduleStatus.Confirmed: return "Confirmed";
+				case RenriVel.Schedule.ScheduleStatus.Deferred: return "Deferred";
+				default: return status.ToString();
+			}
+		}
+
+		/// <summary>
 		/// Opens the item in its window: an event in the event window, a task in the task window.
 		/// </summary>
 		public static void ShowEditScheduleObjectDialog(IWin32Window owner, object scheduleObject)

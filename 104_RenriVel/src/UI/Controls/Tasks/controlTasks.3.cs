@@ -63,6 +63,21 @@ namespace RenriVel.UI.Controls.Tasks
             private DataGridColumn accountColumn;
             private Pen circlePen;
             private CachedCheckBoxRenderer cachedCheckBoxRenderer;
+            /// <summary>
+            /// A status of the status drop-down, shown by its name.
+            /// </summary>
+            class UIScheduleStatus
+            {
+                public UIScheduleStatus(ScheduleStatus status)
+                {
+                    Status = status;
+                }
+
+                public ScheduleStatus Status { get; private set; }
+
+                public string Caption => RenriVel.UI.Schedule.CommonOperations.MapScheduleStatusToTaskStatus(Status);
+            }
+
             private controlTasks parentControl;
             private BindableList<UIScheduleStatus> listScheduleStatus;
 
