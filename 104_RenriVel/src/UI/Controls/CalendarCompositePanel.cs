@@ -12,6 +12,7 @@ public partial class CalendarCompositePanel : Common.UI.Controls.AutomationViewU
 
     public Calendar.ControlDateSelector DateSelector => controlDateSelector1;
     public Folders.ControlFoldersBase ControlFolders => controlEventFolders1;
+    public Folders.controlEventFolders EventFolders => controlEventFolders1;
 
     public override System.Drawing.Color BackColor
     {

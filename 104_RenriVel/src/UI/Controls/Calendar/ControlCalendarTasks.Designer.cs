@@ -2396,7 +2396,7 @@ public partial class ControlCalendarTasks
 			return true;
 		}
 
-		CategoryItem? toAssign = Program.CategoryManager.GetCategory(eventArgs.KeyData);
+		CategoryItem? toAssign = Program.CategoryManager.GetCategory((int)eventArgs.KeyData);
 		if (toAssign != null)
 		{
 			IEnumerable<ICategorizableItem> items = SelectedCategoriesItems;

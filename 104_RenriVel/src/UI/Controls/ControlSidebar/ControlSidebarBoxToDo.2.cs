@@ -295,7 +295,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                             // Mails are grouped by folder because MarkAsRead is called on each
                             // folder's own MailItems collection; items from different folders
                             // cannot share one call.
-                            mailsToMark.GroupBy(c => c.Folder).ToList().ForEach(g => g.Key.MailItems.MarkAsRead(g));
+                            mailsToMark.GroupBy(c => c.Folder).ToList().ForEach(g => g.Key.MailItems.MarkAsRead(g.ToList()));
 
                             e.Handled = true;
                         }
@@ -314,7 +314,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
                             // Grouped per folder for the same reason as Ctrl+Q: each folder's
                             // MailItems collection marks only its own mails.
-                            mailsToMark.GroupBy(c => c.Folder).ToList().ForEach(g => g.Key.MailItems.MarkAsUnread(g));
+                            mailsToMark.GroupBy(c => c.Folder).ToList().ForEach(g => g.Key.MailItems.MarkAsUnread(g.ToList()));
 
                             e.Handled = true;
                         }
@@ -327,7 +327,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 // them.
                 if ((!e.Handled) && e.Modifiers == Keys.Control && RenriVel.UI.Categories.CommonOperations.IsAShortcut(e.KeyCode))
                 {
-                    RenriVel.Categories.ICategory category = Program.CategoryManager.GetCategory(e.KeyCode);
+                    RenriVel.Categories.ICategory category = Program.CategoryManager.GetCategory((int)e.KeyCode);
 
                     // A key can count as a shortcut while no category is bound to it; the key is
                     // then left unhandled.

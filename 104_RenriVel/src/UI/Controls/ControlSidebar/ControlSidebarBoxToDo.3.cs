@@ -137,17 +137,17 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
                                 if (taskList.Count > 0)
                                 {
-                                    taskList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.TaskItems.MoveRange(g, targetFolder, cancellationToken));
+                                    taskList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.TaskItems.MoveRange(g.ToList(), targetFolder, cancellationToken));
                                 }
 
                                 if (eventList.Count > 0)
                                 {
-                                    eventList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.EventItems.MoveRange(g, targetFolder, cancellationToken));
+                                    eventList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.EventItems.MoveRange(g.ToList(), targetFolder, cancellationToken));
                                 }
 
                                 if (contactList.Count > 0)
                                 {
-                                    contactList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.ContactItems.MoveRange(g, targetFolder, cancellationToken));
+                                    contactList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.ContactItems.MoveRange(g.ToList(), targetFolder, cancellationToken));
                                 }
                             });
                     }
@@ -164,17 +164,17 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
                                 if (taskList.Count > 0)
                                 {
-                                    taskList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.TaskItems.CopyRange(g, targetFolder, cancellationToken));
+                                    taskList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.TaskItems.CopyRange(g.ToList(), targetFolder, cancellationToken));
                                 }
 
                                 if (eventList.Count > 0)
                                 {
-                                    eventList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.EventItems.CopyRange(g, targetFolder, cancellationToken));
+                                    eventList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.EventItems.CopyRange(g.ToList(), targetFolder, cancellationToken));
                                 }
 
                                 if (contactList.Count > 0)
                                 {
-                                    contactList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.ContactItems.CopyRange(g, targetFolder, cancellationToken));
+                                    contactList.GroupBy(i => i.Folder).ToList().ForEach(g => g.Key.ContactItems.CopyRange(g.ToList(), targetFolder, cancellationToken));
                                 }
                             });
                     }

@@ -63,7 +63,7 @@ namespace RenriVel.UI.Controls.LeftSpine
         /// <summary>
         /// Gets an object that is shown on the Events sidebar.
         /// </summary>
-        public controlEventFolders ControlEventFolders => ((CalendarCompositePanel)GetSidebarBox(EventsInfo).ContainedControl).ControlFolders;
+        public controlEventFolders ControlEventFolders => ((CalendarCompositePanel)GetSidebarBox(EventsInfo).ContainedControl).EventFolders;
 
         /// <summary>
         /// Gets an object that is shown on the Events sidebar.

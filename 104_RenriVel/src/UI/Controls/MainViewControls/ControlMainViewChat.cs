@@ -502,7 +502,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 
 				this.SetChannelTitle(chatAccount, null, null, string.Empty);
 
-				this.controlChat1.CloseChat();
+				this.controlChat1.CloseChat(hideMessageComposer: true, cleanHtml: true, saveDraft: true);
 			});
 		}
 	}
@@ -596,7 +596,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 			&& this.controlChat1.Account is IChatAccountWithSearch search && !search.RemoveSearchCache())
 		{
 			this.prevSearchChannel = null;
-			this.controlChat1.CloseChat();
+			this.controlChat1.CloseChat(hideMessageComposer: true, cleanHtml: true, saveDraft: true);
 			this.controlChannelMembers1.Channel = null;
 		}
 		this.OnSelectedItemsChanged(this, null); //refreshes Minutes and lock
