@@ -312,7 +312,7 @@ namespace RenriVel.UI.Controls.Calendar
 			RefreshVisibleStartEnd();
 		}
 		
-		MonthCalendarColorPalette? colorPalette;
+		MonthCalendarColorPalette colorPalette;
 		bool colorPaletteInitialized;
 		bool useRoundedCornersForDateSelector;
 
@@ -361,7 +361,7 @@ namespace RenriVel.UI.Controls.Calendar
 				cachedEvents = baseFolder.CreateEventView(this, CancellationToken.None, interval, ScheduleSort.Start, ScheduleSort.Folder, ScheduleSort.End, ScheduleSort.Summary, ScheduleSort.Uid, ScheduleSort.RecurrenceId);
 				AttachCallbacks(baseFolder);
 				// Repaint is queued, not immediate, so the new view can be read on the UI thread.
-				SafeBeginInvoke(this, () => Invalidate());
+				Marshalling.SafeBeginInvoke(this, () => Invalidate());
 			}
 		}
 
@@ -399,7 +399,7 @@ namespace RenriVel.UI.Controls.Calendar
 		{
 			// Collection changes may arrive on another thread, so both the repaint and the cache
 			// reset are marshalled to the UI thread.
-			SafeBeginInvoke(this, () =>
+			Marshalling.SafeBeginInvoke(this, () =>
 			{
 				// invalidate, because editor may be updated on a background thread.
 				Invalidate();
@@ -437,7 +437,7 @@ namespace RenriVel.UI.Controls.Calendar
 			if (!folderQueryFlushScheduled)
 			{
 				folderQueryFlushScheduled = true;
-				SafeBeginInvokeNoCheck(this, ExecutePendingFolderQuery);
+				Marshalling.SafeBeginInvokeNoCheck(this, ExecutePendingFolderQuery);
 			}
 		}
 
@@ -1348,12 +1348,12 @@ namespace RenriVel.UI.Controls.Calendar
 		/// </summary>
 		void IUIDispatcher.Dispatch(Delegate methodDelegate, params object[] parameters)
 		{
-			SafeBeginInvoke(this, () => methodDelegate.DynamicInvoke(parameters));
+			Marshalling.SafeBeginInvoke(this, () => methodDelegate.DynamicInvoke(parameters));
 		}
 
 		bool IUIDispatcher.CheckAccess()
 		{
-			return !SafeInvokeRequired(this);
+			return !Marshalling.SafeInvokeRequired(this);
 		}
 		#endregion
 

@@ -341,6 +341,19 @@ namespace RenriVel.UI.Controls.Chat
       }
     }
 
+    /// <summary>
+    /// Runs <paramref name="method"/> on this control's UI thread (directly when already there);
+    /// nothing runs once the control is gone.
+    /// </summary>
+    private void SafeInvokeLocal(Action method) => this.SafeInvoke(method);
+
+    private T SafeInvokeLocal<T>(Func<T> method) => this.SafeInvoke(method);
+
+    /// <summary>
+    /// Queues <paramref name="method"/> on this control's UI thread.
+    /// </summary>
+    private void SafeBeginInvokeLocal(Action method) => this.SafeBeginInvoke(method);
+
     public void CloseChat(bool hideMessageComposer, bool cleanHtml, bool saveDraft, IMessageHistoryProvider? newHistoryProvider = null)
     {
       var account = this.chatProperties?.IMAccount;
