@@ -149,6 +149,19 @@ namespace RenriVel.Common.UI
             return new Rectangle(rect.X + dx, rect.Y + dy, rect.Width - 2 * dx, rect.Height - 2 * dy);
         }
 
+        public static Rectangle Inset(Rectangle rect, int left, int top, int right, int bottom)
+        {
+            return new Rectangle(rect.X + left, rect.Y + top, rect.Width - left - right, rect.Height - top - bottom);
+        }
+
+        /// <summary>
+        /// The rectangle made smaller on each side by <paramref name="padding"/>.
+        /// </summary>
+        public static Rectangle Inset(this Rectangle rect, Padding padding)
+        {
+            return Inset(rect, padding.Left, padding.Top, padding.Right, padding.Bottom);
+        }
+
         public static Rectangle Move(Rectangle rect, int dx, int dy)
         {
             rect.Offset(dx, dy);
@@ -324,6 +337,18 @@ namespace RenriVel.Common.UI
             {
                 controls.Remove(control);
                 control.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Removes from the menu items the ones <paramref name="predicate"/> picks, and disposes them.
+        /// </summary>
+        public static void RemoveAndDisposeWhere(this ToolStripItemCollection items, Func<ToolStripItem, bool> predicate)
+        {
+            foreach (ToolStripItem item in items.Cast<ToolStripItem>().Where(predicate).ToList())
+            {
+                items.Remove(item);
+                item.Dispose();
             }
         }
 

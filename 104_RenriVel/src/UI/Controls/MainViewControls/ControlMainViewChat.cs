@@ -333,7 +333,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 
 		if (account is not IChatAccountWithSearch)
 		{
-			Common.UI.MessageBox.Show(this.ParentForm, ChatResources.SearchNotSupported.F(account), ChatResources.Error,
+			Common.UI.MessageBox.Show(this.ParentForm, string.Format(ChatResources.SearchNotSupported, account), ChatResources.Error,
 				buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Error);
 			return;
 		}
@@ -354,7 +354,7 @@ public partial class ControlMainViewChat : AutomationViewUserControl, IMainViewC
 
 		if (account is not IChatAccountWithSearch)
 		{
-			Common.UI.MessageBox.Show(this.ParentForm, ChatResources.SearchNotSupported.F(account), ChatResources.Error,
+			Common.UI.MessageBox.Show(this.ParentForm, string.Format(ChatResources.SearchNotSupported, account), ChatResources.Error,
 				buttons: MessageBoxButtons.OK, icon: MessageBoxIcon.Error);
 			return;
 		}

@@ -1454,7 +1454,7 @@ namespace RenriVel.UI.Controls.Note
                         column.SetBindingImage<NoteItem>(item => item.HasAttachments, MultiResImageResources.Attachment.GetSuitableImageForSizeRecolored(null, scale, Color.Black, theme.MainFormGridImageTintColor).EnsureNotNull());
                         break;
                     case ColumnNameAccount:
-                        column.Image = MultiResImageResources.UserOutline.GetSuitableImageForSizeRecolored(null, scale, Color.Black, theme.MainFormGridHeaderImageTintColor.ReplaceWhenTransparent(GridImageHeaderFallbackColor));
+                        column.Image = MultiResImageResources.UserOutline.GetSuitableImageForSizeRecolored(null, scale, Color.Black, CommonPaintUtils.ReplaceWhenTransparent(theme.MainFormGridHeaderImageTintColor, GridImageHeaderFallbackColor));
                         break;
                 }
             }

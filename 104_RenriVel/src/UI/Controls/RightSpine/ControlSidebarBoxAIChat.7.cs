@@ -481,7 +481,7 @@ namespace RenriVel.UI.Controls.RightSpine
                     // The URL is built before the image is registered. The icon is added under the
                     // same key just below, so the URL resolves once the browser requests it.
                     var iconUrl = ImageProtocol.GetImageUrl(key, size);
-                    string sizeStr = attachment.Size.SizeToString();
+                    string sizeStr = RenriVel.Utils.BaseTextHelpers.SizeToString(attachment.Size);
 
                     if (!ImageProtocol.ContainsKey(key, false))
                     {
