@@ -222,17 +222,17 @@ namespace RenriVel.UI.Controls.RightSpine
 
 		private void menuItem_Context_MoveToJunk_MoveToJunk_Click(object sender, EventArgs e)
 		{
-			MoveToJunk(fromContextMenu: true, MoveToSpamCommand.MoveToSpamType.ToSpam);
+			MoveToJunk(fromContextMenu: true, MoveToSpamCommand.MoveToSpamType.JustMove);
 		}
 
 		private void menuItem_Context_MoveToJunk_MoveAndBlacklistEmail_Click(object sender, EventArgs e)
 		{
-			MoveToJunk(fromContextMenu: true, MoveToSpamCommand.MoveToSpamType.ToSpamAndAddToBlackList);
+			MoveToJunk(fromContextMenu: true, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
 		}
 
 		private void menuItem_Context_MoveToJunk_MoveAndBlacklistDomain_Click(object sender, EventArgs e)
 		{
-			MoveToJunk(fromContextMenu: true, MoveToSpamCommand.MoveToSpamType.ToSpamMoveAndBlacklistDomain);
+			MoveToJunk(fromContextMenu: true, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
 		}
 
 		private void MoveToJunk(bool fromContextMenu, MoveToSpamCommand.MoveToSpamType type)
@@ -396,7 +396,7 @@ namespace RenriVel.UI.Controls.RightSpine
 		{
 			// When AI is restricted, the generic error is suppressed and the AI-specific dialog is
 			// shown in its place.
-			if (Program.LicensingManager.IsFeatureRestricted(this, FeatureRestriction.RestrictedFeature.AI, showError: false)) {
+			if (Program.LicensingManager.IsFeatureRestricted(this, FeatureRestriction.RestrictedFeature.AI, showPromoDialog: false)) {
 				zaltaVikLicenseSource.ShowAIFeatureRestrictedDialog(this);
 				return;
 			}
@@ -405,9 +405,9 @@ namespace RenriVel.UI.Controls.RightSpine
 			}
 			string context = null;
 			if (toolStripMenuItemEx.Tag is ReplyWithAI replyWithAI) {
-				// Only WriteForMe asks for a contact. If the dialog is cancelled, context stays
+				// Only ResolveWithSomeoneElse asks for a contact. If the dialog is cancelled, context stays
 				// null and the reply is still drafted without it.
-				if (replyWithAI == ReplyWithAI.WriteForMe) {
+				if (replyWithAI == ReplyWithAI.ResolveWithSomeoneElse) {
 					using formSelectContact selectContactForm = new formSelectContact(formSelectContact.SelectContactType.ChooseContact, false);
 					if (selectContactForm.ShowDialog() == DialogResult.OK && selectContactForm.SelectedContact != null) {
 						ContactItem selectedContact = selectContactForm.SelectedContact;
@@ -539,7 +539,7 @@ namespace RenriVel.UI.Controls.RightSpine
 				showSearch();
 				((Control)controlSidebarSearch).Text = e.KeyChar.ToString();
 				controlSidebarSearch.IsFiltered = true;
-				((RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox)controlSidebarSearch).ScrollToEnd(end: true);
+				((RenriVel.Common.UI.Controls.ControlTextBox.ControlTextBox)controlSidebarSearch).ScrollToEnd(moveCaret: true);
 			}
 		}
 	}
