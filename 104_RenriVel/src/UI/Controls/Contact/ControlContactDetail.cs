@@ -186,7 +186,7 @@ namespace RenriVel.UI.Controls.Contact
                 return;
             }
 
-            if (global::RenriVel.UI.Contacts.BaseCommonOperations.IsRelevantContactChange(e.PropertyNames))
+            if (global::RenriVel.UI.Contacts.BaseCommonOperations.IsRelevantContactChange(e.PropertyNames.ToList()))
             {
                 Marshalling.SafeBeginInvokeNoCheck(this, () =>
                 {
@@ -720,7 +720,7 @@ namespace RenriVel.UI.Controls.Contact
                         // The age is shown only when the date has a year and is at least one year
                         // ago. Yearless dates show only the day and month.
                         if (YearlessDateUtils.HasYear(contact.Birthday) &&
-                            DateTimeUtils.Age(contact.Birthday) is { } age && age > 0)
+                            RenriVel.Utils.DateTimeUtils.Age(contact.Birthday) is { } age && age > 0)
                         {
                             addContactInfo("Birthday",
                                 string.Format(RenriVel.Resources.UI.Controls_base.ContactBirthdayAge,
@@ -737,7 +737,7 @@ namespace RenriVel.UI.Controls.Contact
                         // The number of years is shown only from the second year on. A first
                         // anniversary shows just the date.
                         if (YearlessDateUtils.HasYear(contact.Anniversary) &&
-                            DateTimeUtils.Age(contact.Anniversary) is { } years && years > 1)
+                            RenriVel.Utils.DateTimeUtils.Age(contact.Anniversary) is { } years && years > 1)
                         {
                             addContactInfo("Anniversary",
                                 string.Format(RenriVel.Resources.UI.Controls_base.ContactAnniversaryYears,
@@ -1950,7 +1950,7 @@ namespace RenriVel.UI.Controls.Contact
             textBox_Name.AllowRoundedCorners = false;
             textBox_Name.AllowThemeColors = false;
             resources.ApplyResources(textBox_Name, "textBox_Name");
-            textBox_Name.BorderStyle = BorderStyle.None;
+            textBox_Name.BorderStyle = System.Windows.Forms.BorderStyle.None;
             textBox_Name.Name = "textBox_Name";
             textBox_Name.KeyDown += textBox_Name_KeyDown;
             textBox_Name.Leave += textBox_Name_Leave;

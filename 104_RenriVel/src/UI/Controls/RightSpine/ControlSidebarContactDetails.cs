@@ -891,7 +891,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
                 // A per-address submenu is built only for ordinary contacts with more than one
                 // email. Otherwise the item sends to the contact directly.
-                if (this.contact.Emails.Count > 1 && this.contact.Type == ContactType.Default)
+                if (this.contact.Emails.Count > 1 && this.contact.Type == ContactType.Contact)
                 {
                     menuBuilder.CreateMailContextMenu(this.contact.Emails, menuItem_Contact_SendMail.DropDownItems, ref index);
                 }
