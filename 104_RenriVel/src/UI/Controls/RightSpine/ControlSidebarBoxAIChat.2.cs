@@ -13,6 +13,7 @@ using RenriVel.Mail;
 using InternetProtocol;
 using RenriVel.Protocols.AI;
 using RenriVel.Resources;
+using AIAssistant = RenriVel.Resources.UI.AIAssistant;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;
@@ -287,7 +288,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			try
 			{
 				webBrowser.ExecuteJavaScript(StartPromptJS(messageId, AIAssistant.AIChatCompactSessionTitle));
-				webBrowser.ExecuteJavaScript(UpdatePromptTransientErrorStatusJS(messageId, "compacting-session"));
+				webBrowser.ExecuteJavaScript(UpdatePromptTransientErrorStatusJS(messageId, "compacting-session", 0));
 
 				// Summary text streams into the same message bubble as it arrives, under a null
 				// response id.
@@ -298,7 +299,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 				// The transient "compacting-session" status is cleared before the outcome is
 				// shown, whatever that outcome is.
-				webBrowser.ExecuteJavaScript(UpdatePromptTransientErrorStatusJS(messageId, string.Empty));
+				webBrowser.ExecuteJavaScript(UpdatePromptTransientErrorStatusJS(messageId, string.Empty, 0));
 
 				switch (result.Status)
 				{
@@ -537,7 +538,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			if (emailsAndKeys.Count == 0)
 				return;
 
-			var avatar = e.GetImage();
+			var avatar = Program.AvatarManager.GetImage(e);
 			this.SafeBeginInvoke(() =>
 			{
 				// The callback is queued, so the control may have been disposed by the time it

@@ -123,8 +123,8 @@ namespace RenriVel.UI.Controls.RightSpine
             {
                 item.Visibility = ToolStripItemVisibility.Never;
             }
-            editorPrompt.Toolbar.MoreButtonKind = MoreButtonVisibility.Always;
-            editorPrompt.ToolbarButtons.MoreButtonKind = MoreButtonVisibility.Always;
+            editorPrompt.Toolbar.MoreButtonKind = MoreButtonVisibility.AlwaysShow;
+            editorPrompt.ToolbarButtons.MoreButtonKind = MoreButtonVisibility.AlwaysShow;
 
             // Each insert goes to index 0, so the final order is Attachment, StoredPrompts,
             // AIOptions, followed by the hidden default items.
