@@ -463,14 +463,14 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 
             var origAT = SelectedAccountTuple;
 
-            RemoveAccounts(mailAccount, removeTemporary, false);
+            RemoveAccounts(new IAccount[] { mailAccount }, removeTemporary, false);
 
             // Removal may have shortened the list; clamping keeps the insert index valid. An index
             // of -1 (account not found) is passed on unchanged.
             if (dropDown != null)
                 selectedIndex = Math.Min(selectedIndex, dropDown.Items.Count);
 
-            AddAccounts(mailAccount, selectedIndex);
+            AddAccounts(new IAccount[] { mailAccount }, selectedIndex);
 
             // Select previously selected from address
             if (origAT != null && origAT.Tag is MailAddressTuple origMat &&
