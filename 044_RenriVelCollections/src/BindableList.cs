@@ -31,6 +31,26 @@ namespace RenriVel.Collections
                 Add(item);
         }
 
+        /// <summary>Puts the items in their natural order, told as one reset.</summary>
+        public void Sort()
+        {
+            var sorted = new List<T>(this);
+            sorted.Sort();
+            bool raise = RaiseListChangedEvents;
+            RaiseListChangedEvents = false;
+            try
+            {
+                for (int i = 0; i < sorted.Count; i++)
+                    Items[i] = sorted[i];
+            }
+            finally
+            {
+                RaiseListChangedEvents = raise;
+            }
+            ResetBindings();
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs<T>(NotifyCollectionChangedAction.Reset));
+        }
+
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
