@@ -26,6 +26,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		private Padding itemsWithoutTextMargin = new Padding(1);
 		private Padding itemsWithoutTextPadding = new Padding(4);
 		private bool centerItemsOnWholeToolbar;
+		private ToolStripDirection direction = ToolStripDirection.Horizontal;
+		private MoreButtonAlignment moreButtonAlignment = MoreButtonAlignment.Far;
 
 		public ControlToolStrip()
 		{
@@ -108,6 +110,27 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		{
 			get => centerItemsOnWholeToolbar;
 			set { centerItemsOnWholeToolbar = value; PerformLayout(); }
+		}
+
+		/// <summary>
+		/// Whether the items run left to right or top to bottom.
+		/// </summary>
+		[DefaultValue(ToolStripDirection.Horizontal)]
+		public ToolStripDirection Direction
+		{
+			get => direction;
+			set { direction = value; PerformLayout(); Invalidate(); }
+		}
+
+		/// <summary>
+		/// In a vertical strip, where the "More" button stands below the items: at the far or near
+		/// side with its own width, or across the whole width.
+		/// </summary>
+		[DefaultValue(MoreButtonAlignment.Far)]
+		public MoreButtonAlignment MoreButtonAlignment
+		{
+			get => moreButtonAlignment;
+			set { moreButtonAlignment = value; PerformLayout(); }
 		}
 
 		protected override Size DefaultSize => new Size(200, 30);
@@ -214,6 +237,20 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 
 		public override Size GetPreferredSize(Size proposedSize)
 		{
+			if (direction == ToolStripDirection.Vertical)
+			{
+				int verticalWidth = 0, verticalHeight = Padding.Vertical;
+				foreach (ToolStripItem item in items.Where(i => i.ShowsInToolStrip))
+				{
+					Size size = item.GetPreferredSize(Size.Empty);
+					Padding margin = MarginOf(item);
+					verticalHeight += size.Height + margin.Vertical;
+					verticalWidth = Math.Max(verticalWidth, size.Width + margin.Horizontal);
+				}
+
+				return new Size(verticalWidth + Padding.Horizontal, verticalHeight);
+			}
+
 			int width = Padding.Horizontal, height = 0;
 			foreach (ToolStripItem item in items.Where(i => i.ShowsInToolStrip))
 			{
@@ -229,6 +266,12 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		protected override void OnLayout(LayoutEventArgs levent)
 		{
 			base.OnLayout(levent);
+
+			if (direction == ToolStripDirection.Vertical)
+			{
+				LayoutVertically();
+				return;
+			}
 
 			Rectangle area = DisplayRectangle;
 			List<ToolStripItem> ordered = OrderedItems();
@@ -324,6 +367,97 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				item.Visible = true;
 				x += size.Width + extra + margin.Horizontal;
 			}
+		}
+
+		/// <summary>
+		/// The layout of a vertical strip: the items stand one below the other, aligned across by
+		/// <see cref="VerticalItemsAlignment"/>; the ones that do not fit above the "More" button
+		/// move under it, the last first.
+		/// </summary>
+		private void LayoutVertically()
+		{
+			Rectangle area = DisplayRectangle;
+			List<(ToolStripItem item, Size size, Padding margin)> shown = new();
+			int total = 0;
+
+			foreach (ToolStripItem item in OrderedItems())
+			{
+				if (!item.ShowsInToolStrip)
+				{
+					item.Visible = false;
+					continue;
+				}
+
+				Size size = item.AutoSize ? item.GetPreferredSize(Size.Empty) : item.Size;
+				Padding margin = MarginOf(item);
+				shown.Add((item, size, margin));
+				total += size.Height + margin.Vertical;
+			}
+
+			bool anyUnderMore = items.Any(i => i.Visibility == ToolStripItemVisibility.Show && i.Position == ToolStripItemPosition.ShowUnderMore);
+			bool needMore = moreButtonKind == MoreButtonVisibility.AlwaysShow
+				|| (moreButtonKind == MoreButtonVisibility.AutoShow && (anyUnderMore || total > area.Height));
+
+			ControlToolStripButton? more = null;
+			Size moreSize = Size.Empty;
+			int moreHeight = 0;
+			if (needMore)
+			{
+				more = GetMoreButton();
+				moreSize = more.GetPreferredSize(Size.Empty);
+				moreHeight = moreSize.Height + itemsMargin.Vertical;
+
+				while (shown.Count > 0 && total > area.Height - moreHeight)
+				{
+					var last = shown[shown.Count - 1];
+					shown.RemoveAt(shown.Count - 1);
+					last.item.Visible = false;
+					total -= last.size.Height + last.margin.Vertical;
+				}
+			}
+			else if (moreButton != null)
+			{
+				moreButton.Visible = false;
+			}
+
+			int y = itemsAlignment switch
+			{
+				ToolStripAlignment.RightOrBottom => area.Bottom - moreHeight - total,
+				ToolStripAlignment.Center => area.Top + (area.Height - moreHeight - total) / 2,
+				_ => area.Top,
+			};
+
+			foreach (var (item, size, margin) in shown)
+			{
+				int width = verticalItemsAlignment == ToolStripVerticalAlignment.Stretch
+					? area.Width - margin.Horizontal
+					: Math.Min(size.Width, area.Width - margin.Horizontal);
+				item.SetBounds(HorizontalPosition(area, width, margin), y + margin.Top, width, size.Height);
+				item.Visible = true;
+				y += size.Height + margin.Vertical;
+			}
+
+			if (more != null)
+			{
+				int width = moreButtonAlignment == MoreButtonAlignment.Stretch
+					? area.Width - itemsMargin.Horizontal
+					: Math.Min(moreSize.Width, area.Width - itemsMargin.Horizontal);
+				int x = moreButtonAlignment == MoreButtonAlignment.Far
+					? area.Right - itemsMargin.Right - width
+					: area.Left + itemsMargin.Left;
+				more.SetBounds(x, y + itemsMargin.Top, width, moreSize.Height);
+				more.Visible = true;
+			}
+		}
+
+		private int HorizontalPosition(Rectangle area, int width, Padding margin)
+		{
+			return verticalItemsAlignment switch
+			{
+				ToolStripVerticalAlignment.BotttomOrRight => area.Right - margin.Right - width,
+				ToolStripVerticalAlignment.Center => area.Left + (area.Width - width) / 2,
+				_ => area.Left + margin.Left,
+			};
 		}
 
 		private int VerticalPosition(Rectangle area, int height, Padding margin)

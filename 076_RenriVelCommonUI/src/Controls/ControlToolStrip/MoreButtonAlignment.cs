@@ -19,6 +19,11 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// <see cref="ToolStripDirection.Horizontal"/>. In case of a vertical <see cref="ExpandableToolStrip"/>, the 
 		/// <see cref="MoreButtonAlignment"/> is <see cref="ToolStripDirection.Vertical"/>.
 		/// </summary>
-		Near
+		Near,
+
+		/// <summary>
+		/// The more button takes the whole width of a vertical strip.
+		/// </summary>
+		Stretch
 	}
 }

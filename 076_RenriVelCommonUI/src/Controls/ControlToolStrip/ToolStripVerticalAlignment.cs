@@ -18,6 +18,11 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// <summary>
 		/// The item will be aligned to bottom.
 		/// </summary>
-		BotttomOrRight
+		BotttomOrRight,
+
+		/// <summary>
+		/// The items take the whole height of a horizontal strip, the whole width of a vertical one.
+		/// </summary>
+		Stretch
 	}
 }

@@ -42,7 +42,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 			// Always true, so the size check below depends only on style, direction and parent.
 			var isInMenu = true;
-			if (isInMenu && Style == ButtonDisplayStyle.Default && ToolStrip != null && ToolStrip.Direction == ToolStripDirection.VerticalTopToBottom && Parent != null)
+			if (isInMenu && Style == ButtonDisplayStyle.Default && ToolStrip != null && ToolStrip.Direction == ToolStripDirection.Vertical && Parent != null)
 			{
 				var sidebarControl = Parent;
 				// The button's Parent may be the tool strip itself, so the sidebar is looked for
