@@ -130,7 +130,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 
 	protected override string GetItemText(IndexedAttachmentItem item)
 	{
-		return item.FileName;
+		return item.Name;
 	}
 
 
@@ -210,7 +210,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 		labelRectangle.Y = itemRectangle.Bottom - 15 - labelRectangle.Height;
 		labelRectangle.X += 15;
 		labelRectangle.Width -= 30;
-		TextRenderer.DrawText(gr, item.FileName, Font, labelRectangle, ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix | TextFormatFlags.TextBoxControl | TextFormatFlags.EndEllipsis | TextFormatFlags.WordEllipsis | TextFormatFlags.NoPadding);
+		TextRenderer.DrawText(gr, item.Name, Font, labelRectangle, ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix | TextFormatFlags.TextBoxControl | TextFormatFlags.EndEllipsis | TextFormatFlags.WordEllipsis | TextFormatFlags.NoPadding);
 
 		// Image
 		Image image = null;
@@ -228,7 +228,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 			}
 		}
 
-		image ??= iconListManager.GetFileIcon(Path.GetExtension(item.FileName));
+		image ??= iconListManager.GetFileIcon(Path.GetExtension(item.Name));
 
 		// The image area runs from 15 px below the card top to 15 px above the label. In the
 		// example above that is 95 - 30 = 65 px, and the image is also capped at 64 px scaled for
@@ -377,7 +377,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 				string itemName = null;
 				if (items.Count == 1)
 				{
-					itemName = items[0].FileName;
+					itemName = items[0].Name;
 				}
 
 				if (!noConfirmation && !UIUtils.AllowDelete(ParentForm, ItemType.IndexedAttachment, itemName))

@@ -189,7 +189,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 					string itemName = null;
 					if (selectedAttachments.Count == 1)
 					{
-						itemName = selectedAttachments[0].FileName;
+						itemName = selectedAttachments[0].Name;
 					}
 					if (!noConfirmation &&
 						!RenriVel.UI.UIUtils.AllowDelete(ParentForm, RenriVel.Storage.Application.ItemType.IndexedAttachment, itemName))
@@ -520,7 +520,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 							UseGroups = false
 						};
 						column.SetBinding<RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem>(
-							item => item.FileName);
+							item => item.Name);
 						break;
 					case ColumnNameFileSize:
 						column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(name, RenriVel.Resources.UI_base.Size, 300)
@@ -670,7 +670,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem attachment = boundObject;
 						// Icons are picked by file extension only. A non-Bitmap image is copied
 						// into a new Bitmap so the grid always gets a Bitmap.
-						System.Drawing.Image image = iconListManager.GetFileIcon(System.IO.Path.GetExtension(attachment.FileName), scaled16);
+						System.Drawing.Image image = iconListManager.GetFileIcon(System.IO.Path.GetExtension(attachment.Name), scaled16);
 						return image as System.Drawing.Bitmap ?? new System.Drawing.Bitmap(image);
 					case ColumnNameAccountIcon:
 						return RenriVel.Accounts.AccountAvatarCache.GetAccountImage(boundObject.Account, RenriVel.Common.UI.ScaleUtils.Scale(parentControl,
