@@ -129,7 +129,7 @@ namespace RenriVel.UI.Controls.Calendar
                             DateTime.SpecifyKind(ParentControl.SelectedDateEnd, DateTimeKind.Unspecified),
                             TimeZoneConvert.ConvertTimeToUtc(ParentControl.SelectedDateEnd, ParentControl.PrimaryTimeZone), ParentControl.PrimaryTimeZone,
                             ScheduleStatus.Confirmed, controlCalendar_base.NewEvent, string.Empty, string.Empty, null, null, null, string.Empty, null
-                        , new ScheduleClass(StandardScheduleClass.Default), ScheduleTransparency.Transparent, ParentControl.FolderNew?.DefaultReminderAdvance ?? new TimeSpan(-1), default, default, default, TimeZoneInfo.Local, null);
+                        , new ScheduleClass(StandardScheduleClass.None), ScheduleTransparency.Transparent, ParentControl.FolderNew?.DefaultReminderAdvance ?? new TimeSpan(-1), default, default, default, TimeZoneInfo.Local, null);
 
                         LocateAndFillTextbox(tmp, true, false);
                     }
@@ -464,7 +464,7 @@ namespace RenriVel.UI.Controls.Calendar
             if (currentColors != null)
             {
                 penEventInactiveBorder = new Pen(currentColors.NonactiveEventBorder);
-                penEventInactiveBorder.DashStyle = currentColors.BorderDashStyle;
+                penEventInactiveBorder.DashStyle = (System.Drawing.Drawing2D.DashStyle)currentColors.BorderDashStyle;
             }
         }
 
@@ -504,7 +504,7 @@ namespace RenriVel.UI.Controls.Calendar
             {
                 UpdateColorSettings(
                     CommonOperations.GetDisplayCategories(item, null)
-                    .Select(c => new ColorPreset(((global::System.Drawing.Color?)c.GetDrawingColor()))).FirstOrDefault()
+                    .Select(c => new ColorPreset(c.GetDrawingColor())).FirstOrDefault()
                     ?? ColorPreset.Default);
             }
             else
@@ -596,7 +596,7 @@ namespace RenriVel.UI.Controls.Calendar
             }
 
             // Recurring instances are skipped here.
-            if (calendarevent != null && calendarevent.Type != Schedule.Recurrence.RecurringItemType.RecurringInstance)
+            if (calendarevent != null && calendarevent.Type != RenriVel.Schedule.Recurrence.RecurringItemType.Occurrence)
             {
                 ParentControl.GetStartAndEndDateInPrimaryTimeZone(calendarevent, out var calendareventstart, out var calendareventend);
                 int column = GetColumn(calendareventstart);
