@@ -183,8 +183,8 @@ namespace RenriVel.UI.Controls.Chat
       this.chatProperties = properties;
       this.historyProvider = historyProvider;
 
-      bool hasHashChannels = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatHashChannels);
-      bool hasMentions = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatHasMentions);
+      bool hasHashChannels = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChannelMentions);
+      bool hasMentions = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.UserMentions);
       this.textMessage.WebBrowser.AtMentionsEnabled = hasMentions;
       this.textMessage.WebBrowser.HashChannelsEnabled = hasHashChannels;
 
@@ -230,7 +230,7 @@ namespace RenriVel.UI.Controls.Chat
       Volatile.Write(ref isAccountConnected, IsAccountConnected(properties.IMAccount) ? 1 : 0);
 
       bool sendAttachmentsAllowed = this.SupportsAttachments;
-      bool emojisAllowed = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatHashChannels) || properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatHasMentions);
+      bool emojisAllowed = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChannelMentions) || properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.UserMentions);
       this.controlAttachments.Enabled = this.stripButton_Attachment.Enabled = true;
       // The separator is hidden for plain-text accounts because the formatting bar is not used
       // there.

@@ -344,7 +344,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
 			}
 		}
 		EnableHtmlElement(loadingClass);
-		if (properties.IMAccount.GetOnlineState(out OfflineReason _) && properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ReadHistory) && ContactIM != null)
+		if (properties.IMAccount.GetOnlineState(out OfflineReason _) && properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.MessageArchive) && ContactIM != null)
 		{
 			// Local history is cleared when the server can supply it, so the page is built from
 			// server data.

@@ -114,7 +114,7 @@ namespace RenriVel.UI.Controls.Chat
                     {
                         // Accounts limited to one file per transfer reject the whole send rather
                         // than dropping files.
-                        if (imAccount.Capabilities.HasFlag(IMAccountCapabilities.FileTransferOnlyOne) && files.Count > 1)
+                        if (imAccount.Capabilities.HasFlag(IMAccountCapabilities.SingleFileTransfer) && files.Count > 1)
                         {
                             this.SafeInvokeLocal(() =>
                             {

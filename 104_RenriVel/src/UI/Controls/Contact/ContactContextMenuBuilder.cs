@@ -148,7 +148,7 @@ namespace RenriVel.UI.Controls.Contact
                     {
                         // Accounts without the Chat capability lose the Rename and Group items but
                         // still get the chat, file, status and profile entries.
-                        var allowIMEntryItems = imAccount.Capabilities.HasFlag(IMAccountCapabilities.Chat);
+                        var allowIMEntryItems = imAccount.Capabilities.HasFlag(IMAccountCapabilities.OpenChat);
                         var tag = new ContactIMTag(imAccount, suitableContact);
 
                         var item = CreateLocalizedMenuItem(() => string.Format(Resources.UI.Controls_base.SendChatMessage, RenriVel.IM.Common.IMTypeToString(im.IMType)));
@@ -185,7 +185,7 @@ namespace RenriVel.UI.Controls.Contact
                         item = CreateLocalizedMenuItem(() => Resources.UI.Controls_base.ShowUserProfile);
                         item.Tag = tag;
                         item.Click += menuItem_ShowProfile_Click;
-                        item.Enabled = imAccount != null && imAccount.Capabilities.HasFlag(IMAccountCapabilities.Profile);
+                        item.Enabled = imAccount != null && imAccount.Capabilities.HasFlag(IMAccountCapabilities.ProfileInfo);
 
                         items.Insert(position, item);
                         position++;
@@ -248,7 +248,7 @@ namespace RenriVel.UI.Controls.Contact
                         // Accounts that report the ChatHistory capability get no Delete Chat
                         // History item here, so reaching the delete item requires the flag to be
                         // absent.
-                        if(imAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatHistory))
+                        if(imAccount.Capabilities.HasFlag(IMAccountCapabilities.MessageArchive))
                         {
                             break;
                         }
@@ -315,7 +315,7 @@ namespace RenriVel.UI.Controls.Contact
                     item = CreateLocalizedMenuItem(() => Resources.UI.Controls_base.ShowUserProfile);
                     item.Tag = tag;
                     item.Click += menuItem_ShowProfile_Click;
-                    item.Enabled = imAccount != null && imAccount.Capabilities.HasFlag(IMAccountCapabilities.Profile);
+                    item.Enabled = imAccount != null && imAccount.Capabilities.HasFlag(IMAccountCapabilities.ProfileInfo);
 
                     parentMenuItem.DropDownItems.Add(item);
 
