@@ -481,7 +481,10 @@ namespace RenriVel.IM
             Active,
             Canceled,
             Completed,
-            Declined
+            Declined,
+            // The transfer ended on an error, or its connection could not be made.
+            Error,
+            CouldNotConnect
         }
 
         #endregion

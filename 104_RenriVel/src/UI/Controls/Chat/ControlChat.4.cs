@@ -273,10 +273,10 @@ namespace RenriVel.UI.Controls.Chat {
 				isFirstMessage = false;
 			
 			var imageFileTransfer = IconReader.GetFileIcon(transfer.FileName, IconReader.IconSize.Small, false);
-			// Cancel is visible only while the transfer is Preparing or Trasfering. Open is
+			// Cancel is visible only while the transfer is Starting or Active. Open is
 			// visible only for a completed incoming transfer, and every other state gets the
 			// hidden class.
-			string showCancel = transfer.State == IMFileTransfer.FileTransferState.Preparing || transfer.State == IMFileTransfer.FileTransferState.Trasfering ? "class=\"filetransfer-command\"" : "class=\"hidden\"";
+			string showCancel = transfer.State == IMFileTransfer.FileTransferState.Starting || transfer.State == IMFileTransfer.FileTransferState.Active ? "class=\"filetransfer-command\"" : "class=\"hidden\"";
 			string showOpen = transfer.State == IMFileTransfer.FileTransferState.Completed && transfer.Direction == FileTransferDirection.Incoming ? string.Empty : "class=\"hidden\"";
 
 			var transferHtml = new StringBuilder(16);
@@ -471,11 +471,11 @@ namespace RenriVel.UI.Controls.Chat {
 		private string GetTransferStatusText(IMFileTransfer fileTransfer) {
 			string status = string.Empty;
 			switch (fileTransfer.State) {
-				case IMFileTransfer.FileTransferState.Trasfering: {
+				case IMFileTransfer.FileTransferState.Active: {
 					status = string.Format(Resources.UI.Controls_base.PercentCompleted, (fileTransfer.PercentCompleted));
 					break;
 				}
-				case IMFileTransfer.FileTransferState.Preparing: {
+				case IMFileTransfer.FileTransferState.Starting: {
 					status = Resources.UI.Controls_base.Preparing;
 					break;
 				}
@@ -487,7 +487,7 @@ namespace RenriVel.UI.Controls.Chat {
 					status = Resources.UI.Controls_base.TransferCompleted;
 					break;
 				}
-				case IMFileTransfer.FileTransferState.Rejected: {
+				case IMFileTransfer.FileTransferState.Declined: {
 					status = Resources.UI.Controls_base.TransferDeclined;
 					break;
 				}
