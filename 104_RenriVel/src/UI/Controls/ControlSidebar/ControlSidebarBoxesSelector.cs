@@ -152,7 +152,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 		private void directionChanged()
 		{
-			ItemsAlignment = Direction == ToolStripDirection.Horizontal ? ToolStripAlignment.Middle : ToolStripAlignment.Far;
+			ItemsAlignment = Direction == ToolStripDirection.Horizontal ? ToolStripAlignment.Center : ToolStripAlignment.RightOrBottom;
 			// Reordering by drag is allowed only in the horizontal layout.
 			AllowItemsReorder = Direction == ToolStripDirection.Horizontal;
 		}
@@ -195,7 +195,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		private int GetVisibleInsertIndex(SidebarBoxInfo info)
 		{
 			int index = 0;
-			foreach(var boxInfo in boxesInfo)
+			foreach(SidebarBoxInfo boxInfo in boxesInfo)
 			{
 				if (boxInfo == info)
 					break;

@@ -257,8 +257,8 @@ namespace RenriVel.UI.Controls.ControlSidebar.ControlSidebarWithAdditionalInfo
         void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ControlSidebarWithAdditionalInfo));
-            this.controlSidebarAdditionalInfoSelector2 = new RenriVel.UI.Controls.ControlSidebar.ControlSidebarAdditionalInfoSelector();
-            this.controlSidebarAdditionalInfoSelector1 = new RenriVel.UI.Controls.ControlSidebar.ControlSidebarAdditionalInfoSelector();
+            this.controlSidebarAdditionalInfoSelector2 = new RenriVel.UI.Controls.ControlSidebar.ControlSidebarWithAdditionalInfo.ControlSidebarAdditionalInfoSelector();
+            this.controlSidebarAdditionalInfoSelector1 = new RenriVel.UI.Controls.ControlSidebar.ControlSidebarWithAdditionalInfo.ControlSidebarAdditionalInfoSelector();
             this.SuspendLayout();
             // 
             // controlSidebarAdditionalInfoSelector2
