@@ -59,7 +59,7 @@ namespace RenriVel.UI.Categories
             this.Type = UICategoryType.Regular;
         }
 
-        public UICategory(RenriVel.Categories.ICategory category, CheckState checkState, CategorySource? source = null)
+        public UICategory(RenriVel.Categories.ICategory category, CheckState checkState, CategorySource? source)
         {
             this.Type = UICategoryType.Regular;
             this.Category = category;
