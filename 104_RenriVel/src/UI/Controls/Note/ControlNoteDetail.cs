@@ -225,7 +225,7 @@ namespace RenriVel.UI.Controls.Note
             if (Program.Settings.NoteAutoSave && !timerAutoSave.Enabled)
             {
                 // The setting is in minutes; for example 5 gives 5 * 60000 = 300000 ms.
-                timerAutoSave.Interval = Program.Settings.GetNoteAutoSaveInterval() * (60 * 1000);
+                timerAutoSave.Interval = Program.Settings.GetNoteAutoSaveInterval(3) * (60 * 1000);
                 timerAutoSave.Start();
             }
         }

@@ -106,14 +106,14 @@ namespace RenriVel.UI.Controls.Note
 		public void SetToolstripButtonsVisibility(bool supportsAttachments, bool supportsPrivacyClass)
 		{
 			this.stripButton_Attachment.Visibility
-				= supportsAttachments ? ToolStripItemVisibility.Always : ToolStripItemVisibility.None;
+				= supportsAttachments ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
 
 			this.stripButton_PrivacyClass.Visibility
-				= supportsPrivacyClass ? ToolStripItemVisibility.Always : ToolStripItemVisibility.None;
+				= supportsPrivacyClass ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
 
 			this.strip_Separator.Visibility =
 				(supportsAttachments || supportsPrivacyClass ?
-				 ToolStripItemVisibility.Always : ToolStripItemVisibility.None);
+				 ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide);
 
 			// Unsubscribing first keeps at most one handler attached, since the constructor
 			// already subscribed. Calling this method several times never stacks duplicate dialog

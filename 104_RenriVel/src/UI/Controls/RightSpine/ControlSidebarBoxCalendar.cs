@@ -189,7 +189,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			addNewEvent.CheckedForeColor = addNewEvent.ForeColor;
 			addNewEvent.PressedForeColor = addNewEvent.ForeColor;
 			addNewEvent.HoverForeColor = addNewEvent.ForeColor;
-			addNewEvent.ImageInvertBehavior = ImageInvertBehavior.Disabled | ImageInvertBehavior.Hover | ImageInvertBehavior.Pressed;
+			addNewEvent.ImageInvertBehavior = ImageInvertBehavior.InvertIfDisabled | ImageInvertBehavior.InvertOnMouseOver | ImageInvertBehavior.InvertIfPressed;
 		}
 
 		private void SetFont()
