@@ -255,7 +255,7 @@ namespace RenriVel.UI.Controls.LeftSpine
 
             // The new window shows the box's DisplayItemType; the file sync box keeps the Initial
             // value.
-            var newForm = formMain.CreateNew(info.DisplayItemType, null);
+            var newForm = formMain.CreateNew(info.DisplayItemType, (RenriVel.Storage.Application.Folder)null);
             ((Control)newForm).Show();
         }
 
@@ -383,14 +383,14 @@ namespace RenriVel.UI.Controls.LeftSpine
             // 
             this.sidebarBoxInfoIndexedAttachments.DisplayItemType = RenriVel.UI.Forms.formMain.DisplayItemType.IndexedAttachment;
             this.sidebarBoxInfoIndexedAttachments.Name = "sidebarBoxInfoIndexedAttachments";
-            this.sidebarBoxInfoIndexedAttachments.SidebarBoxType = typeof(RenriVel.UI.Controls.ControlSidebar.ControlSidebarBoxIndexedAttachmentFolders);
+            this.sidebarBoxInfoIndexedAttachments.SidebarBoxType = typeof(RenriVel.UI.Controls.LeftSpine.ControlSidebarBoxIndexedAttachmentFolders);
             resources.ApplyResources(this.sidebarBoxInfoIndexedAttachments, "sidebarBoxInfoIndexedAttachments");
             // 
             // sidebarBoxInfoNotes
             // 
             this.sidebarBoxInfoNotes.DisplayItemType = RenriVel.UI.Forms.formMain.DisplayItemType.Note;
             this.sidebarBoxInfoNotes.Name = "sidebarBoxInfoNotes";
-            this.sidebarBoxInfoNotes.SidebarBoxType = typeof(RenriVel.UI.Controls.ControlSidebar.ControlSidebarBoxNoteFolders);
+            this.sidebarBoxInfoNotes.SidebarBoxType = typeof(RenriVel.UI.Controls.LeftSpine.ControlSidebarBoxNoteFolders);
             resources.ApplyResources(this.sidebarBoxInfoNotes, "sidebarBoxInfoNotes");
             // 
             // sidebarBoxInfoWidgets
@@ -412,7 +412,7 @@ namespace RenriVel.UI.Controls.LeftSpine
             // 
             this.sidebarBoxInfoChat.DisplayItemType = RenriVel.UI.Forms.formMain.DisplayItemType.Chat;
             this.sidebarBoxInfoChat.Name = "sidebarBoxInfoChat";
-            this.sidebarBoxInfoChat.SidebarBoxType = typeof(RenriVel.UI.Controls.ControlSidebar.ControlSidebarBoxChat);
+            this.sidebarBoxInfoChat.SidebarBoxType = typeof(RenriVel.UI.Controls.LeftSpine.ControlSidebarBoxChat);
             resources.ApplyResources(this.sidebarBoxInfoChat, "sidebarBoxInfoChat");
             // 
             // contextMenu_SidebarItems
