@@ -355,7 +355,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 			}
 		}
 
-		var composeUI = formSendMail.CreateNew(null, UIUtils.PickMailComposeAccount(account), null);
+		var composeUI = formSendMail.CreateNew((string)null, UIUtils.PickMailComposeAccount(account), null);
 		var dataObject = GetDataObject(items);
 		composeUI.PasteFromDataObject(new DataObject(dataObject));
 
@@ -536,7 +536,7 @@ public class ControlIndexedAttachmentCards : ControlIndexedAttachmentCardsNonGen
 	{
 		// Only MIME part attachments that pass the same test as the menu visibility are
 		// downloaded.
-		var attachments = ActiveItems.Where(i => i.Attachment != null && i.ParentItemType == ItemType.Mail && i.Flags.HasFlag(IndexedAttachmentFlags.HasAttachment)).Select(i => i.Attachment).OfType<Mail.MimePartAttachment>();
+		var attachments = ActiveItems.Where(i => i.Attachment != null && i.ParentItemType == ItemType.Mail && i.Flags.HasFlag(IndexedAttachmentFlags.HasAttachment)).Select(i => i.Attachment).OfType<RenriVel.Mail.MimePartAttachment>();
 		Attachments.CommonOperations.DownloadAttachments(FindForm(), attachments);
 	}
 
