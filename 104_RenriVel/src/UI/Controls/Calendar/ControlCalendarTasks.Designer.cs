@@ -1043,7 +1043,7 @@ public partial class ControlCalendarTasks
 		else if (e.Action == NotifyCollectionChangedAction.Remove)
 		{
 			if (e.OldItems != null)
-				RemoveItems(e.OldItems);
+				RemoveItems(e.OldItems.ToList());
 		}
 
 		UpdateTasksAndRowCount();
@@ -1059,7 +1059,7 @@ public partial class ControlCalendarTasks
 
 		void ActionAddItems()
 		{
-			AddItems(e.NewItems);
+			AddItems(e.NewItems.ToList());
 			if (newTaskWaitingToBeSelected != null &&
 				tasksToDaysIndex.TryGetValue(newTaskWaitingToBeSelected, out var inDayIndex))
 			{
@@ -1833,7 +1833,7 @@ public partial class ControlCalendarTasks
 		var folder = FolderNew ?? UIUtils.GetDefaultFolderTask();
 		if (folder == null)
 		{
-			folder = accountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Task, true)!;
+			folder = accountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultTasks, true)!;
 		}
 		return folder;
 	}
