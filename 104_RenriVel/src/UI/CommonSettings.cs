@@ -224,5 +224,39 @@ namespace RenriVel.UI
 			get => new DateTime(Settings.LastArchivingCompleted, DateTimeKind.Utc);
 			set => Settings.LastArchivingCompleted = value.ToUniversalTime().Ticks;
 		}
+
+		/// <summary>
+		/// One further time zone the calendar's hours panel shows beside the primary one: its system
+		/// id, the label to show and whether it is switched on.
+		/// </summary>
+		public sealed class CalendarOtherTimeZone
+		{
+			public string Id { get; set; }
+
+			public string Label { get; set; }
+
+			public bool Enabled { get; set; } = true;
+		}
+
+		/// <summary>
+		/// The further time zones stored as JSON in <see cref="RenriVel.Settings.Settings.CalendarOtherTimeZonesJson"/>;
+		/// an empty or unreadable value gives none.
+		/// </summary>
+		public static System.Collections.Generic.List<CalendarOtherTimeZone> LoadCalendarOtherTimeZones(global::RenriVel.Settings.Settings settings)
+		{
+			string json = settings.CalendarOtherTimeZonesJson;
+			if (string.IsNullOrWhiteSpace(json))
+				return new System.Collections.Generic.List<CalendarOtherTimeZone>();
+
+			try
+			{
+				return System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.List<CalendarOtherTimeZone>>(json,
+					new System.Text.Json.JsonSerializerOptions { PropertyNameCaseInsensitive = true }) ?? new System.Collections.Generic.List<CalendarOtherTimeZone>();
+			}
+			catch (System.Text.Json.JsonException)
+			{
+				return new System.Collections.Generic.List<CalendarOtherTimeZone>();
+			}
+		}
 	}
 }
