@@ -948,6 +948,16 @@ namespace RenriVel.Utils
             return DateTimeUtils.CurrentDateTimeFormat.CalendarWeekRule;
         }
 
+        /// <summary>
+        /// The first day (at midnight) of the week holding <paramref name="date"/>, weeks starting
+        /// on <paramref name="firstDayOfWeek"/>.
+        /// </summary>
+        public static DateTime GetWeekStart(DateTime date, DayOfWeek firstDayOfWeek)
+        {
+            int offset = ((int)date.DayOfWeek - (int)firstDayOfWeek + 7) % 7;
+            return date.Date.AddDays(-offset);
+        }
+
         public static int GetMonthRowCount(DateTime monthStart, DayOfWeek firstDayOfWeek)
         {
             DateTime monthCalStart = monthStart;
