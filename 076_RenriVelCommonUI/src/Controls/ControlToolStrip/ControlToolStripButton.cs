@@ -138,6 +138,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 
 		public Color CheckedForeColor { get; set; }
 
+		public Color DisabledForeColor { get; set; }
+
 		public Color CheckedBackColor { get; set; }
 
 		public Color BorderColor { get; set; }
@@ -511,7 +513,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				: over ? (HoverBackColor.IsEmpty ? colors?.ButtonHoverBackColor ?? SystemColors.ControlLight : HoverBackColor)
 				: isHighlighted ? SystemColors.Highlight
 				: colors?.ButtonBackColor ?? Color.Empty;
-			Color fore = !Enabled ? colors?.ButtonDisabledTextColor ?? SystemColors.GrayText
+			Color fore = !Enabled ? (DisabledForeColor.IsEmpty ? colors?.ButtonDisabledTextColor ?? SystemColors.GrayText : DisabledForeColor)
 				: down ? (PressedForeColor.IsEmpty ? colors?.ButtonPressedTextColor ?? ForeColor : PressedForeColor)
 				: isChecked ? (CheckedForeColor.IsEmpty ? colors?.ButtonCheckedTextColor ?? ForeColor : CheckedForeColor)
 				: over ? (HoverForeColor.IsEmpty ? colors?.ButtonHoverTextColor ?? ForeColor : HoverForeColor)
