@@ -44,6 +44,15 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// Gives <paramref name="control"/> the DPI its parent shows at (for a control added in code).
+        /// </summary>
+        public static void SetDpiByParent(Control control)
+        {
+            if (control.Parent != null)
+                ChangeDeviceDpi(control, control.Parent.GetDeviceDpi());
+        }
+
+        /// <summary>
         /// Gives the control <paramref name="font"/> when it has another one. The fonts come from
         /// FontCache and are shared, so the former one is not disposed.
         /// </summary>
@@ -143,6 +152,14 @@ namespace RenriVel.Common.UI
         public static Rectangle Inset(Rectangle rect, int left, int top, int right, int bottom)
         {
             return new Rectangle(rect.X + left, rect.Y + top, rect.Width - left - right, rect.Height - top - bottom);
+        }
+
+        /// <summary>
+        /// The rectangle made smaller on each side by <paramref name="padding"/>.
+        /// </summary>
+        public static Rectangle Inset(this Rectangle rect, Padding padding)
+        {
+            return Inset(rect, padding.Left, padding.Top, padding.Right, padding.Bottom);
         }
 
         public static Rectangle Move(Rectangle rect, int dx, int dy)
@@ -320,6 +337,18 @@ namespace RenriVel.Common.UI
             {
                 controls.Remove(control);
                 control.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Removes from the menu items the ones <paramref name="predicate"/> picks, and disposes them.
+        /// </summary>
+        public static void RemoveAndDisposeWhere(this ToolStripItemCollection items, Func<ToolStripItem, bool> predicate)
+        {
+            foreach (ToolStripItem item in items.Cast<ToolStripItem>().Where(predicate).ToList())
+            {
+                items.Remove(item);
+                item.Dispose();
             }
         }
 

@@ -1043,7 +1043,7 @@ public partial class ControlCalendarTasks
 		else if (e.Action == NotifyCollectionChangedAction.Remove)
 		{
 			if (e.OldItems != null)
-				RemoveItems(e.OldItems);
+				RemoveItems(e.OldItems.ToList());
 		}
 
 		UpdateTasksAndRowCount();
@@ -1059,7 +1059,7 @@ public partial class ControlCalendarTasks
 
 		void ActionAddItems()
 		{
-			AddItems(e.NewItems);
+			AddItems(e.NewItems.ToList());
 			if (newTaskWaitingToBeSelected != null &&
 				tasksToDaysIndex.TryGetValue(newTaskWaitingToBeSelected, out var inDayIndex))
 			{
@@ -1833,7 +1833,7 @@ public partial class ControlCalendarTasks
 		var folder = FolderNew ?? UIUtils.GetDefaultFolderTask();
 		if (folder == null)
 		{
-			folder = accountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.Task, true)!;
+			folder = accountManager.FallbackMailAccount.GetSpecialFolder(SpecialFolderType.DefaultTasks, true)!;
 		}
 		return folder;
 	}
@@ -1948,7 +1948,7 @@ public partial class ControlCalendarTasks
 		menuItem_Context_Tag.RefreshState();
 		if (selectedTask != null)
 		{
-			if (selectedTask.Status == ScheduleStatus.Complete)
+			if (selectedTask.Status == ScheduleStatus.Completed)
 			{
 				menuItem_Context_Due.Visible = false;
 			}
@@ -2041,7 +2041,7 @@ public partial class ControlCalendarTasks
 	{
 		if (selectedTask != null)
 		{
-			selectedTask.UserStatus = ScheduleStatus.Complete;
+			selectedTask.UserStatus = ScheduleStatus.Completed;
 		}
 	}
 
@@ -2057,7 +2057,7 @@ public partial class ControlCalendarTasks
 	{
 		if (selectedTask != null)
 		{
-			selectedTask.UserStatus = ScheduleStatus.Waiting;
+			selectedTask.UserStatus = ScheduleStatus.WaitingOnOthers;
 		}
 	}
 
@@ -2396,7 +2396,7 @@ public partial class ControlCalendarTasks
 			return true;
 		}
 
-		CategoryItem? toAssign = Program.CategoryManager.GetCategory(eventArgs.KeyData);
+		CategoryItem? toAssign = Program.CategoryManager.GetCategory((int)eventArgs.KeyData);
 		if (toAssign != null)
 		{
 			IEnumerable<ICategorizableItem> items = SelectedCategoriesItems;

@@ -183,8 +183,8 @@ namespace RenriVel.UI.Controls.Chat
       this.chatProperties = properties;
       this.historyProvider = historyProvider;
 
-      bool hasHashChannels = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatHashChannels);
-      bool hasMentions = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatHasMentions);
+      bool hasHashChannels = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChannelMentions);
+      bool hasMentions = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.UserMentions);
       this.textMessage.WebBrowser.AtMentionsEnabled = hasMentions;
       this.textMessage.WebBrowser.HashChannelsEnabled = hasHashChannels;
 
@@ -230,7 +230,7 @@ namespace RenriVel.UI.Controls.Chat
       Volatile.Write(ref isAccountConnected, IsAccountConnected(properties.IMAccount) ? 1 : 0);
 
       bool sendAttachmentsAllowed = this.SupportsAttachments;
-      bool emojisAllowed = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatHashChannels) || properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChatHasMentions);
+      bool emojisAllowed = properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ChannelMentions) || properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.UserMentions);
       this.controlAttachments.Enabled = this.stripButton_Attachment.Enabled = true;
       // The separator is hidden for plain-text accounts because the formatting bar is not used
       // there.
@@ -340,6 +340,19 @@ namespace RenriVel.UI.Controls.Chat
         }
       }
     }
+
+    /// <summary>
+    /// Runs <paramref name="method"/> on this control's UI thread (directly when already there);
+    /// nothing runs once the control is gone.
+    /// </summary>
+    private void SafeInvokeLocal(Action method) => this.SafeInvoke(method);
+
+    private T SafeInvokeLocal<T>(Func<T> method) => this.SafeInvoke(method);
+
+    /// <summary>
+    /// Queues <paramref name="method"/> on this control's UI thread.
+    /// </summary>
+    private void SafeBeginInvokeLocal(Action method) => this.SafeBeginInvoke(method);
 
     public void CloseChat(bool hideMessageComposer, bool cleanHtml, bool saveDraft, IMessageHistoryProvider? newHistoryProvider = null)
     {

@@ -328,7 +328,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
 			ContactIM primaryIM = contactItem.PrimaryIM;
 			// A pending invitation shows the invite prompt instead of loading history. The
 			// creator's id is replaced by the contact's display name when it is known.
-			if (primaryIM != null && primaryIM.Flags.HasFlag(ContactChatFlags.Invitation))
+			if (primaryIM != null && primaryIM.Flags.HasFlag(ContactChatFlags.IsInvited))
 			{
 				string str = primaryIM.Creator;
 				if (str != null)
@@ -344,7 +344,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
 			}
 		}
 		EnableHtmlElement(loadingClass);
-		if (properties.IMAccount.GetOnlineState(out OfflineReason _) && properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ReadHistory) && ContactIM != null)
+		if (properties.IMAccount.GetOnlineState(out OfflineReason _) && properties.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.MessageArchive) && ContactIM != null)
 		{
 			// Local history is cleared when the server can supply it, so the page is built from
 			// server data.

@@ -186,7 +186,7 @@ namespace RenriVel.UI.Controls.Contact
                 return;
             }
 
-            if (global::RenriVel.UI.Contacts.BaseCommonOperations.IsRelevantContactChange(e.PropertyNames))
+            if (global::RenriVel.UI.Contacts.BaseCommonOperations.IsRelevantContactChange(e.PropertyNames.ToList()))
             {
                 Marshalling.SafeBeginInvokeNoCheck(this, () =>
                 {
@@ -720,7 +720,7 @@ namespace RenriVel.UI.Controls.Contact
                         // The age is shown only when the date has a year and is at least one year
                         // ago. Yearless dates show only the day and month.
                         if (YearlessDateUtils.HasYear(contact.Birthday) &&
-                            DateTimeUtils.Age(contact.Birthday) is { } age && age > 0)
+                            RenriVel.Utils.DateTimeUtils.Age(contact.Birthday) is { } age && age > 0)
                         {
                             addContactInfo("Birthday",
                                 string.Format(RenriVel.Resources.UI.Controls_base.ContactBirthdayAge,
@@ -737,7 +737,7 @@ namespace RenriVel.UI.Controls.Contact
                         // The number of years is shown only from the second year on. A first
                         // anniversary shows just the date.
                         if (YearlessDateUtils.HasYear(contact.Anniversary) &&
-                            DateTimeUtils.Age(contact.Anniversary) is { } years && years > 1)
+                            RenriVel.Utils.DateTimeUtils.Age(contact.Anniversary) is { } years && years > 1)
                         {
                             addContactInfo("Anniversary",
                                 string.Format(RenriVel.Resources.UI.Controls_base.ContactAnniversaryYears,
@@ -1254,7 +1254,7 @@ namespace RenriVel.UI.Controls.Contact
             // In a read-only folder only the copy item stays visible, since copying does not
             // change the contact.
             bool readOnly = contact?.Folder.IsReadOnly == true;
-            foreach (ToolStripItem item in contextMenu_Avatar.Items)
+            foreach (System.Windows.Forms.ToolStripItem item in contextMenu_Avatar.Items)
             {
                 if (item == menuItem_Avatar_Copy)
                     continue; // Vždycky povoleno
@@ -1764,7 +1764,7 @@ namespace RenriVel.UI.Controls.Contact
             // stripButton_CommunicationHistory
             // 
             resources.ApplyResources(stripButton_CommunicationHistory, "stripButton_CommunicationHistory");
-            stripButton_CommunicationHistory.DropDownItems.AddRange(new ToolStripItem[] { menuItem_CommunicationHistory_ShowIncoming, menuItem_CommunicationHistory_ShowOutgoing, separator_CommunicationHistory, menuItem_CommunicationHistory_ShowEmails, menuItem_CommunicationHistory_ShowIM });
+            stripButton_CommunicationHistory.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_CommunicationHistory_ShowIncoming, menuItem_CommunicationHistory_ShowOutgoing, separator_CommunicationHistory, menuItem_CommunicationHistory_ShowEmails, menuItem_CommunicationHistory_ShowIM });
             stripButton_CommunicationHistory.DropDownSplit = false;
             stripButton_CommunicationHistory.Name = "stripButton_CommunicationHistory";
             stripButton_CommunicationHistory.Style = ButtonDisplayStyle.Image;
@@ -1838,7 +1838,7 @@ namespace RenriVel.UI.Controls.Contact
             // stripButton_AttachmentHistory
             // 
             resources.ApplyResources(stripButton_AttachmentHistory, "stripButton_AttachmentHistory");
-            stripButton_AttachmentHistory.DropDownItems.AddRange(new ToolStripItem[] { menuItem_AttachmentHistory_ShowIncoming, menuItem_AttachmentHistory_ShowOutgoing, separator_AttachmentHistory, menuItem_AttachmentHistory_ShowOnlyMyConversations, menuItem_AttachmentHistory_ShowWholeDomain });
+            stripButton_AttachmentHistory.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_AttachmentHistory_ShowIncoming, menuItem_AttachmentHistory_ShowOutgoing, separator_AttachmentHistory, menuItem_AttachmentHistory_ShowOnlyMyConversations, menuItem_AttachmentHistory_ShowWholeDomain });
             stripButton_AttachmentHistory.DropDownSplit = false;
             stripButton_AttachmentHistory.Name = "stripButton_AttachmentHistory";
             stripButton_AttachmentHistory.Style = ButtonDisplayStyle.Image;
@@ -1917,7 +1917,7 @@ namespace RenriVel.UI.Controls.Contact
             // 
             // contextMenu_Avatar
             // 
-            contextMenu_Avatar.Items.AddRange(new ToolStripItem[] { menuItem_Avatar_ChangePicture, menuItem_Avatar_RemovePicture, menuItem_Avatar_Separator1, menuItem_Avatar_Copy });
+            contextMenu_Avatar.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { menuItem_Avatar_ChangePicture, menuItem_Avatar_RemovePicture, menuItem_Avatar_Separator1, menuItem_Avatar_Copy });
             contextMenu_Avatar.Name = "contextMenu_Avatar";
             resources.ApplyResources(contextMenu_Avatar, "contextMenu_Avatar");
             contextMenu_Avatar.Opening += contextMenu_Avatar_Opening;
@@ -1950,7 +1950,7 @@ namespace RenriVel.UI.Controls.Contact
             textBox_Name.AllowRoundedCorners = false;
             textBox_Name.AllowThemeColors = false;
             resources.ApplyResources(textBox_Name, "textBox_Name");
-            textBox_Name.BorderStyle = BorderStyle.None;
+            textBox_Name.BorderStyle = System.Windows.Forms.BorderStyle.None;
             textBox_Name.Name = "textBox_Name";
             textBox_Name.KeyDown += textBox_Name_KeyDown;
             textBox_Name.Leave += textBox_Name_Leave;

@@ -34,6 +34,7 @@ using CommonOperations = RenriVel.UI.Notes.CommonOperations;
 using CategoryOperations = RenriVel.UI.Categories.CommonOperations;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using GroupInterval = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupInterval;
+using NoteSort = RenriVel.Storage.Note.Query.NoteSort;
 
 #nullable enable
 
@@ -1453,7 +1454,7 @@ namespace RenriVel.UI.Controls.Note
                         column.SetBindingImage<NoteItem>(item => item.HasAttachments, MultiResImageResources.Attachment.GetSuitableImageForSizeRecolored(null, scale, Color.Black, theme.MainFormGridImageTintColor).EnsureNotNull());
                         break;
                     case ColumnNameAccount:
-                        column.Image = MultiResImageResources.UserOutline.GetSuitableImageForSizeRecolored(null, scale, Color.Black, theme.MainFormGridHeaderImageTintColor.ReplaceWhenTransparent(GridImageHeaderFallbackColor));
+                        column.Image = MultiResImageResources.UserOutline.GetSuitableImageForSizeRecolored(null, scale, Color.Black, CommonPaintUtils.ReplaceWhenTransparent(theme.MainFormGridHeaderImageTintColor, GridImageHeaderFallbackColor));
                         break;
                 }
             }
