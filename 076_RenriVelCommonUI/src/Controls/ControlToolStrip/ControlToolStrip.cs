@@ -187,6 +187,16 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		/// The items in their shown order: by group (in <see cref="ItemGroups"/> order; items of no listed
 		/// group last), then in the order of <see cref="Items"/>.
 		/// </summary>
+		/// <summary>
+		/// The items in their shown order (see <see cref="OrderedItems"/>).
+		/// </summary>
+		public List<ToolStripItem> GetGroupedItems() => OrderedItems();
+
+		/// <summary>
+		/// Whether the button is this strip's own "more" button.
+		/// </summary>
+		public bool IsMoreButton(ControlToolStripButton? button) => button != null && button == moreButton;
+
 		private List<ToolStripItem> OrderedItems()
 		{
 			if (ItemGroups.Count == 0)

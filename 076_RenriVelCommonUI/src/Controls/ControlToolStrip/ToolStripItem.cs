@@ -65,6 +65,11 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		public string? GroupKey { get; set; }
 
 		/// <summary>
+		/// The name shown for the item in lists (customize menus); empty to use <see cref="Control.Text"/>.
+		/// </summary>
+		public string? DisplayText { get; set; }
+
+		/// <summary>
 		/// The key of the items shown as one block: neighbours in the strip with the same key stand
 		/// without the items margin between them.
 		/// </summary>

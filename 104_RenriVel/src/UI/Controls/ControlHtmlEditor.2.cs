@@ -88,7 +88,7 @@ namespace RenriVel.UI.Controls
 
             menuItem_AddButton.DropDownItems.Clear();
             foreach (ControlToolStripItem item in Toolbar.GetGroupedItems().Where(item =>
-                item.Position == ToolStripItemPosition.Hidden && item.Visibility == ToolStripItemVisibility.Show))
+                item.Position == ToolStripItemPosition.ShowNowhere && item.Visibility == ToolStripItemVisibility.Show))
             {
                 // Items in the "customize" group are never offered for re-adding.
                 if (item.GroupKey != "customize")
@@ -168,7 +168,7 @@ namespace RenriVel.UI.Controls
                     // With no drop target, the item goes next to the last visible separator of its
                     // own group, so grouped buttons stay together.
                     ControlToolStripItem ti = Toolbar.Items.LastOrDefault(
-                        i => i is ControlToolStripSeparator && i.GroupKey == item.GroupKey && i.Position == ToolStripItemPosition.Visible);
+                        i => i is ControlToolStripSeparator && i.GroupKey == item.GroupKey && i.Position == ToolStripItemPosition.ShowInToolStrip);
 
                     if (ti != null)
                     {
@@ -199,7 +199,7 @@ namespace RenriVel.UI.Controls
 
                 // The position is set after the move, and the hidden menu in the context menu is
                 // built from this value.
-                item.Position = ToolStripItemPosition.Visible;
+                item.Position = ToolStripItemPosition.ShowInToolStrip;
 
                 Toolbar.ResumeLayout();
                 Toolbar.PerformLayout();
@@ -212,7 +212,7 @@ namespace RenriVel.UI.Controls
         {
             if (contextMenu_ToolStripCustomize.Tag is ControlToolStripItem item)
             {
-                item.Position = ToolStripItemPosition.Hidden;
+                item.Position = ToolStripItemPosition.ShowNowhere;
                 ToolBarChanged?.Invoke(this, e);
             }
         }
@@ -363,12 +363,12 @@ namespace RenriVel.UI.Controls
 
         private void NextMisspelledToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SpellChecker.MarkNextMisspelling();
+            SpellChecker.FindNextMisspelled(false);
         }
 
         private void MarkAllMisspelledToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SpellChecker.MarkAllMisspellings();
+            SpellChecker.Recheck();
         }
 
         /// <summary>
@@ -487,7 +487,7 @@ namespace RenriVel.UI.Controls
             try
             {
                 // Update spell check language
-                CultureInfo cultureInfo = new CultureInfo(spellCheckerHandler.SpellCheckerSettings.ActiveSetting.FilePair.CultureString);
+                CultureInfo cultureInfo = new CultureInfo(spellCheckerHandler.SpellCheckerSettings.ActiveSetting.File.CultureString);
                 string langCode = cultureInfo.TwoLetterISOLanguageName;
                 // sr-Latn culture names are mapped to "en" as the browser's spell check language.
                 if (cultureInfo.Name.StartsWith("sr-Latn"))

@@ -50,7 +50,7 @@ partial class ControlHtmlEditor {
         stripButton_RightToLeft = new Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
         stripButton_InsertLink = new Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
         stripButton_InsertImage = new Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
-        stripButton_InsertTable = new Common.UI.Controls.ToolStripButtons.ControlToolStripButtonTableDesigner();
+        stripButton_InsertTable = new ToolStripControls.ControlToolStripButtonTableDesigner();
         stripButton_InsertSymbol = new Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
         stripButton_InsertVariable = new Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
         stripButton_InsertPlaceholder = new Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
@@ -1584,10 +1584,10 @@ partial class ControlHtmlEditor {
         // toolStrip_buttons
         // 
         resources.ApplyResources(toolStrip_buttons, "toolStrip_buttons");
-        toolStrip_buttons.ItemsAlignment = Common.UI.Controls.ControlToolStrip.ToolStripAlignment.Right;
-        toolStrip_buttons.MoreButtonKind = Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.ShowAlways;
+        toolStrip_buttons.ItemsAlignment = Common.UI.Controls.ControlToolStrip.ToolStripAlignment.RightOrBottom;
+        toolStrip_buttons.MoreButtonKind = Common.UI.Controls.ControlToolStrip.MoreButtonVisibility.AlwaysShow;
         toolStrip_buttons.Name = "toolStrip_buttons";
-        toolStrip_buttons.VerticalItemsAlignment = Common.UI.Controls.ControlToolStrip.ToolStripVerticalAlignment.Top;
+        toolStrip_buttons.VerticalItemsAlignment = Common.UI.Controls.ControlToolStrip.ToolStripVerticalAlignment.TopOrLeft;
         toolStrip_buttons.Paint += toolStrip_buttons_Paint;
         // 
         // toolStrip_TableEdit

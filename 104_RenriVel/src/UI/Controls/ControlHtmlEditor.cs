@@ -608,7 +608,7 @@ namespace RenriVel.UI.Controls
 					stripButton_AddMention.Visibility = ToolStripItemVisibility.Hidden;
 					// Disabling mentions sets Position to Hidden as well as Visibility, so the
 					// button also leaves its position on the strip.
-					stripButton_AddMention.Position = ToolStripItemPosition.Hidden;
+					stripButton_AddMention.Position = ToolStripItemPosition.ShowNowhere;
 				}
 			}
 		}
