@@ -17,6 +17,13 @@ namespace RenriVel.UI.Mail
             formSource.CreateMailSourceView(mail)?.Show();
         }
 
+        /// <summary>Shows the mail's properties (subject, sender, dates, folder, account) in a dialog.</summary>
+        public static void ShowProperties(IWin32Window owner, IMail mail)
+        {
+            using var fp = new FormItemProperties(mail);
+            fp.ShowDialog(owner);
+        }
+
         /// <summary>Opens a window with the mail's headers (none when they could not be read).</summary>
         public static void ShowHeader(IMail mail)
         {

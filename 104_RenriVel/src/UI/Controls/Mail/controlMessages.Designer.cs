@@ -1261,7 +1261,7 @@ partial class controlMessages
 		// menuItem_Filter_Tag
 		// 
 		menuItem_Filter_Tag.Name = "menuItem_Filter_Tag";
-		menuItem_Filter_Tag.ParentItemType = Storage.Application.ItemType.Unknown;
+		menuItem_Filter_Tag.ParentItemType = Storage.Application.ItemType.None;
 		menuItem_Filter_Tag.ShowCategoryTreeOnFirstUse = false;
 		resources.ApplyResources(menuItem_Filter_Tag, "menuItem_Filter_Tag");
 		menuItem_Filter_Tag.CategoryNamesChanged += menuItem_Filter_TagOption_CategoriesChanged;
