@@ -857,6 +857,37 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         
         protected TextPosition selStart;
         protected TextPosition selEnd;
+        private TextSelectionManager selectionManagerInstance;
+
+        /// <summary>
+        /// The selection as one object, for the derived text boxes.
+        /// </summary>
+        protected TextSelectionManager selectionManager => selectionManagerInstance ??= new TextSelectionManager(this);
+
+        /// <summary>
+        /// Reads and sets the selection of its text box (start, end, the blocks and text they span).
+        /// </summary>
+        protected sealed class TextSelectionManager
+        {
+            private readonly ControlTextBox owner;
+
+            public TextSelectionManager(ControlTextBox owner)
+            {
+                this.owner = owner;
+            }
+
+            public TextPosition SelStart => owner.selStart;
+
+            public TextPosition SelEnd => owner.selEnd;
+
+            public List<TextBlock> GetSelectedTextBlocks() => owner.getSelectedTextBlocks();
+
+            public string GetSelectedText() => owner.getSelectedText();
+
+            public void SetSelection(TextPosition position) => owner.setSelection(position);
+
+            public void SelectTextBlock(TextBlock block) => owner.setSelection(new TextPosition(block, 0), new TextPosition(block, block.Text.Length));
+        }
         private Color invertedColor;
         
         private Color mouseOverTextBlockColor;
