@@ -36,7 +36,7 @@ namespace RenriVel.UI.Controls
             this.button_SelectAll.IgnoreFontHeightForPreferredSize = true;
             this.button_SelectAll.ImageAlignment = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonTextAlignment.Center;
             this.button_SelectAll.Name = "button_SelectAll";
-            this.button_SelectAll.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ShowCaptionAndImage;
+            this.button_SelectAll.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             this.button_SelectAll.Click += new System.EventHandler(this.button_SelectAll_Click);
             // 
             // controlToolStrip
@@ -55,7 +55,7 @@ namespace RenriVel.UI.Controls
             this.button_Select.IgnoreFontHeightForPreferredSize = true;
             this.button_Select.ImageAlignment = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonTextAlignment.Center;
             this.button_Select.Name = "button_Select";
-            this.button_Select.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ShowCaptionAndImage;
+            this.button_Select.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             this.button_Select.Click += new System.EventHandler(this.button_Select_Click);
             // 
             // button_Filter
@@ -67,7 +67,7 @@ namespace RenriVel.UI.Controls
             this.button_Filter.ImageAlignment = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonTextAlignment.Center;
             this.button_Filter.Name = "button_Filter";
             this.button_Filter.ShowContextMenuAsDropDown = true;
-            this.button_Filter.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ShowCaptionAndImage;
+            this.button_Filter.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             // 
             // ControlFilterAndFolderHeader
             // 

@@ -542,7 +542,7 @@ namespace RenriVel.UI.Controls
             ButtonDisplayStyle style = 
                 DataGrid == null || DataGrid.MultiLine || 
                 (Width - button_Filter.Margin.Horizontal - ToolStrip.Margin.Horizontal - toolStripMinimumWidth) <= buttonsMinimumWidth ? 
-                ButtonDisplayStyle.ShowCaptionAndImage : ButtonDisplayStyle.ShowImageOnly;
+                ButtonDisplayStyle.ImageAndText : ButtonDisplayStyle.Image;
             button_Filter.Style = button_Select.Style = style;
         }
 
@@ -570,11 +570,20 @@ namespace RenriVel.UI.Controls
                 // Reads and refreshes the enclosing header's cached text size, so buttons are at
                 // least as tall as one line of the header's button captions even with
                 // IgnoreFontHeightForPreferredSize set.
-                if (cachedTextSize.IsEmpty)
+                Control header = Parent;
+                while (header != null && !(header is ControlFilterAndFolderHeader))
                 {
-                    refreshCachedTextSize(null);
+                    header = header.Parent;
                 }
-                return new Size(imageSize.Width, Math.Max(imageSize.Height, cachedTextSize.Height));
+                if (!(header is ControlFilterAndFolderHeader owner))
+                {
+                    return imageSize;
+                }
+                if (owner.cachedTextSize.IsEmpty)
+                {
+                    owner.cachedTextSize = TextRenderer.MeasureText(owner.button_Filter.Text + owner.button_Select.Text, owner.Font);
+                }
+                return new Size(imageSize.Width, Math.Max(imageSize.Height, owner.cachedTextSize.Height));
             }
         }
 
@@ -584,7 +593,7 @@ namespace RenriVel.UI.Controls
             {
                 base.CustomizeMoreButton(button);
                 // The overflow button always shows its caption alongside its image.
-                button.Style = ButtonDisplayStyle.ShowCaptionAndImage;
+                button.Style = ButtonDisplayStyle.ImageAndText;
             }
         }
     }

@@ -126,7 +126,7 @@ namespace RenriVel.UI.Controls.TextBox
                     // Glyph and status-icon space is reserved only on a block's first line, and
                     // close-button space only on its last, matching where those elements are
                     // drawn.
-                    if (lineType == LineType.Start || lineType == LineType.StartEnd)
+                    if (lineType == LineType.First || lineType == LineType.Single)
                     {
                         ContactItem contact = contactBlock.Contact;
                         if (contact.Type == ContactType.DistributionList)
@@ -153,7 +153,7 @@ namespace RenriVel.UI.Controls.TextBox
                     }
                 }
 
-                if (lineType == LineType.End || lineType == LineType.StartEnd)
+                if (lineType == LineType.Last || lineType == LineType.Single)
                 {
                     // Example: at 100% scale the right padding is 5 + 3 + 10 = 18 pixels.
                     paddingRight += ONLINE_STATUS_PADDING + ScaleUtils.Scale(this.textBox, selectableTextBlockCloseSize);
