@@ -343,6 +343,10 @@ namespace Xilium.CefGlue
 
         public CefFrame GetFrame(string name) => null;
 
+        public CefFrame GetFrame(long identifier) => null;
+
+        public long[] GetFrameIdentifiers() => new long[0];
+
         public bool IsSame(CefBrowser other) => ReferenceEquals(this, other);
 
         public void GoBack()

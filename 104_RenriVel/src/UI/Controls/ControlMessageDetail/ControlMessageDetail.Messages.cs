@@ -73,6 +73,44 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             webBrowser.ExecuteJavaScript("if (typeof(isLoaded) !== 'undefined') {" + js + "}");
         }
 
+        /// <summary>Runs script in <paramref name="frame"/> once the page's own script has loaded (else not at all).</summary>
+        protected void ExecuteJavaScriptWithTest(string js, CefFrame frame)
+        {
+            webBrowser.ExecuteJavaScript("if (typeof(isLoaded) !== 'undefined') {" + js + "}", frame);
+        }
+
+        /// <summary>
+        /// Runs script in the page, which must have loaded its own script by now; when it has not,
+        /// the script is skipped and the page's console reports the failed assertion.
+        /// </summary>
+        protected void ExecuteJavaScriptWithTestAssert(string js)
+        {
+            webBrowser.ExecuteJavaScript("if (typeof(isLoaded) !== 'undefined') {" + js + "} else { console.assert(false, 'ExecuteJavaScriptWithTestAssert: page not loaded'); }");
+        }
+
+        /// <summary>
+        /// Runs <paramref name="action"/> now when the page is loaded, else once its main frame has
+        /// finished loading (on the UI thread).
+        /// </summary>
+        protected void ExecuteJavaScriptAfterLoad(Action action)
+        {
+            if (webBrowser.Browser == null || !webBrowser.Browser.IsLoading)
+            {
+                action();
+                return;
+            }
+
+            EventHandler<Xilium.CefGlue.WindowsForms.LoadEndEventArgs>? handler = null;
+            handler = (sender, e) =>
+            {
+                if (e.Frame == null || !e.Frame.IsMain)
+                    return;
+                webBrowser.LoadEnd -= handler;
+                RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, action);
+            };
+            webBrowser.LoadEnd += handler;
+        }
+
         /// <summary>The pieces of the notice banners' markup.</summary>
         internal static class Submodel
         {
