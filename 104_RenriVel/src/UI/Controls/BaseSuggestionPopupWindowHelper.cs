@@ -255,7 +255,7 @@ internal abstract class BaseSuggestionPopupWindowHelper<TSuggestion> : PopupWind
             }
 
             // Grid and popup may only be touched on the UI thread.
-            SafeBeginInvoke(this, () =>
+            Marshalling.SafeBeginInvoke(this, () =>
                                   {
                                       if (token.IsCancellationRequested)
                                       {
@@ -310,7 +310,7 @@ internal abstract class BaseSuggestionPopupWindowHelper<TSuggestion> : PopupWind
                 textWithSuggestions.HasSuggestions = true;
             }
 
-            SafeBeginInvoke(this, () =>
+            Marshalling.SafeBeginInvoke(this, () =>
                                   {
                                       // Several queries can be pending; the browser gets the
                                       // newest text that produced results, not necessarily this

@@ -404,15 +404,15 @@ public class ComboBoxReminderAdvance : ComboBoxWithDataGrid
 				if (nextSeparatorPos > 0)
 				{
 					tb.Text = string.Concat(
-						Text.AsSpan(0, lastSeparatorPos + 1), 
-						completeText.AsSpan(), 
-						Text.AsSpan(nextSeparatorPos));
+						Text.Substring(0, lastSeparatorPos + 1), 
+						completeText, 
+						Text.Substring(nextSeparatorPos));
 				}
 				else
 				{
 					tb.Text = string.Concat(
-						Text.AsSpan(0, lastSeparatorPos + 1), 
-						completeText.AsSpan());
+						Text.Substring(0, lastSeparatorPos + 1), 
+						completeText);
 				}
 				// The selection of text box doesn't trigger the text changed event.
 				tb.SetSelection(cursor, tb.Text.Length);

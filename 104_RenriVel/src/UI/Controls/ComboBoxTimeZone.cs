@@ -91,7 +91,7 @@ public class ComboBoxTimeZone : ComboBoxWithDataGrid
 		
 		// Inserts by base offset to keep the list sorted; items, list and lookup must stay
 		// index-aligned.
-		newIndex = timezones.BinarySearch(info, Comparers.FunctionalComparer<TimeZoneInfo>.Create((x, y) =>
+		newIndex = timezones.BinarySearch(info, Comparer<TimeZoneInfo>.Create((x, y) =>
 			x.BaseUtcOffset.CompareTo(y.BaseUtcOffset)));
 		if (newIndex < 0)
 			newIndex = ~newIndex;

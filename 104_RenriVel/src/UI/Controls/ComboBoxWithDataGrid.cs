@@ -331,7 +331,7 @@ namespace RenriVel.Common.UI.Controls
 	        if (e.KeyPressChar == 0)
 		        return;
 
-	        ControlTextBox textBox = (ControlTextBox)sender;
+	        ControlTextBox.ControlTextBox textBox = (ControlTextBox.ControlTextBox)sender;
             object newFocusedItem = null;
             if (Editable && AutoSuggest && !suggesting)
             {

@@ -18,6 +18,8 @@ using RenriVel.UI.Controls.Calendar;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Schedule;
 using RenriVel.Schedule.Recurrence;
+using RenriVel.Storage.Schedule.Query;
+using RenriVel.Schedule;
 
 namespace RenriVel.UI.Controls
 {
