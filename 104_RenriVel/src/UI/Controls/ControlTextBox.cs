@@ -241,6 +241,20 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         }
 
         /// <summary>
+        /// Gets the absolute character index where the selection starts.
+        /// </summary>
+        [Browsable(false)]
+        public int SelectionStart => Math.Min(getAbsoluteCharIndexFromTextPosition(selStart), getAbsoluteCharIndexFromTextPosition(selEnd));
+
+        /// <summary>
+        /// Selects the text between two absolute character indexes.
+        /// </summary>
+        public void SetSelection(int start, int end)
+        {
+            setSelection(getTextPositionFromAbsoluteCharIndex(start), getTextPositionFromAbsoluteCharIndex(end));
+        }
+
+        /// <summary>
         /// Gets currently selected text.
         /// </summary>
         [Browsable(false)]
