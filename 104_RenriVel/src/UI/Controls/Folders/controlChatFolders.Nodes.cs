@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using RenriVel.Accounts;
+using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Contact;
+using Controls_base = RenriVel.Resources.UI.Controls_base;
+using TreeNode = RenriVel.Common.UI.Controls.ControlTreeView.TreeNode;
+
+namespace RenriVel.UI.Controls.Folders;
+
+public partial class controlChatFolders
+{
+	/// <summary>
+	/// Adds a node for the special folder <paramref name="type"/> at the end of the account's nodes.
+	/// </summary>
+	private ChatTreeNode AddSubNode(ChatAccountTreeNode accountNode, ChatSpecialFolderType type)
+	{
+		ChatTreeNode node = new ChatTreeNode(this, accountNode.IMAccount, type, GetSpecialFolderText(type));
+		accountNode.Nodes.Add(node);
+		return node;
+	}
+
+	/// <summary>The caption of a special folder node.</summary>
+	private static string GetSpecialFolderText(ChatSpecialFolderType type) => type switch
+	{
+		ChatSpecialFolderType.Threads => Controls_base.ChatNodeThreads,
+		ChatSpecialFolderType.MentionsReactions => Controls_base.ChatNodeMentionsReactions,
+		ChatSpecialFolderType.Drafts => Controls_base.ChatNodeDrafts,
+		ChatSpecialFolderType.Channels => Controls_base.ChatNodeChannels,
+		ChatSpecialFolderType.DirectMessages => Controls_base.ChatNodeMessages,
+		ChatSpecialFolderType.Multichat => Controls_base.ChatNodeMultichat,
+		ChatSpecialFolderType.Stars => Controls_base.ChatNodeStars,
+		_ => type.ToString()
+	};
+
+	/// <summary>
+	/// Adds a node for each contact under <paramref name="parentNode"/>; contacts already shown or
+	/// not to be shown are skipped. Each new node is registered in userToNodes.
+	/// </summary>
+	private void AddContactTreeNodes(TreeNode? parentNode, IEnumerable<ContactItem> contacts)
+	{
+		if (parentNode == null)
+		{
+			return;
+		}
+
+		foreach (ContactItem contact in contacts)
+		{
+			if (userToNodes.ContainsKey(contact) || !CanShowContact(contact))
+			{
+				continue;
+			}
+
+			ChatUserTreeNode node = new ChatUserTreeNode(this, (IIMAccount)contact.Folder.Account, contact);
+			parentNode.Nodes.Add(node);
+			userToNodes[contact] = node;
+		}
+	}
+
+	/// <summary>
+	/// Removes the nodes of the contacts that stand under <paramref name="parentNode"/> and
+	/// forgets them in userToNodes.
+	/// </summary>
+	private void RemoveContactTreeNodes(TreeNode? parentNode, IEnumerable<ContactItem> contacts)
+	{
+		if (parentNode == null)
+		{
+			return;
+		}
+
+		foreach (ContactItem contact in contacts)
+		{
+			if (userToNodes.TryGetValue(contact, out ChatUserTreeNode node) && node.Parent == parentNode)
+			{
+				node.Remove();
+				userToNodes.Remove(contact);
+			}
+		}
+	}
+}
