@@ -168,7 +168,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 			// list.
 			switch (GetSpecialFolderType(account, contact))
 			{
-				case ChatSpecialFolderType.Contacts:
+				case ChatSpecialFolderType.DirectMessages:
 					{
 						users.Add(contact);
 						break;
@@ -183,7 +183,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 						channels.Add(contact);
 						break;
 					}
-				case ChatSpecialFolderType.Starred:
+				case ChatSpecialFolderType.Stars:
 					{
 						starred.Add(contact);
 						break;
@@ -228,9 +228,9 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 				return ChatSpecialFolderType.Invited;
 			}
 			// Starred contacts
-			else if (im.Flags.HasFlag(ContactChatFlags.Favorite))
+			else if (im.Flags.HasFlag(ContactChatFlags.Starred))
 			{
-				return ChatSpecialFolderType.Starred;
+				return ChatSpecialFolderType.Stars;
 			}
 			// Federated contacts
 			else if (im.Flags.HasFlag(ContactChatFlags.BeyondOrg))
@@ -242,9 +242,9 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 				return ChatSpecialFolderType.Groups;
 			}
 			// Regular contacts
-			else if (im.ContactType == IMContactType.ChatBaseUser)
+			else if (im.ContactType == IMContactType.Contact)
 			{
-				return ChatSpecialFolderType.Contacts;
+				return ChatSpecialFolderType.DirectMessages;
 			}
 			// Multi-chats
 			else if (im.ContactType == IMContactType.Multichat)
@@ -252,7 +252,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 				return ChatSpecialFolderType.Multichat;
 			}
 			// Teams
-			else if (im.ContactType == IMContactType.Teams)
+			else if (im.ContactType == IMContactType.Team)
 			{
 				return ChatSpecialFolderType.Team;
 			}
@@ -262,7 +262,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 				return ChatSpecialFolderType.Channels;
 			}
 			// Team channels
-			else if (im.ContactType == IMContactType.TeamsChannel)
+			else if (im.ContactType == IMContactType.TeamChannel)
 			{
 				return ChatSpecialFolderType.TeamChannel;
 			}
@@ -287,7 +287,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 		// If a special folder node is missing, contacts of that kind go directly under the account
 		// node.
 		var channelsNode = (TreeNodeEx?)FindNodeByType(accountNode, ChatSpecialFolderType.Channels) ?? accountNode;
-		var contactNode = (TreeNodeEx?)FindNodeByType(accountNode, ChatSpecialFolderType.Contacts) ?? accountNode;
+		var contactNode = (TreeNodeEx?)FindNodeByType(accountNode, ChatSpecialFolderType.DirectMessages) ?? accountNode;
 		var multichatNode = (TreeNodeEx?)FindNodeByType(accountNode, ChatSpecialFolderType.Multichat) ?? accountNode;
 
 		// Split out contacts into channels, users, groups, multichats, and teams
@@ -301,7 +301,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 		{
 			// Starred, external and invited folders are created only on demand, once there is at
 			// least one contact to place in them.
-			var starredNode = FindNodeByType(accountNode, ChatSpecialFolderType.Starred) ?? AddSubNode(accountNode, ChatSpecialFolderType.Starred);
+			var starredNode = FindNodeByType(accountNode, ChatSpecialFolderType.Stars) ?? AddSubNode(accountNode, ChatSpecialFolderType.Stars);
 			AddContactTreeNodes(starredNode, starred);
 		}
 
@@ -345,10 +345,10 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 		// These lookups may return null when the folder does not exist; the result is passed on
 		// unchanged.
 		var channelsNode = FindNodeByType(accountNode, ChatSpecialFolderType.Channels);
-		var contactNode = FindNodeByType(accountNode, ChatSpecialFolderType.Contacts);
+		var contactNode = FindNodeByType(accountNode, ChatSpecialFolderType.DirectMessages);
 		var multichatNode = FindNodeByType(accountNode, ChatSpecialFolderType.Multichat);
 		var externalNode = FindNodeByType(accountNode, ChatSpecialFolderType.External);
-		var starredNode = FindNodeByType(accountNode, ChatSpecialFolderType.Starred);
+		var starredNode = FindNodeByType(accountNode, ChatSpecialFolderType.Stars);
 		var invitedNode = FindNodeByType(accountNode, ChatSpecialFolderType.Invited);
 
 		// Split out contacts into channels, users, groups, multichats, and teams
@@ -392,7 +392,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 
 		// Only one-to-one users can be dragged; the contact item itself is the drag payload.
 		if (e.Node is ChatUserTreeNode userNode &&
-			userNode.Contact.PrimaryIM?.ContactType == IMContactType.OneToOne)
+			userNode.Contact.PrimaryIM?.ContactType == IMContactType.Contact)
 		{
 			DoDragDrop(userNode.Contact, DragDropEffects.Move);
 		}
@@ -557,7 +557,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
 
 		return im.ContactType switch
 		{
-			IMContactType.OneToOne or IMContactType.ChatBaseUser => ((IIMAccount)contact.Folder.Account).GetUinOnlineStatus(im).Status switch
+			IMContactType.Contact => ((IIMAccount)contact.Folder.Account).GetUinOnlineStatus(im).Status switch
 			{
 				OnlineStatus.Offline => false,
 				OnlineStatus.NotSupported => false,

@@ -82,7 +82,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             menuItem_Context_ShowChannel.Visible = !CommonSettings.AlwaysShowAllFolders;
             menuItem_Context_ShowUnreadChannel.Visible = !CommonSettings.AlwaysShowAllFolders;
             menuItem_Context_HideChannel.Visible = !CommonSettings.AlwaysShowAllFolders;
-            menuItem_Context_ShowChannel.Checked = contact.Visibility == ChatVisibility.Visible;
+            menuItem_Context_ShowChannel.Checked = contact.Visibility == ChatVisibility.Show;
             // Favorite counts as "show unread" here, so either state checks this item.
             menuItem_Context_ShowUnreadChannel.Checked = contact.Visibility == ChatVisibility.ShowOnlyWithMessages || contact.Visibility == ChatVisibility.Favorite;
             menuItem_Context_HideChannel.Checked = contact.Visibility == ChatVisibility.Hidden;
@@ -137,7 +137,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             menuItem_Context_Snooze.Checked = chatAccountTreeNode.IMAccount.Status.Snoozed;
 
             //new
-            menuItem_Context_NewChannel.Visible = supportedActions.HasFlag(ChatChannelActionType.CreateNew);
+            menuItem_Context_NewChannel.Visible = supportedActions.HasFlag(ChatChannelActionType.CreateChannel);
             menuItem_Context_BrowseChannels.Visible = chatAccountTreeNode.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.NoTeams);
             menuItem_Context_NewContact.Visible = !chatAccountTreeNode.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.NoTeams) && chatAccountTreeNode.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ManageChatContacts);
             menuItem_Context_NewChat.Visible = chatAccountTreeNode.IMAccount.Capabilities.HasFlag(IMAccountCapabilities.ConnectWithChatGPT);
@@ -165,7 +165,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             menuContext.Tag = chatTeamTreeNode.Contact;
 
             menuItem_Context_EditChannel.Visible = true;
-            menuItem_Context_NewChannel.Visible = chatTeamTreeNode.IMAccount.GetSupportedChannelActions(chatTeamTreeNode.Contact.GetChannelInfoOrEmpty(), null).HasFlag(ChatChannelActionType.CreateNew);
+            menuItem_Context_NewChannel.Visible = chatTeamTreeNode.IMAccount.GetSupportedChannelActions(chatTeamTreeNode.Contact.GetChannelInfoOrEmpty(), null).HasFlag(ChatChannelActionType.CreateChannel);
             menuItem_Context_BrowseChannels.Visible = true;
 
             ShowStatusOnlineMenu(chatTeamTreeNode.IMAccount);
@@ -185,7 +185,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             toolStripMenuItemSeparator3.Visible = true;
 
             //new
-            menuItem_Context_NewChannel.Visible = supportedActions.HasFlag(ChatChannelActionType.CreateNew);
+            menuItem_Context_NewChannel.Visible = supportedActions.HasFlag(ChatChannelActionType.CreateChannel);
 
             //status
             ShowStatusOnlineMenu(account);
@@ -202,7 +202,7 @@ public partial class controlChatFolders : ControlFoldersBase, RenriVel.Storage.V
             {
                 // These override the account-wide choices made above, so New channel and Browse
                 // appear only on the Teams folder, and New chat only on Chats or Bots.
-                menuItem_Context_NewChannel.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team && supportedActions.HasFlag(ChatChannelActionType.CreateNew);
+                menuItem_Context_NewChannel.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team && supportedActions.HasFlag(ChatChannelActionType.CreateChannel);
                 menuItem_Context_NewChat.Visible = (chatTreeNode.Type == ChatSpecialFolderType.Chats || chatTreeNode.Type == ChatSpecialFolderType.Bots) && account.Capabilities.HasFlag(IMAccountCapabilities.ConnectWithChatGPT);
                 menuItem_Context_BrowseChannels.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team;
                 toolStripMenuItemSeparator4.Visible = chatTreeNode.Type == ChatSpecialFolderType.Team;

@@ -42,7 +42,7 @@ namespace RenriVel.UI.Controls.Folders
         ContactIM im = contactItem.PrimaryIM;
         if (GetAccountById(im, out IIMAccount account))
         {
-          if (im?.ContactType == IMContactType.User)
+          if (im?.ContactType == IMContactType.Contact)
           {
             // User contacts open a profile instead of the chat properties dialog.
             IMManager.ShowProfile(account, contactItem.PrimaryIM.SpecificUin);
@@ -98,7 +98,7 @@ namespace RenriVel.UI.Controls.Folders
 
         // A remote member is only preselected when the contact is a single user, not a chat or
         // channel.
-        remoteMemberUin = contactIM.ContactType == IMContactType.User ? contactIM.Uin : null;
+        remoteMemberUin = contactIM.ContactType == IMContactType.Contact ? contactIM.Uin : null;
       }
 
       // Account may still be null here when the menu tag is neither an account nor a contact.
@@ -251,7 +251,7 @@ namespace RenriVel.UI.Controls.Folders
     {
       if (menuContext.Tag is Contact.ContactItem contactItem)
       {
-        SetChatVisibility(contactItem, ChatVisibility.Visibile);
+        SetChatVisibility(contactItem, ChatVisibility.Show);
       }
     }
 
@@ -259,7 +259,7 @@ namespace RenriVel.UI.Controls.Folders
     {
       if (menuContext.Tag is Contact.ContactItem contactItem)
       {
-        SetChatVisibility(contactItem, ChatVisibility.VisibileWithUnreadMessages);
+        SetChatVisibility(contactItem, ChatVisibility.ShowIfUnread);
       }
     }
   
@@ -334,8 +334,8 @@ namespace RenriVel.UI.Controls.Folders
 
       // The checks are refreshed even when the visibility is unchanged, so the menu always mirrors
       // the last chosen option.
-      menuItem_Context_ShowChannel.Checked = visibility == ChatVisibility.Visibile;
-      menuItem_Context_ShowUnreadChannel.Checked = visibility == ChatVisibility.VisibileWithUnreadMessages;
+      menuItem_Context_ShowChannel.Checked = visibility == ChatVisibility.Show;
+      menuItem_Context_ShowUnreadChannel.Checked = visibility == ChatVisibility.ShowIfUnread;
       menuItem_Context_HideChannel.Checked = visibility == ChatVisibility.Hidden;
 
       // Nothing is saved or re-sorted when the chosen visibility equals the stored one.

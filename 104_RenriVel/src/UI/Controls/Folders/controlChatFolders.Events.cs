@@ -152,7 +152,7 @@ namespace RenriVel.UI.Controls.Folders
 						
 						if (!(im.Flags).HasFlag(ContactChatFlags.IsHidden))
 						{
-							if (im.Flags.HasFlag(ContactChatFlags.Favorite))
+							if (im.Flags.HasFlag(ContactChatFlags.Starred))
 							{
 								ChatAccountTreeNode accountNode = accountToNodes[account];
 								ChatTreeNode nodeFavorites = FindNodeByType(accountNode, ChatSpecialFolderType.Favourites) ?? AddSubNode(accountNode, ChatSpecialFolderType.Favourites)!;
@@ -470,7 +470,7 @@ namespace RenriVel.UI.Controls.Folders
 							itemsToAdd.Add(nodeToAdd, [contact]);
 						}
 					}
-					else if (contact.PrimaryIM.Flags.HasFlag(ContactChatFlags.Favorite))
+					else if (contact.PrimaryIM.Flags.HasFlag(ContactChatFlags.Starred))
 					{
 						nodeToAdd = AddSubNode(accountNode, ChatSpecialFolderType.Favourites);
 						if (nodeToAdd != null)
