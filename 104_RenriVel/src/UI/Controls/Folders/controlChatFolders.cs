@@ -92,7 +92,6 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 
 	protected override bool RemoveAccountNodes(IAccountWithFolder account)
 	{
-		base.RemoveAccountNodes(account);
 		return RemoveRootAccount(account);
 	}
 
