@@ -468,13 +468,13 @@ public partial class ControlMessageDetail
 
 		// The context and actions menus read the message id from their own Tag, so each pair needs
 		// separate handlers.
-		menuItem_Context_MoveToInbox.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.Simple);
-		menuItem_Context_MoveToInbox_MoveToInbox.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.Simple);
+		menuItem_Context_MoveToInbox.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
+		menuItem_Context_MoveToInbox_MoveToInbox.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 		menuItem_Context_MoveToInbox_MoveAndRemoveBlacklistedEmail.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
 		menuItem_Context_MoveToInbox_MoveAndRemoveBlacklistedDomain.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
 
-		menuItem_Actions_MoveToInbox.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.Simple);
-		menuItem_Actions_MoveToInbox_MoveToInbox.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.Simple);
+		menuItem_Actions_MoveToInbox.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
+		menuItem_Actions_MoveToInbox_MoveToInbox.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 		menuItem_Actions_MoveToInbox_MoveAndRemoveBlacklistedEmail.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
 		menuItem_Actions_MoveToInbox_MoveAndRemoveBlacklistedDomain.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
 	}

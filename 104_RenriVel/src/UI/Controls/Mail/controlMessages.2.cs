@@ -36,15 +36,15 @@ namespace RenriVel.UI.Controls.Mail
 	{
 		private void menuItem_Context_MoveToJunk_MoveToJunk_Click(object sender, System.EventArgs e)
 		{
-			MoveToJunk(true, MoveToSpamCommand.MoveToSpamType.Default);
+			MoveToJunk(true, MoveToSpamCommand.MoveToSpamType.JustMove);
 		}
 		private void menuItem_Context_MoveToJunk_MoveAndBlacklistEmail_Click(object sender, System.EventArgs e)
 		{
-			MoveToJunk(true, MoveToSpamCommand.MoveToSpamType.BlackListEmail);
+			MoveToJunk(true, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
 		}
 		private void menuItem_Context_MoveToJunk_MoveAndBlacklistDomain_Click(object sender, System.EventArgs e)
 		{
-			MoveToJunk(true, MoveToSpamCommand.MoveToSpamType.BlackListDomain);
+			MoveToJunk(true, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
 		}
 		private void menuItem_Context_BlackListSender_Click(object sender, System.EventArgs e)
 		{
@@ -54,7 +54,7 @@ namespace RenriVel.UI.Controls.Mail
 
 			MoveToSpamCommand.AddAddressesToBlackListRule(
 				messages,
-				MoveToSpamCommand.MoveToSpamType.BlackListEmail,
+				MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail,
 				Program.MailFilterManager.UserRules);
 		}
 
@@ -66,7 +66,7 @@ namespace RenriVel.UI.Controls.Mail
 
 			MoveToSpamCommand.AddAddressesToBlackListRule(
 				messages,
-				MoveToSpamCommand.MoveToSpamType.BlackListDomain,
+				MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain,
 				Program.MailFilterManager.UserRules);
 		}
 
@@ -91,17 +91,17 @@ namespace RenriVel.UI.Controls.Mail
 
 		private void menuItem_Context_MoveToInbox_MoveToInbox_Click(object sender, System.EventArgs e)
 		{
-			MoveToInbox(true, MoveOutFromSpamCommand.MoveToInboxType.Default);
+			MoveToInbox(true, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 		}
 
 		private void menuItem_Context_MoveToInbox_MoveAndRemoveEmail_Click(object sender, System.EventArgs e)
 		{
-			MoveToInbox(true, MoveOutFromSpamCommand.MoveToInboxType.RemoveEmailFromBlacklist);
+			MoveToInbox(true, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
 		}
 
 		private void menuItem_Context_MoveToInbox_MoveAndRemoveDomain_Click(object sender, System.EventArgs e)
 		{
-			MoveToInbox(true, MoveOutFromSpamCommand.MoveToInboxType.RemoveDomainFromBlacklist);
+			MoveToInbox(true, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
 		}
 
 		private void messageDetail_CurrentMailChanged(object sender, System.EventArgs e)
@@ -214,8 +214,8 @@ namespace RenriVel.UI.Controls.Mail
 			var items = WatchMailSelectionPolicies.GetSelectedItemsForWatchForReply(WatchMailSelectionPolicies.Watch(includeDeleted: true), this);
 
 			var mode = watchForReply
-				? WatchForReplyMode.RepliedNotification
-				: WatchForReplyMode.RemoveWatchForReply;
+				? WatchForReplyMode.StartWatching
+				: WatchForReplyMode.StopWatching;
 
 			var args = new WatchForReplyParams(items, mode)
 			{
