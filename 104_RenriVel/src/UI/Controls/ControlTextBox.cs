@@ -871,6 +871,22 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         
         protected TextPosition selStart;
         protected TextPosition selEnd;
+        /// <summary>Whether blocks of this box are being dragged.</summary>
+        protected bool dragging;
+
+        /// <summary>The blocks being dragged, while <see cref="dragging"/>.</summary>
+        protected List<TextBlock> draggedTextBlocks;
+
+        /// <summary>Where dragged blocks would be dropped; null when not over this box.</summary>
+        protected TextPosition? dragIndicatorPos;
+
+        /// <summary>Sets where dragged blocks would be dropped and redraws the box.</summary>
+        protected void SetDraggedIndicatorPosition(TextPosition position)
+        {
+            dragIndicatorPos = position;
+            Invalidate();
+        }
+
         private TextSelectionManager selectionManagerInstance;
 
         /// <summary>
@@ -1877,9 +1893,17 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     if(Math.Abs(lastClickLocation.X - e.X) >= SystemInformation.DragSize.Width || Math.Abs(lastClickLocation.Y - e.Y) >= SystemInformation.DragSize.Height)
                     {
                         data = selStart.TextBlock.GetDataObject();
+                        // While the drag runs, a drop on this box itself can tell which blocks it
+                        // carries (draggedTextBlocks) and where they would go (dragIndicatorPos).
+                        dragging = true;
+                        draggedTextBlocks = new List<TextBlock> { selStart.TextBlock };
+                        DragDropEffects dropEffect = data != null ? DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Scroll) : DragDropEffects.None;
+                        dragging = false;
+                        draggedTextBlocks = null;
+                        dragIndicatorPos = null;
                         // The source is removed only when the target reports a move. A copy leaves
                         // it in place.
-                        if(data != null && DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Scroll) == DragDropEffects.Move)
+                        if(dropEffect == DragDropEffects.Move)
                         {
                             oldBlockIndex = textBlocks.IndexOf(selStart.TextBlock);
                             
