@@ -72,7 +72,7 @@ namespace RenriVel.UI.Controls.TextBox
                 menuItem_Context_CopyAllAddresses.Click += toolStripMenuItemCopyAllAddresses_Click;
 
                 // Position is after Copy menu item
-                var pos = contextMenu.Items.IndexOf(menuItem_Context_Copy);
+                var pos = contextMenu.Items.IndexOf(toolStripMenuItemCopy);
                 contextMenu.Items.Insert(pos + 1, menuItem_Context_CopyAddress);
                 contextMenu.Items.Insert(pos + 2, menuItem_Context_CopyAllAddresses);
             }
@@ -273,9 +273,9 @@ namespace RenriVel.UI.Controls.TextBox
 
         protected override void OnDragDrop(DragEventArgs drgevent)
         {
-            // Change type is None during the drop and SpecialInsert afterwards, so inserts made by
+            // Change type is DragDrop during the drop and Other afterwards, so inserts made by
             // the drop are not handled as typed text.
-            textChangeType = TextChangeType.None;
+            textChangeType = TextChangeType.DragDrop;
             // An internal drag reorders the existing blocks and does not copy them. Dropping onto
             // one of the dragged blocks changes nothing.
             if (dragging && draggedTextBlocks != null && dragIndicatorPos.HasValue)
@@ -334,7 +334,7 @@ namespace RenriVel.UI.Controls.TextBox
                 base.OnDragDrop(drgevent);
             }
 
-            textChangeType = TextChangeType.SpecialInsert;
+            textChangeType = TextChangeType.Other;
         }
 
 
@@ -997,23 +997,23 @@ namespace RenriVel.UI.Controls.TextBox
 
                 if (contact.InstantMessengers.Count > 0)
                 {
-                    var startIndex = contextMenu.Items.IndexOf(menuItem_Context_SeparatorIM);
+                    var startIndex = contextMenu.Items.IndexOf(toolStripSeparatorIM);
                     var index = startIndex;
                     new ContactContextMenuBuilder(this) { FocusedContact = contact }.CreateIMContextMenu(contact, contextMenu.Items, null, ref index);
                     // The separator shows only if the builder actually inserted items after it.
-                    menuItem_Context_SeparatorIM.Visible = index > startIndex;
+                    toolStripSeparatorIM.Visible = index > startIndex;
                 }
                 else
                 {
-                    menuItem_Context_SeparatorIM.Visible = false;
+                    toolStripSeparatorIM.Visible = false;
                 }
             }
             else
             {
-                menuItem_Context_SeparatorIM.Visible = false;
+                toolStripSeparatorIM.Visible = false;
             }
 
-            menuItem_Context_EditContact.Visible = menuItem_Context_SeparatorIM.Visible = menuItem_Context_SeparatorSelectAll.Visible = showAsIMContact;
+            menuItem_Context_EditContact.Visible = toolStripSeparatorIM.Visible = toolStripSeparatorSelectAll.Visible = showAsIMContact;
 
             // "Add contact" is offered only for a plain address chip, never alongside the contact
             // items.
