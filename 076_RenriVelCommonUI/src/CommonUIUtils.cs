@@ -318,6 +318,15 @@ namespace RenriVel.Common.UI
             }
         }
 
+        public static void RemoveAndDisposeWhere(this ToolStripItemCollection items, Func<ToolStripItem, bool> predicate)
+        {
+            foreach (ToolStripItem item in items.Cast<ToolStripItem>().Where(predicate).ToList())
+            {
+                items.Remove(item);
+                item.Dispose();
+            }
+        }
+
         public static void SetTextToClipboard(string text)
         {
             if (string.IsNullOrEmpty(text))

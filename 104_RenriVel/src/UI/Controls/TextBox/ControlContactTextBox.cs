@@ -957,9 +957,9 @@ namespace RenriVel.UI.Controls.TextBox
                 .RemoveAndDisposeWhere(menuitem => menuitem is ToolStripMenuItem tsmi && tsmi.Tag is RenriVel.UI.Controls.Contact.ContactContextMenuBuilder.ContactIMTag);
             // Create "copy address" menu items
             var selectedTextBlocks = new List<TextBlock>();
-            foreach (var tb in getSelectedTextBlocks())
-                if (tb is ContactTextBlock || tb is MailAddressTextBlock)
-                    selectedTextBlocks.Add(tb);
+            foreach (var block in getSelectedTextBlocks())
+                if (block is ContactTextBlock || block is MailAddressTextBlock)
+                    selectedTextBlocks.Add(block);
 
             if (selectedTextBlocks.Count > 0)
             {
