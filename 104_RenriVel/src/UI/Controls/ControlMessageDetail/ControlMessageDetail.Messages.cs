@@ -20,6 +20,25 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
         protected IReadOnlyDictionary<string, CommonMessageDisplayInfo> DisplayedMessages => displayedMessages;
 
+        /// <summary>Whether the detail shows whole conversations rather than single messages.</summary>
+        public bool UseConversations { get; set; }
+
+        /// <summary>Whether the detail stands in its own window (not in the main window's preview).</summary>
+        public bool IsSeparateWindow { get; set; }
+
+        private bool autoMarkAsRead = true;
+
+        /// <summary>Whether a shown message is marked as read (when the settings ask for it).</summary>
+        [System.ComponentModel.DefaultValue(true)]
+        public bool AutoMarkAsRead
+        {
+            get => autoMarkAsRead;
+            set => autoMarkAsRead = value;
+        }
+
+        /// <summary>Whether the host lets the detail mark messages as read just now.</summary>
+        public bool AllowAutoMarkAsRead { get; set; } = true;
+
         /// <summary>Whether the newest message of a conversation stands on top.</summary>
         public bool LatestOnTop { get; set; }
 

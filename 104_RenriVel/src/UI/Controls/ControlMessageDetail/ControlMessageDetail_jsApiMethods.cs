@@ -578,7 +578,7 @@ public partial class ControlMessageDetail
 			// Null mails are dropped before printing. Conversation layout is used only when more
 			// than one message is shown.
 			MailPrinter.PrintMultipleWithSelected(GetDialogOwner(), allMessages.Select(m => m.Mail).Where(m => m != null).Cast<IMail>().ToList(), printPreview, info?.Mail,
-				marked, webBrowser, null, useConversations && allMessages.Count > 1);
+				marked, webBrowser, null, UseConversations && allMessages.Count > 1);
 		}
 	}
 
