@@ -39,6 +39,23 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         /// <summary>Whether the host lets the detail mark messages as read just now.</summary>
         public bool AllowAutoMarkAsRead { get; set; } = true;
 
+        /// <summary>Raised after the zoom of the shown page changed.</summary>
+        public event EventHandler? ZoomChanged;
+
+        /// <summary>Zoom of the shown page in percent.</summary>
+        public int Zoom
+        {
+            get => webBrowser.Zoom;
+            set => webBrowser.Zoom = value;
+        }
+
+        /// <summary>Where the message header is shown.</summary>
+        public MessageHeaderLocation HeaderLocation
+        {
+            get => messageHeaderLocation;
+            set => messageHeaderLocation = value;
+        }
+
         /// <summary>Whether the newest message of a conversation stands on top.</summary>
         public bool LatestOnTop { get; set; }
 
