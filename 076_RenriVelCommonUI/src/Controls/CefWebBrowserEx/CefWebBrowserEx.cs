@@ -382,6 +382,66 @@ public class CefWebBrowserEx : CefWebBrowser
     public List<string> CustomCleanupCssIds { get; } = new List<string>();
 
     /// <summary>
+    /// Ids of style sheets that <see cref="CleanupStyles"/> keeps.
+    /// </summary>
+    [Browsable(false)]
+    public List<string> CustomNonCleanupCssIds { get; } = new List<string>();
+
+    /// <summary>
+    /// Removes the document's style sheets, except those whose id is in
+    /// <see cref="CustomNonCleanupCssIds"/>.
+    /// </summary>
+    public void CleanupStyles()
+    {
+        var keep = new StringBuilder("[");
+        foreach (string id in CustomNonCleanupCssIds)
+        {
+            keep.Append(keep.Length > 1 ? "," : "").Append(ToJavaScriptString(id));
+        }
+        keep.Append(']');
+        ExecuteJavaScript("(function(){var keep=" + keep + ";Array.prototype.slice.call(document.querySelectorAll('style')).forEach(function(s){if(keep.indexOf(s.id)<0)s.parentNode.removeChild(s);});})();");
+    }
+
+    /// <summary>
+    /// Adds a style sheet with <paramref name="css"/> to the document of <paramref name="frame"/>
+    /// (the main frame when null).
+    /// </summary>
+    public void AppendStyle(string css, CefFrame frame)
+    {
+        AppendStyle(css, null, frame);
+    }
+
+    /// <summary>
+    /// Adds a style sheet with <paramref name="css"/>, titled <paramref name="title"/> when one is
+    /// given, to the document of <paramref name="frame"/> (the main frame when null).
+    /// </summary>
+    public void AppendStyle(string css, string? title, CefFrame? frame = null)
+    {
+        string js = "(function(){var s=document.createElement('style');"
+            + (title != null ? "s.title=" + ToJavaScriptString(title) + ";" : "")
+            + "s.appendChild(document.createTextNode(" + ToJavaScriptString(css) + "));"
+            + "(document.head||document.documentElement).appendChild(s);})();";
+        if (frame != null)
+            ExecuteJavaScript(js, frame);
+        else
+            ExecuteJavaScript(js);
+    }
+
+    /// <summary>
+    /// Removes the style sheets titled <paramref name="title"/> from the document of
+    /// <paramref name="frame"/> (the main frame when null).
+    /// </summary>
+    public void RemoveStyleWithTitle(string title, CefFrame? frame = null)
+    {
+        string js = "(function(){Array.prototype.slice.call(document.querySelectorAll('style')).forEach(function(s){if(s.title==="
+            + ToJavaScriptString(title) + ")s.parentNode.removeChild(s);});})();";
+        if (frame != null)
+            ExecuteJavaScript(js, frame);
+        else
+            ExecuteJavaScript(js);
+    }
+
+    /// <summary>
     /// Replaces the selection with <paramref name="html"/>.
     /// </summary>
     public void SetSelectedHtml(string html)

@@ -212,9 +212,9 @@ namespace RenriVel.UI.Controls
 				{
 					// These classes mark assistant overlay elements, so cleanup removes them from
 					// the message HTML.
-					WebBrowser.CustomCleanupRemoveClassNames.Add("ai-popup");
-					WebBrowser.CustomCleanupRemoveClassNames.Add("ai-hint");
-					WebBrowser.CustomCleanupRemoveClassNames.Add("ai-selection-highlight-layer");
+					WebBrowser.CustomCleanupClassNames.Add("ai-popup");
+					WebBrowser.CustomCleanupClassNames.Add("ai-hint");
+					WebBrowser.CustomCleanupClassNames.Add("ai-selection-highlight-layer");
 
 					if (!UIUtils.DesignMode)
 						initializeWritingAssistant();
