@@ -359,11 +359,11 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
         {
             if (e.BackgroundColor.IsDarkColor())
             {
-                e.Color = ColorMixer.ChangeLightnessNonLinear(e.Color, 0.5f);
+                e.Color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(e.Color, 0.5f);
             }
             else
             {
-                e.Color = ColorMixer.ChangeLightnessNonLinear(e.Color, -0.5f);
+                e.Color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(e.Color, -0.5f);
             }
         }
     }

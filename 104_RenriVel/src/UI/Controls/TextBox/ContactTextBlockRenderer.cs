@@ -287,11 +287,11 @@ namespace RenriVel.UI.Controls.TextBox
             // strongly when hovered, so it contrasts with the chip in either theme.
             if (bgColor.IsDarkColor())
             {
-                color = ColorMixer.ChangeLightnessNonLinear(bgColor, customHover ? 0.7f : 0.5f);
+                color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(bgColor, customHover ? 0.7f : 0.5f);
             }
             else
             {
-                color = ColorMixer.ChangeLightnessNonLinear(bgColor, customHover ? -0.7f : -0.5f);
+                color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(bgColor, customHover ? -0.7f : -0.5f);
             }
 
             using (Pen closePen = new Pen(color, ScaleUtils.Scale(textBox, 2)))

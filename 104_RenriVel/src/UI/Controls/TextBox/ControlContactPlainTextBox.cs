@@ -470,11 +470,11 @@ namespace RenriVel.UI.Controls.TextBox
                 {
                     if (e.BackgroundColor.IsDarkColor())
                     {
-                        e.Color = ColorMixer.ChangeLightnessNonLinear(e.Color, 0.5f);
+                        e.Color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(e.Color, 0.5f);
                     }
                     else
                     {
-                        e.Color = ColorMixer.ChangeLightnessNonLinear(e.Color, -0.5f);
+                        e.Color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(e.Color, -0.5f);
                     }
                 }
             }
