@@ -329,10 +329,10 @@ public partial class controlFolders : ControlFoldersBase
         if (folder.SpecialType == SpecialFolderType.Category)
             return false;
 
-        if (folder.Visibility == FolderVisibility.Hidden)
+        if (folder.Visibility == FolderVisibility.Hide)
             return true;
 
-        if (ShouldHideNonSpecialFoldersByDefault && folder.Visibility == FolderVisibility.DefaultHidden &&
+        if (ShouldHideNonSpecialFoldersByDefault && folder.Visibility == FolderVisibility.Unknown &&
             folder.SpecialType == SpecialFolderType.Archive)
             if (ReferenceEquals(folder.Account, Program.AccountManager.ArchiveAccount) ||
                 folder.Account.Configuration is IceWarpArchiveImapAccountConfiguration)

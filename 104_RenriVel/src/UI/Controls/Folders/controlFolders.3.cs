@@ -645,7 +645,7 @@ namespace RenriVel.UI.Controls.Folders
 
                                 if (folder != null && parentIsTopLevel(folder))
                                 {
-                                    folder.Visibility = FolderVisibility.AlwaysVisible;
+                                    folder.Visibility = FolderVisibility.Show;
                                 }
 
                                 return;
@@ -662,7 +662,7 @@ namespace RenriVel.UI.Controls.Folders
 
                             if (folder != null && parentIsTopLevel(folder))
                             {
-                                folder.Visibility = FolderVisibility.NeverVisible;
+                                folder.Visibility = FolderVisibility.Hide;
                             }
 
                             return;

@@ -345,9 +345,9 @@ namespace RenriVel.UI.Controls.Folders
                 // When visibility cannot be changed, all the visibility items are hidden anyway,
                 // and Hide is only the value their check marks get.
                 FolderVisibility visibility = allowVisibilityChange ? folder.Visibility : FolderVisibility.Hide;
-                if (visibility == FolderVisibility.Default)
+                if (visibility == FolderVisibility.Unknown)
                 {
-                    // Default is turned into an explicit state so that exactly one of Show or Hide
+                    // Unknown (never set) is turned into an explicit state so that exactly one of Show or Hide
                     // is checked, based on ShouldHide.
                     visibility = ShouldHide(folder) ? FolderVisibility.Hide : FolderVisibility.Show;
                 }
@@ -356,7 +356,7 @@ namespace RenriVel.UI.Controls.Folders
                 menuItem_Context_VisibilityShow.Visible = allowVisibilityChange && !CommonSettings.AlwaysShowAllFolders;
                 menuItem_Context_VisibilityShow.Checked = visibility == FolderVisibility.Show;
                 menuItem_Context_VisibilityShowIfUnread.Visible = allowVisibilityChange && canManageMail && !CommonSettings.AlwaysShowAllFolders;
-                menuItem_Context_VisibilityShowIfUnread.Checked = visibility == FolderVisibility.DependatOnUnreadItems;
+                menuItem_Context_VisibilityShowIfUnread.Checked = visibility == FolderVisibility.ShowIfUnread;
                 menuItem_Context_VisibilityHide.Visible = allowVisibilityChange && !CommonSettings.AlwaysShowAllFolders;
                 menuItem_Context_VisibilityHide.Checked = visibility == FolderVisibility.Hide;
                 menuItem_Context_VisibilityShowHide.Visible = node is RootFolderTreeNode && !CommonSettings.AlwaysShowAllFolders;
@@ -617,7 +617,7 @@ namespace RenriVel.UI.Controls.Folders
 
             localAccount.FolderCache.NewFolder += folder_NewFolder;
             localAccount.FolderCache.RemoveFolder += folder_RemoveFolder;
-            localAccount.Configuration.PropertyChanged += Configuration_PropertyChanged;
+            localAccount.Configuration.PropertyChanged += AccountConfigurationChanged;
             AddNodeSubfolder(null, localFolders, false);
         }
     }

@@ -54,7 +54,7 @@ namespace RenriVel.UI.Controls.Folders
             var acc = Program.AccountManager.FallbackMailAccount;
             acc.FolderCache.NewFolder -= folder_NewFolder;
             acc.FolderCache.RemoveFolder -= folder_RemoveFolder;
-            acc.Configuration.PropertyChanged -= Configuration_PropertyChanged;
+            acc.Configuration.PropertyChanged -= AccountConfigurationChanged;
         }
 
 		protected virtual void AddArchiveFolders()
@@ -162,7 +162,7 @@ namespace RenriVel.UI.Controls.Folders
 
         private void LoadMailAccountTreeNode(IAccount account, TreeNode? parentNode)
         {
-            account.Configuration.PropertyChanged += Configuration_PropertyChanged;
+            account.Configuration.PropertyChanged += AccountConfigurationChanged;
             account.OnlineChanged += account_OnlineChanged;
             var newParentNode = parentNode;
             var rootFolder = GetMailAccountTreeRootFolder(account);
