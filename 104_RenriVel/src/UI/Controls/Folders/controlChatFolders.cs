@@ -207,7 +207,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 
 	private bool IsWarningClick(TreeViewCancelEventArgs e, ChatAccountTreeNode node)
 	{
-		if (e.Action.Method == TreeViewActionMethod.Mouse && node.ShowWarning)
+		if (e.Action.Method == TreeViewActionMethod.ByMouse && node.ShowWarning)
 		{
 			return node.WarningBounds.Contains(e.Action.MouseArgs.EnsureNotNull().Location);
 		}
@@ -629,7 +629,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 			{
 				// The warning is shown only when the account is offline because of an error, and
 				// not when it was taken offline on purpose.
-				accountNode.ShowWarning = !((IAccount)key).GetOnlineState(out var offlineReason) && offlineReason == OfflineReason.Error;
+				accountNode.ShowWarning = !((IAccount)key).GetOnlineState(out var offlineReason) && offlineReason == OfflineReason.BrokenConnection;
 				accountNode.ResetAppearance();
 			}
 		});

@@ -44,7 +44,7 @@ namespace RenriVel.UI.Controls.Folders
                 // A click on an account root's warning reconnects that account: it resets the
                 // progress animation, clears the OAuth notice, sets the account online and starts
                 // a receive or a sync.
-                if (IsWarningClick(e.Action.Method == TreeViewActionMethod.Mouse, e))
+                if (IsWarningClick(e.Action.Method == TreeViewActionMethod.ByMouse, e))
                 {
                     if (folderNode is RootFolderTreeNode rn)
                     {

@@ -257,7 +257,7 @@ namespace RenriVel.UI.Controls.Folders
 							var accountOnline = ((IAccount)sender).GetOnlineState(out var reason);
 							// The warning shows only for an expired token or a connection error.
 							// Any other offline reason leaves the node looking normal.
-							node.ShowWarning = !accountOnline && (reason == OfflineReason.TokenExpired || reason == OfflineReason.ConnectionError);
+							node.ShowWarning = !accountOnline && (reason == OfflineReason.TokenExpired || reason == OfflineReason.BrokenConnection);
 							node.ResetAppearance();
 
 							// Do not clear the exception if reason is TokenExpired, not offline because we do not

@@ -870,7 +870,7 @@ namespace RenriVel.UI.Controls.Folders
 						if (!wasWarningHover)
 						{
 							node.Folder.Account.GetOnlineState(out OfflineReason reason);
-							var errorMsg = reason == OfflineReason.LicenseRestriction
+							var errorMsg = reason == OfflineReason.Restriction
 								? string.Format(Resources.UI_base.LicenseRestrictionText, node.Text)
 								: string.Format(Resources.UI_base.ConnectionFailedText, node.Text);
 							this.balloonManager.DetailPadding = new Padding(14);

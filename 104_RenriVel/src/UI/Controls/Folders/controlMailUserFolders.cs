@@ -849,7 +849,7 @@ public class controlMailUserFolders : controlMailFolders {
 		base.treeView_NodeSelecting(sender, e);
 
 		if (e.Node == smartRootNode || e.Node == searchRootNode) {
-			if (e.Action.Method == TreeViewActionMethod.Mouse) {
+			if (e.Action.Method == TreeViewActionMethod.ByMouse) {
 				ExpandAndSelectFirst(e.Node);
 				e.Cancel = true;
 			}
