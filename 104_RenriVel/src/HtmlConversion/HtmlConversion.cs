@@ -57,9 +57,9 @@ namespace RenriVel.HtmlConversion
         }
 
         /// <summary>
-        /// Appends plain text escaped for HTML; line breaks become &lt;br&gt;.
+        /// Appends plain text escaped for HTML; line breaks become &lt;br&gt;. Returns the builder.
         /// </summary>
-        public static void AppendAsHtmlEscapedString(StringBuilder builder, ReadOnlySpan<char> text)
+        public static StringBuilder AppendAsHtmlEscapedString(StringBuilder builder, ReadOnlySpan<char> text)
         {
             for (int i = 0; i < text.Length; i++)
             {
@@ -72,6 +72,7 @@ namespace RenriVel.HtmlConversion
                 else
                     builder.Append(c);
             }
+            return builder;
         }
 
         /// <summary>

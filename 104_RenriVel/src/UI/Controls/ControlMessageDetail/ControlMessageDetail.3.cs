@@ -351,7 +351,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 				return;
 			}
 			
-			IImageHandler? imageHandler = ImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(messageId, src));
+			IImageHandler? imageHandler = BaseImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(messageId, src));
 
 			if (imageHandler != null)
 			{

@@ -25,6 +25,7 @@ using RenriVel.Schedule.Imip;
 using RenriVel.HtmlOperations;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using MailFlags = RenriVel.Storage.MailFlags;
+using RenriVel.UI.MailDetail;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail
 {
@@ -461,7 +462,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         {
             if (contextMenuParams?.SourceUrl != null)
             {
-                var imageHandler = RenriVel.UI.Mail.ImageHandlers.ImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(contextMenuParams.FrameUrl, contextMenuParams.SourceUrl));
+                var imageHandler = RenriVel.UI.Mail.ImageHandlers.BaseImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(contextMenuParams.FrameUrl, contextMenuParams.SourceUrl));
                 if (imageHandler != null)
                 {
                     Stream imageStream = null;
@@ -506,7 +507,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         {
             if (contextMenuParams?.SourceUrl != null)
             {
-                var imageHandler = RenriVel.UI.Mail.ImageHandlers.ImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(contextMenuParams.FrameUrl, contextMenuParams.SourceUrl));
+                var imageHandler = RenriVel.UI.Mail.ImageHandlers.BaseImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(contextMenuParams.FrameUrl, contextMenuParams.SourceUrl));
                 if (imageHandler != null)
                 {
                     try
