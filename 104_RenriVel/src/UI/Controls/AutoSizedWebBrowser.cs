@@ -110,7 +110,7 @@ namespace RenriVel.UI.Controls
 					this.SafeBeginInvoke(
 							() =>
 							{
-								this.Height = this.Scale(Math.Max(50, height));
+								this.Height = RenriVel.Common.UI.ScaleUtils.Scale(this, Math.Max(50, height));
 							}
 						);
 				}

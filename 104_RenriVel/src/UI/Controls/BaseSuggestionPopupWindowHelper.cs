@@ -928,7 +928,7 @@ internal abstract class BaseSuggestionPopupWindowHelper<TSuggestion> : PopupWind
         var width = preferredSize.Width;
         var height = preferredSize.Height;
 
-        var minWidth = this.Browser.Scale(this.MinSuggestionWidth);
+        var minWidth = RenriVel.Common.UI.ScaleUtils.Scale(this.Browser, this.MinSuggestionWidth);
         // A limit of zero or less disables that bound; both limits are scaled by the browser, and
         // the maximum wins if min exceeds max.
         if (minWidth > 0 && width < minWidth)
@@ -936,7 +936,7 @@ internal abstract class BaseSuggestionPopupWindowHelper<TSuggestion> : PopupWind
             width = minWidth;
         }
 
-        var maxWidth = this.Browser.Scale(this.MaxSuggestionWidth);
+        var maxWidth = RenriVel.Common.UI.ScaleUtils.Scale(this.Browser, this.MaxSuggestionWidth);
         if (maxWidth > 0 && width > maxWidth)
         {
             width = maxWidth;
@@ -953,13 +953,13 @@ internal abstract class BaseSuggestionPopupWindowHelper<TSuggestion> : PopupWind
         var width = preferredSize.Width;
         var height = preferredSize.Height;
 
-        var minWidth = this.Browser.Scale(this.MinSuggestionWidth);
+        var minWidth = RenriVel.Common.UI.ScaleUtils.Scale(this.Browser, this.MinSuggestionWidth);
         if (minWidth > 0 && width < minWidth)
         {
             width = minWidth;
         }
 
-        var maxWidth = this.Browser.Scale(this.MaxSuggestionWidth);
+        var maxWidth = RenriVel.Common.UI.ScaleUtils.Scale(this.Browser, this.MaxSuggestionWidth);
         if (maxWidth > 0 && width > maxWidth)
         {
             width = maxWidth;

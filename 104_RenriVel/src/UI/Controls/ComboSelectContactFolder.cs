@@ -114,8 +114,8 @@ namespace RenriVel.UI.Controls
 		private void setImage()
 		{
 			image = SelectedFolder?.Account?.IsSet() == true ?
-				AccountAvatarCache.GetAccountImage(SelectedFolder.Account, this.Scale(new System.Drawing.Size(16, 16))) :
-				MultiResImageResources.DistributionList.GetSuitableImageForSize(this.Scale(new System.Drawing.Size(16, 16)), BackColor.IsDarkColor());
+				AccountAvatarCache.GetAccountImage(SelectedFolder.Account, RenriVel.Common.UI.ScaleUtils.Scale(this, new System.Drawing.Size(16, 16))) :
+				MultiResImageResources.DistributionList.GetSuitableImageForSize(RenriVel.Common.UI.ScaleUtils.Scale(this, new System.Drawing.Size(16, 16)), BackColor.IsDarkColor());
 		}
 
 		#endregion Private methods

@@ -390,7 +390,7 @@ namespace RenriVel.UI.Controls
 
 					// Text starts 6 pixels after the image, or after a scaled 16-pixel slot when
 					// there is no image; e.g. a 16-pixel image gives an x of 22.
-					int imageWidth = image != null ? image.Width : this.Scale(16);
+					int imageWidth = image != null ? image.Width : RenriVel.Common.UI.ScaleUtils.Scale(this, 16);
 					int offsetFromImage = imageWidth + 6;
 
 					TextRendererEx.DrawText(e.Graphics, text, Font,
@@ -426,7 +426,7 @@ namespace RenriVel.UI.Controls
 			// Padding is at least the corner radius (minimum 1) on every side, so tree content is
 			// not drawn under the rounded or connected border.
 			int connectedSideMargin = Math.Max(1, AllowRoundedCorners ? RoundedCornerRadius : 0);
-			var padding = this.Scale(treeViewDefaultPadding);
+			var padding = RenriVel.Common.UI.ScaleUtils.Scale(this, treeViewDefaultPadding);
 			controlFolders.TreeView.Padding = new Padding(
 				Math.Max(padding.Left, connectedSideMargin),
 				Math.Max(padding.Top, connectedSideMargin),

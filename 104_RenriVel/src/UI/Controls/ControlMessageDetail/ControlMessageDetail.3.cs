@@ -289,7 +289,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 				// Page coordinates are scaled to device pixels. Adding y and bottom places the
 				// menu below the element.
 				menuAttachment.Show(webBrowser,
-					new Point(this.Scale(attachmentX), this.Scale(attachmentBottom + attachmentY)));
+					new Point(RenriVel.Common.UI.ScaleUtils.Scale(this, attachmentX), RenriVel.Common.UI.ScaleUtils.Scale(this, attachmentBottom + attachmentY)));
 			}
 		}
 
@@ -441,7 +441,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			}
 
 			menuActions.Tag = messageId;
-			menuActions.Show(webBrowser, new Point(this.Scale(x), this.Scale(y + bottom)));
+			menuActions.Show(webBrowser, new Point(RenriVel.Common.UI.ScaleUtils.Scale(this, x), RenriVel.Common.UI.ScaleUtils.Scale(this, y + bottom)));
 		}
 
 		
@@ -454,7 +454,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			int bottom = (int) messageArguments.GetNumber(5);
 
 			menuImip.Tag = messageId;
-			menuImip.Show(webBrowser, new Point(this.Scale(x), this.Scale(y + bottom)));
+			menuImip.Show(webBrowser, new Point(RenriVel.Common.UI.ScaleUtils.Scale(this, x), RenriVel.Common.UI.ScaleUtils.Scale(this, y + bottom)));
 		}
 
 		private void OnMessageExpanded(CefProcessMessage message, CefListValue messageArguments)
@@ -485,8 +485,8 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			string messageId = messageArguments.GetString(1).EnsureNotNull();
 			// Coordinates are scaled here, before the cast, unlike the other menus, which scale
 			// after casting.
-			int x = (int) this.Scale(messageArguments.GetNumber(2));
-			int y = (int) this.Scale(messageArguments.GetNumber(3));
+			int x = (int) RenriVel.Common.UI.ScaleUtils.Scale(this, (float)messageArguments.GetNumber(2));
+			int y = (int) RenriVel.Common.UI.ScaleUtils.Scale(this, (float)messageArguments.GetNumber(3));
 
 			bool isIMessage = false;
 			bool isResend = false;

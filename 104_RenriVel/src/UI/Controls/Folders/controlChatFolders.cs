@@ -216,7 +216,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 
 	private Rectangle GetStatusRectangle(TreeNode node, Graphics graphics, Rectangle textBounds, int statusSize)
 	{
-		Size size = this.Scale(new Size(statusSize, statusSize));
+		Size size = RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(statusSize, statusSize));
 		Font font = node.NodeFont ?? treeView.Font;
 		SizeF sizeF = graphics.MeasureString(node.Text, font);
 		// The presence dot is placed right after the measured node text and centred vertically on
