@@ -316,7 +316,7 @@ namespace RenriVel.UI.Controls.DetailControls
 				string caption = getFirstLine(contact.Caption);
 				textToDraw.Add(caption);
 
-				if (contact.Type == ContactType.Group)
+				if (contact.Type == ContactType.DistributionList)
 				{
 					textToDraw.Add(Controls_base.Group);
 				}

@@ -366,7 +366,7 @@ namespace RenriVel.UI.Controls.TextBox
             ContactItem foundItem = null;
             ContactItem calendarContact = null;
             foreach (ContactItem item in contactItems)
-                if (item.Type == global::RenriVel.Contact.ContactType.Person)
+                if (item.Type == global::RenriVel.Contact.ContactType.Contact)
                 {
                     if (!string.IsNullOrEmpty(item.FreeBusyURL))
                     {

@@ -51,7 +51,7 @@ namespace RenriVel.UI.Controls.TextBox
                 {
                     // Groups are never reported as mentions; a contact with no email is reported
                     // with MailAddress.Invalid.
-                    if(c.Contact.Type != global::RenriVel.Contact.ContactType.Group)
+                    if(c.Contact.Type != global::RenriVel.Contact.ContactType.DistributionList)
                         yield return new ContactWithAddress(c.Contact, c.Email ?? MailAddress.Invalid);
                 }
                 else if(b is MentionMailAddressTextBlock d)
@@ -76,7 +76,7 @@ namespace RenriVel.UI.Controls.TextBox
                 // first, then one with an avatar.
                 contact = Program.AccountManager
                     .FindContactByEmailAndDisplayName(address.Address, address.Name, false, false)
-                    .Where(ci => ci.Type == global::RenriVel.Contact.ContactType.Person)
+                    .Where(ci => ci.Type == global::RenriVel.Contact.ContactType.Contact)
                     .OrderBy(ci => ci.BaseCaption == null ? 1 : 0) // Preferovat záznam s popiskem
                     .ThenBy(ci => ci.Avatar == null ? 1 : 0) // Preferovat záznam s fotkou
                     .FirstOrDefault();
@@ -85,7 +85,7 @@ namespace RenriVel.UI.Controls.TextBox
             {
                 // Group contacts are never added as mentions, whether passed in or found by
                 // lookup.
-                if(contact.Type == global::RenriVel.Contact.ContactType.Group)
+                if(contact.Type == global::RenriVel.Contact.ContactType.DistributionList)
                     return;
 
                 // The false argument means the block is not inserted at the caret position.
