@@ -42,7 +42,7 @@ public class CategorySpecialFolderTreeNode : SpecialFolderTreeNode {
    )
       : base(control,
          CreateFilteredFolder(category, categoryItemType),
-         SpecialFolderType.Tagged,
+         SpecialFolderType.Tag,
          "Tag_" + category.Name + "_"
       ) {
       VirtualPath = "Tag/" + category.Name;
@@ -78,7 +78,7 @@ public class CategorySpecialFolderTreeNode : SpecialFolderTreeNode {
 
    private static Folder CreateFilteredFolder(CategoryItem category, ItemType categoryItemType) {
       Folder folder = Program.AccountManager.GlobalFolders[categoryItemType].CreateFilteredFolder(buildQuery(category), true);
-      folder.SpecialType = SpecialFolderType.CategoryFolder;
+      folder.SpecialType = SpecialFolderType.Tag;
       folder.AssociatedCategoryName = category.Name;
       
       return folder;

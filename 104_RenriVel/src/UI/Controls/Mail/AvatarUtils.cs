@@ -285,7 +285,7 @@ namespace RenriVel.UI.Controls.Mail
         SpecialFolderType.Inbox,
         SpecialFolderType.Outbox,
         SpecialFolderType.SentItems,
-        SpecialFolderType.Deleted,
+        SpecialFolderType.Trash,
         SpecialFolderType.Journal})
       {
         yield return (Program.AccountManager.GlobalFolders[type], null);
@@ -363,7 +363,7 @@ namespace RenriVel.UI.Controls.Mail
       {
         MailQueryFlag.Flagged => SpecialFolderType.Flagged,
         MailQueryFlag.Unread => SpecialFolderType.Unread,
-        MailQueryFlag.HasReplyNotificationSet => SpecialFolderType.ReplyReminders,
+        MailQueryFlag.HasReplyNotificationSet => SpecialFolderType.ReplyNotification,
         MailQueryFlag.Snoozed => SpecialFolderType.Snoozed,
         MailQueryFlag.Pinned => SpecialFolderType.Pinned,
         _ => throw new NotImplementedException(String.Format("Unknown MailQueryFlag '{0}'.", queryFlag.ToString())),
