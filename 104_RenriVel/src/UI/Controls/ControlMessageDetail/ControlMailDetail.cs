@@ -939,7 +939,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
 		private static bool IsEncrypted(IMail mail)
 		{
-			return mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.Encrypted)
+			return mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.IsEncrypted)
 				|| ContainsEncryptedPart(mail.MimeStructure);
 		}
 

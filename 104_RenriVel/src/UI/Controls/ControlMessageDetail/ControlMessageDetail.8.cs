@@ -346,7 +346,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             {
                 // A message already marked for download shows "will be downloaded next time"
                 // instead of the download offer.
-                if ((mailItem.Flags & MailFlags.MarkedForDownload) != 0)
+                if ((mailItem.Flags & MailFlags.MarkForDownload) != 0)
                 {
                     ExecuteJavaScriptWithTest("showAdditionalInfo('" + emailMessageId + "', 'info_download_next_time');");
                     return;

@@ -82,7 +82,7 @@ namespace RenriVel.UI.Controls.Mail
                     {
                         if (mail is MailItem msg)
                         {
-                            if ((msg.Flags & MailFlags.SeenLocally) != 0)
+                            if ((msg.Flags & MailFlags.HasBeenRead) != 0)
                             {
                                 existsRead = true;
                             }

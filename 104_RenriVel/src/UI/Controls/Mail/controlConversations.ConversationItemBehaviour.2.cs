@@ -751,7 +751,7 @@ namespace RenriVel.UI.Controls.Mail
 						{
 							// Outgoing messages show the send date with any delayed-send and
 							// reply-notification details; incoming ones show ShowAfterDate.
-							if (mail.Flags.HasFlag(MailFlags.Outgoing))
+							if (mail.Flags.HasFlag(MailFlags.Sent))
 							{
 								var date = parentItemList.DataGrid.GetDateTimeCellText(column, mail.Envelope.OriginationDate);
 

@@ -450,7 +450,7 @@ namespace RenriVel.UI.Controls.Mail
                 {
                     // Outgoing and forwarded mails show the first recipient, falling back to the
                     // sender when there are no recipients; other mails show the sender.
-                    if (mail.Flags.HasFlag(MailFlags.Outgoing) ||
+                    if (mail.Flags.HasFlag(MailFlags.Sent) ||
                         mail.Flags.HasFlag(MailFlags.Forwarded))
                     {
                         return mail.Envelope.To.FirstOrDefault() ?? mail.Envelope.From;
