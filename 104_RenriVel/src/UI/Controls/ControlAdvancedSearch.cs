@@ -818,7 +818,7 @@ namespace RenriVel.UI.Controls
 			this.controlSearchQuery.AutoselectSuggestion = false;
 			this.controlSearchQuery.DontShowContextMenuIfMouseOutOfPadding = true;
 			this.controlSearchQuery.Name = "controlSearchQuery";
-			this.controlSearchQuery.SearchedItemType = RenriVel.Storage.Application.ItemType.Unspecified;
+			this.controlSearchQuery.SearchedItemType = RenriVel.Storage.Application.ItemType.None;
 			this.controlSearchQuery.ShowSearchIcon = false;
 			this.controlSearchQuery.TextChanged += new System.EventHandler<RenriVel.Common.UI.Controls.ControlTextBox.TextChangedEventArgs>(this.controlSearchQuery_TextChanged);
 			// 
@@ -858,7 +858,7 @@ namespace RenriVel.UI.Controls
 			// 
 			resources.ApplyResources(this.controlSearchComposer, "controlSearchComposer");
 			this.controlSearchComposer.Name = "controlSearchComposer";
-			this.controlSearchComposer.SearchItemType = RenriVel.Storage.Application.ItemType.Unspecified;
+			this.controlSearchComposer.SearchItemType = RenriVel.Storage.Application.ItemType.None;
 			this.controlSearchComposer.PreferredHeightChanged += new System.EventHandler(this.controlSearchComposer_PreferredHeightChanged);
 			this.controlSearchComposer.QueryChanged += new System.EventHandler(this.controlSearchComposer_QueryChanged);
 			// 

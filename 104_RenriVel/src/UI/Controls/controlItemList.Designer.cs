@@ -96,7 +96,7 @@ namespace RenriVel.UI.Controls
 
 		public virtual ItemType ItemType
 		{
-			get { return ItemType.Unknown; }
+			get { return ItemType.None; }
 		}
 
 		#region [.ui.]

@@ -570,7 +570,7 @@ namespace RenriVel.UI.Controls.TextBox
                 // For mail item types, the account scope is narrowed to the current view's first
                 // account, or left empty if the view has none. With the AllFolders range it covers
                 // every account; otherwise it covers the view's accounts.
-                if (ItemType.AllMails.HasFlag(itemType))
+                if (ItemType.Mail.HasFlag(itemType))
                 {
                     ViewProviderEventArgs args = new ViewProviderEventArgs(null);
                     ViewProviderNeeded?.Invoke(this, args);
