@@ -8,6 +8,7 @@ using RenriVel.UI.Forms;
 using RenriVel.Resources.UI;
 using RenriVel.Common.UI;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Application;
 using RenriVel.Mail;
 using RenriVel.UI.Attachments;
 using RenriVel.UI.Rules;
