@@ -24,6 +24,23 @@ namespace RenriVel.Utils
         }
 
         /// <summary>
+        /// Copies the rest of the source stream into the target stream in blocks, stopping when the
+        /// worker is asked to cancel. Returns whether the whole stream was copied.
+        /// </summary>
+        public static bool CopyStream(Stream source, Stream target, System.ComponentModel.BackgroundWorker worker)
+        {
+            byte[] buffer = new byte[81920];
+            int read;
+            while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                if (worker != null && worker.CancellationPending)
+                    return false;
+                target.Write(buffer, 0, read);
+            }
+            return true;
+        }
+
+        /// <summary>
         /// The security identifier of the user the program runs as, or null where there is none.
         /// </summary>
         public static string GetCurentUserSID()
