@@ -36,6 +36,25 @@ public class MailDisplayInfo : CommonMailDisplayInfo, InternetProtocol.IDisplayI
 
 	public ControlMessageDetail Owner { get; protected set; }
 
+	private System.Collections.Generic.Dictionary<string, RenriVel.Mail.Attachment> attachmentIDs;
+
+	/// <summary>
+	/// The shown attachments by the id the page knows them under; created on first access, so
+	/// callers can add entries without a null check.
+	/// </summary>
+	public System.Collections.Generic.Dictionary<string, RenriVel.Mail.Attachment> AttachmentIDs
+		=> attachmentIDs ??= new System.Collections.Generic.Dictionary<string, RenriVel.Mail.Attachment>();
+
+	/// <summary>
+	/// The message's embedded resources by content id; null until assigned.
+	/// </summary>
+	public System.Collections.Generic.Dictionary<string, RenriVel.Mail.Attachment> LinkedResources { get; set; }
+
+	/// <summary>
+	/// Whether the message is shown read-only (no changes to it from the detail).
+	/// </summary>
+	public bool ReadOnly { get; set; }
+
 	public override void CheckIfInitialized()
 	{
 		if (Initialized)
