@@ -56,6 +56,9 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             set => messageHeaderLocation = value;
         }
 
+        /// <summary>Whether the shown messages are read-only (no changes from the detail).</summary>
+        public bool ReadOnly { get; set; }
+
         /// <summary>Whether the newest message of a conversation stands on top.</summary>
         public bool LatestOnTop { get; set; }
 
