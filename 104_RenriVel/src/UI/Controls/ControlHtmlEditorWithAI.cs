@@ -827,7 +827,7 @@ namespace RenriVel.UI.Controls
 		/// </summary>
 		private string getScaledFontSizeCss()
 		{
-			bool pixels = Font.Unit == GraphicsUnit.Pixel;
+			bool pixels = Font.Unit == System.Drawing.GraphicsUnit.Pixel;
 			float fontSize = FontCache.RoundSize((pixels ? Font.Size : Font.SizeInPoints) /
 				ScaleUtils.GetScaleFactorRelative(this).Width);
 

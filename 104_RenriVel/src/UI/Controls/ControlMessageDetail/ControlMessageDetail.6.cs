@@ -410,7 +410,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             // send for its account. The send runs even when the time could not be changed.
             if (contextMenuMailItem.CanChangeSendAfter)
             {
-                BaseCommonOperations.ChangeSendDateTime(contextMenuMailItem, DateTime.UtcNow);
+                RenriVel.UI.Mail.BaseCommonOperations.ChangeSendDateTime(contextMenuMailItem, DateTime.UtcNow);
             }
 
             if (contextMenuMailItem.Account != null)
@@ -430,7 +430,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
                     if (contextMenuMailItem.CanChangeSendAfter)
                     {
-                        BaseCommonOperations.ChangeSendDateTime(contextMenuMailItem, selectedDate);
+                        RenriVel.UI.Mail.BaseCommonOperations.ChangeSendDateTime(contextMenuMailItem, selectedDate);
                     }
                 }
             }

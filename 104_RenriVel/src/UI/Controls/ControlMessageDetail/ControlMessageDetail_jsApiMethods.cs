@@ -246,7 +246,7 @@ public partial class ControlMessageDetail
 			{
 				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.RemovingAttachments, cancellationToken =>
 				{
-					BaseCommonOperations.RemoveAttachments(info.MailItem, attachments.Keys, cancellationToken);
+					RenriVel.UI.Mail.BaseCommonOperations.RemoveAttachments(info.MailItem, attachments.Keys, cancellationToken);
 
 					this.SafeBeginInvoke(() => refresh());
 				});

@@ -46,7 +46,7 @@ namespace RenriVel.UI.Controls.Folders
 		{
 			// A fresh list each time, so a reset picks up a changed avatar instead of stacking
 			// images.
-			ImageList = new ImageList();
+			ImageList = new RenriVel.Common.UI.ImageList.ImageList();
 			ImageList.AddImage(AccountAvatarCache.GetAccountImage(Account, new Size(128, 128)), ImageListSize.Size128x128);
 
 			AllowImageInvert = false; // Avatar image should be displayed in its original colors.

@@ -122,7 +122,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
                         else if (DataGrid.SortColumn.Name == "Category")
                         {
                             var mails = MailDataObject.GetMails(e.Data);
-                            var items = new List<ICategorizableItem>();
+                            var items = new List<RenriVel.Storage.Application.ICategorizableItem>();
                             // The loop variable is typed MailItem, so each element is cast as it
                             // is read and the else branch below is never reached.
                             foreach (MailItem f in mails)
