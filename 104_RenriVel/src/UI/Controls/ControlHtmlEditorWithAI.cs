@@ -1202,7 +1202,7 @@ namespace RenriVel.UI.Controls
 
 		private void notifyWritingAssistantChunk(int requestId, string chunk)
 		{
-			executeWritingAssistantScript($"window.ControlHtmlEditorWithAI.onChunk({requestId}, '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(chunk, throwOnError: false)}');");
+			executeWritingAssistantScript($"window.ControlHtmlEditorWithAI.onChunk({requestId}, '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(chunk)}');");
 		}
 
 		private void notifyWritingAssistantCompleted(int requestId)
@@ -1217,7 +1217,7 @@ namespace RenriVel.UI.Controls
 
 		private void notifyWritingAssistantFailed(int requestId, string message)
 		{
-			executeWritingAssistantScript($"window.ControlHtmlEditorWithAI.onFailed({requestId}, '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(message, throwOnError: false)}');");
+			executeWritingAssistantScript($"window.ControlHtmlEditorWithAI.onFailed({requestId}, '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(message)}');");
 		}
 
 		/// <summary>
@@ -1280,7 +1280,7 @@ namespace RenriVel.UI.Controls
 		public void ActivateWritingAssistant(string instruction, string tone = "friendly", string prompt = null)
 		{
 			string Encode(string value) =>
-				JsUtils.JavaScriptStringEncodeNoXmlEmbed(value, throwOnError: false);
+				JsUtils.JavaScriptStringEncodeNoXmlEmbed(value);
 
 			executeWritingAssistantScript(
 				$"window.ControlHtmlEditorWithAI.openWithInstruction('{Encode(instruction)}', '{Encode(tone)}', '{Encode(prompt ?? string.Empty)}');");

@@ -119,7 +119,7 @@ namespace RenriVel.UI.Controls.Mail
 					return;
 				}
 
-				var point = e.Bounds.Location.Add(e.Location);
+				var point = Point.Add(e.Bounds.Location, new Size(e.Location));
 				var canExpand = false;
 
 				// The count badge can also be drawn inside the subject cell, so a click within
@@ -184,7 +184,7 @@ namespace RenriVel.UI.Controls.Mail
 							maskedFlaggedRectangle.Inflate(2, 2);
 						}
 
-						var cp = e.Bounds.Location.Add(e.Location);
+						var cp = Point.Add(e.Bounds.Location, new Size(e.Location));
 
 						if (maskedUnreadRectangle.Contains(cp))
 						{
@@ -288,7 +288,7 @@ namespace RenriVel.UI.Controls.Mail
 						maskedFlaggedRectangle.Inflate(2, 2);
 					}
 
-					var cp = e.Bounds.Location.Add(e.Location);
+					var cp = Point.Add(e.Bounds.Location, new Size(e.Location));
 
 					if (maskedUnreadRectangle.Contains(cp))
 					{

@@ -190,7 +190,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 
 				// e.Location is relative to the cell, so it is offset by the cell origin to match
 				// the row-relative icon bounds.
-				var clickLocation = e.Bounds.Location.Add(e.Location);
+				var clickLocation = Point.Add(e.Bounds.Location, new Size(e.Location));
 
 				if (unreadBounds.Contains(clickLocation))
 				{
