@@ -712,7 +712,7 @@ public partial class controlFolders : ControlFoldersBase
                         if (n.hasDummyChildren)
                             break;
 
-                        AddNodeSubfolder(n, realNearestParent);
+                        AddNodeSubfolder(n, realNearestParent, realNearestParent != e.Folder);
                     }
                 }
 
@@ -737,7 +737,7 @@ public partial class controlFolders : ControlFoldersBase
                     }
                     else
                     {
-                        AddNodeSubfolder(null, realNearestParent);
+                        AddNodeSubfolder(null, realNearestParent, realNearestParent != e.Folder);
                     }
                 }
 

@@ -748,7 +748,7 @@ namespace RenriVel.UI.Controls.Folders
 				if (contextMenuFolder == null)
 					return;
 
-				FormFolderProperties.ShowDialog(ParentForm, contextMenuFolder, DefaultFolderType);
+				FormFolderProperties.ShowDialog(ParentForm, contextMenuFolder, DefaultFolderType, null);
 
 				FolderTreeNode node = FindFolderNode(contextMenuFolder);
 				if (node != null)
