@@ -56,6 +56,21 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             set => messageHeaderLocation = value;
         }
 
+        /// <summary>Guards the list of shown messages while it is rebuilt.</summary>
+        protected readonly System.Threading.Lock refreshLock = new System.Threading.Lock();
+
+        /// <summary>The ids of the attachments selected in the page.</summary>
+        private string[] selectedAttachmentIDs = new string[0];
+
+        /// <summary>The shown mails waiting to be marked as read, with the time they were shown.</summary>
+        private readonly Dictionary<CommonMessageDisplayInfo, DateTime> mailsToMarkAsRead = new Dictionary<CommonMessageDisplayInfo, DateTime>();
+
+        /// <summary>The link whose phishing warning is pending; empty when none.</summary>
+        private string antiphishingShowWarningUrl = string.Empty;
+
+        /// <summary>The address each frame is loading, by frame id, while a load is redirected.</summary>
+        private readonly Dictionary<long, string> loadingFrameUrlMap = new Dictionary<long, string>();
+
         /// <summary>Whether the shown messages are read-only (no changes from the detail).</summary>
         public bool ReadOnly { get; set; }
 
