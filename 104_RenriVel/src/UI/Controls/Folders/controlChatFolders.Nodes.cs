@@ -19,6 +19,25 @@ public partial class controlChatFolders
 		return node;
 	}
 
+	/// <summary>
+	/// Marks an account node's warning icon as hovered while <paramref name="location"/> is over
+	/// it (by its last painted bounds); a node hovered before is cleared when the mouse leaves it.
+	/// </summary>
+	private void UpdateWarningHover(TreeNode node, System.Drawing.Point location)
+	{
+		if (lastHoveredNode != null && lastHoveredNode != node)
+		{
+			lastHoveredNode.WarningHover = false;
+			lastHoveredNode = null;
+		}
+
+		if (node is ChatAccountTreeNode accountNode && accountNode.ShowWarning)
+		{
+			accountNode.WarningHover = accountNode.WarningBounds.Contains(location);
+			lastHoveredNode = accountNode.WarningHover ? accountNode : null;
+		}
+	}
+
 	/// <summary>The caption of a special folder node.</summary>
 	private static string GetSpecialFolderText(ChatSpecialFolderType type) => type switch
 	{
