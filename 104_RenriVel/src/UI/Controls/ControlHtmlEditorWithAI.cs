@@ -212,9 +212,9 @@ namespace RenriVel.UI.Controls
 				{
 					// These classes mark assistant overlay elements, so cleanup removes them from
 					// the message HTML.
-					WebBrowser.CustomCleanupRemoveClassNames.Add("ai-popup");
-					WebBrowser.CustomCleanupRemoveClassNames.Add("ai-hint");
-					WebBrowser.CustomCleanupRemoveClassNames.Add("ai-selection-highlight-layer");
+					WebBrowser.CustomCleanupClassNames.Add("ai-popup");
+					WebBrowser.CustomCleanupClassNames.Add("ai-hint");
+					WebBrowser.CustomCleanupClassNames.Add("ai-selection-highlight-layer");
 
 					if (!UIUtils.DesignMode)
 						initializeWritingAssistant();
@@ -827,7 +827,7 @@ namespace RenriVel.UI.Controls
 		/// </summary>
 		private string getScaledFontSizeCss()
 		{
-			bool pixels = Font.Unit == GraphicsUnit.Pixel;
+			bool pixels = Font.Unit == System.Drawing.GraphicsUnit.Pixel;
 			float fontSize = FontCache.RoundSize((pixels ? Font.Size : Font.SizeInPoints) /
 				ScaleUtils.GetScaleFactorRelative(this).Width);
 
@@ -1202,7 +1202,7 @@ namespace RenriVel.UI.Controls
 
 		private void notifyWritingAssistantChunk(int requestId, string chunk)
 		{
-			executeWritingAssistantScript($"window.ControlHtmlEditorWithAI.onChunk({requestId}, '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(chunk, throwOnError: false)}');");
+			executeWritingAssistantScript($"window.ControlHtmlEditorWithAI.onChunk({requestId}, '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(chunk)}');");
 		}
 
 		private void notifyWritingAssistantCompleted(int requestId)
@@ -1217,7 +1217,7 @@ namespace RenriVel.UI.Controls
 
 		private void notifyWritingAssistantFailed(int requestId, string message)
 		{
-			executeWritingAssistantScript($"window.ControlHtmlEditorWithAI.onFailed({requestId}, '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(message, throwOnError: false)}');");
+			executeWritingAssistantScript($"window.ControlHtmlEditorWithAI.onFailed({requestId}, '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(message)}');");
 		}
 
 		/// <summary>
@@ -1280,7 +1280,7 @@ namespace RenriVel.UI.Controls
 		public void ActivateWritingAssistant(string instruction, string tone = "friendly", string prompt = null)
 		{
 			string Encode(string value) =>
-				JsUtils.JavaScriptStringEncodeNoXmlEmbed(value, throwOnError: false);
+				JsUtils.JavaScriptStringEncodeNoXmlEmbed(value);
 
 			executeWritingAssistantScript(
 				$"window.ControlHtmlEditorWithAI.openWithInstruction('{Encode(instruction)}', '{Encode(tone)}', '{Encode(prompt ?? string.Empty)}');");

@@ -241,6 +241,20 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         }
 
         /// <summary>
+        /// Gets the absolute character index where the selection starts.
+        /// </summary>
+        [Browsable(false)]
+        public int SelectionStart => Math.Min(getAbsoluteCharIndexFromTextPosition(selStart), getAbsoluteCharIndexFromTextPosition(selEnd));
+
+        /// <summary>
+        /// Selects the text between two absolute character indexes.
+        /// </summary>
+        public void SetSelection(int start, int end)
+        {
+            setSelection(getTextPositionFromAbsoluteCharIndex(start), getTextPositionFromAbsoluteCharIndex(end));
+        }
+
+        /// <summary>
         /// Gets currently selected text.
         /// </summary>
         [Browsable(false)]
@@ -857,6 +871,53 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         
         protected TextPosition selStart;
         protected TextPosition selEnd;
+        /// <summary>Whether blocks of this box are being dragged.</summary>
+        protected bool dragging;
+
+        /// <summary>The blocks being dragged, while <see cref="dragging"/>.</summary>
+        protected List<TextBlock> draggedTextBlocks;
+
+        /// <summary>Where dragged blocks would be dropped; null when not over this box.</summary>
+        protected TextPosition? dragIndicatorPos;
+
+        /// <summary>Sets where dragged blocks would be dropped and redraws the box.</summary>
+        protected void SetDraggedIndicatorPosition(TextPosition position)
+        {
+            dragIndicatorPos = position;
+            Invalidate();
+        }
+
+        private TextSelectionManager selectionManagerInstance;
+
+        /// <summary>
+        /// The selection as one object, for the derived text boxes.
+        /// </summary>
+        protected TextSelectionManager selectionManager => selectionManagerInstance ??= new TextSelectionManager(this);
+
+        /// <summary>
+        /// Reads and sets the selection of its text box (start, end, the blocks and text they span).
+        /// </summary>
+        protected sealed class TextSelectionManager
+        {
+            private readonly ControlTextBox owner;
+
+            public TextSelectionManager(ControlTextBox owner)
+            {
+                this.owner = owner;
+            }
+
+            public TextPosition SelStart => owner.selStart;
+
+            public TextPosition SelEnd => owner.selEnd;
+
+            public List<TextBlock> GetSelectedTextBlocks() => owner.getSelectedTextBlocks();
+
+            public string GetSelectedText() => owner.getSelectedText();
+
+            public void SetSelection(TextPosition position) => owner.setSelection(position);
+
+            public void SelectTextBlock(TextBlock block) => owner.setSelection(new TextPosition(block, 0), new TextPosition(block, block.Text.Length));
+        }
         private Color invertedColor;
         
         private Color mouseOverTextBlockColor;
@@ -1887,9 +1948,17 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     if(Math.Abs(lastClickLocation.X - e.X) >= SystemInformation.DragSize.Width || Math.Abs(lastClickLocation.Y - e.Y) >= SystemInformation.DragSize.Height)
                     {
                         data = selStart.TextBlock.GetDataObject();
+                        // While the drag runs, a drop on this box itself can tell which blocks it
+                        // carries (draggedTextBlocks) and where they would go (dragIndicatorPos).
+                        dragging = true;
+                        draggedTextBlocks = new List<TextBlock> { selStart.TextBlock };
+                        DragDropEffects dropEffect = data != null ? DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Scroll) : DragDropEffects.None;
+                        dragging = false;
+                        draggedTextBlocks = null;
+                        dragIndicatorPos = null;
                         // The source is removed only when the target reports a move. A copy leaves
                         // it in place.
-                        if(data != null && DoDragDrop(data, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Scroll) == DragDropEffects.Move)
+                        if(dropEffect == DragDropEffects.Move)
                         {
                             oldBlockIndex = textBlocks.IndexOf(selStart.TextBlock);
                             

@@ -8,6 +8,7 @@ using RenriVel.UI.Forms;
 using RenriVel.Resources.UI;
 using RenriVel.Common.UI;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.Storage.Application;
 using RenriVel.Mail;
 using RenriVel.UI.Attachments;
 using RenriVel.UI.Rules;
@@ -25,6 +26,7 @@ using RenriVel.Schedule.Imip;
 using RenriVel.HtmlOperations;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using MailFlags = RenriVel.Storage.MailFlags;
+using RenriVel.UI.MailDetail;
 
 namespace RenriVel.UI.Controls.ControlMessageDetail
 {
@@ -461,7 +463,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         {
             if (contextMenuParams?.SourceUrl != null)
             {
-                var imageHandler = RenriVel.UI.Mail.ImageHandlers.ImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(contextMenuParams.FrameUrl, contextMenuParams.SourceUrl));
+                var imageHandler = RenriVel.UI.Mail.ImageHandlers.BaseImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(contextMenuParams.FrameUrl, contextMenuParams.SourceUrl));
                 if (imageHandler != null)
                 {
                     Stream imageStream = null;
@@ -506,7 +508,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         {
             if (contextMenuParams?.SourceUrl != null)
             {
-                var imageHandler = RenriVel.UI.Mail.ImageHandlers.ImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(contextMenuParams.FrameUrl, contextMenuParams.SourceUrl));
+                var imageHandler = RenriVel.UI.Mail.ImageHandlers.BaseImageHandlerFactory.GetImageHandler(MsgProtocol.CreateAbsoluteUrl(contextMenuParams.FrameUrl, contextMenuParams.SourceUrl));
                 if (imageHandler != null)
                 {
                     try

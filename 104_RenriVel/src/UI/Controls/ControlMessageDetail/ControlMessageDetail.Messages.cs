@@ -20,6 +20,60 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
         protected IReadOnlyDictionary<string, CommonMessageDisplayInfo> DisplayedMessages => displayedMessages;
 
+        /// <summary>Whether the detail shows whole conversations rather than single messages.</summary>
+        public bool UseConversations { get; set; }
+
+        /// <summary>Whether the detail stands in its own window (not in the main window's preview).</summary>
+        public bool IsSeparateWindow { get; set; }
+
+        private bool autoMarkAsRead = true;
+
+        /// <summary>Whether a shown message is marked as read (when the settings ask for it).</summary>
+        [System.ComponentModel.DefaultValue(true)]
+        public bool AutoMarkAsRead
+        {
+            get => autoMarkAsRead;
+            set => autoMarkAsRead = value;
+        }
+
+        /// <summary>Whether the host lets the detail mark messages as read just now.</summary>
+        public bool AllowAutoMarkAsRead { get; set; } = true;
+
+        /// <summary>Raised after the zoom of the shown page changed.</summary>
+        public event EventHandler? ZoomChanged;
+
+        /// <summary>Zoom of the shown page in percent.</summary>
+        public int Zoom
+        {
+            get => webBrowser.Zoom;
+            set => webBrowser.Zoom = value;
+        }
+
+        /// <summary>Where the message header is shown.</summary>
+        public MessageHeaderLocation HeaderLocation
+        {
+            get => messageHeaderLocation;
+            set => messageHeaderLocation = value;
+        }
+
+        /// <summary>Guards the list of shown messages while it is rebuilt.</summary>
+        protected readonly System.Threading.Lock refreshLock = new System.Threading.Lock();
+
+        /// <summary>The ids of the attachments selected in the page.</summary>
+        private string[] selectedAttachmentIDs = new string[0];
+
+        /// <summary>The shown mails waiting to be marked as read, with the time they were shown.</summary>
+        private readonly Dictionary<CommonMessageDisplayInfo, DateTime> mailsToMarkAsRead = new Dictionary<CommonMessageDisplayInfo, DateTime>();
+
+        /// <summary>The link whose phishing warning is pending; empty when none.</summary>
+        private string antiphishingShowWarningUrl = string.Empty;
+
+        /// <summary>The address each frame is loading, by frame id, while a load is redirected.</summary>
+        private readonly Dictionary<long, string> loadingFrameUrlMap = new Dictionary<long, string>();
+
+        /// <summary>Whether the shown messages are read-only (no changes from the detail).</summary>
+        public bool ReadOnly { get; set; }
+
         /// <summary>Whether the newest message of a conversation stands on top.</summary>
         public bool LatestOnTop { get; set; }
 
@@ -71,6 +125,44 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         protected void ExecuteJavaScriptWithTest(string js)
         {
             webBrowser.ExecuteJavaScript("if (typeof(isLoaded) !== 'undefined') {" + js + "}");
+        }
+
+        /// <summary>Runs script in <paramref name="frame"/> once the page's own script has loaded (else not at all).</summary>
+        protected void ExecuteJavaScriptWithTest(string js, CefFrame frame)
+        {
+            webBrowser.ExecuteJavaScript("if (typeof(isLoaded) !== 'undefined') {" + js + "}", frame);
+        }
+
+        /// <summary>
+        /// Runs script in the page, which must have loaded its own script by now; when it has not,
+        /// the script is skipped and the page's console reports the failed assertion.
+        /// </summary>
+        protected void ExecuteJavaScriptWithTestAssert(string js)
+        {
+            webBrowser.ExecuteJavaScript("if (typeof(isLoaded) !== 'undefined') {" + js + "} else { console.assert(false, 'ExecuteJavaScriptWithTestAssert: page not loaded'); }");
+        }
+
+        /// <summary>
+        /// Runs <paramref name="action"/> now when the page is loaded, else once its main frame has
+        /// finished loading (on the UI thread).
+        /// </summary>
+        protected void ExecuteJavaScriptAfterLoad(Action action)
+        {
+            if (webBrowser.Browser == null || !webBrowser.Browser.IsLoading)
+            {
+                action();
+                return;
+            }
+
+            EventHandler<Xilium.CefGlue.WindowsForms.LoadEndEventArgs>? handler = null;
+            handler = (sender, e) =>
+            {
+                if (e.Frame == null || !e.Frame.IsMain)
+                    return;
+                webBrowser.LoadEnd -= handler;
+                RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, action);
+            };
+            webBrowser.LoadEnd += handler;
         }
 
         /// <summary>The pieces of the notice banners' markup.</summary>

@@ -246,7 +246,7 @@ public partial class ControlMessageDetail
 			{
 				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.RemovingAttachments, cancellationToken =>
 				{
-					BaseCommonOperations.RemoveAttachments(info.MailItem, attachments.Keys, cancellationToken);
+					RenriVel.UI.Mail.BaseCommonOperations.RemoveAttachments(info.MailItem, attachments.Keys, cancellationToken);
 
 					this.SafeBeginInvoke(() => refresh());
 				});
@@ -468,13 +468,13 @@ public partial class ControlMessageDetail
 
 		// The context and actions menus read the message id from their own Tag, so each pair needs
 		// separate handlers.
-		menuItem_Context_MoveToInbox.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.Simple);
-		menuItem_Context_MoveToInbox_MoveToInbox.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.Simple);
+		menuItem_Context_MoveToInbox.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
+		menuItem_Context_MoveToInbox_MoveToInbox.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 		menuItem_Context_MoveToInbox_MoveAndRemoveBlacklistedEmail.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
 		menuItem_Context_MoveToInbox_MoveAndRemoveBlacklistedDomain.Click += (_, _) => MoveToInbox(menuContext.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
 
-		menuItem_Actions_MoveToInbox.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.Simple);
-		menuItem_Actions_MoveToInbox_MoveToInbox.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.Simple);
+		menuItem_Actions_MoveToInbox.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
+		menuItem_Actions_MoveToInbox_MoveToInbox.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.JustMove);
 		menuItem_Actions_MoveToInbox_MoveAndRemoveBlacklistedEmail.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedEmail);
 		menuItem_Actions_MoveToInbox_MoveAndRemoveBlacklistedDomain.Click += (_, _) => MoveToInbox(menuActions.Tag as string, MoveOutFromSpamCommand.MoveToInboxType.MoveAndRemoveBlacklistedDomain);
 	}
@@ -578,7 +578,7 @@ public partial class ControlMessageDetail
 			// Null mails are dropped before printing. Conversation layout is used only when more
 			// than one message is shown.
 			MailPrinter.PrintMultipleWithSelected(GetDialogOwner(), allMessages.Select(m => m.Mail).Where(m => m != null).Cast<IMail>().ToList(), printPreview, info?.Mail,
-				marked, webBrowser, null, useConversations && allMessages.Count > 1);
+				marked, webBrowser, null, UseConversations && allMessages.Count > 1);
 		}
 	}
 

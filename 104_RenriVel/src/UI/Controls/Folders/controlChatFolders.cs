@@ -92,7 +92,6 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 
 	protected override bool RemoveAccountNodes(IAccountWithFolder account)
 	{
-		base.RemoveAccountNodes(account);
 		return RemoveRootAccount(account);
 	}
 
@@ -208,7 +207,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 
 	private bool IsWarningClick(TreeViewCancelEventArgs e, ChatAccountTreeNode node)
 	{
-		if (e.Action.Method == TreeViewActionMethod.Mouse && node.ShowWarning)
+		if (e.Action.Method == TreeViewActionMethod.ByMouse && node.ShowWarning)
 		{
 			return node.WarningBounds.Contains(e.Action.MouseArgs.EnsureNotNull().Location);
 		}
@@ -217,7 +216,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 
 	private Rectangle GetStatusRectangle(TreeNode node, Graphics graphics, Rectangle textBounds, int statusSize)
 	{
-		Size size = this.Scale(new Size(statusSize, statusSize));
+		Size size = RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(statusSize, statusSize));
 		Font font = node.NodeFont ?? treeView.Font;
 		SizeF sizeF = graphics.MeasureString(node.Text, font);
 		// The presence dot is placed right after the measured node text and centred vertically on
@@ -630,7 +629,7 @@ public partial class controlChatFolders : ControlFoldersBase, IUIDispatcher
 			{
 				// The warning is shown only when the account is offline because of an error, and
 				// not when it was taken offline on purpose.
-				accountNode.ShowWarning = !((IAccount)key).GetOnlineState(out var offlineReason) && offlineReason == OfflineReason.Error;
+				accountNode.ShowWarning = !((IAccount)key).GetOnlineState(out var offlineReason) && offlineReason == OfflineReason.BrokenConnection;
 				accountNode.ResetAppearance();
 			}
 		});

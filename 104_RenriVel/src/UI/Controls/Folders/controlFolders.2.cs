@@ -329,10 +329,10 @@ public partial class controlFolders : ControlFoldersBase
         if (folder.SpecialType == SpecialFolderType.Tag)
             return false;
 
-        if (folder.Visibility == FolderVisibility.Hidden)
+        if (folder.Visibility == FolderVisibility.Hide)
             return true;
 
-        if (ShouldHideNonSpecialFoldersByDefault && folder.Visibility == FolderVisibility.DefaultHidden &&
+        if (ShouldHideNonSpecialFoldersByDefault && folder.Visibility == FolderVisibility.Unknown &&
             folder.SpecialType == SpecialFolderType.Archive)
             if (ReferenceEquals(folder.Account, Program.AccountManager.ArchiveAccount) ||
                 folder.Account.Configuration is IceWarpArchiveImapAccountConfiguration)
@@ -712,7 +712,7 @@ public partial class controlFolders : ControlFoldersBase
                         if (n.hasDummyChildren)
                             break;
 
-                        AddNodeSubfolder(n, realNearestParent);
+                        AddNodeSubfolder(n, realNearestParent, realNearestParent != e.Folder);
                     }
                 }
 
@@ -737,7 +737,7 @@ public partial class controlFolders : ControlFoldersBase
                     }
                     else
                     {
-                        AddNodeSubfolder(null, realNearestParent);
+                        AddNodeSubfolder(null, realNearestParent, realNearestParent != e.Folder);
                     }
                 }
 

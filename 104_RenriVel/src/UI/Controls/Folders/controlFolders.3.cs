@@ -44,7 +44,7 @@ namespace RenriVel.UI.Controls.Folders
                 // A click on an account root's warning reconnects that account: it resets the
                 // progress animation, clears the OAuth notice, sets the account online and starts
                 // a receive or a sync.
-                if (IsWarningClick(e.Action.Method == TreeViewActionMethod.Mouse, e))
+                if (IsWarningClick(e.Action.Method == TreeViewActionMethod.ByMouse, e))
                 {
                     if (folderNode is RootFolderTreeNode rn)
                     {
@@ -645,7 +645,7 @@ namespace RenriVel.UI.Controls.Folders
 
                                 if (folder != null && parentIsTopLevel(folder))
                                 {
-                                    folder.Visibility = FolderVisibility.AlwaysVisible;
+                                    folder.Visibility = FolderVisibility.Show;
                                 }
 
                                 return;
@@ -662,7 +662,7 @@ namespace RenriVel.UI.Controls.Folders
 
                             if (folder != null && parentIsTopLevel(folder))
                             {
-                                folder.Visibility = FolderVisibility.NeverVisible;
+                                folder.Visibility = FolderVisibility.Hide;
                             }
 
                             return;

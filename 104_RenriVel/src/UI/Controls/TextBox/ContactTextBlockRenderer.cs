@@ -126,7 +126,7 @@ namespace RenriVel.UI.Controls.TextBox
                     // Glyph and status-icon space is reserved only on a block's first line, and
                     // close-button space only on its last, matching where those elements are
                     // drawn.
-                    if (lineType == LineType.Start || lineType == LineType.StartEnd)
+                    if (lineType == LineType.First || lineType == LineType.Single)
                     {
                         ContactItem contact = contactBlock.Contact;
                         if (contact.Type == ContactType.DistributionList)
@@ -153,7 +153,7 @@ namespace RenriVel.UI.Controls.TextBox
                     }
                 }
 
-                if (lineType == LineType.End || lineType == LineType.StartEnd)
+                if (lineType == LineType.Last || lineType == LineType.Single)
                 {
                     // Example: at 100% scale the right padding is 5 + 3 + 10 = 18 pixels.
                     paddingRight += ONLINE_STATUS_PADDING + ScaleUtils.Scale(this.textBox, selectableTextBlockCloseSize);
@@ -287,11 +287,11 @@ namespace RenriVel.UI.Controls.TextBox
             // strongly when hovered, so it contrasts with the chip in either theme.
             if (bgColor.IsDarkColor())
             {
-                color = ColorMixer.ChangeLightnessNonLinear(bgColor, customHover ? 0.7f : 0.5f);
+                color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(bgColor, customHover ? 0.7f : 0.5f);
             }
             else
             {
-                color = ColorMixer.ChangeLightnessNonLinear(bgColor, customHover ? -0.7f : -0.5f);
+                color = RenriVel.Common.UI.ColorMixer.ChangeLightnessNonLinear(bgColor, customHover ? -0.7f : -0.5f);
             }
 
             using (Pen closePen = new Pen(color, ScaleUtils.Scale(textBox, 2)))
