@@ -376,6 +376,11 @@ namespace RenriVel.Common.UI.Forms
 		}
 
 		/// <summary>
+		/// Applies the theme to the children of a control added after the form was themed.
+		/// </summary>
+		protected void setThemeForChildControl(Control control, IColorTheme theme) => applyThemeRecursive(control, theme);
+
+		/// <summary>
 		/// Applies the theme to one control (children are visited by the caller).
 		/// </summary>
 		protected virtual void setThemeForControl(Control control, IColorTheme theme)

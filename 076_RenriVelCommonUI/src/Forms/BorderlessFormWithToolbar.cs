@@ -51,6 +51,18 @@ namespace RenriVel.Common.UI.Forms
 			get { return panel_Toolbar; }
 		}
 
+		/// <summary>Centres the buttons of the centre tool strip on the whole toolbar row.</summary>
+		[DefaultValue(false)]
+		public bool HorizontallyCenteredButtons
+		{
+			get => toolStrip_Center.ItemsAlignment == ToolStripAlignment.Center;
+			set
+			{
+				toolStrip_Center.ItemsAlignment = value ? ToolStripAlignment.Center : ToolStripAlignment.LeftOrTop;
+				toolStrip_Center.CenterItemsOnWholeToolbar = value;
+			}
+		}
+
 		protected override void OnLayout(LayoutEventArgs levent)
 		{
 			// The toolbar row sits under the caption band drawn in the client area.

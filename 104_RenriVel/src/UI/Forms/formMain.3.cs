@@ -397,7 +397,7 @@ namespace RenriVel.UI.Forms
 
 		void UIUtils_MessagesSent(object sender, UIUtils.MessagesSentEventArgs e)
 		{
-			if (Program.Settings.UndoSendOptions != UndoEmailSend.DontShow)
+			if (Program.Settings.UndoSendOptions != UndoSendOption.SendImmediately)
 			{
 				activeViewControl?.PerformCommand(FormMainCommand.NotifyMessagesSent, e);
 			}
@@ -601,7 +601,7 @@ namespace RenriVel.UI.Forms
 
 		private void Settings_ValueStored(object sender, RenriVel.Storage.Data.KeyValueStore.ValueStoredEventArgs e)
 		{
-			if (e.Key == nameof(ClientSettings.MarkMessagesRecent))
+			if (e.Key == nameof(RenriVel.Settings.Settings.MarkMessagesRecent))
 			{
 				// ValueStored may be raised off the UI thread, so the change is marshalled before
 				// it touches the control.

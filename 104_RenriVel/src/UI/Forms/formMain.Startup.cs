@@ -507,6 +507,63 @@ namespace RenriVel.UI.Forms
 
 		#endregion
 
+		#region Chat and sidebar
+
+		/// <summary>
+		/// The status button shows the presence of the chat account selected in the chat view, and
+		/// its menu ticks that status.
+		/// </summary>
+		internal void UpdateChatAccountStatus()
+		{
+			var status = (activeViewControl as ControlMainViewChat)?.SelectedAccount?.Status.Status;
+			stripButton_ChatChangeStatus.Enabled = status != null;
+
+			foreach (var item in stripButton_ChatChangeStatus.DropDownItems.OfType<ToolStripMenuItem>())
+			{
+				if (item.Tag is RenriVel.IM.OnlineStatus itemStatus)
+				{
+					item.Checked = itemStatus == status;
+					if (item.Checked)
+						stripButton_ChatChangeStatus.Text = item.Text;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Opens the chat view on the channel.
+		/// </summary>
+		internal void ShowChat(RenriVel.Contact.IContact channel)
+		{
+			ActivateFolders(DisplayItemType.Chat, true);
+			(activeViewControl as ControlMainViewChat)?.SelectChannel(channel, forceShow: true);
+		}
+
+		/// <summary>
+		/// The right sidebar shows the contact of the address.
+		/// </summary>
+		internal void SetSidebarContact(RenriVel.Mail.MailAddress mailAddress)
+		{
+			SideBar.BoundObject = mailAddress;
+		}
+
+		#endregion
+
+		#region Actions menu
+
+		private void menuItem_Actions_DropDownOpening(object sender, EventArgs e)
+		{
+			SetMenuItemStatesFromView(
+				(menuItem_Actions_Reply, FormMainCommand.Reply),
+				(menuItem_Actions_ReplyAll, FormMainCommand.ReplyAll),
+				(menuItem_Actions_Forward, FormMainCommand.Forward),
+				(menuItem_Actions_MoveToFolder, FormMainCommand.MoveToFolder),
+				(menuItem_Actions_CopyToFolder, FormMainCommand.CopyToFolder),
+				(menuItem_Actions_MarkAsRead, FormMainCommand.MarkAsRead),
+				(menuItem_Actions_MarkAsUnread, FormMainCommand.MarkAsUnread));
+		}
+
+		#endregion
+
 		private void formMain_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			SaveSidebarStateAndSize();

@@ -44,7 +44,7 @@ namespace RenriVel.UI.Forms
         /// <summary>
         /// To prevent the animated window flicker.
         /// </summary>
-        private readonly RotationAnimator animator = new RotationAnimator();
+        private readonly RotationAnimator animator = new RotationAnimator(800);
 
         private int settingSplitterPosition;
         private bool splitterMouseDown;
