@@ -59,7 +59,7 @@ partial class formMain
             this.stripButton_List.Name = "stripButton_List";
             this.stripButton_List.Tag = "contact";
             this.stripButton_List.VisualGroupKey = "contact_view";
-            this.stripButton_List.DropDownItemClicked += new System.EventHandler<System.Windows.Forms.ToolStripItemClickedEventArgs>(this.StripButton_List_DropDownItemClicked);
+            this.stripButton_List.DropDownItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.StripButton_List_DropDownItemClicked);
             this.stripButton_List.Click += new System.EventHandler(this.stripButton_List_Click);
             //
             // menuItem_List_Phone

@@ -225,7 +225,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 }
             }
         }
-        else if (actionType == ActionType.MoveTo)
+        else if (actionType == ActionType.MoveToJunk)
         {
             MoveToSpamCommand.MoveToSpamType defaultSelect = default;
 
@@ -250,9 +250,9 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 return (int)formMoveToJunkTypeSelector.SelectedType;
             }
         }
-        else if (actionType == ActionType.AutomaticReplyAllow ||
-                 actionType == ActionType.AutomaticReplyDisallow ||
-                 actionType == ActionType.StopProcessingRules)
+        else if (actionType == ActionType.AddToAddress ||
+                 actionType == ActionType.AddCCAddress ||
+                 actionType == ActionType.AddBccAddress)
         {
             string[] selectedAddresses;
             // Address data must be a string array. Any other type makes the method return null
@@ -279,10 +279,10 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 return addressEditor.Addresses;
             }
         }
-        else if (actionType == ActionType.ReplaceText ||
-                 actionType == ActionType.ReplaceSignaturesWith)
+        else if (actionType == ActionType.AddQuickText ||
+                 actionType == ActionType.UseSignature)
         {
-            IEnumerable<Snippet> dataList = actionType == ActionType.ReplaceText ?
+            IEnumerable<Snippet> dataList = actionType == ActionType.AddQuickText ?
                 Program.Snippets.QuickTexts :
                 Program.Snippets.Signatures;
             // Snippet data is stored as a Guid in string form. Without data, Guid.Empty matches no
@@ -300,7 +300,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 return formSnippetSelector.GetSelectedItem<Snippet>()?.UniqueId;
             }
         }
-        else if (actionType == ActionType.ReplyWithTemplate)
+        else if (actionType == ActionType.UseTemplate)
         {
             TemplateList templates = Program.Templates;
             Guid existingGuid = existingData != null ? Guid.Parse(existingData.ToString()!) : Guid.Empty;
@@ -314,8 +314,8 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 return templateSelector.GetSelectedItem<Template>()?.UniqueId;
             }
         }
-        else if (actionType == ActionType.CategorizeAdd ||
-                 actionType == ActionType.DoNotCategorizeWith)
+        else if (actionType == ActionType.Tag ||
+                 actionType == ActionType.Untag)
         {
             string[] selectedCategories;
             if (existingData is null)
@@ -335,7 +335,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 return selectedCategoryNames.Any() ? selectedCategoryNames : null;
             }
         }
-        else if (actionType == ActionType.ClassifyMessage)
+        else if (actionType == ActionType.Classification)
         {
             using var formNewClassificationSelector = new FormNewClassificationSelector(
                 Enum.GetValues<MailClassification>().Except(new[] { MailClassification.None }).ToArray());
@@ -394,7 +394,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 }
             }
         }
-        else if (actionType == ActionType.ReplyToMessage)
+        else if (actionType == ActionType.SetReplyToAddress)
         {
             string currentValue = existingData?.ToString() ?? string.Empty;
 
@@ -429,7 +429,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 }
             } while (invalidAddress == true);
         }
-        else if (actionType == ActionType.Reminders)
+        else if (actionType == ActionType.Snooze)
         {
             List<string> dropdownContents = Enum.GetValues<RenriVel.Reminders.Common.SnoozeOptions>()
                 .Select(v => RenriVel.Reminders.Common.GetSnoozeText(v)).ToList();
@@ -449,7 +449,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 }
             }
         }
-        else if (actionType == ActionType.NotifyWhenNotReplied)
+        else if (actionType == ActionType.SetWatchForNotReplied)
         {
             List<string> dropdownContents = Enum.GetValues<RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions>()
                 .Except([RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.dontNotify]).Select(v => RenriVel.Reminders.Common.GetWatchForNotRepliedText(v)).ToList();
@@ -470,7 +470,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 }
             }
         }
-        else if (actionType == ActionType.AttachFile)
+        else if (actionType == ActionType.AddAttachment)
         {
             using OpenFileDialog formOpenFile = new OpenFileDialog
             {
@@ -508,7 +508,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                     MessageBoxIcon.Error);
             }
         }
-        else if (actionType == ActionType.SendLater)
+        else if (actionType == ActionType.SendDelayed)
         {
             // The two lowest SendLater options are not offered. options keeps the enum values in
             // the same order as the dropdown texts, so the index maps back to the option.
@@ -530,7 +530,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 }
             }
         }
-        else if (actionType == ActionType.SubjectPrefix)
+        else if (actionType == ActionType.AddSubject)
         {
             string? currentValue = existingData?.ToString() ?? string.Empty;
 
@@ -540,7 +540,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 return formCustomField.Result;
             }
         }
-        else if (actionType == ActionType.MarkAsCompleted)
+        else if (actionType == ActionType.AddBody)
         {
             string? currentValue = existingData?.ToString() ?? string.Empty;
 
@@ -978,31 +978,31 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
 
         private void RefreshDisplayValue()
         {
-            if (ActionType == ActionType.ReplaceSignaturesWith ||
-                ActionType == ActionType.ReplaceText)
+            if (ActionType == ActionType.UseSignature ||
+                ActionType == ActionType.AddQuickText)
             {
                 // This uses the same stored Guid format as GetActionData. A missing snippet or
                 // template shows an empty value.
                 Guid existingGuid = ActionData != null ? Guid.Parse(ActionData.ToString()!) : Guid.Empty;
-                Snippet? snippet = (ActionType == ActionType.ReplaceText ?
+                Snippet? snippet = (ActionType == ActionType.AddQuickText ?
                     Program.Snippets.QuickTexts :
                     Program.Snippets.Signatures)
                     .FirstOrDefault(qt => qt.UniqueId == existingGuid);
 
                 this.ActionValueDisplay = snippet?.Name ?? string.Empty;
             }
-            else if (ActionType == ActionType.ReplyWithTemplate)
+            else if (ActionType == ActionType.UseTemplate)
             {
                 Guid existingGuid = ActionData != null ? Guid.Parse(ActionData.ToString()!) : Guid.Empty;
                 Template? template = Program.Templates.FirstOrDefault(qt => qt.UniqueId == existingGuid);
 
                 this.ActionValueDisplay = template?.Name ?? string.Empty;
             }
-            else if (ActionType == ActionType.Reminders && ActionData != null)
+            else if (ActionType == ActionType.Snooze && ActionData != null)
             {
                 this.ActionValueDisplay = RenriVel.Reminders.Common.GetSnoozeText((RenriVel.Reminders.Common.SnoozeOptions)ActionData);
             }
-            else if (ActionType == ActionType.NotifyWhenNotReplied && ActionData != null)
+            else if (ActionType == ActionType.SetWatchForNotReplied && ActionData != null)
             {
                 this.ActionValueDisplay = RenriVel.Reminders.Common.GetWatchForNotRepliedText((RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions)ActionData);
             }
@@ -1010,7 +1010,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
             {
                 this.ActionValueDisplay = string.Join(';', strData);
             }
-            else if (ActionType == ActionType.SendLater && ActionData != null)
+            else if (ActionType == ActionType.SendDelayed && ActionData != null)
             {
                 this.ActionValueDisplay = formSendMail.GetSendLaterText((RenriVel.Settings.SendLaterOption)ActionData);
             }
@@ -1018,7 +1018,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
             {
                 this.ActionValueDisplay = Program.AccountManager.GetFolder(ActionData?.ToString())?.DisplayName ?? string.Empty;
             }
-            else if (ActionType == ActionType.MoveTo && ActionData != null)
+            else if (ActionType == ActionType.MoveToJunk && ActionData != null)
             {
                 // Only the two blocking move types have display text. The other values show as
                 // empty.
@@ -1029,7 +1029,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                     _ => string.Empty
                 };
             }
-            else if (ActionType == ActionType.ClassifyMessage && ActionData is ClassificationQuickActionData actionData)
+            else if (ActionType == ActionType.Classification && ActionData is ClassificationQuickActionData actionData)
             {
                 this.ActionValueDisplay = actionData.ToString();
             }

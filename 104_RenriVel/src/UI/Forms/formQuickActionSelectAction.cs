@@ -119,11 +119,11 @@ public partial class formQuickActionSelectAction : BorderlessBaseForm
 		actionList = new BindableList<UIAction>();
 		foreach (ActionType action in actions)
 		{
-			// Translate is listed only with the translations feature flag, and Classify only when
+			// Translate is listed only with the translations feature flag, and Classification only when
 			// reclassification is enabled; every other type passes through unchanged.
 			if (action != ActionType.Translate || BrandingUtils.Features.HasFlag(ApplicationFeatures.TranslationsSupport))
 			{
-				if (action != ActionType.Classify || Program.MailClassificationFeature.ReclassificationEnabled)
+				if (action != ActionType.Classification || Program.MailClassificationFeature.ReclassificationEnabled)
 				{
 					actionList.Add(GetAction(action));
 				}
@@ -226,48 +226,48 @@ public partial class formQuickActionSelectAction : BorderlessBaseForm
 	{
 		return actionType switch
 		{
-			ActionType.New => MultiResImageResources.New, 
-			ActionType.Reply => MultiResImageResources.Reply, 
-			ActionType.ReplyAll => MultiResImageResources.ReplyAll, 
-			ActionType.Forward => MultiResImageResources.Forward, 
-			ActionType.ForwardAsAttachment => MultiResImageResources.ForwardAsAttachment, 
-			ActionType.ForwardInNew => MultiResImageResources.ForwardAsOriginal, 
-			ActionType.AddTo => MultiResImageResources.AddTo, 
-			ActionType.AddCc => MultiResImageResources.AddCc, 
-			ActionType.AddBcc => MultiResImageResources.AddBcc, 
-			ActionType.AddReplyTo => MultiResImageResources.AddReplyTo, 
-			ActionType.InsertQuickText => MultiResImageResources.Quicktext, 
-			ActionType.InsertTemplate => MultiResImageResources.Template, 
-			ActionType.InsertSignature => MultiResImageResources.Signature, 
-			ActionType.InsertAttachment => MultiResImageResources.Attachment, 
+			ActionType.CreateBlankEmail => MultiResImageResources.New, 
+			ActionType.CreateReply => MultiResImageResources.Reply, 
+			ActionType.CreateReplyAll => MultiResImageResources.ReplyAll, 
+			ActionType.CreateForward => MultiResImageResources.Forward, 
+			ActionType.CreateForwardAsAttachment => MultiResImageResources.ForwardAsAttachment, 
+			ActionType.CreateForwardAsOriginal => MultiResImageResources.ForwardAsOriginal, 
+			ActionType.AddToAddress => MultiResImageResources.AddTo, 
+			ActionType.AddCCAddress => MultiResImageResources.AddCc, 
+			ActionType.AddBccAddress => MultiResImageResources.AddBcc, 
+			ActionType.SetReplyToAddress => MultiResImageResources.AddReplyTo, 
+			ActionType.AddQuickText => MultiResImageResources.Quicktext, 
+			ActionType.UseTemplate => MultiResImageResources.Template, 
+			ActionType.UseSignature => MultiResImageResources.Signature, 
+			ActionType.AddAttachment => MultiResImageResources.Attachment, 
 			ActionType.AddSubject => MultiResImageResources.AddSubject, 
-			ActionType.SetMessageFormat => MultiResImageResources.MessageFormat, 
+			ActionType.AddBody => MultiResImageResources.MessageFormat, 
 			ActionType.SetImportance => MultiResImageResources.Importance, 
-			ActionType.MoveInFolder => MultiResImageResources.MoveToFolder, 
-			ActionType.MarkAsJunk => MultiResImageResources.Junk, 
-			ActionType.CopyInFolder => MultiResImageResources.CopyToFolder, 
+			ActionType.MoveToFolder => MultiResImageResources.MoveToFolder, 
+			ActionType.MoveToJunk => MultiResImageResources.Junk, 
+			ActionType.CopyToFolder => MultiResImageResources.CopyToFolder, 
 			ActionType.Archive => MultiResImageResources.Archive, 
-			ActionType.ToTrash => MultiResImageResources.Trash, 
+			ActionType.Delete => MultiResImageResources.Trash, 
 			ActionType.DeletePermanently => MultiResImageResources.DeletePermanently, 
 			ActionType.Translate => MultiResImageResources.Translate, 
 			ActionType.Tag => MultiResImageResources.Tag, 
-			ActionType.Classify => MultiResImageResources.Categories, 
-			ActionType.AddTags => MultiResImageResources.TagOutline, 
-			ActionType.FlagRed => MultiResImageResources.FlagBlack, 
-			ActionType.FlagOutline => MultiResImageResources.FlagOutline, 
+			ActionType.Classification => MultiResImageResources.Categories, 
+			ActionType.Untag => MultiResImageResources.TagOutline, 
+			ActionType.Flag => MultiResImageResources.FlagBlack, 
+			ActionType.Unflag => MultiResImageResources.FlagOutline, 
 			ActionType.Pin => Common.UI.ImageResources.Pin, 
 			ActionType.Unpin => MultiResImageResources.Unpin, 
-			ActionType.Read => MultiResImageResources.Read, 
-			ActionType.Unread => MultiResImageResources.Unread, 
-			ActionType.WatchOutline => MultiResImageResources.WatchOutline, 
-			ActionType.WatchNotReplied => MultiResImageResources.WatchNotReplied, 
+			ActionType.MarkAsRead => MultiResImageResources.Read, 
+			ActionType.MarkAsUnread => MultiResImageResources.Unread, 
+			ActionType.SetWatchForReply => MultiResImageResources.WatchOutline, 
+			ActionType.SetWatchForNotReplied => MultiResImageResources.WatchNotReplied, 
 			ActionType.Snooze => MultiResImageResources.Snooze, 
 			ActionType.AddNote => MultiResImageResources.Note, 
 			ActionType.Send => MultiResImageResources.Send, 
-			ActionType.ScheduleSend => MultiResImageResources.SendLater, 
-			ActionType.MoveToDrafts => MultiResImageResources.FolderDraft, 
-			ActionType.CreateTask => MultiResImageResources.CreateTask, 
-			ActionType.CreateEvent => MultiResImageResources.CreateEvent, 
+			ActionType.SendDelayed => MultiResImageResources.SendLater, 
+			ActionType.SaveAsDraft => MultiResImageResources.FolderDraft, 
+			ActionType.CreateTaskWithText => MultiResImageResources.CreateTask, 
+			ActionType.CreateEventWithText => MultiResImageResources.CreateEvent, 
 			_ => null, 
 		};
 	}

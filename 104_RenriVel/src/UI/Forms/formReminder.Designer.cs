@@ -129,7 +129,7 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(this.stripButton_SnoozeAll, "stripButton_SnoozeAll");
             this.stripButton_SnoozeAll.Name = "stripButton_SnoozeAll";
             this.stripButton_SnoozeAll.DropDownOpening += new System.ComponentModel.CancelEventHandler(this.stripButton_Snooze_DropDownOpening);
-            this.stripButton_SnoozeAll.DropDownItemClicked += new System.EventHandler<System.Windows.Forms.ToolStripItemClickedEventArgs>(this.stripButton_SnoozeAll_DropDownItemClicked);
+            this.stripButton_SnoozeAll.DropDownItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.stripButton_SnoozeAll_DropDownItemClicked);
             this.stripButton_SnoozeAll.Click += new System.EventHandler(this.stripButton_SnoozeAll_Click);
             // 
             // stripButton_Dismiss
@@ -148,7 +148,7 @@ namespace RenriVel.UI.Forms
             resources.ApplyResources(this.stripButton_Snooze, "stripButton_Snooze");
             this.stripButton_Snooze.Name = "stripButton_Snooze";
             this.stripButton_Snooze.DropDownOpening += new System.ComponentModel.CancelEventHandler(this.stripButton_Snooze_DropDownOpening);
-            this.stripButton_Snooze.DropDownItemClicked += new System.EventHandler<System.Windows.Forms.ToolStripItemClickedEventArgs>(this.stripButton_Snooze_DropDownItemClicked);
+            this.stripButton_Snooze.DropDownItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.stripButton_Snooze_DropDownItemClicked);
             this.stripButton_Snooze.Click += new System.EventHandler(this.stripButton_Snooze_Click);
             // 
             // stripButton_MarkAsCompleted

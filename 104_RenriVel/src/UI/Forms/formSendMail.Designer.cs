@@ -1412,7 +1412,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_Classification.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
             this.stripButton_Classification.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_Classification.DropDownOpening += new System.ComponentModel.CancelEventHandler(this.menuItem_Main_Message_Classification_DropDownOpening);
-            this.stripButton_Classification.DropDownItemClicked += new System.EventHandler<System.Windows.Forms.ToolStripItemClickedEventArgs>(this.menuItem_Main_Message_Classification_DropDownItemClicked);
+            this.stripButton_Classification.DropDownItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.menuItem_Main_Message_Classification_DropDownItemClicked);
             // 
             // stripButton_AddNote
             // 
@@ -1458,7 +1458,7 @@ namespace RenriVel.UI.Forms
             this.stripButton_ReplyTo.Position = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Dropdown;
             this.stripButton_ReplyTo.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Image;
             this.stripButton_ReplyTo.DropDownOpening += new System.ComponentModel.CancelEventHandler(this.stripButton_ReplyTo_DropDownOpening);
-            this.stripButton_ReplyTo.DropDownItemClicked += new System.EventHandler<System.Windows.Forms.ToolStripItemClickedEventArgs>(this.ReplyTo_DropDownItemClicked);
+            this.stripButton_ReplyTo.DropDownItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.ReplyTo_DropDownItemClicked);
             this.stripButton_ReplyTo.Click += new System.EventHandler(this.StripButton_ReplyTo_Click);
             // 
             // stripButton_Translate
