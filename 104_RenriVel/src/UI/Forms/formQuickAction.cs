@@ -119,14 +119,14 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
         {
             PreferredWidth = 50,
             Text = Resources.UI.Forms.QuickActionType,
-            EditMode = EditModeType.Disabled
+            EditMode = EditModeType.ReadOnly
         };
         actionTypeColumn.SetBinding<IUIAction>(item => item.ActionName);
 
         actionValueColumn = new DataGridColumn(string.Empty, 50)
         {
             Text = Resources.UI.Forms.QuickActionValue,
-            EditMode = EditModeType.Disabled
+            EditMode = EditModeType.ReadOnly
         };
         actionValueColumn.SetBinding<IUIAction>(item => item.ActionValueDisplay);
 
@@ -266,7 +266,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
 
             RuleFromAddressUIConfiguration configuration = new RuleFromAddressUIConfiguration
             {
-                AllowedMatchType = Array.Empty<MatchType>()
+                AllowedMatchType = Array.Empty<RenriVel.Filters.UI.MatchType>()
             };
 
             using var addressEditor = new wizardRuleFormAddressSelector(selectedAddresses, configuration);
@@ -1024,8 +1024,8 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 // empty.
                 this.ActionValueDisplay = ((MoveToSpamCommand.MoveToSpamType)ActionData) switch
                 {
-                    MoveToSpamCommand.MoveToSpamType.AlwaysBlockEmail => QuickActions.Resources.Base.ActionMoveToJunkBlacklistEmail,
-                    MoveToSpamCommand.MoveToSpamType.AlwaysBlockDomain => QuickActions.Resources.Base.ActionMoveToJunkBlacklistDomain,
+                    MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail => QuickActions.Resources.Base.ActionMoveToJunkBlacklistEmail,
+                    MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain => QuickActions.Resources.Base.ActionMoveToJunkBlacklistDomain,
                     _ => string.Empty
                 };
             }

@@ -41,7 +41,7 @@ namespace RenriVel.UI.Forms
             {
                 PreferredWidth = 170,
                 Text = UIResources.QuickActionName,
-                EditMode = EditModeType.NoEdit,
+                EditMode = EditModeType.ReadOnly,
                 MayContainEmoji = true
             };
 
@@ -53,7 +53,7 @@ namespace RenriVel.UI.Forms
             {
                 UseCustomBinding = true,
                 Text = UIResources.QuickActionShortcut,
-                EditMode = EditModeType.NoEdit
+                EditMode = EditModeType.ReadOnly
             };
 
             SetDatagridColumns();

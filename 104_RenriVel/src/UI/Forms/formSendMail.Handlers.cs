@@ -1,0 +1,281 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using RenriVel.Mail;
+using RenriVel.Settings;
+using RenriVel.UI.Controls;
+using RenriVel.UI.Controls.TextBox;
+
+namespace RenriVel.UI.Forms
+{
+	/// <summary>
+	/// Handlers of the compose window's menus and buttons that act on the editor, the recipients,
+	/// the send options and the window itself.
+	/// </summary>
+	public partial class formSendMail
+	{
+		#region Send
+
+		private void stripButton_Send_Click(object sender, EventArgs e)
+		{
+			sendAsMassMail = false;
+			SendDirect();
+		}
+
+		private void menuItem_Main_Message_Send_Click(object sender, EventArgs e)
+		{
+			stripButton_Send_Click(sender, e);
+		}
+
+		/// <summary>
+		/// Sends at once, whatever delay the send options hold.
+		/// </summary>
+		private void menuItem_Send_SendNow_Click(object sender, EventArgs e)
+		{
+			sendLaterSelectedOption = SendLaterOption.SendImmediately;
+			stripButton_Send_Click(sender, e);
+		}
+
+		private void menuItem_Main_Message_SendMassMail_Click(object sender, EventArgs e)
+		{
+			sendAsMassMail = true;
+			SendDirect();
+		}
+
+		private void menuItem_Send_SendAsMassMail_Click(object sender, EventArgs e)
+		{
+			menuItem_Main_Message_SendMassMail_Click(sender, e);
+		}
+
+		private void stripButton_Send_DropDownOpening(object sender, CancelEventArgs e)
+		{
+			// A mass mail needs at least one recipient to make a copy for.
+			menuItem_Send_SendAsMassMail.Enabled = textTo.GetContactsWithAddresses().Any()
+				|| textCC.GetContactsWithAddresses().Any() || textBCC.GetContactsWithAddresses().Any();
+		}
+
+		/// <summary>
+		/// Text of a send-later option as the send settings show it.
+		/// </summary>
+		internal static string GetSendLaterText(SendLaterOption option)
+		{
+			return option switch
+			{
+				SendLaterOption.SendImmediately => Resources.UI.Controls_base.ControlSettingsSendSendImmediately,
+				SendLaterOption.SelectedDateAndTime => Resources.UI.Forms.formDateTimeSelectDelayedSendTitle,
+				SendLaterOption.In1Minute => Resources.UI.Forms.SendLaterComboBox1Minute,
+				SendLaterOption.In2Minutes => Resources.UI.Forms.SendLaterComboBox2Minutes,
+				SendLaterOption.In3Minutes => Resources.UI.Forms.SendLaterComboBox3Minutes,
+				SendLaterOption.In5Minutes => Resources.UI.Forms.SendLaterComboBox5Minutes,
+				SendLaterOption.In10Minutes => Resources.UI.Forms.SendLaterComboBox10Minutes,
+				_ => option.ToString(),
+			};
+		}
+
+		#endregion
+
+		#region Edit
+
+		private void undoToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.Undo();
+
+		private void redoToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.Redo();
+
+		private void menuItem_Main_Edit_Cut_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.Cut();
+
+		private void copyToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.Copy();
+
+		private void pasteToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			// Files, contacts and mails on the clipboard are taken by the window; text goes to
+			// the editor.
+			var dataObject = Clipboard.GetDataObject();
+			if (dataObject == null || !PasteFromDataObject(dataObject))
+				controlMessageEditor.WebBrowser.Paste();
+		}
+
+		private void pasteAsTextToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.PastePlain();
+
+		private void pasteAsQuoteToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.PasteAsQuote();
+
+		private void findToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.ShowFindReplaceDialog(false);
+
+		private void replaceToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.ShowFindReplaceDialog(true);
+
+		private void menuItem_Main_Edit_EditHtml_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.EditHtml();
+
+		#endregion
+
+		#region Insert
+
+		private void dateAndTimeToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertDateTime();
+
+		private void imageToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertImage();
+
+		private void menuItem_Main_Insert_ImageAsLink_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertImageAsLink();
+
+		private void linkToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertLink();
+
+		private void textToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.ShowInsertTextDialog();
+
+		private void htmlToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.ShowInsertHtmlDialog();
+
+		private void tableToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertTablePrompt();
+
+		private void symbolToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertSymbol();
+
+		private void lineToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertLine();
+
+		#endregion
+
+		#region Tools
+
+		private void menuItem_Main_Tools_DropDownOpening(object sender, EventArgs e)
+		{
+			menuItem_Main_Tools_UseAutomaticSpellCheck.Checked = controlMessageEditor.SpellCheckerActive;
+		}
+
+		private void menuItem_Main_Tools_UseAutomaticSpellCheck_Click(object sender, EventArgs e)
+		{
+			controlMessageEditor.SpellCheckerActive = !controlMessageEditor.SpellCheckerActive;
+		}
+
+		private void checkSpellingToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.ShowSpellCheckForm();
+
+		private void stripButton_Spellcheck_Click(object sender, EventArgs e) => controlMessageEditor.ShowSpellCheckForm();
+
+		private void nextMisspelledToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.SpellChecker.FindNextMisspelled(false);
+
+		private void markAllMisspelledToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.SpellChecker.Recheck();
+
+		private void menuItem_Main_Tools_Format_HTML_Click(object sender, EventArgs e) => SetMessageFormat(RenriVel.UI.Mail.MessageFormatType.HTML);
+
+		private void menuItem_Main_Tools_Format_PlainText_Click(object sender, EventArgs e) => SetMessageFormat(RenriVel.UI.Mail.MessageFormatType.PlainText);
+
+		private void menuItem_Format_Html_Click(object sender, EventArgs e) => SetMessageFormat(RenriVel.UI.Mail.MessageFormatType.HTML);
+
+		private void menuItem_Format_Plaintext_Click(object sender, EventArgs e) => SetMessageFormat(RenriVel.UI.Mail.MessageFormatType.PlainText);
+
+		#endregion
+
+		#region Receipts and priority
+
+		// The toolbar buttons and the menu items of the receipts show one state; the menu items
+		// hold it (the mail is built from them).
+
+		private void stripButton_ReceiptRead_Click(object sender, EventArgs e)
+		{
+			menuItem_Main_Message_ReadReceipt.Checked = !menuItem_Main_Message_ReadReceipt.Checked;
+		}
+
+		private void stripButton_ReceiptDelivery_Click(object sender, EventArgs e)
+		{
+			menuItem_Main_Message_DeliveryReceipt.Checked = !menuItem_Main_Message_DeliveryReceipt.Checked;
+		}
+
+		private void menuItem_Main_Tools_ReadReceipt_CheckedChanged(object sender, EventArgs e)
+		{
+			stripButton_ReceiptRead.Checked = menuItem_Main_Message_ReadReceipt.Checked;
+		}
+
+		private void menuItem_Main_Tools_DeliveryReceipt_CheckedChanged(object sender, EventArgs e)
+		{
+			stripButton_ReceiptDelivery.Checked = menuItem_Main_Message_DeliveryReceipt.Checked;
+		}
+
+		/// <summary>
+		/// The importance button marks the mail as important (high) or not (normal).
+		/// </summary>
+		private void stripButton_Priority_Click(object sender, EventArgs e)
+		{
+			stripButton_Important.Checked = !stripButton_Important.Checked;
+		}
+
+		private void menuItem_Priority_Click(object sender, EventArgs e)
+		{
+			if (sender is ToolStripItem { Tag: MailImportance importance })
+				stripButton_Important.Checked = importance == MailImportance.High;
+		}
+
+		#endregion
+
+		#region Recipients
+
+		private void buttonTo_Click(object sender, EventArgs e) => selectRecipients(textTo);
+
+		private void buttonCc_Click(object sender, EventArgs e) => selectRecipients(textCC);
+
+		private void buttonBcc_Click(object sender, EventArgs e) => selectRecipients(textBCC);
+
+		/// <summary>
+		/// Adds the contacts picked in the address book to the recipient box.
+		/// </summary>
+		private void selectRecipients(ControlContactTextBox textBox)
+		{
+			using var form = new formSelectContact(formSelectContact.SelectContactType.ChooseEmail, true);
+			formSelectContactShown = true;
+			try
+			{
+				if (form.ShowDialog(this) == DialogResult.OK)
+				{
+					foreach (var contact in form.SelectedContacts)
+						textBox.AddContact(contact, false);
+				}
+			}
+			finally
+			{
+				formSelectContactShown = false;
+			}
+		}
+
+		private void formSendMail_DragEnter(object sender, DragEventArgs e)
+		{
+			e.Effect = e.Data != null && CanPasteFromDataObject(e.Data) ? DragDropEffects.Copy : DragDropEffects.None;
+		}
+
+		private void formSendMail_DragDrop(object sender, DragEventArgs e)
+		{
+			if (e.Data != null)
+				PasteFromDataObject(e.Data);
+		}
+
+		#endregion
+
+		#region Window
+
+		private void closeToolStripMenuItem_Click(object sender, EventArgs e) => Close();
+
+		private void menuItem_Main_Help_Content_Click(object sender, EventArgs e)
+		{
+			UIUtils.OpenUrl(UIUtils.AddStandardUrlQuery(BrandingUtils.WebHelpUrl));
+		}
+
+		private void textSubject_TextChanged(object sender, Common.UI.Controls.ControlTextBox.TextChangedEventArgs e)
+		{
+			// The window is named after the subject.
+			Text = string.IsNullOrEmpty(textSubject.Text) ? Resources.UI.Controls_base.NewMail : textSubject.Text;
+			lastChangeTime = DateTime.Now;
+		}
+
+		private void controlHeaderAttachments_AttachmentsChanged(object sender, EventArgs e)
+		{
+			lastChangeTime = DateTime.Now;
+		}
+
+		// The editing time of the message counts only while the window is active.
+
+		private void formSendMail_Activated(object sender, EventArgs e)
+		{
+			lastEditStart = DateTime.Now;
+		}
+
+		private void formSendMail_Deactivate(object sender, EventArgs e)
+		{
+			if (lastEditStart != default)
+				totalEditTime += DateTime.Now - lastEditStart;
+			lastEditStart = default;
+		}
+
+		#endregion
+	}
+}
