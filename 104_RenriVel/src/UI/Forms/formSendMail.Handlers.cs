@@ -241,6 +241,92 @@ namespace RenriVel.UI.Forms
 
 		#endregion
 
+		#region AI
+
+		/// <summary>
+		/// Opens the writing assistant with the instruction the button or item carries.
+		/// </summary>
+		private void AIAction(object sender, EventArgs e)
+		{
+			if (sender is ToolStripItem { Tag: RenriVel.Protocols.AI.AIInstruction instruction })
+				controlMessageEditor.ActivateWritingAssistant(instruction.ToString());
+		}
+
+		/// <summary>
+		/// Writes a reply of the kind the item carries to the mail being answered.
+		/// </summary>
+		private void menuItem_AI_ReplyWithAI_Click(object sender, EventArgs e)
+		{
+			if (sender is ToolStripItem { Tag: RenriVel.Protocols.AI.ReplyWithAI replyWithAI } && decodedMail != null)
+				CreateAIReply(this, decodedMail, replyWithAI, null, SelectedAddress);
+		}
+
+		private void menuItem_AI_ReplyWithPrompt_Click(object sender, EventArgs e) => showWritingAssistantPrompt();
+
+		#endregion
+
+		#region Format and tags
+
+		private void stripButton_Format_Click(object sender, EventArgs e)
+		{
+			SetMessageFormat(MessageFormat == RenriVel.UI.Mail.MessageFormatType.HTML
+				? RenriVel.UI.Mail.MessageFormatType.PlainText
+				: RenriVel.UI.Mail.MessageFormatType.HTML);
+		}
+
+		private void stripButton_Category_CategoriesChanged(object sender, Categories.CategoryChangedEventArgs e)
+		{
+			menuItem_Main_Message_Tag_CategoriesChanged(sender, e);
+		}
+
+		#endregion
+
+		#region Flag and watch for reply
+
+		private void stripButton_Flag_Click(object sender, EventArgs e)
+		{
+			stripButton_Flag.Checked = !stripButton_Flag.Checked;
+		}
+
+		private void menuItem_Main_Message_FollowUp_Click(object sender, EventArgs e) => stripButton_Flag_Click(sender, e);
+
+		/// <summary>
+		/// One time of "notify when not replied" is chosen at a time; choosing it turns watching on.
+		/// </summary>
+		private void WatchForReplyNotifyTimeChanged(object sender, EventArgs e)
+		{
+			foreach (var item in menuItem_WatchForReply_NotifyWhenNotReplied.DropDownItems.OfType<ToolStripMenuItem>())
+				item.Checked = item == sender;
+			menuItem_WatchForReply_NotifyWhenNotReplied.Checked = true;
+			menuItem_WatchForReply_NotifyWhenNotReplied_NoNotification.Checked = false;
+			stripButton_WatchForReply.Checked = true;
+		}
+
+		private void WatchForReplyNotifyWhenRepliedChanged(object sender, EventArgs e)
+		{
+			menuItem_WatchForReply_NotifyWhenReplied.Checked = !menuItem_WatchForReply_NotifyWhenReplied.Checked;
+			stripButton_WatchForReply.Checked = menuItem_WatchForReply_NotifyWhenReplied.Checked || menuItem_WatchForReply_NotifyWhenNotReplied.Checked;
+		}
+
+		/// <summary>
+		/// Turning the button off stops both notifications; turning it on with none chosen
+		/// notifies when a reply comes.
+		/// </summary>
+		private void WatchForReplyCheckedChanged(object sender, EventArgs e)
+		{
+			if (!stripButton_WatchForReply.Checked)
+			{
+				menuItem_WatchForReply_NotifyWhenReplied.Checked = false;
+				menuItem_WatchForReply_NotifyWhenNotReplied.Checked = false;
+			}
+			else if (!menuItem_WatchForReply_NotifyWhenReplied.Checked && !menuItem_WatchForReply_NotifyWhenNotReplied.Checked)
+			{
+				menuItem_WatchForReply_NotifyWhenReplied.Checked = true;
+			}
+		}
+
+		#endregion
+
 		#region Window
 
 		private void closeToolStripMenuItem_Click(object sender, EventArgs e) => Close();

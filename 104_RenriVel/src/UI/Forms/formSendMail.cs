@@ -491,7 +491,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 					originalMail, 
 					ReplyWithAI.FromSuggestion, 
 					suggestion, 
-					controlFrom.Text.ToMailAddress());
+					SelectedAddress);
 			};
 		}
 		else
@@ -504,7 +504,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 					originalMail, 
 					ReplyWithAI.FromSuggestion, 
 					suggestion, 
-					controlFrom.Text.ToMailAddress());
+					SelectedAddress);
 			};
 		}
 	}
