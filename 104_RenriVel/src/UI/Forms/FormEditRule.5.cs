@@ -103,7 +103,7 @@ namespace RenriVel.UI.Forms
             if (existingRule is LocalRule localRule)
             {
                 loadedLocalRuleScope = localRule.Scope;
-                composedRule.usingAccount = localRule.Scope == RuleScope.Account;
+                composedRule.usingAccount = localRule.Scope == RuleScope.SpecifiedAccount;
                 composedRule.usingAccountData = localRule.AccountId;
             }
 
@@ -182,7 +182,7 @@ namespace RenriVel.UI.Forms
                 RemoveExceptionRow(row);
 
             text_Name.Text = string.Empty;
-            loadedLocalRuleScope = RuleScope.All;
+            loadedLocalRuleScope = RuleScope.AllAccounts;
             
             composedRule = new UIRule();
             scopeChangedByUser = false;
@@ -536,8 +536,8 @@ namespace RenriVel.UI.Forms
                     // bad stored value never selects anything.
                     comboBoxMailClassification.SelectedItems = [.. value!
                         .Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray()
-                        .Select(s => Enum.TryParse<MailClassification>(s, out var mc) ? mc : MailClassification.Unclassified)
-                        .Where(mc => mc != MailClassification.Unclassified)];
+                        .Select(s => Enum.TryParse<MailClassification>(s, out var mc) ? mc : MailClassification.Missing)
+                        .Where(mc => mc != MailClassification.Missing)];
                 }
                 else if (lastRow.ValueControl is RuleScopeCategoryComboBox ruleScopeCategoryComboBox)
                 {

@@ -319,7 +319,7 @@ namespace RenriVel.UI.Forms
                     // Without an account, an existing local rule gets its scope from
                     // GetUnspecifiedLocalRuleScope, while a new rule uses the Common scope.
                     localRule.Scope = composedRule.usingAccount
-                        ? RenriVel.Storage.Rule.RuleScope.Account
+                        ? RenriVel.Storage.Rule.RuleScope.SpecifiedAccount
                         : GetUnspecifiedLocalRuleScope();
                     localRule.AccountId = composedRule.usingAccount ? composedRule.usingAccountData : null;
                     localRule.Type = RenriVel.Storage.Rule.RuleType.FilterCodeRule;
@@ -338,8 +338,8 @@ namespace RenriVel.UI.Forms
                         composedRule.invocation,
                         composedRule.ToSieve(SieveConversionOptions.ToSieveForSaving),
                         composedRule.usingAccount
-                            ? RenriVel.Storage.Rule.RuleScope.Account
-                            : RenriVel.Storage.Rule.RuleScope.Common,
+                            ? RenriVel.Storage.Rule.RuleScope.SpecifiedAccount
+                            : RenriVel.Storage.Rule.RuleScope.AllAccounts,
                         composedRule.usingAccount ? composedRule.usingAccountData : null,
                         RenriVel.Storage.Rule.RuleType.FilterCodeRule,
                         composedRule.Serialize(),

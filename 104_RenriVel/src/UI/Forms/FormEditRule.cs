@@ -37,7 +37,7 @@ namespace RenriVel.UI.Forms
 {
 public partial class FormEditRule : BorderlessBaseForm {
 
-	private Storage.Rule.RuleScope loadedLocalRuleScope = Storage.Rule.RuleScope.All;
+	private Storage.Rule.RuleScope loadedLocalRuleScope = Storage.Rule.RuleScope.AllAccounts;
 	private readonly List<ConditionRow> conditionRows = [];
 	private readonly List<ActionRow> actionRows = [];
 	private readonly List<ExceptionRow> exceptionRows = [];
@@ -244,22 +244,22 @@ public partial class FormEditRule : BorderlessBaseForm {
 
 	private string GetAllAccountsCaption() {
 		switch (loadedLocalRuleScope) {
-			case Storage.Rule.RuleScope.Local:
+			case Storage.Rule.RuleScope.AllLocalAccounts:
 				return Resources.UI.Forms.AllLocalAccounts;
-			case Storage.Rule.RuleScope.All:
+			case Storage.Rule.RuleScope.AllAccounts:
 			default:
 				return Resources.UI.Forms.AllAccounts;
 		}
 	}
 
 	/// <summary>
-	/// Any loaded scope other than Local maps to All.
+	/// Any loaded scope other than AllLocalAccounts maps to AllAccounts.
 	/// </summary>
 	private Storage.Rule.RuleScope GetUnspecifiedLocalRuleScope() {
-		if (loadedLocalRuleScope != Storage.Rule.RuleScope.Local)
-			return Storage.Rule.RuleScope.All;
+		if (loadedLocalRuleScope != Storage.Rule.RuleScope.AllLocalAccounts)
+			return Storage.Rule.RuleScope.AllAccounts;
 
-		return Storage.Rule.RuleScope.Local;
+		return Storage.Rule.RuleScope.AllLocalAccounts;
 	}
 
 	private IEnumerable<ScopeOptionItem> CreateScopeOptions(IEnumerable<string> selectedAccountIds) {

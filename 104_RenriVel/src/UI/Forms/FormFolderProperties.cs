@@ -2321,7 +2321,7 @@ namespace RenriVel.UI.Forms
 
 							classifications++;
 
-							mail.DataObject.Classification = MailClassification.NotClassified;
+							mail.DataObject.Classification = MailClassification.Missing;
 							processedMails.Add(mail.DataObject);
 						}
 						

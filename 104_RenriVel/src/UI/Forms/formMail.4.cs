@@ -215,10 +215,10 @@ namespace RenriVel.UI.Forms
 
             // Layout is suspended while adding items so the drop-down lays out once.
             menuItem.DropDown.SuspendLayout();
-            // Undefined is not a choice the user can assign; the rest follow their natural order,
+            // Missing is not a choice the user can assign; the rest follow their natural order,
             // not enum order.
             foreach (var item in Enum.GetValues<MailClassification>()
-                                     .Except([MailClassification.Undefined])
+                                     .Except([MailClassification.Missing])
                                      .OrderBy(c => c.GetNaturalOrder()))
             {
                 menuItem.DropDownItems.Add(new ToolStripMenuItemEx(item.GetDisplayName())

@@ -88,7 +88,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
     private DateTime sendLaterExactTime = DateTime.MinValue;
 
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-    public MailClassification Classification { get; set; } = MailClassification.Unclassified;
+    public MailClassification Classification { get; set; } = MailClassification.Missing;
 
     /// <summary>
     /// In a dark theme, re-runs the editor's contrast check at the start of every document load so
