@@ -98,7 +98,7 @@ public class FormIMOutgoingFileTransfer : BorderlessBaseForm
 
             // The path is only replaced on OK, so cancelling the dialog keeps the current file
             // name.
-            if (await CommonUIUtils.ShowDialogAsync(dlg, this) == DialogResult.OK)
+            if (await RenriVel.Common.UI.CommonUIUtils.ShowDialogAsync(dlg, this) == DialogResult.OK)
             {
                 this.textFileName.Text = dlg.FileName;
             }

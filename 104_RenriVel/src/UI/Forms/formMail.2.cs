@@ -233,7 +233,7 @@ namespace RenriVel.UI.Forms
 				foreach(Tuple<IMail, formMail> tuple in openedMailForms)
 					if(tuple.Item1.Equals(mail))
 					{
-						CommonUIUtils.Restore(tuple.Item2);
+						RenriVel.Common.UI.CommonUIUtils.Restore(tuple.Item2);
 						return tuple.Item2;
 					}
 
@@ -244,7 +244,7 @@ namespace RenriVel.UI.Forms
 			// The constructor can end with the form already disposed, and restoring a disposed
 			// form would throw.
 			if(!result.IsDisposed)
-				CommonUIUtils.Restore(result);
+				RenriVel.Common.UI.CommonUIUtils.Restore(result);
 
 			return result;
 		}
@@ -261,14 +261,14 @@ namespace RenriVel.UI.Forms
 				foreach(Tuple<ConversationItem, formMail> tuple in openedConversationForms)
 					if(tuple.Item1.Equals(conversation))
 					{
-						CommonUIUtils.Restore(tuple.Item2);
+						RenriVel.Common.UI.CommonUIUtils.Restore(tuple.Item2);
 						return tuple.Item2;
 					}
 
 			result = new formMail(conversation, viewProvider, viewModifiers, sortFields);
 			openedConversationForms.Add(new Tuple<ConversationItem, formMail>(conversation, result));
 			result.FormClosed += form_FormClosed;
-			CommonUIUtils.Restore(result);
+			RenriVel.Common.UI.CommonUIUtils.Restore(result);
 			return result;
 		}
 

@@ -37,7 +37,7 @@ namespace RenriVel.UI.Forms
                     return;
 
                 // Check the mail size.
-                CheckMailSizeResult checkMailSizeResult = BaseCommonOperations.CheckMailSize(mailData[0].Mail, mailAccount, Program.Settings, out long maxLimit);
+                CheckMailSizeResult checkMailSizeResult = BaseCommonOperations.CheckMailSize(mailData[0].Mail, SelectedAccount, Program.Settings, out long maxLimit);
                 // The provider is looked up only while online; null stands for "no upload
                 // possible" in the case guards below.
                 ICloudStorageProvider defaultProvider = Program.AccountManager.IsOnline ? Program.CloudStorageManager.DefaultProvider : null;
@@ -253,9 +253,9 @@ namespace RenriVel.UI.Forms
 
                                 // Store mails in right folder
                                 if ((storageMail.Flags & RenriVel.Storage.MailFlags.JunkMDN) > 0)
-                                    mailAccount.GetSpecialFolder(SpecialFolderType.Spam, true).MailItems.Add(storageMail, cancellationToken);
+                                    SelectedAccount.GetSpecialFolder(SpecialFolderType.Spam, true).MailItems.Add(storageMail, cancellationToken);
                                 else
-                                    mailAccount.GetSpecialFolder(SpecialFolderType.Sent, true).MailItems.Add(storageMail, cancellationToken);
+                                    SelectedAccount.GetSpecialFolder(SpecialFolderType.Sent, true).MailItems.Add(storageMail, cancellationToken);
                             }
 
                             // This is set before the draft is removed, so a failure during removal
@@ -273,7 +273,7 @@ namespace RenriVel.UI.Forms
                             && Program.Settings.SendImmediately
                             && Program.Settings.UndoSendOptions == -1)
                         {
-                            mailAccount.Send();
+                            SelectedAccount.Send();
                         }
 
                         // Mark the mail answered/forwarded

@@ -5,6 +5,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Controls.DateTimePicker;
 using RenriVel.Mail;
+using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
 using RenriVel.Schedule.Recurrence;
 using RenriVel.Schedule.Task;
