@@ -507,6 +507,21 @@ namespace RenriVel.UI.Forms
 
 		#endregion
 
+		/// <summary>
+		/// Flag state of the items selected outside the mail view: flagged when any is flagged,
+		/// known when all share one state (the scan stops after 1000 items, as for mails).
+		/// </summary>
+		private void getFlaggedState(out bool flagged, out bool flaggedKnown)
+		{
+			flagged = flaggedKnown = false;
+			if (activeViewControl is IItemsViewControl itemsView && getCategorizableControl() is { } categorizable)
+			{
+				itemsView.GetFlaggedStateLimited(categorizable.SelectedCategoriesItems.OfType<IFlaggedItem>(), 1000, out var hasFlagged, out var hasUnflagged);
+				flagged = hasFlagged;
+				flaggedKnown = hasFlagged != hasUnflagged;
+			}
+		}
+
 		#region Chat and sidebar
 
 		/// <summary>
