@@ -186,8 +186,8 @@ namespace RenriVel.UI.Forms
                     }
 
                     // Categories are allowed only when no account in the selection marks event
-                    // moves as unsupported.
-                    categoriesSupported = !exceededLimit && accounts.Any(a => a.UnsupportedEventFields.HasFlag(RenriVel.Schedule.Event.UnsupportedFields.Move)) == false;
+                    // categories as unsupported.
+                    categoriesSupported = !exceededLimit && accounts.Any(a => a.UnsupportedEventFields.HasFlag(RenriVel.Schedule.Event.UnsupportedFields.Category)) == false;
 
                     }
 
@@ -220,7 +220,7 @@ namespace RenriVel.UI.Forms
 
                     // Same rule as for events, checked against the accounts' unsupported task
                     // fields.
-                    categoriesSupported = !exceededLimit && accounts.Any(a => a.UnsupportedTaskFields.HasFlag(RenriVel.Schedule.Task.UnsupportedFields.Move)) == false;
+                    categoriesSupported = !exceededLimit && accounts.Any(a => a.UnsupportedTaskFields.HasFlag(RenriVel.Schedule.Task.UnsupportedFields.Category)) == false;
 
 
                     }
@@ -260,7 +260,7 @@ namespace RenriVel.UI.Forms
 
                         // Same rule as for events, checked against the accounts' unsupported
                         // contact fields.
-                        categoriesSupported = !exceededLimit && accounts.Any(a => a.UnsupportedContactFields.HasFlag(RenriVel.Contact.UnsupportedFields.Move)) == false;
+                        categoriesSupported = !exceededLimit && accounts.Any(a => a.UnsupportedContactFields.HasFlag(RenriVel.Contact.UnsupportedFields.Category)) == false;
                     }
                 
             }

@@ -219,7 +219,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
             {
                 if (dialog.ShowDialog(parent) == DialogResult.OK &&
                     dialog.SelectedFolder != null &&
-                    !dialog.SelectedFolder.Flags.HasFlag(FolderFlags.noquercy))
+                    !dialog.SelectedFolder.Flags.HasFlag(FolderFlags.NoSelect))
                 {
                     return dialog.SelectedFolder.Path;
                 }
