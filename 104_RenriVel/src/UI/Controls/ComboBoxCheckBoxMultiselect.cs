@@ -84,11 +84,11 @@ public class ComboBoxCheckBoxMultiselect : ComboBoxWithDataGrid
   /// Holds ids, not items, so a selection can name ids that have no item in the list; such ids are
   /// shown by their raw id.
   /// </summary>
-  private readonly HashSet<string> selectedItems = new();
+  protected readonly HashSet<string> selectedItems = new();
   private IComparer<string>? selectedItemsComparer;
   private bool changingSelection;
 
-  private readonly BindableList<IUICheckableItem> items = new();
+  protected readonly BindableList<IUICheckableItem> items = new();
 
   public ComboBoxCheckBoxMultiselect()
   {
