@@ -643,7 +643,7 @@ namespace RenriVel.UI.Forms
 					// Substring operators take free text, so a plain text box is used. All other
 					// address operators use the contact picker.
 					if (operatorType == OperatorType.Contains
-						|| operatorType == OperatorType.DoesNotContain)
+						|| operatorType == OperatorType.DoesntContain)
 					{
 						return CreateValueTextBox();
 					}

@@ -51,7 +51,7 @@ namespace RenriVel.UI.Forms
                     // special entries never join the intersection.
                     var categoryNames = CommonOperations
                         .GetUICategories(parentType, [], [account])
-                        .Where(static category => category.Type == UICategory.UICategoryType.UICategory &&
+                        .Where(static category => category.Type == UICategory.UICategoryType.Regular &&
                                                  !string.IsNullOrEmpty(category.CategoryName))
                         .Select(static category => category.CategoryName)
                         .ToHashSet(StringComparer.OrdinalIgnoreCase);
@@ -121,8 +121,8 @@ namespace RenriVel.UI.Forms
 
             private void RemoveSelectNoneOption()
             {
-                // Only the first Clear entry is removed.
-                var selectNoneItem = items?.OfType<UICategory>().FirstOrDefault(static item => item.Type == UICategory.UICategoryType.Clear);
+                // Only the first NoCategory entry is removed.
+                var selectNoneItem = items?.OfType<UICategory>().FirstOrDefault(static item => item.Type == UICategory.UICategoryType.NoCategory);
 
                 if (selectNoneItem != null)
                     items.Remove(selectNoneItem);

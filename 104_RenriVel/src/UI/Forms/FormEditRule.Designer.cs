@@ -343,7 +343,7 @@ public partial class FormEditRule : BorderlessBaseForm
 			var sharedCategories = RenriVel.UI.Categories.CommonOperations
 				.GetUICategories(parentType, [], accounts)
 				.ToList()
-				.Where(c => c.Type != RenriVel.UI.Categories.UICategory.UICategoryType.User || c.CategoryName is not null && sharedNames.Contains(c.CategoryName))
+				.Where(c => c.Type != RenriVel.UI.Categories.UICategory.UICategoryType.Regular || c.CategoryName is not null && sharedNames.Contains(c.CategoryName))
 				.ToList();
 			var transientNames = transientCategoryNames.Where(name => !sharedCategories.Any(category => category.CategoryName?.Equals(name, StringComparison.OrdinalIgnoreCase) == true)).ToArray();
 			var selectedNames = selectedItems.Where(item => item is null || sharedNames.Contains(item) || transientCategoryNames.Contains(item)).ToArray();
@@ -352,7 +352,7 @@ public partial class FormEditRule : BorderlessBaseForm
 
 			if (items is not null)
 			{
-				var custom = items.OfType<RenriVel.UI.Categories.UICategory>().FirstOrDefault(item => item.Type != RenriVel.UI.Categories.UICategory.UICategoryType.User);
+				var custom = items.OfType<RenriVel.UI.Categories.UICategory>().FirstOrDefault(item => item.Type != RenriVel.UI.Categories.UICategory.UICategoryType.Regular);
 				int insertIndex = custom is not null ? items.IndexOf(custom) : items.Count;
 				foreach (var name in transientNames)
 				{
