@@ -44,4 +44,18 @@ public partial class wizardImport
 	private string fullDiskAccessStateSignature;
 	private string fullDiskAccessPathsSignature;
 	private readonly Dictionary<string, FullDiskAccessStatusRowControls> fullDiskAccessStatusRows = new Dictionary<string, FullDiskAccessStatusRowControls>();
+
+	/// <summary>
+	/// Image indexes of the folder tree; they follow the order defineTreeViewImages adds the
+	/// images in (six folder images, then the account and data images).
+	/// </summary>
+	private enum CustomIcons
+	{
+		Folder = 0,
+		Account = 6,
+		Calendar = 7,
+		Contacts = 8,
+		Tasks = 9,
+		Notes = 10,
+	}
 }

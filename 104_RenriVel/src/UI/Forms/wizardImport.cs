@@ -498,7 +498,7 @@ namespace RenriVel.UI.Forms
 				// Otherwise the grid shows no empty column.
 				if (uiImportAccounts.Any(a => a.ImportMails))
 				{
-					Image icon = Read.GetSuitableImageForSize(imageSize, isDarkTheme).EnsureNotNull();
+					Image icon = MultiResImageResources.Read.GetSuitableImageForSize(imageSize, isDarkTheme).EnsureNotNull();
 
 					var col_Mails = new DataGridColumn(Resources.UI.Forms.Messages, 25)
 					{
@@ -521,7 +521,7 @@ namespace RenriVel.UI.Forms
 			{
 				if (uiImportAccounts.Any(a => a.ImportCalendars))
 				{
-					Image icon = Month.GetSuitableImageForSize(imageSize, isDarkTheme).EnsureNotNull();
+					Image icon = MultiResImageResources.Month.GetSuitableImageForSize(imageSize, isDarkTheme).EnsureNotNull();
 
 					var col_Calendar = new DataGridColumn(Resources.UI.Forms.Calendar, 25)
 					{
@@ -544,7 +544,7 @@ namespace RenriVel.UI.Forms
 			{
 				if (uiImportAccounts.Any(a => a.ImportContacts))
 				{
-					Image icon = UserOutline.GetSuitableImageForSize(imageSize, isDarkTheme).EnsureNotNull();
+					Image icon = MultiResImageResources.UserOutline.GetSuitableImageForSize(imageSize, isDarkTheme).EnsureNotNull();
 
 					var col_Contacts = new DataGridColumn(Resources.UI.Forms.Contacts, 25)
 					{
@@ -578,17 +578,17 @@ namespace RenriVel.UI.Forms
 			var customFolderImages = new[]
 			{
 				folderImage, folderImage, folderImage, folderImage,
-				Trash.GetSuitableImageForSize(imageSize, false).EnsureNotNull(), folderImage
+				MultiResImageResources.Trash.GetSuitableImageForSize(imageSize, false).EnsureNotNull(), folderImage
 			};
 
 			var customAccountImages = new[]
 			{
-				UserOutline.GetSuitableImageForSize(imageSize, false).EnsureNotNull(),
+				MultiResImageResources.UserOutline.GetSuitableImageForSize(imageSize, false).EnsureNotNull(),
 				
-				Day.GetSuitableImageForSize(imageSize, false).EnsureNotNull(),
-				DistributionList.GetSuitableImageForSize(imageSize, false).EnsureNotNull(),
+				MultiResImageResources.Day.GetSuitableImageForSize(imageSize, false).EnsureNotNull(),
+				MultiResImageResources.DistributionList.GetSuitableImageForSize(imageSize, false).EnsureNotNull(),
 				MultiResImageResources.Task.GetSuitableImageForSize(imageSize, false).EnsureNotNull(),
-				Note.GetSuitableImageForSize(imageSize, false).EnsureNotNull()
+				MultiResImageResources.Note.GetSuitableImageForSize(imageSize, false).EnsureNotNull()
 			};
 
 			//Clear the current images.
