@@ -159,6 +159,9 @@ namespace RenriVel.UI.Forms
             return DateTime.SpecifyKind((value!.Value.Kind == DateTimeKind.Utc ? value.Value.ToLocalTime() : value.Value), DateTimeKind.Unspecified);
         }
 
+        /// <summary>The open event windows, each with the event it edits.</summary>
+        private static readonly List<KeyValuePair<EventItem, formEvent>> openedEventForms = new List<KeyValuePair<EventItem, formEvent>>();
+
         public static formEvent ShowEventForm(IEvent evnt, InitialFocus initialFocus = InitialFocus.General, Folder targetFolder = null, Action saveAction = null)
         {
             if (evnt is EventItem item)

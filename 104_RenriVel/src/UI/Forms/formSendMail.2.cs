@@ -304,6 +304,8 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         }
     }
 
+    private string? note;
+
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
     public string? Note
     {

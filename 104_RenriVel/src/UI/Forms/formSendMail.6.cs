@@ -386,6 +386,9 @@ namespace RenriVel.UI.Forms
 
 		// Signatures
 
+		/// <summary>Name of the signature last put into the message by addSignature.</summary>
+		private string currentBotTextString;
+
 		/// <summary>
 		/// Adds the specified email signature to the message edit control.
 		/// </summary>
