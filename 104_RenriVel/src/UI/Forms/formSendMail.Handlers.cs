@@ -6,6 +6,7 @@ using RenriVel.Mail;
 using RenriVel.Settings;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.TextBox;
+using RenriVel.UI.Mail.Composing;
 
 namespace RenriVel.UI.Forms
 {
@@ -324,6 +325,29 @@ namespace RenriVel.UI.Forms
 				menuItem_WatchForReply_NotifyWhenReplied.Checked = true;
 			}
 		}
+
+		#endregion
+
+		#region Note and PGP format
+
+		/// <summary>
+		/// Adds or edits the note kept with the message; an empty text removes it.
+		/// </summary>
+		private void menuItem_Main_Message_AddNote_Click(object sender, EventArgs e)
+		{
+			var caption = Note is null ? Resources.UI.Controls_base.AddNote : Resources.UI.Controls_base.EditNote;
+			using var form = new FormInputBox(caption, caption, Note);
+			if (form.ShowDialog(this) == DialogResult.OK)
+				Note = form.Result;
+		}
+
+		private void stripButton_AddNote_Click(object sender, EventArgs e) => menuItem_Main_Message_AddNote_Click(sender, e);
+
+		private void menuItem_Main_Tools_PgpFormat_Autoselect_Click(object sender, EventArgs e) => PgpFormat = PgpFormatType.Autoselect;
+
+		private void menuItem_Main_Tools_PgpFormat_PgpInline_Click(object sender, EventArgs e) => PgpFormat = PgpFormatType.PgpInline;
+
+		private void menuItem_Main_Tools_PgpFormat_PgpMime_Click(object sender, EventArgs e) => PgpFormat = PgpFormatType.PgpMime;
 
 		#endregion
 
