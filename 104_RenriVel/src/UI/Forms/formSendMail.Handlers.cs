@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Mail;
+using RenriVel.Mail.Classification;
 using RenriVel.Settings;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.TextBox;
@@ -348,6 +349,96 @@ namespace RenriVel.UI.Forms
 		private void menuItem_Main_Tools_PgpFormat_PgpInline_Click(object sender, EventArgs e) => PgpFormat = PgpFormatType.PgpInline;
 
 		private void menuItem_Main_Tools_PgpFormat_PgpMime_Click(object sender, EventArgs e) => PgpFormat = PgpFormatType.PgpMime;
+
+		#endregion
+
+		#region Classification, reply-to and account
+
+		/// <summary>
+		/// Lists the classifications the message can be given, the current one checked.
+		/// </summary>
+		private void menuItem_Main_Message_Classification_DropDownOpening(object sender, EventArgs e)
+		{
+			var items = sender switch
+			{
+				ToolStripDropDownItem menuItem => menuItem.DropDownItems,
+				Common.UI.Controls.ControlToolStrip.ControlToolStripButton button => button.DropDownItems,
+				_ => null
+			};
+			if (items == null)
+				return;
+
+			items.Clear();
+			foreach (var classification in Enum.GetValues<RenriVel.Mail.Classification.MailClassification>()
+						 .Except([RenriVel.Mail.Classification.MailClassification.Missing])
+						 .OrderBy(c => c.GetNaturalOrder()))
+			{
+				items.Add(new Common.UI.Controls.ToolStripMenuItemEx(classification.GetDisplayName())
+				{
+					Tag = classification,
+					Checked = Classification == classification
+				});
+			}
+		}
+
+		private void menuItem_Main_Message_Classification_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
+		{
+			if (e.ClickedItem?.Tag is RenriVel.Mail.Classification.MailClassification classification)
+				Classification = classification;
+		}
+
+		/// <summary>
+		/// Asks for the address replies go to; an invalid address is reported and asked again.
+		/// </summary>
+		private void StripButton_ReplyTo_Click(object sender, EventArgs e)
+		{
+			string currentValue = replyToAddress?.ToString() ?? string.Empty;
+			while (true)
+			{
+				using var form = new FormInputBox(Resources.UI.Forms.EnterEmailAddress, Resources.UI.Forms.EnterReplyToAddress, currentValue);
+				if (form.ShowDialog(this) != DialogResult.OK)
+					return;
+
+				currentValue = form.Result;
+				if (string.IsNullOrWhiteSpace(currentValue))
+				{
+					replyToAddress = null;
+					return;
+				}
+
+				if (MailAddress.TryCreateFromDisplay(currentValue, out var address) && address != null)
+				{
+					replyToAddress = address;
+					return;
+				}
+
+				Common.UI.MessageBox.Show(this, Resources.UI.Forms.TheAddressYouEnteredIsInvalid,
+					Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+		}
+
+		private void ReplyTo_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
+		{
+			if (e.ClickedItem?.Tag is MailAddress address)
+				replyToAddress = address;
+		}
+
+		/// <summary>
+		/// Another sending account brings its own signature and certificates.
+		/// </summary>
+		private void toolStripButton_Accounts_AccountChanged(object sender, EventArgs e)
+		{
+			refreshSignature();
+			UpdateCryptoUI();
+		}
+
+		/// <summary>
+		/// The recipients decide which certificates encryption needs.
+		/// </summary>
+		private void RecipientsModified(object sender, EventArgs e)
+		{
+			UpdateCryptoUI();
+		}
 
 		#endregion
 
