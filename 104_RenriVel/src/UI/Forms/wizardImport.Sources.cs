@@ -1,0 +1,61 @@
+using System.Windows.Forms;
+using RenriVel.Common.UI.Controls.ControlTextBox;
+
+namespace RenriVel.UI.Forms;
+
+/// <summary>
+/// The browse buttons of the import sources: each puts the chosen file or folder into the text
+/// box beside it, where the source page reads it.
+/// </summary>
+public partial class wizardImport
+{
+	private void btnSelectPstFile_Click(object sender, System.EventArgs e) => browseSourceFile(text_PstImportSelectSource_PstFileLocation, "Outlook (*.pst;*.ost)|*.pst;*.ost");
+
+	private void btnSelectEmdfFile_Click(object sender, System.EventArgs e) => browseSourceFile(text_EmdfImportSelectSource_EmdfFileLocation, "*.emdf|*.emdf");
+
+	private void btnSelectRwzFile_Click(object sender, System.EventArgs e) => browseSourceFile(text_RwzImportSelectSource_PstFileLocation, "Outlook rules (*.rwz)|*.rwz");
+
+	private void button_OlmImportSelectSource_SelectFile_Click(object sender, System.EventArgs e) => browseSourceFile(text_OlmImportSelectSource_OlmFileLocation, "Outlook for Mac (*.olm)|*.olm");
+
+	private void button_ICS_SelectFile_Click(object sender, System.EventArgs e) => browseSourceFile(text_ICS_ImportFile, "iCalendar (*.ics)|*.ics");
+
+	private void button_vNote_SelectFile_Click(object sender, System.EventArgs e) => browseSourceFile(text_vNote_ImportFile, "vNote (*.vnt)|*.vnt");
+
+	private void button_WinAddress_Browse_Click(object sender, System.EventArgs e) => browseSourceFile(text_WinAddress_file, "Windows Address Book (*.wab)|*.wab");
+
+	private void button_Mbox_Browse_Click(object sender, System.EventArgs e) => browseSourceFile(text_Mbox_Path, null);
+
+	private void button_SettingsImport_SelectFile_Click(object sender, System.EventArgs e) => browseSourceFile(text_SettingsImport_SelectFile, null);
+
+	private void button_EML_Browse_Click(object sender, System.EventArgs e) => browseSourceFolder(text_EML_Path);
+
+	private void button_BAT_SelectFolder_Click(object sender, System.EventArgs e) => browseSourceFolder(text_Bat_Folder);
+
+	private void button_Express_ChooseSourceFolder_Click(object sender, System.EventArgs e) => browseSourceFolder(text_Express_SourcePath);
+
+	/// <summary>
+	/// Lets the user pick an existing file; the filter (null for all files) is followed by "all
+	/// files".
+	/// </summary>
+	private void browseSourceFile(ControlTextBox textBox, string filter)
+	{
+		using var dialog = new OpenFileDialog
+		{
+			Filter = filter == null ? "*.*|*.*" : filter + "|*.*|*.*",
+			CheckFileExists = true,
+			RestoreDirectory = true,
+			FileName = textBox.Text,
+		};
+
+		if (dialog.ShowDialog(this) == DialogResult.OK)
+			textBox.Text = dialog.FileName;
+	}
+
+	private void browseSourceFolder(ControlTextBox textBox)
+	{
+		using var dialog = new FolderBrowserDialog { SelectedPath = textBox.Text };
+
+		if (dialog.ShowDialog(this) == DialogResult.OK)
+			textBox.Text = dialog.SelectedPath;
+	}
+}
