@@ -59,3 +59,35 @@ public partial class wizardImport
 			textBox.Text = dialog.SelectedPath;
 	}
 }
+
+public partial class wizardImport
+{
+	/// <summary>
+	/// Only the controls of the chosen target (a folder, the account's default folders or a new
+	/// data file) can be used.
+	/// </summary>
+	private void radio_SelectFolder_CheckedChanged(object sender, System.EventArgs e)
+	{
+		tableLayout_WindowsMailSelectFolder_SpecificFolder.Enabled = radio_WindowsMailSelectFolder_SpecificFolder.Checked;
+		combo_WindowsMailSelectFolder_Account.Enabled = radio_WindowsMailSelectFolder_DefaultFolders.Checked;
+		tableLayout_WindowsMailSelectFolder_NewDataFile.Enabled = radio_WindowsMailSelectFolder_NewDataFile.Checked;
+	}
+
+	/// <summary>The source folder is typed or browsed only when it is not detected.</summary>
+	private void radio_Express_UseFolder_CheckedChanged(object sender, System.EventArgs e)
+	{
+		table_Express_SourceFolder.Enabled = radio_Express_UseFolder.Checked;
+	}
+
+	/// <summary>The address book file is typed or browsed only when it is not detected.</summary>
+	private void radio_WinAddress_SpecificFile_CheckedChanged(object sender, System.EventArgs e)
+	{
+		text_WinAddress_file.Enabled = button_WinAddress_Browse.Enabled = radio_WinAddress_SpecificFile.Checked;
+	}
+
+	/// <summary>The folder structure can be kept only when subfolders are imported.</summary>
+	private void checkBox_VCF_IncludeSubfolders_CheckedChanged(object sender, System.EventArgs e)
+	{
+		checkBox_VCF_PreserveDirectoryStructure.Enabled = checkBox_VCF_IncludeSubfolders.Checked;
+	}
+}
