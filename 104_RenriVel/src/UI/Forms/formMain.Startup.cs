@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Themes;
+using RenriVel.Accounts;
 using RenriVel.Licensing.Restrictions;
 using RenriVel.Storage.Application;
 using RenriVel.UI.Categories;
@@ -520,6 +521,28 @@ namespace RenriVel.UI.Forms
 				flagged = hasFlagged;
 				flaggedKnown = hasFlagged != hasUnflagged;
 			}
+		}
+
+		/// <summary>
+		/// Tags the selected items with a tag picked by name from the tags of the current folder's
+		/// account.
+		/// </summary>
+		private void menuItem_Actions_QuickTag_Click(object sender, EventArgs e)
+		{
+			var categorizable = getCategorizableControl();
+			if (categorizable is null)
+				return;
+
+			var names = (currentlySelectedFolder?.Account as ICategoryAccount)?.GetCategoryNames()?.Distinct().ToArray() ?? Array.Empty<string>();
+			Func<string, Suggestion[]> provider = text => names
+				.Where(n => n.Contains(text ?? string.Empty, StringComparison.CurrentCultureIgnoreCase))
+				.Take(10)
+				.Select(n => new Suggestion(n, n, n, 0d))
+				.ToArray();
+
+			using var form = new formQuickSelect(provider, menuItem_Actions_QuickTag.Text.RemoveMnemonic(), MultiResImageResources.Tag);
+			if (form.ShowDialog(this) == DialogResult.OK && form.SelectedValue is string name)
+				categorizable.GroupCategorize(categorizable.SelectedCategoriesItems, Program.AccountManager.GetCategories(new[] { name }).ToArray());
 		}
 
 		#region Chat and sidebar
