@@ -74,8 +74,8 @@ namespace RenriVel.UI.Forms
 
 			form.InitAccountsComboBox(RenriVel.Program.AccountManager.LocalIMAccounts.Where(a => a.Capabilities.HasFlag(IMAccountCapabilities.OpenChat)), account);
 
-			form.toolStripLookButtonTo.Text = Chat.NewMessageToText + ":";
-			form.Text = Chat.NewMessageToFormTitle;
+			form.toolStripLookButtonTo.Text = Resources.UI.Chat.NewMessageToText + ":";
+			form.Text = Resources.UI.Chat.NewMessageToFormTitle;
 
 			form.StartPosition = FormStartPosition.CenterParent;
 
@@ -105,7 +105,7 @@ namespace RenriVel.UI.Forms
 			{
 				if (!selectedAccount.SupportedSpecialFolderTypes.HasFlag(ChatSpecialFolderType.Multichat))
 				{
-					MessageBox.Show(owner, Chat.MultichatNotSupported, Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(owner, Resources.UI.Chat.MultichatNotSupported, Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				}
 
@@ -114,7 +114,7 @@ namespace RenriVel.UI.Forms
 				// of ID.
 				if (!selectedContacts.All(itm => IsContactInSelectedAccount(itm, selectedAccount)))
 				{
-					MessageBox.Show(owner, Chat.SameAccountMessage, Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(owner, Resources.UI.Chat.SameAccountMessage, Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				}
 
@@ -122,7 +122,7 @@ namespace RenriVel.UI.Forms
 				// or all XmppUser; a mix is rejected before any chat is opened.
 				if (!selectedContacts.All(itm => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.IceWarpChatUser) && !selectedContacts.All(itm => itm.PrimaryIM.EnsureNotNull().ContactType == IMContactType.XmppUser))
 				{
-					MessageBox.Show(owner, Chat.MultichatContactsMessage, Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(owner, Resources.UI.Chat.MultichatContactsMessage, Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					return;
 				}
 
@@ -133,7 +133,7 @@ namespace RenriVel.UI.Forms
 				}
 				catch (Exception ex)
 				{
-					MessageBox.Show(owner, string.Format(Chat.OpenMultichatError, ex.Message), Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(owner, string.Format(Resources.UI.Chat.OpenMultichatError, ex.Message), Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				return;
 			}
@@ -177,7 +177,7 @@ namespace RenriVel.UI.Forms
 				}
 				catch (Exception ex)
 				{
-					MessageBox.Show(owner, string.Format(Chat.OpenMultichatError, ex.Message), Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					MessageBox.Show(owner, string.Format(Resources.UI.Chat.OpenMultichatError, ex.Message), Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 			}
 		}
@@ -417,8 +417,8 @@ namespace RenriVel.UI.Forms
 		public static FormChatInviteMember ShowAccountSelection(IWin32Window owner, IIMAccount account)
 		{
 			var form = new FormChatInviteMember();
-			form.Text = Chat.NewChannelSelectAccountFormTitle;
-			form.toolStripLookButtonTo.Text = Chat.NewChannelTeamTitle + ":";
+			form.Text = Resources.UI.Chat.NewChannelSelectAccountFormTitle;
+			form.toolStripLookButtonTo.Text = Resources.UI.Chat.NewChannelTeamTitle + ":";
 			form.toolStripLookButtonTo.Enabled = false;
 			// Must be set before InitAccountsComboBox, because selecting the first account there
 			// already runs OnSelectedAccountChanged in this mode.

@@ -73,7 +73,7 @@ namespace RenriVel.UI.Forms
         public FormChatProperties(IIMAccount account, bool editChannel, bool isPrivate, string? parentId)
             : this(account, null, editChannel, isPrivate, parentId)
         {
-            Text = isPrivate ? Chat.NewPrivateChannelFormTitle : Chat.NewPublicChannelFormTitle;
+            Text = isPrivate ? Resources.UI.Chat.NewPrivateChannelFormTitle : Resources.UI.Chat.NewPublicChannelFormTitle;
         }
 
         /// <summary>
@@ -554,12 +554,12 @@ namespace RenriVel.UI.Forms
                 // The inner exception carries the server's message, and "no_permission" is mapped
                 // to a localized text.
                 return Program.LongOperationService.AwaitTaskAsLongOperation(
-                    Chat.CreatingChannelTitle,
+                    Resources.UI.Chat.CreatingChannelTitle,
                     CreateChannel);
             }
             catch (Exception exc) when (exc.InnerException?.Message == "no_permission")
             {
-                ShowErrorMessage(Chat.CreateChannelMissingPermitionErrorMessage);
+                ShowErrorMessage(Resources.UI.Chat.CreateChannelMissingPermitionErrorMessage);
             }
             catch (Exception exc) when (exc.InnerException != null)
             {
@@ -863,8 +863,8 @@ namespace RenriVel.UI.Forms
             if (account != null &&
                 channel != null &&
                 MessageBox.Show(
-                    string.Format(Chat.ArchiveChannelQuestion, channel.FileAs),
-                    Chat.ArchiveChannelTitle,
+                    string.Format(Resources.UI.Chat.ArchiveChannelQuestion, channel.FileAs),
+                    Resources.UI.Chat.ArchiveChannelTitle,
                     MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 try
@@ -901,8 +901,8 @@ namespace RenriVel.UI.Forms
             if (account != null &&
                 channel != null &&
                 MessageBox.Show(
-                    string.Format(Chat.LeaveChannelQuestion, channel.FileAs),
-                    Chat.LeaveChannelTitle,
+                    string.Format(Resources.UI.Chat.LeaveChannelQuestion, channel.FileAs),
+                    Resources.UI.Chat.LeaveChannelTitle,
                     MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 try
@@ -939,8 +939,8 @@ namespace RenriVel.UI.Forms
             if (account != null &&
                 channel != null &&
                 MessageBox.Show(
-                    string.Format(Chat.DeleteChannelQuestion, channel.FileAs),
-                    Chat.DeleteChannelTitle,
+                    string.Format(Resources.UI.Chat.DeleteChannelQuestion, channel.FileAs),
+                    Resources.UI.Chat.DeleteChannelTitle,
                     MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 try
@@ -1025,7 +1025,7 @@ namespace RenriVel.UI.Forms
                         }
                         catch (Exception exc) when (exc.Message == "no_permission")
                         {
-                            ShowErrorMessage(Chat.MissingPermissionErrorMessage);
+                            ShowErrorMessage(Resources.UI.Chat.MissingPermissionErrorMessage);
                         }
                         catch (Exception exc)
                         {
@@ -1059,8 +1059,8 @@ namespace RenriVel.UI.Forms
 
                 if (MessageBox.Show(
                     this,
-                    string.Format(Chat.KickChannelMemberQuestion, member.FileAs, channel!.FileAs),
-                    Chat.KickChannelMemberTitle,
+                    string.Format(Resources.UI.Chat.KickChannelMemberQuestion, member.FileAs, channel!.FileAs),
+                    Resources.UI.Chat.KickChannelMemberTitle,
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
                     try
