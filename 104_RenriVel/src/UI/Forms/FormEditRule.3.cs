@@ -217,7 +217,7 @@ public partial class FormEditRule : BorderlessBaseForm
 
 			combo.UpdateAccounts(scopedAccounts);
 			combo.ReloadSource();
-			combo.PlaceholderText = UI.Rules.PlaceholderSelectTag;
+			combo.PlaceholderText = Resources.UI.Rules.PlaceholderSelectTag;
 		}
 
 		foreach (var row in actionRows)
@@ -230,7 +230,7 @@ public partial class FormEditRule : BorderlessBaseForm
 					{
 						tagCombo.UpdateAccounts(scopedAccounts);
 						tagCombo.ReloadSource();
-						tagCombo.PlaceholderText = UI.Rules.PlaceholderSelectTag;
+						tagCombo.PlaceholderText = Resources.UI.Rules.PlaceholderSelectTag;
 					}
 					break;
 				case ActionType.AddCategoryMailClassification:
@@ -239,7 +239,7 @@ public partial class FormEditRule : BorderlessBaseForm
 					{
 						categoriesCombo.UpdateAccounts(scopedAccounts);
 						categoriesCombo.ReloadSource();
-						categoriesCombo.PlaceholderText = UI.Rules.PlaceholderSelectTag;
+						categoriesCombo.PlaceholderText = Resources.UI.Rules.PlaceholderSelectTag;
 					}
 					break;
 			}
@@ -402,8 +402,8 @@ public partial class FormEditRule : BorderlessBaseForm
 			ConditionType.Tag => CreateTagComboBox(),
 			ConditionType.Category => new ComboBoxMailClassification(),
 			ConditionType.Date => new DateTimePicker(),
-			ConditionType.Size => new ControlNumericUpDown { PlaceholderText = UI.Rules.PlaceholderEnterSize, Maximum = int.MaxValue },
-			ConditionType.AgeInDays => new ControlNumericUpDown { PlaceholderText = UI.Rules.PlaceholderEnterAge, Maximum = int.MaxValue },
+			ConditionType.Size => new ControlNumericUpDown { PlaceholderText = Resources.UI.Rules.PlaceholderEnterSize, Maximum = int.MaxValue },
+			ConditionType.AgeInDays => new ControlNumericUpDown { PlaceholderText = Resources.UI.Rules.PlaceholderEnterAge, Maximum = int.MaxValue },
 			_ => CreateValueTextBox()
 		};
 	}
@@ -415,7 +415,7 @@ public partial class FormEditRule : BorderlessBaseForm
 			UseCategoryFullNames = true
 		};
 		tagCombo.ReloadSource();
-		tagCombo.PlaceholderText = UI.Rules.PlaceholderSelectTag;
+		tagCombo.PlaceholderText = Resources.UI.Rules.PlaceholderSelectTag;
 		return tagCombo;
 	}
 
@@ -519,7 +519,7 @@ public partial class FormEditRule : BorderlessBaseForm
 		var textBox = new ControlTextBox
 		{
 			Dock = DockStyle.Fill,
-			PlaceholderText = UI.Rules.ValuePlaceholder
+			PlaceholderText = Resources.UI.Rules.ValuePlaceholder
 		};
 		textBox.SetThemeForControl();
 		return textBox;
@@ -540,7 +540,7 @@ public partial class FormEditRule : BorderlessBaseForm
 		var padding = textBox.Padding;
 		// The padding is moved 2 pixels down, with the total height kept the same.
 		textBox.Padding = new Padding(padding.Left, padding.Top + 2, padding.Right, padding.Bottom - 2);
-		textBox.PlaceholderText = UI.Rules.ValuePlaceholder;
+		textBox.PlaceholderText = Resources.UI.Rules.ValuePlaceholder;
 		textBox.SetThemeForControl();
 
 		// Add a button within the text box that will show a form in which the user can better edit
@@ -588,7 +588,7 @@ public partial class FormEditRule : BorderlessBaseForm
 				: null)
 		{
 			Dock = DockStyle.Fill,
-			PlaceholderText = UI.Rules.PlaceholderSelectFolder
+			PlaceholderText = Resources.UI.Rules.PlaceholderSelectFolder
 		};
 
 		if (addFolderSelectButton)
@@ -652,7 +652,7 @@ public partial class FormEditRule : BorderlessBaseForm
 		var textBox = new ControlTextBoxHeaderWords
 		{
 			Dock = DockStyle.Fill,
-			PlaceholderText = UI.Rules.ValuePlaceholder
+			PlaceholderText = Resources.UI.Rules.ValuePlaceholder
 		};
 		textBox.ApplyButtonPadding(ScaleUtils.Scale(this, new Padding(3, 1, 3, 1)));
 		textBox.SetThemeForControl();

@@ -34,7 +34,7 @@ namespace RenriVel.UI.Forms
 			contactTextBox.Multiline = true;
 			contactTextBox.EmailInsert = ControlContactTextBox.EmailInsertStyle.AddressOnly;
 			contactTextBox.MultilineMaxLinesCount = 5;
-			contactTextBox.PlaceholderText = Rules.PlaceholderEnterEmail;
+			contactTextBox.PlaceholderText = Resources.UI.Rules.PlaceholderEnterEmail;
 			// Pasted line breaks become the separator so that multi-line clipboard text splits
 			// into separate addresses.
 			contactTextBox.ClipboardNewLineReplaceString = contactTextBox.SeparatorWithSpace;
@@ -322,7 +322,7 @@ namespace RenriVel.UI.Forms
 						transientCategoryNames,
 						true);
 					tagCombo.ReloadSource();
-					tagCombo.PlaceholderText = Rules.PlaceholderSelectTag;
+					tagCombo.PlaceholderText = Resources.UI.Rules.PlaceholderSelectTag;
 					newControl = tagCombo;
 					break;
 
@@ -331,7 +331,7 @@ namespace RenriVel.UI.Forms
 					RuleActionCategoryComboBox tagRemoveCombo = new RuleActionCategoryComboBox(GetScopeAccountsForTags(),
 						Storage.Application.ItemType.Email);
 					tagRemoveCombo.ReloadSource();
-					tagRemoveCombo.PlaceholderText = Rules.PlaceholderSelectTag;
+					tagRemoveCombo.PlaceholderText = Resources.UI.Rules.PlaceholderSelectTag;
 					newControl = tagRemoveCombo;
 					break;
 

@@ -170,8 +170,8 @@ public partial class formSource : BorderlessBaseForm
                 Text = scheduleItem.GetCalendar().Compose()
             },
             Text = scheduleItem.Summary,
-            Icon = scheduleItem is Schedule.Task.ITask ? Properties.Resources.icon_task : Properties.Resources.icon_event,
-            IconLight = scheduleItem is Schedule.Task.ITask ? Properties.Resources.icon_task_white : Properties.Resources.icon_event_white
+            Icon = scheduleItem is RenriVel.Schedule.Task.ITask ? Properties.Resources.icon_task : Properties.Resources.icon_event,
+            IconLight = scheduleItem is RenriVel.Schedule.Task.ITask ? Properties.Resources.icon_task_white : Properties.Resources.icon_event_white
         };
 
         return form;
