@@ -193,12 +193,12 @@ namespace RenriVel.UI.Forms
 							controlWaiting.Visible = false;
 							stripButtonOk.Enabled = true;
 							anythingChanged = false;
-							if (eventArgs.CompletionStatus == Commands.CompletionStatus.Success)
+							if (eventArgs.CompletionStatus == RenriVel.Commands.CompletionStatus.RanToCompletion)
 							{
 								RenriVel.Common.UI.MessageBox.Show(this, RenriVel.Resources.UI_base.AutomaticReplyHasBeenSuccessfullySetUp, RenriVel.Resources.UI_base.AutomaticReplies, MessageBoxButtons.OK, MessageBoxIcon.Information);
 								DialogResult = DialogResult.OK;
 							}
-							else if (eventArgs.CompletionStatus == Commands.CompletionStatus.Failed)
+							else if (eventArgs.CompletionStatus == RenriVel.Commands.CompletionStatus.Faulted)
 							{
 								// A failed save puts the account back online before the error is
 								// shown.
@@ -314,7 +314,7 @@ namespace RenriVel.UI.Forms
 					{
 						if (!cancellationTokenSource.IsCancellationRequested)
 						{
-							if (eventArgs.CompletionStatus == Commands.CompletionStatus.Success)
+							if (eventArgs.CompletionStatus == RenriVel.Commands.CompletionStatus.RanToCompletion)
 							{
 								SuspendLayout();
 								tableLayoutPanel.SuspendLayout();
@@ -408,7 +408,7 @@ namespace RenriVel.UI.Forms
 								tableLayoutPanel.ResumeLayout();
 								ResumeLayout();
 							}
-							else if (eventArgs.CompletionStatus == Commands.CompletionStatus.Failed)
+							else if (eventArgs.CompletionStatus == RenriVel.Commands.CompletionStatus.Faulted)
 							{
 								RenriVel.Common.UI.MessageBox.Show(this, eventArgs.Exception?.Message ?? RenriVel.Resources.UI.Forms.UnknownError, RenriVel.Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 							}

@@ -274,7 +274,7 @@ namespace RenriVel.UI.Forms
                     {
                         var result = account.SetRule(serverRule, cancellationToken);
 
-                        if (result.CompletionStatus == Commands.CompletionStatus.Success)
+                        if (result.CompletionStatus == RenriVel.Commands.CompletionStatus.RanToCompletion)
                         {
                             uiContext?.Post(_ =>
                             {

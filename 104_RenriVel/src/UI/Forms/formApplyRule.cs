@@ -115,7 +115,7 @@ namespace RenriVel.UI.Forms
                     this.stripButton_UnselectAll.Enabled = false;
 
                 var uiContext = System.Threading.SynchronizationContext.Current;
-                this.stripButtonAccounts.SelectedAccount.GetRulesAsync((Commands.CompletionEventArgs args, System.Collections.Generic.IEnumerable<Accounts.Rules.IRule> rules) =>
+                this.stripButtonAccounts.SelectedAccount.GetRulesAsync((RenriVel.Commands.CompletionEventArgs args, System.Collections.Generic.IEnumerable<Accounts.Rules.IRule> rules) =>
                 {
                     // The callback may run off the UI thread, so the grid and buttons are touched
                     // only inside a post to the context captured on line 110.
@@ -128,7 +128,7 @@ namespace RenriVel.UI.Forms
                             {
                                 return;
                             }
-                            if (args.CompletionStatus == Commands.CompletionStatus.OK)
+                            if (args.CompletionStatus == RenriVel.Commands.CompletionStatus.RanToCompletion)
                             {
                                 this.ReloadRules(rules.ToList<Accounts.Rules.IRule>(), null);
                                 this.controlWaiting.Visible = false;
