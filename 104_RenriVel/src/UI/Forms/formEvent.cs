@@ -283,7 +283,7 @@ namespace RenriVel.UI.Forms
                 DateTime currentDateTime = DateTime.Now;
                 List<Attendee> attendees = new List<Attendee>();
                 MailView mailView = new MailView(mail);
-                IDisplayInformation bestInformation = BaseCommonOperations.GetBestDisplayInformation(mailView);
+                IDisplayInformation bestInformation = RenriVel.UI.Mail.BaseCommonOperations.GetBestDisplayInformation(mailView);
                 string description = String.Empty;
                 // Only HTML or plain-text bodies become the description; any other best-display
                 // type leaves it empty.

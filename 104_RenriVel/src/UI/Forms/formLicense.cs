@@ -115,7 +115,7 @@ namespace RenriVel.UI.Forms
             {
                 labelNameValue.Text = license.Name;
                 labelOrganizationValue.Text = license.Organization;
-                labelIssueDateValue.Text = DateTimeUtils.ToShortDateString(license.IssueDate);
+                labelIssueDateValue.Text = RenriVel.Utils.DateTimeUtils.ToShortDateString(license.IssueDate);
 
                 if (license.AllowedMajorVersion != null)
                 {
@@ -225,7 +225,7 @@ namespace RenriVel.UI.Forms
             {
                 return string.Empty;
             }
-            return DateTimeUtils.ToShortDateString(s.ExpirationDate);
+            return RenriVel.Utils.DateTimeUtils.ToShortDateString(s.ExpirationDate);
         }
 
         private string GetFreeLicenseTypeText(zaltaVikLicenseSource source)

@@ -102,7 +102,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         await NewMail.AddAttachmentsAsync(decodedMail);
         // The editor load is wrapped in a delegate so the unsafe-content check can run it again
         // later with the same arguments; it is also run once immediately.
-        Action loadDocument = () => NewMail.controlMessageEditor.LoadDocument(decodedMail, controlMessageEditor.CssAppendType.AllWithColor);
+        System.Action loadDocument = () => NewMail.controlMessageEditor.LoadDocument(decodedMail, controlMessageEditor.CssAppendType.AllWithColor);
         NewMail.AddUnsafeContentCheck(decodedMail, loadDocument);
         loadDocument();
         checkDarkBackground(NewMail);
