@@ -517,7 +517,7 @@ namespace RenriVel.UI.Forms
 										// out.
 										controlMessageEditor.WebBrowser.SetInnerHtml(innerHTML.Substring(0, innerHTMLReverse.Length - IndexOfIntraText) + signatureCode + innerHTML.Substring(innerHTMLReverse.Length - IndexOfIntraText + 11));
 
-										if (AppendEmSignature && NetUtils.IsConnected())
+										if (AppendEmSignature && RenriVel.Net.NetworkAvailability.IsNetworkAvailable)
 											currentBotTextString = signature.Name;
 									}
 									else
@@ -534,7 +534,7 @@ namespace RenriVel.UI.Forms
 
 											controlMessageEditor.WebBrowser.SetInnerHtml(innerHTMLTemp.Substring(0, innerHTMLTempReverse.Length - IndexOfIntraTextAdjusted) + signatureCode + innerHTMLTemp.Substring(innerHTMLTempReverse.Length - IndexOfIntraTextAdjusted));
 
-											if (AppendEmSignature && NetUtils.IsConnected())
+											if (AppendEmSignature && RenriVel.Net.NetworkAvailability.IsNetworkAvailable)
 												currentBotTextString = signature.Name;
 										});
 									}
@@ -555,7 +555,7 @@ namespace RenriVel.UI.Forms
 								if (IndexOfIntraBreakEnd < IndexOfIntraBodyTagEnd)
 								{ // Should return -1 if the charachters does not exist.
 									controlMessageEditor.WebBrowser.SetInnerHtml(innerHTML.Substring(0, innerHTMLReverse.Length - IndexOfIntraBodyTagEnd) + signatureCode + innerHTML.Substring(innerHTMLReverse.Length - IndexOfIntraBodyTagEnd));
-									if (AppendEmSignature && NetUtils.IsConnected())
+									if (AppendEmSignature && RenriVel.Net.NetworkAvailability.IsNetworkAvailable)
 										currentBotTextString = signature.Name;
 								}
 								else
@@ -568,7 +568,7 @@ namespace RenriVel.UI.Forms
 
 										int IndexOfIntraTextAdjustedTemp = System.Linq.Enumerable.Max(new Int32[] { innerHTMLTempReverse.IndexOf("<br", StringComparison.InvariantCulture), innerHTMLTempReverse.IndexOf("<rb", StringComparison.InvariantCulture) });
 										controlMessageEditor.WebBrowser.SetInnerHtml(innerHTMLTemp.Substring(0, innerHTMLTempReverse.Length - IndexOfIntraTextAdjustedTemp) + signatureCode + innerHTMLTemp.Substring(innerHTMLTempReverse.Length - IndexOfIntraTextAdjustedTemp));
-										if (AppendEmSignature && NetUtils.IsConnected())
+										if (AppendEmSignature && RenriVel.Net.NetworkAvailability.IsNetworkAvailable)
 											currentBotTextString = signature.Name;
 									});
 								}
