@@ -10,9 +10,9 @@ namespace RenriVel.UI.AI
 	public static class AISettingsUtils
 	{
 		/// <summary>
-		/// AI is on unless the user turned it off (the initial wizard stores the choice).
+		/// AI is on when the brand offers it and the user has not turned it off.
 		/// </summary>
-		public static bool AIEnabled => Program.Settings.GetValue("AIEnabled", true);
+		public static bool AIEnabled => BrandingUtils.Features.HasFlag(ApplicationFeatures.AI) && Program.Settings.EnableArtificialIntelligence;
 
 		/// <summary>
 		/// Gives the chat service when AI is on and a service can be made from the configuration.

@@ -263,6 +263,15 @@ namespace RenriVel.UI.Forms
 				CreateAIReply(this, decodedMail, replyWithAI, null, SelectedAddress);
 		}
 
+		/// <summary>
+		/// The writing assistant writes in the summary and style of the sending account.
+		/// </summary>
+		private void updateWritingAssistantPersonalization()
+		{
+			controlMessageEditor.WritingAssistantPersonalization =
+				ControlHtmlEditorWithAI.GetPersonalization(SelectedAccount?.Configuration as RenriVel.Accounts.Mail.MailAccountConfiguration);
+		}
+
 		private void menuItem_AI_ReplyWithPrompt_Click(object sender, EventArgs e) => showWritingAssistantPrompt();
 
 		#endregion
@@ -424,11 +433,12 @@ namespace RenriVel.UI.Forms
 		}
 
 		/// <summary>
-		/// Another sending account brings its own signature and certificates.
+		/// Another sending account brings its own signature, writing style and certificates.
 		/// </summary>
 		private void toolStripButton_Accounts_AccountChanged(object sender, EventArgs e)
 		{
 			refreshSignature();
+			updateWritingAssistantPersonalization();
 			UpdateCryptoUI();
 		}
 
