@@ -50,7 +50,7 @@ public partial class wizardImport
 
 	private void wizardCsvImportPage_CloseFromBack(object sender, PageEventArgs e)
 	{
-		e.Page = wizardImportOrMigrationPage;
+		e.Page = wizardImportInitial;
 	}
 
 	/// <summary>

@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using RenriVel.Import.OutlookMac;
+using RenriVel.UI.Wizard;
+using MessageBox = RenriVel.Common.UI.MessageBox;
+
+namespace RenriVel.UI.Forms;
+
+/// <summary>
+/// The source pages of the file and folder importers whose folders are chosen on the folder
+/// page (Outlook for Mac archives, Outlook Express stores): each makes the importer from the
+/// chosen source and goes on to the folder page.
+/// </summary>
+public partial class wizardImport
+{
+	#region Outlook for Mac (OLM)
+
+	private void wizardOlmImportSelectSourcePage_ShowFromNext(object sender, EventArgs e)
+	{
+		text_OlmImportSelectSource_OlmFileLocation.Focus();
+	}
+
+	private void wizardOlmImportSelectSourcePage_CloseFromBack(object sender, PageEventArgs e)
+	{
+		e.Page = wizardImportInitial;
+	}
+
+	private void wizardOlmImportSelectSourcePage_CloseFromNext(object sender, PageEventArgs e)
+	{
+		var path = text_OlmImportSelectSource_OlmFileLocation.Text;
+		if (string.IsNullOrEmpty(path) || !File.Exists(path))
+		{
+			MessageBox.Show(this, Resources.UI.Forms.FileNotFound, icon: MessageBoxIcon.Warning);
+			e.Cancel = true;
+			return;
+		}
+
+		folderImporter = new OlmFileImporter(path);
+		accountImporter = null;
+		e.Page = wizardImportPage;
+	}
+
+	#endregion
+
+	#region Outlook Express
+
+	private void wizardOutlookExpressPage1_ShowFromNext(object sender, EventArgs e)
+	{
+		table_Express_SourceFolder.Enabled = radio_Express_UseFolder.Checked;
+	}
+
+	private void wizardOutlookExpressPage1_CloseFromBack(object sender, PageEventArgs e)
+	{
+		e.Page = wizardImportInitial;
+	}
+
+	/// <summary>
+	/// The store is the detected one or the chosen folder; the page stays when its folder list
+	/// cannot be opened.
+	/// </summary>
+	private void wizardOutlookExpressPage1_CloseFromNext(object sender, PageEventArgs e)
+	{
+		var path = radio_Express_UseFolder.Checked ? text_Express_SourcePath.Text : RenriVel.Import.Dbx.Importer.GetRootFileName();
+		try
+		{
+			RenriVel.Import.Dbx.Importer.TryOpenRootFoldersFile(path);
+		}
+		catch (IOException)
+		{
+			MessageBox.Show(this, Resources.UI.Forms.FileNotFound, icon: MessageBoxIcon.Warning);
+			e.Cancel = true;
+			return;
+		}
+
+		folderImporter = new RenriVel.Import.Dbx.Importer(path);
+		accountImporter = null;
+		e.Page = wizardImportPage;
+	}
+
+	#endregion
+}
