@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using RenriVel.Import.DataFile;
 using RenriVel.Import.OutlookMac;
 using RenriVel.UI.Wizard;
 using MessageBox = RenriVel.Common.UI.MessageBox;
@@ -9,7 +10,7 @@ namespace RenriVel.UI.Forms;
 
 /// <summary>
 /// The source pages of the file and folder importers whose folders are chosen on the folder
-/// page (Outlook for Mac archives, Outlook Express stores): each makes the importer from the
+/// page (Outlook for Mac archives, Outlook Express stores, data files): each makes the importer from the
 /// chosen source and goes on to the folder page.
 /// </summary>
 public partial class wizardImport
@@ -74,6 +75,29 @@ public partial class wizardImport
 		}
 
 		folderImporter = new RenriVel.Import.Dbx.Importer(path);
+		accountImporter = null;
+		e.Page = wizardImportPage;
+	}
+
+	#endregion
+	#region Data file (EMDF)
+
+	private void wizardEmdfImportSelectSourcePage_CloseFromBack(object sender, PageEventArgs e)
+	{
+		e.Page = wizardImportInitial;
+	}
+
+	private void wizardEmdfImportSelectSourcePage_CloseFromNext(object sender, PageEventArgs e)
+	{
+		var path = text_EmdfImportSelectSource_EmdfFileLocation.Text;
+		if (string.IsNullOrEmpty(path) || !File.Exists(path))
+		{
+			MessageBox.Show(this, Resources.UI.Forms.FileNotFound, icon: MessageBoxIcon.Warning);
+			e.Cancel = true;
+			return;
+		}
+
+		folderImporter = new DataFileImport(path, Program.InteractionController);
 		accountImporter = null;
 		e.Page = wizardImportPage;
 	}
