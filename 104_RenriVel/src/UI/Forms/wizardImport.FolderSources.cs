@@ -104,3 +104,18 @@ public partial class wizardImport
 
 	#endregion
 }
+
+public partial class wizardImport
+{
+	/// <summary>
+	/// Finishing runs the import job the pages built, with a progress window.
+	/// </summary>
+	private void Wizard1CloseFromFinish(object sender, System.ComponentModel.CancelEventArgs e)
+	{
+		if (importerJob == null)
+			return;
+
+		using var dialog = new formProgress(importerJob.Name, importerJob.ImportDataWorker, true);
+		dialog.ShowDialog(this);
+	}
+}
