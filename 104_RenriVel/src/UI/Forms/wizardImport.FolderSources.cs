@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Import.DataFile;
 using RenriVel.Import.OutlookMac;
@@ -117,5 +118,30 @@ public partial class wizardImport
 
 		using var dialog = new formProgress(importerJob.Name, importerJob.ImportDataWorker, true);
 		dialog.ShowDialog(this);
+	}
+}
+
+public partial class wizardImport
+{
+	/// <summary>The access rights are no longer polled once the wizard is closed.</summary>
+	private void WizardImport_FormClosed(object sender, FormClosedEventArgs e)
+	{
+		EnableFullDiskAccessTimer(false);
+	}
+
+	/// <summary>
+	/// Space turns the import of the selected accounts on or off, like a click on their check
+	/// boxes.
+	/// </summary>
+	private void controlDataGrid_Migration_Accounts_KeyDown(object sender, KeyEventArgs e)
+	{
+		if (e.KeyCode != Keys.Space)
+			return;
+
+		foreach (var account in controlDataGrid_Migration_Accounts.SelectedItems.OfType<RenriVel.UI.Importers.UIImportAccount>())
+			account.Import = !account.Import;
+
+		controlDataGrid_Migration_Accounts.Invalidate();
+		e.Handled = true;
 	}
 }
