@@ -443,6 +443,28 @@ namespace RenriVel.UI.Forms
 		}
 
 		/// <summary>
+		/// A lookup parked while the worker was busy runs now; otherwise the found certificates of
+		/// the sender's address show or hide the sign and encrypt buttons, and a waiting send may
+		/// go on.
+		/// </summary>
+		private void certificateLoader_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			if (PendingCertificateSelectionAddress != null)
+			{
+				RunPendingCertificateSelection();
+				return;
+			}
+
+			if (!e.Cancelled && e.Error == null && e.Result is CertificateLoaderPayload payload && Equals(payload.SelectedAddress, SelectedAddress))
+			{
+				UpdateCryptoVisibility(payload.SigningCertificates.Count > 0 || payload.EncryptionCertificates.Count > 0);
+				UpdateCryptoCheckState();
+			}
+
+			pendingCertificateUpdate.Set();
+		}
+
+		/// <summary>
 		/// The recipients decide which certificates encryption needs.
 		/// </summary>
 		private void RecipientsModified(object sender, EventArgs e)
