@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using RenriVel.Common.UI;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Settings;
@@ -127,6 +128,29 @@ namespace RenriVel.UI.Forms
 		private void symbolToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertSymbol();
 
 		private void lineToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertLine();
+
+		/// <summary>
+		/// Inserts a quick text picked by name.
+		/// </summary>
+		private void menuItem_Main_Insert_QuickText_Click(object sender, EventArgs e)
+		{
+			var quickTexts = Program.Snippets.SortedQuickTexts.ToArray();
+			Func<string, Suggestion[]> provider = text => quickTexts
+				.Where(q => q.Name?.Contains(text ?? string.Empty, StringComparison.CurrentCultureIgnoreCase) == true)
+				.Take(10)
+				.Select(q => new Suggestion(q.Name, q.Name, q, 0d))
+				.ToArray();
+
+			using var form = new formQuickSelect(provider, menuItem_Main_Insert_QuickText.Text.RemoveMnemonic(), MultiResImageResources.Quicktext);
+			if (form.ShowDialog(this) == DialogResult.OK && form.SelectedValue is Storage.Application.Snippet.Snippet quickText)
+				AddQuickText(quickText);
+		}
+
+		/// <summary>A formatting change is a change of the message.</summary>
+		private void controlMessageEditor_FormattingApplied(object sender, EventArgs e)
+		{
+			lastChangeTime = DateTime.Now;
+		}
 
 		#endregion
 
