@@ -1283,7 +1283,7 @@ namespace RenriVel.UI.Forms
             // 
             this.menuItem_AI_Lengthen.Name = "menuItem_AI_Lengthen";
             resources.ApplyResources(this.menuItem_AI_Lengthen, "menuItem_AI_Lengthen");
-            this.menuItem_AI_Lengthen.Tag = RenriVel.Protocols.AI.AIInstruction.Elaborate;
+            this.menuItem_AI_Lengthen.Tag = RenriVel.Protocols.AI.AIInstruction.Lengthen;
             this.menuItem_AI_Lengthen.Click += new System.EventHandler(this.AIAction);
             // 
             // menuItem_AI_Proofread
@@ -1334,7 +1334,7 @@ namespace RenriVel.UI.Forms
             // 
             this.menuItem_AI_RewriteInMyVoice.Name = "menuItem_AI_RewriteInMyVoice";
             resources.ApplyResources(this.menuItem_AI_RewriteInMyVoice, "menuItem_AI_RewriteInMyVoice");
-            this.menuItem_AI_RewriteInMyVoice.Tag = RenriVel.Protocols.AI.AIInstruction.StyleApply;
+            this.menuItem_AI_RewriteInMyVoice.Tag = RenriVel.Protocols.AI.AIInstruction.RewriteInMyVoice;
             this.menuItem_AI_RewriteInMyVoice.Click += new System.EventHandler(this.AIAction);
             // 
             // menuItem_AI_SeparatorOptions

@@ -1639,7 +1639,7 @@ namespace RenriVel.UI.Forms
       this.tableLayoutPanel9.SetColumnSpan(this.combo_Csv_Encoding, 2);
       resources.ApplyResources(this.combo_Csv_Encoding, "combo_Csv_Encoding");
       this.combo_Csv_Encoding.Name = "combo_Csv_Encoding";
-      this.combo_Csv_Encoding.SelectedIndexChanged += new System.EventHandler(this.combo_Csv_Encoding_SelectedIndexChanged);
+      this.combo_Csv_Encoding.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.combo_Csv_Encoding_SelectedIndexChanged);
       // 
       // check_Csv_ResolveFirstLine
       // 
