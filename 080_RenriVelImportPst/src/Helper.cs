@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
+using RenriVel.Attachments;
+using RenriVel.HtmlConversion;
+using IMimePart = RenriVel.Mail.IMimePart;
 using RenriVel.Import.Pst.Dto;
 using RenriVel.Schedule;
 using RenriVel.Schedule.Attendee;
@@ -82,6 +87,43 @@ namespace RenriVel.Import.Pst
             file.SaveAttachment(stream, attachment);
             stream.Position = 0;
             return stream;
+        }
+
+        /// <summary>
+        /// The item's file attachments (embedded mails, the contact photo and hidden ones are left
+        /// out), each with its content read from the data file; skip leaves out more. bodyContent
+        /// is the HTML body part given by the caller, if any.
+        /// </summary>
+        public static List<IAttachment> FetchAttachments(PstItem item, IMimePart? bodyPart, Func<Attachment, bool>? skip, out IMimePart? bodyContent)
+        {
+            bodyContent = bodyPart;
+            var attachments = new List<IAttachment>();
+            foreach (Attachment attachment in item.Attachments.Where(a => !a.IsEmail && !a.IsContactPhoto && !a.Hidden))
+            {
+                if (skip != null && skip(attachment))
+                    continue;
+
+                string name = !string.IsNullOrEmpty(attachment.LongFileName) ? attachment.LongFileName : attachment.FileName;
+                attachments.Add(new AttachmentComposer(AttachmentType.Local, name, string.Empty, OpenStream(attachment, item.File), null, attachment.MimeTag));
+            }
+
+            return attachments;
+        }
+
+        /// <summary>
+        /// The item's body as HTML: the HTML body (decoded with its internet code page), else the
+        /// plain text body, escaped with its line breaks kept when escapePlainText is set.
+        /// </summary>
+        public static string ComposeBodyHtml(PstItem item, bool escapePlainText)
+        {
+            if (!string.IsNullOrEmpty(item.BodyHtmlString))
+                return item.BodyHtmlString;
+            if (item.BodyHtml != null && item.BodyHtml.Length > 0)
+                return (item.InternetCodePage != 0 ? Encoding.GetEncoding((int)item.InternetCodePage) : Encoding.UTF8).GetString(item.BodyHtml);
+            if (string.IsNullOrEmpty(item.Body))
+                return string.Empty;
+
+            return escapePlainText ? item.Body.HtmlEscape().Replace("\r\n", "<br>").Replace("\n", "<br>") : item.Body;
         }
 
         /// <summary>

@@ -75,6 +75,10 @@ namespace XstReader
     {
         public bool IsEmail { get; set; }
         public bool IsContactPhoto { get; set; }
+        public bool Hidden { get; set; }
+        public string FileName { get; set; }
+        public string LongFileName { get; set; }
+        public string MimeTag { get; set; }
     }
 
     public class Recipient
