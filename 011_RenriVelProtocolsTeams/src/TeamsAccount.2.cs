@@ -174,7 +174,7 @@ public sealed partial class TeamsAccount : SynchronizableAccount, IIMAccount, IC
             return false;
         }
 
-        if (!firstChannel.URIs.Any(h => h.ComponentUid == contact.ComponentUid))
+        if (!firstChannel.URIs.Any(h => h.Url == contact.ComponentUid))
         {
             return false;
         }

@@ -118,6 +118,9 @@ public class TeamsAccountConfiguration : AccountConfiguration, IAccountConfigura
         }
     }
 
+    /// <summary>The signed-in user's own avatar, written with AvatarHash.</summary>
+    public byte[]? Avatar { get; set; }
+
     private OnlineStatus userStatus = OnlineStatus.Online;
 
     private IEnumerable<string> ignoredContacts = [];

@@ -23,5 +23,7 @@ public record TeamsChat(
     DateTime? LastReadTime = null,
     bool IsArchived = false)
 {
+    public bool IsArchived { get; set; } = IsArchived;
+
     public List<Membership> Members { get; } = new List<Membership>();
 }

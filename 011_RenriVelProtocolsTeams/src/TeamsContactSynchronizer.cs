@@ -128,7 +128,7 @@ namespace RenriVel.Protocols.Teams
                     var nextLink = nextToken ?? TeamsConfiguration.UsersDeltaToken;
                     var response = await ((nextLink == null ? Client.Users.Delta : new Microsoft.Graph.Users.Delta.DeltaRequestBuilder(nextLink, Client.RequestAdapter))
                         .ToGetRequestInformation())
-                        .GetAsync(Client, ct).ConfigureAwait(false);
+                        .GetAsync<Microsoft.Graph.Users.Delta.DeltaGetResponse>(Client, ct).ConfigureAwait(false);
                     if (response.Value != null)
                     {
                         foreach (var user in response.Value)
@@ -177,7 +177,7 @@ namespace RenriVel.Protocols.Teams
                                            .ToGetRequestInformation()
                                            .WithExpand("members", "lastMessagePreview")
                                            .WithFilter($"(chatType eq 'group' or chatType eq 'oneOnOne') and lastUpdatedDateTime gt {lastChannelChange:o}")
-                                           .GetAsync(Client, ct).ConfigureAwait(false);
+                                           .GetAsync<ChatCollectionResponse>(Client, ct).ConfigureAwait(false);
 
                     foreach (var chat in response.Value)
                     {
@@ -674,7 +674,7 @@ namespace RenriVel.Protocols.Teams
         private void CheckContactSpecialIds()
         {
             // Cross-link each chat contact with the contact of the same name through their specific uins.
-            foreach (var contact in TeamsAccount.ContactsFolder.ContactItems.Where(c => c.PrimaryIM?.ContactType == IMContactType.Skype))
+            foreach (var contact in TeamsAccount.ContactsFolder.ContactItems.Where(c => c.PrimaryIM?.ContactType == IMContactType.Contact))
             {
                 var eqNameItem = TeamsAccount.ContactsFolder.ContactItems.FindItemsByName(contact.FileAs, contact.Name.NickName).FirstOrDefault(c => c.PrimaryIM?.ContactType == IMContactType.Chat);
                 if (eqNameItem == null)
@@ -710,7 +710,7 @@ namespace RenriVel.Protocols.Teams
                 {
                     response = await ((nextToken == null ? Client.Users.Delta : new Microsoft.Graph.Users.Delta.DeltaRequestBuilder(nextToken, Client.RequestAdapter))
                         .ToGetRequestInformation())
-                        .GetAsync(Client, cancellationToken).ConfigureAwait(false);
+                        .GetAsync<Microsoft.Graph.Users.Delta.DeltaGetResponse>(Client, cancellationToken).ConfigureAwait(false);
 
                     // Paging stops on an empty page even when a next link is present.
                     nextToken = response.Value.Count > 0 ? response.OdataNextLink : null;
@@ -999,7 +999,7 @@ namespace RenriVel.Protocols.Teams
                                             .ToGetRequestInformation()
                                             .WithExpand("members", "lastMessagePreview")
                                             .WithFilter("chatType eq 'group' or chatType eq 'oneOnOne'"))
-                                            .GetAsync(Client, cancellationToken).ConfigureAwait(false);
+                                            .GetAsync<ChatCollectionResponse>(Client, cancellationToken).ConfigureAwait(false);
                 // Paging stops on an empty page even when a next link is present.
                 nextLink = response.Value.Count > 0 ? response.OdataNextLink : null;
 
@@ -1441,7 +1441,7 @@ namespace RenriVel.Protocols.Teams
 
                 if (synchronizeContext != null)
                 {
-                    synchronizeContext.Progress += chunk.Count;
+                    synchronizeContext.Progress += chunk.Length;
                     synchronizeContext.FlushProgress();
                 }
             }

@@ -45,5 +45,10 @@ namespace RenriVel.Contact
 		/// The default conversation of a Teams account, not a chat partner.
 		/// </summary>
 		TeamsDefault = 0x1000,
+
+		/// <summary>
+		/// The chat of an online meeting (Teams).
+		/// </summary>
+		Meeting = 0x2000,
 	}
 }
