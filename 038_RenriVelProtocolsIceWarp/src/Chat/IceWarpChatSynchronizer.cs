@@ -547,12 +547,12 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         var name = conversation.Name;
         // One member makes this a direct chat that targets the partner's Uin. Zero or several
         // members make it a group that targets the conversation id.
-        var type = conversation.Members.Count == 1 ? IMContactType.IceWarpChat : IMContactType.IceWarpChatGroup;
+        var type = conversation.Members.Count == 1 ? IMContactType.Chat : IMContactType.Multichat;
         var cName = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, name, name, string.Empty, string.Empty);
         var target = conversation.Members.Count == 1 ? conversation.Members[0].PrimaryIM.Uin : conversation.Id;
 
         var im = new ContactIM(name, IMType.IceWarpChat, conversation.Id, string.Empty, target, string.Empty, string.Empty, string.Empty,
-            conversation.LastMessage?.Timestamp, null, 0, type, ChatNotificationsType.Notifications, null, null, default, default, default);
+            conversation.LastMessage?.Timestamp, null, 0, type, ChatNotificationsType.All, null, null, default, default, default);
 
         var timestamp = new Timestamp(conversation.Timestamp).Date;
         var now = timestamp;
@@ -566,7 +566,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
 
         var contact = new ContactItem(new ContactComposer(
             ContactType.Contact,
-            Gender.None,
+            Gender.Unknown,
             default,
             cName,
             name,
@@ -602,12 +602,12 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
 
         var participants = conversation.Participants.DistinctBy(p => p.Email).ToArray();
 
-        var type = participants.Length == 1 ? IMContactType.IceWarpChat : IMContactType.IceWarpChatGroup;
+        var type = participants.Length == 1 ? IMContactType.Chat : IMContactType.Multichat;
         var name = new ContactName(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, channelName, channelName, string.Empty, string.Empty);
         var target = participants.Length == 1 ? participants[0].Email : conversation.Id;
 
         var im = new ContactIM(channelName, IMType.IceWarpChat, conversation.Id, string.Empty, target, string.Empty, string.Empty, string.Empty,
-            conversation.LastMessage?.Timestamp, null, 0, type, ChatNotificationsType.Notifications, null, null, default, default, default);
+            conversation.LastMessage?.Timestamp, null, 0, type, ChatNotificationsType.All, null, null, default, default, default);
 
         var created = new Timestamp(conversation.Timestamp).Date;
         var updated = created;
@@ -634,7 +634,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
 
         var contact = new ContactItem(new ContactComposer(
             ContactType.Contact,
-            Gender.None,
+            Gender.Unknown,
             default,
             name,
             channelName,
@@ -734,7 +734,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         // Created is read as Unix seconds. For example, 86400 gives 1970-01-02 UTC.
         var created = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).Add(TimeSpan.FromSeconds(channel.Created));
         var now = DateTime.UtcNow;
-        var subscription = channel.EnableNotifications ? ChatNotificationsType.Notifications : ChatNotificationsType.None;
+        var subscription = channel.EnableNotifications ? ChatNotificationsType.All : ChatNotificationsType.None;
         var im = new ContactIM(name, IMType.IceWarpChat, channel.Id, string.Empty, channel.Id, string.Empty, string.Empty, string.Empty,
             null, null, channel.UnreadCount, type, subscription, null, channel.Creator, default, default, default);
 
@@ -777,7 +777,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
     {
         contact.BeginUpdate();
         var name = channel.Name ?? channel.Id;
-        var subscription = channel.EnableNotifications ? ChatNotificationsType.Notifications : ChatNotificationsType.None;
+        var subscription = channel.EnableNotifications ? ChatNotificationsType.All : ChatNotificationsType.None;
         if (contact.PrivacyClass.Class != channel.ContactClass)
         {
             contact.PrivacyClass = new ContactClass(channel.ContactClass);
