@@ -69,6 +69,8 @@ namespace XstReader
         public List<Attachment> Attachments { get; } = new List<Attachment>();
         public List<Recipient> Recipients { get; } = new List<Recipient>();
         public List<Property> Properties { get; } = new List<Property>();
+        /// <summary>The rules stream of a folder's rules item (PidTagRwRulesStream).</summary>
+        public byte[] RulesData { get; set; }
     }
 
     public class Attachment
