@@ -69,12 +69,18 @@ namespace XstReader
         public List<Attachment> Attachments { get; } = new List<Attachment>();
         public List<Recipient> Recipients { get; } = new List<Recipient>();
         public List<Property> Properties { get; } = new List<Property>();
+        /// <summary>The rules stream of a folder's rules item (PidTagRwRulesStream).</summary>
+        public byte[] RulesData { get; set; }
     }
 
     public class Attachment
     {
         public bool IsEmail { get; set; }
         public bool IsContactPhoto { get; set; }
+        public bool Hidden { get; set; }
+        public string FileName { get; set; }
+        public string LongFileName { get; set; }
+        public string MimeTag { get; set; }
     }
 
     public class Recipient
