@@ -195,7 +195,7 @@ namespace RenriVel.Protocols.Imap
 				// The folder list and the tree stack are rebuilt on every run, even when the
 				// notifications come from the cache.
 				folders = new List<Folder>(notifications.Count);
-				folderTreeStack = new Stack<(string Path, char Delimiter, int Depth)>();
+				folderTreeStack = new Stack<(string path, char delimiter, int index)>();
 
 				foreach (var item in notifications)
 				{
@@ -231,7 +231,7 @@ namespace RenriVel.Protocols.Imap
 
 			private SortedList<ListNotification> notifications = new(ListComparer.Instance);
 			private List<Folder> folders = [];
-			private Stack<(string Path, char Delimiter, int Depth)> folderTreeStack = [];
+			private Stack<(string path, char delimiter, int index)> folderTreeStack = [];
 
 			private bool statusInList;
 			private bool myRightsInList;

@@ -30,37 +30,36 @@ namespace RenriVel.Protocols.Imap
 		/// <summary>
 		/// Counts the messages of the folder dated before its limited sync target date and determines the date range containing them
 		/// </summary>
-		async Task<(int, DateTime?, DateTime?)> LimitedSyncEndRangeCheckAsync(
-			CancellationToken ct)
+		internal async Task<(int, DateTime?, DateTime?)> LimitedSyncEndRangeCheckAsync(
+			Folder folder, CancellationToken ct)
 		{
 			const uint ESEARCH_RESULT_WINDOW_MAX = 100;
-			this.cancellationToken.ThrowIfCancellationRequested();
-			// Either the synchronizer's token or the caller's token cancels the whole check.
-			using var cts = CancellationTokenSource.CreateLinkedTokenSource(this.cancellationToken, ct);
+			ct.ThrowIfCancellationRequested();
+			// The caller's token cancels the whole check.
+			using var cts = CancellationTokenSource.CreateLinkedTokenSource(ct);
 			var cancellationToken = cts.Token;
-			var folder = this.folder;
-			var label = this.folder.AssociatedCategoryName;
+			var searchFolder = folder;
+			var label = searchFolder.AssociatedCategoryName;
 			// For a Gmail label folder, the search runs in the inbox and is filtered by the label,
 			// because label folders do not support ESEARCH.
-			if (this.folder.AssociatedCategoryName is not null && ImapAccount.cachedServerType.IsGmail())
+			if (searchFolder.AssociatedCategoryName is not null && ImapAccount.cachedServerType.IsGmail())
 			{
 				// In GMail, ESEARCH does not work on LABEL virtual folders
 				var inbox = ImapAccount.GetSpecialFolder(Storage.Application.SpecialFolderType.Inbox, false);
 				if (inbox is null)
 					return (-1, null, null);
-				// This replaces the synchronizer's folder field for the rest of the call and does
-				// not restore it.
-				this.folder = inbox;
+				// The inbox is searched for the rest of the call; folder stays the label folder.
+				searchFolder = inbox;
 			}
 			// Validate FolderInfo
-			var info = GetFolderInfo(this.folder);
+			var info = GetFolderInfo(searchFolder);
 			// Without synchronized content or a set target date there is no cutoff, so the result
 			// is inconclusive (-1).
 			if (!info.SynchronizedContent
-				|| this.folder.LimitedSyncTargetDateUtc == default
-				|| this.folder.LimitedSyncTargetDateUtc == DateTime.MinValue)
+				|| searchFolder.LimitedSyncTargetDateUtc == default
+				|| searchFolder.LimitedSyncTargetDateUtc == DateTime.MinValue)
 				return (-1, null, null);
-			var targetDate = this.folder.LimitedSyncTargetDateUtc.Value;
+			var targetDate = searchFolder.LimitedSyncTargetDateUtc.Value;
 			if (loggingEnabled) TraceLog("Start", $"folder: {folder.ToLogString()}", nameof(LimitedSyncEndRangeCheckAsync));
 			try
 			{

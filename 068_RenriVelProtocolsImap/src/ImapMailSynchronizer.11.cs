@@ -194,6 +194,14 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
         return null;
     }
 
+    /// <summary>Checks the label of a Gmail label folder; null for a folder without a label.</summary>
+    internal Task<bool?> LimitedSyncGmailFolderEndCheckAsync(Folder folder, CancellationToken ct)
+        => folder.AssociatedCategoryName is string label ? GmailLimitedSyncJsearchFolderEndCheckAsync(folder, label, ct) : Task.FromResult<bool?>(null);
+
+    /// <summary>Loads the label of a Gmail label folder; true only when new messages were found.</summary>
+    internal async Task<bool> LimitedSyncGmailFolderLoadAllAsync(Folder folder, CancellationToken ct)
+        => folder.AssociatedCategoryName is string label && await GmailLimitedSyncJsearchFolderLoadAllAsync(folder, label, ct).ConfigureAwait(false) == true;
+
     /// <summary>
     /// Collects every label UID not already in LimitedSyncMessages into ServerSearchMessages.
     /// Returns true if any were added, false if none, null when inconclusive.

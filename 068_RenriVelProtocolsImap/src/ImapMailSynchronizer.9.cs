@@ -31,9 +31,9 @@ namespace RenriVel.Protocols.Imap
     using Logger = RenriVel.Logging.Logger;
     internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRepositoryItem>, IMailItemSynchronizer, IItemSynchronizer<IMailRepositoryItem>, ISyncPriorityItemSynchronizer, IMailSearchSynchronizer, IOnlineSearchSynchronizer<MailItem>, IItemRepairSynchronizer
     {
-        private sealed partial class fs
+        private sealed partial class LiteralReadState
         {
-            internal bool ReadLiteralChunk(in System.IO.Pipelines.ReadResult rr)
+            internal bool ProcessReadResult(in System.IO.Pipelines.ReadResult rr)
             {
                 bool result;
                 bool isCanceled = rr.IsCanceled;
@@ -46,15 +46,15 @@ namespace RenriVel.Protocols.Imap
                 int num = (int)Math.Min(rr.Buffer.Length, this.remaining);
                 SequencePosition consumed = default;
                 bool chunkStored = false;
-                List<ReadOnlyMemory<byte>> chunks = this.axm.axg.axb.dc.chunks;
+                List<ReadOnlyMemory<byte>> chunks = this.fetch.downloader.dc.chunks;
                 bool flag = chunks != null;
                 if (flag)
                 {
-                    List<IDisposable> disposables = this.axm.axg.axb.dc.disposables;
+                    List<IDisposable> disposables = this.fetch.downloader.dc.disposables;
                     bool flag2 = disposables != null;
                     if (flag2)
                     {
-                        bool allChunksReceived = this.axm.axg.axb.dc.allChunksReceived;
+                        bool allChunksReceived = this.fetch.downloader.dc.allChunksReceived;
                         if (!allChunksReceived)
                         {
                             // Each stored chunk holds at most 65536 bytes; a larger buffer is
@@ -73,10 +73,10 @@ namespace RenriVel.Protocols.Imap
                             // readers waiting on the old task wake up while new waiters see the
                             // next one. RunContinuationsAsynchronously keeps their continuations
                             // from running inline on this pipe-reading thread.
-                            TaskCompletionSource<int> tcs = this.axm.axg.axb.nextChunkSource;
-                            this.axm.axg.axb.nextChunkSource = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
-                            this.axm.axg.axb.dc.NextChunk = this.axm.axg.axb.nextChunkSource.Task;
-                            this.axm.axg.axb.dc.alreadyRead += num;
+                            TaskCompletionSource<int> tcs = this.fetch.downloader.nextChunkSource;
+                            this.fetch.downloader.nextChunkSource = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
+                            this.fetch.downloader.dc.NextChunk = this.fetch.downloader.nextChunkSource.Task;
+                            this.fetch.downloader.dc.alreadyRead += num;
                             chunks.Add(data);
                             disposables.Add(item);
                             // The chunk count is published only after the chunk is in the list, so
@@ -106,11 +106,11 @@ namespace RenriVel.Protocols.Imap
                     bool flag4 = this.skipped == 0;
                     if (flag4)
                     {
-                        this.axm.axg.axb.dc.allChunksReceivedSucessfully = true;
+                        this.fetch.downloader.dc.allChunksReceivedSucessfully = true;
                     }
                     else
                     {
-                        this.axm.literalParameterHandleFailed = true;
+                        this.fetch.literalParameterHandleFailed = true;
                     }
                     result = true;
                 }
@@ -126,6 +126,14 @@ namespace RenriVel.Protocols.Imap
                     result = false;
                 }
                 return result;
+            }
+
+            internal async Task ReadRemainingAsync()
+            {
+                // Reads until the whole literal has been taken from the pipe.
+                while (!ProcessReadResult(await this.reader.ReadAsync(this.cancellationToken).ConfigureAwait(false)))
+                {
+                }
             }
         }
 
