@@ -91,6 +91,32 @@ public sealed class FetchNotification : MessageNumberNotification
 
     #endregion
 
+    /// <summary>Gmail's message id (X-GM-MSGID) as text; false when the FETCH has none.</summary>
+    public bool TryGetMsgId([System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out string? msgId) => TryGetText("X-GM-MSGID", out msgId);
+
+    /// <summary>Gmail's thread id (X-GM-THRID) as text; false when the FETCH has none.</summary>
+    public bool TryGetThreadId([System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out string? threadId) => TryGetText("X-GM-THRID", out threadId);
+
+    /// <summary>The message's MODSEQ (RFC 7162, "MODSEQ (n)"); false when the FETCH has none.</summary>
+    public bool TryGetModSeq(out long modSeq)
+    {
+        modSeq = 0;
+        return Parts.TryGetValue("MODSEQ", out var value) && value is IReadOnlyList<object> list && list.Count == 1
+            && long.TryParse(list[0]?.ToString(), System.Globalization.NumberStyles.None, System.Globalization.CultureInfo.InvariantCulture, out modSeq);
+    }
+
+    /// <summary>
+    /// True when the FETCH carries the message's Gmail labels (X-GM-LABELS), as the server's
+    /// answer to a STORE does; such an answer is taken as handled.
+    /// </summary>
+    public bool FetchLabels() => Parts.ContainsKey("X-GM-LABELS");
+
+    private bool TryGetText(string name, [System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out string? text)
+    {
+        text = Parts.TryGetValue(name, out var value) ? value?.ToString() : null;
+        return !string.IsNullOrEmpty(text);
+    }
+
     #region Constructors
 
     private FetchNotification(uint messageNumber, string keyword, Dictionary<string, object?> parts, uint? uid, string? error)

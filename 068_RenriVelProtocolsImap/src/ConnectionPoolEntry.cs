@@ -389,7 +389,7 @@ internal class ConnectionPoolEntry
     /// "Idle" here means no caller currently uses the entry (usage count 0), not that the IDLE
     /// command is running.
     /// </summary>
-    public bool IsIdle => Volatile.Read(in usageCount) == 0;
+    public bool IsIdle => Volatile.Read(ref usageCount) == 0;
 
     /// <summary>
     /// Timers are armed only when the interval goes from zero to a value. Later changes take effect
@@ -623,7 +623,7 @@ internal class ConnectionPoolEntry
 
         account.Logger?.EnqueueMessage($">>> {nameof(ConnectionPoolEntry)}.{nameof(CloseAsync)}(): {reason}");
 
-        var isGoingOffline = account.GoingOfflineReason == OfflineReason.AppMayNotRun;
+        var isGoingOffline = account.GoingOfflineReason == OfflineReason.Restriction;
         await Connection.CloseAsync(isGoingOffline, cancellationToken).ConfigureAwait(false);
         await DisposeTimersAsync().ConfigureAwait(false);
     }

@@ -31,6 +31,7 @@ using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
 
 using XmlReader = System.Xml.XmlReader;
+using UniqueId = RenriVel.Storage.Data.UniqueId;
 
 namespace RenriVel.Protocols.Imap;
 

@@ -37,6 +37,31 @@ internal partial class ImapFolderSynchronizer
         ImapAccount.Logger?.EnqueueMessage($">>> {nameof(ImapFolderSynchronizer)}.{method}({parameters}): {message}");
     }
 
+    /// <summary>
+    /// The folder holding the server path's mailbox, with the mailbox's own name: a path without a
+    /// delimiter lies in the account folder. A trailing delimiter is trimmed off first.
+    /// </summary>
+    internal Folder? GetParentFolderFromName(string path, char delimiter, out string name)
+    {
+        name = path.TrimEnd(delimiter);
+        var lastDelimiter = name.LastIndexOf(delimiter);
+        if (lastDelimiter == -1)
+            return ImapAccount.AccountFolder;
+
+        var parentPath = name.Substring(0, lastDelimiter);
+        name = name.Substring(lastDelimiter + 1);
+        return ImapAccount.GetFolderForSelectPath(parentPath);
+    }
+
+    /// <summary>Synchronizes the folder's subfolders, logging why (the notification or event that asked for it).</summary>
+    internal void SynchronizeSubfolders(Folder folder, SynchronizationPriority priority, string reason)
+    {
+        if (loggingEnabled)
+            TraceLog(reason, $"folder: {folder.ToLogString()}");
+
+        ((IFolderSynchronizer)this).SynchronizeSubfolders(folder, priority, null!);
+    }
+
     protected override RenriVel.Commands.Command CreateRequestCommand(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object?[] errorParams)
     {
         return new ImapActionCommand(ImapAccount, action, cancellationToken, true, errorFormat, errorParams!);

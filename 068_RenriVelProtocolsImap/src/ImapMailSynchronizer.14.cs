@@ -21,6 +21,7 @@ using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Utils.Buffers;
+using Command = RenriVel.Imap.Base.Command;
 
 namespace RenriVel.Protocols.Imap;
 

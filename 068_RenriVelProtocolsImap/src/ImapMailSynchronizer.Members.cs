@@ -88,6 +88,18 @@ internal partial class ImapMailSynchronizer
         return SynchronizeFastAsync(folder, cancellationToken);
     }
 
+    /// <summary>Fast synchronizes the folder as part of the account's background synchronization.</summary>
+    internal Task SynchronizeFastInBackground(Folder folder) => SynchronizeFastAsync(folder, CancellationToken.None);
+
+    /// <summary>
+    /// The connection that kept an activated folder selected (IDLE) was dropped unexpectedly: the
+    /// folder is synchronized again, which opens a new connection for it.
+    /// </summary>
+    internal void IdleConnectionDied(Folder folder)
+    {
+        _ = ResynchronizeFolder(folder, "IDLE connection died", true);
+    }
+
     private void TraceLog(string message, string? parameters = null, [CallerMemberName] string? method = null)
     {
         ImapAccount.Logger?.EnqueueMessage($">>> {nameof(ImapMailSynchronizer)}.{method}({parameters}): {message}");
