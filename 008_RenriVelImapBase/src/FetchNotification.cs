@@ -94,8 +94,18 @@ public sealed class FetchNotification : MessageNumberNotification
     /// <summary>Gmail's message id (X-GM-MSGID) as text; false when the FETCH has none.</summary>
     public bool TryGetMsgId([System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out string? msgId) => TryGetText("X-GM-MSGID", out msgId);
 
-    /// <summary>Gmail's thread id (X-GM-THRID) as text; false when the FETCH has none.</summary>
-    public bool TryGetThreadId([System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out string? threadId) => TryGetText("X-GM-THRID", out threadId);
+    /// <summary>
+    /// The thread id as text: Gmail's X-GM-THRID, else the RFC 8474 THREADID ("THREADID (T1)");
+    /// false when the FETCH has neither.
+    /// </summary>
+    public bool TryGetThreadId([System.Diagnostics.CodeAnalysis.NotNullWhen(true)] out string? threadId)
+    {
+        if (TryGetText("X-GM-THRID", out threadId))
+            return true;
+
+        threadId = Parts.TryGetValue("THREADID", out var value) && value is IReadOnlyList<object> list && list.Count == 1 ? list[0]?.ToString() : null;
+        return !string.IsNullOrEmpty(threadId);
+    }
 
     /// <summary>The message's MODSEQ (RFC 7162, "MODSEQ (n)"); false when the FETCH has none.</summary>
     public bool TryGetModSeq(out long modSeq)

@@ -145,7 +145,7 @@ namespace RenriVel.Protocols.Imap
                 // synchronized or insert rights are missing. The accepted upload alone counts as
                 // success in that case.
                 if (folder.Flags.HasFlag(FolderFlags.NotSynchronizable) ||
-                    !info.HasAccessRights(ImapAcl.InsertMessages))
+                    !info.HasAccessRights(ImapAcl.Insert))
                 {
                     return AppendResult.OK;
                 }
@@ -279,8 +279,8 @@ namespace RenriVel.Protocols.Imap
                 Log(() => ("Update ID-to-UID table...", $"folder: {folder.ToLogString()}, uid: {item.uid}"),
                     nameof(UpdateGmailIdToUidTableAsync));
 
-                await folderContext.Connection.RunCommandAsync(UidFetch(item.uid,
-                    "(UID X-GM-MSGID)"),
+                await folderContext.Connection.RunCommandAsync<FetchNotification>(UidFetch(item.uid,
+                    ["UID", "X-GM-MSGID"]),
                     fn =>
                     {
                         if (info.NotificationProperties.TryGetUidFromFetchNotification(fn, out var uid, out _, true) && uid == item.uid)
@@ -316,8 +316,8 @@ namespace RenriVel.Protocols.Imap
 
                     if (msgId == null)
                     {
-                        await folderContext.Connection.RunCommandAsync(UidFetch(item.uid,
-                            "(UID X-GM-MSGID)"),
+                        await folderContext.Connection.RunCommandAsync<FetchNotification>(UidFetch(item.uid,
+                            ["UID", "X-GM-MSGID"]),
                             fn =>
                             {
                                 if (info.NotificationProperties.TryGetUidFromFetchNotification(fn, out uint uid, out _, true) && uid == item.uid
@@ -366,7 +366,7 @@ namespace RenriVel.Protocols.Imap
                                  folderContext.Capabilities.HasIWCondStore) && info.CommandProperties.SelectModSeq > 0 ?
                                  Consts.OBJECTID_THRID_MODSEQ : Consts.OBJECTID_THRID;
 
-                    await folderContext.Connection.RunCommandAsync(UidFetch(item.uid, flags),
+                    await folderContext.Connection.RunCommandAsync<FetchNotification>(UidFetch(item.uid, flags),
                                                fn =>
                                                {
                                                    // Only the first matching notification is used.
@@ -479,7 +479,7 @@ namespace RenriVel.Protocols.Imap
                     {
                         var silent = folderContext.SilentStoreEnabled ? Command.ItemName.SilentFlags : Command.ItemName.Flags;
 
-                        await folderContext.Connection.RunCommandAsync(UidStore(item.uid, silent, item.flags.EnumerateMailFlags()),
+                        await folderContext.Connection.RunCommandAsync<FetchNotification>(UidStore(item.uid, silent, item.flags.EnumerateMailFlags()),
                         fn => info.NotificationProperties.TryGetUidFromFetchNotification(fn, out uint uid, out _, true) && uid == item.uid).ConfigureAwait(false);
                     }
                     finally
@@ -504,7 +504,7 @@ namespace RenriVel.Protocols.Imap
 
                 Log(() => "Finishing item synchronization: " + string.Join(", ", flags), nameof(FinishItemSynchronizationAsync));
 
-                await folderContext.Connection.RunCommandAsync(UidFetch(item.uid, flags),
+                await folderContext.Connection.RunCommandAsync<FetchNotification>(UidFetch(item.uid, flags),
                                                fn => HandleSynchronizationFetchNotification(fn, folderContext.Connection.Id!)).ConfigureAwait(false);
 
                 cancellationToken.ThrowIfCancellationRequested();
@@ -545,7 +545,7 @@ namespace RenriVel.Protocols.Imap
                     return;
                 }
 
-                await folderContext.Connection.RunCommandAsync(UidStore(item.uid,
+                await folderContext.Connection.RunCommandAsync<FetchNotification>(UidStore(item.uid,
                     folderContext.SilentStoreEnabled ? Command.ItemName.GSMAddSilentFlags : Command.ItemName.GSMAddFlags,
                     snoozeFlags),
                     fn => HandleSynchronizationFetchNotification(fn, folderContext.Connection.Id!)).ConfigureAwait(false);
@@ -571,7 +571,7 @@ namespace RenriVel.Protocols.Imap
                             Log(() => "No EXISTS notification received, trying NOOP...", nameof(VerifyAppendStillExistsAsync));
 
                             // EXISTS notification wasn't received so far, try sending NOOP
-                            await context.Connection.RunCommandAsync(NOOP, HandleExistsNotification).ConfigureAwait(false);
+                            await context.Connection.RunCommandAsync<MessageNumberNotification>(NOOP, HandleExistsNotification).ConfigureAwait(false);
 
                             if (!existsReceived)
                             {
@@ -594,7 +594,7 @@ namespace RenriVel.Protocols.Imap
                             nameof(VerifyAppendStillExistsAsync));
 
                         // send NOOP to update message count
-                        await context.Connection.RunCommandAsync(NOOP, HandleExistsNotification).ConfigureAwait(false);
+                        await context.Connection.RunCommandAsync<MessageNumberNotification>(NOOP, HandleExistsNotification).ConfigureAwait(false);
 
                         var uidResult = await context.RunUidSearchUidsCommandAsync(
                             new SequenceSet(item.uid, item.uid)).ConfigureAwait(false);

@@ -183,7 +183,7 @@ namespace RenriVel.Protocols.Imap
                             context.Connection.LogBinaryDataTemporarilyEnabled = true;
                         }
 
-                        response = await context.Connection.RunCommandAsync(command, HandleExistsNotification)
+                        response = await context.Connection.RunCommandAsync<MessageNumberNotification>(command, HandleExistsNotification)
                                                        .ConfigureAwait(false);
                     }
                     catch (ByeException e) when (attemptCount == 2 ||
