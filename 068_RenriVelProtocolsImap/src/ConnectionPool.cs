@@ -3,6 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using RenriVel.Imap.Base;
 using RenriVel.Logging;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Utils.Threading;
 
@@ -52,7 +53,7 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
     /// <summary>
     /// Interval between O365 heartbeat sub-commands.
     /// </summary>
-    internal HeartbeatInterval heartbeatInterval;
+    internal HeartbeatInterval? heartbeatInterval;
 
     /// <summary>
     /// Initializes a new instance of the ConnectionPool class.
@@ -118,388 +119,67 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
     public async Task<ConnectionPoolEntry> AcquireConnectionAsync(Folder mailFolder, bool noSelect = false)
     {
         ConnectionPoolEntry acquiredConnection;
+        var created = false;
 
         using (this.connectionPoolLock.EnterScope())
         {
             // TryAcquireFolderConnection takes the same lock again, and System.Threading.Lock lets
             // the owning thread re-enter.
-            if (this.TryAcquireFolderConnection(mailFolder, out acquiredConnection!))
-            {
-                // A set BeforeRelease means a release was started. Clearing it and acquiring again
-                // keeps the connection open, and the code below sends SELECT again.
-                if (acquiredConnection.BeforeRelease is not null)
-                {
-                    // We want to mark the connection as usable when another request comes, so this
-                    // connection won't be closed when releasing it.
-                    acquiredConnection.BeforeRelease = null!;
-                    acquiredConnection.Acquire(this.account.AdvancedParameters.SynchronizeOpenFoldersOnly ? mailFolder.IsVisible : mailFolder.IsActivated);
-                }
-                else
-                {
-                    // Nobody tried to release this connection, it's usable, don't send SELECT command.
-                    return acquiredConnection;
-                }
-            }
-            else
+            if (!this.TryAcquireFolderConnection(mailFolder, out acquiredConnection!))
             {
                 // We need to save it now, before we will allow any other request to access the pool.
-                acquiredConnection = this.connectionPool[mailFolder] = acquiredConnection = this.CreateNewConnection();
+                acquiredConnection = this.connectionPool[mailFolder] = this.CreateNewConnection();
                 acquiredConnection.Acquire(this.account.AdvancedParameters.SynchronizeOpenFoldersOnly ? mailFolder.IsVisible : mailFolder.IsActivated);
+                created = true;
             }
         }
-        
-        // With noSelect the entry is returned before ConnectAsync and SELECT run.
-        if (noSelect)
-        {
-            return acquiredConnection;
-        }
-        
+
         try
         {
-            CancellationTokenRegistration _ = default;
+            // Connecting an entry that is already connected returns the same task.
+            await acquiredConnection.ConnectAsync(this.CloseToken).ConfigureAwait(false);
 
-            try
+            // The first connection creates the pool's heartbeat interval; every new connection
+            // takes its keep-alive interval from it.
+            if (created)
             {
-                using var cts = new CancellationTokenSource();
-
-                await acquiredConnection.Connection.ConnectAsync(this.account.Credential, this.account.EncryptionPolicy, cts.Token).ConfigureAwait(false);
-
-                acquiredConnection.Capabilities = acquiredConnection.Connection.Capabilities;
-                acquiredConnection.HierarchyDelimiter = acquiredConnection.Connection.HierarchyDelimiter;
-                acquiredConnection.LastSelect = mailFolder;
-
-                // Only the connection with Id 1 creates the heartbeat interval, replacing any
-                // earlier one.
-                if (acquiredConnection.Connection.Id == 1)
-                {
-                    this.heartbeatInterval = new(acquiredConnection, ImapClient.O365MinimumHeartbeatInterval);
-                }
-
-                // ConnectAsync ran without the pool lock, so the entry may have been removed
-                // meanwhile, e.g. by CloseConnectionsAsync clearing the pool. Throwing here keeps
-                // SELECT off a released connection and sends control to the outer catch. HasEntry
-                // matches only through the entry's ActiveFolder or the spare slot.
-                using (this.connectionPoolLock.EnterScope())
-                {
-                    // We do not allow commands to be sent to the server after this connection was released.
-                    if (!this.HasEntry(acquiredConnection))
-                    {
-                        // Connection will be closed elsewhere.
-                        throw new ObjectDisposedException(nameof(ConnectionPool));
-                    }
-                }
-
-                _ = cts.Token.Register(() => acquiredConnection.CloseNowAsync("CloseConnections was called during SELECT phase"));
-
-                BasicResponse response;
-                // The reply status is tested through IsOk below. A rejected SELECT goes to the
-                // else branch, not to the catch.
-                var task = acquiredConnection.Connection.ExecuteCommandNoCheckAsync(new SelectCommand(mailFolder.FolderInfo.FullName), cts.Token).ConfigureAwait(false);
-
-                try
-                {
-                    response = await task;
-                }
-                catch (OperationCanceledException)
-                {
-                    acquiredConnection.CloseAfterFailure("SELECT was cancelled");
-
-                    using (this.connectionPoolLock.EnterScope())
-                    {
-                        _ = this.connectionPool.Remove(mailFolder);
-                    }
-                    
-                    throw;
-                }
-
-                if (response.IsOK)
-                {
-                    acquiredConnection.OpenCount++;
-
-                    // Folder info is refreshed at most once per 100 ms. Checked 50 ms ago it is
-                    // skipped; checked 150 ms ago or never, it is refreshed.
-                    if (acquiredConnection.InfoLastChecked == default || DateTime.UtcNow - acquiredConnection.InfoLastChecked > TimeSpan.FromMilliseconds(100))
-                    {
-                        await acquiredConnection.RefreshFolderInfoAsync(cts.Token).ConfigureAwait(false);
-
-                        if (acquiredConnection.ActiveFolder is not null && acquiredConnection.Connection.IsConnected)
-                        {
-                            try
-                            {
-                                await acquiredConnection.SaveFolderInfoAsync(cts.Token).ConfigureAwait(false);
-                            }
-                            catch (OperationCanceledException)
-                            {
-                                acquiredConnection.CloseAfterFailure("SaveFolderInfoAsync was cancelled");
-
-                                using (this.connectionPoolLock.EnterScope())
-                                {
-                                    _ = this.connectionPool.Remove(mailFolder);
-                                }
-
-                                throw;
-                            }
-                            catch (ObjectDisposedException)
-                            {
-                                // ObjectDisposedException is fatal only when the account is
-                                // disposed or the connection dropped. Otherwise it is swallowed
-                                // and acquisition continues.
-                                if (this.account.IsDisposed || acquiredConnection.Connection.IsConnected == false)
-                                {
-                                    acquiredConnection.CloseAfterFailure("SaveFolderInfoAsync ObjectDisposedException");
-
-                                    using (this.connectionPoolLock.EnterScope())
-                                    {
-                                        _ = this.connectionPool.Remove(mailFolder);
-                                    }
-
-                                    throw;
-                                }
-
-                                if (mailFolder.IsMailbox && !mailFolder.IsActivated)
-                                {
-                                    acquiredConnection.LastSelect = null;
-                                }
-                            }
-                            catch (Exception ex) when (ex is not SynchronizationException && !mailFolder.IsMailbox)
-                            {
-                                // Any exception will be caught by the synchronization algorithm and the folder will be invalidated.
-                                // But SaveFolderInfoAsync failed before this stage could be executed, so we wrap it to
-                                // SynchronizationException to mark the folder as invalid.
-                                throw new SynchronizationException($"SavingFolderInfo: {ex.Message} ({mailFolder.FolderInfo.FullName})", ex);
-                            }
-                        }
-                    }
-                    else if (acquiredConnection.ActiveFolder is null)
-                    {
-                        // Only non-visual selections are cached.
-                        acquiredConnection.Connection.Capabilities.TryGetValue(CapabilityType.Unselect, out string? commandName);
-
-                        try
-                        {
-                            // The flag passed here is false only when the server lists Unselect
-                            // with a value that is neither the Close nor the Unselect command name
-                            // nor MinimalAllowedCommand, and does not list UnselectPart. A missing
-                            // Unselect capability always yields true.
-                            await acquiredConnection.Connection.CloseFolderAsync(
-                                acquiredConnection.Connection.Capabilities.ContainsKey(CapabilityType.UnselectPart)
-                                ||
-                                commandName is nameof(ImapCommands.CloseCommand) or nameof(ImapCommands.UnselectCommand)
-                                ||
-                                !acquiredConnection.Connection.Capabilities.ContainsKey(CapabilityType.Unselect)
-                                ||
-                                commandName == ImapCommands.CloseCommand.MinimalAllowedCommand,
-
-                                cts.Token
-                            ).ConfigureAwait(false);
-                        }
-                        catch (OperationCanceledException)
-                        {
-                            acquiredConnection.CloseAfterFailure("CloseFolderAsync was cancelled");
-                            
-                            using (this.connectionPoolLock.EnterScope())
-                            {
-                                _ = this.connectionPool.Remove(mailFolder);
-                            }
-
-                            throw;
-                        }
-                    }
-
-                    acquiredConnection.LastSelect = mailFolder;
-                    // Restores the account timeout, which GoingOffline may have cut to one second.
-                    acquiredConnection.Connection.TimeOut = this.account.ConnectionTimeout;
-
-                    // Folder was already saved and active folder reset above.
-                    if (mailFolder.IsMailbox && response.IsOK && !acquiredConnection.IsMoveAllowed && mailFolder.IsActivated)
-                    {
-                        acquiredConnection.ActiveFolder = mailFolder;
-                    }
-
-                    // Same 100 ms throttle as above, keyed on LastRetrieval.
-                    if (acquiredConnection.LastRetrieval == default || DateTime.UtcNow - acquiredConnection.LastRetrieval > TimeSpan.FromMilliseconds(100))
-                    {
-                        this.account.Logger?.EnqueueMessage(mailFolder, MessagePriority.Low, $">>> 1 Folder {mailFolder} check attempt: {mailFolder.NoCheckRequested} / {mailFolder.UsageProhibited} / {mailFolder.ItemsCount} / {mailFolder.IsDeleted}");
-
-                        if (!mailFolder.NoCheckRequested && !mailFolder.UsageProhibited && mailFolder.ItemsCount.HasValue && !mailFolder.IsDeleted)
-                        {
-                            // In ManualO365 mode the retrieval time is not recorded here.
-                            if (this.account.AdvancedParameters.O365WorkaroundMode != O365WorkaroundMode.ManualO365)
-                            {
-                                acquiredConnection.LastRetrieval = DateTime.UtcNow;
-                            }
-                        }
-                        else if (this.account.AdvancedParameters.O365WorkaroundMode == O365WorkaroundMode.AutomaticO365 && response.IsOK && mailFolder.IsMailbox && !mailFolder.UsageProhibited && mailFolder.ItemsCount == 0 && !mailFolder.IsDeleted)
-                        {
-                            this.account.Logger?.EnqueueMessage($">>> 2 Folder {mailFolder} check attempt");
-
-                            // We do not try to do any retrieval if mailbox is empty.
-                            // NoCheckRequested is used, so any known folders, e.g. cached from a different process, will be read.
-                            acquiredConnection.LastRetrieval = DateTime.UtcNow;
-
-                            try
-                            {
-                                await acquiredConnection.FetchAsync(
-                                    new ImapSubFetchCommand(
-                                        new ImapRangeSet(
-                                            this.account.LastMessagesFetchCount != 0 ? Math.Max(1, (int)acquiredConnection.Connection.FolderInfo.MessagesTotal - this.account.LastMessagesFetchCount + 1) : 1,
-                                            0
-                                        ), ImmutableArray<string>.Empty
-                                    ),
-                                    true,
-                                    cts.Token
-                                ).ConfigureAwait(false);
-
-                                this.account.Logger?.EnqueueMessage(mailFolder, MessagePriority.Low, $">>> 3 Folder {mailFolder} check attempt finished");
-                            }
-                            catch (OperationCanceledException)
-                            {
-                                // Inside the workaround only SynchronizationException propagates.
-                                // Cancellation closes the connection and other errors are only
-                                // logged.
-                                acquiredConnection.CloseAfterFailure("O365 empty mailbox workaround command was cancelled");
-                            }
-                            catch (SynchronizationException)
-                            {
-                                throw;
-                            }
-                            catch (Exception ex)
-                            {
-                                this.account.Logger?.EnqueueError(mailFolder, MessagePriority.Low, ex.Message, ex);
-                            }
-                        }
-                        else
-                        {
-                            acquiredConnection.LastRetrieval = DateTime.UtcNow;
-                        }
-                    }
-                }
-                else
-                {
-                    acquiredConnection.CloseAfterFailure("SELECT failed");
-                    acquiredConnection.OpenCount = acquiredConnection.IsMoveAllowed ? 0 : 1;
-
-                    using (this.connectionPoolLock.EnterScope())
-                    {
-                        _ = this.connectionPool.Remove(mailFolder);
-                    }
-                }
-
-                string? protocolError = null;
-
-                // After a failed SELECT on a hidden folder, or when only open folders are
-                // synchronized, the folder's work is cancelled and a LIST limited to 5 seconds
-                // refreshes its flags. Failures of this step are only logged, so the SELECT error
-                // below still surfaces.
-                if (!response.IsOK && (!mailFolder.IsVisible || this.account.AdvancedParameters.SynchronizeOpenFoldersOnly))
-                {
-                    try
-                    {
-                        this.account.Logger?.EnqueueMessage(mailFolder, MessagePriority.Medium, $"SELECT failed, updating information about folder flags - {mailFolder.FolderInfo.FullName}");
-                        mailFolder.CancellationSource.CancelSafely();
-                        this.account.OnFolderChanged(mailFolder);
-
-                        using var src = new CancellationTokenSource(TimeSpan.FromSeconds(5));
-                        await mailFolder.Owner!.ListAsync(mailFolder.FolderInfo.FullName, src.Token).ConfigureAwait(false);
-
-                        protocolError = acquiredConnection.Connection.FolderInfo.ProtocolError;
-
-                        // Permission-denied texts record a retrieval time, except in ManualO365
-                        // mode.
-                        if (this.account.AdvancedParameters.O365WorkaroundMode != O365WorkaroundMode.ManualO365 && (protocolError is not null && (protocolError.Contains(C.EVPermissionDeniedUserVisible) || protocolError.Contains(C.EVPermissionDeniedUserHidden) || protocolError.Contains(C.EVAccessDeniedSiteAdmin))))
-                        {
-                            acquiredConnection.LastRetrieval = DateTime.UtcNow;
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        this.account.Logger?.EnqueueError(mailFolder, MessagePriority.Medium, $"Updating information about folder flags failed - {mailFolder.FolderInfo.FullName}", ex);
-                    }
-                }
-
-                // A failed SELECT throws here, which routes it through the outer catch that
-                // classifies the error.
-                return !response.IsOK ? throw new FolderOperationException(mailFolder, this.UpdateProtocolError(protocolError ?? acquiredConnection.Connection.FolderInfo.ProtocolError, response.FolderNotClosed)) : acquiredConnection;
+                (this.heartbeatInterval ??= new HeartbeatInterval(acquiredConnection.UseIdle)).AddConnection(acquiredConnection);
             }
-            finally
+
+            // ConnectAsync ran without the pool lock, so the entry may have been removed
+            // meanwhile, e.g. by CloseConnectionsAsync clearing the pool. Throwing here keeps
+            // SELECT off a released connection and sends control to the catch below. The entry
+            // sits under the folder's key or is found through HasEntry.
+            using (this.connectionPoolLock.EnterScope())
             {
-                try
+                // We do not allow commands to be sent to the server after this connection was released.
+                if (!(this.TryGetConnection(mailFolder, out var pooled) && Equals(pooled, acquiredConnection)) && !this.HasEntry(acquiredConnection))
                 {
-                    // The registration is disposed whether the block completed or threw.
-                    // ObjectDisposedException from disposal is ignored so it cannot replace the
-                    // real outcome. Disposing a default registration does nothing.
-                    await _.DisposeAsync();
-                }
-                catch (ObjectDisposedException)
-                {
+                    // Connection will be closed elsewhere.
+                    throw new ObjectDisposedException(nameof(ConnectionPool));
                 }
             }
+
+            // With noSelect the entry is returned connected, without SELECT. SELECT is not sent
+            // again for a folder already selected on the entry.
+            if (!noSelect)
+            {
+                await acquiredConnection.SelectFolderAsync(mailFolder).ConfigureAwait(false);
+            }
+
+            return acquiredConnection;
         }
-        catch (Exception ex)
+        catch
         {
-            // Every failure ends up here, including the FolderOperationException thrown for a
-            // failed SELECT and exceptions already handled above. Closing and removing again is
+            // Every failure closes the entry and takes it out of the pool. Removing again is
             // harmless because Remove on a missing key returns false.
-            acquiredConnection.CloseAfterFailure("AcquireConnection failed");
-
             using (this.connectionPoolLock.EnterScope())
             {
                 _ = this.connectionPool.Remove(mailFolder);
             }
 
-            if (mailFolder != null)
-            {
-                mailFolder.UsageProhibited = this.account.ClasifyException(ex, out string? protocolError, out bool _, out bool recreateImapAfter, out bool useArchivedMessagesFlag, out bool containsClosedFolderInProtocolError);
-                acquiredConnection.Connection.FolderInfo.ProtocolError ??= protocolError;
+            await acquiredConnection.CloseNowAsync("AcquireConnection failed").ConfigureAwait(false);
 
-                // The closed-folder error is logged in full only the first time per folder;
-                // FolderNotClosed marks that it was reported.
-                if (containsClosedFolderInProtocolError && !mailFolder.FolderInfo.FolderNotClosed)
-                {
-                    mailFolder.FolderInfo.FolderNotClosed = true;
-                    protocolError = this.UpdateProtocolError(protocolError, true);
-                    this.account.Logger?.EnqueueError(mailFolder, MessagePriority.Medium, protocolError);
-                }
-                else if (!System.Linq.Enumerable.Any(this.account.Identity.Folders, folder => folder.FolderInfo.FolderNotClosed))
-                {
-                    this.account.Logger?.EnqueueError(mailFolder, MessagePriority.Medium, protocolError, ex);
-                }
-                else
-                {
-                    // The root cause has already been logged.
-                    this.account.Logger?.EnqueueError(mailFolder, MessagePriority.Medium, ex.Message, ex);
-                }
-
-                if (recreateImapAfter)
-                {
-                    // Force recreation when connection is acquired again.
-                    this.account.CancellationSource.CancelSafely();
-
-                    foreach (Folder dependentFolder in mailFolder.DependentFolders)
-                    {
-                        dependentFolder.CancellationSource.CancelSafely();
-                    }
-                }
-
-                this.account.UpdateCapabilitiesBasedOnProtocolError(protocolError);
-
-                if (protocolError is not null)
-                {
-                    // The result for mailFolder decides the value reported below; the account
-                    // folder is updated as well.
-                    bool reportUpdateResult = this.account.UpdateMailFolderCapabilities(protocolError, mailFolder);
-                    this.account.UpdateMailFolderCapabilities(protocolError, this.account.AccountFolder);
-
-                    if (useArchivedMessagesFlag)
-                    {
-                        // We report the result to the account folder.
-                        // But the account folder must still have the flag before we report it, so the flag can percolate to flags derived from the account folder.
-                        this.account.ReportUseArchivedMessagesFlag(enable: reportUpdateResult, this.account.AccountFolder);
-                    }
-                }
-            }
-
-            // Rethrows the original exception with its stack trace.
             throw;
         }
     }
@@ -862,7 +542,7 @@ internal sealed class ConnectionPool : IDisposable, IAsyncDisposable
                 // An entry is kept when its key folder is not deleted and its active folder is
                 // either the key itself or not deleted. So entries are collected when the key
                 // folder is deleted, or when a different active folder is deleted.
-                if ((f.Flags & FolderFlags.Deleted) == 0 && (Equals(c.ActiveFolder, f) || ((c.ActiveFolder?.Flags ?? FolderFlags.None) & FolderFlags.Deleted) == 0))
+                if ((f.Flags & FolderFlags.Deleted) == 0 && (Equals(c.ActiveFolder, f) || ((c.ActiveFolder?.Flags ?? default) & FolderFlags.Deleted) == 0))
                 {
                     continue;
                 }
