@@ -184,7 +184,7 @@ internal abstract partial class BaseSyncOperation
         public bool allowLegacyHybridMode;
     }
 
-    private async ValueTask FetchPreviewsAsync(CancellationToken cancellationToken)
+    protected async ValueTask FetchPreviewsAsync(CancellationToken cancellationToken)
     {
         long receivedBefore = context.Connection.TotalBytesReceived;
         long start = (System.Diagnostics.Stopwatch.GetTimestamp() / (System.Diagnostics.Stopwatch.Frequency / 1000));

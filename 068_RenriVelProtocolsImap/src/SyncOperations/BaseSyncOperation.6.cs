@@ -12,7 +12,7 @@ namespace RenriVel.Protocols.Imap.SyncOperations;
 
 abstract partial class BaseSyncOperation
 {
-    async ValueTask FetchRawMessagesAsync
+    protected async ValueTask FetchRawMessagesAsync
     (ICollection<KeyValuePair<uint, long>> rawUidsAndSizes, bool singleFlush, CancellationToken cancellationToken)
     {
         var loggingEnabled = this.loggingEnabled;

@@ -81,7 +81,7 @@ namespace RenriVel.Protocols.Imap.SyncOperations
             ProcessFetchNotifications(in cancellationToken, true);
 
             if (downloadPreviews)
-                await FetchPreviewsAsync(in cancellationToken).ConfigureAwait(false);
+                await FetchPreviewsAsync(cancellationToken).ConfigureAwait(false);
 
             await FetchRawMessagesAsync(in cancellationToken, false, true).ConfigureAwait(false);
 
