@@ -218,6 +218,41 @@ abstract partial class BaseSyncOperation
 
 
 
+    /// <summary>
+    /// Writes the queued sync items into the folder as one incremental synchronization: deleted
+    /// messages are removed, new ones inserted (see below) and changed ones written in groups by
+    /// the properties they changed. Items queued meanwhile wait for the next write.
+    /// </summary>
+    protected void WriteSyncItemsToDb(in CancellationToken cancellationToken)
+    {
+        if (syncItems.Count == 0)
+            return;
+
+        cancellationToken.ThrowIfCancellationRequested();
+
+        var items = syncItems.ToArray();
+        syncItems.Clear();
+
+        Dictionary<string[], List<IMailRepositoryItem>>? updates = null;
+        var updatesReady = false;
+        var stringLists = new Stack<List<string>>();
+        var tempSet = new HashSet<string>();
+
+        synchronizeContext.Synchronize(RenriVel.Protocols.Common.SynchronizationType.Incremental, items,
+            i => (RenriVel.Storage.Data.UniqueId)(long)i.Uid,
+            i => (RenriVel.Storage.Data.VersionId)i.modSeq,
+            (i, _) => i.HasChanged,
+            i => i.IsDeleted,
+            WriteSyncItemsToDb,
+            (mi, i) => UpdateSyncItem(mi, i, ref updates, stringLists, tempSet, ref updatesReady));
+
+        FlushUpdates(updatesReady, updates);
+    }
+
+    /// <summary>
+    /// The new messages among the items, for insertion; an item without one is a change of a
+    /// message not in the folder (see UpdatedItemWrittenToDB).
+    /// </summary>
     IEnumerable<MailItem> WriteSyncItemsToDb
     (IEnumerable<SyncItem> items)
     {
