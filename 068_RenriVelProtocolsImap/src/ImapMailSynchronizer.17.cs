@@ -52,7 +52,7 @@ namespace RenriVel.Protocols.Imap
 
 			// check custom flags support and unlimited custom flags support
 			var supportsCustomFlags = info.CommandProperties.SupportsCustomFlags;
-			var supportsUnlimitedCustomFlags = info.CommandProperties.AnnotationsSupportLevel >= ImapAnnotationsSupportLevel.ReadWrite;
+			var supportsUnlimitedCustomFlags = info.CommandProperties.AnnotationsSupportLevel >= AnnotationsResponseCode.SupportLevel.NoPrivate;
 			// This pre-check uses cached capabilities and rejects only when custom-flag support is
 			// known. A null SupportsCustomFlags lets the diff through to the stricter check after
 			// connecting.
@@ -75,7 +75,7 @@ namespace RenriVel.Protocols.Imap
 
 			serverType = context.ServerType;
 			supportsCustomFlags = info.CommandProperties.SupportsCustomFlags;
-			supportsUnlimitedCustomFlags = info.CommandProperties.AnnotationsSupportLevel >= ImapAnnotationsSupportLevel.ReadWrite;
+			supportsUnlimitedCustomFlags = info.CommandProperties.AnnotationsSupportLevel >= AnnotationsResponseCode.SupportLevel.NoPrivate;
 
 			// Unlike the earlier check, an unknown (null) custom-flag support rejects the diff
 			// here unless annotations are writable.

@@ -80,7 +80,7 @@ internal partial class ImapMailSynchronizer
             // Shared annotations are preferred. Custom flags are used only when the server takes
             // an unlimited number of them, and otherwise the snooze state is not stored on the
             // server.
-            if (info.CommandProperties.AnnotationsSupportLevel >= AnnotationsSupportLevel.ClientShared)
+            if (info.CommandProperties.AnnotationsSupportLevel >= AnnotationsResponseCode.SupportLevel.NoPrivate)
                 await synchronizer.StoreAnnotations(uploadContext, folderContext, info
                     , new Dictionary<uint, UploadItem> { { item.uid, item } }, null, item.snoozeReply, CancellationToken.None).ConfigureAwait(false);
             else if (info.CommandProperties.SupportsCustomFlags == true && folderContext.SupportsUnlimitedCustomFlags)
@@ -530,7 +530,7 @@ internal partial class ImapMailSynchronizer
         {
             // Returns null when annotations are not supported at shared level or there is no
             // snooze/reply state, and also when none of the three snooze/reply values is set.
-            if (info.CommandProperties.AnnotationsSupportLevel < AnnotationsSupportLevel.ClientShared || !item.AppendSnoozeReply)
+            if (info.CommandProperties.AnnotationsSupportLevel < AnnotationsResponseCode.SupportLevel.NoPrivate || !item.AppendSnoozeReply)
             {
                 return null;
             }
@@ -572,14 +572,14 @@ internal partial class ImapMailSynchronizer
         {
             // An early result from the catenate path ends the attempt at once.
             var catenateResult = await TryCatenateAppendIfSupportedAsync(context, selectPath, flags, annotation).ConfigureAwait(false);
-            if (catenateResult.EarlyResult != null)
+            if (catenateResult.failure != null)
             {
-                return (null, catenateResult.EarlyResult);
+                return (null, catenateResult.failure);
             }
 
-            if (!catenateResult.Handled)
+            if (!catenateResult.tryAppend)
             {
-                return (catenateResult.Response, null);
+                return (catenateResult.response, null);
             }
 
             return await TryRegularAppendAsync(context, selectPath, flags, annotation).ConfigureAwait(false);

@@ -43,6 +43,9 @@ internal partial class ImapMailSynchronizer
     private List<Folder>? onlyAccountFolderList;
     private List<Folder>? onlyGmailFoldersList;
 
+    /// <summary>Set once CATENATE failed; appends then go without it for the rest of the session.</summary>
+    private bool catenateDisabled;
+
     /// <summary>Guards the running downloads.</summary>
     private readonly Lock downloadsLock = new Lock();
 

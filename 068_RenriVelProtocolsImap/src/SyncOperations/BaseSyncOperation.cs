@@ -216,7 +216,7 @@ internal abstract partial class BaseSyncOperation
             }
         }
 
-        this.annotate = info.CommandProperties.AnnotationsSupportLevel >= AnnotationsSupportLevel.ReadAndWrite;
+        this.annotate = info.CommandProperties.AnnotationsSupportLevel >= AnnotationsResponseCode.SupportLevel.NoPrivate;
         this.threadId = context.UseThreadId;
 
         this.hybridMode = !account.IMAPConfiguration.DisableHybridMode || advancedParameters.ForceHybridModeSync;
