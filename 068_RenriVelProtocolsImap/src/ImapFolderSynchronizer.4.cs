@@ -39,7 +39,7 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
 {
     private async Task RunDeleteRequestAsync(Folder folder, ConnectionContext context, string listPath, CancellationToken cancellationToken)
     {
-        var response = await context.Connection.RunListCommandAsync(isRecursive: false, listPath, reference: null).ConfigureAwait(false);
+        var response = await context.Connection.RunListCommandAsync(false, listPath).ConfigureAwait(false);
         var list = response.Where(ln => ln.Path.AsSpan().StartsWith(listPath.AsSpan(0, listPath.Length - 1), StringComparison.Ordinal)).Select(ln => ln.Path).ToList();
 
         if (loggingEnabled && list.Any())

@@ -99,6 +99,44 @@ internal partial class ImapFolderSynchronizer
         uploadContext.Commit();
     }
 
+    /// <summary>
+    /// Deletes the folder on the server (see DeleteAsync) for the deletion queue.
+    /// </summary>
+    protected override void Delete(FolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken)
+    {
+        DeleteAsync(folder, cancellationToken).GetAwaiter().GetResult();
+        deleteContext.Commit();
+    }
+
+    /// <summary>
+    /// Deletes the folder's subfolders, deepest first (see RunDeleteRequestAsync), then the folder
+    /// itself, which is unsubscribed as well where the server is not Gmail.
+    /// </summary>
+    private async Task DeleteAsync(Folder folder, CancellationToken cancellationToken)
+    {
+        var path = ImapAccount.GetSelectPath(folder);
+        if (loggingEnabled)
+            TraceLog("executing", "folder: " + path);
+
+        var context = await ConnectionContext.CreateContextAsync(ImapAccount).ConfigureAwait(false);
+        try
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            await RunDeleteRequestAsync(folder, context, ImapAccount.GetListPath(folder), cancellationToken).ConfigureAwait(false);
+
+            var response = await context.Connection.RunCommandAsync(RenriVel.Imap.Base.Command.Delete(path)).ConfigureAwait(false);
+            if (!response)
+                throw new OperationException(account, response.Message);
+
+            if (!context.ServerType.IsGmail())
+                await context.Connection.RunCommandAsync(RenriVel.Imap.Base.Command.Unsubscribe(path)).ConfigureAwait(false);
+        }
+        finally
+        {
+            await context.DisposeAsync().ConfigureAwait(false);
+        }
+    }
+
     public bool HasAcl(Folder folder)
     {
         return !folder.Equals(ImapAccount.AccountFolder)
