@@ -21,6 +21,7 @@ using RenriVel.Logging;
 using RenriVel.Mail;
 using RenriVel.Protocols.Common;
 using RenriVel.Security;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
@@ -276,10 +277,10 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
                     var headerParser = new HeaderParser(ref header);
                     var dictionary = headerParser.ReadParameters();
                     var uri = new Uri(dictionary["url"]);
-                    ICredentials credentials2 = null;
+                    System.Net.ICredentials credentials2 = null;
                     if (uri.Host.Equals(ImapAccount.IMAPConfiguration.Host, StringComparison.OrdinalIgnoreCase))
                     {
-                        credentials2 = credentials.GetCredentials(uri, exactMatch: true);
+                        credentials2 = credentials.GetCredentials(uri);
                     }
                     using (var httpClient = account.Controller.CreateHttpClient(credentials2, null, false, true, false, null, true))
                     {
@@ -290,7 +291,7 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
                             return;
                         }
                         ((AccountBase)Account).BindingAccount?.Accounts.OfType<IIceWarpSharingAccount>().FirstOrDefault()?.TryAddSharedAccount(dictionary["user"], cancellationToken);
-                        ((IFolderSynchronizer)this).SynchronizeSubfolders(ImapAccount.AccountFolder, SynchronizationPriority.Immediate, c =>
+                        ((IFolderSynchronizer)this).SynchronizeSubfolders(ImapAccount.AccountFolder, SynchronizationPriority.ForegroundForced, c =>
                         {
                             completed.Invoke(c, null);
                         });
@@ -312,38 +313,20 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
 
     private async Task<QuotaInformation[]> RunGetQuotaRequestAsync(Folder folder)
     {
-        ConnectionContext context;
+        List<QuotaInformation> list;
         try
         {
-            context = await GetContextAsync().ConfigureAwait(continueOnCapturedContext: false);
+            list = (await GetFolderQuotaAsync(folder).ConfigureAwait(continueOnCapturedContext: false)).ToList();
         }
         catch
         {
             return Array.Empty<QuotaInformation>();
         }
-        List<QuotaInformation> list;
-        try
-        {
-            var path = (await GetFolderUniqueIdAsync(folder, context).ConfigureAwait(continueOnCapturedContext: false)).ToString();
-            var val = await context.Connection.RunCommandAsync(Command.GetQuota(path)).ConfigureAwait(continueOnCapturedContext: false);
-            list = (from quota in val.OfType<untaggedQUOTA>()
-                    where quota.Root.Equals(path)
-                    select new QuotaInformation(quota.QuotaResourceName, quota.Usage, quota.Limit)).ToList();
-        }
-        finally
-        {
-            context.Dispose();
-        }
-        if (folder.IsAccountFolder)
-        {
-            list.AddRange(from quota in await RunGetQuotaRootRequestAsync(folder).ConfigureAwait(continueOnCapturedContext: false)
-                          where list.All(existing => existing.Name != quota.Name)
-                          select quota);
-        }
+        // Subfolders add the quota roots not found yet.
         foreach (var subfolder in folder.Subfolders)
         {
             list.AddRange(from quota in await RunGetQuotaRequestAsync(subfolder).ConfigureAwait(continueOnCapturedContext: false)
-                          where list.All(existing => existing.Name != quota.Name)
+                          where list.All(existing => existing.QuotaRoot != quota.QuotaRoot)
                           select quota);
         }
         return list.ToArray();
@@ -358,7 +341,7 @@ internal partial class ImapFolderSynchronizer : FolderSynchronizer, IAccessContr
         }, cancellationToken, c =>
         {
             completed.Invoke(c, quotaInformations);
-        });
+        }, Resources.Imap.UnableToGetQuotaError);
     }
 
     public void GetQuotaOffline(Folder folder, Action<CompletionEventArgs, QuotaInformation[]> completed)
