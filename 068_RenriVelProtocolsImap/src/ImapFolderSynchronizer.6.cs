@@ -54,7 +54,7 @@ namespace RenriVel.Protocols.Imap
                 ConnectionContext context = await (folder.AssociatedCategoryName is null ?
                     ConnectionContext.CreateContextAsync(ImapAccount) :
                     ConnectionContext.CreateContextAsync(ImapAccount, ImapAccount.GetSpecialFolder(SpecialFolderType.All, false) ??
-                        throw new InvalidOperationException("AllMail folder was not found"), selectFolder: false)).ConfigureAwait(false);
+                        throw new InvalidOperationException("AllMail folder was not found"), noSelect: true)).ConfigureAwait(false);
 
                 try
                 {
@@ -84,7 +84,7 @@ namespace RenriVel.Protocols.Imap
                         // Look for the listed entry whose name plus delimiter is a prefix of
                         // newPath. For newPath "A/B", the entry "A" with '/' matches, and its
                         // delimiter applies to the renamed folder.
-                        var item = list.FirstOrDefault(item => newPath.StartsWith($"{item.FolderName}{item.Delimiter}", StringComparison.Ordinal));
+                        var item = list.FirstOrDefault(item => newPath.StartsWith($"{item.Path}{item.Delimiter}", StringComparison.Ordinal));
                         if (item is not null)
                         {
                             delimiter = item.Delimiter;
@@ -92,7 +92,7 @@ namespace RenriVel.Protocols.Imap
                             // rewritten only for a real delimiter that differs from the folder's
                             // current one.
                             if (delimiter != folder.Delimiter && delimiter != char.MinValue)
-                                FixFolderPaths(folder, delimiter);
+                                RenameChildFolders(folder, delimiter);
                         }
                     }
 
@@ -103,7 +103,7 @@ namespace RenriVel.Protocols.Imap
 
                         // Maps old category names to new ones, matched without regard to case.
                         // oldPath.Length marks the prefix that is swapped out.
-                        Dictionary<string, string> categoryNames = new Dictionary<string, string>(GetCategoryNamesByDelta(folder, oldPath.Length), StringComparer.OrdinalIgnoreCase);
+                        Dictionary<string, string> categoryNames = FindCategories(folder, oldPath.Length, newPath).ToDictionary(kv => kv.Key, kv => kv.Value, StringComparer.OrdinalIgnoreCase);
 
                         var mailRepository = folder.ItemRepositories.MailRepository;
 
@@ -146,7 +146,7 @@ namespace RenriVel.Protocols.Imap
 
                     // Children keep their path after the old prefix. With oldPath "Work" (length
                     // 4), "Work/X" becomes newPath + "/X".
-                    RenameChildren(folder, oldPath.Length);
+                    UpdateChildUniqueIds(folder, oldPath.Length, newPath);
 
                     success = true;
                     // Set success before returning, so the finally block logs "Success" only when
@@ -157,7 +157,7 @@ namespace RenriVel.Protocols.Imap
                 {
                     // The folder was already closed above, so the context is released without
                     // closing it again.
-                    await context.DisposeAsync(closeFolder: false);
+                    await context.DisposeAsync();
                 }
             }
             finally
@@ -248,7 +248,7 @@ namespace RenriVel.Protocols.Imap
             }
 
             if (context is not null)
-                await context.DisposeAsync(closeFolder: false);
+                await context.DisposeAsync();
 
             if (exception is not null)
             {
@@ -256,5 +256,13 @@ namespace RenriVel.Protocols.Imap
                 ExceptionDispatchInfo.Capture(exception).Throw();
             }
         }
+
+        /// <summary>The ACL identifier of the entry's principal: "anyone" for everybody, else the principal's id.</summary>
+        private static string GetPrincipalName(AccessControlEntry entry)
+            => entry.Principal.Type == PrincipalReferenceType.All ? "anyone" : entry.Principal.ReferencedPrincipal.UniqueId;
+
+        /// <summary>The entry's rights as IMAP ACL letters, one per privilege that has one (see Consts.ImapAclToPriviledgeMap).</summary>
+        private static string GetAccessRights(AccessControlEntry entry)
+            => new string(entry.Privileges.Select(p => p.Name[0]).Where(Consts.ImapAclToPriviledgeMap.ContainsKey).Distinct().ToArray());
     }
 }
