@@ -53,7 +53,7 @@ namespace RenriVel.Protocols.Imap
 				isAccountFolder = homeFolder.Equals(synchronizer.ImapAccount.AccountFolder);
 				advancedParameters = synchronizer.ImapAccount.AdvancedParameters;
 				serverType = context.ServerType;
-				topLevelAccount = synchronizer.ImapAccount.BindingAccount is not ImapAccount;
+				topLevelAccount = synchronizer.ImapAccount.BindingAccount is not global::RenriVel.Protocols.Imap.ImapAccount;
 				topLevelIwAccount = ImapServerTypeExtensions.IsIceWarp(serverType) && topLevelAccount;
 
 				var autodetectDelegated = synchronizer.ImapAccount.IMAPConfiguration.AutodetectDelegatedAccounts;
@@ -664,6 +664,30 @@ namespace RenriVel.Protocols.Imap
 
 			private void FilterDovecotSieve(ref string lastPath)
 			{
+			}
+
+			/// <summary>
+			/// Drops the LIST entries of the account's ignored paths: the path itself and, for a
+			/// wildcard path, everything below it.
+			/// </summary>
+			private void FilterIgnoredPaths(ref string lastPath)
+			{
+				var pathMatches = ImapAccount.IMAPConfiguration.IgnoredPaths;
+				if (pathMatches == null)
+				{
+					return;
+				}
+
+				for (var i = notifications.Count - 1; i >= 0; i--)
+				{
+					var n = notifications[i];
+					var path = n.Path;
+					if (path != null && pathMatches.Any(m => path == m.Path || m.Wildcard && path.Length > m.Path.Length && path.StartsWith(m.Path, StringComparison.Ordinal) && path[m.Path.Length] == n.Delimiter))
+					{
+						Log(() => $"LIST path {path} ignored");
+						notifications.RemoveAt(i);
+					}
+				}
 			}
 		}
 	}

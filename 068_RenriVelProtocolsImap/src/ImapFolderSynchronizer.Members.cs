@@ -32,6 +32,24 @@ internal partial class ImapFolderSynchronizer
 
     internal ImapAccount ImapAccount { get; }
 
+    /// <summary>Set when METADATA is not to be asked for in LIST (kept between LIST runs).</summary>
+    internal bool MetadataDisabled { get; set; }
+
+    /// <summary>
+    /// Orders LIST entries by path without regard to case, then ordinally, so entries differing
+    /// only in case sit next to each other and a parent comes before its subfolders.
+    /// </summary>
+    private sealed class ListComparer : IComparer<ListNotification>
+    {
+        public static readonly ListComparer Instance = new ListComparer();
+
+        public int Compare(ListNotification? x, ListNotification? y)
+        {
+            var result = StringComparer.OrdinalIgnoreCase.Compare(x?.Path, y?.Path);
+            return result != 0 ? result : StringComparer.Ordinal.Compare(x?.Path, y?.Path);
+        }
+    }
+
     private void TraceLog(string message, string? parameters = null, [System.Runtime.CompilerServices.CallerMemberName] string? method = null)
     {
         ImapAccount.Logger?.EnqueueMessage($">>> {nameof(ImapFolderSynchronizer)}.{method}({parameters}): {message}");

@@ -69,7 +69,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
                     // folders below it.
                     if (folders.Contains(ImapAccount.AccountFolder))
                     {
-                        if (ImapAccount.BindingAccount is not ImapAccount)
+                        if (ImapAccount.BindingAccount is not global::RenriVel.Protocols.Imap.ImapAccount)
                         {
                             // In dedicated account, the user probably doesn't see non-physical folders, so we search everything
                             if (loggingEnabled)
