@@ -9,6 +9,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Synchronization;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -31,6 +32,32 @@ internal partial class ImapFolderSynchronizer
     }
 
     internal ImapAccount ImapAccount { get; }
+
+    /// <summary>The folders the user has open (activated).</summary>
+    internal IReadOnlyList<Folder> ActivatedFolders => AllFolders().Where(f => f.IsActivated).ToList();
+
+    /// <summary>
+    /// The folders marked for offline use: a folder whose own offline synchronization mode is set
+    /// to keep something, or a subfolder of one set so for the folder and its subfolders.
+    /// </summary>
+    internal IReadOnlyList<Folder> OfflineFolders => AllFolders().Where(f =>
+        f.OfflineSynchronizationRoot is var root &&
+        root.dataObject.Properties.ContainsKey("offlineSynchronizationMode") &&
+        root.OfflineSynchronizationMode != OfflineSynchronizationMode.None &&
+        (root == f || root.OfflineSynchronizationScope == OfflineSynchronizationScope.FolderAndSubfolders)).ToList();
+
+    /// <summary>The folders below the account folder, each before its subfolders.</summary>
+    private IEnumerable<Folder> AllFolders()
+    {
+        var pending = new Stack<Folder>(ImapAccount.AccountFolder?.Subfolders ?? Enumerable.Empty<Folder>());
+        while (pending.Count > 0)
+        {
+            var folder = pending.Pop();
+            yield return folder;
+            foreach (var subfolder in folder.Subfolders)
+                pending.Push(subfolder);
+        }
+    }
 
     /// <summary>Set when METADATA is not to be asked for in LIST (kept between LIST runs).</summary>
     internal bool MetadataDisabled { get; set; }
