@@ -33,6 +33,26 @@ internal partial class ImapFolderSynchronizer
 
     internal ImapAccount ImapAccount { get; }
 
+    /// <summary>
+    /// Lists every path on the server (LIST "" "*") with the account's namespaces: each path with
+    /// its delimiter, whether it has children and whether it cannot be selected.
+    /// </summary>
+    internal async Task<(List<(string, char, bool, bool)>, INamespaceDescriptor)> ListAllPathsAsync(CancellationToken cancellationToken = default)
+    {
+        var builder = new FolderListBuilder { notifications = new RenriVel.Collections.SortedList<ListNotification>(ListComparer.Instance) };
+
+        var context = await ConnectionContext.CreateContextAsync(ImapAccount).ConfigureAwait(false);
+        await using (context.ConfigureAwait(false))
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var response = await context.Connection.RunListCommandAsync(false, "*", null, builder.Add).ConfigureAwait(false);
+            if (!response)
+                throw new OperationException(account, response.Message);
+        }
+
+        return (builder.notifications.Select(n => ((string, char, bool, bool))builder.ToFolderEntry(n)).ToList(), ImapAccount.Namespaces!);
+    }
+
     /// <summary>The folders the user has open (activated).</summary>
     internal IReadOnlyList<Folder> ActivatedFolders => AllFolders().Where(f => f.IsActivated).ToList();
 
