@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using RenriVel.Commands;
+using RenriVel.Imap.Base;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Mail;
@@ -89,6 +91,51 @@ internal partial class ImapMailSynchronizer
             TraceLog(reason, $"folder: {folder.ToLogString()}");
 
         return SynchronizeFastAsync(folder, cancellationToken);
+    }
+
+    /// <summary>
+    /// The uids in the folder (Gmail's All Mail) of the messages with the given Gmail message ids
+    /// (X-GM-MSGID), from one UID SEARCH; null when there is no id or the search failed.
+    /// </summary>
+    internal async Task<RenriVel.Imap.Base.SequenceSet?> SearchForGmailUidsAsync(Folder folder, IEnumerable<string> msgIds, CancellationToken cancellationToken)
+    {
+        var ids = msgIds.ToList();
+        if (ids.Count == 0)
+            return null;
+
+        // IMAP's OR takes two keys, so n ids need n - 1 leading ORs: "OR OR X-GM-MSGID a X-GM-MSGID b X-GM-MSGID c".
+        var query = string.Concat(Enumerable.Repeat("OR ", ids.Count - 1)) + string.Join(" ", ids.Select(id => "X-GM-MSGID " + id));
+
+        var context = await GetFolderInfo(folder).CreateConnectionContextAsync().ConfigureAwait(false);
+        await using (context.ConfigureAwait(false))
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var (response, uids) = await context.RunUidSearchCommandAsync(query).ConfigureAwait(false);
+            return response ? uids : null;
+        }
+    }
+
+    /// <summary>Fills in Gmail's message id (X-GM-MSGID) of each uid of the folder, from one UID FETCH.</summary>
+    internal async Task GetGmailMsgIds(Folder folder, Dictionary<uint, string?> uidToMsgId, CancellationToken cancellationToken)
+    {
+        if (uidToMsgId.Count == 0)
+            return;
+
+        var context = await GetFolderInfo(folder).CreateConnectionContextAsync().ConfigureAwait(false);
+        await using (context.ConfigureAwait(false))
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            await context.Connection.RunCommandAsync<RenriVel.Imap.Base.FetchNotification>(
+                RenriVel.Imap.Base.Command.UidFetch(new RenriVel.Imap.Base.SequenceSet(uidToMsgId.Keys.ToList()), ["UID", "X-GM-MSGID"]),
+                fn =>
+                {
+                    if (fn.Uid is not uint uid || !uidToMsgId.ContainsKey(uid) || !fn.TryGetMsgId(out var msgId))
+                        return false;
+
+                    uidToMsgId[uid] = msgId;
+                    return true;
+                }).ConfigureAwait(false);
+        }
     }
 
     /// <summary>Fast synchronizes the folder as part of the account's background synchronization.</summary>
