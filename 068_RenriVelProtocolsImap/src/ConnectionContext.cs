@@ -65,6 +65,20 @@ namespace RenriVel.Protocols.Imap
                 ? await Connection.RunUidSearchUidsCommandAsync(uidSet, Capabilities.CanESearch).ConfigureAwait(false)
                 : await Connection.RunUidSearchUidsCommandAsync(uidSet, query, Capabilities.CanESearch).ConfigureAwait(false);
 
+        /// <summary>
+        /// UID SEARCH for the messages with the given Message-ID header. A known origination date
+        /// narrows the search to the messages sent from the day before to the day after it, which
+        /// leaves room for the sender's time zone.
+        /// </summary>
+        public async Task<(BasicResponse response, SequenceSet? searchResults)> RunMessageIdSearchCommandAsync(string messageId, DateTime originationDate)
+        {
+            var query = "HEADER Message-ID \"" + messageId.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+            if (originationDate > DateTime.MinValue.AddDays(1) && originationDate < DateTime.MaxValue.AddDays(-2))
+                query += " SENTSINCE " + originationDate.Date.AddDays(-1).ToImapString() + " SENTBEFORE " + originationDate.Date.AddDays(2).ToImapString();
+
+            return await RunUidSearchCommandAsync(query).ConfigureAwait(false);
+        }
+
         /// <summary>UID SEARCH for the query, as ESEARCH where the server has it.</summary>
         public Task<(BasicResponse, SequenceSet)> RunUidSearchCommandAsync(string query) => Connection.RunUidSearchCommandAsync(query, Capabilities.CanESearch);
 

@@ -479,7 +479,7 @@ namespace RenriVel.Protocols.Imap
                     {
                         var silent = folderContext.SilentStoreEnabled ? Command.ItemName.SilentFlags : Command.ItemName.Flags;
 
-                        await folderContext.Connection.RunCommandAsync<FetchNotification>(UidStore(item.uid, silent, item.flags.EnumerateMailFlags()),
+                        await folderContext.Connection.RunCommandAsync<FetchNotification>(UidStore(item.uid, silent, ImapFlags.EnumerateMailFlags(item.flags)),
                         fn => info.NotificationProperties.TryGetUidFromFetchNotification(fn, out uint uid, out _, true) && uid == item.uid).ConfigureAwait(false);
                     }
                     finally

@@ -56,7 +56,7 @@ namespace RenriVel.Protocols.Imap
 					SequenceSet? sequences = (await context.RunMessageIdSearchCommandAsync(
 						messageId,
 						this.item.mailItem.Envelope.OriginationDate)
-						.ConfigureAwait(false)).SequenceSet;
+						.ConfigureAwait(false)).searchResults;
 
 					if (sequences == null)
 					{

@@ -84,7 +84,7 @@ namespace RenriVel.Protocols.Imap
 
                     int tickCount = Environment.TickCount;
 
-                    var (iLiteral, actualOffset) = await DownloadChunkAsync(context, command, streamRequest.uid, streamRequest.downloadPartName, true, false).ConfigureAwait(false);
+                    var (iLiteral, actualOffset, _) = await DownloadChunkAsync(context, command, streamRequest.uid, streamRequest.downloadPartName, chunked: true, header: false).ConfigureAwait(false);
 
                     int ticksElapsed = Environment.TickCount - tickCount;
 
@@ -244,7 +244,7 @@ namespace RenriVel.Protocols.Imap
 
                 dc.allChunksReceived = true;
 
-                OnLiteralReceived(literal);
+                OnLiteralReceived(literal, 0);
             }
         }
 
