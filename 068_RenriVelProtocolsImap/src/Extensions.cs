@@ -14,6 +14,42 @@ namespace RenriVel.Protocols.Imap
     internal static class Extensions
     {
         /// <summary>
+        /// The literal of the part partName (BODY[partName], also BINARY[partName]) in a FETCH of the
+        /// message uid of the folder. offset is the origin the server reports for a partial fetch
+        /// ("BODY[1]&lt;4096&gt;"), and -1 for a whole part.
+        /// </summary>
+        public static bool TryGetBinaryData(this FetchNotification fn, out IImapLiteral? literal, out int offset, FolderInfo info, uint uid, string partName)
+        {
+            literal = null;
+            offset = -1;
+            if (!info.NotificationProperties.TryGetUidFromFetchNotification(fn, out var fetchedUid, out _, true) || fetchedUid != uid)
+                return false;
+
+            foreach (var part in fn.Parts)
+            {
+                if (part.Value is not IImapLiteral partLiteral)
+                    continue;
+
+                var key = part.Key;
+                var open = key.IndexOf('[');
+                var close = key.IndexOf(']');
+                if (open < 0 || close < open || !key.AsSpan(open + 1, close - open - 1).Equals(partName.AsSpan(), StringComparison.OrdinalIgnoreCase))
+                    continue;
+
+                var origin = key.Substring(close + 1);
+                if (origin.Length > 2 && origin[0] == '<' && origin[origin.Length - 1] == '>' && int.TryParse(origin.Substring(1, origin.Length - 2), out var partOffset))
+                    offset = partOffset;
+                else if (origin.Length != 0)
+                    continue;
+
+                literal = partLiteral;
+                return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
         /// Sorts the specified <see cref="List{String}"/> in ascending order and returns it.
         /// </summary>
         /// <param name="list">The list to sort.</param>

@@ -69,7 +69,7 @@ namespace RenriVel.Protocols.Imap
 					if (!sequences.HasSingleValue(out newUid))
 					{
 						if (!new SequenceSet(
-							sequences.Where(uid => uid >= uidNext))
+							sequences.Where(uid => uid >= info.CommandProperties.UidNext))
 							.HasSingleValue(out newUid))
 						{
 							Log(static () => "End: Error - No UID", nameof(EnsureAppendedMessageUidAsync));
