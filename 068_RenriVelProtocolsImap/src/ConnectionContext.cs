@@ -79,6 +79,18 @@ namespace RenriVel.Protocols.Imap
             return await RunUidSearchCommandAsync(query).ConfigureAwait(false);
         }
 
+        /// <summary>ESEARCH (RFC 7377) in all personal mailboxes; the uids found per mailbox path.</summary>
+        public Task<(BasicResponse, IReadOnlyDictionary<string, SequenceSet>)> RunMultiSearchCommandAsync(IImapSearchQuery query, int limit)
+            => Connection.RunUidMultiSearchCommand(query, limit);
+
+        /// <summary>ESEARCH (RFC 7377) in the folder, with subtree in it and all its subfolders.</summary>
+        public Task<(BasicResponse, IReadOnlyDictionary<string, SequenceSet>)> RunMultiSearchCommandAsync(Folder folder, bool subtree, IImapSearchQuery query, int limit)
+            => Connection.RunUidMultiSearchCommand(Account.GetSelectPath(folder), subtree, query, limit);
+
+        /// <summary>ESEARCH (RFC 7377) in the given folders.</summary>
+        public Task<(BasicResponse, IReadOnlyDictionary<string, SequenceSet>)> RunMultiSearchCommandAsync(IEnumerable<Folder> folders, IImapSearchQuery query, int limit)
+            => Connection.RunUidMultiSearchCommand(folders.Select(Account.GetSelectPath).ToList(), query, limit);
+
         /// <summary>UID SEARCH for the query, as ESEARCH where the server has it.</summary>
         public Task<(BasicResponse, SequenceSet)> RunUidSearchCommandAsync(string query) => Connection.RunUidSearchCommandAsync(query, Capabilities.CanESearch);
 

@@ -58,7 +58,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
 
                 ImapAccount account = ImapAccount;
 
-                ConnectionContext? connectionContext = await account.CreateContextAsync().WaitAsync(ct).ConfigureAwait(false);
+                ConnectionContext? connectionContext = await ConnectionContext.CreateContextAsync(account).WaitAsync(ct).ConfigureAwait(false);
 
                 BasicResponse response;
                 IReadOnlyDictionary<string, SequenceSet?>? uids;
@@ -211,7 +211,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
                 if (loggingEnabled)
                     TraceLog($"Searching for {this.searchQuery} in: {folder.SpecialType.ToString()}...", null, "SearchForIdsAsync");
 
-                ConnectionContext? connectionContext = await ImapAccount.CreateContextAsync(folder, false).WaitAsync(ct).ConfigureAwait(false);
+                ConnectionContext? connectionContext = await ConnectionContext.CreateContextAsync(ImapAccount, folder, false).WaitAsync(ct).ConfigureAwait(false);
 
                 try
                 {
