@@ -138,6 +138,40 @@ internal partial class ImapMailSynchronizer
         }
     }
 
+    /// <summary>
+    /// Counts in j the folders after the first of the list that lie below parent (their path starts
+    /// with parent's path and delimiter); false at the first one that does not.
+    /// </summary>
+    private static bool TryIsPrefixOfAll(Folder parent, IReadOnlyList<Folder> folders, ref int j)
+    {
+        var prefix = parent.Path + parent.Delimiter;
+        for (var i = 1; i < folders.Count; i++)
+        {
+            if (parent.Path is null || folders[i].Path is not string path || !path.StartsWith(prefix, StringComparison.Ordinal))
+                return false;
+
+            j++;
+        }
+
+        return true;
+    }
+
+    /// <summary>
+    /// The order in which a server search handles the folders it found messages in (lower first),
+    /// so the shared hit limit goes to the folders looked at most: the Inbox, sent mail, the
+    /// user's own folders, then archives, drafts, spam and trash.
+    /// </summary>
+    private static int GetFolderPriority(Folder folder) => folder.SpecialType switch
+    {
+        SpecialFolderType.Inbox => 0,
+        SpecialFolderType.Sent => 1,
+        SpecialFolderType.Archive or SpecialFolderType.All => 3,
+        SpecialFolderType.Draft => 4,
+        SpecialFolderType.Spam => 5,
+        SpecialFolderType.Trash => 6,
+        _ => 2,
+    };
+
     /// <summary>Fast synchronizes the folder as part of the account's background synchronization.</summary>
     internal Task SynchronizeFastInBackground(Folder folder) => SynchronizeFastAsync(folder, CancellationToken.None);
 
