@@ -109,7 +109,7 @@ namespace RenriVel.Protocols.Imap
                     if (ex.InnerException is ImapException ie)
                     {
                         return (null, AppendResult.UnknownFailure(string.Format(Resources.Imap.SourceMessageNotDownloadedWithDetail,
-                            ie.AccountName, ie.Message), false));
+                            ie.Account?.Configuration.AccountName, ie.Message), false));
                     }
                     else
                     {

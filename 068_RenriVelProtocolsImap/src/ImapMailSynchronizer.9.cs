@@ -236,7 +236,7 @@ namespace RenriVel.Protocols.Imap
                             // A two-byte literal is handled as empty headers, so the stored
                             // structure headers are used instead.
                             bool flag11 = lit.TotalLength != 2;
-                            MailItemClassification mailItemClassification;
+                            MailClassification mailItemClassification;
                             if (flag11)
                             {
                                 MailHeaderDictionary headers = new MailHeaderDictionary(lit.GetStream());
