@@ -219,6 +219,30 @@ abstract partial class BaseSyncOperation
 
 
     /// <summary>
+    /// The flags of the folder's stored messages by uid, with the lowest and highest stored uid
+    /// (both 0 for a folder without stored messages), to compare the server's state against.
+    /// </summary>
+    Dictionary<uint, MailFlags> BuildInfoOldFlags(out uint minUid, out uint maxUid, CancellationToken cancellationToken)
+    {
+        var oldFlags = new Dictionary<uint, MailFlags>();
+        minUid = maxUid = 0;
+        foreach (var item in folder.MailItems)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            if (!item.TryGetUid(out var uid))
+                continue;
+
+            oldFlags[uid] = item.DataObject.Flags;
+            if (minUid == 0 || uid < minUid)
+                minUid = uid;
+            if (uid > maxUid)
+                maxUid = uid;
+        }
+
+        return oldFlags;
+    }
+
+    /// <summary>
     /// Writes the queued sync items into the folder as one incremental synchronization: deleted
     /// messages are removed, new ones inserted (see below) and changed ones written in groups by
     /// the properties they changed. Items queued meanwhile wait for the next write.
