@@ -340,6 +340,12 @@ abstract partial class BaseSyncOperation
 
 
 
+    /// <summary>Whether the FETCH carries the message header (BODY[HEADER] or BODY[HEADER.FIELDS (...)]), as a new message's fetch does.</summary>
+    static bool HasHeaderItem
+    (Dictionary<string, object?> parts)
+        => parts.Keys.Any(k => k.Equals("BODY[HEADER]", StringComparison.OrdinalIgnoreCase) ||
+                               k.StartsWith("BODY[HEADER.FIELDS (", StringComparison.OrdinalIgnoreCase));
+
     static bool TryGetSnippet
     (Dictionary<string, object> parts, out string? preview)
         => TryGetPreviewFromExtension(parts, "SNIPPET", out preview);
