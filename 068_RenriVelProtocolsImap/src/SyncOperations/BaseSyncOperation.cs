@@ -267,6 +267,14 @@ internal abstract partial class BaseSyncOperation
     {
     }
 
+    // The header fields asked for with new messages, as in the fixed lists below: always the
+    // default ones, the envelope's own fields where no ENVELOPE is fetched, Content-Type on
+    // Courier, Outlook and other servers, and the original message id on Outlook.
+    private static readonly string[] defaultHeaders = ["importance", "x-priority", "references", "document-reference"];
+    private static readonly string[] envelopeHeaders = ["date", "subject", "from", "sender", "reply-to", "to", "cc", "bcc", "in-reply-to", "message-id"];
+    private static readonly string[] otherHeaders = ["content-type"];
+    private static readonly string[] outlookHeaders = ["x-microsoft-original-message-id"];
+
     [MemberNotNull(nameof(partsSpecification1_headerParts))]
     private void PrepareHeadersForClassifier()
     {
