@@ -484,11 +484,37 @@ internal abstract partial class BaseSyncOperation
         }
 
         // Reached only when no continuation was returned. Only this path lowers the counter here.
-        DeleteExpungedMessages(in cancellationToken, modError: false);
+        DeleteExpungedMessages(in cancellationToken);
 
         priorityUpdatesLevel--;
 
         return new ValueTask();
+    }
+
+    // The steps ProcessPriorityUpdatesAsync hands over to; each lowers the nesting counter once
+    // its work is done.
+    private async ValueTask ProcessPriorityUpdatesFetchNewMessagesAsync(CancellationToken cancellationToken)
+    {
+        await ProcessPriorityUpdatesSlowFetchNewMessagesAsync(maxUid, cancellationToken).ConfigureAwait(false);
+        priorityUpdatesLevel--;
+    }
+
+    private async ValueTask ProcessPriorityUpdatesRawFetchMessageBodiesAsync(CancellationToken cancellationToken)
+    {
+        await FetchRawMessagesAsync(in cancellationToken).ConfigureAwait(false);
+        priorityUpdatesLevel--;
+    }
+
+    private async ValueTask ProcessPriorityUpdatesFetchPreviewsAsync(CancellationToken cancellationToken)
+    {
+        await FetchPreviewsAsync(cancellationToken).ConfigureAwait(false);
+        priorityUpdatesLevel--;
+    }
+
+    private async ValueTask CompleteTryProcessPriorityUpdatesAsync(ValueTask continuation, CancellationToken cancellationToken)
+    {
+        await continuation.ConfigureAwait(false);
+        priorityUpdatesLevel--;
     }
 
     protected virtual bool TryProcessPriorityUpdates(int recursionLevel, in CancellationToken cancellationToken, out ValueTask continuation)
