@@ -47,6 +47,19 @@ internal partial class ImapMailSynchronizer
             Debug.Assert(sq.Count > 0, "Empty sequence");
 
             CopyUidResponseCode? copyUid = null;
+
+            // Keeps the COPYUID response code of the OK reply, so source UIDs can be mapped to
+            // the new target UIDs.
+            bool HandleOkNotification(OkNotification okn)
+            {
+                if (okn.ResponseCode is CopyUidResponseCode code)
+                {
+                    copyUid = code;
+                    return true;
+                }
+
+                return false;
+            }
             uint msgsToCopy = sq.Count;
             targetFolderInfo.CommandProperties.NumberOfMessagesExpectedToAppear = msgsToCopy;
             bool isMove = context.Capabilities.CanMove;
