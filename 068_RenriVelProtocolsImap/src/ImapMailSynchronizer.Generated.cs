@@ -60,6 +60,29 @@ internal partial class ImapMailSynchronizer
 
                 return false;
             }
+
+            // On the first failure, every item before it in the input order is recorded as
+            // succeeded, since processing stopped at that item. Later failures are only appended.
+            void HandleFailure(MailItem item)
+            {
+                if (failedItems == null)
+                {
+                    failedItems = new List<MailItem> { item };
+                    succeededItems ??= new List<MailItem>();
+
+                    foreach (var other in items)
+                    {
+                        if (ReferenceEquals(other, item))
+                            break;
+
+                        succeededItems.Add(other);
+                    }
+                }
+                else
+                {
+                    failedItems.Add(item);
+                }
+            }
             uint msgsToCopy = sq.Count;
             targetFolderInfo.CommandProperties.NumberOfMessagesExpectedToAppear = msgsToCopy;
             bool isMove = context.Capabilities.CanMove;
