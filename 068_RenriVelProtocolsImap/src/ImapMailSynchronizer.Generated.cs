@@ -628,7 +628,7 @@ internal partial class ImapMailSynchronizer
                         // reply arrives. Whatever is left afterwards never produced a reply.
                         foreach (var uids in new SequenceSet(targetUids, true).Chunk(100))
                         {
-                            await updateConnection2.Connection.RunCommandAsync<FetchNotification>(Command.UidFetch(targetUids, Consts.UID), msg => targetFolderInfo.SynchronizationProperties.Update(context!, msg)).ConfigureAwait(false);
+                            await updateConnection2.Connection.RunCommandAsync<FetchNotification>(Command.UidFetch(targetUids, Consts.UID), msg => targetFolderInfo.NotificationProperties.TryGetUidFromFetchNotification(msg, out var fetchedUid, out _, true) && targetUids.Remove(fetchedUid)).ConfigureAwait(false);
                         }
 
                         // any remaining UIDs that have not been removed from the set because the FETCH response has not been received:
