@@ -83,6 +83,36 @@ internal partial class ImapMailSynchronizer
                     failedItems.Add(item);
                 }
             }
+
+            // Splits problematic items into failed (still on the server) and deleted (gone),
+            // replacing any earlier failed list.
+            async Task ProcessRemainingItems(IEnumerable<MailItem> problematicItems)
+            {
+                failedItems = null;
+                var onServer = new SequenceSet();
+                var searchSet = sq;
+                while (true)
+                {
+                    var (searchResponse, found) = await context!.RunUidSearchUidsCommandAsync(searchSet).ConfigureAwait(false);
+                    if (found is { IsEmpty: false })
+                        onServer = new SequenceSet(found, onServer).AsOrdered();
+
+                    // A MessageLimit code means the server processed only part of the set; the
+                    // search repeats on the remainder until no limit is reported.
+                    if (searchResponse.ResponseCode is not MessageLimitResponseCode limit)
+                        break;
+
+                    searchSet = searchSet.SliceTo(limit.LowestProcessedUid);
+                }
+
+                foreach (var item in problematicItems)
+                {
+                    if (onServer.Contains(item.GetUidOrThrow()))
+                        (failedItems ??= new List<MailItem>()).Add(item);
+                    else
+                        (deletedItems ??= new List<MailItem>()).Add(item);
+                }
+            }
             uint msgsToCopy = sq.Count;
             targetFolderInfo.CommandProperties.NumberOfMessagesExpectedToAppear = msgsToCopy;
             bool isMove = context.Capabilities.CanMove;
