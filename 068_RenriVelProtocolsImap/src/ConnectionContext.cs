@@ -65,6 +65,32 @@ namespace RenriVel.Protocols.Imap
                 ? await Connection.RunUidSearchUidsCommandAsync(uidSet, Capabilities.CanESearch).ConfigureAwait(false)
                 : await Connection.RunUidSearchUidsCommandAsync(uidSet, query, Capabilities.CanESearch).ConfigureAwait(false);
 
+        /// <summary>
+        /// UID SEARCH for the messages with the given Message-ID header. A known origination date
+        /// narrows the search to the messages sent from the day before to the day after it, which
+        /// leaves room for the sender's time zone.
+        /// </summary>
+        public async Task<(BasicResponse response, SequenceSet? searchResults)> RunMessageIdSearchCommandAsync(string messageId, DateTime originationDate)
+        {
+            var query = "HEADER Message-ID \"" + messageId.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
+            if (originationDate > DateTime.MinValue.AddDays(1) && originationDate < DateTime.MaxValue.AddDays(-2))
+                query += " SENTSINCE " + originationDate.Date.AddDays(-1).ToImapString() + " SENTBEFORE " + originationDate.Date.AddDays(2).ToImapString();
+
+            return await RunUidSearchCommandAsync(query).ConfigureAwait(false);
+        }
+
+        /// <summary>ESEARCH (RFC 7377) in all personal mailboxes; the uids found per mailbox path.</summary>
+        public Task<(BasicResponse, IReadOnlyDictionary<string, SequenceSet>)> RunMultiSearchCommandAsync(IImapSearchQuery query, int limit)
+            => Connection.RunUidMultiSearchCommand(query, limit);
+
+        /// <summary>ESEARCH (RFC 7377) in the folder, with subtree in it and all its subfolders.</summary>
+        public Task<(BasicResponse, IReadOnlyDictionary<string, SequenceSet>)> RunMultiSearchCommandAsync(Folder folder, bool subtree, IImapSearchQuery query, int limit)
+            => Connection.RunUidMultiSearchCommand(Account.GetSelectPath(folder), subtree, query, limit);
+
+        /// <summary>ESEARCH (RFC 7377) in the given folders.</summary>
+        public Task<(BasicResponse, IReadOnlyDictionary<string, SequenceSet>)> RunMultiSearchCommandAsync(IEnumerable<Folder> folders, IImapSearchQuery query, int limit)
+            => Connection.RunUidMultiSearchCommand(folders.Select(Account.GetSelectPath).ToList(), query, limit);
+
         /// <summary>UID SEARCH for the query, as ESEARCH where the server has it.</summary>
         public Task<(BasicResponse, SequenceSet)> RunUidSearchCommandAsync(string query) => Connection.RunUidSearchCommandAsync(query, Capabilities.CanESearch);
 

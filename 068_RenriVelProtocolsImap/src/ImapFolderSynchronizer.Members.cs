@@ -9,6 +9,7 @@ using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Synchronization;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -32,9 +33,98 @@ internal partial class ImapFolderSynchronizer
 
     internal ImapAccount ImapAccount { get; }
 
+    /// <summary>
+    /// Lists every path on the server (LIST "" "*") with the account's namespaces: each path with
+    /// its delimiter, whether it has children and whether it cannot be selected.
+    /// </summary>
+    internal async Task<(List<(string, char, bool, bool)>, INamespaceDescriptor)> ListAllPathsAsync(CancellationToken cancellationToken = default)
+    {
+        var builder = new FolderListBuilder { notifications = new RenriVel.Collections.SortedList<ListNotification>(ListComparer.Instance) };
+
+        var context = await ConnectionContext.CreateContextAsync(ImapAccount).ConfigureAwait(false);
+        await using (context.ConfigureAwait(false))
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var response = await context.Connection.RunListCommandAsync(false, "*", null, builder.Add).ConfigureAwait(false);
+            if (!response)
+                throw new OperationException(account, response.Message);
+        }
+
+        return (builder.notifications.Select(n => ((string, char, bool, bool))builder.ToFolderEntry(n)).ToList(), ImapAccount.Namespaces!);
+    }
+
+    /// <summary>The folders the user has open (activated).</summary>
+    internal IReadOnlyList<Folder> ActivatedFolders => AllFolders().Where(f => f.IsActivated).ToList();
+
+    /// <summary>
+    /// The folders marked for offline use: a folder whose own offline synchronization mode is set
+    /// to keep something, or a subfolder of one set so for the folder and its subfolders.
+    /// </summary>
+    internal IReadOnlyList<Folder> OfflineFolders => AllFolders().Where(f =>
+        f.OfflineSynchronizationRoot is var root &&
+        root.dataObject.Properties.ContainsKey("offlineSynchronizationMode") &&
+        root.OfflineSynchronizationMode != OfflineSynchronizationMode.None &&
+        (root == f || root.OfflineSynchronizationScope == OfflineSynchronizationScope.FolderAndSubfolders)).ToList();
+
+    /// <summary>The folders below the account folder, each before its subfolders.</summary>
+    private IEnumerable<Folder> AllFolders()
+    {
+        var pending = new Stack<Folder>(ImapAccount.AccountFolder?.Subfolders ?? Enumerable.Empty<Folder>());
+        while (pending.Count > 0)
+        {
+            var folder = pending.Pop();
+            yield return folder;
+            foreach (var subfolder in folder.Subfolders)
+                pending.Push(subfolder);
+        }
+    }
+
+    /// <summary>Set when METADATA is not to be asked for in LIST (kept between LIST runs).</summary>
+    internal bool MetadataDisabled { get; set; }
+
+    /// <summary>
+    /// Orders LIST entries by path without regard to case, then ordinally, so entries differing
+    /// only in case sit next to each other and a parent comes before its subfolders.
+    /// </summary>
+    private sealed class ListComparer : IComparer<ListNotification>
+    {
+        public static readonly ListComparer Instance = new ListComparer();
+
+        public int Compare(ListNotification? x, ListNotification? y)
+        {
+            var result = StringComparer.OrdinalIgnoreCase.Compare(x?.Path, y?.Path);
+            return result != 0 ? result : StringComparer.Ordinal.Compare(x?.Path, y?.Path);
+        }
+    }
+
     private void TraceLog(string message, string? parameters = null, [System.Runtime.CompilerServices.CallerMemberName] string? method = null)
     {
         ImapAccount.Logger?.EnqueueMessage($">>> {nameof(ImapFolderSynchronizer)}.{method}({parameters}): {message}");
+    }
+
+    /// <summary>
+    /// The folder holding the server path's mailbox, with the mailbox's own name: a path without a
+    /// delimiter lies in the account folder. A trailing delimiter is trimmed off first.
+    /// </summary>
+    internal Folder? GetParentFolderFromName(string path, char delimiter, out string name)
+    {
+        name = path.TrimEnd(delimiter);
+        var lastDelimiter = name.LastIndexOf(delimiter);
+        if (lastDelimiter == -1)
+            return ImapAccount.AccountFolder;
+
+        var parentPath = name.Substring(0, lastDelimiter);
+        name = name.Substring(lastDelimiter + 1);
+        return ImapAccount.GetFolderForSelectPath(parentPath);
+    }
+
+    /// <summary>Synchronizes the folder's subfolders, logging why (the notification or event that asked for it).</summary>
+    internal void SynchronizeSubfolders(Folder folder, SynchronizationPriority priority, string reason)
+    {
+        if (loggingEnabled)
+            TraceLog(reason, $"folder: {folder.ToLogString()}");
+
+        ((IFolderSynchronizer)this).SynchronizeSubfolders(folder, priority, null!);
     }
 
     protected override RenriVel.Commands.Command CreateRequestCommand(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object?[] errorParams)
@@ -72,6 +162,44 @@ internal partial class ImapFolderSynchronizer
         }
 
         uploadContext.Commit();
+    }
+
+    /// <summary>
+    /// Deletes the folder on the server (see DeleteAsync) for the deletion queue.
+    /// </summary>
+    protected override void Delete(FolderDeleteContext deleteContext, Folder folder, CancellationToken cancellationToken)
+    {
+        DeleteAsync(folder, cancellationToken).GetAwaiter().GetResult();
+        deleteContext.Commit();
+    }
+
+    /// <summary>
+    /// Deletes the folder's subfolders, deepest first (see RunDeleteRequestAsync), then the folder
+    /// itself, which is unsubscribed as well where the server is not Gmail.
+    /// </summary>
+    private async Task DeleteAsync(Folder folder, CancellationToken cancellationToken)
+    {
+        var path = ImapAccount.GetSelectPath(folder);
+        if (loggingEnabled)
+            TraceLog("executing", "folder: " + path);
+
+        var context = await ConnectionContext.CreateContextAsync(ImapAccount).ConfigureAwait(false);
+        try
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            await RunDeleteRequestAsync(folder, context, ImapAccount.GetListPath(folder), cancellationToken).ConfigureAwait(false);
+
+            var response = await context.Connection.RunCommandAsync(RenriVel.Imap.Base.Command.Delete(path)).ConfigureAwait(false);
+            if (!response)
+                throw new OperationException(account, response.Message);
+
+            if (!context.ServerType.IsGmail())
+                await context.Connection.RunCommandAsync(RenriVel.Imap.Base.Command.Unsubscribe(path)).ConfigureAwait(false);
+        }
+        finally
+        {
+            await context.DisposeAsync().ConfigureAwait(false);
+        }
     }
 
     public bool HasAcl(Folder folder)

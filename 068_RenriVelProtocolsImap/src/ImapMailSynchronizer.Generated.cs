@@ -47,6 +47,72 @@ internal partial class ImapMailSynchronizer
             Debug.Assert(sq.Count > 0, "Empty sequence");
 
             CopyUidResponseCode? copyUid = null;
+
+            // Keeps the COPYUID response code of the OK reply, so source UIDs can be mapped to
+            // the new target UIDs.
+            bool HandleOkNotification(OkNotification okn)
+            {
+                if (okn.ResponseCode is CopyUidResponseCode code)
+                {
+                    copyUid = code;
+                    return true;
+                }
+
+                return false;
+            }
+
+            // On the first failure, every item before it in the input order is recorded as
+            // succeeded, since processing stopped at that item. Later failures are only appended.
+            void HandleFailure(MailItem item)
+            {
+                if (failedItems == null)
+                {
+                    failedItems = new List<MailItem> { item };
+                    succeededItems ??= new List<MailItem>();
+
+                    foreach (var other in items)
+                    {
+                        if (ReferenceEquals(other, item))
+                            break;
+
+                        succeededItems.Add(other);
+                    }
+                }
+                else
+                {
+                    failedItems.Add(item);
+                }
+            }
+
+            // Splits problematic items into failed (still on the server) and deleted (gone),
+            // replacing any earlier failed list.
+            async Task ProcessRemainingItems(IEnumerable<MailItem> problematicItems)
+            {
+                failedItems = null;
+                var onServer = new SequenceSet();
+                var searchSet = sq;
+                while (true)
+                {
+                    var (searchResponse, found) = await context!.RunUidSearchUidsCommandAsync(searchSet).ConfigureAwait(false);
+                    if (found is { IsEmpty: false })
+                        onServer = new SequenceSet(found, onServer).AsOrdered();
+
+                    // A MessageLimit code means the server processed only part of the set; the
+                    // search repeats on the remainder until no limit is reported.
+                    if (searchResponse.ResponseCode is not MessageLimitResponseCode limit)
+                        break;
+
+                    searchSet = searchSet.SliceTo(limit.LowestProcessedUid);
+                }
+
+                foreach (var item in problematicItems)
+                {
+                    if (onServer.Contains(item.GetUidOrThrow()))
+                        (failedItems ??= new List<MailItem>()).Add(item);
+                    else
+                        (deletedItems ??= new List<MailItem>()).Add(item);
+                }
+            }
             uint msgsToCopy = sq.Count;
             targetFolderInfo.CommandProperties.NumberOfMessagesExpectedToAppear = msgsToCopy;
             bool isMove = context.Capabilities.CanMove;
@@ -592,7 +658,7 @@ internal partial class ImapMailSynchronizer
                         // reply arrives. Whatever is left afterwards never produced a reply.
                         foreach (var uids in new SequenceSet(targetUids, true).Chunk(100))
                         {
-                            await updateConnection2.Connection.RunCommandAsync<FetchNotification>(Command.UidFetch(targetUids, Consts.UID), msg => targetFolderInfo.SynchronizationProperties.Update(context!, msg)).ConfigureAwait(false);
+                            await updateConnection2.Connection.RunCommandAsync<FetchNotification>(Command.UidFetch(targetUids, Consts.UID), msg => targetFolderInfo.NotificationProperties.TryGetUidFromFetchNotification(msg, out var fetchedUid, out _, true) && targetUids.Remove(fetchedUid)).ConfigureAwait(false);
                         }
 
                         // any remaining UIDs that have not been removed from the set because the FETCH response has not been received:

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using RenriVel.Commands;
+using RenriVel.Imap.Base;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Mail;
@@ -42,6 +44,9 @@ internal partial class ImapMailSynchronizer
     private List<Folder>? foldersToSynchronize;
     private List<Folder>? onlyAccountFolderList;
     private List<Folder>? onlyGmailFoldersList;
+
+    /// <summary>Set once CATENATE failed; appends then go without it for the rest of the session.</summary>
+    private bool catenateDisabled;
 
     /// <summary>Guards the running downloads.</summary>
     private readonly Lock downloadsLock = new Lock();
@@ -86,6 +91,97 @@ internal partial class ImapMailSynchronizer
             TraceLog(reason, $"folder: {folder.ToLogString()}");
 
         return SynchronizeFastAsync(folder, cancellationToken);
+    }
+
+    /// <summary>
+    /// The uids in the folder (Gmail's All Mail) of the messages with the given Gmail message ids
+    /// (X-GM-MSGID), from one UID SEARCH; null when there is no id or the search failed.
+    /// </summary>
+    internal async Task<RenriVel.Imap.Base.SequenceSet?> SearchForGmailUidsAsync(Folder folder, IEnumerable<string> msgIds, CancellationToken cancellationToken)
+    {
+        var ids = msgIds.ToList();
+        if (ids.Count == 0)
+            return null;
+
+        // IMAP's OR takes two keys, so n ids need n - 1 leading ORs: "OR OR X-GM-MSGID a X-GM-MSGID b X-GM-MSGID c".
+        var query = string.Concat(Enumerable.Repeat("OR ", ids.Count - 1)) + string.Join(" ", ids.Select(id => "X-GM-MSGID " + id));
+
+        var context = await GetFolderInfo(folder).CreateConnectionContextAsync().ConfigureAwait(false);
+        await using (context.ConfigureAwait(false))
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            var (response, uids) = await context.RunUidSearchCommandAsync(query).ConfigureAwait(false);
+            return response ? uids : null;
+        }
+    }
+
+    /// <summary>Fills in Gmail's message id (X-GM-MSGID) of each uid of the folder, from one UID FETCH.</summary>
+    internal async Task GetGmailMsgIds(Folder folder, Dictionary<uint, string?> uidToMsgId, CancellationToken cancellationToken)
+    {
+        if (uidToMsgId.Count == 0)
+            return;
+
+        var context = await GetFolderInfo(folder).CreateConnectionContextAsync().ConfigureAwait(false);
+        await using (context.ConfigureAwait(false))
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            await context.Connection.RunCommandAsync<RenriVel.Imap.Base.FetchNotification>(
+                RenriVel.Imap.Base.Command.UidFetch(new RenriVel.Imap.Base.SequenceSet(uidToMsgId.Keys.ToList()), ["UID", "X-GM-MSGID"]),
+                fn =>
+                {
+                    if (fn.Uid is not uint uid || !uidToMsgId.ContainsKey(uid) || !fn.TryGetMsgId(out var msgId))
+                        return false;
+
+                    uidToMsgId[uid] = msgId;
+                    return true;
+                }).ConfigureAwait(false);
+        }
+    }
+
+    /// <summary>
+    /// Counts in j the folders after the first of the list that lie below parent (their path starts
+    /// with parent's path and delimiter); false at the first one that does not.
+    /// </summary>
+    private static bool TryIsPrefixOfAll(Folder parent, IReadOnlyList<Folder> folders, ref int j)
+    {
+        var prefix = parent.Path + parent.Delimiter;
+        for (var i = 1; i < folders.Count; i++)
+        {
+            if (parent.Path is null || folders[i].Path is not string path || !path.StartsWith(prefix, StringComparison.Ordinal))
+                return false;
+
+            j++;
+        }
+
+        return true;
+    }
+
+    /// <summary>
+    /// The order in which a server search handles the folders it found messages in (lower first),
+    /// so the shared hit limit goes to the folders looked at most: the Inbox, sent mail, the
+    /// user's own folders, then archives, drafts, spam and trash.
+    /// </summary>
+    private static int GetFolderPriority(Folder folder) => folder.SpecialType switch
+    {
+        SpecialFolderType.Inbox => 0,
+        SpecialFolderType.Sent => 1,
+        SpecialFolderType.Archive or SpecialFolderType.All => 3,
+        SpecialFolderType.Draft => 4,
+        SpecialFolderType.Spam => 5,
+        SpecialFolderType.Trash => 6,
+        _ => 2,
+    };
+
+    /// <summary>Fast synchronizes the folder as part of the account's background synchronization.</summary>
+    internal Task SynchronizeFastInBackground(Folder folder) => SynchronizeFastAsync(folder, CancellationToken.None);
+
+    /// <summary>
+    /// The connection that kept an activated folder selected (IDLE) was dropped unexpectedly: the
+    /// folder is synchronized again, which opens a new connection for it.
+    /// </summary>
+    internal void IdleConnectionDied(Folder folder)
+    {
+        _ = ResynchronizeFolder(folder, "IDLE connection died", true);
     }
 
     private void TraceLog(string message, string? parameters = null, [CallerMemberName] string? method = null)

@@ -12,7 +12,7 @@ namespace RenriVel.Protocols.Imap.SyncOperations;
 
 abstract partial class BaseSyncOperation
 {
-    async ValueTask FetchRawMessagesAsync
+    protected async ValueTask FetchRawMessagesAsync
     (ICollection<KeyValuePair<uint, long>> rawUidsAndSizes, bool singleFlush, CancellationToken cancellationToken)
     {
         var loggingEnabled = this.loggingEnabled;
@@ -218,6 +218,65 @@ abstract partial class BaseSyncOperation
 
 
 
+    /// <summary>
+    /// The flags of the folder's stored messages by uid, with the lowest and highest stored uid
+    /// (both 0 for a folder without stored messages), to compare the server's state against.
+    /// </summary>
+    Dictionary<uint, MailFlags> BuildInfoOldFlags(out uint minUid, out uint maxUid, CancellationToken cancellationToken)
+    {
+        var oldFlags = new Dictionary<uint, MailFlags>();
+        minUid = maxUid = 0;
+        foreach (var item in folder.MailItems)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            if (!item.TryGetUid(out var uid))
+                continue;
+
+            oldFlags[uid] = item.DataObject.Flags;
+            if (minUid == 0 || uid < minUid)
+                minUid = uid;
+            if (uid > maxUid)
+                maxUid = uid;
+        }
+
+        return oldFlags;
+    }
+
+    /// <summary>
+    /// Writes the queued sync items into the folder as one incremental synchronization: deleted
+    /// messages are removed, new ones inserted (see below) and changed ones written in groups by
+    /// the properties they changed. Items queued meanwhile wait for the next write.
+    /// </summary>
+    protected void WriteSyncItemsToDb(in CancellationToken cancellationToken)
+    {
+        if (syncItems.Count == 0)
+            return;
+
+        cancellationToken.ThrowIfCancellationRequested();
+
+        var items = syncItems.ToArray();
+        syncItems.Clear();
+
+        Dictionary<string[], List<IMailRepositoryItem>>? updates = null;
+        var updatesReady = false;
+        var stringLists = new Stack<List<string>>();
+        var tempSet = new HashSet<string>();
+
+        synchronizeContext.Synchronize(RenriVel.Protocols.Common.SynchronizationType.Incremental, items,
+            i => (RenriVel.Storage.Data.UniqueId)(long)i.Uid,
+            i => (RenriVel.Storage.Data.VersionId)i.modSeq,
+            (i, _) => i.HasChanged,
+            i => i.IsDeleted,
+            WriteSyncItemsToDb,
+            (mi, i) => UpdateSyncItem(mi, i, ref updates, stringLists, tempSet, ref updatesReady));
+
+        FlushUpdates(updatesReady, updates);
+    }
+
+    /// <summary>
+    /// The new messages among the items, for insertion; an item without one is a change of a
+    /// message not in the folder (see UpdatedItemWrittenToDB).
+    /// </summary>
     IEnumerable<MailItem> WriteSyncItemsToDb
     (IEnumerable<SyncItem> items)
     {
@@ -280,6 +339,12 @@ abstract partial class BaseSyncOperation
     }
 
 
+
+    /// <summary>Whether the FETCH carries the message header (BODY[HEADER] or BODY[HEADER.FIELDS (...)]), as a new message's fetch does.</summary>
+    static bool HasHeaderItem
+    (Dictionary<string, object?> parts)
+        => parts.Keys.Any(k => k.Equals("BODY[HEADER]", StringComparison.OrdinalIgnoreCase) ||
+                               k.StartsWith("BODY[HEADER.FIELDS (", StringComparison.OrdinalIgnoreCase));
 
     static bool TryGetSnippet
     (Dictionary<string, object> parts, out string? preview)

@@ -216,7 +216,7 @@ internal abstract partial class BaseSyncOperation
             }
         }
 
-        this.annotate = info.CommandProperties.AnnotationsSupportLevel >= AnnotationsSupportLevel.ReadAndWrite;
+        this.annotate = info.CommandProperties.AnnotationsSupportLevel >= AnnotationsResponseCode.SupportLevel.NoPrivate;
         this.threadId = context.UseThreadId;
 
         this.hybridMode = !account.IMAPConfiguration.DisableHybridMode || advancedParameters.ForceHybridModeSync;
@@ -266,6 +266,14 @@ internal abstract partial class BaseSyncOperation
     protected virtual void InitBeforeSyncPrepare()
     {
     }
+
+    // The header fields asked for with new messages, as in the fixed lists below: always the
+    // default ones, the envelope's own fields where no ENVELOPE is fetched, Content-Type on
+    // Courier, Outlook and other servers, and the original message id on Outlook.
+    private static readonly string[] defaultHeaders = ["importance", "x-priority", "references", "document-reference"];
+    private static readonly string[] envelopeHeaders = ["date", "subject", "from", "sender", "reply-to", "to", "cc", "bcc", "in-reply-to", "message-id"];
+    private static readonly string[] otherHeaders = ["content-type"];
+    private static readonly string[] outlookHeaders = ["x-microsoft-original-message-id"];
 
     [MemberNotNull(nameof(partsSpecification1_headerParts))]
     private void PrepareHeadersForClassifier()
@@ -476,11 +484,37 @@ internal abstract partial class BaseSyncOperation
         }
 
         // Reached only when no continuation was returned. Only this path lowers the counter here.
-        DeleteExpungedMessages(in cancellationToken, modError: false);
+        DeleteExpungedMessages(in cancellationToken);
 
         priorityUpdatesLevel--;
 
         return new ValueTask();
+    }
+
+    // The steps ProcessPriorityUpdatesAsync hands over to; each lowers the nesting counter once
+    // its work is done.
+    private async ValueTask ProcessPriorityUpdatesFetchNewMessagesAsync(CancellationToken cancellationToken)
+    {
+        await ProcessPriorityUpdatesSlowFetchNewMessagesAsync(maxUid, cancellationToken).ConfigureAwait(false);
+        priorityUpdatesLevel--;
+    }
+
+    private async ValueTask ProcessPriorityUpdatesRawFetchMessageBodiesAsync(CancellationToken cancellationToken)
+    {
+        await FetchRawMessagesAsync(in cancellationToken).ConfigureAwait(false);
+        priorityUpdatesLevel--;
+    }
+
+    private async ValueTask ProcessPriorityUpdatesFetchPreviewsAsync(CancellationToken cancellationToken)
+    {
+        await FetchPreviewsAsync(cancellationToken).ConfigureAwait(false);
+        priorityUpdatesLevel--;
+    }
+
+    private async ValueTask CompleteTryProcessPriorityUpdatesAsync(ValueTask continuation, CancellationToken cancellationToken)
+    {
+        await continuation.ConfigureAwait(false);
+        priorityUpdatesLevel--;
     }
 
     protected virtual bool TryProcessPriorityUpdates(int recursionLevel, in CancellationToken cancellationToken, out ValueTask continuation)
