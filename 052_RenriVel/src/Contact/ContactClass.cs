@@ -68,6 +68,7 @@ public sealed class ContactClass
       "PRIVATE" => new ContactClass(StandardContactClass.Private),
       "CONFIDENTIAL" => new ContactClass(StandardContactClass.Confidential),
       "DISABLED" => new ContactClass(StandardContactClass.Disabled),
+      "SECRET" => new ContactClass(StandardContactClass.Secret),
       _ => new ContactClass(scheduleClassString),
     };
   }
@@ -83,6 +84,7 @@ public sealed class ContactClass
       StandardContactClass.Private => "PRIVATE",
       StandardContactClass.Confidential => "CONFIDENTIAL",
       StandardContactClass.Disabled => "DISABLED",
+      StandardContactClass.Secret => "SECRET",
       _ => (this.CustomClass ?? string.Empty),
     };
   }

@@ -14,6 +14,7 @@ namespace RenriVel.Contact
 		Channel = 6,
 		Group = 7,
 		SpaceChannel = 8,
-		Default = 9
+		Default = 9,
+		Secret = 10
 	}
 }

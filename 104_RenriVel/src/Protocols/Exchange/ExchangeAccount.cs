@@ -27,7 +27,7 @@ using Folder = RenriVel.Storage.Application.Folder;
 
 namespace RenriVel.Protocols.Exchange
 {
-	class ExchangeAccount : SynchronizableAccount, ISendAccount<MailItem>, IReceiveAccount<MailItem>, ISchedulingEmailAccount, ISchedulingAccount, IAccountWithFolder, IAddressLookupAccount, IBindingAccount, IAccount
+	public class ExchangeAccount : SynchronizableAccount, ISendAccount<MailItem>, IReceiveAccount<MailItem>, ISchedulingEmailAccount, ISchedulingAccount, IAccountWithFolder, IAddressLookupAccount, IBindingAccount, IAccount
 	{
 		int global::RenriVel.Accounts.ISchedulingAccount.MaximumEventReminders => int.MaxValue;
 		int global::RenriVel.Accounts.ISchedulingAccount.MaximumTaskReminders => int.MaxValue;
@@ -56,6 +56,12 @@ namespace RenriVel.Protocols.Exchange
 		internal ExchangeService exchangeService;
 
 		private AccountList accounts;
+
+		/// <summary>A server product that speaks EWS with its own quirks (an open task recurrence ends after one count on SmarterMail).</summary>
+		public enum EwsKnownServerType { Unknown, SmarterMail }
+
+		/// <summary>Whether only the mail of a limited time span is kept, as the configuration says.</summary>
+		public bool LimitedTimeSyncEnabled => ExchangeConfiguration.LimitedSyncEnabled;
 
 		/// <summary>The kind of Exchange server the account talks to.</summary>
 		public enum EwsAccountType { Default, Basic, AutoDiscover, Online, Office365, OutlookRPC }

@@ -527,6 +527,18 @@ namespace RenriVel.Schedule.Recurrence
 			this.item=item;
 		}
 
+		/// <summary>
+		/// Creates a rule from the parts a server names: the days, month days and months, the set positions
+		/// (badMonthDays) that pick among them, the removed occurrences (instances) and the added ones (recurrenceDates).
+		/// </summary>
+		public RecurrenceRuleComposer(RecurrenceFrequency freq, DateTime until, int count, int interval,
+			WeekDayNum[] days = null, int[] monthDays = null, int[] months = null, int[] badMonthDays = null,
+			DateTime[] instances = null, DateTime[] recurrenceDates = null, DayOfWeek weekStart = DayOfWeek.Monday)
+			: this(freq, until, count, interval, null, null, null, days, monthDays, null, null, months, badMonthDays,
+				instances, recurrenceDates, DateTime.MaxValue, weekStart)
+		{
+		}
+
 		public RecurrenceRuleComposer(RecurrenceFrequency freq,DateTime until, int count, int interval,
 			int[] bySecond, int[] byMinute, int[] byHour, WeekDayNum[] byDay,
 			int[] byMonthDay, int[] byYearDay, int[] byWeekNo, 

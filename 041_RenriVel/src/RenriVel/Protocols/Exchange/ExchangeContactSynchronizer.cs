@@ -541,13 +541,13 @@ namespace RenriVel.Protocols.Exchange
 					contact.PhoneNumbers[keyValuePair.Key] = value.First().Telephone;
 				}
 			}
-			KeyValuePair<PhysicalAddressKey, ContactItem.VirtualContactAddress>[] addressKeys = new KeyValuePair<PhysicalAddressKey, ContactItem.VirtualContactAddress>[3]
+			KeyValuePair<PhysicalAddressKey, RenriVel.Contact.ContactAddress>[] addressKeys = new KeyValuePair<PhysicalAddressKey, RenriVel.Contact.ContactAddress>[3]
 			{
-				new KeyValuePair<PhysicalAddressKey, ContactItem.VirtualContactAddress>(PhysicalAddressKey.Home, item.HomeAddress),
-				new KeyValuePair<PhysicalAddressKey, ContactItem.VirtualContactAddress>(PhysicalAddressKey.Business, item.WorkAddress),
-				new KeyValuePair<PhysicalAddressKey, ContactItem.VirtualContactAddress>(PhysicalAddressKey.Other, item.OtherAddress)
+				new KeyValuePair<PhysicalAddressKey, RenriVel.Contact.ContactAddress>(PhysicalAddressKey.Home, item.HomeAddress),
+				new KeyValuePair<PhysicalAddressKey, RenriVel.Contact.ContactAddress>(PhysicalAddressKey.Business, item.WorkAddress),
+				new KeyValuePair<PhysicalAddressKey, RenriVel.Contact.ContactAddress>(PhysicalAddressKey.Other, item.OtherAddress)
 			};
-			foreach (KeyValuePair<PhysicalAddressKey, ContactItem.VirtualContactAddress> keyValuePair2 in addressKeys)
+			foreach (KeyValuePair<PhysicalAddressKey, RenriVel.Contact.ContactAddress> keyValuePair2 in addressKeys)
 			{
 				contact.PhysicalAddresses[keyValuePair2.Key] = new PhysicalAddressEntry
 				{

@@ -360,7 +360,7 @@ namespace RenriVel.Protocols.Exchange
                 }
 
                 return System.Threading.Tasks.Task.FromResult((itemCountServer, latestMailDate, olderMailDate));
-            }, cancellationToken);
+            }, cancellationToken, OperationPriority.Background, Protocols.Resources.Protocols.Common.SynchronizeItemsError, folder.Name);
         }
 
         private DateTime? GetOldestMailDate(string folderId, ExchangeService service)
@@ -446,7 +446,7 @@ namespace RenriVel.Protocols.Exchange
             if (newestMails.Count() > keepItemsCount) // We determined that we haven't fetch all mail yet
             {
                 folder.ItemRepositories.MailRepository.Remove(
-                       folder.ItemRepositories.MailRepository.Find(new FolderIdAndReceivedDateQuery(folder.Oid, max: max)));
+                       folder.ItemRepositories.MailRepository.Find(BooleanQuery.MatchAll(new FolderIdQuery(folder.Oid), new Storage.Mail.Query.ReceivedDateQuery(DateTime.MinValue, max))));
             }
 
             return max;
@@ -550,6 +550,45 @@ namespace RenriVel.Protocols.Exchange
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Downloads the items with the given ids into the folder through the synchronize context, loading each item
+        /// class with its own property set, and returns the items added. The Exchange download takes no
+        /// synchronization flags.
+        /// </summary>
+        protected List<TItem> SearchAndDownloadNewItems(Storage.Application.Folder folder, ulong synchronizationFlags, ExchangeService service, IEnumerable<ItemId> itemIds, IItemSynchronizeContext<TItem> synchronizeContext, CancellationToken cancellationToken)
+        {
+            var result = new List<TItem>();
+            var ids = itemIds.ToList();
+            if (ids.Count == 0)
+            {
+                return result;
+            }
+
+            var found = service.GetItems(ids, new PropertySet(BasePropertySet.IdOnly, ItemSchema.ItemClass)).Where(r => r.Result == ServiceResult.Success && r.Item != null).Select(r => r.Item).ToList();
+            synchronizeContext.ItemCountEstimate += found.Count;
+            synchronizeContext.Synchronize(SynchronizationType.Incremental, found, i => i.Id.UniqueId, i => i.Id.ChangeKey, (i, v) => !object.Equals(i.Id.ChangeKey, v.ToString()), i => false, items =>
+            {
+                var converted = new List<TItem>();
+                foreach (var block in items.GroupBy(i => i.ItemClass))
+                {
+                    if (cancellationToken.IsCancellationRequested)
+                    {
+                        throw new CommandAbortedException();
+                    }
+
+                    service.LoadPropertiesForItems(block, GetPropertySet(service, block.Key));
+                    foreach (var item in block)
+                    {
+                        converted.AddRange(ConvertApplicationDataAndSkipUnparsable(service, folder, item, cancellationToken));
+                    }
+                }
+
+                result.AddRange(converted);
+                return converted;
+            });
+            return result;
         }
 
         protected static string GetBody(ExchangeItem item)

@@ -122,6 +122,53 @@ namespace RenriVel.Protocols.Exchange
             throw new NotSupportedException();
         }
 
+        /// <summary>
+        /// The server's pattern for a local rule: the rule's start is wall-clock time in the start time zone, its end is
+        /// UTC (kept as is for floating times) and becomes the pattern's end date. A rule the server cannot express is a
+        /// NotSupportedException.
+        /// </summary>
+        internal static Recurrence ConvertRecurrence(TimeZoneInfo? startTimeZone, IRecurrenceRule rule)
+        {
+            var start = rule.RecurrenceStart;
+            var interval = Math.Max(rule.Interval, 1);
+            var byDay = rule.ByDay ?? [];
+            var byMonthDay = rule.ByMonthDay ?? [];
+            var setPos = rule.BySetpos != null && rule.BySetpos.Length > 0 ? rule.BySetpos[0] : 0;
+            var month = (Month)(rule.ByMonth != null && rule.ByMonth.Length > 0 ? rule.ByMonth[0] : start.Month);
+            // A month day past the 28th picked by the last set position, or counted from the end, is the 31st: the
+            // server moves it to the last day of shorter months.
+            var dayOfMonth = byMonthDay.Length == 0 ? start.Day : byMonthDay[0] < 0 || setPos < 0 ? 31 : byMonthDay[0];
+            // Day, Weekday and WeekendDay stand for a set of days, picked by the set position.
+            var dayOfTheWeek = byDay.Length == 7 ? DayOfTheWeek.Day
+                : byDay.Length == 5 && byDay.All(d => d.Day is not DayOfWeek.Saturday and not DayOfWeek.Sunday) ? DayOfTheWeek.Weekday
+                : byDay.Length == 2 && byDay.All(d => d.Day is DayOfWeek.Saturday or DayOfWeek.Sunday) ? DayOfTheWeek.WeekendDay
+                : byDay.Length > 0 ? (DayOfTheWeek)byDay[0].Day : DayOfTheWeek.Day;
+            var ordinal = byDay.Length == 1 && byDay[0].OrderWeek != 0 ? byDay[0].OrderWeek : setPos;
+            var index = ordinal < 0 || ordinal > 4 ? DayOfTheWeekIndex.Last : (DayOfTheWeekIndex)Math.Max(ordinal - 1, 0);
+
+            Recurrence recurrence = rule.Frequency switch
+            {
+                RecurrenceFrequency.Daily => new Recurrence.DailyPattern(start, interval),
+                RecurrenceFrequency.Weekly => new Recurrence.WeeklyPattern(start, interval, (byDay.Length > 0 ? byDay.Select(d => d.Day) : new[] { start.DayOfWeek }).Select(d => (DayOfTheWeek)d).ToArray()) { FirstDayOfWeek = rule.WeekStart },
+                RecurrenceFrequency.Monthly when byDay.Length > 0 => new Recurrence.RelativeMonthlyPattern(start, interval, dayOfTheWeek, index),
+                RecurrenceFrequency.Monthly => new Recurrence.MonthlyPattern(start, interval, dayOfMonth),
+                RecurrenceFrequency.Yearly when byDay.Length > 0 => new Recurrence.RelativeYearlyPattern(start, month, dayOfTheWeek, index),
+                RecurrenceFrequency.Yearly => new Recurrence.YearlyPattern(start, month, dayOfMonth),
+                _ => throw new NotSupportedException()
+            };
+
+            if (rule.Count > 0)
+            {
+                recurrence.NumberOfOccurrences = rule.Count;
+            }
+            else if (rule.Until != DateTime.MinValue && rule.Until != DateTime.MaxValue)
+            {
+                recurrence.EndDate = (startTimeZone == null || ReferenceEquals(startTimeZone, TimeZoneConvert.Floating) ? rule.Until : startTimeZone.ConvertTimeFromUtc(rule.Until)).Date;
+            }
+
+            return recurrence;
+        }
+
         internal static IRecurrenceRule? ConvertRecurrence(ExchangeVersion exchangeVersion, Recurrence? recurrence, DeletedOccurrenceInfoCollection? deletedOccurrences, OccurrenceInfoCollection? modifiedOccurrences, DateTime start, DateTime end, TimeZoneInfo? startTimeZone, TimeZoneInfo appointmentTimeZone)
         {
             if (recurrence == null)
@@ -320,7 +367,7 @@ namespace RenriVel.Protocols.Exchange
                     // The same full itemIds list is passed for every folder, so the search in each
                     // folder covers all requested ids.
                     return System.Threading.Tasks.Task.FromResult(SearchAndDownloadNewItems(fg.Key, 0, service, itemIds, context, cancellationToken).Count);
-                }, CancellationToken.None, OperationPriority.ShortOperation, Protocols.Resources.Protocols.Common.SearchError);
+                }, CancellationToken.None, OperationPriority.Foreground, Protocols.Resources.Protocols.Common.SearchError);
                 // The count is kept per folder and added to the total after the request for that
                 // folder finishes.
                 resultCount = oldCount + tempCount;
