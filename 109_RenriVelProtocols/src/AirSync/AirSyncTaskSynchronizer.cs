@@ -170,7 +170,7 @@ namespace RenriVel.Protocols.AirSync
             // An empty category list is sent as null rather than as an empty element.
             message.Categories = item.CategoryNames.Count <= 0 ? null : new TaskCategories() { Categories = item.CategoryNames.ToArray() };
             // Only Finished counts as complete; every other status goes out as 0.
-            message.Complete = item.Status == ScheduleStatus.Finished ? (byte)1 : (byte)0;
+            message.Complete = item.Status == ScheduleStatus.Completed ? (byte)1 : (byte)0;
 
             // SetBody fills either Body or BodyOld depending on the protocol version; the other is
             // left as it is.
@@ -215,7 +215,7 @@ namespace RenriVel.Protocols.AirSync
                 TimeZoneInfo.Utc,
                 message.DateCompleted,
                 message.Complete == 1 ? 100 : 0,
-                message.Complete == 1 ? ScheduleStatus.Finished : ScheduleStatus.NoStatus,
+                message.Complete == 1 ? ScheduleStatus.Completed : ScheduleStatus.NoStatus,
                 message.Subject ?? string.Empty,
                 GetBody(message.Body, message.BodyOld) ?? string.Empty,
                 string.Empty,
@@ -225,7 +225,7 @@ namespace RenriVel.Protocols.AirSync
                 string.Empty,
                 null,
                 SensitivityToScheduleClass(message.Sensitivity ?? 0),
-                ScheduleTransparency.Undefined,
+                ScheduleTransparency.None,
                 TimeSpan.Zero - new TimeSpan(1), //Avoid weirdness around TimeSpan.Zero equality
                 DateTime.MaxValue,
                 DateTime.MinValue,

@@ -25,7 +25,7 @@ namespace RenriVel.Protocols.Gdata
     class CalendarItemSynchronizer : ItemSynchronizer<EventItem, IScheduleRepositoryItem>
     {
         private const int LockedItemFlag = 0x10000;
-        private const ulong SchedulingMessageFlag = 2;
+        internal const ulong SchedulingMessageFlag = 2;
 
         public CalendarItemSynchronizer(GdataAccount account)
             : base(account)

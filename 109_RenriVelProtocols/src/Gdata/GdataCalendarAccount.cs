@@ -100,7 +100,7 @@ namespace RenriVel.Protocols.Gdata
                 FolderType.None,
                 "Tasks",
                 '/',
-                FolderFlags.Synchronize
+                FolderFlags.Internal
                 ));
 
             this.calendarsHomeFolder = AccountFolder.CreateFolder(new Folder(
@@ -108,7 +108,7 @@ namespace RenriVel.Protocols.Gdata
                 FolderType.None,
                 "Calendars",
                 '/',
-                FolderFlags.Synchronize
+                FolderFlags.Internal
                 ));
 		}
 
@@ -455,11 +455,11 @@ namespace RenriVel.Protocols.Gdata
                 (bool send, string comment) = showUI ? await Controller.ShowImipActionChoiceDialog(scheduleObject, action).ConfigureAwait(false) : (true, null);
                 if (send)
                 {
-                    eventItem.SynchronizationFlags |= ItemFlags.MailSend;
+                    eventItem.SynchronizationFlags |= CalendarItemSynchronizer.SchedulingMessageFlag;
                     return comment;
                 }
 
-                eventItem.SynchronizationFlags &= ~ItemFlags.MailSend;
+                eventItem.SynchronizationFlags &= ~CalendarItemSynchronizer.SchedulingMessageFlag;
             }
 
             return null;

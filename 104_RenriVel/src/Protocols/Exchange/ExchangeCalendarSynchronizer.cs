@@ -11,6 +11,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.TimeZone;
+using RenriVel.Schedule.TimeZone;
 using RenriVel.Utils;
 using Microsoft.Exchange.WebServices.Data;
 using Attendee = Microsoft.Exchange.WebServices.Data.Attendee;

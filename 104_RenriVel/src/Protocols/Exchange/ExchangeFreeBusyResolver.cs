@@ -7,6 +7,7 @@ using RenriVel.Schedule.Freebusy;
 using RenriVel.Protocols.Common;
 using Microsoft.Exchange.WebServices.Data;
 using RenriVel.TimeZone;
+using RenriVel.Schedule.TimeZone;
 
 namespace RenriVel.Protocols.Exchange
 {

@@ -18,7 +18,7 @@ namespace RenriVel.Protocols.Exchange {
 			// Outside a synchronization queue, requests get CancellationToken.None and can only be
 			// stopped by their timeout. Inside one, they share the token of the command now
 			// running.
-			return new ExchangeHttpWebRequest(uri, SynchronizationQueue.Current == null ? CancellationToken.None : ExchangeGenericCommand.currentCancellationToken);
+			return new ExchangeHttpWebRequest(uri, SynchronizationQueue.Current == null ? CancellationToken.None : ExchangeGenericCommand.currentCancellationToken.Value);
 		}
 
 		/// <summary>

@@ -2,6 +2,7 @@ using System;
 using Microsoft.Exchange.WebServices.Data;
 using System.Net;
 using System.IO;
+using RenriVel.Streams;
 
 namespace RenriVel.Protocols.Exchange {
 	/// <summary>
