@@ -25,6 +25,17 @@ namespace Google
         public string ServiceName { get; }
     }
 
+    /// <summary>The library's process-wide context: the log its requests write to.</summary>
+    public static class ApplicationContext
+    {
+        public static Apis.Logging.ILogger Logger { get; private set; } = new Apis.Logging.NullLogger();
+
+        public static void RegisterLogger(Apis.Logging.ILogger logger)
+        {
+            Logger = logger;
+        }
+    }
+
     /// <summary>A request that the service answered with an error.</summary>
     public class GoogleApiRequestException : GoogleApiException
     {
@@ -92,6 +103,9 @@ namespace Google.Apis.Requests
 
         /// <summary>The name of the API method, e.g. "calendar.events.list".</summary>
         public string MethodName { get; }
+
+        /// <summary>The fields the response is to hold (the request's "fields" parameter).</summary>
+        public string? FieldsMask { get; set; }
 
         public TResponse Fetch()
         {
