@@ -1409,7 +1409,7 @@ namespace RenriVel.Protocols.Common
             {
                 // Moves to another account, or without move support, are reported as unsupported
                 // for the caller to handle another way.
-                return MoveResult.UnsupportedImplicitly;
+                return MoveResult.DeleteAndCopy;
             }
 
             //if there's a move operation taking place, it's because of an explicit action by the user
@@ -1422,7 +1422,7 @@ namespace RenriVel.Protocols.Common
 
             VerifyCanAddItemsToFolder(targetFolder, items);
 
-            return MoveResult.Allowed;
+            return MoveResult.Moved;
         }
 
         /// <summary>

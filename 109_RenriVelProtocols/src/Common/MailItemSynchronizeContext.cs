@@ -42,7 +42,7 @@ namespace RenriVel.Protocols.Common
             List<MailItem>? imipMessagesList = null;
             // Messages stored in Drafts or Queued get IgnoreWhenComposingCount so they stay out of
             // that count.
-            MailFlags mailFlags = Folder.SpecialType is SpecialFolderType.Draft or SpecialFolderType.Queued
+            MailFlags mailFlags = Folder.SpecialType is SpecialFolderType.Draft or SpecialFolderType.Outbox
                     ? MailFlags.IgnoreWhenComposingCount : default;
             // Conversation kind follows the folder: Trash and SpamJunk conversations are kept
             // apart from normal ones.

@@ -201,7 +201,7 @@ namespace RenriVel.Protocols.Gdata
                             }
                         }
                     }
-                    else if (role == ScheduleUserRole.NonParticipant)
+                    else if (role == ScheduleUserRole.Independent)
                     {
                         Uri.TryCreate("mailto:" + (string)folder.dataObject.UniqueId, UriKind.Absolute, out Uri organizerAddress);
                         // A non-participant is added as a needs-action individual so the event
@@ -221,7 +221,7 @@ namespace RenriVel.Protocols.Gdata
             {
                 // Locked items and recurrence data with no parent item are never uploaded.
                 if (((int)item.Flags & LockedItemFlag) != 0) continue;
-                if (item.ParentItem == null && item.Type == RecurringItemType.RecurrenceData) continue;
+                if (item.ParentItem == null && item.Type == RecurringItemType.Overridden) continue;
                 if (cancellationToken.IsCancellationRequested) throw new CommandAbortedException();
                 // Each pass either stops with break or retries with continue after the server id
                 // or sequence has been corrected from a conflict or a BadRequest match.

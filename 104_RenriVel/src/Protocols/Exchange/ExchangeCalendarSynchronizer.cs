@@ -264,28 +264,9 @@ namespace RenriVel.Protocols.Exchange
         /// <returns>The indicated time zone.</returns>
         protected System.TimeZoneInfo FindTimeZone(string timeZone)
         {
-            System.TimeZoneInfo tz;
-            // The name is first tried as a system time zone id directly, then through its mapped
-            // list of ids; any name that cannot be resolved falls back to UTC instead of throwing.
-            if (TimeZoneConvert.TryGetSystemTimeZone(timeZone, out tz))
-            {
-                return tz;
-            }
-
-            string[] internetInformationSystemTimeZoneIds;
-            if (!TimeZoneConvert.TryGetSystemName(timeZone, out internetInformationSystemTimeZoneIds))
-            {
-                return System.TimeZoneInfo.Utc;
-            }
-
-            try
-            {
-                return TimeZoneConvert.FindSystemTimeZoneByIds(internetInformationSystemTimeZoneIds);
-            }
-            catch (TimeZoneNotFoundException)
-            {
-                return System.TimeZoneInfo.Utc;
-            }
+            // The name is tried as a Windows or IANA time zone id; any name that cannot be resolved
+            // falls back to UTC instead of throwing.
+            return TimeZoneConvert.TryGetTimeZoneInfo(timeZone, out System.TimeZoneInfo? tz) ? tz : System.TimeZoneInfo.Utc;
         }
 
         /// <summary>
