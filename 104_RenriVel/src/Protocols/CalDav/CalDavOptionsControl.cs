@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using RenriVel.Accounts;
 using RenriVel.Common.UI;
 using RenriVel.Protocols.CalDav.Resources;
+using CalDav_base = RenriVel.Resources.Protocols.CalDav_base;
 using RenriVel.Protocols.Common;
 using RenriVel.Resources;
 using RenriVel.Resources.UI;

@@ -6,6 +6,7 @@ using RenriVel.Common;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Protocols.CalDav.Resources;
+using CalDav_base = RenriVel.Resources.Protocols.CalDav_base;
 using RenriVel.Protocols.Common;
 using RenriVel.Resources.UI;
 using RenriVel.Storage.Application;

@@ -1,4 +1,5 @@
 using RenriVel.Collections;
+using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlDataGrid;
 using RenriVel.Common.UI.Forms;
@@ -6,6 +7,7 @@ using RenriVel.Commands;
 using RenriVel.Accounts;
 using RenriVel.Accounts.AccessControl;
 using RenriVel.Protocols.CalDav.Resources;
+using CalDav_base = RenriVel.Resources.Protocols.CalDav_base;
 using RenriVel.Protocols.Common;
 using RenriVel.Resources;
 using RenriVel.Storage.Application;
