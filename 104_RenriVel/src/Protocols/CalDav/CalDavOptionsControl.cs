@@ -313,7 +313,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
             // that so it can be brought back at the end.
             if (account != null && account.GetOnlineState(out offlineReason))
             {
-                account.GoOffline(OfflineReason.Reconfiguring);
+                account.GoOffline(OfflineReason.ConfigurationChanged);
 
                 resume = true;
             }

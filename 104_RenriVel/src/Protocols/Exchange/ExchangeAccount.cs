@@ -182,7 +182,7 @@ namespace RenriVel.Protocols.Exchange
 					}
 					else if (create)
 					{
-						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Mail);
+						return BindingAccountBase.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Mail, FolderCache.GetFolder);
 					}
 					break;
 				case SpecialFolderType.DefaultContacts:
@@ -192,7 +192,7 @@ namespace RenriVel.Protocols.Exchange
 					}
 					else if (create)
 					{
-						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Contact);
+						return BindingAccountBase.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Contact, FolderCache.GetFolder);
 					}
 					break;
 				case SpecialFolderType.DefaultCalendar:
@@ -202,7 +202,7 @@ namespace RenriVel.Protocols.Exchange
 					}
 					else if (create)
 					{
-						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Event);
+						return BindingAccountBase.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Event, FolderCache.GetFolder);
 					}
 					break;
 				case SpecialFolderType.DefaultTasks:
@@ -212,7 +212,7 @@ namespace RenriVel.Protocols.Exchange
 					}
 					else if (create)
 					{
-						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Task);
+						return BindingAccountBase.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Task, FolderCache.GetFolder);
 					}
 					break;
 			}

@@ -165,7 +165,7 @@ namespace RenriVel.Protocols.IceWarpChat {
             // model actually changed. Offline accounts pick up the new settings the next time they
             // connect.
             if (this.account.IsOnline && syncNeeded) {
-                this.account.GoOffline(OfflineReason.PreferencesChange);
+                this.account.GoOffline(OfflineReason.ConfigurationChanged);
                 this.account.GoOnline();
             }
 

@@ -207,7 +207,7 @@ namespace RenriVel.Protocols.Jabber
 				// setters run while it is disconnected.
 				if (this.account != null && this.account.GetOnlineState(out offlineReason))
 				{
-					this.account.GoOffline(OfflineReason.AccountModified);
+					this.account.GoOffline(OfflineReason.ConfigurationChanged);
 					wasOnline = true;
 				}
 

@@ -199,6 +199,8 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         return null;
     }
 
+    private Folder CreateSpecialFolder(string path, char delimiter, FolderType type) => BindingAccountBase.CreateSpecialFolder(path, delimiter, type, this.FolderCache.GetFolder);
+
     public override SpecialFolderType GetSpecialFolderType(Folder folder)
     {
         if (IsDisposed)
