@@ -200,9 +200,10 @@ namespace jabber.protocol.iq
     public class SIFile : Element
     {
         public SIFile(XmlDocument doc) : base("file", "http://jabber.org/protocol/si/profile/file-transfer", doc) { }
-        public string Filename { get => GetAttr("name"); set => SetAttr("name", value); }
+        public string FileName { get => GetAttr("name"); set => SetAttr("name", value); }
         public long Size { get => long.TryParse(GetAttribute("size"), out var s) ? s : -1; set => SetAttr("size", value.ToString()); }
-        public string Description { get => GetElem("desc"); set => SetElem("desc", value); }
+        public string Desc { get => GetElem("desc"); set => SetElem("desc", value); }
+        public DateTime Date { get => DateTime.TryParse(GetAttr("date"), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var d) ? d : DateTime.MinValue; set => SetAttr("date", value.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture)); }
         public string Hash { get => GetAttr("hash"); set => SetAttr("hash", value); }
     }
 
@@ -213,6 +214,19 @@ namespace jabber.protocol.iq
         {
             get => this["x", URI.XDATA] is XmlElement e ? e as jabber.protocol.x.Data ?? (jabber.protocol.x.Data)ReplaceWrapped(e) : null;
             set { var e = this["x", URI.XDATA]; if (e != null) RemoveChild(e); if (value != null) AddChild(value); }
+        }
+        /// <summary>The "stream-method" field of the negotiation form; the form and the field are added when missing.</summary>
+        public jabber.protocol.x.Field StreamMethod
+        {
+            get
+            {
+                var x = X;
+                if (x == null)
+                {
+                    X = x = new jabber.protocol.x.Data(OwnerDocument) { Type = jabber.protocol.x.XDataType.form };
+                }
+                return x.GetField("stream-method") ?? x.AddField("stream-method");
+            }
         }
         XmlElement ReplaceWrapped(XmlElement e)
         {

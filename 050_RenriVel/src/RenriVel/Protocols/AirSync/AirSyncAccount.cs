@@ -306,7 +306,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         var tcs = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
         this.accountSyncTask = tcs.Task;
 
-        RunIfOnline(() => folderSynchronizer.SynchronizeSubfolders(AccountFolder, priority, e =>
+        RunIfOnline(() => ((IFolderSynchronizer)folderSynchronizer).SynchronizeSubfolders(AccountFolder, priority, e =>
         {
             if (e.CompletionStatus == CompletionStatus.RanToCompletion)
             {
