@@ -265,6 +265,13 @@ namespace RenriVel.IM
 
         public IIMAccount Account { get; private set; }
 
+        public string Description { get; private set; }
+
+        /// <summary>The address the transfer goes to.</summary>
+        public string To { get; private set; }
+
+        public string Thread { get; private set; }
+
         #endregion
 
         /// <summary>
@@ -287,6 +294,9 @@ namespace RenriVel.IM
             : this(name, fileName, (int)size, direction, id)
         {
             Account = account;
+            Description = description;
+            To = to;
+            Thread = thread;
         }
 
         /// <summary>

@@ -208,7 +208,7 @@ namespace RenriVel.Protocols.Jabber
 							this.account, 
 							contact, 
 							DateTime.Now, 
-							FileTransferType.SI, 
+							FileTransferType.SocksProxy, 
 							si.File.FileName, 
 							si.File.Desc, 
 							iq)));
@@ -302,7 +302,7 @@ namespace RenriVel.Protocols.Jabber
 		public void DeclineFile(IQ iq)
 		{
 			var err = new IQError(this.jabberManager.JabberClient.Document, "not-acceptable");
-			err.Error.ErrorType = ErrorType.modify;
+			err.Error.Type = ErrorType.modify;
 			err.From = this.jabberManager.JabberClient.JID;
 			err.To = iq.From;
 			err.ID = iq.ID;
