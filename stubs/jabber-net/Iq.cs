@@ -109,6 +109,9 @@ namespace jabber.protocol.iq
             }
             set { var e = this["x", URI.XDATA]; if (e != null) RemoveChild(e); if (value != null) AddChild(value); }
         }
+        /// <summary>The bits-of-binary data (e.g. a CAPTCHA image) that the registration form refers to.</summary>
+        public BobData[] GetBobData() => ChildNodes.OfType<XmlElement>().Where(e => e.LocalName == "data" && e.NamespaceURI == URI.BOB)
+            .Select(e => e as BobData ?? (BobData)IQ.Wrap(e, new BobData(OwnerDocument))).ToArray();
         public string Username { get => GetElem("username"); set => SetElem("username", value); }
         public string Password { get => GetElem("password"); set => SetElem("password", value); }
         public string Email { get => GetElem("email"); set => SetElem("email", value); }
@@ -201,7 +204,7 @@ namespace jabber.protocol.iq
     {
         public SIFile(XmlDocument doc) : base("file", "http://jabber.org/protocol/si/profile/file-transfer", doc) { }
         public string FileName { get => GetAttr("name"); set => SetAttr("name", value); }
-        public long Size { get => long.TryParse(GetAttribute("size"), out var s) ? s : -1; set => SetAttr("size", value.ToString()); }
+        public int Size { get => int.TryParse(GetAttribute("size"), out var s) ? s : -1; set => SetAttr("size", value.ToString()); }
         public string Desc { get => GetElem("desc"); set => SetElem("desc", value); }
         public DateTime Date { get => DateTime.TryParse(GetAttr("date"), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out var d) ? d : DateTime.MinValue; set => SetAttr("date", value.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture)); }
         public string Hash { get => GetAttr("hash"); set => SetAttr("hash", value); }

@@ -412,6 +412,18 @@ namespace RenriVel.IM
                 Completed(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// A transfer that runs outside the worker and stopped without an answer ends as an error, as a failed worker
+        /// does.
+        /// </summary>
+        public void ReportTimeout()
+        {
+            doneEvent.Set();
+            State = FileTransferState.Canceled;
+            if (ErrorOccurred != null)
+                ErrorOccurred(this, EventArgs.Empty);
+        }
+
         #endregion
 
         #region Events

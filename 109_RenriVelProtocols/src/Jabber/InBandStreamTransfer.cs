@@ -236,7 +236,7 @@ namespace RenriVel.Protocols.Jabber
 				close.Type = IQType.set;
 				close.ID = Guid.NewGuid().ToString();
 
-				close.Close.SID = sid;
+				close.Instruction.SID = sid;
 
 				jabberManager.JabberClient.Tracker.BeginIQ(close, OnDataSentResult, null);
 			}

@@ -210,12 +210,12 @@ namespace RenriVel.Protocols.Jabber
 			if (iq.Type == IQType.set)
 			{
 				jabber.protocol.iq.ByteStream bs = (jabber.protocol.iq.ByteStream)iq.Query;
-				jabber.protocol.iq.ByteStream.StreamHost[] remoteProxyHosts = bs.GetStreamHosts();
+				jabber.protocol.iq.StreamHost[] remoteProxyHosts = bs.GetStreamHosts();
 				
 				if (remoteProxyHosts.Length > 0)
 				{
-				    jabber.protocol.iq.ByteStream.StreamHost acceptedHost = null;
-					foreach (jabber.protocol.iq.ByteStream.StreamHost proxy in remoteProxyHosts)
+				    jabber.protocol.iq.StreamHost acceptedHost = null;
+					foreach (jabber.protocol.iq.StreamHost proxy in remoteProxyHosts)
 					{
 						SocksByteStreamTransfer ftSocksTransfer = new SocksByteStreamTransfer(bs.SID, proxy.Host, proxy.Port, iq.From, iq.To, jabberManager.JabberController);
 						if (ftSocksTransfer.Connect())
@@ -233,8 +233,8 @@ namespace RenriVel.Protocols.Jabber
 				    response.To = iq.From;
 				    response.Type = IQType.result;
 				    response.ID = iq.ID;
-				    response.ByteStream.SID = bs.SID;
-				    response.ByteStream.StreamHostUsed = (JID)acceptedHost.JID.ToString();
+				    response.Instruction.SID = bs.SID;
+				    response.Instruction.StreamHostUsed = (JID)acceptedHost.JID.ToString();
                     jabberManager.JabberClient.Tracker.BeginIQ(response, null, null);
 
 					    transfers[bs.SID].Receive(siManager.LastOriginalName, siManager.LastFileName, siManager.LastSize);
@@ -259,7 +259,7 @@ namespace RenriVel.Protocols.Jabber
 						response.To = iq.From;
 						response.Type = IQType.error;
 						response.ID = iq.ID;
-						response.ByteStream.SID = bs.SID;
+						response.Instruction.SID = bs.SID;
 						jabberManager.JabberClient.Tracker.BeginIQ(iq, null, null);
 
 					    transfers[bs.SID].Receive(siManager.LastOriginalName, siManager.LastFileName, siManager.LastSize);
