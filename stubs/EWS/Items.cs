@@ -285,12 +285,25 @@ namespace Microsoft.Exchange.WebServices.Data
         public void Load(UserConfigurationProperties properties) => throw ExchangeService.Unreachable();
     }
 
-    public sealed class MimeContent
+    public class MimeContent
     {
         public MimeContent() { }
         public MimeContent(string characterSet, byte[] content) { CharacterSet = characterSet; Content = content; }
         public string CharacterSet { get; set; }
         public byte[] Content { get; set; }
+    }
+
+    /// <summary>MIME content taken from a stream, read whole when it is made.</summary>
+    public sealed class StreamedMimeContent : MimeContent
+    {
+        public StreamedMimeContent(string characterSet, Stream stream) : base(characterSet, ReadAll(stream)) { }
+
+        static byte[] ReadAll(Stream stream)
+        {
+            using var copy = new MemoryStream();
+            stream.CopyTo(copy);
+            return copy.ToArray();
+        }
     }
 
     public sealed class MessageBody
@@ -332,5 +345,6 @@ namespace Microsoft.Exchange.WebServices.Data
     {
         public Item Item { get; internal set; }
         public void Load(params PropertyDefinitionBase[] additionalProperties) => throw ExchangeService.Unreachable();
+        public void Load(BodyType bodyType, params PropertyDefinitionBase[] additionalProperties) => throw ExchangeService.Unreachable();
     }
 }

@@ -199,7 +199,7 @@ internal partial class DummyInteractionController : IInteractionController, IAut
     {
         // One of the few members that acts: the action is passed on to the main thread, not
         // dropped.
-        InvokeForm.SafeBeginInvoke(action);
+        Marshalling.InvokeForm.SafeBeginInvoke(action);
     }
 
     public HttpClient CreateHttpClient(System.Net.ICredentials credentials, TextWriter loggingWriter, bool authLog = false, bool allowAutoRedirect = true,

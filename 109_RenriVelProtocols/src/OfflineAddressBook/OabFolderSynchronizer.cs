@@ -179,7 +179,7 @@ namespace RenriVel.Protocols.OfflineAddressBook
 		{
 			var list = new List<RenriVel.Storage.Application.Folder>();
 			var uri = new System.Uri(((OabAccount)account).OabConfiguration.Server);
-			ICredentials creds;
+			System.Net.ICredentials creds;
 			if (AccountUtils.IsSingleSignOnAccount(account))
 			{
 				creds = AccountUtils.GetSingleSignOnCredentials();

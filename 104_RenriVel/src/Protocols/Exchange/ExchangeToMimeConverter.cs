@@ -200,7 +200,7 @@ namespace RenriVel.Protocols.Exchange
 				ConvertEmailAddresses(message.BccRecipients),
 				inReplyTo,
 				references,
-				(MessageId)message.InternetMessageId,
+				MessageId.FromEncodedString(message.InternetMessageId),
 				importance
 			);
 		}

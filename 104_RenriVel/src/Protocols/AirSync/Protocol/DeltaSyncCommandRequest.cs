@@ -36,7 +36,7 @@ namespace RenriVel.Protocols.AirSync.Protocol
 
 		public XmlWriter GetXmlWriter(CancellationToken cancellationToken)
 		{
-			if (UseMtom) return new XmlMtomWriter(requestContent);
+			if (UseMtom) return XmlDictionaryWriter.CreateMtomWriter(requestContent, new UTF8Encoding(false), int.MaxValue, "text/xml");
 			return XmlWriter.Create(requestContent, new XmlWriterSettings() { Encoding = new UTF8Encoding(false) });
 		}
 
