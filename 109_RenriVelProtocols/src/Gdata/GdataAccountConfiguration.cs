@@ -21,6 +21,11 @@ namespace RenriVel.Protocols.Gdata
         {
         }
 
+        protected GdataAccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, int priority)
+            : base(accountName, credentials, enabled, priority)
+        {
+        }
+
         public string BindingConfigurationUID
         {
             get { return bindingConfigurationUID; }

@@ -22,6 +22,11 @@ namespace RenriVel.Protocols.Gdata
         {
         }
 
+        public GdataCalendarAccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, int priority)
+            : base(accountName, credentials, enabled, priority)
+        {
+        }
+
         public string DefaultCalendarId
         {
             get { return defaultCalendarId; }

@@ -15,7 +15,7 @@ using MessageBox = RenriVel.Common.UI.MessageBox;
 
 namespace RenriVel.Protocols.CalDav;
 
-internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurationSource
+internal partial class CalDavOptionsControl : RenriVel.Common.UI.OptionsControl, IAccountConfigurationSource
 {
     private const FolderType folderTypes = FolderType.Event |
                                            FolderType.Contact |
@@ -331,7 +331,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
             }
 
             // The password is converted once and used for both the secret and its save flag.
-            var password = text_Password.Text.From();
+            var password = Sensitive.From(text_Password.Text);
 
             accountConfiguration.Host = text_Location.Text.Trim();
             accountConfiguration.AccountCredentialsModel = AccountCredentialsModel;
@@ -409,7 +409,7 @@ internal partial class CalDavOptionsControl : OptionsControl, IAccountConfigurat
     /// priority are copied from the existing configuration.
     /// </summary>
     public IAccountConfiguration AccountConfiguration => new CalDavAccountConfiguration(string.Empty,
-        new CredentialsConfiguration(SecretType.Password, text_LoginName.Text.Trim(), text_Password.Text.From(), !string.IsNullOrEmpty(text_Password.Text)),
+        new CredentialsConfiguration(SecretType.Password, text_LoginName.Text.Trim(), Sensitive.From(text_Password.Text), !string.IsNullOrEmpty(text_Password.Text)),
         true,
         text_Location.Text.Trim(),
         AccountCredentialsModel, 
