@@ -220,11 +220,11 @@ namespace RenriVel.Protocols.Common
 
                     if (SupportsMove)
                     {
-                        // Items whose SyncFolderId is non-zero are still on the server in the
+                        // Items whose OldFolderId (the sync folder) is non-zero are still on the server in the
                         // folder they are moved from; moves are grouped by source and target pair.
-                        foreach (var group in new List<TStorageItem>(Repository.Find(new NotQuery(new SyncFolderIdQuery(0)))).GroupBy(item => (item.FolderId, item.SyncFolderId)))
+                        foreach (var group in new List<TStorageItem>(Repository.Find(new NotQuery(new SyncFolderIdQuery(0)))).GroupBy(item => (item.FolderId, item.OldFolderId)))
                         {
-                            var oldFolder = folderCache.GetFolder(group.Key.SyncFolderId);
+                            var oldFolder = folderCache.GetFolder(group.Key.OldFolderId);
 
                             if (oldFolder != null)
                             {
@@ -425,7 +425,7 @@ namespace RenriVel.Protocols.Common
                     return;
 
                 // Newly created items never reached the server, so they are not deleted remotely.
-                var itemsToDelete = items.Where(i => i is not TStorageItem item || !item.IsNewlyCreated).ToList();
+                var itemsToDelete = items.Where(i => i is not TStorageItem item || item.UniqueId != null).ToList();
 
                 if (itemsToDelete.Count == 0)
                     return;
@@ -460,7 +460,7 @@ namespace RenriVel.Protocols.Common
 
                 // ShouldUpload is checked again when the request runs, and items deleted since
                 // queuing are dropped.
-                var itemsToUpload = items.Where(item => ShouldUpload(folder, item)).Where(item => item is not TStorageItem i || !i.IsDeleted).ToList();
+                var itemsToUpload = items.Where(item => ShouldUpload(folder, item)).Where(item => item is not TStorageItem i || (i.Flags & ItemFlags.Deleted) == 0).ToList();
 
                 if (itemsToUpload.Count == 0)
                     return;
@@ -496,7 +496,7 @@ namespace RenriVel.Protocols.Common
                     return;
 
                 // Newly created items are not on the server yet, so they are not moved remotely.
-                var itemsToMove = items.Where(item => item is not TStorageItem i || !i.IsNewlyCreated).ToList();
+                var itemsToMove = items.Where(item => item is not TStorageItem i || i.UniqueId != null).ToList();
 
                 if (itemsToMove.Count == 0)
                     return;
@@ -504,7 +504,7 @@ namespace RenriVel.Protocols.Common
                 status.InitStatus(
                     0,
                     itemsToMove.Count,
-                    WorkerStatus.WorkerStatusType.Moving,
+                    WorkerStatus.WorkerStatusType.Move,
                     WorkerStatus.WorkerProgressType.Percent,
                     string.Format(Protocols.Resources.Protocols.Common.MoveItems, folder.DisplayPathWithoutRoot, targetFolder.DisplayPathWithoutRoot),
                     string.Empty);
@@ -1415,7 +1415,7 @@ namespace RenriVel.Protocols.Common
             //if there's a move operation taking place, it's because of an explicit action by the user
             //so we are going to verify operations that we wouldn't normally verify, such as that we have permission
             //to delete items from a folder
-            if (items.Any(item => !item.IsNewlyCreated))
+            if (items.Any(item => item.UniqueId != null))
             {
                 VerifyCanRemoveItemsFromFolder(folder);
             }
