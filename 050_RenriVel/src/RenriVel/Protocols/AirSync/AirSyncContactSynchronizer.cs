@@ -226,11 +226,11 @@ namespace RenriVel.Protocols.AirSync
             {
                 if (!string.IsNullOrEmpty(imAddress))
                 {
-                    // An address that TryParseUri cannot read is kept as a Microsoft-type
+                    // An address that TryParseUri cannot read is kept as an Unknown-type
                     // messenger with the raw text in every field, so no value from the server is
                     // lost.
                     if (!ContactIM.TryParseUri(imAddress!, "IM_" + counter, out var im))
-                        im = new ContactIM(imAddress!, IMType.Microsoft, imAddress!, imAddress!, string.Empty, "IM_" + counter);
+                        im = new ContactIM(imAddress!, IMType.Unknown, imAddress!, imAddress!, string.Empty, "IM_" + counter);
                     ims.Add(im);
                 }
                 counter++;

@@ -175,6 +175,12 @@ namespace RenriVel.Storage.Application.Contact
 
 		public string MobilePhone { get => GetTelephone("CELL_1"); set => SetTelephone("CELL_1", value); }
 
+		public string HomePhone2 => GetTelephone("HOME_2");
+
+		public string WorkPhone2 => GetTelephone("WORK_2");
+
+		public string CarPhone => GetTelephone("CAR_1");
+
 		public string FaxWork { get => GetTelephone("FAXWORK_1"); set => SetTelephone("FAXWORK_1", value); }
 
 		public string HomeFax { get => GetTelephone("FAXHOME_1"); set => SetTelephone("FAXHOME_1", value); }
@@ -203,6 +209,10 @@ namespace RenriVel.Storage.Application.Contact
 					emails.Add(new ContactEmail(new RenriVel.Mail.MailAddress(value), "EMAIL_1", string.Empty));
 			}
 		}
+
+		public string Email2Address => dataObject.Emails.FirstOrDefault(e => e.Purpose == "EMAIL_2")?.Email?.Address ?? string.Empty;
+
+		public string Email3Address => dataObject.Emails.FirstOrDefault(e => e.Purpose == "EMAIL_3")?.Email?.Address ?? string.Empty;
 
 		/// <summary>The roster group of the primary instant messenger; setting it regroups that messenger.</summary>
 		public string PrimaryIMGroup
