@@ -144,7 +144,7 @@ namespace RenriVel.Protocols.IceWarpChat {
                 // The stored flag is true only when the password is not empty.
                 Secret<char> password = Sensitive.From(this.textBox_Password.Text);
                 this.accountConfiguration.Credentials = new CredentialsConfiguration(
-                    SecretType.Custom,
+                    SecretType.Password,
                     this.textBox_UserName.Text.Trim(),
                     password, !Sensitive.IsClear(password));
 

@@ -178,11 +178,11 @@ namespace RenriVel.Protocols.RocketChat
 
                 this.accountConfiguration.AccountName = this.textBoxAccountName.Text.Trim();
                 this.accountConfiguration.BaseUrl = this.textBoxHost.Text.Trim();
-                this.accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.Basic, this.textBoxUserName.Text.Trim(), textBoxPassSecret, !Sensitive.IsClear(textBoxPassSecret));
-                // The passphrase may be saved only when the global policy is AllowSave.
+                this.accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.Password, this.textBoxUserName.Text.Trim(), textBoxPassSecret, !Sensitive.IsClear(textBoxPassSecret));
+                // The passphrase may be saved only when the global policy keeps it Forever.
                 this.accountConfiguration.Passphrase = new PassphraseConfiguration(
                     Sensitive.From(this.textBoxEnd2endPassword.Text), 
-                    Program.Settings.ChatEndToEndPassphraseRemember == PassphraseStoragePolicy.AllowSave);
+                    Program.Settings.ChatEndToEndPassphraseRemember == PassphraseStoragePolicy.Forever);
 
                 if (reInitialize
                     || reason == OfflineReason.Offline
@@ -209,7 +209,7 @@ namespace RenriVel.Protocols.RocketChat
                 var textBoxPassSecret = Sensitive.From(this.textBoxPass.Text);
                 // Unlike Apply, these values are not trimmed, and preserveInput keeps the input
                 // exactly as typed.
-                var credentials = new CredentialsConfiguration(SecretType.Basic, this.textBoxUserName.Text, textBoxPassSecret, preserveInput: true);
+                var credentials = new CredentialsConfiguration(SecretType.Password, this.textBoxUserName.Text, textBoxPassSecret, preserveInput: true);
                 return new RocketChatAccountConfiguration(this.textBoxAccountName.Text, credentials, this.accountConfiguration.Enabled, this.accountConfiguration.Priority)
                 {
                     EnableLog = this.accountConfiguration.EnableLog,
