@@ -601,7 +601,7 @@ namespace RenriVel.Protocols.Exchange
 			Uri serverUri = null;
 			if (!Uri.TryCreate(ExchangeConfiguration.Server, UriKind.Absolute, out serverUri))
 			{
-				throw new MailExceptions.ConnectionException(this, RenriVel.Resources.Protocols.CalDav.Synchronizer.InvalidHostOrPath);
+				throw new RenriVel.Accounts.ConnectionException(this, RenriVel.Resources.Protocols.CalDav.Synchronizer.InvalidHostOrPath);
 			}
 
 			// Times are exchanged in UTC so that no local time zone conversion happens on the
@@ -651,7 +651,7 @@ namespace RenriVel.Protocols.Exchange
 					// instead of guessing.
 					if (serverInfo == null)
 					{
-						throw new MailExceptions.ConnectionException(this, "Couldn't get server version.");
+						throw new RenriVel.Accounts.ConnectionException(this, "Couldn't get server version.");
 					}
 					#region version switch
 					// The service version comes from serverInfo.VersionString: null or

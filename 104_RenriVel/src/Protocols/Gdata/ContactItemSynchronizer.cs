@@ -18,7 +18,6 @@ using RenriVel.Storage.Application.Contact;
 using System.Drawing;
 using RenriVel.Utils;
 using RenriVel.Accounts;
-using MailExceptions = RenriVel.Accounts;
 
 namespace RenriVel.Protocols.Gdata
 {
@@ -236,7 +235,7 @@ namespace RenriVel.Protocols.Gdata
                             {
                                 case ConflictResolver.AskUserResult.Cancel:
                                     // The user aborted the dialog
-                                    throw new MailExceptions.AbortedException(String.Empty);
+                                    throw new RenriVel.Accounts.AbortedException(String.Empty);
                                 case ConflictResolver.AskUserResult.UseLocal:
                                     // Continue with the changes at hand, but update the version tag of the remote contact we are using as a baseline
                                     contactItem.DataObject.VersionId = remoteContact.DataObject.VersionId;
