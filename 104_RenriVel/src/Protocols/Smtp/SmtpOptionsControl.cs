@@ -579,7 +579,7 @@ namespace RenriVel.Protocols.Smtp
             this.combo_Security.Items.Add(resources.GetString("combo_Security.Items2"));
             this.combo_Security.Items.Add(resources.GetString("combo_Security.Items3"));
             this.combo_Security.Name = "combo_Security";
-            this.combo_Security.SelectedIndexChanged += new System.EventHandler(this.combo_Security_SelectedIndexChanged);
+            this.combo_Security.SelectedIndexChanged += this.combo_Security_SelectedIndexChanged;
             // 
             // SmtpOptionsControl
             // 
