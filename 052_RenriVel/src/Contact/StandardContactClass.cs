@@ -15,6 +15,7 @@ namespace RenriVel.Contact
 		Group = 7,
 		SpaceChannel = 8,
 		Default = 9,
-		External = 10
+		External = 10,
+		Secret = 11
 	}
 }

@@ -265,6 +265,13 @@ namespace RenriVel.IM
 
         public IIMAccount Account { get; private set; }
 
+        public string Description { get; private set; }
+
+        /// <summary>The address the transfer goes to.</summary>
+        public string To { get; private set; }
+
+        public string Thread { get; private set; }
+
         #endregion
 
         /// <summary>
@@ -287,6 +294,9 @@ namespace RenriVel.IM
             : this(name, fileName, (int)size, direction, id)
         {
             Account = account;
+            Description = description;
+            To = to;
+            Thread = thread;
         }
 
         /// <summary>
@@ -400,6 +410,18 @@ namespace RenriVel.IM
             BytesReceived = TotalBytesToReceive;
             if (Completed != null)
                 Completed(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A transfer that runs outside the worker and stopped without an answer ends as an error, as a failed worker
+        /// does.
+        /// </summary>
+        public void ReportTimeout()
+        {
+            doneEvent.Set();
+            State = FileTransferState.Canceled;
+            if (ErrorOccurred != null)
+                ErrorOccurred(this, EventArgs.Empty);
         }
 
         #endregion

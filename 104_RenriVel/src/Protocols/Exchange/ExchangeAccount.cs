@@ -27,7 +27,7 @@ using Folder = RenriVel.Storage.Application.Folder;
 
 namespace RenriVel.Protocols.Exchange
 {
-	class ExchangeAccount : SynchronizableAccount, ISendAccount<MailItem>, IReceiveAccount<MailItem>, ISchedulingEmailAccount, ISchedulingAccount, IAccountWithFolder, IAddressLookupAccount, IBindingAccount, IAccount
+	public class ExchangeAccount : SynchronizableAccount, ISendAccount<MailItem>, IReceiveAccount<MailItem>, ISchedulingEmailAccount, ISchedulingAccount, IAccountWithFolder, IAddressLookupAccount, IBindingAccount, IAccount
 	{
 		int global::RenriVel.Accounts.ISchedulingAccount.MaximumEventReminders => int.MaxValue;
 		int global::RenriVel.Accounts.ISchedulingAccount.MaximumTaskReminders => int.MaxValue;
@@ -56,6 +56,12 @@ namespace RenriVel.Protocols.Exchange
 		internal ExchangeService exchangeService;
 
 		private AccountList accounts;
+
+		/// <summary>A server product that speaks EWS with its own quirks (an open task recurrence ends after one count on SmarterMail).</summary>
+		public enum EwsKnownServerType { Unknown, SmarterMail }
+
+		/// <summary>Whether only the mail of a limited time span is kept, as the configuration says.</summary>
+		public bool LimitedTimeSyncEnabled => ExchangeConfiguration.LimitedSyncEnabled;
 
 		/// <summary>The kind of Exchange server the account talks to.</summary>
 		public enum EwsAccountType { Default, Basic, AutoDiscover, Online, Office365, OutlookRPC }
@@ -176,7 +182,7 @@ namespace RenriVel.Protocols.Exchange
 					}
 					else if (create)
 					{
-						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Mail);
+						return BindingAccountBase.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Mail, FolderCache.GetFolder);
 					}
 					break;
 				case SpecialFolderType.DefaultContacts:
@@ -186,7 +192,7 @@ namespace RenriVel.Protocols.Exchange
 					}
 					else if (create)
 					{
-						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Contact);
+						return BindingAccountBase.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Contact, FolderCache.GetFolder);
 					}
 					break;
 				case SpecialFolderType.DefaultCalendar:
@@ -196,7 +202,7 @@ namespace RenriVel.Protocols.Exchange
 					}
 					else if (create)
 					{
-						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Event);
+						return BindingAccountBase.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Event, FolderCache.GetFolder);
 					}
 					break;
 				case SpecialFolderType.DefaultTasks:
@@ -206,7 +212,7 @@ namespace RenriVel.Protocols.Exchange
 					}
 					else if (create)
 					{
-						return AccountUtils.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Task);
+						return BindingAccountBase.CreateSpecialFolder(specPath, AccountFolder.Delimiter, FolderType.Task, FolderCache.GetFolder);
 					}
 					break;
 			}
@@ -595,7 +601,7 @@ namespace RenriVel.Protocols.Exchange
 			Uri serverUri = null;
 			if (!Uri.TryCreate(ExchangeConfiguration.Server, UriKind.Absolute, out serverUri))
 			{
-				throw new MailExceptions.ConnectionException(this, RenriVel.Resources.Protocols.CalDav.Synchronizer.InvalidHostOrPath);
+				throw new RenriVel.Accounts.ConnectionException(this, RenriVel.Resources.Protocols.CalDav.Synchronizer.InvalidHostOrPath);
 			}
 
 			// Times are exchanged in UTC so that no local time zone conversion happens on the
@@ -645,7 +651,7 @@ namespace RenriVel.Protocols.Exchange
 					// instead of guessing.
 					if (serverInfo == null)
 					{
-						throw new MailExceptions.ConnectionException(this, "Couldn't get server version.");
+						throw new RenriVel.Accounts.ConnectionException(this, "Couldn't get server version.");
 					}
 					#region version switch
 					// The service version comes from serverInfo.VersionString: null or

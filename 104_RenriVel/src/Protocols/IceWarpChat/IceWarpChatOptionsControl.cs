@@ -144,7 +144,7 @@ namespace RenriVel.Protocols.IceWarpChat {
                 // The stored flag is true only when the password is not empty.
                 Secret<char> password = Sensitive.From(this.textBox_Password.Text);
                 this.accountConfiguration.Credentials = new CredentialsConfiguration(
-                    SecretType.Custom,
+                    SecretType.Password,
                     this.textBox_UserName.Text.Trim(),
                     password, !Sensitive.IsClear(password));
 
@@ -165,7 +165,7 @@ namespace RenriVel.Protocols.IceWarpChat {
             // model actually changed. Offline accounts pick up the new settings the next time they
             // connect.
             if (this.account.IsOnline && syncNeeded) {
-                this.account.GoOffline(OfflineReason.PreferencesChange);
+                this.account.GoOffline(OfflineReason.ConfigurationChanged);
                 this.account.GoOnline();
             }
 

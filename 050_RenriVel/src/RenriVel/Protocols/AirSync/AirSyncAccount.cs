@@ -199,6 +199,8 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         return null;
     }
 
+    private Folder CreateSpecialFolder(string path, char delimiter, FolderType type) => BindingAccountBase.CreateSpecialFolder(path, delimiter, type, this.FolderCache.GetFolder);
+
     public override SpecialFolderType GetSpecialFolderType(Folder folder)
     {
         if (IsDisposed)
@@ -304,7 +306,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         var tcs = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
         this.accountSyncTask = tcs.Task;
 
-        RunIfOnline(() => folderSynchronizer.SynchronizeSubfolders(AccountFolder, priority, e =>
+        RunIfOnline(() => ((IFolderSynchronizer)folderSynchronizer).SynchronizeSubfolders(AccountFolder, priority, e =>
         {
             if (e.CompletionStatus == CompletionStatus.RanToCompletion)
             {
