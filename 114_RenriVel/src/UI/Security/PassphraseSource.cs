@@ -109,7 +109,7 @@ namespace RenriVel.UI.Security
                             // before the first '|' parses back to the key id; e.g. key id 255
                             // gives "FF|alice", which parses back to 255.
                             long keyId = long.Parse(kv.Key.Split('|')[0], NumberStyles.HexNumber);
-                            Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.MatchSecretKeyId);
+                            Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.WithSecretKeyList);
                             if (certificate != null)
                             {
                                 passwordManager.SetPassword(certificate, kv.Value.Passphrase ?? string.Empty);
@@ -226,7 +226,7 @@ namespace RenriVel.UI.Security
                 {
                     // A persistent lookup that finds a passphrase reads it from the OS store but
                     // does not copy it into the dictionary.
-                    Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.MatchSecretKeyId);
+                    Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.WithSecretKeyList);
                     if (certificate != null)
                     {
                         passphrase = passwordManager.GetPassword(certificate);
@@ -319,7 +319,7 @@ namespace RenriVel.UI.Security
 
                 if (StoragePolicy == PassphraseStoragePolicy.Persistent)
                 {
-                    Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.MatchSecretKeyId);
+                    Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.WithSecretKeyList);
                     if (certificate != null)
                     {
                         // A null passphrase is stored as an empty string.
@@ -342,7 +342,7 @@ namespace RenriVel.UI.Security
 
                 if (StoragePolicy == PassphraseStoragePolicy.Persistent)
                 {
-                    Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.MatchSecretKeyId);
+                    Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.WithSecretKeyList);
                     if (certificate != null)
                     {
                         // Writing an empty string is the way a single persisted passphrase is

@@ -337,16 +337,16 @@ namespace RenriVel.Abstractions.UI.Security
             {
                 duplicitEmail = email;
 
-                var existingCertValidOptions = CertificateValidationOptions.OnlyValidationConsistency;
+                var existingCertValidOptions = CertificateValidationOptions.NoValidation;
                 var certificateFindType = certificate.IsPgpCertificate
-                    ? CertificateFindType.Pgp
-                    : CertificateFindType.Smime;
+                    ? CertificateFindType.PGP
+                    : CertificateFindType.SMime;
 
                 var existingCert = securityManager.FindCertificatesByEmail(
                         MailAddress.Create(email),
                         existingCertValidOptions,
                         certificateFindType,
-                        CertificateUseIntent.Any,
+                        CertificateUseIntent.Unknown,
                         DateTime.UtcNow,
                         false)
                     .Where(c => !c.Equals(certificate) && c.Thumbprint != certificate.Thumbprint).FirstOrDefault();
@@ -399,7 +399,7 @@ namespace RenriVel.Abstractions.UI.Security
                                 // key.
                                 var masterKey = certificate.PgpPublicKeyList.FirstOrDefault(k => k.IsMasterKey) ?? certificate.PgpPublicKeyList.First();
 
-                                if (securityManager.FindPgpCertificateByKeyId(masterKey.KeyId, accessType: PgpCertificateFindOptions.OnlyPublic) == null)
+                                if (securityManager.FindPgpCertificateByKeyId(masterKey.KeyId, accessType: PgpCertificateFindOptions.WithPublicKeyList) == null)
                                 {
                                     list.Add(certificate);
                                 }
@@ -478,7 +478,7 @@ namespace RenriVel.Abstractions.UI.Security
                                     if (!x509.HasPrivateKey)
                                     {
                                         var certificate = Certificate.FromX509(x509);
-                                        if (securityManager.FindCertificateByThumbprint(certificate.Thumbprint, CertificateValidationOptions.OnlyValidationConsistency, CertificateUseIntent.Any, false, DateTime.Now, ref error) == null && error == null)
+                                        if (securityManager.FindCertificateByThumbprint(certificate.Thumbprint, CertificateValidationOptions.NoValidation, CertificateUseIntent.Unknown, false, DateTime.Now, ref error) == null && error == null)
                                         {
                                             list.Add(certificate);
                                         }

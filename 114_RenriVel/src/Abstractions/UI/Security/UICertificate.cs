@@ -36,10 +36,10 @@ namespace RenriVel.Abstractions.UI.Security
 
 
             // can be encrypted for?
-            this.CanEncrypt = securityManager.IsSuitableForIntent(certificate, CertificateUseIntent.Encrypting, CertificateValidationOptions.CheckChain, null) == CertificateRejectReason.None;
+            this.CanEncrypt = securityManager.IsSuitableForIntent(certificate, CertificateUseIntent.Encryption, CertificateValidationOptions.FullValidation, null) == CertificateRejectReason.Accepted;
 
             // can be signed for?
-            this.CanSign = securityManager.IsSuitableForIntent(certificate, CertificateUseIntent.Signing, CertificateValidationOptions.CheckChain, null) == CertificateRejectReason.None;
+            this.CanSign = securityManager.IsSuitableForIntent(certificate, CertificateUseIntent.Signing, CertificateValidationOptions.FullValidation, null) == CertificateRejectReason.Accepted;
 
             // Each server yields at most one true flag of its pair, and verification counts only
             // when an upload is recorded. Both pairs are always false for non-PGP certificates.

@@ -48,7 +48,7 @@ public class BaseCryptoComposeProcess
         // This query is lazy and runs while the loop below is enumerating it. It only considers
         // addresses whose status carries PGP certificates downloaded from lookup services.
         IEnumerable<LookupCertificate> downloadedCertificates = certificateStatus
-            .Where(kv => emailsForImport.Contains(kv.Key) && kv.Value.Status.HasFlag(CertificatePresenceStatus.PgpCertificateDownloaded))
+            .Where(kv => emailsForImport.Contains(kv.Key) && kv.Value.Status.HasFlag(CertificatePresenceStatus.Downloaded | CertificatePresenceStatus.PGP))
             .SelectMany(d => d.Value.PGPCertificates);
 
         bool anyImported = false;
@@ -157,7 +157,7 @@ public class BaseCryptoComposeProcess
             // If sender preset selects a signing certificate, do not silently send unsigned.
             // Only sign with that exact certificate; otherwise ask (or auto-send unsigned in failsafe).
             if (preset.HasSigningCertificateThumbprint
-                && !securityManager.TryFindCertificateByThumbprint(preset.SigningCertificateThumbprint, CertificateValidationOptions.None, CertificateUseIntent.DigitalSignature,
+                && !securityManager.TryFindCertificateByThumbprint(preset.SigningCertificateThumbprint, CertificateValidationOptions.FastValidation, CertificateUseIntent.Signing,
                     DateTime.UtcNow, out signingCertificateStatus))
             {
                 // In failsafe mode the message goes out unsigned without a prompt. Otherwise the
@@ -238,12 +238,12 @@ public class BaseCryptoComposeProcess
             List<string> smimeCertificatesToSearch = outSmimeCertificates.Where(kvp => kvp.Value == null).Select(kvp => kvp.Key).ToList();
             // These are the addresses that have neither a PGP nor an S/MIME certificate.
             List<string> certificatesToSearch = pgpCertificatesToSearch.Intersect(smimeCertificatesToSearch).ToList();
-            List<string> pgpCertificateInvalid = outPgpCertificates.Where(kvp => kvp.Value != null && kvp.Value.RejectReason != CertificateRejectReason.None).Select(kvp => kvp.Key).ToList();
-            List<string> smimeCertificateInvalid = outSmimeCertificates.Where(kvp => kvp.Value != null && kvp.Value.RejectReason != CertificateRejectReason.None).Select(kvp => kvp.Key).ToList();
+            List<string> pgpCertificateInvalid = outPgpCertificates.Where(kvp => kvp.Value != null && kvp.Value.RejectReason != CertificateRejectReason.Accepted).Select(kvp => kvp.Key).ToList();
+            List<string> smimeCertificateInvalid = outSmimeCertificates.Where(kvp => kvp.Value != null && kvp.Value.RejectReason != CertificateRejectReason.Accepted).Select(kvp => kvp.Key).ToList();
             // A technology is usable only when every address, sender included, has a found
             // certificate with no reject reason.
-            bool smimeUsable = smimeCertificatesToSearch.Union(smimeCertificateInvalid).IsEmpty();
-            bool pgpUsable = pgpCertificatesToSearch.Union(pgpCertificateInvalid).IsEmpty();
+            bool smimeUsable = !smimeCertificatesToSearch.Union(smimeCertificateInvalid).Any();
+            bool pgpUsable = !pgpCertificatesToSearch.Union(pgpCertificateInvalid).Any();
 
             // S/MIME is preferred when both are usable. When signing, the signing certificate's
             // kind must match the technology used to encrypt.
@@ -270,7 +270,7 @@ public class BaseCryptoComposeProcess
 
                 // Only certificates without a reject reason are passed on for encryption.
                 Dictionary<string, Certificate> cs = outPgpCertificates
-                    .Where(kvp => kvp.Value is { RejectReason: CertificateRejectReason.None })
+                    .Where(kvp => kvp.Value is { RejectReason: CertificateRejectReason.Accepted })
                     .Select(kvp => new KeyValuePair<string, Certificate>(kvp.Key, kvp.Value.Certificate))
                     .ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
 
@@ -382,12 +382,12 @@ public class BaseCryptoComposeProcess
         if (sign)
         {
             // The flags are set on the source mail before the loop, so every result copies them.
-            mail.Flags |= MailFlags.ContentSigned;
+            mail.Flags |= MailFlags.IsSigned;
         }
 
         if (encrypt)
         {
-            mail.Flags |= MailFlags.ContentEncrypted;
+            mail.Flags |= MailFlags.IsEncrypted;
         }
 
         foreach (ContentRecipientPair pair in contents)
@@ -461,9 +461,9 @@ public class BaseCryptoComposeProcess
             // A preset signing certificate is used only if it allows digital signatures and has a
             // private key. It then also serves as the sender's encryption entry for its own kind.
             if (sign && preset.HasSigningCertificateThumbprint && securityManager.TryFindCertificateByThumbprint(preset.SigningCertificateThumbprint,
-                    CertificateValidationOptions.None, CertificateUseIntent.DigitalSignature,
+                    CertificateValidationOptions.FastValidation, CertificateUseIntent.Signing,
                     DateTime.UtcNow, out signingCertificate)
-                && securityManager.IsSuitableForIntent(signingCertificate.Certificate, CertificateUseIntent.DigitalSignature, CertificateValidationOptions.None, null) == CertificateRejectReason.None
+                && securityManager.IsSuitableForIntent(signingCertificate.Certificate, CertificateUseIntent.Signing, CertificateValidationOptions.FastValidation, null) == CertificateRejectReason.Accepted
                 && signingCertificate.Certificate.HasPrivateKey)
             {
                 hasValidSigningPreset = true;
@@ -482,13 +482,13 @@ public class BaseCryptoComposeProcess
             {
                 // Sender can be looked up - PGP and S/MIME.
                 if (preset.HasPgpEncryptionCertificateThumbprint && securityManager.TryFindCertificateByThumbprint(preset.PgpEncryptionCertificateThumbprint,
-                        CertificateValidationOptions.None, CertificateUseIntent.KeyEncryption, true, DateTime.UtcNow, out var senderStatus))
+                        CertificateValidationOptions.FastValidation, CertificateUseIntent.Encryption, true, DateTime.UtcNow, out var senderStatus))
                 {
                     pgpCertificates[senderAddress] = senderStatus;
                 }
 
                 if (preset.HasSmimeEncryptionCertificateThumbprint && securityManager.TryFindCertificateByThumbprint(preset.SmimeEncryptionCertificateThumbprint,
-                        CertificateValidationOptions.None, CertificateUseIntent.KeyEncryption, true, DateTime.UtcNow, out var senderSmimeStatus))
+                        CertificateValidationOptions.FastValidation, CertificateUseIntent.Encryption, true, DateTime.UtcNow, out var senderSmimeStatus))
                 {
                     smimeCertificates[senderAddress] = senderSmimeStatus;
                 }
@@ -505,10 +505,10 @@ public class BaseCryptoComposeProcess
 
         foreach (string r in recipients)
         {
-            pgpCertificates[r] = securityManager.TryFindCertificateByEmail(MailAddress.Create(r), CertificateValidationOptions.None,
-                CertificateFindType.OpenPgp, CertificateUseIntent.KeyEncryption, DateTime.UtcNow);
-            smimeCertificates[r] = securityManager.TryFindCertificateByEmail(MailAddress.Create(r), CertificateValidationOptions.None,
-                CertificateFindType.Smime, CertificateUseIntent.KeyEncryption, DateTime.UtcNow);
+            pgpCertificates[r] = securityManager.TryFindCertificateByEmail(MailAddress.Create(r), CertificateValidationOptions.FastValidation,
+                CertificateFindType.PGP, CertificateUseIntent.Encryption, DateTime.UtcNow);
+            smimeCertificates[r] = securityManager.TryFindCertificateByEmail(MailAddress.Create(r), CertificateValidationOptions.FastValidation,
+                CertificateFindType.SMime, CertificateUseIntent.Encryption, DateTime.UtcNow);
         }
 
         outPgpCertificates = pgpCertificates;
@@ -538,7 +538,7 @@ public class BaseCryptoComposeProcess
             {
                 toProcess = recipients.Where(r =>
                     !encryptionCertificatesStatus.TryGetValue(r, out CertificateStatus cs) ||
-                    !cs.Status.HasFlag(CertificatePresenceStatus.PgpCertificatePresent)).ToList();
+                    !cs.Status.HasFlag(CertificatePresenceStatus.Found | CertificatePresenceStatus.PGP)).ToList();
             }
             else
             {
@@ -553,34 +553,34 @@ public class BaseCryptoComposeProcess
 
             // First lookup for PGP certificate
             IEnumerable<Certificate> existingPgp = securityManager.FindCertificatesByEmail(MailAddress.Create(address),
-                CertificateValidationOptions.None, CertificateFindType.OpenPgp, CertificateUseIntent.KeyEncryption, DateTime.UtcNow, false);
+                CertificateValidationOptions.FastValidation, CertificateFindType.PGP, CertificateUseIntent.Encryption, DateTime.UtcNow, false);
             if (existingPgp.Any())
             {
                 status.PGPCertificates = existingPgp.Select(c => new LookupCertificate(c, null)).ToList();
-                status.Status |= CertificatePresenceStatus.PgpCertificatePresent | CertificatePresenceStatus.UpToDate;
+                status.Status |= CertificatePresenceStatus.Found | CertificatePresenceStatus.PGP;
             }
 
             // First lookup for S/MIME certificate
             IEnumerable<Certificate> existingSmime = securityManager.FindCertificatesByEmail(MailAddress.Create(address),
-                CertificateValidationOptions.None, CertificateFindType.Smime, CertificateUseIntent.KeyEncryption, DateTime.UtcNow, false);
+                CertificateValidationOptions.FastValidation, CertificateFindType.SMime, CertificateUseIntent.Encryption, DateTime.UtcNow, false);
             if (existingSmime.Any())
             {
                 status.SMimeCertificate = existingSmime.ToList();
-                status.Status |= CertificatePresenceStatus.SmimeCertificatePresent | CertificatePresenceStatus.UpToDate;
+                status.Status |= CertificatePresenceStatus.Found | CertificatePresenceStatus.SMIME;
             }
 
             // If nothing present in-store, do a quick online lookup
-            if (status.Status == CertificatePresenceStatus.None)
+            if (status.Status == CertificatePresenceStatus.NotFound)
             {
                 List<LookupCertificate> result = await SearchForCertificatesAsync(address, cancellationToken).ConfigureAwait(false);
                 if (result.Any())
                 {
                     status.PGPCertificates = result;
-                    status.Status |= CertificatePresenceStatus.PgpCertificateDownloaded | CertificatePresenceStatus.PgpCertificatePresent;
+                    status.Status |= CertificatePresenceStatus.Downloaded | CertificatePresenceStatus.Found | CertificatePresenceStatus.PGP;
                 }
                 else
                 {
-                    status.Status |= CertificatePresenceStatus.NotFound;
+                    status.Status |= CertificatePresenceStatus.Searched;
                 }
             }
             
@@ -596,14 +596,14 @@ public class BaseCryptoComposeProcess
         {
             // The second pass runs when searchAll is set or when any address already had a
             // download.
-            if (searchAll || encryptionCertificatesStatus.Any(kv => kv.Value.Status.HasFlag(CertificatePresenceStatus.PgpCertificateDownloaded)))
+            if (searchAll || encryptionCertificatesStatus.Any(kv => kv.Value.Status.HasFlag(CertificatePresenceStatus.Downloaded | CertificatePresenceStatus.PGP)))
             {
                 // This selects addresses that have S/MIME, have not yet been looked up online (no
                 // NotFound flag) and had nothing downloaded.
                 seenTooEarly = encryptionCertificatesStatus.Where(kv =>
-                        kv.Value.Status.HasFlag(CertificatePresenceStatus.SmimeCertificatePresent) &&
-                        !(kv.Value.Status.HasFlag(CertificatePresenceStatus.NotFound) ||
-                          kv.Value.Status.HasFlag(CertificatePresenceStatus.PgpCertificateDownloaded)))
+                        kv.Value.Status.HasFlag(CertificatePresenceStatus.Found | CertificatePresenceStatus.SMIME) &&
+                        !(kv.Value.Status.HasFlag(CertificatePresenceStatus.Searched) ||
+                          kv.Value.Status.HasFlag(CertificatePresenceStatus.Downloaded | CertificatePresenceStatus.PGP)))
                     .Select(kvp => kvp.Key).ToList();
             }
         }
@@ -619,11 +619,11 @@ public class BaseCryptoComposeProcess
                     {
                         encryptionCertificatesStatus[address].PGPCertificates = res;
                         encryptionCertificatesStatus[address].Status |=
-                            CertificatePresenceStatus.PgpCertificateDownloaded | CertificatePresenceStatus.PgpCertificatePresent;
+                            CertificatePresenceStatus.Downloaded | CertificatePresenceStatus.Found | CertificatePresenceStatus.PGP;
                     }
                     else
                     {
-                        encryptionCertificatesStatus[address].Status |= CertificatePresenceStatus.NotFound;
+                        encryptionCertificatesStatus[address].Status |= CertificatePresenceStatus.Searched;
                     }
                 }
             }

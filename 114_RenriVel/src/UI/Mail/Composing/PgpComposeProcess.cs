@@ -253,7 +253,7 @@ namespace RenriVel.UI.Mail.Composing
                 else if (preset.HasPgpEncryptionCertificateThumbprint &&
                     securityManager.TryFindValidCertificateByThumbprint(
                         preset.PgpEncryptionCertificateThumbprint,
-                        CertificateValidationOptions.None, CertificateUseIntent.Encryption, DateTime.UtcNow, out Certificate encryptCert))
+                        CertificateValidationOptions.FastValidation, CertificateUseIntent.Encryption, DateTime.UtcNow, out Certificate encryptCert))
                 {
                     publicKeyMimePart = PgpCreatePublicKeyMimePart(encryptCert, envelope.Sender.Address);
                 }

@@ -465,7 +465,7 @@ namespace RenriVel.UI.Mail.Composing
                 // UTC time, and it must carry an X509Certificate.
                 if (preset.HasSmimeEncryptionCertificateThumbprint &&
                     securityManager.TryFindValidCertificateByThumbprint(preset.SmimeEncryptionCertificateThumbprint,
-                        CertificateValidationOptions.None, CertificateUseIntent.Encryption, true, DateTime.UtcNow,
+                        CertificateValidationOptions.FastValidation, CertificateUseIntent.Encryption, true, DateTime.UtcNow,
                         out Certificate? encryptionCertificate) &&
                     encryptionCertificate.X509Certificate is not null && !signingCertificate.Equals(encryptionCertificate))
                 {
