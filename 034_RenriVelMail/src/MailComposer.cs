@@ -143,6 +143,30 @@ public class MailComposer : IMail
         }
 
         /// <summary>
+        /// A copy of the given part: its content, its fields (the content fields through the
+        /// properties) and its subparts, which are shared.
+        /// </summary>
+        public MimePart(IMimePart part)
+            : this(part.ContentStream)
+        {
+            foreach (var field in part.Headers)
+            {
+                if (!field.Key.StartsWith("Content-", StringComparison.OrdinalIgnoreCase))
+                    Headers.Add(field.Key, field.Value);
+            }
+
+            ContentType = part.ContentType;
+            ContentId = part.ContentId;
+            ContentDescription = part.ContentDescription;
+            ContentTransferEncoding = part.ContentTransferEncoding;
+            ContentMD5 = part.ContentMD5;
+            ContentDisposition = part.ContentDisposition;
+            ContentLanguage = part.ContentLanguage;
+            ContentLocation = part.ContentLocation;
+            Subparts = new List<IMimePart>(part.Subparts);
+        }
+
+        /// <summary>
         /// Fields of the part other than the content fields, which come from the properties.
         /// </summary>
         public MailHeaderDictionary Headers { get; set; } = new();

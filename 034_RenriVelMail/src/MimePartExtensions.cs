@@ -402,6 +402,24 @@ namespace RenriVel.Mail
         }
 
         /// <summary>
+        /// Writes the envelope fields as MailComposer writes them, replacing any the headers
+        /// already hold.
+        /// </summary>
+        public static void WriteToHeaders(this IMailEnvelope envelope, MailHeaderDictionary headers)
+        {
+            var composed = new MailComposer(envelope, MailComposer.MimePart.Empty).Headers;
+            foreach (var name in new[] { "Date", "Subject", "From", "Sender", "Reply-To", "To", "Cc", "Bcc", "Message-ID", "In-Reply-To", "References", "Importance", "X-Priority" })
+            {
+                headers.Remove(name);
+                foreach (var field in composed)
+                {
+                    if (string.Equals(field.Key, name, StringComparison.OrdinalIgnoreCase))
+                        headers.Add(field.Key, field.Value);
+                }
+            }
+        }
+
+        /// <summary>
         /// Replaces any existing content headers with values taken from the part, so stale entries
         /// never survive alongside new ones.
         /// </summary>

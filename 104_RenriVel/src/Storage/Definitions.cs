@@ -82,6 +82,10 @@ namespace RenriVel.Storage
 		SyncHack = 0x00000200,
 		DontSend = 0x00000400,
 		DontMoveToSent = 0x00000800,
+		/// <summary>
+		/// A copy kept but not to be shown (set by the crypto compose process).
+		/// </summary>
+		DontShow = 0x00800000,
 		DontKeepCopies = 0x00000040,
 		MeetingRequestResponseSent = 0x01000000,
 		/// <summary>

@@ -220,12 +220,12 @@ public static partial class BaseTextHelpers
     /// </summary>
     private static string GenerateSubject(string originalSubject, SubjectStyle style, string[] prefixes)
     {
-        if (style == SubjectStyle.Simple)
+        if (style == SubjectStyle.Expanded)
         {
             return string.Format("{0}: {1}", prefixes[0], originalSubject);
         }
 
-        if (style == SubjectStyle.None || style == SubjectStyle.Squared)
+        if (style == SubjectStyle.Collapsed || style == SubjectStyle.Smart)
         {
             int prefixLength = 0;
             int prefixCount = 0;
@@ -291,7 +291,7 @@ public static partial class BaseTextHelpers
                 }
             }
 
-            if (style == SubjectStyle.None)
+            if (style == SubjectStyle.Collapsed)
             {
                 return string.Format("{0}: {1}", prefixes[0], originalSubject.Substring(prefixLength));
             }
@@ -324,11 +324,11 @@ public static partial class BaseTextHelpers
     {
         switch (style)
         {
-            case SubjectStyle.None:
+            case SubjectStyle.Collapsed:
                 return "Re:";
-            case SubjectStyle.Simple:
+            case SubjectStyle.Expanded:
                 return "Re: Re: Re:";
-            // Squared and any unlisted style share the bracketed example.
+            // Smart and any unlisted style share the bracketed example.
             default:
                 return "Re[3]:";
         }
@@ -338,9 +338,9 @@ public static partial class BaseTextHelpers
     {
         switch (style)
         {
-            case SubjectStyle.None:
+            case SubjectStyle.Collapsed:
                 return "Fw:";
-            case SubjectStyle.Simple:
+            case SubjectStyle.Expanded:
                 return "Fw: Fw: Fw:";
             default:
                 return "Fw[3]:";
@@ -435,11 +435,11 @@ public static partial class BaseTextHelpers
 	{
         switch (style)
         {
-			case HeaderStyle.ShortHeader:
+			case HeaderStyle.Short:
 				// The tokens are passed as format arguments, so the resource's placeholders come
 				// out as {date} and {from}.
 				return string.Format(Resources.Utils.ReplyForwardShortHeaderFormat, "{date}", "{from}");
-			case HeaderStyle.CustomOne:
+			case HeaderStyle.CustomPlain:
 				// If no custom text style is stored, the break falls through to the long built-in
 				// template below.
 				if (settings.TryGetReplyHeaderCustomStyle(out string style1))
@@ -529,9 +529,9 @@ public static partial class BaseTextHelpers
 	{
         switch (style)
         {
-			case HeaderStyle.ShortHeader:
+			case HeaderStyle.Short:
 				return string.Format(Resources.Utils.ReplyForwardShortHeaderFormat, "{date}", "{from}");
-			case HeaderStyle.CustomOne:
+			case HeaderStyle.CustomPlain:
 				// Same fallback rule as for replies: without a stored custom style, the long
 				// built-in template is used.
 				if (settings.TryGetForwardHeaderCustomStyle(out string style1))
@@ -1006,7 +1006,7 @@ public static partial class BaseTextHelpers
         {
             result[count++] = original[i];
         }
-        return new string(result.Slice(0, count));
+        return result.Slice(0, count).ToString();
     }
 
     public static string RemovePrefix(this string self, string prefix)

@@ -9,4 +9,5 @@ public enum PassphraseStoragePolicy
     FiveMinutes,
     Never,
     Forever,
+    ExternallyProtected,
 }

@@ -69,7 +69,7 @@ namespace RenriVel.UI.Security
 
                 // Leaving the persistent policy blanks every certificate's passphrase in the OS
                 // store, so nothing persisted outlives the switch.
-                if (storagePolicy != PassphraseStoragePolicy.Persistent)
+                if (storagePolicy != PassphraseStoragePolicy.Forever)
                 {
                     foreach (Certificate cert in securityManager.AllCertificates)
                     {
@@ -81,25 +81,25 @@ namespace RenriVel.UI.Security
                 // held, so readers never see a half-applied policy.
                 switch (storagePolicy)
                 {
-                    case PassphraseStoragePolicy.TimeLimited:
+                    case PassphraseStoragePolicy.FiveMinutes:
                         StartCleaningTimer();
                         // Only the persistent policy keeps the biometrics flag; every other policy
                         // forces it off, which is why the constructor sets the policy before the
                         // biometrics flag.
                         BiometricsRequiredForPasswordsAccess = false;
                         break;
-                    case PassphraseStoragePolicy.NeverRemember:
+                    case PassphraseStoragePolicy.Never:
                         StopCleaningTimer();
                         BiometricsRequiredForPasswordsAccess = false;
                         // Only the never-remember policy drops in-memory passphrases at once;
                         // time-limited and session policies keep what is already saved.
                         savedPassphrases.Clear();
                         break;
-                    case PassphraseStoragePolicy.Session:
+                    case PassphraseStoragePolicy.SingleRun:
                         StopCleaningTimer();
                         BiometricsRequiredForPasswordsAccess = false;
                         break;
-                    case PassphraseStoragePolicy.Persistent:
+                    case PassphraseStoragePolicy.Forever:
                         StopCleaningTimer();
 
                         // Save existing passphrases.
@@ -145,7 +145,7 @@ namespace RenriVel.UI.Security
 
                 // Turning biometrics off while persistent wipes both the dictionary and the OS
                 // store, so stored passphrases never become usable without a biometric check.
-                if (!biometricsRequiredForPasswordsAccess && storagePolicy == PassphraseStoragePolicy.Persistent)
+                if (!biometricsRequiredForPasswordsAccess && storagePolicy == PassphraseStoragePolicy.Forever)
                 {
                     ClearStoredPasswords();
                 }
@@ -213,7 +213,7 @@ namespace RenriVel.UI.Security
                 {
                     // Expiry is checked on read as well as by the timer, because the timer runs
                     // only every five minutes and an entry could otherwise live up to ten minutes.
-                    if (StoragePolicy == PassphraseStoragePolicy.TimeLimited && (DateTime.UtcNow - entry.EntryTime).TotalMinutes > 5)
+                    if (StoragePolicy == PassphraseStoragePolicy.FiveMinutes && (DateTime.UtcNow - entry.EntryTime).TotalMinutes > 5)
                     {
                         savedPassphrases.Remove(savedKey);
                     }
@@ -222,7 +222,7 @@ namespace RenriVel.UI.Security
                         passphrase = entry.Passphrase;
                     }
                 }
-                else if (StoragePolicy == PassphraseStoragePolicy.Persistent)
+                else if (StoragePolicy == PassphraseStoragePolicy.Forever)
                 {
                     // A persistent lookup that finds a passphrase reads it from the OS store but
                     // does not copy it into the dictionary.
@@ -310,14 +310,14 @@ namespace RenriVel.UI.Security
             using (Lock.Scope sc = instanceLock.EnterScope())
             {
                 // Under the never-remember policy nothing is saved, in memory or in the OS store.
-                if (StoragePolicy == PassphraseStoragePolicy.NeverRemember)
+                if (StoragePolicy == PassphraseStoragePolicy.Never)
                     return;
 
                 // An existing entry for the same key and user is replaced, and its save time
                 // restarts.
                 savedPassphrases[ToSavedKey(keyId, userId)] = new PassphraseEntry { EntryTime = DateTime.UtcNow, Passphrase = passphrase };
 
-                if (StoragePolicy == PassphraseStoragePolicy.Persistent)
+                if (StoragePolicy == PassphraseStoragePolicy.Forever)
                 {
                     Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.WithSecretKeyList);
                     if (certificate != null)
@@ -340,7 +340,7 @@ namespace RenriVel.UI.Security
             {
                 savedPassphrases.Remove(ToSavedKey(keyId, userId));
 
-                if (StoragePolicy == PassphraseStoragePolicy.Persistent)
+                if (StoragePolicy == PassphraseStoragePolicy.Forever)
                 {
                     Certificate certificate = securityManager.FindPgpCertificateByKeyId(keyId, PgpCertificateFindOptions.WithSecretKeyList);
                     if (certificate != null)

@@ -122,13 +122,13 @@ namespace RenriVel.Abstractions.UI.Security
 
                 var collection = new X509Certificate2Collection();
 
-                collection.AddRange(chain.ChainElements
+                collection.AddRange(chain.ChainElements.Cast<X509ChainElement>()
                     .Select(e =>
                     {
                         // Reloading from raw data gives a copy without the private key, so only
                         // public material goes into the export.
                         if (e.Certificate.HasPrivateKey)
-                            return X509CertificateLoader.LoadCertificate(e.Certificate.RawDataMemory.Span);
+                            return X509CertificateLoader.LoadCertificate(e.Certificate.RawData);
 
                         return e.Certificate;
                     })
@@ -399,7 +399,7 @@ namespace RenriVel.Abstractions.UI.Security
                                 // key.
                                 var masterKey = certificate.PgpPublicKeyList.FirstOrDefault(k => k.IsMasterKey) ?? certificate.PgpPublicKeyList.First();
 
-                                if (securityManager.FindPgpCertificateByKeyId(masterKey.KeyId, accessType: PgpCertificateFindOptions.WithPublicKeyList) == null)
+                                if (securityManager.FindPgpCertificateByKeyId(masterKey.KeyId, options: PgpCertificateFindOptions.WithPublicKeyList) == null)
                                 {
                                     list.Add(certificate);
                                 }
@@ -466,7 +466,7 @@ namespace RenriVel.Abstractions.UI.Security
                                 {
                                     var span = rental.AsSpan(0, length);
                                     stream.ReadExactly(span);
-                                    collection.Import(span);
+                                    collection.Import(span.ToArray());
                                 }
                                 finally
                                 {
@@ -478,7 +478,7 @@ namespace RenriVel.Abstractions.UI.Security
                                     if (!x509.HasPrivateKey)
                                     {
                                         var certificate = Certificate.FromX509(x509);
-                                        if (securityManager.FindCertificateByThumbprint(certificate.Thumbprint, CertificateValidationOptions.NoValidation, CertificateUseIntent.Unknown, false, DateTime.Now, ref error) == null && error == null)
+                                        if (securityManager.FindCertificateByThumbprint(certificate.Thumbprint, CertificateValidationOptions.NoValidation, CertificateUseIntent.Unknown, false, DateTime.Now, out error) == null && error == null)
                                         {
                                             list.Add(certificate);
                                         }
@@ -591,7 +591,7 @@ namespace RenriVel.Abstractions.UI.Security
                 RenriVel.Resources.UI.Security.SendPublicKeyEmailCertificateTypeParam,
                 certificate.Emails.JoinElements(", "),
                 brandName,
-                brandUrl.StripFromStart("http://").StripFromStart("https://"),
+                brandUrl.RemovePrefix("http://").RemovePrefix("https://"),
                 subType);
 
             var textContent = new MimePart(Stream.Null) { MediaType = "multipart/alternative" };

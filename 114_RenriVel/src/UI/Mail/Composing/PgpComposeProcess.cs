@@ -523,9 +523,9 @@ namespace RenriVel.UI.Mail.Composing
                     return true;
                 case PgpFormatType.PgpInline:
                     return false;
-                // Unknown format values behave like Auto.
+                // Unknown format values behave like Autoselect.
                 default:
-                case PgpFormatType.Auto:
+                case PgpFormatType.Autoselect:
                     return !isPlainTextContent;
             }
         }

@@ -167,7 +167,7 @@ namespace RenriVel.UI.Mail.Composing
                 ex.Data["Certificate"] = relatedCertificate?.FriendlyIdentification ?? string.Empty;
                 ex.Data["User"] = relatedAddress ?? string.Empty;
 
-                Abstractions.Utils.ErrorReporting.SilentErrorReport?.Invoke(ex);
+                RenriVel.Security.Utils.Tracing.SilentErrorReport?.Invoke(ex);
 
                 // When failSafe is true, the user is not asked and nothing is returned. When it is
                 // false and the user agrees, the original unencrypted pair is returned as the only
@@ -364,7 +364,7 @@ namespace RenriVel.UI.Mail.Composing
                     ex.Data["Task"] = "Signature Computation";
                     ex.Data["Certificate"] = signingCertificate is null ? string.Empty : signingCertificate.FriendlyIdentification;
 
-                    Abstractions.Utils.ErrorReporting.SilentErrorReport?.Invoke(ex);
+                    RenriVel.Security.Utils.Tracing.SilentErrorReport?.Invoke(ex);
                 }
 
                 if (!failSafe && UIInteraction.SigningFailedWantToSendUnsigned(ex.Message + " (0x" + hr.ToString("x") + ")"))
