@@ -57,5 +57,8 @@ namespace RenriVel.Utils.Text
 
         public static StringBuilder Append(this StringBuilder sb, string? s0, string? s1, string? s2, string? s3)
             => sb.Append(s0).Append(s1).Append(s2).Append(s3);
+
+        public static StringBuilder Append(this StringBuilder sb, string? s0, string? s1, string? s2, string? s3, string? s4)
+            => sb.Append(s0).Append(s1).Append(s2).Append(s3).Append(s4);
     }
 }

@@ -198,7 +198,11 @@ namespace RenriVel.Schedule.Itip
 		CounterInstance,
 		DeclineCounterAll,
 		DeclineCounterInstance,
-		UnsupportedItipMessage
+		UnsupportedItipMessage,
+		/// <summary>
+		/// An acknowledgement of an earlier iTIP message; it belongs to no scheduling account.
+		/// </summary>
+		Acknowledgement
 	}
 
 	/// <summary>

@@ -563,7 +563,7 @@ public class BaseCommonOperations
             // time, then the current time, both as dd-MM-yyyy HH:mm:ss.
             string textBody = string.Format(text, mailAddress.ToString(), message.Envelope.OriginationDate.ToLocalTime().ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture), DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss", CultureInfo.InvariantCulture));
             MailItem mailItem = new MailItem(new ReceiptMail(message, mailAddress, textBody), senderAccount.Configuration.ConfigurationUID, DateTime.UtcNow, null, null, null, message.Classification);
-            mailItem.Flags |= MailFlags.IsOutgoing;
+            mailItem.Flags |= MailFlags.Sent;
             Folder specialFolder = senderAccount.GetSpecialFolder(SpecialFolderType.Outbox);
             // With no Outbox the receipt is dropped without notice, yet the message is still
             // flagged as notified.
@@ -576,7 +576,7 @@ public class BaseCommonOperations
                 }
             }
         }
-        message.Flags |= MailFlags.IsNotifiedAboutReading;
+        message.Flags |= MailFlags.DispositionNotified;
     }
 
     public static bool TryGetCatchAllSenderAddress(MailItem mailItem, MailAccount? account, [NotNullWhen(true)] out MailAddress? senderAddress)
@@ -674,30 +674,30 @@ public class BaseCommonOperations
     {
         MailItem mailItem = originalMail as MailItem;
         bool combineAskBeforeDownloadingExternalContent = settings.AskComposeBeforeDownloadingExternalContent;
-        bool combineShowUnsafeContentFromOriginal = (mailItem?.Flags.HasFlag(MailFlags.UnsafeContentDownloaded) ?? false);
+        bool combineShowUnsafeContentFromOriginal = (mailItem?.Flags.HasFlag(MailFlags.DisplayUnsafeContent) ?? false);
         // A message whose external content was already downloaded keeps that setting; otherwise
         // the privacy option decides.
-        if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentOption == PrivacyExternalContentOption.Download)
+        if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentOption == PrivacyExternalContentOption.AlwaysShowExternalContent)
         {
             combineShowUnsafeContentFromOriginal = true;
         }
-        else if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentOption == PrivacyExternalContentOption.DownloadIfNoTracking && mailItem != null && !mailItem.HasTrackingPixel)
+        else if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentOption == PrivacyExternalContentOption.DisplayImagesWhenTrackingNotDetected && mailItem != null && !mailItem.HasTrackingPixel)
         {
             combineShowUnsafeContentFromOriginal = true;
         }
-        else if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentOption == PrivacyExternalContentOption.BlockUnlessWhitelist)
+        else if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentOption == PrivacyExternalContentOption.BlockExternalImages)
         {
             // Whitelist, contact and no-tracking exceptions are checked in order; the first that
             // allows content stops the rest.
-            if (settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.AllowSenderWhitelist))
+            if (settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.Whitelist))
             {
                 combineShowUnsafeContentFromOriginal = IsUnsafeContentWhitelistedAddress(originalMail.Envelope.From.Address, accountManager);
             }
-            if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.AllowSenderContact))
+            if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.PeopleInContactList))
             {
                 combineShowUnsafeContentFromOriginal = IsUnsafeContentWhitelistedContact(originalMail.Envelope.From.Address, accountManager);
             }
-            if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.AllowMessagesWithoutTracking))
+            if (!combineShowUnsafeContentFromOriginal && settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.EmailTrackingDetected))
             {
                 combineShowUnsafeContentFromOriginal = mailItem != null && !mailItem.HasTrackingPixel;
             }
@@ -733,7 +733,7 @@ public class BaseCommonOperations
         {
             items.ForEachFolder(delegate (Folder f, IReadOnlyList<MailItem> i)
             {
-                f.MailItems.SetFlags(i, MailFlags.NotUnread, MailFlags.None);
+                f.MailItems.SetFlags(i, MailFlags.HasBeenRead, MailFlags.None);
             });
         }
         else if (settings.MarkMessagesReadMovedToArchive && (moveTargetFolder.SpecialType == SpecialFolderType.Archive || moveTargetFolder.IsSpamSubfolder || moveTargetFolder.Account == accountManager.ArchiveAccount))
@@ -864,7 +864,7 @@ public class BaseCommonOperations
 
     public static DateTime CalculateSendingTime(Settings.Settings settings, SendLaterOption sendLaterSelectedOption, bool draft, DateTime? sendLaterExactTime = null)
     {
-        if (sendLaterSelectedOption == SendLaterOption.None)
+        if (sendLaterSelectedOption == SendLaterOption.SelectedDateAndTime)
         {
             if (sendLaterExactTime.HasValue)
             {
@@ -888,25 +888,25 @@ public class BaseCommonOperations
                 int seconds;
                 switch (settings.UndoSendOptions)
                 {
-                case UndoSendOption.Seconds3:
+                case UndoSendOption.In3Seconds:
                     seconds = 3;
                     break;
-                case UndoSendOption.Seconds5:
+                case UndoSendOption.In5Seconds:
                     seconds = 5;
                     break;
-                case UndoSendOption.Seconds10:
+                case UndoSendOption.In10Seconds:
                     seconds = 10;
                     break;
-                case UndoSendOption.Seconds15:
+                case UndoSendOption.In15Seconds:
                     seconds = 15;
                     break;
-                case UndoSendOption.Seconds20:
+                case UndoSendOption.In20Seconds:
                     seconds = 20;
                     break;
-                case UndoSendOption.Seconds30:
+                case UndoSendOption.In30Seconds:
                     seconds = 30;
                     break;
-                case UndoSendOption.Seconds45:
+                case UndoSendOption.In45Seconds:
                     seconds = 45;
                     break;
                 default:

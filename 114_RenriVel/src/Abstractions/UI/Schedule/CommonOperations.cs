@@ -202,13 +202,13 @@ public static partial class CommonOperations
         {
             case TaskReminderAdvance.None:
                 return null;
-            case TaskReminderAdvance.Minutes30:
+            case TaskReminderAdvance.In30Minutes:
                 return DateTime.Now.AddMinutes(30);
-            case TaskReminderAdvance.Hours1:
+            case TaskReminderAdvance.In1Hour:
                 return DateTime.Now.AddHours(1);
-            case TaskReminderAdvance.Hours3:
+            case TaskReminderAdvance.In3Hours:
                 return DateTime.Now.AddHours(3);
-            case TaskReminderAdvance.Hours18Today:
+            case TaskReminderAdvance.LaterToday:
                 DateTime reminder = DateTime.Now.Date.AddHours(18);
                 // 18:00 today is only accepted if it is still more than an hour away. For example,
                 // at 17:30 the check compares 17:00 against now and falls through to the tomorrow
@@ -216,23 +216,23 @@ public static partial class CommonOperations
                 if (reminder.AddHours(-1) < DateTime.Now)
                 {
                     //choice 'Hours18TOday' is not valid as it causes snooze immediately
-                    return CalculateReminderAdvance(TaskReminderAdvance.Hours18Tomorrow);
+                    return CalculateReminderAdvance(TaskReminderAdvance.Tomorrow);
                 }
                 else
                 {
                     return reminder;
                 }
-            case TaskReminderAdvance.Hours18Tomorrow:
+            case TaskReminderAdvance.Tomorrow:
                 // Despite the option name, this is exactly 24 hours from now and is not set to
                 // 18:00.
                 return DateTime.Now.AddDays(1);
-            case TaskReminderAdvance.Days3:
+            case TaskReminderAdvance.In3Days:
                 return DateTime.Now.AddDays(3);
-            case TaskReminderAdvance.Days7:
+            case TaskReminderAdvance.InAWeek:
                 return DateTime.Now.AddDays(7);
-            case TaskReminderAdvance.Months1:
+            case TaskReminderAdvance.InAMonth:
                 return DateTime.Now.AddMonths(1);
-            case TaskReminderAdvance.Months3:
+            case TaskReminderAdvance.In3Months:
                 return DateTime.Now.AddMonths(3);
         }
         // Any enum value not listed above falls back to the same one-hour default used for null.
@@ -423,7 +423,7 @@ public static partial class CommonOperations
     }
     public static IViewProvider? GetFoldersForImipFreeBusy(ItipMessage result, CalendarsInIMIPPreview selectedOption)
     {
-        if (selectedOption != CalendarsInIMIPPreview.PreferredCalendar && selectedOption != CalendarsInIMIPPreview.AllCalendarsInTheAccount)
+        if (selectedOption != CalendarsInIMIPPreview.AccountDefault && selectedOption != CalendarsInIMIPPreview.AllInAccount)
         {
             return null;
         }
@@ -436,11 +436,11 @@ public static partial class CommonOperations
             return null; //Account not supporting folders, just get the general availability over the internet.
         }
 
-        if (selectedOption == CalendarsInIMIPPreview.PreferredCalendar)
+        if (selectedOption == CalendarsInIMIPPreview.AccountDefault)
         {
             return schedulingAccountWithFolder.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
         }
-        else if (selectedOption == CalendarsInIMIPPreview.AllCalendarsInTheAccount)
+        else if (selectedOption == CalendarsInIMIPPreview.AllInAccount)
         {
             return schedulingAccountWithFolder.FolderCache.AllItemFolder;
         }
