@@ -194,19 +194,19 @@ namespace RenriVel.Storage.AttachmentIndexer
                         .Select(i => i.Oid)
                         .ToList();
 
-                    // A downloaded mail body makes its MIME attachments extractable. CanNotIndex
+                    // A downloaded mail body makes its MIME attachments extractable. ContentNotDownloaded
                     // is cleared on the matching items, so the full-text query selects them again.
                     var folder = accountManager.GlobalFolders.AllIndexedAttachmentsFolder(account);
                     var queryDefinition = new QueryDefinition(
                         BooleanQuery.MatchAll(
-                            new IndexedAttachmentFlagsQuery(IndexedAttachmentFlags.CanNotIndex),
+                            new IndexedAttachmentFlagsQuery(IndexedAttachmentFlags.ContentNotDownloaded),
                             new ParentItemsQuery(items)));
 
                     foreach (var filteredFolder in folder.QueryTextAndFolders?.Folders ?? Array.Empty<Folder>())
                     {
                         foreach (var item in filteredFolder.CreateFilteredFolder(queryDefinition).IndexedAttachmentItems)
                         {
-                            item.Flags &= ~IndexedAttachmentFlags.CanNotIndex;
+                            item.Flags &= ~IndexedAttachmentFlags.ContentNotDownloaded;
                         }
                     }
 
@@ -559,10 +559,10 @@ namespace RenriVel.Storage.AttachmentIndexer
             {
                 var queryDefinition = new QueryDefinition(
                     new NotQuery(new IndexedAttachmentFlagsQuery(
-                        IndexedAttachmentFlags.FullTextIndexed |
-                            IndexedAttachmentFlags.FullTextExtracted |
-                            IndexedAttachmentFlags.CanNotIndex |
-                            IndexedAttachmentFlags.ErrorIndexing)));
+                        IndexedAttachmentFlags.CrashedIndexer |
+                            IndexedAttachmentFlags.ContentIndexed |
+                            IndexedAttachmentFlags.ContentNotDownloaded |
+                            IndexedAttachmentFlags.IndexingError)));
                 Folder attachmentFolder = accountManager.GlobalFolders[ItemType.IndexedAttachment];
                 foreach (var folder in attachmentFolder.QueryTextAndFolders?.Folders ?? Array.Empty<Folder>())
                 {
@@ -619,7 +619,7 @@ namespace RenriVel.Storage.AttachmentIndexer
         /// Crash guard. lastIndexedItem is set before extraction, and the indexer persists it while
         /// the external filter runs, so a process crash leaves that item stored. On the next start
         /// the constructor loads it as crashedIndexedItem. When the same item comes up again, it is
-        /// reported once, marked FullTextIndexed so the query never selects it again, and the
+        /// reported once, marked CrashedIndexer so the query never selects it again, and the
         /// filter is not run.
         /// </summary>
         private void ProcessFullTextExtraction(IndexedAttachmentItem item)
@@ -646,7 +646,7 @@ namespace RenriVel.Storage.AttachmentIndexer
                     ErrorReporting.SilentErrorReport?.Invoke(e);
                 }
 
-                item.Flags |= IndexedAttachmentFlags.FullTextIndexed;
+                item.Flags |= IndexedAttachmentFlags.CrashedIndexer;
                 // The guard fires once. Later items, and any later copy equal to it, go through
                 // normal extraction.
                 crashedIndexedItem = null;
@@ -665,9 +665,9 @@ namespace RenriVel.Storage.AttachmentIndexer
                     {
                         if (mimePartAttachment.IsContentDownloaded == false)
                         {
-                            item.Flags |= IndexedAttachmentFlags.CanNotIndex;
+                            item.Flags |= IndexedAttachmentFlags.ContentNotDownloaded;
                             // Clears the stored crash marker, because no filter ran for this item.
-                            // CanNotIndex keeps it out of the query until the AttachmentDownloaded
+                            // ContentNotDownloaded keeps it out of the query until the AttachmentDownloaded
                             // handler removes the flag.
                             StoreIndexingItem((IndexingItem?)null);
                             return;
@@ -701,7 +701,7 @@ namespace RenriVel.Storage.AttachmentIndexer
 
                     // Also set when neither text nor a thumbnail was produced, so empty results
                     // are not retried.
-                    item.Flags |= IndexedAttachmentFlags.FullTextExtracted;
+                    item.Flags |= IndexedAttachmentFlags.ContentIndexed;
                 }
                 catch (Exception ex)
                 {
@@ -711,7 +711,7 @@ namespace RenriVel.Storage.AttachmentIndexer
 
                     // Network failures and cancellation leave the flags unchanged, so the item is
                     // retried in a later round. The exception is HTTP 404, which gets
-                    // ErrorIndexing because retrying will not bring the file back.
+                    // IndexingError because retrying will not bring the file back.
                     var cantBeIndexed = ex is WebException || ex is HttpRequestException || ex is OperationCanceledException;
                     if (ex is WebException exception &&
                         exception.Response is HttpWebResponse webResponse &&
@@ -722,7 +722,7 @@ namespace RenriVel.Storage.AttachmentIndexer
 
                     // A failure caused by deferral or shutdown is not recorded as an error.
                     if (!ShouldGiveUpFullText && !cantBeIndexed)
-                        item.Flags |= IndexedAttachmentFlags.ErrorIndexing;
+                        item.Flags |= IndexedAttachmentFlags.IndexingError;
                 }
             }
         }

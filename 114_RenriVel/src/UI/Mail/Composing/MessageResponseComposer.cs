@@ -68,13 +68,13 @@ public class MessageResponseComposer
 		bool anyPgpMessageDecrypted = anyMessageDecrypted;
 		var mailView = new MailView(originalMail);
 		Stream? stream = null;
-		// Attach and NoInclude leave the original out of the body and produce only the template
+		// Attach and DoNotIncludeOriginal leave the original out of the body and produce only the template
 		// and signature.
 		if (style == ReplyForwardStyle.Attach)
 		{
 			stream = Utils.GetDocumentWithTemplateAndSignature(template, signature, string.Empty, mailCss, appendEmSignature);
 		}
-		else if (style == ReplyForwardStyle.NoInclude)
+		else if (style == ReplyForwardStyle.DoNotIncludeOriginal)
 		{
 			stream = Utils.GetDocumentWithTemplateAndSignature(template, signature, string.Empty, mailCss, appendEmSignature);
 		}
@@ -138,7 +138,7 @@ public class MessageResponseComposer
 				{
 					// With indent style and the signature placed below, writeSignature runs in
 					// bodyEndWriter instead of here.
-					if (signaturePosition == SignaturePosition.AboveText || style != ReplyForwardStyle.IncludeOriginalAndIndent)
+					if (signaturePosition == SignaturePosition.BeforeQuotedText || style != ReplyForwardStyle.IncludeOriginalAndIndent)
 					{
 						if (string.IsNullOrEmpty(template?.Body))
 							composer.HtmlWriter.WriteRaw("<div><br/></div>\r\n");
@@ -148,9 +148,9 @@ public class MessageResponseComposer
 				composer.HtmlWriter.WriteRaw("<div><br/></div>\r\n");
 				//Add end body wrap (template end)
 				writeTemplateEnd(composer.HtmlWriter, template);
-				// Send and Draft cast straight to BaseTextHelpers.ResponseType, so the two enums
+				// Reply and Forward cast straight to BaseTextHelpers.ResponseType, so the two enums
 				// must keep matching values.
-				if (responseType == SendResponseType.Send || responseType == SendResponseType.Draft)
+				if (responseType == SendResponseType.Reply || responseType == SendResponseType.Forward)
 				{
 					StringBuilder txt = new StringBuilder();
 					BaseTextHelpers.GetReplyOrForwardStyleHtml(txt, (BaseTextHelpers.ResponseType)responseType, messageFormat, originalMail.Envelope.From, originalMail.Envelope.To, originalMail.Envelope.CC, originalMail.Envelope.Subject, originalMail.Envelope.OriginationDate.ToLocalTime(), DateTimeUtils.ToSafeString, settings);
@@ -199,7 +199,7 @@ public class MessageResponseComposer
 				if (style == ReplyForwardStyle.IncludeOriginalAndIndent)
 				{
 					composer.HtmlWriter.WriteRaw("</blockquote></div>\r\n");
-					if (responseType != SendResponseType.External && signaturePosition == SignaturePosition.BelowText)
+					if (responseType != SendResponseType.External && signaturePosition == SignaturePosition.AfterQuotedText)
 						writeSignature(composer.HtmlWriter, signature, signatureDivId);
 				}
 				else
@@ -293,7 +293,7 @@ public class MessageResponseComposer
 								}
 								composer.Handled = true;
 							}
-							if ((responseType == SendResponseType.Send || responseType == SendResponseType.Draft) && composer.Reader.HasAttributes)
+							if ((responseType == SendResponseType.Reply || responseType == SendResponseType.Forward) && composer.Reader.HasAttributes)
 							{
 								var src = composer.Reader.GetAttribute("src");
 								// Images with file: URLs are rewritten without their src
