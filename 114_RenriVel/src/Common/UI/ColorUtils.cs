@@ -40,7 +40,7 @@ public static class ColorUtils
     public static Color GetPseudoRandomDefault(Folder folder)
     {
         if (folder.Account is ISchedulingAccount schedulingAccount
-            && folder.SpecialType == SpecialFolderType.Schedule)
+            && folder.SpecialType == SpecialFolderType.DefaultCalendar)
         {
             // Schedule folders of scheduling accounts are coloured by the primary user address. If
             // there is none, the folder name is used.

@@ -243,9 +243,9 @@ namespace RenriVel.Storage.AttachmentIndexer
                         break;
                     }
 
-                    // Uses the account's AllIndexed folder when present, otherwise its all-items
+                    // Uses the account's IndexedAttachments folder when present, otherwise its all-items
                     // folder.
-                    Folder folder = account.GetSpecialFolder(SpecialFolderType.AllIndexed) ?? account.FolderCache.AllItemFolder;
+                    Folder folder = account.GetSpecialFolder(SpecialFolderType.IndexedAttachments) ?? account.FolderCache.AllItemFolder;
                     if (account.ItemRepositories.IndexedAttachmentRepository == null)
                     {
                         continue;

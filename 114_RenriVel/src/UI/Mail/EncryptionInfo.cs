@@ -44,7 +44,7 @@ namespace RenriVel.UI.Mail
 
         /// <summary>
         /// An error unless the part was decoded, has no error text, has at least one certificate,
-        /// and needs no password. A NoDateOverlap validation result is tolerated; any other
+        /// and needs no password. A NoError validation result is tolerated; any other
         /// non-null result counts as an error.
         /// </summary>
         public bool HasEncryptionError => !EncryptionDecoded ||
@@ -52,11 +52,11 @@ namespace RenriVel.UI.Mail
                                           EncryptionCertificates.Count == 0 ||
                                           EncryptionCertificatePasswordNeeded ||
                                           (certificateValidationError != null &&
-                                          certificateValidationError.Error != ValidationErrorType.NoDateOverlap);
+                                          certificateValidationError.Error != ValidationErrorType.NoError);
 
         /// <summary>
-        /// Stays null for an empty list. The first result other than NoDateOverlap ends the loop
-        /// and is kept; if every certificate gives NoDateOverlap, the last result is kept. Validate
+        /// Stays null for an empty list. The first result other than NoError ends the loop
+        /// and is kept; if every certificate gives NoError, the last result is kept. Validate
         /// must not return null.
         /// </summary>
         private void EncryptionCertificatesValidate(SecurityManager securityManager)
@@ -66,7 +66,7 @@ namespace RenriVel.UI.Mail
             {
                 certificateValidationError = certificate.Validate(effectiveDate, securityManager, null);
 
-                if (certificateValidationError.Error != ValidationErrorType.NoDateOverlap)
+                if (certificateValidationError.Error != ValidationErrorType.NoError)
                 {
                     break;
                 }

@@ -51,7 +51,7 @@ namespace RenriVel.UI.Mail
 
 		public ValidationError CertificateValidationError => validationError;
 
-		public bool HasCertificateError => Certificate == null || (validationError != null && validationError.Error != ValidationErrorType.NotSigned);
+		public bool HasCertificateError => Certificate == null || (validationError != null && validationError.Error != ValidationErrorType.NoError);
 
 		public DateTime SignatureTime => signatureTimeUtc;
 
