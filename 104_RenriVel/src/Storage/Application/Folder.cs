@@ -947,6 +947,13 @@ namespace RenriVel.Storage.Application
 		/// </summary>
 		public event EventHandler ViewVersionIdChanged;
 
+		/// <summary>
+		/// Raised after mail of the folder was (re)classified; the sender is the folder.
+		/// </summary>
+		public event EventHandler MailClassificationChanged;
+
+		public void InvokeMailClassificationChanged() => MailClassificationChanged?.Invoke(this, EventArgs.Empty);
+
 		public Views.ICollectionView<MailItem> CreateMailView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, ViewModifiers viewModifiers, params SortField[] sortFields)
 			=> new Views.ItemCollectionView<MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem>(this, dispatcher, cancellationToken, sortFields);
 

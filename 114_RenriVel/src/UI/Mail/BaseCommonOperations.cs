@@ -27,7 +27,7 @@ using MailFlags = RenriVel.Storage.MailFlags;
 
 namespace RenriVel.UI.Mail;
 
-public class BaseCommonOperations
+public partial class BaseCommonOperations
 {
     private static readonly string[] preferPlainMimeParts = new string[2] { "text/plain", "text/html" };
 

@@ -19,6 +19,7 @@ using RenriVel.Storage.Query;
 using RenriVel.Utils.Threading;
 using System.Collections.Concurrent;
 using System.ComponentModel;
+using RenriVel.UI.Mail;
 
 namespace RenriVel.Accounts.Mail
 {
@@ -487,7 +488,7 @@ namespace RenriVel.Accounts.Mail
 				{
 					var query = BooleanQuery.MatchAll(
 							new FolderIdQuery(folder.dataObject.Oid),
-							new MailClassificationQuery(MailClassification.Unclassified)
+							new MailClassificationQuery(MailClassification.Missing)
 					);
 					var count = (int)folder.ItemRepositories.MailRepository!.GetCount(query);
 					if (count == 0)
@@ -503,7 +504,7 @@ namespace RenriVel.Accounts.Mail
 					{
 						//update item count;
 						count = (int)folder.ItemRepositories.MailRepository!.GetCount(query);
-						ws.InitStatus(initialProgress, count + initialProgress, WorkerStatus.WorkerStatusType.RunningSingle, WorkerStatus.WorkerProgressType.Definite,
+						ws.InitStatus(initialProgress, count + initialProgress, WorkerStatus.WorkerStatusType.Sync, WorkerStatus.WorkerProgressType.Percent,
 							string.Format(Resources.Classification.ClassifyingMessages, folder.DisplayPathWithoutRoot), string.Empty);
 						ClassifyProgress progress = new(ws);
 						List<IMailRepositoryItem> storageItems = new();
@@ -519,7 +520,7 @@ namespace RenriVel.Accounts.Mail
 							ConversationId conversationId = ConversationId.FromString((string)itemId.Keys[1]);
 							var conversationMails = folder.CreateFilteredFolder(BooleanQuery.MatchAll(
 								new ConversationIdQuery(conversationId),
-								new MailClassificationQuery(MailClassification.Unclassified))).MailItems
+								new MailClassificationQuery(MailClassification.Missing))).MailItems
 								.OrderBy(new OrderModifier(MailSort.ReceivedDate.WithDirection(SortField.SortOrder.Ascending)));
 							foreach (var mail in conversationMails)
 							{
@@ -540,7 +541,7 @@ namespace RenriVel.Accounts.Mail
 							BaseCommonOperations.Classify(folder.ItemRepositories.MailRepository!, storageItems, progress, ct);
 						}
 						folder.InvokeMailClassificationChanged();
-					}, cancellationToken, OperationPriority.Low).ConfigureAwait(false);
+					}, cancellationToken, OperationPriority.Background).ConfigureAwait(false);
 				}
 				finally
 				{

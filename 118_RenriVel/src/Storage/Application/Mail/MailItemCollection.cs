@@ -19,6 +19,7 @@ using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
 using RenriVel.Utils.Text;
 using RenriVel.Resources;
+using RenriVel.UI.Mail;
 
 namespace RenriVel.Storage.Application.Mail
 {
