@@ -49,7 +49,7 @@ public sealed class EmSyncAccountRegistrationService
 
         // TryCreate can succeed and still produce the Invalid sentinel, so both conditions are
         // needed to reject a bad address.
-        if (!MailAddress.TryCreate(email, out var address) || address.CompareAddress(MailAddress.Invalid) == 0)
+        if (!MailAddress.TryCreate(email, out var address) || address.EqualAddress(MailAddress.Invalid))
         {
             return new EmSyncAuthResult(EmSyncAuthResultCode.InvalidEmail);
         }
@@ -106,7 +106,7 @@ public sealed class EmSyncAccountRegistrationService
             return new EmSyncAuthResult(EmSyncAuthResultCode.MissingCredentials);
         }
 
-        if (!MailAddress.TryCreate(email, out var address) || address.CompareAddress(MailAddress.Invalid) == 0)
+        if (!MailAddress.TryCreate(email, out var address) || address.EqualAddress(MailAddress.Invalid))
         {
             return new EmSyncAuthResult(EmSyncAuthResultCode.InvalidEmail);
         }
@@ -224,7 +224,7 @@ public sealed class EmSyncAccountRegistrationService
             return new EmSyncAuthResult(EmSyncAuthResultCode.MissingCredentials);
         }
 
-        if (!MailAddress.TryCreate(email, out var address) || address.CompareAddress(MailAddress.Invalid) == 0)
+        if (!MailAddress.TryCreate(email, out var address) || address.EqualAddress(MailAddress.Invalid))
         {
             return new EmSyncAuthResult(EmSyncAuthResultCode.InvalidEmail);
         }

@@ -1,4 +1,5 @@
 using RenriVel.Mail;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.Resources;
 using RenriVel.Security;
 using RenriVel.Storage.Application.Mail;
@@ -283,7 +284,7 @@ namespace RenriVel.UI.Mail
 								try
 								{
 									var pgpFact = new PgpObjectFactory(
-										PgpUtilities.GetDecoderStream(new Streams.ReadOnlyMemoryStream(encodedMessage)));
+										PgpUtilities.GetDecoderStream(new MemoryStream(encodedMessage.ToArray(), false)));
 									// Only the first signature of the list is checked; a parse
 									// failure is recorded as a signature error rather than thrown.
 									var p3 = (PgpSignatureList)pgpFact.NextPgpObject();
@@ -426,7 +427,7 @@ namespace RenriVel.UI.Mail
 					try
 					{
 						var res = await decryptor.GetPrivateKeyWithId(pubKeyDataItem.KeyId);
-						privateKey = res.key;
+						privateKey = res.privateKey;
 						secretKey = res.secretKey;
 						certificate = res.certificate;
 
@@ -534,7 +535,7 @@ namespace RenriVel.UI.Mail
 			var sgnInfo = new SignatureInfo(info.Envelope.From);
 			info.Signature = sgnInfo;
 
-			var digestAlgorithm = new AlgorithmInfo(PGPHelper.GetHashAlgorithmName(sig.HashAlgorithm), "");
+			var digestAlgorithm = new AlgorithmInfo(PGPHelper.GetHashAlgorithmName(sig.HashAlgorithm), "", 0);
 			DateTime sigTime = DateTime.SpecifyKind(sig.CreationTime, DateTimeKind.Utc);
 
 			//find certificate
