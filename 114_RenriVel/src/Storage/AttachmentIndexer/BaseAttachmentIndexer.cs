@@ -783,14 +783,14 @@ namespace RenriVel.Storage.AttachmentIndexer
 
         /// <summary>
         /// Returns Stream.Null for non-IAttachment items and for links without a ReferenceUri.
-        /// Stream attachments are returned directly. Linked files are downloaded whole into memory.
+        /// Local attachments are returned directly. Linked files are downloaded whole into memory.
         /// </summary>
         private Stream GetStreamFromAttachmentItem(IndexedAttachmentItem item)
         {
             if (!(item.Attachment is IAttachment attachment))
                 return Stream.Null;
 
-            if (attachment.AttachmentType == AttachmentType.Stream)
+            if (attachment.AttachmentType == AttachmentType.Local)
             {
                 return attachment.ContentStream;
             }

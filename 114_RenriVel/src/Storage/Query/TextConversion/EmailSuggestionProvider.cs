@@ -13,6 +13,7 @@ using RenriVel.Accounts;
 using RenriVel.Contact;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Contacts;
+using ContactUtils = RenriVel.Utils.ContactUtils;
 
 namespace RenriVel.Storage.Query.TextConversion;
 
@@ -341,7 +342,7 @@ public class EmailSuggestionProvider : ISuggestionProvider
 		                contact = contactCandidate;
 		                // The stored name is skipped in favour of the contact's display name when
 		                // it is empty, repeats the address, or equals the address's user part.
-		                if (string.IsNullOrEmpty(emailContact.Email.Name) || emailContact.Email.Name.Equals(emailContact.Email.Address, StringComparison.OrdinalIgnoreCase) || emailContact.Email.Name.AsSpan().Equals(emailContact.Email.UserSpan, StringComparison.OrdinalIgnoreCase))
+		                if (string.IsNullOrEmpty(emailContact.Email.Name) || emailContact.Email.Name.Equals(emailContact.Email.Address, StringComparison.OrdinalIgnoreCase) || emailContact.Email.Name.Equals(emailContact.Email.User, StringComparison.OrdinalIgnoreCase))
 		                {
 		                    contactCaption = contactCandidate.Name.DisplayName;
 		                    break;

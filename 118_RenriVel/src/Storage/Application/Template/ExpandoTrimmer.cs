@@ -325,7 +325,7 @@ namespace RenriVel.Storage.Application.Template
 			{
 				// Unlike UserAttachments and ContentAttachments, this keeps every item and copies
 				// ContentId across, so inline images survive Clone and UpdateFrom.
-				return DataObject.Attachments.Select(a => new AttachmentComposer(AttachmentType.Attachment, a.FileName, string.Empty, a.Content, null, a.ContentType) { ContentId = a.ContentId });
+				return DataObject.Attachments.Select(a => new AttachmentComposer(AttachmentType.Local, a.FileName, string.Empty, a.Content, null, a.ContentType) { ContentId = a.ContentId });
 			}
 			set
 			{
@@ -344,14 +344,14 @@ namespace RenriVel.Storage.Application.Template
 			{
 				// A null ContentId marks a plain attachment; a non-null one marks content that the
 				// body refers to by cid.
-				return DataObject.Attachments.Where(a => a.ContentId == null).Select(a => new AttachmentComposer(AttachmentType.Attachment, a.FileName, string.Empty, a.Content, null, a.ContentType));
+				return DataObject.Attachments.Where(a => a.ContentId == null).Select(a => new AttachmentComposer(AttachmentType.Local, a.FileName, string.Empty, a.Content, null, a.ContentType));
 			}
 		}
 		public IEnumerable<IAttachment> ContentAttachments
 		{
 			get
 			{
-				return DataObject.Attachments.Where(a => a.ContentId != null).Select(a => new AttachmentComposer(AttachmentType.Attachment, a.FileName, string.Empty, a.Content, null, a.ContentType) { ContentId = a.ContentId });
+				return DataObject.Attachments.Where(a => a.ContentId != null).Select(a => new AttachmentComposer(AttachmentType.Local, a.FileName, string.Empty, a.Content, null, a.ContentType) { ContentId = a.ContentId });
 			}
 		}
 		public VersionId? Version

@@ -109,7 +109,7 @@ namespace RenriVel.Storage.Application.Template
                             // reference, which must match it exactly.
                             string contentId = MessageId.GenerateNewId();
 
-                            var attachment = new AttachmentComposer(AttachmentType.FileSystem, filename, string.Empty, file,
+                            var attachment = new AttachmentComposer(AttachmentType.Local, filename, string.Empty, file,
                                 null, mimeType)
                             {
                                 ContentId = contentId
@@ -135,7 +135,7 @@ namespace RenriVel.Storage.Application.Template
                     // Each embedded part keeps its content id so the rewritten body still refers
                     // to it; missing file name, description or media type become empty strings.
                     var embeddedParts2 = Lng.Enumerable.Select(embeddedParts,
-                        mp => new AttachmentComposer(AttachmentType.FileSystem,
+                        mp => new AttachmentComposer(AttachmentType.Local,
                                 mp.ContentDisposition?.FileName ?? string.Empty,
                                 mp.ContentDescription ?? string.Empty,
                                 mp.ContentStream, null,
