@@ -487,6 +487,36 @@ namespace RenriVel.Storage.Application.Template
 			return GetBodyStyles(TemplateStyleType.Background);
 		}
 
+		/// <summary>
+		/// The template's look as an inline CSS declaration list for the body, limited to the
+		/// requested kinds of style; values the template does not set are left out.
+		/// </summary>
+		public string GetBodyStyles(TemplateStyleType styleType)
+		{
+			var styles = new List<string>();
+			if ((styleType & TemplateStyleType.Font) != 0)
+			{
+				if (!string.IsNullOrEmpty(FontFamily))
+					styles.Add("font-family: " + FontFamily);
+				if (FontSize > 0)
+					styles.Add("font-size: " + FontSize + "pt");
+				if (FontIsBold)
+					styles.Add("font-weight: bold");
+				if (FontIsItalic)
+					styles.Add("font-style: italic");
+			}
+			if ((styleType & TemplateStyleType.Foreground) != 0 && TextColor.HasValue)
+				styles.Add("color: " + TextColor.Value.ToHtml());
+			if ((styleType & TemplateStyleType.Background) != 0)
+			{
+				if (BackgroundColor.HasValue)
+					styles.Add("background-color: " + BackgroundColor.Value.ToHtml());
+				if (!string.IsNullOrEmpty(BackgroundImage))
+					styles.Add("background-image: url('" + BackgroundImage + "')");
+			}
+			return string.Join("; ", styles);
+		}
+
 		public bool InRepository { get => Repository is not null; }
 
 		#region IEmSyncEntity
