@@ -38,6 +38,8 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 	/// <summary>This item as its own item type.</summary>
 	private TItem thisItem => (TItem)this;
 	internal TItem? parentItem;
+	/// <summary>The folder of an item that has neither a stored object nor a parent item.</summary>
+	private static readonly Folder dummyFolder = new Folder(DummyAccount.Value, FolderType.None, "Dummy");
 	internal ScheduleRecurrenceRule<TItem>? recurrence;
 	protected List<ItipAction> actions = [];
 	protected virtual TimeSpan DefaultStartEndSpan { get; } = TimeSpan.FromMinutes(30.0);
@@ -888,7 +890,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 			reminder.ReminderAdvance,
 			boundary,
 			ReminderBoundaryType.RecurringUpdate,
-			ScheduleReminderCalculationOptions.UseFormerAlarm);
+			ScheduleReminderCalculationOptions.RewindSnoozedOccurrence);
 		reminder.NextReminder = result.NextReminder;
 		if (result.Occurrence != DateTime.MinValue)
 			reminder.NextRemindedOccurrence = result.Occurrence;
@@ -2040,7 +2042,7 @@ where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>
 				reminder.ReminderAdvance,
 				reminderBoundary,
 				type,
-				ScheduleReminderCalculationOptions.UseFormerAlarm);
+				ScheduleReminderCalculationOptions.RewindSnoozedOccurrence);
 			reminder.NextReminder = result.NextReminder;
 			if (result.Occurrence != DateTime.MinValue)
 				reminder.NextRemindedOccurrence = result.Occurrence;
