@@ -4,6 +4,7 @@ using RenriVel.Storage.Application;
 using System;
 using System.Drawing;
 using System.Linq;
+using RenriVel.Utils.Text;
 
 namespace RenriVel.Common.UI;
 
