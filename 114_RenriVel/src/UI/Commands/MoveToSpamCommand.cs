@@ -125,8 +125,8 @@ namespace RenriVel.UI.Commands
                 if ((!ReferenceEquals(spamFolder.Account, sourceFolder.Account))
                     && ((spamFolder.Account.Configuration.ConfigurationUID == "Local Folders")
                         || (spamFolder.Account.Configuration.ConfigurationUID == "Archive")
-                        ? !group.Key.Account.IsMoveOrCopyToLocalFoldersAllowed(ItemType.Email)
-                        : !group.Key.Account.IsMoveOrCopyToOtherAccountsAllowed(ItemType.Email)))
+                        ? !group.Key.Account.IsMoveOrCopyToLocalFoldersAllowed(ItemType.Mail)
+                        : !group.Key.Account.IsMoveOrCopyToOtherAccountsAllowed(ItemType.Mail)))
                 {
                     continue;
                 }

@@ -529,7 +529,7 @@ public partial class BaseCommonOperations
 
     public static void CreateSearchFolderFromMailAddress(MailAddress address, AccountManager accountManager)
     {
-        accountManager.CreateSearchFolder(ItemType.MailItem, address.ToShortString(), new QueryTextAndFolders("email:" + QueryTextConverter.TokensToString(new Token[1]
+        accountManager.CreateSearchFolder(ItemType.Mail, address.ToShortString(), new QueryTextAndFolders("email:" + QueryTextConverter.TokensToString(new Token[1]
         {
             new Token(TokenType.PigScriptTerm, address.Address, 0, new List<int>())
         }), null, includeSubfolders: false, rememberSearch: false, rememberSearchHistory: false, null));

@@ -55,7 +55,7 @@ public class EmailWithAttachmentHistoryProvider(
         if (!string.IsNullOrEmpty(request.Filter) && request.UseCanonicalSearch)
         {
             QueryCondition condition =
-                QueryTextConverter.StringToQuery(request.Filter, ItemType.MailItem, out _);
+                QueryTextConverter.StringToQuery(request.Filter, ItemType.Mail, out _);
             query = BooleanQuery.MatchAll(query, condition);
         }
 
