@@ -35,7 +35,7 @@ public static class AICommonOperations
 				// Wrapping the stream lets the token stop a long read partway through, not just
 				// before it starts.
 				using var cs = new CancelableStream(inputSstream, cancellationToken);
-				using var sr = new StreamReader(cs, detectEncodingFromByteOrderMarks: true, bufferSize: 65536);
+				using var sr = new StreamReader(cs, System.Text.Encoding.UTF8, detectEncodingFromByteOrderMarks: true, bufferSize: 65536);
 
 				string text;
 				if (displayInfo.ContentType.Contains("html", StringComparison.OrdinalIgnoreCase))
@@ -89,7 +89,7 @@ public static class AICommonOperations
 			return false;
 		}
 		//Don't analyze keybook
-		if (mailItem.Envelope.Sender.EqualAddress("keybook@zaltavik.com"))
+		if (mailItem.Envelope.Sender.EqualAddress(MailAddress.Create("keybook@zaltavik.com")))
 			return false;
 
 		return true;

@@ -608,7 +608,7 @@ namespace RenriVel.Security.CertificateStorage.Keybook
                      {
                          try
                          {
-                             await synchronizer.PrefetchItemsAsync( mail.Folder, new[] { mail.DataObject }, PrefetchType.Automatic, SynchronizationPriority.UserRequest, cancellationTokenSource.Token ).ConfigureAwait( false );
+                             await synchronizer.PrefetchItemsAsync( mail.Folder, new[] { mail.DataObject }, PrefetchType.BodyAndAttachments, SynchronizationPriority.Foreground, cancellationTokenSource.Token ).ConfigureAwait( false );
                          }
                          catch ( OperationCanceledException )
                          {
@@ -837,7 +837,7 @@ namespace RenriVel.Security.CertificateStorage.Keybook
                      {
                          try
                          {
-                             await synchronizer.PrefetchItemsAsync( mail.Folder, new[] { mail.DataObject }, PrefetchType.Automatic, SynchronizationPriority.UserRequest, cancellationTokenSource.Token ).ConfigureAwait( false );
+                             await synchronizer.PrefetchItemsAsync( mail.Folder, new[] { mail.DataObject }, PrefetchType.BodyAndAttachments, SynchronizationPriority.Foreground, cancellationTokenSource.Token ).ConfigureAwait( false );
                          }
                          catch ( OperationCanceledException ) when ( cancellationTokenSource.IsCancellationRequested )
                          {
