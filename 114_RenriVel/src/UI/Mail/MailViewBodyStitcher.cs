@@ -161,7 +161,7 @@ internal static class MailViewBodyStitcher {
 			// Once composed, the content is in memory and can be read synchronously without
 			// awaiting.
 			if (contentStream != null)
-				return ValueTask.FromResult(contentStream.Read(buffer.Span));
+				return new ValueTask<int>(contentStream.Read(buffer.Span));
 			return ReadAsyncCore(buffer, cancellationToken);
 		}
 		public override Task<int> ReadAsync(byte[] buffer, int offset, int count, CancellationToken cancellationToken) {

@@ -217,7 +217,7 @@ public static class QueryTextConverter
 			{
 				queryConditions.Add(BuildDateSubquery(conditionItem.KeyDB, conditionItem.Flag, tokens, conditionItem.ParameterTag));
 			}
-			else if (composedCondition.ValueType == ConditionValueType.DateWithin)
+			else if (composedCondition.ValueType == ConditionValueType.RelativeDate)
 			{
 				queryConditions.Add(BuildDateSubquery(conditionItem.KeyDB, conditionItem.Flag, tokens, conditionItem.ParameterTag));
 			}
@@ -253,7 +253,7 @@ public static class QueryTextConverter
 		var importance = new List<RenriVel.Mail.MailImportance>();
 		foreach (var token in tokens)
 		{
-			var imp = RenriVel.Mail.MailImportance.Medium;
+			var imp = RenriVel.Mail.MailImportance.Normal;
 			var found = false;
 			// The outer index is the MailImportance value: row 0 is low, 1 is medium, 2 is high,
 			// in the order of ValuesImportance.
@@ -479,7 +479,7 @@ public static class QueryTextConverter
 		// Removes the 0x100 marker that Conditions adds to every address condition, leaving the
 		// combined MailAddressType bits. For example, "recipient" is To+Cc+Bcc+0x100 and becomes
 		// To|Cc|Bcc.
-		var type = (MailAddressType)(int)(tag & ~(ulong)0x100);
+		var type = (RenriVel.Storage.Mail.MailAddressType)(int)(tag & ~(ulong)0x100);
 		foreach (var token in tokens)
 		{
 			// Bit mask 6 is taken to cover Value and QuotedValue, matching the test in
@@ -497,7 +497,7 @@ public static class QueryTextConverter
 				}
 				else
 				{
-					queryConditions.Add(new FuzzyMailAddressQuery(type, token.Value));
+					queryConditions.Add(new FuzzyMailAddressQuery(type, token.Value, token.Type == TokenType.QuotedValue));
 				}
 			}
 		}
@@ -1856,7 +1856,7 @@ public static class QueryTextConverter
 			if (composedConditions.Count == 1)
 				return composedConditions[0];
 
-			var ccSearch = new ComposedConditionItem(composedConditions);
+			var ccSearch = new ComposedConditionItem(composedConditions, false, null, null);
 			if ((ccSearch.ItemType & type) > 0)
 			{
 				return ccSearch;
