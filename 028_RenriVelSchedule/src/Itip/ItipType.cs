@@ -67,6 +67,10 @@ namespace RenriVel.Schedule.Itip
         /// <summary>
         /// Unsupported.
         /// </summary>
-        UnsupportedItipMessage
+        UnsupportedItipMessage,
+        /// <summary>
+        /// An acknowledgement of an earlier iTIP message; it belongs to no scheduling account.
+        /// </summary>
+        Acknowledgement
     }
     }

@@ -198,11 +198,7 @@ namespace RenriVel.Schedule.Itip
 		CounterInstance,
 		DeclineCounterAll,
 		DeclineCounterInstance,
-		UnsupportedItipMessage,
-		/// <summary>
-		/// An acknowledgement of an earlier iTIP message; it belongs to no scheduling account.
-		/// </summary>
-		Acknowledgement
+		UnsupportedItipMessage
 	}
 
 	/// <summary>

@@ -278,7 +278,7 @@ public static partial class CommonOperations
     }
     public static int GetFollowingCount(IRecurrenceRule recurrence, DateTime followingRecurrenceStart)
     {
-        IReadOnlyList<DateTime?> occurrences = recurrence.GenerateOccurrences(new[] { new TimeInterval(DateTime.SpecifyKind(recurrence.RecurrenceStart, DateTimeKind.Unspecified), followingRecurrenceStart) }, activeMasterDate: null, recurrence.Count, rescheduled: false, visible: false);
+        List<DateTime> occurrences = recurrence.GenerateOccurrences(new[] { new TimeInterval(DateTime.SpecifyKind(recurrence.RecurrenceStart, DateTimeKind.Unspecified), followingRecurrenceStart) }, recurrence.Count);
         // Subtracts the occurrences that fall before the split point from the original count, with
         // a floor of 1. For example, a Count of 10 with 3 occurrences generated before the split
         // gives 7 for the new series. If every occurrence comes earlier, the floor still leaves
@@ -288,9 +288,9 @@ public static partial class CommonOperations
     public static void TrimRecurrence<TItem>(TItem recurringItem, DateTime trimValueUtc) where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
     {
         DateTime until;
-        // This relies on the RecurFrq ordering, where Daily and every value above it count as
+        // This relies on the RecurrenceFrequency ordering, where Daily and every value above it count as
         // "daily or coarser".
-        if (recurringItem.Recurrence.Frequency >= RecurFrq.Daily)
+        if (recurringItem.Recurrence.Frequency >= RecurrenceFrequency.Daily)
         {
             // Daily or larger frequency - this shouldn't truncate the current occurrence if it happens on this day but future ones.
             until = trimValueUtc.AddDays(-1);
