@@ -174,7 +174,7 @@ public static partial class CommonOperations
                 {
                     // The replacement re-emits "</html>" at the end so the document stays closed.
                     // Every occurrence of the tag is replaced, not only the last one.
-                    var onlineMeetingInfoTag = $"<div x-em-onlineMeetingInfo><hr><div>{RenriVel.Schedule.Resources.UI_base.OnlineMeetingDescriptionText} <a href=\"{eventItem.OnlineMeetingUri.AbsoluteUri}\">{eventItem.OnlineMeetingUri}</a>{meetingId}{requestedPassword}{dialInformation}</div></div></html>";
+                    var onlineMeetingInfoTag = $"<div x-em-onlineMeetingInfo><hr><div>{RenriVel.Resources.UI.Forms.FormEventOnlineMeetingDescriptionText} <a href=\"{eventItem.OnlineMeetingUri.AbsoluteUri}\">{eventItem.OnlineMeetingUri}</a>{meetingId}{requestedPassword}{dialInformation}</div></div></html>";
                     eventItem.Description = eventItem.Description.Replace("</html>", onlineMeetingInfoTag, StringComparison.OrdinalIgnoreCase);
                 }
                 else
@@ -185,7 +185,7 @@ public static partial class CommonOperations
                     {
                         eventItem.Description += "<br /><br />";
                     }
-                    eventItem.Description += $"{RenriVel.Schedule.Resources.UI_base.OnlineMeetingDescriptionText} <a href=\"{eventItem.OnlineMeetingUri.AbsoluteUri}\">{eventItem.OnlineMeetingUri}</a>{meetingId}{requestedPassword}{dialInformation}";
+                    eventItem.Description += $"{RenriVel.Resources.UI.Forms.FormEventOnlineMeetingDescriptionText} <a href=\"{eventItem.OnlineMeetingUri.AbsoluteUri}\">{eventItem.OnlineMeetingUri}</a>{meetingId}{requestedPassword}{dialInformation}";
                 }
             }
         }
@@ -498,7 +498,7 @@ public static partial class CommonOperations
         catch (TaskCanceledException)
         {
             // Operation was cancelled. Return OnlineMeetingInfo with ErrorMessage field set to "Cancelled".
-            return new OnlineMeetingInfo(RenriVel.Schedule.Resources.UI_base.Cancelled);
+            return new OnlineMeetingInfo(RenriVel.Resources.UI.Forms.Cancelled);
         }
         catch (Exception ex)
         {
