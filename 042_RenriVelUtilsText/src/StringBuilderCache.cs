@@ -52,6 +52,9 @@ namespace RenriVel.Utils.Text
     /// </summary>
     public static class StringBuilderAppendExtensions
     {
+        public static StringBuilder Append(this StringBuilder sb, string? s0, string? s1)
+            => sb.Append(s0).Append(s1);
+
         public static StringBuilder Append(this StringBuilder sb, string? s0, string? s1, string? s2)
             => sb.Append(s0).Append(s1).Append(s2);
 

@@ -287,7 +287,7 @@ namespace RenriVel.HtmlConversion
         /// <summary>
         /// The plain text of HTML with link targets left out (only the link text stays).
         /// </summary>
-        public static string MakePlainTextWithoutLinks(string html)
+        public static string MakePlainTextWithoutLinks(this string html)
         {
             if (string.IsNullOrEmpty(html))
                 return string.Empty;
