@@ -52,6 +52,18 @@ namespace RenriVel.Utils.Text
     /// </summary>
     public static class StringBuilderAppendExtensions
     {
+        /// <summary>
+        /// Appends everything the reader still holds, read in blocks.
+        /// </summary>
+        public static StringBuilder AppendReaderContent(this StringBuilder sb, System.IO.TextReader reader)
+        {
+            var buffer = new char[4096];
+            int read;
+            while ((read = reader.Read(buffer, 0, buffer.Length)) > 0)
+                sb.Append(buffer, 0, read);
+            return sb;
+        }
+
         public static StringBuilder Append(this StringBuilder sb, string? s0, string? s1)
             => sb.Append(s0).Append(s1);
 
