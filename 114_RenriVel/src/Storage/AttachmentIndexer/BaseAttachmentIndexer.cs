@@ -797,7 +797,7 @@ namespace RenriVel.Storage.AttachmentIndexer
 
             // The parent item is resolved only to look up credentials, and it stays null for mail
             // parents or parents not found.
-            var account = item.Account;
+            var account = item.Folder.Account;
             IAttachmentsItem attachmentItem = null;
             switch (item.ParentItemType)
             {
