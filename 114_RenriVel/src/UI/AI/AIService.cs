@@ -69,7 +69,7 @@ public static class AIService
 		var conversation = await BuildConversationAsync(service, mails, cancellationToken);
 
 		var streamResponse = StringBuilderCache.Acquire(16);
-		var lineEnumerator = service.TextTransformAsync(AIInstruction.Summarize, TextLength.Short, Tone.Professional, conversation, uiLanguage, null, cancellationToken);
+		var lineEnumerator = service.TextTransformAsync(AIInstruction.Summarize, TextLength.Short, Tone.Formal, conversation, uiLanguage, null, cancellationToken);
 		// Each line is yielded as soon as it arrives, and the full text is collected so it can be
 		// cached at the end.
 		await foreach (var line in lineEnumerator)
