@@ -25,7 +25,7 @@ namespace RenriVel.Storage.Application
 	/// physical data object, a query over other folders (see <see cref="SearchFolder"/>). Owns the item
 	/// collections of the folder and the task queue on which folder and item events are delivered.
 	/// </summary>
-	public partial class Folder : INotifyPropertyChanged
+	public partial class Folder : INotifyPropertyChanged, IViewProvider
 	{
 		#region Task queue
 
