@@ -51,6 +51,6 @@ public class OldMessageHistoryProvider : MessageHistoryProvider
 
     protected override Task<ChatPage> GetLatterMessagesInt(CancellationToken cancellationToken)
     {
-        return account.GetMessages(contact.PrimaryIM, context, MessagesDirection.Latter, cancellationToken: cancellationToken);
+        return account.GetMessages(contact.PrimaryIM, context, MessagesDirection.Latter, pageSize: null, cancellationToken: cancellationToken);
     }
 }

@@ -190,7 +190,7 @@ namespace RenriVel.UI.Commands
                     {
                         foreach (var account in accounts)
                         {
-                            var list = await account.Key.GetBlackListAsync().ConfigureAwait(false);
+                            var list = await account.Key.GetBlackListAsync(CancellationToken.None).ConfigureAwait(false);
                             foreach (var item in account.Value)
                                 list.Remove(item);
                             // Distinct drops repeated entries before the list is written back.

@@ -272,11 +272,11 @@ namespace RenriVel.UI.Commands
                         foreach (KeyValuePair<IServerBlackListAccount, List<string>> account in accounts)
                         {
                             // Read-modify-write per account. A null list is treated as empty.
-                            List<string> blacklist = (await account.Key.GetBlackListAsync().ConfigureAwait(false)) ?? [];
+                            List<string> blacklist = (await account.Key.GetBlackListAsync(CancellationToken.None).ConfigureAwait(false)) ?? [];
                             blacklist.AddRange(account.Value);
                             // Distinct uses the default case-sensitive comparer. New entries are
                             // already lowercase.
-                            await account.Key.SetBlackListAsync(blacklist.Distinct().ToList()).ConfigureAwait(false);
+                            await account.Key.SetBlackListAsync(blacklist.Distinct().ToList(), CancellationToken.None).ConfigureAwait(false);
                         }
                     }
                     catch
