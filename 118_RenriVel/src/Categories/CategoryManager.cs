@@ -804,14 +804,14 @@ namespace RenriVel.Categories
 						var condition = QueryTextConverter.GetComposedConditionByKey(ks, (ItemType)searchFolder.Type);
 
 						// Try to create a sub-query using the same logic as the search text conversion
-						if (QueryTextConverter.TokensToSubQuery(condition, op, ks.Length > 0) is CategoryNameQuery catQuery &&
+						if (QueryTextConverter.TokensToSubQuery(condition, op) is CategoryNameQuery catQuery &&
 							catQuery.Values.Contains(oldName, StringComparer.OrdinalIgnoreCase))
 						{
 							// Replace old name with new name in the values list
 							var newValues = catQuery.Values.Where(c => !c.Equals(oldName, StringComparison.OrdinalIgnoreCase))
 														   .Append(newName);
 
-							keysValuesOperationPairs.Add((condition, [.. newValues.Select(c => new Token(TokenType.QuotedValue, c))]));
+							keysValuesOperationPairs.Add((condition, [.. newValues.Select(c => new Token(TokenType.QuotedValue, c, 0, null))]));
 
 							modified = true;
 						}
@@ -846,8 +846,8 @@ namespace RenriVel.Categories
 						// Update search folder query text
 						var query = searchFolder.QueryTextAndFolders!;
 						// A new QueryTextAndFolders replaces the old one, keeping the folders and
-						// include options and passing null as the last argument.
-						searchFolder.QueryTextAndFolders = new QueryTextAndFolders(newQueryText, query.Folders, query.IncludeArchive, query.IncludeTrashAndSpam, query.IncludeInternal, null);
+						// include options.
+						searchFolder.QueryTextAndFolders = new QueryTextAndFolders(newQueryText, query.Folders, query.IncludeArchive, query.IncludeTrashAndSpam, query.IncludeInternal);
 					}
 				}
                 catch (NotImplementedException)
