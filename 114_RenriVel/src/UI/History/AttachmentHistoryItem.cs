@@ -48,7 +48,7 @@ namespace RenriVel.UI.History
                 }
                 else
                 {
-                    return RenriVel.Mail.Attachment.Create(RenriVel.Mail.MimePart.Empty, mail.MimeStructure, null);
+                    return RenriVel.Mail.Attachment.Create(RenriVel.Mail.MailComposer.MimePart.Empty, mail.MimeStructure, null);
                 }
             }
         }
