@@ -25,7 +25,7 @@ namespace RenriVel.Storage.Application
 	/// physical data object, a query over other folders (see <see cref="SearchFolder"/>). Owns the item
 	/// collections of the folder and the task queue on which folder and item events are delivered.
 	/// </summary>
-	public partial class Folder : INotifyPropertyChanged
+	public partial class Folder : INotifyPropertyChanged, IViewProvider
 	{
 		#region Last active items
 
@@ -961,6 +961,13 @@ namespace RenriVel.Storage.Application
 		/// Raised when <see cref="ViewVersionId"/> changes; listeners rebuild their views.
 		/// </summary>
 		public event EventHandler ViewVersionIdChanged;
+
+		/// <summary>
+		/// Raised after mail of the folder was (re)classified; the sender is the folder.
+		/// </summary>
+		public event EventHandler MailClassificationChanged;
+
+		public void InvokeMailClassificationChanged() => MailClassificationChanged?.Invoke(this, EventArgs.Empty);
 
 		public Views.ICollectionView<MailItem> CreateMailView(Views.IUIDispatcher dispatcher, CancellationToken cancellationToken, ViewModifiers viewModifiers, params SortField[] sortFields)
 			=> new Views.ItemCollectionView<MailItem, RenriVel.Storage.Mail.Data.IMailRepositoryItem>(this, dispatcher, cancellationToken, sortFields);

@@ -4,6 +4,7 @@ using RenriVel.Storage.Application;
 using System;
 using System.Drawing;
 using System.Linq;
+using RenriVel.Utils.Text;
 
 namespace RenriVel.Common.UI;
 
@@ -40,7 +41,7 @@ public static class ColorUtils
     public static Color GetPseudoRandomDefault(Folder folder)
     {
         if (folder.Account is ISchedulingAccount schedulingAccount
-            && folder.SpecialType == SpecialFolderType.Schedule)
+            && folder.SpecialType == SpecialFolderType.DefaultCalendar)
         {
             // Schedule folders of scheduling accounts are coloured by the primary user address. If
             // there is none, the folder name is used.

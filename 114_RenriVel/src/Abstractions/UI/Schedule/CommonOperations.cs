@@ -174,7 +174,7 @@ public static partial class CommonOperations
                 {
                     // The replacement re-emits "</html>" at the end so the document stays closed.
                     // Every occurrence of the tag is replaced, not only the last one.
-                    var onlineMeetingInfoTag = $"<div x-em-onlineMeetingInfo><hr><div>{RenriVel.Schedule.Resources.UI_base.OnlineMeetingDescriptionText} <a href=\"{eventItem.OnlineMeetingUri.AbsoluteUri}\">{eventItem.OnlineMeetingUri}</a>{meetingId}{requestedPassword}{dialInformation}</div></div></html>";
+                    var onlineMeetingInfoTag = $"<div x-em-onlineMeetingInfo><hr><div>{RenriVel.Resources.UI.Forms.FormEventOnlineMeetingDescriptionText} <a href=\"{eventItem.OnlineMeetingUri.AbsoluteUri}\">{eventItem.OnlineMeetingUri}</a>{meetingId}{requestedPassword}{dialInformation}</div></div></html>";
                     eventItem.Description = eventItem.Description.Replace("</html>", onlineMeetingInfoTag, StringComparison.OrdinalIgnoreCase);
                 }
                 else
@@ -185,7 +185,7 @@ public static partial class CommonOperations
                     {
                         eventItem.Description += "<br /><br />";
                     }
-                    eventItem.Description += $"{RenriVel.Schedule.Resources.UI_base.OnlineMeetingDescriptionText} <a href=\"{eventItem.OnlineMeetingUri.AbsoluteUri}\">{eventItem.OnlineMeetingUri}</a>{meetingId}{requestedPassword}{dialInformation}";
+                    eventItem.Description += $"{RenriVel.Resources.UI.Forms.FormEventOnlineMeetingDescriptionText} <a href=\"{eventItem.OnlineMeetingUri.AbsoluteUri}\">{eventItem.OnlineMeetingUri}</a>{meetingId}{requestedPassword}{dialInformation}";
                 }
             }
         }
@@ -202,13 +202,13 @@ public static partial class CommonOperations
         {
             case TaskReminderAdvance.None:
                 return null;
-            case TaskReminderAdvance.Minutes30:
+            case TaskReminderAdvance.In30Minutes:
                 return DateTime.Now.AddMinutes(30);
-            case TaskReminderAdvance.Hours1:
+            case TaskReminderAdvance.In1Hour:
                 return DateTime.Now.AddHours(1);
-            case TaskReminderAdvance.Hours3:
+            case TaskReminderAdvance.In3Hours:
                 return DateTime.Now.AddHours(3);
-            case TaskReminderAdvance.Hours18Today:
+            case TaskReminderAdvance.LaterToday:
                 DateTime reminder = DateTime.Now.Date.AddHours(18);
                 // 18:00 today is only accepted if it is still more than an hour away. For example,
                 // at 17:30 the check compares 17:00 against now and falls through to the tomorrow
@@ -216,23 +216,23 @@ public static partial class CommonOperations
                 if (reminder.AddHours(-1) < DateTime.Now)
                 {
                     //choice 'Hours18TOday' is not valid as it causes snooze immediately
-                    return CalculateReminderAdvance(TaskReminderAdvance.Hours18Tomorrow);
+                    return CalculateReminderAdvance(TaskReminderAdvance.Tomorrow);
                 }
                 else
                 {
                     return reminder;
                 }
-            case TaskReminderAdvance.Hours18Tomorrow:
+            case TaskReminderAdvance.Tomorrow:
                 // Despite the option name, this is exactly 24 hours from now and is not set to
                 // 18:00.
                 return DateTime.Now.AddDays(1);
-            case TaskReminderAdvance.Days3:
+            case TaskReminderAdvance.In3Days:
                 return DateTime.Now.AddDays(3);
-            case TaskReminderAdvance.Days7:
+            case TaskReminderAdvance.InAWeek:
                 return DateTime.Now.AddDays(7);
-            case TaskReminderAdvance.Months1:
+            case TaskReminderAdvance.InAMonth:
                 return DateTime.Now.AddMonths(1);
-            case TaskReminderAdvance.Months3:
+            case TaskReminderAdvance.In3Months:
                 return DateTime.Now.AddMonths(3);
         }
         // Any enum value not listed above falls back to the same one-hour default used for null.
@@ -303,7 +303,7 @@ public static partial class CommonOperations
     }
     public static int GetFollowingCount(IRecurrenceRule recurrence, DateTime followingRecurrenceStart)
     {
-        IReadOnlyList<DateTime?> occurrences = recurrence.GenerateOccurrences(new[] { new TimeInterval(DateTime.SpecifyKind(recurrence.RecurrenceStart, DateTimeKind.Unspecified), followingRecurrenceStart) }, activeMasterDate: null, recurrence.Count, rescheduled: false, visible: false);
+        List<DateTime> occurrences = recurrence.GenerateOccurrences(new[] { new TimeInterval(DateTime.SpecifyKind(recurrence.RecurrenceStart, DateTimeKind.Unspecified), followingRecurrenceStart) }, recurrence.Count);
         // Subtracts the occurrences that fall before the split point from the original count, with
         // a floor of 1. For example, a Count of 10 with 3 occurrences generated before the split
         // gives 7 for the new series. If every occurrence comes earlier, the floor still leaves
@@ -313,9 +313,9 @@ public static partial class CommonOperations
     public static void TrimRecurrence<TItem>(TItem recurringItem, DateTime trimValueUtc) where TItem : ScheduleItem<TItem>, IItemCreation<TItem, IScheduleRepositoryItem>, new()
     {
         DateTime until;
-        // This relies on the RecurFrq ordering, where Daily and every value above it count as
+        // This relies on the RecurrenceFrequency ordering, where Daily and every value above it count as
         // "daily or coarser".
-        if (recurringItem.Recurrence.Frequency >= RecurFrq.Daily)
+        if (recurringItem.Recurrence.Frequency >= RecurrenceFrequency.Daily)
         {
             // Daily or larger frequency - this shouldn't truncate the current occurrence if it happens on this day but future ones.
             until = trimValueUtc.AddDays(-1);
@@ -448,7 +448,7 @@ public static partial class CommonOperations
     }
     public static IViewProvider? GetFoldersForImipFreeBusy(ItipMessage result, CalendarsInIMIPPreview selectedOption)
     {
-        if (selectedOption != CalendarsInIMIPPreview.PreferredCalendar && selectedOption != CalendarsInIMIPPreview.AllCalendarsInTheAccount)
+        if (selectedOption != CalendarsInIMIPPreview.AccountDefault && selectedOption != CalendarsInIMIPPreview.AllInAccount)
         {
             return null;
         }
@@ -461,11 +461,11 @@ public static partial class CommonOperations
             return null; //Account not supporting folders, just get the general availability over the internet.
         }
 
-        if (selectedOption == CalendarsInIMIPPreview.PreferredCalendar)
+        if (selectedOption == CalendarsInIMIPPreview.AccountDefault)
         {
             return schedulingAccountWithFolder.GetSpecialFolder(SpecialFolderType.DefaultCalendar, false);
         }
-        else if (selectedOption == CalendarsInIMIPPreview.AllCalendarsInTheAccount)
+        else if (selectedOption == CalendarsInIMIPPreview.AllInAccount)
         {
             return schedulingAccountWithFolder.FolderCache.AllItemFolder;
         }
@@ -523,7 +523,7 @@ public static partial class CommonOperations
         catch (TaskCanceledException)
         {
             // Operation was cancelled. Return OnlineMeetingInfo with ErrorMessage field set to "Cancelled".
-            return new OnlineMeetingInfo(RenriVel.Schedule.Resources.UI_base.Cancelled);
+            return new OnlineMeetingInfo(RenriVel.Resources.UI.Forms.Cancelled);
         }
         catch (Exception ex)
         {

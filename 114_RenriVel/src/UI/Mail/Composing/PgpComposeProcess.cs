@@ -253,7 +253,7 @@ namespace RenriVel.UI.Mail.Composing
                 else if (preset.HasPgpEncryptionCertificateThumbprint &&
                     securityManager.TryFindValidCertificateByThumbprint(
                         preset.PgpEncryptionCertificateThumbprint,
-                        CertificateValidationOptions.None, CertificateUseIntent.Encryption, DateTime.UtcNow, out Certificate encryptCert))
+                        CertificateValidationOptions.FastValidation, CertificateUseIntent.Encryption, DateTime.UtcNow, out Certificate encryptCert))
                 {
                     publicKeyMimePart = PgpCreatePublicKeyMimePart(encryptCert, envelope.Sender.Address);
                 }
@@ -523,9 +523,9 @@ namespace RenriVel.UI.Mail.Composing
                     return true;
                 case PgpFormatType.PgpInline:
                     return false;
-                // Unknown format values behave like Auto.
+                // Unknown format values behave like Autoselect.
                 default:
-                case PgpFormatType.Auto:
+                case PgpFormatType.Autoselect:
                     return !isPlainTextContent;
             }
         }

@@ -325,7 +325,7 @@ namespace RenriVel.Storage.Application.Template
 			{
 				// Unlike UserAttachments and ContentAttachments, this keeps every item and copies
 				// ContentId across, so inline images survive Clone and UpdateFrom.
-				return DataObject.Attachments.Select(a => new AttachmentComposer(AttachmentType.Attachment, a.FileName, string.Empty, a.Content, null, a.ContentType) { ContentId = a.ContentId });
+				return DataObject.Attachments.Select(a => new AttachmentComposer(AttachmentType.Local, a.FileName, string.Empty, a.Content, null, a.ContentType) { ContentId = a.ContentId });
 			}
 			set
 			{
@@ -344,14 +344,14 @@ namespace RenriVel.Storage.Application.Template
 			{
 				// A null ContentId marks a plain attachment; a non-null one marks content that the
 				// body refers to by cid.
-				return DataObject.Attachments.Where(a => a.ContentId == null).Select(a => new AttachmentComposer(AttachmentType.Attachment, a.FileName, string.Empty, a.Content, null, a.ContentType));
+				return DataObject.Attachments.Where(a => a.ContentId == null).Select(a => new AttachmentComposer(AttachmentType.Local, a.FileName, string.Empty, a.Content, null, a.ContentType));
 			}
 		}
 		public IEnumerable<IAttachment> ContentAttachments
 		{
 			get
 			{
-				return DataObject.Attachments.Where(a => a.ContentId != null).Select(a => new AttachmentComposer(AttachmentType.Attachment, a.FileName, string.Empty, a.Content, null, a.ContentType) { ContentId = a.ContentId });
+				return DataObject.Attachments.Where(a => a.ContentId != null).Select(a => new AttachmentComposer(AttachmentType.Local, a.FileName, string.Empty, a.Content, null, a.ContentType) { ContentId = a.ContentId });
 			}
 		}
 		public VersionId? Version
@@ -485,6 +485,36 @@ namespace RenriVel.Storage.Application.Template
 		public string GetBodyBackgroundStyles()
 		{
 			return GetBodyStyles(TemplateStyleType.Background);
+		}
+
+		/// <summary>
+		/// The template's look as an inline CSS declaration list for the body, limited to the
+		/// requested kinds of style; values the template does not set are left out.
+		/// </summary>
+		public string GetBodyStyles(TemplateStyleType styleType)
+		{
+			var styles = new List<string>();
+			if ((styleType & TemplateStyleType.Font) != 0)
+			{
+				if (!string.IsNullOrEmpty(FontFamily))
+					styles.Add("font-family: " + FontFamily);
+				if (FontSize > 0)
+					styles.Add("font-size: " + FontSize + "pt");
+				if (FontIsBold)
+					styles.Add("font-weight: bold");
+				if (FontIsItalic)
+					styles.Add("font-style: italic");
+			}
+			if ((styleType & TemplateStyleType.Foreground) != 0 && TextColor.HasValue)
+				styles.Add("color: " + TextColor.Value.ToHtml());
+			if ((styleType & TemplateStyleType.Background) != 0)
+			{
+				if (BackgroundColor.HasValue)
+					styles.Add("background-color: " + BackgroundColor.Value.ToHtml());
+				if (!string.IsNullOrEmpty(BackgroundImage))
+					styles.Add("background-image: url('" + BackgroundImage + "')");
+			}
+			return string.Join("; ", styles);
 		}
 
 		public bool InRepository { get => Repository is not null; }
