@@ -895,9 +895,11 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         protected TextSelectionManager selectionManager => selectionManagerInstance ??= new TextSelectionManager(this);
 
         /// <summary>
-        /// Reads and sets the selection of its text box (start, end, the blocks and text they span).
+        /// Reads and sets the selection of its text box (start, end, the blocks and text they span), and steps
+        /// a text position one character, or with Ctrl one word, to the left or right, as the arrow keys move
+        /// the caret (for UI Automation's text ranges).
         /// </summary>
-        protected sealed class TextSelectionManager
+        protected internal sealed class TextSelectionManager
         {
             private readonly ControlTextBox owner;
 
@@ -917,6 +919,20 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             public void SetSelection(TextPosition position) => owner.setSelection(position);
 
             public void SelectTextBlock(TextBlock block) => owner.setSelection(new TextPosition(block, 0), new TextPosition(block, block.Text.Length));
+
+            public TextPosition GetSelectionPivotLeft(bool extendSelection, bool wholeWord, TextPosition position)
+            {
+                return wholeWord
+                    ? owner.findDelimiterOnLeft(position)
+                    : owner.getTextPositionFromAbsoluteCharIndex(System.Math.Max(0, owner.getAbsoluteCharIndexFromTextPosition(position) - 1));
+            }
+
+            public TextPosition GetSelectionPivotRight(bool extendSelection, bool wholeWord, TextPosition position)
+            {
+                return wholeWord
+                    ? owner.findDelimiterOnRight(position)
+                    : owner.getTextPositionFromAbsoluteCharIndex(System.Math.Min(owner.Text.Length, owner.getAbsoluteCharIndexFromTextPosition(position) + 1));
+            }
         }
         private Color invertedColor;
         
@@ -1005,59 +1021,15 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         }
 
         /// <summary>
-        /// Absolute character index where the selection begins (the lesser of its two ends).
-        /// </summary>
-        [Browsable(false)]
-        public int SelectionStart => System.Math.Min(getAbsoluteCharIndexFromTextPosition(selStart), getAbsoluteCharIndexFromTextPosition(selEnd));
-
-        /// <summary>
         /// Absolute character index where the selection ends (the greater of its two ends).
         /// </summary>
         [Browsable(false)]
         public int SelectionEnd => System.Math.Max(getAbsoluteCharIndexFromTextPosition(selStart), getAbsoluteCharIndexFromTextPosition(selEnd));
 
         /// <summary>
-        /// Selects the text from absolute character index <paramref name="start"/> to <paramref name="end"/>.
-        /// </summary>
-        public void SetSelection(int start, int end)
-        {
-            setSelection(getTextPositionFromAbsoluteCharIndex(start), getTextPositionFromAbsoluteCharIndex(end));
-        }
-
-        private TextSelectionManager selectionManager;
-
-        /// <summary>
         /// Moves text positions the way the arrow keys move the caret.
         /// </summary>
-        internal TextSelectionManager SelectionManager => selectionManager ??= new TextSelectionManager(this);
-
-        /// <summary>
-        /// Steps a text position one character, or with Ctrl one word, to the left or right, as the
-        /// arrow keys move the caret (for UI Automation's text ranges).
-        /// </summary>
-        internal sealed class TextSelectionManager
-        {
-            private readonly ControlTextBox owner;
-
-            public TextSelectionManager(ControlTextBox owner)
-            {
-                this.owner = owner;
-            }
-
-            public TextPosition GetSelectionPivotLeft(bool extendSelection, bool wholeWord, TextPosition position)
-            {
-                return wholeWord
-                    ? owner.findDelimiterOnLeft(position)
-                    : owner.getTextPositionFromAbsoluteCharIndex(System.Math.Max(0, owner.getAbsoluteCharIndexFromTextPosition(position) - 1));
-            }
-
-            public TextPosition GetSelectionPivotRight(bool extendSelection, bool wholeWord, TextPosition position)
-            {
-                return wholeWord
-                    ? owner.findDelimiterOnRight(position)
-                    : owner.getTextPositionFromAbsoluteCharIndex(System.Math.Min(owner.Text.Length, owner.getAbsoluteCharIndexFromTextPosition(position) + 1));
-            }
-        }
+        internal TextSelectionManager SelectionManager => selectionManager;
 
         /// <summary>
         /// Selects all text in the edit box.

@@ -251,7 +251,7 @@ namespace RenriVel.UI.Forms
             menuItem_PartStatus_NeedsAction.ImageList = MultiResImageResources.InProgress;
             stripButton_ActionButton.ImageList = MultiResImageResources.Save;
 
-            stripButton_Reply.Visibility = stripButton_Forward.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Never;
+            stripButton_Reply.Visibility = stripButton_Forward.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Hide;
 
             if (!UIUtils.DesignMode)
             {
@@ -521,8 +521,8 @@ namespace RenriVel.UI.Forms
 
             var hasOrganizer = organizer != null && this.evnt.GetScheduleUserRole() != ScheduleUserRole.Organizer;
             stripButton_Reply.Visibility = hasOrganizer ?
-                RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Full : RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Never;
-            stripButton_Forward.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Full;
+                RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show : RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Hide;
+            stripButton_Forward.Visibility = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show;
 
             // Loading the event fires change handlers, so the flag is reset at the end to mark the
             // freshly opened form as unmodified.

@@ -92,7 +92,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
         combo_General_Status.SelectedIndex = on switch
         {
             ScheduleStatus.Complete => 4,
-            ScheduleStatus.InProgress => 1,
+            ScheduleStatus.InProcess => 1,
             ScheduleStatus.Cancelled => 2,
             ScheduleStatus.Deferred => 3,
             _ => 0,

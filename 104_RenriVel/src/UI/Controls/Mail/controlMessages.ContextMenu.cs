@@ -71,7 +71,7 @@ namespace RenriVel.UI.Controls.Mail
 
                 foreach (MailItem item in SelectedItems)
                 {
-                    if ((item.Flags & MailFlags.Read) != 0)
+                    if ((item.Flags & MailFlags.HasBeenRead) != 0)
                     {
                         canMarkUnread = true;
                     }
@@ -163,7 +163,7 @@ namespace RenriVel.UI.Controls.Mail
             }
             else
             {
-                if ((messageItem.Flags & MailFlags.Read) != 0)
+                if ((messageItem.Flags & MailFlags.HasBeenRead) != 0)
                 {
                     canMarkUnread = true;
                 }
