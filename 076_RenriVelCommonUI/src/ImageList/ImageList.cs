@@ -48,6 +48,11 @@ namespace RenriVel.Common.UI.ImageList
         }
 
         /// <summary>
+        /// Adds a ready image of a standard size.
+        /// </summary>
+        public void AddImage(Image image, ImageListSize size) => AddImage(() => image, size);
+
+        /// <summary>
         /// Adds a ready image of any size.
         /// </summary>
         public void AddImageCustomSize(Image image, Size size)
@@ -251,6 +256,27 @@ namespace RenriVel.Common.UI.ImageList
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Takes the images (and the loaders not yet read) of <paramref name="source"/> in place of
+        /// what this list held.
+        /// </summary>
+        public void Copy(ImageList source)
+        {
+            lock (source.sync)
+            lock (sync)
+            {
+                loaders.Clear();
+                images.Clear();
+                customSizes.Clear();
+                foreach (var pair in source.loaders)
+                    loaders[pair.Key] = pair.Value;
+                foreach (var pair in source.images)
+                    images[pair.Key] = pair.Value;
+                customSizes.UnionWith(source.customSizes);
+                ClearCaches();
+            }
         }
 
         protected override void Dispose(bool disposing)
