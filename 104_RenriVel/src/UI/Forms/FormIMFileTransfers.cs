@@ -124,7 +124,7 @@ namespace RenriVel.UI.Forms
 		/// <param name="direction">File transfer direction.</param>
 		public void SetActiveTab(FileTransferDirection direction)
 		{
-			if (direction == FileTransferDirection.ToMe)
+			if (direction == FileTransferDirection.Incoming)
 			{
 				tabSwitcher.ActivatePanel(tabIncoming);
 			}
@@ -169,7 +169,7 @@ namespace RenriVel.UI.Forms
 			panel.ContextMenuStrip = menuTransfer;
 			CommonUIUtils.ScaleNewlyCreatedControl(panel);
 
-			if (transfer.Direction == FileTransferDirection.ToMe)
+			if (transfer.Direction == FileTransferDirection.Incoming)
 			{
 				labelNoIncomingTransfers.Visible = false;
 				tabIncoming.Controls.Add(panel);
@@ -217,7 +217,7 @@ namespace RenriVel.UI.Forms
 			ControlIMFileTransferPanel panel = menuTransfer.SourceControl as ControlIMFileTransferPanel;
 			if (panel != null)
 			{
-				if (panel.FileTransfer.Direction == FileTransferDirection.ToMe)
+				if (panel.FileTransfer.Direction == FileTransferDirection.Incoming)
 				{
 					tabIncoming.Controls.Remove(panel);
 					// Each tab always holds its "no transfers" label as one child, so a count of 1
@@ -238,7 +238,7 @@ namespace RenriVel.UI.Forms
 			ControlIMFileTransferPanel panel = menuTransfer.SourceControl as ControlIMFileTransferPanel;
 			if (panel != null)
 			{
-				menuItem_Transfer_OpenFolder.Visible = panel.FileTransfer.Direction == FileTransferDirection.ToMe;
+				menuItem_Transfer_OpenFolder.Visible = panel.FileTransfer.Direction == FileTransferDirection.Incoming;
 				// Cancel is offered only while transferring; Open Folder only for received files,
 				// which have a local path.
 				menuItem_Transfer_CancelTransfer.Enabled = (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Transferring);

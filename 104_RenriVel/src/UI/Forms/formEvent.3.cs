@@ -637,7 +637,7 @@ namespace RenriVel.UI.Forms
                 return transparency;
             }
 
-            return ScheduleTransparency.Free;
+            return ScheduleTransparency.Transparent;
         }
 
         /// <summary>
@@ -651,9 +651,9 @@ namespace RenriVel.UI.Forms
             combo_General_ShowAs.Items.Clear();
             transparencyIndexes.Clear();
 
-            transparencyIndexes.Add(0, ScheduleTransparency.Busy);
+            transparencyIndexes.Add(0, ScheduleTransparency.Opaque);
             transparencyIndexes.Add(1, ScheduleTransparency.OutOfOffice);
-            transparencyIndexes.Add(2, ScheduleTransparency.Free);
+            transparencyIndexes.Add(2, ScheduleTransparency.Transparent);
             transparencyIndexes.Add(3, ScheduleTransparency.WorkingElsewhere);
             combo_General_ShowAs.Items.Add(resources.GetString("combo_General_ShowAs.Items"));
             combo_General_ShowAs.Items.Add(resources.GetString("combo_General_ShowAs.Items1"));

@@ -528,7 +528,7 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 			// every zone.
 			comboBoxTimeZone_StartTimezone.SelectedTimeZone = TimeZoneConvert.Floating;
 			comboBoxTimeZone_EndTimezone.SelectedTimeZone = TimeZoneConvert.Floating;
-			combo_General_ShowAs.SelectedIndex = TransparencyToShowAsIndex(ScheduleTransparency.Free);
+			combo_General_ShowAs.SelectedIndex = TransparencyToShowAsIndex(ScheduleTransparency.Transparent);
 			// One day matches the exclusive-end convention used in End.
 			lastSuccessfulTimeDuration = TimeSpan.FromDays(1.0);
 		}

@@ -617,8 +617,8 @@ namespace RenriVel.UI.Forms
                     string transparencyItem;
                     switch (transparency)
                     {
-                        case ScheduleTransparency.Free: transparencyItem = "combo_General_ShowAs.Items"; break;
-                        case ScheduleTransparency.Busy: transparencyItem = "combo_General_ShowAs.Items1"; break;
+                        case ScheduleTransparency.Transparent: transparencyItem = "combo_General_ShowAs.Items"; break;
+                        case ScheduleTransparency.Opaque: transparencyItem = "combo_General_ShowAs.Items1"; break;
                         case ScheduleTransparency.OutOfOffice: transparencyItem = "combo_General_ShowAs.Items3"; break;
                         default: transparencyItem = "combo_General_ShowAs.Items2"; break;
                     }

@@ -165,7 +165,7 @@ namespace RenriVel.UI.Forms
         /// <summary>
         /// Legacy overload: limits to the default type and shows archive folders.
         /// </summary>
-        public formSelectFolder(Folder folder, FolderType folderType, bool checkboxes, bool checkSubfolders)
+        public formSelectFolder(Folder folder, FolderType folderType, bool checkboxes = false, bool checkSubfolders = false)
             : this(
                 new FormSelectFolderOptions
                 {
