@@ -14,6 +14,9 @@ namespace RenriVel.Utils
     /// </summary>
     internal static class NativeMethods
     {
+        /// <summary>Answers of a Win32 message or task dialog (winuser.h).</summary>
+        public const int IDCANCEL = 2, IDYES = 6, IDNO = 7;
+
         /// <summary>
         /// This blocks shutdown with the reason string shown to the user, tied to this window
         /// handle. It returns false on failure.

@@ -136,10 +136,10 @@ public class formGoToDate : BorderlessBaseForm
 		buttonCancel.Name = "buttonCancel";
 		tableLayoutPanel1.SetColumnSpan(comboShowIn, 2);
 		resources.ApplyResources(comboShowIn, "comboShowIn");
-		((BindableList<object>)comboShowIn.Items).Add(resources.GetString("comboShowIn.Items"));
-		((BindableList<object>)comboShowIn.Items).Add(resources.GetString("comboShowIn.Items1"));
-		((BindableList<object>)comboShowIn.Items).Add(resources.GetString("comboShowIn.Items2"));
-		((BindableList<object>)comboShowIn.Items).Add(resources.GetString("comboShowIn.Items3"));
+		comboShowIn.Items.Add(resources.GetString("comboShowIn.Items"));
+		comboShowIn.Items.Add(resources.GetString("comboShowIn.Items1"));
+		comboShowIn.Items.Add(resources.GetString("comboShowIn.Items2"));
+		comboShowIn.Items.Add(resources.GetString("comboShowIn.Items3"));
 		comboShowIn.Name = "comboShowIn";
 		comboShowIn.SelectedIndex = -1;
 		resources.ApplyResources(labelShowIn, "labelShowIn");

@@ -151,7 +151,7 @@ public class FormIMOutgoingFileTransfer : BorderlessBaseForm
         {
             MessageBox.Show(
                 this,
-                Resources.IM_base.NoIMAccountAssociated,
+                Resources.IM.IM_base.NoIMAccountAssociated,
                 Application.ProductName.EnsureNotNull(),
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Warning);

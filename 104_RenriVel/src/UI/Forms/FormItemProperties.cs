@@ -172,7 +172,7 @@ namespace RenriVel.UI.Forms {
 					// midnight shows the previous day: an end of 10 March 00:00 gives 9 March.
 					// DateTime.MinValue is skipped because it means no due date, and subtracting
 					// from it would fall below the range.
-					end = DateTimeUtils.AddSecondsSafe(end, -1).Date;
+					end = RenriVel.Utils.DateTimeUtils.AddSecondsSafe(end, -1).Date;
 				}
 
 				values[ItemProperties.Due] = end.ToString("g");

@@ -50,7 +50,7 @@ namespace RenriVel.UI.Forms
             CancelButton = buttonCancel;
             ClientSize = new System.Drawing.Size(520, 440);
             StartPosition = FormStartPosition.CenterParent;
-            Text = Resources.UI.Controls.NewSearchFolder;
+            Text = Resources.UI.Controls_base.NewSearchFolder;
 
             if (sourceFolder != null)
             {

@@ -111,7 +111,7 @@ public class FormSelectHolidayEvent : BorderlessBaseForm
         datagrid_Holidays.SetDataSource(bindableList);
         // An empty result still binds an empty list, so the grid is cleared and OK stays disabled
         // below.
-        if (list.IsEmpty())
+        if (list.Count == 0)
         {
             MessageBox.Show(this, Resources.UI.Notifications.HolidaysNoHolidayFoundForRegion, string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Hand);
         }

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using RenriVel.Accounts.Rules;
 using RenriVel.Filters.UserRules;
 using MessageBox = RenriVel.Common.UI.MessageBox;
+using RenriVel.Common.UI;
 
 namespace RenriVel.UI.Forms
 {

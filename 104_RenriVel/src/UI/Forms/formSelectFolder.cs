@@ -289,7 +289,7 @@ namespace RenriVel.UI.Forms
 
             // Nodes are loaded now, before the selected folder is scrolled into view, so
             // EnsureVisible has nodes to reach.
-            this.controlFolders1.ForceLoadNodes(true);
+            this.controlFolders1.ForceLoadNodes();
 
             if (this.selectedFolder != null)
             {

@@ -596,7 +596,7 @@ namespace RenriVel.UI.Forms
                         return MultiResImageResources.UserOutline;
                     }
 
-                    if ((accountType & global::RenriVel.Accounts.AccountType.IM) != 0)
+                    if ((accountType & global::RenriVel.Accounts.AccountType.Chat) != 0)
                     {
                         return MultiResImageResources.Chat;
                     }
