@@ -241,10 +241,10 @@ namespace RenriVel.UI.Forms
 				menuItem_Transfer_OpenFolder.Visible = panel.FileTransfer.Direction == FileTransferDirection.Incoming;
 				// Cancel is offered only while transferring; Open Folder only for received files,
 				// which have a local path.
-				menuItem_Transfer_CancelTransfer.Enabled = (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Transferring);
-				// Single removal allows only Cancelled or Completed, while Clear Completed also
-				// removes Failed and Rejected.
-				menuItem_Transfer_Remove.Enabled = (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Cancelled ||
+				menuItem_Transfer_CancelTransfer.Enabled = (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Active);
+				// Single removal allows only Canceled or Completed, while Clear Completed also
+				// removes Failed and Declined.
+				menuItem_Transfer_Remove.Enabled = (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Canceled ||
 				                                    panel.FileTransfer.State == IMFileTransfer.FileTransferState.Completed);
 			}
 		}
@@ -258,10 +258,10 @@ namespace RenriVel.UI.Forms
 
 				if (panel != null)
 				{
-					return (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Cancelled ||
+					return (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Canceled ||
 					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Completed ||
 					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Failed ||
-					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Rejected);
+					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Declined);
 				}
 				// Non-panel children, such as the empty-tab label, are always kept.
 				return false;

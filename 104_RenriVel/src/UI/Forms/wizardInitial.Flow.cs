@@ -33,6 +33,8 @@ public partial class wizardInitial
     private const int Pop3Port = 110;
     private const int Pop3sPort = 995;
     private const int SmtpSubmissionPort = 587;
+    /// <summary>Size of the account icons in pixels; cast to ContentAlignment (0x20) it centres the what's-new pictures.</summary>
+    private const int ACCOUNT_ICON_SIZE = 32;
 
     private readonly WizardType wizardType;
     private readonly bool accountPagesOnly;
