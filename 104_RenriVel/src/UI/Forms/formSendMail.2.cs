@@ -521,6 +521,10 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
             defaultDarkButtonColor = DarkButtonColor;
 
             controlMessageEditor.WritingAssistantSuggestionActionRequested += controlMessageEditor_WritingAssistantSuggestionActionRequested;
+
+            // Unsaved changes are saved as a draft every AutoSaveToDraftsInterval minutes.
+            timerAutoSave.Interval = Math.Max(1, Program.Settings.AutoSaveToDraftsInterval) * 60 * 1000;
+            timerAutoSave.Enabled = Program.Settings.AutoSaveToDrafts;
         }
     }
 }
