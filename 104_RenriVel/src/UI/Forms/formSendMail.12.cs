@@ -269,9 +269,9 @@ namespace RenriVel.UI.Forms
                         // The account sends at once only when no send-later option is chosen,
                         // immediate sending is enabled and no undo-send delay is set; otherwise
                         // the mail stays in the folder for later delivery.
-                        if (sendLaterSelectedOption == -1
+                        if (sendLaterSelectedOption == RenriVel.Settings.SendLaterOption.SendImmediately
                             && Program.Settings.SendImmediately
-                            && Program.Settings.UndoSendOptions == -1)
+                            && Program.Settings.UndoSendOptions == RenriVel.Settings.UndoSendOption.SendImmediately)
                         {
                             SelectedAccount.Send();
                         }

@@ -84,7 +84,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
     private readonly Dictionary<Attachment, string> attachmentPaths = new();
     private readonly List<Attachment> keyAttachments = new();
 
-    private SendLaterOption sendLaterSelectedOption = SendLaterOption.Unchecked;
+    private SendLaterOption sendLaterSelectedOption = SendLaterOption.SendImmediately;
     private DateTime sendLaterExactTime = DateTime.MinValue;
 
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]

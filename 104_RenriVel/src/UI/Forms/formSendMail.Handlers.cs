@@ -40,6 +40,23 @@ namespace RenriVel.UI.Forms
 			stripButton_Send_Click(sender, e);
 		}
 
+		/// <summary>
+		/// Asks for the time to send at and sends the message for then; cancelling keeps the window
+		/// as it was.
+		/// </summary>
+		private void menuItem_Send_DelayedSend_Click(object sender, EventArgs e)
+		{
+			using var form = new formDateTimeSelect(formDateTimeSelect.DateTimeSelectFormMode.DelayedSend);
+			if (form.ShowDialog(this) != DialogResult.OK)
+				return;
+
+			sendLaterSelectedOption = SendLaterOption.SelectedDateAndTime;
+			sendLaterExactTime = form.SelectedDate;
+			stripButton_Send_Click(sender, e);
+		}
+
+		private void menuItem_Main_Message_DelaySend_Click(object sender, EventArgs e) => menuItem_Send_DelayedSend_Click(sender, e);
+
 		private void menuItem_Main_Message_SendMassMail_Click(object sender, EventArgs e)
 		{
 			sendAsMassMail = true;
