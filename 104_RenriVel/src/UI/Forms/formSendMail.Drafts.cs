@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Storage.Application;
@@ -16,6 +17,36 @@ namespace RenriVel.UI.Forms
 	public partial class formSendMail
 	{
 		/// <summary>
+		/// Builds the message as draft mail items, unsent, in a long operation; <paramref name="store"/>
+		/// runs inside that operation with the items, and <paramref name="done"/> afterwards on the UI
+		/// thread. Nothing runs when no item could be built.
+		/// </summary>
+		private void createDraftMails(bool failSafe, string operationName, Action<List<MailItem>, CancellationToken> store, Action<List<MailItem>> done)
+		{
+			var sign = stripButton_Sign.Checked;
+			var encrypt = stripButton_Encrypt.Checked;
+			var preset = SelectedAccount.GetSigningEncryptionPreset(SelectedAddress.Address, Program.Settings);
+
+			CreateMailPhase1GUI(failSafe, true, null, false, mailData => Marshalling.SafeBeginInvokeNoCheck(this, () =>
+			{
+				List<MailItem> mails = [];
+				if (mailData is { Count: > 0 })
+				{
+					Program.LongOperationService.InitOperation(operationName, cancellationToken =>
+					{
+						foreach (CreateMailPhase1Data data in mailData)
+							mails.AddRange(CreateMailPhase2Background(failSafe, true, data, sign, encrypt));
+
+						if (mails.Count > 0)
+							store?.Invoke(mails, cancellationToken);
+					});
+				}
+
+				done(mails);
+			}), sign, encrypt, preset);
+		}
+
+		/// <summary>
 		/// Builds the draft from the editor and files it in the sending account's drafts folder;
 		/// <paramref name="onSaved"/> runs on the UI thread once it is stored.
 		/// </summary>
@@ -26,52 +57,60 @@ namespace RenriVel.UI.Forms
 
 			savingDraft = type;
 			var saveTime = DateTime.Now;
-			var sign = stripButton_Sign.Checked;
-			var encrypt = stripButton_Encrypt.Checked;
-			var preset = SelectedAccount.GetSigningEncryptionPreset(SelectedAddress.Address, Program.Settings);
 
 			// A silent (auto) save shows no dialogs for parts it cannot build.
-			CreateMailPhase1GUI(type == DraftType.Silent, true, null, false, mailData => Marshalling.SafeBeginInvokeNoCheck(this, () =>
+			createDraftMails(type == DraftType.Silent, Resources.UI.Forms.SavingDraft, (drafts, cancellationToken) =>
 			{
-				try
+				// The lock keeps a send from filing its copy while the draft is replaced.
+				using (autoSaveLocker.EnterScope())
 				{
-					if (mailData is not { Count: > 0 } || sentOrDeleted)
+					if (sentOrDeleted)
 						return;
 
-					List<MailItem> drafts = [];
-					Program.LongOperationService.InitOperation(Resources.UI.Forms.SavingDraft, cancellationToken =>
-					{
-						foreach (CreateMailPhase1Data data in mailData)
-							drafts.AddRange(CreateMailPhase2Background(type == DraftType.Silent, true, data, sign, encrypt));
+					var folder = SelectedAccount.GetSpecialFolder(SpecialFolderType.Draft, true);
+					foreach (MailItem draft in drafts)
+						folder.MailItems.Add(draft, cancellationToken);
 
-						if (drafts.Count == 0)
-							return;
+					if (draftMail != null)
+						draftMail.Folder.MailItems.Remove(draftMail, cancellationToken);
 
-						// The lock keeps a send from filing its copy while the draft is replaced.
-						using (autoSaveLocker.EnterScope())
-						{
-							var folder = SelectedAccount.GetSpecialFolder(SpecialFolderType.Draft, true);
-							foreach (MailItem draft in drafts)
-								folder.MailItems.Add(draft, cancellationToken);
-
-							if (draftMail != null)
-								draftMail.Folder.MailItems.Remove(draftMail, cancellationToken);
-
-							draftMail = drafts[0];
-						}
-					});
-
-					if (drafts.Count == 0)
-						return;
-
-					lastSaveTime = saveTime;
-					onSaved?.Invoke();
+					draftMail = drafts[0];
 				}
-				finally
-				{
-					savingDraft = DraftType.None;
-				}
-			}), sign, encrypt, preset);
+			}, drafts =>
+			{
+				savingDraft = DraftType.None;
+				if (drafts.Count == 0)
+					return;
+
+				lastSaveTime = saveTime;
+				onSaved?.Invoke();
+			});
+		}
+
+		/// <summary>Saves the message as a file the user names.</summary>
+		private void menuItem_Main_File_SaveAs_Click(object sender, EventArgs e)
+		{
+			createDraftMails(false, Resources.UI.Forms.ComposingMessage, null, mails =>
+			{
+				if (mails.Count > 0)
+					RenriVel.UI.Mail.CommonOperations.SaveAs(this, mails);
+			});
+		}
+
+		/// <summary>
+		/// Discards the message: its saved draft is removed and the window closes without asking.
+		/// </summary>
+		private void menuItem_Main_Edit_Delete_Click(object sender, EventArgs e)
+		{
+			using (autoSaveLocker.EnterScope())
+			{
+				sentOrDeleted = true;
+				if (draftMail != null)
+					draftMail.Folder.MailItems.Remove(draftMail, CancellationToken.None);
+				draftMail = null;
+			}
+
+			Close();
 		}
 
 		/// <summary>True while the message holds changes made after the last saved draft.</summary>
