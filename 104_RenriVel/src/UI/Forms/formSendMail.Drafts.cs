@@ -98,6 +98,18 @@ namespace RenriVel.UI.Forms
 		}
 
 		/// <summary>
+		/// Keeps the message body as a new quick text, named after the subject.
+		/// </summary>
+		private void menuItem_Main_Message_SaveAsQuickText_Clicked(object sender, EventArgs e)
+		{
+			controlMessageEditor.WebBrowser.GetInnerHtml(innerHtml => Marshalling.SafeBeginInvokeNoCheck(this, () =>
+			{
+				var name = string.IsNullOrWhiteSpace(textSubject.Text) ? Resources.UI.Controls_base.NewMail : textSubject.Text.Trim();
+				Program.Snippets.Add(new Storage.Application.Snippet.Snippet(RenriVel.Storage.Snippet.Data.SnippetType.QuickText, name, 0, true, innerHtml, string.Empty));
+			}));
+		}
+
+		/// <summary>
 		/// Discards the message: its saved draft is removed and the window closes without asking.
 		/// </summary>
 		private void menuItem_Main_Edit_Delete_Click(object sender, EventArgs e)
