@@ -474,6 +474,26 @@ namespace RenriVel.UI.Forms
 		}
 
 		/// <summary>
+		/// Lists the sending account's addresses replies can go to, the current one checked.
+		/// </summary>
+		private void fillReplyToItems(ToolStripItemCollection items)
+		{
+			items.Clear();
+			foreach (var identity in SelectedAccount.Identities)
+			{
+				items.Add(new Common.UI.Controls.ToolStripMenuItemEx(identity.ToString())
+				{
+					Tag = identity,
+					Checked = replyToAddress != null && identity.EqualAddress(replyToAddress)
+				});
+			}
+		}
+
+		private void stripButton_ReplyTo_DropDownOpening(object sender, CancelEventArgs e) => fillReplyToItems(stripButton_ReplyTo.DropDownItems);
+
+		private void menuItem_Main_Message_SendReplies_DropDownOpening(object sender, EventArgs e) => fillReplyToItems(menuItem_Main_Message_SendReplies.DropDownItems);
+
+		/// <summary>
 		/// Another sending account brings its own signature, writing style and certificates.
 		/// </summary>
 		private void toolStripButton_Accounts_AccountChanged(object sender, EventArgs e)
