@@ -51,6 +51,11 @@ public abstract class Attachment
 
     public virtual bool CanBeUploadedToCloud => true;
 
+    /// <summary>
+    /// The upload of this attachment to cloud storage while a message is composed; null when none runs.
+    /// </summary>
+    public Task? UpdateTask { get; set; }
+
     public virtual void Save(Stream outputStream)
     {
         using Stream stream = ContentStream;

@@ -125,6 +125,9 @@ namespace RenriVel.UI.Forms
 			Close();
 		}
 
+		/// <summary>Marks the message as changed since the last saved draft.</summary>
+		private void updateLastChangeTime() => lastChangeTime = DateTime.Now;
+
 		/// <summary>True while the message holds changes made after the last saved draft.</summary>
 		private bool HasUnsavedChanges => !sentOrDeleted && lastChangeTime > lastSaveTime;
 
