@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using RenriVel.Mail;
 using RenriVel.Streams;
 
@@ -29,5 +30,15 @@ namespace RenriVel.UI.Forms
 			foreach (var path in paths)
 				AddAttachment(path);
 		}
+
+		/// <summary>Attaches the files the user picks.</summary>
+		private void stripButton_Attachment_Click(object sender, System.EventArgs e)
+		{
+			using var dialog = new OpenFileDialog { Multiselect = true, Filter = "*.*|*.*", RestoreDirectory = true };
+			if (dialog.ShowDialog(this) == DialogResult.OK)
+				AddAttachments(dialog.FileNames);
+		}
+
+		private void fileToolStripMenuItem2_Click(object sender, System.EventArgs e) => stripButton_Attachment_Click(sender, e);
 	}
 }
