@@ -67,4 +67,22 @@ public abstract class Attachment
     /// the part's dotted position in it.
     /// </summary>
     public static MimePartAttachment Create(IMimePart part, IMimePart? root = null, string? path = null) => new MimePartAttachment(part, root, path);
+
+    /// <summary>
+    /// The whole message as an attachment (message/rfc822), named after its subject.
+    /// </summary>
+    public static MimePartAttachment Create(IMail mail)
+    {
+        var content = new AggregatedStream();
+        content.AddStream(mail.MimeStructure.HeaderStream);
+        mail.MimeStructure.GetSeekableEncodedStream(content);
+
+        var name = (string.IsNullOrWhiteSpace(mail.Envelope.Subject) ? "message" : mail.Envelope.Subject) + ".eml";
+        var part = new MailComposer.MimePart(content)
+        {
+            ContentType = new ContentType("message/rfc822") { Name = name },
+            ContentDisposition = new ContentDisposition("attachment") { FileName = name },
+        };
+        return Create(part);
+    }
 }

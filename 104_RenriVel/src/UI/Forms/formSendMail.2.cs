@@ -205,7 +205,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
             // The attachment is created here, but it is added through a queued call on the UI
             // thread. This lets it be added after the form's handle and controls are ready.
             var att = Attachment.Create(decodedMail);
-            _ = NewMail.SafeBeginInvoke(() => NewMail.AddAttachment(att));
+            NewMail.SafeBeginInvoke(() => NewMail.AddAttachment(att));
         }
 
         // "Attach Template in New Window..."
@@ -213,7 +213,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         {
             // Template attachments are queued in the same way. The queued call runs after this
             // method returns, so it runs after the composer below has already read the template.
-            _ = NewMail.SafeBeginInvoke(() => NewMail.AddAttachmentsFromTemplate(template));
+            NewMail.SafeBeginInvoke(() => NewMail.AddAttachmentsFromTemplate(template));
         }
 
         // The composer must be built after the format is settled, because it captures
