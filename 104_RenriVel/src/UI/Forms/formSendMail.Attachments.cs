@@ -31,6 +31,13 @@ namespace RenriVel.UI.Forms
 				AddAttachment(path);
 		}
 
+		/// <summary>The attachments the user put into the template (not its embedded images).</summary>
+		public void AddAttachmentsFromTemplate(Storage.Application.Template.Template template)
+		{
+			foreach (var attachment in template.UserAttachments)
+				AddAttachment(RenriVel.UI.Attachments.BaseCommonOperations.CreateAttachmentFromStream(attachment.ContentStream, attachment.Filename, attachment.ContentType, null));
+		}
+
 		/// <summary>Attaches the files the user picks.</summary>
 		private void stripButton_Attachment_Click(object sender, System.EventArgs e)
 		{
