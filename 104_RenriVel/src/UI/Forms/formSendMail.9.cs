@@ -303,24 +303,24 @@ namespace RenriVel.UI.Forms {
                             RenriVel.Storage.Application.Mail.MailItem mailItem = new RenriVel.Storage.Application.Mail.MailItem(new RenriVel.Mail.MailComposer(envelope, mailPart.Value.mainMailPart), SelectedAccount, global::System.DateTime.UtcNow, totalOperationsPerformed, totalEditTime, this.CalculateSendingTime(draft), null, null, categories, classification);
                             mailItem.Notes = this.Note;
                             // The Incoming flag is set on every composed mail, sent or draft.
-                            mailItem.Flags |= RenriVel.Storage.Mail.MailFlags.Incoming;
+                            mailItem.Flags |= RenriVel.Storage.MailFlags.Incoming;
                             if (draft)
                             {
-                                mailItem.Flags |= RenriVel.Storage.Mail.MailFlags.Autosave;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.Autosave;
                             }
                             if (attachedParts.Count > 0)
                             {
-                                mailItem.Flags |= RenriVel.Storage.Mail.MailFlags.HasAttachments;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.HasAttachments;
                             }
                             else
                             {
                                 // HasAttachments depends only on regular MIME attachments. Cloud
                                 // attachments alone leave it cleared.
-                                mailItem.Flags &= ~RenriVel.Storage.Mail.MailFlags.HasAttachments;
+                                mailItem.Flags &= ~RenriVel.Storage.MailFlags.HasAttachments;
                             }
                             if (stripButton_Flag.Checked)
                             {
-                                mailItem.Flags |= RenriVel.Storage.Mail.MailFlags.Flagged;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.Flagged;
                             }
                             if (menuItem_Main_Message_ReadReceipt.Checked)
                             {
@@ -328,7 +328,7 @@ namespace RenriVel.UI.Forms {
                             }
                             if (menuItem_Main_Message_DeliveryReceipt.Checked)
                             {
-                                mailItem.Flags |= RenriVel.Storage.Mail.MailFlags.ReceiptNotificationRequested;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.ReceiptNotificationRequested;
                             }
                             mailItem.Headers["To"] = envelope.To.ToEncodedString();
                             if ((envelope.CC.Count > 0))
@@ -370,7 +370,7 @@ namespace RenriVel.UI.Forms {
                             // on the form.
                             if (((sendResponseType == RenriVel.UI.Mail.Composing.SendResponseType.AcceptImip) 
                                         && ((originalMailRepositoryMailItem != null) 
-                                        && (originalMailRepositoryMailItem.Flags.HasFlag(RenriVel.Storage.Mail.MailFlags.Imip) 
+                                        && (originalMailRepositoryMailItem.Flags.HasFlag(RenriVel.Storage.MailFlags.Imip) 
                                         && (originalMailRepositoryMailItem.DataObject.UniqueId != null)))))
                             {
                                 mailItem.Headers["X-Em-ImipForward"] = originalMailRepositoryMailItem.DataObject.UniqueId.ToString();
@@ -396,15 +396,15 @@ namespace RenriVel.UI.Forms {
                             {
                                 mailItem.Headers["X-Forwarded-Message-ID"] = (string)this.forwardReference;
                             }
-                            mailItem.Flags |= RenriVel.Storage.Mail.MailFlags.Agent;
+                            mailItem.Flags |= RenriVel.Storage.MailFlags.Agent;
                             if ((draft == false))
                             {
-                                mailItem.Flags |= RenriVel.Storage.Mail.MailFlags.Sent;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.Sent;
                             }
                             if (((draft == false) 
                                         && (SelectedAccount.MailConfiguration.SaveToSent == false)))
                             {
-                                mailItem.Flags |= RenriVel.Storage.Mail.MailFlags.NotUploaded;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.NotUploaded;
                             }
                             // Mass mail with no original gives each message a new conversation id,
                             // so recipients are not threaded together.

@@ -570,6 +570,20 @@ namespace RenriVel.UI.Forms
 			lastEditStart = default;
 		}
 
+		/// <summary>
+		/// Counts the editing time of the active window up to now, so the total is current while the
+		/// window stays active.
+		/// </summary>
+		private void updateTotalEditTime()
+		{
+			if (lastEditStart == default)
+				return;
+
+			var now = DateTime.Now;
+			totalEditTime += now - lastEditStart;
+			lastEditStart = now;
+		}
+
 		#endregion
 	}
 }
