@@ -29,8 +29,11 @@ namespace RenriVel.UI.Forms
         {
             try
             {
+                var sign = stripButton_Sign.Checked;
+                var encrypt = stripButton_Encrypt.Checked;
+
                 // Create the mail.
-                List<CreateMailPhase1Data> mailData = CreateMailPhase1();
+                List<CreateMailPhase1Data> mailData = CreateMailPhase1(sign, encrypt);
 
                 // Null or an empty list means nothing was composed, so the window stays open.
                 if (mailData is not { Count: > 0 })
@@ -207,11 +210,11 @@ namespace RenriVel.UI.Forms
                                 if (!selectedProvider.Item2.AcquireCredentials())
                                     return;
 
-                                // After the upload, Send() starts over, so the size check runs
+                                // After the upload, SendDirect() starts over, so the size check runs
                                 // again on the mail with its attachments replaced; returning here
                                 // keeps this pass from storing a second copy.
                                 controlAttachments.UploadAttachmentsToCloud(selectedProvider.Item2);
-                                Send();
+                                SendDirect();
                                 return;
                         }
                         break;
@@ -249,7 +252,7 @@ namespace RenriVel.UI.Forms
                             {
                                 // Schedule Send Later mails
                                 if (storageMail.SendAfter > DateTime.MinValue)
-                                    storageMail.UpdateSendAfter(CalculateSendingTime());
+                                    storageMail.UpdateSendAfter(CalculateSendingTime(false));
 
                                 // Store mails in right folder
                                 if ((storageMail.Flags & RenriVel.Storage.MailFlags.JunkMDN) > 0)
