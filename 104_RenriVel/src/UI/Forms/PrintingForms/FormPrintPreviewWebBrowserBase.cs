@@ -33,6 +33,9 @@ namespace RenriVel.UI.Forms.PrintingForms
 		private bool shouldReenablePrintButton;
 
 		protected readonly CefWebBrowserEx baseWebBrowser;
+		protected readonly ControlProgressBar pdfLoadProgressBar;
+		protected readonly Label pdfLoadFailedLabel;
+		protected readonly RenriVel.Common.UI.Controls.TableLayoutPanelEx pendingPreviewTableLayoutPanelEx;
 
 		[Browsable(false)]
 		public virtual string PageCaption
@@ -56,6 +59,16 @@ namespace RenriVel.UI.Forms.PrintingForms
 			filePath = TemporaryFilesManager.GetTemporaryFileName(Path.GetFileNameWithoutExtension(Path.GetRandomFileName()) + ".pdf", false);
 			baseWebBrowser = internalWebBrowser;
 			pdfControl = (IPdfControl)PreviewControl;
+
+			// While the preview is rendered and loaded, a progress bar, or after a failure a
+			// message, covers the preview.
+			pdfLoadProgressBar = new ControlProgressBar { Dock = DockStyle.Fill, Visible = false };
+			pdfLoadFailedLabel = new Label { Text = "The preview could not be created.", AutoSize = true, Anchor = AnchorStyles.None, Visible = false };
+			pendingPreviewTableLayoutPanelEx = new RenriVel.Common.UI.Controls.TableLayoutPanelEx { Dock = DockStyle.Fill, ColumnCount = 1, RowCount = 2, Visible = false };
+			pendingPreviewTableLayoutPanelEx.Controls.Add(pdfLoadProgressBar, 0, 0);
+			pendingPreviewTableLayoutPanelEx.Controls.Add(pdfLoadFailedLabel, 0, 1);
+			panel_PreviewContainer.Controls.Add(pendingPreviewTableLayoutPanelEx);
+			pendingPreviewTableLayoutPanelEx.BringToFront();
 		}
 
 		protected override void OnLoad(EventArgs e)
