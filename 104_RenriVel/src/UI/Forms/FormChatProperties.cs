@@ -115,23 +115,23 @@ namespace RenriVel.UI.Forms
             UpdateButtonsVisibility(account, channel, ci);
 
             SetMembersTab(
-                flags.HasFlag(ChatChannelActionType.InviteChannelMembers),
+                flags.HasFlag(ChatChannelActionType.InviteChannelMember),
                 flags.HasFlag(ChatChannelActionType.KickChannelMember));
 
-            controlTextBoxTopic.Enabled = flags.HasFlag(ChatChannelActionType.SetChannelPurpose);
-            controlTextBoxDescription.Enabled = flags.HasFlag(ChatChannelActionType.SetChannelDescription);
-            controlTextBoxAnnouncement.Enabled = flags.HasFlag(ChatChannelActionType.SetChannelGroup);
+            controlTextBoxTopic.Enabled = flags.HasFlag(ChatChannelActionType.CanChangeTopic);
+            controlTextBoxDescription.Enabled = flags.HasFlag(ChatChannelActionType.CanChangeDescription);
+            controlTextBoxAnnouncement.Enabled = flags.HasFlag(ChatChannelActionType.CanChangeAnnouncement);
 
             buttonCreate.Visible = !editChannel;
             buttonOk.Visible = editChannel;
 
             // Encryption can only be chosen when creating, never when editing.
             controlCheckBoxIsEncrypted.Visible = !editChannel &&
-                flags.HasFlag(ChatChannelActionType.CanBeEncrypted);
+                flags.HasFlag(ChatChannelActionType.Encrypted);
 
             // The name box stays enabled by default and is disabled only when renaming is not
             // supported.
-            if (!flags.HasFlag(ChatChannelActionType.SetChannelName))
+            if (!flags.HasFlag(ChatChannelActionType.CanChangeChannelName))
             {
                 controlTextBoxChannelName.Enabled = false;
             }
@@ -261,7 +261,7 @@ namespace RenriVel.UI.Forms
             this.SafeBeginInvoke(() =>
             {
                 SetMembersTab(
-                    channelActions.HasFlag(ChatChannelActionType.InviteChannelMembers),
+                    channelActions.HasFlag(ChatChannelActionType.InviteChannelMember),
                     channelActions.HasFlag(ChatChannelActionType.KickChannelMember));
 
                 // A forced repaint is needed only when no row was added or removed. A change to
@@ -329,7 +329,7 @@ namespace RenriVel.UI.Forms
 
                 ChatChannelActionType flags = account.GetSupportedChannelActions(channel.GetChannelInfoOrEmpty(), null);
                 SetMembersTab(
-                    flags.HasFlag(ChatChannelActionType.InviteChannelMembers),
+                    flags.HasFlag(ChatChannelActionType.InviteChannelMember),
                     flags.HasFlag(ChatChannelActionType.KickChannelMember));
 
                 // A non-private thread has no members tab of its own, so the panel is removed.
@@ -785,7 +785,7 @@ namespace RenriVel.UI.Forms
             {
                 ChatChannelActionType flags = account.GetSupportedChannelActions(channel.GetChannelInfoOrEmpty(), SelectedMember);
                 SetMembersTab(
-                    flags.HasFlag(ChatChannelActionType.InviteChannelMembers),
+                    flags.HasFlag(ChatChannelActionType.InviteChannelMember),
                     flags.HasFlag(ChatChannelActionType.KickChannelMember));
             }
         }
