@@ -1,10 +1,5 @@
 using RenriVel.Accounts;
-using RenriVel.Accounts.Settings;
-using RenriVel.Attachments.Processing;
-using RenriVel.Calendars.Dates;
-using RenriVel.Calendars.Settings;
 using RenriVel.Categories;
-using RenriVel.Check.Task;
 using RenriVel.Common;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
@@ -20,19 +15,13 @@ using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Schedule;
 using RenriVel.Storage.Schedule.Data;
 using RenriVel.UI.Controls;
-using RenriVel.UI.Controls.ControlHtmlEditor;
-using RenriVel.UI.Controls.EditorHtml;
-using RenriVel.UI.Controls.ScheduleSideBar;
 using RenriVel.UI.Controls.TextBox;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Controls.ToolStripMenuItems;
-using RenriVel.UI.Data;
 using RenriVel.UI.DataObjects;
 using RenriVel.UI.Shortcuts;
-using RenriVel.UI.Timezones;
 using RenriVel.Utils;
 using RenriVel.Utils.Text;
-using RenriVel.Versit.Calendars;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -64,21 +53,6 @@ namespace RenriVel.UI.Forms
 			base.Dispose(disposing);
 		}
 
-		#region FocusedUIItem enum
-
-		private enum FocusedUIItem
-		{
-			Unset,
-			Subject,
-			Notes,
-			Assign,
-			Location,
-			Recurrence,
-			Reminder
-		}
-
-		#endregion
-
 		private formTask(TaskItem task, Folder targetFolder = null, FocusedUIItem focused = FocusedUIItem.Unset)
 			: this()
 		{
@@ -107,8 +81,8 @@ namespace RenriVel.UI.Forms
 			comboRecurrence.Account = folder?.Account;
 
 			// Check if we edit a recurrence
-			editRecurrence = this.task.Type == RecurringItemType.SingleItem ||
-				this.task.Type == RecurringItemType.MasterItem;
+			editRecurrence = this.task.Type == RecurringItemType.Single ||
+				this.task.Type == RecurringItemType.Recurring;
 			// Only single items and recurrence masters may edit recurrence; any other type hides
 			// the recurrence label and combo.
 			if (!editRecurrence)
@@ -521,7 +495,7 @@ namespace RenriVel.UI.Forms
 			// to overflow and extend behind the Dock.
 			int screenHeight = Screen.FromControl(this).WorkingArea.Height;
 
-			if (formMode == FormMode.Normal)
+			if (formMode == FormMode.Simple)
 			{
 				// Calculate the form's optimial height - work out the size we need to fit all the content in the primary section
 
