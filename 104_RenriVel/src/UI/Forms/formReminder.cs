@@ -693,7 +693,7 @@ namespace RenriVel.UI.Forms
 				}
 				else if (e.Column?.Name == subjectColumn.Name)
 				{
-					e.Value = scheduleObject.Summary.IsNullOrEmpty() ? global::RenriVel.Schedule.Resources.UI_base.NoTitle : scheduleObject.Summary;
+					e.Value = scheduleObject.Summary.IsNullOrEmpty() ? global::RenriVel.Resources.UI_base.NoTitle : scheduleObject.Summary;
 				}
 			}
 		}

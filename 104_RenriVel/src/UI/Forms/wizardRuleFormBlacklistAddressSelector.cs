@@ -28,7 +28,7 @@ public partial class wizardRuleFormBlacklistAddressSelector : wizardRuleFormAddr
 		this.localRule = localRule;
 		this.composedRule = composedRule;
 
-		Text = UI_base.Blacklist;
+		Text = Resources.UI_base.Blacklist;
 		ShowInTaskbar = true;
 		stripButton_ActionButton.Click += StripButton_ActionButton_Click;
 
@@ -86,14 +86,14 @@ public partial class wizardRuleFormBlacklistAddressSelector : wizardRuleFormAddr
 
 			// A new rule moves matching mail to the Spam folder, skips notification and stops
 			// further rule processing.
-			composedRule = new() { name = UI_base.Blacklist, moveToFolder = true, moveToFolderData = "special://Spam", skipNotification = true, terminateProcessing = true, fromPeople = true };
+			composedRule = new() { name = Resources.UI_base.Blacklist, moveToFolder = true, moveToFolderData = "special://Spam", skipNotification = true, terminateProcessing = true, fromPeople = true };
 		}
 
 		composedRule.fromPeopleData = Addresses;
 
 		if(localRule is null) {
 			// Named local rule
-			Program.MailFilterManager.UserRules.CreateRule(UI_base.Blacklist, true, RuleInvocation.EveryInboxMessage, composedRule.ToSieve(), RuleScope.AllAccounts, composeRuleXml: composedRule.Serialize(), ruleType: RuleType.UIRule, sieveCodeVersion: UIRule.SieveCodeVersion);
+			Program.MailFilterManager.UserRules.CreateRule(Resources.UI_base.Blacklist, true, RuleInvocation.EveryInboxMessage, composedRule.ToSieve(), RuleScope.AllAccounts, composeRuleXml: composedRule.Serialize(), ruleType: RuleType.UIRule, sieveCodeVersion: UIRule.SieveCodeVersion);
 		} else {
 			// The enable prompt appears only when the rule is inactive and the list was edited;
 			// Cancel keeps the window open, No saves without enabling.
