@@ -130,6 +130,14 @@ namespace RenriVel.UI.Forms
 
 		private void dateAndTimeToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertDateTime();
 
+		/// <summary>Inserts the variable the user picks at the caret.</summary>
+		private void variableToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			using var form = new FormInsertVariable();
+			if (form.ShowDialog(this) == DialogResult.OK)
+				controlMessageEditor.WebBrowser.SetSelectedText(form.SelectedVariable ?? string.Empty);
+		}
+
 		private void imageToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertImage();
 
 		private void menuItem_Main_Insert_ImageAsLink_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertImageAsLink();
