@@ -366,7 +366,7 @@ namespace RenriVel.UI.Forms
 		}
 		#region HTML	
 
-		private void Text_General_Description_ToolBarEditContextMenuOpening(object sender, ToolBarEditContextMenuOpeningEventArgs e)
+		private void Text_General_Description_ToolBarEditContextMenuOpening(object sender, UI.Controls.ControlHtmlEditor.ToolBarEditContextMenuOpeningEventArgs e)
 		{
 			e.RemoveButtonEnabled = !(e.ToolStripItem == stripButton_Attachment);
 		}
