@@ -124,7 +124,7 @@ namespace RenriVel.UI.Forms
 		/// <param name="direction">File transfer direction.</param>
 		public void SetActiveTab(FileTransferDirection direction)
 		{
-			if (direction == FileTransferDirection.ToMe)
+			if (direction == FileTransferDirection.Incoming)
 			{
 				tabSwitcher.ActivatePanel(tabIncoming);
 			}
@@ -169,7 +169,7 @@ namespace RenriVel.UI.Forms
 			panel.ContextMenuStrip = menuTransfer;
 			CommonUIUtils.ScaleNewlyCreatedControl(panel);
 
-			if (transfer.Direction == FileTransferDirection.ToMe)
+			if (transfer.Direction == FileTransferDirection.Incoming)
 			{
 				labelNoIncomingTransfers.Visible = false;
 				tabIncoming.Controls.Add(panel);
@@ -217,7 +217,7 @@ namespace RenriVel.UI.Forms
 			ControlIMFileTransferPanel panel = menuTransfer.SourceControl as ControlIMFileTransferPanel;
 			if (panel != null)
 			{
-				if (panel.FileTransfer.Direction == FileTransferDirection.ToMe)
+				if (panel.FileTransfer.Direction == FileTransferDirection.Incoming)
 				{
 					tabIncoming.Controls.Remove(panel);
 					// Each tab always holds its "no transfers" label as one child, so a count of 1
@@ -238,13 +238,13 @@ namespace RenriVel.UI.Forms
 			ControlIMFileTransferPanel panel = menuTransfer.SourceControl as ControlIMFileTransferPanel;
 			if (panel != null)
 			{
-				menuItem_Transfer_OpenFolder.Visible = panel.FileTransfer.Direction == FileTransferDirection.ToMe;
+				menuItem_Transfer_OpenFolder.Visible = panel.FileTransfer.Direction == FileTransferDirection.Incoming;
 				// Cancel is offered only while transferring; Open Folder only for received files,
 				// which have a local path.
-				menuItem_Transfer_CancelTransfer.Enabled = (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Transferring);
-				// Single removal allows only Cancelled or Completed, while Clear Completed also
-				// removes Failed and Rejected.
-				menuItem_Transfer_Remove.Enabled = (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Cancelled ||
+				menuItem_Transfer_CancelTransfer.Enabled = (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Active);
+				// Single removal allows only Canceled or Completed, while Clear Completed also
+				// removes Failed and Declined.
+				menuItem_Transfer_Remove.Enabled = (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Canceled ||
 				                                    panel.FileTransfer.State == IMFileTransfer.FileTransferState.Completed);
 			}
 		}
@@ -258,10 +258,10 @@ namespace RenriVel.UI.Forms
 
 				if (panel != null)
 				{
-					return (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Cancelled ||
+					return (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Canceled ||
 					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Completed ||
 					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Failed ||
-					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Rejected);
+					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Declined);
 				}
 				// Non-panel children, such as the empty-tab label, are always kept.
 				return false;

@@ -165,7 +165,7 @@ namespace RenriVel.UI.Forms
         /// <summary>
         /// Legacy overload: limits to the default type and shows archive folders.
         /// </summary>
-        public formSelectFolder(Folder folder, FolderType folderType, bool checkboxes, bool checkSubfolders)
+        public formSelectFolder(Folder folder, FolderType folderType, bool checkboxes = false, bool checkSubfolders = false)
             : this(
                 new FormSelectFolderOptions
                 {
@@ -289,7 +289,7 @@ namespace RenriVel.UI.Forms
 
             // Nodes are loaded now, before the selected folder is scrolled into view, so
             // EnsureVisible has nodes to reach.
-            this.controlFolders1.ForceLoadNodes(true);
+            this.controlFolders1.ForceLoadNodes();
 
             if (this.selectedFolder != null)
             {

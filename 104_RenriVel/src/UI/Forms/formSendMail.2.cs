@@ -84,7 +84,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
     private readonly Dictionary<Attachment, string> attachmentPaths = new();
     private readonly List<Attachment> keyAttachments = new();
 
-    private SendLaterOption sendLaterSelectedOption = SendLaterOption.Unchecked;
+    private SendLaterOption sendLaterSelectedOption = SendLaterOption.SendImmediately;
     private DateTime sendLaterExactTime = DateTime.MinValue;
 
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -205,7 +205,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
             // The attachment is created here, but it is added through a queued call on the UI
             // thread. This lets it be added after the form's handle and controls are ready.
             var att = Attachment.Create(decodedMail);
-            _ = NewMail.SafeBeginInvoke(() => NewMail.AddAttachment(att));
+            NewMail.SafeBeginInvoke(() => NewMail.AddAttachment(att));
         }
 
         // "Attach Template in New Window..."
@@ -213,7 +213,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         {
             // Template attachments are queued in the same way. The queued call runs after this
             // method returns, so it runs after the composer below has already read the template.
-            _ = NewMail.SafeBeginInvoke(() => NewMail.AddAttachmentsFromTemplate(template));
+            NewMail.SafeBeginInvoke(() => NewMail.AddAttachmentsFromTemplate(template));
         }
 
         // The composer must be built after the format is settled, because it captures
@@ -521,6 +521,10 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
             defaultDarkButtonColor = DarkButtonColor;
 
             controlMessageEditor.WritingAssistantSuggestionActionRequested += controlMessageEditor_WritingAssistantSuggestionActionRequested;
+
+            // Unsaved changes are saved as a draft every AutoSaveToDraftsInterval minutes.
+            timerAutoSave.Interval = Math.Max(1, Program.Settings.AutoSaveToDraftsInterval) * 60 * 1000;
+            timerAutoSave.Enabled = Program.Settings.AutoSaveToDrafts;
         }
     }
 }

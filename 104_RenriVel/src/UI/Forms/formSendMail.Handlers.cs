@@ -40,6 +40,23 @@ namespace RenriVel.UI.Forms
 			stripButton_Send_Click(sender, e);
 		}
 
+		/// <summary>
+		/// Asks for the time to send at and sends the message for then; cancelling keeps the window
+		/// as it was.
+		/// </summary>
+		private void menuItem_Send_DelayedSend_Click(object sender, EventArgs e)
+		{
+			using var form = new formDateTimeSelect(formDateTimeSelect.DateTimeSelectFormMode.DelayedSend);
+			if (form.ShowDialog(this) != DialogResult.OK)
+				return;
+
+			sendLaterSelectedOption = SendLaterOption.SelectedDateAndTime;
+			sendLaterExactTime = form.SelectedDate;
+			stripButton_Send_Click(sender, e);
+		}
+
+		private void menuItem_Main_Message_DelaySend_Click(object sender, EventArgs e) => menuItem_Send_DelayedSend_Click(sender, e);
+
 		private void menuItem_Main_Message_SendMassMail_Click(object sender, EventArgs e)
 		{
 			sendAsMassMail = true;
@@ -112,6 +129,14 @@ namespace RenriVel.UI.Forms
 		#region Insert
 
 		private void dateAndTimeToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertDateTime();
+
+		/// <summary>Inserts the variable the user picks at the caret.</summary>
+		private void variableToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			using var form = new FormInsertVariable();
+			if (form.ShowDialog(this) == DialogResult.OK)
+				controlMessageEditor.WebBrowser.SetSelectedText(form.SelectedVariable ?? string.Empty);
+		}
 
 		private void imageToolStripMenuItem_Click(object sender, EventArgs e) => controlMessageEditor.WebBrowser.InsertImage();
 
@@ -457,6 +482,26 @@ namespace RenriVel.UI.Forms
 		}
 
 		/// <summary>
+		/// Lists the sending account's addresses replies can go to, the current one checked.
+		/// </summary>
+		private void fillReplyToItems(ToolStripItemCollection items)
+		{
+			items.Clear();
+			foreach (var identity in SelectedAccount.Identities)
+			{
+				items.Add(new Common.UI.Controls.ToolStripMenuItemEx(identity.ToString())
+				{
+					Tag = identity,
+					Checked = replyToAddress != null && identity.EqualAddress(replyToAddress)
+				});
+			}
+		}
+
+		private void stripButton_ReplyTo_DropDownOpening(object sender, CancelEventArgs e) => fillReplyToItems(stripButton_ReplyTo.DropDownItems);
+
+		private void menuItem_Main_Message_SendReplies_DropDownOpening(object sender, EventArgs e) => fillReplyToItems(menuItem_Main_Message_SendReplies.DropDownItems);
+
+		/// <summary>
 		/// Another sending account brings its own signature, writing style and certificates.
 		/// </summary>
 		private void toolStripButton_Accounts_AccountChanged(object sender, EventArgs e)
@@ -531,6 +576,20 @@ namespace RenriVel.UI.Forms
 			if (lastEditStart != default)
 				totalEditTime += DateTime.Now - lastEditStart;
 			lastEditStart = default;
+		}
+
+		/// <summary>
+		/// Counts the editing time of the active window up to now, so the total is current while the
+		/// window stays active.
+		/// </summary>
+		private void updateTotalEditTime()
+		{
+			if (lastEditStart == default)
+				return;
+
+			var now = DateTime.Now;
+			totalEditTime += now - lastEditStart;
+			lastEditStart = now;
 		}
 
 		#endregion
