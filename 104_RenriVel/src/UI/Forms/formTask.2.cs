@@ -69,8 +69,8 @@ namespace RenriVel.UI.Forms
 					throw new ArgumentException(
 						$"this.{nameof(this.task)}.{nameof(this.task.Folder)}.{nameof(this.task.Folder.IsPhysical)} && {nameof(targetFolder)} != null");
 				// The IsPhysical test is always true in this branch, so the folder is always the
-				// task folder's substitute for FolderType.Tasks.
-				folder = this.task.Folder.IsPhysical ? this.task.Folder.GetSubstituteFolder(FolderType.Tasks) : UIUtils.GetDefaultFolderTask();
+				// task folder's substitute for FolderType.Task.
+				folder = this.task.Folder.IsPhysical ? this.task.Folder.GetSubstituteFolder(FolderType.Task) : UIUtils.GetDefaultFolderTask();
 			}
 			else
 			{

@@ -79,7 +79,7 @@ public partial class wizardImport
 
 	private void wizardMboxImportPage_ShowFromNext(object sender, EventArgs e)
 	{
-		mboxTargetFolder = showTargetFolder(mboxTargetFolder, FolderType.Inbox, text_Mbox_Folder);
+		mboxTargetFolder = showTargetFolder(mboxTargetFolder, FolderType.Mail, text_Mbox_Folder);
 	}
 
 	private void wizardMboxImportPage_CloseFromBack(object sender, PageEventArgs e)
@@ -95,7 +95,7 @@ public partial class wizardImport
 
 	private void button_Mbox_SelectFolder_Click(object sender, EventArgs e)
 	{
-		mboxTargetFolder = selectTargetFolder(mboxTargetFolder, FolderType.Inbox, text_Mbox_Folder);
+		mboxTargetFolder = selectTargetFolder(mboxTargetFolder, FolderType.Mail, text_Mbox_Folder);
 	}
 
 	#endregion
@@ -104,7 +104,7 @@ public partial class wizardImport
 
 	private void wizardEmlImportPage_ShowFromNext(object sender, EventArgs e)
 	{
-		emlTargetFolder = showTargetFolder(emlTargetFolder, FolderType.Inbox, text_EML_Folder);
+		emlTargetFolder = showTargetFolder(emlTargetFolder, FolderType.Mail, text_EML_Folder);
 	}
 
 	private void wizardEmlImportPage_CloseFromBack(object sender, PageEventArgs e)
@@ -120,7 +120,7 @@ public partial class wizardImport
 
 	private void button_EML_SelectFolder_Click(object sender, EventArgs e)
 	{
-		emlTargetFolder = selectTargetFolder(emlTargetFolder, FolderType.Inbox, text_EML_Folder);
+		emlTargetFolder = selectTargetFolder(emlTargetFolder, FolderType.Mail, text_EML_Folder);
 	}
 
 	#endregion
@@ -220,7 +220,7 @@ public partial class wizardImport
 	private void wizardTheBatImportPage_CloseFromNext(object sender, PageEventArgs e)
 	{
 		var path = text_Bat_Folder.Text;
-		prepareFileImport(e, !string.IsNullOrEmpty(path) && Directory.Exists(path), defaultLocalFolder(FolderType.Inbox), () => new TheBatImport(path));
+		prepareFileImport(e, !string.IsNullOrEmpty(path) && Directory.Exists(path), defaultLocalFolder(FolderType.Mail), () => new TheBatImport(path));
 	}
 
 	#endregion
