@@ -1,0 +1,24 @@
+using Microsoft.Kiota.Abstractions;
+using System.Collections.Generic;
+namespace RenriVel.Licensing.Client.Generated.SmarterMail.Api {
+    /// <summary>
+    /// Builds and executes requests for operations under \api
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.19.0")]
+    public class ApiRequestBuilder : BaseRequestBuilder {
+        /// <summary>
+        /// Instantiates a new <see cref="global::RenriVel.Licensing.Client.Generated.SmarterMail.Api.ApiRequestBuilder"/> and sets the default values.
+        /// </summary>
+        /// <param name="pathParameters">Path parameters for the request</param>
+        /// <param name="requestAdapter">The request adapter to use to execute the requests.</param>
+        public ApiRequestBuilder(Dictionary<string, object> pathParameters, IRequestAdapter requestAdapter) : base(requestAdapter, "{+baseurl}/api", pathParameters) {
+        }
+        /// <summary>
+        /// Instantiates a new <see cref="global::RenriVel.Licensing.Client.Generated.SmarterMail.Api.ApiRequestBuilder"/> and sets the default values.
+        /// </summary>
+        /// <param name="rawUrl">The raw URL to use for the request builder.</param>
+        /// <param name="requestAdapter">The request adapter to use to execute the requests.</param>
+        public ApiRequestBuilder(string rawUrl, IRequestAdapter requestAdapter) : base(requestAdapter, "{+baseurl}/api", rawUrl) {
+        }
+    }
+}

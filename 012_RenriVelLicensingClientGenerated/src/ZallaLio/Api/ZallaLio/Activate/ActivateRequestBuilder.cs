@@ -1,0 +1,24 @@
+using Microsoft.Kiota.Abstractions;
+using System.Collections.Generic;
+namespace RenriVel.Licensing.Client.Generated.ZallaLio.Api.ZallaLio.Activate {
+    /// <summary>
+    /// Builds and executes requests for operations under \api\ZallaLio\activate
+    /// </summary>
+    [global::System.CodeDom.Compiler.GeneratedCode("Kiota", "1.19.0")]
+    public class ActivateRequestBuilder : BaseRequestBuilder {
+        /// <summary>
+        /// Instantiates a new <see cref="global::RenriVel.Licensing.Client.Generated.ZallaLio.Api.ZallaLio.Activate.ActivateRequestBuilder"/> and sets the default values.
+        /// </summary>
+        /// <param name="pathParameters">Path parameters for the request</param>
+        /// <param name="requestAdapter">The request adapter to use to execute the requests.</param>
+        public ActivateRequestBuilder(Dictionary<string, object> pathParameters, IRequestAdapter requestAdapter) : base(requestAdapter, "{+baseurl}/api/ZallaLio/activate", pathParameters) {
+        }
+        /// <summary>
+        /// Instantiates a new <see cref="global::RenriVel.Licensing.Client.Generated.ZallaLio.Api.ZallaLio.Activate.ActivateRequestBuilder"/> and sets the default values.
+        /// </summary>
+        /// <param name="rawUrl">The raw URL to use for the request builder.</param>
+        /// <param name="requestAdapter">The request adapter to use to execute the requests.</param>
+        public ActivateRequestBuilder(string rawUrl, IRequestAdapter requestAdapter) : base(requestAdapter, "{+baseurl}/api/ZallaLio/activate", rawUrl) {
+        }
+    }
+}
