@@ -36,5 +36,6 @@ namespace RenriVel.Storage.Application {
 		Birthdays = 25,
 		Search = 26,
 		IndexedAttachments = 27,
+		QuickAccess = 28,
 	}
 }

@@ -25,7 +25,7 @@ namespace RenriVel.UI.Controls.Automation
 		{
 			// Invoke is handled by this card itself; every other pattern comes from the base
 			// class.
-			if (patternId == PatternInterfaces.PatternInterface_Invoke)
+			if (patternId == UIAutomationPatternIDs.InvokePattern)
 			{
 				return this;
 			}
@@ -33,9 +33,9 @@ namespace RenriVel.UI.Controls.Automation
 		}
 		public override object GetPropertyValue(int propertyId)
 		{
-			if (propertyId == PropertyIds.Name)
+			if (propertyId == AutomationPropertyIds.Name)
 			{
-				return indexedAttachmentItem.FileName;
+				return indexedAttachmentItem.Name;
 			}
 			return base.GetPropertyValue(propertyId);
 		}

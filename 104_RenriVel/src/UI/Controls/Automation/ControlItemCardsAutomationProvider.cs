@@ -93,11 +93,11 @@ namespace RenriVel.UI.Controls.Automation
 		[return: MarshalAs(UnmanagedType.IUnknown)]
 		public override object GetPatternProvider(int patternId)
 		{
-			if (patternId == PatternInterfaces.PatternInterface_Scroll)
+			if (patternId == UIAutomationPatternIDs.ScrollPattern)
 			{
 				return scrollProvider;
 			}
-			if (patternId == PatternInterfaces.PatternInterface_Selection)
+			if (patternId == UIAutomationPatternIDs.SelectionPattern)
 			{
 				return this;
 			}

@@ -38,7 +38,7 @@ namespace RenriVel.UI.Controls.Automation
 			{
 				return item.Tag as string;
 			}
-			if (propertyId == PropertyIds.Name)
+			if (propertyId == AutomationPropertyIds.Name)
 			{
 				return item.Text;
 			}

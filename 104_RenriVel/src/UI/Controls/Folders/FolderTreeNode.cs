@@ -112,7 +112,7 @@ namespace RenriVel.UI.Controls.Folders
 
 		private void ApplyFolderAppearance()
 		{
-			if ((folder.dataObject.Flags & MessageFolderFlags.NoSelect) != 0 &&
+			if ((folder.dataObject.Flags & RenriVel.Storage.FolderFlags.NoSelect) != 0 &&
 				(folder.SpecialType != SpecialFolderType.AccountRoot))
 			{
 				NodeFont = parentControl.FontNoSelect;
@@ -186,7 +186,7 @@ namespace RenriVel.UI.Controls.Folders
 		public virtual void DragOver(DragEventArgs e)
 		{
 			bool copy = (e.KeyState & 8) != 0;
-			if (folder == null || (folder.dataObject.Flags & MessageFolderFlags.NoSelect) != 0)
+			if (folder == null || (folder.dataObject.Flags & RenriVel.Storage.FolderFlags.NoSelect) != 0)
 			{
 				e.Effect = DragDropEffects.None;
 			}

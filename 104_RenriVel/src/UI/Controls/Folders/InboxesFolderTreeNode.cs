@@ -23,7 +23,7 @@ public class InboxesFolderTreeNode : FolderTreeNode {
          this.AllowImageInvert = true;
       } else {
          this.ImageList = new RenriVel.Common.UI.ImageList.ImageList();
-         this.ImageList.AddImage(AccountAvatarCache.GetAccountImage((IAccount) this.Folder.Account, new Size(128, 128)), ImageListSize.Large);
+         this.ImageList.AddImage(AccountAvatarCache.GetAccountImage((IAccount) this.Folder.Account, new Size(128, 128)), ImageListSize.Size128x128);
          this.AllowImageInvert = false;
       }
    }

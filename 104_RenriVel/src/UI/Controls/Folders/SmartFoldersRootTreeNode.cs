@@ -29,7 +29,7 @@ public class SmartFoldersRootTreeNode : DummyDropFolderTreeNode {
          bool isCategory = categoryNode is not null && categoryNode.Category is not null;
 
          // Search folders and non-mail folders are never added as favourites.
-         if ((isPhysicalFolder | isCategory) && node.Folder.Type != Storage.Application.FolderType.Search && node.Folder.Type.HasFlag(Storage.Application.FolderType.Mail)) {
+         if ((isPhysicalFolder | isCategory) && node.Folder.QueryTextAndFolders == null && node.Folder.Type.HasFlag(Storage.Application.FolderType.Mail)) {
             if (isCategory) {
                ((controlMailUserFolders) parentControl).AddFavoriteCategory(categoryNode!.Category!, -1);
             } else {
@@ -56,7 +56,7 @@ public class SmartFoldersRootTreeNode : DummyDropFolderTreeNode {
             return;
          }
 
-         if (node.Folder.HasPhysicalDataObject && node.Folder.Type != Storage.Application.FolderType.Search && node.Folder.Type.HasFlag(Storage.Application.FolderType.Mail)) {
+         if (node.Folder.HasPhysicalDataObject && node.Folder.QueryTextAndFolders == null && node.Folder.Type.HasFlag(Storage.Application.FolderType.Mail)) {
             e.Effect = DragDropEffects.Link;
          }
 

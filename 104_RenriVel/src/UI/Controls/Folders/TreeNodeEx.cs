@@ -19,6 +19,8 @@ namespace RenriVel.UI.Controls.Folders
 
 		public ControlFoldersBase ParentControl => parentControl;
 
+		public bool AllowImageInvert { get; set; } = true;
+
 		public RenriVel.Common.UI.ImageList.ImageList ImageList
 		{
 			get { return imageList; }

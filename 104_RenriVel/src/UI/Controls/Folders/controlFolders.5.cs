@@ -112,7 +112,7 @@ namespace RenriVel.UI.Controls.Folders
 
 		protected IEnumerable<Folder?> GetAllHomeSets(IAccountWithFolder account)
 		{
-            foreach (var folder in account.GetHomeSet(FolderType.Any_File))
+            foreach (var folder in account.GetHomeSet(FolderType.All))
                 yield return folder;
         }
 
@@ -254,7 +254,7 @@ namespace RenriVel.UI.Controls.Folders
             AddNodeSubfolder(parentNode, nodeFolderToLoad, false);
             // When all compatible accounts are shown, the account's logical ancestor is added as a
             // missing-parent node if it is not in the tree yet.
-            if (showAllCompatibleAccounts && account.SupportsItemType(DefaultFolderType))
+            if (showAllCompatibleAccounts && account.SupportsItemType((ItemType)DefaultFolderType))
             {
 				Folder? ancestor = GetLogicalAncestor(homeFolder);
 				if (ancestor is not null )

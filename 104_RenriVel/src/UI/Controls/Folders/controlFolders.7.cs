@@ -32,6 +32,8 @@ namespace RenriVel.UI.Controls.Folders
         /// The counts the balloon of a node shows: for a mail folder all messages and the unread
         /// ones (none for Drafts and Sent); other folders report no count.
         /// </summary>
+        protected static Folder GetFolderForTreeNode(FolderTreeNode node) => node?.Folder;
+
         protected virtual async Task<FolderCountInfo> GetFolderItemCountAsync(FolderTreeNode node)
         {
             var folder = node.Folder;
@@ -69,7 +71,7 @@ namespace RenriVel.UI.Controls.Folders
                 // ShowSearchFolders is off.
                 if (this.e.Folder.QueryTextAndFolders != null)
                 {
-                    if ((this.e.Folder.Type & this.owner.SearchFolderItemType) != FolderType.None && this.owner.ShowSearchFolders)
+                    if ((this.e.Folder.Type & (FolderType)this.owner.SearchFolderItemType) != FolderType.None && this.owner.ShowSearchFolders)
                     {
                         this.owner.enableSearchFolder(this.e.Folder);
                     }
@@ -102,7 +104,7 @@ namespace RenriVel.UI.Controls.Folders
                 {
                     // Removal ignores ShowSearchFolders, so a search folder is disabled even if it
                     // was never enabled.
-                    if ((this.e.Folder.Type & this.owner.SearchFolderItemType) != FolderType.None)
+                    if ((this.e.Folder.Type & (FolderType)this.owner.SearchFolderItemType) != FolderType.None)
                     {
                         this.owner.disableSearchFolder(this.e.Folder);
                     }
