@@ -949,6 +949,33 @@ namespace RenriVel.UI.Controls.Folders
 		}
 
 		/// <summary>
+		/// Gives the node a single placeholder child, so it shows as expandable before its
+		/// subfolders are loaded.
+		/// </summary>
+		protected void AddDummyChildNode(FolderTreeNode node)
+		{
+			node.hasDummyChildren = true;
+			node.Nodes.Add(new TreeNode() { Tag = "dummy" });
+		}
+
+		/// <summary>
+		/// Replaces the placeholder child with the real subfolder nodes, once.
+		/// </summary>
+		protected void PopulateNode(FolderTreeNode node)
+		{
+			if (node.hasDummyChildren)
+			{
+				node.hasDummyChildren = false;
+				node.Nodes.Clear();
+
+				foreach (var childFolder in node.Folder.Subfolders)
+					AddNodeSubfolder(node, childFolder, false);
+
+				hideCheckboxIfOnlyOneNodePresent();
+			}
+		}
+
+		/// <summary>
 		/// Hides the only checkbox when one folder node is in the tree and the option is on.
 		/// </summary>
 		protected void hideCheckboxIfOnlyOneNodePresent()
@@ -1077,6 +1104,8 @@ namespace RenriVel.UI.Controls.Folders
 			string key = this.GetNodeSettingsKey(e.Node);
 			if (key != null && !this.expandPaths.Contains(key))
 				this.expandPaths.Add(key);
+			if (e.Node is FolderTreeNode folderNode)
+				PopulateNode(folderNode);
 		}
 
 		private void treeView_NodeCollapsing(object sender, ControlTreeView.TreeViewCancelEventArgs e)
