@@ -1327,6 +1327,15 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// Text of a date shown in a column: the column's DateTimeFormat, else the grid's general
+        /// date format; DateTime.MinValue shows nothing.
+        /// </summary>
+        public string GetDateTimeCellText(DataGridColumn column, DateTime dateTime)
+        {
+            return dateTime == DateTime.MinValue ? string.Empty : dateTime.ToString(column?.DateTimeFormat ?? "g");
+        }
+
+        /// <summary>
         /// Image of a cell: the handler's image for custom bound columns, otherwise the image the
         /// column maps the bound value to (the hover image while the cell is hovered).
         /// </summary>
