@@ -328,7 +328,7 @@ namespace RenriVel.UI.Controls
 						var arrow1 = MultiResImageResources.Down.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)));
 						var arrow2 = MultiResImageResources.Up.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)));
 						// Inbox items get the down arrow and every other direction the up arrow.
-						c.SetBindingImage<AttachmentHistoryItem>(item => item.Direction == HistoryItemDirection.Inbox, arrow1, arrow2);
+						c.SetBindingImage<AttachmentHistoryItem>(item => item.Direction == HistoryItemDirection.Incoming, arrow1, arrow2);
 						break;
 				}
 			}
@@ -343,19 +343,19 @@ namespace RenriVel.UI.Controls
 			AttachmentHistoryFilterFlags typeFilter = 0;
 			if (!showIncoming)
 			{
-				typeFilter |= AttachmentHistoryFilterFlags.FilterIncoming;
+				typeFilter |= AttachmentHistoryFilterFlags.ExcludeIncoming;
 			}
 			if (!showOutgoing)
 			{
-				typeFilter |= AttachmentHistoryFilterFlags.FilterOutgoing;
+				typeFilter |= AttachmentHistoryFilterFlags.ExcludeOutgoing;
 			}
 			if (!showOnlyMyConversations)
 			{
-				typeFilter |= AttachmentHistoryFilterFlags.FilterOnlyMyConversations;
+				typeFilter |= AttachmentHistoryFilterFlags.IncludeOtherPeopleConversations;
 			}
 			if (showWholeDomain)
 			{
-				typeFilter |= AttachmentHistoryFilterFlags.ForceWholeDomain;
+				typeFilter |= AttachmentHistoryFilterFlags.IncludeWholeDomain;
 			}
 
 			attachmentHistory.TypeFilter = typeFilter;
@@ -521,7 +521,7 @@ namespace RenriVel.UI.Controls
 			if (e.Column?.Name == "From")
 			{
 				var item = (AttachmentHistoryItem)e.BoundObject;
-				if (item.Direction == HistoryItemDirection.Inbox)
+				if (item.Direction == HistoryItemDirection.Incoming)
 				{
 					if (contact != null)
 					{
@@ -676,8 +676,8 @@ namespace RenriVel.UI.Controls
 				// Both directions are filtered out, so the empty list is expected and no loading
 				// indicator should stay visible. With no owner the indicator is also hidden;
 				// otherwise the list is treated as still loading.
-				bool filterAll = (attachmentHistory.TypeFilter & AttachmentHistoryFilterFlags.FilterIncoming) != 0 &&
-								 (attachmentHistory.TypeFilter & AttachmentHistoryFilterFlags.FilterOutgoing) != 0;
+				bool filterAll = (attachmentHistory.TypeFilter & AttachmentHistoryFilterFlags.ExcludeIncoming) != 0 &&
+								 (attachmentHistory.TypeFilter & AttachmentHistoryFilterFlags.ExcludeOutgoing) != 0;
 
 				if ((attachmentHistory.Owner == null) || filterAll)
 				{

@@ -66,7 +66,7 @@ namespace RenriVel.UI.Controls
                     this.toolStripLookButtonStop.Visible = false;
                     // Only a received file is local, so the Open Folder button is shown only for
                     // the receiving direction.
-                    this.toolStripLookButtonOpenFolder.Visible = fileTransfer.Direction == FileTransferDirection.Receiving;
+                    this.toolStripLookButtonOpenFolder.Visible = fileTransfer.Direction == FileTransferDirection.Incoming;
                     break;
                 case IMFileTransfer.FileTransferState.Canceled:
                 case IMFileTransfer.FileTransferState.Declined:
@@ -151,7 +151,7 @@ namespace RenriVel.UI.Controls
                 this.toolStripLookButtonStop.Visible = false;
                 // Mirrors the Completed branch of the constructor so both paths leave the same
                 // buttons visible.
-                this.toolStripLookButtonOpenFolder.Visible = fileTransfer.Direction == FileTransferDirection.Receiving;
+                this.toolStripLookButtonOpenFolder.Visible = fileTransfer.Direction == FileTransferDirection.Incoming;
                 this.Invalidate();
             });
         }
