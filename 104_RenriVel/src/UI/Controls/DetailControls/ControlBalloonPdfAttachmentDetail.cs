@@ -637,7 +637,7 @@ namespace RenriVel.UI.Controls.DetailControls
             }
             else if (this.fileAttachment != null)
             {
-                RenriVel.UI.Attachments.CommonOperations.OpenAttachment(FindDialogsOwner(), fileAttachment.ParentItem, fileAttachment);
+                RenriVel.UI.Attachments.CommonOperations.OpenAttachment(FindDialogsOwner(), fileAttachment.ParentItem, fileAttachment, null);
             }
         }
 
