@@ -565,11 +565,11 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 							Rectangle rect2 = Rectangle.Empty;
 							if (this.realTabDisplayStyle == TabDisplayStyle.Image || this.realTabDisplayStyle == TabDisplayStyle.ImageAndText)
 							{
-								if (current.Key.Image != null)
+								if (current.Key.ImageList?.GetSuitableImageForSize(this.maxImageSize) != null)
 								{
 									if (this.tabsAlignment == TabAlignment.Bottom || this.tabsAlignment == TabAlignment.Top)
 									{
-										Size scaledImageSize = PaintUtils.GetScaledImageSize(current.Key.Image.Size, this.maxImageSize);
+										Size scaledImageSize = PaintUtils.GetScaledImageSize(current.Key.ImageList.GetSuitableImageForSize(this.maxImageSize).Size, this.maxImageSize);
 										if (this.realTabDisplayStyle == TabDisplayStyle.Image)
 										{
 											rect = new Rectangle(value2.Left + (value2.Width - scaledImageSize.Width) / 2, value2.Top + (value2.Height - scaledImageSize.Height) / 2, scaledImageSize.Width, scaledImageSize.Height);
@@ -581,7 +581,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 									}
 									else
 									{
-										Size scaledImageSize2 = PaintUtils.GetScaledImageSize(current.Key.Image.Size, this.maxImageSize);
+										Size scaledImageSize2 = PaintUtils.GetScaledImageSize(current.Key.ImageList.GetSuitableImageForSize(this.maxImageSize).Size, this.maxImageSize);
 										if (this.realTabDisplayStyle == TabDisplayStyle.Image)
 										{
 											rect = new Rectangle(value2.Left + (value2.Width - scaledImageSize2.Height) / 2, value2.Top + (value2.Height - scaledImageSize2.Height) / 2, scaledImageSize2.Height, scaledImageSize2.Width);
@@ -613,11 +613,11 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 									rect2 = new Rectangle(value2.Left, rect.Bottom + 2, value2.Width, value2.Bottom - rect.Bottom - 2);
 								}
 							}
-							if (!rect.IsEmpty && current.Key.Image != null)
+							if (!rect.IsEmpty && current.Key.ImageList?.GetSuitableImageForSize(this.maxImageSize) != null)
 							{
 								if (this.tabsAlignment == TabAlignment.Bottom || this.tabsAlignment == TabAlignment.Top)
 								{
-									e.Graphics.DrawImage(current.Key.Image, rect);
+									e.Graphics.DrawImage(current.Key.ImageList?.GetSuitableImageForSize(this.maxImageSize), rect);
 								}
 								else
 								{
@@ -625,7 +625,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 									// rectangle is used in rotated coordinates. ResetTransform
 									// clears any other transform on the Graphics.
 									e.Graphics.RotateTransform(90f);
-									e.Graphics.DrawImage(current.Key.Image, rect);
+									e.Graphics.DrawImage(current.Key.ImageList?.GetSuitableImageForSize(this.maxImageSize), rect);
 									e.Graphics.ResetTransform();
 								}
 							}
