@@ -162,6 +162,14 @@ namespace RenriVel.Common.UI
             return Inset(rect, padding.Left, padding.Top, padding.Right, padding.Bottom);
         }
 
+        /// <summary>
+        /// The centre point of the rectangle.
+        /// </summary>
+        public static Point Mid(this Rectangle rect)
+        {
+            return new Point(rect.Left + rect.Width / 2, rect.Top + rect.Height / 2);
+        }
+
         public static Rectangle Move(Rectangle rect, int dx, int dy)
         {
             rect.Offset(dx, dy);

@@ -157,13 +157,13 @@ namespace RenriVel.UI.Controls.TextBox
                                 TaskDialog ctd = new TaskDialog();
                                 ctd.WindowTitle = Resources.UI.Controls_base.ExpandList;
                                 ctd.MainInstruction = Resources.UI.Controls_base.ExpandDistributionList;
-                                ctd.CommonButtons = TaskDialogCommonButtons.YesNo;
-                                ctd.DefaultButton = (int)TaskDialogResult.Yes;
+                                ctd.CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No;
+                                ctd.DefaultButton = (int)DialogResult.Yes;
                                 ctd.VerificationFlagChecked = false;
                                 ctd.VerificationText = Resources.UI.Controls_base.DontAskMeAgain;
                                 ctd.MainIcon = MessageBoxIcon.Question;
 
-                                if (ctd.Show(this.textBox.ParentForm) == (int)TaskDialogResult.Yes)
+                                if (ctd.Show(this.textBox.ParentForm) == (int)DialogResult.Yes)
                                 {
                                     Program.Settings.NotifyExpandingDistributionList = !ctd.VerificationFlagChecked;
                                 }
