@@ -2993,7 +2993,7 @@ namespace RenriVel.UI.Controls
 											Content = string.Format(Resources.UI.Controls_base.
 																											DifferentFolderTypeFoundContent,
 												checkedFolder.DisplayName, FolderColumns.DisplayName),
-											CommonButtons = TaskDialogCommonButtons.YesNo,
+											CommonButtons = TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No,
 											VerificationFlagChecked = false,
 											VerificationText = Resources.UI.Controls_base.
 												DifferentFolderTypeFoundVerification,

@@ -4183,7 +4183,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             return false;
         }
         
-        private Rectangle getLineRectangle(TextBlock block, int lineIndex)
+        internal Rectangle getLineRectangle(TextBlock block, int lineIndex)
         {
             if(lineIndex < 0 || lineIndex > block.MultilineLines.Count - 1)
             {

@@ -103,7 +103,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         }
 
         /// <summary>The frame showing the message registered under <paramref name="messageId"/>.</summary>
-        private CefFrame? getFrameByMessageId(string messageId)
+        internal CefFrame? getFrameByMessageId(string messageId)
         {
             foreach (long id in webBrowser.Browser.GetFrameIdentifiers())
             {
