@@ -17,7 +17,7 @@ namespace RenriVel.Common.UI.Controls.CefWebBrowserEx;
 /// <see cref="AddMessageReceiveDelegate(string, Action{CefProcessMessage, CefFrame})"/>. Work asked
 /// for before the browser exists waits until it is created.
 /// </summary>
-public class CefWebBrowserEx : CefWebBrowser
+public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
 {
     /// <summary>
     /// What changed in the document, as reported by <see cref="DocumentChange"/>.

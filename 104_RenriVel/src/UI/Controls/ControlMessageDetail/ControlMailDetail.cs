@@ -1415,7 +1415,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 				UpdateSummarizeButtonAvailability();
 
 				bool isOnline = Program.AccountManager.IsOnline;
-				foreach (var (messageId, mailInfo) in displayedMessages)
+				foreach (var (messageId, mailInfo) in DisplayedMessages)
 				{
 					if (mailInfo is MailDisplayInfo webMailInfo)
 					{

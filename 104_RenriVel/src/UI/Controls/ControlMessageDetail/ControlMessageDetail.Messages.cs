@@ -96,7 +96,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         }
 
         /// <summary>The shown mail registered under <paramref name="messageId"/>.</summary>
-        private bool tryGetMail(string? messageId, out MailDisplayInfo? mail)
+        protected bool tryGetMail(string? messageId, out MailDisplayInfo? mail)
         {
             mail = messageId != null && displayedMessages.TryGetValue(messageId, out var info) ? info as MailDisplayInfo : null;
             return mail != null;
