@@ -846,7 +846,7 @@ namespace RenriVel.UI.Controls
 			resources.ApplyResources(this.comboBoxFolder, "comboBoxFolder");
 			this.tableLayoutTop.SetColumnSpan(this.comboBoxFolder, 2);
 			this.comboBoxFolder.Name = "comboBoxFolder";
-			this.comboBoxFolder.SelectedIndexChanged += new System.EventHandler(this.comboBoxFolder_SelectedIndexChanged);
+			this.comboBoxFolder.SelectedIndexChanged += this.comboBoxFolder_SelectedIndexChanged;
 			// 
 			// checkIncludeArchive
 			// 

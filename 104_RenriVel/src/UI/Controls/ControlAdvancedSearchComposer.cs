@@ -926,7 +926,7 @@ namespace RenriVel.UI.Controls
 			}
 			toolTip.SetToolTip(comboBox, condition.ToString());
 			comboBox.SelectedItem = condition;
-			comboBox.SelectedIndexChanged += new EventHandler(comboBox_SelectedIndexChanged);
+			comboBox.SelectedIndexChanged += comboBox_SelectedIndexChanged;
 			scalePaddingsAndMargins(comboBox);
 			return comboBox;
 		}
@@ -976,7 +976,7 @@ namespace RenriVel.UI.Controls
 						// order that loadSubQuery and buildSubQuery use.
 						comboBox.Items.AddRange(new string[] { "", firstLetterUpper(QueryTextConverter.ValuesYes[0]), firstLetterUpper(QueryTextConverter.ValuesNo[0]) });
 						comboBox.SelectedIndex = 0;
-						comboBox.SelectedIndexChanged += new EventHandler(control_ValueChanged);
+						comboBox.SelectedIndexChanged += control_ValueChanged;
 						newControl = comboBox;
 						break;
 					}
@@ -1076,7 +1076,7 @@ namespace RenriVel.UI.Controls
 		private void disposeLabelControl(Control control)
 		{
 			ComboBoxWithDataGrid comboBox = (ComboBoxWithDataGrid)control;
-			comboBox.SelectedIndexChanged -= new EventHandler(comboBox_SelectedIndexChanged);
+			comboBox.SelectedIndexChanged -= comboBox_SelectedIndexChanged;
 			toolTip.SetToolTip(comboBox, null);
 			comboBox.Dispose();
 		}
@@ -1094,7 +1094,7 @@ namespace RenriVel.UI.Controls
 					break;
 				case ConditionValueType.Flag:
 					ComboBoxWithDataGrid cboFlag = (ComboBoxWithDataGrid)control;
-					cboFlag.SelectedIndexChanged -= new EventHandler(control_ValueChanged);
+					cboFlag.SelectedIndexChanged -= control_ValueChanged;
 					cboFlag.Dispose();
 					break;
 				case ConditionValueType.Category:
@@ -1227,7 +1227,7 @@ namespace RenriVel.UI.Controls
 			// 
 			resources.ApplyResources(toolButtonAddRule, "toolButtonAddRule");
 			toolButtonAddRule.Name = "toolButtonAddRule";
-			toolButtonAddRule.DropDownItemClicked += new EventHandler<ToolStripItemClickedEventArgs>(DropDownContextMenu_ItemClicked);
+			toolButtonAddRule.DropDownItemClicked += DropDownContextMenu_ItemClicked;
 			toolButtonAddRule.Click += new EventHandler(toolButtonAddRule_ButtonClicked);
 			// 
 			// errorProvider
