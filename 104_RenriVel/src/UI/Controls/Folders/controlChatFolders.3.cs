@@ -13,6 +13,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using ControlTreeView = RenriVel.Common.UI.Controls.ControlTreeView;
 namespace RenriVel.UI.Controls.Folders;
 /// <summary>
 /// USer interface control displays chat accounts and folders (groups of chat accounts with the same group name)

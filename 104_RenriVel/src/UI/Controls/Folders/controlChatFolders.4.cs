@@ -12,6 +12,7 @@ using RenriVel.Logging;
 using RenriVel.Protocols.OnlineMeeting;
 using RenriVel.Settings;
 using RenriVel.Storage.Application.Contact;
+using RenriVel.Storage.Application;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Forms;
 using RenriVel.Resources;
