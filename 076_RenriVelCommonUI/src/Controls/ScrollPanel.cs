@@ -14,6 +14,11 @@ namespace RenriVel.Common.UI.Controls
 		}
 
 		/// <summary>
+		/// The width left for the content: the client width (without a shown scrollbar) less the padding.
+		/// </summary>
+		public int InnerWidth => ClientSize.Width - Padding.Horizontal;
+
+		/// <summary>
 		/// Scrolls so that <paramref name="rect"/>, given in the client coordinates of
 		/// <paramref name="control"/> (a child at any depth), is visible.
 		/// </summary>

@@ -32,7 +32,7 @@ namespace RenriVel.UI.Controls.DetailControls
 				// DateTime.MinValue marks a contact with no birthday, so the row is left out.
 				if (contact.Birthday != DateTime.MinValue)
 				{
-					texts.Add(new TextRecord(BalloonForms_base.Birthday, GetBirthdayDateString(contact.Birthday)));
+					texts.Add(new TextRecord(RenriVel.Resources.Contact_base.Birthday, GetBirthdayDateString(contact.Birthday)));
 				}
 
 				if (contact is ContactItem contactItem && contactItem.Folder != null)
