@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Windows.Automation.Provider;
 using RenriVel.UI.Controls.Automation;
 using RenriVel.Common.UI.Controls;
+using RenriVel.Utils;
 
 namespace RenriVel.UI.Controls
 {
