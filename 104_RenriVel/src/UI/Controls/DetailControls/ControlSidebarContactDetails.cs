@@ -162,7 +162,7 @@ namespace RenriVel.UI.Controls.DetailControls
 								{
 									toolTipHelper = new ToolTipHelper(toolTip_MailAddress, dialogsOwner);
 								}
-								else if (toolTipHelper.State == ToolTipHelper.TimerState.ToolTipVisible)
+								else if (toolTipHelper.State == ToolTipHelper.TimerState.Shown)
 									break;
 
 								Point loc = new Point(textDrawRectangle.X, textDrawRectangle.Bottom);
