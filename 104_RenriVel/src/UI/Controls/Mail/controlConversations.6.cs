@@ -50,7 +50,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 
 		private Rectangle messageCountRect;
 
-		private DataGridColumn timeColumn, categoryColumn, messageCountColumn, accountColumn, thirdTextColumn, avatarColumn, iconColumn, trashColumn, folderColumn, rsvpColumn;
+		private DataGridColumn timeColumn, categoryColumn, messageCountColumn, accountColumn, thirdTextColumn, avatarColumn, iconColumn, trashColumn, folderColumn, rsvpColumn, pinColumn;
 		private DataGridColumn subItemsSecondTextColumn, subItemsTimeColumn, subItemsAvatarColumn, subItemsCategoryColumn, subItemsIconColumn, subitemsTrashColumn, subItemsFolderColumn, subItemsRsvpColumn;
 
 		protected override bool IsMailBehavior => false;

@@ -64,6 +64,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 		private DataGridColumn? trashColumn;
 		private DataGridColumn folderColumn;
 		private DataGridColumn rsvpColumn;
+		private DataGridColumn pinColumn;
 
 		protected override bool IsMailBehavior => true;
 
