@@ -56,6 +56,7 @@ namespace RenriVel.Protocols.AI;
 [JsonSerializable(typeof(WritingStylePromptInput))]
 [JsonSerializable(typeof(RulePromptInput))]
 [JsonSerializable(typeof(AnalyzeEmailPromptInput))]
+[JsonSerializable(typeof(RenriVel.UI.Controls.RightSpine.AvailableModel[]))]
 internal partial class AIJsonSourceGenerationContext : JsonSerializerContext
 {
 }

@@ -67,7 +67,7 @@ namespace RenriVel.UI.Controls.Contact
 						i, new IComparable[] { RenriVel.IM.Common.GetHighestIMOnlineStatus(i), i.Caption }),
 					new SortKeyComparer(new SortField[] {
 						new SortField("", SortField.SortOrder.Descending),
-						Storage.Contact.Query.ContactSort.Caption })
+						Storage.Application.Contact.ContactSort.Caption })
 						.Compare);
 				
 				this.baseView.CollectionChanged += baseView_CollectionChanged;
@@ -704,7 +704,7 @@ namespace RenriVel.UI.Controls.Contact
 			column.Binding = "PrimaryIMGroup";
 			column.ShowGroupItemsCount = false;
 			column.ShowColumnNameInGroup = false;
-			column.SortFieldCallback = Storage.Contact.Query.ContactSort.BoxNameString;
+			column.SortFieldCallback = Storage.Application.Contact.ContactSort.BoxNameString;
 			controlDataGrid.Columns.Add(column);
 			controlDataGrid.SortColumn = column;
 			
@@ -1002,7 +1002,7 @@ namespace RenriVel.UI.Controls.Contact
 				{
                     if (CanUseGroups && this.useGroups)
 					{
-						sortFields = new[] { RenriVel.Storage.Contact.Query.ContactSort.IMGroup, RenriVel.Storage.Contact.Query.ContactSort.Caption };
+						sortFields = new[] { RenriVel.Storage.Application.Contact.ContactSort.IMGroup, RenriVel.Storage.Application.Contact.ContactSort.Caption };
 						itemsView = activeFolder.CreateContactView(this, CancellationToken.None,
 							sortFields);
 
@@ -1010,7 +1010,7 @@ namespace RenriVel.UI.Controls.Contact
 					}
 					else
 					{
-						sortFields = new[] { RenriVel.Storage.Contact.Query.ContactSort.Caption };
+						sortFields = new[] { RenriVel.Storage.Application.Contact.ContactSort.Caption };
 						itemsView = activeFolder.CreateContactView(this, CancellationToken.None,
 							sortFields);
 					}
@@ -1703,7 +1703,7 @@ namespace RenriVel.UI.Controls.Contact
 			if (e.Data.GetDataPresent(DataFormats.FileDrop))
 			{
 				if (account != null && account.IsConnected() &&
-					(account.Capabilities & IMCapabilities.FileTransfer) != 0)
+					(account.Capabilities & IMAccountCapabilities.FileTransfer) != 0)
 				{
 					if (e.Data.GetData(DataFormats.FileDrop) is string[] fileNames)
 					{

@@ -344,11 +344,11 @@ namespace RenriVel.UI.Controls.ControlSidebar
 					{
 						if (line.Object is MailAddress)
 						{
-							formSendMail.CreateNew((MailAddress)line.Object, (MailAccount)null).Show();
+							formSendMail.CreateNew((MailAddress)line.Object, (RenriVel.Accounts.Mail.MailAccount)null).Show();
 						}
 						else if (line.Object is ContactEmail)
 						{
-							formSendMail.CreateNew(((ContactEmail)line.Object).Email, (MailAccount)null).Show();
+							formSendMail.CreateNew(((ContactEmail)line.Object).Email, (RenriVel.Accounts.Mail.MailAccount)null).Show();
 						}
 						else if (line.Object is ContactTelephone)
 						{
@@ -501,7 +501,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 							to = ((ContactEmail)line.Object).Email;
 						if (to != null)
 						{
-							formSendMail formSendMail = RenriVel.UI.Forms.formSendMail.CreateNew(to, (MailAccount)null);
+							formSendMail formSendMail = RenriVel.UI.Forms.formSendMail.CreateNew(to, (RenriVel.Accounts.Mail.MailAccount)null);
 							if (e.Data.GetData(DataFormats.FileDrop) is string[] files)
 								formSendMail.AddAttachmentsSafe(files);
                             formSendMail.Show();
@@ -697,9 +697,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		private void menuItem_Contact_SendMail_Click(object sender, EventArgs e)
 		{
 			if (contact != null)
-				formSendMail.CreateNew(contact, (MailAccount)null).Show();
+				formSendMail.CreateNew(contact, (RenriVel.Accounts.Mail.MailAccount)null).Show();
 			else if (mailAddress != null)
-				formSendMail.CreateNew(mailAddress, (MailAccount)null).Show();
+				formSendMail.CreateNew(mailAddress, (RenriVel.Accounts.Mail.MailAccount)null).Show();
 		}
 
 		private void menuLine_Opening(object sender, System.ComponentModel.CancelEventArgs e)
@@ -761,7 +761,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			ToolStripMenuItem item = (ToolStripMenuItem)sender;
 			if (item.Tag is MailAddress)
-				formSendMail.CreateNew((MailAddress)item.Tag, (MailAccount)null).Show();
+				formSendMail.CreateNew((MailAddress)item.Tag, (RenriVel.Accounts.Mail.MailAccount)null).Show();
 			else if (item.Tag is ContactEmail)
 				formSendMail.CreateNew(contact, (ContactEmail)item.Tag).Show();
 		}

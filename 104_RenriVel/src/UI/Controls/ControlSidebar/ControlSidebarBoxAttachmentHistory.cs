@@ -373,9 +373,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void attachmentHistory_ListEmpty(object sender, EventArgs e)
         {
-            // Grid changes are queued through Marshaling.SafeBeginInvoke rather than run inline in
+            // Grid changes are queued through RenriVel.Common.UI.Marshalling.SafeBeginInvoke rather than run inline in
             // the history's event.
-            Marshaling.SafeBeginInvoke(this, new MethodInvoker(() =>
+            RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, new MethodInvoker(() =>
                                                                {
                                                                    controlDataGrid.Visible = false;
                                                                    controlWaiting.Visible = true;
@@ -401,7 +401,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void attachmentHistory_ListUpdated(object sender, EventArgs e)
         {
-            Marshaling.SafeBeginInvoke(this, new MethodInvoker(() =>
+            RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, new MethodInvoker(() =>
                                                                {
                                                                    lock (controlDataGrid)
                                                                    {
@@ -435,7 +435,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void attachmentHistory_ListComplete(object sender, EventArgs e)
         {
-            Marshaling.SafeBeginInvoke(this, new MethodInvoker(() =>
+            RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, new MethodInvoker(() =>
                                                                {
                                                                    controlDataGrid.Visible = true;
                                                                    controlWaiting.Visible = false;

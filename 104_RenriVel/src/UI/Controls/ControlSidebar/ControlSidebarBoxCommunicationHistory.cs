@@ -778,7 +778,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             // History events can arrive off the UI thread, so grid and visibility changes are
             // marshalled to the control's thread.
-            Marshaling.SafeBeginInvoke(this, new MethodInvoker(delegate
+            RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, new MethodInvoker(delegate
             {
                 this.controlDataGrid.Visible = false;
                 this.controlWaiting.Visible = true;
@@ -798,7 +798,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void communicationHistory_ListUpdated(object sender, EventArgs e)
         {
-            Marshaling.SafeBeginInvoke(this, new MethodInvoker(delegate
+            RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, new MethodInvoker(delegate
             {
                 lock (this.controlDataGrid)
                 {
@@ -837,7 +837,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void communicationHistory_ListComplete(object sender, EventArgs e)
         {
-            Marshaling.SafeBeginInvoke(this, new MethodInvoker(delegate
+            RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, new MethodInvoker(delegate
             {
                 this.controlDataGrid.Visible = true;
                 this.controlWaiting.Visible = false;

@@ -466,7 +466,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             // The refresh event may be raised off the UI thread, so the work is marshaled to the
             // control's thread before it touches any fields.
-            Marshaling.SafeBeginInvoke(this, new MethodInvoker(() =>
+            RenriVel.Common.UI.Marshalling.SafeBeginInvoke(this, new MethodInvoker(() =>
             {
                 if (this.contact == null)
                 {

@@ -115,7 +115,7 @@ namespace RenriVel.UI.Controls.RightSpine
 						menuItem.Tag = itemTag;
 						menuItem.ImageList.Copy(MultiResImageResources.Save);
 						menuItem.Click += new EventHandler(menuItem_SendFileMessage_Click);
-						menuItem.Enabled = account !=  null && (account.Capabilities & IMCapabilities.SendFile) != 0;
+						menuItem.Enabled = account !=  null && (account.Capabilities & IMAccountCapabilities.FileTransfer) != 0;
 						items.Insert(position, menuItem);
 						position++;
 
@@ -134,7 +134,7 @@ namespace RenriVel.UI.Controls.RightSpine
 						menuItem = new ToolStripMenuItemEx(Resources.UI.Controls_base.Rename);
 						menuItem.Tag = itemTag;
 						menuItem.Click += new EventHandler(menuItem_Rename_Click);
-						menuItem.Enabled = account != null && (account.Capabilities & IMCapabilities.CanRenameRosterContact) != 0;
+						menuItem.Enabled = account != null && (account.Capabilities & IMAccountCapabilities.ContactRenaming) != 0;
 						items.Insert(position, menuItem);
 						position++;
 
@@ -144,12 +144,12 @@ namespace RenriVel.UI.Controls.RightSpine
 							{
 								menuItem = new ToolStripMenuItemEx(Resources.UI.Controls_base.Group);
 								menuItem.Tag = itemTag;
-								menuItem.Enabled = account != null && (account.Capabilities & IMCapabilities.CanMoveRosterContact) != 0;
+								menuItem.Enabled = account != null && (account.Capabilities & IMAccountCapabilities.UserGroups) != 0;
 								items.Insert(position, menuItem);
 								// The group item is always inserted, but its submenu is only
 								// filled when the account can move roster contacts. Without that
 								// capability it stays a disabled item with no children.
-								if (account != null && (account.Capabilities & IMCapabilities.CanMoveRosterContact) != 0)
+								if (account != null && (account.Capabilities & IMAccountCapabilities.UserGroups) != 0)
 									createGroupsMenu(menuItem, itemTag, folder);
 								// The increment comes after the optional submenu fill. The submenu
 								// goes into the item's own collection, not into items, so it never
@@ -167,10 +167,10 @@ namespace RenriVel.UI.Controls.RightSpine
 						// Authorization and privacy appear only when the account advertises the
 						// matching capability. This differs from the multi-IM branch, which offers
 						// both without checking.
-						if (account != null && (account.Capabilities & IMCapabilities.CanManageRoster) != 0)
+						if (account != null && (account.Capabilities & IMAccountCapabilities.Authorization) != 0)
 							addIMAuthorizationContextMenu(itemTag, items, ref position);
 
-						if (account != null && (account.Capabilities & IMCapabilities.CanSetAndModifyPrivacy) != 0)
+						if (account != null && (account.Capabilities & IMAccountCapabilities.PrivacyLists) != 0)
 							addIMPrivacyContextMenu(itemTag, items, ref position);
 
 						menuItem = new ToolStripMenuItemEx(Resources.UI.Controls_base.DeleteChatHistory);

@@ -354,7 +354,7 @@ namespace RenriVel.UI.Controls.RightSpine
 					{
 						// The display name falls back from the listed model's DisplayName to the
 						// raw model name and then to an empty string.
-						string modelDisplayName = availableModels.FirstOrDefault(m => string.Equals(m.Name, error.Model, StringComparison.Ordinal))?.DisplayName ?? error.Model ?? string.Empty;
+						string modelDisplayName = availableModels.FirstOrDefault(m => string.Equals(m.Id, error.Model, StringComparison.Ordinal))?.DisplayName ?? error.Model ?? string.Empty;
 						bool modelUnsupported = error.Kind == AIChatEngineErrorKind.ModelUnsupported;
 
 						if (!useCustomEndpoint)

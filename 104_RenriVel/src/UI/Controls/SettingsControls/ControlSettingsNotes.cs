@@ -43,24 +43,24 @@ public class ControlSettingsNotes : ControlSettingsBase
 
         // "Notes" settings
         check_Read_ShowGroups.Checked = Program.Settings.UseGroupsInNotesView;
-        check_Read_ShowGroups.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(RenriVelSettings.UseGroupsInNotesView));
+        check_Read_ShowGroups.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.Settings.UseGroupsInNotesView));
 
         check_Read_ShowFullDate.Checked = Program.Settings.ShowCompleteDateInNotes;
-        check_Read_ShowFullDate.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(RenriVelSettings.ShowCompleteDateInNotes));
+        check_Read_ShowFullDate.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.Settings.ShowCompleteDateInNotes));
 
         bool checked_UseCompactWidth = Program.Settings.UseCompactLayoutInNoteViewForSmallWidth;
 
         // Setting Checked raises CheckedChanged, which enables the width box and radios from
         // Checked alone; the lines below run after it so the server permission also applies.
         check_UseCompactLayoutIfSmaller.Checked = checked_UseCompactWidth;
-        check_UseCompactLayoutIfSmaller.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(RenriVelSettings.UseCompactLayoutInNoteViewForSmallWidth));
+        check_UseCompactLayoutIfSmaller.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.Settings.UseCompactLayoutInNoteViewForSmallWidth));
 
         // NumericUpDown throws if the stored value lies outside 0 to 10000.
         numeric_CompactLayoutWidth.Value = Program.Settings.NoteViewCompactLayoutWidth;
-        numeric_CompactLayoutWidth.Enabled = checked_UseCompactWidth && RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(RenriVelSettings.NoteViewCompactLayoutWidth));
+        numeric_CompactLayoutWidth.Enabled = checked_UseCompactWidth && RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.Settings.NoteViewCompactLayoutWidth));
 
         radio_AlwaysUseCompactLayout.Checked = Program.Settings.AlwaysUseCompactLayoutInNoteView;
-        radio_AlwaysUseCompactLayout.Enabled = checked_UseCompactWidth && RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(RenriVelSettings.AlwaysUseCompactLayoutInNoteView));
+        radio_AlwaysUseCompactLayout.Enabled = checked_UseCompactWidth && RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.Settings.AlwaysUseCompactLayoutInNoteView));
 
         // Only the compact choice is stored; single-line is its opposite, so exactly one radio is
         // checked.
@@ -70,11 +70,11 @@ public class ControlSettingsNotes : ControlSettingsBase
         // Setting Checked raises CheckedChanged, which sets the interval box's Enabled; the
         // permission check below replaces that value.
         check_Compose_AutoSave.Checked = Program.Settings.NoteAutoSave;
-        check_Compose_AutoSave.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(RenriVelSettings.NoteAutoSave));
+        check_Compose_AutoSave.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.Settings.NoteAutoSave));
 
         // Must lie between 1 and 99, the spin box's range, or setting Value throws.
         numeric_Compose_AutoSaveInterval.Value = Program.Settings.GetNoteAutoSaveInterval(3);
-        numeric_Compose_AutoSaveInterval.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(RenriVelSettings.NoteAutoSaveInterval));
+        numeric_Compose_AutoSaveInterval.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.Settings.NoteAutoSaveInterval));
     }
 
     protected override System.Collections.Generic.Dictionary<string, System.Windows.Forms.Control[]> GetAllowedControls()
