@@ -4,7 +4,7 @@ namespace RenriVel.Accounts;
 /// Represents IM account capabilities.
 /// </summary>
 [Flags]
-public enum IMAccountCapabilities
+public enum IMAccountCapabilities : long
 {
     /// <summary>
     /// Bits 0 to 17 are used in order. None is 0, so no capability is set.
@@ -43,4 +43,10 @@ public enum IMAccountCapabilities
     InviteMembers = 1 << 26,
     SearchUsers = 1 << 27,
     RosterExport = 1 << 28,
+    // Roster management of XMPP accounts.
+    UserGroups = 1L << 29,
+    Authorization = 1L << 30,
+    PrivacyLists = 1L << 31,
+    ContactRenaming = 1L << 32,
+    OwnVCardModification = 1L << 33,
 }

@@ -1,5 +1,8 @@
 namespace RenriVel.Resources.UI {
     internal partial class Forms {
+        internal static string SoundFilesDescription => "Sound files";
+        internal static string UndoSendHasBeenDisabled => "Undo send has been disabled";
+        internal static string UntilApplicationExit => "Until application exit";
         internal static string SettingsOnlineMeetingsMeetnRoomNameTitle => "Settings online meetings meetn room name title";
         internal static string SettingsOnlineMeetingsNextcloudTalkServerTitle => "Settings online meetings nextcloud talk server title";
         internal static string SettingsOnlineMeetingsProviderName => "Settings online meetings provider name";

@@ -86,6 +86,14 @@ namespace RenriVel.UI.Forms
             return newMail;
         }
 
+        public static formSendMail CreateNew([NotNull] ContactItem contact, MailAccount mailAccount, MailAddress senderAddress = null)
+        {
+            var newMail = createNew(null, mailAccount, string.Empty, senderAddress);
+            newMail.textTo.AddContact(contact, false);
+
+            return newMail;
+        }
+
         public static formSendMail CreateNew([NotNull] MailAddress mailAddress, MailAccount mailAccount = null, MailAddress senderAddress = null)
         {
             var newMail = createNew(null, mailAccount, string.Empty, senderAddress);

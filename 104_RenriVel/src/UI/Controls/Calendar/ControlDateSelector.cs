@@ -326,7 +326,7 @@ namespace RenriVel.UI.Controls.Calendar
 			foreach (var button in new[] { controlButtonLeft, controlButtonRight} )
 			{
 				button.ApplyColors(theme.ToolStripColors);
-				button.ImageInvertBehavior = ImageInvertBehavior.Dark | ImageInvertBehavior.Light;
+				button.ImageInvertBehavior = ImageInvertBehavior.Always;
 				button.ForeColor = button.CheckedForeColor = button.DisabledForeColor = button.PressedForeColor = button.HoverForeColor = colorPalette.Arrow;
 			}
 

@@ -246,7 +246,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 					composeAccount = firstMailAccount;
 				}
 			}
-			RenriVel.UI.Forms.formSendMail form = RenriVel.UI.Forms.formSendMail.CreateNew(null,
+			RenriVel.UI.Forms.formSendMail form = RenriVel.UI.Forms.formSendMail.CreateNew((RenriVel.Mail.MailAddress)null,
 				RenriVel.UI.UIUtils.PickMailComposeAccount(composeAccount),
 				null);
 			// The attachments go into the new mail through the same data object used for drag and

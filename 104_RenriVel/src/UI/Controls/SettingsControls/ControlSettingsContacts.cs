@@ -218,7 +218,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             this.combo_Contacts_FileAs.Items.Add(resources.GetString("combo_Contacts_FileAs.Items2"));
             this.combo_Contacts_FileAs.Items.Add(resources.GetString("combo_Contacts_FileAs.Items3"));
             this.combo_Contacts_FileAs.Name = "combo_Contacts_FileAs";
-            this.combo_Contacts_FileAs.SelectedIndexChanged += new EventHandler(this.combo_Contacts_FileAs_SelectedIndexChanged);
+            this.combo_Contacts_FileAs.SelectedIndexChanged += new EventHandler<EventArgs>(this.combo_Contacts_FileAs_SelectedIndexChanged);
             // 
             // button_Contacts_FileAs_Update
             // 

@@ -45,7 +45,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			this.check_ShowFolders_Favorites_Archive.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Archive.ToString(), false);
 			this.check_ShowFolders_Favorites_Unread.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Unread.ToString(), true);
 			this.check_ShowFolders_Favorites_Flagged.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Flagged.ToString(), true);
-			this.check_ShowFolders_Favorites_Unreplied.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Unreplied.ToString(), false);
+			this.check_ShowFolders_Favorites_Unreplied.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.ReplyNotification.ToString(), false);
 			this.check_ShowFolders_Favorites_Snoozed.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Snoozed.ToString(), false);
 			this.check_ShowFolders_Favorites_Pinned.Checked = RenriVel.Program.Settings.GetShowGlobalFolder(SpecialFolderType.Pinned.ToString(), false);
 			// The combo index is cast straight from UseFolderColorFor, so the four combo items
@@ -80,7 +80,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Archive.ToString(), this.check_ShowFolders_Favorites_Archive.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Unread.ToString(), this.check_ShowFolders_Favorites_Unread.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Flagged.ToString(), this.check_ShowFolders_Favorites_Flagged.Checked);
-			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Unreplied.ToString(), this.check_ShowFolders_Favorites_Unreplied.Checked);
+			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.ReplyNotification.ToString(), this.check_ShowFolders_Favorites_Unreplied.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Snoozed.ToString(), this.check_ShowFolders_Favorites_Snoozed.Checked);
 			RenriVel.Program.Settings.SetShowGlobalFolder(SpecialFolderType.Pinned.ToString(), this.check_ShowFolders_Favorites_Pinned.Checked);
 			// Stored as the enum value matching the combo index, the reverse of the cast in

@@ -85,7 +85,7 @@ public class ControlSettingsNetwork : ControlSettingsBase
             Program.Settings.NetworkProxyPassword = string.Empty;
         }
 
-        Utils.Utils.ApplyProxyCredentials();
+        RenriVel.Utils.Utils.ApplyProxyCredentials();
     }
 
     private void button_Network_OpenSystemSettings_Click(object? sender, EventArgs e)

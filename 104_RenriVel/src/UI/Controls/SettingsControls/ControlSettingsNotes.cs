@@ -74,7 +74,7 @@ public class ControlSettingsNotes : ControlSettingsBase
 
         // Must lie between 1 and 99, the spin box's range, or setting Value throws.
         numeric_Compose_AutoSaveInterval.Value = Program.Settings.GetNoteAutoSaveInterval(3);
-        numeric_Compose_AutoSaveInterval.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.Settings.NoteAutoSaveInterval));
+        numeric_Compose_AutoSaveInterval.Enabled = RenriVel.ServerSettings.Instance.IsSettingAllowedToEdit("NoteAutoSaveInterval");
     }
 
     protected override System.Collections.Generic.Dictionary<string, System.Windows.Forms.Control[]> GetAllowedControls()

@@ -360,7 +360,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                 {
                     MessageBox.Show(
                         this,
-                        Forms.UndoSendHasBeenDisabled,
+                        global::RenriVel.Resources.UI.Forms.UndoSendHasBeenDisabled,
                         global::RenriVel.Resources.UI.Forms.OptionDisabled,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Information);
@@ -409,7 +409,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                 dialog.CheckPathExists = true;
                 dialog.Multiselect = false;
                 dialog.DefaultExt = "wav";
-                dialog.Filter = $"{Forms.SoundFilesDescription}|*.wav;*.mp3;*.wma";
+                dialog.Filter = $"{RenriVel.Resources.UI.Forms.SoundFilesDescription}|*.wav;*.mp3;*.wma";
 
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {

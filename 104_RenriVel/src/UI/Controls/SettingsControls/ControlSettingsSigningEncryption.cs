@@ -107,7 +107,7 @@ public partial class ControlSettingsSigningEncryption : ControlSettingsBase
         int selectedIndex = combo_Signing_PassphraseRemember.SelectedIndex;
 
         combo_Signing_PassphraseRemember.Items.Clear();
-        combo_Signing_PassphraseRemember.Items.Add(Forms.UntilApplicationExit);
+        combo_Signing_PassphraseRemember.Items.Add(global::RenriVel.Resources.UI.Forms.UntilApplicationExit);
         combo_Signing_PassphraseRemember.Items.Add(global::RenriVel.Resources.UI.Forms.For5Minutes);
         combo_Signing_PassphraseRemember.Items.Add(global::RenriVel.Resources.UI.Forms.Never);
         combo_Signing_PassphraseRemember.Items.Add(global::RenriVel.Resources.UI.Forms.SaveCertificatePasswordForever);

@@ -73,7 +73,7 @@ namespace RenriVel.UI.Controls.SettingsControls
         {
             // The window is created only to host the toolbar editor and is disposed when the
             // editor returns.
-            using (formMain main = formMain.CreateNew(ItemType.Mail, null))
+            using (formMain main = formMain.CreateNew(ItemType.Mail, (Folder)null))
             {
                 main.EditToolbar(this);
                 // Set after the editor closes so the edited toolbar is applied even though no

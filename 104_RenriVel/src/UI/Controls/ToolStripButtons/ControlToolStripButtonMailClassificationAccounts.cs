@@ -1,6 +1,7 @@
 using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
 using RenriVel.Common.UI;
+using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.ImageList;
 using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Pop3;
@@ -185,7 +186,7 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 			// Rules: never Google; a folder account must not be a MailAccount, since local folders
 			// are added separately; an account without folders must be POP3; Exchange Online is
 			// excluded; a classifications repository is required.
-			bool accountIsSupported = !account.IsGoogle();
+			bool accountIsSupported = !AccountUtils.IsGoogle(account);
 			if (accountIsSupported)
 			{
 				accountIsSupported = account is IAccountWithFolder ? !(account is MailAccount) : account is Pop3Account;
