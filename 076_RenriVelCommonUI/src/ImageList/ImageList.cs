@@ -83,12 +83,19 @@ namespace RenriVel.Common.UI.ImageList
 
         /// <summary>
         /// The image for <paramref name="size"/>: the stored one of that size, else the nearest
-        /// stored one scaled to it; null when the list is empty.
+        /// stored one scaled to it; null when the list is empty. Without
+        /// <paramref name="autoUpScale"/>, a nearest stored image smaller than that size is
+        /// returned as it is.
         /// </summary>
-        public Image GetSuitableImageForSize(Size size, bool fastResize = false)
+        public Image GetSuitableImageForSize(Size size, bool fastResize = false, bool autoUpScale = true)
         {
             lock (sync)
             {
+                if (!autoUpScale && FindNearestSize(size) is Size nearest && nearest.Width <= size.Width && nearest.Height <= size.Height)
+                {
+                    return GetStoredImage(nearest);
+                }
+
                 if (scaledCache.TryGetValue((size, fastResize), out Image cached))
                 {
                     return cached;

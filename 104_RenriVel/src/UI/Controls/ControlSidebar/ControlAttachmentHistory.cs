@@ -433,7 +433,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				// outgoing the Up image, scaled to the control's DPI.
 				if (column.Name == "Direction")
 				{
-					column.SetBindingImage("IsIncoming", MultiResImageResources.Down.GetSuitableImageForSize(RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(16, 16))), MultiResImageResources.Up.GetSuitableImageForSize(RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(16, 16))));
+					column.SetBindingImage("IsIncoming", (Bitmap)MultiResImageResources.Down.GetSuitableImageForSize(RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(16, 16))), (Bitmap)MultiResImageResources.Up.GetSuitableImageForSize(RenriVel.Common.UI.ScaleUtils.Scale(this, new Size(16, 16))));
 				}
 			}
 		}

@@ -577,8 +577,8 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				if (column.Name == "Direction")
 				{
 					column.SetBindingImage("IsIncoming",
-						RenriVel.UI.MultiResImageResources.Down.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))),
-						RenriVel.UI.MultiResImageResources.Up.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))));
+						(Bitmap)RenriVel.UI.MultiResImageResources.Down.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))),
+						(Bitmap)RenriVel.UI.MultiResImageResources.Up.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))));
 				}
 			}
 		}
@@ -1239,7 +1239,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				{
 					if (chatMessageImg != null)
 						chatMessageImg.Dispose();
-					chatMessageImg = RenriVel.UI.MultiResImageResources.Chat.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)));
+					chatMessageImg = (Bitmap)RenriVel.UI.MultiResImageResources.Chat.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)));
 					iconsAreInverted = false;
 				}
 			}
@@ -1272,7 +1272,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 					{
 						if (flagImg == null)
 						{
-							flagImg = MultiResImageResources.Flag.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)));
+							flagImg = (Bitmap)MultiResImageResources.Flag.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)));
 						}
 						e.Value = flagImg;
 					}
@@ -1282,7 +1282,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 						{
 							if (flagImgGray == null)
 							{
-								flagImgGray = MultiResImageResources.FlagGray.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)));
+								flagImgGray = (Bitmap)MultiResImageResources.FlagGray.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16)));
 							}
 							e.Value = flagImgGray;
 						}

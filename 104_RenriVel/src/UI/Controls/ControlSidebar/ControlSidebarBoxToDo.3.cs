@@ -419,7 +419,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                         // row.
                         if (flagImg == null)
                         {
-                            flagImg = MultiResImageResources.Flag.GetSuitableImageForSize(controlSize);
+                            flagImg = (Bitmap)MultiResImageResources.Flag.GetSuitableImageForSize(controlSize);
                         }
                         e.Value = flagImg;
                     }
@@ -427,7 +427,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                     {
                         if (flagImgGray == null)
                         {
-                            flagImgGray = MultiResImageResources.FlagGray.GetSuitableImageForSize(controlSize);
+                            flagImgGray = (Bitmap)MultiResImageResources.FlagGray.GetSuitableImageForSize(controlSize);
                         }
                         e.Value = flagImgGray;
                     }
@@ -486,7 +486,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 {
                     if (calendarImages.TryGetValue(clrKey, out result) == false)
                     {
-                        result = MultiResImageResources.EmptyDayGray.GetSuitableImageForSize(size);
+                        result = (Bitmap)MultiResImageResources.EmptyDayGray.GetSuitableImageForSize(size);
                         // The gray base is tinted by swapping the gray 180,180,180 for the event
                         // color; the result is cached per color and size so recoloring runs once
                         // per combination.
@@ -502,7 +502,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             }
             else if (calendarDayImages.TryGetValue(dayKey, out result) == false)
             {
-                var bmp = MultiResImageResources.EmptyDayGray.GetSuitableImageForSize(size);
+                var bmp = (Bitmap)MultiResImageResources.EmptyDayGray.GetSuitableImageForSize(size);
                 result = drawTextIntoCalendarBitmap(bmp, evnt.StartLocal.Day.ToString(),
                     Color.FromArgb(180, 180, 180));
 

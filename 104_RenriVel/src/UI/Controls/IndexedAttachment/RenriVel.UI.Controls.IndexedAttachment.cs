@@ -861,11 +861,11 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 				switch (column.Name)
 				{
 					case ColumnNameIcon:
-						column.Image = RenriVel.MultiResImageResources.Attachment.GetSuitableImageForSizeRecolored(null,
+						column.Image = (Bitmap)RenriVel.MultiResImageResources.Attachment.GetSuitableImageForSizeRecolored(null,
 							scaled16, System.Drawing.Color.Black, theme.MainFormGridHeaderImageTintColor).EnsureNotNull();
 						break;
 					case ColumnNameAccountIcon:
-						column.Image = RenriVel.MultiResImageResources.UserOutline.GetSuitableImageForSizeRecolored(null,
+						column.Image = (Bitmap)RenriVel.MultiResImageResources.UserOutline.GetSuitableImageForSizeRecolored(null,
 							scaled16, System.Drawing.Color.Black,
 							RenriVel.Common.UI.CommonPaintUtils.ReplaceWhenTransparent(theme.MainFormGridHeaderImageTintColor,
 								GridImageHeaderFallbackColor)).EnsureNotNull();

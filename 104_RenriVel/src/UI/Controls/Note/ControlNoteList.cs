@@ -1450,11 +1450,11 @@ namespace RenriVel.UI.Controls.Note
                 switch (column.Name)
                 {
                     case ColumnNameAttachment:
-                        column.Image = MultiResImageResources.Attachment.GetSuitableImageForSizeRecolored(null, scale, Color.Black, theme.MainFormGridHeaderImageTintColor).EnsureNotNull();
+                        column.Image = (Bitmap)MultiResImageResources.Attachment.GetSuitableImageForSizeRecolored(null, scale, Color.Black, theme.MainFormGridHeaderImageTintColor).EnsureNotNull();
                         column.SetBindingImage<NoteItem>(item => item.HasAttachments, MultiResImageResources.Attachment.GetSuitableImageForSizeRecolored(null, scale, Color.Black, theme.MainFormGridImageTintColor).EnsureNotNull());
                         break;
                     case ColumnNameAccount:
-                        column.Image = MultiResImageResources.UserOutline.GetSuitableImageForSizeRecolored(null, scale, Color.Black, CommonPaintUtils.ReplaceWhenTransparent(theme.MainFormGridHeaderImageTintColor, GridImageHeaderFallbackColor));
+                        column.Image = (Bitmap)MultiResImageResources.UserOutline.GetSuitableImageForSizeRecolored(null, scale, Color.Black, CommonPaintUtils.ReplaceWhenTransparent(theme.MainFormGridHeaderImageTintColor, GridImageHeaderFallbackColor));
                         break;
                 }
             }

@@ -462,8 +462,8 @@ namespace RenriVel.UI.Controls.RightSpine
                 {
                     column.SetBindingImage(
                         @"IsIncoming",
-                        MultiResImageResources.Down.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))),
-                        MultiResImageResources.Up.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))));
+                        (Bitmap)MultiResImageResources.Down.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))),
+                        (Bitmap)MultiResImageResources.Up.GetSuitableImageForSize(ScaleUtils.Scale(this, new Size(16, 16))));
                 }
 
 
