@@ -176,7 +176,7 @@ namespace RenriVel.UI.Controls.AdvancedSearch {
             this.stripButton_Search.IsHighlighted = true;
             resources.ApplyResources(this.stripButton_Search, "stripButton_Search");
             this.stripButton_Search.Name = "stripButton_Search";
-            this.stripButton_Search.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.TextAndImage;
+            this.stripButton_Search.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
             this.stripButton_Search.Click += new System.EventHandler(this.stripButton_Search_Click);
             // 
             // tableLayoutBottom

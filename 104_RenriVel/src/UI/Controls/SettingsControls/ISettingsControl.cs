@@ -11,6 +11,7 @@ namespace RenriVel.UI.Controls.SettingsControls;
 [Flags]
 public enum FontDialogOptions
 {
+	None = 0,
 	ShowSystemFontButton = 1
 }
 

@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using RenriVel.Categories;
 using RenriVel.Storage;
 using RenriVel.Common.UI.Controls;
+using RenriVel.Resources.UI.Controls;
+using RenriVel.UI.Themes;
 
 namespace RenriVel.UI.Controls.ToolStripControls
 {
