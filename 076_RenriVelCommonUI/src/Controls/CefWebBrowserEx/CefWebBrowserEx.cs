@@ -324,6 +324,11 @@ public class CefWebBrowserEx : CefWebBrowser
         messageDelegates[name] = (message, frame) => handler(message);
     }
 
+    public void RemoveMessageReceiveDelegate(string name)
+    {
+        messageDelegates.Remove(name);
+    }
+
     /// <summary>
     /// Shows <paramref name="html"/> as the whole document.
     /// </summary>

@@ -134,5 +134,6 @@ namespace RenriVel.Resources.UI {
         internal static string CopyMails => "Copying messages";
         internal static string Downloading => "Downloading...";
         internal static string TheAttachmentCannotBeDownloaded => "The attachment cannot be downloaded.";
+        internal static string Overwrite => "Overwrite";
     }
 }
