@@ -41,4 +41,19 @@ public static class EnumerableExtensions
         if (chunk.Count > 0)
             yield return chunk.ToArray();
     }
+
+    /// <summary>
+    /// The index of the first element that matches the predicate, or -1 when none does.
+    /// </summary>
+    public static int IndexOf<T>(this IEnumerable<T> source, System.Func<T, bool> predicate)
+    {
+        int index = 0;
+        foreach (T item in source)
+        {
+            if (predicate(item))
+                return index;
+            index++;
+        }
+        return -1;
+    }
 }

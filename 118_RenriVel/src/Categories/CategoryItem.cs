@@ -9,7 +9,7 @@ namespace RenriVel.Categories;
 /// A category (tag) of an account that manages categories: a view over its stored repository item.
 /// The category manager changes the stored values through DataObject and saves them itself.
 /// </summary>
-public class CategoryItem
+public class CategoryItem : ICategory
 {
     public CategoryItem(IAccountWithCategoriesManagement account, ICategoryRepositoryItem dataObject)
     {
@@ -29,7 +29,7 @@ public class CategoryItem
         if (isSystemCategory) flags |= CategoryObjectFlags.System;
         if (isLocalizable) flags |= CategoryObjectFlags.Localize;
         // A category created without being put on an item yet is marked as never used.
-        if (!isUsedFirstTime) flags |= CategoryObjectFlags.NeverUsed;
+        if (isUsedFirstTime) flags |= CategoryObjectFlags.NeverUsed;
         return flags;
     }
 
@@ -79,6 +79,17 @@ public class CategoryItem
     public bool IsSystemCategory => DataObject.Flags.HasFlag(CategoryObjectFlags.System);
 
     public bool IsLocalizable => DataObject.Flags.HasFlag(CategoryObjectFlags.Localize);
+
+    /// <summary>
+    /// True while the category has not been put on an item yet.
+    /// </summary>
+    public bool IsUsedFirstTime => DataObject.Flags.HasFlag(CategoryObjectFlags.NeverUsed);
+
+    int ICategory.ID => (int)Oid;
+
+    System.Drawing.Color ICategory.Color => HasColor ? System.Drawing.Color.FromArgb(unchecked((int)0xFF000000) | Color) : System.Drawing.Color.Empty;
+
+    System.Windows.Forms.Keys ICategory.Shortcut => (System.Windows.Forms.Keys)Shortcut;
 
     /// <summary>
     /// Takes the stored values of another instance of the same category, so that holders of this

@@ -194,6 +194,14 @@ namespace RenriVel.Common.UI
             return new ColorPreset(ColorUtils.GetPseudoRandomDefault(in name));
         }
 
+        /// <summary>
+        /// The preset of a special category whose colour is fixed by its name; null for other names.
+        /// </summary>
+        public static ColorPreset? GetFixedDefault(string name)
+        {
+            return RenriVel.Categories.CategoryManager.GetFixedColor(name) is { } color ? new ColorPreset(Color.FromArgb(color | unchecked((int)0xFF000000))) : null;
+        }
+
         public Color BaseColor
         {
             get

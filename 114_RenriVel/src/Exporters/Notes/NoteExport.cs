@@ -112,9 +112,9 @@ public static class NoteExport
 
                 try
                 {
-                    // Embedded attachments use their own content stream and the others are
+                    // Local attachments use their own content stream and the others are
                     // downloaded. Either stream is disposed in the finally block.
-                    if (attachment.AttachmentType != AttachmentType.Embedded)
+                    if (attachment.AttachmentType != AttachmentType.Local)
                     {
                         attachmentStream = await downloadAttachmentToStream(attachment).ConfigureAwait(false);
                     }

@@ -42,7 +42,7 @@ public class ChannelHistoryProvider : MessageHistoryProvider
         {
             // Without channel support, older messages come from local history only when the
             // account has no server archiving.
-            hasMoreLocalMessages = !account.Capabilities.HasFlag(IMAccountCapabilities.Archiving) && GetLocalMessagesCount() != 0;
+            hasMoreLocalMessages = !account.Capabilities.HasFlag(IMAccountCapabilities.MessageArchive) && GetLocalMessagesCount() != 0;
         }
         else
         {
@@ -69,7 +69,7 @@ public class ChannelHistoryProvider : MessageHistoryProvider
 
         if (!account.SupportsChannels())
         {
-            hasMoreLocalMessages = !account.Capabilities.HasFlag(IMAccountCapabilities.Archiving) && GetLocalMessagesCount() != 0;
+            hasMoreLocalMessages = !account.Capabilities.HasFlag(IMAccountCapabilities.MessageArchive) && GetLocalMessagesCount() != 0;
         }
         else
         {

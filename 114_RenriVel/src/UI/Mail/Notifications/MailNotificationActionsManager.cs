@@ -62,7 +62,7 @@ public class MailNotificationActionsManager : IDisposable
 					// Null means reset to the defaults: the cached list becomes the built-in
 					// defaults and the stored value is removed, so later loads also fall back to
 					// the defaults.
-					actions = LoadActions(null);
+					actions = LoadActions((string?)null);
 
 					// The flag must be raised before any of the three store calls below, since
 					// each of them may raise ValueStored.
