@@ -56,4 +56,12 @@ public static class EnumerableExtensions
         }
         return -1;
     }
+
+    /// <summary>
+    /// The sequence itself when it already is a read-only list, else its elements copied into one.
+    /// </summary>
+    public static IReadOnlyList<T> AsReadOnlyList<T>(this IEnumerable<T> source)
+    {
+        return source as IReadOnlyList<T> ?? new List<T>(source);
+    }
 }

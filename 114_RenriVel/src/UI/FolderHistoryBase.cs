@@ -80,7 +80,7 @@ namespace RenriVel.UI
 					break;
 				}
 
-				if (!Enum.TryParse(typeof(FolderType), part.Slice(0, ob).ToString(), out var typeRaw) || !(typeRaw is FolderType type))
+				if (!Enum.TryParse(part.Slice(0, ob).ToString(), out FolderType type))
 				{
 					break;
 				}

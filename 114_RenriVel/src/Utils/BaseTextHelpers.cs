@@ -1104,7 +1104,7 @@ public static partial class BaseTextHelpers
     /// the quote at 2 is escaped and 4 is returned. A -1 from IndexOf passes straight through,
     /// because IsEscaped(-1) is false.
     /// </summary>
-    public static int FindUnescaped(in ReadOnlySpan<char> span, char ch)
+    public static int FindUnescaped(this in ReadOnlySpan<char> span, char ch)
     {
         int index = span.IndexOf(ch);
         while (IsEscaped(span, index))

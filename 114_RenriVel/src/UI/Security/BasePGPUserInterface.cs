@@ -203,7 +203,7 @@ namespace RenriVel.UI.Security
                 {
                     // Simple mode keeps the wording but drops the links, since no mail or block id
                     // is available.
-                    pgpWarn = pgpWarn.MakePlainTextWithoutLinks(true);
+                    pgpWarn = pgpWarn.MakePlainTextWithoutLinks();
                 }
 
                 html.Write(pgpWarn);
@@ -217,7 +217,7 @@ namespace RenriVel.UI.Security
 
                 if (type == UIType.Simple)
                 {
-                    pgpSignWarn = pgpSignWarn.MakePlainTextWithoutLinks(true);
+                    pgpSignWarn = pgpSignWarn.MakePlainTextWithoutLinks();
                 }
 
                 html.Write(pgpSignWarn);
@@ -244,7 +244,7 @@ namespace RenriVel.UI.Security
             // null ids.
             if (msg is not null && type == UIType.Simple)
             {
-                msg = msg.MakePlainTextWithoutLinks(true);
+                msg = msg.MakePlainTextWithoutLinks();
             }
 
             if (msg is not null)
