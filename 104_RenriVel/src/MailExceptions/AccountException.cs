@@ -14,6 +14,11 @@ namespace RenriVel.Accounts
             get { return account; }
         }
 
+        /// <summary>
+        /// The configuration id of the account, or null without an account.
+        /// </summary>
+        public string AccountId => account?.Configuration?.ConfigurationUID;
+
         public AccountException(IAccount account, string message) : base(message)
         {
             this.account = account;

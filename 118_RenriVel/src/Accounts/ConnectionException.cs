@@ -8,11 +8,6 @@ namespace RenriVel.Accounts;
 /// </summary>
 public class ConnectionException : AccountException
 {
-	/// <summary>
-	/// The ConfigurationUID of the account the connection failed for.
-	/// </summary>
-	public string? AccountId => Account?.Configuration?.ConfigurationUID;
-
 	public ConnectionException(IAccount account, string message) : base(account, message)
 	{
 	}
