@@ -37,6 +37,15 @@ namespace RenriVel.Storage.Views
         #region Constructor and Disposal
 
         /// <summary>
+        /// A read-only collection view of all the items, none filtered out.
+        /// </summary>
+        public ListCollectionView(IList<TItem> items,
+            IUIDispatcher dispatcher, Func<TItem, SortKey> createSortKey, Comparison<SortKey> comparer)
+            : this(items, dispatcher, createSortKey, null, comparer)
+        {
+        }
+
+        /// <summary>
         /// Constructor for making a read-only collection view of an IEnumerable type.
         /// </summary>
         /// <param name="items"></param>
