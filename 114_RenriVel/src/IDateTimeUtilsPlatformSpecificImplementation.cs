@@ -12,6 +12,7 @@ namespace RenriVel
 		CultureInfo PreferredCulture { get; }
 
 		string GetShortDateWithoutYearPattern();
+		string GetLongDateWithoutYearPattern();
 		string GetWeekDaySymbolShortest(DateTime date);
 		string GetWeekDaySymbolShort(DateTime date);
 		string GetWeekDaySymbol(DateTime date);
@@ -22,5 +23,7 @@ namespace RenriVel
 		DateTimeFormatInfo CurrentDateTimeFormat { get; }
 
 		string ToSafeString(DateTime dateTime, string format);
+
+		void ClearCachedData();
 	}
 }

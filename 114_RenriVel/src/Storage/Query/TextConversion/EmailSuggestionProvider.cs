@@ -236,7 +236,7 @@ public class EmailSuggestionProvider : ISuggestionProvider
 		                if (usedAddresses.Add(mailAddress))
 		                {
 		                    usedEmailAddresses.Add(mailAddress.Address);
-		                    suggestionsList.Add(new EmailSuggestion(contact.Caption, emailAddress, mailAddress, contact));
+		                    suggestionsList.Add(new EmailSuggestion(contact.Caption, emailAddress, mailAddress, contact, 0));
 		                }
 		            }
 		            else
@@ -250,7 +250,7 @@ public class EmailSuggestionProvider : ISuggestionProvider
 		                        if (usedAddresses.Add(mailAddress))
 		                        {
 		                            usedEmailAddresses.Add(mailAddress.Address);
-		                            suggestionsList.Add(new EmailSuggestion(contact.Caption, emailAddress, mailAddress, contact));
+		                            suggestionsList.Add(new EmailSuggestion(contact.Caption, emailAddress, mailAddress, contact, 0));
 		                        }
 		                    }
 		                }
@@ -265,7 +265,7 @@ public class EmailSuggestionProvider : ISuggestionProvider
 		                if (usedAddresses.Add(mailAddress))
 		                {
 		                    usedEmailAddresses.Add(mailAddress.Address);
-		                    suggestionsList.Add(new EmailSuggestion(contact.Caption, emailAddress, mailAddress, contact));
+		                    suggestionsList.Add(new EmailSuggestion(contact.Caption, emailAddress, mailAddress, contact, 0));
 		                }
 		            }
 		        }
@@ -280,7 +280,7 @@ public class EmailSuggestionProvider : ISuggestionProvider
 		                    if (usedAddresses.Add(mailAddress))
 		                    {
 		                        usedEmailAddresses.Add(mailAddress.Address);
-		                        suggestionsList.Add(new EmailSuggestion(contact.Caption, emailAddress, mailAddress, contact));
+		                        suggestionsList.Add(new EmailSuggestion(contact.Caption, emailAddress, mailAddress, contact, 0));
 		                    }
 		                }
 		            }
