@@ -95,6 +95,9 @@ namespace RenriVel.Collections
             return index < 0 ? -1 : index;
         }
 
+        /// <summary>The index of item, or the complement of its insertion point when it is absent.</summary>
+        public int BinarySearch(T item) => list.BinarySearch(item, comparer);
+
         public bool Contains(T item) => IndexOf(item) >= 0;
 
         public void CopyTo(T[] array, int arrayIndex) => list.CopyTo(array, arrayIndex);
