@@ -55,7 +55,7 @@ namespace RenriVel.Storage.Application.Template
 			return jsBuilder.ToString();
 		}
 
-		public static void AppendApplyStylesScript(this Template template, StringBuilder jsBuilder)
+		public static void AppendApplyStylesScript(this Template template, StringBuilder jsBuilder, Template.TemplateStyleType styleType = Template.TemplateStyleType.All)
 		{
 			//add styles
 			if (string.IsNullOrWhiteSpace(template.Styles) == false)
@@ -72,7 +72,7 @@ namespace RenriVel.Storage.Application.Template
 			}
 
 			jsBuilder.Append("document.body.style = '");
-			HtmlOperations.JsUtils.AppendJavaScriptStringEncodeNoXmlEmbed(jsBuilder, template.GetBodyStyles());
+			HtmlOperations.JsUtils.AppendJavaScriptStringEncodeNoXmlEmbed(jsBuilder, template.GetBodyStyles(styleType));
 			jsBuilder.AppendLine("';");
 		}
 
