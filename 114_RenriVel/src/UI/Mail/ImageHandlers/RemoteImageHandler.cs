@@ -24,7 +24,7 @@ namespace RenriVel.UI.Mail.ImageHandlers {
 				name = uri.Segments[^1];
 			}
 			catch {
-				name = Path.GetFileName(BasePathUtils.ReplaceInvalidPathCharsWithUnderscore(this.uri));
+				name = Path.GetFileName(PathUtils.ReplaceInvalidPathCharsWithUnderscore(this.uri));
 			}
 			return name;
 		}
