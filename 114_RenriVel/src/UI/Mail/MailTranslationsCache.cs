@@ -246,17 +246,17 @@ namespace RenriVel.UI.Mail {
 		}
 
 		private static FileBasedCache<CacheEntry> CreateCache() => new(
-			name: nameof(MailTranslationsCache),
+			cacheName: nameof(MailTranslationsCache),
 			salt: Salt,
 			version: Version,
 			maxAge: MaxAge,
-			extension: FileExtension,
-			softLimit: CacheBaseLimit,
-			hardLimit: CacheEvictionLimit,
-			getCacheKey: settings => settings.TryGetMailTranslationsCacheKey(out string? cacheKey) ? cacheKey : null,
-			setCacheKey: (settings, value) => settings.SetMailTranslationsCacheKey(value),
-			getCacheStamp: settings => settings.TryGetMailTranslationsCacheStamp(out string? cacheStamp) ? cacheStamp : null,
-			setCacheStamp: (settings, value) => settings.SetMailTranslationsCacheStamp(value));
+			fileExtension: FileExtension,
+			cacheBaseLimit: CacheBaseLimit,
+			cacheEvictionLimit: CacheEvictionLimit,
+			getEncryptedKey: settings => settings.TryGetMailTranslationsCacheKey(out string? cacheKey) ? cacheKey : null,
+			setEncryptedKey: (settings, value) => settings.SetMailTranslationsCacheKey(value),
+			getStamp: settings => settings.TryGetMailTranslationsCacheStamp(out string? cacheStamp) ? cacheStamp : null,
+			setStamp: (settings, value) => settings.SetMailTranslationsCacheStamp(value));
 
 		private sealed class CacheEntry : CacheEntryBase<CacheEntry> {
 			private TranslationState state;
