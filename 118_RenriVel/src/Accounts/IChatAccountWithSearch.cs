@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace RenriVel.Accounts;
 
-public interface IChatAccountWithSearch
+public interface IChatAccountWithSearch : IIMAccount
 {
     /// <summary>
     /// Paging uses nextPageCursor. RemoveSearchCache reports its outcome as a bool.
