@@ -33,7 +33,7 @@ namespace RenriVel.Filters.Sieve
             MailAccount account;
             // Forwarding needs a MailItem that belongs to an account.
             if (!(mail is MailItem item) || (account = item.GetMailAccount()) == null)
-                throw new SieveException(Sieve.UnableToRedirectMailThat);
+                throw new SieveException(RenriVel.Resources.Filters.Sieve.UnableToRedirectMailThat);
 
             MailAddressCollection collection = new MailAddressCollection {MailAddress.Create(address)};
             MailComposer composer;
@@ -52,7 +52,7 @@ namespace RenriVel.Filters.Sieve
                         new MailAddressCollection(),
                         new MessageIdCollection(),
                         new MessageIdCollection(),
-                        new MessageId(),
+                        MessageId.Random,
                         item.Envelope.Importance),
                     attachment.MimePart);
             }
@@ -70,7 +70,7 @@ namespace RenriVel.Filters.Sieve
                         new MailAddressCollection(),
                         new MessageIdCollection(),
                         new MessageIdCollection(),
-                        new MessageId(),
+                        MessageId.Random,
                         item.Envelope.Importance),
                     mail.MimeStructure);
             }

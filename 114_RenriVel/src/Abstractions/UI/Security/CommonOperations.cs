@@ -21,6 +21,7 @@ using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
 using RenriVel.UI.Mail;
 using RenriVel.UI.Security;
+using RenriVel.Utils;
 using Microsoft.Extensions.Logging;
 using Org.BouncyCastle.Bcpg.OpenPgp;
 using Org.BouncyCastle.Security;
