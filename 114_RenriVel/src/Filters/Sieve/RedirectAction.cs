@@ -32,7 +32,7 @@ namespace RenriVel.Filters.Sieve
         {
             MailAccount account;
             // Forwarding needs a MailItem that belongs to an account.
-            if (!(mail is MailItem item) || (account = item.GetMailAccount()) == null)
+            if (!(mail is MailItem item) || (account = AccountUtils.GetMailAccount(item)) == null)
                 throw new SieveException(RenriVel.Resources.Filters.Sieve.UnableToRedirectMailThat);
 
             MailAddressCollection collection = new MailAddressCollection {MailAddress.Create(address)};

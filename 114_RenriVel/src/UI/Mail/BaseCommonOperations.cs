@@ -537,7 +537,7 @@ public partial class BaseCommonOperations
 
     public static void SendReadReceipt(MailItem message, MailAccount defaultAccount, string text, bool sendImmediately)
     {
-        MailAccount mailAccount = message.GetMailAccount();
+        MailAccount mailAccount = AccountUtils.GetMailAccount(message);
         // An account that can't send is replaced by the default account.
         if (mailAccount != null && !mailAccount.CanSend)
         {
@@ -599,7 +599,7 @@ public partial class BaseCommonOperations
         {
             List<string>? endsWith = null;
             MailAddress[] accountAddresses = Array.Empty<MailAddress>();
-            MailAccount mailAccount = mailItem.GetMailAccount();
+            MailAccount mailAccount = AccountUtils.GetMailAccount(mailItem);
             if (mailAccount != null)
             {
                 accountAddresses = mailAccount.MailAddresses;
