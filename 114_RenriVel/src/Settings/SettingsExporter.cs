@@ -827,10 +827,10 @@ namespace RenriVel.Settings
         /// </summary>
         private void WriteAvatar(XmlWriter xml, string ns, IAccountConfigurationWithAvatar accountConfiguration)
         {
-            if (IncludeAvatars && accountConfiguration.AvatarType is AvatarType avatarType)
+            if (IncludeAvatars && accountConfiguration.AvatarType is int avatarType)
             {
                 xml.WriteElementString("AvatarType", ns, avatarType.ToString());
-                if (avatarType == AvatarType.Custom && accountConfiguration.Avatar != null)
+                if (avatarType == -1 && accountConfiguration.Avatar != null)
                 {
                     xml.WriteStartElement("Avatar", ns);
                     xml.WriteBase64(accountConfiguration.Avatar, 0, accountConfiguration.Avatar.Length);
