@@ -41,4 +41,27 @@ public static class EnumerableExtensions
         if (chunk.Count > 0)
             yield return chunk.ToArray();
     }
+
+    /// <summary>
+    /// The index of the first element that matches the predicate, or -1 when none does.
+    /// </summary>
+    public static int IndexOf<T>(this IEnumerable<T> source, System.Func<T, bool> predicate)
+    {
+        int index = 0;
+        foreach (T item in source)
+        {
+            if (predicate(item))
+                return index;
+            index++;
+        }
+        return -1;
+    }
+
+    /// <summary>
+    /// The sequence itself when it already is a read-only list, else its elements copied into one.
+    /// </summary>
+    public static IReadOnlyList<T> AsReadOnlyList<T>(this IEnumerable<T> source)
+    {
+        return source as IReadOnlyList<T> ?? new List<T>(source);
+    }
 }
