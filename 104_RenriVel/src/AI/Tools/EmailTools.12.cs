@@ -107,101 +107,16 @@ internal static partial class EmailTools
     }
 
     /// <summary>
-    /// Built once, when the type is initialized, from every MCP tool method.
+    /// Built once, in the static constructor.
     /// </summary>
-    public static AIFunction[] AIFunctions { get; } = [
-        .. McpServerToolAIFunctions(),
-        ];
+    public static AIFunction[] AIFunctions { get; }
 
     /// <summary>
     /// This is a second set of functions over the same methods, using descriptions meant for flows
     /// that need user approval. Tools with custom parameter binding must set
     /// ConfigureParameterBinding here too, or their parameters lose the snake_case names.
     /// </summary>
-    public static AIFunction[] AIFunctionsApprovalDescriptions { get; } =
-    [
-        AIFunctionFactory.Create(CreateFolder, new()
-        {
-            Description = Resource.Description_CreateFolder_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(CreateEmail, new()
-        {
-            Description = Resource.Description_CreateEmail_ApprovalRequired,
-            ConfigureParameterBinding = BindAIFunctionCreateEmailParameter
-        }),
-        AIFunctionFactory.Create(CreateTemplate, new()
-        {
-            Description = Resource.Description_CreateTemplate_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(CreateContact, new()
-        {
-            Description = Resource.Description_CreateContact_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(DeleteAttachment, new()
-        {
-            Description = Resource.Description_DeleteAttachment_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(DeleteConversations, new()
-        {
-            Description = Resource.Description_DeleteConversations_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(DeleteEmails, new()
-        {
-            Description = Resource.Description_DeleteEmails_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(RenameFolder, new()
-        {
-            Description = Resource.Description_RenameFolder_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(ReportSpam, new()
-        {
-            Description = Resource.Description_ReportSpam_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(SearchEmails, new()
-        {
-            Description = Resource.Description_SearchEmails_ApprovalRequired,
-            ConfigureParameterBinding = BindAIFunctionSearchEmailsParameter
-        }),
-        AIFunctionFactory.Create(SearchEmailsInConversation, new()
-        {
-            Description = Resource.Description_SearchEmailsInConversation_ApprovalRequired,
-            ConfigureParameterBinding = BindAIFunctionSearchEmailsInConversationParameter
-        }),
-        AIFunctionFactory.Create(SendEmail, new()
-        {
-            Description = Resource.Description_SendEmail_ApprovalRequired,
-            ConfigureParameterBinding = BindAIFunctionSendEmailParameter
-        }),
-        AIFunctionFactory.Create(SyncEmails, new()
-        {
-            Description = Resource.Description_SyncEmails_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(SyncFolder, new()
-        {
-            Description = Resource.Description_SyncFolder_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(SyncFolderRange, new()
-        {
-            Description = Resource.Description_SyncFolderRange_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(SyncInbox, new()
-        {
-            Description = Resource.Description_SyncInbox_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(SyncInboxRange, new()
-        {
-            Description = Resource.Description_SyncInboxRange_ApprovalRequired
-        }),
-        AIFunctionFactory.Create(UpdateEmail, new()
-        {
-            Description = Resource.Description_UpdateEmail_ApprovalRequired,
-            ConfigureParameterBinding = BindAIFunctionUpdateEmailParameter
-        }),
-        AIFunctionFactory.Create(UpdateConversation, new()
-        {
-            Description = Resource.Description_UpdateConversation_ApprovalRequired
-        })
-    ];
+    public static AIFunction[] AIFunctionsApprovalDescriptions { get; }
 
     /// <summary>
     /// Returns the snake_case JSON schema node guaranteed for the parameter object.

@@ -105,7 +105,7 @@ internal static partial class EmailTools
     private static JsonSerializerOptions CreateMcpGeneratedSerializerOptions()
     {
         var options = new JsonSerializerOptions(CustomParameterBinding.SnakeCaseSerializerOptions);
-        GeneratedMcpSnakeCaseEnumConverters.Configure(options);
+        GeneratedSnakeCaseEnumConverters.Configure(options);
         return options;
     }
 

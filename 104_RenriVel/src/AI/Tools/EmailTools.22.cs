@@ -13,6 +13,32 @@ namespace RenriVel.AI.Tools;
 
 internal static partial class EmailTools
 {
+    private static readonly AIJsonSchemaCreateOptions CheckEmailFolderStatusSchemaCreateOptions,
+            CopyConversationsSchemaCreateOptions, CopyEmailsSchemaCreateOptions, CopyFolderSchemaCreateOptions,
+            CreateEmailSchemaCreateOptions, CreateEmailFolderSchemaCreateOptions,
+            DeleteConversationsSchemaCreateOptions, DeleteEmailsSchemaCreateOptions,
+            DeleteFolderSchemaCreateOptions, DisplayConversationSchemaCreateOptions,
+            DisplayEmailSchemaCreateOptions, EmptyEmailSpamFolderSchemaCreateOptions,
+            EmptyEmailTrashFolderSchemaCreateOptions, GetConversationDataSchemaCreateOptions,
+            GetEmailDataSchemaCreateOptions, ListEmailAccountsSchemaCreateOptions,
+            ListEmailFoldersSchemaCreateOptions, ListSpecialEmailFoldersOnlySchemaCreateOptions,
+            MoveConversationsSchemaCreateOptions, MoveEmailsSchemaCreateOptions, MoveFolderSchemaCreateOptions,
+            RenameFolderSchemaCreateOptions, SearchEmailConversationsSchemaCreateOptions,
+            SearchEmailsSchemaCreateOptions, SearchEmailsInConversationSchemaCreateOptions,
+            UpdateEmailSchemaCreateOptions, McpCheckEmailFolderStatusSchemaCreateOptions,
+            McpCopyConversationsSchemaCreateOptions, McpCopyEmailsSchemaCreateOptions,
+            McpCopyFolderSchemaCreateOptions, McpCreateEmailSchemaCreateOptions,
+            McpCreateEmailFolderSchemaCreateOptions, McpDeleteConversationsSchemaCreateOptions,
+            McpDeleteEmailsSchemaCreateOptions, McpDeleteFolderSchemaCreateOptions,
+            McpDisplayConversationSchemaCreateOptions, McpDisplayEmailSchemaCreateOptions,
+            McpEmptyEmailSpamFolderSchemaCreateOptions, McpEmptyEmailTrashFolderSchemaCreateOptions,
+            McpGetConversationDataSchemaCreateOptions, McpGetEmailDataSchemaCreateOptions,
+            McpListEmailAccountsSchemaCreateOptions, McpListEmailFoldersSchemaCreateOptions,
+            McpListSpecialEmailFoldersOnlySchemaCreateOptions, McpMoveConversationsSchemaCreateOptions,
+            McpMoveEmailsSchemaCreateOptions, McpMoveFolderSchemaCreateOptions, McpRenameFolderSchemaCreateOptions,
+            McpSearchEmailConversationsSchemaCreateOptions, McpSearchEmailsSchemaCreateOptions,
+            McpSearchEmailsInConversationSchemaCreateOptions, McpUpdateEmailSchemaCreateOptions;
+
     /// <summary>
     /// Everything this class exposes is built once, here, in a fixed order. Each schema option
     /// object is assigned before any tool that uses it. Each serializer option is assigned before

@@ -572,7 +572,7 @@ internal static partial class EmailTools
 		static EmailToolsMcpJsonContext()
 		{
 			// Ensures the generated MCP SnakeCaseEnumConverter wrappers are appended before STJ's built-in enum converter.
-			GeneratedMcpSnakeCaseEnumConverters.Configure(Default.Options);
+			GeneratedSnakeCaseEnumConverters.Configure(Default.Options);
 		}
 	}
 }
