@@ -137,7 +137,7 @@ static partial class CustomParameterBinding
     }
 
     internal static JsonNode TransformGeneratedSnakeCaseEnumSchemaNode(
-        this JsonNode schema,
+        JsonNode schema,
         params JsonNode[] enumValues)
     {
         // A boolean true schema accepts any value, so it is replaced with an object that can carry
@@ -159,7 +159,7 @@ static partial class CustomParameterBinding
     }
 
     internal static JsonNode TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
-        this JsonNode schema,
+        JsonNode schema,
         params JsonNode[] enumValues)
     {
         if (schema is not JsonObject schemaObject

@@ -200,7 +200,7 @@ internal static partial class EmailTools
         if (context.TypeInfo.Type == typeof(EmailTools.EmailReplyType) ||
             context.TypeInfo.Type == typeof(EmailTools.EmailReplyType?))
         {
-            schema = schema.TransformGeneratedSnakeCaseEnumSchemaNode(
+            schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema,
                 JsonValue.Create(nameof(EmailTools.EmailReplyType.New)),
                 JsonValue.Create(nameof(EmailTools.EmailReplyType.Reply)),
                 JsonValue.Create(nameof(EmailTools.EmailReplyType.Forward)));
@@ -213,7 +213,7 @@ internal static partial class EmailTools
             if (context.TypeInfo.ElementType == typeof(EmailTools.EmailReplyType) ||
                 context.TypeInfo.ElementType == typeof(EmailTools.EmailReplyType?))
             {
-                schema = schema.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
+                schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema,
                     JsonValue.Create(nameof(EmailTools.EmailReplyType.New)),
                     JsonValue.Create(nameof(EmailTools.EmailReplyType.Reply)),
                     JsonValue.Create(nameof(EmailTools.EmailReplyType.Forward)));
@@ -226,7 +226,7 @@ internal static partial class EmailTools
         if (context.TypeInfo.Type == typeof(RenriVel.Mail.Classification.MailClassification) ||
               context.TypeInfo.Type == typeof(RenriVel.Mail.Classification.MailClassification?))
         {
-            schema = schema.TransformGeneratedSnakeCaseEnumSchemaNode(
+            schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema,
                 JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.None)),
                 JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Personal)),
                 JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Social)),
@@ -240,7 +240,7 @@ internal static partial class EmailTools
             if (context.TypeInfo.ElementType == typeof(RenriVel.Mail.Classification.MailClassification) ||
                 context.TypeInfo.ElementType == typeof(RenriVel.Mail.Classification.MailClassification?))
             {
-                schema = schema.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
+                schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema,
                     JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.None)),
                     JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Personal)),
                     JsonValue.Create(nameof(RenriVel.Mail.Classification.MailClassification.Social)),
@@ -256,7 +256,7 @@ internal static partial class EmailTools
         if (context.TypeInfo.Type == typeof(RenriVel.Mail.MailImportance) ||
                 context.TypeInfo.Type == typeof(RenriVel.Mail.MailImportance?))
         {
-            schema = schema.TransformGeneratedSnakeCaseEnumSchemaNode(
+            schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumSchemaNode(schema,
                 JsonValue.Create(nameof(RenriVel.Mail.MailImportance.Low)),
                 JsonValue.Create(nameof(RenriVel.Mail.MailImportance.Normal)),
                 JsonValue.Create(nameof(RenriVel.Mail.MailImportance.High)));
@@ -266,7 +266,7 @@ internal static partial class EmailTools
             if (context.TypeInfo.ElementType == typeof(RenriVel.Mail.MailImportance) ||
                 context.TypeInfo.ElementType == typeof(RenriVel.Mail.MailImportance?))
             {
-                schema = schema.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(
+                schema = CustomParameterBinding.TransformGeneratedSnakeCaseEnumCollectionSchemaNode(schema,
                     JsonValue.Create(nameof(RenriVel.Mail.MailImportance.Low)),
                     JsonValue.Create(nameof(RenriVel.Mail.MailImportance.Normal)),
                     JsonValue.Create(nameof(RenriVel.Mail.MailImportance.High)));
