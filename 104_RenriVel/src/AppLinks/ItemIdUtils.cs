@@ -43,12 +43,12 @@ static class ItemIdUtils
 
     public static string GetEmailId(string? accountId, ulong oid) => Build(EmailKind, GetAccountUid(accountId), Ulong(oid));
 
-    public static string GetEmailId(MailItem mailItem) => GetEmailId(GetAccountId(mailItem.Folder.Account), mailItem.Oid);
+    public static string GetEmailId(this MailItem mailItem) => GetEmailId(GetAccountId(mailItem.Folder.Account), mailItem.Oid);
 
     public static string GetConversationId(string? accountId, string conversationId) => Build(ConversationKind, GetAccountUid(accountId), conversationId);
 
     /// <summary>Null when the mail belongs to no conversation.</summary>
-    public static string? GetConversationId(MailItem mailItem)
+    public static string? GetConversationId(this MailItem mailItem)
         => mailItem.ConversationId == null ? null : GetConversationId(GetAccountId(mailItem.Folder.Account), mailItem.ConversationId.ToString());
 
     /// <summary>The part of a conversation that lies in the folder of <paramref name="folderOid"/>.</summary>

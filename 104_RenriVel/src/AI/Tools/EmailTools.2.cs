@@ -74,7 +74,7 @@ internal static partial class EmailTools
                 // queued here is not held back by an earlier send-later choice. Mails with no
                 // schedule (MinValue) are left alone.
                 if (mailItem.SendAfter > DateTime.MinValue)
-                    mailItem.UpdateSendAfter(CalculateSendingTime(SendLaterOption.Immediately, draft: false));
+                    mailItem.UpdateSendAfter(CalculateSendingTime(SendLaterOption.SendImmediately, draft: false));
 
                 mailItem.IsDraft = false;
                 mailItem.Flags |= MailFlags.SendStatusWaiting | MailFlags.ContainsSentInfo | MailFlags.ContainsStyles;

@@ -82,7 +82,7 @@ namespace RenriVel.AI.Tools
 				{
 					// For Microsoft Graph accounts, a server-side all-items folder that is itself
 					// a search folder is used as is and skips the local spam and trash filter.
-					var accountAllItemsFolder = account.GetSpecialFolder(SpecialFolderType.AllItems, false);
+					var accountAllItemsFolder = account.GetSpecialFolder(SpecialFolderType.All, false);
 					if(accountAllItemsFolder != null && accountAllItemsFolder.Type.HasFlag(FolderType.Search))
 						return accountAllItemsFolder;
 				}
@@ -360,12 +360,12 @@ namespace RenriVel.AI.Tools
 
 				if(Unread != null)
 				{
-					// Unread is expressed through the MessageIsRead flag, so the meaning is
+					// Unread is expressed through the Read flag, so the meaning is
 					// inverted here: unread true means the read flag is absent.
 					if(Unread == true)
-						queries.Add(new NotQuery(new ItemFlagsQuery(ItemFlags.MessageIsRead)));
+						queries.Add(new NotQuery(new ItemFlagsQuery(ItemFlags.Read)));
 					else
-						queries.Add(new ItemFlagsQuery(ItemFlags.MessageIsRead));
+						queries.Add(new ItemFlagsQuery(ItemFlags.Read));
 				}
 
 				if(Flagged != null)
@@ -403,9 +403,9 @@ namespace RenriVel.AI.Tools
 				if(HasAttachment != null)
 				{
 					if(HasAttachment == true)
-						queries.Add(new ItemFlagsQuery(ItemFlags.MessageHasAttachment));
+						queries.Add(new ItemFlagsQuery(ItemFlags.HasAttachments));
 					else
-						queries.Add(new NotQuery(new ItemFlagsQuery(ItemFlags.MessageHasAttachment)));
+						queries.Add(new NotQuery(new ItemFlagsQuery(ItemFlags.HasAttachments)));
 				}
 
 				if(!string.IsNullOrWhiteSpace(AttachmentNameContains))
@@ -425,7 +425,7 @@ namespace RenriVel.AI.Tools
 					// one-element boolean node.
 					if(queries.Count == 1)
 						return queries[0];
-					return BooleanQuery.MatchAll(queries);
+					return BooleanQuery.MatchAll(queries.ToArray());
 				}
 
 				return null;

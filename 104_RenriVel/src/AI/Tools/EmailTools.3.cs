@@ -167,7 +167,7 @@ internal static partial class EmailTools
 			{
 				trash = account.FolderCache.AccountFolder.GetSpecialFolderWithFallback(
 					SpecialFolderType.Trash,
-					FolderType.Any);
+					FolderType.None);
 			}
 
 			removeEmails.Add((account, removeEmail, toTrashEmails, trash));
@@ -247,7 +247,7 @@ internal static partial class EmailTools
 			{
 				trash = account.FolderCache.AccountFolder.GetSpecialFolderWithFallback(
 					SpecialFolderType.Trash,
-					FolderType.Any);
+					FolderType.None);
 			}
 
 			removeConversations.Add((removeEmails, toTrashEmails, trash));
@@ -328,7 +328,7 @@ internal static partial class EmailTools
 			{
 				trash = account.FolderCache.AccountFolder.GetSpecialFolderWithFallback(
 					SpecialFolderType.Trash,
-					FolderType.Any);
+					FolderType.None);
 			}
 
 			removeEmails.Add((account, removeEmail, toTrashEmails, trash));

@@ -95,13 +95,13 @@ internal static partial class EmailTools
         // deletion list, so it always produces the deletion line alone.
         if (conversationsForMovingToTrashCount > 0)
         {
-            sb.AppendLine(String.Format(UI.AIAssistant.AIToolsMoveConversationsToTrashApprovalMarkdown,
+            sb.AppendLine(String.Format(Resources.UI.AIAssistant.AIToolsMoveConversationsToTrashApprovalMarkdown,
                                         conversationsForMovingToTrashCount));
         }
 
         if (conversationsForDeletionCount > 0)
         {
-            sb.AppendLine(String.Format(UI.AIAssistant.AIToolsDeleteConversationsApprovalPermanentlyDeleteMarkdown,
+            sb.AppendLine(String.Format(Resources.UI.AIAssistant.AIToolsDeleteConversationsApprovalPermanentlyDeleteMarkdown,
                                         conversationsForDeletionCount));
         }
 
@@ -267,14 +267,14 @@ internal static partial class EmailTools
 
             if (sourceAccount == destinationFolder.Account)
             {
-                return String.Format(UI.AIAssistant.AIToolsMoveEmailsApprovalSameAccountMarkdown,
+                return String.Format(Resources.UI.AIAssistant.AIToolsMoveEmailsApprovalSameAccountMarkdown,
                                      emails.Count,
                                      destinationFolder.DisplayPathWithoutRoot,
                                      destinationFolder.Account.Configuration.AccountName);
             }
             else
             {
-                return String.Format(UI.AIAssistant.AIToolsMoveEmailsApprovalDifferentAccountMarkdown,
+                return String.Format(Resources.UI.AIAssistant.AIToolsMoveEmailsApprovalDifferentAccountMarkdown,
                                      emails.Count,
                                      sourceAccount.Configuration.AccountName,
                                      destinationFolder.DisplayPathWithoutRoot,
@@ -284,7 +284,7 @@ internal static partial class EmailTools
         else
         {
             // This branch also covers an empty emailIds array, giving a count of 0.
-            return String.Format(UI.AIAssistant.AIToolsMoveEmailsApprovalSameAccountMarkdown,
+            return String.Format(Resources.UI.AIAssistant.AIToolsMoveEmailsApprovalSameAccountMarkdown,
                                  emails.Count,
                                  destinationFolder.DisplayPathWithoutRoot,
                                  destinationFolder.Account.Configuration.AccountName);
@@ -355,14 +355,14 @@ internal static partial class EmailTools
 
             if (sourceAccount == destinationFolder.Account)
             {
-                return String.Format(UI.AIAssistant.AIToolsMoveConversationsApprovalSameAccountMarkdown,
+                return String.Format(Resources.UI.AIAssistant.AIToolsMoveConversationsApprovalSameAccountMarkdown,
                                      conversations.Count,
                                      destinationFolder.DisplayPathWithoutRoot,
                                      destinationFolder.Account.Configuration.AccountName);
             }
             else
             {
-                return String.Format(UI.AIAssistant.AIToolsMoveConversationsApprovalDifferentAccountMarkdown,
+                return String.Format(Resources.UI.AIAssistant.AIToolsMoveConversationsApprovalDifferentAccountMarkdown,
                                      conversations.Count,
                                      sourceAccount.Configuration.AccountName,
                                      destinationFolder.DisplayPathWithoutRoot,
@@ -371,7 +371,7 @@ internal static partial class EmailTools
         }
         else
         {
-            return String.Format(UI.AIAssistant.AIToolsMoveConversationsApprovalSameAccountMarkdown,
+            return String.Format(Resources.UI.AIAssistant.AIToolsMoveConversationsApprovalSameAccountMarkdown,
                                  conversations.Count,
                                  destinationFolder.DisplayPathWithoutRoot,
                                  destinationFolder.Account.Configuration.AccountName);
@@ -467,5 +467,67 @@ internal static partial class EmailTools
         }
 
         return result;
+    }
+
+    /// <summary>
+    /// The storage sort key of an email sort field in the given direction. Delivery date sorts by the
+    /// received date and sent date by the origination (Date header) date, the only stored dates.
+    /// </summary>
+    private static SortField GetSort(ValidationUtils utils, EmailSearchSortBy sortBy, SortField.SortOrder order)
+    {
+        SortField field = sortBy switch
+        {
+            EmailSearchSortBy.ReceivedDate or EmailSearchSortBy.DeliveryDate => MailSort.ReceivedDate,
+            EmailSearchSortBy.SentDate or EmailSearchSortBy.OriginationDate => MailSort.OriginationDate,
+            EmailSearchSortBy.Subject => MailSort.Subject,
+            EmailSearchSortBy.From => MailSort.From,
+            EmailSearchSortBy.To => MailSort.To,
+            EmailSearchSortBy.Importance => MailSort.Importance,
+            EmailSearchSortBy.IsFlagged => MailSort.Flagged,
+            EmailSearchSortBy.HasAttachments => MailSort.HasAttachments,
+            EmailSearchSortBy.IsSigned => MailSort.IsSigned,
+            EmailSearchSortBy.IsEncrypted => MailSort.IsEncrypted,
+            // The key is (flags & read) = 0, so it is true for unread mail.
+            EmailSearchSortBy.IsUnread => MailSort.HasBeenRead,
+            EmailSearchSortBy.IsPinned => MailSort.Pinned,
+            EmailSearchSortBy.Size => MailSort.Size,
+            EmailSearchSortBy.IsSnoozed => MailSort.ShowAfterDate,
+            EmailSearchSortBy.HasTrackingPixel => MailSort.TrackingPixel,
+            EmailSearchSortBy.HasNotes => MailSort.Notes,
+            EmailSearchSortBy.Preview => MailSort.Preview,
+            EmailSearchSortBy.Category => MailSort.GetCategorySort(global::RenriVel.UI.Categories.CommonOperations.LocalizeCategoryName),
+            _ => throw utils.CreateException($"Email sort field `{sortBy}` is not supported.")
+        };
+        return field.WithDirection(order);
+    }
+
+    /// <summary>
+    /// The storage sort key of a conversation sort field in the given direction; delivered and sent
+    /// dates sort by the received and origination dates.
+    /// </summary>
+    private static SortField GetSort(ValidationUtils utils, ConversationSearchSortBy sortBy, SortField.SortOrder order)
+    {
+        SortField field = sortBy switch
+        {
+            ConversationSearchSortBy.ReceivedDate or ConversationSearchSortBy.DeliveredDate => ConversationSort.ReceivedDate,
+            ConversationSearchSortBy.SentDate => ConversationSort.OriginationDate,
+            ConversationSearchSortBy.Subject => ConversationSort.Subject,
+            ConversationSearchSortBy.Senders => ConversationSort.Senders,
+            ConversationSearchSortBy.Recipients => ConversationSort.Recipients,
+            ConversationSearchSortBy.MessageCount => ConversationSort.MessageCount,
+            ConversationSearchSortBy.IsFlagged => ConversationSort.IsFlagged,
+            ConversationSearchSortBy.HasAttachments => ConversationSort.HasAttachments,
+            ConversationSearchSortBy.HasSignedMessages => ConversationSort.HasSignedMessages,
+            ConversationSearchSortBy.HasEncryptedMessages => ConversationSort.HasEncryptedMessages,
+            ConversationSearchSortBy.IsPinned => ConversationSort.HasPinnedMessages,
+            ConversationSearchSortBy.IsUnread => ConversationSort.IsUnread,
+            ConversationSearchSortBy.IsSnoozed => ConversationSort.ShowAfterDate,
+            ConversationSearchSortBy.HasMessagesWithTrackingPixel => ConversationSort.HasTrackingPixelMessages,
+            ConversationSearchSortBy.HasNotes => ConversationSort.Notes,
+            ConversationSearchSortBy.Preview => ConversationSort.Preview,
+            ConversationSearchSortBy.Category => ConversationSort.GetCategorySort(global::RenriVel.UI.Categories.CommonOperations.LocalizeCategoryName),
+            _ => throw utils.CreateException($"Conversation sort field `{sortBy}` is not supported.")
+        };
+        return field.WithDirection(order);
     }
 }

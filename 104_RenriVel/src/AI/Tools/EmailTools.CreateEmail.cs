@@ -157,7 +157,7 @@ internal static partial class EmailTools
         };
 
         Snippet? signature = null;
-        SignaturePosition signaturePosition = SignaturePosition.Above;
+        SignaturePosition signaturePosition = SignaturePosition.BeforeQuotedText;
         if (mailAccount != null)
         {
             SignaturePreset preset = mailAccount.MailConfiguration.GetSignaturePresetForEmailAddress(fromAddress.Address);

@@ -232,7 +232,7 @@ internal static partial class EmailTools
                         if (string.IsNullOrWhiteSpace(plainBody))
                         {
                             document = new MessageResponseComposer(context.ResponseType, decodedMail ?? context.OriginalMail,
-                                replyForwardStyle, MessageFormatType.Text, template, context.Signature, context.SignaturePosition,
+                                replyForwardStyle, MessageFormatType.PlainText, template, context.Signature, context.SignaturePosition,
                                 AppendEmSignature, MailCss.Provider).ComposeReplyForwardOrMapi(Program.Settings,
                                 DummyPassphraseSourceUIInteraction.Instance, Program.SecurityManager, Program.PassphraseSource,
                                 new DefaultFontStyleProvider(), out canEmbedImages);
@@ -546,7 +546,7 @@ internal static partial class EmailTools
         RenriVel.Mail.Classification.MailClassification? category,
         MailImportance? importance)
     {
-        var sendingTime = CalculateSendingTime(SendLaterOption.None, default);
+        var sendingTime = CalculateSendingTime(SendLaterOption.SendImmediately, default);
         var (inReplyTo, references) = GetResponseMessageIds(context);
 
         MailEnvelope envelope = new MailEnvelope(sendingTime != DateTime.MinValue ? sendingTime : DateTime.Now,
@@ -572,7 +572,7 @@ internal static partial class EmailTools
         MailComposer composer = new MailComposer(envelope, headers, rootPart);
 
         RenriVel.Storage.Application.Mail.MailItem mailItem = new RenriVel.Storage.Application.Mail.MailItem(composer, context.MailAccount,
-            DateTime.UtcNow, 0, TimeSpan.Zero, CalculateSendingTime(SendLaterOption.None, context.DraftOnly), null, null, tags);
+            DateTime.UtcNow, 0, TimeSpan.Zero, CalculateSendingTime(SendLaterOption.SendImmediately, context.DraftOnly), null, null, tags);
 
         mailItem.DataObject.ConversationId = GetConversationId(context.OriginalMail, envelope.Subject);
 
@@ -581,7 +581,7 @@ internal static partial class EmailTools
             mailItem.Classification = category.Value;
         }
 
-        if (mailItem.Classification == RenriVel.Mail.Classification.MailClassification.NoCategory)
+        if (mailItem.Classification == RenriVel.Mail.Classification.MailClassification.None)
         {
             if (!context.Account.IsGoogle())
             {

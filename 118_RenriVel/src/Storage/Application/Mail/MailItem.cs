@@ -290,6 +290,15 @@ namespace RenriVel.Storage.Application.Mail
 
 		public bool IsSnoozed => ShowAfterDate > DateTime.UtcNow;
 
+		/// <summary>Hides the mail until the given time (local or UTC).</summary>
+		public void Snooze(DateTime until) => ShowAfterDate = until.ToUniversalTime();
+
+		/// <summary>Shows the mail again at once, as if it was never snoozed.</summary>
+		public void Unsnooze() => ShowAfterDate = ReceivedDate;
+
+		/// <summary>True when the mail's account allows no changes.</summary>
+		public bool IsReadOnly => Folder?.IsReadOnly == true;
+
 		/// <summary>Snoozed at some time: shown from a later time than it was received.</summary>
 		public bool EverSnoozed => ShowAfterDate > ReceivedDate;
 
