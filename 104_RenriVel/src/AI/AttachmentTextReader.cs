@@ -53,7 +53,7 @@ static class AttachmentTextReader
 	private static bool IsUtf8WithNonAscii(ReadOnlySpan<byte> bytes, bool truncated)
 	{
 		// Pure ASCII decodes the same in both, so it is reported as not needing UTF-8.
-		if (Ascii.IsValid(bytes))
+		if (bytes.ToArray().All(b => b < 0x80))
 		{
 			return false;
 		}

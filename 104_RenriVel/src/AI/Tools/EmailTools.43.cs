@@ -85,7 +85,7 @@ internal static partial class EmailTools
                 SnoozedUntil = conversation.IsSnoozed ? conversation.ShowAfterDate : null,
                 HasNotes = conversation.HasNotes,
                 ContainsImip = conversation.ContainsImip,
-                HasMessageWithTrackingPixel = conversation.ShowTrackingPixelIndicator,
+                HasMessageWithTrackingPixel = conversation.HasTrackingPixel,
                 HasAttachments = conversation.HasAttachments,
                 HasEncryptedMessages = conversation.HasEncryptedMessages,
                 HasSignedMessages = conversation.HasSignedMessages,

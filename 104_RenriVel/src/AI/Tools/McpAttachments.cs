@@ -183,7 +183,7 @@ namespace RenriVel.AI.Tools
             {
                 // Relative paths are refused rather than resolved against the process's current
                 // directory.
-                if (!Path.IsPathFullyQualified(filePath))
+                if (!IsPathFullyQualified(filePath))
                     throw new McpException($"\"{filePath}\" is not a full path: give the folder, the file name and its extension.");
 
                 path = Path.GetFullPath(filePath);
@@ -254,7 +254,7 @@ namespace RenriVel.AI.Tools
 
                 // CreateNew fails if a file with the temporary name already exists instead of
                 // writing into it.
-                await using (var output = new FileStream(
+                using (var output = new FileStream(
                     temporaryPath,
                     FileMode.CreateNew,
                     FileAccess.Write,
@@ -345,6 +345,16 @@ namespace RenriVel.AI.Tools
                 return CreateContent(uri, result, content.FileName, cancellationToken);
             }
         }
+
+        /// <summary>
+        /// Path.IsPathFullyQualified, which net48 lacks: a drive with a separator or a UNC path on
+        /// Windows, a path from the root elsewhere.
+        /// </summary>
+        static bool IsPathFullyQualified(string path)
+            => Path.DirectorySeparatorChar == '/'
+                ? path.StartsWith("/", StringComparison.Ordinal)
+                : (path.Length >= 3 && path[1] == ':' && (path[2] == '\\' || path[2] == '/'))
+                  || path.StartsWith(@"\\", StringComparison.Ordinal) || path.StartsWith("//", StringComparison.Ordinal);
 
         static async Task<byte[]> ReadUpToAsync(Stream stream, long limit, CancellationToken cancellationToken)
         {

@@ -93,6 +93,8 @@ namespace RenriVel.Storage.Application.Conversation
 
 		public bool HasTrackingPixel => dataObject.HasTrackingPixelMessages;
 
+		public bool ContainsImip => dataObject.ContainsImip;
+
 		public bool HasNotes => dataObject.HasNotes;
 
 		public bool IsUnread => dataObject.IsUnread;
