@@ -79,7 +79,7 @@ static partial class CustomParameterBinding
         ReadOnlySpan<IJsonTypeInfoResolver> contextResolvers =
         [
             Tools.EmailTools.GeneratedSerializerContexts.Email,
-            Tools.Attachments.GeneratedSerializerContexts.Attachments,
+            Tools.McpAttachments.GeneratedSerializerContexts.Attachments,
             ToolJsonSerializerContext.Default,
             ExternalContractTypeInfoResolver.Instance,
         ];

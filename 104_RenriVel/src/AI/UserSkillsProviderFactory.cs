@@ -174,9 +174,9 @@ static class UserSkillsProviderFactory
             this.innerSkill = innerSkill;
 
             AgentSkillFrontmatter original = innerSkill.Frontmatter;
-            // Instructions are left null here because content comes from the inner skill via
+            // The frontmatter carries no instructions: content comes from the inner skill via
             // GetContentAsync, rewritten below.
-            Frontmatter = new AgentSkillFrontmatter(name, original.Description, instructions: null)
+            Frontmatter = new AgentSkillFrontmatter(name, original.Description, compatibility: null)
             {
                 License = original.License,
                 Compatibility = original.Compatibility,

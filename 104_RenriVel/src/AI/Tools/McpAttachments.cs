@@ -603,6 +603,15 @@ namespace RenriVel.AI.Tools
         /// <summary>
         /// The options are copied so the shared snake-case options are not changed.
         /// </summary>
+        /// <summary>
+        /// The resolver of the attachment tools' results (MCP content blocks), for combining into
+        /// the shared tool options.
+        /// </summary>
+        internal static class GeneratedSerializerContexts
+        {
+            internal static IJsonTypeInfoResolver Attachments => McpJsonUtilities.DefaultOptions.TypeInfoResolver!;
+        }
+
         static JsonSerializerOptions CreateMcpGeneratedSerializerOptions()
         {
             var options = new JsonSerializerOptions(CustomParameterBinding.SnakeCaseSerializerOptions);
