@@ -1,0 +1,166 @@
+using System.ComponentModel;
+using RenriVel.Accounts;
+using RenriVel.AppLinks;
+using RenriVel.Mail;
+using RenriVel.Mail.Classification;
+using RenriVel.Storage.Application;
+
+namespace RenriVel.AI.Tools;
+
+/// <summary>
+/// The email-creation and folder tools the static constructor lists: creating an email, creating
+/// and deleting folders and emptying the trash and spam folders, with the descriptions shown when
+/// they ask for approval.
+/// </summary>
+internal static partial class EmailTools
+{
+    [Description("Creates a new email, a reply or a forward. Without send_immediately the email is saved as a draft; with it the email is sent. Returns the account, email and conversation IDs of the created email.")]
+    private static Task<CreateEmailResultDto> CreateEmail([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        [Description("`New` for a new email, `Reply` or `Forward` for a response to original_email_id.")] EmailReplyType type,
+        [Description("The account to create the email in. Not needed for replies and forwards.")] string? accountId = null,
+        [Description("Recipient addresses.")] string[]? to = null,
+        [Description("Carbon copy addresses.")] string[]? cc = null,
+        [Description("Blind carbon copy addresses.")] string[]? bcc = null,
+        [Description("The sender address, one of the account's addresses or aliases.")] string? from = null,
+        [Description("The subject.")] string? subject = null,
+        [Description("The body as plain text.")] string? plainBody = null,
+        [Description("The body as HTML.")] string? htmlBody = null,
+        [Description("The email replied to or forwarded.")] string? originalEmailId = null,
+        [Description("Attachments to add.")] CreateEmailAttachmentDto[]? attachments = null,
+        [Description("Tags to set on the email.")] string[]? tags = null,
+        [Description("The category of the email.")] MailClassification? category = null,
+        [Description("The importance of the email.")] MailImportance? importance = null,
+        [Description("Whether to send the email at once instead of saving a draft.")] bool sendImmediately = false)
+        => CreateEmailAsyncCore(utils, accountId, type, originalEmailId, from, to, cc, bcc, subject, attachments,
+            plainBody, htmlBody, tags, category, importance, sendImmediately, cancellationToken);
+
+    /// <summary>
+    /// Takes the same arguments as CreateEmail and tells whether the email is going to be sent or
+    /// saved as a draft, with its subject and recipients.
+    /// </summary>
+    private static string CreateEmailApprovalDescription([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        EmailReplyType type,
+        string? accountId = null,
+        string[]? to = null,
+        string[]? cc = null,
+        string[]? bcc = null,
+        string? from = null,
+        string? subject = null,
+        string? plainBody = null,
+        string? htmlBody = null,
+        string? originalEmailId = null,
+        CreateEmailAttachmentDto[]? attachments = null,
+        string[]? tags = null,
+        MailClassification? category = null,
+        MailImportance? importance = null,
+        bool sendImmediately = false)
+    {
+        string recipients = string.Join(", ", (to ?? []).Concat(cc ?? []).Concat(bcc ?? []));
+        return String.Format(sendImmediately
+                ? Resources.UI.AIAssistant.AIToolsCreateEmailApprovalSendMarkdown
+                : Resources.UI.AIAssistant.AIToolsCreateEmailApprovalDraftMarkdown,
+            subject ?? string.Empty, recipients);
+    }
+
+    [Description("Creates an email folder under a folder or, given an account ID, at the top of the account. Returns the folder ID of the new folder, or of the existing folder of that name.")]
+    private static string CreateEmailFolder([Inject] ValidationUtils utils,
+        [Description("The folder ID of the parent folder, or an account ID for a top-level folder.")] string destinationId,
+        [Description("The name of the new folder.")] string displayName)
+    {
+        if (string.IsNullOrWhiteSpace(displayName))
+            throw utils.CreateException("The folder name must not be empty.");
+
+        Folder parent = utils.GetFolderFromId(destinationId, allowAccountAsRoot: true);
+        if (parent.IsReadOnly)
+            throw utils.CreateException($"Folder '{destinationId}' is read-only.");
+
+        Folder folder = parent.CreateFolder(FolderType.Mail, displayName);
+        return ItemIdUtils.GetFolderId(folder);
+    }
+
+    [Description("Deletes an email folder with its subfolders and emails: it is moved to the trash, or erased when it is already in the trash or spam folder.")]
+    private static void DeleteFolder([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        [Description("The folder ID of the folder to delete.")] string folderId)
+    {
+        Folder folder = GetFolderToDelete(utils, folderId);
+        folder.MoveFolderToTrash(cancellationToken);
+    }
+
+    private static string DeleteFolderApprovalDescription([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        string folderId)
+    {
+        Folder folder = GetFolderToDelete(utils, folderId);
+        return String.Format(Resources.UI.AIAssistant.AIToolsDeleteFolderApprovalDescriptionMarkdown,
+            folder.DisplayPathWithoutRoot, folder.Account.Configuration.AccountName);
+    }
+
+    [Description("Erases every email and subfolder in the trash folder of an account.")]
+    private static void EmptyEmailTrashFolder([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        [Description("The account whose trash folder is emptied.")] string accountId)
+        => EmptySpecialFolder(GetSpecialFolderToEmpty(utils, accountId, SpecialFolderType.Trash), cancellationToken);
+
+    private static string EmptyEmailTrashFolderApprovalDescription([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        string accountId)
+    {
+        Folder trash = GetSpecialFolderToEmpty(utils, accountId, SpecialFolderType.Trash);
+        return String.Format(Resources.UI.AIAssistant.AIToolsEmptyEmailTrashFolderApprovalDescriptionMarkdown,
+            trash.Account.Configuration.AccountName, trash.MailItems.Count);
+    }
+
+    [Description("Erases every email and subfolder in the spam folder of an account.")]
+    private static void EmptyEmailSpamFolder([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        [Description("The account whose spam folder is emptied.")] string accountId)
+        => EmptySpecialFolder(GetSpecialFolderToEmpty(utils, accountId, SpecialFolderType.Spam), cancellationToken);
+
+    private static string EmptyEmailSpamFolderApprovalDescription([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        string accountId)
+    {
+        Folder spam = GetSpecialFolderToEmpty(utils, accountId, SpecialFolderType.Spam);
+        return String.Format(Resources.UI.AIAssistant.AIToolsEmptyEmailSpamFolderApprovalDescriptionMarkdown,
+            spam.Account.Configuration.AccountName, spam.MailItems.Count);
+    }
+
+    /// <summary>
+    /// An account's root and its special folders cannot be deleted, nor can read-only folders.
+    /// </summary>
+    private static Folder GetFolderToDelete(ValidationUtils utils, string folderId)
+    {
+        Folder folder = utils.GetFolderFromId(folderId);
+        if (folder == folder.AccountFolder || folder.Account.GetSpecialFolderType(folder) != SpecialFolderType.Undefined)
+            throw utils.CreateException($"Folder '{folderId}' is an account's root or special folder and cannot be deleted.");
+        if (folder.IsReadOnly)
+            throw utils.CreateException($"Folder '{folderId}' is read-only and cannot be deleted.");
+        return folder;
+    }
+
+    private static Folder GetSpecialFolderToEmpty(ValidationUtils utils, string accountId, SpecialFolderType type)
+    {
+        IAccountWithFolder account = utils.ValidateAndGetEmailAccount(accountId);
+        Folder? folder = account.GetSpecialFolder(type, false);
+        if (folder == null)
+            throw utils.CreateException($"Account '{accountId}' has no {type.ToString().ToLowerInvariant()} folder.");
+        if (folder.IsReadOnly)
+            throw utils.CreateException($"The {type.ToString().ToLowerInvariant()} folder of account '{accountId}' is read-only.");
+        return folder;
+    }
+
+    /// <summary>Erases the subfolders and then the emails of the folder; the folder itself stays.</summary>
+    private static void EmptySpecialFolder(Folder folder, CancellationToken cancellationToken)
+    {
+        foreach (Folder subfolder in folder.GetSubfolders())
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            subfolder.Delete(cancellationToken);
+        }
+        cancellationToken.ThrowIfCancellationRequested();
+        folder.MailItems.Clear();
+    }
+}
