@@ -8,8 +8,8 @@ using RenriVel.Storage.Application;
 namespace RenriVel.AI.Tools;
 
 /// <summary>
-/// The email-creation and folder tools the static constructor lists: creating an email, creating
-/// and deleting folders and emptying the trash and spam folders, with the descriptions shown when
+/// The email-creation and folder tools the static constructor lists: creating an email, listing,
+/// creating and deleting folders and emptying the trash and spam folders, with the descriptions shown when
 /// they ask for approval.
 /// </summary>
 internal static partial class EmailTools
@@ -126,6 +126,76 @@ internal static partial class EmailTools
         Folder spam = GetSpecialFolderToEmpty(utils, accountId, SpecialFolderType.Spam);
         return String.Format(Resources.UI.AIAssistant.AIToolsEmptyEmailSpamFolderApprovalDescriptionMarkdown,
             spam.Account.Configuration.AccountName, spam.MailItems.Count);
+    }
+
+    [Description("Lists the email folders of an account, or the subfolders of a folder. With list_subfolders the whole hierarchy below is listed, otherwise one level.")]
+    private static IEnumerable<EmailFolderDto> ListEmailFolders([Inject] ValidationUtils utils,
+        [Description("The account whose folders are listed. Not needed with parent_folder_id.")] string? accountId = null,
+        [Description("The folder whose subfolders are listed.")] string? parentFolderId = null,
+        [Description("Whether to list the subfolders of the listed folders too. Default: true.")] bool listSubfolders = true)
+    {
+        Folder parent = parentFolderId != null
+            ? utils.GetFolderFromId(parentFolderId, allowAccountAsRoot: true)
+            : accountId != null
+                ? utils.GetFolderFromId(accountId, allowAccountAsRoot: true)
+                : throw utils.CreateException("Either account_id or parent_folder_id must be given.");
+
+        List<EmailFolderDto> folders = [];
+        AddFolders(parent);
+        return folders;
+
+        void AddFolders(Folder folder)
+        {
+            foreach (Folder subfolder in folder.GetSubfolders().Where(f => f.Type.HasFlag(FolderType.Mail)))
+            {
+                folders.Add(CreateEmailFolderDto(subfolder));
+                if (listSubfolders)
+                    AddFolders(subfolder);
+            }
+        }
+    }
+
+    [Description("Lists only the special email folders of an account (inbox, outbox, sent, trash, drafts, spam, archive, all).")]
+    private static IEnumerable<EmailFolderDto> ListSpecialEmailFoldersOnly([Inject] ValidationUtils utils,
+        [Description("The account whose special folders are listed.")] string accountId)
+    {
+        IAccountWithFolder account = utils.ValidateAndGetEmailAccount(accountId);
+        SpecialFolderType[] types = [SpecialFolderType.Inbox, SpecialFolderType.Outbox, SpecialFolderType.Sent,
+            SpecialFolderType.Trash, SpecialFolderType.Draft, SpecialFolderType.Spam, SpecialFolderType.Archive, SpecialFolderType.All];
+        return types.Where(account.CanHaveSpecialFolder)
+            .Select(type => account.GetSpecialFolder(type, false))
+            .Where(folder => folder != null)
+            .Select(CreateEmailFolderDto)
+            .ToList();
+    }
+
+    private static EmailFolderDto CreateEmailFolderDto(Folder folder)
+    {
+        string folderId = ItemIdUtils.GetFolderId(folder);
+        return new EmailFolderDto
+        {
+            FolderId = folderId,
+            Url = ItemIdUtils.GetUrlForItemId(folderId),
+            Name = folder.Name,
+            DisplayName = folder.DisplayName,
+            Path = folder.DisplayPathWithoutRoot,
+            Delimiter = folder.Delimiter,
+            HasSubfolders = folder.HasSubfolders,
+            SpecialType = folder.Account.GetSpecialFolderType(folder) switch
+            {
+                SpecialFolderType.Inbox => SpecialMailFolderType.Inbox,
+                SpecialFolderType.Outbox => SpecialMailFolderType.Outbox,
+                SpecialFolderType.Sent => SpecialMailFolderType.Sent,
+                SpecialFolderType.Trash => SpecialMailFolderType.Trash,
+                SpecialFolderType.Draft => SpecialMailFolderType.Drafts,
+                SpecialFolderType.Spam => SpecialMailFolderType.Spam,
+                SpecialFolderType.Archive => SpecialMailFolderType.Archive,
+                SpecialFolderType.All => SpecialMailFolderType.All,
+                _ => SpecialMailFolderType.None
+            },
+            ReadOnly = folder.IsReadOnly,
+            Color = folder.Color
+        };
     }
 
     /// <summary>
