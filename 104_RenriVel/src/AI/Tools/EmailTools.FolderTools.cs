@@ -4,12 +4,13 @@ using RenriVel.AppLinks;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Mail;
 
 namespace RenriVel.AI.Tools;
 
 /// <summary>
 /// The email-creation and folder tools the static constructor lists: creating an email, listing,
-/// creating and deleting folders and emptying the trash and spam folders, with the descriptions shown when
+/// creating, renaming, copying, moving and deleting folders and emptying the trash and spam folders, with the descriptions shown when
 /// they ask for approval.
 /// </summary>
 internal static partial class EmailTools
@@ -196,6 +197,84 @@ internal static partial class EmailTools
             ReadOnly = folder.IsReadOnly,
             Color = folder.Color
         };
+    }
+
+    [Description("Renames an email folder. Returns nothing; list the folders again for the new path.")]
+    private static void RenameFolder([Inject] ValidationUtils utils,
+        [Description("The folder ID of the folder to rename.")] string folderId,
+        [Description("The new name of the folder.")] string newDisplayName)
+    {
+        if (string.IsNullOrWhiteSpace(newDisplayName))
+            throw utils.CreateException("The folder name must not be empty.");
+        Folder folder = GetFolderToDelete(utils, folderId);
+        folder.Name = newDisplayName;
+    }
+
+    [Description("Copies an email folder with its subfolders and emails below a destination folder, or to the top of an account given its ID; the destination can belong to another account. Returns the folder ID of the copy.")]
+    private static string CopyFolder([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        [Description("The folder ID of the folder to copy.")] string sourceFolderId,
+        [Description("The folder ID of the destination folder, or an account ID for the top of that account.")] string destinationId)
+    {
+        Folder source = utils.GetFolderFromId(sourceFolderId);
+        Folder destination = GetDestinationFolder(utils, destinationId);
+        return ItemIdUtils.GetFolderId(CopyFolderTree(source, destination, cancellationToken));
+    }
+
+    [Description("Moves an email folder with its subfolders and emails below a destination folder, or to the top of an account given its ID. Between accounts the folder is copied and the original deleted. Returns the folder ID of the moved folder.")]
+    private static string MoveFolder([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        [Description("The folder ID of the folder to move.")] string sourceFolderId,
+        [Description("The folder ID of the destination folder, or an account ID for the top of that account.")] string destinationId)
+    {
+        Folder source = GetFolderToDelete(utils, sourceFolderId);
+        Folder destination = GetDestinationFolder(utils, destinationId);
+        if (source.Account != destination.Account)
+        {
+            Folder copy = CopyFolderTree(source, destination, cancellationToken);
+            source.Delete(cancellationToken);
+            return ItemIdUtils.GetFolderId(copy);
+        }
+        source.Move(destination, cancellationToken);
+        return ItemIdUtils.GetFolderId(source);
+    }
+
+    private static string MoveFolderApprovalDescription([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        string sourceFolderId,
+        string destinationId)
+    {
+        Folder source = GetFolderToDelete(utils, sourceFolderId);
+        Folder destination = GetDestinationFolder(utils, destinationId);
+        bool toRoot = destination == destination.AccountFolder;
+        string format = destination.Account.GetSpecialFolderType(destination) == SpecialFolderType.Trash
+            ? Resources.UI.AIAssistant.AIToolsMoveFolderApprovalToTrashMarkdown
+            : source.Account == destination.Account
+                ? (toRoot ? Resources.UI.AIAssistant.AIToolsMoveFolderApprovalSameAccountRootMarkdown : Resources.UI.AIAssistant.AIToolsMoveFolderApprovalSameAccountMarkdown)
+                : (toRoot ? Resources.UI.AIAssistant.AIToolsMoveFolderApprovalDifferentAccountRootMarkdown : Resources.UI.AIAssistant.AIToolsMoveFolderApprovalDifferentAccountMarkdown);
+        return String.Format(format, source.DisplayPathWithoutRoot, destination.DisplayPathWithoutRoot,
+            destination.Account.Configuration.AccountName);
+    }
+
+    private static Folder GetDestinationFolder(ValidationUtils utils, string destinationId)
+    {
+        Folder destination = utils.GetFolderFromId(destinationId, allowAccountAsRoot: true);
+        if (destination.IsReadOnly)
+            throw utils.CreateException($"Folder '{destinationId}' is read-only.");
+        return destination;
+    }
+
+    /// <summary>Creates a folder of the same name and type below the destination and copies the emails and subfolders into it.</summary>
+    private static Folder CopyFolderTree(Folder source, Folder destinationParent, CancellationToken cancellationToken)
+    {
+        cancellationToken.ThrowIfCancellationRequested();
+        Folder copy = destinationParent.CreateFolder(source.Type, source.Name);
+        List<MailItem> emails = source.MailItems.ToList();
+        if (emails.Count > 0)
+            source.MailItems.CopyRange(emails, copy, cancellationToken);
+        foreach (Folder subfolder in source.GetSubfolders())
+            CopyFolderTree(subfolder, copy, cancellationToken);
+        return copy;
     }
 
     /// <summary>
