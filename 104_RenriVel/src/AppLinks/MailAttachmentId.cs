@@ -64,7 +64,7 @@ class MailAttachmentId
     /// <summary>
     /// No interactive passphrase UI for standalone attachment reads.
     /// </summary>
-    private sealed class DummyPassphraseSourceUIInteraction : IPassphraseSourceUIInteraction
+    internal sealed class DummyPassphraseSourceUIInteraction : IPassphraseSourceUIInteraction
     {
         public static IPassphraseSourceUIInteraction Instance { get; } = new DummyPassphraseSourceUIInteraction();
 

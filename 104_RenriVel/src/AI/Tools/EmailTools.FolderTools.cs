@@ -5,6 +5,7 @@ using RenriVel.Mail;
 using RenriVel.Mail.Classification;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
+using RenriVel.UI.Mail;
 
 namespace RenriVel.AI.Tools;
 
@@ -275,6 +276,141 @@ internal static partial class EmailTools
         foreach (Folder subfolder in source.GetSubfolders())
             CopyFolderTree(subfolder, copy, cancellationToken);
         return copy;
+    }
+
+    [Description("Returns the data of emails: addresses, dates, flags, category and, on request, folder, tags, preview, notes, body, attachments and headers.")]
+    private static async Task<IEnumerable<EmailDataDto>> GetEmailData([Inject] ValidationUtils utils,
+        CancellationToken cancellationToken,
+        [Description("The IDs of the emails.")] string[] emailIds,
+        [Description("Whether to include the folder ID.")] bool includeFolderId = false,
+        [Description("Whether to include the To addresses.")] bool includeTo = true,
+        [Description("Whether to include the Cc addresses.")] bool includeCc = true,
+        [Description("Whether to include the Bcc addresses.")] bool includeBcc = false,
+        [Description("Whether to include the tags.")] bool includeTags = true,
+        [Description("Whether to include the preview text.")] bool includePreview = false,
+        [Description("Whether to include the user's notes.")] bool includeNotes = false,
+        [Description("Whether to include the body as plain text, as HTML and as HTML converted to plain text.")] bool includeBody = false,
+        [Description("Whether to include the list of attachments.")] bool includeAttachments = false,
+        [Description("Whether to include all header fields.")] bool includeHeaders = false)
+    {
+        List<EmailDataDto> result = [];
+        foreach (string emailId in emailIds)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            MailItem mail = utils.GetEmailFromId(emailId);
+            // Body, attachments and headers are read from the decoded message of encrypted or
+            // signed mail.
+            IMail content = includeBody || includePreview || includeAttachments || includeHeaders
+                ? await DecodeMailIfNeededAsync(mail).ConfigureAwait(false) ?? mail
+                : mail;
+            IMailEnvelope envelope = mail.Envelope;
+            string id = ItemIdUtils.GetEmailId(mail);
+
+            string? plainBody = null, htmlBody = null, htmlBodyAsPlaintext = null, preview = null;
+            if (includeBody || includePreview)
+            {
+                MailView view = new(content);
+                plainBody = await BaseCommonOperations.GetPlainTextBodyAsync(view, cancellationToken).ConfigureAwait(false);
+                IDisplayInformation? html = BaseCommonOperations.GetHtmlDisplayInformationWithoutStyles(view, makePlain: false, detectLinks: false);
+                if (html != null)
+                {
+                    htmlBody = await BaseCommonOperations.ReadAsStringAsync(html, cancellationToken).ConfigureAwait(false);
+                    htmlBodyAsPlaintext = HtmlConversion.HtmlConversion.MakePlainText(htmlBody);
+                }
+                // The preview is the start of the text with its white space collapsed.
+                string text = string.Join(" ", (plainBody ?? htmlBodyAsPlaintext ?? string.Empty)
+                    .Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+                preview = text.Length > 256 ? text.Substring(0, 256) : text;
+                if (!includeBody)
+                    plainBody = htmlBody = htmlBodyAsPlaintext = null;
+            }
+
+            result.Add(new EmailDataDto
+            {
+                EmailId = id,
+                Url = ItemIdUtils.GetUrlForItemId(id),
+                AccountId = ItemIdUtils.GetAccountId(mail.Folder.Account),
+                FolderId = includeFolderId ? ItemIdUtils.GetFolderId(mail.Folder) : null,
+                ConversationId = ItemIdUtils.GetConversationId(mail),
+                ReceivedDate = mail.ReceivedDate,
+                OriginationDate = mail.Date,
+                From = envelope?.From?.ToEncodedString(),
+                Sender = envelope?.Sender?.ToEncodedString(),
+                ReplyTo = envelope?.ReplyTo?.ToEncodedString(),
+                To = includeTo ? envelope?.To?.Select(a => a.ToEncodedString()).ToArray() : null,
+                Cc = includeCc ? envelope?.CC?.Select(a => a.ToEncodedString()).ToArray() : null,
+                Bcc = includeBcc ? envelope?.Bcc?.Select(a => a.ToEncodedString()).ToArray() : null,
+                Subject = mail.Subject,
+                IsUnread = mail.IsUnread,
+                IsFlagged = mail.Flagged,
+                WasForwarded = mail.ForwardDate != DateTime.MinValue,
+                ForwardedDate = mail.ForwardDate != DateTime.MinValue ? mail.ForwardDate : null,
+                WasRepliedTo = mail.ReplyDate != DateTime.MinValue,
+                RepliedToDate = mail.ReplyDate != DateTime.MinValue ? mail.ReplyDate : null,
+                HasAttachments = mail.HasAttachments,
+                IsDraft = mail.IsDraft,
+                IsSigned = mail.IsSigned,
+                IsEncrypted = mail.IsEncrypted,
+                ContainsImip = ContainsCalendarPart(mail.MimeStructure),
+                HasTrackingPixel = mail.HasTrackingPixel,
+                IsPinned = mail.IsPinned,
+                Tags = includeTags ? mail.CategoryNames.Where(t => !t.StartsWith('\0')).ToArray() : null,
+                Category = mail.Classification,
+                Importance = envelope?.Importance ?? MailImportance.Normal,
+                Preview = includePreview ? preview : null,
+                Notes = includeNotes ? mail.Notes : null,
+                SnoozedUntil = mail.IsSnoozed ? mail.ShowAfterDate : null,
+                Size = mail.Size,
+                PlainBody = plainBody,
+                HtmlBody = htmlBody,
+                HtmlBodyAsPlaintext = htmlBodyAsPlaintext,
+                Attachments = includeAttachments && content.MimeStructure != null
+                    ? MailAttachmentEnumerator.Enumerate(content.MimeStructure).Select(entry => CreateAttachmentInfo(mail, entry)).ToArray()
+                    : null,
+                Headers = includeHeaders && content.Headers != null
+                    ? content.Headers.GroupBy(h => h.Key, StringComparer.OrdinalIgnoreCase).ToDictionary(g => g.Key, g => g.Select(h => h.Value).ToArray())
+                    : null
+            });
+        }
+        return result;
+    }
+
+    /// <summary>An iMIP invitation or reply: the message holds a text/calendar part.</summary>
+    private static bool ContainsCalendarPart(IMimePart? part)
+        => part != null && (string.Equals(part.ContentType?.MediaType, "text/calendar", StringComparison.OrdinalIgnoreCase)
+            || (part.Subparts?.Any(ContainsCalendarPart) ?? false));
+
+    private static EmailAttachmentInfoDto CreateAttachmentInfo(MailItem mail, MailAttachmentEntry entry)
+    {
+        string attachmentId = ItemIdUtils.GetAttachmentId(new MailAttachmentId(mail, entry.Index));
+        var mimeAttachment = entry.Attachment as MimePartAttachment;
+        return new EmailAttachmentInfoDto
+        {
+            AttachmentId = attachmentId,
+            Url = ItemIdUtils.GetUrlForItemId(attachmentId),
+            AttachmentPartName = mimeAttachment?.Path,
+            FileName = entry.Attachment.FileName,
+            ContentType = entry.Attachment.ContentType,
+            Size = entry.Attachment.Size,
+            ContentId = mimeAttachment?.ContentId,
+            IsLinkedResource = entry.IsLinkedResource
+        };
+    }
+
+    /// <summary>
+    /// The decoded message of encrypted or signed mail, through the shared decoder pipeline without
+    /// asking for a passphrase; the mail itself when it needs no decoding; null when decoding fails.
+    /// </summary>
+    private static async Task<IMail?> DecodeMailIfNeededAsync(MailItem mail)
+    {
+        if (!DecoderFactory.IsDecoderNeeded(mail))
+            return mail;
+        return await CommonOperations.CreateDecoderWithCallbacksAsync(
+            mail,
+            Program.SecurityManager,
+            Program.PassphraseSource,
+            MailAttachmentId.DummyPassphraseSourceUIInteraction.Instance,
+            allowPassphraseSourceUserInteraction: false).ConfigureAwait(false);
     }
 
     /// <summary>

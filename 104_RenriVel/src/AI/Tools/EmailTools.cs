@@ -1,4 +1,5 @@
 using RenriVel.AppLinks;
+using static RenriVel.AppLinks.MailAttachmentId;
 using RenriVel.Accounts;
 using RenriVel.Attachments;
 using RenriVel.Mail;
