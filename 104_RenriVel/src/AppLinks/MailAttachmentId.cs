@@ -51,15 +51,15 @@ class MailAttachmentId
     }
 
     /// <summary>
-    /// Decodes via the shared <see cref="CommonOperations.CreateDecoderWithCallbacksAsync"/> pipeline.
+    /// Decodes via the shared <see cref="RenriVel.Abstractions.UI.Security.CommonOperations.CreateDecoderWithCallbacksAsync"/> pipeline.
     /// </summary>
-    private static Task<IMail?> DecodeMailAsync(IMail item)
-        => CommonOperations.CreateDecoderWithCallbacksAsync(
+    private static async Task<IMail?> DecodeMailAsync(IMail item)
+        => await RenriVel.Abstractions.UI.Security.CommonOperations.CreateDecoderWithCallbacksAsync(
             item,
             Program.SecurityManager,
             Program.PassphraseSource,
             DummyPassphraseSourceUIInteraction.Instance,
-            allowPassphraseSourceUserInteraction: false);
+            interactive: false).ConfigureAwait(false);
 
     /// <summary>
     /// No interactive passphrase UI for standalone attachment reads.

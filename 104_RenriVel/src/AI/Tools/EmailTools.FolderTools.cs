@@ -405,12 +405,12 @@ internal static partial class EmailTools
     {
         if (!DecoderFactory.IsDecoderNeeded(mail))
             return mail;
-        return await CommonOperations.CreateDecoderWithCallbacksAsync(
+        return await RenriVel.Abstractions.UI.Security.CommonOperations.CreateDecoderWithCallbacksAsync(
             mail,
             Program.SecurityManager,
             Program.PassphraseSource,
             MailAttachmentId.DummyPassphraseSourceUIInteraction.Instance,
-            allowPassphraseSourceUserInteraction: false).ConfigureAwait(false);
+            interactive: false).ConfigureAwait(false);
     }
 
     /// <summary>
