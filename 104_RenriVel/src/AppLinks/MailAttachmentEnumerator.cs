@@ -47,7 +47,7 @@ static class MailAttachmentEnumerator
         // report.
         var mailView = new RenriVel.Mail.MailView(rootPart);
         var unpacked = mailView.Attachments.Select(attachment => (attachment, isLinkedResource: false))
-            .Concat(mailView.LinkedResources.Select(attachment => (attachment, isLinkedResource: true)))
+            .Concat(mailView.LinkedResources.Select(attachment => (attachment: (Attachment)attachment, isLinkedResource: true)))
             .Where(item => containers.Any(container => IsInside(
                 GetPath(item.attachment), GetPath(container.Attachment)!)))
             .ToList();
