@@ -57,7 +57,7 @@ namespace RenriVel.AI.Tools {
                 // converter is not entered again for the same node. Nested queries inside 'and',
                 // 'or' and 'not' are still typed as the base type, which brings them back here, so
                 // every level is checked the same way.
-                var result = shape switch {
+                EmailSearchQueryDto result = shape switch {
                     "and" => Deserialize(root, (JsonTypeInfo<EmailSearchAndQueryDto>)options.GetTypeInfo(typeof(EmailSearchAndQueryDto))),
                     "or" => Deserialize(root, (JsonTypeInfo<EmailSearchOrQueryDto>)options.GetTypeInfo(typeof(EmailSearchOrQueryDto))),
                     "not" => Deserialize(root, (JsonTypeInfo<EmailSearchNotQueryDto>)options.GetTypeInfo(typeof(EmailSearchNotQueryDto))),
