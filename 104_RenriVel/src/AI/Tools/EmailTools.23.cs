@@ -62,10 +62,10 @@ namespace RenriVel.AI.Tools
 				var accountsToSearch = GetAccountsToSearch(utils, accounts);
 				// A single search folder spans the all-items folder of each chosen account, so one
 				// query runs across every account at once.
-				return new(FolderType.Search, Program.AccountManager.GlobalFolders)
+				return new(FolderType.Mail, Program.AccountManager.GlobalFolders)
 				{
 					QueryTextAndFolders = new(null, accountsToSearch
-						.Select(a => GetAllItemsFolder(a, a.FolderCache.AllItemFolder)).ToList(), false, true, false, null)
+						.Select(a => GetAllItemsFolder(a, a.FolderCache.AllItemFolder)).ToList(), false, true, false)
 				};
 			}
 
@@ -78,12 +78,12 @@ namespace RenriVel.AI.Tools
 				if(IncludeSpamAndTrashFolders == true)
 					return baseFolder;
 
-				if(account.AccountType == AccountType.MicrosoftGraph)
+				if(account is Protocols.MSGraph.MSGraphAccount)
 				{
 					// For Microsoft Graph accounts, a server-side all-items folder that is itself
 					// a search folder is used as is and skips the local spam and trash filter.
 					var accountAllItemsFolder = account.GetSpecialFolder(SpecialFolderType.All, false);
-					if(accountAllItemsFolder != null && accountAllItemsFolder.Type.HasFlag(FolderType.Search))
+					if(accountAllItemsFolder != null && (accountAllItemsFolder.dataObject.Flags & Storage.FolderFlags.Virtual) != 0)
 						return accountAllItemsFolder;
 				}
 
