@@ -24,6 +24,11 @@ namespace RenriVel.Streams
         {
         }
 
+        public ScatteredMemoryStream(byte[] buffer, bool writable)
+            : base(buffer, 0, buffer.Length, writable, true)
+        {
+        }
+
         public ScatteredMemoryStream(ReadOnlySpan<byte> data)
             : base(data.Length)
         {

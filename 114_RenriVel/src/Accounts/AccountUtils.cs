@@ -572,7 +572,7 @@ namespace RenriVel.Accounts
         /// <summary>
         /// Whether the account is an IMAP account on Google's mail server (labels, "All Mail").
         /// </summary>
-        public static bool IsGoogle(IAccount? account)
+        public static bool IsGoogle(this IAccount? account)
             => account is RenriVel.Protocols.Imap.ImapAccount imapAccount && RenriVel.Protocols.Imap.ImapServerTypeExtensions.IsGmail(imapAccount.IMAPConfiguration.ServerType);
 
         public static bool IsDefault(this IAccountConfiguration configuration, AccountManager accountManager)
