@@ -123,7 +123,7 @@ internal static partial class EmailTools
         ConversationItem conversation = utils.GetConversationFromId(conversationId);
 
         // Ensure code that manipulates the UI runs on UI thread
-        Marshalling.SafeBeginInvoke(Marshalling.InvokeForm, () => formMail.ShowMailForm(conversation));
+        Marshalling.SafeBeginInvoke(Marshalling.InvokeForm, () => formMail.ShowMailForm(conversation, null, ViewModifiers.Default, null));
     }
 
     #region JsonNodeAI.cs Callback Implementations
