@@ -269,12 +269,12 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
     internal void SendAsync(IEnumerable<MailItem> items, Action<ItemEventArgs<MailItem>> sentItem, Action<CompletionEventArgs> completed, CancellationToken cancellationToken)
     {
         // The items are copied into a new list because sending removes entries as it goes.
-        RunRequest((status, ct) => SendInternalAsync([.. items], sentItem, status, ct), cancellationToken, OperationPriority.Normal, completed, Resources.Protocols.Common.SendEmailError);
+        RunRequest((status, ct) => SendInternalAsync([.. items], sentItem, status, ct), cancellationToken, OperationPriority.Normal, completed, RenriVel.Protocols.Resources.Protocols.Common.SendEmailError);
     }
 
     private async Task SendInternalAsync(List<MailItem> emails, Action<ItemEventArgs<MailItem>> sentItem, WorkerStatus status, CancellationToken cancellationToken)
     {
-        status.InitStatus(0, emails.Count, WorkerStatus.WorkerStatusType.Sync, WorkerStatus.WorkerProgressType.Percent, Resources.Protocols.Common.SendEmail);
+        status.InitStatus(0, emails.Count, WorkerStatus.WorkerStatusType.Sync, WorkerStatus.WorkerProgressType.Percent, RenriVel.Protocols.Resources.Protocols.Common.SendEmail, string.Empty);
         while (emails.Any() && !cancellationToken.IsCancellationRequested)
         {
             var itemToSend = emails.First();
@@ -282,7 +282,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
             // After a failed attempt, the message may have been delivered anyway; if a copy is
             // found in sent mail, it is dropped locally instead of being sent twice. This check is
             // skipped when a delivery status notification was requested.
-            if (itemToSend.HasSendingFailed && !itemToSend.Flags.HasFlag(MailFlags.DSNRequested))
+            if (itemToSend.HasSendingFailed && !itemToSend.Flags.HasFlag(MailFlags.RequestDsn))
             {
                 var existing = await FindSentMessageByMessageId(itemToSend.Envelope.MessageId?.ToEncodedString(), cancellationToken);
                 if (existing != null)
@@ -298,7 +298,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
             // without a drafts folder, is sent as raw MIME without it.
             if (itemToSend.Flags.HasFlag(MailFlags.RequestReadReceipt) && !RequiresRawMimeContent(itemToSend.MimeStructure.ContentType.MediaType) && !itemToSend.MimeStructure.Subparts.Any(p => RequiresRawMimeContent(p.ContentType.MediaType)))
             {
-                var draftFolder = MSGraphAccount.GetSpecialFolder(SpecialFolderType.Draft);
+                var draftFolder = MSGraphAccount.GetSpecialFolder(SpecialFolderType.Draft, false);
                 if (draftFolder != null)
                 {
                     await SendWithDeliveryReceiptAsync(draftFolder, itemToSend, cancellationToken);
@@ -318,12 +318,12 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
             itemToSend.Folder.MailItems.Remove(itemToSend);
             if (shouldSynchronizeSentFolder)
             {
-                var sentFolder = MSGraphAccount.GetSpecialFolder(SpecialFolderType.Sent);
+                var sentFolder = MSGraphAccount.GetSpecialFolder(SpecialFolderType.Sent, false);
                 sentFolder?.Synchronize(true,false);
             }
             // With a delivery status notification requested, the sent copy is deleted from the
             // mailbox after sending.
-            if (itemToSend.Flags.HasFlag(MailFlags.DSNRequested))
+            if (itemToSend.Flags.HasFlag(MailFlags.RequestDsn))
             {
                 var existingMessage = await FindSentMessageByMessageIdWithRetriesAsync(itemToSend.Envelope.MessageId?.ToEncodedString(), cancellationToken);
                 if (existingMessage is not null)

@@ -318,7 +318,7 @@ namespace RenriVel.Protocols.MSGraph
 					Enabled = arSettings.Status != AutomaticRepliesStatus.Disabled,
 					Message = arSettings.InternalReplyMessage,
 					ExternalAudience = arSettings.ExternalAudience == ExternalAudienceScope.All ? AutomaticRepliesExternalAudience.All :
-						arSettings.ExternalAudience == ExternalAudienceScope.ContactsOnly ? AutomaticRepliesExternalAudience.ContactsOnly :
+						arSettings.ExternalAudience == ExternalAudienceScope.ContactsOnly ? AutomaticRepliesExternalAudience.ContactListOnly :
 						AutomaticRepliesExternalAudience.None,
 					ExternalSendersMessage = arSettings.ExternalReplyMessage
 				};
@@ -327,8 +327,8 @@ namespace RenriVel.Protocols.MSGraph
 				// stay null.
 				if (arSettings.Status == AutomaticRepliesStatus.Scheduled)
 				{
-					var (startDate, _) = arSettings.ScheduledStartDateTime.ParseDateTimeTimeZone();
-					var (endDate, _) = arSettings.ScheduledEndDateTime.ParseDateTimeTimeZone();
+					var (startDate, _) = FromMSGraphCommonConversion.ParseDateTimeTimeZone(arSettings.ScheduledStartDateTime, default);
+					var (endDate, _) = FromMSGraphCommonConversion.ParseDateTimeTimeZone(arSettings.ScheduledEndDateTime, default);
 
 					settings.From = startDate;
 					settings.To = endDate;
@@ -351,7 +351,7 @@ namespace RenriVel.Protocols.MSGraph
 					ScheduledStartDateTime = settings.From is not null ? ToMSGraphCommonConversion.DateTimeWithTimeZoneToDateTimeTimeZone(settings.From.Value.ToUniversalTime(), TimeZoneInfo.Utc) : null,
 					ScheduledEndDateTime = settings.To is not null ? ToMSGraphCommonConversion.DateTimeWithTimeZoneToDateTimeTimeZone(settings.To.Value.ToUniversalTime(), TimeZoneInfo.Utc) : null,
 					ExternalAudience = settings.ExternalAudience == AutomaticRepliesExternalAudience.All ? ExternalAudienceScope.All :
-						settings.ExternalAudience == AutomaticRepliesExternalAudience.ContactsOnly ? ExternalAudienceScope.ContactsOnly :
+						settings.ExternalAudience == AutomaticRepliesExternalAudience.ContactListOnly ? ExternalAudienceScope.ContactsOnly :
 						ExternalAudienceScope.None
 				};
 				// Empty messages are left out of the body so the PATCH does not clear the text
@@ -402,7 +402,7 @@ namespace RenriVel.Protocols.MSGraph
 					if ((serverRule.IsReadOnly == true) || (serverRule.HasError == true))
 						continue;
 
-					GetRulesForFolders(rules, serverRule);
+					rules.Add(new MSGraphRule(serverRule, MSGraphAccount));
 				}
 			}, cancellationToken, OperationPriority.Normal, c => completed(c, rules), RenriVel.Protocols.Resources.Protocols.Common.ServerRulesGetError, Array.Empty<object>());
 		}
@@ -421,12 +421,12 @@ namespace RenriVel.Protocols.MSGraph
 		}
 
 		/// <summary>
-		/// Moves a rule one step by sending its sequence plus or minus one; result stays None in
-		/// every case.
+		/// Moves a rule one step by sending its sequence plus or minus one; result is OK once the
+		/// server took it.
 		/// </summary>
 		internal void MoveRulePriorityAsync(MSGraphRule msGraphRule, bool down, Action<RenriVel.Commands.CompletionEventArgs, RuleMoveResult> completed, CancellationToken cancellationToken)
 		{
-			var result = RuleMoveResult.None;
+			var result = RuleMoveResult.Failed;
 
 			RunRequest(async (ws, ct) =>
 			{
@@ -441,6 +441,7 @@ namespace RenriVel.Protocols.MSGraph
 				};
 				request.SetContentFromParsable(GraphServiceClient.RequestAdapter, "application/json", patchBody);
 				await GraphServiceClient.RequestAdapter.SendNoContentAsync(request, null, cancellationToken: ct);
+				result = RuleMoveResult.OK;
 			}, cancellationToken, OperationPriority.Normal, c => completed(c, result), RenriVel.Protocols.Resources.Protocols.Common.ServerRulesDeleteError, Array.Empty<object>());
 		}
 

@@ -5,6 +5,7 @@ using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using Microsoft.Graph;
 using Microsoft.Graph.Models;
+using Message = Microsoft.Graph.Models.Message;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -75,7 +75,7 @@ namespace RenriVel.Protocols.MSGraph {
         /// Looks up a sent message by its Internet message ID and returns only its id. A null ID
         /// returns null without a request; with several matches the first is taken.
         /// </summary>
-        private async Task<Message?> GetMessage(string? encodedMessageId, CancellationToken cancellationToken) {
+        private async Task<Message?> FindSentMessageByMessageId(string? encodedMessageId, CancellationToken cancellationToken) {
             if (encodedMessageId == null)
                 return null;
             Microsoft.Graph.Models.MessageCollectionResponse? res = await UserItemRequestBuilder.MailFolders["sentitems"].Messages.GetAsync((requestConfiguration) => {

@@ -142,6 +142,14 @@ namespace RenriVel.Storage
 		/// </summary>
 		Pinned = 0x800000000,
 		/// <summary>
+		/// The message was answered to all its recipients (reply all).
+		/// </summary>
+		AnsweredAll = 0x200000000,
+		/// <summary>
+		/// A read receipt (disposition notification) is requested for the message being sent.
+		/// </summary>
+		RequestReadReceipt = 0x400000000,
+		/// <summary>
 		/// The flags that have an IMAP system flag or keyword (068's ImapFlags).
 		/// </summary>
 		MaskServerSupported = Deleted | HasBeenRead | Flagged | RepliedTo | Draft | Forwarded | DispositionNotified | Delivered | Pinned,
