@@ -221,6 +221,25 @@ namespace RenriVel.Protocols.MSGraph
 			return UserItemRequestBuilder.Messages[uniqueId];
 		}
 
+		/// <summary>
+		/// GET request for one message with the fields and extended properties that
+		/// ConvertFromGraphItem reads.
+		/// </summary>
+		private RequestInformation CreateFullMessageRequest(string uniqueId)
+		{
+			return GetMessageRequestBuilder(uniqueId).ToGetRequestInformation(config =>
+			{
+				config.QueryParameters.Select =
+				[
+					"bccRecipients", "body", "bodyPreview", "ccRecipients", "categories", "changeKey", "conversationId", "flag", "from", "id",
+					"hasAttachments", "importance", "inferenceClassification", "internetMessageHeaders", "internetMessageId", "isDraft", "isRead",
+					"parentFolderId", "receivedDateTime", "replyTo", "sender", "sentDateTime", "subject", "toRecipients",
+				];
+				config.QueryParameters.Expand = [ExtendedProperty.ExtendedPropertiesExpandString(lastVerbExecuted, lastVerbExecutionTime, messageFlagsProperty,
+					watchForReplyNotifyWhenRepliedProperty, watchForReplyNotifyWhenNotRepliedProperty, snoozeProperty, notesProperty, pinnedRenewTime2Property)];
+			});
+		}
+
 		protected override RequestInformation GetSingleItemRequest(Storage.Application.Folder folder, string uniqueId)
 		{
 			return CreateFullMessageRequest(uniqueId);
@@ -255,6 +274,31 @@ namespace RenriVel.Protocols.MSGraph
 		protected override bool SupportsMove => true;
 
 		protected override bool SupportsPrefetch => true;
+
+		/// <summary>
+		/// Deletes the items one by one; a message already gone on the server (404) counts as
+		/// deleted.
+		/// </summary>
+		protected override void Delete(IItemDeleteContext<MailItem> deleteContext, Storage.Application.Folder folder, IEnumerable<MailItem> items, CancellationToken cancellationToken)
+		{
+			foreach (var item in items)
+			{
+				var uniqueId = item.DataObject.UniqueId?.ToString();
+				if (!string.IsNullOrEmpty(uniqueId))
+				{
+					try
+					{
+						GetMessageRequestBuilder(uniqueId!).DeleteAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+					}
+					catch (ODataError e) when (e.ResponseStatusCode == 404)
+					{
+						// Message deleted by another party during our action
+					}
+				}
+
+				deleteContext.Commit(item);
+			}
+		}
 
 		protected override void Move(IItemMoveContext<MailItem> moveContext, Storage.Application.Folder folder, IEnumerable<MailItem> items, Storage.Application.Folder targetFolder, CancellationToken cancellationToken)
 		{

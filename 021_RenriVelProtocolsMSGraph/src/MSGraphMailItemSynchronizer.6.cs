@@ -25,7 +25,7 @@ namespace RenriVel.Protocols.MSGraph {
         /// Builds exactly one local mail item per service message, combining the converted headers,
         /// envelope and body with state kept in extended properties.
         /// </summary>
-        protected override IEnumerable<MailItem> ToItems(Message message) {
+        protected override IEnumerable<MailItem> ConvertFromGraphItem(RenriVel.Storage.Application.Folder folder, Message message) {
             MailHeaderDictionary headers = FromMSGraphMailConversion.ConvertHeaders(message.InternetMessageHeaders);
             MailEnvelope envelope = FromMSGraphMailConversion.ConvertEnvelope(message, headers);
             RenriVel.Mail.IMimePart body = FromMSGraphMailConversion.ConvertStructure(message, headers);
