@@ -240,6 +240,42 @@ namespace RenriVel.Protocols.MSGraph
 			});
 		}
 
+		/// <summary>
+		/// Graph parts always carry their headers (see AttachmentMimePart).
+		/// </summary>
+		public Stream GetItemHeader(Storage.Application.Folder folder, IMailRepositoryItem item, IStoredMimePart basePart, string partName)
+		{
+			return basePart.HeaderStream;
+		}
+
+		/// <summary>
+		/// Content not yet downloaded is an attachment part; it is fetched by the X-Attachment-Id
+		/// header that AttachmentMimePart wrote.
+		/// </summary>
+		public Stream GetItemContent(Storage.Application.Folder folder, IMailRepositoryItem item, IStoredMimePart basePart, string partName, bool encoded)
+		{
+			if (basePart.IsContentDownloaded)
+				return encoded ? basePart.EncodedStream : basePart.ContentStream;
+
+			var attachmentId = basePart.Headers[FromMSGraphMailConversion.AttachmentIdHeaderKey];
+			var attachment = GetMessageRequestBuilder(item.UniqueId.ToString()!).Attachments[attachmentId].GetAsync().ConfigureAwait(false).GetAwaiter().GetResult();
+			Stream stream = attachment is FileAttachment { ContentBytes: not null } fileAttachment ? new MemoryStream(fileAttachment.ContentBytes) : Stream.Null;
+			return encoded && basePart.ContentTransferEncoding == ContentTransferEncoding.Base64 ? new RenriVel.Streams.Base64EncodeStream(stream) : stream;
+		}
+
+		/// <summary>
+		/// Graph has no URL by which another client could fetch a message or one of its parts
+		/// (as IMAP's URLAUTH gives), so there is none.
+		/// </summary>
+		public Uri GetItemUri(Storage.Application.Folder folder, IMailRepositoryItem item) => null!;
+
+		public Uri GetItemUri(Storage.Application.Folder folder, IMailRepositoryItem item, IMimePart basePart, string partName) => null!;
+
+		/// <summary>
+		/// The parts built from Graph messages are already stored parts, so the item is kept as is.
+		/// </summary>
+		public IMailRepositoryItem CreateStorageObjectHook(Storage.Application.Folder folder, IMailRepositoryItem item) => item;
+
 		protected override RequestInformation GetSingleItemRequest(Storage.Application.Folder folder, string uniqueId)
 		{
 			return CreateFullMessageRequest(uniqueId);
