@@ -3,6 +3,8 @@ using Microsoft.Graph.Models;
 using Microsoft.Kiota.Abstractions.Authentication;
 using Microsoft.Kiota.Http.HttpClientLibrary;
 using RenriVel.Accounts;
+using RenriVel.Accounts.Rules;
+using RenriVel.Commands;
 using RenriVel.Mail.Classification;
 using RenriVel.Protocols.Common;
 using RenriVel.Schedule;
@@ -28,7 +30,7 @@ namespace RenriVel.Protocols.MSGraph
     /// folders (<see cref="MSGraphAccountConfiguration.ListedFolderIds"/>). The Graph client sends the OAuth access
     /// token of the account's credentials; the folder and item synchronizers do the requests.
     /// </summary>
-    public sealed class MSGraphAccount : SynchronizableMailAccount, ILimitedSyncAccount
+    public sealed class MSGraphAccount : SynchronizableMailAccount, ILimitedSyncAccount, IServerRulesAccount
     {
         /// <summary>
         /// The property set of the program's own extended properties on Graph items and folders (snooze, notes,
@@ -300,6 +302,61 @@ namespace RenriVel.Protocols.MSGraph
                 graphServiceClient = null;
                 accessToken = null;
             }
+        }
+
+        public event EventHandler<RuleEventArgs>? RuleAdded;
+        public event EventHandler<RuleEventArgs>? RuleRemoved;
+        public event EventHandler<RuleEventArgs>? RuleChanged;
+
+        /// <summary>
+        /// The inbox message rules of the mailbox; they can be switched off and reordered, but Graph offers no call that
+        /// runs a rule on the mail already there.
+        /// </summary>
+        public bool SupportsServerRules => true;
+        public bool SupportsRuleDisable => true;
+        public bool SupportsRuleMove => true;
+        public bool SupportsRuleExecution => false;
+
+        /// <summary>
+        /// Graph message rules hold one flat set of conditions and match no wildcards.
+        /// </summary>
+        public SieveConversionOptions SieveConversionOptions => SieveConversionOptions.NoNestedTests | SieveConversionOptions.NoWildcardSupport;
+
+        public void GetRulesAsync(Action<CompletionEventArgs, IEnumerable<IRule>> completed, CancellationToken cancellationToken) => mailSynchronizer.GetRulesAsync(completed, cancellationToken);
+
+        public void DeleteRuleAsync(IRule rule, Action<CompletionEventArgs, bool> completed, CancellationToken cancellationToken)
+        {
+            mailSynchronizer.DeleteRuleAsync(((MSGraphRule)rule).InternalRuleId, (c, deleted) =>
+            {
+                if (c.CompletionStatus == CompletionStatus.RanToCompletion)
+                    RuleRemoved?.Invoke(this, new RuleEventArgs(rule));
+                completed(c, deleted);
+            }, cancellationToken);
+        }
+
+        public void MovePriorityAsync(IRule rule, bool down, Action<CompletionEventArgs, RuleMoveResult> completed, CancellationToken cancellationToken) => mailSynchronizer.MoveRulePriorityAsync((MSGraphRule)rule, down, completed, cancellationToken);
+
+        /// <summary>
+        /// Creates the rule on the server when it has no id yet, else updates it; blocks until the server answered.
+        /// </summary>
+        public CompletionEventArgs SetRule(IRule rule, CancellationToken cancellationToken)
+        {
+            bool addNew;
+            try
+            {
+                addNew = mailSynchronizer.SetRuleAsync((MSGraphRule)rule, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+            }
+            catch (OperationCanceledException)
+            {
+                return CompletionEventArgs.Aborted;
+            }
+            catch (Exception e)
+            {
+                return new CompletionEventArgs(e);
+            }
+
+            (addNew ? RuleAdded : RuleChanged)?.Invoke(this, new RuleEventArgs(rule));
+            return CompletionEventArgs.Completed;
         }
 
         public Task LimitedSyncChangedReSynchronizeAsync(Folder folder) => folder.SynchronizeAsync(true, false);

@@ -54,7 +54,8 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
 
     protected override bool IsItemModified(Folder folder, RepositoryItemPair<IMailRepositoryItem> _item, IEnumerable<string> modifiedFields)
     {
-        _item.Deconstruct(out var localItem, out var remoteItem);
+        var localItem = _item.Item;
+        var remoteItem = _item.OriginalItem;
         if (remoteItem is null)
         {
             // If we don't have a remote item, it's definitely modified

@@ -487,6 +487,24 @@ namespace RenriVel.Protocols.MSGraph
 			}, cancellationToken, OperationPriority.Normal, c => completed(c, rules), RenriVel.Protocols.Resources.Protocols.Common.ServerRulesGetError, Array.Empty<object>());
 		}
 
+		/// <summary>
+		/// Posts a rule that has no server id yet (and keeps the id the server gave it), else
+		/// patches it; returns whether the rule was new.
+		/// </summary>
+		internal async Task<bool> SetRuleAsync(MSGraphRule rule, CancellationToken cancellationToken)
+		{
+			var messageRules = UserItemRequestBuilder.MailFolders["inbox"].MessageRules;
+			if (string.IsNullOrEmpty(rule.ServerRule.Id))
+			{
+				var created = await messageRules.PostAsync(rule.ServerRule, cancellationToken: cancellationToken).ConfigureAwait(false);
+				rule.ServerRule.Id = created?.Id;
+				return true;
+			}
+
+			await messageRules[rule.ServerRule.Id].PatchAsync(rule.ServerRule, cancellationToken: cancellationToken).ConfigureAwait(false);
+			return false;
+		}
+
 		internal void DeleteRuleAsync(string id, Action<RenriVel.Commands.CompletionEventArgs, bool> completed, CancellationToken cancellationToken)
 		{
 			RunRequest(async (ws, ct) =>
