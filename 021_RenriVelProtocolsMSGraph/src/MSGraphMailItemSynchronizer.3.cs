@@ -117,7 +117,7 @@ namespace RenriVel.Protocols.MSGraph
 					// fetched and merged into the local item instead.
 					storedGraphItem = await GetSingleItemAsync(folder, ((UniqueId)item.DataObject.UniqueId).ToString(), cancellationToken)
 						.ConfigureAwait(false);
-					UpdateMessage(folder, item, storedGraphItem, cancellationToken);
+					UpdateMessage(folder, item.DataObject, storedGraphItem, cancellationToken);
 				}
 			}
 			else 
