@@ -1,0 +1,34 @@
+using System.Text.Json.Serialization;
+
+namespace RenriVel.Protocols.IceWarp.Chat;
+
+/// <summary>
+/// The message shapes of the IceWarp TeamChat API: a message, the account a link points to, and the
+/// user of a reaction (read by UserConverter, from a plain email or an object).
+/// </summary>
+public class IceWarpMessage
+{
+    public class Message
+    {
+    }
+
+    public class Account_Link
+    {
+        public string Username { get; set; }
+    }
+
+    [JsonConverter(typeof(UserConverter))]
+    public class ReactionUser
+    {
+        public string Email { get; set; }
+        public string? Name { get; set; }
+    }
+}
+
+/// <summary>
+/// Paging of a reply; next_cursor is empty on the last page.
+/// </summary>
+public class Response_Metadata
+{
+    public string next_cursor { get; set; }
+}
