@@ -1,10 +1,9 @@
-using System.Text.Json.Serialization;
-
 namespace RenriVel.Protocols.IceWarp.Chat;
 
 /// <summary>
 /// The message shapes of the IceWarp TeamChat API: a message, the account a link points to, and the
-/// user of a reaction (read by UserConverter, from a plain email or an object).
+/// user of a reaction (UserConverter, registered on the JSON contexts, reads it from a plain email or an
+/// object). Members are those the code reads; the rest of the reply is skipped.
 /// </summary>
 public class IceWarpMessage
 {
@@ -17,7 +16,6 @@ public class IceWarpMessage
         public string Username { get; set; }
     }
 
-    [JsonConverter(typeof(UserConverter))]
     public class ReactionUser
     {
         public string Email { get; set; }
