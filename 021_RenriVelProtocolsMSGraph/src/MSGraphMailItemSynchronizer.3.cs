@@ -117,7 +117,7 @@ namespace RenriVel.Protocols.MSGraph
 					// fetched and merged into the local item instead.
 					storedGraphItem = await GetSingleItemAsync(folder, ((UniqueId)item.DataObject.UniqueId).ToString(), cancellationToken)
 						.ConfigureAwait(false);
-					UpdateMessage(folder, item, storedGraphItem, cancellationToken);
+					UpdateMessage(folder, item.DataObject, storedGraphItem, cancellationToken);
 				}
 			}
 			else 
@@ -221,6 +221,61 @@ namespace RenriVel.Protocols.MSGraph
 			return UserItemRequestBuilder.Messages[uniqueId];
 		}
 
+		/// <summary>
+		/// GET request for one message with the fields and extended properties that
+		/// ConvertFromGraphItem reads.
+		/// </summary>
+		private RequestInformation CreateFullMessageRequest(string uniqueId)
+		{
+			return GetMessageRequestBuilder(uniqueId).ToGetRequestInformation(config =>
+			{
+				config.QueryParameters.Select =
+				[
+					"bccRecipients", "body", "bodyPreview", "ccRecipients", "categories", "changeKey", "conversationId", "flag", "from", "id",
+					"hasAttachments", "importance", "inferenceClassification", "internetMessageHeaders", "internetMessageId", "isDraft", "isRead",
+					"parentFolderId", "receivedDateTime", "replyTo", "sender", "sentDateTime", "subject", "toRecipients",
+				];
+				config.QueryParameters.Expand = [ExtendedProperty.ExtendedPropertiesExpandString(lastVerbExecuted, lastVerbExecutionTime, messageFlagsProperty,
+					watchForReplyNotifyWhenRepliedProperty, watchForReplyNotifyWhenNotRepliedProperty, snoozeProperty, notesProperty, pinnedRenewTime2Property)];
+			});
+		}
+
+		/// <summary>
+		/// Graph parts always carry their headers (see AttachmentMimePart).
+		/// </summary>
+		public Stream GetItemHeader(Storage.Application.Folder folder, IMailRepositoryItem item, IStoredMimePart basePart, string partName)
+		{
+			return basePart.HeaderStream;
+		}
+
+		/// <summary>
+		/// Content not yet downloaded is an attachment part; it is fetched by the X-Attachment-Id
+		/// header that AttachmentMimePart wrote.
+		/// </summary>
+		public Stream GetItemContent(Storage.Application.Folder folder, IMailRepositoryItem item, IStoredMimePart basePart, string partName, bool encoded)
+		{
+			if (basePart.IsContentDownloaded)
+				return encoded ? basePart.EncodedStream : basePart.ContentStream;
+
+			var attachmentId = basePart.Headers[FromMSGraphMailConversion.AttachmentIdHeaderKey];
+			var attachment = GetMessageRequestBuilder(item.UniqueId.ToString()!).Attachments[attachmentId].GetAsync().ConfigureAwait(false).GetAwaiter().GetResult();
+			Stream stream = attachment is FileAttachment { ContentBytes: not null } fileAttachment ? new MemoryStream(fileAttachment.ContentBytes) : Stream.Null;
+			return encoded && basePart.ContentTransferEncoding == ContentTransferEncoding.Base64 ? new RenriVel.Streams.Base64EncodeStream(stream) : stream;
+		}
+
+		/// <summary>
+		/// Graph has no URL by which another client could fetch a message or one of its parts
+		/// (as IMAP's URLAUTH gives), so there is none.
+		/// </summary>
+		public Uri GetItemUri(Storage.Application.Folder folder, IMailRepositoryItem item) => null!;
+
+		public Uri GetItemUri(Storage.Application.Folder folder, IMailRepositoryItem item, IMimePart basePart, string partName) => null!;
+
+		/// <summary>
+		/// The parts built from Graph messages are already stored parts, so the item is kept as is.
+		/// </summary>
+		public IMailRepositoryItem CreateStorageObjectHook(Storage.Application.Folder folder, IMailRepositoryItem item) => item;
+
 		protected override RequestInformation GetSingleItemRequest(Storage.Application.Folder folder, string uniqueId)
 		{
 			return CreateFullMessageRequest(uniqueId);
@@ -255,6 +310,31 @@ namespace RenriVel.Protocols.MSGraph
 		protected override bool SupportsMove => true;
 
 		protected override bool SupportsPrefetch => true;
+
+		/// <summary>
+		/// Deletes the items one by one; a message already gone on the server (404) counts as
+		/// deleted.
+		/// </summary>
+		protected override void Delete(IItemDeleteContext<MailItem> deleteContext, Storage.Application.Folder folder, IEnumerable<MailItem> items, CancellationToken cancellationToken)
+		{
+			foreach (var item in items)
+			{
+				var uniqueId = item.DataObject.UniqueId?.ToString();
+				if (!string.IsNullOrEmpty(uniqueId))
+				{
+					try
+					{
+						GetMessageRequestBuilder(uniqueId!).DeleteAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+					}
+					catch (ODataError e) when (e.ResponseStatusCode == 404)
+					{
+						// Message deleted by another party during our action
+					}
+				}
+
+				deleteContext.Commit(item);
+			}
+		}
 
 		protected override void Move(IItemMoveContext<MailItem> moveContext, Storage.Application.Folder folder, IEnumerable<MailItem> items, Storage.Application.Folder targetFolder, CancellationToken cancellationToken)
 		{
@@ -318,7 +398,7 @@ namespace RenriVel.Protocols.MSGraph
 					Enabled = arSettings.Status != AutomaticRepliesStatus.Disabled,
 					Message = arSettings.InternalReplyMessage,
 					ExternalAudience = arSettings.ExternalAudience == ExternalAudienceScope.All ? AutomaticRepliesExternalAudience.All :
-						arSettings.ExternalAudience == ExternalAudienceScope.ContactsOnly ? AutomaticRepliesExternalAudience.ContactsOnly :
+						arSettings.ExternalAudience == ExternalAudienceScope.ContactsOnly ? AutomaticRepliesExternalAudience.ContactListOnly :
 						AutomaticRepliesExternalAudience.None,
 					ExternalSendersMessage = arSettings.ExternalReplyMessage
 				};
@@ -327,8 +407,8 @@ namespace RenriVel.Protocols.MSGraph
 				// stay null.
 				if (arSettings.Status == AutomaticRepliesStatus.Scheduled)
 				{
-					var (startDate, _) = arSettings.ScheduledStartDateTime.ParseDateTimeTimeZone();
-					var (endDate, _) = arSettings.ScheduledEndDateTime.ParseDateTimeTimeZone();
+					var (startDate, _) = FromMSGraphCommonConversion.ParseDateTimeTimeZone(arSettings.ScheduledStartDateTime, default);
+					var (endDate, _) = FromMSGraphCommonConversion.ParseDateTimeTimeZone(arSettings.ScheduledEndDateTime, default);
 
 					settings.From = startDate;
 					settings.To = endDate;
@@ -351,7 +431,7 @@ namespace RenriVel.Protocols.MSGraph
 					ScheduledStartDateTime = settings.From is not null ? ToMSGraphCommonConversion.DateTimeWithTimeZoneToDateTimeTimeZone(settings.From.Value.ToUniversalTime(), TimeZoneInfo.Utc) : null,
 					ScheduledEndDateTime = settings.To is not null ? ToMSGraphCommonConversion.DateTimeWithTimeZoneToDateTimeTimeZone(settings.To.Value.ToUniversalTime(), TimeZoneInfo.Utc) : null,
 					ExternalAudience = settings.ExternalAudience == AutomaticRepliesExternalAudience.All ? ExternalAudienceScope.All :
-						settings.ExternalAudience == AutomaticRepliesExternalAudience.ContactsOnly ? ExternalAudienceScope.ContactsOnly :
+						settings.ExternalAudience == AutomaticRepliesExternalAudience.ContactListOnly ? ExternalAudienceScope.ContactsOnly :
 						ExternalAudienceScope.None
 				};
 				// Empty messages are left out of the body so the PATCH does not clear the text
@@ -402,9 +482,27 @@ namespace RenriVel.Protocols.MSGraph
 					if ((serverRule.IsReadOnly == true) || (serverRule.HasError == true))
 						continue;
 
-					GetRulesForFolders(rules, serverRule);
+					rules.Add(new MSGraphRule(serverRule, MSGraphAccount));
 				}
 			}, cancellationToken, OperationPriority.Normal, c => completed(c, rules), RenriVel.Protocols.Resources.Protocols.Common.ServerRulesGetError, Array.Empty<object>());
+		}
+
+		/// <summary>
+		/// Posts a rule that has no server id yet (and keeps the id the server gave it), else
+		/// patches it; returns whether the rule was new.
+		/// </summary>
+		internal async Task<bool> SetRuleAsync(MSGraphRule rule, CancellationToken cancellationToken)
+		{
+			var messageRules = UserItemRequestBuilder.MailFolders["inbox"].MessageRules;
+			if (string.IsNullOrEmpty(rule.ServerRule.Id))
+			{
+				var created = await messageRules.PostAsync(rule.ServerRule, cancellationToken: cancellationToken).ConfigureAwait(false);
+				rule.ServerRule.Id = created?.Id;
+				return true;
+			}
+
+			await messageRules[rule.ServerRule.Id].PatchAsync(rule.ServerRule, cancellationToken: cancellationToken).ConfigureAwait(false);
+			return false;
 		}
 
 		internal void DeleteRuleAsync(string id, Action<RenriVel.Commands.CompletionEventArgs, bool> completed, CancellationToken cancellationToken)
@@ -421,12 +519,12 @@ namespace RenriVel.Protocols.MSGraph
 		}
 
 		/// <summary>
-		/// Moves a rule one step by sending its sequence plus or minus one; result stays None in
-		/// every case.
+		/// Moves a rule one step by sending its sequence plus or minus one; result is OK once the
+		/// server took it.
 		/// </summary>
 		internal void MoveRulePriorityAsync(MSGraphRule msGraphRule, bool down, Action<RenriVel.Commands.CompletionEventArgs, RuleMoveResult> completed, CancellationToken cancellationToken)
 		{
-			var result = RuleMoveResult.None;
+			var result = RuleMoveResult.Failed;
 
 			RunRequest(async (ws, ct) =>
 			{
@@ -441,6 +539,7 @@ namespace RenriVel.Protocols.MSGraph
 				};
 				request.SetContentFromParsable(GraphServiceClient.RequestAdapter, "application/json", patchBody);
 				await GraphServiceClient.RequestAdapter.SendNoContentAsync(request, null, cancellationToken: ct);
+				result = RuleMoveResult.OK;
 			}, cancellationToken, OperationPriority.Normal, c => completed(c, result), RenriVel.Protocols.Resources.Protocols.Common.ServerRulesDeleteError, Array.Empty<object>());
 		}
 
