@@ -19,5 +19,7 @@ namespace RenriVel.Schedule.Event {
         Attendees = 32,
         Category = 64,
         OverridesCrossingNearbyOccurrences = 128,
+        Status = 256,
+        RelatedTo = 512,
     }
 }

@@ -11,5 +11,7 @@ namespace RenriVel.Schedule.Task
         None,
         OccurrenceAsSingleItem,
         OccurrenceAsSingleItemNoUpdateRecurrenceCount,
+        // Occurrences carry no sequence of their own (ActiveSync).
+        NoSequences,
     }
     }

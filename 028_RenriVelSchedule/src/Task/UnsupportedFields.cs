@@ -24,5 +24,7 @@ namespace RenriVel.Schedule.Task {
         InsertImage = 512,
         RequireDueDateWithStartDate = 1024,
         RecurrenceEndOptions = 2048,
+        Organizer = 4096,
+        Status = 8192,
     }
 }

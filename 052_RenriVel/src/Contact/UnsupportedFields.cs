@@ -47,6 +47,7 @@ namespace RenriVel.Contact
 		/// Values from here exceed 32 bits; code narrowing to int would drop them.
 		/// </summary>
 		CustomPropertyType = 0x100000000uL,
-		IM = 0x200000000uL
+		IM = 0x200000000uL,
+		Website = 0x400000000uL
 	}
 }

@@ -49,7 +49,7 @@ namespace RenriVel.Protocols.Gdata
 					// Needs the domain and authentication id of the credentials, which is why a
 					// new service is built on every request.
 					settingsService.RetrieveVacation(credential.AuthenticationId);
-				}, cancellationToken1, Commands.OperationPriority.Highest, (c) => completed(c, settings)
+				}, cancellationToken1, Commands.OperationPriority.Foreground, (c) => completed(c, settings)
                 , global::RenriVel.Protocols.Resources.Protocols.Common.AutomaticRepliesGetError);
 		}
 
@@ -57,7 +57,7 @@ namespace RenriVel.Protocols.Gdata
 		{
 			RunRequest((status, cancellationToken) =>
 			{
-			}, cancellationToken1, Commands.OperationPriority.Highest, completed, global::RenriVel.Protocols.Resources.Protocols.Common.AutomaticRepliesSetError);
+			}, cancellationToken1, Commands.OperationPriority.Foreground, completed, global::RenriVel.Protocols.Resources.Protocols.Common.AutomaticRepliesSetError);
 		}
 
         protected override Command CreateRequestCommand(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object[] errorParams)

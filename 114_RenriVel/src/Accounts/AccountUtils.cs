@@ -91,6 +91,17 @@ namespace RenriVel.Accounts
             return false;
         }
 
+        /// <summary>
+        /// Removes the account's local data under a folder (e.g. on a remote wipe): its items and
+        /// subfolders; the folder itself only when removeTopFolder is set.
+        /// </summary>
+        public static void DeleteAccountData(Folder folder, bool removeTopFolder = true)
+        {
+            var repositories = folder.ItemRepositories;
+            RemoveFolderData(repositories, new Storage.Query.FieldQuery<ulong>("folder", folder.Oid));
+            RemoveFolderFromDb(repositories, folder.dataObject, f => !removeTopFolder && f.Oid == folder.Oid, _ => { }, _ => { }, RemoveFolderFlags.None);
+        }
+
         private static void RemoveItems<T>(Storage.Data.IRepository<T>? repository, Storage.Query.QueryCondition inFolder)
         {
             if (repository != null) repository.Remove(null, repository.Find(inFolder).ToList());

@@ -13,6 +13,8 @@ public enum AddressType
     // server's addresses only.
     None = 0,
     From = 2 << 2,
+    // The contacts of the system's mail app, which only that app's lookup serves.
+    MailApp = 2 << 3,
     Both = EmailAddress | CalendarAddress,
     All = EmailAddress | CalendarAddress | LocationAddress
 }

@@ -71,7 +71,8 @@ namespace RenriVel.Protocols.Exchange
 			Uri.TryCreate(ExchangeConfiguration.Server, UriKind.Absolute, out Uri serverUri) && serverUri.Host.EndsWith("office365.com", StringComparison.OrdinalIgnoreCase)
 				? EwsAccountType.Office365 : EwsAccountType.Default;
 
-		public ExchangeAccount(ExchangeAccountConfiguration configuration)
+		public ExchangeAccount(Storage.Data.DataStore localDataStore, Storage.Data.DataStore roamingDataStore, IBindingAccount bindingAccount, ExchangeAccountConfiguration configuration, IInteractionController interactionController)
+			: base(localDataStore, roamingDataStore, bindingAccount, configuration, interactionController)
 		{
 			this.configuration = configuration;
 			accounts = new AccountList(this);

@@ -372,7 +372,7 @@ public sealed class AirSyncAccount : SynchronizableAccount, ISchedulingAccount, 
         {
             if (scheduleObject is EventItem calendarItem && calendarItem.Folder?.Account == this)
             {
-                if (action.Type != ItipActionType.Delete)
+                if (action.Type != ItipActionType.Remove)
                     return true;
             }
         }
