@@ -200,6 +200,9 @@ namespace Google.GData.Client
 
         public int NumberToRetrieve { get; set; }
 
+        /// <summary>The 1-based index of the first entry to return.</summary>
+        public int StartIndex { get; set; }
+
         public string OAuthRequestorId { get; set; }
 
         public string ExtraParameters { get; set; }
@@ -290,6 +293,9 @@ namespace Google.GData.Client
         public string OAuthUser { get; set; }
 
         public string OAuthDomain { get; set; }
+
+        /// <summary>Whether a query follows the feed's next links and returns every page.</summary>
+        public bool AutoPaging { get; set; }
     }
 
     /// <summary>The base of the typed entries (such as a contact) over an Atom entry.</summary>
@@ -612,6 +618,12 @@ namespace Google.Contacts
         public List<Organization> Organizations { get; } = new List<Organization>();
 
         public List<ExtendedProperty> ExtendedProperties => entry.ExtendedProperties;
+
+        /// <summary>The entry's content (the contact's notes).</summary>
+        public string Content { get; set; }
+
+        /// <summary>The entry's summary.</summary>
+        public string Summary { get; set; }
     }
 
     public class ContactsRequest

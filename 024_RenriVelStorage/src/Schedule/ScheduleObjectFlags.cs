@@ -30,6 +30,8 @@ public enum ScheduleObjectFlags : int
     Related = 0x01 << 12,
     OriginalIsDeleted = 0x01 << 13,
     DragAndDropPasted = 0x01 << 14,
+    // An item that only stands in locally and is never sent to the service.
+    Fake = 0x01 << 15,
     Deleted = 0x01 << 16,
     HasAttachments = 0x01 << 17,
 }

@@ -39,7 +39,7 @@ namespace RenriVel.Contact
         /// Display name, UIN, URI, specific UIN, purpose, description and group must not be null;
         /// last message, last read, time zone and creator may be.
         /// </summary>
-        public ContactIM(string displayName, IMType iMType, string uin, string uri, string specificUin, string purpose, string description, string group, string lastMessage, string lastRead = null, int unreadCount = 0, IMContactType contactType = IMContactType.Contact, ChatNotificationsType subscription = ChatNotificationsType.None, TimeZoneInfo timeZone = null, string creator = null, ChatVisibility visibility = ChatVisibility.Unknown, ContactChatFlags flags = ContactChatFlags.None, ChatChannelActionType permissions = ChatChannelActionType.None)
+        public ContactIM(string displayName, IMType iMType, string uin, string uri, string specificUin, string purpose, string description, string group, string lastMessage = null, string lastRead = null, int unreadCount = 0, IMContactType contactType = IMContactType.Contact, ChatNotificationsType subscription = ChatNotificationsType.None, TimeZoneInfo timeZone = null, string creator = null, ChatVisibility visibility = ChatVisibility.Unknown, ContactChatFlags flags = ContactChatFlags.None, ChatChannelActionType permissions = ChatChannelActionType.None)
         {
             if (displayName == null)
             {

@@ -122,8 +122,6 @@ namespace RenriVel.Storage
 		HasAvatar = 0x2000000000,
 		WatchForReply = 0x4000000000,
 		SnoozeTrigger = 0x8000000000,
-		// An item that only stands in locally and is never sent to the service.
-		Fake = 0x10000000000,
 		None = 0,
 	}
 

@@ -410,6 +410,7 @@ namespace RenriVel.Protocols.Gdata
 				string.Empty,
 				DateTime.MinValue, DateTime.MinValue,
 				string.Empty, string.Empty, string.Empty,
+				string.Empty, string.Empty, string.Empty, string.Empty,
 				ContactClass.None);
 		}
 

@@ -45,9 +45,9 @@ namespace RenriVel.Protocols.Gdata
 			RequestSettings rs;
 
 			// With OAuth, the Password field holds the access token.
-			if (account.Credentials.IsOAuth)
+			if (account.Credentials.OAuthHelper != null)
 			{
-				rs = new RequestSettings(productName, new OAuth2Parameters() { AccessToken = account.Credentials.Password, ClientId = account.Credentials.DeveloperKey, ClientSecret = account.Credentials.DeveloperSecret });
+				rs = new RequestSettings(productName, new OAuth2Parameters() { AccessToken = account.Credentials.Password, ClientId = account.Credentials.OAuthHelper.DeveloperKey, ClientSecret = account.Credentials.OAuthHelper.DeveloperSecret });
 			}
 			else
 			{

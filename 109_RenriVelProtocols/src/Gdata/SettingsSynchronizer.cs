@@ -36,8 +36,8 @@ namespace RenriVel.Protocols.Gdata
 					var oauthInformation = new Google.GData.Client.OAuth2Parameters()
 					{
 						AccessToken = credential.Password,
-						ClientId = credential.DeveloperKey,
-						ClientSecret = credential.DeveloperSecret
+						ClientId = credential.OAuthHelper.DeveloperKey,
+						ClientSecret = credential.OAuthHelper.DeveloperSecret
 					};
 					var requestFactory = new Google.GData.Client.GOAuth2RequestFactory("apps", Account.Controller.ApplicationName, oauthInformation);
 

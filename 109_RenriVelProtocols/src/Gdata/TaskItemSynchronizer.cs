@@ -74,7 +74,7 @@ namespace RenriVel.Protocols.Gdata
             foreach (var item in items)
             {
                 // Items flagged Fake are never sent to the service.
-                if ((item.Flags & ItemFlags.Fake) != ItemFlags.None)
+                if ((item.Flags & global::RenriVel.Storage.Schedule.ScheduleObjectFlags.Fake) != 0)
                 {
                     continue;
                 }
