@@ -35,7 +35,7 @@ namespace RenriVel.Protocols.Imap
             );
         private bool? supportsCustomFlags;
 
-        private MailFlags permanentFlags = MailFlags.DefaultPermanentFlags;
+        private MailFlags permanentFlags = MailFlags.HasBeenRead | MailFlags.RepliedTo | MailFlags.Flagged | MailFlags.Deleted | MailFlags.Draft;
 
         private long messageCount;
 

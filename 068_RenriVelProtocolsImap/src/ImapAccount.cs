@@ -1072,8 +1072,8 @@ namespace RenriVel.Protocols.Imap {
 
             // Shared folders are recognised by the "sharingflags" property together with the
             // Public flag.
-            if (folder.dataObject.Properties.ContainsKey("sharingflags") && folder.dataObject.Flags.HasFlag(FolderFlags.Public))
-                return SpecialFoldersCache.Set(folder, SpecialFolderType.Public);
+            if (folder.dataObject.Properties.ContainsKey("sharingflags") && folder.dataObject.Flags.HasFlag(FolderFlags.IsSharedFolder))
+                return SpecialFoldersCache.Set(folder, SpecialFolderType.SharedAccountRoot);
 
             var parent = folder.ParentFolder;
             // INBOX directly under a shared folder is reported as Inbox but not cached, so its

@@ -146,6 +146,10 @@ public static class ImapFlags
         {
             flags |= MailFlags.Pinned;
         }
+        else if (w.Equals("\\*".AsSpan(), StringComparison.Ordinal))
+        {
+            flags |= MailFlags.AnyCustomTag;
+        }
     }
 
     /// <summary>

@@ -85,7 +85,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<RenriVel.Storage.
                             var chunks_first = chunks = gmailThrIdUpdateProperties.UidToOidChunks;
                             if (chunks_first == null)
                             {
-                                workerStatus.InitStatus(0, 1, WorkerStatus.WorkerStatusType.Folder, WorkerStatus.WorkerProgressType.Blocks, string.Format(Resources.Imap.UpdatingGMailconversationsCaption, folder.DisplayPathWithoutRoot), string.Empty);
+                                workerStatus.InitStatus(0, 1, WorkerStatus.WorkerStatusType.Sync, WorkerStatus.WorkerProgressType.Percent, string.Format(Resources.Imap.UpdatingGMailconversationsCaption, folder.DisplayPathWithoutRoot), string.Empty);
                                 // Chunk count is sized from the folder's item count at 300 per
                                 // chunk, e.g. 650 items give a capacity of 3.
                                 chunks = new List<Dictionary<uint, ulong>>(folder.MailItems.Count / 300 + 1);
@@ -152,12 +152,12 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<RenriVel.Storage.
                                         unsynchronizedMessagesCount += chunks[^1].Count;
                                     me.TraceLog($"{unsynchronizedMessagesCount} unsynchronized messages found", null, nameof(UpdateGmailConversationIdsAndSpecialTagsAsync));
                                 }
-                                workerStatus.InitStatus(gmailThrIdUpdateProperties.Progress, Math.Max(1, folder.MailItems.Count), WorkerStatus.WorkerStatusType.Folder, WorkerStatus.WorkerProgressType.Messages, string.Format(Resources.Imap.UpdatingGMailconversationsCaption, folder.DisplayPathWithoutRoot), string.Empty);
+                                workerStatus.InitStatus(gmailThrIdUpdateProperties.Progress, Math.Max(1, folder.MailItems.Count), WorkerStatus.WorkerStatusType.Sync, WorkerStatus.WorkerProgressType.Percent, string.Format(Resources.Imap.UpdatingGMailconversationsCaption, folder.DisplayPathWithoutRoot), string.Empty);
                                 var conversationIdKind = specialType switch
                                 {
                                     SpecialFolderType.Spam => ConversationKind.Spam,
-                                    SpecialFolderType.Trash => ConversationKind.Trash,
-                                    _ => ConversationKind.AllMail
+                                    SpecialFolderType.Trash => ConversationKind.Deleted,
+                                    _ => ConversationKind.Undefined
                                 };
                                 var oidToThrCapacity = 300;
                                 oidToThr = new(oidToThrCapacity);

@@ -144,7 +144,7 @@ namespace RenriVel.Protocols.Imap
                 // The local copy cannot be brought in line with the server when the folder is not
                 // synchronized or insert rights are missing. The accepted upload alone counts as
                 // success in that case.
-                if (folder.Flags.HasFlag(FolderFlags.NotSynchronizable) ||
+                if (folder.Flags.HasFlag(FolderFlags.NotSynchronized) ||
                     !info.HasAccessRights(ImapAcl.Insert))
                 {
                     return AppendResult.OK;

@@ -99,8 +99,8 @@ namespace RenriVel.Protocols.Imap
                         : this.folder.SpecialType switch
                         {
                             SpecialFolderType.Sent => ConversationKind.Grouped,
-                            SpecialFolderType.Trash => ConversationKind.Trash,
-                            _ => ConversationKind.Flat
+                            SpecialFolderType.Trash => ConversationKind.Deleted,
+                            _ => ConversationKind.Undefined
                         };
 
                 return new ConversationId(providerConvIdStr, convKind);
@@ -399,7 +399,7 @@ namespace RenriVel.Protocols.Imap
             {
                 // A sent message is expected back on the server only if every account, server and
                 // folder condition holds and it has a non-blank Message-ID to search by.
-                if (!folder.Flags.HasFlag(FolderFlags.Draft)
+                if (folder.SpecialType != SpecialFolderType.Draft
                     && !ImapAccount.AdvancedParameters.OutgoingMessageNotExpectedOnServer
                     && item.dataObject.Flags.HasFlag(MailFlags.Recent)
                     && item.dataObject.Flags.HasFlag(MailFlags.Sent)

@@ -55,7 +55,7 @@ namespace RenriVel.Protocols.Imap
 
 				if ((flags & ListResponseFlags.NoSelect) != 0)
 				{
-					folder.Flags |= FolderFlags.DisplayOnly;
+					folder.Flags |= FolderFlags.NoSelect;
 				}
 
 				if (serverType.IsGmail() && (folder.Flags & FolderFlags.SubfolderCreationAllowed) != 0)

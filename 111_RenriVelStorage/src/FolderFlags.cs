@@ -11,6 +11,8 @@ namespace RenriVel.Storage
 		/// <summary>
 		/// The folder can not contain sub folders.
 		/// </summary>
+		None=0,
+
 		NoInferiors=1,
 
 		/// <summary>
@@ -63,6 +65,9 @@ namespace RenriVel.Storage
 		/// </summary>
 		ExcludeFromCalendarTasks=1024,
 
+		// A folder that can be renamed although it is a special one (the Gmail top folder).
+		AllowsRename=2048,
+
 		/// <summary>
 		/// The folder should be excluded from invites.
 		/// </summary>
@@ -103,6 +108,8 @@ namespace RenriVel.Storage
 		/// </summary>
 		Calendar=524288,
 		ContainsMailAccount=1048576,
+		// A folder messages can be appended to but not read from.
+		WriteOnly=8388608,
 		/// <summary>
 		/// The server allows subfolders under this folder (IMAP: it has no \NoInferiors).
 		/// </summary>

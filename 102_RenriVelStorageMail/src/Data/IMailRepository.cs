@@ -99,7 +99,9 @@ namespace RenriVel.Storage.Mail
         /// </summary>
         Undefined = 0,
         Deleted = 1,
-        Spam = 2
+        Spam = 2,
+        // The conversations of sent mail, grouped with the replies they belong to.
+        Grouped = 3
     }
 
     /// <summary>

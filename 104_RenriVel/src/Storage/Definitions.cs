@@ -145,6 +145,25 @@ namespace RenriVel.Storage
 		/// The flags that have an IMAP system flag or keyword (068's ImapFlags).
 		/// </summary>
 		MaskServerSupported = Deleted | HasBeenRead | Flagged | RepliedTo | Draft | Forwarded | DispositionNotified | Delivered | Pinned,
+		// The states the IMAP synchronizer keeps of its own (free bits):
+		// the server's $Important keyword;
+		Important = 0x100000000000,
+		// the body is kept in the local cache only (never stored on the server);
+		Cached = 0x200000000000,
+		// a received-only label set (Gmail), known from the folder's permanent flags;
+		ReceivedOnly = 0x400000000000,
+		// the message was classified (categorized) after its upload;
+		Categorized = 0x800000000000,
+		// the message carries labels of its own (Gmail), not only its folder's;
+		OwnLabels = 0x1000000000000,
+		// a new message that asks for a notification;
+		Notify = 0x2000000000000,
+		// a message that the composing count (unread/new counters while composing) skips;
+		IgnoreWhenComposingCount = 0x4000000000000,
+		// a message that is not shown in the lists (e.g. a draft being edited);
+		Hidden = 0x8000000000000,
+		// in a folder's permanent flags: the server accepts any new keyword (\*).
+		AnyCustomTag = 0x10000000000000,
 	}
 
 	/// <summary>
