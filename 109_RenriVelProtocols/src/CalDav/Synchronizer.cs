@@ -728,7 +728,7 @@ namespace RenriVel.Protocols.CalDav
                 foundProperties.Add(userType);
                 
                 // Add any other requested properties to the list of found properties
-                if((addressType & AddressType.People) == AddressType.People)
+                if((addressType & AddressType.EmailAddress) == AddressType.EmailAddress)
                 {
                     // includes only people
                     foundProperties.Add(emailSet);
@@ -736,7 +736,7 @@ namespace RenriVel.Protocols.CalDav
 
                 // Any requested type other than People, meaning calendars, groups or resources,
                 // needs the calendar user address set.
-                if((addressType & ~(AddressType.People)) != 0)
+                if((addressType & ~(AddressType.EmailAddress)) != 0)
                 {
                     // includes cals, groups, and resources
                     foundProperties.Add(userAddresses);
@@ -798,13 +798,13 @@ namespace RenriVel.Protocols.CalDav
                             // is kept only when some non-Resources type was requested. Unknown
                             // types count as non-room.
                             if (addressType == StandardAttendeeType.Room && 
-                                (this.addressType & AddressType.Resources) == 0)
+                                (this.addressType & AddressType.LocationAddress) == 0)
                             {
                                 continue;
                             }
 
                             if (addressType != StandardAttendeeType.Room &&
-                                (this.addressType & ~AddressType.Resources) == 0)
+                                (this.addressType & ~AddressType.LocationAddress) == 0)
                             {
                                 continue;
                             }
