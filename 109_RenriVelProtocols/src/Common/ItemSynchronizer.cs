@@ -657,7 +657,7 @@ namespace RenriVel.Protocols.Common
                         // skipped, so a fast sync with nothing to prefetch queues no
                         // classification.
                         EnqueueMailPrefetchAndClassification(folder, fast, syncStartTime);
-                    }, cancellationToken, priority: fast ? OperationPriority.Background : OperationPriority.Classification, null, RenriVel.Protocols.Resources.Protocols.Common.SynchronizeItemsError, folder.DisplayPath);
+                    }, cancellationToken, priority: fast ? OperationPriority.Background : OperationPriority.AfterNormal, null, RenriVel.Protocols.Resources.Protocols.Common.SynchronizeItemsError, folder.DisplayPath);
                 }
 
                 if (!fast)
@@ -821,7 +821,7 @@ namespace RenriVel.Protocols.Common
             var prefetchAndClassify =
                 (folder.Type & FolderType.Mail) != 0 &&
                 typeof(TStorageItem) == typeof(IMailRepositoryItem) &&
-                (offlineSynchronizationMode == OfflineSynchronizationMode.Everything ||
+                (offlineSynchronizationMode == OfflineSynchronizationMode.BodyAndAttachments ||
                 offlineSynchronizationMode == OfflineSynchronizationMode.EverythingDAutoUpdate ||
                 (folder.SpecialType == SpecialFolderType.Inbox || folder.SpecialType == SpecialFolderType.All) && syncStartTime != default && (account as ISynchronizableMailAccount)?.PrefetchNewMailsInInbox != false);
 
@@ -830,11 +830,11 @@ namespace RenriVel.Protocols.Common
                 QueryCondition downloadStateQuery;
                 PrefetchType prefetchType;
 
-                if (offlineRoot.OfflineSynchronizationMode == OfflineSynchronizationMode.Everything)
+                if (offlineRoot.OfflineSynchronizationMode == OfflineSynchronizationMode.BodyAndAttachments)
                 {
                     //all except Deleted
                     downloadStateQuery = new DownloadStateQuery(MailDownloadState.NotDownloaded, MailDownloadState.DownloadingHeader);
-                    prefetchType = PrefetchType.Complete;
+                    prefetchType = PrefetchType.BodyAndAttachments;
                 }
                 else if (offlineRoot.OfflineSynchronizationMode == OfflineSynchronizationMode.EverythingDAutoUpdate)
                 {
@@ -863,7 +863,7 @@ namespace RenriVel.Protocols.Common
                             new ReceivedDateQuery(syncStartTime, DateTime.MaxValue)
                         );
                     }
-                    prefetchType = PrefetchType.Complete;
+                    prefetchType = PrefetchType.BodyAndAttachments;
                 }
 
                 var query = BooleanQuery.MatchAll(
@@ -1042,7 +1042,7 @@ namespace RenriVel.Protocols.Common
                         countForClassification = Math.Max(0, status.ProgressMaximum - status.Progress);
                         throw;
                     }
-                }, cts.Token, OperationPriority.Classification, string.Empty).ContinueWith(t =>
+                }, cts.Token, OperationPriority.AfterNormal, string.Empty).ContinueWith(t =>
                 {
                     // Reading Exception marks the failure as observed, so it is not reported as an
                     // unobserved task exception.
@@ -1100,7 +1100,7 @@ namespace RenriVel.Protocols.Common
         /// <param name="cancellationToken">An object that is used to request cancelling the operation.</param>
         protected virtual Task ClassifyAsync(IProgress<int> progress, Folder folder, IEnumerable<IMailRepositoryItem> items, CancellationToken cancellationToken)
         {
-            BaseCommonOperations.Classify(folder.ItemRepositories.MailRepository, items, progress, cancellationToken);
+            global::RenriVel.UI.Mail.BaseCommonOperations.Classify(folder.ItemRepositories.MailRepository, items, progress, cancellationToken);
 
             folder.InvokeMailClassificationChanged();
 
@@ -1156,7 +1156,7 @@ namespace RenriVel.Protocols.Common
 
                 // Low and High priority share the Classification operation priority; Background
                 // and any other value run at Low.
-                var operationPriority = priority == SynchronizationPriority.Background || priority == SynchronizationPriority.Foreground ? OperationPriority.Classification : OperationPriority.Background;
+                var operationPriority = priority == SynchronizationPriority.Background || priority == SynchronizationPriority.Foreground ? OperationPriority.AfterNormal : OperationPriority.Background;
 
                 // Lists of up to 1000 items are filtered again here because their download state
                 // may have changed since the query ran; countEstimate then becomes the exact

@@ -440,6 +440,11 @@ namespace RenriVel.Storage.Application
 			set => SetProperty("customType", value, nameof(CustomType));
 		}
 
+		/// <summary>When the folder was last synchronized (the stored "lastUpdated" ticks, UTC); null when never.</summary>
+		public DateTime? LastUpdatedUtc =>
+			dataObject.Properties != null && dataObject.Properties.TryGetValue("lastUpdated", out object lastUpdated)
+				? new DateTime(Convert.ToInt64(lastUpdated), DateTimeKind.Utc) : null;
+
 		/// <summary>How far back a limited synchronization of the folder is to reach; null when none is set.</summary>
 		public DateTime? LimitedSyncTargetDateUtc
 		{
