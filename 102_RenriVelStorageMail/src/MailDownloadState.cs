@@ -29,7 +29,13 @@ namespace RenriVel.Storage.Mail
         /// <summary>
         /// The entire mail message has been downloaded.
         /// </summary>
-        FullyDownloaded = 3
+        FullyDownloaded = 3,
+
+        // The message was deleted on the server; its body is not fetched any more.
+        Deleted = 4,
+
+        // Only the header is being fetched so far.
+        DownloadingHeader = 5
     }
 }
 

@@ -20,5 +20,7 @@ public enum OfflineSynchronizationMode
     Unspecified,
     LocalAllRemoteSearch,
     LocalPartialRemoteSearch,
-    LocalSynchronizedServerSearch
+    LocalSynchronizedServerSearch,
+    // Everything but deleted mail is kept locally and brought up to date as it changes.
+    EverythingDAutoUpdate
 }
