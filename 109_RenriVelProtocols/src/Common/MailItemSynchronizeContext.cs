@@ -114,8 +114,8 @@ namespace RenriVel.Protocols.Common
 
                 // Hidden, deleted and draft messages are neither marked recent nor reported as
                 // new.
-                if (i.DataObject.Flags.HasAnyFlag(
-                    MailFlags.Hidden | MailFlags.Deleted | MailFlags.Draft)
+                if (((i.DataObject.Flags &
+                    (MailFlags.Hidden | MailFlags.Deleted | MailFlags.Draft)) != 0)
                     == false)
                 {
                     if (folderSupportsRecent && i.ReceivedDate > recentMessagesTimeLimit)
