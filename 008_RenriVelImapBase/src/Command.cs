@@ -181,6 +181,18 @@ public class Command
             "CATENATE",
             parts));
 
+    /// <summary>
+    /// APPEND of a whole message sent as a literal: flags, internal date, optional annotation (RFC 5257).
+    /// </summary>
+    public static Command Append(string path, IEnumerable<string> flags, DateTime internalDate, ListParameter? annotation, Stream message, long messageLength)
+        => new("APPEND", Args(
+            new FolderNameParameter(path),
+            "(" + string.Join(" ", flags) + ")",
+            new QuotedParameter(internalDate.ToString("dd-MMM-yyyy HH:mm:ss", CultureInfo.InvariantCulture) + " +0000"),
+            annotation is null ? null : "ANNOTATION",
+            annotation,
+            new LiteralParameter(message, messageLength)));
+
     #endregion
 
     #region Messages

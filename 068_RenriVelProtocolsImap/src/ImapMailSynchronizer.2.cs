@@ -61,7 +61,8 @@ namespace RenriVel.Protocols.Imap
                         // a hundred reports. For example, with a 1,000,000 byte stream the
                         // threshold is 10,000, and a report fires after each 10,001 or more new
                         // bytes.
-                        using (var progressStream = MakeSeekableProgressStream(rawStream, out long streamLength, x =>
+                        long streamLength = 0;
+                        using (var progressStream = MakeSeekableProgressStream(rawStream, out streamLength, x =>
                                {
                                    progress += x;
                                    if (progress - reportedProgress > onePercentProgress)
@@ -93,7 +94,7 @@ namespace RenriVel.Protocols.Imap
                             // The received date is sent in UTC as the APPEND internal date. The
                             // EXISTS handler runs while the command runs so the new message count
                             // can be seen.
-                            var response = await context.Connection.RunCommandAsync(Append(selectPath, flags, item.mailItem.ReceivedDate.ToUniversalTime(),
+                            var response = await context.Connection.RunCommandAsync<MessageNumberNotification>(Append(selectPath, flags, item.mailItem.ReceivedDate.ToUniversalTime(),
                                 annotation, progressStream, progressStream.Length), HandleExistsNotification).ConfigureAwait(false);
 
                             return (response, null);
