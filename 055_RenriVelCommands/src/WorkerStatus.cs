@@ -128,6 +128,10 @@ namespace RenriVel.Commands
 			OnStatusUpdated();
 		}
 
+		/// <summary>As above with an empty detail.</summary>
+		public void InitStatus(int progress, int maxProgress, WorkerStatusType statusType, WorkerProgressType progressType, string caption)
+			=> InitStatus(progress, maxProgress, statusType, progressType, caption, string.Empty);
+
 		/// <summary>
 		/// Caption and detail are replaced together with a single notification, bypassing
 		/// OnDetailUpdated.

@@ -26,6 +26,8 @@ namespace RenriVel.Protocols.Common
 
         /// <summary>The data store the account's repositories live in.</summary>
         protected readonly DataStore dataStore;
+
+        public DataStore DataStore => dataStore;
         private readonly ItemRepositories itemRepositories;
         private readonly AccountFolderCache folderCache;
         private readonly Folder accountFolder;

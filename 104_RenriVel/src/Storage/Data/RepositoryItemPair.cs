@@ -30,5 +30,11 @@ namespace RenriVel.Storage.Data
 			this.item = item;
 			this.originalItem = originalItem;
 		}
+
+		public void Deconstruct(out TRepositoryItem item, out TRepositoryItem originalItem)
+		{
+			item = this.item;
+			originalItem = this.originalItem;
+		}
 	}
 }

@@ -821,7 +821,7 @@ namespace RenriVel.Categories.Common
         {
             if (IsReadOnly)
             {
-                throw new ReadOnlyAccountException(account);
+                throw new ReadOnlyAccountException(account, Common.UnableSaveItemToReadonlyFolder);
             }
 
             using (InstanceLock.EnterScope())
