@@ -16,7 +16,7 @@ namespace RenriVel.Categories
         /// <summary>
         /// Represents empty category.
         /// </summary>
-        public static readonly Category Null = new Category("Unspecified", Color.Empty, -1, Keys.None, CategoryObjectFlags.IsLocalizable);
+        public static readonly Category Null = new Category("Unspecified", Color.Empty, -1, Keys.None, CategoryObjectFlags.Localize);
 
         /// <summary>
         /// Property names passed to ModifyItem by Rename, because a rename also clears the
@@ -86,7 +86,7 @@ namespace RenriVel.Categories
             // replaced by a resource lookup.
             if (Name != newName)
             {
-                dataObject.Flags &= ~CategoryObjectFlags.IsLocalizable;
+                dataObject.Flags &= ~CategoryObjectFlags.Localize;
                 dataObject.Name = newName;
 
                 // The field is read once into a local so the null check and the call use the same
@@ -200,18 +200,18 @@ namespace RenriVel.Categories
         {
             get
             {
-                return (Flags & CategoryObjectFlags.IsSystemCategory) > 0;
+                return (Flags & CategoryObjectFlags.System) > 0;
             }
 
             set
             {
                 if (value)
                 {
-                    Flags |= CategoryObjectFlags.IsSystemCategory;
+                    Flags |= CategoryObjectFlags.System;
                 }
                 else
                 {
-                    Flags &= ~CategoryObjectFlags.IsSystemCategory;
+                    Flags &= ~CategoryObjectFlags.System;
                 }
             }
         }
@@ -220,18 +220,18 @@ namespace RenriVel.Categories
         {
             get
             {
-                return (Flags & CategoryObjectFlags.IsLocalizable) > 0;
+                return (Flags & CategoryObjectFlags.Localize) > 0;
             }
 
             set
             {
                 if (value)
                 {
-                    Flags |= CategoryObjectFlags.IsLocalizable;
+                    Flags |= CategoryObjectFlags.Localize;
                 }
                 else
                 {
-                    Flags &= ~CategoryObjectFlags.IsLocalizable;
+                    Flags &= ~CategoryObjectFlags.Localize;
                 }
             }
         }
@@ -240,18 +240,18 @@ namespace RenriVel.Categories
         {
             get
             {
-                return (Flags & CategoryObjectFlags.IsUsedFirstTime) != 0;
+                return (Flags & CategoryObjectFlags.NeverUsed) != 0;
             }
 
             set
             {
                 if (value)
                 {
-                    Flags |= CategoryObjectFlags.IsUsedFirstTime;
+                    Flags |= CategoryObjectFlags.NeverUsed;
                 }
                 else
                 {
-                    Flags &= ~CategoryObjectFlags.IsUsedFirstTime;
+                    Flags &= ~CategoryObjectFlags.NeverUsed;
                 }
             }
         }
@@ -293,23 +293,21 @@ namespace RenriVel.Categories
 
         private static CategoryObjectFlags CreateFlags(bool isSystemCategory, bool isLocalizable, bool isUsedFirstTime, ItemType parentTypes)
         {
-            var flags = CategoryObjectFlags.None;
+            var flags = (CategoryObjectFlags)0;
 
             if (isSystemCategory)
             {
-                flags |= CategoryObjectFlags.IsSystemCategory;
+                flags |= CategoryObjectFlags.System;
             }
 
             if (isLocalizable)
             {
-                flags |= CategoryObjectFlags.IsLocalizable;
+                flags |= CategoryObjectFlags.Localize;
             }
 
-            // The stored flag is the inverse of the parameter: the bit is set when isUsedFirstTime
-            // is false.
-            if (!isUsedFirstTime)
+            if (isUsedFirstTime)
             {
-                flags |= CategoryObjectFlags.IsUsedFirstTime;
+                flags |= CategoryObjectFlags.NeverUsed;
             }
 
             flags |= (CategoryObjectFlags)((long)parentTypes << 16);

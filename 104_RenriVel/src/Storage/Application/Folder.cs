@@ -688,6 +688,18 @@ namespace RenriVel.Storage.Application
 			if (SupportsItems<NoteItem>()) NoteItems.MoveRange(NoteItems.ToList(), trashFolder);
 		}
 
+		/// <summary>Moves the folder with its subfolders below <paramref name="destinationFolder"/>; the repository rewrites the paths.</summary>
+		public void Move(Folder destinationFolder) => Move(destinationFolder, CancellationToken.None);
+
+		public void Move(Folder destinationFolder, CancellationToken cancellationToken)
+		{
+			cancellationToken.ThrowIfCancellationRequested();
+			dataObject.ParentFolderId = destinationFolder.dataObject.Oid;
+			parentFolder = null;
+			ItemRepositories.FolderRepository.ModifyItem(dataObject, "parentFolderId");
+			OnPropertyChanged(new PropertyChangedEventArgs(nameof(ParentFolder)));
+		}
+
 		/// <summary>Creates a subfolder of the given type and name.</summary>
 		public Folder CreateFolder(FolderType type, string name) => CreateFolder(new Folder(Account, type, name, Delimiter));
 
