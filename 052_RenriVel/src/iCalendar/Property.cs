@@ -421,6 +421,10 @@ namespace RenriVel.iCalendar
 				case "CALURI":
 					return new IValue[] { new URIValue(data) };
 
+				case "ORGANIZER":
+				case "ATTENDEE":
+					return new IValue[] { new CalAddressValue(data) };
+
 				case "ANNIVERSARY":
 					IParameter valueParameter6 = this.parameters.Find("VALUE");
 

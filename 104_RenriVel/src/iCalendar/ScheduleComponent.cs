@@ -222,7 +222,7 @@ namespace RenriVel.iCalendar
 					p = new Property("EXDATE", new IValue[] { new DateValue(exceptionDate.Key) });
 					// VALUE=DATE marks the value type so that a reader does not parse the dates as
 					// date-times.
-					p.Parameters.Add(new Parameter("VALUE", new ParameterValue[] { new ParameterValue("DATE") }));
+					p.Parameters.Add(new Parameter("VALUE", new ParameterValue("DATE")));
 					p.Parameters.SetParameterValueParameter("TZID", exceptionDate.Value, true);
 					Properties.Add(p);
 				}
@@ -511,7 +511,7 @@ namespace RenriVel.iCalendar
 					if ((bValue = p.Values[0] as BinaryValue) != null) {
 						if (filename == null)
 							filename = String.Format(RenriVel.Resources.iCalendar_base.Attachment, unknown);
-						yield return new AttachmentComposer(AttachmentType.Local, filename, "", bValue.BinaryDataStream);
+						yield return new AttachmentComposer(AttachmentType.Local, filename, "", bValue.BinaryDataStream, null, null);
 						// This runs after the yield. A consumer that stops enumerating early never
 						// advances the counter, which does not matter because later items are not
 						// produced.
@@ -530,7 +530,7 @@ namespace RenriVel.iCalendar
 								else
 									filename = String.Format(RenriVel.Resources.iCalendar_base.Attachment, unknown++);
 							}
-							yield return new AttachmentComposer(AttachmentType.Reference, filename, "", uriValue.URIData);
+							yield return new AttachmentComposer(AttachmentType.Reference, filename, "", uriValue.URIData, null, null);
 						}
 					}
 				}
@@ -579,10 +579,10 @@ namespace RenriVel.iCalendar
 
 					// Double quotes are stripped because the file name goes into a parameter
 					// value, where a quote would end a quoted value.
-					prop.Parameters.Add(new Parameter("FILENAME", new ParameterValue[] { new ParameterValue(attachment.Filename.Replace("\"", "")) }));
+					prop.Parameters.Add(new Parameter("FILENAME", new ParameterValue(attachment.Filename.Replace("\"", ""))));
 					// The same name is written under both parameter names. The getter reads
 					// FILENAME first and falls back to X-ORACLE-FILENAME.
-					prop.Parameters.Add(new Parameter("X-ORACLE-FILENAME", new ParameterValue[] { new ParameterValue(attachment.Filename.Replace("\"", "")) }));
+					prop.Parameters.Add(new Parameter("X-ORACLE-FILENAME", new ParameterValue(attachment.Filename.Replace("\"", ""))));
 					Properties.Add(prop);
 				}
 			}
@@ -903,14 +903,12 @@ namespace RenriVel.iCalendar
 			if (property != null) {
 				String tzId = property.Parameters.GetParameterValueParameter("TZID");
 				if (tzId != null) {
-					// Lookup order is a time zone defined in the calendar, then an Olson name,
-					// then a system time zone id. Only when all three fail does it throw.
+					// Lookup order is a time zone defined in the calendar, then an Olson or
+					// system time zone id. Only when both fail does it throw.
 					TimeZone icalendarTimeZone = calendarObject.GetTimeZone(tzId);
 					if (icalendarTimeZone != null)
 						timeZone = RenriVel.Schedule.TimeZone.TimeZoneConvert.FromiCalendar(icalendarTimeZone);
-					else if (RenriVel.Schedule.TimeZone.TimeZoneConvert.TryGetOlsonTimeZone(tzId, out timeZone))
-						{ } // Do nothing, timezone is set
-					else if (RenriVel.Schedule.TimeZone.TimeZoneConvert.TryGetSystemTimeZone(tzId, out timeZone))
+					else if (RenriVel.Schedule.TimeZone.TimeZoneConvert.TryGetTimeZoneInfo(tzId, out timeZone))
 						{ } // Do nothing, timezone is set
 					else
 						throw new FormatException(String.Format(RenriVel.Resources.Protocols.CalDav.Synchronizer.TheCalendarDoesntContainATimezone, tzId));

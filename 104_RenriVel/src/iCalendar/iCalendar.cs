@@ -862,7 +862,7 @@ namespace RenriVel.iCalendar
                             // localized format.
                             filename = string.Format(CultureInfo.CurrentCulture, RenriVel.Resources.iCalendar_base.Attachment, i);
                         }
-                        yield return new RenriVel.Attachments.AttachmentComposer(RenriVel.Attachments.AttachmentType.Local, filename, "", binValue.BinaryDataStream, null);
+                        yield return new RenriVel.Attachments.AttachmentComposer(RenriVel.Attachments.AttachmentType.Local, filename, "", binValue.BinaryDataStream, null, null);
                         i++;
                     }
                     else if (prop.Values[0] is URIValue uriValue)
@@ -880,7 +880,7 @@ namespace RenriVel.iCalendar
                         {
                             filename = "Attachment " + i;
                         }
-                        yield return new RenriVel.Attachments.AttachmentComposer(RenriVel.Attachments.AttachmentType.Reference, filename, "", uriValue.URIData, null);
+                        yield return new RenriVel.Attachments.AttachmentComposer(RenriVel.Attachments.AttachmentType.Reference, filename, "", uriValue.URIData, null, null);
                     }
                 }
             }
