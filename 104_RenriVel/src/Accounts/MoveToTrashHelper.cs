@@ -20,6 +20,17 @@ namespace RenriVel.Accounts
 
             return trashFolder;
         }
+
+        /// <summary>
+        /// Moves the given items of the collection into the trash for the collection's folder.
+        /// </summary>
+        public static void MoveItemsToTrash<TItem, TStorageItem>(ItemCollection<TItem, TStorageItem> collection, IEnumerable<TItem> items)
+            where TItem : Item<TItem, TStorageItem>, new()
+            where TStorageItem : Storage.Data.IRepositoryItemWithFolder, Storage.Data.ICategorizableRepositoryItem
+        {
+            Folder trashFolder = GetTrashFolderWithFallback(collection.Folder.Type, collection.Folder);
+            collection.MoveRange(items.ToList(), trashFolder);
+        }
         
         public static void MoveFolderToTrash(Folder folder, CancellationToken cancellationToken)
         {
