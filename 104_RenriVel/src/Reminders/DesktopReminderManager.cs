@@ -180,7 +180,7 @@ namespace RenriVel.Reminders
 
             // Remove any relevant toast notifications. For a reminders trigger this will be for the reminder time. For a
             // watch for reply reminder, this will remove the toast if the reply has been detected.
-            Notifier.Instance.GetPresenter().RemoveNotificationForItem(item);
+            UI.Notifications.Notifier.Instance.GetPresenter().RemoveNotificationForItem(item);
         }
 
         protected override void UpdateItemInReminderWindow(IScheduleObject item)
@@ -237,7 +237,7 @@ namespace RenriVel.Reminders
 
         protected override void SendNotification(object notificationObject, IAccount? account = null)
         {
-            Notifier.Instance.AddNotification(new Notification(notificationObject, account));
+            UI.Notifications.Notifier.Instance.AddNotification(new Notification(notificationObject, account));
         }
 
         /// <summary>

@@ -20,6 +20,10 @@ namespace WinApi
 
 		public static bool SUCCEEDED(int hr) => hr >= 0;
 
+		// The file and URL scheme association lookup of Utils.Integration.
+		[DllImport("shlwapi.dll", CharSet = CharSet.Unicode, EntryPoint = "AssocQueryStringW")]
+		public static extern HResult AssocQueryString(AssocF flags, AssocStr str, string pszAssoc, string pszExtra, System.Text.StringBuilder pszOut, ref uint pcchOut);
+
 		// The layered-window drawing of the notification forms (FormLayered).
 		[StructLayout(LayoutKind.Sequential, Pack = 1)]
 		public struct BLENDFUNCTION
@@ -186,5 +190,22 @@ namespace WinApi
 		public uint nFileSizeLow;
 		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
 		public string cFileName;
+	}
+
+	public enum HResult : int
+	{
+		S_OK = 0
+	}
+
+	[Flags]
+	public enum AssocF : uint
+	{
+		Protocol = 0x00001000,
+		InitForFile = 0x00002000
+	}
+
+	public enum AssocStr
+	{
+		FriendlyAppName = 4
 	}
 }

@@ -378,7 +378,7 @@ namespace RenriVel.Utils
             // Unpackaged registrations are left in the registry.
             if (MicrosoftStoreAPI.IsPackagedApp())
             {
-               RegistrySettings.SetValue(LastOAuthRequestDbLocationKey, null);
+               RegistrySettings.SetValue<string>(LastOAuthRequestDbLocationKey, null);
                 return;
             }
         }
