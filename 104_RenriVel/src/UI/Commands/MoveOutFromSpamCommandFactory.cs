@@ -10,8 +10,7 @@ namespace RenriVel.UI.Commands
     {
         public static MoveOutFromSpamCommand CreateForMoveToInbox(IEnumerable<Storage.Application.Mail.MailItem> items, MoveOutFromSpamCommand.MoveToInboxType type)
         {
-            // MoveToInbox computes target folders itself, so no map is passed.
-            return new MoveOutFromSpamCommand(items, type, MoveOutFromSpamCommand.TargetLocation.MoveToInbox, null, true, new LongOperationService(), Forms.MovingItems);
+            return BaseMoveOutFromSpamCommandFactory.CreateForMoveToInbox(items, type, new LongOperationService(), Program.MailFilterManager.UserRules);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace RenriVel.UI.Commands
     {
         public static MoveToSpamCommand Create(IEnumerable<Storage.Application.Mail.MailItem> items, MoveToSpamCommand.MoveToSpamType type)
         {
-            return new MoveToSpamCommand(items, true, true, new LongOperationService(), type);
+            return BaseMoveToSpamCommandFactory.Create(items, type, false, new LongOperationService(), Program.MailFilterManager.UserRules, null);
         }
     }
 }
