@@ -68,6 +68,20 @@ namespace RenriVel.Commands
 
 		#endregion
 
+		/// <summary>
+		/// The status of the queue thread running the current command; set by that thread through
+		/// AssociateThread.
+		/// </summary>
+		[ThreadStatic]
+		private static WorkerStatus threadInstance;
+
+		public static WorkerStatus ThreadInstance => threadInstance;
+
+		public void AssociateThread()
+		{
+			threadInstance = this;
+		}
+
 		#region Methods
 
 		protected virtual void OnDetailUpdated()

@@ -82,9 +82,7 @@ namespace RenriVel.Commands
 			this.stopEvent = new ManualResetEvent(false);
 			this.commands = new List<Command>();
 
-			// An external stop event, when given, is what interrupts dialogs and credential
-			// prompts. Otherwise the queue's own stop event does.
-			this.workerStatus = new GuiWorkerStatus(account, workerStopEvent ?? stopEvent);
+			this.workerStatus = new GuiWorkerStatus(account);
 
 			this.isDisposed = false;
 
@@ -194,7 +192,7 @@ namespace RenriVel.Commands
 			// command runs inline, as a nested call, unless the Background priority defers it.
 			if (Equals(threadInstance, this) && priority != OperationPriority.Background)
 			{
-				command.Enqueue();
+				command.TryEnqueue();
 				// The current command has already finished, for example inside its Completed
 				// handler. The new command runs without nesting.
 				if (currentCommand != null && currentCommand.IsCompleted())
@@ -236,7 +234,7 @@ namespace RenriVel.Commands
 			}
 			else
 			{
-				command.Enqueue();
+				command.TryEnqueue();
 				lock (commands)
 				{
 					// After disposal the command is aborted at once so waiters return. It is still
@@ -244,7 +242,7 @@ namespace RenriVel.Commands
 					if (isDisposed)
 						command.Abort();
 
-					if (priority == OperationPriority.High)
+					if (priority == OperationPriority.Foreground)
 					{
 						commands.Insert(0, command);
 						this.InterruptCommand();
@@ -269,7 +267,7 @@ namespace RenriVel.Commands
 				// command is ignored.
 				if (commands.Remove(command))
 				{
-					if (priority == OperationPriority.High)
+					if (priority == OperationPriority.Foreground)
 					{
 						commands.Insert(0, command);
 						InterruptCommand();
@@ -346,7 +344,7 @@ namespace RenriVel.Commands
 
 						// Process command
 						// Let command change worker status
-						if (!currentCommand.Process(this.workerStatus))
+						if (currentCommand.Process(this.workerStatus) != null)
 						{
 							//Abort all commands
 
