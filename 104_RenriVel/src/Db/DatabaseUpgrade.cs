@@ -38,7 +38,7 @@ namespace RenriVel.Db
 					{
 						((Accounts.IBindableAccountConfiguration)bindingAccountConfiguration).BindingConfigurationUID = mailAccountConfiguration.ConfigurationUID;
 
-						Mail.Streams.ScatteredMemoryStream ms = new Mail.Streams.ScatteredMemoryStream();
+						Streams.ScatteredMemoryStream ms = new Streams.ScatteredMemoryStream();
 						formatter.Serialize(ms, bindingAccountConfiguration);
 
 						using (IDbCommand cmd = connection.CreateCommand())
@@ -170,7 +170,7 @@ namespace RenriVel.Db
 							if (mailAccountConfiguration != null && !config.Deleted && mailAccountConfiguration.SecurityProfileID == 0)
 							{
 								mailAccountConfiguration.SecurityProfileID = defaultId;
-								Mail.Streams.ScatteredMemoryStream ms = new Mail.Streams.ScatteredMemoryStream();
+								Streams.ScatteredMemoryStream ms = new Streams.ScatteredMemoryStream();
 								BinaryFormatter binaryFormatter = new BinaryFormatter();
 
 								binaryFormatter.Serialize(ms, config);
@@ -313,7 +313,7 @@ namespace RenriVel.Db
 				Accounts.IMailAccountConfiguration mailAccountConfiguration = keyValuePair.Key;
 				CalDav.ICalDavAccountConfiguration calDavAccountConfiguration = keyValuePair.Value;
 				BinaryFormatter binaryFormatter = new BinaryFormatter();
-				Mail.Streams.ScatteredMemoryStream ms = new Mail.Streams.ScatteredMemoryStream();
+				Streams.ScatteredMemoryStream ms = new Streams.ScatteredMemoryStream();
 
 				byte[] buff;
 				using (IDbCommand cmd = connection.CreateCommand())
@@ -332,7 +332,7 @@ namespace RenriVel.Db
 					// as the ids kept in AccountIds.
 					mailAccountConfiguration.AccountIds = mailAccountConfiguration.AccountIds.Where(a => a != calDavAccountConfiguration.ConfigurationUID).ToArray();
 
-					ms = new Mail.Streams.ScatteredMemoryStream();
+					ms = new Streams.ScatteredMemoryStream();
 					binaryFormatter.Serialize(ms, mailAccountConfiguration);
 					using (IDbCommand cmd2 = connection.CreateCommand())
 					{
@@ -343,7 +343,7 @@ namespace RenriVel.Db
 						cmd2.ExecuteNonQuery();
 					}
 
-					ms = new Mail.Streams.ScatteredMemoryStream();
+					ms = new Streams.ScatteredMemoryStream();
 					binaryFormatter.Serialize(ms, calDavAccountConfiguration);
 					using (IDbCommand cmd2 = connection.CreateCommand())
 					{
@@ -612,7 +612,7 @@ namespace RenriVel.Db
 									if (!config.Deleted && config is Accounts.IMailAccountConfiguration)
 									{
 										((Accounts.IMailAccountConfiguration)config).TemplateForNew = new UI.Mail.Template(templateID, "", true, "", 0, false, false, false, Color.Black, false, "", "", Color.Black, "", "");
-										Mail.Streams.ScatteredMemoryStream ms = new Mail.Streams.ScatteredMemoryStream();
+										Streams.ScatteredMemoryStream ms = new Streams.ScatteredMemoryStream();
 										BinaryFormatter binaryFormatter = new BinaryFormatter();
 
 										binaryFormatter.Serialize(ms, config);
@@ -682,7 +682,7 @@ namespace RenriVel.Db
 								jabberAccount.ServerDomain = jabberAccount.Host;
 							}
 
-							Mail.Streams.ScatteredMemoryStream ms = new Mail.Streams.ScatteredMemoryStream();
+							Streams.ScatteredMemoryStream ms = new Streams.ScatteredMemoryStream();
 							BinaryFormatter binaryFormatter = new BinaryFormatter();
 
 							binaryFormatter.Serialize(ms, config);
@@ -733,12 +733,12 @@ namespace RenriVel.Db
 				Protocols.Gdata.GdataAccountConfiguration gdataAccountConfiguration = new Protocols.Gdata.GdataAccountConfiguration(calDavAccountConfiguration.AccountName, calDavAccountConfiguration.Username, calDavAccountConfiguration.Password, calDavAccountConfiguration.PasswordIsSet, true, 0);
 				gdataAccountConfiguration.AccountCredentialsModel = calDavAccountConfiguration.AccountCredentialsModel;
 				BinaryFormatter binaryFormatter = new BinaryFormatter();
-				Mail.Streams.ScatteredMemoryStream ms;
+				Streams.ScatteredMemoryStream ms;
 
 				byte[] buff;
 				using (IDbCommand cmd = connection.CreateCommand())
 				{
-					ms = new Mail.Streams.ScatteredMemoryStream();
+					ms = new Streams.ScatteredMemoryStream();
 					binaryFormatter.Serialize(ms, gdataAccountConfiguration);
 					buff = ms.ToArray();
 					cmd.CommandText = "INSERT INTO accounts (\"data\") VALUES (@data); SELECT last_insert_rowid()";
@@ -750,7 +750,7 @@ namespace RenriVel.Db
 					// Union drops duplicates, so an id that is already listed is not added twice.
 					mailAccountConfiguration.AccountIds = mailAccountConfiguration.AccountIds.Union(new[] { lastId.ToString(CultureInfo.InvariantCulture) }).ToArray();
 
-					ms = new Mail.Streams.ScatteredMemoryStream();
+					ms = new Streams.ScatteredMemoryStream();
 					binaryFormatter.Serialize(ms, mailAccountConfiguration);
 					using (IDbCommand cmd2 = connection.CreateCommand())
 					{
@@ -1126,7 +1126,7 @@ namespace RenriVel.Db
 								jabberAccount.UseSSL = false;
 							}
 
-							Mail.Streams.ScatteredMemoryStream ms = new Mail.Streams.ScatteredMemoryStream();
+							Streams.ScatteredMemoryStream ms = new Streams.ScatteredMemoryStream();
 							BinaryFormatter binaryFormatter = new BinaryFormatter();
 
 							binaryFormatter.Serialize(ms, config);
