@@ -20,12 +20,13 @@ namespace RenriVel.Import.Version6.Storage
         }
         protected override IFolder Load(IDataReader reader)
         {
-            // Null columns for uniqueId, versionId and contentVersionId become null; the delimiter
+            // Null columns for uniqueId, versionId and contentVersionId become null, and the old
+            // store has no display name or color; the delimiter
             // keeps only its first character, so an empty delimiter string throws here.
-            var folder = new Folder(reader.GetUInt64("id"), reader.GetUInt64("parentFolderId"),
+            var folder = new FolderRepositoryItem(reader.GetUInt64("id"), reader.GetUInt64("parentFolderId"),
                 (string)reader["name"], ((string)reader["delimiter"])[0], reader["path"] as string,
-				(FolderFlags)reader.GetInt64("flags"), reader["uniqueId"] is DBNull ? null : reader["uniqueId"], reader["versionId"] is DBNull ? null : reader["versionId"],
-                reader.GetUInt64("syncFlags"), reader.GetUInt64("syncFolder"), reader["contentVersionId"] is DBNull ? null : reader["contentVersionId"]);
+				(FolderFlags)reader.GetInt64("flags"), reader.GetUniqueId("uniqueId"), reader.GetVersionId("versionId"),
+                reader.GetUInt64("syncFlags"), reader.GetUInt64("syncFolder"), reader["contentVersionId"] is DBNull ? null : reader["contentVersionId"], null, null);
 
             // Attributes are read with one extra query per folder, issued on the same connection
             // while the outer reader is still open.
