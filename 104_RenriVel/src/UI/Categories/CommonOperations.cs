@@ -191,6 +191,24 @@ namespace RenriVel.UI.Categories
             return categories;
         }
 
+        /// <summary>
+        /// A menu item for the category: its display name, its colour check box sized to the menu
+        /// scale and, when asked, its shortcut. A click reports the check state the item takes.
+        /// </summary>
+        public static CategoryToolStripMenuItem CreateCategoryMenuItem(ICategory category, CheckState checkState, EventHandler<CategoryMenuItemClickedEventArgs> clickedHandler, System.Drawing.SizeF scaleFactor, bool showShortcuts = false)
+        {
+            var item = new CategoryToolStripMenuItem(category.DisplayName)
+            {
+                Tag = category,
+                CheckState = checkState,
+                Image = global::RenriVel.Categories.UIUtils.GetCategoryImage(category, new Size((int)(16 * scaleFactor.Width), (int)(16 * scaleFactor.Height)), checkState)
+            };
+            if (showShortcuts && category.Shortcut != Keys.None)
+                item.ShortcutKeyDisplayString = new KeysConverter().ConvertToString(category.Shortcut);
+            item.Click += (sender, e) => clickedHandler?.Invoke(sender, new CategoryMenuItemClickedEventArgs(checkState == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked, true));
+            return item;
+        }
+
         public static ToolStripItem[] GetMenuItemsFromUICategories(
                 BaseCommonOperations.UICategories categories,
                 bool addNone,
