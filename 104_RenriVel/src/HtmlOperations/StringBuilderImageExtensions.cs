@@ -52,6 +52,14 @@ namespace RenriVel.HtmlOperations
 		public static StringBuilder GetBase64EncodedWebpSource(this StringBuilder builder, Stream stream) =>
 			AppendDataUrl(builder, "image/webp", stream);
 
+		/// <summary>Appends the image's bytes as PNG, base64-encoded; the caller writes the data URL prefix.</summary>
+		public static void SaveAsBase64(this Image image, StringBuilder builder)
+		{
+			using var stream = new MemoryStream();
+			image.Save(stream, ImageFormat.Png);
+			builder.Append(Convert.ToBase64String(stream.GetBuffer(), 0, (int)stream.Length));
+		}
+
 		private static StringBuilder AppendDataUrl(StringBuilder builder, string mimeType, Stream stream)
 		{
 			using var buffer = new MemoryStream();
