@@ -49,7 +49,7 @@ namespace RenriVel.Accounts
                 // again by that id on deserialization. It stays null if no id was stored.
                 string accountId = info.GetString("account");
                 if (accountId != null)
-                    account = AccountManager.Instance.LocalAccounts.GetAccountById(accountId);
+                    account = Program.AccountManager.GetAccountById(accountId);
             }
         }
 

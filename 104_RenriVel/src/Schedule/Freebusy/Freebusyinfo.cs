@@ -4,7 +4,7 @@ using System.Net;
 using System.IO;
 
 using iCalendar = RenriVel.iCalendar;
-using RenriVel.Mail.Streams;
+using RenriVel.Streams;
 using MailExceptions;
 
 namespace RenriVel.Schedule.Freebusy
@@ -55,7 +55,7 @@ namespace RenriVel.Schedule.Freebusy
             {
                 WebClient client = new WebClient();
                 // The whole response is downloaded into memory before it is parsed.
-                using (Stream str = new ScatteredMemoryStream(client.DownloadData(this.url), false))
+                using (Stream str = new ScatteredMemoryStream(client.DownloadData(this.url)))
                 {
                     fetchedCalendar = new iCalendar.Calendar(str);
                 }

@@ -138,7 +138,7 @@ namespace RenriVel.UI.BalloonDetail
         /// Private Control.CreateControl(bool) is looked up by reflection so the handle can be
         /// created without showing the form; when it is not found, a show and hide is used instead.
         /// </summary>
-        private readonly MethodInfo? createControlMethod = typeof(Control).GetMethod("CreateControl", BindingFlags.NonPublic | BindingFlags.Instance, [typeof(bool)]);
+        private readonly MethodInfo? createControlMethod = typeof(Control).GetMethod("CreateControl", BindingFlags.NonPublic | BindingFlags.Instance, null, [typeof(bool)], null);
 
         public BalloonManager(Control containingControl)
         {
