@@ -340,7 +340,7 @@ public class EmoticonManager
 
 	public void ReplaceEmoticons(CefWebBrowserEx browser, CefFrame frame)
 	{
-		var emSize = browser.Scale(DefaultEmoticonSize);
+		var emSize = DefaultEmoticonSize.Scale(browser);
 		// The browser-scaled size goes into the image URL so the protocol can pick a suitably
 		// sized picture, while the element itself keeps the unscaled 20 by 20 dimensions.
 		var sizeQueryString = "?width=" + emSize.Width + "&height=" + emSize.Height;
