@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace RenriVel.Common.UI.Controls
 {
-    public class PreferredSizeControl : UserControl
+    public class PreferredSizeControl : AutomationViewUserControl
     {
         #region Public Override Methods
 
