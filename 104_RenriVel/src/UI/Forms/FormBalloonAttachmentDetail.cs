@@ -129,9 +129,9 @@ namespace RenriVel.UI.Forms
             backgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorker_RunWorkerCompleted);
             backgroundWorker.DoWork += new DoWorkEventHandler(backgroundWorker_DoWork);
 
-            backColor1 = Themes.ThemeManager.Instance.ActiveTheme.SidebarPopupFormBackgroundStart;
-            backColor2 = Themes.ThemeManager.Instance.ActiveTheme.SidebarPopupFormBackgroundEnd;
-            borderColor = Themes.ThemeManager.Instance.ActiveTheme.SidebarPopupFormBorder;    
+            backColor1 = RenriVel.Common.UI.Themes.ThemeManager.Instance.ActiveTheme.PopupFormBackgroundStart;
+            backColor2 = RenriVel.Common.UI.Themes.ThemeManager.Instance.ActiveTheme.PopupFormBackgroundEnd;
+            borderColor = RenriVel.Common.UI.Themes.ThemeManager.Instance.ActiveTheme.PopupFormBorder;    
         }
 
         public override bool SetValue(object value)

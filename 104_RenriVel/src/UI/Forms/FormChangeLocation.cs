@@ -90,7 +90,7 @@ public partial class FormChangeLocation : BorderlessBaseForm
 
                 // The result is marshalled back to the UI thread because CityLookupCompleted
                 // touches controls and the grid's data source.
-                SafeBeginInvoke(this, () => CityLookupCompleted(cities));
+                this.SafeBeginInvoke(() => CityLookupCompleted(cities));
             });
         }
     }

@@ -191,7 +191,7 @@ public partial class FormEditRule : BorderlessBaseForm
 			case ControlTextBox textBox:
 				textBox.TextChanged += (_, _) => MarkAsChanged();
 				break;
-			case ComboBoxMailClassification classificationComboBox:
+			case RenriVel.UI.Controls.SettingsControls.ComboBoxMailClassification classificationComboBox:
 				classificationComboBox.SelectionChanged += (_, _) => MarkAsChanged();
 				break;
 		}
@@ -400,7 +400,7 @@ public partial class FormEditRule : BorderlessBaseForm
 			ConditionType.RecipientsToOrCc => CreateAddressValueTextBox(operatorType),
 			ConditionType.Header => CreateHeaderTextBox(),
 			ConditionType.Tag => CreateTagComboBox(),
-			ConditionType.Category => new ComboBoxMailClassification(),
+			ConditionType.Category => new RenriVel.UI.Controls.SettingsControls.ComboBoxMailClassification(),
 			ConditionType.Date => new DateTimePicker(),
 			ConditionType.Size => new ControlNumericUpDown { PlaceholderText = Resources.UI.Rules.PlaceholderEnterSize, Maximum = int.MaxValue },
 			ConditionType.AgeInDays => new ControlNumericUpDown { PlaceholderText = Resources.UI.Rules.PlaceholderEnterAge, Maximum = int.MaxValue },

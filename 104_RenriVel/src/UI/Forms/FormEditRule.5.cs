@@ -530,7 +530,7 @@ namespace RenriVel.UI.Forms
             
             if (value != null && lastRow.ValueControl != null)
             {
-                if (lastRow.ValueControl is ComboBoxMailClassification comboBoxMailClassification)
+                if (lastRow.ValueControl is RenriVel.UI.Controls.SettingsControls.ComboBoxMailClassification comboBoxMailClassification)
                 {
                     // Unknown or unparsable names map to Unclassified and are then dropped, so a
                     // bad stored value never selects anything.

@@ -202,7 +202,7 @@ namespace RenriVel.UI.Forms
                 // addresses instead of the list name. Only the address part of each entry is kept.
                 return [.. MailAddressCollection.FromDisplay(contactTextBox.GetTextWithExpandedDistributionLists()).Select(a => a.Address)];
             }
-            else if (valueControl is ComboBoxMailClassification mailClassificationCombo)
+            else if (valueControl is RenriVel.UI.Controls.SettingsControls.ComboBoxMailClassification mailClassificationCombo)
             {
                 MailClassification[] selectedItems = [.. mailClassificationCombo.SelectedItems];
                 // An empty selection returns null instead of an empty array, so MergeValues treats

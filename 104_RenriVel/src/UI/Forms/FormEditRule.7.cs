@@ -426,7 +426,7 @@ namespace RenriVel.UI.Forms
                 return selectFolderTextBox.SelectedFolder == null;
             }
 
-            if (valueControl is UI.Controls.ComboBoxMailClassification classificationCombo)
+            if (valueControl is UI.Controls.SettingsControls.ComboBoxMailClassification classificationCombo)
             {
                 return !classificationCombo.SelectedItems.Any();
             }

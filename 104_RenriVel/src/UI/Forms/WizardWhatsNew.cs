@@ -197,7 +197,7 @@ namespace RenriVel.UI.Forms
         /// </summary>
         private static void upenUrl(string urlPath)
         {
-            var productName = ControlExtensions.IsRunningOnMac() ? "mac" : "win";
+            var productName = RenriVel.Common.UI.Integration.ControlExtensions.IsRunningOnMac(null) ? "mac" : "win";
 
             UIUtils.OpenFileInDefaultApp($"{BrandingUtils.WhatsNewUrl}/{urlPath}?productname={Uri.EscapeDataString(BrandingUtils.BrandName)}&hwguid={Uri.EscapeDataString(RenriVel.Licensing.LicensingManager.HwGuid)}&version={Uri.EscapeDataString("9.2.2157.0")}&os={Uri.EscapeDataString(productName)}&lang={CultureInfo.CurrentUICulture.TwoLetterISOLanguageName}");
         }

@@ -126,14 +126,14 @@ partial class formAccounts
         //
         resources.ApplyResources(this.stripButton_MoveUp, "stripButton_MoveUp");
         this.stripButton_MoveUp.Name = "stripButton_MoveUp";
-        this.stripButton_MoveUp.Style = ButtonDisplayStyle.Icon;
+        this.stripButton_MoveUp.Style = ButtonDisplayStyle.Image;
         this.stripButton_MoveUp.Click += new System.EventHandler(this.buttonMoveUp_Click);
         //
         // stripButton_MoveDown
         //
         resources.ApplyResources(this.stripButton_MoveDown, "stripButton_MoveDown");
         this.stripButton_MoveDown.Name = "stripButton_MoveDown";
-        this.stripButton_MoveDown.Style = ButtonDisplayStyle.Icon;
+        this.stripButton_MoveDown.Style = ButtonDisplayStyle.Image;
         this.stripButton_MoveDown.Click += new System.EventHandler(this.buttonMoveDown_Click);
         //
         // stripButton_SaveAs

@@ -858,7 +858,7 @@ namespace RenriVel.UI.Forms
 			this.stripButton_Attachment.GroupKey = "attachment";
 			resources.ApplyResources(this.stripButton_Attachment, "stripButton_Attachment");
 			this.stripButton_Attachment.Name = "stripButton_Attachment";
-			this.stripButton_Attachment.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.TextAndIcon;
+			this.stripButton_Attachment.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
 			this.stripButton_Attachment.Click += new System.EventHandler(this.stripButton_Attachment_Click);
 			// 
 			// tabCertificate
@@ -1180,7 +1180,7 @@ namespace RenriVel.UI.Forms
             this.menuItem_Menu_Tools});
 			resources.ApplyResources(this.toolStripButton_Menu, "toolStripButton_Menu");
 			this.toolStripButton_Menu.Name = "toolStripButton_Menu";
-			this.toolStripButton_Menu.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.TextAndIcon;
+			this.toolStripButton_Menu.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
 			this.toolStripButton_Menu.DropDownOpening += new System.ComponentModel.CancelEventHandler(this.toolStripButton_Menu_DropDownOpening);
 			// 
 			// $this

@@ -325,8 +325,8 @@ public partial class formMail : BorderlessBaseForm, ICategoryGroupEditable, IUID
 			{
 				// The flags are read when the event fires rather than inside the deferred call, so
 				// the buttons reflect the state at the moment of the change.
-				bool newFlagged = (this.storedMail.Flags & MessageFlags.Flagged) != 0;
-				bool newPinned = (this.storedMail.Flags & MessageFlags.Pinned) != 0;
+				bool newFlagged = (this.storedMail.Flags & MailFlags.Flagged) != 0;
+				bool newPinned = (this.storedMail.Flags & MailFlags.Pinned) != 0;
 
 				this.SafeBeginInvoke(() =>
 				{

@@ -500,7 +500,7 @@ namespace RenriVel.UI.Forms
 						}
 						else if (open_type == UIUtils.FileItemType.OutlookTemplate)
 						{
-							template = new MsgParser(f).FromMail();
+							template = new RenriVel.Importers.Msg.MsgParser(f).FromMail();
 						}
 						else if (open_type == UIUtils.FileItemType.Html)
 						{

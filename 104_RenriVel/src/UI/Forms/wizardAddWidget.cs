@@ -86,10 +86,10 @@ namespace RenriVel.UI.Forms
                     case 0:
                         return WidgetType.RSS;
                     case 1:
-                        return WidgetType.WEB;
+                        return WidgetType.Web;
                 }
 
-                return WidgetType.WEB;
+                return WidgetType.Web;
             }
 
             set
@@ -97,7 +97,7 @@ namespace RenriVel.UI.Forms
                 // Values other than RSS and WEB leave the current selection unchanged.
                 if (value == WidgetType.RSS)
                     list_1_WidgetType.SelectedIndex = 0;
-                else if (value == WidgetType.WEB)
+                else if (value == WidgetType.Web)
                     list_1_WidgetType.SelectedIndex = 1;
             }
         }

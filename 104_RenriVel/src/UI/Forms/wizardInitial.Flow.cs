@@ -327,7 +327,7 @@ public partial class wizardInitial
         if (controlThemeList.FocusedItem?.Tag is string themeType)
         {
             Program.Settings.ThemeStyle = themeType;
-            Themes.ThemeManager.Instance.InitTheme();
+            RenriVel.Common.UI.Themes.ThemeManager.Instance.InitTheme();
         }
     }
 
@@ -338,7 +338,7 @@ public partial class wizardInitial
 
     private void optionButton_Layout_CheckedChanged(object sender, EventArgs e)
     {
-        if (!((ControlOptionButton)sender).Checked)
+        if (!((RenriVel.Common.UI.Controls.ControlOptionButton)sender).Checked)
             return;
         Program.Settings.MailPanelPositionOptions =
             optionButton_Layout_MessagesOff.Checked ? RenriVel.Settings.MailPanelPosition.Hidden
@@ -354,7 +354,7 @@ public partial class wizardInitial
 
     private void optionButton_Conversations_CheckedChanged(object sender, EventArgs e)
     {
-        if (!((ControlOptionButton)sender).Checked)
+        if (!((RenriVel.Common.UI.Controls.ControlOptionButton)sender).Checked)
             return;
         Program.Settings.ConversationsModeOptions =
             optionButton_DisableConversations.Checked ? RenriVel.Settings.ConversationsModeOptions.Disable

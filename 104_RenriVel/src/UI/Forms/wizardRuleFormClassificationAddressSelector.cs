@@ -26,7 +26,7 @@ namespace RenriVel.UI.Forms
 			: AddressWithMatchType, IEquatable<AddressWithSource>
 		{
 			public AddressWithSource(string address, bool received, bool sent)
-				: base(address, MatchType.Exactly)
+				: base(address, MatchType.ExactMatch)
 			{
 				Received = received;
 				Sent = sent;
@@ -139,7 +139,7 @@ namespace RenriVel.UI.Forms
 			{
 				AllowedMatchType = new[]
 				{
-					MatchType.Exactly
+					MatchType.ExactMatch
 				}
 			})
 		{

@@ -60,7 +60,7 @@ namespace RenriVel.UI.Mail
 			browser.ExecuteJavaScript(template.GetApplyStylesScript(styleType));
 		}
 
-		public static Template FromMail(IMail mail)
+		public static Template FromMail(this IMail mail)
 		{
 			var composer = new MailView(mail);
 

@@ -162,7 +162,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 									break;
 								case UIUtils.FileItemType.OutlookMessage:
 									using (System.IO.FileStream stream = new System.IO.FileStream(savedAttachmentFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
-										mailMessage = new RenriVel.Import.Msg.MsgParser(stream);
+										mailMessage = new RenriVel.Importers.Msg.MsgParser(stream);
 									}
 									break;
 							}
