@@ -16,7 +16,7 @@ namespace RenriVel.UI.Forms
 		#region Members
 
 		private FacebookOAuthResult oauthResult;
-		private WebBrowserEx wbFacebookLogin;
+		private WebBrowser wbFacebookLogin;
 		private System.ComponentModel.IContainer components;
 
 		#endregion
@@ -112,7 +112,7 @@ namespace RenriVel.UI.Forms
 
 		private void InitializeComponent()
 		{
-			this.wbFacebookLogin = new RenriVel.UI.Controls.WebBrowserEx();
+			this.wbFacebookLogin = new System.Windows.Forms.WebBrowser();
 			this.SuspendLayout();
 			// 
 			// wbFacebookLogin
