@@ -153,12 +153,12 @@ namespace RenriVel.UI.Forms
 
 			column = new DataGridColumn("Name", RenriVel.Resources.UI.Forms.Name, 150);
 			column.Binding = "DisplayAs";
-			column.EditMode = EditModeType.Locked;
+			column.EditMode = EditModeType.ReadOnly;
 			controlDataGridRules.Columns.Add(column);
 
 			column = new DataGridColumn("UIN", RenriVel.Resources.UI.Forms.JID, 150);
 			column.Binding = "UIN";
-			column.EditMode = EditModeType.Locked;
+			column.EditMode = EditModeType.ReadOnly;
 			controlDataGridRules.Columns.Add(column);
 			
 			column = new DataGridColumn("PresenceIn", string.Empty, 24);
@@ -297,9 +297,9 @@ namespace RenriVel.UI.Forms
 
 			controlDataGridRules.BeginUpdate();
 
-			bool defaultAllowPresenceIn = (list.Flags & PrivacyListFlags.AllowPresenceIn) != 0;
-			bool defaultAllowPresenceOut = (list.Flags & PrivacyListFlags.AllowPresenceOut) != 0;
-			bool defaultAllowMessages = (list.Flags & PrivacyListFlags.AllowMessages) != 0;
+			bool defaultAllowPresenceIn = (list.Flags & PrivacyListFlags.AllowPresenceInAsDefaultAction) != 0;
+			bool defaultAllowPresenceOut = (list.Flags & PrivacyListFlags.AllowPresenceOutAsDefaultAction) != 0;
+			bool defaultAllowMessages = (list.Flags & PrivacyListFlags.AllowMessagesAsDefaultAction) != 0;
 
 			foreach (Folder contactFolder in ((JabberAccount)comboAccounts.SelectedItem).GetHomeSet(FolderType.Contact))
 			{
@@ -324,9 +324,9 @@ namespace RenriVel.UI.Forms
 						// with the same pairing, so the two places must change together. A contact
 						// with no entry in the list takes its values from the list's own flags.
 						UIPrivacyItem pli = new UIPrivacyItem(ci.SpecificUin, contactItem.Caption,
-						                                      (pi != null ? ((pi.Flags & PrivacyItemFlags.PresenceOutOnly) != 0) : defaultAllowPresenceIn),
-						                                      (pi != null ? ((pi.Flags & PrivacyItemFlags.PresenceInOnly) != 0) : defaultAllowPresenceOut),
-						                                      (pi != null ? ((pi.Flags & PrivacyItemFlags.OnlyWhenExplicitlySubscribe) != 0) : defaultAllowMessages));
+						                                      (pi != null ? ((pi.Flags & PrivacyItemFlags.AllowPresenceIn) != 0) : defaultAllowPresenceIn),
+						                                      (pi != null ? ((pi.Flags & PrivacyItemFlags.AllowPresenceOut) != 0) : defaultAllowPresenceOut),
+						                                      (pi != null ? ((pi.Flags & PrivacyItemFlags.AllowMessages) != 0) : defaultAllowMessages));
 
 						listPrivacyItems.Add(pli);
 					}
@@ -341,9 +341,9 @@ namespace RenriVel.UI.Forms
 				{
 					// No contact name is known for these rows, so the JID is shown as the name.
 					UIPrivacyItem pli = new UIPrivacyItem(pi.ResourceIdentifier, pi.ResourceIdentifier,
-					                                      ((pi.Flags & PrivacyItemFlags.PresenceOutOnly) != 0),
-					                                      ((pi.Flags & PrivacyItemFlags.PresenceInOnly) != 0),
-					                                      ((pi.Flags & PrivacyItemFlags.OnlyWhenExplicitlySubscribe) != 0));
+					                                      ((pi.Flags & PrivacyItemFlags.AllowPresenceIn) != 0),
+					                                      ((pi.Flags & PrivacyItemFlags.AllowPresenceOut) != 0),
+					                                      ((pi.Flags & PrivacyItemFlags.AllowMessages) != 0));
 					listPrivacyItems.Add(pli);
 				}
 			}
@@ -431,9 +431,9 @@ namespace RenriVel.UI.Forms
 						PrivacyItem existingItem = list.FindPrivacyItem(item.UIN);
 
 						PrivacyItemFlags flags =
-								(item.AllowPresenceIn ? PrivacyItemFlags.PresenceOutOnly : 0) |
-								(item.AllowPresenceOut ? PrivacyItemFlags.PresenceInOnly : 0) |
-								(item.AllowMessages ? PrivacyItemFlags.OnlyWhenExplicitlySubscribe : 0);
+								(item.AllowPresenceIn ? PrivacyItemFlags.AllowPresenceIn : 0) |
+								(item.AllowPresenceOut ? PrivacyItemFlags.AllowPresenceOut : 0) |
+								(item.AllowMessages ? PrivacyItemFlags.AllowMessages : 0);
 
 						// Removing the old entry before adding the new one keeps a single entry
 						// per JID. The rewritten entry moves to the end of Items.
@@ -444,7 +444,7 @@ namespace RenriVel.UI.Forms
 
 						// A row whose three flags are all false is still written as an entry with
 						// empty flags. It does not fall back to the list default.
-						list.Items.Add(new PrivacyItem(PrivacyItemType.Jid, item.UIN, flags));
+						list.Items.Add(new PrivacyItem(PrivacyItemType.UIN, item.UIN, flags));
 					}
 				}
 
@@ -453,16 +453,16 @@ namespace RenriVel.UI.Forms
 					PrivacyItem existingItem = list.FindPrivacyItem(item.UIN);
 
 					PrivacyItemFlags flags =
-							(item.AllowPresenceIn ? PrivacyItemFlags.PresenceOutOnly : 0) |
-							(item.AllowPresenceOut ? PrivacyItemFlags.PresenceInOnly : 0) |
-							(item.AllowMessages ? PrivacyItemFlags.OnlyWhenExplicitlySubscribe : 0);
+							(item.AllowPresenceIn ? PrivacyItemFlags.AllowPresenceIn : 0) |
+							(item.AllowPresenceOut ? PrivacyItemFlags.AllowPresenceOut : 0) |
+							(item.AllowMessages ? PrivacyItemFlags.AllowMessages : 0);
 
 					if (existingItem != null)
 					{
 						list.Items.Remove(existingItem);
 					}
 
-					list.Items.Add(new PrivacyItem(PrivacyItemType.Jid, item.UIN, flags));
+					list.Items.Add(new PrivacyItem(PrivacyItemType.UIN, item.UIN, flags));
 				}
 
 				list.EndUpdate();
