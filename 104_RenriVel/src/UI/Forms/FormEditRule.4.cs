@@ -318,7 +318,7 @@ namespace RenriVel.UI.Forms
 
 				case ActionType.AddTag:
 					RuleScopeCategoryComboBox tagCombo = new RuleScopeCategoryComboBox(GetScopeAccountsForTags(),
-						Storage.Application.ItemType.Email,
+						Storage.Application.ItemType.Mail,
 						transientCategoryNames,
 						true);
 					tagCombo.ReloadSource();
@@ -329,7 +329,7 @@ namespace RenriVel.UI.Forms
 				case ActionType.RemoveTag:
 				case ActionType.HideTag:
 					RuleActionCategoryComboBox tagRemoveCombo = new RuleActionCategoryComboBox(GetScopeAccountsForTags(),
-						Storage.Application.ItemType.Email);
+						Storage.Application.ItemType.Mail);
 					tagRemoveCombo.ReloadSource();
 					tagRemoveCombo.PlaceholderText = Resources.UI.Rules.PlaceholderSelectTag;
 					newControl = tagRemoveCombo;

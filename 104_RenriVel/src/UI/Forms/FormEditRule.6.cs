@@ -269,10 +269,10 @@ namespace RenriVel.UI.Forms
             return operatorType switch
             {
                 OperatorType.Has => MatchType.Equals,
-                OperatorType.DoesntHave => MatchType.NotEquals,
+                OperatorType.DoesntHave => MatchType.NotExactMatch,
                 OperatorType.Is => MatchType.Equals,
-                OperatorType.Isnt => MatchType.NotEquals,
-                OperatorType.DoesntContain => MatchType.NotContains,
+                OperatorType.Isnt => MatchType.NotExactMatch,
+                OperatorType.DoesntContain => MatchType.DoesntContain,
                 OperatorType.BeginsWith => MatchType.StartsWith,
                 OperatorType.EndsWith => MatchType.EndsWith,
                 _ => MatchType.Contains,
@@ -297,9 +297,9 @@ namespace RenriVel.UI.Forms
             return values.Select(v => UIRule.DecodeValue(v)).GroupBy(v => v.Operator switch
             {
                 MatchType.Contains => OperatorType.Contains,
-                MatchType.NotContains => OperatorType.DoesntContain,
+                MatchType.DoesntContain => OperatorType.DoesntContain,
                 MatchType.Equals => exactMatchOperator,
-                MatchType.NotEquals => notExactMatchOperator,
+                MatchType.NotExactMatch => notExactMatchOperator,
                 MatchType.StartsWith => OperatorType.BeginsWith,
                 MatchType.EndsWith => OperatorType.EndsWith,
                 _ => defaultOperator,

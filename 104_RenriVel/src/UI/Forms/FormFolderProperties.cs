@@ -3427,12 +3427,12 @@ namespace RenriVel.UI.Forms
 
 				if (x.Type != y.Type)
 				{
-					if (x.Type == PrincipalReferenceType.Href)
+					if (x.Type == PrincipalReferenceType.Uri)
 					{
 						return -1;
 					}
 
-					if (y.Type == PrincipalReferenceType.Href)
+					if (y.Type == PrincipalReferenceType.Uri)
 					{
 						return 1;
 					}
@@ -3442,7 +3442,7 @@ namespace RenriVel.UI.Forms
 					return (int)x.Type - (int)y.Type;
 				}
 
-				if (x.Type == PrincipalReferenceType.Href)
+				if (x.Type == PrincipalReferenceType.Uri)
 				{
 					return x.DisplayName.CompareTo(y.DisplayName);
 				}

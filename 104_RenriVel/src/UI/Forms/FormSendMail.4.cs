@@ -146,7 +146,7 @@ namespace RenriVel.UI.Forms
                         eventToForward = eventItem;
                     }
                 }
-                else if (eventItem.Type != RecurringItemType.NotRecurring)
+                else if (eventItem.Type != RecurringItemType.Single)
                 {
                     var taskDialog = new TaskDialog();
                     taskDialog.WindowTitle = System.Windows.Forms.Application.ProductName.EnsureNotNull();

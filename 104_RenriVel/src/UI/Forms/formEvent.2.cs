@@ -508,7 +508,7 @@ namespace RenriVel.UI.Forms
             // Only a main or non-recurring item can have its recurrence edited; single occurrences
             // cannot.
             if (evnt != null)
-                editRecurrence = evnt.Type == RecurringItemType.Main || evnt.Type == RecurringItemType.None;
+                editRecurrence = evnt.Type == RecurringItemType.Recurring || evnt.Type == RecurringItemType.Single;
 
             stripButtonEventFolders_Folder.SelectedFolder = folder;
 

@@ -264,7 +264,7 @@ namespace RenriVel.UI.Forms
                 stripButton_ActionButton.ImageList = ImageResources.Cross;
             }
 
-            bool isRecurringInstance = evnt?.Type == RecurringItemType.Instance;
+            bool isRecurringInstance = evnt?.Type == RecurringItemType.Occurrence;
             
             if (displayMode != DisplayMode.Full)
             {

@@ -155,7 +155,7 @@ namespace RenriVel.UI.Forms
 						}
 
 						// A single occurrence of a series keeps its own times.
-						if (evnt.Type != RecurringItemType.RecurrenceInstance)
+						if (evnt.Type != RecurringItemType.Occurrence)
 						{
 							evnt.Start = start;
 							evnt.End = end;
@@ -171,7 +171,7 @@ namespace RenriVel.UI.Forms
 
 						if (stripButtonEventFolders_Folder.SelectedFolder?.Account is Protocols.Gdata.GdataCalendarAccount)
 						{
-							evnt.Class = combo_Google_Visibility.SelectedIndex == 0 ? new ScheduleClass(StandardScheduleClass.Default) : combo_Google_Visibility.SelectedIndex == 1 ? new ScheduleClass(StandardScheduleClass.Public) : new ScheduleClass(StandardScheduleClass.Private);
+							evnt.Class = combo_Google_Visibility.SelectedIndex == 0 ? new ScheduleClass(StandardScheduleClass.None) : combo_Google_Visibility.SelectedIndex == 1 ? new ScheduleClass(StandardScheduleClass.Public) : new ScheduleClass(StandardScheduleClass.Private);
 						}
 						else
 						{
@@ -354,7 +354,7 @@ namespace RenriVel.UI.Forms
 
 						if (stripButtonEventFolders_Folder.SelectedFolder?.Account is Protocols.Gdata.GdataCalendarAccount)
 						{
-							@class = combo_Google_Visibility.SelectedIndex == 0 ? new ScheduleClass(StandardScheduleClass.Default) : combo_Google_Visibility.SelectedIndex == 1 ? new ScheduleClass(StandardScheduleClass.Public) : new ScheduleClass(StandardScheduleClass.Private);
+							@class = combo_Google_Visibility.SelectedIndex == 0 ? new ScheduleClass(StandardScheduleClass.None) : combo_Google_Visibility.SelectedIndex == 1 ? new ScheduleClass(StandardScheduleClass.Public) : new ScheduleClass(StandardScheduleClass.Private);
 						}
 						else
 						{
@@ -466,7 +466,7 @@ namespace RenriVel.UI.Forms
 					{
 						evnt.BeginUpdate();
 
-						if (evnt.Type != RecurringItemType.RecurrenceInstance)
+						if (evnt.Type != RecurringItemType.Occurrence)
 						{
 							start = DateTime.SpecifyKind(Start, DateTimeKind.Unspecified);
 							start = start == DateTimePicker.MinimumDateTime ? default : start;

@@ -57,8 +57,8 @@ namespace RenriVel.UI.Forms
                     {
                         itemType = ctrl.SelectedAccount switch
                         {
-                            SlackAccount => Storage.Application.ItemType.IMMessageSlack,
-                            TeamsAccount => Storage.Application.ItemType.IMMessageTeams,
+                            SlackAccount => Storage.Application.ItemType.ChatSlack,
+                            TeamsAccount => Storage.Application.ItemType.ChatTeams,
                             _ => Storage.Application.ItemType.Chat
                         };
                     }

@@ -47,10 +47,10 @@ namespace RenriVel.UI.Forms
 
                 switch (checkMailSizeResult)
                 {
-                    case CheckMailSizeResult.Ok:
+                    case CheckMailSizeResult.OK:
                         break;
 
-                    case CheckMailSizeResult.SizeLimitExceeded:
+                    case CheckMailSizeResult.AttachmentsCountLimitExceeded:
                         new TaskDialog
                         {
                             WindowTitle = Resources.UI.MailCompose.AttachmentLimitInEmail,
@@ -64,8 +64,8 @@ namespace RenriVel.UI.Forms
                     // Without an online default cloud provider, no upload can be offered, so a
                     // mail over the server limit is refused. If no attachments can be moved it is
                     // refused the same way.
-                    case CheckMailSizeResult.ServerSizeLimitExceeded when defaultProvider == null:
-                    case CheckMailSizeResult.ServerSizeLimitExceededWithoutAttachments:
+                    case CheckMailSizeResult.AttachmentsSizeHardLimitExceeded when defaultProvider == null:
+                    case CheckMailSizeResult.MessageSizeHardLimitExceeded:
                         new TaskDialog
                         {
                             WindowTitle = Resources.UI.MailCompose.LargeEmail,
@@ -78,8 +78,8 @@ namespace RenriVel.UI.Forms
 
                     // Large attachments with no provider to upload to are handled like a large
                     // message: the user only confirms.
-                    case CheckMailSizeResult.LargeAttachments when defaultProvider == null:
-                    case CheckMailSizeResult.LargeMessage:
+                    case CheckMailSizeResult.AttachmentsSizeLimitExceeded when defaultProvider == null:
+                    case CheckMailSizeResult.MessageSizeLimitExceeded:
                         TaskDialog largeMessageDialog = new()
                         {
                             WindowTitle = Resources.UI.MailCompose.LargeEmail,
@@ -99,7 +99,7 @@ namespace RenriVel.UI.Forms
                         Program.Settings.NotifyLargeMessageOnSend = !largeMessageDialog.VerificationFlagChecked;
                         break;
 
-                    case CheckMailSizeResult.ServerSizeLimitExceeded or CheckMailSizeResult.LargeAttachments when defaultProvider != null:
+                    case CheckMailSizeResult.AttachmentsSizeHardLimitExceeded or CheckMailSizeResult.AttachmentsSizeLimitExceeded when defaultProvider != null:
                     {
                         List<Tuple<int, string>> providerDescriptions = [];
                         List<Tuple<int, ICloudStorageProvider>> providersById = [];
@@ -138,7 +138,7 @@ namespace RenriVel.UI.Forms
                         // Over the server limit, sending as-is cannot succeed, so only upload and
                         // cancel are offered; for merely large attachments a "send anyways" button
                         // comes first.
-                        TaskDialogButton[] buttons = checkMailSizeResult == CheckMailSizeResult.ServerSizeLimitExceeded
+                        TaskDialogButton[] buttons = checkMailSizeResult == CheckMailSizeResult.AttachmentsSizeHardLimitExceeded
                             ? [
                                 new TaskDialogButton
                                 (
@@ -174,7 +174,7 @@ namespace RenriVel.UI.Forms
                         TaskDialog dialog = new()
                         {
                             WindowTitle = Resources.UI.Forms.LargeAttachmentInEmail,
-                            MainInstruction = checkMailSizeResult == CheckMailSizeResult.ServerSizeLimitExceeded
+                            MainInstruction = checkMailSizeResult == CheckMailSizeResult.AttachmentsSizeHardLimitExceeded
                                 ? string.Format(Resources.UI.MailCompose.YouAreSendingALargeAttachmentInEmailServerLimit, BaseTextHelpers.SizeToString(maxLimit))
                                 : Resources.UI.Forms.YouAreSendingALargeAttachmentInEmail,
                             Buttons = buttons,

@@ -91,7 +91,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
         // progress, 2 cancelled, 3 deferred, 4 complete.
         combo_General_Status.SelectedIndex = on switch
         {
-            ScheduleStatus.Complete => 4,
+            ScheduleStatus.Completed => 4,
             ScheduleStatus.InProcess => 1,
             ScheduleStatus.Cancelled => 2,
             ScheduleStatus.Deferred => 3,

@@ -133,10 +133,10 @@ namespace RenriVel.UI.Forms
 				var userStatus = combo_General_Status.SelectedIndex switch
 				{
 					1 => ScheduleStatus.InProcess,
-					2 => ScheduleStatus.Completed,
-					3 => ScheduleStatus.Cancelled,
-					4 => ScheduleStatus.NeedsAction,
-					_ => ScheduleStatus.Tentative,
+					2 => ScheduleStatus.Cancelled,
+					3 => ScheduleStatus.Deferred,
+					4 => ScheduleStatus.Completed,
+					_ => ScheduleStatus.NoStatus,
 				};
 				// This is compared against the stored status before any field is written. The
 				// status is assigned only when the user actually picked a different one.
