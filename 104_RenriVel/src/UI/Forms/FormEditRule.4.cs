@@ -137,19 +137,21 @@ namespace RenriVel.UI.Forms
 		// Action methods
 		private static bool IsOperatorWithoutValue(OperatorType op)
 		{
-			return op == OperatorType.ExistsInAddressBook
-				|| op == OperatorType.DoesNotExistOnlyInAddressBook
-				|| op == OperatorType.DoesNotExistNotInAddressBook
-				|| op == OperatorType.IsFromEachAccount
-				|| op == OperatorType.IsNotFromEachAccount
-				|| op == OperatorType.Today
-				|| op == OperatorType.Tomorrow
-				|| op == OperatorType.Yesterday
-				|| op == OperatorType.Weekday
-				|| op == OperatorType.Weekend
-				|| op == OperatorType.Tagged
-				|| op == OperatorType.NotTagged
-				|| op == OperatorType.DayOfWeek;
+			return op == OperatorType.IsInAddressBook
+				|| op == OperatorType.IsntInAddressBook
+				|| op == OperatorType.ContainsMyName
+				|| op == OperatorType.DoesntContainMyName
+				|| op == OperatorType.HasAttachment
+				|| op == OperatorType.NoAttachment
+				|| op == OperatorType.IsHigh
+				|| op == OperatorType.IsLow
+				|| op == OperatorType.IsNormal
+				|| op == OperatorType.IsInvitation
+				|| op == OperatorType.IsNotInvitation
+				|| op == OperatorType.IsRead
+				|| op == OperatorType.IsUnread
+				|| op == OperatorType.IsSentOnlyToMe
+				|| op == OperatorType.IsMeInToOrCc;
 		}
 
 		private void AddActionRow(ActionType defaultAction = ActionType.MoveToFolder)
@@ -639,7 +641,6 @@ namespace RenriVel.UI.Forms
 				case ExceptionType.From:
 				case ExceptionType.To:
 				case ExceptionType.CC:
-				case ExceptionType.BCC:
 					// Substring operators take free text, so a plain text box is used. All other
 					// address operators use the contact picker.
 					if (operatorType == OperatorType.Contains

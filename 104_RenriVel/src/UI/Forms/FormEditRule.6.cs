@@ -134,7 +134,7 @@ namespace RenriVel.UI.Forms
             rule.invocation = WhenOptionsToInvocation(selectedWhenOptions);
 
             IEnumerable<IAccount> selectedScopeAccounts = GetSelectedScopeAccounts();
-            IEnumerable<IAccount> allScopeAccounts = GetScopeAccounts().accounts;
+            IEnumerable<IAccount> allScopeAccounts = GetScopeAccounts().Accounts;
 
             // The stored account list is kept only when the user never touched the scope
             // checkboxes. Otherwise it would be rebuilt from the current account list, which could
@@ -264,13 +264,13 @@ namespace RenriVel.UI.Forms
         /// <returns>The match type.</returns>
         private static MatchType GetStringMatchOperator(OperatorType operatorType)
         {
-            // Has and Is both map to Equals, and DoesntHave and Isnt both map to NotEquals. Any
+            // Has and Is both map to ExactMatch, and DoesntHave and Isnt both map to NotExactMatch. Any
             // operator not listed, including Contains, falls back to Contains.
             return operatorType switch
             {
-                OperatorType.Has => MatchType.Equals,
+                OperatorType.Has => MatchType.ExactMatch,
                 OperatorType.DoesntHave => MatchType.NotExactMatch,
-                OperatorType.Is => MatchType.Equals,
+                OperatorType.Is => MatchType.ExactMatch,
                 OperatorType.Isnt => MatchType.NotExactMatch,
                 OperatorType.DoesntContain => MatchType.DoesntContain,
                 OperatorType.BeginsWith => MatchType.StartsWith,
@@ -292,18 +292,18 @@ namespace RenriVel.UI.Forms
         {
             // Each stored value carries its own match mode. Values are grouped by the operator
             // that mode maps back to, and each group is joined with ", " so it fills one row. For
-            // example, "a" and "b" as Contains plus "c" as Equals give (Contains, "a, b") and
+            // example, "a" and "b" as Contains plus "c" as ExactMatch give (Contains, "a, b") and
             // (exactMatchOperator, "c").
-            return values.Select(v => UIRule.DecodeValue(v)).GroupBy(v => v.Operator switch
+            return values.Select(v => UIRule.DecodeValue(v)).GroupBy(v => v.matchType switch
             {
                 MatchType.Contains => OperatorType.Contains,
                 MatchType.DoesntContain => OperatorType.DoesntContain,
-                MatchType.Equals => exactMatchOperator,
+                MatchType.ExactMatch => exactMatchOperator,
                 MatchType.NotExactMatch => notExactMatchOperator,
                 MatchType.StartsWith => OperatorType.BeginsWith,
                 MatchType.EndsWith => OperatorType.EndsWith,
                 _ => defaultOperator,
-            }, v => v.Value).Select(g => new ValueTuple<OperatorType, string>(g.Key, String.Join(", ", g)));
+            }, v => v.value).Select(g => new ValueTuple<OperatorType, string>(g.Key, String.Join(", ", g)));
         }
 
         private static string[]? EncodeValues(string[]? values, OperatorType operatorType)
