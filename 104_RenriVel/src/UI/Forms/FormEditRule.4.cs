@@ -67,15 +67,14 @@ namespace RenriVel.UI.Forms
 
 			ThemeSetter.SetThemeForControl(contactsButton);
 
-			contactsButton.ImageInvertBehavior = ControlToolStrip.ImageInvertBehavior.Checked
-				| ControlToolStrip.ImageInvertBehavior.Hovered
-				| ControlToolStrip.ImageInvertBehavior.Pressed
-				| ControlToolStrip.ImageInvertBehavior.Selected;
+			contactsButton.ImageInvertBehavior = ControlToolStrip.ImageInvertBehavior.InvertIfChecked
+				| ControlToolStrip.ImageInvertBehavior.InvertOnMouseOver
+				| ControlToolStrip.ImageInvertBehavior.InvertIfPressed;
 
 			contactsButton.NeedInvertedImageTint += (_, e) =>
 			{
 				// Make the unselected image darker
-				if (contactsButton.State == ControlToolStrip.ButtonState.Normal)
+				if (contactsButton.State == ControlToolStrip.ButtonState.Default)
 				{
 					// This grey tint only applies in the Normal state. Hovered, pressed, checked
 					// and selected states use the inverted image set above.
@@ -100,13 +99,12 @@ namespace RenriVel.UI.Forms
 			removeButton.Style = ControlToolStrip.ButtonDisplayStyle.Image;
 			removeButton.Anchor = AnchorStyles.Right;
 			ThemeSetter.SetThemeForControl(removeButton);
-			removeButton.ImageInvertBehavior = ControlToolStrip.ImageInvertBehavior.Checked
-				| ControlToolStrip.ImageInvertBehavior.Hovered
-				| ControlToolStrip.ImageInvertBehavior.Pressed
-				| ControlToolStrip.ImageInvertBehavior.Selected;
+			removeButton.ImageInvertBehavior = ControlToolStrip.ImageInvertBehavior.InvertIfChecked
+				| ControlToolStrip.ImageInvertBehavior.InvertOnMouseOver
+				| ControlToolStrip.ImageInvertBehavior.InvertIfPressed;
 			removeButton.NeedInvertedImageTint += (_, e) =>
 			{
-				if (removeButton.State == ControlToolStrip.ButtonState.Normal)
+				if (removeButton.State == ControlToolStrip.ButtonState.Default)
 				{
 					e.InvertedImageTint = Color.FromArgb(130, 130, 130);
 				}
