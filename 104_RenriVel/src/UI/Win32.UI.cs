@@ -8,6 +8,19 @@ using FILETIME = System.Runtime.InteropServices.ComTypes.FILETIME;
 
 namespace WinApi
 {
+	// The lParam of WM_WINDOWPOSCHANGING/WM_WINDOWPOSCHANGED (the detached sidebar box snaps while dragged).
+	[StructLayout(LayoutKind.Sequential)]
+	public struct WINDOWPOS
+	{
+		public IntPtr hwnd;
+		public IntPtr hwndInsertAfter;
+		public int x;
+		public int y;
+		public int cx;
+		public int cy;
+		public uint flags;
+	}
+
 	public static partial class Win32
 	{
 		public const int S_OK = 0;
@@ -19,6 +32,13 @@ namespace WinApi
 		public const uint FD_UNICODE = 0x80000000;
 
 		public static bool SUCCEEDED(int hr) => hr >= 0;
+
+		// SetWindowPos hWndInsertAfter: above all non-topmost windows (the notification forms).
+		public static readonly IntPtr HWND_TOPMOST = new IntPtr(-1);
+
+		// Flashes the caption and taskbar button of a window once (the chat window on a new message).
+		[DllImport("user32.dll")]
+		public static extern bool FlashWindow(IntPtr hWnd, bool bInvert);
 
 		// The layered-window drawing of the notification forms (FormLayered).
 		[StructLayout(LayoutKind.Sequential, Pack = 1)]
