@@ -1610,7 +1610,7 @@ namespace RenriVel.UI.Forms
 						break;
 					}
 
-				case OfflineSynchronizationMode.Complete:
+				case OfflineSynchronizationMode.Body:
 					{
 						checkSynchronize.Checked = true;
 						comboBoxOfflineSync.SelectedIndex = 1;
@@ -1618,7 +1618,7 @@ namespace RenriVel.UI.Forms
 						break;
 					}
 
-				case OfflineSynchronizationMode.Raw:
+				case OfflineSynchronizationMode.BodyAndAttachments:
 					{
 						checkSynchronize.Checked = true;
 						comboBoxOfflineSync.SelectedIndex = 2;
@@ -1657,8 +1657,8 @@ namespace RenriVel.UI.Forms
 					mode = comboBoxOfflineSync.SelectedIndex switch
 					{
 						0 => OfflineSynchronizationMode.Headers,
-						1 => OfflineSynchronizationMode.Complete,
-						2 => OfflineSynchronizationMode.Raw,
+						1 => OfflineSynchronizationMode.Body,
+						2 => OfflineSynchronizationMode.BodyAndAttachments,
 						_ => throw new InvalidOperationException(),// We do not know this mode
 					};
 				}
@@ -1669,7 +1669,7 @@ namespace RenriVel.UI.Forms
 
 				// For the same Exchange folders, Complete is saved as None, paired with the locked
 				// checkbox set at load.
-				if (homeFolder.Account is ExchangeAccount && (homeFolder.Type & FolderType.Root) == 0 && homeFolder.SpecialType != SpecialFolderType.Inbox && mode == OfflineSynchronizationMode.Complete)
+				if (homeFolder.Account is ExchangeAccount && (homeFolder.Type & FolderType.Root) == 0 && homeFolder.SpecialType != SpecialFolderType.Inbox && mode == OfflineSynchronizationMode.Body)
 				{
 					mode = OfflineSynchronizationMode.None;
 				}
@@ -1683,7 +1683,7 @@ namespace RenriVel.UI.Forms
 					if ((homeFolder.Type & FolderType.Root) != 0 && checkSynchronize.Checked)
 					{
 						var account = folder.Account as ISynchronizableAccount;
-						homeFolder.OfflineSynchronizationScope = OfflineSynchronizationScope.AllFolders;
+						homeFolder.OfflineSynchronizationScope = OfflineSynchronizationScope.FolderAndSubfolders;
 						
 						//not a mistake, let's let synchronization start for all folders
 						if(account is ISynchronizableAccountWithoutFolder synchronizableAccountWithoutFolder)
@@ -1693,7 +1693,7 @@ namespace RenriVel.UI.Forms
 					}
 					else
 					{
-						homeFolder.OfflineSynchronizationScope = OfflineSynchronizationScope.SelectedFolder;
+						homeFolder.OfflineSynchronizationScope = OfflineSynchronizationScope.Folder;
 						homeFolder.Synchronize(true, false);
 					}
 				}
@@ -1895,7 +1895,7 @@ namespace RenriVel.UI.Forms
 
 			// Also goes back online when the account was offline only because of the network or a
 			// failed connection, so a retry happens with the new settings.
-			if (wentOffline || offlineReason == OfflineReason.NetworkUnavailable || offlineReason == OfflineReason.ConnectionFailed)
+			if (wentOffline || offlineReason == OfflineReason.NetworkAvailability || offlineReason == OfflineReason.BrokenConnection)
 			{
 				account.GoOnline();
 
@@ -1990,15 +1990,15 @@ namespace RenriVel.UI.Forms
 				switch (selectedIndex)
 				{
 					case 0:
-						return (OfflineSynchronizationMode.Headers, OfflineSynchronizationScope.AllFolders);
+						return (OfflineSynchronizationMode.Headers, OfflineSynchronizationScope.FolderAndSubfolders);
 					case 1:
-						return (OfflineSynchronizationMode.Complete, OfflineSynchronizationScope.AllFolders);
+						return (OfflineSynchronizationMode.Body, OfflineSynchronizationScope.FolderAndSubfolders);
 					case 2:
-						return (OfflineSynchronizationMode.Raw, OfflineSynchronizationScope.AllFolders);
+						return (OfflineSynchronizationMode.BodyAndAttachments, OfflineSynchronizationScope.FolderAndSubfolders);
 				}
 			}
 
-			return (OfflineSynchronizationMode.None, OfflineSynchronizationScope.SelectedFolder);
+			return (OfflineSynchronizationMode.None, OfflineSynchronizationScope.Folder);
 		}
 
 		/// <summary>
@@ -2027,13 +2027,13 @@ namespace RenriVel.UI.Forms
 					comboBoxSharedAccountOfflineSync.Enabled = true;
 					break;
 
-				case OfflineSynchronizationMode.Complete:
+				case OfflineSynchronizationMode.Body:
 					checkSharedAccountSynchronize.Checked = true;
 					comboBoxSharedAccountOfflineSync.SelectedIndex = 1;
 					comboBoxSharedAccountOfflineSync.Enabled = true;
 					break;
 
-				case OfflineSynchronizationMode.Raw:
+				case OfflineSynchronizationMode.BodyAndAttachments:
 					checkSharedAccountSynchronize.Checked = true;
 					comboBoxSharedAccountOfflineSync.SelectedIndex = 2;
 					comboBoxSharedAccountOfflineSync.Enabled = true;
@@ -2236,7 +2236,7 @@ namespace RenriVel.UI.Forms
 						// folder while its data is removed.
 						account.GoOffline(OfflineReason.Repair);
 
-						RenriVel.Protocols.AccountUtils.RemoveFolderData(folder.ItemRepositories, new FolderIdQuery(folder.Oid));
+						RenriVel.Accounts.AccountUtils.RemoveFolderData(folder.ItemRepositories, new FolderIdQuery(folder.Oid));
 
 						if (account is ImapAccount)
 						{
