@@ -169,16 +169,15 @@ public partial class formAccounts : BorderlessBaseFormWithToolbar
             return new SettingsExport
             {
                 // always encrypt when exporting from manager
-                Encryption = Encryption.MasterPassword,
-                IncludeAccountPassword = checkIncludePasswords.Checked,
+                IncludePassword = checkIncludePasswords.Checked ? PasswordExport.EncryptedByCustomPassword : PasswordExport.No,
                 IncludeOAuthRefreshToken = checkIncludePasswords.Checked,
                 IncludeAvatars = checkIncludeAccountAvatars.Checked,
                 ExplicitAccounts = mailAccountConfigurations.OfType<IAccountConfiguration>().ToList(),
                 ExportAccounts = true,
-                ExportSignaturesAndTemplates = checkIncludeSignatures.Checked || checkIncludeTemplates.Checked ? ExportSet.WithSelectedItems : ExportSet.No,
+                ExportSignaturesAndTemplates = checkIncludeSignatures.Checked || checkIncludeTemplates.Checked ? ExportSet.ReferencedByAccountsOnly : ExportSet.None,
                 IncludeSignatures = checkIncludeSignatures.Checked,
                 IncludeTemplates = checkIncludeTemplates.Checked,
-                ExportCertificates = checkIncludeCertificates.Checked ? ExportSet.WithSelectedItems : ExportSet.No,
+                ExportCertificates = checkIncludeCertificates.Checked ? ExportSet.ReferencedByAccountsOnly : ExportSet.None,
                 ExportPrivateKeys = checkIncludePrivateKeys.Checked
             };
         }
@@ -1268,10 +1267,9 @@ public partial class formAccounts : BorderlessBaseFormWithToolbar
                 FileName = sfd.FileName,
                 ExportAccounts = true,
                 ExplicitAccounts = accountsToExport,
-                IncludeAccountPassword = includePasswords,
+                IncludePassword = !includePasswords ? PasswordExport.No : string.IsNullOrEmpty(password) ? PasswordExport.Plain : PasswordExport.EncryptedByCustomPassword,
                 IncludeOAuthRefreshToken = includePasswords,
-                Password = password,
-                Encryption = Encryption.None
+                Password = password
             };
 
             try

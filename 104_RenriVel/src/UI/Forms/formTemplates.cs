@@ -913,9 +913,8 @@ namespace RenriVel.UI.Forms
 			{
 				return new SettingsExport
 				{
-					Encryption = Encryption.None,
 					ExplicitTemplates = templates.ToList(),
-					ExportSignaturesAndTemplates = ExportSet.ExportExplicitOnly,
+					ExportSignaturesAndTemplates = ExportSet.ReferencedByAccountsOnly,
 					IncludeSignatures = false,
 					IncludeTemplates = true,
 					IncludeTemplateUses = checkIncludeUses.Checked,

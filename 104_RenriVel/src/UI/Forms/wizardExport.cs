@@ -859,10 +859,10 @@ namespace RenriVel.UI.Forms
 				ExportRules            = this.check_settings_ExportRules.Checked,
 				ExportQuickActions     = this.check_settings_ExportQuickActions.Checked,
 				ExportTags             = this.check_settings_ExportTags.Checked,
-				ExportCertificates     = this.check_settings_ExportCertificates.Checked ? ExportSet.ConnectedWithSelectedData : ExportSet.None,
+				ExportCertificates     = this.check_settings_ExportCertificates.Checked ? ExportSet.ReferencedByAccountsOnly : ExportSet.None,
 				ExportPrivateKeys      = this.check_settings_ExportPrivateKeys.Checked,
 				ExportAccounts         = this.check_settings_ExportAccounts.Checked,
-				ExportSignaturesAndTemplates = (this.check_settings_ExportSignatures.Checked || this.check_settings_ExportTemplates.Checked ? ExportSet.ConnectedWithSelectedData : ExportSet.None),
+				ExportSignaturesAndTemplates = (this.check_settings_ExportSignatures.Checked || this.check_settings_ExportTemplates.Checked ? ExportSet.ReferencedByAccountsOnly : ExportSet.None),
 				IncludeSignatures      = this.check_settings_ExportSignatures.Checked,
 				IncludeTemplates       = this.check_settings_ExportTemplates.Checked,
 				ExportQuickTexts       = this.check_settings_ExportQuickTexts.Checked,
@@ -976,7 +976,7 @@ namespace RenriVel.UI.Forms
 		private static void ShowCertificateExportOptions(Common.UI.Controls.ControlButtons.ControlCheckBox exportCertificatesCheckBox, Common.UI.Controls.ControlButtons.ControlCheckBox exportPrivateKeysCheckBox)
 		{
 			// This exporter is built only to ask which certificates exist; it is never run.
-			var checkResult = new SettingsExport { ExportCertificates = ExportSet.ConnectedWithSelectedData }.HasCertificateCandidatesForExport();
+			var checkResult = new SettingsExport { ExportCertificates = ExportSet.ReferencedByAccountsOnly }.HasCertificateCandidatesForExport();
 			(var hasAnyCertificateCandidates, var hasLocalCertificatesWithPrivateKeys) = checkResult;
 			// With no candidates the checkboxes keep their designer state, and nothing here makes
 			// them visible.
