@@ -32,10 +32,13 @@ namespace RenriVel.Collections
         }
 
         /// <summary>Puts the items in their natural order, told as one reset.</summary>
-        public void Sort()
+        public void Sort() => Sort(null);
+
+        /// <summary>Puts the items in the comparer's order (natural order when null), told as one reset.</summary>
+        public void Sort(IComparer<T>? comparer)
         {
             var sorted = new List<T>(this);
-            sorted.Sort();
+            sorted.Sort(comparer);
             bool raise = RaiseListChangedEvents;
             RaiseListChangedEvents = false;
             try
