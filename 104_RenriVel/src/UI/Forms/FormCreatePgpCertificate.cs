@@ -232,32 +232,32 @@ namespace RenriVel.UI.Forms
                 }
                 // A null IsRecommended counts as not recommended, so only an explicit true is
                 // chosen as the default.
-                comboEncryptionAlgorithm.SelectedIndex = Enum.GetValues<PGPKeyPairECEncryptionAlgorithm>().IndexOf(v => v.IsRecommended() ?? false);
+                comboEncryptionAlgorithm.SelectedIndex = Array.FindIndex(Enum.GetValues<PGPKeyPairECEncryptionAlgorithm>(), v => v.IsRecommended() ?? false);
 
                 foreach (PGPKeyPairECHashAlgorithm hashAlgorithm in Enum.GetValues<PGPKeyPairECHashAlgorithm>())
                 {
                     comboBoxHashAlgorithm.Items.Add(hashAlgorithm.ToDisplayString() + Recommendation(hashAlgorithm.IsRecommended()));
                 }
-                comboBoxHashAlgorithm.SelectedIndex = Enum.GetValues<PGPKeyPairECHashAlgorithm>().IndexOf(v => v.IsRecommended() ?? false);
+                comboBoxHashAlgorithm.SelectedIndex = Array.FindIndex(Enum.GetValues<PGPKeyPairECHashAlgorithm>(), v => v.IsRecommended() ?? false);
             }
             else
             {
                 foreach (PGPKeyPairRSAStrength keySize in Enum.GetValues<PGPKeyPairRSAStrength>())
                     comboKeySize.Items.Add(((Int32)keySize).ToString() + Recommendation(keySize.IsRecommended()));
-                comboKeySize.SelectedIndex = Enum.GetValues<PGPKeyPairRSAStrength>().IndexOf(v => v.IsRecommended() ?? false);
+                comboKeySize.SelectedIndex = Array.FindIndex(Enum.GetValues<PGPKeyPairRSAStrength>(), v => v.IsRecommended() ?? false);
                 comboKeySize.Enabled = true;
 
                 foreach (PGPKeyPairRSAEncryptionAlgorithm encryptionAlgorithm in Enum.GetValues<PGPKeyPairRSAEncryptionAlgorithm>())
                 {
                     comboEncryptionAlgorithm.Items.Add(encryptionAlgorithm.ToDisplayString() + Recommendation(encryptionAlgorithm.IsRecommended()));
                 }
-                comboEncryptionAlgorithm.SelectedIndex = Enum.GetValues<PGPKeyPairRSAEncryptionAlgorithm>().IndexOf(v => v.IsRecommended() ?? false);
+                comboEncryptionAlgorithm.SelectedIndex = Array.FindIndex(Enum.GetValues<PGPKeyPairRSAEncryptionAlgorithm>(), v => v.IsRecommended() ?? false);
 
                 foreach (PGPKeyPairRSAHashAlgorithm hashAlgorithm in Enum.GetValues<PGPKeyPairRSAHashAlgorithm>())
                 {
                     comboBoxHashAlgorithm.Items.Add(hashAlgorithm.ToDisplayString() + Recommendation(hashAlgorithm.IsRecommended()));
                 }
-                comboBoxHashAlgorithm.SelectedIndex = Enum.GetValues<PGPKeyPairRSAHashAlgorithm>().IndexOf(v => v.IsRecommended() ?? false);
+                comboBoxHashAlgorithm.SelectedIndex = Array.FindIndex(Enum.GetValues<PGPKeyPairRSAHashAlgorithm>(), v => v.IsRecommended() ?? false);
             }
         }
 
