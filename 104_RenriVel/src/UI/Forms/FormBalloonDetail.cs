@@ -355,6 +355,17 @@ namespace RenriVel.UI.Forms
             UpdateColors();
         }
 
+        protected Control? FindDialogsOwner()
+        {
+            // Popup forms in the owner chain are skipped, so dialogs are owned by the first form
+            // that is not a popup; the result may be null.
+            var owner = Owner;
+            while (owner is not null && owner is FormPopup)
+                owner = owner.Owner;
+
+            return owner;
+        }
+
         public void UpdateColors()
         {
             IColorTheme theme = ThemeManager.Instance.GetActiveTheme(this);

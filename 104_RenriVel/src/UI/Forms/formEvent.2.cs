@@ -266,8 +266,8 @@ namespace RenriVel.UI.Forms
 
                 // Work day bounds use the invariant "H:mm" format; a setting in any other format
                 // throws here and the form cannot be constructed.
-                workDayStart = DateTime.ParseExact(Program.Settings.WorkDayStart, "H:mm", CultureInfo.InvariantCulture).TimeOfDay;
-                workDayEnd = DateTime.ParseExact(Program.Settings.WorkDayEnd, "H:mm", CultureInfo.InvariantCulture).TimeOfDay;
+                workDayStart = DateTime.ParseExact(Program.Settings.WorkDayStart, "H:mm", System.Globalization.CultureInfo.InvariantCulture).TimeOfDay;
+                workDayEnd = DateTime.ParseExact(Program.Settings.WorkDayEnd, "H:mm", System.Globalization.CultureInfo.InvariantCulture).TimeOfDay;
 
                 Program.OnlineMeetingManager.OnlineMeetingProvidersConfigurations.CollectionChanged += OnlineMeetingProviders_CollectionChanged;
                 stripButton_StandardEvent.ImageList = MultiResImageResources.Month;

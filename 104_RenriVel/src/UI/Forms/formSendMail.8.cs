@@ -489,10 +489,10 @@ namespace RenriVel.UI.Forms
                 }
 
                 var storageMailItem = decodedMail as MailItem;
-                if (storageMailItem != null && storageMailItem.Flags.HasFlag(EMailFlags.Encrypted))
+                if (storageMailItem != null && storageMailItem.Flags.HasFlag(RenriVel.Storage.MailFlags.IsEncrypted))
                 {
                     stripButton_Encrypt.Checked = true;
-                    if (storageMailItem.Flags.HasFlag(EMailFlags.Signed))
+                    if (storageMailItem.Flags.HasFlag(RenriVel.Storage.MailFlags.IsSigned))
                     {
                         stripButton_Sign.Checked = true;
                         encryptSignCheckedChanging = false;
