@@ -77,7 +77,7 @@ namespace RenriVel.UI.Forms
 					{
 						// Each end is converted through its own time zone before comparing, so a
 						// start and end in different zones are checked as real instants.
-						if (TimeZoneConvert.ConvertTimeToTimeZone(startTimezone, start) > TimeZoneConvert.ConvertTimeToTimeZone(endTimezone, end))
+						if (TimeZoneConvert.ConvertTimeToLocalTimeZone(startTimezone, start) > TimeZoneConvert.ConvertTimeToLocalTimeZone(endTimezone, end))
 						{
 							MessageBox.Show(this, UI_base.TheEndDateYouEnteredOccurs, Application.ProductName.EnsureNotNull(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 							return;
@@ -479,7 +479,7 @@ namespace RenriVel.UI.Forms
 
 							if (start != default && end != default)
 							{
-								if (TimeZoneConvert.ConvertTimeToTimeZone(startTimeZone, start) > TimeZoneConvert.ConvertTimeToTimeZone(endTimeZone, end))
+								if (TimeZoneConvert.ConvertTimeToLocalTimeZone(startTimeZone, start) > TimeZoneConvert.ConvertTimeToLocalTimeZone(endTimeZone, end))
 								{
 									MessageBox.Show(this, UI_base.TheEndDateYouEnteredOccurs, Application.ProductName ?? string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 									return;
