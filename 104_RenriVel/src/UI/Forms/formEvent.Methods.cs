@@ -278,9 +278,9 @@ namespace RenriVel.UI.Forms
             }
             else
             {
-                // Without a visible description, empty HTML is passed, and the summary transform
-                // is still calculated.
-                SaveDataToEventWithDescription(string.Empty, string.Empty, onSuccess, calculateTransformedSummary: true, ref evnt);
+                // Without a visible description, empty HTML is passed, and the event
+                // is still saved to its folder.
+                SaveDataToEventWithDescription(string.Empty, string.Empty, onSuccess, saveToFolder: true, ref evnt);
             }
         }
         private void SaveDataToTempEvent(Action<EventItem> onSuccess)
@@ -305,7 +305,7 @@ namespace RenriVel.UI.Forms
                             // between the request and the browser's answer.
                             attendeeCurrentEvent = new EventItem(this.evnt, syncRelevantMembersOnly: false);
                         }
-                        SaveDataToEventWithDescription(innerHtmlText, innerDocumentHtml, onSuccess, calculateTransformedSummary: false, ref attendeeCurrentEvent);
+                        SaveDataToEventWithDescription(innerHtmlText, innerDocumentHtml, onSuccess, saveToFolder: false, ref attendeeCurrentEvent);
                     });
                 });
             }
@@ -321,7 +321,7 @@ namespace RenriVel.UI.Forms
                         attendeeCurrentEvent = new EventItem(this.evnt, syncRelevantMembersOnly: true);
                     }
                 }
-                SaveDataToEventWithDescription(string.Empty, string.Empty, onSuccess, calculateTransformedSummary: false,
+                SaveDataToEventWithDescription(string.Empty, string.Empty, onSuccess, saveToFolder: false,
                     ref attendeeCurrentEvent);
             }
         }
