@@ -242,7 +242,7 @@ namespace RenriVel.UI.Forms
 			this.label_Path = new RenriVel.Common.UI.Controls.LabelEx();
 			this.button_ChooseFolder = new ControlButton();
 			this.label_Color = new LabelEx();
-			this.controlColorSelect = new RenriVel.Common.UI.Controls.ControlColorSelect();
+			this.controlColorSelect = new RenriVel.UI.Controls.ControlColorSelect();
 			this.wizardCreateProfile_Header = new RenriVel.UI.Wizard.Header();
 			this.wizard.SuspendLayout();
 			this.wizardIntro.SuspendLayout();

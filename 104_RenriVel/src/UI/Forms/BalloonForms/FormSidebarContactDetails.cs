@@ -35,7 +35,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 		private Image cachedAvatar;
 		private Image emptyAvatar;
 		private AvatarManager avatarManager;
-		private ContactDetailsButtons contactDetailsButtons;
+		private RenriVel.UI.Controls.ContactDetailsButtons contactDetailsButtons;
 		private IContainer components = null;
 
 		public FormSidebarContactDetails()
@@ -285,7 +285,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 		private void InitializeComponent()
 		{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormSidebarContactDetails));
-            this.contactDetailsButtons = new RenriVel.UI.Controls.ControlSidebar.ContactDetailsButtons();
+            this.contactDetailsButtons = new RenriVel.UI.Controls.ContactDetailsButtons();
             this.SuspendLayout();
             // 
             // contactDetailsButtons

@@ -232,11 +232,11 @@ namespace RenriVel.UI.Forms.SidebarForms
 								catch( System.IO.IOException )
 								{
 								}
-								this.textToDraw.Add( string.Format( RenriVel.Resources.UI.Forms.AttachmentHistoryAttachmentSize, Utils.Text.SizeToString( fileSize ) ) );
+								this.textToDraw.Add( string.Format( RenriVel.Resources.UI.Forms.AttachmentHistoryAttachmentSize, BaseTextHelpers.SizeToString( fileSize ) ) );
 							}
 							else
 							{
-								this.textToDraw.Add( string.Format( RenriVel.Resources.UI.Forms.AttachmentHistoryAttachmentSize, Utils.Text.SizeToString( attachment.Size ) ) );
+								this.textToDraw.Add( string.Format( RenriVel.Resources.UI.Forms.AttachmentHistoryAttachmentSize, BaseTextHelpers.SizeToString( attachment.Size ) ) );
 							}
 						}
 					}

@@ -27,7 +27,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 		private ContactItem contact = null;
 
 		private System.ComponentModel.IContainer components;
-		private RenriVel.UI.Controls.ControlSidebar.ContactDetailsButtons contactDetailsButtons;
+		private RenriVel.UI.Controls.ContactDetailsButtons contactDetailsButtons;
 
 		public override object Value
 		{
@@ -352,7 +352,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager( typeof( FormSidebarContactDetails ) );
-			this.contactDetailsButtons = new RenriVel.UI.Controls.ControlSidebar.ContactDetailsButtons();
+			this.contactDetailsButtons = new RenriVel.UI.Controls.ContactDetailsButtons();
 			this.SuspendLayout();
 			// 
 			// contactDetailsButtons
