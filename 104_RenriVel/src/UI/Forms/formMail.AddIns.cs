@@ -123,7 +123,7 @@ public partial class formMail
 			// test only for null, so any non-null value reads as watching.
 			mailItem.NotifyWhenReplied = (menuItem_Context_WatchForReply_NotifyWhenReplied.Checked ? null : new DateTime?(DateTime.MinValue));
 		}
-		ICollection<formMain> collection = UIUtils.FindMainForms(ItemType.Mail);
+		IEnumerable<formMain> collection = UIUtils.FindMainForms(ItemType.Mail);
 		foreach (formMain item in collection)
 		{
 			// Every main mail window shows the reminder folder when a watch is added. When one is

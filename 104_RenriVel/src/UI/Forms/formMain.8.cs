@@ -456,7 +456,7 @@ namespace RenriVel.UI.Forms
 
         #region Active folders
 
-        private ControlFoldersBase GetActiveControlFolders()
+        internal ControlFoldersBase GetActiveControlFolders()
         {
             return this.activeControlFolders;
         }
