@@ -25,14 +25,14 @@ namespace RenriVel.UI.Forms.NotificationForms
         public event EventHandler<AccountLookupInfoEventArgs> PostponeClicked;
 
         /// <summary>
-        /// Null when the base notification is not an AccountLookupInfo; the button handlers then do
+        /// Null when the base notification does not carry an AccountLookupInfo; the button handlers then do
         /// nothing.
         /// </summary>
         public AccountLookupInfo CurrentNotification
         {
             get
             {
-                return base.CurrentNotification as AccountLookupInfo;
+                return base.CurrentNotification?.Item as AccountLookupInfo;
             }
         }
 

@@ -15,7 +15,7 @@ namespace RenriVel.UI.Forms.NotificationForms
 		/// </summary>
 		public HolidayInfo CurrentNotification
 		{
-			get { return base.CurrentNotification as HolidayInfo; }
+			get { return base.CurrentNotification?.Item as HolidayInfo; }
 		}
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace RenriVel.UI.Forms.NotificationForms
         {
             get 
             {
-                return Notifications.Updates;
+                return RenriVel.Resources.UI.Notifications.Updates;
             }
         }
 
@@ -56,8 +56,8 @@ namespace RenriVel.UI.Forms.NotificationForms
                 return;
 
             // The text is set before the base call so the base works with the migration wording.
-            Title = Notifications.MigrationTitle;
-            Content = String.Format(Notifications.PreviousVersion, BrandingUtils.BrandName);
+            Title = RenriVel.Resources.UI.Notifications.MigrationTitle;
+            Content = String.Format(RenriVel.Resources.UI.Notifications.PreviousVersion, BrandingUtils.BrandName);
 
             base.OnDisplayedNotificationChanged(e);
         }

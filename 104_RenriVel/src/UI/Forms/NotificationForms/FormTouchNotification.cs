@@ -26,7 +26,7 @@ public class FormTouchNotification : FormGenericNotification
 
     private TableLayoutPanelEx tableLayoutPanel1;
 
-    protected override string NotificationDisplayName => Notifications.TouchInput;
+    protected override string NotificationDisplayName => RenriVel.Resources.UI.Notifications.TouchInput;
 
     public event EventHandler YesClicked;
 
@@ -52,8 +52,8 @@ public class FormTouchNotification : FormGenericNotification
         // handler is not called.
         if (CurrentNotification == null)
             return;
-        Title = Notifications.TouchInput;
-        Content = Notifications.TouchMessage;
+        Title = RenriVel.Resources.UI.Notifications.TouchInput;
+        Content = RenriVel.Resources.UI.Notifications.TouchMessage;
 
         // A new 32x32 bitmap is built on every change, with the application icon scaled into it.
         Bitmap b = new Bitmap(32, 32);
