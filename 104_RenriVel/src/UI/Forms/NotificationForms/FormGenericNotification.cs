@@ -1112,9 +1112,9 @@ public abstract class FormGenericNotification : LayeredBaseForm
     {
         // Old icons are disposed before new ones are made, because this runs again on every theme
         // change.
-        closeImage?.Dispose();
+        this.closeImage?.Dispose();
         closeImageOver?.Dispose();
-        settingsImage?.Dispose();
+        this.settingsImage?.Dispose();
         settingsImageOver?.Dispose();
 
         var iconSize = ScaleUtils.Scale(this, new Size(16, 16));
@@ -1365,7 +1365,7 @@ public abstract class FormGenericNotification : LayeredBaseForm
         itemHideFor.Click += new EventHandler(menu_DontShow_Click);
         itemCustomize.Click += new EventHandler(menu_CustomizeNotifications_Click);
 
-        var notificationHandler = Notifier.Instance.GetHandler(CurrentNotification);
+        var notificationHandler = RenriVel.UI.Notifications.Notifier.Instance.GetHandler(CurrentNotification);
         if (notificationHandler is null || !notificationHandler.IsForcedPopup)
         {
             this.contextMenuSettings.Items.Add(itemHideFor);

@@ -29,7 +29,7 @@ namespace RenriVel.UI.Forms.NotificationForms
         {
             get
             {
-                return base.CurrentNotification as IMPairingInfo;
+                return base.CurrentNotification?.Item as IMPairingInfo;
             }
         }
 
