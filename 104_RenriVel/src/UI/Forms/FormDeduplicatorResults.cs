@@ -347,7 +347,7 @@ namespace RenriVel.UI.Forms {
 				} else if (item.Item is TaskItem taskItem) {
 					formTask.ShowTaskForm(taskItem);
 				} else if (item.Item is ContactItem contactItem) {
-					CommonOperations.OpenContactDetails(contactItem);
+					RenriVel.UI.Contacts.CommonOperations.OpenContactDetails(contactItem);
 				}
 			}
 		}

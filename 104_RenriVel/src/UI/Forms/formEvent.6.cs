@@ -433,7 +433,7 @@ namespace RenriVel.UI.Forms {
         private void RefreshOnlineMeetingProviders(bool selectBest = true)
         {
             List<UIOnlineMeetingProvider> uiProviders =
-                [..CommonOperations.GetOnlineMeetingProvidersForFolder(stripButtonEventFolders_Folder.SelectedFolder).Select((p) => new UIOnlineMeetingProvider(p.Key, p.Value))];
+                [..RenriVel.Abstractions.UI.Schedule.CommonOperations.GetOnlineMeetingProvidersForFolder(Program.OnlineMeetingManager, stripButtonEventFolders_Folder.SelectedFolder).Select((p) => new UIOnlineMeetingProvider(p.Key, p.Value))];
             // The selection is read before the data source is replaced, because rebinding can drop
             // it.
             IOnlineMeetingProvider? selectedProvider = (comboBox_OnlineMeetingProviders.SelectedItem as UIOnlineMeetingProvider)?.Provider;

@@ -562,7 +562,7 @@ namespace RenriVel.UI.Forms
         /// </summary>
         private static bool TryEnsureOnlineMeetingProvider(IWin32Window owner, Folder folder)
         {
-            if (GetOnlineMeetingProvidersForFolder(folder).Any())
+            if (RenriVel.Abstractions.UI.Schedule.CommonOperations.GetOnlineMeetingProvidersForFolder(Program.OnlineMeetingManager, folder).Any())
                 return true;
 
             // Open the options dialog at the online meeting providers section.

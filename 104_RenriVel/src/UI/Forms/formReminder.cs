@@ -772,7 +772,7 @@ namespace RenriVel.UI.Forms
 		private void dataGridItems_CellNeedWidth(object? sender, DataGridMasterDetailComboOwnerDrawNeedWidthEventArgs e)
 		{
 			if (e.Column == tagColumn &&
-				e.DataObject is ICategorizableItem categorizableItem)
+				e.DataObject is RenriVel.Storage.Application.ICategorizableItem categorizableItem)
 			{
 				Padding marginPadding = e.Column.MultiLineContentPosition?.Margin ?? Padding.Empty;
 				SizeF scale = ScaleUtils.GetScaleFactor(dataGridItems);
@@ -915,7 +915,7 @@ namespace RenriVel.UI.Forms
 					folder = evItem.Folder;
 				}
 
-				var displayedCategories = Categories.CommonOperations.GetDisplayCategories((ICategorizableItem)e.BoundObject.EnsureNotNull(), folder, business: true, sort: false);
+				var displayedCategories = Categories.CommonOperations.GetDisplayCategories((RenriVel.Storage.Application.ICategorizableItem)e.BoundObject.EnsureNotNull(), folder, business: true, sort: false);
 				if (displayedCategories.Count > 0)
 				{
 					e.Handled = true;
