@@ -525,7 +525,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// Gets or sets separator characters concatenated with one space.
         /// Because only first character of <see cref="SeparatorChars"/> is used, it is not settable.
         /// </summary>
-        protected string SeparatorWithSpace
+        protected internal string SeparatorWithSpace
         {
             get
             {

@@ -606,11 +606,11 @@ namespace RenriVel.UI.Controls.Contact
 		private RenriVel.Common.UI.Controls.ContextMenuStripEx menuStripFilterContext;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_FilterBy;
 		private System.Windows.Forms.ToolStripSeparator menuItem_Filter_Separator1;
-		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_WithAttachments;
-		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_EmailAddress;
-		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_TelephoneNumber;
-		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_PostAddress;
-		private System.Windows.Forms.ToolStripSeparator menuItem_Filter_Separator2;
+		internal RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_WithAttachments;
+		internal RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_EmailAddress;
+		internal RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_TelephoneNumber;
+		internal RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_PostAddress;
+		internal System.Windows.Forms.ToolStripSeparator menuItem_Filter_Separator2;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_Contacts;
 		private RenriVel.Common.UI.Controls.ToolStripMenuItemEx menuItem_Filter_DistributionLists;
 		private System.Windows.Forms.ToolStripSeparator menuItem_Filter_Separator3;
