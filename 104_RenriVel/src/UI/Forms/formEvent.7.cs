@@ -509,7 +509,7 @@ namespace RenriVel.UI.Forms
         {
             if (evnt?.OnlineMeetingUri != null)
             {
-                UIUtils.OpenUrl(evnt.OnlineMeetingUri);
+                UIUtils.OpenUrl(evnt.OnlineMeetingUri.AbsoluteUri);
             }
         }
 

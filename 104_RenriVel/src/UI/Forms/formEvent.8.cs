@@ -66,7 +66,7 @@ namespace RenriVel.UI.Forms
             // Only absolute URIs are opened; plain place names are ignored.
             if (Uri.TryCreate(linkLabel_ReadOnly_Location.Text, UriKind.Absolute, out Uri result))
             {
-                UIUtils.OpenUrl(result);
+                UIUtils.OpenUrl(result.AbsoluteUri);
             }
         }
     }

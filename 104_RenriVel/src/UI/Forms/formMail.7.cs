@@ -289,7 +289,7 @@ namespace RenriVel.UI.Forms {
             this.controlMessageDetail1.IsSeparateWindow = true;
             this.controlMessageDetail1.Name = "controlMessageDetail1";
             this.controlMessageDetail1.ShowInAutomationControlView = false;
-            this.controlMessageDetail1.ZoomChanged += new System.EventHandler<System.EventArgs>(this.controlMessageDetail1_ZoomChanged);
+            this.controlMessageDetail1.ZoomChanged += new System.EventHandler(this.controlMessageDetail1_ZoomChanged);
             // 
             // realPosition1
             // 

@@ -40,7 +40,7 @@ namespace RenriVel.UI.Forms.BalloonForms
             controlMessageDetail.UseConversations = false;
 
             // Handle zoom change events
-            controlMessageDetail.ZoomChanged += new EventHandler<EventArgs>(controlMessageDetail_ZoomChanged);
+            controlMessageDetail.ZoomChanged += new EventHandler(controlMessageDetail_ZoomChanged);
 		}
 
 		#endregion
