@@ -236,7 +236,7 @@ namespace RenriVel.UI.Forms
 			}
 
 			// Generation runs off the UI thread; every control update goes back through
-			// InvokeIfRequired. The token is read from the field, so this must stay paired with
+			// SafeInvoke. The token is read from the field, so this must stay paired with
 			// the source created just above.
 			Task.Run(async() =>
 			{
@@ -244,7 +244,7 @@ namespace RenriVel.UI.Forms
 				{
 					await foreach (string? message in AI.GenerateContent(instruction, instructionType, length, tone, language, generateCancellationTokenSource.Token))
 					{
-						this.InvokeIfRequired(() =>
+						this.SafeInvoke(() =>
 						{
 							controlWaiting.Visible = false;
 							textbox_GeneratedText.Visible = true;
@@ -257,14 +257,14 @@ namespace RenriVel.UI.Forms
 				}
 				catch (AIException aiException)
 				{
-					this.InvokeIfRequired(() =>
+					this.SafeInvoke(() =>
 					{
 						Program.LicensingManager.Source.ShowAIError(this, aiException);
 					});
 				}
 				catch (Exception e)
 				{
-					this.InvokeIfRequired(() =>
+					this.SafeInvoke(() =>
 					{
 						// Errors other than AI errors are written into the output box instead of
 						// being shown in a dialog.
@@ -273,7 +273,7 @@ namespace RenriVel.UI.Forms
 				}
 				finally
 				{
-					this.InvokeIfRequired(() =>
+					this.SafeInvoke(() =>
 					{
 						controlWaiting.Visible = false;
 						textbox_Instructions.ReadOnly = false;
