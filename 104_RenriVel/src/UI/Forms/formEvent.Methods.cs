@@ -88,7 +88,7 @@ namespace RenriVel.UI.Forms
                 combo_Google_Visibility.SelectedIndex = 0;
             }
 
-            bool allDay = evnt.IsAllDay();
+            bool allDay = RenriVel.Schedule.ScheduleUtils.IsAllDay(evnt);
             if (displayMode != DisplayMode.Full)
             {
                 // change form to advanced mode

@@ -243,7 +243,7 @@ namespace RenriVel.UI.Forms
         private bool ShouldShowTimeZoneSelectors(RenriVel.Schedule.Event.IEvent evnt)
         {
             return (evnt.StartTimeZone.Id != primaryTimeZone.Id || evnt.EndTimeZone.Id != primaryTimeZone.Id) &&
-                   (!evnt.IsAllDay() || !evnt.StartTimeZone.Equals(TimeZoneConvert.Floating) || !evnt.EndTimeZone.Equals(TimeZoneConvert.Floating));
+                   (!RenriVel.Schedule.ScheduleUtils.IsAllDay(evnt) || !evnt.StartTimeZone.Equals(TimeZoneConvert.Floating) || !evnt.EndTimeZone.Equals(TimeZoneConvert.Floating));
         }
 
         /// <summary>

@@ -259,7 +259,7 @@ namespace RenriVel.UI.Forms.SidebarForms
         {
             base.setTheme(theme);
 
-            this.controlMessageDetail.BackColor = global::RenriVel.Common.UI.Themes.ThemeManager.Instance.ActiveTheme.Border;
+            this.controlMessageDetail.BackColor = global::RenriVel.Common.UI.Themes.ThemeManager.Instance.ActiveTheme.BorderLine;
         }
 
         protected override void OnShown(System.EventArgs e)

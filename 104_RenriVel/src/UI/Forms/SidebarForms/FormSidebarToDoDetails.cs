@@ -187,7 +187,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 		{
 			base.setTheme(theme);
 
-            controlMessageDetail.BackColor = RenriVel.Common.UI.Themes.ThemeManager.Instance.ActiveTheme.Border;
+            controlMessageDetail.BackColor = RenriVel.Common.UI.Themes.ThemeManager.Instance.ActiveTheme.BorderLine;
 		}
 
 		protected override void OnPaint(PaintEventArgs e)
