@@ -52,7 +52,7 @@ namespace RenriVel.UI.Forms
 		/// The legacy registration fields named in fields (username, nick, password, name, first,
 		/// last, email, address, city, state, zip, phone, url, date, misc, text, key).
 		/// </summary>
-		public XDataForm(string instructions, List<string> fields) : this(null)
+		public XDataForm(string instructions, List<string> fields) : this((string)null)
 		{
 			var label = new Label { AutoSize = true, Dock = DockStyle.Top, Padding = new Padding(3, 3, 3, 6), Text = instructions ?? string.Empty };
 			predefinedFields = new ControlPredefinedFormFields(fields) { Dock = DockStyle.Fill };

@@ -80,7 +80,7 @@ namespace RenriVel.UI.Forms
         {
             // Rules are not loaded in the designer. A null list leaves DataSource null, so OnLoad
             // fetches the rules through RefreshRules.
-            if (!global::RenriVel.Common.Platform.Abstractions.UIUtils.DesignMode && rules != null)
+            if (!global::RenriVel.UI.UIUtils.DesignMode && rules != null)
             {
                 this.ReloadRules(rules, ruleToApply);
             }
