@@ -192,7 +192,7 @@ namespace RenriVel.UI.Forms
                 {
                     // participation status is not displayed in ReadOnly mode
                     combo_ReadOnly_ParticipationStatus.Status = attendee.PartStatus.PartStatus;
-                    combo_General_Category.SetAccountAsSource(stripButtonEventFolders_Folder.SelectedFolder?.Account, evnt.CategoryNames, (ItemType)ScheduleItemType.Event);
+                    combo_General_Category.SetAccountAsSource(stripButtonEventFolders_Folder.SelectedFolder?.Account, evnt.CategoryNames, ItemType.Event);
                 }
                 combo_General_ShowAs.SelectedIndex = TransparencyToShowAsIndex(evnt.Transparency);
             }
@@ -234,7 +234,7 @@ namespace RenriVel.UI.Forms
                 }
                 // deactivate after the UI is init
                 changingEndTime = changingStartTime = false;
-                combo_General_Category.SetAccountAsSource(stripButtonEventFolders_Folder.SelectedFolder?.Account, evnt.CategoryNames, (ItemType)ScheduleItemType.Event);
+                combo_General_Category.SetAccountAsSource(stripButtonEventFolders_Folder.SelectedFolder?.Account, evnt.CategoryNames, ItemType.Event);
                 LoadAttendees();
                 // Any field that is set only in advanced mode switches the form to advanced, so
                 // its value stays visible. ShowAs index 2 is the default.
