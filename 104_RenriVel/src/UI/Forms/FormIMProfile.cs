@@ -192,7 +192,7 @@ namespace RenriVel.UI.Forms
 
         private void buttonPublish_Click(object sender, EventArgs e)
         {
-            var contact = new ContactComposer(ContactType.Personal)
+            var contact = new ContactComposer(ContactType.Contact)
             {
                 FileAs = text_General_Name.Text,
                 Name = new ContactName(

@@ -100,7 +100,7 @@ namespace RenriVel.UI.Forms
             // however this is not the default behavior.
             // use an empty alias in this case by default.
             dummyContact = new ContactItem(new ContactComposer(
-                    ContactType.Generic,
+                    ContactType.Contact,
                     Gender.Unknown,
                     DateTime.Now,
                     contactName,

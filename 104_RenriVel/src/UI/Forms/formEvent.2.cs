@@ -388,7 +388,7 @@ namespace RenriVel.UI.Forms
 
             foreach (IContact item in attendees)
             {
-                if (item.Type == ContactType.ContactGroup)
+                if (item.Type == ContactType.DistributionList)
                 {
                     // Contact groups expand to members with a valid mailto address; the first name
                     // seen for an address is kept.

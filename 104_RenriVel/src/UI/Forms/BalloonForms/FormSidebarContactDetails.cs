@@ -160,7 +160,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 				var name = getFirstLine(contact.Caption);
 				textToDraw.Add(name);
 
-				if (contact.Type == ContactType.List)
+				if (contact.Type == ContactType.DistributionList)
 				{
 					textToDraw.Add(Controls_base.Group);
 				}
