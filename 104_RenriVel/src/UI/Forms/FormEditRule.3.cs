@@ -392,8 +392,7 @@ public partial class FormEditRule : BorderlessBaseForm
 			ConditionType.From or
 			ConditionType.To or
 			ConditionType.CC or
-			ConditionType.RecipientsToOrCc when operatorType is not (OperatorType.Exists or OperatorType.NotExists or
-				OperatorType.ExistsInAddressBook or OperatorType.NotExistsInAddressBook) => CreateContactTextBox(),
+			ConditionType.RecipientsToOrCc when operatorType is not (OperatorType.IsInAddressBook or OperatorType.IsntInAddressBook) => CreateContactTextBox(),
 			ConditionType.From or
 			ConditionType.To or
 			ConditionType.CC or
@@ -633,10 +632,10 @@ public partial class FormEditRule : BorderlessBaseForm
 		};
 		using var formSelectRuleFolder = new formSelectFolder(options);
 
-		// Folders flagged as Trash are rejected. Choosing one leaves the previous selection
+		// The Trash folder is rejected. Choosing it leaves the previous selection
 		// unchanged.
 		if (formSelectRuleFolder.ShowDialog(this) == DialogResult.OK && formSelectRuleFolder.SelectedFolder is { } selectedFolder &&
-			!selectedFolder.Flags.HasFlag(FolderFlags.Trash)) // Cannot forward or move to trash.
+			selectedFolder.SpecialType != RenriVel.Storage.Application.SpecialFolderType.Trash) // Cannot forward or move to trash.
 		{
 			folderTextBox.SelectedFolder = selectedFolder;
 

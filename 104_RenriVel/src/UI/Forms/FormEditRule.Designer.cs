@@ -268,8 +268,7 @@ public partial class FormEditRule : BorderlessBaseForm
 
 		private static MatchType GetSelectorMatchType(MatchType matchType) => matchType switch
 		{
-			MatchType.Domain => MatchType.Is,
-			MatchType.SubDomain => MatchType.Contains,
+			MatchType.Domain => MatchType.ExactMatch,
 			_ => matchType
 		};
 	}
