@@ -191,7 +191,7 @@ public partial class FormEditRule : BorderlessBaseForm
 			case ControlTextBox textBox:
 				textBox.TextChanged += (_, _) => MarkAsChanged();
 				break;
-			case ComboBoxMailClassification classificationComboBox:
+			case RenriVel.UI.Controls.SettingsControls.ComboBoxMailClassification classificationComboBox:
 				classificationComboBox.SelectionChanged += (_, _) => MarkAsChanged();
 				break;
 		}
@@ -392,15 +392,14 @@ public partial class FormEditRule : BorderlessBaseForm
 			ConditionType.From or
 			ConditionType.To or
 			ConditionType.CC or
-			ConditionType.RecipientsToOrCc when operatorType is not (OperatorType.Exists or OperatorType.NotExists or
-				OperatorType.ExistsInAddressBook or OperatorType.NotExistsInAddressBook) => CreateContactTextBox(),
+			ConditionType.RecipientsToOrCc when operatorType is not (OperatorType.IsInAddressBook or OperatorType.IsntInAddressBook) => CreateContactTextBox(),
 			ConditionType.From or
 			ConditionType.To or
 			ConditionType.CC or
 			ConditionType.RecipientsToOrCc => CreateAddressValueTextBox(operatorType),
 			ConditionType.Header => CreateHeaderTextBox(),
 			ConditionType.Tag => CreateTagComboBox(),
-			ConditionType.Category => new ComboBoxMailClassification(),
+			ConditionType.Category => new RenriVel.UI.Controls.SettingsControls.ComboBoxMailClassification(),
 			ConditionType.Date => new DateTimePicker(),
 			ConditionType.Size => new ControlNumericUpDown { PlaceholderText = Resources.UI.Rules.PlaceholderEnterSize, Maximum = int.MaxValue },
 			ConditionType.AgeInDays => new ControlNumericUpDown { PlaceholderText = Resources.UI.Rules.PlaceholderEnterAge, Maximum = int.MaxValue },
@@ -633,10 +632,10 @@ public partial class FormEditRule : BorderlessBaseForm
 		};
 		using var formSelectRuleFolder = new formSelectFolder(options);
 
-		// Folders flagged as Trash are rejected. Choosing one leaves the previous selection
+		// The Trash folder is rejected. Choosing it leaves the previous selection
 		// unchanged.
 		if (formSelectRuleFolder.ShowDialog(this) == DialogResult.OK && formSelectRuleFolder.SelectedFolder is { } selectedFolder &&
-			!selectedFolder.Flags.HasFlag(FolderFlags.Trash)) // Cannot forward or move to trash.
+			selectedFolder.SpecialType != RenriVel.Storage.Application.SpecialFolderType.Trash) // Cannot forward or move to trash.
 		{
 			folderTextBox.SelectedFolder = selectedFolder;
 

@@ -67,15 +67,14 @@ namespace RenriVel.UI.Forms
 
 			ThemeSetter.SetThemeForControl(contactsButton);
 
-			contactsButton.ImageInvertBehavior = ControlToolStrip.ImageInvertBehavior.Checked
-				| ControlToolStrip.ImageInvertBehavior.Hovered
-				| ControlToolStrip.ImageInvertBehavior.Pressed
-				| ControlToolStrip.ImageInvertBehavior.Selected;
+			contactsButton.ImageInvertBehavior = ControlToolStrip.ImageInvertBehavior.InvertIfChecked
+				| ControlToolStrip.ImageInvertBehavior.InvertOnMouseOver
+				| ControlToolStrip.ImageInvertBehavior.InvertIfPressed;
 
 			contactsButton.NeedInvertedImageTint += (_, e) =>
 			{
 				// Make the unselected image darker
-				if (contactsButton.State == ControlToolStrip.ButtonState.Normal)
+				if (contactsButton.State == ControlToolStrip.ButtonState.Default)
 				{
 					// This grey tint only applies in the Normal state. Hovered, pressed, checked
 					// and selected states use the inverted image set above.
@@ -100,13 +99,12 @@ namespace RenriVel.UI.Forms
 			removeButton.Style = ControlToolStrip.ButtonDisplayStyle.Image;
 			removeButton.Anchor = AnchorStyles.Right;
 			ThemeSetter.SetThemeForControl(removeButton);
-			removeButton.ImageInvertBehavior = ControlToolStrip.ImageInvertBehavior.Checked
-				| ControlToolStrip.ImageInvertBehavior.Hovered
-				| ControlToolStrip.ImageInvertBehavior.Pressed
-				| ControlToolStrip.ImageInvertBehavior.Selected;
+			removeButton.ImageInvertBehavior = ControlToolStrip.ImageInvertBehavior.InvertIfChecked
+				| ControlToolStrip.ImageInvertBehavior.InvertOnMouseOver
+				| ControlToolStrip.ImageInvertBehavior.InvertIfPressed;
 			removeButton.NeedInvertedImageTint += (_, e) =>
 			{
-				if (removeButton.State == ControlToolStrip.ButtonState.Normal)
+				if (removeButton.State == ControlToolStrip.ButtonState.Default)
 				{
 					e.InvertedImageTint = Color.FromArgb(130, 130, 130);
 				}
@@ -137,19 +135,21 @@ namespace RenriVel.UI.Forms
 		// Action methods
 		private static bool IsOperatorWithoutValue(OperatorType op)
 		{
-			return op == OperatorType.ExistsInAddressBook
-				|| op == OperatorType.DoesNotExistOnlyInAddressBook
-				|| op == OperatorType.DoesNotExistNotInAddressBook
-				|| op == OperatorType.IsFromEachAccount
-				|| op == OperatorType.IsNotFromEachAccount
-				|| op == OperatorType.Today
-				|| op == OperatorType.Tomorrow
-				|| op == OperatorType.Yesterday
-				|| op == OperatorType.Weekday
-				|| op == OperatorType.Weekend
-				|| op == OperatorType.Tagged
-				|| op == OperatorType.NotTagged
-				|| op == OperatorType.DayOfWeek;
+			return op == OperatorType.IsInAddressBook
+				|| op == OperatorType.IsntInAddressBook
+				|| op == OperatorType.ContainsMyName
+				|| op == OperatorType.DoesntContainMyName
+				|| op == OperatorType.HasAttachment
+				|| op == OperatorType.NoAttachment
+				|| op == OperatorType.IsHigh
+				|| op == OperatorType.IsLow
+				|| op == OperatorType.IsNormal
+				|| op == OperatorType.IsInvitation
+				|| op == OperatorType.IsNotInvitation
+				|| op == OperatorType.IsRead
+				|| op == OperatorType.IsUnread
+				|| op == OperatorType.IsSentOnlyToMe
+				|| op == OperatorType.IsMeInToOrCc;
 		}
 
 		private void AddActionRow(ActionType defaultAction = ActionType.MoveToFolder)
@@ -318,7 +318,7 @@ namespace RenriVel.UI.Forms
 
 				case ActionType.AddTag:
 					RuleScopeCategoryComboBox tagCombo = new RuleScopeCategoryComboBox(GetScopeAccountsForTags(),
-						Storage.Application.ItemType.Email,
+						Storage.Application.ItemType.Mail,
 						transientCategoryNames,
 						true);
 					tagCombo.ReloadSource();
@@ -329,7 +329,7 @@ namespace RenriVel.UI.Forms
 				case ActionType.RemoveTag:
 				case ActionType.HideTag:
 					RuleActionCategoryComboBox tagRemoveCombo = new RuleActionCategoryComboBox(GetScopeAccountsForTags(),
-						Storage.Application.ItemType.Email);
+						Storage.Application.ItemType.Mail);
 					tagRemoveCombo.ReloadSource();
 					tagRemoveCombo.PlaceholderText = Resources.UI.Rules.PlaceholderSelectTag;
 					newControl = tagRemoveCombo;
@@ -639,7 +639,6 @@ namespace RenriVel.UI.Forms
 				case ExceptionType.From:
 				case ExceptionType.To:
 				case ExceptionType.CC:
-				case ExceptionType.BCC:
 					// Substring operators take free text, so a plain text box is used. All other
 					// address operators use the contact picker.
 					if (operatorType == OperatorType.Contains

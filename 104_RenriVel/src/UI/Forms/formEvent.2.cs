@@ -266,8 +266,8 @@ namespace RenriVel.UI.Forms
 
                 // Work day bounds use the invariant "H:mm" format; a setting in any other format
                 // throws here and the form cannot be constructed.
-                workDayStart = DateTime.ParseExact(Program.Settings.WorkDayStart, "H:mm", CultureInfo.InvariantCulture).TimeOfDay;
-                workDayEnd = DateTime.ParseExact(Program.Settings.WorkDayEnd, "H:mm", CultureInfo.InvariantCulture).TimeOfDay;
+                workDayStart = DateTime.ParseExact(Program.Settings.WorkDayStart, "H:mm", System.Globalization.CultureInfo.InvariantCulture).TimeOfDay;
+                workDayEnd = DateTime.ParseExact(Program.Settings.WorkDayEnd, "H:mm", System.Globalization.CultureInfo.InvariantCulture).TimeOfDay;
 
                 Program.OnlineMeetingManager.OnlineMeetingProvidersConfigurations.CollectionChanged += OnlineMeetingProviders_CollectionChanged;
                 stripButton_StandardEvent.ImageList = MultiResImageResources.Month;
@@ -388,7 +388,7 @@ namespace RenriVel.UI.Forms
 
             foreach (IContact item in attendees)
             {
-                if (item.Type == ContactType.ContactGroup)
+                if (item.Type == ContactType.DistributionList)
                 {
                     // Contact groups expand to members with a valid mailto address; the first name
                     // seen for an address is kept.
@@ -508,7 +508,7 @@ namespace RenriVel.UI.Forms
             // Only a main or non-recurring item can have its recurrence edited; single occurrences
             // cannot.
             if (evnt != null)
-                editRecurrence = evnt.Type == RecurringItemType.Main || evnt.Type == RecurringItemType.None;
+                editRecurrence = evnt.Type == RecurringItemType.Recurring || evnt.Type == RecurringItemType.Single;
 
             stripButtonEventFolders_Folder.SelectedFolder = folder;
 

@@ -77,7 +77,7 @@ namespace RenriVel.UI.Forms
 					{
 						// Each end is converted through its own time zone before comparing, so a
 						// start and end in different zones are checked as real instants.
-						if (TimeZoneConvert.ConvertTimeToTimeZone(startTimezone, start) > TimeZoneConvert.ConvertTimeToTimeZone(endTimezone, end))
+						if (TimeZoneConvert.ConvertTimeToLocalTimeZone(startTimezone, start) > TimeZoneConvert.ConvertTimeToLocalTimeZone(endTimezone, end))
 						{
 							MessageBox.Show(this, UI_base.TheEndDateYouEnteredOccurs, Application.ProductName.EnsureNotNull(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 							return;
@@ -155,7 +155,7 @@ namespace RenriVel.UI.Forms
 						}
 
 						// A single occurrence of a series keeps its own times.
-						if (evnt.Type != RecurringItemType.RecurrenceInstance)
+						if (evnt.Type != RecurringItemType.Occurrence)
 						{
 							evnt.Start = start;
 							evnt.End = end;
@@ -171,7 +171,7 @@ namespace RenriVel.UI.Forms
 
 						if (stripButtonEventFolders_Folder.SelectedFolder?.Account is Protocols.Gdata.GdataCalendarAccount)
 						{
-							evnt.Class = combo_Google_Visibility.SelectedIndex == 0 ? new ScheduleClass(StandardScheduleClass.Default) : combo_Google_Visibility.SelectedIndex == 1 ? new ScheduleClass(StandardScheduleClass.Public) : new ScheduleClass(StandardScheduleClass.Private);
+							evnt.Class = combo_Google_Visibility.SelectedIndex == 0 ? new ScheduleClass(StandardScheduleClass.None) : combo_Google_Visibility.SelectedIndex == 1 ? new ScheduleClass(StandardScheduleClass.Public) : new ScheduleClass(StandardScheduleClass.Private);
 						}
 						else
 						{
@@ -354,7 +354,7 @@ namespace RenriVel.UI.Forms
 
 						if (stripButtonEventFolders_Folder.SelectedFolder?.Account is Protocols.Gdata.GdataCalendarAccount)
 						{
-							@class = combo_Google_Visibility.SelectedIndex == 0 ? new ScheduleClass(StandardScheduleClass.Default) : combo_Google_Visibility.SelectedIndex == 1 ? new ScheduleClass(StandardScheduleClass.Public) : new ScheduleClass(StandardScheduleClass.Private);
+							@class = combo_Google_Visibility.SelectedIndex == 0 ? new ScheduleClass(StandardScheduleClass.None) : combo_Google_Visibility.SelectedIndex == 1 ? new ScheduleClass(StandardScheduleClass.Public) : new ScheduleClass(StandardScheduleClass.Private);
 						}
 						else
 						{
@@ -466,7 +466,7 @@ namespace RenriVel.UI.Forms
 					{
 						evnt.BeginUpdate();
 
-						if (evnt.Type != RecurringItemType.RecurrenceInstance)
+						if (evnt.Type != RecurringItemType.Occurrence)
 						{
 							start = DateTime.SpecifyKind(Start, DateTimeKind.Unspecified);
 							start = start == DateTimePicker.MinimumDateTime ? default : start;
@@ -479,7 +479,7 @@ namespace RenriVel.UI.Forms
 
 							if (start != default && end != default)
 							{
-								if (TimeZoneConvert.ConvertTimeToTimeZone(startTimeZone, start) > TimeZoneConvert.ConvertTimeToTimeZone(endTimeZone, end))
+								if (TimeZoneConvert.ConvertTimeToLocalTimeZone(startTimeZone, start) > TimeZoneConvert.ConvertTimeToLocalTimeZone(endTimeZone, end))
 								{
 									MessageBox.Show(this, UI_base.TheEndDateYouEnteredOccurs, Application.ProductName ?? string.Empty, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 									return;

@@ -88,7 +88,7 @@ namespace RenriVel.UI.Forms
                 combo_Google_Visibility.SelectedIndex = 0;
             }
 
-            bool allDay = evnt.IsAllDay();
+            bool allDay = RenriVel.Schedule.ScheduleUtils.IsAllDay(evnt);
             if (displayMode != DisplayMode.Full)
             {
                 // change form to advanced mode
@@ -192,7 +192,7 @@ namespace RenriVel.UI.Forms
                 {
                     // participation status is not displayed in ReadOnly mode
                     combo_ReadOnly_ParticipationStatus.Status = attendee.PartStatus.PartStatus;
-                    combo_General_Category.SetAccountAsSource(stripButtonEventFolders_Folder.SelectedFolder?.Account, evnt.CategoryNames, (ItemType)ScheduleItemType.Event);
+                    combo_General_Category.SetAccountAsSource(stripButtonEventFolders_Folder.SelectedFolder?.Account, evnt.CategoryNames, ItemType.Event);
                 }
                 combo_General_ShowAs.SelectedIndex = TransparencyToShowAsIndex(evnt.Transparency);
             }
@@ -234,7 +234,7 @@ namespace RenriVel.UI.Forms
                 }
                 // deactivate after the UI is init
                 changingEndTime = changingStartTime = false;
-                combo_General_Category.SetAccountAsSource(stripButtonEventFolders_Folder.SelectedFolder?.Account, evnt.CategoryNames, (ItemType)ScheduleItemType.Event);
+                combo_General_Category.SetAccountAsSource(stripButtonEventFolders_Folder.SelectedFolder?.Account, evnt.CategoryNames, ItemType.Event);
                 LoadAttendees();
                 // Any field that is set only in advanced mode switches the form to advanced, so
                 // its value stays visible. ShowAs index 2 is the default.
@@ -278,9 +278,9 @@ namespace RenriVel.UI.Forms
             }
             else
             {
-                // Without a visible description, empty HTML is passed, and the summary transform
-                // is still calculated.
-                SaveDataToEventWithDescription(string.Empty, string.Empty, onSuccess, calculateTransformedSummary: true, ref evnt);
+                // Without a visible description, empty HTML is passed, and the event
+                // is still saved to its folder.
+                SaveDataToEventWithDescription(string.Empty, string.Empty, onSuccess, saveToFolder: true, ref evnt);
             }
         }
         private void SaveDataToTempEvent(Action<EventItem> onSuccess)
@@ -305,7 +305,7 @@ namespace RenriVel.UI.Forms
                             // between the request and the browser's answer.
                             attendeeCurrentEvent = new EventItem(this.evnt, syncRelevantMembersOnly: false);
                         }
-                        SaveDataToEventWithDescription(innerHtmlText, innerDocumentHtml, onSuccess, calculateTransformedSummary: false, ref attendeeCurrentEvent);
+                        SaveDataToEventWithDescription(innerHtmlText, innerDocumentHtml, onSuccess, saveToFolder: false, ref attendeeCurrentEvent);
                     });
                 });
             }
@@ -321,7 +321,7 @@ namespace RenriVel.UI.Forms
                         attendeeCurrentEvent = new EventItem(this.evnt, syncRelevantMembersOnly: true);
                     }
                 }
-                SaveDataToEventWithDescription(string.Empty, string.Empty, onSuccess, calculateTransformedSummary: false,
+                SaveDataToEventWithDescription(string.Empty, string.Empty, onSuccess, saveToFolder: false,
                     ref attendeeCurrentEvent);
             }
         }

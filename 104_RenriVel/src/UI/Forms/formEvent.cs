@@ -243,7 +243,7 @@ namespace RenriVel.UI.Forms
         private bool ShouldShowTimeZoneSelectors(RenriVel.Schedule.Event.IEvent evnt)
         {
             return (evnt.StartTimeZone.Id != primaryTimeZone.Id || evnt.EndTimeZone.Id != primaryTimeZone.Id) &&
-                   (!evnt.IsAllDay() || !evnt.StartTimeZone.Equals(TimeZoneConvert.Floating) || !evnt.EndTimeZone.Equals(TimeZoneConvert.Floating));
+                   (!RenriVel.Schedule.ScheduleUtils.IsAllDay(evnt) || !evnt.StartTimeZone.Equals(TimeZoneConvert.Floating) || !evnt.EndTimeZone.Equals(TimeZoneConvert.Floating));
         }
 
         /// <summary>
@@ -562,7 +562,7 @@ namespace RenriVel.UI.Forms
         /// </summary>
         private static bool TryEnsureOnlineMeetingProvider(IWin32Window owner, Folder folder)
         {
-            if (GetOnlineMeetingProvidersForFolder(folder).Any())
+            if (RenriVel.Abstractions.UI.Schedule.CommonOperations.GetOnlineMeetingProvidersForFolder(Program.OnlineMeetingManager, folder).Any())
                 return true;
 
             // Open the options dialog at the online meeting providers section.

@@ -500,7 +500,7 @@ namespace RenriVel.UI.Forms
 						}
 						else if (open_type == UIUtils.FileItemType.OutlookTemplate)
 						{
-							template = new MsgParser(f).FromMail();
+							template = new RenriVel.Importers.Msg.MsgParser(f).FromMail();
 						}
 						else if (open_type == UIUtils.FileItemType.Html)
 						{
@@ -913,9 +913,8 @@ namespace RenriVel.UI.Forms
 			{
 				return new SettingsExport
 				{
-					Encryption = Encryption.None,
 					ExplicitTemplates = templates.ToList(),
-					ExportSignaturesAndTemplates = ExportSet.ExportExplicitOnly,
+					ExportSignaturesAndTemplates = ExportSet.ReferencedByAccountsOnly,
 					IncludeSignatures = false,
 					IncludeTemplates = true,
 					IncludeTemplateUses = checkIncludeUses.Checked,

@@ -40,7 +40,7 @@ namespace RenriVel.UI.Forms.BalloonForms
             controlMessageDetail.UseConversations = false;
 
             // Handle zoom change events
-            controlMessageDetail.ZoomChanged += new EventHandler<EventArgs>(controlMessageDetail_ZoomChanged);
+            controlMessageDetail.ZoomChanged += new EventHandler(controlMessageDetail_ZoomChanged);
 		}
 
 		#endregion
@@ -162,7 +162,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 									break;
 								case UIUtils.FileItemType.OutlookMessage:
 									using (System.IO.FileStream stream = new System.IO.FileStream(savedAttachmentFilename, System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
-										mailMessage = new RenriVel.Import.Msg.MsgParser(stream);
+										mailMessage = new RenriVel.Importers.Msg.MsgParser(stream);
 									}
 									break;
 							}
