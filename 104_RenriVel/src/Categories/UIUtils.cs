@@ -160,15 +160,9 @@ namespace RenriVel.Categories
         {
             // The caller owns the returned Bitmap and must dispose it. Size must have a positive
             // width and height, or the Bitmap constructor throws.
-            Image image = new Bitmap(size.Width, size.Height);
-            // Graphics is disposed before the image is returned, so the drawing is finished first.
-            using (Graphics graph = Graphics.FromImage(image))
-            {
-                // The check box fills the whole bitmap, starting at 0,0. CheckState.Indeterminate
-                // is only reachable through this overload.
-                PaintUtils.DrawColorCheckBox(graph, new Rectangle(0, 0, size.Width, size.Height), new ColorPreset(category.Color), checkState);
-            }
-            return image;
+            // The colour check box fills the whole bitmap; CheckState.Indeterminate is only
+            // reachable through this overload.
+            return RenriVel.Common.UI.CommonUIUtils.GetCheckBoxImage(category.Color, size, checkState, true);
         }
 
         /// <summary>

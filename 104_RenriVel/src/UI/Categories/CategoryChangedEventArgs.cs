@@ -1,5 +1,5 @@
 using System;
-using RenriVel.Storage.Application.Categories;
+using RenriVel.Categories;
 
 namespace RenriVel.UI.Categories
 {

@@ -54,8 +54,8 @@ namespace RenriVel.UI.Categories
                 {
                     Common.UI.MessageBox.Show(
                         ownerForMsgBox,
-                        string.Format(RenriVel.Resources.UI.Forms.CategoriesBoxDuplicateCategoryText2, categoryName),
-                        RenriVel.Resources.UI.Forms.CategoriesBoxDuplicateCategoryName,
+                        string.Format(RenriVel.Resources.Categories.Categories_UI.CategoriesBoxDuplicateCategoryText2, categoryName),
+                        RenriVel.Resources.Categories.Categories_UI.CategoriesBoxDuplicateCategoryName,
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Error
                     );

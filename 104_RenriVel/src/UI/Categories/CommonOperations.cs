@@ -112,7 +112,7 @@ namespace RenriVel.UI.Categories
 
         public static Bitmap GetCheckBoxImage(Color? color, Size size, UCheckState checkState, bool withBackground = true)
         {
-            return U.GetCheckBoxImage(color, size, checkState, withBackground);
+            return (Bitmap)U.GetCheckBoxImage(color ?? Color.Empty, size, (CheckState)checkState, withBackground);
         }
 
         public static void ShowCategoryTreeNodeIfNeeded(CategoryItem categoryItem)
@@ -186,7 +186,7 @@ namespace RenriVel.UI.Categories
             categories.ManagerAccountsCategories.Clear();
             foreach (var category in categories.CheckedCategories)
             {
-                category.CheckState = selectedCategories.Contains(category.CategoryName) ? UCheckState.Checked : UCheckState.Unchecked;
+                category.CheckState = selectedCategories.Contains(category.CategoryName) ? CheckState.Checked : CheckState.Unchecked;
             }
             return categories;
         }
@@ -525,7 +525,7 @@ namespace RenriVel.UI.Categories
 
                                                         if (linkedItem.CheckState != args.NewCheckState)
                                                         {
-                                                            SetCategoryMenuItemImage(linkedItem, _category, args.NewCheckState, scaleFactor);
+                                                            SetCategoryMenuItemImage(linkedItem, _category, (UCheckState)args.NewCheckState, scaleFactor);
                                                             linkedItem.CheckState = args.NewCheckState;
                                                         }
                                                     }
@@ -744,7 +744,7 @@ namespace RenriVel.UI.Categories
         {
             if (item.Tag is CategoryItem category)
             {
-                SetCategoryMenuItemImage(item, category, checkState, scaleFactor);
+                SetCategoryMenuItemImage(item, category, (UCheckState)checkState, scaleFactor);
             }
 
             // The image is updated before the check state is set.
@@ -768,7 +768,7 @@ namespace RenriVel.UI.Categories
                     // On macOS an uncoloured image is drawn in black and used as a template image
                     // (see CanUseImageAsTemplate below), so the system can tint it. Elsewhere it
                     // uses the active theme's menu text colour.
-                    color = useTemplates ? Color.Black : Common.UI.Themes.ThemeManager.Instance.GetActiveTheme().MenuColors.MenuItemTextColor;
+                    color = useTemplates ? Color.Black : Common.UI.Themes.ThemeManager.Instance.ActiveTheme.MenuColors.MenuItemTextColor;
                 }
 
                 var images = new ImageList();

@@ -180,7 +180,7 @@ namespace RenriVel.UI.Categories
         {
             // For SearchWithoutCategory the Category passed here is null.
             if (this.Type == UICategoryType.Regular || Type == UICategoryType.SearchWithoutCategory)
-                return CommonOperations.GetCategoryImage(this.Category, size, CheckState);
+                return CommonOperations.GetCategoryImage((CategoryItem)this.Category, size, (UICheckState)CheckState);
 
             return null;
         }

@@ -461,6 +461,14 @@ namespace RenriVel.UI.Forms
             return this.activeControlFolders;
         }
 
+        /// <summary>
+        /// Shows and expands the category folders in the active folder tree.
+        /// </summary>
+        public void ShowCategoryFolders()
+        {
+            (this.activeControlFolders as RenriVel.UI.Controls.Folders.controlFolders)?.ShowAndExpandCategoryFolders();
+        }
+
         private ControlFoldersBase GetActiveFolderTree()
         {
             return this.activeControlFolders;
