@@ -197,13 +197,14 @@ namespace RenriVel.UI.Categories
         /// </summary>
         public static CategoryToolStripMenuItem CreateCategoryMenuItem(ICategory category, CheckState checkState, EventHandler<CategoryMenuItemClickedEventArgs> clickedHandler, System.Drawing.SizeF scaleFactor, bool showShortcuts = false)
         {
-            var item = new CategoryToolStripMenuItem(category.DisplayName)
+            var item = new CategoryToolStripMenuItem(category?.DisplayName)
             {
                 Tag = category,
                 CheckState = checkState,
-                Image = global::RenriVel.Categories.UIUtils.GetCategoryImage(category, new Size((int)(16 * scaleFactor.Width), (int)(16 * scaleFactor.Height)), checkState)
+                // A null category is an empty slot of the search filter; it gets no image.
+                Image = category == null ? null : global::RenriVel.Categories.UIUtils.GetCategoryImage(category, new Size((int)(16 * scaleFactor.Width), (int)(16 * scaleFactor.Height)), checkState)
             };
-            if (showShortcuts && category.Shortcut != Keys.None)
+            if (showShortcuts && category != null && category.Shortcut != Keys.None)
                 item.ShortcutKeyDisplayString = new KeysConverter().ConvertToString(category.Shortcut);
             item.Click += (sender, e) => clickedHandler?.Invoke(sender, new CategoryMenuItemClickedEventArgs(checkState == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked, true));
             return item;
@@ -641,7 +642,7 @@ namespace RenriVel.UI.Categories
             var filter = new CategoryMenuFilterWithPreAllocatedSlots(
                             items,
                             searchTBox,
-                            createItemSlot: () => CreateCategoryMenuItem(null, UCheckState.Unchecked, OnItemChecked, scaleFactor, showShortcut),
+                            createItemSlot: () => CreateCategoryMenuItem(null, CheckState.Unchecked, OnItemChecked, scaleFactor, showShortcut),
                             updateItemSlot: (slot, source) =>
                             {
                                 CategoryItem category = (CategoryItem)source.Tag!;
