@@ -131,9 +131,9 @@ namespace RenriVel.Categories
 			category.Name.Equals("Important", StringComparison.OrdinalIgnoreCase);
 
 
-		public static ItemType GetItemType(this ICategorizableItem item) => ItemTypeCommon.GetItemType(item);
+		public static ItemType GetItemType(this RenriVel.Storage.Application.ICategorizableItem item) => ItemTypeCommon.GetItemType(item);
 
-		public static bool SupportsTypeOf(this IAccountWithCategoriesManagement manager, ICategorizableItem item) =>
+		public static bool SupportsTypeOf(this IAccountWithCategoriesManagement manager, RenriVel.Storage.Application.ICategorizableItem item) =>
 			(manager.SupportedCategoryTypes & ItemTypeCommon.GetItemType(item)) != 0;
 
 		public static bool SupportsTypeOf(this IAccountWithCategoriesManagement manager, ItemType type) =>

@@ -67,6 +67,11 @@ namespace RenriVel.UI.Categories
             this.Source = source;
         }
 
+        public UICategory(RenriVel.Categories.ICategory category, UICheckState checkState)
+            : this(category, (CheckState)checkState, null)
+        {
+        }
+
         /// <summary>
         /// Creates new instance of UICategory for special types of categories (not for a Category).
         /// </summary>

@@ -315,11 +315,11 @@ namespace RenriVel.UI.Controls.ToolStripMenuItems
 									// category shows up at most once, even if many items share it.
 									if (categoryItems.Add(ci))
 									{
-										if (CategoryUtils.IsCategoryVisibleInUI(ci.Name) && !ci.Flags.HasFlag(CategoryProperties.Hide))
+										if (CategoryUtils.IsCategoryVisibleInUI(ci.Name) && !ci.Flags.HasFlag(RenriVel.Storage.Category.CategoryObjectFlags.HiddenFromUser))
 										{
 											newItems.Add(CommonOperations.CreateCategoryMenuItem(
 												ci,
-												selectedNames.Contains(ci.Name) ? UICheckState.Checked : UICheckState.Unchecked,
+												selectedNames.Contains(ci.Name) ? CheckState.Checked : CheckState.Unchecked,
 												CategoryMenuItem_Clicked,
 												scaleFactor));
 										}
@@ -338,7 +338,7 @@ namespace RenriVel.UI.Controls.ToolStripMenuItems
 									{
 										newItems.Add(CommonOperations.CreateCategoryMenuItem(
 											categoryItem,
-											selectedNames.Contains(categoryItem.Name) ? UICheckState.Checked : UICheckState.Unchecked,
+											selectedNames.Contains(categoryItem.Name) ? CheckState.Checked : CheckState.Unchecked,
 											CategoryMenuItem_Clicked,
 											scaleFactor));
 									}
@@ -360,7 +360,7 @@ namespace RenriVel.UI.Controls.ToolStripMenuItems
 										{
 											newItems.Add(CommonOperations.CreateCategoryMenuItem(
 												ci,
-												selectedNames.Contains(ci.Name) ? UICheckState.Checked : UICheckState.Unchecked,
+												selectedNames.Contains(ci.Name) ? CheckState.Checked : CheckState.Unchecked,
 												CategoryMenuItem_Clicked,
 												scaleFactor));
 										}
@@ -409,7 +409,7 @@ namespace RenriVel.UI.Controls.ToolStripMenuItems
 									if (!filterAdded && DropDownItems.Count > 8)
 									{
 										filterAdded = true;
-										var tbSearch = CommonOperations.CreateCategorySearchMenuItem(DropDownItems, CategoryMenuItem_Clicked, scaleFactor);
+										var tbSearch = CommonOperations.CreateCategorySearchMenuItem(DropDownItems, CategoryMenuItem_Clicked, scaleFactor, false);
 										DropDownItems.Insert(1, tbSearch);
 									}
 								}
@@ -476,7 +476,7 @@ namespace RenriVel.UI.Controls.ToolStripMenuItems
 			// The removed categories are taken before clearing, so the event can report them.
 			var c = selectedCategories
 						.Select(c => c.Category)
-						.Where(c => c is { })
+						.OfType<CategoryItem>()
 						.ToArray();
 			selectedCategoryNames.Clear();
 			selectedCategories.Clear();
