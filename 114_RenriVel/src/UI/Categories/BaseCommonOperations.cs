@@ -47,6 +47,17 @@ public abstract class BaseCommonOperations
         {
             return CheckedCategories.Concat(ManagerAccountsCategories.Values.SelectMany(c => c)).Concat(OtherCategories).Concat(GlobalCategories).ToList();
         }
+
+        /// <summary>Removes the Gmail Important tag from every section.</summary>
+        public void RemoveImportant()
+        {
+            static bool IsImportant(UICategory c) => c.Category is CategoryItem ci && ci.IsGmailLabelImportant();
+            CheckedCategories.RemoveAll(IsImportant);
+            GlobalCategories.RemoveAll(IsImportant);
+            foreach (List<UICategory> list in ManagerAccountsCategories.Values)
+                list.RemoveAll(IsImportant);
+            OtherCategories.RemoveAll(IsImportant);
+        }
     }
 
     private readonly ILongOperationService longOperationService;

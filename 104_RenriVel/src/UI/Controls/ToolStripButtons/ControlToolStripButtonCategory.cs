@@ -256,12 +256,12 @@ namespace RenriVel.UI.Controls.ToolStripButtons
 				selectedCategories.RemoveAll(c => c.Equals(category));
 				item.Checked = false;
 			}
-			OnCategoriesChanged(new CategoryChangedEventArgs(item.Checked ? CategoryChangeType.Applied : CategoryChangeType.Removed, new CategoryItem[] { category }));
+			OnCategoriesChanged(new CategoryChangedEventArgs(item.Checked ? CategoryChangeType.Added : CategoryChangeType.Removed, new CategoryItem[] { category }));
 		}
 
 		private void ClearCategories()
 		{
-			IEnumerable<CategoryItem> changedCategories = selectedCategories.Select(c => c.Category).Where(c => c != null);
+			IEnumerable<CategoryItem> changedCategories = selectedCategories.Select(c => c.Category).OfType<CategoryItem>();
 			if (this.HideTagImportant)
 			{
 				// When the tag is hidden, clearing must not report Important as removed.
