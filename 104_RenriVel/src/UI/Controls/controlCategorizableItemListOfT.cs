@@ -34,7 +34,7 @@ namespace RenriVel.UI.Controls
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            CategoryItem? category = Program.CategoryManager.GetCategory(keyData);
+            CategoryItem? category = Program.CategoryManager.GetCategory((int)keyData);
             if (category != null)
             {
                 // Items whose type the category does not apply to are left out; the key is consumed
