@@ -66,8 +66,8 @@ public class CategorySpecialFolderTreeNode : SpecialFolderTreeNode {
 
       // The category item is looked up only when the account's category store supports this folder
       // type; otherwise category stays null and the folder colour is used.
-      if (folder.Account is IBindableAccount bindableAccount && bindableAccount.BindingAccount?.CategoriesManagementAccount is { } account && account.SupportsTypeOf(folder.Type))
-         account.TryGetCategoryItem(folder.AssociatedCategoryName, ref this.category);
+      if (folder.Account is IBindableAccount bindableAccount && bindableAccount.BindingAccount?.CategoriesManagementAccount is { } account && account.SupportsTypeOf((ItemType)folder.Type))
+         account.TryGetCategoryItem(folder.AssociatedCategoryName, out this.category);
       
       ResetAppearance();
       
@@ -151,8 +151,8 @@ public class CategorySpecialFolderTreeNode : SpecialFolderTreeNode {
    }
    
    public void ResetAppearance(bool reloadCategoryItem) {
-      if (reloadCategoryItem && this.Folder.AssociatedCategoryName is not null && this.Folder.Account is IBindableAccount bindableAccount && bindableAccount.BindingAccount?.CategoriesManagementAccount is { } account && account.SupportsTypeOf(this.Folder.Type)) {
-         account.TryGetCategoryItem(this.Folder.AssociatedCategoryName, ref this.category);
+      if (reloadCategoryItem && this.Folder.AssociatedCategoryName is not null && this.Folder.Account is IBindableAccount bindableAccount && bindableAccount.BindingAccount?.CategoriesManagementAccount is { } account && account.SupportsTypeOf((ItemType)this.Folder.Type)) {
+         account.TryGetCategoryItem(this.Folder.AssociatedCategoryName, out this.category);
       }
 
       ResetAppearance();
