@@ -61,7 +61,7 @@ public class CategorySpecialFolderTreeNode : SpecialFolderTreeNode {
       controlFolders control,
       Folder folder
    )
-      : base(control, folder, folder.SpecialType) {
+      : base(control, folder, folder.SpecialType, "Tag_" + folder.AssociatedCategoryName + "_") {
       this.categoryForInternalUseOnly = true;
 
       // The category item is looked up only when the account's category store supports this folder
