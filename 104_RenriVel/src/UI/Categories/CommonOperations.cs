@@ -112,7 +112,7 @@ namespace RenriVel.UI.Categories
 
         public static Bitmap GetCheckBoxImage(Color? color, Size size, UCheckState checkState, bool withBackground = true)
         {
-            return U.GetCheckBoxImage(color, size, checkState, withBackground);
+            return (Bitmap)U.GetCheckBoxImage(color ?? Color.Empty, size, (CheckState)checkState, withBackground);
         }
 
         public static void ShowCategoryTreeNodeIfNeeded(CategoryItem categoryItem)
@@ -186,7 +186,7 @@ namespace RenriVel.UI.Categories
             categories.ManagerAccountsCategories.Clear();
             foreach (var category in categories.CheckedCategories)
             {
-                category.CheckState = selectedCategories.Contains(category.CategoryName) ? UCheckState.Checked : UCheckState.Unchecked;
+                category.CheckState = selectedCategories.Contains(category.CategoryName) ? CheckState.Checked : CheckState.Unchecked;
             }
             return categories;
         }
@@ -197,13 +197,14 @@ namespace RenriVel.UI.Categories
         /// </summary>
         public static CategoryToolStripMenuItem CreateCategoryMenuItem(ICategory category, CheckState checkState, EventHandler<CategoryMenuItemClickedEventArgs> clickedHandler, System.Drawing.SizeF scaleFactor, bool showShortcuts = false)
         {
-            var item = new CategoryToolStripMenuItem(category.DisplayName)
+            var item = new CategoryToolStripMenuItem(category?.DisplayName)
             {
                 Tag = category,
                 CheckState = checkState,
-                Image = global::RenriVel.Categories.UIUtils.GetCategoryImage(category, new Size((int)(16 * scaleFactor.Width), (int)(16 * scaleFactor.Height)), checkState)
+                // A null category is an empty slot of the search filter; it gets no image.
+                Image = category == null ? null : global::RenriVel.Categories.UIUtils.GetCategoryImage(category, new Size((int)(16 * scaleFactor.Width), (int)(16 * scaleFactor.Height)), checkState)
             };
-            if (showShortcuts && category.Shortcut != Keys.None)
+            if (showShortcuts && category != null && category.Shortcut != Keys.None)
                 item.ShortcutKeyDisplayString = new KeysConverter().ConvertToString(category.Shortcut);
             item.Click += (sender, e) => clickedHandler?.Invoke(sender, new CategoryMenuItemClickedEventArgs(checkState == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked, true));
             return item;
@@ -525,7 +526,7 @@ namespace RenriVel.UI.Categories
 
                                                         if (linkedItem.CheckState != args.NewCheckState)
                                                         {
-                                                            SetCategoryMenuItemImage(linkedItem, _category, args.NewCheckState, scaleFactor);
+                                                            SetCategoryMenuItemImage(linkedItem, _category, (UCheckState)args.NewCheckState, scaleFactor);
                                                             linkedItem.CheckState = args.NewCheckState;
                                                         }
                                                     }
@@ -641,7 +642,7 @@ namespace RenriVel.UI.Categories
             var filter = new CategoryMenuFilterWithPreAllocatedSlots(
                             items,
                             searchTBox,
-                            createItemSlot: () => CreateCategoryMenuItem(null, UCheckState.Unchecked, OnItemChecked, scaleFactor, showShortcut),
+                            createItemSlot: () => CreateCategoryMenuItem(null, CheckState.Unchecked, OnItemChecked, scaleFactor, showShortcut),
                             updateItemSlot: (slot, source) =>
                             {
                                 CategoryItem category = (CategoryItem)source.Tag!;
@@ -744,7 +745,7 @@ namespace RenriVel.UI.Categories
         {
             if (item.Tag is CategoryItem category)
             {
-                SetCategoryMenuItemImage(item, category, checkState, scaleFactor);
+                SetCategoryMenuItemImage(item, category, (UCheckState)checkState, scaleFactor);
             }
 
             // The image is updated before the check state is set.
@@ -768,7 +769,7 @@ namespace RenriVel.UI.Categories
                     // On macOS an uncoloured image is drawn in black and used as a template image
                     // (see CanUseImageAsTemplate below), so the system can tint it. Elsewhere it
                     // uses the active theme's menu text colour.
-                    color = useTemplates ? Color.Black : Common.UI.Themes.ThemeManager.Instance.GetActiveTheme().MenuColors.MenuItemTextColor;
+                    color = useTemplates ? Color.Black : Common.UI.Themes.ThemeManager.Instance.ActiveTheme.MenuColors.MenuItemTextColor;
                 }
 
                 var images = new ImageList();

@@ -67,6 +67,11 @@ namespace RenriVel.UI.Categories
             this.Source = source;
         }
 
+        public UICategory(RenriVel.Categories.ICategory category, UICheckState checkState)
+            : this(category, (CheckState)checkState, null)
+        {
+        }
+
         /// <summary>
         /// Creates new instance of UICategory for special types of categories (not for a Category).
         /// </summary>
@@ -180,7 +185,7 @@ namespace RenriVel.UI.Categories
         {
             // For SearchWithoutCategory the Category passed here is null.
             if (this.Type == UICategoryType.Regular || Type == UICategoryType.SearchWithoutCategory)
-                return CommonOperations.GetCategoryImage(this.Category, size, CheckState);
+                return CommonOperations.GetCategoryImage((CategoryItem)this.Category, size, (UICheckState)CheckState);
 
             return null;
         }
