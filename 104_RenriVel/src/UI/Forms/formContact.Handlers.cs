@@ -644,7 +644,7 @@ namespace RenriVel.UI.Forms
 
 		private void menuItem_Menu_Contact_ShowAsVCard_Click(object sender, EventArgs e)
 		{
-			MessageBox.Show(this, contact.GetCard(new Version(3, 0)).ToString(), contact.Caption);
+			formSource.CreateVCardView(contact).Show();
 		}
 
 		private void menuItem_Menu_Tools_CheckSpelling_Click(object sender, EventArgs e)
@@ -654,12 +654,12 @@ namespace RenriVel.UI.Forms
 
 		private void menuItem_Menu_Tools_MarkAllMisspelled_Click(object sender, EventArgs e)
 		{
-			text_Details_Notes.SpellChecker.MarkAllMisspellings();
+			text_Details_Notes.SpellChecker.Recheck();
 		}
 
 		private void menuItem_Menu_Tools_NextMisspelled_Click(object sender, EventArgs e)
 		{
-			text_Details_Notes.SpellChecker.MarkNextMisspelling();
+			text_Details_Notes.SpellChecker.FindNextMisspelled(false);
 		}
 
 		private void menuItem_Menu_Tools_UseAutomaticSpellCheck_Click(object sender, EventArgs e)
@@ -726,7 +726,7 @@ namespace RenriVel.UI.Forms
 
 		private void controlDataGrid_Security_Certificates_SelectedIndicesChanged(object sender, EventArgs e)
 		{
-			button_Security_ViewCertificate.Enabled = button_Security_CertificatesRemove.Enabled = controlDataGrid_Security_Certificates.SelectedItems.Count > 0;
+			button_Security_ViewCertificate.Enabled = button_Security_CertificatesRemove.Enabled = controlDataGrid_Security_Certificates.SelectedItems.Any();
 		}
 
 		private void button_Security_ViewCertificate_Click(object sender, EventArgs e)
