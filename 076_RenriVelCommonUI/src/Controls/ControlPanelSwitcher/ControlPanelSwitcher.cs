@@ -26,6 +26,36 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 
         public event EventHandler<PanelEventArgs> PanelRemoved;
 
+        private BorderStyle borderStyle;
+
+        /// <summary>
+        /// The sides of the switcher drawn with a border line.
+        /// </summary>
+        [DefaultValue(BorderStyle.None)]
+        public new BorderStyle BorderStyle
+        {
+            get => borderStyle;
+            set
+            {
+                borderStyle = value;
+                Invalidate();
+            }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            var r = ClientRectangle;
+            if ((borderStyle & BorderStyle.Left) != 0)
+                e.Graphics.DrawLine(System.Drawing.SystemPens.ControlDark, r.Left, r.Top, r.Left, r.Bottom - 1);
+            if ((borderStyle & BorderStyle.Right) != 0)
+                e.Graphics.DrawLine(System.Drawing.SystemPens.ControlDark, r.Right - 1, r.Top, r.Right - 1, r.Bottom - 1);
+            if ((borderStyle & BorderStyle.Top) != 0)
+                e.Graphics.DrawLine(System.Drawing.SystemPens.ControlDark, r.Left, r.Top, r.Right - 1, r.Top);
+            if ((borderStyle & BorderStyle.Bottom) != 0)
+                e.Graphics.DrawLine(System.Drawing.SystemPens.ControlDark, r.Left, r.Bottom - 1, r.Right - 1, r.Bottom - 1);
+        }
+
         /// <summary>
         /// The panels in the order they were added.
         /// </summary>

@@ -12,10 +12,10 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 	/// </summary>
 	public class ControlPanelToolStripTabSwitcher : ControlPanelTabSwitcher
 	{
-		private ToolStrip boundToolStrip;
+		private ControlToolStrip.ControlToolStrip boundToolStrip;
 
 		[DefaultValue(null)]
-		public ToolStrip BoundToolStrip
+		public ControlToolStrip.ControlToolStrip BoundToolStrip
 		{
 			get
 			{
@@ -39,9 +39,9 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
 			}
 		}
 
-		private void boundToolStrip_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
+		private void boundToolStrip_ItemClicked(object sender, RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemEventArgs e)
 		{
-			if (e.ClickedItem.Tag is string panelName)
+			if (e.Item.Tag is string panelName)
 			{
 				base.ActivatePanel(panelName);
 			}
