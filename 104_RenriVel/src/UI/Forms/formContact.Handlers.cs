@@ -62,6 +62,7 @@ namespace RenriVel.UI.Forms
 			this.folder = folder ?? contact?.Folder;
 			stripButtonContactFolders_Folder.SelectedFolder = this.folder;
 			LoadContact(contact ?? new ContactItem());
+			UpdateCaption();
 			changed = false;
 		}
 
@@ -148,7 +149,7 @@ namespace RenriVel.UI.Forms
 					AddRow(tableLayoutPanel_Overview_Left, "EMAIL", email.Purpose, email.Email?.Address);
 				foreach (var phone in item.Telephones)
 					AddRow(tableLayoutPanel_Overview_Left, "TEL", phone.Purpose, phone.Telephone);
-				foreach (var uri in item.URIs)
+				foreach (var uri in item.HomePageURLs)
 					AddRow(tableLayoutPanel_Overview_Left, "URL", uri.Purpose, uri.Url);
 				foreach (var address in item.Addresses)
 					AddRow(tableLayout_Addresses, "ADR", address.Purpose, address.Street).Address = address;
@@ -168,6 +169,8 @@ namespace RenriVel.UI.Forms
 				loading = false;
 			}
 		}
+
+		private static readonly string[] editedUriTypes = { "URL", "FBURL", "CALURI", "CALADRURI" };
 
 		private static readonly string[] detailKeys =
 		{
@@ -270,9 +273,12 @@ namespace RenriVel.UI.Forms
 
 			item.Emails.Clear();
 			item.Telephones.Clear();
-			item.URIs.Clear();
+			// Only the web pages and the calendar addresses are edited here; other URIs (photo...) stay.
+			foreach (var uri in item.URIs.Where(u => Array.IndexOf(editedUriTypes, PurposeType(u.Purpose)) >= 0).ToList())
+				item.URIs.Remove(uri);
 			item.Addresses.Clear();
-			item.Keys.Clear();
+			foreach (var key in item.Keys.Where(k => k.Content != null).ToList())
+				item.Keys.Remove(key);
 			foreach (var certificate in certificates)
 				item.Keys.Add(new ContactKey("X509", item.Keys.Count + 1, "application/pkix-cert", certificate.RawData));
 			foreach (var row in fieldRows)
@@ -316,7 +322,7 @@ namespace RenriVel.UI.Forms
 				item.EndUpdate();
 			}
 
-			if (contact == null)
+			if (contact == null || contact.Folder == null)
 			{
 				target.ContactItems.Add(item);
 				contact = item;
@@ -349,21 +355,17 @@ namespace RenriVel.UI.Forms
 			};
 			row.Box.TextChanged += (s, e) => control_ChangeOccurred(s, e);
 
-			// The row goes just above the "add" link, which stays the last row of the table.
-			var link = table.Controls.OfType<LinkLabel>().FirstOrDefault();
-			int index = link != null ? table.GetRow(link) : table.RowCount;
+			// The row goes just above the "add" link of its column, which moves one row down; the
+			// label stands left of the link's column and the text in it.
+			LinkLabel link = table == tableLayout_Details
+				? (IsBusinessDetail(kind) ? linkLabel_BusinessDetails : linkLabel_PersonalDetails)
+				: table == tableLayout_Addresses ? linkLabel_AddAddress : linkLabel_AddContactInformation;
+			int index = table.GetRow(link);
+			int column = Math.Max(table.GetColumn(link) - 1, 0);
 			table.RowCount++;
-			if (link != null)
-				table.SetRow(link, index + 1);
-			int column = table == tableLayout_Details && IsBusinessDetail(kind) ? table.GetColumn(linkLabel_BusinessDetails) - 1 : 0;
-			if (table == tableLayout_Details)
-			{
-				var detailLink = IsBusinessDetail(kind) ? linkLabel_BusinessDetails : linkLabel_PersonalDetails;
-				index = table.GetRow(detailLink);
-				table.SetRow(detailLink, index + 1);
-			}
-			table.Controls.Add(row.Label, Math.Max(column, 0), index);
-			table.Controls.Add(row.Box, Math.Max(column, 0) + 1, index);
+			table.SetRow(link, index + 1);
+			table.Controls.Add(row.Label, column, index);
+			table.Controls.Add(row.Box, column + 1, index);
 			fieldRows.Add(row);
 			if (!loading)
 				changed = true;
