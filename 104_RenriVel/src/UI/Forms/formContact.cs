@@ -228,7 +228,7 @@ namespace RenriVel.UI.Forms
 			this.controlDataGrid_Security_Certificates.AutomaticallyResizeColumnsToFit = true;
 			this.controlDataGrid_Security_Certificates.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			resources.ApplyResources(this.controlDataGrid_Security_Certificates, "controlDataGrid_Security_Certificates");
-			this.controlDataGrid_Security_Certificates.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Outlook;
+			this.controlDataGrid_Security_Certificates.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
 			this.controlDataGrid_Security_Certificates.MultiSelect = true;
 			this.controlDataGrid_Security_Certificates.Name = "controlDataGrid_Security_Certificates";
 			this.controlDataGrid_Security_Certificates.UseSorting = true;
