@@ -68,9 +68,11 @@ namespace RenriVel.UI.Forms
 
 		protected override RenriVel.Accounts.IAccount HeaderAccount => stripButtonContactFolders_Folder.SelectedFolder?.Account;
 
+		protected override RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton HeaderMenuButton => toolStripButton_Menu;
+
 		#region Showing
 
-		public static formContact ShowContactForm(Folder folder) => ShowContactForm(null, folder);
+		public static formContact ShowContactForm(Folder folder) => ShowContactForm((IWin32Window)null, folder);
 
 		public static formContact ShowContactForm(IWin32Window owner, Folder folder)
 		{
@@ -152,7 +154,7 @@ namespace RenriVel.UI.Forms
 				foreach (var uri in item.HomePageURLs)
 					AddRow(tableLayoutPanel_Overview_Left, "URL", uri.Purpose, uri.Url);
 				foreach (var address in item.Addresses)
-					AddRow(tableLayout_Addresses, "ADR", address.Purpose, address.Street).Address = address;
+					AddRow(tableLayout_Addresses, "ADR", address.Purpose, address.Street?.Replace("\n", "\r\n")).Address = address;
 
 				foreach (var key in item.Keys.Where(k => k.Content != null))
 					certificates.Add(new X509Certificate2(key.Content));
@@ -304,7 +306,7 @@ namespace RenriVel.UI.Forms
 						break;
 					case "ADR":
 						var old = row.Address;
-						item.Addresses.Add(new ContactAddress(old?.MailingName ?? string.Empty, value, old?.City ?? string.Empty, old?.County ?? string.Empty, old?.Country ?? string.Empty,
+						item.Addresses.Add(new ContactAddress(old?.MailingName ?? string.Empty, value.Replace("\r\n", "\n"), old?.City ?? string.Empty, old?.County ?? string.Empty, old?.Country ?? string.Empty,
 							old?.Zip ?? string.Empty, row.Purpose, old?.Description ?? string.Empty, old?.GEO ?? string.Empty, item.Addresses.Count + 1));
 						break;
 					default:
@@ -351,7 +353,7 @@ namespace RenriVel.UI.Forms
 				Kind = kind,
 				Purpose = purpose,
 				Label = new Label { Text = GetRowCaption(kind, purpose), AutoSize = true, Anchor = AnchorStyles.Right },
-				Box = new WinTextBox { Text = value ?? string.Empty, Dock = DockStyle.Fill }
+				Box = new WinTextBox { Multiline = kind == "ADR", Text = value ?? string.Empty, Dock = DockStyle.Fill }
 			};
 			row.Box.TextChanged += (s, e) => control_ChangeOccurred(s, e);
 
@@ -487,10 +489,7 @@ namespace RenriVel.UI.Forms
 
 		private void contextMenu_Addresses_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
 		{
-			var row = AddRow(tableLayout_Addresses, "ADR", NewPurpose("ADR", (string)e.ClickedItem.Tag), null);
-			row.Box.Multiline = true;
-			row.Box.Height *= 3;
-			row.Box.Focus();
+			AddRow(tableLayout_Addresses, "ADR", NewPurpose("ADR", (string)e.ClickedItem.Tag), null).Box.Focus();
 		}
 
 		private void control_ChangeOccurred(object sender, EventArgs e)
@@ -709,16 +708,36 @@ namespace RenriVel.UI.Forms
 			tableLayoutPanel_Overview_General.PerformLayout();
 		}
 
+		/// <summary>The contact information and the work details share the width equally.</summary>
 		private void tableLayoutPanel_Overview_General_Layout(object sender, LayoutEventArgs e)
 		{
+			var styles = tableLayoutPanel_Overview_General.ColumnStyles;
+			foreach (int index in new[] { 0, 2 })
+			{
+				if (index < styles.Count && (styles[index].SizeType != SizeType.Percent || styles[index].Width != 50))
+				{
+					styles[index].SizeType = SizeType.Percent;
+					styles[index].Width = 50;
+				}
+			}
 		}
 
+		/// <summary>The picture stays square over the rows it spans.</summary>
 		private void tableLayoutPanel_Overview_BasicInfo_Layout(object sender, LayoutEventArgs e)
 		{
+			if (controlAvatar.Width != controlAvatar.Height)
+				controlAvatar.Width = controlAvatar.Height;
 		}
 
+		/// <summary>Each address box is as high as its lines.</summary>
 		private void tableLayout_Addresses_Layout(object sender, LayoutEventArgs e)
 		{
+			foreach (var row in fieldRows.Where(r => r.Kind == "ADR"))
+			{
+				int height = Math.Max(3, row.Box.Lines.Length + 1) * row.Box.Font.Height + 6;
+				if (row.Box.Height != height)
+					row.Box.Height = height;
+			}
 		}
 
 		private void tableLayout_Details_SizeChanged(object sender, EventArgs e)
