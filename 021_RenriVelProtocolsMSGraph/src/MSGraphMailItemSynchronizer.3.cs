@@ -561,93 +561,50 @@ namespace RenriVel.Protocols.MSGraph
 		/// </summary>
 		private static readonly DateTime MinDateTimePTSYSTIME = new DateTime(1601, 1, 1);
 
-		bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.DeprioritizeSync(Folder folder) => false;
-		bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.PrioritizeSync(Folder folder) => false;
+		bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.DeprioritizeSync(Storage.Application.Folder folder) => false;
+		bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.PrioritizeSync(Storage.Application.Folder folder) => false;
 
 		/// <summary>
 		/// This returns true when the message's ParentFolderId equals the folder's UniqueId. The
 		/// comparison is ordinal and therefore case-sensitive.
 		/// </summary>
-		internal static bool IsMessageMissingFromFolder(Message message, Folder mailFolder)
+		internal static bool IsMessageMissingFromFolder(Message message, Storage.Application.Folder mailFolder)
 			=> string.Equals(
 				mailFolder.dataObject.UniqueId.ToString(),
 				message.ParentFolderId,
 				StringComparison.Ordinal);
 
 		/// <summary>
-		/// This pairs a position with the array of converted mails, and the MIME download reads the
-		/// mail at that position.
+		/// Messages that need their raw MIME (see ShouldDownloadRawMimeContent) get it downloaded into
+		/// AdditionalData["mimecontent"], where the conversion parses it instead of rebuilding the structure.
 		/// </summary>
-		private sealed class MSGraphBatchMail
-		{
-			public readonly MailItem[] Mails;
-
-			public MSGraphBatchMail(int index, MailItem[] mails)
-			{
-				Index = index;
-				Mails = mails;
-			}
-
-			public int Index { get; set; }
-
-			public Task<Stream?> DownloadBatchMimeAsync(
-				MSGraphMailItemSynchronizer synchronizer,
-				CancellationToken cancellationToken)
-			{
-				var message = Mails[Index];
-
-				return synchronizer.DownloadMessageMimeAsync(message.Id!, cancellationToken);
-			}
-		}
-
 		private void DownloadRawMimeContentWhenNeeded(
 			IEnumerable<Message> messages,
 			CancellationToken cancellationToken)
 		{
-			// The array is materialised once, so the later Select and Zip do not enumerate the
-			// source twice.
-			var messagesArray = messages as Message[] ?? messages.ToArray();
-			var mimeMessageReaderBatch = new SynchronizerBatch<Stream?, MSGraphMailItemSynchronizer, MSGraphBatchMail, Message, Message?>
+			foreach (var message in messages.Where(ShouldDownloadRawMimeContent))
 			{
-				Completed = MimeMessageDownloaded,
-				Synchronizer = this,
-			};
-
-			mimeMessageReaderBatch.BatchItems = messagesArray.Select(message => new MSGraphBatchMail(mimeMessageReaderBatch.BatchItems.Count, converter.ConvertFrom(FromTimeZone.Utc, message, SendStatus.Sent, Enumerable.Empty<Folder>(), cancellationToken)));
-			mimeMessageReaderBatch.Initialize();
-
-			// Zip pairs each message with its batch item by position and stops at the shorter
-			// sequence.
-			messagesArray.Zip(mimeMessageReaderBatch.BatchItems, (message, batchItem) => new
-			{
-				message,
-				batchItem,
-			}).ForEach(o => o.batchItem.SetParam(o.message));
-
-			// Run receives the caller's token, so cancellation reaches the batched MIME downloads.
-			mimeMessageReaderBatch.Run(cancellationToken);
-		}
-
-		private void MimeMessageDownloaded(IReadOnlyCollection<MSGraphBatchMail?> batchItems)
-		{
-			// The attachment step runs over every non-null batch item twice, first with false and
-			// then with true. The two passes happen in that order.
-			batchItems.Select(i => i?.Mails).WhereNotNull().ForEach(mails => DownloadAttachment(false).Invoke(mails));
-
-			batchItems.Select(i => i?.Mails).WhereNotNull().ForEach(mails => DownloadAttachment(true).Invoke(mails));
+				using var stream = UserItemRequestBuilder.Messages[message.Id!].Content.GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+				if (stream != null)
+				{
+					using var buffer = new MemoryStream();
+					stream.CopyTo(buffer);
+					message.AdditionalData["mimecontent"] = buffer.ToArray();
+				}
+			}
 		}
 
 		private async Task UpdateMessage(
-			Folder folder,
+			Storage.Application.Folder folder,
 			IMailRepositoryItem item,
 			Message message,
 			CancellationToken cancellationToken)
 		{
 			// The internet message id is patched only when the local item has a non-empty id that
 			// differs from the server's, and the item has a unique id to address.
-			if (item.InternetMessageId?.Id is { Length: > 0 } id &&
-				!message.InternetMessageId.EqualsDictionary(id) &&
-				item.UniqueId is { Length: > 0 } uniqueId)
+			if (item.Envelope.MessageId?.Id is { Length: > 0 } id &&
+				!string.Equals(message.InternetMessageId, id, StringComparison.Ordinal) &&
+				item.UniqueId?.Value is string { Length: > 0 } uniqueId)
 			{
 				var updateMessage = new Message
 				{
@@ -658,12 +615,12 @@ namespace RenriVel.Protocols.MSGraph
 			}
 
 			// When the server copy sits in a different folder, the message is moved to the local
-			// item's ParentId.
+			// item's folder.
 			if (message.ParentFolderId != folder.dataObject.UniqueId.ToString())
 			{
 				var targetFolder = new Microsoft.Graph.Models.MailFolder
 				{
-					Id = item.ParentId,
+					Id = folder.dataObject.UniqueId.ToString(),
 				};
 
 				await UserItemRequestBuilder.Messages[message.Id!].Move.PostAsync(new Microsoft.Graph.Users.Item.Messages.Item.Move.MovePostRequestBody
@@ -675,9 +632,9 @@ namespace RenriVel.Protocols.MSGraph
 			// A message the server still holds as a draft is sent when the local item is no longer
 			// a draft and has both a unique id and a version id.
 			if (message.IsDraft == true &&
-				item.SendStatus != SendStatus.Draft &&
-				item.UniqueId is { Length: > 0 } uniqueId2 &&
-				item.VersionId is { Length: > 0 })
+				(item.Flags & Storage.MailFlags.Draft) == 0 &&
+				item.UniqueId?.Value is string { Length: > 0 } uniqueId2 &&
+				item.VersionId?.Value is string { Length: > 0 })
 			{
 				await UserItemRequestBuilder.Messages[uniqueId2].Send.PostAsync(cancellationToken: cancellationToken).ConfigureAwait(false);
 			}
