@@ -560,5 +560,84 @@ namespace RenriVel.Protocols.MSGraph
 		/// of 1601.
 		/// </summary>
 		private static readonly DateTime MinDateTimePTSYSTIME = new DateTime(1601, 1, 1);
+
+		bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.DeprioritizeSync(Storage.Application.Folder folder) => false;
+		bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.PrioritizeSync(Storage.Application.Folder folder) => false;
+
+		/// <summary>
+		/// This returns true when the message's ParentFolderId equals the folder's UniqueId. The
+		/// comparison is ordinal and therefore case-sensitive.
+		/// </summary>
+		internal static bool IsMessageMissingFromFolder(Message message, Storage.Application.Folder mailFolder)
+			=> string.Equals(
+				mailFolder.dataObject.UniqueId.ToString(),
+				message.ParentFolderId,
+				StringComparison.Ordinal);
+
+		/// <summary>
+		/// Messages that need their raw MIME (see ShouldDownloadRawMimeContent) get it downloaded into
+		/// AdditionalData["mimecontent"], where the conversion parses it instead of rebuilding the structure.
+		/// </summary>
+		private void DownloadRawMimeContentWhenNeeded(
+			IEnumerable<Message> messages,
+			CancellationToken cancellationToken)
+		{
+			foreach (var message in messages.Where(ShouldDownloadRawMimeContent))
+			{
+				using var stream = UserItemRequestBuilder.Messages[message.Id!].Content.GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+				if (stream != null)
+				{
+					using var buffer = new MemoryStream();
+					stream.CopyTo(buffer);
+					message.AdditionalData["mimecontent"] = buffer.ToArray();
+				}
+			}
+		}
+
+		private async Task UpdateMessage(
+			Storage.Application.Folder folder,
+			IMailRepositoryItem item,
+			Message message,
+			CancellationToken cancellationToken)
+		{
+			// The internet message id is patched only when the local item has a non-empty id that
+			// differs from the server's, and the item has a unique id to address.
+			if (item.Envelope.MessageId?.Id is { Length: > 0 } id &&
+				!string.Equals(message.InternetMessageId, id, StringComparison.Ordinal) &&
+				item.UniqueId?.Value is string { Length: > 0 } uniqueId)
+			{
+				var updateMessage = new Message
+				{
+					InternetMessageId = id,
+				};
+
+				await UserItemRequestBuilder.Messages[uniqueId].PatchAsync(updateMessage, cancellationToken: cancellationToken).ConfigureAwait(false);
+			}
+
+			// When the server copy sits in a different folder, the message is moved to the local
+			// item's folder.
+			if (message.ParentFolderId != folder.dataObject.UniqueId.ToString())
+			{
+				var targetFolder = new Microsoft.Graph.Models.MailFolder
+				{
+					Id = folder.dataObject.UniqueId.ToString(),
+				};
+
+				await UserItemRequestBuilder.Messages[message.Id!].Move.PostAsync(new Microsoft.Graph.Users.Item.Messages.Item.Move.MovePostRequestBody
+				{
+					DestinationId = targetFolder.Id,
+				}, cancellationToken: cancellationToken).ConfigureAwait(false);
+			}
+
+			// A message the server still holds as a draft is sent when the local item is no longer
+			// a draft and has both a unique id and a version id.
+			if (message.IsDraft == true &&
+				(item.Flags & Storage.MailFlags.Draft) == 0 &&
+				item.UniqueId?.Value is string { Length: > 0 } uniqueId2 &&
+				item.VersionId?.Value is string { Length: > 0 })
+			{
+				await UserItemRequestBuilder.Messages[uniqueId2].Send.PostAsync(cancellationToken: cancellationToken).ConfigureAwait(false);
+			}
+		}
 	}
 }
