@@ -46,6 +46,57 @@ public static class HtmlUtils
 	}
 
 	/// <summary>
+	/// Writes the reader's current node alone (an element's start tag with its attributes, not its
+	/// content). With allowHtmlProcessing the html, head and body tags become div, so the
+	/// document can be embedded into another one.
+	/// </summary>
+	public static void WriteShallowNode(XmlReader reader, XmlWriter writer, bool allowHtmlProcessing)
+	{
+		switch (reader.NodeType)
+		{
+			case XmlNodeType.Element:
+				writer.WriteStartElement(allowHtmlProcessing && IsDocumentTag(reader.LocalName) ? "div" : reader.LocalName);
+				WriteAttributes(reader, writer, null);
+				if (reader.IsEmptyElement)
+					writer.WriteEndElement();
+				break;
+			case XmlNodeType.EndElement:
+				writer.WriteFullEndElement();
+				break;
+			case XmlNodeType.Text:
+				writer.WriteString(reader.Value);
+				break;
+			case XmlNodeType.Whitespace:
+			case XmlNodeType.SignificantWhitespace:
+				writer.WriteWhitespace(reader.Value);
+				break;
+			case XmlNodeType.CDATA:
+				// Script and style content is HTML's own raw text, not escaped.
+				writer.WriteRaw(reader.Value);
+				break;
+			case XmlNodeType.Comment:
+				writer.WriteRaw("<!--" + reader.Value + "-->");
+				break;
+			case XmlNodeType.DocumentType:
+				writer.WriteRaw("<!DOCTYPE " + reader.Name + ">");
+				break;
+			case XmlNodeType.EntityReference:
+				writer.WriteEntityRef(reader.Name);
+				break;
+			case XmlNodeType.ProcessingInstruction:
+				writer.WriteProcessingInstruction(reader.Name, reader.Value);
+				break;
+		}
+	}
+
+	private static bool IsDocumentTag(string name)
+	{
+		return name.Equals("html", StringComparison.OrdinalIgnoreCase) ||
+			name.Equals("head", StringComparison.OrdinalIgnoreCase) ||
+			name.Equals("body", StringComparison.OrdinalIgnoreCase);
+	}
+
+	/// <summary>
 	/// Keeps runs of spaces in HTML text: every second space of a run becomes &amp;nbsp;, so the
 	/// browser does not fold them into one.
 	/// </summary>

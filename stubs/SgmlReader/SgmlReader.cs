@@ -19,6 +19,7 @@ namespace Sgml
             public string Value = string.Empty;
             public int Depth;
             public bool IsEmpty;
+            public bool AutoClosed;
             public List<KeyValuePair<string, string>> Attributes = new();
         }
 
@@ -53,6 +54,26 @@ namespace Sgml
         /// Whether an element still open at the end of the input is left without its end tag.
         /// </summary>
         public bool IgnoreUnclosedLastElement { get; set; }
+
+        /// <summary>
+        /// Whether end tags must match their start tags; the HTML parser below always mends the
+        /// nesting itself, so no mismatch reaches the reader either way.
+        /// </summary>
+        public bool CheckMatchingTags { get; set; } = true;
+
+        /// <summary>
+        /// Whether the current end element was supplied by the parser because the input has no
+        /// end tag for it.
+        /// </summary>
+        public bool IsAutoClosed => attributeIndex < 0 && Current is { Type: XmlNodeType.EndElement, AutoClosed: true };
+
+        /// <summary>
+        /// Removes the attribute of the current element, so that it is no longer reported.
+        /// </summary>
+        public void RemoveAttribute(string name)
+        {
+            Current?.Attributes.RemoveAll(attribute => string.Equals(attribute.Key, name, StringComparison.OrdinalIgnoreCase));
+        }
 
         private Node Current => index >= 0 && nodes != null && index < nodes.Count ? nodes[index] : null;
 
@@ -327,7 +348,7 @@ namespace Sgml
                         }
                     }
 
-                    nodes.Add(new Node { Type = XmlNodeType.EndElement, Name = element.Name, Depth = depth });
+                    nodes.Add(new Node { Type = XmlNodeType.EndElement, Name = element.Name, Depth = depth, AutoClosed = node.EndNode == null || node.EndNode == node });
                     break;
                 }
 
