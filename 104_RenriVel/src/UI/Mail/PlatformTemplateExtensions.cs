@@ -123,7 +123,7 @@ namespace RenriVel.UI.Mail
 		/// <summary>
 		/// Loads the specified HTML as a template.
 		/// </summary>
-		public static Template FromHtml(Stream htmlStream, string name, IMail? mail = null, string? subject = null, string? to = null, string? cc = null, string? bcc = null, IEnumerable<IAttachment>? attachments = null)
+		public static Template FromHtml(this Stream htmlStream, string name, IMail? mail = null, string? subject = null, string? to = null, string? cc = null, string? bcc = null, IEnumerable<IAttachment>? attachments = null)
 		{
 			string htmlBody = string.Empty;
 			string htmlStyle = string.Empty;
