@@ -35,6 +35,11 @@ namespace RenriVel.HtmlOperations
             ownsWriter = true;
         }
 
+        public HtmlRewriter(string html, XmlWriter writer)
+            : this(new StringReader(html ?? string.Empty), writer)
+        {
+        }
+
         public HtmlRewriter(TextReader input, XmlWriter writer)
         {
             reader = new SgmlReader();

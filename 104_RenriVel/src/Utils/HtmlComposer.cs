@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using RenriVel.Common.UI;
+using RenriVel.HtmlOperations;
 
 namespace RenriVel.Utils
 {

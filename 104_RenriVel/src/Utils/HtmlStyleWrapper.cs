@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 using ExCSS;
+using RenriVel.HtmlOperations;
 using Sgml;
 
 namespace RenriVel.Utils
