@@ -8,7 +8,8 @@ namespace RenriVel.HtmlOperations
     /// <summary>
     /// Copies HTML node by node from an SgmlReader to an XmlWriter. Each Read writes the node read
     /// before (unless Handled was called for it) and moves to the next one, so callers and
-    /// handlers can write their own output in place of a node.
+    /// handlers can write their own output in place of a node. The writer made here for a text
+    /// output takes prefixed names as they are (o:p, xmlns:v), as HTML mail carries them.
     /// </summary>
     public class HtmlRewriter : IDisposable
     {
@@ -29,7 +30,7 @@ namespace RenriVel.HtmlOperations
         }
 
         public HtmlRewriter(TextReader input, TextWriter outputWriter)
-            : this(input, XmlWriter.Create(outputWriter, new XmlWriterSettings { CheckCharacters = false, ConformanceLevel = ConformanceLevel.Fragment, OmitXmlDeclaration = true }))
+            : this(input, new XmlTextWriter(outputWriter) { Namespaces = false })
         {
             output = outputWriter as StringWriter;
             ownsWriter = true;

@@ -63,7 +63,7 @@ namespace RenriVel.HtmlConversion
         private string Filter()
         {
             StringWriter result = new StringWriter();
-            XmlWriter writer = XmlWriter.Create(result, new XmlWriterSettings { CheckCharacters = false, ConformanceLevel = ConformanceLevel.Fragment, OmitXmlDeclaration = true });
+            XmlWriter writer = new XmlTextWriter(result) { Namespaces = false };
             bool cssPending = !string.IsNullOrEmpty(css);
             bool started = false;
             bool fakeHtml = false;
