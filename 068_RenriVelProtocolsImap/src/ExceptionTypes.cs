@@ -145,3 +145,10 @@ internal class OrphanedImapConnectionException : Exception
 internal class AppShutDownException : Exception
 {
 }
+
+/// <summary>
+/// Thrown when the user declines to create the target folder, so the item is skipped without an error.
+/// </summary>
+internal class SkipUploadException : Exception
+{
+}

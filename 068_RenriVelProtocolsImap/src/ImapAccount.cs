@@ -272,7 +272,7 @@ namespace RenriVel.Protocols.Imap {
                     return null;
 
                 var rv = accMgr.CategoryManager.GetInstanceList().
-                    Where(ci => ci.ParentTypes.HasFlag(CategoryParentType.Tagged)).
+                    Where(ci => ci.ParentTypes.HasFlag(ItemType.Mail)).
                     Select(ci => ci.Name);
 
                 if(rv == null)
@@ -670,10 +670,10 @@ namespace RenriVel.Protocols.Imap {
 
         [MemberNotNull(nameof(localizedDraftsName), nameof(localizedSentName), nameof(localizedTrashName), nameof(localizedArchiveName), nameof(localizedSpamName))]
         private void LoadLocalizedSpecialFolderNames() {
-            localizedDraftsName = LocalizedNames.Drafts;
-            localizedSentName = LocalizedNames.Sent;
-            localizedTrashName = LocalizedNames.Trash;
-            localizedArchiveName = LocalizedNames.Archive;
+            localizedDraftsName = RenriVel.Resources.Storage.Application.Mail.DraftsName;
+            localizedSentName = RenriVel.Resources.Storage.Application.Mail.SentName;
+            localizedTrashName = RenriVel.Resources.Storage.Application.Mail.TrashName;
+            localizedArchiveName = RenriVel.Resources.Storage.Application.Mail.ArchiveName;
             localizedSpamName = "Spam";
         }
 

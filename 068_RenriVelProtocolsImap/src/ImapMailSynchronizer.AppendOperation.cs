@@ -185,7 +185,7 @@ internal partial class ImapMailSynchronizer
                 {
                     Log(() => $"Message is over server limit {item.mailItem.Size} > {limit}", nameof(TryValidateAppendLimit));
                     uploadContext.Error(item.mailItem, string.Format(Resources.Imap.AppendAboveLimit,
-                        Utils.Text.FormatHelpers.SizeToString(item.mailItem.Size), Utils.Text.FormatHelpers.SizeToString(limit)));
+                        Utils.BaseTextHelpers.SizeToString(item.mailItem.Size), Utils.BaseTextHelpers.SizeToString(limit)));
                 }
                 else
                 {

@@ -557,7 +557,7 @@ namespace RenriVel.Protocols.Imap
 					{
 						foreach (var (notification, folder, path, transformedPath, statuses) in statusCommands)
 						{
-							if (folder.HasAccessRights(ImapAcl.SI))
+							if (folder.HasAccessRights(ImapAcl.Read))
 							{
 								if (tasks.Count < batchSize)
 								{
@@ -579,7 +579,7 @@ namespace RenriVel.Protocols.Imap
 					{
 						foreach (var (notification, folder, transformedPath, getOwner, getColor) in metadataCommands)
 						{
-							if (folder.HasAccessRights(ImapAcl.SI))
+							if (folder.HasAccessRights(ImapAcl.Read))
 							{
 								if (tasks.Count < batchSize)
 								{
