@@ -59,6 +59,34 @@ namespace RenriVel.Protocols.Imap
         /// </summary>
         public Task<BasicResponse> RunCommandAsync(Command command) => Connection.RunCommandAsync(command);
 
+        /// <summary>
+        /// UID EXPUNGE (RFC 4315) of the given uids; true when the server confirms it, and then the
+        /// set is emptied, as every uid in it is gone. Otherwise the set keeps the uids.
+        /// </summary>
+        public async Task<bool> RunUidExpungeCommand(SequenceSet uids)
+        {
+            bool expunged = await RunCommandAsync(new Command("UID EXPUNGE", uids)).ConfigureAwait(false);
+            if (expunged)
+                uids.Clear();
+            return expunged;
+        }
+
+        /// <summary>EXPUNGE of every message flagged \Deleted in the selected folder; nothing is sent for an empty set.</summary>
+        public async Task<bool> RunExpungeCommand(SequenceSet expungeSet) => expungeSet.IsEmpty || await RunCommandAsync(new Command("EXPUNGE")).ConfigureAwait(false);
+
+        /// <summary>Sets \Deleted on the given uids.</summary>
+        public async Task<bool> RunUidStorePlusDeletedCommand(SequenceSet uids) => await RunCommandAsync(Command.UidStore(uids, PlusFlagsSilent, new[] { "\\Deleted" })).ConfigureAwait(false);
+
+        /// <summary>Clears \Deleted on the given uids.</summary>
+        public async Task<bool> RunUidStoreMinusDeletedCommand(SequenceSet uids) => await RunCommandAsync(Command.UidStore(uids, MinusFlagsSilent, new[] { "\\Deleted" })).ConfigureAwait(false);
+
+        /// <summary>CREATE of the folder on the server; true when the server confirms it.</summary>
+        public async Task<bool> RunCreateCommandAsync(Folder folder, CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            return await RunCommandAsync(new Command("CREATE", new FolderNameParameter(Account.GetSelectPath(folder)))).ConfigureAwait(false);
+        }
+
         /// <summary>UID SEARCH among the given uids (narrowed by query when given), as ESEARCH where the server has it.</summary>
         public async Task<(BasicResponse response, SequenceSet? searchResults)> RunUidSearchUidsCommandAsync(SequenceSet uidSet, string? query = null)
             => query == null

@@ -15,6 +15,15 @@ namespace RenriVel.Protocols.Imap;
 /// </summary>
 internal partial class ImapMailSynchronizer
 {
+	// The flags a FETCH reply of the server may set or clear on a local item.
+	private const MailFlags MailItemAdjustableFlags = MailFlags.MaskServerSupported | MailFlags.Important | MailFlags.OwnLabels | MailFlags.Snoozed | MailFlags.Notify;
+
+	// The IMAP system flags (\Seen, \Flagged, \Answered, \Deleted, \Draft), which a STORE is taken to have set.
+	private const MailFlags OptimisticSystemFlags = MailFlags.HasBeenRead | MailFlags.Flagged | MailFlags.RepliedTo | MailFlags.Deleted | MailFlags.Draft;
+
+	// An annotation value as a quoted string; no value clears it with an empty string.
+	private static string FormatAnnotationValue(string? value) => "\"" + (value ?? string.Empty) + "\"";
+
 	private static List<string> AdjustIncomingGmailLabels(IEnumerable<string> labels)
 	{
 		return labels.Where(l => !string.IsNullOrEmpty(l) && l[0] != '\\').ToList();

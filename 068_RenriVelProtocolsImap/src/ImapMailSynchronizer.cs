@@ -230,7 +230,7 @@ internal partial class ImapMailSynchronizer :
 	/// </summary>
 	private void AnnotationFetchReceived(ConnectionContext context, FolderInfo info, FetchNotification fn, bool draftsFolder, uint _uid, UploadItem item)
 	{
-		FlagsAsTags flagsAsTags = ((info.NotificationProperties.PermanentFlags & PermanentFlags.UserPermanentFlags) != 0) ?
+		FlagsAsTags flagsAsTags = ((info.NotificationProperties.PermanentFlags & MailFlags.AnyCustomTag) != 0) ?
 			context.ServerType == ImapServerType.IceWarp ? FlagsAsTags.IceWarp :
 			(this.ImapAccount.UseSimpleCustomTags ? FlagsAsTags.Simple : FlagsAsTags.None) : FlagsAsTags.None;
 
