@@ -285,7 +285,7 @@ namespace RenriVel.Protocols.Imap
                         return (uint)cachedValue;
 
                     var min = (long)MailRepository.GetMin("uniqueId",
-                        Folder.Query.MatchAll(new SyncFolderIdQuery((ulong)TempSyncableStatus.Syncable)));
+                        BooleanQuery.MatchAll(Folder.Query.Condition, new SyncFolderIdQuery(0u)));
 
                     if (min > 0)
                         // Cache found mininum:
@@ -332,7 +332,7 @@ namespace RenriVel.Protocols.Imap
                 // on every access. Setting 0 returns to that behavior.
                 get => cachedHighestSeenUid > 0 ? cachedHighestSeenUid : (uint)MailRepository.GetMax(
                     "uniqueId",
-                    Folder.Query.MatchAll(new SyncFolderIdQuery((ulong)TempSyncableStatus.Syncable))
+                    BooleanQuery.MatchAll(Folder.Query.Condition, new SyncFolderIdQuery(0u))
                 );
                 set => cachedHighestSeenUid = value;
             }
@@ -362,7 +362,7 @@ namespace RenriVel.Protocols.Imap
                             // Which were actually stored on the server:
                             new NotQuery(new EmptyUniqueIdQuery()),
                             // Which are syncable:
-                            new SyncFolderIdQuery((ulong)TempSyncableStatus.Syncable)
+                            new SyncFolderIdQuery(0u)
                         ),
                         null, null
                     )
