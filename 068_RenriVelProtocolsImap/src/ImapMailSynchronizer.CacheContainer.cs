@@ -21,6 +21,12 @@ internal partial class ImapMailSynchronizer
             return partsSpecifications[index] ??= new string[2 + (modSeq ? 1 : 0) + (threadItems ? 1 : 0) + (annotate ? 1 : 0)];
         }
 
+        /// <summary>
+        /// Makes the list the labels of a FETCH reply are gathered in; a new list each time, as the
+        /// caller keeps it.
+        /// </summary>
+        public Func<List<string>> StringLists { get; } = () => new List<string>();
+
         /// <summary>A list for the chunks of a download; count is the number expected, or -1 when unknown.</summary>
         public List<ReadOnlyMemory<byte>> GetChunkList(int count) => new List<ReadOnlyMemory<byte>>(count > 0 ? count : 4);
 
