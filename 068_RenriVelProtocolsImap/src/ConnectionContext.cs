@@ -87,6 +87,40 @@ namespace RenriVel.Protocols.Imap
             return await RunCommandAsync(new Command("CREATE", new FolderNameParameter(Account.GetSelectPath(folder)))).ConfigureAwait(false);
         }
 
+        private static readonly GMailCategory[] GmailCategories = [GMailCategory.Personal, GMailCategory.Social, GMailCategory.Promotions, GMailCategory.Updates, GMailCategory.Forums];
+
+        /// <summary>The Gmail category (inbox tab) of the message with the uid and Gmail message id; None when it is in no tab.</summary>
+        public async Task<GMailCategory> GetGmailCategory(uint uid, string msgId, CancellationToken cancellationToken)
+        {
+            foreach (var category in GmailCategories)
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                var (response, uids) = await Connection.RunUidGmailSearchCommand(category.GetQuery(), msgId).ConfigureAwait(false);
+                if (response && uids.Contains(uid))
+                    return category;
+            }
+            return GMailCategory.None;
+        }
+
+        /// <summary>Fills uidToCategory with the Gmail category of each of the uids; uids in no tab get None.</summary>
+        public async Task UpdateGmailCategories(SequenceSet uids, Dictionary<uint, GMailCategory> uidToCategory, CancellationToken cancellationToken)
+        {
+            foreach (var category in GmailCategories)
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                await Connection.RunUidGmailSearchCommand(category.GetQuery(), uids, 0, found =>
+                {
+                    foreach (var uid in found)
+                        uidToCategory[uid] = category;
+                }).ConfigureAwait(false);
+            }
+            foreach (var uid in uids)
+            {
+                if (!uidToCategory.ContainsKey(uid))
+                    uidToCategory[uid] = GMailCategory.None;
+            }
+        }
+
         /// <summary>UID SEARCH among the given uids (narrowed by query when given), as ESEARCH where the server has it.</summary>
         public async Task<(BasicResponse response, SequenceSet? searchResults)> RunUidSearchUidsCommandAsync(SequenceSet uidSet, string? query = null)
             => query == null
