@@ -689,6 +689,25 @@ namespace RenriVel.Protocols.Imap
 				}
 			}
 
+			/// <summary>
+			/// Asks the server (MYRIGHTS) for the rights on the account's own folder when it has a
+			/// path on the server, so that its children inherit the checks; a null reply keeps the
+			/// stored rights.
+			/// </summary>
+			private async Task UpdateAccountFolderMyRightsAsync()
+			{
+				if (!isAccountFolder || advancedParameters.DisableMyRights || !context.Capabilities.HasCapability(ImapCapabilities.Acl))
+					return;
+
+				var path = synchronizer.ImapAccount.GetSelectPath(homeFolder);
+				if (string.IsNullOrEmpty(path))
+					return;
+
+				var myRights = await context.Connection.RunMyRightsCommandAsync(path).ConfigureAwait(false);
+				if (myRights is not null)
+					homeFolder.dataObject.Properties["myrights"] = myRights;
+			}
+
 			private async Task RunMyRightsCommandAsync(ListNotification notification, Folder folder, string path)
 			{
 				cancellationToken.ThrowIfCancellationRequested();
