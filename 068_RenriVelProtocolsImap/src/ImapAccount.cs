@@ -1780,6 +1780,11 @@ namespace RenriVel.Protocols.Imap {
 
         internal StreamWriter LoggingWriter => throw new NotSupportedException();
 
+        private readonly object mailBodiesLock = new object();
+
+        /// <summary>Holds the account's lock on its cached mail bodies until disposed.</summary>
+        internal IDisposable LockMailBodiesAccess() => new RenriVel.Logging.Lock(mailBodiesLock, nameof(mailBodiesLock));
+
         public static bool AppWillShutDownSoon { get; set; } = false;
 
         public bool LimitedTimeSyncEnabled => IMAPConfiguration.LimitedSyncEnabled;
