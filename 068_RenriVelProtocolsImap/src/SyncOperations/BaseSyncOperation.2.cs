@@ -204,7 +204,7 @@ internal abstract partial class BaseSyncOperation
                             while (true)
                             {
                                 // search by size always imply UNDELETED
-                                var baseSearchTask = ConnectionExtensions.RunUidSearchUidsCommandAsync(context, searchSet, "UNDELETED");
+                                var baseSearchTask = context.RunUidSearchUidsCommandAsync(searchSet, "UNDELETED");
                                 var smallSearchSet = searchSet;
                                 // Without ESEARCH the plain search is awaited first, and the size
                                 // search is limited to its result; an empty or null result leaves
@@ -592,7 +592,7 @@ internal abstract partial class BaseSyncOperation
         // The bound passed is one above the tiny size, so a strict "smaller than" search also
         // catches messages of exactly the tiny size. The larger search below gets the tiny size
         // unchanged, so the two searches do not meet at that size.
-        var smallSearchTask = ConnectionExtensions.RunUidSearchUidsUndeletedSmallerCommandAsync(context, uids, hybridModeTinyMessageSize + 1);
+        var smallSearchTask = ConnectionExtensions.RunUidSearchUidsUndeletedSmallerCommandAsync(context.Connection, uids, hybridModeTinyMessageSize + 1, context.Capabilities.CanESearch);
         var searchUids = uids;
         // Without ESEARCH the tiny search is awaited first, and its hits are removed from the
         // larger search's set; this applies only to bounded sets. With ESEARCH both searches cover
@@ -639,8 +639,8 @@ internal abstract partial class BaseSyncOperation
             : allowSince && offlineSynchronizationMode < OfflineSynchronizationMode.OnlySince
                 ? ConnectionExtensions.RunUidSearchUidsUndeletedLargerSmallerSinceCommandAsync(context, searchUids,
                     hybridModeTinyMessageSize, hybridModeSizeLimitL, HybridModeSyncSinceDate)
-                : ConnectionExtensions.RunUidSearchUidsUndeletedLargerSmallerCommandAsync(context, searchUids, hybridModeTinyMessageSize,
-                    hybridModeSizeLimitL);
+                : ConnectionExtensions.RunUidSearchUidsUndeletedLargerSmallerCommandAsync(context.Connection, searchUids, hybridModeTinyMessageSize,
+                    hybridModeSizeLimitL, context.Capabilities.CanESearch);
         var uidsForRawSync = await smallSearchTask.ConfigureAwait(false);
        var largerUids = await largeSearchTask.ConfigureAwait(false);
         var uidsForRawSync3 = new SequenceSet();
@@ -741,9 +741,8 @@ internal abstract partial class BaseSyncOperation
             async ValueTask ProcessMessagesFetchedRawAsync(SortedDictionary<uint, long> messagesToFetchRaw,
                 CancellationToken cancellationToken)
             {
-                var uidsForRawSync1 = messagesToFetchRaw
-                    .Select(it => it.Key)
-                    .ToSequenceSet();
+                var uidsForRawSync1 = new SequenceSet(messagesToFetchRaw
+                    .Select(it => it.Key));
 
                 // The keys were captured into uidsForRawSync1 just above, so they survive clearing
                 // the shared queue.
