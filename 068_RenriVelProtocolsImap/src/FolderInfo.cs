@@ -575,6 +575,21 @@ namespace RenriVel.Protocols.Imap
 
             public SequenceSet? TempNarrowedFetchUidsSource { get; set; }
 
+            /// <summary>Above 0 while a large raw download runs without the intermediate flushes.</summary>
+            public int DisableIntermediateFlushesDuringRawSync { get; set; }
+
+            /// <summary>Lets one raw download at a time run without the intermediate flushes.</summary>
+            public SemaphoreSlim DisableIntermediateFlushesDuringRawSyncLock { get; } = new SemaphoreSlim(1, 1);
+
+            /// <summary>The highest uid of the raw download that runs without intermediate flushes; null when none runs.</summary>
+            public uint? IntermediateFlushLimitDuringDisabledRawSync { get; set; }
+
+            /// <summary>The uids whose raw download is still to be done.</summary>
+            public SequenceSet? RawSynchronizationRemainder { get; set; }
+
+            /// <summary>Set when a download failed, so the synchronization is not taken as complete.</summary>
+            public bool UnconfirmedSynchronization { get; set; }
+
             public int ModSeqDiff = -1;
 
             public (int ModSeq, SequenceSet Uids) LimitedSyncExtendedSearch { get; set; }
