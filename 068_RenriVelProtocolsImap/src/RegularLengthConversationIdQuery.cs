@@ -8,7 +8,7 @@ namespace RenriVel.Protocols.Imap
         /// Matches messages whose conversationId length is not 36, i.e. those of irregular length.
         /// </summary>
         public RegularLengthConversationIdQuery()
-            : base(nameof(Message.conversationId), 36, QueryMatchType.NotEqualTo)
+            : base("conversationId", 36, QueryMatchType.NotEqualTo)
         {
         }
     }

@@ -2571,6 +2571,8 @@ namespace RenriVel.Storage.Data
                return " > ";
             case QueryMatchType.GreaterOrEqual:
                return " >= ";
+            case QueryMatchType.NotEqualTo:
+               return " <> ";
          }
 
          return "";

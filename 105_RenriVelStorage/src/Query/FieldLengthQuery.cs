@@ -51,6 +51,7 @@ public abstract class FieldLengthQuery : QueryCondition, IMatchQuery
         switch (match)
         {
             case QueryMatchType.Equal:
+            case QueryMatchType.NotEqualTo:
             case QueryMatchType.Greater:
             case QueryMatchType.GreaterOrEqual:
             case QueryMatchType.Lower:

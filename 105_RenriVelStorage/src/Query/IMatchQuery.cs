@@ -72,6 +72,11 @@ public enum QueryMatchType
     GreaterOrEqual,
 
     /// <summary>
+    /// Not equal.
+    /// </summary>
+    NotEqualTo,
+
+    /// <summary>
     /// Tam metin dizininde birebir ifade uyumu.
     /// </summary>
     MatchExact,
