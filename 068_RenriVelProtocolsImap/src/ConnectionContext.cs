@@ -59,6 +59,68 @@ namespace RenriVel.Protocols.Imap
         /// </summary>
         public Task<BasicResponse> RunCommandAsync(Command command) => Connection.RunCommandAsync(command);
 
+        /// <summary>
+        /// UID EXPUNGE (RFC 4315) of the given uids; true when the server confirms it, and then the
+        /// set is emptied, as every uid in it is gone. Otherwise the set keeps the uids.
+        /// </summary>
+        public async Task<bool> RunUidExpungeCommand(SequenceSet uids)
+        {
+            bool expunged = await RunCommandAsync(new Command("UID EXPUNGE", uids)).ConfigureAwait(false);
+            if (expunged)
+                uids.Clear();
+            return expunged;
+        }
+
+        /// <summary>EXPUNGE of every message flagged \Deleted in the selected folder; nothing is sent for an empty set.</summary>
+        public async Task<bool> RunExpungeCommand(SequenceSet expungeSet) => expungeSet.IsEmpty || await RunCommandAsync(new Command("EXPUNGE")).ConfigureAwait(false);
+
+        /// <summary>Sets \Deleted on the given uids.</summary>
+        public async Task<bool> RunUidStorePlusDeletedCommand(SequenceSet uids) => await RunCommandAsync(Command.UidStore(uids, PlusFlagsSilent, new[] { "\\Deleted" })).ConfigureAwait(false);
+
+        /// <summary>Clears \Deleted on the given uids.</summary>
+        public async Task<bool> RunUidStoreMinusDeletedCommand(SequenceSet uids) => await RunCommandAsync(Command.UidStore(uids, MinusFlagsSilent, new[] { "\\Deleted" })).ConfigureAwait(false);
+
+        /// <summary>CREATE of the folder on the server; true when the server confirms it.</summary>
+        public async Task<bool> RunCreateCommandAsync(Folder folder, CancellationToken cancellationToken)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            return await RunCommandAsync(new Command("CREATE", new FolderNameParameter(Account.GetSelectPath(folder)))).ConfigureAwait(false);
+        }
+
+        private static readonly GMailCategory[] GmailCategories = [GMailCategory.Personal, GMailCategory.Social, GMailCategory.Promotions, GMailCategory.Updates, GMailCategory.Forums];
+
+        /// <summary>The Gmail category (inbox tab) of the message with the uid and Gmail message id; None when it is in no tab.</summary>
+        public async Task<GMailCategory> GetGmailCategory(uint uid, string msgId, CancellationToken cancellationToken)
+        {
+            foreach (var category in GmailCategories)
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                var (response, uids) = await Connection.RunUidGmailSearchCommand(category.GetQuery(), msgId).ConfigureAwait(false);
+                if (response && uids.Contains(uid))
+                    return category;
+            }
+            return GMailCategory.None;
+        }
+
+        /// <summary>Fills uidToCategory with the Gmail category of each of the uids; uids in no tab get None.</summary>
+        public async Task UpdateGmailCategories(SequenceSet uids, Dictionary<uint, GMailCategory> uidToCategory, CancellationToken cancellationToken)
+        {
+            foreach (var category in GmailCategories)
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                await Connection.RunUidGmailSearchCommand(category.GetQuery(), uids, 0, found =>
+                {
+                    foreach (var uid in found)
+                        uidToCategory[uid] = category;
+                }).ConfigureAwait(false);
+            }
+            foreach (var uid in uids)
+            {
+                if (!uidToCategory.ContainsKey(uid))
+                    uidToCategory[uid] = GMailCategory.None;
+            }
+        }
+
         /// <summary>UID SEARCH among the given uids (narrowed by query when given), as ESEARCH where the server has it.</summary>
         public async Task<(BasicResponse response, SequenceSet? searchResults)> RunUidSearchUidsCommandAsync(SequenceSet uidSet, string? query = null)
             => query == null

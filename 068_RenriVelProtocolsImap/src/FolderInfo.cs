@@ -285,7 +285,7 @@ namespace RenriVel.Protocols.Imap
                         return (uint)cachedValue;
 
                     var min = (long)MailRepository.GetMin("uniqueId",
-                        Folder.Query.MatchAll(new SyncFolderIdQuery((ulong)TempSyncableStatus.Syncable)));
+                        BooleanQuery.MatchAll(Folder.Query.Condition, new SyncFolderIdQuery(0u)));
 
                     if (min > 0)
                         // Cache found mininum:
@@ -332,7 +332,7 @@ namespace RenriVel.Protocols.Imap
                 // on every access. Setting 0 returns to that behavior.
                 get => cachedHighestSeenUid > 0 ? cachedHighestSeenUid : (uint)MailRepository.GetMax(
                     "uniqueId",
-                    Folder.Query.MatchAll(new SyncFolderIdQuery((ulong)TempSyncableStatus.Syncable))
+                    BooleanQuery.MatchAll(Folder.Query.Condition, new SyncFolderIdQuery(0u))
                 );
                 set => cachedHighestSeenUid = value;
             }
@@ -362,7 +362,7 @@ namespace RenriVel.Protocols.Imap
                             // Which were actually stored on the server:
                             new NotQuery(new EmptyUniqueIdQuery()),
                             // Which are syncable:
-                            new SyncFolderIdQuery((ulong)TempSyncableStatus.Syncable)
+                            new SyncFolderIdQuery(0u)
                         ),
                         null, null
                     )
@@ -574,6 +574,21 @@ namespace RenriVel.Protocols.Imap
             public SequenceSet? TempNarrowedFetchUids { get; set; }
 
             public SequenceSet? TempNarrowedFetchUidsSource { get; set; }
+
+            /// <summary>Above 0 while a large raw download runs without the intermediate flushes.</summary>
+            public int DisableIntermediateFlushesDuringRawSync { get; set; }
+
+            /// <summary>Lets one raw download at a time run without the intermediate flushes.</summary>
+            public SemaphoreSlim DisableIntermediateFlushesDuringRawSyncLock { get; } = new SemaphoreSlim(1, 1);
+
+            /// <summary>The highest uid of the raw download that runs without intermediate flushes; null when none runs.</summary>
+            public uint? IntermediateFlushLimitDuringDisabledRawSync { get; set; }
+
+            /// <summary>The uids whose raw download is still to be done.</summary>
+            public SequenceSet? RawSynchronizationRemainder { get; set; }
+
+            /// <summary>Set when a download failed, so the synchronization is not taken as complete.</summary>
+            public bool UnconfirmedSynchronization { get; set; }
 
             public int ModSeqDiff = -1;
 
