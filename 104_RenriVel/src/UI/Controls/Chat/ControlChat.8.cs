@@ -1,0 +1,133 @@
+using System;
+using System.Windows.Forms;
+using RenriVel.Common.UI.Controls.CefWebBrowserEx;
+using RenriVel.Common.UI.Themes;
+using RenriVel.IM;
+using RenriVel.Utils;
+using RenriVel.Storage.Views;
+using RenriVel.HtmlOperations;
+using RenriVel.Common.UI;
+
+namespace RenriVel.UI.Controls.Chat
+{
+	public partial class ControlChat : UserControl, IUIDispatcher
+	{
+		/// <summary>
+		/// Replaces (or adds) the style element with the given id in the browser's page.
+		/// </summary>
+		private void UpdateControlStyles(CefWebBrowserEx browser, string styleId, string css)
+		{
+			browser.ExecuteJavaScript("(function(){var s=document.getElementById('" + styleId.JavaScriptStringEncodeNoXmlEmbed(false) + "');" +
+				"if(!s){s=document.createElement('style');s.id='" + styleId.JavaScriptStringEncodeNoXmlEmbed(false) + "';(document.head||document.documentElement).appendChild(s);}" +
+				"s.textContent='" + css.JavaScriptStringEncodeNoXmlEmbed(false) + "';})();");
+		}
+
+		/// <summary>
+		/// Style of the conversation page taken from the control's colors and the active theme.
+		/// </summary>
+		private string GetThemeStyle()
+		{
+			IColorTheme theme = ThemeManager.Instance.GetActiveTheme(this);
+			return $"body {{ background-color: {this.BackColor.ToHtml()}; color: {theme.FormForeground.ToHtml()}; }} " +
+				$".mention {{ color: {theme.ChatMentionForeColor.ToHtml()}; }}";
+		}
+
+		/// <summary>
+		/// Style of the message composer taken from the active theme.
+		/// </summary>
+		private string GetComposerThemeStyle()
+		{
+			IColorTheme theme = ThemeManager.Instance.GetActiveTheme(this);
+			return $"body {{ background-color: {theme.FormBackground.ToHtml()}; color: {theme.FormForeground.ToHtml()}; }} " +
+				$".mention {{ color: {theme.ChatMentionForeColor.ToHtml()}; }}";
+		}
+
+		private void textMessage_KeyDown(object sender, KeyEventArgs e)
+		{
+			this.OnTextMessageKeyDown(sender, e);
+		}
+
+		private void textMessage_Enter(object sender, EventArgs e)
+		{
+			this.focusInEditControl = true;
+		}
+
+		private void textMessage_Leave(object sender, EventArgs e)
+		{
+			this.focusInEditControl = false;
+		}
+
+		private void stripButton_Send_Click(object sender, EventArgs e)
+		{
+			this.SendTextMessage(this.Channel, this.TextMessageText, this.Thread);
+		}
+
+		private void CopyToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			this.webBrowser.Copy();
+		}
+
+		private void selectAllToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			this.webBrowser.ExecuteJavaScript("document.execCommand('selectAll');");
+		}
+
+		private void ControlChat_DragDrop(object sender, DragEventArgs e)
+		{
+			this.controlBody_DragDrop(sender, e);
+		}
+
+		private void ControlChat_DragEnter(object sender, DragEventArgs e)
+		{
+			this.controlBody_DragEnter(sender, e);
+		}
+
+		private void webBrowser_SizeChanged(object sender, EventArgs e)
+		{
+			this.webBrowser.ExecuteJavaScript("windowResized()");
+		}
+
+		private void webBrowser_ClientSizeChanged(object sender, EventArgs e)
+		{
+			this.webBrowser.ExecuteJavaScript("windowResized()");
+		}
+
+		private void webBrowser_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+		{
+			// Escape in the conversation is passed on to the owner of the chat.
+			if (e.Modifiers == Keys.None && e.KeyCode == Keys.Escape)
+			{
+				this.EscKey?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		private void IMManager_IMHistoryDeleted(object sender, IMHistoryDeletedEventArgs e)
+		{
+			// All history deleted, or the history of the open conversation.
+			if (this.ContactIM != null && (e.All || e.Uin == this.ContactIM.Uin))
+			{
+				this.SafeBeginInvokeLocal(this.ReloadChannel);
+			}
+		}
+
+		private void IMManager_IMChatStateChanged(object sender, IMChatStateChangedEventArgs e)
+		{
+			// Typing notifications of other users in the open channel.
+			if (this.Channel == null || e.Channel?.ComponentUid != this.Channel.ComponentUid)
+			{
+				return;
+			}
+			this.SafeBeginInvokeLocal(() =>
+			{
+				if (e.ChatState == ChatStateType.Composing)
+				{
+					this.controlTyping.AddTypingUser(e.Contact);
+				}
+				else
+				{
+					this.controlTyping.RemoveTypingUser(e.Contact);
+				}
+			});
+		}
+	}
+}
