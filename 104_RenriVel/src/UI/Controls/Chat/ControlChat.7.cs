@@ -155,7 +155,7 @@ namespace RenriVel.UI.Controls.Chat
                     {
                         // A failed send goes through the same completion path with an Exception
                         // status.
-                        OnSendMessageCompleted(new RenriVel.Commands.CompletionEventArgs(Commands.CompletionStatus.Exception));
+                        OnSendMessageCompleted(new RenriVel.Commands.CompletionEventArgs(RenriVel.Commands.CompletionStatus.Aborted));
                     }
 
                     // Clear editing state

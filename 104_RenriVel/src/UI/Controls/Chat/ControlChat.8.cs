@@ -4,6 +4,13 @@ using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Themes;
 using RenriVel.IM;
 using RenriVel.Utils;
+using System.Threading;
+using System.Threading.Tasks;
+using RenriVel.Storage;
+using RenriVel.Accounts;
+using RenriVel.Commands;
+using RenriVel.Resources.UI;
+using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Storage.Views;
 using RenriVel.HtmlOperations;
 using RenriVel.Common.UI;
@@ -128,6 +135,94 @@ namespace RenriVel.UI.Controls.Chat
 					this.controlTyping.RemoveTypingUser(e.Contact);
 				}
 			});
+		}
+			private void IMManager_IMMessagesReceived(object sender, IMMessagesEventArgs e)
+		{
+			this.OnMessagesReceived(sender, new ItemWithAccountEventArgs<IIMMessage>(e.Account, e.Messages));
+		}
+
+		private void IMManager_IMMessageSent(object sender, IMMessageEventArgs e)
+		{
+			// A sent message is shown in its conversation just like a received one.
+			this.OnMessagesReceived(sender, new ItemWithAccountEventArgs<IIMMessage>(e.Account, e.Message));
+		}
+
+		private Task DeleteMessageAsync(string messageId)
+		{
+			return this.ProcessDeleteMessageAsync(messageId);
+		}
+
+		public Task DeleteSelectedMessageAsync()
+		{
+			return this.ProcessDeleteMessageAsync(this.SelectedMessage?.UniqueId);
+		}
+
+		private async void menuItem_WebBrowser_Delete_Click(object sender, EventArgs e)
+		{
+			await this.DeleteSelectedMessageAsync();
+		}
+
+		public Task SaveMessage(IIMMessage message)
+		{
+			return this.SaveOrUnsaveMessageAsync(message);
+		}
+
+		private async void menuItem_WebBrowser_Save_Click(object sender, EventArgs e)
+		{
+			await this.SaveMessage(this.SelectedMessage);
+		}
+
+		/// <summary>
+		/// Loads an own message into the composer; the next send replaces that message.
+		/// </summary>
+		private void StartMessageEditing(IIMMessage message)
+		{
+			if (message == null)
+			{
+				return;
+			}
+			this.editingMessageId = message.UniqueId;
+			this.TextMessageText = message.Message;
+			this.textMessage.WebBrowser.SetInnerHtml(message.Message);
+			this.textMessage.WebBrowser.SetCaretOnEnd();
+			this.stripButton_CancelEdit.Visible = true;
+			this.SetVisibility(this.stripButton_Attachment, this.SupportsAttachments);
+			this.textMessage.WebBrowser.Focus();
+		}
+
+		private void stripButton_CancelEdit_Click(object sender, EventArgs e)
+		{
+			// Nothing is being edited.
+			if (this.editingMessageId == null)
+			{
+				return;
+			}
+			this.editingMessageId = null;
+			this.stripButton_CancelEdit.Visible = false;
+			this.SetVisibility(this.stripButton_Attachment, this.SupportsAttachments);
+			this.ClearTextMessage(false);
+		}
+
+		/// <summary>
+		/// The send button is disabled while messages are still being sent.
+		/// </summary>
+		private void SetSendingMessage()
+		{
+			this.SafeBeginInvokeLocal(() => this.stripButton_Send.Enabled = Volatile.Read(ref this.sendingMessages) == 0);
+		}
+
+		private void OnSendMessageCompleted(CompletionEventArgs e)
+		{
+			if (Interlocked.Decrement(ref this.sendingMessages) < 0)
+			{
+				Interlocked.Exchange(ref this.sendingMessages, 0);
+			}
+			this.SetSendingMessage();
+			if (e.CompletionStatus != CompletionStatus.RanToCompletion)
+			{
+				this.SafeBeginInvokeLocal(() => MessageBox.Show(this.ParentForm, Controls_base.MessageCannotBeSend,
+					Controls_base.UnableToSendMessage, MessageBoxButtons.OK, MessageBoxIcon.Error));
+			}
 		}
 	}
 }
