@@ -74,7 +74,7 @@ namespace RenriVel.UI.Controls.Chat
             // only after a successful send.
             if (channel != null && chatProperties?.IMAccount is IIMAccount imAccount)
             {
-                Contact.ContactIM contactIM = channel.PrimaryIM.EnsureNotNull();
+                RenriVel.Contact.ContactIM contactIM = channel.PrimaryIM.EnsureNotNull();
                 // Only when Enter does not send is a line break put before each div.
                 if (!SendMessageOnEnter)
                 {
@@ -190,10 +190,10 @@ namespace RenriVel.UI.Controls.Chat
                 // The handler waits for the browser's answer; the script result "false" suppresses
                 // the key press.
                 TaskCompletionSource tcs = new TaskCompletionSource();
-                void cb(string message)
+                void cb(Xilium.CefGlue.CefProcessMessage message)
                 {
                     // Now disable normal sending of \n (enter) to textbox where it automatically adds new line
-                    if (message == "false")
+                    if (!message.Arguments.GetBool(0))
                         e.SuppressKeyPress = true;
                     tcs.SetResult();
                 }

@@ -224,5 +224,39 @@ namespace RenriVel.UI.Controls.Chat
 					Controls_base.UnableToSendMessage, MessageBoxButtons.OK, MessageBoxIcon.Error));
 			}
 		}
+			/// <summary>
+		/// Sends the own chat state of the open conversation when it changes.
+		/// </summary>
+		private void changeChatState(ChatStateType state)
+		{
+			if (this.ownChatState == state || this.Account == null || this.ContactIM == null)
+			{
+				return;
+			}
+			this.ownChatState = state;
+			IMManager.Instance.SendChatStateChangeNotification(this.Account, this.ContactIM, state);
+		}
+
+		private void textMessage_TextChanged(object sender, EventArgs e)
+		{
+			this.textMessage.WebBrowser.GetCleanedInnerHtml(html => this.SafeBeginInvokeLocal(() => this.TextMessageText = html));
+			// Typing is announced to the other side; the activity timer falls back to paused.
+			if (this.updateComposing)
+			{
+				this.lastComposing = DateTime.Now;
+				this.changeChatState(ChatStateType.Composing);
+				this.timerActivity.Stop();
+				this.timerActivity.Start();
+			}
+		}
+
+		private void timerActivity_Tick(object sender, EventArgs e)
+		{
+			this.timerActivity.Stop();
+			if (this.ownChatState == ChatStateType.Composing && this.lastComposing.HasValue && DateTime.Now - this.lastComposing.Value >= TimeSpan.FromMilliseconds(this.timerActivity.Interval))
+			{
+				this.changeChatState(ChatStateType.Paused);
+			}
+		}
 	}
 }
