@@ -258,5 +258,92 @@ namespace RenriVel.UI.Controls.Chat
 				this.changeChatState(ChatStateType.Paused);
 			}
 		}
+			/// <summary>
+		/// Link and image under the pointer when the conversation's context menu opened.
+		/// </summary>
+		private string contextMenuLinkUrl;
+		private string contextMenuImageUrl;
+
+		private async void webBrowser_BeforeBrowse(object sender, BrowseEventArgs e)
+		{
+			// Only main-frame navigations away from the chat page are intercepted.
+			if (e.Frame?.IsMain != true || e.Request?.Url == "about:blank")
+			{
+				return;
+			}
+			e.Cancel = true;
+			if (Uri.TryCreate(e.Request?.Url, UriKind.Absolute, out Uri uri))
+			{
+				await this.HandleUriAsync(uri);
+			}
+		}
+
+		private void webBrowser_BeforeContextMenuOpen(object sender, BeforeContextMenuOpenEventArgs e)
+		{
+			this.balloonManager.HideBalloon();
+			this.contextMenuLinkUrl = e.Params.LinkUrl;
+			this.contextMenuImageUrl = e.Params.HasImageContents ? e.Params.SourceUrl : null;
+			this.webBrowser.ContextMenuStrip = this.menuStripWebBrowser;
+
+			bool hasLink = !string.IsNullOrEmpty(this.contextMenuLinkUrl);
+			bool hasImage = !string.IsNullOrEmpty(this.contextMenuImageUrl);
+			this.menuItem_WebBrowser_CopyLinkAddress.Visible = hasLink;
+			this.menuItem_WebBrowser_OpenImage.Visible = hasImage;
+			this.menuItem_WebBrowser_DownloadImage.Visible = hasImage;
+			this.menuItem_WebBrowser_Separator1.Visible = hasLink || hasImage;
+
+			// Message actions follow what the account supports for the selected message.
+			ChatMessageActionType actions = this.SelectedMessage != null && this.HistoryProvider != null
+				? this.HistoryProvider.GetSupportedMessageActions(this.SelectedMessage)
+				: ChatMessageActionType.None;
+			this.menuItem_WebBrowser_ReplyInThread.Visible = actions.HasFlag(ChatMessageActionType.Reply) && !this.IsThread;
+			this.menuItem_WebBrowser_AddReaction.Visible = actions.HasFlag(ChatMessageActionType.Reactions);
+			this.menuItem_WebBrowser_Save.Visible = actions.HasFlag(ChatMessageActionType.SaveMessage);
+			this.menuItem_WebBrowser_RemindMe.Visible = actions.HasFlag(ChatMessageActionType.RemindMe);
+			this.menuItem_WebBrowser_Delete.Visible = actions.HasFlag(ChatMessageActionType.DeleteMessage);
+		}
+
+		private void copyLinkAddressToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			if (!string.IsNullOrEmpty(this.contextMenuLinkUrl))
+			{
+				Clipboard.SetText(this.contextMenuLinkUrl);
+			}
+		}
+
+		private void MenuItem_WebBrowser_OpenImage_Click(object sender, EventArgs e)
+		{
+			if (!string.IsNullOrEmpty(this.contextMenuImageUrl))
+			{
+				UIUtils.OpenUrl(this.contextMenuImageUrl);
+			}
+		}
+
+		private async void MenuItem_WebBrowser_DownloadImage_Click(object sender, EventArgs e)
+		{
+			if (string.IsNullOrEmpty(this.contextMenuImageUrl) || !Uri.TryCreate(this.contextMenuImageUrl, UriKind.Absolute, out Uri uri))
+			{
+				return;
+			}
+			using (SaveFileDialog dialog = new SaveFileDialog())
+			{
+				dialog.FileName = System.IO.Path.GetFileName(uri.LocalPath);
+				if (dialog.ShowDialog(this) != DialogResult.OK)
+				{
+					return;
+				}
+				try
+				{
+					using (System.Net.WebClient client = new System.Net.WebClient())
+					{
+						await client.DownloadFileTaskAsync(uri, dialog.FileName);
+					}
+				}
+				catch (Exception ex)
+				{
+					MessageBox.Show(this, ex.Message, RenriVel.Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+			}
+		}
 	}
 }
