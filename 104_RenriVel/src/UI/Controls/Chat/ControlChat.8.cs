@@ -101,10 +101,23 @@ namespace RenriVel.UI.Controls.Chat
 
 		private void webBrowser_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
 		{
+			// Escape reaches KeyDown below.
+			if (e.KeyCode == Keys.Escape)
+			{
+				e.IsInputKey = true;
+			}
+		}
+
+		private void webBrowser_KeyDown(object sender, KeyEventArgs e)
+		{
 			// Escape in the conversation is passed on to the owner of the chat.
 			if (e.Modifiers == Keys.None && e.KeyCode == Keys.Escape)
 			{
 				this.EscKey?.Invoke(this, EventArgs.Empty);
+			}
+			else if (e.Control && e.KeyCode == Keys.C)
+			{
+				this.webBrowser.Copy();
 			}
 		}
 
@@ -342,6 +355,78 @@ namespace RenriVel.UI.Controls.Chat
 				catch (Exception ex)
 				{
 					MessageBox.Show(this, ex.Message, RenriVel.Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+			}
+		}
+			private void testMessage_PasteNeeded(object sender, HtmlEditorControl.PasteNeededEventArgs e)
+		{
+			if (!this.SupportsAttachments)
+			{
+				return;
+			}
+			try
+			{
+				IDataObject dataObject = RenriVel.UI.DataObjects.BaseDataObject.GetClipboardDataObject(out _);
+				// Pasted files become attachments; the editor then pastes only text.
+				if (this.controlAttachments.PasteFromDataObject(dataObject))
+				{
+					e.Mode = HtmlEditorControl.PasteMode.Text;
+				}
+			}
+			catch (System.Runtime.InteropServices.ExternalException)
+			{
+				MessageBox.Show(this, RenriVel.Resources.UI.Forms.PasteOperationFailed, RenriVel.Resources.UI.Forms.PasteFailed, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+		}
+
+		/// <summary>
+		/// The composer page reports the height of its content; the composer follows it up to half
+		/// of the control's height.
+		/// </summary>
+		private void textMessage_JsFunctionCallback(Xilium.CefGlue.CefProcessMessage message)
+		{
+			using (Xilium.CefGlue.CefListValue arguments = message.Arguments.EnsureNotNull())
+			{
+				if (arguments.GetString(0) != "composerHeightChanged")
+				{
+					return;
+				}
+				int height = arguments.GetInt(1);
+				if (height == 0)
+				{
+					return;
+				}
+				this.SafeInvokeLocal(() =>
+				{
+					float zoom = this.textMessage.WebBrowser.Zoom / 100f;
+					int newHeight = (int)Math.Ceiling(height * zoom * ScaleUtils.GetScaleFactor(this).Height) + this.textMessage.Toolbar.Height;
+					newHeight = Math.Min(newHeight, this.Height / 2);
+					this.textMessageDebouncer.PendingHeight = Math.Max(newHeight, ScaleUtils.Scale(this, 48) + this.textMessage.Toolbar.Height);
+				});
+			}
+		}
+
+		/// <summary>
+		/// Functions the conversation page calls back into the control.
+		/// </summary>
+		private void RegisterFunctionCallbacks(Xilium.CefGlue.CefFrame frame)
+		{
+			this.RegisterHandler(this.OnMessageEnter, frame, "onMessageEnter", "id");
+			this.RegisterHandler((m, a) => this.HtmlMouseEntered(a), frame, "onHtmlMouseEntered", "uin", "top", "left", "width", "height");
+		}
+
+		private void webBrowser_JsFunctionCallback(Xilium.CefGlue.CefProcessMessage message)
+		{
+			using (Xilium.CefGlue.CefListValue arguments = message.Arguments.EnsureNotNull())
+			{
+				switch (arguments.GetString(0))
+				{
+					case "onMessageEnter":
+						this.SafeInvokeLocal(() => this.OnMessageEnter(message, arguments));
+						break;
+					case "onHtmlMouseEntered":
+						this.SafeInvokeLocal(() => this.HtmlMouseEntered(arguments));
+						break;
 				}
 			}
 		}
