@@ -1,4 +1,9 @@
 using System;
+using System.Drawing;
+using System.Linq;
+using RenriVel.UI.BalloonDetail;
+using RenriVel.Utils.Threading;
+using RenriVel.UI.Controls.DetailControls;
 using System.Windows.Forms;
 using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Common.UI.Themes;
@@ -429,6 +434,65 @@ namespace RenriVel.UI.Controls.Chat
 						break;
 				}
 			}
+		}
+			private void CancelLastMessageUpdate()
+		{
+			this.markLastMessageCancellationTokenSource?.CancelSafelyAndDispose();
+			this.markLastMessageCancellationTokenSource = null;
+		}
+
+		/// <summary>
+		/// An own message that others reacted to.
+		/// </summary>
+		private bool IsMyMessageWithReactions(IIMMessage message)
+		{
+			return message.Flags.HasFlag(IMFlags.Outgoing) && message.Reactions != null && message.Reactions.Any(r => !this.IsOwnReaction(r));
+		}
+
+		private bool HasMentionMe(IIMMessage message)
+		{
+			return message.Flags.HasFlag(IMFlags.HasMentionMe);
+		}
+
+		/// <summary>
+		/// A thread the user started or replied to.
+		/// </summary>
+		private bool IsMyThreadConversation(IIMMessage message)
+		{
+			return message.Flags.HasFlag(IMFlags.Outgoing) || (message.ThreadInfo?.ReplyUsers?.Contains(this.Account?.UserUin) ?? false);
+		}
+
+		/// <summary>
+		/// The composer is shown only while a channel is open that the user may write to.
+		/// </summary>
+		private void UpdateControlsVisibility()
+		{
+			this.textMessage.Visible = this.chatProperties != null && this.CanSendMessage;
+		}
+
+		private void InvokeShowTooltip<TDetail>(object value, Rectangle rect, BalloonAlignment alignment)
+			where TDetail : ControlBalloonDetail, new()
+		{
+			this.SafeBeginInvokeLocal(() => this.tooltipManager.ShowBalloon<TDetail>(value, this, rect, alignment));
+		}
+
+		/// <summary>
+		/// Shows the emoji picker for a reaction to the message at the pointer.
+		/// </summary>
+		public void AddReaction(IIMMessage message)
+		{
+			if (message == null || this.Account == null)
+			{
+				return;
+			}
+			BalloonEmoji balloon = new BalloonEmoji(new CustomEmojiList(this.Account.CustomEmoji), this.Account.MaxEmojiVersion, this.balloonManager);
+			Rectangle rect = new Rectangle(this.PointToClient(Cursor.Position), Size.Empty);
+			this.balloonManager.ShowBalloon(balloon, message, this, rect, BalloonAlignment.Top, this);
+		}
+
+		private void menuItem_WebBrowser_AddReaction_Click(object sender, EventArgs e)
+		{
+			this.AddReaction(this.SelectedMessage);
 		}
 	}
 }
