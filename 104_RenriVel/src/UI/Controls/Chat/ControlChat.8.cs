@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using RenriVel.Storage.Application.Contact;
+using RenriVel.Storage.Application;
 using System.Drawing;
 using System.Linq;
 using RenriVel.UI.BalloonDetail;
@@ -493,6 +496,39 @@ namespace RenriVel.UI.Controls.Chat
 		private void menuItem_WebBrowser_AddReaction_Click(object sender, EventArgs e)
 		{
 			this.AddReaction(this.SelectedMessage);
+		}
+			/// <summary>
+		/// The contact with the chat id among the contacts of the chat's account; null when there is
+		/// none.
+		/// </summary>
+		private ContactItem FindContact(string uin)
+		{
+			if (string.IsNullOrEmpty(uin) || this.Account == null)
+			{
+				return null;
+			}
+			return this.Account.GetHomeSet(FolderType.Contact).SelectMany(folder => folder.ContactItems.FindItemsByUin(uin)).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// Sends the files with the text as their description; false (after telling the user) when
+		/// the account refuses or fails.
+		/// </summary>
+		private async Task<bool> SendFilesAsync(List<(System.IO.Stream stream, string fileName)> files, RenriVel.Contact.ContactIM contactIM, string thread, string text)
+		{
+			if (this.Account == null)
+			{
+				return false;
+			}
+			try
+			{
+				return await this.Account.SendFiles(contactIM, thread ?? string.Empty, files, text);
+			}
+			catch (Exception ex)
+			{
+				this.SafeInvokeLocal(() => MessageBox.Show(this.ParentForm, ex.Message, Controls_base.UnableToSendMessage, MessageBoxButtons.OK, MessageBoxIcon.Error));
+				return false;
+			}
 		}
 	}
 }
