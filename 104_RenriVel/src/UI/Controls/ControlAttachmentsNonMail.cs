@@ -33,6 +33,9 @@ namespace RenriVel.UI.Controls
 
 		public int ItemsCount => entries.Count;
 
+		/// <summary>The attachments shown, in their order.</summary>
+		public IEnumerable<IAttachment> Attachments => entries.Select(entry => entry.Attachment);
+
 		/// <summary>True while files are dragged over the control.</summary>
 		public bool Dragging { get; private set; }
 
@@ -113,6 +116,12 @@ namespace RenriVel.UI.Controls
 			foreach (var path in paths.Where(File.Exists))
 				entries.Add((new AttachmentComposer(AttachmentType.Local, Path.GetFileName(path), null, path, null, null), true));
 
+			refreshList();
+		}
+
+		public void ClearAttachments()
+		{
+			entries.Clear();
 			refreshList();
 		}
 

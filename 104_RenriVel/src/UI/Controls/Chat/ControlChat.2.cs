@@ -551,7 +551,7 @@ namespace RenriVel.UI.Controls.Chat
           string path = TemporaryFilesManager.GetTemporaryFileName(Path.GetFileNameWithoutExtension(filename) + ".png");
 
           UIUtils.SaveImageToFile(image, path, ImageFormat.Png);
-          controlAttachments.AddAttachments(new string[] { path });
+          controlAttachments.AddFiles(new string[] { path });
         }
       }
     }

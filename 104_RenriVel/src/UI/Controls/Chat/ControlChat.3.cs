@@ -278,7 +278,7 @@ namespace RenriVel.UI.Controls.Chat
 				string[] attachmentFiles = FileDataObject.SaveFilesToTemp(this, e.Data);
 
 				if (attachmentFiles.Length > 0)
-					this.controlAttachments.AddAttachments(attachmentFiles);
+					this.controlAttachments.AddFiles(attachmentFiles);
 
 				e.Effect = DragDropEffects.None; // otherwise EditableHTMLBrowserControl will paste the file name if it has text focus
 			}
