@@ -161,5 +161,6 @@ namespace RenriVel.Resources.UI
         internal static string MailDetailActionEditNoteTooltipText => "Edit note";
         internal static string MailMoved => "Message moved";
         internal static string EditNoteItemsContainNote => "{0} of the selected items already have a note. Replace it?";
+        internal static string ErrorWhileRemovingFromWebDav => "The operation on the server failed.";
     }
 }

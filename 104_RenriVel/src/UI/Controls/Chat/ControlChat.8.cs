@@ -157,7 +157,8 @@ namespace RenriVel.UI.Controls.Chat
 				}
 			});
 		}
-			private void IMManager_IMMessagesReceived(object sender, IMMessagesEventArgs e)
+
+		private void IMManager_IMMessagesReceived(object sender, IMMessagesEventArgs e)
 		{
 			this.OnMessagesReceived(sender, new ItemWithAccountEventArgs<IIMMessage>(e.Account, e.Messages));
 		}
@@ -245,7 +246,8 @@ namespace RenriVel.UI.Controls.Chat
 					Controls_base.UnableToSendMessage, MessageBoxButtons.OK, MessageBoxIcon.Error));
 			}
 		}
-			/// <summary>
+
+		/// <summary>
 		/// Sends the own chat state of the open conversation when it changes.
 		/// </summary>
 		private void changeChatState(ChatStateType state)
@@ -279,7 +281,8 @@ namespace RenriVel.UI.Controls.Chat
 				this.changeChatState(ChatStateType.Paused);
 			}
 		}
-			/// <summary>
+
+		/// <summary>
 		/// Link and image under the pointer when the conversation's context menu opened.
 		/// </summary>
 		private string contextMenuLinkUrl;
@@ -366,7 +369,8 @@ namespace RenriVel.UI.Controls.Chat
 				}
 			}
 		}
-			private void testMessage_PasteNeeded(object sender, HtmlEditorControl.PasteNeededEventArgs e)
+
+		private void testMessage_PasteNeeded(object sender, HtmlEditorControl.PasteNeededEventArgs e)
 		{
 			if (!this.SupportsAttachments)
 			{
@@ -438,7 +442,8 @@ namespace RenriVel.UI.Controls.Chat
 				}
 			}
 		}
-			private void CancelLastMessageUpdate()
+
+		private void CancelLastMessageUpdate()
 		{
 			this.markLastMessageCancellationTokenSource?.CancelSafelyAndDispose();
 			this.markLastMessageCancellationTokenSource = null;
@@ -497,7 +502,8 @@ namespace RenriVel.UI.Controls.Chat
 		{
 			this.AddReaction(this.SelectedMessage);
 		}
-			/// <summary>
+
+		/// <summary>
 		/// The contact with the chat id among the contacts of the chat's account; null when there is
 		/// none.
 		/// </summary>
