@@ -123,7 +123,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
         // The message is escaped as a JavaScript string inside single quotes. The third argument
         // tells the page whether this is the no-messages notice rather than an error.
         webBrowser.ExecuteJavaScript(
-            $"setErrorMessage('{errorOccurredClass}', '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(htmlContent, encodeSingleQuotes: false)}', {isNoMessages.ToJS()})");
+            $"setErrorMessage('{errorOccurredClass}', '{JsUtils.JavaScriptStringEncodeNoXmlEmbed(htmlContent)}', {isNoMessages.ToJS()})");
     }
 
     private void HideErrorMessage()

@@ -536,5 +536,55 @@ namespace RenriVel.UI.Controls.Chat
 				return false;
 			}
 		}
+		/// <summary>
+		/// No further pages are loaded in that direction, so its loading indicator and link go away.
+		/// </summary>
+		private void StopScroll(bool later)
+		{
+			if (later)
+			{
+				this.scrolledToEnd = true;
+				this.DisableHtmlElement(loadingLaterClass);
+				this.DisableHtmlElement(showLaterMessagesClass);
+			}
+			else
+			{
+				this.scrolledToTop = true;
+				this.DisableHtmlElement(loadingClass);
+				this.DisableHtmlElement(showOlderMessagesClass);
+			}
+		}
+
+		/// <summary>
+		/// Marks the message in the page, scrolls it into view and tells the owner.
+		/// </summary>
+		private void SelectMessage(IIMMessage message)
+		{
+			this.SelectedMessage = message;
+			string id = JsUtils.JavaScriptStringEncodeNoXmlEmbed(message?.UniqueId ?? string.Empty);
+			this.webBrowser.ExecuteJavaScript("document.querySelectorAll('.selectedmessage').forEach(e => e.classList.remove('selectedmessage'));" +
+				$"var el = document.getElementById('msg_{id}'); if (el) {{ el.classList.add('selectedmessage'); el.scrollIntoView({{ block: 'center' }}); }}");
+			this.SelectedMessageChanged?.Invoke(this, message);
+		}
+
+		/// <summary>
+		/// New messages the user is looking at count as read, so the last-read line goes.
+		/// </summary>
+		private void UpdateLastReadLineVisibility()
+		{
+			if (this.ContainsFocus)
+			{
+				this.webBrowser.ExecuteJavaScript("removeLastReadLine();");
+			}
+		}
+
+		private void IMManager_LastReadChanged(object sender, RenriVel.Contact.ContactIM im)
+		{
+			// The conversation was read elsewhere.
+			if (im != null && this.ContactIM != null && im.Uin == this.ContactIM.Uin)
+			{
+				this.SafeBeginInvokeLocal(() => this.webBrowser.ExecuteJavaScript("removeLastReadLine();"));
+			}
+		}
 	}
 }
