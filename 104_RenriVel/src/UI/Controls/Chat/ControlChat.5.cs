@@ -103,7 +103,7 @@ public partial class ControlChat : UserControl, IUIDispatcher
                             else
                             {
                                 call.AppendFormat("{{ \"time\": \"{0}\", \"date\": \"{1}\" }}",
-                                    GetShortTime(localDateTimes[i].ToLocalTime()),
+                                    DateTimeUtils.ToShortTimeString(localDateTimes[i].ToLocalTime()),
                                     DateTimeUtils.ToShortDateString(localDateTimes[i].ToLocalTime()));
                             }
                         }
