@@ -69,6 +69,11 @@ namespace Xilium.CefGlue
             B = blue;
         }
 
+        public CefColor(uint argb)
+            : this((byte)(argb >> 24), (byte)(argb >> 16), (byte)(argb >> 8), (byte)argb)
+        {
+        }
+
         public byte A { get; }
 
         public byte R { get; }

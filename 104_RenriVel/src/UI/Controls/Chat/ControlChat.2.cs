@@ -267,7 +267,7 @@ namespace RenriVel.UI.Controls.Chat
         {
           // The handler removes itself on the first LoadEnd, so it runs exactly once per load and
           // does not pile up across repeated clears.
-          EventHandler<LoadEndEventArgs> handler = null!;
+          EventHandler<Xilium.CefGlue.WindowsForms.LoadEndEventArgs> handler = null!;
           handler = (s, e) =>
           {
             this.textMessage.WebBrowser.LoadEnd -= handler;
@@ -275,7 +275,7 @@ namespace RenriVel.UI.Controls.Chat
               this.textMessage.WebBrowser.Editable = true;
 
             if (restoreFocus)
-              this.textMessage.WebBrowser.FocusBrowser();
+              this.textMessage.WebBrowser.Focus();
           };
 
           this.textMessage.WebBrowser.LoadEnd += handler;
@@ -293,7 +293,7 @@ namespace RenriVel.UI.Controls.Chat
       // an empty document; later calls only clear it and never restore a draft.
       if (this.textMessageInitialized)
       {
-        this.textMessage.LoadDocument(string.Empty, controlMessageEditor.CssAppendType.Composer, resetZoom: true);
+        this.textMessage.LoadDocument(string.Empty, controlMessageEditor.CssAppendType.Composer, true);
       }
       else if (loadDraft)
       {
@@ -687,7 +687,7 @@ namespace RenriVel.UI.Controls.Chat
       // The script is looked up in this assembly first, then in the assembly of WebBrowserJsUtils,
       // and it must exist in one of them.
       using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(path) ??
-                          typeof(WebBrowserJsUtils).Assembly.GetManifestResourceStream(path).EnsureNotNull())
+                          typeof(RenriVel.HtmlOperations.JsUtils).Assembly.GetManifestResourceStream(path).EnsureNotNull())
       {
         using (var streamReader = new StreamReader(stream))
         {
@@ -715,7 +715,7 @@ namespace RenriVel.UI.Controls.Chat
             _ = localArguments.SetString(index, args[index]);
           }
 
-          this.webBrowser.SendMessageToRenderProcess(message, frame);
+          frame.SendProcessMessage(Xilium.CefGlue.CefProcessId.Renderer, message);
         }
       }
     }

@@ -380,7 +380,7 @@ namespace RenriVel.UI.Controls.Chat {
 					// missed or arrived before this view existed.
 					this.webBrowser.EvaluateJavaScript(@"hasFileTransfer('" + id + "')",
 						msg => {
-							if (msg.Text == "false")
+							if (msg.Arguments?.GetString(0) == "false")
 								this.AddFileTransfer(e.FileTransfer);
 						});
 				} else {
@@ -437,7 +437,7 @@ namespace RenriVel.UI.Controls.Chat {
 					extension = Path.GetExtension(fileTransfer.FileName).ToLower();
 				} catch (ArgumentException) { } // filename includes invalid characters
 
-				if (BaseUtils.IsImage(extension)) {
+				if (RenriVel.Utils.BaseUtils.IsImage(extension)) {
 					try {
 						string id = JsUtils.JavaScriptStringEncodeNoXmlEmbed(fileTransfer.Id);
 						// For incoming images the whole entry is removed. If the script call

@@ -468,7 +468,7 @@ namespace RenriVel.UI.Controls.Chat
 					// Captured before textMessageInitialized is set below, so the focus step
 					// further down can tell the first composer load from later ones.
 					bool isFirstLoad = !this.textMessageInitialized;
-					this.AddScriptsFile("RenriVel.UI.Controls.Chat.ControlChat.ComposerScripts.js",
+					AddScriptsFile("RenriVel.UI.Controls.Chat.ControlChat.ComposerScripts.js",
 										"text_composer",
 										this.textMessage.WebBrowser);
 					this.textMessageInitialized = true;
