@@ -257,6 +257,8 @@ namespace RenriVel.IM
 
         public long TotalBytesToReceive { get; private set; }
 
+        public int PercentCompleted => TotalBytesToReceive > 0 ? (int)(BytesReceived * 100 / TotalBytesToReceive) : 0;
+
         public FileTransferState State { get; private set; }
 
         public string Id { get; private set; }

@@ -364,9 +364,9 @@ namespace RenriVel.UI.Controls.Chat
         account.OnlineChanged -= IMAccount_OnlineChanged;
         account.PresenceChanged -= IMAccount_PresenceChanged;
 
-        // The passphrase is cleared only for a main chat, not a thread, and only when the Forget
+        // The passphrase is cleared only for a main chat, not a thread, and only when the never-remember
         // policy applies and a flag asked for it; the flag is reset so this happens once.
-        if (!this.IsThread && this.deletePassphraseOnClose && Program.Settings.ChatEndToEndPassphraseRemember == PassphraseStoragePolicy.Forget)
+        if (!this.IsThread && this.deletePassphraseOnClose && Program.Settings.ChatEndToEndPassphraseRemember == PassphraseStoragePolicy.Never)
         {
           if (account.IMConfiguration is IAccountConfigurationWithPassphrase config)
           {
@@ -578,7 +578,7 @@ namespace RenriVel.UI.Controls.Chat
 
       if (e.Error != IMChatArchiveLoadError.None)
       {
-        this.ShowErrorMessage(e.Error == IMChatArchiveLoadError.AccessIsDenied ? ControlsBase.ChatAccessDenied : ControlsBase.ChatLoadingErrorMessage);
+        this.ShowErrorMessage(e.Error == IMChatArchiveLoadError.AccessDenied ? ControlsBase.ChatAccessDenied : ControlsBase.ChatLoadingErrorMessage);
         this.StopScroll(false);
       }
       else if (!e.Messages.Any() && !this.messages.Any())

@@ -586,5 +586,36 @@ namespace RenriVel.UI.Controls.Chat
 				this.SafeBeginInvokeLocal(() => this.webBrowser.ExecuteJavaScript("removeLastReadLine();"));
 			}
 		}
+		/// <summary>
+		/// Adds the reaction to the message, or takes it back when the user already gave it.
+		/// <paramref name="code"/> is the emoji text; <paramref name="reaction"/> names a custom
+		/// emoji or a named reaction and is null for a plain emoji.
+		/// </summary>
+		internal async Task AddMessageReaction(IIMMessage message, string code, string reaction)
+		{
+			RenriVel.Contact.ContactIM channel = this.ContactIM ?? message?.Channel?.PrimaryIM;
+			if (message?.UniqueId == null || channel == null || this.Account is not IIMAccount account)
+			{
+				return;
+			}
+			string name = reaction ?? code;
+			MessageReaction messageReaction = new MessageReaction(message.UniqueId, name, code);
+			bool alreadyGiven = message.Reactions?.Any(r => this.IsOwnReaction(r) && r.Name == name) == true;
+			try
+			{
+				if (alreadyGiven)
+				{
+					await account.DeleteReaction(channel, messageReaction);
+				}
+				else
+				{
+					await account.AddReaction(channel, messageReaction);
+				}
+			}
+			catch (Exception ex)
+			{
+				this.SafeInvokeLocal(() => MessageBox.Show(this.ParentForm, ex.Message, RenriVel.Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error));
+			}
+		}
 	}
 }
