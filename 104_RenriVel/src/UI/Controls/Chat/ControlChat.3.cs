@@ -24,7 +24,6 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application.IM;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.IM;
-using RenriVel.Storage.IM.Query;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Views;
 using RenriVel.UI.BalloonDetail;
