@@ -617,5 +617,43 @@ namespace RenriVel.UI.Controls.Chat
 				this.SafeInvokeLocal(() => MessageBox.Show(this.ParentForm, ex.Message, RenriVel.Resources.UI.Chat.Error, MessageBoxButtons.OK, MessageBoxIcon.Error));
 			}
 		}
+		/// <summary>
+		/// Asks the account for the replies of the thread in the channel.
+		/// </summary>
+		private Task<ChatPage> GetThreadReplies(RenriVel.Contact.IContact channel, string thread)
+		{
+			IIMAccount account = this.chatProperties?.IMAccount;
+			string channelId = channel?.PrimaryIM?.Uin;
+			if (account == null || channelId == null)
+			{
+				return Task.FromResult(new ChatPage());
+			}
+			return account.GetThreadReplies(channelId, thread, null, this.tokenSource.Token);
+		}
+
+		/// <summary>
+		/// The replies of the threads started by the messages, when the view shows thread replies.
+		/// A thread whose replies cannot be fetched is left out.
+		/// </summary>
+		private async Task<List<IIMMessage>> GetThreadRepliesForMessages(IEnumerable<IIMMessage> messages)
+		{
+			List<IIMMessage> replies = new List<IIMMessage>();
+			if (this.chatProperties?.ShowThreadReplies != true || this.IsThread)
+			{
+				return replies;
+			}
+			foreach (IIMMessage message in messages.Where(m => m.ThreadInfo?.ReplyCount > 0 && m.Channel != null && !string.IsNullOrEmpty(m.UniqueId)).ToList())
+			{
+				try
+				{
+					ChatPage page = await this.GetThreadReplies(message.Channel, message.UniqueId);
+					replies.AddRange(page.Messages);
+				}
+				catch (Exception)
+				{
+				}
+			}
+			return replies;
+		}
 	}
 }
