@@ -58,5 +58,25 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             PerformMailAction(true, UI.Mail.CommonOperations.MailActionType.ForwardAsOriginal);
         }
+        private void showTasksToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            // The check state has already been toggled by the click and is kept for next time.
+            ShowTasks = menuItem_Options_ShowTasks.Checked;
+            Program.Settings.SetValue("SidebarToDoShowTasks", ShowTasks);
+        }
+
+        private void showFlaggedMailsToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowMails = menuItem_Options_ShowFlaggedMails.Checked;
+            Program.Settings.SetValue("SidebarToDoShowMails", ShowMails);
+        }
+
+        private void controlDataGrid_CellDoubleClicked(object sender, Common.UI.Controls.ControlDataGrid.DataGridCellClickedEventArgs e)
+        {
+            if (e.BoundObject is ITodoItem item)
+            {
+                showFormForItem(item);
+            }
+        }
     }
 }
