@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Views;
 
@@ -77,6 +78,80 @@ namespace RenriVel.UI.Controls.ControlSidebar
             {
                 showFormForItem(item);
             }
+        }
+        /// <summary>
+        /// Days shown ahead when upcoming birthdays or events are switched on without a choice.
+        /// </summary>
+        private const int defaultwindowLength = 7;
+
+        /// <summary>
+        /// The choices of the upcoming birthdays and events menus, in days.
+        /// </summary>
+        private static readonly int[] windowLengths = { 1, 3, 7, 14, 30 };
+
+        /// <summary>
+        /// Fills the menu's drop-down with the day choices, labelled for the current culture; each
+        /// choice keeps its number of days in its tag.
+        /// </summary>
+        private void RefreshToolStripTimeValues(ToolStripMenuItem item)
+        {
+            item.DropDownItems.Clear();
+            foreach (int days in windowLengths)
+            {
+                item.DropDownItems.Add(new ToolStripMenuItem(days == 1 ? Resources.UI.Controls_base.OneDay : string.Format(Resources.UI.Controls_base.NumberDays, days)) { Tag = days });
+            }
+        }
+
+        /// <summary>
+        /// Checks the menu when the window is on (more than 0 days) and the choice with that length.
+        /// </summary>
+        private void SetToolStripTimeValue(ToolStripMenuItem item, int days)
+        {
+            item.Checked = days > 0;
+            foreach (ToolStripMenuItem choice in item.DropDownItems.OfType<ToolStripMenuItem>())
+            {
+                choice.Checked = choice.Tag is int value && value == days;
+            }
+        }
+
+        private void showUpcomingBirthdaysToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            setBirthdayWindow(menuItem_Options_ShowUpcomingBirthdays.Checked ? defaultwindowLength : 0);
+        }
+
+        private void showUpcomingBirthdaysToolStripMenuItem_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
+        {
+            if (e.ClickedItem.Tag is int days)
+            {
+                setBirthdayWindow(days);
+            }
+        }
+
+        private void showUpcomingEventsToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            setEventWindow(menuItem_Options_ShowUpcomingEvents.Checked ? defaultwindowLength : 0);
+        }
+
+        private void showUpcomingEventsToolStripMenuItem_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
+        {
+            if (e.ClickedItem.Tag is int days)
+            {
+                setEventWindow(days);
+            }
+        }
+
+        private void setBirthdayWindow(int days)
+        {
+            BirthdayWindowLength = days;
+            Program.Settings.SetValue("SidebarToDoBirthdayWindow", days);
+            SetToolStripTimeValue(menuItem_Options_ShowUpcomingBirthdays, days);
+        }
+
+        private void setEventWindow(int days)
+        {
+            EventWindowLength = days;
+            Program.Settings.SetValue("SidebarToDoEventWindow", days);
+            SetToolStripTimeValue(menuItem_Options_ShowUpcomingEvents, days);
         }
     }
 }
