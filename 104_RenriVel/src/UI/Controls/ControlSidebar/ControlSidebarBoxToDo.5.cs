@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Storage.Application;
+using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Views;
 
 namespace RenriVel.UI.Controls.ControlSidebar
@@ -152,6 +153,23 @@ namespace RenriVel.UI.Controls.ControlSidebar
             EventWindowLength = days;
             Program.Settings.SetValue("SidebarToDoEventWindow", days);
             SetToolStripTimeValue(menuItem_Options_ShowUpcomingEvents, days);
+        }
+        private void menuItem_Context_ShowMailSource_Click(object sender, EventArgs e)
+        {
+            MailItem mail = ActiveItems.OfType<MailItem>().FirstOrDefault();
+            if (mail != null)
+            {
+                UI.Mail.CommonOperations.ShowSource(mail);
+            }
+        }
+
+        private void menuItem_Context_ShowMailHeader_Click(object sender, EventArgs e)
+        {
+            MailItem mail = ActiveItems.OfType<MailItem>().FirstOrDefault();
+            if (mail != null)
+            {
+                UI.Mail.CommonOperations.ShowHeader(mail);
+            }
         }
     }
 }
