@@ -171,5 +171,16 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 UI.Mail.CommonOperations.ShowHeader(mail);
             }
         }
+        /// <summary>
+        /// The options show the current state of the box.
+        /// </summary>
+        private void contextMenuOptions_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            menuItem_Options_ShowGroups.Checked = controlDataGrid.UseGroups;
+            menuItem_Options_ShowFlaggedMails.Checked = showMails;
+            menuItem_Options_ShowTasks.Checked = showTasks;
+            SetToolStripTimeValue(menuItem_Options_ShowUpcomingBirthdays, birthdayWindowLength);
+            SetToolStripTimeValue(menuItem_Options_ShowUpcomingEvents, eventWindowLength);
+        }
     }
 }
