@@ -24,7 +24,6 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application.IM;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.IM;
-using RenriVel.Storage.IM.Query;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Views;
 using RenriVel.UI.BalloonDetail;
@@ -278,7 +277,7 @@ namespace RenriVel.UI.Controls.Chat
 				string[] attachmentFiles = FileDataObject.SaveFilesToTemp(this, e.Data);
 
 				if (attachmentFiles.Length > 0)
-					this.controlAttachments.AddAttachments(attachmentFiles);
+					this.controlAttachments.AddFiles(attachmentFiles);
 
 				e.Effect = DragDropEffects.None; // otherwise EditableHTMLBrowserControl will paste the file name if it has text focus
 			}
