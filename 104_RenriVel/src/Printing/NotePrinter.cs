@@ -356,7 +356,7 @@ namespace RenriVel.Printing
 			// The title holds the user name, or stays empty when the header setting is off.
 			body.Write("<html><head><title>{0}</title><style type=\"text/css\" media=\"print\">", userName);
 
-			body.Write(MailCss.GetCssText(MailCss.CssType.PrintWithBlockquote) + "\r\n");
+			body.Write(MailCss.GetCssText(MailCssType.PrintWithBlockquote) + "\r\n");
 
 			if (hasExternalContent)
 			{

@@ -388,6 +388,34 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         public Color PlaceholderColor { get; set; } = SystemColors.GrayText;
 
         /// <summary>
+        /// When set, each character is drawn and measured as a mask character (password box).
+        /// </summary>
+        [DefaultValue(false)]
+        public bool UseSystemPasswordChar
+        {
+            get
+            {
+                return useSystemPasswordChar;
+            }
+
+            set
+            {
+                useSystemPasswordChar = value;
+                Invalidate();
+            }
+        }
+
+        private bool useSystemPasswordChar;
+
+        /// <summary>
+        /// Returns the text as it is drawn: masked when <see cref="UseSystemPasswordChar"/> is set.
+        /// </summary>
+        private string maskText(string text)
+        {
+            return useSystemPasswordChar && text != null ? new string('\u25CF', text.Length) : text;
+        }
+
+        /// <summary>
         /// Gets or sets a value indicating whether the textbox supports multiple lines of text
         /// or a single line of text.
         /// </summary>
@@ -2928,7 +2956,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 {
                     int offset = block.TextOffset;
                     
-                    int width = System.Windows.Forms.TextRenderer.MeasureText(gr, block.Text, Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
+                    int width = System.Windows.Forms.TextRenderer.MeasureText(gr, maskText(block.Text), Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
                     
                     if((block is SelectableTextBlock) && (selectableTextBlockStyle == TextBlockStyle.Bubble))
                     {
@@ -3583,7 +3611,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         private void drawText(Graphics gr, string text, Rectangle rect, Color color, TextBlock block)
         {
-            TextRendererEx.DrawText(gr, text, getFont(block), rect, color, formatFlags);
+            TextRendererEx.DrawText(gr, maskText(text), getFont(block), rect, color, formatFlags);
         }
 
         /// <summary>
@@ -4424,18 +4452,18 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     if(rtlRange.Start > lineStart && textPos.TextBlock.Text.Length >= rtlRange.Start)
                     {
                         string textPart = textPos.TextBlock.Text.Substring(lineStart, rtlRange.Start - lineStart);
-                        x += TextRenderer.MeasureText(gr, textPart, Font, this.Size, formatFlags).Width;
+                        x += TextRenderer.MeasureText(gr, maskText(textPart), Font, this.Size, formatFlags).Width;
                     }
                     
                     int rangeStart = Math.Max(rtlRange.Start, 0);
                     
                     if(textPos.TextBlock.Text.Length > rangeStart)
                     {
-                        int revertedTextPartWidth = TextRenderer.MeasureText(gr, textPos.TextBlock.Text.Substring(rangeStart, Math.Min(textPos.TextBlock.Text.Length - rangeStart, (rtlRange.End - rangeStart+1))), Font, Size, formatFlags).Width;
+                        int revertedTextPartWidth = TextRenderer.MeasureText(gr, maskText(textPos.TextBlock.Text.Substring(rangeStart, Math.Min(textPos.TextBlock.Text.Length - rangeStart, (rtlRange.End - rangeStart+1)))), Font, Size, formatFlags).Width;
                         
                         if(textPos.CharIndex > rangeStart)
                         {
-                            x += revertedTextPartWidth - TextRenderer.MeasureText(gr, textPos.TextBlock.Text.Substring(rangeStart, textPos.CharIndex - rangeStart), Font, Size, formatFlags).Width;
+                            x += revertedTextPartWidth - TextRenderer.MeasureText(gr, maskText(textPos.TextBlock.Text.Substring(rangeStart, textPos.CharIndex - rangeStart)), Font, Size, formatFlags).Width;
                         }
                     }
                 }
@@ -4447,7 +4475,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 string textPart = textPos.TextBlock.Text.Substring(lineStart, Math.Max(0, Math.Min(textPos.CharIndex, textPos.TextBlock.Text.Length) - lineStart));
                 using (Graphics gr = CreateGraphics())
                 {
-                    x += TextRenderer.MeasureText(gr, textPart, Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
+                    x += TextRenderer.MeasureText(gr, maskText(textPart), Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
                 }
             }
 
@@ -4775,7 +4803,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
                 else
                 {
-                    blockWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, blockText, Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
+                    blockWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, maskText(blockText), Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
                     measured = true;
                 }
 
@@ -4802,7 +4830,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     // Very long paragraphs are measured on their first 512 characters and scaled.
                     // For example, 1000 characters whose first 512 measure 3000 px are estimated
                     // at 1000 * 3000 / 512 = 5859 px.
-                    int paragraphWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, paragraph.Length > 512 ? paragraph.Substring(0, 512) : paragraph, Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
+                    int paragraphWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, maskText(paragraph.Length > 512 ? paragraph.Substring(0, 512) : paragraph), Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
                     int estimatedPartWidth = Math.Min(paragraph.Length, 512);
                     blockWidth = estimatedPartWidth == paragraph.Length ? paragraphWidth : paragraph.Length * paragraphWidth / estimatedPartWidth;
                 }
@@ -4934,7 +4962,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
                 
                 lineText = estimatedChar >= 0 ? text.Substring(0, estimatedChar + 1) : string.Empty;
-                lineWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, lineText, Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
+                lineWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, maskText(lineText), Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
             }
             while(lineWidth > spaceToTest - offset - offsetBehind && estimatedChar > 0);
 
@@ -4961,7 +4989,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
 
                         if(prevLineText != tmpPartText)
                         {
-                            int tmpWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, tmpPartText, Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
+                            int tmpWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, maskText(tmpPartText), Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
                             if(tmpWidth + offset + offsetBehind < spaceToTest)
                             {
                                 prevLineWidth = tmpWidth;
@@ -4986,7 +5014,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     isLast = i == text.Length - 1;
                     
                     string partText = text.Substring(0, i + 1);
-                    int partWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, partText, Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
+                    int partWidth = System.Windows.Forms.TextRenderer.MeasureText(gr, maskText(partText), Font, new Size(int.MaxValue, int.MaxValue), formatFlags).Width;
                     
                     if(partWidth + offset + offsetBehind > spaceToTest)
                     {

@@ -109,7 +109,7 @@ namespace RenriVel.UI.Forms
             // page to act on.
             htmlEditorControl.WebBrowser.LoadEnd += delegate (object sender, Xilium.CefGlue.WindowsForms.LoadEndEventArgs e)
             {
-                MailCss.AppendCss(htmlEditorControl.WebBrowser, MailCss.CssType.Send);
+                MailCss.AppendCss(htmlEditorControl.WebBrowser, MailCssType.Send);
                 htmlEditorControl.WebBrowser.SetCaretOnStart();
             };
 		}
@@ -137,7 +137,7 @@ namespace RenriVel.UI.Forms
             {
                 htmlEditorControl.WebBrowser.InsertStyle(sign.Styles);
 
-                MailCss.AppendCss(htmlEditorControl.WebBrowser, MailCss.CssType.Send);
+                MailCss.AppendCss(htmlEditorControl.WebBrowser, MailCssType.Send);
 
                 // If emoticons parsing is enabled, we need to replace textual representation with
                 // emoticon HTML image element.

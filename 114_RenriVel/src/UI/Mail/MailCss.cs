@@ -20,6 +20,11 @@ public static class MailCss
     public static IMailCssHandler? Handler { [return: NotNull] get; set; }
 
     /// <summary>
+    /// Gets or sets the provider of the css texts that composing uses.
+    /// </summary>
+    public static MailCssProvider? Provider { [return: NotNull] get; set; }
+
+    /// <summary>
     /// Gets the id of the internal css element.
     /// </summary>
     public static string InternalCssId
@@ -46,28 +51,35 @@ public static class MailCss
     /// </summary>
     /// <param name="type">The type of css text to get.</param>
     /// <returns>Css text.</returns>
-    public static string GetCssText(CssType type) => Handler.GetCssText(type);
+    public static string GetCssText(MailCssType type) => Handler.GetCssText(type);
+
+    /// <summary>
+    /// Gets the style sheets of a type as (id, css text) pairs, from the provider.
+    /// </summary>
+    /// <param name="type">The type of css text to get.</param>
+    /// <returns>Css texts with their element ids.</returns>
+    public static (string Id, string CssText)[] GetCssAsArray(MailCssType type) => Provider.GetCssAsArray(type);
 
     /// <summary>
     /// Gets the css text to use as a dictionary instance.
     /// </summary>
     /// <param name="type">The type of css text to get.</param>
     /// <returns>Css text.</returns>
-    public static Dictionary<string, string> GetCssAsDict(CssType type) => Handler.GetCssAsDict(type);
+    public static Dictionary<string, string> GetCssAsDict(MailCssType type) => Handler.GetCssAsDict(type);
 
     /// <summary>
     /// Applies the css to a HtmlControl in the specified style.
     /// </summary>
     /// <param name="browser">The browser to append the css.</param>
     /// <param name="type">The type of style to use.</param>
-    public static void ApplyCss(IWebBrowserEx browser, CssType type) => Handler.AppendCss(browser, type);
+    public static void ApplyCss(IWebBrowserEx browser, MailCssType type) => Handler.AppendCss(browser, type);
 
     /// <summary>
     /// Adds a CSS element to the specified web browser.
     /// </summary>
     /// <param name="browser">The web browser to add the CSS to.</param>
     /// <param name="type">The type of CSS to append.</param>
-    public static void AppendCss(IWebBrowserEx browser, CssType type) => Handler.AppendCss(browser, type);
+    public static void AppendCss(IWebBrowserEx browser, MailCssType type) => Handler.AppendCss(browser, type);
 
     /// <summary>
     /// Appends the font style as CSS to the specified web browser element.
@@ -132,28 +144,28 @@ public static class MailCss
         /// </summary>
         /// <param name="type">The type of css text to get.</param>
         /// <returns>Css text.</returns>
-        string GetCssText(CssType type);
+        string GetCssText(MailCssType type);
 
         /// <summary>
         /// Gets the css text to use as a dictionary instance.
         /// </summary>
         /// <param name="type">The type of css text to get.</param>
         /// <returns>Css text.</returns>
-        Dictionary<string, string> GetCssAsDict(CssType type);
+        Dictionary<string, string> GetCssAsDict(MailCssType type);
 
         /// <summary>
         /// Applies the css to a HtmlControl in the specified style.
         /// </summary>
         /// <param name="browser">The browser to append the css.</param>
         /// <param name="type">The type of style to use.</param>
-        void ApplyCss(IWebBrowserEx browser, CssType type);
+        void ApplyCss(IWebBrowserEx browser, MailCssType type);
 
         /// <summary>
         /// Adds a CSS element to the specified web browser.
         /// </summary>
         /// <param name="browser">The web browser to add the CSS to.</param>
         /// <param name="type">The type of CSS to append.</param>
-        void AppendCss(IWebBrowserEx browser, CssType type);
+        void AppendCss(IWebBrowserEx browser, MailCssType type);
 
         /// <summary>
         /// Appends the font style as CSS to the specified web browser element.

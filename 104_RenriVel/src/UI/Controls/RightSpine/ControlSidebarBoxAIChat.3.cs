@@ -98,7 +98,7 @@ namespace RenriVel.UI.Controls.RightSpine
                     ExecuteScriptFile("RenriVel.UI.Controls.RightSpine.ControlSidebarBoxAIChat.ComposerScripts.js", "text_composer", editorPrompt.WebBrowser);
                     editorPrompt.WebBrowser.ExecuteJavaScript("clearContent();");
                     editorPrompt.WebBrowser.InsertNewStyle("body {\r\n\tmargin-left: 4px;\r\n\tmargin-right: 4px;\r\n}", "composer_body_margin");
-                    Mail.MailCss.AppendCss(editorPrompt.WebBrowser, MailCssType.ChatEditor);
+                    MailCss.AppendCss(editorPrompt.WebBrowser, MailCssType.ChatEditor);
                     editorPrompt.WebBrowser.RegisterFunctionCallback("composerHeightChanged");
                     // The composer script needs the send-on-Enter setting, because it decides
                     // whether Enter submits or inserts a newline.
