@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using RenriVel.HtmlOperations;
+using RenriVel.UI.MailDetail;
+
+namespace RenriVel.UI.Controls.ControlMessageDetail
+{
+    /// <summary>
+    /// The page of the detail: the messages it was given, and the page showing them. Each shown
+    /// message gets a block with its header and a frame loaded from msg://&lt;messageId&gt;/, and is
+    /// registered under that id. With dynamic loading only the latest MAX_MESSAGES_COUNT are put in
+    /// first; the page asks for the others when scrolled to them (OnNeedLoadMessages).
+    /// </summary>
+    public partial class ControlMessageDetail
+    {
+        /// <summary>Every message the detail was given, in their order.</summary>
+        private List<CommonMessageDisplayInfo> allMessages = new List<CommonMessageDisplayInfo>();
+
+        /// <summary>Whether the unread messages of a conversation are shown expanded.</summary>
+        public bool ExpandUnread
+        {
+            get => expandUnread;
+            set => expandUnread = value;
+        }
+
+        /// <summary>Whether only the latest messages are put in the page first, the others when scrolled to.</summary>
+        public bool DynamicMessagesLoading
+        {
+            get => dynamicMessagesLoading;
+            set => dynamicMessagesLoading = value;
+        }
+
+        /// <summary>Whether each message is shown with its header.</summary>
+        public bool ShowHeader { get; set; } = true;
+
+        /// <summary>Space in pixels right of each message header.</summary>
+        public int HeaderRightPadding { get; set; }
+
+        /// <summary>Whether the detail shows a contact's communication history.</summary>
+        public bool ISCommunicationHistory { get; set; }
+
+        /// <summary>Numbers the message ids of the page, so each shown message has its own.</summary>
+        private int lastMessageNumber;
+
+        /// <summary>The handler that renders the header of <paramref name="info"/> and handles its actions.</summary>
+        internal IMessageBehaviorHandler? getBehaviorHandler(CommonMessageDisplayInfo info)
+        {
+            return info switch
+            {
+                IMMessageDisplayInfo => imHandler,
+                CommunicationHistoryMailDisplayInfo => historyMailHandler,
+                MailDisplayInfo => mailHandler,
+                _ => null,
+            };
+        }
+
+        /// <summary>Shows <paramref name="messages"/> in place of the messages shown so far.</summary>
+        public void SetMessages(IEnumerable<CommonMessageDisplayInfo> messages)
+        {
+            allMessages = messages.ToList();
+            currentMessageInfo = allMessages.Count > 0 ? (LatestOnTop ? allMessages[0] : allMessages[allMessages.Count - 1]) : null;
+            refresh(true);
+        }
+
+        /// <summary>Builds the page again from the messages given by <see cref="SetMessages"/>.</summary>
+        protected void refresh(bool scrollToTop = false)
+        {
+            lock (refreshLock)
+            {
+                displayedMessages.Clear();
+            }
+
+            int count = allMessages.Count;
+            int shownCount = dynamicMessagesLoading ? Math.Min(count, MAX_MESSAGES_COUNT) : count;
+            // The latest messages are shown first: at the top of the list when LatestOnTop, else at
+            // its end; the rest wait on the other side.
+            int first = LatestOnTop ? 0 : count - shownCount;
+            dynamicLoadingExtraOldestCount = LatestOnTop ? 0 : first;
+            dynamicLoadingExtraLatestCount = LatestOnTop ? count - shownCount : 0;
+
+            StringBuilder sb = new StringBuilder();
+            sb.Append("document.body.innerHTML = \"<div id='messages'></div>\"; var isLoaded = true; ");
+            InsertMessagesInternal(allMessages.Skip(first).Take(shownCount), first, false, scrollToTop, sb);
+            sb.AppendLine(ChangeDynamicMessageLoadingCount(0, 0));
+            webBrowser.ExecuteJavaScript(sb.ToString());
+        }
+
+        /// <summary>
+        /// Appends to <paramref name="sb"/> the script that puts <paramref name="messages"/> into the
+        /// page, the first at <paramref name="position"/> of the list of all messages, and registers
+        /// each under its new message id.
+        /// </summary>
+        protected void InsertMessagesInternal(IEnumerable<CommonMessageDisplayInfo> messages, int position, bool dynamicallyLoaded, bool scrollToTop, StringBuilder sb)
+        {
+            // The page holds the messages from dynamicLoadingExtraOldestCount on, so the index
+            // among the page's blocks is the position less those not in the page; older ones go
+            // to the top, in their order.
+            int index = Math.Max(0, position - dynamicLoadingExtraOldestCount);
+            foreach (CommonMessageDisplayInfo info in messages)
+            {
+                string messageId = "m" + (++lastMessageNumber).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                lock (refreshLock)
+                {
+                    displayedMessages[messageId] = info;
+                }
+
+                StringBuilder header = new StringBuilder();
+                StringBuilder headerScript = new StringBuilder();
+                if (ShowHeader)
+                {
+                    getBehaviorHandler(info)?.GetHtmlForMessageHeader(info, null, messageId, header, headerScript);
+                }
+
+                string html = (ShowHeader ? "<div class='message_header' style='padding-right: " + HeaderRightPadding.ToJS() + "px;'>" + header + "</div>" : string.Empty) + "<iframe class='message_frame' name='" + messageId
+                    + "' src='msg://" + messageId + "/' style='width: 100%; border: 0;'></iframe>";
+                sb.Append("(function(){var c=document.getElementById('messages')||document.body;var d=document.createElement('div');d.className='message';d.id='")
+                    .Append(messageId).Append("';d.innerHTML='").Append(JsUtils.JavaScriptStringEncode(html))
+                    .Append("';c.insertBefore(d,c.children[").Append(index).Append("]||null);})();");
+                sb.AppendLine(headerScript.ToString());
+                index++;
+            }
+
+            if (scrollToTop)
+            {
+                sb.AppendLine("window.scrollTo(0, 0);");
+            }
+        }
+
+        /// <summary>
+        /// Changes the counts of the messages not yet in the page by the given amounts, and gives
+        /// the script that hands the new counts to the page.
+        /// </summary>
+        public string ChangeDynamicMessageLoadingCount(int oldestChange, int latestChange)
+        {
+            dynamicLoadingExtraOldestCount = Math.Max(0, dynamicLoadingExtraOldestCount + oldestChange);
+            dynamicLoadingExtraLatestCount = Math.Max(0, dynamicLoadingExtraLatestCount + latestChange);
+            return "window.dynamicLoadingExtraOldestCount = " + dynamicLoadingExtraOldestCount.ToJS()
+                + "; window.dynamicLoadingExtraLatestCount = " + dynamicLoadingExtraLatestCount.ToJS() + ";";
+        }
+    }
+}
