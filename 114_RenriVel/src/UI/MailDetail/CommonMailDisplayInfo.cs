@@ -46,6 +46,9 @@ public abstract class CommonMailDisplayInfo : CommonMessageDisplayInfo
 
     public HashSet<string> AttemptedURLs { get; } = new HashSet<string>();
 
+    /// <summary>The translation of the mail; shown in place of the mail's body while its Show is set.</summary>
+    public RenriVel.UI.Mail.ITranslation? Translation { get; set; }
+
     public override bool IsUnread => MailItem?.IsUnread == true;
 
     public override bool IsRecent => MailItem != null && (MailItem.Flags & MailFlags.Recent) != 0;
@@ -103,6 +106,12 @@ public abstract class CommonMailDisplayInfo : CommonMessageDisplayInfo
         if (NotDownloaded)
         {
             return false;
+        }
+
+        if (Translation?.Show == true)
+        {
+            displayInformation = new TranslationDisplayInformation(Translation, GetTranslationCss());
+            return true;
         }
 
         try

@@ -3,6 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using RenriVel.Common.UI;
+using RenriVel.UI.Mail;
+using Xilium.CefGlue;
 using RenriVel.HtmlOperations;
 using RenriVel.UI.MailDetail;
 
@@ -139,6 +145,54 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             dynamicLoadingExtraLatestCount = Math.Max(0, dynamicLoadingExtraLatestCount + latestChange);
             return "window.dynamicLoadingExtraOldestCount = " + dynamicLoadingExtraOldestCount.ToJS()
                 + "; window.dynamicLoadingExtraLatestCount = " + dynamicLoadingExtraLatestCount.ToJS() + ";";
+        }
+
+        /// <summary>
+        /// Starts translating the mail shown in <paramref name="frame"/> from
+        /// <paramref name="sourceLanguage"/> to <paramref name="targetLanguage"/>; false when the
+        /// message has no body to translate. When the translation is done it is cached, shown in
+        /// the frame in place of the body, and the page switches from "translating" to "translated".
+        /// </summary>
+        internal bool translateFrameContent(CefFrame frame, string sourceLanguage, string targetLanguage, string messageId)
+        {
+            if (!tryGetMail(messageId, out MailDisplayInfo? info) || !info!.TryGetDisplayInformation(out IDisplayInformation display))
+            {
+                return false;
+            }
+
+            info.DetectedLanguage = sourceLanguage;
+            info.TranslationTargetLanguage = targetLanguage;
+            _ = translateAsync(frame, info, display, messageId);
+            return true;
+        }
+
+        private async Task translateAsync(CefFrame frame, MailDisplayInfo info, IDisplayInformation display, string messageId)
+        {
+            string encodedMessageId = JsUtils.JavaScriptStringEncodeNoXmlEmbed(messageId, false);
+            Stream translatedStream;
+            try
+            {
+                translatedStream = await Program.TranslateHelper.TranslateAsync(() => display.ContentStream, info.DetectedLanguage, info.TranslationTargetLanguage, CancellationToken.None).ConfigureAwait(false);
+                info.Translation = MailTranslationsCache.Set(info.Mail.Envelope.MessageId!, display.IsPlain, info.DetectedLanguage, info.TranslationTargetLanguage, (RenriVel.Streams.ScatteredMemoryStream)translatedStream);
+                info.Translation.Show = true;
+            }
+            catch (Exception ex)
+            {
+                Marshalling.SafeBeginInvoke(this, () =>
+                {
+                    ExecuteJavaScriptWithTest($"hideAdditionalInfo('{encodedMessageId}', 'info_translating'); showAdditionalInfo('{encodedMessageId}', 'info_translate');");
+                    RenriVel.Common.UI.MessageBox.Show(this.GetDialogOwner(), ex.Message, Resources.UI.Controls_base.MessageTranslationFailed, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                });
+                return;
+            }
+
+            // The frame is loaded again so it shows the translation (TryGetDisplayInformation).
+            Marshalling.SafeBeginInvoke(this, () =>
+            {
+                info.IsTranslated = true;
+                frame.LoadUrl(frame.Url);
+                ExecuteJavaScriptWithTest($"hideAdditionalInfo('{encodedMessageId}', 'info_translating'); showAdditionalInfo('{encodedMessageId}', 'info_translated');");
+            });
         }
     }
 }
