@@ -145,6 +145,10 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
     [DefaultValue(false)]
     public bool UseNarrowScrollbars { get; set; }
 
+    /// <summary>Whether the page scrolls with animation (off in conversation mode).</summary>
+    [DefaultValue(false)]
+    public bool UseScrollbarAnimation { get; set; }
+
     [DefaultValue(null)]
     public string SpellCheckLanguage { get; set; }
 

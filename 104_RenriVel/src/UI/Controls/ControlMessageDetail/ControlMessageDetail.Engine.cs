@@ -7,6 +7,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
+using RenriVel.Mail;
+using RenriVel.Storage.Application.Contact;
 using RenriVel.UI.Mail;
 using Xilium.CefGlue;
 using RenriVel.HtmlOperations;
@@ -48,6 +50,9 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         /// <summary>Whether the detail shows a contact's communication history.</summary>
         public bool ISCommunicationHistory { get; set; }
 
+        /// <summary>Cancelled when the message shown under the id is replaced (initLoad, refresh).</summary>
+        private readonly Dictionary<string, CancellationTokenSource> messageCancellations = new Dictionary<string, CancellationTokenSource>();
+
         /// <summary>Numbers the message ids of the page, so each shown message has its own.</summary>
         private int lastMessageNumber;
 
@@ -63,17 +68,55 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             };
         }
 
+        /// <summary>The message the user works with in the detail (the current one); null when none.</summary>
+        public CommonMessageDisplayInfo? GetFocusedMessage()
+        {
+            return currentMessageInfo;
+        }
+
         /// <summary>Shows <paramref name="messages"/> in place of the messages shown so far.</summary>
         public void SetMessages(IEnumerable<CommonMessageDisplayInfo> messages)
         {
             allMessages = messages.ToList();
-            currentMessageInfo = allMessages.Count > 0 ? (LatestOnTop ? allMessages[0] : allMessages[allMessages.Count - 1]) : null;
             refresh(true);
+        }
+
+        /// <summary>The first contact with <paramref name="address"/>; null when none.</summary>
+        private ContactItem? findContact(MailAddress address)
+        {
+            return Program.AccountManager.FindContactByEmail(address.Address).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The token that is cancelled when the message shown under <paramref name="messageId"/> is
+        /// replaced; an already cancelled one when no message is shown under it.
+        /// </summary>
+        protected CancellationToken GetMessageCancellationToken(string messageId)
+        {
+            lock (refreshLock)
+            {
+                return messageCancellations.TryGetValue(messageId, out CancellationTokenSource? source) ? source.Token : new CancellationToken(true);
+            }
+        }
+
+        /// <summary>Starts loading new content: the loads of the shown messages are cancelled.</summary>
+        protected void initLoad()
+        {
+            lock (refreshLock)
+            {
+                foreach (CancellationTokenSource source in messageCancellations.Values)
+                {
+                    source.Cancel();
+                }
+                messageCancellations.Clear();
+            }
+            htmlLoaded = false;
         }
 
         /// <summary>Builds the page again from the messages given by <see cref="SetMessages"/>.</summary>
         protected void refresh(bool scrollToTop = false)
         {
+            initLoad();
             lock (refreshLock)
             {
                 displayedMessages.Clear();
@@ -111,6 +154,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 lock (refreshLock)
                 {
                     displayedMessages[messageId] = info;
+                    messageCancellations[messageId] = new CancellationTokenSource();
                 }
 
                 StringBuilder header = new StringBuilder();
