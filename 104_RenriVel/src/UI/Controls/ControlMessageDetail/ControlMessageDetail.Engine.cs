@@ -238,5 +238,58 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 ExecuteJavaScriptWithTest($"hideAdditionalInfo('{encodedMessageId}', 'info_translating'); showAdditionalInfo('{encodedMessageId}', 'info_translated');");
             });
         }
+
+        /// <summary>Number of messages loaded per step when more are fetched.</summary>
+        public int ChunkSize => MAX_MESSAGES_COUNT;
+
+        /// <summary>The most unread messages the page holds at once.</summary>
+        public int MaxUnreadMessagesCount => MAX_MESSAGES_COUNT;
+
+        /// <summary>Puts <paramref name="info"/> at <paramref name="index"/> of the messages; gives the script that shows it.</summary>
+        public Task<string> InsertMessage(CommonMessageDisplayInfo info, int index)
+        {
+            index = Math.Max(0, Math.Min(index, allMessages.Count));
+            allMessages.Insert(index, info);
+            StringBuilder sb = new StringBuilder();
+            InsertMessagesInternal(new[] { info }, index, true, false, sb);
+            return Task.FromResult(sb.ToString());
+        }
+
+        /// <summary>Takes <paramref name="message"/> out of the messages; gives the script that removes it from the page.</summary>
+        public Task<string> RemoveMessage(CommonMessageDisplayInfo message)
+        {
+            allMessages.Remove(message);
+            string messageId = FindMessageIdByInfo(message);
+            if (messageId == null)
+            {
+                return Task.FromResult(string.Empty);
+            }
+
+            lock (refreshLock)
+            {
+                displayedMessages.Remove(messageId);
+                if (messageCancellations.TryGetValue(messageId, out CancellationTokenSource? source))
+                {
+                    source.Cancel();
+                    messageCancellations.Remove(messageId);
+                }
+            }
+
+            return Task.FromResult("(function(){var d=document.getElementById('" + JsUtils.JavaScriptStringEncode(messageId) + "');if(d)d.parentNode.removeChild(d);})();");
+        }
+
+        /// <summary>Adds <paramref name="info"/> as the latest message; gives the script that shows it.</summary>
+        public Task<string> AddMessage(CommonMessageDisplayInfo info, bool showPopup)
+        {
+            return InsertMessage(info, LatestOnTop ? 0 : allMessages.Count);
+        }
+
+        /// <summary>Loads the body of a shown message again (e.g. after its display choice changed).</summary>
+        public void RefreshMessage(CommonMessageDisplayInfo info)
+        {
+            string messageId = FindMessageIdByInfo(info);
+            CefFrame? frame = messageId != null ? getFrameByMessageId(messageId) : null;
+            frame?.LoadUrl(frame.Url);
+        }
     }
 }
