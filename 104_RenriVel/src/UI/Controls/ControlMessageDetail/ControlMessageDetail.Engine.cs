@@ -291,5 +291,26 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             CefFrame? frame = messageId != null ? getFrameByMessageId(messageId) : null;
             frame?.LoadUrl(frame.Url);
         }
+
+        /// <summary>
+        /// Whether the messages are shown as plain text: the format asked for the shown message
+        /// when one was, else the setting.
+        /// </summary>
+        internal bool ShouldReadInPlainText()
+        {
+            return desiredMessageFormat.HasValue ? desiredMessageFormat.Value == MessageFormatType.PlainText : Program.Settings.ReadInPlaintext;
+        }
+
+        /// <summary>
+        /// The rectangle of a page element (a DOMRect of the page script: left, top, width, height
+        /// in page pixels) in the browser's client coordinates, scaled by the zoom.
+        /// </summary>
+        private System.Drawing.Rectangle getRectFromJSRect(CefDictionaryValue dict)
+        {
+            double scale = webBrowser.Zoom / 100.0;
+            return System.Drawing.Rectangle.Round(new System.Drawing.RectangleF(
+                (float)(dict.GetDouble("left") * scale), (float)(dict.GetDouble("top") * scale),
+                (float)(dict.GetDouble("width") * scale), (float)(dict.GetDouble("height") * scale)));
+        }
     }
 }
