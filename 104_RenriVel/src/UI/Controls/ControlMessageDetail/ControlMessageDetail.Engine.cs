@@ -312,5 +312,29 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 (float)(dict.GetDouble("left") * scale), (float)(dict.GetDouble("top") * scale),
                 (float)(dict.GetDouble("width") * scale), (float)(dict.GetDouble("height") * scale)));
         }
+
+        /// <summary>The theme chosen with a message's header switch (true: dark), by message id.</summary>
+        private readonly Dictionary<string, bool> darkThemeMessages = new Dictionary<string, bool>();
+
+        /// <summary>
+        /// Whether the frame of the message is shown dark: the choice of its header switch, which
+        /// starts on (dark) until the user turns it off.
+        /// </summary>
+        protected bool frameIsDark(string messageId, out bool isDark)
+        {
+            if (!darkThemeMessages.TryGetValue(messageId, out isDark))
+            {
+                isDark = true;
+            }
+            return isDark;
+        }
+
+        /// <summary>The script that sets the header switch and block of the message to the chosen theme.</summary>
+        private string getSwitchThemeForMessageJs(string messageId, bool isDarkTheme)
+        {
+            return "(function(){var d=document.getElementById('" + JsUtils.JavaScriptStringEncode(messageId) + "');if(!d)return;"
+                + "var c=d.querySelector('.switch input');if(c)c.checked=" + isDarkTheme.ToJS() + ";"
+                + "d.classList.toggle('dark_message'," + isDarkTheme.ToJS() + ");})();";
+        }
     }
 }
