@@ -132,7 +132,7 @@ internal class IMMessageBehaviorHandler : MessageBehaviorHandlerBase<IMMessageDi
         {
             if (!string.IsNullOrEmpty(displayInfo.DetectedLanguage))
             {
-                Program.TranslateHelper.TranslateDefaultActions.SetTranslateAction(displayInfo.DetectedLanguage, TranslateDefaultActions.TranslateActionType.Deny);
+                TranslateDefaultActions.SetTranslateAction(displayInfo.DetectedLanguage, TranslateDefaultActions.TranslateActionType.Never);
             }
 
             parentControl.WebBrowser.ExecuteJavaScript(@$"hideAdditionalInfo('{JsUtils.JavaScriptStringEncodeNoXmlEmbed(messageId,false)}', 'info_translate');");

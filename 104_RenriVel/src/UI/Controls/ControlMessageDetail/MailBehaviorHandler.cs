@@ -208,7 +208,7 @@ internal class MailBehaviorHandler : MessageBehaviorHandlerBase<MailDisplayInfo>
             case "translate_never":
                 if (!string.IsNullOrEmpty(displayInfo.DetectedLanguage))
                 {
-                    Program.TranslateHelper.TranslateDefaultActions.SetTranslateAction(displayInfo.DetectedLanguage, TranslateDefaultActions.TranslateActionType.Deny);
+                    TranslateDefaultActions.SetTranslateAction(displayInfo.DetectedLanguage, TranslateDefaultActions.TranslateActionType.Never);
                 }
                 hideInfo("info_translate");
                 break;

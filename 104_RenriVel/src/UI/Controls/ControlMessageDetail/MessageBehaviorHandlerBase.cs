@@ -57,10 +57,10 @@ internal abstract class MessageBehaviorHandlerBase<T> : IMessageBehaviorHandler 
 		htmlWriter.WriteLine("'>");
 
 		htmlWriter.Write("\t\t<img src='");
-		HtmlConversion.HtmlConversion.WriteAsEscapedHtmlAttributeValue(htmlWriter, GetContactUrl(contact, displayInfo));
+		RenriVel.HtmlConversion.HtmlConversion.WriteAsEscapedHtmlAttributeValue(htmlWriter, GetContactUrl(contact, displayInfo));
 		// Hides the image when loading fails rather than showing a broken icon.
 		htmlWriter.Write("' class='avatar' onerror='this.style.visibility = \"hidden\"' alt='");
-		HtmlConversion.HtmlConversion.WriteAsEscapedHtmlAttributeValue(htmlWriter, Resources.UI_base.Avatar);
+		RenriVel.HtmlConversion.HtmlConversion.WriteAsEscapedHtmlAttributeValue(htmlWriter, Resources.UI_base.Avatar);
 		htmlWriter.WriteLine("'/>");
 
 		htmlWriter.WriteLine("\t\t<div class='onlineStatus onlineStatus_gray'></div>");
@@ -86,7 +86,7 @@ internal abstract class MessageBehaviorHandlerBase<T> : IMessageBehaviorHandler 
 				<label class='switch' onclick='this.firstElementChild.checked = !this.firstElementChild.checked; event.preventDefault(); event.cancelBubble = true; event.stopPropagation(); if (typeof themeSwitched !== ""undefined"") themeSwitched(""");
 		// The message id goes inside a single-quoted attribute, so it is escaped as an attribute
 		// value.
-		HtmlConversion.HtmlConversion.WriteAsEscapedHtmlAttributeValue(htmlWriter, messageId);
+		RenriVel.HtmlConversion.HtmlConversion.WriteAsEscapedHtmlAttributeValue(htmlWriter, messageId);
 		htmlWriter.WriteLine(@""", this.firstElementChild.checked);'>
 				  <input type='checkbox' checked=true>
 				  <span class='slider round'></span>
