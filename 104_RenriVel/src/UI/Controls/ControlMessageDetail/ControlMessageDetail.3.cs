@@ -122,7 +122,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 		{
 			// Hover previews appear only when this form is under the pointer and the application
 			// is active, so background windows never open balloons.
-			if (!CommonUIUtils.IsThisFormUnderMousePointer(this) || !Utils.Utils.IsApplicationActive)
+			if (!CommonUIUtils.IsThisFormUnderMousePointer(FindForm()) || !Utils.Utils.IsApplicationActive)
 			{
 				return;
 			}
@@ -418,7 +418,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 						parent.style.opacity = 1; 																
 					}
 					showFrameAfterChangeTheme();
-					",string.Empty, mainFrame);
+					", mainFrame);
 		}
 		
 		private void OnActionContextMenu(CefProcessMessage message, CefListValue messageArguments)
