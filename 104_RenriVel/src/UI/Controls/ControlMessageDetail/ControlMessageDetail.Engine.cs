@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
+using RenriVel.Common.UI.Controls.CefWebBrowserEx;
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.UI.Mail;
@@ -26,6 +27,39 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
     {
         /// <summary>Every message the detail was given, in their order.</summary>
         private List<CommonMessageDisplayInfo> allMessages = new List<CommonMessageDisplayInfo>();
+
+        /// <summary>Raised when the page's browser was created again (not at its first creation).</summary>
+        public event EventHandler? BrowserHasBeenRecreated;
+
+        /// <summary>How many times the page's browser was created.</summary>
+        private int browserCreatedCount;
+
+        /// <summary>
+        /// The detail with its browser filling it, the header handlers of mails, history mails and
+        /// chat messages, and the timer that marks shown messages as read.
+        /// </summary>
+        public ControlMessageDetail()
+        {
+            avatarManager = Program.AvatarManager;
+            avatarCache = new MessageAvatarCache(new System.Drawing.Size(48, 48));
+            mailHandler = new MailBehaviorHandler(this, avatarManager, avatarCache);
+            historyMailHandler = new CommunicationHistoryMailBehaviorHandler(this, avatarManager, avatarCache);
+            imHandler = new IMMessageBehaviorHandler(this, avatarManager, avatarCache);
+            balloonManager = new RenriVel.UI.BalloonDetail.BalloonManager(this);
+            timerMarkRead = new System.Windows.Forms.Timer();
+            timerMarkRead.Tick += (sender, e) => proceedMarkAsRead();
+
+            webBrowser = new CefWebBrowserEx { Dock = DockStyle.Fill };
+            webBrowser.BrowserCreated += (sender, e) =>
+            {
+                if (++browserCreatedCount > 1)
+                {
+                    BrowserHasBeenRecreated?.Invoke(this, EventArgs.Empty);
+                }
+            };
+            Controls.Add(webBrowser);
+            UpdateMarkInterval();
+        }
 
         /// <summary>Whether the unread messages of a conversation are shown expanded.</summary>
         public bool ExpandUnread
