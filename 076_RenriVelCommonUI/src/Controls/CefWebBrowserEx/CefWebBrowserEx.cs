@@ -587,6 +587,22 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
     }
 
     /// <summary>
+    /// Appends a script array literal of <paramref name="items"/>, each already encoded for a
+    /// double-quoted script string.
+    /// </summary>
+    public static void GenerateJSArray(System.Text.StringBuilder sb, IList<string> items)
+    {
+        sb.Append('[');
+        for (int i = 0; i < items.Count; i++)
+        {
+            if (i > 0)
+                sb.Append(',');
+            sb.Append('"').Append(items[i]).Append('"');
+        }
+        sb.Append(']');
+    }
+
+    /// <summary>
     /// Replaces the content of the document body.
     /// </summary>
     public void SetInnerHtml(string html)

@@ -370,5 +370,18 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 + "var c=d.querySelector('.switch input');if(c)c.checked=" + isDarkTheme.ToJS() + ";"
                 + "d.classList.toggle('dark_message'," + isDarkTheme.ToJS() + ");})();";
         }
+
+        /// <summary>Highlights in <paramref name="frame"/> the words of the search kept for after the load (HighlightText).</summary>
+        protected void HighlightTextAfterLoad(CefFrame frame)
+        {
+            if (afterLoadSearchTextAction == null)
+            {
+                return;
+            }
+
+            StringBuilder sb = new StringBuilder();
+            CefWebBrowserEx.GenerateJSArray(sb, afterLoadSearchTextAction().Select(a => JsUtils.JavaScriptStringEncodeNoXmlEmbed(a, true)).ToList());
+            ExecuteJavaScriptWithTest($"if (window.getHighlightor) window.getHighlightor([], true).apply(null, {sb}, {(afterLoadSearchExact ? "true" : "false")})", frame);
+        }
     }
 }
