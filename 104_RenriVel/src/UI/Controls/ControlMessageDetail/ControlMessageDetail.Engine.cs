@@ -383,5 +383,18 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             CefWebBrowserEx.GenerateJSArray(sb, afterLoadSearchTextAction().Select(a => JsUtils.JavaScriptStringEncodeNoXmlEmbed(a, true)).ToList());
             ExecuteJavaScriptWithTest($"if (window.getHighlightor) window.getHighlightor([], true).apply(null, {sb}, {(afterLoadSearchExact ? "true" : "false")})", frame);
         }
+
+        /// <summary>Runs the scripts <paramref name="scripts"/> gives once the page has loaded (now when it has).</summary>
+        protected void ExecuteJavaScriptAfterLoad(ScriptActionDelegate scripts)
+        {
+            ExecuteJavaScriptAfterLoad(() =>
+            {
+                foreach (string js in scripts())
+                {
+                    if (!string.IsNullOrEmpty(js))
+                        webBrowser.ExecuteJavaScript(js);
+                }
+            });
+        }
     }
 }
