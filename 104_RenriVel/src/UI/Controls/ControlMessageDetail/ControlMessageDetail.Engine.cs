@@ -396,5 +396,11 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 }
             });
         }
+
+        /// <summary>The id the translation caches keep a mail under (its message id); empty for no mail.</summary>
+        private static string GetMailId(IMail? mail)
+        {
+            return mail?.Envelope.MessageId ?? string.Empty;
+        }
     }
 }
