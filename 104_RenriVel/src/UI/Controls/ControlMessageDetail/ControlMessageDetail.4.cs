@@ -42,7 +42,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 
 		Rectangle itemRect = new(ScaleUtils.Scale(this, (int)xDouble), ScaleUtils.Scale(this, (int)yDouble), ScaleUtils.Scale(this, (int)widthDouble), ScaleUtils.Scale(this, (int)heightDouble));
 	
-		this.SafeBeginInvoke(() => ShowToolTip(actionName, messageId, itemRect));
+		this.SafeBeginInvoke(() => showToolbarToolTip(messageId, actionName, itemRect));
 	}
 
 	private void OnToolbarItemMouseLeave(CefProcessMessage message, CefListValue messageArguments)
