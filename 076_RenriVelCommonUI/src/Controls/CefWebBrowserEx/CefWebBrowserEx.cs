@@ -145,6 +145,10 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
     [DefaultValue(false)]
     public bool UseNarrowScrollbars { get; set; }
 
+    /// <summary>Whether the page scrolls with animation (off in conversation mode).</summary>
+    [DefaultValue(false)]
+    public bool UseScrollbarAnimation { get; set; }
+
     [DefaultValue(null)]
     public string SpellCheckLanguage { get; set; }
 
@@ -580,6 +584,22 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
     protected virtual string? SanitizeProducedHtml(string html)
     {
         return html;
+    }
+
+    /// <summary>
+    /// Appends a script array literal of <paramref name="items"/>, each already encoded for a
+    /// double-quoted script string.
+    /// </summary>
+    public static void GenerateJSArray(System.Text.StringBuilder sb, IList<string> items)
+    {
+        sb.Append('[');
+        for (int i = 0; i < items.Count; i++)
+        {
+            if (i > 0)
+                sb.Append(',');
+            sb.Append('"').Append(items[i]).Append('"');
+        }
+        sb.Append(']');
     }
 
     /// <summary>
