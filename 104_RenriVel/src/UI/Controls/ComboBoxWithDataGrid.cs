@@ -305,7 +305,7 @@ namespace RenriVel.Common.UI.Controls
                     DataGrid.ForeColor = this.ForeColor;
 
                     DataGrid.DrawRowToGraphics(
-                        e.Graphics, 
+                        e.Graphics, clientAreaRectangle,
                         row,
                         clientAreaRectangle.Left + Padding.Left,
                         clientAreaRectangle.Top + Math.Min((clientAreaRectangle.Height - DataGrid.CurrentRowHeight) / 2, Padding.Top));

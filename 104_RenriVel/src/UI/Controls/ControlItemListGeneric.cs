@@ -1793,7 +1793,7 @@ namespace RenriVel.UI.Controls
 					var margin = e.Column.MultiLineContentPosition?.Margin ?? Padding.Empty;
 					// The space given to category bubbles shrinks by the column's scaled multiline
 					// horizontal margin.
-					GetCategoriesPreferredWidth(e.Column, e.Graphics, e.DataObject, e.AvailableSpace - ScaleUtils.Scale(parentItemList, margin.Horizontal),
+					GetCategoriesPreferredWidth(e.Column, e.Graphics, e.DataObject, e.MaximumWidth - ScaleUtils.Scale(parentItemList, margin.Horizontal),
 						out int preferredWidth, out _);
 					e.PreferredWidth = preferredWidth;
 				}
@@ -1822,9 +1822,9 @@ namespace RenriVel.UI.Controls
 						if (categoryFont == null)
 							categoryFont = FontCache.CreateFont(parentItemList.Font.FontFamily, parentItemList.Font.SizeInPoints * 0.9f);
 						if (CategoryPaintUtils.GetTotalCategoryWidth(categories, categoryFont, parentItemList.GetScaleFactor(), cachedStringWidths) > e.Bounds.Width)
-							e.Action = CustomToolTipAction.Custom;
+							e.Action = CustomToolTipAction.Show;
 						else
-							e.Action = CustomToolTipAction.Hide;
+							e.Action = CustomToolTipAction.Ignore;
 					}
 				}
 			}
@@ -1894,16 +1894,16 @@ namespace RenriVel.UI.Controls
 						if (e.Column.MultiLineContentPosition != null)
 						{
 							// Bottom-aligned categories take one bubble height at the bottom of
-							// the cell. Categories with no top alignment flag keep the top but
+							// the cell. Vertically centred categories keep the top but
 							// shrink to one bubble height.
-							if ((e.Column.MultiLineContentPosition.TextFlags & RenriVel.Common.UI.Controls.ControlDataGrid.MultilineColumnTextFlags.AlignToValueBottom)
-								== RenriVel.Common.UI.Controls.ControlDataGrid.MultilineColumnTextFlags.AlignToValueBottom)
+							if ((e.Column.MultiLineContentPosition.TextFlags & TextFormatFlags.Bottom)
+								== TextFormatFlags.Bottom)
 							{
 								bounds.Height = CategoryPaintUtils.GetCategoryBubbleHeight(categoryFont);
 								bounds.Y = bounds.Bottom - bounds.Height;
 							}
-							else if ((e.Column.MultiLineContentPosition.TextFlags & RenriVel.Common.UI.Controls.ControlDataGrid.MultilineColumnTextFlags.AlignToValueTop)
-								== 0)
+							else if ((e.Column.MultiLineContentPosition.TextFlags & TextFormatFlags.VerticalCenter)
+								!= 0)
 							{
 								bounds.Height = CategoryPaintUtils.GetCategoryBubbleHeight(categoryFont);
 							}
@@ -2418,12 +2418,12 @@ namespace RenriVel.UI.Controls
 		{
 			if (e.Column.UseBindingImages)
 			{
-				e.Action = CustomToolTipAction.Hide;
+				e.Action = CustomToolTipAction.Ignore;
 				return;
 			}
 			if (e.Column.Name == "Folder")
 			{
-				e.Action = CustomToolTipAction.Custom;
+				e.Action = CustomToolTipAction.Show;
 				var mail = e.BoundObject as MailItem;
 				if (mail != null)
 				{
@@ -2576,7 +2576,7 @@ namespace RenriVel.UI.Controls
 		{
 			menuItem_Context_ShowInGroups.Checked = DataGrid.UseGroups;
 			menuItem_Context_ApplyColumnConfigurationOtherFolders.Visible = FolderColumns != null;
-			if (controlDataGrid.CurrentOperation != ControlDataGrid.DataGridOperation.SelectItems)
+			if (controlDataGrid.CurrentOperation != ControlDataGrid.DataGridOperation.Selecting)
 				menuItem_Context_Select.Text = Resources.UI.Controls_base.EnterSelectModeInDataGridHeaderContextMenu;
 			else
 				menuItem_Context_Select.Text = Resources.UI.Controls_base.ExitSelectModeInDataGridHeaderContextMenu;
@@ -3206,7 +3206,7 @@ namespace RenriVel.UI.Controls
 		/// <param name="e">Event arguments.</param>
 		protected override void menuItem_Context_Select_Click(object sender, EventArgs e)
 		{
-			if (controlDataGrid.CurrentOperation != ControlDataGrid.DataGridOperation.SelectItems)
+			if (controlDataGrid.CurrentOperation != ControlDataGrid.DataGridOperation.Selecting)
 				controlDataGrid.EnterSelectMode();
 			else
 				controlDataGrid.CancelSelectMode();

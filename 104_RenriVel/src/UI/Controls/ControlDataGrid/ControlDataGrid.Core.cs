@@ -531,6 +531,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             selectionMark = focusedRow;
             vScrollBarCachedValue = 0;
             verticalLineOffset = 0;
+            if (ResetHorizontalScrollbarOnDataSourceChange)
+                hScrollBar.Value = hScrollBarCachedValue = 0;
             selectedRows.EndUpdate();
 
             refreshGroupMemberships();

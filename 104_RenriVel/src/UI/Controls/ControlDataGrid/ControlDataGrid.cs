@@ -156,6 +156,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     }
                 }
                 selectedRows.EndUpdate();
+                SelectedItemsReplaced?.Invoke(this, EventArgs.Empty);
             }
         }
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
