@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
 using System.Threading;
@@ -29,7 +30,7 @@ namespace RenriVel.Common.UI.Controls
         private bool suspendSelectionChanged;
         private bool settingFocusedItem;
 
-        private List<string> items = new List<string>();
+        private List<object> items = new List<object>();
         #endregion
 
         #region Public Properties
@@ -114,13 +115,13 @@ namespace RenriVel.Common.UI.Controls
         [Editor("System.Windows.Forms.Design.StringCollectionEditor, System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", typeof(System.Drawing.Design.UITypeEditor))]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         [Localizable(true)]
-        public List<string> Items
+        public List<object> Items
         {
             get { return items; }
             set { items = value; }
         }
 
-        public override IEnumerable<string> GetItems() => Items;
+        public override IEnumerable<string> GetItems() => Items.Select(item => item?.ToString());
 
         public override int GetSelectedIndex() => SelectedIndex;
 
@@ -175,7 +176,7 @@ namespace RenriVel.Common.UI.Controls
                     de.Value = de.BoundObject.ToString();
                 };
 
-                DataGrid.SetDataSource<string>(new BindableList<string>(items));
+                DataGrid.SetDataSource<object>(new BindableList<object>(items));
                 suspendSelectionChanged = true;
                 // Reapplies the index set before the data source existed, now that it can be
                 // clamped to a real row; suspendSelectionChanged keeps this initial apply from

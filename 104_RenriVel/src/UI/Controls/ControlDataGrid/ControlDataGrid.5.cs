@@ -134,6 +134,12 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// Paints the selected and focused rows with rounded corners.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool UseRoundCorners { get; set; } = true;
+
+        /// <summary>
         /// The menu of the list's filter; DismissFilter closes it and tells FilterDismissed.
         /// </summary>
         [DefaultValue(null)]

@@ -1660,13 +1660,22 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             GetBackgroundBrushAndColor(isSelected, isRowFocused, expandedSubItem, isSubItemsExpandedItemRow, usingOddItemBrush, index, rowBounds.Height, out Brush brush, out Color backColor);
             Rectangle rect = CalcRowBackgroundRect(rowBounds, index);
-            g.FillRectangle(brush, rect);
+            // With UseRoundCorners the selected or focused row is painted with rounded corners.
+            bool round = UseRoundCorners && (isSelected || isRowFocused) && rect.Width > 0 && rect.Height > 0;
+            int radius = DisplaySettingsManager.Instance.Scale(4);
+            if (round)
+                g.FillRoundRectangle(brush, rect, radius);
+            else
+                g.FillRectangle(brush, rect);
             Color border = Focused ? selectedItemBorderColor : disabledItemBorderColor;
             if ((isSelected || isRowFocused) && !border.IsEmpty && border.A != 0 && rect.Width > 0 && rect.Height > 0)
             {
                 using (Pen pen = new Pen(border))
                 {
-                    g.DrawRectangle(pen, rect.X, rect.Y, rect.Width - 1, rect.Height - 1);
+                    if (round)
+                        g.DrawRoundRectangle(pen, new Rectangle(rect.X, rect.Y, rect.Width - 1, rect.Height - 1), radius);
+                    else
+                        g.DrawRectangle(pen, rect.X, rect.Y, rect.Width - 1, rect.Height - 1);
                 }
             }
         }
