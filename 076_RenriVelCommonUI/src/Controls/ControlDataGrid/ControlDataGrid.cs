@@ -288,7 +288,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 
 						if (drawColumn)
 						{
-							if (column.UseBindingImages || column.Image != null)
+							if (column.UseBindingImages || column.Image != null || column.UseBindingCheckBox)
 							{
 								if (!isSelected && !isRowFocused && !expandedSubItem && index != SubItemsExpandedItemRow)
 									g.FillRectangle(brush, new Rectangle(cellPaddedRect.X, cellPaddedRectY, cellPaddedRect.Width, cellPaddedRectHeight));
@@ -345,6 +345,9 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
 											break;
 										case VerticalAlignment.Center:
 											destRect = new Rectangle(destRect.Left, cellPaddedRect.Top + Math.Max(0, (cellPaddedRect.Height - newHeight) / 2), destRect.Width, newHeight);
+											break;
+										case VerticalAlignment.Stretch:
+											destRect = new Rectangle(destRect.Left, cellPaddedRect.Top, destRect.Width, cellPaddedRect.Height);
 											break;
 									}
 

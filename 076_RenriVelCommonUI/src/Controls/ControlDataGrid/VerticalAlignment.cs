@@ -20,4 +20,9 @@ public enum VerticalAlignment
     /// </summary>
     Center = 2,
 
+    /// <summary>
+    /// The value takes the whole height of the cell.
+    /// </summary>
+    Stretch = 3,
+
 }

@@ -133,6 +133,28 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             CommonUIUtils.BeginInvalidateSafe(this);
         }
 
+        public Color SelectedItemForeColor
+        {
+            get { return selectedItemForeColor; }
+            set
+            {
+                if (selectedItemForeColor != value)
+                {
+                    selectedItemForeColor = value;
+                    InvalidateWithCheck();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Width a check box column needs: the check box glyph and the default cell spacing.
+        /// </summary>
+        public int GetPreferredCheckboxColumnWidth()
+        {
+            Padding spacing = new DataGridColumn(string.Empty, 0).CellSpacing;
+            return RenriVel.Common.UI.Controls.Renderer.CheckBoxRenderer.GetGlyphSize(this).Width + spacing.Horizontal;
+        }
+
         /// <summary>
         /// Paints the selected and focused rows with rounded corners.
         /// </summary>

@@ -753,8 +753,9 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             /// </summary>
             ImageAndText,
             /// <summary>
-            /// The names the column users give image-only and image-or-text columns.
+            /// Check box showing the bound boolean value
             /// </summary>
+            CheckBox,
         }
         /// <summary>
         /// Shared by all public constructors and fills in every default. The index starts at -1 and

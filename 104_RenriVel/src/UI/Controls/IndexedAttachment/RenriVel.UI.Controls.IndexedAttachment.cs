@@ -503,7 +503,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(name, RenriVel.Resources.UI_base.Icon, 24)
 						{
 							UseCustomBinding = true,
-							DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.UseImage,
+							DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly,
 							UseGroups = false,
 							HorizontalAlign = System.Windows.Forms.HorizontalAlignment.Center,
 							ContentHorizontalAlign = System.Windows.Forms.HorizontalAlignment.Center,
@@ -645,7 +645,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 							// rows natively set by the data grid that the icons is
 							// properly aligned in the middle, which is the expected thing.
 							ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center,
-							DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.UseImage
+							DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly
 						};
 						break;
 					default:

@@ -1163,7 +1163,7 @@ namespace RenriVel.UI.Controls.Note
                     case ColumnNameAttachment:
                         var c = new DataGridColumn(name, UIStrings.Attachment, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.Images,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                             UseGroups = true,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
@@ -1256,7 +1256,7 @@ namespace RenriVel.UI.Controls.Note
                             UseFixedWidth = true,
                             GroupTextType = DataGridGroupTextType.FolderPathText,
                             EditMode = EditModeType.ReadOnly,
-                            DisplayMode = DataGridColumn.DisplayModeType.Images,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                             UseBindingImages = true,
                             ContentVerticalAlign = VerticalAlignment.Center
                         };
