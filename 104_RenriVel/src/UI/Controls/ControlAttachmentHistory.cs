@@ -389,7 +389,7 @@ namespace RenriVel.UI.Controls
 			timeColumn = new DataGridColumn("Date", Resources.UI.Controls.ControlSidebar_base.Date, 50);
 			timeColumn.SetBinding<AttachmentHistoryItem>(item => item.Date, null);
 			timeColumn.GroupIntervalsGenerator = DataGridGroup.GetGroupIntervalsForLocalDate;
-			timeColumn.GroupTextType = DataGridGroupTextType.ColumnNameAndGroupName;
+			timeColumn.GroupTextType = DataGridGroupTextType.Intervals;
 			timeColumn.UseGroups = true;
 			// The date column is also the sort column and is grouped by local date intervals.
 			timeColumn.DateTimeFormat = "[smart2]";

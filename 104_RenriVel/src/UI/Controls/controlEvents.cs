@@ -223,7 +223,7 @@ namespace RenriVel.UI.Controls
 						{
 							EditMode = EditModeType.Editable,
 							EditStyle = EditStyleType.DropDown,
-							GroupTextType = DataGridGroupTextType.Text,
+							GroupTextType = DataGridGroupTextType.FromToString,
 							SortFieldCallback = RenriVel.UI.Categories.CommonOperations.LocalizeCategories,
 							UseGroups = true,
 							UseCustomEditControl = true,
@@ -235,7 +235,7 @@ namespace RenriVel.UI.Controls
 						column = new DataGridColumn(name, UI_base.Folder, 150)
 						{
 							EditMode = EditModeType.ReadOnly,
-							GroupTextType = DataGridGroupTextType.Text,
+							GroupTextType = DataGridGroupTextType.FromToString,
 						};
 						column.SetBinding<EventItem>(item => item.Folder?.DisplayName, null);
 						break;

@@ -140,7 +140,7 @@ namespace RenriVel.UI.Controls.Chat
                 AllowSelection = false
             });
             // Caption text is supplied through CellNeedText, not taken from a bound property.
-            result.Columns.Add(new DataGridColumn(CaptionColumnName, string.Empty, 100) { UseCustomBinding = true, EditMode = EditModeType.Normal });
+            result.Columns.Add(new DataGridColumn(CaptionColumnName, string.Empty, 100) { UseCustomBinding = true, EditMode = EditModeType.ReadOnly });
             result.DrawCell += this.DataGrid_DrawCell;
             result.CellNeedText += this.DataGrid_CellNeedText;
             return result;

@@ -201,24 +201,24 @@ internal class ChatAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
             FullRowSelect = true,
             ShowFocusRectangle = false,
             UseOddItemBackColor = false,
-            GridStyle = ControlDataGrid.GridStyleFormat.Default,
+            GridStyle = ControlDataGrid.GridStyleFormat.None,
             AutomaticallyResizeColumnsToFit = true,
             MultiLine = true,
             MultilineLineHeight = 21
         };
 
-        var captionColumn = new DataGridColumn(CaptionColumnName, String.Empty, 100) { EditMode = EditModeType.Default };
+        var captionColumn = new DataGridColumn(CaptionColumnName, String.Empty, 100) { EditMode = EditModeType.ReadOnly };
         captionColumn.SetBinding<UserSuggestion>(item => item.Caption);
         dataGrid.Columns.Add(captionColumn);
 
         dataGrid.Columns.Add(new DataGridColumn("Avatar", String.Empty, AVATAR_SIZE)
         {
-            DisplayMode = DataGridColumn.DisplayModeType.DisplayAndEdit,
+            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
             UseFixedWidth = true,
             AllowSelection = false
         });
 
-        var detailColumn = new DataGridColumn("Detail", String.Empty, 50) { EditMode = EditModeType.Default };
+        var detailColumn = new DataGridColumn("Detail", String.Empty, 50) { EditMode = EditModeType.ReadOnly };
         detailColumn.SetBinding<UserSuggestion>(item => item.Detail);
         dataGrid.Columns.Add(detailColumn);
 

@@ -196,14 +196,14 @@ internal class ChatHashChannelPopupWindowHelper : BaseSuggestionPopupWindowHelpe
 
         dataGrid.Columns.Add(new DataGridColumn("Avatar", string.Empty, 20) 
             { 
-            DisplayMode = DataGridColumn.DisplayModeType.DrawCell, 
+            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly, 
                 UseFixedWidth = true, 
                 AllowSelection = false 
             });
 
         DataGridColumn column = new(CaptionColumnName, string.Empty, 100)
         {
-            EditMode = EditModeType.OnPermanently
+            EditMode = EditModeType.ReadOnly
         };
         
         column.SetBinding<ChannelSuggestion>(item => item.Caption);

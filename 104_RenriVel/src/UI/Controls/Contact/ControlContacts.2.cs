@@ -106,7 +106,7 @@ namespace RenriVel.UI.Controls.Contact
                                 null, Controls_base.WithAtachments)
                         };
                         result.GroupTextType = 
-                            DataGridGroupTextType.Text;
+                            DataGridGroupTextType.ExactValues;
                         break;
 
                     case FullNameColumnName:
@@ -289,7 +289,7 @@ namespace RenriVel.UI.Controls.Contact
                         {
                             EditMode = EditModeType.TextBoxSync,
                             EditStyle = EditStyleType.ComboBox,
-                            GroupTextType = DataGridGroupTextType.Content,
+                            GroupTextType = DataGridGroupTextType.FromToString,
                             SortFieldCallback = CommonOperations.LocalizeCategories,
                             UseGroups = true,
                             UseCustomEditControl = true,
@@ -1614,7 +1614,7 @@ namespace RenriVel.UI.Controls.Contact
                             GroupIntervalsGenerator =
                                 DataGridGroup.GetGroupIntervalsForUniversalDate,
                             GroupTextType = 
-                                DataGridGroupTextType.ContentAndCount,
+                                DataGridGroupTextType.Intervals,
                         };
                         result.SetBinding<ContactItem>(
                             delegate(ContactItem item)
@@ -1635,7 +1635,7 @@ namespace RenriVel.UI.Controls.Contact
                             GroupIntervalsGenerator =
                                 DataGridGroup.GetGroupIntervalsForUniversalDate,
                             GroupTextType =
-                                DataGridGroupTextType.ContentAndCount,
+                                DataGridGroupTextType.Intervals,
                         };
                         result.SetBinding<ContactItem>(
                             delegate(ContactItem item)
@@ -1650,7 +1650,7 @@ namespace RenriVel.UI.Controls.Contact
                             name, UI_base.Folder, 150)
                         {
                             GroupTextType =
-                                DataGridGroupTextType.Content
+                                DataGridGroupTextType.FromToString
                         };
                         result.SetBinding<ContactItem>(
                             delegate(ContactItem item)
@@ -1670,7 +1670,7 @@ namespace RenriVel.UI.Controls.Contact
                         {
                             EditMode = EditModeType.ReadOnly,
                             GroupTextType =
-                                DataGridGroupTextType.Content,
+                                DataGridGroupTextType.FromToString,
                         };
                         break;
 
@@ -1681,7 +1681,7 @@ namespace RenriVel.UI.Controls.Contact
                             name, UI_base.AccountIcon, 24)
                         {
                             GroupTextType =
-                                DataGridGroupTextType.Content,
+                                DataGridGroupTextType.FromToString,
                             EditMode = EditModeType.ReadOnly,
                             UseFixedWidth = true,
                             DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,

@@ -310,7 +310,7 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
                 // Account cells get the account name as a tooltip. The tooltip is empty when the
                 // bound object is not a ContactItem or has no account name.
                 e.Text = (e.BoundObject as ContactItem)?.GetAccountName() ?? string.Empty;
-                e.Action = Common.UI.Controls.ControlDataGrid.CustomToolTipAction.AutoPosition;
+                e.Action = Common.UI.Controls.ControlDataGrid.CustomToolTipAction.Show;
             }
         }
 

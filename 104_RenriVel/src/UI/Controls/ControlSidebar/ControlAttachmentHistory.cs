@@ -358,7 +358,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			this.timeColumn = column = new DataGridColumn("Date", Resources.UI.Controls.ControlSidebar_base.Date, 70);
 			column.Binding = "Date";
 			column.GroupIntervals = DataGridGroup.GetGroupIntervalsForLocalDate();
-			column.GroupTextType = DataGridGroupTextType.RelativeDates;
+			column.GroupTextType = DataGridGroupTextType.Intervals;
 			column.UseGroups = true;  // will use groups
 			column.DateTimeFormat = "[smart2]";
 			column.ShowColumnNameInGroup = false;
@@ -1164,7 +1164,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			this.controlDataGrid.ContextMenuStrip = this.menuItem_Context_Separator4;
 			resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
 			this.controlDataGrid.FullRowSelect = true;
-			this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.PropertyGrid;
+			this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.RowsAndColumns;
 			this.controlDataGrid.GroupHeaderContextMenuStrip = this.menuItem_Context_Separator4;
 			this.controlDataGrid.HideSelection = true;
 			this.controlDataGrid.MultiLine = true;

@@ -491,7 +491,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			{
 				Binding = "Date",
 				GroupIntervals = DataGridGroup.GetGroupIntervalsForUniversalDate(),
-				GroupTextType = DataGridGroupTextType.FirstIntervalStartDate,
+				GroupTextType = DataGridGroupTextType.Intervals,
 				UseGroups = true,
 				ShowColumnNameInGroup = false,
 				DateTimeFormat = "[smart2]"
@@ -511,7 +511,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			column.UseFixedWidth = true;
 			column.SetBindingImage("Flagged");
 			column.AllowSelection = false;
-			column.EditMode = EditModeType.Toggle;
+			column.EditMode = EditModeType.UserDefined;
 			flagColumn = column;
 			controlDataGrid.Columns.Add(column);
 			controlDataGrid.EndUpdate();
@@ -2145,7 +2145,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 			resources.ApplyResources(this.controlDataGrid, "controlDataGrid");
 			this.controlDataGrid.EditableMode = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.EditableModeType.Nothing;
 			this.controlDataGrid.FullRowSelect = true;
-			this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Standard;
+			this.controlDataGrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.None;
 			this.controlDataGrid.GroupHeaderContextMenuStrip = this.menuStripContext;
 			this.controlDataGrid.HideSelection = true;
 			this.controlDataGrid.MultiLine = true;

@@ -177,7 +177,7 @@ namespace RenriVel.UI.Controls.Freebusy
 			dataGridColumn = (displayTextColumn = new DataGridColumn("display", "", 100)
 			{
 				CellSpacing = new Padding(3, 2, 1, 2),
-				EditMode = EditModeType.OnSelectionChange,
+				EditMode = EditModeType.Editable,
 				EditStyle = EditStyleType.TextBoxWithCursorAtEnd,
 				UseCustomEditControl = true
 			});
@@ -797,7 +797,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				if (text != "")
 				{
 					e.Text = text;
-					e.Action = CustomToolTipAction.Use;
+					e.Action = CustomToolTipAction.Show;
 				}
 			}
 			else
@@ -822,7 +822,7 @@ namespace RenriVel.UI.Controls.Freebusy
 				if (text2 != "")
 				{
 					e.Text = text2;
-					e.Action = CustomToolTipAction.Use;
+					e.Action = CustomToolTipAction.Show;
 				}
 			}
 		}

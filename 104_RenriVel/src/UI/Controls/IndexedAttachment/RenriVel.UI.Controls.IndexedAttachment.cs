@@ -630,14 +630,14 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(name, RenriVel.Resources.UI_base.AccountName, 120)
 						{
 							EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.ReadOnly,
-							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.Key
+							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.FromToString
 						};
 						break;
 					case ColumnNameAccountIcon:
 						column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(name, RenriVel.Resources.UI_base.AccountIcon, 24)
 						{
 							EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.ReadOnly,
-							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.Key,
+							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.FromToString,
 							UseFixedWidth = true,
 							UseBindingImages = true,
 							// Vertical alignment is set to middle in order to
@@ -785,7 +785,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 					// still replaces the default one.
 					e.Text = (e.BoundObject as RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem)?.
 						Account.Configuration.GetLocalizedAccountName() ?? string.Empty;
-					e.Action = RenriVel.Common.UI.Controls.ControlDataGrid.CustomToolTipAction.ReplaceDefaultCompletely;
+					e.Action = RenriVel.Common.UI.Controls.ControlDataGrid.CustomToolTipAction.Show;
 				}
 			}
 			public override string GetFontSelectionBindingProperty() => string.Empty;

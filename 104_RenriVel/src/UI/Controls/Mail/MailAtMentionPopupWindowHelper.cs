@@ -317,7 +317,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
             FullRowSelect = true,
             ShowFocusRectangle = false,
             UseOddItemBackColor = false,
-            GridStyle = ControlDataGrid.GridStyleFormat.Plain,
+            GridStyle = ControlDataGrid.GridStyleFormat.None,
             AutomaticallyResizeColumnsToFit = true,
             MultiLine = true,
             MultilineLineHeight = 21

@@ -322,7 +322,7 @@ namespace RenriVel.UI.Controls
             {
                 case FlagColumnName:
                     column = CreateIconColumn(name, UI_base.Flag);
-                    column.EditMode = EditModeType.CursorOnMouseDown;
+                    column.EditMode = EditModeType.Editable;
                     column.GroupIntervals = new List<DataGridGroupInterval>
                     {
                         new DataGridGroupInterval(0L, Controls_base.Flagged),
@@ -427,7 +427,7 @@ namespace RenriVel.UI.Controls
                     {
                         DateTimeFormat = dateFormat,
                         GroupIntervalsGenerator = DataGridGroup.GetGroupIntervalsForUniversalDate,
-                        GroupTextType = DataGridGroupTextType.Full,
+                        GroupTextType = DataGridGroupTextType.Intervals,
                         UseCustomBinding = true,
                         UseLetterLookup = false
                     };
@@ -440,7 +440,7 @@ namespace RenriVel.UI.Controls
                 case CATEGORY_COLUMN_NAME:
                     column = new DataGridColumn(name, UI_base.Tag, 60)
                     {
-                        EditMode = EditModeType.CursorOnMouseDown,
+                        EditMode = EditModeType.Editable,
                         EditStyle = EditStyleType.Edit,
                         UseCustomEditControl = true,
                         CellSpacing = new Padding(2, 1, 2, 1),
@@ -483,7 +483,7 @@ namespace RenriVel.UI.Controls
                 ContentVerticalAlign = VerticalAlignment.Center,
                 AllowSelection = false,
                 UseFixedWidth = true,
-                GroupTextType = DataGridGroupTextType.Compact,
+                GroupTextType = DataGridGroupTextType.FromToString,
                 UseLetterLookup = false
             };
         }

@@ -123,7 +123,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				// columns continue to the checks below.
 				if (e.Column.Name == SentColumnName || e.Column.Name == ReceivedColumnName)
 				{
-					e.Action = CustomToolTipAction.UseRichControl;
+					e.Action = CustomToolTipAction.Show;
 					return;
 				}
 			}
@@ -140,7 +140,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				if (accountName == null)
 					accountName = string.Empty;
 				e.Text = accountName;
-				e.Action = CustomToolTipAction.UseTooltipControl;
+				e.Action = CustomToolTipAction.Show;
 				return;
 			}
 
@@ -150,7 +150,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				// remaining checks.
 				if ((int)conversationItem.SyncState > 0)
 				{
-					e.Action = CustomToolTipAction.UseTooltipControl;
+					e.Action = CustomToolTipAction.Show;
 					e.Text = MessageItemBehaviour<ConversationItem, MailItem>.GetSyncStateTooltip(conversationItem);
 					return;
 				}
@@ -160,7 +160,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 			{
 				if ((int)mailItem.SyncState > 0)
 				{
-					e.Action = CustomToolTipAction.UseTooltipControl;
+					e.Action = CustomToolTipAction.Show;
 					e.Text = MessageItemBehaviour<ConversationItem, MailItem>.GetSyncStateTooltip(mailItem);
 					return;
 				}
@@ -176,7 +176,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				if (parentItemList.DataGrid.Columns.All((DataGridColumn c) => c.Name != FolderColumnName) && (object)mail != null)
 					toolTipText = "[" + mail.DisplayFolderName + "] " + toolTipText;
 
-				e.Action = CustomToolTipAction.UseOwnerDrawn;
+				e.Action = CustomToolTipAction.Show;
 				e.Text = toolTipText;
 			}
 		}

@@ -167,7 +167,7 @@ namespace RenriVel.UI.Controls.Mail
                     case CATEGORY_COLUMN_NAME:
                         return new DataGridColumn(column.Name, RenriVel.Resources.UI_base.Tag, 60)
                         {
-                            EditMode = EditModeType.AlwaysVisible,
+                            EditMode = EditModeType.Editable,
                             EditStyle = EditStyleType.Choice,
                             UseCustomEditControl = true,
                             CellSpacing = new Padding(2, 1, 2, 1),
@@ -210,7 +210,7 @@ namespace RenriVel.UI.Controls.Mail
                         {
                             UseLetterLookup = true,
                             GroupIntervalsGenerator = DataGridGroup.GetGroupIntervalsForUniversalDate,
-                            GroupTextType = DataGridGroupTextType.ReceivedDate, MayContainEmoji = true
+                            GroupTextType = DataGridGroupTextType.Intervals, MayContainEmoji = true
 
                         };
                         prev.SetBinding<MailItem>(item => item.Preview, null);
@@ -292,7 +292,7 @@ namespace RenriVel.UI.Controls.Mail
                 return new DataGridColumn(MessageItemBehaviour<ConversationItem, MailItem>.FolderColumnName, RenriVel.Resources.UI_base.Folder, 150)
                 {
                     UseCustomBinding = true,
-                    GroupTextType = DataGridGroupTextType.FolderColumn,
+                    GroupTextType = DataGridGroupTextType.FromToString,
                     IsSubItemColumn = true
                 };
             }

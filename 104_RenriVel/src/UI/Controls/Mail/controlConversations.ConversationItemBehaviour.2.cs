@@ -467,7 +467,7 @@ namespace RenriVel.UI.Controls.Mail
 						column = new DataGridColumn(name, UI_base.Folder, 150)
 						{
 							UseCustomBinding = true,
-							GroupTextType = DataGridGroupTextType.BindingText
+							GroupTextType = DataGridGroupTextType.FromToString
 						};
 						break;
 
@@ -484,7 +484,7 @@ namespace RenriVel.UI.Controls.Mail
 					case MessageCountColumnName:
 						column = new DataGridColumn(name, UI_base.MessageCount, 45)
 						{
-							DisplayMode = DataGridColumn.DisplayModeType.Text,
+							DisplayMode = DataGridColumn.DisplayModeType.TextOnly,
 							HorizontalAlign = HorizontalAlignment.Center,
 							AllowSelection = false,
 							UseFixedWidth = true,

@@ -287,7 +287,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 			{
 				// In multiline display, items are small sometimes, including the dates.
 				// Always show ToolTip for the header containing "Date Sent", "Date Received".
-				e.Action = CustomToolTipAction.ShowValue;
+				e.Action = CustomToolTipAction.Show;
 			}
 
 			if (e.Column.Name == AccountColumnName)
@@ -295,11 +295,11 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 				// Account tooltip shows the account name. It is an empty string, never null, when
 				// the row is not mail or has no name.
 				e.Text = ((e.BoundObject as MailItem)?.GetAccountName()) ?? string.Empty;
-				e.Action = CustomToolTipAction.Custom;
+				e.Action = CustomToolTipAction.Show;
 			}
 			else if (e.Column.Name == SyncStateColumnName && e.BoundObject is MailItem mailItem && mailItem.SyncState != MailSyncState.Unknown)
 			{
-				e.Action = CustomToolTipAction.Custom;
+				e.Action = CustomToolTipAction.Show;
 				e.Text = GetSyncStateTooltip(mailItem);
 			}
 		}

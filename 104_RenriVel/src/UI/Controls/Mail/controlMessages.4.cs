@@ -49,7 +49,7 @@ namespace RenriVel.UI.Controls.Mail
                         // ascending order.
                         column = new DataGridColumn(name, UI_base.Priority, 24)
                         {
-                            DisplayMode = DataGridColumn.DisplayModeType.IconOnly,
+                            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                             HorizontalAlign = HorizontalAlignment.Center,
                             ContentHorizontalAlign = HorizontalAlignment.Center,
                             ContentVerticalAlign = VerticalAlignment.Center,
@@ -62,7 +62,7 @@ namespace RenriVel.UI.Controls.Mail
                                 new GroupInterval(1L, global::RenriVel.Resources.UI.Controls_base.Normal),
                                 new GroupInterval(null, global::RenriVel.Resources.UI.Controls_base.High),
                             },
-                            GroupTextType = DataGridGroupTextType.Compact,
+                            GroupTextType = DataGridGroupTextType.ExactValues,
 
                             UseLetterLookup = false
                         };
@@ -73,7 +73,7 @@ namespace RenriVel.UI.Controls.Mail
                         {
                             ContentHorizontalAlign = HorizontalAlignment.Right,
                             GroupIntervals = DataGridGroup.GetGroupIntervalsForSize(),
-                            GroupTextType = DataGridGroupTextType.Full,
+                            GroupTextType = DataGridGroupTextType.Intervals,
                             UseCustomBinding = true,
                             UseLetterLookup = false
                         };
@@ -86,7 +86,7 @@ namespace RenriVel.UI.Controls.Mail
                         column = new DataGridColumn(name, UI_base.Folder, 150)
                         {
                             UseCustomBinding = true,
-                            GroupTextType = DataGridGroupTextType.GroupText,
+                            GroupTextType = DataGridGroupTextType.FromToString,
                             UseLetterLookup = true
                         };
                         break;

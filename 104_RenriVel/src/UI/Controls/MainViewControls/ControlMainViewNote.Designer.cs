@@ -42,7 +42,7 @@ namespace RenriVel.UI.Controls.MainViewControls {
       this.controlNoteList.FirstColumn = null;
       this.controlNoteList.FullRowSelect = false;
       this.controlNoteList.GridRowHeight = 19;
-      this.controlNoteList.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.PluggableSelectionRow;
+      this.controlNoteList.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.None;
       this.controlNoteList.HandleShortcuts = false;
       this.controlNoteList.HighLightedFontStyle = RenriVel.UI.FontStyleEx.Bold;
       this.controlNoteList.HighlightQuery = null;

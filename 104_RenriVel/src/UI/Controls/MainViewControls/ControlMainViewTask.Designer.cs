@@ -35,7 +35,7 @@ namespace RenriVel.UI.Controls.MainViewControls
             this.controlTasks1.FirstColumn = null;
             this.controlTasks1.FullRowSelect = false;
             this.controlTasks1.GridRowHeight = 19;
-            this.controlTasks1.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.DisplayGridLines;
+            this.controlTasks1.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.RowsAndColumns;
             this.controlTasks1.HandleShortcuts = false;
             this.controlTasks1.HighLightedFontStyle = RenriVel.UI.FontStyleEx.Italic;
             this.controlTasks1.HighlightQuery = null;

@@ -1122,7 +1122,7 @@ namespace RenriVel.UI.Controls.Note
                 if (e.Column!.Name == ColumnNameAccount)
                 {
                     e.Text = (e.BoundObject is NoteItem note ? AccountUtils.GetAccountName(note) : null) ?? string.Empty;
-                    e.Action = CustomToolTipAction.Allow;
+                    e.Action = CustomToolTipAction.Show;
                 }
             }
 
@@ -1179,7 +1179,7 @@ namespace RenriVel.UI.Controls.Note
                         groups.Add(new GroupInterval(0L, Controls_baseUIStrings.NoAttachments));
                         groups.Add(new GroupInterval(null, Controls_baseUIStrings.WithAtachments));
                         c.GroupIntervals = groups;
-                        c.GroupTextType = DataGridGroupTextType.StaticText;
+                        c.GroupTextType = DataGridGroupTextType.ExactValues;
 
                         SetColumnImages(c);
                         return c;
@@ -1210,7 +1210,7 @@ namespace RenriVel.UI.Controls.Note
                             UseGroups = true,
                         };
                         e.GroupIntervalsGenerator = DataGridGroup.GetGroupIntervalsForUniversalDate;
-                        e.GroupTextType = DataGridGroupTextType.NearestDateInterval;
+                        e.GroupTextType = DataGridGroupTextType.Intervals;
                         e.DateTimeFormat = Program.Settings.ShowCompleteDateInNotes ? "g" : "[smart2]";
                         e.UseLetterLookup = false;
                         e.SetBinding<NoteItem>(item => item.LastModified, null);
@@ -1230,14 +1230,14 @@ namespace RenriVel.UI.Controls.Note
                     case ColumnNameFolder:
                         var fgcol = new DataGridColumn(name, UIStrings.Folder, 150)
                         {
-                            GroupTextType = DataGridGroupTextType.FolderPathText,
+                            GroupTextType = DataGridGroupTextType.FromToString,
                         };
                         fgcol.SetBinding<NoteItem>(item => item.Folder?.DisplayName, null);
                         return fgcol;
                     case ColumnNameBody:
                         var f = new DataGridColumn(name, UIStrings.Body, 300)
                         {
-                            EditMode = EditModeType.External,
+                            EditMode = EditModeType.UserDefined,
                             UseGroups = true,
                         };
 
@@ -1247,14 +1247,14 @@ namespace RenriVel.UI.Controls.Note
                         return new DataGridColumn(name, UIStrings.AccountName, 90)
                         {
                             EditMode = EditModeType.ReadOnly,
-                            GroupTextType = DataGridGroupTextType.FolderPathText
+                            GroupTextType = DataGridGroupTextType.FromToString
                         };
                     case ColumnNameAccount:
 
                         var accountCol = new DataGridColumn(name, UIStrings.AccountIcon, 24)
                         {
                             UseFixedWidth = true,
-                            GroupTextType = DataGridGroupTextType.FolderPathText,
+                            GroupTextType = DataGridGroupTextType.FromToString,
                             EditMode = EditModeType.ReadOnly,
                             DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
                             UseBindingImages = true,

@@ -416,7 +416,7 @@ namespace RenriVel.UI.Controls.RightSpine
             {
                 Binding = nameof(AttachmentHistoryItem.Date),
                 GroupIntervals = DataGridGroup.GetGroupIntervalsForLocalDate(),
-                GroupTextType = DataGridGroupTextType.GroupDateIntervalRange,
+                GroupTextType = DataGridGroupTextType.Intervals,
                 UseGroups = true,
                 DateTimeFormat = @"[smart2]",
                 ShowColumnNameInGroup = false,

@@ -549,7 +549,7 @@ namespace RenriVel.UI.Controls.RightSpine
             resources.ApplyResources(controlDataGrid, "controlDataGrid");
             controlDataGrid.EditableMode = ControlDataGrid.EditableModeType.EditIfAvailable;
             controlDataGrid.FullRowSelect = true;
-            controlDataGrid.GridStyle = ControlDataGrid.GridStyleFormat.DotLine;
+            controlDataGrid.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
             controlDataGrid.GroupHeaderContextMenuStrip = menuStripContext;
             controlDataGrid.HideSelection = true;
             controlDataGrid.MultiLine = true;

@@ -147,7 +147,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                     new GroupInterval(MailSource.From, Classification_base.MailsReceivedFrom),
                     new GroupInterval(MailSource.To, Classification_base.MailsSentTo),
                 ],
-                GroupTextType = DataGridGroupTextType.Name,
+                GroupTextType = DataGridGroupTextType.ExactValues,
                 UseGroups = true,
             };
             // The whole rule is bound as the cell value, so the grid groups and sorts by
@@ -1278,7 +1278,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             this.controlDataGridRules.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             resources.ApplyResources(this.controlDataGridRules, "controlDataGridRules");
             this.controlDataGridRules.FullRowSelect = true;
-            this.controlDataGridRules.GridStyle = Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Default;
+            this.controlDataGridRules.GridStyle = Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.None;
             this.controlDataGridRules.Name = "controlDataGridRules";
             this.controlDataGridRules.ShowColumnHeader = false;
             // 

@@ -543,7 +543,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             this.table_Shortcuts.SetColumnSpan(this.dataGrid_Shortcuts, 2);
             resources.ApplyResources(this.dataGrid_Shortcuts, "dataGrid_Shortcuts");
             this.dataGrid_Shortcuts.FullRowSelect = true;
-            this.dataGrid_Shortcuts.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.GroupedList;
+            this.dataGrid_Shortcuts.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
             this.dataGrid_Shortcuts.HandleGroupsAutomatically = true;
             this.dataGrid_Shortcuts.Name = "dataGrid_Shortcuts";
             this.dataGrid_Shortcuts.UseGroups = true;

@@ -76,7 +76,7 @@ namespace RenriVel.UI.Controls.Tasks
 
 			Editable = true;
 
-			GridStyle = ControlDataGrid.GridStyleFormat.CheckBoxes | ControlDataGrid.GridStyleFormat.Categories;
+			GridStyle = ControlDataGrid.GridStyleFormat.None;
 			HighLightedFontStyle = FontStyleEx.Bold;
 
 			this.NoItemsText = Controls_base.NoTasksToShow;

@@ -188,7 +188,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.AccountName, 90)
                     {
                         EditMode = EditModeType.ReadOnly,
-                        GroupTextType = DataGridGroupTextType.Text,
+                        GroupTextType = DataGridGroupTextType.FromToString,
                         ContextMenuOrder = int.MaxValue,
                     };
                     break;
@@ -196,7 +196,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                 case AccountColumnName:
                     column = new DataGridColumn(name, UI_base.AccountIcon, 24)
                     {
-                        GroupTextType = DataGridGroupTextType.Text,
+                        GroupTextType = DataGridGroupTextType.FromToString,
                         EditMode = EditModeType.ReadOnly,
                         UseFixedWidth = true,
                         DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
@@ -230,7 +230,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         new(null, Controls_base.Completed)
                     };
                     column.GroupIntervals = statusIntervals;
-                    column.GroupTextType = DataGridGroupTextType.ImageAndText;
+                    column.GroupTextType = DataGridGroupTextType.ExactValues;
                     break;
 
                 case RecurringColumnName:
@@ -251,7 +251,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         new(null, Controls_base.Reccurring)
                     };
                     column.GroupIntervals = recurringIntervals;
-                    column.GroupTextType = DataGridGroupTextType.ImageAndText;
+                    column.GroupTextType = DataGridGroupTextType.ExactValues;
                     break;
 
                 case AttachmentColumnName:
@@ -272,7 +272,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         new(null, Controls_base.WithAtachments)
                     };
                     column.GroupIntervals = attachmentIntervals;
-                    column.GroupTextType = DataGridGroupTextType.ImageAndText;
+                    column.GroupTextType = DataGridGroupTextType.ExactValues;
                     break;
 
                 case ReminderColumnName:
@@ -293,7 +293,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                         new(null, Controls_base.HasReminder)
                     };
                     column.GroupIntervals = reminderIntervals;
-                    column.GroupTextType = DataGridGroupTextType.ImageAndText;
+                    column.GroupTextType = DataGridGroupTextType.ExactValues;
                     break;
 
                 case "Flag":
@@ -304,7 +304,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     {
                         EditMode = EditModeType.Editable,
                         EditStyle = EditStyleType.DropDown,
-                        GroupTextType = DataGridGroupTextType.Text,
+                        GroupTextType = DataGridGroupTextType.FromToString,
                         SortFieldCallback = RenriVel.UI.Categories.CommonOperations.LocalizeCategories,
                         UseGroups = true,
                         UseCustomEditControl = true,
@@ -318,7 +318,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Folder, 150)
                     {
                         EditMode = EditModeType.ReadOnly,
-                        GroupTextType = DataGridGroupTextType.Text,
+                        GroupTextType = DataGridGroupTextType.FromToString,
                         ContextMenuOrder = int.MaxValue,
                     };
                     column.SetBinding<RenriVel.Storage.Application.Task.TaskItem>(item => item.Folder?.DisplayName,
@@ -329,7 +329,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     column = new DataGridColumn(name, UI_base.Updated, 120)
                     {
                         DateTimeFormat = "g",
-                        EditMode = EditModeType.Custom,
+                        EditMode = EditModeType.UserDefined,
                         GroupIntervalsGenerator =
                             new DataGridColumn.GroupIntervalsGeneratorDelegate(
                                 DataGridGroup.GetGroupIntervalsForLocalDate),
@@ -352,7 +352,7 @@ public partial class controlTasks : controlTasksNonGenericParent,
                     {
                         UseCustomBinding = true,
                         EditMode = EditModeType.Editable,
-                        GroupTextType = DataGridGroupTextType.Text,
+                        GroupTextType = DataGridGroupTextType.FromToString,
                         UseGroups = true,
                         ContextMenuOrder = 2
                     };

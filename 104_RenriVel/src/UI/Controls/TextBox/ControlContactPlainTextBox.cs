@@ -373,7 +373,7 @@ namespace RenriVel.UI.Controls.TextBox
                 DataGridColumn column = new DataGridColumn(CaptionColumnName, string.Empty, 50);
                 column.UseFixedWidth = true;
                 column.SetBinding(item => item.Caption);
-                column.EditMode = EditModeType.GaveFocus;
+                column.EditMode = EditModeType.ReadOnly;
                 dataGrid.Columns.Add(column);
 
                 column = new DataGridColumn("Avatar", string.Empty, AVATAR_SIZE);
@@ -386,7 +386,7 @@ namespace RenriVel.UI.Controls.TextBox
             {
                 var column = new DataGridColumn("Detail", string.Empty, 50);
                 column.SetBinding(item => item.Detail);
-                column.EditMode = EditModeType.GaveFocus;
+                column.EditMode = EditModeType.ReadOnly;
                 dataGrid.Columns.Add(column);
             }
 
@@ -397,7 +397,7 @@ namespace RenriVel.UI.Controls.TextBox
                 column.HorizontalAlign = HorizontalAlignment.Center;
                 column.ContentHorizontalAlign = HorizontalAlignment.Center;
                 column.ContentVerticalAlign = VerticalAlignment.Center;
-                column.EditMode = EditModeType.WithEnter;
+                column.EditMode = EditModeType.ReadOnly;
                 column.UseFixedWidth = true;
 
                 dataGrid.Columns.Add(column);

@@ -175,7 +175,7 @@ namespace RenriVel.UI.Controls.TextBox
         {
             Common.UI.Controls.ControlDataGrid.DataGridColumn avatarColumn = new Common.UI.Controls.ControlDataGrid.DataGridColumn("Avatar", string.Empty, AVATAR_SIZE)
             {
-                DisplayMode = DataGridColumn.DisplayModeType.IconAndText,
+                DisplayMode = DataGridColumn.DisplayModeType.ImageAndText,
                 UseFixedWidth = true,
                 AllowSelection = false
             };

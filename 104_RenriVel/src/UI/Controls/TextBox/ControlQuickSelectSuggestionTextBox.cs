@@ -87,7 +87,7 @@ public class ControlQuickSelectSuggestionTextBox : ControlSuggestionTextBox<Sugg
     {
         var avatarColumn = new DataGridColumn("Avatar", string.Empty, AVATAR_SIZE)
         {
-            DisplayMode = DataGridColumn.DisplayModeType.Owner,
+            DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
             UseFixedWidth = true,
             AllowSelection = false,
         };

@@ -174,7 +174,7 @@ public class ControlSuggestionTextBox<T> : ControlTextBoxWithControl, IControlWi
     protected virtual void CreateDataGridColumns() {
         var column = new DataGridColumn(CaptionColumnName, string.Empty, 100);
         column.SetBinding<T>(item => item.Caption, null);
-        column.EditMode = EditModeType.Normal;
+        column.EditMode = EditModeType.ReadOnly;
         dataGrid.Columns.Add(column);
     }
     
@@ -256,7 +256,7 @@ public class ControlSuggestionTextBox<T> : ControlTextBoxWithControl, IControlWi
         dataGrid.FullRowSelect = true;
         dataGrid.ShowFocusRectangle = false;
         dataGrid.UseOddItemBackColor = false;
-        dataGrid.GridStyle = ControlDataGrid.GridStyleFormat.Normal;
+        dataGrid.GridStyle = ControlDataGrid.GridStyleFormat.None;
         dataGrid.AutomaticallyResizeColumnsToFit = true;
         var dropDownPanel = new DropDownPanel(dataGrid) {
             AutoScaleMode = AutoScaleMode.None
