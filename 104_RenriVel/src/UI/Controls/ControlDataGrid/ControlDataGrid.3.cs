@@ -182,7 +182,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 // The header drag threshold includes horizontalOffset, so lastClickLocation.X must
                 // have been stored in scrolled content coordinates. Dropping the offset would
                 // start reordering as soon as the view is scrolled.
-                if (Math.Abs(lastClickLocation.X - e.X - horizontalOffset) >= SystemInformation.DragSize.Width || Math.Abs(lastClickLocation.Y - e.Y) >= SystemInformation.DragSize.Height)
+                if ((Math.Abs(lastClickLocation.X - e.X - horizontalOffset) >= SystemInformation.DragSize.Width || Math.Abs(lastClickLocation.Y - e.Y) >= SystemInformation.DragSize.Height)
+                    && !isCancelledBy(BeforeColumnReordering, columns[columnIndexBeingClicked]))
                 {
                     // Any cell edit in progress is saved before reordering starts, so the edit
                     // control is not left attached to a column that is about to move.
@@ -977,7 +978,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                                 ColumnHeaderClicked(this, new DataGridColumnHeaderClickedEventArgs((columns[columnIndexBeingClicked]), MouseButtons.Left));
                             }
 
-                            if (useSorting)
+                            if (useSorting && !isCancelledBy(BeforeSortChanging, columns[columnIndexBeingClicked]))
                             {
                                 if (currentOperation == DataGridOperation.CellEditing)
                                 {

@@ -155,6 +155,55 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             return RenriVel.Common.UI.Controls.Renderer.CheckBoxRenderer.GetGlyphSize(this).Width + spacing.Horizontal;
         }
 
+        public event PaintEventHandler AfterPaint;
+
+        public event EventHandler MultilineChanged;
+
+        /// <summary>
+        /// Raised before a header drag starts moving a column; Cancel keeps the column in place.
+        /// </summary>
+        public event EventHandler<DataGridCellColumnCancelEventArgs> BeforeColumnReordering;
+
+        /// <summary>
+        /// Raised before a header click changes the sort; Cancel keeps the sort.
+        /// </summary>
+        public event EventHandler<DataGridCellColumnCancelEventArgs> BeforeSortChanging;
+
+        private bool isCancelledBy(EventHandler<DataGridCellColumnCancelEventArgs> handler, DataGridColumn column)
+        {
+            if (handler == null)
+                return false;
+            DataGridCellColumnCancelEventArgs args = new DataGridCellColumnCancelEventArgs(column);
+            handler(this, args);
+            return args.Cancel;
+        }
+
+        public event EventHandler<DataGridCellNeedValueEventArgs> NeedAccessibilityItemText;
+
+        public event EventHandler<DataGridCellNeedValueEventArgs> NeedAccessibilityColumnValue;
+
+        public event EventHandler<DataGridNeedGroupKeysEventArgs> NeedGroupKeys;
+
+        public event EventHandler<DataGridNeedStringCompare> NeedStringCompare;
+
+        [DefaultValue(false)]
+        public bool UseVirtualModeForAccessibility { get; set; }
+
+        [DefaultValue(false)]
+        public bool ShowSelectFilterHeaderRowInSingleLineView { get; set; }
+
+        [DefaultValue(false)]
+        public bool ShowSelectFilterHeaderRowInMultiLineView { get; set; }
+
+        [DefaultValue(false)]
+        public bool AllowRowSwipe { get; set; }
+
+        /// <summary>
+        /// Image shown for an empty list.
+        /// </summary>
+        [DefaultValue(null)]
+        public Image NoItemsImage { get; set; }
+
         /// <summary>
         /// Paints the selected and focused rows with rounded corners.
         /// </summary>

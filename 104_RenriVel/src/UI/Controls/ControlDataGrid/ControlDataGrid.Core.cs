@@ -2625,6 +2625,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
 
             base.OnPaint(e);
+            AfterPaint?.Invoke(this, e);
         }
 
         private ColumnCache drawRowToGraphicsCached(Graphics g, Rectangle clipRect, int row, Rectangle rowBounds, int contentWidth, ColumnCache cache)

@@ -443,6 +443,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     refreshScrollbars();
                     refreshBrushes();
                     InvalidateWithCheck();
+                    MultilineChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
         }

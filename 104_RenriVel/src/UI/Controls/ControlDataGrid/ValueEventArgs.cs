@@ -624,6 +624,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         /// <summary>
+        /// Set by a handler that has stored the value itself.
+        /// </summary>
+        public bool Handled { get; set; }
+
+        /// <summary>
         /// Description for Dispose.
         /// </summary>
         public bool Dispose

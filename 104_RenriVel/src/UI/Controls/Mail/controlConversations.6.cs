@@ -209,7 +209,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 					// icon, so the folder name can never take more than that half. Example: with
 					// 300 available, 40 for trash and 16 for the icon, the cap is (300 - 40 - 16)
 					// / 2 = 122.
-					var availableSpaceForFolderName = (e.AvailableSpace - GetPreferredWidthForTrash() - scaled16.Width) / 2; // requirement: at least 50% space for the rest of the columns (subject and preview)
+					var availableSpaceForFolderName = (e.MaximumWidth - GetPreferredWidthForTrash() - scaled16.Width) / 2; // requirement: at least 50% space for the rest of the columns (subject and preview)
 					var conversationFolder = parentItemList.GetFolderTextConversation(conversation, false);
 					var neededSpace = TextRenderer.MeasureText(e.Graphics, conversationFolder, folderNameFont ?? ((Control)parentItemList.DataGrid).Font, new Size(int.MaxValue, int.MaxValue), e.Column.MultiLineContentPosition.TextFlags | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine).Width;
 
@@ -226,7 +226,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				// This uses the same half-space cap as for conversation rows, but it applies only
 				// when messages from other folders are shown. Otherwise a message row's folder
 				// column falls through to the base width.
-				var availableSpaceForFolderName = (e.AvailableSpace - GetPreferredWidthForTrash() - scaled16.Width) / 2; // requirement: at least 50% space for the rest of the columns (subject and preview)
+				var availableSpaceForFolderName = (e.MaximumWidth - GetPreferredWidthForTrash() - scaled16.Width) / 2; // requirement: at least 50% space for the rest of the columns (subject and preview)
 				var mailFolder = mail.DisplayFolderName;
 				var neededSpace = TextRenderer.MeasureText(e.Graphics, mailFolder, folderNameFont ?? ((Control)parentItemList.DataGrid).Font, new Size(int.MaxValue, int.MaxValue), e.Column.MultiLineContentPosition.TextFlags | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine).Width;
 

@@ -93,7 +93,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 				// after the trash button and one 16px icon. With 300px available, a 20px trash
 				// button and a 16px icon, the cap is (300 - 20 - 16) / 2 = 132px.
 				int maxWidth = (
-					       e.AvailableSpace -
+					       e.MaximumWidth -
 					       GetPreferredWidthForTrash() -
 					       scaled16.Width) /
 				       2;
