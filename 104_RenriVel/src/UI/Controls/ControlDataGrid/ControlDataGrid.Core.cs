@@ -3290,8 +3290,89 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         public bool ResetHorizontalScrollbarOnDataSourceChange { get; set; }
 
         /// <summary>
-        /// Rebuilds the rows from the current data source as after a reset of the collection.
+        /// Focuses and selects the first row from <paramref name="start"/> on (wrapping round) whose
+        /// text in the first visible column starts with <paramref name="prefix"/>.
         /// </summary>
+        private bool focusRowStartingWith(string prefix, int start)
+        {
+            int rowCount = LastRow + 1;
+            if (dataSource == null || columns.Count == 0 || rowCount <= 0)
+                return false;
+            for (int i = 0; i < rowCount; i++)
+            {
+                int row = (start + i) % rowCount;
+                object boundObject = getBoundObject(row);
+                string text = boundObject == null ? null : GetCellText(FirstVisibleColumnIndex, boundObject);
+                if (text != null && text.StartsWith(prefix, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    focusedRow = row;
+                    selectedRows.BeginUpdate();
+                    clearSelectedIndicesAndTagDirtyRows();
+                    selectedRows.Add(focusedRow);
+                    selectionMark = focusedRow;
+                    selectedRows.EndUpdate();
+                    if (!EnsureVisible())
+                        InvalidateWithCheck();
+                    else
+                        handleVisibleItemsChange();
+                    OnFocusedIndexChanged(new DataGridFocusedIndexChangedEventArgs(FocusedIndexChangedOrigin.Key));
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Focuses the first row whose text starts with <paramref name="letter"/>.
+        /// </summary>
+        public void ScrollToLetter(char letter)
+        {
+            focusRowStartingWith(letter.ToString(), 0);
+        }
+
+        /// <summary>
+        /// Scrolls so that the row and the column at display position <paramref name="displayIndex"/>
+        /// are visible.
+        /// </summary>
+        public void ScrollToRow(int rowIndex, int displayIndex)
+        {
+            if (EnsureVisibleRow(rowIndex))
+                handleVisibleItemsChange();
+            EnsureVisibleColumn(displayIndex);
+            InvalidateWithCheck();
+        }
+
+        /// <summary>
+        /// Scrolls the group's header to the top of the grid, expanding the group first when
+        /// <paramref name="expand"/> is set.
+        /// </summary>
+        public void ScrollToGroupContent(DataGridGroup group, bool expand)
+        {
+            if (expand && !group.IsExpanded)
+                Expand(group);
+            int row = getGroupHeaderRow(group);
+            if (row < 0 || row > LastRow)
+                return;
+            vScrollBarCachedValue = row;
+            verticalLineOffset = 0;
+            refreshScrollbars();
+            handleVisibleItemsChange();
+            InvalidateWithCheck();
+        }
+
+        /// <summary>
+        /// Focuses the row and opens the editor of the column's cell in it.
+        /// </summary>
+        public void EditCell(DataGridColumn column, int rowIndex)
+        {
+            if (rowIndex < 0 || rowIndex > LastRow || column == null)
+                return;
+            FocusedRow = rowIndex;
+            EnsureVisibleRow(rowIndex);
+            object item = getBoundObject(rowIndex);
+            enterEditMode(column, item, GetCellValueForceBinding(column.Index, item, column.Binding), Point.Empty, '\0', EditModeEnterSource.Forced);
+        }
+
         /// <summary>
         /// Typing letters focuses the next row whose text in the first visible column starts with
         /// them; keys typed within a second of the previous one extend the prefix.
@@ -3312,34 +3393,16 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     letterLookupString += e.KeyChar;
                 lastLetterLookup = DateTime.Now;
 
-                int rowCount = LastRow + 1;
                 int start = letterLookupString.Length == 1 ? focusedRow + 1 : Math.Max(focusedRow, 0);
-                for (int i = 0; i < rowCount; i++)
-                {
-                    int row = (start + i) % rowCount;
-                    object boundObject = getBoundObject(row);
-                    string text = boundObject == null ? null : GetCellText(FirstVisibleColumnIndex, boundObject);
-                    if (text != null && text.StartsWith(letterLookupString, StringComparison.CurrentCultureIgnoreCase))
-                    {
-                        focusedRow = row;
-                        selectedRows.BeginUpdate();
-                        clearSelectedIndicesAndTagDirtyRows();
-                        selectedRows.Add(focusedRow);
-                        selectionMark = focusedRow;
-                        selectedRows.EndUpdate();
-                        if (!EnsureVisible())
-                            InvalidateWithCheck();
-                        else
-                            handleVisibleItemsChange();
-                        OnFocusedIndexChanged(new DataGridFocusedIndexChangedEventArgs(FocusedIndexChangedOrigin.Key));
-                        e.Handled = true;
-                        break;
-                    }
-                }
+                if (focusRowStartingWith(letterLookupString, start))
+                    e.Handled = true;
             }
             base.OnKeyPress(e);
         }
 
+        /// <summary>
+        /// Rebuilds the rows from the current data source as after a reset of the collection.
+        /// </summary>
         public void ResetCollection<TItem>()
         {
             dataSource_CollectionChanged(new NotifyCollectionChangedEventArgs<TItem>(NotifyCollectionChangedAction.Reset));
