@@ -1565,7 +1565,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             brushOddBackColor?.Dispose();
             brushOddBackColor = new SolidBrush(oddItemBackColor);
             penGrid?.Dispose();
-            penGrid = new Pen(SystemColors.ControlLight) { DashStyle = gridDashStyle };
+            penGrid = new Pen(GridColor) { DashStyle = gridDashStyle };
             SetupBrushes(CurrentRowHeight);
         }
 
@@ -3399,6 +3399,28 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
             base.OnKeyPress(e);
         }
+
+        private Color gridColor = SystemColors.ControlLight;
+
+        /// <summary>
+        /// Colour of the grid lines.
+        /// </summary>
+        public Color GridColor
+        {
+            get { return gridColor; }
+            set
+            {
+                gridColor = value;
+                refreshBrushes();
+                InvalidateWithCheck();
+            }
+        }
+
+        /// <summary>
+        /// Scrolls the list while something is dragged near its top or bottom edge.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool DragDropScrollEnabled { get; set; } = true;
 
         /// <summary>
         /// Rebuilds the rows from the current data source as after a reset of the collection.

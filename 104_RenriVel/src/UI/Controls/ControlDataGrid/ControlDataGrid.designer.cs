@@ -802,11 +802,11 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid {
 
         protected override void OnDragOver(DragEventArgs drgevent) {
             var clientCoordinates = PointToClient(new Point(drgevent.X, drgevent.Y));
-            if (clientCoordinates.Y <= DRAGDROPSCROLLHEIGHT) {
+            if (DragDropScrollEnabled && clientCoordinates.Y <= DRAGDROPSCROLLHEIGHT) {
                 vScrollBarCachedValue = Math.Max(0, vScrollBarCachedValue - 1);
                 refreshScrollbars();
                 Refresh();
-            } else if (clientCoordinates.Y >= Height - DRAGDROPSCROLLHEIGHT) {
+            } else if (DragDropScrollEnabled && clientCoordinates.Y >= Height - DRAGDROPSCROLLHEIGHT) {
                 vScrollBarCachedValue = Math.Min(vScrollBarCachedMaximum, vScrollBarCachedValue + 1);
                 refreshScrollbars();
                 Refresh();
