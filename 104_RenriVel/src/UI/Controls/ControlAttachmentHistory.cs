@@ -480,13 +480,13 @@ namespace RenriVel.UI.Controls
 			// Line 0 holds the icon, the date on the right and the sender; line 1 holds the file
 			// name. The file name is indented 28 px so that it starts past the icon.
 			iconColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(
-				lineFrom: 0,
-				lineTo: 0,
-				firstSymbolMinPositionPx: 20,
-				margin: new Padding(6, 8 + e.HorizontalMargin, 3, 0),
-				useGlobalColor: false,
-				color: SystemColors.ControlText,
-				textFormat: TextFormatFlags.Left
+				0,
+				0,
+				20,
+				new Padding(6, 8 + e.HorizontalMargin, 3, 0),
+				false,
+				SystemColors.ControlText,
+				TextFormatFlags.Left
 			);
 
 			timeColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 1, 0, new Padding(5, 9, 3, 0), true, SystemColors.ControlDark, TextFormatFlags.Right);

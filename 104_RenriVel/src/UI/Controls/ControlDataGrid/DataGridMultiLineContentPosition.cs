@@ -28,9 +28,9 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             int xPosition,
             int width,
             Padding margin,
-            bool autoSize,
-            Color color,
-            TextFormatFlags textFlags)
+            bool autoSize = false,
+            Color color = default(Color),
+            TextFormatFlags textFlags = TextFormatFlags.Default)
         {
             TextFlags = textFlags;
             RowIndex = rowIndex;

@@ -264,9 +264,9 @@ namespace RenriVel.UI.Controls.SettingsControls
             // Screenshot, name and author sit on one multi-line row; the paddings place name and
             // author to the right of the 80-pixel thumbnail, and the negative top padding pulls
             // the author up under the name.
-            var screenshotColumn = new DataGridColumn("screenshot", "Screenshot", preferredWidth: 80);
+            var screenshotColumn = new DataGridColumn("screenshot", "Screenshot", width: 80);
             screenshotColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(
-                0, 0, 0, new Padding(12, 12, 3, 0), false, foreColor: ForeColor);
+                0, 0, 0, new Padding(12, 12, 3, 0), false, color: ForeColor);
             screenshotColumn.UseFixedWidth = true;
             screenshotColumn.SetBinding<UITheme>(item => item.ScaledScreenshot);
             screenshotColumn.UseBindingImages = true;
@@ -274,16 +274,16 @@ namespace RenriVel.UI.Controls.SettingsControls
             screenshotColumn.ContentVerticalAlign = VerticalAlignment.Center;
             dataGrid_Themes_List.Columns.Add(screenshotColumn);
 
-            var authorColumn1 = new DataGridColumn("name", "Name", preferredWidth: 100);
+            var authorColumn1 = new DataGridColumn("name", "Name", width: 100);
             authorColumn1.SetBinding<UITheme>(item => item.Name);
             authorColumn1.MultiLineContentPosition = new DataGridMultiLineContentPosition(
-                0, 1, 0, new Padding(100, 10, 3, 0), false, foreColor: ForeColor);
+                0, 1, 0, new Padding(100, 10, 3, 0), false, color: ForeColor);
             dataGrid_Themes_List.Columns.Add(authorColumn1);
 
-            var authorColumn2 = new DataGridColumn("author", "Account type", preferredWidth: 100);
+            var authorColumn2 = new DataGridColumn("author", "Account type", width: 100);
             authorColumn2.SetBinding<UITheme>(item => item.Author);
             authorColumn2.MultiLineContentPosition = new DataGridMultiLineContentPosition(
-                1, 1, 0, new Padding(101, -16, 3, 0), false, foreColor: ForeColor);
+                1, 1, 0, new Padding(101, -16, 3, 0), false, color: ForeColor);
             dataGrid_Themes_List.Columns.Add(authorColumn2);
 
             dataGrid_Themes_List.SetGroupBinding<UITheme>(item => item.Group);

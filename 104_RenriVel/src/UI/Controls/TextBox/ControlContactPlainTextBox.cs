@@ -346,17 +346,17 @@ namespace RenriVel.UI.Controls.TextBox
             var secondaryColor = ColorMixer.Mix(SystemColors.ControlText, SystemColors.ControlDark, 0.3f);
             if (avatarColumn != null)
             {
-                avatarColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 1, AVATAR_SIZE, new Padding(6 + e.HorizontalMargin, 6, 6, 0), ForeColor: dataGrid.ForeColor);
+                avatarColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 1, AVATAR_SIZE, new Padding(6 + e.HorizontalMargin, 6, 6, 0), color: dataGrid.ForeColor);
             }
 
             if (captionColumn != null)
             {
-                captionColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 2, 0, new Padding(6 + e.HorizontalMargin, 6, 3, 0), ForeColor: dataGrid.ForeColor);
+                captionColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 2, 0, new Padding(6 + e.HorizontalMargin, 6, 3, 0), color: dataGrid.ForeColor);
             }
 
             if (detailColumn != null)
             {
-                detailColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(1, 1, 0, new Padding(6 + e.HorizontalMargin + AVATAR_SIZE + 6, 4, 30, 0), ForeColor: secondaryColor);
+                detailColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(1, 1, 0, new Padding(6 + e.HorizontalMargin + AVATAR_SIZE + 6, 4, 30, 0), color: secondaryColor);
             }
 
             if (resetColumn != null)
