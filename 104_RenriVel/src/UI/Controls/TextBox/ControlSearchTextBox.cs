@@ -552,12 +552,12 @@ public class ControlSearchTextBox : ControlSuggestionTextBox<ControlSearchTextBo
         if (captionColumn is not null)
         {
             captionColumn.UseFixedWidth = true;
-            captionColumn.ScaledPreferredWidth = captionWidth;
+            captionColumn.PreferredWidth = captionWidth;
         }
 
         if (detailColumn is not null)
         {
-            detailColumn.ScaledPreferredWidth = detailWidth;
+            detailColumn.PreferredWidth = detailWidth;
         }
     }
 
@@ -574,7 +574,7 @@ public class ControlSearchTextBox : ControlSuggestionTextBox<ControlSearchTextBo
         {
             if (column.Name == ResetColumnName)
             {
-                actionWidth = column.ScaledPreferredWidth;
+                actionWidth = column.PreferredWidth;
             }
         }
 
