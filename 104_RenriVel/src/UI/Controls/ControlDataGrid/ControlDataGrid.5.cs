@@ -19,7 +19,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             All,
             Nothing,
-            BoolValuesOnly
+            BoolValuesOnly,
+            EnabledButBlocked
         }
 
         /// <summary>
@@ -75,7 +76,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             Custom
         }
 
-        private enum DataGridOperation
+        public enum DataGridOperation
         {
             Browsing,
             ColumnResizing,

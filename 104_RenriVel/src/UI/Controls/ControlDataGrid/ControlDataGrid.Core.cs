@@ -531,6 +531,8 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             selectionMark = focusedRow;
             vScrollBarCachedValue = 0;
             verticalLineOffset = 0;
+            if (ResetHorizontalScrollbarOnDataSourceChange)
+                hScrollBar.Value = hScrollBarCachedValue = 0;
             selectedRows.EndUpdate();
 
             refreshGroupMemberships();
@@ -1563,7 +1565,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             brushOddBackColor?.Dispose();
             brushOddBackColor = new SolidBrush(oddItemBackColor);
             penGrid?.Dispose();
-            penGrid = new Pen(SystemColors.ControlLight) { DashStyle = gridDashStyle };
+            penGrid = new Pen(GridColor) { DashStyle = gridDashStyle };
             SetupBrushes(CurrentRowHeight);
         }
 
@@ -1658,13 +1660,22 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         {
             GetBackgroundBrushAndColor(isSelected, isRowFocused, expandedSubItem, isSubItemsExpandedItemRow, usingOddItemBrush, index, rowBounds.Height, out Brush brush, out Color backColor);
             Rectangle rect = CalcRowBackgroundRect(rowBounds, index);
-            g.FillRectangle(brush, rect);
+            // With UseRoundCorners the selected or focused row is painted with rounded corners.
+            bool round = UseRoundCorners && (isSelected || isRowFocused) && rect.Width > 0 && rect.Height > 0;
+            int radius = DisplaySettingsManager.Instance.Scale(4);
+            if (round)
+                g.FillRoundRectangle(brush, rect, radius);
+            else
+                g.FillRectangle(brush, rect);
             Color border = Focused ? selectedItemBorderColor : disabledItemBorderColor;
             if ((isSelected || isRowFocused) && !border.IsEmpty && border.A != 0 && rect.Width > 0 && rect.Height > 0)
             {
                 using (Pen pen = new Pen(border))
                 {
-                    g.DrawRectangle(pen, rect.X, rect.Y, rect.Width - 1, rect.Height - 1);
+                    if (round)
+                        g.DrawRoundRectangle(pen, new Rectangle(rect.X, rect.Y, rect.Width - 1, rect.Height - 1), radius);
+                    else
+                        g.DrawRectangle(pen, rect.X, rect.Y, rect.Width - 1, rect.Height - 1);
                 }
             }
         }
@@ -2614,6 +2625,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
 
             base.OnPaint(e);
+            AfterPaint?.Invoke(this, e);
         }
 
         private ColumnCache drawRowToGraphicsCached(Graphics g, Rectangle clipRect, int row, Rectangle rowBounds, int contentWidth, ColumnCache cache)
@@ -3105,5 +3117,317 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
         }
 
         #endregion
+
+        /// <summary>
+        /// The operation the grid is in; Selecting while select mode is on.
+        /// </summary>
+        [Browsable(false)]
+        public DataGridOperation CurrentOperation => currentOperation;
+
+        public bool InSelectMode => currentOperation == DataGridOperation.Selecting;
+
+        public event EventHandler SelectModeChanged;
+
+        public void EnterSelectMode()
+        {
+            if (currentOperation == DataGridOperation.CellEditing)
+                cancelCurrentEditation();
+            currentOperation = DataGridOperation.Selecting;
+            SelectModeChanged?.Invoke(this, EventArgs.Empty);
+            InvalidateWithCheck();
+        }
+
+        public void CancelSelectMode()
+        {
+            if (currentOperation != DataGridOperation.Selecting)
+                return;
+            currentOperation = DataGridOperation.Browsing;
+            SelectModeChanged?.Invoke(this, EventArgs.Empty);
+            InvalidateWithCheck();
+        }
+
+        public void BeginInvalidateSafe()
+        {
+            CommonUIUtils.BeginInvalidateSafe(this);
+        }
+
+        public Color SelectedItemForeColor
+        {
+            get { return selectedItemForeColor; }
+            set
+            {
+                if (selectedItemForeColor != value)
+                {
+                    selectedItemForeColor = value;
+                    InvalidateWithCheck();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Width a check box column needs: the check box glyph and the default cell spacing.
+        /// </summary>
+        public int GetPreferredCheckboxColumnWidth()
+        {
+            Padding spacing = new DataGridColumn(string.Empty, 0).CellSpacing;
+            return RenriVel.Common.UI.Controls.Renderer.CheckBoxRenderer.GetGlyphSize(this).Width + spacing.Horizontal;
+        }
+
+        public event PaintEventHandler AfterPaint;
+
+        public event EventHandler MultilineChanged;
+
+        /// <summary>
+        /// Raised before a header drag starts moving a column; Cancel keeps the column in place.
+        /// </summary>
+        public event EventHandler<DataGridCellColumnCancelEventArgs> BeforeColumnReordering;
+
+        /// <summary>
+        /// Raised before a header click changes the sort; Cancel keeps the sort.
+        /// </summary>
+        public event EventHandler<DataGridCellColumnCancelEventArgs> BeforeSortChanging;
+
+        private bool isCancelledBy(EventHandler<DataGridCellColumnCancelEventArgs> handler, DataGridColumn column)
+        {
+            if (handler == null)
+                return false;
+            DataGridCellColumnCancelEventArgs args = new DataGridCellColumnCancelEventArgs(column);
+            handler(this, args);
+            return args.Cancel;
+        }
+
+        public event EventHandler<DataGridCellNeedValueEventArgs> NeedAccessibilityItemText;
+
+        public event EventHandler<DataGridCellNeedValueEventArgs> NeedAccessibilityColumnValue;
+
+        public event EventHandler<DataGridNeedGroupKeysEventArgs> NeedGroupKeys;
+
+        public event EventHandler<DataGridNeedStringCompare> NeedStringCompare;
+
+        [DefaultValue(false)]
+        public bool UseVirtualModeForAccessibility { get; set; }
+
+        [DefaultValue(false)]
+        public bool ShowSelectFilterHeaderRowInSingleLineView { get; set; }
+
+        [DefaultValue(false)]
+        public bool ShowSelectFilterHeaderRowInMultiLineView { get; set; }
+
+        [DefaultValue(false)]
+        public bool AllowRowSwipe { get; set; }
+
+        /// <summary>
+        /// Image shown for an empty list.
+        /// </summary>
+        [DefaultValue(null)]
+        public Image NoItemsImage { get; set; }
+
+        /// <summary>
+        /// Paints the selected and focused rows with rounded corners.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool UseRoundCorners { get; set; } = true;
+
+        /// <summary>
+        /// The menu of the list's filter; DismissFilter closes it and tells FilterDismissed.
+        /// </summary>
+        [DefaultValue(null)]
+        public ContextMenuStrip FilterContextMenuStrip { get; set; }
+
+        [DefaultValue(null)]
+        public ContextMenuStrip SubItemsContextMenuStrip { get; set; }
+
+        public event EventHandler FilterDismissed;
+
+        public void DismissFilter()
+        {
+            if (FilterContextMenuStrip != null && FilterContextMenuStrip.Visible)
+                FilterContextMenuStrip.Close();
+            FilterDismissed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Raised after SelectedItems has been set as a whole.
+        /// </summary>
+        public event EventHandler SelectedItemsReplaced;
+
+        public event EventHandler<DataGridRowSwipeEventArgs> RowSwipeStart;
+
+        public event EventHandler<DataGridRowSwipeActionEventArgs> RowSwipeActionPerformed;
+
+        [DefaultValue(false)]
+        public bool FullLeftRowSwipeToPerformAction { get; set; }
+
+        [DefaultValue(false)]
+        public bool FullRightRowSwipeToPerformAction { get; set; }
+
+        /// <summary>
+        /// Font style of the words ColumnNeedHighlightWord names for a cell.
+        /// </summary>
+        [DefaultValue(RenriVel.UI.FontStyleEx.Bold)]
+        public RenriVel.UI.FontStyleEx HighlightedFontStyle { get; set; } = RenriVel.UI.FontStyleEx.Bold;
+
+        public event EventHandler<DataGridColumnNeedHighlightWordEventArgs> ColumnNeedHighlightWord;
+
+        public void RefreshHighlightWord()
+        {
+            InvalidateWithCheck();
+        }
+
+        /// <summary>
+        /// Name of the bound property that tells whether a row's font is the selection font.
+        /// </summary>
+        [DefaultValue(null)]
+        public string BindingFontSelectionProperty { get; set; }
+
+        [DefaultValue(false)]
+        public bool PinnedGroupAtEnd { get; set; }
+
+        /// <summary>
+        /// When set, the next data source change scrolls back to the first column.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool ResetHorizontalScrollbarOnDataSourceChange { get; set; }
+
+        /// <summary>
+        /// Focuses and selects the first row from <paramref name="start"/> on (wrapping round) whose
+        /// text in the first visible column starts with <paramref name="prefix"/>.
+        /// </summary>
+        private bool focusRowStartingWith(string prefix, int start)
+        {
+            int rowCount = LastRow + 1;
+            if (dataSource == null || columns.Count == 0 || rowCount <= 0)
+                return false;
+            for (int i = 0; i < rowCount; i++)
+            {
+                int row = (start + i) % rowCount;
+                object boundObject = getBoundObject(row);
+                string text = boundObject == null ? null : GetCellText(FirstVisibleColumnIndex, boundObject);
+                if (text != null && text.StartsWith(prefix, StringComparison.CurrentCultureIgnoreCase))
+                {
+                    focusedRow = row;
+                    selectedRows.BeginUpdate();
+                    clearSelectedIndicesAndTagDirtyRows();
+                    selectedRows.Add(focusedRow);
+                    selectionMark = focusedRow;
+                    selectedRows.EndUpdate();
+                    if (!EnsureVisible())
+                        InvalidateWithCheck();
+                    else
+                        handleVisibleItemsChange();
+                    OnFocusedIndexChanged(new DataGridFocusedIndexChangedEventArgs(FocusedIndexChangedOrigin.Key));
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Focuses the first row whose text starts with <paramref name="letter"/>.
+        /// </summary>
+        public void ScrollToLetter(char letter)
+        {
+            focusRowStartingWith(letter.ToString(), 0);
+        }
+
+        /// <summary>
+        /// Scrolls so that the row and the column at display position <paramref name="displayIndex"/>
+        /// are visible.
+        /// </summary>
+        public void ScrollToRow(int rowIndex, int displayIndex)
+        {
+            if (EnsureVisibleRow(rowIndex))
+                handleVisibleItemsChange();
+            EnsureVisibleColumn(displayIndex);
+            InvalidateWithCheck();
+        }
+
+        /// <summary>
+        /// Scrolls the group's header to the top of the grid, expanding the group first when
+        /// <paramref name="expand"/> is set.
+        /// </summary>
+        public void ScrollToGroupContent(DataGridGroup group, bool expand)
+        {
+            if (expand && !group.IsExpanded)
+                Expand(group);
+            int row = getGroupHeaderRow(group);
+            if (row < 0 || row > LastRow)
+                return;
+            vScrollBarCachedValue = row;
+            verticalLineOffset = 0;
+            refreshScrollbars();
+            handleVisibleItemsChange();
+            InvalidateWithCheck();
+        }
+
+        /// <summary>
+        /// Focuses the row and opens the editor of the column's cell in it.
+        /// </summary>
+        public void EditCell(DataGridColumn column, int rowIndex)
+        {
+            if (rowIndex < 0 || rowIndex > LastRow || column == null)
+                return;
+            FocusedRow = rowIndex;
+            EnsureVisibleRow(rowIndex);
+            object item = getBoundObject(rowIndex);
+            enterEditMode(column, item, GetCellValueForceBinding(column.Index, item, column.Binding), Point.Empty, '\0', EditModeEnterSource.Forced);
+        }
+
+        /// <summary>
+        /// Typing letters focuses the next row whose text in the first visible column starts with
+        /// them; keys typed within a second of the previous one extend the prefix.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool UseLetterLookup { get; set; }
+
+        private string letterLookupString;
+        private DateTime lastLetterLookup;
+
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            if (UseLetterLookup && char.IsLetterOrDigit(e.KeyChar) && dataSource != null && columns.Count > 0)
+            {
+                if (DateTime.Now > lastLetterLookup + TimeSpan.FromMilliseconds(1000))
+                    letterLookupString = e.KeyChar.ToString();
+                else
+                    letterLookupString += e.KeyChar;
+                lastLetterLookup = DateTime.Now;
+
+                int start = letterLookupString.Length == 1 ? focusedRow + 1 : Math.Max(focusedRow, 0);
+                if (focusRowStartingWith(letterLookupString, start))
+                    e.Handled = true;
+            }
+            base.OnKeyPress(e);
+        }
+
+        private Color gridColor = SystemColors.ControlLight;
+
+        /// <summary>
+        /// Colour of the grid lines.
+        /// </summary>
+        public Color GridColor
+        {
+            get { return gridColor; }
+            set
+            {
+                gridColor = value;
+                refreshBrushes();
+                InvalidateWithCheck();
+            }
+        }
+
+        /// <summary>
+        /// Scrolls the list while something is dragged near its top or bottom edge.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool DragDropScrollEnabled { get; set; } = true;
+
+        /// <summary>
+        /// Rebuilds the rows from the current data source as after a reset of the collection.
+        /// </summary>
+        public void ResetCollection<TItem>()
+        {
+            dataSource_CollectionChanged(new NotifyCollectionChangedEventArgs<TItem>(NotifyCollectionChangedAction.Reset));
+        }
     }
 }

@@ -156,6 +156,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     }
                 }
                 selectedRows.EndUpdate();
+                SelectedItemsReplaced?.Invoke(this, EventArgs.Empty);
             }
         }
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -442,6 +443,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                     refreshScrollbars();
                     refreshBrushes();
                     InvalidateWithCheck();
+                    MultilineChanged?.Invoke(this, EventArgs.Empty);
                 }
             }
         }

@@ -503,7 +503,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(name, RenriVel.Resources.UI_base.Icon, 24)
 						{
 							UseCustomBinding = true,
-							DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.UseImage,
+							DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly,
 							UseGroups = false,
 							HorizontalAlign = System.Windows.Forms.HorizontalAlignment.Center,
 							ContentHorizontalAlign = System.Windows.Forms.HorizontalAlignment.Center,
@@ -630,14 +630,14 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 						column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(name, RenriVel.Resources.UI_base.AccountName, 120)
 						{
 							EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.ReadOnly,
-							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.Key
+							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.FromToString
 						};
 						break;
 					case ColumnNameAccountIcon:
 						column = new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn(name, RenriVel.Resources.UI_base.AccountIcon, 24)
 						{
 							EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.ReadOnly,
-							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.Key,
+							GroupTextType = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridGroupTextType.FromToString,
 							UseFixedWidth = true,
 							UseBindingImages = true,
 							// Vertical alignment is set to middle in order to
@@ -645,7 +645,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 							// rows natively set by the data grid that the icons is
 							// properly aligned in the middle, which is the expected thing.
 							ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center,
-							DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.UseImage
+							DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly
 						};
 						break;
 					default:
@@ -785,7 +785,7 @@ namespace RenriVel.UI.Controls.IndexedAttachment
 					// still replaces the default one.
 					e.Text = (e.BoundObject as RenriVel.Storage.Application.IndexedAttachment.IndexedAttachmentItem)?.
 						Account.Configuration.GetLocalizedAccountName() ?? string.Empty;
-					e.Action = RenriVel.Common.UI.Controls.ControlDataGrid.CustomToolTipAction.ReplaceDefaultCompletely;
+					e.Action = RenriVel.Common.UI.Controls.ControlDataGrid.CustomToolTipAction.Show;
 				}
 			}
 			public override string GetFontSelectionBindingProperty() => string.Empty;

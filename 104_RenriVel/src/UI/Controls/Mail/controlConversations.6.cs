@@ -123,7 +123,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				// columns continue to the checks below.
 				if (e.Column.Name == SentColumnName || e.Column.Name == ReceivedColumnName)
 				{
-					e.Action = CustomToolTipAction.UseRichControl;
+					e.Action = CustomToolTipAction.Show;
 					return;
 				}
 			}
@@ -140,7 +140,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				if (accountName == null)
 					accountName = string.Empty;
 				e.Text = accountName;
-				e.Action = CustomToolTipAction.UseTooltipControl;
+				e.Action = CustomToolTipAction.Show;
 				return;
 			}
 
@@ -150,7 +150,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				// remaining checks.
 				if ((int)conversationItem.SyncState > 0)
 				{
-					e.Action = CustomToolTipAction.UseTooltipControl;
+					e.Action = CustomToolTipAction.Show;
 					e.Text = MessageItemBehaviour<ConversationItem, MailItem>.GetSyncStateTooltip(conversationItem);
 					return;
 				}
@@ -160,7 +160,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 			{
 				if ((int)mailItem.SyncState > 0)
 				{
-					e.Action = CustomToolTipAction.UseTooltipControl;
+					e.Action = CustomToolTipAction.Show;
 					e.Text = MessageItemBehaviour<ConversationItem, MailItem>.GetSyncStateTooltip(mailItem);
 					return;
 				}
@@ -176,7 +176,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				if (parentItemList.DataGrid.Columns.All((DataGridColumn c) => c.Name != FolderColumnName) && (object)mail != null)
 					toolTipText = "[" + mail.DisplayFolderName + "] " + toolTipText;
 
-				e.Action = CustomToolTipAction.UseOwnerDrawn;
+				e.Action = CustomToolTipAction.Show;
 				e.Text = toolTipText;
 			}
 		}
@@ -209,7 +209,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 					// icon, so the folder name can never take more than that half. Example: with
 					// 300 available, 40 for trash and 16 for the icon, the cap is (300 - 40 - 16)
 					// / 2 = 122.
-					var availableSpaceForFolderName = (e.AvailableSpace - GetPreferredWidthForTrash() - scaled16.Width) / 2; // requirement: at least 50% space for the rest of the columns (subject and preview)
+					var availableSpaceForFolderName = (e.MaximumWidth - GetPreferredWidthForTrash() - scaled16.Width) / 2; // requirement: at least 50% space for the rest of the columns (subject and preview)
 					var conversationFolder = parentItemList.GetFolderTextConversation(conversation, false);
 					var neededSpace = TextRenderer.MeasureText(e.Graphics, conversationFolder, folderNameFont ?? ((Control)parentItemList.DataGrid).Font, new Size(int.MaxValue, int.MaxValue), e.Column.MultiLineContentPosition.TextFlags | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine).Width;
 
@@ -226,7 +226,7 @@ public partial class controlConversations : controlConversationsNonGenericParent
 				// This uses the same half-space cap as for conversation rows, but it applies only
 				// when messages from other folders are shown. Otherwise a message row's folder
 				// column falls through to the base width.
-				var availableSpaceForFolderName = (e.AvailableSpace - GetPreferredWidthForTrash() - scaled16.Width) / 2; // requirement: at least 50% space for the rest of the columns (subject and preview)
+				var availableSpaceForFolderName = (e.MaximumWidth - GetPreferredWidthForTrash() - scaled16.Width) / 2; // requirement: at least 50% space for the rest of the columns (subject and preview)
 				var mailFolder = mail.DisplayFolderName;
 				var neededSpace = TextRenderer.MeasureText(e.Graphics, mailFolder, folderNameFont ?? ((Control)parentItemList.DataGrid).Font, new Size(int.MaxValue, int.MaxValue), e.Column.MultiLineContentPosition.TextFlags | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine).Width;
 

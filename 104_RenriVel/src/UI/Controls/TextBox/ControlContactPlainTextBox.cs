@@ -346,17 +346,17 @@ namespace RenriVel.UI.Controls.TextBox
             var secondaryColor = ColorMixer.Mix(SystemColors.ControlText, SystemColors.ControlDark, 0.3f);
             if (avatarColumn != null)
             {
-                avatarColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 1, AVATAR_SIZE, new Padding(6 + e.HorizontalMargin, 6, 6, 0), ForeColor: dataGrid.ForeColor);
+                avatarColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 1, AVATAR_SIZE, new Padding(6 + e.HorizontalMargin, 6, 6, 0), color: dataGrid.ForeColor);
             }
 
             if (captionColumn != null)
             {
-                captionColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 2, 0, new Padding(6 + e.HorizontalMargin, 6, 3, 0), ForeColor: dataGrid.ForeColor);
+                captionColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(0, 2, 0, new Padding(6 + e.HorizontalMargin, 6, 3, 0), color: dataGrid.ForeColor);
             }
 
             if (detailColumn != null)
             {
-                detailColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(1, 1, 0, new Padding(6 + e.HorizontalMargin + AVATAR_SIZE + 6, 4, 30, 0), ForeColor: secondaryColor);
+                detailColumn.MultiLineContentPosition = new DataGridMultiLineContentPosition(1, 1, 0, new Padding(6 + e.HorizontalMargin + AVATAR_SIZE + 6, 4, 30, 0), color: secondaryColor);
             }
 
             if (resetColumn != null)
@@ -373,7 +373,7 @@ namespace RenriVel.UI.Controls.TextBox
                 DataGridColumn column = new DataGridColumn(CaptionColumnName, string.Empty, 50);
                 column.UseFixedWidth = true;
                 column.SetBinding(item => item.Caption);
-                column.EditMode = EditModeType.GaveFocus;
+                column.EditMode = EditModeType.ReadOnly;
                 dataGrid.Columns.Add(column);
 
                 column = new DataGridColumn("Avatar", string.Empty, AVATAR_SIZE);
@@ -386,7 +386,7 @@ namespace RenriVel.UI.Controls.TextBox
             {
                 var column = new DataGridColumn("Detail", string.Empty, 50);
                 column.SetBinding(item => item.Detail);
-                column.EditMode = EditModeType.GaveFocus;
+                column.EditMode = EditModeType.ReadOnly;
                 dataGrid.Columns.Add(column);
             }
 
@@ -397,7 +397,7 @@ namespace RenriVel.UI.Controls.TextBox
                 column.HorizontalAlign = HorizontalAlignment.Center;
                 column.ContentHorizontalAlign = HorizontalAlignment.Center;
                 column.ContentVerticalAlign = VerticalAlignment.Center;
-                column.EditMode = EditModeType.WithEnter;
+                column.EditMode = EditModeType.ReadOnly;
                 column.UseFixedWidth = true;
 
                 dataGrid.Columns.Add(column);
