@@ -93,7 +93,7 @@ namespace RenriVel.Protocols.RalroVan
 
                 }
                 return;
-            }, cancellationToken, OperationPriority.SessionCloseOperation, string.Empty);
+            }, cancellationToken, OperationPriority.Background, string.Empty);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace RenriVel.Protocols.RalroVan
 
         public string Name { get => ServerRule.Name; set => ServerRule.Name = value; }
         public bool Active { get => ServerRule.Active; set => ServerRule.Active = value; }
-        public RuleInvocation Invocation => RuleInvocation.Client;
+        public RuleInvocation Invocation => RuleInvocation.Server;
         public RuleScope Scope => RuleScope.ServerAccount;
         public string AccountId => Account.Configuration.ConfigurationUID;
 

@@ -24,7 +24,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
             "PUB" => new ScheduleClass(StandardScheduleClass.Public),
             "PRI" => new ScheduleClass(StandardScheduleClass.Private),
             "CON" => new ScheduleClass(StandardScheduleClass.Confidential),
-            _ => new ScheduleClass(StandardScheduleClass.Default),
+            _ => new ScheduleClass(StandardScheduleClass.None),
         };       
 
         internal static ScheduleTransparency ConvertScheduleTransparency(string tr) => tr switch
@@ -169,7 +169,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
                     until,
                     recurrence.RecurrenceCount ?? 0,
                     recurrence.Interval,
-                    exceptionDates: exceptions.ToArray());
+                    instances: exceptions.ToArray());
             }
             else if (recurrence.Frequency == Objects.Frequency.WEEK)
             {
@@ -178,8 +178,8 @@ namespace RenriVel.Protocols.RalroVan.Calendar
                     until,
                     recurrence.RecurrenceCount ?? 0,
                     recurrence.Interval,
-                    weekDayList: recurrence.CustomRecurrence.RecurrenceDays.Select(d => new WeekDayNum(0, (DayOfWeek)d)).ToArray(),
-                    exceptionDates: exceptions.ToArray());
+                    days: recurrence.CustomRecurrence.RecurrenceDays.Select(d => new WeekDayNum(0, (DayOfWeek)d)).ToArray(),
+                    instances: exceptions.ToArray());
             }
             else if (recurrence.Frequency == Objects.Frequency.MONTH)
             {
@@ -227,7 +227,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
                         null,
                         null,
                         monthDayList,
-                        exceptionDates: exceptions.ToArray());
+                        exceptions.ToArray(), null, DateTime.MaxValue, DayOfWeek.Monday);
                 }
                 else if (recurrence.CustomRecurrence?.RecurrencePosList is not null)
                 {
@@ -245,7 +245,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
                         null,
                         null,
                         recurrence.CustomRecurrence.RecurrencePosList.ToArray(),
-                        exceptionDates: exceptions.ToArray());
+                        exceptions.ToArray(), null, DateTime.MaxValue, DayOfWeek.Monday);
                 }
             }
             else if (recurrence.Frequency == Objects.Frequency.YEAR)
@@ -289,7 +289,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
                         null,
                         new int[] { recurrence.CustomRecurrence.RecurrenceByMonth.Single() },
                         monthDayList,
-                        exceptionDates: exceptions.ToArray());
+                        exceptions.ToArray(), null, DateTime.MaxValue, DayOfWeek.Monday);
                 }
                 else if (recurrence.CustomRecurrence?.RecurrencePosList is not null)
                 {
@@ -307,7 +307,7 @@ namespace RenriVel.Protocols.RalroVan.Calendar
                         null,
                         new int[] { recurrence.CustomRecurrence.RecurrenceByMonth.Single() },
                         recurrence.CustomRecurrence.RecurrencePosList.ToArray(),
-                        exceptionDates: exceptions.ToArray());
+                        exceptions.ToArray(), null, DateTime.MaxValue, DayOfWeek.Monday);
                 }
             }
 

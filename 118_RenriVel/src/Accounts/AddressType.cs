@@ -15,6 +15,7 @@ public enum AddressType
     From = 2 << 2,
     // The contacts of the system's mail app, which only that app's lookup serves.
     MailApp = 2 << 3,
+    Bcc = 2 << 4,
     Both = EmailAddress | CalendarAddress,
     All = EmailAddress | CalendarAddress | LocationAddress
 }
