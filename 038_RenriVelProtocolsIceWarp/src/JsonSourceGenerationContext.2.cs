@@ -15,7 +15,7 @@ using RenriVel.Protocols.IceWarp.Chat;
     Converters = new[] { typeof(UserConverter), typeof(ChannelMemberConverter) })]
 [JsonSerializable(typeof(IceWarpErrorResponse))]
 [JsonSerializable(typeof(IceWarpUserPresenceResponse))]
-[JsonSerializable(typeof(IceWarpUserInfo))]
+[JsonSerializable(typeof(IceWarpChannelMember))]
 [JsonSerializable(typeof(IceWarpChatLogin))]
 [JsonSerializable(typeof(IceWarpChatLogout))]
 [JsonSerializable(typeof(IceWarpApiTest))]

@@ -13,7 +13,7 @@ namespace RenriVel.Protocols.IceWarp
         ])]
     [JsonSerializable(typeof(Chat.IceWarpErrorResponse))]
     [JsonSerializable(typeof(Chat.IceWarpUserPresenceResponse))]
-    [JsonSerializable(typeof(Chat.IceWarpUserInfo))]
+    [JsonSerializable(typeof(Chat.IceWarpChannelMember))]
     [JsonSerializable(typeof(Chat.IceWarpChatLogin))]
     [JsonSerializable(typeof(Chat.IceWarpChatLogout))]
     [JsonSerializable(typeof(Chat.IceWarpApiTest))]

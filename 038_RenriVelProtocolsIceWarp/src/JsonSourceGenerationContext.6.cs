@@ -10,7 +10,7 @@ namespace RenriVel.Protocols.IceWarp;
 // generated metadata and cannot be handled by it.
 [JsonSerializable(typeof(IceWarpErrorResponse))]
 [JsonSerializable(typeof(IceWarpUserPresenceResponse))]
-[JsonSerializable(typeof(IceWarpUserInfo))]
+[JsonSerializable(typeof(IceWarpChannelMember))]
 [JsonSerializable(typeof(IceWarpChatLogin))]
 [JsonSerializable(typeof(IceWarpChatLogout))]
 [JsonSerializable(typeof(IceWarpApiTest))]

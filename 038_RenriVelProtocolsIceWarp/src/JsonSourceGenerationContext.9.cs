@@ -13,7 +13,7 @@ namespace RenriVel.Protocols.IceWarp;
 // apply to every listed type that holds a user or channel member, not just to top-level values.
 [JsonSerializable(typeof(IceWarpErrorResponse))]
 [JsonSerializable(typeof(IceWarpUserPresenceResponse))]
-[JsonSerializable(typeof(IceWarpUserInfo))]
+[JsonSerializable(typeof(IceWarpChannelMember))]
 [JsonSerializable(typeof(IceWarpChatLogin))]
 [JsonSerializable(typeof(IceWarpChatLogout))]
 [JsonSerializable(typeof(IceWarpApiTest))]

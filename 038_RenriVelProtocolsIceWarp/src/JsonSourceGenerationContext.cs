@@ -20,7 +20,7 @@ using RenriVel.Protocols.IceWarp.Chat;
 	])]
 [JsonSerializable(typeof(IceWarpErrorResponse))]
 [JsonSerializable(typeof(IceWarpUserPresenceResponse))]
-[JsonSerializable(typeof(IceWarpUserInfo))]
+[JsonSerializable(typeof(IceWarpChannelMember))]
 [JsonSerializable(typeof(IceWarpChatLogin))]
 [JsonSerializable(typeof(IceWarpChatLogout))]
 [JsonSerializable(typeof(IceWarpApiTest))]

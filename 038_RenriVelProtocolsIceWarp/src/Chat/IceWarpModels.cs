@@ -128,7 +128,7 @@ public class IceWarpUsersList
 {
     public bool ok { get; set; }
     public string error { get; set; }
-    public IceWarpUserInfo[] members { get; set; }
+    public IceWarpChannelMember[] members { get; set; }
     /// <summary>
     /// Not serialized; null whenever account_link is absent, otherwise its Username.
     /// </summary>
