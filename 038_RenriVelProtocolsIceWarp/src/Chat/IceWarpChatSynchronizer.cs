@@ -225,7 +225,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         {
             return null;
         }
-        catch (HttpRequestException ex) when (ex.StatusCode == HttpStatusCode.NotFound)
+        catch (HttpRequestException ex) when (ex.Message.Contains(" 404 ")) // net48: the status is only in the message
         {
             return null;
         }
@@ -327,7 +327,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
         {
             return null;
         }
-        catch (HttpRequestException ex) when (ex.StatusCode == HttpStatusCode.NotFound)
+        catch (HttpRequestException ex) when (ex.Message.Contains(" 404 ")) // net48: the status is only in the message
         {
             return null;
         }

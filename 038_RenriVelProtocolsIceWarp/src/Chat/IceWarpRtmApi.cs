@@ -154,6 +154,12 @@ public class RtmPermissionsChangeEvent
     public string timestamp { get; set; }
     public List<Modified> modified { get; set; }
 }
+/// <summary>
+/// One entry of a permissions change; nothing reads its fields yet.
+/// </summary>
+public class Modified
+{
+}
 public class RtmChannelAutofollowEvent
 {
     public string type { get; set; }
