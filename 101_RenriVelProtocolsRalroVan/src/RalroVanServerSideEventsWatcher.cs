@@ -310,7 +310,7 @@ namespace RenriVel.Protocols.RalroVan
 							// Every folder event, whatever its type, triggers a resync of the
 							// whole folder tree.
 							var folderSync = account.GetFolderSynchronizer(account.FolderCache.AllItemFolder);
-							folderSync.SynchronizeSubfolders(account.FolderCache.AccountFolder, Storage.Synchronization.SynchronizationPriority.ExecuteNow);
+							folderSync.SynchronizeSubfolders(account.FolderCache.AccountFolder, Storage.Synchronization.SynchronizationPriority.ForegroundForced);
 						}
 
 						else if (parsedData.ItemType == ItemType.CALENDAR)
