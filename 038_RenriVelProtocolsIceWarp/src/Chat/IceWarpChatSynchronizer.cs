@@ -37,7 +37,7 @@ internal class IceWarpChatSynchronizer : ItemSynchronizer<ContactItem, IContactR
 
     protected override Command CreateRequestCommand(Action<WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object[] errorParams)
     {
-        return new GenericContactCommand(action, cancellationToken);
+        return new Slack.GenericContactCommand(action, cancellationToken);
     }
 
     protected override void Synchronize(IItemSynchronizeContext<ContactItem> synchronizeContext, Folder folder, CancellationToken cancellationToken)
