@@ -162,7 +162,7 @@ internal static partial class EmailTools
         // valid email account.
         var accounts = utils.GetValidEmailAccounts();
         if (utils.IsMcp)
-            accounts = accounts.Where(account => Program.Settings.GetMcpAccountEnabled(account.Configuration.ConfigurationUID));
+            accounts = accounts.Where(account => Program.Settings.GetMcpAccountEnabled(account.Configuration.ConfigurationUID, true));
 
         return accounts.Select(account =>
         {
