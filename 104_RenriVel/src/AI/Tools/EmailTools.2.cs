@@ -50,12 +50,12 @@ internal static partial class EmailTools
         if (conversationId?.Id != null &&
             new StructuredSubject(originalMail.Envelope.Subject).BaseSubject == new StructuredSubject(subject).BaseSubject)
         {
-            // The kind is reset to Default even if the original conversation had another kind;
+            // The kind is reset to Undefined even if the original conversation had another kind;
             // only the ID string is carried over.
-            return new Storage.Mail.ConversationId(conversationId.Id, ConversationKind.Default);
+            return new Storage.Mail.ConversationId(conversationId.Id, ConversationKind.Undefined);
         }
 
-        return new Storage.Mail.ConversationId(Guid.NewGuid().ToString(), ConversationKind.Default);
+        return new Storage.Mail.ConversationId(Guid.NewGuid().ToString(), ConversationKind.Undefined);
     }
 
     /// <summary>
