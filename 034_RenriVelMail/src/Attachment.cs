@@ -4,7 +4,7 @@ namespace RenriVel.Mail;
 /// A file attached to a message. A subclass says where the file comes from (a MIME part, a link,
 /// a cloud share); this base gives the file name rules shared by all.
 /// </summary>
-public abstract class Attachment
+public abstract class Attachment : RenriVel.Attachments.IAttachmentBase
 {
     /// <summary>
     /// The name as the sender gave it, which may hold characters no file system takes.
