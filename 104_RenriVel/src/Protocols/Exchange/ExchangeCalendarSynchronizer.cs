@@ -203,7 +203,7 @@ namespace RenriVel.Protocols.Exchange
             }
         }
 
-        private Attendee ToExchangeAttendee(IAttendee attendee)
+        private Attendee ToExchangeAttendee(RenriVel.Schedule.Attendee.Attendee attendee)
         {
             var ea = UriToEmailAddress(attendee.DisplayName, attendee.AttendeeAddress);
             return new Attendee(ea);
@@ -324,7 +324,7 @@ namespace RenriVel.Protocols.Exchange
         /// Returns true when the updated items are sent as invitations.
         /// </summary>
         /// <returns>True if the item has an organizer and is flagged to send invitations.</returns>
-        protected override bool ShouldSendInvitations(EventItem item)
+        protected override bool ShouldSendInvitations(EventItem item, Item exchangeItem)
         {
             // Bit 2 of the synchronization flags asks for invitations; without an organizer
             // nothing is ever sent.
@@ -338,8 +338,9 @@ namespace RenriVel.Protocols.Exchange
         /// <param name="item">The item.</param>
         /// <param name="getChildren">A functions to get the child events associated with this event (only applicable with recurring events).</param>
         /// <returns>An exchange item.</returns>
-        protected override Item ConvertApplicationData(ExchangeService service, EventItem item, Func<EventItem, IEnumerable<EventItem>> getChildren)
+        protected override Item ConvertApplicationData(ExchangeService service, EventItem item, Func<EventItem, IEnumerable<EventItem>> getChildren, out List<string> additionalProperties)
         {
+            additionalProperties = new List<string>();
             var exchangeItem = GetPropertySet(service, "IPM.Appointment");
 
             Appointment appointment;
@@ -378,10 +379,10 @@ namespace RenriVel.Protocols.Exchange
                 appointment = new Appointment(service);
             }
 
-            IAttendee attendee;
+            RenriVel.Schedule.Attendee.Attendee? attendee;
             // When this account is only an attendee, a changed part status is sent to the server
             // as a meeting response before other fields are applied.
-            if (ScheduleUtils.GetRoleForAccount(item, account, out attendee) == ScheduleUserRole.Attendee)
+            if (AccountScheduleRole.GetRoleForAccount(item, ExchangeAccount, out attendee) == ScheduleUserRole.Attendee)
             {
                 switch (attendee.PartStatus.PartStatus)
                 {
@@ -558,7 +559,7 @@ namespace RenriVel.Protocols.Exchange
 
             // The iCalendar UID is written only on masters and single events, because an
             // occurrence shares the series UID.
-            if (item.Type == RecurringItemType.Recurring || item.Type == RecurringItemType.None)
+            if (item.Type == RecurringItemType.Recurring || item.Type == RecurringItemType.Single)
             {
                 UpdateProperty(appointment, AppointmentSchema.ICalUid, (i, v) => i.ICalUid = v, item.ComponentUid);
             }
@@ -574,7 +575,7 @@ namespace RenriVel.Protocols.Exchange
         /// <param name="item">The item.</param>
         /// <param name="exchangeItem">The exchange item.</param>
         /// <param name="wasNew">True if the item is new.</param>
-        protected override void CommitUpload(IItemUploadContext<EventItem> uploadContext, Storage.Application.Folder folder, EventItem item, Item exchangeItem, bool wasNew)
+        protected override void CommitUpload(IItemUploadContext<EventItem> uploadContext, Storage.Application.Folder folder, EventItem item, Item exchangeItem, bool wasNew, IEnumerable<string>? additionalProperties = null)
         {
             if (item.Type == RecurringItemType.Recurring)
             {
@@ -598,7 +599,7 @@ namespace RenriVel.Protocols.Exchange
                                     new AppointmentOccurrenceId((string) item.DataObject.UniqueId, position)
                                 },
                                 DeleteMode.MoveToDeletedItems,
-                                ShouldSendInvitations(item)
+                                ShouldSendInvitations(item, exchangeItem)
                                     ? SendCancellationsMode.SendToAllAndSaveCopy
                                     : SendCancellationsMode.SendToNone, null);
                         }
@@ -627,7 +628,7 @@ namespace RenriVel.Protocols.Exchange
         {
             RunRequest((status, cancellationToken) =>
             {
-                var service = account.ExchangeService;
+                var service = ((ExchangeAccount)account).ExchangeService;
 
                 // The invitation mail's server id is bound as a meeting request; other action
                 // types send no reply.
