@@ -173,6 +173,9 @@ namespace Microsoft.Exchange.WebServices.Data
         public int? NumberOfOccurrences { get; set; }
         public bool HasEnd => EndDate.HasValue || NumberOfOccurrences.HasValue;
         public void NeverEnds() { EndDate = null; NumberOfOccurrences = null; }
+        // Same pattern type with equal property values (collections compare by reference, so they count as different).
+        public bool IsSame(Recurrence otherRecurrence) => otherRecurrence != null && GetType() == otherRecurrence.GetType()
+            && Array.TrueForAll(GetType().GetProperties(), p => p.GetIndexParameters().Length > 0 || Equals(p.GetValue(this), p.GetValue(otherRecurrence)));
 
         public abstract class IntervalPattern : Recurrence
         {

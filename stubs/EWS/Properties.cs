@@ -77,6 +77,12 @@ namespace Microsoft.Exchange.WebServices.Data
         public static implicit operator ItemId(string uniqueId) => new ItemId(uniqueId);
     }
 
+    public sealed class AppointmentOccurrenceId : ItemId
+    {
+        public AppointmentOccurrenceId(string recurringMasterUniqueId, int occurrenceIndex) : base(recurringMasterUniqueId) { OccurrenceIndex = occurrenceIndex; }
+        public int OccurrenceIndex { get; }
+    }
+
     public sealed class FolderId : ServiceId
     {
         public FolderId(string uniqueId) : base(uniqueId) { }

@@ -353,7 +353,7 @@ namespace RenriVel.Protocols.Exchange
             {
                 // If the parent series has not been uploaded yet there is no master to bind to, so
                 // this occurrence is skipped for now.
-                if (item.ParentItem.DataObject.UniqueId == null)
+                if (((EventItem)item.ParentItem).DataObject.UniqueId == null)
                 {
                     return null;
                 }
@@ -366,7 +366,7 @@ namespace RenriVel.Protocols.Exchange
                 position = CalculateOccurrenceNumber(item.ParentItem.Start, pr, item.RecurrenceId);
 
                 appointment = Appointment.BindToOccurrence(service,
-                    new ItemId((string)item.ParentItem.DataObject.UniqueId),
+                    new ItemId((string)((EventItem)item.ParentItem).DataObject.UniqueId),
                     position,
                     exchangeItem);
             }
@@ -416,7 +416,7 @@ namespace RenriVel.Protocols.Exchange
                         item.ParentItem.Type == RecurringItemType.Recurring)
                     {
                         appointment = Appointment.BindToOccurrence(service,
-                            new ItemId((string)item.ParentItem.DataObject.UniqueId),
+                            new ItemId((string)((EventItem)item.ParentItem).DataObject.UniqueId),
                             position,
                             exchangeItem);
                     }
@@ -496,7 +496,7 @@ namespace RenriVel.Protocols.Exchange
                 UpdateProperty(appointment, AppointmentSchema.Start, (i, v) => i.Start = v, appointment.IsAllDayEvent ? item.StartLocal : item.StartUtc);
                 UpdateProperty(appointment, AppointmentSchema.End, (i, v) => i.End = v, appointment.IsAllDayEvent ? item.EndLocal : item.EndUtc);
                 // A non-recurring item clears any recurrence left on the server appointment.
-                UpdateProperty(appointment, AppointmentSchema.Recurrence, (i, v) => i.Recurrence = v, null);
+                UpdateProperty(appointment, AppointmentSchema.Recurrence, (i, v) => i.Recurrence = v, (Recurrence)null);
             }
 
             UpdateProperty(appointment, AppointmentSchema.Subject, (i, v) => i.Subject = v, NullIfEmpty(item.Summary));
@@ -509,7 +509,7 @@ namespace RenriVel.Protocols.Exchange
 
             UpdateProperty(appointment, AppointmentSchema.Location, (i, v) => i.Location = v, NullIfEmpty(item.Location));
 
-            UpdateListProperty(appointment.Categories, (from c in item.Categories select c.Name).ToArray(),
+            UpdateListProperty(appointment.Categories, item.CategoryNames.ToArray(),
                 a => appointment.Categories.Add(a), a => appointment.Categories.Remove(a), EqualityComparer<string>.Default);
 
             var requiredAttendees = new List<Attendee>();
@@ -646,7 +646,7 @@ namespace RenriVel.Protocols.Exchange
                         mtgR.Decline(true);
                         break;
                 }
-            }, CancellationToken.None, OperationPriority.Foreground, completed);
+            }, CancellationToken.None, OperationPriority.Foreground, completed, string.Empty);
         }
     }
 }
