@@ -208,7 +208,7 @@ namespace RenriVel.Db
 							// first and then converted; a direct unboxing cast to ulong or int
 							// would throw.
 							var id = (ulong)(long)reader["id"];
-							var flags = (Storage.CertificateObjectFlags)(int)(long)reader["flags"];
+							var flags = (Storage.Certificate.CertificateObjectFlags)(int)(long)reader["flags"];
 							var certificateBuffer = reader["certificate"] as byte[];
 
 							// Rows with an empty certificate blob are skipped, since there is
@@ -216,12 +216,12 @@ namespace RenriVel.Db
 							if (certificateBuffer.Length > 0)
 							{
 								System.Security.Cryptography.X509Certificates.X509Certificate2 certificate = Storage.Application.Certificate.CertificateSerializerBinary.Instance.Deserialize(null, certificateBuffer);
-								Storage.CertificateObjectFlags defaultFlags = Storage.Application.Certificate.CertificateItem.GetDefaultFlags(certificate);
+								Storage.Certificate.CertificateObjectFlags defaultFlags = Storage.Application.Certificate.CertificateItem.GetDefaultFlags(certificate);
 
 								// Of the computed default flags only UseSignCertificates and IsCA
 								// are kept, and they are combined with the stored flags; flags
 								// that are already set are never cleared.
-								defaultFlags &= Storage.CertificateObjectFlags.UseSignCertificates | Storage.CertificateObjectFlags.IsCA;
+								defaultFlags &= Storage.Certificate.CertificateObjectFlags.UseSignCertificates | Storage.Certificate.CertificateObjectFlags.IsCA;
 								defaultFlags |= flags;
 
 								// The row is written only when the combination added at least one
