@@ -649,6 +649,11 @@ namespace HtmlEditorControl
 			WebBrowser.ExecuteJavaScript(javaScript);
 		}
 
+		public void MoveCaret(bool forward, int lines)
+		{
+			WebBrowser.ExecuteJavaScript(@"var selection = document.getSelection(); for (var i = 0; i < " + lines + @"; i++) selection.modify('move', '" + (forward ? "forward" : "backward") + @"', 'line');");
+		}
+
 		public void GetPasteContext(HtmlCallback callback)
 		{
 			const string javaScript =

@@ -401,7 +401,7 @@ namespace RenriVel.UI.Forms
 
 			// If the signature is not empty, but doesn't produce any output in it's plain text version, we should force switch to an HTML enabled edit mode.
 			if (MessageFormat == MessageFormatType.PlainText && signatureCode != String.Empty && HtmlConversion.HtmlConversion.HtmlUnescape(signatureCode) != HtmlConversion.HtmlConversion.MakePlainTextFromHtml(signatureCode, false))
-				SetMessageFormat(MessageFormatType.RichText, () => addSignature(signature, location));
+				SetMessageFormat(MessageFormatType.HTML, () => addSignature(signature, location));
 			else
 			{
 				signatureCode = getConvertedSnippetHtml(signatureCode);
@@ -450,11 +450,11 @@ namespace RenriVel.UI.Forms
 									// moves down into the empty lines, or to the end.
 									if (Program.Settings.PositionCursorNearTopLinesBelowBody)
 									{
-										controlMessageEditor.WebBrowser.ResetCaretPosition(true, false);
+										controlMessageEditor.WebBrowser.SetCaretOnStart();
 										controlMessageEditor.WebBrowser.MoveCaret(true, 2);
 									}
 									else
-										controlMessageEditor.WebBrowser.ResetCaretPosition(false, false);
+										controlMessageEditor.WebBrowser.SetCaretOnEnd();
 								}
 								else if (!String.IsNullOrEmpty(signatureCode))
 								{
@@ -462,11 +462,11 @@ namespace RenriVel.UI.Forms
 
 									if (Program.Settings.PositionCursorNearTopLinesBelowBody)
 									{
-										controlMessageEditor.WebBrowser.ResetCaretPosition(true, false);
+										controlMessageEditor.WebBrowser.SetCaretOnStart();
 										controlMessageEditor.WebBrowser.MoveCaret(true, 2);
 									}
 									else
-										controlMessageEditor.WebBrowser.ResetCaretPosition(false, false);
+										controlMessageEditor.WebBrowser.SetCaretOnEnd();
 								}
 							}
 							else
@@ -475,11 +475,11 @@ namespace RenriVel.UI.Forms
 
 								if (Program.Settings.PositionCursorNearTopLinesBelowBody)
 								{
-									controlMessageEditor.WebBrowser.ResetCaretPosition(true, false);
+									controlMessageEditor.WebBrowser.SetCaretOnStart();
 									controlMessageEditor.WebBrowser.MoveCaret(true, 2);
 								}
 								else
-									controlMessageEditor.WebBrowser.ResetCaretPosition(false, false);
+									controlMessageEditor.WebBrowser.SetCaretOnEnd();
 							}
 						}
 						else if (location != SignatureLocation.BelowBodyAboveQuote)
@@ -500,11 +500,11 @@ namespace RenriVel.UI.Forms
 									controlMessageEditor.WebBrowser.SetInnerHtml(innerHTML.Insert(0, @"<br><br>" + signatureCode));
 									if (Program.Settings.PositionCursorNearTopLinesBelowBody)
 									{
-										controlMessageEditor.WebBrowser.ResetCaretPosition(true, false);
+										controlMessageEditor.WebBrowser.SetCaretOnStart();
 										controlMessageEditor.WebBrowser.MoveCaret(true, 2);
 									}
 									else
-										controlMessageEditor.WebBrowser.ResetCaretPosition(false, false);
+										controlMessageEditor.WebBrowser.SetCaretOnEnd();
 								}
 								else
 								{
@@ -593,7 +593,7 @@ namespace RenriVel.UI.Forms
 
 			// If the signature is not empty, but doesn't produce any output in it's plain text version, we should force switch to an HTML enabled edit mode.
 			if (MessageFormat == MessageFormatType.PlainText && signatureCode != String.Empty && HtmlConversion.HtmlConversion.HtmlUnescape(signatureCode) != HtmlConversion.HtmlConversion.MakePlainTextFromHtml(signatureCode, false))
-				SetMessageFormat(MessageFormatType.RichText, () => ReplaceSignature(signature));
+				SetMessageFormat(MessageFormatType.HTML, () => ReplaceSignature(signature));
 			else
 			{
 				string html = getConvertedSnippetHtml(signatureCode);
@@ -694,7 +694,7 @@ namespace RenriVel.UI.Forms
 			{
 				if (clickedItem.Tag is Snippet snippet)
 				{
-					if (messageFormat == MessageFormatType.RichText && !string.IsNullOrEmpty(snippet.Styles))
+					if (messageFormat == MessageFormatType.HTML && !string.IsNullOrEmpty(snippet.Styles))
 						controlMessageEditor.WebBrowser.InsertStyle(snippet.Styles);
 
 					controlMessageEditor.WebBrowser.SetSelectedHtml(getConvertedSnippetHtml(snippet.Body));

@@ -275,11 +275,11 @@ namespace RenriVel.UI.Forms {
                         if (((conversationId == null) 
                                     || (conversationId.Id == null)))    // no original mail / conversation not set => new conversation. 
                         {
-                            conversationId = new RenriVel.Storage.Mail.ConversationId(global::System.Guid.NewGuid().ToString(), RenriVel.Storage.Mail.ConversationKind.Original);
+                            conversationId = new RenriVel.Storage.Mail.ConversationId(global::System.Guid.NewGuid().ToString(), RenriVel.Storage.Mail.ConversationKind.Grouped);
                         }
-                        else if ((conversationId.Kind != RenriVel.Storage.Mail.ConversationKind.Original))
+                        else if ((conversationId.Kind != RenriVel.Storage.Mail.ConversationKind.Grouped))
                         {
-                            conversationId = new RenriVel.Storage.Mail.ConversationId(conversationId.Id, RenriVel.Storage.Mail.ConversationKind.Original);
+                            conversationId = new RenriVel.Storage.Mail.ConversationId(conversationId.Id, RenriVel.Storage.Mail.ConversationKind.Grouped);
                         }
                         // -1 stands for "no classification". A class chosen by the user wins,
                         // except on Google accounts. Otherwise replies and forwards take the
@@ -411,7 +411,7 @@ namespace RenriVel.UI.Forms {
                             if (((originalMailRepositoryMailItem == null) 
                                         && (massMailRecipients != null)))
                             {
-                                conversationId = new RenriVel.Storage.Mail.ConversationId(global::System.Guid.NewGuid().ToString(), RenriVel.Storage.Mail.ConversationKind.Original);
+                                conversationId = new RenriVel.Storage.Mail.ConversationId(global::System.Guid.NewGuid().ToString(), RenriVel.Storage.Mail.ConversationKind.Grouped);
                             }
                             mailItem.DataObject.ConversationId = conversationId;
                             // Shared-link headers are left off encrypted mail, since headers would
