@@ -1205,12 +1205,12 @@ namespace RenriVel.UI.Forms
 
 				// A Grant entry is always written, even with no privileges, so the principal stays
 				// in the list.
-				AccessControlEntry accessControlEntry = new AccessControlEntry(currentPrincipal, AccessControlType.Grant, grantPrivileges);
+				AccessControlEntry accessControlEntry = new AccessControlEntry(currentPrincipal, AccessControlType.Grant, grantPrivileges, false, null);
 				accessControlEntries.Insert(index, accessControlEntry);
 
 				if (denyPrivileges.Count > 0)
 				{
-					accessControlEntry = new AccessControlEntry(currentPrincipal, AccessControlType.Deny, denyPrivileges);
+					accessControlEntry = new AccessControlEntry(currentPrincipal, AccessControlType.Deny, denyPrivileges, false, null);
 					accessControlEntries.Insert(index + 1, accessControlEntry);
 				}
 
@@ -1314,7 +1314,7 @@ namespace RenriVel.UI.Forms
 									{
 										new Privilege("DAV:", "no-access", new PrivilegeDescription("en", "No access"), false),
 										new Privilege("http://calendarserver.org/ns/", "no-access", new PrivilegeDescription("en", "No access"), false)
-									});
+									}, false, null);
 									
 									homeFolder.Share(deleteEntry, string.Empty, CancellationToken.None, eventArgs =>
 									{

@@ -11,4 +11,8 @@ public enum SendResponseType
     New,
     External,
     Resend,
+    ReplyAll,
+    Response,
+    Redirect,
+    AcceptImip,
 }
