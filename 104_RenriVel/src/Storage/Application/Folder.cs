@@ -763,6 +763,36 @@ namespace RenriVel.Storage.Application
 
 		public bool IsReadOnly => (Account as ISynchronizableAccountWithoutFolder)?.IsReadOnly == true;
 
+		/// <summary>The account's synchronizer for this folder; null when the account synchronizes no folders.</summary>
+		private IFolderSynchronizer FolderSynchronizer => (Account as ISynchronizableAccount)?.GetFolderSynchronizer(this);
+
+		/// <summary>True when the folder's permissions (ACL) can be read and set on the server.</summary>
+		public bool HasAcl => (FolderSynchronizer as IAccessControlSynchronizer)?.HasAcl(this) == true;
+
+		/// <summary>True when the server can share the folder with other users.</summary>
+		public bool CanShare => (FolderSynchronizer as ISharingSynchronizer)?.HasSharing(this) == true;
+
+		/// <summary>True when the server reports storage quota for the folder.</summary>
+		public bool HasQuota => (FolderSynchronizer as IQuotaSynchronizer)?.SupportsQuota(this) == true;
+
+		/// <summary>True for a mail folder synchronized from a server, whose offline download mode can be chosen.</summary>
+		public bool HasOfflineOptions => SupportsItems<MailItem>() && Account is ISynchronizableAccount;
+
+		public void GetAclAsync(CancellationToken cancellationToken, Action<CompletionEventArgs, Accounts.AccessControl.PrivilegeMap, Accounts.AccessControl.Restrictions, Accounts.AccessControl.AccessControlList> completed)
+			=> ((IAccessControlSynchronizer)FolderSynchronizer).GetAclAsync(this, cancellationToken, completed);
+
+		public void SetAclAsync(Accounts.AccessControl.AccessControlList acl, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
+			=> ((IAccessControlSynchronizer)FolderSynchronizer).SetAclAsync(this, acl, cancellationToken, completed);
+
+		public void GetShareAclAsync(CancellationToken cancellationToken, Action<CompletionEventArgs, Accounts.AccessControl.PrivilegeMap, Accounts.AccessControl.Restrictions, Accounts.AccessControl.AccessControlList> completed)
+			=> ((ISharingSynchronizer)FolderSynchronizer).GetShareAclAsync(this, cancellationToken, completed);
+
+		public void Share(Accounts.AccessControl.AccessControlEntry ace, string subject, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
+			=> ((ISharingSynchronizer)FolderSynchronizer).Share(this, ace, subject, cancellationToken, completed);
+
+		public void GetQuotaInformationAsync(CancellationToken cancellationToken, Action<CompletionEventArgs, Accounts.Quota.QuotaInformation[]> completed)
+			=> ((IQuotaSynchronizer)FolderSynchronizer).GetQuotaInformationAsync(this, cancellationToken, completed);
+
 		/// <summary>True for a stored folder or a category (label) folder.</summary>
 		public bool IsPhysicalOrCategory => IsPhysical || AssociatedCategoryName != null;
 
