@@ -12,4 +12,5 @@ public enum OfflineReason
     ConfigurationChanged,
     BrokenConnection,
     LoginCanceled,
+    Repair,
 }

@@ -1245,13 +1245,13 @@ namespace RenriVel.UI.Forms
 					// OnFormClosing cancels the fetch, so it does not touch a closing form.
 					if (!aclCancellationTokenSource.IsCancellationRequested)
 					{
-						if (eventArgs.CompletionStatus == CompletionStatus.Succeeded)
+						if (eventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
 						{
 							originalACL = acl;
 
 							LoadAclUI(map, acl, restrictions);
 						}
-						else if (eventArgs.CompletionStatus == CompletionStatus.Failed)
+						else if (eventArgs.CompletionStatus == CompletionStatus.Faulted)
 						{
 							MessageBox.Show(this, eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
@@ -1290,7 +1290,7 @@ namespace RenriVel.UI.Forms
 							{
 								context.Post(_ =>
 								{
-									if(eventArgs.CompletionStatus == CompletionStatus.Failed)
+									if(eventArgs.CompletionStatus == CompletionStatus.Faulted)
 									{
 										MessageBox.Show(UIUtils.FindMainForm(), eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 									}
@@ -1320,7 +1320,7 @@ namespace RenriVel.UI.Forms
 									{
 										context.Post(_ =>
 										{
-											if(eventArgs.CompletionStatus == CompletionStatus.Failed)
+											if(eventArgs.CompletionStatus == CompletionStatus.Faulted)
 											{
 												MessageBox.Show(UIUtils.FindMainForm(), eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 											}
@@ -1337,7 +1337,7 @@ namespace RenriVel.UI.Forms
 						{
 							context.Post(_ =>
 							{
-								if(eventArgs.CompletionStatus == CompletionStatus.Failed)
+								if(eventArgs.CompletionStatus == CompletionStatus.Faulted)
 								{
 									MessageBox.Show(UIUtils.FindMainForm(), eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 								}
@@ -1570,13 +1570,13 @@ namespace RenriVel.UI.Forms
 				{
 					if (!quotaCancellationTokenSource.IsCancellationRequested)
 					{
-						if (eventArgs.CompletionStatus == CompletionStatus.Succeeded)
+						if (eventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
 						{
 							this.quotaInformation = quotaInformation;
 
 							LoadQuotaUI();
 						}
-						else if (eventArgs.CompletionStatus == CompletionStatus.Failed)
+						else if (eventArgs.CompletionStatus == CompletionStatus.Faulted)
 						{
 							MessageBox.Show(this, eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
