@@ -363,6 +363,9 @@ namespace RenriVel.UI.Forms
         {
             Top = 0,
             Bottom = 1,
+            BelowBody = 2,
+            ReplyFromBelow = 3,
+            BelowBodyAboveQuote = 4,
         }
 
         #endregion

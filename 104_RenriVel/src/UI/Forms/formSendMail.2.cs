@@ -127,7 +127,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         anyMessageDecrypted = false;
         Snippet? signatureSnippet = signatureToUse;
 
-        var position = SignaturePosition.Above;
+        var position = SignaturePosition.BeforeQuotedText;
 
         // Account presets are used only when the caller passed no template. A signature the caller
         // passed is kept even when the template comes from the presets.

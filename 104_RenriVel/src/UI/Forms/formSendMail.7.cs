@@ -435,7 +435,7 @@ namespace RenriVel.UI.Forms
 
 			// In text mode the snippet is flattened to a plain fragment, and emoticon replacement
 			// is skipped.
-			if (messageFormat == MessageFormatType.Text)
+			if (messageFormat == MessageFormatType.PlainText)
 			{
 				return HtmlConversion.HtmlConversion.MakePlainHtmlFragment(html);
 			}

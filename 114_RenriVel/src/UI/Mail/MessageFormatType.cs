@@ -7,4 +7,5 @@ public enum MessageFormatType
 {
     HTML,
     PlainText,
+    Undetermined,
 }

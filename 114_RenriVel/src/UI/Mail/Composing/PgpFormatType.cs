@@ -8,4 +8,5 @@ public enum PgpFormatType
     Autoselect,
     PgpMime,
     PgpInline,
+    Undetermined,
 }
