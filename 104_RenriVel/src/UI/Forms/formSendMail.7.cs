@@ -58,7 +58,7 @@ namespace RenriVel.UI.Forms
 						string senderAddress = currentAddress != null ? currentAddress.Sender?.Address : default;
 						SignaturePreset preset = account.MailConfiguration.GetSignaturePresetForEmailAddress(senderAddress);
 
-						if (sendResponseType == SendResponseType.New || sendResponseType == SendResponseType.Unsent)
+						if (sendResponseType == SendResponseType.New || sendResponseType == SendResponseType.Resend)
 						{
 							signature = Program.Snippets.GetByUniqueId(preset.New);
 						}
@@ -70,7 +70,7 @@ namespace RenriVel.UI.Forms
 						{
 							signature = Program.Snippets.GetByUniqueId(preset.Forward);
 						}
-						else if (sendResponseType == SendResponseType.Nonspecified)
+						else if (sendResponseType == SendResponseType.Draft)
 						{
 							// For an unspecified response type, reply references come first, then
 							// a forward reference, and otherwise the mail counts as new.

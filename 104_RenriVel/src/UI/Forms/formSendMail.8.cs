@@ -474,7 +474,7 @@ namespace RenriVel.UI.Forms
             // Except when re-drafting, a reply to an encrypted mail is forced to encrypted, and to
             // signed as well if the original was signed. This overrides the preset applied just
             // above.
-            if (sendResponseType != SendResponseType.ReDraft)
+            if (sendResponseType != SendResponseType.Draft)
             {
                 var cryptoDecoder = decodedMail as ICryptographicDecoder;
                 if (cryptoDecoder != null && cryptoDecoder.Info.IsEncrypted)

@@ -518,7 +518,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 		// Reply with AI: Get Suggestions on one of left side
 		
 		void action() {
-			if (sendResponseType == SendResponseType.Compose) { // we need to generate a prompt
+			if (sendResponseType == SendResponseType.New) { // we need to generate a prompt
 				// different variation
 				string pretext = ReplyWithTranslatedPrompts.GetEmptyReplyPrompt(
 					RenriVel.Utils.CultureChanger.Instance.CurrentCulture,
