@@ -172,6 +172,14 @@ namespace RenriVel.Storage
 		Hidden = 0x8000000000000,
 		// in a folder's permanent flags: the server accepts any new keyword (\*).
 		AnyCustomTag = 0x10000000000000,
+		// a message composed in this application (sent or draft);
+		Incoming = 0x20000000000000,
+		// a message composed through the compose window (the user agent);
+		Agent = 0x40000000000000,
+		// an iMIP (calendar invitation) message;
+		Imip = 0x80000000000000,
+		// a disposition notification (MDN) for a message judged junk, kept in the spam folder;
+		JunkMDN = 0x100000000000000,
 	}
 
 	/// <summary>

@@ -306,7 +306,7 @@ namespace RenriVel.UI.Forms {
                             mailItem.Flags |= RenriVel.Storage.MailFlags.Incoming;
                             if (draft)
                             {
-                                mailItem.Flags |= RenriVel.Storage.MailFlags.Autosave;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.Draft;
                             }
                             if (attachedParts.Count > 0)
                             {
@@ -328,7 +328,7 @@ namespace RenriVel.UI.Forms {
                             }
                             if (menuItem_Main_Message_DeliveryReceipt.Checked)
                             {
-                                mailItem.Flags |= RenriVel.Storage.MailFlags.ReceiptNotificationRequested;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.RequestDsn;
                             }
                             mailItem.Headers["To"] = envelope.To.ToEncodedString();
                             if ((envelope.CC.Count > 0))
@@ -404,7 +404,7 @@ namespace RenriVel.UI.Forms {
                             if (((draft == false) 
                                         && (SelectedAccount.MailConfiguration.SaveToSent == false)))
                             {
-                                mailItem.Flags |= RenriVel.Storage.MailFlags.NotUploaded;
+                                mailItem.Flags |= RenriVel.Storage.MailFlags.DontMoveToSent;
                             }
                             // Mass mail with no original gives each message a new conversation id,
                             // so recipients are not threaded together.
@@ -429,7 +429,7 @@ namespace RenriVel.UI.Forms {
                             if (((mailItem.Classification == (RenriVel.Mail.Classification.MailClassification)(-1)) 
                                         && (RenriVel.Accounts.AccountUtils.IsGoogle(SelectedAccount) == false)))
                             {
-                                RenriVel.Accounts.IAccountWithFolder folderInfo = global::System.Linq.Enumerable.FirstOrDefault(global::System.Linq.Enumerable.OfType<RenriVel.Accounts.IAccountWithFolder>(SelectedAccount.Accounts), (a) => (a.AccountType.HasFlag(RenriVel.Accounts.AccountType.IMAP) ? ((a is RenriVel.Protocols.Exchange.ExchangeAccount) ? (((RenriVel.Protocols.Exchange.ExchangeAccount)(a)).ExchangeAccountType != RenriVel.Protocols.Exchange.ExchangeAccount.EwsAccountType.OutlookRPC) : true) : false) && (a.ItemRepositories.MailClassificationsRepository != null));
+                                RenriVel.Accounts.IAccountWithFolder folderInfo = global::System.Linq.Enumerable.FirstOrDefault(global::System.Linq.Enumerable.OfType<RenriVel.Accounts.IAccountWithFolder>(SelectedAccount.Accounts), (a) => (a.AccountType.HasFlag(RenriVel.Accounts.AccountType.Mail) ? ((a is RenriVel.Protocols.Exchange.ExchangeAccount) ? (((RenriVel.Protocols.Exchange.ExchangeAccount)(a)).ExchangeAccountType != RenriVel.Protocols.Exchange.ExchangeAccount.EwsAccountType.OutlookRPC) : true) : false) && (a.ItemRepositories.MailClassificationsRepository != null));
                                 if ((folderInfo != null))
                                 {
                                     folderInfo.ItemRepositories.MailRepository?.Classify(new RenriVel.Storage.Mail.Data.IMailRepositoryItem[] { mailItem.DataObject });
