@@ -508,10 +508,10 @@ namespace RenriVel.Storage.Application
 
 		public ulong SynchronizationFlags => dataObject.SynchronizationFlags;
 
-		public TimeSpan DefaultTaskReminderAdvance
+		public RenriVel.Storage.Task.TaskReminderAdvance DefaultTaskReminderAdvance
 		{
-			get => new TimeSpan(GetProperty<long>("defaultTaskReminderAdvance", TimeSpan.FromMinutes(15).Ticks));
-			set => SetProperty("defaultTaskReminderAdvance", value.Ticks, nameof(DefaultTaskReminderAdvance));
+			get => (RenriVel.Storage.Task.TaskReminderAdvance)GetProperty<long>("defaultTaskReminderAdvance", (long)RenriVel.Storage.Task.TaskReminderAdvance.None);
+			set => SetProperty("defaultTaskReminderAdvance", (long)value, nameof(DefaultTaskReminderAdvance));
 		}
 
 		public TimeSpan DefaultMeetingLength
@@ -780,6 +780,9 @@ namespace RenriVel.Storage.Application
 
 		public void GetAclAsync(CancellationToken cancellationToken, Action<CompletionEventArgs, Accounts.AccessControl.PrivilegeMap, Accounts.AccessControl.Restrictions, Accounts.AccessControl.AccessControlList> completed)
 			=> ((IAccessControlSynchronizer)FolderSynchronizer).GetAclAsync(this, cancellationToken, completed);
+
+		public void GetPrincipalsAsync(string searchString, CancellationToken cancellationToken, Action<CompletionEventArgs, IList<Accounts.AccessControl.PrincipalReference>> completed)
+			=> ((IAccessControlSynchronizer)FolderSynchronizer).GetPrincipalsAsync(this, searchString, cancellationToken, completed);
 
 		public void SetAclAsync(Accounts.AccessControl.AccessControlList acl, CancellationToken cancellationToken, Action<CompletionEventArgs> completed)
 			=> ((IAccessControlSynchronizer)FolderSynchronizer).SetAclAsync(this, acl, cancellationToken, completed);

@@ -245,7 +245,7 @@ namespace RenriVel.UI.Forms
 						// The folder path is made relative to the account folder (its path plus
 						// one separator) and then prefixed with the archive namespace. With no
 						// account folder, the full path is used.
-						textServerPath.Text = string.Concat((multiArchiveConfiguration.Namespace?.Prefix).AsSpan(), folder.Path.AsSpan((folder.AccountFolder?.Path?.Length + 1) ?? 0));
+						textServerPath.Text = string.Concat(multiArchiveConfiguration.Namespace?.Prefix, folder.Path.Substring((folder.AccountFolder?.Path?.Length + 1) ?? 0));
 					}
 					else
 					{
@@ -561,7 +561,7 @@ namespace RenriVel.UI.Forms
 			{
 				if ((folder.Type & FolderType.Event) != 0)
 				{
-					CommonOperations.SetFolderColorWithWarning(folder, form.colorPresetSelector1.SelectedColor);
+					Schedule.CommonOperations.SetFolderColorWithWarning(folder, form.colorPresetSelector1.SelectedColor);
 				}
 
 				if ((folder.Type & (FolderType.Event | FolderType.Task)) != 0)
@@ -1255,7 +1255,7 @@ namespace RenriVel.UI.Forms
 						{
 							MessageBox.Show(this, eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-							tabSwitcher.ActivatePanel(0);
+							tabSwitcher.ActivatePanel(tabGeneral);
 							aclCancellationTokenSource = null;
 						}
 					}
@@ -1580,7 +1580,7 @@ namespace RenriVel.UI.Forms
 						{
 							MessageBox.Show(this, eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-							tabSwitcher.ActivatePanel(0);
+							tabSwitcher.ActivatePanel(tabGeneral);
 							quotaCancellationTokenSource = null;
 						}
 					}
@@ -2981,7 +2981,7 @@ namespace RenriVel.UI.Forms
 			this.tabSwitcher.Controls.Add(this.tabQuota);
 			this.tabSwitcher.Controls.Add(this.tabSynchronization);
 			this.tabSwitcher.Controls.Add(this.tabRepair);
-			this.tabSwitcher.TabDisplayStyle = TabDisplayStyle.Vertical;
+			this.tabSwitcher.TabDisplayStyle = TabDisplayStyle.Text;
 			this.tabSwitcher.TabSize = new Size(0, 0);
 			this.tabSwitcher.AfterPanelActivated += new EventHandler<PanelEventArgs>(this.TabSwitcher_AfterPanelActivated);
 			// 
