@@ -20,6 +20,12 @@ namespace RenriVel.UI.Controls
             ContainedControl = button;
         }
 
+        public bool ButtonVisible
+        {
+            get => button.Visible;
+            set => button.Visible = value;
+        }
+
         public event EventHandler ButtonClicked;
 
         protected virtual void OnButtonClicked(EventArgs e)

@@ -1353,13 +1353,13 @@ namespace RenriVel.UI.Forms
 			List<PrincipalReference> principalsToAdd = new List<PrincipalReference>();
 
 			if (homeFolder.Account is CalDavAccount cda &&
-				cda.CalDavConfiguration.DavOptions.HasFlag(DavOptions.CalendarServerDelegation) &&
-				!cda.CalDavConfiguration.DavOptions.HasFlag(DavOptions.SupportsPrincipalMatching))
+				cda.CalDavConfiguration.DavOptions.HasFlag(DavOptions.CalendarServerSharing) &&
+				!cda.CalDavConfiguration.DavOptions.HasFlag(DavOptions.CalendarServerPrincipalPropertySearch))
 			{
 				using FormInputBox inputBox = new FormInputBox(Resources.UI.Forms.ShareFolderEnterEmailAddressTitle, Resources.UI.Forms.ShareFolderEnterEmailAddressDescription, string.Empty, false);
 				if (inputBox.ShowDialog(this) == DialogResult.OK && MailAddress.TryCreateFromDisplay(inputBox.Result, out MailAddress result))
 				{
-					Principal principal = new Principal($"mailto:{result.Address}", string.IsNullOrEmpty(result.Name) ? result.Address : result.Name, null);
+					Principal principal = new Principal($"mailto:{result.Address}", string.IsNullOrEmpty(result.Name) ? result.Address : result.Name);
 					principalsToAdd.Add(new PrincipalReference(principal));
 				}
 			}
@@ -1755,7 +1755,7 @@ namespace RenriVel.UI.Forms
 			if (emailAddress is not null)
 			{
 				controlChooseAccountAvatar.AvatarLookupEmail = emailAddress.Address;
-				text_Email.EmbeddedControl.Text = emailAddress.Address;
+				text_Email.Text = emailAddress.Address;
 			}
 			else if (RenriVel.Accounts.AccountUtils.GetBindingAccount<MailAccount>(account) is MailAccount bindingMailAccount)
 			{
