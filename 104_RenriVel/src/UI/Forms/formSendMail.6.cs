@@ -188,7 +188,7 @@ namespace RenriVel.UI.Forms
 				var prompt = suggestion.Prompt!;
 				menuItem_AI_Generate.DropDownItems.Add(new ToolStripMenuItemEx(suggestion.Label, null, (_, _) =>
 				{
-					ExecuteAIAction(Protocols.AI.AIInstruction.Generate, Protocols.AI.Tone.Casual, prompt);
+					ExecuteAIAction(Protocols.AI.AIInstruction.Generate, Protocols.AI.Tone.Friendly, prompt);
 				}));
 			}
 		}

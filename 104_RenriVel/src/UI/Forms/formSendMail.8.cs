@@ -187,7 +187,7 @@ namespace RenriVel.UI.Forms
             {
                 foreach (var scheduleObject in ScheduleDataObject.GetScheduleObjects(dataObject))
                 {
-                    var mimePart = new MimePart(Encoding.UTF8.GetBytes(scheduleObject.GetCalendar(CalendarScope.Series, ScheduleConvertOptions.None).Compose()));
+                    var mimePart = new MimePart(Encoding.UTF8.GetBytes(scheduleObject.GetCalendar(CalendarScope.Maximum, ScheduleConvertOptions.None).Compose()));
                     mimePart.MediaType = "text/calendar";
                     mimePart.CharSet = "utf-8";
                     mimePart.Name = CommonOperations.GenerateFilename(scheduleObject);
@@ -570,8 +570,8 @@ namespace RenriVel.UI.Forms
             // from 2023, an X.509 from 2021 and a PGP key come out in that order.
             var signingCertificates = securityManager
                 .TryFindCertificatesByEmail(payload.SelectedAddress,
-                    CertificateValidationOptions.Default,
-                    CertificateFindType.UseIntent,
+                    CertificateValidationOptions.FullValidation,
+                    CertificateFindType.Both,
                     CertificateUseIntent.Signing,
                     DateTime.UtcNow)
                 .Select(fc => fc.Certificate)
@@ -579,7 +579,7 @@ namespace RenriVel.UI.Forms
                 {
                     g.Thumbprint,
                     g.IsPgpCertificate,
-                    g.IssuerName,
+                    g.Issuer,
                     g.Subject
                 })
                 .Select(g => g.First())
@@ -597,8 +597,8 @@ namespace RenriVel.UI.Forms
 
             var encryptCertificates = securityManager
                 .TryFindCertificatesByEmail(payload.SelectedAddress,
-                    CertificateValidationOptions.Default,
-                    CertificateFindType.UseIntent,
+                    CertificateValidationOptions.FullValidation,
+                    CertificateFindType.Both,
                     CertificateUseIntent.Encryption,
                     DateTime.UtcNow)
                 .Select(fc => fc.Certificate)
@@ -606,7 +606,7 @@ namespace RenriVel.UI.Forms
                 {
                     g.Thumbprint,
                     g.IsPgpCertificate,
-                    g.IssuerName,
+                    g.Issuer,
                     g.Subject
                 })
                 .Select(g => g.First())
