@@ -161,5 +161,10 @@ namespace RenriVel.Utils
         /// Whether one of the program's windows has the focus.
         /// </summary>
         public static bool IsApplicationActive => System.Windows.Forms.Form.ActiveForm != null;
+
+        /// <summary>
+        /// The MIME type of a file by its extension; application/octet-stream for an unknown one.
+        /// </summary>
+        public static string MimeTypeFromFilename(this string filename) => MimeKit.MimeTypes.GetMimeType(filename);
     }
 }

@@ -283,7 +283,7 @@ namespace RenriVel.UI.Forms
 					for (int i = firstItemIndex; i < ownerDropDown.Items.Count; ++i)
 					{
 						ToolStripItem item = ownerDropDown.Items[i];
-						if (item.IsSeparator())
+						if (item is ToolStripSeparator)
 						{
 							continue;
 						}

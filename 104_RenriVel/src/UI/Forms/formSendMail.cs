@@ -525,7 +525,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 					Program.Settings.WritingAssistantPersonalization);
 				// Square brackets are removed from the shown text, but SelectText searches for the
 				// unmodified pretext.
-				controlMessageEditor.WebBrowser.SetHtml($"<p>{pretext.Replace("[", "").Replace("]", "")}</p>");
+				controlMessageEditor.WebBrowser.SetInnerHtml($"<p>{pretext.Replace("[", "").Replace("]", "")}</p>");
 				// the AI needs to detect the language
 				SelectText(controlMessageEditor, pretext, false);
 				// SelectText may end with the form disposed, so the colour is not set in that
@@ -533,7 +533,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 				if (IsDisposed) return;
 				// must set it up after showing that, otherwise the TextArea
 				// will set it to black nonetheless.				
-				controlMessageEditor.WebBrowser.SetForeColorByName("gray");
+				controlMessageEditor.WebBrowser.SetFontColor(Color.Gray);
 			}
 		}
 		if (unsafeContentCheck == null) {
