@@ -302,7 +302,7 @@ namespace RenriVel.UI.Forms
                                     // One timestamp is shared so every matched mail gets the same
                                     // reply date.
                                     DateTime replyDate = DateTime.UtcNow;
-                                    AllItemsFolder allItems = origMail.Folder.Account.FolderCache.AllItemFolder;
+                                    Folder allItems = origMail.Folder.Account.FolderCache.AllItemFolder;
                                     // All mails whose message id matches the original's
                                     // In-Reply-To are marked, across every folder of the account.
                                     QueryCondition filter = new MessageIdQuery(origMail.Envelope.InReplyTo);

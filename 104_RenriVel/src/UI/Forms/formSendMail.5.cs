@@ -81,7 +81,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         if (part is null) return (false, null);
         // Mails that are not a MailItem, or that have no account, are processed against the
         // default local account.
-        var account = (originalMail as MailItem)?.GetMailAccount() ?? Program.AccountManager.DefaultLocalAccount;
+        var account = AccountUtils.GetMailAccount(originalMail as MailItem) ?? Program.AccountManager.DefaultLocalAccount;
         var itip = ImipProcessor.ProcessMessage(part, decodedMail, account)?.FirstOrDefault();
         var evItem = itip?.Items.FirstOrDefault()?.MatchingObject;
         if (evItem is EventItem ev)
@@ -129,8 +129,8 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         // are not MailItem do not count against the match.
         if (mails.Count > 1)
         {
-            var firstAccount = (mails[0] as MailItem)?.GetMailAccount();
-            if (mails.Any(x => x is MailItem item && item.GetMailAccount() != firstAccount))
+            var firstAccount = AccountUtils.GetMailAccount(mails[0] as MailItem);
+            if (mails.Any(x => x is MailItem item && AccountUtils.GetMailAccount(item) != firstAccount))
                 newMail = new formSendMail(null, SendResponseType.Forward, null, null, null);
             else
                 newMail = new formSendMail(null, SendResponseType.Forward, firstAccount, null, null);
