@@ -470,7 +470,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         // CC or BCC is left where they are.
         if (!mentions.Any(a => a.EqualAddress(mail)))
         {
-            textTo.AddMention(mail, e.Contact);
+            textTo.AddMention(mail, e.Contact, false);
         }
     }
 

@@ -377,7 +377,7 @@ namespace RenriVel.UI.Forms
                 // Buttons show when the preset names any certificate. If it does not,
                 // UpdateCryptoVisibility still shows them when the account's stored preset asks
                 // for signing or encryption.
-                visible = preset.HasAnyCertificateThumbprint;
+                visible = preset.HasSmimeEncryptionCertificateThumbprint || preset.HasPgpEncryptionCertificateThumbprint || preset.HasSigningCertificateThumbprint;
             }
 
             UpdateCryptoVisibility(visible);
