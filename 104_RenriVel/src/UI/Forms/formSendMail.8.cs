@@ -190,7 +190,7 @@ namespace RenriVel.UI.Forms
                     var mimePart = new MimePart(Encoding.UTF8.GetBytes(scheduleObject.GetCalendar(CalendarScope.Maximum, ScheduleConvertOptions.None).Compose()));
                     mimePart.MediaType = "text/calendar";
                     mimePart.CharSet = "utf-8";
-                    mimePart.Name = CommonOperations.GenerateFilename(scheduleObject);
+                    mimePart.Name = RenriVel.UI.Schedule.CommonOperations.GenerateFilename(scheduleObject);
                     mimePart.ContentDisposition = new ContentDisposition("attachment");
                     mimePart.ContentDisposition.FileName = mimePart.Name;
                     mimePart.ContentTransferEncoding = ContentTransferEncoding.Base64;
