@@ -245,7 +245,7 @@ namespace RenriVel.UI.Forms
 						// The folder path is made relative to the account folder (its path plus
 						// one separator) and then prefixed with the archive namespace. With no
 						// account folder, the full path is used.
-						textServerPath.Text = string.Concat((multiArchiveConfiguration.Namespace?.Prefix).AsSpan(), folder.Path.AsSpan((folder.AccountFolder?.Path?.Length + 1) ?? 0));
+						textServerPath.Text = string.Concat(multiArchiveConfiguration.Namespace?.Prefix, folder.Path.Substring((folder.AccountFolder?.Path?.Length + 1) ?? 0));
 					}
 					else
 					{
@@ -561,7 +561,7 @@ namespace RenriVel.UI.Forms
 			{
 				if ((folder.Type & FolderType.Event) != 0)
 				{
-					CommonOperations.SetFolderColorWithWarning(folder, form.colorPresetSelector1.SelectedColor);
+					Schedule.CommonOperations.SetFolderColorWithWarning(folder, form.colorPresetSelector1.SelectedColor);
 				}
 
 				if ((folder.Type & (FolderType.Event | FolderType.Task)) != 0)
@@ -1205,12 +1205,12 @@ namespace RenriVel.UI.Forms
 
 				// A Grant entry is always written, even with no privileges, so the principal stays
 				// in the list.
-				AccessControlEntry accessControlEntry = new AccessControlEntry(currentPrincipal, AccessControlType.Grant, grantPrivileges);
+				AccessControlEntry accessControlEntry = new AccessControlEntry(currentPrincipal, AccessControlType.Grant, grantPrivileges, false, null);
 				accessControlEntries.Insert(index, accessControlEntry);
 
 				if (denyPrivileges.Count > 0)
 				{
-					accessControlEntry = new AccessControlEntry(currentPrincipal, AccessControlType.Deny, denyPrivileges);
+					accessControlEntry = new AccessControlEntry(currentPrincipal, AccessControlType.Deny, denyPrivileges, false, null);
 					accessControlEntries.Insert(index + 1, accessControlEntry);
 				}
 
@@ -1245,17 +1245,17 @@ namespace RenriVel.UI.Forms
 					// OnFormClosing cancels the fetch, so it does not touch a closing form.
 					if (!aclCancellationTokenSource.IsCancellationRequested)
 					{
-						if (eventArgs.CompletionStatus == CompletionStatus.Succeeded)
+						if (eventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
 						{
 							originalACL = acl;
 
 							LoadAclUI(map, acl, restrictions);
 						}
-						else if (eventArgs.CompletionStatus == CompletionStatus.Failed)
+						else if (eventArgs.CompletionStatus == CompletionStatus.Faulted)
 						{
 							MessageBox.Show(this, eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-							tabSwitcher.ActivatePanel(0);
+							tabSwitcher.ActivatePanel(tabGeneral);
 							aclCancellationTokenSource = null;
 						}
 					}
@@ -1290,7 +1290,7 @@ namespace RenriVel.UI.Forms
 							{
 								context.Post(_ =>
 								{
-									if(eventArgs.CompletionStatus == CompletionStatus.Failed)
+									if(eventArgs.CompletionStatus == CompletionStatus.Faulted)
 									{
 										MessageBox.Show(UIUtils.FindMainForm(), eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 									}
@@ -1314,13 +1314,13 @@ namespace RenriVel.UI.Forms
 									{
 										new Privilege("DAV:", "no-access", new PrivilegeDescription("en", "No access"), false),
 										new Privilege("http://calendarserver.org/ns/", "no-access", new PrivilegeDescription("en", "No access"), false)
-									});
+									}, false, null);
 									
 									homeFolder.Share(deleteEntry, string.Empty, CancellationToken.None, eventArgs =>
 									{
 										context.Post(_ =>
 										{
-											if(eventArgs.CompletionStatus == CompletionStatus.Failed)
+											if(eventArgs.CompletionStatus == CompletionStatus.Faulted)
 											{
 												MessageBox.Show(UIUtils.FindMainForm(), eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 											}
@@ -1337,7 +1337,7 @@ namespace RenriVel.UI.Forms
 						{
 							context.Post(_ =>
 							{
-								if(eventArgs.CompletionStatus == CompletionStatus.Failed)
+								if(eventArgs.CompletionStatus == CompletionStatus.Faulted)
 								{
 									MessageBox.Show(UIUtils.FindMainForm(), eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 								}
@@ -1353,13 +1353,13 @@ namespace RenriVel.UI.Forms
 			List<PrincipalReference> principalsToAdd = new List<PrincipalReference>();
 
 			if (homeFolder.Account is CalDavAccount cda &&
-				cda.CalDavConfiguration.DavOptions.HasFlag(DavOptions.CalendarServerDelegation) &&
-				!cda.CalDavConfiguration.DavOptions.HasFlag(DavOptions.SupportsPrincipalMatching))
+				cda.CalDavConfiguration.DavOptions.HasFlag(DavOptions.CalendarServerSharing) &&
+				!cda.CalDavConfiguration.DavOptions.HasFlag(DavOptions.CalendarServerPrincipalPropertySearch))
 			{
 				using FormInputBox inputBox = new FormInputBox(Resources.UI.Forms.ShareFolderEnterEmailAddressTitle, Resources.UI.Forms.ShareFolderEnterEmailAddressDescription, string.Empty, false);
 				if (inputBox.ShowDialog(this) == DialogResult.OK && MailAddress.TryCreateFromDisplay(inputBox.Result, out MailAddress result))
 				{
-					Principal principal = new Principal($"mailto:{result.Address}", string.IsNullOrEmpty(result.Name) ? result.Address : result.Name, null);
+					Principal principal = new Principal($"mailto:{result.Address}", string.IsNullOrEmpty(result.Name) ? result.Address : result.Name);
 					principalsToAdd.Add(new PrincipalReference(principal));
 				}
 			}
@@ -1570,17 +1570,17 @@ namespace RenriVel.UI.Forms
 				{
 					if (!quotaCancellationTokenSource.IsCancellationRequested)
 					{
-						if (eventArgs.CompletionStatus == CompletionStatus.Succeeded)
+						if (eventArgs.CompletionStatus == CompletionStatus.RanToCompletion)
 						{
 							this.quotaInformation = quotaInformation;
 
 							LoadQuotaUI();
 						}
-						else if (eventArgs.CompletionStatus == CompletionStatus.Failed)
+						else if (eventArgs.CompletionStatus == CompletionStatus.Faulted)
 						{
 							MessageBox.Show(this, eventArgs.Exception?.Message ?? Resources.UI.Forms.UnknownError, Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
-							tabSwitcher.ActivatePanel(0);
+							tabSwitcher.ActivatePanel(tabGeneral);
 							quotaCancellationTokenSource = null;
 						}
 					}
@@ -1755,7 +1755,7 @@ namespace RenriVel.UI.Forms
 			if (emailAddress is not null)
 			{
 				controlChooseAccountAvatar.AvatarLookupEmail = emailAddress.Address;
-				text_Email.EmbeddedControl.Text = emailAddress.Address;
+				text_Email.Text = emailAddress.Address;
 			}
 			else if (RenriVel.Accounts.AccountUtils.GetBindingAccount<MailAccount>(account) is MailAccount bindingMailAccount)
 			{
@@ -2981,7 +2981,7 @@ namespace RenriVel.UI.Forms
 			this.tabSwitcher.Controls.Add(this.tabQuota);
 			this.tabSwitcher.Controls.Add(this.tabSynchronization);
 			this.tabSwitcher.Controls.Add(this.tabRepair);
-			this.tabSwitcher.TabDisplayStyle = TabDisplayStyle.Vertical;
+			this.tabSwitcher.TabDisplayStyle = TabDisplayStyle.Text;
 			this.tabSwitcher.TabSize = new Size(0, 0);
 			this.tabSwitcher.AfterPanelActivated += new EventHandler<PanelEventArgs>(this.TabSwitcher_AfterPanelActivated);
 			// 

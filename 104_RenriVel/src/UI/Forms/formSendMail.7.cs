@@ -58,7 +58,7 @@ namespace RenriVel.UI.Forms
 						string senderAddress = currentAddress != null ? currentAddress.Sender?.Address : default;
 						SignaturePreset preset = account.MailConfiguration.GetSignaturePresetForEmailAddress(senderAddress);
 
-						if (sendResponseType == SendResponseType.New || sendResponseType == SendResponseType.Unsent)
+						if (sendResponseType == SendResponseType.New || sendResponseType == SendResponseType.Resend)
 						{
 							signature = Program.Snippets.GetByUniqueId(preset.New);
 						}
@@ -70,7 +70,7 @@ namespace RenriVel.UI.Forms
 						{
 							signature = Program.Snippets.GetByUniqueId(preset.Forward);
 						}
-						else if (sendResponseType == SendResponseType.Nonspecified)
+						else if (sendResponseType == SendResponseType.Draft)
 						{
 							// For an unspecified response type, reply references come first, then
 							// a forward reference, and otherwise the mail counts as new.
@@ -283,7 +283,7 @@ namespace RenriVel.UI.Forms
 					for (int i = firstItemIndex; i < ownerDropDown.Items.Count; ++i)
 					{
 						ToolStripItem item = ownerDropDown.Items[i];
-						if (item.IsSeparator())
+						if (item is ToolStripSeparator)
 						{
 							continue;
 						}
@@ -435,7 +435,7 @@ namespace RenriVel.UI.Forms
 
 			// In text mode the snippet is flattened to a plain fragment, and emoticon replacement
 			// is skipped.
-			if (messageFormat == MessageFormatType.Text)
+			if (messageFormat == MessageFormatType.PlainText)
 			{
 				return HtmlConversion.HtmlConversion.MakePlainHtmlFragment(html);
 			}

@@ -187,10 +187,10 @@ namespace RenriVel.UI.Forms
             {
                 foreach (var scheduleObject in ScheduleDataObject.GetScheduleObjects(dataObject))
                 {
-                    var mimePart = new MimePart(Encoding.UTF8.GetBytes(scheduleObject.GetCalendar(CalendarScope.Series, ScheduleConvertOptions.None).Compose()));
+                    var mimePart = new MimePart(Encoding.UTF8.GetBytes(scheduleObject.GetCalendar(CalendarScope.Maximum, ScheduleConvertOptions.None).Compose()));
                     mimePart.MediaType = "text/calendar";
                     mimePart.CharSet = "utf-8";
-                    mimePart.Name = CommonOperations.GenerateFilename(scheduleObject);
+                    mimePart.Name = RenriVel.UI.Schedule.CommonOperations.GenerateFilename(scheduleObject);
                     mimePart.ContentDisposition = new ContentDisposition("attachment");
                     mimePart.ContentDisposition.FileName = mimePart.Name;
                     mimePart.ContentTransferEncoding = ContentTransferEncoding.Base64;
@@ -377,7 +377,7 @@ namespace RenriVel.UI.Forms
                 // Buttons show when the preset names any certificate. If it does not,
                 // UpdateCryptoVisibility still shows them when the account's stored preset asks
                 // for signing or encryption.
-                visible = preset.HasAnyCertificateThumbprint;
+                visible = preset.HasSmimeEncryptionCertificateThumbprint || preset.HasPgpEncryptionCertificateThumbprint || preset.HasSigningCertificateThumbprint;
             }
 
             UpdateCryptoVisibility(visible);
@@ -474,7 +474,7 @@ namespace RenriVel.UI.Forms
             // Except when re-drafting, a reply to an encrypted mail is forced to encrypted, and to
             // signed as well if the original was signed. This overrides the preset applied just
             // above.
-            if (sendResponseType != SendResponseType.ReDraft)
+            if (sendResponseType != SendResponseType.Draft)
             {
                 var cryptoDecoder = decodedMail as ICryptographicDecoder;
                 if (cryptoDecoder != null && cryptoDecoder.Info.IsEncrypted)
@@ -570,8 +570,8 @@ namespace RenriVel.UI.Forms
             // from 2023, an X.509 from 2021 and a PGP key come out in that order.
             var signingCertificates = securityManager
                 .TryFindCertificatesByEmail(payload.SelectedAddress,
-                    CertificateValidationOptions.Default,
-                    CertificateFindType.UseIntent,
+                    CertificateValidationOptions.FullValidation,
+                    CertificateFindType.Both,
                     CertificateUseIntent.Signing,
                     DateTime.UtcNow)
                 .Select(fc => fc.Certificate)
@@ -579,7 +579,7 @@ namespace RenriVel.UI.Forms
                 {
                     g.Thumbprint,
                     g.IsPgpCertificate,
-                    g.IssuerName,
+                    g.Issuer,
                     g.Subject
                 })
                 .Select(g => g.First())
@@ -597,8 +597,8 @@ namespace RenriVel.UI.Forms
 
             var encryptCertificates = securityManager
                 .TryFindCertificatesByEmail(payload.SelectedAddress,
-                    CertificateValidationOptions.Default,
-                    CertificateFindType.UseIntent,
+                    CertificateValidationOptions.FullValidation,
+                    CertificateFindType.Both,
                     CertificateUseIntent.Encryption,
                     DateTime.UtcNow)
                 .Select(fc => fc.Certificate)
@@ -606,7 +606,7 @@ namespace RenriVel.UI.Forms
                 {
                     g.Thumbprint,
                     g.IsPgpCertificate,
-                    g.IssuerName,
+                    g.Issuer,
                     g.Subject
                 })
                 .Select(g => g.First())

@@ -518,14 +518,14 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 		// Reply with AI: Get Suggestions on one of left side
 		
 		void action() {
-			if (sendResponseType == SendResponseType.Compose) { // we need to generate a prompt
+			if (sendResponseType == SendResponseType.New) { // we need to generate a prompt
 				// different variation
 				string pretext = ReplyWithTranslatedPrompts.GetEmptyReplyPrompt(
 					RenriVel.Utils.CultureChanger.Instance.CurrentCulture,
 					Program.Settings.WritingAssistantPersonalization);
 				// Square brackets are removed from the shown text, but SelectText searches for the
 				// unmodified pretext.
-				controlMessageEditor.WebBrowser.SetHtml($"<p>{pretext.Replace("[", "").Replace("]", "")}</p>");
+				controlMessageEditor.WebBrowser.SetInnerHtml($"<p>{pretext.Replace("[", "").Replace("]", "")}</p>");
 				// the AI needs to detect the language
 				SelectText(controlMessageEditor, pretext, false);
 				// SelectText may end with the form disposed, so the colour is not set in that
@@ -533,7 +533,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 				if (IsDisposed) return;
 				// must set it up after showing that, otherwise the TextArea
 				// will set it to black nonetheless.				
-				controlMessageEditor.WebBrowser.SetForeColorByName("gray");
+				controlMessageEditor.WebBrowser.SetFontColor(Color.Gray);
 			}
 		}
 		if (unsafeContentCheck == null) {
