@@ -41,6 +41,7 @@ namespace RenriVel.UI.Controls.Calendar
         private readonly global::RenriVel.Settings.Settings settings = Program.Settings;
 
         private WeekCalendarView weekCalendarView;
+        private MonthCalendarView monthCalendarView;
         private ViewType actualViewType = ViewType.Week;
 
         private readonly IWeatherProvider weatherProvider = Program.WeatherProvider;
@@ -338,6 +339,7 @@ namespace RenriVel.UI.Controls.Calendar
             InitializeComponent();
 
             weekCalendarView = new WeekCalendarView(this, textBoxEdit, scrollBar);
+            monthCalendarView = new MonthCalendarView(this);
         }
 
         /// <summary>
@@ -346,6 +348,8 @@ namespace RenriVel.UI.Controls.Calendar
         private CalendarView activeView => weekCalendarView != null && weekCalendarView.IsActive ? weekCalendarView : null;
 
         public WeekCalendarView WeekView => weekCalendarView;
+
+        public MonthCalendarView MonthView => monthCalendarView;
 
         IWeekCalendarView IControlCalendar.WeekView => weekCalendarView;
 
