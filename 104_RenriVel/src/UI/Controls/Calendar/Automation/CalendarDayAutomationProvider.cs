@@ -185,9 +185,9 @@ namespace RenriVel.UI.Controls.Calendar.Automation
         {
             switch (patternId)
             {
-                case ScrollItemPatternIdentifiers.Pattern:
+                case UIAutomationPatternIDs.ScrollItemPattern:
                     return this;
-                case SelectionItemPatternIdentifiers.Pattern:
+                case UIAutomationPatternIDs.SelectionItemPattern:
                     return this;
                 case 10005:
                     return this;

@@ -119,9 +119,9 @@ namespace RenriVel.UI.Controls.Calendar.Automation
                 {
                     if (eventItem.ParentItem.Recurrence != null)
                     {
-                        if (eventItem.ParentItem.Recurrence.Frequency != RecurrenceFrequency.RecurrenceNone)
+                        if (eventItem.ParentItem.Recurrence.Frequency != RecurrenceFrequency.NoRecurrence)
                         {
-                            return BaseRecurrenceUtils.RecurrenceText(eventItem.ParentItem.Recurrence.Frequency,
+                            return RecurrenceUtils.RecurrenceText(eventItem.ParentItem.Recurrence.Frequency,
                                 eventItem.ParentItem.Recurrence.Interval);
                         }
                     }
@@ -152,7 +152,7 @@ namespace RenriVel.UI.Controls.Calendar.Automation
         {
             string value = GetEventItemPropertyTypeValue(eventItem, eventItemPropertyType);
 
-            if (value.IsEmpty())
+            if (string.IsNullOrEmpty(value))
             {
                 return null;
             }
@@ -407,9 +407,9 @@ namespace RenriVel.UI.Controls.Calendar.Automation
         {
             switch (patternId)
             {
-                case ScrollItemPatternIdentifiers.Pattern:
+                case UIAutomationPatternIDs.ScrollItemPattern:
                     return this;
-                case SelectionItemPatternIdentifiers.Pattern:
+                case UIAutomationPatternIDs.SelectionItemPattern:
                     return this;
                 case 10005:
                     return this;

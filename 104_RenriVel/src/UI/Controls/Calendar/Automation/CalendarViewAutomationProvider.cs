@@ -50,8 +50,7 @@ internal class CalendarViewAutomationProvider : UiaRootControlBase<controlCalend
                 Owner.AutomationVerticalContentSize
             ),
             ScrollForAutomation,
-            SetScrollPercentForAutomation,
-            invertVertically: false
+            SetScrollPercentForAutomation
         );
 
         // These handlers are detached again in Dispose; any subscription added here needs a
@@ -124,7 +123,7 @@ internal class CalendarViewAutomationProvider : UiaRootControlBase<controlCalend
     }
 
     private void Owner_ScrollBarValueChanged(object sender, EventArgs e) {
-        scrollProvider.RaiseScrollChanged(raiseHorizontally: false, raiseVertically: true);
+        scrollProvider.RaiseScrollChanged(horizontal: false, vertical: true);
     }
 
     private void Owner_ScrollBarVisibilityChanged(object sender, EventArgs e) {
@@ -337,6 +336,6 @@ internal class CalendarViewAutomationProvider : UiaRootControlBase<controlCalend
 
     public IEnumerable<EventItem> GetEventItemsInDay(DateTime dateTime) {
         // A missing event list gives an empty sequence, so callers never get null.
-        return Owner.EventsToShow?.Where(e => e.IsInDay(dateTime)) ?? [];
+        return Owner.EventsToShow?.Where(e => CalendarUtils.IsInDay(e, dateTime)) ?? [];
     }
 }

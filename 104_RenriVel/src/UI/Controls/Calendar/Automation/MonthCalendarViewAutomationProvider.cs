@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using RenriVel.Common.UI.Automation;
 using System.Windows.Automation;
 using System.Windows.Automation.Provider;
 

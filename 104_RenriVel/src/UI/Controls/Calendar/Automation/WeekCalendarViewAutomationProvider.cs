@@ -1,3 +1,4 @@
+using RenriVel.Common.UI.Automation;
 using System.Windows.Automation;
 using System.Windows.Automation.Provider;
 
