@@ -14,6 +14,8 @@ namespace RenriVel.Resources.UI
         internal static string CreateRuleManageRules => "Manage rules...";
         internal static string UseServerSearch => "Search on server";
         internal static string Now => "Now";
+        internal static string DateRangeWithWeekNumber => "{0} (Week {1})";
+        internal static string CustomDate => "Custom date...";
         internal static string IntervalMinuteAgo => "A minute ago";
         internal static string IntervalMinutesAgo => "{0} minutes ago";
         internal static string IntervalHourAgo => "An hour ago";

@@ -453,7 +453,7 @@ namespace RenriVel.UI.Controls.Calendar
             resources.ApplyResources(this.buttonNext, "buttonNext");
             this.buttonNext.CanUseNativeControl = false;
             this.buttonNext.Name = "buttonNext";
-            this.buttonNext.Style = ButtonDisplayStyle.Image_Themed;
+            this.buttonNext.Style = ButtonDisplayStyle.Image;
             this.buttonNext.Click += new System.EventHandler(this.buttonNext_Click);
             this.buttonNext.KeyDown += new System.Windows.Forms.KeyEventHandler(this.controlNavigation_KeyDown);
             // 
@@ -462,14 +462,14 @@ namespace RenriVel.UI.Controls.Calendar
             resources.ApplyResources(this.buttonPrevious, "buttonPrevious");
             this.buttonPrevious.CanUseNativeControl = false;
             this.buttonPrevious.Name = "buttonPrevious";
-            this.buttonPrevious.Style = ButtonDisplayStyle.Image_Themed;
+            this.buttonPrevious.Style = ButtonDisplayStyle.Image;
             this.buttonPrevious.Click += new System.EventHandler(this.buttonPrevious_Click);
             this.buttonPrevious.KeyDown += new System.Windows.Forms.KeyEventHandler(this.controlNavigation_KeyDown);
             // 
             // controlLinkLabel1
             // 
             resources.ApplyResources(this.controlLinkLabel1, "controlLinkLabel1");
-            this.controlLinkLabel1.LinkSelectionBehavior = LinkSelectionBehavior.ShadedRoundedBackground;
+            this.controlLinkLabel1.LinkSelectionBehavior = LinkSelectionBehavior.ClickWithLeftLink;
             this.controlLinkLabel1.Name = "controlLinkLabel1";
             this.controlLinkLabel1.LinkClicked += this.controlLinkLabel1_LinkClicked;
             // 
