@@ -53,7 +53,7 @@ public partial class WeekCalendarView : CalendarView, IDisposable, IWeekCalendar
                     System.TimeZoneInfo.Local);
                 // Scroll up so the new event's start row is visible before the inline textbox is
                 // placed over it. All-day events do not sit in the hour grid, so they are skipped.
-                if(!newEvent.IsAllDay() && startDate.TimeOfDay < WeekStartHour) {
+                if(!ScheduleUtils.IsAllDay(newEvent) && startDate.TimeOfDay < WeekStartHour) {
                     WeekStartHour = startDate.TimeOfDay;
                 }
                 LocateAndFillTextbox(newEvent, true, true);
@@ -97,7 +97,7 @@ public partial class WeekCalendarView : CalendarView, IDisposable, IWeekCalendar
                     && ParentControl.SelectedEvent != null
                     && !handlingDoubleClick
                     && !ParentControl.SelectedEvent.Folder.IsReadOnly
-                    && ParentControl.SelectedEvent.GetScheduleUserRole(out var _, out var _) == ScheduleUserRole.Owner
+                    && ParentControl.SelectedEvent.GetScheduleUserRole(out var _, out var _) != ScheduleUserRole.Attendee
                     && GetSelectedCharByClick(e.X, e.Y, out var charIndex)) {
                     // When the textbox only shows the placeholder title and the event has no
                     // summary, clear it and put the caret at 0. Otherwise the user would type into
@@ -388,7 +388,7 @@ public partial class WeekCalendarView : CalendarView, IDisposable, IWeekCalendar
     /// character, then keeps typing in the textbox.
     /// </summary>
     public override void KeyPress(object sender, KeyPressEventArgs keyArgs) {
-        if(keyArgs.KeyChar.IsPrintable()) {
+        if(!char.IsControl(keyArgs.KeyChar)) {
             if(ParentControl.FolderNew != null 
                 && !ParentControl.ReadOnly
                 && !ParentControl.FolderNew.IsReadOnly) {
