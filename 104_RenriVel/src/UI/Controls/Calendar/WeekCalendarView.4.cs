@@ -50,7 +50,7 @@ public partial class WeekCalendarView : CalendarView, IDisposable, IWeekCalendar
                     ParentControl.PrimaryTimeZone, System.DateTime.SpecifyKind(endDate, DateTimeKind.Unspecified), endDate.ConvertTimeToUtc(ParentControl.PrimaryTimeZone),
                     ParentControl.PrimaryTimeZone, ScheduleStatus.Confirmed, controlCalendar_base.NewEvent, string.Empty, string.Empty, (RenriVel.VObject.Calendar)null, null, null, string.Empty, null,
                     new ScheduleClass(StandardScheduleClass.Public), ScheduleTransparency.Opaque, ParentControl.FolderNew?.DefaultReminderAdvance ?? new System.TimeSpan(-1L), default, default, default,
-                    System.TimeZoneInfo.Local);
+                    System.TimeZoneInfo.Local, null);
                 // Scroll up so the new event's start row is visible before the inline textbox is
                 // placed over it. All-day events do not sit in the hour grid, so they are skipped.
                 if(!ScheduleUtils.IsAllDay(newEvent) && startDate.TimeOfDay < WeekStartHour) {
@@ -366,7 +366,7 @@ public partial class WeekCalendarView : CalendarView, IDisposable, IWeekCalendar
                         IEvent newEvent = new EventComposer(null, null, System.DateTime.UtcNow, System.DateTime.SpecifyKind(startDate, DateTimeKind.Unspecified), startDate.ConvertTimeToUtc(ParentControl.PrimaryTimeZone),
                             ParentControl.PrimaryTimeZone, System.DateTime.SpecifyKind(endDate, DateTimeKind.Unspecified), endDate.ConvertTimeToUtc(ParentControl.PrimaryTimeZone),
                             ParentControl.PrimaryTimeZone, ScheduleStatus.Confirmed, controlCalendar_base.NewEvent, string.Empty, string.Empty, null, null, null, string.Empty, null,
-                            new ScheduleClass(StandardScheduleClass.Public), ScheduleTransparency.Opaque, ParentControl.FolderNew?.DefaultReminderAdvance ?? new System.TimeSpan(-1L), default, default, default, System.TimeZoneInfo.Local);
+                            new ScheduleClass(StandardScheduleClass.Public), ScheduleTransparency.Opaque, ParentControl.FolderNew?.DefaultReminderAdvance ?? new System.TimeSpan(-1L), default, default, default, System.TimeZoneInfo.Local, null);
                         if(startDate.TimeOfDay < WeekStartHour) {
                             WeekStartHour = startDate.TimeOfDay;
                         }
@@ -430,7 +430,7 @@ public partial class WeekCalendarView : CalendarView, IDisposable, IWeekCalendar
                     IEvent newEvent = new EventComposer(null, null, System.DateTime.UtcNow, System.DateTime.SpecifyKind(startDate, DateTimeKind.Unspecified), startDate.ConvertTimeToUtc(ParentControl.PrimaryTimeZone),
                         ParentControl.PrimaryTimeZone, System.DateTime.SpecifyKind(endDate, DateTimeKind.Unspecified), endDate.ConvertTimeToUtc(ParentControl.PrimaryTimeZone),
                         ParentControl.PrimaryTimeZone, ScheduleStatus.Confirmed, keyArgs.KeyChar.ToString(), string.Empty, string.Empty, null, null, null, string.Empty, null,
-                        new ScheduleClass(StandardScheduleClass.Public), ScheduleTransparency.Opaque, ParentControl.FolderNew?.DefaultReminderAdvance ?? new System.TimeSpan(-1L), default, default, default, System.TimeZoneInfo.Local);
+                        new ScheduleClass(StandardScheduleClass.Public), ScheduleTransparency.Opaque, ParentControl.FolderNew?.DefaultReminderAdvance ?? new System.TimeSpan(-1L), default, default, default, System.TimeZoneInfo.Local, null);
                     if(startDate.TimeOfDay < WeekStartHour) {
                         WeekStartHour = startDate.TimeOfDay;
                     }
