@@ -483,7 +483,7 @@ public partial class ControlCalendarTasks
 					rect.Width -= completedWidth;
 					if (rect.Width > 0)
 					{
-						bool isSelectionColorWhite = ColorExtensions.ARGBEquals(currentTaskColor, Color.White);
+						bool isSelectionColorWhite = ColorExtensions.ARGBEquals(currentTaskColor!.Value, Color.White);
 						RenriVel.Common.UI.ImageList.ImageList icon = item.PercentComplete == 100 ? MultiResImageResources.Tick : MultiResImageResources.FlagOutline;
 						Size imageSizeInPixels = ScaleUtils.Scale(this, new Size(16, 16));
 						Image image = icon.GetSuitableImageForSize(imageSizeInPixels, isSelectionColorWhite);
@@ -973,7 +973,7 @@ public partial class ControlCalendarTasks
 		if (calendar!.ActualViewType == controlCalendar.ViewType.Month)
 			return;
 
-		if (e.Action == NotifyCollectionChangedAction.Replace || e.Action == NotifyCollectionChangedAction.Update)
+		if (e.Action == NotifyCollectionChangedAction.Replace || e.Action == NotifyCollectionChangedAction.Modified)
 		{
 			if (e.OldItems != null)
 			{
