@@ -290,7 +290,7 @@ internal abstract partial class BaseSyncOperation
 					continue;
 				}
 
-				if (DictionaryExtensions.TryGetValue(parts, "RFC822.SIZE", out ulong rfc822Size))
+				if (RenriVel.Protocols.PropertiesExtensions.TryGetValue(parts, "RFC822.SIZE", out ulong rfc822Size))
 				{
 					if (infoOldFlags != null && infoOldFlags.TryGetValue(uid, out MailFlags flags) && flags != unchecked((MailFlags)(-2L)))
 					{

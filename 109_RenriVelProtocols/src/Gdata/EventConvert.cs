@@ -927,11 +927,11 @@ namespace RenriVel.Protocols.Gdata
                 // Without a stored acknowledgement the next reminder is computed from now.
                 if (reminderNextReminder == DateTime.MinValue)
                 {
-                    e.UpdateNextReminder(DateTime.Now, ReminderBoundaryType.OutOfRange);
+                    e.UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any);
                 }
                 else if (reminderNextReminder.Year > 9990)
                 {
-                    e.UpdateNextReminder(DateTime.MaxValue, ReminderBoundaryType.OutOfRange);
+                    e.UpdateNextReminder(DateTime.MaxValue, ReminderBoundaryType.Any);
                 }
                 else
                 {

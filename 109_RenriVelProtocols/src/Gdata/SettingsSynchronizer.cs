@@ -41,14 +41,14 @@ namespace RenriVel.Protocols.Gdata
 					};
 					var requestFactory = new Google.GData.Client.GOAuth2RequestFactory("apps", Account.Controller.ApplicationName, oauthInformation);
 
-					var settingsService = new GoogleMailSettingsService(credential.Domain, Account.Controller.ApplicationName)
+					var settingsService = new GoogleMailSettingsService(credential.GetClientCredential().Domain, Account.Controller.ApplicationName)
 					{
 						RequestFactory = requestFactory
 					};
 
 					// Needs the domain and authentication id of the credentials, which is why a
 					// new service is built on every request.
-					settingsService.RetrieveVacation(credential.AuthenticationId);
+					settingsService.RetrieveVacation(credential.GetClientCredential().AuthenticationId);
 				}, cancellationToken1, Commands.OperationPriority.Foreground, (c) => completed(c, settings)
                 , global::RenriVel.Protocols.Resources.Protocols.Common.AutomaticRepliesGetError);
 		}
