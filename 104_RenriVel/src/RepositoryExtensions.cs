@@ -115,6 +115,14 @@ namespace RenriVel
         }
 
         /// <summary>
+        /// Removes one item from the repository, the repository itself being the sender context.
+        /// </summary>
+        public static void Remove<T>(this IRepository<T> repository, T item)
+        {
+            repository.Remove(repository, new[] { item });
+        }
+
+        /// <summary>
         /// Simplified version of IRepository.Modify().
         /// </summary>
         public static void ModifyItem<T, ST>(this IRepository<T> repository, ST item, string propertyName)
