@@ -81,6 +81,14 @@ namespace RenriVel.Categories.Common
             this.singleFileDatabaseContext = singleFileDatabaseContext;
         }
 
+        // Categories belong to the account manager at the root of the account's binding chain.
+        private CategoriesSynchronizer(SynchronizableAccount account, DbCategoryRepository repository) : base(account)
+        {
+            this.account = account;
+            this.repository = repository;
+            managementAccount = AccountManager = getAccountManager(account);
+        }
+
         /// <summary>
         /// Every returned handle must be disposed exactly once; notifications are held until the
         /// outermost one is.
