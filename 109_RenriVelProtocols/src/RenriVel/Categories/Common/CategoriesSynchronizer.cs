@@ -676,7 +676,7 @@ namespace RenriVel.Categories.Common
                                         repository.Remove(old.DataObject);
                                     }
 
-                                    var added = repository.Add(onServer, managementAccount);
+                                    var added = AddCategories([onServer]).First();
                                     categories[added.Name] = added;
                                 }
                                 else
@@ -798,7 +798,7 @@ namespace RenriVel.Categories.Common
                             }
 
                             var added = new List<CategoryItem>();
-                            foreach (var item in repository.Add(addedRemote, managementAccount))
+                            foreach (var item in AddCategories(addedRemote))
                             {
                                 categories[item.Name] = item;
                                 added.Add(item);
@@ -920,7 +920,7 @@ namespace RenriVel.Categories.Common
 
                 // The item is stored before the upload is queued; RemoveResult handling only
                 // deletes repository rows with Oid > 0.
-                repository.Add(newCategory);
+                newCategory = AddCategories([newCategory.DataObject]).First();
                 categories[name] = newCategory;
 
                 // The placeholder being replaced is told its properties changed, so holders of
@@ -1131,6 +1131,14 @@ namespace RenriVel.Categories.Common
             }
 
             return EnqueueSynchronize(cancellationToken);
+        }
+
+        /// <summary>
+        /// Stores the items and returns them, with their new keys, as categories of the managing account.
+        /// </summary>
+        private List<CategoryItem> AddCategories(IEnumerable<ICategoryRepositoryItem> items)
+        {
+            return repository.Add(repository, items).Select(i => new CategoryItem(managementAccount, i)).ToList();
         }
 
         private static IAccountManagerAsAccountWithCategoriesManagement getAccountManager(SynchronizableAccount account)
