@@ -258,6 +258,16 @@ namespace RenriVel.Protocols.Common
             }
         }
 
+        /// <summary>
+        /// As above, for work that runs as a task: returns the task the chosen function starts.
+        /// </summary>
+        protected internal System.Threading.Tasks.Task RunIfOnline(Func<System.Threading.Tasks.Task> taskIfOnline, Func<System.Threading.Tasks.Task> taskIfOffline)
+        {
+            System.Threading.Tasks.Task task = null!;
+            RunIfOnline(() => task = taskIfOnline(), () => task = taskIfOffline());
+            return task;
+        }
+
         /// <summary>Takes the account offline and disposes it.</summary>
         public void DeleteAndDispose()
         {
