@@ -16,6 +16,23 @@ namespace RenriVel.Accounts
     public static class AccountUtils
     {
         /// <summary>
+        /// Whether the account signs in with the Windows session's own credentials (SSO), as its
+        /// mail account configuration says.
+        /// </summary>
+        public static bool IsSingleSignOnAccount(RenriVel.Protocols.Common.AccountBase account)
+        {
+            return account.Credentials.AccountConfiguration is MailAccountConfiguration mail && mail.Authentication == AuthenticationSource.SSO;
+        }
+
+        /// <summary>
+        /// The credentials of the signed-in Windows session, used by single sign-on accounts.
+        /// </summary>
+        public static System.Net.ICredentials GetSingleSignOnCredentials()
+        {
+            return System.Net.CredentialCache.DefaultNetworkCredentials;
+        }
+
+        /// <summary>
         /// What removing a folder from the local store also removes or skips: the folder itself,
         /// its items and subfolders, its synchronization state, and who is told.
         /// </summary>
