@@ -853,7 +853,7 @@ namespace RenriVel.Protocols.Common
                         downloadStateQuery = BooleanQuery.MatchAll(
                             downloadStateQuery,
                             new ReceivedDateQuery(syncStartTime, DateTime.MaxValue),
-                            new CategoryNameQuery(SystemCategoryNames.Inbox)
+                            new CategoryNameQuery("\\Inbox")
                            );
                     }
                     else
