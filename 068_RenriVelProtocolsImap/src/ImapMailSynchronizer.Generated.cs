@@ -147,7 +147,7 @@ internal partial class ImapMailSynchronizer
                                 $"folder: {sourceFolderInfo.Folder.ToLogString()}, uids: {nonExpungedUids}");
                         }
 
-                        await context.RunSearchUidsCommandAsync(nonExpungedUids,
+                        await context.Connection.RunSearchUidsCommandAsync(nonExpungedUids, context.Capabilities.CanESearch,
                                 msg => sourceFolderInfo.SynchronizationProperties.Update(context, msg)).ConfigureAwait(false);
 
                         cancellationToken.ThrowIfCancellationRequested();
