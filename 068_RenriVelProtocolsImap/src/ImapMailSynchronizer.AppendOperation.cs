@@ -302,7 +302,7 @@ internal partial class ImapMailSynchronizer
                                     // upload is cancelled meanwhile, because the new copy already
                                     // exists on the server.
                                     await synchronizer.DeleteAsync(folder,
-                                        [new Storage.Application.Mail.MailItem(item.mailItem, item.mailItem.ReceivedDate, uidToDelete, 0, [], item.mailItem.Classification)],
+                                        [new Storage.Application.Mail.MailItem(item.mailItem, item.mailItem.AccountId, item.mailItem.ReceivedDate, uidToDelete, 0, [], item.mailItem.Classification)],
                                         CancellationToken.None)
                                         .ConfigureAwait(false);
                                 }
@@ -368,7 +368,7 @@ internal partial class ImapMailSynchronizer
                                 try
                                 {
                                     await synchronizer.DeleteAsync(folder,
-                                        [new Storage.Application.Mail.MailItem(item.mailItem, item.mailItem.ReceivedDate, uidToDelete, 0, [], item.mailItem.Classification)],
+                                        [new Storage.Application.Mail.MailItem(item.mailItem, item.mailItem.AccountId, item.mailItem.ReceivedDate, uidToDelete, 0, [], item.mailItem.Classification)],
                                         CancellationToken.None)
                                         .ConfigureAwait(false);
                                 }
