@@ -1,6 +1,7 @@
 namespace RenriVel.Protocols.Imap
 {
     using System;
+    using RenriVel.Mail.Classification;
     using System.Collections.Generic;
     using System.Diagnostics;
     using System.IO;
@@ -108,11 +109,11 @@ namespace RenriVel.Protocols.Imap
 
             private void ClassifyLocallyIfMissing()
             {
-                if (item.dataObject.Classification == Storage.Classification.MailClassification.None)
+                if (item.dataObject.Classification == RenriVel.Mail.Classification.MailClassification.None)
                 {
                     item.dataObject.Classification =
                         ImapAccount.MailClassifier
-                            .Classify(item.mailItem, isSent: (item.mailItem.Flags & (MailFlags.Sent | MailFlags.Draft)) != 0);
+                            .Classify(item.mailItem, sentOrDraft: (item.mailItem.Flags & (MailFlags.Sent | MailFlags.Draft)) != 0);
                 }
             }
 
@@ -174,7 +175,7 @@ namespace RenriVel.Protocols.Imap
                 {
                     if ((item.dataObject.SynchronizationFlags & 1ul) != 0ul)
                     {
-                        uploadContext.Commit(item.mailItem, editedFlags);
+                        uploadContext.Commit(item.mailItem, editedFlags?.ToArray());
                     }
                     else
                     {
@@ -197,11 +198,11 @@ namespace RenriVel.Protocols.Imap
                         && !persistedConv.Equals(newConv))
                     {
                         (editedFlags ??= new(1)).Add("conversationId");
-                        uploadContext.Commit(item.mailItem, editedFlags);
+                        uploadContext.Commit(item.mailItem, editedFlags?.ToArray());
                     }
                     else
                     {
-                        uploadContext.Commit(item.mailItem, editedFlags);
+                        uploadContext.Commit(item.mailItem, editedFlags?.ToArray());
                     }
 
                     // The uid is marked as updated out of band so later synchronization does not

@@ -430,7 +430,7 @@ internal partial class ImapMailSynchronizer
             if (result is AppendResultQQMail_MailHasSavedBySMTP)
             {
                 // Show user warning for QQMail.com
-                var account = (Protocols.Common.AccountBase)((Protocols.Common.RequestIssuer)synchronizer).Account;
+                var account = (Protocols.Common.AccountBase)synchronizer.ImapAccount;
                 account.Controller.DisplayWarning(
                     Resources.Imap.QQMailMessageAlreadyUPloadedBySmtpTitle,
                     string.Format(Resources.Imap.QQMailMessageAlreadyUPloadedBySmtpMessage, account.Configuration.AccountName)
