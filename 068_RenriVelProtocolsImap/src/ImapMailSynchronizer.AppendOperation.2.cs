@@ -44,7 +44,7 @@ namespace RenriVel.Protocols.Imap
                     info.NotificationProperties.NewItemExists(
                         notification.MessageNumber,
                         connectionId,
-                        isFETCH: true);
+                        fromFetch: true);
                 }
 
                 if (notification.TryGetModSeq(out var modseq))
