@@ -37,5 +37,7 @@ namespace RenriVel.Storage.Application {
 		Search = 26,
 		IndexedAttachments = 27,
 		QuickAccess = 28,
+		// An inbox for mail the server ranks as less important (e.g. a secondary inbox tab).
+		LowPriorityInbox = 29,
 	}
 }
