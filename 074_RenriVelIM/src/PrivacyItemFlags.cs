@@ -28,5 +28,9 @@ namespace RenriVel.IM{
 		/// Allows local user to send messages to remote contact.
 		/// </summary>
 		AllowMessages = 8,
+		None = 0,
+		MessageFromContacts = 16,
+		MessageFromStrangers = 32,
+		MessageFromGroups = 64,
 	}
 }

@@ -18,5 +18,6 @@ namespace RenriVel.IM{
 		/// Specifies resource is subscription.
 		/// </summary>
 		Subscription = 2,
+		ResourceIdentifier = 3,
 	}
 }

@@ -21,5 +21,9 @@ namespace RenriVel.IM{
 		/// </summary>
 		AllowMessagesAsDefaultAction = 16,
 		DenyMessagesAsDefaultAction = 32,
+		DefaultAllowFlag = 64,
+		DefaultAllowStrangers = 128,
+		DefaultAllowGroup = 256,
+		DefaultAllowIsGlobal = 512,
 	}
 }
