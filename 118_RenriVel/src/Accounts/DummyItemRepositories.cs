@@ -43,6 +43,7 @@ public class DummyItemRepositories : IItemRepositories, ILiveBackupCapable
     IRepository<IFolder> IItemRepositories.FolderRepository => DummyRepository<IFolder>.Value;
 
     IRepository<IIMMessageRepositoryItem> IItemRepositories.IMMessageRepository => DummyRepository<IIMMessageRepositoryItem>.Value;
+    IRepository<IPrivacyListRepositoryItem> IItemRepositories.PrivacyListRepository => DummyRepository<IPrivacyListRepositoryItem>.Value;
 
     IMailRepository IItemRepositories.MailRepository => DummyMailRepository.Value;
 

@@ -30,6 +30,7 @@ public interface IItemRepositories : ILiveBackupCapable
     IRepository<IAttachmentRepositoryItem> AttachmentRepository { get; }
     IRepository<IIndexedAttachmentRepositoryItem> IndexedAttachmentRepository { get; }
     IRepository<IIMMessageRepositoryItem> IMMessageRepository { get; }
+    IRepository<IPrivacyListRepositoryItem> PrivacyListRepository { get; }
     string Path { get; }
 	/// <summary>
 	/// CheckpointRepositories and ForceCheckpointAndCleanup are separate operations; the second

@@ -44,6 +44,7 @@ public class ItemRepositories : IItemRepositories, ILiveBackupCapable, IDisposab
     private IMailClassificationsRepository? mailClassificationsRepository;
     private IMailRepository mailRepository;
     private IRepository<IIMMessageRepositoryItem> imMessageRepository;
+    private IRepository<IPrivacyListRepositoryItem> privacyListRepository;
 
     public ItemRepositories(DataStore dataStore, IMailClassifier mailClassifier, IAccount account)
         : this(dataStore, mailClassifier, account, account.GetAccountRepositoryPath(), account.AccountType, account.Configuration.AccountName, account.Configuration.ProtocolName)
@@ -194,6 +195,7 @@ public class ItemRepositories : IItemRepositories, ILiveBackupCapable, IDisposab
     public IRepository<IAttachmentRepositoryItem> AttachmentRepository => attachmentRepository;
     public IRepository<IIndexedAttachmentRepositoryItem> IndexedAttachmentRepository { get; private set; }
     public IRepository<IIMMessageRepositoryItem> IMMessageRepository => imMessageRepository;
+    public IRepository<IPrivacyListRepositoryItem> PrivacyListRepository => privacyListRepository;
 
     public string Path => dbLocation;
 
@@ -261,7 +263,10 @@ public class ItemRepositories : IItemRepositories, ILiveBackupCapable, IDisposab
             EnsureNotesRepository(dataStore, accountPath);
 
         if (accountType.HasFlag(AccountType.Chat))
+        {
             imMessageRepository = new DbIMMessageRepository(dataStore, accountPath, singleFileDatabaseContext);
+            privacyListRepository = new DbPrivacyListRepository(dataStore, accountPath);
+        }
     }
 
     public void CheckpointRepositories()
@@ -362,6 +367,9 @@ public class ItemRepositories : IItemRepositories, ILiveBackupCapable, IDisposab
 
             if (imMessageRepository != null)
                 yield return imMessageRepository;
+
+            if (privacyListRepository != null)
+                yield return privacyListRepository;
         }
     }
 
