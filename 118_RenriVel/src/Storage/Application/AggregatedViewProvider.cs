@@ -224,10 +224,10 @@ namespace RenriVel.Storage.Application
                     // lacking either special folder simply gets no exclusion for it.
                     if (!queryTextAndFolders.IncludeTrashAndSpam)
                     {
-                        Folder trash = wAccount.GetSpecialFolder(SpecialFolderType.Trash, throwOnNotFound: false);
+                        Folder trash = wAccount.GetSpecialFolder(SpecialFolderType.Trash, create: false);
                         if (trash != null)
                             q = BooleanQuery.MatchAll(q, new NotQuery(new FolderIdQuery(trash.Oid)));
-                        Folder spam = wAccount.GetSpecialFolder(SpecialFolderType.Spam, throwOnNotFound: false);
+                        Folder spam = wAccount.GetSpecialFolder(SpecialFolderType.Spam, create: false);
                         if (spam != null)
                             q = BooleanQuery.MatchAll(q, new NotQuery(new FolderIdQuery(spam.Oid)));
                     }
@@ -244,7 +244,7 @@ namespace RenriVel.Storage.Application
             // Adds the archive counterpart of each listed folder; Union keeps a folder that is its
             // own archive folder from being added twice.
             if (queryTextAndFolders.IncludeArchive)
-                folders = folders.Union(folders.Select(f => accountManager.GetArchivingFolder(f)).Where(f => f is not null).Cast<Folder>()).ToList();
+                folders = folders.Union(folders.Select(f => accountManager.GetArchivingFolder(f, create: false)).Where(f => f is not null).Cast<Folder>()).ToList();
 
             foreach (Folder f in folders.Where(f => f.QueryTextAndFolders != null))
             {
