@@ -58,7 +58,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         LimitedSyncState limitedSyncState = PrepareLimitedSync(folder, synchronizeContext, ref deltaTokenInfo, cancellationToken);
 
         // The folder's unique id is sent as its unsigned decimal string.
-        var request = UserItemRequestBuilder.MailFolders[((ulong)folder.dataObject.UniqueId).ToString()].Messages.Delta.ToGetRequestInformation(config =>
+        var request = UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages.Delta.ToGetRequestInformation(config =>
         {
             config.QueryParameters.Select = ["id", "isRead", "receivedDateTime"];
         });
@@ -98,7 +98,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         // is treated as 0. Otherwise the saved progress is restored.
         if (!deltaTokenInfo.ItemsCountEstimate.HasValue)
         {
-            var countResponse = UserItemRequestBuilder.MailFolders[((ulong)folder.dataObject.UniqueId).ToString()].Messages.Count.GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+            var countResponse = UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages.Count.GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
             deltaTokenInfo.ItemsCountEstimate = countResponse ?? 0;
             synchronizeContext.ItemCountEstimate = deltaTokenInfo.ItemsCountEstimate.Value;
             synchronizeContext.FlushProgress();
@@ -184,7 +184,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         if (transition.ResetDeltaToken)
         {
             synchronizeContext.ContentVersionId = null;
-            deltaTokenInfo = new DeltaTokenInfo(null);
+            deltaTokenInfo = new DeltaTokenInfo(null, null, 0);
         }
 
         // While a backfill is pending, the stored token keeps its older, later value.
