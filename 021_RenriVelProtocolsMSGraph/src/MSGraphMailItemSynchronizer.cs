@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using RenriVel.Accounts;
+using RenriVel.Commands;
 using RenriVel.Contact;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
@@ -123,7 +124,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
             return Task.FromResult((-1, default(DateTime?), default(DateTime?)));
         }
 
-        return RunRequest<(int, DateTime?, DateTime?)>(context.CheckEndRangeAsync, cancellationToken, OperationPriority.Interactive, Protocols.Resources.Protocols.Common.SearchError);
+        return RunRequest<(int, DateTime?, DateTime?)>(context.CheckEndRangeAsync, cancellationToken, OperationPriority.Foreground, Protocols.Resources.Protocols.Common.SearchError);
     }
 
     private LimitedSyncState PrepareLimitedSync(
@@ -317,7 +318,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         // An override of int.MaxValue keeps all messages, so nothing is deleted and max is
         // returned unchanged.
         if (limitation != null &&
-            limitation.Any(l => l.minNumOfMessagesToKeepInFolderOverride == int.MaxValue))
+            limitation.Any(l => l.Count == int.MaxValue))
         {
             return max;
         }
@@ -329,11 +330,11 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         }
 
         // First throws if every entry carries an override query.
-        var generalCriteria = limitation.First(l => l.expirationOverrideQuery == null);
+        var generalCriteria = limitation.First(l => l.Condition == null);
 
         return account.Controller.ConversationsEnabled
-            ? RemoveOldConversationsByDate(folder, max, cancellationToken, generalCriteria.minNumOfMessagesToKeepInFolderOverride, generalCriteria.expirationOverrideQuery)
-            : RemoveOldMailsByDate(folder, max, generalCriteria.minNumOfMessagesToKeepInFolderOverride, generalCriteria.expirationOverrideQuery);
+            ? RemoveOldConversationsByDate(folder, max, cancellationToken, generalCriteria.Count, generalCriteria.Condition)
+            : RemoveOldMailsByDate(folder, max, generalCriteria.Count, generalCriteria.Condition);
     }
 
     private DateTime RemoveOldMailsByDate(Storage.Application.Folder folder, DateTime max, int keepItemsCount = 0, QueryCondition? query = null)
