@@ -360,7 +360,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         // is still returned.
         if (items.Count() > keepItemsCount)
         {
-            var messagesToDelete = folder.ItemRepositories.MailRepository.Find(new FolderIdAndReceivedDateQuery(folder.Oid, null, max));
+            var messagesToDelete = folder.ItemRepositories.MailRepository.Find(BooleanQuery.MatchAll(new FolderIdQuery(folder.Oid), new ReceivedDateQuery(DateTime.MinValue, max)));
             folder.ItemRepositories.MailRepository.Remove(messagesToDelete);
         }
 
