@@ -101,7 +101,9 @@ namespace RenriVel.Storage.Mail
         Deleted = 1,
         Spam = 2,
         // The conversations of sent mail, grouped with the replies they belong to.
-        Grouped = 3
+        Grouped = 3,
+        // Conversations whose id the mail server gave.
+        Server = 4
     }
 
     /// <summary>

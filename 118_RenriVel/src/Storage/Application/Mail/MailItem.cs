@@ -293,6 +293,9 @@ namespace RenriVel.Storage.Application.Mail
 		/// <summary>Hides the mail until the given time (local or UTC).</summary>
 		public void Snooze(DateTime until) => ShowAfterDate = until.ToUniversalTime();
 
+		/// <summary>Hides the mail until the given time, or shows it again at once when null.</summary>
+		public void Snooze(DateTime? until) { if (until is DateTime time) Snooze(time); else Unsnooze(); }
+
 		/// <summary>Shows the mail again at once, as if it was never snoozed.</summary>
 		public void Unsnooze() => ShowAfterDate = ReceivedDate;
 
