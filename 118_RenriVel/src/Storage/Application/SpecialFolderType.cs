@@ -37,5 +37,6 @@ namespace RenriVel.Storage.Application {
 		Search = 26,
 		IndexedAttachments = 27,
 		QuickAccess = 28,
+		Virtual = 29,
 	}
 }
