@@ -323,12 +323,12 @@ namespace RenriVel.Storage.Application.Snippet
 			var body = string.Empty;
 			var styles = string.Empty;
 
-			using (var composer = new HtmlComposer(stream))
+			using (var composer = new RenriVel.Utils.HtmlComposer(stream))
 			{
 				composer.WriteBodyOnly = true;
 				while (composer.Read())
 				{
-					if (composer.FragmentType == HtmlFragmentType.StartStyle)
+					if (composer.FragmentType == RenriVel.Utils.HtmlFragmentType.Style)
 					{
 						if (!string.IsNullOrEmpty(styles))
 						{
@@ -338,7 +338,7 @@ namespace RenriVel.Storage.Application.Snippet
 						styles += composer.ReadCurrentStyle()?.Trim();
 						composer.Handled = true;
 					}
-					else if (composer.FragmentType == HtmlFragmentType.StartTag)
+					else if (composer.FragmentType == RenriVel.Utils.HtmlFragmentType.Element)
 					{
 						composer.HtmlWriter.WriteStartElement("div");
 						if (composer.IsTagDefined)
@@ -346,7 +346,7 @@ namespace RenriVel.Storage.Application.Snippet
 							composer.Handled = true;
 						}
 					}
-					else if (composer.FragmentType == HtmlFragmentType.EndTag)
+					else if (composer.FragmentType == RenriVel.Utils.HtmlFragmentType.EndElement)
 					{
 						composer.HtmlWriter.WriteEndElement();
 						if (composer.IsTagDefined)
