@@ -7,7 +7,10 @@ public enum AttachmentType
 {
     Local,
     Reference,
-    WebReference
+    WebReference,
+    // A meeting invitation or an event update carried as an attachment.
+    Invite,
+    EventUpdate
 }
 
 public interface IAttachmentBase
