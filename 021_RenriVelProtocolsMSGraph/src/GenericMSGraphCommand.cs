@@ -62,9 +62,9 @@ namespace RenriVel.Protocols.MSGraph
 						{
 							// Falls back to the binding account's CA certificate when this account
 							// has none of its own.
-							if (account.BindingAccount is MSGraphAccount oauthAccount)
+							if (account.BindingAccount?.Configuration is MSGraphAccountConfiguration oauthConfiguration)
 							{
-								trustedCA = oauthAccount.MSGraphConfiguration.TrustedCACertificate;
+								trustedCA = oauthConfiguration.TrustedCACertificate;
 							}
 						}
 
