@@ -483,11 +483,12 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 
 				if (item.Type == RecurringItemType.Recurring)
 				{
-					foreach (var selectedItem in GetEnumerator(BooleanQuery.MatchAll(
+					var selectedItems = GetEnumerator(BooleanQuery.MatchAll(
 						new ParentQuery(item.DataObject.Oid),
-						new NotDeletedQuery()), false))
+						new NotDeletedQuery()), false);
+					while (selectedItems.MoveNext())
 					{
-						folderItems.Add(selectedItem);
+						folderItems.Add(selectedItems.Current);
 					}
 				}
 			}
