@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using RenriVel.Accounts;
+using RenriVel.Commands;
 using RenriVel.Contact;
 using RenriVel.Mail;
 using RenriVel.Mail.Classification;
@@ -58,7 +59,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         LimitedSyncState limitedSyncState = PrepareLimitedSync(folder, synchronizeContext, ref deltaTokenInfo, cancellationToken);
 
         // The folder's unique id is sent as its unsigned decimal string.
-        var request = UserItemRequestBuilder.MailFolders[((ulong)folder.dataObject.UniqueId).ToString()].Messages.Delta.ToGetRequestInformation(config =>
+        var request = UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages.Delta.ToGetRequestInformation(config =>
         {
             config.QueryParameters.Select = ["id", "isRead", "receivedDateTime"];
         });
@@ -98,7 +99,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         // is treated as 0. Otherwise the saved progress is restored.
         if (!deltaTokenInfo.ItemsCountEstimate.HasValue)
         {
-            var countResponse = UserItemRequestBuilder.MailFolders[((ulong)folder.dataObject.UniqueId).ToString()].Messages.Count.GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+            var countResponse = UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages.Count.GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
             deltaTokenInfo.ItemsCountEstimate = countResponse ?? 0;
             synchronizeContext.ItemCountEstimate = deltaTokenInfo.ItemsCountEstimate.Value;
             synchronizeContext.FlushProgress();
@@ -123,7 +124,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
             return Task.FromResult((-1, default(DateTime?), default(DateTime?)));
         }
 
-        return RunRequest<(int, DateTime?, DateTime?)>(context.CheckEndRangeAsync, cancellationToken, OperationPriority.Interactive, Protocols.Resources.Protocols.Common.SearchError);
+        return RunRequest<(int, DateTime?, DateTime?)>(context.CheckEndRangeAsync, cancellationToken, OperationPriority.Foreground, Protocols.Resources.Protocols.Common.SearchError);
     }
 
     private LimitedSyncState PrepareLimitedSync(
@@ -184,7 +185,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         if (transition.ResetDeltaToken)
         {
             synchronizeContext.ContentVersionId = null;
-            deltaTokenInfo = new DeltaTokenInfo(null);
+            deltaTokenInfo = new DeltaTokenInfo(null, null, 0);
         }
 
         // While a backfill is pending, the stored token keeps its older, later value.
@@ -317,7 +318,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         // An override of int.MaxValue keeps all messages, so nothing is deleted and max is
         // returned unchanged.
         if (limitation != null &&
-            limitation.Any(l => l.minNumOfMessagesToKeepInFolderOverride == int.MaxValue))
+            limitation.Any(l => l.Count == int.MaxValue))
         {
             return max;
         }
@@ -329,11 +330,11 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         }
 
         // First throws if every entry carries an override query.
-        var generalCriteria = limitation.First(l => l.expirationOverrideQuery == null);
+        var generalCriteria = limitation.First(l => l.Condition == null);
 
         return account.Controller.ConversationsEnabled
-            ? RemoveOldConversationsByDate(folder, max, cancellationToken, generalCriteria.minNumOfMessagesToKeepInFolderOverride, generalCriteria.expirationOverrideQuery)
-            : RemoveOldMailsByDate(folder, max, generalCriteria.minNumOfMessagesToKeepInFolderOverride, generalCriteria.expirationOverrideQuery);
+            ? RemoveOldConversationsByDate(folder, max, cancellationToken, generalCriteria.Count, generalCriteria.Condition)
+            : RemoveOldMailsByDate(folder, max, generalCriteria.Count, generalCriteria.Condition);
     }
 
     private DateTime RemoveOldMailsByDate(Storage.Application.Folder folder, DateTime max, int keepItemsCount = 0, QueryCondition? query = null)
@@ -359,7 +360,7 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
         // is still returned.
         if (items.Count() > keepItemsCount)
         {
-            var messagesToDelete = folder.ItemRepositories.MailRepository.Find(new FolderIdAndReceivedDateQuery(folder.Oid, null, max));
+            var messagesToDelete = folder.ItemRepositories.MailRepository.Find(BooleanQuery.MatchAll(new FolderIdQuery(folder.Oid), new ReceivedDateQuery(DateTime.MinValue, max)));
             folder.ItemRepositories.MailRepository.Remove(messagesToDelete);
         }
 

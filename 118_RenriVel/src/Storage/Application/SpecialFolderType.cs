@@ -39,5 +39,6 @@ namespace RenriVel.Storage.Application {
 		QuickAccess = 28,
 		// An inbox for mail the server ranks as less important (e.g. a secondary inbox tab).
 		LowPriorityInbox = 29,
+		Virtual = 30,
 	}
 }
