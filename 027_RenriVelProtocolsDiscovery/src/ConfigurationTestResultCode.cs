@@ -28,6 +28,26 @@ namespace RenriVel.Protocols.Discovery
 		/// <summary>
 		/// The configuration test was cancelled by the user.
 		/// </summary>
-		Cancelled
+		Cancelled,
+
+		/// <summary>
+		/// The server did not answer in time.
+		/// </summary>
+		Timeout,
+
+		/// <summary>
+		/// The connection is not secure enough to send the credentials.
+		/// </summary>
+		Insecure,
+
+		/// <summary>
+		/// The configuration cannot be tested.
+		/// </summary>
+		IsNotTestable,
+
+		/// <summary>
+		/// The server does not support the configuration.
+		/// </summary>
+		NotSupported
 	}
 }

@@ -138,7 +138,7 @@ namespace RenriVel.Accounts.AutoDiscover
                             status.ServerRecords.Add(addressesHash, serverRecord);
                         }
 
-                        var tff = await tester.TestConfigurationAsync(candidate, token);
+                        var tff = await tester.TestConfigurationAsync(candidate, token, _ => { });
 
                         switch (tff.Code)
                         {
@@ -155,7 +155,7 @@ namespace RenriVel.Accounts.AutoDiscover
                                 await status.MoveNextAsync();
                                 break;
                             }
-                            case ConfigurationTestResultCode.ServerRejectedCredentials:
+                            case ConfigurationTestResultCode.InvalidCredentials:
                             {
                                 if (!string.IsNullOrEmpty(candidate.Credentials.Username))
                                 {

@@ -116,7 +116,7 @@ namespace RenriVel.Accounts.AutoDiscover
 		private AutoDiscoverResult TryCreateAccount(AutodiscoverResponseXml responseXml, RenriVel.Mail.MailAddress email, System.Net.ICredentials credentials, bool isInternal, IInteractionController interactionController)
 		{
 			if (responseXml.OutlookData?.Account?.Protocol == null) return AutoDiscoverResult.NotSupported;
-			return TryCreateAccount(responseXml.OutlookData.User?.DisplayName, responseXml.OutlookData.Account.Protocol, email, credentials == System.Net.CredentialCache.DefaultNetworkCredentials ? AuthenticationSource.Windows : AuthenticationSource.Manual, isInternal, interactionController);
+			return TryCreateAccount(responseXml.OutlookData.User?.DisplayName, responseXml.OutlookData.Account.Protocol, email, credentials == System.Net.CredentialCache.DefaultNetworkCredentials ? AuthenticationSource.SSO : AuthenticationSource.Stored, isInternal, interactionController);
 		}
 
 		public override async Task<AutoDiscoverResult> TryCreateAccountAsync(AutoDiscoverRequest request, Action<AutoDiscoverProgress> progress,

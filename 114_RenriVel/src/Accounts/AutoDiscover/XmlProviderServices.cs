@@ -171,7 +171,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
 				if (providerFound.Account?.Protocol != null)
 				{
-					AutoDiscoverResult result = TryCreateAccount(null, providerFound.Account.Protocol, request.MailAddress, AuthenticationSource.Manual, true, interactionController);
+					AutoDiscoverResult result = TryCreateAccount(null, providerFound.Account.Protocol, request.MailAddress, AuthenticationSource.Stored, true, interactionController);
 					var mailAccountConfiguration = result.Identity as RenriVel.Accounts.Mail.MailAccountConfiguration;
 					if (mailAccountConfiguration != null)
 					{
@@ -211,17 +211,17 @@ namespace RenriVel.Accounts.AutoDiscover
 								configurationWithPassword.Credentials = configurationWithPassword.Credentials.SetPassword(credentialPassword);
 								var tester = Protocols.Discovery.ConfigurationTesterFactory.GetConfigurationTester(configurationWithPassword, mailAccountConfiguration?.EmailAddress ?? MailAddress.Invalid, interactionController.ApplicationName, "9.0.1763.0", interactionController);
 								tester.Timeout = 8000; //8 seconds
-								var testResult = await tester.TestConfigurationAsync(configurationWithPassword, token);
+								var testResult = await tester.TestConfigurationAsync(configurationWithPassword, token, _ => { });
 								// Any test code not listed here, including a failed connection,
 								// falls through and the discovered settings are still returned.
 								switch (testResult.Code)
 								{
-									case Protocols.Discovery.ConfigurationTestResultCode.Cancel:
+									case Protocols.Discovery.ConfigurationTestResultCode.Cancelled:
 										return AutoDiscoverResult.UserAborted;
 									case Protocols.Discovery.ConfigurationTestResultCode.IsNotTestable:
 									case Protocols.Discovery.ConfigurationTestResultCode.NotSupported:
 										return AutoDiscoverResult.NotFound;
-									case Protocols.Discovery.ConfigurationTestResultCode.Unauthorized:
+									case Protocols.Discovery.ConfigurationTestResultCode.InvalidCredentials:
 										return AutoDiscoverResult.CreateUnauthorized(null, providerFound.AutodiscoverIncorrectCredentialsHintURL, null, null);
 								}
 							}
@@ -254,7 +254,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
 			if (providerXml.Account?.Protocol != null)
 			{
-				var result = TryCreateAccount(null, providerXml.Account.Protocol, email, AuthenticationSource.Manual, true, interactionController);
+				var result = TryCreateAccount(null, providerXml.Account.Protocol, email, AuthenticationSource.Stored, true, interactionController);
 				if (result.Status == AutoDiscoverStatus.OK)
 				{
 					if (result.Identity is RenriVel.Accounts.Mail.MailAccountConfiguration mailAccountConfiguration)
