@@ -35,6 +35,11 @@ namespace RenriVel.Protocols.Gdata
 		{
 		}
 
+		public GdataContactsAccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, int priority) :
+			base(accountName, credentials, enabled, priority)
+		{
+		}
+
 		#endregion
 
 		#region Properties

@@ -27,6 +27,11 @@ namespace RenriVel.Protocols.Gdata
 		{
 		}
 
+		public GdataSettingsAccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, int priority) :
+			base(accountName, credentials, enabled, priority)
+		{
+		}
+
 		#endregion
 
 		/// <summary>Whether Gmail labels without a colour of their own are shown in a random colour (off unless set).</summary>

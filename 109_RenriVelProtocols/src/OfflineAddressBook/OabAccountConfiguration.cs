@@ -18,6 +18,11 @@ namespace RenriVel.Protocols.OfflineAddressBook {
 			: base(accountName, username, password, passwordIsSet, enabled, priority) {
 			this.server = server;
 		}
+
+		public OabAccountConfiguration(string accountName, CredentialsConfiguration credentials, bool enabled, string server, int priority)
+			: base(accountName, credentials, enabled, priority) {
+			this.server = server;
+		}
 		//Constructor OabAccountConfiguration
 
 		public string Server {

@@ -221,7 +221,7 @@ namespace RenriVel.Accounts.AutoDiscover
             {
                 configuration.Credentials =
                     new CredentialsConfiguration(
-                        SecretType.PlainText,
+                        SecretType.Password,
                         credentials.UserName,
                         Sensitive.From(credentials.Password),
                         true);

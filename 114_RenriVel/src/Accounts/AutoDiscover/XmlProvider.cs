@@ -188,9 +188,9 @@ namespace RenriVel.Accounts.AutoDiscover
 								if (protocol.AuthRequired.Equals("off", StringComparison.InvariantCultureIgnoreCase)) authRequired = false;
 							}
 
-							// When AuthRequired is "off", SMTP is marked OutOfBand, and that keeps
+							// When AuthRequired is "off", SMTP is marked Anonymous, and that keeps
 							// it out of credential binding further down.
-							smtpConfiguration = (IBindableAccountConfiguration)new SmtpAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, 0, protocol.Server, protocol.Port, tlsKind, authRequired ? CredentialsModelTypes.UseAccountDefaults : CredentialsModelTypes.OutOfBand);
+							smtpConfiguration = (IBindableAccountConfiguration)new SmtpAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, loginName, Sensitive.None, false), true, 0, protocol.Server, protocol.Port, tlsKind, authRequired ? CredentialsModelTypes.UseAccountDefaults : CredentialsModelTypes.Anonymous);
                             break;
                         }
                     case "DAV":
@@ -354,9 +354,9 @@ namespace RenriVel.Accounts.AutoDiscover
                 {
                     foreach (var configuration in configurations)
                     {
-                        // OutOfBand configurations keep their own model and are never switched to
+                        // Anonymous configurations keep their own model and are never switched to
                         // Binding.
-                        if ((authenticationSource == AuthenticationSource.SSO || configuration.Credentials.Username == previousUsername) && configuration.AccountCredentialsModel != CredentialsModelTypes.OutOfBand)
+                        if ((authenticationSource == AuthenticationSource.SSO || configuration.Credentials.Username == previousUsername) && configuration.AccountCredentialsModel != CredentialsModelTypes.Anonymous)
                         {
                             configuration.AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount;
                         }
