@@ -59,7 +59,7 @@ namespace RenriVel.Accounts.AutoDiscover
                         return AutoDiscoverResult.CreateSeeOther(discoveryStatus.Uri!, IsInternal);
 
                     case AutoDiscoverStatus.Unauthorized:
-                        return AutoDiscoverResult.CreateUnauthorized(discoveryStatus.Uri!, oauthProviderName: discoveryStatus.OAuthProviderName, isInternal: IsInternal);
+                        return AutoDiscoverResult.CreateUnauthorized(discoveryStatus.Uri!, oauthProviderName: discoveryStatus.OAuthProviderName, providerStatus: IsInternal);
 
                     case AutoDiscoverStatus.NotFound:
                         return AutoDiscoverResult.NotFound;
@@ -162,7 +162,7 @@ namespace RenriVel.Accounts.AutoDiscover
             }
             else if (response.OutlookData is not null && account is null)
             {
-                return (false, null, null, AutoDiscoverResult.CreateUnauthorized(Uri, oauthProviderName: oauthProviderName, isInternal: IsInternal));
+                return (false, null, null, AutoDiscoverResult.CreateUnauthorized(Uri, oauthProviderName: oauthProviderName, providerStatus: IsInternal));
             }
             return (false, null, null, AutoDiscoverResult.NotFound);
         }

@@ -45,7 +45,7 @@ namespace RenriVel.Accounts.AutoDiscover
             // the same addresses shares that decision.
             if (request.LastResult?.Host != null)
             {
-                var addressHash = await Utils.GetIPv4AddressesHashAsync(request.LastResult.Host);
+                var addressHash = await Protocols.Discovery.Utils.GetIPv4AddressesHashAsync(request.LastResult.Host);
 
                 if (addressHash != null)
                 {
@@ -97,7 +97,7 @@ namespace RenriVel.Accounts.AutoDiscover
                         string.Format(AutoDiscover_base.Trying, tester.ComposeConfigurationURI(candidate)),
                         string.Format(AutoDiscover_base.TryingCommonConfigurations, tester.Protocol)));
 
-                    var addressesHash = await Utils.GetIPv4AddressesHashAsync(tester.GetConfigurationHost(candidate));
+                    var addressesHash = await Protocols.Discovery.Utils.GetIPv4AddressesHashAsync(tester.GetConfigurationHost(candidate));
 
                     // A host that does not resolve to any IPv4 address cannot be keyed in
                     // ServerRecords, so its candidate is skipped untested.

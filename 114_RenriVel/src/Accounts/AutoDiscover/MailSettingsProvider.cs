@@ -298,7 +298,8 @@ namespace RenriVel.Accounts.AutoDiscover
                             AuthenticationSource.Stored,
                             ReceiveConfiguration.Credentials,
                             true,
-                            true);
+                            true,
+                            0);
 
                         List<IBindableAccountConfiguration> configurations = new List<IBindableAccountConfiguration>();
 

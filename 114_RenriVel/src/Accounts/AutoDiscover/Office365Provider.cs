@@ -65,7 +65,7 @@ namespace RenriVel.Accounts.AutoDiscover
                 return AutoDiscoverResult.NotSupported;
             }
 
-            using var client = interactionController.CreateHttpClient(null, null, disableServerCertificateValidation: false, send100Continue: false);
+            using var client = interactionController.CreateHttpClient(null, null);
 
             try
             {
@@ -211,7 +211,8 @@ namespace RenriVel.Accounts.AutoDiscover
                 authSource,
                 receiveCredentials,
                 true,
-                true);
+                true,
+                0);
 
             if (allowExchangeOnlineOAuth)
             {
@@ -231,7 +232,8 @@ namespace RenriVel.Accounts.AutoDiscover
                 email.Address,
                 CredentialsConfiguration.None,
                 true,
-                ewsUrl.AbsoluteUri)
+                ewsUrl.AbsoluteUri,
+                0)
             {
                 BindingConfigurationUID = configuration.ConfigurationUID,
                 AccountCredentialsModel = CredentialsModelTypes.UseBindingAccount
