@@ -55,6 +55,20 @@ namespace RenriVel.Accounts.AutoDiscover
 
 			[XmlElement]
 			public ProviderAccountXml Account;
+
+			/// <summary>
+			/// The note in the UI language, else the English one, else the first; null when there is none.
+			/// </summary>
+			public string LocalizedNote()
+			{
+				var notes = Notes?.Note;
+				if (notes == null || notes.Length == 0)
+					return null;
+				string lang = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+				return (Array.Find(notes, n => string.Equals(n.Lang, lang, StringComparison.OrdinalIgnoreCase))
+					?? Array.Find(notes, n => string.Equals(n.Lang, "en", StringComparison.OrdinalIgnoreCase))
+					?? notes[0]).Text;
+			}
 		}
 
 		[XmlRoot(ElementName = "Match", Namespace = ServiceProvidersNamespace)]
