@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RenriVel.Attachments;
 using CloudAttachment = RenriVel.Attachments.CloudAttachment;
+using Base = RenriVel.Protocols.CloudStorage.Resources.Base;
 using RenriVel.HtmlOperations;
 using Sgml;
 using System.Xml;
