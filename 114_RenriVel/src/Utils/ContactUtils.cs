@@ -84,7 +84,7 @@ namespace RenriVel.Utils
                     // distribution list.
                     Storage.Application.Contact.ContactItem newContact = new Storage.Application.Contact.ContactItem(
                         new ContactComposer(address.Address.EndsWith(DistributionListVirtualDomain, StringComparison.InvariantCultureIgnoreCase) ?  ContactType.DistributionList : ContactType.Contact,
-                        Gender.Undefined, System.DateTime.MinValue, name, string.Empty, string.Empty, string.Empty, string.Empty,
+                        Gender.Unknown, System.DateTime.MinValue, name, string.Empty, string.Empty, string.Empty, string.Empty,
                         new ContactEmail[] { new ContactEmail(address, "EMAIL_1", string.Empty, 1) }));
 
                     newContact.BeginUpdate();

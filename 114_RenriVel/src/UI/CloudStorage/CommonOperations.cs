@@ -32,7 +32,7 @@ namespace RenriVel.UI.CloudStorage
                     var serverUri = new Uri(configuration.Server);
                     IceWarpAccountConfiguration cloudConfiguration = new IceWarpAccountConfiguration { ServerHost = "https://" + serverUri.Host };
                     cloudConfiguration.ConfigurationUID = Guid.NewGuid().ToString();
-                    cloudConfiguration.Credentials = new Accounts.CredentialsConfiguration(SecretType.UsernameAndPassword, clientCredential.AuthenticationIdWithDomain, Sensitive.From(clientCredential.Password), true);
+                    cloudConfiguration.Credentials = new Accounts.CredentialsConfiguration(SecretType.Password, clientCredential.AuthenticationIdWithDomain, Sensitive.From(clientCredential.Password), true);
 
                     // The fresh random UID is set before this check, so duplicates are only
                     // dropped if Equals ignores that UID.

@@ -71,7 +71,7 @@ namespace RenriVel.UI.Commands
             foreach(var folderItems in itemsByFolders)
             {
                 // The Read flag is set before Archive is called.
-                unread?.ForEachFolder((f, i) => f.MailItems.SetFlags(i, RenriVel.Storage.Mail.MailFlags.Read, 0));
+                unread?.ForEachFolder((f, i) => f.MailItems.SetFlags(i, RenriVel.Storage.MailFlags.HasBeenRead, 0));
 
                 // The archive folder is looked up again at run time. Groups whose account has none
                 // are left where they are.

@@ -707,7 +707,7 @@ namespace RenriVel.UI.Contacts
 		/// </summary>
 		public static bool HasMailAddress(IContact item)
 		{
-			if (item.Type == ContactType.DistributionList || item.Type == ContactType.Group)
+			if (item.Type == ContactType.DistributionList)
 				if (item.Members.Any())
 					return true;
 			return item.Emails.Any();
