@@ -18,6 +18,7 @@ using RenriVel.Storage.Synchronization;
 using RenriVel.Storage.Views;
 using RenriVel.UI.Mail;
 using ItemFlags = RenriVel.Storage.ItemFlags;
+using SortKey = RenriVel.Storage.Views.SortKey;
 
 namespace RenriVel.UI.History.Provider.Modules;
 
