@@ -35,7 +35,7 @@ public static class NoteExport
         using StringReader noteReader = new(note.Body);
         // The body is split into markup and style text in separate buffers, because the styles
         // must go in the head before any body markup.
-        HtmlStyleWrapper.ProcessHtml(noteReader, null, messageBodyWriter, styleWriter, out _, cancellationToken);
+        HtmlStyleWrapper.ProcessHtml(noteReader, null, messageBodyWriter, styleWriter, cancellationToken);
 
         if (cancellationToken.IsCancellationRequested)
         {

@@ -249,7 +249,7 @@ internal static class MailViewBodyStitcher {
 			using StreamReader reader = new StreamReader(source, Encoding.UTF8, true);
 			// Body markup from each part goes to bodyWriter and its style rules go to styleWriter,
 			// so all rules end up merged in one head.
-			HtmlStyleWrapper.ProcessHtml(reader, style, bodyWriter, styleWriter, out _, cancellationToken);
+			RenriVel.Utils.HtmlStyleWrapper.ProcessHtml(reader, style, bodyWriter, styleWriter, cancellationToken);
 		}
 		// Flushes both writers so the buffer positions reflect everything written before they are
 		// tested and copied.
