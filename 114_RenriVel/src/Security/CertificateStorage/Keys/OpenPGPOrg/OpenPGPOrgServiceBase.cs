@@ -239,7 +239,7 @@ public abstract class OpenPGPOrgServiceBase : ICertificateStorageService
 
             lock (this.stateLock)
             {
-                lightMails = newMails.Items.Where (m => m.Envelope.From.EqualAddress ("keyserver@keys.openpgp.org")).Where (m => m.Envelope.To.Any (e => uploadedUnverifiedCertificates.ContainsKey (e.Address))).ToList();
+                lightMails = newMails.Items.Where (m => m.Envelope.From.EqualAddress (new MailAddress ("keyserver@keys.openpgp.org"))).Where (m => m.Envelope.To.Any (e => uploadedUnverifiedCertificates.ContainsKey (e.Address))).ToList();
             }
 
             foreach (var mail in lightMails)
@@ -247,7 +247,7 @@ public abstract class OpenPGPOrgServiceBase : ICertificateStorageService
                 try
                 {
                     if (mail.Folder.Account is ISynchronizableAccount account && account.TryGetItemSynchronizer<Storage.Mail.Data.IMailRepositoryItem>(mail.Folder, FolderType.Mail, out var itemSynchronizer))
-                        await itemSynchronizer.PrefetchItemsAsync(mail.Folder, [mail.DataObject], PrefetchType.AlsoBody, SynchronizationPriority.Normal, this.cancellationTokenSource.Token).ConfigureAwait(false);
+                        await itemSynchronizer.PrefetchItemsAsync(mail.Folder, [mail.DataObject], PrefetchType.Body, SynchronizationPriority.Background, this.cancellationTokenSource.Token).ConfigureAwait(false);
                 }
                 catch (OperationCanceledException)
                 {
@@ -284,7 +284,7 @@ public abstract class OpenPGPOrgServiceBase : ICertificateStorageService
                     if (certificateFingerprint == string.Empty || urlString == string.Empty)
                         continue;
 
-                    var uploadedCertificates = this.uploadedUnverifiedCertificates.Where (kv => mail.Envelope.To.Any (ma => ma.EqualAddress (kv.Key)) && kv.Value.Thumbprint.Equals(certificateFingerprint, StringComparison.OrdinalIgnoreCase)).ToList();
+                    var uploadedCertificates = this.uploadedUnverifiedCertificates.Where (kv => mail.Envelope.To.Any (ma => ma.EqualAddress (new MailAddress (kv.Key))) && kv.Value.Thumbprint.Equals(certificateFingerprint, StringComparison.OrdinalIgnoreCase)).ToList();
 
                     var verificationHttpResponse = await this.httpClient.GetAsync(urlString).ConfigureAwait(false);
 
