@@ -940,11 +940,7 @@ namespace RenriVel.Security.CertificateStorage.Keybook
                 {
                     if ( certificate != null )
                     {
-                        certificate.BeginUpdate();
-                        // Clearing the upload time inside BeginUpdate/EndUpdate groups it as one
-                        // change to the certificate.
                         certificate.UploadedToKeybook = default;
-                        certificate.EndUpdate();
                         lock ( stateLock )
                         {
                             deletedUnverifiedCertificates.Remove( certificate.Emails.First() );
