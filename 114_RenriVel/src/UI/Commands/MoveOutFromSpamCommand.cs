@@ -132,7 +132,7 @@ namespace RenriVel.UI.Commands
                     string toRemove = mailItem.Envelope.From.Address.ToLower();
                     // Only the first server block-list account is used. If it cannot sync, the
                     // address goes to the local rule instead.
-                    var account = mailItem.GetMailAccount().Accounts.OfType<IServerBlackListAccount>().FirstOrDefault();
+                    var account = AccountUtils.GetMailAccount(mailItem).Accounts.OfType<IServerBlackListAccount>().FirstOrDefault();
                     if (account != null && account.CanSynchronizeBlackList)
                     {
                         if (!accounts.ContainsKey(account))
@@ -153,7 +153,7 @@ namespace RenriVel.UI.Commands
                     if (indexOfAt >= 0)
                     {
                         string toRemove = mailItem.Envelope.From.Address.ToLower().Substring(indexOfAt);
-                        var account = mailItem.GetMailAccount().Accounts.OfType<IServerBlackListAccount>().FirstOrDefault();
+                        var account = AccountUtils.GetMailAccount(mailItem).Accounts.OfType<IServerBlackListAccount>().FirstOrDefault();
                         if (account != null && account.CanSynchronizeBlackList)
                         {
                             if (!accounts.ContainsKey(account))
@@ -194,7 +194,7 @@ namespace RenriVel.UI.Commands
                             foreach (var item in account.Value)
                                 list.Remove(item);
                             // Distinct drops repeated entries before the list is written back.
-                            await account.Key.SetBlackListAsync(list.Distinct().ToList()).ConfigureAwait(false);
+                            await account.Key.SetBlackListAsync(list.Distinct().ToList(), CancellationToken.None).ConfigureAwait(false);
                         }
                     }
                     catch

@@ -213,7 +213,7 @@ namespace RenriVel.UI.Commands
                     string address = item.Envelope.From.Address.ToLower();
                     // Only the first server-blacklist account is used. If there is none, or it
                     // cannot synchronize, the address goes to the local rule instead.
-                    IServerBlackListAccount slbaccount = item.GetMailAccount()?.Accounts.OfType<IServerBlackListAccount>().FirstOrDefault();
+                    IServerBlackListAccount slbaccount = AccountUtils.GetMailAccount(item)?.Accounts.OfType<IServerBlackListAccount>().FirstOrDefault();
                     if (slbaccount != null && slbaccount.CanSynchronizeBlackList)
                     {
                         if (!accounts.ContainsKey(slbaccount))
@@ -237,7 +237,7 @@ namespace RenriVel.UI.Commands
                     if (index >= 0)
                     {
                         string address = item.Envelope.From.Address.ToLower().Substring(index);
-                        IServerBlackListAccount slbaccount = item.GetMailAccount()?.Accounts.OfType<IServerBlackListAccount>().FirstOrDefault();
+                        IServerBlackListAccount slbaccount = AccountUtils.GetMailAccount(item)?.Accounts.OfType<IServerBlackListAccount>().FirstOrDefault();
                         if (slbaccount != null && slbaccount.CanSynchronizeBlackList)
                         {
                             if (!accounts.ContainsKey(slbaccount))
