@@ -186,6 +186,11 @@ public class MailView
     }
 
     /// <summary>
+    /// The parts shown for every body, in order, each body choosing by the preferred media types.
+    /// </summary>
+    public IReadOnlyList<IMimePart> GetDisplayParts(string[] preferredMediaTypes) => Bodies.SelectMany(b => b.GetDisplayParts(preferredMediaTypes)).ToList();
+
+    /// <summary>
     /// The part with the given Content-ID (without angle brackets), searched in the whole tree.
     /// </summary>
     public IMimePart? GetMimePartByContentId(string contentId)
