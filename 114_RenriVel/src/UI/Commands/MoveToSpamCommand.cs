@@ -112,6 +112,15 @@ namespace RenriVel.UI.Commands
             MoveToSpamType type)
             : base(canUndo, isUIThread, longOperationService, UI_base.MovingItems)
         {
+            this.markAsRead = markAsRead;
+            this.type = type;
+            this.userRules = userRules;
+        }
+
+        private async Task Init(IEnumerable<MailItem> items,
+            Func<string, string, bool> noSpamFolderFound = null,
+            Func<string, string, Task<bool>> noSpamFolderFoundAsync = null)
+        {
             foreach (IGrouping<Folder, MailItem> group in items
                 .GroupBy(i => i.Folder)
                 .Where(g => g.Key.SpecialType != SpecialFolderType.Spam))
@@ -119,6 +128,20 @@ namespace RenriVel.UI.Commands
                 Folder sourceFolder = group.Key;
                 // Falls back to the account's Inbox when there is no special spam folder.
                 Folder spamFolder = sourceFolder.GetSpecialFolderWithFallback(SpecialFolderType.Spam, FolderType.Mail);
+                // Without any spam folder the callback decides whether the action is canceled.
+                if (spamFolder == null)
+                {
+                    var configuration = sourceFolder.Account.Configuration;
+                    if (noSpamFolderFoundAsync != null ? await noSpamFolderFoundAsync(configuration.AccountName, configuration.ConfigurationUID).ConfigureAwait(false)
+                        : noSpamFolderFound != null && noSpamFolderFound(configuration.AccountName, configuration.ConfigurationUID))
+                    {
+                        this.items.Clear();
+                        this.itemsByFolders.Clear();
+                        this.spamFoldersBySourceFolders.Clear();
+                        return;
+                    }
+                    continue;
+                }
                 // A fallback folder in another account is only used if the source account allows
                 // that move. Local Folders and Archive use the local-folders permission; any other
                 // account uses the other-accounts permission.
@@ -144,12 +167,8 @@ namespace RenriVel.UI.Commands
             {
                 // Only items that are unread at this point are recorded, so read items are not
                 // marked again.
-                unread = items.Where(item => item.IsUnread).ToList();
+                unread = this.items.Where(item => item.IsUnread).ToList();
             }
-
-            this.markAsRead = markAsRead;
-            this.type = type;
-            this.userRules = userRules;
         }
 
         /// <inheritdoc />
@@ -167,10 +186,7 @@ namespace RenriVel.UI.Commands
             return new MoveToSpamUndoOperation(
                 items,
                 spamFoldersBySourceFolders,
-                markAsRead,
-                (MoveOutFromSpamCommand.MoveToInboxType) type,
-                longOperationService,
-                userRules);
+                (MoveOutFromSpamCommand.MoveToInboxType) type);
         }
 
         /// <inheritdoc />
