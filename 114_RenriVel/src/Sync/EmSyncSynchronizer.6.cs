@@ -266,12 +266,12 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             if (formatVersionExists && !EmSyncPayloadFormatPolicy.IsSupported(entityType, formatVersion)
                 && item.Id is Guid itemId)
             {
-                HandleUnsupportedEntityItems(new EmSyncUnsupportedEntityItem(
+                HandleUnsupportedEntityItems([new EmSyncUnsupportedEntityItem(
                     entityType,
                     itemId,
                     item.Version ?? 0,
                     formatVersion,
-                    Math.Max(0, (item.Version ?? 0) - 1)));
+                    Math.Max(0, (item.Version ?? 0) - 1))]);
                 continue;
             }
 
@@ -369,9 +369,9 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             if (!TryValidatePayload(retry.Item, entityType, out XmlDocument? document, out EmSyncInvalidEntityItem? invalidItem, out EmSyncUnsupportedEntityItem? unsupported, false))
             {
                 if (unsupported != null)
-                    HandleUnsupportedEntityItems(unsupported);
+                    HandleUnsupportedEntityItems([unsupported]);
                 else if (invalidItem != null)
-                    HandleInvalidEntityIncident(CreateInvalidEntityIncident(entityType, invalidItem), true);
+                    HandleInvalidEntityIncident(CreateInvalidEntityIncident(entityType, [invalidItem]), true);
                 continue;
             }
 

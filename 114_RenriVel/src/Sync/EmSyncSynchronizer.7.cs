@@ -419,7 +419,7 @@ namespace RenriVel.Sync
       {
         // All invalid items of one entity type are reported together as a single incident after
         // the batch is applied.
-        HandleInvalidEntityIncident(CreateInvalidEntityIncident(entityType, invalidEntityItems), showToUser: true);
+        HandleInvalidEntityIncident(CreateInvalidEntityIncident(entityType, invalidEntityItems), notify: true);
       }
 
       logger.LogDebug("eM Sync: Incoming changes applied: created={CreatedCount}, updated={UpdatedCount}, deleted={DeletedCount}, skipped={SkippedCount}",

@@ -347,7 +347,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 
 		// A null format version means the account has no server copy yet. Any other unwritable
 		// version means a format this client cannot write.
-		if (!this.CanWriteAccountPayload(account))
+		if (!CanWriteAccountPayload(account))
 		{
 			if (account.EmSyncPayloadFormatVersion is null)
 			{
