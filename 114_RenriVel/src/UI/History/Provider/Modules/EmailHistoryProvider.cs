@@ -69,7 +69,7 @@ public class EmailHistoryProvider : BaseEmailHistoryProvider<ICommunicationItem>
 		}
 
 		foreach (var account in accountManager.AccountsWithFolders
-			.Where(a => a.AccountType.HasFlag(AccountType.Email)))
+			.Where(a => a.AccountType.HasFlag(AccountType.Mail)))
 		{
 			// This is checked once per account, so a cancellation stops before the next account's
 			// view is built.
