@@ -54,7 +54,7 @@ namespace RenriVel.UI.Mail.ImageHandlers {
 					return view.GetMimePartByContentId(segment["cid:".Length..]);
 				}
 				else if (segment.StartsWith("viewable", StringComparison.Ordinal) && view.Bodies.Count > 0) {
-					IMimePart part = view.Bodies[0].GetBestRepresentation();
+					IMimePart part = view.Bodies[0].GetBestRepresentation(Array.Empty<string>());
 					if (part?.ContentType?.Type == "image")
 						return part;
 				}
