@@ -162,7 +162,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
         logger.LogInformation("dravaNor: Quarantine resolution requested. Entity={Entity} Resolution={Resolution}", entityType, resolution);
 
         // Disabling drops the incident without repairing anything.
-        if (resolution == EmSyncInvalidEntityResolution.disable)
+        if (resolution == EmSyncInvalidEntityResolution.KeepDisabled)
         {
             SyncAccount?.DisableEntitySynchronization(entityType);
             syncAccount.UpdatePendingInvalidEntityIncidents(current => current.Where(incident => incident.EntityType != entityType).ToList());
