@@ -562,7 +562,7 @@ namespace RenriVel.Sync
         private bool CanApplyLocalConflictResolution(EmSyncConflictRecord conflict)
         {
             if (conflict.Info.Reason is not ConflictReason.ServerDeleted
-                && conflict.LocalOperation?.Operation is not Operation.DELETE)
+                && conflict.LocalOperation?.Operation is not Operation.Delete)
             {
                 return true;
             }
