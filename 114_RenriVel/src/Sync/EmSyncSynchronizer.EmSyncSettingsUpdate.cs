@@ -58,7 +58,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 			// never applied.
 			using (lifecycleLock.EnterScope())
 			{
-				if (cancellationToken.IsCancellationRequested || Volatile.Read(in isDisposed) != 0 ||
+				if (cancellationToken.IsCancellationRequested || Volatile.Read(ref isDisposed) != 0 ||
 				    !ReferenceEquals(SyncAccount, syncAccount) || emSyncConfiguration.IsAccountEnabled)
 				{
 					return;
@@ -114,7 +114,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
 				// the account may no longer be current or may already be enabled.
 				using (lifecycleLock.EnterScope())
 				{
-					if (Volatile.Read(in isDisposed) != 0 || !ReferenceEquals(SyncAccount, syncAccount) ||
+					if (Volatile.Read(ref isDisposed) != 0 || !ReferenceEquals(SyncAccount, syncAccount) ||
 					    emSyncConfiguration.IsAccountEnabled)
 					{
 						return;
