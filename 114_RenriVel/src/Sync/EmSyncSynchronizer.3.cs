@@ -342,10 +342,10 @@ namespace RenriVel.Sync
                     {
                         Operation = operation,
                         Reason = reason,
-                        ServerVersion = serverVersion
+                        ServerVersion = serverVersion,
+                        ServerModifiedAtUtc = serverItem?.ModifiedAt?.UtcDateTime,
+                        DisplayName = displayName ?? existing.Info.DisplayName
                     };
-                    updatedInfo.ServerModifiedAtUtc = serverItem?.ModifiedAt?.UtcDateTime;
-                    updatedInfo.DisplayName = displayName ?? existing.Info.DisplayName;
 
                     currentConflicts[key] = existing with
                     {
@@ -375,13 +375,13 @@ namespace RenriVel.Sync
                     EntityId = entityId,
                     Operation = operation,
                     Reason = reason,
-                    ServerVersion = serverVersion
+                    ServerVersion = serverVersion,
+                    ServerModifiedAtUtc = serverItem?.ModifiedAt?.UtcDateTime,
+                    DisplayName = displayName,
+                    // ModifiedBy is set only when the entry is created. A refresh leaves it at its
+                    // first value.
+                    ModifiedBy = serverItem?.ModifiedBy
                 };
-                info.ServerModifiedAtUtc = serverItem?.ModifiedAt?.UtcDateTime;
-                info.DisplayName = displayName;
-                // ModifiedBy is set only when the entry is created. A refresh leaves it at its
-                // first value.
-                info.ModifiedBy = serverItem?.ModifiedBy;
 
                 currentConflicts[key] = new EmSyncConflictRecord(
                     info,
