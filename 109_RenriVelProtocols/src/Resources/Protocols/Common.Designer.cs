@@ -35,6 +35,8 @@ namespace RenriVel.Protocols.Resources.Protocols {
 
 		public static string No => "No";
 
+		public static string Yes => "Yes";
+
 		public static string PrefetchOffline => "The messages cannot be downloaded while the account is offline.";
 
 		public static string SearchError => "Unable to search: {0}";
