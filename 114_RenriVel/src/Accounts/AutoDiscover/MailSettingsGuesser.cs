@@ -45,7 +45,7 @@ namespace RenriVel.Accounts.AutoDiscover
             // the same addresses shares that decision.
             if (request.LastResult?.Host != null)
             {
-                var addressHash = await Utils.GetIPv4AddressesHashAsync(request.LastResult.Host);
+                var addressHash = await Protocols.Discovery.Utils.GetIPv4AddressesHashAsync(request.LastResult.Host);
 
                 if (addressHash != null)
                 {
@@ -97,7 +97,7 @@ namespace RenriVel.Accounts.AutoDiscover
                         string.Format(AutoDiscover_base.Trying, tester.ComposeConfigurationURI(candidate)),
                         string.Format(AutoDiscover_base.TryingCommonConfigurations, tester.Protocol)));
 
-                    var addressesHash = await Utils.GetIPv4AddressesHashAsync(tester.GetConfigurationHost(candidate));
+                    var addressesHash = await Protocols.Discovery.Utils.GetIPv4AddressesHashAsync(tester.GetConfigurationHost(candidate));
 
                     // A host that does not resolve to any IPv4 address cannot be keyed in
                     // ServerRecords, so its candidate is skipped untested.
@@ -138,7 +138,7 @@ namespace RenriVel.Accounts.AutoDiscover
                             status.ServerRecords.Add(addressesHash, serverRecord);
                         }
 
-                        var tff = await tester.TestConfigurationAsync(candidate, token);
+                        var tff = await tester.TestConfigurationAsync(candidate, token, _ => { });
 
                         switch (tff.Code)
                         {
@@ -155,7 +155,7 @@ namespace RenriVel.Accounts.AutoDiscover
                                 await status.MoveNextAsync();
                                 break;
                             }
-                            case ConfigurationTestResultCode.ServerRejectedCredentials:
+                            case ConfigurationTestResultCode.InvalidCredentials:
                             {
                                 if (!string.IsNullOrEmpty(candidate.Credentials.Username))
                                 {

@@ -55,6 +55,20 @@ namespace RenriVel.Accounts.AutoDiscover
 
 			[XmlElement]
 			public ProviderAccountXml Account;
+
+			/// <summary>
+			/// The note in the UI language, else the English one, else the first; null when there is none.
+			/// </summary>
+			public string LocalizedNote()
+			{
+				var notes = Notes?.Note;
+				if (notes == null || notes.Length == 0)
+					return null;
+				string lang = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
+				return (Array.Find(notes, n => string.Equals(n.Lang, lang, StringComparison.OrdinalIgnoreCase))
+					?? Array.Find(notes, n => string.Equals(n.Lang, "en", StringComparison.OrdinalIgnoreCase))
+					?? notes[0]).Text;
+			}
 		}
 
 		[XmlRoot(ElementName = "Match", Namespace = ServiceProvidersNamespace)]
@@ -171,7 +185,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
 				if (providerFound.Account?.Protocol != null)
 				{
-					AutoDiscoverResult result = TryCreateAccount(null, providerFound.Account.Protocol, request.MailAddress, AuthenticationSource.Manual, true, interactionController);
+					AutoDiscoverResult result = TryCreateAccount(null, providerFound.Account.Protocol, request.MailAddress, AuthenticationSource.Stored, true, interactionController);
 					var mailAccountConfiguration = result.Identity as RenriVel.Accounts.Mail.MailAccountConfiguration;
 					if (mailAccountConfiguration != null)
 					{
@@ -211,17 +225,17 @@ namespace RenriVel.Accounts.AutoDiscover
 								configurationWithPassword.Credentials = configurationWithPassword.Credentials.SetPassword(credentialPassword);
 								var tester = Protocols.Discovery.ConfigurationTesterFactory.GetConfigurationTester(configurationWithPassword, mailAccountConfiguration?.EmailAddress ?? MailAddress.Invalid, interactionController.ApplicationName, "9.0.1763.0", interactionController);
 								tester.Timeout = 8000; //8 seconds
-								var testResult = await tester.TestConfigurationAsync(configurationWithPassword, token);
+								var testResult = await tester.TestConfigurationAsync(configurationWithPassword, token, _ => { });
 								// Any test code not listed here, including a failed connection,
 								// falls through and the discovered settings are still returned.
 								switch (testResult.Code)
 								{
-									case Protocols.Discovery.ConfigurationTestResultCode.Cancel:
+									case Protocols.Discovery.ConfigurationTestResultCode.Cancelled:
 										return AutoDiscoverResult.UserAborted;
 									case Protocols.Discovery.ConfigurationTestResultCode.IsNotTestable:
 									case Protocols.Discovery.ConfigurationTestResultCode.NotSupported:
 										return AutoDiscoverResult.NotFound;
-									case Protocols.Discovery.ConfigurationTestResultCode.Unauthorized:
+									case Protocols.Discovery.ConfigurationTestResultCode.InvalidCredentials:
 										return AutoDiscoverResult.CreateUnauthorized(null, providerFound.AutodiscoverIncorrectCredentialsHintURL, null, null);
 								}
 							}
@@ -254,7 +268,7 @@ namespace RenriVel.Accounts.AutoDiscover
 
 			if (providerXml.Account?.Protocol != null)
 			{
-				var result = TryCreateAccount(null, providerXml.Account.Protocol, email, AuthenticationSource.Manual, true, interactionController);
+				var result = TryCreateAccount(null, providerXml.Account.Protocol, email, AuthenticationSource.Stored, true, interactionController);
 				if (result.Status == AutoDiscoverStatus.OK)
 				{
 					if (result.Identity is RenriVel.Accounts.Mail.MailAccountConfiguration mailAccountConfiguration)
