@@ -539,6 +539,10 @@ namespace RenriVel.Protocols.Jabber
 				return (IAccountConfigurationWithIM)this.Configuration;
 			}
 		}
+		private Storage.Application.PrivacyList.PrivacyListManager privacyListManager;
+		public Storage.Application.PrivacyList.PrivacyListManager PrivacyListManager => privacyListManager ??= new Storage.Application.PrivacyList.PrivacyListManager(this);
+		public Storage.Application.PrivacyList.PrivacyList PrimaryPrivacyList => PrivacyListManager.GetPrivacyList(IMConfiguration.PrimaryPrivacyListName);
+		public Storage.Application.PrivacyList.PrivacyList InvisibilityPrivacyList => PrivacyListManager.GetPrivacyList(IMConfiguration.InvisibilityPrivacyListName);
 		public JabberAccountConfiguration JabberConfiguration
 		{
 			get
