@@ -55,10 +55,8 @@ namespace RenriVel.Protocols.Slack.Client
 			public string icons { get; set; }
 		}
 	
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			/// <summary>
 			/// This key is camelCase, unlike the snake_case keys around it. It is bound only when
 			/// the answer spells it exactly "requestId" and stays null otherwise; the same holds
@@ -83,10 +81,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackChannel
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public Value value { get; set; }
@@ -139,10 +135,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackChannelInfo
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public ChannelInfo channelInfo { get; set; }
@@ -626,10 +620,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackConversationMembers
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public string[] members { get; set; }
@@ -640,10 +632,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackCreateChannel
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string topic { get; set; }
 	
 			public string requestId { get; set; }
@@ -652,20 +642,16 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackCustomEmojis
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 		}
 	}
 
 	public class SlackFileInfo
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			/// <summary>
@@ -682,10 +668,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackLogonUserInfo
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public SlackUser.Member member { get; set; }
@@ -694,10 +678,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackMentions
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 
 			public Mention[] mentions { get; set; }
@@ -754,10 +736,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackMessageDelete
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public string id { get; set; }
@@ -776,10 +756,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackReactions
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public SlackCommunicationHistory.Message message { get; set; }
@@ -790,10 +768,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackRtmConnect
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public string url { get; set; }
@@ -822,10 +798,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackSearchMessages
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public Messages messages { get; set; }
@@ -911,10 +885,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackSnoozeInfo
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public int snooze_end_time { get; set; }
@@ -962,10 +934,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackUploadFile
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public string upload_url { get; set; }
@@ -976,10 +946,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackUser
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public Member[] members { get; set; }
@@ -1060,10 +1028,8 @@ namespace RenriVel.Protocols.Slack.Client
 		/// The members here are camelCase, so only keys spelled exactly that way bind. Snake_case
 		/// variants are skipped.
 		/// </summary>
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public string isCustomImage { get; set; }
@@ -1087,10 +1053,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackUserPresence
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 	
 			public string last_activity { get; set; }
@@ -1101,10 +1065,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackUserProfile
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-	
 			public string requestId { get; set; }
 
 			public string statusText { get; set; }
@@ -1117,10 +1079,8 @@ namespace RenriVel.Protocols.Slack.Client
 
 	public class SlackUsersSnoozeInfo
 	{
-		public class Rootobject
+		public class Rootobject : SlackRoot
 		{
-			public bool ok { get; set; }
-
 			public string requestId { get; set; }
 
 			/// <summary>
@@ -1162,7 +1122,7 @@ namespace RenriVel.Protocols.Slack.Client
 	/// Outgoing body. Because no ignore condition is set, unset members such as thread_ts,
 	/// attachments and blocks are written as JSON null rather than left out.
 	/// </summary>
-	public class SlackMessageSend
+	public class SlackMessageSend : SlackRoot
 	{
 		public string channel { get; set; }
 
@@ -1294,10 +1254,8 @@ namespace RenriVel.Protocols.Slack.Client
 		}
 	}
 
-	public class ClientCountsResponse
+	public class ClientCountsResponse : SlackRoot
 	{
-		public bool ok { get; set; }
-
 		public Timestamp latest_event_ts { get; set; }
 
 		public RoomCounts[] channels { get; set; }
@@ -1648,6 +1606,7 @@ namespace RenriVel.Protocols.Slack.Client
 	[JsonSerializable(typeof(UserStatusChange))]
 	[JsonSerializable(typeof(SlackMessageSend))]
 	[JsonSerializable(typeof(ClientCountsResponse))]
+	[JsonSerializable(typeof(Dictionary<string, string>))]
 	internal partial class SlackJsonSourceGenerationContext : JsonSerializerContext
 	{
 	}
