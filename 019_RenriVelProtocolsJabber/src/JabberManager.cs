@@ -1824,14 +1824,14 @@ namespace RenriVel.Protocols.Jabber
 			priv.PrivacyListName = privacyList.Name;
 			piq.From = jabberClient.JID;
 			piq.Type = IQType.set;
-			bool msgBlockedIn = (privacyList.Flags & PrivacyListFlags.AllowMessagesAsDefaultAction) == 0;
-			bool subscriptionBlockedIn = (privacyList.Flags & PrivacyListFlags.AllowPresenceOutAsDefaultAction) == 0;
-			bool statusBlockedIn = (privacyList.Flags & PrivacyListFlags.AllowPresenceInAsDefaultAction) == 0;
+			bool msgBlockedIn = (privacyList.Flags & PrivacyListFlags.DenyMessagesAsDefaultAction) != 0;
+			bool subscriptionBlockedIn = (privacyList.Flags & PrivacyListFlags.DenyPresenceOutAsDefaultAction) != 0;
+			bool statusBlockedIn = (privacyList.Flags & PrivacyListFlags.DenyPresenceInAsDefaultAction) != 0;
 			foreach (RenriVel.IM.PrivacyItem pi in privacyList.Items)
 			{
-				bool msgBlockedOnItem = (pi.Flags & PrivacyItemFlags.AllowMessages) == 0;
-				bool subscriptionBlockedOnItem = (pi.Flags & PrivacyItemFlags.AllowPresenceOut) == 0;
-				bool statusBlockedOnItem = (pi.Flags & PrivacyItemFlags.AllowPresenceIn) == 0;
+				bool msgBlockedOnItem = (pi.Flags & PrivacyItemFlags.IgnoreMessages) != 0;
+				bool subscriptionBlockedOnItem = (pi.Flags & PrivacyItemFlags.BecomeInvisible) != 0;
+				bool statusBlockedOnItem = (pi.Flags & PrivacyItemFlags.IgnoreUsersStatus) != 0;
 
 				// Only per-JID rules that differ from the list default are written, and they come
 				// before the catch-all rules because list items are matched in order. For example,

@@ -32,5 +32,8 @@ namespace RenriVel.IM{
 		MessageFromContacts = 16,
 		MessageFromStrangers = 32,
 		MessageFromGroups = 64,
+		IgnoreUsersStatus = 128,
+		IgnoreMessages = 256,
+		BecomeInvisible = 512,
 	}
 }
