@@ -603,6 +603,15 @@ namespace RenriVel.Accounts
         public static bool IsGoogle(this IAccount? account)
             => account is RenriVel.Protocols.Imap.ImapAccount imapAccount && RenriVel.Protocols.Imap.ImapServerTypeExtensions.IsGmail(imapAccount.IMAPConfiguration.ServerType);
 
+        /// <summary>
+        /// Whether the account is a Google IMAP account bound to a mail account, which is given out.
+        /// </summary>
+        public static bool IsGoogle(this IAccount? account, [NotNullWhen(true)] out MailAccount? mailAccount)
+        {
+            mailAccount = account.IsGoogle() ? (account as IBindableAccount)?.BindingAccount as MailAccount : null;
+            return mailAccount != null;
+        }
+
         public static bool IsDefault(this IAccountConfiguration configuration, AccountManager accountManager)
         {
             string defaultAccountUID = accountManager.DefaultLocalAccount.Configuration.ConfigurationUID;

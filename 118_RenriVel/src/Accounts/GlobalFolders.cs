@@ -515,9 +515,7 @@ public class GlobalFolders : IDisposable, ISearchViewProvider
 			QueryTextAndFolders = new QueryTextAndFolders(
 				null,
 				folders,
-				embedBody: false,
-				hasIndexNoContentQueries: true,
-				hideFilesFromIndexedAttachments: false
+				false, true, false
 			)
 		};
 	}

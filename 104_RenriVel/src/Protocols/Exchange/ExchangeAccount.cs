@@ -63,6 +63,9 @@ namespace RenriVel.Protocols.Exchange
 		/// <summary>Whether only the mail of a limited time span is kept, as the configuration says.</summary>
 		public bool LimitedTimeSyncEnabled => ExchangeConfiguration.LimitedSyncEnabled;
 
+		/// <summary>A delegated mailbox may not change the owner's category list.</summary>
+		public bool ReadOnlyCategoryAccount => ExchangeConfiguration.Delegator != null;
+
 		/// <summary>The kind of Exchange server the account talks to.</summary>
 		public enum EwsAccountType { Default, Basic, AutoDiscover, Online, Office365, OutlookRPC }
 

@@ -243,7 +243,7 @@ namespace RenriVel.Storage.Application
 			public EventScope Scope { get; }
 		}
 
-		internal readonly object instanceLock = new object();
+		internal readonly Lock instanceLock = new();
 		protected internal IFolder dataObject;
 		private IAccountWithFolder account;
 		private ISearchViewProvider searchViewProvider;

@@ -339,7 +339,7 @@ namespace RenriVel.Accounts.Mail
 		IViewProvider ISearchViewProvider.CreateViewProvider(Folder searchFolder)
 		{
 			var viewProvider = new AggregatedViewProvider(AccountManager);
-			viewProvider.Add(searchFolder, root: true);
+			viewProvider.Add(searchFolder);
 			return viewProvider;
 		}
 

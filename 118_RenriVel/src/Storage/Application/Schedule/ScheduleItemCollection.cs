@@ -244,6 +244,22 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 		}
 	}
 
+	/// <summary>
+	/// Throws when the managed (MDM) configuration of the source folder's account forbids moving or
+	/// copying its items to local folders or to another account.
+	/// </summary>
+	private static void MDMCheckMoveOrCopyAllowed(IReadOnlyList<TItem> items, Folder destinationFolder, Folder sourceFolder, bool move)
+	{
+		if (destinationFolder.Account == sourceFolder.Account)
+			return;
+		string configurationUID = destinationFolder.Account.Configuration.ConfigurationUID;
+		bool allowed = configurationUID == "Local Folders" || configurationUID == "Archive"
+			? sourceFolder.Account.IsMoveOrCopyToLocalFoldersAllowed<TItem>()
+			: sourceFolder.Account.IsMoveOrCopyToOtherAccountsAllowed<TItem>();
+		if (!allowed)
+			throw new OperationException(move ? RenriVel.Resources.ManagedConfiguration.MovingItemsOutsideOfAccountNotAllowed : RenriVel.Resources.ManagedConfiguration.CopyingItemsOutsideOfAccountNotAllowed);
+	}
+
 	public override List<TItem> CopyRange(IReadOnlyList<TItem> items, Folder destinationFolder, CancellationToken cancellationToken, List<string>? additionalCategoryNamesToRemove = null)
 	{
 		if (folder.IsGhost) { throw new OperationException(Application_base.FolderHasBeenDeleted); }
@@ -402,7 +418,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 							// only clones added in earlier batches and rethrows.
 							try
 							{
-								item.CanUpdate();
+								item.Validate();
 							}
 							catch (Exception)
 							{
@@ -616,7 +632,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 				item.PerformInitialScheduling();
 			}
 
-			item.EndUpdate(save: false);
+			item.EndUpdate(false, false);
 		}
 
 		foreach (var itemGroup in items.Where(i => i.ParentItem is not null).GroupBy(i => i.ParentItem!))
@@ -656,7 +672,7 @@ public abstract class ScheduleItemCollection<TItem> : ItemCollection<TItem, ISch
 				}
 			}
 
-			seriesItem.EndUpdate(save: false);
+			seriesItem.EndUpdate(false, false);
 		}
 	}
 
