@@ -22,7 +22,9 @@ using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
+using RenriVel.Utils;
 using CategoryObjectFlags = RenriVel.Storage.Category.CategoryObjectFlags;
+using Label = Google.Apis.Kiota.Gmail.Models.Label;
 
 namespace RenriVel.Protocols.Gdata;
 
@@ -298,9 +300,9 @@ internal sealed class LabelsSynchronizer : CategoriesSynchronizer
         return this.ForEachInRepositoryAsync(workerStatus, items,
             (i, st, ct) =>
             {
-                // A ServerId starting with \0 or '!' creates the label hidden from the label list.
-                // The first character of ServerId is read, so it must not be empty here.
-                var labelListVisibility = i.ServerId[0] switch
+                // A UniqueId starting with \0 or '!' creates the label hidden from the label list.
+                // The first character of UniqueId is read, so it must not be empty here.
+                var labelListVisibility = i.UniqueId[0] switch
                 {
                     '\u0000' or '!' => Label_labelListVisibility.LabelHide,
                     _ => Label_labelListVisibility.LabelShow,
@@ -308,7 +310,7 @@ internal sealed class LabelsSynchronizer : CategoriesSynchronizer
 
                 // The standard color whose ARGB integer is numerically closest to ForeColor is
                 // sent as the background.
-                var colors = ColorHelper.StandardColors.OrderBy(c => Math.Abs(c.ToIntArgb() - i.ForeColor));
+                var colors = ColorHelper.StandardColors.OrderBy(c => Math.Abs(c.ToIntArgb() - i.Color));
 
                 var label = new Label
                 {
@@ -324,10 +326,42 @@ internal sealed class LabelsSynchronizer : CategoriesSynchronizer
 
                 return GmailApiClient.Gmail.V1.Users["me"].Labels.PostAsync(label, null, ct);
             },
-            (p, i, r, ct) => i.ServerId = r.Id,
+            (p, i, r, ct) => i.UniqueId = r.Id,
             (ct) => default,
-            i => ((0x00, "索引: " + i.ServerId), ("显示名: " + i.Name, null))
+            i => ((0x00, "索引: " + i.UniqueId), ("显示名: " + i.Name, null))
         );
+    }
+
+    /// <summary>
+    /// Sends one request per item in turn; a response is handed to onResponse and the item is
+    /// committed, a failure yields an error result described by describe. finish runs at the end.
+    /// </summary>
+    private async IAsyncEnumerable<SyncResult> ForEachInRepositoryAsync<TResponse>(WorkerStatus workerStatus, IEnumerable<ICategoryRepositoryItem> items,
+        Func<ICategoryRepositoryItem, WorkerStatus, CancellationToken, Task<TResponse?>> request,
+        Action<WorkerStatus, ICategoryRepositoryItem, TResponse, CancellationToken> onResponse,
+        Func<CancellationToken, ValueTask> finish,
+        Func<ICategoryRepositoryItem, ((int Code, string Id), (string Name, string? Detail))> describe,
+        [EnumeratorCancellation] CancellationToken cancellationToken = default) where TResponse : class
+    {
+        foreach (var item in items)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            SyncResult result;
+            try
+            {
+                var response = await request(item, workerStatus, cancellationToken).ConfigureAwait(false);
+                if (response != null)
+                    onResponse(workerStatus, item, response, cancellationToken);
+                result = SyncResult.Commit(item);
+            }
+            catch (Exception ex) when (ex is not OperationCanceledException)
+            {
+                var ((code, id), (name, detail)) = describe(item);
+                result = SyncResult.Error(item, $"[{code:X2}] {id}, {name}{(detail != null ? ", " + detail : "")}: {ex.Message}", false);
+            }
+            yield return result;
+        }
+        await finish(cancellationToken).ConfigureAwait(false);
     }
 
     /// <summary>
