@@ -435,7 +435,7 @@ namespace RenriVel.Protocols.Imap
                 return false;
             }
 
-            private string GetLogParameters() => $"folder: {info.Folder.ToLogString()}, item: {item.Envelope.MessageId}";
+            private string GetLogParameters() => $"folder: {info.Folder.ToLogString()}, item: {item.dataObject.Envelope.MessageId}";
 
             private record struct LogData
             {

@@ -50,26 +50,25 @@ namespace RenriVel.Protocols.Imap
 
                         // Find out conversation id
                         bool success = false;
-                        await connection.RunCommandAsync(Command.UidFetch(item.uid, ["X-GM-MSGID", "X-GM-THRID", "MODSEQ"]),
+                        await connection.RunCommandAsync<FetchNotification>(Command.UidFetch(item.uid, ["X-GM-MSGID", "X-GM-THRID", "MODSEQ"]),
                                          result =>
                                          {
-                                             if (result.Data.TryParseWithMessageId("X-GM-THRID", out var id))
+                                             if (result.TryGetThreadId(out var id))
                                              {
-                                                 synchronizer.UpdateConversationId(item, id);
+                                                 item.dataObject.ConversationId = CreateConversationId(id);
                                              }
 
-                                             if (result.Data.TryParseWithMessageId("X-GM-MSGID", out id))
+                                             if (result.TryGetMsgId(out id))
                                              {
                                                  msgId = id;
-                                                 synchronizer.UpdateGmSmId(item, id);
                                              }
 
                                              // MODSEQ only moves forward; an equal or lower value
                                              // is ignored.
-                                             if (result.Data.TryParseWithLong("MODSEQ", out long modSeq) &&
-                                                 modSeq > item.ModificationSequenceId)
+                                             if (result.TryGetModSeq(out long modSeq) &&
+                                                 modSeq > item.modseq)
                                              {
-                                                 synchronizer.UpdateModificationSequenceCounter(item, modSeq);
+                                                 item.modseq = modSeq;
                                              }
 
                                              success = true;

@@ -215,4 +215,7 @@ internal partial class ImapMailSynchronizer
         uriBuilder.UserName = Uri.EscapeDataString(ImapAccount.IMAPConfiguration.Credentials.Username);
         return uriBuilder.Uri;
     }
+
+    /// <summary>Items are stored as they are: message parts are fetched by their IMAP section on demand.</summary>
+    public IMailRepositoryItem CreateStorageObjectHook(Folder folder, IMailRepositoryItem item) => item;
 }

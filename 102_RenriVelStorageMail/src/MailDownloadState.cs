@@ -35,7 +35,10 @@ namespace RenriVel.Storage.Mail
         Deleted = 4,
 
         // Only the header is being fetched so far.
-        DownloadingHeader = 5
+        DownloadingHeader = 5,
+
+        // An empty placeholder stored for a message that could not be parsed, so it is not fetched again.
+        Partial = 6
     }
 }
 

@@ -69,6 +69,11 @@ namespace RenriVel.Storage.Mail.Data
         ConversationId? ConversationId { get; set; }
 
         /// <summary>
+        /// The conversation id the item was created or loaded with, before any unsaved change of ConversationId.
+        /// </summary>
+        ConversationId? PersistedConversationId { get; }
+
+        /// <summary>
         /// Time after which a queued message may be sent.
         /// </summary>
         DateTime SendAfter { get; set; }

@@ -58,6 +58,7 @@ namespace RenriVel.Storage.Mail.Data
             this.ForwardDate = forwardDate;
             this.DownloadState = downloadState;
             this.ConversationId = conversationId;
+            this.PersistedConversationId = conversationId;
             this.SendAfter = sendAfter;
             this.categoryNames = new HashSet<string>(categoryNames);
             this.ShowAfterDate = showAfterDate;
@@ -108,6 +109,8 @@ namespace RenriVel.Storage.Mail.Data
         public MailDownloadState DownloadState { get; set; }
 
         public ConversationId? ConversationId { get; set; }
+
+        public ConversationId? PersistedConversationId { get; }
 
         public DateTime SendAfter { get; set; }
 

@@ -763,5 +763,11 @@ namespace RenriVel.Accounts
         {
             controller.ShowInAppNotification(account, notification);
         }
+
+        /// <summary>Starts the trace log that the protocol logs write to; later calls do nothing.</summary>
+        public static void InitializeProtocolLog(this IInteractionController controller)
+        {
+            Utils.Tracing.InitializeLog();
+        }
     }
 }

@@ -22,5 +22,10 @@ public enum OfflineSynchronizationMode
     LocalPartialRemoteSearch,
     LocalSynchronizedServerSearch,
     // Everything but deleted mail is kept locally and brought up to date as it changes.
-    EverythingDAutoUpdate
+    EverythingDAutoUpdate,
+    // The IMAP hybrid modes (headers first, then small bodies; HybridAllBodies fetches every body), and the mode that
+    // keeps only mail since a date.
+    Hybrid,
+    HybridAllBodies,
+    OnlySince
 }
