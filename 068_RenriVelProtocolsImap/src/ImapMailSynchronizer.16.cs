@@ -22,6 +22,25 @@ namespace RenriVel.Protocols.Imap
 		ISyncPriorityItemSynchronizer, IMailSearchSynchronizer, IOnlineSearchSynchronizer<MailItem>, IItemRepairSynchronizer
 	{
 		/// <summary>
+		/// False when the last store (see lastUploadCache) sent the item's uid with the same flags, but
+		/// ignoredFlags, the same tags and, where it was cached, the same snooze state; lastFlags gets
+		/// the flags that store sent (None when the uid is not cached).
+		/// </summary>
+		private bool HasItemChanged(MailItem item, MailFlags ignoredFlags, out MailFlags lastFlags)
+		{
+			lastFlags = MailFlags.None;
+			if (!item.TryGetUid(out uint uid) || !lastUploadCache.TryGetValue(uid, out var last))
+				return true;
+
+			lastFlags = last.Flags;
+			var dataObject = item.DataObject;
+			var snoozeReply = new SnoozeReplyInfo((dataObject.Flags & MailFlags.Snoozed) != 0 ? dataObject.ShowAfterDate : null, null, false);
+			return ((dataObject.Flags ^ last.Flags) & ~ignoredFlags) != 0
+				|| !dataObject.CategoryNames.SetEquals(last.Tags)
+				|| (last.SnoozeReply is { } lastSnoozeReply && lastSnoozeReply != snoozeReply);
+		}
+
+		/// <summary>
 		/// Sends changed flags and snooze states in groups keyed by identical flags, so each group
 		/// goes out as one store over many UIDs. Returns false only when nothing changed; a
 		/// duplicate UID ends in a cache reset and still returns true.
