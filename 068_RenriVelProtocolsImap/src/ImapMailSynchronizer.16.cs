@@ -138,7 +138,7 @@ namespace RenriVel.Protocols.Imap
 				if (hasSnoozeCap) {
 					await Task.WhenAll(changedItems.GroupBy(i => i.snoozeReply).Select(g =>
 						StoreFlags(uploadContext, context, info, g.ToDictionaryWithValidation(i => i.uid), failedUids,
-							g.Key?.ToFlags() ?? Enumerable.Empty<string>(), cancellationToken)))
+							g.Key.ToFlags(), cancellationToken)))
 						.ConfigureAwait(false);
 				}
 

@@ -536,13 +536,13 @@ internal abstract partial class BaseSyncOperation
 
     protected Task FetchNewMessagesAsync(SequenceSet uidSet, uint messageCountEstimate, CancellationToken cancellationToken)
     {
-        // Full fetch using UIDNEXT, without quick resync.
-        return FetchNewMessagesAsync(uidSet, messageCountEstimate, quickResync: false, isFlagsSyncFetch: false, noProgress: true, useUidNext: true, cancellationToken);
+        // Full fetch: the set may still be narrowed by searches, legacy hybrid mode and the size search allowed.
+        return FetchNewMessagesAsync(uidSet, messageCountEstimate, narrowed: false, chunk: false, allowLegacyHybridMode: true, allowHybridRawSearch: true, cancellationToken);
     }
 
     protected Task FetchNewNarrowedMessagesAsync(SequenceSet uidSet, uint messageCountEstimate, CancellationToken cancellationToken)
     {
-        // Quick-resync variant that does not use UIDNEXT.
-        return FetchNewMessagesAsync(uidSet, messageCountEstimate, quickResync: true, isFlagsSyncFetch: false, noProgress: true, useUidNext: false, cancellationToken);
+        // The set is already narrowed (known UIDs), so no search runs on it.
+        return FetchNewMessagesAsync(uidSet, messageCountEstimate, narrowed: true, chunk: false, allowLegacyHybridMode: true, allowHybridRawSearch: false, cancellationToken);
     }
 }

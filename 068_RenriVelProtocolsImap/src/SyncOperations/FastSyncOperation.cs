@@ -144,9 +144,9 @@ namespace RenriVel.Protocols.Imap.SyncOperations
             if (missedMessages is null || missedMessages.IsEmpty)
                 return null;
 
-            // allowMerge lets adjacent UIDs collapse into ranges, which keeps the fetch command
-            // short.
-            var result = new SequenceSet(missedMessages.AsOrdered().SliceFrom(minUid), allowMerge: true);
+            // A deep copy: SliceFrom shares the untouched ranges, so removing UIDs below must not
+            // change sync.MissedMessages.
+            var result = new SequenceSet(missedMessages.AsOrdered().SliceFrom(minUid), deepCopy: true);
 
             // UIDs already queued as new or raw downloads are removed so that no message is
             // fetched twice in the same run.
