@@ -228,7 +228,7 @@ namespace RenriVel.Protocols.CalDav
                         command, CancellationToken) as MultiStatusResponse)
                     {
                         ResponseItem item;
-                        Property property;
+                        ProtocolCommands.Property property;
                         // The rename succeeds if the multistatus reports OK for displayname on
                         // this exact URI, or if the server answers 204 No Content with no
                         // multistatus body. The URI must match address.ToString() exactly for the
@@ -261,7 +261,7 @@ namespace RenriVel.Protocols.CalDav
                         // The message reports the failure but does not throw, so the command still
                         // completes and nothing is retried automatically.
                         status.ReportException(new OperationException(synchronizer.Account, string.Format(CultureInfo.InvariantCulture,
-                            Resources.Protocols.CalDav.Synchronizer.RenameFailedDueToError, string.Empty,
+                            global::RenriVel.Resources.Protocols.CalDav.Synchronizer.RenameFailedDueToError, string.Empty,
                             folderInfo.Folder.DisplayPath, response.StatusMessage, response.StatusCode)));
                     }
                 }
@@ -366,7 +366,7 @@ namespace RenriVel.Protocols.CalDav
             protected ScheduleObjectFlags DetectInvitationFlags(IScheduleObject item, Folder folder)
             {
                 ISchedulingAccount account = folder.Account as ISchedulingAccount;
-                Attendee attendee;
+                RenriVel.Schedule.Attendee.Attendee attendee;
 
                 if (account != null && account.SupportsInvites &&
                     AccountScheduleRole.GetRoleForAccount(item, account, out attendee) == ScheduleUserRole.Attendee)
@@ -378,7 +378,7 @@ namespace RenriVel.Protocols.CalDav
 
                     if (attendee.PartStatus.PartStatus == StandardAttendeePartStatus.Tentative)
                     {
-                        return ScheduleObjectFlags.Tentative;
+                        return ScheduleObjectFlags.ItemTentative;
                     }
                 }
 
@@ -525,7 +525,7 @@ namespace RenriVel.Protocols.CalDav
 
                 foreach (KeyValuePair<DateTime, IScheduleObject> pair in removedObjects)
                 {
-                    store.RemoveScheduleObject(pair.Value);
+                    store.RemoveScheduleObject(pair.Value, false);
                 }
 
                 // First throws when the calendar contains only exceptions and no master component.
@@ -579,7 +579,7 @@ namespace RenriVel.Protocols.CalDav
                     if (!response.Success)
                     {
                         throw new OperationException(synchronizer.Account,
-                            Resources.Protocols.CalDav.Synchronizer.FailedToSetAcl,
+                            global::RenriVel.Resources.Protocols.CalDav.Synchronizer.FailedToSetAcl,
                             response.StatusMessage);
                     }
                 }
@@ -621,7 +621,7 @@ namespace RenriVel.Protocols.CalDav
                         
                         foreach(string propertyName in new string[] {@"calendar-proxy-write-for", @"calendar-proxy-read-for"})
                         {
-                            Property property;
+                            ProtocolCommands.Property property;
                             if (multistatus.Items.Values.First().Properties.TryGetValue(
                                 propertyName, out property) && (property.PropertyStatus.Status ==
                                     HttpStatusCode.OK))
@@ -644,7 +644,7 @@ namespace RenriVel.Protocols.CalDav
                                     // element other than DAV:response ends the loop.
                                     reader.ReadEndElement();
 
-                                    Property name,url;
+                                    ProtocolCommands.Property name,url;
                                     // Entries without both a display name and a principal URL
                                     // returned with 200 are skipped.
                                     if(response.Properties.TryGetValue(@"displayname", out name) &&
@@ -775,7 +775,7 @@ namespace RenriVel.Protocols.CalDav
                         if (!multistatus.Success)
                         {
                             status.AddCustomLogEntry(synchronizer.Account.CalDavConfiguration.AccountName, 
-                                Resources.Protocols.CalDav.Synchronizer.FailedToGetPrincipals + @" (" + multistatus.StatusMessage + @")");
+                                global::RenriVel.Resources.Protocols.CalDav.Synchronizer.FailedToGetPrincipals + @" (" + multistatus.StatusMessage + @")");
                         }
                         
                         List<AddressLookup> results = new List<AddressLookup>();
@@ -784,7 +784,7 @@ namespace RenriVel.Protocols.CalDav
                         foreach(ResponseItem item in multistatus.Items.Values)
                         {
                             // Get the name of this address
-                            Property name,addresses, principalAddresses, type;
+                            ProtocolCommands.Property name,addresses, principalAddresses, type;
                             StandardAttendeeType addressType = StandardAttendeeType.Unknown;
 
                             // Figure out what type of principal this is and determine if we care
@@ -854,7 +854,7 @@ namespace RenriVel.Protocols.CalDav
 
                             // A principal is still returned when it has no usable addresses. It
                             // then carries an empty URI array.
-                            results.Add(new AddressLookup(addressType, name.Value, uris.ToArray()));
+                            results.Add(new AddressLookup(addressType, name.Value, synchronizer.account, uris.ToArray()));
                         }
 
                         lookups = results.ToArray();
