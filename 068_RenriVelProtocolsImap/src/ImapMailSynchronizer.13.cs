@@ -251,7 +251,7 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
     /// </summary>
     void FolderResult(Folder folder, SequenceSet uids, FolderInfo folderInfo, ref int limit)
     {
-        List<ulong> existingOids = new(Math.Min(1024, uids.Count));
+        List<ulong> existingOids = new((int)Math.Min(1024u, uids.Count));
 
         // The local search starts at the lowest server UID, so older stored messages below that
         // range are never considered.
