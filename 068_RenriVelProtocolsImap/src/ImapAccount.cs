@@ -2172,6 +2172,22 @@ namespace RenriVel.Protocols.Imap {
         }
 
         /// <summary>
+        /// Shows a notice when the server search has not ended within 10 seconds; the notice is
+        /// withdrawn when the search ends, the caller cancels or the account goes offline.
+        /// </summary>
+        private async Task NotifyIfServerSearchIsSlowAsync(Task searchTask, CancellationToken cancellationToken) {
+            if (await Task.WhenAny(searchTask, Task.Delay(TimeSpan.FromSeconds(10), cancellationToken)).ConfigureAwait(false) == searchTask
+                || cancellationToken.IsCancellationRequested)
+                return;
+
+            using var withdraw = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken, GoingOfflineToken);
+            Controller.ShowInAppNotification(this, new UI.InAppNotifications.SimpleAccountInAppNotification("Server search",
+                "The server is slow to answer the search; its results are added when it ends.", Configuration) { CancellationToken = withdraw.Token });
+            await Task.WhenAny(searchTask).ConfigureAwait(false);
+            withdraw.Cancel();
+        }
+
+        /// <summary>
         /// At most one throttling notice is pending at a time, and none shows within 24 hours after
         /// the last dismissal. Example: dismissed at 10:00 and throttled again at 20:00 the same
         /// day gives 10 hours, so no notice. Before any dismissal the timestamp is
