@@ -76,10 +76,10 @@ namespace RenriVel.Protocols.CalDav
             {
                 this.synchronizer = synchronizer;
 
-                SynchronizationQueue queue = SynchronizationQueue.Current;
-                // Reference comparison against this synchronizer's queue. A thread running some
-                // other synchronizer's queue still has to take the monitor.
-                if (queue != null && queue == synchronizer.queue)
+                ISynchronizationQueue queue = synchronizer.queue;
+                // Only this synchronizer's own queue thread counts. A thread running some other
+                // synchronizer's queue still has to take the monitor.
+                if (queue != null && SynchronizationQueueSource.IsThisQueueThread(queue))
                 {
                     inQueue = true;
                 }
