@@ -1,10 +1,13 @@
 // The core of the CalDAV Synchronizer whose commands stand in 109's CalDav/Synchronizer.cs: the account it
-// serves, its online state and queue (taken from the account while online), and the address lookup
-// that CalDavAccount hands to it.
+// serves, its online state and queue (taken from the account while online), the address lookup that
+// CalDavAccount hands to it, the server path of a folder, and the state the folder commands share.
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using RenriVel.Accounts;
+using RenriVel.Accounts.AccessControl;
 using RenriVel.Commands;
+using RenriVel.Storage.Application;
 
 namespace RenriVel.Protocols.CalDav
 {
@@ -74,6 +77,107 @@ namespace RenriVel.Protocols.CalDav
                     completed(eventArgs, command.Lookups != null ? command.Lookups : new AddressLookup[0]);
                 };
                 queue.AddCommand(command);
+            }
+        }
+
+        /// <summary>
+        /// The server URI of a local folder. A stored "href" property wins, then a string UniqueId
+        /// resolved against the home set; only then is the URI built from the local folder path.
+        /// </summary>
+        public static Uri GetFullPath(CalDavAccount account, Folder folder)
+        {
+            try
+            {
+                if (folder.dataObject.Properties.TryGetValue("href", out object value) && value is string)
+                {
+                    return new Uri((string)value);
+                }
+                if (folder.dataObject.UniqueId is string)
+                {
+                    return GetAbsolutePath(account, (string)folder.dataObject.UniqueId);
+                }
+                if (account.CalDavConfiguration.UseSrvBootstrap)
+                {
+                    string accountFolderPath = account.AccountFolder.Path;
+                    // The first path segment under the account folder picks the base URI: "inbox"
+                    // the schedule inbox, a number an index into HomeSet.
+                    int index = folder.Path.IndexOf(account.AccountFolder.Delimiter, accountFolderPath.Length + 1);
+                    string firstSubfolder = index == -1 ? folder.Path.Substring(accountFolderPath.Length + 1) : folder.Path.Substring(accountFolderPath.Length + 1, index - accountFolderPath.Length - 1);
+                    Uri absoluteUri;
+                    if (firstSubfolder == "inbox")
+                    {
+                        absoluteUri = GetAbsolutePath(account, account.CalDavConfiguration.ScheduleInboxUri);
+                    }
+                    else if (int.TryParse(firstSubfolder, out int homeSetIndex))
+                    {
+                        absoluteUri = GetAbsolutePath(account, account.CalDavConfiguration.HomeSet[homeSetIndex]);
+                    }
+                    else
+                    {
+                        // Commas are escaped as %2C; the trailing '/' makes the result a collection.
+                        string relativePath = folder.Path.Substring(account.AccountFolder.Path.Length + 1) + "/";
+                        return new Uri(new Uri(account.CalDavConfiguration.Host), relativePath.Replace(",", "%2C"));
+                    }
+                    if (index == -1)
+                    {
+                        return absoluteUri;
+                    }
+
+                    string tempRelativePath = folder.Path.Substring(index + 1) + "/";
+                    return new Uri(absoluteUri, tempRelativePath.Replace(",", "%2C"));
+                }
+
+                if (ReferenceEquals(folder, account.AccountFolder))
+                {
+                    return new Uri(account.CalDavConfiguration.Host);
+                }
+                else
+                {
+                    string relativePath = folder.Path.Substring(account.AccountFolder.Path.Length + 1) + "/";
+                    return new Uri(new Uri(account.CalDavConfiguration.Host), relativePath.Replace(",", "%2C"));
+                }
+            }
+            catch (FormatException ex)
+            {
+                // The host and both paths go into Data so the failing combination can be seen.
+                ConnectionException ex2 = new ConnectionException(account, global::RenriVel.Resources.Protocols.CalDav.Synchronizer.InvalidHostOrPath, ex);
+                ex2.Data.Add("AccountHost", account.CalDavConfiguration.Host);
+                ex2.Data.Add("AccountFolderPath", account.AccountFolder.Path);
+                ex2.Data.Add("FolderPath", folder.Path);
+                throw ex2;
+            }
+        }
+
+        /// <summary>
+        /// A folder and the lock that keeps server-side updates from undoing a folder command
+        /// while it runs.
+        /// </summary>
+        private class FolderInfo
+        {
+            internal Folder folder;
+
+            public object folderLock = new object();
+
+            public FolderInfo(Folder folder)
+            {
+                this.folder = folder;
+            }
+
+            public Folder Folder
+            {
+                get { return folder; }
+            }
+        }
+
+        private partial class ListDelegatesCommand
+        {
+            private readonly Synchronizer synchronizer;
+            private List<Principal> readPrincipals = new List<Principal>();
+            private List<Principal> writePrincipals = new List<Principal>();
+
+            public ListDelegatesCommand(Synchronizer synchronizer)
+            {
+                this.synchronizer = synchronizer;
             }
         }
     }
