@@ -1239,7 +1239,7 @@ namespace RenriVel.Protocols.CalDav
 
         public void GetDelegatesAsync(CancellationToken cancellationToken, Action<CompletionEventArgs, IList<Principal>, IList<Principal>> completed)
         {
-            this.folderSynchronizer.GetDelegatesAsync(cancellationToken, completed);
+            this.synchronizer.GetDelegatesAsync(cancellationToken, completed);
         }
 
         /// <summary>

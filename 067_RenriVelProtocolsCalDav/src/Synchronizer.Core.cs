@@ -1,6 +1,7 @@
 // The core of the CalDAV Synchronizer whose commands stand in 109's CalDav/Synchronizer.cs: the account it
-// serves, its online state and queue (taken from the account while online), the address lookup that
-// CalDavAccount hands to it, the server path of a folder, and the state the folder commands share.
+// serves, its online state and queue (taken from the account while online), the address lookup and
+// delegate listing that CalDavAccount hands to it, the server path of a folder, and the state the
+// folder commands share.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -75,6 +76,30 @@ namespace RenriVel.Protocols.CalDav
                 command.Completed += (sender, eventArgs) =>
                 {
                     completed(eventArgs, command.Lookups != null ? command.Lookups : new AddressLookup[0]);
+                };
+                queue.AddCommand(command);
+            }
+        }
+
+        /// <summary>
+        /// Lists the principals that delegate their calendars to the user, read-only ones first,
+        /// read-write ones second. Offline, the lookup is reported as aborted.
+        /// </summary>
+        public void GetDelegatesAsync(CancellationToken cancellationToken, Action<CompletionEventArgs, IList<Principal>, IList<Principal>> completed)
+        {
+            using (OnlineLock onlineLock = new OnlineLock(this))
+            {
+                if (!onlineLock.IsOnline)
+                {
+                    completed(new CompletionEventArgs(CompletionStatus.Aborted), new Principal[0], new Principal[0]);
+                    return;
+                }
+
+                ListDelegatesCommand command = new ListDelegatesCommand(this);
+                cancellationToken.Register(() => command.Abort());
+                command.Completed += (sender, eventArgs) =>
+                {
+                    completed(eventArgs, command.ReadPrincipals, command.WritePrincipals);
                 };
                 queue.AddCommand(command);
             }
