@@ -94,7 +94,7 @@ namespace RenriVel.Storage.Query.TextConversion
 
             foreach (var condition in QueryTextConverter.GetApplicableConditions(itemType))
             {
-                if (valueType == ConditionValueType.Undefined || condition.ValueType == valueType)
+                if (valueType == ConditionValueType.None || condition.ValueType == valueType)
                 {
                     string conditionKey = QueryTextConverter.BuildConditionKey(condition);
                     // Keys are matched case-insensitively with the invariant culture. The '-' that
@@ -156,7 +156,7 @@ namespace RenriVel.Storage.Query.TextConversion
 
                         break;
                     }
-                case ConditionValueType.Attachment:
+                case ConditionValueType.Flag:
                     {
                         // Only the first spelling of yes and of no is suggested.
                         suggestions.Add(new QuerySuggestion(QueryTextConverter.ValuesYes[0], string.Empty));
@@ -179,7 +179,7 @@ namespace RenriVel.Storage.Query.TextConversion
                         }
                     }
                     break;
-                case ConditionValueType.Has:
+                case ConditionValueType.ChatAttribute:
                     {
                         suggestions.AddRange(new string[] { "star", "pin", "link", "reaction", "file", "action" }.Select(s => new QuerySuggestion(s, string.Empty)));
                     }
@@ -322,12 +322,10 @@ namespace RenriVel.Storage.Query.TextConversion
             var textValueHistory = this.textValueHistory[itemType];
             foreach (var pair in pairs)
             {
-                // OR group markers carry no condition, so they are neither validated nor recorded.
-                if (!pair.IsOrStart && !pair.IsOrStartNegated && !pair.IsOrEnd)
                 {
                     try
                     {
-                        var cond = QueryTextConverter.GetComposedConditionByKey(pair.Keys, itemType, false);
+                        var cond = QueryTextConverter.GetComposedConditionByKey(pair.Keys, itemType);
                         bool processed = false;
                         bool skip = false;
                         foreach (ConditionItem item in cond)
@@ -358,7 +356,7 @@ namespace RenriVel.Storage.Query.TextConversion
                             // This conversion is done only to validate the pair; its result is
                             // discarded. A TextConversionException thrown here marks the whole
                             // query as invalid.
-                            QueryTextConverter.TokensToSubQuery(cond, pair.Values, pair.Keys.Length != 0);
+                            QueryTextConverter.TokensToSubQuery(cond, pair.Values);
                         }
 
                         if (processed)
@@ -437,10 +435,10 @@ namespace RenriVel.Storage.Query.TextConversion
             // it is the comma-separated keys.
             if (string.IsNullOrEmpty(text))
             {
-                yield return new SearchPositionInfo(new Token(TokenType.PredicateName, string.Empty, 0, new List<int> { 0 }), string.Empty, TokenType.PredicateName, null, ConditionValueType.Undefined, string.Empty, ':'.ToString());
+                yield return new SearchPositionInfo(new Token(TokenType.Name, string.Empty, 0, new List<int> { 0 }), string.Empty, TokenType.Name, null, ConditionValueType.None, string.Empty, ':'.ToString());
                 // The default condition string is split on ',' so that several keys form one
                 // composed condition.
-                yield return new SearchPositionInfo(new Token(TokenType.PredicateValue, string.Empty, 0, new List<int> { 0 }), string.Empty, TokenType.PredicateValue, QueryTextConverter.GetComposedConditionByKey(defaultCondition == null ? new string[] { "text" } : defaultCondition.Split(','), itemType, false), ConditionValueType.Undefined, string.Empty, ' '.ToString());
+                yield return new SearchPositionInfo(new Token(TokenType.Value, string.Empty, 0, new List<int> { 0 }), string.Empty, TokenType.Value, QueryTextConverter.GetComposedConditionByKey(defaultCondition == null ? new string[] { "text" } : defaultCondition.Split(','), itemType), ConditionValueType.None, string.Empty, ' '.ToString());
                 yield break;
             }
 
@@ -458,14 +456,14 @@ namespace RenriVel.Storage.Query.TextConversion
                     int type = 1;
                     switch (tokens[i].Type)
                     {
-                        case TokenType.PredicateName:
-                        case TokenType.PredicateValue:
+                        case TokenType.Name:
+                        case TokenType.Value:
                             type = 4;
                             break;
-                        case TokenType.PredicateValueWhitespace:
+                        case TokenType.QuotedValue:
                             type = 3;
                             break;
-                        case TokenType.PredicateWhitespace:
+                        case TokenType.Whitespace:
                             type = 2;
                             break;
                     }
@@ -494,8 +492,8 @@ namespace RenriVel.Storage.Query.TextConversion
 
             var list = new List<string>();
             IComposedConditionItem conditionRef = null;
-            ConditionValueType conditionValueRestriction = ConditionValueType.Undefined;
-            TokenType condType = TokenType.Undefined;
+            ConditionValueType conditionValueRestriction = ConditionValueType.None;
+            TokenType condType = TokenType.None;
             bool keyLoadingStarted = false;
             bool furtherValue = false;
             var keyValueSeparatorState = ConditionTokenSearchState.Initial;
@@ -507,23 +505,23 @@ namespace RenriVel.Storage.Query.TextConversion
                 var token = tokens[i];
                 switch (token.Type)
                 {
-                    case TokenType.TextAction:
+                    case TokenType.Negation:
                         {
                             break;
                         }
-                    case TokenType.TextQuoted:
+                    case TokenType.OrStart:
                         {
                             break;
                         }
-                    case TokenType.TextRegular:
+                    case TokenType.OrEnd:
                         {
                             break;
                         }
-                    case TokenType.PredicateName:
+                    case TokenType.Name:
                         {
-                            if (condType == TokenType.Undefined)
+                            if (condType == TokenType.None)
                             {
-                                condType = TokenType.PredicateName;
+                                condType = TokenType.Name;
                             }
 
                             // Keys are collected from the caret backwards, so the list holds them
@@ -533,7 +531,7 @@ namespace RenriVel.Storage.Query.TextConversion
                             keyValueSeparatorState = ConditionTokenSearchState.End;
                             break;
                         }
-                    case TokenType.PredicateSeparator:
+                    case TokenType.NameValueSeparator:
                         {
                             if (keyLoadingStarted)
                             {
@@ -542,17 +540,17 @@ namespace RenriVel.Storage.Query.TextConversion
                                 i = -1;
                             }
 
-                            if (condType == TokenType.Undefined)
+                            if (condType == TokenType.None)
                             {
                                 // A separator directly under the caret means the user is still
                                 // typing a key, so names are suggested rather than values.
                                 if (i == bestSuggestPosition)
                                 {
-                                    condType = TokenType.PredicateName;
+                                    condType = TokenType.Name;
                                 }
                                 else
                                 {
-                                    condType = TokenType.PredicateValue;
+                                    condType = TokenType.Value;
                                 }
                             }
 
@@ -560,8 +558,8 @@ namespace RenriVel.Storage.Query.TextConversion
                             keyValueSeparatorState = ConditionTokenSearchState.End;
                             break;
                         }
-                    case TokenType.PredicateValue:
-                    case TokenType.PredicateValueWhitespace:
+                    case TokenType.Value:
+                    case TokenType.QuotedValue:
                         {
                             if (keyLoadingStarted)
                             {
@@ -571,12 +569,12 @@ namespace RenriVel.Storage.Query.TextConversion
                             {
                                 switch (condType)
                                 {
-                                    case TokenType.Undefined:
+                                    case TokenType.None:
                                         {
-                                            condType = TokenType.PredicateValue;
+                                            condType = TokenType.Value;
                                             break;
                                         }
-                                    case TokenType.PredicateValue:
+                                    case TokenType.Value:
                                         {
                                             furtherValue = true;
                                             break;
@@ -592,7 +590,7 @@ namespace RenriVel.Storage.Query.TextConversion
                                         // contains whitespace. Its last word may therefore be the
                                         // start of a new condition name, so a name suggestion is
                                         // offered as well.
-                                        if (token.Type == TokenType.PredicateValue && LastWhitespace(token.Value) >= 0)
+                                        if (token.Type == TokenType.Value && LastWhitespace(token.Value) >= 0)
                                         {
                                             furtherValue = true;
                                         }
@@ -621,7 +619,7 @@ namespace RenriVel.Storage.Query.TextConversion
 
                             break;
                         }
-                    case TokenType.PredicateWhitespace:
+                    case TokenType.Whitespace:
                         {
                             if (keyLoadingStarted)
                             {
@@ -649,12 +647,12 @@ namespace RenriVel.Storage.Query.TextConversion
                             }
                             break;
                         }
-                    case TokenType.QuotedWhitespace:
+                    case TokenType.NameSeparator:
                         {
                             keyValueSeparatorState = ConditionTokenSearchState.End;
                             break;
                         }
-                    case TokenType.ExtendedPredicateSeparator:
+                    case TokenType.ValueSeparator:
                         {
                             // This comparison relies on the declaration order of
                             // ConditionTokenSearchState: Initial, Value and SpaceAfterSeparator
@@ -687,7 +685,7 @@ namespace RenriVel.Storage.Query.TextConversion
             {
                 try
                 {
-                    conditionRef = QueryTextConverter.GetComposedConditionByKey(list, itemType, defaultCondition, false);
+                    conditionRef = QueryTextConverter.GetComposedConditionByKey(list, itemType, defaultCondition);
                 }
                 catch (QueryTextConverter.TextConversionException)
                 {
@@ -695,7 +693,7 @@ namespace RenriVel.Storage.Query.TextConversion
                 }
             }
 
-            if (condType == TokenType.PredicateName)
+            if (condType == TokenType.Name)
             {
                 if (conditionRef != null)
                 {
@@ -703,27 +701,27 @@ namespace RenriVel.Storage.Query.TextConversion
                 }
                 else
                 {
-                    conditionValueRestriction = ConditionValueType.Undefined;
+                    conditionValueRestriction = ConditionValueType.None;
                 }
 
-                yield return new SearchPositionInfo(currentToken, prefix, TokenType.PredicateName, null, conditionValueRestriction, SuggestPrefixName(bestSuggestPosition, tokens), SuggestSuffixName(bestSuggestPosition, tokens));
+                yield return new SearchPositionInfo(currentToken, prefix, TokenType.Name, null, conditionValueRestriction, SuggestPrefixName(bestSuggestPosition, tokens), SuggestSuffixName(bestSuggestPosition, tokens));
                 yield break;
             }
 
             // The caret is not on a key, so the value interpretation is offered first.
-            yield return new SearchPositionInfo(currentToken, prefix, TokenType.PredicateValue, conditionRef, ConditionValueType.Undefined, SuggestPrefixValue(bestSuggestPosition, tokens), SuggestSuffixValue(bestSuggestPosition, tokens));
+            yield return new SearchPositionInfo(currentToken, prefix, TokenType.Value, conditionRef, ConditionValueType.None, SuggestPrefixValue(bestSuggestPosition, tokens), SuggestSuffixValue(bestSuggestPosition, tokens));
 
             // A bare word with no key before it, or a further value after an existing one, can
             // also be the start of a new condition name. Both readings are therefore returned.
             if (furtherValue || !keyLoadingStarted)
             {
-                yield return new SearchPositionInfo(currentToken, prefix, TokenType.PredicateName, null, conditionValueRestriction, SuggestPrefixName(bestSuggestPosition, tokens), SuggestSuffixName(bestSuggestPosition, tokens));
+                yield return new SearchPositionInfo(currentToken, prefix, TokenType.Name, null, conditionValueRestriction, SuggestPrefixName(bestSuggestPosition, tokens), SuggestSuffixName(bestSuggestPosition, tokens));
             }
 
             // This offers the word after the last whitespace in the typed prefix as a new name.
             // For example, with the prefix "foo ba", LastWhitespace returns 3, lastW is 4, and
             // before is "ba".
-            if (currentToken.Type == TokenType.PredicateValue)
+            if (currentToken.Type == TokenType.Value)
             {
                 int lastW = LastWhitespace(prefix) + 1;
                 if (lastW > 0)
@@ -746,8 +744,8 @@ namespace RenriVel.Storage.Query.TextConversion
                         textIndex.Add(currentToken.TextIndex[j] - removeCount);
                     }
 
-                    var newToken = new Token(TokenType.PredicateName, after, removeCount + currentToken.Position, textIndex);
-                    yield return new SearchPositionInfo(newToken, before, TokenType.PredicateName, null, conditionValueRestriction, string.Empty, ':'.ToString());
+                    var newToken = new Token(TokenType.Name, after, removeCount + currentToken.Position, textIndex);
+                    yield return new SearchPositionInfo(newToken, before, TokenType.Name, null, conditionValueRestriction, string.Empty, ':'.ToString());
                 }
             }
         }
@@ -779,25 +777,25 @@ namespace RenriVel.Storage.Query.TextConversion
                 var current = tokens[position];
                 switch (current.Type)
                 {
-                    case TokenType.PredicateName:
+                    case TokenType.Name:
                         {
                             return ','.ToString();
                         }
-                    case TokenType.ExtendedPredicateSeparator:
-                    case TokenType.QuotedWhitespace:
-                    case TokenType.TextAction:
-                    case TokenType.TextQuoted:
-                    case TokenType.TextRegular:
+                    case TokenType.ValueSeparator:
+                    case TokenType.NameSeparator:
+                    case TokenType.Negation:
+                    case TokenType.OrStart:
+                    case TokenType.OrEnd:
                         {
                             return string.Empty;
                         }
-                    case TokenType.PredicateValue:
-                    case TokenType.PredicateValueWhitespace:
-                    case TokenType.PredicateSeparator:
+                    case TokenType.Value:
+                    case TokenType.QuotedValue:
+                    case TokenType.NameValueSeparator:
                         {
                             return ' '.ToString();
                         }
-                    case TokenType.PredicateWhitespace:
+                    case TokenType.Whitespace:
                         {
                             if (current.Length > 0)
                             {
@@ -829,25 +827,25 @@ namespace RenriVel.Storage.Query.TextConversion
                 var current = tokens[position];
                 switch (current.Type)
                 {
-                    case TokenType.PredicateWhitespace:
+                    case TokenType.Whitespace:
                         {
                             break;
                         }
-                    case TokenType.PredicateName:
+                    case TokenType.Name:
                         {
                             return ':'.ToString();
                         }
-                    case TokenType.PredicateSeparator:
-                    case TokenType.QuotedWhitespace:
-                    case TokenType.TextAction:
-                    case TokenType.TextQuoted:
-                    case TokenType.TextRegular:
-                    case TokenType.ExtendedPredicateSeparator:
+                    case TokenType.NameValueSeparator:
+                    case TokenType.NameSeparator:
+                    case TokenType.Negation:
+                    case TokenType.OrStart:
+                    case TokenType.OrEnd:
+                    case TokenType.ValueSeparator:
                         {
                             return string.Empty;
                         }
-                    case TokenType.PredicateValueWhitespace:
-                    case TokenType.PredicateValue:
+                    case TokenType.QuotedValue:
+                    case TokenType.Value:
                         {
                             return ','.ToString();
                         }
@@ -875,25 +873,25 @@ namespace RenriVel.Storage.Query.TextConversion
                 var current = tokens[position];
                 switch (current.Type)
                 {
-                    case TokenType.PredicateWhitespace:
+                    case TokenType.Whitespace:
                         {
                             break;
                         }
-                    case TokenType.PredicateName:
+                    case TokenType.Name:
                         {
                             return ','.ToString();
                         }
-                    case TokenType.PredicateSeparator:
-                    case TokenType.QuotedWhitespace:
-                    case TokenType.TextAction:
-                    case TokenType.TextQuoted:
-                    case TokenType.TextRegular:
-                    case TokenType.ExtendedPredicateSeparator:
+                    case TokenType.NameValueSeparator:
+                    case TokenType.NameSeparator:
+                    case TokenType.Negation:
+                    case TokenType.OrStart:
+                    case TokenType.OrEnd:
+                    case TokenType.ValueSeparator:
                         {
                             return string.Empty;
                         }
-                    case TokenType.PredicateValueWhitespace:
-                    case TokenType.PredicateValue:
+                    case TokenType.QuotedValue:
+                    case TokenType.Value:
                         {
                             return ':'.ToString();
                         }
@@ -921,25 +919,25 @@ namespace RenriVel.Storage.Query.TextConversion
                 var current = tokens[position];
                 switch (current.Type)
                 {
-                    case TokenType.PredicateName:
+                    case TokenType.Name:
                         {
                             return ' '.ToString();
                         }
-                    case TokenType.PredicateSeparator:
-                    case TokenType.QuotedWhitespace:
-                    case TokenType.TextAction:
-                    case TokenType.TextQuoted:
-                    case TokenType.TextRegular:
-                    case TokenType.ExtendedPredicateSeparator:
+                    case TokenType.NameValueSeparator:
+                    case TokenType.NameSeparator:
+                    case TokenType.Negation:
+                    case TokenType.OrStart:
+                    case TokenType.OrEnd:
+                    case TokenType.ValueSeparator:
                         {
                             return string.Empty;
                         }
-                    case TokenType.PredicateValue:
-                    case TokenType.PredicateValueWhitespace:
+                    case TokenType.Value:
+                    case TokenType.QuotedValue:
                         {
                             return ','.ToString();
                         }
-                    case TokenType.PredicateWhitespace:
+                    case TokenType.Whitespace:
                         {
                             if (current.Length > 0)
                             {
@@ -1071,7 +1069,7 @@ namespace RenriVel.Storage.Query.TextConversion
 
                     // An unknown item type name stops parsing at that point rather than skipping
                     // the entry.
-                    if (!Enum.TryParse(typeof(ItemType), curSpan.Slice(0, beginScopeIndex).ToString(), out object itemTypeRaw) || !(itemTypeRaw is ItemType itemType))
+                    if (!Enum.TryParse(curSpan.Slice(0, beginScopeIndex).ToString(), out ItemType itemTypeRaw) || !(itemTypeRaw is ItemType itemType))
                     {
                         break;
                     }

@@ -984,6 +984,19 @@ public static class QueryTextConverter
 	}
 	private static string[][]? valuesImportanceCache = null;
 
+	/// <summary>
+	/// Status keywords with the schedule status each stands for; entry 0 of each list is the one
+	/// suggested and written back.
+	/// </summary>
+	public static Tuple<string[], RenriVel.Schedule.ScheduleStatus>[] ValuesStatus { get; } = new[]
+	{
+		Tuple.Create(new[] { "nostatus", "none" }, RenriVel.Schedule.ScheduleStatus.NoStatus),
+		Tuple.Create(new[] { "inprocess", "inprogress" }, RenriVel.Schedule.ScheduleStatus.InProcess),
+		Tuple.Create(new[] { "completed", "done" }, RenriVel.Schedule.ScheduleStatus.Completed),
+		Tuple.Create(new[] { "deferred" }, RenriVel.Schedule.ScheduleStatus.Deferred),
+		Tuple.Create(new[] { "waitingonothers", "waiting" }, RenriVel.Schedule.ScheduleStatus.WaitingOnOthers),
+	};
+
 	#region SearchToTokenText
 	/// <summary>
 	/// Splits raw text into low-level runs (text, quoted text, whitespace, separators) and ends
