@@ -206,7 +206,7 @@ public partial class BaseCommonOperations
         foreach (IBody body in view.Bodies)
         {
             mimePart = body.GetBestRepresentation(mimeParts);
-            IDisplayHandler displayHandler = DisplayHandlerRegistry.HandlerRegistry.Get(mimePart.ContentType.MediaType);
+            IDisplayHandler displayHandler = DisplayHandlerRegistry.Instance.Get(mimePart.ContentType.MediaType);
             if (displayHandler != null)
             {
                 bestBody = body;
@@ -229,7 +229,7 @@ public partial class BaseCommonOperations
         }
         foreach (IMimePart displayPart in view.GetDisplayParts(preferPlain ? preferPlainMimeParts : preferHtmlMimeParts))
         {
-            if (DisplayHandlerRegistry.HandlerRegistry.Get(displayPart.ContentType.MediaType) is THandler partHandler)
+            if (DisplayHandlerRegistry.Instance.Get(displayPart.ContentType.MediaType) is THandler partHandler)
             {
                 handler = partHandler;
                 mimePart = displayPart;

@@ -375,7 +375,7 @@ public static partial class CommonOperations
 
         if (masters.Count > 0)
         {
-            return MoveToTrashCommand<TItem, IScheduleRepositoryItem>.Create(masters, true, false, true, settings.MarkMessagesReadMovedToTrash, longOperationService);
+            return RenriVel.UI.Commands.MoveToTrashCommand<TItem, IScheduleRepositoryItem>.Create(masters, true, false, true, settings.MarkMessagesReadMovedToTrash, longOperationService);
         }
         else
         {
