@@ -216,6 +216,32 @@ public class MailView
     /// <summary>
     /// The text of the plain-text body, null when the message has none.
     /// </summary>
+    /// <summary>
+    /// Resolves a "cid:" or "attachment:" resource URI (as made by TryGetResourceUri) to its part.
+    /// </summary>
+    public bool TryResolveResourceUri(string uri, out IMimePart part)
+    {
+        if (uri.StartsWith("cid:", StringComparison.OrdinalIgnoreCase))
+            part = GetMimePartByContentId(uri.Substring(4))!;
+        else if (uri.StartsWith("attachment:", StringComparison.OrdinalIgnoreCase))
+            part = LinkedResources.Concat(Attachments.OfType<MimePartAttachment>()).FirstOrDefault(a => a.Path == uri.Substring(11))?.MimePart!;
+        else
+            part = null!;
+        return part != null;
+    }
+
+    /// <summary>
+    /// Gives the resource URI of a part: "cid:" and its content id, else "attachment:" and its path.
+    /// </summary>
+    public bool TryGetResourceUri(IMimePart part, out string uri)
+    {
+        if (!string.IsNullOrEmpty(part.ContentId))
+            uri = "cid:" + part.ContentId!.Trim().TrimStart('<').TrimEnd('>');
+        else
+            uri = LinkedResources.Concat(Attachments.OfType<MimePartAttachment>()).FirstOrDefault(a => a.MimePart == part && a.Path != null) is { } a ? "attachment:" + a.Path : null!;
+        return uri != null;
+    }
+
     public Task<string?> ReadEmailTextAsync() => ReadBodyAsync("text/plain");
 
     /// <summary>

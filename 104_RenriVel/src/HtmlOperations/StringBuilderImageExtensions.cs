@@ -46,6 +46,39 @@ namespace RenriVel.HtmlOperations
 			return AppendDataUrl(builder, mimeType, stream);
 		}
 
+		/// <summary>Appends the image typed by the file's name; false (nothing written) when the name is no known image type.</summary>
+		public static bool TryWriteBase64EncodedImageStreamBasedOnExtension(this StringBuilder builder, Stream stream, string fileName)
+		{
+			string mimeType = System.Web.MimeMapping.GetMimeMapping(fileName ?? string.Empty);
+			if (!mimeType.StartsWith("image/", StringComparison.OrdinalIgnoreCase))
+				return false;
+
+			AppendDataUrl(builder, mimeType, stream);
+			return true;
+		}
+
+		/// <summary>Appends the image typed by its first bytes (PNG, JPEG, GIF, BMP); false (nothing written) for any other header.</summary>
+		public static bool TryWriteBase64EncodedImageStreamBasedOnFileHeader(this StringBuilder builder, Stream stream)
+		{
+			using var buffer = new MemoryStream();
+			stream.CopyTo(buffer);
+			byte[] b = buffer.GetBuffer();
+			long n = buffer.Length;
+			string mimeType =
+				n >= 4 && b[0] == 0x89 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G' ? "image/png" :
+				n >= 3 && b[0] == 0xFF && b[1] == 0xD8 && b[2] == 0xFF ? "image/jpeg" :
+				n >= 4 && b[0] == 'G' && b[1] == 'I' && b[2] == 'F' && b[3] == '8' ? "image/gif" :
+				n >= 2 && b[0] == 'B' && b[1] == 'M' ? "image/bmp" : null;
+			if (stream.CanSeek)
+				stream.Position = 0;
+			if (mimeType == null)
+				return false;
+
+			buffer.Position = 0;
+			AppendDataUrl(builder, mimeType, buffer);
+			return true;
+		}
+
 		public static StringBuilder GetBase64EncodedSvgSource(this StringBuilder builder, Stream stream) =>
 			AppendDataUrl(builder, "image/svg+xml", stream);
 

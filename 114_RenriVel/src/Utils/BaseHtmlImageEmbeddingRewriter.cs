@@ -71,7 +71,7 @@ namespace RenriVel.Utils
             MailComposer.MimePart? part = null;
             if (imageSourceSpan.StartsWith("cid:") && mailView != null)
             {
-                return mailView.FindPart(imageSourceSpan[4..]);
+                return mailView.GetMimePartByContentId(imageSourceSpan[4..].ToString());
             }
             else if (imageSourceSpan.StartsWith("img://")) //from word copy/paste
             {

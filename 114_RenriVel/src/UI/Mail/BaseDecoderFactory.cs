@@ -1,5 +1,6 @@
 using RenriVel.Security;
 using System;
+using System.Threading.Tasks;
 
 namespace RenriVel.UI.Mail
 {
@@ -16,16 +17,12 @@ namespace RenriVel.UI.Mail
             if (!PgpMimeDecoder.IsPgpMime(mail))
                 return null;
 
-            var decoder = new PgpMimeDecoder(mail, securityManager);
-            if (passphraseNeeded != null)
-                decoder.PassphraseNeeded += passphraseNeeded;
+            var decoder = new PgpMimeDecoder(mail, securityManager, passphraseNeeded == null ? null : args => { passphraseNeeded(null, args); return Task.CompletedTask; });
             if (passphraseValidated != null)
                 decoder.PassphraseValidated += passphraseValidated;
 
-            decoder.Decode();
+            decoder.DecodeAsync().GetAwaiter().GetResult();
 
-            if (passphraseNeeded != null)
-                decoder.PassphraseNeeded -= passphraseNeeded;
             if (passphraseValidated != null)
                 decoder.PassphraseValidated -= passphraseValidated;
 

@@ -716,9 +716,7 @@ namespace RenriVel.Security.CertificateStorage.Keybook
                 return VerificationResult.VerificationCancelled;
             }
 
-            var pgpEncryptor = new PGPEncryptor( securityManager );
-            pgpEncryptor.PassphraseValidated += ( s, e ) => passphraseSource.ProcessPassphraseValidated( e );
-            pgpEncryptor.PassphraseNeeded += ( sender, args ) =>
+            var pgpEncryptor = new PGPEncryptor( securityManager, async args =>
             {
                 // Only secret keys belonging to this certificate are answered here. Requests for
                 // any other key id are left unanswered by this handler.
@@ -745,18 +743,19 @@ namespace RenriVel.Security.CertificateStorage.Keybook
 
                         if ( showPassphraseDialog )
                         {
-                            passphraseSource.GetPassphrase( args, GetPassphraseSourceUIInteraction(), true, Security_base.eMKeybookVerify );
+                            await passphraseSource.GetPassphraseAsync( args, GetPassphraseSourceUIInteraction(), true, Security_base.eMKeybookVerify );
                         }
                     }
                 }
-            };
+            } );
+            pgpEncryptor.PassphraseValidated += ( s, e ) => passphraseSource.ProcessPassphraseValidated( e );
 
             PGPDecodedMessage decodedMessage;
             try
             {
                 // The attachment is decrypted with the current time as reference. A missing
                 // passphrase is treated as cancellation, not failure, so no error is shown.
-                decodedMessage = pgpEncryptor.DecryptMessage( verificationMessage, DateTime.UtcNow, null );
+                decodedMessage = await pgpEncryptor.DecryptMessage( verificationMessage, DateTime.UtcNow, null );
             }
             catch ( NoPassphraseException )
             {
