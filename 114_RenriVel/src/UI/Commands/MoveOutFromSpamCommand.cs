@@ -209,10 +209,10 @@ namespace RenriVel.UI.Commands
         {
             UIRule ruleHolder = null;
             LocalRule toCompose = null;
-            // Only the first Postfilter rule is edited. Without one, nothing is removed locally.
+            // Only the first Blacklist rule is edited. Without one, nothing is removed locally.
             foreach (var rule in userRules.GetRules())
             {
-                if (rule.Type == RuleType.Postfilter)
+                if (rule.Type == RuleType.Blacklist)
                 {
                     toCompose = rule;
                     ruleHolder = UIRule.Deserialize(rule.ComposeRuleXml ?? String.Empty, null);
@@ -237,7 +237,7 @@ namespace RenriVel.UI.Commands
 
             // The Sieve code and the stored XML are both rebuilt from the same edited rule, so
             // they stay in step.
-            toCompose.SetSieveCode(ruleHolder.ToSieve(SieveConversionOptions.Frontend), UIRule.SieveCodeVersion);
+            toCompose.SetSieveCode(ruleHolder.ToSieve(), UIRule.SieveCodeVersion);
             toCompose.ComposeRuleXml = ruleHolder.Serialize();
         }
     }

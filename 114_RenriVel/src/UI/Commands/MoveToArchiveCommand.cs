@@ -173,7 +173,7 @@ namespace RenriVel.UI.Commands
                         var condition = originalFolder.GetItems<MailItem>().GetItemsByPersistentIdsQuery(uids);
                         var providerFolder = targetFolder?.CreateFilteredFolder(condition, false);
 
-                        targetFolder?.MailItems?.UnArchive(providerFolder!.MailItems, originalFolder, CancellationToken.None);
+                        targetFolder?.MailItems?.MoveRange(providerFolder!.MailItems, originalFolder, CancellationToken.None);
                     }
                 }
 

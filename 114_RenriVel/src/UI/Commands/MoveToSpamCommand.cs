@@ -306,10 +306,10 @@ namespace RenriVel.UI.Commands
         {
             UIRule uiRule = null;
             LocalRule localRule = null;
-            // The first rule of type User is treated as the blacklist rule.
+            // The first Blacklist rule is the one edited.
             foreach (LocalRule rule in userRules.GetRules())
             {
-                if (rule.Type == RuleType.User)
+                if (rule.Type == RuleType.Blacklist)
                 {
                     localRule = rule;
                     // A missing XML is deserialized from an empty string.
@@ -355,11 +355,11 @@ namespace RenriVel.UI.Commands
                 userRules.CreateRule(
                     UI_base.Blacklist,
                     true,
-                    RuleInvocation.MeetsTheCriteria,
-                    uiRule.ToSieve(SieveConversionOptions.GenerateHeaderRequire),
-                    RuleScope.Organization,
+                    RuleInvocation.OnReceive,
+                    uiRule.ToSieve(),
+                    RuleScope.AllAccounts,
                     null,
-                    RuleType.User,
+                    RuleType.Blacklist,
                     uiRule.Serialize(),
                     UIRule.SieveCodeVersion);
             }
@@ -368,7 +368,7 @@ namespace RenriVel.UI.Commands
                 // The Sieve code and the XML are updated together so they describe the same rule.
                 // The rule is reactivated if it was turned off.
                 localRule.Active = true;
-                localRule.SetSieveCode(uiRule.ToSieve(SieveConversionOptions.GenerateHeaderRequire), UIRule.SieveCodeVersion);
+                localRule.SetSieveCode(uiRule.ToSieve(), UIRule.SieveCodeVersion);
                 localRule.ComposeRuleXml = uiRule.Serialize();
             }
         }

@@ -101,7 +101,7 @@ public class MoveToTrashCommand<TItem, TStorageItem> : CommandWithUndoBase
 
             //ghost items are not actively managed
             if (f.IsReadOnly ||
-                f.Flags.HasFlag(Storage.FolderFlags.Ghost))
+                f.IsGhost)
             {
                 continue;
             }
