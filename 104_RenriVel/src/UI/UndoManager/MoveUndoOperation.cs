@@ -29,6 +29,37 @@ namespace RenriVel.UI.UndoManager
 
         bool beforeUndo = true;
 
+        private readonly bool markAsRead;
+        private readonly ILongOperationService longOperationService;
+        private readonly Action<IEnumerable<TItem>> afterUndo;
+        private readonly List<TItem> items;
+
+        /// <summary>
+        /// Set for a move to the trash: only then is the trash emptied once the undo is gone.
+        /// </summary>
+        public bool MoveToTrash { get; set; }
+
+        /// <summary>
+        /// Runs the moves through <paramref name="longOperationService"/>; a redo marks mail read again when
+        /// <paramref name="markAsRead"/> is set, and <paramref name="afterUndo"/> gets the moved items after an undo.
+        /// </summary>
+        public MoveUndoOperation(IEnumerable<TItem> items, Dictionary<Folder, Folder> originalToTargetFolderMap, bool markAsRead, string titleForUndo, string titleForRedo, ILongOperationService longOperationService, Action<IEnumerable<TItem>> afterUndo)
+            : this(items, originalToTargetFolderMap, titleForUndo, titleForRedo)
+        {
+            this.markAsRead = markAsRead;
+            this.longOperationService = longOperationService;
+            this.afterUndo = afterUndo;
+            this.items = items.ToList();
+        }
+
+        private void InitOperation(string name, Action<System.Threading.CancellationToken> operation)
+        {
+            if (longOperationService != null)
+                longOperationService.InitOperation(name, operation);
+            else
+                FormLongOperation.InitOperation(name, operation);
+        }
+
         public MoveUndoOperation(IEnumerable<TItem> items, Dictionary<Folder, Folder> originalToTargetFolderMap, string titleForUndo, string titleForRedo)
         {
             this.originalToTargetFolderMap = originalToTargetFolderMap;
@@ -132,7 +163,7 @@ namespace RenriVel.UI.UndoManager
                     {
                         try
                         {
-                            FormLongOperation.InitOperation(titleForUndo, (cancellationToken) => filteredTargetFolder.GetItems<TItem>().MoveRange(filteredTargetFolder.GetItems<TItem>(), originalFolder));
+                            InitOperation(titleForUndo, (cancellationToken) => filteredTargetFolder.GetItems<TItem>().MoveRange(filteredTargetFolder.GetItems<TItem>(), originalFolder));
                         }
                         catch (Exception ex) when (ex is OperationException || ex is TargetInvocationException && ex.InnerException is OperationException)
                         {
@@ -143,6 +174,8 @@ namespace RenriVel.UI.UndoManager
                 }
                 // Set even when a folder failed or had nothing to move.
                 beforeUndo = false;
+                if (items != null)
+                    afterUndo?.Invoke(items);
             }
         }
 
@@ -168,7 +201,9 @@ namespace RenriVel.UI.UndoManager
                     {
                         try
                         {
-                            FormLongOperation.InitOperation(titleForRedo, (cancellationToken) => originalFilteredFolder.GetItems<TItem>().MoveRange(originalFilteredFolder.GetItems<TItem>(), originalToTargetFolderMap[originalFolder]));
+                            if (markAsRead && originalFilteredFolder.GetItems<TItem>() is Storage.Application.Mail.MailItemCollection mailItems)
+                                mailItems.MarkAsRead(mailItems.ToList());
+                            InitOperation(titleForRedo, (cancellationToken) => originalFilteredFolder.GetItems<TItem>().MoveRange(originalFilteredFolder.GetItems<TItem>(), originalToTargetFolderMap[originalFolder]));
                         }
                         catch (OperationException) when (exceptionOccured = true) { }
                     }
@@ -180,8 +215,8 @@ namespace RenriVel.UI.UndoManager
         public void OnReset()
         {
             // Notes skip trash clearing. For other item types the trash is emptied once the undo
-            // is gone, because a move can no longer be undone from it.
-            if (typeof(TItem) != typeof(Storage.Application.Note.NoteItem))
+            // of a move to the trash is gone, because the move can no longer be undone from it.
+            if (typeof(TItem) != typeof(Storage.Application.Note.NoteItem) && (MoveToTrash || items == null))
             {
                 ClearTrash();
             }
