@@ -83,9 +83,8 @@ namespace RenriVel.Utils
                     // An address ending in the virtual domain, in any case, is stored as a
                     // distribution list.
                     Storage.Application.Contact.ContactItem newContact = new Storage.Application.Contact.ContactItem(
-                        new ContactComposer(address.Address.EndsWith(DistributionListVirtualDomain, StringComparison.InvariantCultureIgnoreCase) ?  ContactType.DistributionList : ContactType.Contact,
-                        Gender.Unknown, System.DateTime.MinValue, name, string.Empty, string.Empty, string.Empty, string.Empty,
-                        new ContactEmail[] { new ContactEmail(address, "EMAIL_1", string.Empty, 1) }));
+                        new ContactComposer(address.Address.EndsWith(DistributionListVirtualDomain, StringComparison.InvariantCultureIgnoreCase) ?  ContactType.DistributionList : ContactType.Contact)
+                        { Name = name, Birthday = System.DateTime.MinValue, Emails = { new ContactEmail(address, "EMAIL_1", string.Empty, 1) } });
 
                     newContact.BeginUpdate();
 

@@ -39,6 +39,6 @@ public static class BaseCommonOperations
 
 		return new MailItem(new MailComposer(new MailEnvelope(DateTime.Now, note.Title ?? string.Empty, from ?? MailAddress.Invalid, MailAddress.Invalid, MailAddress.Invalid, new MailAddressCollection(), new MailAddressCollection(), new MailAddressCollection(), new MessageIdCollection(), new MessageIdCollection(), from != null ? new MessageId(from) : MessageId.Random), multipartPart), account, DateTime.UtcNow, default, default, default, default, default,
 			null,
-			MailClassification.Ham);
+			MailClassification.None);
 	}
 }

@@ -107,7 +107,7 @@ public class MessageResponseComposer
 				var encoding = CharsetEncoding.GetEncoding(new ContentType(dispInfo.ContentType).CharSet);
 				// EmitHeader is turned off for plain-text output. The flag only becomes true when
 				// decryption succeeded and the signature is absent or verified.
-				pgpStream = CommonOperations.GetPgpDecodedMemoryStream(pgpInfo, uiInteraction, DateTime.UtcNow, originalMail.Envelope.From, encoding, securityManager, passphraseSource, (decoded) =>
+				pgpStream = RenriVel.Abstractions.UI.Security.CommonOperations.GetPgpDecodedMemoryStream(pgpInfo, uiInteraction, DateTime.UtcNow, originalMail.Envelope.From, encoding, securityManager, passphraseSource, (decoded) =>
 				{
 					decoded.EmitHeader = messageFormat != MessageFormatType.PlainText;
 					anyPgpMessageDecrypted |= decoded.DecodedMessage != null && !decoded.DecodedMessage.HasAnyEncryptionErrors() && (!decoded.DecodedMessage.IsSigned || decoded.DecodedMessage.IsSignatureVerified);

@@ -168,7 +168,7 @@ public class EmailWithAttachmentHistoryProvider(
 
                     // ProcessMail is a lazy iterator that reads from the decoder, so disposal must
                     // stay after the loop has consumed every item.
-                    decoder.Dispose();
+                    (decoder as IDisposable)?.Dispose();
                 }
 
                 return new ListCollectionView<AttachmentHistoryItem>(results, request.Dispatcher,
