@@ -52,8 +52,7 @@ public class EmailHistoryProvider : BaseEmailHistoryProvider<ICommunicationItem>
 		{
 			if (request.UseCanonicalSearch)
 			{
-				// The parse diagnostics returned through the out parameter are discarded.
-				var searchQuery = QueryTextConverter.StringToQuery(request.Filter, ItemType.Mail, out _);
+				var searchQuery = QueryTextConverter.StringToQuery(request.Filter, ItemType.Mail)?.Condition;
 				baseQuery = BooleanQuery.MatchAll(baseQuery, searchQuery);
 
 			}
@@ -82,8 +81,9 @@ public class EmailHistoryProvider : BaseEmailHistoryProvider<ICommunicationItem>
 			// The view is built on the thread pool, and the token is also passed into the view.
 			view = await Task.Run(() => CollectionViewAdapter<MailItem, ICommunicationItem>.Create(folder.CreateMailView(
 					request.Dispatcher,
-					token: token,
-					sortFields: new[] { MailSort.ReceivedDate }))
+					token,
+					ViewModifiers.Default,
+					MailSort.ReceivedDate))
 				).ConfigureAwait(false);
 
 			yield return view!;

@@ -56,7 +56,7 @@ public class EmailWithAttachmentHistoryProvider(
         if (!string.IsNullOrEmpty(request.Filter) && request.UseCanonicalSearch)
         {
             QueryCondition condition =
-                QueryTextConverter.StringToQuery(request.Filter, ItemType.Mail, out _);
+                QueryTextConverter.StringToQuery(request.Filter, ItemType.Mail)?.Condition;
             query = BooleanQuery.MatchAll(query, condition);
         }
 
@@ -104,7 +104,7 @@ public class EmailWithAttachmentHistoryProvider(
                 }).ConfigureAwait(false);
 
                 yield return new ListCollectionView<AttachmentHistoryItem>(result, request.Dispatcher,
-                    i => new SortKey(i), (a, b) => a.Value.CompareTo(b.Value));
+                    i => new SortKey(i, []), (a, b) => a.Value.CompareTo(b.Value));
             }
         }
         finally
@@ -172,7 +172,7 @@ public class EmailWithAttachmentHistoryProvider(
                 }
 
                 return new ListCollectionView<AttachmentHistoryItem>(results, request.Dispatcher,
-                    i => new SortKey(i), (a, b) => a.Value.CompareTo(b.Value));
+                    i => new SortKey(i, []), (a, b) => a.Value.CompareTo(b.Value));
             }
 
             ListCollectionView<AttachmentHistoryItem> view = await Task.Run(GetResult).ConfigureAwait(false);
