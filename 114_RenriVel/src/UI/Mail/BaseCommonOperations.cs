@@ -531,8 +531,8 @@ public partial class BaseCommonOperations
     {
         accountManager.CreateSearchFolder(ItemType.Mail, address.ToShortString(), new QueryTextAndFolders("email:" + QueryTextConverter.TokensToString(new Token[1]
         {
-            new Token(TokenType.PigScriptTerm, address.Address, 0, new List<int>())
-        }), null, includeSubfolders: false, rememberSearch: false, rememberSearchHistory: false, null));
+            new Token(TokenType.QuotedValue, address.Address, 0, new List<int>())
+        }), null, includeArchive: false));
     }
 
     public static void SendReadReceipt(MailItem message, MailAccount defaultAccount, string text, bool sendImmediately)
@@ -764,7 +764,7 @@ public partial class BaseCommonOperations
                     message.Flags &= ~MailFlags.Pinned;
                 }
                 Folder moveTargetFolder = getMoveTargetFolder(accountId);
-                message.IsDraft = true;
+                message.Flags |= MailFlags.Draft;
                 message.Folder.MailItems.Move(message, moveTargetFolder);
             }
         }

@@ -79,7 +79,7 @@ public class EmailHistoryProvider : BaseEmailHistoryProvider<ICommunicationItem>
 			ICollectionView<ICommunicationItem>? view = null;
 
 			// The view is built on the thread pool, and the token is also passed into the view.
-			view = await Task.Run(() => CollectionViewAdapter<MailItem, ICommunicationItem>.Create(folder.CreateMailView(
+			view = await Task.Run(() => new CollectionViewAdapter<MailItem, ICommunicationItem>(folder.CreateMailView(
 					request.Dispatcher,
 					token,
 					ViewModifiers.Default,
