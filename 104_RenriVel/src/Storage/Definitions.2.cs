@@ -122,6 +122,10 @@ namespace RenriVel.Storage
 		HasAvatar = 0x2000000000,
 		WatchForReply = 0x4000000000,
 		SnoozeTrigger = 0x8000000000,
+		/// <summary>
+		/// The same bit as MailFlags.Incoming.
+		/// </summary>
+		Incoming = 0x20000000000000,
 		None = 0,
 	}
 

@@ -158,10 +158,10 @@ namespace RenriVel.Storage.AttachmentIndexer
                 account.ItemRepositories.MailRepository.AddedItems +=
                 (sender, e) =>
                 {
-                    // Only mails carrying the FromEmail flag are queued. Others have no
+                    // Only mails carrying the HasAttachments flag are queued. Others have no
                     // attachments to index.
                     var mails = e.Items
-                        .Where(m => m.Flags.HasFlag(ItemFlags.FromEmail))
+                        .Where(m => m.Flags.HasFlag(ItemFlags.HasAttachments))
                         .Select(i => i.Oid)
                         .ToArray();
 
@@ -176,7 +176,7 @@ namespace RenriVel.Storage.AttachmentIndexer
                 (sender, e) =>
                 {
                     var mails = e.Items
-                        .Where(m => m.Flags.HasFlag(ItemFlags.FromEmail))
+                        .Where(m => m.Flags.HasFlag(ItemFlags.HasAttachments))
                         .Select(i => i.Oid)
                         .ToArray();
 
@@ -392,7 +392,7 @@ namespace RenriVel.Storage.AttachmentIndexer
             if (reindex || !settings.IndexedAttachmentInitialScan)
             {
                 var queryDefinition = new QueryDefinition(
-                    new ItemFlagsQuery(ItemFlags.FromEmail));
+                    new ItemFlagsQuery(ItemFlags.HasAttachments));
 
                 // The &= keeps calling every type even after one fails. The scan counts as done
                 // only if all five succeed, otherwise it runs again next start.

@@ -133,9 +133,9 @@ namespace RenriVel.UI.History.Provider.Modules
 			{
 				baseQuery = new TrueQuery();
 			}
-			// Outbox, spam and junk folders are excluded in every case, including ForAll.
+			// Folders excluded from history (outbox, spam, junk) are left out in every case, including ForAll.
 			baseQuery = BooleanQuery.MatchAll(baseQuery,
-				new NotQuery(new FolderFlagsQuery(FolderFlags.OutgoingBox | FolderFlags.SpamBox | FolderFlags.JunkBox)));
+				new NotQuery(new FolderFlagsQuery(FolderFlags.ExcludeFromHistory)));
 			return baseQuery;
 		}
 
