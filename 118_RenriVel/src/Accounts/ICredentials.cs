@@ -1,3 +1,5 @@
+using System;
+
 namespace RenriVel.Accounts;
 
 /// <summary>
@@ -13,4 +15,7 @@ public interface ICredentials
     bool PasswordIsSet { get; }
 
     OAuthHelperBase OAuthHelper { get; }
+
+    /// <summary>The network credentials to send to <paramref name="baseUri"/>.</summary>
+    System.Net.ICredentials GetCredentials(Uri baseUri, bool noNegotiateHack = false);
 }

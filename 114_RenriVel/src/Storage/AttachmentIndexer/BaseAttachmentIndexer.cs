@@ -6,6 +6,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.IndexedAttachment;
+using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.IndexedAttachment;
@@ -643,7 +644,7 @@ namespace RenriVel.Storage.AttachmentIndexer
                     e.Data["FilterFilePath"] = crashedIndexedItem.FilterFilePath;
                     e.Data["FilterFileVersion"] = crashedIndexedItem.FilterFileVersion;
 
-                    ErrorReporting.SilentErrorReport?.Invoke(e);
+                    RenriVel.Security.Utils.Tracing.SilentErrorReport?.Invoke(e);
                 }
 
                 item.Flags |= IndexedAttachmentFlags.CrashedIndexer;
