@@ -95,7 +95,7 @@ public static class AIService
 		int messageIndex = 1;
 		foreach (IMail mail in mails)
 		{
-			string? text = await AICommonOperations.ExtractMailContent(mail, service.MaxContentLength, cancellationToken);
+			string? text = await AICommonOperations.ExtractMailContent(mail, service.MaxTokens, cancellationToken);
 			var subject = mail.Envelope.Subject;
 			var from = mail.Envelope.From.ToString();
 			DateTime date = mail is MailItem mailItem ? mailItem.ReceivedDate : (mail.TryGetReceivedDate(out var receivedDate) ? receivedDate : mail.Envelope.OriginationDate);

@@ -35,8 +35,7 @@ namespace RenriVel.UI.Attachments
                         if (attachment is not MimePartAttachment mimePartAttachment)
                             continue;
 
-                        await mimePartAttachment.GetDisplayNameAsync()
-                            .ConfigureAwait(false);
+                        _ = mimePartAttachment.DisplayName;
                     }
                 }
                 catch (NotDownloadedException)

@@ -939,7 +939,7 @@ namespace RenriVel.UI.Contacts
 		public static bool IsIMContact(ContactItem contact)
 		{
 			// A contact without a folder is never an IM contact.
-			if (contact.Folder != null && (contact.Folder.Type == FolderType.Contact || contact.Folder.Type == FolderType.CommunicatorRoster) && contact.Folder.Account is IIMAccount)
+			if (contact.Folder != null && contact.Folder.Type == FolderType.Contact && contact.Folder.Account is IIMAccount)
 				return true;
 			return false;
 		}
