@@ -162,9 +162,9 @@ namespace RenriVel.UI.Tasks
                         new StatusQuery(ScheduleStatus.Cancelled)
                     );
                 case FilterType.Completed:
-                    // Completed is matched by the Done flag rather than by status, unlike the
+                    // Completed is matched by the IsCompleted flag rather than by status, unlike the
                     // other filters.
-                    return new ItemFlagsQuery(ItemFlags.Done);
+                    return new ItemFlagsQuery((ItemFlags)RenriVel.Storage.Schedule.ScheduleObjectFlags.IsCompleted);
                 default:
                     return null;
             }
