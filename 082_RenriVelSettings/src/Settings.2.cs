@@ -4394,6 +4394,26 @@ namespace RenriVel.Settings
             this.store.SetValue("AICacheStamp", value);
         }
 
+        public bool TryGetImAvatarsCacheKey(out string value)
+        {
+            return this.store.TryGetValue("ImAvatarsCacheKey", out value);
+        }
+
+        public void SetImAvatarsCacheKey(string value)
+        {
+            this.store.SetValue("ImAvatarsCacheKey", value);
+        }
+
+        public bool TryGetImAvatarsCacheStamp(out string value)
+        {
+            return this.store.TryGetValue("ImAvatarsCacheStamp", out value);
+        }
+
+        public void SetImAvatarsCacheStamp(string value)
+        {
+            this.store.SetValue("ImAvatarsCacheStamp", value);
+        }
+
         public string? MicrosoftStoreLicense
         {
             get => this.store.GetValue("MicrosoftStoreLicense", string.Empty);

@@ -17,9 +17,6 @@ namespace RenriVel.UI.IM.ImAvatars
     /// </summary>
     public static class ImAvatarsCache
     {
-        public static void FlushPendingFileRemovals() 
-            => cache.FlushPendingFileRemovals();
-
         public static void Initialize(string cacheLocation,
             IMasterPasswordManager passwordManager,
             RenriVel.Settings.Settings settings)
@@ -43,8 +40,9 @@ namespace RenriVel.UI.IM.ImAvatars
 
             string? cacheFileName = null;
             // Conversation ids are hex-encoded before use as cache keys, e.g. "ab" becomes "6162".
-            string hexConversationId = cache.Encoding.GetBytes(conversationId).ToHexString();
-            if (cache.TryGet(hexConversationId, out var entry))
+            string hexConversationId = Convert.ToHexStringLower(Encoding.UTF8.GetBytes(conversationId));
+            AvatarCacheEntry? entry = null;
+            if (cache.TryGet(hexConversationId, e => (entry = e) != null))
             {
                 // Ordinal comparison: a key differing only in case counts as changed.
                 if (string.Equals(entry!.CacheKey, cacheKey, StringComparison.Ordinal))
@@ -86,7 +84,7 @@ namespace RenriVel.UI.IM.ImAvatars
             ArgumentNullException.ThrowIfNull(conversationId);
             ArgumentNullException.ThrowIfNull(descriptors);
 
-            string hexConversationId = cache.Encoding.GetBytes(conversationId).ToHexString();
+            string hexConversationId = Convert.ToHexStringLower(Encoding.UTF8.GetBytes(conversationId));
             cache.UpdateEntry(hexConversationId, e =>
             {
                 e.CacheKey = cacheKey;
@@ -104,8 +102,7 @@ namespace RenriVel.UI.IM.ImAvatars
                     e.CacheFileName = Path.GetFileName(loadedAvatar.AvatarPath);
             });
 
-            await cache.CommitAsync(force: false)
-                .ConfigureAwait(false);
+            // UpdateEntry writes the entry's file itself, in the background.
         }
 
         public static void Invalidate(string conversationId)
@@ -113,14 +110,13 @@ namespace RenriVel.UI.IM.ImAvatars
             if (string.IsNullOrEmpty(conversationId))
                 throw new ArgumentException("Invalid conversation Id");
 
-            string hexConversationId = cache.Encoding.GetBytes(conversationId).ToHexString();
-            // Clears every field and marks the entry dirty; the method does not commit itself.
+            string hexConversationId = Convert.ToHexStringLower(Encoding.UTF8.GetBytes(conversationId));
+            // Clears every field; UpdateEntry writes the cleared entry.
             cache.UpdateEntry(hexConversationId, e =>
             {
                 e.CacheFileName = null;
                 e.CacheKey = null;
                 e.Descriptors = null;
-                e.IsDirty = true;
             });
         }
 
@@ -142,8 +138,12 @@ namespace RenriVel.UI.IM.ImAvatars
             version: 1,
             MaxAge,
             FileExtension,
-            cacheEntryLimit: 250,
-            cacheEpictionEntryLimit: 300);
+            cacheBaseLimit: 250,
+            cacheEvictionLimit: 300,
+            getEncryptedKey: settings => settings.TryGetImAvatarsCacheKey(out var key) ? key : null,
+            setEncryptedKey: (settings, value) => settings.SetImAvatarsCacheKey(value),
+            getStamp: settings => settings.TryGetImAvatarsCacheStamp(out var stamp) ? stamp : null,
+            setStamp: (settings, value) => settings.SetImAvatarsCacheStamp(value));
 
         private static bool isInitialized;
 
