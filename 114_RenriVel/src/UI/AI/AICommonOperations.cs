@@ -74,7 +74,7 @@ public static class AICommonOperations
 		//Spam, Trash, Archives, invitations and decoded or otherwise "encrypted" messages are also unsupported
 		if (!(!mailItem.Folder.IsSpamOrTrashFolder() && mailItem.Folder.SpecialType != SpecialFolderType.Archive && (mailItem.Account?.IsGoogle() == true || !mailItem.Folder.IsArchiveSubfolder)
 			&& mailItem.Account?.Configuration is not IceWarpArchiveImapAccountConfiguration
-			&& !mailItem.ContainsImip && !DecoderFactory.IsDecoderNeeded(mailItem)
+			&& !mailItem.Flags.HasFlag(MailFlags.Imip) && !DecoderFactory.IsDecoderNeeded(mailItem)
 			&& (mailInfo.Decoder?.Info?.IsEncrypted != true && !mailInfo.ContainsInlinePgp)))
 			return false;
 

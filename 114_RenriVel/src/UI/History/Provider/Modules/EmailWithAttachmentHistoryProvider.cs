@@ -120,12 +120,15 @@ public class EmailWithAttachmentHistoryProvider(
 
             async Task Prefetch(IGrouping<Folder, MailItem> g)
             {
-                await g.Key.MailItems.PrefetchAsync(g.AsReadOnlyList(), PrefetchType.FlagsOnly,
-                    SynchronizationPriority.High, token).ConfigureAwait(false);
+                var tcs = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                using var registration = token.Register(() => tcs.TrySetCanceled());
+                g.Key.MailItems.Prefetch(g.AsReadOnlyList(), PrefetchType.Body,
+                    SynchronizationPriority.Foreground, e => tcs.TrySetResult(true));
+                await tcs.Task.ConfigureAwait(false);
             }
 
-            // Flags are fetched at high priority in parallel, one request per folder, before any
-            // message is decoded.
+            // The messages are fetched at foreground priority in parallel, one request per folder,
+            // before any message is decoded.
             await Task.WhenAll(groups.Select(Prefetch)).ConfigureAwait(false);
 
             async Task<ListCollectionView<AttachmentHistoryItem>> GetResult()
