@@ -166,7 +166,7 @@ public class MessageResponseComposer
 							composer.HtmlWriter.WriteRaw("<em>");
 						if (isUnderline)
 							composer.HtmlWriter.WriteRaw("<u>");
-						composer.HtmlWriter.WriteRaw(txt);
+						composer.HtmlWriter.WriteRaw(txt.ToString());
 						if (isUnderline)
 							composer.HtmlWriter.WriteRaw("</u>");
 						if (isItalic)
