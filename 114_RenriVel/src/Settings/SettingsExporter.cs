@@ -459,7 +459,7 @@ namespace RenriVel.Settings
                     WriteMailAddresses(xml, mailAccount);
                     WriteSigningEncryptionPresets(xml, mailAccount);
                     WriteAutoBCC(xml, mailAccount);
-                    WriteAvatar(xml, string.Empty, mailAccount);
+                    WriteAvatar(xml, string.Empty, mailAccount.AvatarType, mailAccount.Avatar);
 
                     // Only the first Gdata sub-configuration becomes a Protocol element. Any later
                     // Gdata entries of the same account are skipped.
@@ -825,15 +825,15 @@ namespace RenriVel.Settings
         /// Avatar bytes are written only for the Custom type. Other avatar types record just their
         /// type.
         /// </summary>
-        private void WriteAvatar(XmlWriter xml, string ns, IAccountConfigurationWithAvatar accountConfiguration)
+        private void WriteAvatar(XmlWriter xml, string ns, int? accountAvatarType, byte[]? avatar)
         {
-            if (IncludeAvatars && accountConfiguration.AvatarType is int avatarType)
+            if (IncludeAvatars && accountAvatarType is int avatarType)
             {
                 xml.WriteElementString("AvatarType", ns, avatarType.ToString());
-                if (avatarType == -1 && accountConfiguration.Avatar != null)
+                if (avatarType == -1 && avatar != null)
                 {
                     xml.WriteStartElement("Avatar", ns);
-                    xml.WriteBase64(accountConfiguration.Avatar, 0, accountConfiguration.Avatar.Length);
+                    xml.WriteBase64(avatar, 0, avatar.Length);
                     xml.WriteEndElement();
                 }
             }
@@ -990,7 +990,7 @@ namespace RenriVel.Settings
             xml.WriteElementString("Enabled", "http://licensing.zaltavik.com/XSD/accounts", accountConfiguration.Enabled ? "true" : "false");
 
             if (accountConfiguration is IAccountConfigurationWithAvatar withAvatar)
-                WriteAvatar(xml, "http://licensing.zaltavik.com/XSD/accounts", withAvatar);
+                WriteAvatar(xml, "http://licensing.zaltavik.com/XSD/accounts", withAvatar.AvatarType, withAvatar.Avatar);
 
             xml.WriteEndElement();
         }
