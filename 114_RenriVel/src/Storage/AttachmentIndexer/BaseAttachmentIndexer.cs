@@ -267,7 +267,7 @@ namespace RenriVel.Storage.AttachmentIndexer
                     foreach (var itemsToBeAdded in ProcessQueue(indexedQueue, account, indexedAttachmentRepository))
                     {
                         if (itemsToBeAdded.Items.Any())
-                            indexedAttachmentItems.AddRange(itemsToBeAdded.Items);
+                            indexedAttachmentItems.AddRange(itemsToBeAdded.Items.ToList());
                         itemsAreIndexed = true;
 
                         foreach (var type in itemsToBeAdded.QueueItems)

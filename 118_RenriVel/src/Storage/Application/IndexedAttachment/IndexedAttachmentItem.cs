@@ -28,6 +28,91 @@ namespace RenriVel.Storage.Application.IndexedAttachment
 
 		public static IndexedAttachmentItem CreatePlaceholder() => new IndexedAttachmentItem();
 
+		/// <summary>
+		/// The attachment this record was made from (a mail's MIME part or an item's attachment); set
+		/// only on the records made by the CreateCollectionFrom methods, for the indexer to read.
+		/// </summary>
+		public RenriVel.Attachments.IAttachmentBase? Attachment { get; private set; }
+
+		/// <summary>New records for the attachments of the stored mail oid of account; none when it is gone.</summary>
+		public static System.Collections.Generic.IEnumerable<IndexedAttachmentItem> CreateCollectionFromMail(RenriVel.Accounts.IAccountWithFolder account, ulong oid)
+		{
+			var storageItem = account.ItemRepositories.MailRepository?.FindByOid(oid);
+			var folder = storageItem == null ? null : account.FolderCache.GetFolder(storageItem.FolderId);
+			if (folder == null)
+				yield break;
+
+			var mail = new Mail.MailItem(folder, storageItem);
+			// The other party: the first recipient of a sent mail, the sender of a received one.
+			var person = mail.IsIncoming ? mail.Envelope.From : System.Linq.Enumerable.FirstOrDefault(mail.Envelope.To);
+			foreach (var attachment in System.Linq.Enumerable.OfType<RenriVel.Mail.MimePartAttachment>(new RenriVel.Mail.MailView(mail).Attachments))
+			{
+				yield return Create(attachment, attachment.FileName, attachment.Size, attachment.ContentType, attachment.Path ?? string.Empty,
+					!mail.IsIncoming, person?.Name, person?.Address, ItemType.Mail, oid, mail.Envelope.Subject, mail.ReceivedDate, folder.Oid);
+			}
+		}
+
+		public static System.Collections.Generic.IEnumerable<IndexedAttachmentItem> CreateCollectionFromEvent(RenriVel.Accounts.IAccountWithFolder account, ulong oid)
+		{
+			var storageItem = account.ItemRepositories.EventRepository?.FindByOid(oid);
+			var folder = storageItem == null ? null : account.FolderCache.GetFolder(storageItem.FolderId);
+			return folder == null ? [] : FromAttachments(new Event.EventItem(folder, storageItem), ItemType.Event, oid, i => i.Summary, i => i.Start);
+		}
+
+		public static System.Collections.Generic.IEnumerable<IndexedAttachmentItem> CreateCollectionFromTask(RenriVel.Accounts.IAccountWithFolder account, ulong oid)
+		{
+			var storageItem = account.ItemRepositories.TaskRepository?.FindByOid(oid);
+			var folder = storageItem == null ? null : account.FolderCache.GetFolder(storageItem.FolderId);
+			return folder == null ? [] : FromAttachments(new Task.TaskItem(folder, storageItem), ItemType.Task, oid, i => i.Summary, i => i.Start);
+		}
+
+		public static System.Collections.Generic.IEnumerable<IndexedAttachmentItem> CreateCollectionFromContact(RenriVel.Accounts.IAccountWithFolder account, ulong oid)
+		{
+			var storageItem = account.ItemRepositories.ContactRepository?.FindByOid(oid);
+			var folder = storageItem == null ? null : account.FolderCache.GetFolder(storageItem.FolderId);
+			return folder == null ? [] : FromAttachments(new Contact.ContactItem(folder, storageItem), ItemType.Contact, oid, i => i.BaseCaption, i => i.Created);
+		}
+
+		public static System.Collections.Generic.IEnumerable<IndexedAttachmentItem> CreateCollectionFromNote(RenriVel.Accounts.IAccountWithFolder account, ulong oid)
+		{
+			var storageItem = account.ItemRepositories.NoteRepository?.FindByOid(oid);
+			var folder = storageItem == null ? null : account.FolderCache.GetFolder(storageItem.FolderId);
+			return folder == null ? [] : FromAttachments(new Note.NoteItem(folder, storageItem), ItemType.Note, oid, i => i.Title, i => i.Created);
+		}
+
+		private static System.Collections.Generic.List<IndexedAttachmentItem> FromAttachments<T>(T item, ItemType type, ulong oid, Func<T, string?> subject, Func<T, DateTime> date)
+			where T : RenriVel.Attachments.IAttachmentsItem, IItemWithFolder
+		{
+			var result = new System.Collections.Generic.List<IndexedAttachmentItem>();
+			foreach (var attachment in item.Attachments)
+			{
+				result.Add(Create(attachment, attachment.Filename, attachment.Size, attachment.ContentType, attachment.Oid.ToString(),
+					null, null, null, type, oid, subject(item), date(item), item.Folder.Oid));
+			}
+			return result;
+		}
+
+		private static IndexedAttachmentItem Create(RenriVel.Attachments.IAttachmentBase attachment, string name, long size, string contentType, string originalAttachmentId,
+			bool? outgoing, string? senderReceiverDisplayName, string? senderReceiverEmailAddress, ItemType parentType, ulong parentId, string? parentSubject, DateTime parentDate, ulong parentFolderId)
+		{
+			return new IndexedAttachmentItem(null, new IndexedAttachmentRepositoryItem(0)
+			{
+				Name = name ?? string.Empty,
+				Size = size,
+				ContentType = contentType ?? string.Empty,
+				OriginalAttachmentId = originalAttachmentId,
+				Outgoing = outgoing,
+				SenderReceiverDisplayName = senderReceiverDisplayName ?? string.Empty,
+				SenderReceiverEmailAddress = senderReceiverEmailAddress ?? string.Empty,
+				ParentItemType = (int)parentType,
+				ParentItemId = parentId,
+				ParentItemSubject = parentSubject ?? string.Empty,
+				ParentItemDate = parentDate,
+				ParentItemFolderId = parentFolderId,
+			})
+			{ Attachment = attachment };
+		}
+
 		public ulong Oid => dataObject.Oid;
 
 		/// <summary>The repositories of the folder's account, which hold the record.</summary>
