@@ -546,7 +546,7 @@ public partial class BaseCommonOperations
         MailAccount senderAccount = mailAccount ?? defaultAccount;
         // Receipts are never answered with another receipt, but the message is still marked as
         // notified below, so the prompt doesn't come back.
-        if ((message.Flags & MailFlags.IsReceipt) == 0)
+        if (!(string.Equals(message.MimeStructure.ContentType.MediaType, "multipart/report", StringComparison.OrdinalIgnoreCase) && string.Equals(message.MimeStructure.ContentType.GetParameter("report-type"), "disposition-notification", StringComparison.OrdinalIgnoreCase)))
         {
             // Prefers an alias that appears in the original To list, so the receipt comes from the
             // address the message was sent to.
