@@ -255,9 +255,9 @@ public static class CommonOperations
 
     private static void PerformWatchForNotReplied(WatchForNotRepliedParams command)
     {
-        // Items without CanUseNotifications are skipped without notice. The folder visibility is
+        // Items not sent (the Sent flag) are skipped without notice. The folder visibility is
         // still updated afterwards.
-        foreach (var item in command.Items.Where(i => i.Flags.HasFlag(MailFlags.CanUseNotifications)))
+        foreach (var item in command.Items.Where(i => i.Flags.HasFlag(MailFlags.Sent)))
         {
             item.NotifyWhenNotReplied = command.Until;
         }
@@ -291,7 +291,7 @@ public static class CommonOperations
             _ => null
         };
 
-        foreach (var item in command.Items.Where(i => i.Flags.HasFlag(MailFlags.CanUseNotifications)))
+        foreach (var item in command.Items.Where(i => i.Flags.HasFlag(MailFlags.Sent)))
         {
             item.NotifyWhenReplied = reminder;
         }
