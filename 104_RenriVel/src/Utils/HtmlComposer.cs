@@ -85,6 +85,22 @@ namespace RenriVel.Utils
         }
 
         /// <summary>
+        /// Writes the composed HTML to <paramref name="outputStream"/> (UTF-8, left open; flushed when
+        /// reading ends) instead of collecting it for GetComposedHtml.
+        /// </summary>
+        public HtmlComposer(Stream inputStream, Stream outputStream)
+            : this(new StreamReader(inputStream), outputStream)
+        { }
+
+        public HtmlComposer(TextReader input, Stream outputStream)
+            : base(input)
+        {
+            output = new StringBuilder();
+            htmlWriter = XmlWriter.Create(outputStream,
+                new XmlWriterSettings { CheckCharacters = false, ConformanceLevel = ConformanceLevel.Fragment, CloseOutput = false, Encoding = new UTF8Encoding(false) });
+        }
+
+        /// <summary>
         /// Returns null unless the reader is on a non-empty style element. Otherwise it reads up to
         /// the matching end tag and returns the text it holds.
         /// </summary>
@@ -156,7 +172,12 @@ namespace RenriVel.Utils
             // Handled only applies to one node, so it is reset before the next one is read.
             handled = false;
 
-            return base.Read();
+            if (base.Read())
+                return true;
+
+            // At the end everything written so far reaches the output.
+            htmlWriter.Flush();
+            return false;
         }
 
         protected override void handleDefault()

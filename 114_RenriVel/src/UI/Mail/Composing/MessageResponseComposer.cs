@@ -260,7 +260,7 @@ public class MessageResponseComposer
 								composer.Handled = true;
 							}
 							break;
-						case HtmlFragmentType.InputStyle:
+						case HtmlFragmentType.Style:
 							s = composer.ReadCurrentStyle();
 							if (!string.IsNullOrEmpty(s))
 								s = wrapStyles(s, divId);
@@ -280,7 +280,7 @@ public class MessageResponseComposer
 								stylesWritten = true;
 							}
 							break;
-						case HtmlFragmentType.Tag:
+						case HtmlFragmentType.Element:
 							// Outside drafts, the old signature div loses its id, so a later
 							// signature lookup by id finds only the new one.
 							if (responseType != SendResponseType.Draft && composer.Reader.HasAttributes && composer.Reader.GetAttribute("id") == SIGNATURE_TAG_ID)
