@@ -10,6 +10,7 @@ using RenriVel.Storage;
 using RenriVel.Storage.Application.Template;
 using RenriVel.Storage.Data;
 using Microsoft.Extensions.Logging;
+using RenriVel.Accounts;
 
 public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChanges, IEmSyncPushChanges, IEmSyncPrepareChanges, IDisposable
 {
