@@ -6,6 +6,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Contact;
 using RenriVel.Storage.Application.Event;
 using RenriVel.Storage.Application.IndexedAttachment;
+using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Application.Note;
 using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.IndexedAttachment;
@@ -158,10 +159,10 @@ namespace RenriVel.Storage.AttachmentIndexer
                 account.ItemRepositories.MailRepository.AddedItems +=
                 (sender, e) =>
                 {
-                    // Only mails carrying the FromEmail flag are queued. Others have no
+                    // Only mails carrying the HasAttachments flag are queued. Others have no
                     // attachments to index.
                     var mails = e.Items
-                        .Where(m => m.Flags.HasFlag(ItemFlags.FromEmail))
+                        .Where(m => m.Flags.HasFlag(ItemFlags.HasAttachments))
                         .Select(i => i.Oid)
                         .ToArray();
 
@@ -176,7 +177,7 @@ namespace RenriVel.Storage.AttachmentIndexer
                 (sender, e) =>
                 {
                     var mails = e.Items
-                        .Where(m => m.Flags.HasFlag(ItemFlags.FromEmail))
+                        .Where(m => m.Flags.HasFlag(ItemFlags.HasAttachments))
                         .Select(i => i.Oid)
                         .ToArray();
 
@@ -266,7 +267,7 @@ namespace RenriVel.Storage.AttachmentIndexer
                     foreach (var itemsToBeAdded in ProcessQueue(indexedQueue, account, indexedAttachmentRepository))
                     {
                         if (itemsToBeAdded.Items.Any())
-                            indexedAttachmentItems.AddRange(itemsToBeAdded.Items);
+                            indexedAttachmentItems.AddRange(itemsToBeAdded.Items.ToList());
                         itemsAreIndexed = true;
 
                         foreach (var type in itemsToBeAdded.QueueItems)
@@ -392,7 +393,7 @@ namespace RenriVel.Storage.AttachmentIndexer
             if (reindex || !settings.IndexedAttachmentInitialScan)
             {
                 var queryDefinition = new QueryDefinition(
-                    new ItemFlagsQuery(ItemFlags.FromEmail));
+                    new ItemFlagsQuery(ItemFlags.HasAttachments));
 
                 // The &= keeps calling every type even after one fails. The scan counts as done
                 // only if all five succeed, otherwise it runs again next start.
@@ -643,7 +644,7 @@ namespace RenriVel.Storage.AttachmentIndexer
                     e.Data["FilterFilePath"] = crashedIndexedItem.FilterFilePath;
                     e.Data["FilterFileVersion"] = crashedIndexedItem.FilterFileVersion;
 
-                    ErrorReporting.SilentErrorReport?.Invoke(e);
+                    RenriVel.Security.Utils.Tracing.SilentErrorReport?.Invoke(e);
                 }
 
                 item.Flags |= IndexedAttachmentFlags.CrashedIndexer;

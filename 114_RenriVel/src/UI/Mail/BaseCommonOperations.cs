@@ -206,7 +206,7 @@ public partial class BaseCommonOperations
         foreach (IBody body in view.Bodies)
         {
             mimePart = body.GetBestRepresentation(mimeParts);
-            IDisplayHandler displayHandler = DisplayHandlerRegistry.HandlerRegistry.Get(mimePart.ContentType.MediaType);
+            IDisplayHandler displayHandler = DisplayHandlerRegistry.Instance.Get(mimePart.ContentType.MediaType);
             if (displayHandler != null)
             {
                 bestBody = body;
@@ -229,7 +229,7 @@ public partial class BaseCommonOperations
         }
         foreach (IMimePart displayPart in view.GetDisplayParts(preferPlain ? preferPlainMimeParts : preferHtmlMimeParts))
         {
-            if (DisplayHandlerRegistry.HandlerRegistry.Get(displayPart.ContentType.MediaType) is THandler partHandler)
+            if (DisplayHandlerRegistry.Instance.Get(displayPart.ContentType.MediaType) is THandler partHandler)
             {
                 handler = partHandler;
                 mimePart = displayPart;
@@ -531,8 +531,8 @@ public partial class BaseCommonOperations
     {
         accountManager.CreateSearchFolder(ItemType.Mail, address.ToShortString(), new QueryTextAndFolders("email:" + QueryTextConverter.TokensToString(new Token[1]
         {
-            new Token(TokenType.PigScriptTerm, address.Address, 0, new List<int>())
-        }), null, includeSubfolders: false, rememberSearch: false, rememberSearchHistory: false, null));
+            new Token(TokenType.QuotedValue, address.Address, 0, new List<int>())
+        }), null, includeArchive: false));
     }
 
     public static void SendReadReceipt(MailItem message, MailAccount defaultAccount, string text, bool sendImmediately)
@@ -546,7 +546,7 @@ public partial class BaseCommonOperations
         MailAccount senderAccount = mailAccount ?? defaultAccount;
         // Receipts are never answered with another receipt, but the message is still marked as
         // notified below, so the prompt doesn't come back.
-        if ((message.Flags & MailFlags.IsReceipt) == 0)
+        if (!(string.Equals(message.MimeStructure.ContentType.MediaType, "multipart/report", StringComparison.OrdinalIgnoreCase) && string.Equals(message.MimeStructure.ContentType.GetParameter("report-type"), "disposition-notification", StringComparison.OrdinalIgnoreCase)))
         {
             // Prefers an alias that appears in the original To list, so the receipt comes from the
             // address the message was sent to.
@@ -764,7 +764,7 @@ public partial class BaseCommonOperations
                     message.Flags &= ~MailFlags.Pinned;
                 }
                 Folder moveTargetFolder = getMoveTargetFolder(accountId);
-                message.IsDraft = true;
+                message.Flags |= MailFlags.Draft;
                 message.Folder.MailItems.Move(message, moveTargetFolder);
             }
         }

@@ -107,7 +107,7 @@ public class MessageResponseComposer
 				var encoding = CharsetEncoding.GetEncoding(new ContentType(dispInfo.ContentType).CharSet);
 				// EmitHeader is turned off for plain-text output. The flag only becomes true when
 				// decryption succeeded and the signature is absent or verified.
-				pgpStream = CommonOperations.GetPgpDecodedMemoryStream(pgpInfo, uiInteraction, DateTime.UtcNow, originalMail.Envelope.From, encoding, securityManager, passphraseSource, (decoded) =>
+				pgpStream = RenriVel.Abstractions.UI.Security.CommonOperations.GetPgpDecodedMemoryStream(pgpInfo, uiInteraction, DateTime.UtcNow, originalMail.Envelope.From, encoding, securityManager, passphraseSource, (decoded) =>
 				{
 					decoded.EmitHeader = messageFormat != MessageFormatType.PlainText;
 					anyPgpMessageDecrypted |= decoded.DecodedMessage != null && !decoded.DecodedMessage.HasAnyEncryptionErrors() && (!decoded.DecodedMessage.IsSigned || decoded.DecodedMessage.IsSignatureVerified);
@@ -166,7 +166,7 @@ public class MessageResponseComposer
 							composer.HtmlWriter.WriteRaw("<em>");
 						if (isUnderline)
 							composer.HtmlWriter.WriteRaw("<u>");
-						composer.HtmlWriter.WriteRaw(txt);
+						composer.HtmlWriter.WriteRaw(txt.ToString());
 						if (isUnderline)
 							composer.HtmlWriter.WriteRaw("</u>");
 						if (isItalic)
@@ -260,7 +260,7 @@ public class MessageResponseComposer
 								composer.Handled = true;
 							}
 							break;
-						case HtmlFragmentType.InputStyle:
+						case HtmlFragmentType.Style:
 							s = composer.ReadCurrentStyle();
 							if (!string.IsNullOrEmpty(s))
 								s = wrapStyles(s, divId);
@@ -280,7 +280,7 @@ public class MessageResponseComposer
 								stylesWritten = true;
 							}
 							break;
-						case HtmlFragmentType.Tag:
+						case HtmlFragmentType.Element:
 							// Outside drafts, the old signature div loses its id, so a later
 							// signature lookup by id finds only the new one.
 							if (responseType != SendResponseType.Draft && composer.Reader.HasAttributes && composer.Reader.GetAttribute("id") == SIGNATURE_TAG_ID)

@@ -56,7 +56,7 @@ public class EmailWithAttachmentHistoryProvider(
         if (!string.IsNullOrEmpty(request.Filter) && request.UseCanonicalSearch)
         {
             QueryCondition condition =
-                QueryTextConverter.StringToQuery(request.Filter, ItemType.Mail, out _);
+                QueryTextConverter.StringToQuery(request.Filter, ItemType.Mail)?.Condition;
             query = BooleanQuery.MatchAll(query, condition);
         }
 
@@ -104,7 +104,7 @@ public class EmailWithAttachmentHistoryProvider(
                 }).ConfigureAwait(false);
 
                 yield return new ListCollectionView<AttachmentHistoryItem>(result, request.Dispatcher,
-                    i => new SortKey(i), (a, b) => a.Value.CompareTo(b.Value));
+                    i => new SortKey(i, []), (a, b) => a.Value.CompareTo(b.Value));
             }
         }
         finally
@@ -120,12 +120,15 @@ public class EmailWithAttachmentHistoryProvider(
 
             async Task Prefetch(IGrouping<Folder, MailItem> g)
             {
-                await g.Key.MailItems.PrefetchAsync(g.AsReadOnlyList(), PrefetchType.FlagsOnly,
-                    SynchronizationPriority.High, token).ConfigureAwait(false);
+                var tcs = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+                using var registration = token.Register(() => tcs.TrySetCanceled());
+                g.Key.MailItems.Prefetch(g.AsReadOnlyList(), PrefetchType.Body,
+                    SynchronizationPriority.Foreground, e => tcs.TrySetResult(true));
+                await tcs.Task.ConfigureAwait(false);
             }
 
-            // Flags are fetched at high priority in parallel, one request per folder, before any
-            // message is decoded.
+            // The messages are fetched at foreground priority in parallel, one request per folder,
+            // before any message is decoded.
             await Task.WhenAll(groups.Select(Prefetch)).ConfigureAwait(false);
 
             async Task<ListCollectionView<AttachmentHistoryItem>> GetResult()
@@ -168,11 +171,11 @@ public class EmailWithAttachmentHistoryProvider(
 
                     // ProcessMail is a lazy iterator that reads from the decoder, so disposal must
                     // stay after the loop has consumed every item.
-                    decoder.Dispose();
+                    (decoder as IDisposable)?.Dispose();
                 }
 
                 return new ListCollectionView<AttachmentHistoryItem>(results, request.Dispatcher,
-                    i => new SortKey(i), (a, b) => a.Value.CompareTo(b.Value));
+                    i => new SortKey(i, []), (a, b) => a.Value.CompareTo(b.Value));
             }
 
             ListCollectionView<AttachmentHistoryItem> view = await Task.Run(GetResult).ConfigureAwait(false);
