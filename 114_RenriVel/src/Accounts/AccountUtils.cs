@@ -175,6 +175,8 @@ namespace RenriVel.Accounts
             return account;
         }
 
+        public static MailAccount GetMailAccount(this RenriVel.Mail.IMail mail) => GetMailAccount(mail as MailItem);
+
         public static MailAccount GetMailAccount(this ContactItem contact)
         {
             MailAccount account = null;

@@ -167,6 +167,14 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 		public virtual bool ShowSettings => true;
 
+		/// <summary>Whether the sidebar keeps the box at PreferredHeight instead of sharing free space.</summary>
+		public bool FixedHeight { get; set; }
+
+		public int PreferredHeight { get; set; }
+
+		/// <summary>The band above the content (the top padding) that takes dropped items.</summary>
+		protected int HeaderHeight => Padding.Top;
+
 		public virtual bool ShowFilter => false;
        
 		protected override bool ShowFocusCues => false;

@@ -399,7 +399,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 				var folder = UIUtils.GetDefaultFolderTask(AccountUtils.GetMailAccount(mail));
 
 				if (folder != null)
-					formTask.ShowTaskForm(folder, mail);
+					formTask.ShowTaskForm(null, folder, mail);
 			}
 		}
 
