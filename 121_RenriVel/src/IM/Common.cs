@@ -8,6 +8,17 @@ namespace RenriVel.IM;
 
 internal static class Common
 {
+    public static string GetDefaultOnlineStatusText(OnlineStatus status) => OnlineStatusLocalizer.Instance.GetLocalizedOnlineStatus(status);
+
+    /// <summary>The network's display name, as shown in menu items such as "Send chat message (...)".</summary>
+    public static string IMTypeToString(IMType type) => type switch
+    {
+        IMType.GoogleTalk => "Google Talk",
+        IMType.GaduGadu => "Gadu-Gadu",
+        IMType.Yahoo => "Yahoo!",
+        _ => type.ToString(),
+    };
+
     /// <summary>
     /// Higher means more available. Unknown, Offline and Unavailable all rank 1, so they still beat
     /// the starting priority of 0 and can be reported. Any unlisted status ranks 0 and is never

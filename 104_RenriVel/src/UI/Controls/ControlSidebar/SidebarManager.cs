@@ -1,5 +1,6 @@
 using System;
 using RenriVel.UI.Controls.ControlSidebar;
+using RenriVel.UI.Controls.RightSpine;
 
 namespace RenriVel.UI.Controls.ControlSidebar
 {

@@ -73,12 +73,12 @@ namespace RenriVel.UI.Controls.RightSpine
 			menuItem_Options_ShowOnlineUsersOnly.Checked = Program.Settings.GetContactListShowOnlyOnline(true);
 			// An option locked by server settings stays visible but cannot be changed here.
 			menuItem_Options_ShowOnlineUsersOnly.Enabled =
-				ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.AppSettings.ContactListShowOnlyOnline));
+				ServerSettings.Instance.IsSettingAllowedToEdit("ContactListShowOnlyOnline");
 			menuItem_Options_ShowAvatar.Checked = Program.Settings.ContactListMultiline;
 			controlContactRoster.DataGrid.MultiLine = menuItem_Options_ShowAvatar.Checked;
 			controlContactRoster.ContextMenuOpening += ContextMenuStrip_Opening;
 			menuItem_Options_SortContacts_Alphabetically.Enabled = menuItem_Options_SortContacts_ByOnlineStatus.Enabled =
-				ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.AppSettings.ContactListSortStyle));
+				ServerSettings.Instance.IsSettingAllowedToEdit(nameof(Settings.Settings.ContactListSortStyle));
 
 			// Each status menu item gets the image of the status its click handler sets, which is
 			// the pairing StatusToText also relies on.
@@ -307,7 +307,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			var settingsButton = new CaptionButtonInfo();
 			settingsButton.Tag = "settings";
 			settingsButton.ToolTipCaption = Resources.UI.Controls.ControlSidebar_base.Settings;
-			settingsButton.ImageList = MultiResImageResources.CustomizeDarkgray;
+			settingsButton.ImageList = MultiResImageResources.CustomizeDarkGray;
 			// Opens the options menu under the caption button, at its left edge.
 			settingsButton.Click += (sender, e) => { ContextMenuSettings?.Show(this, new Point(settingsButton.ButtonRect.Left, 0)); };
 			form.AdditionalButtons.Add(settingsButton);
@@ -334,7 +334,7 @@ namespace RenriVel.UI.Controls.RightSpine
 		{
 			base.ReloadSettings();
 
-			this.ApplySettingsToSidebarDatagrid();
+			RightSpine.ApplySettingsToSidebarDatagrid(this);
 			refreshStatus();
 		}
 
@@ -356,7 +356,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			{
 				try
 				{
-					condition = QueryTextConverter.StringToQuery(searchString, ItemType.Contact);
+					condition = QueryTextConverter.StringToQuery(searchString, ItemType.Contact)?.Condition;
 					setSearchErrorMessage(null);
 				}
 				catch (QueryTextConverter.QueryConversionException e)
@@ -918,7 +918,7 @@ namespace RenriVel.UI.Controls.RightSpine
 				if (account.IsOnline)
 				{
 					menuItem_OnlineStatus_ChangeMyProfile.Tag = account;
-					if (account.IsConnected() && account.Capabilities.HasFlag(UserCapabilities.PersonalInformationQuery))
+					if (account.IsConnected() && account.Capabilities.HasFlag(IMAccountCapabilities.ProfileInfo))
 					{
 						enabled = true;
 						menuItem_OnlineStatus_ChangeMyProfile.Click += menuProfile_Click;
@@ -936,7 +936,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 						assignOnlineStatusImage(item, acc);
 
-						item.Enabled = acc.IsConnected() && acc.Capabilities.HasFlag(UserCapabilities.PersonalInformationQuery);
+						item.Enabled = acc.IsConnected() && acc.Capabilities.HasFlag(IMAccountCapabilities.ProfileInfo);
 						item.Click += menuProfile_Click;
 						item.AllowImageInvert = false;
 						menuItem_OnlineStatus_ChangeMyProfile.DropDownItems.Add(item);
@@ -957,7 +957,7 @@ namespace RenriVel.UI.Controls.RightSpine
 				if (account.IsOnline)
 				{
 					menuItem_OnlineStatus_ChangeMyStatusText.Tag = account;
-					if (account.IsConnected() && account.Capabilities.HasFlag(UserCapabilities.IMPresenceStatus))
+					if (account.IsConnected() && account.Capabilities.HasFlag(IMAccountCapabilities.StatusChange))
 					{
 						enabled = true;
 						menuItem_OnlineStatus_ChangeMyStatusText.Click += menuChangeStatusText_Click;
@@ -975,7 +975,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 						assignOnlineStatusImage(item, acc);
 
-						item.Enabled = acc.IsConnected() && acc.Capabilities.HasFlag(UserCapabilities.IMPresenceStatus);
+						item.Enabled = acc.IsConnected() && acc.Capabilities.HasFlag(IMAccountCapabilities.StatusChange);
 						item.Click += menuChangeStatusText_Click;
 						item.AllowImageInvert = false;
 						menuItem_OnlineStatus_ChangeMyStatusText.DropDownItems.Add(item);
@@ -993,7 +993,7 @@ namespace RenriVel.UI.Controls.RightSpine
 				// RemoveAt leaves the indexes still to visit unchanged. This drops the per-account
 				// submenus built on the previous opening before new ones are added; without it
 				// they would pile up on every opening.
-				for (var index = stripButton_OnlineStatus.DropDownItems.IndexOf(findTag[0]),
+				for (int index = stripButton_OnlineStatus.DropDownItems.IndexOf(findTag[0]),
 					count = stripButton_OnlineStatus.DropDownItems.Count - 1;
 					count >= index;
 					count--)
