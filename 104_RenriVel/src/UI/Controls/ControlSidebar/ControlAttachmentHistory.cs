@@ -1083,7 +1083,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
 		private void controlSidebarSearch_FilterClear( object sender, ControlSearchTextBox.FilterClearEventArgs e )
 		{
-			if (e.FilterClearReason == ControlSearchTextBox.FilterClearReason.ButtonClicked)
+			if (e.FilterClearReason == ControlSearchTextBox.FilterReason.ByMouse)
 				this.controlToolbar.Visible = false;
 
 			this.filter();

@@ -1806,7 +1806,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		/// </summary>
 		void controlSidebarSearch_FilterClear(object sender, ControlSearchTextBox.FilterClearEventArgs e)
 		{
-			if (e.FilterClearReason == ControlSearchTextBox.FilterClearReason.ByUser)
+			if (e.FilterClearReason is ControlSearchTextBox.FilterReason.ByMouse or ControlSearchTextBox.FilterReason.ByKeyboard)
 			{
 				controlToolbar.Visible = false;
 			}

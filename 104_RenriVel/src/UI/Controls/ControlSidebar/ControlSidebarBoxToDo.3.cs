@@ -343,7 +343,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
         {
             // Only a clear made by code hides the toolbar; a clear the user triggers keeps the
             // search box open. Both reload the data.
-            if (e.FilterClearReason == ControlSearchTextBox.FilterClearReason.Software)
+            if (e.FilterClearReason == ControlSearchTextBox.FilterReason.Unknown)
             {
                 controlToolbar.Visible = false;
             }

@@ -1178,7 +1178,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
         private void controlSidebarSearch_FilterClear(object sender, ControlSearchTextBox.FilterClearEventArgs e)
         {
-            if (e.FilterClearReason == FilterClearReason.Close)
+            if (e.FilterClearReason == ControlSearchTextBox.FilterReason.ByMouse)
             {
                 controlToolbar.Visible = false;
             }

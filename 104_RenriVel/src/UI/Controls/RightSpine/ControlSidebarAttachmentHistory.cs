@@ -471,7 +471,7 @@ namespace RenriVel.UI.Controls.RightSpine
         {
             // Only the clear button closes the bar. Other clear reasons keep it open and only
             // reset the filter.
-            if (e.FilterClearReason == FilterClearReason.Button)
+            if (e.FilterClearReason == FilterReason.ByMouse)
             {
                 hideSearch();
             }

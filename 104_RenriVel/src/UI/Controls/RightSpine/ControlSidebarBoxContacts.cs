@@ -26,6 +26,7 @@ using RenriVel.UI.BalloonDetail;
 using RenriVel.UI.Controls.DetailControls;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.Utils;
+using ToolStripItem = System.Windows.Forms.ToolStripItem;
 using RenriVel.Storage.Application.Contact;
 
 namespace RenriVel.UI.Controls.RightSpine
@@ -627,7 +628,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			SuspendLayout();
 			// Only an explicit click on the clear button hides the search bar; other clear reasons
 			// keep it open.
-			if (e.FilterClearReason == ControlSearchTextBox.FilterClearReasonType.FilterClearButtonClicked)
+			if (e.FilterClearReason == ControlSearchTextBox.FilterReason.ByMouse)
 			{
 				hideSearch();
 			}
@@ -1174,9 +1175,9 @@ namespace RenriVel.UI.Controls.RightSpine
 						{
 							// Keeps the aspect ratio: for example a 64 by 48 avatar in a 32 by 32
 							// box becomes 32 by 24.
-							var newSize = avatar.Size.GetZoomedImageSize(new Size(height, height));
+							var newSize = avatar.Size.GetScaledImageSize(new Size(height, height), true);
 
-							cachedAvatar = avatar.ResizeImage(newSize);
+							cachedAvatar = CommonPaintUtils.ResizeImage(avatar, newSize);
 						}
 					}
 				}

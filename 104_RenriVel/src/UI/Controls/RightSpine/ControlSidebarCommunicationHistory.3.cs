@@ -525,7 +525,7 @@ namespace RenriVel.UI.Controls.RightSpine
 		{
 			// Only an Esc-caused clear hides the box. The filter is reapplied for every clear
 			// reason, so the grid shows all rows again.
-			if (e.FilterClearReason == RenriVel.UI.Controls.TextBox.ControlSearchTextBox.FilterClearReason.UserEscPressed) {
+			if (e.FilterClearReason == RenriVel.UI.Controls.TextBox.ControlSearchTextBox.FilterReason.ByKeyboard) {
 				hideSearch();
 			}
 			filter();

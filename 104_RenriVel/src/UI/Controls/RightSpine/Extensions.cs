@@ -9,7 +9,7 @@ static class Extensions
     /// <summary>
     /// Sets the template flag and swaps the image list to the one for the given presence status.
     /// </summary>
-    public static void AssignImages(this ToolStripMenuItemEx item, OnlineStatus status, bool enableTemplate)
+    public static void AssignImages(this ToolStripMenuItemEx item, OnlineStatus status, bool enableTemplate = false)
     {
         item.CanUseImageAsTemplate = enableTemplate;
 
