@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Accounts;
+using RenriVel.Accounts.Mail;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Mail;
 using RenriVel.Storage.Application.Contact;
@@ -193,8 +194,8 @@ namespace RenriVel.UI.Controls
             {
                 // Every pass starts with all buttons at full size, so shrinking is recomputed from
                 // scratch at each layout instead of building on earlier results.
-                toolStripLookButtonIM.Style = toolStripLookButtonAddToContacts.Style = ButtonDisplayStyle.Complete;
-                sendMailButton.Style = pureButton.Style = ButtonDisplayStyle.Complete;
+                toolStripLookButtonIM.Style = toolStripLookButtonAddToContacts.Style = ButtonDisplayStyle.ImageAndText;
+                sendMailButton.Style = pureButton.Style = ButtonDisplayStyle.ImageAndText;
                 // The last visible button in left-to-right order decides whether the row
                 // overflows; the contact-detail button is the fallback even when hidden.
                 var mostRightButton = toolStripLookButtonContactDetail;
@@ -223,18 +224,18 @@ namespace RenriVel.UI.Controls
                     // The rightmost visible button still at full size is shrunk first, so icons
                     // replace text from the right end inward.
                     ControlToolStripButton firstMayHideableButton = null;
-                    if (toolStripLookButtonContactDetail.Style == ButtonDisplayStyle.Complete)
+                    if (toolStripLookButtonContactDetail.Style == ButtonDisplayStyle.ImageAndText)
                         firstMayHideableButton = toolStripLookButtonContactDetail;
-                    if (toolStripLookButtonSendMail.Visible && toolStripLookButtonSendMail.Style == ButtonDisplayStyle.Complete)
+                    if (toolStripLookButtonSendMail.Visible && toolStripLookButtonSendMail.Style == ButtonDisplayStyle.ImageAndText)
                         firstMayHideableButton = toolStripLookButtonSendMail;
-                    if (toolStripLookButtonIM.Visible && toolStripLookButtonIM.Style == ButtonDisplayStyle.Complete)
+                    if (toolStripLookButtonIM.Visible && toolStripLookButtonIM.Style == ButtonDisplayStyle.ImageAndText)
                         firstMayHideableButton = toolStripLookButtonIM;
-                    if (toolStripLookButtonAddToContacts.Visible && toolStripLookButtonAddToContacts.Style == ButtonDisplayStyle.Complete)
+                    if (toolStripLookButtonAddToContacts.Visible && toolStripLookButtonAddToContacts.Style == ButtonDisplayStyle.ImageAndText)
                         firstMayHideableButton = toolStripLookButtonAddToContacts;
                     
                     // Once every button shows only its icon, firstMayHideableButton is null and
                     // the loop ends even if the row still overflows.
-                    if (mostRightButton.Right + mostRightButton.Margin.Right >= this.Width && firstMayHideableButton != null && firstMayHideableButton.Style == ButtonDisplayStyle.Complete)
+                    if (mostRightButton.Right + mostRightButton.Margin.Right >= this.Width && firstMayHideableButton != null && firstMayHideableButton.Style == ButtonDisplayStyle.ImageAndText)
                     {
                         firstMayHideableButton.Style = ButtonDisplayStyle.Image;
                         // Width must be set by hand after the style change so the next pass
@@ -371,7 +372,7 @@ namespace RenriVel.UI.Controls
 
         private void toolStripLookButtonAddToContacts_ButtonClicked(object sender, EventArgs e)
         {
-            Contacts.CommonOperations.CreateContactInFolder(mailAddress);
+            Contacts.CommonOperations.CreateContactInFolder(this, new[] { mailAddress });
         }
 
         private void menuEmail_Closed(object sender, ToolStripDropDownClosedEventArgs e)

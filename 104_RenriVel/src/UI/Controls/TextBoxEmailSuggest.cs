@@ -10,6 +10,9 @@ namespace RenriVel.UI.Controls
             MaxVisibleSuggestions = 10;
         }
 
+        /// <summary>The addresses offered once '@' is typed; suggestions are filtered by the part after it.</summary>
+        public TextSuggestion[]? SuggestionSource { get; set; }
+
 		/// <inheritdoc/>
 		protected override void OnSuggestionNeeded(SuggestionNeededEventArgs e)
 		{
