@@ -72,7 +72,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                 // message.
                 if (certificates != null && certificates.Any())
                 {
-                    using (var formCertificates = new FormManageCertificates(certificates, selectedEmail))
+                    using (var formCertificates = new FormManageCertificates(Program.CertificateStorageService, certificates.Select(c => c.Certificate).ToList(), selectedEmail))
                     {
                         formCertificates.ShowDialog();
                     }

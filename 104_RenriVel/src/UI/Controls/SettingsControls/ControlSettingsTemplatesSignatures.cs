@@ -430,7 +430,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                 }
                 // A template for new mail can be chosen only for the account's first address. For
                 // every other address this combo is shown but disabled.
-                combo_TemplatesSignatures_TemplateForNewMail.Enabled = ac.account.MailAddresses[0].EqualAddress(ac.address);
+                combo_TemplatesSignatures_TemplateForNewMail.Enabled = string.Equals(ac.account.MailAddresses[0].Address, ac.address, StringComparison.OrdinalIgnoreCase);
                 isUpdating = false;
             }
         }

@@ -101,7 +101,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             // SetComboBoxItems must match the enum's numeric order; reordering items silently
             // changes what gets saved. The setting is written before UpdateChatEndToEndPassphrases
             // runs so the manager sees the new policy.
-            Program.Settings.ChatEndToEndPassphraseRemember = (Security.PassphraseStoragePolicy)comboBoxWithDataGrid1.SelectedIndex;
+            Program.Settings.ChatEndToEndPassphraseRemember = (RenriVel.Security.PassphraseStoragePolicy)comboBoxWithDataGrid1.SelectedIndex;
             manager.UpdateChatEndToEndPassphrases();
         }
 
@@ -137,7 +137,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             int selectionIndex = this.comboBoxWithDataGrid1.SelectedIndex;
 
             this.comboBoxWithDataGrid1.Items.Clear();
-            this.comboBoxWithDataGrid1.Items.Add(Forms.UntilApplicationExit);
+            this.comboBoxWithDataGrid1.Items.Add(global::RenriVel.Resources.UI.Forms.UntilApplicationExit);
             this.comboBoxWithDataGrid1.Items.Add(global::RenriVel.Resources.UI.Forms.For5Minutes);
             this.comboBoxWithDataGrid1.Items.Add(global::RenriVel.Resources.UI.Forms.Never);
             this.comboBoxWithDataGrid1.Items.Add(global::RenriVel.Resources.UI.Forms.SaveCertificatePasswordForever);
