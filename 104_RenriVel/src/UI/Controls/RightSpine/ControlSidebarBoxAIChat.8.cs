@@ -464,6 +464,50 @@ namespace RenriVel.UI.Controls.RightSpine
 			private readonly ControlSidebarBoxAIChat control;
 			private readonly AccountRepositoryHelper accountRepositoryHelper;
 			private bool pruneInProgress = false;
+			private readonly Dictionary<(string Email, string? DisplayName), ContactItem?> contacts = new();
+
+			public ContactsCache(ControlSidebarBoxAIChat control)
+			{
+				this.control = control;
+				// An account that comes or goes changes which contacts can be found, so the cache
+				// starts over and the shown avatars are loaded again.
+				this.accountRepositoryHelper = new AccountRepositoryHelper(Program.AccountManager, (account, folder) => Clear(), (account, folder) => Clear());
+			}
+
+			/// <summary>
+			/// The contact for the address, preferring one whose name matches; a miss is cached too.
+			/// </summary>
+			public ContactItem? FindContactByEmailAndDisplayName(string email, string? displayName)
+			{
+				var key = (email.ToLowerInvariant(), displayName);
+				lock (contacts)
+				{
+					if (contacts.TryGetValue(key, out var cached))
+						return cached;
+				}
+				var contact = Program.AccountManager.FindContactByEmailAndDisplayName(email, displayName, fallbackToEmailOnly: true).FirstOrDefault();
+				lock (contacts)
+				{
+					contacts[key] = contact;
+				}
+				return contact;
+			}
+
+			private void Clear()
+			{
+				lock (contacts)
+				{
+					if (contacts.Count == 0)
+						return;
+					contacts.Clear();
+				}
+				control.RefreshIcons();
+			}
+
+			public void Dispose()
+			{
+				accountRepositoryHelper.Dispose();
+			}
 		}
 
 		private void RefreshIcons()

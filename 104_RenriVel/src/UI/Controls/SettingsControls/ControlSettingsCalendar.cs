@@ -123,9 +123,9 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 			combo_Invitations_IMIP_Calendars.SelectedIndex = Program.Settings.CalendarsIMIPPreviewOption switch
 			{
-				Settings.CalendarsInIMIPPreview.DefaultCalendar => 0,
-				Settings.CalendarsInIMIPPreview.AllCalendars => 1,
-				Settings.CalendarsInIMIPPreview.CurrentlySelectedCalendars => 2,
+				Settings.CalendarsInIMIPPreview.AccountDefault => 0,
+				Settings.CalendarsInIMIPPreview.AllInAccount => 1,
+				Settings.CalendarsInIMIPPreview.SelectedInCalendarSection => 2,
 				_ => 0
 			};
 		}
@@ -181,9 +181,9 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 			Program.Settings.CalendarsIMIPPreviewOption = combo_Invitations_IMIP_Calendars.SelectedIndex switch
 			{
-				0 => Settings.CalendarsInIMIPPreview.DefaultCalendar,
-				1 => Settings.CalendarsInIMIPPreview.AllCalendars,
-				2 => Settings.CalendarsInIMIPPreview.CurrentlySelectedCalendars,
+				0 => Settings.CalendarsInIMIPPreview.AccountDefault,
+				1 => Settings.CalendarsInIMIPPreview.AllInAccount,
+				2 => Settings.CalendarsInIMIPPreview.SelectedInCalendarSection,
 				_ => throw new ArgumentOutOfRangeException()
 			};
 
