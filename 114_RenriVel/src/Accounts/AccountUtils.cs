@@ -177,6 +177,8 @@ namespace RenriVel.Accounts
 
         public static MailAccount GetMailAccount(this RenriVel.Mail.IMail mail) => GetMailAccount(mail as MailItem);
 
+        public static MailAccount GetMailAccount(this RenriVel.Storage.Application.Conversation.ConversationItem conversation) => conversation?.Folder?.Account?.GetBindingAccount<MailAccount>();
+
         public static MailAccount GetMailAccount(this ContactItem contact)
         {
             MailAccount account = null;

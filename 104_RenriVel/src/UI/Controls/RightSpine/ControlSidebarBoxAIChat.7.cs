@@ -1,4 +1,5 @@
 using MailFlags = RenriVel.Storage.MailFlags;
+using MailAddress = RenriVel.Mail.MailAddress;
 namespace RenriVel.UI.Controls.RightSpine
 {
     using System;
@@ -335,7 +336,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
                 // A folder with its own color uses it. Otherwise the icon takes the tree item
                 // color of the active theme.
-                var color = folder.Color.HasValue ? folder.GetFolderColor(forceCustomColor: false) : ThemeManager.Instance.GetActiveTheme(this).TreeViewColors.ItemImageColor;
+                var color = folder.Color.HasValue ? UIUtils.GetFolderColor(folder) : ThemeManager.Instance.GetActiveTheme(this).TreeViewColors.ItemImageColor;
                 string imageUrl = GetIconUrl(iconName, color);
                 webBrowser.ExecuteJavaScript($@"{{
 	for (const img of document.querySelectorAll(""img[item-id='{itemId}']"")) {{
@@ -360,9 +361,7 @@ namespace RenriVel.UI.Controls.RightSpine
                 // Later requests reuse the key.
                 if (!ImageProtocol.ContainsKey(key, false))
                 {
-                    // Assumes every root MailAccount configuration implements
-                    // IAccountConfigurationWithAvatar. Otherwise the cast throws.
-                    var image = AccountAvatarCache.GetAccountImage((IAccountConfigurationWithAvatar)mailAccount.MailConfiguration, new Size(128, 128));
+                    var image = AccountAvatarCache.GetAccountImage(mailAccount, new Size(128, 128));
                     ImageProtocol.AddOrReplaceImage(key, image);
                 }
 

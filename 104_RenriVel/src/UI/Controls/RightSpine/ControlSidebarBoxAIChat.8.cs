@@ -113,7 +113,7 @@ namespace RenriVel.UI.Controls.RightSpine
 
 					// A conversation is previewed by its oldest unread message, or by its oldest
 					// message if all are read; deleted messages are left out.
-					mailItem = orderedMailItems.FirstOrDefault(m => (m.Flags & MessageFlag.Seen) == 0) ?? orderedMailItems.FirstOrDefault();
+					mailItem = orderedMailItems.FirstOrDefault(m => (m.Flags & RenriVel.Storage.MailFlags.HasBeenRead) == 0) ?? orderedMailItems.FirstOrDefault();
 				}
 				else if (item is Folder)
 				{
@@ -737,12 +737,12 @@ namespace RenriVel.UI.Controls.RightSpine
 
 		private void InitializeBrowserIcons()
 		{
-			InternetProtocol.ImageProtocol.AddImageList("aichat_folder", RenriVel.MultiResImageResources.Folder);
-			InternetProtocol.ImageProtocol.AddImageList("aichat_inbox", RenriVel.MultiResImageResources.FolderInbox);
-			InternetProtocol.ImageProtocol.AddImageList("aichat_drafts", RenriVel.MultiResImageResources.FolderDraft);
+			InternetProtocol.ImageProtocol.AddImageList("aichat_folder", RenriVel.UI.MultiResImageResources.Folder);
+			InternetProtocol.ImageProtocol.AddImageList("aichat_inbox", RenriVel.UI.MultiResImageResources.FolderInbox);
+			InternetProtocol.ImageProtocol.AddImageList("aichat_drafts", RenriVel.UI.MultiResImageResources.FolderDraft);
 			InternetProtocol.ImageProtocol.AddImageList("aichat_sent", RenriVel.MultiResImageResources.Send);
 			InternetProtocol.ImageProtocol.AddImageList("aichat_trash", RenriVel.MultiResImageResources.Trash);
-			InternetProtocol.ImageProtocol.AddImageList("aichat_spam", RenriVel.MultiResImageResources.FolderJunk);
+			InternetProtocol.ImageProtocol.AddImageList("aichat_spam", RenriVel.UI.MultiResImageResources.FolderJunk);
 			InternetProtocol.ImageProtocol.AddImageList("aichat_archive", RenriVel.MultiResImageResources.Archive);
 			// Several chat controls can share the registered image lists; the count makes only the
 			// last ClearBrowserIcons remove the "aichat_" images.
@@ -783,20 +783,20 @@ namespace RenriVel.UI.Controls.RightSpine
 		{
 			var current = this.aIServiceConfigurationProvider.Current;
 
-			if (current.Error is AIServiceConfigurationError.NotConfigured || current.ThirdPartyOptions == null)
+			if (current.Error is AIServiceConfigurationError.MissingThirdPartyBaseUrl or AIServiceConfigurationError.IncompleteThirdPartyConfiguration || current.ThirdPartyOptions == null)
 			{
 				this.ReportCustomAIEndpointMissingErrorStatus();
 				return false;
 			}
 
-			if (current.Error is AIServiceConfigurationError.InvalidEndpoint)
+			if (current.Error is AIServiceConfigurationError.InvalidThirdPartyBaseUrl)
 			{
 				this.ReportCustomAIEndpointInvalidErrorStatus();
 				return false;
 			}
 
 			if (string.IsNullOrWhiteSpace(model) || this.availableModels.Count == 0
-				|| current.Error is AIServiceConfigurationError.ModelNotFound or AIServiceConfigurationError.InvalidAssistantModel)
+				|| current.Error is AIServiceConfigurationError.MissingThirdPartyPrimaryModel or AIServiceConfigurationError.MissingThirdPartyAssistantModels or AIServiceConfigurationError.InvalidThirdPartyAssistantModels)
 			{
 				this.ReportCustomAIModelsMissingErrorStatus();
 				return false;
