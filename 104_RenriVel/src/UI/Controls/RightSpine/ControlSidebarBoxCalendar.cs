@@ -207,7 +207,7 @@ namespace RenriVel.UI.Controls.RightSpine
 				// No event form opens when no target folder resolved.
 				if (controlCalendar.FolderNew != null)
 				{
-					formEvent.ShowEventForm(base.ParentForm, controlCalendar.FolderNew, fakeSelectedDate, viewOnly: false);
+					formEvent.ShowEventForm(base.ParentForm, controlCalendar.FolderNew, fakeSelectedDate, allday: false);
 				}
 			}
 		}
@@ -409,7 +409,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			this.addNewEvent.CanUseNativeControl = false;
 			this.addNewEvent.Cursor = System.Windows.Forms.Cursors.Hand;
 			this.addNewEvent.Name = "addNewEvent";
-			this.addNewEvent.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ButtonAndText;
+			this.addNewEvent.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
 			this.addNewEvent.Click += new System.EventHandler(this.addNewEvent_Click);
 			// 
 			// buttonNext
@@ -417,7 +417,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			resources.ApplyResources(this.buttonNext, "buttonNext");
 			this.buttonNext.CanUseNativeControl = false;
 			this.buttonNext.Name = "buttonNext";
-			this.buttonNext.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ButtonAndText;
+			this.buttonNext.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
 			this.buttonNext.Click += new System.EventHandler(this.buttonNext_Click);
 			// 
 			// buttonPrevious
@@ -425,7 +425,7 @@ namespace RenriVel.UI.Controls.RightSpine
 			resources.ApplyResources(this.buttonPrevious, "buttonPrevious");
 			this.buttonPrevious.CanUseNativeControl = false;
 			this.buttonPrevious.Name = "buttonPrevious";
-			this.buttonPrevious.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ButtonAndText;
+			this.buttonPrevious.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.ImageAndText;
 			this.buttonPrevious.Click += new System.EventHandler(this.buttonPrevious_Click);
 			// 
 			// tableLayoutPanel_Upper
