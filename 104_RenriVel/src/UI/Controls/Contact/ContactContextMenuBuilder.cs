@@ -130,7 +130,7 @@ namespace RenriVel.UI.Controls.Contact
 
             // IMs with an Unknown protocol are dropped before counting. A contact with one valid
             // IM and several unknown ones therefore gets the flat layout, not the sub-menu layout.
-            var validIms = ims.Where(im => im.IMType != ProtocolType.Unknown).ToList();
+            var validIms = ims.Where(im => im.IMType != IMType.Unknown).ToList();
             // With exactly one valid IM, the items are inserted flat at the caller's position.
             // With two or more, each IM gets its own parent item with a drop-down. With none,
             // nothing is inserted, but the visibility pass above has still run.
@@ -691,7 +691,7 @@ namespace RenriVel.UI.Controls.Contact
 
                         // The dialog is awaited so the UI thread stays responsive. The using block
                         // keeps the dialog alive until the await completes.
-                        if (await ofd.ShowDialogAsync(parentControl) == DialogResult.OK)
+                        if (await RenriVel.Common.UI.CommonUIUtils.ShowDialogAsync(ofd, parentControl) == DialogResult.OK)
                         {
                             var sft = new FormIMOutgoingFileTransfer(tag.Account, tag.Contact.PrimaryIM.EnsureNotNull(), ofd.FileName);
                             sft.Show();
