@@ -129,6 +129,32 @@ public sealed class MailAccountConfiguration : BindingAccountConfiguration, IAcc
         }
     }
 
+    /// <summary>What the AI assistant is told about the account's user; older data has none.</summary>
+    [OptionalField]
+    string aiUserSummary;
+    public string AIUserSummary
+    {
+        get { return aiUserSummary; }
+        set
+        {
+            aiUserSummary = value;
+            OnPropertyChanged(nameof(AIUserSummary));
+        }
+    }
+
+    /// <summary>The user's writing style the AI assistant writes in; older data has none.</summary>
+    [OptionalField]
+    string aiWritingStyle;
+    public string AIWritingStyle
+    {
+        get { return aiWritingStyle; }
+        set
+        {
+            aiWritingStyle = value;
+            OnPropertyChanged(nameof(AIWritingStyle));
+        }
+    }
+
     /// <summary>
     /// Older serialized data may lack this field, so it can be null and the getter maps null to an
     /// empty string.

@@ -268,7 +268,7 @@ namespace RenriVel.UI.Controls.SettingsControls
         /// </summary>
         private static async Task<string[]> GetSentEmailsAsync(MailAccount account, CancellationToken cancellationToken)
         {
-            var sentFolder = account.GetSpecialFolder(SpecialFolderType.Sent, tryCreate: false);
+            var sentFolder = account.GetSpecialFolder(SpecialFolderType.Sent, create: false);
             if (sentFolder is null)
             {
                 // Without a sent folder the analysis receives an empty array; the folder is not
