@@ -738,12 +738,12 @@ namespace RenriVel.UI.Controls
 							// row 0.
 							if (!controlDataGrid.EnsureVisible())
 							{
-								controlDataGrid.EnsureVisibleRow(attachmentHistory.SortOrder == HistorySortOrder.Descending ? controlDataGrid.LastRow : 0);
+								controlDataGrid.EnsureVisibleRow(attachmentHistory.SortOrder == SortOrder.Descending ? controlDataGrid.LastRow : 0);
 							}
 						}
 						else
 						{
-							controlDataGrid.EnsureVisibleRow(attachmentHistory.SortOrder == HistorySortOrder.Descending ? controlDataGrid.LastRow : 0);
+							controlDataGrid.EnsureVisibleRow(attachmentHistory.SortOrder == SortOrder.Descending ? controlDataGrid.LastRow : 0);
 						}
 					}
 				}
@@ -1130,7 +1130,7 @@ namespace RenriVel.UI.Controls
 			// 
 			// attachmentHistory
 			// 
-			attachmentHistory.SortOrder = HistorySortOrder.Descending;
+			attachmentHistory.SortOrder = SortOrder.Descending;
 			attachmentHistory.SortType = AttachmentHistorySortType.Date;
 			attachmentHistory.TypeFilter = 0;
 			attachmentHistory.ListEmpty += attachmentHistory_ListEmpty;

@@ -53,7 +53,7 @@ namespace RenriVel.UI.Controls.RightSpine
         private ToolStripSeparator menuItem_Options_Separator4;
         private ToolStripMenuItemEx menuItem_Options_Search;
         private ToolStripSeparator menuItem_Options_Separator1;
-        private ControlAttachmentHistory controlAttachmentHistory;
+        private RenriVel.UI.Controls.ControlAttachmentHistory controlAttachmentHistory;
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -314,7 +314,7 @@ namespace RenriVel.UI.Controls.RightSpine
                     // list bounds what can be excluded below, so folders already excluded, and the
                     // root, outbox and unknown-type folders, are never set excluded by this
                     // dialog.
-                    if (!folder.ExcludeFromHistory && folder.Type != FolderType.Unknown && folder.SpecialType != SpecialFolderType.AccountRoot && folder.SpecialType != SpecialFolderType.Outbox)
+                    if (!folder.ExcludeFromHistory && folder.Type != FolderType.None && folder.SpecialType != SpecialFolderType.AccountRoot && folder.SpecialType != SpecialFolderType.Outbox)
                         includedFolders.Add(folder);
                 }
                 dialog.SelectedFolders = includedFolders;
@@ -515,7 +515,7 @@ namespace RenriVel.UI.Controls.RightSpine
             menuItem_Options_ShowWholeDomain = new ToolStripMenuItemEx();
             menuItem_Options_Separator4 = new ToolStripSeparator();
             menuItem_Options_ChooseFolders = new ToolStripMenuItemEx();
-            controlAttachmentHistory = new ControlAttachmentHistory();
+            controlAttachmentHistory = new RenriVel.UI.Controls.ControlAttachmentHistory();
             controlToolbar.SuspendLayout();
             contextMenuOptions.SuspendLayout();
             SuspendLayout();
