@@ -106,7 +106,7 @@ namespace RenriVel.UI.Controls.TextBox
             {
                 // For recent-search rows, the detail column shows the time since the search was
                 // run, rather than the base text.
-                e.Value = string.Format(Controls_base.SearchedTimeInRecentSearchesSuggestions, searchedTime.ConvertPastIntervalToString());
+                e.Value = string.Format(Controls_base.SearchedTimeInRecentSearchesSuggestions, RenriVel.Utils.DateTimeUtils.ConvertPastIntervalToString(searchedTime));
             }
             else
             {
@@ -744,7 +744,7 @@ namespace RenriVel.UI.Controls.TextBox
                     // Up to 10 recent queries are offered, each removable through its own
                     // RemoveSuggestion action.
                     var items = Program.QuerySuggestionProvider.SuggestQueries(SearchedItemType, string.Empty, 10)
-                                                               .Select(s => new SearchSuggestion(s.Caption, s.Description, s.Value, removeable: true, deleteAction: s.RemoveSuggestion))
+                                                               .Select(s => new SearchSuggestion(s.Caption, s.Description, s.Value, 0.0, 0, Text.Length, string.Empty, string.Empty, true, s.RemoveSuggestion))
                                                                .ToArray();
                     if (items.Length > 0)
                     {

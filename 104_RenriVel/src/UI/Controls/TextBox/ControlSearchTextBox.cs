@@ -446,7 +446,7 @@ public class ControlSearchTextBox : ControlSuggestionTextBox<ControlSearchTextBo
                     addSuggestionIfNotPresent(suggestion, usedKeywords, suggestions);
                 }
             }
-            foreach (var item in QuerySuggestionProvider.StringPositionInfo(e.Text, absoluteCharIndexFromTextPosition, searchedItemType))
+            foreach (var item in QuerySuggestionProvider.StringPositionInfo(e.Text, absoluteCharIndexFromTextPosition, searchedItemType, null))
             {
                 var token = item.Token;
                 int num;
@@ -462,7 +462,7 @@ public class ControlSearchTextBox : ControlSuggestionTextBox<ControlSearchTextBo
                     num = int.MaxValue;
                 }
                 int maxCount = num;
-                if (maxCount > 0 && item.TokenType == TokenType.ConditionKey)
+                if (maxCount > 0 && item.TokenType == TokenType.Name)
                 {
                     foreach (var q in Program.QuerySuggestionProvider.SuggestConditions(searchedItemType, item.ConditionValueRestriction, item.Prefix, maxCount))
                     {
@@ -483,7 +483,7 @@ public class ControlSearchTextBox : ControlSuggestionTextBox<ControlSearchTextBo
                 maxCount = num2;
                 // A value is suggested for an empty token or one with visible characters. A token
                 // made only of whitespace gets no value suggestions.
-                if (maxCount > 0 && item.TokenType == TokenType.ConditionValue && (item.Token.Length == 0 || !string.IsNullOrWhiteSpace(item.Token.Value)))
+                if (maxCount > 0 && item.TokenType == TokenType.Value && (item.Token.Length == 0 || !string.IsNullOrWhiteSpace(item.Token.Value)))
                 {
                     var condition = item.Condition;
                     // Without an explicit condition key the token is treated as free text for the
@@ -491,7 +491,7 @@ public class ControlSearchTextBox : ControlSuggestionTextBox<ControlSearchTextBo
                     // skipped.
                     if (condition == null && searchedItemType != ItemType.None)
                     {
-                        condition = QueryTextConverter.GetComposedConditionByKey(["text"], searchedItemType, false);
+                        condition = QueryTextConverter.GetComposedConditionByKey(["text"], searchedItemType);
                     }
 
                     if (condition == null)
