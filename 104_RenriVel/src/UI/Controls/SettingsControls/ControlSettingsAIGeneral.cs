@@ -61,7 +61,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             // The provider gets a factory, not a client, so each request builds its own
             // HttpClient; it is created without a call timeout, and cancellation comes from the
             // long-operation token instead.
-            this.thirdPartyAIModelProvider = new OpenAICompatibleModelProvider(() => ((RenriVel.Accounts.IInteractionController)Program.InteractionController).CreateHttpClient(hasCallTimeout: false));
+            this.thirdPartyAIModelProvider = new OpenAICompatibleModelProvider(() => RenriVel.Protocols.InteractionControllerExtensions.CreateHttpClient((RenriVel.Accounts.IInteractionController)Program.InteractionController, hasCallTimeout: false));
 
             // This runs before any settings are loaded, so every dependent control starts out
             // disabled. IsSettingAllowedToEdit returns true while the page is not loaded, so
@@ -397,9 +397,9 @@ namespace RenriVel.UI.Controls.SettingsControls
 
             return ex switch
             {
-                HttpRequestException { StatusCode: HttpStatusCode.Unauthorized or HttpStatusCode.Forbidden } =>
+                OpenAICompatibleModelProvider.ModelsRequestException { StatusCode: HttpStatusCode.Unauthorized or HttpStatusCode.Forbidden } =>
                     Resources.UI.Forms.ThirdPartyAIAuthenticationFailed,
-                HttpRequestException { StatusCode: HttpStatusCode.NotFound } =>
+                OpenAICompatibleModelProvider.ModelsRequestException { StatusCode: HttpStatusCode.NotFound } =>
                     Resources.UI.Forms.ThirdPartyAIModelsEndpointNotFound,
                 JsonException =>
                     Resources.UI.Forms.ThirdPartyAIInvalidModelsResponse,
