@@ -411,8 +411,27 @@ namespace RenriVel.UI.Controls
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			base.OnPaint(e);
-			DrawContent(e.Graphics, Text);
+			if (string.IsNullOrEmpty(Text) && !string.IsNullOrEmpty(placeholderText))
+				TextRenderer.DrawText(e.Graphics, placeholderText, Font, clientAreaRectangle, RenriVel.Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this).PlaceholderText, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+			else
+				DrawContent(e.Graphics, Text);
 			DrawDropDownButton(e);
+		}
+
+		private string placeholderText;
+
+		/// <summary>
+		/// The hint drawn in the theme's placeholder colour while the box shows no text.
+		/// </summary>
+		[DefaultValue(null)]
+		public string PlaceholderText
+		{
+			get => placeholderText;
+			set
+			{
+				placeholderText = value;
+				Invalidate();
+			}
 		}
 
 		/// <summary>
