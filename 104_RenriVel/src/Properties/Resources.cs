@@ -115,6 +115,7 @@ namespace RenriVel.Properties
         internal static Bitmap screen_velvet => Blank(320, 200);
         internal static Bitmap screen_viola => Blank(320, 200);
         internal static Bitmap screen_yellow_jacket => Blank(320, 200);
+        internal static Bitmap screen_custom => Blank(320, 200);
         internal static Bitmap screenshot_im => Blank(320, 200);
         internal static Bitmap skype1 => Blank(16, 16);
         internal static Bitmap skype_icon => Blank(16, 16);

@@ -69,8 +69,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                 this.author = author;
                 Filename = filename;
                 // Falls back to the unscaled image when scaling gives nothing.
-                ScaledScreenshot = ImageExtensions.CreateImage(size => CommonPaintUtils.ResizeImage(screenshot, size),
-                    defaultScreenshotSize) ?? screenshot;                
+                ScaledScreenshot = CommonPaintUtils.ResizeImage(screenshot, defaultScreenshotSize) ?? screenshot;                
             }
 
             public UITheme(UIThemes.UITheme uiTheme, string author, string filename, Image scaledScreenshot, Size defaultScreenshotSize)
@@ -78,8 +77,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             {
                 this.author = author;
                 Filename = filename;
-                ScaledScreenshot = ImageExtensions.CreateImage(size => CommonPaintUtils.ResizeImage(scaledScreenshot, size),
-                    defaultScreenshotSize) ?? scaledScreenshot;
+                ScaledScreenshot = CommonPaintUtils.ResizeImage(scaledScreenshot, defaultScreenshotSize) ?? scaledScreenshot;
             }
 
             public string Author => string.Format(Resources.UI.Forms.ThemeBy0Author, author);
@@ -439,7 +437,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                         string.IsNullOrEmpty(name) ? Path.GetFileNameWithoutExtension(file.FullName) : name,
                         string.IsNullOrEmpty(author) ? "" : author,
                         ThemeSettingsLoader.FileThemeType, file.FullName,
-                        screenshot ?? Resources.screen_custom, thumbSizeObj));
+                        screenshot ?? RenriVel.Properties.Resources.screen_custom, thumbSizeObj));
                 }
             }
 
@@ -472,7 +470,7 @@ namespace RenriVel.UI.Controls.SettingsControls
                     themes.Add(new UIThemes.UITheme(
                         string.IsNullOrEmpty(author) ? Path.GetFileNameWithoutExtension(file.FullName) : author,
                         string.IsNullOrEmpty(authorUrl) ? "" : authorUrl,
-                        Resources.screen_custom));
+                        RenriVel.Properties.Resources.screen_custom));
                 }
             }
 
