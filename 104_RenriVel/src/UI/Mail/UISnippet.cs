@@ -18,6 +18,9 @@ namespace RenriVel.UI.Mail
 
 		public string Name => Snippet.AllowEdit ? Snippet.Name : $"{Snippet.Name} ({Resources.UI.Mail.ReadOnly})";
 
+		/// <summary>A snippet the user may not edit or remove (shown in italics).</summary>
+		public bool IsReadonly => !Snippet.AllowEdit;
+
 		public int CompareTo(UISnippet other)
 		{
 			if (other == null)

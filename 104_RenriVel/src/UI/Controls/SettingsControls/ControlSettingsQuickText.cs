@@ -562,7 +562,7 @@ namespace RenriVel.UI.Controls.SettingsControls
             this.labelSignatures = new Common.UI.Controls.LabelEx();
             this.controlDataGridQuickTexts = new Common.UI.Controls.ControlDataGrid.ControlDataGrid();
             this.labelSinaturePreview = new Common.UI.Controls.LabelEx();
-            this.doubleBufferPanel2 = new Common.UI.Controls.DoubleBufferPanel();
+            this.doubleBufferPanel2 = new DoubleBufferPanel();
             this.cefWebBrowserEx = new Common.UI.Controls.CefWebBrowserEx.CefWebBrowserEx();
             this.button_ManageQuickTexts = new Common.UI.Controls.ControlButton();
             this.group_QuickText_QuickText.SuspendLayout();
