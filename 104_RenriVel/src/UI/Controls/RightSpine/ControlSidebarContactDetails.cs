@@ -697,7 +697,7 @@ namespace RenriVel.UI.Controls.RightSpine
                             var fileNames = e.Data.GetData(DataFormats.FileDrop) as string[];
                             if (fileNames != null)
                             {
-                                sendMailForm.AddAttachmentsSafe(fileNames);
+                                sendMailForm.AddAttachments(fileNames);
                             }
 
                             sendMailForm.Show();
@@ -974,7 +974,7 @@ namespace RenriVel.UI.Controls.RightSpine
         {
             if (this.contact != null)
             {
-                formSendMail.CreateNew(this.contact).Show();
+                formSendMail.CreateNew(new List<RenriVel.Storage.Application.Contact.ContactItem> { this.contact }).Show();
             }
             else if (this.mailAddress != null)
             {
@@ -1074,7 +1074,7 @@ namespace RenriVel.UI.Controls.RightSpine
                             // addresses without a local part are also rejected.
                             if (addr.Address != MailAddress.Invalid.Address)
                             {
-                                if (addr.UserSpan.Length > 0)
+                                if (addr.User.Length > 0)
                                 {
                                     // Preference 1 is always used here. The contact had no
                                     // primary, which is why the add prompt was offered.

@@ -14,6 +14,7 @@ using RenriVel.Filters.UserRules;
 using RenriVel.Resources.UI;
 using RenriVel.UI.Forms;
 using ControlToolStripButton = RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton;
+using MatchType = RenriVel.Filters.UI.MatchType;
 
 namespace RenriVel.UI.Controls.SettingsControls
 {
