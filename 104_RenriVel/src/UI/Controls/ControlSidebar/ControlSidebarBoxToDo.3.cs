@@ -32,13 +32,13 @@ namespace RenriVel.UI.Controls.ControlSidebar
 
         private void MoveOrCopyToFolder(Folder targetFolder, bool move)
         {
-            var mailList = new List<Mail>();
+            var mailList = new List<MailItem>();
             var taskList = new List<TaskItem>();
             var eventList = new List<Event>();
             var contactList = new List<ContactItem>();
             foreach (var item in ActiveItems)
             {
-                var mail = item as Mail;
+                var mail = item as MailItem;
                 if (mail != null)
                 {
                     mailList.Add(mail);
@@ -197,8 +197,8 @@ namespace RenriVel.UI.Controls.ControlSidebar
         public void PerformMailAction(bool context, UI.Mail.CommonOperations.MailActionType forwardReplyType)
         {
             UI.Mail.CommonOperations.PerformMailAction(
-                new List<Mail>(
-                    enumerateOnlyType<Mail>(context ? ActiveItems : SelectedItems)).AsEnumerable(),
+                new List<MailItem>(
+                    enumerateOnlyType<MailItem>(context ? ActiveItems : SelectedItems)).AsEnumerable(),
                 forwardReplyType,
                 ParentForm);
         }
@@ -390,9 +390,9 @@ namespace RenriVel.UI.Controls.ControlSidebar
             if (e.Column == imageColumn)
             {
                 // Get toplevel to subitem
-                if (e.BoundObject is Mail)
+                if (e.BoundObject is MailItem)
                 {
-                    e.Value = getMailIcon((Mail)e.BoundObject, controlSize);
+                    e.Value = getMailIcon((MailItem)e.BoundObject, controlSize);
                 }
                 else if (e.BoundObject is TaskItem)
                 {
@@ -410,7 +410,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
             else if (e.Column == completedColumn)
             {
                 var task = (ITodoItem)e.BoundObject;
-                if (e.BoundObject is Mail)
+                if (e.BoundObject is MailItem)
                 {
                     // Completed toggle
                     if (task.IsCompleted == false)
