@@ -618,17 +618,18 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		{
 			using (Graphics g = this.CreateGraphics())
 			{
-				Size size = ScalingCheckBoxRenderer.GetGlyphSize(this, g, CheckBoxState.CheckedNormal);
+				var checkBoxColors = ThemeManager.Instance.GetActiveTheme(this).CheckBoxColors;
+				Size size = Common.UI.Controls.Renderer.CheckBoxRenderer.GetGlyphSize(this);
 				this.bitmapCheck = new Bitmap(size.Width, size.Height);
 
 				using (Graphics cbg = Graphics.FromImage(this.bitmapCheck))
-					ScalingCheckBoxRenderer.DrawCheckBox(this, cbg, new Point(0, 0), CheckBoxState.CheckedNormal);
+					Common.UI.Controls.Renderer.CheckBoxRenderer.DrawCheckBox(cbg, new Rectangle(Point.Empty, size), checkBoxColors, CheckBoxState.CheckedNormal);
 
-				size = ScalingCheckBoxRenderer.GetGlyphSize(this, g, CheckBoxState.UncheckedNormal);
+				size = Common.UI.Controls.Renderer.CheckBoxRenderer.GetGlyphSize(this);
 				this.bitmapCheckOff = new Bitmap(size.Width, size.Height);
 
 				using (Graphics cbg = Graphics.FromImage(this.bitmapCheckOff))
-					ScalingCheckBoxRenderer.DrawCheckBox(this, cbg, new Point(0, 0), CheckBoxState.UncheckedNormal);
+					Common.UI.Controls.Renderer.CheckBoxRenderer.DrawCheckBox(cbg, new Rectangle(Point.Empty, size), checkBoxColors, CheckBoxState.UncheckedNormal);
 			}
 		}
 
