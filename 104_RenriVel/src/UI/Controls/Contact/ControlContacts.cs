@@ -221,14 +221,14 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
 
                     // Pixel sizes here are logical values scaled by the control's DPI factor, so
                     // icon size and padding grow with scaling.
-                    SizeF factor = GetScaleFactor(parentControl);
-                    int groupIconSize = Scale(factor, 16);
+                    SizeF factor = RenriVel.Common.UI.ScaleUtils.GetScaleFactor(parentControl);
+                    int groupIconSize = RenriVel.Common.UI.ScaleUtils.Scale(factor, 16);
 
                     // In cells no wider than the icon, Handled stays false, so the default drawing
                     // from the base call is kept.
                     if (e.Bounds.Width > groupIconSize)
                     {
-                        int padding = Scale(factor, 6);
+                        int padding = RenriVel.Common.UI.ScaleUtils.Scale(factor, 6);
 
                         var dlImageManager = MultiResImageResources.DistributionList;
                         // The icon variant follows the text colour, so the icon contrasts with the
@@ -266,12 +266,12 @@ public partial class ControlContacts : ControlContactsNonGenericParent, RenriVel
             {
                 ContactItem contact = (ContactItem)e.BoundObject.EnsureNotNull();
 
-                SizeF factor = GetScaleFactor(parentControl);
+                SizeF factor = RenriVel.Common.UI.ScaleUtils.GetScaleFactor(parentControl);
                 // The avatar is at most twice the row height and at most AVATAR_SIZE scaled to the
                 // control's DPI. For example, 20 px rows at 150% scaling give min(40, 60) = 40 px.
                 // It may be taller than the row, so it is centred on the row bounds, not the
                 // cell's client bounds.
-                int imageSize = Math.Min(e.Bounds.Height * 2, Scale(factor, AVATAR_SIZE));
+                int imageSize = Math.Min(e.Bounds.Height * 2, RenriVel.Common.UI.ScaleUtils.Scale(factor, AVATAR_SIZE));
 
                 Image? currentImg = avatarCache?.GetAvatar(contact, size: new Size(imageSize, imageSize));
 

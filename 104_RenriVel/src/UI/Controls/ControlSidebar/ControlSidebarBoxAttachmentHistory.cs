@@ -424,7 +424,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                                                                            // Every update scrolls to the last row whatever the
                                                                            // sort order. ListComplete then picks the final
                                                                            // position from the stored sort order.
-                                                                           controlDataGrid.EnsureVisible(list.Count - 1);
+                                                                           controlDataGrid.EnsureVisibleRow(list.Count - 1);
                                                                        }
                                                                    }
 
@@ -451,7 +451,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                                                                        // Ascending
                                                                        if (controlDataGrid.RowCount > 0)
                                                                        {
-                                                                           controlDataGrid.EnsureVisible(controlDataGrid.RowCount - 1);
+                                                                           controlDataGrid.EnsureVisibleRow(controlDataGrid.RowCount - 1);
                                                                        }
                                                                    }
                                                                    else
@@ -459,7 +459,7 @@ namespace RenriVel.UI.Controls.ControlSidebar
                                                                        // Descending
                                                                        if (controlDataGrid.RowCount > 0)
                                                                        {
-                                                                           controlDataGrid.EnsureVisible(0);
+                                                                           controlDataGrid.EnsureVisibleRow(0);
                                                                        }
                                                                    }
                                                                }));

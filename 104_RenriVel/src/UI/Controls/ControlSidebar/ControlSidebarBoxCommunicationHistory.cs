@@ -848,14 +848,14 @@ namespace RenriVel.UI.Controls.ControlSidebar
                 {
                     if (controlDataGrid.RowCount > 0)
                     {
-                        this.controlDataGrid.EnsureVisible(this.controlDataGrid.RowCount - 1);
+                        this.controlDataGrid.EnsureVisibleRow(this.controlDataGrid.RowCount - 1);
                     }
                 }
                 else
                 {
                     if (controlDataGrid.RowCount > 0)
                     {
-                        this.controlDataGrid.EnsureVisible(0);
+                        this.controlDataGrid.EnsureVisibleRow(0);
                     }
                 }
             }));
