@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
+using TextPosition = RenriVel.Common.UI.Controls.ControlTextBox.TextPosition;
 using RenriVel.Mail;
 using RenriVel.Resources.UI;
 using RenriVel.Schedule.Attendee;
