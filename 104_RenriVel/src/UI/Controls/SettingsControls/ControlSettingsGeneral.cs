@@ -360,7 +360,7 @@ namespace RenriVel.UI.Controls.SettingsControls
 
 			using var f = new formSelectFolder(new formSelectFolder.FormSelectFolderOptions
 			{
-				FolderType = FolderType.User | FolderType.DefaultFolder | FolderType.VirtualFolder,
+				FolderType = FolderType.Mail,
 				DefaultTypeOnly = true,
 				SpecialFoldersType = askFolderType,
 				ShowAccountNodes = askFolderType == formSelectFolder.SpecialFoldersType.None
