@@ -280,7 +280,7 @@ namespace RenriVel.UI.Controls.RightSpine
             // 
             // controlPanelTabSwitcher
             // 
-            this.controlPanelTabSwitcher.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.controlPanelTabSwitcher.BorderStyle = RenriVel.Common.UI.Controls.ControlPanelSwitcher.BorderStyle.None;
             this.controlPanelTabSwitcher.Controls.Add(this.panel_communicationHistory);
             this.controlPanelTabSwitcher.Controls.Add(this.panel_attachmentHistory);
             resources.ApplyResources(this.controlPanelTabSwitcher, "controlPanelTabSwitcher");
