@@ -138,7 +138,7 @@ namespace RenriVel.UI.Controls.RightSpine
 					// Each file whose source still exists on disk is registered with the engine,
 					// and the returned attachmentId is what both the model-facing context block
 					// and the browser chip refer to, so the two stay linked by that id.
-					string attachmentId = engine.ValidationUtils.AddFileAttachment(item.Source).GetAttachmentId();
+					string attachmentId = ItemIdUtils.GetAttachmentId(engine.ValidationUtils.AddFileAttachment(item.Source));
 
 					promptAttachments.AppendLine($"attachmentId: {attachmentId}");
 					promptAttachments.AppendLine($"name: \"{item.Filename}\"");
@@ -146,7 +146,7 @@ namespace RenriVel.UI.Controls.RightSpine
 					promptAttachments.AppendLine($"size: {item.Size}");
 					promptAttachments.AppendLine();
 
-					string size = item.Size.SizeToString();
+					string size = BaseTextHelpers.SizeToString(item.Size);
 
 					// The icon key comes from the lower-cased extension with the dot trimmed, so
 					// "Report.PDF" and "x.pdf" share "attachment_pdf". A file with no extension
@@ -209,8 +209,8 @@ namespace RenriVel.UI.Controls.RightSpine
 				currentVisibleMessage = currentMessage;
 				message.Contents.Add(new TextContent(currentVisibleMessage switch
 				{
-					MailItem mail => $"[APPLICATION CONTEXT - UI STATE] User now sees email with emailId: {mail.GetEmailId()} and accountId: {mail.GetAccountId()} next to the AI assistant chat",
-					ConversationItem conversation => $"[APPLICATION CONTEXT - UI STATE] User now sees conversation with conversationId: {conversation.GetConversationId()} and accountId: {conversation.GetAccountId()} next to the AI assistant chat. User may refer to it simply as \"email\" unless more specific email was referenced.",
+					MailItem mail => $"[APPLICATION CONTEXT - UI STATE] User now sees email with emailId: {mail.GetEmailId()} and accountId: {ItemIdUtils.GetAccountId(mail.Folder.Account)} next to the AI assistant chat",
+					ConversationItem conversation => $"[APPLICATION CONTEXT - UI STATE] User now sees conversation with conversationId: {ItemIdUtils.GetConversationId(ItemIdUtils.GetAccountId(conversation.Folder.Account), conversation.ConversationId.ToString())} and accountId: {ItemIdUtils.GetAccountId(conversation.Folder.Account)} next to the AI assistant chat. User may refer to it simply as \"email\" unless more specific email was referenced.",
 					_ => "[APPLICATION CONTEXT - UI STATE] User now sees no email or conversation next to the AI assistant chat"
 				}));
 			}
