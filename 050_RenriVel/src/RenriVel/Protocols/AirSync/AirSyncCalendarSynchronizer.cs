@@ -392,6 +392,77 @@ namespace RenriVel.Protocols.AirSync
 			return result;
 		}
 
+		private RecurrenceFrequency TypeToRecurrenceFrequency(byte type)
+		{
+			// Types 2 and 3 are both monthly and 5 and 6 both yearly; the day-of-month, by-day and
+			// month fields tell them apart.
+			switch(type) {
+			case 0:
+				return RecurrenceFrequency.Daily;
+			case 1:
+				return RecurrenceFrequency.Weekly;
+			case 2:
+			case 3:
+				return RecurrenceFrequency.Monthly;
+			case 5:
+			case 6:
+				return RecurrenceFrequency.Yearly;
+			default:
+				throw new FormatException();
+			}
+		}
+
+		private byte RecurrenceFrequencyToType(IRecurrenceRule rule)
+		{
+			// A monthly or yearly rule on week days (the nth Tuesday) is the relative type 3 or 6,
+			// one on a day of the month type 2 or 5.
+			switch(rule.Frequency) {
+			case RecurrenceFrequency.Daily:
+				return 0;
+			case RecurrenceFrequency.Weekly:
+				return 1;
+			case RecurrenceFrequency.Monthly:
+				return (byte) (rule.ByDay.Length > 0 ? 3 : 2);
+			case RecurrenceFrequency.Yearly:
+				return (byte) (rule.ByDay.Length > 0 ? 6 : 5);
+			default:
+				throw new FormatException();
+			}
+		}
+
+		/// <summary>
+		/// The days of the DayOfWeek mask (bit 0 Sunday) and, for a week of the month, the set
+		/// position that picks it; week 5 is the last week.
+		/// </summary>
+		private (WeekDayNum[], int[]) DayOfWeekToByDay(byte dayOfWeek, int weekOfMonth)
+		{
+			WeekDayNum[] byDay = Enumerable.Range(0, 7)
+				.Where(i => (dayOfWeek & (1 << i)) != 0)
+				.Select(i => new WeekDayNum(0, (DayOfWeek) i))
+				.ToArray();
+			int[] bySetPos = weekOfMonth != 0 ? new int[] { weekOfMonth == 5 ? -1 : weekOfMonth } : null;
+			return (byDay, bySetPos);
+		}
+
+		/// <summary>
+		/// The DayOfWeek mask of the rule's days, bit 0 Sunday; week orders are dropped.
+		/// </summary>
+		private byte ByDayToDayOfWeek(WeekDayNum[] weekDayNums)
+		{
+			return (byte) weekDayNums.Aggregate(0, (mask, w) => mask | (1 << (int) w.Day));
+		}
+
+		/// <summary>
+		/// The WeekOfMonth of a recurring item: its set position, or else the order of its first
+		/// week day; the last week (-1) is 5 and no week is 0.
+		/// </summary>
+		private byte ByWeekOfMonth(EventItem item)
+		{
+			int week = item.Recurrence.BySetpos.Length > 0 ? item.Recurrence.BySetpos[0] :
+				item.Recurrence.ByDay.Select(d => d.OrderWeek).FirstOrDefault();
+			return (byte) (week < 0 ? 5 : week);
+		}
+
 		private ScheduleTransparency BusyStatusToScheduleTransparency(byte busyStatus)
 		{
 			switch(busyStatus) {
@@ -598,12 +669,13 @@ namespace RenriVel.Protocols.AirSync
 				recurrenceRule = new RecurrenceRuleComposer(
 					TypeToRecurrenceFrequency(calendar.Recurrence.Type),
 					calendar.Recurrence.Until, (int) calendar.Recurrence.Occurrences, (int) calendar.Recurrence.Interval,
-					byMonthDay: byMonthDay,
+					bySecond: null, byMinute: null, byHour: null,
 					byDay: byDay,
+					byMonthDay: byMonthDay, byYearDay: null, byWeekNo: null,
 					byMonth: calendar.Recurrence.MonthOfYear != 0 ? new int[] { calendar.Recurrence.MonthOfYear } : null,
-					bySetPos: calendar.Recurrence.WeekOfMonth != 5 ? bySetPos : new int[] { -1 },
-					includes: deleteExceptions, excludes: exceptions, recurrenceStart: DateTime.MaxValue,
-					firstDayOfWeek: (DayOfWeek) calendar.Recurrence.FirstDayOfWeek);
+					bySetpos: calendar.Recurrence.WeekOfMonth != 5 ? bySetPos : new int[] { -1 },
+					overriddenRecurrenceIds: deleteExceptions, exceptionRecurrenceIds: exceptions, nextRemindedOccurrence: DateTime.MaxValue,
+					weekStart: (DayOfWeek) calendar.Recurrence.FirstDayOfWeek);
 
 				// The series duration comes from the master's start and end. Modified occurrences
 				// without an end time use it below.
@@ -651,13 +723,13 @@ namespace RenriVel.Protocols.AirSync
 			TimeZoneInfo uploadedTimeZone = TimeZoneInfo.Utc;
 			// Without a server UID, a fixed all-zero GUID string is used as the component UID.
 			string uid = calendar.Uid != null ? OutlookUidToUid(calendar.Uid) : default(Guid).ToString();
-			EventComposer eventComposer = new EventComposer(eventWr: null, recurrenceRule: recurrenceRuleWr, dtStamp: dtStamp,
-				startUtc: startUtc, start: start, startTimeZone: startTimeZone, endUtc: endUtc, end: end, endTimeZone: endTimeZone,
-				status: calendarItemStatus, summary: summary, description: description, location: location, xVObject: null, categories: categories1,
-				attendees: attendees1, organizerDisplayName: organizerDisplayName, organizerAddress: organizerAddress, scheduleClass: scheduleClass,
-				transparency: scheduleTransparency, reminder: reminder, recurrenceId: recurrenceId, dtLastModified: lastModified,
-				sequenceTimeStamp: sequenceTimeStamp, uploadedTimeZone: uploadedTimeZone, attachments: null,
-				componentUid: uid, 0, calendar.DtStamp, calendar.DtStamp);
+			EventComposer eventComposer = new EventComposer(null, recurrenceRuleWr, dtStamp,
+				startUtc, start, startTimeZone, endUtc, end, endTimeZone,
+				calendarItemStatus, summary, description, location, null, categories1,
+				attendees1, organizerDisplayName, organizerAddress, scheduleClass,
+				scheduleTransparency, reminder, recurrenceId, lastModified,
+				sequenceTimeStamp, uploadedTimeZone, null,
+				uid, 0, calendar.DtStamp, calendar.DtStamp);
 
 			Uri onlineMeetingUri = ScheduleConvert.ExtractOnlineMeetingUriFromDescription(eventComposer.Description);
 			if(onlineMeetingUri != null) {
