@@ -67,6 +67,10 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
         [XmlElement(ElementName="Location", Namespace="Calendar:")]
         public string Location;
 
+        /// <summary>The structured location of protocol 16 and later.</summary>
+        [XmlElement(ElementName="Location", Namespace="AirSyncBase:")]
+        public Location LocationBase;
+
         [XmlElement(ElementName="Reminder", Namespace="Calendar:")]
         public string Reminder;
 
@@ -158,6 +162,13 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
         public bool ShouldSerializeResponseRequested() {
             return ResponseRequested.HasValue;
         }
+
+        [XmlElement(ElementName="ResponseType", Namespace="Calendar:")]
+        public byte? ResponseType;
+
+        public bool ShouldSerializeResponseType() {
+            return ResponseType.HasValue;
+        }
     }
 
     /// <summary>
@@ -177,6 +188,9 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
 
         [XmlElement(ElementName="UID", Namespace="Calendar:")]
         public string Uid;
+
+        [XmlElement(ElementName="ClientUid", Namespace="Calendar:")]
+        public string ClientUid;
 
         [XmlElement(ElementName="Recurrence", Namespace="Calendar:")]
         public CalendarRecurrence Recurrence;
@@ -244,6 +258,9 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
                 if (exception.Location != null) {
                     writer.WriteElementString("Location", "Calendar:", exception.Location);
                 }
+                if (exception.LocationBase != null) {
+                    exception.LocationBase.WriteXml(writer);
+                }
                 if (exception.Subject != null) {
                     writer.WriteElementString("Subject", "Calendar:", exception.Subject);
                 }
@@ -299,6 +316,9 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
             if (Location != null) {
                 writer.WriteElementString("Location", "Calendar:", Location);
             }
+            if (LocationBase != null) {
+                LocationBase.WriteXml(writer);
+            }
             if (Subject != null) {
                 writer.WriteElementString("Subject", "Calendar:", Subject);
             }
@@ -325,6 +345,9 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
             }
             if (Uid != null) {
                 writer.WriteElementString("UID", "Calendar:", Uid);
+            }
+            if (ClientUid != null) {
+                writer.WriteElementString("ClientUid", "Calendar:", ClientUid);
             }
             if (Attendees != null) {
                 CalendarAttendeesXmlSerializer.Serialize(writer, Attendees);

@@ -53,7 +53,7 @@ namespace RenriVel.Protocols.AirSync
 		///<inheritdoc/>
 		protected override IXmlSerializable CreateApplicationData()
 		{
-			return new Calendar();
+			return new SerializedApplicationData(typeof(Calendar));
 		}
 
 
@@ -214,7 +214,7 @@ namespace RenriVel.Protocols.AirSync
 		protected override IXmlSerializable ConvertApplicationData(EventItem item,
 			Func<EventItem, IEnumerable<EventItem>> getChildren, Version version)
 		{
-			Calendar result = new Calendar();
+			Calendar result = new CalendarWritable();
 
 			ScheduleUserRole userRole = AccountScheduleRole.GetRoleForAddress(item, ((AirSyncAccount) Account).UserAddresses, out Attendee ownAttendee);
 
@@ -389,7 +389,7 @@ namespace RenriVel.Protocols.AirSync
 				}
 			}
 
-			return result;
+			return new SerializedApplicationData(result);
 		}
 
 		private RecurrenceFrequency TypeToRecurrenceFrequency(byte type)
@@ -758,9 +758,9 @@ namespace RenriVel.Protocols.AirSync
 
 			// The attendee is replaced, not changed in place, so the copy built above must be the
 			// one removed here.
-			if(calendar.ResponseRequested != null && ownAttendee != null && ownAttendee.Rsvp != (calendar.ResponseRequested.Value == 1)) {
+			if(calendar.ResponseRequested != null && ownAttendee != null && ownAttendee.Rsvp != (calendar.ResponseRequested.Value)) {
 				item.Attendees.Remove(ownAttendee);
-				item.Attendees.Add(ownAttendee.WithPartStatusAndRsvp(ownAttendee.PartStatus, calendar.ResponseRequested.Value == 1));
+				item.Attendees.Add(ownAttendee.WithPartStatusAndRsvp(ownAttendee.PartStatus, calendar.ResponseRequested.Value));
 			}
 
 			yield return item;

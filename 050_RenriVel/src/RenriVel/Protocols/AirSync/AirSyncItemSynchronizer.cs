@@ -422,7 +422,7 @@ namespace RenriVel.Protocols.AirSync
 								{
 									var applicationData = CreateApplicationData();
 									applicationData.ReadXml(reader);
-									entry.ApplicationData = applicationData;
+									entry.ApplicationData = applicationData is SerializedApplicationData serialized ? serialized.Value : applicationData;
 								}
 								else
 									reader.Skip();
@@ -503,6 +503,40 @@ namespace RenriVel.Protocols.AirSync
 			public bool MoreAvailable;
 			public readonly List<SyncEntry> Commands = new List<SyncEntry>();
 			public readonly List<SyncResponse> Responses = new List<SyncResponse>();
+		}
+	}
+
+	/// <summary>
+	/// ApplicationData of a type read and written by an XmlSerializer (its XmlRoot is the ApplicationData element);
+	/// the synchronizer hands the deserialized <see cref="Value"/> to the subclass.
+	/// </summary>
+	internal sealed class SerializedApplicationData : IXmlSerializable
+	{
+		private readonly XmlSerializer serializer;
+
+		public SerializedApplicationData(Type type)
+		{
+			serializer = new XmlSerializer(type);
+		}
+
+		public SerializedApplicationData(object value)
+			: this(value.GetType())
+		{
+			Value = value;
+		}
+
+		public object Value { get; private set; }
+
+		public System.Xml.Schema.XmlSchema GetSchema() => null;
+
+		public void ReadXml(XmlReader reader)
+		{
+			Value = serializer.Deserialize(reader);
+		}
+
+		public void WriteXml(XmlWriter writer)
+		{
+			serializer.Serialize(writer, Value);
 		}
 	}
 }

@@ -49,6 +49,7 @@ namespace RenriVel.Protocols.AirSync.ApplicationData
 
     public class CalendarExceptions
     {
+        [XmlElement(ElementName = "Exception", Namespace = "Calendar:")]
         public CalendarException[] Exceptions;
     }
 
