@@ -70,7 +70,6 @@ namespace RenriVel.Protocols.AirSync
 					              ProtocolVersion = protocolVersion,
 					              PolicyKey = policyKey,
 					              Server = ((AirSyncAccount)account).server,
-					              UseEncodedRequestLine = false,
 					              User = account.Credentials.UserName,
 					              UseSsl = true
 				              };
@@ -85,6 +84,46 @@ namespace RenriVel.Protocols.AirSync
 			// Ordinary commands use protocol version 2.5 with the stored policy key, which may be
 			// null before provisioning.
 			return CreateASRequest(command, "2.5", ((AirSyncAccountConfiguration)account.Configuration).PolicyKey);
+		}
+
+		/// <summary>
+		/// Sends each message as MIME with the SendMail command, a copy kept in Sent Items. An item counts as sent
+		/// once the server answers; one failure stops the rest.
+		/// </summary>
+		public void SendAsync(IEnumerable<Storage.Application.Mail.MailItem> items, Action<ItemEventArgs<Storage.Application.Mail.MailItem>> sentItem, Action<CompletionEventArgs> completed, System.Threading.CancellationToken cancellationToken)
+		{
+			var emails = items.ToArray();
+
+			RunRequest((status, token) =>
+			{
+				status.UpdateStatus(Protocols.Resources.Protocols.Common.SendEmail, "");
+				status.Progress = 0;
+				status.ProgressMaximum = emails.Length;
+
+				foreach (var item in emails)
+				{
+					status.Detail = item.Envelope.Subject;
+					var request = CreateASRequest("SendMail", ((AirSyncAccount)account).ProtocolVersion, ((AirSyncAccountConfiguration)account.Configuration).PolicyKey);
+					var mime = new System.IO.MemoryStream();
+					new RenriVel.Mail.MailView(item).Stream.CopyTo(mime);
+					using (var writer = request.GetXmlWriter(token))
+					{
+						writer.WriteStartElement("SendMail", "ComposeMail:");
+						writer.WriteElementString("ClientId", "ComposeMail:", Guid.NewGuid().ToString("N"));
+						writer.WriteStartElement("SaveInSentItems", "ComposeMail:");
+						writer.WriteEndElement();
+						writer.WriteStartElement("Mime", "ComposeMail:");
+						writer.WriteBase64(mime.GetBuffer(), 0, (int)mime.Length);
+						writer.WriteEndElement();
+						writer.WriteEndElement();
+					}
+					using (request.GetResponse(token))
+					{
+						sentItem(new ItemEventArgs<Storage.Application.Mail.MailItem>(item));
+					}
+					status.Progress++;
+				}
+			}, cancellationToken, completed, Protocols.Resources.Protocols.Common.SendEmailError);
 		}
 
 		public override void GoOnlinePre()
