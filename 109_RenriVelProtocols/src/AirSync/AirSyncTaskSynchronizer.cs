@@ -52,23 +52,13 @@ namespace RenriVel.Protocols.AirSync
         }
 
         /// <summary>
-        /// Create an XML serializer for serializing task application data.
+        /// The task application data, read by an XML serializer.
         /// </summary>
         /// 
-        /// <returns>An XML serializer for task application data.</returns>
-        protected override XmlSerializer CreateApplicationDataSerializer()
+        /// <returns>The task application data.</returns>
+        protected override IXmlSerializable CreateApplicationData()
         {
-            return new XmlSerializer(typeof(Task));
-        }
-
-        /// <summary>
-        /// Create an XML serializer for deserializing task application data.
-        /// </summary>
-        /// 
-        /// <returns>An XML serializer for task application data.</returns>
-        protected override XmlSerializer CreateApplicationDataDeserializer()
-        {
-            return new XmlSerializer(typeof(Task));
+            return new SerializedApplicationData(typeof(Task));
         }
 
         /// <summary>
@@ -142,7 +132,7 @@ namespace RenriVel.Protocols.AirSync
         /// <param name="version">The version of the application data to create.</param>
         /// 
         /// <returns>The converted application data.</returns>
-        protected override object ConvertApplicationData(TaskItem item, Func<TaskItem, IEnumerable<TaskItem>> getChildren, Version version)
+        protected override IXmlSerializable ConvertApplicationData(TaskItem item, Func<TaskItem, IEnumerable<TaskItem>> getChildren, Version version)
         {
             Task message = new Task();
 
@@ -176,7 +166,7 @@ namespace RenriVel.Protocols.AirSync
             // left as it is.
             SetBody(NullIfEmpty(item.Description), version, ref message.Body, ref message.BodyOld);
 
-            return message;
+            return new SerializedApplicationData(message);
         }
 
         /// <summary>
