@@ -173,7 +173,7 @@ namespace RenriVel.Protocols.AirSync
 			var clientIds = new Dictionary<string, TItem>();
 			var serverIds = new Dictionary<string, TItem>();
 
-			SyncResult result = SendWithKey(uploadContext, folder, cancellationToken, (writer, syncKey) =>
+			SyncResult result = SendWithKey(uploadContext, folder, cancellationToken, writer =>
 			{
 				clientIds.Clear();
 				serverIds.Clear();
@@ -251,7 +251,7 @@ namespace RenriVel.Protocols.AirSync
 			if (serverIds.Count == 0)
 				return;
 
-			SyncResult result = SendWithKey(null, folder, cancellationToken, (writer, syncKey) =>
+			SyncResult result = SendWithKey(null, folder, cancellationToken, writer =>
 			{
 				foreach (string serverId in serverIds.Keys)
 				{
@@ -259,7 +259,7 @@ namespace RenriVel.Protocols.AirSync
 					writer.WriteElementString("ServerId", "AirSync:", serverId);
 					writer.WriteEndElement();
 				}
-			}, deletesAsMoves: true);
+			});
 
 			var failed = new Dictionary<string, int>();
 			foreach (var response in result.Responses)
@@ -283,7 +283,7 @@ namespace RenriVel.Protocols.AirSync
 		/// the key the server returns.
 		/// </summary>
 		private SyncResult SendWithKey(IItemContext? context, Folder folder, CancellationToken cancellationToken,
-			Action<XmlWriter, string> writeCommands, bool deletesAsMoves = false)
+			Action<XmlWriter> writeCommands)
 		{
 			string collectionId = folder.dataObject.UniqueId;
 			string syncKey = folder.dataObject.ContentVersionId as string;
@@ -292,7 +292,7 @@ namespace RenriVel.Protocols.AirSync
 				syncKey = SendSync(collectionId, "0", false, null, cancellationToken).SyncKey;
 			}
 
-			SyncResult result = SendSync(collectionId, syncKey, false, w => writeCommands(w, syncKey), cancellationToken, deletesAsMoves);
+			SyncResult result = SendSync(collectionId, syncKey, false, writeCommands, cancellationToken);
 			if (result.Status != (int)SyncStatus.Success)
 				throw new InvalidOperationException($"ActiveSync Sync of {folder.Name} failed with status {result.Status}.");
 
@@ -310,7 +310,7 @@ namespace RenriVel.Protocols.AirSync
 		/// One Sync request for one collection, and the parts of its response this synchronizer reads.
 		/// </summary>
 		private SyncResult SendSync(string collectionId, string syncKey, bool getChanges, Action<XmlWriter>? writeCommands,
-			CancellationToken cancellationToken, bool deletesAsMoves = false)
+			CancellationToken cancellationToken)
 		{
 			Version version = ProtocolVersion;
 			IXmlCommandRequest request = CreateASRequest("Sync");
@@ -328,8 +328,6 @@ namespace RenriVel.Protocols.AirSync
 				writer.WriteElementString("CollectionId", "AirSync:", collectionId);
 				if (syncKey != "0")
 				{
-					if (!deletesAsMoves)
-						writer.WriteElementString("DeletesAsMoves", "AirSync:", "0");
 					writer.WriteElementString("GetChanges", "AirSync:", getChanges ? "1" : "0");
 					if (getChanges)
 					{
