@@ -206,14 +206,12 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
     [XmlRoot(ElementName="ApplicationData", Namespace="AirSync:")]
     public class CalendarWritable : Calendar, IXmlSerializable {
         /// <summary>
-        /// Building an XmlSerializer is expensive, so one instance per nested type is kept for the
-        /// lifetime of the class. Each one writes its type's XmlRoot element as a child of the
-        /// current element.
+        /// Building an XmlSerializer is expensive, so the recurrence's is kept for the lifetime of
+        /// the class; it writes the Recurrence element as a child of the current element, without
+        /// prefix declarations. Body, categories, attendees and location write their own elements.
         /// </summary>
         private static readonly XmlSerializer CalendarRecurrenceXmlSerializer = new XmlSerializer(typeof(CalendarRecurrence));
-        private static readonly XmlSerializer CalendarCategoriesXmlSerializer = new XmlSerializer(typeof(CalendarCategories));
-        private static readonly XmlSerializer CalendarAttendeesXmlSerializer = new XmlSerializer(typeof(CalendarAttendees));
-        private static readonly XmlSerializer CalendarBodyXmlSerializer = new XmlSerializer(typeof(Body));
+        private static readonly XmlSerializerNamespaces NoPrefixNamespaces = new XmlSerializerNamespaces(new[] { new XmlQualifiedName("", "") });
 
         public CalendarWritable() {
         }
@@ -271,16 +269,16 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
                     writer.WriteElementString("Body", "Calendar:", exception.BodyOld);
                 }
                 if (exception.Body != null) {
-                    CalendarBodyXmlSerializer.Serialize(writer, exception.Body);
+                    exception.Body.WriteXml(writer);
                 }
                 if (exception.Categories != null) {
-                    CalendarCategoriesXmlSerializer.Serialize(writer, exception.Categories);
+                    exception.Categories.WriteXml(writer);
                 }
                 if (exception.Reminder != null) {
                     writer.WriteElementString("Reminder", "Calendar:", exception.Reminder);
                 }
                 if (exception.Attendees != null) {
-                    CalendarAttendeesXmlSerializer.Serialize(writer, exception.Attendees);
+                    exception.Attendees.WriteXml(writer);
                 }
                 if (exception.ShouldSerializeBusyStatus()) {
                     writer.WriteElementString("BusyStatus", "Calendar:", exception.BusyStatus.Value.ToString());
@@ -329,16 +327,16 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
                 writer.WriteElementString("Body", "Calendar:", BodyOld);
             }
             if (Body != null) {
-                CalendarBodyXmlSerializer.Serialize(writer, Body);
+                Body.WriteXml(writer);
             }
             if (OrganizerEmail != null) {
                 writer.WriteElementString("OrganizerEmail", "Calendar:", OrganizerEmail);
             }
             if (Recurrence != null) {
-                CalendarRecurrenceXmlSerializer.Serialize(writer, Recurrence);
+                CalendarRecurrenceXmlSerializer.Serialize(writer, Recurrence, NoPrefixNamespaces);
             }
             if (Categories != null) {
-                CalendarCategoriesXmlSerializer.Serialize(writer, Categories);
+                Categories.WriteXml(writer);
             }
             if (Reminder != null) {
                 writer.WriteElementString("Reminder", "Calendar:", Reminder);
@@ -350,7 +348,7 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
                 writer.WriteElementString("ClientUid", "Calendar:", ClientUid);
             }
             if (Attendees != null) {
-                CalendarAttendeesXmlSerializer.Serialize(writer, Attendees);
+                Attendees.WriteXml(writer);
             }
             if (ShouldSerializeBusyStatus()) {
                 writer.WriteElementString("BusyStatus", "Calendar:", BusyStatus.Value.ToString());

@@ -534,7 +534,10 @@ namespace RenriVel.Protocols.AirSync
 
 		public void WriteXml(XmlWriter writer)
 		{
-			serializer.Serialize(writer, Value);
+			// No xsi/xsd prefix declarations: the WBXML writer takes only plain xmlns attributes.
+			var namespaces = new XmlSerializerNamespaces();
+			namespaces.Add("", "");
+			serializer.Serialize(writer, Value, namespaces);
 		}
 	}
 }
