@@ -52,13 +52,13 @@ namespace RenriVel.Protocols.AirSync
         }
 
         /// <summary>
-        /// The task application data, read by an XML serializer.
+        /// An empty task application data object that a downloaded element is read into.
         /// </summary>
         /// 
         /// <returns>The task application data.</returns>
         protected override IXmlSerializable CreateApplicationData()
         {
-            return new SerializedApplicationData(typeof(Task));
+            return new Task();
         }
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace RenriVel.Protocols.AirSync
             // left as it is.
             SetBody(NullIfEmpty(item.Description), version, ref message.Body, ref message.BodyOld);
 
-            return new SerializedApplicationData(message);
+            return message;
         }
 
         /// <summary>
