@@ -52,23 +52,13 @@ namespace RenriVel.Protocols.AirSync
         }
 
         /// <summary>
-        /// Create an XML serializer for serializing task application data.
+        /// An empty task application data object that a downloaded element is read into.
         /// </summary>
         /// 
-        /// <returns>An XML serializer for task application data.</returns>
-        protected override XmlSerializer CreateApplicationDataSerializer()
+        /// <returns>The task application data.</returns>
+        protected override IXmlSerializable CreateApplicationData()
         {
-            return new XmlSerializer(typeof(Task));
-        }
-
-        /// <summary>
-        /// Create an XML serializer for deserializing task application data.
-        /// </summary>
-        /// 
-        /// <returns>An XML serializer for task application data.</returns>
-        protected override XmlSerializer CreateApplicationDataDeserializer()
-        {
-            return new XmlSerializer(typeof(Task));
+            return new Task();
         }
 
         /// <summary>
@@ -142,7 +132,7 @@ namespace RenriVel.Protocols.AirSync
         /// <param name="version">The version of the application data to create.</param>
         /// 
         /// <returns>The converted application data.</returns>
-        protected override object ConvertApplicationData(TaskItem item, Func<TaskItem, IEnumerable<TaskItem>> getChildren, Version version)
+        protected override IXmlSerializable ConvertApplicationData(TaskItem item, Func<TaskItem, IEnumerable<TaskItem>> getChildren, Version version)
         {
             Task message = new Task();
 

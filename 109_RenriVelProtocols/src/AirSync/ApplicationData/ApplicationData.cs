@@ -67,6 +67,10 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
         [XmlElement(ElementName="Location", Namespace="Calendar:")]
         public string Location;
 
+        /// <summary>The structured location of protocol 16 and later.</summary>
+        [XmlElement(ElementName="Location", Namespace="AirSyncBase:")]
+        public Location LocationBase;
+
         [XmlElement(ElementName="Reminder", Namespace="Calendar:")]
         public string Reminder;
 
@@ -158,6 +162,13 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
         public bool ShouldSerializeResponseRequested() {
             return ResponseRequested.HasValue;
         }
+
+        [XmlElement(ElementName="ResponseType", Namespace="Calendar:")]
+        public byte? ResponseType;
+
+        public bool ShouldSerializeResponseType() {
+            return ResponseType.HasValue;
+        }
     }
 
     /// <summary>
@@ -178,6 +189,9 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
         [XmlElement(ElementName="UID", Namespace="Calendar:")]
         public string Uid;
 
+        [XmlElement(ElementName="ClientUid", Namespace="Calendar:")]
+        public string ClientUid;
+
         [XmlElement(ElementName="Recurrence", Namespace="Calendar:")]
         public CalendarRecurrence Recurrence;
 
@@ -192,14 +206,12 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
     [XmlRoot(ElementName="ApplicationData", Namespace="AirSync:")]
     public class CalendarWritable : Calendar, IXmlSerializable {
         /// <summary>
-        /// Building an XmlSerializer is expensive, so one instance per nested type is kept for the
-        /// lifetime of the class. Each one writes its type's XmlRoot element as a child of the
-        /// current element.
+        /// Building an XmlSerializer is expensive, so the recurrence's is kept for the lifetime of
+        /// the class; it writes the Recurrence element as a child of the current element, without
+        /// prefix declarations. Body, categories, attendees and location write their own elements.
         /// </summary>
         private static readonly XmlSerializer CalendarRecurrenceXmlSerializer = new XmlSerializer(typeof(CalendarRecurrence));
-        private static readonly XmlSerializer CalendarCategoriesXmlSerializer = new XmlSerializer(typeof(CalendarCategories));
-        private static readonly XmlSerializer CalendarAttendeesXmlSerializer = new XmlSerializer(typeof(CalendarAttendees));
-        private static readonly XmlSerializer CalendarBodyXmlSerializer = new XmlSerializer(typeof(Body));
+        private static readonly XmlSerializerNamespaces NoPrefixNamespaces = new XmlSerializerNamespaces(new[] { new XmlQualifiedName("", "") });
 
         public CalendarWritable() {
         }
@@ -244,6 +256,9 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
                 if (exception.Location != null) {
                     writer.WriteElementString("Location", "Calendar:", exception.Location);
                 }
+                if (exception.LocationBase != null) {
+                    exception.LocationBase.WriteXml(writer);
+                }
                 if (exception.Subject != null) {
                     writer.WriteElementString("Subject", "Calendar:", exception.Subject);
                 }
@@ -254,16 +269,16 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
                     writer.WriteElementString("Body", "Calendar:", exception.BodyOld);
                 }
                 if (exception.Body != null) {
-                    CalendarBodyXmlSerializer.Serialize(writer, exception.Body);
+                    exception.Body.WriteXml(writer);
                 }
                 if (exception.Categories != null) {
-                    CalendarCategoriesXmlSerializer.Serialize(writer, exception.Categories);
+                    exception.Categories.WriteXml(writer);
                 }
                 if (exception.Reminder != null) {
                     writer.WriteElementString("Reminder", "Calendar:", exception.Reminder);
                 }
                 if (exception.Attendees != null) {
-                    CalendarAttendeesXmlSerializer.Serialize(writer, exception.Attendees);
+                    exception.Attendees.WriteXml(writer);
                 }
                 if (exception.ShouldSerializeBusyStatus()) {
                     writer.WriteElementString("BusyStatus", "Calendar:", exception.BusyStatus.Value.ToString());
@@ -299,6 +314,9 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
             if (Location != null) {
                 writer.WriteElementString("Location", "Calendar:", Location);
             }
+            if (LocationBase != null) {
+                LocationBase.WriteXml(writer);
+            }
             if (Subject != null) {
                 writer.WriteElementString("Subject", "Calendar:", Subject);
             }
@@ -309,16 +327,16 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
                 writer.WriteElementString("Body", "Calendar:", BodyOld);
             }
             if (Body != null) {
-                CalendarBodyXmlSerializer.Serialize(writer, Body);
+                Body.WriteXml(writer);
             }
             if (OrganizerEmail != null) {
                 writer.WriteElementString("OrganizerEmail", "Calendar:", OrganizerEmail);
             }
             if (Recurrence != null) {
-                CalendarRecurrenceXmlSerializer.Serialize(writer, Recurrence);
+                CalendarRecurrenceXmlSerializer.Serialize(writer, Recurrence, NoPrefixNamespaces);
             }
             if (Categories != null) {
-                CalendarCategoriesXmlSerializer.Serialize(writer, Categories);
+                Categories.WriteXml(writer);
             }
             if (Reminder != null) {
                 writer.WriteElementString("Reminder", "Calendar:", Reminder);
@@ -326,8 +344,11 @@ namespace RenriVel.Protocols.AirSync.ApplicationData {
             if (Uid != null) {
                 writer.WriteElementString("UID", "Calendar:", Uid);
             }
+            if (ClientUid != null) {
+                writer.WriteElementString("ClientUid", "Calendar:", ClientUid);
+            }
             if (Attendees != null) {
-                CalendarAttendeesXmlSerializer.Serialize(writer, Attendees);
+                Attendees.WriteXml(writer);
             }
             if (ShouldSerializeBusyStatus()) {
                 writer.WriteElementString("BusyStatus", "Calendar:", BusyStatus.Value.ToString());
