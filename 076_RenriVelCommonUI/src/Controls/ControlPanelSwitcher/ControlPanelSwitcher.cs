@@ -14,7 +14,7 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
     /// headers.
     /// </summary>
     [Designer(typeof(ControlPanelSwitcherDesigner.ControlPanelSwitcherDesigner))]
-    public class ControlPanelSwitcher : UserControl
+    public class ControlPanelSwitcher : AutomationViewUserControl
     {
         private SwitchPanel currentPanel;
 

@@ -52,6 +52,9 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
         public bool AllowImageInvert { get; set; } = true;
 
         [DefaultValue(true)]
+        public bool AllowTouch { get; set; } = true;
+
+        [DefaultValue(true)]
         public bool ShowInAutomationControlView { get; set; } = true;
 
         [DefaultValue(true)]

@@ -28,7 +28,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 	/// with <see cref="DropDownSplit"/>, by a click on the arrow part only.
 	/// </summary>
 	[Designer(typeof(ControlToolStripButtonDesigner))]
-	public class ControlToolStripButton : ToolStripItem, IButtonControl
+	public class ControlToolStripButton : ToolStripItem, IButtonControl, RenriVel.Common.UI.Controls.Animation.IAnimationControl
 	{
 		private ButtonDisplayStyle style = ButtonDisplayStyle.ImageAndText;
 		private RenriVel.Common.UI.ImageList.ImageList? imageList;
@@ -49,6 +49,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		private bool mouseDownOnArrow;
 		/// <summary>The image rectangle of the last paint (empty when no image was drawn).</summary>
 		protected Rectangle lastPaintImageRect;
+		/// <summary>The image's turn while animated, as a fraction of a revolution.</summary>
+		private float rotation;
 
 		public ControlToolStripButton()
 		{
@@ -375,6 +377,15 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			IsHighlighted = value;
 		}
 
+		public void SetAnimationStep(RenriVel.Common.UI.Controls.Animation.AnimationKind kind, float value)
+		{
+			if (kind == RenriVel.Common.UI.Controls.Animation.AnimationKind.Rotation)
+			{
+				rotation = value;
+				Invalidate();
+			}
+		}
+
 		public void PerformClick()
 		{
 			if (Enabled)
@@ -574,7 +585,15 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 					int x = ShowsText ? content.Left : content.Left + (content.Width - size.Width) / 2;
 					var imageRect = new Rectangle(x, content.Top + (content.Height - size.Height) / 2, size.Width, size.Height);
 					lastPaintImageRect = imageRect;
-					if (Enabled)
+					if (Enabled && rotation != 0f)
+					{
+						var saved = g.Save();
+						g.TranslateTransform(imageRect.X + imageRect.Width / 2f, imageRect.Y + imageRect.Height / 2f);
+						g.RotateTransform(rotation * 360f);
+						g.DrawImage(img, -imageRect.Width / 2f, -imageRect.Height / 2f, imageRect.Width, imageRect.Height);
+						g.Restore(saved);
+					}
+					else if (Enabled)
 					{
 						g.DrawImage(img, imageRect);
 					}

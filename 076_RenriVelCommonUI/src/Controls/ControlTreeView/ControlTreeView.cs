@@ -85,6 +85,7 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		public event EventHandler<DrawTreeNodeEventArgs>? DrawTreeNode;
 		public event EventHandler<TreeViewColorChangedEventArgs>? ColorChanged;
 		public event EventHandler<CustomTooltipEventArgs>? CustomTooltip;
+		public event EventHandler? NodePreferredHeightChanged;
 
 		#endregion
 
@@ -557,6 +558,7 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		{
 			base.OnFontChanged(e);
 			RefreshLayout();
+			NodePreferredHeightChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		#endregion

@@ -532,7 +532,7 @@ namespace RenriVel.UI.Forms
 					{
 						EventHandler<FolderEventArgs> fa = null;
 						fa = (sender2, e2) => {
-							var folderAccount = e2.Folder.Account;
+							IAccount folderAccount = e2.Folder.Account;
 							// Walks up the chain of binding accounts to the top account below the
 							// account manager, so folders of bound sub-accounts count as belonging
 							// to the new account.

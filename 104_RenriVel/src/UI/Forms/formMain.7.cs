@@ -741,7 +741,7 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 
 		// An entry with no matching pair, or a pair without a button, just updates the saved view
 		// and the button.
-		pair?.Button?.PerformAction();
+		pair?.Button?.PerformClick();
 	}
 
 	private void menuItem_Print_Click(object sender, EventArgs e)

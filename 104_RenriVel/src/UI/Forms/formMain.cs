@@ -78,6 +78,8 @@ namespace RenriVel.UI.Forms
         private RenriVel.Storage.Application.IViewProvider lastFilteredFolder;
         private RenriVel.Storage.Application.Folder currentlySelectedFolder;
         private bool settingTreeViewPreferredNodeHeight;
+        /// <summary>How the main window's views are built: the default modifiers.</summary>
+        private readonly ViewModifiers viewModifiers = ViewModifiers.Default;
         /// <summary>
         /// As a readonly field it can only be assigned in a field initializer or a constructor.
         /// After that the reference never changes.
