@@ -550,7 +550,7 @@ namespace RenriVel.UI.Forms
 
                 // Only the first invitations box info is updated. If its box is not created, the
                 // count is not stored.
-                foreach (var sidebarInfo in SideBar.BoxesInfo)
+                foreach (SidebarBoxInfo sidebarInfo in SideBar.BoxesInfo)
                 {
                     if (sidebarInfo.SidebarBoxType == typeof(ControlSidebarBoxInvitations))
                     {

@@ -241,9 +241,9 @@ namespace RenriVel.UI.Forms
                                 accounts.Add(account);
                             }
 
-                            // Folders flagged Folder_NoIMExports are handled as read-only for
+                            // Folders flagged ReadOnly are handled as read-only for
                             // every command gated on readOnly.
-                            if (item.Folder.Flags.HasFlag(Storage.FolderFlags.Folder_NoIMExports))
+                            if (item.Folder.Flags.HasFlag(Storage.FolderFlags.ReadOnly))
                             {
                                 readOnly = true;
                             }
@@ -504,7 +504,7 @@ namespace RenriVel.UI.Forms
 
                 // Without a categorizable control the tag source is cleared, but the item type and
                 // account still go through.
-                stripButton_Tag.SetSource(null, type, currentlySelectedFolder?.Account as RenriVel.Accounts.ICategoryAccount);
+                stripButton_Tag.SetSource((RenriVel.Storage.Application.ICategorizableItem)null, type, currentlySelectedFolder?.Account as RenriVel.Accounts.ICategoryAccount);
             }
 
             CenterToolBar.ResumeLayout();

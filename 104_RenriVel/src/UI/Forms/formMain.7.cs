@@ -340,7 +340,7 @@ public partial class formMain : BorderlessBaseFormWithToolbar, IToolStripEditabl
 		IEnumerable<IGrouping<Type, IOnlineMeetingProvider>> g =
 			from p in items
 			where p.OnlineMeetingEnabled &&
-				  p.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.AllowManualMeetingCreation)
+				  p.OnlineMeetingProperties.HasFlag(OnlineMeetingProperties.InstantMeeting)
 			group p by p.GetType() into grp
 			select grp;
 

@@ -286,6 +286,15 @@ namespace RenriVel.UI.Controls.ControlSidebar
 		#region Boxes
 
 		/// <summary>
+		/// Lets every created box reload its data.
+		/// </summary>
+		public void RefreshBoxData()
+		{
+			foreach (ControlSidebarBox box in sidebarBoxes)
+				box.RefreshData();
+		}
+
+		/// <summary>
 		/// The box created for the info, or null when none has been created.
 		/// </summary>
 		public ControlSidebarBox? GetBoxByInfo(SidebarBoxInfo info)

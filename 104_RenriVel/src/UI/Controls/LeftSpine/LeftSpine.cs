@@ -186,6 +186,11 @@ namespace RenriVel.UI.Controls.LeftSpine
         public bool IsFoldersControlCreated(SidebarBoxInfo info) =>
             boxInfoDict!.TryGetValue(info, out var box) && box is not null;
 
+        /// <summary>
+        /// Marks the info's button as the active one in the box selector.
+        /// </summary>
+        public void Activate(SidebarBoxInfo info) => sidebarBoxesSelector.SetActiveBoxInfo(info);
+
         public ControlFoldersBase? GetFoldersByBoxInfo(SidebarBoxInfo info)
         {
             // Called first so the box is created for every info, including Events, before its
