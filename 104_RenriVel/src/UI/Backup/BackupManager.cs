@@ -173,6 +173,21 @@ namespace RenriVel.UI.Backup
             }
         }
 
+        /// <summary>
+        /// Runs the backup tool silently and waits until it ends; cancelling the token stops the tool.
+        /// </summary>
+        public void ExecuteBackup(System.Threading.CancellationToken token)
+        {
+            Log.WriteLine("Executing backup");
+            string execPath = Path.Combine(this.BackupToolDirectory ?? string.Empty, this.DbBackupRelativePath);
+            using (Process process = Process.Start(this.GetProcessStartInfo(execPath, string.Join(" ", this.GetBackupArguments(silent: true)))))
+            using (token.Register(() => { try { process.Kill(); } catch (InvalidOperationException) { } }))
+            {
+                process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+            }
+        }
+
         private string BackupToolDirectory
         {
             get { return Path.GetDirectoryName(this.applicationExecutablePath); }

@@ -481,7 +481,7 @@ namespace RenriVel.UI.Forms
 		        // applied.
 		        if (formMain.stripButton_MarkAsCompleted.Checked)
 		        {
-			        filter = new NotQuery(new ItemFlagsQuery(ItemFlags.Completed));
+			        filter = new NotQuery(new RenriVel.Storage.Task.Query.PercentCompleteQuery(100));
 		        }
 		        
 		        // object.Equals is used because both the new filter and the current query may be

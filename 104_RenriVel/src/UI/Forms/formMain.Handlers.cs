@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
 using RenriVel.Reminders;
+using RenriVel.Scheduler.Tasks;
 using MessageBox = RenriVel.Common.UI.MessageBox;
 using RenriVel.Settings;
 using RenriVel.Storage.Application;
@@ -786,7 +787,7 @@ public partial class formMain
 	}
 
 	/// <summary>Adds the categories to, or removes them from, the items selected in the active view.</summary>
-	internal void CategorizeSelection(RenriVel.Storage.Application.Categories.CategoryItem[] categories, bool tag)
+	internal void CategorizeSelection(RenriVel.Categories.CategoryItem[] categories, bool tag)
 	{
 		var control = getCategorizableControl();
 		if (control is null)
