@@ -65,6 +65,21 @@ namespace RenriVel.Common.UI
         }
 
         /// <summary>
+        /// Whether the control takes plain keys as text: a text box, an editable combo box or an
+        /// up-down box that is not read-only.
+        /// </summary>
+        public static bool IsEditableEx(this Control control)
+        {
+            return control switch
+            {
+                TextBoxBase textBox => !textBox.ReadOnly,
+                ComboBox comboBox => comboBox.DropDownStyle != ComboBoxStyle.DropDownList,
+                UpDownBase upDown => !upDown.ReadOnly,
+                _ => false,
+            };
+        }
+
+        /// <summary>
         /// Whether the modifiers held while dropping make it a copy instead of a move.
         /// </summary>
         public static bool IsDragDropCopyModifier(this Keys modifiers)

@@ -8,5 +8,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		Image,
 		Text,
 		ImageAndText,
+		/// <summary>The image above the text.</summary>
+		Vertical,
 	}
 }

@@ -424,6 +424,11 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			int arrow = IsDropDownArrowVisible() ? ArrowRectangle.Width : 0;
 			int textHeight = IgnoreFontHeightForPreferredSize ? 0 : textSz.Height;
 
+			if (style == ButtonDisplayStyle.Vertical)
+				return new Size(
+					Padding.Horizontal + inset.Horizontal + Math.Max(imageSz.Width, textSz.Width) + arrow,
+					Padding.Vertical + inset.Vertical + imageSz.Height + gap + textHeight);
+
 			return new Size(
 				Padding.Horizontal + inset.Horizontal + imageSz.Width + gap + textSz.Width + arrow,
 				Padding.Vertical + inset.Vertical + Math.Max(imageSz.Height, textHeight));
@@ -582,8 +587,9 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				Image? img = list != null ? list.GetSuitableImageForSize(g, size, invert) : image;
 				if (img != null)
 				{
-					int x = ShowsText ? content.Left : content.Left + (content.Width - size.Width) / 2;
-					var imageRect = new Rectangle(x, content.Top + (content.Height - size.Height) / 2, size.Width, size.Height);
+					bool vertical = style == ButtonDisplayStyle.Vertical && ShowsText;
+					int x = ShowsText && !vertical ? content.Left : content.Left + (content.Width - size.Width) / 2;
+					var imageRect = new Rectangle(x, vertical ? content.Top : content.Top + (content.Height - size.Height) / 2, size.Width, size.Height);
 					lastPaintImageRect = imageRect;
 					if (Enabled && rotation != 0f)
 					{
@@ -602,7 +608,9 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 						ControlPaint.DrawImageDisabled(g, img, imageRect.X, imageRect.Y, back.IsEmpty ? BackColor : back);
 					}
 
-					content = Rectangle.FromLTRB(imageRect.Right + (ShowsText ? ScaleUtils.Scale(this, 4) : 0), content.Top, content.Right, content.Bottom);
+					content = vertical
+						? Rectangle.FromLTRB(content.Left, imageRect.Bottom + ScaleUtils.Scale(this, 4), content.Right, content.Bottom)
+						: Rectangle.FromLTRB(imageRect.Right + (ShowsText ? ScaleUtils.Scale(this, 4) : 0), content.Top, content.Right, content.Bottom);
 				}
 			}
 

@@ -543,7 +543,7 @@ namespace RenriVel.UI.Forms
             }
             else
             {
-                CategoryItem category = Program.CategoryManager.GetCategory(eargs.KeyData);
+                CategoryItem category = Program.CategoryManager.GetCategory((int)eargs.KeyData);
 
                 if (category != null && category.ParentTypes.HasFlag(ItemType.Event))
                 {

@@ -25,6 +25,7 @@ using RenriVel.Categories;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Mail.Data;
 using RenriVel.Collections;
+using RenriVel.Common.UI;
 using RenriVel.Common.UI.Controls;
 
 namespace RenriVel.UI.Forms
@@ -437,7 +438,7 @@ namespace RenriVel.UI.Forms
 					{
 						// Only categories that apply to mail are toggled. A key bound to a
 						// category of another item type goes on to the later checks.
-						CategoryItem categoryItem = Program.CategoryManager.GetCategory(keyEventArgs.KeyData);
+						CategoryItem categoryItem = Program.CategoryManager.GetCategory((int)keyEventArgs.KeyData);
 
 						if(categoryItem != null && categoryItem.ParentTypes.HasFlag(ItemType.Mail))
 						{

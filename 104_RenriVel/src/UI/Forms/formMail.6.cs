@@ -212,13 +212,13 @@ namespace RenriVel.UI.Forms
 					}
 				}
 
-				if (msg.Flags.HasFlag(RenriVel.Storage.MailFlags.Indexed))
+				if (msg.Flags.HasFlag(RenriVel.Storage.MailFlags.Flagged))
 					checkedFlagged = true;
 
 				if (msg.Flags.HasFlag(RenriVel.Storage.MailFlags.Important))
 					checkedNotFlagged = true;
 
-				if ((msg.Flags & RenriVel.Storage.MailFlags.SeenByUser) != 0)
+				if ((msg.Flags & RenriVel.Storage.MailFlags.HasBeenRead) != 0)
 					checkedRead = true;
 				else
 					checkedUnread = true;

@@ -42,10 +42,10 @@ public partial class formMail
 		}
 		else
 		{
-			// With no stored mail, the state is read from the conversation mails that have the
-			// Addins01 flag. A null NotifyWhenReplied counts as "not watching".
+			// With no stored mail, the state is read from the conversation mails that are watched
+			// for a reply (NotifyWhenReplied set).
 			IEnumerable<MailItem> enumerable = from m in getConversationMails()
-				where m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)
+				where m.NotifyWhenReplied.HasValue
 				select m;
 			foreach (MailItem item in enumerable)
 			{
@@ -116,7 +116,7 @@ public partial class formMail
 		}
 		// In conversation view, only the newest flagged mail in enumeration order is changed. The
 		// other mails keep their settings.
-		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)).LastOrDefault();
+		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.NotifyWhenReplied.HasValue).LastOrDefault();
 		if (mailItem != null)
 		{
 			// DateTime.MinValue marks "watching"; null marks "not watching". The opening handlers
@@ -171,7 +171,7 @@ public partial class formMail
 		}
 		// Uses the same target as the reply watch: the stored mail, or else the last flagged
 		// conversation mail.
-		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)).LastOrDefault();
+		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.NotifyWhenReplied.HasValue).LastOrDefault();
 		if (mailItem != null)
 		{
 			mailItem.NotifyWhenNotReplied = newNotifyTime;
@@ -195,7 +195,7 @@ public partial class formMail
 	/// </summary>
 	private void menuItem_Context_WatchForReply_StopWatching_Click(object sender, EventArgs e)
 	{
-		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)).LastOrDefault();
+		MailItem mailItem = storedMail ?? getConversationMails().Where((MailItem m) => m.NotifyWhenReplied.HasValue).LastOrDefault();
 		mailItem?.ClearNotifications();
 		foreach (formMain item in UIUtils.FindMainForms(ItemType.Mail))
 		{
@@ -229,7 +229,7 @@ public partial class formMail
 		else
 		{
 			IEnumerable<MailItem> enumerable = from m in getConversationMails()
-				where m.Flags.HasFlag(RenriVel.Storage.MailFlags.Addins01)
+				where m.NotifyWhenReplied.HasValue
 				select m;
 			foreach (MailItem item in enumerable)
 			{

@@ -331,7 +331,7 @@ namespace RenriVel.UI.Forms
 			}
 
 			// Apply category hotkeys
-			var category = Program.CategoryManager.GetCategory(e.KeyData);
+			var category = Program.CategoryManager.GetCategory((int)e.KeyData);
 			if (category != null && category.ParentTypes.HasFlag(ItemType.Task))
 			{
 				combo_General_Category.ToggleCategory(category);
