@@ -486,7 +486,7 @@ public partial class formMail : BorderlessBaseForm, ICategoryGroupEditable, IUID
 	private async void menuItem_Main_File_SaveAttachments_Click(object sender, EventArgs e)
 	{
 		if (this.mail != null)
-			await CommonOperations.SaveAttachmentsAsync(this, this.mail);
+			await CommonOperations.SaveAttachmentsAsync(this, [this.mail]);
 		else if (this.conversation != null)
 			await CommonOperations.SaveAttachmentsAsync(this, this.ActiveItems);
 	}
@@ -597,7 +597,7 @@ public partial class formMail : BorderlessBaseForm, ICategoryGroupEditable, IUID
 				.ToArray(), this.menuItem_Actions_QuickTag.Text.RemoveMnemonic(), MultiResImageResources.Tag))
 		{
 			if (f.ShowDialog(this) == DialogResult.OK && f.SelectedValue is CategoryItem category)
-				Categories.CommonOperations.AddCategories(mails, category);
+				Categories.CommonOperations.AddCategories(mails, [category]);
 		}
 	}
 
@@ -606,7 +606,7 @@ public partial class formMail : BorderlessBaseForm, ICategoryGroupEditable, IUID
 		// ToList takes a snapshot so that removing tags cannot change the sequence while it is
 		// being enumerated.
 		foreach (var mail in this.ActiveItems.ToList())
-			Categories.CommonOperations.RemoveCategories(mail, Categories.CommonOperations.GetCategories(mail, true).ToArray());
+			Categories.CommonOperations.RemoveCategories([mail], Categories.CommonOperations.GetCategories(mail, true).ToArray());
 	}
 
 	private void menuItem_Actions_QuickAction_Click(object sender, EventArgs e)

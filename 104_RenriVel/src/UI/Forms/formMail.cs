@@ -65,11 +65,11 @@ public partial class formMail : BorderlessBaseForm, ICategoryGroupEditable, IUID
 	private ICollectionView<ConversationItem> conversationItemsView;
 
 	/// <summary>
-	/// The single sort key, newest created first. readonly fixes only the array reference; its
+	/// The single sort key, newest received (stored here) first. readonly fixes only the array reference; its
 	/// entries can still be replaced.
 	/// </summary>
 	private readonly SortField[] sortFields = [
-	new SortField("Created", WellKnownFields.Created, ListSortDirection.Descending)];
+	new SortField("receivedDate", SortField.SortOrder.Descending)];
 
 	private ConversationItem conversation;
 

@@ -462,6 +462,14 @@ namespace RenriVel.UI.Forms
         }
 
         /// <summary>
+        /// The folder tree of the left sidebar box of the item type, or null when it has none.
+        /// </summary>
+        internal ControlFoldersBase GetActiveControlFolders(DisplayItemType itemType)
+        {
+            return displayTypeToSidebarInfo.TryGetValue(itemType, out var sidebarBoxInfo) ? leftSpine1.GetFoldersByBoxInfo(sidebarBoxInfo) : null;
+        }
+
+        /// <summary>
         /// Shows and expands the category folders in the active folder tree.
         /// </summary>
         public void ShowCategoryFolders()
