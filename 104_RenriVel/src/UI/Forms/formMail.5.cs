@@ -58,7 +58,7 @@ namespace RenriVel.UI.Forms
 			// Without a loaded conversation this yields an empty sequence, so callers can
 			// enumerate the result without a null check.
 			if (conversation != null)
-				return conversation.Folder.CreateFilteredFolder(new ConversationIdQuery(conversation.ConversationId)).MailItems.OrderBy(ConversationSort.ReceivedDate);
+				return conversation.Folder.CreateFilteredFolder(new ConversationIdQuery(conversation.ConversationId)).MailItems.OrderBy(new RenriVel.Storage.Query.OrderModifier(ConversationSort.ReceivedDate));
 
             return Array.Empty<MailItem>();
         }
@@ -87,7 +87,7 @@ namespace RenriVel.UI.Forms
             {
                 try
                 {
-                    if (UIUtils.AllowDeleteMails(this, mails, permanently, ask))
+                    if (UIUtils.AllowDeleteMails(this, mails, permanently, ask ?? true))
                     {
                         // The next item is loaded before the delete runs, because once the command
                         // executes, the current item may no longer be reachable as a starting
@@ -194,7 +194,7 @@ namespace RenriVel.UI.Forms
             {
                 // If the item has no account, the default local account supplies the calendar.
                 // When no calendar folder is found, nothing is shown.
-                var defaultFolder = UIUtils.GetDefaultFolderCalendar(item.GetMailAccount() ?? Program.AccountManager.DefaultLocalAccount);
+                var defaultFolder = UIUtils.GetDefaultFolderCalendar(RenriVel.Accounts.AccountUtils.GetMailAccount(item) ?? Program.AccountManager.DefaultLocalAccount);
                 if (defaultFolder != null)
                 {
                     formEvent.ShowEventForm(this, defaultFolder, item);
@@ -221,7 +221,7 @@ namespace RenriVel.UI.Forms
             {
                 // If the item has no account, the default local account supplies the task folder.
                 // When none is found, nothing is shown.
-                var taskFolder = UIUtils.GetDefaultFolderTask(item.GetMailAccount() ?? Program.AccountManager.DefaultLocalAccount);
+                var taskFolder = UIUtils.GetDefaultFolderTask(RenriVel.Accounts.AccountUtils.GetMailAccount(item) ?? Program.AccountManager.DefaultLocalAccount);
                 if (taskFolder != null)
                 {
                     formTask.ShowTaskForm(this, taskFolder, item);
