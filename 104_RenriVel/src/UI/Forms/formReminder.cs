@@ -689,7 +689,7 @@ namespace RenriVel.UI.Forms
 						return;
 					}
 
-					e.Value = ScheduleUtils.IsAllDay(scheduleObject) ? $"{DateTimeUtils.ToSafeString(end, DateTimeUtils.GetLongDateWithoutYearPattern())} - {global::RenriVel.Resources.Storage.Application.Schedule.AllDayEvent}" : DateTimeUtils.DateTimeToString2(end, true);
+					e.Value = ScheduleUtils.IsAllDay(scheduleObject) ? $"{DateTimeUtils.ToSafeString(end, RenriVel.Utils.DateTimeUtils.GetLongDateWithoutYearPattern())} - {(global::RenriVel.Resources.Storage.Application.Schedule.AllDayEvent)}" : DateTimeUtils.DateTimeToString2(end, true);
 				}
 				else if (e.Column?.Name == subjectColumn.Name)
 				{
@@ -788,9 +788,9 @@ namespace RenriVel.UI.Forms
 				}
 
 				// Example: 100 pixels available with a 3+12 margin at 100% scale leaves 85 pixels.
-				int glyphAreaWith = e.AvailableSpace - ScaleUtils.Scale(scale, marginPadding.Horizontal);
+				int glyphAreaWith = e.MaximumWidth - ScaleUtils.Scale(scale, marginPadding.Horizontal);
 
-				var displayedCategories = Categories.CommonOperations.GetDisplayCategories(categorizableItem, folder, business: true, sort: false);
+				var displayedCategories = Categories.CommonOperations.GetDisplayCategories(categorizableItem, folder);
 
 				int labelWidth;
 
@@ -860,7 +860,7 @@ namespace RenriVel.UI.Forms
 				e.Handled = true;
 				SizeF scale = ScaleUtils.GetScaleFactor(dataGridItems);
 				Size imageSize = ScaleUtils.Scale(scale, new Size(32, 32));
-				Size suitableSize = global::RenriVel.Common.UI.ImageList.ImageList.GetSuitableImageSize(e.Graphics, imageSize);
+				Size suitableSize = RenriVel.Common.UI.CommonUIUtils.GetSuitableImageSize(e.Graphics, imageSize);
 				// Example: a line height of 26 at 100% scale gives a 52-pixel area, centring a
 				// 32-pixel image with a 10-pixel offset.
 				int actualColumnWidth = ScaleUtils.Scale(scale, dataGridItems.MultilineLineHeight) * 2;
@@ -915,7 +915,7 @@ namespace RenriVel.UI.Forms
 					folder = evItem.Folder;
 				}
 
-				var displayedCategories = Categories.CommonOperations.GetDisplayCategories((RenriVel.Storage.Application.ICategorizableItem)e.BoundObject.EnsureNotNull(), folder, business: true, sort: false);
+				var displayedCategories = Categories.CommonOperations.GetDisplayCategories((RenriVel.Storage.Application.ICategorizableItem)e.BoundObject.EnsureNotNull(), folder);
 				if (displayedCategories.Count > 0)
 				{
 					e.Handled = true;
@@ -1220,7 +1220,7 @@ namespace RenriVel.UI.Forms
 		{
 			// Swiping right to left dismisses; any other direction snoozes by the default
 			// interval.
-			if (e.SwipeDirection == ControlDataGrid.RowSwipeDirection.FromRightSwipeToLeft)
+			if (e.SwipeDirection == ControlDataGrid.RowSwipeDirection.Left)
 			{
 				if (e.BoundObject is IScheduleObject iItem)
 				{
@@ -1240,7 +1240,7 @@ namespace RenriVel.UI.Forms
 		{
 			Size preferredIconSize = ScaleUtils.Scale(sender as Control, new Size(20, 20));
 
-			if (e.SwipeDirection == ControlDataGrid.RowSwipeDirection.FromRightSwipeToLeft)
+			if (e.SwipeDirection == ControlDataGrid.RowSwipeDirection.Left)
 			{
 				e.BackColor = Color.FromArgb(255, 1, 60);
 				e.BackColorHover = Color.FromArgb(255, 110, 94);

@@ -44,6 +44,24 @@ namespace RenriVel.Resources.Storage.Application {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to All day.
+        /// </summary>
+        public static string AllDay {
+            get {
+                return ResourceManager.GetString("AllDay", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to All-day event.
+        /// </summary>
+        public static string AllDayEvent {
+            get {
+                return ResourceManager.GetString("AllDayEvent", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to The recurrence of this item cannot be accessed..
         /// </summary>
         public static string CannotAccessRecurrence {
