@@ -309,6 +309,12 @@ namespace RenriVel.Resources.UI {
             }
         }
 
+        internal static string TaskWithStartDateRequiresDueDate {
+            get {
+                return ResourceManager.GetString("TaskWithStartDateRequiresDueDate", resourceCulture);
+            }
+        }
+
         internal static string RecurringTaskOccurrenceMustHaveValidStartValue {
             get {
                 return ResourceManager.GetString("RecurringTaskOccurrenceMustHaveValidStartValue", resourceCulture);

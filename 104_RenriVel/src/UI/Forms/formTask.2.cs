@@ -381,7 +381,7 @@ namespace RenriVel.UI.Forms
 				var dataObject = BaseDataObject.GetClipboardDataObject(out var _);
 
 				// Paste attachments (except outlook objects)
-				if (!UnsupportedFields.HasFlag(UnsupportedFields.Attachment) && controlAttachments.PasteFromDataObject(dataObject))
+				if (!UnsupportedFields.HasFlag(UnsupportedFields.Attachments) && controlAttachments.PasteFromDataObject(dataObject))
 				{
 					// When the clipboard held attachments they were added to the list, and the
 					// editor is told to paste only text.

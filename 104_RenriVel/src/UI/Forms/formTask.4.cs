@@ -80,7 +80,7 @@ namespace RenriVel.UI.Forms
 				}
 
 				if (start != default && due == default
-					&& this.UnsupportedFields.HasFlag(UnsupportedFields.DueDate))
+					&& this.UnsupportedFields.HasFlag(UnsupportedFields.RequireDueDateWithStartDate))
 				{
 					MessageBox.Show(this, TaskWithStartDateRequiresDueDate,
 							Application.ProductName.EnsureNotNull(), MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -93,8 +93,8 @@ namespace RenriVel.UI.Forms {
 			}
 
 
-			this.label_Category.Visible = this.combo_General_Category.Visible = this.menuItem_Menu_Task_Tag.Visible = !unsupportedFields.HasFlag(UnsupportedFields.Categories);
-			this.label_Start.Visible = this.date_General_StartDate.Visible = !unsupportedFields.HasFlag(UnsupportedFields.StartDate);
+			this.label_Category.Visible = this.combo_General_Category.Visible = this.menuItem_Menu_Task_Tag.Visible = !unsupportedFields.HasFlag(UnsupportedFields.Category);
+			this.label_Start.Visible = this.date_General_StartDate.Visible = !unsupportedFields.HasFlag(UnsupportedFields.Start);
 
 			this.label_Recurrence.Visible = this.comboRecurrence.Visible = !unsupportedFields.HasFlag(UnsupportedFields.Recurrence);
 
@@ -102,7 +102,7 @@ namespace RenriVel.UI.Forms {
 
 			// Reminders are hidden when the account allows zero reminders, even if the field
 			// itself is supported.
-			Boolean remindersVisible = MaximumReminders > 0 && !unsupportedFields.HasFlag(UnsupportedFields.Reminders);
+			Boolean remindersVisible = MaximumReminders > 0 && !unsupportedFields.HasFlag(UnsupportedFields.Reminder);
 
 			this.label_Reminder.Visible = this.date_General_ReminderDate.Visible = this.date_General_ReminderTime.Visible = remindersVisible;
 
@@ -116,12 +116,12 @@ namespace RenriVel.UI.Forms {
 
 			UpdateReminderLayout();
 
-			this.label_Complete.Visible = this.numeric_General_Percent.Visible = !unsupportedFields.HasFlag(UnsupportedFields.PercentComplete);
-			this.check_Private.Visible = !unsupportedFields.HasFlag(UnsupportedFields.Sensitivity);
+			this.label_Complete.Visible = this.numeric_General_Percent.Visible = !unsupportedFields.HasFlag(UnsupportedFields.Completed);
+			this.check_Private.Visible = !unsupportedFields.HasFlag(UnsupportedFields.PrivateTask);
 
 			// This only ever turns image insertion off. It never re-enables it for accounts that
 			// support media.
-			if (text_General_Description.AllowImageInsertion && unsupportedFields.HasFlag(UnsupportedFields.Media)) {
+			if (text_General_Description.AllowImageInsertion && unsupportedFields.HasFlag(UnsupportedFields.InsertImage)) {
 				text_General_Description.AllowImageInsertion = false;
 			}
 		}
