@@ -223,6 +223,15 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		public List<ToolStripItem> GetGroupedItems() => OrderedItems();
 
 		/// <summary>
+		/// Lays the items out again after <see cref="ItemGroups"/> or the items' groups changed.
+		/// </summary>
+		public void RefreshGroups()
+		{
+			PerformLayout();
+			Invalidate();
+		}
+
+		/// <summary>
 		/// Whether the button is this strip's own "more" button.
 		/// </summary>
 		public bool IsMoreButton(ControlToolStripButton? button) => button != null && button == moreButton;

@@ -116,7 +116,7 @@ namespace RenriVel.UI.Forms {
                     fb.FreeBusyControl.AttendeeMode = true;
                 }
 
-                fb.FreeBusyControl.LoadData(attendees, organizer, evnt?.GetScheduleUserRole() ?? ScheduleUserRole.None, ShowAsIndexToTransparency(combo_General_ShowAs.SelectedIndex),
+                fb.FreeBusyControl.LoadData(attendees, organizer, evnt?.GetScheduleUserRole() ?? ScheduleUserRole.Independent, ShowAsIndexToTransparency(combo_General_ShowAs.SelectedIndex),
                                             evnt?.GetSchedulingAccount(), evnt?.ComponentUid);
                 if (fb.ShowDialog() == DialogResult.OK) {
                     Changed           = true;

@@ -386,7 +386,7 @@ namespace RenriVel.UI.Forms
 
                 // Organizer fields are filled only when the current user has a scheduling role and
                 // a resolvable organizer account; otherwise they stay null.
-                if (ScheduleRole.GetScheduleUserRole(evnt, out ISchedulingAccount organizerAccount, out _) != ScheduleUserRole.Nobody && organizerAccount != null)
+                if (ScheduleRole.GetScheduleUserRole(evnt, out ISchedulingAccount organizerAccount, out _) != ScheduleUserRole.Independent && organizerAccount != null)
                 {
                     evnt.OrganizerDisplayName = organizerAccount.UserDisplayName;
                     evnt.OrganizerAddress = organizerAccount.GetPrimaryUserAddress(folder);

@@ -476,7 +476,7 @@ namespace RenriVel.UI.Forms
 
                 // Organizer fields are filled only when the user has a scheduling role on the new
                 // task and an account was resolved. Otherwise they stay empty.
-                if (ScheduleRole.GetScheduleUserRole(task, out var account, out _) != ScheduleUserRole.None && account != null)
+                if (ScheduleRole.GetScheduleUserRole(task, out var account, out _) != ScheduleUserRole.Independent && account != null)
                 {
                     task.OrganizerDisplayName = account.UserDisplayName;
                     task.OrganizerAddress = account.GetPrimaryUserAddress(form.folder);
