@@ -103,6 +103,16 @@ namespace RenriVel.UI.Controls
 		public bool IsDropDownOpen => popupHelper.Visible;
 
 		/// <summary>
+		/// How the drop-down window scales its content (the popup helper's setting).
+		/// </summary>
+		[DefaultValue(AutoScaleMode.Inherit)]
+		public AutoScaleMode DropDownAutoScaleMode
+		{
+			get => popupHelper.DropDownAutoScaleMode;
+			set => popupHelper.DropDownAutoScaleMode = value;
+		}
+
+		/// <summary>
 		/// The texts of the items to choose from, or null when the box has no item list.
 		/// </summary>
 		public virtual IEnumerable<string> GetItems() => null;

@@ -376,7 +376,7 @@ namespace RenriVel.UI.Forms
 
 						// The reminders must be set up before the next reminder time is calculated
 						// from now.
-						draftEvent.UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Exclusive);
+						draftEvent.UpdateNextReminder(DateTime.Now, ReminderBoundaryType.Any);
 
 						try
 						{

@@ -59,7 +59,7 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 				if (!attendees.Any((Attendee a) => Utils.UriCompare.UriEquals(a.AttendeeAddress, usernameUri)))
 				{
 					SchedulingChanged = true;
-					attendees.Add(new Attendee(null, usernameUri, new AttendeeType(StandardAttendeeType.Required), new AttendeeRole(StandardAttendeeRole.Attendee), new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), true, Array.Empty<Uri>(), Array.Empty<Uri>(), null, int.MinValue, DateTime.MinValue));
+					attendees.Add(new Attendee(null, usernameUri, new AttendeeType(StandardAttendeeType.Individual), new AttendeeRole(StandardAttendeeRole.RequiredParticipant), new AttendeePartStatus(StandardAttendeePartStatus.NeedsAction), true, Array.Empty<Uri>(), Array.Empty<Uri>(), null, int.MinValue, DateTime.MinValue));
 				}
 			}
 		}
@@ -84,21 +84,21 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 				OnlineMeetingOptions onlineMeetingOptions = new OnlineMeetingOptions();
 				if (menuItem_OnlineMeetingProperties_Recording.Checked)
 				{
-					onlineMeetingOptions.OnlineMeetingProperties |= OnlineMeetingProperties.AllowRecording;
+					onlineMeetingOptions.OnlineMeetingProperties |= OnlineMeetingProperties.Recording;
 				}
 				if (menuItem_OnlineMeetingProperties_LobbyMode.Checked)
 				{
-					onlineMeetingOptions.OnlineMeetingProperties |= OnlineMeetingProperties.LobbyBypass;
+					onlineMeetingOptions.OnlineMeetingProperties |= OnlineMeetingProperties.Lobby;
 				}
 				if (menuItem_OnlineMeetingProperties_SetCustomPassword.Checked)
 				{
-					onlineMeetingOptions.OnlineMeetingProperties |= OnlineMeetingProperties.SetCustomPassword;
+					onlineMeetingOptions.OnlineMeetingProperties |= OnlineMeetingProperties.SetPassword;
 					// The custom password is kept in the menu item's Tag.
 					onlineMeetingOptions.RequestedPassword = menuItem_OnlineMeetingProperties_SetCustomPassword.Tag as string;
 				}
 				if (menuItem_OnlineMeetingProperties_UseServerPassword.Checked)
 				{
-					onlineMeetingOptions.OnlineMeetingProperties |= OnlineMeetingProperties.UseServerPassword;
+					onlineMeetingOptions.OnlineMeetingProperties |= OnlineMeetingProperties.ServerGeneratedPassword;
 				}
 				if (menuItem_OnlineMeetingProperties_InviteOnlineMeetingAccount.Checked)
 				{
@@ -375,8 +375,8 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 
 	protected override void OnDragEnter(DragEventArgs drgevent)
 	{
-		// Items that use tasks or delegation accept no dropped attachments.
-		if (UnsupportedFields.HasFlag(UnsupportedFields.Tasks) || UnsupportedFields.HasFlag(UnsupportedFields.Delegation))
+		// Items whose store has no attachments, or only read-only ones, accept no dropped attachments.
+		if (UnsupportedFields.HasFlag(UnsupportedFields.Attachments) || UnsupportedFields.HasFlag(UnsupportedFields.AttachmentsReadOnly))
 		{
 			drgevent.Effect = DragDropEffects.None;
 		}
@@ -391,7 +391,7 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 	{
 		// Drops that start from the attachment list itself are ignored; the effect is set to None
 		// after a paste so the source does not treat the drop as a move.
-		if (!controlAttachments.Dragging && !UnsupportedFields.HasFlag(UnsupportedFields.Tasks) && !UnsupportedFields.HasFlag(UnsupportedFields.Delegation) && controlAttachments.PasteFromDataObject(drgevent.Data))
+		if (!controlAttachments.Dragging && !UnsupportedFields.HasFlag(UnsupportedFields.Attachments) && !UnsupportedFields.HasFlag(UnsupportedFields.AttachmentsReadOnly) && controlAttachments.PasteFromDataObject(drgevent.Data))
 		{
 			drgevent.Effect = DragDropEffects.None;
 		}

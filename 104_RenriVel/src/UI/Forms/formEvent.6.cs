@@ -76,7 +76,7 @@ namespace RenriVel.UI.Forms {
                                      new Uri("mailto:" + MailAddress.Invalid.Address),
                                      new AttendeeType(StandardAttendeeType.Individual),
                                      new AttendeeRole(StandardAttendeeRole.Chair),
-                                     new AttendeePartStatus(StandardAttendeePartStatus.Unknown), false, Array.Empty<Uri>(), Array.Empty<Uri>(),
+                                     new AttendeePartStatus(StandardAttendeePartStatus.None), false, Array.Empty<Uri>(), Array.Empty<Uri>(),
                                      account?.SentByAddress, 0, DateTime.MinValue);
         }
 
@@ -502,8 +502,8 @@ namespace RenriVel.UI.Forms {
             if (stripButton_OnlineMeeting.Checked)
             {
                 OnlineMeetingProperties providerProperties = selectedProvider.OnlineMeetingProperties;
-                // None and Basic providers get no properties button.
-                bool addOwnProperties = providerProperties is not OnlineMeetingProperties.None and not OnlineMeetingProperties.Basic;
+                // Providers with no properties, or only instant meetings, get no properties button.
+                bool addOwnProperties = providerProperties is not OnlineMeetingProperties.None and not OnlineMeetingProperties.InstantMeeting;
                 // Widened only once, and only for existing events, so repeated provider switches
                 // do not keep enlarging the form.
                 if (evnt != null && addOwnProperties && !wasEnlargedForOnlineMeetingProperties)
@@ -515,16 +515,16 @@ namespace RenriVel.UI.Forms {
                     
                 stripButton_OnlineMeetingProperties.Visibility = addOwnProperties ? ToolStripItemVisibility.Show : ToolStripItemVisibility.Hide;
                 menuItem_OnlineMeetingProperties_Recording.Available = providerProperties.HasFlag(OnlineMeetingProperties.Recording);
-                menuItem_OnlineMeetingProperties_LobbyMode.Available = providerProperties.HasFlag(OnlineMeetingProperties.LobbyMode);
-                menuItem_OnlineMeetingProperties_SetCustomPassword.Available = providerProperties.HasFlag(OnlineMeetingProperties.PasswordWriteable);
+                menuItem_OnlineMeetingProperties_LobbyMode.Available = providerProperties.HasFlag(OnlineMeetingProperties.Lobby);
+                menuItem_OnlineMeetingProperties_SetCustomPassword.Available = providerProperties.HasFlag(OnlineMeetingProperties.SetPassword);
                 // The server-password item is shown and checked together, both from the
-                // PasswordReadable flag.
-                menuItem_OnlineMeetingProperties_UseServerPassword.Available = menuItem_OnlineMeetingProperties_UseServerPassword.Checked = providerProperties.HasFlag(OnlineMeetingProperties.PasswordReadable);
-                menuItem_OnlineMeetingProperties_InviteOnlineMeetingAccount.Available = providerProperties.HasFlag(OnlineMeetingProperties.InvitedInvite);
+                // ServerGeneratedPassword flag.
+                menuItem_OnlineMeetingProperties_UseServerPassword.Available = menuItem_OnlineMeetingProperties_UseServerPassword.Checked = providerProperties.HasFlag(OnlineMeetingProperties.ServerGeneratedPassword);
+                menuItem_OnlineMeetingProperties_InviteOnlineMeetingAccount.Available = providerProperties.HasFlag(OnlineMeetingProperties.InviteOnlineMeetingAccount);
                 if (selectedProvider.Configuration is IOnlineMeetingAccountConfiguration accountConfig)
                 {
                     // The invite option starts from the properties the account last used.
-                    menuItem_OnlineMeetingProperties_InviteOnlineMeetingAccount.Checked = accountConfig.LastUsedMeetingProperties.HasFlag(OnlineMeetingProperties.InvitedInvite);
+                    menuItem_OnlineMeetingProperties_InviteOnlineMeetingAccount.Checked = accountConfig.LastUsedMeetingProperties.GetValueOrDefault().HasFlag(OnlineMeetingProperties.InviteOnlineMeetingAccount);
                 }
             }
             else

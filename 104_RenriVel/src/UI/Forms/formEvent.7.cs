@@ -528,7 +528,7 @@ namespace RenriVel.UI.Forms
         private void CheckUnsupportedFields()
         {
             UnsupportedFields unsupported = UnsupportedFields;
-            SetAttachmentsLabel(!unsupported.HasFlag(UnsupportedFields.Attachments), unsupported.HasFlag(UnsupportedFields.BodyInHTML));
+            SetAttachmentsLabel(!unsupported.HasFlag(UnsupportedFields.Attachments), unsupported.HasFlag(UnsupportedFields.AttachmentsReadOnly));
             if (displayMode == DisplayMode.ReadOnly)
             {
                 return;
@@ -536,7 +536,7 @@ namespace RenriVel.UI.Forms
 
             tableLayout_Main.SuspendLayout();
 
-            if (unsupported.HasFlag(UnsupportedFields.EventAttendees))
+            if (unsupported.HasFlag(UnsupportedFields.Attendees))
             {
                 // Removing attendees also drops the organizer and sets schedulingChanged, so the
                 // cleared list is treated as a scheduling change.
@@ -553,13 +553,13 @@ namespace RenriVel.UI.Forms
 
             if (displayMode == DisplayMode.Full)
             {
-                check_General_Private.Visible = !unsupported.HasFlag(UnsupportedFields.Visibility);
+                check_General_Private.Visible = !unsupported.HasFlag(UnsupportedFields.PrivateEvent);
             }
 
             int maximumReminders = MaximumReminders;
             // Reminders are hidden when the account allows none or cannot store alarms, and in
             // that case every extra row is removed.
-            bool reminderVisibility = maximumReminders > 0 && !unsupported.HasFlag(UnsupportedFields.Alarm);
+            bool reminderVisibility = maximumReminders > 0 && !unsupported.HasFlag(UnsupportedFields.Reminder);
             label_Reminder.Visible = reminderVisibility;
             if (reminderVisibility)
             {
@@ -571,12 +571,12 @@ namespace RenriVel.UI.Forms
             }
             UpdateReminderLayout();
 
-            if (text_General_Description.AllowImageInsertion && unsupported.HasFlag(UnsupportedFields.ImageInBody))
+            if (text_General_Description.AllowImageInsertion && unsupported.HasFlag(UnsupportedFields.InsertImage))
             {
                 text_General_Description.AllowImageInsertion = false;
             }
 
-            bool supportCategories = !unsupported.HasFlag(UnsupportedFields.Categories) && !(displayMode == DisplayMode.ReadOnly);
+            bool supportCategories = !unsupported.HasFlag(UnsupportedFields.Category) && !(displayMode == DisplayMode.ReadOnly);
             if (formMode == FormMode.Advanced)
             {
                 label_Category.Visible = combo_General_Category.Visible = supportCategories;

@@ -70,7 +70,7 @@ namespace RenriVel.UI.Forms
 			this.menuItem_PartStatus_Declined = new global::RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_PartStatus_Tentative = new global::RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
 			this.menuItem_PartStatus_NeedsAction = new global::RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
-			this.toolStripItemsLoader_HtmlEditor = new global::ToolStripItemsLoader(this.components);
+			this.toolStripItemsLoader_HtmlEditor = new global::RenriVel.UI.ToolStripItemsLoader(this.components);
 			this.stripButtonEventFolders_Folder = new global::RenriVel.UI.Controls.ToolStripButtons.ControlToolStripButtonEventFolders();
 			this.stripButton_Reply = new global::RenriVel.Common.UI.Controls.ControlToolStrip.ControlToolStripButton();
 			this.menuItem_Reply_ReplyAll = new global::RenriVel.Common.UI.Controls.ToolStripMenuItemEx();
@@ -231,7 +231,7 @@ namespace RenriVel.UI.Forms
 			resources.ApplyResources(this.text_General_Location, "text_General_Location");
 			this.text_General_Location.ItemType = global::RenriVel.Storage.Application.ItemType.Event;
 			this.text_General_Location.Name = "text_General_Location";
-			this.text_General_Location.SelectableTextBlockStyle = global::RenriVel.Common.UI.Controls.ControlTextBox.TextBlockStyle.SelectableLabel;
+			this.text_General_Location.SelectableTextBlockStyle = global::RenriVel.Common.UI.Controls.ControlTextBox.TextBlockStyle.Underline;
 			this.text_General_Location.TextChanged += this.text_General_Location_TextChanged;
 			// 
 			// combo_General_Category
@@ -557,7 +557,7 @@ namespace RenriVel.UI.Forms
 			this.controlAttendeeTextBox.ExpandDistributionListAfterSuggestionSelected = true;
 			this.controlAttendeeTextBox.LookupAddressType = global::RenriVel.Accounts.AddressType.EmailAddress;
 			this.controlAttendeeTextBox.Name = "controlAttendeeTextBox";
-			this.controlAttendeeTextBox.SelectableTextBlockStyle = global::RenriVel.Common.UI.Controls.ControlTextBox.TextBlockStyle.SelectableLabel;
+			this.controlAttendeeTextBox.SelectableTextBlockStyle = global::RenriVel.Common.UI.Controls.ControlTextBox.TextBlockStyle.Underline;
 			this.controlAttendeeTextBox.ShowOnlineStatuses = false;
 			this.controlAttendeeTextBox.AttendeesAdded += this.controlAttendeeTextBox_AttendeesAdded;
 			this.controlAttendeeTextBox.TextChanged += this.controlAttendeeTextBox_TextChanged;
@@ -673,7 +673,7 @@ namespace RenriVel.UI.Forms
 			// 
 			// toolStripItemsLoader_HtmlEditor
 			// 
-			this.toolStripItemsLoader_HtmlEditor.HiddenItemPosition = global::RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.BeginningOfGroup;
+			this.toolStripItemsLoader_HtmlEditor.HiddenItemPosition = global::RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
 			this.toolStripItemsLoader_HtmlEditor.IgnoredGroups = "customize;addMention";
 			this.toolStripItemsLoader_HtmlEditor.SettingsKey = "toolStripItems_HtmlEditor";
 			// 

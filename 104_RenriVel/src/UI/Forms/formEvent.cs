@@ -328,7 +328,7 @@ namespace RenriVel.UI.Forms
                 // Attachments are copied only when the account accepts both general and CalDAV
                 // attachments; otherwise the event starts without them.
                 if (!UnsupportedFieldsForAccount(folder.Account).HasFlag(UnsupportedFields.Attachments) &&
-                    !UnsupportedFieldsForAccount(folder.Account).HasFlag(UnsupportedFields.CaldavAttachments))
+                    !UnsupportedFieldsForAccount(folder.Account).HasFlag(UnsupportedFields.AttachmentsReadOnly))
                 {
                     FormLongOperation.InitOperation(Resources.UI.Mail.SavingAttachment, cancellationToken =>
                     {
