@@ -62,6 +62,25 @@ namespace RenriVel.Schedule.Attendee
         {
         }
 
+        /// <summary>
+        /// A new attendee: no sequence or stamp seen yet (0 and DateTime.MinValue).
+        /// </summary>
+        public Attendee(string displayName, Uri attendeeAddress, AttendeeType type, AttendeeRole role,
+            AttendeePartStatus partStatus, bool rsvp, Uri[] delegatedTo, Uri[] delegatedFrom, Uri sentBy)
+            : this(displayName, attendeeAddress, type, role, partStatus, rsvp, delegatedTo, delegatedFrom, sentBy,
+                0, DateTime.MinValue)
+        {
+        }
+
+        /// <summary>
+        /// A new attendee that is not delegated and sent by nobody else.
+        /// </summary>
+        public Attendee(string displayName, Uri attendeeAddress, AttendeeType type, AttendeeRole role,
+            AttendeePartStatus partStatus, bool rsvp)
+            : this(displayName, attendeeAddress, type, role, partStatus, rsvp, Array.Empty<Uri>(), Array.Empty<Uri>(), null)
+        {
+        }
+
         public string DisplayName
         {
             get

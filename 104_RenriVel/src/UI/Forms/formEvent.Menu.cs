@@ -228,7 +228,7 @@ namespace RenriVel.UI.Forms
 						return;
 					}
 
-					targetFolder.EventItems.Add(CommonOperations.CreateNonrecurring(evnt, targetFolder));
+					targetFolder.EventItems.Add(RenriVel.Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring(evnt, targetFolder));
 
 					if (move)
 					{
@@ -323,7 +323,7 @@ namespace RenriVel.UI.Forms
 
 		private void MenuItem_Menu_Event_Tag_CategoriesChanged(object sender, EventArgs e)
 		{
-			combo_General_Category.VisibleSelectedItems = menuItem_Menu_Event_Tag.SelectedCategoryNames;
+			combo_General_Category.VisibleSelectedItems = menuItem_Menu_Event_Tag.SelectedCategoryNames.ToList();
 
 			Changed = true;
 		}

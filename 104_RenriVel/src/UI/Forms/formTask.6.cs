@@ -587,7 +587,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
             if (targetFolder == null)
                 return;
 
-            targetFolder.TaskItems.Add(CommonOperations.CreateNonrecurring(task, targetFolder));
+            targetFolder.TaskItems.Add(RenriVel.Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring(task, targetFolder));
 
             if (move)
             {
@@ -668,7 +668,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
     private void MenuItem_Menu_Task_Tag_CategoriesChanged(object sender, EventArgs e)
     {
-        this.combo_General_Category.VisibleSelectedItems = this.menuItem_Menu_Task_Tag.SelectedCategoryNames;
+        this.combo_General_Category.VisibleSelectedItems = this.menuItem_Menu_Task_Tag.SelectedCategoryNames.ToList();
         this.Changed = true;
     }
     #endregion

@@ -30,6 +30,25 @@ namespace RenriVel.UI.Schedule
 		}
 
 		/// <summary>
+		/// Schedules the event's online meeting with the provider while a wait window shows, and
+		/// writes the meeting into the description. False when cancelled or failed; a failure is shown.
+		/// </summary>
+		public static bool ScheduleOnlineMeeting(IWin32Window owner, RenriVel.Storage.Application.Event.EventItem eventItem, RenriVel.Storage.Application.Folder folder, RenriVel.Accounts.OnlineMeeting.IOnlineMeetingProvider provider, RenriVel.Schedule.OnlineMeeting.OnlineMeetingOptions onlineMeetingOptions)
+		{
+			RenriVel.Accounts.OnlineMeeting.OnlineMeetingInfo onlineMeetingInfo = null;
+			if (!FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.FormEventPleaseWaitOnlineMeetingTitle, cancellationToken =>
+				onlineMeetingInfo = RenriVel.Abstractions.UI.Schedule.CommonOperations.ScheduleOnlineMeeting(eventItem, folder, provider, onlineMeetingOptions, cancellationToken).GetAwaiter().GetResult()))
+				return false;
+
+			if (onlineMeetingInfo?.ErrorMessage != null)
+			{
+				RenriVel.Common.UI.MessageBox.Show(owner, onlineMeetingInfo.ErrorMessage, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return false;
+			}
+			return onlineMeetingInfo != null;
+		}
+
+		/// <summary>
 		/// Opens the item in its window: an event in the event window, a task in the task window.
 		/// </summary>
 		public static void ShowEditScheduleObjectDialog(IWin32Window owner, object scheduleObject)
