@@ -31,6 +31,22 @@ namespace RenriVel.UI.Forms
 				AddAttachment(path);
 		}
 
+		/// <summary>Attaches the files; a file that cannot be read is reported and left out.</summary>
+		public void AddAttachmentsSafe(IEnumerable<string> paths)
+		{
+			foreach (var path in paths)
+			{
+				try
+				{
+					AddAttachment(path);
+				}
+				catch (System.Exception ex) when (ex is IOException || ex is System.UnauthorizedAccessException)
+				{
+					RenriVel.Common.UI.MessageBox.Show(this, ex.Message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				}
+			}
+		}
+
 		/// <summary>The attachments the user put into the template (not its embedded images).</summary>
 		public void AddAttachmentsFromTemplate(Storage.Application.Template.Template template)
 		{

@@ -538,7 +538,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
             var icsExport = new IcsExport<IScheduleObject>([item], filename);
             // The dialog blocks until export ends, so the file exists before it is attached to the
             // forward.
-            using (var progress = new formProgress(Schedule_base.SavingICalendarItem, icsExport.ImportDataWorker))
+            using (var progress = new formProgress(Schedule_base.SavingICalendarItem, icsExport.ImportDataWorker, true))
                 progress.ShowDialog();
 
             CreateReplyForward([], false, [filename]);

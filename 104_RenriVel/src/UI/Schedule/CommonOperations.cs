@@ -93,6 +93,50 @@ namespace RenriVel.UI.Schedule
 		}
 
 		/// <summary>
+		/// Writes the item into an iCalendar file the user picks.
+		/// </summary>
+		public static async System.Threading.Tasks.Task SaveAsAsync(IWin32Window owner, RenriVel.Schedule.IScheduleObject item)
+		{
+			using var saveDialog = new SaveFileDialog
+			{
+				DefaultExt = ".ics",
+				Filter = string.Format("{0} (*.ics)|*.ics", RenriVel.Resources.UI.Schedule_base.ICalendarFile),
+				RestoreDirectory = true,
+				FileName = GenerateFilename(item)
+			};
+
+			if (await RenriVel.Common.UI.CommonUIUtils.ShowDialogAsync(saveDialog, owner) != DialogResult.OK)
+				return;
+
+			ExportToICalendar(item, saveDialog.FileName);
+		}
+
+		/// <summary>
+		/// Writes the items into an iCalendar file in a temporary folder and opens a new message
+		/// with the subject and body that has the file attached.
+		/// </summary>
+		public static void ForwardAsiCal(System.Collections.Generic.IList<RenriVel.Schedule.IScheduleObject> items, string subject, string body, RenriVel.Accounts.Mail.MailAccount mailAccount)
+		{
+			string path = System.IO.Path.Combine(RenriVel.Utils.TemporaryFilesManager.CreateTemporarySubfolder(), GenerateFilename(items[0]));
+			ExportToICalendar(items, path);
+
+			formSendMail form = formSendMail.CreateNew([], subject, body, mailAccount);
+			form.AddAttachmentsSafe([path]);
+			form.Show();
+		}
+
+		private static void ExportToICalendar(RenriVel.Schedule.IScheduleObject item, string path)
+			=> ExportToICalendar(new System.Collections.Generic.List<RenriVel.Schedule.IScheduleObject> { item }, path);
+
+		private static void ExportToICalendar(System.Collections.Generic.ICollection<RenriVel.Schedule.IScheduleObject> items, string path)
+		{
+			var icsExport = new RenriVel.Exporters.Ics.IcsExport<RenriVel.Schedule.IScheduleObject>(items, path);
+			// The dialog blocks until the export ends, so the file is complete afterwards.
+			using (var progress = new formProgress(RenriVel.Resources.UI.Schedule_base.SavingICalendarItem, icsExport.ImportDataWorker, true))
+				progress.ShowDialog();
+		}
+
+		/// <summary>
 		/// The file name is the creation date prefix followed by the summary, with "event" used
 		/// when the summary is blank, as for contacts.
 		/// </summary>
