@@ -319,7 +319,7 @@ public partial class formEvent : AccountHeaderFormWithToolbar
 	{
 		// Ignores refreshes that touch no relevant property, or that change only categoryNames, so
 		// recategorising elsewhere does not close the editor.
-		if (!RenriVel.Abstractions.UI.Schedule.CommonOperations.IsRelevantScheduleChange(e.PropertyNames) || (e.PropertyNames.Count == 1 && e.PropertyNames.Contains("categoryNames")))
+		if (!RenriVel.Abstractions.UI.Schedule.CommonOperations.IsRelevantScheduleChange(e.PropertyNames.ToList()) || (e.PropertyNames.Count == 1 && e.PropertyNames.Contains("categoryNames")))
 		{
 			return;
 		}

@@ -27,7 +27,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
     private void Folder_RefreshItems(object sender, ItemPropertyChangedEventArgs<TaskItem> e)
     {
         // Changes that touch only categories cause no reload.
-        if (!RenriVel.Abstractions.UI.Schedule.CommonOperations.IsRelevantScheduleChange(e.PropertyNames)) return;
+        if (!RenriVel.Abstractions.UI.Schedule.CommonOperations.IsRelevantScheduleChange(e.PropertyNames.ToList())) return;
         if (e.PropertyNames.Count == 1 && e.PropertyNames.Contains("categoryNames")) return;
 
         Marshalling.SafeBeginInvoke(this, () =>

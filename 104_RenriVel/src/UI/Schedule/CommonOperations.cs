@@ -93,6 +93,50 @@ namespace RenriVel.UI.Schedule
 		}
 
 		/// <summary>
+		/// Moves (undoable) or copies the events into the target folder; without one the user picks it.
+		/// </summary>
+		public static void MoveOrCopyToFolder(IWin32Window owner, System.Collections.Generic.IList<RenriVel.Storage.Application.Event.EventItem> events, RenriVel.Storage.Application.Folder targetFolder, bool move)
+		{
+			targetFolder ??= SelectTargetFolder(owner, formSelectFolder.LastSelectedEventFolder, RenriVel.Storage.Application.FolderType.Event);
+			if (targetFolder == null || events.Count == 0)
+				return;
+
+			if (move)
+				RenriVel.UI.Commands.BaseMoveToFolderCommandFactory.Create(events, targetFolder, new System.Collections.Generic.List<string>(), Program.AccountManager, Program.Settings, Program.LongOperationService).SetUndoIfPossibleAndExecute();
+			else
+				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.CopyingItems, _ =>
+				{
+					foreach (var item in events)
+						targetFolder.EventItems.Add(RenriVel.Abstractions.UI.Schedule.CommonOperations.CreateCopy(item, targetFolder));
+				});
+		}
+
+		/// <summary>
+		/// Moves (undoable) or copies the tasks into the target folder; without one the user picks it.
+		/// </summary>
+		public static void MoveOrCopyToFolder(IWin32Window owner, System.Collections.Generic.IList<TaskItem> tasks, RenriVel.Storage.Application.Folder targetFolder, bool move)
+		{
+			targetFolder ??= SelectTargetFolder(owner, formSelectFolder.LastSelectedTaskFolder, RenriVel.Storage.Application.FolderType.Task);
+			if (targetFolder == null || tasks.Count == 0)
+				return;
+
+			if (move)
+				RenriVel.UI.Commands.BaseMoveToFolderCommandFactory.Create(tasks, targetFolder, new System.Collections.Generic.List<string>(), Program.AccountManager, Program.Settings, Program.LongOperationService).SetUndoIfPossibleAndExecute();
+			else
+				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.CopyingItems, _ =>
+				{
+					foreach (var item in tasks)
+						targetFolder.TaskItems.Add(RenriVel.Abstractions.UI.Schedule.CommonOperations.CreateCopy(item, targetFolder));
+				});
+		}
+
+		private static RenriVel.Storage.Application.Folder SelectTargetFolder(IWin32Window owner, RenriVel.Storage.Application.Folder lastSelected, RenriVel.Storage.Application.FolderType folderType)
+		{
+			using (var dialog = new formSelectFolder(lastSelected, folderType))
+				return dialog.ShowDialog(owner) == DialogResult.OK ? dialog.SelectedFolder : null;
+		}
+
+		/// <summary>
 		/// Writes the item into an iCalendar file the user picks.
 		/// </summary>
 		public static async System.Threading.Tasks.Task SaveAsAsync(IWin32Window owner, RenriVel.Schedule.IScheduleObject item)
