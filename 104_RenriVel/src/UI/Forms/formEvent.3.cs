@@ -222,8 +222,8 @@ namespace RenriVel.UI.Forms
                 IDataObject data = UI.DataObjects.BaseDataObject.GetClipboardDataObject(out _);
                 // Pasted files become attachments only when the event's store supports both
                 // attachment kinds; otherwise the browser handles the paste as usual.
-                if (!UnsupportedFields.HasFlag(Schedule.Event.UnsupportedFields.ExtendedAppointmentAttachments)
-                    && !UnsupportedFields.HasFlag(Schedule.Event.UnsupportedFields.EnhancedAppointmentAttachments)
+                if (!UnsupportedFields.HasFlag(UnsupportedFields.Attachments)
+                    && !UnsupportedFields.HasFlag(UnsupportedFields.AttachmentsReadOnly)
                     && controlAttachments.PasteFromDataObject(data))
                 {
                     e.Mode = HtmlEditorControl.PasteMode.BrowserHasBeenHandled;
@@ -537,7 +537,7 @@ namespace RenriVel.UI.Forms
                 Folder f = folder ?? UIUtils.GetDefaultFolderCalendarCreate();
 
                 if (f != null)
-                    formEvent.ShowEventForm(this, f, DateTime.Now);
+                    formEvent.ShowEventForm(this, f, DateTime.Now, false);
 
                 return true;
             }
@@ -597,7 +597,7 @@ namespace RenriVel.UI.Forms
                 // The event or its recurring parent may already be deleted by the time callbacks
                 // are attached; the validity check is deferred until the form is visible, and
                 // OnShown performs it otherwise.
-                if (evnt.IsGhost || evnt.ParentItem?.IsGhost == true)
+                if (evnt.IsGhost || (evnt.ParentItem as IItemWithFolder)?.IsGhost == true)
                 {
                     itemDeleted = true;
                     if (Visible)

@@ -21,7 +21,7 @@ namespace RenriVel.UI.Forms
             // Remove the previous signature's stylesheet before anything else, so switching
             // signatures or choosing none never leaves old styles behind.
             text_General_Description.WebBrowser.RemoveStyleWithTitle("signatureStyle");
-            string snippetHtml = GetConvertedSnippetHtml(BaseSnippetList.GetSignatureCode(snippet));
+            string snippetHtml = GetConvertedSnippetHtml(BaseSnippetList.GetSignatureCode(snippet, null, null));
             if (snippet != null && !string.IsNullOrEmpty(snippet.Styles))
             {
                 string randomTagId = HtmlUtils.GetRandomTagId();

@@ -85,7 +85,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
         // The status and role from the form's own task field win over the task passed in, which is
         // only asked when that field is null.
-        ScheduleStatus on = this.task?.UserStatus ?? task.GetUserStatus();
+        ScheduleStatus on = this.task?.UserStatus ?? ScheduleRole.GetUserStatus(task);
 
         // Indexes follow the order of the status combo items: 0 for the default case, 1 in
         // progress, 2 cancelled, 3 deferred, 4 complete.

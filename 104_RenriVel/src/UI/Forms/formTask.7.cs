@@ -430,7 +430,7 @@ namespace RenriVel.UI.Forms {
 			// signatures repeatedly would pile up style blocks.
 			text_General_Description.WebBrowser.RemoveStyleWithTitle("signatureStyle");
 
-			var html = GetConvertedSnippetHtml(BaseSnippetList.GetSignatureCode(signature));
+			var html = GetConvertedSnippetHtml(BaseSnippetList.GetSignatureCode(signature, null, null));
 
 			// A null signature, which comes from "None", gets no style block or wrapper.
 			if (signature != null && !string.IsNullOrEmpty(signature.Styles)) {
