@@ -5,91 +5,23 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using RenriVel.Accounts;
-using RenriVel.ContactDetails;
-using RenriVel.Contacts;
 using RenriVel.Mail;
-using RenriVel.Mail.Search;
-using RenriVel.Mail.UI;
-using RenriVel.Mail.UI.Controls.ControlSchedule.DataGrid;
-using RenriVel.PersistentCollections;
-using RenriVel.Stats.Office;
 using RenriVel.Storage.Application;
 using RenriVel.Streams;
 using RenriVel.UI.Controls;
 using RenriVel.UI.Controls.TextBox;
 using RenriVel.UI.Controls.ToolStripButtons;
 using RenriVel.UI.Controls.ToolStripMenuItems;
-using RenriVel.UI.Dialogs.DateTimePickerDialog;
-using RenriVel.UI.Dialogs.ContactDetails;
-using RenriVel.UI.Dialogs;
 using RenriVel.Contact;
-using RenriVel.UI.DetailsDialog.Mail;
-using RenriVel.UI.DataGridRows;
 using RenriVel.Common.UI.Controls;
-using RenriVel.Common.UI.Controls.DataGridView;
 using RenriVel.Common.UI.Controls.DateTimePicker;
 using RenriVel.Common.UI.Controls.ControlButtons;
-using RenriVel.Common.UI.Controls.ContactControl;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlTextBox;
-using RenriVel.Common.UI.Controls.Primitives;
-using RenriVel.Common.UI.Controls.Primitives.ControlEditBox;
-using RenriVel.Common.UI.Controls.ContextMenu;
-using RenriVel.UI.Dialogs.CreateLocation;
 using RenriVel.RestoreState;
 
 namespace RenriVel.UI.Forms {
     public partial class formTask : AccountHeaderFormWithToolbar {
-
-        #region Components
-
-        /// <summary>
-        /// Required designer variable.
-        /// </summary>
-        private System.ComponentModel.IContainer components = null;
-
-        private ControlLocationTextBox   text_General_Location;
-        private RightAlignedLabel        label_Location;
-
-        private RightAlignedLabel        label_Notes;
-        private controlMessageEditor     text_General_Description;
-        private ControlSpellCheckTextBox text_General_Subject;
-
-        private RightAlignedLabel        label_Title;
-        private RightAlignedLabel        label_Category;
-        private ComboBoxCategory         combo_General_Category;
-
-        private RightAlignedLabel           label_Start;
-        private RightAlignedLabel           label_Due;
-        /// <summary>
-        /// Start and due pickers allow a null value, so a task may have neither date.
-        /// </summary>
-        private RenriVel.Common.UI.Controls.DateTimePicker.DateTimePicker date_General_StartDate;
-        private RenriVel.Common.UI.Controls.DateTimePicker.DateTimePicker date_General_DueDate;
-
-        private RightAlignedLabel        label_Complete;
-        private RightAlignedLabel        label_Status;
-        /// <summary>
-        /// Percent complete is an editable combo; its SelectedIndexChanged handler runs for list
-        /// picks.
-        /// </summary>
-        private ComboBoxPercentage       numeric_General_Percent;
-
-        /// <summary>
-        /// Reminder time and date share one ValueChanged handler, so a change to either updates the
-        /// same reminder value.
-        /// </summary>
-        private RenriVel.Common.UI.Controls.DateTimePicker.DateTimePicker date_General_ReminderTime;
-        private RenriVel.Common.UI.Controls.DateTimePicker.DateTimePicker date_General_ReminderDate;
-
-        private RightAlignedLabel        label_Reminder;
-        private ControlCheckBox          check_Private;
-        /// <summary>
-        /// Restores the window's saved location when the form is shown.
-        /// </summary>
-        private RealPosition             realPosition1;
-
-        #endregion
 
         #region Methods
 
@@ -329,7 +261,7 @@ namespace RenriVel.UI.Forms {
             resources.ApplyResources(this.numeric_General_Percent, "numeric_General_Percent");
             this.numeric_General_Percent.Editable = true;
             this.numeric_General_Percent.Name = "numeric_General_Percent";
-            this.numeric_General_Percent.SelectedIndexChanged += new System.EventHandler(this.numPercent_ValueChanged);
+            this.numeric_General_Percent.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.numPercent_ValueChanged);
             // 
             // date_General_ReminderTime
             // 
@@ -422,7 +354,7 @@ namespace RenriVel.UI.Forms {
             this.combo_General_Status.Items.Add(resources.GetString("combo_General_Status.Items3"));
             this.combo_General_Status.Items.Add(resources.GetString("combo_General_Status.Items4"));
             this.combo_General_Status.Name = "combo_General_Status";
-            this.combo_General_Status.SelectedIndexChanged += new System.EventHandler(this.cbStatus_SelectedIndexChanged);
+            this.combo_General_Status.SelectedIndexChanged += new System.EventHandler<System.EventArgs>(this.cbStatus_SelectedIndexChanged);
             // 
             // tableLayoutPanel2
             // 
@@ -463,7 +395,7 @@ namespace RenriVel.UI.Forms {
             this.controlAttendeeTextBox.ExpandDistributionListAfterSuggestionSelected = true;
             this.controlAttendeeTextBox.LookupAddressType = RenriVel.Accounts.AddressType.None;
             this.controlAttendeeTextBox.Name = "controlAttendeeTextBox";
-            this.controlAttendeeTextBox.SelectableTextBlockStyle = RenriVel.Common.UI.Controls.ControlTextBox.TextBlockStyle.Link;
+            this.controlAttendeeTextBox.SelectableTextBlockStyle = RenriVel.Common.UI.Controls.ControlTextBox.TextBlockStyle.Underline;
             this.controlAttendeeTextBox.ShowOnlineStatuses = false;
             this.controlAttendeeTextBox.Tag = "";
             this.controlAttendeeTextBox.AttendeesAdded += new System.EventHandler<RenriVel.UI.Controls.TextBox.ControlAttendeeTextBox.AttendeesAddedEventArgs>(this.controlAttendeeTextBox_AttendeesAdded);
@@ -558,7 +490,7 @@ namespace RenriVel.UI.Forms {
             // 
             // toolStripItemsLoader_HtmlEditor
             // 
-            this.toolStripItemsLoader_HtmlEditor.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.Left;
+            this.toolStripItemsLoader_HtmlEditor.HiddenItemPosition = RenriVel.Common.UI.Controls.ControlToolStrip.ToolStripItemPosition.ShowUnderMore;
             this.toolStripItemsLoader_HtmlEditor.IgnoredGroups = "customize;addMention";
             this.toolStripItemsLoader_HtmlEditor.SettingsKey = "toolStripItems_HtmlEditor";
             // 
