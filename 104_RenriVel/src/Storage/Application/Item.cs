@@ -495,6 +495,33 @@ namespace RenriVel.Storage.Application
             }
 		}
 
+		/// <summary>
+		/// Ends the current batch update without storing it: the item goes back to its stored state.
+		/// </summary>
+		public void EndUpdateWithRevert()
+		{
+			lock (instanceLock)
+			{
+				if (updateCount > 1)
+				{
+					--updateCount;
+					return;
+				}
+
+				try
+				{
+					if (Repository != null && dataObject != null)
+						dataObject = Repository.Revert(dataObject.Oid) ?? dataObject;
+				}
+				finally
+				{
+					--updateCount;
+					this.oldDataObject = default;
+					this.pendingOperations = null;
+				}
+			}
+		}
+
         /// <summary>
         /// This hook runs after all pending actions are applied and before sync, still inside the
         /// rollback try block.

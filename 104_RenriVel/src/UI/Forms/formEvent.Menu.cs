@@ -290,12 +290,12 @@ namespace RenriVel.UI.Forms
 
 		private void menuItem_Menu_Tools_NextMisspelled_Click(object sender, EventArgs e)
 		{
-			text_General_Description.SpellChecker.MarkNextMisspelling();
+			text_General_Description.SpellChecker.FindNextMisspelled(false);
 		}
 
 		private void menuItem_Menu_Tools_MarkAllMisspelled_Click(object sender, EventArgs e)
 		{
-			text_General_Description.SpellChecker.MarkAllMisspellings();
+			text_General_Description.SpellChecker.Recheck();
 		}
 
 		private void menuItem_Menu_Tools_Translate_Click(object sender, EventArgs e)
@@ -314,7 +314,7 @@ namespace RenriVel.UI.Forms
 
 		private void menuItem_LinkLabelOnlineMeeting_CopyLink_Click(object sender, EventArgs e)
 		{
-			ClipboardHelper.CopyToClipboard(evnt.OnlineMeetingUri.AbsoluteUri, evnt.OnlineMeetingUri.AbsoluteUri);
+			global::HtmlEditorControl.ClipboardHelper.CopyToClipboard(evnt.OnlineMeetingUri.AbsoluteUri, evnt.OnlineMeetingUri.AbsoluteUri);
 		}
 
 		#endregion ToolStrip menu events

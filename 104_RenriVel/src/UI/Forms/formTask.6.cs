@@ -651,12 +651,12 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
     private void menuItem_Menu_Tools_NextMisspelled_Click(object sender, EventArgs e)
     {
-        text_General_Description.SpellChecker.MarkNextMisspelling();
+        text_General_Description.SpellChecker.FindNextMisspelled(false);
     }
 
     private void menuItem_Menu_Tools_MarkAllMisspelled_Click(object sender, EventArgs e)
     {
-        text_General_Description.SpellChecker.MarkAllMisspellings();
+        text_General_Description.SpellChecker.Recheck();
     }
 
     private void menuItem_Menu_Tools_Translate_Click(object sender, EventArgs e)
