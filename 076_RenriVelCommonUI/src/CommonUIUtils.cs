@@ -339,7 +339,7 @@ namespace RenriVel.Common.UI
             }
         }
 
-        public static void RemoveAndDisposeWhere(Control.ControlCollection controls, Func<Control, bool> predicate)
+        public static void RemoveAndDisposeWhere(this Control.ControlCollection controls, Func<Control, bool> predicate)
         {
             foreach (Control control in controls.Cast<Control>().Where(predicate).ToList())
             {

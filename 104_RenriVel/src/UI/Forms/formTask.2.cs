@@ -70,7 +70,7 @@ namespace RenriVel.UI.Forms
 						$"this.{nameof(this.task)}.{nameof(this.task.Folder)}.{nameof(this.task.Folder.IsPhysical)} && {nameof(targetFolder)} != null");
 				// The IsPhysical test is always true in this branch, so the folder is always the
 				// task folder's substitute for FolderType.Task.
-				folder = this.task.Folder.IsPhysical ? this.task.Folder.GetSubstituteFolder(FolderType.Task) : UIUtils.GetDefaultFolderTask();
+				folder = this.task.Folder.IsPhysical ? RenriVel.Accounts.AccountUtils.GetSubstituteFolder(this.task.Folder, FolderType.Task) : UIUtils.GetDefaultFolderTask();
 			}
 			else
 			{
@@ -265,7 +265,7 @@ namespace RenriVel.UI.Forms
 				// has stayed inside the editor while the page loaded.
 				text_General_Description.WebBrowser.LoadEnd += (object sender2, LoadEndEventArgs e2) =>
 				{
-					Control focusedControl = this.FindFocusedControl();
+					Control focusedControl = CommonUIUtils.FindFocusedControl(this);
 					if (focusedControl == text_General_Description || text_General_Description.Contains(focusedControl))
 					{
 						// Focus the webBrowser during form loading (desired after clicking IC_NOTES)

@@ -150,7 +150,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
         LoadAttendees();
 
         // The description is kept here and not put into the editor during loading.
-        descriptionToLoad = task.Description.DetectAndReplaceLinks();
+        descriptionToLoad = BaseTextHelpers.DetectAndReplaceLinks(task.Description);
 
         // Any optional field with content opens the form in advanced mode, so that data is not
         // hidden.

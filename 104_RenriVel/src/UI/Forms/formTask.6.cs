@@ -242,7 +242,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
         controlDisplayContact.PartStatusContextMenu = contextMenuPartStatus;
         controlDisplayContact.Tag = attendee;
-        controlDisplayContact.SetThemeForControl();
+        RenriVel.UI.Themes.ThemeSetter.SetThemeForControl(controlDisplayContact);
         setAttendeeControlTextPartStatus(controlDisplayContact, attendee);
 
         return controlDisplayContact;
