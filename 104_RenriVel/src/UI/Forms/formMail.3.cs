@@ -590,7 +590,7 @@ public partial class formMail : BorderlessBaseForm, ICategoryGroupEditable, IUID
 		// same items, even if the selection changes while the dialog is open.
 		var mails = this.ActiveItems.ToList();
 
-		using (var f = new formQuickSelect(t => Categories.CommonOperations.GetUICategories(ItemType.Mail, mails, null, Categories.BaseCommonOperations.TagFilter.None)
+		using (var f = new formQuickSelect(t => Categories.CommonOperations.GetUICategories(ItemType.Mail, mails, null, Categories.BaseCommonOperations.TagFilter.None).ToList()
 				.Where(c => c.CategoryName?.Contains(t, StringComparison.CurrentCultureIgnoreCase) == true)
 				.Take(10)
 				.Select(c => new Suggestion(c.CategoryName, null, c.Category, 0d))

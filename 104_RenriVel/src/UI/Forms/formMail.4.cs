@@ -475,7 +475,7 @@ namespace RenriVel.UI.Forms
                 }
                 items = forSnooze.ToList();
             }
-            Mail.CommonOperations.Snooze(items, snoozeUntil, this, null, true);
+            Mail.CommonOperations.Snooze(items, snoozeUntil, this);
 
             // The window closes only after a snooze, since the message leaves view until the
             // chosen time; after an unsnooze it stays open.
