@@ -14,9 +14,15 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
     /// headers.
     /// </summary>
     [Designer(typeof(ControlPanelSwitcherDesigner.ControlPanelSwitcherDesigner))]
-    public class ControlPanelSwitcher : AutomationViewUserControl
+    public class ControlPanelSwitcher : UserControl, RenriVel.Common.UI.Automation.IUiaViewControl
     {
         private SwitchPanel currentPanel;
+
+        [DefaultValue(true)]
+        public bool ShowInAutomationControlView { get; set; } = true;
+
+        [DefaultValue(true)]
+        public bool ShowInAutomationContentView { get; set; } = true;
 
         public event EventHandler<PanelActivatingEventArgs> BeforePanelActivated;
 
