@@ -361,11 +361,11 @@ namespace RenriVel.UI.Forms
 			{
 				ScheduleUserRole currentRole = evnt.GetScheduleUserRole(out var acc, out var att);
 
-				// Reply is turned off only for the Sacrificed role, and always when no event
-				// exists.
+				// Reply is turned off for an event with no scheduling partners (Independent), and
+				// always when no event exists.
 				menuItem_Menu_Event_Reply.Enabled
 				= menuItem_Menu_Event_ReplyAll.Enabled
-				= currentRole != ScheduleUserRole.Sacrificed;
+				= currentRole != ScheduleUserRole.Independent;
 			}
 			else
 			{

@@ -925,7 +925,7 @@ namespace RenriVel.UI.Forms
 
                                             p.LogInformation("Classification request remove question bar.");
                                             p.Log("Folder", checkedFolder.Name, Microsoft.Extensions.Logging.LogLevel.Information, false);
-                                            p.Log("FolderId", checkedFolder.Id, Microsoft.Extensions.Logging.LogLevel.Information, false);
+                                            p.Log("FolderId", checkedFolder.Oid, Microsoft.Extensions.Logging.LogLevel.Information, false);
                                             p.Log("TotalSeconds", secondsFrom, Microsoft.Extensions.Logging.LogLevel.Information, false);
                                         });
                                     }
