@@ -206,7 +206,7 @@ namespace RenriVel.UI.Forms
             MailClassification currentClassification;
             if (messageItem is IMailMessageItem m)
             {
-                currentClassification = m.Classification;
+                currentClassification = m.Classification ?? MailClassification.Missing;
             }
             else
             {
@@ -475,7 +475,7 @@ namespace RenriVel.UI.Forms
                 }
                 items = forSnooze.ToList();
             }
-            Mail.CommonOperations.Snooze(items, snoozeUntil, this);
+            Mail.CommonOperations.Snooze(items.ToList(), snoozeUntil, this);
 
             // The window closes only after a snooze, since the message leaves view until the
             // chosen time; after an unsnooze it stays open.
