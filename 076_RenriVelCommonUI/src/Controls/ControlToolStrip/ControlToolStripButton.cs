@@ -28,7 +28,7 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 	/// with <see cref="DropDownSplit"/>, by a click on the arrow part only.
 	/// </summary>
 	[Designer(typeof(ControlToolStripButtonDesigner))]
-	public class ControlToolStripButton : ToolStripItem, IButtonControl
+	public class ControlToolStripButton : ToolStripItem, IButtonControl, RenriVel.Common.UI.Controls.Animation.IAnimationControl
 	{
 		private ButtonDisplayStyle style = ButtonDisplayStyle.ImageAndText;
 		private RenriVel.Common.UI.ImageList.ImageList? imageList;
@@ -49,6 +49,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 		private bool mouseDownOnArrow;
 		/// <summary>The image rectangle of the last paint (empty when no image was drawn).</summary>
 		protected Rectangle lastPaintImageRect;
+		/// <summary>The image's turn while animated, as a fraction of a revolution.</summary>
+		private float rotation;
 
 		public ControlToolStripButton()
 		{
@@ -375,6 +377,15 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			IsHighlighted = value;
 		}
 
+		public void SetAnimationStep(RenriVel.Common.UI.Controls.Animation.AnimationKind kind, float value)
+		{
+			if (kind == RenriVel.Common.UI.Controls.Animation.AnimationKind.Rotation)
+			{
+				rotation = value;
+				Invalidate();
+			}
+		}
+
 		public void PerformClick()
 		{
 			if (Enabled)
@@ -412,6 +423,11 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 			int gap = ShowsImage && ShowsText ? ScaleUtils.Scale(this, 4) : 0;
 			int arrow = IsDropDownArrowVisible() ? ArrowRectangle.Width : 0;
 			int textHeight = IgnoreFontHeightForPreferredSize ? 0 : textSz.Height;
+
+			if (style == ButtonDisplayStyle.Vertical)
+				return new Size(
+					Padding.Horizontal + inset.Horizontal + Math.Max(imageSz.Width, textSz.Width) + arrow,
+					Padding.Vertical + inset.Vertical + imageSz.Height + gap + textHeight);
 
 			return new Size(
 				Padding.Horizontal + inset.Horizontal + imageSz.Width + gap + textSz.Width + arrow,
@@ -571,10 +587,19 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 				Image? img = list != null ? list.GetSuitableImageForSize(g, size, invert) : image;
 				if (img != null)
 				{
-					int x = ShowsText ? content.Left : content.Left + (content.Width - size.Width) / 2;
-					var imageRect = new Rectangle(x, content.Top + (content.Height - size.Height) / 2, size.Width, size.Height);
+					bool vertical = style == ButtonDisplayStyle.Vertical && ShowsText;
+					int x = ShowsText && !vertical ? content.Left : content.Left + (content.Width - size.Width) / 2;
+					var imageRect = new Rectangle(x, vertical ? content.Top : content.Top + (content.Height - size.Height) / 2, size.Width, size.Height);
 					lastPaintImageRect = imageRect;
-					if (Enabled)
+					if (Enabled && rotation != 0f)
+					{
+						var saved = g.Save();
+						g.TranslateTransform(imageRect.X + imageRect.Width / 2f, imageRect.Y + imageRect.Height / 2f);
+						g.RotateTransform(rotation * 360f);
+						g.DrawImage(img, -imageRect.Width / 2f, -imageRect.Height / 2f, imageRect.Width, imageRect.Height);
+						g.Restore(saved);
+					}
+					else if (Enabled)
 					{
 						g.DrawImage(img, imageRect);
 					}
@@ -583,7 +608,9 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 						ControlPaint.DrawImageDisabled(g, img, imageRect.X, imageRect.Y, back.IsEmpty ? BackColor : back);
 					}
 
-					content = Rectangle.FromLTRB(imageRect.Right + (ShowsText ? ScaleUtils.Scale(this, 4) : 0), content.Top, content.Right, content.Bottom);
+					content = vertical
+						? Rectangle.FromLTRB(content.Left, imageRect.Bottom + ScaleUtils.Scale(this, 4), content.Right, content.Bottom)
+						: Rectangle.FromLTRB(imageRect.Right + (ShowsText ? ScaleUtils.Scale(this, 4) : 0), content.Top, content.Right, content.Bottom);
 				}
 			}
 

@@ -228,7 +228,7 @@ namespace RenriVel.UI.Forms
 						return;
 					}
 
-					targetFolder.EventItems.Add(CommonOperations.CreateNonrecurring(evnt, targetFolder));
+					targetFolder.EventItems.Add(RenriVel.Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring(evnt, targetFolder));
 
 					if (move)
 					{
@@ -290,12 +290,12 @@ namespace RenriVel.UI.Forms
 
 		private void menuItem_Menu_Tools_NextMisspelled_Click(object sender, EventArgs e)
 		{
-			text_General_Description.SpellChecker.MarkNextMisspelling();
+			text_General_Description.SpellChecker.FindNextMisspelled(false);
 		}
 
 		private void menuItem_Menu_Tools_MarkAllMisspelled_Click(object sender, EventArgs e)
 		{
-			text_General_Description.SpellChecker.MarkAllMisspellings();
+			text_General_Description.SpellChecker.Recheck();
 		}
 
 		private void menuItem_Menu_Tools_Translate_Click(object sender, EventArgs e)
@@ -314,7 +314,7 @@ namespace RenriVel.UI.Forms
 
 		private void menuItem_LinkLabelOnlineMeeting_CopyLink_Click(object sender, EventArgs e)
 		{
-			ClipboardHelper.CopyToClipboard(evnt.OnlineMeetingUri.AbsoluteUri, evnt.OnlineMeetingUri.AbsoluteUri);
+			global::HtmlEditorControl.ClipboardHelper.CopyToClipboard(evnt.OnlineMeetingUri.AbsoluteUri, evnt.OnlineMeetingUri.AbsoluteUri);
 		}
 
 		#endregion ToolStrip menu events
@@ -323,7 +323,7 @@ namespace RenriVel.UI.Forms
 
 		private void MenuItem_Menu_Event_Tag_CategoriesChanged(object sender, EventArgs e)
 		{
-			combo_General_Category.VisibleSelectedItems = menuItem_Menu_Event_Tag.SelectedCategoryNames;
+			combo_General_Category.VisibleSelectedItems = menuItem_Menu_Event_Tag.SelectedCategoryNames.ToList();
 
 			Changed = true;
 		}
@@ -361,11 +361,11 @@ namespace RenriVel.UI.Forms
 			{
 				ScheduleUserRole currentRole = evnt.GetScheduleUserRole(out var acc, out var att);
 
-				// Reply is turned off only for the Sacrificed role, and always when no event
-				// exists.
+				// Reply is turned off for an event with no scheduling partners (Independent), and
+				// always when no event exists.
 				menuItem_Menu_Event_Reply.Enabled
 				= menuItem_Menu_Event_ReplyAll.Enabled
-				= currentRole != ScheduleUserRole.Sacrificed;
+				= currentRole != ScheduleUserRole.Independent;
 			}
 			else
 			{

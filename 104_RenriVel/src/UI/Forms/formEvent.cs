@@ -328,7 +328,7 @@ namespace RenriVel.UI.Forms
                 // Attachments are copied only when the account accepts both general and CalDAV
                 // attachments; otherwise the event starts without them.
                 if (!UnsupportedFieldsForAccount(folder.Account).HasFlag(UnsupportedFields.Attachments) &&
-                    !UnsupportedFieldsForAccount(folder.Account).HasFlag(UnsupportedFields.CaldavAttachments))
+                    !UnsupportedFieldsForAccount(folder.Account).HasFlag(UnsupportedFields.AttachmentsReadOnly))
                 {
                     FormLongOperation.InitOperation(Resources.UI.Mail.SavingAttachment, cancellationToken =>
                     {
@@ -386,7 +386,7 @@ namespace RenriVel.UI.Forms
 
                 // Organizer fields are filled only when the current user has a scheduling role and
                 // a resolvable organizer account; otherwise they stay null.
-                if (ScheduleRole.GetScheduleUserRole(evnt, out ISchedulingAccount organizerAccount, out _) != ScheduleUserRole.Nobody && organizerAccount != null)
+                if (ScheduleRole.GetScheduleUserRole(evnt, out ISchedulingAccount organizerAccount, out _) != ScheduleUserRole.Independent && organizerAccount != null)
                 {
                     evnt.OrganizerDisplayName = organizerAccount.UserDisplayName;
                     evnt.OrganizerAddress = organizerAccount.GetPrimaryUserAddress(folder);

@@ -462,6 +462,14 @@ namespace RenriVel.UI.Forms
         }
 
         /// <summary>
+        /// The folder tree of the left sidebar box of the item type, or null when it has none.
+        /// </summary>
+        internal ControlFoldersBase GetActiveControlFolders(DisplayItemType itemType)
+        {
+            return displayTypeToSidebarInfo.TryGetValue(itemType, out var sidebarBoxInfo) ? leftSpine1.GetFoldersByBoxInfo(sidebarBoxInfo) : null;
+        }
+
+        /// <summary>
         /// Shows and expands the category folders in the active folder tree.
         /// </summary>
         public void ShowCategoryFolders()
@@ -917,7 +925,7 @@ namespace RenriVel.UI.Forms
 
                                             p.LogInformation("Classification request remove question bar.");
                                             p.Log("Folder", checkedFolder.Name, Microsoft.Extensions.Logging.LogLevel.Information, false);
-                                            p.Log("FolderId", checkedFolder.Id, Microsoft.Extensions.Logging.LogLevel.Information, false);
+                                            p.Log("FolderId", checkedFolder.Oid, Microsoft.Extensions.Logging.LogLevel.Information, false);
                                             p.Log("TotalSeconds", secondsFrom, Microsoft.Extensions.Logging.LogLevel.Information, false);
                                         });
                                     }

@@ -70,7 +70,7 @@ namespace RenriVel.UI.Forms
 						$"this.{nameof(this.task)}.{nameof(this.task.Folder)}.{nameof(this.task.Folder.IsPhysical)} && {nameof(targetFolder)} != null");
 				// The IsPhysical test is always true in this branch, so the folder is always the
 				// task folder's substitute for FolderType.Task.
-				folder = this.task.Folder.IsPhysical ? this.task.Folder.GetSubstituteFolder(FolderType.Task) : UIUtils.GetDefaultFolderTask();
+				folder = this.task.Folder.IsPhysical ? RenriVel.Accounts.AccountUtils.GetSubstituteFolder(this.task.Folder, FolderType.Task) : UIUtils.GetDefaultFolderTask();
 			}
 			else
 			{
@@ -265,7 +265,7 @@ namespace RenriVel.UI.Forms
 				// has stayed inside the editor while the page loaded.
 				text_General_Description.WebBrowser.LoadEnd += (object sender2, LoadEndEventArgs e2) =>
 				{
-					Control focusedControl = this.FindFocusedControl();
+					Control focusedControl = CommonUIUtils.FindFocusedControl(this);
 					if (focusedControl == text_General_Description || text_General_Description.Contains(focusedControl))
 					{
 						// Focus the webBrowser during form loading (desired after clicking IC_NOTES)
@@ -331,7 +331,7 @@ namespace RenriVel.UI.Forms
 			}
 
 			// Apply category hotkeys
-			var category = Program.CategoryManager.GetCategory(e.KeyData);
+			var category = Program.CategoryManager.GetCategory((int)e.KeyData);
 			if (category != null && category.ParentTypes.HasFlag(ItemType.Task))
 			{
 				combo_General_Category.ToggleCategory(category);
@@ -381,7 +381,7 @@ namespace RenriVel.UI.Forms
 				var dataObject = BaseDataObject.GetClipboardDataObject(out var _);
 
 				// Paste attachments (except outlook objects)
-				if (!UnsupportedFields.HasFlag(UnsupportedFields.Attachment) && controlAttachments.PasteFromDataObject(dataObject))
+				if (!UnsupportedFields.HasFlag(UnsupportedFields.Attachments) && controlAttachments.PasteFromDataObject(dataObject))
 				{
 					// When the clipboard held attachments they were added to the list, and the
 					// editor is told to paste only text.

@@ -242,7 +242,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
         controlDisplayContact.PartStatusContextMenu = contextMenuPartStatus;
         controlDisplayContact.Tag = attendee;
-        controlDisplayContact.SetThemeForControl();
+        RenriVel.UI.Themes.ThemeSetter.SetThemeForControl(controlDisplayContact);
         setAttendeeControlTextPartStatus(controlDisplayContact, attendee);
 
         return controlDisplayContact;
@@ -538,7 +538,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
             var icsExport = new IcsExport<IScheduleObject>([item], filename);
             // The dialog blocks until export ends, so the file exists before it is attached to the
             // forward.
-            using (var progress = new formProgress(Schedule_base.SavingICalendarItem, icsExport.ImportDataWorker))
+            using (var progress = new formProgress(Schedule_base.SavingICalendarItem, icsExport.ImportDataWorker, true))
                 progress.ShowDialog();
 
             CreateReplyForward([], false, [filename]);
@@ -587,7 +587,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
             if (targetFolder == null)
                 return;
 
-            targetFolder.TaskItems.Add(CommonOperations.CreateNonrecurring(task, targetFolder));
+            targetFolder.TaskItems.Add(RenriVel.Abstractions.UI.Schedule.CommonOperations.CreateNonrecurring(task, targetFolder));
 
             if (move)
             {
@@ -651,12 +651,12 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
     private void menuItem_Menu_Tools_NextMisspelled_Click(object sender, EventArgs e)
     {
-        text_General_Description.SpellChecker.MarkNextMisspelling();
+        text_General_Description.SpellChecker.FindNextMisspelled(false);
     }
 
     private void menuItem_Menu_Tools_MarkAllMisspelled_Click(object sender, EventArgs e)
     {
-        text_General_Description.SpellChecker.MarkAllMisspellings();
+        text_General_Description.SpellChecker.Recheck();
     }
 
     private void menuItem_Menu_Tools_Translate_Click(object sender, EventArgs e)
@@ -668,7 +668,7 @@ public partial class formTask : AccountHeaderFormWithToolbar
 
     private void MenuItem_Menu_Task_Tag_CategoriesChanged(object sender, EventArgs e)
     {
-        this.combo_General_Category.VisibleSelectedItems = this.menuItem_Menu_Task_Tag.SelectedCategoryNames;
+        this.combo_General_Category.VisibleSelectedItems = this.menuItem_Menu_Task_Tag.SelectedCategoryNames.ToList();
         this.Changed = true;
     }
     #endregion

@@ -30,6 +30,25 @@ namespace RenriVel.UI.Schedule
 		}
 
 		/// <summary>
+		/// Schedules the event's online meeting with the provider while a wait window shows, and
+		/// writes the meeting into the description. False when cancelled or failed; a failure is shown.
+		/// </summary>
+		public static bool ScheduleOnlineMeeting(IWin32Window owner, RenriVel.Storage.Application.Event.EventItem eventItem, RenriVel.Storage.Application.Folder folder, RenriVel.Accounts.OnlineMeeting.IOnlineMeetingProvider provider, RenriVel.Schedule.OnlineMeeting.OnlineMeetingOptions onlineMeetingOptions)
+		{
+			RenriVel.Accounts.OnlineMeeting.OnlineMeetingInfo onlineMeetingInfo = null;
+			if (!FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.FormEventPleaseWaitOnlineMeetingTitle, cancellationToken =>
+				onlineMeetingInfo = RenriVel.Abstractions.UI.Schedule.CommonOperations.ScheduleOnlineMeeting(eventItem, folder, provider, onlineMeetingOptions, cancellationToken).GetAwaiter().GetResult()))
+				return false;
+
+			if (onlineMeetingInfo?.ErrorMessage != null)
+			{
+				RenriVel.Common.UI.MessageBox.Show(owner, onlineMeetingInfo.ErrorMessage, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return false;
+			}
+			return onlineMeetingInfo != null;
+		}
+
+		/// <summary>
 		/// Opens the item in its window: an event in the event window, a task in the task window.
 		/// </summary>
 		public static void ShowEditScheduleObjectDialog(IWin32Window owner, object scheduleObject)
@@ -71,6 +90,94 @@ namespace RenriVel.UI.Schedule
 		{
 			string kind = typeof(TItem) == typeof(TaskItem) ? "tasks" : "events";
 			return RenriVel.Common.UI.MessageBox.Show(owner, $"Move the pasted recurring {kind} to the selected date?", Application.ProductName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+		}
+
+		/// <summary>
+		/// Moves (undoable) or copies the events into the target folder; without one the user picks it.
+		/// </summary>
+		public static void MoveOrCopyToFolder(IWin32Window owner, System.Collections.Generic.IList<RenriVel.Storage.Application.Event.EventItem> events, RenriVel.Storage.Application.Folder targetFolder, bool move)
+		{
+			targetFolder ??= SelectTargetFolder(owner, formSelectFolder.LastSelectedEventFolder, RenriVel.Storage.Application.FolderType.Event);
+			if (targetFolder == null || events.Count == 0)
+				return;
+
+			if (move)
+				RenriVel.UI.Commands.BaseMoveToFolderCommandFactory.Create(events, targetFolder, new System.Collections.Generic.List<string>(), Program.AccountManager, Program.Settings, Program.LongOperationService).SetUndoIfPossibleAndExecute();
+			else
+				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.CopyingItems, _ =>
+				{
+					foreach (var item in events)
+						targetFolder.EventItems.Add(RenriVel.Abstractions.UI.Schedule.CommonOperations.CreateCopy(item, targetFolder));
+				});
+		}
+
+		/// <summary>
+		/// Moves (undoable) or copies the tasks into the target folder; without one the user picks it.
+		/// </summary>
+		public static void MoveOrCopyToFolder(IWin32Window owner, System.Collections.Generic.IList<TaskItem> tasks, RenriVel.Storage.Application.Folder targetFolder, bool move)
+		{
+			targetFolder ??= SelectTargetFolder(owner, formSelectFolder.LastSelectedTaskFolder, RenriVel.Storage.Application.FolderType.Task);
+			if (targetFolder == null || tasks.Count == 0)
+				return;
+
+			if (move)
+				RenriVel.UI.Commands.BaseMoveToFolderCommandFactory.Create(tasks, targetFolder, new System.Collections.Generic.List<string>(), Program.AccountManager, Program.Settings, Program.LongOperationService).SetUndoIfPossibleAndExecute();
+			else
+				FormLongOperation.InitOperation(RenriVel.Resources.UI.Forms.CopyingItems, _ =>
+				{
+					foreach (var item in tasks)
+						targetFolder.TaskItems.Add(RenriVel.Abstractions.UI.Schedule.CommonOperations.CreateCopy(item, targetFolder));
+				});
+		}
+
+		private static RenriVel.Storage.Application.Folder SelectTargetFolder(IWin32Window owner, RenriVel.Storage.Application.Folder lastSelected, RenriVel.Storage.Application.FolderType folderType)
+		{
+			using (var dialog = new formSelectFolder(lastSelected, folderType))
+				return dialog.ShowDialog(owner) == DialogResult.OK ? dialog.SelectedFolder : null;
+		}
+
+		/// <summary>
+		/// Writes the item into an iCalendar file the user picks.
+		/// </summary>
+		public static async System.Threading.Tasks.Task SaveAsAsync(IWin32Window owner, RenriVel.Schedule.IScheduleObject item)
+		{
+			using var saveDialog = new SaveFileDialog
+			{
+				DefaultExt = ".ics",
+				Filter = string.Format("{0} (*.ics)|*.ics", RenriVel.Resources.UI.Schedule_base.ICalendarFile),
+				RestoreDirectory = true,
+				FileName = GenerateFilename(item)
+			};
+
+			if (await RenriVel.Common.UI.CommonUIUtils.ShowDialogAsync(saveDialog, owner) != DialogResult.OK)
+				return;
+
+			ExportToICalendar(item, saveDialog.FileName);
+		}
+
+		/// <summary>
+		/// Writes the items into an iCalendar file in a temporary folder and opens a new message
+		/// with the subject and body that has the file attached.
+		/// </summary>
+		public static void ForwardAsiCal(System.Collections.Generic.IList<RenriVel.Schedule.IScheduleObject> items, string subject, string body, RenriVel.Accounts.Mail.MailAccount mailAccount)
+		{
+			string path = System.IO.Path.Combine(RenriVel.Utils.TemporaryFilesManager.CreateTemporarySubfolder(), GenerateFilename(items[0]));
+			ExportToICalendar(items, path);
+
+			formSendMail form = formSendMail.CreateNew([], subject, body, mailAccount);
+			form.AddAttachmentsSafe([path]);
+			form.Show();
+		}
+
+		private static void ExportToICalendar(RenriVel.Schedule.IScheduleObject item, string path)
+			=> ExportToICalendar(new System.Collections.Generic.List<RenriVel.Schedule.IScheduleObject> { item }, path);
+
+		private static void ExportToICalendar(System.Collections.Generic.ICollection<RenriVel.Schedule.IScheduleObject> items, string path)
+		{
+			var icsExport = new RenriVel.Exporters.Ics.IcsExport<RenriVel.Schedule.IScheduleObject>(items, path);
+			// The dialog blocks until the export ends, so the file is complete afterwards.
+			using (var progress = new formProgress(RenriVel.Resources.UI.Schedule_base.SavingICalendarItem, icsExport.ImportDataWorker, true))
+				progress.ShowDialog();
 		}
 
 		/// <summary>
