@@ -373,9 +373,9 @@ internal partial class CalDavOptionsControl : RenriVel.Common.UI.OptionsControl,
             if (account != null)
             {
                 // The account goes online if it was online before, or if it was offline because of
-                // a certificate or sign-in problem. The new settings may resolve those two cases.
+                // a connection (certificate) or sign-in problem. The new settings may resolve those two cases.
                 // An account the user put offline for another reason stays offline.
-                if (resume || offlineReason == OfflineReason.UntrustedCertificate || offlineReason == OfflineReason.Authentication)
+                if (resume || offlineReason == OfflineReason.BrokenConnection || offlineReason == OfflineReason.AuthenticationError)
                     account.GoOnline();
             }
         }

@@ -169,7 +169,7 @@ namespace RenriVel.Protocols.CalDav
                     // connection never runs against a half-updated host or credentials. Online
                     // records that it was online, so it can be brought back afterwards.
                     var online = false;
-                    var reason = OfflineReason.None;
+                    var reason = default(OfflineReason);
                     if (account != null && account.GetOnlineState(ref reason))
                     {
                         account.GoOffline(OfflineReason.User);
@@ -208,10 +208,10 @@ namespace RenriVel.Protocols.CalDav
 
                     if (account != null) {
                         // The account comes back online if it was online before the edit. It also
-                        // comes back if it was offline because it was busy or had failed, so a
+                        // comes back if it was offline because its connection failed, so a
                         // corrected setting gets retried. Offline for any other reason, such as by
                         // the user, it stays offline.
-                        if (online || reason == OfflineReason.Busy || reason == OfflineReason.BrokenConnection)
+                        if (online || reason == OfflineReason.BrokenConnection)
                             account.GoOnline();
                     }
                 }

@@ -201,7 +201,7 @@ namespace RenriVel.Protocols.Jabber
 			if (accountConfigurationModified)
 			{
 				bool wasOnline = false;
-				OfflineReason offlineReason = OfflineReason.NotSet;
+				OfflineReason offlineReason = default;
 
 				// The account goes offline before any configuration property is set, so the
 				// setters run while it is disconnected.
@@ -229,7 +229,7 @@ namespace RenriVel.Protocols.Jabber
 
 				// Reconnects if the account was online, and also if it was offline after a
 				// connection or authentication error. Any other offline reason leaves it offline.
-				if (this.account != null && (wasOnline || offlineReason == OfflineReason.ConnectionError || offlineReason == OfflineReason.AuthenticationError))
+				if (this.account != null && (wasOnline || offlineReason == OfflineReason.BrokenConnection || offlineReason == OfflineReason.AuthenticationError))
 				{
 					// come back online
 					this.account.GoOnline();

@@ -185,7 +185,7 @@ namespace RenriVel.Protocols.RocketChat
                     Program.Settings.ChatEndToEndPassphraseRemember == PassphraseStoragePolicy.Forever);
 
                 if (reInitialize
-                    || reason == OfflineReason.Offline
+                    || reason == OfflineReason.NetworkAvailability
                     || reason == OfflineReason.BrokenConnection)
                 {
                     this.account.GoOnline();

@@ -106,10 +106,10 @@ namespace RenriVel.Protocols.Slack
 
                 if (this.account != null)
                 {
-                    // Also goes online when the account was offline because of the Offline or
+                    // Also goes online when the account was offline because of the network or
                     // Error reasons, not only when it was online before.
                     if (reInitialize
-                        || reason == OfflineReason.Offline
+                        || reason == OfflineReason.NetworkAvailability
                         || reason == OfflineReason.BrokenConnection)
                     {
                         this.account.GoOnline();

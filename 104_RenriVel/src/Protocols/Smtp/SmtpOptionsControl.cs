@@ -187,7 +187,7 @@ namespace RenriVel.Protocols.Smtp
                 bool forceOnline = false;
                 // This stays None when there is no account. When GetOnlineState reports offline,
                 // the reason it gives is kept for the go-online check after the changes.
-                OfflineReason offlineReason = OfflineReason.None;
+                OfflineReason offlineReason = default;
                 if (account != null && account.GetOnlineState(out offlineReason))
                 {
                     // The account goes offline before any setting is written, so it never runs on
@@ -205,8 +205,8 @@ namespace RenriVel.Protocols.Smtp
                 accountConfiguration.Credentials = new CredentialsConfiguration(SecretType.Password,
                     this.text_LoginName.Text.Trim(), Sensitive.From(this.text_Password.Text), !string.IsNullOrEmpty(this.text_Password.Text));
 
-                // Go back online if it was online before making changes or if it went offline due to an authentication failure or invalid user account
-                if (account != null && (forceOnline || offlineReason == OfflineReason.AuthenticationFailed || offlineReason == OfflineReason.InvalidUserAccount))
+                // Go back online if it was online before making changes or if it went offline due to an authentication failure
+                if (account != null && (forceOnline || offlineReason == OfflineReason.AuthenticationError))
                     account.GoOnline();
             }
         }
