@@ -29,6 +29,9 @@ namespace Google.GData.Client
         /// <summary>The body of the server's answer, if one was read.</summary>
         public string ResponseString { get; protected set; }
 
+        /// <summary>The server's answer, if one was received.</summary>
+        public System.Net.WebResponse Response { get; protected set; }
+
         internal static GDataRequestException ServiceUnavailable()
         {
             return new GDataRequestException("The Google Data API service is not available.");
@@ -182,6 +185,9 @@ namespace Google.GData.Client
 
         public string Self { get; set; }
 
+        /// <summary>When the feed last changed.</summary>
+        public DateTime Updated { get; set; }
+
         public List<IExtensionElementFactory> ExtensionElements { get; } = new List<IExtensionElementFactory>();
 
         public Service Service { get; }
@@ -205,6 +211,9 @@ namespace Google.GData.Client
 
         public string OAuthRequestorId { get; set; }
 
+        /// <summary>Only entries updated after this time are returned.</summary>
+        public DateTime StartDate { get; set; }
+
         public string ExtraParameters { get; set; }
     }
 
@@ -217,8 +226,25 @@ namespace Google.GData.Client
         public string ClientSecret { get; set; }
     }
 
+    public enum GDataRequestType
+    {
+        Query,
+        Insert,
+        Update,
+        Delete,
+        Batch
+    }
+
+    public interface IGDataRequest
+    {
+        void Execute();
+
+        System.IO.Stream GetResponseStream();
+    }
+
     public interface IGDataRequestFactory
     {
+        IGDataRequest CreateRequest(GDataRequestType type, Uri uriTarget);
     }
 
     public class GOAuth2RequestFactory : IGDataRequestFactory
@@ -235,6 +261,11 @@ namespace Google.GData.Client
         public string ApplicationName { get; }
 
         public OAuth2Parameters Parameters { get; }
+
+        public IGDataRequest CreateRequest(GDataRequestType type, Uri uriTarget)
+        {
+            throw GDataRequestException.ServiceUnavailable();
+        }
     }
 
     public class Service : IService
@@ -254,6 +285,11 @@ namespace Google.GData.Client
         public IGDataRequestFactory RequestFactory { get; set; }
 
         public AtomFeed Query(FeedQuery feedQuery)
+        {
+            throw GDataRequestException.ServiceUnavailable();
+        }
+
+        public void Delete(Uri uriTarget, string eTag)
         {
             throw GDataRequestException.ServiceUnavailable();
         }
@@ -536,6 +572,14 @@ namespace Google.GData.Contacts
         }
     }
 
+    /// <summary>A contact's membership in a group, by the group's href.</summary>
+    public class GroupMembership
+    {
+        public string HRef { get; set; }
+
+        public string Deleted { get; set; }
+    }
+
     public class GroupsFeed : AtomFeed
     {
         public GroupsFeed(Uri uriBase, IService service) : base(uriBase, service) { }
@@ -601,7 +645,18 @@ namespace Google.Contacts
             set => entry.Title = new AtomTextConstruct { Text = value };
         }
 
-        public string ETag => entry.Etag;
+        public string ETag
+        {
+            get => entry.Etag;
+            set => entry.Etag = value;
+        }
+
+        /// <summary>The photo's ETag; null when the contact has no photo.</summary>
+        public string PhotoEtag { get; set; }
+
+        public Uri PhotoUri { get; set; }
+
+        public List<GroupMembership> GroupMembership { get; } = new List<GroupMembership>();
 
         public bool Deleted => entry.Deleted;
 
@@ -650,6 +705,51 @@ namespace Google.Contacts
         public Feed<T> Get<T>(FeedQuery query) where T : Entry, new()
         {
             throw GDataRequestException.ServiceUnavailable();
+        }
+
+        public T Retrieve<T>(Uri uri) where T : Entry, new()
+        {
+            throw GDataRequestException.ServiceUnavailable();
+        }
+
+        public T Retrieve<T>(T entry) where T : Entry, new()
+        {
+            throw GDataRequestException.ServiceUnavailable();
+        }
+
+        public T Insert<T>(Uri address, T entry) where T : Entry, new()
+        {
+            throw GDataRequestException.ServiceUnavailable();
+        }
+
+        public T Update<T>(T entry) where T : Entry, new()
+        {
+            throw GDataRequestException.ServiceUnavailable();
+        }
+
+        public void SetPhoto(Contact contact, System.IO.Stream photo)
+        {
+            throw GDataRequestException.ServiceUnavailable();
+        }
+    }
+
+    /// <summary>A contact group over its Atom entry.</summary>
+    public class Group : Entry
+    {
+        private GroupEntry entry = new GroupEntry();
+
+        public override AtomEntry AtomEntry
+        {
+            get => entry;
+            set => entry = value as GroupEntry ?? new GroupEntry { Id = value?.Id, Title = value?.Title ?? new AtomTextConstruct(), EditUri = value?.EditUri, SelfUri = value?.SelfUri, Etag = value?.Etag };
+        }
+
+        public GroupEntry GroupEntry => entry;
+
+        public string Title
+        {
+            get => entry.Title?.Text;
+            set => entry.Title = new AtomTextConstruct { Text = value };
         }
     }
 }

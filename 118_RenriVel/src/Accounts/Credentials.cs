@@ -153,7 +153,7 @@ namespace RenriVel.Accounts
         }
 
         public OAuthHelperBase OAuthHelper { get { return oauthHelper; } }
-        protected bool IsOAuth { get { return oauthHelper != null; } }
+        public bool IsOAuth { get { return oauthHelper != null; } }
         protected bool IsSso { get { return !IsOAuth && AccountConfiguration is MailAccountConfiguration mail && mail.Authentication == AuthenticationSource.SSO; } }
 
         #region OAuth

@@ -6,7 +6,7 @@ using RenriVel.Storage.Application.Task;
 using RenriVel.Storage.Data;
 using RenriVel.Common.UI.TaskDialog;
 
-using Resources = RenriVel.Resources.Protocols.Common;
+using CommonResources = RenriVel.Resources.Protocols.Common;
 
 namespace RenriVel.Protocols.Gdata
 {
@@ -31,13 +31,13 @@ namespace RenriVel.Protocols.Gdata
 		{
 			var dialog = new TaskDialog
 			{
-				WindowTitle = string.Format(Resources.SynchronizationOfFolder, displayPath),
-				MainInstruction = string.Format(Resources.FailedToUpload, itemType, caption),
-				Content = string.Format(Resources.ConflictText, itemType),
+				WindowTitle = string.Format(CommonResources.SynchronizationOfFolder, displayPath),
+				MainInstruction = string.Format(CommonResources.FailedToUpload, itemType, caption),
+				Content = string.Format(CommonResources.ConflictText, itemType),
 				Buttons = new[]
 						  {
-							  new TaskDialogButton(TaskDialogButtonCommand.Yes, Resources.OverwriteLocal),
-							  new TaskDialogButton(TaskDialogButtonCommand.No, Resources.OverwriteRemote)
+							  new TaskDialogButton(TaskDialogButtonCommand.Yes, CommonResources.OverwriteLocal),
+							  new TaskDialogButton(TaskDialogButtonCommand.No, CommonResources.OverwriteRemote)
 						  },
 				DefaultButton = TaskDialogButtonCommand.No
 			};
@@ -51,29 +51,29 @@ namespace RenriVel.Protocols.Gdata
 		{
 			// Both cards are rendered as vCard 4.0 and compared with UID ignored, so copies that
 			// differ only in their id count as equal.
-			var componentDifferences = IcalendarComparison.CompareComponents(localContact.GetCard(new System.Version(4, 0)),
+			var componentDifferences = VObject.Comparison.ComponentComparer.CompareComponents(localContact.GetCard(new System.Version(4, 0)),
 				remoteContact.GetCard(new System.Version(4, 0)), new[] { "UID" }, new string[0]);
 			// Identical content needs no question; keeping the local copy is harmless then.
 			if (componentDifferences.Count == 0) return AskUserResult.UseLocal;
 
-			return AskForConflict(workerStatus, localContact.Folder.DisplayPath, localContact.Caption, Resources.ItemTypeContact);
+			return AskForConflict(workerStatus, localContact.Folder.DisplayPath, localContact.Caption, CommonResources.ItemTypeContact);
 		}
 
 		public static AskUserResult ResolveConflict(WorkerStatus workerStatus, TaskItem localContact, TaskItem remoteContact)
 		{
 			// Tasks and events compare their whole calendar with nothing ignored.
-			var componentDifferences = IcalendarComparison.CompareComponents(localContact.Calendar, remoteContact.Calendar, new string[0], new string[0]);
+			var componentDifferences = VObject.Comparison.ComponentComparer.CompareComponents(localContact.Calendar, remoteContact.Calendar, new string[0], new string[0]);
 			if (componentDifferences.Count == 0) return AskUserResult.UseLocal;
 
-			return AskForConflict(workerStatus, localContact.Folder.DisplayPath, localContact.Summary, Resources.ItemTypeTask);
+			return AskForConflict(workerStatus, localContact.Folder.DisplayPath, localContact.Summary, CommonResources.ItemTypeTask);
 		}
 
 		public static AskUserResult ResolveConflict(WorkerStatus workerStatus, EventItem localContact, EventItem remoteContact)
 		{
-			var componentDifferences = IcalendarComparison.CompareComponents(localContact.Calendar, remoteContact.Calendar, new string[0], new string[0]);
+			var componentDifferences = VObject.Comparison.ComponentComparer.CompareComponents(localContact.Calendar, remoteContact.Calendar, new string[0], new string[0]);
 			if (componentDifferences.Count == 0) return AskUserResult.UseLocal;
 
-			return AskForConflict(workerStatus, localContact.Folder.DisplayPath, localContact.Summary, Resources.ItemTypeEvent);
+			return AskForConflict(workerStatus, localContact.Folder.DisplayPath, localContact.Summary, CommonResources.ItemTypeEvent);
 		}
 	}
 }

@@ -171,7 +171,7 @@ namespace RenriVel.Protocols.Gdata
                     else if ((statusCode == HttpStatusCode.PreconditionFailed) || (statusCode == HttpStatusCode.Conflict))
                     {
                         Contact remoteGoogleContact = contactsRequest.Retrieve<Contact>(new Uri((string)item.DataObject.UniqueId));
-                        ContactItem remoteContact = new ContactItem(ContactConvert.ToContact(remoteGoogleContact), account, remoteGoogleContact.ContactEntry.EditUri.Content, remoteGoogleContact.ETag);
+                        ContactItem remoteContact = new ContactItem(ContactConvert.ToContact(remoteGoogleContact, account.Controller), account, remoteGoogleContact.ContactEntry.EditUri.Content, remoteGoogleContact.ETag);
 
                         folder.ContactItems.Add(remoteContact);
                     }
@@ -275,12 +275,12 @@ namespace RenriVel.Protocols.Gdata
             // on a later upload.
             try
             {
-                Image avatar = contactItem.Avatar;
+                byte[] avatar = contactItem.Avatar;
                 bool hasPhotoChange = false;
 
                 if (avatar != null)
                 {
-                    var resizedStream = RenriVel.Utils.Utils.GetStreamFromImage(avatar);
+                    var resizedStream = new System.IO.MemoryStream(avatar);
 
                     resizedStream.Position = 0;
                     contactsRequest.SetPhoto(entry, resizedStream);
@@ -339,23 +339,23 @@ namespace RenriVel.Protocols.Gdata
         private Contact ConvertContact(RenriVel.Contact.IContact contact,
                                        ContactsRequest contactsRequest)
         {
-            var createdContact = ContactConvert.ToGoogleContact(contact);
-            foreach (var category in contact.Categories)
+            var createdContact = ContactConvert.ToGoogleContact(contact, account.Controller);
+            foreach (var category in contact.CategoryNames)
             {
                 string groupHref;
                 // An unknown category name causes one refresh of the group map; if still unknown,
                 // a remote group is created and a matching local group folder is added.
-                if (!groupNameToHref.TryGetValue(category.Name, out groupHref))
+                if (!groupNameToHref.TryGetValue(category, out groupHref))
                 {
                     // May not be up-to-date? Try again after requerying
                     SynchronizeGroupMapping(contactsRequest);
 
                     // retry
-                    if (!groupNameToHref.TryGetValue(category.Name, out groupHref))
+                    if (!groupNameToHref.TryGetValue(category, out groupHref))
                     {
                         // We need to add a group since it does not exist yet
                         Group newGroup = new Group();
-                        newGroup.Title = category.Name;
+                        newGroup.Title = category;
 
                         // Send the group & query for the href the service produced
                         Group createdGroup = contactsRequest.Insert<Group>(new Uri(GroupsQuery.CreateGroupsUri("default")), newGroup);
@@ -363,8 +363,8 @@ namespace RenriVel.Protocols.Gdata
 
                         // Both maps are updated at once so the new group resolves by name and by
                         // href without another query.
-                        groupHrefToName[groupHref] = category.Name;
-                        groupNameToHref[category.Name] = groupHref;
+                        groupHrefToName[groupHref] = category;
+                        groupNameToHref[category] = groupHref;
 
                         // Add folder
                         this.account.GetHomeSet(FolderType.Contact).First().CreateFolder(folderSynchronizer.CreateGroupFolder(createdGroup.GroupEntry));
@@ -385,7 +385,7 @@ namespace RenriVel.Protocols.Gdata
                                                            ContactsRequest contactsRequest,
                                                            CancellationToken cancellationToken)
         {
-            var result = ContactConvert.ToContact(contact);
+            var result = ContactConvert.ToContact(contact, account.Controller);
 
             // Add groups
             foreach (GroupMembership group in contact.GroupMembership)
@@ -407,7 +407,7 @@ namespace RenriVel.Protocols.Gdata
                     {
                         var category = CategoriesManager.Instance.GetCategory(name, CategoryParentTypes.Contact);
 
-                        result.Categories.Add(category);
+                        result.CategoryNames.Add(category.Name);
                     }
                 }
             }
@@ -424,7 +424,9 @@ namespace RenriVel.Protocols.Gdata
                         IGDataRequest request = contactsRequest.Service.RequestFactory.CreateRequest(GDataRequestType.Query, contact.PhotoUri);
                         request.Execute();
 
-                        result.Avatar = new Bitmap(request.GetResponseStream());
+                        var avatarStream = new System.IO.MemoryStream();
+                        request.GetResponseStream().CopyTo(avatarStream);
+                        result.Avatar = avatarStream.ToArray();
                     }
                 }
                 catch (GDataRequestException Ex)
@@ -567,6 +569,7 @@ namespace RenriVel.Protocols.Gdata
             synchronizeContext.Synchronize(syncType,
                                            FetchEntries<Contact>(contactsFeed, contactsRequest.Settings),
                                            e => (e.ContactEntry.EditUri ?? e.ContactEntry.SelfUri).Content,
+                                           e => e.ETag,
                                            (e, v) => !object.Equals(e.ETag, v),
                                            e => e.Deleted,
                                            e => ContactsToItems(e, contactsRequest, cancellationToken));
