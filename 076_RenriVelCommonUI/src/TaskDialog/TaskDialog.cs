@@ -23,6 +23,9 @@ namespace RenriVel.Common.UI.TaskDialog
 
 		public MessageBoxIcon MainIcon { get; set; }
 
+		/// <summary>Images (one per size) shown in place of the main icon when set.</summary>
+		public ImageList CustomMainIconList { get; set; }
+
 		public TaskDialogCommonButtons CommonButtons { get; set; }
 
 		public TaskDialogButton[] Buttons { get; set; } = new TaskDialogButton[0];
@@ -74,7 +77,9 @@ namespace RenriVel.Common.UI.TaskDialog
 				var layout = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, Padding = new Padding(12), WrapContents = false };
 				var header = new FlowLayoutPanel { FlowDirection = FlowDirection.LeftToRight, AutoSize = true, WrapContents = false };
 				Icon icon = GetSystemIcon(MainIcon);
-				if (icon != null)
+				if (CustomMainIconList != null && CustomMainIconList.Images.Count > 0)
+					header.Controls.Add(new PictureBox { Image = CustomMainIconList.Images[CustomMainIconList.Images.Count - 1], SizeMode = PictureBoxSizeMode.AutoSize });
+				else if (icon != null)
 					header.Controls.Add(new PictureBox { Image = icon.ToBitmap(), SizeMode = PictureBoxSizeMode.AutoSize });
 				var texts = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, WrapContents = false };
 				if (!string.IsNullOrEmpty(MainInstruction))

@@ -25,7 +25,7 @@ namespace RenriVel.Licensing
     {
         private readonly LicensingManager licensingManager;
         private readonly AccountManager accountManager;
-		private readonly ILogger<zaltaVikLicenseSource> logger = new TraceBasedLogger<zaltaVikLicenseSource>(Tracing.LicensingTrace);
+		private readonly ILogger<zaltaVikLicenseSource> logger = new TraceBasedLogger<zaltaVikLicenseSource>(RenriVel.Logging.TraceSwitches.LicensingTrace);
 
 		public RalroVanLicenseSource(LicensingManager licensingManager, AccountManager accountManager)
 		{

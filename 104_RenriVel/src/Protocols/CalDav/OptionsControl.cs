@@ -170,7 +170,7 @@ namespace RenriVel.Protocols.CalDav
                     // records that it was online, so it can be brought back afterwards.
                     var online = false;
                     var reason = default(OfflineReason);
-                    if (account != null && account.GetOnlineState(ref reason))
+                    if (account != null && account.GetOnlineState(out reason))
                     {
                         account.GoOffline(OfflineReason.User);
                         online = true;

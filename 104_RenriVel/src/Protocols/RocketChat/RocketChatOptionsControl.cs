@@ -207,9 +207,8 @@ namespace RenriVel.Protocols.RocketChat
             get
             {
                 var textBoxPassSecret = Sensitive.From(this.textBoxPass.Text);
-                // Unlike Apply, these values are not trimmed, and preserveInput keeps the input
-                // exactly as typed.
-                var credentials = new CredentialsConfiguration(SecretType.Password, this.textBoxUserName.Text, textBoxPassSecret, preserveInput: true);
+                // Unlike Apply, these values are not trimmed: the input is kept exactly as typed.
+                var credentials = new CredentialsConfiguration(SecretType.Password, this.textBoxUserName.Text, textBoxPassSecret, saveSecret: true);
                 return new RocketChatAccountConfiguration(this.textBoxAccountName.Text, credentials, this.accountConfiguration.Enabled, this.accountConfiguration.Priority)
                 {
                     EnableLog = this.accountConfiguration.EnableLog,
