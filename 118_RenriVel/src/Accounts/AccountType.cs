@@ -21,5 +21,7 @@ public enum AccountType
     CloudStorage = 1 << 19,
     OnlineMeeting = 1 << 20,
     Rules = 1 << 21,
-    Sync = 1 << 22
+    Sync = 1 << 22,
+    // An Exchange account (counted by the licence's account count restriction).
+    Exchange = 1 << 23
 }

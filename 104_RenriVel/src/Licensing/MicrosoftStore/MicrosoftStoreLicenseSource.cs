@@ -294,7 +294,7 @@ public class MicrosoftStoreLicenseSource : ILicenseSource, IDisposable, IAIError
 	{
 		Marshalling.SafeBeginInvoke(Marshalling.InvokeForm, delegate
 		{
-			TaskDialog.TaskDialog taskDialog = new TaskDialog.TaskDialog
+			Common.UI.TaskDialog.TaskDialog taskDialog = new Common.UI.TaskDialog.TaskDialog
 			{
 				WindowTitle = RenriVel.Resources.Licensing_base.zaltaVikTaskDialogFeatureRestrictedTitle,
 				MainInstruction = string.Format(RenriVel.Resources.Licensing_base.zaltaVikTaskDialogFeatureRestrictedDescriptionLineWithFeature, zaltaVikLicenseSource.GetFeatureText(feature)),
@@ -317,7 +317,7 @@ public class MicrosoftStoreLicenseSource : ILicenseSource, IDisposable, IAIError
 
 	public void ShowAccountCountRestrictedMessage(IWin32Window owner, int accountCount)
 	{
-		TaskDialog.TaskDialog taskDialog = new TaskDialog.TaskDialog
+		Common.UI.TaskDialog.TaskDialog taskDialog = new Common.UI.TaskDialog.TaskDialog
 		{
 			WindowTitle = RenriVel.Resources.Licensing_base.zaltaVikTaskDialogFeatureRestrictedTitle,
 			MainInstruction = RenriVel.Resources.Licensing_base.zaltaVikTaskDialogAccountCountRestrictionDescriptionLine,

@@ -628,7 +628,7 @@ namespace RenriVel.Protocols.Exchange
 
         /// <inheritdoc/>
         [JsonIgnore]
-        public override AccountType AccountType => AccountType.Mail | AccountType.Contact | AccountType.Calendar | AccountType.Note | AccountType.Category | AccountType.Rules;
+        public override AccountType AccountType => AccountType.Mail | AccountType.Contact | AccountType.Calendar | AccountType.Note | AccountType.Category | AccountType.Rules | AccountType.Exchange;
 
         /// <inheritdoc/>
         [JsonIgnore]
