@@ -150,7 +150,7 @@ namespace RenriVel.Accounts.AutoDiscover
         /// or its value has the wrong type. Everything found is bound under one parent mail
         /// configuration.
         /// </summary>
-        public AutoDiscoverResult TryCreateAccount(Dictionary<string, Dictionary<string, object>> plist, MailAddress email, ICredentials credentials)
+        public AutoDiscoverResult TryCreateAccount(Dictionary<string, Dictionary<string, object>> plist, MailAddress email, System.Net.ICredentials credentials)
         {
             var configurations = new List<IBindableAccountConfiguration>();
 
@@ -177,11 +177,11 @@ namespace RenriVel.Accounts.AutoDiscover
 
                         // The password is empty and the model is UseBindingCredentials. The
                         // sub-account is tied to the parent's UID further down.
-                        var calDav = new CalDavAccountConfiguration(email.Address, email.User, string.Empty, false, true, url, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection(), 0);
+                        var calDav = new CalDavAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, email.User, Sensitive.None, false), true, url, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection(), 0);
                         calDav.UseSrvBootstrap = true;
-                        // Clears only the calendar-discovery bit, leaving the other mask bits as
-                        // the constructor set them.
-                        calDav.DavOptionsMask &= ~DavOptions.DisableCalendarDiscovery;
+                        // Clears only the address book bit, so this configuration discovers
+                        // calendars only; the other mask bits stay as the constructor set them.
+                        calDav.DavOptionsMask &= ~DavOptions.Addressbook;
                         configurations.Add(calDav);
                         continue;
 
@@ -195,10 +195,10 @@ namespace RenriVel.Accounts.AutoDiscover
                         url = new UriBuilder(scheme, (string)hostName, (int)port, (int)port == 443 ? "/.well-known/carddav" : "/").Uri.OriginalString;
 
                         // CardDAV uses the same configuration type; only the path and the cleared
-                        // discovery bit differ.
-                        var cardDav = new CalDavAccountConfiguration(email.Address, email.User, string.Empty, false, true, url, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection(), 0);
+                        // bit differ (calendar access, so it discovers address books only).
+                        var cardDav = new CalDavAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, email.User, Sensitive.None, false), true, url, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection(), 0);
                         cardDav.UseSrvBootstrap = true;
-                        cardDav.DavOptionsMask &= ~DavOptions.DisableAddressBookDiscovery;
+                        cardDav.DavOptionsMask &= ~DavOptions.CalendarAccess;
                         configurations.Add(cardDav);
                         continue;
 
@@ -208,7 +208,7 @@ namespace RenriVel.Accounts.AutoDiscover
                             !entry.Value.TryGetValue("JabberPort", out port) || !(port is int))
                             continue;
 
-                        var jabber = new JabberAccountConfiguration(email.Address, email.User, string.Empty, false, true, (string)hostName, (int)port, (string)hostName, (bool)useSsl, OnlineStatus.Online, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection(), 0);
+                        var jabber = new JabberAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, email.User, Sensitive.None, false), true, (string)hostName, (int)port, (string)hostName, (bool)useSsl, OnlineStatus.Online, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection(), 0);
                         configurations.Add(jabber);
                         continue;
 
@@ -220,7 +220,7 @@ namespace RenriVel.Accounts.AutoDiscover
                             entry.Value.TryGetValue("OutgoingMailServerHostName", out hostName) && hostName is string &&
                             entry.Value.TryGetValue("OutgoingMailServerPortNumber", out port) && port is int)
                         {
-                            var smtp = new SmtpAccountConfiguration(email.Address, email.User, string.Empty, false, true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.UseTlsOnSpecialPort : TlsType.NoTls, CredentialsModelTypes.UseBindingAccount);
+                            var smtp = new SmtpAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, email.User, Sensitive.None, false), true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.UseTlsOnSpecialPort : TlsType.NoTls, CredentialsModelTypes.UseBindingAccount);
                             configurations.Add(smtp);
                         }
 
@@ -233,12 +233,12 @@ namespace RenriVel.Accounts.AutoDiscover
                             // other value adds nothing, but SMTP added above is kept.
                             if ((string)accountType == "EmailTypeIMAP")
                             {
-                                var imap = new ImapAccountConfiguration(email.Address, email.User, string.Empty, false, true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.UseTlsOnSpecialPort : TlsType.NoTls, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection());
+                                var imap = new ImapAccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, email.User, Sensitive.None, false), true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.UseTlsOnSpecialPort : TlsType.NoTls, CredentialsModelTypes.UseBindingAccount, new NotificationSettingCollection());
                                 configurations.Add(imap);
                             }
                             else if ((string)accountType == "EmailTypePOP")
                             {
-                                var pop3 = new Pop3AccountConfiguration(email.Address, email.User, string.Empty, false, true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.UseTlsOnSpecialPort : TlsType.NoTls, CredentialsModelTypes.UseBindingAccount, true, 7, true, new NotificationSettingCollection());
+                                var pop3 = new Pop3AccountConfiguration(email.Address, new CredentialsConfiguration(SecretType.Password, email.User, Sensitive.None, false), true, 0, (string)hostName, (int)port, (bool)useSsl ? TlsType.UseTlsOnSpecialPort : TlsType.NoTls, CredentialsModelTypes.UseBindingAccount, true, 7, true, new NotificationSettingCollection());
                                 configurations.Add(pop3);
                             }
                         }
@@ -254,7 +254,7 @@ namespace RenriVel.Accounts.AutoDiscover
             if (configurations.Count == 0)
                 return AutoDiscoverResult.NotSupported;
 
-            var mailAccountConfiguration = new MailAccountConfiguration(email.Address, email.Name, email.Address, AuthenticationSource.Stored, email.User, string.Empty, false, true, true, 0);
+            var mailAccountConfiguration = new MailAccountConfiguration(email.Address, email.Name, email.Address, AuthenticationSource.Stored, new CredentialsConfiguration(SecretType.Password, email.User, Sensitive.None, false), true, true, 0);
             foreach (IBindableAccountConfiguration configuration in configurations)
                 mailAccountConfiguration.AccountConfigurations.Add(configuration);
 

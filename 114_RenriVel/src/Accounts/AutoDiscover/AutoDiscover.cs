@@ -9,6 +9,8 @@ using RenriVel.Storage;
 
 namespace RenriVel.Accounts.AutoDiscover
 {
+    using ICredentials = System.Net.ICredentials;
+
     /// <summary>
     /// Scans for mail, LDAP and CardDAV accounts
     /// </summary>
