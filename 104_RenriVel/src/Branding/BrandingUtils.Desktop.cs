@@ -50,6 +50,9 @@ public static partial class BrandingUtils
 
     public static string ClientPrivateKey => Licensing.Keys.ZaltaVikPrivate;
 
+    /// <summary>The licence server's ECDSA key for the signed (V2) licences, as the licensing resources hold it.</summary>
+    public static string LicensingServerEcdsaPublicKey => Licensing.Keys.LicensingServerEcdsaPublic;
+
     public static string? ThemesUrl => "https://www.acmemail.example/themes";
     public static string UpsellUrl => "https://www.acmemail.example/buy";
     public static string WebHelpUrl => "https://www.acmemail.example/help";

@@ -9,10 +9,37 @@ using ReporterMode = RenriVel.ErrorReporter.ReporterMode;
 namespace RenriVel.Licensing
 {
 #nullable enable
-  public class DecryptAndVerify
+  public class DecryptAndVerify : IDisposable
   {
     private static RSA? signAlgorithm;
     private static RSA? encryptAlgorithm;
+    private readonly string? ecdsaKeyXml;
+
+    /// <summary>Also takes the licence server's ECDSA key, which checks the signed (V2) licences.</summary>
+    public DecryptAndVerify(string signKeyXml, string encryptKeyXml, string? ecdsaKeyXml)
+      : this(signKeyXml, encryptKeyXml)
+    {
+      this.ecdsaKeyXml = ecdsaKeyXml;
+    }
+
+    /// <summary>
+    /// The signed (V2) layout is not known here, so no V2 licence verifies: the text is refused and
+    /// nothing is returned, whatever the key.
+    /// </summary>
+    public bool DecodeAndVerifyStringV2(string inputString, [NotNullWhen(true)] out string? decryptedText)
+    {
+      decryptedText = null;
+      return false;
+    }
+
+    /// <summary>Releases the algorithms this instance loaded; a later instance loads them again.</summary>
+    public void Dispose()
+    {
+      signAlgorithm?.Dispose();
+      signAlgorithm = null;
+      encryptAlgorithm?.Dispose();
+      encryptAlgorithm = null;
+    }
 
     public DecryptAndVerify(string signKeyXml, string encryptKeyXml)
     {

@@ -57,5 +57,11 @@ namespace RenriVel.Licensing {
                 return ResourceManager.GetString("ServerPublic", resourceCulture);
             }
         }
+
+        internal static string LicensingServerEcdsaPublic {
+            get {
+                return ResourceManager.GetString("LicensingServerEcdsaPublic", resourceCulture);
+            }
+        }
     }
 }

@@ -28,7 +28,7 @@ internal static class LicenseVerificationService
         using var decryptAndVerify = new DecryptAndVerify(BrandingUtils.ServerPublicKey, BrandingUtils.ClientPrivateKey, BrandingUtils.LicensingServerEcdsaPublicKey);
         bool isValidLicense = formatVersion switch
         {
-            LicenseFormatVersion.Base64 => decryptAndVerify.DecryptAndVerifyStringV0(inputString, out decryptedText),
+            LicenseFormatVersion.Base64 => decryptAndVerify.DecryptAndVerifyString(inputString, out decryptedText),
             LicenseFormatVersion.TwoOctal => decryptAndVerify.DecryptAndVerifyStringV1(inputString, out decryptedText),
             LicenseFormatVersion.ThreeOctal => decryptAndVerify.DecodeAndVerifyStringV2(inputString, out decryptedText),
             _ => throw new ArgumentException("Invalid license format version"),

@@ -239,9 +239,7 @@ namespace RenriVel.Protocols.CalDav
                 // PrincipalUri is left null so discovery runs again. Priority, EnableLog and
                 // ConfigurationUID are carried over from the edited configuration.
                 return new Protocols.CalDav.CalDavAccountConfiguration(string.Empty, 
-                                                                       text_LoginName.Text, 
-                                                                       text_Password.Text, 
-                                                                       !string.IsNullOrEmpty(text_Password.Text), 
+                                                                       new CredentialsConfiguration(SecretType.Password, text_LoginName.Text, Sensitive.From(text_Password.Text), !string.IsNullOrEmpty(text_Password.Text)), 
                                                                        true, 
                                                                        text_Location.Text, 
                                                                        credentialsModel, 
