@@ -24,7 +24,7 @@ namespace RenriVel.Common.UI.TaskDialog
 		public MessageBoxIcon MainIcon { get; set; }
 
 		/// <summary>Images (one per size) shown in place of the main icon when set.</summary>
-		public ImageList CustomMainIconList { get; set; }
+		public System.Windows.Forms.ImageList CustomMainIconList { get; set; }
 
 		public TaskDialogCommonButtons CommonButtons { get; set; }
 
