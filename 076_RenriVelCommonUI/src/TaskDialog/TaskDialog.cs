@@ -24,7 +24,7 @@ namespace RenriVel.Common.UI.TaskDialog
 		public MessageBoxIcon MainIcon { get; set; }
 
 		/// <summary>Images (one per size) shown in place of the main icon when set.</summary>
-		public System.Windows.Forms.ImageList CustomMainIconList { get; set; }
+		public RenriVel.Common.UI.ImageList.ImageList CustomMainIconList { get; set; }
 
 		public TaskDialogCommonButtons CommonButtons { get; set; }
 
@@ -77,8 +77,8 @@ namespace RenriVel.Common.UI.TaskDialog
 				var layout = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, Padding = new Padding(12), WrapContents = false };
 				var header = new FlowLayoutPanel { FlowDirection = FlowDirection.LeftToRight, AutoSize = true, WrapContents = false };
 				Icon icon = GetSystemIcon(MainIcon);
-				if (CustomMainIconList != null && CustomMainIconList.Images.Count > 0)
-					header.Controls.Add(new PictureBox { Image = CustomMainIconList.Images[CustomMainIconList.Images.Count - 1], SizeMode = PictureBoxSizeMode.AutoSize });
+				if (CustomMainIconList != null)
+					header.Controls.Add(new PictureBox { Image = CustomMainIconList.GetSuitableImageForSize(new Size(32, 32)), SizeMode = PictureBoxSizeMode.AutoSize });
 				else if (icon != null)
 					header.Controls.Add(new PictureBox { Image = icon.ToBitmap(), SizeMode = PictureBoxSizeMode.AutoSize });
 				var texts = new FlowLayoutPanel { FlowDirection = FlowDirection.TopDown, AutoSize = true, WrapContents = false };
