@@ -169,8 +169,8 @@ namespace RenriVel.Protocols.CalDav
                     // connection never runs against a half-updated host or credentials. Online
                     // records that it was online, so it can be brought back afterwards.
                     var online = false;
-                    var reason = OfflineReason.None;
-                    if (account != null && account.GetOnlineState(ref reason))
+                    var reason = default(OfflineReason);
+                    if (account != null && account.GetOnlineState(out reason))
                     {
                         account.GoOffline(OfflineReason.User);
                         online = true;
@@ -208,10 +208,10 @@ namespace RenriVel.Protocols.CalDav
 
                     if (account != null) {
                         // The account comes back online if it was online before the edit. It also
-                        // comes back if it was offline because it was busy or had failed, so a
+                        // comes back if it was offline because its connection failed, so a
                         // corrected setting gets retried. Offline for any other reason, such as by
                         // the user, it stays offline.
-                        if (online || reason == OfflineReason.Busy || reason == OfflineReason.BrokenConnection)
+                        if (online || reason == OfflineReason.BrokenConnection)
                             account.GoOnline();
                     }
                 }
@@ -239,9 +239,7 @@ namespace RenriVel.Protocols.CalDav
                 // PrincipalUri is left null so discovery runs again. Priority, EnableLog and
                 // ConfigurationUID are carried over from the edited configuration.
                 return new Protocols.CalDav.CalDavAccountConfiguration(string.Empty, 
-                                                                       text_LoginName.Text, 
-                                                                       text_Password.Text, 
-                                                                       !string.IsNullOrEmpty(text_Password.Text), 
+                                                                       new CredentialsConfiguration(SecretType.Password, text_LoginName.Text, Sensitive.From(text_Password.Text), !string.IsNullOrEmpty(text_Password.Text)), 
                                                                        true, 
                                                                        text_Location.Text, 
                                                                        credentialsModel, 
