@@ -106,7 +106,7 @@ namespace RenriVel.Protocols.RalroVan
                     logger?.WriteLine(MasterRalroVanAccount.RalroVanAccountConfiguration.AccountName+" SSE error: Failed to establish connection with SSE server " + MasterRalroVanAccount.RalroVanAccountConfiguration.ServerSentEventsUrl);
                     s.AddCustomLogEntry(MasterRalroVanAccount.RalroVanAccountConfiguration.AccountName + " SSE error", "Failed to establish connection with SSE server");
                 }
-            });
+            }, null, string.Empty);
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace RenriVel.Protocols.RalroVan
 								{
 									// The folder is taken from the removed record, so the source
 									// folder is synchronized after the delete.
-									account.ItemRepositories.MailRepository?.Remove(this, mail);
+									account.ItemRepositories.MailRepository?.Remove(this, new[] { mail });
 									var fromFolder = account.FolderCache.GetFolder(mail.FolderId);
 									if (fromFolder != null)
 									{
@@ -310,7 +310,7 @@ namespace RenriVel.Protocols.RalroVan
 							// Every folder event, whatever its type, triggers a resync of the
 							// whole folder tree.
 							var folderSync = account.GetFolderSynchronizer(account.FolderCache.AllItemFolder);
-							folderSync.SynchronizeSubfolders(account.FolderCache.AccountFolder, Storage.Synchronization.SynchronizationPriority.ForegroundForced);
+							folderSync.SynchronizeSubfolders(account.FolderCache.AccountFolder, Storage.Synchronization.SynchronizationPriority.ForegroundForced, null);
 						}
 
 						else if (parsedData.ItemType == ItemType.CALENDAR)
@@ -382,7 +382,7 @@ namespace RenriVel.Protocols.RalroVan
 						}
 
 					}
-				});
+				}, null, string.Empty);
 				messageQueued.Reset();
 				return 0;
 			}
