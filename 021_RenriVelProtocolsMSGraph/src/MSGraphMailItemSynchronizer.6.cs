@@ -39,11 +39,8 @@ namespace RenriVel.Protocols.MSGraph {
             RenriVel.Storage.Data.VersionId? versionId = message.ChangeKey;
             List<string>? keywords = message.Categories;
             RenriVel.Mail.Classification.MailClassification? classification = inferenceClassification;
-            // A null preview becomes an empty string. Otherwise the whitespace is compacted with
-            // 256 passed as the limit.
-            string preview = message.BodyPreview?.ToCharArray().StripExtraWhiteSpaceInPlace(0, message.BodyPreview.Length, 256).ToString() ?? "";
-            MailItem item = new MailItem(composer, configurationUID, internalDate, uniqueId, versionId, keywords, classification, preview) {
-                IsDraft = message.IsDraft ?? false,
+            // The stored mail keeps no preview and IsDraft follows the folder, so neither is taken from the message.
+            MailItem item = new MailItem(composer, configurationUID, internalDate, uniqueId, versionId, keywords, classification ?? RenriVel.Mail.Classification.MailClassification.Missing) {
                 Flagged = message.Flag?.FlagStatus == FollowupFlagStatus.Flagged,
                 IsUnread = message.IsRead != true,
             };
@@ -69,6 +66,36 @@ namespace RenriVel.Protocols.MSGraph {
             // PinnedSentinelDate; a missing value means unpinned.
             item.IsPinned = pinnedRenewTime != null && pinnedRenewTime >= PinnedSentinelDate;
             yield return item;
+        }
+
+        /// <summary>
+        /// The classification of a received message: Graph's "focused" mail is personal, the rest is sorted by the
+        /// account's classifier. Null (classified later) when the account has no classifier.
+        /// </summary>
+        private RenriVel.Mail.Classification.MailClassification? ConvertInferenceClassification(Message message, MailEnvelope envelope, MailHeaderDictionary headers) {
+            if (MailClassifier == null)
+                return null;
+            if (message.InferenceClassification == InferenceClassificationType.Focused)
+                return RenriVel.Mail.Classification.MailClassification.Personal;
+            return MailClassifier.Classify(envelope, headers, message.IsDraft == true);
+        }
+
+        /// <summary>
+        /// Takes the last verb Outlook recorded on the message (PR_LAST_VERB_EXECUTED: 102 reply, 103 reply to all,
+        /// 104 forward) with its time into the item's reply or forward state; other verbs change nothing.
+        /// </summary>
+        private static void SetLastActionExecuted(MailItem item, int lastActionExecuted, DateTime lastActionExecutionTime) {
+            switch (lastActionExecuted) {
+                case 102:
+                case 103:
+                    item.Flags |= RenriVel.Storage.MailFlags.AnsweredAll;
+                    item.ReplyDate = lastActionExecutionTime;
+                    break;
+                case 104:
+                    item.Flags |= RenriVel.Storage.MailFlags.Forwarded;
+                    item.ForwardDate = lastActionExecutionTime;
+                    break;
+            }
         }
 
         /// <summary>
