@@ -409,13 +409,12 @@ internal abstract class MSGraphItemSynchronizer<TItem, TStorageItem, TGraphItem>
 
             await UploadAdditionalDataAsync(updatedGraphItem, item, cancellationToken).ConfigureAwait(false);
 
-            // AfterUploadCommittedAsync runs only when the upload context reports that it recorded
-            // the new id and version.
-            if (uploadContext.Upload<TStorageItem>(this, folder, downloadedItem =>
-                    new TItem() { DataObject = item.DataObject }, [new(new((object)updatedGraphItem.Id), GetVersionId(updatedGraphItem))]))
-            {
-                await AfterUploadCommittedAsync(folder, item, updatedGraphItem, cancellationToken).ConfigureAwait(false);
-            }
+            // The item takes the server's id and version, the upload context records them, then
+            // AfterUploadCommittedAsync runs.
+            ((ISynchronizableRepositoryItem)item.DataObject).UniqueId = new(updatedGraphItem.Id);
+            ((ISynchronizableRepositoryItem)item.DataObject).VersionId = GetVersionId(updatedGraphItem);
+            uploadContext.Commit(item);
+            await AfterUploadCommittedAsync(folder, item, updatedGraphItem, cancellationToken).ConfigureAwait(false);
         }
     }
 
@@ -442,8 +441,8 @@ internal abstract class MSGraphItemSynchronizer<TItem, TStorageItem, TGraphItem>
     public virtual bool SupportsRepair => true;
 
     /// <summary>
-    /// Returns null when repair is unsupported or the account is offline, and 0 when no item
-    /// requested repair. Otherwise it returns the number of items that came back present, added up
+    /// Returns null when repair is unsupported or the account is offline, and 0 when no item of
+    /// this synchronizer's type was given. Otherwise it returns the number of items that came back present, added up
     /// across all folders.
     /// </summary>
     public async Task<int?> RepairItemsAsync(IEnumerable<object> items)
@@ -453,7 +452,7 @@ internal abstract class MSGraphItemSynchronizer<TItem, TStorageItem, TGraphItem>
             return null;
         }
 
-        var toDownload = items.OfType<TItem>().Where(x => x.DataObject.RepairDownloadRequested).ToList();
+        var toDownload = items.OfType<TItem>().ToList();
 
         if (toDownload.Count == 0)
         {
@@ -476,7 +475,7 @@ internal abstract class MSGraphItemSynchronizer<TItem, TStorageItem, TGraphItem>
             var folderItems = folderGroup.ToList();
             // Ids are captured before the local items are removed, because removal drops the
             // records they come from.
-            var uniqueIds = folderItems.Select(x => x.UniqueId!.Id).ToList();
+            var uniqueIds = folderItems.Select(x => ((ISynchronizableRepositoryItem)x.DataObject).UniqueId!.StringValue).ToList();
 
             // Local copies are removed before the download, so the sync below recreates them from
             // server data.

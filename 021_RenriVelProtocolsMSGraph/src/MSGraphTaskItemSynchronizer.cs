@@ -164,7 +164,7 @@ namespace RenriVel.Protocols.MSGraph
             var attachments = ConvertAttachments(folder, t.Attachments);
             // Sensitivity is missing unless the extended property was expanded in the request; it
             // then defaults to 0, i.e. public.
-            int sensitivity = ExtendedProperty.GetExtendedPropertyValue(t.SingleValueExtendedProperties?.Select(p => new SingleValueLegacyExtendedProperty() { Id = p.Id, Value = p.Value }), sensitivityProperty, (int)0);
+            int sensitivity = ExtendedProperty.GetExtendedPropertyValue(GetSingleValueExtendedProperties(t)?.Select(p => new SingleValueLegacyExtendedProperty() { Id = p.Id, Value = p.Value }), sensitivityProperty, (int)0);
 
             var taskItem = new TaskItem(
                 new Schedule.Task.TaskComposer(
@@ -287,8 +287,8 @@ namespace RenriVel.Protocols.MSGraph
         {
             var todoTask = new TodoTask()
             {
-                AdditionalData = new Dictionary<string, object>(),
-                SingleValueExtendedProperties = [CreateSensitivityExtendedProperty(item)],
+                // The todoTask model has no typed extended properties; they are sent from the additional data.
+                AdditionalData = new Dictionary<string, object> { [singleValueExtendedPropertiesKey] = new List<SingleValueLegacyExtendedProperty> { CreateSensitivityExtendedProperty(item) } },
                 Status = ToMSGraphTaskConversion.ConvertStatus(item.Status),
                 Title = item.Summary,
                 Body = new ItemBody()
@@ -382,6 +382,29 @@ namespace RenriVel.Protocols.MSGraph
             return todoTask;
         }
 
+        private const string singleValueExtendedPropertiesKey = "singleValueExtendedProperties";
+
+        /// <summary>
+        /// The expanded single-value extended properties of a task. Graph's todoTask model has no typed property
+        /// for them, so they arrive untyped in the additional data; null when the task has none.
+        /// </summary>
+        private static IEnumerable<SingleValueLegacyExtendedProperty>? GetSingleValueExtendedProperties(TodoTask t)
+        {
+            if (t.AdditionalData == null || !t.AdditionalData.TryGetValue(singleValueExtendedPropertiesKey, out var value))
+                return null;
+            if (value is IEnumerable<SingleValueLegacyExtendedProperty> properties)
+                return properties;
+            return (value as UntypedArray)?.GetValue().OfType<UntypedObject>().Select(o =>
+            {
+                var fields = o.GetValue();
+                return new SingleValueLegacyExtendedProperty
+                {
+                    Id = fields.TryGetValue("id", out var id) ? (id as UntypedString)?.GetValue() : null,
+                    Value = fields.TryGetValue("value", out var v) ? (v as UntypedString)?.GetValue() : null
+                };
+            });
+        }
+
         private SingleValueLegacyExtendedProperty CreateSensitivityExtendedProperty(TaskItem item)
         {
             return new SingleValueLegacyExtendedProperty
@@ -464,7 +487,7 @@ namespace RenriVel.Protocols.MSGraph
             var task = UserItemRequestBuilder.Todo.Lists[((ISynchronizableRepositoryItem)folder.dataObject).UniqueId.ToString()].Tasks[createdTask.Id!];
             var body = new TodoTask
             {
-                SingleValueExtendedProperties = new List<SingleValueExtendedProperty> { CreateSensitivityExtendedProperty(item) }
+                AdditionalData = new Dictionary<string, object> { [singleValueExtendedPropertiesKey] = new List<SingleValueLegacyExtendedProperty> { CreateSensitivityExtendedProperty(item) } }
             };
             // A null patch response keeps the created task, so the caller always gets an id and
             // tag.
