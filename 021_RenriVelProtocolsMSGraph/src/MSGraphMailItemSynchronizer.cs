@@ -424,4 +424,134 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
             SaveBackfillProgress(context.folder, messageBatch);
         }
     }
+
+    /// <summary>
+    /// Applies one batch of delta stubs: removed messages pass as tombstones, messages received before the
+    /// limited sync start date are left out (so a full pass drops them locally), the rest are downloaded whole.
+    /// </summary>
+    private void Synchronize(IItemSynchronizeContext<MailItem> synchronizeContext, Storage.Application.Folder folder,
+        SynchronizationType synchronizationType, List<Message> messages, DateTime? limitedSyncStartDate, CancellationToken cancellationToken)
+    {
+        if (messages.Count == 0)
+            return;
+
+        var graphItems = new List<Message>();
+        var requests = new List<Microsoft.Kiota.Abstractions.RequestInformation>();
+        foreach (var message in messages)
+        {
+            if (message.AdditionalData?.ContainsKey("@removed") == true)
+                graphItems.Add(message);
+            else if (limitedSyncStartDate is not DateTime startDate || message.ReceivedDateTime is not DateTimeOffset received || received.UtcDateTime >= startDate)
+                requests.Add(CreateFullMessageRequest(message.Id!));
+        }
+
+        if (requests.Count > 0)
+        {
+            var downloaded = RunAsBatch<Message>(requests, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult().ToList();
+            DownloadRawMimeContentWhenNeeded(downloaded, cancellationToken);
+            graphItems.AddRange(downloaded);
+        }
+
+        // Progress only advances while it stays within the estimate.
+        if (synchronizeContext.ItemCountEstimate >= synchronizeContext.Progress + messages.Count)
+            synchronizeContext.Progress += messages.Count;
+
+        synchronizeContext.Synchronize(synchronizationType, graphItems,
+            m => (UniqueId)m.Id,
+            GetVersionId,
+            null,
+            m => m.AdditionalData?.ContainsKey("@removed") == true,
+            m => m.SelectMany(message => ConvertFromGraphItem(folder, message)),
+            null);
+    }
+
+    /// <summary>
+    /// The id and received date of the folder's messages received before endDate (and from startDate on, when
+    /// given), newest first, page by page.
+    /// </summary>
+    private IEnumerable<Message> GetBackfillMessageStubs(Storage.Application.Folder folder, DateTime? startDate, DateTime endDate, CancellationToken cancellationToken)
+    {
+        var messagesRequestBuilder = UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages;
+        string filter = $"receivedDateTime lt {endDate.ToUniversalTime():yyyy-MM-ddTHH:mm:ssZ}";
+        if (startDate is DateTime start)
+            filter += $" and receivedDateTime ge {start.ToUniversalTime():yyyy-MM-ddTHH:mm:ssZ}";
+
+        var page = messagesRequestBuilder.GetAsync(config =>
+        {
+            config.QueryParameters.Select = ["id", "receivedDateTime"];
+            config.QueryParameters.Filter = filter;
+            config.QueryParameters.Orderby = ["receivedDateTime desc"];
+            config.QueryParameters.Top = 100;
+        }, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+
+        while (page?.Value != null)
+        {
+            foreach (var message in page.Value)
+                yield return message;
+
+            if (string.IsNullOrEmpty(page.OdataNextLink))
+                yield break;
+
+            page = messagesRequestBuilder.WithUrl(page.OdataNextLink).GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+        }
+    }
+
+    /// <summary>
+    /// The state of one backfill of the limited sync range: each batch of stubs is downloaded whole and merged into
+    /// the folder as a delta.
+    /// </summary>
+    private sealed class BackfillContext
+    {
+        public MSGraphMailItemSynchronizer synchronizer = null!;
+        public CancellationToken cancellationToken;
+        public IItemSynchronizeContext<MailItem> synchronizeContext = null!;
+        public Storage.Application.Folder folder = null!;
+
+        public void SynchronizeBatch(IReadOnlyList<Message> messageBatch)
+            => synchronizer.Synchronize(synchronizeContext, folder, SynchronizationType.Delta, messageBatch.ToList(), null, cancellationToken);
+    }
+
+    /// <summary>
+    /// The end range check of the limited sync: how many messages the server holds before the folder's target
+    /// date, the newest of them and the oldest message of the folder. When the server holds nothing as old as the
+    /// target date, the target is reset and the folder marked not ready.
+    /// </summary>
+    private sealed class EndRangeCheckContext
+    {
+        public Storage.Application.Folder folder = null!;
+        public MSGraphMailItemSynchronizer synchronizer = null!;
+
+        public async Task<(int, DateTime?, DateTime?)> CheckEndRangeAsync(WorkerStatus status, CancellationToken cancellationToken)
+        {
+            var startDate = folder.LimitedSyncTargetDateUtc!.Value;
+            var messagesRequestBuilder = synchronizer.UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages;
+
+            var oldest = await messagesRequestBuilder.GetAsync(config =>
+            {
+                config.QueryParameters.Select = ["receivedDateTime"];
+                config.QueryParameters.Orderby = ["receivedDateTime asc"];
+                config.QueryParameters.Top = 1;
+            }, cancellationToken).ConfigureAwait(false);
+            DateTime? oldestMailDate = oldest?.Value?.FirstOrDefault()?.ReceivedDateTime?.UtcDateTime;
+
+            var latest = await messagesRequestBuilder.GetAsync(config =>
+            {
+                config.QueryParameters.Select = ["receivedDateTime"];
+                config.QueryParameters.Filter = $"receivedDateTime lt {startDate.ToUniversalTime():yyyy-MM-ddTHH:mm:ssZ}";
+                config.QueryParameters.Orderby = ["receivedDateTime desc"];
+                config.QueryParameters.Top = 1;
+                config.QueryParameters.Count = true;
+            }, cancellationToken).ConfigureAwait(false);
+            DateTime? latestMailDate = latest?.Value?.FirstOrDefault()?.ReceivedDateTime?.UtcDateTime;
+            int itemCountServer = (int)(latest?.OdataCount ?? 0);
+
+            if (startDate < oldestMailDate)
+            {
+                folder.LimitedSyncTargetDateUtc = default(DateTime);
+                folder.LimitedSyncReady = false;
+            }
+
+            return (itemCountServer, latestMailDate, oldestMailDate);
+        }
+    }
 }
