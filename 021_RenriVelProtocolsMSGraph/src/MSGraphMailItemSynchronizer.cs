@@ -554,4 +554,158 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
             return (itemCountServer, latestMailDate, oldestMailDate);
         }
     }
+
+    // The state of the running search request (requests run one at a time on the account queue): the folders
+    // searched, and the folder that ids asked for by SearchAndDownloadOrVerifyUnreadAsync are downloaded into.
+    private IReadOnlyList<Storage.Application.Folder> folders = Array.Empty<Storage.Application.Folder>();
+    private Storage.Application.Folder FirstFolderInAccount = null!;
+
+    // Items downloaded by a search carry no synchronization flags of their own.
+    private const ulong synchronizationFlags = 0;
+
+    public Task<IReadOnlyList<MailItem>> SearchForItemsAsync(IReadOnlyList<Storage.Application.Folder> folders, QueryCondition condition, int limit, CancellationToken cancellationToken)
+    {
+        string? searchQuery = GetSearchText(condition);
+        if (searchQuery == null)
+            return Task.FromResult<IReadOnlyList<MailItem>>(Array.Empty<MailItem>());
+
+        return RunRequest<IReadOnlyList<MailItem>>((ws, ct) =>
+        {
+            this.folders = folders;
+            return SearchOnlineAsync(ws, searchQuery, limit, ct);
+        }, cancellationToken, OperationPriority.Foreground, Protocols.Resources.Protocols.Common.SearchError);
+    }
+
+    /// <summary>
+    /// Searches each folder with a server id on the server (Graph answers a search in one request, so there is no
+    /// slow search to report) and returns the queries of the hits, synchronized locally first.
+    /// </summary>
+    public Task<IReadOnlyList<QueryCondition>> SearchForIdsAsync(IReadOnlyList<Storage.Application.Folder> folders, QueryCondition condition, int limit, bool notifyIfServerSearchIsSlow, CancellationToken cancellationToken)
+    {
+        string? searchQuery = GetSearchText(condition);
+        if (searchQuery == null)
+            return Task.FromResult<IReadOnlyList<QueryCondition>>(Array.Empty<QueryCondition>());
+
+        return RunRequest<IReadOnlyList<QueryCondition>>(async (ws, ct) =>
+        {
+            var result = new List<QueryCondition>();
+            foreach (var folder in folders.Where(f => f.dataObject.UniqueId != null))
+            {
+                this.folders = [folder];
+                result.AddRange(await SearchMeilisearchItemsOnlineAsync(ws, searchQuery, limit, ct).ConfigureAwait(false));
+            }
+            return result;
+        }, cancellationToken, OperationPriority.Foreground, Protocols.Resources.Protocols.Common.SearchError);
+    }
+
+    /// <summary>
+    /// Downloads the unknown ids into the folder and downloads the known ones again, so their unread state is the
+    /// server's.
+    /// </summary>
+    public Task<IReadOnlyCollection<MailItem>> SearchAndDownloadOrVerifyUnreadAsync(Storage.Application.Folder folder, object[] uniqueIds, CancellationToken cancellationToken)
+    {
+        return RunRequest<IReadOnlyCollection<MailItem>>((ws, ct) =>
+        {
+            FirstFolderInAccount = folder;
+            return SearchAndDownloadNewAndUpdatedItemsAsync(ws, uniqueIds.Select(id => id.ToString()!).ToList(), ct);
+        }, cancellationToken, OperationPriority.Foreground, Protocols.Resources.Protocols.Common.SearchError);
+    }
+
+    /// <summary>
+    /// The words of the text conditions (fields, body, attachment names, addresses) of a search, for Graph's
+    /// full-text search; null when the condition holds none.
+    /// </summary>
+    private static string? GetSearchText(QueryCondition condition)
+    {
+        var words = new List<string>();
+        void Collect(QueryCondition c)
+        {
+            switch (c)
+            {
+                case BooleanQuery booleanQuery:
+                    foreach (var child in booleanQuery.Conditions)
+                        Collect(child);
+                    break;
+                case FieldQuery<string> fieldQuery when !string.IsNullOrWhiteSpace(fieldQuery.Value):
+                    words.Add(fieldQuery.Value);
+                    break;
+                case Storage.Mail.Query.MailAddressQuery addressQuery when !string.IsNullOrWhiteSpace(addressQuery.Address ?? addressQuery.DisplayName):
+                    words.Add(addressQuery.Address ?? addressQuery.DisplayName);
+                    break;
+                case FuzzyMailAddressQuery fuzzyQuery when !string.IsNullOrWhiteSpace(fuzzyQuery.DisplayNameOrAddress):
+                    words.Add(fuzzyQuery.DisplayNameOrAddress);
+                    break;
+            }
+        }
+
+        Collect(condition);
+        return words.Count == 0 ? null : string.Join(" ", words.Distinct());
+    }
+
+    /// <summary>The ids of the folder's messages found by Graph's full-text search, at most limit.</summary>
+    private async Task<List<Message>> SearchMessagesAsync(Storage.Application.Folder folder, string searchQuery, int limit, CancellationToken cancellationToken)
+    {
+        var page = await UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages.GetAsync(rc =>
+        {
+            rc.QueryParameters.Select = ["id"];
+            rc.QueryParameters.Search = $"\"{searchQuery.Replace("\\", "\\\\").Replace("\"", "\\\"")}\"";
+            rc.QueryParameters.Top = limit;
+        }, cancellationToken).ConfigureAwait(false);
+        return page?.Value?.Take(limit).ToList() ?? new List<Message>();
+    }
+
+    /// <summary>Downloads the ids the query does not find in the local store yet.</summary>
+    private async Task EnsureItemsSynchronizedAsync(WorkerStatus status, Storage.Application.Folder folder, IReadOnlyCollection<string> ids, QueryCondition query, CancellationToken cancellationToken)
+    {
+        var stored = folder.ItemRepositories.MailRepository.Find(query).Select(item => item.UniqueId.ToString()).ToHashSet();
+        var missing = ids.Where(id => !stored.Contains(id)).ToList();
+        if (missing.Count == 0)
+            return;
+
+        using var context = new MailItemSynchronizeContext(status, folder);
+        await SearchAndDownloadNewItemsAsync(folder, synchronizationFlags, missing, context, cancellationToken).ConfigureAwait(false);
+    }
+
+    /// <summary>
+    /// Downloads the messages with the given ids into the folder through the synchronize context and returns the
+    /// items added, with the given synchronization flags.
+    /// </summary>
+    private async Task<List<MailItem>> SearchAndDownloadNewItemsAsync(Storage.Application.Folder folder, ulong synchronizationFlags, IReadOnlyCollection<string> ids, IItemSynchronizeContext<MailItem> synchronizeContext, CancellationToken cancellationToken)
+    {
+        var result = new List<MailItem>();
+        if (ids.Count == 0)
+            return result;
+
+        var graphItems = (await RunAsBatch<Message>(ids.Select(CreateFullMessageRequest).ToList(), cancellationToken).ConfigureAwait(false)).ToList();
+        DownloadRawMimeContentWhenNeeded(graphItems, cancellationToken);
+        synchronizeContext.ItemCountEstimate += graphItems.Count;
+        synchronizeContext.Synchronize(SynchronizationType.Incremental, graphItems, m => (UniqueId)m.Id, GetVersionId, null, m => false, messages =>
+        {
+            var converted = messages.SelectMany(m => ConvertFromGraphItem(folder, m)).ToList();
+            foreach (var item in converted)
+                item.DataObject.SynchronizationFlags |= synchronizationFlags;
+            result.AddRange(converted);
+            return converted;
+        });
+        return result;
+    }
+
+    /// <summary>Downloads the stored messages again and updates them in the folder; returns the items updated.</summary>
+    private async Task<List<MailItem>> SearchAndUpdateExistingItemsAsync(Storage.Application.Folder folder, WorkerStatus status, IReadOnlyCollection<MailItem> existing, CancellationToken cancellationToken)
+    {
+        var result = new List<MailItem>();
+        if (existing.Count == 0)
+            return result;
+
+        var graphItems = (await RunAsBatch<Message>(existing.Select(i => CreateFullMessageRequest(i.DataObject.UniqueId.ToString()!)).ToList(), cancellationToken).ConfigureAwait(false)).ToList();
+        DownloadRawMimeContentWhenNeeded(graphItems, cancellationToken);
+        using var context = new MailItemSynchronizeContext(status, folder);
+        context.Synchronize(SynchronizationType.Incremental, graphItems, m => (UniqueId)m.Id, GetVersionId, null, m => false, messages =>
+        {
+            var converted = messages.SelectMany(m => ConvertFromGraphItem(folder, m)).ToList();
+            result.AddRange(converted);
+            return converted;
+        });
+        return result;
+    }
 }
