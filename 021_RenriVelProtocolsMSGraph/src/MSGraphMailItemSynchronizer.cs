@@ -424,4 +424,288 @@ internal partial class MSGraphMailItemSynchronizer : MSGraphItemSynchronizer<Mai
             SaveBackfillProgress(context.folder, messageBatch);
         }
     }
+
+    /// <summary>
+    /// Applies one batch of delta stubs: removed messages pass as tombstones, messages received before the
+    /// limited sync start date are left out (so a full pass drops them locally), the rest are downloaded whole.
+    /// </summary>
+    private void Synchronize(IItemSynchronizeContext<MailItem> synchronizeContext, Storage.Application.Folder folder,
+        SynchronizationType synchronizationType, List<Message> messages, DateTime? limitedSyncStartDate, CancellationToken cancellationToken)
+    {
+        if (messages.Count == 0)
+            return;
+
+        var graphItems = new List<Message>();
+        var requests = new List<Microsoft.Kiota.Abstractions.RequestInformation>();
+        foreach (var message in messages)
+        {
+            if (message.AdditionalData?.ContainsKey("@removed") == true)
+                graphItems.Add(message);
+            else if (limitedSyncStartDate is not DateTime startDate || message.ReceivedDateTime is not DateTimeOffset received || received.UtcDateTime >= startDate)
+                requests.Add(CreateFullMessageRequest(message.Id!));
+        }
+
+        if (requests.Count > 0)
+        {
+            var downloaded = RunAsBatch<Message>(requests, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult().ToList();
+            DownloadRawMimeContentWhenNeeded(downloaded, cancellationToken);
+            graphItems.AddRange(downloaded);
+        }
+
+        // Progress only advances while it stays within the estimate.
+        if (synchronizeContext.ItemCountEstimate >= synchronizeContext.Progress + messages.Count)
+            synchronizeContext.Progress += messages.Count;
+
+        synchronizeContext.Synchronize(synchronizationType, graphItems,
+            m => (UniqueId)m.Id,
+            GetVersionId,
+            null,
+            m => m.AdditionalData?.ContainsKey("@removed") == true,
+            m => m.SelectMany(message => ConvertFromGraphItem(folder, message)),
+            null);
+    }
+
+    /// <summary>
+    /// The id and received date of the folder's messages received before endDate (and from startDate on, when
+    /// given), newest first, page by page.
+    /// </summary>
+    private IEnumerable<Message> GetBackfillMessageStubs(Storage.Application.Folder folder, DateTime? startDate, DateTime endDate, CancellationToken cancellationToken)
+    {
+        var messagesRequestBuilder = UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages;
+        string filter = $"receivedDateTime lt {endDate.ToUniversalTime():yyyy-MM-ddTHH:mm:ssZ}";
+        if (startDate is DateTime start)
+            filter += $" and receivedDateTime ge {start.ToUniversalTime():yyyy-MM-ddTHH:mm:ssZ}";
+
+        var page = messagesRequestBuilder.GetAsync(config =>
+        {
+            config.QueryParameters.Select = ["id", "receivedDateTime"];
+            config.QueryParameters.Filter = filter;
+            config.QueryParameters.Orderby = ["receivedDateTime desc"];
+            config.QueryParameters.Top = 100;
+        }, cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+
+        while (page?.Value != null)
+        {
+            foreach (var message in page.Value)
+                yield return message;
+
+            if (string.IsNullOrEmpty(page.OdataNextLink))
+                yield break;
+
+            page = messagesRequestBuilder.WithUrl(page.OdataNextLink).GetAsync(cancellationToken: cancellationToken).ConfigureAwait(false).GetAwaiter().GetResult();
+        }
+    }
+
+    /// <summary>
+    /// The state of one backfill of the limited sync range: each batch of stubs is downloaded whole and merged into
+    /// the folder as a delta.
+    /// </summary>
+    private sealed class BackfillContext
+    {
+        public MSGraphMailItemSynchronizer synchronizer = null!;
+        public CancellationToken cancellationToken;
+        public IItemSynchronizeContext<MailItem> synchronizeContext = null!;
+        public Storage.Application.Folder folder = null!;
+
+        public void SynchronizeBatch(IReadOnlyList<Message> messageBatch)
+            => synchronizer.Synchronize(synchronizeContext, folder, SynchronizationType.Delta, messageBatch.ToList(), null, cancellationToken);
+    }
+
+    /// <summary>
+    /// The end range check of the limited sync: how many messages the server holds before the folder's target
+    /// date, the newest of them and the oldest message of the folder. When the server holds nothing as old as the
+    /// target date, the target is reset and the folder marked not ready.
+    /// </summary>
+    private sealed class EndRangeCheckContext
+    {
+        public Storage.Application.Folder folder = null!;
+        public MSGraphMailItemSynchronizer synchronizer = null!;
+
+        public async Task<(int, DateTime?, DateTime?)> CheckEndRangeAsync(WorkerStatus status, CancellationToken cancellationToken)
+        {
+            var startDate = folder.LimitedSyncTargetDateUtc!.Value;
+            var messagesRequestBuilder = synchronizer.UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages;
+
+            var oldest = await messagesRequestBuilder.GetAsync(config =>
+            {
+                config.QueryParameters.Select = ["receivedDateTime"];
+                config.QueryParameters.Orderby = ["receivedDateTime asc"];
+                config.QueryParameters.Top = 1;
+            }, cancellationToken).ConfigureAwait(false);
+            DateTime? oldestMailDate = oldest?.Value?.FirstOrDefault()?.ReceivedDateTime?.UtcDateTime;
+
+            var latest = await messagesRequestBuilder.GetAsync(config =>
+            {
+                config.QueryParameters.Select = ["receivedDateTime"];
+                config.QueryParameters.Filter = $"receivedDateTime lt {startDate.ToUniversalTime():yyyy-MM-ddTHH:mm:ssZ}";
+                config.QueryParameters.Orderby = ["receivedDateTime desc"];
+                config.QueryParameters.Top = 1;
+                config.QueryParameters.Count = true;
+            }, cancellationToken).ConfigureAwait(false);
+            DateTime? latestMailDate = latest?.Value?.FirstOrDefault()?.ReceivedDateTime?.UtcDateTime;
+            int itemCountServer = (int)(latest?.OdataCount ?? 0);
+
+            if (startDate < oldestMailDate)
+            {
+                folder.LimitedSyncTargetDateUtc = default(DateTime);
+                folder.LimitedSyncReady = false;
+            }
+
+            return (itemCountServer, latestMailDate, oldestMailDate);
+        }
+    }
+
+    // The state of the running search request (requests run one at a time on the account queue): the folders
+    // searched, and the folder that ids asked for by SearchAndDownloadOrVerifyUnreadAsync are downloaded into.
+    private IReadOnlyList<Storage.Application.Folder> folders = Array.Empty<Storage.Application.Folder>();
+    private Storage.Application.Folder FirstFolderInAccount = null!;
+
+    // Items downloaded by a search carry no synchronization flags of their own.
+    private const ulong synchronizationFlags = 0;
+
+    public Task<IReadOnlyList<MailItem>> SearchForItemsAsync(IReadOnlyList<Storage.Application.Folder> folders, QueryCondition condition, int limit, CancellationToken cancellationToken)
+    {
+        string? searchQuery = GetSearchText(condition);
+        if (searchQuery == null)
+            return Task.FromResult<IReadOnlyList<MailItem>>(Array.Empty<MailItem>());
+
+        return RunRequest<IReadOnlyList<MailItem>>((ws, ct) =>
+        {
+            this.folders = folders;
+            return SearchOnlineAsync(ws, searchQuery, limit, ct);
+        }, cancellationToken, OperationPriority.Foreground, Protocols.Resources.Protocols.Common.SearchError);
+    }
+
+    /// <summary>
+    /// Searches each folder with a server id on the server (Graph answers a search in one request, so there is no
+    /// slow search to report) and returns the queries of the hits, synchronized locally first.
+    /// </summary>
+    public Task<IReadOnlyList<QueryCondition>> SearchForIdsAsync(IReadOnlyList<Storage.Application.Folder> folders, QueryCondition condition, int limit, bool notifyIfServerSearchIsSlow, CancellationToken cancellationToken)
+    {
+        string? searchQuery = GetSearchText(condition);
+        if (searchQuery == null)
+            return Task.FromResult<IReadOnlyList<QueryCondition>>(Array.Empty<QueryCondition>());
+
+        return RunRequest<IReadOnlyList<QueryCondition>>(async (ws, ct) =>
+        {
+            var result = new List<QueryCondition>();
+            foreach (var folder in folders.Where(f => f.dataObject.UniqueId != null))
+            {
+                this.folders = [folder];
+                result.AddRange(await SearchMeilisearchItemsOnlineAsync(ws, searchQuery, limit, ct).ConfigureAwait(false));
+            }
+            return result;
+        }, cancellationToken, OperationPriority.Foreground, Protocols.Resources.Protocols.Common.SearchError);
+    }
+
+    /// <summary>
+    /// Downloads the unknown ids into the folder and downloads the known ones again, so their unread state is the
+    /// server's.
+    /// </summary>
+    public Task<IReadOnlyCollection<MailItem>> SearchAndDownloadOrVerifyUnreadAsync(Storage.Application.Folder folder, object[] uniqueIds, CancellationToken cancellationToken)
+    {
+        return RunRequest<IReadOnlyCollection<MailItem>>((ws, ct) =>
+        {
+            FirstFolderInAccount = folder;
+            return SearchAndDownloadNewAndUpdatedItemsAsync(ws, uniqueIds.Select(id => id.ToString()!).ToList(), ct);
+        }, cancellationToken, OperationPriority.Foreground, Protocols.Resources.Protocols.Common.SearchError);
+    }
+
+    /// <summary>
+    /// The words of the text conditions (fields, body, attachment names, addresses) of a search, for Graph's
+    /// full-text search; null when the condition holds none.
+    /// </summary>
+    private static string? GetSearchText(QueryCondition condition)
+    {
+        var words = new List<string>();
+        void Collect(QueryCondition c)
+        {
+            switch (c)
+            {
+                case BooleanQuery booleanQuery:
+                    foreach (var child in booleanQuery.Conditions)
+                        Collect(child);
+                    break;
+                case FieldQuery<string> fieldQuery when !string.IsNullOrWhiteSpace(fieldQuery.Value):
+                    words.Add(fieldQuery.Value);
+                    break;
+                case Storage.Mail.Query.MailAddressQuery addressQuery when !string.IsNullOrWhiteSpace(addressQuery.Address ?? addressQuery.DisplayName):
+                    words.Add(addressQuery.Address ?? addressQuery.DisplayName);
+                    break;
+                case FuzzyMailAddressQuery fuzzyQuery when !string.IsNullOrWhiteSpace(fuzzyQuery.DisplayNameOrAddress):
+                    words.Add(fuzzyQuery.DisplayNameOrAddress);
+                    break;
+            }
+        }
+
+        Collect(condition);
+        return words.Count == 0 ? null : string.Join(" ", words.Distinct());
+    }
+
+    /// <summary>The ids of the folder's messages found by Graph's full-text search, at most limit.</summary>
+    private async Task<List<Message>> SearchMessagesAsync(Storage.Application.Folder folder, string searchQuery, int limit, CancellationToken cancellationToken)
+    {
+        var page = await UserItemRequestBuilder.MailFolders[folder.dataObject.UniqueId.ToString()].Messages.GetAsync(rc =>
+        {
+            rc.QueryParameters.Select = ["id"];
+            rc.QueryParameters.Search = $"\"{searchQuery.Replace("\\", "\\\\").Replace("\"", "\\\"")}\"";
+            rc.QueryParameters.Top = limit;
+        }, cancellationToken).ConfigureAwait(false);
+        return page?.Value?.Take(limit).ToList() ?? new List<Message>();
+    }
+
+    /// <summary>Downloads the ids the query does not find in the local store yet.</summary>
+    private async Task EnsureItemsSynchronizedAsync(WorkerStatus status, Storage.Application.Folder folder, IReadOnlyCollection<string> ids, QueryCondition query, CancellationToken cancellationToken)
+    {
+        var stored = folder.ItemRepositories.MailRepository.Find(query).Select(item => item.UniqueId.ToString()).ToHashSet();
+        var missing = ids.Where(id => !stored.Contains(id)).ToList();
+        if (missing.Count == 0)
+            return;
+
+        using var context = new MailItemSynchronizeContext(status, folder);
+        await SearchAndDownloadNewItemsAsync(folder, synchronizationFlags, missing, context, cancellationToken).ConfigureAwait(false);
+    }
+
+    /// <summary>
+    /// Downloads the messages with the given ids into the folder through the synchronize context and returns the
+    /// items added, with the given synchronization flags.
+    /// </summary>
+    private async Task<List<MailItem>> SearchAndDownloadNewItemsAsync(Storage.Application.Folder folder, ulong synchronizationFlags, IReadOnlyCollection<string> ids, IItemSynchronizeContext<MailItem> synchronizeContext, CancellationToken cancellationToken)
+    {
+        var result = new List<MailItem>();
+        if (ids.Count == 0)
+            return result;
+
+        var graphItems = (await RunAsBatch<Message>(ids.Select(CreateFullMessageRequest).ToList(), cancellationToken).ConfigureAwait(false)).ToList();
+        DownloadRawMimeContentWhenNeeded(graphItems, cancellationToken);
+        synchronizeContext.ItemCountEstimate += graphItems.Count;
+        synchronizeContext.Synchronize(SynchronizationType.Incremental, graphItems, m => (UniqueId)m.Id, GetVersionId, null, m => false, messages =>
+        {
+            var converted = messages.SelectMany(m => ConvertFromGraphItem(folder, m)).ToList();
+            foreach (var item in converted)
+                item.DataObject.SynchronizationFlags |= synchronizationFlags;
+            result.AddRange(converted);
+            return converted;
+        });
+        return result;
+    }
+
+    /// <summary>Downloads the stored messages again and updates them in the folder; returns the items updated.</summary>
+    private async Task<List<MailItem>> SearchAndUpdateExistingItemsAsync(Storage.Application.Folder folder, WorkerStatus status, IReadOnlyCollection<MailItem> existing, CancellationToken cancellationToken)
+    {
+        var result = new List<MailItem>();
+        if (existing.Count == 0)
+            return result;
+
+        var graphItems = (await RunAsBatch<Message>(existing.Select(i => CreateFullMessageRequest(i.DataObject.UniqueId.ToString()!)).ToList(), cancellationToken).ConfigureAwait(false)).ToList();
+        DownloadRawMimeContentWhenNeeded(graphItems, cancellationToken);
+        using var context = new MailItemSynchronizeContext(status, folder);
+        context.Synchronize(SynchronizationType.Incremental, graphItems, m => (UniqueId)m.Id, GetVersionId, null, m => false, messages =>
+        {
+            var converted = messages.SelectMany(m => ConvertFromGraphItem(folder, m)).ToList();
+            result.AddRange(converted);
+            return converted;
+        });
+        return result;
+    }
 }
