@@ -37,13 +37,13 @@ namespace RenriVel.Categories
             : base(new CategoryComparer())
         {
             // Only IDs are stored; categories are looked up again on load, so they must already
-            // exist in CategoriesManager when deserializing.
+            // exist in the category manager when deserializing.
             int[] category_ids = (int[])info.GetValue("category_ids", typeof(int[]));
             foreach (int id in category_ids)
             {
                 // IDs are cast from int to ulong, so a negative stored ID becomes a very large
                 // value. Whatever GetCategory returns for an unknown ID is added as is.
-                this.Add(CategoriesManager.Instance.GetCategory((ulong)id));
+                this.Add(Program.CategoryManager.FirstOrDefault(c => c.Oid == (ulong)id));
             }
         }
 

@@ -6,7 +6,7 @@ namespace RenriVel.Categories
         /// <summary>Initializes a new instance of <see cref="CategoryRelation"/>.</summary>
         /// <param name="category"><see cref="ICategory"/>.</param>
         public CategoryRelation(ICategory category)
-            : this(category, true, category.IsLabel)
+            : this(category, true, false)
         {
         }
 
@@ -23,8 +23,8 @@ namespace RenriVel.Categories
         /// <param name="isLabel">Specifies whether <paramref name="category"/> is a actual label.</param>
         public CategoryRelation(ICategory category, bool isCategory, bool isLabel)
         {
-            // The single-category constructor marks the relation as a category and copies IsLabel
-            // from the category, so both flags can be true at once.
+            // The single-category constructor marks the relation as a category only: categories
+            // carry no label flag.
             this.Category = category;
             // IsCategory and IsLabel stay settable after construction while Category is fixed, so
             // a relation can change role without changing its category.

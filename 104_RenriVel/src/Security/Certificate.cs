@@ -1,7 +1,6 @@
 using System;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using RenriVel.Storage.Application.Certificate;
 using SCrypto = System.Security.Cryptography;
 using System.Windows.Forms;
 using Diag = System.Diagnostics.Debug;
@@ -22,7 +21,6 @@ namespace RenriVel.Security
 	using RenriVel.Storage.Data;
 	using RenriVel.Storage;
 	using RenriVel.Storage.Application;
-	using RenriVel.Storage.Application.Certificate;
 
 	using SCrypto = System.Security.Cryptography;
 

@@ -1,6 +1,5 @@
 namespace RenriVel.Security
 {
-	using RenriVel.Storage.Application.Certificate;
 	using RenriVel.Storage.Data;
 	using RenriVel.Storage;
 

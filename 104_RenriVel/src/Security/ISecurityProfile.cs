@@ -3,7 +3,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Pkcs;
 using System.Security.Cryptography;
 using System.Security.Cryptography.Xml;
-using RenriVel.Storage.Application.Certificate;
 using RenriVel.Storage;
 using RenriVel.Storage.Data;
 using Diag = System.Diagnostics.Debug;
@@ -15,7 +14,6 @@ namespace RenriVel.Security
 	using System.Security.Cryptography.X509Certificates;
 	using System.Security.Cryptography;
 
-	using RenriVel.Storage.Application.Certificate;
 	using RenriVel.Storage;
 	using RenriVel.Storage.Data;
 using RenriVel.Storage.Security.Data;

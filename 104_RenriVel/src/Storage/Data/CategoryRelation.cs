@@ -47,9 +47,9 @@ namespace RenriVel.Storage.Data
 		}
 
         /// <summary>
-        /// Resolves the ICategory to its repository item through CategoriesManager.
+        /// Resolves the ICategory to its repository item through the category manager.
         /// </summary>
-        public CategoryRelation(ulong oid, ulong parentOid, CategoryParentTypes parentType, ICategory category) : this(oid, parentOid, parentType, CategoriesManager.Instance.GetCategoryItem(category).DataObject)
+        public CategoryRelation(ulong oid, ulong parentOid, CategoryParentTypes parentType, ICategory category) : this(oid, parentOid, parentType, (category as CategoryItem ?? Program.CategoryManager.GetCategories(new[] { category.Name })[0]).DataObject)
         {
         }
 
@@ -67,7 +67,7 @@ namespace RenriVel.Storage.Data
 
 		}
 
-        public CategoryRelation(ulong oid, ulong parentOid, CategoryParentTypes parentType, ICategory category, CategoryRelationshipFlags flags) : this(oid, parentOid, parentType, CategoriesManager.Instance.GetCategoryItem(category).DataObject, flags)
+        public CategoryRelation(ulong oid, ulong parentOid, CategoryParentTypes parentType, ICategory category, CategoryRelationshipFlags flags) : this(oid, parentOid, parentType, (category as CategoryItem ?? Program.CategoryManager.GetCategories(new[] { category.Name })[0]).DataObject, flags)
         {
         }
 

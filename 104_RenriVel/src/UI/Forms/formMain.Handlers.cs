@@ -786,7 +786,7 @@ public partial class formMain
 	}
 
 	/// <summary>Adds the categories to, or removes them from, the items selected in the active view.</summary>
-	internal void CategorizeSelection(RenriVel.Storage.Application.Categories.CategoryItem[] categories, bool tag)
+	internal void CategorizeSelection(RenriVel.Categories.CategoryItem[] categories, bool tag)
 	{
 		var control = getCategorizableControl();
 		if (control is null)

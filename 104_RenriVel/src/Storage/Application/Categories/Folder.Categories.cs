@@ -33,7 +33,8 @@ namespace RenriVel.Storage.Application.Categories
 			{
 				// IDs come from GetCategorySortKey and are parsed with the same culture; a
 				// category deleted since then is skipped.
-				ICategory category = CategoriesManager.Instance.GetCategory(UInt64.Parse(idList[i], System.Globalization.CultureInfo.InvariantCulture));
+				ulong id = UInt64.Parse(idList[i], System.Globalization.CultureInfo.InvariantCulture);
+				ICategory category = Program.CategoryManager.FirstOrDefault(c => c.Oid == id);
 
 				if (category != null)
 					categories.Add(category.DisplayName);

@@ -124,10 +124,10 @@ namespace RenriVel.UI.CommandPalette.Commands
     /// <summary>Tags or untags the items selected in the active view.</summary>
     internal static class CategorizeSelectionUiCommands
     {
-        public static CommandPaletteUiCommand Tag(RenriVel.Storage.Application.Categories.CategoryItem[] categories)
+        public static CommandPaletteUiCommand Tag(RenriVel.Categories.CategoryItem[] categories)
             => new(mainForm => mainForm.CategorizeSelection(categories, true));
 
-        public static CommandPaletteUiCommand Untag(RenriVel.Storage.Application.Categories.CategoryItem[] categories)
+        public static CommandPaletteUiCommand Untag(RenriVel.Categories.CategoryItem[] categories)
             => new(mainForm => mainForm.CategorizeSelection(categories, false));
     }
 
