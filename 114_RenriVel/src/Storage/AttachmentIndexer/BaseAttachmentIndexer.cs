@@ -32,6 +32,7 @@ namespace RenriVel.Storage.AttachmentIndexer
 
         private readonly AccountManager accountManager;
         private readonly IItemIndexer itemIndexer;
+        private readonly RenriVel.Indexer.Contracts.IExternalItemIndexerClient? externalItemIndexerClient;
         private readonly Settings.Settings settings;
 
         protected abstract string UserAgent { get; }
@@ -71,11 +72,13 @@ namespace RenriVel.Storage.AttachmentIndexer
         private const NSQualityOfService qos = NSQualityOfService.Background;
         private const NSQualityOfService shortQos = NSQualityOfService.Background;
 
-        protected BaseAttachmentIndexer(AccountManager accountManager, IItemIndexer itemIndexer, Settings.Settings settings,
-            string crashedIndexedItemString, bool reindex = false)
+        /// <param name="externalItemIndexerClient">The out-of-process text extractor; null to extract text in this process.</param>
+        protected BaseAttachmentIndexer(AccountManager accountManager, IItemIndexer itemIndexer, RenriVel.Indexer.Contracts.IExternalItemIndexerClient? externalItemIndexerClient,
+            Settings.Settings settings, string crashedIndexedItemString, bool reindex = false)
         {
             this.accountManager = accountManager;
             this.itemIndexer = itemIndexer;
+            this.externalItemIndexerClient = externalItemIndexerClient;
             this.settings = settings;
 
             repositoryHelper = new AccountRepositoryHelper(accountManager, RegisterRepository, UnregisterRepository);
@@ -229,6 +232,7 @@ namespace RenriVel.Storage.AttachmentIndexer
             Unschedule();
             repositoryHelper.Dispose();
             repositoryHelper = null;
+            externalItemIndexerClient?.Dispose();
         }
 
         private bool DoIndexingItemsInternal()
@@ -741,7 +745,7 @@ namespace RenriVel.Storage.AttachmentIndexer
             }
             else if (lastIndexedItem != null)
             {
-                text = itemIndexer.ExtractText(Path.GetExtension(iattachment.Filename),
+                text = externalItemIndexerClient != null ? ExtractTextExternally(item) : itemIndexer.ExtractText(Path.GetExtension(iattachment.Filename),
                     () => EnsureSeekableStream(GetStreamFromAttachmentItem(item)),
                     lastIndexedItem);
             }
@@ -759,11 +763,21 @@ namespace RenriVel.Storage.AttachmentIndexer
             }
             else if (lastIndexedItem != null)
             {
-                text = itemIndexer.ExtractText(
+                text = externalItemIndexerClient != null ? ExtractTextExternally(item) : itemIndexer.ExtractText(
                     Path.GetExtension(mimePartAttachment.FileName), () => EnsureSeekableStream(mimePartAttachment.ContentStream), lastIndexedItem);
             }
 
             return (thumbnailStream, text);
+        }
+
+        /// <summary>
+        /// The text the indexer server extracts from the item, read by it from the account's own
+        /// database; null when the server gives none.
+        /// </summary>
+        private string? ExtractTextExternally(IndexedAttachmentItem item)
+        {
+            var account = item.Account;
+            return account == null ? null : externalItemIndexerClient!.ExtractText(account.GetAccountRepositoryPath(), account.AccountType, item.DataObject.Oid);
         }
 
         /// <summary>
