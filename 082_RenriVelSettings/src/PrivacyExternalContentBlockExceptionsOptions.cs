@@ -11,4 +11,6 @@ public enum PrivacyExternalContentBlockExceptionsOptions
     Whitelist = 1 << 0,
     PeopleInContactList = 1 << 1,
     EmailTrackingDetected = 1 << 2,
+    AllowOnlyDefaultGravatarIcon = 1 << 3,
+    LoadAllHtmlImages = 1 << 4,
 }

@@ -7,6 +7,8 @@ namespace RenriVel.Common.UI.Controls.ControlToolStrip
 	{
 		Show,
 		Hide,
+		// Shown only on demand (e.g. an empty classification tab); the strip lays it out as hidden.
+		Minimized,
 
 	}
 }

@@ -252,7 +252,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 			// content is blocked, or when the default Gravatar icon exception is set. In compact
 			// mode the link is always written.
 			if (Program.Settings.PrivacyExternalContentOption !=
-			    PrivacyExternalContentOption.BlockAllExternalContent
+			    PrivacyExternalContentOption.BlockExternalImages
 			    || Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(
 					PrivacyExternalContentBlockExceptionsOptions.AllowOnlyDefaultGravatarIcon))
 			{

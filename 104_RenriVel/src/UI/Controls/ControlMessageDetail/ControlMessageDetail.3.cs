@@ -434,7 +434,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			menuItem_Actions_Forward_Resend.Visible = false;
 			if (tryGetMail(messageId, out MailDisplayInfo? mailDisplayInfo))
 			{
-				if (mailDisplayInfo!.Mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.SentBeforeResend))
+				if (mailDisplayInfo!.Mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.Sent))
 				{
 					menuItem_Actions_Forward_Resend.Visible = true;
 				}
@@ -494,7 +494,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			if (displayedMessages.TryGetValue(messageId, out CommonMessageDisplayInfo? displayInfo))
 			{
 				isIMessage = displayInfo is IMMessageDisplayInfo;
-				if (displayInfo.Mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.SentBeforeResend))
+				if (displayInfo.Mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.Sent))
 				{
 					isResend = true;
 				}

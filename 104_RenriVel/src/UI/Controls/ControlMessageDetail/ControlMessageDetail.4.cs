@@ -507,7 +507,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 			// detected tracker makes the whole message reload with images allowed, and the
 			// attempted URL list is reset for that reload.
 			if (!info.DisplayUnsafeContent
-				&& Program.Settings.PrivacyExternalContentOption == ExternalContentOption.BlockImages
+				&& Program.Settings.PrivacyExternalContentOption == PrivacyExternalContentOption.BlockExternalImages
 				&& Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.LoadAllHtmlImages)
 				&& !Program.LicensingManager.IsFeatureRestricted(null, FeatureRestriction.RestrictedFeature.MailTracking, false)
 			)
@@ -533,7 +533,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 			{
 				logSuccessfulDownload = true;
 			}
-			else if (recordSuccessfulBlock && !info.AttemptedTrackingProviders.Contains(trackingProvider) && Program.Settings.PrivacyTrackingOption != PrivacyTrackingOptions.Ignore)
+			else if (recordSuccessfulBlock && !info.AttemptedTrackingProviders.Contains(trackingProvider) && Program.Settings.PrivacyTrackingOption != PrivacyTrackingOptions.AlwaysAllow)
 			{
 				info.AttemptedTrackingProviders.Add(trackingProvider);
 			}

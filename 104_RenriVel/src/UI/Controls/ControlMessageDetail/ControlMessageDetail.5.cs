@@ -388,7 +388,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             }
             
             bool isReadOnly = contextMenuMailItem?.Folder?.IsReadOnly == true;
-            bool isReceived = contextMenuMailItem?.Flags.HasFlag(MailFlags.Received) == true;
+            bool isReceived = contextMenuMailItem?.Flags.HasFlag(MailFlags.Sent) == true;
             // Junk and Inbox moves exclude each other based on whether the folder is the spam
             // folder.
             menuItem_Context_MoveToJunk.Visible = contextMenuMailItem != null && !isReadOnly && !contextMenuMailItem.Folder.IsFolderSpamFolder();
@@ -397,8 +397,8 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             // the message still has the Inbox label.
             menuItem_Context_MoveToArchive.Visible = contextMenuMailItem != null && (contextMenuMailItem.Folder.IsArchivableFolder() || contextMenuMailItem.Folder.IsGmailAllOrLabelFolder() && contextMenuMailItem.CategoryNames.Contains("\\Inbox"));
             menuItem_Context_SendLater.Visible = contextMenuMailItem?.CanChangeSendAfter == true && !isReadOnly;
-            // Watching for a reply and resending only make sense for received mail, while Snooze
-            // is offered only for mail that was not received.
+            // Watching for a reply and resending only make sense for mail sent from here, while
+            // Snooze is offered only for other mail.
             menuItem_Context_WatchForReply.Visible = isReceived && !isReadOnly;
             menuItem_Context_Forward_Resend.Visible = isReceived;
             menuItem_Context_Snooze.Visible = !isReceived && !isReadOnly;

@@ -154,7 +154,7 @@ public partial class ControlMessageDetail
 		{
 			// The flag is set before reconnecting so that refresh() fetches the full body, not the
 			// cached partial one.
-			message.Flags |= MailFlags.NotDownloaded;
+			message.Flags |= MailFlags.MarkForDownload;
 
 			var account = Program.AccountManager.GetAccountById(message.AccountId);
 			// When the account is missing or the connection can't be restored, control falls

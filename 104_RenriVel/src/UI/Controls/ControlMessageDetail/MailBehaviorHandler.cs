@@ -158,7 +158,7 @@ internal class MailBehaviorHandler : MessageBehaviorHandlerBase<MailDisplayInfo>
                 {
                     hideInfo("info_receipt");
                     // Marked as sent, so the request is not shown again.
-                    displayInfo.MailItem.Flags |= MailFlags.ReadReceiptSent;
+                    displayInfo.MailItem.Flags |= MailFlags.DispositionNotified;
                 }
                 break;
 

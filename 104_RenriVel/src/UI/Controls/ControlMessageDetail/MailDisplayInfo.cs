@@ -88,28 +88,28 @@ public class MailDisplayInfo : CommonMailDisplayInfo, InternetProtocol.IDisplayI
 						DisplayUnsafeContent = true;
 					}
 
-					if (DisplayUnsafeContent == false && Program.Settings.PrivacyExternalContentOption == PrivacyExternalContentOption.AlwaysBlockExternalContent)
+					if (DisplayUnsafeContent == false && Program.Settings.PrivacyExternalContentOption == PrivacyExternalContentOption.BlockExternalImages)
 					{
 						if (Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.Whitelist))
 						{
 							DisplayUnsafeContent = CommonOperations.IsUnsafeContentWhitelistedAddress(MailEnvelope.From.Address);
 						}
 
-						if (DisplayUnsafeContent == false && Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.Contacts))
+						if (DisplayUnsafeContent == false && Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.PeopleInContactList))
 						{
 							DisplayUnsafeContent = CommonOperations.IsUnsafeContentWhitelistedContact(MailEnvelope.From.Address);
 						}
 
 						// The tracking pixel exception applies only when the mail tracking feature
-						// is licensed, the NoTrackingPixel flag is set and the message has a
+						// is licensed, the EmailTrackingDetected flag is set and the message has a
 						// pixel.
-						if (DisplayUnsafeContent == false && Program.LicensingManager.IsFeatureRestricted(null, RenriVel.Licensing.Restrictions.FeatureRestriction.RestrictedFeature.MailTracking) == false && Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.NoTrackingPixel) && HasTrackingPixel)
+						if (DisplayUnsafeContent == false && Program.LicensingManager.IsFeatureRestricted(null, RenriVel.Licensing.Restrictions.FeatureRestriction.RestrictedFeature.MailTracking) == false && Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(PrivacyExternalContentBlockExceptionsOptions.EmailTrackingDetected) && HasTrackingPixel)
 						{
 							DisplayUnsafeContent = true;
 						}
 					}
 
-					if (DisplayUnsafeContent == false && Program.Settings.PrivacyExternalContentOption == PrivacyExternalContentOption.NotifyWhenBlockingExternalContent && Program.Settings.PrivacyExternalContentDisplayWhitelistSenders)
+					if (DisplayUnsafeContent == false && Program.Settings.PrivacyExternalContentOption == PrivacyExternalContentOption.DisplayImagesWhenTrackingNotDetected && Program.Settings.PrivacyExternalContentDisplayWhitelistSenders)
 					{
 						DisplayUnsafeContent = CommonOperations.IsUnsafeContentWhitelistedAddress(MailEnvelope.From.Address);
 					}
