@@ -13,4 +13,6 @@ public enum OfflineReason
     BrokenConnection,
     LoginCanceled,
     Repair,
+    // The server refused the credentials (or the sign-in token expired).
+    AuthenticationError,
 }

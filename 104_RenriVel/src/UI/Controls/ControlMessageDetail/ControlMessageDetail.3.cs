@@ -198,7 +198,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			// nothing.
 			if (attachments.Count > 0)
 			{
-				CommonOperations.OpenOrSaveAttachment(GetDialogOwner(), attachments[0],
+				RenriVel.UI.Mail.CommonOperations.OpenOrSaveAttachment(GetDialogOwner(), attachments[0],
 					mailDisplayInfo?.MailEnvelope.From.Address);
 			}
 		}

@@ -154,7 +154,7 @@ namespace RenriVel.UI.Controls.Folders
             bool canManageTasks = folder != null && ((folder.Type & FolderType.Task) != 0);
             bool canManageContacts = folder != null && ((folder.Type & FolderType.Contact) != 0);
             bool canManageNotes = folder != null && ((folder.Type & FolderType.Note) != 0);
-            bool hasUnknownType = folder != null && ((folder.Type & FolderType.Unknown) != 0);
+            bool hasUnknownType = folder != null && ((folder.Type & FolderType.Root) != 0);
             bool isUndefinedSpecialType = folder != null && folder.SpecialType == SpecialFolderType.Undefined;
             bool isDeletedItems = folder != null && folder.SpecialType == SpecialFolderType.Trash;
             bool isJunk = folder != null && folder.SpecialType == SpecialFolderType.Spam;
@@ -179,13 +179,13 @@ namespace RenriVel.UI.Controls.Folders
             // exactly one bit survives. For example, a control default of Appointment|Task with a
             // folder of Task leaves Task, so "New task" is shown, while a default of Appointment
             // with a Contacts folder leaves zero and falls to the generic labels.
-            if ((DefaultFolderType & ~FolderType.Unknown) > 0)
+            if ((DefaultFolderType & ~FolderType.Root) > 0)
             {
                 defaultFolderType &= DefaultFolderType;
             }
-            // The Unknown bit is masked off before testing, so a folder whose type is only
-            // Unknown, such as an account root, does not narrow the result.
-            if (folder != null && (folder.Type & ~FolderType.Unknown) > 0)
+            // The Root bit is masked off before testing, so a folder whose type is only
+            // Root, such as an account root, does not narrow the result.
+            if (folder != null && (folder.Type & ~FolderType.Root) > 0)
             {
                 defaultFolderType &= folder.Type;
             }

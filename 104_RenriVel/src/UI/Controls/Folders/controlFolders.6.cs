@@ -255,14 +255,14 @@ namespace RenriVel.UI.Controls.Folders
 						if (handledSubFolder != null && folderToNode.TryGetValue(handledSubFolder, out FolderTreeNode node))
 						{
 							var accountOnline = ((IAccount)sender).GetOnlineState(out var reason);
-							// The warning shows only for an expired token or a connection error.
+							// The warning shows only for an authentication or a connection error.
 							// Any other offline reason leaves the node looking normal.
-							node.ShowWarning = !accountOnline && (reason == OfflineReason.TokenExpired || reason == OfflineReason.BrokenConnection);
+							node.ShowWarning = !accountOnline && (reason == OfflineReason.AuthenticationError || reason == OfflineReason.BrokenConnection);
 							node.ResetAppearance();
 
-							// Do not clear the exception if reason is TokenExpired, not offline because we do not
+							// Do not clear the exception if reason is AuthenticationError, not offline because we do not
 							// want the auth error to be overridden by the generic ConnectionError.
-							if (reason != OfflineReason.TokenExpired && !accountOnline && node is RootFolderTreeNode rootFolder)
+							if (reason != OfflineReason.AuthenticationError && !accountOnline && node is RootFolderTreeNode rootFolder)
 								rootFolder.LastConnectionException = null;
 						}
 					}
@@ -435,7 +435,7 @@ namespace RenriVel.UI.Controls.Folders
 			if (newFolder != null)
 			{
 				// Force a reload of this folder.
-				newFolder.Visibility = FolderVisibility.Never;
+				newFolder.Visibility = FolderVisibility.Unknown;
 
 				FolderTreeNode node = FindFolderNode(newFolder);
 				if (node != null)
@@ -519,7 +519,7 @@ namespace RenriVel.UI.Controls.Folders
 			var type = folder.Type & DefaultFolderType;
 
 			// Hook on SendMail so that the new mail is properly (and easily) created and adjusted.
-			if (type.HasFlag(FolderType.EmailBox))
+			if (type.HasFlag(FolderType.Mail))
 			{
 				try
 				{

@@ -781,7 +781,7 @@ namespace RenriVel.UI.Controls.Folders
 			var circleSize = ScaleUtils.Scale(scaleFactor, 16);
 			// A slim scrollbar overlays the rows, so its width is kept clear. Otherwise a fixed
 			// scaled 6 px margin is used.
-			var marginRight = !this.TreeView.VScrollbarIsSlim ? ScaleUtils.Scale(scaleFactor, 6) : this.TreeView.VScrollbarSize.Width;
+			var marginRight = !ControlTreeView.VScrollbarIsSlim ? ScaleUtils.Scale(scaleFactor, 6) : ControlTreeView.VScrollbarSize.Width;
 
 			// Right-aligned 16 px (scaled) square, vertically centred. At scale 1 with a normal
 			// scrollbar and a margin of 0, a row ending at x = 200 gives a left edge of 200 - 16 -
@@ -859,7 +859,7 @@ namespace RenriVel.UI.Controls.Folders
 				// Only account root nodes of normal folder type carry the sync-error icon.
 				// WarningBounds is set when the node is drawn, so the hit test uses the last
 				// painted position.
-				if (node is RootFolderTreeNode && node.Folder.SpecialType == SpecialFolder.Type.Normal && node.ShowWarning)
+				if (node is RootFolderTreeNode && node.Folder.SpecialType == SpecialFolderType.Undefined && node.ShowWarning)
 				{
 					bool wasWarningHover = node.WarningHover;
 					node.WarningHover = node.WarningBounds.Contains(mouseLocation);

@@ -421,7 +421,7 @@ namespace RenriVel.UI.Controls.Folders
             }
             else
             {
-                visibility = FolderVisibility.NoShow;
+                visibility = FolderVisibility.Hide;
             }
             contextMenuFolder.Visibility = visibility;
         }
