@@ -96,6 +96,10 @@ namespace RenriVel.Storage
 		Snoozed = 0x00200000,
 		Recent = 0x00400000,
 		/// <summary>
+		/// Mail items: the bit of MailFlags.Sent (sent from here).
+		/// </summary>
+		Sent = 0x00000001,
+		/// <summary>
 		/// Mail items: the read bit, MailFlags.HasBeenRead.
 		/// </summary>
 		Read = 0x00000002,

@@ -376,7 +376,7 @@ namespace RenriVel.UI.Controls.Mail
       {
         MailQueryFlag.Flagged => new ItemFlagsQuery(ItemFlags.Flagged),
         MailQueryFlag.Unread => UnreadAndNotSnoozedQuery.Query,
-        MailQueryFlag.HasReplyNotificationSet => new ItemFlagsQuery(ItemFlags.HasReplyNotificationSet),
+        MailQueryFlag.HasReplyNotificationSet => new ItemFlagsQuery(ItemFlags.WatchForReply),
         MailQueryFlag.Snoozed => new SnoozedQuery(),
         _ => throw new NotImplementedException(String.Format("Unknown MailQueryFlag '{0}'.", queryFlag.ToString())),
       };

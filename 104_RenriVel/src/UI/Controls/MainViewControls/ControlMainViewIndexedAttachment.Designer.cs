@@ -69,7 +69,7 @@ public partial class ControlMainViewIndexedAttachment
             resources.ApplyResources(this.stripButton_Filter_All, "stripButton_Filter_All");
             this.stripButton_Filter_All.FocusRingPadding = new System.Windows.Forms.Padding(0, 0, 0, 8);
             this.stripButton_Filter_All.Name = "stripButton_Filter_All";
-            this.stripButton_Filter_All.Style = ButtonDisplayStyle.UnderlineText;
+            this.stripButton_Filter_All.Style = ButtonDisplayStyle.Text;
             // 
             // stripButton_Filter_Images
             // 
@@ -77,7 +77,7 @@ public partial class ControlMainViewIndexedAttachment
             resources.ApplyResources(this.stripButton_Filter_Images, "stripButton_Filter_Images");
             this.stripButton_Filter_Images.FocusRingPadding = new System.Windows.Forms.Padding(0, 0, 0, 8);
             this.stripButton_Filter_Images.Name = "stripButton_Filter_Images";
-            this.stripButton_Filter_Images.Style = ButtonDisplayStyle.UnderlineText;
+            this.stripButton_Filter_Images.Style = ButtonDisplayStyle.Text;
             // 
             // stripButton_Filter_Media
             // 
@@ -85,7 +85,7 @@ public partial class ControlMainViewIndexedAttachment
             resources.ApplyResources(this.stripButton_Filter_Media, "stripButton_Filter_Media");
             this.stripButton_Filter_Media.FocusRingPadding = new System.Windows.Forms.Padding(0, 0, 0, 8);
             this.stripButton_Filter_Media.Name = "stripButton_Filter_Media";
-            this.stripButton_Filter_Media.Style = ButtonDisplayStyle.UnderlineText;
+            this.stripButton_Filter_Media.Style = ButtonDisplayStyle.Text;
             // 
             // stripButton_Filter_Documents
             // 
@@ -93,7 +93,7 @@ public partial class ControlMainViewIndexedAttachment
             resources.ApplyResources(this.stripButton_Filter_Documents, "stripButton_Filter_Documents");
             this.stripButton_Filter_Documents.FocusRingPadding = new System.Windows.Forms.Padding(0, 0, 0, 8);
             this.stripButton_Filter_Documents.Name = "stripButton_Filter_Documents";
-            this.stripButton_Filter_Documents.Style = ButtonDisplayStyle.UnderlineText;
+            this.stripButton_Filter_Documents.Style = ButtonDisplayStyle.Text;
             // 
             // stripButton_Filter_Archives
             // 
@@ -101,7 +101,7 @@ public partial class ControlMainViewIndexedAttachment
             resources.ApplyResources(this.stripButton_Filter_Archives, "stripButton_Filter_Archives");
             this.stripButton_Filter_Archives.FocusRingPadding = new System.Windows.Forms.Padding(0, 0, 0, 8);
             this.stripButton_Filter_Archives.Name = "stripButton_Filter_Archives";
-            this.stripButton_Filter_Archives.Style = ButtonDisplayStyle.UnderlineText;
+            this.stripButton_Filter_Archives.Style = ButtonDisplayStyle.Text;
             // 
             // filterAndFolderHeader
             // 

@@ -204,33 +204,33 @@ public partial class ControlMainViewIndexedAttachment : Common.UI.Controls.Autom
                 // selection.
                 if (controlIndexedAttachmentCards.Visible)
                 {
-                    controlIndexedAttachmentCards.OpenParent();
+                    controlIndexedAttachmentCards.OpenParent(false);
                 }
                 else
                 {
-                    controlAttachmentList.OpenParent();
+                    controlAttachmentList.OpenParent(false);
                 }
                 break;
 
             case FormMainCommand.SaveAs:
                 if (controlIndexedAttachmentCards.Visible)
                 {
-                    controlIndexedAttachmentCards.SaveAs();
+                    controlIndexedAttachmentCards.SaveAs(false);
                 }
                 else
                 {
-                    controlAttachmentList.SaveAs();
+                    controlAttachmentList.SaveAs(false);
                 }
                 break;
 
             case FormMainCommand.Forward:
                 if (controlIndexedAttachmentCards.Visible)
                 {
-                    controlIndexedAttachmentCards.Forward();
+                    controlIndexedAttachmentCards.Forward(false);
                 }
                 else
                 {
-                    controlAttachmentList.Forward();
+                    controlAttachmentList.Forward(false);
                 }
                 break;
 

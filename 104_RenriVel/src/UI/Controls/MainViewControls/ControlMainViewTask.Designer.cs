@@ -83,7 +83,7 @@ namespace RenriVel.UI.Controls.MainViewControls
             resources.ApplyResources(this.stripButton_Filter_All, "stripButton_Filter_All");
             this.stripButton_Filter_All.FocusRingPadding = new System.Windows.Forms.Padding(0, 0, 0, 8);
             this.stripButton_Filter_All.Name = "stripButton_Filter_All";
-            this.stripButton_Filter_All.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.UnderlineOnHover;
+            this.stripButton_Filter_All.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Text;
             // 
             // stripButton_Filter_Upcoming
             // 
@@ -92,7 +92,7 @@ namespace RenriVel.UI.Controls.MainViewControls
             resources.ApplyResources(this.stripButton_Filter_Upcoming, "stripButton_Filter_Upcoming");
             this.stripButton_Filter_Upcoming.FocusRingPadding = new System.Windows.Forms.Padding(0, 0, 0, 8);
             this.stripButton_Filter_Upcoming.Name = "stripButton_Filter_Upcoming";
-            this.stripButton_Filter_Upcoming.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.UnderlineOnHover;
+            this.stripButton_Filter_Upcoming.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Text;
             // 
             // stripButton_Filter_Completed
             // 
@@ -100,7 +100,7 @@ namespace RenriVel.UI.Controls.MainViewControls
             resources.ApplyResources(this.stripButton_Filter_Completed, "stripButton_Filter_Completed");
             this.stripButton_Filter_Completed.FocusRingPadding = new System.Windows.Forms.Padding(0, 0, 0, 8);
             this.stripButton_Filter_Completed.Name = "stripButton_Filter_Completed";
-            this.stripButton_Filter_Completed.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.UnderlineOnHover;
+            this.stripButton_Filter_Completed.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Text;
             // 
             // stripButton_Filter_OnHold
             // 
@@ -108,7 +108,7 @@ namespace RenriVel.UI.Controls.MainViewControls
             resources.ApplyResources(this.stripButton_Filter_OnHold, "stripButton_Filter_OnHold");
             this.stripButton_Filter_OnHold.FocusRingPadding = new System.Windows.Forms.Padding(0, 0, 0, 8);
             this.stripButton_Filter_OnHold.Name = "stripButton_Filter_OnHold";
-            this.stripButton_Filter_OnHold.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.UnderlineOnHover;
+            this.stripButton_Filter_OnHold.Style = RenriVel.Common.UI.Controls.ControlToolStrip.ButtonDisplayStyle.Text;
             // 
             // ControlMainViewTask
             // 
