@@ -180,8 +180,6 @@ namespace RenriVel.Storage
 		Imip = 0x80000000000000,
 		// a disposition notification (MDN) for a message judged junk, kept in the spam folder;
 		JunkMDN = 0x100000000000000,
-		// a sent message that waits for a reply (watch for reply); the bit of ItemFlags.WatchForReply.
-		ExpectsReply = 0x4000000000,
 	}
 
 	/// <summary>

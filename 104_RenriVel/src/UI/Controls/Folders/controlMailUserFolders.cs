@@ -2423,7 +2423,7 @@ public class controlMailUserFolders : controlMailFolders {
 							return !m.Flags.HasFlag(MailFlags.HasBeenRead)
 								&& m.Folder.SpecialType != SpecialFolderType.Spam
 								&& !m.IsSnoozed
-								&& !m.Flags.HasFlag(MailFlags.ExpectsReply);
+								&& !m.NotifyWhenReplied.HasValue;
 						}
 					);
 					e.Effect = valid ? DragDropEffects.Link : DragDropEffects.None;
@@ -2444,7 +2444,7 @@ public class controlMailUserFolders : controlMailFolders {
 							(MailItem m) => {
 								return !m.Flags.HasFlag(MailFlags.HasBeenRead)
 									&& m.Folder.SpecialType != SpecialFolderType.Spam
-									&& m.Flags.HasFlag(MailFlags.ExpectsReply);
+									&& m.NotifyWhenReplied.HasValue;
 							}
 						);
 						e.Effect = valid ? DragDropEffects.Link : DragDropEffects.None;
@@ -2499,7 +2499,7 @@ public class controlMailUserFolders : controlMailFolders {
 								// If the five-minute option yields no time, the fifteen-minute
 								// option is used.
 								RenriVel.UI.Mail.CommonOperations.Snooze(
-									[.. items.Where(m => !m.IsSnoozed && !m.Flags.HasFlag(MailFlags.ExpectsReply)).GroupBy(g => g.DataObject.ConversationId).Select(g => g.LastOrDefault()).OfType<MailItem>()],
+									[.. items.Where(m => !m.IsSnoozed && !m.NotifyWhenReplied.HasValue).GroupBy(g => g.DataObject.ConversationId).Select(g => g.LastOrDefault()).OfType<MailItem>()],
 									snoozeDate,
 									parentControl
 								);
@@ -2531,7 +2531,7 @@ public class controlMailUserFolders : controlMailFolders {
 									break;
 								}
 								foreach (MailItem mailToUpdate in
-										items.Where(m => m.Flags.HasFlag(MailFlags.ExpectsReply)).GroupBy(g => g.DataObject.ConversationId).Select(g => g.LastOrDefault())) {
+										items.Where(m => m.NotifyWhenReplied.HasValue).GroupBy(g => g.DataObject.ConversationId).Select(g => g.LastOrDefault())) {
 									// The reply-watch time is set to DateTime.MinValue on the last
 									// matching mail of each conversation.
 									mailToUpdate.NotifyWhenReplied = DateTime.MinValue;

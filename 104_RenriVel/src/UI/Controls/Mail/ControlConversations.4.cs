@@ -328,9 +328,9 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         // The fromContext policy decides whether only the context-menu selection is used or the
         // preview panel selection as well.
         var selectedMessages = WatchMailSelectionPolicies.GetSelectedItemsForWatchForReply(WatchMailSelectionPolicies.Watch(fromContext), this);
-        var watchAction = watchForReply == true ? WatchForReplyMode.Watch : WatchForReplyMode.UnWatch;
+        var watchAction = watchForReply == true ? WatchForReplyMode.StartWatching : WatchForReplyMode.StopWatching;
 
-        _ = RenriVel.Common.CommonOperations.WatchForReply(
+        RenriVel.Common.CommonOperations.WatchForReply(
             new WatchForReplyParams(selectedMessages, watchAction)
             {
                 OwnerWindow = this,
@@ -367,7 +367,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
     /// <param name="notificationTime">The time to remind if no replies are found for the watched mail, or <c>null</c>, to cancel.</param>
     public void WatchForNotRepliedReply(bool fromContext, DateTime? notificationTime)
     {
-        _ = RenriVel.Common.CommonOperations.WatchForNotReplied(
+        RenriVel.Common.CommonOperations.WatchForNotReplied(
             new WatchForNotRepliedParams(WatchMailSelectionPolicies.GetSelectedItemsForWatchForReply(WatchMailSelectionPolicies.Watch(fromContext), this), notificationTime)
             {
                 OwnerWindow = this,
@@ -386,7 +386,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
     /// </summary>
     public void StopWatchingForReply()
     {
-        _ = RenriVel.Common.CommonOperations.StopWatching(
+        RenriVel.Common.CommonOperations.StopWatching(
             new StopWatchingParams(
                 WatchMailSelectionPolicies.GetSelectedItemsForWatchForReply(WatchMailSelectionPolicies.StopWatching(null), this))
             {
@@ -529,7 +529,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         {
             this.ResetFilterContextChecked();
             this.menuItem_Filter_WithAttachments.Checked = true;
-            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.MessageHasAttachment);
+            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.HasAttachments);
             this.ChangeFilter(new RenriVel.Storage.Filter.Filter(query, sender.GetToolStripMenuItemExText()));
         }
     }

@@ -142,12 +142,12 @@ namespace RenriVel.UI.Controls.Mail
 					// compact categories when there is no preview line or when all tags are
 					// requested.
 					if (!parentItemList.DataGrid.MultiLine)
-						return Program.Settings.InlinedTagsInSinglelineOptions == ShowTagsOptionsSingleline.AllTags;
+						return Program.Settings.InlinedTagsInSinglelineOptions == ShowTagsOptionsSingleline.Full;
 
 					// if the only message preview contains category names, move the categories to the second line
 					// so they don't get cut off by the preview text
 					return PreviewMaxNumberOfLines == 0 || thirdTextColumn == null || 
-					       Program.Settings.InlinedTagsInCompactOptions == ShowTagsOptionsCompact.AllTags;
+					       Program.Settings.InlinedTagsInCompactOptions == ShowTagsOptionsCompact.Full;
 				}
 			}
 			
@@ -155,7 +155,7 @@ namespace RenriVel.UI.Controls.Mail
 			{
 				// Runs only when conversations mode is Always. The changing event fires before the
 				// reading pane refreshes and the changed event after it.
-				if (CommonSettings.ConversationsMode != ConversationsModeOptions.Always)
+				if (CommonSettings.ConversationsMode != ConversationsModeOptions.Everywhere)
 				{
 					return;
 				}
