@@ -155,6 +155,11 @@ namespace RenriVel.Storage.Mail
         Unknown = -1,
 
         /// <summary>
+        /// The mail is in step with the server; every state above it is pending.
+        /// </summary>
+        Synchronized = 0,
+
+        /// <summary>
         /// The mail has not been uploaded to the server.
         /// </summary>
         NotUploaded = 1,

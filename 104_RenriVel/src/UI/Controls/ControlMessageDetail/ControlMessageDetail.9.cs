@@ -80,7 +80,7 @@ partial class ControlMessageDetail
 
             Marshalling.SafeInvoke(Marshalling.InvokeForm, () =>
             {
-                if (result == VerificationResult.Verified)
+                if (result == VerificationResult.VerificationSuccessful)
                 {
                     item.Flags |= MailFlags.HasCertificate;
                     this.refresh(false);

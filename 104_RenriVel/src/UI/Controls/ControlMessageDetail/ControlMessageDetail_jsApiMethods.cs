@@ -88,7 +88,7 @@ public partial class ControlMessageDetail
 
 						MailComposer.MimePart body = new MailComposer.MimePart(Stream.Null)
 						{
-							ContentTransferEncoding = ContentTransferEncoding.Encoded8Bit,
+							ContentTransferEncoding = ContentTransferEncoding.EightBit,
 							MediaType = "text/plain",
 							CharSet = "utf-8"
 						};

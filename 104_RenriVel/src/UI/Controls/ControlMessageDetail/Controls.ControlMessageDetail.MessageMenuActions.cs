@@ -413,7 +413,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 		/// </summary>
 		private void menuActions_Opening(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			logger.WriteDebug("In ControlMessageDetail, menuJunkMail_Opening(sender, e)");
+			System.Diagnostics.Debug.WriteLine("In ControlMessageDetail, menuJunkMail_Opening(sender, e)");
 
 			MailDisplayInfo info;
 			if (tryGetMail(menuActions.Tag as string, out info))

@@ -188,7 +188,7 @@ namespace RenriVel.UI.Controls.Mail
           {
             length += scaled16.Width;
             iconsToDraw ??= new List<Image>();
-            iconsToDraw.Add((mailInfo.SyncState == MailSyncState.Move
+            iconsToDraw.Add((mailInfo.SyncState == MailSyncState.Moved
                              ? MultiResImageResources.MoveMail
                              : MultiResImageResources.Uploading).GetSuitableImageForSizeRecolored(null, scaled16, Color.Black, theme.MainFormGridImageTintColor).EnsureNotNull());
           }
@@ -254,8 +254,8 @@ namespace RenriVel.UI.Controls.Mail
             displaySubject = mailMessage.Preview.StripInvisibleCharacters();
 
           // Categories are inlined here only when their own column is hidden and the single-line
-          // tag option is not Hide.
-          if (!showCategories && Program.Settings.InlinedTagsInSinglelineOptions != ShowTagsOptionsSingleline.Hide)
+          // tag option is not Disabled.
+          if (!showCategories && Program.Settings.InlinedTagsInSinglelineOptions != ShowTagsOptionsSingleline.Disabled)
           {
             var scaleFactor = ScaleUtils.GetScaleFactor(parentItemList);
             var dateSize = TextRenderer.MeasureText(e.Graphics, displaySubject, e.Font, new Size(int.MaxValue, int.MaxValue), TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine);
@@ -418,7 +418,7 @@ namespace RenriVel.UI.Controls.Mail
               RectangleF textRect = new RectangleF(size.X - numberSize - borderThickness, rect.Y + (rect.Height - fontHeight) / 2f, numberSize + ScaleUtils.Scale(scaleFactor, 8), fontHeight);
 
               // On macOS the count is nudged down by one pixel.
-              var textToDraw = OperatingSystem.IsMacOS() ? CommonUIUtils.Move(textRect.ToRectangle(), 0, 1) : Rectangle.Round(textRect);
+              var textToDraw = OperatingSystem.IsMacOS() ? CommonUIUtils.Move(CommonUIUtils.ToRectangle(textRect), 0, 1) : Rectangle.Round(textRect);
               TextRendererEx.DrawText(graphics, messageCount.ToString(), messageCountFont, textToDraw, theme.MainFormGridConversationCountForeground, countFlags);
 
               // The caller's smoothing mode is restored so that later cell painting is not
@@ -489,8 +489,8 @@ namespace RenriVel.UI.Controls.Mail
         // and the theme enables it by default. A transparent theme colour disables it.
         var showUnreadColor = e.BoundObject is IMailMessageItem { IsUnread: true };
         var conditionMet = showUnreadColor &&
-          (Program.Settings.TextAndBackgroundStyleForUnreadOptions == TextAndBackgroundStyleForUnreadOptions.Both ||
-          (Program.Settings.TextAndBackgroundStyleForUnreadOptions == TextAndBackgroundStyleForUnreadOptions.ColorsSetByTheme &&
+          (Program.Settings.TextAndBackgroundStyleForUnreadOptions == TextAndBackgroundStyleForUnreadOptions.UseDifferentColors ||
+          (Program.Settings.TextAndBackgroundStyleForUnreadOptions == TextAndBackgroundStyleForUnreadOptions.UseThemeColors &&
           theme.UseMessagesUnreadColorsByDefault));
         if (showUnreadColor && !theme.MessagesUnreadForeground.IsTransparent() && conditionMet)
         {

@@ -326,11 +326,11 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 		{
 			var t = ThemeManager.Instance.GetActiveTheme(parentItemList);
 			var isUnread = e.BoundObject is IMailMessageItem { IsUnread: true };
-			// Unread colours apply when the setting is Always, or when it is Default and the theme
+			// Unread colours apply when the setting is UseDifferentColors, or when it is UseThemeColors and the theme
 			// enables them. A transparent unread colour in the theme disables them.
 			var useUnreadColors =
-				Program.Settings.TextAndBackgroundStyleForUnreadOptions == TextAndBackgroundStyleForUnreadOptions.Always ||
-				(Program.Settings.TextAndBackgroundStyleForUnreadOptions == TextAndBackgroundStyleForUnreadOptions.Default &&
+				Program.Settings.TextAndBackgroundStyleForUnreadOptions == TextAndBackgroundStyleForUnreadOptions.UseDifferentColors ||
+				(Program.Settings.TextAndBackgroundStyleForUnreadOptions == TextAndBackgroundStyleForUnreadOptions.UseThemeColors &&
 				 t.UseMessagesUnreadColorsByDefault);
 
 			if (isUnread && !t.MessagesUnreadForeground.IsTransparent() && useUnreadColors)
@@ -492,13 +492,13 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 							Color.Black, t.MainFormGridImageTintColor).EnsureNotNull());
 					}
 
-					// Only states ranked above Synced get an icon. Moving shows the move image and
+					// Only states ranked above Synchronized get an icon. Moving shows the move image and
 					// every other such state shows the upload image.
-					if (!hasSyncStateColumn && mailItem.SyncState > MailSyncState.Synced)
+					if (!hasSyncStateColumn && mailItem.SyncState > MailSyncState.Synchronized)
 					{
 						extraIconWidth += scaled16.Width;
 
-						(extraIcons ??= []).Add((mailItem.SyncState == MailSyncState.Moving
+						(extraIcons ??= []).Add((mailItem.SyncState == MailSyncState.Moved
 							? MultiResImageResources.MoveMail
 							: MultiResImageResources.Uploading).GetSuitableImageForSizeRecolored(null, scaled16,
 							Color.Black, t.MainFormGridImageTintColor).EnsureNotNull());
@@ -531,7 +531,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 
 					if (!hasCategoriesColumn &&
 					    Program.Settings.InlinedTagsInSinglelineOptions !=
-					    ShowTagsOptionsSingleline.None)
+					    ShowTagsOptionsSingleline.Disabled)
 					{
 						var scale = ScaleUtils.GetScaleFactor(parentItemList);
 						var textSize = TextRenderer.MeasureText(e.Graphics, text, e.Font,

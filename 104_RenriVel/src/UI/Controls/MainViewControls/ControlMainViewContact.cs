@@ -570,7 +570,7 @@ namespace RenriVel.UI.Controls.MainViewControls
 			{
 				// The cast assumes this control is hosted in formMain; a term that cannot be
 				// parsed only clears highlighting and leaves the search results shown.
-				QueryCondition query = QueryTextConverter.StringToQuery(searchTerm, ItemType.Contact, ((formMain)FindForm()).GetDefaultCondition(), out var _);
+				QueryCondition query = QueryTextConverter.StringToQuery(searchTerm, ItemType.Contact, ((formMain)FindForm()).GetDefaultCondition())?.Condition;
 
 				// Leads folders never get search-term highlighting.
 				if ((folderNew?.Flags).GetValueOrDefault().HasFlag(FolderFlags.Leads))

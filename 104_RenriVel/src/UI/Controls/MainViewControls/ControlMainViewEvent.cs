@@ -865,10 +865,9 @@ namespace RenriVel.UI.Controls.MainViewControls
 
             try
             {
-                bool hasErrors;
                 // Builds a highlight query from the search text; a conversion failure just clears
                 // highlighting instead of failing the search.
-                var condition = QueryTextConverter.StringToQuery(searchTerm, ItemType.Event, ((formMain)FindForm()).GetDefaultCondition(), out hasErrors);
+                var condition = QueryTextConverter.StringToQuery(searchTerm, ItemType.Event, ((formMain)FindForm()).GetDefaultCondition())?.Condition;
                 controlEvents1.HighlightQuery = condition;
             }
             catch (QueryTextConverter.QueryConversionException)

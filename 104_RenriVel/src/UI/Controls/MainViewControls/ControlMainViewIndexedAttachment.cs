@@ -373,7 +373,7 @@ public partial class ControlMainViewIndexedAttachment : Common.UI.Controls.Autom
             // The cast requires this control to be hosted in formMain. Text that fails to parse
             // only turns highlighting off, and the search results are still shown.
             var queryCondition = QueryTextConverter.StringToQuery(searchTerm,
-                ItemType.IndexedAttachment, ((formMain)FindForm()).GetDefaultCondition(), out _);
+                ItemType.IndexedAttachment, ((formMain)FindForm()).GetDefaultCondition())?.Condition;
 
             controlAttachmentList.HighlightQuery = queryCondition;
         }

@@ -1846,7 +1846,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                     // The default condition from the main form is used so that the highlight query
                     // keeps the date range the user is viewing. A term that cannot be parsed
                     // clears the highlight instead.
-                    this.searchCondition = QueryTextConverter.StringToQuery(searchTerm, ItemType.Mail, mainForm.GetDefaultCondition(), out var _);
+                    this.searchCondition = QueryTextConverter.StringToQuery(searchTerm, ItemType.Mail, mainForm.GetDefaultCondition())?.Condition;
                     controlMessages.SetHighlightQuery(searchCondition);
                 }
                 catch (QueryTextConverter.QueryConversionException)

@@ -386,11 +386,10 @@ public partial class ControlMainViewNote : AutomationViewUserControl, IMainViewC
     controlNoteList.SetFolderAsync(providerAfterFiltering, null);
 
     try {
-      bool success;
       // Only the highlight is derived here. A search term that cannot be converted throws and
-      // clears the highlight, and the success flag is not checked.
+      // clears the highlight.
       controlNoteList.HighlightQuery = Storage.Query.TextConversion.QueryTextConverter.StringToQuery (searchTerm, 
-        ItemType.Note, ((formMain)FindForm()).GetDefaultCondition(), out success);
+        ItemType.Note, ((formMain)FindForm()).GetDefaultCondition())?.Condition;
     } catch (Storage.Query.TextConversion.QueryTextConverter.QueryConversionException) {
       controlNoteList.HighlightQuery = null;
     }

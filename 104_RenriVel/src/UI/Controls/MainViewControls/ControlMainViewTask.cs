@@ -422,10 +422,9 @@ namespace RenriVel.UI.Controls.MainViewControls
 
             try
             {
-                bool hasFunctions;
                 // The parsed query is only used to highlight matches. A search text that cannot be
                 // parsed clears the highlight instead of failing.
-                QueryCondition query = QueryTextConverter.StringToQuery(searchTerm, ItemType.Task, ((formMain)FindForm()).GetDefaultCondition(), out hasFunctions);
+                QueryCondition query = QueryTextConverter.StringToQuery(searchTerm, ItemType.Task, ((formMain)FindForm()).GetDefaultCondition())?.Condition;
                 controlTasks1.HighlightQuery = query;
             }
             catch (QueryTextConverter.QueryConversionException)
