@@ -415,6 +415,10 @@ namespace Xilium.CefGlue
         {
         }
 
+        public void AddVisitedUrl(string url)
+        {
+        }
+
         public void ReplaceMisspelling(string word)
         {
         }

@@ -393,7 +393,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 			// referenced.
 			if (info != null && Uri.TryCreate(url, UriKind.Absolute, out Uri? uri))
 			{
-				e.Request.SetUrl(url);
+				e.Request.Url = url;
 
 				string cid = uri.Segments.Last();
 

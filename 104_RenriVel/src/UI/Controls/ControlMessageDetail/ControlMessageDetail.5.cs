@@ -621,7 +621,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
                 // Only the first parsed address is opened as a contact.
                 if (MailAddressCollection.TryParseFromDisplay(mailAddress, out var mailAddressCollection) && mailAddressCollection.Count > 0)
                 {
-                    CommonOperations.ShowContactFromMailAddress(this, mailAddressCollection[0]);
+                    RenriVel.UI.Contacts.CommonOperations.ShowContactFromMailAddress(this, mailAddressCollection[0]);
                 }
             }
         }

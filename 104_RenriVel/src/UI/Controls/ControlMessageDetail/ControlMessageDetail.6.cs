@@ -144,7 +144,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             // For the "for contact" variant the user picks a recipient. The name is formatted as
             // "Name (address)", or as just the name when there is no primary e-mail. If the dialog
             // is cancelled the name stays null and the action still runs.
-            if (senderMenuItem.Tag is ReplyWithAI With && With == ReplyWithAI.ThisMessageForContact)
+            if (senderMenuItem.Tag is ReplyWithAI With && With == ReplyWithAI.ResolveWithSomeoneElse)
             {
                 using (var dlg = new formSelectContact(formSelectContact.SelectContactType.ChooseContact, false))
                 {
@@ -298,7 +298,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
         void menuItem_Context_MoveToJunk_MoveToJunk_Click(object sender, EventArgs e)
         {
-            MoveToJunk(menuContext.Tag as string, Commands.MoveToSpamCommand.MoveToSpamType.MoveToJunk);
+            MoveToJunk(menuContext.Tag as string, Commands.MoveToSpamCommand.MoveToSpamType.JustMove);
         }
 
         void menuItem_Context_MoveToJunk_MoveAndBlacklistEmail_Click(object sender, EventArgs e)
@@ -401,7 +401,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
             // If no mail was under the context menu, nothing happens.
             if (mail == null) return;
 
-            RenriVel.UI.Mail.CommonOperations.Snooze(new MailDisplayInfo(mail), snoozeUntil, GetDialogOwner());
+            RenriVel.UI.Mail.CommonOperations.Snooze(new List<MailItem> { mail }, snoozeUntil, GetDialogOwner());
         }
 
         void menuItem_Context_SendLater_SendNow_Click(object sender, EventArgs e) 

@@ -99,7 +99,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
         private void menuItem_Actions_WatchForReply_NotifyWhenNotReplied_DropDownOpening(object? sender, EventArgs e)
         {
-            var notifyTime = MailNotificationNotifyWhenNotRepliedOptions.Week.GetNotifyTimeWhenNotRepliedFromOption();
+            var notifyTime = RenriVel.Reminders.Common.GetNotifyTimeWhenNotRepliedFromOption(RenriVel.Reminders.Common.MailNotificationNotifyWhenNotRepliedOptions.LaterToday);
            
             // The "later today" option is shown only when the computed notify time falls on the
             // same day of the month as now in UTC. Only the Day component is compared, not the
@@ -126,7 +126,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 
             // Every main form updates its special folder. Turning the watch on shows the folder,
             // and turning it off hides it only when it is empty.
-            foreach (var mainForm in UIUtils.FindMainForms(ItemType.MailServiceAccount))
+            foreach (var mainForm in UIUtils.FindMainForms(ItemType.Mail))
             {
                 if (!this.menuItem_Actions_WatchForReply_NotifyWhenReplied.Checked)
                 {
@@ -364,7 +364,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         /// </summary>
         private void menuItem_Actions_MoveToJunk_MoveToJunk_Click(object? sender, EventArgs e)
         {
-            this.MoveToJunk(this.menuActions.Tag as string);
+            this.MoveToJunk(this.menuActions.Tag as string, MoveToSpamCommand.MoveToSpamType.JustMove);
         }
         
         /// <summary>
@@ -372,7 +372,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         /// </summary>
         private void menuItem_Actions_MoveToJunk_MoveAndBlacklistEmail_Click(object? sender, EventArgs e)
         {
-            this.MoveToJunk(this.menuActions.Tag as string, MoveToSpamCommand.MoveToSpamType.Email);
+            this.MoveToJunk(this.menuActions.Tag as string, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
         }
         
         /// <summary>
@@ -380,7 +380,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
         /// </summary>
         private void menuItem_Actions_MoveToJunk_MoveAndBlacklistDomain_Click(object? sender, EventArgs e)
         {
-            this.MoveToJunk(this.menuActions.Tag as string, MoveToSpamCommand.MoveToSpamType.Domain);
+            this.MoveToJunk(this.menuActions.Tag as string, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
         }
 
         /// <summary>

@@ -168,7 +168,7 @@ namespace RenriVel.UI.Controls.Mail
             if (items == null || items.Count == 0)
                 return;
 
-            MoveToSpamCommand.AddAddressesToBlackListRule(items, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail);
+            MoveToSpamCommand.AddAddressesToBlackListRule(items, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistEmail, Program.MailFilterManager.UserRules);
         }
 
         private void menuItem_Context_BlacListSenderDomain_Click(object sender, EventArgs e)
@@ -178,7 +178,7 @@ namespace RenriVel.UI.Controls.Mail
             if (items == null || items.Count == 0)
                 return;
 
-            MoveToSpamCommand.AddAddressesToBlackListRule(items, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain);
+            MoveToSpamCommand.AddAddressesToBlackListRule(items, MoveToSpamCommand.MoveToSpamType.MoveAndBlacklistDomain, Program.MailFilterManager.UserRules);
         }
 
         private void menuItem_GroupHeader_BlackListSender_Click(object sender, EventArgs e)

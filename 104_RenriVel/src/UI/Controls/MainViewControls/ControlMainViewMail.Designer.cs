@@ -40,7 +40,7 @@ namespace RenriVel.UI.Controls.MainViewControls
             this.splitterMail = new RenriVel.Common.UI.Controls.SplitterEx.SlimSplitter();
             this.panelMessages = new RenriVel.Common.UI.Controls.AutomationViewPanel();
             this.controlMessages = new RenriVel.UI.Controls.MainViewControls.controlMessagesContainer();
-            this.filterAndFolderHeader = new RenriVel.UI.Controls.MainViewControls.ControlFilterAndFolderHeader();
+            this.filterAndFolderHeader = new RenriVel.UI.Controls.ControlFilterAndFolderHeader();
             this.panelMessages.SuspendLayout();
             this.filterAndFolderHeader.SuspendLayout();
             this.SuspendLayout();
