@@ -60,7 +60,42 @@ namespace RenriVel.Common.UI.Controls
 			set { style = value; Invalidate(); }
 		}
 
+		/// <summary>
+		/// When true, a form applying its theme leaves the control's colours as they are set.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool IgnoreTheme { get; set; }
+
 		protected override Size DefaultSize => new Size(32, 32);
+
+		/// <summary>
+		/// Draws one frame of the <see cref="WaitingStyle.Circleline"/> animation into
+		/// <paramref name="bounds"/> of <paramref name="owner"/> (for a control that paints the
+		/// circle itself, as a tree row); <paramref name="progress"/> counts the frames drawn.
+		/// </summary>
+		public static void DrawWaitingCircle(Control owner, Graphics g, Rectangle bounds, ImageAlignmentType alignment, Color color, int progress)
+		{
+			int size = Math.Min(bounds.Width, bounds.Height);
+			int left = alignment switch
+			{
+				ImageAlignmentType.Left or ImageAlignmentType.TopLeft => bounds.Left,
+				ImageAlignmentType.Right => bounds.Right - size,
+				_ => bounds.Left + (bounds.Width - size) / 2,
+			};
+			var square = new RectangleF(left, alignment == ImageAlignmentType.TopLeft ? bounds.Top : bounds.Top + (bounds.Height - size) / 2f, size, size);
+			int step = (progress % Steps + Steps) % Steps;
+			float pen = Math.Max(1f, size / 10f);
+			var ring = RectangleF.Inflate(square, -pen / 2, -pen / 2);
+			var oldMode = g.SmoothingMode;
+			g.SmoothingMode = SmoothingMode.AntiAlias;
+			using (var faint = new Pen(Color.FromArgb(60, color), pen))
+			using (var strong = new Pen(color, pen))
+			{
+				g.DrawEllipse(faint, ring);
+				g.DrawArc(strong, ring, 360f * step / Steps - 90f, 90f);
+			}
+			g.SmoothingMode = oldMode;
+		}
 
 		protected override void OnVisibleChanged(EventArgs e)
 		{

@@ -385,7 +385,7 @@ namespace RenriVel.Common.UI.Forms
 		/// </summary>
 		protected virtual void setThemeForControl(Control control, IColorTheme theme)
 		{
-			if (IgnoreTheme)
+			if (IgnoreTheme || control is Controls.ControlWaiting { IgnoreTheme: true })
 				return;
 			control.BackColor = theme.FormBackground;
 			control.ForeColor = theme.FormForeground;

@@ -360,6 +360,12 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 			RefreshLayout();
 		}
 
+		/// <summary>Whether a filter text of <see cref="FilterNodes"/> is in force.</summary>
+		public bool IsFiltered => nodeFilter.Length > 0;
+
+		/// <summary>Whether several nodes can be selected at once; this tree selects one node at a time.</summary>
+		public bool MultiSelect => false;
+
 		/// <summary>
 		/// Whether <paramref name="node"/> passes the filter of <see cref="FilterNodes"/>: its text
 		/// or the text of one of its descendants contains the filter text.
@@ -518,6 +524,24 @@ namespace RenriVel.Common.UI.Controls.ControlTreeView
 		public TreeNode? FindLastNode()
 		{
 			return visibleNodes.Count > 0 ? visibleNodes[visibleNodes.Count - 1] : null;
+		}
+
+		/// <summary>
+		/// The node shown in the row below <paramref name="node"/>, or null at the bottom row.
+		/// </summary>
+		public TreeNode? FindNextNodeFrom(TreeNode? node)
+		{
+			int index = node == null ? -1 : visibleNodes.IndexOf(node);
+			return index >= 0 && index + 1 < visibleNodes.Count ? visibleNodes[index + 1] : null;
+		}
+
+		/// <summary>
+		/// The node shown in the row above <paramref name="node"/>, or null at the top row.
+		/// </summary>
+		public TreeNode? FindPreviousNodeFrom(TreeNode? node)
+		{
+			int index = node == null ? -1 : visibleNodes.IndexOf(node);
+			return index > 0 ? visibleNodes[index - 1] : null;
 		}
 
 		public void InvalidateNode(TreeNode node)

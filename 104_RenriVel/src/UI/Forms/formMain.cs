@@ -654,6 +654,10 @@ namespace RenriVel.UI.Forms
         /// </summary>
         private RenriVel.Storage.Query.QueryCondition filterQuery;
         /// <summary>
+        /// The condition of the main search filter in force, or null when no filter is active.
+        /// </summary>
+        internal RenriVel.Storage.Query.QueryCondition ActiveFilterQuery => filterQuery;
+        /// <summary>
         /// Null until assigned.
         /// </summary>
         private RenriVel.Storage.Application.IViewProvider activeFilterFolder;

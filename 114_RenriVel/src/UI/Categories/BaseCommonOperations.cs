@@ -60,6 +60,11 @@ public abstract class BaseCommonOperations
         }
     }
 
+    /// <summary>
+    /// A category name may hold neither a comma nor a semicolon, which separate the names in lists.
+    /// </summary>
+    public static bool IsValidCategoryName(string? name) => name == null || name.IndexOfAny(new[] { ',', ';' }) < 0;
+
     private readonly ILongOperationService longOperationService;
     private readonly CategoryManager categoryManager;
     private readonly AccountManager accountManager;

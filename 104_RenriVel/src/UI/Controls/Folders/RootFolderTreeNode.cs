@@ -36,6 +36,16 @@ namespace RenriVel.UI.Controls.Folders
 
 		public int AnimationFadeOut { get; set; }
 
+		/// <summary>
+		/// Frames of the progress circle drawn so far; it turns one step a frame.
+		/// </summary>
+		public int AnimationProgress { get; set; }
+
+		/// <summary>
+		/// The token of the status updates the node raises itself (as when its warning is clicked).
+		/// </summary>
+		public int ProcessToken { get; } = StatusUpdate.GetNextToken();
+
 		public ConnectionException LastConnectionException { get; set; }
 
 		/// <summary>

@@ -283,7 +283,7 @@ public partial class controlFolders : ControlFoldersBase
             if ((folder.Type & DefaultFolderType) != 0)
                 return true;
 
-            if (folder.Account.SupportsItemType(DefaultFolderType))
+            if (folder.Account.SupportsItemType((ItemType)DefaultFolderType))
             {
                 if (folder.SpecialType == SpecialFolderType.Tag)
                 {
@@ -311,7 +311,7 @@ public partial class controlFolders : ControlFoldersBase
             return folder.Type == FolderType.Root;
 
         if (filterFolderType)
-            return folder.Account.SupportsItemType(DefaultFolderType);
+            return folder.Account.SupportsItemType((ItemType)DefaultFolderType);
 
         return true;
     }
@@ -442,7 +442,7 @@ public partial class controlFolders : ControlFoldersBase
         // type, so the name shown and the folder deleted are the same one.
         folder = GetPhysicalFolder(folder);
         if (folder is not null)
-            folder = folder.GetSubstituteFolder(DefaultFolderType);
+            folder = AccountUtils.GetSubstituteFolder(folder, DefaultFolderType);
 
         if (folder is not null)
         {
@@ -501,7 +501,9 @@ public partial class controlFolders : ControlFoldersBase
                 // The bit count ignores the Account flag, so an account folder holding only mail
                 // still counts as one type; two or more item types across the folder and its
                 // descendants switch the prompt to the warning that lists them.
-                if (BitOperations.PopCount((uint)folderDescendantsTypes & ~(uint)FolderType.Root) > 1)
+                // (Polyfill's BitOperations for net48 has no PopCount: x & (x - 1) is non-zero when x has two or more bits.)
+                var typeBits = (uint)folderDescendantsTypes & ~(uint)FolderType.Root;
+                if ((typeBits & (typeBits - 1)) != 0)
                 {
                     var types = new StringBuilder();
                     if (folderDescendantsTypes.HasFlag(FolderType.Contact))
@@ -861,7 +863,7 @@ public partial class controlFolders : ControlFoldersBase
 
         SpecializeFolderNode(node, e.PropertyName);
 
-        if (e.PropertyName == nameof(Folder<Account>.Visibility))
+        if (e.PropertyName == nameof(Folder.Visibility))
             RefreshVisibility(node);
 
         hideCheckboxIfOnlyOneNodePresent();

@@ -467,7 +467,7 @@ namespace RenriVel.UI.Controls.Folders
 			if (!contextMenuFolder.IsPhysical && contextMenuNode != null)
 				contextMenuFolder.DisplayName = contextMenuNode.Text;
 
-			using (formApplyRule form = new formApplyRule(new[]{ contextMenuFolder }, null, contextMenuFolder.Account))
+			using (formApplyRule form = new formApplyRule(new[]{ contextMenuFolder }, null, contextMenuFolder.Account, null))
 			{
 				form.ShowDialog(this);
 
@@ -652,7 +652,7 @@ namespace RenriVel.UI.Controls.Folders
 					UI.UndoManager.UndoManager.Instance.Reset();
 
 					// Clear mail items
-					folder.MailItems.Clear(cancellationToken);
+					folder.MailItems.Clear();
 
 					// Delete subfolders
 					foreach (var subFolder in new List<Folder>(folder.Subfolders))

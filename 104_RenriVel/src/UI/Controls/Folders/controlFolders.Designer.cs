@@ -97,7 +97,7 @@ using RenriVel.UI.Controls.ToolStripMenuItems;
             this.treeView.MouseLeave += new System.EventHandler(this.treeView_MouseLeave);
             this.treeView.MouseMove += new System.Windows.Forms.MouseEventHandler(this.treeView_MouseMove);
             this.treeView.MouseWheel += new System.Windows.Forms.MouseEventHandler(this.TreeView_MouseWheel);
-            this.treeView.NeedCustomTooltip += new System.EventHandler<RenriVel.Common.UI.Controls.ControlTreeView.CustomTooltipEventArgs>(this.TreeView_NeedCustomTooltip);
+            this.treeView.CustomTooltip += new System.EventHandler<RenriVel.Common.UI.Controls.ControlTreeView.CustomTooltipEventArgs>(this.TreeView_NeedCustomTooltip);
             // 
             // menuContext
             // 

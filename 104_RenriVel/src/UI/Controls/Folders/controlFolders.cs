@@ -781,7 +781,7 @@ namespace RenriVel.UI.Controls.Folders
 			var circleSize = ScaleUtils.Scale(scaleFactor, 16);
 			// A slim scrollbar overlays the rows, so its width is kept clear. Otherwise a fixed
 			// scaled 6 px margin is used.
-			var marginRight = !ControlTreeView.VScrollbarIsSlim ? ScaleUtils.Scale(scaleFactor, 6) : ControlTreeView.VScrollbarSize.Width;
+			var marginRight = !RenriVel.Common.UI.Controls.ControlTreeView.ControlTreeView.VScrollbarIsSlim ? ScaleUtils.Scale(scaleFactor, 6) : RenriVel.Common.UI.Controls.ControlTreeView.ControlTreeView.VScrollbarSize.Width;
 
 			// Right-aligned 16 px (scaled) square, vertically centred. At scale 1 with a normal
 			// scrollbar and a margin of 0, a row ending at x = 200 gives a left edge of 200 - 16 -
