@@ -82,7 +82,7 @@ namespace RenriVel.UI.Controls.Folders
                         }
                         else if (rn.Folder.Account is ISynchronizableAccount calendarAccount)
                         {
-                            calendarAccount.Synchronize(SynchronizationPriority.AboveNormal);
+                            calendarAccount.Synchronize(SynchronizationPriority.Foreground);
                         }
                         // Cancelling keeps a warning click from also selecting the root node.
                         e.Cancel = true;

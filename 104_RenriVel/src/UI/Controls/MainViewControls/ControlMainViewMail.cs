@@ -60,6 +60,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
     using Snippet = RenriVel.Storage.Application.Snippet.Snippet;
     using CommonOperations = RenriVel.UI.Mail.CommonOperations;
     using ClassificationOperations = RenriVel.UI.Mail.Classification.CommonOperations;
+    using UIUtils = RenriVel.UI.UIUtils;
 
     public partial class ControlMainViewMail : RenriVel.Common.UI.Controls.AutomationViewUserControl, IMainViewControlMail, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl, IItemsViewControlWithSnooze
     {
@@ -659,9 +660,9 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             controlMessageDetail.UpdateMarkInterval();
             this.controlMessages.UpdateDateSettings();
             splitterMail.Size = CommonTouchManager.TouchScale(new Size(3, 3));
-            bool show = Program.Settings.MailPanelPositionOptions != MailPanelPosition.None;
+            bool show = Program.Settings.MailPanelPositionOptions != MailPanelPosition.Hidden;
             var vertical = Program.Settings.MailPanelPositionOptions == MailPanelPosition.Bottom;
-            this.controlMessageDetail.HeaderLocation = vertical ? RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.MessageHeaderLocation.Top : RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.MessageHeaderLocation.Side;
+            this.controlMessageDetail.HeaderLocation = vertical ? RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.MessageHeaderLocation.BottomLayout : RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.MessageHeaderLocation.RightLayout;
             if (show)
             {
                 if (vertical)
@@ -1303,7 +1304,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                         // An empty note, or the Replace choice, means the action
                                         // text overwrites the note. With OpenForm set, the text
                                         // only seeds the editor and is not written yet.
-                                        if (string.IsNullOrWhiteSpace(container.Note) || localAction == AddNoteActionExistingNote.Replace)
+                                        if (string.IsNullOrWhiteSpace(container.Note) || localAction == AddNoteActionExistingNote.Overwrite)
                                         {
                                             if (!string.IsNullOrWhiteSpace(data.Text))
                                             {
@@ -1314,7 +1315,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                                 }
                                             }
                                         }
-                                        else if (localAction == AddNoteActionExistingNote.Skip || (string.IsNullOrWhiteSpace(data.Text) && !data.OpenForm))
+                                        else if (localAction == AddNoteActionExistingNote.Ignore || (string.IsNullOrWhiteSpace(data.Text) && !data.OpenForm))
                                         {
                                             continue;
                                         }
@@ -1665,7 +1666,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                 else
                 {
                     // If we are dealing with a special folder the displayed name should use the selected folder name instead of folder name in the service
-                    var controlFolders = this.FindMainForm()?.GetActiveControlFolders();
+                    var controlFolders = (this.FindForm() as formMain)?.GetActiveControlFolders();
 
                     filterAndFolderHeader.FolderName = controlFolders != null && controlFolders.TreeView.SelectedNode != null ? controlFolders.TreeView.SelectedNode.Text : string.Empty;
                 }
@@ -1975,7 +1976,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             }
             postponeSplitterRefresh = false;
 
-            if (Program.Settings.MailPanelPositionOptions != MailPanelPosition.None)
+            if (Program.Settings.MailPanelPositionOptions != MailPanelPosition.Hidden)
             {
                 try
                 {
@@ -2038,7 +2039,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                     // conversation's parties.
                     var addr = ExtractQuery<RenriVel.Storage.Query.MailAddressQuery>(this.searchCondition).Any() ||
                                ExtractQuery<FuzzyMailAddressQuery>(this.searchCondition).Any(q => MatchAddress(q, c));
-                    var subject = ExtractQuery<SubjectQuery>(this.searchCondition).Any(q => (q.Match == QueryMatchType.Contains || q.Match == QueryMatchType.Queries) && c.Subject.Contains(q.Value));
+                    var subject = ExtractQuery<SubjectQuery>(this.searchCondition).Any(q => (q.Match == QueryMatchType.Contains || q.Match == QueryMatchType.MatchContains) && c.Subject.Contains(q.Value));
                     controlMessageDetail.ExpandAutomatically = addr || subject;
                 }
                 else

@@ -27,7 +27,7 @@ namespace RenriVel.UI.Controls.MainViewControls
     /// </summary>
     /// <param name="eventType"></param>
     /// <param name="value"></param>
-    public MainViewControlEventArgs(String eventType, Object? value)
+    public MainViewControlEventArgs(String eventType, Object? value = null)
     {
       // The event type is expected to be one of the MainViewControlEvents names, but any string is
       // accepted.
