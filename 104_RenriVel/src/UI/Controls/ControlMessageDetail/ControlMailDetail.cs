@@ -65,6 +65,12 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 		public bool ExpandDraft { get; set; } = false;
 		[DefaultValue(false)]
 		public bool ExpandSent { get; set; } = false;
+		/// <summary>
+		/// False while a search found no address or subject hit in the conversation: the hosting
+		/// view then expands the matching mails itself.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool ExpandAutomatically { get; set; } = true;
 		[DefaultValue(true)]
 		public bool ShowTagBar
 		{

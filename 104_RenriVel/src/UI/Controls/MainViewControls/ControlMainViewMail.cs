@@ -1700,10 +1700,10 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             this.controlMessageDetail.AutoMarkAsRead = !( (provider as Folder)?.SpecialType == SpecialFolderType.Trash ||
                                provider == Program.AccountManager.GlobalFolders[SpecialFolderType.Trash]);
 
-            var query = (((provider as Folder)?.Query) as ItemFlagsQuery);
+            var query = ((provider as Folder)?.Query?.Condition as ItemFlagsQuery);
             // Flag undo is enabled only in the flagged-items view, where unflagging removes the
             // row.
-            this.controlMessages.AllowFlagUndo = query != null && query.Value == MessageFlag.Flagged;
+            this.controlMessages.AllowFlagUndo = query != null && query.Value == (ulong)ItemFlags.Flagged;
         }
 
         public void SetFolderNew(Folder? folderNew)
@@ -2140,11 +2140,11 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
         /// </summary>
         private static bool MatchAddress(FuzzyMailAddressQuery query, ConversationItem conversation)
         {
-            if (((query.Type & (RelatedMailParty.From | RelatedMailParty.Sender)) != 0) && conversation.Senders.Any(s => s.Address.Address.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase) || s.Address.Name.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase)))
+            if (((query.Type & (RenriVel.Storage.Mail.MailAddressType.From | RenriVel.Storage.Mail.MailAddressType.Sender)) != 0) && conversation.Senders.Any(s => s.Address.Address.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase) || s.Address.Name.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase)))
             {
                 return true;
             }
-            if (((query.Type & (RelatedMailParty.To | RelatedMailParty.Cc | RelatedMailParty.Bcc)) != 0) && conversation.Recipients.Any(s => s.Address.Address.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase) || s.Address.Name.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase)))
+            if (((query.Type & (RenriVel.Storage.Mail.MailAddressType.To | RenriVel.Storage.Mail.MailAddressType.Cc | RenriVel.Storage.Mail.MailAddressType.Bcc)) != 0) && conversation.Recipients.Any(s => s.Address.Address.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase) || s.Address.Name.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase)))
             {
                 return true;
             }
@@ -2174,7 +2174,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
 
             if (mail != null)
             {
-                if (mail.Folder?.SpecialType is SpecialFolderType.Sent or SpecialFolderType.Outbox or SpecialFolderType.Draft || (mail.Flags & MessageFlag.OwnOutgoing) != 0)
+                if (mail.Folder?.SpecialType is SpecialFolderType.Sent or SpecialFolderType.Outbox or SpecialFolderType.Draft || (mail.Flags & MailFlags.Sent) != 0)
                 {
                     if (mail.Envelope.To.Count > 0)
                     {
