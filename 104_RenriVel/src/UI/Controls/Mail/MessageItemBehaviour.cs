@@ -512,7 +512,7 @@ namespace RenriVel.UI.Controls
             };
 
             if (image != null)
-                column.Image = image.GetSuitableImageForSizeRecolored(null, scaled16, Color.Black, theme.MainFormGridHeaderImageTintColor).EnsureNotNull();
+                column.Image = (Bitmap)image.GetSuitableImageForSizeRecolored(null, scaled16, Color.Black, theme.MainFormGridHeaderImageTintColor).EnsureNotNull();
         }
 
         #endregion

@@ -81,7 +81,7 @@ namespace RenriVel.UI.Controls.Mail
       bool hasDefaultAction;
       switch (conversationActionDefaultActionOptions)
       {
-        case ConversationActionDefault.EntireConversation:
+        case ConversationActionDefault.All:
         case ConversationActionDefault.CurrentFolder:
           hasDefaultAction = true;
           break;
@@ -133,7 +133,7 @@ namespace RenriVel.UI.Controls.Mail
       // The choice is only saved as the new default when the server policy allows editing and the
       // user ticked the verification box; the box is hidden when editing is not allowed.
       if (canEditDefaultAction && taskDialog.VerificationFlagChecked)
-        Program.Settings.ConversationActionDefaultActionOptions = currentFolderOnly ? ConversationActionDefault.CurrentFolder : ConversationActionDefault.EntireConversation;
+        Program.Settings.ConversationActionDefaultActionOptions = currentFolderOnly ? ConversationActionDefault.CurrentFolder : ConversationActionDefault.All;
       return true;
     }
 
@@ -323,10 +323,10 @@ namespace RenriVel.UI.Controls.Mail
         MessageBox.Show((IWin32Window) this.ParentForm, Controls_base.PleaseSelectMessage, Controls_base.Printing, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
     }
 
-    public void DownloadSelected() => this.GetActionableItems(false).ForEachFolder<MailItem>((Action<RenriVel.Storage.Application.Folder, IReadOnlyList<MailItem>>) ((f, i) => f.MailItems.Prefetch(i, PrefetchType.AllMessageBodies, completion: e =>
+    public void DownloadSelected() => this.GetActionableItems(false).ForEachFolder<MailItem>((Action<RenriVel.Storage.Application.Folder, IReadOnlyList<MailItem>>) ((f, i) => f.MailItems.Prefetch(i, PrefetchType.Body, completion: e =>
     {
       // Only a failed prefetch shows a message; a success or any other status stays silent.
-      if (e.CompletionStatus != CompletionStatus.Failed)
+      if (e.CompletionStatus != CompletionStatus.Faulted)
         return;
       MessageBox.Show((IWin32Window) this.ParentForm, e.Exception?.Message ?? RenriVel.Resources.UI.Forms.UnknownError, RenriVel.Resources.UI.Forms.ErrorTitle, MessageBoxButtons.OK, MessageBoxIcon.Error);
     })));

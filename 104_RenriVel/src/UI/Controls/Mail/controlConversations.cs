@@ -545,13 +545,13 @@ namespace RenriVel.UI.Controls.Mail
         {
             var folderScoped = Folder is Folder { SpecialType: SpecialFolderType.Sent };
             var options = Program.Settings.ConversationActionDefaultActionOptions;
-            // Sent folders and the Folder default always limit the action to the current folder.
-            var scoped = folderScoped || options == ConversationActionDefault.Folder;
+            // Sent folders and the CurrentFolder default always limit the action to the current folder.
+            var scoped = folderScoped || options == ConversationActionDefault.CurrentFolder;
             var validActionableMessages = GetActionableItems(fromContextMenu, scoped, false, true).ToList();
             var subActionableMessage = GetActionableSubItems(fromContextMenu).ToList();
             // The prompt appears only when no default scope is set, confirmation is allowed, and
             // the mails span more than one folder.
-            if (!noConfirmation && validActionableMessages.Count > 0 && !folderScoped && options != ConversationActionDefault.Folder && options != ConversationActionDefault.AllFolders)
+            if (!noConfirmation && validActionableMessages.Count > 0 && !folderScoped && options != ConversationActionDefault.CurrentFolder && options != ConversationActionDefault.All)
             {
                 // Skip(1).Any() is true only when there are at least two distinct folders.
                 if (validActionableMessages.Select((m) => m.Folder.Oid).Distinct().Skip(1).Any())

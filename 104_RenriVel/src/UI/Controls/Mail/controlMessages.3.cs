@@ -348,7 +348,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 					// empty or contain entirely non-color entries, and that's still
 					// fine.
 					if (Program.Settings.UseCategoryColorsForLists &&
-					    item.GetDisplayCategories(parentItemList.Folder, removeDuplicates: true).FirstOrDefault(c => !c.IsSystemCategory && c.TryGetDrawingColor(out primaryCategoryColor)) != null)
+					    item.GetDisplayCategories(parentItemList.Folder).FirstOrDefault(c => !c.IsSystemCategory && c.TryGetDrawingColor(out primaryCategoryColor)) != null)
 						e.Color = PaintUtils.ChangeColorForLowContrast(primaryCategoryColor,
 							parentItemList.DataGrid.BackColor);
 					else if (e.Column.Name == ReceivedColumnName &&
@@ -543,7 +543,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 						// not fit in it.
 						int thirdAvailableWidth = availableWidth - Math.Min(textSize.Width, scale.Scale(100));
 
-						var displayCategories = mailItem.GetDisplayCategories(parentItemList.Folder, removeDuplicates: true);
+						var displayCategories = mailItem.GetDisplayCategories(parentItemList.Folder);
 
 						if (displayCategories.Any())
 						{
@@ -596,9 +596,7 @@ public partial class controlMessages : controlMessagesNonGenericParent, IControl
 					// icons on the right.
 					textArea.Width -= categoryWidth + extraIconWidth;
 
-					ReadOnlySpan<char> textSpan = text.AsSpan();
-
-					TextRendererEx.DrawTextWithHighlightAndOffset(e.Graphics, ref textSpan, e.HighlightWords, 0, e.Font, textArea,
+					TextRendererEx.DrawTextWithHighlightAndOffset(e.Graphics, text, e.HighlightWords, 0, e.Font, textArea,
 						e.TextColor, Color.Transparent, e.HighlightColor,
 						TextFormatFlags.NoPadding | TextFormatFlags.PreserveGraphicsClipping | TextFormatFlags.EndEllipsis |
 						TextFormatFlags.TextBoxControl | TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine |

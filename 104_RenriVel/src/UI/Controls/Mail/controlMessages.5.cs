@@ -518,7 +518,7 @@ namespace RenriVel.UI.Controls.Mail
             {
                 if (column.Name == PriorityColumnName)
                 {
-                    column.Image = MultiResImageResources.Importance.GetSuitableImageForSizeRecolored(null, scaled16, Color.Black, theme.MainFormGridHeaderImageTintColor).EnsureNotNull();
+                    column.Image = (Bitmap)MultiResImageResources.Importance.GetSuitableImageForSizeRecolored(null, scaled16, Color.Black, theme.MainFormGridHeaderImageTintColor).EnsureNotNull();
                     // Normal importance has no entry, so those rows show no image; only Low and
                     // High get a green or red icon.
                     Dictionary<object, Image> imageBinding = new Dictionary<object,Image>()

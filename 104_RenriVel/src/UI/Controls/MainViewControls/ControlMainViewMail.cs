@@ -1538,7 +1538,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             {
                 var defaultFont = UIUtils.GetFontFromSettingsWithOverridden(UIUtils.FontType.MessageSend);
 
-                return new Template(string.Empty, TemplateUsageType.None, false, ab.Body ?? string.Empty, string.Empty, null, null, null, ab.Subject ?? string.Empty, defaultFont.Name, (int)defaultFont.SizeInPoints, defaultFont.Bold, defaultFont.Italic, null, null, null, 0, Array.Empty<Attachments.IAttachment>(), DataSource.Local);
+                return new Template(string.Empty, 0, false, ab.Body ?? string.Empty, string.Empty, null, null, null, ab.Subject ?? string.Empty, defaultFont.Name, (int)defaultFont.SizeInPoints, defaultFont.Bold, defaultFont.Italic, null, null, null, 0, Array.Empty<RenriVel.Attachments.IAttachment>(), DataSource.Local);
 
             }
             return null;
