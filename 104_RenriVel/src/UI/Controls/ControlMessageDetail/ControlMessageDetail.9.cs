@@ -49,6 +49,29 @@ partial class ControlMessageDetail
         PreviewPopup = 3,
     }
 
+    /// <summary>
+    /// Arguments of <see cref="ContactAddressClicked"/>: the address that was clicked.
+    /// </summary>
+    public class ContactAddressClickedEventArgs : EventArgs
+    {
+        public ContactAddressClickedEventArgs(string mailAddress)
+        {
+            MailAddress = mailAddress;
+        }
+
+        public string MailAddress { get; }
+    }
+
+    /// <summary>
+    /// Raised when the address of a contact is clicked in the shown message.
+    /// </summary>
+    public event EventHandler<ContactAddressClickedEventArgs>? ContactAddressClicked;
+
+    /// <summary>
+    /// Raised when a sharing invitation shown in the message is accepted, with the shared folder.
+    /// </summary>
+    public event EventHandler<RenriVel.Storage.Application.FolderEventArgs>? SharingInvitationAccepted;
+
     private delegate void PerformAllMailAddressesDelegate(ICollection<MailAddress> addresses);
 
     protected delegate IEnumerable<string> ScriptActionDelegate();

@@ -158,7 +158,7 @@ namespace RenriVel.UI.Controls.Folders
 
 			// Only show indexed attachment folders
 			FilterFolderType = true;
-			DefaultFolderType = FolderType.Indexed_Attachment;
+			DefaultFolderType = FolderType.IndexedAttachment;
 
 			// The comparer is assigned before sorting is switched on, so every node added
 			// afterwards is placed by TreeViewItemComparer.

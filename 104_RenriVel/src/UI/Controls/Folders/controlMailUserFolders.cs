@@ -348,8 +348,8 @@ public class controlMailUserFolders : controlMailFolders {
 	}
 
 	protected override void Accounts_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs<IAccount> e) {
-		IReadOnlyList<IAccount> newItems = e.NewItems ?? new List<IAccount>();
-		IReadOnlyList<IAccount> oldItems = e.OldItems ?? new List<IAccount>();
+		IReadOnlyList<IAccount> newItems = e.NewItems?.ToList() ?? new List<IAccount>();
+		IReadOnlyList<IAccount> oldItems = e.OldItems?.ToList() ?? new List<IAccount>();
 		var accounts = newItems.Concat(oldItems);
 		if (accounts.Any()) {
 			List<Folder> folders;
@@ -976,9 +976,7 @@ public class controlMailUserFolders : controlMailFolders {
 	private void Settings_ValueStored(object? sender, KeyValueStore.ValueStoredEventArgs e) {
 		if (e.Key.StartsWith("ShowGlobalFolder_")) {
 			string specialTypeString = e.Key["ShowGlobalFolder_".Length..];
-			if (Enum.TryParse(
-				typeof(SpecialFolderType), specialTypeString, out var specialTypeObject)) {
-				var specialType = (SpecialFolderType)specialTypeObject!;
+			if (Enum.TryParse(specialTypeString, out SpecialFolderType specialType)) {
 				foreach (var node in allGlobalFolders) {
 					if (node.SpecialType == specialType) {
 						refreshGlobalFolder(node);
@@ -1192,7 +1190,7 @@ public class controlMailUserFolders : controlMailFolders {
 
 	protected override void HandleStatusUpdate(StatusUpdate e) {
 		base.HandleStatusUpdate(e);
-		if (e.StatusType == WorkerStatus.WorkerStatusType.Starting) {
+		if (e.StatusType == WorkerStatus.WorkerStatusType.Send) {
 			if (e.Account is ISendAccount<MailItem> send && send.CanSend) {
 				RefreshOutbox();
 			}

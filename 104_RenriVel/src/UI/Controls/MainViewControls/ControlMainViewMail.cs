@@ -409,7 +409,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             // strip is hidden.
             if (this.searchActive == true)
             {
-                (availableClassifications, others) = new MailClassificationConfiguration();
+                (availableClassifications, others) = new MailClassificationConfiguration { VisibleTabs = ImmutableHashSet<string>.Empty, OtherTabs = ImmutableHashSet<string>.Empty };
             }
             else
             {

@@ -16,7 +16,7 @@ namespace RenriVel.Storage.Application.Conversation
 	/// A mail conversation shown in a folder: wraps the stored conversation summary
 	/// (<see cref="IConversationRepositoryItem"/>) and reaches its messages through the folder.
 	/// </summary>
-	public class ConversationItem : IItemWithFolder, IFlaggedItem
+	public class ConversationItem : IItemWithFolder, IFlaggedItem, ICategorizableItem
 	{
 		private Folder folder;
 		private IConversationRepositoryItem dataObject;
@@ -69,6 +69,13 @@ namespace RenriVel.Storage.Application.Conversation
 		public IList<ConversationPerson> Recipients => dataObject.Recipients;
 
 		public ISet<string> CategoryNames => dataObject.CategoryNames;
+
+X
+		RenriVel.Collections.ISynchronizedSet<string> ICategorizableItem.CategoryNames => new RenriVel.Collections.SimpleSynchronizedSet<string>(dataObject.CategoryNames, StringComparer.OrdinalIgnoreCase);
+
+		ItemType ICategorizableItem.CategoryParentType => ItemType.Mail;
+
+		IAccount ICategorizableItem.CategoryAccount => Account;
 
 		public MailClassification Classification => dataObject.Classification;
 
