@@ -216,5 +216,52 @@ namespace RenriVel.UI.Controls.Mail
         }
 
         #endregion
+
+        #region Classification
+
+        /// <summary>
+        /// Lists the classifications a mail can be given (None left out, in their natural order);
+        /// one is checked when every selected mail has it.
+        /// </summary>
+        private void menuItem_Context_Classification_DropDownOpening(object? sender, EventArgs e)
+        {
+            if (sender is not System.Windows.Forms.ToolStripMenuItem item) return;
+
+            RenriVel.Common.UI.CommonUIUtils.ClearAndDispose(item.DropDownItems);
+            var mails = GetActionableItems(true).ToList();
+            if (mails.Count == 0) return;
+
+            item.DropDown.SuspendLayout();
+            foreach (var classification in Enum.GetValues<RenriVel.Mail.Classification.MailClassification>()
+                .Except([RenriVel.Mail.Classification.MailClassification.None]).OrderBy(c => RenriVel.Mail.Classification.MailClassificationExtensions.GetNaturalOrder(c)))
+            {
+                item.DropDownItems.Add(new RenriVel.Common.UI.Controls.ToolStripMenuItemEx(RenriVel.Mail.Classification.MailClassificationExtensions.GetDisplayName(classification))
+                {
+                    Tag = classification,
+                    Checked = mails.All(m => m.Classification == classification),
+                });
+            }
+            item.DropDown.ResumeLayout();
+        }
+
+        /// <summary>
+        /// Gives the selected mails the clicked classification. Shift forces it (as ham) even when
+        /// it is already checked; Alt skips retraining.
+        /// </summary>
+        private void menuItem_Context_Classification_DropDownItemClicked(object? sender, System.Windows.Forms.ToolStripItemClickedEventArgs e)
+        {
+            if (e.ClickedItem is not System.Windows.Forms.ToolStripMenuItem subItem || subItem.Tag is not RenriVel.Mail.Classification.MailClassification classification) return;
+
+            bool markAsHam = System.Windows.Forms.Control.ModifierKeys.HasFlag(System.Windows.Forms.Keys.Shift);
+            bool dontRetrain = System.Windows.Forms.Control.ModifierKeys.HasFlag(System.Windows.Forms.Keys.Alt);
+            if (subItem.Checked && !markAsHam) return;
+
+            var mails = GetActionableItems(true).ToList();
+            if (mails.Count == 0 || !RenriVel.UI.Mail.Classification.CommonOperations.CanReclassifyMessagesFromContextMenu(ParentForm, classification)) return;
+
+            RenriVel.UI.Mail.Classification.CommonOperations.ReclassifyMessages(ParentForm!, null, mails, null, null, classification, markAsHam, dontRetrain);
+        }
+
+        #endregion
     }
 }
