@@ -540,7 +540,7 @@ namespace RenriVel.UI.Controls.Mail
             // menuItem_Context_Tag
             // 
             this.menuItem_Context_Tag.Name = "menuItem_Context_Tag";
-            this.menuItem_Context_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.Local_Email_Inbox;
+            this.menuItem_Context_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.Mail;
             this.menuItem_Context_Tag.ShowCategoryTreeOnFirstUse = true;
             resources.ApplyResources(this.menuItem_Context_Tag, "menuItem_Context_Tag");
             this.menuItem_Context_Tag.UseActiveItems = false;
@@ -1114,7 +1114,7 @@ namespace RenriVel.UI.Controls.Mail
             // menuItem_GroupHeader_Tag
             // 
             this.menuItem_GroupHeader_Tag.Name = "menuItem_GroupHeader_Tag";
-            this.menuItem_GroupHeader_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.Local_Email_Inbox;
+            this.menuItem_GroupHeader_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.Mail;
             this.menuItem_GroupHeader_Tag.ShowCategoryTreeOnFirstUse = true;
             resources.ApplyResources(this.menuItem_GroupHeader_Tag, "menuItem_GroupHeader_Tag");
             this.menuItem_GroupHeader_Tag.UseActiveItems = false;
@@ -1376,7 +1376,7 @@ namespace RenriVel.UI.Controls.Mail
             // menuItem_Filter_Tag
             // 
             this.menuItem_Filter_Tag.Name = "menuItem_Filter_Tag";
-            this.menuItem_Filter_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.Local_Email_Sent_Items;
+            this.menuItem_Filter_Tag.ParentItemType = RenriVel.Storage.Application.ItemType.Mail;
             this.menuItem_Filter_Tag.ShowCategoryTreeOnFirstUse = false;
             resources.ApplyResources(this.menuItem_Filter_Tag, "menuItem_Filter_Tag");
             this.menuItem_Filter_Tag.CategoryNamesChanged += new System.EventHandler(this.menuItem_Filter_TagOption_CategoriesChanged);

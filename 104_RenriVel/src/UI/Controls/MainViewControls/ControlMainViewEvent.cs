@@ -1077,7 +1077,7 @@ namespace RenriVel.UI.Controls.MainViewControls
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ControlMainViewEvent));
-            this.controlCalendarPanel1 = new RenriVel.UI.Controls.Calendar.controlCalendarPanel();
+            this.controlCalendarPanel1 = new RenriVel.UI.Controls.controlCalendarPanel();
             this.controlEvents1 = new controlEvents();
             this.filterAndFolderHeader = new ControlFilterAndFolderHeader();
             this.SuspendLayout();

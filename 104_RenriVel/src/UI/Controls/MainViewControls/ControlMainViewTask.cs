@@ -511,7 +511,7 @@ namespace RenriVel.UI.Controls.MainViewControls
 
         private void Settings_ValueStored(object sender, ValueStoredEventArgs e)
         {
-            if (e.Key == nameof(IMBSettings.ShowUpcomingTasksWithin) || e.Key == nameof(IMBSettings.ShowCompletedTasksInAll))
+            if (e.Key == nameof(RenriVel.Settings.Settings.ShowUpcomingTasksWithin) || e.Key == nameof(RenriVel.Settings.Settings.ShowCompletedTasksInAll))
             {
                 // Settings may be stored from another thread, so the rebuild is marshalled to the
                 // UI thread. Only the two settings that change the upcoming and completed queries
