@@ -493,6 +493,27 @@ namespace RenriVel.Accounts
             return false;
         }
 
+        /// <summary>
+        /// The mail account (up the binding chain, as the account a POP3 account is bound to) that
+        /// keeps its mail in a folder tree of its own, or null when the mail goes to the tree of the
+        /// fallback mail account.
+        /// </summary>
+        public static IAccount? GetPop3SeparateFolderTreeRoot(this IAccount account)
+        {
+            for (IAccount? current = account; current != null; current = (current as IBindableAccount)?.BindingAccount as IAccount)
+            {
+                if (IsPop3SeparateFolderTreeRoot(current))
+                    return current;
+            }
+
+            return null;
+        }
+
+        public static bool IsPop3SeparateFolderTreeRoot(IAccount account)
+        {
+            return account is MailAccount { MailConfiguration.UseSeparateFolderTree: true };
+        }
+
         public static Folder GetSubstituteFolder(Folder folder, FolderType folderType)
         {
             // Only unspecified folders on an account that is set up get swapped. The first folder
