@@ -126,6 +126,10 @@ namespace RenriVel.Storage
 		HasAvatar = 0x2000000000,
 		WatchForReply = 0x4000000000,
 		SnoozeTrigger = 0x8000000000,
+		/// <summary>
+		/// Mail items: an iMIP message (a calendar invitation or reply), the bit of MailFlags.Imip.
+		/// </summary>
+		Imip = 0x80000000000000,
 		None = 0,
 	}
 

@@ -93,7 +93,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
     /// </summary>
     private void controlMessages_DragDrop(object? sender, DragEventArgs e)
     {
-        if (MailDataObject.IsMailDataObject(e.Data) && e.CtrlKeyPressed() == false)
+        if (MailDataObject.IsMailDataObject(e.Data) && (e.KeyState & 8) == 0 /* Ctrl not held */)
         {
             if (object.Equals(MailDataObject.GetSourceFolder(e.Data), FolderNew))
             {
@@ -574,7 +574,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         {
             this.ResetFilterContextChecked();
             this.menuItem_Filter_Invitations.Checked = true;
-            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.MessageMeetingObject);
+            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.Imip);
             this.ChangeFilter(new RenriVel.Storage.Filter.Filter(query, sender.GetToolStripMenuItemExText()));
         }
     }

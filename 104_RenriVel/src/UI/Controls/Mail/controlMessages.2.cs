@@ -535,7 +535,7 @@ namespace RenriVel.UI.Controls.Mail
 			ResetFilterContextChecked();
 			menuItem_Filter_Invitations.Checked = true;
 
-			var queryCondition = new ItemFlagsQuery(ItemFlags.CalendarPartAttachment);
+			var queryCondition = new ItemFlagsQuery(ItemFlags.Imip);
 
 			ChangeFilter(new Filter(queryCondition, sender.GetToolStripMenuItemExText()));
 		}
