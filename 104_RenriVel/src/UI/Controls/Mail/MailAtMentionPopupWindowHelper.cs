@@ -52,7 +52,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
     public const string CaptionColumnName = nameof(ContactSuggestion.DisplayCaption);
 
     public MailAtMentionPopupWindowHelper(IContainer container)
-        : base(HtmlEditorControl.HtmlEditorBrowser.SuggestionType.ContactAtMention, container)
+        : base(HtmlEditorControl.HtmlEditorBrowser.SuggestionType.AtMention, container)
     {
     }
 
@@ -212,7 +212,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
             // Only MaxEntries history items are fetched, so after duplicates are skipped fewer
             // than MaxEntries rows may remain even if more history exists.
             IEnumerable<IContactRepositoryItem>? recipients = historyFolder.ItemRepositories.ContactRepository?
-                .Find(historyFolder.Query ?? new TrueQuery(), new OrderModifier(new SortField("lastSend", SortField.SortOrder.Descending)), MaxEntries);
+                .Find(historyFolder.Query?.Condition ?? new TrueQuery(), new OrderModifier(new SortField("lastSend", SortField.SortOrder.Descending)), MaxEntries);
 
             cancellationToken.ThrowIfCancellationRequested();
 
@@ -466,7 +466,7 @@ internal class MailAtMentionPopupWindowHelper : BaseSuggestionPopupWindowHelper<
 
                     // IRC contacts are first given a channel alias and then overwritten with a
                     // user alias based on the specific UIN.
-                    alias = im.ContactType == IMContactType.User ? "mentionuser://" + im.Uin : "mentionchannel://" + im.Uin;
+                    alias = im.ContactType == IMContactType.Contact ? "mentionuser://" + im.Uin : "mentionchannel://" + im.Uin;
 
                     if (im.ContactType == IMContactType.IRC)
                     {

@@ -70,7 +70,7 @@ namespace RenriVel.Storage.Application.Conversation
 
 		public ISet<string> CategoryNames => dataObject.CategoryNames;
 
-X
+		// A copy of the conversation's tags; a tag is set or cleared on its messages.
 		RenriVel.Collections.ISynchronizedSet<string> ICategorizableItem.CategoryNames => new RenriVel.Collections.SimpleSynchronizedSet<string>(dataObject.CategoryNames, StringComparer.OrdinalIgnoreCase);
 
 		ItemType ICategorizableItem.CategoryParentType => ItemType.Mail;
