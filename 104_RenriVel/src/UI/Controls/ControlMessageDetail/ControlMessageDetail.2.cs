@@ -458,7 +458,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 			{
 				markMailAsRead(mail);
 				// iMIP messages, such as calendar invitations, skip the opacity restore here.
-				if (!IsImip(mail.Mail))
+				if (!RenriVel.Schedule.Imip.ImipProcessor.IsImipByHeader(mail.Mail))
 				{
 					// Opacity is restored when there is no mail item, or when the item is neither
 					// a certificate store verification nor a certificate store delete
