@@ -362,7 +362,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 					// A decoded image is written directly. Without one, the handler's data is
 					// saved only if the file extension is an image type, and the file is opened
 					// only after a successful save.
-					if (image != null && SaveImageToFile(image, fileName) || image == null && Path.GetExtension(fileName).IsImage() && SaveImageToFile(imageHandler, fileName))
+					if (image != null && SaveImageToFile(image, fileName) || image == null && RenriVel.Utils.BaseUtils.IsImage(Path.GetExtension(fileName)) && SaveImageToFile(imageHandler, fileName))
 					{
 						UIUtils.OpenFileInDefaultApp(fileName);
 					}
