@@ -789,7 +789,7 @@ public class controlMailUserFolders : controlMailFolders {
 			return;
 		}
 		Folder? inboxFolder = homeFolder.GetSpecialFolderOfType(SpecialFolderType.Inbox, false);
-		if (inboxFolder != null && !inboxFolder.Flags.HasFlag(FolderFlags.AccountRoot) && ShouldDisplayFolder(inboxFolder)) {
+		if (inboxFolder != null && inboxFolder != inboxFolder.AccountFolder && ShouldDisplayFolder(inboxFolder)) {
 			AddNodeInInboxes(inboxFolder);
 		}
 	}
@@ -1064,7 +1064,7 @@ public class controlMailUserFolders : controlMailFolders {
 			return;
 		}
 		Folder? inboxFolder = localFolder.GetSpecialFolderOfType(SpecialFolderType.Inbox, false);
-		if (inboxFolder != null && !inboxFolder.Flags.HasFlag(FolderFlags.AccountRoot) && ShouldDisplayFolder(inboxFolder)) {
+		if (inboxFolder != null && inboxFolder != inboxFolder.AccountFolder && ShouldDisplayFolder(inboxFolder)) {
 			AddNodeInInboxes(inboxFolder);
 		}
 	}
@@ -1471,7 +1471,7 @@ public class controlMailUserFolders : controlMailFolders {
 		// Local folders are included only when they are shown, and for the filtered variant only
 		// when the fallback account is included in the filtered global folders.
 		if (ShouldIncludeLocalFoldersInEmptyGlobalFolder(filteredGlobalFoldersOnly)) {
-			Folder? local = Program.AccountManager.LocalFolders?.GetTrashFolder(false);
+			Folder? local = Program.AccountManager.LocalFolders?.GetSpecialFolderOfType(SpecialFolderType.Trash, false);
 			if (local != null) {
 				folders.Add(local);
 			}
@@ -1701,7 +1701,7 @@ public class controlMailUserFolders : controlMailFolders {
 					ftn.Priority = i;
 				}
 			}
-			if (e.OldParent != e.NewParent) {
+			if (e.Parent != e.NewParent) {
 				// Smart folder is being reordered between root node and another node
 				// Need to re-add the folder
 				// .Node has already been moved under the new parent
