@@ -845,6 +845,16 @@ public class controlMailUserFolders : controlMailFolders {
 		return 0;
 	}
 
+	/// <summary>
+	/// Expands the node and selects its first child, if it has one.
+	/// </summary>
+	private void ExpandAndSelectFirst(TreeNode node) {
+		node.Expand();
+		if (node.Nodes.Count > 0) {
+			treeView.SelectedNode = node.Nodes[0];
+		}
+	}
+
 	protected override void treeView_NodeSelecting(object? sender, TreeViewCancelEventArgs e) {
 		base.treeView_NodeSelecting(sender, e);
 
@@ -1589,7 +1599,7 @@ public class controlMailUserFolders : controlMailFolders {
 		// Drops onto the Favorites root or onto its children are handled by the nodes themselves,
 		// so the base drop handling is skipped.
 		if (dropNode != null &&
-			(dropNode == smartRootNode || dropNode!.Parent == smartRootNode)) {
+			(dropNode == smartRootNode || (dropNode as TreeNode)?.Parent == smartRootNode)) {
 			return true;
 		}
 		return base.BeforeNodeDrop(e);
@@ -2152,7 +2162,7 @@ public class controlMailUserFolders : controlMailFolders {
 						RenriVel.Common.UI.MessageBox.Show(this,
 								string.Format(
 									ResourcesForms.CannotHideFolderText,
-									LocalizedNames.AllInboxes
+									RenriVel.Resources.UI.Controls_base.AllInboxes
 								), ResourcesForms.CannotHideFolder,
 								MessageBoxButtons.YesNo, MessageBoxIcon.Question
 							) != DialogResult.Yes
