@@ -96,6 +96,10 @@ namespace RenriVel.Storage
 		Snoozed = 0x00200000,
 		Recent = 0x00400000,
 		/// <summary>
+		/// Mail items: the bit of MailFlags.Sent (sent from here).
+		/// </summary>
+		Sent = 0x00000001,
+		/// <summary>
 		/// Mail items: the read bit, MailFlags.HasBeenRead.
 		/// </summary>
 		Read = 0x00000002,
@@ -126,6 +130,10 @@ namespace RenriVel.Storage
 		/// The same bit as MailFlags.Incoming.
 		/// </summary>
 		Incoming = 0x20000000000000,
+		/// <summary>
+		/// Mail items: an iMIP message (a calendar invitation or reply), the bit of MailFlags.Imip.
+		/// </summary>
+		Imip = 0x80000000000000,
 		None = 0,
 	}
 

@@ -252,7 +252,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 			// content is blocked, or when the default Gravatar icon exception is set. In compact
 			// mode the link is always written.
 			if (Program.Settings.PrivacyExternalContentOption !=
-			    PrivacyExternalContentOption.BlockAllExternalContent
+			    PrivacyExternalContentOption.BlockExternalImages
 			    || Program.Settings.PrivacyExternalContentBlockExceptionsOptions.HasFlag(
 					PrivacyExternalContentBlockExceptionsOptions.AllowOnlyDefaultGravatarIcon))
 			{
@@ -458,7 +458,7 @@ public partial class ControlMessageDetail : AutomationViewUserControl, IUIDispat
 			{
 				markMailAsRead(mail);
 				// iMIP messages, such as calendar invitations, skip the opacity restore here.
-				if (!IsImip(mail.Mail))
+				if (!RenriVel.Schedule.Imip.ImipProcessor.IsImipByHeader(mail.Mail))
 				{
 					// Opacity is restored when there is no mail item, or when the item is neither
 					// a certificate store verification nor a certificate store delete

@@ -198,7 +198,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			// nothing.
 			if (attachments.Count > 0)
 			{
-				CommonOperations.OpenOrSaveAttachment(GetDialogOwner(), attachments[0],
+				RenriVel.UI.Mail.CommonOperations.OpenOrSaveAttachment(GetDialogOwner(), attachments[0],
 					mailDisplayInfo?.MailEnvelope.From.Address);
 			}
 		}
@@ -362,7 +362,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 					// A decoded image is written directly. Without one, the handler's data is
 					// saved only if the file extension is an image type, and the file is opened
 					// only after a successful save.
-					if (image != null && SaveImageToFile(image, fileName) || image == null && Path.GetExtension(fileName).IsImage() && SaveImageToFile(imageHandler, fileName))
+					if (image != null && SaveImageToFile(image, fileName) || image == null && RenriVel.Utils.BaseUtils.IsImage(Path.GetExtension(fileName)) && SaveImageToFile(imageHandler, fileName))
 					{
 						UIUtils.OpenFileInDefaultApp(fileName);
 					}
@@ -434,7 +434,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			menuItem_Actions_Forward_Resend.Visible = false;
 			if (tryGetMail(messageId, out MailDisplayInfo? mailDisplayInfo))
 			{
-				if (mailDisplayInfo!.Mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.SentBeforeResend))
+				if (mailDisplayInfo!.Mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.Sent))
 				{
 					menuItem_Actions_Forward_Resend.Visible = true;
 				}
@@ -494,7 +494,7 @@ namespace RenriVel.UI.Controls.ControlMessageDetail
 			if (displayedMessages.TryGetValue(messageId, out CommonMessageDisplayInfo? displayInfo))
 			{
 				isIMessage = displayInfo is IMMessageDisplayInfo;
-				if (displayInfo.Mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.SentBeforeResend))
+				if (displayInfo.Mail is MailItem mailItem && mailItem.Flags.HasFlag(MailFlags.Sent))
 				{
 					isResend = true;
 				}

@@ -348,8 +348,8 @@ public class controlMailUserFolders : controlMailFolders {
 	}
 
 	protected override void Accounts_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs<IAccount> e) {
-		IReadOnlyList<IAccount> newItems = e.NewItems ?? new List<IAccount>();
-		IReadOnlyList<IAccount> oldItems = e.OldItems ?? new List<IAccount>();
+		IReadOnlyList<IAccount> newItems = e.NewItems?.ToList() ?? new List<IAccount>();
+		IReadOnlyList<IAccount> oldItems = e.OldItems?.ToList() ?? new List<IAccount>();
 		var accounts = newItems.Concat(oldItems);
 		if (accounts.Any()) {
 			List<Folder> folders;
@@ -789,7 +789,7 @@ public class controlMailUserFolders : controlMailFolders {
 			return;
 		}
 		Folder? inboxFolder = homeFolder.GetSpecialFolderOfType(SpecialFolderType.Inbox, false);
-		if (inboxFolder != null && !inboxFolder.Flags.HasFlag(FolderFlags.AccountRoot) && ShouldDisplayFolder(inboxFolder)) {
+		if (inboxFolder != null && inboxFolder != inboxFolder.AccountFolder && ShouldDisplayFolder(inboxFolder)) {
 			AddNodeInInboxes(inboxFolder);
 		}
 	}
@@ -843,6 +843,16 @@ public class controlMailUserFolders : controlMailFolders {
 			return 1;
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// Expands the node and selects its first child, if it has one.
+	/// </summary>
+	private void ExpandAndSelectFirst(TreeNode node) {
+		node.Expand();
+		if (node.Nodes.Count > 0) {
+			treeView.SelectedNode = node.Nodes[0];
+		}
 	}
 
 	protected override void treeView_NodeSelecting(object? sender, TreeViewCancelEventArgs e) {
@@ -976,9 +986,7 @@ public class controlMailUserFolders : controlMailFolders {
 	private void Settings_ValueStored(object? sender, KeyValueStore.ValueStoredEventArgs e) {
 		if (e.Key.StartsWith("ShowGlobalFolder_")) {
 			string specialTypeString = e.Key["ShowGlobalFolder_".Length..];
-			if (Enum.TryParse(
-				typeof(SpecialFolderType), specialTypeString, out var specialTypeObject)) {
-				var specialType = (SpecialFolderType)specialTypeObject!;
+			if (Enum.TryParse(specialTypeString, out SpecialFolderType specialType)) {
 				foreach (var node in allGlobalFolders) {
 					if (node.SpecialType == specialType) {
 						refreshGlobalFolder(node);
@@ -1066,7 +1074,7 @@ public class controlMailUserFolders : controlMailFolders {
 			return;
 		}
 		Folder? inboxFolder = localFolder.GetSpecialFolderOfType(SpecialFolderType.Inbox, false);
-		if (inboxFolder != null && !inboxFolder.Flags.HasFlag(FolderFlags.AccountRoot) && ShouldDisplayFolder(inboxFolder)) {
+		if (inboxFolder != null && inboxFolder != inboxFolder.AccountFolder && ShouldDisplayFolder(inboxFolder)) {
 			AddNodeInInboxes(inboxFolder);
 		}
 	}
@@ -1192,7 +1200,7 @@ public class controlMailUserFolders : controlMailFolders {
 
 	protected override void HandleStatusUpdate(StatusUpdate e) {
 		base.HandleStatusUpdate(e);
-		if (e.StatusType == WorkerStatus.WorkerStatusType.Starting) {
+		if (e.StatusType == WorkerStatus.WorkerStatusType.Send) {
 			if (e.Account is ISendAccount<MailItem> send && send.CanSend) {
 				RefreshOutbox();
 			}
@@ -1473,7 +1481,7 @@ public class controlMailUserFolders : controlMailFolders {
 		// Local folders are included only when they are shown, and for the filtered variant only
 		// when the fallback account is included in the filtered global folders.
 		if (ShouldIncludeLocalFoldersInEmptyGlobalFolder(filteredGlobalFoldersOnly)) {
-			Folder? local = Program.AccountManager.LocalFolders?.GetTrashFolder(false);
+			Folder? local = Program.AccountManager.LocalFolders?.GetSpecialFolderOfType(SpecialFolderType.Trash, false);
 			if (local != null) {
 				folders.Add(local);
 			}
@@ -1591,7 +1599,7 @@ public class controlMailUserFolders : controlMailFolders {
 		// Drops onto the Favorites root or onto its children are handled by the nodes themselves,
 		// so the base drop handling is skipped.
 		if (dropNode != null &&
-			(dropNode == smartRootNode || dropNode!.Parent == smartRootNode)) {
+			(dropNode == smartRootNode || (dropNode as TreeNode)?.Parent == smartRootNode)) {
 			return true;
 		}
 		return base.BeforeNodeDrop(e);
@@ -1703,7 +1711,7 @@ public class controlMailUserFolders : controlMailFolders {
 					ftn.Priority = i;
 				}
 			}
-			if (e.OldParent != e.NewParent) {
+			if (e.Parent != e.NewParent) {
 				// Smart folder is being reordered between root node and another node
 				// Need to re-add the folder
 				// .Node has already been moved under the new parent
@@ -2154,7 +2162,7 @@ public class controlMailUserFolders : controlMailFolders {
 						RenriVel.Common.UI.MessageBox.Show(this,
 								string.Format(
 									ResourcesForms.CannotHideFolderText,
-									LocalizedNames.AllInboxes
+									RenriVel.Resources.UI.Controls_base.AllInboxes
 								), ResourcesForms.CannotHideFolder,
 								MessageBoxButtons.YesNo, MessageBoxIcon.Question
 							) != DialogResult.Yes
@@ -2423,7 +2431,7 @@ public class controlMailUserFolders : controlMailFolders {
 							return !m.Flags.HasFlag(MailFlags.HasBeenRead)
 								&& m.Folder.SpecialType != SpecialFolderType.Spam
 								&& !m.IsSnoozed
-								&& !m.Flags.HasFlag(MailFlags.ExpectsReply);
+								&& !m.NotifyWhenReplied.HasValue;
 						}
 					);
 					e.Effect = valid ? DragDropEffects.Link : DragDropEffects.None;
@@ -2444,7 +2452,7 @@ public class controlMailUserFolders : controlMailFolders {
 							(MailItem m) => {
 								return !m.Flags.HasFlag(MailFlags.HasBeenRead)
 									&& m.Folder.SpecialType != SpecialFolderType.Spam
-									&& m.Flags.HasFlag(MailFlags.ExpectsReply);
+									&& m.NotifyWhenReplied.HasValue;
 							}
 						);
 						e.Effect = valid ? DragDropEffects.Link : DragDropEffects.None;
@@ -2499,7 +2507,7 @@ public class controlMailUserFolders : controlMailFolders {
 								// If the five-minute option yields no time, the fifteen-minute
 								// option is used.
 								RenriVel.UI.Mail.CommonOperations.Snooze(
-									[.. items.Where(m => !m.IsSnoozed && !m.Flags.HasFlag(MailFlags.ExpectsReply)).GroupBy(g => g.DataObject.ConversationId).Select(g => g.LastOrDefault()).OfType<MailItem>()],
+									[.. items.Where(m => !m.IsSnoozed && !m.NotifyWhenReplied.HasValue).GroupBy(g => g.DataObject.ConversationId).Select(g => g.LastOrDefault()).OfType<MailItem>()],
 									snoozeDate,
 									parentControl
 								);
@@ -2531,7 +2539,7 @@ public class controlMailUserFolders : controlMailFolders {
 									break;
 								}
 								foreach (MailItem mailToUpdate in
-										items.Where(m => m.Flags.HasFlag(MailFlags.ExpectsReply)).GroupBy(g => g.DataObject.ConversationId).Select(g => g.LastOrDefault())) {
+										items.Where(m => m.NotifyWhenReplied.HasValue).GroupBy(g => g.DataObject.ConversationId).Select(g => g.LastOrDefault())) {
 									// The reply-watch time is set to DateTime.MinValue on the last
 									// matching mail of each conversation.
 									mailToUpdate.NotifyWhenReplied = DateTime.MinValue;

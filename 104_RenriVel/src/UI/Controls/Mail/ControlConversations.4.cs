@@ -93,7 +93,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
     /// </summary>
     private void controlMessages_DragDrop(object? sender, DragEventArgs e)
     {
-        if (MailDataObject.IsMailDataObject(e.Data) && e.CtrlKeyPressed() == false)
+        if (MailDataObject.IsMailDataObject(e.Data) && (e.KeyState & 8) == 0 /* Ctrl not held */)
         {
             if (object.Equals(MailDataObject.GetSourceFolder(e.Data), FolderNew))
             {
@@ -328,9 +328,9 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         // The fromContext policy decides whether only the context-menu selection is used or the
         // preview panel selection as well.
         var selectedMessages = WatchMailSelectionPolicies.GetSelectedItemsForWatchForReply(WatchMailSelectionPolicies.Watch(fromContext), this);
-        var watchAction = watchForReply == true ? WatchForReplyMode.Watch : WatchForReplyMode.UnWatch;
+        var watchAction = watchForReply == true ? WatchForReplyMode.StartWatching : WatchForReplyMode.StopWatching;
 
-        _ = RenriVel.Common.CommonOperations.WatchForReply(
+        RenriVel.Common.CommonOperations.WatchForReply(
             new WatchForReplyParams(selectedMessages, watchAction)
             {
                 OwnerWindow = this,
@@ -367,7 +367,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
     /// <param name="notificationTime">The time to remind if no replies are found for the watched mail, or <c>null</c>, to cancel.</param>
     public void WatchForNotRepliedReply(bool fromContext, DateTime? notificationTime)
     {
-        _ = RenriVel.Common.CommonOperations.WatchForNotReplied(
+        RenriVel.Common.CommonOperations.WatchForNotReplied(
             new WatchForNotRepliedParams(WatchMailSelectionPolicies.GetSelectedItemsForWatchForReply(WatchMailSelectionPolicies.Watch(fromContext), this), notificationTime)
             {
                 OwnerWindow = this,
@@ -386,7 +386,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
     /// </summary>
     public void StopWatchingForReply()
     {
-        _ = RenriVel.Common.CommonOperations.StopWatching(
+        RenriVel.Common.CommonOperations.StopWatching(
             new StopWatchingParams(
                 WatchMailSelectionPolicies.GetSelectedItemsForWatchForReply(WatchMailSelectionPolicies.StopWatching(null), this))
             {
@@ -529,7 +529,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         {
             this.ResetFilterContextChecked();
             this.menuItem_Filter_WithAttachments.Checked = true;
-            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.MessageHasAttachment);
+            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.HasAttachments);
             this.ChangeFilter(new RenriVel.Storage.Filter.Filter(query, sender.GetToolStripMenuItemExText()));
         }
     }
@@ -574,7 +574,7 @@ public partial class controlConversations : RenriVel.UI.Controls.Mail.controlCon
         {
             this.ResetFilterContextChecked();
             this.menuItem_Filter_Invitations.Checked = true;
-            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.MessageMeetingObject);
+            var query = new ItemFlagsQuery(RenriVel.Storage.ItemFlags.Imip);
             this.ChangeFilter(new RenriVel.Storage.Filter.Filter(query, sender.GetToolStripMenuItemExText()));
         }
     }

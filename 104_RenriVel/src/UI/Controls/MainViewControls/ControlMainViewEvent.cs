@@ -865,10 +865,9 @@ namespace RenriVel.UI.Controls.MainViewControls
 
             try
             {
-                bool hasErrors;
                 // Builds a highlight query from the search text; a conversion failure just clears
                 // highlighting instead of failing the search.
-                var condition = QueryTextConverter.StringToQuery(searchTerm, ItemType.Event, ((formMain)FindForm()).GetDefaultCondition(), out hasErrors);
+                var condition = QueryTextConverter.StringToQuery(searchTerm, ItemType.Event, ((formMain)FindForm()).GetDefaultCondition())?.Condition;
                 controlEvents1.HighlightQuery = condition;
             }
             catch (QueryTextConverter.QueryConversionException)
@@ -1078,7 +1077,7 @@ namespace RenriVel.UI.Controls.MainViewControls
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ControlMainViewEvent));
-            this.controlCalendarPanel1 = new RenriVel.UI.Controls.Calendar.controlCalendarPanel();
+            this.controlCalendarPanel1 = new RenriVel.UI.Controls.controlCalendarPanel();
             this.controlEvents1 = new controlEvents();
             this.filterAndFolderHeader = new ControlFilterAndFolderHeader();
             this.SuspendLayout();

@@ -60,6 +60,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
     using Snippet = RenriVel.Storage.Application.Snippet.Snippet;
     using CommonOperations = RenriVel.UI.Mail.CommonOperations;
     using ClassificationOperations = RenriVel.UI.Mail.Classification.CommonOperations;
+    using UIUtils = RenriVel.UI.UIUtils;
 
     public partial class ControlMainViewMail : RenriVel.Common.UI.Controls.AutomationViewUserControl, IMainViewControlMail, IMainViewControl, IItemsCountObserver, IDataGridContainer, ICategoryGroupEditable, IItemsViewControl, IItemsViewControlWithSnooze
     {
@@ -408,7 +409,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             // strip is hidden.
             if (this.searchActive == true)
             {
-                (availableClassifications, others) = new MailClassificationConfiguration();
+                (availableClassifications, others) = new MailClassificationConfiguration { VisibleTabs = ImmutableHashSet<string>.Empty, OtherTabs = ImmutableHashSet<string>.Empty };
             }
             else
             {
@@ -659,9 +660,9 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             controlMessageDetail.UpdateMarkInterval();
             this.controlMessages.UpdateDateSettings();
             splitterMail.Size = CommonTouchManager.TouchScale(new Size(3, 3));
-            bool show = Program.Settings.MailPanelPositionOptions != MailPanelPosition.None;
+            bool show = Program.Settings.MailPanelPositionOptions != MailPanelPosition.Hidden;
             var vertical = Program.Settings.MailPanelPositionOptions == MailPanelPosition.Bottom;
-            this.controlMessageDetail.HeaderLocation = vertical ? RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.MessageHeaderLocation.Top : RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.MessageHeaderLocation.Side;
+            this.controlMessageDetail.HeaderLocation = vertical ? RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.MessageHeaderLocation.BottomLayout : RenriVel.UI.Controls.ControlMessageDetail.ControlMessageDetail.MessageHeaderLocation.RightLayout;
             if (show)
             {
                 if (vertical)
@@ -1303,7 +1304,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                         // An empty note, or the Replace choice, means the action
                                         // text overwrites the note. With OpenForm set, the text
                                         // only seeds the editor and is not written yet.
-                                        if (string.IsNullOrWhiteSpace(container.Note) || localAction == AddNoteActionExistingNote.Replace)
+                                        if (string.IsNullOrWhiteSpace(container.Note) || localAction == AddNoteActionExistingNote.Overwrite)
                                         {
                                             if (!string.IsNullOrWhiteSpace(data.Text))
                                             {
@@ -1314,7 +1315,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                                                 }
                                             }
                                         }
-                                        else if (localAction == AddNoteActionExistingNote.Skip || (string.IsNullOrWhiteSpace(data.Text) && !data.OpenForm))
+                                        else if (localAction == AddNoteActionExistingNote.Ignore || (string.IsNullOrWhiteSpace(data.Text) && !data.OpenForm))
                                         {
                                             continue;
                                         }
@@ -1537,7 +1538,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             {
                 var defaultFont = UIUtils.GetFontFromSettingsWithOverridden(UIUtils.FontType.MessageSend);
 
-                return new Template(string.Empty, TemplateUsageType.None, false, ab.Body ?? string.Empty, string.Empty, null, null, null, ab.Subject ?? string.Empty, defaultFont.Name, (int)defaultFont.SizeInPoints, defaultFont.Bold, defaultFont.Italic, null, null, null, 0, Array.Empty<Attachments.IAttachment>(), DataSource.Local);
+                return new Template(string.Empty, 0, false, ab.Body ?? string.Empty, string.Empty, null, null, null, ab.Subject ?? string.Empty, defaultFont.Name, (int)defaultFont.SizeInPoints, defaultFont.Bold, defaultFont.Italic, null, null, null, 0, Array.Empty<RenriVel.Attachments.IAttachment>(), DataSource.Local);
 
             }
             return null;
@@ -1665,7 +1666,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                 else
                 {
                     // If we are dealing with a special folder the displayed name should use the selected folder name instead of folder name in the service
-                    var controlFolders = this.FindMainForm()?.GetActiveControlFolders();
+                    var controlFolders = (this.FindForm() as formMain)?.GetActiveControlFolders();
 
                     filterAndFolderHeader.FolderName = controlFolders != null && controlFolders.TreeView.SelectedNode != null ? controlFolders.TreeView.SelectedNode.Text : string.Empty;
                 }
@@ -1699,10 +1700,10 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             this.controlMessageDetail.AutoMarkAsRead = !( (provider as Folder)?.SpecialType == SpecialFolderType.Trash ||
                                provider == Program.AccountManager.GlobalFolders[SpecialFolderType.Trash]);
 
-            var query = (((provider as Folder)?.Query) as ItemFlagsQuery);
+            var query = ((provider as Folder)?.Query?.Condition as ItemFlagsQuery);
             // Flag undo is enabled only in the flagged-items view, where unflagging removes the
             // row.
-            this.controlMessages.AllowFlagUndo = query != null && query.Value == MessageFlag.Flagged;
+            this.controlMessages.AllowFlagUndo = query != null && query.Value == (ulong)ItemFlags.Flagged;
         }
 
         public void SetFolderNew(Folder? folderNew)
@@ -1846,7 +1847,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                     // The default condition from the main form is used so that the highlight query
                     // keeps the date range the user is viewing. A term that cannot be parsed
                     // clears the highlight instead.
-                    this.searchCondition = QueryTextConverter.StringToQuery(searchTerm, ItemType.Mail, mainForm.GetDefaultCondition(), out var _);
+                    this.searchCondition = QueryTextConverter.StringToQuery(searchTerm, ItemType.Mail, mainForm.GetDefaultCondition())?.Condition;
                     controlMessages.SetHighlightQuery(searchCondition);
                 }
                 catch (QueryTextConverter.QueryConversionException)
@@ -1975,7 +1976,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
             }
             postponeSplitterRefresh = false;
 
-            if (Program.Settings.MailPanelPositionOptions != MailPanelPosition.None)
+            if (Program.Settings.MailPanelPositionOptions != MailPanelPosition.Hidden)
             {
                 try
                 {
@@ -2038,7 +2039,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
                     // conversation's parties.
                     var addr = ExtractQuery<RenriVel.Storage.Query.MailAddressQuery>(this.searchCondition).Any() ||
                                ExtractQuery<FuzzyMailAddressQuery>(this.searchCondition).Any(q => MatchAddress(q, c));
-                    var subject = ExtractQuery<SubjectQuery>(this.searchCondition).Any(q => (q.Match == QueryMatchType.Contains || q.Match == QueryMatchType.Queries) && c.Subject.Contains(q.Value));
+                    var subject = ExtractQuery<SubjectQuery>(this.searchCondition).Any(q => (q.Match == QueryMatchType.Contains || q.Match == QueryMatchType.MatchContains) && c.Subject.Contains(q.Value));
                     controlMessageDetail.ExpandAutomatically = addr || subject;
                 }
                 else
@@ -2139,11 +2140,11 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
         /// </summary>
         private static bool MatchAddress(FuzzyMailAddressQuery query, ConversationItem conversation)
         {
-            if (((query.Type & (RelatedMailParty.From | RelatedMailParty.Sender)) != 0) && conversation.Senders.Any(s => s.Address.Address.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase) || s.Address.Name.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase)))
+            if (((query.Type & (RenriVel.Storage.Mail.MailAddressType.From | RenriVel.Storage.Mail.MailAddressType.Sender)) != 0) && conversation.Senders.Any(s => s.Address.Address.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase) || s.Address.Name.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase)))
             {
                 return true;
             }
-            if (((query.Type & (RelatedMailParty.To | RelatedMailParty.Cc | RelatedMailParty.Bcc)) != 0) && conversation.Recipients.Any(s => s.Address.Address.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase) || s.Address.Name.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase)))
+            if (((query.Type & (RenriVel.Storage.Mail.MailAddressType.To | RenriVel.Storage.Mail.MailAddressType.Cc | RenriVel.Storage.Mail.MailAddressType.Bcc)) != 0) && conversation.Recipients.Any(s => s.Address.Address.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase) || s.Address.Name.Contains(query.DisplayNameOrAddress, StringComparison.CurrentCultureIgnoreCase)))
             {
                 return true;
             }
@@ -2173,7 +2174,7 @@ using MailSort = RenriVel.Storage.Mail.Query.MailSort;
 
             if (mail != null)
             {
-                if (mail.Folder?.SpecialType is SpecialFolderType.Sent or SpecialFolderType.Outbox or SpecialFolderType.Draft || (mail.Flags & MessageFlag.OwnOutgoing) != 0)
+                if (mail.Folder?.SpecialType is SpecialFolderType.Sent or SpecialFolderType.Outbox or SpecialFolderType.Draft || (mail.Flags & MailFlags.Sent) != 0)
                 {
                     if (mail.Envelope.To.Count > 0)
                     {
