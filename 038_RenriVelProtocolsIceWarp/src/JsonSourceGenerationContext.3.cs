@@ -21,6 +21,7 @@ namespace RenriVel.Protocols.IceWarp;
 [JsonSerializable(typeof(IceWarpErrorResponse))]
 [JsonSerializable(typeof(IceWarpUserPresenceResponse))]
 [JsonSerializable(typeof(IceWarpChannelMember))]
+[JsonSerializable(typeof(IceWarpUserInfo))]
 [JsonSerializable(typeof(IceWarpChatLogin))]
 [JsonSerializable(typeof(IceWarpChatLogout))]
 [JsonSerializable(typeof(IceWarpApiTest))]

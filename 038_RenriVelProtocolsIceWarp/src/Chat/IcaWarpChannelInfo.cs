@@ -1,5 +1,4 @@
 using System.Collections.Concurrent;
-using RenriVel.Protocols.IceWarp.Models;
 
 namespace RenriVel.Protocols.IceWarp.Chat;
 public class IcaWarpChannelInfo

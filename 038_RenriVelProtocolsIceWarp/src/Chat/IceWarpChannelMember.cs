@@ -26,6 +26,9 @@ public class IceWarpChannelMember
     [JsonPropertyName("profile")]
     public MemberProfile Profile { get; set; }
 
+    [JsonPropertyName("presence")]
+    public PresenceInfo Presence { get; set; }
+
     public class MemberProfile
     {
         [JsonPropertyName("email")]

@@ -10,13 +10,13 @@ namespace RenriVel.Protocols.IceWarp.Chat
     [JsonConverter(typeof(ChannelMemberConverter))]
     public class IceWarpMember
     {
-        public string? name
+        public string? Name
         {
             get;
             set;
         }
 
-        public string? email
+        public string? Email
         {
             get;
             set;

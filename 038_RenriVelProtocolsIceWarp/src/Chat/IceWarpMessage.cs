@@ -9,6 +9,7 @@ public class IceWarpMessage
 {
     public class Message
     {
+        public string Timestamp { get; set; }
     }
 
     public class Account_Link

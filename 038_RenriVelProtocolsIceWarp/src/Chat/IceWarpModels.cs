@@ -6,7 +6,10 @@ namespace RenriVel.Protocols.IceWarp.Chat;
 public class IceWarpConversations
 {
     public bool ok { get; set; }
-    public IceWarpChannelInfo[] conversations { get; set; }
+    [JsonPropertyName("conversations")]
+    public IceWarpConversation[] Conversations { get; set; }
+    [JsonPropertyName("paging")]
+    public TeamChatPaging Paging { get; set; }
     public string responseMetadata_nextCursor { get; set; }
     public int totalNewMessages { get; set; }
     public int totalNewMentions { get; set; }
@@ -23,7 +26,7 @@ public class IceWarpConversationInfo
 public class CreateConversationResponse
 {
     public bool ok { get; set; }
-    public IceWarpChannelInfo conversation { get; set; }
+    public IceWarpConversation conversation { get; set; }
 }
 #endregion
 
@@ -72,7 +75,8 @@ public class IceWarpUserPresenceResponse
 public class PresenceInfo
 {
     public string id { get; set; }
-    public bool online { get; set; }
+    public bool Online { get; set; }
+    public string Status { get; set; }
     public bool idle { get; set; }
     public bool mobile { get; set; }
     public int idleSeconds { get; set; }
@@ -110,6 +114,7 @@ public class IceWarpLogonUserInfo
 public class IceWarpChatLogin
 {
     public bool ok { get; set; }
+    public string token { get; set; }
     public string userId { get; set; }
     public string jwt { get; set; }
     public string url { get; set; }
@@ -128,7 +133,9 @@ public class IceWarpUsersList
 {
     public bool ok { get; set; }
     public string error { get; set; }
-    public IceWarpChannelMember[] members { get; set; }
+    public IceWarpChannelMember[] Members { get; set; }
+    [JsonPropertyName("paging")]
+    public TeamChatPaging Paging { get; set; }
     /// <summary>
     /// Not serialized; null whenever account_link is absent, otherwise its Username.
     /// </summary>
@@ -157,7 +164,7 @@ public class IceWarpChannelsList
 {
     public bool ok { get; set; }
     public string error { get; set; }
-    public IceWarpChannelInfo[] channels { get; set; }
+    public IceWarpChannel[] Channels { get; set; }
     public bool joined { get; set; }
     public string responseMetadata_nextCursor { get; set; }
     public bool subscribed { get; set; }
@@ -252,7 +259,7 @@ public class IceWarpDeleteMessage
 public class IceWarpCreateChannel
 {
     public bool ok { get; set; }
-    public IceWarpChannelInfo channel { get; set; }
+    public IceWarpChannel channel { get; set; }
 }
 #endregion
 #region Leave channel
