@@ -28,7 +28,7 @@ namespace RenriVel.Protocols.IceWarp.Chat;
 /// An IceWarp TeamChat account: it signs in to the TeamChat web API of the IceWarp server with the
 /// account's (or its bound mail account's) credentials, keeps the server's users, channels and
 /// conversations as contacts through IceWarpChatSynchronizer, and sends messages, files and
-/// channel changes through the web API. Message history is not read by this account.
+/// channel changes through the web API. Threads, saved messages and reminders are not offered.
 /// </summary>
 public sealed class IceWarpChatAccount : SynchronizableAccount, IIMAccount
 {
@@ -515,17 +515,66 @@ public sealed class IceWarpChatAccount : SynchronizableAccount, IIMAccount
 
     public ChatMessagesContext CreateEmptyMessagesContext() => new IceWarpMessagesContext();
 
-    /// <summary>The message history of the TeamChat API is not read by this account.</summary>
-    public Task<ChatPage> GetMessages(ContactIM user, ChatMessagesContext context, MessagesDirection direction, int? pageSize, CancellationToken cancellationToken)
-        => throw new NotSupportedException();
+    /// <summary>
+    /// One page of a channel's or conversation's history. Older pages end at the oldest message
+    /// shown, newer ones start at the newest. A message already stored is reused; the others are
+    /// announced through MessageReceived. The server's timestamp of a message is its unique id.
+    /// </summary>
+    public async Task<ChatPage> GetMessages(ContactIM user, ChatMessagesContext context, MessagesDirection direction, int? pageSize, CancellationToken cancellationToken)
+    {
+        string? oldest = direction == MessagesDirection.Latter ? context.LatestMessage?.UniqueId : null;
+        string? latest = direction == MessagesDirection.Older ? context.OldestMessage?.UniqueId : null;
+        var history = await ConnectionChatClient.GetHistoryAsync(user.Uin, latest, oldest, pageSize ?? 20, cancellationToken).ConfigureAwait(false);
 
-    /// <summary>The message history of the TeamChat API is not read by this account.</summary>
+        var messages = new List<IIMMessage>();
+        var received = new List<IIMMessage>();
+        var channel = ContactsFolder.ContactItems.FindItemByUniqueId(user.Uin);
+        if (channel != null)
+        {
+            foreach (var item in (history.messages ?? []).Where(m => !string.IsNullOrEmpty(m.Timestamp)).OrderBy(m => Timestamp.Parse(m.Timestamp)))
+            {
+                var stored = ChatFolder.ChatMessageItems.FindItemByUniqueId(item.Timestamp, false);
+                if (stored != null)
+                {
+                    messages.Add(stored);
+                    continue;
+                }
+
+                // A message whose author cannot be found is skipped.
+                if (string.IsNullOrEmpty(item.User) || await GetProfile(item.User, cancellationToken).ConfigureAwait(false) is not ContactItem author)
+                {
+                    continue;
+                }
+
+                var flags = item.User == UserUin ? IMFlags.Outgoing : IMFlags.Incoming;
+                var message = new IMMessageComposer(channel.DataObject.Oid, author, channel, IMType.IceWarpChat, author.DataObject.UniqueId,
+                    flags, Timestamp.Parse(item.Timestamp).Date, string.Empty, string.Empty, item.Text ?? string.Empty,
+                    MessageType.Standard | MessageType.Archive, item.Timestamp);
+                received.Add(message);
+                messages.Add(message);
+            }
+        }
+
+        if (received.Count > 0)
+        {
+            MessageReceived?.Invoke(this, new ItemWithAccountEventArgs<IIMMessage>(this, received));
+        }
+
+        if (direction != MessagesDirection.Latter)
+        {
+            context.HasOlderMessages = history.has_more;
+        }
+
+        return new ChatPage(messages, null, history.has_more, messages.FirstOrDefault(), messages.LastOrDefault());
+    }
+
+    /// <summary>Threads are not read by this account.</summary>
     public Task<ChatPage> GetThreadReplies(string channelId, string thread, string? cursor, CancellationToken cancellationToken)
         => throw new NotSupportedException();
 
-    /// <summary>The message history of the TeamChat API is not read by this account.</summary>
+    /// <summary>The special folders offered (direct messages, multichats, channels) list contacts, not messages.</summary>
     public Task<ChatPage> GetSpecialFolderMessages(ChatSpecialFolderType specialFolder, string? nextPageCursor, CancellationToken cancellationToken)
-        => throw new NotSupportedException();
+        => Task.FromResult(ChatPage.Empty);
 
     /// <summary>The server keeps the history; there is no separate archive.</summary>
     public Task GetArchivedMessages(ContactIM user, string requestId, CancellationToken cancellationToken) => Task.CompletedTask;

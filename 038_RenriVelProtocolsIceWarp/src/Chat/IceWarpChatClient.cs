@@ -132,6 +132,14 @@ namespace RenriVel.Protocols.IceWarp.Chat
 
         #region Messages
 
+        /// <summary>
+        /// The messages of a channel or conversation between the two timestamps (either may be
+        /// null), newest first, at most count of them.
+        /// </summary>
+        public Task<IceWarpChannelHistory> GetHistoryAsync(string channel, string? latest, string? oldest, int count, CancellationToken cancellationToken)
+            => ExecuteRequest("channels.history", Json.IceWarpChannelHistory, cancellationToken,
+                ("channel", channel), ("latest", latest), ("oldest", oldest), ("count", count.ToString()));
+
         /// <summary>A thread of null posts to the channel itself.</summary>
         public Task<IceWarpPostMessage> PostMessage(string channel, string text, string? thread, CancellationToken cancellationToken)
             => ExecuteRequest("chat.postMessage", Json.IceWarpPostMessage, cancellationToken, ("channel", channel), ("text", text), ("thread_ts", thread));

@@ -10,6 +10,8 @@ public class IceWarpMessage
     public class Message
     {
         public string Timestamp { get; set; }
+        public string User { get; set; }
+        public string Text { get; set; }
     }
 
     public class Account_Link
