@@ -104,7 +104,7 @@ public class ItemSynchronizeContext<TItem, TStorageItem>(WorkerStatus workerStat
     }
 
     /// <summary>
-    /// A full listing (Full or Slow) deletes every stored item it does not name; any other type
+    /// A full listing (Full, Slow or New) deletes every stored item it does not name; any other type
     /// is a change list that only touches the ids it names. An item is changed when hasChanged
     /// says so or, without hasChanged, when its version differs from the stored one.
     /// </summary>
@@ -117,7 +117,7 @@ public class ItemSynchronizeContext<TItem, TStorageItem>(WorkerStatus workerStat
         Action<TItem, T> updateItem = null)
     {
         var (uidToVid, uidToOid) = RebuildCache();
-        bool fullListing = synchronizationType is SynchronizationType.Full or SynchronizationType.Slow;
+        bool fullListing = synchronizationType is SynchronizationType.Full or SynchronizationType.Slow or SynchronizationType.New;
         HashSet<UniqueId> obsoleteItems = fullListing ? [.. uidToVid.Keys] : [];
         HashSet<UniqueId> itemsToDelete = [];
         List<T> itemsToStore = [];

@@ -13,5 +13,7 @@ public enum SynchronizationType
     Partial,
     New,
     Remote,
-    Outgoing
+    Outgoing,
+    /// <summary>The changes since a stored continuation (sync) token.</summary>
+    Continuation
 }

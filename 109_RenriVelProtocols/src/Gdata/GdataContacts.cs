@@ -90,12 +90,14 @@ namespace RenriVel.Protocols.Gdata
 
 		Folder contactsHomeFolder;
 		Folder directoryHomeFolder;
+		Folder otherContactsHomeFolder;
 
 		private readonly FolderSynchronizer rootFolderSynchronizer;
 		private readonly FolderSynchronizer subFolderSynchronizer;
 		private readonly ContactFolderSynchronizer contactFolderSynchronizer;
 		private readonly ContactItemSynchronizer contactItemSynchronizer;
 		private readonly DirectoryItemSynchronizer directoryItemSynchronizer;
+		private readonly OtherContactsItemSynchronizer otherContactsItemSynchronizer;
 
 		#endregion
 		
@@ -105,16 +107,19 @@ namespace RenriVel.Protocols.Gdata
 			this.contactFolderSynchronizer = new ContactFolderSynchronizer(this);
 			this.contactItemSynchronizer = new ContactItemSynchronizer(this, contactFolderSynchronizer);
 			this.directoryItemSynchronizer = new DirectoryItemSynchronizer(this);
+			this.otherContactsItemSynchronizer = new OtherContactsItemSynchronizer(this);
 
-			// The root synchronizer is given the two top-level folder names it manages; any other
+			// The root synchronizer is given the three top-level folder names it manages; any other
 			// folder goes through the plain sub-folder synchronizer.
-			this.rootFolderSynchronizer = new FolderSynchronizer("Contacts", "Directory");
+			this.rootFolderSynchronizer = new FolderSynchronizer("Contacts", "Directory", "Other contacts");
 			this.subFolderSynchronizer = new FolderSynchronizer();
 
 			contactsHomeFolder = AccountFolder.CreateFolder(new Folder(this, FolderType.Contact, "Contacts"));
-			// Both home folders carry an empty unique id, so they are told apart from
+			// The home folders carry an empty unique id, so they are told apart from
 			// server-backed sub-folders by object identity, not by id.
 			contactsHomeFolder.dataObject.UniqueId = "";
+			otherContactsHomeFolder = AccountFolder.CreateFolder(new Folder(this, FolderType.Contact, "Other contacts"));
+			otherContactsHomeFolder.dataObject.UniqueId = "";
 
 			// The directory folder may persist from an earlier session; it is looked up rather
 			// than created here, since GoOnlineInt decides whether it should exist at all.
@@ -141,7 +146,8 @@ namespace RenriVel.Protocols.Gdata
 				// Only direct children of the account folder with these exact names get the
 				// contact folder synchronizer; a deeper folder of the same name falls through.
 				if (folder.Name == "Contacts"
-					|| folder.Name == "Directory")
+					|| folder.Name == "Directory"
+					|| folder.Name == "Other contacts")
 				{
 					return contactFolderSynchronizer;
 				}
@@ -152,7 +158,7 @@ namespace RenriVel.Protocols.Gdata
 
 		public override IItemSynchronizer<T> GetItemSynchronizer<T>(Folder folder, FolderType resourceType)
 		{
-			// Item synchronizers exist only for the two home folders; every other folder, and
+			// Item synchronizers exist only for the three home folders; every other folder, and
 			// every other resource type, gets null. The cast also yields null if T does not match.
 			if (resourceType == FolderType.Contact && Equals(folder, contactsHomeFolder))
 			{
@@ -164,18 +170,24 @@ namespace RenriVel.Protocols.Gdata
 				var typedConverter = directoryItemSynchronizer as IItemSynchronizer<T>;
 				return typedConverter;
 			}
+			else if (resourceType == FolderType.Contact && Equals(folder, otherContactsHomeFolder))
+			{
+				return otherContactsItemSynchronizer as IItemSynchronizer<T>;
+			}
 
 			return null;
 		}
 
 		public override IEnumerable<Folder> GetHomeSet(FolderType folderType)
 		{
-			// The contacts folder is skipped once the account is disposed, but the directory
-			// folder is still returned whenever it exists, whatever folder type was asked for.
+			// The contacts and other-contacts folders are skipped once the account is disposed, but
+			// the directory folder is still returned whenever it exists, whatever folder type was
+			// asked for.
 			if ((folderType & FolderType.Contact) != 0
 				&& !IsDisposed)
 			{
 				yield return contactsHomeFolder;
+				yield return otherContactsHomeFolder;
 			}
 
 			if (directoryHomeFolder != null)
@@ -198,6 +210,10 @@ namespace RenriVel.Protocols.Gdata
 			{
 				return contactsHomeFolder.Path;
 			}
+			else if (type == SpecialFolderType.OtherContacts)
+			{
+				return otherContactsHomeFolder.Path;
+			}
 
 			return null;
 		}
@@ -215,6 +231,10 @@ namespace RenriVel.Protocols.Gdata
 			else if (folder.Equals(contactsHomeFolder))
 			{
 				return SpecialFolderType.AccountRoot;
+			}
+			else if (folder.Equals(otherContactsHomeFolder))
+			{
+				return SpecialFolderType.OtherContacts;
 			}
 
 			return SpecialFolderType.Undefined;
@@ -290,6 +310,7 @@ namespace RenriVel.Protocols.Gdata
 			contactFolderSynchronizer.GoOnlinePost();
 
 			directoryItemSynchronizer.GoOnline();
+			otherContactsItemSynchronizer.GoOnline();
 
 			// The priority passed in is ignored; folders and items are always queued at Active
 			// priority.
@@ -301,6 +322,7 @@ namespace RenriVel.Protocols.Gdata
 			contactItemSynchronizer.GoOffline();
 			contactFolderSynchronizer.GoOffline();
 			directoryItemSynchronizer.GoOffline();
+			otherContactsItemSynchronizer.GoOffline();
 		}
 
 		public override AccountType AccountType
@@ -314,6 +336,7 @@ namespace RenriVel.Protocols.Gdata
 			// against a current folder list.
 			((IFolderSynchronizer)contactFolderSynchronizer).SynchronizeSubfolders(contactsHomeFolder, SynchronizationPriority.Foreground, null);
 			contactsHomeFolder.Synchronize(false, false);
+			otherContactsHomeFolder.Synchronize(false, false);
 
 			if (directoryHomeFolder != null)
 			{

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using System.Threading;
 
 using Google.Contacts;
@@ -18,10 +19,13 @@ using RenriVel.Storage.Application.Contact;
 using System.Drawing;
 using RenriVel.Utils;
 using RenriVel.Accounts;
+using Google.Apis.Kiota.People;
+using Microsoft.Kiota.Http.HttpClientLibrary;
 
 namespace RenriVel.Protocols.Gdata
 {
     using Contact = Google.Contacts.Contact;
+    using People = Google.Apis.Kiota.People.Models;
 
     // Warning: Google does only provide a partial ordering of updated, if you specify it explicitly!
     //  => Work around it by requesting the query with to updated recent 29 days
@@ -31,12 +35,33 @@ namespace RenriVel.Protocols.Gdata
         private Dictionary<string, string> groupHrefToName;
         private Dictionary<string, string> groupNameToHref;
         private readonly ContactFolderSynchronizer folderSynchronizer;
+        private HttpClient httpClient;
+        private PeopleApiClient peopleApiClient;
 
         public ContactItemSynchronizer(GdataAccount account, ContactFolderSynchronizer folderSynchronizer)
             : base(account)
         {
             this.folderSynchronizer = folderSynchronizer;
         }
+
+        /// <summary>
+        /// For the People API synchronizers, which create no contact groups and so need no folder synchronizer.
+        /// </summary>
+        protected ContactItemSynchronizer(GdataAccount account)
+            : base(account)
+        {
+        }
+
+        /// <summary>
+        /// The HTTP client of the People API requests and photo downloads, made on first use: Kiota's default pipeline,
+        /// whose retry handler repeats throttled (429) and unavailable (503, 504) answers after the server's Retry-After.
+        /// </summary>
+        private HttpClient HttpClient => httpClient ??= KiotaClientFactory.Create();
+
+        /// <summary>
+        /// The People API client of the account, made on first use, signed with the account's OAuth token.
+        /// </summary>
+        protected PeopleApiClient PeopleApiClient => peopleApiClient ??= new PeopleApiClient(new HttpClientRequestAdapter(new OAuth2Authenticator(account.Credentials), httpClient: HttpClient));
 
         public override void GoOnline()
         {
@@ -405,7 +430,7 @@ namespace RenriVel.Protocols.Gdata
 
                     if (name != null)
                     {
-                        var category = CategoriesManager.Instance.GetCategory(name, CategoryParentTypes.Contact);
+                        var category = Program.CategoryManager.GetCategories(new[] { name })[0];
 
                         result.CategoryNames.Add(category.Name);
                     }
@@ -477,6 +502,97 @@ namespace RenriVel.Protocols.Gdata
                                              (contact.ContactEntry.EditUri ?? contact.ContactEntry.SelfUri).Content,
                                              contact.ETag);
             }
+        }
+
+        /// <summary>
+        /// Converts People API persons to contact items, keyed by resource name and etag.
+        /// </summary>
+        /// <param name="fetchPhotos">Whether the photo of each person is downloaded into the avatar.</param>
+        protected IEnumerable<ContactItem> ContactsToItems(IEnumerable<People.Person> persons,
+                                                           bool fetchPhotos,
+                                                           CancellationToken cancellationToken)
+        {
+            foreach (var person in persons)
+            {
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    throw new CommandAbortedException();
+                }
+
+                yield return new ContactItem(ConvertContact(person, fetchPhotos), account, person.ResourceName, person.Etag);
+            }
+        }
+
+        /// <summary>
+        /// Maps a People API type of an e-mail address or phone number to our purpose keyword; a custom type is
+        /// kept as its label, "other" and a missing type yield defaultPurpose.
+        /// </summary>
+        private static string TypeToPurpose(string type, string defaultPurpose)
+        {
+            switch (type)
+            {
+                case "home": return "HOME";
+                case "work": return "WORK";
+                case "mobile": return "CELL";
+                case "homeFax": return "FAXHOME";
+                case "workFax": return "FAXWORK";
+                case "otherFax": return "FAXOTHER";
+                case "pager": return "PAGER";
+                case null:
+                case "other": return defaultPurpose;
+                default: return type;
+            }
+        }
+
+        /// <summary>
+        /// Converts a People API person (names, e-mail addresses, phone numbers, photo) to our contact.
+        /// </summary>
+        private RenriVel.Contact.IContact ConvertContact(People.Person person, bool fetchPhotos)
+        {
+            // The primary name is used, else the first one.
+            var name = person.Names?.FirstOrDefault(n => n.Metadata?.Primary == true) ?? person.Names?.FirstOrDefault();
+            var contactName = new RenriVel.Contact.ContactName(name?.HonorificPrefix ?? string.Empty, name?.GivenName ?? string.Empty,
+                name?.MiddleName ?? string.Empty, name?.FamilyName ?? string.Empty, name?.HonorificSuffix ?? string.Empty,
+                name?.DisplayName ?? string.Empty, string.Empty, string.Empty, string.Empty);
+            var result = new RenriVel.Contact.ContactComposer(RenriVel.Contact.ContactType.Contact)
+            {
+                Name = contactName,
+                FileAs = account.Controller.ComposeAlias(contactName, string.Empty)
+            };
+
+            // The primary entry gets preference 1 and all others 100, as in ContactConvert.
+            PurposeCounter countEmails = new PurposeCounter();
+            foreach (var email in person.EmailAddresses ?? new List<People.EmailAddress>())
+            {
+                if (email.Value != null)
+                {
+                    result.Emails.Add(new RenriVel.Contact.ContactEmail(new RenriVel.Mail.MailAddress(email.DisplayName ?? string.Empty, email.Value),
+                        countEmails.GetPurposeWithCounter(TypeToPurpose(email.Type, "EMAIL")), string.Empty, email.Metadata?.Primary == true ? 1 : 100));
+                }
+            }
+
+            PurposeCounter countPhones = new PurposeCounter();
+            foreach (var phoneNumber in person.PhoneNumbers ?? new List<People.PhoneNumber>())
+            {
+                result.Telephones.Add(new RenriVel.Contact.ContactTelephone(string.Empty, phoneNumber.Value ?? phoneNumber.CanonicalForm ?? string.Empty, string.Empty,
+                    countPhones.GetPurposeWithCounter(TypeToPurpose(phoneNumber.Type, "OTHER")), string.Empty, phoneNumber.Metadata?.Primary == true ? 1 : 100));
+            }
+
+            // Google's generated letter picture is marked Default and not fetched.
+            var photo = person.Photos?.FirstOrDefault(p => p.Default != true && p.Url != null);
+            if (fetchPhotos && photo != null)
+            {
+                try
+                {
+                    result.Avatar = HttpClient.GetByteArrayAsync(photo.Url).ConfigureAwait(false).GetAwaiter().GetResult();
+                }
+                catch (Exception e) when (e is HttpRequestException or System.Threading.Tasks.TaskCanceledException)
+                {
+                    // The avatar is optional
+                }
+            }
+
+            return result;
         }
 
         protected IEnumerable<T> FetchEntries<T>(Feed<T> feed, RequestSettings settings) where T : Entry, new()

@@ -1,4 +1,7 @@
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
+using Google.Apis.Kiota.Models;
 using Google.Apis.Requests;
 using RenriVel.Commands;
 
@@ -19,6 +22,25 @@ namespace RenriVel.Protocols.Gdata
 			}
 
 			return request.EndFetch(asyncResult);
+		}
+
+		/// <summary>
+		/// Waits for a Google API (Kiota) request; throttled and unavailable answers were already retried by the retry
+		/// handler of the Kiota pipeline, so a failure arrives as the request's own exception (a GoogleApiException),
+		/// not wrapped in an AggregateException.
+		/// </summary>
+		public static T FetchWithRetry<T>(Task<T> task)
+		{
+			return task.ConfigureAwait(false).GetAwaiter().GetResult();
+		}
+
+		/// <summary>
+		/// The reason of the first single error of a Google API error, e.g. "failedPrecondition"; without single
+		/// errors the canonical status, e.g. "FAILED_PRECONDITION".
+		/// </summary>
+		public static string GetFirstError(GoogleApiException exception)
+		{
+			return exception.Error?.Errors?.FirstOrDefault()?.Reason ?? exception.Error?.Status;
 		}
 	}
 }
