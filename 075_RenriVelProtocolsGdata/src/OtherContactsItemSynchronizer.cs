@@ -25,6 +25,14 @@ internal class OtherContactsItemSynchronizer : ContactItemSynchronizer
     }
 
     /// <summary>
+    /// People API requests run as Google API commands, which renew the token on 401 and retry throttled requests.
+    /// </summary>
+    protected override Commands.Command CreateRequestCommand(Action<Commands.WorkerStatus, CancellationToken> action, CancellationToken cancellationToken, string errorFormat, params object[] errorParams)
+    {
+        return new GenericGapiCommand((GdataAccount)account, action, cancellationToken, errorFormat, errorParams);
+    }
+
+    /// <summary>
     /// Other contacts are only downloaded, so Delete and Upload are never expected to run.
     /// </summary>
     protected override bool IsReadOnly => true;
