@@ -54,6 +54,8 @@ namespace RenriVel.Protocols.CalDav
         internal FolderSynchronizer folderSynchronizer;
         private readonly Synchronizer synchronizer;
 
+        internal Synchronizer Synchronizer => synchronizer;
+
         private Task accountSyncTask = Task.CompletedTask;
         private readonly Lock synchronizeLock = new Lock();
 

@@ -41,6 +41,12 @@ namespace RenriVel.Protocols.CalDav
 
         public void GetPrincipalsAsync(Folder folder, string searchString, CancellationToken cancellationToken, Action<CompletionEventArgs, IList<PrincipalReference>> completed)
         {
+            GetPrincipalsAsync(folder, searchString, true, cancellationToken, completed);
+        }
+
+        /// <summary>A search with applyToPrincipalCollectionSet runs over the server's principal collections.</summary>
+        public void GetPrincipalsAsync(Folder folder, string searchString, bool applyToPrincipalCollectionSet, CancellationToken cancellationToken, Action<CompletionEventArgs, IList<PrincipalReference>> completed)
+        {
             using (OnlineLock onlineLock = new OnlineLock(this))
             {
                 if (!onlineLock.IsOnline)
@@ -49,7 +55,7 @@ namespace RenriVel.Protocols.CalDav
                     return;
                 }
 
-                GetPrincipalsCommand command = new GetPrincipalsCommand(this, new FolderInfo(folder), searchString);
+                GetPrincipalsCommand command = new GetPrincipalsCommand(this, new FolderInfo(folder), searchString, applyToPrincipalCollectionSet);
                 cancellationToken.Register(() => command.Abort());
                 command.Completed += (sender, eventArgs) => completed(eventArgs, command.Principals);
                 queue.AddCommand(command);
@@ -78,10 +84,12 @@ namespace RenriVel.Protocols.CalDav
             private readonly Synchronizer synchronizer;
             private readonly FolderInfo folderInfo;
             private readonly string searchString;
+            private readonly bool applyToPrincipalCollectionSet;
             private IList<PrincipalReference> principals;
 
-            public GetPrincipalsCommand(Synchronizer synchronizer, FolderInfo folderInfo, string searchString)
+            public GetPrincipalsCommand(Synchronizer synchronizer, FolderInfo folderInfo, string searchString, bool applyToPrincipalCollectionSet)
             {
+                this.applyToPrincipalCollectionSet = applyToPrincipalCollectionSet;
                 this.synchronizer = synchronizer;
                 this.folderInfo = folderInfo;
                 this.searchString = searchString;
@@ -167,7 +175,7 @@ namespace RenriVel.Protocols.CalDav
                     };
                 }
 
-                PrincipalSearchCommand cmd = new PrincipalSearchCommand(GetFullPath(synchronizer.Account, folder), true, searchProperties, displayNameProperty);
+                PrincipalSearchCommand cmd = new PrincipalSearchCommand(GetFullPath(synchronizer.Account, folder), applyToPrincipalCollectionSet, searchProperties, displayNameProperty);
 
                 using (MultiStatusResponse response = (MultiStatusResponse)synchronizer.Account.Connector.RunCommand(synchronizer.Account, cmd, CancellationToken))
                 {

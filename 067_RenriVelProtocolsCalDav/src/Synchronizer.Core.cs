@@ -18,6 +18,9 @@ namespace RenriVel.Protocols.CalDav
         private readonly object onlineLock = new object();
         private volatile ISynchronizationQueue queue;
         private bool online;
+        // Set by the folder synchronizer's OPTIONS probe (server quirks of the conversion).
+        internal RenriVel.Schedule.ScheduleConvertOptions scheduleConvertOptions;
+        internal RenriVel.Contact.ContactConvertOptions contactConvertOptions = RenriVel.Contact.ContactConvertOptions.PreserveOptions;
 
         public Synchronizer(CalDavAccount account)
         {

@@ -36,6 +36,19 @@ namespace RenriVel.Protocols.CalDav
         void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Invisible(Folder folder) { }
         void global::RenriVel.Storage.Synchronization.IFolderSynchronizer.Visible(Folder folder) { }
 
+        // Folder work is done by the account's CalDAV FolderSynchronizer.
+        private IFolderSynchronizer FolderSynchronizer => account.folderSynchronizer;
+        public void SynchronizeSubfolders(Folder folder, SynchronizationPriority priority, Action<CompletionEventArgs> completed) => FolderSynchronizer.SynchronizeSubfolders(folder, priority, completed);
+        public Command RunEnqueueGetFolderList(Folder homeFolder, Action<CompletionEventArgs> completed, bool runInPlace = false, bool prioritize = false) => FolderSynchronizer.RunEnqueueGetFolderList(homeFolder, completed, runInPlace, prioritize);
+        public Folder Create(Folder folder) => FolderSynchronizer.Create(folder);
+        public RemoveResult Remove(Folder folder) => FolderSynchronizer.Remove(folder);
+        public void Copy(Folder folder, Folder targetFolder, CancellationToken cancellationToken) => FolderSynchronizer.Copy(folder, targetFolder, cancellationToken);
+        public MoveResult Move(Folder folder, Folder targetFolder) => FolderSynchronizer.Move(folder, targetFolder);
+        public bool Rename(Folder folder, string newName) => FolderSynchronizer.Rename(folder, newName);
+        public void UpdateProperties(Folder folder) => FolderSynchronizer.UpdateProperties(folder);
+        public void Activate(Folder folder) => FolderSynchronizer.Activate(folder);
+        public void Deactivate(Folder folder) => FolderSynchronizer.Deactivate(folder);
+
         bool global::RenriVel.Storage.Synchronization.IAccessControlSynchronizer.IsFolderReadable(Folder folder) => true;
 
         /// <summary>
