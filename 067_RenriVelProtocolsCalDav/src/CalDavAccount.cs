@@ -1294,7 +1294,7 @@ namespace RenriVel.Protocols.CalDav
                         // Only href references resolved to a principal are considered.
                         var referencedPrincipals = principals.Where(p => p.Type == PrincipalReferenceType.Uri && p.ReferencedPrincipal != null).Select(p => p.ReferencedPrincipal);
 
-                        if (referencedPrincipals.IsEmpty())
+                        if (!referencedPrincipals.Any())
                         {
                             return;
                         }

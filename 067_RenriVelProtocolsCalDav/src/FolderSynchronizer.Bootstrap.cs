@@ -374,7 +374,7 @@ namespace RenriVel.Protocols.CalDav
                     // CreateFolder may return an existing "inbox" folder; its unique id is updated
                     // when the server's inbox URI has changed.
                     folder = account.AccountFolder.CreateFolder(folder);
-                    if (!Equals(folder.dataObject.UniqueId, configuration.ScheduleInboxUri))
+                    if ((string)folder.dataObject.UniqueId != configuration.ScheduleInboxUri)
                     {
                         folder.dataObject.UniqueId = configuration.ScheduleInboxUri;
                         account.ItemRepositories.FolderRepository.ModifyItem(folder.dataObject, "uniqueId");

@@ -120,9 +120,9 @@ namespace RenriVel.Protocols.CalDav
                 {
                     return new Uri((string)value);
                 }
-                if (folder.dataObject.UniqueId is string)
+                if ((string)folder.dataObject.UniqueId is string uniqueId)
                 {
-                    return GetAbsolutePath(account, (string)folder.dataObject.UniqueId);
+                    return GetAbsolutePath(account, uniqueId);
                 }
                 if (account.CalDavConfiguration.UseSrvBootstrap)
                 {
