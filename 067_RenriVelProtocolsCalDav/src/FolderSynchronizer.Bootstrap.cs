@@ -156,7 +156,10 @@ namespace RenriVel.Protocols.CalDav
                     hackOptions = HackOptions.GoDaddy | HackOptions.BrokenBaseUris;
                 }
             }
-            configuration.HackOptions = hackOptions;
+            // Options that are not learned from the probe (notes support, prompts, ...) are kept.
+            const HackOptions probedOptions = HackOptions.NestedCalendars | HackOptions.NestedAddressbooks | HackOptions.AvoidSupportedReportSet |
+                HackOptions.GoDaddy | HackOptions.NoAddressLookup | HackOptions.HomesetAsBaseUri | HackOptions.BrokenBaseUris;
+            configuration.HackOptions = hackOptions | (configuration.HackOptions & ~probedOptions);
             // The account's mask can switch off capabilities the server advertises.
             configuration.DavOptions = davOptions & configuration.DavOptionsMask;
             configuration.AllowOptions = allowOptions;

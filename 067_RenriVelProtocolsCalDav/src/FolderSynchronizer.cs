@@ -162,7 +162,7 @@ namespace RenriVel.Protocols.CalDav
                             serverFolder.dataObject.Name = homeFolder.Name;
                             serverFolder.dataObject.VersionId = homeFolder.dataObject.VersionId;
                             UpdateFolder(homeFolder, serverFolder);
-                            UpdateDefaultPaths(homeFolder.Path, homeFolder.Type, homeFolder.Name, null);
+                            UpdateDefaultPaths(homeFolder.Path, homeFolder.Type, homeFolder.Name, DefaultFolderPriority.MatchByType);
                         }
                         continue;
                     }
@@ -170,8 +170,17 @@ namespace RenriVel.Protocols.CalDav
                     serverFolder.dataObject.ParentFolderId = (ulong)parentIndex;
                     folders.Add(serverFolder);
                     string path = localPath + homeFolder.Delimiter + serverFolder.Name;
-                    UpdateDefaultPaths(path, serverFolder.Type, (serverFolder.dataObject.Properties.TryGetValue("displayName", out object displayName) ? displayName as string : null) ?? serverFolder.Name,
-                        parentIndex == 0 ? homeFolder : null);
+                    // Only well-defined home sets and their immediate children, or the children of a
+                    // folder named after the user right below the account folder, are default candidates.
+                    Folder parent = parentIndex == 0 ? homeFolder : folders[parentIndex - 1];
+                    bool parentIsHome = parentIndex == 0 && (ReferenceEquals(homeFolder, account.AccountFolder) || homeFolder.dataObject.Properties.ContainsKey("rootType"));
+                    bool parentIsUser = parent.Name == account.Credentials?.UserName &&
+                        (parentIndex == 0 ? ReferenceEquals(homeFolder.ParentFolder, account.AccountFolder) : ReferenceEquals(homeFolder, account.AccountFolder) && parent.dataObject.ParentFolderId == 0);
+                    if (parentIsHome || parentIsUser)
+                    {
+                        UpdateDefaultPaths(path, serverFolder.Type, (serverFolder.dataObject.Properties.TryGetValue("displayName", out object displayName) ? displayName as string : null) ?? serverFolder.Name,
+                            parentIsHome ? DefaultFolderPriority.MatchByName : DefaultFolderPriority.MatchByUserAndName);
+                    }
 
                     // Plain collections are listed further; calendars and address books only when
                     // a nesting option allows it.
@@ -215,7 +224,8 @@ namespace RenriVel.Protocols.CalDav
             if (resourceTypes.Remove("calendar"))
             {
                 // A calendar with no readable component set is assumed to hold both events and tasks.
-                if (!item.Properties.TryGetValue("supported-calendar-component-set", out res) || !TryGetSupportedCalendarComponents(res, out folderType))
+                if (!item.Properties.TryGetValue("supported-calendar-component-set", out res) ||
+                    !TryGetSupportedCalendarComponents(res, (account.CalDavConfiguration.HackOptions & HackOptions.SupportsNotes) != 0, out folderType))
                 {
                     folderType |= FolderType.Event | FolderType.Task;
                 }
@@ -310,12 +320,10 @@ namespace RenriVel.Protocols.CalDav
 
         /// <summary>
         /// Offers a folder as a candidate default calendar, task list or contact folder. A well-known
-        /// display name directly under a home folder gives a stronger priority than type alone; a home
-        /// folder itself (parent null) is matched by type only.
+        /// display name gets the given priority, any other name only a match by type.
         /// </summary>
-        private void UpdateDefaultPaths(string path, FolderType type, string displayName, Folder parent)
+        private void UpdateDefaultPaths(string path, FolderType type, string displayName, DefaultFolderPriority priority)
         {
-            DefaultFolderPriority priority = parent == null ? DefaultFolderPriority.MatchByType : DefaultFolderPriority.MatchByName;
 
             if ((type & FolderType.Event) != 0)
             {
@@ -339,9 +347,10 @@ namespace RenriVel.Protocols.CalDav
 
         /// <summary>
         /// Reads the CalDAV component list. Returns false when no "comp" element is found. A comp with
-        /// no name means both types. A non-200 status is treated as supporting both.
+        /// no name means both types. A non-200 status is treated as supporting both. VJOURNAL counts as
+        /// notes where the account keeps notes on the server.
         /// </summary>
-        private static bool TryGetSupportedCalendarComponents(ProtocolCommands.Property property, out FolderType folderType)
+        private static bool TryGetSupportedCalendarComponents(ProtocolCommands.Property property, bool supportsNotes, out FolderType folderType)
         {
             if (property.PropertyStatus.Status != HttpStatusCode.OK)
             {
@@ -368,6 +377,10 @@ namespace RenriVel.Protocols.CalDav
                     else if (attr == "VTODO")
                     {
                         folderType |= FolderType.Task;
+                    }
+                    else if (attr == "VJOURNAL" && supportsNotes)
+                    {
+                        folderType |= FolderType.Note;
                     }
                     else if (attr == null)
                     {
@@ -488,6 +501,10 @@ namespace RenriVel.Protocols.CalDav
                 if ((folder.Type & FolderType.Task) != 0)
                 {
                     supportedCalendarComponents.Add("VTODO");
+                }
+                if ((folder.Type & FolderType.Note) != 0)
+                {
+                    supportedCalendarComponents.Add("VJOURNAL");
                 }
 
                 ICommand command;
