@@ -167,6 +167,12 @@ namespace RenriVel.Protocols.CalDav
                         continue;
                     }
 
+                    // A collection reported twice (servers with broken base URIs) is listed once.
+                    if (folders.Any(folder => Equals(folder.dataObject.UniqueId, serverFolder.dataObject.UniqueId)))
+                    {
+                        continue;
+                    }
+
                     serverFolder.dataObject.ParentFolderId = (ulong)parentIndex;
                     folders.Add(serverFolder);
                     string path = localPath + homeFolder.Delimiter + serverFolder.Name;
@@ -182,10 +188,11 @@ namespace RenriVel.Protocols.CalDav
                             parentIsHome ? DefaultFolderPriority.MatchByName : DefaultFolderPriority.MatchByUserAndName);
                     }
 
-                    // Plain collections are listed further; calendars and address books only when
-                    // a nesting option allows it.
-                    if ((serverFolder.Type & (FolderType.Contact | FolderType.Event | FolderType.Task)) == 0 ||
-                        (account.CalDavConfiguration.HackOptions & (HackOptions.NestedCalendars | HackOptions.NestedAddressbooks)) != 0)
+                    // Plain collections below the requested one are listed further; calendars and
+                    // address books only when a nesting option allows it.
+                    if (responseUrl.StartsWith(folderUrl) &&
+                        ((serverFolder.Type & (FolderType.Contact | FolderType.Event | FolderType.Task | FolderType.Note)) == 0 ||
+                        (account.CalDavConfiguration.HackOptions & (HackOptions.NestedCalendars | HackOptions.NestedAddressbooks)) != 0))
                     {
                         ListCollections(homeFolder, responseUri, path, folders.Count, folders, cancellationToken);
                     }
