@@ -103,6 +103,16 @@ namespace RenriVel.Protocols.CalDav
             {
                 if (!response.Success)
                 {
+                    // A delegated account whose access was withdrawn lists nothing, so its folders
+                    // go; a server without a calendar for the user is left as it is, untold.
+                    if (response.StatusCode == HttpStatusCode.Forbidden && account.BindingAccount is CalDavAccount)
+                    {
+                        return;
+                    }
+                    if (response.StatusMessage == "User does not have a Calendar account.")
+                    {
+                        throw new CommandAbortedException();
+                    }
                     throw new OperationException(account, string.Format(CultureInfo.InvariantCulture, SynchronizerResources.SubfolderSynchronizationForFolder,
                         homeFolder.DisplayName, response.StatusMessage));
                 }
