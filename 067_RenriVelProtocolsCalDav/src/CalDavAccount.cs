@@ -54,6 +54,8 @@ namespace RenriVel.Protocols.CalDav
         internal FolderSynchronizer folderSynchronizer;
         private readonly Synchronizer synchronizer;
 
+        internal Synchronizer Synchronizer => synchronizer;
+
         private Task accountSyncTask = Task.CompletedTask;
         private readonly Lock synchronizeLock = new Lock();
 
@@ -1290,9 +1292,9 @@ namespace RenriVel.Protocols.CalDav
                         }
 
                         // Only href references resolved to a principal are considered.
-                        var referencedPrincipals = principals.Where(p => p.Type == PrincipalReferenceType.Href && p.ReferencedPrincipal != null).Select(p => p.ReferencedPrincipal);
+                        var referencedPrincipals = principals.Where(p => p.Type == PrincipalReferenceType.Uri && p.ReferencedPrincipal != null).Select(p => p.ReferencedPrincipal);
 
-                        if (referencedPrincipals.IsEmpty())
+                        if (!referencedPrincipals.Any())
                         {
                             return;
                         }
