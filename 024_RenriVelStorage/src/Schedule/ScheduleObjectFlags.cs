@@ -34,4 +34,8 @@ public enum ScheduleObjectFlags : int
     Fake = 0x01 << 15,
     Deleted = 0x01 << 16,
     HasAttachments = 0x01 << 17,
+    /// <summary>
+    /// The item was saved as a draft from the event window.
+    /// </summary>
+    DraftMessage = 0x01 << 18,
 }

@@ -496,7 +496,7 @@ namespace RenriVel.UI.Controls.Calendar
 
         private void UpdateColorSettings(EventItem item)
         {
-            if (item.Flags.HasFlag(Storage.ScheduleObjectFlags.Invitation))
+            if (item.Flags.HasFlag(Storage.Schedule.ScheduleObjectFlags.Invitation))
             {
                 UpdateColorSettings(new ColorPreset(UIUtils.GetFolderColor(item.Folder), true));
             }

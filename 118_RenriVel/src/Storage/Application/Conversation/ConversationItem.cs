@@ -16,7 +16,7 @@ namespace RenriVel.Storage.Application.Conversation
 	/// A mail conversation shown in a folder: wraps the stored conversation summary
 	/// (<see cref="IConversationRepositoryItem"/>) and reaches its messages through the folder.
 	/// </summary>
-	public class ConversationItem : IItemWithFolder, IFlaggedItem, ICategorizableItem
+	public class ConversationItem : IItemWithFolder, IFlaggedItem, ICategorizableItem, IMailMessageItem
 	{
 		private Folder folder;
 		private IConversationRepositoryItem dataObject;
@@ -107,6 +107,21 @@ namespace RenriVel.Storage.Application.Conversation
 		public bool IsUnread => dataObject.IsUnread;
 
 		public bool IsFlagged => dataObject.IsFlagged;
+
+		IAccount IMailMessageItem.Account => Account;
+
+		MailClassification? IMailMessageItem.Classification => Classification;
+
+		public bool IsRecent => dataObject.IsRecent;
+
+		public DateTime ImipDate => dataObject.ImipDate;
+
+		public DateTime ImipEndDate => dataObject.ImipEndDate;
+
+		public MailSyncState SyncState => dataObject.SyncState;
+
+		/// <summary>The reply notification of the conversation's messages; null when none is requested.</summary>
+		public DateTime? NotifyWhenReplied => dataObject.ReplyNotification;
 
 		/// <summary>
 		/// Whether a message of the conversation is flagged; setting it flags or unflags every

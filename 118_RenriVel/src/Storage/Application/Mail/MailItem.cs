@@ -20,7 +20,7 @@ namespace RenriVel.Storage.Application.Mail
 	/// A mail message stored in a folder: wraps the stored message (<see cref="IMailRepositoryItem"/>)
 	/// with its envelope, MIME structure, flags, dates and categories.
 	/// </summary>
-	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem, IMail
+	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem, IMail, IMailMessageItem
 	{
 		/// <summary>Wraps a stored message of folder.</summary>
 		public MailItem(Folder folder, IMailRepositoryItem dataObject)
@@ -211,6 +211,27 @@ namespace RenriVel.Storage.Application.Mail
 		}
 
 		public bool HasAttachments => (Flags & MailFlags.HasAttachments) != 0;
+
+		public bool IsFlagged => Flagged;
+
+		public bool IsRecent => (Flags & MailFlags.Recent) != 0;
+
+		/// <summary>Whether the message carries an invitation (a text/calendar part).</summary>
+		public bool ContainsImip => ContainsCalendarPart(Structure);
+
+		private static bool ContainsCalendarPart(IMimePart part)
+			=> part != null && (string.Equals(part.ContentType?.MediaType, "text/calendar", StringComparison.OrdinalIgnoreCase)
+				|| (part.Subparts?.Any(ContainsCalendarPart) ?? false));
+
+		// A single message stores no invitation dates and no preview text; only the conversation
+		// summary (IConversationRepositoryItem) keeps them.
+		DateTime IMailMessageItem.ImipDate => DateTime.MinValue;
+
+		DateTime IMailMessageItem.ImipEndDate => DateTime.MinValue;
+
+		string IMailMessageItem.Preview => string.Empty;
+
+		MailClassification? IMailMessageItem.Classification => Classification;
 
 		public bool IsEncrypted => (Flags & MailFlags.IsEncrypted) != 0;
 
