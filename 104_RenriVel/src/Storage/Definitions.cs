@@ -180,6 +180,14 @@ namespace RenriVel.Storage
 		Imip = 0x80000000000000,
 		// a disposition notification (MDN) for a message judged junk, kept in the spam folder;
 		JunkMDN = 0x100000000000000,
+		// a message queued here to go out (a Sieve redirect placed in Sent for Send to pick up);
+		Outgoing = 0x10000000000,
+		// a message found by a search on the server, not synchronized into its folder;
+		IsSearchedRemotely = 0x20000000000,
+		// a message to be sent with a limited MIME structure only (deleted instead of returned to Drafts);
+		SendOnlyLimitedMime = 0x40000000000,
+		// a message the AI assistant has already analyzed;
+		WasAnalyzed = 0x80000000000,
 	}
 
 	/// <summary>

@@ -266,7 +266,7 @@ namespace RenriVel.UI.Forms
 
             if (Mail.Classification.CommonOperations.CanReclassifyMessagesFromContextMenu(ParentForm, classification))
             {
-                Mail.Classification.CommonOperations.ReclassifyMessages(ParentForm, [ messageItem ], null, null, classification, recalibrate, retrain);
+                Mail.Classification.CommonOperations.ReclassifyMessages(ParentForm, messageItem is ConversationItem conversationItem ? [ conversationItem ] : null, messageItem is MailItem mailItem ? [ mailItem ] : null, null, null, classification, recalibrate, retrain);
             }
         }
 

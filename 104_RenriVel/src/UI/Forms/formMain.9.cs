@@ -109,7 +109,7 @@ namespace RenriVel.UI.Forms
 				    controlInformationBar3DisplayedAt = null;
 
 					// check missing mail classifications
-				    if (currentFolder?.AreMailClassificationsEnabled() == true)
+				    if (RenriVel.UI.Mail.Classification.CommonOperations.AreMailClassificationsEnabled(currentFolder))
 				    {
 					    mailClassificationEnabled = true;
 						CheckMissingMailClassifications(null);
@@ -134,7 +134,7 @@ namespace RenriVel.UI.Forms
 					controlInformationBar3DisplayedAt = null;
 
 					// check missing mail classifications
-					if (currentFolder?.AreMailClassificationsEnabled() == true)
+					if (RenriVel.UI.Mail.Classification.CommonOperations.AreMailClassificationsEnabled(currentFolder))
 					{
 						mailClassificationEnabled = true;
 						CheckMissingMailClassifications(null);

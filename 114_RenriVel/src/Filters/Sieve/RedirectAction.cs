@@ -2,6 +2,7 @@ using RenriVel.Accounts;
 using RenriVel.Accounts.Mail;
 using RenriVel.Mail;
 using RenriVel.Resources.Filters;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail;

@@ -63,5 +63,8 @@ namespace RenriVel.Storage.Application.Event
 
 		public override EventItem CreateOccurrenceItem(DateTime recurrenceId)
 			=> new EventItem(this, recurrenceId, StartTimeZone);
+
+		/// <summary>Whether the event's account lets the meeting invitation itself be forwarded.</summary>
+		public bool CanForward() => Account is ISchedulingAccount schedulingAccount && schedulingAccount.SupportsMeetingInvitationForward(this);
 	}
 }

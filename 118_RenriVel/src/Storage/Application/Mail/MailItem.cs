@@ -216,12 +216,8 @@ namespace RenriVel.Storage.Application.Mail
 
 		public bool IsRecent => (Flags & MailFlags.Recent) != 0;
 
-		/// <summary>Whether the message carries an invitation (a text/calendar part).</summary>
-		public bool ContainsImip => ContainsCalendarPart(Structure);
-
-		private static bool ContainsCalendarPart(IMimePart part)
-			=> part != null && (string.Equals(part.ContentType?.MediaType, "text/calendar", StringComparison.OrdinalIgnoreCase)
-				|| (part.Subparts?.Any(ContainsCalendarPart) ?? false));
+		/// <summary>Whether the message is an iMIP message (a calendar invitation or reply).</summary>
+		public bool ContainsImip => (Flags & MailFlags.Imip) != 0;
 
 		// A single message stores no invitation dates and no preview text; only the conversation
 		// summary (IConversationRepositoryItem) keeps them.
