@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     /// <summary>
     /// Base for account settings read from the older saved format. Each subclass turns its fields

@@ -8,7 +8,7 @@ using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.Smtp;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
 	/// <summary>
 	/// Saved settings for a server-synchronised account. Update yields two accounts for one

@@ -5,7 +5,7 @@ using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Protocols.CalDav;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     /// <summary>
     /// Saved settings for a calendar and contacts server account. Update yields exactly one current

@@ -6,7 +6,7 @@ using RenriVel.IM;
 using RenriVel.Mail;
 using RenriVel.Protocols.Exchange;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
 	/// <summary>
 	/// Saved settings for an Exchange account. Update yields exactly one current account.

@@ -1,4 +1,4 @@
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     using System;
     using System.Collections.Generic;

@@ -4,7 +4,7 @@ using RenriVel.Protocols.Pop3;
 using RenriVel.Protocols.Smtp;
 using System.Collections.Generic;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     /// <summary>
     /// Old-format OAB account state that is read back in and turned into the current account type;

@@ -3,7 +3,7 @@ using RenriVel.Protocols.Pop3;
 using RenriVel.Protocols.Smtp;
 using System.Collections.Generic;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     /// <summary>
     /// Old-format POP3 account state read back from saved settings and converted to the current

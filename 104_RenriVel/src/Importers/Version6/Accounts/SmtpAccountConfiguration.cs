@@ -2,7 +2,7 @@ using RenriVel.Accounts;
 using RenriVel.Protocols.Smtp;
 using System.Collections.Generic;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     /// <summary>
     /// Old-format SMTP account state read back from saved settings and converted to the current
