@@ -43,6 +43,17 @@ public enum CategoryObjectFlags : int
   Task = 0x100000,
   Note = 0x200000,
   /// <summary>
+  /// Options taken over from the former version's categories: not applied by mail filters, not
+  /// offered for events or tasks, and the Important, Spam, Public and Mark-as-read categories.
+  /// </summary>
+  DisableOnMailFilter = 0x1 << 22,
+  DisableOnEvent = 0x1 << 23,
+  DisableOnTask = 0x1 << 24,
+  IsImportant = 0x1 << 25,
+  IsSpam = 0x1 << 26,
+  IsPublic = 0x1 << 27,
+  MarkAsRead = 0x1 << 28,
+  /// <summary>
   /// A built-in mail category: localized, not used yet (0x2000A).
   /// </summary>
   Fixed = Localize | NeverUsed | Mail,

@@ -194,7 +194,7 @@ internal class DbContactRepository : DbItemRepository<IContactRepositoryItem>
     /// assume those schema prefixes resolve on this connection.
     /// </summary>
     public DbContactRepository(DataStore dataStore) : base(
-        dataStore, Database.GetDatabaseFilePath(dataStore.Directory), 32768ul,
+        dataStore, string.Empty, 32768ul,
         "contact_index.ContactItems",
         new[] {"contact_index", "contact_data"},
         new[] {"folders", "category_index"})

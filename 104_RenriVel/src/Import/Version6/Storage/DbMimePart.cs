@@ -7,6 +7,7 @@ using System.Linq;
 using RenriVel.Mail;
 using RenriVel.Storage;
 using RenriVel.Streams;
+using static RenriVel.Mail.MailComposer;
 
 namespace RenriVel.Import.Version6.Storage
 {
@@ -289,7 +290,7 @@ namespace RenriVel.Import.Version6.Storage
 					{
 						// Each caller gets its own stream over the stored data, so readers do not
 						// share a position.
-						return new ScatteredMemoryStream(this.content);
+						return new ScatteredMemoryStream(this.content.ToArray());
 					}
 					return Stream.Null;
 				}
@@ -341,7 +342,7 @@ namespace RenriVel.Import.Version6.Storage
 					}
 					else if (this.contentTransferEncoding == ContentTransferEncoding.QuotedPrintable)
 					{
-						return new QuotedPrintableDecodeStream(encodedContent);
+						return new QuotedPrintableStream(encodedContent);
 					}
 					return encodedContent;
 				}
@@ -351,7 +352,7 @@ namespace RenriVel.Import.Version6.Storage
 				}
 				if (this.content != null)
 				{
-					return new ScatteredMemoryStream(this.content);
+					return new ScatteredMemoryStream(this.content.ToArray());
 				}
 				return Stream.Null;
 			}
@@ -376,7 +377,7 @@ namespace RenriVel.Import.Version6.Storage
 				}
 				if (this.header != null)
 				{
-					return new ScatteredMemoryStream(this.header);
+					return new ScatteredMemoryStream(this.header.ToArray());
 				}
 				return Stream.Null;
 			}
