@@ -12,5 +12,9 @@ public enum WidgetType
     /// <summary>
     /// Web
     /// </summary>
-    Web
+    Web,
+    /// <summary>
+    /// Notes
+    /// </summary>
+    Notes
 }

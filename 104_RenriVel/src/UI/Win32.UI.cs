@@ -109,6 +109,10 @@ namespace WinApi
 		[return: MarshalAs(UnmanagedType.Bool)]
 		public static extern bool GetKeyboardState(byte[] lpKeyState);
 
+		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+		[return: MarshalAs(UnmanagedType.Bool)]
+		public static extern bool GetDiskFreeSpaceEx(string lpDirectoryName, ref ulong lpFreeBytesAvailable, ref ulong lpTotalNumberOfBytes, ref ulong lpTotalNumberOfFreeBytes);
+
 		[DllImport("kernel32.dll")]
 		public static extern IntPtr GlobalAlloc(uint uFlags, UIntPtr dwBytes);
 

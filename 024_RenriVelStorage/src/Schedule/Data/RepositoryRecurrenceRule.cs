@@ -10,6 +10,12 @@ namespace RenriVel.Storage.Schedule.Data;
 /// </summary>
 public class RepositoryRecurrenceRule : IRepositoryRecurrenceRule {
     /// <summary>
+    /// An empty rule: no recurrence.
+    /// </summary>
+    public RepositoryRecurrenceRule()
+        : this(DateTime.MinValue, TimeSpan.Zero, RecurrenceFrequency.NoRecurrence, DateTime.MinValue, 0, 1, [], [], [], [], [], [], [], [], [], DayOfWeek.Monday, [], []) { }
+
+    /// <summary>
     /// Initializes a new instance of the <see cref="RepositoryRecurrenceRule"/> class,
     /// by copying rule data from an already existing IRecurrenceRule object.
     /// </summary>

@@ -385,7 +385,7 @@ namespace RenriVel.Import.Version6 // Version 6.0
 
         private static void CreateV6MainDat(string dbLocation)
         {
-            using (var dataStore = new DataStore(dbLocation, DataStoreOptions.Flat))
+            using (var dataStore = new DataStore(dbLocation, DataStoreOptions.None))
             {
                 using (var mainFile = dataStore.GetConnection("main.dat", false))
                 {

@@ -15,6 +15,10 @@ public enum SieveConversionOptions
     /// Client does not support 'mark', 'flag', 'addheader' or 'deleteheader' instructions
     /// </summary>
     NoClientProcessing        = 4,
+    /// <summary>
+    /// The rule is converted as it stands, without the checks for its targets (used when rules are imported).
+    /// </summary>
+    DisableCheckRoutines      = 8,
     RemoveAccountIdFromFolderPath = 16,
     NoWildcardSupport = 32,
     EmExtensions = 64

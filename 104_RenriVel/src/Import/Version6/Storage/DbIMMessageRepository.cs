@@ -22,10 +22,11 @@ namespace RenriVel.Import.Version6.Storage
         protected override IIMMessageRepositoryItem Load(System.Data.IDataReader reader)
         {
             // A null iMType maps to IMType.Unknown and a null subject to an empty string. Every
-            // message is loaded as Outgoing, whatever its direction.
-            return new IMMessageRepositoryItem(reader.GetUInt64("id"), 0, reader["iMType"] is DBNull ? IMType.Unknown : (IMType)(long)reader["iMType"], (string)reader["userUin"],
-            (ItemFlags)(long)reader["flags"], DateTime.SpecifyKind(reader.GetDateTime(reader.GetOrdinal("time")), DateTimeKind.Utc),
-            (string)reader["thread"], reader["subject"] is DBNull ? "" : (string)reader["subject"], (string)reader["message"], MessageType.Outgoing, (string)reader["uniqueId"], null, null);
+            // message is loaded as Outgoing, whatever its direction. The account is given by the
+            // target repository the message is added to.
+            return new IMMessageRepositoryItem(reader.GetUInt64("id"), null, 0, reader["iMType"] is DBNull ? IMType.Unknown : (IMType)(long)reader["iMType"], (string)reader["userUin"],
+            (IMFlags)(long)reader["flags"] | IMFlags.Outgoing, MessageType.Standard, DateTime.SpecifyKind(reader.GetDateTime(reader.GetOrdinal("time")), DateTimeKind.Utc),
+            (string)reader["thread"], reader["subject"] is DBNull ? "" : (string)reader["subject"], (string)reader["message"], (string)reader["uniqueId"]);
         }
 
         protected override IIMMessageRepositoryItem Store(IIMMessageRepositoryItem message) => throw new NotImplementedException();
