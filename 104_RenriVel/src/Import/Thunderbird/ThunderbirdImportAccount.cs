@@ -19,7 +19,7 @@ namespace RenriVel.Import.Thunderbird {
 	/// registers the account URI in the shared id map used by filter import.
 	/// </summary>
 	internal class ThunderbirdImportAccount : IImportAccount {
-		private readonly IAccountConfiguration accountConfiguration;
+		private readonly MailAccountConfiguration accountConfiguration;
 		private readonly IDictionary<string, string> accountIdMap;
 
 		public string ProfileName => Profile.Name;
@@ -41,9 +41,9 @@ namespace RenriVel.Import.Thunderbird {
 
 		private IBindableAccountConfiguration CreatePop3Account() {
 			return new Pop3AccountConfiguration(AccountData.DisplayAccountName,
-				new CredentialsConfiguration(SecretType.Config, AccountData.IncomingUserName, Sensitive.None, false),
+				new CredentialsConfiguration(SecretType.None, AccountData.IncomingUserName, Sensitive.None, false),
 				true, 0, AccountData.IncomingHost, AccountData.IncomingPort, 
-				AccountData.IncomingSSLType, CredentialsModelTypes.Receive,
+				AccountData.IncomingSSLType, CredentialsModelTypes.UseAccountDefaults,
 				AccountData.LeaveMessagesOnServer,
 				AccountData.DeleteFromServerAfterTime
 					? AccountData.DeleteMessageInDays
@@ -52,16 +52,16 @@ namespace RenriVel.Import.Thunderbird {
 
 		private IBindableAccountConfiguration CreateImapAccount() {
 			return new ImapAccountConfiguration(AccountData.DisplayAccountName,
-				new CredentialsConfiguration(SecretType.Config, AccountData.IncomingUserName, Sensitive.None, false),
+				new CredentialsConfiguration(SecretType.None, AccountData.IncomingUserName, Sensitive.None, false),
 				true, 0, AccountData.IncomingHost, AccountData.IncomingPort, 
-				AccountData.IncomingSSLType, CredentialsModelTypes.Receive, new NotificationSettingCollection());
+				AccountData.IncomingSSLType, CredentialsModelTypes.UseAccountDefaults, new NotificationSettingCollection());
 		}
 
 		private IBindableAccountConfiguration CreateExchangeAccount() {
 			return new ExchangeAccountConfiguration(AccountData.DisplayAccountName, 
-				new CredentialsConfiguration(SecretType.Config, AccountData.IncomingUserName, Sensitive.None, false),
+				new CredentialsConfiguration(SecretType.None, AccountData.IncomingUserName, Sensitive.None, false),
 				true, AccountData.EwsUrl, 0, true) {
-					AccountCredentialsModel = CredentialsModelTypes.Receive
+					AccountCredentialsModel = CredentialsModelTypes.UseAccountDefaults
 			};
 		}
 
@@ -76,8 +76,8 @@ namespace RenriVel.Import.Thunderbird {
 
 			IBindableAccountConfiguration incomingAccount;
 			var mailAccountConfiguration = new MailAccountConfiguration(AccountData.DisplayAccountName, 
-				AccountData.GetFullName(AccountData.PrimaryIdentity), email, AuthenticationSource.Default,
-				new CredentialsConfiguration(SecretType.Config, AccountData.IncomingUserName, Sensitive.None, false),
+				AccountData.GetFullName(AccountData.PrimaryIdentity), email, AuthenticationSource.Stored,
+				new CredentialsConfiguration(SecretType.None, AccountData.IncomingUserName, Sensitive.None, false),
 				true, true, 0) {
 				AutoBcc = AccountData.GetBccList(AccountData.PrimaryIdentity)
 			};
@@ -92,19 +92,19 @@ namespace RenriVel.Import.Thunderbird {
 					// Authentication type 0 means no outgoing login, so no user name is carried
 					// over.
 					if (AccountData.OutgoingAuthenticationType == 0) {
-						outgoingAccountModel = CredentialsModelTypes.SendAnonymous;
+						outgoingAccountModel = CredentialsModelTypes.Anonymous;
 					} else {
-						outgoingAccountModel = CredentialsModelTypes.Receive;
+						outgoingAccountModel = CredentialsModelTypes.UseAccountDefaults;
 						outgoingUserName = AccountData.OutgoingUserName;
 					}
 					
 					outgoingAccount = new SmtpAccountConfiguration(AccountData.DisplayAccountName, 
-						new CredentialsConfiguration(SecretType.Config, outgoingUserName, Sensitive.None, false),
+						new CredentialsConfiguration(SecretType.None, outgoingUserName, Sensitive.None, false),
 						true, 0, AccountData.OutgoingHost, AccountData.OutgoingPort, AccountData.OutgoingSSLType, outgoingAccountModel);
 				} else {
 					// Create a default SMTP-account
 					outgoingAccount = new SmtpAccountConfiguration(string.Empty, CredentialsConfiguration.None,
-						false, 0, String.Empty, 25, TlsType.NoTls, CredentialsModelTypes.SendAnonymous);
+						false, 0, String.Empty, 25, TlsType.NoTls, CredentialsModelTypes.Anonymous);
 				}
 
 				mailAccountConfiguration.AccountConfigurations.Add(outgoingAccount);
@@ -151,7 +151,7 @@ namespace RenriVel.Import.Thunderbird {
 			this.Profile = account.Profile;
 			// Must run before the URI mapping below, which reads the created configuration; it
 			// also fills AccountSignatureMap.
-			this.accountConfiguration = CreateAccountConfiguration();
+			this.accountConfiguration = (MailAccountConfiguration)CreateAccountConfiguration();
 			this.accountIdMap = accountIdMap;
 			
 			if (AccountData.AccountType == ThunderbirdAccountType.POP3) {
@@ -221,7 +221,7 @@ namespace RenriVel.Import.Thunderbird {
 				}
 			}
 
-			if (importData.HasFlag(AccountType.MailFilters)) {
+			if (importData.HasFlag(AccountType.Rules)) {
 				var accountFilter = Path.Combine(this.AccountData.Directory, "msgFilterRules.dat");
 				if (File.Exists(accountFilter)) {
 					yield return new ThunderbirdFilterImporter(accountFilter, this.accountIdMap);
