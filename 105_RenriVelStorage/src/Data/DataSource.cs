@@ -11,6 +11,12 @@ namespace RenriVel.Storage.Data
 		SpecialAccount,
 		Local,
         XmlImport,
-        QrImport
+        QrImport,
+        // Added by a plugin.
+        Plugin,
+        // Taken over with an account imported from another program.
+        AccountImport,
+        // Imported from Postbox.
+        Postbox
     }
 }

@@ -37,7 +37,7 @@ namespace RenriVel.Import.Thunderbird
                     // The body placeholder token is renamed so that placeholders in the imported
                     // text use this client's own token.
                     var s = new RenriVel.Storage.Application.Snippet.Snippet(
-                        SnippetType.Text, snippet.name, 0, true, snippet.body.Replace("_pb_placeholder", "_em_placeholder"), string.Empty, null, null, null, null, 0, DataSource.Postbox);
+                        SnippetType.QuickText, snippet.name, 0, true, snippet.body.Replace("_pb_placeholder", "_em_placeholder"), string.Empty, null, null, null, null, 0, DataSource.Postbox);
 
                     Program.Snippets.Add(s);
                 }
@@ -76,7 +76,7 @@ namespace RenriVel.Import.Thunderbird
                 foreach (var signature in signatures)
                 {
                     var s = new RenriVel.Storage.Application.Snippet.Snippet(
-                        SnippetType.Email, signature.name, 0, true, signature.body.Replace("_pb_placeholder", "_em_placeholder"), string.Empty, null, null, null, null, 0, DataSource.Postbox);
+                        SnippetType.Signature, signature.name, 0, true, signature.body.Replace("_pb_placeholder", "_em_placeholder"), string.Empty, null, null, null, null, 0, DataSource.Postbox);
 
                     // The stored snippet's id is only known after it has been added, so the
                     // returned instance is used.
@@ -101,7 +101,7 @@ namespace RenriVel.Import.Thunderbird
                             {
                                 // The same snippet id fills all three preset slots, and the
                                 // signature goes above the quoted text.
-                                mailAccount.MailConfiguration.SignaturePresets[accountSignatureMap.Key] = new SignaturePreset(idmap[accountSignatureMap.Value], idmap[accountSignatureMap.Value], idmap[accountSignatureMap.Value], SignaturePosition.Above);
+                                mailAccount.MailConfiguration.SignaturePresets[accountSignatureMap.Key] = new SignaturePreset(idmap[accountSignatureMap.Value], idmap[accountSignatureMap.Value], idmap[accountSignatureMap.Value], SignaturePosition.BeforeQuotedText);
                             }
                         }
                     }

@@ -189,7 +189,7 @@ namespace RenriVel.Storage.Application.Contact
 
 		public string FreeBusyURL { get => GetHomepage("FBURL_1"); set => SetHomepage("FBURL_1", value); }
 
-		public string WebPage2 => GetHomepage("URL_2");
+		public string WebPage2 { get => GetHomepage("URL_2"); set => SetHomepage("URL_2", value); }
 
 		public string CalendarURI => GetHomepage("CALURI_1");
 
@@ -225,7 +225,19 @@ namespace RenriVel.Storage.Application.Contact
 			}
 		}
 
-		public string Email2Address => dataObject.Emails.FirstOrDefault(e => e.Purpose == "EMAIL_2")?.Email?.Address ?? string.Empty;
+		public string Email2Address
+		{
+			get => dataObject.Emails.FirstOrDefault(e => e.Purpose == "EMAIL_2")?.Email?.Address ?? string.Empty;
+			set
+			{
+				var emails = Emails;
+				var existing = emails.FirstOrDefault(e => e.Purpose == "EMAIL_2");
+				if (existing != null)
+					emails.Remove(existing);
+				if (!string.IsNullOrEmpty(value))
+					emails.Add(new ContactEmail(new RenriVel.Mail.MailAddress(value), "EMAIL_2", string.Empty));
+			}
+		}
 
 		public string Email3Address => dataObject.Emails.FirstOrDefault(e => e.Purpose == "EMAIL_3")?.Email?.Address ?? string.Empty;
 
