@@ -17,4 +17,16 @@ public static class WebBrowserJsUtils
             + "(document.head || document.documentElement).appendChild(s);}"
             + "s.textContent = " + System.Web.HttpUtility.JavaScriptStringEncode(css, true) + ";})();";
     }
+
+    /// <summary>
+    /// A script that puts <paramref name="html"/> into the page's signature element (the div with
+    /// the id "signature"): the element is appended to the body when the page has none yet,
+    /// otherwise its content is replaced.
+    /// </summary>
+    public static string GetReplaceSignatureJS(string html)
+    {
+        return "(function (){var s = document.getElementById('signature');"
+            + "if (!s) {s = document.createElement('div'); s.id = 'signature'; (document.body || document.documentElement).appendChild(s);}"
+            + "s.innerHTML = " + System.Web.HttpUtility.JavaScriptStringEncode(html ?? string.Empty, true) + ";})();";
+    }
 }
