@@ -35,7 +35,8 @@ public enum ScheduleObjectFlags : int
     Deleted = 0x01 << 16,
     HasAttachments = 0x01 << 17,
     /// <summary>
-    /// The item was saved as a draft from the event window.
+    /// The item was created in its own event or task window (the user's own request, a draft); a
+    /// later save on CalDAV rebuilds its attendee list in full.
     /// </summary>
     DraftMessage = 0x01 << 18,
 }

@@ -271,7 +271,7 @@ namespace RenriVel.UI.Forms
 						}
 					}
 
-					if (task.Flags.HasFlag(ScheduleObjectFlags.RequestIsMine)
+					if (task.Flags.HasFlag(ScheduleObjectFlags.DraftMessage)
 						&& this.folder?.Account is RenriVel.Protocols.CalDav.CalDavAccount)
 					{
 						// For the user's own request on a CalDAV folder, the list is rebuilt
@@ -428,7 +428,7 @@ namespace RenriVel.UI.Forms
 
 					var newMslTask = new TaskItem(newTask);
 					// A task created in this form is marked as the user's own request.
-					newMslTask.Flags |= ScheduleObjectFlags.RequestIsMine;
+					newMslTask.Flags |= ScheduleObjectFlags.DraftMessage;
 
 					task = newMslTask;
 
