@@ -11,6 +11,7 @@ using RenriVel.MCP;
 using RenriVel.Protocols;
 using RenriVel.Protocols.Imap;
 using RenriVel.Settings;
+using RenriVel.Storage;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Conversation;
 using RenriVel.Storage.Application.Mail;
@@ -76,12 +77,12 @@ internal static partial class EmailTools
                 if (mailItem.SendAfter > DateTime.MinValue)
                     mailItem.UpdateSendAfter(CalculateSendingTime(SendLaterOption.SendImmediately, draft: false));
 
-                mailItem.IsDraft = false;
-                mailItem.Flags |= MailFlags.SendStatusWaiting | MailFlags.ContainsSentInfo | MailFlags.ContainsStyles;
+                mailItem.Flags &= ~MailFlags.Draft;
+                mailItem.Flags |= MailFlags.Incoming | MailFlags.Sent;
                 // An account configured not to keep sent copies marks the mail so that no copy is
                 // written to Sent.
                 if (!context.MailAccount.MailConfiguration.SaveToSent)
-                    mailItem.Flags |= MailFlags.NoSentCopy;
+                    mailItem.Flags |= MailFlags.DontMoveToSent;
 
                 // The mail must be in the outbox before Send is triggered, otherwise the send run
                 // would not pick it up.
@@ -95,7 +96,7 @@ internal static partial class EmailTools
                 {
                     if (context.Type == EmailReplyType.Reply)
                     {
-                        context.OriginalMail.Flags |= MailFlags.Replied;
+                        context.OriginalMail.Flags |= MailFlags.RepliedTo;
                         context.OriginalMail.ReplyDate = DateTime.UtcNow;
                     }
                     else if (context.Type == EmailReplyType.Forward)
@@ -119,7 +120,7 @@ internal static partial class EmailTools
             }
             else
             {
-                mailItem.IsDraft = true;
+                mailItem.Flags |= MailFlags.Incoming | MailFlags.Draft;
                 // The Drafts folder is requested with true as the second argument. A null result
                 // becomes a tool error naming the account.
                 var account = context.Account.GetSpecialFolder(SpecialFolderType.Draft, true)
@@ -493,32 +494,10 @@ internal static partial class EmailTools
 
         // The loop is lazy; a bad ID raises its error only when enumeration reaches it, after
         // earlier results have been returned.
-        foreach (string conversationId in conversationIds)
+        foreach (var conversation in GetConversationsCore(utils, conversationIds, includeEmailIds, scopeEmailIdsToFolderId,
+            includeRecipients, includeSenders, includeSubject, includeTags, includePreview, cancellationToken))
         {
-            var conversation = utils.GetConversationFromId(conversationId);
-            cancellationToken.ThrowIfCancellationRequested();
-            string accountId = ItemIdUtils.GetAccountId(conversation.Folder.Account);
-
-            foreach (var item in conversation.ConversationItems)
-            {
-                // The folder scope filters which conversation items get results, but each result's
-                // EmailIds still lists the emails of every item of the conversation.
-                if (scopeEmailIdsToFolderId != null && ItemIdUtils.GetFolderId(item.Folder) != scopeEmailIdsToFolderId)
-                    continue;
-
-                yield return new ConversationDataDto
-                {
-                    ConversationId = ItemIdUtils.GetConversationId(accountId, conversation.ConversationId.Id),
-                    ConversationItemId = ItemIdUtils.GetConversationItemId(accountId, conversation.ConversationId.Id, item.dataObject.Oid),
-                    Url = ItemIdUtils.GetUrlForItemId(ItemIdUtils.GetConversationItemId(accountId, conversation.ConversationId.Id, item.dataObject.Oid)),
-                    EmailIds = includeEmailIds ? conversation.ConversationItems.Select(e => ItemIdUtils.GetEmailId(accountId, e.dataObject.MailId)).ToArray() : null,
-                    Senders = includeSenders ? [.. item.AccountInfo.Senders.ToArray().Select(s => s.SmtpAddress.ToEncodedString())] : null,
-                    Recipients = includeRecipients ? [.. item.AccountInfo.Recipients.ToArray().Select(r => r.SmtpAddress.ToEncodedString())] : null,
-                    Subject = includeSubject ? conversation.Subject : null,
-                    Tags = includeTags ? Enum.GetValues<Globals.TaggingLabel>().Where(t => conversation.Flags.HasTagLabel(t)).Select(t => t.ToString()).ToArray() : null,
-                    Preview = includePreview && conversation.PriorityInboxMarkup != null ? MailUtils.ConvertToPlainText(conversation.PriorityInboxMarkup) : null
-                };
-            }
+            yield return conversation;
         }
     }
 
