@@ -30,6 +30,23 @@ namespace System.Buffers
 		/// <summary>A copy of the data.</summary>
 		public T[] RevealToArray() => (T[])(data ?? Array.Empty<T>()).Clone();
 
+		/// <summary>
+		/// Hands a copy of the data to action together with state, and clears the copy when the
+		/// action returns.
+		/// </summary>
+		public void RevealAndUse<TState>(TState state, ReadOnlySpanAction<T, TState> action)
+		{
+			T[] copy = RevealToArray();
+			try
+			{
+				action(copy, state);
+			}
+			finally
+			{
+				Array.Clear(copy, 0, copy.Length);
+			}
+		}
+
 		public void Dispose()
 		{
 			if (data != null)

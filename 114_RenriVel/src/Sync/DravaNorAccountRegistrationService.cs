@@ -26,9 +26,9 @@ public sealed class EmSyncAccountRegistrationService
     {
         this.interactionController = interactionController;
         this.serverUrl = serverUrl;
-        // If no logger is supplied, logging falls back to the controller's DravaNor logger, so
+        // If no logger is supplied, logging falls back to the controller's EmSync logger, so
         // logger is never null as long as that property is not null.
-        this.logger = logger ?? interactionController.DravaNorLogger;
+        this.logger = logger ?? interactionController.EmSyncLogger;
     }
 
     /// <summary>
@@ -57,7 +57,7 @@ public sealed class EmSyncAccountRegistrationService
         logger.LogInformation("dravaNor: Login started. Endpoint=authentication/authenticate");
         try
         {
-            using var httpClient = interactionController.CreateHttpClient();
+            using var httpClient = interactionController.CreateHttpClient(null, null);
             // new Uri throws on a malformed server URL; that exception is caught below and
             // reported as ServerError rather than InvalidEmail.
             httpClient.BaseAddress = new Uri(serverUrl);
@@ -121,7 +121,7 @@ public sealed class EmSyncAccountRegistrationService
         logger.LogInformation("dravaNor: Registration started. Endpoint=authentication/register");
         try
         {
-            using var httpClient = interactionController.CreateHttpClient();
+            using var httpClient = interactionController.CreateHttpClient(null, null);
             httpClient.BaseAddress = new Uri(serverUrl);
 
             var authProvider = new AnonymousAuthenticationProvider();
