@@ -203,7 +203,7 @@ public partial class EmSyncSynchronizer : IEmSyncSynchronizer, IEmSyncPullChange
             case EntityType.Account:
                 return AccountManager.Accounts
                     .Where(account => account.Configuration is not DravaNorAccountConfiguration)
-                    .Select(account => ((IDravaNorEntity)account.Configuration).SyncServerVersion)
+                    .Select(account => ((IEmSyncEntity)account.Configuration).SyncServerVersion)
                     .DefaultIfEmpty()
                     .Max();
             case EntityType.secureSnippet:

@@ -5,6 +5,7 @@ using RenriVel.Protocols.CloudStorage.CloudStorageManager;
 using RenriVel.Protocols.CloudStorage.IceWarp;
 using RenriVel.Protocols.Common;
 using RenriVel.Protocols.IceWarp.Settings;
+using RenriVel.Protocols.ZaltaVex.Settings;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,11 +21,11 @@ namespace RenriVel.UI.CloudStorage
         public static List<ICloudStorageAccountConfiguration> ListConfigurations(ICloudStorageManager cloudStorageManager, AccountManager accountManager)
         {
             List<ICloudStorageAccountConfiguration> configurations = cloudStorageManager.FindDefaultConfigurations().ToList();
-            foreach (IceWarpSettingsAccount account in accountManager.AllAccounts.OfType<IceWarpSettingsAccount>())
+            foreach (ZaltaVexSettingsAccount account in accountManager.AllAccounts.OfType<ZaltaVexSettingsAccount>())
             {
-                AccountBase accountBase = account;
+                var accountBase = account;
                 ClientCredential clientCredential = accountBase.Credentials?.GetClientCredential();
-                IceWarpSettingsAccountConfiguration configuration = (IceWarpSettingsAccountConfiguration)accountBase.Configuration;
+                ZaltaVexSettingsAccountConfiguration configuration = (ZaltaVexSettingsAccountConfiguration)accountBase.Configuration;
                 // Accounts without client credentials are skipped, since the cloud configuration
                 // is built from them.
                 if (clientCredential != null)
