@@ -1077,6 +1077,9 @@ public partial class ScheduleConvert
                         case "OOF":
                             scheduleObject.Transparency = ScheduleTransparency.OutOfOffice;
                             break;
+                        case "WORKINGELSEWHERE":
+                            scheduleObject.Transparency = ScheduleTransparency.WorkingElsewhere;
+                            break;
                         default:
                             scheduleObject.Transparency = ScheduleTransparency.Opaque;
                             break;
@@ -1096,6 +1099,9 @@ public partial class ScheduleConvert
                             break;
                         case 3: // BusyOutOfOffice
                             scheduleObject.Transparency = ScheduleTransparency.OutOfOffice;
+                            break;
+                        case 4: // WorkingElsewhere
+                            scheduleObject.Transparency = ScheduleTransparency.WorkingElsewhere;
                             break;
                         case 2: // Busy
                         default:
@@ -2261,6 +2267,11 @@ public partial class ScheduleConvert
                 component.Transparency = RenriVel.VObject.CalendarProperties.Transp.Opaque;
                 busyStatusOutlook = 3;
                 busyStatusMicrosoft = "OOF";
+                break;
+            case ScheduleTransparency.WorkingElsewhere:
+                component.Transparency = RenriVel.VObject.CalendarProperties.Transp.Opaque;
+                busyStatusOutlook = 4;
+                busyStatusMicrosoft = "WORKINGELSEWHERE";
                 break;
             case ScheduleTransparency.Transparent:
                 component.Transparency = RenriVel.VObject.CalendarProperties.Transp.Transparent;

@@ -24,6 +24,10 @@ namespace RenriVel.Schedule
         /// <summary>
         /// A holiday.
         /// </summary>
-        OutOfOffice
+        OutOfOffice,
+        /// <summary>
+        /// Working at another place.
+        /// </summary>
+        WorkingElsewhere
     }
 }
