@@ -96,7 +96,8 @@ namespace RenriVel.UI.Forms
 
                 DateTime.MinValue,
                 DateTime.MinValue,
-                TimeZoneInfo.Local);
+                TimeZoneInfo.Local,
+                null);
 
             // The form is built from the dates first and then overwritten with the composed
             // record, and the online meeting mode is set after loading because LoadDataFromEvent
