@@ -511,8 +511,8 @@ public partial class formMail
 	}
 
 	/// <summary>
-	/// The category of the current folder, if it has one, is passed with the command. Outside a
-	/// Folder view, categoryNames stays null.
+	/// The current folder is passed as the source, so a move out of a category's folder takes that
+	/// category off the mails. Outside a Folder view there is no source folder.
 	/// </summary>
 	private void MoveOrCopyToFolder(bool move, Folder targetFolder = null)
 	{
@@ -520,9 +520,7 @@ public partial class formMail
 		{
 			return;
 		}
-		string categoryName = (viewProvider as Folder)?.AssociatedCategoryName;
-		List<string> categoryNames = ((categoryName != null) ? new List<string> { categoryName } : null);
-		CommonOperations.CopyOrMoveMailToFolder(new CopyOrMoveMailToFolderCommand(mails, delegate(IReadOnlyList<MailItem> selectedMails, Folder folder, CancellationToken cancellationToken)
+		CommonOperations.MoveOrCopyToFolder(this, mails, targetFolder, move && !copySingleMail, viewProvider as Folder, null, delegate(IReadOnlyList<MailItem> selectedMails, Folder folder, CancellationToken cancellationToken)
 		{
 			// A single unstored mail is added as a new MailItem built from the raw message. Stored
 			// mails are copied folder by folder from their own source folders.
@@ -537,7 +535,7 @@ public partial class formMail
 					f.MailItems.CopyRange(i, folder, cancellationToken);
 				});
 			}
-		}, targetFolder, move && !copySingleMail, (IWin32Window)this, contentIsModified: true, categoryNames), Program.LongOperationService);
+		});
 	}
 
 	/// <summary>
