@@ -147,7 +147,7 @@ namespace RenriVel.Import.Version6.Accounts
 				{
 					BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID)),
 
-					AccountCredentialsModel = accountCredentialsModel,
+					AccountCredentialsModel = (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel,
 
 					PolicyKey = policyKey,
 

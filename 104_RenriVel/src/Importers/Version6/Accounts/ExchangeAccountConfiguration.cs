@@ -117,7 +117,7 @@ namespace RenriVel.Import.Version6.Accounts
 					priority: Priority)
 			{
 				BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID)),
-				AccountCredentialsModel = accountCredentialsModel,
+				AccountCredentialsModel = (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel,
 				Delegator = Delegator,
 				PublicFolderIds = PublicFolderIds.ToArray(),
 

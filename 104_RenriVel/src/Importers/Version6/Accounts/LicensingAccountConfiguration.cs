@@ -80,7 +80,7 @@ namespace RenriVel.Import.Version6.Accounts
                 this.Enabled, 
                 this.Priority)
                 {
-                    AccountCredentialsModel = this.AccountCredentialsModel,
+                    AccountCredentialsModel = (RenriVel.Accounts.CredentialsModelTypes)this.AccountCredentialsModel,
                     BindingConfigurationUID = string.IsNullOrEmpty(this.bindingConfigurationUID) ? null : idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID)),
                     Server = this.Server,
                     LicenseKey = this.Key

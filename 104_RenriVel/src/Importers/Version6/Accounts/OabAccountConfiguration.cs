@@ -42,7 +42,7 @@ namespace RenriVel.Import.Version6.Accounts
             )
             {
                 BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID))
-                , AccountCredentialsModel = this.accountCredentialsModel
+                , AccountCredentialsModel = (RenriVel.Accounts.CredentialsModelTypes)this.accountCredentialsModel
             };
         }
     }

@@ -58,8 +58,8 @@ namespace RenriVel.Import.Version6.Accounts
                 , Priority
                 , Host
                 , Port
-                , SSL
-                , accountCredentialsModel
+                , (RenriVel.Accounts.TlsType)SSL
+                , (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel
                 , LeaveMessagesOnServer
                 , DeleteMessageInDays
                 , RemoveWhenDeleted
