@@ -94,9 +94,12 @@ namespace RenriVel.Import.Version6.Accounts
         /// instance so it can wrap an object initializer.
         /// </summary>
         protected T UpdateNotificationSettings<T>(T account, RenriVel.Accounts.NotificationSettingCollection notifications)
-            where T : RenriVel.Accounts.IAccountWithNotificationConfiguration
+            where T : RenriVel.Accounts.IAccountConfiguration
         {
-            account.NotificationSettings.ApplyFrom(notifications);
+            // The current configurations carry the collection through IAccountConfigurationWithNotificationSettings,
+            // the earlier ones through IAccountWithNotificationConfiguration.
+            (account as RenriVel.Accounts.IAccountConfigurationWithNotificationSettings)?.NotificationSettings.ApplyFrom(notifications);
+            (account as RenriVel.Accounts.IAccountWithNotificationConfiguration)?.NotificationSettings.ApplyFrom(notifications);
 
             return account;
         }

@@ -177,15 +177,13 @@ namespace RenriVel.Import.Version6.Accounts
             // value throws when the sequence is enumerated.
             yield return this.UpdateNotificationSettings(new RenriVel.Protocols.Imap.ImapAccountConfiguration(
                 this.AccountName, 
-                this.Username, 
-                this.Password, 
-                this.PasswordIsSet, 
+                new CredentialsConfiguration(SecretType.Password, this.Username, Sensitive.From(this.Password), this.PasswordIsSet), 
                 this.Enabled, 
                 this.Priority, 
                 this.Host, 
                 this.Port, 
-                this.SSL, 
-                this.AccountCredentialsModel, 
+                (RenriVel.Accounts.TlsType)this.SSL, 
+                (RenriVel.Accounts.CredentialsModelTypes)this.AccountCredentialsModel, 
                 this.NotificationSettings)
                 {
                     BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID)),

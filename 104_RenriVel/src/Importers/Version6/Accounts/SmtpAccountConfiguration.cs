@@ -37,15 +37,13 @@ namespace RenriVel.Import.Version6.Accounts
             yield return new RenriVel.Protocols.Smtp.SmtpAccountConfiguration
             (
                 AccountName
-                , Username
-                , Password
-                , PasswordIsSet
+                , new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet)
                 , Enabled
                 , Priority
                 , Host
                 , Port
-                , SSL
-                , accountCredentialsModel
+                , (RenriVel.Accounts.TlsType)SSL
+                , (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel
             )
             {
                 BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID))
