@@ -100,15 +100,13 @@ namespace RenriVel.Import.Version6.Accounts
 				// settings.
 				yield return new RenriVel.Protocols.Imap.ImapAccountConfiguration(
 					accountName: AccountName,
-					username: Username,
-					password: Password,
-					passwordIsSet: PasswordIsSet,
+					credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
 					enabled: Enabled,
 					priority: Priority,
 					host: "imap-mail.outlook.com",
 					port: 993,
-					tlsType: RenriVel.Accounts.TlsType.UseTlsOnSpecialPort,
-					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.Outlook,
+					sSL: RenriVel.Accounts.TlsType.UseTlsOnSpecialPort,
+					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.OAuth,
 					notificationSettings: NotificationSettings)
 				{
 					BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID))
@@ -118,15 +116,13 @@ namespace RenriVel.Import.Version6.Accounts
 				// carries no notification settings.
 				yield return new RenriVel.Protocols.Smtp.SmtpAccountConfiguration(
 					accountName: AccountName,
-					username: Username,
-					password: Password,
-					passwordIsSet: PasswordIsSet,
+					credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
 					enabled: Enabled,
 					priority: Priority,
 					host: "smtp-mail.outlook.com",
 					port: 25,
-					tlsType: RenriVel.Accounts.TlsType.UseTlsAlways,
-					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.Outlook)
+					sSL: RenriVel.Accounts.TlsType.UseTlsAlways,
+					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.OAuth)
 				{
 					BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID))
 				};
@@ -138,9 +134,7 @@ namespace RenriVel.Import.Version6.Accounts
 				// "/".
 				yield return UpdateNotificationSettings(new RenriVel.Protocols.AirSync.AirSyncAccountConfiguration(
 					accountName: AccountName,
-					username: Username,
-					password: Password,
-					passwordIsSet: PasswordIsSet,
+					credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
 					enabled: Enabled,
 					server: Server,
 					priority: Priority)

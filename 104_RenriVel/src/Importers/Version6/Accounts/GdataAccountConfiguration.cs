@@ -91,7 +91,7 @@ namespace RenriVel.Import.Version6.Accounts
             yield return new GdataCalendarAccountConfiguration(this.AccountName, this.Username, this.Enabled, this.Priority)
             {
                 BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID)),
-                AccountCredentialsModel = CredentialsModelTypes.Normal,
+                AccountCredentialsModel = RenriVel.Accounts.CredentialsModelTypes.UseAccountDefaults,
                 DefaultCalendarId = this.DefaultCalendarId,
                 DefaultTasksId = this.DefaultTasksId
             };
@@ -101,7 +101,7 @@ namespace RenriVel.Import.Version6.Accounts
             yield return new GdataContactsAccountConfiguration(this.AccountName, this.Username, this.Enabled, this.Priority)
             {
                 BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID)),
-                AccountCredentialsModel = CredentialsModelTypes.Normal,
+                AccountCredentialsModel = RenriVel.Accounts.CredentialsModelTypes.UseAccountDefaults,
                 DefaultContactsId = this.DefaultContactsId
             };
         }
