@@ -152,12 +152,10 @@ namespace RenriVel.Import.Version6.Accounts
             // UpdateNotificationSettings.
             yield return UpdateNotificationSettings(new RenriVel.Protocols.CalDav.CalDavAccountConfiguration(
                 accountName: AccountName,
-                username: Username,
-                password: Password,
-                passwordIsSet: PasswordIsSet,
+                credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
                 enabled: Enabled,
                 host: Host,
-                accountCredentialsModel: accountCredentialsModel,
+                accountCredentialsModel: (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel,
                 notificationSettings: NotificationSettings,
                 priority: Priority)
             {

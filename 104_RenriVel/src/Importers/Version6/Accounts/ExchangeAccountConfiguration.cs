@@ -101,25 +101,23 @@ namespace RenriVel.Import.Version6.Accounts
 
 		/// <summary>
 		/// Runs only when the result is enumerated. bindingConfigurationUID must then parse as a
-		/// decimal ulong, or the parse throws. PublicFolderIds is copied with ToArray, so the new
-		/// account does not share the saved array. Every folder path gets a leading slash: "Inbox"
+		/// decimal ulong, or the parse throws. PublicFolderIds is copied with ToArray into ListedFolderIds, so the
+		/// new account does not share the saved array. Every folder path gets a leading slash: "Inbox"
 		/// becomes "/Inbox", and null becomes "/".
 		/// </summary>
 		public override IEnumerable<RenriVel.Accounts.IAccountConfiguration> Update(IdToGuidMaps idMaps)
 		{
 			yield return UpdateNotificationSettings(new RenriVel.Protocols.Exchange.ExchangeAccountConfiguration(
 					accountName: AccountName,
-					username: Username,
-					password: Password,
-					passwordIsSet: PasswordIsSet,
+					credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
 					enabled: Enabled,
 					server: Server,
 					priority: Priority)
 			{
 				BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID)),
 				AccountCredentialsModel = (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel,
-				Delegator = Delegator,
-				PublicFolderIds = PublicFolderIds.ToArray(),
+				DelegatorMailbox = Delegator,
+				ListedFolderIds = PublicFolderIds.ToArray(),
 
 				InboxPath = "/" + InboxPath,
 				SentPath = "/" + SentPath,
