@@ -122,16 +122,14 @@ namespace RenriVel.Import.Version6.Accounts
             // looked up. Any other value must parse as ulong.
             yield return this.UpdateNotificationSettings(new RenriVel.Protocols.Jabber.JabberAccountConfiguration(
                 this.AccountName,
-                this.Username,
-                this.Password,
-                this.PasswordIsSet,
+                new CredentialsConfiguration(SecretType.Password, this.Username, Sensitive.From(this.Password), this.PasswordIsSet),
                 this.Enabled,
                 this.Host,
                 this.Port,
                 this.ServerDomain,
                 this.UseSSL,
                 this.UserStatus,
-                this.accountCredentialsModel,
+                (RenriVel.Accounts.CredentialsModelTypes)this.accountCredentialsModel,
                 this.NotificationSettings,
                 this.Priority)
                 {

@@ -74,9 +74,7 @@ namespace RenriVel.Import.Version6.Accounts
             yield return new RenriVel.Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccountConfiguration(
                 this.AccountName, 
                 this.Server,
-                this.Username, 
-                this.Password, 
-                this.PasswordIsSet, 
+                new CredentialsConfiguration(SecretType.Password, this.Username, Sensitive.From(this.Password), this.PasswordIsSet), 
                 this.Enabled, 
                 this.Priority)
                 {

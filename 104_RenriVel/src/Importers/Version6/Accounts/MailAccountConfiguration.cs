@@ -406,14 +406,12 @@ namespace RenriVel.Import.Version6.Accounts
         /// </summary>
         public override IEnumerable<RenriVel.Accounts.IAccountConfiguration> Update(IdToGuidMaps idMaps)
         {
-            yield return new RenriVel.Accounts.MailAccountConfiguration(
+            var configuration = new RenriVel.Accounts.Mail.MailAccountConfiguration(
                 this.AccountName, 
                 this.PersonName, 
                 this.Address, 
-                AuthenticationSource.Wwwmail, 
-                this.Username, 
-                this.Password, 
-                this.PasswordIsSet, 
+                AuthenticationSource.Stored, 
+                new CredentialsConfiguration(SecretType.Password, this.Username, Sensitive.From(this.Password), this.PasswordIsSet), 
                 true,
                 this.IncludeInGlobalOperations,
                 this.Priority)
@@ -422,19 +420,23 @@ namespace RenriVel.Import.Version6.Accounts
                 Aliases = this.Aliases,
                 UseAliasesFromSubaccounts = this.UseAliasesFromSubaccounts,
                 AutoBcc = this.AutoBCC,
-                SignatureForNew = new Guid(idMaps.Signatures.GetGuid((ulong)this.SignatureForNew)),
-                SignatureForReplies = new Guid(idMaps.Signatures.GetGuid((ulong)this.SignatureForReplies)),
-                SignatureForForwards = new Guid(idMaps.Signatures.GetGuid((ulong)this.SignatureForForwards)),
-                TemplateForNew = new Guid(idMaps.Templates.GetGuid((ulong)this.TemplateForNew)),
-                TemplateForReplies = new Guid(idMaps.Templates.GetGuid((ulong)this.TemplateForReplies)),
-                TemplateForForwards = new Guid(idMaps.Templates.GetGuid((ulong)this.TemplateForForwards)),
                 ProviderName = this.ProviderName,
-                ArchivingScope = this.ArchivingScope,
-                OAuthAccessToken = this.OAuthAccessToken,
-                OAuthCode = this.OAuthCode,
-                OAuthExpiration = this.OAuthExpiration,
-                OAuthRefreshToken = this.OAuthRefreshToken
+                ArchivingScope = (RenriVel.Accounts.ArchivingScope)this.ArchivingScope
             };
+            // The signatures and templates of the account's own address; the stored OAuth
+            // refresh token goes into the credentials (access token, code and expiry are renewed
+            // from it at sign-in).
+            configuration.SignaturePresets[this.Address] = new RenriVel.Accounts.Mail.SignaturePreset(
+                new Guid(idMaps.Signatures.GetGuid((ulong)this.SignatureForNew)),
+                new Guid(idMaps.Signatures.GetGuid((ulong)this.SignatureForReplies)),
+                new Guid(idMaps.Signatures.GetGuid((ulong)this.SignatureForForwards)));
+            configuration.TemplatePresets[this.Address] = new RenriVel.Accounts.Mail.TemplatePreset(
+                new Guid(idMaps.Templates.GetGuid((ulong)this.TemplateForNew)),
+                new Guid(idMaps.Templates.GetGuid((ulong)this.TemplateForReplies)),
+                new Guid(idMaps.Templates.GetGuid((ulong)this.TemplateForForwards)));
+            if (!string.IsNullOrEmpty(this.OAuthRefreshToken))
+                ((IOAuthConfiguration)configuration).OAuthRefreshToken = this.OAuthRefreshToken;
+            yield return configuration;
         }
     }
 }
