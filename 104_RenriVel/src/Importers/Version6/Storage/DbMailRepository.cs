@@ -11,6 +11,7 @@ using System.IO;
 using RenriVel.Contact;
 using RenriVel.Categories;
 using RenriVel.Streams;
+using static RenriVel.Mail.MailComposer;
 using RenriVel.Accounts;
 using RenriVel.Storage.Schedule;
 using MailAddressType = RenriVel.Storage.Mail.MailAddressType;
