@@ -387,18 +387,17 @@ namespace RenriVel.UI.Forms
 						this.attendees = this.attendees.Select(a => a.WithScheduleAgent(RenriVel.Schedule.Attendee.ScheduleAgent.Client)).ToList();
 					}
 
-					ITask newTask = new TaskComposer(UtcDateTime: DateTime.UtcNow,
-						StartDate: DateTime.SpecifyKind(start, DateTimeKind.Unspecified), StartDateTimeZone: this.StartTimezone, StartDateUtc: start.ConvertTimeToUtc(this.StartTimezone),
-						EndDate: DateTime.SpecifyKind(due, DateTimeKind.Unspecified),
-						EndDateUtc: due.ConvertTimeToUtc(this.DueTimezone), DueDateTimeZone: this.DueTimezone,
-						Complete: userStatus == ScheduleStatus.Completed ? DateTime.UtcNow : DateTime.MaxValue, PercentComplete: decimal.ToInt32(this.numeric_General_Percent.Value),
-						UserStatus: userStatus, Summary: this.text_General_Subject.Text, Description: htmlDescription,
-						Location: this.text_General_Location.Text, Data: null, CategoryNames: new List<string>(this.combo_General_Category.AllSelectedItems.Where((i) => i != null).Cast<string>()),
-						Attendees: this.attendees, OrganizerDisplayName: this.schedulingChanged && this.organizer != null ? this.organizer.DisplayName : string.Empty,
-						OrganizerAddress: this.schedulingChanged && this.organizer != null ? this.organizer.AttendeeAddress : null,
-						Class: check_Private.Checked ? new ScheduleClass(StandardScheduleClass.Private) : new ScheduleClass(StandardScheduleClass.Public), Transparency: ScheduleTransparency.Opaque,
-						ReminderAdvance: advance, NextReminderUtc: reminderDateUtc, RecurrenceUtc: default, ExRuleUtc: default,
-						RecurrenceIdTimeZone: TimeZoneInfo.Local, Attachments: null)
+					ITask newTask = new TaskComposer(null, null, DateTime.UtcNow,
+						DateTime.SpecifyKind(start, DateTimeKind.Unspecified), start.ConvertTimeToUtc(this.StartTimezone), this.StartTimezone,
+						DateTime.SpecifyKind(due, DateTimeKind.Unspecified), due.ConvertTimeToUtc(this.DueTimezone), this.DueTimezone,
+						userStatus == ScheduleStatus.Completed ? DateTime.UtcNow : DateTime.MaxValue, decimal.ToInt32(this.numeric_General_Percent.Value),
+						userStatus, this.text_General_Subject.Text, htmlDescription,
+						this.text_General_Location.Text, null, new List<string>(this.combo_General_Category.AllSelectedItems.Where((i) => i != null).Cast<string>()),
+						this.attendees, this.schedulingChanged && this.organizer != null ? this.organizer.DisplayName : string.Empty,
+						this.schedulingChanged && this.organizer != null ? this.organizer.AttendeeAddress : null,
+						check_Private.Checked ? new ScheduleClass(StandardScheduleClass.Private) : new ScheduleClass(StandardScheduleClass.Public), ScheduleTransparency.Opaque,
+						advance, reminderDateUtc, default, default,
+						TimeZoneInfo.Local, null)
 					{
 						OrganizerSentBy = this.schedulingChanged ? this.organizer?.SentBy : null,
 					};
