@@ -19,14 +19,14 @@ public static class WebBrowserJsUtils
     }
 
     /// <summary>
-    /// A script that puts <paramref name="html"/> into the page's signature element (the div with
-    /// the id "signature"): the element is appended to the body when the page has none yet,
-    /// otherwise its content is replaced.
+    /// A script that puts <paramref name="html"/> in place of the message's signature (the element
+    /// with the id "signature"); a message without one gets the signature appended to its body.
     /// </summary>
     public static string GetReplaceSignatureJS(string html)
     {
         return "(function (){var s = document.getElementById('signature');"
-            + "if (!s) {s = document.createElement('div'); s.id = 'signature'; (document.body || document.documentElement).appendChild(s);}"
-            + "s.innerHTML = " + System.Web.HttpUtility.JavaScriptStringEncode(html ?? string.Empty, true) + ";})();";
+            + "if (!s) {s = document.createElement('div'); s.id = 'signature'; s.setAttribute('spellcheck', 'false'); s.style.clear = 'both';"
+            + "document.body.appendChild(s);}"
+            + "s.innerHTML = " + System.Web.HttpUtility.JavaScriptStringEncode(html, true) + ";})();";
     }
 }
