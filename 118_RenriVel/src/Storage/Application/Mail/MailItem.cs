@@ -212,23 +212,6 @@ namespace RenriVel.Storage.Application.Mail
 
 		public bool HasAttachments => (Flags & MailFlags.HasAttachments) != 0;
 
-		public bool IsFlagged => Flagged;
-
-		public bool IsRecent => (Flags & MailFlags.Recent) != 0;
-
-		/// <summary>Whether the message is an iMIP message (a calendar invitation or reply).</summary>
-		public bool ContainsImip => (Flags & MailFlags.Imip) != 0;
-
-		// A single message stores no invitation dates and no preview text; only the conversation
-		// summary (IConversationRepositoryItem) keeps them.
-		DateTime IMailMessageItem.ImipDate => DateTime.MinValue;
-
-		DateTime IMailMessageItem.ImipEndDate => DateTime.MinValue;
-
-		string IMailMessageItem.Preview => string.Empty;
-
-		MailClassification? IMailMessageItem.Classification => Classification;
-
 		public bool IsEncrypted => (Flags & MailFlags.IsEncrypted) != 0;
 
 		/// <summary>The folder of the message.</summary>
@@ -397,6 +380,23 @@ namespace RenriVel.Storage.Application.Mail
 		}
 
 		public ConversationId? ConversationId => dataObject.ConversationId;
+
+		public bool IsFlagged => Flagged;
+
+		public bool IsRecent => (Flags & MailFlags.Recent) != 0;
+
+		/// <summary>Whether the message is an iMIP message (a calendar invitation or reply).</summary>
+		public bool ContainsImip => (Flags & MailFlags.Imip) != 0;
+
+		// A single message stores no invitation dates and no preview text; only the conversation
+		// summary (IConversationRepositoryItem) keeps them.
+		DateTime IMailMessageItem.ImipDate => DateTime.MinValue;
+
+		DateTime IMailMessageItem.ImipEndDate => DateTime.MinValue;
+
+		string IMailMessageItem.Preview => string.Empty;
+
+		MailClassification? IMailMessageItem.Classification => Classification;
 
 		public override IComparable GetKeyFromObject(SortField field)
 		{
