@@ -34,4 +34,9 @@ public enum ScheduleObjectFlags : int
     Fake = 0x01 << 15,
     Deleted = 0x01 << 16,
     HasAttachments = 0x01 << 17,
+    /// <summary>
+    /// The item was created in its own event or task window (the user's own request, a draft); a
+    /// later save on CalDAV rebuilds its attendee list in full.
+    /// </summary>
+    DraftMessage = 0x01 << 18,
 }

@@ -8,7 +8,7 @@ using RenriVel.Protocols.Exchange;
 using RenriVel.Protocols.Imap;
 using RenriVel.Protocols.Smtp;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
 	/// <summary>
 	/// Saved settings for a server-synchronised account. Update yields two accounts for one
@@ -100,15 +100,13 @@ namespace RenriVel.Importers.Version6.Accounts
 				// settings.
 				yield return new RenriVel.Protocols.Imap.ImapAccountConfiguration(
 					accountName: AccountName,
-					username: Username,
-					password: Password,
-					passwordIsSet: PasswordIsSet,
+					credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
 					enabled: Enabled,
 					priority: Priority,
 					host: "imap-mail.outlook.com",
 					port: 993,
-					tlsType: RenriVel.Accounts.TlsType.UseTlsOnSpecialPort,
-					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.Outlook,
+					sSL: RenriVel.Accounts.TlsType.UseTlsOnSpecialPort,
+					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.OAuth,
 					notificationSettings: NotificationSettings)
 				{
 					BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID))
@@ -118,15 +116,13 @@ namespace RenriVel.Importers.Version6.Accounts
 				// carries no notification settings.
 				yield return new RenriVel.Protocols.Smtp.SmtpAccountConfiguration(
 					accountName: AccountName,
-					username: Username,
-					password: Password,
-					passwordIsSet: PasswordIsSet,
+					credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
 					enabled: Enabled,
 					priority: Priority,
 					host: "smtp-mail.outlook.com",
 					port: 25,
-					tlsType: RenriVel.Accounts.TlsType.UseTlsAlways,
-					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.Outlook)
+					sSL: RenriVel.Accounts.TlsType.UseTlsAlways,
+					accountCredentialsModel: RenriVel.Accounts.CredentialsModelTypes.OAuth)
 				{
 					BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID))
 				};
@@ -138,16 +134,14 @@ namespace RenriVel.Importers.Version6.Accounts
 				// "/".
 				yield return UpdateNotificationSettings(new RenriVel.Protocols.AirSync.AirSyncAccountConfiguration(
 					accountName: AccountName,
-					username: Username,
-					password: Password,
-					passwordIsSet: PasswordIsSet,
+					credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
 					enabled: Enabled,
 					server: Server,
 					priority: Priority)
 				{
 					BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID)),
 
-					AccountCredentialsModel = accountCredentialsModel,
+					AccountCredentialsModel = (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel,
 
 					PolicyKey = policyKey,
 

@@ -5,7 +5,7 @@ using RenriVel.Contact;
 using RenriVel.IM;
 using RenriVel.Protocols.CalDav;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     /// <summary>
     /// Saved settings for a calendar and contacts server account. Update yields exactly one current
@@ -152,12 +152,10 @@ namespace RenriVel.Importers.Version6.Accounts
             // UpdateNotificationSettings.
             yield return UpdateNotificationSettings(new RenriVel.Protocols.CalDav.CalDavAccountConfiguration(
                 accountName: AccountName,
-                username: Username,
-                password: Password,
-                passwordIsSet: PasswordIsSet,
+                credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
                 enabled: Enabled,
                 host: Host,
-                accountCredentialsModel: accountCredentialsModel,
+                accountCredentialsModel: (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel,
                 notificationSettings: NotificationSettings,
                 priority: Priority)
             {

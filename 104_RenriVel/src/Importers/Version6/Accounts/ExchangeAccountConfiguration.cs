@@ -6,7 +6,7 @@ using RenriVel.IM;
 using RenriVel.Mail;
 using RenriVel.Protocols.Exchange;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
 	/// <summary>
 	/// Saved settings for an Exchange account. Update yields exactly one current account.
@@ -101,25 +101,23 @@ namespace RenriVel.Importers.Version6.Accounts
 
 		/// <summary>
 		/// Runs only when the result is enumerated. bindingConfigurationUID must then parse as a
-		/// decimal ulong, or the parse throws. PublicFolderIds is copied with ToArray, so the new
-		/// account does not share the saved array. Every folder path gets a leading slash: "Inbox"
+		/// decimal ulong, or the parse throws. PublicFolderIds is copied with ToArray into ListedFolderIds, so the
+		/// new account does not share the saved array. Every folder path gets a leading slash: "Inbox"
 		/// becomes "/Inbox", and null becomes "/".
 		/// </summary>
 		public override IEnumerable<RenriVel.Accounts.IAccountConfiguration> Update(IdToGuidMaps idMaps)
 		{
 			yield return UpdateNotificationSettings(new RenriVel.Protocols.Exchange.ExchangeAccountConfiguration(
 					accountName: AccountName,
-					username: Username,
-					password: Password,
-					passwordIsSet: PasswordIsSet,
+					credentials: new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet),
 					enabled: Enabled,
 					server: Server,
 					priority: Priority)
 			{
 				BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(bindingConfigurationUID)),
-				AccountCredentialsModel = accountCredentialsModel,
-				Delegator = Delegator,
-				PublicFolderIds = PublicFolderIds.ToArray(),
+				AccountCredentialsModel = (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel,
+				DelegatorMailbox = Delegator,
+				ListedFolderIds = PublicFolderIds.ToArray(),
 
 				InboxPath = "/" + InboxPath,
 				SentPath = "/" + SentPath,

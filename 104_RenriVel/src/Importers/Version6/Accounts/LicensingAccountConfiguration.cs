@@ -1,4 +1,4 @@
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     using System;
     using System.Collections.Generic;
@@ -74,13 +74,11 @@ namespace RenriVel.Importers.Version6.Accounts
             yield return new RenriVel.Protocols.ZaltaVex.Settings.ZaltaVexSettingsAccountConfiguration(
                 this.AccountName, 
                 this.Server,
-                this.Username, 
-                this.Password, 
-                this.PasswordIsSet, 
+                new CredentialsConfiguration(SecretType.Password, this.Username, Sensitive.From(this.Password), this.PasswordIsSet), 
                 this.Enabled, 
                 this.Priority)
                 {
-                    AccountCredentialsModel = this.AccountCredentialsModel,
+                    AccountCredentialsModel = (RenriVel.Accounts.CredentialsModelTypes)this.AccountCredentialsModel,
                     BindingConfigurationUID = string.IsNullOrEmpty(this.bindingConfigurationUID) ? null : idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID)),
                     Server = this.Server,
                     LicenseKey = this.Key

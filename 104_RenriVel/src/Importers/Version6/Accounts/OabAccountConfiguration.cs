@@ -4,7 +4,7 @@ using RenriVel.Protocols.Pop3;
 using RenriVel.Protocols.Smtp;
 using System.Collections.Generic;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     /// <summary>
     /// Old-format OAB account state that is read back in and turned into the current account type;
@@ -42,7 +42,7 @@ namespace RenriVel.Importers.Version6.Accounts
             )
             {
                 BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID))
-                , AccountCredentialsModel = this.accountCredentialsModel
+                , AccountCredentialsModel = (RenriVel.Accounts.CredentialsModelTypes)this.accountCredentialsModel
             };
         }
     }

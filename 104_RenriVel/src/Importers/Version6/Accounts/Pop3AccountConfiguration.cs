@@ -3,7 +3,7 @@ using RenriVel.Protocols.Pop3;
 using RenriVel.Protocols.Smtp;
 using System.Collections.Generic;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     /// <summary>
     /// Old-format POP3 account state read back from saved settings and converted to the current
@@ -58,8 +58,8 @@ namespace RenriVel.Importers.Version6.Accounts
                 , Priority
                 , Host
                 , Port
-                , SSL
-                , accountCredentialsModel
+                , (RenriVel.Accounts.TlsType)SSL
+                , (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel
                 , LeaveMessagesOnServer
                 , DeleteMessageInDays
                 , RemoveWhenDeleted

@@ -2,7 +2,7 @@ using RenriVel.Accounts;
 using RenriVel.Protocols.Smtp;
 using System.Collections.Generic;
 
-namespace RenriVel.Importers.Version6.Accounts
+namespace RenriVel.Import.Version6.Accounts
 {
     /// <summary>
     /// Old-format SMTP account state read back from saved settings and converted to the current
@@ -37,15 +37,13 @@ namespace RenriVel.Importers.Version6.Accounts
             yield return new RenriVel.Protocols.Smtp.SmtpAccountConfiguration
             (
                 AccountName
-                , Username
-                , Password
-                , PasswordIsSet
+                , new CredentialsConfiguration(SecretType.Password, Username, Sensitive.From(Password), PasswordIsSet)
                 , Enabled
                 , Priority
                 , Host
                 , Port
-                , SSL
-                , accountCredentialsModel
+                , (RenriVel.Accounts.TlsType)SSL
+                , (RenriVel.Accounts.CredentialsModelTypes)accountCredentialsModel
             )
             {
                 BindingConfigurationUID = idMaps.Accounts.GetGuid(ulong.Parse(this.bindingConfigurationUID))

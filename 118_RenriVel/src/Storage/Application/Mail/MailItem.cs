@@ -20,7 +20,7 @@ namespace RenriVel.Storage.Application.Mail
 	/// A mail message stored in a folder: wraps the stored message (<see cref="IMailRepositoryItem"/>)
 	/// with its envelope, MIME structure, flags, dates and categories.
 	/// </summary>
-	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem, IMail
+	public class MailItem : Item<MailItem, IMailRepositoryItem>, IItemCreation<MailItem, IMailRepositoryItem>, IFlaggedItem, IItemWithFolder, ICommunicationItem, IMail, IMailMessageItem
 	{
 		/// <summary>Wraps a stored message of folder.</summary>
 		public MailItem(Folder folder, IMailRepositoryItem dataObject)
@@ -380,6 +380,23 @@ namespace RenriVel.Storage.Application.Mail
 		}
 
 		public ConversationId? ConversationId => dataObject.ConversationId;
+
+		public bool IsFlagged => Flagged;
+
+		public bool IsRecent => (Flags & MailFlags.Recent) != 0;
+
+		/// <summary>Whether the message is an iMIP message (a calendar invitation or reply).</summary>
+		public bool ContainsImip => (Flags & MailFlags.Imip) != 0;
+
+		// A single message stores no invitation dates and no preview text; only the conversation
+		// summary (IConversationRepositoryItem) keeps them.
+		DateTime IMailMessageItem.ImipDate => DateTime.MinValue;
+
+		DateTime IMailMessageItem.ImipEndDate => DateTime.MinValue;
+
+		string IMailMessageItem.Preview => string.Empty;
+
+		MailClassification? IMailMessageItem.Classification => Classification;
 
 		public override IComparable GetKeyFromObject(SortField field)
 		{
