@@ -74,6 +74,19 @@ public static class ImapFlags
     }
 
     /// <summary>
+    /// The IMAP flags for a Gmail store: the system flags, and the keywords ("$" flags) only when
+    /// the folder takes custom flags.
+    /// </summary>
+    public static IEnumerable<string> EnumerateMailFlagsForGmail(this MailFlags flags, bool customFlags)
+    {
+        foreach (var flag in EnumerateMailFlags(flags))
+        {
+            if (customFlags || flag[0] == '\\')
+                yield return flag;
+        }
+    }
+
+    /// <summary>
     /// Splits on single spaces without allocating. Repeated spaces produce empty chunks, which are
     /// skipped, and unknown words are ignored. For example, "\Seen  $Pinned" gives Seen | Pinned.
     /// </summary>

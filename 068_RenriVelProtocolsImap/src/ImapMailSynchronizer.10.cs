@@ -7,6 +7,10 @@ using RenriVel.Protocols.Common;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Mail.Data;
+using RenriVel.Storage.Mail.Query;
+using RenriVel.Storage.Data;
+using RenriVel.Storage.Query;
+using RenriVel.Storage;
 using RenriVel.Utils.Text;
 using System.Collections.Immutable;
 using System.Diagnostics.CodeAnalysis;
@@ -26,6 +30,285 @@ namespace RenriVel.Protocols.Imap
 		bool global::RenriVel.Storage.Synchronization.ISyncPriorityItemSynchronizer.PrioritizeSync(Folder folder) => false;
 
 		bool global::RenriVel.Storage.Synchronization.IItemRepairSynchronizer.SupportsRepair => true;
+
+		/// <summary>Runs the quick synchronization operation (see FastSyncOperation) on a connection to the folder.</summary>
+		protected override void Synchronize(IItemSynchronizeContext<MailItem> synchronizeContext, Folder folder, CancellationToken cancellationToken)
+			=> SynchronizeAsync(synchronizeContext, folder, cancellationToken).GetAwaiter().GetResult();
+
+		protected override void SynchronizeFast(IItemSynchronizeContext<MailItem> synchronizeContext, Folder folder, CancellationToken cancellationToken)
+			=> SynchronizeAsync(synchronizeContext, folder, cancellationToken).GetAwaiter().GetResult();
+
+		private async Task SynchronizeAsync(IItemSynchronizeContext<MailItem> synchronizeContext, Folder folder, CancellationToken cancellationToken)
+		{
+			var info = GetFolderInfo(folder);
+			var context = await info.CreateConnectionContextAsync().ConfigureAwait(false);
+			await using (context.ConfigureAwait(false))
+				await new SyncOperations.FastSyncOperation(synchronizeContext, info, context, Cache).ExecuteAsync(cancellationToken).ConfigureAwait(false);
+		}
+
+		/// <summary>
+		/// Items already on the server (with a uid) get their state stored: one pending store diff
+		/// shared by all of them goes out as that diff (see StoreDiffAsync), else the flags are
+		/// stored (see StoreAsync); items not on the server are appended one by one.
+		/// </summary>
+		protected override void Upload(IItemUploadContext<MailItem> uploadContext, Folder folder, IEnumerable<MailItem> items, CancellationToken cancellationToken)
+			=> UploadAsync(uploadContext, folder, items, cancellationToken).GetAwaiter().GetResult();
+
+		private async Task UploadAsync(IItemUploadContext<MailItem> uploadContext, Folder folder, IEnumerable<MailItem> items, CancellationToken cancellationToken)
+		{
+			var info = GetFolderInfo(folder);
+			var uploadItems = items.Select(i => new UploadItem(i)).ToList();
+			var onServer = uploadItems.Where(i => i.uid != 0).ToList();
+
+			if (onServer.Count > 0)
+			{
+				IStoreDiff? diff = null;
+				lock (storeDiffs)
+				{
+					var diffs = onServer.Select(i => storeDiffs.TryGetValue(i.dataObject, out var d) ? d : null).Distinct().ToList();
+					if (diffs.Count == 1 && diffs[0] is { } d0 && d0 != UnusableStoreDiff.Instance)
+						diff = d0;
+				}
+
+				bool stored = diff is not null
+					&& await StoreDiffAsync(diff, onServer.Select(i => i.mailItem).ToList(), info, uploadContext, onServer, cancellationToken).ConfigureAwait(false);
+				// Nothing changed since the last store: the items match the server already.
+				if (!stored && !await StoreAsync(uploadContext, info, onServer, cancellationToken).ConfigureAwait(false))
+				{
+					foreach (var upItem in onServer)
+						uploadContext.Commit(upItem.mailItem);
+				}
+			}
+
+			foreach (var upItem in uploadItems.Where(i => i.uid == 0))
+			{
+				cancellationToken.ThrowIfCancellationRequested();
+				try
+				{
+					await new AppendOperation
+					{
+						synchronizer = this,
+						item = upItem,
+						folder = folder,
+						info = info,
+						uploadContext = uploadContext,
+						cancellationToken = cancellationToken,
+					}.ExecuteAsync().ConfigureAwait(false);
+				}
+				catch (SkipUploadException)
+				{
+					// The user declined to create the folder: the item stays pending.
+				}
+			}
+		}
+
+		/// <summary>
+		/// The server search of the folders (see SearchForIdsAsync(CancellationToken)): the stored
+		/// hits as conditions; folders with hits not stored yet are synchronized in the background.
+		/// </summary>
+		public async Task<IReadOnlyList<QueryCondition>> SearchForIdsAsync(IReadOnlyList<Folder> folders, QueryCondition condition, int limit, bool notifyIfServerSearchIsSlow, CancellationToken cancellationToken)
+		{
+			var results = await RunRequest<IReadOnlyList<QueryCondition>>(async (ws, ct) =>
+			{
+				this.searchQuery = new ImapSearchQuery(condition);
+				this.folders = folders;
+				this.limit = limit;
+				this.foldersToSynchronize = null;
+				return await SearchForIdsAsync(ct).ConfigureAwait(false) ?? (IReadOnlyList<QueryCondition>)Array.Empty<QueryCondition>();
+			}, cancellationToken, RenriVel.Commands.OperationPriority.Foreground, RenriVel.Protocols.Resources.Protocols.Common.SearchError).ConfigureAwait(false);
+
+			if (foldersToSynchronize is { Count: > 0 } toSynchronize)
+			{
+				if (loggingEnabled)
+					TraceLog("SERVER SEARCH: Re-synchronizing found messages", null, nameof(SearchForIdsAsync));
+				_ = Task.WhenAll(toSynchronize.Select(f => f.SynchronizeAsync(true, false)));
+			}
+
+			return results;
+		}
+
+		/// <summary>The items of the folders that the server search finds, up to the limit.</summary>
+		public async Task<IReadOnlyList<MailItem>> SearchForItemsAsync(IReadOnlyList<Folder> folders, QueryCondition condition, int limit, CancellationToken cancellationToken)
+		{
+			var conditions = await SearchForIdsAsync(folders, condition, limit, false, cancellationToken).ConfigureAwait(false);
+			if (conditions.Count == 0 || MailRepository is not { } repository)
+				return Array.Empty<MailItem>();
+
+			return repository.Find(BooleanQuery.MatchAny(conditions.ToArray()), null, limit)
+				.Select(i => (Folder: ImapAccount.FolderCache.GetFolder(i.FolderId), Item: i))
+				.Where(t => t.Folder is not null)
+				.Select(t => MailItem.Create(t.Folder, t.Item))
+				.ToList();
+		}
+
+		/// <summary>
+		/// The items of the folder with the given uids: those not stored yet are downloaded by a
+		/// quick synchronization first.
+		/// </summary>
+		internal async Task<IReadOnlyList<MailItem>> SearchForItemsAsync(Folder folder, IEnumerable<uint> uids, CancellationToken cancellationToken)
+		{
+			var uidSet = new SequenceSet(uids);
+			if (uidSet.IsEmpty)
+				return Array.Empty<MailItem>();
+
+			var info = GetFolderInfo(folder);
+			var stored = FindStoredItems(folder, uidSet);
+			var missing = new SequenceSet(uidSet, deepCopy: true);
+			foreach (var item in stored)
+				if (item.TryGetUid(out uint uid))
+					missing.Remove(uid);
+
+			if (!missing.IsEmpty)
+			{
+				info.SynchronizationProperties.ServerSearchMessages = missing;
+				await SynchronizeFolderFastAsync(folder, $"Searching for messages {missing}", cancellationToken).ConfigureAwait(false);
+				stored = FindStoredItems(folder, uidSet);
+			}
+
+			return stored;
+		}
+
+		private List<MailItem> FindStoredItems(Folder folder, SequenceSet uids)
+		{
+			return MailRepository?.Find(new FolderIdAndUniqueIdQuery(folder.dataObject.Oid, uids.Select(x => (ulong)x).ToList()), null, null)
+				.Select(i => MailItem.Create(folder, i))
+				.ToList() ?? new List<MailItem>();
+		}
+
+		/// <summary>
+		/// Downloads the unknown uids into the folder and fetches the flags of the known ones again,
+		/// so their unread state is the server's.
+		/// </summary>
+		public async Task<IReadOnlyCollection<MailItem>> SearchAndDownloadOrVerifyUnreadAsync(Folder folder, object[] uniqueIds, CancellationToken cancellationToken)
+		{
+			var uids = uniqueIds.Select(id => Convert.ToUInt32(id, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+			var info = GetFolderInfo(folder);
+			foreach (var item in FindStoredItems(folder, new SequenceSet(uids)))
+				if (item.TryGetUid(out uint uid))
+					(info.SynchronizationProperties.FlagsToResynchronize ??= new SequenceSet()).Add(uid);
+
+			return await SearchForItemsAsync(folder, uids, cancellationToken).ConfigureAwait(false);
+		}
+
+		/// <summary>
+		/// Downloads the items again: with resyncRaw as whole raw messages, else as missed messages.
+		/// The returned task is done once the downloads are queued; its result finishes with them.
+		/// </summary>
+		internal Task<Task> RepairAsync(IEnumerable<MailItem> items, bool resyncRaw = true)
+		{
+			var syncs = new List<Task>();
+			foreach (var group in items.GroupBy(i => i.Folder))
+			{
+				var sync = GetFolderInfo(group.Key).SynchronizationProperties;
+				foreach (var item in group)
+				{
+					if (!item.TryGetUid(out uint uid))
+						continue;
+					if (resyncRaw)
+						sync.MessagesToDownloadRaw[uid] = -1L;
+					else
+						(sync.MissedMessages ??= []).Add(uid);
+				}
+				syncs.Add(SynchronizeFolderFastAsync(group.Key, "Repair of messages"));
+			}
+			return Task.FromResult(Task.WhenAll(syncs));
+		}
+
+		/// <summary>Repairs the given mail items (see RepairAsync); the count of items sent to repair.</summary>
+		public async Task<int?> RepairItemsAsync(IEnumerable<object> items)
+		{
+			var mailItems = items.OfType<MailItem>().ToList();
+			await await RepairAsync(mailItems).ConfigureAwait(false);
+			return mailItems.Count;
+		}
+
+		/// <summary>
+		/// Classifies the items in chunks (see ChunkClassifier): those with stored headers or no uid
+		/// locally, the others from the headers the classifier needs, fetched from the server.
+		/// </summary>
+		internal async Task ClassifyAsyncInt(Folder folder, IReadOnlyList<IMailRepositoryItem> items, IProgress<int>? progress, CancellationToken cancellationToken)
+		{
+			if (!folder.IsPhysical || MailRepository is null)
+			{
+				await ImapAccount.ClassifyAsyncBase(folder, items, progress, cancellationToken).ConfigureAwait(false);
+				return;
+			}
+
+			var classifier = ImapAccount.MailClassifier;
+			var requiredHeaders = classifier.RequiredHeaders;
+			var context = await GetFolderInfo(folder).CreateConnectionContextAsync().ConfigureAwait(false);
+			await using (context.ConfigureAwait(false))
+			{
+				var chunkClassifier = new ChunkClassifier
+				{
+					incompleteItems = new Dictionary<uint, IMailRepositoryItem>(),
+					itemsToClassify = new List<IMailRepositoryItem>(),
+					modifiedItems = new List<IMailRepositoryItem>(),
+					cancellationToken = cancellationToken,
+					noFetch = requiredHeaders is null || requiredHeaders.Length == 0,
+					synchronizer = this,
+					context = context,
+					parts = ["BODY.PEEK[HEADER.FIELDS (" + string.Join(" ", requiredHeaders ?? []) + ")]"],
+					classifier = classifier,
+				};
+
+				foreach (var chunk in items.Chunk(100))
+				{
+					await chunkClassifier.ClassifyChunkAsync(chunk).ConfigureAwait(false);
+					progress?.Report(chunk.Length);
+				}
+			}
+
+			folder.InvokeMailClassificationChanged();
+		}
+
+		/// <summary>
+		/// Sends the tags kept only locally so far: every stored message with tags is marked for
+		/// upload, and its folder synchronized so the upload runs.
+		/// </summary>
+		internal async Task UploadLocalTagsAsync()
+		{
+			if (MailRepository is not { } repository)
+				return;
+
+			foreach (var folder in ImapAccount.FolderCache.Folders.Where(f => f.IsPhysical).ToList())
+			{
+				var tagged = repository.Find(new FolderIdQuery(folder.dataObject.Oid), null, null)
+					.Where(i => ((ICategorizableRepositoryItem)i).CategoryNames.Count > 0 && i.UniqueId is not null)
+					.ToList();
+				if (tagged.Count == 0)
+					continue;
+
+				foreach (var item in tagged)
+					item.SynchronizationFlags |= 1;
+				repository.Modify(tagged, "syncFlags");
+				await folder.SynchronizeAsync(true, false).ConfigureAwait(false);
+			}
+		}
+
+		/// <summary>
+		/// Keeps Important (the server's $Important keyword) in step with whether a stored message has
+		/// tags, as StoreAsync does for servers with tags as custom flags.
+		/// </summary>
+		internal Task UpdateHasServerTagsFlags()
+		{
+			if (MailRepository is not { } repository)
+				return Task.CompletedTask;
+
+			var changed = new List<IMailRepositoryItem>();
+			foreach (var item in repository.Find(null, null, null))
+			{
+				bool hasTags = ((ICategorizableRepositoryItem)item).CategoryNames.Count > 0;
+				if (hasTags == ((item.Flags & MailFlags.Important) != 0))
+					continue;
+				item.Flags = hasTags ? item.Flags | MailFlags.Important : item.Flags & ~MailFlags.Important;
+				changed.Add(item);
+			}
+
+			if (changed.Count > 0)
+				repository.Modify(changed, "flags");
+			return Task.CompletedTask;
+		}
 
 		/// <summary>
 		/// Counts the messages of the folder dated before its limited sync target date and determines the date range containing them

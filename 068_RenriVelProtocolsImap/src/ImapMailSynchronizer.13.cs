@@ -9,6 +9,7 @@ using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using RenriVel.Storage.Data;
 using RenriVel.Storage.Mail.Data;
+using RenriVel.Storage.Mail.Query;
 using RenriVel.Storage.Query;
 using RenriVel.Storage.Synchronization;
 using RenriVel.Streams;
@@ -253,19 +254,17 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
     {
         List<ulong> existingOids = new((int)Math.Min(1024u, uids.Count));
 
-        // The local search starts at the lowest server UID, so older stored messages below that
-        // range are never considered.
-        store.SearchForSortKeys(this.searchQuery, folder.StorageId, uids.MinUint20, uint.MaxValue, key =>
+        // The local search covers only the stored messages of the folder with the server's UIDs.
+        folder.ItemRepositories.MailRepository.IterateOids(key =>
         {
-            cancellationToken.ThrowIfCancellationRequested();
-            
-            // The first sort key holds the UID in invariant-culture text. Each local match is
+            // The first sort key holds the UID. Each local match is
             // removed from uids, so only unsynchronised UIDs are left afterwards.
             uint uid = Convert.ToUInt32(key.Keys[0], CultureInfo.InvariantCulture);
             uids.Remove(uid);
             existingOids.Add(key.Oid);
         },
-        this.limit);
+        new FolderIdAndUniqueIdQuery(folder.dataObject.Oid, uids.Select(x => (ulong)x).ToList()),
+        new SortField("uniqueId", SortField.SortOrder.Ascending));
 
         if (existingOids.Count > 0)
         {
@@ -276,10 +275,31 @@ internal partial class ImapMailSynchronizer : ItemSynchronizer<MailItem, IMailRe
         // is used up, leftover UIDs are ignored.
         if (uids.Count > 0 && this.limit > 0)
         {
+            // The UIDs left are downloaded by the folder's next synchronization.
+            folderInfo.SynchronizationProperties.ServerSearchMessages = uids;
             if (foldersToSynchronize != null)
                 foldersToSynchronize.Add(folder);
             else
                 foldersToSynchronize = [ folder ];
+        }
+    }
+
+    /// <summary>
+    /// Adds the stored hits of the folder to the result as one oid query, taking no more than the
+    /// limit left, which it lowers by the hits taken; reaching the limit is logged once.
+    /// </summary>
+    void FolderItemResult(Folder folder, FolderInfo folderInfo, List<ulong> existingOids, ref int limit)
+    {
+        var taken = existingOids.Count > limit ? existingOids.GetRange(0, Math.Max(0, limit)) : existingOids;
+        if (taken.Count > 0)
+            result!.Add(new MailOidQuery(taken));
+        limit -= taken.Count;
+
+        if (limit <= 0 && !limitReachedReported)
+        {
+            limitReachedReported = true;
+            if (loggingEnabled)
+                TraceLog($"Search results limit reached ({originalLimit})", $"folder: {folder.ToLogString()}", "SearchForIdsAsync");
         }
     }
 }

@@ -28,6 +28,13 @@ namespace RenriVel.Protocols.Imap;
 internal partial class ImapMailSynchronizer : ItemSynchronizer<RenriVel.Storage.Application.Mail.MailItem, IMailRepositoryItem>,
     IMailItemSynchronizer, ISyncPriorityItemSynchronizer, IMailSearchSynchronizer, IOnlineSearchSynchronizer<RenriVel.Storage.Application.Mail.MailItem>, IItemRepairSynchronizer
 {
+    /// <summary>Called when the caller cancels a running update; notes it in the trace log.</summary>
+    private void OnCancellationRequested()
+    {
+        if (loggingEnabled)
+            TraceLog("Cancellation requested", null, nameof(UpdateGmailConversationIdsAndSpecialTagsAsync));
+    }
+
     /// <summary>Runs the update below for the folder as a request of the account's queue.</summary>
     internal Task UpdateGmailConversationIdsAndSpecialTagsAsync(Folder folder) =>
         RunRequest((ws, ct) => UpdateGmailConversationIdsAndSpecialTagsAsync(this, folder, ct, ws), CancellationToken.None, OperationPriority.Background, "{0}");

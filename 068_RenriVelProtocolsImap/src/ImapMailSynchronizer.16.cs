@@ -41,6 +41,19 @@ namespace RenriVel.Protocols.Imap
 		}
 
 		/// <summary>
+		/// The flags of the item that a Gmail store sends: Important is a Gmail label and Cached is
+		/// local, so both are left out, and the keyword flags ($Forwarded, $MDNSent, $MDNReceived,
+		/// $Pinned) only go where the folder takes custom flags.
+		/// </summary>
+		private static MailFlags GetGmailFlagsMask(UploadItem item, bool customFlags)
+		{
+			var mask = ~(MailFlags.Important | MailFlags.Cached);
+			if (!customFlags)
+				mask &= ~(MailFlags.Forwarded | MailFlags.DispositionNotified | MailFlags.Delivered | MailFlags.Pinned);
+			return mask;
+		}
+
+		/// <summary>
 		/// Sends changed flags and snooze states in groups keyed by identical flags, so each group
 		/// goes out as one store over many UIDs. Returns false only when nothing changed; a
 		/// duplicate UID ends in a cache reset and still returns true.

@@ -119,6 +119,26 @@ internal partial class ImapMailSynchronizer
             }
         }
 
+        /// <summary>
+        /// Appends the item: decides whether the folder is selected (see PrepareNoSelectMode),
+        /// checks the server's size limit and runs the append loop on a connection to the folder.
+        /// False when the item was not appended.
+        /// </summary>
+        internal async Task<bool> ExecuteAsync()
+        {
+            originalFlags = item.dataObject.Flags;
+            PrepareNoSelectMode();
+
+            var context = await ConnectionContext.CreateContextAsync(ImapAccount, folder, noSelect).ConfigureAwait(false);
+            await using (context.ConfigureAwait(false))
+            {
+                if (!TryValidateAppendLimit(context))
+                    return false;
+
+                return await RunAppendLoopAsync(context).ConfigureAwait(false);
+            }
+        }
+
         private void PrepareNoSelectMode()
         {
             // NoSelect mode starts on when there is no snooze/reply state to store, or when the

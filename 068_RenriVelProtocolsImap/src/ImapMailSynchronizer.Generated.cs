@@ -148,7 +148,7 @@ internal partial class ImapMailSynchronizer
                         }
 
                         await context.Connection.RunSearchUidsCommandAsync(nonExpungedUids, context.Capabilities.CanESearch,
-                                msg => sourceFolderInfo.SynchronizationProperties.Update(context, msg)).ConfigureAwait(false);
+                                ids => new ItemTransferState { sourceFolderInfo = sourceFolderInfo, nonExpungedUids = nonExpungedUids }.UpdateIdToUid(ids)).ConfigureAwait(false);
 
                         cancellationToken.ThrowIfCancellationRequested();
                     }

@@ -23,6 +23,18 @@ namespace RenriVel.Protocols.Imap
         }
 
         /// <summary>
+        /// The items that could not be deleted (or moved), as the finished result of the delete:
+        /// taken into a list and logged.
+        /// </summary>
+        private Task<IEnumerable<MailItem>?> MoveFailedAndTaskCompleted(IEnumerable<MailItem>? failedItems, ConnectionContext context)
+        {
+            var failed = failedItems?.ToList();
+            if (loggingEnabled && failed is { Count: > 0 })
+                TraceLog($"{failed.Count} item(s) failed", null, nameof(DeleteAsync));
+            return Task.FromResult<IEnumerable<MailItem>?>(failed);
+        }
+
+        /// <summary>
         /// Deletes the given items from the folder and returns which were processed and which
         /// failed. On Gmail Trash with MOVE support it goes through the Trash folder; otherwise it
         /// expunges in place, by UID when UIDPLUS is offered.

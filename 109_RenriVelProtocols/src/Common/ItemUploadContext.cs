@@ -131,6 +131,17 @@ namespace RenriVel.Protocols.Common
         }
 
         /// <summary>
+        /// Ends the upload early: byte progress is dropped and the caption put back; the items not
+        /// committed keep their pending-upload mark (see Dispose).
+        /// </summary>
+        public void Cancel()
+        {
+            totalProgress = totalMaxProgress = 0;
+            percentage = 0;
+            workerStatus.UpdateStatus(workerCaption, workerStatus.Detail);
+        }
+
+        /// <summary>
         /// Records the size in bytes of an item being uploaded, for the byte progress shown in the
         /// caption.
         /// </summary>

@@ -65,6 +65,11 @@ namespace RenriVel.Protocols.Common
 
 		void SetUploadSize(TItem item, long size);
 
+		/// <summary>
+		/// Ends the upload early: the items not committed stay marked for a later upload.
+		/// </summary>
+		void Cancel();
+
 		void ReportUploadProgress(TItem item, long processed);
 
 		/// <summary>
