@@ -637,8 +637,8 @@ internal abstract partial class BaseSyncOperation
         var largeSearchTask = searchUids.IsEmpty
             ? Task.FromResult<SequenceSet?>(null)
             : allowSince && offlineSynchronizationMode < OfflineSynchronizationMode.OnlySince
-                ? ConnectionExtensions.RunUidSearchUidsUndeletedLargerSmallerSinceCommandAsync(context, searchUids,
-                    hybridModeTinyMessageSize, hybridModeSizeLimitL, HybridModeSyncSinceDate)
+                ? ConnectionExtensions.RunUidSearchUidsUndeletedLargerSmallerSinceCommandAsync(context.Connection, searchUids,
+                    hybridModeTinyMessageSize, hybridModeSizeLimitL, HybridModeSyncSinceDate, context.Capabilities.CanESearch)
                 : ConnectionExtensions.RunUidSearchUidsUndeletedLargerSmallerCommandAsync(context.Connection, searchUids, hybridModeTinyMessageSize,
                     hybridModeSizeLimitL, context.Capabilities.CanESearch);
         var uidsForRawSync = await smallSearchTask.ConfigureAwait(false);
@@ -877,5 +877,22 @@ internal abstract partial class BaseSyncOperation
         }
         
         return FetchFlagsToResynchronizeCoreAsync(cancellationToken);
+    }
+
+    /// <summary>
+    /// Fetches the current flags (and mod-sequence, labels, annotations) of the listed messages;
+    /// the replies are taken in by ProcessFetchNotifications.
+    /// </summary>
+    private async ValueTask FetchFlagsToResynchronizeCoreAsync(CancellationToken cancellationToken)
+    {
+        var uids = sync.FlagsToResynchronize!;
+        sync.FlagsToResynchronize = null;
+
+        if (loggingEnabled)
+            TraceLog("Re-fetching flags", $"uids: {uids}");
+
+        await FetchCurrentState(info, context, uids).ConfigureAwait(false);
+        cancellationToken.ThrowIfCancellationRequested();
+        ProcessFetchNotifications(in cancellationToken);
     }
 }

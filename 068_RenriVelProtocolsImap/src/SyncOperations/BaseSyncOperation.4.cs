@@ -105,8 +105,7 @@ internal abstract partial class BaseSyncOperation
 						var itemFake = new MailItem(msgFake,
 							account.Configuration.ConfigurationUID,
 							DateTime.UtcNow, (UniqueId)(long)uid, (VersionId)0L,
-							Array.Empty<string>(), RenriVel.Mail.Classification.MailClassification.None,
-							null, true);
+							Array.Empty<string>(), RenriVel.Mail.Classification.MailClassification.None);
 						itemFake.DataObject.FolderId = folder.dataObject.Oid;
 						itemFake.DataObject.DownloadState = MailDownloadState.Partial;
 						var syncItemFake = new SyncItem(uid, itemFake, 0);

@@ -89,6 +89,9 @@ internal abstract partial class BaseSyncOperation
     protected bool canSearchBySizeConfirmed;
     protected readonly DateTime hybridModeSince;
 
+    /// <summary>hybridModeSince as an IMAP SEARCH date.</summary>
+    protected string HybridModeSyncSinceDate => hybridModeSince.ToImapString();
+
     protected string ModeLogString
     {
         get

@@ -162,7 +162,7 @@ namespace RenriVel.Protocols.Imap.SyncOperations
             // cached and current UIDNEXT. For example, with UIDNEXT 500 and maxUid 300 the start
             // is UID 490. The inner Math.Max with 10 keeps the subtraction from wrapping the
             // unsigned value below zero.
-            return FetchNewMessagesAsync(SequenceSet.CreateUnbounded(Math.Max(maxUid + 1, Math.Max(Math.Max(info.CommandProperties.CachedUidNext, info.CommandProperties.UidNext), 10) - 10)), minItemsToFetch: 1, cancellationToken); // 10 messages before the latest one
+            return FetchNewMessagesAsync(SequenceSet.CreateUnbounded(Math.Max(maxUid + 1, Math.Max(Math.Max(info.CommandProperties.CachedUidNext, info.CommandProperties.UidNext), 10) - 10)), messageCountEstimate: 1, cancellationToken); // 10 messages before the latest one
         }
 
         protected override void UpdatedItemWrittenToDB(in SyncItem t)
