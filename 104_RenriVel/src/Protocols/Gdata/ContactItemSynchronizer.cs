@@ -405,9 +405,7 @@ namespace RenriVel.Protocols.Gdata
 
                     if (name != null)
                     {
-                        var category = CategoriesManager.Instance.GetCategory(name, CategoryParentTypes.Contact);
-
-                        result.CategoryNames.Add(category.Name);
+                        result.CategoryNames.Add(name);
                     }
                 }
             }
