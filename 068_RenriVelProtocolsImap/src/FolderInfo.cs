@@ -559,6 +559,8 @@ namespace RenriVel.Protocols.Imap
 
             public SequenceSet MessagesForRegularFetch { get; } = new ();
 
+            public UidFetchQueue MessagesToFetch { get; } = new ();
+
             public Dictionary<uint, MessageWithoutPreview> MessagesForPreviewFetch { get; } = new ();
 
             public Dictionary<uint, MessageWithoutPreview> MessagesAwaitingPreview { get; } = new ();

@@ -513,6 +513,8 @@ internal abstract partial class BaseSyncOperation
                         var nextBatch = await sync.MessagesToFetch.DequeueChunkAsync(
                             newMessagesSyncFetchChunkSize,
                             cancellationToken: cts.Token).ConfigureAwait(false);
+                        if (nextBatch.Count == 0)
+                            break;
 
                         uids.Remove(nextBatch);
                         await context.RunCommandAsync(
@@ -744,14 +746,14 @@ internal abstract partial class BaseSyncOperation
                 var uidsForRawSync1 = new SequenceSet(messagesToFetchRaw
                     .Select(it => it.Key));
 
-                // The keys were captured into uidsForRawSync1 just above, so they survive clearing
-                // the shared queue.
-                this.sync.MessagesToDownloadRaw.Clear();
-
                 // intermediate flushes may be disabled for large raw transfers, 
                 // that could potentially block smaller messages from being synced
                 if (!singleFlush && this.sync.DisableIntermediateFlushesDuringRawSync > 0)
                 {
+                    // The keys were captured into uidsForRawSync1 just above, so they survive clearing
+                    // the shared queue.
+                    this.sync.MessagesToDownloadRaw.Clear();
+
                     if (loggingEnabled)
                     {
                         TraceLog($"Intermediate flushes disabled for {this.sync.DisableIntermediateFlushesDuringRawSync}",
@@ -794,63 +796,11 @@ internal abstract partial class BaseSyncOperation
                     return;
                 }
 
-                var uid = uidsForRawSync1.Start;
-
-                var fetchTask = this.context.RunCommandAsync(Command.UidFetch(uidsForRawSync1,
-                    "BINARY[]",
-                    LiteralSizeParameter.Tries));
-
                 try
                 {
-                    var parseTask = this.context.MessageStream.RunMessageProcessingLoopAsync(
-                        async (messageStream, cancellationToken, nextLiteralTask,
-                               literalControl) =>
-                        {
-                            // NOTE: cancellation gives UnconfirmedSynchronization = true and 
-                            // DeleteNewMessagesOnStop = true - this should be revised for raw downloading phase
-                            using var synchronizer =
-                                new ImapMailSynchronizer(context, cache, folder, sync, uid, null, true);
-                            await synchronizer.InitializeAsync().ConfigureAwait(false);
-                            var writeTask = synchronizer.SynchronizeMessageAsync(
-                                messageStream.SkipLiteral(), null, LiteralMode.Mixed,
-                                cancellationToken);
-                            await messageStream.ProcessPendingCommandsAsync(writeTask, cancellationToken)
-                                .ConfigureAwait(false);
-                            await writeTask.ConfigureAwait(false);
-
-                            // The entry is removed before committing, so a committed message is no
-                            // longer queued.
-                            messagesToFetchRaw.Remove(uid, out long value);
-                            await synchronizer.FinalizeAndCommitAsync().ConfigureAwait(false);
-
-                            uid++;
-                        }, this.sync.UnconfirmedSynchronization,
-                        true, null, true, cancellationToken);
-
-                    await parseTask.ConfigureAwait(false);
-
-                    // some servers, to the contrary of the RFCs, don't ignore UID FETCH 1:* command 
-                    // when there are no messages matching the given UIDs (especially when UID+ is not supported)
-                    // => retrieve messages one by one, until all are retrieved 
-                    //      - for servers that don't support UID+ very slow, but required 
-                    //      (there is no reliable way to detect whether SEARCH results are accurate), 
-                    //      not all servers support UID+ capability 
-                    while (messagesToFetchRaw.Count > 0)
-                    {
-                        var commandResult = await fetchTask.ConfigureAwait(false);
-                        // The command has completed. Any UIDs still queued did not arrive and are
-                        // requested again, together with the current uid.
-                        if (messagesToFetchRaw.Count == 0)
-                        {
-                            break;
-                        }
-
-                        // refetch the missing messages
-                        fetchTask = this.context.RunCommandAsync(Command.UidFetch(new SequenceSet(
-                            new[] {uid}.Concat(messagesToFetchRaw.Keys)),
-                            "BINARY[]",
-                            LiteralSizeParameter.Tries));
-                    }
+                    // The messages are fetched whole in batches by size (see the overload taking
+                    // the uids and sizes), which drops each fetched uid from MessagesToDownloadRaw.
+                    await FetchRawMessagesAsync(messagesToFetchRaw, singleFlush, cancellationToken).ConfigureAwait(false);
                 }
                 catch
                 {

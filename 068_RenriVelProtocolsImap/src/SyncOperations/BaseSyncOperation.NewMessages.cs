@@ -225,23 +225,16 @@ internal abstract partial class BaseSyncOperation
     }
 
     /// <summary>
-    /// Hybrid mode: the bodies of the new messages queued for them are fetched part by part; the
-    /// FETCH replies complete the messages in ProcessFetchNotifications (MessagesAwaitingBody).
+    /// Hybrid mode: the bodies of the new messages queued for them are fetched part by part (see
+    /// FetchPartialMessagesAsync); the FETCH replies complete the messages in
+    /// ProcessFetchNotifications (MessagesAwaitingBody).
     /// </summary>
     private async ValueTask ProcessPriorityUpdatesSlowFetchMessageBodiesAsync(CancellationToken cancellationToken)
     {
-        var messages = sync.MessagesForBodyFetch.ToList();
-        sync.MessagesForBodyFetch.Clear();
-
-        foreach (var message in messages)
-        {
-            cancellationToken.ThrowIfCancellationRequested();
+        foreach (var message in sync.MessagesForBodyFetch)
             sync.MessagesAwaitingBody[message.Uid] = message;
-            foreach (var (partName, _, _) in message.EnumeratePartsToFetch())
-                await context.RunCommandAsync(Command.UidFetchBodyPart(new SequenceSet(message.Uid, message.Uid), partName)).ConfigureAwait(false);
-        }
 
-        ProcessFetchNotifications(in cancellationToken);
+        await FetchPartialMessagesAsync(sync.MessagesForBodyFetch, cancellationToken).ConfigureAwait(false);
         priorityUpdatesLevel--;
     }
 }
