@@ -153,6 +153,56 @@ namespace RenriVel.Protocols.Imap
             return await context.RunUidSearchCommandAsync(query).ConfigureAwait(false);
         }
 
+        // The UIDs still flagged \Deleted after an expunge the server did not confirm (awg), and
+        // whether that search failed; read by awh. The three short names are the callers' own
+        // (ImapMailSynchronizer.DeleteAsync).
+        private SequenceSet? uidsLeftAfterExpunge;
+        private bool expungeNotValidated;
+
+        /// <summary>
+        /// After an expunge the server did not confirm: searches the UIDs still flagged \Deleted,
+        /// so that awh can tell the removed messages from those left on the server.
+        /// </summary>
+        internal async Task awg()
+        {
+            var (response, uids) = await SearchToUidSetAsync("DELETED").ConfigureAwait(false);
+            expungeNotValidated = !response;
+            uidsLeftAfterExpunge = response ? uids ?? new SequenceSet() : null;
+        }
+
+        /// <summary>
+        /// The deleted items that are gone from the server, recorded as removed; items keeps the
+        /// others (still flagged \Deleted, or all when the check after the expunge failed).
+        /// </summary>
+        internal IEnumerable<MailItem>? awh(ref IEnumerable<MailItem> items)
+        {
+            var left = uidsLeftAfterExpunge;
+            var notValidated = expungeNotValidated;
+            uidsLeftAfterExpunge = null;
+            expungeNotValidated = false;
+
+            var removed = new List<MailItem>();
+            var remaining = new List<MailItem>();
+            foreach (var item in items)
+            {
+                if (notValidated || (left is not null && item.TryGetUid(out uint uid) && left.Contains(uid)))
+                    remaining.Add(item);
+                else
+                    removed.Add(item);
+            }
+
+            items = remaining;
+            return SynchronizationProperties.MessagesRemoved(removed);
+        }
+
+        /// <summary>The items the delete failed for: those left in items (all of them when awh did not run).</summary>
+        internal IEnumerable<MailItem> awj(ref IEnumerable<MailItem> items)
+        {
+            var failed = items.ToList();
+            items = [];
+            return failed;
+        }
+
         public bool HasAccessRights(ImapAcl requiredRight)
         {
             return Folder.HasAccessRights(requiredRight);
