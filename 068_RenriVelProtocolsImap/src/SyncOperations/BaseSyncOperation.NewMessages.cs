@@ -47,7 +47,7 @@ internal abstract partial class BaseSyncOperation
         if (notifyWhenNotRepliedUntil is { } notRepliedUntil)
             dataObject.NotifyWhenNotReplied = notRepliedUntil;
         if (notifyWhenReplied)
-            dataObject.NotifyWhenReplied = receiveDate;
+            dataObject.NotifyWhenReplied = DateTime.MinValue;
         if (threadId is not null)
             dataObject.ConversationId = new ConversationId(threadId, ConversationKind.Undefined);
 
