@@ -31,7 +31,10 @@ namespace RenriVel.Protocols.Imap
 
 		bool global::RenriVel.Storage.Synchronization.IItemRepairSynchronizer.SupportsRepair => true;
 
-		/// <summary>Runs the quick synchronization operation (see FastSyncOperation) on a connection to the folder.</summary>
+		/// <summary>
+		/// Runs the quick synchronization operation (see FastSyncOperation) on a connection to the
+		/// folder, or the full one (FullSyncOperation) while its content was never synchronized.
+		/// </summary>
 		protected override void Synchronize(IItemSynchronizeContext<MailItem> synchronizeContext, Folder folder, CancellationToken cancellationToken)
 			=> SynchronizeAsync(synchronizeContext, folder, cancellationToken).GetAwaiter().GetResult();
 
@@ -43,7 +46,9 @@ namespace RenriVel.Protocols.Imap
 			var info = GetFolderInfo(folder);
 			var context = await info.CreateConnectionContextAsync().ConfigureAwait(false);
 			await using (context.ConfigureAwait(false))
-				await new SyncOperations.FastSyncOperation(synchronizeContext, info, context, Cache).ExecuteAsync(cancellationToken).ConfigureAwait(false);
+				await (info.SynchronizedContent
+					? (SyncOperations.BaseSyncOperation)new SyncOperations.FastSyncOperation(synchronizeContext, info, context, Cache)
+					: new SyncOperations.FullSyncOperation(synchronizeContext, info, context, Cache)).ExecuteAsync(cancellationToken).ConfigureAwait(false);
 		}
 
 		/// <summary>
