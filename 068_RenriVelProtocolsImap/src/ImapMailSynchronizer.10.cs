@@ -196,8 +196,9 @@ namespace RenriVel.Protocols.Imap
 		}
 
 		/// <summary>
-		/// Downloads the items again: with resyncRaw as whole raw messages, else as missed messages.
-		/// The returned task is done once the downloads are queued; its result finishes with them.
+		/// Downloads the items again: the stored copies are removed, then the messages fetched with
+		/// resyncRaw as whole raw messages, else as missed messages. The returned task is done once
+		/// the downloads are queued; its result finishes with them.
 		/// </summary>
 		internal Task<Task> RepairAsync(IEnumerable<MailItem> items, bool resyncRaw = true)
 		{
@@ -205,10 +206,12 @@ namespace RenriVel.Protocols.Imap
 			foreach (var group in items.GroupBy(i => i.Folder))
 			{
 				var sync = GetFolderInfo(group.Key).SynchronizationProperties;
-				foreach (var item in group)
+				var onServer = group.Where(i => i.TryGetUid(out _)).ToList();
+				MailRepository?.Remove(onServer.Select(i => i.DataObject).ToList());
+				foreach (var item in onServer)
 				{
-					if (!item.TryGetUid(out uint uid))
-						continue;
+					item.TryGetUid(out uint uid);
+					sync.InfoOldFlags?.Remove(uid);
 					if (resyncRaw)
 						sync.MessagesToDownloadRaw[uid] = -1L;
 					else

@@ -340,11 +340,12 @@ abstract partial class BaseSyncOperation
 
 
 
-    /// <summary>Whether the FETCH carries the message header (BODY[HEADER] or BODY[HEADER.FIELDS (...)]), as a new message's fetch does.</summary>
+    /// <summary>Whether the FETCH carries the message header (BODY[HEADER] or BODY[HEADER.FIELDS (...)], or the whole message: BODY[], RFC822), as a new message's fetch does.</summary>
     static bool HasHeaderItem
     (Dictionary<string, object?> parts)
         => parts.Keys.Any(k => k.Equals("BODY[HEADER]", StringComparison.OrdinalIgnoreCase) ||
-                               k.StartsWith("BODY[HEADER.FIELDS (", StringComparison.OrdinalIgnoreCase));
+                               k.StartsWith("BODY[HEADER.FIELDS (", StringComparison.OrdinalIgnoreCase) ||
+                               k.Equals("BODY[]", StringComparison.OrdinalIgnoreCase) || k.Equals("RFC822", StringComparison.OrdinalIgnoreCase));
 
     static bool TryGetSnippet
     (Dictionary<string, object> parts, out string? preview)

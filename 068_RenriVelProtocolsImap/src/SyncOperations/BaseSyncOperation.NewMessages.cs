@@ -24,7 +24,7 @@ internal abstract partial class BaseSyncOperation
     /// classification, snooze and reply state and Gmail thread. A message already stored (known
     /// flags other than the deleted marker) is only counted as progress.
     /// </summary>
-    protected void NewMessageReady(ImapMail mail, DateTime receiveDate, uint uid, MailFlags flags, long modSeq,
+    protected void NewMessageReady(IMail mail, DateTime receiveDate, uint uid, MailFlags flags, long modSeq,
         IReadOnlyList<string> tags, MailClassification classification, DateTime? snoozedUntil,
         DateTime? notifyWhenNotRepliedUntil, bool notifyWhenReplied, string? threadId, string? preview, ref int progress)
     {
@@ -68,15 +68,23 @@ internal abstract partial class BaseSyncOperation
     }
 
     /// <summary>
-    /// The new message of a FETCH that carried its header: built from the FETCH items, dated by
-    /// INTERNALDATE, with the preview of the SNIPPET or PREVIEW extension and the Gmail thread id.
+    /// The new message of a FETCH that carried its header: built from the FETCH items (parsed
+    /// whole when the FETCH carried the whole message), dated by INTERNALDATE, with the preview of
+    /// the SNIPPET or PREVIEW extension and the Gmail thread id.
     /// </summary>
     protected void ProcessNewMailFetchNotificationRest(FetchNotification fn, ref int progress, uint uid, long modSeq,
         MailFlags flags, IReadOnlyList<string> tags, MailClassification classification, DateTime? snoozedUntil,
         DateTime? notifyWhenNotRepliedUntil, bool notifyWhenReplied)
     {
         var parts = fn.Parts;
-        var mail = new ImapMail(parts, context.ServerType == ImapServerType.Outlook);
+        IMail mail;
+        if (parts.TryGetValue("BODY[]", out var whole) || parts.TryGetValue("RFC822", out whole))
+        {
+            using var literal = whole.AsImapLiteralResponseParameter();
+            mail = new MailParser(literal.GetStream());
+        }
+        else
+            mail = new ImapMail(parts, context.ServerType == ImapServerType.Outlook);
         var receiveDate = parts.TryGetValue("INTERNALDATE", out var internalDate) && internalDate is not null
             ? new MailDateTime(internalDate.AsImapString(true)).UniversalTime
             : DateTime.UtcNow;
