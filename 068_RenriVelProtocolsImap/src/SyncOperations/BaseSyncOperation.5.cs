@@ -186,6 +186,8 @@ internal abstract partial class BaseSyncOperation
 
     protected async ValueTask FetchPreviewsAsync(CancellationToken cancellationToken)
     {
+        PreparePreviewParts();
+
         long receivedBefore = context.Connection.TotalBytesReceived;
         long start = (System.Diagnostics.Stopwatch.GetTimestamp() / (System.Diagnostics.Stopwatch.Frequency / 1000));
 

@@ -93,6 +93,16 @@ internal abstract partial class BaseSyncOperation
             TryGetPreview(parts, out preview);
         fn.TryGetThreadId(out string? threadId);
 
+        // Without a preview from the server, the message waits for its text part to be fetched
+        // (see FetchPreviewsAsync).
+        if (preview is null && downloadPreviews && mail is ImapMail imapMail &&
+            imapMail.TryGetPreviewPart(true, out var previewPart, out var previewPartName) && previewPart is BodyStructure previewStructure)
+        {
+            sync.MessagesForPreviewFetch.TryAdd(uid, new MessageWithoutPreview(imapMail, uid, receiveDate, modSeq, tags, classification,
+                flags, snoozedUntil, notifyWhenNotRepliedUntil, notifyWhenReplied, previewStructure, previewPartName) { ThreadId = threadId });
+            return;
+        }
+
         NewMessageReady(mail, receiveDate, uid, flags, modSeq, tags, classification, snoozedUntil,
             notifyWhenNotRepliedUntil, notifyWhenReplied, threadId, preview, ref progress);
     }
@@ -131,6 +141,34 @@ internal abstract partial class BaseSyncOperation
         foreach (var syncItem in syncItems)
             if (syncItem.item is not null)
                 yield return (uint)syncItem.uid;
+    }
+
+    /// <summary>
+    /// Moves the messages waiting for a preview to the part fetches of FetchPreviewsAsync, by part
+    /// name: plain parts of up to 1024 bytes and HTML parts of up to 4096 bytes whole, longer ones
+    /// by their first bytes. The replies complete the messages (MessagesAwaitingPreview).
+    /// </summary>
+    private void PreparePreviewParts()
+    {
+        plainPreviewParts ??= new Dictionary<string, SequenceSet>();
+        htmlPreviewParts ??= new Dictionary<string, SequenceSet>();
+        wholePlainPreviewParts ??= new Dictionary<string, SequenceSet>();
+        wholeHtmlPreviewParts ??= new Dictionary<string, SequenceSet>();
+
+        foreach (var (uid, message) in sync.MessagesForPreviewFetch)
+        {
+            bool html = message.PreviewPart.ContentType.Subtype.Equals("html", StringComparison.OrdinalIgnoreCase);
+            long length = message.PreviewPart.ContentLength;
+            var parts = html
+                ? (length > 0 && length <= 4096 ? wholeHtmlPreviewParts : htmlPreviewParts)
+                : (length > 0 && length <= 1024 ? wholePlainPreviewParts : plainPreviewParts);
+            if (!parts.TryGetValue(message.PreviewPartName, out var uids))
+                parts[message.PreviewPartName] = uids = new SequenceSet();
+            uids.Add(uid);
+            sync.MessagesAwaitingPreview[uid] = message;
+        }
+
+        sync.MessagesForPreviewFetch.Clear();
     }
 
     protected bool IsNewMessagePending(uint uid) => GetPendingNewMessageUids().Contains(uid);
