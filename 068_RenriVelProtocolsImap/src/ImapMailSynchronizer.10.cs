@@ -107,6 +107,23 @@ namespace RenriVel.Protocols.Imap
 			}
 		}
 
+		protected override bool SupportsMove => true;
+
+		/// <summary>
+		/// Moves the items on the server (see MoveAsync, which gives the moved messages their new
+		/// UIDs): moved ones are committed, failed ones reverted, ones gone from the server deleted.
+		/// </summary>
+		protected override void Move(IItemMoveContext<MailItem> moveContext, Folder folder, IEnumerable<MailItem> items, Folder targetFolder, CancellationToken cancellationToken)
+		{
+			var result = MoveAsync(folder, items, targetFolder, true, cancellationToken).GetAwaiter().GetResult();
+			foreach (var item in result.succeededItems ?? [])
+				moveContext.Commit(item);
+			foreach (var item in result.failedItems ?? [])
+				moveContext.Revert(item);
+			foreach (var item in result.deletedItems ?? [])
+				moveContext.Delete(item);
+		}
+
 		/// <summary>
 		/// The server search of the folders (see SearchForIdsAsync(CancellationToken)): the stored
 		/// hits as conditions; folders with hits not stored yet are synchronized in the background.
