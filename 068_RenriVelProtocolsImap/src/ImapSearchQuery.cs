@@ -51,9 +51,8 @@ internal sealed class ImapSearchQuery : IImapSearchQuery
                     keys.Add(AsOneKey(parts[parts.Count - 1]));
                 }
                 break;
-            case FieldQuery<string> fieldQuery when !string.IsNullOrWhiteSpace(fieldQuery.Value):
-                var name = fieldQuery.Name.ToLowerInvariant();
-                keys.Add(name.Contains("subject") ? "SUBJECT" : name.Contains("body") || name.Contains("content") ? "BODY" : "TEXT");
+            case FieldQuery<string> fieldQuery when !string.IsNullOrWhiteSpace(fieldQuery.Value) && TextKey(fieldQuery.Name) is { } textKey:
+                keys.Add(textKey);
                 keys.Add(new QuotedParameter(fieldQuery.Value));
                 break;
             case RenriVel.Storage.Mail.Query.MailAddressQuery addressQuery when !string.IsNullOrWhiteSpace(addressQuery.Address ?? addressQuery.DisplayName):
@@ -69,6 +68,18 @@ internal sealed class ImapSearchQuery : IImapSearchQuery
     }
 
     private static object AsOneKey(List<object> keys) => keys.Count == 1 ? keys[0] : new ListParameter(keys);
+
+    /// <summary>
+    /// The key of a text field the server can search: the subject, the body, and the attachment
+    /// names and contents through the whole message text; null for fields kept only locally.
+    /// </summary>
+    private static string? TextKey(string fieldName) => fieldName switch
+    {
+        "subject" => "SUBJECT",
+        "body" => "BODY",
+        "name" or "attachmentContent" => "TEXT",
+        _ => null,
+    };
 
     private static string AddressKey(MailAddressType type)
     {
