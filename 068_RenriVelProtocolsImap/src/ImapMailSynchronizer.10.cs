@@ -130,9 +130,13 @@ namespace RenriVel.Protocols.Imap
 		/// </summary>
 		public async Task<IReadOnlyList<QueryCondition>> SearchForIdsAsync(IReadOnlyList<Folder> folders, QueryCondition condition, int limit, bool notifyIfServerSearchIsSlow, CancellationToken cancellationToken)
 		{
+			var query = new ImapSearchQuery(condition);
+			if (!query.HasKeys)
+				return Array.Empty<QueryCondition>();
+
 			var results = await RunRequest<IReadOnlyList<QueryCondition>>(async (ws, ct) =>
 			{
-				this.searchQuery = new ImapSearchQuery(condition);
+				this.searchQuery = query;
 				this.folders = folders;
 				this.limit = limit;
 				this.foldersToSynchronize = null;

@@ -19,8 +19,12 @@ internal sealed class ImapSearchQuery : IImapSearchQuery
     public ImapSearchQuery(QueryCondition condition)
     {
         var keys = Build(condition);
-        queries = keys.Count > 0 ? keys : new object[] { "ALL" };
+        HasKeys = keys.Count > 0;
+        queries = HasKeys ? keys : new object[] { "ALL" };
     }
+
+    /// <summary>False when the condition holds nothing the server can search.</summary>
+    public bool HasKeys { get; }
 
     public IReadOnlyList<object> ToQueries() => queries;
 
