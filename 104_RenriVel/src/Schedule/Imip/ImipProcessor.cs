@@ -69,6 +69,24 @@ namespace RenriVel.Schedule.Imip
             }
         }
 
+        /// <summary>
+        /// A received message with a calendar part, just stored by a synchronization: when one of
+        /// its calendar parts holds a scheduling message (see IsImipByContent), the message is
+        /// flagged as an iMIP message.
+        /// </summary>
+        public static void ProcessReceivedMailItem(MailItem mailItem, System.Threading.CancellationToken cancellationToken)
+        {
+            foreach (var part in FindImipPartsByHeader(mailItem.MimeStructure))
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                if (IsImipByContent(part))
+                {
+                    mailItem.Flags |= Storage.MailFlags.Imip;
+                    return;
+                }
+            }
+        }
+
         public static IEnumerable<ItipMessage> ProcessMessage(IMimePart part, IMail mail, MailAccount mailAccount)
         {
             var calendar = new Calendar(new StreamReader(part.ContentStream));
