@@ -260,7 +260,7 @@ namespace RenriVel.UI.Forms
 				{
 					return (panel.FileTransfer.State == IMFileTransfer.FileTransferState.Canceled ||
 					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Completed ||
-					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Failed ||
+					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Error ||
 					        panel.FileTransfer.State == IMFileTransfer.FileTransferState.Declined);
 				}
 				// Non-panel children, such as the empty-tab label, are always kept.

@@ -167,7 +167,7 @@ namespace RenriVel.UI.Forms
                                 // for other types.
                                 if (newFolderType == FolderType.Event)
                                 {
-                                    CommonOperations.SetFolderColorWithWarning(result, dialog.colorPresetSelector.SelectedColor);
+                                    RenriVel.UI.Schedule.CommonOperations.SetFolderColorWithWarning(result, dialog.colorPresetSelector.SelectedColor);
                                 }
                             }
                             else

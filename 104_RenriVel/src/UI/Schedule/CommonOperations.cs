@@ -83,5 +83,21 @@ namespace RenriVel.UI.Schedule
 			var name = $"{RenriVel.Utils.PathUtils.GetDatePrefix(scheduleObject.Created)} {trim}".Trim();
 			return RenriVel.Utils.PathUtils.CreateValidFilename(name + ".ics");
 		}
+
+		/// <summary>
+		/// Gives the folder the colour (an empty colour clears it); for an event folder while folder
+		/// colours are off for events, asks whether to turn them on.
+		/// </summary>
+		public static void SetFolderColorWithWarning(RenriVel.Storage.Application.Folder folder, System.Drawing.Color color)
+		{
+			if (folder == null)
+				return;
+			folder.Color = color.IsEmpty ? null : color.ToArgb() & 0xffffff;
+			if (folder.Type.HasFlag(RenriVel.Storage.Application.FolderType.Event) && RenriVel.Program.Settings.UseFolderColorForSelectedOption == RenriVel.Settings.UseFolderColorFor.None
+				&& RenriVel.Common.UI.MessageBox.Show(UIUtils.FindTopLevelForm(), RenriVel.Resources.UI.Controls_base.FolderColorDisabledDialogText, RenriVel.Resources.UI.Controls_base.FolderColorDisabledDialogTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
+			{
+				RenriVel.Program.Settings.UseFolderColorForSelectedOption = RenriVel.Settings.UseFolderColorFor.IconAndText;
+			}
+		}
 	}
 }

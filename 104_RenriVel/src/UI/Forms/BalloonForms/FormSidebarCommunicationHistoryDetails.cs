@@ -135,10 +135,10 @@ namespace RenriVel.UI.Forms.BalloonForms
                     outgoingImg.Dispose();
                 }
 
-                incomingImg = MultiResImageResources.Down.GetSuitableImageForSize(
-                        DisplaySettingsManager.Instance.ScaleSize(new Size(16, 16)));
-                outgoingImg = MultiResImageResources.Up.GetSuitableImageForSize(
-                        DisplaySettingsManager.Instance.ScaleSize(new Size(16, 16)));
+                incomingImg = new Bitmap(MultiResImageResources.Down.GetSuitableImageForSize(
+                        DisplaySettingsManager.Instance.ScaleSize(new Size(16, 16))));
+                outgoingImg = new Bitmap(MultiResImageResources.Up.GetSuitableImageForSize(
+                        DisplaySettingsManager.Instance.ScaleSize(new Size(16, 16))));
 
                 iconsAreInverted = false;
             }
