@@ -203,17 +203,17 @@ namespace RenriVel.UI.Forms
 				// call for a grid, its current heights are recorded before scaling.
 				if (this.originalDataGridHeights.TryGetValue(dataGrid, out dim))
 				{
-					dataGrid.RowHeight = DisplaySettingsManager.Instance.TouchScaleSmall(dim.OriginalRowHeight);
-					dataGrid.ColumnHeaderHeight = DisplaySettingsManager.Instance.TouchScaleSmall(dim.OriginalHeaderHeight);
-					dataGrid.GroupHeaderHeight = DisplaySettingsManager.Instance.TouchScaleSmall(dim.OriginalGroupHeight);
+					dataGrid.RowHeight = CommonTouchManager.TouchScaleSmall(dim.OriginalRowHeight);
+					dataGrid.ColumnHeaderHeight = CommonTouchManager.TouchScaleSmall(dim.OriginalHeaderHeight);
+					dataGrid.GroupHeaderHeight = CommonTouchManager.TouchScaleSmall(dim.OriginalGroupHeight);
 				}
 				else
 				{
 					this.originalDataGridHeights.Add(dataGrid, new DataGridOriginalHeights(dataGrid.RowHeight, dataGrid.ColumnHeaderHeight, dataGrid.GroupHeaderHeight));
 					
-					dataGrid.RowHeight = DisplaySettingsManager.Instance.TouchScaleSmall(dataGrid.RowHeight);
-					dataGrid.ColumnHeaderHeight = DisplaySettingsManager.Instance.TouchScaleSmall(dataGrid.ColumnHeaderHeight);
-					dataGrid.GroupHeaderHeight = DisplaySettingsManager.Instance.TouchScaleSmall(dataGrid.GroupHeaderHeight);
+					dataGrid.RowHeight = CommonTouchManager.TouchScaleSmall(dataGrid.RowHeight);
+					dataGrid.ColumnHeaderHeight = CommonTouchManager.TouchScaleSmall(dataGrid.ColumnHeaderHeight);
+					dataGrid.GroupHeaderHeight = CommonTouchManager.TouchScaleSmall(dataGrid.GroupHeaderHeight);
 				}
 			}
 
