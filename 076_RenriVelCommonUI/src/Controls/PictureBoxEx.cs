@@ -16,12 +16,13 @@ namespace RenriVel.Common.UI.Controls
         private ContentAlignment imageAlign = ContentAlignment.MiddleCenter;
         private Size imageListDefaultSize = new Size(16, 16);
         private bool invert;
+        private bool autoSizing;
 
         [DefaultValue(null)]
         public RenriVel.Common.UI.ImageList.ImageList ImageList
         {
             get { return imageList; }
-            set { imageList = value; Invalidate(); }
+            set { imageList = value; applyAutoSizing(); Invalidate(); }
         }
 
         [DefaultValue(ContentAlignment.MiddleCenter)]
@@ -34,7 +35,7 @@ namespace RenriVel.Common.UI.Controls
         public Size ImageListDefaultSize
         {
             get { return imageListDefaultSize; }
-            set { imageListDefaultSize = value; Invalidate(); }
+            set { imageListDefaultSize = value; applyAutoSizing(); Invalidate(); }
         }
 
         [DefaultValue(false)]
@@ -42,6 +43,25 @@ namespace RenriVel.Common.UI.Controls
         {
             get { return invert; }
             set { invert = value; Invalidate(); }
+        }
+
+        /// <summary>
+        /// Whether the box takes the size of the image-list image it shows
+        /// (<see cref="ImageListDefaultSize"/>, scaled to the display).
+        /// </summary>
+        [DefaultValue(false)]
+        public bool AutoSizing
+        {
+            get { return autoSizing; }
+            set { autoSizing = value; applyAutoSizing(); }
+        }
+
+        private void applyAutoSizing()
+        {
+            if (autoSizing && imageList != null)
+            {
+                Size = ScaleUtils.Scale(this, imageListDefaultSize);
+            }
         }
 
         protected override void OnPaint(PaintEventArgs pe)

@@ -17,7 +17,7 @@ namespace RenriVel.Common.UI.Themes
         /// <summary>
         /// Applies the theme active for <paramref name="control"/>.
         /// </summary>
-        public static void SetThemeForControl(Control control)
+        public static void SetThemeForControl(this Control control)
         {
             SetThemeForControlWithoutOverride(control, ThemeManager.Instance.GetActiveTheme(control));
         }

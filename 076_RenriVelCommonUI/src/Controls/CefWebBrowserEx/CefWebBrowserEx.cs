@@ -534,6 +534,17 @@ public class CefWebBrowserEx : CefWebBrowser, RenriVel.UI.Web.IWebBrowserEx
     }
 
     /// <summary>
+    /// Reads the CSS text of the document's style sheets, without the page's own ones
+    /// (<see cref="CustomCleanupCssIds"/> and the other cleanup ids).
+    /// </summary>
+    public void GetCleanedStyles(HtmlCallback callback)
+    {
+        EvaluateJavaScript("(function(){var d=document.documentElement?document.documentElement.cloneNode(true):document.createElement('html');"
+            + cleanupScript("d") + "var r=[];var s=d.getElementsByTagName('style');for(var i=0;i<s.length;i++){r.push(s[i].textContent);}return r.join('\\n');})();", message =>
+            callback(message.Arguments?.GetString(0) ?? string.Empty));
+    }
+
+    /// <summary>
     /// Reads the selection's HTML without the page's own elements.
     /// </summary>
     public void GetCleanedSelectedHtml(HtmlCallback callback)

@@ -6,6 +6,7 @@ using RenriVel.Common.UI.Controls;
 using RenriVel.Common.UI.Controls.ControlToolStrip;
 using RenriVel.Common.UI.Controls.ControlTextBox;
 using RenriVel.Common.UI.Controls.DateTimePicker;
+using RenriVel.Common.UI.Themes;
 using RenriVel.Resources.UI;
 using RenriVel.Storage;
 using RenriVel.Storage.Application;
