@@ -256,8 +256,14 @@ namespace RenriVel.Common.UI.Forms
 		/// <summary>Height of the caption band drawn in the client area (0 with a system border).</summary>
 		protected int CaptionHeight
 		{
-			get { return FormBorderStyle == FormBorderStyle.None ? SystemInformation.CaptionHeight + 4 : 0; }
+			get { return requestedHeaderHeight ?? (FormBorderStyle == FormBorderStyle.None ? SystemInformation.CaptionHeight + 4 : 0); }
 		}
+
+		/// <summary>A header height a form asks for in place of the one its border style gives.</summary>
+		protected int? requestedHeaderHeight;
+
+		/// <summary>Width in pixels of the window frame on each side of the client area.</summary>
+		protected int getCurrentBorderSize() => (Width - ClientSize.Width) / 2;
 
 		/// <summary>Height of the header band at the top of the client area; see <see cref="CaptionHeight"/>.</summary>
 		public int HeaderHeight => CaptionHeight;

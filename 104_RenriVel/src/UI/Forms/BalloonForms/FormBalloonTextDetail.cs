@@ -339,7 +339,7 @@ namespace RenriVel.UI.Forms.BalloonForms
 
 		protected virtual void DrawLine (PaintEventArgs e, TextRecordCache records, Rectangle textDrawRect1, Rectangle textDrawRect2)
 		{
-            TextRendererEx.DrawText(e.Graphics, records.Key, leftColumnFont, textDrawRect1, ForeColor, TextFormatFlags.NoPadding | TextFormatFlags.EndEllipsis | TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);
+            TextRendererEx.DrawText(e.Graphics, records.Key, Font, textDrawRect1, ForeColor, TextFormatFlags.NoPadding | TextFormatFlags.EndEllipsis | TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);
             TextRendererEx.DrawText(e.Graphics, records.CachedText, Font, textDrawRect2, ForeColor, TextFormatFlags.NoPadding | TextFormatFlags.PreserveGraphicsClipping | TextFormatFlags.EndEllipsis | TextFormatFlags.WordBreak | TextFormatFlags.NoPrefix);
 		}
 
