@@ -1173,6 +1173,53 @@ namespace RenriVel.UI.Forms
 			}
 		}
 
+		private void contextMenuCategory_Opening(object sender, CancelEventArgs e)
+		{
+			// With several rows selected the menu acts on the selection, otherwise on the focused
+			// row; the items follow the toolbar buttons.
+			toolStripContextSelected = dataGridCategories.SelectedItemsCount > 1;
+			UpdateButtons();
+			menuItem_Context_Add.Enabled = stripButton_Add.Enabled;
+			menuItem_Context_Edit.Enabled = stripButton_Edit.Enabled;
+			menuItem_Context_Remove.Enabled = stripButton_Delete.Enabled;
+			menuItem_Context_MoveUp.Enabled = stripButton_MoveUp.Enabled;
+			menuItem_Context_MoveDown.Enabled = stripButton_MoveDown.Enabled;
+			IEnumerable<UICategory> targets = toolStripContextSelected
+				? dataGridCategories.SelectedItems.Cast<UICategory>()
+				: dataGridCategories.FocusedItem is UICategory focused ? new[] { focused } : Enumerable.Empty<UICategory>();
+			menuItem_Context_RemoveColor.Enabled = stripButton_Add.Enabled && targets.Any(c => c.Color != null);
+		}
+
+		/// <summary>
+		/// Saves the changes unless two categories of one account would share a name; false when
+		/// nothing was saved.
+		/// </summary>
+		private bool SaveCategoriesWithCheck()
+		{
+			foreach (var group in allData.Where(c => c.Category == null || c.Category.ParentTypes != 0).GroupBy(c => c.Account))
+			{
+				string? duplicate = group.GroupBy(c => c.DisplayName, StringComparer.CurrentCultureIgnoreCase).FirstOrDefault(g => g.Count() > 1)?.Key;
+				if (duplicate != null)
+				{
+					MessageBox.Show(this, string.Format(Resources.Categories.Categories_UI.CategoriesBoxDuplicateCategoryText2, duplicate), Resources.Categories.Categories_UI.CategoriesBoxDuplicateCategoryName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return false;
+				}
+			}
+
+			try
+			{
+				SaveCategories();
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(this, ex.Message, Resources.UI.Forms.SaveChanges, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return false;
+			}
+
+			changed = false;
+			return true;
+		}
+
 		private void addToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			AddCategory();
