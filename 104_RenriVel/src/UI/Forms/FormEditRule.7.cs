@@ -237,7 +237,8 @@ namespace RenriVel.UI.Forms
             // The generated name is shown in the name box so the user sees what was saved.
             if (string.IsNullOrWhiteSpace(composedRule.name))
             {
-                composedRule.name = BuildDefaultName(composedRule);
+                composedRule.name = composedRule.BuildDefaultName(this.account, Program.AccountManager.GetAccountById,
+                    path => Program.AccountManager.GetFolder(path)?.DisplayName, RenriVel.UI.Categories.CommonOperations.LocalizeCategoryName);
                 this.text_Name.Text = composedRule.name;
             }
 
