@@ -345,7 +345,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, ICategoryGrou
         {
             // If no account owns the address, the setter does nothing and the previous selection
             // stays.
-            var account = findAccountForAddress(stripButton_Accounts.Accounts,
+            var account = FindAccountByIdentity(stripButton_Accounts.Accounts,
                                                 value);
 
             if (account is not null)

@@ -562,6 +562,7 @@ namespace RenriVel.UI.Forms
 		private void controlHeaderAttachments_AttachmentsChanged(object sender, EventArgs e)
 		{
 			lastChangeTime = DateTime.Now;
+			refreshAttachments();
 		}
 
 		// The editing time of the message counts only while the window is active.
