@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
@@ -66,6 +67,56 @@ namespace RenriVel.UI.Forms
 		private void refreshAttachments()
 		{
 			controlAttachments.Visible = controlAttachments.ItemsCount > 0;
+		}
+
+		/// <summary>
+		/// The editor stays hidden until its page has loaded, so no blank page flashes; the body
+		/// gets focus when it comes first and the window holds focus.
+		/// </summary>
+		private void WebBrowser_LoadEnd(object? sender, Xilium.CefGlue.WindowsForms.LoadEndEventArgs e)
+		{
+			if (e.Frame.IsMain)
+				Marshalling.SafeBeginInvoke(this, () =>
+				{
+					controlMessageEditor.WebBrowser.Visible = true;
+					if (ContainsFocus && controlMessageEditor.TabIndex == 0)
+						controlMessageEditor.WebBrowser.Focus();
+				});
+		}
+
+		private void ShortcutManager_ShortcutsChanged(object sender, Shortcuts.ShortcutsChangedEventArgs e)
+		{
+			Shortcuts.ShortcutManager.ApplyShortcuts(this, e.ShortcutsChanged);
+		}
+
+		/// <summary>
+		/// Rebuilds the signature and quick-text menus and takes the editor and auto-save settings
+		/// again, so changes show without reopening the window.
+		/// </summary>
+		private void UISettingsManager_SettingsChanged(object sender, EventArgs e)
+		{
+			reloadDropDownButtonSignature();
+			reloadDropDownButtonQuickText();
+			controlMessageEditor.WebBrowser.CapitalizeFirstLetter = Program.Settings.CapitalizeFirstLetters;
+			controlMessageEditor.WebBrowser.AutomaticLists = Program.Settings.AutomaticLists;
+			controlMessageEditor.ColonEmojisEnabled = Program.Settings.UseMailEmojiSuggestions;
+			timerAutoSave.Interval = Math.Max(1, Program.Settings.AutoSaveToDraftsInterval) * 60 * 1000;
+			timerAutoSave.Enabled = Program.Settings.AutoSaveToDrafts;
+		}
+
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			// The managers are static and would keep the closed window alive.
+			Shortcuts.ShortcutManager.ShortcutsChanged -= ShortcutManager_ShortcutsChanged;
+			UISettingsManager.SettingsChanged -= UISettingsManager_SettingsChanged;
+			base.OnFormClosed(e);
+		}
+
+		/// <summary>Whether the mail account sends through an Exchange Web Services account.</summary>
+		private static bool IsEwsAccount(Accounts.Mail.MailAccount? account)
+		{
+			return account != null && account.Accounts.OfType<Protocols.Exchange.ExchangeAccount>()
+				.Any(a => a.ExchangeAccountType != Protocols.Exchange.ExchangeAccount.EwsAccountType.OutlookRPC);
 		}
 
 		/// <summary>Attaches the attachments of <paramref name="mail"/> (not its embedded images).</summary>
