@@ -112,6 +112,34 @@ namespace RenriVel.UI.Forms
 			base.OnFormClosed(e);
 		}
 
+		/// <summary>
+		/// Keeps the message body, its styles and the recipients and subject as a new template,
+		/// named after the subject.
+		/// </summary>
+		private void menuItem_Main_Message_SaveAsTemplate_Clicked(object sender, EventArgs e)
+		{
+			controlMessageEditor.WebBrowser.GetCleanedDocumentHtml(documentHtml => Marshalling.SafeBeginInvokeNoCheck(this, () =>
+			{
+				var name = string.IsNullOrWhiteSpace(textSubject.Text) ? Resources.UI.Controls_base.NewMail : textSubject.Text.Trim();
+				using var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(documentHtml));
+				Program.Templates.Add(stream.FromHtml(name, null, textSubject.Text, textTo.Text, textCC.Text, textBCC.Text));
+			}));
+		}
+
+		/// <summary>The menu shows the states the toolbar buttons hold.</summary>
+		private void menuItem_Main_Message_DropDownOpening(object sender, EventArgs e)
+		{
+			menuItem_Main_Message_FollowUp.Checked = stripButton_Flag.Checked;
+			menuItem_Main_Message_Classification.Visible = stripButton_Classification.Visibility == Common.UI.Controls.ControlToolStrip.ToolStripItemVisibility.Show;
+			menuItem_Main_Message_Classification.Enabled = stripButton_Classification.Enabled;
+		}
+
+		/// <summary>"No notification" is checked while no time for a missing reply is chosen.</summary>
+		private void WatchForReplyDropDownOpening(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			menuItem_WatchForReply_NotifyWhenNotReplied_NoNotification.Checked = !menuItem_WatchForReply_NotifyWhenNotReplied.Checked;
+		}
+
 		/// <summary>Whether the mail account sends through an Exchange Web Services account.</summary>
 		private static bool IsEwsAccount(Accounts.Mail.MailAccount? account)
 		{
