@@ -140,6 +140,18 @@ namespace RenriVel.UI.Forms
 			menuItem_WatchForReply_NotifyWhenNotReplied_NoNotification.Checked = !menuItem_WatchForReply_NotifyWhenNotReplied.Checked;
 		}
 
+		private void controlMessageEditor_ToolBarCustomizeNeeded(object sender, EventArgs e) => EditToolbar(this);
+
+		/// <summary>
+		/// The editor's buttons share the toolbar with the message buttons, so a change of it is
+		/// stored for both at once.
+		/// </summary>
+		private void controlMessageEditor_ToolBarChanged(object sender, EventArgs e)
+		{
+			toolStripItemsLoader_MailItems.Save();
+			toolStripItemsLoader_EditorItems.Save();
+		}
+
 		/// <summary>Whether the mail account sends through an Exchange Web Services account.</summary>
 		private static bool IsEwsAccount(Accounts.Mail.MailAccount? account)
 		{
