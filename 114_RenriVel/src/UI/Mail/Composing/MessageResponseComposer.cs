@@ -342,7 +342,7 @@ public class MessageResponseComposer
 	/// Returns an empty string when parsing fails, so the styles are dropped rather than applied
 	/// unscoped.
 	/// </summary>
-	private static string wrapStyles(string styles, string wrapId)
+	internal static string wrapStyles(string styles, string wrapId)
 	{
 		try
 		{
