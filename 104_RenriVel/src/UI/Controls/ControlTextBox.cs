@@ -677,6 +677,12 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
         }
 
+        /// <summary>Colour of the text while the box is read-only.</summary>
+        public Color ReadOnlyForeColor { get; set; } = SystemColors.GrayText;
+
+        /// <summary>Colour of the background while the box is read-only.</summary>
+        public Color ReadOnlyBackColor { get; set; } = SystemColors.Control;
+
         private int ClientWidth
         {
             get
@@ -992,7 +998,8 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         /// <param name="text"><see cref="String"/> value that represents text to add.</param>
         /// <param name="insertToCaretPosition">If true, <paramref name="text"/> is added to the text edit position, otherwise at the end of text.</param>
-        public void AddText(string text, bool insertToCaretPosition)
+        /// <param name="moveCaret">If true, the caret is moved to the end of the text as well.</param>
+        public void AddText(string text, bool insertToCaretPosition, bool moveCaret = true)
         {
             if(insertToCaretPosition)
             {
@@ -1014,7 +1021,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 doLayout();
                 updateText();
             }
-            ScrollToEnd(true);
+            ScrollToEnd(moveCaret);
             Invalidate();
         }
 
@@ -2179,7 +2186,8 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                 }
                 else
                 {
-                    e.Graphics.FillRectangle(readOnly ? SystemBrushes.Control : SystemBrushes.Window, ClientRectangle);
+                    using (var backBrush = new SolidBrush(readOnly ? ReadOnlyBackColor : SystemColors.Window))
+                        e.Graphics.FillRectangle(backBrush, ClientRectangle);
                     if(BorderStyle == BorderStyle.FixedSingle)
                     {
                         e.Graphics.DrawRectangle(SystemPens.ControlDarkDark, new Rectangle(0, 0, ClientRectangle.Width - 1, ClientRectangle.Height - 1));
@@ -4326,7 +4334,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
                     }
                 }
             }
-            return ForeColor;
+            return readOnly ? ReadOnlyForeColor : ForeColor;
         }
 
         private Font getFont(TextBlock block)
