@@ -677,6 +677,10 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             }
         }
 
+        /// <summary>Whether right-to-left runs in the text are laid out right to left.</summary>
+        [DefaultValue(true)]
+        public bool AllowRTL { get; set; } = true;
+
         /// <summary>Colour of the text while the box is read-only.</summary>
         public Color ReadOnlyForeColor { get; set; } = SystemColors.GrayText;
 
@@ -6001,6 +6005,9 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
             });
         }
         
+        /// <summary>Copies the selected text to the clipboard.</summary>
+        public void Copy() => copySelectedTextToClipboard();
+
         private void copySelectedTextToClipboard()
         {
             if(string.IsNullOrEmpty(SelectedText))
@@ -6909,7 +6916,7 @@ namespace RenriVel.Common.UI.Controls.ControlTextBox
         /// </summary>
         private void updateRTLRanges()
         {
-            this.rtlRanges = new List<TextRange>(RtlTextUtils.GetRtlRanges(this.Text));
+            this.rtlRanges = AllowRTL ? new List<TextRange>(RtlTextUtils.GetRtlRanges(this.Text)) : new List<TextRange>();
         }
 
         /// <summary>
