@@ -46,8 +46,13 @@ namespace RenriVel.Common.UI.TaskDialog
 		public int Show(IWin32Window owner)
 		{
 			var buttons = new List<(int Id, string Text)>();
+			var dropDowns = new Dictionary<int, IList<Tuple<int, string>>>();
 			foreach (var button in Buttons ?? new TaskDialogButton[0])
+			{
 				buttons.Add((button.ButtonId, button.ButtonText));
+				if (button.DropDownItems != null && button.DropDownItems.Count > 0)
+					dropDowns[button.ButtonId] = button.DropDownItems;
+			}
 			AddCommon(buttons, TaskDialogCommonButtons.Ok, DialogResult.OK, "OK");
 			AddCommon(buttons, TaskDialogCommonButtons.Yes, DialogResult.Yes, "Yes");
 			AddCommon(buttons, TaskDialogCommonButtons.No, DialogResult.No, "No");
@@ -98,11 +103,30 @@ namespace RenriVel.Common.UI.TaskDialog
 				{
 					var button = new Button { Text = text, AutoSize = true, MinimumSize = new Size(75, 23) };
 					int buttonId = id;
-					button.Click += (sender, e) =>
+					if (dropDowns.TryGetValue(id, out var dropDownItems))
 					{
-						result = buttonId;
-						form.DialogResult = DialogResult.OK;
-					};
+						// The button opens its choices; the chosen one closes the dialog with its id.
+						var menu = new ContextMenuStrip();
+						foreach (var item in dropDownItems)
+						{
+							int itemId = item.Item1;
+							menu.Items.Add(item.Item2, null, (s, a) =>
+							{
+								result = itemId;
+								form.DialogResult = DialogResult.OK;
+							});
+						}
+						button.Click += (sender, e) => menu.Show(button, new Point(0, button.Height));
+						form.Disposed += (sender, e) => menu.Dispose();
+					}
+					else
+					{
+						button.Click += (sender, e) =>
+						{
+							result = buttonId;
+							form.DialogResult = DialogResult.OK;
+						};
+					}
 					buttonPanel.Controls.Add(button);
 					if (id == DefaultButton)
 						form.AcceptButton = button;

@@ -11,7 +11,20 @@ namespace RenriVel.Common.UI.TaskDialog
 			ButtonText = buttonText;
 		}
 
+		/// <summary>
+		/// A button that also offers a choice of further buttons in a drop-down: choosing one of
+		/// <paramref name="dropDownItems"/> (id, text) returns its id.
+		/// </summary>
+		public TaskDialogButton(int buttonId, string buttonText, System.Collections.Generic.IList<System.Tuple<int, string>> dropDownItems)
+			: this(buttonId, buttonText)
+		{
+			DropDownItems = dropDownItems;
+		}
+
 		public int ButtonId { get; set; }
+
+		/// <summary>The choices the button offers in a drop-down; none when null or empty.</summary>
+		public System.Collections.Generic.IList<System.Tuple<int, string>> DropDownItems { get; set; }
 
 		public string ButtonText { get; set; }
 	}

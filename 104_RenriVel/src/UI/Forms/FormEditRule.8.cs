@@ -50,7 +50,7 @@ namespace RenriVel.UI.Forms
                     // Only real categories with a non-empty name take part; Clear and other
                     // special entries never join the intersection.
                     var categoryNames = CommonOperations
-                        .GetUICategories(parentType, [], [account])
+                        .GetUICategories(parentType, Array.Empty<string>(), [account]).ToList()
                         .Where(static category => category.Type == UICategory.UICategoryType.Regular &&
                                                  !string.IsNullOrEmpty(category.CategoryName))
                         .Select(static category => category.CategoryName)

@@ -341,7 +341,7 @@ namespace RenriVel.UI.Forms
             buttonOk.Enabled = false;
 
             folder.Share(
-                new AccessControlEntry(SelectedPrincipal, AccessControlType.Grant, ((UIPrivilegeSet)comboBoxPrivilegeSet.SelectedItem).PrivilegeSet),
+                new AccessControlEntry(SelectedPrincipal, AccessControlType.Grant, ((UIPrivilegeSet)comboBoxPrivilegeSet.SelectedItem).PrivilegeSet, false, null),
                 string.Format(RenriVel.Resources.UI.Sharing.DefaultInvitationSubject, folder.DisplayName),
                 shareCancellationTokenSource.Token,
                 ce =>

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using RenriVel.Common.UI;
 
 using RenriVel.UI.Controls;
 using RenriVel.Resources;

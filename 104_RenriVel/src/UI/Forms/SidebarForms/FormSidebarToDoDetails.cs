@@ -115,7 +115,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 
                         // All-day tasks show no times. A start or end equal to DateTime.MinValue
                         // counts as unset and is skipped.
-                        if (!task.IsAllDay)
+                        if (!task.IsAllDay())
                         {
                             if (task.StartLocal != DateTime.MinValue)
                                 list.Add(new KeyValuePair<string, string>(Resources.UI.Forms.TimeFrom,  
