@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Common.UI;
+using RenriVel.UI.Controls;
 using RenriVel.Mail;
 using RenriVel.UI.Mail;
 
@@ -150,6 +151,16 @@ namespace RenriVel.UI.Forms
 		{
 			toolStripItemsLoader_MailItems.Save();
 			toolStripItemsLoader_EditorItems.Save();
+		}
+
+		/// <summary>
+		/// A reply suggestion of the writing assistant carries the name of its reply instruction
+		/// (see createWritingAssistantReplySuggestion); the reply is written as from the AI menu.
+		/// </summary>
+		private void controlMessageEditor_WritingAssistantSuggestionActionRequested(object sender, ControlHtmlEditorWithAI.WritingAssistantSuggestionActionEventArgs e)
+		{
+			if (Enum.TryParse(e.ActionId, out Protocols.AI.ReplyWithAI replyWithAI) && decodedMail != null)
+				CreateAIReply(this, decodedMail, replyWithAI, null, SelectedAddress);
 		}
 
 		/// <summary>Whether the mail account sends through an Exchange Web Services account.</summary>
