@@ -133,9 +133,9 @@ namespace RenriVel.UI.Forms
 			stripButton_AIOptions.Tag = selected.Tag;
 			stripButton_AIOptions.ImageList = selected.ImageList;
 			AIInstruction inst = (AIInstruction)stripButton_AIOptions.Tag.EnsureNotNull();
-			// The generate item is tagged RewriteText, so that value selects the generate label;
+			// The generate item is tagged Generate, so that value selects the generate label;
 			// every other action uses the non-generate label.
-			lbl_Instructions.Text = inst == AIInstruction.RewriteText ? Resources.UI.Forms.FormAILabelGenerate : Resources.UI.Forms.FormAILabelNonGenerate;
+			lbl_Instructions.Text = inst == AIInstruction.Generate ? Resources.UI.Forms.FormAILabelGenerate : Resources.UI.Forms.FormAILabelNonGenerate;
 
 			// Shorten and Lengthen set the length themselves, so the length choices and the
 			// separator after them are hidden for those actions.
@@ -202,15 +202,15 @@ namespace RenriVel.UI.Forms
 			generateCancellationTokenSource = new CancellationTokenSource();
 			textbox_GeneratedText.Text = string.Empty;
 
-			// Short, which is checked by default, maps to TextLength.Default, and Friendly maps to
-			// Tone.Default below.
-			TextLength length = TextLength.Default;
+			// Short, which is checked by default, is the length when no other is checked, and
+			// Friendly the tone below.
+			TextLength length = TextLength.Short;
 			if (menuItem_Options_Length_Medium.Checked)
 				length = TextLength.Medium;
 			else if (menuItem_Options_Length_Long.Checked)
 				length = TextLength.Long;
 
-			Tone tone = Tone.Default;
+			Tone tone = Tone.Friendly;
 			if (menuItem_Options_Tone_Formal.Checked)
 				tone = Tone.Formal;
 			else if (menuItem_Options_Tone_Strict.Checked)
@@ -592,7 +592,7 @@ namespace RenriVel.UI.Forms
 			menuItem_AI_GenerateText.Checked = true;
 			menuItem_AI_GenerateText.CheckState = CheckState.Checked;
 			menuItem_AI_GenerateText.Name = "menuItem_AI_GenerateText";
-			menuItem_AI_GenerateText.Tag = AIInstruction.RewriteText;
+			menuItem_AI_GenerateText.Tag = AIInstruction.Generate;
 			resources.ApplyResources(menuItem_AI_GenerateText, "menuItem_AI_GenerateText");
 			menuItem_AI_GenerateText.Click += new EventHandler(AIActionChange);
 			// 

@@ -163,6 +163,18 @@ namespace RenriVel.UI.Forms
 				CreateAIReply(this, decodedMail, replyWithAI, null, SelectedAddress);
 		}
 
+		/// <summary>Opens the writing assistant with the instruction, tone and prompt.</summary>
+		private void ExecuteAIAction(Protocols.AI.AIInstruction instruction, Protocols.AI.Tone tone, string prompt)
+		{
+			controlMessageEditor.ActivateWritingAssistant(instruction.ToString(), tone.ToString().ToLowerInvariant(), prompt);
+		}
+
+		/// <summary>Opens the writing assistant to write the message from the user's own prompt.</summary>
+		private void OpenWritingAssistantPrompt()
+		{
+			controlMessageEditor.ActivateWritingAssistant(Protocols.AI.AIInstruction.Generate.ToString());
+		}
+
 		/// <summary>Whether the mail account sends through an Exchange Web Services account.</summary>
 		private static bool IsEwsAccount(Accounts.Mail.MailAccount? account)
 		{
