@@ -18,6 +18,21 @@ namespace RenriVel.Common.UI
     public static class CommonUIUtils
     {
         /// <summary>
+        /// The area of a drop-down menu where its items' texts stand: the display area without the
+        /// check and image margins on the left.
+        /// </summary>
+        public static Rectangle GetTextRectangle(this ToolStripDropDownMenu menu)
+        {
+            int margin = 0;
+            if (menu.ShowCheckMargin)
+                margin += menu.ImageScalingSize.Width + 8;
+            if (menu.ShowImageMargin)
+                margin += menu.ImageScalingSize.Width + 8;
+            Rectangle rect = menu.DisplayRectangle;
+            return new Rectangle(rect.Left + margin, rect.Top, Math.Max(0, rect.Width - margin), rect.Height);
+        }
+
+        /// <summary>
         /// Reads a ControlStyles flag of <paramref name="control"/> (GetStyle is protected).
         /// </summary>
         public static bool GetStyleUsingReflection(this Control control, ControlStyles flag)

@@ -17,4 +17,16 @@ public static class WebBrowserJsUtils
             + "(document.head || document.documentElement).appendChild(s);}"
             + "s.textContent = " + System.Web.HttpUtility.JavaScriptStringEncode(css, true) + ";})();";
     }
+
+    /// <summary>
+    /// A script that puts <paramref name="html"/> in place of the message's signature (the element
+    /// with the id "signature"); a message without one gets the signature appended to its body.
+    /// </summary>
+    public static string GetReplaceSignatureJS(string html)
+    {
+        return "(function (){var s = document.getElementById('signature');"
+            + "if (!s) {s = document.createElement('div'); s.id = 'signature'; s.setAttribute('spellcheck', 'false'); s.style.clear = 'both';"
+            + "document.body.appendChild(s);}"
+            + "s.innerHTML = " + System.Web.HttpUtility.JavaScriptStringEncode(html, true) + ";})();";
+    }
 }
