@@ -105,11 +105,22 @@ namespace RenriVel.UI.Forms
 			timerAutoSave.Enabled = Program.Settings.AutoSaveToDrafts;
 		}
 
+		/// <summary>
+		/// The menus the window builds in code take the texts of the new language.
+		/// </summary>
+		private void CultureChanger_CultureChanged(object sender, EventArgs e)
+		{
+			reloadDropDownButtonSignature();
+			reloadDropDownButtonQuickText();
+			refreshAIButtonSubmenu();
+		}
+
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			// The managers are static and would keep the closed window alive.
 			Shortcuts.ShortcutManager.ShortcutsChanged -= ShortcutManager_ShortcutsChanged;
 			UISettingsManager.SettingsChanged -= UISettingsManager_SettingsChanged;
+			RenriVel.Utils.CultureChanger.Instance.CultureChanged -= CultureChanger_CultureChanged;
 			base.OnFormClosed(e);
 		}
 
