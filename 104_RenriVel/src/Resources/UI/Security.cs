@@ -43,5 +43,30 @@ namespace RenriVel.Resources.UI
 
         /// <summary>{0}: the addresses; {1}: the brand's name; {2}: the brand's web address; {3}: the certificate type.</summary>
         internal static string SendPublicKeyEmailCertificateTypeParam => "Attached is the {3} public key of {0}. Import it to send encrypted messages to {0} and to verify their signatures.\n\nSent from {1} ({2}).";
+    
+
+        /// <summary>{0}: the certificate; {1}: the key server.</summary>
+        internal static string DownloadedCertificateImportQuestion => "The certificate {0} was found on {1}. Do you want to import it?";
+
+        /// <summary>{0}: the sender's address.</summary>
+        internal static string SenderPresetCertificateMissingSendUnsigned => "The signing certificate chosen for {0} is missing. Do you want to send the message unsigned?";
+
+        /// <summary>{0}: the sender's address.</summary>
+        internal static string NoSigningCertificateSendUnsigned => "There is no valid signing certificate for {0}. Do you want to send the message unsigned?";
+
+        internal static string PgpUnsignedAttachmentsQuestion => "Inline PGP cannot sign the attachments. Do you want to send the message with unsigned attachments?";
+
+        internal static string PgpUnencryptedAttachmentsQuestion => "Inline PGP cannot encrypt the attachments. Do you want to send the message with unencrypted attachments?";
+
+        /// <summary>{0}: the addresses.</summary>
+        internal static string MissingEncryptionCertificatesSendUnencrypted => "There is no encryption certificate for: {0}. Do you want to send the message unencrypted?";
+
+        /// <summary>{0}: the addresses.</summary>
+        internal static string MissingEncryptionCertificatesSaveUnencrypted => "There is no encryption certificate for: {0}. Do you want to save the draft unencrypted?";
+
+        /// <summary>{0}: the addresses.</summary>
+        internal static string InvalidEncryptionCertificatesSendUnencrypted => "The encryption certificates of these recipients are not valid: {0}. Do you want to send the message unencrypted?";
+
+        internal static string NoCommonEncryptionSendUnencrypted => "The recipients do not share one encryption method (S/MIME or PGP). Do you want to send the message unencrypted?";
     }
 }
