@@ -68,5 +68,9 @@ namespace RenriVel.Resources.UI
         internal static string InvalidEncryptionCertificatesSendUnencrypted => "The encryption certificates of these recipients are not valid: {0}. Do you want to send the message unencrypted?";
 
         internal static string NoCommonEncryptionSendUnencrypted => "The recipients do not share one encryption method (S/MIME or PGP). Do you want to send the message unencrypted?";
+    
+
+        /// <summary>{0}: the key's user id; {1}: the key id.</summary>
+        internal static string EnterPassphraseOfKey => "Enter the passphrase of the key {0} ({1:X8}).";
     }
 }
