@@ -186,6 +186,17 @@ namespace RenriVel.UI.Forms
 			controlMessageEditor.ActivateWritingAssistant(Protocols.AI.AIInstruction.Generate.ToString());
 		}
 
+		private void printToolStripMenuItem_Click(object sender, EventArgs e) => printMessage();
+
+		private void stripButton_Print_Click(object sender, EventArgs e) => printMessage();
+
+		/// <summary>Prints the message as the editor shows it, through the browser's print dialog.</summary>
+		private void printMessage()
+		{
+			using var host = controlMessageEditor.WebBrowser.Browser?.GetHost();
+			host?.Print();
+		}
+
 		/// <summary>Whether the mail account sends through an Exchange Web Services account.</summary>
 		private static bool IsEwsAccount(Accounts.Mail.MailAccount? account)
 		{

@@ -19,6 +19,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Utils;
+using RenriVel.Streams;
 using RenriVel.Utils.Text;
 using RenriVel.Attachments;
 using RenriVel.UI.Mail.Composing;
@@ -382,7 +383,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 		string generatedReply = ((ILongOperationService)new LongOperationService((IWin32Window)mailForm))
 			.AwaitTaskAsLongOperation(Resources.UI.Forms.GeneratingReply, async (CancellationToken ct) => {
 			try {
-				int maxLength = aiClient.MaxContentLength;
+				int maxLength = aiClient.MaxTokens;
 				
 				var displayInformation = GetBestDisplayInformationWithoutStyles(mv, false, true);
 				using var stream = displayInformation.ContentStream;
@@ -399,7 +400,7 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 					src = await sr.ReadAtMostAsync(maxLength, ct).ConfigureAwait(false);
 				}
 				// The cut to maxLength is applied again here, so the text sent to the service
-				// never exceeds aiClient.MaxContentLength whichever branch produced src; for
+				// never exceeds aiClient.MaxTokens whichever branch produced src; for
 				// example with a limit of 4000 and a 10000-character body, only the first 4000
 				// characters go out.
 				string contentForAI = src.Substring(0, Math.Min(maxLength, src.Length));
