@@ -197,6 +197,42 @@ namespace RenriVel.UI.Forms
 			host?.Print();
 		}
 
+		private void SMimeKeyToolStripMenu_Click(object sender, EventArgs e) => attachOwnPublicKey(false);
+
+		private void PgpKeyToolStripMenu_Click(object sender, EventArgs e) => attachOwnPublicKey(true);
+
+		/// <summary>
+		/// Attaches the public key of the sender's newest certificate of the kind (PGP or S/MIME),
+		/// so the recipients can encrypt to the sender; nothing when the sender has none.
+		/// </summary>
+		private void attachOwnPublicKey(bool pgp)
+		{
+			var certificate = Program.SecurityManager
+				.TryFindCertificatesByEmail(SelectedAddress, RenriVel.Security.CertificateValidationOptions.FullValidation,
+					RenriVel.Security.CertificateFindType.Both, RenriVel.Security.CertificateUseIntent.Encryption, DateTime.UtcNow)
+				.Select(fc => fc.Certificate)
+				.Where(c => c.IsPgpCertificate == pgp)
+				.OrderByDescending(c => c.NotBefore)
+				.FirstOrDefault();
+			if (certificate == null)
+				return;
+
+			System.IO.Stream content;
+			if (pgp)
+			{
+				if (!certificate.TryGetPublicKeyArmoredStream(out _, out var publicKey))
+					return;
+				content = publicKey;
+			}
+			else
+			{
+				content = new System.IO.MemoryStream(certificate.X509Certificate.Export(System.Security.Cryptography.X509Certificates.X509ContentType.Cert));
+			}
+
+			AddAttachment(RenriVel.UI.Attachments.BaseCommonOperations.CreateAttachmentFromStream(content,
+				SelectedAddress.Address + (pgp ? ".asc" : ".cer"), pgp ? "application/pgp-keys" : "application/pkix-cert", null));
+		}
+
 		/// <summary>Whether the mail account sends through an Exchange Web Services account.</summary>
 		private static bool IsEwsAccount(Accounts.Mail.MailAccount? account)
 		{
