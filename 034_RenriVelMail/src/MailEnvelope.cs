@@ -96,4 +96,12 @@ public class MailEnvelope : IMailEnvelope
     public MessageId MessageId { get; }
 
     public MailImportance Importance { get; }
+
+    /// <summary>The name the program shows for an importance.</summary>
+    public static string MailImportanceToString(MailImportance importance) => importance switch
+    {
+        MailImportance.Low => RenriVel.Resources.UI.Controls_base.Low,
+        MailImportance.High => RenriVel.Resources.UI.Controls_base.High,
+        _ => RenriVel.Resources.UI.Controls_base.Normal,
+    };
 }
