@@ -376,7 +376,7 @@ public class formQuickAction : BorderlessBaseFormWithToolbar
                 formAddNoteActionSelector.Existing = value.Existing;
             }
             else
-                formAddNoteActionSelector.Existing = AddNoteActionExistingNote.CreateNew;
+                formAddNoteActionSelector.Existing = AddNoteActionExistingNote.Ask;
 
             if (formAddNoteActionSelector.ShowDialog(parent) == DialogResult.OK)
             {
