@@ -1066,7 +1066,7 @@ public partial class wizardInitial
     {
         // The registration form holds the new account's user name and password.
         string server = combo_JabberRegisterNewAccount_JabberServerHost.Text.Trim();
-        ApplyChanges(CreateJabberConfiguration(controlJabberRegistrationForm.UserName, server,
+        ApplyChanges(CreateJabberConfiguration(controlJabberRegistrationForm.Username, server,
             controlJabberRegistrationForm.Password, cb_JabberRegisterNewAccount_UseSSL.Checked));
     }
 
@@ -1390,7 +1390,7 @@ public partial class wizardInitial
             .Concat(GraphAccountMigration.GetAirSyncToGraphMigrationAccounts(Program.AccountManager))
             .Where(configuration => !ignoredGraphMigrations.Contains(configuration.ConfigurationUID))
             .ToList();
-        controlDataGrid_GraphMigration_Accounts.DataSource = new RenriVel.Collections.BindableList<IAccountConfiguration>(accounts);
+        controlDataGrid_GraphMigration_Accounts.SetDataSource(new RenriVel.Collections.BindableList<IAccountConfiguration>(accounts));
         button_GraphMigration_Migrate.Enabled = button_GraphMigration_Ignore.Enabled = accounts.Count > 0;
     }
 
