@@ -636,7 +636,8 @@ public partial class wizardInitial
         string address = text_Identity_Email.Text.Trim();
         string name = string.IsNullOrWhiteSpace(text_AccountDetails_AccountName.Text) ? address : text_AccountDetails_AccountName.Text.Trim();
         var mail = new MailAccountConfiguration(name, text_AccountDetails_UserName.Text.Trim(), address, AuthenticationSource.Stored,
-            text_Incoming_UserName.Text.Trim(), text_Incoming_Password.Text, text_Incoming_Password.Text.Length > 0, true, true, 0);
+            new CredentialsConfiguration(SecretType.Password, text_Incoming_UserName.Text.Trim(), Sensitive.From(text_Incoming_Password.Text),
+                text_Incoming_Password.Text.Length > 0), true, true, 0);
 
         var (incomingHost, incomingPort) = SplitHost(text_Incoming_Server.Text, radio_Incoming_POP3.Checked ? Pop3sPort : ImapsPort);
         var incomingTls = incomingPort == ImapPort || incomingPort == Pop3Port ? TlsType.UseTlsIfAvailable : TlsType.UseTlsOnSpecialPort;
