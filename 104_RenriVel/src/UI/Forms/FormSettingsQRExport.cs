@@ -154,7 +154,7 @@ namespace RenriVel.UI.Forms
                 IncludeAvatars = checkIncludeAccountAvatars.Checked,
                 IncludeAccountPassword = checkIncludeAccountPasswords.Checked,
                 IncludeOAuthRefreshToken = checkIncludeAccountPasswords.Checked,
-                ExportTags = checkIncludeTags.Checked,
+                ExportCategories = checkIncludeTags.Checked,
                 ExportCertificates = checkIncludeCertificates.Checked ? ExportSet.YesUsingPassword : ExportSet.No,
                 ExportPrivateKeys = checkIncludePrivateKeys.Checked,
                 ExportSignaturesAndTemplates = checkIncludeSignatures.Checked || checkIncludeTemplates.Checked ? ExportSet.YesUsingPassword : ExportSet.No,

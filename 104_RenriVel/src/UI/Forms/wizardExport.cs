@@ -858,7 +858,7 @@ namespace RenriVel.UI.Forms
 				ExportSettings         = this.check_settings_ExportSettings.Checked,
 				ExportRules            = this.check_settings_ExportRules.Checked,
 				ExportQuickActions     = this.check_settings_ExportQuickActions.Checked,
-				ExportTags             = this.check_settings_ExportTags.Checked,
+				ExportCategories       = this.check_settings_ExportTags.Checked,
 				ExportCertificates     = this.check_settings_ExportCertificates.Checked ? ExportSet.ReferencedByAccountsOnly : ExportSet.None,
 				ExportPrivateKeys      = this.check_settings_ExportPrivateKeys.Checked,
 				ExportAccounts         = this.check_settings_ExportAccounts.Checked,
