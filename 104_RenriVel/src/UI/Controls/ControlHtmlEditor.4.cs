@@ -464,6 +464,9 @@ namespace RenriVel.UI.Controls
 
         private void stripButton_InsertVariable_Click(object sender, EventArgs e) => insertVariable();
 
+        /// <summary>Asks for a variable and inserts it at the caret.</summary>
+        public void InsertVariable() => insertVariable();
+
         private void insertVariable()
         {
             using (FormInsertVariable form = new FormInsertVariable())

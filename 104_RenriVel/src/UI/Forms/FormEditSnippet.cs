@@ -197,7 +197,7 @@ namespace RenriVel.UI.Forms
 
             // Only quick texts offer placeholders. Signatures instead have all styles cleaned by
             // the editor.
-            if (type == SnippetType.Quicktext)
+            if (type == SnippetType.QuickText)
             {
                 Icon = Properties.Resources.icon_quicktext;
                 IconLight = Properties.Resources.icon_quicktext_white;
@@ -593,7 +593,7 @@ namespace RenriVel.UI.Forms
 
 		private void menuItem_Edit_Find_Click(object sender, EventArgs e) 
 		{
-			htmlEditorControl.WebBrowser.ShowFindReplaceDialog();
+			htmlEditorControl.WebBrowser.ShowFindReplaceDialog(false);
 		}
 
 		private void menuItem_Edit_Replace_Click(object sender, EventArgs e) 
@@ -797,7 +797,7 @@ namespace RenriVel.UI.Forms
             this.menuItem_Menu_Help});
             resources.ApplyResources(this.toolStripButton_Menu, "toolStripButton_Menu");
             this.toolStripButton_Menu.Name = "toolStripButton_Menu";
-            this.toolStripButton_Menu.Style = ButtonDisplayStyle.Linear;
+            this.toolStripButton_Menu.Style = ButtonDisplayStyle.Image;
             // 
             // menuItem_Menu_File
             // 
