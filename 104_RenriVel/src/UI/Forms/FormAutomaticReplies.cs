@@ -146,7 +146,7 @@ namespace RenriVel.UI.Forms
 					ExternalAudience = checkBoxSendToExternalSenders.Checked
 						? radioButtonAllExternalSenders.Checked || radioButtonSpecificMessageOutsideMyOrganisation.Checked
 						? AutomaticRepliesExternalAudience.All
-						: radioButtonExternalSendersInContactList.Checked ? AutomaticRepliesExternalAudience.Knownentity : AutomaticRepliesExternalAudience.None
+						: radioButtonExternalSendersInContactList.Checked ? AutomaticRepliesExternalAudience.ContactListOnly : AutomaticRepliesExternalAudience.None
 						: AutomaticRepliesExternalAudience.None
 				};
 
@@ -335,7 +335,7 @@ namespace RenriVel.UI.Forms
 
 								checkBoxSendToExternalSenders.Checked = automaticRepliesSettings.ExternalAudience != 0;
 								radioButtonAllExternalSenders.Checked = automaticRepliesSettings.ExternalAudience == AutomaticRepliesExternalAudience.All;
-								radioButtonExternalSendersInContactList.Checked = automaticRepliesSettings.ExternalAudience == AutomaticRepliesExternalAudience.Knownentity;
+								radioButtonExternalSendersInContactList.Checked = automaticRepliesSettings.ExternalAudience == AutomaticRepliesExternalAudience.ContactListOnly;
 								// The specific-message radio is selected only when the stored
 								// external message is non-empty and differs from the main message.
 								radioButtonSpecificMessageOutsideMyOrganisation.Checked = !(automaticRepliesSettings.ExternalSendersMessage.IsNullOrEmpty()) && automaticRepliesSettings.ExternalSendersMessage != automaticRepliesSettings.Message;

@@ -420,11 +420,11 @@ namespace RenriVel.UI.Forms
                     {
                         // For a not-found error, the error description is shown in place of the
                         // general description.
-                        certExpiration.Description = info.CertificateValidationError.Error == RenriVel.Security.ValidationErrorType.CertificateNotFound
+                        certExpiration.Description = info.CertificateValidationError.Error == RenriVel.Security.ValidationErrorType.MissingReferencedCertificate
                             ? info.CertificateValidationError.ErrorDescription
                             : info.CertificateValidationError.Description;
 
-                        certExpiration.Status = info.CertificateValidationError.Error == RenriVel.Security.ValidationErrorType.None
+                        certExpiration.Status = info.CertificateValidationError.Error == RenriVel.Security.ValidationErrorType.NoError
                             ? ItemStatus.Ok
                             : ItemStatus.Failed;
                     }

@@ -321,14 +321,14 @@ namespace RenriVel.UI.Forms
                 // The old suggestions are cleared before rebinding. Without this, a word that is
                 // not misspelled would keep the previous word's list.
                 SuggestionList.FocusedIndex = -1;
-                SuggestionList.SetDataSource(null, null);
+                SuggestionList.SetDataSource<string>(null, null);
 
                 // Build suggestions
                 if (e.Misspelled)
                 {
                     SuggestionList.SetDataSource(
                         new BindableList<string>(
-                            spellChecker.Suggest(e.Word)
+                            spellChecker.Suggest(e.Word).ToList()
                             ), null);
                 }
 
