@@ -428,7 +428,7 @@ namespace RenriVel.Common.UI
         /// <summary>
         /// Shows a modal form brought to the front, even when the application is not active.
         /// </summary>
-        public static DialogResult ShowDialogInForeground(Form dialog, IWin32Window owner)
+        public static DialogResult ShowDialogInForeground(this Form dialog, IWin32Window owner)
         {
             dialog.TopMost = true;
             dialog.Shown += (s, e) =>

@@ -141,6 +141,24 @@ namespace RenriVel.Resources.UI {
             }
         }
 
+        internal static string FormMessagesAvatarColumnCaption {
+            get {
+                return ResourceManager.GetString("FormMessagesAvatarColumnCaption", resourceCulture);
+            }
+        }
+
+        internal static string FormMessagesSenderColumnCaption {
+            get {
+                return ResourceManager.GetString("FormMessagesSenderColumnCaption", resourceCulture);
+            }
+        }
+
+        internal static string FormMessagesSubjectColumnCaption {
+            get {
+                return ResourceManager.GetString("FormMessagesSubjectColumnCaption", resourceCulture);
+            }
+        }
+
         internal static string QuickActionName {
             get {
                 return ResourceManager.GetString("QuickActionName", resourceCulture);

@@ -13,6 +13,7 @@ using RenriVel.Licensing.Restrictions;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using Keys = System.Windows.Forms.Keys;
+using UIResources = RenriVel.Resources.UI.Forms;
 
 namespace RenriVel.UI.Forms
 {
