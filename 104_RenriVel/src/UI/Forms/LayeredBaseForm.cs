@@ -34,6 +34,9 @@ public class LayeredBaseForm : BorderlessBaseForm
 		}
 	}
 
+	/// <summary>Whether the pop-up appears and goes at once instead of fading in and out.</summary>
+	public bool ShowWithoutFading { get; set; }
+
 	/// <summary>Whether the background is drawn with its shadow.</summary>
 	public bool ShadowVisible => shadowSize > 0;
 

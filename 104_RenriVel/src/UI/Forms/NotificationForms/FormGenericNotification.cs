@@ -1165,7 +1165,7 @@ public abstract class FormGenericNotification : LayeredBaseForm
                 new Rectangle(SHADOW_SIZE, SHADOW_SIZE, Width, Height), SHADOW_SIZE,
                 CornerRadius, 
                 Common.UI.Controls.RoundedCornerSides.Left | Common.UI.Controls.RoundedCornerSides.Top |
-                Common.UI.Controls.RoundedCornerSides.Bottom | Common.UI.Controls.RoundedCornerSides.Right);
+                Common.UI.Controls.RoundedCornerSides.Bottom | Common.UI.Controls.RoundedCornerSides.Right, 34);
         }
         else
         {
