@@ -29,11 +29,28 @@ public class FormPopup : LayeredBaseForm
 
 	public event EventHandler FormShowing;
 
+	/// <summary>Occurs when the pop-up is about to be hidden.</summary>
+	public event EventHandler FormHiding;
+
 	public event EventHandler FormHidden;
+
+	/// <summary>Whether the pop-up is disposed once it has been hidden.</summary>
+	public bool DisposeOnHide { get; set; }
+
+	/// <summary>Applies the active theme again, as when the theme changes.</summary>
+	public void RefreshTheme()
+	{
+		setTheme(Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this));
+	}
 
 	protected virtual void OnFormShowing(EventArgs e)
 	{
 		FormShowing?.Invoke(this, e);
+	}
+
+	protected virtual void OnFormHiding(EventArgs e)
+	{
+		FormHiding?.Invoke(this, e);
 	}
 
 	protected virtual void OnFormHidden(EventArgs e)
@@ -46,8 +63,14 @@ public class FormPopup : LayeredBaseForm
 		bool wasVisible = Visible;
 		if (value && !wasVisible)
 			OnFormShowing(EventArgs.Empty);
+		if (!value && wasVisible)
+			OnFormHiding(EventArgs.Empty);
 		base.SetVisibleCore(value);
 		if (!value && wasVisible)
+		{
 			OnFormHidden(EventArgs.Empty);
+			if (DisposeOnHide && !IsDisposed)
+				Common.UI.Marshalling.SafeBeginInvoke(this, Dispose);
+		}
 	}
 }
