@@ -317,12 +317,12 @@ namespace RenriVel.UI.Forms
             {
                 CreateParams cp = base.CreateParams;
                 if (Environment.OSVersion.Platform != PlatformID.Win32NT)
-                    cp.ClassStyle |= (int)WindowClassStyle.CS_DROPSHADOW;
+                    cp.ClassStyle |= 0x20000; // CS_DROPSHADOW
 
                 if (detailControl?.NoActivate == true)
                 {
                     // Do not activate window on click
-                    cp.ExStyle |= (int)User32.WindowStylesEx.WS_EX_NOACTIVATE;
+                    cp.ExStyle |= (int)global::WinApi.Win32.WindowExStyles.WS_EX_NOACTIVATE;
                 }
 
                 return cp;
