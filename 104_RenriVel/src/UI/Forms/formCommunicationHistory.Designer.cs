@@ -96,7 +96,7 @@ namespace RenriVel.UI.Forms
             this.textBoxFilter.AllowSuggestions = false;
             this.textBoxFilter.DontShowContextMenuIfMouseOutOfPadding = true;
             this.textBoxFilter.Name = "textBoxFilter";
-            this.textBoxFilter.SearchedItemType = RenriVel.Storage.Application.ItemType.Default;
+            this.textBoxFilter.SearchedItemType = RenriVel.Storage.Application.ItemType.None;
             this.textBoxFilter.ShowSearchIcon = false;
             this.textBoxFilter.FilterChanged += new System.EventHandler(this.textBoxFilter_FilterChanged);
             this.textBoxFilter.FilterClear += new System.EventHandler<RenriVel.UI.Controls.TextBox.ControlSearchTextBox.FilterClearEventArgs>(this.textBoxFilter_FilterClear);
