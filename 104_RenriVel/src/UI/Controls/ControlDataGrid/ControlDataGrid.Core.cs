@@ -313,6 +313,30 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
             }
         }
 
+        private bool autoHideVerticalScrollbar = true;
+
+        /// <summary>
+        /// Whether the vertical scroll bar hides while all rows fit; otherwise it always shows.
+        /// </summary>
+        [DefaultValue(true)]
+        public bool AutoHideVerticalScrollbar
+        {
+            get { return autoHideVerticalScrollbar; }
+            set
+            {
+                autoHideVerticalScrollbar = value;
+                refreshScrollbars();
+            }
+        }
+
+        /// <summary>Whether the grid paints through an off-screen buffer.</summary>
+        [DefaultValue(true)]
+        public bool UseDoubleBuffering
+        {
+            get { return GetStyle(ControlStyles.OptimizedDoubleBuffer); }
+            set { SetStyle(ControlStyles.OptimizedDoubleBuffer, value); }
+        }
+
         /// <summary>
         /// Height of a row: in multi-line mode the margins plus the lines of the layout, otherwise
         /// the scaled row height.
@@ -760,7 +784,7 @@ namespace RenriVel.Common.UI.Controls.ControlDataGrid
                 ResizeColumnsToFit();
             }
 
-            bool vNeeded = (scrollBars == ScrollBars.Both || scrollBars == ScrollBars.Vertical) && isVScrollBarNeeded();
+            bool vNeeded = (scrollBars == ScrollBars.Both || scrollBars == ScrollBars.Vertical) && (!autoHideVerticalScrollbar || isVScrollBarNeeded());
             bool hNeeded = (scrollBars == ScrollBars.Both || scrollBars == ScrollBars.Horizontal) && !multiLine && !automaticallyResizeColumnsToFit
                 && ContentWidth > ClientSize.Width - (vNeeded ? vScrollBar.Width : 0);
 
