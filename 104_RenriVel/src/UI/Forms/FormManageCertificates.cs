@@ -1258,7 +1258,7 @@ namespace RenriVel.UI.Forms
             dataGrid_Certificates.ContextMenuStrip = contextMenuManageCertificates;
             resources.ApplyResources(dataGrid_Certificates, "dataGrid_Certificates");
             dataGrid_Certificates.FullRowSelect = true;
-            dataGrid_Certificates.GridStyle = ControlDataGrid.GridStyleFormat.ClearAndHorizontalLines;
+            dataGrid_Certificates.GridStyle = ControlDataGrid.GridStyleFormat.Rows;
             dataGrid_Certificates.HandleGroupsAutomatically = true;
             dataGrid_Certificates.MultiLine = true;
             dataGrid_Certificates.Name = "dataGrid_Certificates";

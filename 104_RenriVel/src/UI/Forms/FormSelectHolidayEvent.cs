@@ -180,7 +180,7 @@ public class FormSelectHolidayEvent : BorderlessBaseForm
         datagrid_Holidays.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
         datagrid_Holidays.MultiSelect = true;
         resources.ApplyResources(datagrid_Holidays, "datagrid_Holidays");
-        datagrid_Holidays.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Outlook;
+        datagrid_Holidays.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
         datagrid_Holidays.Name = "datagrid_Holidays";
         datagrid_Holidays.DoubleClick += new System.EventHandler(datagrid_Holidays_DoubleClick);
         resources.ApplyResources(controlWaiting, "controlWaiting");

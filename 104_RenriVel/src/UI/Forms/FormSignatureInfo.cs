@@ -706,7 +706,7 @@ namespace RenriVel.UI.Forms
             controlDataGridSignatures.AutomaticallyResizeColumnsToFit = true;
             controlDataGridSignatures.BorderStyle = BorderStyle.FixedSingle;
             tableSignatureDetails.SetColumnSpan(controlDataGridSignatures, 2);
-            controlDataGridSignatures.GridStyle = ControlDataGrid.ControlDataGrid.GridStyleFormat.ListSelect;
+            controlDataGridSignatures.GridStyle = ControlDataGrid.ControlDataGrid.GridStyleFormat.None;
             controlDataGridSignatures.HighLightColor = Color.FromArgb(255, 255, 102);
             controlDataGridSignatures.Name = "controlDataGridSignatures";
             controlDataGridSignatures.SelectedItemBackColor1 = Color.FromArgb(248, 251, 255);

@@ -217,7 +217,7 @@ namespace RenriVel.UI.Forms
 			// datagrid
 			this.datagrid.AutomaticallyResizeColumnsToFit = true;
 			resources.ApplyResources(this.datagrid, "datagrid");
-			this.datagrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.RowsWithDividers;
+			this.datagrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
 			this.datagrid.Name = "datagrid";
 			this.datagrid.KeyDown += datagrid_KeyDown;
 			// FormXmlValidationErrors
