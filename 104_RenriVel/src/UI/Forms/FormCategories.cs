@@ -116,7 +116,7 @@ namespace RenriVel.UI.Forms
 			DataGridColumn column = new DataGridColumn("", 24)
 			{
 				UseFixedWidth = true,
-				EditMode = EditModeType.None
+				EditMode = EditModeType.ReadOnly
 			};
 
 			column.SetBindingImage<UICategory>(item => item.ColorPresetPreview);
@@ -146,7 +146,7 @@ namespace RenriVel.UI.Forms
 
 			DataGridColumn shortcutColumn = new DataGridColumn(Resources.UI.Forms.Shortcut, 70);
 			shortcutColumn.SetBinding<UICategory>(item => item.UIShortcut.Text);
-			shortcutColumn.EditMode = EditModeType.None;
+			shortcutColumn.EditMode = EditModeType.ReadOnly;
 
 			dataGridCategories.Columns.Add(shortcutColumn);
 

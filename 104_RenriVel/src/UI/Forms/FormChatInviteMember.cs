@@ -205,7 +205,7 @@ namespace RenriVel.UI.Forms
 
 			comboBoxWithDataGrid1.DataGrid.Columns.Add(new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn("AccountName", string.Empty, 100)
 			{
-				EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.NoEdit
+				EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.ReadOnly
 			});
 
 			comboBoxWithDataGrid1.Items.AddRange(accounts);

@@ -164,7 +164,7 @@ namespace RenriVel.UI.Forms
 			column = new DataGridColumn("PresenceIn", string.Empty, 24);
 			column.ToolTipText = RenriVel.Resources.UI.Forms.ContactPresence;
 			column.UseFixedWidth = true;
-			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ValueImage;
+			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
 			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
 			column.EditMode = EditModeType.OnClick;
 			column.EditStyle = EditStyleType.CheckBox;
@@ -173,7 +173,7 @@ namespace RenriVel.UI.Forms
 			column = new DataGridColumn("PresenceOut", string.Empty, 24);
 			column.ToolTipText = RenriVel.Resources.UI.Forms.UserPresence;
 			column.UseFixedWidth = true;
-			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ValueImage;
+			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
 			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
 			column.EditMode = EditModeType.OnClick;
 			column.EditStyle = EditStyleType.CheckBox;
@@ -182,7 +182,7 @@ namespace RenriVel.UI.Forms
 			column = new DataGridColumn("Messages", string.Empty, 24);
 			column.ToolTipText = RenriVel.Resources.UI.Forms.Messages;
 			column.UseFixedWidth = true;
-			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ValueImage;
+			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
 			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
 			column.EditMode = EditModeType.OnClick;
 			column.EditStyle = EditStyleType.CheckBox;

@@ -31,7 +31,7 @@ namespace RenriVel.UI.Forms
                 UseFixedWidth = true,
                 ContentVerticalAlign = Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center,
                 ContentHorizontalAlign = HorizontalAlignment.Center,
-                DisplayMode = Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.Checkbox
+                DisplayMode = Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.CheckBox
             };
             // The setter goes through UISubaccount.Selected, which ignores changes on disabled
             // rows, so a disabled row's tick stays as loaded.

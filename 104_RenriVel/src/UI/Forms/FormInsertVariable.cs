@@ -69,7 +69,7 @@ namespace RenriVel.UI.Forms
             dataGridType.BeginUpdate();
             DataGridColumn dataGridColumnName = new DataGridColumn("", 50)
             {
-                EditMode = EditModeType.None,
+                EditMode = EditModeType.ReadOnly,
             };
             dataGridColumnName.SetBinding<UIVariable>(item => item.DisplayName);
 

@@ -79,7 +79,7 @@ namespace RenriVel.UI.Forms
 			column.ContentHorizontalAlign = HorizontalAlignment.Center;
 			column.ContentVerticalAlign = VerticalAlignment.Center;
 
-			column.EditMode = EditModeType.Disabled;
+			column.EditMode = EditModeType.ReadOnly;
 			this.datagrid.Columns.Add(column);
 
 			// Line and column keep a fixed 50 width; the message column takes what is left as the

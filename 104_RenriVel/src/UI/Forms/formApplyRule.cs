@@ -47,7 +47,7 @@ namespace RenriVel.UI.Forms
             {
                 PreferredWidth = 170,
                 Text = RenriVel.Resources.UI.Forms.RuleName,
-                EditMode = EditModeType.None,
+                EditMode = EditModeType.ReadOnly,
             };
             nameColumn.SetBinding<UIRule>(
                 (UIRule item) => item.Name,
