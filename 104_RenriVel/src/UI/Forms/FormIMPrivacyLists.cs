@@ -212,18 +212,18 @@ namespace RenriVel.UI.Forms
 					
 					case "PresenceIn":
 						column.SetBindingImage("AllowPresenceIn",
-						                       MultiResImageResources.ContactPresence.GetSuitableImageForSize(size, false));
-						column.Image = MultiResImageResources.ContactPresence.GetSuitableImageForSize(size, false);
+						                       new Bitmap(MultiResImageResources.ContactPresence.GetSuitableImageForSize(size, false)));
+						column.Image = new Bitmap(MultiResImageResources.ContactPresence.GetSuitableImageForSize(size, false));
 						break;
 					case "PresenceOut":
 						column.SetBindingImage("AllowPresenceOut",
-						                       MultiResImageResources.UserPresence.GetSuitableImageForSize(size, false));
-						column.Image = MultiResImageResources.UserPresence.GetSuitableImageForSize(size, false);
+						                       new Bitmap(MultiResImageResources.UserPresence.GetSuitableImageForSize(size, false)));
+						column.Image = new Bitmap(MultiResImageResources.UserPresence.GetSuitableImageForSize(size, false));
 						break;
 					case "Messages":
 						column.SetBindingImage("AllowMessages",
-						                       MultiResImageResources.Chat.GetSuitableImageForSize(size, false));
-						column.Image = MultiResImageResources.Chat.GetSuitableImageForSize(size, false);
+						                       new Bitmap(MultiResImageResources.Chat.GetSuitableImageForSize(size, false)));
+						column.Image = new Bitmap(MultiResImageResources.Chat.GetSuitableImageForSize(size, false));
 						break;
 				}
 			}
