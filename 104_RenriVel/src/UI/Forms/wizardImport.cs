@@ -502,7 +502,7 @@ namespace RenriVel.UI.Forms
 
 					var col_Mails = new DataGridColumn(Resources.UI.Forms.Messages, 25)
 					{
-						Image = icon, DisplayMode = DataGridColumn.DisplayModeType.ImageOnly
+						Image = new Bitmap(icon), DisplayMode = DataGridColumn.DisplayModeType.ImageOnly
 					};
 
 					col_Mails.SetBindingImage<UIImportAccount>(item => item.ImportMails, icon);
@@ -525,7 +525,7 @@ namespace RenriVel.UI.Forms
 
 					var col_Calendar = new DataGridColumn(Resources.UI.Forms.Calendar, 25)
 					{
-						Image = icon, DisplayMode = DataGridColumn.DisplayModeType.ImageOnly
+						Image = new Bitmap(icon), DisplayMode = DataGridColumn.DisplayModeType.ImageOnly
 					};
 
 					col_Calendar.SetBindingImage<UIImportAccount>(item => item.ImportCalendars, icon);
@@ -548,7 +548,7 @@ namespace RenriVel.UI.Forms
 
 					var col_Contacts = new DataGridColumn(Resources.UI.Forms.Contacts, 25)
 					{
-						Image = icon, DisplayMode = DataGridColumn.DisplayModeType.ImageOnly
+						Image = new Bitmap(icon), DisplayMode = DataGridColumn.DisplayModeType.ImageOnly
 					};
 
 					col_Contacts.SetBindingImage<UIImportAccount>(item => item.ImportContacts, icon);
@@ -592,10 +592,10 @@ namespace RenriVel.UI.Forms
 			};
 
 			//Clear the current images.
-			treeView_Folders.ImageList.Clear();
+			treeView_Folders.ImageList.Images.Clear();
 
-			treeView_Folders.ImageList.AddRange(customFolderImages);
-			treeView_Folders.ImageList.AddRange(customAccountImages);
+			treeView_Folders.ImageList.Images.AddRange(customFolderImages);
+			treeView_Folders.ImageList.Images.AddRange(customAccountImages);
 		}
 
 		private void button_WindowsMailSelectFolder_SelectFolder_Click(object sender, EventArgs e)
