@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using RenriVel.Mail;
@@ -13,6 +14,29 @@ namespace RenriVel.UI.Forms
 	/// </summary>
 	public partial class formSendMail
 	{
+		/// <summary>
+		/// The body of a response to <paramref name="decodedMail"/> in the given format (the
+		/// original's when undetermined), with the template and signature placed as the sending
+		/// address's signature preset says; <paramref name="showEncryptionWarning"/> tells whether
+		/// decrypted content went into it.
+		/// </summary>
+		private static System.IO.Stream composeResponse(SendResponseType responseType, IMail decodedMail, RenriVel.Storage.Application.Template.Template template,
+			RenriVel.Storage.Application.Snippet.Snippet signature, ReplyForwardStyle style, RenriVel.UI.Mail.MessageFormatType messageFormat,
+			IWin32Window parentWindow, MailAddress sendingAddress, out bool showEncryptionWarning)
+		{
+			var mailAccount = sendingAddress == null ? null
+				: FindAccountByIdentity(Program.AccountManager.Accounts.OfType<RenriVel.Accounts.Mail.MailAccount>(), sendingAddress);
+			var position = mailAccount?.MailConfiguration.GetSignaturePresetForEmailAddress(sendingAddress.Address).Position
+				?? RenriVel.Accounts.Mail.SignaturePosition.BeforeQuotedText;
+			if (messageFormat == RenriVel.UI.Mail.MessageFormatType.Undetermined)
+				messageFormat = getMessageFormatFromMail(new MailView(decodedMail, null));
+
+			var composer = new MessageResponseComposer(responseType, decodedMail, style, messageFormat, template, signature, position,
+				AppendEmSignature, RenriVel.UI.Mail.MailCss.Provider);
+			return composer.ComposeReplyForwardOrMapi(Program.Settings, new RenriVel.UI.Security.PassphraseSourceUIInteraction(parentWindow),
+				Program.SecurityManager, Program.PassphraseSource, new DefaultFontStyleProvider(), out showEncryptionWarning);
+		}
+
 		/// <summary>
 		/// The window for <paramref name="mail"/>, built from its decoded form; null when the
 		/// message cannot be decoded.

@@ -304,8 +304,8 @@ public partial class formSendMail : BorderlessBaseFormWithToolbar, RenriVel.UI.C
 		// showEncryptionWarning are read only after the await, so they are always set by then.
 		await Task.Run(() =>
 		{
-			htmlStream = MessageResponseComposer.Compose(responseType, decodedMail, template, signature, style, /*inNewWindow*/true,
-				/*useMapi*/false, parentWindow, sendingAddress, out showEncryptionWarning);
+			htmlStream = composeResponse(responseType, decodedMail, template, signature, style, NewMail.MessageFormat,
+				parentWindow, sendingAddress, out showEncryptionWarning);
 		});
 
 		// This can happen if the message couldn't be loaded or there is some other similar condition.
