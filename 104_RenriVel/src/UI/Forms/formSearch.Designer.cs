@@ -335,7 +335,7 @@ namespace RenriVel.UI.Forms
         {
             get
             {
-                foreach (Folder folder in this.formSelectFolder.CheckedFolders)
+                foreach (Folder folder in this.formSelectFolder.SelectedFolders)
                 {
                     if (((int)folder.Type & 2) > 0)
                     {
@@ -349,7 +349,7 @@ namespace RenriVel.UI.Forms
         {
             get
             {
-                foreach (Folder folder in this.formSelectFolder.CheckedFolders)
+                foreach (Folder folder in this.formSelectFolder.SelectedFolders)
                 {
                     return false;
                 }
@@ -429,7 +429,7 @@ namespace RenriVel.UI.Forms
                 this.text_Advanced_Folders.Text = string.Empty;
                 bool full = false;
 
-                foreach (Folder folder in this.formSelectFolder.CheckedFolders)
+                foreach (Folder folder in this.formSelectFolder.SelectedFolders)
                 {
                     if (this.text_Advanced_Folders.Text.Length > 0)
                     {

@@ -170,7 +170,7 @@ namespace RenriVel.UI.Forms.SidebarForms
 		{
 			// contact is read inside the delegate, so the value current when it runs is used,
 			// which may by then be null.
-			Marshaling.SafeBeginInvoke( this, new MethodInvoker( delegate
+			RenriVel.Common.UI.Marshalling.SafeBeginInvoke( this, new MethodInvoker( delegate
 			{
 				if( contact == null )
 					return;
