@@ -1189,6 +1189,12 @@ namespace RenriVel.Resources.UI {
             }
         }
         
+        internal static string ClassicTheme {
+            get {
+                return ResourceManager.GetString("ClassicTheme", resourceCulture);
+            }
+        }
+
         internal static string ModernTheme {
             get {
                 return ResourceManager.GetString("ModernTheme", resourceCulture);
