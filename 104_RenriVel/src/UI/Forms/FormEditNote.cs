@@ -130,7 +130,7 @@ namespace RenriVel.UI.Forms
 
             this.avatarColumn = new DataGridColumn("avatar", UIResources.FormMessagesAvatarColumnCaption, AVATAR_SIZE)
 			{
-				DisplayMode = DataGridColumn.DisplayModeType.Multiline,
+				DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
 				HorizontalAlign = HorizontalAlignment.Center,
 				ContentHorizontalAlign = HorizontalAlignment.Center,
 				ContentVerticalAlign = VerticalAlignment.Top,
