@@ -233,6 +233,9 @@ namespace RenriVel.UI.Forms
 				SelectedAddress.Address + (pgp ? ".asc" : ".cer"), pgp ? "application/pgp-keys" : "application/pkix-cert", null));
 		}
 
+		/// <summary>The link beside the recipients shows the Cc and Bcc boxes.</summary>
+		private void controlLinkLabelAddCcBcc_LinkClicked(object sender, EventArgs e) => ShowCcBcc();
+
 		/// <summary>Whether the mail account sends through an Exchange Web Services account.</summary>
 		private static bool IsEwsAccount(Accounts.Mail.MailAccount? account)
 		{
