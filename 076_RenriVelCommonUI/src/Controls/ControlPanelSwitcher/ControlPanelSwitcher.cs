@@ -73,6 +73,16 @@ namespace RenriVel.Common.UI.Controls.ControlPanelSwitcher
         }
 
         /// <summary>
+        /// The position of the panel shown among <see cref="Panels"/>; -1 when none is shown.
+        /// </summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public int SelectedIndex
+        {
+            get => currentPanel == null ? -1 : Panels.ToList().IndexOf(currentPanel);
+            set => ActivatePanel(Panels.ElementAt(value));
+        }
+
+        /// <summary>
         /// Shows <paramref name="panel"/> and hides the others, unless a BeforePanelActivated handler
         /// cancels; returns whether the panel is now the current one.
         /// </summary>
