@@ -532,6 +532,33 @@ namespace RenriVel.UI.Controls
 			}
 		}
 
+		/// <summary>The keys that mark every misspelled word again; none when Keys.None.</summary>
+		[DefaultValue(Keys.None)]
+		public Keys MarkAllMisspelledShortcutKeys { get; set; }
+
+		/// <summary>The keys that go to the next misspelled word; none when Keys.None.</summary>
+		[DefaultValue(Keys.None)]
+		public Keys NextMisspelledShortcutKeys { get; set; }
+
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			if (documentSpellChecker != null && keyData != Keys.None)
+			{
+				if (keyData == NextMisspelledShortcutKeys)
+				{
+					documentSpellChecker.FindNextMisspelled(false);
+					return true;
+				}
+				if (keyData == MarkAllMisspelledShortcutKeys)
+				{
+					documentSpellChecker.Recheck();
+					return true;
+				}
+			}
+
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
 		[Browsable(false)]
 		public ToolStripMenuItem InsertMenu
 		{
