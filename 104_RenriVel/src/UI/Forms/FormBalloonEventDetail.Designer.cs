@@ -78,7 +78,7 @@ namespace RenriVel.UI.Forms
                     details.Add(new KeyValuePair<string, string>(RenriVel.Resources.UI.Forms.Location, val.Location));
                 }
 
-                if (!val.IsAllDay)
+                if (!val.IsAllDay())
                 {
                     details.Add(new KeyValuePair<string, string>(RenriVel.Resources.UI.Forms.TimeFrom, string.Format("{0} {1}", val.StartLocal.ToShortDateString(), val.StartLocal.ToShortTimeString())));
                     details.Add(new KeyValuePair<string, string>(RenriVel.Resources.UI.Forms.TimeTo, string.Format("{0} {1}", val.EndLocal.ToShortDateString(), val.EndLocal.ToShortTimeString())));

@@ -23,6 +23,38 @@ public partial class FormSelectMailNotificationAction : formQuickActionSelectAct
     // Account required for categories.
     private readonly MailAccount mailAccount;
 
+    /// <summary>
+    /// The actions a mail notification can offer: the simple ones on the message, the ones that
+    /// ask for their data, and a custom one made of quick action steps.
+    /// </summary>
+    private static readonly ActionType[] notificationActionTypes =
+    {
+        ActionType.CreateReply, ActionType.CreateReplyAll, ActionType.CreateForward,
+        ActionType.Archive, ActionType.Delete, ActionType.DeletePermanently, ActionType.MoveToJunk,
+        ActionType.MoveToFolder, ActionType.CopyToFolder, ActionType.Tag, ActionType.AddNote,
+        ActionType.Flag, ActionType.Unflag, ActionType.Pin, ActionType.Unpin,
+        ActionType.MarkAsRead, ActionType.MarkAsUnread, ActionType.SetWatchForReply, ActionType.SetWatchForNotReplied,
+        ActionType.Snooze, CustomActionType
+    };
+
+    /// <param name="withSnooze">Whether snoozing is offered.</param>
+    /// <param name="usedTypes">The actions the notification has already, which are not offered again.</param>
+    /// <param name="mailAccount">The account whose categories and folders the actions use.</param>
+    public FormSelectMailNotificationAction(bool withSnooze, IEnumerable<ActionType> usedTypes, MailAccount? mailAccount)
+        : base(notificationActionTypes.Except(usedTypes ?? Enumerable.Empty<ActionType>())
+            .Where(type => withSnooze || type != ActionType.Snooze).ToList())
+    {
+        this.mailAccount = mailAccount;
+    }
+
+    /// <param name="withSnooze">Whether snoozing is offered.</param>
+    /// <param name="usedType">The action that is not offered.</param>
+    /// <param name="mailAccount">The account whose categories and folders the actions use.</param>
+    public FormSelectMailNotificationAction(bool withSnooze, ActionType usedType, MailAccount? mailAccount)
+        : this(withSnooze, new[] { usedType }, mailAccount)
+    {
+    }
+
     protected override bool RequiresActionData(ActionType actionType)
     {
         // A custom action always needs data, because it is built from the title and steps entered
@@ -71,7 +103,7 @@ public partial class FormSelectMailNotificationAction : formQuickActionSelectAct
                 return new AddNoteMailNotificationAction(d);
         }
 
-        else if (type == ActionType.MoveToSpam)
+        else if (type == ActionType.MoveToJunk)
         {
             if (data is MoveToSpamCommand.MoveToSpamType t)
                 return new MoveToSpamMailNotificationAction(t);
@@ -84,7 +116,7 @@ public partial class FormSelectMailNotificationAction : formQuickActionSelectAct
         else if (type == ActionType.Tag)
         {
             if (data is CategoryItem[] items)
-                return new TagMailNotificationAction(items.ToHashSet(CategoryComparer.Instance));
+                return new TagMailNotificationAction(new SortedSet<CategoryItem>(items, CategoryComparer.Instance));
         }
 
         else if (type == ActionType.Snooze)
