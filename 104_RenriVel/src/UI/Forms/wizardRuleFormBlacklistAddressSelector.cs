@@ -93,7 +93,7 @@ public partial class wizardRuleFormBlacklistAddressSelector : wizardRuleFormAddr
 
 		if(localRule is null) {
 			// Named local rule
-			Program.MailFilterManager.UserRules.CreateRule(Resources.UI_base.Blacklist, true, RuleInvocation.EveryInboxMessage, composedRule.ToSieve(), RuleScope.AllAccounts, composeRuleXml: composedRule.Serialize(), ruleType: RuleType.UIRule, sieveCodeVersion: UIRule.SieveCodeVersion);
+			Program.MailFilterManager.UserRules.CreateRule(Resources.UI_base.Blacklist, true, RuleInvocation.OnReceive, composedRule.ToSieve(), RuleScope.AllAccounts, mailAccountId: null, composeRuleXml: composedRule.Serialize(), ruleType: RuleType.Blacklist, sieveCodeVersion: UIRule.SieveCodeVersion);
 		} else {
 			// The enable prompt appears only when the rule is inactive and the list was edited;
 			// Cancel keeps the window open, No saves without enabling.
