@@ -347,8 +347,8 @@ namespace RenriVel.UI.Forms
 
             // Unsubscribed again in tabSwitcher_Chat_PanelRemoved before the panel is disposed.
             control.EscKey += this.controlchat_EscKey;
-            this.setThemeForControl(panel);
-            base.setThemeForChildControl(panel);
+            this.setThemeForControl(panel, RenriVel.Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this));
+            base.setThemeForChildControl(panel, RenriVel.Common.UI.Themes.ThemeManager.Instance.GetActiveTheme(this));
 
             return panel;
         }

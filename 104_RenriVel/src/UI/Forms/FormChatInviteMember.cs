@@ -290,7 +290,7 @@ namespace RenriVel.UI.Forms
 				return;
 
 			foreach (var contact in form_SelectContact.SelectedContacts)
-				controlContactTextBox1.AddContactWithCheck(contact);
+				controlContactTextBox1.AddContactWithCheck(contact, false);
 		}
 
 		/// <summary>
@@ -431,7 +431,7 @@ namespace RenriVel.UI.Forms
 
 			// ChannelInfo.Empty asks whether an account can create any channel, not act on an
 			// existing one.
-			form.InitAccountsComboBox(RenriVel.Program.AccountManager.LocalIMAccounts.Where(a => a.GetSupportedChannelActions(ChannelInfo.Empty, null).HasFlag(ChatChannelActionType.Create)), account);
+			form.InitAccountsComboBox(RenriVel.Program.AccountManager.LocalIMAccounts.Where(a => a.GetSupportedChannelActions(ChannelInfo.Empty, null).HasFlag(ChatChannelActionType.CreateChannel)), account);
 			form.StartPosition = FormStartPosition.CenterParent;
 			form.AutoSize = true;
 			form.AutoSizeMode = AutoSizeMode.GrowAndShrink;
