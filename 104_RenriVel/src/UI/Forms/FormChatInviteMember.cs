@@ -160,7 +160,7 @@ namespace RenriVel.UI.Forms
 							var foundContact = selectedContact.Folder.Account.GetHomeSet(FolderType.Contact).First().ContactItems.FindItemByUniqueId(im.SpecificUin);
 							if(foundContact == null)
 							{
-								channel = await selectedAccount.OpenMultichat(im);
+								channel = await selectedAccount.OpenMultichat(new[] { im });
 							}
 							else
 							{
@@ -169,7 +169,7 @@ namespace RenriVel.UI.Forms
 						}
 						else
 						{
-							channel = await selectedAccount.OpenMultichat(im);
+							channel = await selectedAccount.OpenMultichat(new[] { im });
 						}
 					}
 
