@@ -26,6 +26,8 @@ namespace RenriVel.Accounts;
 
 public sealed partial class DesktopAccountManager : AccountManager
 {
+	internal static IAccountJsonSerializerContext SerializerContext => AccountJsonSourceGenerationContext.Default;
+
 	/// <summary>
 	/// Source-generated serialization context for saved account settings. Each type read through
 	/// GetAccountTypeInfo needs its own attribute here, because the Create_ methods it calls come

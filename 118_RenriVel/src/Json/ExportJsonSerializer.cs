@@ -311,7 +311,7 @@ namespace RenriVel.Json
         private static readonly Dictionary<string, Dictionary<string, IReadOnlyList<Attribute>>> attributeMap =
             new Dictionary<string, Dictionary<string, IReadOnlyList<Attribute>>>();
 
-        private static readonly JsonConfigurationConverter<IAccountConfiguration> jsonConfigurationConverter = new();
+        private static readonly JsonConfigurationConverter<IAccountConfiguration> jsonConfigurationConverter = new(DesktopAccountManager.SerializerContext, true);
 
         private static readonly JsonSerializerOptions jsonPlaintextPasswordOptions = new()
         {

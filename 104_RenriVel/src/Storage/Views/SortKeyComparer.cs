@@ -49,10 +49,19 @@ namespace RenriVel.Storage.Views
     class SortKeyComparer : Comparer<SortKey>
     {
         private SortField[] sortFields;
+        private readonly bool reverseNullComparision;
 
         public SortKeyComparer(params SortField[] sortFields)
         {
             this.sortFields = sortFields;
+        }
+
+        /// <summary>
+        /// With reverseNullComparision, null Values sort before non-null ones.
+        /// </summary>
+        public SortKeyComparer(bool reverseNullComparision, params SortField[] sortFields) : this(sortFields)
+        {
+            this.reverseNullComparision = reverseNullComparision;
         }
 
         /// <summary>
@@ -108,19 +117,20 @@ namespace RenriVel.Storage.Views
             }
 
             // When all fields tie, Value breaks the tie so the order is deterministic. Null Values
-            // sort after non-null ones; for example, (null, 5) returns 1.
+            // sort after non-null ones, or before them with reverseNullComparision; for example,
+            // (null, 5) returns 1.
             if (x.Value == null)
             {
                 if (y.Value != null)
                 {
-                    return 1;
+                    return reverseNullComparision ? -1 : 1;
                 }
                 return 0;
             }
 
             if (y.Value == null)
             {
-                return -1;
+                return reverseNullComparision ? 1 : -1;
             }
 
             return x.Value.CompareTo(y.Value);

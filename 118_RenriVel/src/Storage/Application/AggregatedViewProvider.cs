@@ -47,7 +47,7 @@ namespace RenriVel.Storage.Application
                     // gets a never-matching restriction (NOT TRUE), so it yields nothing until an
                     // offline folder is added.
                     if (folders.Count == 0)
-                        aggregatedFolder.ChangeRestrictionQuery(new NotQuery(new TrueQuery()), raiseForeignQueryChangedEvent: false, notifyAll: true);
+                        aggregatedFolder.ChangeRestrictionQuery(new QueryDefinition(new NotQuery(new TrueQuery())));
                 }
                 else
                 {
@@ -72,14 +72,14 @@ namespace RenriVel.Storage.Application
                 // clears the restriction instead of being dropped from the OR.
                 if (folders.Any(f => f.Query == null))
                 {
-                    aggregatedFolder.ChangeRestrictionQuery(null, raiseForeignQueryChangedEvent: false, notifyAll: true);
+                    aggregatedFolder.ChangeRestrictionQuery(null);
                     return;
                 }
 
-                QueryCondition[] queries = folders.Select(f => f.Query).Where(c => c != null).Cast<QueryCondition>().ToArray();
+                QueryCondition[] queries = folders.Select(f => f.Query.Condition).Where(c => c != null).Cast<QueryCondition>().ToArray();
                 // Prefers a single folder-id query with shared conditions; otherwise falls back to
                 // matching any of the queries.
-                aggregatedFolder.ChangeRestrictionQuery(TryConsolidateFolderQueries(queries) ?? BooleanQuery.MatchAny(queries), raiseForeignQueryChangedEvent: false, notifyAll: true);
+                aggregatedFolder.ChangeRestrictionQuery(new QueryDefinition(TryConsolidateFolderQueries(queries) ?? BooleanQuery.MatchAny(queries)));
             }
 
             /// <summary>
@@ -195,7 +195,7 @@ namespace RenriVel.Storage.Application
             QueryTextAndFolders queryTextAndFolders = folder.QueryTextAndFolders;
             // Relative times such as "last week" must be re-evaluated later, so such folders are
             // remembered and rebuilt whenever a view is created.
-            QueryCondition query = BooleanQuery.MatchAll(Query, folder.Query, RenriVel.Storage.Query.TextConversion.QueryTextConverter.StringToQuery(queryTextAndFolders.Text, (ItemType)folder.Type, out bool hasRelativeTime));
+            QueryCondition query = BooleanQuery.MatchAll(Query, folder.Query?.Condition, RenriVel.Storage.Query.TextConversion.QueryTextConverter.StringToQuery(queryTextAndFolders.Text, (ItemType)folder.Type, out bool hasRelativeTime)?.Condition);
             if (hasRelativeTime)
                 relativeQueryFolders.Add(folder);
 

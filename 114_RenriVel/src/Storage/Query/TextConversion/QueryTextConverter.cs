@@ -74,6 +74,17 @@ public static class QueryTextConverter
 	}
 
 	/// <summary>
+	/// As StringToQuery; hasRelativeTime tells whether a clause holds a relative date, whose bounds
+	/// move with the current time.
+	/// </summary>
+	public static QueryDefinition? StringToQuery(string? text, ItemType itemType, out bool hasRelativeTime)
+	{
+		var query = StringToQuery(text, itemType);
+		hasRelativeTime = query != null && TokensToKeysValuesPairs(TokenizeSearch(text!)).Any(p => GetComposedConditionByKey(p.Keys, itemType, null).ValueType == ConditionValueType.RelativeDate);
+		return query;
+	}
+
+	/// <summary>
 	/// Groups a token stream into clauses of keys plus values. A colon that follows values starts a
 	/// new set of keys at the next name; while names are still being gathered, comma-separated
 	/// names accumulate. Values before any key yield a pair with an empty key array, which the
