@@ -160,7 +160,7 @@ namespace RenriVel.UI.Forms
 							var foundContact = selectedContact.Folder.Account.GetHomeSet(FolderType.Contact).First().ContactItems.FindItemByUniqueId(im.SpecificUin);
 							if(foundContact == null)
 							{
-								channel = await selectedAccount.OpenMultichat(im);
+								channel = await selectedAccount.OpenMultichat(new[] { im });
 							}
 							else
 							{
@@ -169,7 +169,7 @@ namespace RenriVel.UI.Forms
 						}
 						else
 						{
-							channel = await selectedAccount.OpenMultichat(im);
+							channel = await selectedAccount.OpenMultichat(new[] { im });
 						}
 					}
 
@@ -205,7 +205,7 @@ namespace RenriVel.UI.Forms
 
 			comboBoxWithDataGrid1.DataGrid.Columns.Add(new RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn("AccountName", string.Empty, 100)
 			{
-				EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.NoEdit
+				EditMode = RenriVel.Common.UI.Controls.ControlDataGrid.EditModeType.ReadOnly
 			});
 
 			comboBoxWithDataGrid1.Items.AddRange(accounts);
@@ -290,7 +290,7 @@ namespace RenriVel.UI.Forms
 				return;
 
 			foreach (var contact in form_SelectContact.SelectedContacts)
-				controlContactTextBox1.AddContactWithCheck(contact);
+				controlContactTextBox1.AddContactWithCheck(contact, false);
 		}
 
 		/// <summary>
@@ -431,7 +431,7 @@ namespace RenriVel.UI.Forms
 
 			// ChannelInfo.Empty asks whether an account can create any channel, not act on an
 			// existing one.
-			form.InitAccountsComboBox(RenriVel.Program.AccountManager.LocalIMAccounts.Where(a => a.GetSupportedChannelActions(ChannelInfo.Empty, null).HasFlag(ChatChannelActionType.Create)), account);
+			form.InitAccountsComboBox(RenriVel.Program.AccountManager.LocalIMAccounts.Where(a => a.GetSupportedChannelActions(ChannelInfo.Empty, null).HasFlag(ChatChannelActionType.CreateChannel)), account);
 			form.StartPosition = FormStartPosition.CenterParent;
 			form.AutoSize = true;
 			form.AutoSizeMode = AutoSizeMode.GrowAndShrink;

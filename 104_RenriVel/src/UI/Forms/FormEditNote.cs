@@ -13,6 +13,7 @@ using RenriVel.Licensing.Restrictions;
 using RenriVel.Storage.Application;
 using RenriVel.Storage.Application.Mail;
 using Keys = System.Windows.Forms.Keys;
+using UIResources = RenriVel.Resources.UI.Forms;
 
 namespace RenriVel.UI.Forms
 {
@@ -129,7 +130,7 @@ namespace RenriVel.UI.Forms
 
             this.avatarColumn = new DataGridColumn("avatar", UIResources.FormMessagesAvatarColumnCaption, AVATAR_SIZE)
 			{
-				DisplayMode = DataGridColumn.DisplayModeType.Multiline,
+				DisplayMode = DataGridColumn.DisplayModeType.ImageOnly,
 				HorizontalAlign = HorizontalAlignment.Center,
 				ContentHorizontalAlign = HorizontalAlignment.Center,
 				ContentVerticalAlign = VerticalAlignment.Top,

@@ -164,7 +164,7 @@ namespace RenriVel.UI.Forms
 			column = new DataGridColumn("PresenceIn", string.Empty, 24);
 			column.ToolTipText = RenriVel.Resources.UI.Forms.ContactPresence;
 			column.UseFixedWidth = true;
-			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ValueImage;
+			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
 			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
 			column.EditMode = EditModeType.OnClick;
 			column.EditStyle = EditStyleType.CheckBox;
@@ -173,7 +173,7 @@ namespace RenriVel.UI.Forms
 			column = new DataGridColumn("PresenceOut", string.Empty, 24);
 			column.ToolTipText = RenriVel.Resources.UI.Forms.UserPresence;
 			column.UseFixedWidth = true;
-			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ValueImage;
+			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
 			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
 			column.EditMode = EditModeType.OnClick;
 			column.EditStyle = EditStyleType.CheckBox;
@@ -182,7 +182,7 @@ namespace RenriVel.UI.Forms
 			column = new DataGridColumn("Messages", string.Empty, 24);
 			column.ToolTipText = RenriVel.Resources.UI.Forms.Messages;
 			column.UseFixedWidth = true;
-			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ValueImage;
+			column.DisplayMode = RenriVel.Common.UI.Controls.ControlDataGrid.DataGridColumn.DisplayModeType.ImageOnly;
 			column.ContentVerticalAlign = RenriVel.Common.UI.Controls.ControlDataGrid.VerticalAlignment.Center;
 			column.EditMode = EditModeType.OnClick;
 			column.EditStyle = EditStyleType.CheckBox;
@@ -212,18 +212,18 @@ namespace RenriVel.UI.Forms
 					
 					case "PresenceIn":
 						column.SetBindingImage("AllowPresenceIn",
-						                       MultiResImageResources.ContactPresence.GetSuitableImageForSize(size, false));
-						column.Image = MultiResImageResources.ContactPresence.GetSuitableImageForSize(size, false);
+						                       new Bitmap(MultiResImageResources.ContactPresence.GetSuitableImageForSize(size, false)));
+						column.Image = new Bitmap(MultiResImageResources.ContactPresence.GetSuitableImageForSize(size, false));
 						break;
 					case "PresenceOut":
 						column.SetBindingImage("AllowPresenceOut",
-						                       MultiResImageResources.UserPresence.GetSuitableImageForSize(size, false));
-						column.Image = MultiResImageResources.UserPresence.GetSuitableImageForSize(size, false);
+						                       new Bitmap(MultiResImageResources.UserPresence.GetSuitableImageForSize(size, false)));
+						column.Image = new Bitmap(MultiResImageResources.UserPresence.GetSuitableImageForSize(size, false));
 						break;
 					case "Messages":
 						column.SetBindingImage("AllowMessages",
-						                       MultiResImageResources.Chat.GetSuitableImageForSize(size, false));
-						column.Image = MultiResImageResources.Chat.GetSuitableImageForSize(size, false);
+						                       new Bitmap(MultiResImageResources.Chat.GetSuitableImageForSize(size, false)));
+						column.Image = new Bitmap(MultiResImageResources.Chat.GetSuitableImageForSize(size, false));
 						break;
 				}
 			}

@@ -420,11 +420,11 @@ namespace RenriVel.UI.Forms
                     {
                         // For a not-found error, the error description is shown in place of the
                         // general description.
-                        certExpiration.Description = info.CertificateValidationError.Error == RenriVel.Security.ValidationErrorType.CertificateNotFound
+                        certExpiration.Description = info.CertificateValidationError.Error == RenriVel.Security.ValidationErrorType.MissingReferencedCertificate
                             ? info.CertificateValidationError.ErrorDescription
                             : info.CertificateValidationError.Description;
 
-                        certExpiration.Status = info.CertificateValidationError.Error == RenriVel.Security.ValidationErrorType.None
+                        certExpiration.Status = info.CertificateValidationError.Error == RenriVel.Security.ValidationErrorType.NoError
                             ? ItemStatus.Ok
                             : ItemStatus.Failed;
                     }
@@ -706,7 +706,7 @@ namespace RenriVel.UI.Forms
             controlDataGridSignatures.AutomaticallyResizeColumnsToFit = true;
             controlDataGridSignatures.BorderStyle = BorderStyle.FixedSingle;
             tableSignatureDetails.SetColumnSpan(controlDataGridSignatures, 2);
-            controlDataGridSignatures.GridStyle = ControlDataGrid.ControlDataGrid.GridStyleFormat.ListSelect;
+            controlDataGridSignatures.GridStyle = ControlDataGrid.ControlDataGrid.GridStyleFormat.None;
             controlDataGridSignatures.HighLightColor = Color.FromArgb(255, 255, 102);
             controlDataGridSignatures.Name = "controlDataGridSignatures";
             controlDataGridSignatures.SelectedItemBackColor1 = Color.FromArgb(248, 251, 255);

@@ -79,7 +79,7 @@ namespace RenriVel.UI.Forms
 			column.ContentHorizontalAlign = HorizontalAlignment.Center;
 			column.ContentVerticalAlign = VerticalAlignment.Center;
 
-			column.EditMode = EditModeType.Disabled;
+			column.EditMode = EditModeType.ReadOnly;
 			this.datagrid.Columns.Add(column);
 
 			// Line and column keep a fixed 50 width; the message column takes what is left as the
@@ -217,7 +217,7 @@ namespace RenriVel.UI.Forms
 			// datagrid
 			this.datagrid.AutomaticallyResizeColumnsToFit = true;
 			resources.ApplyResources(this.datagrid, "datagrid");
-			this.datagrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.RowsWithDividers;
+			this.datagrid.GridStyle = RenriVel.Common.UI.Controls.ControlDataGrid.ControlDataGrid.GridStyleFormat.Rows;
 			this.datagrid.Name = "datagrid";
 			this.datagrid.KeyDown += datagrid_KeyDown;
 			// FormXmlValidationErrors

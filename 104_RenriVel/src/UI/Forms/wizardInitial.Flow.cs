@@ -636,7 +636,8 @@ public partial class wizardInitial
         string address = text_Identity_Email.Text.Trim();
         string name = string.IsNullOrWhiteSpace(text_AccountDetails_AccountName.Text) ? address : text_AccountDetails_AccountName.Text.Trim();
         var mail = new MailAccountConfiguration(name, text_AccountDetails_UserName.Text.Trim(), address, AuthenticationSource.Stored,
-            text_Incoming_UserName.Text.Trim(), text_Incoming_Password.Text, text_Incoming_Password.Text.Length > 0, true, true, 0);
+            new CredentialsConfiguration(SecretType.Password, text_Incoming_UserName.Text.Trim(), Sensitive.From(text_Incoming_Password.Text),
+                text_Incoming_Password.Text.Length > 0), true, true, 0);
 
         var (incomingHost, incomingPort) = SplitHost(text_Incoming_Server.Text, radio_Incoming_POP3.Checked ? Pop3sPort : ImapsPort);
         var incomingTls = incomingPort == ImapPort || incomingPort == Pop3Port ? TlsType.UseTlsIfAvailable : TlsType.UseTlsOnSpecialPort;
@@ -1066,7 +1067,7 @@ public partial class wizardInitial
     {
         // The registration form holds the new account's user name and password.
         string server = combo_JabberRegisterNewAccount_JabberServerHost.Text.Trim();
-        ApplyChanges(CreateJabberConfiguration(controlJabberRegistrationForm.UserName, server,
+        ApplyChanges(CreateJabberConfiguration(controlJabberRegistrationForm.Username, server,
             controlJabberRegistrationForm.Password, cb_JabberRegisterNewAccount_UseSSL.Checked));
     }
 
@@ -1390,7 +1391,7 @@ public partial class wizardInitial
             .Concat(GraphAccountMigration.GetAirSyncToGraphMigrationAccounts(Program.AccountManager))
             .Where(configuration => !ignoredGraphMigrations.Contains(configuration.ConfigurationUID))
             .ToList();
-        controlDataGrid_GraphMigration_Accounts.DataSource = new RenriVel.Collections.BindableList<IAccountConfiguration>(accounts);
+        controlDataGrid_GraphMigration_Accounts.SetDataSource(new RenriVel.Collections.BindableList<IAccountConfiguration>(accounts));
         button_GraphMigration_Migrate.Enabled = button_GraphMigration_Ignore.Enabled = accounts.Count > 0;
     }
 
